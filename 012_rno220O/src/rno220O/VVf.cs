@@ -1,0 +1,66 @@
+using System;
+using System.Data.CData.QuickBooksOnline;
+
+namespace rno220O
+{
+	internal class VVf : VuR, BG
+	{
+
+		public void br(uCd rSet) // execute
+		{
+			U = rSet;
+			
+			H(true);
+			
+			string txnid = U.jd("");
+			if (dK.jV(txnid)) {
+				throw new fa("QBOnlineDownloadPDF", "TxnId must be set");
+			}
+			if (dK.jV(U.jd("TxnType"))) {
+				throw new fa("QBOnlineDoqnloadPDF", "TxnType must be set");
+			}
+			string txntype = U.jd("TxnType").ToLower();
+			if (!txntype.Equals("invoice") && !txntype.Equals("salesreceipt") && !txntype.Equals("estimate")) {
+				throw new fa("QBOnlineDoqnloadPDF", "Invalid TxnType. Options are invoice, estimate or salesreceipt");
+			}
+			if (dK.jV(U.jd("DownloadFolder"))) {
+				throw new fa("QBOnlineDoqnloadPDF", "DownloadFolder must be set");
+			}
+			string pdffile = U.jd("DownloadFolder") + "/" + txntype + txnid + ".pdf";
+			
+			string baseurl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");
+			if (!dK.jV(U.jd("usesandbox")) && dK.To(U.jd("usesandbox"), false)) {
+				baseurl = "https://sandbox-quickbooks.api.intuit.com";
+			}
+			bool tryRest = true;
+			string realmId = U.jd("realmid");
+			
+			baseurl = baseurl + "/v3/company/" + realmId + "/";
+			ulW args = U.jj();
+			VuR.rE response = new VuR.rE(args);
+			
+			string uriPath = baseurl + txntype + "/" + txnid + "/pdf";
+			if (tryRest)
+			{
+				string oauth = VXC.H(S, "GET", uriPath);
+				response.p.T("Authorization", oauth);
+			}
+			response.p.p("application/pdf");
+			response.p.Lr(uriPath);
+			response.E.T();
+			
+			Se.w(U, response.x(), pdffile, 2);
+			U.qh("result", "Success");
+			U.qh("Base64EncodedData", dK.Kb(response.x()));
+			U.qh("pdffile", pdffile);
+			rSet.jP();
+		}
+
+		public string bt()
+		{
+			string result = "";
+			return result;
+		}
+
+	} // VVf
+} // rno220O

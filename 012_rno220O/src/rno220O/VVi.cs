@@ -1,0 +1,125 @@
+using System;
+using System.Data.CData.QuickBooksOnline;
+
+namespace rno220O
+{
+	internal class VVi : BG
+	{
+
+		public string bt()
+		{
+			string result = null;
+			return result;
+		}
+		
+		public void br(uCd rSet) // execute
+		{
+			if (dK.x())
+			{
+				dK.xK(rSet, null);
+			}
+
+			if (dK.jV(rSet.jd("client_id")) || dK.jV(rSet.jd("client_secret")))
+			{
+				throw new GR("OAuth Client ID and OAuth Client Secret must be specified.");
+			}
+
+			
+			VVq helper = new VVq(rSet);
+			
+			string authMode = dK.TB(rSet.jd("authmode"), "Web").ToUpper();
+			
+			helper.DT("QuickBooks Authorization Successful!");
+			helper.Dm("QuickBooks Authorization Failed!");
+
+			try
+			{
+				if (authMode.Equals("APP"))
+				{
+					VXC.C(helper, rSet, true, 1); // Application
+				}
+				else
+				{
+					VXC.C(helper, rSet, true, 0); // Web/browser
+				}
+			}
+			catch(fa gdEx)
+			{
+				string status = helper.xy();
+				string contentType = helper.xb();
+				if(!dK.jV(status) && !dK.jV(contentType))
+					ThrowResponseError(rSet, status, contentType);
+				throw gdEx;
+			}
+
+			uaX results = helper.xC();
+			
+			long expiresIn = 3600;
+			
+			rSet.qh("expiresin", expiresIn.ToString());
+			rSet.qh("oauthaccesstoken", helper.m());
+
+			if (results != null && results.ContainsKey("refresh_token"))
+			{
+				rSet.qh("oauthrefreshtoken", (string)results.C("refresh_token"));
+			}
+
+			if (helper.xe().ContainsKey("realmId"))
+			{
+				string compid = (string)helper.xe().C("realmId");
+				if ("https://oauth.provider.example/oauth/".Equals(helper.o()))
+				{
+					compid = dK.KF(compid);
+				}
+				rSet.qh("companyid", compid);
+			}
+			else
+			{
+				if (!dK.jV(rSet.jd("companyid")))
+				{
+					rSet.qh("companyid", rSet.jd("companyid"));
+				}
+			}
+			rSet.jP();
+		} // br
+		
+		private static void ThrowResponseError(uCd rSet, string status, string traceResponseBody)
+		{
+			bool tryParse = true;
+			XhG<ulW> obj = null;
+
+			if (traceResponseBody.Contains("application/json"))
+			{
+				um instream = new um(rSet);
+				instream.T(status, "/json");
+				obj = instream.w();
+			}
+			else if (traceResponseBody.Contains("text/plain"))
+			{
+				throw new fa("", status);
+			}
+			else
+			{
+				tryParse = false;
+			}
+
+			if (tryParse && obj != null && obj.Fh() > 0)
+			{
+				ulW resp = obj.qy(0);
+				string strexcp = "";
+				if (resp.jW("error") != null)
+				{
+					strexcp += resp.jW("error");
+					if (resp.jW("error_description") != null)
+					{
+						strexcp = strexcp + " => " + resp.jW("error_description");
+					}
+				}
+				if (!"".Equals(strexcp))
+				{
+					throw new fa("", strexcp);
+				}
+			}
+		}
+	} // VVi
+} // rno220O

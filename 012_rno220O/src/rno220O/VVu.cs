@@ -1,0 +1,89 @@
+using System;
+using System.Data.CData.QuickBooksOnline;
+
+namespace rno220O
+{
+	internal class VVu : VuR, BG
+	{
+
+		public void br(uCd rSet) // execute
+		{
+			U = rSet;
+			VuR.rE response = new VuR.rE(U.jj());
+			try
+			{
+				Disconnect(response);
+			}
+			catch (System.Exception ex) {
+				/// This will catch an authorization exception and not report the error
+				/// disconnecting from QuickBooks Online
+				if (dK.KZ(ex).Contains("400")) {
+					EvdeFen.Sql.ILogger logger = ((aC)U.jh("connection")).GetLogger();
+					if(logger != null)
+						logger.LogException(2, "300", ex);
+					U.qh("success", "false");
+					U.jP();
+				}
+				else
+					throw new GR(dK.KZ(ex));
+			}
+			finally
+			{
+				response.V();
+			}
+		}
+
+		private void Disconnect(VuR.rE response)
+		{
+			string nextr = "";
+			H(true);
+			// This is the url to QBO.
+			string baseUrl = "https://appcenter.intuit.com";
+			bool retry = true;
+			uaX headers = new uaX();
+			string connectionUri = null;
+			if (!dK.jV(U.jd("secret_key"))) {
+				connectionUri = baseUrl + "/api/v1/connection/disconnect";
+				nextr = u(response, "GET", connectionUri, headers,
+					U.jd("qbedition"), "", retry);
+
+				fGh p = new fGh();
+				try
+				{
+					p.ts(nextr);
+					p.tP("/PlatformResponse/ErrorCode");
+					if (!"0".Equals(p.a()))
+					{
+						p.tP("/PlatformResponse/ErrorMessage");
+						throw new GR(p.a());
+					}
+				}
+				catch (System.Exception ex) {
+					if(!dK.KZ(ex).Contains("OAuth Token rejected"))
+						throw new GR(ex);
+				}
+			}
+			else {
+				// This is the regular disconnect with client ID and client secret
+				connectionUri = "https://developer.api.intuit.com/v2/oauth2/tokens/revoke";
+				response.p.ho("Basic " + dK.KN(U.jd("client_id")+":"+U.jd("client_secret")));
+				response.p.hF("application/json");
+				response.p.Lr(connectionUri);
+				response.E.D("{ \"token\": \"" + U.jd("token") + "\" }");
+				response.E.m();
+			}
+
+			U.qh("success","true");
+
+			U.jP();
+
+		} // Disconnect
+
+		public string bt()
+		{
+			string result = "";
+			return result;
+		}
+
+	} // VVu
+} // rno220O

@@ -1,0 +1,57 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Syrilix.Common
+{
+	/// <summary>
+	/// Chains several enforcers into one; each enforcer receives the previous one's output, so the
+	/// order in which they are added changes the result.
+	/// </summary>
+	internal class RestrictionEnforcerCollection : RestrictionEnforcer, IEnumerable
+	{
+		private readonly IList<RestrictionEnforcer> _enforcers = new List<RestrictionEnforcer>();
+
+		public RestrictionEnforcerCollection()
+			: base(throwException: false)
+		{
+		}
+
+		public RestrictionEnforcerCollection(IEnumerable<RestrictionEnforcer> enforcers)
+			: base(throwException: false)
+		{
+			_enforcers = new List<RestrictionEnforcer>(enforcers);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return _enforcers.GetEnumerator();
+		}
+
+		public void Add(RestrictionEnforcer enforcer)
+		{
+			_enforcers.Add(enforcer);
+		}
+
+		protected override string GetEscapedValue(string valueToEnforce, string originalValue)
+		{
+			string text = valueToEnforce;
+			foreach (RestrictionEnforcer enforcer in _enforcers)
+			{
+				// The untouched original value is passed to every enforcer, not the intermediate
+				// text, so each can still compare against the input.
+				text = enforcer.Enforce(text, originalValue);
+			}
+			return text;
+		}
+
+		protected override string GetUnescapedValue(string value)
+		{
+			// Unescaping runs in the same order as escaping, not reversed.
+			foreach (RestrictionEnforcer enforcer in _enforcers)
+			{
+				value = enforcer.Unescape(value);
+			}
+			return value;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Data;
+
+namespace Syrilix.Data
+{
+	/// <summary>
+	/// Pairs a failed row with the exception raised while processing it.
+	/// </summary>
+	internal class DataRowError
+	{
+		public DataRowError(DataRow row, Exception ex)
+		{
+			Error = ex;
+			Row = row;
+		}
+
+		public Exception Error { get; private set; }
+		public DataRow Row { get; private set; }
+	}
+}

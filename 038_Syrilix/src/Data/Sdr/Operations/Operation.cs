@@ -1,0 +1,23 @@
+namespace Syrilix.Data.Sdr.Operations
+{
+    /// <summary>
+    /// Possible record operations.
+    /// </summary>
+    internal enum Operation
+    {
+        /// <summary>
+        /// Update.
+        /// </summary>
+        Update,
+
+        /// <summary>
+        /// Insert.
+        /// </summary>
+        Insert,
+
+        /// <summary>
+        /// Delete.
+        /// </summary>
+        Delete
+    }
+}

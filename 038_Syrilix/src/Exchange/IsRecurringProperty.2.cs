@@ -1,0 +1,31 @@
+using System;
+
+namespace Syrilix.Exchange
+{
+    /// <summary>
+    /// Reading works as for any property; every write is refused, since no unsupported values are
+    /// listed.
+    /// </summary>
+    internal class IsRecurringProperty : UnsupportedProperty
+    {
+        public IsRecurringProperty(Microsoft.Exchange.WebServices.Data.ExchangeVersion version)
+            : base(version)
+        {
+        }
+
+        public override string Name
+        {
+            get { return "IsRecurring"; }
+        }
+
+        public override Type DataType
+        {
+            get { return typeof(bool); }
+        }
+
+        protected override string GetReason()
+        {
+            return Syrilix_Exchange_Texts.RecurringIsUnsupportedByExchangeServer;
+        }
+    }
+}

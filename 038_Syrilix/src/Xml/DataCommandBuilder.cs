@@ -1,0 +1,11 @@
+using Syrilix.Data.ProviderBase;
+
+namespace Syrilix.Xml
+{	
+	internal class DataCommandBuilder : BaseDataCommandBuilder<InsertCommand, UpdateCommand, DeleteCommand>
+	{
+		internal DataCommandBuilder(int maxItems) : base(maxItems)
+		{
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Syrilix.Rss.RSS
+{
+  public class FeedParser
+  {
+  }
+}

@@ -1,0 +1,9 @@
+namespace Syrilix.Soap
+{
+    /// <summary>
+    /// Has no members of its own; all behaviour comes from SoapBaseDataCommand.
+    /// </summary>
+    public class InsertCommand : SoapBaseDataCommand
+    {
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Concurrent;
+using System.Data.Common;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using EvdeFen.Sql;
+using EvdeFen.Sql.Expressions;
+
+namespace ft220W
+{
+	/// <summary>
+	/// Chains two transformers; column changes made by the first one feed into the second.
+	/// </summary>
+	internal sealed class oXQ : TEm
+	{
+		private dQC<TEm> transformers;
+
+		public oXQ(TEm first, TEm second)
+		{
+			this.transformers = new dQC<TEm>();
+			this.transformers.Add(first);
+			this.transformers.Add(second);
+		}
+
+		public void Sb(TransformEventArgs args)
+		{
+			if (this.transformers == null)
+			{
+				return;
+			}
+			ColumnInfo[] transformedColumns = null;
+			// Each transformer gets fresh args carrying the latest columns, so a transformer that
+			// leaves the columns alone does not reset the earlier change.
+			TransformEventArgs transformEventArgs = new TransformEventArgs(args.Query, args.Columns);
+			using (dQl<TEm> enumerator = this.transformers.t())
+			{
+				while (enumerator.MoveNext())
+				{
+					enumerator.Current.Sb(transformEventArgs);
+					if (transformEventArgs.TransformedColumns != null)
+					{
+						transformedColumns = transformEventArgs.TransformedColumns;
+						transformEventArgs = new TransformEventArgs(args.Query, transformedColumns);
+					}
+					else
+					{
+						transformEventArgs = new TransformEventArgs(args.Query, transformEventArgs.Columns);
+					}
+				}
+			}
+			args.TransformedColumns = transformedColumns;
+		}
+
+		public void Sc(TransformEventArgs args)
+		{
+			if (this.transformers == null)
+			{
+				return;
+			}
+			// Row handling calls only the first transformer, and calls its Sb, the column method,
+			// not Sc.
+			if (this.transformers.cw() > 0)
+			{
+				this.transformers.bw(0).Sb(args);
+			}
+		}
+	}
+}

@@ -1,0 +1,51 @@
+namespace uj220e
+{
+	using System;
+	using EvdeFen.Sql;
+	using System.Runtime.CompilerServices;
+	using System.Data.Common;
+
+	/// <summary>
+	/// Registry of the driver's operation names and the connection options applied to every
+	/// connection.
+	/// </summary>
+	internal class KLs
+	{
+		public static RZW<string, System.Type> h = new RZW<string, System.Type>();
+		public static RZW<string, System.Type> V = null;
+
+		public static EvdeFen.Sql.DbOptionBuilder d = new EvdeFen.Sql.DbOptionBuilder();
+
+		static KLs()
+		{
+			// Dates are parsed with millisecond UTC timestamps first, falling back to date-only
+			// values.
+			d.Config(EvdeFen.Sql.DbOptions.DateTimeFormats, new string[]
+			{
+				"yyyy-MM-dd'T'HH:mm:ss.fffZ",
+				"yyyy-MM-dd"
+			});
+			d.Config(EvdeFen.Sql.DbOptions.NormalizationOptions, EvdeFen.Sql.NormalizationOption.AddToDefaultNormalizations(""));
+			d.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(KRT));
+			d.Config(EvdeFen.Sql.DbOptions.UseOAuth, "*");
+			d.Config(EvdeFen.Sql.DbOptions.ExpandAsteriskColumn, true);
+			d.Config(EvdeFen.Sql.DbOptions.HasEmbeddedOAuthToken, true);
+
+			// Keys are upper-case fully qualified operation names, each mapped to the type that
+			// runs it.
+			h.c("MELMETRO.ASANAADOOPS.EXECUTEOPERATION", typeof(KLR));
+			h.c("MELMETRO.ASANAADOOPS.SELECT", typeof(KLu));
+			h.c("MELMETRO.ASANAADOOPS.INSERT", typeof(KLK));
+			h.c("MELMETRO.ASANAADOOPS.UPDATE", typeof(KLv));
+			h.c("MELMETRO.ASANAADOOPS.DELETE", typeof(KRZ));
+			h.c("MELMETRO.ASANAADOOPS.LISTCOLUMNS", typeof(KLh));
+			h.c("MELMETRO.ASANAADOOPS.LISTTABLES", typeof(KLC));
+			h.c("MELMETRO.ASANAADOOPS.TESTCONNECTION", typeof(KLW));
+		}
+
+		public static EvdeFen.Sql.IDataAccess N(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options)
+		{
+			return LZj.R(connection, options, new KRD(connection, null));
+		}
+	}
+}

@@ -1,0 +1,730 @@
+using System;
+
+namespace ixmerio {
+    internal class Ysn : YsO, EE, II {
+        private ta columnTable;
+        private bool affectedRowsReported = false;
+        internal rhf[] d = null;
+
+        public string Hr() {
+            string result = "";
+            return result;
+        }
+
+        public void Hk(rDD context) {
+            base.q(context);
+            // The flag read here is true when BackwardsCompatibilityMode is on, so the double
+            // negation sends compatible mode to F and every other mode to c. The default when the
+            // property is absent is false, which selects c.
+            bool notCompatible = !LE.ak(dqq.lt("BackwardsCompatibilityMode"), false);
+            if(!notCompatible) {
+                F(context);
+            } else {
+                c(context);
+            }
+        }
+
+        public void F(rDD context) {
+            string iteratorId = "XML-" + sX.Xk(context, dqq);
+            dqq.ul("iteratorid", iteratorId);
+            // Paging is on by default only for statements that are neither SELECT, SELECT INTO nor
+            // a stored procedure. An explicit "enablepaging" input overrides this default either
+            // way.
+            bool defaultPaging = dqs != null && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECT && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO && !dqs.IsStoredProcedure();
+            dqu = LE.ak(dqq.lt("enablepaging"), defaultPaging);
+            nBh stateStore = (nBh)context.lu("statestore");
+            // The iterator id is built from the context and the inputs, so repeated calls with the
+            // same inputs find the same cached state.
+            Ysr state = (Ysr)stateStore.Ol(iteratorId);
+            if(state != null) {
+                base.d = state.G;
+            } else {
+                base.d = null;
+            }
+            // Cached state is reused only when paging is off. With paging on, the query always
+            // runs again from the start.
+            if(base.d != null && !dqu) {
+                // When Si() is true the cached result is replayed through YsO.q. Otherwise SH() is
+                // called on it and nothing is pushed here.
+                if(base.d.Si()) {
+                    YsO.q(v, dqq, base.d);
+                } else {
+                    base.d.SH();
+                }
+            } else {
+                dqq.ul("usevectoritems", "TRUE");
+                dqq.ul("getallrepeatelementtags", LE.ax(dqq.lt("getallrepeatelementtags"), "FALSE"));
+                if(dqu) {
+                    dqq.ul("pushrowsnext", "FALSE");
+                } else {
+                    dqq.ul("pushrowsnext", "TRUE");
+                }
+                // A semicolon-separated "xpath" becomes one indexed "repeatelement" entry per
+                // path, and only when no repeat element was given. For example, "/a/b;/a/c" yields
+                // index 0 "/a/b" and index 1 "/a/c".
+                if(dqq.lj("repeatelement") == 0 && !LE.rW(dqq.lt("xpath"))) {
+                    int index = 0;
+                    foreach(string repeatElement in LE.EN(dqq.lt("xpath"), true, ";")) {
+                        dqq.kX("repeatelement", repeatElement, index);
+                        index += 1;
+                    }
+                }
+                if(dqs.IsStoredProcedure()) {
+                    string scriptName;
+                    if(dqs.GetExec() != null && dqs.GetExec().GetTable() != null) {
+                        scriptName = dqs.GetExec().GetTable().GetName();
+                    } else {
+                        scriptName = dqs.GetOriginal();
+                    }
+
+                    // The suffix is appended before the emptiness test below, so that test sees
+                    // the suffixed name.
+                    scriptName += ".mirorel";
+                    if(!LE.rW(scriptName)) {
+                        rhf[] infoItems;
+                        rCX outputs;
+                        int outputIndex;
+                        dqq.ul("@info", "");
+                        infoItems = v.kb(scriptName, dqq, null);
+                        outputs = new rCX();
+                        // Only script info items whose "info:type" is exactly "output" become
+                        // columns. Items without a type are skipped.
+                        foreach(rhf infoItem in infoItems) {
+                            if(infoItem.lt("info:type") != null && infoItem.lt("info:type").Equals("output")) {
+                                outputs.Add(infoItem);
+                            }
+                        }
+                        // d must be filled before AddAggregateColumns runs, because that method
+                        // falls back to d when columnTable is null.
+                        d = new rhf[outputs.P()];
+                        for(outputIndex = 0; outputIndex < outputs.P(); outputIndex++) {
+                            d[outputIndex] = (rhf)outputs.s(outputIndex);
+                        }
+                        AddAggregateColumns(dqq);
+                    } else {
+                        throw new ws("XMLProviderError", "Failed to get columns for table.");
+                    }
+                    o(v, d, dqq, this, !dqu);
+                } else {
+                    EvdeFen.Sql.SqlStatement statement;
+                    EvdeFen.Sql.SqlTable table;
+                    string tableName;
+                    string uri;
+                    EvdeFen.Sql.ColumnInfo[] columns;
+                    bool isWrite;
+                    statement = dqs.GetStatement();
+                    table = statement.GetTable();
+                    tableName = table.GetName();
+                    // A table-specific URI is looked up only when YDL.J accepts the current "uri".
+                    // An empty lookup result leaves the input unchanged.
+                    if(YDL.J(dqq.lt("uri"))) {
+                        uri = YDL.F(v, tableName);
+                        if(!LE.rW(uri)) {
+                            dqq.ul("uri", uri);
+                        }
+                    }
+
+                    columns = sX.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
+                    columnTable = new ta(columns);
+                    // Aggregate columns are registered only after columnTable is built. Otherwise
+                    // the method would read d instead.
+                    AddAggregateColumns(dqq);
+                    dqq.ul("query:table", table.GetName());
+                    isWrite = dqs.GetStatementType() == EvdeFen.Sql.StatementType.INSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPDATE || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.DELETE;
+                    // Reads count as already reported, so only INSERT, UPDATE, UPSERT and DELETE
+                    // go through the affected-rows logic in Hf.
+                    affectedRowsReported = !isWrite;
+                    o(v, columnTable, dqq, this, !dqu);
+                    // If a write pushed no row through Hf, one row with "@affectedrows" set to 1
+                    // is emitted here, so the caller always gets a count.
+                    if(!affectedRowsReported) {
+                        v.Yj("@affectedrows", "1");
+                        v.lN();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This records the XPath and lower-cased name of every column whose value format is
+        /// "aggregate" into the split-aggregate inputs. Columns come from columnTable when set,
+        /// else from d, so one of them must be non-null.
+        /// </summary>
+        private void AddAggregateColumns(rhf item) {
+            int columnCount = 0;
+            int columnIndex;
+            string valueFormat;
+            string xPath;
+            string columnName;
+            if(columnTable != null) {
+                columnCount = columnTable.q();
+            } else {
+                columnCount = d.Length;
+            }
+
+            for(columnIndex = 0; columnIndex < columnCount; columnIndex++) {
+                valueFormat = "";
+                if(columnTable != null) {
+                    valueFormat = LE.ax(columnTable.Wj(columnIndex, "other:valueformat"), "");
+                } else {
+                    valueFormat = LE.ax(d[columnIndex].lt("other:valueformat"), "");
+                }
+
+                // The format comparison ignores case. Columns with no format use the empty string
+                // and are skipped.
+                if(valueFormat.ToLower().Equals("aggregate")) {
+                    // Both the XPath and the name are lower-cased before being stored.
+                    xPath = columnTable != null ? LE.ax(columnTable.Wj(columnIndex, "other:xPath"), "").ToLower() : LE.ax(d[columnIndex].lt("other:xPath"), "").ToLower();
+                    columnName = "";
+                    if(columnTable != null) {
+                        columnName = columnTable.h(columnIndex);
+                    } else {
+                        // Script columns may lack "columnname", in which case "info:name" is used.
+                        // If both are missing, the ToLower below throws.
+                        columnName = d[columnIndex].lt("columnname");
+                        if(columnName == null) {
+                            columnName = d[columnIndex].lt("info:name");
+                        }
+                    }
+
+                    // uS is called once per aggregate column, so several paths and names can be
+                    // recorded in column order.
+                    item.uS("splitaggregatepath", xPath);
+                    item.uS("splitaggregatename", columnName.ToLower());
+                }
+            }
+        }
+
+        /// <summary>
+        /// This path mirrors F but also resolves the data model and flattening XPaths from the
+        /// table name, and resumes a pending cached result.
+        /// </summary>
+        public void c(rDD context) {
+            string iteratorId = "XML-" + sX.Xk(context, dqq);
+            dqq.ul("iteratorid", iteratorId);
+            bool defaultPaging = dqs != null && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECT && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO && !dqs.IsStoredProcedure();
+            dqu = LE.ak(dqq.lt("enablepaging"), defaultPaging);
+            nBh stateStore = (nBh)context.lu("statestore");
+            Ysr state = (Ysr)stateStore.Ol(iteratorId);
+            if(state != null) {
+                base.d = state.G;
+            } else {
+                base.d = null;
+            }
+            if(base.d != null && !dqu) {
+                if(base.d.Si()) {
+                    YsO.q(v, dqq, base.d);
+                } else {
+                    base.d.SH();
+                    // A pending result saved with the cached state is handed back to the base so
+                    // that unread rows continue.
+                    Ysh pendingResult = state.Q;
+                    if(pendingResult != null) {
+                        base.c(pendingResult);
+                    }
+                }
+            } else {
+                if(dqu) {
+                    dqq.ul("pushrowsnext", "FALSE");
+                } else {
+                    dqq.ul("pushrowsnext", "TRUE");
+                    // Errors are pushed into the result set only in non-paging mode, and only when
+                    // YDL.n says so.
+                    bool pushErrors = YDL.n(v, dqq, l, S);
+                    if(pushErrors) {
+                        dqq.ul("pusherrorsinresultset", "TRUE");
+                    }
+                }
+                // With no parsed statement, an empty result is pushed and nothing else runs.
+                if(dqs == null) {
+                    v.kY(new Ysh(), dqq, this);
+                    return;
+                }
+                if(dqs.IsStoredProcedure()) {
+                    // Here the repeat elements are split only for stored procedures. Tables get
+                    // their XPaths from the flattening logic below.
+                    if(dqq.lj("repeatelement") == 0 && !LE.rW(dqq.lt("xpath"))) {
+                        int index = 0;
+                        foreach(string repeatElement in LE.EN(dqq.lt("xpath"), true, ";")) {
+                            dqq.kX("repeatelement", repeatElement, index);
+                            index += 1;
+                        }
+                    }
+
+                    string scriptName;
+                    if(dqs.GetExec() != null && dqs.GetExec().GetTable() != null) {
+                        scriptName = dqs.GetExec().GetTable().GetName();
+                    } else {
+                        scriptName = dqs.GetOriginal();
+                    }
+
+                    scriptName += ".mirorel";
+                    if(!LE.rW(scriptName)) {
+                        rhf[] infoItems;
+                        rCX outputs;
+                        int outputIndex;
+                        dqq.ul("@info", "");
+                        infoItems = v.kb(scriptName, dqq, null);
+                        outputs = new rCX();
+                        foreach(rhf infoItem in infoItems) {
+                            if(infoItem.lt("info:type") != null && infoItem.lt("info:type").Equals("output")) {
+                                outputs.Add(infoItem);
+                            }
+                        }
+                        d = new rhf[outputs.P()];
+                        for(outputIndex = 0; outputIndex < outputs.P(); outputIndex++) {
+                            d[outputIndex] = (rhf)outputs.s(outputIndex);
+                        }
+                        AddAggregateColumns(dqq);
+                    } else {
+                        throw new ws("XMLProviderError", "Failed to get columns for table.");
+                    }
+                    o(v, d, dqq, this, !dqu);
+                } else {
+                    string dataModel;
+                    bool isRelational = false;
+                    // A "datamodel" input takes precedence over the connection's DataModel. Either
+                    // falls back to YsO.M, and only a match with YsO.a selects the relational
+                    // branch.
+                    if(!LE.rW(dqq.lt("datamodel"))) {
+                        dataModel = LE.ax(dqq.lt("datamodel"), YsO.M);
+                        isRelational = dataModel.ToUpper().Equals(YsO.a);
+                    } else {
+                        dataModel = LE.ax(dqr.GetConnectionProperty("DataModel"), YsO.M);
+                        isRelational = dataModel.ToUpper().Equals(YsO.a);
+                    }
+
+                    EvdeFen.Sql.SqlStatement statement = dqs.GetStatement();
+                    EvdeFen.Sql.SqlTable table = statement.GetTable();
+                    dqq.ul("query:table", table.GetName());
+                    // The XMLTABLE format wins over the data model and uses the table info
+                    // directly. Errors other than ws are wrapped in LO; ws passes through
+                    // unchanged.
+                    if(LE.ax(dqq.lt("xmlformat"), "XML").ToUpper().Equals("XMLTABLE")) {
+                        EvdeFen.Sql.TableInfo tableInfo;
+                        try {
+                            tableInfo = sX.h(context, table.GetName(), true);
+                        } catch(ws) {
+                            throw;
+                        } catch(Exception ex) {
+                            throw new LO(ex);
+                        }
+
+                        YsO.n(dqq, tableInfo);
+                    } else if(isRelational) {
+                        string parentName = "";
+                        string leafName = "";
+                        string childPath = "";
+                        string middleName = "";
+                        // Dotted names are split for relational flattening. For example, "a.b.c"
+                        // gives parent "a", childPath "b.c", leaf "c" and middle "b", while "a.c"
+                        // gives middle "". A name starting with a dot, or one with no dot, keeps
+                        // all parts empty.
+                        int lastDot = table.GetName().LastIndexOf('.');
+                        if(lastDot > 0) {
+                            leafName = table.GetName().Substring(lastDot + 1);
+                            int firstDot = table.GetName().IndexOf('.');
+                            parentName = table.GetName().Substring(0, firstDot);
+                            childPath = table.GetName().Substring(firstDot + 1);
+                            if(firstDot < lastDot) {
+                                middleName = table.GetName().Substring(firstDot + 1, lastDot - firstDot - 1);
+                            }
+                        }
+
+                        string tableXPath = null;
+                        string parentTablePath = null;
+                        try {
+                            // A lookup failure is ignored here, so an unknown table falls through
+                            // to the XPath fallbacks below.
+                            EvdeFen.Sql.TableInfo tableInfo = sX.h(context, !LE.rW(leafName) ? leafName : table.GetName(), true);
+                            tableXPath = tableInfo.GetExtraInfo("xpath");
+                            parentTablePath = tableInfo.GetExtraInfo("parenttablepath");
+                            // When the table's own XPath already ends with the leaf, the name is
+                            // treated as a single table and the parent split is dropped.
+                            if(tableXPath != null && !LE.rW(leafName) && tableXPath.EndsWith(leafName)) {
+                                parentName = "";
+                                childPath = "";
+                            }
+                        } catch(Exception) {
+                        }
+
+                        // A parent table is resolved only when the name was split and the table
+                        // had no XPath of its own. The resolution order is the parent's XPath,
+                        // then the "xpath" input, then an error.
+                        if(!LE.rW(parentName) && LE.rW(tableXPath)) {
+                            try {
+                                EvdeFen.Sql.TableInfo tableInfo = sX.h(context, parentName, false);
+                                tableXPath = tableInfo.GetExtraInfo("xpath");
+                            } catch(Exception) {
+                            }
+
+                            if(LE.rW(tableXPath)) {
+                                tableXPath = dqq.lt("xpath");
+                            }
+
+                            if(LE.rW(tableXPath)) {
+                                throw new ws("XMLGet", "Vertically flattening tables defined in RSD files is not permitted.  A XPath must be specified to vertically flatten this table.");
+                            }
+
+                            string parentPath = YsO.R(dqq, tableXPath, parentName, childPath, dataModel);
+                            // The middle segment is appended to the computed parent path. For
+                            // example, "a.b.c" gives the parent path plus ".b".
+                            dqq.ul("parenttablepath", LE.rW(middleName) ? parentPath : parentPath + "." + middleName);
+                        } else {
+                            if(LE.rW(tableXPath)) {
+                                tableXPath = dqq.lt("xpath");
+                            }
+
+                            if(!LE.rW(parentTablePath)) {
+                                dqq.ul("parenttablepath", parentTablePath);
+                            }
+
+                            YsO.R(dqq, tableXPath, parentName, childPath, dataModel);
+                        }
+                    } else {
+                        string leafName = "";
+                        string childPath = "";
+                        // In this branch the part before the first dot is stored as leafName and
+                        // the rest as childPath. For example, "a.b" gives "a" and "b". A name with
+                        // no dot, or one starting with a dot, leaves both empty.
+                        int firstDot = table.GetName().IndexOf('.');
+                        if(firstDot > 0) {
+                            leafName = table.GetName().Substring(0, firstDot);
+                            childPath = table.GetName().Substring(firstDot + 1);
+                        }
+
+                        bool foundTable = false;
+                        string tableXPath = null;
+                        try {
+                            EvdeFen.Sql.TableInfo tableInfo = sX.h(context, !LE.rW(leafName) ? leafName : table.GetName(), false);
+                            tableXPath = tableInfo.GetExtraInfo("xpath");
+                            foundTable = true;
+                        } catch(Exception) {
+                        }
+
+                        if(LE.rW(tableXPath)) {
+                            tableXPath = dqq.lt("xpath");
+                        }
+
+                        // The checks below apply only to dotted names. For an undotted name, R is
+                        // called even when the XPath is empty.
+                        if(!LE.rW(leafName)) {
+                            if(!foundTable && LE.rW(tableXPath)) {
+                                throw new ws("XMLGet", "Invalid vertical table specified for the provided XPaths.  The vertical table must start with the last element in the XPath.");
+                            }
+
+                            if(LE.rW(tableXPath)) {
+                                throw new ws("XMLGet", "Vertically flattening tables defined in RSD files is not permitted.  A XPath must be specified to vertically flatten this table.");
+                            }
+                        }
+
+                        YsO.R(dqq, tableXPath, leafName, childPath, dataModel);
+                    }
+
+                    // Only SELECT lists are scanned. Columns whose names contain a dot after the
+                    // first character are passed on for nested-column handling.
+                    rCV<string> dottedColumns = new rCV<string>();
+                    if(dqs.GetStatementType() == EvdeFen.Sql.StatementType.SELECT) {
+                        EvdeFen.Sql.SqlSelectStatement select = (EvdeFen.Sql.SqlSelectStatement)dqs.GetSelect();
+                        EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> selectColumns = select.GetColumns();
+                        foreach(EvdeFen.Sql.SqlColumn column in selectColumns) {
+                            if(column.GetColumnName().IndexOf('.') > 0) {
+                                dottedColumns.Add(column.GetColumnName());
+                            }
+                        }
+                    }
+
+                    EvdeFen.Sql.ColumnInfo[] columns = sX.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
+                    columnTable = new ta(columns);
+                    bool isWrite = dqs.GetStatementType() == EvdeFen.Sql.StatementType.INSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPDATE || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.DELETE;
+                    affectedRowsReported = !isWrite;
+                    this.J(v, dottedColumns, columnTable, dqq, this, !dqu);
+                    if(!affectedRowsReported) {
+                        v.Yj("@affectedrows", "1");
+                        v.lN();
+                    }
+                }
+
+            }
+        }
+
+        /// <summary>
+        /// Each pushed row passes through here. With paging on, rows are filtered through dqv. The
+        /// first row of a write also supplies the affected-rows count.
+        /// </summary>
+        public void Hf(rhf item) {
+            string affectedRows;
+            rhf row;
+            if(dqu) {
+                if(dqv != null) {
+                    if(dqv.M(item)) {
+                        dqv.c(item);
+                    }
+                }
+            }
+
+            // This runs at most once per statement, because the flag is set even when the row
+            // already carried "@affectedrows".
+            if(!affectedRowsReported) {
+                affectedRows = item.lt("@affectedrows");
+                if(LE.rW(affectedRows)) {
+                    // The count is added to a fresh row copied from the item, and that row is
+                    // copied back afterwards. This keeps the item's own attributes and its lC()
+                    // state.
+                    row = v.lf();
+                    if(item.lC()) {
+                        row.ld(true);
+                    }
+
+                    LE.JT(item, row, false);
+                    v.Yj("@affectedrows", "1");
+                    v.lN();
+                    LE.JT(row, v.lj(), false);
+                }
+
+                affectedRowsReported = true;
+            }
+
+            // Every row is finished here, including rows that the paging filter did not match.
+            v.lN();
+        }
+    }
+
+    internal class Ysr : sV {
+        /// <summary>
+        /// G is finished before being dropped, so HH requires G to be non-null. Q is discarded
+        /// together with it.
+        /// </summary>
+        public void HH() {
+            G.SH();
+            G = null;
+            Q = null;
+        }
+
+        public rhX G = null;
+        public Ysh Q = null;
+    }
+
+    internal class YsY {
+        /// <summary>
+        /// Connection properties are copied into the query inputs only where the input is blank and
+        /// the property is set. A value already given on the item always wins.
+        /// </summary>
+        public static void q(rDD context, rhf item) {
+            EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)context.lu("connection");
+            sX.q(item, connection);
+            if(!LE.rW(connection.GetConnectionProperty("_userconnection"))) {
+                item.ul("connectionid", connection.GetConnectionProperty("_userconnection"));
+            }
+
+            if(!LE.rW(item.lt("filelocation")) || LE.rW(connection.GetConnectionProperty("Location"))) {
+            } else {
+                item.ul("filelocation", ((mI)connection).IW());
+            }
+
+            if(!LE.rW(item.lt("backwardscompatibilitymode")) || LE.rW(connection.GetConnectionProperty("BackwardsCompatibilityMode"))) {
+            } else {
+                item.ul("backwardscompatibilitymode", connection.GetConnectionProperty("BackwardsCompatibilityMode"));
+            }
+
+            // "uriseparator" is always overwritten from the connection, defaulting to ",". This
+            // differs from the fill-only-if-blank pattern used for the other keys.
+            item.ul("uriseparator", LE.ax(connection.GetConnectionProperty("URISeparator"), ","));
+            if(!LE.rW(item.lt("uri")) || LE.rW(connection.GetConnectionProperty("URI"))) {
+            } else {
+                item.ul("uri", connection.GetConnectionProperty("URI"));
+            }
+
+            YDL.F(context, item, connection);
+            if(!LE.rW(item.lt("xpath")) || LE.rW(connection.GetConnectionProperty("XPath"))) {
+            } else {
+                item.ul("xpath", connection.GetConnectionProperty("XPath"));
+            }
+
+            if(!LE.rW(item.lt("flattenarrays")) || LE.rW(connection.GetConnectionProperty("FlattenArrays"))) {
+            } else {
+                item.ul("flattenarrays", connection.GetConnectionProperty("FlattenArrays"));
+            }
+
+            if(!LE.rW(item.lt("flattenobjects")) || LE.rW(connection.GetConnectionProperty("FlattenObjects"))) {
+            } else {
+                item.ul("flattenobjects", connection.GetConnectionProperty("FlattenObjects"));
+            }
+
+            if(!LE.rW(item.lt("qualifycolumns")) || LE.rW(connection.GetConnectionProperty("QualifyColumns"))) {
+            } else {
+                item.ul("qualifycolumns", connection.GetConnectionProperty("QualifyColumns"));
+            }
+
+            if(!LE.rW(item.lt("dropprefixcount")) || LE.rW(connection.GetConnectionProperty("DropPrefixCount"))) {
+            } else {
+                item.ul("dropprefixcount", connection.GetConnectionProperty("DropPrefixCount"));
+            }
+
+            if(!LE.rW(item.lt("datamodel")) || LE.rW(connection.GetConnectionProperty("DataModel"))) {
+            } else {
+                string dataModel = connection.GetConnectionProperty("DataModel").ToUpper();
+                // DataModel is upper-cased and must match one of the three known models, otherwise
+                // the query fails before it runs.
+                if(!dataModel.ToUpper().Equals(YsO.M) && !dataModel.ToUpper().Equals(YsO.dqo) && !dataModel.ToUpper().Equals(YsO.a)) {
+                    throw new ws("JSONStreamTablesParser", "Invalid DataModel Specified: " + dataModel);
+                }
+
+                item.ul("datamodel", dataModel);
+            }
+
+            if(!LE.rW(item.lt("pushattributes")) || LE.rW(connection.GetConnectionProperty("PushAttributes"))) {
+            } else {
+                item.ul("pushattributes", connection.GetConnectionProperty("PushAttributes"));
+            }
+
+            if(!LE.rW(item.lt("xmlformat")) || LE.rW(connection.GetConnectionProperty("XMLFormat"))) {
+            } else {
+                string xmlFormat = connection.GetConnectionProperty("XMLFormat").ToUpper();
+                // XMLFormat accepts only "XML" or "XMLTABLE" in any case, and is stored
+                // upper-cased.
+                if(!xmlFormat.Equals("XML") && !xmlFormat.Equals("XMLTABLE")) {
+                    throw new ws("ProviderXML", "Invalid XMLFormat Specified: " + xmlFormat);
+                }
+
+                item.ul("xmlformat", xmlFormat);
+            }
+
+            if(!LE.rW(item.lt("rowscandepth")) || LE.rW(connection.GetConnectionProperty("RowScanDepth"))) {
+            } else {
+                item.ul("rowscandepth", connection.GetConnectionProperty("RowScanDepth"));
+            }
+
+            if(!LE.rW(item.lt("pagesize")) || LE.rW(connection.GetConnectionProperty("PageSize"))) {
+            } else {
+                item.ul("pagesize", connection.GetConnectionProperty("PageSize"));
+            }
+
+            if(!LE.rW(item.lt("typedetectionscheme")) || LE.rW(connection.GetConnectionProperty("typedetectionscheme"))) {
+            } else {
+                item.ul("typedetectionscheme", connection.GetConnectionProperty("typedetectionscheme"));
+            }
+
+            if(!LE.rW(item.lt("metadatadiscoveryuri")) || LE.rW(connection.GetConnectionProperty("MetadataDiscoveryURI"))) {
+            } else {
+                item.ul("metadatadiscoveryuri", connection.GetConnectionProperty("MetadataDiscoveryURI"));
+            }
+
+            if(!LE.rW(item.lt("tableidentificationoptions")) || LE.rW(connection.GetConnectionProperty("TableIdentificationOptions"))) {
+            } else {
+                // TableIdentificationOptions, PushKeyColumn and PrefixColumns are stored
+                // upper-cased. Other properties are copied as given.
+                item.ul("tableidentificationoptions", connection.GetConnectionProperty("TableIdentificationOptions").ToUpper());
+            }
+
+            if(!LE.rW(item.lt("pushkeycolumn")) || LE.rW(connection.GetConnectionProperty("PushKeyColumn"))) {
+            } else {
+                item.ul("pushkeycolumn", connection.GetConnectionProperty("PushKeyColumn").ToUpper());
+            }
+
+            if(!LE.rW(item.lt("keycolumnname")) || LE.rW(connection.GetConnectionProperty("KeyColumnName"))) {
+            } else {
+                item.ul("keycolumnname", connection.GetConnectionProperty("KeyColumnName"));
+            }
+
+            if(!LE.rW(item.lt("columnprefixdelimiter")) || LE.rW(connection.GetConnectionProperty("ColumnPrefixDelimiter"))) {
+            } else {
+                item.ul("columnprefixdelimiter", connection.GetConnectionProperty("ColumnPrefixDelimiter"));
+            }
+
+            if(!LE.rW(item.lt("prefixcolumns")) || LE.rW(connection.GetConnectionProperty("PrefixColumns"))) {
+            } else {
+                item.ul("prefixcolumns", connection.GetConnectionProperty("PrefixColumns").ToUpper());
+            }
+
+            if(!LE.rW(item.lt("pathdelimiter")) || LE.rW(connection.GetConnectionProperty("PathDelimiter"))) {
+            } else {
+                item.ul("pathdelimiter", connection.GetConnectionProperty("PathDelimiter"));
+            }
+
+            if(!LE.rW(item.lt("identifyaggregates")) || LE.rW(connection.GetConnectionProperty("IdentifyAggregates"))) {
+            } else {
+                item.ul("identifyaggregates", connection.GetConnectionProperty("IdentifyAggregates"));
+            }
+
+            // The connection property TableName fills the input "roottablename". The names differ
+            // on purpose of this mapping.
+            if(!LE.rW(item.lt("roottablename")) || LE.rW(connection.GetConnectionProperty("TableName"))) {
+            } else {
+                item.ul("roottablename", connection.GetConnectionProperty("TableName"));
+            }
+
+            if(!LE.rW(item.lt("enablepaging")) || LE.rW(connection.GetConnectionProperty("enablepaging"))) {
+            } else {
+                item.ul("enablepaging", connection.GetConnectionProperty("enablepaging"));
+            }
+
+            if(!LE.rW(item.lt("sorttablecolumns")) || LE.rW(connection.GetConnectionProperty("sorttablecolumns"))) {
+            } else {
+                item.ul("sorttablecolumns", connection.GetConnectionProperty("sorttablecolumns"));
+            }
+
+            if(!LE.rW(item.lt("sorttablecolumnsordinal")) || LE.rW(connection.GetConnectionProperty("sorttablecolumnsordinal"))) {
+            } else {
+                item.ul("sorttablecolumnsordinal", connection.GetConnectionProperty("sorttablecolumnsordinal"));
+            }
+
+            if(!LE.rW(item.lt("includeresourcecolumns")) || LE.rW(connection.GetConnectionProperty("includeresourcecolumns"))) {
+            } else {
+                item.ul("includeresourcecolumns", connection.GetConnectionProperty("includeresourcecolumns"));
+            }
+
+            if(!LE.rW(item.lt("generateschemaoptions")) || LE.rW(connection.GetConnectionProperty("generateschemaoptions"))) {
+            } else {
+                item.ul("generateschemaoptions", connection.GetConnectionProperty("generateschemaoptions"));
+            }
+
+            if(!LE.rW(item.lt("ignorecontenttype")) || LE.rW(connection.GetConnectionProperty("IgnoreContentType"))) {
+            } else {
+                item.ul("ignorecontenttype", connection.GetConnectionProperty("IgnoreContentType"));
+            }
+
+            if(!LE.rW(item.lt("flattenrowlimit")) || LE.rW(connection.GetConnectionProperty("flattenrowlimit"))) {
+            } else {
+                item.ul("flattenrowlimit", connection.GetConnectionProperty("flattenrowlimit"));
+            }
+
+            if(!LE.rW(item.lt("accept")) || LE.rW(connection.GetConnectionProperty("Accept"))) {
+            } else {
+                item.ul("accept", connection.GetConnectionProperty("Accept"));
+            }
+
+            if(!LE.rW(item.lt("acceptcontenttype")) || LE.rW(connection.GetConnectionProperty("AcceptContentType"))) {
+            } else {
+                item.ul("acceptcontenttype", connection.GetConnectionProperty("AcceptContentType"));
+            }
+
+            if(!LE.rW(item.lt("encodepostdata")) || LE.rW(connection.GetConnectionProperty("encodepostdata"))) {
+            } else {
+                item.ul("encodepostdata", connection.GetConnectionProperty("encodepostdata"));
+            }
+
+            if(!LE.rW(item.lt("followredirects")) || LE.rW(connection.GetConnectionProperty("FollowRedirects"))) {
+            } else {
+                item.ul("followredirects", connection.GetConnectionProperty("FollowRedirects"));
+            }
+        }
+    }
+
+    internal class Ysw : EE {
+        public string Hr() {
+            string result = "";
+            return result;
+        }
+
+        public void Hk(rDD context) {
+            // An empty or missing handle is rejected before YsP.F is reached.
+            string handle = context.li("handle");
+            if(LE.rW(handle)) {
+                throw new ws("Close", "Handle required by Close operation");
+            }
+
+            YsP.F(handle);
+        }
+    }
+}

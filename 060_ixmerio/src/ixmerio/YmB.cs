@@ -1,0 +1,79 @@
+using System;
+using System.Data;
+using EvdeFen.Sql;
+
+namespace ixmerio {
+  internal class YmB : Zt {
+    /// <summary>
+    /// Maps each table to the key columns that can split a query on it. A table that is not listed
+    /// is never split.
+    /// </summary>
+    private static nZX<string, string[]> tableKeys = new nZX<string, string[]>();
+    static YmB() {
+      ixmerio.YmB.tableKeys.HC("TransactionList", new string[]{"BatchId"});
+      ixmerio.YmB.tableKeys.HC("BatchStatistics", new string[]{"BatchId"});
+      ixmerio.YmB.tableKeys.HC("TransactionDetailItems", new string[]{"TransId"});
+      ixmerio.YmB.tableKeys.HC("TransactionDetails", new string[]{"TransId"});
+      ixmerio.YmB.tableKeys.HC("CustomerProfileDetails", new string[]{"CustomerProfileId"});
+      ixmerio.YmB.tableKeys.HC("CustomerProfileTransactionList", new string[]{"CustomerProfileId"});
+    }
+
+    public EvdeFen.Sql.SQLQuery[] ka(ixmerio.mI context, EvdeFen.Sql.SQLQuery query) {
+      EvdeFen.Sql.SQLQuery[] result = this.Split(query);
+      return result;
+    }
+
+    /// <summary>
+    /// Returns null for anything other than a SELECT on a listed table, leaving the query as it
+    /// was.
+    /// </summary>
+    private EvdeFen.Sql.SQLQuery[] Split(EvdeFen.Sql.SQLQuery query) {
+      EvdeFen.Sql.SQLQuery[] queries = null;
+      EvdeFen.Sql.SqlParser parser = query.GetQuery();
+      bool isSelect = parser.GetStatementType() == EvdeFen.Sql.StatementType.SELECT;
+      if (isSelect) {
+        string table = query.GetQuery().GetStatement().GetTableName();
+        bool supported = this.IsSupportedTable(table);
+        if (supported) {
+          queries = this.SplitByKey(query, (EvdeFen.Sql.SQLQuery[])(null), table);
+        }
+      }
+
+      EvdeFen.Sql.SQLQuery[] result = queries;
+      return result;
+    }
+
+    /// <summary>
+    /// The first key column with values in the WHERE clause wins, giving one SELECT per value, so
+    /// "BatchId=1 OR BatchId=2" becomes two queries. All other conditions are dropped.
+    /// </summary>
+    private EvdeFen.Sql.SQLQuery[] SplitByKey(EvdeFen.Sql.SQLQuery query, EvdeFen.Sql.SQLQuery[] queries, string table) {
+      EvdeFen.Sql.SqlQueryStatement select = query.GetQuery().GetSelect();
+      bool noCriteria = select.GetCriteria() == null;
+      if (!noCriteria) {
+        ixmerio.nBB<string> values = new ixmerio.nBB<string>();
+        string[] keys = ixmerio.YmB.tableKeys.M(table);
+        for (int keyIndex = 0; keyIndex < keys.Length; keyIndex++) {
+          ixmerio.sX.G((EvdeFen.Sql.SqlExpression)(select.GetCriteria()), values, keys[keyIndex]);
+          bool found = values.uf() > 0;
+          if (found) {
+            queries = new EvdeFen.Sql.SQLQuery[values.uf()];
+            for (int valueIndex = 0; valueIndex < values.uf(); valueIndex++) {
+              // The value is inserted into the SQL text just as it was collected.
+              queries[valueIndex] = new EvdeFen.Sql.SQLQuery(EvdeFen.Sql.SqlParser.Parse("SELECT * FROM " + table + " WHERE " + keys[keyIndex] + "=" + values.Yg(valueIndex)), 1);
+            }
+
+            break;
+          }
+        }
+      }
+
+      return queries;
+    }
+
+    private bool IsSupportedTable(string table) {
+      bool supported = ixmerio.YmB.tableKeys.ContainsKey(table);
+      return supported;
+    }
+  }
+}

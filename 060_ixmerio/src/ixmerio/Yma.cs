@@ -1,0 +1,49 @@
+namespace ixmerio {
+  internal class Yma {
+    /// <summary>
+    /// Picks the live or sandbox endpoint and requires LoginId and TransactionKey. The endpoint is
+    /// live unless usesandbox reads true.
+    /// </summary>
+    public static void q(ixmerio.rDD context, ixmerio.rhf settings) {
+      EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)(context.lu("connection"));
+      ixmerio.sX.q(settings, connection);
+      bool isLive = !ixmerio.LE.ak(connection.GetConnectionProperty("usesandbox"), false);
+      if (isLive) {
+        settings.ul("uri", "https://api.authorize.net/xml/v1/request.api");
+      }
+      else {
+        settings.ul("uri", "https://apitest.authorize.net/xml/v1/request.api");
+      }
+
+      // A missing or empty value throws code 500 naming the property; nothing is stored for it.
+      bool missing = ixmerio.LE.rW(connection.GetConnectionProperty("loginid"));
+      object[] args;
+      if (!missing) {
+        settings.ul("loginid", connection.GetConnectionProperty("loginid"));
+      }
+      else {
+        string code = "500"; 
+        string message = "Connection property {0} is required";
+        args = new object[1];
+        args[0] = "LoginId";
+        throw ixmerio.YmX.c(code, message, args);
+      }
+
+      missing = ixmerio.LE.rW(connection.GetConnectionProperty("transactionkey"));
+      if (!missing) {
+        settings.ul("transactionkey", connection.GetConnectionProperty("transactionkey"));
+      }
+      else {
+        string code = "500"; 
+        string message = "Connection property {0} is required";
+        args = new object[1];
+        args[0] = "TransactionKey";
+        throw ixmerio.YmX.c(code, message, args);
+      }
+
+      settings.ul("encodingsensitivepostdata", "true");
+      // Marks the transaction key as sensitive in posted data and in URL parameters.
+      settings.ul("sensitiveurlparams", "transactionkey");
+    }
+  }
+}

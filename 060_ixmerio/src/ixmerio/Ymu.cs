@@ -1,0 +1,10 @@
+using ixmerio;
+
+namespace ixmerio {
+  /// <summary>
+  /// Has no members.
+  /// </summary>
+  internal class Ymu {
+    public Ymu(){}
+  }
+}

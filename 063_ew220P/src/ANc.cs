@@ -1,0 +1,322 @@
+using EvdeFen.Sql;
+
+namespace ew220P
+{
+  /// <summary>
+  /// The implementation of the SELECT command. Documents are read by id, through a find query
+  /// or page by page from the list of all documents.
+  /// </summary>
+  internal class ANc : ANU, hN, tN
+  {
+    private fvd pageIterator;
+    private string nextPageToken;
+    private bool collectRows = false;
+    private Om collectedColumns = null;
+    private fpe<Nwf> bufferedRows = new fpe<Nwf>();
+    private Nmw rowColumns = null;
+
+    public void FB(Nkl context)
+    {
+      t(context, StatementType.SELECT);
+      nextPageToken = context.RT("rows@next");
+      // Rows are buffered only on the first page of a request whose ANA.y option is set, so later
+      // pages stream directly.
+      collectRows = vm.Ry(T.Rj(ANA.y), false) && vm.ec(nextPageToken);
+
+      int arrayDepth = base.D.g();
+      int flattenArrays = vm.RE(T.Rj("FlattenArrays"), 0);
+
+      // If the statement uses deeper arrays than FlattenArrays allows, the setting is raised to
+      // match, for example from 0 to 2.
+      if (arrayDepth > flattenArrays)
+      {
+        T.pR("FlattenArrays", arrayDepth.ToString());
+        T.pR("FlattenObjects", "true");
+      }
+
+      pageIterator = (fvd)NZk.X(context).uA("iterator");
+
+      // When an iterator exists but no page token was given, the method returns without reading
+      // any rows.
+      if (pageIterator != null && vm.ec(nextPageToken))
+      {
+        return;
+      }
+
+      if (pageIterator != null)
+      {
+        ReadPage();
+        return;
+      }
+
+      bool isTable = vm.ec(A.GetExtraInfo(ANr.R));
+      string tableUrl;
+
+      if (!isTable)
+      {
+        tableUrl = ckw + "/" + A.GetExtraInfo(ANr.R);
+      }
+      else
+      {
+        tableUrl = ANr.r(ckw, new string[] { e });
+      }
+
+      Nmw selectorValues = base.D.l();
+      Nmw queryOptions = base.D.f();
+      Nmw fieldValues = base.D.a();
+      Afi idValue = (Afi)fieldValues.l("_id");
+
+      // An empty _id is treated as no id, so it cannot produce a lookup of an empty document path.
+      if (idValue != null && vm.ec(idValue.C))
+      {
+        idValue = null;
+      }
+
+      string allDocsUrl;
+
+      if (!isTable)
+      {
+        allDocsUrl = tableUrl + "?include_docs=true";
+      }
+      else
+      {
+        allDocsUrl = ANr.f(tableUrl, new string[] { "_all_docs" }, "include_docs=true");
+      }
+
+      if (base.D.I())
+      {
+        T.pR("repeatelementxpath", "/json/");
+        T.pR("aggregatepath", "/json/rows/");
+        T.pR("aggregatename", "document");
+        T.pR("requesttype", "get");
+        T.pR("url", allDocsUrl);
+
+        var handler = new Afd();
+        handler.H(true);
+        context.xp(handler, T, this);
+      }
+      else if (isTable && ((idValue == null && (selectorValues.Q() > 0 || queryOptions.Q() > 0)) || !vm.ec(base.D.M())))
+      {
+        T.pR("tokenxpath", "/json/bookmark");
+        BuildFindQuery(tableUrl, selectorValues, queryOptions, fieldValues);
+        context.xp(new Afd(), T, this);
+      }
+      else if (idValue != null && isTable)
+      {
+        T.pR("url", ANr.r(tableUrl, new string[] { idValue.C }));
+        T.pR("requesttype", "get");
+        T.pR("repeatelementxpath", "/json");
+        context.xp(new Afd(), T, this);
+      }
+      else
+      {
+        T.pR("repeatelementxpath", "/json/rows/doc");
+        T.pR("requesttype", "get");
+        T.pR("url", allDocsUrl);
+
+        pageIterator = new fvd();
+        pageIterator.D = context.hj(new Afd(), T);
+        // The reader is given a limit of five pages' worth of rows.
+        pageIterator.D.yp(ANr.cku * 5);
+        // The iterator is kept in the connection state so that later calls with rows@next continue
+        // from it.
+        NZk.X(context).xo("iterator", pageIterator);
+        ReadPage();
+      }
+
+      if (collectRows)
+      {
+        collectedColumns = new Om();
+
+        for (int index = 0; index < v.P(); index++)
+        {
+          ColumnInfo column = v.J(index);
+          collectedColumns.P(column.GetColumnName(), ep.To(column.GetDataType()));
+        }
+
+        using (Nmm<Nwf> rows = bufferedRows.k())
+        {
+          while (rows.MoveNext())
+          {
+            ANr.r(rows.Current, collectedColumns, base.P);
+          }
+        }
+
+        ANr.E(ckx, collectedColumns, A.GetTableName(), true);
+
+        int rowIndex = 0;
+
+        while (rowIndex < bufferedRows.pA())
+        {
+          Nwf row = bufferedRows.hy(rowIndex);
+          ckx.RL().yi(true);
+          ckx.RL().yB(row.Rs());
+          ckx.RL().yc(row.Rz());
+          rowIndex++;
+
+          // Only the last buffered row carries the rows@next marker, which tells the caller
+          // another page exists.
+          if (pageIterator != null && rowIndex == bufferedRows.pA())
+          {
+            ckx.RL().pR("rows@next", vm.v());
+          }
+
+          ckx.RW();
+        }
+      }
+
+      // On continuation pages, values stored under an internal name are copied to the reported
+      // column name.
+      if (!vm.ec(nextPageToken))
+      {
+        for (int index = 0; index < v.P(); index++)
+        {
+          string internalName = v.J(index).GetExtraInfo("other:internalname");
+          string columnName = v.P(index);
+
+          if (!vm.ec(internalName) && !vm.Ro(columnName, internalName))
+          {
+            rowColumns.N(columnName, rowColumns.l(internalName));
+          }
+        }
+      }
+    }
+
+    private void BuildFindQuery(string url, Nmw query, Nmw options, Nmw fields)
+    {
+      // An empty query gets an _id $gte "" condition so that the find request still carries a
+      // selector.
+      if (query.Q() == 0)
+      {
+        string key = "selector/$and[0]/_id/$gte";
+        query.N(key, new Afi(key, (ColumnInfo)null, ""));
+      }
+
+      if (options.Q() > 0)
+      {
+        Nmp optionNames = options.r();
+
+        while (optionNames.yo())
+        {
+          string name = (string)optionNames.yG();
+          string value = (string)options.l(name);
+          query.N(name, new Afi(name, (ColumnInfo)null, value));
+        }
+      }
+
+      if (fields.Q() > 0 && !base.D.Y())
+      {
+        int index = 0;
+        Nmp fieldNames = fields.r();
+
+        while (fieldNames.yo())
+        {
+          string field = (string)fieldNames.yG();
+          string key = "fields[" + index + "]";
+          query.N(key, new Afi(key, (ColumnInfo)null, field));
+          index++;
+        }
+      }
+
+      // The bookmark from the previous response continues the find query from where it stopped.
+      if (!vm.ec(nextPageToken))
+      {
+        query.N("bookmark", new Afi("bookmark", (ColumnInfo)null, nextPageToken));
+      }
+
+      query.N("limit", new Afi("limit", (ColumnInfo)null, ANr.ckv.ToString()));
+
+      T.pR("postdata", ANr.t(query));
+      T.pR("repeatelementxpath", "/json/docs");
+      T.pR("requesttype", "post");
+
+      if (!vm.ec(base.D.M()))
+      {
+        url = ANr.r(url, new string[] { "_partition", base.D.M(), "_find" });
+      }
+      else
+      {
+        url = ANr.r(url, new string[] { "_find" });
+      }
+
+      T.pR("url", url);
+    }
+
+    private void ReadPage()
+    {
+      int count = 0;
+
+      try
+      {
+        // A page holds at most ANr.cku rows; the row that reaches that count is marked with
+        // rows@next.
+        while (pageIterator.D.yi() && count < ANr.cku)
+        {
+          Nwf row = pageIterator.D.yc();
+
+          if (count == 0)
+          {
+            rowColumns = (Nmw)row.Rs();
+          }
+
+          count++;
+
+          if (o)
+          {
+            ANr.a(row);
+          }
+
+          if (collectRows)
+          {
+            bufferedRows.Add(row);
+            pageIterator.D.yB();
+          }
+          else
+          {
+            if (count == ANr.cku)
+            {
+              row.pR("rows@next", vm.v());
+            }
+
+            pageIterator.D.yu(ckx);
+          }
+        }
+      }
+      catch (Uw ex)
+      {
+        // On a read failure the stored iterator is removed, so the next call starts over instead
+        // of reusing a broken one.
+        var stateStore = (fph)ckx.RL("StateStore");
+        stateStore.uW("iterator");
+        throw ex;
+      }
+    }
+
+    public void FK(Nwf row)
+    {
+      if (rowColumns == null)
+      {
+        rowColumns = (Nmw)row.Rs();
+      }
+
+      if (o)
+      {
+        ANr.a(row);
+      }
+
+      if (collectRows)
+      {
+        bufferedRows.Add(row);
+      }
+      else
+      {
+        ckx.RW();
+      }
+    }
+
+    public string Fj()
+    {
+      return null;
+    }
+  }
+}

@@ -1,0 +1,52 @@
+namespace ew220P
+{
+  /// <summary>
+  /// The implementation of the SYSTABLECOLUMNS command. The columns of a table are discovered
+  /// by sampling its documents.
+  /// </summary>
+  internal class ANw : ANU, hN, tN
+  {
+    private Om columns = null;
+
+    public void FB(Nkl context)
+    {
+      E(context);
+      columns = new Om();
+      e = context.RT("tablename").ToLower();
+      A = ep.U(context, e, true);
+
+      int rowScanDepth = vm.RE(T.Rj("RowScanDepth"), ANr.Q);
+      bool isTable = vm.ec(A.GetExtraInfo(ANr.R));
+      string path = isTable ? vm.ew(e) + "/_all_docs" : A.GetExtraInfo(ANr.R);
+
+      // Only the first RowScanDepth documents are sampled, so fields found only in later documents
+      // produce no columns.
+      T.pR("url", ckw + "/" + path + "?include_docs=true&limit=" + rowScanDepth);
+      T.pR("requesttype", "get");
+      T.pR("repeatelementxpath", "/json/rows/doc");
+
+      context.Bj(new Afd(), T, this, (Nwf)null);
+
+      // When sampling finds no columns, _id and _rev are still reported, and PartitionKey is
+      // always added.
+      if (columns.k().H() == 0)
+      {
+        columns.P("_id", "");
+        columns.P("_rev", "");
+      }
+
+      columns.P("PartitionKey", "");
+      ANr.E(context, columns, e, false);
+    }
+
+    public void FK(Nwf row)
+    {
+      ANr.r(row, columns, base.P);
+    }
+
+    public string Fj()
+    {
+      return null;
+    }
+  }
+}

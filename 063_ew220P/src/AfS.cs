@@ -1,0 +1,31 @@
+namespace ew220P
+{
+	internal class AfS : fk
+	{
+		private fZA<string, string> messages = null;
+		public static AfS t = new AfS();
+
+		protected internal AfS() {
+			messages = new fZA<string, string>();
+		}
+		
+		/// <summary>
+		/// A localized replacement is used only for OG.anv messages, and only when it is non-empty.
+		/// Otherwise the message is returned unchanged.
+		/// </summary>
+		public string m(string type, string message) {
+			string result = message;
+			if (type.Equals(OG.anv)) {
+				string localized = messages.k(message);
+				if (!vm.ec(localized)) {
+					result = localized;
+				}
+			}
+			return result;
+		}
+
+		public static Uw b(string code, string message, params object[] args) {
+			Uw ex = OG.X(t, code, message, args);
+			return ex;
+		}
+	}}

@@ -1,0 +1,46 @@
+using EvdeFen.Sql;
+using System;
+
+namespace ew220P
+{
+	internal class AfZ : dZ
+	{
+		/// <summary>
+		/// Pushdown is offered only for tables without an internal view path. Any lookup or parse
+		/// exception reports the expression as unsupported.
+		/// </summary>
+		protected internal override bool uB(SqlExpression expression) {
+			bool supported = false;
+			try {
+				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
+				
+				if (vm.ec(table.GetExtraInfo(ANr.R)))
+				{
+					Aft parser = new Aft();
+					parser.w(ep.l(bdd, Q.GetQuery().GetStatement().GetTableName()));
+					parser.Q(bdd.GetConnectionProperty("SeparatorCharacter")[0]);
+					supported = parser.g(expression, new Nmw(), null, false);
+				}
+				
+			} catch (Exception) {
+			}
+
+			return supported;
+		}
+
+		/// <summary>
+		/// Ordering is refused only for view-backed tables. When the lookup fails, ordering is
+		/// still accepted.
+		/// </summary>
+		protected internal override bool uc(SqlOrderSpec orderSpec) {
+			try {
+				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
+				if (!vm.ec(table.GetExtraInfo(ANr.R))) {
+					return false;
+				}
+			} catch (Exception) {
+			}
+
+			return true;
+		}
+	}}

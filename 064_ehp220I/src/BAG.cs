@@ -1,0 +1,115 @@
+using EvdeFen.Sql;
+
+namespace ehp220I
+{
+	internal class BAG
+	{
+		private static string[] errorDescriptionPaths;
+		private static string[] errorCodePaths;
+
+
+		static BAG()
+		{
+			errorDescriptionPaths = new string[1]{"/json/error_description"};
+			errorCodePaths = new string[1]{"/json/error_codes"};
+		}
+
+
+		public virtual AxF mr(ADw context)
+		{
+			AxF settings = context.wm();
+			FS.yt(context.ww(), settings, true);
+			return this.c(context, settings);
+		}
+
+		public virtual AxF c(ADw context, AxF settings)
+		{
+			IDataConnection connection = (IDataConnection)context.wp("connection");
+			string environment = FS.Sa(connection.GetConnectionProperty("AzureEnvironment"), "GLOBAL");
+			settings.Uw("AzureEnvironment", environment);
+			Px.S(settings, connection);
+			FS.yG(settings, errorDescriptionPaths, errorCodePaths);
+			this.R(context, settings);
+			this.G(connection, settings);
+			return settings;
+		}
+
+		public virtual string ma()
+		{
+			string result = null;
+			return result;
+		}
+
+		public virtual string i()
+		{
+			string result = null;
+			return result;
+		}
+
+		public virtual string H()
+		{
+			string result = null;
+			return result;
+		}
+
+		public virtual string e()
+		{
+			string result = null;
+			return result;
+		}
+
+		public void R(ADw context, AxF settings)
+		{
+			IDataConnection connection = (IDataConnection)context.wp("connection");
+			if (FS.SG(connection.GetConnectionProperty("authscheme"), "AzurePassword"))
+			{
+				AxF samlSettings = context.wm();
+				AxF userSettings = context.wm();
+				Px.S(userSettings, connection);
+				userSettings.Uw("user", connection.GetConnectionProperty("user"));
+				if (BBO.G(userSettings, samlSettings, connection))
+				{
+					settings.Uw("GrantType", "saml_1");
+					FS.yt(samlSettings, settings, false);
+				}
+				else
+				{
+					settings.Uw("GrantType", "password");
+				}
+			}
+		}
+
+		public void G(IDataConnection iDataConnection, AxF settings)
+		{
+			if (FS.SG(FS.Sa(settings.wD(""), iDataConnection.GetConnectionProperty("authscheme")), "AzureADOpenID"))
+			{
+				if (FS.iS(iDataConnection.GetConnectionProperty(BBw.E)))
+				{
+					throw new Nc("300", "When connecting using the AzureADOpenID Authentication, the AzureTenant must be specified!");
+				}
+				string scope = iDataConnection.GetConnectionProperty("scope");
+				settings.Uw("scope", FS.Sa(scope, "openid offline_access"));
+				settings.Uw("oauthendpointversion", "2.0");
+			}
+		}
+
+		public static string S(IDataConnection iDataConnection)
+		{
+			int num = FS.rd(iDataConnection.GetConnectionProperty("OAuthJWTCertType"));
+			string connectionProperty = iDataConnection.GetConnectionProperty("oauthjwtcert");
+			string connectionProperty2 = iDataConnection.GetConnectionProperty("OAuthJWTCertPassword");
+			string sa = FS.Sa(iDataConnection.GetConnectionProperty("OAuthJWTSubject"), "*");
+			if (FS.iS(connectionProperty))
+			{
+				throw new Nc("300", "To connect with Azure AD Certificate Authentication, JWT connection properties are required.");
+			}
+			string text = null;
+			NiG jwt;
+			jwt = new NiG((NiQ)null, new object());
+			jwt.A(2);
+			jwt.K(num, connectionProperty, connectionProperty2, sa);
+			text = jwt.Y();
+			return FS.fM(FS.fg(FS.rj(text)));
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using EvdeFen.Sql;
+
+namespace ehp220I
+{
+	internal class BAP : BAG
+	{
+
+
+		private string accountEndpoint;
+
+
+		public override AxF mr(ADw context)
+		{
+			AxF settings = base.mr(context);
+			this.accountEndpoint = settings.wD("AccountEndpoint");
+			settings.Uw("oauthendpointversion", "2.0");
+			return settings;
+		}
+
+		public override string ma()
+		{
+			string result = this.accountEndpoint;
+			return result;
+		}
+	}
+}

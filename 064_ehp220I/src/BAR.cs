@@ -1,0 +1,46 @@
+using EvdeFen.Sql;
+using EvdeFen.ADO;
+
+namespace ehp220I {
+  /// <summary>
+  /// Sends each named stored operation to its handler; unknown names do nothing after the
+  /// connection call.
+  /// </summary>
+  class BAR : ByS, SF {
+      public void kZ(ADw operation)
+      {
+          L(operation); 
+          string operationName;
+          operationName = operation.wU("operationName");
+          GJ connection;
+          connection = (GJ)operation.wp("connection");
+          // Runs before dispatch for every operation, including unknown ones.
+          connection.N(operation.wU("constraintType"), operationName);
+          
+          if(FS.SG(operationName, "AddDocument"))
+          {
+              operation.aC(new Bye(), crc);
+              return;
+          }
+          if(FS.SG(operationName, "GetOAuthAccessToken"))
+          {
+              operation.aC(new BAU(), crc);
+              return;
+          }
+          if(FS.SG(operationName, "GetOAuthAuthorizationURL"))
+          {
+              operation.aC(new BAx(), crc);
+              return;
+          }
+          if(FS.SG(operationName, "RefreshOAuthAccessToken"))
+          {
+              operation.aC(new BAe(), crc);
+              return;
+          }
+      }
+
+      public string rX() {
+          return null;
+      }
+  }
+}

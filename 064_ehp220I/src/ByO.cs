@@ -1,0 +1,25 @@
+using EvdeFen.Sql;
+
+namespace ehp220I
+{
+	internal sealed class ByO : Aze
+	{
+		public ByO(ADw context)
+			: base(context)
+		{
+		}
+
+		/// <summary>
+		/// The listener must implement Bym, or the cast throws.
+		/// </summary>
+		public override void ly(object listener)
+		{
+			((Byz)R).G((Bym)listener);
+		}
+
+		public override void lm(ADw context)
+		{
+			R = new Byz(context);
+		}
+	}
+}

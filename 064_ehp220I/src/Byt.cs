@@ -1,0 +1,128 @@
+using EvdeFen.Sql;
+
+namespace ehp220I
+{
+	internal class Byt : OQ, Bym
+	{
+		private int index;
+
+		private ADw context;
+
+		private AxF request;
+
+		private AxF result;
+
+		private readonly yRe<ColumnInfo> columns;
+
+		private AD errorCollector;
+
+		private StatementType statementType;
+
+		private AQc keys;
+
+		private string verb;
+
+		private string resourceId;
+
+		private GJ connection;
+
+		private bool continueOnError;
+
+		public Byt(int index, ADw context, AxF request, StatementType statementType, string resourceId, AQc keys, string verb, bool continueOnError)
+		{
+			this.context = context;
+			this.index = index;
+			this.request = request;
+			this.statementType = statementType;
+			this.keys = keys;
+			this.verb = verb;
+			this.resourceId = resourceId;
+			this.continueOnError = continueOnError;
+			connection = (GJ)context.wp("connection");
+			columns = connection.kl().R();
+		}
+
+		/// <summary>
+		/// Sends one signed request and always emits a result row holding error details,
+		/// RequestCharge and a timestamp; the error is rethrown only when continueOnError is false.
+		/// </summary>
+		public void ta(zh output)
+		{
+			ByO reader = new ByO(context);
+			reader.R.b("/json");
+			reader.R.i(false);
+			AQc elements = new AQc();
+			int num = 0;
+			while (num < request.wX("elementname"))
+			{
+				string elementName = request.Ug("elementname", num);
+				elements.N(request.Ug("elementpath", num), elementName);
+				num++;
+			}
+			reader.R.nn(elements);
+			reader.ly(this);
+			errorCollector = new AD(request);
+			reader.R.z(errorCollector);
+			// A test file pins the signing date to 1970-01-01 so the signatures can be reproduced.
+			string date = FS.iS(connection.GetConnectionProperty("HTTPTestFile")) ? NS.o().A() : NS.e("1970-01-01T00:00:00", "yyyy-MM-dd'T'HH:mm:ss", true).A();
+			request.Uw("token", ByS.W(request, verb, resourceId, "docs", date));
+			request.Uw("x-ms-date", date);
+			long timestamp = NS.L().gA();
+			BBN client = new BBN(context, (AzR)reader);
+			Nc error = null;
+			try
+			{
+				client.V(request);
+			}
+			catch (Nc ex)
+			{
+				error = ex;
+			}
+			// A DELETE reports the keys it targeted, since no rows come back for it.
+			if (statementType == StatementType.DELETE)
+			{
+				BuildDeleteResult();
+			}
+			if (result == null)
+			{
+				result = context.wm();
+				result.wZ(true);
+			}
+			// An error collected from the response body wins over the thrown exception.
+			ByS.M(result, (errorCollector.V() == null) ? error : errorCollector.V(), columns);
+			result.Uw("RequestCharge", client.f());
+			result.Uw("ExecutedTimestamp", string.Empty + timestamp);
+			output.tC(result);
+			if (error != null && !continueOnError)
+			{
+				throw error;
+			}
+		}
+
+		private void BuildDeleteResult()
+		{
+			result = context.wm();
+			result.wZ(true);
+			AQc values = (AQc)result.wv();
+			Px.Qp(values, keys);
+			Px.P(values, (AQD)result.wj(), keys);
+		}
+
+		/// <summary>
+		/// Only the first returned row is kept as the result.
+		/// </summary>
+		public void mk(AxF row)
+		{
+			if (result == null)
+			{
+				result = row;
+			}
+		}
+
+		public string tD()
+		{
+			string text = string.Empty + index;
+			return text;
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using EvdeFen.Sql;
+
+namespace ehp220I
+{
+	internal sealed class Byz : AO
+	{
+		private Bym listener;
+
+		internal Byz(ADw context)
+			: base(context)
+		{
+		}
+
+		/// <summary>
+		/// Turns every parsed record into a row and passes it to the listener, which must be set
+		/// first.
+		/// </summary>
+		protected internal override void I()
+		{
+			while (D.X())
+			{
+				AxF row = aji.wm();
+				row.wZ(true);
+				row.pn(D.C());
+				row.ph(D.H());
+				listener.mk(row);
+			}
+		}
+
+		public void G(Bym target)
+		{
+			listener = target;
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace reo220X {
+	internal class VOq : Va {
+	}
+}

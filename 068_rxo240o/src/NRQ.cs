@@ -1,0 +1,1 @@
+using System; namespace rxo240o {internal sealed class NRQ:System.ICloneable{private bool flag;private long firstLong;private long secondLong;public NRQ(){G();}public void G(){this.flag=false;this.firstLong=0L;this.secondLong=0L;}public bool I(){bool bRet=this.flag;return bRet;}public object Clone(){object oRet=this.MemberwiseClone();return oRet;}}}

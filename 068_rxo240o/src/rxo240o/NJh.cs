@@ -1,0 +1,9 @@
+namespace rxo240o
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	internal class NJh
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using rxo240o.dsy;
+namespace rxo240o
+{
+	/// <summary>
+	/// Parsed workbook parts, handed over so a new reader can reuse them instead of parsing them
+	/// again.
+	/// </summary>
+	internal class Niv
+	{
+		internal NJB g;
+		internal NJO H;
+		internal NiQ t;
+		internal NJZ W;
+		internal Nii[] s;
+	}
+}

@@ -1,0 +1,43 @@
+namespace rxo240o
+{
+	/// <summary>
+	/// Appends each chunk that passes through to the target packet, while one is set.
+	/// </summary>
+	internal sealed class PacketBodyCapture
+		: hDD
+	{
+		internal SAS pkt;
+
+		/// <summary>Initialise a new capture without a target packet.</summary>
+		public PacketBodyCapture(
+			object			input,
+			object			output)
+			: base(input, output)
+		{
+			this.pkt = null;
+		}
+
+		/// <summary>Set the packet buffer that receives the captured bytes.</summary>
+		public void Initialise(
+			SAS		pkt)
+		{
+			this.pkt = pkt;
+			((hDC)this).F(this.pkt != null);
+		}
+
+		public void FlushOutput()
+		{
+			MNe();
+			// Detaches the target after flushing, so later output is not captured.
+			Initialise(null);
+		}
+
+		protected internal override void hl(byte[] buf, string str, long ofs, int len)
+		{
+			if (pkt != null)
+			{
+				pkt.q(buf);
+			}
+		}
+	}
+}

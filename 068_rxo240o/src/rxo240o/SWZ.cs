@@ -1,0 +1,26 @@
+namespace rxo240o {
+    /// <summary>
+    /// Class to represent STREAMS_BLOCKED frames in a QUIC packet.
+    /// </summary>
+    sealed class SWZ : SWe {
+        public long x;
+
+        public SWZ() {
+            K = 0x16;
+        }
+
+        public override void ZC(SWP buffer) {
+            x = buffer.H();
+        }
+
+        public override void Zf(SWP buffer) {
+            buffer.H(22);
+            buffer.E(x);
+        }
+
+        public override string ToString() {
+            string text = "STREAMS_BLOCKED: (MaxStreams: " + x + ", Bidirectional: " + (K == 22) + ")";
+            return text;
+        }
+    }
+}

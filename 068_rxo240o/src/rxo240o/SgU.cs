@@ -1,0 +1,40 @@
+using System;
+
+namespace rxo240o
+{
+    internal sealed class SgU : ICloneable
+    {
+        private SAS url2 = new SAS();
+        private SAS type = new SAS();
+        public SgU() {}
+        public string URL2()
+        {
+            return url2.m();
+        }
+        public void URL2(string v)
+        {
+            url2.p(v);
+            if (url2.RH("x-amz-meta-"))
+            {
+                url2.Ry(11);
+            }
+            else if (url2.RH("x-goog-meta-"))
+            {
+                url2.Ry(12);
+            }
+        }
+        public string Type()
+        {
+            return type.m();
+        }
+        public void Type(string v)
+        {
+            type.p(v);
+        }
+        public object Clone()
+        {
+            object toObj = this.MemberwiseClone();
+            return toObj;
+        }
+    }
+}

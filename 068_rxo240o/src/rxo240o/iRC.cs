@@ -1,0 +1,118 @@
+using System;
+
+namespace rxo240o
+{
+  /// <summary>
+  /// Wraps another storage and changes only how a folder is copied: a folder source becomes one
+  /// copy per file found beneath it, each placed under the target.
+  /// </summary>
+  class iRC : iUB, Ah
+  {
+    private readonly iUB storage;
+    private readonly iOi config;
+
+    public iRC(iUB srv, iOi settings)
+    {
+      storage = srv;
+      config = settings;
+    }
+
+    public void gv(ixZ node)
+    {
+      storage.gv(node);
+    }
+
+    public ixN gW(ixZ node)
+    {
+      ixN list = storage.gW(node);
+
+      return list;
+    }
+
+    public void gf()
+    {
+      storage.gf();
+    }
+
+    public bool gK(ixZ node)
+    {
+      bool result = storage.gK(node);
+
+      return result;
+    }
+
+    /// <summary>
+    /// For a folder, the listing is forced to be unlimited in depth and to include subfolders, and
+    /// the caller's settings are restored afterwards even if the listing throws.
+    /// </summary>
+    public void PK(ixZ source, ixZ target)
+    {
+      if (source.V()) {
+        bool includeSubdirs = PY.Eb(config.a("IncludeSubdirectories"), false);
+        int retrievalDepth = PY.EO(config.a("DirectoryRetrievalDepth"), -1);
+        MJO<ixZ> entries;
+        try {
+          // Make sure we get all files in subdirs
+          config.d().fU("DirectoryRetrievalDepth", "-1");
+          config.d().fU("IncludeSubdirectories", "true");
+      
+          entries = storage.gW(source);
+        } finally {
+          // The two settings are restored in the reverse order they were overridden.
+          config.d().fU("IncludeSubdirectories", ""+includeSubdirs);
+          config.d().fU("DirectoryRetrievalDepth", ""+retrievalDepth);
+        }
+    
+        if (entries != null) {
+          // Each file's path is cut after the source prefix, so its relative part is appended
+          // under target/sourceName.
+          int sourceLength = source.t().Length;
+
+          JZl<ixZ> iterator = entries.E();
+          try {
+            while (iterator.MoveNext()) {
+              ixZ entry = iterator.Current;
+              if (entry.y()) {
+                string targetPath = target.t() + '/' + source.k() + '/' + entry.t().Substring(sourceLength);
+                // Runs of slashes collapse to one, so "t//src///a.csv" becomes "t/src/a.csv".
+                targetPath = PY.pe(targetPath, @"\/+", "/");
+                if (targetPath.EndsWith("/"))
+                  targetPath = JZA.X(targetPath, 0, targetPath.Length-1);
+
+                // Only file entries are copied; folders are recreated implicitly by the paths of
+                // their files.
+                storage.PK(entry, new ixZ(ixB.AzureBlobStorage, targetPath, entry.k(), entry.y()));
+              }
+            }
+          } finally {
+            if (iterator != null)
+              ((IDisposable)iterator).Dispose();
+          }
+        }
+      } else {
+        string targetPath = target.t();
+        // A single file lands directly inside the target folder, keeping its own name.
+        if (!targetPath.EndsWith("/"))
+          targetPath += '/';
+        targetPath += source.k();
+
+        storage.PK(source, new ixZ(ixB.AzureBlobStorage, targetPath, source.k(), target.y()));
+      }
+    }
+
+    public void Pg(ixZ source, ixZ target)
+    {
+      storage.Pg(source, target);
+    }
+
+    public void PU(ixZ node, JRR content)
+    {
+      storage.PU(node, content);
+    }
+
+    public void Nx()
+    {
+      storage.Nx();
+    }
+  }
+}

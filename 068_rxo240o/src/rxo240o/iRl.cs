@@ -1,0 +1,156 @@
+using System;
+using EvdeFen.Sql;
+
+namespace rxo240o
+{
+  /// <summary>
+  /// Data Lake storage over REST. For the list type, paths are resolved against a root taken from
+  /// the location.
+  /// </summary>
+  class iRl : iUB, Ah
+  {
+    private readonly iOi settings;
+    private readonly iOM monitoredStream;
+    private readonly iRP requester;
+    private readonly string rootPath;
+
+    public iRl(iOi config, iOM stream)
+    {
+      settings = config;
+      if(settings != null){
+        // Registers the JSON paths where the service reports error messages and codes.
+        PY.pr(settings.d(), new string[] { "/json/error/message" }, new string[] { "/json/error/code" });
+      }
+      monitoredStream = stream;
+
+      requester = new iRP();
+      rootPath = GetRootPath(config);
+    }
+
+    public void gv(ixZ node)
+    {
+      string FILE = iOU.q(rootPath, node.t());
+      string FILESYSTEM = iRW.L(settings.s("ADLGen2FileSystem"), FILE, false);
+      string URL = settings.s("ADLGen2Domain") + FILESYSTEM;
+
+      requester.D(settings.a(), settings.d(), monitoredStream, URL, settings.s("ADLGen2Account"), "GET", null);
+    }
+
+    public ixN gW(ixZ node)
+    {
+      string DIR = iOU.q(rootPath, node.t());
+      iRv lister = new iRv(requester, settings, rootPath);
+      ixN nodeL = lister.c(DIR);
+
+      return nodeL;
+    }
+
+    public void gf()
+    {
+      if (monitoredStream != null) {
+        monitoredStream.d();
+      }
+
+      requester.a();
+    }
+
+    public bool gK(ixZ node)
+    {
+      try {
+        string path = iOU.q(rootPath, node.t());
+        // Recursively delete all dirs, subdirs and files
+        if (path.EndsWith("/"))
+          path = JZA.X(path, 0, path.Length - 1);
+
+        string continuation;
+        do {
+          continuation = null;
+
+          string FILESYSTEM = iRW.L(settings.s("ADLGen2FileSystem"), path, false);
+          string URL = settings.s("ADLGen2Domain") + FILESYSTEM + "?recursive=true";
+          if (!PY.FM(settings.a("Timeout"))) {
+            URL += "&timeout=" + settings.a("Timeout");
+          }
+
+          // Reads the continuation header of the previous DELETE; on the first pass this comes
+          // from whatever request this requester sent last.
+          JZe httpResInfo = requester.y();
+
+          if (httpResInfo != null && httpResInfo.ContainsKey("x-ms-continuation")) {
+            continuation = (string)httpResInfo.a("x-ms-continuation");
+            URL += "&continuation=" + continuation;
+          }
+
+          requester.v(settings.a(), settings.d(), URL, settings.s("ADLGen2Account"), "DELETE", null);
+        } while (continuation != null);
+      } catch (Exception e) {
+        iON.F(settings.cx(), e);
+
+        return false;
+      }
+
+      return true;
+    }
+
+    public void PK(ixZ source, ixZ target)
+    {
+      throw new fl("The 'COPY' operation is not supported for this storage.");
+    }
+
+    public void Pg(ixZ source, ixZ target)
+    {
+      throw new fl("The 'MOVE' operation is not supported for this storage.");
+    }
+
+    public void PU(ixZ node, JRR content)
+    {
+      string PATH = iOU.q(rootPath, node.t());
+
+      new iRY(settings).a(PATH, content);
+    }
+
+    public void Nx()
+    {
+      if (monitoredStream != null) {
+        monitoredStream.b();
+      }
+
+      requester.X();
+    }
+
+    public static ixB[] F()
+    {
+      ixB[] types;
+
+      types =
+        new ixB[]
+        {
+          ixB.ADLGen2,
+          ixB.AzureDataLakeStorage,
+          ixB.ADLGen2List
+        };
+
+      return types;
+    }
+
+    /// <summary>
+    /// Only the list type has a root: the last segment of the location after its first two parts
+    /// are removed; otherwise the root is empty.
+    /// </summary>
+    private string GetRootPath(iOi config)
+    {
+      string location, stripped;
+      string[] parts;
+      string result;
+      if (config == null || config.n() != ixB.ADLGen2List) {
+        result = "";
+      } else {
+        location = config.E();
+        stripped = iOU.b(location, null, 2); 
+        parts = PY.V(stripped, true, "/", true);
+        result = (parts.Length == 0 ? "" : parts[parts.Length-1]);
+      }
+        return result;
+    } 
+  }
+}

@@ -1,0 +1,109 @@
+using System;
+using System.Data.Common;
+using System.Security.Cryptography;
+using System.Net.Sockets;
+using EvdeFen.Sql;
+using EvdeFen.Internal;
+
+namespace fx220L {
+    //Get Action
+
+  internal class XpD : XpC, km, lm {
+    
+    Gq psPageProvider;
+    
+    private int rows = 0;
+    private int pageOffset = 0;
+    private string nextLink;
+    private int maxLetterRange;
+    
+    public void aI(pDW batchRow) {
+      x(batchRow);
+      EvdeFen.Sql.ColumnInfo rowidColumnInfo = ckj.W(0);
+      psPageProvider = (Gq) (ckh.Gc("PageProvider"));
+      nextLink = ckg.GV("rows@next");
+      ckt = N.Ik("PageSize", 20000);
+      if (ckt == -1 || ckt > 20000) {
+        ckt = 20000;
+      }
+      
+      if (cki.GetSelect().GetLimit() > 0) {
+        ckt = Math.Min(ckt, cki.GetSelect().GetLimit());
+      }
+      if (bh.GX(nextLink)) {
+        pageOffset = ckp;
+        ((Zi)(object)psPageProvider).W(ckt);
+        ((Zi)(object)psPageProvider).l(pageOffset);
+        this.p(ckg, q);
+        psPageProvider.Ie("foo");
+      }else {
+        int[] pageSize = new int[1];
+        pageOffset = Zi.x(this.nextLink, pageSize);
+        int minIndex = Math.Max(pageOffset, cki.GetSelect().GetOffset());
+        int maxIndex = pageOffset + ckt;
+        
+        C();
+        string url = C(null) + "/items/" + ckm + "/workbook/worksheets/";
+        int lastRow = d(ckh, ckg, url, ckl);
+        string maxColumnLetter = rowidColumnInfo.GetExtraInfo("other:lastColumn");
+        if (maxIndex > lastRow )
+        {
+          maxIndex = lastRow;
+        }
+        if (minIndex <= maxIndex)
+        {
+          //start the index at 1 since we put the headers in the first row
+          ckp = bh.H(rowidColumnInfo.GetExtraInfo("OTHER:HEADERINDEX"), 1);
+          maxLetterRange = t();
+          pEZ cellRange = new pEZ();
+          cellRange.cG(url).cG(ckl);
+          string rawRange = p(maxColumnLetter, maxIndex, minIndex);
+          this.H(cellRange, rawRange, maxLetterRange, maxColumnLetter, "" + lastRow, rowidColumnInfo);
+          ckg.TG("url", cellRange.ToString());
+          ckg.TG("elementmap:path#", "json/rowIndex");
+          ckg.TG("elementmap:name#", "__startrow");
+          this.p(ckg, q);			
+          ckh.mT(new Xpq(), ckg, this);
+        }
+      }
+    }
+    
+    public void aj(pRp forwardOnlyResultSet) {
+      bool removeRow = g(forwardOnlyResultSet, this.rows + pageOffset - ckp, maxLetterRange, ckp);
+      
+      if (removeRow) {
+        ckh.Ge();
+      }
+      
+      rows ++;
+      if (rows == ckt) {
+        psPageProvider.Ie("" + (pageOffset + ckt));
+      }
+    }
+    
+    protected internal string p(string maxColumnLetter, int maxIndex, int minIndex) {
+      string found0;
+      {
+        string found;
+        {
+          object[] temporaryArray0 = new object[5];
+          temporaryArray0[0] = "A";
+          temporaryArray0[1] = minIndex;
+          temporaryArray0[2] = ":";
+          temporaryArray0[3] = bh.GO(maxColumnLetter, "Z");
+          temporaryArray0[4] = maxIndex;
+          found = String.Format("{0}{1}{2}{3}{4}", temporaryArray0);
+        }
+        found0 = found;
+      }
+      return found0;
+    }
+    
+    public string au()
+    {
+      string found0 = null;
+      return found0;
+    }
+    
+  }
+}

@@ -1,0 +1,32 @@
+using EvdeFen.Sql;
+
+namespace FacebookConnector {
+  internal class UpdateOperation : ConnectorBase, IQueryRequest, IResultPager {
+    public string GetRequestBody() {
+      string body = "";
+      return body;
+    }
+
+    public void Execute(SelectRequest request) {
+      Initialize(request);
+      var skip = !FacebookConnectionUtil.q(Connection);
+      if (!skip) {
+        FacebookConnectionUtil.e(Context, Connection, RequestParams);
+      }
+
+      LoadColumns();
+      TryBuildFields();
+      try {
+        SendRequest(new KZx(), RequestParams, this);
+      } catch (QueryException ex) {
+        throw new QueryException(ex);
+      }
+      Fetch(true);
+    }
+
+    public void CollectResult(DataRow row) {
+      ResultRecord record = ((RowAdapter) row).fZ();
+      Results.Add(record);
+    }
+  }
+}

@@ -1,0 +1,43 @@
+using EvdeFen.Sql;
+
+namespace FacebookConnector {
+  internal class UploadPhotoOperation : ConnectorBase, IQueryRequest {
+    public void Execute(SelectRequest request) {
+      Configure(request, true);
+      RequestParams.fU("url");
+      FacebookConnectionUtil.N(request, Connection, RequestParams);
+
+      bool flag = !FacebookConnectionUtil.q(Connection);
+      if (!flag) {
+        FacebookConnectionUtil.e(Context, Connection, RequestParams);
+      }
+
+      string fileSource = request.fJ("FileSource");
+      string url = request.fJ("URL");
+      flag = !StringHelper.qP(url) || !StringHelper.qP(fileSource);
+      if (!flag) {
+        throw ErrorMessages.CreateException("", "Either the URL or the Filesource needs to be specified to upload {0}.", "photos");
+      }
+
+      flag = !StringHelper.qP(url);
+      if (!flag) {
+        RequestParams.Vf("Source", fileSource);
+        RequestParams.Vf("OverrideContentType", "");
+      } else {
+        RequestParams.Vf("Source", url);
+      }
+
+      RequestParams.Vf("Target", request.fJ("Target"));
+      RequestParams.Vf("MediaType", "photos");
+      RequestParams.Vf("caption", request.fJ("caption"));
+      RequestParams.Vf("published", request.fJ("Publish"));
+
+      request.BA(new UploadRequest(), RequestParams);
+    }
+
+    public string GetRequestBody() {
+      string body = null;
+      return body;
+    }
+  }
+}

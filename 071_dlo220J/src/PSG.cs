@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+
+namespace dlo220J
+{
+    internal class PSG : PJf<Qme, object>, Qme
+    {
+        private static object Marker = new object();
+        private int kind;
+        private PPL context;
+
+        public PSG(int a, PPL b) : base(new mU(b))
+        {
+            this.kind = a;
+            this.context = b;
+        }
+
+        /// <summary>
+        /// For kind 16, a value whose UW() is false is first converted through the context before
+        /// lookup, so values stored in converted form still match.
+        /// </summary>
+        public virtual bool tc(Qme a)
+        {
+            if( kind == 16 && a.UW() == false ){
+                a = new Qmm(context.Lp(false).aY(a.Uc()));
+            }
+
+            return ContainsKey( a );
+        }
+
+        /// <summary>
+        /// Adds only values not already present; duplicates are ignored, and Marker is the shared
+        /// placeholder value.
+        /// </summary>
+        public void V(Qme a)
+        {
+            if( !tc(a) )
+            {
+                vg( a, Marker );
+            }
+        }
+
+        public object Uc()
+        {
+            return null;
+        }
+
+        public void FQ(object a)
+        {
+            
+        }
+
+        public void FX(object a)
+        {
+            
+        }
+
+        /// <summary>
+        /// The set counts as empty-valued when it holds no entries.
+        /// </summary>
+        public bool UW()
+        {
+            return (this.f() == 0);
+        }
+
+        public int SK(Qme a, PPL b)
+        {
+            return 0;
+        }
+
+        public int UO()
+        {
+            return QmL.SQ.P.k();
+        }
+
+        public int US()
+        {
+            return -99;
+        }
+
+        public sealed class mU : IComparer<Qme>
+        {
+            private PPL context;
+
+            public mU(PPL a)
+            {
+                context = a;
+            }
+
+            /// <summary>
+            /// UW() values sort before all others and equal each other; the rest are ordered by SK
+            /// in the given context.
+            /// </summary>
+            public int Compare(Qme a, Qme b)
+            {
+                return a.UW() ? b.UW() ? 0 : -int.MaxValue
+            					  : b.UW() ? int.MaxValue : a.SK(b, context);
+            }
+        }
+    }
+
+    internal sealed class PSS : PSG
+    {
+        public PSS(PPL a) : base(-99, a)
+        {
+
+        }
+
+        /// <summary>
+        /// Looks up the value as given, without the kind-16 conversion done by the base class.
+        /// </summary>
+        public override bool tc(Qme a)
+        {
+            return ContainsKey( a );
+        }
+    }
+}

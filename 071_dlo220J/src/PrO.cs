@@ -1,0 +1,13 @@
+using System.Security;
+using System.Security.Cryptography;
+
+
+namespace dlo220J 
+{
+	/// <summary>
+	/// Summary description for GreaterThanOrEqualsFormatter.
+	/// </summary>
+	class PrO : PrY 
+	{
+	}
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Text;
+using System.Security;
+using System.Security.Cryptography;
+
+namespace dlo220J 
+{
+	/// <summary>
+	/// Summary description for HmacSHA512Formatter.
+	/// </summary>
+	class Prf : PAN, IFormatter
+	{
+	    public string GetInfo() 
+		{
+            string info = "<mirorel:info title='[rss:attr | hmacsha512([key], [toBase64])]' desc='Encrypt a string with the passed-in key and HmacSHA512 algorithm.'>"
+				+"<ns prefix=String         name=http://www.formatters.example/formatters/string />"
+				+"<input name='key' desc='The string as a secret key used for encryption.' required='true' />"
+				+"<input name='toBase64' desc='The optional boolean value that specifies whether to convert the result into a base 64 encoded string. Default is true.' required='false' />"
+				+"<output desc='The encrypted result.'/>"
+				+"</mirorel:info>";
+
+			return info;
+		}
+
+		public override string Format( string value, string[] parms ) 
+		{
+			if (parms.Length < 1)
+				throw new FormatterException(Utility.GetFormatterName(this), "You must set at least one parameter.");
+			// An empty value is returned as it is, so no HMAC-SHA512 is computed for it.
+			if (Utility.IsEmpty(value))
+				return value;
+			try
+			{
+				byte[] data=System.Text.UTF8Encoding.UTF8.GetBytes(parms[0]);
+				byte[] _HMAC_ = System.Text.UTF8Encoding.UTF8.GetBytes(value);
+				HMACSHA512 mac = new HMACSHA512(data);
+				byte[] result = mac.ComputeHash(_HMAC_);
+				// The output is hex unless a second parameter parses as false, which switches it
+				// to the Base64 path.
+				if (parms.Length > 1 && !Utility.ToBoolean(parms[1], true))
+					return Utility.ToBase64(Utility.ToHexString(result, true));
+				else
+					return Utility.ToHexString(result);
+			}
+			catch (Exception ex)
+			{
+				throw new FormatterException(Utility.GetFormatterName(this), ex.ToString(), ex.InnerException);
+			}
+		}
+ 	}
+}

@@ -1,0 +1,4010 @@
+using System;
+using System.Text;
+using System.Data.Common;
+using System.Globalization;
+using System.Reflection;
+
+namespace dlo220J
+{
+	/// <summary>
+	/// Base for single typed values in the SQL engine. Each instance keeps a raw value plus a kind
+	/// (SQ) picked from the value's runtime type, and all mixed-kind arithmetic, comparison and
+	/// conversion is dispatched through the static operators table by the pair of kinds.
+	/// </summary>
+	abstract internal class QmL : Qme
+	{
+		// classification of types.
+		public sealed class SQ : IComparable<SQ>
+		{
+			/// <summary>
+			/// The constructor is private, so the 13 static fields are the only kinds that can
+			/// exist.
+			/// </summary>
+			private SQ() { index = nextIndex++; }
+            /// <summary>
+            /// Plain subtraction is used because indices stay between 0 and 12 and the difference
+            /// cannot overflow.
+            /// </summary>
+            public int CompareTo(SQ other) { return index - other.index; }
+            
+            private int index = 0;
+			/// <summary>
+			/// nextIndex is declared before the kind fields, so static initializers run in that
+			/// order and it is already 0 when F is built.
+			/// </summary>
+			private static int nextIndex = 0;
+			public static readonly SQ F = new SQ();
+			public static readonly QmL.SQ C = new QmL.SQ();
+			public static readonly QmL.SQ J = new QmL.SQ();
+			public static readonly QmL.SQ b = new QmL.SQ();
+			public static readonly QmL.SQ R = new QmL.SQ();
+			public static readonly QmL.SQ D = new QmL.SQ();
+			public static readonly QmL.SQ W = new QmL.SQ();
+			public static readonly QmL.SQ K = new QmL.SQ();
+			public static readonly QmL.SQ Q = new QmL.SQ();
+			public static readonly QmL.SQ O = new QmL.SQ();
+			public static readonly QmL.SQ Y = new QmL.SQ();
+			public static readonly QmL.SQ X = new QmL.SQ();
+			public static readonly QmL.SQ P = new QmL.SQ();
+			/// <summary>
+			/// Returns the index that is used as the row or column into the operators table.
+			/// </summary>
+			public int k() { return index; }
+			
+		}
+
+		/// <summary>
+		/// Shared prototype values, one per kind. q returns them so that b can read a kind from
+		/// them.
+		/// </summary>
+		private sealed class DefaultValues
+		{
+			public static readonly Qme ByteValue = new Qmm((byte)0);
+			public static readonly Qme ShortValue = new Qmm((short)0);
+			public static readonly Qme IntValue = new Qmm(0);
+			public static readonly Qme LongValue = new Qmm(0L);
+			public static readonly Qme FloatValue = new Qmm(0f);
+			public static readonly Qme DoubleValue = new Qmm(0d);
+			public static readonly Qme StringValue = new Qmm("");
+			public static readonly Qme BooleanValue = new Qmm(true);
+			/// <summary>
+			/// DateTime.Now is read once when this class is initialized, so the date default is a
+			/// fixed moment and not the current time at each use.
+			/// </summary>
+			public static readonly Qme DateValue = new Qmm(System.DateTime.Now);
+			public static readonly Qme DecimalValue = new Qmm(new Decimal(0));
+			/// <summary>
+			/// The array has one element so that the default is a non-null binary value. A null
+			/// value would classify as P and not as binary.
+			/// </summary>
+			public static readonly Qme BinaryValue = new Qmm(new byte[1]);
+			public static readonly Qme TimeValue = new Qmm(Yu.p(0,0,0,0));
+			/// <summary>
+			/// The cast makes the value classify as P, the kind used for SQL null.
+			/// </summary>
+			public static readonly Qme NullValue = new Qmm((Object)null);
+		}
+
+		/// <summary>
+		/// storedType and storedValue are always set together in Assign, so the kind always matches
+		/// the runtime type of the value.
+		/// </summary>
+		private SQ storedType;
+		private object storedValue = null;
+
+		public abstract int US();
+		
+		public virtual object Uc() { return storedValue; }
+		/// <summary>
+		/// Replaces the value and reclassifies it, so a later UO can return a different kind than
+		/// before.
+		/// </summary>
+		public virtual void FQ(object value) { Assign(value); }
+		/// <summary>
+		/// Hook used by operators to cache a value they parsed or converted back into an operand.
+		/// Here it does nothing, so the operand keeps its original value and kind.
+		/// </summary>
+		public virtual void FX(object value)
+		{
+		}
+
+		/// <summary>
+		/// All null values share the hash -1. Non-null values use the raw value's own hash, so
+		/// equal values of different kinds, such as 1 and 1L, need not hash alike even when C
+		/// reports them equal.
+		/// </summary>
+		public override int GetHashCode()
+		{
+			return (UW() ) ? -1 : storedValue.GetHashCode();
+		}
+
+		/// <summary>
+		/// Equality is defined through SK. A value of another kind can be equal when its operator
+		/// converts and compares them, for example the string "5" and the integer 5.
+		/// </summary>
+		public virtual bool C(Qme other, PPL context)
+		{
+			return SK(other, context) == 0;
+		}
+
+		public virtual bool UW()
+		{
+			return storedValue == null;
+		}
+
+		/// <summary>
+		/// Null ordering: two nulls compare as 0. A non-null value against null gives int.MaxValue,
+		/// and null against a non-null value gives -int.MaxValue, so nulls sort first.
+		/// </summary>
+		public virtual int SK(Qme other, PPL context)
+		{
+			// Only non-null pairs reach the operator table. The table is indexed by this value's
+			// kind as the row and the other value's kind as the column.
+			try
+			{
+				return (((other == null) || other.UW() ) ? ((UW() ) ? 0 : int.MaxValue) : ((UW() ) ? -int.MaxValue : operators[UO()][other.UO()].Compare(this, other, context)));
+			}
+			catch (System.Exception ex)
+			{
+				string thisType = QmL.DescribeType(this);
+				// The message names the other type first and then this type.
+				string otherType = QmL.DescribeType(other);
+				throw new System.Exception(new StringBuilder("Cannot compare data type of ").Append(otherType).Append(" to ").Append(thisType).Append(" [").Append(ex.Message).Append("]").ToString(), ex);
+			}
+		}
+		
+		/// <summary>
+		/// Maps a runtime type to a kind. Boxed primitives match only their exact type, so an int
+		/// is never taken for a long. Any type not listed, and null, becomes P.
+		/// </summary>
+		private static QmL.SQ ClassifyType(object value)
+		{
+			return ((value != null) ? ((value is long) ? QmL.SQ.b : ((value is int) ? QmL.SQ.J : ((value is double) ? QmL.SQ.D : ((value is float) ? QmL.SQ.R : ((value is bool) ? QmL.SQ.K : ((value is string) ? QmL.SQ.W : ((value is System.DateTime) ? QmL.SQ.Q : ((value is short) ? QmL.SQ.C : ((value is byte) ? QmL.SQ.F : ((value is System.Decimal) ? QmL.SQ.O : ((value is byte[]) ? QmL.SQ.Y : ((value is Yu) ? QmL.SQ.X : QmL.SQ.P)))))))))))) : QmL.SQ.P);
+		}
+
+		/// <summary>
+		/// Addition with SQL null propagation: if either side is null, the result is a null value
+		/// and no operator is called.
+		/// </summary>
+		public static Qme H(Qme left, Qme right, PPL context)
+		{
+			return ((left.UW() || right.UW()) ? ((Qme)new Qmm(null)) : new Qmm(operators[left.UO()][right.UO()].Add(left, right, context)));
+		}
+
+		/// <summary>
+		/// Subtraction with the same null rule as H. For some kind pairs the operator returns a
+		/// comparison sign instead of a numeric difference.
+		/// </summary>
+		public static Qme m(Qme left, Qme right, PPL context)
+		{
+			return ((left.UW() || right.UW()) ? ((Qme)new Qmm(null)) : new Qmm(operators[left.UO()][right.UO()].Subtract(left, right, context)));
+		}
+
+		/// <summary>
+		/// Divides a numeric value by a whole divisor. Integer kinds and float are widened to
+		/// double, so a 7 divided by 2 gives 3.5 and not 3.
+		/// </summary>
+		public static Qme T(Qme value, long divisor)
+		{
+			// A null value, a null wrapper or a zero divisor gives QZB.c instead of throwing.
+			if ((value == null) || value.UW() || divisor == 0)
+			{
+				return QZB.c;
+			}
+			object raw = value.Uc();
+			if (raw is System.Single)
+			{
+				return new Qmm(((double)(System.Single)raw / divisor));
+			}
+			if (raw is System.Double)
+			{
+				return new Qmm(((System.Double)raw / divisor));
+			}
+			if (raw is System.Int16)
+			{
+				return new Qmm(((double)(System.Int16)raw / divisor));
+			}
+			if (raw is System.Int32)
+			{
+				return new Qmm(((double)(System.Int32)raw / divisor));
+			}
+			if (raw is System.Int64)
+			{
+				return new Qmm(((double)(System.Int64)raw / divisor));
+			}
+			if (raw is System.Byte)
+			{
+				return new Qmm(((double)(System.Byte)raw / divisor));
+			}
+			if (raw is System.Decimal)
+			{
+				// Decimal stays decimal so that its precision is not lost to a double.
+				return new Qmm(((System.Decimal)raw / divisor));
+			}
+			// Non-numeric kinds such as string, date or binary also give QZB.c.
+			return QZB.c;
+		}
+		
+		/// <summary>
+		/// Picks the shared default value for an SQL type code. Only its kind is needed by b.
+		/// </summary>
+		public static Qme q(int sqlType, PPL context)
+		{
+			return ((sqlType == 2 && context.tp()) ? QmL.DefaultValues.TimeValue
+				: ((sqlType == 2) ? QmL.DefaultValues.ByteValue
+				: ((sqlType == 16) ? QmL.DefaultValues.StringValue
+				: ((sqlType == 11) ? QmL.DefaultValues.IntValue
+				: ((sqlType == 12) ? QmL.DefaultValues.LongValue
+				: ((sqlType == 10) ? QmL.DefaultValues.ShortValue
+				: ((sqlType == 3) ? QmL.DefaultValues.BooleanValue
+				: ((sqlType == 15) ? QmL.DefaultValues.FloatValue
+				: ((sqlType == 8) ? QmL.DefaultValues.DoubleValue
+				: (((sqlType == 7) || (sqlType == 21)) ? QmL.DefaultValues.DecimalValue
+				: ((sqlType == 6) ? QmL.DefaultValues.DateValue
+				: ((sqlType == 5) ? QmL.DefaultValues.DateValue
+				: ((sqlType == 17) ? QmL.DefaultValues.DateValue
+				: ((sqlType == 1) ? QmL.DefaultValues.BinaryValue
+				: QmL.DefaultValues.NullValue))))))))))))));
+		}
+
+		/// <summary>
+		/// Converts a value to the kind at index targetKind. The row is the value's own kind and
+		/// the column is the target kind.
+		/// </summary>
+		public static Qme D(Qme value, int targetKind, int sqlType, PPL context)
+		{
+			try
+			{
+				// A null value, or a value whose UW is true, is returned unchanged and is never
+				// converted.
+				return ((value == null || value.UW()) ? value : operators[value.UO()][targetKind].ConvertValue(value, sqlType, context));
+			}
+			catch (System.Exception ex)
+			{
+				string typeName = QmL.DescribeType(value);
+				throw new System.Exception(new StringBuilder("Cannot convert value of type ").Append(typeName).Append(" [").Append(ex.Message).Append("]").ToString(), ex);
+			}
+		}
+
+		/// <summary>
+		/// Converts to whatever kind q picks for the SQL type code. For example, with code 11 the
+		/// target kind is J, the int kind.
+		/// </summary>
+		public static Qme b(Qme value, int sqlType, PPL context)
+		{
+			return D(value, q(sqlType, context).UO(), sqlType, context);
+		}
+
+		public int UO()
+		{
+			return storedType.k();
+		}
+
+		/// <summary>
+		/// SD values are normalized before classification, so no stored value is ever of type SD.
+		/// </summary>
+		protected QmL(object value, bool preferTime)
+		{
+			value = NormalizeValue(value, preferTime);
+			this.Assign(value);
+		}
+
+		
+		private void Assign(object value)
+		{
+			storedType = ClassifyType(value);
+			storedValue = value;
+		}
+
+		
+		/// <summary>
+		/// Adjusts an SD in place for the target SQL type code. Code 6 leaves it unchanged, code 17
+		/// calls Cs(2), code 5 calls Cs(1), and any other code leaves it unchanged.
+		/// </summary>
+		public static void m(dlo220J.SD dateValue, int sqlType)
+		{
+			if (sqlType == 6)
+			{
+				return;
+			}
+			if (sqlType == 17)
+			{
+				dateValue.Cs(2);
+			}
+			else if (sqlType == 5)
+			{
+				dateValue.Cs(1);
+			}
+		}
+
+		
+		/// <summary>
+		/// An SD becomes a Yu when preferTime is set and dc() returns 2. Every other SD becomes a
+		/// DateTime through dN(). Values that are not SD pass through unchanged.
+		/// </summary>
+		private static object NormalizeValue(object value, bool preferTime)
+		{
+			object result;
+			if (!(value is dlo220J.SD))
+			{
+				result = value;
+			}
+			else
+			{
+				dlo220J.SD dateValue = (dlo220J.SD)value;
+				result = ((preferTime && dateValue.dc() == 2) ? ToTime(dateValue) : (object)dateValue.dN());
+			}
+			return result;
+		}
+
+		
+		/// <summary>
+		/// Builds a Yu from the four parts of the SD, in the order dv, dy, dk, dm.
+		/// </summary>
+		private static Yu ToTime(dlo220J.SD dateValue)
+		{
+			return Yu.p(dateValue.dv(), dateValue.dy(), dateValue.dk(), dateValue.dm());
+		}
+
+		
+		/// <summary>
+		/// Returns a readable kind name for error messages. Kinds without a fixed name fall back to
+		/// the runtime type name of the raw value.
+		/// </summary>
+		private static string DescribeType(Qme value)
+		{
+			int kind = value.UO();
+			string result;
+			if (kind == QmL.SQ.F.k())
+			{
+				result = "byte";
+			}
+			else if (kind == QmL.SQ.C.k())
+			{
+				result = "short";
+			}
+			else if (kind == QmL.SQ.J.k())
+			{
+				result = "integer";
+			}
+			else if (kind == QmL.SQ.b.k())
+			{
+				result = "long";
+			}
+			else if (kind == QmL.SQ.R.k())
+			{
+				result = "float";
+			}
+			else if (kind == QmL.SQ.D.k())
+			{
+				result = "double";
+			}
+			else if (kind == QmL.SQ.W.k())
+			{
+				result = "string";
+			}
+			else if (kind == QmL.SQ.K.k())
+			{
+				result = "boolean";
+			}
+			else if (kind == QmL.SQ.Q.k())
+			{
+				result = "date";
+			}
+			else if (kind == QmL.SQ.O.k())
+			{
+				result = "decimal";
+			}
+			else if (kind == QmL.SQ.Y.k())
+			{
+				result = "binary";
+			}
+			else if (kind == QmL.SQ.X.k())
+			{
+				result = "time";
+			}
+			else
+			{
+				result = value.Uc().GetType().ToString();
+			}
+			return result;
+		}
+
+		
+		/// <summary>
+		/// Built once when the class is initialized. Every pair of kinds has an entry, so a lookup
+		/// never hits a missing slot.
+		/// </summary>
+		private static QmL.TypeOperator[][] operators = CreateOperators();
+
+		
+		/// <summary>
+		/// Builds a 13 by 13 table: the row is the left kind and the column is the right kind, in
+		/// SQ index order (byte, short, int, long, float, double, string, bool, date, decimal,
+		/// binary, time, other).
+		/// </summary>
+		private static QmL.TypeOperator[][] CreateOperators()
+		{
+			// The size 13 must equal the number of SQ fields, or indexing by UO will go out of
+			// range.
+			QmL.TypeOperator[][] array = new QmL.TypeOperator[13][];
+			array[0] = new QmL.TypeOperator[]
+			{
+				QmL.ByteByteOperator.Instance,
+				QmL.ByteShortOperator.Instance,
+				QmL.ByteIntOperator.Instance,
+				QmL.ByteLongOperator.Instance,
+				QmL.ByteFloatOperator.Instance,
+				QmL.ByteDoubleOperator.Instance,
+				QmL.ByteStringOperator.Instance,
+				QmL.ByteBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.ByteDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[1] = new QmL.TypeOperator[]
+			{
+				QmL.ShortByteOperator.Instance,
+				QmL.ShortShortOperator.Instance,
+				QmL.ShortIntOperator.Instance,
+				QmL.ShortLongOperator.Instance,
+				QmL.ShortFloatOperator.Instance,
+				QmL.ShortDoubleOperator.Instance,
+				QmL.ShortStringOperator.Instance,
+				QmL.ShortBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.ShortDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[2] = new QmL.TypeOperator[]
+			{
+				QmL.IntByteOperator.Instance,
+				QmL.IntShortOperator.Instance,
+				QmL.IntIntOperator.Instance,
+				QmL.IntLongOperator.Instance,
+				QmL.IntFloatOperator.Instance,
+				QmL.IntDoubleOperator.Instance,
+				QmL.IntStringOperator.Instance,
+				QmL.IntBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.IntDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[3] = new QmL.TypeOperator[]
+			{
+				QmL.LongByteOperator.Instance,
+				QmL.LongShortOperator.Instance,
+				QmL.LongIntOperator.Instance,
+				QmL.LongLongOperator.Instance,
+				QmL.LongFloatOperator.Instance,
+				QmL.LongDoubleOperator.Instance,
+				QmL.LongStringOperator.Instance,
+				QmL.LongBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.LongDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[4] = new QmL.TypeOperator[]
+			{
+				QmL.FloatByteOperator.Instance,
+				QmL.FloatShortOperator.Instance,
+				QmL.FloatIntOperator.Instance,
+				QmL.FloatLongOperator.Instance,
+				QmL.FloatFloatOperator.Instance,
+				QmL.FloatDoubleOperator.Instance,
+				QmL.FloatStringOperator.Instance,
+				QmL.FloatBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.FloatDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[5] = new QmL.TypeOperator[]
+			{
+				QmL.DoubleByteOperator.Instance,
+				QmL.DoubleShortOperator.Instance,
+				QmL.DoubleIntOperator.Instance,
+				QmL.DoubleLongOperator.Instance,
+				QmL.DoubleFloatOperator.Instance,
+				QmL.DoubleDoubleOperator.Instance,
+				QmL.DoubleStringOperator.Instance,
+				QmL.DoubleBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DoubleDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[6] = new QmL.TypeOperator[]
+			{
+				QmL.StringByteOperator.Instance,
+				QmL.StringShortOperator.Instance,
+				QmL.StringIntOperator.Instance,
+				QmL.StringLongOperator.Instance,
+				QmL.StringFloatOperator.Instance,
+				QmL.StringDoubleOperator.Instance,
+				QmL.StringStringOperator.Instance,
+				QmL.StringBoolOperator.Instance,
+				QmL.StringDateOperator.Instance,
+				QmL.StringDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.StringTimeOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[7] = new QmL.TypeOperator[]
+			{
+				QmL.BoolByteOperator.Instance,
+				QmL.BoolShortOperator.Instance,
+				QmL.BoolIntOperator.Instance,
+				QmL.BoolLongOperator.Instance,
+				QmL.BoolFloatOperator.Instance,
+				QmL.BoolDoubleOperator.Instance,
+				QmL.BoolStringOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.BoolDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			// Dates pair only with strings, other dates and times. Every other column falls to
+			// DefaultOperator.
+			array[8] = new QmL.TypeOperator[]
+			{
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DateStringOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DateDateOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DateAndTimeOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[9] = new QmL.TypeOperator[]
+			{
+				QmL.DecimalByteOperator.Instance,
+				QmL.DecimalShortOperator.Instance,
+				QmL.DecimalIntOperator.Instance,
+				QmL.DecimalLongOperator.Instance,
+				QmL.DecimalFloatOperator.Instance,
+				QmL.DecimalDoubleOperator.Instance,
+				QmL.DecimalStringOperator.Instance,
+				QmL.DecimalBoolOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DecimalDecimalOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			// Binary values only pair with other binary values.
+			array[10] = new QmL.TypeOperator[]
+			{
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.BinaryBinaryOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			array[11] = new QmL.TypeOperator[]
+			{
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.TimeStringOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.TimeDateOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.TimeTimeOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			// Kind P has DefaultOperator in every column. It compares by runtime type and returns
+			// the value unchanged on conversion.
+			array[12] = new QmL.TypeOperator[]
+			{
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance,
+				QmL.DefaultOperator.Instance
+			};
+			return array;
+		}
+
+		
+		/// <summary>
+		/// One operator per ordered pair of kinds. Left and right arguments follow the row and
+		/// column order of the table.
+		/// </summary>
+		private abstract class TypeOperator
+		{
+			public abstract object Add(Qme left, Qme right, PPL context);
+
+			
+			public abstract object Subtract(Qme left, Qme right, PPL context);
+
+			
+			public abstract int Compare(Qme left, Qme right, PPL context);
+
+			
+			public abstract Qme ConvertValue(Qme value, int sqlType, PPL context);
+		}
+
+		/// <summary>
+		/// Fallback for kind pairs without specific rules. Add returns null, Subtract returns the
+		/// comparison result, and ConvertValue returns the input unchanged.
+		/// </summary>
+		private class DefaultOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.DefaultOperator Instance = new QmL.DefaultOperator();
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = null;
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Works only when one runtime type is assignable from the other, so in practice mostly
+			/// for values of the same type. Otherwise it throws with both kind names.
+			/// </summary>
+			private int CompareObjects(Qme left, Qme right)
+			{
+				object leftValue = left.Uc();
+				object rightValue = right.Uc();
+				// Both raw values are dereferenced here, so the caller must ensure neither is
+				// null. SK does this by handling nulls before lookup.
+				if (!(leftValue.GetType().IsAssignableFrom(rightValue.GetType()) || rightValue.GetType().IsAssignableFrom(leftValue.GetType())))
+				{
+					string leftType = QmL.DescribeType(left);
+					string rightType = QmL.DescribeType(right);
+					throw new System.Exception(string.Concat(new string[]
+					{
+						"Impossible to cast type of ",
+						leftType,
+						" to ",
+						rightType,
+						" for value '",
+						leftValue.ToString(),
+						"'"
+					}));
+				}
+				int result;
+				if (leftValue is System.IComparable && rightValue is System.IComparable)
+				{
+					result = ((System.IComparable)leftValue).CompareTo(rightValue);
+				}
+				else
+				{
+					// Values that are not IComparable are ordered by hash difference. The only
+					// rule this gives is that equal hashes compare as 0.
+					result = leftValue.GetHashCode() - rightValue.GetHashCode();
+				}
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Subtract returns the comparison result, an int sign or difference, and not a real
+			/// difference.
+			/// </summary>
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.CompareObjects(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = this.CompareObjects(left, right);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+	
+		/// <summary>
+		/// Dates are compared after both are converted to UTC, so local and UTC values for the same
+		/// instant compare equal.
+		/// </summary>
+		private class DateDateOperator : QmL.DefaultOperator
+		{
+			
+			public static readonly new QmL.DateDateOperator Instance = new QmL.DateDateOperator();
+
+			
+			/// <summary>
+			/// DateTime.ToUniversalTime treats an Unspecified kind as local time before converting.
+			/// </summary>
+			protected int CompareDates(System.DateTime left, System.DateTime right)
+			{
+				int result = System.DateTime.Compare(left.ToUniversalTime(), right.ToUniversalTime());
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Date minus date returns a comparison sign and not a time span.
+			/// </summary>
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.CompareDates((System.DateTime)left.Uc(), (System.DateTime)right.Uc());
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Parses a value's text into a date. Code 17 is passed through when the target is 17,
+			/// and every other target uses 6.
+			/// </summary>
+			protected System.DateTime ParseDate(Qme value, int sqlType, PPL context)
+			{
+				object raw = value.Uc();
+				string literal = System.Convert.ToString(raw);
+				dlo220J.SD parsed = (dlo220J.SD)context.Lp(true).w(literal, (sqlType == 17) ? 17 : 6, 0);
+				// A literal that does not parse gives null from the parser, and this is turned
+				// into an exception.
+				if (parsed == null)
+				{
+					throw new System.Exception("Wrong date/time/timestamp literal.");
+				}
+				System.DateTime result = parsed.dN();
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				System.DateTime leftDate = (System.DateTime)left.Uc();
+				System.DateTime rightDate = (System.DateTime)right.Uc();
+				int result = this.CompareDates(leftDate, rightDate);
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// String against date. The string is parsed using the date operand's US() code.
+		/// </summary>
+		private sealed class StringDateOperator : QmL.DateDateOperator
+		{
+			
+			public static readonly new QmL.StringDateOperator Instance = new QmL.StringDateOperator();
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				System.DateTime dateTime = this.ParseDate(left, right.US(), context);
+				System.DateTime rightDate = (System.DateTime)right.Uc();
+				// The parsed date is handed back to the string operand through FX so that an
+				// override can cache it.
+				left.FX(dateTime);
+				int result = this.CompareDates(dateTime, rightDate);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// String-to-date conversion parses with the requested SQL type code.
+			/// </summary>
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseDate(value, sqlType, context));
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Date against string. This is the mirror of StringDateOperator, with the string on the
+		/// right.
+		/// </summary>
+		private sealed class DateStringOperator : QmL.DateDateOperator
+		{
+			
+			public static readonly new QmL.DateStringOperator Instance = new QmL.DateStringOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				System.DateTime leftDate = (System.DateTime)left.Uc();
+				System.DateTime dateTime = this.ParseDate(right, left.US(), context);
+				right.FX(dateTime);
+				int result = this.CompareDates(leftDate, dateTime);
+				return result;
+			}
+
+
+			/// <summary>
+			/// Converting a date to string returns the date value unchanged, so the result keeps
+			/// the date kind.
+			/// </summary>
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class StringStringOperator : QmL.DefaultOperator
+		{
+			
+			public static readonly new QmL.StringStringOperator Instance = new QmL.StringStringOperator();
+
+			
+			/// <summary>
+			/// String plus string concatenates, so "ab" + "cd" gives "abcd".
+			/// </summary>
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (string)left.Uc() + (string)right.Uc();
+				return result;
+			}
+
+			
+			/// <summary>
+			/// context.tQ() switches between two PYO comparison routines, PYO.m when it is set and
+			/// PYO.N when it is not.
+			/// </summary>
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = (context.tQ() ) ? PYO.m((string)left.Uc(), (string)right.Uc()) : PYO.N((string)left.Uc(), (string)right.Uc());
+				return result;
+			}
+
+			
+			/// <summary>
+			/// When tQ() is set, converted strings are lowercased. ToLower uses the current
+			/// culture.
+			/// </summary>
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				string text = System.Convert.ToString(value.Uc());
+				Qme result = new Qmm((context.tQ() ) ? text.ToLower() : text);
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// Numeric pairs mixing an integer kind with float. The integer is widened to float, so a
+		/// long or large int can lose low digits.
+		/// </summary>
+		private class ShortFloatOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ShortFloatOperator Instance = new QmL.ShortFloatOperator();
+
+			private float Difference(Qme left, Qme right)
+			{
+				float result = (System.Int16)left.Uc() - (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int16)left.Uc() + (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				float leftNumber = (System.Int16)left.Uc();
+				float rightNumber = (float)right.Uc();
+				// The result is -1 whenever the values are neither equal nor greater, which
+				// includes any comparison with NaN.
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Single)((System.Int16)value.Uc()));
+				return result;
+			}
+		}
+
+		private class IntFloatOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.IntFloatOperator Instance = new QmL.IntFloatOperator();
+
+
+			private float Difference(Qme left, Qme right)
+			{
+				float result = (System.Int32)left.Uc() - (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int32)left.Uc() + (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				float leftNumber = (System.Int32)left.Uc();
+				float rightNumber = (float)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Single)((System.Int32)value.Uc()));
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// Numeric pairs mixing an integer kind with double widen the integer to double.
+		/// </summary>
+		private class ShortDoubleOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ShortDoubleOperator Instance = new QmL.ShortDoubleOperator();
+
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (System.Int16)left.Uc() - (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int16)left.Uc() + (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (System.Int16)left.Uc();
+				double rightNumber = (double)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Double)((System.Int16)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private class IntDoubleOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.IntDoubleOperator Instance = new QmL.IntDoubleOperator();
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (System.Int32)left.Uc() - (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int32)left.Uc() + (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (System.Int32)left.Uc();
+				double rightNumber = (double)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Double)((System.Int32)value.Uc()));
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// Base for pairs with booleans. Add and Subtract always throw, and only Compare and
+		/// ConvertValue have meaning.
+		/// </summary>
+		private abstract class IncompatibleOperator : QmL.TypeOperator
+		{
+
+			private void ThrowIncompatible(Qme left, Qme right)
+			{
+				string leftType = QmL.DescribeType(left);
+				string rightType = QmL.DescribeType(right);
+				throw new System.Exception(string.Concat(new string[]
+				{
+					"Cannot cast data type of ",
+					leftType,
+					" to ",
+					rightType,
+					" for value '",
+					left.Uc().ToString(),
+					"'"
+				}));
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				this.ThrowIncompatible(left, right);
+				object result = null;
+				// This line is never reached because ThrowIncompatible always throws.
+				return result;
+			}
+
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				this.ThrowIncompatible(left, right);
+				object result = null;
+				return result;
+			}
+		}
+
+		private class ShortBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.ShortBoolOperator Instance = new QmL.ShortBoolOperator();
+
+
+			/// <summary>
+			/// Any nonzero number counts as true. The result is the difference of the two flags, so
+			/// it is -1, 0 or 1.
+			/// </summary>
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftFlag = ((System.Int16)left.Uc() != 0) ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// Only the exact value 1 converts to true, so 2 converts to false even though
+				// Compare treats 2 as true.
+				Qme result = new Qmm((System.Boolean)((System.Int16)value.Uc() == 1));
+				return result;
+			}
+		}
+
+		
+		private class IntBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.IntBoolOperator Instance = new QmL.IntBoolOperator();
+
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftFlag = ((System.Int32)left.Uc() != 0) ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Boolean)((System.Int32)value.Uc() == 1));
+				return result;
+			}
+		}
+
+
+		/// <summary>
+		/// The reversed pairs swap the arguments, call the base operator and negate its result, so
+		/// bool against x always equals minus (x against bool).
+		/// </summary>
+		private sealed class BoolShortOperator : QmL.ShortBoolOperator
+		{
+			
+			public static readonly new QmL.BoolShortOperator Instance = new QmL.BoolShortOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			/// <summary>
+			/// Converting the bool back keeps it as it is, so it keeps the bool kind.
+			/// </summary>
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class BoolIntOperator : QmL.IntBoolOperator
+		{
+			
+			public static readonly new QmL.BoolIntOperator Instance = new QmL.BoolIntOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+
+		private class LongBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.LongBoolOperator Instance = new QmL.LongBoolOperator();
+
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftFlag = ((System.Int64)left.Uc() != 0 ) ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Boolean)((System.Int64)value.Uc() == 1));
+				return result;
+			}
+		}
+
+		private sealed class BoolLongOperator : QmL.LongBoolOperator
+		{
+			
+			public static readonly new QmL.BoolLongOperator Instance = new QmL.BoolLongOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private class FloatBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.FloatBoolOperator Instance = new QmL.FloatBoolOperator();
+
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftFlag = ((System.Single)left.Uc() != 0) ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Boolean)((float)value.Uc() == 1f));
+				return result;
+			}
+		}
+
+		
+		private sealed class BoolFloatOperator : QmL.FloatBoolOperator
+		{
+			
+			public static readonly new QmL.BoolFloatOperator Instance = new QmL.BoolFloatOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private class DoubleBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.DoubleBoolOperator Instance = new QmL.DoubleBoolOperator();
+
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftFlag = ((System.Double)left.Uc() != 0) ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Boolean)((double)value.Uc() == 1.0));
+				return result;
+			}
+		}
+
+		
+		private sealed class BoolDoubleOperator : QmL.DoubleBoolOperator
+		{
+			
+			public static readonly new QmL.BoolDoubleOperator Instance = new QmL.BoolDoubleOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+	
+		private class StringBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.StringBoolOperator Instance = new QmL.StringBoolOperator();
+
+
+			/// <summary>
+			/// Accepts "true", "t" or "1" as true and "false", "f" or "0" as false, using PYO.C for
+			/// the match.
+			/// </summary>
+			private bool ParseBool(Qme left, Qme right, PPL context)
+			{
+				string text = (string)left.Uc();
+				bool isTrue = PYO.C(text, "true") || PYO.C(text, "t") || PYO.C(text, "1");
+				if (!isTrue)
+				{
+					bool isFalse = (PYO.C(text, "false") || PYO.C(text, "f") || PYO.C(text, "0"));
+					// Any other text goes to the base Subtract, which always throws with both kind
+					// names.
+					if (!isFalse)
+					{
+                        base.Subtract(left, right, context);
+					}
+				}
+				return isTrue;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				bool flag = this.ParseBool(left, right, context);
+				// The parsed flag is handed back to the string operand through FX.
+				left.FX(flag);
+				int leftFlag = flag ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// The value is passed as both arguments, so an error message names the same kind
+				// on both sides.
+				Qme result = new Qmm(this.ParseBool(value, value, context));
+				return result;
+			}
+		}
+
+		
+		private sealed class BoolStringOperator : QmL.StringBoolOperator
+		{
+			
+			public static readonly new QmL.BoolStringOperator Instance = new QmL.BoolStringOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Integer kind against string. The string is parsed into the integer's own type before any
+		/// arithmetic.
+		/// </summary>
+		private class ShortStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ShortStringOperator Instance = new QmL.ShortStringOperator();
+
+
+			private int Difference(Qme left, Qme right)
+			{
+				// Here Compare is the difference itself. A short minus a parsed short always fits
+				// in an int, so the result never overflows.
+				int result = (System.Int16)left.Uc() - this.ParseShort(right);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Int16.Parse uses the current culture and throws when the value is out of range, so
+			/// "40000" fails. The parsed number is handed back through FX.
+			/// </summary>
+			protected short ParseShort(Qme value)
+			{
+				try
+				{
+					short number = System.Int16.Parse(value.Uc().ToString());
+					value.FX(number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception(string.Concat(new object[]
+					{
+						"Error parsing '",
+						value.Uc(),
+						"' as short: ",
+						ex.Message
+					}));
+				}
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				// short + short is computed as int, so the result has the int kind.
+				object result = (System.Int16)left.Uc() + this.ParseShort(right);
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = this.Difference(left, right);
+				return result;
+			}
+		}
+
+		private class IntStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.IntStringOperator Instance = new QmL.IntStringOperator();
+
+
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Int32)left.Uc() - this.ParseInt(right);
+				return result;
+			}
+
+			
+			protected int ParseInt(Qme value)
+			{
+				try
+				{
+					int number = System.Int32.Parse(value.Uc().ToString());
+					value.FX(number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception(string.Concat(new object[]
+					{
+						"Error parsing '",
+						value.Uc(),
+						"' as integer: ",
+						ex.Message
+					}));
+				}
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int32)left.Uc() + this.ParseInt(right);
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftNumber = (System.Int32)left.Uc();
+				// Compare uses an explicit three-way test and not subtraction, so extreme int
+				// values still order correctly.
+				int rightNumber = this.ParseInt(right);
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// The reversed string pairs swap the arguments and negate. For example, "5" against the
+		/// int 3 gives minus (3 against "5"), which is minus -1, so the result is 1.
+		/// </summary>
+		private sealed class StringShortOperator : QmL.ShortStringOperator
+		{
+			
+			public static readonly new QmL.StringShortOperator Instance = new QmL.StringShortOperator();
+
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Here Subtract reuses Compare. For short this equals the negated difference, because
+			/// the base Compare is the difference itself.
+			/// </summary>
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -base.Compare(right, left, context);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseShort(value));
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private sealed class StringIntOperator : QmL.IntStringOperator
+		{
+			
+			public static readonly new QmL.StringIntOperator Instance = new QmL.StringIntOperator();
+
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// For int, Subtract gives a -1, 0 or 1 sign and not the numeric difference.
+			/// </summary>
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -base.Compare(right, left, context);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseInt(value));
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		
+		private class LongStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.LongStringOperator Instance = new QmL.LongStringOperator();
+
+
+			private long Difference(Qme left, Qme right)
+			{
+				long result = (System.Int64)left.Uc() - this.ParseLong(right);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Int64.Parse uses the current culture.
+			/// </summary>
+			protected long ParseLong(Qme value)
+			{
+				try
+				{
+					long number = System.Int64.Parse(value.Uc().ToString());
+					value.FX(number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception(string.Concat(new object[]
+					{
+						"Error parsing '",
+						value.Uc(),
+						"' as long: ",
+						ex.Message
+					}));
+				}
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int64)left.Uc() + this.ParseLong(right);
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				long leftNumber = (System.Int64)left.Uc();
+				long rightNumber = this.ParseLong(right);
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+		}
+
+		private sealed class StringLongOperator : QmL.LongStringOperator
+		{
+			
+			public static readonly new QmL.StringLongOperator Instance = new QmL.StringLongOperator();
+
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(long)base.Subtract(right, left, context);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseLong(value));
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		
+		private class FloatStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.FloatStringOperator Instance = new QmL.FloatStringOperator();
+
+			private float Difference(Qme left, Qme right)
+			{
+				float result = (float)left.Uc() - this.ParseFloat(right);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Single.Parse uses the current culture, so the decimal separator depends on the
+			/// thread culture.
+			/// </summary>
+			protected float ParseFloat(Qme value)
+			{
+				try
+				{
+					float number = System.Single.Parse(value.Uc().ToString());
+					value.FX(number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception(string.Concat(new object[]
+					{
+						"Error parsing '",
+						value.Uc(),
+						"' as float: ",
+						ex.Message
+					}));
+				}
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (float)left.Uc() + this.ParseFloat(right);
+				return result;
+			}
+
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				float leftNumber = (float)left.Uc();
+				float rightNumber = this.ParseFloat(right);
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+		}
+
+		private sealed class StringFloatOperator : QmL.FloatStringOperator
+		{
+			
+			public static readonly new QmL.StringFloatOperator Instance = new QmL.StringFloatOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				// The base result is boxed as a float, so it must be unboxed as a float before it
+				// is negated.
+				object result = -(float)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseFloat(value));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private class DoubleStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.DoubleStringOperator Instance = new QmL.DoubleStringOperator();
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (double)left.Uc() - this.ParseDouble(right);
+				return result;
+			}
+
+			
+			/// <summary>
+			/// Double.Parse uses the current culture.
+			/// </summary>
+			protected double ParseDouble(Qme value)
+			{
+				try
+				{
+					double number = System.Double.Parse(value.Uc().ToString());
+					value.FX(number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception(string.Concat(new object[]
+					{
+						"Error parsing '",
+						value.Uc(),
+						"' as double: ",
+						ex.Message
+					}));
+				}
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (double)left.Uc() + this.ParseDouble(right);
+				return result;
+			}
+
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (double)left.Uc();
+				double rightNumber = this.ParseDouble(right);
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+		}
+
+		private sealed class StringDoubleOperator : QmL.DoubleStringOperator
+		{
+			
+			public static readonly new QmL.StringDoubleOperator Instance = new QmL.StringDoubleOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(double)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseDouble(value));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+		
+		private class LongFloatOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.LongFloatOperator Instance = new QmL.LongFloatOperator();
+
+			private float Difference(Qme left, Qme right)
+			{
+				float result = (System.Int64)left.Uc() - (float)right.Uc();
+				return result;
+			}
+
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int64)left.Uc() + (float)right.Uc();
+				return result;
+			}
+
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				float leftNumber = (System.Int64)left.Uc();
+				float rightNumber = (float)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Single)((System.Int64)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private class LongDoubleOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.LongDoubleOperator Instance = new QmL.LongDoubleOperator();
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (System.Int64)left.Uc() - (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int64)left.Uc() + (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (System.Int64)left.Uc();
+				double rightNumber = (double)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Double)((System.Int64)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Here Compare returns the raw difference and not a sign. Because both values are shorts,
+		/// it always fits in an int.
+		/// </summary>
+		private sealed class ShortShortOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ShortShortOperator Instance = new QmL.ShortShortOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				// The operands are promoted to int, so the sum can exceed the short range without
+				// overflow and the result has the int kind.
+				object result = (System.Int16)left.Uc() + (System.Int16)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Int16)left.Uc() - (System.Int16)right.Uc();
+				return result;
+			}
+		}
+
+		
+		private sealed class IntIntOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.IntIntOperator Instance = new QmL.IntIntOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int32)left.Uc() + (System.Int32)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftNumber = (System.Int32)left.Uc();
+				int rightNumber = (System.Int32)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Int32)left.Uc() - (System.Int32)right.Uc();
+				return result;
+			}
+		}
+
+		private class ShortIntOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ShortIntOperator Instance = new QmL.ShortIntOperator();
+			
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Int16)left.Uc() - (System.Int32)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int16)left.Uc() + (System.Int32)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftNumber = (System.Int16)left.Uc();
+				int rightNumber = (System.Int32)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Int32)((System.Int16)value.Uc()));
+				return result;
+			}
+		}
+
+		private class ShortLongOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ShortLongOperator Instance = new QmL.ShortLongOperator();
+
+			private long Difference(Qme left, Qme right)
+			{
+				long result = (System.Int16)left.Uc() - (System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int16)left.Uc() + (System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				long leftNumber = (System.Int16)left.Uc();
+				long rightNumber = (System.Int64)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Int64)((System.Int16)value.Uc()));
+				return result;
+			}
+		}
+
+		private sealed class IntShortOperator : QmL.ShortIntOperator
+		{
+			
+			public static readonly new QmL.IntShortOperator Instance = new QmL.IntShortOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			/// <summary>
+			/// The base boxes an int, so the cast must be to int. A different cast would throw
+			/// InvalidCastException when unboxing.
+			/// </summary>
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				// Each negated unbox must use the exact type that the base Difference returns.
+				object result = -(int)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private class IntLongOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.IntLongOperator Instance = new QmL.IntLongOperator();
+
+
+			private long Difference(Qme left, Qme right)
+			{
+				long result = (System.Int32)left.Uc() - (System.Int64)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int32)left.Uc() + (System.Int64)right.Uc();
+				return result;
+			}
+
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				long leftNumber = (System.Int32)left.Uc();
+				long rightNumber = (System.Int64)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Int64)((System.Int32)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private sealed class LongShortOperator : QmL.ShortLongOperator
+		{
+			
+			public static readonly new QmL.LongShortOperator Instance = new QmL.LongShortOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(long)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class LongIntOperator : QmL.IntLongOperator
+		{
+			
+			public static readonly new QmL.LongIntOperator Instance = new QmL.LongIntOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(long)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private sealed class LongLongOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.LongLongOperator Instance = new QmL.LongLongOperator();
+
+
+			private long Difference(Qme left, Qme right)
+			{
+				long result = (System.Int64)left.Uc() - (System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Int64)left.Uc() + (System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				long leftNumber = (System.Int64)left.Uc();
+				long rightNumber = (System.Int64)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class FloatShortOperator : QmL.ShortFloatOperator
+		{
+			
+			public static readonly new QmL.FloatShortOperator Instance = new QmL.FloatShortOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(float)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class FloatIntOperator : QmL.IntFloatOperator
+		{
+			
+			public static readonly new QmL.FloatIntOperator Instance = new QmL.FloatIntOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(float)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private sealed class DoubleShortOperator : QmL.ShortDoubleOperator
+		{
+			
+			public static readonly new QmL.DoubleShortOperator Instance = new QmL.DoubleShortOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(double)base.Subtract(right, left, context);
+				return result;
+			}
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class DoubleIntOperator : QmL.IntDoubleOperator
+		{
+			
+			public static readonly new QmL.DoubleIntOperator Instance = new QmL.DoubleIntOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(double)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class FloatLongOperator : QmL.LongFloatOperator
+		{
+			
+			public static readonly new QmL.FloatLongOperator Instance = new QmL.FloatLongOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(float)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class DoubleLongOperator : QmL.LongDoubleOperator
+		{
+			
+			public static readonly new QmL.DoubleLongOperator Instance = new QmL.DoubleLongOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(double)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private sealed class FloatFloatOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.FloatFloatOperator Instance = new QmL.FloatFloatOperator();
+
+			private float Difference(Qme left, Qme right)
+			{
+				float result = (float)left.Uc() - (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (float)left.Uc() + (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				float leftNumber = (float)left.Uc();
+				float rightNumber = (float)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private class DoubleFloatOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.DoubleFloatOperator Instance = new QmL.DoubleFloatOperator();
+
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (double)left.Uc() - (float)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (double)left.Uc() + (float)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (double)left.Uc();
+				double rightNumber = (float)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class FloatDoubleOperator : QmL.DoubleFloatOperator
+		{
+			
+			public static readonly new QmL.FloatDoubleOperator Instance = new QmL.FloatDoubleOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(double)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// Float-to-double conversion widens the stored float, so a float 0.1f gives about
+				// 0.100000001 and not 0.1.
+				Qme result = new Qmm((System.Double)((System.Single)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private sealed class DoubleDoubleOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.DoubleDoubleOperator Instance = new QmL.DoubleDoubleOperator();
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (double)left.Uc() - (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (double)left.Uc() + (double)right.Uc();
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (double)left.Uc();
+				double rightNumber = (double)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// Decimal pairs use decimal arithmetic. Add and Subtract throw OverflowException when the
+		/// result is beyond the decimal range.
+		/// </summary>
+		private class DecimalDecimalOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.DecimalDecimalOperator Instance = new QmL.DecimalDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + (decimal)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (decimal)right.Uc();
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (decimal)right.Uc();
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// The long is converted to decimal exactly, because every long fits in a decimal.
+		/// </summary>
+		private class DecimalLongOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalLongOperator Instance = new QmL.DecimalLongOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + (System.Decimal)(System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (System.Decimal)(System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (decimal)(System.Int64)right.Uc();
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private sealed class LongDecimalOperator : QmL.DecimalLongOperator
+		{
+			
+			public static readonly new QmL.LongDecimalOperator Instance = new QmL.LongDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Decimal)((System.Int64)value.Uc()));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		
+		private class DecimalShortOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalShortOperator Instance = new QmL.DecimalShortOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + (System.Decimal)((System.Int16)right.Uc());
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (System.Decimal)((System.Int16)right.Uc());
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (System.Decimal)((System.Int16)right.Uc());
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private class DecimalIntOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalIntOperator Instance = new QmL.DecimalIntOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + (System.Decimal)((System.Int32)right.Uc());
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (System.Decimal)((System.Int32)right.Uc());
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (System.Decimal)((System.Int32)right.Uc());
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private sealed class ShortDecimalOperator : QmL.DecimalShortOperator
+		{
+			
+			public static readonly new QmL.ShortDecimalOperator Instance = new QmL.ShortDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Decimal)((System.Int16)value.Uc()));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private sealed class IntDecimalOperator : QmL.DecimalIntOperator
+		{
+			
+			public static readonly new QmL.IntDecimalOperator Instance = new QmL.IntDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Decimal)((System.Int32)value.Uc()));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private class DecimalFloatOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalFloatOperator Instance = new QmL.DecimalFloatOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				// Converting a float or double to decimal throws OverflowException for NaN,
+				// infinity or values beyond the decimal range, and it rounds to about 7 or 15
+				// significant digits.
+				object result = (decimal)left.Uc() + (System.Decimal)((System.Single)right.Uc());
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (System.Decimal)((System.Single)right.Uc());
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (System.Decimal)((System.Single)right.Uc());
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private sealed class FloatDecimalOperator : QmL.DecimalFloatOperator
+		{
+			
+			public static readonly new QmL.FloatDecimalOperator Instance = new QmL.FloatDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Decimal)((System.Single)value.Uc()));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private class DecimalDoubleOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalDoubleOperator Instance = new QmL.DecimalDoubleOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + (System.Decimal)((System.Double)right.Uc());
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (System.Decimal)((System.Double)right.Uc());
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (System.Decimal)((System.Double)right.Uc());
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private sealed class DoubleDecimalOperator : QmL.DecimalDoubleOperator
+		{
+			
+			public static readonly new QmL.DoubleDecimalOperator Instance = new QmL.DoubleDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Decimal)((System.Double)value.Uc()));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private class DecimalStringOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalStringOperator Instance = new QmL.DecimalStringOperator();
+
+			/// <summary>
+			/// Decimal.Parse uses the current culture. Errors are rethrown with only the parser
+			/// message and without the offending value.
+			/// </summary>
+			protected decimal ParseDecimal(Qme value)
+			{
+				try
+				{
+					decimal number = System.Decimal.Parse(value.Uc().ToString());
+					value.FX(number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception("Parsing error " + ex.Message);
+				}
+			}
+
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + this.ParseDecimal(right);
+				return result;
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - this.ParseDecimal(right);
+				return result;
+			}
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = this.ParseDecimal(right);
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private sealed class StringDecimalOperator : QmL.DecimalStringOperator
+		{
+			
+			public static readonly new QmL.StringDecimalOperator Instance = new QmL.StringDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseDecimal(value));
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		private class DecimalBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.DecimalBoolOperator Instance = new QmL.DecimalBoolOperator();
+
+
+			/// <summary>
+			/// Compares the decimal against true as 1 and false as 0, so a 2 is greater than true.
+			/// </summary>
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (bool)right.Uc() ? new decimal(1) : new decimal(0);
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// Only a value numerically equal to 1 converts to true. Both 1.0 and 1.00 qualify.
+				bool isOne = (decimal.Compare((decimal)value.Uc(), new decimal(1)) == 0);
+				Qme result = new Qmm(isOne);
+				return result;
+			}
+		}
+
+		private sealed class BoolDecimalOperator : QmL.DecimalBoolOperator
+		{
+			
+			public static readonly new QmL.BoolDecimalOperator Instance = new QmL.BoolDecimalOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class ByteByteOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteByteOperator Instance = new QmL.ByteByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + (System.Byte)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Byte)left.Uc() - (System.Byte)right.Uc();
+				return result;
+			}
+		}
+
+		private class ByteShortOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteShortOperator Instance = new QmL.ByteShortOperator();
+
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Byte)left.Uc() - (System.Int16)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + (System.Int16)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Int16)((System.Byte)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private class ByteIntOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteIntOperator Instance = new QmL.ByteIntOperator();
+
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Byte)left.Uc() - (System.Int32)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + (System.Int32)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftNumber = (System.Byte)left.Uc();
+				int rightNumber = (System.Int32)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Int32)((System.Byte)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private class ByteLongOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteLongOperator Instance = new QmL.ByteLongOperator();
+
+			private long Difference(Qme left, Qme right)
+			{
+				long result = (System.Byte)left.Uc() - (System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + (System.Int64)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				long leftNumber = (System.Byte)left.Uc();
+				long rightNumber = (System.Int64)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Int64)((System.Byte)value.Uc()));
+				return result;
+			}
+		}
+
+		
+		private class ByteFloatOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteFloatOperator Instance = new QmL.ByteFloatOperator();
+
+			private float Difference(Qme left, Qme right)
+			{
+				float result = (System.Byte)left.Uc() - (float)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + (float)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				float leftNumber = (System.Byte)left.Uc();
+				float rightNumber = (float)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Single)((System.Byte)value.Uc()));
+				return result;
+			}
+		}
+
+		private class ByteDoubleOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteDoubleOperator Instance = new QmL.ByteDoubleOperator();
+
+			private double Difference(Qme left, Qme right)
+			{
+				double result = (System.Byte)left.Uc() - (double)right.Uc();
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + (double)right.Uc();
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				double leftNumber = (System.Byte)left.Uc();
+				double rightNumber = (double)right.Uc();
+				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm((System.Double)((System.Byte)value.Uc()));
+				return result;
+			}
+		}
+
+		private sealed class ShortByteOperator : QmL.ByteShortOperator
+		{
+			
+			public static readonly new QmL.ShortByteOperator Instance = new QmL.ShortByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(int)base.Subtract(right, left, context);
+				return result;
+			}
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private sealed class IntByteOperator : QmL.ByteIntOperator
+		{
+			
+			public static readonly new QmL.IntByteOperator Instance = new QmL.IntByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(int)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private sealed class LongByteOperator : QmL.ByteLongOperator
+		{
+			
+			public static readonly new QmL.LongByteOperator Instance = new QmL.LongByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(long)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private sealed class FloatByteOperator : QmL.ByteFloatOperator
+		{
+			
+			public static readonly new QmL.FloatByteOperator Instance = new QmL.FloatByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(float)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class DoubleByteOperator : QmL.ByteDoubleOperator
+		{
+			
+			public static readonly new QmL.DoubleByteOperator Instance = new QmL.DoubleByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(double)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		private class DecimalByteOperator : QmL.DecimalDecimalOperator
+		{
+			
+			public static readonly new QmL.DecimalByteOperator Instance = new QmL.DecimalByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() + (System.Decimal)((System.Byte)right.Uc());
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = (decimal)left.Uc() - (System.Decimal)((System.Byte)right.Uc());
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				decimal leftNumber = (decimal)left.Uc();
+				decimal rightNumber = (System.Decimal)((System.Byte)right.Uc());
+				int result = leftNumber.CompareTo(rightNumber);
+				return result;
+			}
+		}
+
+		private sealed class ByteDecimalOperator : QmL.DecimalByteOperator
+		{
+			
+			public static readonly new QmL.ByteDecimalOperator Instance = new QmL.ByteDecimalOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(decimal)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				decimal number = (System.Decimal)((System.Byte)value.Uc());
+				Qme result = new Qmm(number);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+		}
+
+		
+		private class ByteStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.ByteStringOperator Instance = new QmL.ByteStringOperator();
+
+			private int Difference(Qme left, Qme right)
+			{
+				int result = (System.Byte)left.Uc() - this.ParseByte(right);
+				return result;
+			}
+			
+			/// <summary>
+			/// Only integer syntax is accepted, and values outside 0 to 255 throw.
+			/// </summary>
+			protected byte ParseByte(Qme value)
+			{
+				try
+				{
+					byte number = System.Byte.Parse(value.Uc().ToString(), System.Globalization.NumberStyles.Integer);
+					value.FX((object)number);
+					return number;
+				}
+				catch (System.Exception ex)
+				{
+					throw new System.Exception("Parsing error " + ex.Message);
+				}
+			}
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = (System.Byte)left.Uc() + this.ParseByte(right);
+				return result;
+			}
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Difference(left, right);
+				return result;
+			}
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = this.Difference(left, right);
+				return result;
+			}
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class StringByteOperator : QmL.ByteStringOperator
+		{
+			
+			public static readonly new QmL.StringByteOperator Instance = new QmL.StringByteOperator();
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = base.Add(right, left, context);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = -(int)base.Subtract(right, left, context);
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = new Qmm(this.ParseByte(value));
+				return result;
+			}
+		}
+
+		private class ByteBoolOperator : QmL.IncompatibleOperator
+		{
+			
+			public static readonly QmL.ByteBoolOperator Instance = new QmL.ByteBoolOperator();
+
+
+			/// <summary>
+			/// Any nonzero byte counts as true.
+			/// </summary>
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int leftFlag = ((System.Byte)left.Uc() != 0 ) ? 1 : 0;
+				int rightFlag = (bool)right.Uc() ? 1 : 0;
+				int result = leftFlag - rightFlag;
+				return result;
+			}
+
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// Unlike the other integer kinds, a byte converts to true for any nonzero value,
+				// not only for 1.
+				Qme result = new Qmm((System.Boolean)((System.Byte)value.Uc() != 0 ));
+				return result;
+			}
+		}
+
+		
+		private sealed class BoolByteOperator : QmL.ByteBoolOperator
+		{
+			
+			public static readonly new QmL.BoolByteOperator Instance = new QmL.BoolByteOperator();
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				int result = -base.Compare(right, left, context);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Binary values are ordered first by length and then byte by byte. For example, {1,2,3} is
+		/// greater than {9,9}, because its length is 3 against 2.
+		/// </summary>
+		private sealed class BinaryBinaryOperator : QmL.DefaultOperator
+		{
+			
+			public static readonly new QmL.BinaryBinaryOperator Instance = new QmL.BinaryBinaryOperator();
+
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				// Subtract returns the comparison result.
+				object result = this.Compare(left, right, context);
+				return result;
+			}
+
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				byte[] leftBytes = (byte[])left.Uc();
+				byte[] rightBytes = (byte[])right.Uc();
+				int leftLength = leftBytes.Length;
+				int rightLength = rightBytes.Length;
+				int result;
+				// A length difference alone decides the order, before any content is compared.
+				if (leftLength != rightLength)
+				{
+					result = leftLength - rightLength;
+				}
+				else
+				{
+					int difference = 0;
+					int index = 0;
+					// Compares the bytes in order and stops at the first difference. The result is
+					// that byte difference, between -255 and 255.
+					while (difference == 0 && index < leftLength)
+					{
+						difference = leftBytes[index] - rightBytes[index];
+						index++;
+					}
+					result = difference;
+				}
+				return result;
+			}
+
+			
+			/// <summary>
+			/// A binary value converts to an int hash with the 31 multiplier, starting at 1. For
+			/// {1,2} the steps are 1, then 31 + 1 = 32, then 32 * 31 + 2 = 994. The arithmetic is
+			/// unchecked, so long inputs wrap around.
+			/// </summary>
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				byte[] bytes = (byte[])value.Uc();
+				int hash = 1;
+				foreach (byte item in bytes)
+				{
+					hash = 31 * hash + item;
+				}
+				Qme result = new Qmm(hash);
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Time values are ordered by Yu.WS. Add gives null and Subtract returns the comparison
+		/// result.
+		/// </summary>
+		private sealed class TimeTimeOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.TimeTimeOperator Instance = new QmL.TimeTimeOperator();
+
+			private int CompareTimes(Yu left, Yu right)
+			{
+				int result = left.WS(right);
+				return result;
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Compare(left, right, context);
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = null;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				Yu leftTime = (Yu)left.Uc();
+				Yu rightTime = (Yu)right.Uc();
+				int result = this.CompareTimes(leftTime, rightTime);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Time against string. The string is parsed with code 17 and converted to a time through
+		/// ToTime.
+		/// </summary>
+		private class TimeStringOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.TimeStringOperator Instance = new QmL.TimeStringOperator();
+
+			protected Yu ParseTime(Qme value, PPL context)
+			{
+				object raw = value.Uc();
+				string literal = System.Convert.ToString(raw);
+				dlo220J.SD parsed = (dlo220J.SD)context.Lp(true).w(literal, 17, 0);
+				// A literal that does not parse is rejected with an exception.
+				if (parsed == null)
+				{
+					throw new System.Exception("Wrong time literal.");
+				}
+				return ToTime(parsed);
+			}
+
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Compare(left, right, context);
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = null;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				Yu leftTime = (Yu)left.Uc();
+				Yu rightTime = this.ParseTime(right, context);
+				// The parsed time is handed back to the string operand through FX.
+				right.FX(rightTime);
+				int result = leftTime.WS(rightTime);
+				return result;
+			}
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		private sealed class StringTimeOperator : QmL.TimeStringOperator
+		{
+			
+			public static readonly new QmL.StringTimeOperator Instance = new QmL.StringTimeOperator();
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Compare(left, right, context);
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = null;
+				return result;
+			}
+			
+			/// <summary>
+			/// Mirror of TimeStringOperator with the string on the left. Only the time part of the
+			/// parsed literal is compared.
+			/// </summary>
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				Yu leftTime = this.ParseTime(left, context);
+				Yu rightTime = (Yu)right.Uc();
+				left.FX(leftTime);
+				int result = leftTime.WS(rightTime);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// The converted time is built with code 17 and a false flag.
+				Qme result = new Qmm(this.ParseTime(value, context), 17, false);
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// Time against date. The date is reduced to its time parts through SD and ToTime, so the
+		/// calendar date is ignored.
+		/// </summary>
+		private class TimeDateOperator : QmL.TypeOperator
+		{
+			
+			public static readonly QmL.TimeDateOperator Instance = new QmL.TimeDateOperator();
+
+			protected Yu DateToTime(Qme value)
+			{
+				System.DateTime dateTime = (System.DateTime)value.Uc();
+				dlo220J.SD dateValue = new dlo220J.SD(dateTime);
+				return ToTime(dateValue);
+			}
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Compare(left, right, context);
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = null;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				Yu leftTime = (Yu)left.Uc();
+				Yu rightTime = this.DateToTime(right);
+				// The derived time is handed back to the date operand through FX.
+				right.FX(rightTime);
+				int result = leftTime.WS(rightTime);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				Qme result = value;
+				return result;
+			}
+		}
+
+		
+		/// <summary>
+		/// Mirror of TimeDateOperator with the date on the left.
+		/// </summary>
+		private sealed class DateAndTimeOperator : QmL.TimeDateOperator
+		{
+			
+			public static readonly new QmL.DateAndTimeOperator Instance = new QmL.DateAndTimeOperator();
+			
+			public override object Subtract(Qme left, Qme right, PPL context)
+			{
+				object result = this.Compare(left, right, context);
+				return result;
+			}
+			
+			public override object Add(Qme left, Qme right, PPL context)
+			{
+				object result = null;
+				return result;
+			}
+			
+			public override int Compare(Qme left, Qme right, PPL context)
+			{
+				Yu leftTime = this.DateToTime(left);
+				Yu rightTime = (Yu)right.Uc();
+				left.FX(leftTime);
+				int result = leftTime.WS(rightTime);
+				return result;
+			}
+			
+			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			{
+				// Date-to-time conversion keeps only the time parts and builds the value with code
+				// 17, like StringTimeOperator.
+				Qme result = new Qmm(this.DateToTime(value), 17, false);
+				return result;
+			}
+		}
+	}
+}

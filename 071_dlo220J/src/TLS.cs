@@ -1,0 +1,1403 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Security.Cryptography;
+
+namespace dlo220J
+{
+	/// <summary>Encapsulation for a single TLS cipher suite.</summary>
+	internal sealed class TLS
+	{
+		private static Hashtable suitesByCode;
+		private static THB supportedSuites;
+		private static Hashtable suiteNames;
+		private static THB whitelist;
+
+		private string name;
+		private int code;
+		private int keyExchange;
+		private int hashAlgorithm;
+		private int prfAlgorithm;
+		private int verifyDataLength;
+		private string algorithmName;
+		private int keyLength;
+		private KeyedHashAlgorithm hmac;
+		private byte[] macKey;
+		private SymmetricAlgorithm cipher;
+		private ICryptoTransform encryptor;
+		private ICryptoTransform decryptor;
+		private byte[] auxData;
+		private int protocolVersion;
+
+		public static byte[] Q;
+		public static byte[] dtp;
+		public static byte[] dtq;
+		public static byte[] dtr;
+
+		internal static TLS dts;
+		internal static TLS dtt;
+		internal static TLS M;
+		internal static TLS dtu;
+		internal static TLS dtv;
+		internal static TLS B;
+		internal static TLS dtw;
+		internal static TLS dtx;
+		internal static TLS c;
+		internal static TLS h;
+		internal static TLS E;
+		internal static TLS dty;
+		internal static TLS u;
+		internal static TLS g;
+		internal static TLS n;
+		internal static TLS O;
+		internal static TLS dtz;
+		internal static TLS j;
+		internal static TLS A;
+		internal static TLS dua;
+		internal static TLS L;
+		internal static TLS v;
+		internal static TLS p;
+		internal static TLS F;
+		internal static TLS dub;
+		internal static TLS duc;
+		internal static TLS ry;
+		internal static TLS rr;
+		internal static TLS rM;
+		internal static TLS rT;
+		internal static TLS rD;
+		internal static TLS rB;
+		internal static TLS rI;
+		internal static TLS rx;
+		internal static TLS rc;
+		internal static TLS rh;
+		internal static TLS rE;
+		internal static TLS rk;
+		internal static TLS ru;
+		internal static TLS rg;
+		internal static TLS rn;
+		internal static TLS rO;
+		internal static TLS rs;
+		internal static TLS rj;
+		internal static TLS rA;
+		internal static TLS rq;
+		internal static TLS rL;
+		internal static TLS rv;
+		internal static TLS rp;
+		internal static TLS rF;
+		internal static TLS rw;
+		internal static TLS rZ;
+		internal static TLS My;
+		internal static TLS Mr;
+		internal static TLS MM;
+		internal static TLS MT;
+		internal static TLS MD;
+		internal static TLS MB;
+		internal static TLS MI;
+		internal static TLS Mx;
+		internal static TLS Mc;
+		internal static TLS Mh;
+		internal static TLS ME;
+		internal static TLS Mk;
+		internal static TLS Mu;
+		internal static TLS Mg;
+		internal static TLS Mn;
+		internal static TLS MO;
+		internal static TLS Ms;
+		internal static TLS Mj;
+		internal static TLS MA;
+		internal static TLS Mq;
+		internal static TLS ML;
+		internal static TLS Mv;
+		internal static TLS Mp;
+		internal static TLS MF;
+		internal static TLS Mw;
+
+		/// <summary>Get the display name for a cipher suite hex code.</summary>
+		internal static string m(int suiteCode) {
+			string displayName = (string)GDC.e(suiteNames, suiteCode);
+			if (GDB.ju(displayName))
+				displayName = "Unknown (" + suiteCode + ")";
+			return displayName;
+		}
+
+		internal static THB C() {
+			THB list = new THB();
+			list.Add("TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA");
+			list.Add("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA");
+			list.Add("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256");
+			list.Add("TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256");
+			list.Add("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA");
+			list.Add("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384");
+			list.Add("TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384");
+			list.Add("TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA");
+			list.Add("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA");
+			list.Add("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256");
+			list.Add("TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256");
+			list.Add("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA");
+			list.Add("TLS_RSA_WITH_3DES_EDE_CBC_SHA");
+			list.Add("TLS_RSA_WITH_AES_128_CBC_SHA256");
+			list.Add("TLS_RSA_WITH_AES_128_GCM_SHA256");
+			list.Add("TLS_RSA_WITH_AES_256_CBC_SHA");
+			list.Add("TLS_RSA_WITH_AES_256_CBC_SHA256");
+			list.Add("TLS_RSA_WITH_AES_256_GCM_SHA384");
+			return list;
+		}
+
+		internal static Hashtable e() {
+			Hashtable table = new Hashtable();
+			GDC.b(table, 0x0001, "TLS_RSA_WITH_NULL_MD5 (0x0001)");
+			GDC.b(table, 0x0002, "TLS_RSA_WITH_NULL_SHA (0x0002)");
+			GDC.b(table, 0x0003, "TLS_RSA_EXPORT_WITH_RC4_40_MD5 (0x0003)");
+			GDC.b(table, 0x0004, "TLS_RSA_WITH_RC4_128_MD5 (0x0004)");
+			GDC.b(table, 0x0005, "TLS_RSA_WITH_RC4_128_SHA (0x0005)");
+			GDC.b(table, 0x0006, "TLS_RSA_EXPORT_WITH_RC2_CBC_40_MD5 (0x0006)");
+			GDC.b(table, 0x0007, "TLS_RSA_WITH_IDEA_CBC_SHA (0x0007)");
+			GDC.b(table, 0x0008, "TLS_RSA_EXPORT_WITH_DES40_CBC_SHA (0x0008)");
+			GDC.b(table, 0x0009, "TLS_RSA_WITH_DES_CBC_SHA (0x0009)");
+			GDC.b(table, 0x000a, "TLS_RSA_WITH_3DES_EDE_CBC_SHA (0x000a)");
+			GDC.b(table, 0x000b, "TLS_DH_DSS_EXPORT_WITH_DES40_CBC_SHA (0x000b)");
+			GDC.b(table, 0x000c, "TLS_DH_DSS_WITH_DES_CBC_SHA (0x000c)");
+			GDC.b(table, 0x000d, "TLS_DH_DSS_WITH_3DES_EDE_CBC_SHA (0x000d)");
+			GDC.b(table, 0x000e, "TLS_DH_RSA_EXPORT_WITH_DES40_CBC_SHA (0x000e)");
+			GDC.b(table, 0x000f, "TLS_DH_RSA_WITH_DES_CBC_SHA (0x000f)");
+			GDC.b(table, 0x0010, "TLS_DH_RSA_WITH_3DES_EDE_CBC_SHA (0x0010)");
+			GDC.b(table, 0x0011, "TLS_DHE_DSS_EXPORT_WITH_DES40_CBC_SHA (0x0011)");
+			GDC.b(table, 0x0012, "TLS_DHE_DSS_WITH_DES_CBC_SHA (0x0012)");
+			GDC.b(table, 0x0013, "TLS_DHE_DSS_WITH_3DES_EDE_CBC_SHA (0x0013)");
+			GDC.b(table, 0x0014, "TLS_DHE_RSA_EXPORT_WITH_DES40_CBC_SHA (0x0014)");
+			GDC.b(table, 0x0015, "TLS_DHE_RSA_WITH_DES_CBC_SHA (0x0015)");
+			GDC.b(table, 0x0016, "TLS_DHE_RSA_WITH_3DES_EDE_CBC_SHA (0x0016)");
+			GDC.b(table, 0x0017, "TLS_DH_anon_EXPORT_WITH_RC4_40_MD5 (0x0017)");
+			GDC.b(table, 0x0018, "TLS_DH_anon_WITH_RC4_128_MD5 (0x0018)");
+			GDC.b(table, 0x0019, "TLS_DH_anon_EXPORT_WITH_DES40_CBC_SHA (0x0019)");
+			GDC.b(table, 0x001a, "TLS_DH_anon_WITH_DES_CBC_SHA (0x001a)");
+			GDC.b(table, 0x001b, "TLS_DH_anon_WITH_3DES_EDE_CBC_SHA (0x001b)");
+			GDC.b(table, 0x001c, "SSL_FORTEZZA_KEA_WITH_NULL_SHA (0x001c)");
+			GDC.b(table, 0x001d, "SSL_FORTEZZA_KEA_WITH_FORTEZZA_CBC_SHA (0x001d)");
+			GDC.b(table, 0x001e, "TLS_KRB5_WITH_DES_CBC_SHA (0x001e)");
+			GDC.b(table, 0x001f, "TLS_KRB5_WITH_3DES_EDE_CBC_SHA (0x001f)");
+			GDC.b(table, 0x0020, "TLS_KRB5_WITH_RC4_128_SHA (0x0020)");
+			GDC.b(table, 0x0021, "TLS_KRB5_WITH_IDEA_CBC_SHA (0x0021)");
+			GDC.b(table, 0x0022, "TLS_KRB5_WITH_DES_CBC_MD5 (0x0022)");
+			GDC.b(table, 0x0023, "TLS_KRB5_WITH_3DES_EDE_CBC_MD5 (0x0023)");
+			GDC.b(table, 0x0024, "TLS_KRB5_WITH_RC4_128_MD5 (0x0024)");
+			GDC.b(table, 0x0025, "TLS_KRB5_WITH_IDEA_CBC_MD5 (0x0025)");
+			GDC.b(table, 0x0026, "TLS_KRB5_EXPORT_WITH_DES_CBC_40_SHA (0x0026)");
+			GDC.b(table, 0x0027, "TLS_KRB5_EXPORT_WITH_RC2_CBC_40_SHA (0x0027)");
+			GDC.b(table, 0x0028, "TLS_KRB5_EXPORT_WITH_RC4_40_SHA (0x0028)");
+			GDC.b(table, 0x0029, "TLS_KRB5_EXPORT_WITH_DES_CBC_40_MD5 (0x0029)");
+			GDC.b(table, 0x002a, "TLS_KRB5_EXPORT_WITH_RC2_CBC_40_MD5 (0x002a)");
+			GDC.b(table, 0x002b, "TLS_KRB5_EXPORT_WITH_RC4_40_MD5 (0x002b)");
+			GDC.b(table, 0x002c, "TLS_PSK_WITH_NULL_SHA (0x002c)");
+			GDC.b(table, 0x002d, "TLS_DHE_PSK_WITH_NULL_SHA (0x002d)");
+			GDC.b(table, 0x002e, "TLS_RSA_PSK_WITH_NULL_SHA (0x002e)");
+			GDC.b(table, 0x002f, "TLS_RSA_WITH_AES_128_CBC_SHA (0x002f)");
+			GDC.b(table, 0x0030, "TLS_DH_DSS_WITH_AES_128_CBC_SHA (0x0030)");
+			GDC.b(table, 0x0031, "TLS_DH_RSA_WITH_AES_128_CBC_SHA (0x0031)");
+			GDC.b(table, 0x0032, "TLS_DHE_DSS_WITH_AES_128_CBC_SHA (0x0032)");
+			GDC.b(table, 0x0033, "TLS_DHE_RSA_WITH_AES_128_CBC_SHA (0x0033)");
+			GDC.b(table, 0x0034, "TLS_DH_anon_WITH_AES_128_CBC_SHA (0x0034)");
+			GDC.b(table, 0x0035, "TLS_RSA_WITH_AES_256_CBC_SHA (0x0035)");
+			GDC.b(table, 0x0036, "TLS_DH_DSS_WITH_AES_256_CBC_SHA (0x0036)");
+			GDC.b(table, 0x0037, "TLS_DH_RSA_WITH_AES_256_CBC_SHA (0x0037)");
+			GDC.b(table, 0x0038, "TLS_DHE_DSS_WITH_AES_256_CBC_SHA (0x0038)");
+			GDC.b(table, 0x0039, "TLS_DHE_RSA_WITH_AES_256_CBC_SHA (0x0039)");
+			GDC.b(table, 0x003a, "TLS_DH_anon_WITH_AES_256_CBC_SHA (0x003a)");
+			GDC.b(table, 0x003b, "TLS_RSA_WITH_NULL_SHA256 (0x003b)");
+			GDC.b(table, 0x003c, "TLS_RSA_WITH_AES_128_CBC_SHA256 (0x003c)");
+			GDC.b(table, 0x003d, "TLS_RSA_WITH_AES_256_CBC_SHA256 (0x003d)");
+			GDC.b(table, 0x003e, "TLS_DH_DSS_WITH_AES_128_CBC_SHA256 (0x003e)");
+			GDC.b(table, 0x003f, "TLS_DH_RSA_WITH_AES_128_CBC_SHA256 (0x003f)");
+			GDC.b(table, 0x0040, "TLS_DHE_DSS_WITH_AES_128_CBC_SHA256 (0x0040)");
+			GDC.b(table, 0x0041, "TLS_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0041)");
+			GDC.b(table, 0x0042, "TLS_DH_DSS_WITH_CAMELLIA_128_CBC_SHA (0x0042)");
+			GDC.b(table, 0x0043, "TLS_DH_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0043)");
+			GDC.b(table, 0x0044, "TLS_DHE_DSS_WITH_CAMELLIA_128_CBC_SHA (0x0044)");
+			GDC.b(table, 0x0045, "TLS_DHE_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0045)");
+			GDC.b(table, 0x0046, "TLS_DH_anon_WITH_CAMELLIA_128_CBC_SHA (0x0046)");
+			GDC.b(table, 0x0060, "TLS_RSA_EXPORT1024_WITH_RC4_56_MD5 (0x0060)");
+			GDC.b(table, 0x0061, "TLS_RSA_EXPORT1024_WITH_RC2_CBC_56_MD5 (0x0061)");
+			GDC.b(table, 0x0062, "TLS_RSA_EXPORT1024_WITH_DES_CBC_SHA (0x0062)");
+			GDC.b(table, 0x0063, "TLS_DHE_DSS_EXPORT1024_WITH_DES_CBC_SHA (0x0063)");
+			GDC.b(table, 0x0064, "TLS_RSA_EXPORT1024_WITH_RC4_56_SHA (0x0064)");
+			GDC.b(table, 0x0065, "TLS_DHE_DSS_EXPORT1024_WITH_RC4_56_SHA (0x0065)");
+			GDC.b(table, 0x0066, "TLS_DHE_DSS_WITH_RC4_128_SHA (0x0066)");
+			GDC.b(table, 0x0067, "TLS_DHE_RSA_WITH_AES_128_CBC_SHA256 (0x0067)");
+			GDC.b(table, 0x0068, "TLS_DH_DSS_WITH_AES_256_CBC_SHA256 (0x0068)");
+			GDC.b(table, 0x0069, "TLS_DH_RSA_WITH_AES_256_CBC_SHA256 (0x0069)");
+			GDC.b(table, 0x006a, "TLS_DHE_DSS_WITH_AES_256_CBC_SHA256 (0x006a)");
+			GDC.b(table, 0x006b, "TLS_DHE_RSA_WITH_AES_256_CBC_SHA256 (0x006b)");
+			GDC.b(table, 0x006c, "TLS_DH_anon_WITH_AES_128_CBC_SHA256 (0x006c)");
+			GDC.b(table, 0x006d, "TLS_DH_anon_WITH_AES_256_CBC_SHA256 (0x006d)");
+			GDC.b(table, 0x0080, "TLS_GOSTR341094_WITH_28147_CNT_IMIT (0x0080)");
+			GDC.b(table, 0x0081, "TLS_GOSTR341001_WITH_28147_CNT_IMIT (0x0081)");
+			GDC.b(table, 0x0082, "TLS_GOSTR341094_WITH_NULL_GOSTR3411 (0x0082)");
+			GDC.b(table, 0x0083, "TLS_GOSTR341001_WITH_NULL_GOSTR3411 (0x0083)");
+			GDC.b(table, 0x0084, "TLS_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0084)");
+			GDC.b(table, 0x0085, "TLS_DH_DSS_WITH_CAMELLIA_256_CBC_SHA (0x0085)");
+			GDC.b(table, 0x0086, "TLS_DH_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0086)");
+			GDC.b(table, 0x0087, "TLS_DHE_DSS_WITH_CAMELLIA_256_CBC_SHA (0x0087)");
+			GDC.b(table, 0x0088, "TLS_DHE_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0088)");
+			GDC.b(table, 0x0089, "TLS_DH_anon_WITH_CAMELLIA_256_CBC_SHA (0x0089)");
+			GDC.b(table, 0x008a, "TLS_PSK_WITH_RC4_128_SHA (0x008a)");
+			GDC.b(table, 0x008b, "TLS_PSK_WITH_3DES_EDE_CBC_SHA (0x008b)");
+			GDC.b(table, 0x008c, "TLS_PSK_WITH_AES_128_CBC_SHA (0x008c)");
+			GDC.b(table, 0x008d, "TLS_PSK_WITH_AES_256_CBC_SHA (0x008d)");
+			GDC.b(table, 0x008e, "TLS_DHE_PSK_WITH_RC4_128_SHA (0x008e)");
+			GDC.b(table, 0x008f, "TLS_DHE_PSK_WITH_3DES_EDE_CBC_SHA (0x008f)");
+			GDC.b(table, 0x0090, "TLS_DHE_PSK_WITH_AES_128_CBC_SHA (0x0090)");
+			GDC.b(table, 0x0091, "TLS_DHE_PSK_WITH_AES_256_CBC_SHA (0x0091)");
+			GDC.b(table, 0x0092, "TLS_RSA_PSK_WITH_RC4_128_SHA (0x0092)");
+			GDC.b(table, 0x0093, "TLS_RSA_PSK_WITH_3DES_EDE_CBC_SHA (0x0093)");
+			GDC.b(table, 0x0094, "TLS_RSA_PSK_WITH_AES_128_CBC_SHA (0x0094)");
+			GDC.b(table, 0x0095, "TLS_RSA_PSK_WITH_AES_256_CBC_SHA (0x0095)");
+			GDC.b(table, 0x0096, "TLS_RSA_WITH_SEED_CBC_SHA (0x0096)");
+			GDC.b(table, 0x0097, "TLS_DH_DSS_WITH_SEED_CBC_SHA (0x0097)");
+			GDC.b(table, 0x0098, "TLS_DH_RSA_WITH_SEED_CBC_SHA (0x0098)");
+			GDC.b(table, 0x0099, "TLS_DHE_DSS_WITH_SEED_CBC_SHA (0x0099)");
+			GDC.b(table, 0x009a, "TLS_DHE_RSA_WITH_SEED_CBC_SHA (0x009a)");
+			GDC.b(table, 0x009b, "TLS_DH_anon_WITH_SEED_CBC_SHA (0x009b)");
+			GDC.b(table, 0x009c, "TLS_RSA_WITH_AES_128_GCM_SHA256 (0x009c)");
+			GDC.b(table, 0x009d, "TLS_RSA_WITH_AES_256_GCM_SHA384 (0x009d)");
+			GDC.b(table, 0x009e, "TLS_DHE_RSA_WITH_AES_128_GCM_SHA256 (0x009e)");
+			GDC.b(table, 0x009f, "TLS_DHE_RSA_WITH_AES_256_GCM_SHA384 (0x009f)");
+			GDC.b(table, 0x00a0, "TLS_DH_RSA_WITH_AES_128_GCM_SHA256 (0x00a0)");
+			GDC.b(table, 0x00a1, "TLS_DH_RSA_WITH_AES_256_GCM_SHA384 (0x00a1)");
+			GDC.b(table, 0x00a2, "TLS_DHE_DSS_WITH_AES_128_GCM_SHA256 (0x00a2)");
+			GDC.b(table, 0x00a3, "TLS_DHE_DSS_WITH_AES_256_GCM_SHA384 (0x00a3)");
+			GDC.b(table, 0x00a4, "TLS_DH_DSS_WITH_AES_128_GCM_SHA256 (0x00a4)");
+			GDC.b(table, 0x00a5, "TLS_DH_DSS_WITH_AES_256_GCM_SHA384 (0x00a5)");
+			GDC.b(table, 0x00a6, "TLS_DH_anon_WITH_AES_128_GCM_SHA256 (0x00a6)");
+			GDC.b(table, 0x00a7, "TLS_DH_anon_WITH_AES_256_GCM_SHA384 (0x00a7)");
+			GDC.b(table, 0x00a8, "TLS_PSK_WITH_AES_128_GCM_SHA256 (0x00a8)");
+			GDC.b(table, 0x00a9, "TLS_PSK_WITH_AES_256_GCM_SHA384 (0x00a9)");
+			GDC.b(table, 0x00aa, "TLS_DHE_PSK_WITH_AES_128_GCM_SHA256 (0x00aa)");
+			GDC.b(table, 0x00ab, "TLS_DHE_PSK_WITH_AES_256_GCM_SHA384 (0x00ab)");
+			GDC.b(table, 0x00ac, "TLS_RSA_PSK_WITH_AES_128_GCM_SHA256 (0x00ac)");
+			GDC.b(table, 0x00ad, "TLS_RSA_PSK_WITH_AES_256_GCM_SHA384 (0x00ad)");
+			GDC.b(table, 0x00ae, "TLS_PSK_WITH_AES_128_CBC_SHA256 (0x00ae)");
+			GDC.b(table, 0x00af, "TLS_PSK_WITH_AES_256_CBC_SHA384 (0x00af)");
+			GDC.b(table, 0x00b0, "TLS_PSK_WITH_NULL_SHA256 (0x00b0)");
+			GDC.b(table, 0x00b1, "TLS_PSK_WITH_NULL_SHA384 (0x00b1)");
+			GDC.b(table, 0x00b2, "TLS_DHE_PSK_WITH_AES_128_CBC_SHA256 (0x00b2)");
+			GDC.b(table, 0x00b3, "TLS_DHE_PSK_WITH_AES_256_CBC_SHA384 (0x00b3)");
+			GDC.b(table, 0x00b4, "TLS_DHE_PSK_WITH_NULL_SHA256 (0x00b4)");
+			GDC.b(table, 0x00b5, "TLS_DHE_PSK_WITH_NULL_SHA384 (0x00b5)");
+			GDC.b(table, 0x00b6, "TLS_RSA_PSK_WITH_AES_128_CBC_SHA256 (0x00b6)");
+			GDC.b(table, 0x00b7, "TLS_RSA_PSK_WITH_AES_256_CBC_SHA384 (0x00b7)");
+			GDC.b(table, 0x00b8, "TLS_RSA_PSK_WITH_NULL_SHA256 (0x00b8)");
+			GDC.b(table, 0x00b9, "TLS_RSA_PSK_WITH_NULL_SHA384 (0x00b9)");
+			GDC.b(table, 0x00ba, "TLS_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00ba)");
+			GDC.b(table, 0x00bb, "TLS_DH_DSS_WITH_CAMELLIA_128_CBC_SHA256 (0x00bb)");
+			GDC.b(table, 0x00bc, "TLS_DH_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00bc)");
+			GDC.b(table, 0x00bd, "TLS_DHE_DSS_WITH_CAMELLIA_128_CBC_SHA256 (0x00bd)");
+			GDC.b(table, 0x00be, "TLS_DHE_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00be)");
+			GDC.b(table, 0x00bf, "TLS_DH_anon_WITH_CAMELLIA_128_CBC_SHA256 (0x00bf)");
+			GDC.b(table, 0x00c0, "TLS_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c0)");
+			GDC.b(table, 0x00c1, "TLS_DH_DSS_WITH_CAMELLIA_256_CBC_SHA256 (0x00c1)");
+			GDC.b(table, 0x00c2, "TLS_DH_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c2)");
+			GDC.b(table, 0x00c3, "TLS_DHE_DSS_WITH_CAMELLIA_256_CBC_SHA256 (0x00c3)");
+			GDC.b(table, 0x00c4, "TLS_DHE_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c4)");
+			GDC.b(table, 0x00c5, "TLS_DH_anon_WITH_CAMELLIA_256_CBC_SHA256 (0x00c5)");
+			GDC.b(table, 0xc001, "TLS_ECDH_ECDSA_WITH_NULL_SHA (0xc001)");
+			GDC.b(table, 0xc002, "TLS_ECDH_ECDSA_WITH_RC4_128_SHA (0xc002)");
+			GDC.b(table, 0xc003, "TLS_ECDH_ECDSA_WITH_3DES_EDE_CBC_SHA (0xc003)");
+			GDC.b(table, 0xc004, "TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA (0xc004)");
+			GDC.b(table, 0xc005, "TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA (0xc005)");
+			GDC.b(table, 0xc006, "TLS_ECDHE_ECDSA_WITH_NULL_SHA (0xc006)");
+			GDC.b(table, 0xc007, "TLS_ECDHE_ECDSA_WITH_RC4_128_SHA (0xc007)");
+			GDC.b(table, 0xc008, "TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA (0xc008)");
+			GDC.b(table, 0xc009, "TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA (0xc009)");
+			GDC.b(table, 0xc00a, "TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA (0xc00a)");
+			GDC.b(table, 0xc00b, "TLS_ECDH_RSA_WITH_NULL_SHA (0xc00b)");
+			GDC.b(table, 0xc00c, "TLS_ECDH_RSA_WITH_RC4_128_SHA (0xc00c)");
+			GDC.b(table, 0xc00d, "TLS_ECDH_RSA_WITH_3DES_EDE_CBC_SHA (0xc00d)");
+			GDC.b(table, 0xc00e, "TLS_ECDH_RSA_WITH_AES_128_CBC_SHA (0xc00e)");
+			GDC.b(table, 0xc00f, "TLS_ECDH_RSA_WITH_AES_256_CBC_SHA (0xc00f)");
+			GDC.b(table, 0xc010, "TLS_ECDHE_RSA_WITH_NULL_SHA (0xc010)");
+			GDC.b(table, 0xc011, "TLS_ECDHE_RSA_WITH_RC4_128_SHA (0xc011)");
+			GDC.b(table, 0xc012, "TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA (0xc012)");
+			GDC.b(table, 0xc013, "TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA (0xc013)");
+			GDC.b(table, 0xc014, "TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA (0xc014)");
+			GDC.b(table, 0xc015, "TLS_ECDH_anon_WITH_NULL_SHA (0xc015)");
+			GDC.b(table, 0xc016, "TLS_ECDH_anon_WITH_RC4_128_SHA (0xc016)");
+			GDC.b(table, 0xc017, "TLS_ECDH_anon_WITH_3DES_EDE_CBC_SHA (0xc017)");
+			GDC.b(table, 0xc018, "TLS_ECDH_anon_WITH_AES_128_CBC_SHA (0xc018)");
+			GDC.b(table, 0xc019, "TLS_ECDH_anon_WITH_AES_256_CBC_SHA (0xc019)");
+			GDC.b(table, 0xc01a, "TLS_SRP_SHA_WITH_3DES_EDE_CBC_SHA (0xc01a)");
+			GDC.b(table, 0xc01b, "TLS_SRP_SHA_RSA_WITH_3DES_EDE_CBC_SHA (0xc01b)");
+			GDC.b(table, 0xc01c, "TLS_SRP_SHA_DSS_WITH_3DES_EDE_CBC_SHA (0xc01c)");
+			GDC.b(table, 0xc01d, "TLS_SRP_SHA_WITH_AES_128_CBC_SHA (0xc01d)");
+			GDC.b(table, 0xc01e, "TLS_SRP_SHA_RSA_WITH_AES_128_CBC_SHA (0xc01e)");
+			GDC.b(table, 0xc01f, "TLS_SRP_SHA_DSS_WITH_AES_128_CBC_SHA (0xc01f)");
+			GDC.b(table, 0xc020, "TLS_SRP_SHA_WITH_AES_256_CBC_SHA (0xc020)");
+			GDC.b(table, 0xc021, "TLS_SRP_SHA_RSA_WITH_AES_256_CBC_SHA (0xc021)");
+			GDC.b(table, 0xc022, "TLS_SRP_SHA_DSS_WITH_AES_256_CBC_SHA (0xc022)");
+			GDC.b(table, 0xc023, "TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256 (0xc023)");
+			GDC.b(table, 0xc024, "TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384 (0xc024)");
+			GDC.b(table, 0xc025, "TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA256 (0xc025)");
+			GDC.b(table, 0xc026, "TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA384 (0xc026)");
+			GDC.b(table, 0xc027, "TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256 (0xc027)");
+			GDC.b(table, 0xc028, "TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA384 (0xc028)");
+			GDC.b(table, 0xc029, "TLS_ECDH_RSA_WITH_AES_128_CBC_SHA256 (0xc029)");
+			GDC.b(table, 0xc02a, "TLS_ECDH_RSA_WITH_AES_256_CBC_SHA384 (0xc02a)");
+			GDC.b(table, 0xc02b, "TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256 (0xc02b)");
+			GDC.b(table, 0xc02c, "TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384 (0xc02c)");
+			GDC.b(table, 0xc02d, "TLS_ECDH_ECDSA_WITH_AES_128_GCM_SHA256 (0xc02d)");
+			GDC.b(table, 0xc02e, "TLS_ECDH_ECDSA_WITH_AES_256_GCM_SHA384 (0xc02e)");
+			GDC.b(table, 0xc02f, "TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256 (0xc02f)");
+			GDC.b(table, 0xc030, "TLS_ECDHE_RSA_WITH_AES_256_GCM_SHA384 (0xc030)");
+			GDC.b(table, 0xc031, "TLS_ECDH_RSA_WITH_AES_128_GCM_SHA256 (0xc031)");
+			GDC.b(table, 0xc032, "TLS_ECDH_RSA_WITH_AES_256_GCM_SHA384 (0xc032)");
+			GDC.b(table, 0xc033, "TLS_ECDHE_PSK_WITH_RC4_128_SHA (0xc033)");
+			GDC.b(table, 0xc034, "TLS_ECDHE_PSK_WITH_3DES_EDE_CBC_SHA (0xc034)");
+			GDC.b(table, 0xc035, "TLS_ECDHE_PSK_WITH_AES_128_CBC_SHA (0xc035)");
+			GDC.b(table, 0xc036, "TLS_ECDHE_PSK_WITH_AES_256_CBC_SHA (0xc036)");
+			GDC.b(table, 0xc037, "TLS_ECDHE_PSK_WITH_AES_128_CBC_SHA256 (0xc037)");
+			GDC.b(table, 0xc038, "TLS_ECDHE_PSK_WITH_AES_256_CBC_SHA384 (0xc038)");
+			GDC.b(table, 0xc039, "TLS_ECDHE_PSK_WITH_NULL_SHA (0xc039)");
+			GDC.b(table, 0xc03a, "TLS_ECDHE_PSK_WITH_NULL_SHA256 (0xc03a)");
+			GDC.b(table, 0xc03b, "TLS_ECDHE_PSK_WITH_NULL_SHA384 (0xc03b)");
+			GDC.b(table, 0xc03c, "TLS_RSA_WITH_ARIA_128_CBC_SHA256 (0xc03c)");
+			GDC.b(table, 0xc03d, "TLS_RSA_WITH_ARIA_256_CBC_SHA384 (0xc03d)");
+			GDC.b(table, 0xc03e, "TLS_DH_DSS_WITH_ARIA_128_CBC_SHA256 (0xc03e)");
+			GDC.b(table, 0xc03f, "TLS_DH_DSS_WITH_ARIA_256_CBC_SHA384 (0xc03f)");
+			GDC.b(table, 0xc040, "TLS_DH_RSA_WITH_ARIA_128_CBC_SHA256 (0xc040)");
+			GDC.b(table, 0xc041, "TLS_DH_RSA_WITH_ARIA_256_CBC_SHA384 (0xc041)");
+			GDC.b(table, 0xc042, "TLS_DHE_DSS_WITH_ARIA_128_CBC_SHA256 (0xc042)");
+			GDC.b(table, 0xc043, "TLS_DHE_DSS_WITH_ARIA_256_CBC_SHA384 (0xc043)");
+			GDC.b(table, 0xc044, "TLS_DHE_RSA_WITH_ARIA_128_CBC_SHA256 (0xc044)");
+			GDC.b(table, 0xc045, "TLS_DHE_RSA_WITH_ARIA_256_CBC_SHA384 (0xc045)");
+			GDC.b(table, 0xc046, "TLS_DH_anon_WITH_ARIA_128_CBC_SHA256 (0xc046)");
+			GDC.b(table, 0xc047, "TLS_DH_anon_WITH_ARIA_256_CBC_SHA384 (0xc047)");
+			GDC.b(table, 0xc048, "TLS_ECDHE_ECDSA_WITH_ARIA_128_CBC_SHA256 (0xc048)");
+			GDC.b(table, 0xc049, "TLS_ECDHE_ECDSA_WITH_ARIA_256_CBC_SHA384 (0xc049)");
+			GDC.b(table, 0xc04a, "TLS_ECDH_ECDSA_WITH_ARIA_128_CBC_SHA256 (0xc04a)");
+			GDC.b(table, 0xc04b, "TLS_ECDH_ECDSA_WITH_ARIA_256_CBC_SHA384 (0xc04b)");
+			GDC.b(table, 0xc04c, "TLS_ECDHE_RSA_WITH_ARIA_128_CBC_SHA256 (0xc04c)");
+			GDC.b(table, 0xc04d, "TLS_ECDHE_RSA_WITH_ARIA_256_CBC_SHA384 (0xc04d)");
+			GDC.b(table, 0xc04e, "TLS_ECDH_RSA_WITH_ARIA_128_CBC_SHA256 (0xc04e)");
+			GDC.b(table, 0xc04f, "TLS_ECDH_RSA_WITH_ARIA_256_CBC_SHA384 (0xc04f)");
+			GDC.b(table, 0xc050, "TLS_RSA_WITH_ARIA_128_GCM_SHA256 (0xc050)");
+			GDC.b(table, 0xc051, "TLS_RSA_WITH_ARIA_256_GCM_SHA384 (0xc051)");
+			GDC.b(table, 0xc052, "TLS_DHE_RSA_WITH_ARIA_128_GCM_SHA256 (0xc052)");
+			GDC.b(table, 0xc053, "TLS_DHE_RSA_WITH_ARIA_256_GCM_SHA384 (0xc053)");
+			GDC.b(table, 0xc054, "TLS_DH_RSA_WITH_ARIA_128_GCM_SHA256 (0xc054)");
+			GDC.b(table, 0xc055, "TLS_DH_RSA_WITH_ARIA_256_GCM_SHA384 (0xc055)");
+			GDC.b(table, 0xc056, "TLS_DHE_DSS_WITH_ARIA_128_GCM_SHA256 (0xc056)");
+			GDC.b(table, 0xc057, "TLS_DHE_DSS_WITH_ARIA_256_GCM_SHA384 (0xc057)");
+			GDC.b(table, 0xc058, "TLS_DH_DSS_WITH_ARIA_128_GCM_SHA256 (0xc058)");
+			GDC.b(table, 0xc059, "TLS_DH_DSS_WITH_ARIA_256_GCM_SHA384 (0xc059)");
+			GDC.b(table, 0xc05a, "TLS_DH_anon_WITH_ARIA_128_GCM_SHA256 (0xc05a)");
+			GDC.b(table, 0xc05b, "TLS_DH_anon_WITH_ARIA_256_GCM_SHA384 (0xc05b)");
+			GDC.b(table, 0xc05c, "TLS_ECDHE_ECDSA_WITH_ARIA_128_GCM_SHA256 (0xc05c)");
+			GDC.b(table, 0xc05d, "TLS_ECDHE_ECDSA_WITH_ARIA_256_GCM_SHA384 (0xc05d)");
+			GDC.b(table, 0xc05e, "TLS_ECDH_ECDSA_WITH_ARIA_128_GCM_SHA256 (0xc05e)");
+			GDC.b(table, 0xc05f, "TLS_ECDH_ECDSA_WITH_ARIA_256_GCM_SHA384 (0xc05f)");
+			GDC.b(table, 0xc060, "TLS_ECDHE_RSA_WITH_ARIA_128_GCM_SHA256 (0xc060)");
+			GDC.b(table, 0xc061, "TLS_ECDHE_RSA_WITH_ARIA_256_GCM_SHA384 (0xc061)");
+			GDC.b(table, 0xc062, "TLS_ECDH_RSA_WITH_ARIA_128_GCM_SHA256 (0xc062)");
+			GDC.b(table, 0xc063, "TLS_ECDH_RSA_WITH_ARIA_256_GCM_SHA384 (0xc063)");
+			GDC.b(table, 0xc064, "TLS_PSK_WITH_ARIA_128_CBC_SHA256 (0xc064)");
+			GDC.b(table, 0xc065, "TLS_PSK_WITH_ARIA_256_CBC_SHA384 (0xc065)");
+			GDC.b(table, 0xc066, "TLS_DHE_PSK_WITH_ARIA_128_CBC_SHA256 (0xc066)");
+			GDC.b(table, 0xc067, "TLS_DHE_PSK_WITH_ARIA_256_CBC_SHA384 (0xc067)");
+			GDC.b(table, 0xc068, "TLS_RSA_PSK_WITH_ARIA_128_CBC_SHA256 (0xc068)");
+			GDC.b(table, 0xc069, "TLS_RSA_PSK_WITH_ARIA_256_CBC_SHA384 (0xc069)");
+			GDC.b(table, 0xc06a, "TLS_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06a)");
+			GDC.b(table, 0xc06b, "TLS_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06b)");
+			GDC.b(table, 0xc06c, "TLS_DHE_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06c)");
+			GDC.b(table, 0xc06d, "TLS_DHE_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06d)");
+			GDC.b(table, 0xc06e, "TLS_RSA_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06e)");
+			GDC.b(table, 0xc06f, "TLS_RSA_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06f)");
+			GDC.b(table, 0xc070, "TLS_ECDHE_PSK_WITH_ARIA_128_CBC_SHA256 (0xc070)");
+			GDC.b(table, 0xc071, "TLS_ECDHE_PSK_WITH_ARIA_256_CBC_SHA384 (0xc071)");
+			GDC.b(table, 0xc072, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc072)");
+			GDC.b(table, 0xc073, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc073)");
+			GDC.b(table, 0xc074, "TLS_ECDH_ECDSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc074)");
+			GDC.b(table, 0xc075, "TLS_ECDH_ECDSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc075)");
+			GDC.b(table, 0xc076, "TLS_ECDHE_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc076)");
+			GDC.b(table, 0xc077, "TLS_ECDHE_RSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc077)");
+			GDC.b(table, 0xc078, "TLS_ECDH_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc078)");
+			GDC.b(table, 0xc079, "TLS_ECDH_RSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc079)");
+			GDC.b(table, 0xc07a, "TLS_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07a)");
+			GDC.b(table, 0xc07b, "TLS_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07b)");
+			GDC.b(table, 0xc07c, "TLS_DHE_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07c)");
+			GDC.b(table, 0xc07d, "TLS_DHE_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07d)");
+			GDC.b(table, 0xc07e, "TLS_DH_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07e)");
+			GDC.b(table, 0xc07f, "TLS_DH_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07f)");
+			GDC.b(table, 0xc080, "TLS_DHE_DSS_WITH_CAMELLIA_128_GCM_SHA256 (0xc080)");
+			GDC.b(table, 0xc081, "TLS_DHE_DSS_WITH_CAMELLIA_256_GCM_SHA384 (0xc081)");
+			GDC.b(table, 0xc082, "TLS_DH_DSS_WITH_CAMELLIA_128_GCM_SHA256 (0xc082)");
+			GDC.b(table, 0xc083, "TLS_DH_DSS_WITH_CAMELLIA_256_GCM_SHA384 (0xc083)");
+			GDC.b(table, 0xc084, "TLS_DH_anon_WITH_CAMELLIA_128_GCM_SHA256 (0xc084)");
+			GDC.b(table, 0xc085, "TLS_DH_anon_WITH_CAMELLIA_256_GCM_SHA384 (0xc085)");
+			GDC.b(table, 0xc086, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc086)");
+			GDC.b(table, 0xc087, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc087)");
+			GDC.b(table, 0xc088, "TLS_ECDH_ECDSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc088)");
+			GDC.b(table, 0xc089, "TLS_ECDH_ECDSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc089)");
+			GDC.b(table, 0xc08a, "TLS_ECDHE_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc08a)");
+			GDC.b(table, 0xc08b, "TLS_ECDHE_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc08b)");
+			GDC.b(table, 0xc08c, "TLS_ECDH_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc08c)");
+			GDC.b(table, 0xc08d, "TLS_ECDH_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc08d)");
+			GDC.b(table, 0xc08e, "TLS_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc08e)");
+			GDC.b(table, 0xc08f, "TLS_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc08f)");
+			GDC.b(table, 0xc090, "TLS_DHE_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc090)");
+			GDC.b(table, 0xc091, "TLS_DHE_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc091)");
+			GDC.b(table, 0xc092, "TLS_RSA_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc092)");
+			GDC.b(table, 0xc093, "TLS_RSA_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc093)");
+			GDC.b(table, 0xc094, "TLS_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc094)");
+			GDC.b(table, 0xc095, "TLS_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc095)");
+			GDC.b(table, 0xc096, "TLS_DHE_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc096)");
+			GDC.b(table, 0xc097, "TLS_DHE_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc097)");
+			GDC.b(table, 0xc098, "TLS_RSA_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc098)");
+			GDC.b(table, 0xc099, "TLS_RSA_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc099)");
+			GDC.b(table, 0xc09a, "TLS_ECDHE_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc09a)");
+			GDC.b(table, 0xc09b, "TLS_ECDHE_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc09b)");
+			GDC.b(table, 0xc09c, "TLS_RSA_WITH_AES_128_CCM (0xc09c)");
+			GDC.b(table, 0xc09d, "TLS_RSA_WITH_AES_256_CCM (0xc09d)");
+			GDC.b(table, 0xc09e, "TLS_DHE_RSA_WITH_AES_128_CCM (0xc09e)");
+			GDC.b(table, 0xc09f, "TLS_DHE_RSA_WITH_AES_256_CCM (0xc09f)");
+			GDC.b(table, 0xc0a0, "TLS_RSA_WITH_AES_128_CCM_8 (0xc0a0)");
+			GDC.b(table, 0xc0a1, "TLS_RSA_WITH_AES_256_CCM_8 (0xc0a1)");
+			GDC.b(table, 0xc0a2, "TLS_DHE_RSA_WITH_AES_128_CCM_8 (0xc0a2)");
+			GDC.b(table, 0xc0a3, "TLS_DHE_RSA_WITH_AES_256_CCM_8 (0xc0a3)");
+			GDC.b(table, 0xc0a4, "TLS_PSK_WITH_AES_128_CCM (0xc0a4)");
+			GDC.b(table, 0xc0a5, "TLS_PSK_WITH_AES_256_CCM (0xc0a5)");
+			GDC.b(table, 0xc0a6, "TLS_DHE_PSK_WITH_AES_128_CCM (0xc0a6)");
+			GDC.b(table, 0xc0a7, "TLS_DHE_PSK_WITH_AES_256_CCM (0xc0a7)");
+			GDC.b(table, 0xc0a8, "TLS_PSK_WITH_AES_128_CCM_8 (0xc0a8)");
+			GDC.b(table, 0xc0a9, "TLS_PSK_WITH_AES_256_CCM_8 (0xc0a9)");
+			GDC.b(table, 0xc0aa, "TLS_PSK_DHE_WITH_AES_128_CCM_8 (0xc0aa)");
+			GDC.b(table, 0xc0ab, "TLS_PSK_DHE_WITH_AES_256_CCM_8 (0xc0ab)");
+			GDC.b(table, 0xc0ac, "TLS_ECDHE_ECDSA_WITH_AES_128_CCM (0xc0ac)");
+			GDC.b(table, 0xc0ad, "TLS_ECDHE_ECDSA_WITH_AES_256_CCM (0xc0ad)");
+			GDC.b(table, 0xc0ae, "TLS_ECDHE_ECDSA_WITH_AES_128_CCM_8 (0xc0ae)");
+			GDC.b(table, 0xc0af, "TLS_ECDHE_ECDSA_WITH_AES_256_CCM_8 (0xc0af)");
+			GDC.b(table, 0xcc13, "TLS_ECDHE_RSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc13)");
+			GDC.b(table, 0xcc14, "TLS_ECDHE_ECDSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc14)");
+			GDC.b(table, 0xcc15, "TLS_DHE_RSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc15)");
+			GDC.b(table, 0xfefe, "SSL_RSA_FIPS_WITH_DES_CBC_SHA (0xfefe)");
+			GDC.b(table, 0xfeff, "SSL_RSA_FIPS_WITH_3DES_EDE_CBC_SHA (0xfeff)");
+			GDC.b(table, 0xffe0, "SSL_RSA_FIPS_WITH_3DES_EDE_CBC_SHA (0xffe0)");
+			GDC.b(table, 0xffe1, "SSL_RSA_FIPS_WITH_DES_CBC_SHA (0xffe1)");
+			GDC.b(table, 0x010080, "SSL2_RC4_128_WITH_MD5 (0x010080)");
+			GDC.b(table, 0x020080, "SSL2_RC4_128_EXPORT40_WITH_MD5 (0x020080)");
+			GDC.b(table, 0x030080, "SSL2_RC2_128_CBC_WITH_MD5 (0x030080)");
+			GDC.b(table, 0x040080, "SSL2_RC2_128_CBC_EXPORT40_WITH_MD5 (0x040080)");
+			GDC.b(table, 0x050080, "SSL2_IDEA_128_CBC_WITH_MD5 (0x050080)");
+			GDC.b(table, 0x060040, "SSL2_DES_64_CBC_WITH_MD5 (0x060040)");
+			GDC.b(table, 0x0700c0, "SSL2_DES_192_EDE3_CBC_WITH_MD5 (0x0700c0)");
+			GDC.b(table, 0x1301, "TLS_AES_128_GCM_SHA256 (0x1301)");
+			GDC.b(table, 0x1302, "TLS_AES_256_GCM_SHA384 (0x1302)");
+			GDC.b(table, 0x1303, "TLS_CHACHA20_POLY1305_SHA256 (0x1303)");
+			GDC.b(table, 0x1304, "TLS_AES_256_GCM_SHA384 (0x1304)");
+			GDC.b(table, 0x1305, "TLS_AES_128_GCM_SHA256 (0x1305)");
+			return table;
+		}
+
+		static TLS() {
+			suitesByCode = new Hashtable();
+			supportedSuites = new THB();
+			suiteNames = e();
+			whitelist = C();
+
+			// SSL 3.0 MAC padding (pad1 and pad2) for MD5 and SHA-1
+			Q = new byte[] { 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36
+			};
+
+			dtp = new byte[] { 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 
+				0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36, 0x36
+			};
+
+			dtq = new byte[] { 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C
+			};
+
+			dtr = new byte[] { 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 
+				0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C, 0x5C
+			};
+
+			// TLS 1.3 suites carry no key exchange of their own
+			dts = new TLS("TLS_AES_128_GCM_SHA256", 0x1301, 0, 3, "AES-GCM", 128, 1, 0, 772);
+			dtt = new TLS("TLS_AES_256_GCM_SHA384", 0x1302, 0, 4, "AES-GCM", 256, 2, 0, 772);
+			M = new TLS("TLS_CHACHA20_POLY1305_SHA256", 0x1303, 0, 3, "CHACHA20-POLY1305", 256, 1, 0, 772);
+
+			dtu = new TLS("TLS_DHE_RSA_WITH_AES_256_CBC_SHA256", 0x006B, 7, 3, "AES", 256, 1, 12, 771);
+			dtv = new TLS("TLS_DHE_DSS_WITH_AES_256_CBC_SHA256", 0x006A, 5, 3, "AES", 256, 1, 12, 771);
+			B = new TLS("TLS_DHE_RSA_WITH_AES_256_CBC_SHA", 0x0039, 7, 2, "AES", 256, 1, 12);
+			dtw = new TLS("TLS_DHE_DSS_WITH_AES_256_CBC_SHA", 0x0038, 5, 2, "AES", 256, 1, 12);
+			dtx = new TLS("TLS_DHE_RSA_WITH_AES_128_CBC_SHA256", 0x0067, 7, 3, "AES", 128, 1, 12, 771);
+			c = new TLS("TLS_DHE_DSS_WITH_AES_128_CBC_SHA256", 0x0040, 5, 3, "AES", 128, 1, 12, 771);
+			h = new TLS("TLS_DHE_RSA_WITH_AES_128_CBC_SHA", 0x0033, 7, 2, "AES", 128, 1, 12);
+			E = new TLS("TLS_DHE_DSS_WITH_AES_128_CBC_SHA", 0x0032, 5, 2, "AES", 128, 1, 12);
+			dty = new TLS("TLS_DHE_RSA_WITH_3DES_EDE_CBC_SHA", 0x0016, 7, 2, "3DES", 192, 1, 12);
+			u = new TLS("TLS_DHE_DSS_WITH_3DES_EDE_CBC_SHA", 0x0013, 5, 2, "3DES", 192, 1, 12);
+			g = new TLS("TLS_DHE_RSA_WITH_DES_CBC_SHA", 0x0015, 7, 2, "DES", 64, 1, 12);
+			n = new TLS("TLS_DHE_DSS_WITH_DES_CBC_SHA", 0x0012, 5, 2, "DES", 64, 1, 12);
+			O = new TLS("TLS_DHE_DSS_EXPORT_WITH_DES40_CBC_SHA", 0x0011, 6, 2, "DES", 40, 1, 12);
+			dtz = new TLS("TLS_DHE_RSA_EXPORT_WITH_DES40_CBC_SHA", 0x0014, 8, 2, "DES", 40, 1, 12);
+			j = new TLS("TLS_RSA_WITH_AES_256_CBC_SHA256", 0x003D, 1, 3, "AES", 256, 1, 12, 771);
+			A = new TLS("TLS_DH_ANON_WITH_AES_256_CBC_SHA256", 0x006D, 9, 3, "AES", 256, 1, 12, 771);
+			dua = new TLS("TLS_RSA_WITH_AES_256_CBC_SHA", 0x0035, 1, 2, "AES", 256, 1, 12);
+			L = new TLS("TLS_DH_ANON_WITH_AES_256_CBC_SHA", 0x003A, 9, 2, "AES", 256, 1, 12);
+			v = new TLS("TLS_RSA_WITH_AES_128_CBC_SHA256", 0x003C, 1, 3, "AES", 128, 1, 12, 771);
+			p = new TLS("TLS_DH_ANON_WITH_AES_128_CBC_SHA256", 0x006C, 9, 3, "AES", 128, 1, 12, 771);
+			F = new TLS("TLS_RSA_WITH_AES_128_CBC_SHA", 0x002F, 1, 2, "AES", 128, 1, 12);
+			dub = new TLS("TLS_DH_ANON_WITH_AES_128_CBC_SHA", 0x0034, 9, 2, "AES", 128, 1, 12);
+			duc = new TLS("TLS_RSA_WITH_3DES_EDE_CBC_SHA", 0x000A, 1, 2, "3DES", 192, 1, 12);
+			ry = new TLS("TLS_DH_ANON_WITH_3DES_EDE_CBC_SHA", 0x001B, 9, 2, "3DES", 192, 1, 12);
+			rr = new TLS("TLS_RSA_WITH_DES_CBC_SHA", 0x0009, 1, 2, "DES", 64, 1, 12);
+			rM = new TLS("TLS_DH_ANON_WITH_DES_CBC_SHA", 0x001A, 9, 2, "DES", 64, 1, 12);
+			rT = new TLS("TLS_RSA_EXPORT_WITH_DES40_CBC_SHA", 0x0008, 2, 2, "DES", 40, 1, 12);
+			rD = new TLS("TLS_DH_anon_EXPORT_WITH_DES40_CBC_SHA", 0x0019, 10, 2, "DES", 40, 1, 12);
+			rB = new TLS("TLS_RSA_WITH_RC4_128_MD5", 0x0004, 1, 1, "RC4", 128, 1, 12);
+			rI = new TLS("TLS_RSA_WITH_RC4_128_SHA", 0x0005, 1, 2, "RC4", 128, 1, 12);
+			rx = new TLS("TLS_DH_anon_WITH_RC4_128_MD5", 0x0018, 9, 1, "RC4", 128, 1, 12);
+			rc = new TLS("TLS_RSA_WITH_AES_128_GCM_SHA256", 0x009C, 1, 3, "AES-GCM", 128, 1, 12, 771);
+			rh = new TLS("TLS_RSA_WITH_AES_256_GCM_SHA384", 0x009D, 1, 4, "AES-GCM", 256, 2, 12, 771);
+			rE = new TLS("TLS_DHE_RSA_WITH_AES_128_GCM_SHA256", 0x009E, 7, 3, "AES-GCM", 128, 1, 12, 771);
+			rk = new TLS("TLS_DHE_RSA_WITH_AES_256_GCM_SHA384", 0x009F, 7, 4, "AES-GCM", 256, 2, 12, 771);
+			ru = new TLS("TLS_DH_RSA_WITH_AES_128_GCM_SHA256", 0x00A0, 4, 3, "AES-GCM", 128, 1, 12, 771);
+			rg = new TLS("TLS_DH_RSA_WITH_AES_256_GCM_SHA384", 0x00A1, 4, 4, "AES-GCM", 256, 2, 12, 771);
+			rn = new TLS("TLS_DHE_DSS_WITH_AES_128_GCM_SHA256", 0x00A2, 5, 3, "AES-GCM", 128, 1, 12, 771);
+			rO = new TLS("TLS_DHE_DSS_WITH_AES_256_GCM_SHA384", 0x00A3, 5, 4, "AES-GCM", 256, 2, 12, 771);
+			rs = new TLS("TLS_DH_DSS_WITH_AES_128_GCM_SHA256", 0x00A4, 3, 3, "AES-GCM", 128, 1, 12, 771);
+			rj = new TLS("TLS_DH_DSS_WITH_AES_256_GCM_SHA384", 0x00A5, 3, 4, "AES-GCM", 256, 2, 12, 771);
+			rA = new TLS("TLS_DH_anon_WITH_AES_128_GCM_SHA256", 0x00A6, 9, 3, "AES-GCM", 128, 1, 12, 771);
+			rq = new TLS("TLS_DH_anon_WITH_AES_256_GCM_SHA384", 0x00A7, 9, 4, "AES-GCM", 256, 2, 12, 771);
+			rL = new TLS("TLS_ECDH_ECDSA_WITH_3DES_EDE_CBC_SHA", 0xC003, 13, 2, "3DES", 192, 1, 12, 769);
+			rv = new TLS("TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA", 0xC004, 13, 2, "AES", 128, 1, 12, 769);
+			rp = new TLS("TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA", 0xC005, 13, 2, "AES", 256, 1, 12, 769);
+			rF = new TLS("TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA", 0xC008, 11, 2, "3DES", 192, 1, 12, 769);
+			rw = new TLS("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA", 0xC009, 11, 2, "AES", 128, 1, 12, 769);
+			rZ = new TLS("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA", 0xC00A, 11, 2, "AES", 256, 1, 12, 769);
+			My = new TLS("TLS_ECDH_RSA_WITH_3DES_EDE_CBC_SHA", 0xC00D, 14, 2, "3DES", 192, 1, 12, 769);
+			Mr = new TLS("TLS_ECDH_RSA_WITH_AES_128_CBC_SHA", 0xC00E, 14, 2, "AES", 128, 1, 12, 769);
+			MM = new TLS("TLS_ECDH_RSA_WITH_AES_256_CBC_SHA", 0xC00F, 14, 2, "AES", 256, 1, 12, 769);
+			MT = new TLS("TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA", 0xC012, 12, 2, "3DES", 192, 1, 12, 769);
+			MD = new TLS("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA", 0xC013, 12, 2, "AES", 128, 1, 12, 769);
+			MB = new TLS("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA", 0xC014, 12, 2, "AES", 256, 1, 12, 769);
+			MI = new TLS("TLS_ECDH_ANON_WITH_3DES_EDE_CBC_SHA", 0xC017, 15, 2, "3DES", 192, 1, 12, 769);
+			Mx = new TLS("TLS_ECDH_ANON_WITH_AES_128_CBC_SHA", 0xC018, 15, 2, "AES", 128, 1, 12, 769);
+			Mc = new TLS("TLS_ECDH_ANON_WITH_AES_256_CBC_SHA", 0xC019, 15, 2, "AES", 256, 1, 12, 769);
+			Mh = new TLS("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256", 0xC023, 11, 3, "AES", 128, 1, 12, 771);
+			ME = new TLS("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384", 0xC024, 11, 4, "AES", 256, 2, 12, 771);
+			Mk = new TLS("TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA256", 0xC025, 13, 3, "AES", 128, 1, 12, 771);
+			Mu = new TLS("TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA384", 0xC026, 13, 4, "AES", 256, 2, 12, 771);
+			Mg = new TLS("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256", 0xC027, 12, 3, "AES", 128, 1, 12, 771);
+			Mn = new TLS("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA384", 0xC028, 12, 4, "AES", 256, 2, 12, 771);
+			MO = new TLS("TLS_ECDH_RSA_WITH_AES_128_CBC_SHA256", 0xC029, 14, 3, "AES", 128, 1, 12, 771);
+			Ms = new TLS("TLS_ECDH_RSA_WITH_AES_256_CBC_SHA384", 0xC02A, 14, 4, "AES", 256, 2, 12, 771);
+			Mj = new TLS("TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256", 0xC02B, 11, 3, "AES-GCM", 128, 1, 12, 771);
+			MA = new TLS("TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384", 0xC02C, 11, 4, "AES-GCM", 256, 2, 12, 771);
+			Mq = new TLS("TLS_ECDH_ECDSA_WITH_AES_128_GCM_SHA256", 0xC02D, 13, 3, "AES-GCM", 128, 1, 12, 771);
+			ML = new TLS("TLS_ECDH_ECDSA_WITH_AES_256_GCM_SHA384", 0xC02E, 13, 4, "AES-GCM", 256, 2, 12, 771);
+			Mv = new TLS("TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256", 0xC02F, 12, 3, "AES-GCM", 128, 1, 12, 771);
+			Mp = new TLS("TLS_ECDHE_RSA_WITH_AES_256_GCM_SHA384", 0xC030, 12, 4, "AES-GCM", 256, 2, 12, 771);
+			MF = new TLS("TLS_ECDH_RSA_WITH_AES_128_GCM_SHA256", 0xC031, 14, 3, "AES-GCM", 128, 1, 12, 771);
+			Mw = new TLS("TLS_ECDH_RSA_WITH_AES_256_GCM_SHA384", 0xC032, 14, 4, "AES-GCM", 256, 2, 12, 771);
+
+			// preference order
+			TLS[] suites = new TLS[] { 
+				dtt, M, dts, MA, Mj, Mv, Mp, ML, rh, rc, 
+				Mq, rO, rk, Mw, MF, rE, rn, ru, rg, rs, 
+				rj, ME, Mh, Mu, dtv, j, Mn, Ms, dtu, dtx, 
+				Mg, v, Mk, MO, c, dua, rZ, MB, rp, B, 
+				MM, dtw, F, MD, rw, rv, Mr, h, E, rF, 
+				MT, rL, My, dty, u, duc, rr, g, n, rB, 
+				rI, O, dtz, rT, rq, rA, A, Mc, L, p, 
+				Mx, dub, MI, ry, rM, rD, rx
+			};
+
+			supportedSuites.Clear();
+			suitesByCode.Clear();
+			for (int index = 0; index < suites.Length; index++) {
+				GDC.b(suitesByCode, suites[index].Ce(), suites[index]);
+				if ((suites[index].Ce() & 0xFF0000) == 0 && !suites[index].CN())
+					supportedSuites.Add(suites[index]);
+			}
+		}
+
+		public TLS(string suiteName, int suiteCode, int keyExchangeType, int hashType, string cipherName, int keyBits, int prf, int verifyLength): this(suiteName, suiteCode, keyExchangeType, hashType, cipherName, keyBits, prf, verifyLength, 768)
+		{
+		}
+
+		public TLS(string suiteName, int suiteCode, int keyExchangeType, int hashType, string cipherName, int keyBits, int prf, int verifyLength, int version)
+		{
+			name = suiteName;
+			this.code = suiteCode;
+			keyExchange = keyExchangeType;
+			hashAlgorithm = hashType;
+			prfAlgorithm = prf;
+			verifyDataLength = verifyLength;
+			algorithmName = cipherName;
+			keyLength = keyBits / 8;
+			this.protocolVersion = version;
+		}
+
+		public void H(bool preferPlatform)
+		{
+			cipher = k(algorithmName, preferPlatform);
+			if (cipher == null) {
+				throw new CryptographicException("Cipher Algorithm '" + algorithmName + "' not supported");
+			}
+
+			if (!Ul()) {
+				// all suites except for AEAD suites use CBC without padding
+				TDX.f(cipher, CipherMode.CBC);
+				TDX.w(cipher, PaddingMode.None);
+			}
+			else if (cipher is TKD) {
+				((TKD)cipher).D(true);
+			}
+			hmac = Cd();
+		}
+
+		/// <summary><b>ReadOnly</b> Gets the cryptographic algorithm name</summary>
+		public string N()
+		{
+			return algorithmName;
+		}
+
+		/// <summary><b>ReadOnly</b> Gets the Hash algorithm output byte size</summary>
+		public int x()
+		{
+			return TDX.T((HashAlgorithm)hmac) / 8;
+		}
+
+		/// <summary><b>ReadOnly</b> Gets the block size of the cipher</summary>
+		public int J()
+		{
+			return cipher.BlockSize;
+		}
+
+		/// <summary><b>ReadOnly</b> Gets the key length, in bytes, for the cipher suite</summary>
+		public int q()
+		{
+			return keyLength;
+		}
+
+		public int l()
+		{
+			int l;
+			if (CK()) {
+				l = algorithmName.Equals("DES") ? 8 : 16;
+			}
+			else {
+				l = q();
+			}
+
+			return l;
+		}
+
+		/// <summary>
+		/// <b>ReadOnly</b> Gets the IV length in bytes: 12 for the TLS 1.3 suites, otherwise the cipher block size in bytes.
+		/// </summary>
+		public int T()
+		{
+			int T;
+			if (code == 0x1301 || code == 0x1302 || code == 0x1303) {
+				T = 12;
+			}
+			else {
+				T = J() / 8;
+			}
+
+			return T;
+		}
+
+		/// <summary><b>ReadOnly</b> Gets the key-exchange algorithm for this cipher suite</summary>
+		public int H()
+		{
+			return keyExchange;
+		}
+
+		/// <summary>
+		/// <b>ReadOnly</b> Gets the key exchange algorithm for the cipher suite in human readable text.
+		/// If the key exchange method is unknown, then null is returned.
+		/// </summary>
+		public string UC()
+		{
+			string UC;
+			switch (H()) {
+				case 1:
+				case 2:
+					UC = "RSA";
+					break;
+
+				case 3:
+				case 4:
+					UC = "DH";
+					break;
+
+				case 13:
+				case 14:
+					UC = "ECDH";
+					break;
+
+				case 5:
+				case 6:
+				case 7:
+				case 8:
+					UC = "DH Ephemeral";
+					break;
+
+				case 11:
+					UC = "ECDH Ephemeral ECDSA";
+					break;
+
+				case 12:
+					UC = "ECDH Ephemeral RSA";
+					break;
+
+				case 9:
+				case 10:
+					UC = "DH Anonymous";
+					break;
+
+				case 15:
+					UC = "ECDH Anonymous";
+					break;
+
+				default:
+					UC = null;
+					break;
+			}
+
+			return UC;
+		}
+
+		public void f(byte[] key, byte[] iv)
+		{
+			if (iv != null && iv.Length > 0)
+				TDX.q(cipher, iv);
+			TDX.N(cipher, key);
+		}
+
+		public byte[] Ue()
+		{
+			return TDX.b(cipher);
+		}
+
+		/// <summary>Initializes the HMAC function to use the specified key (hashing secret)</summary>
+		public void J(byte[] key)
+		{
+			TDX.P(hmac, key);
+			macKey = key;
+		}
+
+		public void w(byte[] data)
+		{
+			auxData = data;
+		}
+
+		public byte[] UN()
+		{
+			return auxData;
+		}
+
+		/// <summary>
+		/// Returns the AEAD tag length in bytes if the cipher is an AEAD cipher, otherwise zero.
+		/// </summary>
+		public int Ux()
+		{
+			return Ul() ? 16 : 0;
+		}
+
+		public byte[] UJ()
+		{
+			return macKey;
+		}
+
+
+		public bool Uq()
+		{
+			return cipher is TCS;
+		}
+
+		public bool Ul()
+		{
+			return cipher is TOv;
+		}
+
+		public ICryptoTransform UT()
+		{
+			if (encryptor == null)
+				encryptor = cipher.CreateEncryptor();
+			return encryptor;
+		}
+
+		public ICryptoTransform UH()
+		{
+			if (decryptor == null)
+				decryptor = cipher.CreateDecryptor();
+			return decryptor;
+		}
+
+		public byte[] CR()
+		{
+			byte[] CR;
+			if (hashAlgorithm == 1) {
+				CR = Q;
+			}
+			else {
+				CR = dtp;
+			}
+
+			return CR;
+		}
+
+		public byte[] CU()
+		{
+			byte[] CU;
+			if (hashAlgorithm == 1) {
+				CU = dtq;
+			}
+			else {
+				CU = dtr;
+			}
+
+			return CU;
+		}
+
+		/// <summary>
+		/// Maps the suite's hash algorithm to a digest name
+		/// </summary>
+		public string CC()
+		{
+			string CC;
+			switch (hashAlgorithm) {
+				case 1:
+					CC = "MD5";
+					break;
+
+				case 2:
+					CC = "SHA1";
+					break;
+
+				case 3:
+					CC = "SHA256";
+					break;
+
+				case 4:
+					CC = "SHA384";
+					break;
+
+				case 5:
+					CC = "SHA512";
+					break;
+
+				default:
+					CC = null;
+					break;
+			}
+
+			return CC;
+		}
+
+		/// <summary>Gets the Hash Algorithm set for this cipher suite</summary>
+		public int Cy()
+		{
+			return hashAlgorithm;
+		}
+
+		public byte[] k(byte[] data)
+		{
+			return hmac.ComputeHash(data);
+		}
+
+		public void G(byte[] nonce, byte[] associatedData, byte[] tag)
+		{
+			if (!Ul()) {
+				return;
+			}
+
+			if (tag != null && tag.Length > 0) {
+				TOK decryptTransform = (TOK)UH();
+				decryptTransform.Wc(nonce, associatedData, tag, 128);
+			}
+			else{
+				TOC encryptTransform = (TOC)UT();
+				encryptTransform.SL(nonce, associatedData, 128);
+			}
+		}
+
+
+		public byte[] b(byte[] plain)
+		{
+			ICryptoTransform transform = UT();
+			byte[] l = plain;
+			if (Ul()) {
+				byte[] encrypted = transform.TransformFinalBlock(plain, 0, plain.Length);
+				l = TLY.o(encrypted, ((TOw)transform).ME());
+			}
+			else {
+				int written = transform.TransformBlock(plain, 0, plain.Length, l, 0);
+			}
+
+			return l;
+		}
+
+		public byte[] s(byte[] encrypted)
+		{
+			ICryptoTransform transform = UH();
+			byte[] l = encrypted;
+			if (Ul()) {
+				l = transform.TransformFinalBlock(encrypted, 0, encrypted.Length);
+			}
+			else {
+				int written = transform.TransformBlock(encrypted, 0, encrypted.Length, l, 0);
+			}
+
+			return l;
+		}
+
+		/// <summary>Gets the name of this cipher suite, e.g. TLS_RSA_WITH_AES_128_CBC_SHA</summary>
+		/// <returns>Name of current cipher suite</returns>
+		public string Cv()
+		{
+			return name;
+		}
+
+		/// <summary><b>ReadOnly</b> Gets the numeric TLS code for this cipher suite</summary>
+		/// <returns>Current cipher suite's TLS code</returns>
+		public int Ce()
+		{
+			return this.code;
+		}
+
+		public bool CN()
+		{
+			return keyExchange == 9 || keyExchange == 10 || keyExchange == 15;
+		}
+
+		public bool Cp()
+		{
+			return keyExchange == 1 || keyExchange == 2 || keyExchange == 4 || keyExchange == 7 || keyExchange == 8 || keyExchange == 12;
+		}
+
+		public bool CB()
+		{
+			return keyExchange == 3 || keyExchange == 5 || keyExchange == 6;
+		}
+
+		public bool CK()
+		{
+			return keyExchange == 2 || keyExchange == 8 || keyExchange == 6 || keyExchange == 10;
+		}
+
+		public bool Cx()
+		{
+			return CW() || CJ();
+		}
+
+		public bool CJ()
+		{
+			return keyExchange == 13 || keyExchange == 14 || keyExchange == 15;
+		}
+
+		public bool CW()
+		{
+			return keyExchange == 11 || keyExchange == 12;
+		}
+
+		/// <summary>Checks whether the given cipher list names this cipher suite</summary>
+		/// <param name="cipherList">Cipher list to search</param>
+		public bool V(string cipherList)
+		{
+			return cipherList.IndexOf(name.ToUpper(CultureInfo.InvariantCulture), StringComparison.Ordinal) >= 0;
+		}
+
+		/// <summary>
+		/// Returns the suite's PRF value for the given protocol version, or zero when it does not apply
+		/// </summary>
+		/// <param name="version"></param>
+		public int Z(int version)
+		{
+			return (version == 771 || TLO.G((short)(version & 0xFFFF))) ? prfAlgorithm : 0;
+		}
+
+		public int CO()
+		{
+			return verifyDataLength;
+		}
+
+		/// <summary>
+		/// Returns the code of the supported cipher suite with the given name, or -1
+		/// </summary>
+		/// <param name="cipher"></param>
+		/// <param name="useWhitelist"></param>
+		internal static int C(string cipher, bool useWhitelist)
+		{
+			if (useWhitelist && !whitelist.Contains(cipher.ToUpper(CultureInfo.InvariantCulture))) {
+				return -1;
+			}
+
+			for (int index = 0; index < supportedSuites.l(); index++) {
+				if (GDB.Xf(((TLS)supportedSuites.P(index)).name, cipher)) {
+					return ((TLS)supportedSuites.P(index)).code;
+				}
+			}
+
+			return -1;
+		}
+
+
+		/// <summary>Gets the codes of the cipher suites to offer</summary>
+		public static int[] x(string cipherList, int maxVersion, bool allowExport, int protocols, bool whitelistOnly)
+		{
+			THB candidates = new THB();
+			for (int index = 0; index < supportedSuites.l(); index++) {
+				candidates.Add(supportedSuites.P(index));
+			}
+
+			// an explicit cipher list replaces the defaults
+			if (cipherList.IndexOf("*", StringComparison.Ordinal) == -1) {
+				string[] names = GDB.b(cipherList, ";", true);
+				candidates = new THB();
+				for (int index = 0; index < names.Length; index++) {
+					TLS suite = HU(names[index]);
+					if (suite != null) {
+						candidates.Add(suite);
+					}
+				}
+			}
+
+			// drop export suites
+			if (!allowExport) {
+				THB previous = candidates;
+				candidates = new THB();
+				for (int index = 0; index < previous.l(); index++) {
+					TLS suite = (TLS)previous.P(index);
+					if (!suite.CK()) {
+						candidates.Add(suite);
+					}
+				}
+			}
+
+			for (int index = candidates.l() - 1; index >= 0; index--) {
+				TLS suite = (TLS)candidates.P(index);
+
+				// always remove suites above the allowed version
+				if (suite.protocolVersion > maxVersion) {
+					candidates.x(index);
+				}
+				// remove suites below TLS 1.3 if necessary
+				else if (protocols == 0x3000) {
+					if (suite.protocolVersion < 772) {
+						candidates.x(index);
+					}
+				}
+			}
+
+			// keep only whitelisted suites
+			if (whitelistOnly) {
+				for (int index = candidates.l() - 1; index >= 0; index--) {
+					TLS suite = (TLS)candidates.P(index);
+					if (!whitelist.Contains(suite.name)) {
+						candidates.x(index);
+					}
+				}
+			}
+
+			int[] codes = new int[candidates.l()];
+			for (int index = 0; index < codes.Length; index++) {
+				codes[index] = ((TLS)candidates.P(index)).code;
+			}
+
+			return codes;
+		}
+
+		public static TLS I(int suiteCode, bool preferPlatform)
+		{
+			TLS suite = (TLS)GDC.e(suitesByCode, suiteCode);
+			return suite == null ? null : suite.Hm(preferPlatform);
+		}
+
+		public static TLS y(int[] offered, THA certificate, THB supportedGroups, string cipherList, bool certificateRequired, bool allowExport, bool allowTls13, int maxVersion)
+		{
+			bool anyCipher = cipherList.IndexOf("*", StringComparison.Ordinal) >= 0;
+			THB candidates = new THB();
+
+			int certificateGroup = -1;
+			if (certificate.QB() == 3) {
+				certificateGroup = TLB.P(((TDZ)THw.I(certificate)).cor);
+			}
+			else if (certificate.QB() == 4) {
+				certificateGroup = TLB.P(((TDZ)THw.G(certificate)).cor);
+			}
+
+			bool eccSupported = false;
+			bool groupSupported = false;
+
+			// detect client support for local cert requirements
+			for (int index = 0; supportedGroups != null && index < supportedGroups.l(); index++) {
+				int group = (int)supportedGroups.P(index);
+				if (TLX.ly(group)) {
+					eccSupported = true;
+				}
+
+				if (group == certificateGroup) {
+					groupSupported = true;
+				}
+			}
+
+			for (int index = 0; index < offered.Length; index++) {
+				TLS suite = (TLS)GDC.e(suitesByCode, offered[index]);
+				if (suite == null) {
+					continue;
+				}
+
+				if (!allowExport && suite.CK()) {
+					continue;
+				}
+
+				if (!anyCipher && !suite.V(cipherList)) {
+					continue;
+				}
+
+				// anonymous suites need no certificate
+				if (suite.CN() && !certificateRequired) {
+					candidates.Add(suite);
+					continue;
+				}
+
+				if (certificate == null) {
+					continue;
+				}
+
+				if (allowTls13 && suite.protocolVersion == 772)
+					candidates.Add(suite);
+
+				else if (certificate.QB() == 1 && suite.Cp())
+					candidates.Add(suite);
+
+				else if (certificate.QB() == 2 && suite.CB())
+					candidates.Add(suite);
+
+				else if ((certificate.QB() == 3 || certificate.QB() == 4) && suite.Cx() && eccSupported) {
+					if (suite.CJ() && !groupSupported)
+						continue;
+
+					candidates.Add(suite);
+				}
+			}
+
+			// pick the first suite within the negotiated protocol version
+			for (int index = 0; index < candidates.l(); index++) {
+				TLS suite = (TLS)candidates.P(index);
+
+				if (suite.protocolVersion > maxVersion && !(suite.protocolVersion == 772 && allowTls13)) {
+					continue;
+				}
+
+				return suite;
+			}
+
+			return null;
+		}
+
+		public override string ToString()
+		{
+			return name + " (0x" + GDB.xP(this.code, 2, false) + ")";
+		}
+
+		/// <summary>Gets a supported TLS cipher suite by name</summary>
+		/// <param name="suiteName">Name of supported cipher suite</param>
+		/// <returns>TLS cipher suite, if supported otherwise null</returns>
+		private static TLS HU(string suiteName)
+		{
+			for (int index = 0; index < supportedSuites.l(); index++) {
+				TLS suite = (TLS)supportedSuites.P(index);
+				if (suiteName.Equals(suite.name)) {
+					return suite;
+				}
+			}
+
+			return null;
+		}
+
+		public TLS Hm(bool preferPlatform)
+		{
+			TLS copy = new TLS(name, 
+				this.code, 
+				keyExchange, 
+				hashAlgorithm, 
+				algorithmName, 
+				keyLength * 8, 
+				prfAlgorithm, 
+				verifyDataLength);
+			copy.H(preferPlatform);
+			return copy;
+		}
+
+		public KeyedHashAlgorithm Cd()
+		{
+			return HH(hashAlgorithm);
+		}
+
+		private static KeyedHashAlgorithm HH(int hashType)
+		{
+			string hmacName = "";
+			switch (hashType) {
+				case 1: {
+						hmacName = "HMACMD5";
+						break;
+					}
+				case 2: {
+						hmacName = "HMACSHA1";
+						break;
+					}
+				case 3: {
+						hmacName = "HMACSHA256";
+						break;
+					}
+				case 4: {
+						hmacName = "HMACSHA384";
+						break;
+					}
+			}
+
+			if (GDB.ju(hmacName))
+				return null;
+
+			try {
+				return TDX.Sw(hmacName, true);
+			}
+			catch (Exception) {
+				return TDX.bb(hmacName);
+			}
+		}
+
+		private static SymmetricAlgorithm k(string cipherName, bool preferPlatform)
+		{
+			SymmetricAlgorithm algorithm = null;
+
+			if (preferPlatform) {
+				try {
+					algorithm = TDX.Sb(cipherName, 2);
+				}
+				catch (Exception) {
+				}
+			}
+
+			if (algorithm == null)
+				algorithm = TDX.s(cipherName);
+
+			return algorithm;
+		}
+
+		public static byte[] q(int hashType, byte[] key, byte[] data)
+		{
+			KeyedHashAlgorithm keyedHash = HH(hashType);
+			TDX.P(keyedHash, key);
+
+			byte[] result = keyedHash.ComputeHash(data);
+			return (result);
+		}
+
+		public static byte[] l(int hashType, byte[] key, byte[] info, int length)
+		{
+			try {
+				KeyedHashAlgorithm keyedHash = HH(hashType);
+
+				// HKDF-Expand (RFC 5869)
+				int rounds = length;
+				if (TDX.T((System.Security.Cryptography.HashAlgorithm)keyedHash) / 8 > rounds)
+					rounds = TDX.T((System.Security.Cryptography.HashAlgorithm)keyedHash) / 8;
+
+				if (length <= 0)
+					length = rounds;
+
+				GDf output = new GDf();
+				byte[] previous = new byte[0];
+				for (int counter = 1; counter <= rounds; counter++) {
+					keyedHash = HH(hashType);
+					TDX.P(keyedHash, key);
+
+					GDf block = new GDf(previous);
+					block.T(info);
+					block.I((byte)(counter & 0xff));
+
+					byte[] digest = keyedHash.ComputeHash(block.x());
+
+					output.T(digest);
+					if (output.G() >= length)
+						break;
+					previous = digest;
+				}
+
+				return output.Li(0, length);
+			}
+			catch (Exception e) {
+				throw new GPm(e);
+			}
+		}
+
+		public static byte[] T(byte[] label, int length, byte[] context, byte[] prefix)
+		{
+			TrX writer = new TrX();
+
+			// TLS 1.3 HkdfLabel structure
+			writer.r(length);
+			writer.D(prefix.Length + label.Length);
+			writer.C(prefix);
+			writer.C(label);
+			writer.D(context.Length);
+			writer.C(context);
+
+			return writer.N();
+		}
+
+		public static byte[] J(int hashType, byte[] secret, byte[] label, byte[] context, int length, byte[] prefix)
+		{
+			byte[] hkdfLabel = T(label, length, context, prefix);
+
+			byte[] expanded = l(hashType, secret, hkdfLabel, length);
+			return expanded;
+		}
+
+		public static byte[] s(int hashType, byte[] secret, byte[] label, byte[] context, byte[] prefix)
+		{
+			byte[] expanded = J(hashType, secret, label, context, TDX.T((System.Security.Cryptography.HashAlgorithm)HH(hashType)) / 8, prefix);
+			return expanded;
+		}
+
+		// ECC cipher suites
+		public static bool HJ(int suiteCode)
+		{
+			if ((suiteCode >= 0xc001 && suiteCode <= 0xc019) || (suiteCode >= 0xc023 && suiteCode <= 0xc032))
+				return true;
+
+			return false;
+		}
+
+		// returns true if any ECC cipher suite is in the list
+		public static bool HL(int[] suiteCodes)
+		{
+			for (int index = 0; index < suiteCodes.Length; index++) {
+				if (HJ(suiteCodes[index])) {
+					return true;
+				}
+			}
+
+			return false;
+		}
+	}
+}

@@ -1,0 +1,65 @@
+using EvdeFen.Sql;
+using dlo220J;
+namespace dlo220J {
+	/// <summary>
+	/// Lists tables: one view per mail label, plus a Messages table that is always added.
+	/// </summary>
+	class TOJ : PZN, TP {
+		private vJ connection;
+
+		public void SS(vJ arg_conn, SqlParser parser, PZf query) {
+			connection = arg_conn;
+			PH request = AQ.gy(arg_conn);
+			TYL.D(arg_conn, request);
+			request.WO(TYL.e());
+			TA responseReader = new TA(query.l());
+			responseReader.e(Tf.ahu);
+			responseReader.I(this);
+			Pff addParameters = new Pff();
+			// Passes the next-page token on as rows@next so that label listing can continue across
+			// pages.
+			addParameters.Y("/json/nextPageToken", "rows@next");
+			responseReader.ch(addParameters);
+			responseReader.o("/json/labels");
+
+			string url = "https://www.googleapis.com/gmail/v1/users/me/labels";
+			request.SF(url);
+
+			PZY executor = new PZY(request, responseReader);
+			executor.I(new TYv());
+			executor.J();
+
+			// Messages is added after the labels, with no label id, so it covers all mail.
+			T(query.l().Ba(), "Messages", null);
+			query.l().BX();
+		}
+
+		public void Uh(PXY data, PZf query) {
+		}
+
+		public bool My(PZf query) {
+			return false;
+		}
+
+		public void cL(PBr result) {
+			PXG row = result.Ba();
+			T(row, row.hv("name"), row.hv("id"));
+			result.BX();
+		}
+
+		private void T(PXG arg_pgr, string arg_name, string arg_labelId) {
+			string tableType = "VIEW";
+			// Messages and SENT are tables because mail can be inserted into them; other labels
+			// are views.
+			if (OD.Lr(arg_name, "Messages") || OD.Lr(arg_name, "SENT")) {
+				tableType = "TABLE";
+			}
+			arg_pgr.Uc("TableType", tableType);
+			arg_pgr.Uc("BaseSchemaName", connection.GetSchemaName());
+			arg_pgr.Uc("BaseCatalogName", connection.GetCatalogName());
+			arg_pgr.Uc("TableName", arg_name);
+			arg_pgr.Uc("other:hasEmails", "true");
+			arg_pgr.Uc("other:labelId", arg_labelId);
+		}
+	}
+}

@@ -1,0 +1,179 @@
+using EvdeFen.Sql;
+using System;
+
+namespace dlo220J {
+	/// <summary>
+	/// Runs SELECT against the list or get endpoints. When full details are needed, each listed id
+	/// is queued as a follow-up query instead of being returned.
+	/// </summary>
+	class TOP : PZN, TP {
+		private ZZ pendingQueries;
+		private string rawNextToken;
+		private bool hasKey;
+		private bool queryFullDetails;
+
+		public void SS(vJ arg_conn, SqlParser arg_parser, PZf arg_query) {
+			TableInfo tableInfo = AQ.A(arg_conn, arg_parser.GetStatement().GetTableName(), true);
+			ri schema = AQ.C(arg_conn, arg_parser.GetStatement().GetTableName());
+			pendingQueries = arg_query.o();
+			rawNextToken = arg_query.b();
+
+			TYi queryAnalyzer = new TYi(arg_parser.GetStatement(), schema);
+			queryAnalyzer.T(rawNextToken);
+			queryAnalyzer.f(tableInfo);
+			queryAnalyzer.e(arg_parser.GetStatementType());
+			queryAnalyzer.N();
+
+			// special handling for user id and key seleciton.
+			hasKey = queryAnalyzer.o();
+			// Follow-up fetches happen only for mail tables, when QueryFullDetails is on, extended
+			// columns are selected, and the query is not already a fetch by key.
+			queryFullDetails = !OD.jB(tableInfo.GetExtraInfo("other:hasEmails"))
+				  && arg_conn.WB("QueryFullDetails", true)
+				  && queryAnalyzer.m() // has extended fields to be selected
+				  && (!hasKey); // is not using threadId or id
+
+			mapColumns(schema, queryAnalyzer.G());
+			PH request = AQ.gy(arg_conn);
+			TYL.D(arg_conn, request);
+			request.WO(TYL.e());
+			request.SF("https://www.googleapis.com/gmail/v1/" + queryAnalyzer.w());
+
+			TA responseReader = new TA(arg_query.l());
+			responseReader.e(Tf.ahu);
+			responseReader.I(this);
+			string repeatElement = OD.Lc(arg_query.l().Ba("other:repeatelementxpath"), "/json/messages");
+			// A fetch by key returns a single JSON object, so the repeating element becomes the
+			// document root.
+			if (hasKey) {
+				repeatElement = OD.Lc(arg_query.l().Ba("other:repeatelementxpathsingle"), "/json");
+			}
+			responseReader.P("/json/nextPageToken");
+			responseReader.r(true);
+			responseReader.ch(aggregateNames);
+			responseReader.o(repeatElement);
+
+			PZY executor = new PZY(request, responseReader);
+			executor.I(new TYv());
+			executor.J();
+		}
+
+		/// <summary>
+		/// Records column renames, aggregate paths, and mirrored filter values; mirrored columns
+		/// copy the WHERE value into every row.
+		/// </summary>
+		private void mapColumns(ri arg_schema, Pff arg_queryParameters) {
+			string internalName, aggregate;
+			bool hasMirroredColumn;
+			PZP resultString_column;
+
+			foreach (ColumnInfo columnItem in arg_schema.G()) {
+				internalName = columnItem.GetExtraInfo("other:internalname");
+				aggregate = columnItem.GetExtraInfo("other:aggregate");
+				hasMirroredColumn = OD.Lg(columnItem.GetExtraInfo("other:mirror"), false);
+				if (!OD.jB(internalName)) {
+					internalNames.Y(columnItem.GetColumnName(), internalName);
+				}
+				if (!OD.jB(aggregate)) {
+					aggregateNames.Y(aggregate, columnItem.GetColumnName());
+				}
+				if (hasMirroredColumn) {
+					resultString_column = (PZP)arg_queryParameters.N(columnItem.GetColumnName().ToLower());
+					if (resultString_column != null) {
+						mirroredValues.Y(columnItem.GetColumnName(), resultString_column.f());
+					}
+				}
+			}
+		}
+
+		public void Uh(PXY data, PZf query) {
+		}
+
+		public bool My(PZf query) {
+			return false;
+		}
+
+		public void cL(PBr result) {
+			PXG row = result.Ba();
+			fillMirroredValues(row);
+
+			int i = 0;
+			// Copies each header into a column named after the header, stopping at the first
+			// missing index.
+			while (!OD.jB(row.hv("payload.headers." + i + ".name"))) {
+				row.Uc(row.hv("payload.headers." + i + ".name"), row.hv("payload.headers." + i + ".value"));
+				++i;
+			}
+			PvQ content = new PvQ();
+			PvQ attachment = new PvQ();
+			// A non-multipart body with data is used directly; otherwise content and attachment
+			// ids are collected from the parts.
+			if (!OD.jB(row.hv("payload.body.data")) && !OD.JK(row.hv("payload.mimetype"),
+													 "multipart/", true)) { // no attachment
+				row.Uc("Content", OD.jz(row.hv("payload.body.data")));
+				row.Uc("AttachmentIds", row.hv("payload.body.attachmentid"));
+			}
+			else {
+				collectParts(row, content, attachment, "payload.parts.");
+				row.Uc("Content", content.ToString());
+				row.Uc("AttachmentIds", attachment.ToString());
+			}
+
+			fillInternalNames(row);
+			// The row is dropped here and an "id=" query is queued; that query fetches the
+			// complete message as its own row.
+			if (queryFullDetails) {
+				string filterQuery = "id=" + row.hv("id");
+				pendingQueries.WO(filterQuery);
+			}
+			else {
+				result.BX();
+			}
+		}
+
+		/// <summary>
+		/// Appends the decoded data of every part, recursing into nested parts. Only top-level
+		/// attachment ids are kept, because nested calls get a throwaway buffer.
+		/// </summary>
+		private void collectParts(PXG arg_parsingHandler, PvQ arg_acc_content, PvQ arg_acc_attachmentIds, string arg_prefix) {
+			for (int i = 0; !OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".mimeType")); ++i) {
+				string data = OD.jz(arg_parsingHandler.hv(arg_prefix + i + ".body.data"));
+				for (int j = 0; !OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name")); ++j) {
+					arg_parsingHandler.Uc(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name"), arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".value"));
+				}
+				// Reads the header copied from the current part, so a value left over from an
+				// earlier part can carry over when the current part lacks that header.
+				string attachmentId = OD.Lc(arg_parsingHandler.hv("X-Attachment-Id"), arg_parsingHandler.hv("partid"));
+				arg_acc_content.hy(data);
+				if (!OD.jB(attachmentId)) {
+					arg_acc_attachmentIds.hy((arg_acc_attachmentIds.Y() == 0 ? "" : ",")).hy(attachmentId);
+				}
+				if (!OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".parts.0.mimeType"))) {
+					collectParts(arg_parsingHandler, arg_acc_content, new PvQ(), arg_prefix + i + ".parts.");
+				}
+			}
+		}
+
+		private void fillInternalNames(PXG arg_parsingHandler) {
+			PfN mapKeys = OD.VB(internalNames);
+			while (mapKeys.hn()) {
+				string mapKeyAsColumnNameKey = (string)mapKeys.hM();
+				string columnNameKey = (string)internalNames.N(mapKeyAsColumnNameKey);
+				arg_parsingHandler.Uc(mapKeyAsColumnNameKey, arg_parsingHandler.hv(columnNameKey));
+			}
+		}
+
+		private void fillMirroredValues(PXG arg_parsingHandler) {
+			PfN mapKeys = OD.VB(mirroredValues);
+			while (mapKeys.hn()) {
+				string mapKeyAsColumnNameKey = (string)mapKeys.hM();
+				string columnNameKey = (string)mirroredValues.N(mapKeyAsColumnNameKey);
+				arg_parsingHandler.Uc(mapKeyAsColumnNameKey, columnNameKey);
+			}
+		}
+
+		private Pff internalNames = new Pff();
+		private Pff aggregateNames = new Pff();
+		private Pff mirroredValues = new Pff();
+	}
+}

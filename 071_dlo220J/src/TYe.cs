@@ -1,0 +1,88 @@
+using EvdeFen.Sql;
+using dlo220J;
+namespace dlo220J {
+	/// <summary>
+	/// Maps a table and statement type to API endpoint templates. Unknown tables fall back to the
+	/// message endpoints, so label views behave like messages.
+	/// </summary>
+	class TYe {
+		public static string[] l(StatementType st, string tableName) {
+			string[] endpoints;
+			if (OD.Lr(tableName, "users")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/profile" };
+				}
+			}
+			if (OD.Lr(tableName, "labels")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/labels", "users/me/labels/{id}" };
+					case StatementType.INSERT:
+						return new string[] { "users/me/labels" };
+					case StatementType.DELETE:
+						return new string[] { "users/me/labels/{id}" };
+				}
+			}
+			if (OD.Lr(tableName, "filters")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/settings/filters", "users/me/settings/filters/{id}" };
+					case StatementType.INSERT:
+						// Filter insert uses the upload path rather than the settings path used
+						// for select and delete.
+						return new string[] { "upload/gmail/v1/users/me/settings/filters" };
+					case StatementType.DELETE:
+						return new string[] { "users/me/settings/filters/{id}" };
+				}
+			}
+			if (OD.Lr(tableName, "messages")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/messages", "users/me/messages/{id}", "users/me/threads/{threadId}" };
+					case StatementType.INSERT:
+						return new string[] { "users/me/messages/send" };
+					case StatementType.DELETE:
+						return new string[] { "users/me/messages/{id}" };
+				}
+			}
+			if (OD.Lr(tableName, "threads")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/threads", "users/me/threads/{id}" };
+					case StatementType.DELETE:
+						// Delete on threads moves the thread to trash rather than removing it.
+						return new string[] { "users/me/threads/{id}/trash" };
+				}
+			}
+			if (OD.Lr(tableName, "history")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/history" };
+				}
+			}
+			if (OD.Lr(tableName, "attachments")) {
+				switch (st) {
+					case StatementType.SELECT:
+						return new string[] { "users/me/messages/{messageId}", "users/me/messages/{messageId}/attachments/{id}" };
+				}
+			}
+			switch (st) {
+				case StatementType.SELECT:
+					endpoints = new string[] { "users/me/messages", "users/me/messages/{id}", "users/me/threads/{threadId}" };
+					break;
+				case StatementType.INSERT:
+					endpoints = new string[] { "users/me/messages/send" };
+					break;
+				case StatementType.DELETE:
+					endpoints = new string[] { "users/me/messages/{id}" };
+					break;
+				// Returns null for a statement type with no endpoint, for example UPDATE.
+				default:
+					endpoints = null;
+					break;
+			}
+			return endpoints;
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using EvdeFen.Sql;
+
+namespace dlo220J {
+	/// <summary>
+	/// Runs INSERT and DELETE through the generic analyzer and returns the affected row count and
+	/// the new id.
+	/// </summary>
+	class TYm : PZN, TP {
+
+		public void SS(vJ connection, SqlParser parser, PZf query) {
+			TableInfo tableInfo = AQ.A(connection, parser.GetStatement().GetTableName(), true);
+			ri schema = AQ.C(connection, parser.GetStatement().GetTableName());
+			bool hasEmails = !OD.jB(tableInfo.GetExtraInfo("other:hasEmails"));
+
+			TYi queryAnalyzer = new TYi(parser.GetStatement(), schema);
+			queryAnalyzer.e(parser.GetStatementType());
+			queryAnalyzer.f(tableInfo);
+			queryAnalyzer.N();
+			PH request = AQ.gy(connection);
+			TYL.D(connection, request);
+			request.WO(TYL.e());
+			request.SF("https://www.googleapis.com/gmail/v1/" + queryAnalyzer.w());
+			request.cz("application/json; charset=UTF-8");
+			request.ch("text/*, image/gif, image/jpeg, *; q=.2, */*; q=.2");
+			Tf responseReader = new Tf(query.l());
+			responseReader.I(this);
+			responseReader.o("/json");
+			PZY executor = new PZY(request, responseReader);
+			// Tables that hold emails send a raw MIME message; other tables send a JSON body.
+			executor.f(queryAnalyzer.D(hasEmails));
+			executor.I(new TYv());
+			executor.C();
+		}
+
+		public void Uh(PXY data, PZf query) {
+		}
+
+		public bool My(PZf query) {
+			return false;
+		}
+
+
+		public void cL(PBr result) {
+			string id = result.Ba().hv("Id");
+			result.FS("@affectedrows", "1");
+			result.BX();
+			result.FS("id", id);
+			result.BX();
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using EvdeFen.Sql;
+using dlo220J;
+namespace dlo220J {
+	/// <summary>
+	/// Query factory for the mail tables; it also marks which columns the server generates on
+	/// insert.
+	/// </summary>
+	class TYu : PZS {
+		internal TableInfo f;
+
+		override protected internal Pmm UB(ri arg_schema, SqlStatement arg_statement) {
+			try {
+				// Table info is optional here; a lookup failure leaves f null.
+				this.f = AQ.A(beo, arg_statement.GetTableName(), true);
+			}
+			catch (SY) {
+			}
+			TYi queryAnalyzer = new TYi(arg_statement, arg_schema);
+			queryAnalyzer.f(this.f);
+			return queryAnalyzer;
+		}
+
+		override protected internal bool vg(SqlExpression arg_SearchExpression) {
+			return false;
+		}
+
+		override protected internal object Op(string arg_tableName, string arg_columnName) {
+			// The server generates MessageId for Attachments, and Id for tables that hold
+			// messages.
+			if (OD.Lr(arg_tableName, "Attachments") && OD.Lr(arg_columnName, "MessageId")) {
+				return new PSC(PSC.mT.ServerGenerated, -1);
+			}
+			else if (OD.Lr(this.f.GetExtraInfo("other:hasEmails"), "true") && OD.Lr(arg_columnName, "Id")) {
+				return new PSC(PSC.mT.ServerGenerated, -1);
+			}
+			else {
+				return null;
+			}
+		}
+	}
+}

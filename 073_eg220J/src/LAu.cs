@@ -1,0 +1,31 @@
+using System.Xml.XPath;
+using Microsoft.VisualBasic.CompilerServices;
+
+using EvdeFen;
+using EvdeFen.Sql;
+using EvdeFen.Sql.Util;
+using EvdeFen.Objects;
+
+namespace eg220J
+{
+	/// <summary>
+	/// Connection test: a GET on the colors endpoint, which succeeds only if the token is accepted.
+	/// </summary>
+	internal class LAu : LNN, GR
+	{
+		public string FV()
+		{
+			string a = "";
+			return a;
+		}
+
+		public void Fu(Lus context)
+		{
+			this.N(context);
+			this.v.gd("url", "https://www.googleapis.com/calendar/v3/colors");
+			this.v.gd("requestType", "GET");
+			this.v.gd("repeatElementXPath", "/json");
+			this.k.Cp(new LAW(), this.v);
+		}
+	}
+}

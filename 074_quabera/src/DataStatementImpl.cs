@@ -1,0 +1,19 @@
+using EvdeFen.Sql;
+
+namespace quabera {
+	internal abstract class DataStatementImpl : QZK {
+		public abstract void xF(Km connection, SqlParser parser, QZJ statement);
+
+		public void Vc(QFY a, QZJ b) {
+	
+		}
+
+		/// <summary>
+		/// Always false here, so StatementExecutor calls xF directly and not the iterator path.
+		/// </summary>
+		public bool iE(QZJ a) {
+			bool r = false;
+			return r;
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using EvdeFen.Sql;
+
+namespace quabera {
+	internal class StatementExecutor : Ju {
+		public string bO() {
+			string name = null;
+			return name;
+		}
+
+		public void bt(QOO properties) {
+            QZJ m = new QZJ(properties);
+			QZA sf = wxQ.C();
+			QZK dsi = sf.xK(m.H(), m.B(), m);
+			if(dsi.iE(m)) {
+				ExecuteIterator(m, dsi);
+			} else {
+				dsi.xF(m.H(), m.B(), m);
+			}
+		}
+
+		/// <summary>
+		/// The iterator is created once per connection and cached under "iterator"; later calls
+		/// reuse it and pass data only when a.u() is non-empty. On Tw it is removed so the next
+		/// call builds a fresh one.
+		/// </summary>
+		private void ExecuteIterator(QZJ a, QZK b) {
+			Zm connection = Ae.Xe(a.j());
+			xCp ic = (xCp)connection.JM("iterator");
+			bool b1 = (ic == null);
+
+            //初回のみの処理
+			if (b1) {
+				ic = new xCp();
+				ic.W = a.j().rq(new StatementCommand(b), a.j().MM());
+				// Timeout comes from the "Timeout" property with a default of 120.
+				ic.W.gx(5);
+				ic.W.gJ(a.H().lc("Timeout", 120));
+				Ae.Xe(a.j()).xE("iterator", ic);
+			}
+
+			if (b1 || CT.jF(a.u()) == false) {
+				try {
+					b.Vc(ic.W, a);
+				} catch (Tw) {
+					connection.Jg("iterator");
+					throw;
+				}
+			}
+		}
+
+		public sealed class StatementCommand : Ju {
+			private QZK statement;
+
+			public StatementCommand(QZK a) {
+				statement = a;
+			}
+
+			public string bO() {
+				string name = null;
+				return name;
+			}
+
+			public void bt(QOO properties) {
+				QZJ m = new QZJ(properties);
+				statement.xF(m.H(), m.B(), m);
+			}
+		}
+	}
+}

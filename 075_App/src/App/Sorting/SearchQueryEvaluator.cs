@@ -1,0 +1,33 @@
+using System;
+using EvdeFen.Sql;
+
+namespace App.Sorting {
+  /// <summary>
+  /// Builds the query once per statement so pushdown decisions can be made.
+  /// </summary>
+  internal class SearchQueryEvaluator : pD {
+    protected internal SearchQueryBuilder queryBuilder;
+    protected internal bm table;
+
+    protected internal override IQueryEvaluationResult EvaluateQuery(SqlQueryStatement root) {
+      try {
+        table = DataTypeMapper.L(bky, root.GetTableName());
+        queryBuilder = new SearchQueryBuilder((SqlStatement)root, table);
+        queryBuilder.BuildSelectClause();
+      } catch (Exception) {
+      }
+      return base.EvaluateQuery(root);
+    }
+
+    /// <summary>
+    /// Expressions are pushed down only while the builder reports a count query.
+    /// </summary>
+    protected internal override bool CanPushDownExpression(SqlExpression exp) {
+      return queryBuilder.IsCountQuery();
+    }
+
+    protected internal override bool CanPushDownColumn(SqlColumn c) {
+      return queryBuilder.HasAllColumns();
+    }
+  }
+}

@@ -1,0 +1,71 @@
+using System;
+using EvdeFen.Sql;
+
+namespace App.Sorting {
+  internal class SearchSelectCommand : npu, IRequestHandler, wx {
+
+    private Boolean countWritten = false;
+    /// <summary>
+    /// On a later page, the stored "url|count" from rows@next replaces the freshly built URL and
+    /// the running result count.
+    /// </summary>
+    public void Execute(RequestContext args) {
+      this.k(args);
+
+      string resultsSoFar = "0";
+      long limit = ((SqlSelectStatement)crx.GetStatement()).GetLimit();
+      string url = m.BuildSelectClause();
+      if (!FeatureChecker.tG(N.ES("rows@next"))) {
+        string[] prev = FeatureChecker.gL(N.ES("rows@next"), "|");
+        resultsSoFar = prev[1];
+        url = prev[0];
+        crw.vJ("authset", "true");
+      }
+
+
+      foreach (ColumnInfo column in M.I()) {
+        DataTypeMapper.s("other:xpath", crw, column, "");
+      }
+
+      crw.vJ("CustomSearchId", o.GetConnectionProperty("CustomSearchId"));
+      crw.vJ("ApiKey", o.GetConnectionProperty("ApiKey"));
+      crw.vJ("query:table", G);
+      crw.vJ("isbyid", m.HasIdFilter() ? "true" : "false");
+      crw.vJ("url", url);
+      crw.vJ("resultsSoFar", resultsSoFar);
+      crw.vJ("limit", limit + "");
+      crw.vJ("requesttype", "GET");
+      B();
+
+      N.fd((IRequestHandler) new fVe(), crw, (wx) this);
+    }
+
+    /// <summary>
+    /// A count query writes one row holding the total and clears the paging token, so only one
+    /// request is made.
+    /// </summary>
+    public void ProcessResponse(FeedEntry previousResults) {
+      if (m.hasCountColumn) {
+        if (!countWritten) {
+          N.uG("rows@next", null);
+          N.uG(m.countAlias, previousResults.EG("totalresults"));
+          N.Ei();
+          countWritten = true;
+        }
+        return;
+      }
+
+      for (int i = 0; i < F.P(); i++) {
+        string[] fieldAndValue = F.bW(i);
+        N.uG(fieldAndValue[0], fieldAndValue[1]);
+      }
+
+      N.Ei();
+    }
+
+    public string GetResumeToken() {
+      string getResource = "";
+      return getResource;
+    }
+  }
+}

@@ -1,0 +1,10 @@
+namespace rlo220g {
+    internal class Yjj : YPa {
+        protected internal override void cq(jcx row) {
+            jZT.W(row);
+        }
+        protected internal override void cn(jcx row) {
+            jZT.k(row);
+        }
+    }
+}

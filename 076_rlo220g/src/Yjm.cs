@@ -1,0 +1,146 @@
+using System;
+
+using rlo220g;
+
+namespace rlo220g
+{
+	internal class Yjm : jDT, aI, bI
+	{
+		private jrS<jcx> files = new jrS<jcx>();
+
+		private PIQ<string> spreadsheetIds = new PIQ<string>();
+
+		public void fp(jlb connection)
+		{
+			Vi(connection); 
+			bool useTrashData;
+			useTrashData = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false);
+			string baseQuery;
+			// Trashed spreadsheets are excluded unless ShowTrashedFiles is set; either way only
+			// spreadsheet MIME types are listed.
+			baseQuery = (useTrashData ? "mimeType='application/vnd.google-apps.spreadsheet'" : "trashed=false" + " and " + "mimeType='application/vnd.google-apps.spreadsheet'");
+
+			((jDY)this).N.qK("requesttype", "GET");
+			((jDY)this).N.qK("query", baseQuery);
+
+			EvdeFen.Sql.ColumnInfo[] cols;
+			cols = ((jDY)this).k.N();
+			int i;
+			for(i = 0; i < cols.Length; i++)
+			{
+				EvdeFen.Sql.ColumnInfo col;
+				col = cols[i];
+				OE.I("other:xpath", ((jDY)this).N, col, "");
+			}
+
+			PZl<string, jDg> filters;
+			filters = this.c.g();
+			if(filters.F() > 0)
+			{
+				// Id filters skip the file listing; ids are split on commas and used as given, and
+				// take priority over a name filter.
+				if((filters.ContainsKey("spreadsheetid")))
+				{
+					string[] spreadSheetIDs;
+					spreadSheetIDs = xa.hS(filters.S("spreadsheetid").m(), ",");
+					foreach(string id in spreadSheetIDs)
+					{
+						this.spreadsheetIds.Add(id);
+					}
+				}
+				else if((filters.ContainsKey("spreadsheetname")))
+				{
+					string[] spreadSheetNames;
+					spreadSheetNames = xa.hS(filters.S("spreadsheetname").m(), ",");
+					PIQ<string> spreadSheetName;
+					spreadSheetName = xa.rn(spreadSheetNames);
+					string query;
+					// Name filters replace the base query, so the trashed and MIME type conditions
+					// no longer apply to this listing.
+					query = this.l(spreadSheetName, "", false);
+					((jDY)this).N.qK("query", query);
+					this.LoadSpreadsheetIds();
+				} 
+				this.LoadSheets(this.spreadsheetIds);
+			}
+			else
+			{
+				this.LoadSpreadsheetIds();
+				this.LoadSheets(this.spreadsheetIds);
+			}
+		}
+
+		private void LoadSpreadsheetIds()
+		{
+			// Loop through all pages of data.
+			int tR;
+			tR = -1;
+			// Keeps paging while each request adds files and the last record carries a
+			// NextPageToken; a page that adds nothing ends the loop.
+			while(tR < this.files.k())
+			{
+				tR = this.files.k();
+				((jDY)this).N.qK("columnFilters", "id,name,driveId,mimeType");
+				((jDY)this).F.pi(new YxD(), ((jDY)this).N, this);
+				if(this.files.k() > 0 && !xa.hw(this.files.W().yG("NextPageToken")))
+				{
+					((jDY)this).N.qK("NextPageToken", this.files.W().yG("NextPageToken"));
+				}
+				else 
+				{
+					// No further query can be retrieved.
+					break;
+				}
+			}
+
+			if(this.files.k() > 0)
+			{
+				// Now loop through the retrieved files to get the Spreadsheet Ids
+				foreach(jcx data in this.files)
+				{
+					this.spreadsheetIds.Add(data.yG("id"));
+				}
+			}
+		}
+		 
+		private void LoadSheets(PIQ<string> spreadSheetIDs)
+		{
+			foreach(string id in spreadSheetIDs)
+			{
+				string url;
+				// The API key is added to the URL only when set.
+				url = (xa.hw(((jDY)this).N.yG("APIKey")) ? ("https://sheets.googleapis.com/v4/spreadsheets/" + id + "?includeGridData=false") : ("https://sheets.googleapis.com/v4/spreadsheets/" + id + "?includeGridData=false&key=" + ((jDY)this).N.yG("APIKey")));
+				((jDY)this).N.qK("repeatElementXpath", "/json/sheets/properties");
+				((jDY)this).N.qK("url", url);
+				try
+				{
+					((jDY)this).F.nJ(new Yjc(), ((jDY)this).N);
+				}
+				catch(System.Exception ex)
+				{
+					// An xT failure is handed to YjP for the same properties and request; any
+					// other error becomes a 500.
+					if(ex is xT)
+					{
+						new YjP().C(((jDY)this).N,((jDY)this).F);
+					}
+					else 
+					{
+						throw new Tn("500", xa.rq(ex));
+					}
+				}
+			}
+
+		}
+
+		public string fz()
+		{
+			return null;
+		}
+
+		public void fs(jcx data)
+		{
+			files.Add(data);
+		}
+	}
+}

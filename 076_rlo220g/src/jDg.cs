@@ -1,0 +1,84 @@
+using EvdeFen.Sql;
+
+
+namespace rlo220g
+{
+	internal class jDg
+	{
+		public jDg()
+		{
+		}
+		public jDg(string key, string value, EvdeFen.Sql.ComparisonType op, EvdeFen.Sql.ColumnInfo columnRef)
+		{
+			this.key = key;
+			this.op = op;
+			this.value = value;
+			this.columnRef = columnRef;
+		}
+		public EvdeFen.Sql.ColumnInfo S()
+		{
+			EvdeFen.Sql.ColumnInfo @out = columnRef;
+			return @out;
+		}
+
+		public void T(EvdeFen.Sql.ColumnInfo value)
+		{
+			columnRef = value;
+		}
+
+		public string H()
+		{
+			string @out = key;
+			return @out;
+		}
+
+		public void k(string key)
+		{
+			this.key = key;
+		}
+
+		public void j(EvdeFen.Sql.ComparisonType op)
+		{
+			this.op = op;
+		}
+
+		public string m()
+		{
+			string @out = this.value;
+			return @out;
+		}
+
+		public void m(string value)
+		{
+			this.value = value;
+		}
+
+		public string k()
+		{
+			string @out = schemaname;
+			return @out;
+		}
+
+		public EvdeFen.Sql.SqlTable o()
+		{
+			EvdeFen.Sql.SqlTable @out = sqlTable;
+			return @out;
+		}
+
+		public void S(EvdeFen.Sql.SqlTable sqlTable)
+		{
+			this.sqlTable = sqlTable;
+		}
+		private EvdeFen.Sql.ColumnInfo columnRef;
+		private string key;
+		/// <summary>
+		/// Operator is NONE until set, as with the no-argument constructor.
+		/// </summary>
+		private EvdeFen.Sql.ComparisonType op = EvdeFen.Sql.ComparisonType.NONE;
+
+		private string value;
+		private string schemaname;
+
+		private EvdeFen.Sql.SqlTable sqlTable;
+	}
+}

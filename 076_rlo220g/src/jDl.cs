@@ -1,0 +1,457 @@
+using EvdeFen.Sql;
+
+using System;
+using System.Data;
+
+namespace rlo220g
+{
+	/// <summary>
+	/// Determines the sql statement type and processes the query by per method call, so the same object instance can be reused
+	/// </summary>
+	internal class jDl
+	{
+		protected internal au C;
+
+		protected internal EvdeFen.Sql.SqlStatement u;
+		protected internal EvdeFen.Sql.StatementType b; //statement type
+		protected internal EvdeFen.Sql.TableInfo y;
+
+		protected internal string k;
+		protected internal string cuw;
+		protected internal string i;
+		protected internal int cuy;
+
+		protected internal PZl<string, jDg> L = new PZl<string, jDg>();
+
+		protected internal bool cuv = false;
+		private bool _hasSheetIdConditionExactMatch = false;
+
+		protected internal PIQ<jDD> cuz = new PIQ<jDD>();
+
+		/// <summary>
+		/// Constructor
+		/// </summary>
+		public jDl()
+		{
+		}
+
+		public virtual void F()
+		{
+
+			// the SELECT, DELETE, INSERT, UPDATE statements are all similar, just not handle columns the same
+
+			if (b == EvdeFen.Sql.StatementType.SELECT){ g(u);}
+			else if (b == EvdeFen.Sql.StatementType.INSERT){ j();}
+			else if (b == EvdeFen.Sql.StatementType.UPDATE){ o();}
+			else if (b == EvdeFen.Sql.StatementType.DELETE){ v();}
+		}
+
+		public virtual void v()
+		{
+			if ((u).GetCriteria() != null)
+			{
+				PIQ<jDg> IDs = new PIQ<jDg>();
+
+				// DELETE FROM table WHERE 
+				j((EvdeFen.Sql.SqlExpression) (u).GetCriteria(), IDs, false);
+			}
+
+			cuw = Vc();
+
+		}
+
+		public virtual void o()
+		{
+
+			if ((u).GetCriteria() != null)
+			{
+				PIQ<jDg> IDs = new PIQ<jDg>(); 
+
+				// UPDATE table SET columnname11=[columnname12], columnname21=[columnname22] WHERE columnname = 'value'
+				j((EvdeFen.Sql.SqlExpression) (u).GetCriteria(), IDs, false);
+			}
+
+			I();
+
+			cuw = Vc();
+		}
+
+		public virtual void j()
+		{
+			I();
+
+			cuw = Vc();
+		}
+
+		public virtual void I()
+		{
+			Y(L);
+		}
+
+		public virtual void Y(PZl<string, jDg> update)
+		{
+			SqlCollectionEnum<EvdeFen.Sql.SqlColumn> iter= u.GetColumns().GetEnumerator();
+			try 
+			{
+				while(iter.MoveNext())
+				{
+					SqlColumn pair = iter.Current;
+				
+					QT v3 = new QT();
+
+					// Stops at the first column without a value expression, so later columns are
+					// skipped too.
+					if (pair.GetValueExpr() == null) {return;}
+
+					OE.S(((SqlValueExpression) pair.GetValueExpr()), v3);
+				
+					// Null values are kept only when an exact sheet-id condition matched.
+					if (v3.c != null || _hasSheetIdConditionExactMatch)
+					{
+						jDg a_pair = new jDg();
+	
+						ColumnInfo columnInfo = C.d(pair.GetColumnName());
+	
+						a_pair.k(columnInfo.GetColumnName());
+						a_pair.T(columnInfo);
+						a_pair.m(v3.c);
+						S(a_pair);
+	
+						update.j(a_pair.H().ToLower(), a_pair);
+					}
+				}
+			}
+			finally 
+			{
+				if (iter != null) ((IDisposable) iter).Dispose();
+			}
+		}
+		
+		public virtual void S(jDg column)
+		{
+			string value = column.m();
+
+			int sqlType = column.S().GetDataType();
+			//special handling of date/datetime translations for the 'string' type in SQL
+			if(!(value == null) && (sqlType == 5 || sqlType == 6))
+				// special handling
+				value = Ta.A(value,false,true).Os("yyyy-MM-dd'T'HH:mm:ssZ");
+
+			column.m(value);
+		}
+
+		public virtual void g(EvdeFen.Sql.SqlStatement selectStatement)
+		{
+			A(selectStatement.GetColumns());
+
+			if ((selectStatement).GetCriteria() != null)
+			{
+				PIQ<jDg> IDs = new PIQ<jDg>();
+				j((EvdeFen.Sql.SqlExpression) (selectStatement).GetCriteria(), IDs, false);
+			}
+
+			// These casts assume a query statement; a non-query statement here would throw.
+			if((selectStatement as SqlQueryStatement).GetLimitExpr() != null)
+			{
+				uu((selectStatement as SqlQueryStatement).GetLimitExpr());
+			}
+			if((selectStatement as SqlQueryStatement).GetOffsetExpr() != null)
+			{
+				uw((selectStatement as SqlQueryStatement).GetOffsetExpr());
+			}
+
+			if((selectStatement as SqlQueryStatement).GetOrderBy() != null)
+			{
+				SqlCollectionEnum<EvdeFen.Sql.SqlOrderSpec> iter= (selectStatement as SqlQueryStatement).GetOrderBy().GetEnumerator();
+				
+				try 
+				{
+					while(iter.MoveNext())
+					{
+						SqlOrderSpec spec = iter.Current;
+						uY(spec);
+					}
+				}
+				finally 
+				{
+					if (iter != null) ((IDisposable) iter).Dispose();
+				}
+			}
+
+
+			// build the request URL
+			cuw = Vc();
+		}
+
+		public virtual string Vc()
+		{
+			throw new Tn("Generic Core", "You must override this method.");
+		}
+
+		public virtual void A(EvdeFen.Sql.SqlCollection<SqlColumn> columns)
+		{
+			SqlCollectionEnum<EvdeFen.Sql.SqlColumn> iter= columns.GetEnumerator();
+			
+			try 
+			{
+				while(iter.MoveNext())
+				{
+					EvdeFen.Sql.SqlColumn column = iter.Current;
+					m(column);
+				}
+			}
+			finally 
+			{
+				if (iter != null) ((IDisposable) iter).Dispose();
+			}
+		}
+
+
+		public virtual bool m(SqlColumn column)
+		{
+			bool result = true;
+			return result;
+		}
+		
+
+
+
+		public virtual bool j(EvdeFen.Sql.SqlExpression condition, PIQ<jDg> restOfFormula, bool isInNot)
+		{
+
+
+			if ((condition as SqlCondition) != null)
+			{
+				SqlCondition cond = (SqlCondition) condition;
+				SqlLogicalOperator sqlLogicOp =  cond.GetLogicOp();
+				PIQ<jDg> leftFormula = new PIQ<jDg>();
+				bool left = false, right = false;
+
+				// Only AND trees are pushed down; both sides must succeed for the whole condition
+				// to count as applied.
+				if (sqlLogicOp == SqlLogicalOperator.And)
+				{
+					left = j(cond.GetLeft(), leftFormula, isInNot);
+					right = j(cond.GetRight(), restOfFormula, isInNot);
+
+
+				} else /*OR or NULL*/  
+				{
+					v((EvdeFen.Sql.SqlCondition) (condition));
+					// OR conditions are reported to v and never pushed to the server.
+					return false; // not allowed
+				}
+
+
+				return (right && left);
+			} 
+			else if ((condition as SqlConditionNot) != null)
+			{
+				// NOT is passed down as a flag rather than applied here.
+				return j(( (EvdeFen.Sql.SqlConditionNot) (condition)).GetCondition(),restOfFormula,true);
+			} 
+			else // simple criteria found
+			{
+				SqlCriteria criteria = (SqlCriteria) condition;
+
+				if ((criteria.GetLeft() as SqlFormulaColumn) != null)
+				{
+					string functionName = ((string) (criteria.GetResolvedLeftName())).ToUpper();
+					if (functionName.Equals("CONTAINS"))
+					{
+						return E(criteria);
+					}
+					else
+					{
+						return B(criteria);
+					}
+				}
+				else
+				{
+
+
+					ComparisonType op = criteria.GetOperator();
+					
+					QT  left_resolvedName = new QT ();
+					QT right_value = new QT();
+
+					if (op ==  ComparisonType.CUSTOM)
+					{
+						return Y(criteria, left_resolvedName, right_value, C, op, "other:internalname", criteria.GetCustomOp());
+					}
+					else 
+					{
+						if(OE.G(criteria, left_resolvedName, right_value, C, op, "other:internalname"))
+						{
+							return m(op, left_resolvedName, right_value, isInNot, condition);
+						}
+						else
+						{
+							// Conditions not resolved to a column are queued for evaluation after
+							// fetching.
+							cuz.Add(new jDD(condition, EvdeFen.Sql.OperationRank.Where));
+
+							return false;
+						}
+
+					}
+
+				}  
+
+			}
+		}
+
+		public virtual void v(EvdeFen.Sql.SqlCondition condition)
+		{
+		}
+
+		public virtual bool Y(EvdeFen.Sql.SqlCriteria criteria, QT left_resolvedName, QT right_value, au table, EvdeFen.Sql.ComparisonType op, string infoName, string customOp)
+		{
+			bool res = false;
+			return res;
+		}
+
+		public virtual string uA(PIQ<jDg> outFilters)
+		{	
+			jVY sb = new jVY();
+
+			// Produces "?a=1&b=2" from filters, or an empty string when there are none.
+			int length = outFilters.qK();
+			if (length > 0)
+			{
+				sb.tV("?");
+			}
+			for(int i = 0; i < length; i++)
+			{
+				string str = outFilters.nV(i).H() + "=" + xa.hh(outFilters.nV(i).m());
+				sb.tV(i == length-1 ? str:str+"&");
+			}
+
+			return sb.ToString();
+		}
+
+		public virtual bool m(EvdeFen.Sql.ComparisonType op, QT left_resolvedName, QT right_value, bool negate, EvdeFen.Sql.SqlExpression condition)
+		{
+			bool filterApplied = Oz(op,left_resolvedName,right_value,negate);
+			if(!filterApplied)
+			{
+				cuz.Add(new jDD(condition, EvdeFen.Sql.OperationRank.Where));
+			}
+
+			return filterApplied;
+
+		}
+
+		public virtual bool Oz(EvdeFen.Sql.ComparisonType op, QT left_resolvedName, QT right_value, bool negate)
+		{
+			bool appliedFilter = true;
+			// A filter is pushed only when the column is marked filterable and supports the
+			// operator.
+			bool filterable =  xa.wF(left_resolvedName.q.GetExtraInfo("other:filterable"),false) && OE.@do(left_resolvedName.q.GetExtraInfo("other:supportedoperators"), op);
+			if(!filterable)
+			{
+				appliedFilter = false;
+			}
+			else
+			{
+				// Keys are lower-cased column names; a second filter on the same column goes
+				// through the same map key.
+				L.j(left_resolvedName.q.GetColumnName().ToLower(), new jDg(left_resolvedName.c, right_value.c, op, left_resolvedName.q));
+			}
+
+			return appliedFilter;
+		}
+
+		public virtual bool B(EvdeFen.Sql.SqlCriteria criteria)
+		{
+			bool res = false;
+			return res;
+		}
+
+		public virtual bool E(EvdeFen.Sql.SqlCriteria criteria)
+		{
+			QT filterName = new QT();
+			QT filterValue = new QT();
+			EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> left_fulCallArgs =  (criteria.GetLeft() as SqlFormulaColumn).GetParameters();
+
+			OE.x((SqlGeneralColumn) left_fulCallArgs.Get(0), filterName, C, "other:filtername");
+			OE.S((SqlValueExpression) left_fulCallArgs.Get(1), filterValue);
+
+			// the left is a Function with args [name,value]
+			// the right is its value that it evaluates to, which is determined by a column
+			bool res = xa.wF((string) ((SqlValueExpression) criteria.GetRight()).GetParameterValue(), true);
+
+
+
+			return m(EvdeFen.Sql.ComparisonType.CONTAINS, filterName, filterValue, !res, criteria);
+		}
+
+
+
+		public virtual bool uY(EvdeFen.Sql.SqlOrderSpec orderby)
+		{
+			bool res = true;
+			return res;
+		}
+
+		public virtual bool uu(EvdeFen.Sql.SqlExpression limitClause)
+		{
+			bool res = true;
+			return res;
+		}
+
+		public virtual bool uw(EvdeFen.Sql.SqlExpression offsetClause)
+		{
+			bool res = true;
+			return res;
+		}
+
+		public void uJ(EvdeFen.Sql.SqlStatement statement)
+		{
+			u = statement;
+		}
+
+		public void ut(au metaData)
+		{
+			C = metaData;
+		}
+
+		public virtual void up(EvdeFen.Sql.TableInfo table)
+		{
+			y = table;
+		}
+
+		public void uS(string value)
+		{
+			k = value;
+		}
+
+		public void ui(EvdeFen.Sql.StatementType statementType)
+		{
+			b = statementType;
+		}
+
+		public virtual void uX(string value)
+		{
+			i = value;
+		}
+
+		public virtual void ug(int insertRowCount)
+		{
+			cuy = insertRowCount;
+		}
+
+		public PZl<string, jDg> g()
+		{
+			PZl<string, jDg> @out = L;
+			return @out;
+		}
+
+		public PIQ<jDD> W()
+		{
+			PIQ<jDD> @out = cuz;
+			return @out;
+		}
+
+	}
+}

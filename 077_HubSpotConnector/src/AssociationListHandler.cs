@@ -1,0 +1,13 @@
+using EvdeFen.Sql;
+
+namespace HubSpotConnector
+{
+	internal class AssociationListHandler : ObjectBatchWrite
+	{
+		public override void CreateListBuilder()
+		{
+			base.CreateListBuilder();
+			t = new AssociationRequestBuilder();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace djo250e
+{
+    internal sealed class GGA : jjA
+    {
+        public void oW(QnF a)
+        {
+        }
+    }
+}

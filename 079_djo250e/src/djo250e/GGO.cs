@@ -1,0 +1,11 @@
+namespace djo250e
+{
+    internal sealed class GGO : ry
+    {
+        public GK r;
+
+        public void IK()
+        {
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using EvdeFen.Sql;
+
+namespace djo250e
+{
+    internal class GGQ
+    {
+        public static QxM<string, Type> S = new QxM<string, Type>();
+        public static QxM<string, Type> Y = null;
+        public static DbOptionBuilder j = null;
+
+        public static IDataAccess i(IDataConnection connection, DataAccessOptions options)
+        {
+            IDataAccess dataAccess;
+            if (options == DataAccessOptions.EnhancedQuery)
+            {
+                jDj sourceAccess = new jDj(connection, null);
+                jSE schemaAccess = new jSE(connection, sourceAccess);
+                FL filteredAccess = new FL(connection, schemaAccess);
+                QPC queryConfig = QPC.j.hC();
+                queryConfig.d(true);
+                QPx queryAccess = new QPx(connection, filteredAccess, queryConfig);
+                dataAccess = new Fn(connection, queryAccess);
+            }
+            else
+            {
+                jDj sourceAccess = new jDj(connection, null);
+                jSE schemaAccess = new jSE(connection, sourceAccess);
+                FL filteredAccess = new FL(connection, schemaAccess);
+                dataAccess = new Fn(connection, filteredAccess);
+            }
+
+            IDataAccess result = new OA(connection, dataAccess, new ywF());
+            return result;
+        }
+
+        static GGQ()
+        {
+            j = new DbOptionBuilder();
+            QIM.a(10, true);
+            j.Config(DbOptions.UseOAuth, "*");
+            j.Config(DbOptions.XAuthProperties, "Token");
+            j.Config(DbOptions.RequiresInputArgs, true);
+            j.Config(DbOptions.NormalizationOptions, NormalizationOption.DEFAULT_NORMALIZATIONS);
+            j.Config(DbOptions.SystemTables, new string[] { "CreateSchema.MIROREL" });
+            j.Config(DbOptions.HasEmbeddedOAuthToken, true);
+            j.Config(DbOptions.Server, new string[] { "Location" });
+            j.Config(DbOptions.FlexibleSchema, true);
+            j.Config(DbOptions.Tables, new string[] { "JSONPath=other:xpath" });
+            j.Config(DbOptions.SupportInsertWithoutCreateTable, true);
+            j.Config(DbOptions.ShowOtherExtraInfo, new string[] { "Procedures", "SPParameters" });
+            S.w("MELMETRO.JSONPROVIDEROPS.TESTCONNECTION", typeof(GGj));
+            S.w("MELMETRO.JSONPROVIDEROPS.DISCONNECT", typeof(GyO));
+            S.w("MELMETRO.JSONPROVIDEROPS.SYSTABLES", typeof(Gyz));
+            S.w("MELMETRO.JSONPROVIDEROPS.SYSTABLECOLUMNS", typeof(GyM));
+            S.w("MELMETRO.JSONPROVIDEROPS.GET", typeof(GyF));
+            S.w("MELMETRO.JSONPROVIDEROPS.CREATESCHEMA", typeof(GyV));
+            S.w("MELMETRO.OAUTHOPS.GETACCESSTOKEN", typeof(yCT));
+            S.w("MELMETRO.OAUTHOPS.GETUSERAUTHORIZATIONURL", typeof(yCP));
+            S.w("MELMETRO.UTILADOOPS.PUSHPAGETOKEN", typeof(GyB));
+            S.w("MELMETRO.UTILADOOPS.SLEEP", typeof(Gyh));
+            S.w("MELMETRO.UTILADOOPS.REFRESHOAUTH", typeof(GyS));
+            S.w("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(yMr));
+            S.w("MELMETRO.UTILADOOPS.FILEBASEDOPERATIONCALLER", typeof(GQE));
+            S.w("MELMETRO.UTILADOOPS.LISTFILES", typeof(GyD));
+        }
+    }
+}

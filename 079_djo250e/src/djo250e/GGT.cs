@@ -1,0 +1,102 @@
+using System;
+
+
+
+
+
+using EvdeFen.Sql;
+
+namespace djo250e {
+  internal class GGT : Vx {
+    public string Ir() {
+      string text = "";
+      return text;
+    }
+    public void sC(QOP operation) {
+      string handle = operation.bj("handle");
+      string jsonPath = operation.bj("jsonpath");
+      if (wI.jY(jsonPath)) {
+        throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, "JSONPath required by DOMSearch"));
+      }
+      if (!wI.jY(handle)) {
+        QMz<GGB> nodes = GGP.R(GGP.a(operation, handle), jsonPath);
+        for (int index = 0; index < nodes.H(); ++index) {
+          GGB node = nodes.d(index);
+          if (node != null) {
+            operation.Cs("jsonpath", node.H());
+            operation.Cs("name", node.i());
+            operation.Cs("type", node.y());
+            operation.Qb();
+          }
+        }
+        return;
+      }
+      object previous = operation.pD("_json");
+      GGu document = (GGu)previous;
+      string uri = operation.bj("uri");
+      string text = operation.bj("text");
+      if (!wI.jY(uri)) {
+        if (document == null || !document.lAD(uri)) {
+          handle = GGP.v(operation, 1, uri);
+          document = (GGu)GGP.a(operation, handle);
+
+        }
+      } else if (!wI.jY(text)) {
+        if (document == null || !document.lAD(text)) {
+          handle = GGP.v(operation, 2, text);
+          document = (GGu)GGP.a(operation, handle);
+        }
+      } else if (document == null) {
+        throw yw.N(new ErrorRecord(ErrorSource.DATA_SOURCE, "Unable to find Json object, make sure the file has been loaded."));
+      }
+      try {
+        string currentPath = (handle == null) ? document.I() : null;
+        QMz<GGB> nodes = GGP.R((jy)document, CombinePath(currentPath, jsonPath));
+
+        operation.CQ("_json", document);
+        try {
+          for (int index = 0; index < nodes.H(); ++index) {
+            GGB node = nodes.d(index);
+            if (node != null) {
+              document.Eb(node.H());
+
+
+              operation.Cs("jsonpath", node.H());
+              operation.Cs("name", node.i());
+              operation.Cs("type", node.y());
+              operation.Qb();
+
+              if (currentPath != null) {
+                document.Eb(currentPath);
+              }
+            }
+          }
+        } finally {
+          if (currentPath != null) {
+            document.Eb(currentPath);
+          }
+          operation.CQ("_json", previous);
+        }
+      } finally {
+        if (handle != null) {
+          GGP.c(handle);
+        }
+      }
+    }
+    private string CombinePath(string basePath, string path) {
+      string result;
+      if (wI.jY(basePath)) {
+        result = path;
+      } else if (wI.jY(path)) {
+        result = basePath;
+      } else if (path.StartsWith("/")) {
+        result = path;
+      } else if (basePath.EndsWith("/")) {
+        result = basePath + path;
+      } else {
+        result = basePath + "/" + path;
+      }
+      return result;
+    }
+  }
+}

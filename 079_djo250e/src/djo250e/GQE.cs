@@ -1,0 +1,98 @@
+using System;
+using EvdeFen.Sql;
+
+namespace djo250e
+{
+    /// <summary>
+    /// Sends procedure calls and metadata listings by the operationName in the result set; unknown
+    /// or null names do nothing.
+    /// </summary>
+    internal class GQE : Vx
+    {
+        public GQE() : base()
+        {
+        }
+
+        public String Ir()
+        {
+            return null;
+        }
+
+        public void sC(QOP results)
+        {
+            ID conn = (ID)results.pD("connection");
+            yEC type = ynE.u(conn.GetConnectionProperty("ConnectionType"));
+            String operationName = results.bj("operationName");
+
+
+            if (operationName != null)
+            {
+                switch (operationName)
+                {
+                    case "CallProcedure":
+                        CallProcedure(results, conn);
+                        break;
+                    case "ListProcedures":
+                        ListProcedures(results, conn, type);
+                        break;
+                    case "ListProcedureParams":
+                        ListProcedureParams(results, conn, type);
+                        break;
+                }
+            }
+        }
+
+        protected internal void CallProcedure(QOP results, ID conn)
+        {
+            SqlParser parser = (SqlParser)results.pD("query");
+            SqlTable table = rQ.jB(parser);
+            SpInfo procInfo = rQ.d(conn, table.GetCatalog(), table.GetSchema(), table.GetName());
+            GQM proc = GQn.GetProcedure(conn, procInfo);
+            proc.lAl(results);
+        }
+
+        protected internal void ListProcedures(QOP results, ID conn, yEC type)
+        {
+            try
+            {
+                // Lists procedures once per schema, so each built-in procedure appears in every
+                // schema.
+                foreach (SchemaInfo schInfo in conn.GetSchemas(null))
+                {
+                    using (QzT<GQM> procs = GQn.GetProcedures(conn, schInfo, type).k())
+                    {
+                        while (procs.MoveNext())
+                        {
+                            GQn.AddProcedureMetadata(results, procs.Current.rV());
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                throw yw.P(e);
+            }
+        }
+
+        protected internal void ListProcedureParams(QOP results, ID conn, yEC type)
+        {
+            try
+            {
+                foreach (SchemaInfo schInfo in conn.GetSchemas(null))
+                {
+                    using (QzT<GQM> procs = GQn.GetProcedures(conn, schInfo, type).k())
+                    {
+                        while (procs.MoveNext())
+                        {
+                            GQn.AddProcedureParamsMetadata(results, procs.Current.rj());
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                throw yw.P(e);
+            }
+        }
+    }
+}

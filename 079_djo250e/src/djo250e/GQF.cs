@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace djo250e
+{
+    /// <summary>
+    /// Builds storage HTTP connections authorized by bearer token, shared key or SAS, in that order
+    /// of priority.
+    /// </summary>
+    internal class GQF
+    {
+        public static Qz GeneratePartnerCenteredHttpConnection(ynO qj, string urlString, string method, QzL props, int contentLength)
+        {
+            qj.t();
+            string sAzureStorageAccount = qj.u("ADLGen2Account");
+            return GeneratePartnerCenteredHttpConnection(qj.N(), qj.vY(), urlString, sAzureStorageAccount, method, props, contentLength);
+        }
+
+        public static Qz GeneratePartnerCenteredHttpConnection(IDataConnection info, QnF wa, string urlString, string sAzureStorageAccount, string method, QzL props, int contentLength)
+        {
+            Qz conn = new Qz(wa, info.GetLogger());
+            conn.Rj(urlString);
+            conn.Vs(null);
+            // Sets Rf to 10000000 on the connection.
+            conn.Rf(10000000);
+            string authscheme = info.GetConnectionProperty("authscheme");
+            string tok = wa.po("token");
+            string accessKey = wa.po("AccessKey");
+            string azureToken = wa.po("AzureSharedAccessSignature");
+
+            bool isADLAuth = IsAzureAuthscheme(authscheme);
+            if (IsAzureAccessTokenSet(info))
+            {
+                yBA.H(tok, "OAuthAccessToken");
+                conn.VR("Bearer " + tok);
+            }
+            else if (yBA.k(isADLAuth, "AccessKey", authscheme, accessKey))
+            {
+                yBA.H(accessKey, "AzureAccessKey");
+                props = Normalize(props);
+                // A contentLength of -1 signs an empty length field instead of "-1".
+                conn.VR(GetAuthorizationString(accessKey, sAzureStorageAccount, urlString, method, contentLength == -1 ? "" : wI.jv(contentLength), "", props));
+            }
+            else if (yBA.k(isADLAuth, "AzureStorageSAS", authscheme, azureToken))
+            {
+                yBA.H(azureToken, "AzureSharedAccessSignature");
+                // A leading "?" is dropped so the signature is joined to the URL with one
+                // separator.
+                if (azureToken.StartsWith("?"))
+                {
+                    azureToken = azureToken.Substring(1);
+                }
+                if (wI.Es(urlString, "?", true))
+                {
+                    urlString += "&";
+                }
+                else
+                {
+                    urlString += "?";
+                }
+                urlString += azureToken;
+                conn.Rj(urlString);
+            }
+
+            // Headers are added after signing; the shared-key path used the same normalized set,
+            // so the signed and sent headers agree.
+            if (props != null)
+            {
+                QzQ fields = wI.ro(props);
+                while (fields.Uh())
+                {
+                    string p = (string)fields.UG();
+                    conn.B(p, (string)props.x(p));
+                }
+            }
+
+            return conn;
+        }
+
+        private static Boolean IsAzureAuthscheme(String authscheme)
+        {
+            return wI.Eu(new[] { "AzureAD", "AzureServicePrincipal", "AzureServicePrincipalCert", "AzureStorageSAS", "AccessKey" }, authscheme, true);
+        }
+
+        public static Boolean IsAzureAccessTokenSet(IDataConnection info)
+        {
+            string authscheme = info.GetConnectionProperty("authscheme");
+            string azureAccessToken = info.GetConnectionProperty("oauthaccesstoken");
+            bool isOAuth = IsAzureAuthscheme(authscheme);
+            return yBA.v(isOAuth, new[] { "AzureAD", "AzureServicePrincipal", "AzureServicePrincipalCert" }, authscheme, azureAccessToken);
+        }
+
+        /// <summary>
+        /// Adds x-ms-date and x-ms-version only when missing, creating the set when null; caller
+        /// values win.
+        /// </summary>
+        public static QzL Normalize(QzL putProperties)
+        {
+            if (putProperties == null)
+            {
+                putProperties = new QzL();
+            }
+            if (!putProperties.ContainsKey("x-ms-date"))
+            {
+                putProperties.e("x-ms-date", Ln.d().nA("ddd, dd MMM yyyy HH:mm:ss") + " GMT");
+            }
+            if (!putProperties.ContainsKey("x-ms-version"))
+            {
+                putProperties.e("x-ms-version", "2018-03-28");
+            }
+            return putProperties;
+        }
+
+        public static string GetAuthorizationString(string accessKey, string storageAccount, string urlString, string method, string contentLength, string contentType, QzL props)
+        {
+            string stringToSign;
+            try
+            {
+                stringToSign = GetStringToSign(storageAccount, urlString, method, contentLength, contentType, props);
+            }
+            catch (UriFormatException e)
+            {
+                throw yw.P(e);
+            }
+            LMP sha256 = new LMP();
+            // HMAC-SHA256 over the string to sign, keyed with the decoded access key; the digest
+            // is then encoded into the SharedKey header.
+            sha256.EDK(13);
+            sha256.J(false);
+            sha256.u(wI.hm(accessKey));
+            sha256.w(wI.rv(stringToSign));
+            sha256.HI();
+            string hmac = wI.hp(sha256.e());
+            return "SharedKey " + storageAccount + ":" + hmac;
+        }
+
+        public static string GetStringToSign(string storageAccount, string urlString, string method, string contentLength, string contentType, QzL props)
+        {
+            String stringToSign = GetStringToSign(storageAccount, urlString, method, "", "", contentLength, "", contentType, "", "", "", "", "", "", props);
+            return stringToSign;
+        }
+
+        /// <summary>
+        /// Twelve standard fields, one per line and empty when unused, then headers, the resource
+        /// path, and sorted query parameters. The order must not change or the signature will not
+        /// match.
+        /// </summary>
+        public static string GetStringToSign(
+            string storageAccount,
+            string urlString,
+            string method,
+            string contentEncoding,
+            string contentLanguage,
+            string contentLength,
+            string contentMD5,
+            string contentType,
+            string date,
+            string ifModifiedSince,
+            string ifMatch,
+            string ifNoneMatch,
+            string ifUnmodifiedSince,
+            string range, QzL props
+            )
+        {
+            QzV stringToSign = new QzV();
+            AppendToString(stringToSign, method);
+            AppendToString(stringToSign, contentEncoding);
+            AppendToString(stringToSign, contentLanguage);
+            AppendToString(stringToSign, contentLength);
+            AppendToString(stringToSign, contentMD5);
+            AppendToString(stringToSign, contentType);
+            AppendToString(stringToSign, date);
+            AppendToString(stringToSign, ifModifiedSince);
+            AppendToString(stringToSign, ifMatch);
+            AppendToString(stringToSign, ifNoneMatch);
+            AppendToString(stringToSign, ifUnmodifiedSince);
+            AppendToString(stringToSign, range);
+
+            if (props != null)
+            {
+                String[] propertylist = wI.fj(props);
+                foreach (String prop in propertylist)
+                {
+                    AppendToString(stringToSign, prop, (String)props.x(prop));
+                }
+            }
+            String path = new wS(urlString).u();
+            if (!wI.jY(path) && path.StartsWith("/"))
+            {
+                path = path.Substring(1);
+            }
+            // A URL with no path still signs as "/account/".
+            stringToSign.mE("/").mE(storageAccount);
+            if (!wI.jY(path))
+            {
+                stringToSign.mE("/").mE(wI.jg(path));
+            }
+            else
+            {
+                stringToSign.mE("/");
+            }
+
+            jjh<wh> paramStrs = GetParameters(urlString);
+            using (QzT<wh> pairs = paramStrs.k())
+            {
+                while (pairs.MoveNext())
+                {
+                    wh pair = pairs.Current;
+                    stringToSign.mE('\n').mE(pair.x).mE(':').mE(pair.S);
+                }
+            }
+
+            return stringToSign.ToString();
+        }
+
+        private static jjh<wh> GetParameters(String url)
+        {
+            jjh<wh> items = new jjh<wh>();
+            if (wI.jY(url))
+            {
+                return items;
+            }
+            int ind = url.IndexOf('?');
+            if (ind > -1)
+            {
+                url = url.Substring(ind + 1);
+                String[] pairs = wI.Ef(url, true, '&');
+                for (int i = 0; i < pairs.Length; i++)
+                {
+                    String pair = pairs[i];
+                    int equalsIndex = pair.IndexOf('=');
+                    // Pairs without "=" are left out; names are lowercased so sorting and signing
+                    // see one form.
+                    if (equalsIndex > -1)
+                    {
+                        String[] param = wI.Ef(pair, true, '=');
+                        items.Add(new wh(wI.jt(param[0].ToLower()), wI.jt(param[1])));
+                    }
+                }
+            }
+            wI.bS<wh>(items, new ParameterNameComparer());
+            return items;
+        }
+
+
+        private sealed class ParameterNameComparer : IComparer<wh>
+        {
+            public int Compare(wh lhs, wh rhs)
+            {
+                int num = wI.Jv(lhs.x, rhs.x);
+                return num;
+            }
+        }
+
+        private static void AppendToString(QzV stringToSign, String s)
+        {
+            stringToSign.mE(s).mE('\n');
+        }
+
+        private static void AppendToString(QzV stringToSign, String header, String s)
+        {
+            stringToSign.mE(header).mE(':').mE(s).mE('\n');
+        }
+    }
+}

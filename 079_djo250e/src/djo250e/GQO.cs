@@ -1,0 +1,9 @@
+namespace djo250e
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal class GQO
+    {
+    }
+}

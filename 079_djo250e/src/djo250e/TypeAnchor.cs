@@ -1,0 +1,7 @@
+namespace djo250e {
+	/// <summary>
+	/// Empty class with no members; nothing shown reads or creates it.
+	/// </summary>
+	internal class TypeAnchor {
+	}
+}

@@ -1,0 +1,75 @@
+using System;
+
+using EvdeFen.Sql;
+using EvdeFen.Sql.Command;
+using EvdeFen.Sql.ErrorCodes;
+using EvdeFen.Sql.Storage;
+
+namespace djo250e
+{
+
+  internal class ynV
+  {
+    public static LO F()
+    {
+      LO e = g("DELETE");
+      return e;
+    }
+
+    public static LO M()
+    {
+      LO e = g("COPY");
+      return e;
+    }
+
+    public static LO a()
+    {
+      LO e = g("MOVE");
+      return e;
+    }
+
+    public static LO g()
+    {
+      LO e = g("UPLOAD");
+      return e;
+    }
+
+    public static LO g (string operation)
+    {
+      LO e = yw.a(new EvdeFen.Sql.ErrorRecord.Builder()
+                              .WithMessage(wI.bX("The '{0}' operation is not supported for this storage.", operation))
+                              .BuildDefaults());
+	  return e;
+    }
+
+    public static LO F (string message, params object[] args)
+    {
+      LO e = yw.N(new EvdeFen.Sql.ErrorRecord.Builder ().WithMessage (message, args).BuildDefaults ());
+      return e;
+    }
+
+    public static LO c (Exception e, string message, params object[] args)
+    {
+      LO e1 = yw.cj (e, new EvdeFen.Sql.ErrorRecord.Builder ().WithMessage (message, args).BuildDefaults ());
+      return e1;
+    }
+
+    public static EvdeFen.Sql.ErrorRecord L (string message, params object[] args)
+    {
+      EvdeFen.Sql.ErrorRecord e = new EvdeFen.Sql.ErrorRecord.Builder ().WithMessage (message, args).WithCode (327683).BuildDefaults ();
+      return e;
+    }
+
+    public static LO M (string message, params object[] args)
+    {
+      LO e = yw.N (L(message, args));
+      return e;
+    }
+
+    public static LO J (string message, params object[] args)
+    {
+      LO e = yw.a(new EvdeFen.Sql.ErrorRecord.Builder().WithMessage(message, args).BuildDefaults());
+      return e;
+    }
+  }
+}

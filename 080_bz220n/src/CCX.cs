@@ -1,0 +1,18 @@
+using bz220n;
+namespace bz220n {
+using EvdeFen.Sql;
+using bz220n;
+/// <summary>
+/// Same shape as CCa: y is "datetime" and the format is optional.
+/// </summary>
+internal class CCX : CXG, CXq {
+    public CCX() {
+        y = "datetime";
+    }
+    
+    public CCX(string format) {
+        y = "datetime";
+        t = format;
+    }
+}
+}

@@ -1,0 +1,28 @@
+using System.Data.SqlTypes;
+using EvdeFen.Sql;
+
+namespace bz220n {
+internal class CXK : ami {
+  public override void Initialize () {
+  EvdeFen.Sql.DbOptionBuilder options = new EvdeFen.Sql.DbOptionBuilder();
+  // Splits the configuration into the query evaluator, the key slicer and server-side Contains
+  // support under the "magento" name.
+  options.Config((EvdeFen.Sql.DbOptions)89, new string[] { "Columns" });
+  options.Config(EvdeFen.Sql.DbOptions.QueryEvaluation, typeof(CaH));
+  options.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(CaW));
+  options.Config(EvdeFen.Sql.DbOptions.SQLCapabilityCriteria, WZ.v);
+  options.Config(EvdeFen.Sql.DbOptions.ServerSideFunctions, "Contains");
+  this.W("magento", options);
+  }
+
+  protected internal override string AE () {
+  string name = pq.Lu("magento");
+  return name;
+  }
+
+  public CXK () {
+  }
+
+
+}
+}

@@ -1,0 +1,30 @@
+using System.Data.SqlTypes;
+using EvdeFen.Sql;
+
+namespace bz220n {
+internal class CXf : TC {
+
+  public string tR () {
+  return "";
+  }
+
+  public void lz (XNT context) {
+
+  CaB oauth = bz220n.CXp.B(context);
+
+  // Returns the authorization URL together with the request token and secret, for the WEB mode to
+  // use afterwards.
+  context.CU("url", CBU.K(oauth, context, true));
+
+  context.CU("AuthToken", oauth.NG());
+
+  context.CU("AuthKey", oauth.No());
+  context.MJ();
+  }
+
+  public CXf () {
+  }
+
+
+}
+}

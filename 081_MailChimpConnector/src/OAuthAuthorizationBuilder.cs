@@ -1,0 +1,34 @@
+using System;
+using System.Data.Common;
+
+using System.Security.Policy;
+using EvdeFen.Sql;
+
+namespace MailChimpConnector
+{
+  internal class OAuthAuthorizationBuilder
+  {
+    public static string BuildAuthorizationUrl(hzL oauth, ExecutionContext context)
+    {
+      oauth.S("2.0");
+      oauth.f("https://login.mailchimp.com/oauth2/authorize");
+
+      string str = context.HZ("callbackurl");
+      if (!StringUtil.oN(str))
+      {
+        str = str.ToLower();
+        if (str.Contains("localhost"))
+          str = StringUtil.tn(str, "localhost", "127.0.0.1");
+      }
+
+      oauth.P(str);
+      oauth.Kf("code");
+
+      string sState = context.HZ("state");
+      if (!StringUtil.oN(sState))
+        oauth.YB().e("state", sState);
+
+      return hzx.S(oauth, context, true);
+    }
+  }
+}

@@ -1,0 +1,62 @@
+using EvdeFen.Sql;
+using System.Text;
+
+namespace sr240k
+{
+    /// <summary>
+    /// Text-only column value. Generic requests are converted as type 7.
+    /// </summary>
+    internal sealed class VPD : Vbr
+    {
+        private readonly nI converter;
+
+        private readonly ColumnInfo column;
+
+        private readonly Encoding encoding;
+
+        private string value;
+
+        private bool isNull;
+
+        public VPD(Encoding encoding, ColumnInfo columninfo, nI converter)
+        {
+            this.encoding = encoding;
+
+            this.column = columninfo;
+
+            this.converter = converter;
+        }
+
+        public object IZ(int type)
+        {
+            if (this.isNull)
+            {
+                return null;
+            }
+            if (type == 13 || type == unchecked((int)0xFFFFFF9D))
+            {
+                type = 7;
+            }
+            return this.converter.ConvertToObject(this.value, type, this.column.GetScale());
+        }
+
+        public void sq()
+        {
+            this.value = null;
+
+            this.isNull = false;
+        }
+
+        public void jN(byte[] buffer, int offset, int length)
+        {
+            if (length < 0)
+            {
+                this.isNull = true;
+            }
+            else
+            {
+                this.value = this.encoding.GetString(buffer, offset, length);
+            }
+        }
+    }
+}

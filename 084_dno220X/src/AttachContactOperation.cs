@@ -1,0 +1,11 @@
+namespace dno220X {
+/// <summary>
+/// Attaches a contact with a role to a record. The contact type is fixed as "contact", and the core
+/// namespace is declared again inside the element.
+/// </summary>
+internal class AttachContactOperation : NetSuiteSoapOperation, vi {
+public string fI () {
+string result = "";return result;}public void ft (qAx props) {
+// The properties are checked and read under different capitalizations, so the lookup must treat
+// names without regard to case.
+C = props;RequireValue ("webservicesurl");RequireValue ("AttachToInternalId");RequireValue ("AttachToRecordType");RequireValue ("ContactInternalId");RequireValue ("ContactRoleInternalId");InitializeSoap ();Soap.K (GetWebServicesUrl ());Soap.g ("attach");Soap.Q (string.Format ("urn:messages_{0}.platform.webservices.netsuite.com", props.Do ("nsversion")));string template =  "    <attach xmlns=\"urn:messages_{0}.platform.webservices.netsuite.com\">\r\n      <attachReference xsi:type=\"platformCore:AttachContactReference\"\r\n      xmlns:platformCore=\"urn:core_{0}.platform.webservices.netsuite.com\">\r\n        <platformCore:attachTo internalId=\"{1}\" type=\"{2}\" xsi:type=\"platformCore:RecordRef\">\r\n        </platformCore:attachTo>\r\n        <platformCore:contact internalId=\"{3}\" type=\"contact\" xsi:type=\"platformCore:RecordRef\"/>\r\n        <platformCore:contactRole internalId=\"{4}\" xsi:type=\"platformCore:RecordRef\">\r\n         </platformCore:contactRole>\r\n      </attachReference>\r\n    </attach>\r\n";BnH soap =  Soap;string format = template;string response;Bnl parser;qTd<string> detailPaths, resultPaths;object[] args  =  new object[ 5];args[ 0] =  props.Do ("nsversion");args[ 1] =  props.Do ("attachtoInternalId");args[ 2] =  props.Do ("attachtoRecordType");args[ 3] =  props.Do ("ContactInternalId");args[ 4] =  props.Do ("ContactRoleInternalId");soap.O ( string.Format ( format, args));Soap.K ( this.GetEndpointUrl ());response =  Soap.K ();parser =  new Bnl (props);detailPaths =  new qTd<string> ();detailPaths.Add ("/envelope/body/attachresponse/writeresponse/status/statusdetail");parser.C (detailPaths);resultPaths =  new qTd<string> ();resultPaths.Add ("/envelope/body/attachresponse/writeresponse");parser.p (response, resultPaths);}}}

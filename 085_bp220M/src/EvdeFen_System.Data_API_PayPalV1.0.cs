@@ -1,0 +1,784 @@
+namespace bp220M {
+    using System;
+    using System.Data;
+    using EvdeFen.Sql;
+    
+    #region Json Utility Class
+    
+        // PayPal JSON References
+        // Webhook design document: https://developer.paypal.com/docs/api/notifications/v1/#webhooks
+        // Webhook Notification Feature document: https://developer.paypal.com/docs/api-basics/notifications/webhooks/notification-messages/
+        // Vault/Payments Feature document: http://developer.paypal.com/docs/integration/direct/capture-payment/
+        // Invoicing Feature document: https://developer.paypal.com/docs/api/invoicing/
+        // Disputes Feature document: https://developer.paypal.com/docs/api/customer-disputes/v1/
+        // Reporting Feature document: https://developer.paypal.com/docs/api/transaction-search/v1/
+        // Catalog Feature document: https://developer.paypal.com/docs/api/catalog-products/v1/#error-DUPLICATE_PRODUCT-product-in-use
+        // Subscription document: https://developer.paypal.com/docs/subscriptions/
+        // Orders documentation: https://developer.paypal.com/docs/api/orders/v2/#orders
+        // Payments documentation: https://developer.paypal.com/docs/api/payments/v1/#payment
+        // Payouts documentation: https://developer.paypal.com/api/payments.payouts-batch/v1/
+		internal class Imm {
+			public void i(jI columnStore) {
+				columns = columnStore;
+			}
+
+			public string b() {
+				string path = urlPath;
+				return path;
+			}
+
+			public string j() {
+				msw builder = new msw();
+				mHF keys = queryParameters.c();
+
+				while (keys.Do()) {
+					Imm.oB parameter = (Imm.oB)queryParameters.S(keys.DI());
+					string pair = parameter.G + "=" + parameter.T;
+					builder.DH((builder.w() == 0 ? pair : "&" + pair));
+				}
+
+				string result;
+				result = builder.ToString();
+				return result;
+			}
+
+			public vbm<lN> h() {
+				vbm<lN> parameters = urlParameters;
+				return parameters;
+			}
+
+			public vbm<Imm.oB> t(vbm<string[]> extraParameters) {
+				vbm<Imm.oB> collected = new vbm<Imm.oB>();
+				mHF keys = queryParameters.c();
+
+				while (keys.Do()) {
+					collected.Add((Imm.oB)queryParameters.S(keys.DI()));
+				}
+
+				for (int index = 0; (index < extraParameters.mP()); index++) {
+					collected.Add(new Imm.oB(extraParameters.sH(index)[0], ((EvdeFen.Sql.ColumnInfo)null), extraParameters.sH(index)[1]));
+				}
+
+				vbm<Imm.oB> result;
+				result = collected;
+				return result;
+			}
+
+			public void K() {
+				if (queryParameters.ContainsKey("StartDate").Equals(false)) {
+					dateValue = ep.j("");
+					queryParameters.b("StartDate", new Imm.oB("StartDate", ((EvdeFen.Sql.ColumnInfo)null), dateValue.Tn(IvN.b)));
+				}
+			}
+
+			public void O() {
+				ep startTime = ep.w().V();
+				string endTime = startTime.Tn(IvN.b);
+				startTime.ns(-1);
+				if (queryParameters.ContainsKey("start_time").Equals(false)) {
+					queryParameters.b("start_time", new Imm.oB("start_time", ((EvdeFen.Sql.ColumnInfo)null), startTime.Tn(IvN.b)));
+				}
+
+				if (queryParameters.ContainsKey("end_time").Equals(false)) {
+					queryParameters.b("end_time", new Imm.oB("end_time", ((EvdeFen.Sql.ColumnInfo)null), endTime));
+				}
+			}
+
+			public jI U() {
+				jI result = columns;
+				return result;
+			}
+
+			// For the SOAP schema the relative path is kept as it is; otherwise it is placed under the JSON directory
+			public string mZ(string relativePath, string schemaName) {
+				string result;
+				if (Ad.su(schemaName, "soap").Equals(true)) {
+					result = relativePath;
+				} else {
+					result = (hasKey.Equals(true) ? "/json/" : "/json/" + relativePath);
+				}
+
+				return result;
+			}
+
+			// Collects the columns and criteria of the statement into the request parameters and builds the URL path for its table
+			public void R(EvdeFen.Sql.SqlStatement statement) {
+				if ((statement is EvdeFen.Sql.SqlQueryStatement)) {
+					this.AddSelectParameters(((EvdeFen.Sql.SqlSelectStatement)statement));
+				} else if ((statement is EvdeFen.Sql.SqlInsertStatement)) {
+					this.AddColumns(statement.GetColumns());
+				} else if ((statement is EvdeFen.Sql.SqlUpdateStatement)) {
+					this.AddColumns(statement.GetColumns());
+					AddCriteria(statement.GetCriteria(), new msw());
+                } else if ((statement is EvdeFen.Sql.SqlDeleteStatement)) {
+					AddCriteria(statement.GetCriteria(), new msw());
+                } else {
+					throw Imx.K("500", "The SQL statement '{0}' is not supported.");
+				}
+
+				urlPath = BuildUrlPath(statement.GetTableName());
+				tableName = statement.GetTableName();
+			}
+
+			private void AddColumns(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columnList) {
+				EvdeFen.Sql.SqlCollectionEnum<EvdeFen.Sql.SqlColumn> enumerator = columnList.GetEnumerator();
+
+				try {
+					while (enumerator.MoveNext()) {
+						EvdeFen.Sql.SqlColumn column = enumerator.Current;
+						Fw value = new Fw();
+						pj.t((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
+						if (Ad.dw(value.a).Equals(false)) {
+							Imm.oB parameter = new Imm.oB();
+							parameter.L = columns.N(column.GetColumnName());
+							parameter.G = h(parameter.L);
+							if ((parameter.L.GetDataType() == 5 || parameter.L.GetDataType() == 6)) {
+								dateValue = ep.v(value.a, false, true);
+								value.a = dateValue.Tn(IvN.b);
+							}
+
+							parameter.T = value.a;
+							queryParameters.b(parameter.G, parameter);
+						}
+					}
+				} finally {
+					if ((enumerator != null)) {
+						((System.IDisposable)enumerator).Dispose();
+					}
+				}
+			}
+            
+			private string AddSelectParameters(EvdeFen.Sql.SqlSelectStatement statement) {
+				string table = statement.GetTableName();
+                // Invoices and disputes take the limit as page_size, all other tables as count
+                if (statement.GetLimit() > 0) {
+					if ((Ad.su(table, "invoices") || Ad.su(table, "disputes"))) {
+						queryParameters.b("page_size", new Imm.oB("page_size", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
+					} else {
+						queryParameters.b("count", new Imm.oB("count", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
+					}
+				}
+
+				if ((statement.GetCriteria() != null)) {
+					AddCriteria(statement.GetCriteria(), new msw());
+				}
+
+				string result;
+				result = "";
+				return result;
+			}
+
+			private void AddCriteria(EvdeFen.Sql.SqlExpression expression, msw builder) {
+				if ((expression is EvdeFen.Sql.SqlCondition)) {
+					EvdeFen.Sql.SqlCondition condition = ((EvdeFen.Sql.SqlCondition)expression);
+					EvdeFen.Sql.SqlLogicalOperator logicalOperator = condition.GetLogicOp();
+					if ((logicalOperator == EvdeFen.Sql.SqlLogicalOperator.And)) {
+						AddCriteria(condition.GetLeft(), builder);
+						AddCriteria(condition.GetRight(), builder);
+                    }
+                } else if ((expression is EvdeFen.Sql.SqlCriteria)) {
+					EvdeFen.Sql.SqlCriteria criteria = ((EvdeFen.Sql.SqlCriteria)expression);
+					EvdeFen.Sql.ComparisonType comparison = criteria.GetOperator();
+					if (IsSupportedOperator(comparison).Equals(true)) {
+						Fw left = new Fw();
+						Fw right = new Fw();
+						pj.U(criteria, left, right, columns, comparison, "other:internalname");
+						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown)) {
+							if (Ad.dw(right.a).Equals(false)) {
+								if ((left.d != null)) {
+									Imm.oB parameter = new Imm.oB();
+									parameter.G = left.uG();
+                                    parameter.L = left.ul();
+                                    parameter.T = right.uG();
+                                    if (parameter.L.GetIsKey().Equals(true)) {
+                                        hasKey = true;
+                                    }
+
+                                    if ((Ad.sm(left.d.GetExtraInfo(IvN.C), false).Equals(true))) {
+										if ((left.d.GetExtraInfo("other:filtername") != null)) {
+											urlParameters.Add(new lN(left.d.GetExtraInfo("other:filtername"), parameter.T));
+										} else {
+											urlParameters.Add(new lN(parameter.L.GetColumnName(), parameter.T));
+										}
+
+										if ((parameter.L.GetSchemaName().Equals("SOAP").Equals(true))) {
+											if ((left.d.GetExtraInfo("other:filtername") != null)) {
+												parameter.G = left.d.GetExtraInfo("other:filtername");
+											}
+
+											queryParameters.b(parameter.G, parameter);
+										}
+									} else if ((parameter.L.GetSchemaName().Equals("SOAP").Equals(true) || Ad.sm(left.d.GetExtraInfo("filterParameter"), false).Equals(true))) {
+                                        // Date filters are mapped to the start and end parameters of the table
+                                        int dataType = left.d.GetDataType();
+										if ((dataType == 6 || dataType == 5)) {
+											string startField = parameter.L.GetExtraInfo("other:startfield");
+											string endField = parameter.L.GetExtraInfo("other:endfield");
+											dateValue = ep.v(parameter.T, false, true);
+											if ((startField != null && endField != null)) {
+												if ((comparison == EvdeFen.Sql.ComparisonType.BIGGER || comparison == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL)) {
+													if ((comparison == EvdeFen.Sql.ComparisonType.BIGGER)) {
+														if ((dataType == 5)) {
+															dateValue.U(1);
+														} else if ((dataType == 6)) {
+															dateValue.nj(1);
+														}
+													}
+
+													parameter.L = null;
+													parameter.G = startField;
+												} else if ((comparison == EvdeFen.Sql.ComparisonType.SMALLER || comparison == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL)) {
+													if ((comparison == EvdeFen.Sql.ComparisonType.SMALLER)) {
+														if ((dataType == 5)) {
+															dateValue.U(-1);
+														} else if ((dataType == 6)) {
+															dateValue.nj(-1);
+														}
+													}
+
+													parameter.L = null;
+													parameter.G = endField;
+												} else if ((comparison == EvdeFen.Sql.ComparisonType.EQUAL)) {
+													string startValue = dateValue.Tn(IvN.b);
+													queryParameters.b(startField, new Imm.oB(startField, ((EvdeFen.Sql.ColumnInfo)null), startValue));
+													parameter.G = endField;
+													parameter.L = null;
+												}
+											}
+
+											if ((parameter.L != null && Ad.su(parameter.L.GetTableName(), "disputes"))) {
+												parameter.T = dateValue.Tn(IvN.D);
+											} else {
+												parameter.T = dateValue.Tn(IvN.b);
+											}
+
+											queryParameters.b(parameter.G, parameter);
+										} else {
+											queryParameters.b(parameter.G, parameter);
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+
+            // Appends all querable Url parameters to the base endpoint where they will all be appended populated
+            private string BuildUrlPath(string table) {
+				string[] paths = GetUrlPaths(table);
+				vbm<lN> parameters = new vbm<lN>();
+				parameters.i(urlParameters);
+				string url = pj.Y(parameters, paths);
+				return url;
+            }
+
+            // Only comparison operators are turned into request parameters
+			private bool IsSupportedOperator(EvdeFen.Sql.ComparisonType comparison) {
+				bool result;
+				if (comparison == EvdeFen.Sql.ComparisonType.EQUAL
+                    || comparison == EvdeFen.Sql.ComparisonType.BIGGER
+                    || comparison == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL
+                    || comparison == EvdeFen.Sql.ComparisonType.SMALLER
+                    || comparison == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL) {
+					result = true;
+				} else {
+					result = false;
+				}
+
+				return result;
+			}
+
+            // PayPal Json does not necessarily print all unknown collection of fields in a 1-1 format, some fields need to have their Http Request name changed based on their object classification
+			public string h(EvdeFen.Sql.ColumnInfo column) {
+				string name = column.GetColumnName();
+				string postName = column.GetExtraInfo("other:postname");
+				string xpath = column.GetExtraInfo("other:xpath");
+				string result;
+				if (Ad.dw(postName).Equals(false)) {
+					name = postName;
+				} else if (Ad.dw(xpath).Equals(false)) {
+					name = xpath;
+				}
+
+				result = name;
+				return result;
+			}
+
+            // Depending on the incoming Object class return paths by the classname
+			private string[] GetUrlPaths(string table) {
+				if (Ad.su(table, "webhooks").Equals(true)) {
+					string[] paths = new string[3];
+					paths[0] = "v1/notifications/webhooks/{transactionId}";
+					paths[1] = "v1/notifications/webhooks/{Id}";
+					paths[2] = "v1/notifications/webhooks";
+					return paths;
+				} else if (Ad.su(table, "authorizationdetails").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v2/payments/authorizations/{id}";
+					return paths;
+				} else if (Ad.su(table, "capturedetails").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v2/payments/captures/{id}";
+					return paths;
+				} else if (Ad.su(table, "CreditCardDetails").Equals(true)) {
+					string[] paths = new string[3];
+					paths[0] = "v1/vault/credit-cards/{transactionId}";
+					paths[1] = "v1/vault/credit-cards/{Id}";
+					paths[2] = "v1/vault/credit-cards";
+					return paths;
+				} else if ((Ad.su(table, "disputes") || Ad.su(table, "disputetransactions")
+                            || Ad.su(table, "disputedetails")).Equals(true)) {
+					string[] paths = new string[2];
+					paths[0] = "v1/customer/disputes";
+					paths[1] = "v1/customer/disputes/{disputeid}";
+					return paths;
+				} else if (Ad.su(table, "Invoices").Equals(true)) {
+					string[] paths = new string[2];
+					paths[0] = "v2/invoicing/invoices/{id}";
+					paths[1] = "v2/invoicing/invoices";
+					return paths;
+				} else if (Ad.su(table, "Notifications").Equals(true)) {
+					string[] paths = new string[3];
+					paths[0] = "v1/notifications/webhooks/{webhookid}/event-types/{transactionId}";
+					paths[1] = "v1/notifications/webhooks/{webhookid}/event-types/{Id}";
+					paths[2] = "v1/notifications/webhooks/{webhookid}/event-types";
+					return paths;
+				} else if (Ad.su(table, "OrderDetails").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v2/checkout/orders/{id}";
+					return paths;
+				} else if (Ad.su(table, "Payments").Equals(true)) {
+					string[] paths = new string[2];
+					paths[0] = "v1/payments/payment";
+					paths[1] = "v1/payments/payment/{id}";
+					return paths;
+				} else if (Ad.su(table, "PaymentTransactions").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v1/payments/payment/{paymentid}";
+					return paths;
+				} else if (Ad.su(table, "RefundDetails").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v2/payments/refunds/{id}";
+					return paths;
+				} else if (Ad.su(table, "SaleDetails").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v1/payments/sale/{id}";
+					return paths;
+				} else if ((Ad.su(table, "TransactionDetails")
+                            || Ad.su(table, "TransactionItems")).Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v1/{transactionid}";
+					return paths;
+				} else if ((Ad.su(table, "PayoutDetails")
+                            || Ad.su(table, "PayoutItems")).Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v1/payments/payouts/{payoutbatchid}";
+					return paths;
+				} else if (Ad.su(table, "OrderItems").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v2/checkout/orders/{OrderId}";
+					return paths;
+				} else if (Ad.su(table, "Subscriptions").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v1/billing/subscriptions/{Id}";
+					return paths;
+				} else if (Ad.su(table, "Plans").Equals(true)) {
+					string[] paths = new string[2];
+					paths[0] = "v1/billing/plans";
+					paths[1] = "v1/billing/plans/{id}";
+					return paths;
+				} else if (Ad.su(table, "SubscriptionTransactions").Equals(true)) {
+					string[] paths = new string[1];
+					paths[0] = "v1/billing/subscriptions/{SubscriptionId}/transactions";
+					return paths;
+				} else {
+					string[] paths = new string[3];
+					paths[0] = "v1/{transactionId}";
+					paths[1] = "v1/{Id}";
+					paths[2] = "v1/";
+					return paths;
+				}
+			}
+
+            //
+            // Member Variable Declarations
+            //
+			private jI columns = null;
+			private vbm<lN> urlParameters = new vbm<lN>();
+			private mHN queryParameters = new mHN();
+			private ep dateValue = new ep();
+			private string urlPath = "";
+			private bool hasKey = false;
+			private string tableName = "";
+			public sealed class oB {
+				public string G = "";
+				public EvdeFen.Sql.ColumnInfo L = null;
+				public string T = "";
+
+				public oB() {
+				}
+
+				public oB(string a, EvdeFen.Sql.ColumnInfo e, string k) {
+					G = a;
+					L = e;
+					T = k;
+				}
+			}
+        }
+    #endregion
+    
+    
+    #region QueryCoalesce Class
+    
+    internal class ImI : zH {
+		public EvdeFen.Sql.SQLQuery[] Ey(sT connection, EvdeFen.Sql.SQLQuery query) {
+			EvdeFen.Sql.SQLQuery[] result;
+			if ((query.GetQuery().GetStatementType() == EvdeFen.Sql.StatementType.SELECT)) {
+			    dataConnection = connection;
+			    try {
+				    dataConnection.SetConnectionProperty("_querysliced", "false");
+			    } catch (System.Exception) {
+			    }
+
+			    result = BuildSlicedQueries(query);
+			} else {
+				result = null;
+			}
+
+			return result;
+		}
+        
+		private EvdeFen.Sql.SQLQuery[] BuildSlicedQueries(EvdeFen.Sql.SQLQuery query) {
+			EvdeFen.Sql.SQLQuery[] queries = null;
+			EvdeFen.Sql.SqlParser parser = query.GetQuery();
+			string table = parser.GetStatement().GetTableName().ToLower();
+			string sliceColumn = GetSliceColumn(table);
+			if (Ad.dw(sliceColumn).Equals(false)) {
+				EvdeFen.Sql.SqlQueryStatement select = parser.GetSelect();
+				if ((select.GetCriteria() != null)) {
+					vbm<string> values = new vbm<string>();
+					pj.Q(select.GetCriteria(), values, sliceColumn);
+					if ((values.mP() > 0)) {
+					    try {
+						    dataConnection.SetConnectionProperty("_querysliced", "true");
+					    } catch (System.Exception) {
+					    }
+
+					    queries = new EvdeFen.Sql.SQLQuery[values.mP()];
+						for (int index = 0; (index < values.mP()); index++) {
+							EvdeFen.Sql.SQLQuery[] target = queries;
+							int position = index;
+							string[] parts = new string[7];
+							parts[0] = "SELECT * FROM ";
+							parts[1] = table;
+							parts[2] = " WHERE ";
+							parts[3] = sliceColumn;
+							parts[4] = " = \'";
+							parts[5] = (values.sH(index) ?? "").Replace("\'", "\'\'");
+							parts[6] = "\'";
+							target[position] = new EvdeFen.Sql.SQLQuery(EvdeFen.Sql.SqlParser.Parse(string.Concat(parts)), 1);
+						}
+					}
+				}
+			}
+
+			EvdeFen.Sql.SQLQuery[] result;
+			result = queries;
+			return result;
+		}
+        
+		private string GetSliceColumn(string table) {
+			string column;
+			if ((Ad.su(table, "transactiondetails"))) {
+				column = "transactionid";
+			} else if ((Ad.su(table, "transactionitems"))) {
+				column = "transactionid";
+			} else if ((Ad.su(table, "authorizationdetails"))) {
+				column = "id";
+			} else if ((Ad.su(table, "capturedetails"))) {
+				column = "id";
+			} else if ((Ad.su(table, "orderdetails"))) {
+				column = "id";
+			} else if ((Ad.su(table, "paymenttransactions"))) {
+				column = "paymentid";
+			} else if ((Ad.su(table, "refunddetails"))) {
+				column = "id";
+			} else if ((Ad.su(table, "saledetails"))) {
+				column = "id";
+			} else if ((Ad.su(table, "invoices"))) {
+				column = "id";
+			} else if ((Ad.su(table, "notifications"))) {
+				column = "webhookid";
+			} else if ((Ad.su(table, "disputetransactions")
+                        || Ad.su(table, "disputedetails"))) {
+				column = "disputeid";
+			} else {
+				column = null;
+			}
+
+			return column;
+		}
+
+        //
+        // Member Variable Declarations
+        //
+        protected internal EvdeFen.Sql.IDataConnection dataConnection;
+    }
+    #endregion
+    
+    #region ImE Class
+    
+    internal class Ime : IvN, Ts, Os {
+        private ImA responseHandler;
+
+		public void qT(mxI context) {
+			p(context);
+			string schemaName = this.Q.GetSchemaName();
+			string url = this.j;
+			string requestType = "GET";
+			string tableName = y.GetStatement().GetTableName();
+			isQuerySliced = Ad.sm(this.Q.GetConnectionProperty("_querysliced"), false);
+			a.mH("_querysliced", Ad.dM(isQuerySliced));
+			isTransactionDetails = Ad.su(tableName, "transactiondetails");
+			if ((msA.A(tableName, "invoices") && this.Q.TB("_invoiceSubQuery", false).Equals(true))) {
+				this.Q.SetConnectionProperty("_invoiceSubQuery", "false");
+			}
+            
+            if ((Ad.su(schemaName, "SOAP").Equals(true))) {
+				if ((Ad.su(tableName, "TransactionDetails").Equals(false))) {
+					V.K();
+				}
+
+				requestType = "POST";
+				vbm<string[]> postParameters = new vbm<string[]>();
+				if ((Ad.dw(a.HF("Transactionclass")).Equals(false))) {
+					postParameters.Add((new string[] {
+								"TransactionClass",
+								a.HF("Transactionclass")}));
+				}
+
+				if ((Ad.dw(a.HF("rows@next")).Equals(false))) {
+					string[] nextParts = Ad.xJ(a.HF("rows@next"), "|");
+					a.mH("resultsSoFar", nextParts[0]);
+					a.mH("previousId", nextParts[2]);
+					postParameters.Add((new string[] {
+								"EndDate",
+								nextParts[1]}));
+				}
+
+				a.mH("postdata", w(context, V.t(postParameters), tableName));
+				a.mH("classic", "true");
+            } else {
+				if ((Ad.su(tableName, "SubscriptionTransactions").Equals(true))) {
+					V.O();
+				}
+
+				string query;
+				if ((Ad.dw(a.HF("rows@next")).Equals(false))) {
+					string[] nextParts = Ad.xJ(a.HF("rows@next"), "|");
+					a.mH("resultsSoFar", nextParts[0]);
+					query = "start_id=" + nextParts[1] + "&" + V.j();
+				} else {
+					query = V.j();
+				}
+
+				url = url + (V.b() + ("?" + query));
+            }
+
+            // Load each column's xpath, name, and any aggregation parameters into the Manager before calling pagination
+            EvdeFen.Sql.ColumnInfo[] columns = V.U().qB();
+			for (int index = 0; (index < columns.Length); index++) {
+				EvdeFen.Sql.ColumnInfo column = columns[index];
+				string xpath = column.GetExtraInfo("other:xpath");
+				string name = column.GetColumnName();
+				string responsePath = column.GetExtraInfo("other:responsepath");
+				if ((Ad.dw(responsePath).Equals(false))) {
+					responseColumns.Add(new Ime.ResponseColumn(name, responsePath.ToLower().Replace("/", "_")));
+				} else if ((Ad.dw(xpath).Equals(false))) {
+					responseColumns.Add(new Ime.ResponseColumn(name, xpath.ToLower().Replace("/", "_")));
+				}
+
+				if ((Ad.dw(column.GetExtraInfo("other:aggregate")).Equals(false))) {
+					pj.h(column, a, "other:aggregate", "aggregatexpaths#", "aggregatenames#");
+				}
+
+				if ((Ad.dw(column.GetExtraInfo("other:aggregateOrderId")).Equals(false))) {
+					pj.h(column, a, "other:aggregateOrderId", "aggregatexpaths#", "aggregatenames#");
+				}
+			}
+
+			a.mH("tablename", tableName);
+			a.mH("repeatElementXpath", V.mZ(a.HF("relativexpath"), schemaName));
+			a.mH("url", url);
+			a.mH("limit", (y.GetSelect().GetLimit() + ""));
+			a.mH("requesttype", requestType);
+			responseHandler = new ImA();
+			cpy.Em(responseHandler, a, this);
+		}
+        
+		public void qn(mws row) {
+			if ((responseHandler.M()).Equals(false)) {
+				msd<Ime.ResponseColumn> enumerator = responseColumns.Y();
+			    try {
+				    while (enumerator.MoveNext()) {
+					    Ime.ResponseColumn column = enumerator.Current;
+					    string value = row.HF(column.Key);
+					    if ((Ad.dw(value).Equals(false))) {
+						    cpy.sn(column.ColumnName, value);
+					    }
+				    }
+			    } finally {
+				    if ((enumerator != null)) {
+					    ((System.IDisposable)enumerator).Dispose();
+				    }
+			    }
+
+				for (int index = 0; (index < V.h().mP()); index++) {
+					lN parameter = V.h().sH(index);
+					cpy.sn(parameter.j, parameter.n);
+				}
+
+				if (isQuerySliced && isTransactionDetails) {
+					if ((row.HF("paymentinfo_transactionid") != null)) {
+						cpy.Hr();
+					}
+				} else {
+					cpy.Hr();
+				}
+			}
+		}
+
+		public string qX() {
+			string result = null;
+			return result;
+		}
+
+        //
+        // Member Variable Declarations
+        //
+        private vbm<Ime.ResponseColumn> responseColumns = new vbm<Ime.ResponseColumn>();
+        
+		private bool isQuerySliced = false;
+
+		private bool isTransactionDetails = false;
+        
+		private sealed class ResponseColumn {
+			public string ColumnName;
+			public string Key;
+
+			public ResponseColumn(string columnName, string key) {
+				this.ColumnName = columnName;
+				Key = key;
+			}
+		}
+    }
+    #endregion
+    
+    #region ImK Class
+    
+    internal class ImK : IvN, Ts {
+		// Requests for the user info go to the transactions endpoint for SOAP and to the identity endpoint otherwise
+		public void qT(mxI context) {
+			L(context);
+			string schemaName = this.Q.GetSchemaName();
+			string url = this.j;
+			string requestType = "GET";
+			if ((Ad.su(schemaName, "SOAP").Equals(true))) {
+				V.K();
+				requestType = "POST";
+				vbm<string[]> postParameters = new vbm<string[]>();
+				a.mH("postdata", w(context, V.t(postParameters), "transactions"));
+				a.mH("classic", "true");
+			} else {
+				url = url + "v1/identity/oauth2/userinfo?schema=paypalv1.1";
+			}
+
+			a.mH("requesttype", requestType);
+			a.mH("url", url);
+			a.mH("repeatElementXpath", "");
+			a.mH("limit", "1");
+			context.sr(new ImA(), a);
+		}
+
+		public string qX() {
+			string result = null;
+			return result;
+		}
+    }
+    #endregion
+    
+    #region ImL Class
+    
+    internal class Iml : Ts, ml {
+        private mws row;
+        public void qT(mxI context) {
+			row = context.HD();
+			vN request = new vN(context.HD());
+			vb writer = new vb(request);
+			request.nF("application/json");
+			request.O("application/json");
+			request.yp(context.Hm("baseurl") + "payments/payouts/");
+			writer.w(BuildPayoutBody());
+			request.nj("Bearer " + context.Hm("accesstoken"));
+			mH reader = new mH(context);
+			reader.t(true);
+			reader.g(this);
+			string response = "";
+			try {
+			    response = new vF().x(writer);
+			} finally {
+			    writer.v();
+			}
+
+			reader.Q(response, "/json/batch_header/");
+        }
+        
+		//  Handle creating the body for an batch create payout call, including optional fields
+		private string BuildPayoutBody() {
+			Id body = new Id();
+			if ((Ad.dw(row.HF("SenderBatchId")).Equals(false))) {
+				body.O("/json/sender_batch_header/sender_batch_id", row.HF("SenderBatchId"), mr<mT>.B);
+			}
+
+			if ((Ad.dw(row.HF("EmailSubject")).Equals(false))) {
+				body.O("/json/sender_batch_header/email_subject", row.HF("EmailSubject"), mr<mT>.B);
+			}
+
+			if ((Ad.dw(row.HF("EmailMessage")).Equals(false))) {
+				body.O("/json/sender_batch_header/email_message", row.HF("EmailMessage"), mr<mT>.B);
+			}
+
+			if ((Ad.dw(row.HF("PayoutItems")).Equals(false))) {
+			    body.O("/json/items", row.HF("PayoutItems"), mr<mT>.akd);
+			} else {
+				body.O("/json/items", row.HF("PayoutItemPostData"), mr<mT>.akd);
+			}
+
+			string result;
+			result = body.ToString();
+			return result;
+        }
+
+		public string qX() {
+			string result = null;
+			return result;
+		}
+        
+		// After the batch call the row is replaced by the batch id and the batch status.
+		public void B(mxI context) {
+			mws response = context.HJ();
+			string batchId = response.HF("payout_batch_id");
+			string batchStatus = response.HF("batch_status");
+			context.HJ().DG(new mHN());
+			context.HJ().DT(new mHr());
+			context.HJ().mH("PayoutBatchId", batchId);
+			context.HJ().mH("BatchStatus", batchStatus);
+			context.Hr();
+        }
+
+        public void W(vbm<mws> rows) {
+	    }
+    }
+    #endregion
+}

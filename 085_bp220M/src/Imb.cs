@@ -1,0 +1,64 @@
+namespace bp220M
+{
+
+
+    /// <summary>
+    /// Gets an OAuth access token with the client-credentials grant and emits it as a single row.
+    /// </summary>
+    internal class Imb : Ts, ml
+    {
+
+
+        public void qT(mxI context)
+        {
+            vN settings = new vN(context.HD());
+            settings.nG(true);
+            settings.nQ(true);
+            settings.PE().Add("access_token");
+            vb client = new vb(settings);
+
+            // The client id and secret are joined with a colon and passed through Ad.vc to form
+            // the HTTP Basic credential.
+            string credentials = Ad.vc(context.Hm("client_id") + ":" + context.Hm("client_secret"));
+            settings.nj("Basic " + credentials);
+
+            settings.yp(context.Hm("access_token_url"));
+            client.w("grant_type=client_credentials");
+
+            string response = "";
+            try
+            {
+                response = new vF().W(client);
+            }
+            finally
+            {
+                client.v();
+            }
+
+            mH parser = new mH(context);
+            parser.g(this);
+            parser.S(response);
+        }
+
+        public void B(mxI context)
+        {
+            mws item = context.HJ();
+            context.sn("OAuthAccessToken", item.HF("access_token"));
+            // The refresh token column is filled with the access token, because this grant's
+            // response is read here for access_token only.
+            context.sn("OAuthRefreshToken", item.HF("access_token"));
+            context.sn("ExpiresIn", item.HF("expires_in"));
+            context.Hr();
+        }
+
+        public void W(vbm<mws> items)
+        {
+        }
+
+        public string qX()
+        {
+            string result = null;
+            return result;
+        }
+    }
+}

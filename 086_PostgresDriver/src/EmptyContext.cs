@@ -1,0 +1,9 @@
+namespace PostgresDriver {
+  /// <summary>
+  /// Placeholder context with no state.
+  /// </summary>
+  internal class EmptyContext {
+    public EmptyContext() {
+    }
+  }
+}

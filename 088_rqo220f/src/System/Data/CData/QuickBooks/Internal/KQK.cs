@@ -1,0 +1,16 @@
+using System.CodeDom;
+using System.Data.CData;
+using System.Data.CData.QuickBooks;
+
+namespace System.Data.CData.QuickBooks.Internal {
+  internal class KQK : KQX,Xzf {
+    public KQK() {
+    }
+
+    public KQK(XhK request) {
+      XzD.Wi(request, this);
+    }
+
+  }
+
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Data.CData.QuickBooks;
+namespace System.Data.CData.QuickBooks.Internal
+{
+	internal class KlS : Kjc, YA
+	{
+		public void pz(XhK request)
+		{
+			Kuc proxy = new Kuc(request);
+			try
+			{
+				UpdateItemReceipt(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+		}
+
+		public string uB()
+		{
+			string result = "";
+			return result;
+		}
+
+		protected internal override int Rt()
+		{
+			int result = 1;
+			return result;
+		}
+
+		private void UpdateItemReceipt(XhK request, Kuc proxy)
+		{
+			string act = request.Ez("includeretelements");
+			if (!ft.oC(act))
+			{
+				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
+			}
+			var id = request.Ez("id");
+			if (ft.oC(id))
+			{
+				string message = "Please enter the ID of the {0} you want to update.";
+				object[] parameters = { "ItemReceipt" };
+				throw KfP.k("500", message, parameters);
+			}
+			Z(request, "ItemReceiptQuery", null);
+			try
+			{
+				M(request, proxy, id);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "ItemReceiptQuery", proxy.Rw());
+			O(request, proxy);
+
+			Z(request, "ItemReceiptMod", null);
+			try
+			{
+				b(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "ItemReceiptMod", null);
+			i(request, proxy);
+			M(request, proxy);
+		}
+	}
+}

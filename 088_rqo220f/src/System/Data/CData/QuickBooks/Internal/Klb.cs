@@ -1,0 +1,80 @@
+using System;
+using System.Data.CData.QuickBooks;
+namespace System.Data.CData.QuickBooks.Internal
+{
+	internal class Klb : KvX, YA
+	{
+		public void pz(XhK request)
+		{
+			Khi proxy = new Khi(request);
+			try
+			{
+				UpdateStatementCharge(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+		}
+
+		public string uB()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void UpdateStatementCharge(XhK request, Khi proxy)
+		{
+			var id = request.Ez("id");
+			var act = request.Ez("includeretelements");
+			if (!ft.oC(act))
+			{
+				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
+			}
+			if (ft.oC(id))
+			{
+				string message = "Please enter the ID of the {0} you want to update.";
+				object[] parameters = { "StatementCharge" };
+				throw KfP.k("500", message, parameters);
+			}
+			Z(request, "ChargeQuery", null);
+			try
+			{
+				T(request, proxy, id);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "ChargeQuery", proxy.Rw());
+
+			S(request, proxy);
+			Z(request, "ChargeMod", null);
+			try
+			{
+				v(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "ChargeMod", null);
+			k(request, proxy);
+			N(request, proxy);
+		}
+
+		protected internal override int Rt()
+		{
+			int result = 1;
+			return result;
+		}
+	}
+}

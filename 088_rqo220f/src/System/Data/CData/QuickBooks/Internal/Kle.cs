@@ -1,0 +1,80 @@
+using System;
+using System.Data.CData.QuickBooks;
+namespace System.Data.CData.QuickBooks.Internal
+{
+	internal class Kle : Kvn, YA
+	{
+		public void pz(XhK request)
+		{
+			Khz proxy = new Khz(request);
+			try
+			{
+				UpdateTimeTracking(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+		}
+
+		public string uB()
+		{
+			string result = "";
+			return result;
+		}
+
+		protected internal override int Rt()
+		{
+			int result = 1;
+			return result;
+		}
+
+		private void UpdateTimeTracking(XhK request, Khz proxy)
+		{
+			var id = request.Ez("id");
+			var act = request.Ez("includeretelements");
+			if (!ft.oC(act))
+			{
+				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
+			}
+			if (ft.oC(id))
+			{
+				string message = "Please enter the ID of the {0} you want to update.";
+				object[] parameters = { "TimeTracking" };
+				throw KfP.k("500", message, parameters);
+			}
+			Z(request, "TimeTrackingQuery", null);
+			try
+			{
+				M(request, proxy, id);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "TimeTrackingQuery", proxy.Rw());
+
+			N(request, proxy);
+			Z(request, "TimeTrackingMod", null);
+			try
+			{
+				P(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "TimeTrackingMod", null);
+			base.O(request, proxy);
+			S(request, proxy);
+		}
+	}
+}

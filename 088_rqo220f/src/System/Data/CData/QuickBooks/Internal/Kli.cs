@@ -1,0 +1,128 @@
+using System;
+using System.Data.CData.QuickBooks;
+namespace System.Data.CData.QuickBooks.Internal
+{
+	internal class Kli : Kje, YA
+	{
+		public void pz(XhK request)
+		{
+			KDQ proxy = new KDQ(request);
+			try
+			{
+				UpdateSalesOrder(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+		}
+
+		public string uB()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void UpdateSalesOrder(XhK request, KDQ proxy)
+		{
+			var customerProxy = new KXt(request);
+			var act = request.Ez("includeretelements");
+			if (!ft.oC(act))
+			{
+				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
+			}
+
+			var id = request.Ez("id");
+			if (ft.oC(id))
+			{
+				string message = "Please enter the ID of the {0} you want to update.";
+				object[] parameters = { "SalesOrder" };
+				throw KfP.k("500", message, parameters);
+			}
+			Z(request, "SalesOrderQuery", null);
+			try
+			{
+				Y(request, proxy, id);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "SalesOrderQuery", proxy.Rw());
+
+            string billing, shipping;
+			var customerName = request.Ez("customername");
+			var customerId = request.Ez("customerid");
+			if (ft.oC(customerName) == false || ft.oC(customerId) == false)
+			{
+				/*Always query the customer when one is specified*/
+				Z(request, "CustomerQuery", null);
+				try
+				{
+					if (!ft.oC(customerName))
+					{
+						KS(request, customerProxy, customerName);
+						proxy.X(customerName);
+					}
+					else
+					{
+						Kb(request, customerProxy, customerId);
+						proxy.J(customerId);
+					}
+				}
+				catch (System.Exception e)
+				{
+					throw new uO(e);
+				}
+				finally
+				{
+					Z(request, null, customerProxy.Rq());
+				}
+				Kh(request, "CustomerQuery", customerProxy.Rw());
+
+                billing = customerProxy.Q();
+                shipping = customerProxy.BG();
+			}
+			else
+			{
+                billing = proxy.r();
+                shipping = proxy.sj();
+			}
+
+            proxy.r(N(request, "billing", billing));
+            proxy.VL(N(request, "shipping", shipping));
+
+			J(request, proxy);
+			
+			//And finally, the transaction itself
+			S(request, proxy);
+			Z(request, "SalesOrderMod", null);
+			try
+			{
+				k(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "SalesOrderMod", null);
+
+			Q(request, proxy);
+			e(request, proxy);
+		}
+
+		protected internal override int Rt()
+		{
+			int result = 1;
+			return result;
+		}
+	}
+}

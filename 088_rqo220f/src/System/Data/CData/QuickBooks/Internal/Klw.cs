@@ -1,0 +1,82 @@
+using System;
+using System.Data.CData.QuickBooks;
+namespace System.Data.CData.QuickBooks.Internal
+{
+	internal class Klw : KjS, YA
+	{
+		public void pz(XhK request)
+		{
+			Kuw proxy = new Kuw(request);
+			try
+			{
+				UpdateJournalEntry(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+		}
+
+		public string uB()
+		{
+			string result = "";
+			return result;
+		}
+
+		protected internal override int Rt()
+		{
+			int result = 1;
+			return result;
+		}
+
+		private void UpdateJournalEntry(XhK request, Kuw proxy)
+		{
+			string act = request.Ez("includeretelements");
+			if (!ft.oC(act))
+			{
+				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
+			}
+
+			var id = request.Ez("id");
+			if (ft.oC(id))
+			{
+				string message = "Please enter the ID of the {0} you want to update.";
+				object[] parameters = { "JournalEntry" };
+				throw KfP.k("500", message, parameters);
+			}
+			Z(request, "JournalEntryQuery", null);
+			try
+			{
+				b(request, proxy, id);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "JournalEntryQuery", proxy.Rw());
+
+			Q(request, proxy);
+			S(request, proxy);
+			Z(request, "JournalEntryMod", null);
+			try
+			{
+				T(request, proxy);
+			}
+			catch (System.Exception e)
+			{
+				throw new uO(e);
+			}
+			finally
+			{
+				Z(request, null, proxy.Rq());
+			}
+			Kh(request, "JournalEntryMod", null);
+			f(request, proxy);
+			P(request, proxy);
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+
+namespace rqo220f {
+    internal class Kuu : KvD, YA {
+        public void pz(XhK context) {
+            KQf component = new KQf(context);
+            component.Rj("WarningCodes=500");
+            component.XI(true);
+            GetVendorCredit(context, component);
+        }
+        public string uB() {
+            string result = "";
+            return result;
+        }
+        private void GetVendorCredit(XhK context, KQf component) {
+            // A missing or empty id throws before Z is called, so no query is started.
+            string id = context.Ez("id");
+            bool hasId = !ft.oC(id);
+            if (!hasId) {
+                string code = "500";
+                string message = "Please enter the ID of the {0} you want to retrieve.";
+                object[] args = new object[1];
+                args[0] = "VendorCredit";
+                throw KfP.k(code, message, args);
+            }
+            Z(context, "VendorCreditQuery", null);
+            // Failures are wrapped in uO, and Z always receives component.Rq(), on both success
+            // and failure.
+            try {
+                try {
+                    this.Y(context, component, id);
+                } catch (Exception ex) {
+                    throw new uO(ex);
+                }
+            } finally {
+                Z(context, null, component.Rq());
+            }
+            // Reached only when the lookup succeeded.
+            this.Kh(context, "VendorCreditQuery", null);
+            tC(context, component);
+        }
+    }
+}

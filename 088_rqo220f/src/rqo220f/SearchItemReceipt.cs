@@ -1,0 +1,224 @@
+using EvdeFen.Sql;
+using MelmeTro;
+using System;
+
+namespace rqo220f
+{
+	internal class SearchItemReceipt : Kjc, YA
+	{
+		public void pz(XhK input)
+		{
+			int rowCount = 0;
+			string nextRows = input.Ez("rows@next");
+			string connectionGuid = input.Ez("connectionguid");
+			string outputItem = ft.Kl(input.Ez("outputitem"), "transaction");
+			Exception error = null;
+			KuR query = new KuR(input);
+			query.Rj("WarningCodes=500");
+			string includeRetElements = input.Ez("includeretelements");
+			Xtw<string> retElements = new Xtw<string>();
+			XzD.Wq(includeRetElements, retElements);
+			try
+			{
+				int maxResults = 0;
+				int pageSize = 0;
+				string sdkVersion = input.Ez("");
+				string maxResultsText = input.Ez("maxresults");
+				string pageSizeText = input.Ez("pagesize");
+				if (!ft.oC(pageSizeText))
+				{
+					try
+					{
+						pageSize = (int)nOK.e(pageSizeText);
+					}
+					catch (Exception)
+					{
+						throw KfP.k("500", "A non-integral value was specified for {0}, which must be an integer.", new object[]
+						{
+							"PageSize"
+						});
+					}
+				}
+				double version = this.M(sdkVersion);
+				if (version < 5.0)
+				{
+					pageSize = 0;
+				}
+				if (pageSize > 0)
+				{
+					if (!ft.oC(maxResultsText))
+					{
+						maxResults = (int)nOK.e(maxResultsText);
+					}
+					if (maxResults <= 0 || maxResults > pageSize)
+					{
+						query.P(pageSize);
+					}
+				}
+				bool isNewQuery = true;
+				if (!ft.oC(nextRows) && !ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+				{
+					isNewQuery = false;
+				}
+				else
+				{
+					if (!ft.oC(nextRows))
+					{
+						throw KfP.k("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+					}
+					if (!ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+					{
+						throw KfP.k("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+					}
+				}
+				if (isNewQuery)
+				{
+					XzD.ckc.J(connectionGuid, query);
+					Wj(input, query);
+					query.D(39);
+					string referenceNumber = input.Ez("referencenumber");
+					string vendorName = input.Ez("vendorname");
+					string vendorId = input.Ez("vendorid");
+					string accountsPayable = input.Ez("accountspayable");
+					string accountsPayableId = input.Ez("accountspayableid");
+					string startDate = XzD.Y(input.Ez("startdate"));
+					string endDate = XzD.Y(input.Ez("enddate"));
+					if (!ft.oC(input.Ez("")))
+					{
+						startDate = XzD.Y(input.Ez(""));
+					}
+					if (!ft.oC(input.Ez("")))
+					{
+						endDate = XzD.Y(input.Ez(""));
+					}
+					string startModifiedDate = WO(input, input.Ez("startmodifieddate"));
+					string endModifiedDate = WO(input, input.Ez("endmodifieddate"));
+					if (!ft.oC(includeRetElements))
+					{
+						query.Rj("IncludeRetElements=" + includeRetElements);
+					}
+					this.H(input, query, referenceNumber, vendorName, vendorId, accountsPayable, accountsPayableId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+					if (pageSize > 0)
+					{
+						if (maxResults <= 0 || maxResults > pageSize)
+						{
+							query.P(pageSize);
+						}
+					}
+					this.Wm(input, query);
+					this.WU(input, query);
+					this.Kh(input, input.Ez("entityname") + "Query", null);
+					for (int i = 0; i < query.H(); i++)
+					{
+						if (maxResults > 0 && rowCount >= maxResults)
+						{
+							break;
+						}
+						Kuc itemReceipt = new Kuc();
+						itemReceipt.Rj("EnforceMaxLength=False");
+						itemReceipt.Rp(query.Q(i));
+						input.hA(null);
+						if (outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && itemReceipt.T() > 0) || (outputItem.Equals("expenseitem") && itemReceipt.i() > 0) || (outputItem.Equals("linkedtxn") && itemReceipt.J() > 0))
+						{
+							rowCount++;
+							if (maxResults != rowCount && query.X() != 0)
+							{
+								this.D(input, itemReceipt, rowCount + "", retElements);
+							}
+							else
+							{
+								this.D(input, itemReceipt, "", retElements);
+							}
+						}
+						else if (query.X() > 0)
+						{
+							input.qR("rows@next", rowCount + "");
+							input.hn();
+						}
+					}
+					if ((maxResults == rowCount && maxResults != 0) || query.X() == 0)
+					{
+						this.KK(input, query, connectionGuid);
+					}
+				}
+				else
+				{
+					query = (KuR)XzD.ckc.T(connectionGuid);
+					if (pageSize > 0 && query.X() > 0)
+					{
+						if (maxResults > 0 && rowCount >= maxResults)
+						{
+							this.KK(input, query, connectionGuid);
+						}
+						else
+						{
+							string resumeRow = input.Ez("rows@next");
+							rowCount = int.Parse(resumeRow);
+							this.WD(query, input);
+							for (int j = 0; j < query.H(); j++)
+							{
+								if (maxResults > 0 && rowCount >= maxResults)
+								{
+									break;
+								}
+								Kuc itemReceipt = new Kuc();
+								itemReceipt.Rj("EnforceMaxLength=False");
+								itemReceipt.Rp(query.Q(j));
+								input.hA(null);
+								if (outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && itemReceipt.T() > 0) || (outputItem.Equals("expenseitem") && itemReceipt.i() > 0) || (outputItem.Equals("linkedtxn") && itemReceipt.J() > 0))
+								{
+									rowCount++;
+									if (maxResults != rowCount && query.X() != 0)
+									{
+										this.D(input, itemReceipt, rowCount + "", retElements);
+									}
+									else
+									{
+										this.D(input, itemReceipt, "", retElements);
+									}
+								}
+								else if (query.X() > 0)
+								{
+									input.qR("rows@next", rowCount + "");
+									input.hn();
+								}
+							}
+							if ((maxResults == rowCount && maxResults != 0) || query.X() == 0)
+							{
+								this.KK(input, query, connectionGuid);
+							}
+						}
+					}
+					else
+					{
+						this.KK(input, query, connectionGuid);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				error = ex;
+			}
+			finally
+			{
+				if (error != null)
+				{
+					this.KK(input, query, connectionGuid);
+					throw new uO(ft.RT(error));
+				}
+			}
+		}
+
+		public string uB()
+		{
+			string text = "";
+			return text;
+		}
+
+		public SearchItemReceipt()
+		{
+		}
+
+		private static string OperationName = "searchitemreceipt";
+	}
+}

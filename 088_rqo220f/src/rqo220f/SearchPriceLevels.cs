@@ -1,0 +1,92 @@
+using EvdeFen.Sql;
+using MelmeTro;
+using System;
+
+namespace rqo220f
+{
+	internal class SearchPriceLevels : KjY, YA
+	{
+		public void pz(XhK input)
+		{
+			KuR query = new KuR(input);
+			query.Rj("WarningCodes=500");
+			string matchType = ft.Kl(input.Ez("namematchtype"), "");
+			Kue priceLevel = new Kue(input);
+			string includeRetElements = input.Ez("includeretelements");
+			Xtw<string> retElements = new Xtw<string>();
+			XzD.Wq(includeRetElements, retElements);
+			if (matchType.Equals("EXACT"))
+			{
+				string name = input.Ez("name");
+				if (ft.oC(name))
+				{
+					throw KfP.k("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[]
+					{
+						"PriceLevel"
+					});
+				}
+				try
+				{
+					this.P(input, priceLevel, name);
+				}
+				finally
+				{
+					this.Z(input, "PriceLevel Get Request:", priceLevel.Rq());
+				}
+				this.W(input, priceLevel, "", retElements);
+			}
+			else
+			{
+				query.D(22);
+				string startDate = WO(input, input.Ez("startdate"));
+				string endDate = WO(input, input.Ez("enddate"));
+				if (!ft.oC(input.Ez("startmodifieddate")))
+				{
+					startDate = WO(input, input.Ez("startmodifieddate"));
+				}
+				if (!ft.oC(input.Ez("endmodifieddate")))
+				{
+					endDate = WO(input, input.Ez("endmodifieddate"));
+				}
+				if (!ft.oC(includeRetElements))
+				{
+					query.Rj("IncludeRetElements=" + includeRetElements);
+				}
+				string maxResultsText = input.Ez("maxresults");
+				this.a(input, query, startDate, endDate, maxResultsText);
+				int maxResults = 0;
+				int rowCount = 0;
+				if (!ft.oC(maxResultsText))
+				{
+					maxResults = (int)nOK.e(maxResultsText);
+				}
+				this.Wm(input, query);
+				this.WU(input, query);
+				this.Kh(input, input.Ez("entityname") + "Query", null);
+				for (int i = 0; i < query.H(); i++)
+				{
+					if (maxResults > 0 && rowCount >= maxResults)
+					{
+						return;
+					}
+					priceLevel = new Kue();
+					priceLevel.Rj("EnforceMaxLength=False");
+					priceLevel.Rp(query.Q(i));
+					input.hA(null);
+					rowCount++;
+					this.W(input, priceLevel, rowCount + "", retElements);
+				}
+			}
+		}
+
+		public string uB()
+		{
+			string text = "";
+			return text;
+		}
+
+		public SearchPriceLevels()
+		{
+		}
+	}
+}

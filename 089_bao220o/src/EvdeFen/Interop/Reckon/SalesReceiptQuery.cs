@@ -1,0 +1,58 @@
+using System;
+using EvdeFen.Data;
+using EvdeFen.Interop;
+using EvdeFen.Interop.Reckon;
+
+namespace EvdeFen.Interop.Reckon {
+    /// <summary>
+    /// Represents a class that retrieves objects of type SalesReceiptQuery from Reckon.
+    /// </summary>
+    internal class SalesReceiptQuery : SalesReceiptCommand, IStoredProcedure {
+
+		/// <summary>
+		/// Builds the outgoing request, sets its warning codes option, then fetches by id; line
+		/// items are not requested here.
+		/// </summary>
+		public void Execute(Request request) {
+			SalesReceiptRequest recordRequest = new SalesReceiptRequest(request);
+			recordRequest.Set("WarningCodes=500");
+			Fetch(request, recordRequest);
+		}
+
+
+		public string GetSchema() {
+			string selfPath = "";
+			return selfPath;
+		}
+
+        /// <summary>
+        /// Retrieves sales receipts from Reckon based on the specified sales receipt ID.
+        /// </summary>
+        /// <param name="request">The current request.</param>
+        /// <param name="recordRequest">The request sent to Reckon.</param>
+        /// <exception cref="ProviderException">Thrown by the inner provider in the event of an error.</exception>
+        private void Fetch(Request request, SalesReceiptRequest recordRequest) {
+            string id = request.Get("id");
+			// An id is required; sales receipts cannot be looked up by name here.
+			bool hasId = !Utilities.IsNullOrEmpty(id);
+            if (!hasId) {
+                throw ProviderErrors.Create("500", "Please enter the ID of the {0} you want to retrieve.", "SalesReceipts");
+            }
+			// Written only after validation passes, so a missing id produces no result block.
+			WriteResults(request, "SalesReceiptQuery", null);
+            try {
+				Fetch(request, recordRequest, id);
+            } catch (Exception ex) {
+                throw new ProviderException(ex);
+            } finally {
+				// Runs even when the lookup throws, so the end marker always pairs with the header
+				// written above.
+				WriteResultsEnd(request, null, recordRequest.GetResultCount());
+            }
+            // Logging and finalizing are skipped when the lookup fails, because the wrapped
+            // exception leaves the method first.
+            this.LogResults(request, "SalesReceiptQuery", null);
+            FinalizeOperation(request, recordRequest);
+        }
+    }
+}

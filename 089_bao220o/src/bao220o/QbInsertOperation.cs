@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+using System.Data.SqlTypes;
+
+namespace bao220o {
+    class QbInsertOperation: QbOperationBase, rS, bS {
+        public virtual void rz(aCF c) {
+            this.context = c;
+            
+            this.InitRequest(c);//connection, query
+            this.SetQbXmlVersion(c);//qbxmlversion
+            this.ReadObjectInfo(c);//entityname, objecttype, linekey
+
+            try {
+                this.Insert(c);
+            }
+            catch (ES e) {
+                RethrowError(e);
+            }
+        }
+
+        public void Insert(aCF c) {
+            string s = "";
+            Boolean bIntegerObj = false;//set for an insert from a select
+            int i = 1;//numbers the line inputs of a bulk insert
+
+            WZ vt = null;
+            aXW info = this.CreateInsertInfo(c); info.U("selectindividualcolumns");
+
+            if (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction")) {
+                s = "qbAdd" + this.entityName;
+            }
+            else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("OtherCollection")) {
+                s = "qbAdd";
+                info.c(true);
+
+                if (!SM.oG(this.inputs.dd("listtype"))) {
+                    this.inputs.eV("objecttype", this.inputs.dd("listtype"));
+                }
+                else if (this.objectType.Equals("List"))
+                    this.inputs.eV("objecttype", "List");
+                else
+                    this.inputs.eV("objecttype", "Txn");
+
+                this.inputs.eV("objectname", this.entityName);
+            }
+            else if (this.objectType.Equals("LineItem")) {
+                s = "qbAdd" + this.entityName;
+
+                //get the column value for the parent id, if it exists
+                string str = QbOperationBase.GetShortName(this.entityName);//CCCharge or BillPayment
+                string s2 = Wn.Z(this.parser.GetStatement().GetColumns(), str + "id");
+
+                if (!SM.oG(s2)) {
+                    s = "qbUpdate" + this.entityName;
+                    this.inputs.eV("id", s2);
+                }
+            }
+
+            if (SM.oG(s))
+                throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
+
+            this.responses.Clear();
+
+            if (this.parser.GetInsert() == null || this.parser.GetInsert().GetSelect()==null) {
+                this.SendInsert(false, info, this.parser.GetInsert(), s, vt);
+            }
+            else {
+                bIntegerObj = true;
+                vt = this.connection.rC();
+
+                string tableName = this.parser.GetInsert().GetSelect().GetTable().GetName();
+
+                WH dataReader = null;
+
+                try {
+                    dataReader = vt.E(new SqlTable(tableName));
+                }
+                catch (Exception exc) {
+                    throw new YK(avp.f(exc));
+                }
+
+                if (dataReader != null && dataReader.pe() > 0) {
+                    aUW hashtable = new aUW();
+                    Wb selectStatementColumnInfos =  new Wb(dataReader, this.parser.GetInsert().GetSelect().GetColumns(), this.parser.GetInsert().GetColumns(), this.parser.GetInsert().GetTable(), (IDataConnection)this.connection);
+
+                    while (dataReader.pB()) {
+                        if (SM.dV(this.entityName, "LineItem")) {
+                            string sObjectId = QbOperationBase.GetBehaviorKey(this.lineKey);
+                            for (int iCol = 0; iCol < selectStatementColumnInfos.U.Length; iCol++) {
+                                //setup the request from the selected columns
+                                ColumnInfo column = selectStatementColumnInfos.r[iCol];
+                                string sColumnname = column.GetColumnName();
+                                string sValue = dataReader.rx(iCol);
+
+                                if (!SM.dm((String)column.GetExtraInfo("other:isArray"), false)) {
+                                    if (hashtable.ContainsKey(sColumnname)) {
+                                        if (!((string)hashtable.c(sColumnname)).Equals(sValue))
+                                            throw TSM.n("500", "Multiple values found for the {0} column. Please specify only a single value.", new object[] { sColumnname });
+                                    }
+                                    else {
+                                        this.inputs.eV(sColumnname, sValue);
+                                        hashtable.j(sColumnname, (string)sValue);
+                                    }
+                                }
+                                else {
+                                    this.inputs.eV(column.GetColumnName() + "#" + i, sValue);
+                                }
+                            }
+
+                            this.inputs.eV(sObjectId + "#" + i++, "ADD");
+                        }
+                        else {
+                            //build a single row insert for this row
+                            ava parserStringCols = new ava();
+                            ava parserStringVals = new ava();
+
+                            for (int iCol = 0; iCol < selectStatementColumnInfos.U.Length; iCol++) {
+                                ColumnInfo column = selectStatementColumnInfos.r[iCol];
+                                string sColValue = dataReader.rx(iCol);
+                                if (sColValue != null)
+                                    sColValue = sColValue.Replace("'", "''");
+                                parserStringCols.yp(column.GetColumnName()).yp(", ");
+                                parserStringVals.yp("'").yp(sColValue).yp("'").yp(", ");
+                            }
+
+                            if (parserStringCols.yO() > 1)
+                                parserStringCols.j(parserStringCols.yO() - 2);
+
+                            if (parserStringVals.yO() > 1)
+                                parserStringVals.j(parserStringVals.yO() - 2);
+
+                            string sParser = "INSERT INTO " + this.parser.GetInsert().GetTable().GetName() + " ("+ parserStringCols.ToString() + ") VALUES (" + parserStringVals.ToString() + ")";
+                            SqlParser tempParser = SqlParser.Parse(sParser);
+
+                            this.inputs.eV("isParentBulk", "true");
+                            this.SendInsert(bIntegerObj, info, tempParser.GetInsert(), s, vt);
+                        }
+                    }
+
+                    //after looping through the result set, send the collected line items
+                    if (SM.dV(this.entityName, "LineItem")) {
+                        if (hashtable.Contains(this.entityName.ToLower() + "id")) {
+                            s = "qbUpdate" + this.entityName;
+                            this.inputs.eV("id", (string)hashtable.c(this.entityName.ToLower() + "id"));
+                        }
+                        this.Execute(bIntegerObj, s, i, vt);
+                    }
+                }
+            }
+        }
+
+        private void SendInsert(Boolean bIntegerObj, aXW info, SqlInsertStatement insert, string sQBFunction, WZ resultSet) {
+            info.cpa = this.connection;
+            info.Q(insert, this.inputs);//also populates the request inputs
+
+            if (SM.h(sQBFunction, "qbUpdate", false)) {//an update, must specify ID
+                this.SetLineBehavior(this.inputs, "ADD");
+
+                this.inputs.eV("includeretelements", info.Y());
+            }
+
+            this.collections = info.Fj();
+
+            this.Execute(bIntegerObj, sQBFunction, 2, resultSet);//exec the XML
+        }
+
+        private void Execute(Boolean bIntegerObj, string sQBFunction, int iOutItems, WZ resultSet) {
+            if (bIntegerObj) {
+                Boolean bSuccess = true;
+                String sErrorMsg = "", sErrorCode = "";
+
+                try {
+                    this.context.kI(functionMap.c(sQBFunction), this.inputs, this);
+                }
+                catch (System.Exception exc) {                    
+                    sErrorMsg = avp.f(exc);
+                    sErrorCode = avp.h(exc) + "";
+                    bSuccess = false;
+                }
+
+                //build the result set
+                aUW outputCols = new aUW();
+                int x = 0;
+                outputCols.j("Id", x++);
+                outputCols.j("Success", x++);
+                outputCols.j("ErrorStatusCode", x++);
+                outputCols.j("ErrorMessage", x++);
+                outputCols.j("ErrorDescription", x++);
+                outputCols.j("AffectedRows", x++);
+
+                for (int i = 1; i < iOutItems; i++) {
+                    String sReturnID = "";
+
+                    if (this.responses.h() < iOutItems && i <= this.responses.h()) {
+                        sReturnID = ((aqo)this.responses.i(i - 1)).K("id");
+                    }
+
+                    aDY viewSet = this.context.dg();
+                    viewSet.dF(true);
+
+                    aUM viewRow = new aUM();
+                    viewRow.Add(SM.db(sReturnID, ""));
+                    viewRow.Add(bSuccess ? "true" : "false");
+                    viewRow.Add(sErrorCode);
+                    viewRow.Add(sErrorMsg);
+                    viewRow.Add("");
+                    viewRow.Add(bSuccess ? "1" : "0");
+
+                    viewSet.ds(outputCols);
+                    viewSet.dT(viewRow);
+
+                    try {
+                        resultSet.v("LastResultInfo", viewSet);
+                    }
+                    catch (System.Exception exc) {
+                        throw new ES("", avp.f(exc));
+                    }
+                }
+            }
+            else {
+                this.context.kI(functionMap.c(sQBFunction), this.inputs, this);
+
+                if (!SM.oG(this.lineKey))
+                    this.lineKey = this.lineKey.ToLower();
+
+                this.SetAffectedRows(1);
+
+                if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction")) {
+                    if (this.collections.h() < 1)
+                        this.WriteOutputs();
+                    else
+                        this.WriteCollectionOutputs();
+                }
+                else if (this.objectType.Equals("LineItem"))   
+                    this.WriteLineItemOutputs(this.lineKey,true);
+                else if (this.objectType.Equals("OtherCollection"))   
+                    this.WriteOtherCollectionOutputs(this.lineKey);
+            }
+        }
+
+        public String pu() {
+            String sResult = "";
+            return sResult;
+        }
+
+        public void py(aDY response) {
+            aqo s = ((aDS)(object)response).c();
+            this.responses.Add(s);
+        }
+
+    }
+}

@@ -1,0 +1,467 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+using System.Data.SqlTypes;
+using System.Net;
+
+namespace bao220o {
+    class QbOperationBase {
+        protected internal EvdeFen.Sql.SqlParser parser;
+
+        protected internal void InitRequest(aCF c) {
+            this.context = c;
+            
+            this.connection = (vq)c.dB("connection");
+            this.parser = (SqlParser)c.dB("query");
+
+            this.inputs = c.dg();            
+            SM.tF(c.dd(), inputs, false);
+
+            aZa.v(c, inputs);
+        }
+        
+        public void ReadObjectInfo(aCF c) {
+            this.entityName = c.Oz("entityname");
+            if (SM.oG(this.entityName))
+                throw TSM.n("500", "The name of the entity must be specified.", new object[0]);
+
+            this.objectType = c.Oz("objecttype");
+
+            this.lineKey = c.Oz("linekey");
+            if (SM.oG(this.lineKey) && this.objectType.Equals("LineItem"))
+                throw TSM.n("500", "The line key must be specified if the object type is LineItem.", new object[0]);
+        }
+
+        public aXW CreateInsertInfo(aCF c) {
+            aXW info = new aXW();
+            info.R(Wn.l(c, this.parser.GetStatement().GetTableName()));
+            info.E(ParseVersion(this.connection.GetConnectionProperty("_temp_qbxmlversion")));
+            info.Q(this.connection.GetConnectionProperty(aXT.v));
+
+            info.K(c.Oz("aggregatecolumns"));
+            info.o(c.Oz("childtables"));
+            info.Z(c.Oz("childlinekeys"));
+
+            info.YI(this.connection.Ha(aXT.A, false));
+            info.YY(c.Oz("qbcollections"));
+            return info;
+        }
+
+        public void SetQbXmlVersion(aCF c) {
+            //if we don't have any inputs, we didn't get sent the ver info yet.
+            if (SM.oG(this.inputs.dd(""))) {
+                string s = this.connection.GetConnectionProperty(aXT.g);
+
+                if (SM.oG(s) || SM.dV(s,"QBDEFAULT")) {
+                    if (SM.oG(this.connection.GetConnectionProperty("_temp_qbxmlversion")))
+                        this.connection.SetConnectionProperty("_temp_qbxmlversion", new aXM().P(c, inputs));
+
+                    this.inputs.eV("qbxmlversion", this.connection.GetConnectionProperty("_temp_qbxmlversion"));
+                }
+                else {
+                    this.connection.SetConnectionProperty("_temp_qbxmlversion", this.connection.GetConnectionProperty(aXT.g));
+                    this.inputs.eV("qbxmlversion", this.connection.GetConnectionProperty(aXT.g));
+                }
+            }
+        }
+
+        public static Double ParseVersion(String s) {
+            Double dValue = 8;
+
+            s = s.ToLower();
+
+            for (int i = 0; i < s.Length; i++) {
+                if (s[0] >= '0' && s[0] <= '9')
+                    break;
+                else {
+                    s = aUX.n(s,0, s.Length - 1);
+                    i--;
+                }
+            }
+            
+            if(s.Length>0)
+                dValue = SM.u(s,8, System.Globalization.CultureInfo.InvariantCulture);
+            
+            return dValue;
+        }
+
+        protected internal void SetLineBehavior(aDY i, String s2) {
+            string[] _arr = i.du();
+
+            int iCount=0;
+
+            //get the highest count
+            for (int x=0; x<_arr.Length; x++) {
+                if (i.dy(_arr[x]) > iCount)
+                    iCount = i.dy(_arr[x]);
+            }
+
+            //get the key to add to
+            string sBaseKey = GetBehaviorKey(this.lineKey);
+
+            //add the key
+            for (int x = 0; x < iCount; x++) {
+                this.inputs.eV(sBaseKey + "#" + (x + 1), s2);
+            }
+        }
+
+        public static string GetBehaviorKey(String s) {
+            String s2 = "";
+
+            if (s.ToLower().Equals("itemlineid") || s.ToLower().Equals("lineitemid") || s.ToLower().Equals("lineitemnumber"))
+                s2 = "item_behavior";
+            else if (s.ToLower().Equals("expenselineid"))
+                s2 = "expensebehavior";
+            else if (s.ToLower().Equals("appliedtorefid"))
+                s2 = "appliedto_behavior";
+            else if (s.ToLower().Equals("earningsid"))
+                s2 = "earningsbehavior";
+            else if (s.ToLower().Equals("lineid"))
+                s2 = "linebehavior";
+            else if (s.ToLower().Equals("shiptoname"))
+                s2 = "shiptobehavior";
+            else if (s.ToLower().Equals("noteid"))
+                s2 = "notebehavior";
+
+            return s2;
+        }
+
+        protected internal void SetUpdateIds(String sLineItemID) {
+            string[] sIDs = SM.Nd(sLineItemID, "|");//the keys separated by | 
+
+            this.inputs.eV("id", sIDs[0]);//the parent ID
+            
+            if (sIDs.Length > 1) {
+                //the line ID
+                this.lineId = sIDs[1];
+                this.inputs.eV(this.lineKey, this.lineId);
+            }
+        }
+
+        public void SetAffectedRows(int iAffectedRows) {
+            this.context.Ny("@affectedrows", iAffectedRows + "");
+            this.context.dx();
+        }
+
+        public void WriteOutputs() {
+            String[] sTableEntity = new String[0];
+
+            if (!SM.oG(this.context.Oz("renameoutputs")))
+                sTableEntity = SM.NN(this.context.Oz("renameoutputs"), ',');
+
+            string sRenameTo = this.connection.GetConnectionProperty(aXT.v);
+
+            if (SM.oG(sRenameTo))
+                sRenameTo = aXT.c;
+
+            for (int i=0; i< responses.h(); i++) {
+                aqo h = (aqo)responses.i(i);//response
+
+                    //outputs
+                    aDY view = this.context.dy();
+
+                    aqo view2 = ((aDS)(Object)view).c();
+                    view2.Ot(h.G());
+                    if (!SM.oG(view2.D("customfield_name", 1)))
+                        this.WriteCustomFields(view2, "customfield_name", sRenameTo);
+
+                    this.context.Ny("id", h.K("id"));
+
+                    if (this.objectType.Equals("List")) {
+                        string s7 = view2.K("listid");
+
+                        if (!SM.oG(s7))
+                            this.context.Ny("id", s7);
+                    }
+                    else if (this.objectType.Equals("Transaction")) {
+                        string s7 = view2.K("txnid");
+
+                        if (!SM.oG(s7))
+                            this.context.Ny("id", s7);
+                    }
+
+                    for (int d = 0; d < sTableEntity.Length; d += 2)
+                        this.context.Ny(sTableEntity[d + 1], this.context.dy().dd(sTableEntity[d]));
+
+                    this.context.dx();
+            }
+        }
+
+        public void WriteCollectionOutputs() {
+            aUC<String> i35s = new aUC<String>();
+                int i12 = this.collections.h();
+
+                for (int i = 0; i < i12; i++) {
+                    QbCollectionInfo i1 = (QbCollectionInfo)this.collections.i(i);
+
+                    aUD keys = i1.ColumnMap.E();
+                    while (keys.yV())
+                        i35s.Add((string)keys.yw());
+                }
+
+            for (int i = 0; i < this.responses.h(); i++) {
+                aqo i2 = (aqo)this.responses.i(i);
+
+                    string sRenameTo = this.connection.GetConnectionProperty(aXT.v);
+                    if (SM.oG(sRenameTo))
+                        sRenameTo = aXT.c;
+
+                    aUM i26 = i2.OD("*");
+
+                    int length1 = 0;
+                    //get the maximum length of child tables
+
+                    for (int XMLC2 = 0; XMLC2 < i26.h(); XMLC2++) {
+                        if (i2.M((String)i26.G(XMLC2)) > length1)
+                            length1 = i2.M((String)i26.G(XMLC2));
+                    }
+
+                    int iColumns = i26.h();
+
+                    this.context.Ny("id", i2.K("id"));
+
+                    for (int XMLC2 = 0; XMLC2 < iColumns; XMLC2++) {
+                        string name = (String)i26.G(XMLC2);
+                        
+                        if (i35s.Contains(name))
+                            continue;//collection columns are written below
+
+                        if (this.objectType.Equals("List") && name.Equals("listid")) {
+                            this.context.Ny("id", i2.K(name));//different base keyname for key reference [txnid vs listid]
+                            continue;//skip the rest
+                        }
+                        else if (this.objectType.Equals("Transaction") && name.Equals("txnid")) {
+                            this.context.Ny("id", i2.K(name));
+                            continue;//skip the rest
+                        }
+
+                        if (name.Equals("customfield_name")) {
+                            this.WriteCustomFields(i2, name, sRenameTo);
+                            continue;//skip the rest
+                        }
+                        else {
+                            this.context.Ny(name, i2.D(name, 1));
+                        }
+                    }
+
+                    for (int rr = 1; rr <= length1; rr++) {
+                        for (int rrr = 0; rrr < i35s.f(); rrr++) {
+                            string s = i35s.l(rrr);
+
+                            //add the value to the row of the collection that holds this column
+                            if (i2.M(s) >= rr) {
+                                string sValue = i2.D(s, rr);
+
+                                if (!SM.oG(sValue)) {
+                                    string sKeyName = s;
+
+                                    for (int x = 0; x < i12; x++) {
+                                        QbCollectionInfo collection = (QbCollectionInfo)this.collections.i(x);
+
+                                        if (collection.ColumnMap.ContainsKey(sKeyName)) {
+                                            sKeyName = (String)collection.ColumnMap.c(sKeyName);
+                                            this.AppendElement(collection.RowXml, sKeyName, sValue);
+                                            break;
+                                        }
+                                    }
+                                }
+                            }
+                        }
+
+                        for (int XMLC2 = 0; XMLC2 < this.collections.h(); XMLC2++) {
+                            QbCollectionInfo i9 = (QbCollectionInfo)this.collections.i(XMLC2);
+
+                            if (i9.RowXml.yO() > 0) {
+                                i9.RowsXml.yp("  <Row>\r\n" + i9.RowXml + "  </Row>\r\n");
+                                i9.RowXml.j(0);//reset
+                            }
+                        }
+                    }
+
+                    for (int x = 0; x < this.collections.h(); x++) {
+                        QbCollectionInfo i9 = (QbCollectionInfo)this.collections.i(x);
+
+                        if (i9.RowsXml.yO() > 0) {
+                            this.context.Ny(i9.OutputColumn, "<" + i9.CollectionName + ">\r\n" + i9.RowsXml + "</" + i9.CollectionName + ">");
+                            i9.RowsXml.j(0);//reset
+                        }
+                    }
+
+                    this.context.dx();
+            }
+        }
+        
+        
+        public String WriteLineItemOutputs(String sLineItemID, Boolean bReturnLineCustomers) {
+            string sRenameTo = this.connection.GetConnectionProperty(aXT.v);
+
+            if (SM.oG(sRenameTo))
+                sRenameTo = aXT.c;
+            
+            string sResponseID = "";
+
+            Boolean newColumnSet = false;
+
+            int iJ = 0;
+            //only use the last response
+            if (bReturnLineCustomers && this.responses.h() > 0)
+                iJ = this.responses.h() - 1;
+
+            for (; iJ<this.responses.h(); iJ++) {
+                aqo i3 = (aqo)this.responses.i(iJ);
+
+                if (!this.lineId.Equals("") && !i3.K(sLineItemID).Equals(this.lineId))//skip this response
+                    continue;
+
+                aqo outputCols = ((aDS)(Object)this.context.dy()).c();
+                outputCols.Ot(i3.G());
+
+                String sKeyType = "";
+
+                if (!SM.oG(outputCols.K("id")))
+                    sKeyType = "id";
+                else if (!SM.oG(outputCols.K("txnid")))
+                    sKeyType = "txnid";
+                else if (!SM.oG(outputCols.K("listid")))
+                    sKeyType = "listid";
+
+                if (!SM.oG(sKeyType) && !SM.oG(sLineItemID) && !SM.oG(outputCols.K(sLineItemID))) {
+                    //output ID needed
+                    string comm = GetShortName(this.entityName);
+
+                    this.context.Ny(comm+"id", outputCols.K(sKeyType));
+                    this.context.Ny("id", outputCols.K(sKeyType) + "|" + outputCols.K(sLineItemID));
+                }
+
+                if (!SM.oG(outputCols.D("customfield_name", 1)))
+                    this.WriteCustomFields(i3, "customfield_name", sRenameTo);
+                    
+                if (!SM.oG(outputCols.K(sKeyType))) {
+                    this.context.dx();
+
+                    sResponseID = "";
+                    newColumnSet = true;
+                }
+                else {
+                    if (!newColumnSet) {
+                        sResponseID = outputCols.K("rows@next");
+                    }
+                }
+            }
+
+            return sResponseID;
+        }
+
+        public void WriteOtherCollectionOutputs(String outputcols) {
+            for (int iCon = 0; iCon < this.responses.h(); iCon++) {
+                aqo i3 = (aqo)this.responses.i(iCon);
+
+                aUM cols = i3.OD("*");
+
+            for (int iRow = 1; iRow <= i3.M(outputcols); iRow++) {                    
+                    //skip it, if a line id is set and does not match
+                    if (!this.lineId.Equals("") && !i3.D(outputcols, iRow).Equals(this.lineId))
+                        continue;
+
+                    for (int k = 0; k < cols.h(); k++) {
+                        string sCol = (string)cols.G(k);
+
+                        if (sCol.Equals("id") || sCol.Equals("txnid") || sCol.Equals("listid")) {
+                            string comm = GetShortName(this.entityName);
+                            this.context.Ny(comm+"id", i3.K(sCol));
+                            this.context.Ny("id", i3.K(sCol) + "|" + i3.D(outputcols, iRow));
+                            continue;
+                        }
+
+                        if (i3.M(sCol) == 1)//dont need row here
+                            this.context.Ny(sCol, i3.K(sCol));
+                        else
+                            this.context.Ny(sCol, i3.D(sCol, iRow));
+                    }
+
+                    this.context.dx();
+                }
+            }
+        }
+
+        private void AppendElement(ava r, String sColumnName, String sValue) {
+            r.yp("    <").yp(sColumnName).yp(">").yp(SM.Ni(sValue)).yp("</").yp(sColumnName).yp(">\r\n");
+        }
+        
+        private void WriteCustomFields(aqo xmlColumnSet, String sOutputCol, String sRenametoNameToFirst) {
+            ava str = new ava();
+
+            for (int n = 1; n <= xmlColumnSet.M(sOutputCol); n++) {
+                string jName = xmlColumnSet.D(sOutputCol, n);
+                string valSet = xmlColumnSet.D("customfield_value", n);
+
+                if (aUX.Q(sRenametoNameToFirst,"JSON")) {//add comma
+                    if (n > 1)
+                        str.yp(", ");
+
+                    str.yp(SM.NS("{0}:{1}", new string[] { SM.Nm(jName), SM.Nm(valSet) }));
+                }
+                else
+                    str.yp("<CustomField><Name>").yp(jName).yp("</Name><Value>").yp(SM.Ni(valSet)).yp("</Value></CustomField>");
+            }
+
+            if(aUX.Q(sRenametoNameToFirst,"JSON"))//create the object
+                this.context.Ny("customfields", "{"+str.ToString()+"}");
+            else
+                this.context.Ny("customfields", str.ToString());
+        }
+
+        public static String GetShortName(string v) {
+            string ss = v;
+
+            if (v.Equals("BillPaymentCheck") || v.Equals("BillPaymentCreditCard"))
+                ss = "BillPayment";
+            else if (v.Equals("CreditCardCredit"))
+                ss = "CCCredit";
+            else if (v.Equals("CreditCardCharge"))
+                ss = "CCCharge";
+
+            return ss;
+        }
+
+        public static String ReplacePlaceholder(String sValue, String sPlaceHolder, String sPlaceValue) {
+            if (SM.oG(sPlaceHolder))
+                return sValue;
+            else {
+                sValue = SM.tG(sValue, sPlaceHolder, sPlaceValue);
+                return sValue;
+            }
+        }
+
+        public static string FormatDate(string dt) {
+            return EC.G(dt, false, true).Hy("yyyy-MM-dd");
+        }
+
+        protected internal static string FormatDateTime(string dt) {
+            return EC.G(dt, false, true).Hy("");
+        }
+
+        protected internal static void RethrowError(ES e) {
+            string s = SM.iL(e);
+            if (SM.P(s, "Authorization has been denied for this request", true))
+                throw new En("401",s);
+
+            throw e;
+        }
+
+        protected internal aUM responses = new aUM();
+        protected internal aUM collections = new aUM();
+
+        protected internal aCF context = null;
+        protected internal aDY inputs = null;
+        protected internal vq connection = null;
+
+        protected internal String entityName = "";
+        protected internal String objectType = "";
+        protected internal String lineId = "";
+        protected internal String lineKey = "";
+
+        protected internal static aUW connectionGuids = new aUW();
+        protected internal static aXv functionMap = new aXv();
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+using System.Data.SqlTypes;
+
+namespace bao220o {
+    class QbReleaseConnectionOperation:QbOperationBase, rS {
+        public void rz(aCF c) {
+            this.Release(c);
+        }
+
+        public void Release(aCF c) {
+            this.context = c;
+
+            this.connection = (vq)c.dB("connection");
+
+            this.inputs = c.dg();
+            SM.tF(c.dd(), inputs, false);
+            aXT.Y(c, inputs);
+
+            string sConnID = this.connection.ki();
+            int iCounter = 0;
+            aUD keys = QbOperationBase.connectionGuids.E();
+            while (keys.yV()) {
+                string sKey = keys.yw().ToString();
+                Boolean bEquals = sConnID.Equals(QbOperationBase.connectionGuids.c(sKey));
+
+                if (bEquals) {
+                    this.inputs.rk("connectionguid", sKey, iCounter++);
+                    QbOperationBase.connectionGuids.Remove(sKey);
+                }
+            }
+
+            c.Ng(new TaG(), this.inputs);
+        }
+
+        public string pu() {
+            string sResult = "";
+            return sResult;
+        }
+
+    }
+}

@@ -1,0 +1,638 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing.Imaging;
+using System.Data.Common;
+
+namespace bao220o
+{
+    internal class ReckonOperationHelper : apZ
+    {
+        private static string QbXmlVersion = "6.0";
+
+        private static string DatabaseName = "reckonadoops";
+
+        public static void Y(vq connection, aDY output)
+        {
+            connection.SetConnectionProperty("_temp_qbxmlversion", QbXmlVersion);
+            output.eV("", QbXmlVersion);
+            output.eV("", DatabaseName);
+        }
+
+    }
+    internal class DesktopAddOperation : aXG, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+
+            Q(context);
+            
+            ReckonOperationHelper.Y(p, N);
+
+            v(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopCloseConnectionOperation : aXa, rS
+    {
+        public void rz(aCF context)
+        {
+            t(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopCreateReportSchemaOperation : aXE, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+         
+            p.W(ln.bhh + "," + ln.bhd, "CreateReportSchema");
+
+            ReckonOperationHelper.Y(p, N);
+            
+            o(context);
+        }
+    }
+    internal class DesktopDeleteOperation : aXS, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+
+            Q(context);
+            
+            ReckonOperationHelper.Y(p, N);
+
+            j(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopExecuteReportOperation : aXC, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+            ReckonOperationHelper.Y(p, N);
+            n(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopExecuteStoredProcedureOperation : aXq, rS
+    {
+        public void rz(aCF context)
+        {
+            ((apZ)this).W(context);
+
+            ReckonOperationHelper.Y(p, N);
+
+            W(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+
+    }
+    internal class DesktopGetDeletedOperation : aXn, rS
+    {
+        public void rz(aCF context)
+        {
+            ((apZ)this).W(context);
+         
+            Q(context);
+         
+            ReckonOperationHelper.Y(p, N);
+
+            W(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopSearchOperation : aXD, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+            
+            Q(context);
+         
+            ReckonOperationHelper.Y(p, N);
+            
+            D(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopTestConnectionOperation : aXI, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+            
+            ReckonOperationHelper.Y(p, N);
+
+            U(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+    internal class DesktopUpdateOperation : aXU, rS
+    {
+        public void rz(aCF context)
+        {
+            W(context);
+         
+            Q(context);
+            
+            ReckonOperationHelper.Y(p, N);
+
+            t(context);
+        }
+        public string pu()
+        {
+            string result = "";
+            return result;
+        }
+    }
+
+    internal class aZJ : aXW
+    {
+    }
+
+    internal class aZa
+    {
+        public static JZM<String, System.Type> u = new JZM<String, System.Type>();
+        public static JZM<String, System.Type> V = null;
+        public static void v(aCF context, aDY output)
+        {
+            aXT.Y(context, output);
+        }
+
+        public static void h(aZS component, aCF context, string name)
+        {
+            aZC.l(component, name, context);
+        }
+
+        public static EvdeFen.Sql.IDataAccess U(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options)
+        {
+            EvdeFen.Sql.IDataAccess baseAccess;
+            EvdeFen.Sql.IDataAccess metaAccess;
+            EvdeFen.Sql.IDataAccess queryAccess;
+            EvdeFen.Sql.IDataAccess outerAccess;
+            EvdeFen.Sql.IDataAccess result;
+            if (options == EvdeFen.Sql.DataAccessOptions.EnhancedQuery)
+            {
+                baseAccess = new JMT(connection, null);
+                metaAccess = new JMG(connection, baseAccess);
+                queryAccess = new aJJ(connection, metaAccess);
+                outerAccess = new pK(connection, queryAccess);
+                result = outerAccess;
+            }
+            else
+            {
+                baseAccess = new JMT(connection, null);
+                metaAccess = new JMG(connection, baseAccess);
+                outerAccess = new pK(connection, metaAccess);
+                result = outerAccess;
+            }
+            return result;
+        }
+
+        public static EvdeFen.Sql.DbOptionBuilder H = new EvdeFen.Sql.DbOptionBuilder();
+        static aZa()
+        {
+            H.Config( EvdeFen.Sql.DbOptions.CreateSchemaType, "CreateSimpleReportSchema.MIROREL");
+
+            H.Config(EvdeFen.Sql.DbOptions.NormalizationOptions, EvdeFen.Sql.NormalizationOption.DEFAULT_NORMALIZATIONS);
+
+            H.Config( EvdeFen.Sql.DbOptions.DateFormats, "yyyy-MM-dd'T'HH:mm:sszzz", "yyyy-MM-dd");
+            
+            H.Config(EvdeFen.Sql.DbOptions.RowScanDepthMap, "DeletedEntities", "DeletedTransactions", "CompanyInfo", "Preferences", "CustomColumns"); 
+
+            H.Config(EvdeFen.Sql.DbOptions.StartIndexMap, "TimeModified");
+
+            H.Config(EvdeFen.Sql.DbOptions.NoPageCount, "COUNT");
+
+            H.Config(EvdeFen.Sql.DbOptions.OAuth4DOptions, "ApplicationName", "CompanyFile", "URL", "User");
+            H.Config(EvdeFen.Sql.DbOptions.IsBulkModeSupport, true);
+u.b("MELMETRO.RECKONADOOPS.DESKTOPADD", typeof (DesktopAddOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPCLOSECONNECTION", typeof (DesktopCloseConnectionOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPCREATEREPORTSCHEMA", typeof (DesktopCreateReportSchemaOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPDELETE", typeof (DesktopDeleteOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPEXECUTEREPORT", typeof (DesktopExecuteReportOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPEXECUTESTOREDPROCEDURE", typeof (DesktopExecuteStoredProcedureOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPGETDELETED", typeof (DesktopGetDeletedOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPSEARCH", typeof (DesktopSearchOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPTESTCONNECTION", typeof (DesktopTestConnectionOperation));
+u.b("MELMETRO.RECKONADOOPS.DESKTOPUPDATE", typeof (DesktopUpdateOperation));
+}
+    }
+
+    internal class aZY : aZE, aZT, G, System.IDisposable
+    {
+        public aZY()
+            : this(null)
+        {
+        }
+
+        public aZY(Era events)
+            : this(events, null)
+        {
+        }
+
+        private Era eventSink = null;
+
+        TlJ component = null;
+
+        public aZY(Era events, object owner)
+        {
+            eventSink = events;
+            try
+            {
+                component = new TlJ(this, ((owner == null) ? this : owner));
+                component.X("");
+                component.U("");
+                component.o(0);
+                component.E("");
+                component.n("");
+                component.K(true);
+                component.i("");
+                component.P("");
+                component.Q("");
+                component.G("");
+                component.Uy("");
+                component.i(0);
+            }
+            catch (TbH)
+            {
+            }
+        }
+        public void Dispose()
+        {
+            if (component != null)
+            {
+                component.Dispose();
+                component = null;
+            }
+        }
+        public string f()
+        {
+            string result = component.A();
+            return result;
+        }
+        public void G(string value)
+        {
+            try
+            {
+                component.X(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string Q()
+        {
+            string result = component.b();
+            return result;
+        }
+        public void E(string value)
+        {
+            try
+            {
+                component.U(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public int b()
+        {
+            int result = component.Z();
+            return result;
+        }
+        public void Y(int value)
+        {
+            try
+            {
+                component.o(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string P()
+        {
+            string result = component.i();
+            return result;
+        }
+        public string X()
+        {
+            string result = component.j();
+            return result;
+        }
+        public void S(string value)
+        {
+            try
+            {
+                component.E(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string t()
+        {
+            string result = component.f();
+            return result;
+        }
+        public void M(string value)
+        {
+            try
+            {
+                component.n(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public bool S()
+        {
+            bool result = component.Q();
+            return result;
+        }
+        public void n(bool value)
+        {
+            try
+            {
+                component.K(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void D(string value)
+        {
+            try
+            {
+                component.i(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void U(string value)
+        {
+            try
+            {
+                component.P(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string i()
+        {
+            string result = component.h();
+            return result;
+        }
+        public void v(string value)
+        {
+            try
+            {
+                component.Q(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string W()
+        {
+            string result = component.l();
+            return result;
+        }
+        public void W(string value)
+        {
+            try
+            {
+                component.G(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void CH(string value)
+        {
+            try
+            {
+                component.Uy(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string CN()
+        {
+            string result = component.K();
+            return result;
+        }
+        public void Ck(int value)
+        {
+            try
+            {
+                component.i(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string Ce()
+        {
+            string result = ((TrZ)component).Z();
+            return result;
+        }
+
+        public void Cr(string value)
+        {
+            try
+            {
+                component.gs(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void Cp(string value)
+        {
+            try
+            {
+                component.gO(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+
+        public string Y()
+        {
+            string result = component.Y();
+            return result;
+        }
+
+        public void U()
+        {
+            try
+            {
+                component.xe();
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public string CB(string value)
+        {
+            try
+            {
+                return ((TrH)component).E(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void Z()
+        {
+            try
+            {
+                component.XX();
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void K(string value)
+        {
+            try
+            {
+                component.gT(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void o(string value)
+        {
+            try
+            {
+                component.gu(value);
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+        public void df()
+        {
+            try
+            {
+                component.xm();
+            }
+            catch (TbH ex)
+            {
+                throw new ErJ(ex);
+            }
+        }
+
+        public virtual void ea(int code, string message)
+        {
+            if (!(eventSink == null))
+            {
+                eventSink.wI(code, message);
+            }
+        }
+        public virtual void J(byte[] data, string first, string second, string third, bool[] flags)
+        {
+            if (!(eventSink == null))
+            {
+                eventSink.Hm(data, first, second, third, flags);
+            }
+        }
+        public virtual void J(string message)
+        {
+            if (!(eventSink == null))
+            {
+                eventSink.ug(message);
+            }
+        }
+        public virtual void CJ(string message)
+        {
+            if (!(eventSink == null))
+            {
+                eventSink.ux(message);
+            }
+        }
+        public virtual void eu(int code, string message)
+        {
+            if (!(eventSink == null))
+            {
+                eventSink.wq(code, message);
+            }
+        }
+    }
+
+    internal class aZM : aZY, aZS
+    {
+        public aZM()
+        {
+        }
+
+        public aZM(aCF context)
+            : base()
+        {
+            aZC.XB(context, this);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Data.Common;
+using EvdeFen.Sql;
+using bao220o.rD;
+
+namespace bao220o
+{
+  internal class ReportOperation : apZ, rS, bS
+  {
+    public virtual void rz(aCF c)
+    {
+      W(c);
+      b(c);
+      try
+      {
+        ExecuteReport(c);
+      }
+      catch (ES e)
+      {
+        j(e);
+      }
+    }
+
+    public void ExecuteReport(aCF c)
+    {
+      string operationName = c.Oz("operationname");
+      aXW context = G(c);
+      context.E(cor.GetStatement(), N);
+      con.Clear();
+      c.kI(u.c(operationName), N, this);
+      bool hasId = Wn.l(c, cor.GetStatement().GetTableName()).h("id");
+      WriteReportRows(hasId);
+    }
+
+    public void WriteReportRows(bool includeId)
+    {
+      for (int row = 0; row < con.h(); row++)
+      {
+        aqo reader = (aqo)con.i(row);
+        string rowType = reader.K("rowtype");
+        if (!rowType.Equals("TitleData"))
+        {
+          if (includeId)
+          {
+            r.Ny("id", string.Concat(row + 1));
+          }
+          r.Ny("rowtype", rowType);
+          for (int column = 0; column < reader.M("column_value"); column++)
+          {
+            r.Ny("ColumnValue" + (column + 1), reader.D("column_value", column + 1));
+          }
+          r.dx();
+        }
+      }
+    }
+
+    public string pu()
+    {
+      string bgE = "";
+      return bgE; 
+    }
+
+    public void py(aDY d)
+    {
+      aqo reader = ((aDS)d).c();
+      con.Add(reader);
+    }
+	}
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Data.Common;
+using EvdeFen.Sql;
+using System.Collections.Generic;
+using System.Timers;
+using bao220o.rD;
+
+namespace bao220o
+{
+  internal class UpdateOperation : apZ, rS, bS
+  {
+    public virtual void rz(aCF c)
+    {
+      W(c);
+      Q(c);
+      b(c);
+      try
+      {
+        Update(c);
+      }
+      catch (ES e)
+      {
+        j(e);
+      }
+    }
+
+    public void Update(aCF c)
+    {
+      string query = "";
+      aXW context = G(c);
+      context.U("selectindividualcolumns");
+      if (coo.Equals("KnownList") || coo.Equals("KnownTransaction") || coo.Equals("LineItem"))
+      {
+        query = "qbUpdate" + n;
+      }
+      else if (coo.Equals("List") || coo.Equals("Transaction") || coo.Equals("OtherCollection"))
+      {
+        query = "qbUpdate";
+        context.c(true);
+        if (!SM.oG(N.dd("listtype")))
+        {
+          N.eV("objecttype", N.dd("listtype"));
+        }
+        else if (coo.Equals("List"))
+        {
+          N.eV("objecttype", "List");
+        }
+        else
+        {
+          N.eV("objecttype", "Txn");
+        }
+        N.eV("objectname", n);
+      }
+
+      if (SM.oG(query))
+      {
+        throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
+      }
+      context.Y(cor.GetUpdate(), N);
+      string includeRetElements = context.Y();
+      if (cor.GetUpdate() != null && cor.GetUpdate().GetSelect() != null)
+      {
+        throw TSM.n("500", "Bulk updates are not allowed at this time.", new object[]{});
+      }
+      string[] clearedColumns = SM.tt(context.K(cor.GetStatement()), true, ",");
+      string[] columns = clearedColumns;
+      for (int index = 0; index < columns.Length; index++)
+      {
+        string key = columns[index];
+        N.eV(key, "");
+      }
+      string id = context.b();
+      if (SM.oG(id))
+      {
+        throw TSM.n("500", "The Id must be specified to perform an update.", new object[]{});
+      }
+      if (coo.Equals("LineItem"))
+      {
+        W(N, "UPDATE");
+        Y(id);
+      }
+      else if (coo.Equals("OtherCollection"))
+      {
+        Y(id);
+      }
+      else
+      {
+        N.eV("id", id);
+      }
+      N.eV("includeretelements", includeRetElements);
+      con.Clear();
+      c.kI(u.c(query), N, this);
+      if (!SM.oG(coq))
+      {
+        coq = coq.ToLower();
+      }
+      v(1);
+      if (coo.Equals("List") || coo.Equals("Transaction") || coo.Equals("KnownList") || coo.Equals("KnownTransaction"))
+      {
+        if (k.h() >= 1)
+        {
+          S();
+          return;
+        }
+        i();
+        return;
+      }
+      else
+      {
+        if (coo.Equals("LineItem"))
+        {
+          this.j(coq, true);
+          return;
+        }
+        if (coo.Equals("OtherCollection"))
+        {
+          D(coq);
+        }
+      }
+    }
+
+    public string pu()
+    {
+      string bgE = "";
+      return bgE; 
+    }
+
+    public void py(aDY d)
+    {
+      aqo reader = ((aDS)d).c();
+      con.Add(reader);
+    }
+	}
+}

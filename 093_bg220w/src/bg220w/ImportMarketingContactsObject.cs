@@ -1,0 +1,126 @@
+using System;
+using EvdeFen.Sql;
+
+namespace bg220w
+{
+#region Microsoft
+
+// Place C# using statements that can be resolved by microsoft here
+
+#endregion Microsoft;
+
+#if CARBON_IS_NET_FWK
+
+#region Microsoft.NETFramework
+
+// Place C# using statements that can be resolved by microsoft.net.framework here
+
+#endregion Microsoft.NETFramework;
+
+#endif
+
+#if CARBON_IS_NET_STANDARD
+
+#region Microsoft.NETStandard
+
+// Place C# using statements that can be resolved by microsoft.netstandard here
+
+#endregion Microsoft.NETStandard;
+
+#endif
+
+#if CARBON_IS_NET_CORE
+
+#region Microsoft.NETCore
+
+// Place C# using statements that can be resolved by microsoft.netcore here
+
+#endregion Microsoft.NETCore;
+
+#endif
+
+#region Project
+
+// Place C# using statements from this project here
+
+#endregion Project;
+
+	/// <summary>
+	/// Contact import CloudObject.
+	/// </summary>
+	internal class ImportMarketingContactsObject : Dl
+	{
+		public void jF(WlH a)
+		{
+			WVK reader = a.TH();
+			string strJson = BuildRequestJson(a);
+			OD.aZ(a.TT(), reader, false);
+			reader.nT("url", "https://api.sendgrid.com/v3/marketing/contacts/imports");
+			reader.nT("requesttype", "PUT");
+			reader.nT("postdata", strJson);
+			reader.nT("repeatelementxpath", "/json");
+			WVK[] result = a.Bw(new qWi(), reader);
+
+			if(result !=null && result.Length > 0)
+			{
+				string jobId = result[0].Tl("job_id");
+				WW uploadLinkReader = new WW(a.TT());
+				uploadLinkReader.GH(result[0].Tl("upload_uri"));
+				//Got the below headers from only one sitution. There might be more, but couldn't verify due to error arising from the file source.
+				uploadLinkReader.v(result[0].Tl("upload_headers_header"), result[0].Tl("upload_headers_value"));
+				uploadLinkReader.v("Content-Type", "application/octet-stream");
+				pC parser = new pC(uploadLinkReader);
+				parser.m(Hi.Ip(a, a.Tn("FilePath"), 2));
+				parser.G(new pm());
+				parser.r("PUT");
+				if(parser.B() == 200)
+				{
+					a.BH("Success", "TRUE");
+					a.BH("JobId", jobId);
+				}
+				else
+					a.BH("Success", "FALSE");
+				a.Ts();
+			} else
+				throw new Xs("400", "Invalid input, Field Mappings not set properly");
+		}
+
+		public string BuildRequestJson(WlH region)
+		{
+			var jo = new qX();
+			jo.X("json/file_type", region.Tn("FileType"), WN<WH>.o);
+			if(!OD.oW(region.Tn("FieldMappings"))) {
+				var fieldMappings = ToJsonArray(region, "FieldMappings") ;
+				jo.X("/json/field_mappings", fieldMappings, WN<WH>.I);
+			}
+			if(!OD.oW(region.Tn("ListIds"))) {
+				var listIds = ToJsonArray(region, "ListIds");
+				jo.X("/json/list_ids", listIds, WN<WH>.I);
+			}
+
+			var strJson = jo.ToString();
+			return strJson;
+		}
+
+		public string ToJsonArray(WlH region, string strIn){
+			var builder = new WjX("[");
+			foreach(string item in OD.rS(region.Tn(strIn), ","))
+			{
+				if(!OD.oW(item)) {
+					builder.qT(OD.CB(item, "null") ? item + "," : "\"" + item + "\"," );
+				}
+			}
+			int last = builder.L(",");
+			builder.S(last,last+1,"]");
+			var ids = builder.ToString();
+			return ids;
+		}
+
+		public string jd()
+		{
+			string result = "";
+			return result;
+		}
+
+	}
+}

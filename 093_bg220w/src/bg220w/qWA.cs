@@ -1,0 +1,99 @@
+using System.Data.Common;
+using System.Data.SqlTypes;
+using System.Runtime.CompilerServices;
+using System.Security.Authentication;
+using System.Security.Cryptography.X509Certificates;
+using System.Web;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Microsoft.VisualBasic;
+
+namespace bg220w
+{
+	/// <summary>
+	/// Downloads an automation statistics export into the DownloadTo folder. The file name is taken
+	/// from the response's content-disposition header.
+	/// </summary>
+	internal class qWA : Dl, Wi
+	{
+		public void jF(WlH context)
+		{
+			string fileName = "";
+			Wf errorHandler = new Wf(context);
+			errorHandler.m(this);
+			string campaignId = context.Tn("CampaignID");
+			// Uses "UTC" when the Timezone input is empty.
+			string timezone = OD.oW(context.Tn("Timezone")) ? "UTC" : context.Tn("Timezone");
+			WW request = new WW(context.TT());
+			qWi.y(context, request);
+			request.GH(string.Concat(new string[]
+			{
+				"https://api.sendgrid.com/v3/marketing/stats/automations/export?timezone=",
+				timezone,
+				"&ids=",
+				campaignId
+			}));
+			pC client = new pC(request);
+			pm response = new pm();
+			client.G(response);
+			client.J();
+			string disposition = OD.rV(client.Y().qT("content-disposition"));
+			// A name is taken only from an attachment disposition, for example `attachment;
+			// filename="stats.csv"` gives stats.csv.
+			if (!OD.oW(disposition) && OD.ai(disposition, "attachment", true))
+			{
+				string[] parts = OD.rS(disposition, "=");
+				if (parts.Length > 1)
+				{
+					string[] nameParts = OD.rS(OD.ac(parts[1], "\"", ""), ";");
+					fileName = qWA.LastSegment(nameParts[0]);
+				}
+			}
+			string downloadTo = context.Tn("DownloadTo");
+			// DownloadTo must be non-empty, because indexing its last character fails on an empty
+			// string.
+			char lastChar = downloadTo[downloadTo.Length - 1];
+			// A '\' is added only when the folder does not already end with a separator. For
+			// example, "C:\out" and "a.csv" give "C:\out\a.csv".
+			string filePath = (lastChar == '\\' || lastChar == '/' ? downloadTo : (downloadTo + "\\")) + fileName;
+			byte[] data = response.V();
+			Hi.FH(context, data, filePath, 2);
+			context.BH("Success", this.failed ? "False" : "True");
+			context.Ts();
+		}
+
+		public void u(WlH context)
+		{
+			bool flag = this.failed;
+			if (flag)
+			{
+				throw new Xs("500", context.Tq().Tl("message"));
+			}
+		}
+
+		public void g(pKY<WVK> rows)
+		{
+		}
+
+		public string jd()
+		{
+			string result = "";
+			return result;
+		}
+
+		/// <summary>
+		/// Keeps only the text after the last '\', '/' or ':'. The names "." and ".." become empty,
+		/// so the header name cannot point outside the target folder. For example, "..\x/y.csv"
+		/// gives "y.csv".
+		/// </summary>
+		private static string LastSegment(string name)
+		{
+			int index = name.LastIndexOfAny(new char[] { '\\', '/', ':' });
+			string segment = index >= 0 ? name.Substring(index + 1) : name;
+			string trimmed = segment.Trim();
+			return (trimmed == "." || trimmed == "..") ? "" : segment;
+		}
+
+		private bool failed = false;
+	}
+}

@@ -1,0 +1,89 @@
+namespace bg220w {
+	internal class qWR : qpD, Dl, Yl {
+		private bool isSchedules;
+
+		public void jF(WlH context) {
+			D(context);
+
+			// Contacts go through the export job reader instead of a paged listing.
+			if (OD.CB(cvp, "nmccontacts")) {
+				context.BV((Dl) new qWp(), s);
+				return;
+			}
+
+			string url = cvr.Ha();
+			string resultsSoFar = "0";
+			int limit = ((EvdeFen.Sql.SqlSelectStatement)base.B.GetStatement()).GetLimit();
+
+			// A continuation token in rows@next is either a full URL or "url|count"; the count
+			// becomes resultsSoFar for the next page.
+			if (OD.oW(cvo.Tn("rows@next")) == false) {
+				if (OD.CA(cvo.Tn("nextTokenUrl"), false)) {
+					url = cvo.Tn("rows@next");
+				} else {
+					string[] parts = OD.rS(cvo.Tn("rows@next"), "|");
+					resultsSoFar = parts[1];
+					url = parts[0];
+				}
+			}
+
+			isSchedules = OD.CB(cvp, "schedules");
+			TV.j(cvq, s, aggregates, "other:outputname", "other:aggregate", "aggregatexpaths#", "aggregatenames#");
+
+			// Message listings get an explicit page size when the URL has none: no limit (-1) or
+			// any limit of 1000 or more becomes 1000, while a smaller limit is kept as is.
+			if (OD.CB(cvp, "messages") || OD.CB(cvp, "messageevents")) {
+				if (OD.ai(url, "limit", true) == false) {
+					if (limit == -1 || limit >= 1000) {
+						limit = 1000;
+					}
+
+					if (OD.ai(url, "?", true) == false) {
+						url += "?";
+					} else {
+						url += "&";
+					}
+
+					url += "limit=" + limit;
+				}
+			}
+
+			s.nT("tablename", cvp);
+			s.nT("query:table", cvp);
+			s.nT("url", url);
+			s.nT("resultsSoFar", resultsSoFar);
+			s.nT("limit", OD.rm(limit));
+
+			qWi provider = new qWi();
+			s.nT("repeatElementXpath", v(cvr.HB()));
+			s.nT("requesttype", "GET");
+			provider.Ho(aggregates);
+			context.Mn(provider, s, this);
+		}
+
+		public string jd() {
+			string result = null;
+			return result;
+		}
+
+		public void jH(WVK row) {
+			WVK current = cvo.Tq();
+
+			if (rowTemplate == null) {
+				rowTemplate = (WGf) row.Tu();
+				TV.N(rowTemplate, cvq, base.B.GetStatement(), mirrorColumns, "other:mirrortooutput");
+			}
+
+			TV.KM(rowTemplate, (WGA) row.Tg(), mirrorColumns);
+
+			// Schedule rows whose sendat is "0" are not emitted.
+			if (!(isSchedules && OD.CB(current.Tl("sendat"), "0"))) {
+				cvo.Ts();
+			}
+		}
+
+		private WGf aggregates = new WGf();
+		private WGf mirrorColumns = new WGf();
+		private WGf rowTemplate = null;
+	}
+}

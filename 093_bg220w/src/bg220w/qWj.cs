@@ -1,0 +1,56 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+namespace bg220w
+{
+internal class qWj:Dl,Wi
+{
+public void jF(WlH context)
+{
+string to=context.Tq().Tl("To");;
+string campaignId=context.Tq().Tl("Campaign_ID");;
+string batchId=context.Tq().Tl("Campaign_ID")==null?"" :context.Tq().Tl("Campaign_ID");;
+Wf parser=new Wf(context);;
+parser.m(this);;
+WW request=new WW(context.TT());;
+pC client=new pC(request);;
+pm executor=new pm();;
+qWi.y(context,request);;
+request.GH("https://api.sendgrid.com/v3/campaigns/"+campaignId+"/schedules/test");;
+qq body=new qq();;
+body.D(true);;
+body.y("/json/to",to );;
+if(!batchId.Equals(""))
+{
+body.y("/json/batch_id",batchId );;
+}
+client.m(body.ToString());;
+try
+{
+executor.d(client);;
+}
+catch(Exception)
+{
+failed=true;;
+parser.Z(executor.Q(),@"/json/errors/");;
+}
+context.BH("Success",failed?"False":"True");;
+context.Ts();;
+}
+public void u(WlH context)
+{
+if(failed)
+{
+throw new Xs("500",context.Tq().Tl("message"));;
+}
+}
+public void g(pKY<WVK> rows)
+{
+}
+public string jd()
+{
+string result=null;;
+return result;
+}
+private bool failed=false;
+}
+}

@@ -1,0 +1,247 @@
+namespace bg220w {
+	internal class qWp : qpD, Dl, Yl {
+		public void jF(WlH context) {
+			D(context);
+			string nextPage = context.Tn("rows@next");
+			pageProvider = (zp) context.Tq("pageprovider");
+			iterator = (pKq) (Wzj.C(context).oH("iterator"));
+
+			// An iterator kept from an earlier page with no continuation token means the data is
+			// exhausted, so nothing is read.
+			if (iterator != null && OD.oW(nextPage)) {
+				// Do nothing.
+			} else if (iterator != null) {
+				OpenFile(nextPage);
+			} else {
+				string url = cvr.Ha();
+				s.nT("tablename", cvp);
+				s.nT("query:table", cvp);
+				s.nT("repeatelementxpath", "/json");
+				s.nT("url", url);
+
+				qWi provider = new qWi();
+
+				if (cvr.HB() == true) {
+					s.nT("requesttype", "GET");
+					context.BV((Dl) provider, s);
+				} else {
+					s.nT("requesttype", "POST");
+					s.nT("postdata", cvr.Hx());
+
+					BuildColumnMap();
+
+					bool found = false;
+					WVK[] exportRows = context.Bw((Dl) provider, s);
+
+					// When the export POST returns no job id, the job status listing is read
+					// instead and the first ready job with a .json URL is used; if none exists the
+					// query fails.
+					if (exportRows == null || exportRows[0] == null || OD.oW(exportRows[0].Tl("id"))) {
+						// Options to get the list of contacts are limited. Try to fetch the url from throttled job status calls.
+						s.nT("requesttype", "GET");
+						s.nT("postdata", "");
+						WVK[] jobs = context.Bw((Dl) provider, s);
+
+						foreach (WVK job in jobs) {
+							if (job != null && OD.CB(job.Tl("status"), "ready") && IsJsonFile(job.Tl("urls"))) {
+								found = true;
+
+								string[] urls = OD.rS(job.Tl("urls"), ",");
+								OpenFiles(urls);
+								break;
+							}
+						}
+
+						if (found == false) {
+							throw new Xs("500", "Could not retrieve Contacts.");
+						}
+					} else {
+						string jobId = exportRows[0].Tl("id");
+						url += "/" + jobId;
+						s.nT("url", url);
+						s.nT("requesttype", "GET");
+						s.nT("postdata", "");
+						WVK[] statusRows = context.Bw((Dl) provider, s);
+
+						// A missing status means the job cannot be followed, so the query fails
+						// before polling.
+						if (statusRows[0] == null || OD.oW(statusRows[0].Tl("status"))) {
+							throw new Xs("500", "Problem retrieving job status.");
+						}
+						
+						// Poll while the export job is pending.
+						string status = statusRows[0].Tl("status");
+						// Polls with the same status URL until the job leaves "pending"; there is
+						// no delay and no retry cap, so a job stuck in pending keeps this loop
+						// running.
+						while (OD.CB(status, "pending")) {
+							statusRows = context.Bw((Dl) provider, s);
+							status = statusRows[0].Tl("status");
+						}
+
+						// Any final status other than "ready" is treated as a failed export.
+						if (OD.CB(statusRows[0].Tl("status"), "ready")) {
+							string fileUrls = statusRows[0].Tl("urls");
+							string[] urls = OD.rS(fileUrls, ",");
+							OpenFiles(urls);
+						} else {
+							throw new Xs("500", "Problem exporting contacts.");
+						}
+					}
+				}
+			}
+		}
+
+		private void BuildColumnMap() {
+			columnMap = new WGf();
+			foreach (EvdeFen.Sql.ColumnInfo column in cvq.ju()) {
+				string outputName = column.GetExtraInfo("other:outputname");
+				columnMap.y("/json/" + outputName, column.GetColumnName());
+			}
+		}
+
+		private bool IsJsonFile(string url) {
+			return OD.ai(url, ".json", true);
+		}
+
+		private void OpenFile(string url) {
+			// Only an http(s) URL opens a new reader; otherwise reading continues on the current
+			// iterator.
+			if (OD.aj(url, "http", true) == true) {
+				s.nT("url", url);
+
+				if (columnMap == null) {
+					BuildColumnMap();
+				}
+
+				fileReader = new qWV(columnMap);
+				fileReader.C(true);
+
+				iterator = new pKq();
+				iterator.j = cvo.Bd(fileReader, s);
+				// Buffers five pages (5000 rows) ahead.
+				iterator.j.qB(PageSize * 5);
+
+				Wzj.C(cvo).MY("iterator", iterator);
+			}
+
+			// Continue. This will iterate on the current iterator.
+			ReadRows();
+		}
+
+		/// <summary>
+		/// The first file is opened now; the rest are stored under FileUrlsKey and opened one by
+		/// one as each file runs out.
+		/// </summary>
+		private void OpenFiles(string[] urls) {
+			// An export with no file URLs means the table is empty.
+			if (urls == null || urls.Length == 0) {
+				throw new zB("No records in this table");
+			}
+
+			pKY<string> remainingUrls = OD.Td(urls);
+			OpenFile(remainingUrls.BT(0));
+			remainingUrls.Remove(remainingUrls.BT(0));
+			Wzj.L(Wzj.C(cvo), FileUrlsKey, remainingUrls);
+		}
+
+		private void ReadRows() {
+			int count = 0;
+
+			try {
+				while (iterator.j.TZ() && count < PageSize) {
+					WVK row = iterator.j.qF();
+					count++;
+
+					// The row that fills a page gets a continuation token so the caller asks for
+					// another page.
+					if (count == PageSize) {
+						row.nT("rows@next", OD.O());
+					}
+
+					iterator.j.qj(cvo);
+				}
+			} catch (Xs) {
+				// On failure the stored iterator is replaced with an empty one so the next call
+				// does not resume a broken reader.
+				pKm stateStore = (pKm) cvo.Tq("statestore");
+				stateStore.MY("iterator", new pKq());
+				throw;
+			}
+
+			if (iterator.j.TZ() == false) {
+				pKY<string> remainingUrls = (pKY<string>) Wzj.X(Wzj.C(cvo), FileUrlsKey);
+
+				if (remainingUrls != null && remainingUrls.nH() > 0) {
+					pageProvider.FV(remainingUrls.BT(0));
+					remainingUrls.Remove(remainingUrls.BT(0));
+					Wzj.L(Wzj.C(cvo), FileUrlsKey, remainingUrls);
+				}
+			}
+
+			cvo.Tq().TZ(true);
+			WGf firstRow = null;
+
+			Xp parser = new Xp(OD.Tu(fileReader.HB()), ",", "\n", true);
+			WGA lines = parser.Fo(0, -1);
+
+			if (lines != null && lines.y() >= parser.w()) {
+				WGA headers = (WGA) lines.qs(0);
+
+				for (int lineIndex = 1; lineIndex < lines.y(); lineIndex++) {
+					WGA fields = (WGA) lines.qs(lineIndex);
+
+					for (int fieldIndex = 0; fieldIndex < fields.y(); fieldIndex++) {
+						string value = fields.qs(fieldIndex).ToString();
+
+						// A "--" value is read as empty and then skipped.
+						if (OD.CB(value, "--")) {
+							value = "";
+						}
+
+						string header = headers.qs(fieldIndex).ToString().ToLower();
+
+						if ((OD.oW(value) || OD.oW(header)) == false) {
+							// Header names are lower-cased with spaces removed, so "First Name"
+							// becomes the key "firstname".
+							cvo.BH(OD.ac(header, " ", ""), value);
+						}
+					}
+
+					if (firstRow == null) {
+						firstRow = (WGf) cvo.Tq().Tu();
+					}
+
+					cvo.Ts();
+				}
+			}
+
+			// Copy values stored under output names to their column names.
+			if (firstRow != null && firstRow.qY() > 0) {
+				foreach (EvdeFen.Sql.ColumnInfo column in cvq.ju()) {
+					string outputName = OD.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
+
+					if (firstRow.ContainsKey(outputName) == true) {
+						firstRow.y(column.GetColumnName().ToLower(), firstRow.qT(outputName));
+					}
+				}
+			}
+		}
+
+		public void jH(WVK row) {
+		}
+
+		public string jd() {
+			string result = null;
+			return result;
+		}
+
+		private static readonly int PageSize = 1000;
+		private static readonly string FileUrlsKey = "FileUrls";
+
+		private zp pageProvider;
+		private WGf columnMap;
+		private pKq iterator;
+		private qWV fileReader;
+	}
+}

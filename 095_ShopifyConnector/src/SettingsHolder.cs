@@ -1,0 +1,8 @@
+namespace ShopifyConnector {
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal class SettingsHolder
+    {
+    }
+}

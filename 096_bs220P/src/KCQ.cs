@@ -1,0 +1,78 @@
+using System;
+using EvdeFen.Sql;
+
+namespace bs220P {
+    /// <summary>
+    /// Runs stored procedures by handing the named operation to its handler; an unknown name does
+    /// nothing.
+    /// </summary>
+    internal class KCQ : KCB, eD {
+        public void GF(Css context) {
+            I(context);
+            string operation = context.Pt("operationName");
+            xO connection = (xO) context.PJ("connection");
+            // The connection gets the constraint type and operation before dispatch.
+            connection.q(context.Pt("constraintType"), operation);
+            if (WK.hf(operation, "GetOAuthAccessToken")) {
+                context.Xv(new KKK(), m);
+            } else if (WK.hf(operation, "GetOAuthAuthorizationURL")) {
+                context.Xv(new KKL(), m);
+            } else if (WK.hf(operation, "RefreshOAuthAccessToken")) {
+                context.Xv(new KKs(), m);
+            } else if (WK.hf(operation, "CopyRowsToAnotherSheet")) {
+                context.Xv(new KCM(), m);
+            } else if (WK.hf(operation, "CopySheet")) {
+                context.Xv(new KCn(), m);
+            } else if (WK.hf(operation, "MoveRowsToAnotherSheet")) {
+                context.Xv(new KKW(), m);
+            } else if (WK.hf(operation, "ImportFile")) {
+                context.Xv(new KKB(), m);
+            } else if (WK.hf(operation, "DownloadAttachment")) {
+                context.Xv(new KKR(), m);
+            } else if (WK.hf(operation, "DeleteAttachment")) {
+                context.Xv(new KCz(), m);
+            } else if (WK.hf(operation, "CreateSheet")) {
+                context.Xv(new KCa(), m);
+            } else if (WK.hf(operation, "MoveSheet")) {
+                context.Xv(new KKt(), m);
+            } else if (WK.hf(operation, "DeleteSheet")) {
+                string sheetId = Y();
+                m.tP("sheetId", sheetId);
+                context.Xv(new KKY(), m);
+            }
+        }
+
+        public string GQ() {
+            String result = null;
+            return result;
+        }
+
+        public string Y() {
+            string sheetName = m.Pi("SheetName");
+            // Adds the "Sheet_" prefix so the lookup matches table names, for example "Budget"
+            // becomes "Sheet_Budget".
+            bool condition = sheetName.ToLower().StartsWith("sheet_");
+            if (!condition) {
+                sheetName = "Sheet_" + sheetName;
+            }
+
+            string sheetId = m.Pi("SheetId");
+            // A given SheetId is used as it is; only when it is empty is the id looked up by the
+            // sheet name.
+            condition = !WK.hq(sheetId);
+            if (!condition) {
+                try {
+                    TableInfo table = IM.D(dcx, sheetName, false);
+                    sheetId = table.GetExtraInfo("other:viewid");
+                }
+                catch (VR ex) {
+                    throw ex;
+                }
+            }
+
+            return sheetId;
+        }
+
+    }
+
+}

@@ -1,0 +1,53 @@
+using EvdeFen.Data;
+using System;
+using System.Net.Mail;
+
+namespace bs220P
+{
+    internal class KKs : eD, Ch
+    {
+        public void GF(Css c)
+        {
+            KRD ret = KRD.nt(c);
+            try
+            {
+                ret.wC("refresh");
+                ret.nn(c.Pt("oauthrefreshtoken"));
+                ret.nw("shouldEncryptSecret");
+                // On refresh failure the stored refresh URL is fetched, with S receiving the
+                // server message.
+                KRx.R(ret, c, true, 0);
+
+                KKK.q(c, ret);
+            }
+            catch (VR e)
+            {
+                try
+                {
+                    string refreshUrl = ret.En();
+                    KC hr = new KC(c);
+                    hr.x(this);
+                    hr.Y(refreshUrl);
+                }
+                catch (Exception) { throw e; }
+            }
+        }
+        /// <summary>
+        /// Throws the error message returned by the server.
+        /// </summary>
+        /// <param name="c">The connection object</param>
+        public void S(Css c)
+        {
+            string message = c.PJ().Pi("message");
+            // The server message becomes the format text, so it is passed with an empty argument
+            // array.
+            throw KKf.g("500", message, new object[0]);
+        }
+        public void d(RtV<CUO> data) { }
+        /// <summary>
+        /// Getter for NextState property. Only used with XPops.
+        /// </summary>
+        /// <returns>Always null.</returns>
+        public string GQ() { return null; }
+    }
+}

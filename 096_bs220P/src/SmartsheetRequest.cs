@@ -1,0 +1,556 @@
+using System;
+using System.Linq;
+using bs220P;
+using System.IO;
+
+namespace bs220P
+{
+    #region Metadata
+    /// <summary>
+    /// Returns all sheets (spreadsheets) the authenticated user can access.
+    /// </summary>
+    class KCO : KCB, eD
+    {
+        public void GF(Css httpRequest)
+        {
+            I(httpRequest);
+            m.tP("requesttype", "GET");
+            m.tP("url", ddb + "sheets");
+            m.tP("jsonPath", "");
+
+            httpRequest.XN(new KKC(), m);
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #region Aggregation
+    /// <summary>
+    /// Updates rows of the specified sheet with a PUT request and
+    /// returns metadata about the affected rows.
+    /// </summary>
+
+    class KCh : KCB, eD, hD
+    {
+        internal bool u = false;
+        internal Cgn<CUO> W = new Cgn<CUO>();
+
+        public void GF(Css httpRequest)
+        {
+            I(httpRequest);
+            a(httpRequest);
+
+            string url = ddb + dcy.n();
+
+            u = dda.GetUpdate().GetSelect() != null;
+
+            m.tP("url", url);
+            m.tP("requesttype", "PUT");
+            m.tP("jsonPath", "/json/result");
+            m.tP("postdata", this.I(u, "update"));
+
+
+            dcx.et(new KKC(), m, this);
+
+            if (u)
+            {
+                IM.B(null, dcw.eu(), W);
+            }
+            else
+            {
+                U();
+            }
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+
+        }
+
+        /// <summary>
+        /// The Smartsheet API returns the row(s) in the Result. This method
+        /// adds metadata (affectedRows, success) to the rows provided.
+        /// </summary>
+        /// <param name="row">The row to use as a container of the other values</param>
+        public void Gh(CUO row)
+        {
+            R = "id";
+            v = row.Pi("id");
+
+            if (u)
+            {
+                // Add the parameters passed in as a row
+                row.tP("Success", "true");
+                row.tP("@affectedrows", "1");
+                W.Add(row);
+            }
+        }
+    }
+    #endregion
+
+    #region Actions
+
+    #region Copy Row
+
+    class KCM : eD
+    {
+
+        public void GF(Css httpRequest)
+        {
+            CUO curParams = httpRequest.PP();
+            string sourceSheetId = curParams.Pi("SheetId");
+            string destinationSheetId = curParams.Pi("DestinationSheetId");
+            string rowIdsFilePath = curParams.Pi("RowIdsFilePath");
+            string include = curParams.Pi("Include");
+            string ignoreRowsNotFound = curParams.Pi("IgnoreRowsNotFound");
+
+            string rowIdsString;
+            if (WK.hq(rowIdsFilePath))
+            {
+                // Take the raw value
+                rowIdsString = curParams.Pi("RowIds");
+            }
+            else
+            {
+                // Read in the file
+                rowIdsString = Mh.f(httpRequest, rowIdsFilePath, 2);
+            }
+            string[] rowIds = WK.jP(rowIdsString, ",");
+
+            if (WK.hq(sourceSheetId) || rowIds == null || WK.hq(destinationSheetId))
+            {
+                throw new VR("500", "You must specify all three (SheetId, RowIds or RowIdsFilePath, DestinationSheetId) parameters!");
+            }
+
+            // Should be a JSON string
+            string result = null;
+
+            Cg http = new Cg(curParams);
+            RO writer = new RO(http);
+            http.q("Bearer " + curParams.Pi("accesstoken"));
+            http.Rp("application/json");
+
+            // Append all relevant params at the end
+            RtV<WR> allParams = new RtV<WR>();
+            allParams.Add(new WR("sheetId", sourceSheetId));
+            if (!WK.hq(include))
+            {
+                allParams.Add(new WR("include", include));
+            }
+            if (WK.hf("true", ignoreRowsNotFound))
+            {
+                allParams.Add(new WR("ignoreRowsNotFound", ignoreRowsNotFound));
+            }
+            string url = IM.qq(allParams, "https://api.smartsheet.com/2.0/sheets/{sheetId}/rows/copy") + IM.qq(allParams);
+
+            KI jsonBody = new KI();
+            int curParam = 0;
+            int affected = 0;
+            for (int f = 0; f < rowIds.Length; f++)
+            {
+                string curId = WK.Fs(rowIds[f]);
+                if (!WK.hq(curId))
+                {
+                    jsonBody.Y("/json/rowIds[" + curParam + "]", curId);
+                    curParam++;
+                }
+
+                if (curParam == 5000 || f == rowIds.Length - 1)
+                {
+                    // Execute the contents of the previous
+                    try
+                    {
+                        jsonBody.Y("/json/to/sheetId", destinationSheetId);
+                        http.Yu(url);
+
+                        // Write out the JSON with the current rowIds
+                        writer.j(jsonBody.ToString());
+
+                        // Send it
+                        CU stream = new CU();
+                        result = stream.q(writer, "POST");
+                    }
+                    catch (VR ve)
+                    {
+                        throw new VR("500", WK.sO(ve));
+                    }
+                    finally
+                    {
+                        // Close any streams
+                        writer.O();
+                        jsonBody.u();
+
+                        // Count the copied rows
+                        if (!WK.hq(result))
+                        {
+                            RL currentRow = new RL();
+                            currentRow.v("StringProcessingOptions=3");
+                            currentRow.W(result);
+
+                            currentRow.h("/json/rowMappings");
+
+                            // Add the number of rows affected
+                            affected += currentRow.L();
+                        }
+
+                        // Reset the position
+                        curParam = 0;
+                    }
+                }
+            }
+
+            // Return metadata
+            if (affected > 0)
+            {
+                httpRequest.Xh("Success", "True");
+                httpRequest.Xh("AffectedRows", affected + "");
+            }
+            else
+            {
+                httpRequest.Xh("Success", "False");
+                httpRequest.Xh("AffectedRows", "0");
+            }
+
+            httpRequest.PK();
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #region Create Webhook
+
+    class KCn : eD
+    {
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #region Create Sheet (from JSON)
+
+    class KCa : eD, hD
+    {
+        private KI body;
+        private Css request;
+
+        public void GF(Css httpRequest)
+        {
+            request = httpRequest;
+            CUO curProps = httpRequest.Ph();
+            WK.yw(httpRequest.PP(), curProps, false);
+
+            body = new KI();
+            // The top-level name of the sheet is required
+            string sheetName = curProps.Pi("SheetName");
+            body.Y("/json/name", sheetName, KK.k);
+
+            // Apply each column
+            // Name (required), Type (required), PrimaryColumn (optional)
+            for (int f = 0; f < curProps.PQ("ColumnName"); f++)
+            {
+                string curName = curProps.tL("ColumnName", f);
+                string curType = curProps.tL("ColumnType", f);
+                bool curIsPrimary = WK.hB(curProps.tL("PrimaryColumn", f), false);
+
+                if (!WK.hq(curName))
+                {
+                    body.Y("/json/columns[" + f + "]/title", curName, KK.k);
+                }
+
+                if (!WK.hq(curType))
+                {
+                    body.Y("/json/columns[" + f + "]/type", curType, KK.k);
+                }
+
+                if (curIsPrimary)
+                {
+                    body.Y("/json/columns[" + f + "]/primary", "true", KK.q);
+                }
+            }
+
+            string url = "https://api.smartsheet.com/2.0/sheets";
+            curProps.tP("url", url);
+            curProps.tP("requesttype", "POST");
+            curProps.tP("jsonpath", "/json/result");
+            curProps.tP("postdata", body.ToString());
+
+            httpRequest.et(new KKC(), curProps, this);
+        }
+
+        public void Gh(CUO row)
+        {
+            row.tP("Success", "True");
+            request.PK();
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #region Delete Attachment
+    class KCz : eD, hD
+    {
+        private Css request;
+
+        public void GF(Css httpRequest)
+        {
+            request = httpRequest;
+            CUO curParams = httpRequest.Ph();
+            WK.yw(httpRequest.PP(), curParams, false);
+
+            // Extract both 
+            string sheetId = curParams.Pi("SheetId");
+            string attachmentId = curParams.Pi("AttachmentId");
+
+            if (!(!WK.hq(sheetId)) && !(!WK.hq(attachmentId)))
+            {
+                throw new VR("500", "Please specify a sheetId or attachmentId");
+            }
+
+            RtV<WR> temp = new RtV<WR>();
+            temp.Add(new WR("sheetId", sheetId));
+            temp.Add(new WR("attachmentId", attachmentId));
+            string url = IM.qu(temp, "https://api.smartsheet.com/2.0/sheets/{sheetId}/attachments/{attachmentId}/");
+
+            curParams.tP("url", url);
+            curParams.tP("requesttype", "DELETE");
+            curParams.tP("jsonpath", "/json");
+
+            // Execute
+            httpRequest.et(new KKC(), curParams, this);
+        }
+
+        public void Gh(CUO row)
+        {
+            row.tP("Success", "True");
+            request.PK();
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #region Delete Sheet
+    class KKY : eD, hD
+    {
+        private Css request;
+
+        public void GF(Css httpRequest)
+        {
+            request = httpRequest;
+            CUO curParams = httpRequest.Ph();
+            WK.yw(httpRequest.PP(), curParams, false);
+
+            string elementId = curParams.Pi("SheetId");
+
+            if (!WK.hq(elementId))
+            {
+
+                string url = "https://api.smartsheet.com/2.0/sheets/" + elementId;
+                curParams.tP("url", url);
+                curParams.tP("requesttype", "DELETE");
+                curParams.tP("jsonpath", "/json");
+
+                // Execute
+                httpRequest.et(new KKC(), curParams, this);
+            }
+        }
+        public void Gh(CUO row)
+        {
+            row.tP("Success", "True");
+            request.PK();
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #region Download Attachment
+
+    /// <summary>
+    /// Downloads an Attachment to a local file.  If an AttachmentId and SheetId is not provided, or
+    /// if Smartsheet return an error then the request is terminated.  After the attachment metadata is
+    /// downloaded, the request is sent for the AttachmentUrl which is a temporary URL for downloading the full
+    /// file contents.
+    /// </summary>
+    class KKR : eD
+    {
+        public void GF(Css httpRequest)
+        {
+            // Retrieve the accessToken
+            CUO curParams = httpRequest.PP();
+
+            // Prepare the file download request
+            Cg http = new Cg(curParams);
+            RO writer = new RO(http);
+            Cs reader = new Cs();
+            http.q("Bearer " + curParams.Pi("accesstoken"));
+            http.Rp("application/json");
+
+            string sheetId = httpRequest.Pt("sheetid");
+            string attachmentId = httpRequest.Pt("attachmentid");
+
+            // Not required
+            string localPath = WK.ha(httpRequest.Pt("location"), "");
+
+            string localPathCopy = localPath;
+            string fileName = httpRequest.Pt("filename");
+            string overwrite = httpRequest.Pt("override");
+
+            bool enableFileStorage = false;
+
+            if (sheetId == null || attachmentId == null)
+            {
+                throw new VR("500", "One of the required inputs (SheetId, AttachmentId) is missing.");
+            }
+
+            if (!WK.hq(localPathCopy))
+            {
+                enableFileStorage = true;
+            }
+
+            // URI for attachment metadata
+            string attachmentURL = WK.jD("https://api.smartsheet.com/2.0/sheets/{0}/attachments/{1}",
+                new String[] { sheetId, attachmentId });
+
+            string jsonResult = "";
+            string urlToDownload = "";
+
+            try
+            {
+                http.Yu(attachmentURL);
+                jsonResult = reader.l(writer);
+            }
+            catch (Exception)
+            {
+                httpRequest.Xh("Success", "False");
+                throw new VR("500", "Error while downloading file");
+            }
+
+            if (jsonResult.IndexOf("\"url\":") != -1 && jsonResult.IndexOf("\"attachmentType\"") != -1)
+            {
+                urlToDownload = Cxg.C(jsonResult, jsonResult.IndexOf("\"url\":") + 7, jsonResult.IndexOf("\"attachmentType\"") - 2);
+                string attachmentName = "";
+
+                if (jsonResult.IndexOf("\"name\"") != -1)
+                {
+                    attachmentName = GetAttachmentFileName(Cxg.C(jsonResult, jsonResult.IndexOf("\"name\":") + 8, jsonResult.IndexOf("\"url\"") - 2));
+
+                    if (WK.hq(fileName))
+                    {
+                        // Filename not specified, use the attachment name
+                        fileName = attachmentName;
+                    }
+                    else
+                    {
+                        // Filename specified
+                        // If it does not have any extensions, add the attachment extensions and create the filename.
+                        if (!WK.z(fileName, ".", true))
+                        {
+                            string[] parts = WK.jS(attachmentName, '.');
+                            fileName = fileName + "." + parts[parts.Length - 1];
+                        }
+                    }
+                }
+
+                // Form the complete path if file storage is being used
+                // Path + AttachmentName
+                localPath = localPath + "/" + fileName;
+
+                writer.O();
+                http.q("");
+
+                http.Yu(urlToDownload);
+
+                // Download the file contents
+                http.n(writer, "utf-8");
+
+                if (enableFileStorage)
+                {
+                    if (WK.hf(overwrite, "false") && WK.x(localPath))
+                    {
+                        try
+                        {
+                            // Timestamp the attachment
+                            Mh.V(httpRequest, reader.N(), WK.R(fileName, localPathCopy), 2, true);
+                        }
+                        catch (IOException e)
+                        {
+                            throw new VR("500", WK.sO(e));
+                        }
+                    }
+                    else
+                    {
+                        Mh.V(httpRequest, reader.N(), localPath, 2, true);
+                    }
+                }
+                else
+                {
+                    // Return the contents inline
+                    httpRequest.Xh("Content", WK.Fa(reader.N()));
+                }
+
+                writer.O();
+
+                // Return the row with success = true
+                httpRequest.Xh("URL", urlToDownload);
+                httpRequest.Xh("Success", "true");
+
+                // Return the response
+                httpRequest.PK();
+            }
+            else
+            {
+                throw new VR("500", "URL to download the file could not be retrieved");
+            }
+        }
+
+        // Returns the last segment of the attachment name so it names a file within the target folder
+        private static string GetAttachmentFileName(string name)
+        {
+            int index = Math.Max(name.LastIndexOf('/'), name.LastIndexOf('\\'));
+            string result = index == -1 ? name : name.Substring(index + 1);
+            if (result == "." || result == "..")
+            {
+                throw new VR("500", "The attachment name [" + name + "] is not a valid file name.");
+            }
+            return result;
+        }
+
+        public string GQ()
+        {
+            string connError = null;
+            return connError;
+        }
+    }
+    #endregion
+
+    #endregion
+}

@@ -1,0 +1,33 @@
+using System.Data;
+using System.Data.Common;
+using System.Security.Cryptography;
+using EvdeFen.Sql;
+
+namespace SquareConnector
+{
+    internal class LocationJoinResolver : QueryBuilderBase
+    {
+        private SqlExpression criteria;
+
+        public LocationJoinResolver(IDataConnection connection, IDataAccess dataAccess)
+          : base(connection, dataAccess)
+        {
+        }
+
+        public override void tX(SQLQuery query)
+        {
+            if (query.GetQuery().GetStatementType() == StatementType.SELECT)
+                this.criteria = query.GetQuery().GetStatement().GetCriteria();
+            base.tX(query);
+        }
+
+        public override ResultList<QueryBuilderBase.JoinDefinition> tS(string tableName)
+        {
+            ResultList<QueryBuilderBase.JoinDefinition> omegOrderedHashSet = new ResultList<QueryBuilderBase.JoinDefinition>();
+            if (!KeywordRegistry.mK(this.g.GetConnectionProperty("locationid")) || !KeywordRegistry.vX(tableName, "Payments") && !KeywordRegistry.vX(tableName, "Orders") && (!KeywordRegistry.vX(tableName, "OrderItems") && !KeywordRegistry.vX(tableName, "OrderDiscounts")) && !KeywordRegistry.vX(tableName, "OrderTaxes"))
+                return omegOrderedHashSet;
+            omegOrderedHashSet.Add(new QueryBuilderBase.JoinDefinition("LocationId", "Locations", "Id"));
+            return omegOrderedHashSet;
+        }
+    }
+}

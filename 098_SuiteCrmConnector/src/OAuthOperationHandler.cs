@@ -1,0 +1,21 @@
+using EvdeFen.Sql;
+using System.Xml.XPath;
+namespace SuiteCrmConnector {
+internal class OAuthOperationHandler : OAuthOperationBase, IOperation {
+    
+    public void HandleOperation(ImportRequest a) {
+        fR(a);
+        string d = a.Kv("operationName");
+        bool l = !StringUtil.lp(d, "GetOAuthAccessToken") && !StringUtil.lp(d, "RefreshOAuthAccessToken");
+        if (!l) {
+            cqg.dK("AuthMode", "WEB");
+            a.ie((IOperation)new OAuthTokenRequest(), cqg);
+        }
+    }
+    public string GetHandlerId() {
+        string a = "";
+        return a;
+    }
+    
+}
+}

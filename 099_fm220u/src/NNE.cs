@@ -1,0 +1,21 @@
+namespace fm220u {
+	/// <summary>
+/// This class is responsible for the retrieval of data from the 'Users' table.
+/// </summary>
+internal class NNE: Uzo, jD {
+		/// <summary>
+		/// Reads the profile of the account that owns the token.
+		/// </summary>
+		public void DU(UVi c) {
+			Rp(c);
+			string url = cnb + "users/me";
+			m.OR("repeatElementXpath", "/json/data/");
+			m.OR("url", url);
+			c.FS(new NNi(), m);
+		}
+		public string Dz() {
+			string c = null;
+			return c;
+		}
+	}
+}

@@ -1,0 +1,39 @@
+namespace fm220u
+{
+	/// <summary>
+	/// Message lookup for this driver: a message is replaced only when its kind matches ST.b and a
+	/// non-empty replacement is registered.
+	/// </summary>
+	internal class NNP: kE
+	{
+		private URb<string, string> messages = null;
+		protected internal NNP(): base()
+		{
+			this.messages = new URb<string, string>();
+			// These entries map to empty strings, so e keeps the original message for them.
+			this.messages.E("Column {0} is required", "");
+			this.messages.E("Operator {0} not supported", "");
+		}
+
+		public static YL LC(string kind, string message, params object[] args)
+		{
+			YL result = ST.K(W, kind, message, args);
+			return result;
+		}
+
+		public string e(string kind, string message)
+		{
+			string result = message;
+			if (((kind == ST.b) == true)) {
+				string localized;
+				localized = this.messages.k(message);
+				if ((MP.bU(localized) == false)) {
+					result = localized;
+				}
+			}
+			return result;
+		}
+
+		public static NNP W = new NNP();
+	}
+}

@@ -1,0 +1,9 @@
+namespace fm220u {
+	/// <summary>
+	/// Has no members beyond a default constructor.
+	/// </summary>
+	internal class NNV {
+		public NNV() {
+		}
+	}
+}

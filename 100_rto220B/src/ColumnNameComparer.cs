@@ -1,0 +1,66 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+
+namespace rto220B
+{
+	/// <summary>
+	/// Orders dSB entries by their "ColumnName" value and supplies that value as each entry's key.
+	/// </summary>
+	internal class ColumnNameComparer : mK<dSB>
+	{
+		public override int hI(dSB left, dSB right)
+		{
+			int result;
+			if (left != null && right != null)
+			{
+				string[] array = new string[]
+				{
+					"ColumnName"
+				};
+				int num = 0;
+				try
+				{
+					for (int i = 0; i < array.Length; i++)
+					{
+						string value = left.WA(array[i]);
+						string value2 = right.WA(array[i]);
+						// CompareTo uses the current culture, and any non-null string sorts after
+						// null, so ties fall through.
+						num = value.CompareTo(value2);
+						if (num != 0)
+						{
+							break;
+						}
+					}
+				}
+				catch (TB)
+				{
+				}
+				// A TB thrown mid-loop keeps the last comparison result, which is zero on the
+				// first key.
+				result = num;
+			}
+			else
+			{
+				result = 0;
+			}
+			return result;
+		}
+
+		protected internal override string tB(dSB item)
+		{
+			string result;
+			try
+			{
+				result = item.WA("ColumnName");
+			}
+			catch (TB)
+			{
+				// Entries whose lookup throws TB key as an empty string, so they group together.
+				result = "";
+			}
+			return result;
+		}
+	}
+}

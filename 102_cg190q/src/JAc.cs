@@ -1,0 +1,50 @@
+using System;
+using EvdeFen.Sql;
+
+namespace cg190q {
+    internal class JAc : Jcb {
+        private string lastKey;
+        private string keyAttribute;
+        private string urlParameter;
+        private int pageSize;
+        private int rowCount;
+        public override void Xg(Age context) {
+            keyAttribute = mg.Et(context.ON("KeyAttr"), "Id");
+            urlParameter = context.ON("UrlParam");
+            this.rowCount = 0;
+            // The default of -1 makes every row satisfy ++rowCount >= pageSize. With pageSize 50,
+            // w turns true at the 50th row.
+            pageSize = mg.Es(context.ON(PageSizeKey), -1);
+            w = !mg.Ey(context.ON("isSingleRow"), false);
+        }
+        public override void Xy(AUn row) {
+            w = ++this.rowCount >= pageSize;
+        }
+        public override void Xr(AUn row) {
+            lastKey = row.OT(keyAttribute);
+        }
+        public override void Xe(Age context) {
+            string url = context.ON("url");
+            // Without a key on the last row, no next URL goes to the page provider.
+            if (!mg.tk(lastKey)) {
+                string parameter = "&" + urlParameter + "=";
+                int index = url.IndexOf(parameter);
+                string nextUrl;
+                // An existing "&UrlParam=" keeps the URL up to its "=" and takes the new key.
+                // Otherwise the pair is appended.
+                if (index > 0) {
+                    nextUrl = ADw.R(url, 0, index + parameter.Length) + lastKey;
+                } else {
+                    nextUrl = url + parameter + lastKey;
+                }
+                ((hF)context.Oe("pageprovider")).Sh(nextUrl);
+            }
+        }
+        public override bool Xg() {
+            bool result = w;
+            return result;
+        }
+        internal bool w = true;
+        private static string PageSizeKey = "transform:pageSize";
+    }
+}

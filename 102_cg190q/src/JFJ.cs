@@ -1,0 +1,13 @@
+namespace cg190q
+{
+    internal class JFJ : FDY
+    {
+        /// <summary>
+        /// comments is split by ParentId and Id.
+        /// </summary>
+        public override void XS()
+        {
+            v.k("comments", new string[] { "ParentId", "Id" });
+        }
+    }
+}

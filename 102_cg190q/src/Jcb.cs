@@ -1,0 +1,37 @@
+using EvdeFen.Sql;
+
+namespace cg190q {
+    /// <summary>
+    /// Row preprocessor base. The two flags, both false by default, are reported by Xy() and Xr(),
+    /// and Xg() returns true unless overridden.
+    /// </summary>
+    internal abstract class Jcb : Jch {
+        private bool inspectsRows;
+        private bool transformsRows;
+        public abstract void Xr(AUn row);
+        public Jcb() : this(false, false) {
+        }
+        public Jcb(bool inspectsRows, bool transformsRows) {
+            this.inspectsRows = inspectsRows;
+            this.transformsRows = transformsRows;
+        }
+        public virtual void Xe(Age context) {
+        }
+        public virtual void Xg(Age context) {
+        }
+        public virtual void Xy(AUn row) {
+        }
+        public virtual bool Xg() {
+            bool result = true;
+            return result;
+        }
+        public virtual bool Xy() {
+            bool result = inspectsRows;
+            return result;
+        }
+        public virtual bool Xr() {
+            bool result = this.transformsRows;
+            return result;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using EvdeFen.Sql;
+
+namespace cg190q {
+    internal class Jcz : Jcb {
+        protected internal bool N;
+        protected internal bool j;
+        public Jcz() : base(true, true) {
+        }
+        public override void Xg(Age context) {
+            j = mg.Ey(context.ON("showemptyrows"), false);
+        }
+        public override void Xy(AUn row) {
+            // N marks a row without columns. Xg() and Xr() report it unless "showemptyrows" is
+            // set.
+            N = row.Op().Length == 0;
+        }
+        public override void Xr(AUn row) {
+        }
+        public override bool Xg() {
+            bool result = N && !j;
+            return result;
+        }
+        public override bool Xr() {
+            bool result = Xg();
+            return result;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace YouTubeProvider
+{
+	/// <summary>
+	/// Holds no state or behaviour.
+	/// </summary>
+	internal class YouTubeFormulaHelper
+	{
+		public YouTubeFormulaHelper()
+		{
+		}
+	}
+}
