@@ -187,7 +187,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
         /// <response code="400">This will be the response, if an unexpected error occurred.</response>
         [HttpGet]
         [Route("v1/server/globalSupportPackage")]
-        [Swashbuckle.Swagger.Annotations.SwaggerResponse(HttpStatusCode.OK, "A zip file is returned containing all the logs and necessary information for support." ,Type = typeof(System.Web.Http.Results.ResponseMessageResult))]
+        [Swashbuckle.Swagger.Annotations.SwaggerResponse(HttpStatusCode.OK, "A zip file is returned containing all the logs and necessary information for support." ,Type = typeof(global::System.Web.Http.Results.ResponseMessageResult))]
         [Swashbuckle.Swagger.Annotations.SwaggerResponse(HttpStatusCode.BadRequest, "This will be the response, if an unexpected error occurred." ,Type = typeof(ErrorModel))]
         public IHttpActionResult GetGlobalSupportPackage()
         {

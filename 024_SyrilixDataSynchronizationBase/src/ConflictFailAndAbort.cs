@@ -2,7 +2,7 @@ using Syrilix.Data.Synchronization.Base.Properties;
 
 namespace Syrilix.Data.Synchronization.Base
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
 
     internal class ConflictFailAndAbort : BaseConflictResolution
     {

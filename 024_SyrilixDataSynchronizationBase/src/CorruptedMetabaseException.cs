@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace Syrilix.Data.Synchronization.Base
 {
     [Serializable]
-    [System.Diagnostics.DebuggerNonUserCode]
+    [global::System.Diagnostics.DebuggerNonUserCode]
     public class CorruptedMetabaseException : Exception
     {
         #region Construct

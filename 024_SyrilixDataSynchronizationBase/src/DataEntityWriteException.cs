@@ -7,7 +7,7 @@ namespace Syrilix.Data.Synchronization.Base
     /// The exception that is thrown when data entity is not writable
     /// </summary>
     [Serializable]    
-    [System.Diagnostics.DebuggerNonUserCode]
+    [global::System.Diagnostics.DebuggerNonUserCode]
     public class DataEntityWriteException : Exception
     {
         #region Construct

@@ -1,9 +1,9 @@
 namespace Syrilix.Data.Synchronization.Base
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Data;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Data;
+    using global::System.Linq;
 
     using Syrilix.Common;
     using Syrilix.Diagnostics;

@@ -1,7 +1,7 @@
 namespace Syrilix.Data.Synchronization.Base
 {
-    using System;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Runtime.Serialization;
 
     [Serializable]
     public class OdbcDriverNotSupportedException : Exception

@@ -1,10 +1,10 @@
 namespace Syrilix.Data.Synchronization.Base
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Linq.Expressions;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Linq.Expressions;
 
-    using System.Text.RegularExpressions;
+    using global::System.Text.RegularExpressions;
 
     /// <summary>
     /// This is a chain of formatters. The first one whose pattern matches (ignoring case) formats

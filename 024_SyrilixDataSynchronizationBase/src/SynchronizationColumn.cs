@@ -10,7 +10,7 @@ using Syrilix.Diagnostics;
 
 namespace Syrilix.Data.Synchronization.Base
 {
-	using System;
+	using global::System;
 
 	/// <summary>
 	/// Holds one mapped field across the Left, Right and Metabase roles. Each role keeps its row

@@ -811,7 +811,7 @@ namespace Syrilix.Data.Synchronization.Base
             Mapping = metabaseMapping + Mapping;
         }
 
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
         }

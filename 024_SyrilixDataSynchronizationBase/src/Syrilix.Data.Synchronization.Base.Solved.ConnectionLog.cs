@@ -1,10 +1,10 @@
 namespace Syrilix.Data.Synchronization.Base
 {
-   using System;
-   using System.Collections;
-   using System.Collections.Generic;
-   using System.Linq;
-   using System.Threading;
+   using global::System;
+   using global::System.Collections;
+   using global::System.Collections.Generic;
+   using global::System.Linq;
+   using global::System.Threading;
    using Syrilix.Diagnostics;
    using Syrilix.Data.Synchronization.Common;
 

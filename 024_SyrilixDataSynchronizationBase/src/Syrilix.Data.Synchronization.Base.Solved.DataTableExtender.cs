@@ -1,10 +1,10 @@
 namespace Syrilix.Data.Synchronization.Base
 {
-   using System;
-   using System.Collections.Generic;
-   using System.Data;
-   using System.Linq;
-   using System.Globalization;
+   using global::System;
+   using global::System.Collections.Generic;
+   using global::System.Data;
+   using global::System.Linq;
+   using global::System.Globalization;
    using Syrilix.Common;
 
    internal static class DataTableExtender

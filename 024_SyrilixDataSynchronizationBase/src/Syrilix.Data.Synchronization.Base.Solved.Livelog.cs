@@ -1,9 +1,9 @@
 namespace Syrilix.Data.Synchronization.Base
 {
-   using System;
-   using System.Collections.Generic;
-   using System.Linq;
-   using System.Threading;
+   using global::System;
+   using global::System.Collections.Generic;
+   using global::System.Linq;
+   using global::System.Threading;
 
    /// <summary>
    /// Keeps a line-based progress log shared between the caller and a background thread that

@@ -1,8 +1,8 @@
 namespace Syrilix.Data.Synchronization.Common
 {
-    using System;
-    using System.Diagnostics;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Diagnostics;
+    using global::System.Runtime.Serialization;
 
   #region Class InvalidConnectionStringException
 

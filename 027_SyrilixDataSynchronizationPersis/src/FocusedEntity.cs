@@ -1,6 +1,6 @@
 namespace Syrilix.Data.Synchronization.Persistence
 {
-    using System.Xml.Serialization;
+    using global::System.Xml.Serialization;
 
     [XmlType(AnonymousType = true, Namespace = "http://www.cloudsync.example/schemas/cloudConnections")]
     public class FocusedEntity

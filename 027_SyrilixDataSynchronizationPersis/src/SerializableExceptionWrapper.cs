@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace Syrilix.Data.Synchronization.Persistence
 {
     [Serializable]
-    internal class SerializableExceptionWrapper : System.Exception
+    internal class SerializableExceptionWrapper : global::System.Exception
     {
         /// <summary>
         /// Keeps the original stack trace. The base class would report the wrapper's own stack
@@ -12,7 +12,7 @@ namespace Syrilix.Data.Synchronization.Persistence
         /// </summary>
         readonly string _stackTrace;
 
-        public SerializableExceptionWrapper(System.Exception ex) : base(ex.Message, ex.InnerException)
+        public SerializableExceptionWrapper(global::System.Exception ex) : base(ex.Message, ex.InnerException)
         {
             this._stackTrace = ex.StackTrace;
         }

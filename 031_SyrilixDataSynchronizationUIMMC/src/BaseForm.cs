@@ -1,6 +1,6 @@
 namespace Syrilix.Data.Synchronization.UI.MMC
 {
-    using System.Windows.Forms;
+    using global::System.Windows.Forms;
 
     public abstract class BaseForm<T> :
         Syrilix.UI.Common.BindableControl<T>

@@ -1,7 +1,7 @@
 namespace Syrilix.Data.Synchronization.UI.MMC
 {
-    using System.Drawing;
-    using System.Windows.Forms;
+    using global::System.Drawing;
+    using global::System.Windows.Forms;
 
     partial class SynchronizationStatusControl
     {

@@ -1,9 +1,9 @@
 namespace Syrilix.Data.Synchronization.UI.MMC
 {
-    using System;
-    using System.Drawing;
-    using System.Linq;
-    using System.Windows.Forms;
+    using global::System;
+    using global::System.Drawing;
+    using global::System.Linq;
+    using global::System.Windows.Forms;
     using Syrilix.CloudConnector.Common;
     using Syrilix.Common;
 

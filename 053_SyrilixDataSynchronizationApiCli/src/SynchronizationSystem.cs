@@ -1,14 +1,14 @@
 namespace Syrilix.Data.Synchronization.Api.Client
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Data;
-    using System.Diagnostics;
-    using System.IO;
-    using System.Linq;
-    using System.Net;
-    using System.ServiceProcess;
-    using System.Text;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Data;
+    using global::System.Diagnostics;
+    using global::System.IO;
+    using global::System.Linq;
+    using global::System.Net;
+    using global::System.ServiceProcess;
+    using global::System.Text;
 
     using Syrilix.Common;
     using Syrilix.Common.Interfaces;
@@ -191,7 +191,7 @@ namespace Syrilix.Data.Synchronization.Api.Client
             return _client.GetConnections().Where(x => x.Error == null).Select(ModelConverter.Convert);
         }
 
-        public System.Version GetVersion()
+        public global::System.Version GetVersion()
         {
             var info = _client.GetServerInfo();
 
@@ -206,7 +206,7 @@ namespace Syrilix.Data.Synchronization.Api.Client
             return result;
         }
 
-        public System.Data.DataTable LoadData(string connectionName, IDataEntityDefinition entityDefinition, int maxRecordCount)
+        public global::System.Data.DataTable LoadData(string connectionName, IDataEntityDefinition entityDefinition, int maxRecordCount)
         {
             var schemaString = _client.GetDataEntitySchema(connectionName, ModelConverter.Convert(entityDefinition));
 

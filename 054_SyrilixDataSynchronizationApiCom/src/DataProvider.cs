@@ -4,8 +4,8 @@ namespace Syrilix.Data.Synchronization.Api.Common
 
     using Syrilix.Data.Synchronization.Api.Common.Models;
     using Newtonsoft.Json;
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
+    using global::System.Collections.Generic;
+    using global::System.Runtime.Serialization;
 
     #endregion
 

@@ -3,8 +3,8 @@ namespace Syrilix.Data.Synchronization.Api.Common
     #region Using directives
 
     using Newtonsoft.Json;
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
+    using global::System.Collections.Generic;
+    using global::System.Runtime.Serialization;
 
     #endregion
 

@@ -5,7 +5,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
 {
     #region Using directives
 
-    using System;
+    using global::System;
 
     #endregion
 

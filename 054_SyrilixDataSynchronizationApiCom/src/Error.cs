@@ -5,9 +5,9 @@ namespace Syrilix.Data.Synchronization.Api.Common
     using Syrilix.Common.Interfaces;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using System;
-    using System.Linq;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Linq;
+    using global::System.Runtime.Serialization;
     #endregion
 
     /// <summary>

@@ -2,7 +2,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
 {
     #region Using directives
 
-    using System.Runtime.Serialization;
+    using global::System.Runtime.Serialization;
 
     #endregion
 

@@ -3,9 +3,9 @@ namespace Syrilix.Data.Synchronization.Api.Common
     #region Using directives
 
     using Newtonsoft.Json;
-    using System;
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Runtime.Serialization;
 
     #endregion
 

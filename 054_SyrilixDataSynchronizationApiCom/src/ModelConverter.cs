@@ -69,7 +69,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         }
 
         public static DataTable Convert(
-            System.Data.DataTable backendModel)
+            global::System.Data.DataTable backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -80,7 +80,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         }
 
         private static Record Convert(
-            System.Data.DataRow backendModel)
+            global::System.Data.DataRow backendModel)
         {
             var record = new Record();
             // Every value becomes a string, column by column, keyed by column name; Fill parses
@@ -604,7 +604,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
 
         public static void Fill(
             DataTable sourceRecords,
-            System.Data.DataTable dataTable)
+            global::System.Data.DataTable dataTable)
         {
             // Each record field must name an existing column; its string is parsed to that
             // column's type.

@@ -6,10 +6,10 @@ namespace Syrilix.Data.Synchronization.Api.Common
     using Syrilix.Common.Interfaces;
     using Syrilix.Data.Synchronization.Common;
     using Newtonsoft.Json.Linq;
-    using System;
-    using System.Collections.Generic;
-    using System.Data;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Data;
+    using global::System.Linq;
 
     #endregion
 
@@ -19,7 +19,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         /// Builds a draft-04 JSON schema string from the table's columns. FillSchema reads the same
         /// layout back.
         /// </summary>
-        public static string GetSchema(this System.Data.DataTable table)
+        public static string GetSchema(this global::System.Data.DataTable table)
         {
             var schema =
                 new JObject
@@ -60,7 +60,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         /// "properties" is missing, because the result of the indexer is dereferenced without a
         /// check.
         /// </summary>
-        public static void FillSchema(this System.Data.DataTable table, string schemaString)
+        public static void FillSchema(this global::System.Data.DataTable table, string schemaString)
         {
             table.Columns.Clear();
 

@@ -3,7 +3,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
     #region Using directives
 
     using Newtonsoft.Json;
-    using System.Runtime.Serialization;
+    using global::System.Runtime.Serialization;
 
     #endregion
 

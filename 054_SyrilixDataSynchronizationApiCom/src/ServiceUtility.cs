@@ -2,12 +2,12 @@ namespace Syrilix.Data.Synchronization.Api.Common
 {
     #region Using directives
 
-    using System.Configuration;
+    using global::System.Configuration;
     using Syrilix.Diagnostics;
-    using System.IO;
-    using System.Runtime.InteropServices;
-    using System;
-    using System.Diagnostics;
+    using global::System.IO;
+    using global::System.Runtime.InteropServices;
+    using global::System;
+    using global::System.Diagnostics;
 
     #endregion
 

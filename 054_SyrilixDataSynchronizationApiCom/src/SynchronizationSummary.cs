@@ -3,8 +3,8 @@ namespace Syrilix.Data.Synchronization.Api.Common
     #region Using directives
 
     using Newtonsoft.Json;
-    using System;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Runtime.Serialization;
 
     #endregion
 

@@ -1,9 +1,9 @@
 namespace Syrilix.Data.Synchronization.Api.Common.Test
 {
-    using System;
-    using System.Data;
-    using System.Linq;
-    using System.Reflection;
+    using global::System;
+    using global::System.Data;
+    using global::System.Linq;
+    using global::System.Reflection;
     using Microsoft.VisualStudio.TestTools.UnitTesting;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

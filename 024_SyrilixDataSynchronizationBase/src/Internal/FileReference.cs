@@ -28,7 +28,7 @@ namespace Syrilix.Data.Synchronization.Base.Internal
             get { return false; }
         }
 
-        public System.DateTime ChangedOn
+        public global::System.DateTime ChangedOn
         {
             // MinValue is returned because change tracking is never reported.
             get { return System.DateTime.MinValue; }

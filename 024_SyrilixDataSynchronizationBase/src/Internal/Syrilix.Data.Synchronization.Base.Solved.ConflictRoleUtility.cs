@@ -1,7 +1,7 @@
 namespace Syrilix.Data.Synchronization.Base.Internal
 {
-   using System;
-   using System.Data;
+   using global::System;
+   using global::System.Data;
    using Syrilix.Common;
 
    internal static class ConflictRoleUtility

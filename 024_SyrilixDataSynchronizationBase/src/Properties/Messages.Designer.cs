@@ -1,6 +1,6 @@
 namespace Syrilix.Data.Synchronization.Base.Properties
 {
-  using System;
+  using global::System;
   
   
   /// <summary>

@@ -2,8 +2,8 @@ namespace Syrilix.Data.Synchronization.Api.Common.Models
 {
     #region Using directives
 
-    using System;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Runtime.Serialization;
 
     #endregion
 
