@@ -3,6 +3,7 @@ namespace Syrilix.CloudConnector.Common
 	using System.Collections.Generic;
 	using System.IO;
 	using System.Linq;
+	using Syrilix.Common;
 
 	/// <summary>
 	/// Disk-backed file system; Create also creates any missing parent folders.

@@ -1,6 +1,7 @@
 namespace Syrilix.CloudConnector.Common
 {
 	using System.IO;
+	using Syrilix.Common;
 
 	public static class FileSystemExtensions
 	{

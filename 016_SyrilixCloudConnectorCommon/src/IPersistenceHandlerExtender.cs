@@ -1,5 +1,6 @@
 using Syrilix.Diagnostics;
 using System;
+using Syrilix.Common;
 
 namespace Syrilix.CloudConnector.Common
 {

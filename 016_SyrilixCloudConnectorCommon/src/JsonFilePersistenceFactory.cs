@@ -1,3 +1,5 @@
+using Syrilix.Common;
+
 namespace Syrilix.CloudConnector.Common
 {
 	public class JsonFilePersistenceFactory : IPersistenceHandlerFactory

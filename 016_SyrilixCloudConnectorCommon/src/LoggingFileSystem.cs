@@ -5,6 +5,7 @@ namespace Syrilix.CloudConnector.Common
 	using System.Linq;
 
 	using Syrilix.Diagnostics;
+	using Syrilix.Common;
 
 	/// <summary>
 	/// Decorator that logs each call at verbose level before delegating.

@@ -3,6 +3,7 @@ namespace Syrilix.CloudConnector.Common
 	using System;
 	using System.Collections.Generic;
 	using System.IO;
+	using Syrilix.Common;
 
 	/// <summary>
 	/// Empty file system: nothing exists, listing is empty, and every operation throws

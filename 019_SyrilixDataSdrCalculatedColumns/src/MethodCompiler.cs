@@ -83,7 +83,7 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
 			Logger.Write(LoggingLevel.Verbose, "Validating expression/script '{0}'", _script.Body);
 			if (string.IsNullOrEmpty(_script.Body))
 			{
-				return new ValidationResults(new ValidationResult(Severity.Error, 1, 1, "The expression/script cannot be empty!"));
+				return new ValidationResults(new[] { new ValidationResult(Severity.Error, 1, 1, "The expression/script cannot be empty!") });
 			}
 
 			var returnValidationResults = ValidateReturns();
@@ -126,7 +126,7 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
 
 			GetActualLocation(syntaxNode.GetLocation(), out var line, out var character);
 
-			return new ValidationResults(CreateValidationResult(Severity.Error, "A return value is not expected!", line, character));
+			return new ValidationResults(new[] { CreateValidationResult(Severity.Error, "A return value is not expected!", line, character) });
 		}
 
 		private void GetActualLocation(Diagnostic diagnostic, out int line, out int character)

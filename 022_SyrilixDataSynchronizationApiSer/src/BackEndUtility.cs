@@ -311,7 +311,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
             }
         }
 
-        private static IEnumerable<DataColumn> GetAutoIncrementKeyColumns(DataTable table)
+        private static IEnumerable<DataColumn> GetAutoIncrementKeyColumns(global::System.Data.DataTable table)
         {
             // With a null table the result is null, not an empty sequence.
             return table

@@ -296,7 +296,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
             HttpStatusCode.OK,
             "This will be the response, if the column has been successfully validated. This does not mean " +
             "the dynamic column is valid, but that the validation has been executed and a validation result is provided.",
-            Type = typeof(IEnumerable<DynamicColumnValidation>))]
+            Type = typeof(IEnumerable<DynamicColumnValidationModel>))]
         [SwaggerResponse(
             HttpStatusCode.BadRequest,
             "This will be the response if " +
@@ -370,7 +370,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
             HttpStatusCode.OK,
             "This will be the response, if the expression has been successfully validated. This does not mean " +
                 "the expression is valid, but that the validation has been executed and a validation result is provided.",
-            Type = typeof(IEnumerable<DynamicColumnValidation>))]
+            Type = typeof(IEnumerable<DynamicColumnValidationModel>))]
         [SwaggerResponse(
             HttpStatusCode.BadRequest,
             "This will be the response if " +

@@ -11,5 +11,6 @@ namespace Syrilix.Data.Synchronization.Base
         BeforeWrite,
         BeforeConnect,
         BeforeFillSchema,
+        BeforeConversion,
     }
 }

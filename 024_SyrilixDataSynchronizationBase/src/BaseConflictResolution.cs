@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using Syrilix.Data.Synchronization.Base.Properties;
 using Syrilix.Data.Synchronization.Common;
-using Syrilix.Diagnostics.Logger;
+using static Syrilix.Diagnostics.Logger;
 using Syrilix.Common;
 using System.Data;
 using Syrilix.CloudConnector.Common;

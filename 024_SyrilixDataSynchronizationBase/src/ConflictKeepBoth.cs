@@ -8,7 +8,6 @@ using Syrilix.Data.Sdr;
 using Syrilix.Diagnostics;
 using Syrilix.Common;
 using Syrilix.Data.Synchronization.Base.Properties;
-using Syrilix.Common.ObservableProperties;
 using Syrilix.Data.Synchronization.Common;
 
 namespace Syrilix.Data.Synchronization.Base

@@ -1,6 +1,6 @@
 using Syrilix.Data.Synchronization.Common;
 using Syrilix.Common;
-using Syrilix.Diagnostics.Logger;
+using static Syrilix.Diagnostics.Logger;
 using Syrilix.Data.Sdr;
 
 namespace Syrilix.Data.Synchronization.Base

@@ -7,6 +7,7 @@ using Syrilix.Common;
 using Syrilix.Data.Synchronization.Base.Properties;
 using Syrilix.Data.Synchronization.Common;
 using Syrilix.Diagnostics;
+using Error = Syrilix.Data.Synchronization.Common.Error;
 
 namespace Syrilix.Data.Synchronization.Base
 {
@@ -338,15 +339,15 @@ namespace Syrilix.Data.Synchronization.Base
 
         private static SynchronizationType GetSynchronizationType(IDataEntityDefinition leftDataEntity, IDataEntityDefinition rightDataEntity)
         {
-            if (rightDataEntity.Type == EntityDirection.Source && leftDataEntity.Type == EntityDirection.Target)
+            if (rightDataEntity.Type == EntityDirection.Source && leftDataEntity.Type == EntityDirection.Destination)
             {
                 return SynchronizationType.RightToLeft;
             }
-            if (rightDataEntity.Type == EntityDirection.Target && leftDataEntity.Type == EntityDirection.Source)
+            if (rightDataEntity.Type == EntityDirection.Destination && leftDataEntity.Type == EntityDirection.Source)
             {
                 return SynchronizationType.LeftToRight;
             }
-            if (rightDataEntity.Type == EntityDirection.Both && leftDataEntity.Type == EntityDirection.Both)
+            if (rightDataEntity.Type == EntityDirection.Bidirectional && leftDataEntity.Type == EntityDirection.Bidirectional)
             {
                 return SynchronizationType.Bidirectional;
             }
@@ -501,7 +502,7 @@ namespace Syrilix.Data.Synchronization.Base
             var totalItemCount = leftItemCount + rightItemCount;
             // Two-way jobs are limited on the sum of both sides: 30 left plus 25 right gives 55,
             // above the 50 limit, which throws.
-            if (leftEntityDefinition.Type == EntityDirection.Both && rightEntityDefinition.Type == EntityDirection.Both)
+            if (leftEntityDefinition.Type == EntityDirection.Bidirectional && rightEntityDefinition.Type == EntityDirection.Bidirectional)
             {
                 if (totalItemCount <= 50)
                 {
@@ -578,7 +579,7 @@ namespace Syrilix.Data.Synchronization.Base
             mapping.IsAutoMappingEnabled = MappingDefinition.IsAutoMappingEnabled;
             // Only one-way jobs (judged by the left entity direction) allow one column to map to
             // several others, and only they are checked for read-only target columns.
-            if (this.DataEntityDefinitions[0].Type != EntityDirection.Both)
+            if (this.DataEntityDefinitions[0].Type != EntityDirection.Bidirectional)
             {
                 mapping.AllowMultipleForwardMapping = true;
             }
@@ -597,7 +598,7 @@ namespace Syrilix.Data.Synchronization.Base
                 throw ErrorHandling.CreateException(Messages.EmptyMappingErrorMessage, Name);
             }
 
-            if(this.DataEntityDefinitions[0].Type != EntityDirection.Both)
+            if(this.DataEntityDefinitions[0].Type != EntityDirection.Bidirectional)
             {
                 CheckForReadOnlyMappings(synchronizationTable, mapping);
             }
@@ -690,7 +691,7 @@ namespace Syrilix.Data.Synchronization.Base
                     LeftFieldName = columnName,
                     RightFieldName = columnName,
                     IsExclusion = false,
-                    ConflictResolution = new ConflictResolutionDescription(ConflictResolutionMode.SourceWins) { FocusedEntity = string.Empty }
+                    ConflictResolution = new ConflictResolutionDescription(ConflictResolutionMode.WinnerLoser) { FocusedEntity = string.Empty }
                 });
         }
 

@@ -20,7 +20,7 @@ namespace Syrilix.Data.Synchronization.Base
         /// <summary>
         /// Progress is logged only for entities that write and have at least one pending operation.
         /// </summary>
-        public bool LogProgress => _dataEntity.Direction != EntityDirection.Read && OperationCount > 0;
+        public bool LogProgress => _dataEntity.Direction != EntityDirection.Source && OperationCount > 0;
         public Side Side { get; }
         public int ElementsProcessed => _dataEntity.ElementsProcessed;
         public int OperationCount => Updates + Inserts + Deletes;

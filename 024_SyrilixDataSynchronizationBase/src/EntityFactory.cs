@@ -47,7 +47,7 @@ namespace Syrilix.Data.Synchronization.Base
       dataEntity = new KeyAssigningDataEntity(dataEntity, definition.PrimaryKey, definition.ReplicationKey);
 
       // Entities with direction In are never wrapped as write-only.
-      if (dataEntity.Direction != EntityDirection.In 
+      if (dataEntity.Direction != EntityDirection.Source 
         && (definition.WriteOnly || ProviderConfiguration.IsWriteOnlyEntity(definition.ProviderInvariantName)))
       {
         return new 

@@ -11,6 +11,10 @@ namespace Syrilix.Data.Synchronization.Common
         /// <summary>
         /// Only allowed where the provider's SupportsConflictResolution permits it.
         /// </summary>
-        KeepBoth
+        KeepBoth,
+        Source,
+        Field,
+        NewestWins,
+        OldestWins
     }
 }

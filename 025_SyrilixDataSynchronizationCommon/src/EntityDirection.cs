@@ -7,6 +7,7 @@ namespace Syrilix.Data.Synchronization.Common
     {
         Source,
         Destination,
-        Bidirectional
+        Bidirectional,
+        Metabase
     }
 }

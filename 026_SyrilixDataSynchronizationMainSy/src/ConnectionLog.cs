@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Syrilix.CloudConnector.Common;
 using Syrilix.Common;
 using Syrilix.Diagnostics;
+using Syrilix.SharePoint.FastFileUpload;
 
 namespace Syrilix.Data.Synchronization.MainSystem
 {

@@ -47,7 +47,7 @@ namespace Syrilix.Data.Synchronization.MainSystem
         public string InvariantName { get; }
 
         public bool IsSelectStatementSupported { get; private set; }
-        public string Description { get; private set; }
+        public string Description { get; set; }
         public string HelpLink { get; private set; }
         public string FaqLink { get; private set; }
         public bool IsAutoIncrementSupported { get; private set; }
@@ -55,6 +55,8 @@ namespace Syrilix.Data.Synchronization.MainSystem
         public ConnectionStringValidation ConnectionStringValidation { get; private set; }
         public IEnumerable<string> ProvidedExtendedMetadata { get; private set; }
         public bool IsWriteOnlyEntity { get; private set; }
+        public string[] Tags { get; } = new string[0];
+        public bool IsEnterpriseOnly { get; private set; }
 
         public bool SupportsConflictResolution(ConflictResolutionMode conflictResolution)
         {

@@ -25,6 +25,9 @@ using NLog.Config;
 using Schema = Syrilix.Data.Sdr.Schema;
 using Severity = Syrilix.Data.Synchronization.Common.Severity;
 using SynchronizationDetails = Syrilix.Data.Synchronization.Common.SynchronizationDetails;
+using EntityStatistics = Syrilix.Data.Synchronization.Common.EntityStatistics;
+using SynchronizationStatistics = Syrilix.Data.Synchronization.Common.SynchronizationStatistics;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.MainSystem
 {
@@ -475,11 +478,11 @@ namespace Syrilix.Data.Synchronization.MainSystem
             if (!_logs.ContainsKey(connectionName))
             {
                 _logs[connectionName] = new ConnectionLog(connectionName,
-                    _persistenceProvider.GetLogExcerpt(connectionName));
+                    _persistenceProvider.GetLogExcerpt(connectionName).Select(x => new Diagnostics.LogEntry(x.LoggingLevel, x.Timestamp, x.Message, x.Source, connectionName)));
             }
 
             // Take snapshot to guard against updates during evaluation.
-            var logEntries = _logs[connectionName].Entries.ToArray();
+            var logEntries = _logs[connectionName].Entries.Select(x => new LogEntry(x.LoggingLevel, x.Timestamp, x.Message, x.Source)).ToArray();
             if (!logEntries.Any())
             {
                 return new LogEntry[0];

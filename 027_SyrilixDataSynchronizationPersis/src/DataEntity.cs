@@ -257,7 +257,7 @@ namespace Syrilix.Data.Synchronization.Persistence
                 {
                     // A missing type means the entity is used in both directions. Setting Both
                     // removes the attribute again.
-                    return EntityDirection.Both;
+                    return EntityDirection.Bidirectional;
                 }
 
                 // The parse ignores case, so "left" and "Left" both work. An unknown name throws
@@ -266,7 +266,7 @@ namespace Syrilix.Data.Synchronization.Persistence
             }
             set
             {
-                if (value == EntityDirection.Both)
+                if (value == EntityDirection.Bidirectional)
                 {
                     TypeSerialization = null;
                     return;

@@ -10,7 +10,7 @@ namespace Syrilix.Data.Synchronization.Persistence
     {
         public void GetObjectData(object obj, SerializationInfo info, StreamingContext context)
         {
-            System.Exception ex = (System.Exception)obj;
+            global::System.Exception ex = (global::System.Exception)obj;
 
             if (obj.GetType().IsSerializable)
             {
@@ -26,7 +26,7 @@ namespace Syrilix.Data.Synchronization.Persistence
         {
             // Returns the stored value. A wrapped exception comes back as
             // SerializableExceptionWrapper, not as its original type.
-            return info.GetValue("SerializableException", typeof(System.Exception));
+            return info.GetValue("SerializableException", typeof(global::System.Exception));
         }
     }
 }

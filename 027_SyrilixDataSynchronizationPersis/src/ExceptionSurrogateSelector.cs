@@ -21,7 +21,7 @@ namespace Syrilix.Data.Synchronization.Persistence
             // The chained selector is returned in every case, so later selectors are still
             // consulted.
             selector = _chainedSelector;
-            if (typeof(System.Exception).IsAssignableFrom(type) && !type.IsSerializable)
+            if (typeof(global::System.Exception).IsAssignableFrom(type) && !type.IsSerializable)
             {
                 return new ExceptionSurrogate();
             }

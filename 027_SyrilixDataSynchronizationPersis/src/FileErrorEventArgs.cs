@@ -1,5 +1,6 @@
 using System;
 using Syrilix.CloudConnector.Common;
+using Syrilix.Common;
 
 namespace Syrilix.Data.Synchronization.Persistence
 {

@@ -5,10 +5,12 @@ using System.Linq;
 using System.Xml.Linq;
 using Syrilix.CloudConnector.Common;
 using Syrilix.Data.Synchronization.Common;
+using Error = Syrilix.Common.Error;
 using Syrilix.Diagnostics;
 using Newtonsoft.Json;
 using Syrilix.Common;
 using System.IO.Compression;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.Persistence
 {
@@ -255,8 +257,8 @@ namespace Syrilix.Data.Synchronization.Persistence
                 if (connection.Name.StartsWith("Sample - "))
                     continue;
 
-                AddProviderCount(providerCounts, connection.GetDataEntity(EntitySide.CloudConnector));
-                AddProviderCount(providerCounts, connection.GetDataEntity(EntitySide.OtherSide));
+                AddProviderCount(providerCounts, connection.GetDataEntity(EntitySide.Left));
+                AddProviderCount(providerCounts, connection.GetDataEntity(EntitySide.Right));
             }
 
             var usage = new XDocument(new XElement("usage", new XElement("providers", CreateProviderCountNodes(providerCounts))));

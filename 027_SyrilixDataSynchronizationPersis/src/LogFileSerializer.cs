@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Syrilix.Common;
 using Syrilix.Diagnostics;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.Persistence
 {
@@ -66,7 +67,7 @@ namespace Syrilix.Data.Synchronization.Persistence
                     if (string.IsNullOrEmpty(message))
                         continue;
 
-					log.Add(new LogEntry(loggingLevel, timestamp, message, processName, ""));
+					log.Add(new LogEntry(loggingLevel, timestamp, message, processName));
 				}
 				catch (Exception exception)
 				{

@@ -40,7 +40,7 @@ namespace Syrilix.Data.Synchronization.Persistence
                     if (attribute != null)
                     {
                         attributes.Add(attribute.Value);
-                        attributes.Add(System.Web.HttpUtility.UrlEncode(attribute.Value));
+                        attributes.Add(global::System.Web.HttpUtility.UrlEncode(attribute.Value));
                     }
                 }
             }

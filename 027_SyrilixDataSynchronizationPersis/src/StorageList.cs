@@ -59,7 +59,7 @@ namespace Syrilix.Data.Synchronization.Persistence
 
         public void Insert(int index, T item)
         {
-            throw new System.NotSupportedException("Insertion of elements is not supported by the collection!");
+            throw new global::System.NotSupportedException("Insertion of elements is not supported by the collection!");
         }
 
         public void RemoveAt(int index)
@@ -70,7 +70,7 @@ namespace Syrilix.Data.Synchronization.Persistence
         public T this[int index]
         {
             get { return Items.ElementAt(index); }
-            set { throw new System.NotSupportedException("Overriding elements is not supported by the collection!"); }
+            set { throw new global::System.NotSupportedException("Overriding elements is not supported by the collection!"); }
         }
 
         public void Save(T item)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Syrilix.Data.Synchronization.Common;
+using Error = Syrilix.Common.Error;
 using Syrilix.Xml;
 
 namespace Syrilix.Data.Synchronization.Persistence

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Syrilix.Common;
 using Syrilix.Data.Synchronization.Common;
+using Error = Syrilix.Common.Error;
 
 namespace Syrilix.Data.Synchronization.Persistence
 {

@@ -23,7 +23,7 @@ namespace Syrilix.Data.Synchronization.Persistence
                 stream.Position = 0;
                 using (var streamReader = new StreamReader(stream))
                 {
-                    var doc = System.Xml.Linq.XDocument.Load(streamReader);
+                    var doc = global::System.Xml.Linq.XDocument.Load(streamReader);
 
                     // Read schema
                     var schema = Assembly.GetExecutingAssembly().ReadEmbeddedStringResource("HistorySchema.xsd");

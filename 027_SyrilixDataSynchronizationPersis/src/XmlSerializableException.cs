@@ -64,7 +64,7 @@ namespace Syrilix.Data.Synchronization.Persistence
             {
                 // Type.GetType returns null for a name it cannot resolve. The catch also covers
                 // names that make it throw, and both fall back to Exception.
-                type = System.Type.GetType(Type);
+                type = global::System.Type.GetType(Type);
             }
             catch (Exception)
             {

@@ -14,6 +14,7 @@ using System.Linq;
 using System.Net;
 using System.ServiceProcess;
 using System.Text;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.System.Client
 {

@@ -13,13 +13,13 @@ namespace Syrilix.Diagnostics
     /// Static facade over one NLog logger; messages below MinLoggingLevel are dropped before NLog
     /// is involved.
     /// </summary>
-    public static class Logger
+    public static partial class Logger
     {
         private const string INVALID_LOG_LEVEL_MESSAGE = "The logging level '{0}' is unknown!";
         private const string LOGGER_CONFIG_NAME = "L2Logger";
         private static readonly object _createLoggerLock = new object();
 
-        private static ILogger _logger;
+        private static NLog.ILogger _logger;
 
         /// <summary>
         /// With Warn as the default, Trace, Debug and Info calls are discarded unless this is
@@ -46,7 +46,7 @@ namespace Syrilix.Diagnostics
 
             try
             {
-                ILogger logger = GetLogger();
+                NLog.ILogger logger = GetLogger();
                 LogLevel logLevel = GetLogLevel(level);
 
                 // Formatting happens only with arguments, so a message containing braces and no
@@ -147,7 +147,7 @@ namespace Syrilix.Diagnostics
         /// <summary>
         /// Created lazily once; every call still takes the lock.
         /// </summary>
-        private static ILogger GetLogger()
+        private static NLog.ILogger GetLogger()
         {
             lock (_createLoggerLock)
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Syrilix.Common;
 using System.Linq;
 using System.Data;
+using JetBrains.Annotations;
 
 namespace Syrilix.FileSystem
 {

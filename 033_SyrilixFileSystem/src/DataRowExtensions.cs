@@ -7,6 +7,7 @@ using Syrilix.CloudConnector.Common;
 using Syrilix.Common;
 using Syrilix.Data;
 using Syrilix.Data.ProviderBase;
+using JetBrains.Annotations;
 
 namespace Syrilix.FileSystem
 {

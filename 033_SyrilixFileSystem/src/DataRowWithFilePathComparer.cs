@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using JetBrains.Annotations;
 using Syrilix.Common;
 using Syrilix.Data;
 

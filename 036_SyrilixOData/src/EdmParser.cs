@@ -13,7 +13,7 @@ namespace Syrilix.OData
     /// <summary>
     /// OData-Provider internal main class for parsing OData-EDMX-metadata-documents.
     /// </summary>
-    public class EdmParser
+    internal class EdmParser
     {
         private static readonly PathUtility _pathUtility = PathUtility.Property;
         private static readonly Regex _collectionRegex = new Regex(@".*\(([^\)]+)\)", RegexOptions.Compiled);

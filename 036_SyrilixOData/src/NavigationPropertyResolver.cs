@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using Syrilix.Data;
 using Syrilix.Data.Sdr.Extensions;
-using Syrilix.Diagnostics.Logger;
+using static Syrilix.Diagnostics.Logger;
 
 namespace Syrilix.OData
 {

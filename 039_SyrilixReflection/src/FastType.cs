@@ -10,7 +10,7 @@ namespace Syrilix.Reflection
 	/// Wraps one runtime type and computes each reflection result once, keeping it in the caches
 	/// below. Name lookups are case-insensitive and throw when nothing matches.
 	/// </summary>
-	public class FastType
+	public partial class FastType
 	{
 		private const int MAX_INSTANCE_ITEMS = 100;
 		/// <summary>

@@ -64,7 +64,7 @@ namespace Syrilix.SharePoint
             file.MoveTo(targetPath, MoveOperations.Overwrite);
         }
 
-        public virtual Folder GetFolder(Web web, string url)
+        public virtual Folder GetFolder(Microsoft.SharePoint.Client.Web web, string url)
         {
             return web.GetFolderByServerRelativeUrl(url);
         }

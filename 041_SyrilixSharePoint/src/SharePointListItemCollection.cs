@@ -12,6 +12,10 @@ namespace Syrilix.SharePoint {
 			_items = items;
 		}
 
+		public void Load () {
+			_items.Context.Load(_items);
+		}
+
 		public override String ToString () {
 			return _items.ToString();
 		}

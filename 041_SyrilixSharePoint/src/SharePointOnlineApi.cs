@@ -59,7 +59,7 @@ namespace Syrilix.SharePoint
             file.MoveToUsingPath(resourcePath, MoveOperations.Overwrite);
         }
 
-        public override Folder GetFolder(Web web, string url)
+        public override Folder GetFolder(Microsoft.SharePoint.Client.Web web, string url)
         {
             var resourcePath = ResourcePath.FromDecodedUrl(url);
             return web.GetFolderByServerRelativePath(resourcePath);

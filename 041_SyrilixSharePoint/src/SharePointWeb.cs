@@ -20,12 +20,12 @@ namespace Syrilix.SharePoint
         private readonly Cache<LookupIdentifier, int> _lookupIdCache;
 
         private readonly SharePointClientContext _context;
-        private readonly Web _web;
+        private readonly Microsoft.SharePoint.Client.Web _web;
 
         private bool _isUserSiteAdmin;
         private bool _siteAdminHasBeenLoaded;
 
-        internal SharePointWeb(SharePointClientContext context, Web web)
+        internal SharePointWeb(SharePointClientContext context, Microsoft.SharePoint.Client.Web web)
         {
             _context = context;
             _web = web;
@@ -59,7 +59,7 @@ namespace Syrilix.SharePoint
 
         internal ListCollection Lists => _web.Lists;
 
-        private Web GetWebById(Guid webId)
+        private Microsoft.SharePoint.Client.Web GetWebById(Guid webId)
         {
             // Reuses the already loaded web for its own id. Any other id gets a new web object
             // from OpenWebById, whose properties are not loaded yet.

@@ -101,7 +101,7 @@ namespace Syrilix.SharePoint
             GetApi(file).MoveTo(file, targetPath);
         }
 
-        public static Folder GetFolder(Web web, string url)
+        public static Folder GetFolder(Microsoft.SharePoint.Client.Web web, string url)
         {
             return GetApi(web).GetFolder(web, url);
         }

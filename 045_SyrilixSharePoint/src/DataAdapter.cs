@@ -5,10 +5,10 @@ using System.Linq;
 using System.Text;
 using Syrilix.CloudConnector.Common;
 using Syrilix.Common;
-using Syrilix.Common.ErrorHandling;
+using static Syrilix.Common.ErrorHandling;
 using Syrilix.Data;
 using Syrilix.Data.ProviderBase;
-using Syrilix.Data.Synchronization.Common.SchemaInformation;
+//TMP
 using Syrilix.Diagnostics;
 
 namespace Syrilix.SharePoint

@@ -683,7 +683,7 @@ namespace Syrilix.SharePoint
         /// </summary>
         /// <param name="licenceFilePath">The licence file path.</param>
         /// <returns></returns>
-        private static License GetTestLicense(string licenceFilePath)
+        private static Data.Licensing.License GetTestLicense(string licenceFilePath)
         {
             if (!File.Exists(licenceFilePath))
             {
@@ -700,7 +700,7 @@ namespace Syrilix.SharePoint
                 var assemblyVersion = Assembly.GetExecutingAssembly().GetName().Version;
 
                 // The licence is checked against this assembly's version.
-                var licenseFile = new License(licenceFilePath, assemblyVersion);
+                var licenseFile = new Data.Licensing.License(licenceFilePath, assemblyVersion);
                 licenseFile.Validate(true); // throws an exception if something wrong with file
 
                 return licenseFile;

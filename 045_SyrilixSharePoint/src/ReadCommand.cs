@@ -1,3 +1,4 @@
+using System.Data;
 using System.Data.Common;
 using Syrilix.Data.ProviderBase;
 

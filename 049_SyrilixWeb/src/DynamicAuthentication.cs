@@ -13,7 +13,7 @@ namespace Syrilix.Web
     /// <summary>
     /// An authentication type that allows the user to run authentications specified in markup without coding.
     /// </summary>
-    public class DynamicAuthentication : BaseAuthentication
+    internal class DynamicAuthentication : BaseAuthentication
     {
         /// <summary>
         /// Error message.

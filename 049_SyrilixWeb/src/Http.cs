@@ -68,6 +68,11 @@ namespace Syrilix.Web
             return ExecuteRequest(url, HTTP_POST_METHOD, data, mimeType, cookies: cookies);
         }
 
+        public static HttpWebResponse ExecutePostRequest(string url, string data, string mimeType = DEFAULT_HTTP_REQUEST_MIME_TYPE)
+        {
+            return ExecuteRequest(url, HTTP_POST_METHOD, data, mimeType);
+        }
+
         public static HttpWebResponse ExecuteGetRequest(string url, bool allowAutoRedirect = false)
         {
             return ExecuteRequest(url, HTTP_GET_METHOD, null, DEFAULT_HTTP_REQUEST_MIME_TYPE, allowAutoRedirect: allowAutoRedirect);

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Syrilix.CloudConnector.Common;
+using Syrilix.Common;
 
 namespace Syrilix.Web
 {

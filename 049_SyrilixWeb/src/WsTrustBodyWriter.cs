@@ -1,6 +1,6 @@
 using System.Xml;
 using System.ServiceModel.Channels;
-using Microsoft.IdentityModel.Protocols.WSTrust;
+using System.IdentityModel.Protocols.WSTrust;
 using Syrilix.Common;
 
 namespace Syrilix.Web

@@ -10,7 +10,7 @@ using Syrilix.Common;
 using Syrilix.Data;
 using Syrilix.Diagnostics;
 using Syrilix.Web;
-using StringExtensions = Syrilix.Common.StringExtensions;
+using StringExtensions = Syrilix.Common.StringExtender;
 
 namespace Syrilix.Xml
 {

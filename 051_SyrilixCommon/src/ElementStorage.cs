@@ -8,7 +8,7 @@ namespace Syrilix.Common
     /// Per-thread view of a list's items and of items in a running transfer, grouped by folder key
     /// in lower case so folder lookups ignore case while item paths keep their case.
     /// </summary>
-    public class ElementStorage
+    public partial class ElementStorage
     {
         private const string THREAD_SCOPE_NAME = "Syrilix.SharePoint.ElementStorage";
 

@@ -1,5 +1,6 @@
 using System;
 using Syrilix.Common.Interfaces;
+using Syrilix.Data.Synchronization.Common;
 
 namespace Syrilix.Common
 {

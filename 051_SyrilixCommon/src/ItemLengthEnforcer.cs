@@ -1,3 +1,5 @@
+using Syrilix.NamingEnforcing;
+
 namespace Syrilix.Common
 {
     /// <summary>
@@ -22,7 +24,7 @@ namespace Syrilix.Common
             }
         }
 
-        protected override string GetEscapedValue(string value)
+        protected override string GetEscapedValue(string value, string originalValue)
         {
             // Null and empty values pass through unchanged.
             if (string.IsNullOrEmpty(value))

@@ -1,4 +1,5 @@
 using Syrilix.Common.Interfaces;
+using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.Common
 {

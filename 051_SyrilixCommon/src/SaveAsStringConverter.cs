@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using Syrilix.Common.Interfaces;
+using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.Common
 {

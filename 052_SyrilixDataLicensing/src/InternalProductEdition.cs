@@ -1,4 +1,3 @@
-using Syrilix.License.Common;
 using Syrilix.License.LicenseFileDefinitions;
 
 namespace Syrilix.Data.Licensing

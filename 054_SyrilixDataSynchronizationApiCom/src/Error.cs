@@ -65,7 +65,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         /// <summary>
         /// Same recursive copy, starting from an IError chain.
         /// </summary>
-        public Error(IError error)
+        public Error(Synchronization.Common.IError error)
         {
             this.Type = error.Type;
             this.Message = error.Message;

@@ -96,7 +96,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         }
 
         private static EntitySummary Convert(
-            global::Syrilix.Common.Interfaces.IEntityStatistics backendModel)
+            global::Syrilix.Data.Synchronization.Common.IEntityStatistics backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
             var abortingError = backendModel.AbortingError == null
@@ -136,7 +136,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         }
 
         private static RecordError Convert(
-            global::Syrilix.Common.Interfaces.IRecordError backendModel)
+            global::Syrilix.Data.Synchronization.Common.IRecordError backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -155,7 +155,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
         }
 
         public static SynchronizationSummary Convert(
-            global::Syrilix.Common.Interfaces.ISynchronizationStatistics backendModel,
+            global::Syrilix.Data.Synchronization.Common.ISynchronizationStatistics backendModel,
             string leftEntityName,
             string rightEntityName)
         {
@@ -529,7 +529,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
             return error;
         }
 
-        public static global::Syrilix.Common.Interfaces.ISynchronizationStatistics Convert(
+        public static global::Syrilix.Data.Synchronization.Common.ISynchronizationStatistics Convert(
             SynchronizationSummary apiModel,
             string leftDataEntityName,
             string rightDataEntityName)
@@ -538,7 +538,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
 
             var abortingError = apiModel.AbortingError == null ? null : Convert(apiModel.AbortingError);
 
-            var entityStatistics = new List<global::Syrilix.Common.Interfaces.IEntityStatistics>();
+            var entityStatistics = new List<global::Syrilix.Data.Synchronization.Common.IEntityStatistics>();
             // Entity statistics are named from the arguments, since the API summary holds no
             // entity names; a missing side is left out.
             if (apiModel.LeftEntitySummary != null)
@@ -558,7 +558,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
                 entityStatistics);
         }
 
-        private static global::Syrilix.Common.Interfaces.IEntityStatistics Convert(
+        private static global::Syrilix.Data.Synchronization.Common.IEntityStatistics Convert(
             EntitySummary apiModel,
             string entityName)
         {
@@ -573,7 +573,7 @@ namespace Syrilix.Data.Synchronization.Api.Common
                 apiModel.Errors.Select(Convert));
         }
 
-        private static global::Syrilix.Common.Interfaces.IRecordError Convert(
+        private static global::Syrilix.Data.Synchronization.Common.IRecordError Convert(
             RecordError apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);

@@ -14,7 +14,7 @@ namespace Syrilix.Soap
 {
   public abstract class SoapBaseDataCommand : BaseDataCommand
   {
-    protected SqlParser _parser;
+    private protected SqlParser _parser;
     private Aliaser _aliaser;
 
     protected override bool SupportsCommandText
@@ -51,7 +51,7 @@ namespace Syrilix.Soap
       }
     }
 
-    protected SqlParser SqlParser
+    private protected SqlParser SqlParser
     {
       get
       {

@@ -1,5 +1,7 @@
 using System;
 using System.Globalization;
+using Syrilix.CloudConnector.Common;
+using Syrilix.NamingEnforcing;
 
 namespace Syrilix.Common
 {

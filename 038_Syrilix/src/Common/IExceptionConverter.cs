@@ -5,7 +5,7 @@ namespace Syrilix.Common
     /// <summary>
     /// Defines methods that return a converted exception based on another exception.
     /// </summary>
-    internal interface IExceptionConverter
+    public interface IExceptionConverter
     {
         /// <summary>
         /// Determines whether this instance can convert the specified exception.

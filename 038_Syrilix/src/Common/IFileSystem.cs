@@ -6,7 +6,7 @@ namespace Syrilix.Common
     /// <summary>
     /// Represents the file system.
     /// </summary>
-    internal interface IFileSystem
+    public interface IFileSystem
     {
         /// <summary>
         /// Creates or overwrites a file in the specified path.

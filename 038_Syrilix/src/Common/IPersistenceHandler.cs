@@ -3,7 +3,7 @@ namespace Syrilix.Common
     /// <summary>
     /// Saves and loads values to and from the persistence store.
     /// </summary>
-    internal interface IPersistenceHandler
+    public interface IPersistenceHandler
     {
         /// <summary>
         /// Saves the given value.

@@ -3,7 +3,7 @@ namespace Syrilix.Common
     /// <summary>
     /// Creates instances of <see cref="IPersistenceHandler"/>.
     /// </summary>
-    internal interface IPersistenceHandlerFactory
+    public interface IPersistenceHandlerFactory
     {
         /// <summary>
         /// Creates a new persistence handler.

@@ -12,17 +12,20 @@ namespace Syrilix.Common
 
 		private readonly string _fileName;
 
-		public JsonFilePersistence(IFileSystem fileSystem, string fileName)
+		private readonly JsonSerializerSettings _settings;
+
+		public JsonFilePersistence(IFileSystem fileSystem, string fileName, JsonSerializerSettings settings = null)
 		{
 			ErrorHandling.CheckForNull("fileSystem", fileSystem);
 			ErrorHandling.CheckForNull("fileName", fileName);
 			_fileSystem = fileSystem;
 			_fileName = fileName;
+			_settings = settings;
 		}
 
 		public void Save(object value)
 		{
-			string value2 = JsonConvert.SerializeObject(value);
+			string value2 = JsonConvert.SerializeObject(value, _settings);
 			// Create is expected to replace any existing content, so each save writes the whole
 			// object.
 			using (Stream stream = _fileSystem.Create(_fileName))
@@ -47,7 +50,7 @@ namespace Syrilix.Common
 				using (StreamReader streamReader = new StreamReader(stream))
 				{
 					string value = streamReader.ReadToEnd();
-					return JsonConvert.DeserializeObject<T>(value);
+					return JsonConvert.DeserializeObject<T>(value, _settings);
 				}
 			}
 		}

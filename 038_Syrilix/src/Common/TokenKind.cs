@@ -40,6 +40,8 @@ namespace Syrilix.Common
         /// <summary>
         /// End of stream
         /// </summary>
-        Eof
+        Eof,
+        // Names the parts use for the same kinds.
+        EndOfText = Eof, EOF = Eof, EndOfStream = Eof, EndOfData = Eof, Whitespace = WhiteSpace, Literal = QuotedString
     }
 }

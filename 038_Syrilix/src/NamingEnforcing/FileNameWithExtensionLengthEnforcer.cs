@@ -1,5 +1,6 @@
 using Syrilix.Common;
 using Syrilix.Common.Exceptions;
+using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.NamingEnforcing
 {

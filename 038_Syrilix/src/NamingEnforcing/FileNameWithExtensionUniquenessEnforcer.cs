@@ -1,6 +1,7 @@
 using System;
 using Syrilix.Common;
 using Syrilix.Common.Exceptions;
+using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.NamingEnforcing
 {

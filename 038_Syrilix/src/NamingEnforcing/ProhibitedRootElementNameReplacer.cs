@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.NamingEnforcing
 {

@@ -1,6 +1,6 @@
 namespace Syrilix.NamingEnforcing
 {
-    internal abstract class RestrictionEnforcer
+    public abstract class RestrictionEnforcer
     {
         protected RestrictionEnforcer(bool throwException)
         {

@@ -30,7 +30,7 @@ namespace Syrilix.OData
             // return early below.
             HandleEtag(request, recordOperation);
 
-            if (recordOperation.Operation != Operation.Delete && recordOperation.Operation != Operation.Insert) return TaskExtender.Void;
+            if (recordOperation.Operation != Operation.Delete && recordOperation.Operation != Operation.Update) return TaskExtender.Void;
 
             //determine keys
             schema.AutoDetectKeyField();

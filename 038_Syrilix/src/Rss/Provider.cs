@@ -1,5 +1,4 @@
 using System.Data.Common;
-using Syrilix.Common.Diagnostics;
 using Syrilix.Data;
 using Syrilix.Data.ProviderBase;
 

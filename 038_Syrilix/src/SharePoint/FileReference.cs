@@ -1,6 +1,7 @@
 using System.IO;
 using Syrilix.Common;
 using Syrilix.Common.Interfaces;
+using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.SharePoint
 {

@@ -14,6 +14,7 @@ using System.Web;
 using System.Xml.Linq;
 using Syrilix.Common;
 using Microsoft.IdentityModel.Protocols.WSTrust;
+using System.IdentityModel.Protocols.WSTrust;
 using Microsoft.IdentityModel.Protocols.WSTrust.Bindings;
 
 namespace Syrilix.Web
@@ -21,7 +22,7 @@ namespace Syrilix.Web
 	/// <summary>
 	/// Provider for cookies for authentication through ADFS
 	/// </summary>
-	internal class AdfsCookieProvider : ICookieProvider
+	public class AdfsCookieProvider : ICookieProvider
 	{
 		#region Constants
 

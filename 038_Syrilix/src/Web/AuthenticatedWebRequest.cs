@@ -5,7 +5,7 @@ using Syrilix.Common;
 
 namespace Syrilix.Web
 {
-    internal class AuthenticatedWebRequest
+    public class AuthenticatedWebRequest
     {        
         private readonly IHttpWebRequestAuthentication _authentication;
         private HttpWebRequest _webRequest;

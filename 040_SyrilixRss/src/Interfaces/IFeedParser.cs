@@ -7,7 +7,7 @@ namespace Syrilix.Rss.Interfaces
   /// <summary>
   /// Turns a feed document into rows; GetFeedEntries selects the XML elements that become rows.
   /// </summary>
-  public interface IFeedParser
+  internal interface IFeedParser
   {
     IList<RssItem> ParseFeedDocument(XDocument document, string feedSource);
     IEnumerable<XElement> GetFeedEntries(XDocument document);

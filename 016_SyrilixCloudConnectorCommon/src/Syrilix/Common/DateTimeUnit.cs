@@ -21,7 +21,7 @@ namespace Syrilix.Common
         /// <summary>
         /// Largest unit first, so Round visits Day down to NoUnit.
         /// </summary>
-        private static IEnumerable<DateTimeUnit> All => Units.Reverse();
+        internal static IEnumerable<DateTimeUnit> All => Units.Reverse();
 
         /// <summary>
         /// Index minus one; NoUnit sits at index 0, so asking NoUnit for its smaller unit would
@@ -74,7 +74,12 @@ namespace Syrilix.Common
         }
 
         protected abstract TimeSpan GetValue(TimeSpan timeSpan);
-        protected abstract double GetTotal(TimeSpan timeSpan);
+        protected internal abstract double GetTotal(TimeSpan timeSpan);
+
+        internal int GetComponent(TimeSpan timeSpan)
+        {
+            return (int)GetTotal(GetValue(timeSpan));
+        }
 
 
         /// <summary>
@@ -129,7 +134,7 @@ namespace Syrilix.Common
                 return new TimeSpan(0, 0, 0, 0, timeSpan.Milliseconds);
             }
 
-            protected override double GetTotal(TimeSpan timeSpan)
+            protected internal override double GetTotal(TimeSpan timeSpan)
             {
                 return timeSpan.TotalMilliseconds;
             }
@@ -146,7 +151,7 @@ namespace Syrilix.Common
                 return new TimeSpan(0, 0, 0, timeSpan.Seconds, 0);
             }
 
-            protected override double GetTotal(TimeSpan timeSpan)
+            protected internal override double GetTotal(TimeSpan timeSpan)
             {
                 return timeSpan.TotalSeconds;
             }
@@ -163,7 +168,7 @@ namespace Syrilix.Common
                 return new TimeSpan(0, 0, timeSpan.Minutes, 0, 0);
             }
 
-            protected override double GetTotal(TimeSpan timeSpan)
+            protected internal override double GetTotal(TimeSpan timeSpan)
             {
                 return timeSpan.TotalMinutes;
             }
@@ -184,7 +189,7 @@ namespace Syrilix.Common
                 return new TimeSpan(0, timeSpan.Hours, 0, 0, 0);
             }
 
-            protected override double GetTotal(TimeSpan timeSpan)
+            protected internal override double GetTotal(TimeSpan timeSpan)
             {
                 return timeSpan.TotalHours;
             }
@@ -206,7 +211,7 @@ namespace Syrilix.Common
                 return new TimeSpan(timeSpan.Days, 0, 0, 0,0);
             }
 
-            protected override double GetTotal(TimeSpan timeSpan)
+            protected internal override double GetTotal(TimeSpan timeSpan)
             {
                 return timeSpan.TotalDays;
             }
@@ -226,7 +231,7 @@ namespace Syrilix.Common
                 return new TimeSpan();
             }
 
-            protected override double GetTotal(TimeSpan timeSpan)
+            protected internal override double GetTotal(TimeSpan timeSpan)
             {
                 return 0;
             }

@@ -98,7 +98,7 @@ namespace Syrilix.Data.Synchronization.System.Common
                 case Data.Synchronization.Common.EntityDirection.Source:
                     return "LeftToRight";
 
-                case Data.Synchronization.Common.EntityDirection.Target:
+                case Data.Synchronization.Common.EntityDirection.Destination:
                     return "RightToLeft";
             }
 
@@ -118,10 +118,10 @@ namespace Syrilix.Data.Synchronization.System.Common
                     return Data.Synchronization.Common.EntityDirection.Source;
 
                 case "RightToLeft":
-                    return Data.Synchronization.Common.EntityDirection.Target;
+                    return Data.Synchronization.Common.EntityDirection.Destination;
             }
 
-            return Data.Synchronization.Common.EntityDirection.Both;
+            return Data.Synchronization.Common.EntityDirection.Bidirectional;
         }
 
         /// <summary>
@@ -134,13 +134,13 @@ namespace Syrilix.Data.Synchronization.System.Common
             switch (connectionDirection)
             {
                 case "LeftToRight":
-                    return Data.Synchronization.Common.EntityDirection.Target;
+                    return Data.Synchronization.Common.EntityDirection.Destination;
 
                 case "RightToLeft":
                     return Data.Synchronization.Common.EntityDirection.Source;
             }
 
-            return Data.Synchronization.Common.EntityDirection.Both;
+            return Data.Synchronization.Common.EntityDirection.Bidirectional;
         }
 
         public static Api.Client.DataProviderModel Convert(Data.Synchronization.Common.IProviderDefinition backendModel)
@@ -162,7 +162,7 @@ namespace Syrilix.Data.Synchronization.System.Common
                 capabilities.Add(Api.Client.CapabilityModel.Read.ToString());
             }
 
-            if (backendModel.SupportsConflictResolution(Data.Synchronization.Common.ConflictResolutionMode.WriteBoth))
+            if (backendModel.SupportsConflictResolution(Data.Synchronization.Common.ConflictResolutionMode.KeepBoth))
             {
                 capabilities.Add(Api.Client.CapabilityModel.KeepBoth.ToString());
             }
@@ -775,7 +775,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Data.Synchronization.Common.RecordError(apiModel.RecordKey, error);
         }
 
-        public static LogEntry Convert(Api.Client.LogEntryContractModel apiModel)
+        public static Data.Synchronization.Common.LogEntry Convert(Api.Client.LogEntryContractModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
             if (!apiModel.LogLevel.HasValue)
@@ -792,7 +792,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             // Enum.Parse throws if LoggingLevel has no member of that name.
             var targetLevel = (LoggingLevel)Enum.Parse(typeof(LoggingLevel), apiModel.LogLevel.Value.ToString());
 
-            return new LogEntry(targetLevel, apiModel.TimeStamp.Value, apiModel.Message);
+            return new Data.Synchronization.Common.LogEntry(targetLevel, apiModel.TimeStamp.Value, apiModel.Message, null);
         }
 
         /// <summary>

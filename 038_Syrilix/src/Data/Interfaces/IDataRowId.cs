@@ -5,7 +5,7 @@ namespace Syrilix.Data.Interfaces
     /// <summary>
     /// Represents the ID of a <see cref="System.Data.DataRow"/>.
     /// </summary>
-    internal interface IDataRowId : IFormattable
+    public interface IDataRowId : IFormattable
     {
         /// <summary>
         /// Transforms to array.

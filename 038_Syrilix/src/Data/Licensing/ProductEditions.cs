@@ -11,10 +11,19 @@ namespace Syrilix.Data.Licensing {
 			get { return UNRESTRICTED_CONNECTION_COUNT; }
 		}
 
+		public virtual int MaxItemCount {
+			get { return UNRESTRICTED_ITEM_COUNT; }
+		}
+
 		/// <summary>
 		/// A maximum of -1 means no connection limit.
 		/// </summary>
 		const int UNRESTRICTED_CONNECTION_COUNT = -1;
+
+		/// <summary>
+		/// A maximum of -1 means no item limit.
+		/// </summary>
+		const int UNRESTRICTED_ITEM_COUNT = -1;
 	}
 
 

@@ -5,7 +5,7 @@ namespace Syrilix.Data.Sdr
     /// <summary>
     /// Represents a field.
     /// </summary>
-    internal interface IField
+    public interface IField
     {
         /// <summary>
         /// Gets or sets the type of the data.

@@ -7,7 +7,7 @@ namespace Syrilix.Data.Sdr
 	/// <summary>
 	/// Length limit where -1 means unrestricted and any non-negative value is a maximum.
 	/// </summary>
-	internal struct Limit
+	public struct Limit
 	{
 		private readonly long _value;
 

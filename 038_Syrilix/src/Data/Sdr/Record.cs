@@ -11,7 +11,7 @@ namespace Syrilix.Data.Sdr
 	/// Record keyed by field name, ignoring case under the current culture; nested dictionaries
 	/// become Records.
 	/// </summary>
-	internal class Record : IEnumerable<KeyValuePair<string, object>>
+	public class Record : IEnumerable<KeyValuePair<string, object>>
 	{
 		private readonly IDictionary<string, object> _internalRecord;
 		public Record(IDictionary<string, object> record)

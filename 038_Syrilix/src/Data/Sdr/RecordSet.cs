@@ -8,7 +8,7 @@ namespace Syrilix.Data.Sdr
 	/// Every added record is converted to the set's schema first, so stored records hold typed
 	/// values.
 	/// </summary>
-	internal class RecordSet : IEnumerable<Record>
+	public class RecordSet : IEnumerable<Record>
 	{
 		private readonly IList<Record> _records = new List<Record>();
 

@@ -7,7 +7,7 @@ namespace Syrilix.Data.Sdr
 	/// <summary>
 	/// Field names are matched case-sensitively here, unlike Record lookups.
 	/// </summary>
-	internal class Schema
+	public class Schema
 	{
 		public CultureInfo Culture { get; set; }
 

@@ -5,7 +5,7 @@ using Syrilix.License.Base.Exceptions;
 namespace Syrilix.License.Base
 {
     [Serializable]
-    internal class LicenseEvidence : ILicenseEvidence
+    public class LicenseEvidence : ILicenseEvidence
     {
         /// <summary>
         /// Gibt an, ob dieser Nachweis von Bedeutung ist. Er wird dann mitgeprüft

@@ -3,7 +3,7 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
     /// <summary>
     /// Severity of <see cref="IMethod"/> invocation failure.
     /// </summary>
-    internal enum Severity
+    public enum Severity
     {
         /// <summary>
         /// Informational.

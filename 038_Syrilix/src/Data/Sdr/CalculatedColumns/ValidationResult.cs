@@ -7,7 +7,7 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
 	/// A single validation message with its severity and the line and character position it refers
 	/// to.
 	/// </summary>
-	internal class ValidationResult
+	public class ValidationResult
 	{
 		public ValidationResult(Severity severity, int line, int character, string message)
 		{

@@ -3,7 +3,7 @@ namespace Syrilix.Data.Sdr.Operations
     /// <summary>
     /// Possible record operations.
     /// </summary>
-    internal enum Operation
+    public enum Operation
     {
         /// <summary>
         /// Update.

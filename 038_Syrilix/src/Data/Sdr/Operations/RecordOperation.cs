@@ -4,7 +4,7 @@ namespace Syrilix.Data.Sdr.Operations
     /// <summary>
     /// The <see cref="RecordOperation"/>
     /// </summary>
-    internal class RecordOperation
+    public class RecordOperation
     {
         public RecordOperation(Operation operation, Record record)
         {

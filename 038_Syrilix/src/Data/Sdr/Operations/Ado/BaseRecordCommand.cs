@@ -6,7 +6,7 @@ using Syrilix.Data.Sdr.Extensions;
 
 namespace Syrilix.Data.Sdr.Operations.Ado
 {
-    internal class BaseRecordCommand : BaseDataCommand
+    public class BaseRecordCommand : BaseDataCommand
     {
         /// <summary>
         /// The "Row" parameter carries the DataRow itself, not a value, and is excluded from the

@@ -1,5 +1,4 @@
 using Syrilix.Data.ProviderBase;
-using Syrilix.Data.Sdr.Descriptors;
 using System.Data.Common;
 namespace Syrilix.Data.Sdr.Operations.Ado
 {

@@ -1,6 +1,5 @@
 using Syrilix.Common;
 using Syrilix.Data.ProviderBase;
-using Syrilix.Data.Sdr.Descriptors;
 using Syrilix.Data.Sdr.Extensions;
 using System;
 using System.Data;

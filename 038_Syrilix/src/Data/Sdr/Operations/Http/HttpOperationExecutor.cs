@@ -1,3 +1,4 @@
+using Syrilix.Data.Sdr.Extensions;
 using Syrilix.Http;
 using System;
 using System.Collections.Generic;

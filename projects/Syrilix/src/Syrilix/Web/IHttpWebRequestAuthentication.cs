@@ -1,0 +1,13 @@
+using System;
+using System.Net;
+
+namespace Syrilix.Web
+{
+    /// <summary>
+    /// Signs a web request before it is sent.
+    /// </summary>
+    public interface IHttpWebRequestAuthentication
+    {
+        void Authenticate(HttpWebRequest request, Boolean forceNewAuth);
+    }
+}
