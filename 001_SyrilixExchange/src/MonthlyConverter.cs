@@ -75,7 +75,7 @@ namespace Syrilix.Exchange
         dayKind = DayKind.WeekendDay;
 
       if (relativeMonthlyRecurrence.DayOfTheWeek == DayOfTheWeek.Day)
-        dayKind = DayKind.Day;
+        dayKind = DayKind.Any;
 
       return dayKind;
     }

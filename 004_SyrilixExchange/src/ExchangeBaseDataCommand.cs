@@ -36,11 +36,11 @@ namespace Syrilix.Exchange
 
         protected ExchangeBaseDataCommand()
         {
-            _namingSchemes.Add(NamingScheme.SharePoint, ItemType.Message,
+            _namingSchemes.Add(NamingScheme.SharePoint, ItemType.Mail,
                 Constants.FieldAliasesForSharePointCompatibilityMail);
             _namingSchemes.Add(NamingScheme.SharePoint, ItemType.Contact,
                 Constants.FieldAliasesForSharePointCompatibilityContact);
-            _namingSchemes.Add(NamingScheme.SharePoint, ItemType.Appointment,
+            _namingSchemes.Add(NamingScheme.SharePoint, ItemType.Calendar,
                 Constants.FieldAliasesForSharePointCompatibilityAppointment);
             _namingSchemes.Add(NamingScheme.SharePoint, ItemType.Task,
                 Constants.FieldAliasesForSharePointCompatibilityTask);

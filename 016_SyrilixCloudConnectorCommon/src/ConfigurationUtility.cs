@@ -163,6 +163,11 @@ namespace Syrilix.CloudConnector.Common
                         return Marshal.ReadInt64(lpData);
                 }
             }
+            catch (DllNotFoundException)
+            {
+                // No Windows registry on this platform: the value counts as missing.
+                return null;
+            }
             finally
             {
                 if (lpData != IntPtr.Zero)

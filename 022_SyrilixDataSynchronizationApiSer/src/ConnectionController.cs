@@ -336,7 +336,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
             {
                 // ToArray fetches the log inside the try, so errors from GetLog become a 400. With
                 // since left null, the service gets null and applies its own meaning.
-                Diagnostics.LogEntry[] logEntriesArray = SynchronizationSystem.SyncService.GetLog(name, since).ToArray();
+                var logEntriesArray = SynchronizationSystem.SyncService.GetLog(name, since).ToArray();
                 // Levels are mapped by name. Enum.Parse needs every LoggingLevel name to exist in
                 // LogLevelModel, and throws an ArgumentException for any name that does not.
                 IEnumerable<LogEntryContractModel> logEntries = logEntriesArray.Select(logEntry => new LogEntryContractModel(logEntry.Timestamp, (LogLevelModel)Enum.Parse(typeof(LogLevelModel), logEntry.LoggingLevel.ToString()), logEntry.Message));
@@ -606,7 +606,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
                     IEnumerable<ISynchronizationResult> syncResults = history.Value;
                     // Side1 and Side2 give the two entity names passed to the converter, in that
                     // order.
-                    var converted = syncResults.Select(x => ModelConverter.Convert(x, connection.GetDataEntity(EntitySide.Side1).Name, connection.GetDataEntity(EntitySide.Side2).Name));
+                    var converted = syncResults.Select(x => ModelConverter.Convert(x, connection.GetDataEntity(EntitySide.Left).Name, connection.GetDataEntity(EntitySide.Right).Name));
                     // The key is the name of the stored connection, not history.Key.
                     // Dictionary.Add throws if two entries resolve to the same name, and the catch
                     // turns that into a 400.

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using System.Web.Http;
 using Owin;
 using Swashbuckle.Application;
 
@@ -10,7 +11,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
         public void Configuration(IAppBuilder app)
         {
             // Configure Web API for self-host.
-            var config = new System.Web.Http.HttpConfiguration();
+            var config = new global::System.Web.Http.HttpConfiguration();
             config.MapHttpAttributeRoutes();
 
             var currentPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) ?? string.Empty;

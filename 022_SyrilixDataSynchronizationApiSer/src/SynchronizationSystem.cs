@@ -33,7 +33,7 @@ namespace Syrilix.Data.Synchronization.Api.Server
             Logger.MinLoggingLevel = (LoggingLevel) Enum.Parse(typeof(LoggingLevel), SynchronizationManager.CurrentSystem.GetGlobalLogLevel());
             Logger.Write(LoggingLevel.Fatal, "Syrilix Synchronization Backend Service version {0} running in {1} bit mode on CLR {2} with log level {3} and security protocol {4}",
                 SynchronizationManager.CurrentSystem.GetVersion(), SynchronizationManager.CurrentSystem.GetBackendServerArchitecture(),
-                System.Reflection.Assembly.GetExecutingAssembly().ImageRuntimeVersion, Logger.MinLoggingLevel, System.Net.ServicePointManager.SecurityProtocol);
+                global::System.Reflection.Assembly.GetExecutingAssembly().ImageRuntimeVersion, Logger.MinLoggingLevel, global::System.Net.ServicePointManager.SecurityProtocol);
         }
 
         public static bool ConnectionExists(string name)

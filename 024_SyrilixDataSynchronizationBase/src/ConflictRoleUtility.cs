@@ -43,7 +43,7 @@ namespace Syrilix.Data.Synchronization.Base
             return fieldName;
         }
 
-        public static void SetConflictRoleFromMetabase(SynchronizationRow row, TableRole role, bool acceptRowChange)
+        public static void SetConflictRoleFromMetabase(this SynchronizationRow row, TableRole role, bool acceptRowChange)
         {
             //Wenn Conflict-Role-Field in der Metabase vorhanden ist kommt der eingetragene Wert in die Zeile
             if (row.RoleExists(TableRole.Metabase))

@@ -40,7 +40,7 @@ namespace Syrilix.Data.Synchronization.Base
         {
             // Sets the UI culture of the constructing thread, not the synchronization thread
             // started later.
-            Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("de-DE");
+            Thread.CurrentThread.CurrentUICulture = new global::System.Globalization.CultureInfo("de-DE");
             _threadPriority = threadPriority;
             _definition = connectionDefinition;
 
@@ -259,7 +259,7 @@ namespace Syrilix.Data.Synchronization.Base
         private void LogProductInformation()
         {
             Logger.Write(LoggingLevel.Debug, "Product Edition: '{0}'", _license.ProductEdition);
-            Logger.Write(LoggingLevel.Debug, "Product Version: '{0}'", System.Reflection.Assembly.GetExecutingAssembly().GetName().Version);
+            Logger.Write(LoggingLevel.Debug, "Product Version: '{0}'", global::System.Reflection.Assembly.GetExecutingAssembly().GetName().Version);
         }
 
         private static void LogTraceWarning()
@@ -277,7 +277,7 @@ namespace Syrilix.Data.Synchronization.Base
             var historyItem = new SynchronizationStatistics
             {
                 StartTime = DateTime.Now,
-                ProductVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version
+                ProductVersion = global::System.Reflection.Assembly.GetExecutingAssembly().GetName().Version
             };
             _history.Add(historyItem);
             return historyItem;

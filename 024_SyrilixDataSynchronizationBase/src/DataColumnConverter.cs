@@ -118,7 +118,7 @@ namespace Syrilix.Data.Synchronization.Base
       {
         // Parses with the source table's locale first; on a FormatException it retries once with
         // the target table's locale, and a second failure propagates.
-        targetValue = System.Convert.ChangeType(value, targetColumn.DataType, sourceColumn.Table.GetLocale());
+        targetValue = global::System.Convert.ChangeType(value, targetColumn.DataType, sourceColumn.Table.GetLocale());
       }
       catch (InvalidCastException ex)
       {
@@ -132,7 +132,7 @@ namespace Syrilix.Data.Synchronization.Base
       }
       catch (FormatException)
       {
-        targetValue = System.Convert.ChangeType(value, targetColumn.DataType, targetColumn.Table.GetLocale());
+        targetValue = global::System.Convert.ChangeType(value, targetColumn.DataType, targetColumn.Table.GetLocale());
       }
 
       if (targetValue is string)

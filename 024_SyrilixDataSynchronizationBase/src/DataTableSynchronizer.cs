@@ -163,7 +163,7 @@ namespace Syrilix.Data.Synchronization.Base {
             catch (SynchronizationConflictException) {
                 throw;
             }
-            catch (TooManyConsecutiveErrorsException) {
+            catch (ProviderBase.TooManyConsecutiveErrorsException) {
                 throw;
             }
             catch (Exception ex) {

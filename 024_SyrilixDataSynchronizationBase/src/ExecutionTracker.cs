@@ -36,7 +36,7 @@ namespace Syrilix.Data.Synchronization.Base
 		/// <summary>
 		/// Starts as Finishing so an idle tracker reports the same stage as a finished run.
 		/// </summary>
-		private ExecutionStage _stage = ExecutionStage.Finishing;
+		private ExecutionStage _stage = ExecutionStage.None;
 
 		public ExecutionTracker(string productEdition, string connectionName)
 		{
@@ -65,20 +65,20 @@ namespace Syrilix.Data.Synchronization.Base
 			_log.Clear();
 			_log.Add("Current product edition is '{0}'", _productEdition);
 			_log.Add("Current product version is '{0}'", Assembly.GetExecutingAssembly().GetName().Version);
-			_stage = ExecutionStage.Initializing;
+			_stage = ExecutionStage.Preparing;
 		}
 
 		public void StartReading(IDataEntity dataEntity)
 		{
 			// The role the status builder returns decides whether this is the local or the peer
 			// stage.
-			if (_statusBuilder.StartReading(dataEntity) == EntityRole.Left)
+			if (_statusBuilder.StartReading(dataEntity) == Side.Left)
 			{
-				_stage = ExecutionStage.Reading;
+				_stage = ExecutionStage.ReadingLeft;
 			}
 			else
 			{
-				_stage = ExecutionStage.ReadingOnPeer;
+				_stage = ExecutionStage.ReadingRight;
 			}
 			_log.Add(GetLoadingItemsMessage());
 			StartProgressReporting((int processedItems) => string.Format(GetLoadingItemsMessage() + " {0} item{1}", processedItems, (processedItems != 1) ? "s" : string.Empty));
@@ -95,7 +95,7 @@ namespace Syrilix.Data.Synchronization.Base
 
 		public void Synchronize(EntityDirection direction)
 		{
-			_stage = ExecutionStage.Matching;
+			_stage = ExecutionStage.Synchronizing;
 			string value = (direction == EntityDirection.Bidirectional) ? "bi-directional" : "uni-directional";
 			_log.Add("Executing {0} synchronization...", value);
 		}
@@ -105,13 +105,13 @@ namespace Syrilix.Data.Synchronization.Base
 			Stopwatch stopwatch;
 			int lastEstimationItems;
 			string estimationMessage;
-			if (_statusBuilder.StartWriting(entityName, adding, changing, deleting) == EntityRole.Left)
+			if (_statusBuilder.StartWriting(entityName, adding, changing, deleting) == Side.Left)
 			{
-				_stage = ExecutionStage.Writing;
+				_stage = ExecutionStage.WritingLeft;
 			}
 			else
 			{
-				_stage = ExecutionStage.WritingOnPeer;
+				_stage = ExecutionStage.WritingRight;
 			}
 			// No progress thread is started when the status builder says progress should not be
 			// logged; FinishWriting checks the same flag.
@@ -137,7 +137,7 @@ namespace Syrilix.Data.Synchronization.Base
 				// avoids a division by zero in the estimate.
 				if (stopwatch.ElapsedMilliseconds > 5000 && itemsSinceLastEstimation > 0)
 				{
-					string value = CalculateEstimatedTimeRemaining(stopwatch, itemsSinceLastEstimation, _statusBuilder.OperationCount, processedItemsTotal).ToHumanReadable();
+					string value = CalculateEstimatedTimeRemaining(stopwatch, itemsSinceLastEstimation, _statusBuilder.OperationCount, processedItemsTotal).ToHumanReadable(DateTimeUnit.Minute, DateTimeUnit.Day);
 					estimationMessage = (string.IsNullOrEmpty(value) ? string.Empty : (Environment.NewLine + "-> Estimated remaining duration: " + value));
 					// Each estimate uses only the latest window, e.g. 100 items in 5000 ms with
 					// 900 left gives 50 ms × 900 = 45 s.
@@ -165,14 +165,14 @@ namespace Syrilix.Data.Synchronization.Base
 			string message = "Synchronization of connection '" + _connectionName + "' finished: " + Environment.NewLine + "-> " + summaryText;
 			_log.Add(message);
 			Logger.Write(LoggingLevel.Debug, message);
-			_stage = ExecutionStage.Finishing;
+			_stage = ExecutionStage.None;
 			_statusBuilder.Finish();
 		}
 
 		public void PostSync()
 		{
 			_log.Add("Performing post synchronization tasks...");
-			_stage = ExecutionStage.PostSync;
+			_stage = ExecutionStage.WrappingUp;
 		}
 
 		private string GetOperationsMessage()

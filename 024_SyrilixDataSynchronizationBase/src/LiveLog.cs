@@ -36,7 +36,7 @@ namespace Syrilix.Data.Synchronization.Base
         {
             lock (_lock)
             {
-                return _logList.Aggregate(string.Empty, (complete, current) => complete + current + System.Environment.NewLine);
+                return _logList.Aggregate(string.Empty, (complete, current) => complete + current + global::System.Environment.NewLine);
             }
         }
 

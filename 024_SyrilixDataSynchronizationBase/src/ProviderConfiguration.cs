@@ -234,7 +234,7 @@ namespace Syrilix.Data.Synchronization.Base
           {
             // The message is always taken from the en-US resources, whatever the current culture
             // is.
-            notSupportedMessage = Messages.ResourceManager.GetString(notSupportedMessageKey.Value, new System.Globalization.CultureInfo("en-US"));
+            notSupportedMessage = Messages.ResourceManager.GetString(notSupportedMessageKey.Value, new global::System.Globalization.CultureInfo("en-US"));
           }
           var name = element.Attribute("Name").Value;
 
@@ -318,7 +318,7 @@ namespace Syrilix.Data.Synchronization.Base
     {
       Initialize();
 
-      var odbcConnection = connection as System.Data.Odbc.OdbcConnection;
+      var odbcConnection = connection as global::System.Data.Odbc.OdbcConnection;
       // Non-ODBC connections and unlisted ODBC drivers both use the ".default" driver entry.
       if (odbcConnection == null) return _odbcDrivers[@".default"];
 
@@ -387,7 +387,7 @@ namespace Syrilix.Data.Synchronization.Base
       // The CData prefix match ignores case. The List and Table edition adds two more
       // enterprise-only providers.
       return Layer2EnterpriseProviders.Contains(invariantName)
-        || invariantName.StartsWith(Constants.IntegratedCDataProviderNamespace, StringComparison.CurrentCultureIgnoreCase)
+        || invariantName.StartsWith(Common.Constants.IntegratedCDataProviderNamespace, StringComparison.CurrentCultureIgnoreCase)
         || (Layer2EnterpriseProvidersForTableAndListEdition.Contains(invariantName) && license.ProductEdition.EqualsIgnoreCase(@"List and Table"));
     }
 

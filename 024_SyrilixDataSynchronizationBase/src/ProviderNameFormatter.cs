@@ -101,7 +101,7 @@ namespace Syrilix.Data.Synchronization.Base
 
         protected override string FormatInternal(string providerName)
         {
-            var groups = System.Text.RegularExpressions.Regex.Match(providerName, PATTERN).Groups;
+            var groups = global::System.Text.RegularExpressions.Regex.Match(providerName, PATTERN).Groups;
             return string.Format("{0} ({1})", groups["ProviderName"].Value, groups["Company"]);
         }
     }

@@ -20,7 +20,7 @@ namespace Syrilix.Data.Synchronization.Base
       if (targetColumn.MaxLength == -1) return value;
 
       // To be compatible with any guid string of target system.
-      if (Syrilix.Common.StringExtensions.IsGuid(value.ToString()))
+      if (Syrilix.Common.StringExtender.IsGuid(value.ToString()))
       {
         // Any text that IsGuid accepts is parsed into a Guid. Anything else throws.
         return new Guid(value.ToString());

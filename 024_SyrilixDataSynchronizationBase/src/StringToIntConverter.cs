@@ -17,7 +17,7 @@ namespace Syrilix.Data.Synchronization.Base
       ErrorHandling.CheckForNull("targetColumn", targetColumn);
 
       long longValue = long.Parse((string)value, NumberStyles.Any, sourceColumn.Table.GetLocale());
-      return System.Convert.ChangeType(longValue, targetColumn.DataType);
+      return global::System.Convert.ChangeType(longValue, targetColumn.DataType);
     }
   }
 }

@@ -463,7 +463,7 @@ namespace Syrilix.Data.Synchronization.Base
 			// role are not examined.
 			foreach (DataColumn remoteColumn in columns)
 			{
-				if (!ignoreMetabaseId || !StringExtensions.EqualsIgnoreCase(remoteColumn.ColumnName, METABASE_ID))
+				if (!ignoreMetabaseId || !StringExtender.EqualsIgnoreCase(remoteColumn.ColumnName, METABASE_ID))
 				{
 					return HasColumnChanged(row, role, remoteColumn);
 				}
@@ -520,7 +520,7 @@ namespace Syrilix.Data.Synchronization.Base
 			// Right-side fields are tracked under a "right_" prefix, e.g. Name maps to right_Name;
 			// Left fields use the bare name.
 			string metabaseColumnName = metabaseFieldPrefix + dataColumnName;
-			return metabaseFields.FirstOrDefault(x => StringExtensions.EqualsIgnoreCase(x.ColumnName, metabaseColumnName));
+			return metabaseFields.FirstOrDefault(x => StringExtender.EqualsIgnoreCase(x.ColumnName, metabaseColumnName));
 		}
 
 		private bool IsMetabaseDetermining(TableRole role, DataColumn metabaseColumn)

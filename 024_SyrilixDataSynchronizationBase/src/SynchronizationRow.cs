@@ -31,7 +31,7 @@ namespace Syrilix.Data.Synchronization.Base
 
             if (mapping.IsEmpty)
             {
-                throw new System.ArgumentOutOfRangeException(
+                throw new global::System.ArgumentOutOfRangeException(
                     nameof(mapping),
                     "The mapping definition does not contain any mappings! Define at least one mapping to create a synchronization row!");
             }
@@ -135,7 +135,7 @@ namespace Syrilix.Data.Synchronization.Base
             // A role that was added without a row counts as missing.
             if (!_rows.ContainsKey(role) || _rows[role] == null)
             {
-                throw new System.InvalidOperationException(string.Format("There is no row for role '{0}'!", role));
+                throw new global::System.InvalidOperationException(string.Format("There is no row for role '{0}'!", role));
             }
 
             return _rows[role];
@@ -283,12 +283,12 @@ namespace Syrilix.Data.Synchronization.Base
         {
             if (role == TableRole.Unspecified)
             {
-                throw new System.InvalidOperationException("The role 'Unspecified' is not valid!");
+                throw new global::System.InvalidOperationException("The role 'Unspecified' is not valid!");
             }
 
             if (_rows.ContainsKey(role) && _rows[role] != null)
             {
-                throw new System.InvalidOperationException(string.Format(
+                throw new global::System.InvalidOperationException(string.Format(
                     Properties.Messages.DuplicateRoleRowErrorMessage,
                     role));
             }
@@ -322,12 +322,12 @@ namespace Syrilix.Data.Synchronization.Base
         {
             if (role == TableRole.Unspecified)
             {
-                throw new System.InvalidOperationException("The role 'Unspecified' is not valid!");
+                throw new global::System.InvalidOperationException("The role 'Unspecified' is not valid!");
             }
 
             if (!_rows.ContainsKey(role) || _rows[role] == null)
             {
-                throw new System.InvalidOperationException(
+                throw new global::System.InvalidOperationException(
                     string.Format(
                         "The synchronization column does not contain a row for the role '{0}'!",
                         role));
@@ -361,10 +361,10 @@ namespace Syrilix.Data.Synchronization.Base
         {
             // Empty strings and empty guids count as missing, so they are replaced by generated
             // keys or defaults.
-            return value != System.DBNull.Value
+            return value != global::System.DBNull.Value
                    && value != null
                    && value as string != string.Empty
-                   && !(value is System.Guid && (System.Guid)value == System.Guid.Empty);
+                   && !(value is global::System.Guid && (global::System.Guid)value == global::System.Guid.Empty);
         }
 
         private static void SetDefaultValues(DataRow row)
@@ -388,10 +388,10 @@ namespace Syrilix.Data.Synchronization.Base
 
                 if (isFirst)
                 {
-                    if (column.DataType == typeof(string) || column.DataType == typeof(System.Guid))
+                    if (column.DataType == typeof(string) || column.DataType == typeof(global::System.Guid))
                     {
                         // Fill primary key column with guid
-                        var guid = System.Guid.NewGuid();
+                        var guid = global::System.Guid.NewGuid();
                         var value = guid.ToString();
 
                         // A guid string is 36 characters, so a key column limited to fewer
@@ -400,8 +400,8 @@ namespace Syrilix.Data.Synchronization.Base
                         {
                             // The guid is too long to fit in the column.
                             // Replace it with a timestamp, which also offers a high degree of uniqueness
-                            var date = new System.DateTime(2014, 1, 1);
-                            var now = System.DateTime.Now;
+                            var date = new global::System.DateTime(2014, 1, 1);
+                            var now = global::System.DateTime.Now;
                             var timeSpan = now - date;
                             // Milliseconds since a fixed base date, written as hex; for example
                             // 255 ms after the base gives "FF".
@@ -410,7 +410,7 @@ namespace Syrilix.Data.Synchronization.Base
                             // The one-millisecond pause keeps two rows filled in quick succession
                             // from receiving the same stamp, since the stamp has millisecond
                             // resolution.
-                            System.Threading.Thread.Sleep(1);
+                            global::System.Threading.Thread.Sleep(1);
                         }
 
                         // Runs after the timestamp step, so it only applies when even the hex
@@ -419,7 +419,7 @@ namespace Syrilix.Data.Synchronization.Base
                         if (value.Length > column.MaxLength && column.MaxLength > 0)
                         {
                             // Timestamp was too long, fall back to just numbers.
-                            for (var i = 0; i < System.Int32.MaxValue; i++)
+                            for (var i = 0; i < global::System.Int32.MaxValue; i++)
                             {
                                 value = i.ToString();
 
@@ -443,7 +443,7 @@ namespace Syrilix.Data.Synchronization.Base
                     // Non-nullable columns get their declared default value, or an empty string
                     // when they are string columns without one; other types stay empty.
                     if (column.DefaultValue != null
-                        && column.DefaultValue != System.DBNull.Value)
+                        && column.DefaultValue != global::System.DBNull.Value)
                     {
                         row[column] = column.DefaultValue;
                     }

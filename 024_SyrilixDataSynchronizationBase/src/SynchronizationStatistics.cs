@@ -4,6 +4,7 @@ using System.Linq;
 using Syrilix.Common;
 using Syrilix.Data.Synchronization.Common;
 using Syrilix.Data.Synchronization.Persistence;
+using SkippedItems = Syrilix.Data.Synchronization.Persistence.SkippedItems;
 
 namespace Syrilix.Data.Synchronization.Base
 {

@@ -510,7 +510,7 @@ namespace Syrilix.Data.Synchronization.Base
                     {
                         element = XElement.Parse(x);
                     }
-                    catch (System.Xml.XmlException)
+                    catch (global::System.Xml.XmlException)
                     {
                         return new FileReference();
                     }

@@ -73,7 +73,7 @@ namespace Syrilix.Data.Synchronization.Base
             _logEntries = new List<ILogEntry>(_logEntries.Reverse().Take(MAX_LOG_ITEMS).Reverse());
          }
 
-         var logEntry = new LogEntry(e.LogLevel, e.TimeStamp, e.Message, e.Source);
+         var logEntry = new Common.LogEntry(e.LogLevel, e.TimeStamp, e.Message, e.Source);
          _logEntries.Add(logEntry);
       }
 

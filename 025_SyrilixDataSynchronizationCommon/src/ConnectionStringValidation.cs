@@ -7,5 +7,8 @@ namespace Syrilix.Data.Synchronization.Common
     {
         OpenConnection,
         ReadOneRecord,
+        None,
+        Syntactic,
+        LoadEmptyTable,
     }
 }

@@ -44,7 +44,7 @@ namespace Syrilix.Data.Synchronization.MainSystem
 				}
 				return SynchronizationType.LeftToRight;
 			}
-			return SynchronizationType.BiDirectional;
+			return SynchronizationType.Bidirectional;
 		}
 
 		/// <summary>

@@ -20,7 +20,7 @@ namespace Syrilix.Data.Synchronization.MainSystem
 				Duration = synchronizationStatistics.EndTime - synchronizationStatistics.StartTime
 			};
 			SyncResultEventData obj = syncResultEventData;
-			System.Collections.Generic.IEnumerable<ISkippedItems> skippedItems = synchronizationStatistics.SkippedItems;
+			global::System.Collections.Generic.IEnumerable<ISkippedItems> skippedItems = synchronizationStatistics.SkippedItems;
 			// Null skipped-item lists count as zero.
 			obj.SkippedIntentionally = skippedItems?.Sum((ISkippedItems item) => item.Count) ?? 0;
 			syncResultEventData.SuccessfullySynchronized = synchronizationStatistics.SuccessfulCount;

@@ -74,7 +74,7 @@ namespace Syrilix.Data.Synchronization.MainSystem
             // A missing registry value falls back to an empty string, so initialization continues
             // without a registration code.
             var registrationCode = RegistryUtility.ReadValue<string>(REGISTRATION_CODE_REGISTRY_PATH, string.Empty);
-            _license = new License(licenseFilePath, GetProductVersion());
+            _license = new Data.Licensing.License(licenseFilePath, GetProductVersion());
 
             // Variables such as %ProgramData% in the data directory are expanded before the
             // persistence provider and entity factory receive the path.

@@ -28,6 +28,8 @@ using SynchronizationDetails = Syrilix.Data.Synchronization.Common.Synchronizati
 using EntityStatistics = Syrilix.Data.Synchronization.Common.EntityStatistics;
 using SynchronizationStatistics = Syrilix.Data.Synchronization.Common.SynchronizationStatistics;
 using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
+using ConnectionDefinition = Syrilix.Data.Synchronization.Common.ConnectionDefinition;
+using Logger = Syrilix.Diagnostics.Logger;
 
 namespace Syrilix.Data.Synchronization.MainSystem
 {
@@ -782,8 +784,8 @@ namespace Syrilix.Data.Synchronization.MainSystem
                     return Severity.Warning;
                 case Sdr.CalculatedColumns.Severity.Error:
                     return Severity.Error;
-                case Sdr.CalculatedColumns.Severity.Nothing:
-                    return Severity.Info;
+                case Sdr.CalculatedColumns.Severity.Information:
+                    return Severity.Information;
                 default:
                     throw ErrorHandling.CreateException("Unknown severity-level '{0}'!", severity);
             }

@@ -74,7 +74,7 @@ namespace Syrilix.FileSystem
         /// Returns the default when the column is missing or the stored value is not a T, so DBNull
         /// reads as the default.
         /// </summary>
-        private T ReadColumn<T>(string columnName, T defaultValue)
+        private T ReadColumn<T>(string columnName, T defaultValue = default)
         {
             using (_row.AccessDeleted())
             {

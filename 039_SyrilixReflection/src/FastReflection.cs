@@ -43,7 +43,7 @@ namespace Syrilix.Reflection
             return _methodsInfos.Get(method);
         }
 
-        public static Type Unwrap(FastType type)
+        public static Type Unwrap(this FastType type)
         {
             return type.WrappedType;
         }

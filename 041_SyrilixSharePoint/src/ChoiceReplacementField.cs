@@ -9,7 +9,7 @@ namespace Syrilix.SharePoint
         private readonly Field _field;
         private readonly string[] _values;
 
-        public ChoiceReplacementField(Field field, string[] values)
+        public ChoiceReplacementField(Field field, params string[] values)
         {
             _field = field;
             _values = values;

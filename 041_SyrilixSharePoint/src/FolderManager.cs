@@ -54,7 +54,7 @@ namespace Syrilix.SharePoint
 	                throw;
 	            }
 
-	            throw e.CreateException(Texts.SharePointReservedFolderNameErrorMessage, fullPath);
+	            throw ErrorHandling.CreateException(e, Texts.SharePointReservedFolderNameErrorMessage, fullPath);
 	        }
 	    }
 

@@ -75,7 +75,7 @@ namespace Syrilix.SharePoint
                 if (recurrenceDay.Kind == DayKind.Weekday)
                     dayNode.Add(new XAttribute("weekday", "TRUE"));
 
-                if (recurrenceDay.Kind == DayKind.Weekend)
+                if (recurrenceDay.Kind == DayKind.WeekendDay)
                     dayNode.Add(new XAttribute("weekend_day", "TRUE"));
             }
 
@@ -115,14 +115,14 @@ namespace Syrilix.SharePoint
                 bool weekend = recurrenceData.ReadAttribute("weekend_day", false);
                 bool weekday = recurrenceData.ReadAttribute("weekday", false);
                 DayInterval interval = ParseEnum(recurrenceData, "weekdayOfMonth", DayInterval.None);
-                DayKind kind = DayKind.None;
+                DayKind kind = DayKind.Any;
 
                 if (weekday)
                     kind = DayKind.Weekday;
 
                 // If both weekday and weekend are TRUE, weekend takes precedence.
                 if (weekend)
-                    kind = DayKind.Weekend;
+                    kind = DayKind.WeekendDay;
 
                 // Explicit weekdays take precedence over a weekday/weekend kind. Every day shares
                 // the single weekdayOfMonth interval.

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Syrilix.Common.PathUtility;
+using static Syrilix.Common.PathUtility;
 
 namespace Syrilix.SharePoint.FastFileUpload
 {

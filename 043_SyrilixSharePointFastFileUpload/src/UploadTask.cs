@@ -11,6 +11,8 @@ using Exception = System.Exception;
 
 namespace Syrilix.SharePoint.FastFileUpload
 {
+    using IUploader = Syrilix.SharePoint.FastFileUpload.Uploader.IUploader;
+
     /// <summary>
     /// Worker that repeatedly locks free queue items sized between _minSize and the configured
     /// MaxSize and uploads them, alone or in batches. It stops when nothing in range remains, when

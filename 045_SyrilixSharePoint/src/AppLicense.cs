@@ -39,7 +39,7 @@ namespace Syrilix.SharePoint
             string siteUrlNoSlash = new Uri(appwebUrl).AbsoluteUri.TrimEnd('/');
             // query license information
             var request = new AuthenticatedWebRequest(
-                Http.CreateRestRequest(String.Format(
+                Web.Http.CreateRestRequest(String.Format(
                     _licenseQueryUrlTemplate, 
                     siteUrlNoSlash, PRODUCT_ID.TrimStart('{').TrimEnd('}'))),
                    authentication);
@@ -48,7 +48,7 @@ namespace Syrilix.SharePoint
 
             try
             {
-                response = Http.GetRestResponse(request);
+                response = Web.Http.GetRestResponse(request);
             }
             catch (ArgumentNullException)
             {
@@ -76,7 +76,7 @@ namespace Syrilix.SharePoint
             // The token is escaped because it is passed in the query string.
             string url = String.Format(urlCall, VERIFICATION_REST_URL, Uri.EscapeDataString(licenseToken));
             
-            verificationResponse = Http.GetResponseText(url);
+            verificationResponse = Web.Http.GetResponseText(url);
 
             // try load response as xml
             if (XDocument.Parse(verificationResponse).Root == null)

@@ -8,7 +8,7 @@ using Syrilix.Common;
 using static Syrilix.Common.ErrorHandling;
 using Syrilix.Data;
 using Syrilix.Data.ProviderBase;
-//TMP
+using Syrilix.Data.Synchronization.Common.SchemaInformation;
 using Syrilix.Diagnostics;
 
 namespace Syrilix.SharePoint

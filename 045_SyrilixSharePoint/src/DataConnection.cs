@@ -410,7 +410,7 @@ namespace Syrilix.SharePoint
             /* Validation: AutoZipping=TRUE is no longer supported */
             if (!string.IsNullOrEmpty(autoZippingString) && string.Equals(autoZippingString, "true", StringComparison.InvariantCultureIgnoreCase))
             {
-                Logger.Write(LoggingLevel.Warning, messageTemplate: ProviderTexts.AutoZippingNotSupportedWarningMessage);
+                Logger.Write(LoggingLevel.Warning, ProviderTexts.AutoZippingNotSupportedWarningMessage);
                 autoZippingString = "false"; // AutoZipping=TRUE is treated as FALSE
             }
 

@@ -52,7 +52,7 @@ namespace Syrilix.SharePoint
                 // "lists/" has no next segment, so this index throws.
                 _listName = HttpUtility.UrlDecode(_webUri.Segments[listSegmentIndex + 1].Trim('/'));
 
-                if (!string.IsNullOrWhiteSpace(listParameterValue) && !StringExtensions.EqualsIgnoreCase(_listName, listParameterValue))
+                if (!string.IsNullOrWhiteSpace(listParameterValue) && !StringExtender.EqualsIgnoreCase(_listName, listParameterValue))
                 {
                     Logger.Write(LoggingLevel.Information, "The Url contains a different list name than the 'List' parameter. The 'List' parameter is therefore ignored and the value '{0}' of the Url is taken to determine the list name.", _listName);
                 }

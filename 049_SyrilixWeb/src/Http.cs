@@ -290,7 +290,7 @@ namespace Syrilix.Web
             }
         }
 
-        public static string ReadResponseAsText(WebResponse response)
+        public static string ReadResponseAsText(this WebResponse response)
         {
             if (response == null)
             {

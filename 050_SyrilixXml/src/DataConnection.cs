@@ -38,7 +38,7 @@ namespace Syrilix.Xml
         /// </summary>
         public override void Open ()
         {
-            _xmlTableSource = new XmlTableSource (_authentication, new XDocumentLoader (), new FileSystem ());
+            _xmlTableSource = new XmlTableSource (_authentication, new XDocumentLoader (), new CloudConnector.Common.FileSystem ());
             _xmlTableSource.Load (_filePath);
 
             base.Open();

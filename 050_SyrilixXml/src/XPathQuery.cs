@@ -36,7 +36,7 @@ namespace Syrilix.Xml
         public DataTable Select (string query)
         {
             CheckForNull(nameof(query), query);
-            var sqlSelectStatement = SqlSelectStatement.Parse(query, shortenSqlStatement: false);
+            var sqlSelectStatement = SqlSelectStatement.Parse(query, parsePrefixes: false);
             var recordNodes = SelectRecordNodes (sqlSelectStatement);
             var result = new DataTable();
 

@@ -34,12 +34,12 @@ namespace Syrilix.Common
         }
 
         /// <summary>Creates a cache which automatically retrieves its value using the associated <paramref name="retrieval"/> callback.</summary>
-        public Cache(Func<TKey, TValue> retrieval, TimeSpan expiration, int maxItems = 0)
+        public Cache(Func<TKey, TValue> retrieval, TimeSpan expiration, int maxSize = 0)
         {
             _expiration = expiration;
             _retrieval = retrieval;
             // Zero means no limit on the number of items.
-            _maxItems = maxItems;
+            _maxItems = maxSize;
         }
 
         /// <summary>Creates a cache which does not support automatic retrievals. Values must always be specified using <see cref="Set(TKey,TValue)"/>; otherwise an exception will be thrown.</summary>

@@ -11,7 +11,7 @@ namespace Syrilix.Common
         /// <param name="count">Count of the element</param>
         /// <param name="phrase">A phrase that describes the elements e.g. "All items"</param>
         /// <returns>A grammatical correct sentence.</returns>
-        public static string CreatePhrase(int count, string phrase)
+        public static string CreatePhrase(this int count, string phrase)
         {
             return CreatePhrase(count, phrase, string.Empty, string.Empty);
         }

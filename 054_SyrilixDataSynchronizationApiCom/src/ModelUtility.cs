@@ -188,9 +188,9 @@ namespace Syrilix.Data.Synchronization.Api.Common
 
             switch (entityDirection)
             {
-                case EntityDirection.LeftToRight:
+                case EntityDirection.Source:
                     return "LeftToRight";
-                case EntityDirection.RightToLeft:
+                case EntityDirection.Destination:
                     return "RightToLeft";
                 default:
                     return "TwoWay";
@@ -208,11 +208,11 @@ namespace Syrilix.Data.Synchronization.Api.Common
             switch (connectionDirection)
             {
                 case "LeftToRight":
-                    return EntityDirection.LeftToRight;
+                    return EntityDirection.Source;
                 case "RightToLeft":
-                    return EntityDirection.RightToLeft;
+                    return EntityDirection.Destination;
                 default:
-                    return EntityDirection.TwoWay;
+                    return EntityDirection.Bidirectional;
             }
         }
 
@@ -227,11 +227,11 @@ namespace Syrilix.Data.Synchronization.Api.Common
             switch (connectionDirection)
             {
                 case "LeftToRight":
-                    return EntityDirection.RightToLeft;
+                    return EntityDirection.Destination;
                 case "RightToLeft":
-                    return EntityDirection.LeftToRight;
+                    return EntityDirection.Source;
                 default:
-                    return EntityDirection.TwoWay;
+                    return EntityDirection.Bidirectional;
             }
         }
     }

@@ -56,7 +56,7 @@ namespace Syrilix.Soap
         var auth = AuthenticationFactory.GetWebRequestAuthentication(parser);
         // Signing in with a GET on the service URL gets the cookies that the proxy then sends with
         // every call.
-        var httpWebRequest = Http.CreateGetRequest(new Uri(parser.GetValue("Url")));
+        var httpWebRequest = Web.Http.CreateGetRequest(new Uri(parser.GetValue("Url")));
         auth.Authenticate(httpWebRequest, false);
         var cookieContainer = auth.AuthenticationData.CreateCookieContainer();
         _wsProxy = new SoapWSProxy(_wsUrl, _wsdlQuery, _userName, _password, _domain, _protocol, cookieContainer);

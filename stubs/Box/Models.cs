@@ -4,13 +4,6 @@ using System.Collections.Generic;
 
 namespace Box.V2.Models
 {
-    public enum BoxType
-    {
-        File,
-        Folder,
-        Web_Link
-    }
-
     public class BoxEntity
     {
         public string Id { get; set; }

@@ -62,8 +62,11 @@ namespace Microsoft.SharePoint.Client
                 if (Data.LookupList != null) schema.Add(new XAttribute("List", Data.LookupList), new XAttribute("ShowField", Data.LookupField));
                 if (Data.AllowMultipleValues) schema.Add(new XAttribute("Mult", "TRUE"));
                 if (Data.TermSetId != Guid.Empty)
+                {
+                    schema.Add(new XAttribute("ShowField", "Term" + Data.Lcid));
                     schema.Add(new XElement("Customization", new XElement("ArrayOfProperty",
-                        Property("SspId", Data.SspId), Property("TermSetId", Data.TermSetId), Property("TextField", Guid.Empty))));
+                        Property("SspId", Data.SspId), Property("TermSetId", Data.TermSetId), Property("TextField", Data.TextField))));
+                }
                 return schema.ToString(SaveOptions.DisableFormatting);
             }
         }

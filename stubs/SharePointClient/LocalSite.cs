@@ -138,6 +138,8 @@ namespace Microsoft.SharePoint.Client
         public bool AllowMultipleValues { get; set; }
         public Guid TermSetId { get; set; }
         public Guid SspId { get; set; }
+        public Guid TextField { get; set; }
+        public int Lcid { get; set; } = 1033;
         public int MaxLength { get; set; } = 255;
         public string SchemaXml { get; set; }
     }
@@ -250,9 +252,32 @@ namespace Microsoft.SharePoint.Client
                 if (name == "FileLeafRef" && pair.Value is string leaf && leaf != (string)item.Values["FileLeafRef"])
                     Rename(item, leaf);
                 else
-                    item.Values[name] = pair.Value;
+                    item.Values[name] = Resolve(FindField(pair.Key), pair.Value);
             }
             item.Values["Modified"] = DateTime.UtcNow;
+        }
+
+        /// <summary>As the server does, a lookup or user value written by its ID is stored with the text it points to.</summary>
+        private object Resolve(LocalField field, object value)
+        {
+            if (value is FieldLookupValue[] many)
+                return many.Select(x => (FieldLookupValue)Resolve(field, x)).ToArray();
+            if (!(value is FieldLookupValue lookup) || lookup.LookupId <= 0)
+                return value;
+            string text = null;
+            if (field.Type == FieldType.User)
+                text = Site.Users.Concat(Site.Groups).FirstOrDefault(u => u.Id == lookup.LookupId)?.Title;
+            else if (field.LookupList != null)
+            {
+                var target = Site.Lists.FirstOrDefault(l => l.Id.ToString().Equals(field.LookupList.Trim('{', '}'), StringComparison.OrdinalIgnoreCase)
+                                                         || l.Title.Equals(field.LookupList, StringComparison.OrdinalIgnoreCase));
+                var targetItem = target?.Find(lookup.LookupId);
+                if (targetItem != null && targetItem.Values.TryGetValue(field.LookupField, out var shown))
+                    text = Convert.ToString(shown, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            if (text == null)
+                throw new ServerException("Invalid lookup value: no item with ID " + lookup.LookupId + " for the field '" + field.InternalName + "'.", -2146232832, "Microsoft.SharePoint.SPException");
+            return field.Type == FieldType.User ? new FieldUserValue { LookupId = lookup.LookupId, LookupValue = text } : new FieldLookupValue { LookupId = lookup.LookupId, LookupValue = text };
         }
 
         private void Rename(LocalItem item, string leaf)

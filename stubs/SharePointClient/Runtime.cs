@@ -31,6 +31,7 @@ namespace Microsoft.SharePoint.Client
         public Version ServerVersion => Store.ServerLibraryVersion;
         public bool HasPendingRequest => _pending.Count > 0;
         public WebRequestExecutorFactory WebRequestExecutorFactory { get; set; }
+        public Site Site => new Site(this);
 
         internal void AddQuery(Action operation)
         {
@@ -75,7 +76,6 @@ namespace Microsoft.SharePoint.Client
         public ClientContext(Uri webFullUrl) : base(webFullUrl.AbsoluteUri) { }
 
         public Web Web => _web ?? (_web = new Web(this));
-        public Site Site => new Site(this);
     }
 
     /// <summary>Base of the objects that stand for something on the site; Refresh reads it from the store.</summary>
@@ -101,7 +101,7 @@ namespace Microsoft.SharePoint.Client
     }
 
     /// <summary>A collection that is read from the store when loaded (or when first enumerated).</summary>
-    public abstract class ClientObjectCollection<T> : ClientObject, IEnumerable<T>
+    public abstract class ClientObjectCollection<T> : ClientObject, IQueryable<T>
     {
         private List<T> _items;
 
@@ -127,6 +127,20 @@ namespace Microsoft.SharePoint.Client
         public T this[int index] => Items[index];
         public IEnumerator<T> GetEnumerator() => Items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        // LINQ over a collection runs on its items as they are when the query is read.
+        private IQueryable<T> Query => new EnumerableQuery<T>(new Lazy(this));
+        public Type ElementType => typeof(T);
+        public Expression Expression => Query.Expression;
+        public IQueryProvider Provider => Query.Provider;
+
+        private class Lazy : IEnumerable<T>
+        {
+            private readonly ClientObjectCollection<T> _owner;
+            public Lazy(ClientObjectCollection<T> owner) { _owner = owner; }
+            public IEnumerator<T> GetEnumerator() => _owner.GetEnumerator();
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
     }
 
     public class ClientResult<T>
@@ -176,6 +190,7 @@ namespace Microsoft.SharePoint.Client
         public string ServerErrorTypeName { get; private set; }
         public string ServerErrorValue { get; private set; }
         public string ServerStackTrace { get; private set; }
+        public object ServerErrorDetails { get; private set; }
         public bool Processed { get; private set; }
 
         internal void Add(Action operation) => (_current ?? _try).Add(operation);
@@ -214,6 +229,7 @@ namespace Microsoft.SharePoint.Client
                 ServerErrorTypeName = ex.ServerErrorTypeName;
                 ServerErrorValue = ex.ServerErrorValue;
                 ServerStackTrace = ex.StackTrace;
+                ServerErrorDetails = ex.ServerErrorValue;
                 foreach (var operation in _catch) operation();
             }
             finally

@@ -482,7 +482,12 @@ namespace Microsoft.SharePoint.Client
 
         private string Resolve(string url)
         {
-            return url.StartsWith("/") || url.Contains("://") ? LocalSite.NormalizePath(url) : _folder.Path + "/" + url;
+            if (url.StartsWith("/") || url.Contains("://"))
+                return LocalSite.NormalizePath(url);
+            // A path that names the library itself is taken as server-relative even without its leading slash.
+            var asServerRelative = LocalSite.NormalizePath(url);
+            var root = _folder.OwnerList?.RootFolderUrl;
+            return root != null && asServerRelative.StartsWith(root + "/", StringComparison.OrdinalIgnoreCase) ? asServerRelative : _folder.Path + "/" + url;
         }
 
         public File Add(FileCreationInformation parameters)

@@ -10,6 +10,7 @@ namespace Microsoft.SharePoint.Client.Taxonomy
         private TaxonomySession(ClientRuntimeContext context) : base(context) { }
         public static TaxonomySession GetTaxonomySession(ClientRuntimeContext context) => new TaxonomySession(context);
         public TermStoreCollection TermStores => new TermStoreCollection(Context);
+        public void UpdateCache() { }
     }
 
     public class TermStoreCollection : ClientObjectCollection<TermStore>
@@ -59,6 +60,9 @@ namespace Microsoft.SharePoint.Client.Taxonomy
         internal TaxonomyField(ClientRuntimeContext c, LocalField d) : base(c, d) { }
         public Guid TermSetId => Data.TermSetId;
         public Guid SspId => Data.SspId;
+        public void SetFieldValueByValue(ListItem item, TaxonomyFieldValue value) => item[InternalName] = value;
+        public void SetFieldValueByValueCollection(ListItem item, TaxonomyFieldValueCollection value) => item[InternalName] = value;
+        public void ValidateSetValue(ListItem item, string value) => item[InternalName] = value;
     }
 
     public class TaxonomyFieldValue

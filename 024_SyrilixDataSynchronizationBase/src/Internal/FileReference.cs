@@ -31,7 +31,7 @@ namespace Syrilix.Data.Synchronization.Base.Internal
         public global::System.DateTime ChangedOn
         {
             // MinValue is returned because change tracking is never reported.
-            get { return System.DateTime.MinValue; }
+            get { return global::System.DateTime.MinValue; }
         }
 
         public string FileName { get; private set; }

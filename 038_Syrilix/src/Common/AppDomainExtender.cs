@@ -32,7 +32,7 @@ namespace Syrilix.Common
 		{
 			// Only a hit with a non-null value short-circuits here; cached failures are tried
 			// again.
-			Assembly assembly = _assemblyCache.Get(appDomain, assemblyName);
+			Assembly assembly = _assemblyCache.Get(appDomain, assemblyName, null);
 			if (assembly != null)
 			{
 				return assembly;
@@ -94,7 +94,7 @@ namespace Syrilix.Common
 
 		private static Assembly GetAssembly(string name)
 		{
-			Assembly assembly = _assemblyCache.Get(AppDomain.CurrentDomain, name);
+			Assembly assembly = _assemblyCache.Get(AppDomain.CurrentDomain, name, null);
 			// A null entry cached after a failed probe is honoured, so each name is probed at most
 			// once.
 			if (assembly != null || _assemblyCache.Contains(AppDomain.CurrentDomain, name))

@@ -45,7 +45,7 @@ namespace Syrilix.Common
 			return (T)Activator.CreateInstance(typeof(T), new object[2] { message2, innerException });
 		}
 
-		public static T CreateException<T>(Exception innerException) where T : Exception
+		public static T CreateException<T>(this Exception innerException) where T : Exception
 		{
 			return CreateException<T>(innerException, innerException.Message);
 		}

@@ -249,8 +249,7 @@ namespace Syrilix.OData
 
         private static ODataQuery ParseSql(string queryString)
         {
-            var parser = new SqlParser();
-            parser.Parse(queryString);
+            var parser = SqlSelectStatement.Parse(queryString);
 
             try
             {
@@ -303,7 +302,7 @@ namespace Syrilix.OData
             return query;
         }
 
-        private static void CheckQuery(SqlParser parser)
+        private static void CheckQuery(SqlSelectStatement parser)
         {
             foreach (var field in parser.Fields)
             {

@@ -80,7 +80,7 @@ namespace Syrilix.SharePoint
         {
             // Extensions are compared in lower case, so "CER" and "cer" count as the same
             // extension.
-            return FilePath.Create(filePath).Extension.ToLower();
+            return CloudConnector.Common.FilePath.Create(filePath, '/').Extension.ToLower();
         }
 
         #endregion

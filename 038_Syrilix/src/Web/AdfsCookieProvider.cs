@@ -278,7 +278,7 @@ namespace Syrilix.Web
 			{
 				RequestType = _trustFormat.Issue,
 				KeyType = _trustFormat.Bearer,
-				AppliesTo = new EndpointAddress(_relyingParty)
+				AppliesTo = new EndpointReference(_relyingParty)
 			};
 
 			IWSTrustChannelContract channel = channelFactory.CreateChannel();
@@ -376,7 +376,7 @@ namespace Syrilix.Web
 			// site.
 			RequestSecurityToken request = new RequestSecurityToken("http://schemas.xmlsoap.org/ws/2005/02/trust/Issue", "http://schemas.xmlsoap.org/ws/2005/05/identity/NoProofKey")
 			{
-				AppliesTo = new EndpointAddress(_realm),
+				AppliesTo = new EndpointReference(_realm.AbsoluteUri),
 				TokenType = SecurityTokenTypes.Saml
 			};
 

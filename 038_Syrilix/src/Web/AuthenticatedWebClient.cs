@@ -1,3 +1,4 @@
+using Syrilix.CloudConnector.Common;
 using Syrilix.Common;
 using Syrilix.Diagnostics;
 using System;

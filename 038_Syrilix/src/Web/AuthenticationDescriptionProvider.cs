@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
+using Syrilix.CloudConnector.Common;
 using Syrilix.Common;
 using Syrilix.Diagnostics;
 using Syrilix.Xml;
@@ -32,7 +33,7 @@ namespace Syrilix.Web
                 // Files on disk are listed first, followed by the embedded resources.
                 _fileSystem = new MergedFileSystem
                 (
-                    new SubPathFileSystem(new FileSystem(), path),
+                    new SubPathFileSystem(new CloudConnector.Common.FileSystem(), path),
                     new EmbeddedResourcesFileSystem(Assembly.GetExecutingAssembly(),
                         "Syrilix.Web.Embedded.Authentication")
                 );

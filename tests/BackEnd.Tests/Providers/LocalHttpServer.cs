@@ -28,6 +28,7 @@ namespace BackEnd.Tests.Providers
             public string PathAndQuery;
             public string Body;
             public string ContentType;
+            public System.Collections.Specialized.NameValueCollection Headers;
         }
 
         private readonly HttpListener _listener = new HttpListener();
@@ -83,7 +84,8 @@ namespace BackEnd.Tests.Providers
                     Method = context.Request.HttpMethod,
                     PathAndQuery = Uri.UnescapeDataString(context.Request.Url.PathAndQuery),
                     Body = body,
-                    ContentType = context.Request.ContentType
+                    ContentType = context.Request.ContentType,
+                    Headers = context.Request.Headers
                 };
                 lock (Requests)
                 {

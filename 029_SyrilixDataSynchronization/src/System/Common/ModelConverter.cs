@@ -37,7 +37,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Api.Client.NotificationSettingsModel(backendModel.IncludeInDailyMail, backendModel.IncludeInErrorMail);
         }
 
-        public static Api.Client.ConnectionStatusModel Convert(Data.Synchronization.Common.IExecutionInformation backendModel)
+        public static Api.Client.ConnectionStatusModel Convert(this Data.Synchronization.Common.IExecutionInformation backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -54,29 +54,29 @@ namespace Syrilix.Data.Synchronization.System.Common
         {
             switch (stage)
             {
-                case Data.Synchronization.Common.ExecutionStage.Left:
-                    return Api.Client.SynchronizationStageModel.Left;
+                case Data.Synchronization.Common.ExecutionStage.ReadingLeft:
+                    return Api.Client.SynchronizationStageModel.ReadingLeft;
 
-                case Data.Synchronization.Common.ExecutionStage.Right:
-                    return Api.Client.SynchronizationStageModel.Right;
+                case Data.Synchronization.Common.ExecutionStage.ReadingRight:
+                    return Api.Client.SynchronizationStageModel.ReadingRight;
 
-                case Data.Synchronization.Common.ExecutionStage.Calculating:
-                    return Api.Client.SynchronizationStageModel.Calculating;
+                case Data.Synchronization.Common.ExecutionStage.WritingLeft:
+                    return Api.Client.SynchronizationStageModel.WritingLeft;
 
-                case Data.Synchronization.Common.ExecutionStage.NotRunning:
-                    return Api.Client.SynchronizationStageModel.NotRunning;
+                case Data.Synchronization.Common.ExecutionStage.None:
+                    return Api.Client.SynchronizationStageModel.None;
 
-                case Data.Synchronization.Common.ExecutionStage.Started:
-                    return Api.Client.SynchronizationStageModel.Started;
+                case Data.Synchronization.Common.ExecutionStage.Preparing:
+                    return Api.Client.SynchronizationStageModel.Preparing;
 
-                case Data.Synchronization.Common.ExecutionStage.Finalizing:
-                    return Api.Client.SynchronizationStageModel.Finalizing;
+                case Data.Synchronization.Common.ExecutionStage.WrappingUp:
+                    return Api.Client.SynchronizationStageModel.WrappingUp;
 
-                case Data.Synchronization.Common.ExecutionStage.Mapping:
-                    return Api.Client.SynchronizationStageModel.Mapping;
+                case Data.Synchronization.Common.ExecutionStage.WritingRight:
+                    return Api.Client.SynchronizationStageModel.WritingRight;
 
-                case Data.Synchronization.Common.ExecutionStage.Reading:
-                    return Api.Client.SynchronizationStageModel.Reading;
+                case Data.Synchronization.Common.ExecutionStage.Aborting:
+                    return Api.Client.SynchronizationStageModel.Aborting;
 
                 case Data.Synchronization.Common.ExecutionStage.Synchronizing:
                     return Api.Client.SynchronizationStageModel.Synchronizing;
@@ -143,7 +143,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return Data.Synchronization.Common.EntityDirection.Bidirectional;
         }
 
-        public static Api.Client.DataProviderModel Convert(Data.Synchronization.Common.IProviderDefinition backendModel)
+        public static Api.Client.DataProviderModel Convert(this Data.Synchronization.Common.IProviderDefinition backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -177,7 +177,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Api.Client.DataProviderModel(backendModel.InvariantName, backendModel.Description, backendModel.Tags, backendModel.IsEnterpriseOnly, capabilities, documentationModel);
         }
 
-        public static Api.Client.DataTableModel Convert(DataTable backendModel)
+        public static Api.Client.DataTableModel Convert(this DataTable backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -245,7 +245,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Api.Client.EntitySummaryModel(backendModel.RecordsAdded, backendModel.RecordsChanged, backendModel.RecordsDeleted, backendModel.Errors.Select(Convert), error, backendModel.DeletionProtectionThresholdExceeded, null);
         }
 
-        public static Api.Client.ErrorModel Convert(Exception ex)
+        public static Api.Client.ErrorModel Convert(this Exception ex)
         {
             ErrorHandling.CheckForNull(nameof(ex), ex);
 
@@ -336,7 +336,7 @@ namespace Syrilix.Data.Synchronization.System.Common
         /// Expects at least two entity definitions. Index 0 is the left side and index 1 the right;
         /// the direction string comes from the left one alone.
         /// </summary>
-        public static Api.Client.ConnectionModel Convert(Data.Synchronization.Common.IConnectionDefinition backendModel)
+        public static Api.Client.ConnectionModel Convert(this Data.Synchronization.Common.IConnectionDefinition backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -357,7 +357,7 @@ namespace Syrilix.Data.Synchronization.System.Common
         /// <summary>
         /// An invalid connection carries only its name and error; every other field is null.
         /// </summary>
-        public static Api.Client.ConnectionModel Convert(Data.Synchronization.Common.IInvalidConnectionDefinition backendModel)
+        public static Api.Client.ConnectionModel Convert(this Data.Synchronization.Common.IInvalidConnectionDefinition backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -366,7 +366,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Api.Client.ConnectionModel(backendModel.Name, null, null, null, null, null, null, null, null, error);
         }
 
-        public static Api.Client.DataEntityModel Convert(Data.Synchronization.Common.IDataEntityDefinition backendModel)
+        public static Api.Client.DataEntityModel Convert(this Data.Synchronization.Common.IDataEntityDefinition backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -434,14 +434,14 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Api.Client.DataEntityModel(backendModel.Name, backendModel.ProviderInvariantName, backendModel.ConnectionString, backendModel.SelectStatement, string.Join(";", primaryKey), replicationKey, generateId, operations, encryptions, backendModel.DynamicColumns.Select(Convert), backendModel.DeletionProtectionThreshold);
         }
 
-        public static Api.Client.DynamicColumnModel Convert(Data.Synchronization.Common.IDynamicColumnDefinition backendModel)
+        public static Api.Client.DynamicColumnModel Convert(this Data.Synchronization.Common.IDynamicColumnDefinition backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
             return new Api.Client.DynamicColumnModel(backendModel.Name, backendModel.Expression);
         }
 
-        public static Api.Client.DynamicColumnValidationModel Convert(Data.Synchronization.Common.IDynamicColumnValidation backendModel)
+        public static Api.Client.DynamicColumnValidationModel Convert(this Data.Synchronization.Common.IDynamicColumnValidation backendModel)
         {
             ErrorHandling.CheckForNull(nameof(backendModel), backendModel);
 
@@ -457,31 +457,31 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Api.Client.DynamicColumnValidationModel(targetSeverity, backendModel.Line, backendModel.Character, backendModel.Message);
         }
 
-        public static Data.Synchronization.Common.IExecutionInformation Convert(Api.Client.ConnectionStatusModel apiModel)
+        public static Data.Synchronization.Common.IExecutionInformation Convert(this Api.Client.ConnectionStatusModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
 
             // The API only reports running or not running, so any running state comes back as
             // Started and finer stages are lost.
             var isRunning = apiModel.IsRunning.GetValueOrDefault();
-            return new Data.Synchronization.Common.ExecutionInformation(apiModel.Progress, isRunning ? Data.Synchronization.Common.ExecutionStage.Started : Data.Synchronization.Common.ExecutionStage.NotRunning);
+            return new Data.Synchronization.Common.ExecutionInformation(apiModel.Progress, isRunning ? Data.Synchronization.Common.ExecutionStage.Preparing : Data.Synchronization.Common.ExecutionStage.None);
         }
 
-        public static Data.Synchronization.Common.IGlobalSettings Convert(Api.Client.GlobalSettingsModel apiModel)
+        public static Data.Synchronization.Common.IGlobalSettings Convert(this Api.Client.GlobalSettingsModel apiModel)
         {
             var result = apiModel != null ? new Data.Synchronization.Common.GlobalSettings { NotificationEmailAddress = apiModel.NotificationEmailAddress } : new Data.Synchronization.Common.GlobalSettings();
 
             return result;
         }
 
-        public static Api.Client.GlobalSettingsModel Convert(Data.Synchronization.Common.IGlobalSettings backendModel)
+        public static Api.Client.GlobalSettingsModel Convert(this Data.Synchronization.Common.IGlobalSettings backendModel)
         {
             var result = backendModel != null ? new Api.Client.GlobalSettingsModel { NotificationEmailAddress = backendModel.NotificationEmailAddress } : new Api.Client.GlobalSettingsModel();
 
             return result;
         }
 
-        public static Data.Synchronization.Common.IProviderDefinition Convert(Api.Client.DataProviderModel apiModel)
+        public static Data.Synchronization.Common.IProviderDefinition Convert(this Api.Client.DataProviderModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
 
@@ -491,7 +491,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Data.Synchronization.Common.ProviderDefinition(apiModel.Id, apiModel.Description, capabilities.Contains(Api.Client.CapabilityModel.SelectStatement.ToString()), !capabilities.Contains(Api.Client.CapabilityModel.Read.ToString()), apiModel.EnterpriseOnly, capabilities.Contains(Api.Client.CapabilityModel.KeepBoth.ToString()), capabilities.Contains(Api.Client.CapabilityModel.JsonSchema.ToString()), apiModel.Documentation.IsExplicitlyDocumented.GetValueOrDefault(), apiModel.Documentation.FaqLink, apiModel.Documentation.HelpLink, apiModel.Tags);
         }
 
-        public static Data.Synchronization.Common.IConnectionDefinition Convert(Api.Client.ConnectionModel apiModel)
+        public static Data.Synchronization.Common.IConnectionDefinition Convert(this Api.Client.ConnectionModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
             // The schedule is dereferenced below, so a null schedule is rejected here. The
@@ -589,7 +589,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return model;
         }
 
-        public static Data.Synchronization.Common.IDataEntityDefinition Convert(Api.Client.DataEntityModel apiModel)
+        public static Data.Synchronization.Common.IDataEntityDefinition Convert(this Api.Client.DataEntityModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
 
@@ -679,7 +679,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Data.Synchronization.Common.Error(apiModel.Type, apiModel.Message, apiModel.Stack, innerError);
         }
 
-        public static Data.Synchronization.Common.ISynchronizationResult Convert(Api.Client.SynchronizationResultModel apiModel, string leftDataEntityName, string rightDataEntityName)
+        public static Data.Synchronization.Common.ISynchronizationResult Convert(this Api.Client.SynchronizationResultModel apiModel, string leftDataEntityName, string rightDataEntityName)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
 
@@ -775,7 +775,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return new Data.Synchronization.Common.RecordError(apiModel.RecordKey, error);
         }
 
-        public static Data.Synchronization.Common.LogEntry Convert(Api.Client.LogEntryContractModel apiModel)
+        public static Data.Synchronization.Common.LogEntry Convert(this Api.Client.LogEntryContractModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
             if (!apiModel.LogLevel.HasValue)
@@ -799,7 +799,7 @@ namespace Syrilix.Data.Synchronization.System.Common
         /// Appends rows to an existing table, whose columns must already exist with the names used
         /// in the records. An unknown key makes the column lookup null and throws.
         /// </summary>
-        public static void Fill(Api.Client.DataTableModel sourceRecords, DataTable dataTable)
+        public static void Fill(this Api.Client.DataTableModel sourceRecords, DataTable dataTable)
         {
             ErrorHandling.CheckForNull("apiModel", sourceRecords);
 
@@ -839,7 +839,7 @@ namespace Syrilix.Data.Synchronization.System.Common
             return ExtendedConvert.Convert(stringValue, targetType);
         }
 
-        public static Data.Synchronization.Common.IDynamicColumnValidation Convert(Api.Client.DynamicColumnValidationModel apiModel)
+        public static Data.Synchronization.Common.IDynamicColumnValidation Convert(this Api.Client.DynamicColumnValidationModel apiModel)
         {
             ErrorHandling.CheckForNull(nameof(apiModel), apiModel);
 

@@ -49,7 +49,7 @@ namespace Syrilix.Data.WebHooks
 				// keep the remote error text.
 				var responseBody = ex.Response == null
 					? string.Empty
-					: Http.ReadResponseAsText(ex.Response);
+					: Syrilix.Web.Http.ReadResponseAsText(ex.Response);
 				throw ErrorHandling.CreateException(
 					"Request failed with error '{0}' and response '{1}'!",
 					ex.Message, responseBody);

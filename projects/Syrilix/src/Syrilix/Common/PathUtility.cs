@@ -157,15 +157,24 @@ namespace Syrilix.Common
             return GetPathSegments(path).LastOrDefault() ?? string.Empty;
         }
 
-        /// <summary>The path without its last segment: "a/b/c" gives "a/b", "c" gives "".</summary>
+        /// <summary>
+        /// The path without its last segment, cut at the last separator so the rest stays as
+        /// written: "a/b/c" gives "a/b", "http://h/x" gives "http://h", "c" gives "".
+        /// </summary>
         public string RemoveLastSegment(string path)
         {
-            List<string> segments = GetPathSegments(path).ToList();
-            if (segments.Count == 0)
+            if (string.IsNullOrEmpty(path))
             {
                 return path ?? string.Empty;
             }
-            return Rebuild(path, segments.Take(segments.Count - 1));
+            string prefix = GetPrefix(path);
+            string trimmed = path.TrimEnd(_separators);
+            int index = trimmed.LastIndexOfAny(_separators);
+            if (index < prefix.Length)
+            {
+                return prefix.Length > 0 ? prefix : (_allowInitialSeparator && index == 0 ? Separator.ToString() : string.Empty);
+            }
+            return trimmed.Substring(0, index).TrimEnd(_separators);
         }
 
         /// <summary>The path without its first segment: "a/b/c" gives "b/c"; a prefix goes with it.</summary>

@@ -48,5 +48,30 @@ namespace Syrilix.Common
                 }
             }
         }
+
+        /// <summary>
+        /// The same retries for an asynchronous operation; the waiting period does not block a thread.
+        /// </summary>
+        public async global::System.Threading.Tasks.Task<T> ExecuteAsync<T>(string description, Func<global::System.Threading.Tasks.Task<T>> operation)
+        {
+            ErrorHandling.CheckForNull(nameof(operation), operation);
+
+            for (var attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    return await operation().ConfigureAwait(false);
+                }
+                catch (Exception ex) when (attempt < MaximumAttempts && IsMatch(ex))
+                {
+                    Logger.Write(LoggingLevel.Warn, "{0} failed (attempt {1} of {2}): {3} Retrying in {4} ms.",
+                        description, attempt, MaximumAttempts, ex.Message, WaitingPeriod);
+                    if (WaitingPeriod > 0)
+                    {
+                        await global::System.Threading.Tasks.Task.Delay(WaitingPeriod).ConfigureAwait(false);
+                    }
+                }
+            }
+        }
     }
 }

@@ -97,10 +97,12 @@ namespace Syrilix.Common
             return result.ToString();
         }
 
+        /// <summary>Skips the tokens of the given kinds, whether or not whitespace is ignored.</summary>
         public void Consume(params TokenKind[] kinds)
         {
-            while (Peek().Kind != TokenKind.Eof && kinds.Contains(Peek().Kind))
-                Next();
+            var tokens = Tokens;
+            while (tokens[_index].Kind != TokenKind.Eof && kinds.Contains(tokens[_index].Kind))
+                _index++;
         }
 
         public void ConsumeWhitespace()

@@ -25,37 +25,59 @@ namespace Syrilix.OData
         private const string VERSION_HEADER_NAME = "DataServiceVersion";
 
         private readonly ODataAccessConfiguration _configuration;
+        private readonly HttpClient _client;
+        private readonly Func<IEnumerable<DelegatingHandler>> _createHandlers;
+        private readonly ODataVersionRecognizer _versionRecognizer;
         private readonly EntitySetManager _entitySetManager;
-        private readonly HttpOperationExecutor _executor;
+        private HttpOperationExecutor _executor;
 
-        private ODataAccess(ODataAccessConfiguration configuration, EntitySetManager entitySetManager, HttpOperationExecutor executor)
+        private ODataAccess(ODataAccessConfiguration configuration, HttpClient client, Func<IEnumerable<DelegatingHandler>> createHandlers, ODataVersionRecognizer versionRecognizer, EntitySetManager entitySetManager)
         {
             _configuration = configuration;
+            _client = client;
+            _createHandlers = createHandlers;
+            _versionRecognizer = versionRecognizer;
             _entitySetManager = entitySetManager;
-            _executor = executor;
         }
 
+        /// <summary>
+        /// Reads the service's answer at the configured address (and its metadata when needed);
+        /// the entity set may still be named later by a select statement.
+        /// </summary>
         public static async Task<ODataAccess> Create(ODataAccessConfiguration configuration)
         {
             var versionRecognizer = new ODataVersionRecognizer(VERSION_HEADER_NAME, ODataVersion.V4);
-            var handlers = new DelegatingHandler[]
+            // Handlers serve one pipeline only, so the batch executor gets its own set.
+            Func<IEnumerable<DelegatingHandler>> createHandlers = () => new DelegatingHandler[]
             {
                 new RejectedContentTypeExceptionConverter(),
                 new HttpStatusErrorHandler(),
                 new ODataJsonErrorHandler<ODataJsonError>(),
+                new ODataJsonErrorHandler<ODataJsonErrorV2>(),
                 new ODataXmlErrorHandler(),
-                new AuthenticationMessageHandler(configuration.Authentication),
-                versionRecognizer
+                new AuthenticationMessageHandler(configuration.Authentication)
             };
-            var client = new HttpClient(Chain(handlers, new HttpClientHandler()));
+            var client = new HttpClient(Chain(createHandlers().Concat(new[] { versionRecognizer }), new HttpClientHandler()));
 
-            // Loading the entity set reads the service's answer and metadata, so the version is
-            // known from here on.
             var entitySetManager = await EntitySetManager.Create(client, configuration.Url, configuration.EntitySetName, configuration.EntityTypeName);
-            await entitySetManager.GetEntityType();
-            var version = versionRecognizer.Version;
+            return new ODataAccess(configuration, client, createHandlers, versionRecognizer, entitySetManager);
+        }
 
-            var serializationManager = new ODataSerializationManager(versionRecognizer);
+        /// <summary>
+        /// Built once the entity type is known: by then the service's metadata has been read, so
+        /// the version (and with it the update verb) is known.
+        /// </summary>
+        private async Task<HttpOperationExecutor> GetExecutor()
+        {
+            await _entitySetManager.GetEntityType();
+            if (_executor != null)
+            {
+                return _executor;
+            }
+
+            var configuration = _configuration;
+            var version = _versionRecognizer.Version;
+            var serializationManager = new ODataSerializationManager(_versionRecognizer);
             var ieee754 = configuration.Ieee754Compatibility == Ieee754Compatibility.Enabled;
             serializationManager.AddSerializer(new JsonRecordSerializer(ieee754, ieee754, configuration.DateTimeFormatString, "$.value", "$"), ODataVersion.V4);
             serializationManager.AddSerializer(new JsonRecordSerializer(false, false, configuration.DateTimeFormatString, "$.d.results", "$.d", "$"), ODataVersion.V1, ODataVersion.V2, ODataVersion.V3);
@@ -75,24 +97,24 @@ namespace Syrilix.OData
 
             var configurator = new HttpRequestConfiguratorCollection(new IHttpRequestRecordOperationConfigurator[]
             {
-                new ODataRequestConfigurator(versionRecognizer),
+                new ODataRequestConfigurator(_versionRecognizer),
                 new RecordInBodyRequestConfigurator(Operation.Insert, HttpMethod.Post, serializationManager),
                 new RecordInBodyRequestConfigurator(Operation.Update, new HttpMethod(updateVerb.ToUpperInvariant()), serializationManager),
                 new DeleteRequestConfigurator()
             });
 
-            var oneByOne = new OneByOneExecutor(client, new[] { typeof(OperationCanceledException), typeof(TaskCanceledException) });
+            var oneByOne = new OneByOneExecutor(_client, new[] { typeof(OperationCanceledException), typeof(TaskCanceledException) });
             IHttpRequestExecutor requestExecutor = oneByOne;
             if (configuration.Batching != Batching.Disabled)
             {
-                var batch = new MultipartHttpBatchExecutor(client, entitySetManager.BaseUrl + "/$batch", handlers.Take(handlers.Length - 1).ToList());
+                var batch = new MultipartHttpBatchExecutor(_client, _entitySetManager.BaseUrl + "/$batch", _createHandlers());
                 requestExecutor = configuration.Batching == Batching.Enabled
                     ? (IHttpRequestExecutor)batch
                     : new FallbackRequestExecutor(new IHttpRequestExecutor[] { batch, oneByOne });
             }
 
-            var executor = new HttpOperationExecutor(client, serializationManager, pagingHandler, configurator, requestExecutor, serializationManager);
-            return new ODataAccess(configuration, entitySetManager, executor);
+            _executor = new HttpOperationExecutor(_client, serializationManager, pagingHandler, configurator, requestExecutor, serializationManager);
+            return _executor;
         }
 
         /// <summary>
@@ -118,24 +140,29 @@ namespace Syrilix.OData
             }
 
             var url = _entitySetManager.EntityUrl + ODataQuery.CreateQueryString(mergedQuery);
-            var records = (await _executor.ReadRecords(url, itemLimit, progress, cancellationToken)).ToList();
-            foreach (var record in records)
-            {
-                record.Convert(schema);
-            }
-
+            var executor = await GetExecutor();
+            var records = await executor.ReadRecords(url, itemLimit, progress, cancellationToken);
             return new RecordSet(schema, records);
         }
 
+        /// <summary>
+        /// The address must belong to an OData service; when it names an entity set, its entity
+        /// type must be found too.
+        /// </summary>
         public async Task TestConnectionAsync(CancellationToken cancellationToken)
         {
-            await _entitySetManager.GetEntityType();
+            var baseUrl = _entitySetManager.BaseUrl;
+            if (_entitySetManager.IsEntityUrlSpecified)
+            {
+                await _entitySetManager.GetEntityType();
+            }
         }
 
         public async Task ExecuteAsync(IEnumerable<RecordOperation> operations, Action<RecordOperation> onOperationProcessed, CancellationToken cancellationToken)
         {
+            var executor = await GetExecutor();
             var schema = CreateSchema(await _entitySetManager.GetEntityType());
-            await _executor.Execute(_entitySetManager.EntityUrl, schema, operations, onOperationProcessed, cancellationToken);
+            await executor.Execute(_entitySetManager.EntityUrl, schema, operations, onOperationProcessed, cancellationToken);
         }
 
         /// <summary>

@@ -24,8 +24,6 @@ namespace Syrilix.SharePoint
 
         public override string Name => "FilePath";
 
-        public override bool IsRequired => true;
-
         private string FolderServerRelativeUrl => _pathUtility.Combine(_list.RootFolder.ServerRelativeUrl, _folder);
 
         public override object GetValue(SharePointListItemChangeTracker listItem)
@@ -46,6 +44,20 @@ namespace Syrilix.SharePoint
         {
             return listItem.FieldValues.ContainsKey("FileRef");
         }
+    }
+
+    /// <summary>The virtual, read-only "IsFolder" column: true for folder items.</summary>
+    internal class IsFolderField : FieldDefinition
+    {
+        public override Type DataType => typeof(bool);
+
+        public override string Name => "IsFolder";
+
+        public override bool IsReadOnly => true;
+
+        public override object GetValue(SharePointListItemChangeTracker listItem) => listItem.IsFolder();
+
+        public override bool IsLoaded(ListItem listItem) => listItem.FieldValues.ContainsKey("FSObjType");
     }
 
     internal static class SharePointListItemChangeTrackerExtender

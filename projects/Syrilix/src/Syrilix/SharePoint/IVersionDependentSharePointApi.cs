@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Microsoft.SharePoint.Client;
 
@@ -19,6 +20,9 @@ namespace Syrilix.SharePoint
         bool DownloadFilesViaDownloadAspx(long fileSize);
         int MaxNameLength { get; }
         int MaxUrlLength { get; }
+        bool AllowsSuffixes { get; }
+        IEnumerable<string> ProhibitedCharacters { get; }
+        IEnumerable<string> ProhibitedPrefixes { get; }
         bool SupportsFastFileUpload { get; }
         bool AllowsAllFileTypes { get; }
         bool CanWriteToCreatedAndModified { get; }

@@ -33,6 +33,7 @@ namespace Syrilix.SharePoint
         public int Id => _state == ItemState.Inserted ? -1 : _listItem.Id;
         public bool IsFolder => _tracker.IsFolder();
         public DateTime Modified => Convert.ToDateTime(_tracker["Modified"]);
+        public DateTime Created => Convert.ToDateTime(_tracker["Created"]);
 
         public ItemState State
         {

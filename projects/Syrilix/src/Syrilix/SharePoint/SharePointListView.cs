@@ -41,6 +41,7 @@ namespace Syrilix.SharePoint
             var fields = new FieldDefinitionCollection(_list.GetFieldCollectionSafely().Select(factory.Create).Where(x => x != null));
             var filePath = new FilePathField(_list, _folder);
             fields.Add(filePath);
+            fields.Add(new IsFolderField());
             if (_list.IsDocumentLibrary())
             {
                 fields.Add(new FileNameField(_context, _list, _folder, unescapeFileNames));
@@ -78,7 +79,7 @@ namespace Syrilix.SharePoint
             _context.ExecuteQuery();
             _position = items.ListItemCollectionPosition;
             _endReached = _position == null;
-            return items.Select(x => new SharePointListItem(_context, x, Fields, Name, false)).ToList();
+            return items.AsEnumerable().Select(x => new SharePointListItem(_context, x, Fields, Name, false)).ToList();
         }
 
         /// <summary>Counts the items of the view by reading their IDs.</summary>
@@ -99,9 +100,10 @@ namespace Syrilix.SharePoint
             return count;
         }
 
+        /// <summary>The item count the list reports; the view may show fewer, which reading to the end reveals.</summary>
         public int GetListItemCount()
         {
-            return LoadItemCount();
+            return _list.ItemCount;
         }
     }
 }

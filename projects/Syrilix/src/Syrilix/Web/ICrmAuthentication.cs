@@ -9,6 +9,11 @@ namespace Syrilix.Web
     {
         String BaseUrl { get; }
 
+        /// <summary>
+        /// The pattern whose first group reads the PPSX value out of the sign-in page.
+        /// </summary>
+        String PpsxRegex { get; }
+
         String GetPostRealm(String url);
 
         String GetFederationUrl(String url);

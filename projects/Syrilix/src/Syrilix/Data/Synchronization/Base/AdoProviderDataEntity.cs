@@ -54,8 +54,7 @@ namespace Syrilix.Data.Synchronization.Base
                 new ByteArrayFieldWrapperPlugin(),
                 new FileSystemProviderPlugin(),
                 new SharePointProviderPlugin(),
-                new GoogleSheetsPlugin(),
-                new CDataProviderPlugin()
+                new GoogleSheetsPlugin()
             });
         }
 

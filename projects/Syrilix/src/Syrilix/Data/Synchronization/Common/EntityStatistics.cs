@@ -8,13 +8,13 @@ namespace Syrilix.Data.Synchronization.Common
     /// </summary>
     public class EntityStatistics : IEntityStatistics
     {
-        public EntityStatistics(string entityName, int successfulCount, int unchangedCount, int abortCount, IError abortingError,
+        public EntityStatistics(string entityName, int? successfulCount, int? unchangedCount, int? abortCount, IError abortingError,
             IEnumerable<IRecordError> errors, bool deletionProtectionThresholdExceeded = false, bool isAborted = false)
         {
             EntityName = entityName;
-            RecordsAdded = successfulCount;
-            RecordsChanged = unchangedCount;
-            RecordsDeleted = abortCount;
+            RecordsAdded = successfulCount ?? 0;
+            RecordsChanged = unchangedCount ?? 0;
+            RecordsDeleted = abortCount ?? 0;
             AbortingError = abortingError;
             Errors = (errors ?? Enumerable.Empty<IRecordError>()).ToArray();
             DeletionProtectionThresholdExceeded = deletionProtectionThresholdExceeded;
