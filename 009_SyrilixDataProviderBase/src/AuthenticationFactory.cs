@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security;
+using Syrilix.CloudConnector.Common;
 using Syrilix.Common;
 using Syrilix.Diagnostics;
 using Syrilix.Web;
@@ -121,10 +122,10 @@ public static class AuthenticationFactory
                 Directory.CreateDirectory(persistenceFolder);
             }
 
-            var fileSystem = new SafeIOFileSystem(persistenceFolder);
-            var persistence = new JsonFilePersistence(fileSystem, authenticationMethodName + ".storage");
+            var fileSystem = new SafeIOFileSystem();
+            var persistence = new JsonFilePersistence(fileSystem, Path.Combine(persistenceFolder, authenticationMethodName + ".storage"));
 
-            return new DynamicAuthentication(descriptionProvider, parser.AsDictionary(), authenticationMethodName, persistence);
+            return new DynamicAuthentication(descriptionProvider, parser.AsDictionary(), authenticationMethodName, fileSystem, persistence);
         }
 
         // The switch matches names case-insensitively. The case for

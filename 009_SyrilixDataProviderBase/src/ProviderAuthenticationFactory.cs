@@ -1,4 +1,5 @@
 using Syrilix.CloudConnector.Common;
+using Syrilix.Common;
 using Syrilix.Web;
 using Syrilix.Data.Synchronization.Common;
 

@@ -19,7 +19,8 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
         {
             // Turns on per-domain memory monitoring for the whole process; Free needs it to read
             // MonitoringTotalAllocatedMemorySize.
-            AppDomain.MonitoringIsEnabled = true;
+            // Mono does not implement app-domain monitoring; the pool then works without it.
+            try { AppDomain.MonitoringIsEnabled = true; } catch (NotImplementedException) { }
             _size = size;
         }
 

@@ -31,7 +31,7 @@ namespace Syrilix.Data.Synchronization.UI
 		private Property<bool> _schedulingEnabled;
 		private Property<SynchronizationDirection> _synchronizationDirection;
 		private bool _reloading;
-		private System.Threading.Thread _synchronizationStateUpdater;
+		private global::System.Threading.Thread _synchronizationStateUpdater;
 
 		public void RefreshLastSynchronizationProperties(ISynchronizationStatistics lastHistoryItem)
 		{

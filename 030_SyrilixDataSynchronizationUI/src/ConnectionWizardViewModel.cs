@@ -66,7 +66,7 @@ namespace Syrilix.Data.Synchronization.UI
             _pages = new ReadOnlyCollection<WizardPageViewModelBase>(pages);
         }
 
-        private void WizardPageViewModelSource_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void WizardPageViewModelSource_PropertyChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
         {
         }
 

@@ -6,7 +6,7 @@ namespace Syrilix.Data.Synchronization.UI
     /// The warning date is always seven days before the expiration date; with no expiration date
     /// both values are null.
     /// </summary>
-    public class LicenseExpirationInfo
+    public partial class LicenseExpirationInfo
     {
         private LicenseExpirationInfo(DateTime? expirationDate, DateTime? expirationWarnDate) 
         {   

@@ -2,7 +2,7 @@ using System;
 
 namespace Syrilix.Data.Synchronization.UI
 {
-	public class LicenseExpirationInfo
+	public partial class LicenseExpirationInfo
 	{
 		public string Message { get; }
 		public bool IsUrgent { get; }

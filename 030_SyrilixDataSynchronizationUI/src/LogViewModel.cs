@@ -5,6 +5,7 @@ using System.Linq;
 using Syrilix.Data.Synchronization.Common;
 using Syrilix.Diagnostics;
 using Syrilix.UI.Common;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.UI
 {

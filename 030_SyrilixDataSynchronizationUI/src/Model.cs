@@ -13,6 +13,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using Syrilix.Diagnostics;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.UI
 {

@@ -10,7 +10,6 @@ namespace Syrilix.Data.Synchronization.UI
   using Syrilix.Data.Synchronization.Common;
   using Syrilix.Common;
   using Syrilix.Data.Synchronization.Api.Client;
-  using Microsoft.Data.ConnectionUI.Dialog;
   using Syrilix.UI.Common;
   using ILogger = Diagnostics.ILogger;
   using Logger = Diagnostics.Logger;

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using Syrilix.Data.Synchronization.Common;
-using Syrilix.Diagnostics.Logger;
+using static Syrilix.Diagnostics.Logger;
 
 namespace Syrilix.Data.Synchronization.UI
 {

@@ -57,7 +57,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             FlowControl.NoRecursion(ref _eventsDisabled, () => SetCheckBoxes(_property.Value));
         }
 
-        private void Checkbox_CheckedChanged(object sender, System.EventArgs e)
+        private void Checkbox_CheckedChanged(object sender, global::System.EventArgs e)
         {
             FlowControl.NoRecursion(ref _eventsDisabled, GetCheckboxes);
         }

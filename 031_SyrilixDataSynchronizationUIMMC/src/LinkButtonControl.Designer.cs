@@ -5,7 +5,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 {
     partial class LinkButtonControl
     {
-        private System.ComponentModel.IContainer components;
+        private global::System.ComponentModel.IContainer components;
         private TableLayoutPanel tableLayoutPanel1;
         private TextBox txtLinkButtonText;
         private LinkLabel lnkAction;

@@ -5,7 +5,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
         /// <summary> 
         /// Variable nécessaire au concepteur.
         /// </summary>
-        private System.ComponentModel.IContainer components = null;
+        private global::System.ComponentModel.IContainer components = null;
         #region Composants Windows Form
         /// <summary> 
         /// Méthode requise pour la prise en charge du concepteur - ne modifiez pas 
@@ -136,11 +136,11 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             this.PerformLayout();
         }
         #endregion
-        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private System.Windows.Forms.Label lblLeftEntityName;
-        private System.Windows.Forms.Label lblRightEntityName;
-        private System.Windows.Forms.PictureBox imgAddMapping;
-        private System.Windows.Forms.Panel pnlMappingList;
+        private global::System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+        private global::System.Windows.Forms.Label lblLeftEntityName;
+        private global::System.Windows.Forms.Label lblRightEntityName;
+        private global::System.Windows.Forms.PictureBox imgAddMapping;
+        private global::System.Windows.Forms.Panel pnlMappingList;
         private NotificationControl notificationControl1;
     }
 }

@@ -51,7 +51,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
         /// Any text other than the three known states, an empty text included, shows the unknown
         /// icon.
         /// </summary>
-        private void LblStatusTextChanged(object sender, System.EventArgs e)
+        private void LblStatusTextChanged(object sender, global::System.EventArgs e)
         {
             if(_lblStatus.Text == "Running")
             {

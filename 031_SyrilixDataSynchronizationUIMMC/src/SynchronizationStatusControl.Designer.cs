@@ -5,10 +5,10 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 
     partial class SynchronizationStatusControl
     {
-        private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.GroupBox groupBox1;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private System.Windows.Forms.RichTextBox txtLogOutput;
+        private global::System.ComponentModel.IContainer components = null;
+        private global::System.Windows.Forms.GroupBox groupBox1;
+        private global::System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+        private global::System.Windows.Forms.RichTextBox txtLogOutput;
 
         private void InitializeComponent()
         {

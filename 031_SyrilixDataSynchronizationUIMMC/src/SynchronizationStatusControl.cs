@@ -64,7 +64,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 
         private void SynchronizationStatusChanged(
             object sender,
-            System.ComponentModel.PropertyChangedEventArgs e)
+            global::System.ComponentModel.PropertyChangedEventArgs e)
         {
             this.ChangeStatus(e.PropertyName);
         }

@@ -5,7 +5,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
         /// <summary>
         /// Required designer variable.
         /// </summary>
-        private System.ComponentModel.IContainer components = null;
+        private global::System.ComponentModel.IContainer components = null;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -112,10 +112,10 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 
         #endregion
 
-        private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.RadioButton rbEnabled;
-        private System.Windows.Forms.RadioButton rbDisabled;
-        private System.Windows.Forms.NumericUpDown nUpDownThreshold;
+        private global::System.Windows.Forms.Panel panel1;
+        private global::System.Windows.Forms.Label label1;
+        private global::System.Windows.Forms.RadioButton rbEnabled;
+        private global::System.Windows.Forms.RadioButton rbDisabled;
+        private global::System.Windows.Forms.NumericUpDown nUpDownThreshold;
     }
 }

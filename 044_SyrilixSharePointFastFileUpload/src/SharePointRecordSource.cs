@@ -58,11 +58,11 @@ namespace Syrilix.SharePoint.FastFileUpload
             IEnumerable<Record> filesAndFoldersToDelete = FilterOperations(_operations, x => x.Operation == Operation.Delete);
             // Only Create operations count here; the ones without content are folders handed to
             // the folder metadata updater instead of the uploader.
-            FileSystemElement[] allWritingOperations = FilterOperations(_operations, x => x.Operation == Operation.Create).Select(CreateFileOrFolder).ToArray();
+            FileSystemElement[] allWritingOperations = FilterOperations(_operations, x => x.Operation == Operation.Insert).Select(CreateFileOrFolder).ToArray();
             IEnumerable<FileSystemElement> filesAndFoldersToUploadBecauseOfCreation = allWritingOperations.Where(x => x.HasContent);
             // Write operations are uploaded again alongside new content, so an existing item gets
             // both content and metadata refreshed.
-            IEnumerable<FileSystemElement> foldersToUpdateBecauseOfWriting = FilterOperations(_operations, x => x.Operation == Operation.Write).Select(CreateFileOrFolder);
+            IEnumerable<FileSystemElement> foldersToUpdateBecauseOfWriting = FilterOperations(_operations, x => x.Operation == Operation.Update).Select(CreateFileOrFolder);
             IEnumerable<FileSystemElement> foldersAlreadyHandled = allWritingOperations.Where(x => !x.HasContent);
             FileSystemElement[] filesAndFoldersToUpload = filesAndFoldersToUploadBecauseOfCreation.Concat(foldersToUpdateBecauseOfWriting).ToArray();
 

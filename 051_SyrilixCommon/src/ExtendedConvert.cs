@@ -63,7 +63,7 @@ namespace Syrilix.Common
             return (T) Convert(input, typeof (T), culture);
         }
 
-        public static bool TryConvert<T>(object input, out T output)
+        public static bool TryConvert<T>(this object input, out T output)
         {
             return TryConvert(input, out output, CultureInfo.InvariantCulture);
         }
@@ -81,7 +81,7 @@ namespace Syrilix.Common
             return success;
         }
 
-        public static bool TryConvert(object input, Type type, out object output)
+        public static bool TryConvert(this object input, Type type, out object output)
         {
             return TryConvert(input, type, out output, CultureInfo.InvariantCulture);
         }

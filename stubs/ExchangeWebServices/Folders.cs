@@ -87,8 +87,6 @@ namespace Microsoft.Exchange.WebServices.Data
 
         public WellKnownFolderName? WellKnownFolderName { get; private set; }
 
-        public int TotalCount { get; private set; }
-
         public ExchangeService Service => _service;
 
         public static Folder Bind(ExchangeService service, FolderId id)
@@ -112,7 +110,6 @@ namespace Microsoft.Exchange.WebServices.Data
             DisplayName = folder.DisplayName;
             FolderClass = folder.FolderClass;
             WellKnownFolderName = folder.WellKnownName;
-            TotalCount = folder.Items.Count;
         }
     }
 
@@ -152,10 +149,6 @@ namespace Microsoft.Exchange.WebServices.Data
 
     public class ItemView : PagedView
     {
-        public ItemView(int pageSize) : this(pageSize, 0, OffsetBasePoint.Beginning)
-        {
-        }
-
         public ItemView(int pageSize, int offset, OffsetBasePoint offsetBasePoint) : base(pageSize, offset, offsetBasePoint)
         {
         }

@@ -107,12 +107,6 @@ namespace Microsoft.Exchange.WebServices.Data
 
         public bool HasEnd => _endDate.HasValue || _numberOfOccurrences.HasValue;
 
-        public void NeverEnds()
-        {
-            _endDate = null;
-            _numberOfOccurrences = null;
-        }
-
         internal virtual Recurrence Copy() => (Recurrence)MemberwiseClone();
 
         public abstract class IntervalPattern : Recurrence

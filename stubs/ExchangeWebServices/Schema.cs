@@ -130,7 +130,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public static readonly PropertyDefinition Recurrence = new PropertyDefinition("Recurrence");
         public static readonly PropertyDefinition IsRecurring = new PropertyDefinition("IsRecurring");
         public static readonly PropertyDefinition TimeZone = new PropertyDefinition("TimeZone");
-        public static readonly PropertyDefinition StartTimeZone = new PropertyDefinition("StartTimeZone", ExchangeVersion.Exchange2010);
+        public static readonly PropertyDefinition StartTimeZone = new PropertyDefinition("StartTimeZone");
         public static readonly PropertyDefinition IsReminderSet = new PropertyDefinition("IsReminderSet");
         public static readonly PropertyDefinition ConferenceType = new PropertyDefinition("ConferenceType");
         public static readonly PropertyDefinition IsResponseRequested = new PropertyDefinition("IsResponseRequested");

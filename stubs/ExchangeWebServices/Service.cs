@@ -270,10 +270,6 @@ namespace Microsoft.Exchange.WebServices.Data
 
         internal void Add(TResponse response) => _responses.Add(response);
 
-        public int Count => _responses.Count;
-
-        public TResponse this[int index] => _responses[index];
-
         public IEnumerator<TResponse> GetEnumerator() => _responses.GetEnumerator();
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();

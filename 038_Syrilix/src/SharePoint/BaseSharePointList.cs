@@ -265,7 +265,7 @@ namespace Syrilix.SharePoint
             // Only a malformed JSON stream triggers a retry, and each attempt waits 5000 ms before
             // running again.
             operation.AddException<FormatException>(exception => exception.Message.EqualsIgnoreCase("Not well formatted JSON stream."));
-            operation.MaximumAttempts = ConfigurationUtility.GetConfigurationSetting(string.Empty, "SPReadRetryAttempts", 3);
+            operation.MaximumAttempts = CloudConnector.Common.ConfigurationUtility.GetConfigurationSetting(string.Empty, "SPReadRetryAttempts", 3);
             operation.WaitingPeriod = 5000;
             operation.Execute($"Loading all items from SharePoint", () =>
             {

@@ -290,7 +290,7 @@ namespace Syrilix.SharePoint
                 // nothing to check
                 return false;
 
-            if (row.Table.IsForceOverwriteEnabled())
+            if (Data.Synchronization.Common.CloudConnectorDataTableExtender.IsForceOverwriteEnabled(row.Table))
             {
                 // do not check for changes and always overwrite the file
                 return false;

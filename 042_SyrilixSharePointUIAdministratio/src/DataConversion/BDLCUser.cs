@@ -1,6 +1,5 @@
 using System;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.IdentityModel;
 using Syrilix.SharePoint.UI.Administration.Lists.Logging;
 using Syrilix.SharePoint.UI.Administration.Lists.Exceptions;
 

@@ -6,7 +6,7 @@ using Microsoft.SharePoint;
 
 namespace Syrilix.SharePoint.UI.Administration.Lists.FieldMapping
 {
-	public class MappingItem
+	public partial class MappingItem
 	{
 		public string Name;
 		public string MappedOrInternalName;

@@ -14,7 +14,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.FieldMapping
 	//	<fieldMapping external="Rate" internal="Tax Rate" />
 	//	<fieldMapping external="ExpiryDate" internal="Tax Expiry Date" />
 	//</fieldMappings>
-	public class MappingXml
+	public partial class MappingXml
 	{
 		/// <summary>
 		/// True means no mapping is stored and CreateXmlString returns an empty string instead of

@@ -2,7 +2,7 @@ using System;
 using Syrilix.SharePoint.UI.Administration.Lists.Batch;
 using Syrilix.SharePoint.UI.Administration.Lists.Configuration;
 using Syrilix.SharePoint.UI.Administration.Lists.Exceptions;
-using Syrilix.SharePoint.UI.Administration.Lists.Extensions;
+using static Syrilix.SharePoint.UI.Administration.Lists.Extensions;
 using Syrilix.SharePoint.UI.Administration.Lists.Logging;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;

@@ -7,7 +7,7 @@ using Syrilix.SharePoint.UI.Administration.Lists.Batch;
 using Syrilix.SharePoint.UI.Administration.Lists.Configuration;
 using Syrilix.SharePoint.UI.Administration.Lists.Exceptions;
 using Syrilix.SharePoint.UI.Administration.Lists.Security;
-using Syrilix.SharePoint.UI.Administration.Lists.Extensions;
+using static Syrilix.SharePoint.UI.Administration.Lists.Extensions;
 
 namespace Syrilix.SharePoint.UI.Administration.Lists.TimerJob
 {

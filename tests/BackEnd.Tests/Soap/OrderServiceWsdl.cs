@@ -2,7 +2,7 @@ namespace BackEnd.Tests.Soap
 {
     /// <summary>
     /// The description of a small document/literal order service with a SOAP 1.1 and a SOAP 1.2
-    /// port on the same operations, as web service hosts publish it.
+    /// port on the same operations: Add answers a number, GetOrders a named type holding a list of orders.
     /// </summary>
     internal static class OrderServiceWsdl
     {
@@ -20,10 +20,18 @@ namespace BackEnd.Tests.Soap
           <s:element minOccurs=""0"" maxOccurs=""1"" name=""max"" type=""s:int"" />
         </s:sequence></s:complexType>
       </s:element>
-      <s:element name=""GetOrdersResponse"">
+      <s:element name=""GetOrdersResponse"" type=""tns:OrderList"" />
+      <s:complexType name=""OrderList"">
+        <s:sequence><s:element minOccurs=""0"" maxOccurs=""1"" name=""GetOrdersResult"" type=""tns:ArrayOfOrder"" /></s:sequence>
+      </s:complexType>
+      <s:element name=""Add"">
         <s:complexType><s:sequence>
-          <s:element minOccurs=""0"" maxOccurs=""1"" name=""GetOrdersResult"" type=""tns:ArrayOfOrder"" />
+          <s:element minOccurs=""1"" maxOccurs=""1"" name=""a"" type=""s:int"" />
+          <s:element minOccurs=""1"" maxOccurs=""1"" name=""b"" type=""s:int"" />
         </s:sequence></s:complexType>
+      </s:element>
+      <s:element name=""AddResponse"">
+        <s:complexType><s:sequence><s:element minOccurs=""1"" maxOccurs=""1"" name=""AddResult"" type=""s:int"" /></s:sequence></s:complexType>
       </s:element>
       <s:complexType name=""ArrayOfOrder"">
         <s:sequence><s:element minOccurs=""0"" maxOccurs=""unbounded"" name=""Order"" type=""tns:Order"" /></s:sequence>
@@ -41,7 +49,13 @@ namespace BackEnd.Tests.Soap
   </wsdl:types>
   <wsdl:message name=""GetOrdersSoapIn""><wsdl:part name=""parameters"" element=""tns:GetOrders"" /></wsdl:message>
   <wsdl:message name=""GetOrdersSoapOut""><wsdl:part name=""parameters"" element=""tns:GetOrdersResponse"" /></wsdl:message>
+  <wsdl:message name=""AddSoapIn""><wsdl:part name=""parameters"" element=""tns:Add"" /></wsdl:message>
+  <wsdl:message name=""AddSoapOut""><wsdl:part name=""parameters"" element=""tns:AddResponse"" /></wsdl:message>
   <wsdl:portType name=""OrderServiceSoap"">
+    <wsdl:operation name=""Add"">
+      <wsdl:input message=""tns:AddSoapIn"" />
+      <wsdl:output message=""tns:AddSoapOut"" />
+    </wsdl:operation>
     <wsdl:operation name=""GetOrders"">
       <wsdl:input message=""tns:GetOrdersSoapIn"" />
       <wsdl:output message=""tns:GetOrdersSoapOut"" />
@@ -49,6 +63,11 @@ namespace BackEnd.Tests.Soap
   </wsdl:portType>
   <wsdl:binding name=""OrderServiceSoap"" type=""tns:OrderServiceSoap"">
     <soap:binding transport=""http://schemas.xmlsoap.org/soap/http"" />
+    <wsdl:operation name=""Add"">
+      <soap:operation soapAction=""http://orders.example/Add"" style=""document"" />
+      <wsdl:input><soap:body use=""literal"" /></wsdl:input>
+      <wsdl:output><soap:body use=""literal"" /></wsdl:output>
+    </wsdl:operation>
     <wsdl:operation name=""GetOrders"">
       <soap:operation soapAction=""http://orders.example/GetOrders"" style=""document"" />
       <wsdl:input><soap:body use=""literal"" /></wsdl:input>
@@ -57,6 +76,11 @@ namespace BackEnd.Tests.Soap
   </wsdl:binding>
   <wsdl:binding name=""OrderServiceSoap12"" type=""tns:OrderServiceSoap"">
     <soap12:binding transport=""http://schemas.xmlsoap.org/soap/http"" />
+    <wsdl:operation name=""Add"">
+      <soap12:operation soapAction=""http://orders.example/Add"" style=""document"" />
+      <wsdl:input><soap12:body use=""literal"" /></wsdl:input>
+      <wsdl:output><soap12:body use=""literal"" /></wsdl:output>
+    </wsdl:operation>
     <wsdl:operation name=""GetOrders"">
       <soap12:operation soapAction=""http://orders.example/GetOrders"" style=""document"" />
       <wsdl:input><soap12:body use=""literal"" /></wsdl:input>

@@ -17,8 +17,8 @@ namespace Syrilix.Common
         /// <summary>URLs: '/' only, case-insensitive, a leading '/' (server-relative URL) is kept, "scheme://" kept as prefix.</summary>
         public static readonly PathUtility Url = new PathUtility(false, true, true, false, '/');
 
-        /// <summary>Dotted names such as "Namespace.Type" or "Parent.Child"; case-sensitive.</summary>
-        public static readonly PathUtility Property = new PathUtility(true, false, '.');
+        /// <summary>Dotted names such as "Namespace.Type" or "Parent.Child"; case-insensitive, as property names are matched (an "ID" column finds the "Id" property).</summary>
+        public static readonly PathUtility Property = new PathUtility(false, false, '.');
 
         /// <summary>Any path delimited by '\' or '/'; case-insensitive.</summary>
         public static readonly PathUtility GenericPath = new PathUtility(false, false, '\\', '/');

@@ -9,5 +9,10 @@ namespace Syrilix.Web
     public interface IHttpWebRequestAuthentication
     {
         void Authenticate(HttpWebRequest request, Boolean forceNewAuth);
+
+        /// <summary>
+        /// What the last Authenticate call put on the request: credentials, cookies and headers.
+        /// </summary>
+        AuthenticationData AuthenticationData { get; }
     }
 }

@@ -46,16 +46,31 @@ namespace Syrilix.Data.Synchronization.Base
             _deletionProtectionThreshold = deletionProtectionThreshold;
             _ignoreDeletionProtection = ignoreDeletionProtection;
             _connectionFileVersion = connectionFileVersion;
-            _plugins = new AdoPluginCollection(new IAdoProviderPlugin[]
+            _plugins = new AdoPluginCollection(CreatePlugins());
+        }
+
+        /// <summary>
+        /// Every plugin of this namespace that can be created without arguments, in the order of their
+        /// type names; the collection itself is left out.
+        /// </summary>
+        private static IEnumerable<IAdoProviderPlugin> CreatePlugins()
+        {
+            Type[] types;
+            try
             {
-                new SelfLicensablePlugin(),
-                new MsSqlProviderPlugin(),
-                new MsSqlProviderBlobStreamingPlugin(),
-                new ByteArrayFieldWrapperPlugin(),
-                new FileSystemProviderPlugin(),
-                new SharePointProviderPlugin(),
-                new GoogleSheetsPlugin()
-            });
+                types = typeof(IAdoProviderPlugin).Assembly.GetTypes();
+            }
+            catch (global::System.Reflection.ReflectionTypeLoadException ex)
+            {
+                types = ex.Types.Where(x => x != null).ToArray();
+            }
+
+            return types
+                .Where(x => x.Namespace == typeof(IAdoProviderPlugin).Namespace)
+                .Where(x => !x.IsAbstract && typeof(IAdoProviderPlugin).IsAssignableFrom(x) && x != typeof(AdoPluginCollection) && x.GetConstructor(Type.EmptyTypes) != null)
+                .OrderBy(x => x.FullName, StringComparer.Ordinal)
+                .Select(x => (IAdoProviderPlugin)Activator.CreateInstance(x))
+                .ToList();
         }
 
         public string DisplayName { get; }

@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Syrilix.UI.Common
+{
+    /// <summary>
+    /// A bindable value: every change raises PropertyChanged with the member's name; a change of Value first asks
+    /// the BeforeValueChange handlers, any of which may deny it.
+    /// </summary>
+    public class Property<T> : IProperty<T>
+    {
+        private T _value;
+        private string _displayName;
+        private string _description;
+        private bool _isEditable;
+        private bool _isVisible;
+        private bool _isReadOnly;
+        private bool _isLongText;
+        private bool _isPassword;
+        private bool _showEncryptionOption;
+        private bool _isEncrypted;
+        private IList<IOption<T>> _options;
+        private IList<IOption<string>> _configuration;
+
+        public Property(T value)
+            : this(string.Empty, string.Empty, value)
+        {
+        }
+
+        public Property(string displayName, string description, T value, bool isEditable = true, bool isVisible = true, string name = null)
+        {
+            DisplayName = displayName;
+            Description = description;
+            Name = name ?? displayName;
+            _value = value;
+            _isEditable = isEditable;
+            _isVisible = isVisible;
+        }
+
+        public Property(string displayName, string description, T value, bool isEditable, bool isVisible,
+                        bool showEncryptionOption, bool isEncrypted, bool isPassword)
+            : this(displayName, description, value, isEditable, isVisible)
+        {
+            _showEncryptionOption = showEncryptionOption;
+            _isEncrypted = isEncrypted;
+            _isPassword = isPassword;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public event Action<BeforeValueChangeArgs<T>> BeforeValueChange;
+
+        public string Name { get; }
+
+        public string DisplayName { get => _displayName; set => Set(ref _displayName, value, nameof(DisplayName)); }
+
+        public string Description { get => _description; set => Set(ref _description, value, nameof(Description)); }
+
+        public T Value
+        {
+            get { return _value; }
+            set
+            {
+                if (EqualityComparer<T>.Default.Equals(_value, value))
+                    return;
+
+                var handler = BeforeValueChange;
+                if (handler != null)
+                {
+                    var args = new BeforeValueChangeArgs<T>(_value, value);
+                    handler(args);
+                    if (args.ChangeIsDenied)
+                    {
+                        // Bound controls read the kept value back.
+                        OnPropertyChanged(nameof(Value));
+                        return;
+                    }
+                }
+
+                _value = value;
+                OnPropertyChanged(nameof(Value));
+            }
+        }
+
+        public bool IsEditable { get => _isEditable; set => Set(ref _isEditable, value, nameof(IsEditable)); }
+
+        public bool IsVisible { get => _isVisible; set => Set(ref _isVisible, value, nameof(IsVisible)); }
+
+        public bool IsReadOnly { get => _isReadOnly; set => Set(ref _isReadOnly, value, nameof(IsReadOnly)); }
+
+        public bool IsLongText { get => _isLongText; set => Set(ref _isLongText, value, nameof(IsLongText)); }
+
+        public bool IsPassword { get => _isPassword; set => Set(ref _isPassword, value, nameof(IsPassword)); }
+
+        public bool ShowEncryptionOption { get => _showEncryptionOption; set => Set(ref _showEncryptionOption, value, nameof(ShowEncryptionOption)); }
+
+        public bool IsEncrypted { get => _isEncrypted; set => Set(ref _isEncrypted, value, nameof(IsEncrypted)); }
+
+        public IList<IOption<T>> Options { get => _options; set => Set(ref _options, value, nameof(Options)); }
+
+        public IList<IOption<string>> Configuration { get => _configuration; set => Set(ref _configuration, value, nameof(Configuration)); }
+
+        public override string ToString() => Convert.ToString(_value);
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        private void Set<TField>(ref TField field, TField value, string propertyName)
+        {
+            if (EqualityComparer<TField>.Default.Equals(field, value))
+                return;
+            field = value;
+            OnPropertyChanged(propertyName);
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for Microsoft.SharePoint.Utilities, SPContext and Microsoft.SharePoint.WebControls.BaseFieldControl.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Xml.Linq;
+
+namespace Microsoft.SharePoint
+{
+    /// <summary>The site and web of the current request; null outside a request (timer jobs, receivers).</summary>
+    public class SPContext
+    {
+        public static SPContext Current { get; set; }
+        public SPWeb Web { get; set; }
+        public SPSite Site => Web?.Site;
+        public SPList List { get; set; }
+    }
+}
+
+namespace Microsoft.SharePoint.Utilities
+{
+    public static class SPUtility
+    {
+        /// <summary>
+        /// Resolves "$Resources:key" from the resource file &lt;resourceFile&gt;.&lt;lcid&gt;.resx, or else
+        /// &lt;resourceFile&gt;.resx, in the host's Resources folder; an unresolved token comes back unchanged.
+        /// </summary>
+        public static string GetLocalizedString(string source, string defaultResourceFile, uint language)
+        {
+            const string prefix = "$Resources:";
+            if (source == null || !source.StartsWith(prefix, StringComparison.Ordinal)) return source;
+            string key = source.Substring(prefix.Length);
+            string file = defaultResourceFile;
+            int comma = key.IndexOf(',');
+            if (comma >= 0) { file = key.Substring(0, comma); key = key.Substring(comma + 1); }
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+            foreach (var candidate in new[] { file + "." + language + ".resx", file + ".resx" })
+            {
+                string path = Path.Combine(folder, candidate);
+                if (!File.Exists(path)) continue;
+                var value = XDocument.Load(path).Root.Elements("data").FirstOrDefault(d => (string)d.Attribute("name") == key)?.Element("value")?.Value;
+                if (value != null) return value;
+            }
+            return source;
+        }
+
+        public static string CreateISO8601DateTimeFromSystemDateTime(DateTime dateTime) =>
+            dateTime.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
+
+        /// <summary>Sends through the farm's outgoing mail server; the stand-in farm has none configured, so no mail goes out.</summary>
+        public static bool SendEmail(SPWeb web, bool appendHtmlTag, bool htmlEncode, string to, string subject, string htmlBody)
+        {
+            System.Diagnostics.Trace.WriteLine("No outgoing e-mail server is configured; mail to <" + to + "> with subject <" + subject + "> not sent.", "SharePoint");
+            return false;
+        }
+    }
+
+    public static class SPHttpUtility
+    {
+        public static string HtmlEncode(string value) => WebUtility.HtmlEncode(value);
+    }
+
+    public static class SPUrlUtility
+    {
+        public static string CombineUrl(string baseUrlPath, string additionalNodes) =>
+            (baseUrlPath ?? string.Empty).TrimEnd('/') + "/" + (additionalNodes ?? string.Empty).TrimStart('/');
+    }
+}
+
+namespace Microsoft.SharePoint.WebControls
+{
+    /// <summary>The control a field renders with on forms.</summary>
+    public class BaseFieldControl : System.Web.UI.Control
+    {
+        public SPField Field { get; set; }
+    }
+}
