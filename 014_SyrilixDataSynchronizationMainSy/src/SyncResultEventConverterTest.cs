@@ -41,8 +41,8 @@ namespace Syrilix.Data.Synchronization.MainSystem.Test
         {
             // Start and end differ by 10 h 20 min 30 s on the same day, so the expected duration
             // is 10:20:30.
-            var startTime = new System.DateTime(2023, 1, 1, 0, 0, 0);
-            var endTime = new System.DateTime(2023, 1, 1, 10, 20, 30);
+            var startTime = new global::System.DateTime(2023, 1, 1, 0, 0, 0);
+            var endTime = new global::System.DateTime(2023, 1, 1, 10, 20, 30);
             var expectedDuration = endTime - startTime;
             var statistics = new StatisticsBuilder()
                 .WithStartTime(startTime)

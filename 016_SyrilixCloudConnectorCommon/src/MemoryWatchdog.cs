@@ -74,6 +74,11 @@ namespace Syrilix.CloudConnector.Common
 			{
 				return false;
 			}
+			catch (NotImplementedException)
+			{
+				// Mono has no MemoryFailPoint; without it the memory cannot be checked.
+				return true;
+			}
 		}
 	}
 }

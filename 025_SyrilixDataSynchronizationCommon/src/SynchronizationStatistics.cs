@@ -80,7 +80,7 @@ namespace Syrilix.Data.Synchronization.Common
             int? unchangedCount,
             IEnumerable<IEntityStatistics> entityStatistics,
             bool isAborted,
-            Version productVersion)
+            Version applicationVersion)
         {
             if (startTime.HasValue)
                 StartTime = startTime.Value;
@@ -107,7 +107,7 @@ namespace Syrilix.Data.Synchronization.Common
 
             EntityStatistics = entityStatistics;
             IsAborted = isAborted;
-            ProductVersion = productVersion;
+            ProductVersion = applicationVersion;
         }
     }
 }

@@ -491,9 +491,20 @@ namespace Syrilix.Data.Synchronization.System.Client
             var timeout = TimeSpan.FromMilliseconds(SERVICE_RESTART_TIMEOUT);
             using (var controller = new ServiceController(_backendServiceName))
             {
+                ServiceControllerStatus status;
+                try
+                {
+                    status = controller.Status;
+                }
+                catch (NotImplementedException)
+                {
+                    // Mono has no service control manager on Unix: the back end is started by hand there.
+                    return;
+                }
+
                 // Any non-running state, including pending ones, leads to Start; Start or the wait
                 // throws if the service cannot be brought up in time, which fails construction.
-                if (controller.Status != ServiceControllerStatus.Running)
+                if (status != ServiceControllerStatus.Running)
                 {
                     controller.Start();
                     controller.WaitForStatus(ServiceControllerStatus.Running, timeout);

@@ -291,7 +291,7 @@ namespace Syrilix.Data.Synchronization.UI
 
 			// This selector offers only uni- or bi-directional, so uni-directional always maps to
 			// LeftToRight.
-			_connectionType.Value.ConnectionType = _synchronizationDirection.Value == SynchronizationDirection.BiDirectional
+			_connectionType.Value.ConnectionType = _synchronizationDirection.Value == Common.SynchronizationDirection.Bidirectional
 				? ConnectionTypeEnum.BiDirectional
 				: ConnectionTypeEnum.LeftToRight;
 
@@ -321,13 +321,13 @@ namespace Syrilix.Data.Synchronization.UI
 					EditedConnection.DataEntityDefinitions[(int) EntitySide.Left].Type =
 						_dataEntityViewModels.ElementAt((int) EntitySide.Left).Type.Value = EntityDirection.Source;
 					EditedConnection.DataEntityDefinitions[(int) EntitySide.Right].Type =
-						_dataEntityViewModels.ElementAt((int) EntitySide.Right).Type.Value = EntityDirection.Target;
+						_dataEntityViewModels.ElementAt((int) EntitySide.Right).Type.Value = EntityDirection.Destination;
 					_mappingViewModel.ConflictResolutionMode.IsVisible = false;
 					_mappingViewModel.FocusedEntity.IsVisible = false;
 					break;
 				case ConnectionTypeEnum.RightToLeft:
 					EditedConnection.DataEntityDefinitions[(int) EntitySide.Left].Type =
-						_dataEntityViewModels.ElementAt((int) EntitySide.Left).Type.Value = EntityDirection.Target;
+						_dataEntityViewModels.ElementAt((int) EntitySide.Left).Type.Value = EntityDirection.Destination;
 					EditedConnection.DataEntityDefinitions[(int) EntitySide.Right].Type =
 						_dataEntityViewModels.ElementAt((int) EntitySide.Right).Type.Value = EntityDirection.Source;
 					_mappingViewModel.ConflictResolutionMode.IsVisible = false;
@@ -491,8 +491,8 @@ namespace Syrilix.Data.Synchronization.UI
 		{
 			// In this UI, synchronization direction can only be uni- or bi-directional (directions are left to right and right to left)
 			return GetConnectionType(connection) == ConnectionTypeEnum.BiDirectional
-				? SynchronizationDirection.BiDirectional
-				: SynchronizationDirection.UniDirectional;
+				? Common.SynchronizationDirection.Bidirectional
+				: Common.SynchronizationDirection.Unidirectional;
 		}
 
 		private ConnectionTypeEnum GetConnectionType(IConnectionDefinition connection)
@@ -501,7 +501,7 @@ namespace Syrilix.Data.Synchronization.UI
 			{
 				case EntityDirection.Source:
 					return ConnectionTypeEnum.LeftToRight;
-				case EntityDirection.Target:
+				case EntityDirection.Destination:
 					return ConnectionTypeEnum.RightToLeft;
 				case EntityDirection.Bidirectional:
 					return ConnectionTypeEnum.BiDirectional;

@@ -12,7 +12,7 @@ namespace Syrilix.Data.Synchronization.UI
     /// Used as both the title and the description of the page.
     /// </summary>
     private const string DESCRIPTION = "General connection properties";
-    private static WizardPage _wizardPage = WizardPage.Connection;
+    private static WizardPage _wizardPage = WizardPage.Custom;
 
     private readonly ConnectionPropertiesViewModel _viewModel;
 

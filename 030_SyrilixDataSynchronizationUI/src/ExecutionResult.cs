@@ -1,4 +1,4 @@
-using Syrilix.Data.Synchronization.Api.CommonModel;
+using Syrilix.Data.Synchronization.Api.Common;
 
 namespace Syrilix.Data.Synchronization.UI
 {

@@ -41,7 +41,7 @@ namespace Syrilix.Data.Synchronization.UI
 			string title,
 			string description,
 			string actionName,
-			ValidatorMessageType validatorMessageType,
+			ValidatorMessageType validatorMessageType = ValidatorMessageType.All,
 			Func<bool> setDynamicVisibility = null) {
 			if(setDynamicVisibility != null) {
 				_setDynamicVisibility = setDynamicVisibility;

@@ -56,12 +56,12 @@ namespace Syrilix.Data.Synchronization.UI
                 synchronizeInvoke,
                 editedConnection,
                 editedConnection.GetDataEntity(EntitySide.Left),
-                openDatabaseConnectionOnLoad: true);
+                includeDynamicColumns: true);
             var rightEntityLoader = new EntityDataLoader(
                 synchronizeInvoke,
                 editedConnection,
                 editedConnection.GetDataEntity(EntitySide.Right),
-                openDatabaseConnectionOnLoad: true);
+                includeDynamicColumns: true);
             Initialize(leftEntityLoader, rightEntityLoader);
         }
 
@@ -132,7 +132,7 @@ namespace Syrilix.Data.Synchronization.UI
                 name: "ConflictResolution", 
                 value: originalValue, 
                 isEditable: true,
-                isVisible: leftDataEntity.Type == EntityDirection.InputOutput,
+                isVisible: leftDataEntity.Type == EntityDirection.Bidirectional,
                 options: CreateAvailableConflictResolutions(),
                 onValueChanged: ConflictResolutionModePropertyChanged);
             // This must follow the creation of ConflictResolutionMode, because the focused-entity
@@ -323,7 +323,7 @@ namespace Syrilix.Data.Synchronization.UI
             // Visibility is recomputed from the connection, using the same rules as at
             // construction.
             ConflictResolutionMode.IsVisible =
-                EditedConnection.DataEntityDefinitions[(int) EntitySide.Left].Type == EntityDirection.InputOutput;
+                EditedConnection.DataEntityDefinitions[(int) EntitySide.Left].Type == EntityDirection.Bidirectional;
             FocusedEntity.IsVisible = details.UsesFocusedEntity;
             LoadMappingScreenElements();
             // The dirty flag is cleared last, because the change handlers triggered by the
@@ -473,7 +473,7 @@ namespace Syrilix.Data.Synchronization.UI
             _focusedEntityOptions.Clear();
             UpdateFocusedEntityPropertyValues("WinningEntity", isUsable: false);
             
-            _editedConnection.ConflictResolution.Mode = Syrilix.Data.Synchronization.Common.ConflictResolutionMode.LeftWins;
+            _editedConnection.ConflictResolution.Mode = Syrilix.Data.Synchronization.Common.ConflictResolutionMode.Source;
             ConflictResolutionMode.Value = _editedConnection.ConflictResolution.Mode;
             IsDirty = true;
             return true;

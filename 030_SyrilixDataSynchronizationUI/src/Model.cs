@@ -218,7 +218,7 @@ namespace Syrilix.Data.Synchronization.UI
                         {
                             // Example: with the 30000 ms limit the message reads "...within the
                             // timeout of 30000 milliseconds!".
-                            throw new System.TimeoutException(string.Format(SYNCHRONIZATION_TIMEOUT_MESSAGE, SYNCHRONIZATION_START_TIMEOUT));
+                            throw new global::System.TimeoutException(string.Format(SYNCHRONIZATION_TIMEOUT_MESSAGE, SYNCHRONIZATION_START_TIMEOUT));
                         }
                     }
 

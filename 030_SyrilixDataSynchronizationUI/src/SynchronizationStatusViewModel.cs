@@ -1,5 +1,5 @@
 using Syrilix.CloudConnector.Common;
-using Syrilix.Data.Synchronization.System.Client.ServiceStatus;
+using Syrilix.Data.Synchronization.System.Client;
 using System;
 using System.ComponentModel;
 using System.Text;

@@ -33,7 +33,7 @@ namespace Syrilix.Data.Synchronization.UI
 		/// </summary>
 		public bool SupportsConflictResolution(ConflictResolutionMode conflictResolution)
 		{
-			return conflictResolution != ConflictResolutionMode.LastWriteWins;
+			return conflictResolution != ConflictResolutionMode.NewestWins;
 		}
 	}
 }

@@ -71,12 +71,12 @@ namespace Syrilix.Data.Synchronization.UI
     /// <returns>
     /// A <see cref="Command"/>.
     /// </returns>
-    protected static Command CreateCommand(string text, Action action, bool visible = true, bool enabled = true)
+    protected static Command CreateCommand(string text, Action action, bool isVisible = true, bool isSupported = true)
     {
       var title = ReadTitle(text);
       var description = ReadDescription(text);
 
-      return new Command(title, description, action, visible, enabled);
+      return new Command(title, description, action, isVisible, isSupported);
     }
 
     /// <summary>
@@ -85,10 +85,10 @@ namespace Syrilix.Data.Synchronization.UI
     /// <typeparam name="T">Type of .</typeparam>
     /// <param name="onPropertyChanged">The on property changed event.</param>
     /// <returns>A <see cref="Property{T}"/> instance.</returns>
-    protected static Property<T> CreateProperty<T>(global::System.ComponentModel.PropertyChangedEventHandler onPropertyChanged)
+    protected static Property<T> CreateProperty<T>(global::System.ComponentModel.PropertyChangedEventHandler onValueChanged)
     {
       // Uses an empty text, so the keys "Title" and "Description" are looked up.
-      return CreateProperty<T>(string.Empty, default(T), onPropertyChanged, null);
+      return CreateProperty<T>(string.Empty, default(T), onValueChanged, null);
     }
 
     /// <summary>
@@ -121,12 +121,12 @@ namespace Syrilix.Data.Synchronization.UI
     /// <returns>
     /// A <see cref="Property{T}"/>.
     /// </returns>
-    protected static Property<T> CreateProperty<T>(string text, T value, bool editable = true, bool visible = true,
+    protected static Property<T> CreateProperty<T>(string name, T value, bool isEditable = true, bool isVisible = true,
                                                    global::System.Collections.Generic.IList<IOption<T>> options = null,
-                                                   global::System.ComponentModel.PropertyChangedEventHandler onPropertyChanged = null,
-                                                   Action<Syrilix.UI.Common.BeforeValueChangeArgs<T>> onBeforePropertyChange = null)
+                                                   global::System.ComponentModel.PropertyChangedEventHandler onValueChanged = null,
+                                                   Action<Syrilix.UI.Common.BeforeValueChangeArgs<T>> beforeValueChange = null)
     {
-      return CreatePropertyInternal(text, value, editable, visible, options, onPropertyChanged, onBeforePropertyChange);
+      return CreatePropertyInternal(name, value, isEditable, isVisible, options, onValueChanged, beforeValueChange);
     }
 
     private static Property<T> CreatePropertyInternal<T>(

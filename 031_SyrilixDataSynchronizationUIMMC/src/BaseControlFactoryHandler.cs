@@ -26,7 +26,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             control.DataBindings.Add("Enabled", property, "IsEditable");
             control.DataBindings.Add("Visible", property, "IsVisible");
 
-            var toolTip = new System.Windows.Forms.ToolTip();
+            var toolTip = new global::System.Windows.Forms.ToolTip();
             toolTip.SetToolTip(control, property.Description);
 
             // Minimum and maximum widths are both the same fixed value, so the width stays at 300

@@ -13,7 +13,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             // The panel fills and covers the whole form from creation until activation, hiding
             // controls that are not yet bound.
             this._waitPanel.Dock = DockStyle.Fill;
-            this._waitPanel.BackColor = System.Drawing.SystemColors.Control;
+            this._waitPanel.BackColor = global::System.Drawing.SystemColors.Control;
             this.Controls.Add(this._waitPanel);
             this._waitPanel.BringToFront();
         }

@@ -12,7 +12,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
     /// </summary>
     public static class BindingHelper
     {
-        static ToolTip toolTip = new System.Windows.Forms.ToolTip();
+        static ToolTip toolTip = new global::System.Windows.Forms.ToolTip();
 
         /// <summary>
         /// The control's visibility, text and enabled state follow the command through data

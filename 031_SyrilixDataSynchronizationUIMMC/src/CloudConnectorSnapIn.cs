@@ -15,6 +15,8 @@ using NLog.Layouts;
 using NLog.Targets;
 using NLog.Targets.Wrappers;
 using Logger = Syrilix.Diagnostics.Logger;
+using BindingRedirects = Syrilix.CloudConnector.Common.BindingRedirects;
+using AppDomainExtender = Syrilix.CloudConnector.Common.AppDomainExtender;
 
 namespace Syrilix.Data.Synchronization.UI.MMC
 {

@@ -40,13 +40,13 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 				// in place.
 				switch (_connectionTypeDescription.ConnectionType)
 				{
-					case ConnectionTypeEnum.Left2Right:
+					case ConnectionTypeEnum.LeftToRight:
 						rbLeft2Right.Checked = true;
 						break;
-					case ConnectionTypeEnum.Right2Left:
+					case ConnectionTypeEnum.RightToLeft:
 						rbRight2Left.Checked = true;
 						break;
-					case ConnectionTypeEnum.Bi:
+					case ConnectionTypeEnum.BiDirectional:
 						rbBi.Checked = true;
 						break;
 				}
@@ -83,19 +83,19 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 		{
 			if (rbLeft2Right.Checked)
 			{
-				ConnectionTypeDescription.ConnectionType = ConnectionTypeEnum.Left2Right;
+				ConnectionTypeDescription.ConnectionType = ConnectionTypeEnum.LeftToRight;
 				return;
 			}
 
 			if (rbRight2Left.Checked)
 			{
-				ConnectionTypeDescription.ConnectionType = ConnectionTypeEnum.Right2Left;
+				ConnectionTypeDescription.ConnectionType = ConnectionTypeEnum.RightToLeft;
 				return;
 			}
 
 			if (rbBi.Checked)
 			{
-				ConnectionTypeDescription.ConnectionType = ConnectionTypeEnum.Bi;
+				ConnectionTypeDescription.ConnectionType = ConnectionTypeEnum.BiDirectional;
 			}
 		}
 	}

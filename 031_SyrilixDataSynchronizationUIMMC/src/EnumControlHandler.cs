@@ -20,7 +20,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 
         protected override Control InternalCreateControl<T>(IProperty<T> property)
         {
-            var comboBox = new System.Windows.Forms.ComboBox();
+            var comboBox = new global::System.Windows.Forms.ComboBox();
 
             comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBox.DisplayMember = "DisplayName";

@@ -78,18 +78,18 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             // null is neutral (black); each shows only when ShowMessageType matches or is All.
             if (Model.HasFinishedSuccessful.Value == false)
             {
-                txtLinkButtonText.ForeColor = System.Drawing.Color.Red;
-                txtLinkButtonText.Visible = Model.ShowMessageType == ValidatorMessageType.Fail || Model.ShowMessageType == ValidatorMessageType.All;
+                txtLinkButtonText.ForeColor = global::System.Drawing.Color.Red;
+                txtLinkButtonText.Visible = Model.ShowMessageType == ValidatorMessageType.Error || Model.ShowMessageType == ValidatorMessageType.All;
             }
             else if (Model.HasFinishedSuccessful.Value == true)
             {
-                txtLinkButtonText.ForeColor = System.Drawing.Color.Green;
+                txtLinkButtonText.ForeColor = global::System.Drawing.Color.Green;
                 txtLinkButtonText.Visible = Model.ShowMessageType == ValidatorMessageType.Success || Model.ShowMessageType == ValidatorMessageType.All;
             }
             else
             {        
-                txtLinkButtonText.ForeColor = System.Drawing.Color.Black;
-                txtLinkButtonText.Visible = Model.ShowMessageType == ValidatorMessageType.General || Model.ShowMessageType == ValidatorMessageType.All;
+                txtLinkButtonText.ForeColor = global::System.Drawing.Color.Black;
+                txtLinkButtonText.Visible = Model.ShowMessageType == ValidatorMessageType.Progress || Model.ShowMessageType == ValidatorMessageType.All;
             }
           
             txtLinkButtonText.Update();

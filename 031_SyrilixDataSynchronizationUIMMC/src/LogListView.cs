@@ -8,6 +8,7 @@ using Microsoft.ManagementConsole;
 
 using Syrilix.Diagnostics;
 using Syrilix.UI.Common;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 using Action = Microsoft.ManagementConsole.Action;
 
@@ -265,7 +266,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
                     return 10;
                 case LoggingLevel.Error:
                     return 9;
-                case LoggingLevel.Warning:
+                case LoggingLevel.Warn:
                     return 8;
                 case LoggingLevel.Info:
                     return 7;

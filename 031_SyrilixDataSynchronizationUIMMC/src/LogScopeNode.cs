@@ -66,7 +66,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
         /// </summary>
         protected override void OnRefresh(AsyncStatus status)
         {
-            ((System.Collections.CollectionBase)ViewDescriptions).Clear();
+            ((global::System.Collections.CollectionBase)ViewDescriptions).Clear();
             CreateView();
             _model.ReloadLog();
             // The log is reloaded synchronously, so the status completes at once.

@@ -34,11 +34,11 @@ namespace Syrilix.Data.Synchronization.UI.MMC
                     {
                         return MessageViewIcon.Error;
                     }
-                case MessageType.Info:
+                case MessageType.Information:
                     {
                         return MessageViewIcon.Information;
                     }
-                case MessageType.Success:
+                case MessageType.None:
                     {
                         return MessageViewIcon.None;
                     }
@@ -46,7 +46,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
                     {
                         return MessageViewIcon.Warning;
                     }
-                case MessageType.Attention:
+                case MessageType.Question:
                     {
                         return MessageViewIcon.Question;
                     }

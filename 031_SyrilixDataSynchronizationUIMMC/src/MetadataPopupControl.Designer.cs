@@ -31,57 +31,57 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 		/// </summary>
 		private void InitializeComponent()
 		{
-			panel2 = new System.Windows.Forms.Panel();
-			lnkButton = new System.Windows.Forms.LinkLabel();
-			picProgress = new System.Windows.Forms.PictureBox();
+			panel2 = new global::System.Windows.Forms.Panel();
+			lnkButton = new global::System.Windows.Forms.LinkLabel();
+			picProgress = new global::System.Windows.Forms.PictureBox();
 			panel2.SuspendLayout();
-			((System.ComponentModel.ISupportInitialize)(picProgress)).BeginInit();
+			((global::System.ComponentModel.ISupportInitialize)(picProgress)).BeginInit();
 			SuspendLayout();
 			// 
 			// panel2
 			// 
 			panel2.Controls.Add(picProgress);
 			panel2.Controls.Add(lnkButton);
-			panel2.Dock = System.Windows.Forms.DockStyle.Fill;
-			panel2.Location = new System.Drawing.Point(0, 0);
+			panel2.Dock = global::System.Windows.Forms.DockStyle.Fill;
+			panel2.Location = new global::System.Drawing.Point(0, 0);
 			panel2.Name = "panel2";
-			panel2.Size = new System.Drawing.Size(367, 53);
+			panel2.Size = new global::System.Drawing.Size(367, 53);
 			panel2.TabIndex = 38;
 			// 
 			// lnkButton
 			// 
 			lnkButton.AutoSize = true;
-			lnkButton.Location = new System.Drawing.Point(-2, 21);
+			lnkButton.Location = new global::System.Drawing.Point(-2, 21);
 			lnkButton.Name = "lnkButton";
-			lnkButton.Size = new System.Drawing.Size(55, 13);
+			lnkButton.Size = new global::System.Drawing.Size(55, 13);
 			lnkButton.TabIndex = 0;
 			lnkButton.TabStop = true;
 			lnkButton.Text = "linkLabel1";
-			lnkButton.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(lnkButton_LinkClicked);
+			lnkButton.LinkClicked += new global::System.Windows.Forms.LinkLabelLinkClickedEventHandler(lnkButton_LinkClicked);
 			// 
 			// picProgress
 			// 
 			picProgress.Image = Properties.Resources.progress5;
-			picProgress.Location = new System.Drawing.Point(77, 11);
+			picProgress.Location = new global::System.Drawing.Point(77, 11);
 			picProgress.Name = "picProgress";
-			picProgress.Size = new System.Drawing.Size(32, 32);
-			picProgress.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
+			picProgress.Size = new global::System.Drawing.Size(32, 32);
+			picProgress.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			picProgress.TabIndex = 38;
 			picProgress.TabStop = false;
 			picProgress.Visible = false;
 			// 
 			// MetadataPopupControl
 			// 
-			AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			BackColor = System.Drawing.SystemColors.Window;
+			AutoScaleDimensions = new global::System.Drawing.SizeF(6F, 13F);
+			AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Font;
+			BackColor = global::System.Drawing.SystemColors.Window;
 			Controls.Add(panel2);
-			Margin = new System.Windows.Forms.Padding(0);
+			Margin = new global::System.Windows.Forms.Padding(0);
 			Name = "MetadataPopupControl";
-			Size = new System.Drawing.Size(367, 53);
+			Size = new global::System.Drawing.Size(367, 53);
 			panel2.ResumeLayout(false);
 			panel2.PerformLayout();
-			((System.ComponentModel.ISupportInitialize)(picProgress)).EndInit();
+			((global::System.ComponentModel.ISupportInitialize)(picProgress)).EndInit();
 			ResumeLayout(false);
 
 		}

@@ -66,7 +66,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             model.OpenConnectionsFolderCommand = new Command(
                         "Open Connections Folder",
                         "Opens the folder which contains connection files",
-                        () => System.Diagnostics.Process.Start(Path.Combine(ProgramDataDirectory, "Connections"))
+                        () => global::System.Diagnostics.Process.Start(Path.Combine(ProgramDataDirectory, "Connections"))
                         );
 
 
@@ -124,7 +124,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
         {
             var command = new Command(USER_DOCUMENTATION_DISPLAY_NAME,
                         "Click here to access the user documentation",
-                        () => System.Diagnostics.Process.Start("https://www.vendor.example/downloads/User-Documentation.pdf")
+                        () => global::System.Diagnostics.Process.Start("https://www.vendor.example/downloads/User-Documentation.pdf")
                         );
 
             model.OpenHelpCommand = command;

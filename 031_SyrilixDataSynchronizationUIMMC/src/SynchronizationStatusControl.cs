@@ -75,7 +75,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             // from synchronization process, is firing before the
             // synchronization completion event, so all messages are
             // displayed before the status is changed.
-            System.Threading.Thread.Sleep(100);
+            global::System.Threading.Thread.Sleep(100);
 
             if (this.InvokeRequired)
             {

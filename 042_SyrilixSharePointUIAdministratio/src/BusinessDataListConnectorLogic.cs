@@ -19,7 +19,6 @@ using Syrilix.SharePoint.UI.Administration.Lists.FieldMapping;
 using Syrilix.SharePoint.UI.Administration.Lists.License;
 using Syrilix.SharePoint.UI.Administration.Lists.Logging;
 using Syrilix.SharePoint.UI.Administration.Lists.TimerJob;
-using Microsoft.BusinessData.MetadataModel;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.Administration;
 using ListFunctions = Syrilix.SharePoint.UI.Administration.Lists.ListFunctions;
@@ -1077,7 +1076,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
         /// </summary>
         internal BatchResult Update(ListSettings listSettings, TraceSeverity traceSeverity)
         {
-            var numberModeOfData = ValidateLicense() ? NumberOfData.Complete : NumberOfData.SharewareMode;
+            var numberModeOfData = ValidateLicense() ? NumberOfData.All : NumberOfData.SharewareMode;
 
             if (_list.ItemCount > Constants.ROW_LIMIT_SHAREWAREMODE && numberModeOfData == NumberOfData.SharewareMode)
             {

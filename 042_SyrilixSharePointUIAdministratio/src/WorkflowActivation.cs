@@ -59,15 +59,15 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
 
                     switch (synchronisationType)
                     {
-                        case SynchronisationType.ADD:
+                        case SynchronisationType.Add:
                             if (workflowAssociation.AutoStartCreate)
                                 workflowsToInvoke.Add(workflowAssociation.Id);
                             break;
 
                         // Deletes start the same workflows as updates, namely those set to
                         // auto-start on change.
-                        case SynchronisationType.DELETE:
-                        case SynchronisationType.UPDATE:
+                        case SynchronisationType.Delete:
+                        case SynchronisationType.Update:
                             if (workflowAssociation.AutoStartChange)
                                 workflowsToInvoke.Add(workflowAssociation.Id);
                             break;

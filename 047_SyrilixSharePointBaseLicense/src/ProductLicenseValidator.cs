@@ -30,22 +30,22 @@ namespace Syrilix.SharePoint.Base.License
 
         public string Edition
         {
-            get { return ReadLicenseEvidence<string>(EvidenceNames.Edition); }
+            get { return ReadLicenseEvidence<string>(EvidenceNames.edition); }
         }
 
         public DateTime ExpiryDate
         {
-            get { return ReadLicenseEvidence<DateTime>(EvidenceNames.ExpiryDate); }
+            get { return ReadLicenseEvidence<DateTime>(EvidenceNames.expiryDate); }
         }
 
         public bool IsProductional
         {
-            get { return ReadLicenseEvidence<bool>(EvidenceNames.IsProductionLicense); }
+            get { return ReadLicenseEvidence<bool>(EvidenceNames.productional); }
         }
 
         public string Licensee
         {
-            get { return ReadLicenseEvidence<string>(EvidenceNames.Licensee); }
+            get { return ReadLicenseEvidence<string>(EvidenceNames.licensee); }
         }
 
         private LicenseEvidenceSet License

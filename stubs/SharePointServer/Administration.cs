@@ -58,7 +58,20 @@ namespace Microsoft.SharePoint.Administration
     public class SPService
     {
         public string Name { get; set; }
-        public List<SPJobDefinition> JobDefinitions { get; } = new List<SPJobDefinition>();
+        public SPJobDefinitionCollection JobDefinitions { get; } = new SPJobDefinitionCollection();
+    }
+
+    public class SPJobDefinitionCollection : List<SPJobDefinition>
+    {
+        public SPJobDefinition this[Guid id] => this.FirstOrDefault(j => j.Id == id);
+        public SPJobDefinition this[string name] => this.FirstOrDefault(j => j.Name == name);
+        public new IEnumerator<SPJobDefinition> GetEnumerator() => new List<SPJobDefinition>(this).GetEnumerator();
+    }
+
+    public class SPSiteCollection : List<SPSite>
+    {
+        public SPSite this[string url] => new SPSite(url);
+        public new IEnumerator<SPSite> GetEnumerator() => new List<SPSite>(this).GetEnumerator();
     }
 
     public class SPWebService : SPService
@@ -96,7 +109,7 @@ namespace Microsoft.SharePoint.Administration
             SPFarm.Local.Services.GetValue<SPWebService>("").WebApplications.Add(this);
         }
         public Uri ResponseUri { get; }
-        public List<SPSite> Sites { get; } = new List<SPSite>();
+        public SPSiteCollection Sites { get; } = new SPSiteCollection();
         public Uri GetResponseUri(SPUrlZone zone) => ResponseUri;
     }
 
@@ -104,7 +117,19 @@ namespace Microsoft.SharePoint.Administration
     {
         private static SPAdministrationWebApplication _local;
         private SPAdministrationWebApplication() : base("SharePoint Central Administration v4", new Uri("http://localhost:2013/")) { }
-        public static SPAdministrationWebApplication Local => _local ?? (_local = new SPAdministrationWebApplication());
+        /// <summary>The farm's central administration, with its root site.</summary>
+        public static SPAdministrationWebApplication Local
+        {
+            get
+            {
+                if (_local == null)
+                {
+                    _local = new SPAdministrationWebApplication();
+                    SPSite.Create(_local.ResponseUri.ToString(), "Central Administration", _local);
+                }
+                return _local;
+            }
+        }
     }
 
     /// <summary>A timer job. Update() registers it with its service; the timer service calls Execute.</summary>

@@ -89,6 +89,8 @@ namespace Microsoft.SharePoint
         public SPWeb Web => List.ParentWeb;
         public Guid ListId => List.ID;
         public string ListTitle => List.Title;
+        public Guid WebId => Web.ID;
+        public string WebUrl => Web.Url;
     }
 
     public class SPWebEventProperties : SPEventPropertiesBase

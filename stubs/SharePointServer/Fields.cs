@@ -51,6 +51,7 @@ namespace Microsoft.SharePoint
         public bool CanBeDeleted => !ReadOnlyField;
         public bool FromBaseType => ReadOnlyField;
         public string DefaultValue { get; set; }
+        public string DefaultFormula { get; set; }
         public string Group { get; set; }
         public SPList ParentList { get; internal set; }
         public string SchemaXml => new XElement("Field", new XAttribute("ID", Id.ToString("B")), new XAttribute("Type", TypeAsString),
@@ -90,7 +91,7 @@ namespace Microsoft.SharePoint
     public class SPFieldNumber : SPField
     {
         public SPFieldNumber(SPFieldCollection fields, string internalName, string title) : base(fields, SPFieldType.Number, internalName, title) { }
-        protected SPFieldNumber(SPFieldCollection fields, SPFieldType type, string internalName, string title) : base(fields, type, internalName, title) { }
+        internal SPFieldNumber(SPFieldCollection fields, SPFieldType type, string internalName, string title) : base(fields, type, internalName, title) { }
         public SPNumberFormatTypes DisplayFormat { get; set; } = SPNumberFormatTypes.Automatic;
         public bool ShowAsPercentage { get; set; }
         public double MinimumValue { get; set; } = double.MinValue;
@@ -110,17 +111,17 @@ namespace Microsoft.SharePoint
         public SPDateTimeFieldFormatType DisplayFormat { get; set; } = SPDateTimeFieldFormatType.DateTime;
     }
 
-    public class SPFieldChoice : SPField
+    public class SPFieldMultiChoice : SPField
     {
-        public SPFieldChoice(SPFieldCollection fields, string internalName, string title) : base(fields, SPFieldType.Choice, internalName, title) { }
-        protected SPFieldChoice(SPFieldCollection fields, SPFieldType type, string internalName, string title) : base(fields, type, internalName, title) { }
+        public SPFieldMultiChoice(SPFieldCollection fields, string internalName, string title) : base(fields, SPFieldType.MultiChoice, internalName, title) { }
+        protected SPFieldMultiChoice(SPFieldCollection fields, SPFieldType type, string internalName, string title) : base(fields, type, internalName, title) { }
         public StringCollection Choices { get; } = new StringCollection();
         public void AddChoice(string choice) { Choices.Add(choice); }
     }
 
-    public class SPFieldMultiChoice : SPFieldChoice
+    public class SPFieldChoice : SPFieldMultiChoice
     {
-        public SPFieldMultiChoice(SPFieldCollection fields, string internalName, string title) : base(fields, SPFieldType.MultiChoice, internalName, title) { }
+        public SPFieldChoice(SPFieldCollection fields, string internalName, string title) : base(fields, SPFieldType.Choice, internalName, title) { }
     }
 
     public class SPFieldUrl : SPField
@@ -265,6 +266,7 @@ namespace Microsoft.SharePoint
                 case SPFieldType.Note: return new SPFieldMultiLineText(this, internalName, title);
                 case SPFieldType.Boolean: return new SPFieldBoolean(this, internalName, title);
                 case SPFieldType.Number: return new SPFieldNumber(this, internalName, title);
+                case SPFieldType.Integer: return new SPFieldNumber(this, SPFieldType.Integer, internalName, title);
                 case SPFieldType.Currency: return new SPFieldCurrency(this, internalName, title);
                 case SPFieldType.DateTime: return new SPFieldDateTime(this, internalName, title);
                 case SPFieldType.Choice: return new SPFieldChoice(this, internalName, title);

@@ -24,7 +24,7 @@ namespace Microsoft.SharePoint
         public SPList GetList(Guid id, bool fetchMetadata) => this[id];
         public Guid Add(string title, string description, SPListTemplateType templateType)
         {
-            var list = new SPList(_web, title, description, templateType);
+            var list = templateType == SPListTemplateType.DocumentLibrary ? new SPDocumentLibrary(_web, title, description) : new SPList(_web, title, description, templateType);
             Items.Add(list);
             return list.ID;
         }
@@ -127,7 +127,17 @@ namespace Microsoft.SharePoint
     }
 
     public class SPContentType { public SPContentTypeId Id { get; set; } public string Name { get; set; } }
-    public class SPContentTypeCollection : List<SPContentType> { }
+    public class SPContentTypeCollection : List<SPContentType>
+    {
+        /// <summary>The list's content type whose id is the given one or its nearest parent.</summary>
+        public SPContentTypeId BestMatch(SPContentTypeId id) =>
+            this.Where(c => id.IsChildOf(c.Id)).OrderByDescending(c => c.Id.ToString().Length).Select(c => c.Id).FirstOrDefault() ?? SPBuiltInContentTypeId.Item;
+    }
+
+    public class SPDocumentLibrary : SPList
+    {
+        internal SPDocumentLibrary(SPWeb web, string title, string description) : base(web, title, description, SPListTemplateType.DocumentLibrary) { }
+    }
 
     public static class SPBuiltInFieldId
     {
@@ -136,6 +146,7 @@ namespace Microsoft.SharePoint
         public static readonly Guid Modified = new Guid("28cf69c5-fa48-462a-b5cd-27b6f9d2bd5f");
         public static readonly Guid Created = new Guid("8c06beca-0777-48f7-91c7-6da68bc07b69");
         public static readonly Guid Attachments = new Guid("67df98f4-9dec-48ff-a553-29bece9c5bf4");
+        public static readonly Guid LinkTitleNoMenu = new Guid("bc91a437-52e7-49e1-8c4e-4698904b2b6d");
         public static readonly Guid ContentTypeId = new Guid("03e45e84-1992-4d42-9116-26f756012634");
     }
 
@@ -147,6 +158,8 @@ namespace Microsoft.SharePoint
 
         public int ID { get; internal set; }
         public SPList ParentList { get; }
+        public SPWeb Web => ParentList.ParentWeb;
+        public SPContentTypeId ContentTypeId => ParentList.ContentTypes.FirstOrDefault()?.Id ?? SPBuiltInContentTypeId.Item;
         public SPFieldCollection Fields => ParentList.Fields;
         public string Title => this["Title"] as string;
         public string Name => Title;
@@ -199,6 +212,7 @@ namespace Microsoft.SharePoint
         public string UrlPrefix { get; set; } = string.Empty;
         public void Add(string name, byte[] data) { base.Add(name); }
         public void Delete(string name) { Remove(name); }
+        public void DeleteNow(string name) { Remove(name); }
     }
 
     public class SPModerationInformation
@@ -284,11 +298,17 @@ namespace Microsoft.SharePoint
         public void Update() { }
     }
 
-    public class SPViewFieldCollection : List<string>
+    public class SPViewFieldCollection : IEnumerable
     {
+        private readonly List<string> _names = new List<string>();
+        public int Count => _names.Count;
+        public bool Exists(string name) => _names.Contains(name, StringComparer.OrdinalIgnoreCase);
+        public void Add(string name) { _names.Add(name); }
         public void Add(SPField field) { Add(field.InternalName); }
-        public void DeleteAll() { Clear(); }
-        public string SchemaXml => string.Concat(this.Select(f => "<FieldRef Name=\"" + f + "\" />"));
+        public void Delete(string name) { _names.RemoveAll(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)); }
+        public void DeleteAll() { _names.Clear(); }
+        public string SchemaXml => string.Concat(_names.Select(f => "<FieldRef Name=\"" + f + "\" />"));
+        public IEnumerator GetEnumerator() => _names.GetEnumerator();
     }
 
     public class SPViewCollection : IEnumerable

@@ -99,10 +99,16 @@ namespace Microsoft.SharePoint
 
         private SPSite() { }
 
+        /// <summary>
+        /// Opening a site gives new web objects over the same stored webs: like the real object model, each
+        /// holds its own copy of the property bag, stored back by SPWeb.Update().
+        /// </summary>
         private SPSite(SPSite source)
         {
-            ID = source.ID; Url = source.Url; WebApplication = source.WebApplication; _rootWeb = source._rootWeb;
-            Features = source.Features; AllWebs = source.AllWebs; SystemAccount = source.SystemAccount;
+            ID = source.ID; Url = source.Url; WebApplication = source.WebApplication;
+            Features = source.Features; SystemAccount = source.SystemAccount;
+            AllWebs = source.AllWebs.Select(w => w.OpenCopy(this)).ToList();
+            _rootWeb = AllWebs[0];
         }
 
         public SPSite(Guid id) : this(All.FirstOrDefault(s => s.ID == id) ?? throw new System.IO.FileNotFoundException("The site with the id " + id + " could not be found.")) { }
@@ -118,6 +124,8 @@ namespace Microsoft.SharePoint
         public List<SPWeb> AllWebs { get; private set; } = new List<SPWeb>();
         public SPUser SystemAccount { get; private set; } = new SPUser { ID = 1073741823, LoginName = "SHAREPOINT\\system", Name = "System Account" };
         public SPUserToken SystemAccountToken => SystemAccount.UserToken;
+        public bool CatchAccessDeniedException { get; set; } = true;
+        public Workflow.SPWorkflowManager WorkflowManager => _rootWeb.WorkflowManager;
 
         public SPWeb OpenWeb() => _rootWeb;
         public SPWeb OpenWeb(Guid id) => AllWebs.FirstOrDefault(w => w.ID == id) ?? throw new System.IO.FileNotFoundException("The web with the id " + id + " could not be found.");
@@ -128,8 +136,24 @@ namespace Microsoft.SharePoint
 
     public class SPWeb : IDisposable
     {
+        private readonly Hashtable _storedProperties;
+
+        private SPWeb(SPWeb stored, SPSite site)
+        {
+            Site = site; ParentWeb = stored.ParentWeb; Title = stored.Title; Url = stored.Url; ID = stored.ID; WebTemplate = stored.WebTemplate;
+            Lists = stored.Lists; CurrentUser = stored.CurrentUser; SiteUsers = stored.SiteUsers; Groups = stored.Groups;
+            RegionalSettings = stored.RegionalSettings; Features = stored.Features; EventReceivers = stored.EventReceivers;
+            WorkflowManager = stored.WorkflowManager; Language = stored.Language;
+            _storedProperties = stored._storedProperties;
+            AllProperties = new Hashtable(_storedProperties);
+        }
+
+        internal SPWeb OpenCopy(SPSite site) => new SPWeb(this, site);
+
         internal SPWeb(SPSite site, SPWeb parent, string title, string url)
         {
+            _storedProperties = new Hashtable();
+            AllProperties = new Hashtable();
             Site = site; ParentWeb = parent; Title = title; Url = url; ID = Guid.NewGuid();
             Lists = new SPListCollection(this);
             CurrentUser = site.SystemAccount;
@@ -153,7 +177,7 @@ namespace Microsoft.SharePoint
         public SPGroupCollection SiteGroups => Groups;
         public SPRegionalSettings RegionalSettings { get; } = new SPRegionalSettings();
         public bool AllowUnsafeUpdates { get; set; }
-        public Hashtable AllProperties { get; } = new Hashtable();
+        public Hashtable AllProperties { get; }
         public SPPropertyBag Properties { get; } = new SPPropertyBag();
         public SPFeatureCollection Features { get; } = new SPFeatureCollection();
         public SPEventReceiverDefinitionCollection EventReceivers { get; } = new SPEventReceiverDefinitionCollection();
@@ -187,7 +211,13 @@ namespace Microsoft.SharePoint
         /// <summary>Runs a CAML batch (ows:Batch with Method/SetList/SetVar) against the web's lists and returns the Results XML.</summary>
         public string ProcessBatchData(string batchXml) => BatchProcessor.Process(this, batchXml);
 
-        public void Update() { }
+        /// <summary>Stores the web's property bag.</summary>
+        public void Update()
+        {
+            _storedProperties.Clear();
+            foreach (DictionaryEntry entry in AllProperties) _storedProperties[entry.Key] = entry.Value;
+        }
+
         public void Dispose() { }
     }
 }

@@ -59,6 +59,7 @@ namespace Microsoft.SharePoint.Utilities
     public static class SPHttpUtility
     {
         public static string HtmlEncode(string value) => WebUtility.HtmlEncode(value);
+        public static string UrlKeyValueDecode(string value) => System.Web.HttpUtility.UrlDecode(value);
     }
 
     public static class SPUrlUtility

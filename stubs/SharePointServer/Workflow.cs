@@ -13,6 +13,7 @@ namespace Microsoft.SharePoint.Workflow
         public bool Enabled { get; set; } = true;
         public bool AutoStartCreate { get; set; }
         public bool AutoStartChange { get; set; }
+        public bool IsDeclarative { get; set; }
         public string AssociationData { get; set; }
     }
 

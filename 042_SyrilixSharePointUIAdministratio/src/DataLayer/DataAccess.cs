@@ -395,14 +395,14 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataLayer
         {
             //do not test time consuming l2 data connection
             if (IsLayer2Provider())
-                return Helpers.GetResource(BusinessDataListConnector.Constants.RESOURCE_VALIDATION_L2CONNECTION_SUCCESS);
+                return Helpers.GetResource(Constants.RESOURCE_VALIDATION_L2CONNECTION_SUCCESS);
 
             DataFactory dataCore = new DataFactory(_provider, _connectionString);
             using (System.Data.Common.DbConnection cnn = dataCore.Connection)
             {
                 try
                 {
-                    string messageConnectionToDataTable = Helpers.GetResource(BusinessDataListConnector.Constants.RESOURCE_MESSAGE_CONNECTION_TO_DATA_TABLE);
+                    string messageConnectionToDataTable = Helpers.GetResource(Constants.RESOURCE_MESSAGE_CONNECTION_TO_DATA_TABLE);
 
                     if (WindowsImpersonation.ElevationNeeded(_connectionString, _provider))
                     {
@@ -1040,8 +1040,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataLayer
 
                         // Licensable factories get ApplyLicense with an empty string before any
                         // connection is created.
-                        if (this._factory is License.Interfaces.ILicensable)
-                            ((this._factory as License.Interfaces.ILicensable)).ApplyLicense(string.Empty);
+                        if (this._factory is global::Syrilix.License.Interfaces.ILicensable)
+                            ((this._factory as global::Syrilix.License.Interfaces.ILicensable)).ApplyLicense(string.Empty);
 
                         this._connectionString = connectionString;
                         this._providerName = providerName;
@@ -1051,8 +1051,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataLayer
                 {
                     this._factory = System.Data.Common.DbProviderFactories.GetFactory(providerName);
 
-                    if (this._factory is License.Interfaces.ILicensable)
-                        ((this._factory as License.Interfaces.ILicensable)).ApplyLicense(string.Empty);
+                    if (this._factory is global::Syrilix.License.Interfaces.ILicensable)
+                        ((this._factory as global::Syrilix.License.Interfaces.ILicensable)).ApplyLicense(string.Empty);
 
                     this._connectionString = connectionString;
                     this._providerName = providerName;

@@ -12,7 +12,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.FieldMapping
 	/// Holds both sides of a column-to-field mapping; items are matched by MappedOrInternalName,
 	/// ignoring case, through MappingItemComparer.
 	/// </summary>
-	public partial class Mapping
+	public class Mapping
 	{
 		public List<MappingItem> ExternalItems { get; private set; }
 

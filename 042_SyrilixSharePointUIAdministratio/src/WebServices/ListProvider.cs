@@ -10,7 +10,7 @@ using Syrilix.SharePoint.UI.Administration.Lists.Logging;
 using Syrilix.SharePoint.UI.Administration.Lists.WebServices;
 using Microsoft.SharePoint.Administration;
 using Microsoft.SharePoint.Utilities;
-using Constants = Syrilix.SharePoint.UI.Administration.Lists.FieldMapping.Constants;
+using Constants = Syrilix.SharePoint.UI.Administration.Lists.Constants;
 
 namespace Syrilix.SharePoint.UI.Administration.Lists.WebServices
 {

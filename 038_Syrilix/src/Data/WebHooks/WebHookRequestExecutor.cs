@@ -27,7 +27,8 @@ namespace Syrilix.Data.WebHooks
 			// string length, which matches the byte count only because ASCII is one byte per
 			// character.
 			var contentBytes = System.Text.Encoding.ASCII.GetBytes(content);
-			request.GetRequestStream().Write(contentBytes, 0, content.Length);
+			using (var requestStream = request.GetRequestStream())
+				requestStream.Write(contentBytes, 0, content.Length);
 			return request;
 		}
 

@@ -1,6 +1,5 @@
 using System;
 
-using rxo240o;
 
 namespace EvdeFen.Sql {
 	/// <summary>

@@ -1,4 +1,3 @@
-using rxo240o;
 
 namespace EvdeFen.Sql {
 	/// <summary>

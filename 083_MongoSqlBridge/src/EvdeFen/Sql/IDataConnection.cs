@@ -1,6 +1,5 @@
 namespace EvdeFen.Sql;
 
-using MongoSqlBridge;
 
 public interface IDataConnection
 {

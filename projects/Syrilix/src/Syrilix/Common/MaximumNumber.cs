@@ -19,7 +19,21 @@ namespace Syrilix.Common
 
         public static MaximumNumber All => new MaximumNumber(null);
 
+        public static MaximumNumber One => new MaximumNumber(1);
+
+        public static MaximumNumber Two => new MaximumNumber(2);
+
         public static MaximumNumber Ten => new MaximumNumber(10);
+
+        public static MaximumNumber Twenty => new MaximumNumber(20);
+
+        /// <summary>
+        /// A count of entries.
+        /// </summary>
+        public static explicit operator MaximumNumber(int count)
+        {
+            return new MaximumNumber(count);
+        }
 
         /// <summary>
         /// The count; All has none and throws.

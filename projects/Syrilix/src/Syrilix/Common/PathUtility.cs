@@ -177,10 +177,14 @@ namespace Syrilix.Common
             return trimmed.Substring(0, index).TrimEnd(_separators);
         }
 
-        /// <summary>The path without its first segment: "a/b/c" gives "b/c"; a prefix goes with it.</summary>
+        /// <summary>
+        /// The path below its first segment: "a/b/c" gives "b/c", or "/b/c" where a leading separator is
+        /// allowed (URLs: "http://h/sites/a" gives the server-relative "/sites/a"); a prefix goes with it.
+        /// </summary>
         public string RemoveFirstSegment(string path)
         {
-            return string.Join(Separator.ToString(), GetPathSegments(path).Skip(1));
+            string rest = string.Join(Separator.ToString(), GetPathSegments(path).Skip(1));
+            return _allowInitialSeparator && rest.Length > 0 ? Separator + rest : rest;
         }
 
         /// <summary>

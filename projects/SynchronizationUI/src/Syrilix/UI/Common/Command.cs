@@ -14,7 +14,7 @@ namespace Syrilix.UI.Common
 
         public Command(string displayName, string description, Action action = null, bool visible = true, bool enabled = true)
         {
-            DisplayName = displayName;
+            _displayName = displayName;
             Description = description;
             _action = action;
             _isVisible = visible;
@@ -23,7 +23,13 @@ namespace Syrilix.UI.Common
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string DisplayName { get; }
+        private string _displayName;
+
+        public string DisplayName
+        {
+            get { return _displayName; }
+            set { if (_displayName != value) { _displayName = value; OnPropertyChanged(nameof(DisplayName)); } }
+        }
 
         public string Description { get; }
 

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Syrilix.UI.Common
 {
     /// <summary>
@@ -17,5 +21,13 @@ namespace Syrilix.UI.Common
         public T Value { get; set; }
 
         public override string ToString() => DisplayName;
+
+        /// <summary>One option per value of the enumeration T, shown by its name.</summary>
+        public static IList<IOption<T>> FromEnum()
+        {
+            return Enum.GetValues(typeof(T)).Cast<T>()
+                       .Select(value => (IOption<T>)new Option<T> { DisplayName = value.ToString(), Value = value })
+                       .ToList();
+        }
     }
 }

@@ -36,5 +36,29 @@ namespace Syrilix.UI.Common
         IList<IOption<T>> Options { get; set; }
 
         IList<IOption<string>> Configuration { get; set; }
+
+        IList<DescriptionLink> DescriptionLinks { get; }
+
+        void NotifyChange();
+    }
+
+    /// <summary>A link over part of a property's description.</summary>
+    public class DescriptionLink
+    {
+        public DescriptionLink(int start, int length, Action action, string url)
+        {
+            Start = start;
+            Length = length;
+            Action = action;
+            Url = url;
+        }
+
+        public int Start { get; }
+
+        public int Length { get; }
+
+        public Action Action { get; }
+
+        public string Url { get; }
     }
 }

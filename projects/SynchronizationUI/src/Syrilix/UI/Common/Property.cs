@@ -28,6 +28,11 @@ namespace Syrilix.UI.Common
         {
         }
 
+        public Property(string displayName, string description)
+            : this(displayName, description, default(T))
+        {
+        }
+
         public Property(string displayName, string description, T value, bool isEditable = true, bool isVisible = true, string name = null)
         {
             DisplayName = displayName;
@@ -100,6 +105,33 @@ namespace Syrilix.UI.Common
         public IList<IOption<T>> Options { get => _options; set => Set(ref _options, value, nameof(Options)); }
 
         public IList<IOption<string>> Configuration { get => _configuration; set => Set(ref _configuration, value, nameof(Configuration)); }
+
+        /// <summary>Parts of the description shown as links: each runs the action or opens the address it holds.</summary>
+        public IList<DescriptionLink> DescriptionLinks { get; } = new List<DescriptionLink>();
+
+        public void AddDescriptionLink(int start, int length, Action action)
+        {
+            DescriptionLinks.Add(new DescriptionLink(start, length, action, null));
+            OnPropertyChanged(nameof(DescriptionLinks));
+        }
+
+        public void AddDescriptionLink(int start, int length, string url)
+        {
+            DescriptionLinks.Add(new DescriptionLink(start, length, null, url));
+            OnPropertyChanged(nameof(DescriptionLinks));
+        }
+
+        public void ClearDescriptionLinks()
+        {
+            DescriptionLinks.Clear();
+            OnPropertyChanged(nameof(DescriptionLinks));
+        }
+
+        /// <summary>Tells the views the value changed inside (e.g. a list's items) though it is the same object.</summary>
+        public void NotifyChange()
+        {
+            OnPropertyChanged(nameof(Value));
+        }
 
         public override string ToString() => Convert.ToString(_value);
 

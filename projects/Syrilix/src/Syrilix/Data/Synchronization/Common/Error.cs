@@ -7,11 +7,11 @@ namespace Syrilix.Data.Synchronization.Common
     /// </summary>
     public class Error : IError
     {
-        public Error(string type, string message, string stack, IError innerError)
+        public Error(string context, string message, string details, IError innerError)
         {
-            Type = type;
+            Type = context;
             Message = message;
-            Stack = stack;
+            Stack = details;
             InnerError = innerError;
         }
 

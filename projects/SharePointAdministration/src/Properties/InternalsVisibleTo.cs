@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("BackEnd.Tests")]
+[assembly: InternalsVisibleTo("SharePointAdministration.Example")]

@@ -1,0 +1,7 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// Metadata of one catalog (IDataAccess.GetCatalogs).
+	/// </summary>
+	public class CatalogInfo {
+	}
+}

@@ -1,0 +1,7 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// The data type a formula yields (IFormula.GetResultDataType).
+	/// </summary>
+	public class ResultDataType {
+	}
+}

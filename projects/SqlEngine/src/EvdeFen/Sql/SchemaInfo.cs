@@ -1,0 +1,7 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// Metadata of one schema (IDataAccess.GetSchemas).
+	/// </summary>
+	public class SchemaInfo {
+	}
+}

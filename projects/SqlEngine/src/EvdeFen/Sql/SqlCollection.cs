@@ -1,0 +1,52 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// An ordered collection of statement elements (columns, expressions, tables...), as the parsed statements hand
+	/// them out (GetColumns, GetGroupBy, GetParameters...).
+	/// </summary>
+	public class SqlCollection<T> : IEnumerable<T> {
+		private readonly List<T> items = new List<T>();
+
+		public void Add(T item) {
+			items.Add(item);
+		}
+
+		public T Get(int index) {
+			return items[index];
+		}
+
+		public int Size() {
+			return items.Count;
+		}
+
+		public bool Contains(T item) {
+			return items.Contains(item);
+		}
+
+		public int IndexOf(T item) {
+			return items.IndexOf(item);
+		}
+
+		public bool Remove(T item) {
+			return items.Remove(item);
+		}
+
+		public void Clear() {
+			items.Clear();
+		}
+
+		public SqlCollectionEnum<T> GetEnumerator() {
+			return new SqlCollectionEnum<T>(items);
+		}
+
+		IEnumerator<T> IEnumerable<T>.GetEnumerator() {
+			return GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator() {
+			return GetEnumerator();
+		}
+	}
+}

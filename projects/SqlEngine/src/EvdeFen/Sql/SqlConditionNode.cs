@@ -1,0 +1,7 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// Base of the nodes of a WHERE/HAVING/ON criteria tree.
+	/// </summary>
+	public abstract class SqlConditionNode {
+	}
+}

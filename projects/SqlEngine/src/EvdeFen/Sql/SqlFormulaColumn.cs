@@ -1,0 +1,7 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// A column computed by a function call or formula.
+	/// </summary>
+	public class SqlFormulaColumn {
+	}
+}

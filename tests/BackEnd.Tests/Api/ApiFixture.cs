@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Web.Http;
+using Owin;
+using Syrilix.Data.Synchronization.MainSystem;
+using Xunit;
+
+namespace BackEnd.Tests.Api
+{
+    /// <summary>
+    /// The synchronization system on an empty data folder, without a license, and the REST API in memory.
+    /// </summary>
+    public sealed class ApiFixture : IDisposable
+    {
+        public ApiFixture()
+        {
+            DataDirectory = Path.Combine(Path.GetTempPath(), "backend-api-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataDirectory);
+            SynchronizationManager.Initialize(DataDirectory, Path.Combine(DataDirectory, "License.xml"));
+
+            var configuration = new HttpConfiguration();
+            new ApiTestStartup().Configure(configuration);
+            Http = new HttpClient(new HttpServer(configuration)) { BaseAddress = new Uri("http://localhost/") };
+        }
+
+        public string DataDirectory { get; }
+
+        public HttpClient Http { get; }
+
+        public static string FreeLocalUrl()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return "http://localhost:" + port + "/";
+        }
+
+        public void Dispose()
+        {
+            Http.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The routes of the back end's Startup, without its system initialization from App.config.
+    /// </summary>
+    public class ApiTestStartup
+    {
+        public void Configuration(IAppBuilder app)
+        {
+            var configuration = new HttpConfiguration();
+            Configure(configuration);
+            app.UseWebApi(configuration);
+        }
+
+        public void Configure(HttpConfiguration configuration)
+        {
+            configuration.MapHttpAttributeRoutes();
+            configuration.Formatters.Remove(configuration.Formatters.XmlFormatter);
+            configuration.EnsureInitialized();
+        }
+    }
+
+    [CollectionDefinition("Api")]
+    public class ApiCollection : ICollectionFixture<ApiFixture>
+    {
+    }
+}

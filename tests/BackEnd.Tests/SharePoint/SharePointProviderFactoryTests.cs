@@ -1,0 +1,55 @@
+using System;
+using System.Data;
+using System.Linq;
+using Microsoft.SharePoint.Client;
+using Xunit;
+using Sp = Syrilix.SharePoint;
+
+namespace BackEnd.Tests.SharePoint
+{
+    /// <summary>The SharePoint provider as the back end uses it: a DbProviderFactory whose connection string names the stand-in site.</summary>
+    public class SharePointProviderFactoryTests : IDisposable
+    {
+        private readonly string _url = "http://localhost/sites/f" + Guid.NewGuid().ToString("N");
+        private readonly LocalSite _site;
+
+        public SharePointProviderFactoryTests()
+        {
+            _site = LocalSite.For(_url);
+        }
+
+        public void Dispose()
+        {
+            LocalSite.Remove(_url);
+        }
+
+        [Fact]
+        public void ListIsFilledAndWrittenThroughTheProviderFactory()
+        {
+            var tasks = _site.AddList("Tasks");
+            tasks.Add(null, null, false, new System.Collections.Generic.Dictionary<string, object> { { "Title", "A" } });
+            tasks.Add(null, null, false, new System.Collections.Generic.Dictionary<string, object> { { "Title", "B" } });
+            var factory = Sp.Provider.Instance;
+            var connection = factory.CreateConnection();
+            connection.ConnectionString = "Url=" + _url + ";List=Tasks;Authentication=Anonymous";
+            var command = factory.CreateCommand();
+            command.Connection = connection;
+            var adapter = factory.CreateDataAdapter();
+            adapter.SelectCommand = command;
+            var builder = factory.CreateCommandBuilder();
+            builder.DataAdapter = adapter;
+            var table = new DataTable();
+
+            adapter.Fill(table);
+            Assert.Equal(new[] { "A", "B" }, table.Rows.Cast<DataRow>().Select(x => (string)x["Title"]).OrderBy(x => x));
+
+            var row = table.NewRow();
+            row["Title"] = "C";
+            table.Rows.Add(row);
+            table.Rows[0].Delete();
+            adapter.Update(table);
+
+            Assert.Equal(new[] { "B", "C" }, tasks.Items.Select(x => (string)x.Values["Title"]).OrderBy(x => x));
+        }
+    }
+}
