@@ -20,7 +20,7 @@ namespace Syrilix.Data.Synchronization.Persistence
 
         public GlobalSettingsPersistence()
         {
-            var directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ConfigurationManager.AppSettings["DataDirectory"]);
+            var directory = ConfigurationManager.AppSettings["DataDirectory"];
 
             var filePath = Path.Combine(directory, "GlobalSettings.json");
 

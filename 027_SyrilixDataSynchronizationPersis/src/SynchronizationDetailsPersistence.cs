@@ -20,7 +20,7 @@ namespace Syrilix.Data.Synchronization.Persistence
 
         public SynchronizationDetailsPersistence(string connectionName)
         {
-            var directory = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ConfigurationManager.AppSettings["DataDirectory"]), "History");
+            var directory = Path.Combine(ConfigurationManager.AppSettings["DataDirectory"], "History");
 
             var filePath = Path.Combine(directory, connectionName + ".json");
 

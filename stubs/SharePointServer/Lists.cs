@@ -8,7 +8,7 @@ using System.Xml.Linq;
 namespace Microsoft.SharePoint
 {
     public enum SPBaseType { UnspecifiedBaseType = -1, GenericList = 0, DocumentLibrary = 1, DiscussionBoard = 3, Survey = 4, Issue = 5 }
-    public enum SPListTemplateType { InvalidType = -1, GenericList = 100, DocumentLibrary = 101, Events = 106, Tasks = 107 }
+    public enum SPListTemplateType { InvalidType = -1, GenericList = 100, DocumentLibrary = 101, Events = 106, Tasks = 107, DiscussionBoard = 108 }
     public enum SPModerationStatusType { Approved = 0, Denied = 1, Pending = 2, Draft = 3, Scheduled = 4 }
 
     public class SPListCollection : IEnumerable

@@ -45,6 +45,30 @@ namespace Microsoft.SharePoint.Utilities
             return source;
         }
 
+        /// <summary>Redirects the response; with RelativeToLayoutsPage the URL is taken under the web's _layouts folder.</summary>
+        public static bool Redirect(string url, SPRedirectFlags flags, System.Web.HttpContext context)
+        {
+            if ((flags & (SPRedirectFlags.RelativeToLayoutsPage | SPRedirectFlags.RelativeToLocalizedLayoutsPage)) != 0)
+                url = SPUrlUtility.CombineUrl((SPContext.Current?.Web?.Url ?? string.Empty) + "/_layouts/15", url);
+            context.Response.Redirect(url, (flags & SPRedirectFlags.DoNotEndResponse) == 0);
+            return true;
+        }
+
+        /// <summary>Ends the request with the error page's message (the stand-in raises it to the host).</summary>
+        public static void TransferToErrorPage(string message, string linkText, string linkUrl)
+        {
+            throw new SPException(message);
+        }
+
+        /// <summary>A posted form must carry the request digest the page issued.</summary>
+        public static bool ValidateFormDigest()
+        {
+            var request = System.Web.HttpContext.Current?.Request;
+            if (request == null || request.HttpMethod != "POST") return true;
+            if (string.IsNullOrEmpty(request.Form["__REQUESTDIGEST"])) throw new SPException("The security validation for this page is invalid.");
+            return true;
+        }
+
         public static string CreateISO8601DateTimeFromSystemDateTime(DateTime dateTime) =>
             dateTime.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
 
@@ -56,10 +80,15 @@ namespace Microsoft.SharePoint.Utilities
         }
     }
 
+    [Flags]
+    public enum SPRedirectFlags { Default = 0, CheckUrl = 1, Static = 2, Trusted = 4, RelativeToLayoutsPage = 8, UseSource = 16, DoNotEndResponse = 32, DoNotEncodeUrl = 64, RelativeToLocalizedLayoutsPage = 128 }
+
     public static class SPHttpUtility
     {
         public static string HtmlEncode(string value) => WebUtility.HtmlEncode(value);
         public static string UrlKeyValueDecode(string value) => System.Web.HttpUtility.UrlDecode(value);
+        public static string UrlKeyValueEncode(string value) => System.Web.HttpUtility.UrlEncode(value);
+        public static string UrlKeyValueEncode(Guid id) => UrlKeyValueEncode(id.ToString("B").ToUpperInvariant());
     }
 
     public static class SPUrlUtility

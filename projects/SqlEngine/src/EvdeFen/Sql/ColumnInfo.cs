@@ -30,7 +30,7 @@ namespace EvdeFen.Sql {
 		private readonly bool _isAutoIncrement;
 		private readonly string _description;
 		private readonly string _reference;
-		private readonly IList<string> _extraInfo;
+		internal readonly IList<string> _extraInfo;
 
 		/// <summary>
 		/// The full form; the shorter ones leave out the aliases (then equal to the names) or the binary type (0).

@@ -31,6 +31,29 @@ namespace EvdeFen.Sql {
 		}
 
 		/// <summary>
+		/// A copy of the column's extra-info list (null when it has none).
+		/// </summary>
+		public static IList<string> CloneExtraInfo(ColumnInfo column) {
+			return column._extraInfo == null ? null : new List<string>(column._extraInfo);
+		}
+
+		/// <summary>
+		/// The columns as result columns: a MetaInfo stays as it is, another column becomes a MetaInfo with the
+		/// same fields.
+		/// </summary>
+		public static MetaInfo[] ConvertToMetaInfos(ColumnInfo[] columns) {
+			if(columns == null) {
+				return null;
+			}
+			MetaInfo[] rc = new MetaInfo[columns.Length];
+			for(int i = 0; i < columns.Length; i++) {
+				ColumnInfo c = columns[i];
+				rc[i] = c == null || c is MetaInfo ? (MetaInfo)c : MetaInfo.CreateFrom(c.GetOrdinal(), c.GetTableName(), c.GetTableAlias(), c.GetColumnName(), c.GetColumnAlias(), c);
+			}
+			return rc;
+		}
+
+		/// <summary>
 		/// A new list: the pairs of baseInfo, with the entries of extraInfo replacing same-named ones or added.
 		/// </summary>
 		public static IList<string> CreateExtraInfo(IList<string> baseInfo, Hashtable extraInfo) {

@@ -14,7 +14,7 @@ namespace Syrilix.Data.Synchronization.Common
         }
 
         public ConnectionDefinition(string name)
-            : this(name, new DataEntityDefinition(), new DataEntityDefinition())
+            : this(name, new DataEntityDefinition { Name = "Left" }, new DataEntityDefinition { Name = "Right" })
         {
         }
 
@@ -22,6 +22,7 @@ namespace Syrilix.Data.Synchronization.Common
         {
             Name = name;
             DataEntityDefinitions = new[] { leftEntity, rightEntity };
+            leftEntity.Type = rightEntity.Type = EntityDirection.Bidirectional;
             MappingDefinition = new MappingDefinition();
             ConflictResolution = new ConflictResolutionDescription(ConflictResolutionMode.WinnerLoser);
             NotificationSettingsDefinition = new NotificationSettingsDefinition();
