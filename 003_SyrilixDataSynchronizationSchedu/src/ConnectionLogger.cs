@@ -5,6 +5,7 @@ using System.Linq;
 using Syrilix.Diagnostics;
 
 using Syrilix.Data.Synchronization.System.Client;
+using LogEntry = Syrilix.Data.Synchronization.Common.LogEntry;
 
 namespace Syrilix.Data.Synchronization.Scheduler
 {

@@ -104,7 +104,7 @@ namespace Syrilix.Common
 			Logger.Write(LoggingLevel.Verbose, "Starting extended assembly probing for '" + name + "'");
 			// Relative probing paths are resolved against the entry assembly's folder, after
 			// environment variables are expanded.
-			string baseDirectory = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) ?? string.Empty;
+			string baseDirectory = Path.GetDirectoryName(Assembly.GetEntryAssembly()?.Location ?? Assembly.GetExecutingAssembly().Location) ?? string.Empty;
 			try
 			{
 				// The AssemblyProbingPaths setting must exist; without it Split throws, and the

@@ -1,7 +1,39 @@
 namespace EvdeFen.Sql {
 	/// <summary>
-	/// A statement text with its parameters, as handed to IDataStatement/IDataAccess for execution.
+	/// A parsed statement as handed to IDataAccess.CreateStatement / IDataStatement for execution: its command type
+	/// code (the System.Data.CommandType numbers: 1 text, 4 stored procedure) and the ids of the query and of the
+	/// batch it belongs to (null when none).
 	/// </summary>
 	public class SQLQuery {
+		private readonly SqlParser _query;
+		private readonly int _commandType;
+		private readonly string _queryId;
+		private readonly string _batchId;
+
+		public SQLQuery(SqlParser query, int commandType, string queryId, string batchId) {
+			_query = query;
+			_commandType = commandType;
+			_queryId = queryId;
+			_batchId = batchId;
+		}
+
+		public SQLQuery(SqlParser query, int commandType) : this(query, commandType, null, null) {
+		}
+
+		public SqlParser GetQuery() {
+			return _query;
+		}
+
+		public int GetCommandType() {
+			return _commandType;
+		}
+
+		public string GetQueryId() {
+			return _queryId;
+		}
+
+		public string GetBatchId() {
+			return _batchId;
+		}
 	}
 }

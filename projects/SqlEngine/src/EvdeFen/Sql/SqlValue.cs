@@ -1,7 +1,98 @@
+using System;
+using System.Globalization;
+
 namespace EvdeFen.Sql {
 	/// <summary>
-	/// A literal or parameter value in a statement, with its SqlValueType.
+	/// A literal value of a statement: its kind (SqlValueType) and the value as written (a NUMBER or DATETIME is
+	/// usually its text). The GetValueAs... readers convert it, giving the fallback for a NULL/null value or one that
+	/// does not convert.
 	/// </summary>
 	public class SqlValue {
+		private static readonly SqlValue NullValue = new SqlValue(SqlValueType.NULL, null);
+
+		private readonly SqlValueType _valueType;
+		private readonly object _value;
+
+		public SqlValue(SqlValueType valueType, object value) {
+			_valueType = valueType;
+			_value = value;
+		}
+
+		public static SqlValue GetNullValueInstance() {
+			return NullValue;
+		}
+
+		public SqlValueType GetValueType() {
+			return _valueType;
+		}
+
+		public object GetOriginalValue() {
+			return _value;
+		}
+
+		private bool IsNull() {
+			return _valueType == SqlValueType.NULL || _value == null || _value is DBNull;
+		}
+
+		public string GetValueAsString(string nullValue) {
+			if(IsNull()) {
+				return nullValue;
+			}
+			if(_value is DateTime) {
+				return ((DateTime)_value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			}
+			return Convert.ToString(_value, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// true/false, or a number (non-zero is true).
+		/// </summary>
+		public bool GetValueAsBool(bool nullValue) {
+			if(IsNull()) {
+				return nullValue;
+			}
+			if(_value is bool) {
+				return (bool)_value;
+			}
+			string text = GetValueAsString(null).Trim();
+			bool b;
+			if(bool.TryParse(text, out b)) {
+				return b;
+			}
+			double d;
+			if(double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d)) {
+				return d != 0;
+			}
+			return nullValue;
+		}
+
+		public double GetValueAsNumber(double nullValue) {
+			if(IsNull()) {
+				return nullValue;
+			}
+			if(_value is IConvertible && !(_value is string) && !(_value is DateTime)) {
+				return Convert.ToDouble(_value, CultureInfo.InvariantCulture);
+			}
+			double d;
+			return double.TryParse(GetValueAsString(null).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : nullValue;
+		}
+
+		/// <summary>
+		/// The value as a DateTime (text read in the invariant culture), or nullValue.
+		/// </summary>
+		public object GetValueAsDate(object nullValue) {
+			if(IsNull()) {
+				return nullValue;
+			}
+			if(_value is DateTime) {
+				return _value;
+			}
+			DateTime dt;
+			return DateTime.TryParse(GetValueAsString(null).Trim(), CultureInfo.InvariantCulture, DateTimeStyles.None, out dt) ? (object)dt : nullValue;
+		}
+
+		public override string ToString() {
+			return GetValueAsString("NULL");
+		}
 	}
 }
