@@ -11,14 +11,17 @@ using Xunit;
 namespace BackEnd.Tests.Api
 {
     /// <summary>
-    /// The synchronization system on an empty data folder, without a license, and the REST API in memory.
+    /// The synchronization system on an empty data folder (the working folder), without a license, and the REST API in memory.
     /// </summary>
     public sealed class ApiFixture : IDisposable
     {
         public ApiFixture()
         {
             DataDirectory = Path.Combine(Path.GetTempPath(), "backend-api-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(DataDirectory);
+            Directory.CreateDirectory(Path.Combine(DataDirectory, "Logs"));
+            // As the back end is started: in its working folder, which the relative DataDirectory setting (".", in
+            // App.config) names for the log configuration, the global settings and the synchronization details.
+            Environment.CurrentDirectory = DataDirectory;
             SynchronizationManager.Initialize(DataDirectory, Path.Combine(DataDirectory, "License.xml"));
 
             var configuration = new HttpConfiguration();
