@@ -22,6 +22,11 @@ namespace BackEnd.Tests.Api
             // As the back end is started: in its working folder, which the relative DataDirectory setting (".", in
             // App.config) names for the log configuration, the global settings and the synchronization details.
             Environment.CurrentDirectory = DataDirectory;
+            // Under Mono, the first use of System.Web's HttpUtility (the Web tests' urlEncode) swaps ConfigurationManager's
+            // configuration system for System.Web's, which does not read App.config: do that swap now and undo it.
+            System.Web.HttpUtility.UrlEncode(" ");
+            typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null,
+                Activator.CreateInstance(typeof(System.Configuration.ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
             SynchronizationManager.Initialize(DataDirectory, Path.Combine(DataDirectory, "License.xml"));
 
             var configuration = new HttpConfiguration();
