@@ -22,7 +22,7 @@ namespace Syrilix.OData
 
         /// <summary>
         /// Adds the concurrency tag to every operation, and appends the entity key to the URL for
-        /// deletes and inserts.
+        /// deletes and updates.
         /// </summary>
         public Task Configure(HttpRequestMessage request, Schema schema, RecordOperation recordOperation)
         {
