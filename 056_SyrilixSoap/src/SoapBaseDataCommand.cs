@@ -14,7 +14,7 @@ namespace Syrilix.Soap
 {
   public abstract class SoapBaseDataCommand : BaseDataCommand
   {
-    private protected SqlParser _parser;
+    private protected SqlSelectStatement _parser;
     private Aliaser _aliaser;
 
     protected override bool SupportsCommandText
@@ -51,20 +51,19 @@ namespace Syrilix.Soap
       }
     }
 
-    private protected SqlParser SqlParser
+    private protected SqlSelectStatement SqlParser
     {
       get
       {
         // Parsed once and cached, so changing CommandText afterwards does not re-parse.
         if (_parser != null) return _parser;
-        var parser = new SqlParser();
-        parser.Parse(GetSqlParserRelevantCommandTextSubstring());
+        var parser = SqlSelectStatement.Parse(GetSqlParserRelevantCommandTextSubstring(), false);
         _parser = parser;
         return _parser;
       }
     }
 
-    private Aliaser CreateAliaser(IEnumerable<SqlElement> aliases)
+    private Aliaser CreateAliaser(IEnumerable<SqlIdentifier> aliases)
     {
       var aliaser = new Aliaser();
       // ToDictionary throws if the same field name is selected twice.
