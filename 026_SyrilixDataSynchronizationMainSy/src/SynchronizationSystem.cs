@@ -36,7 +36,7 @@ namespace Syrilix.Data.Synchronization.MainSystem
     internal class SynchronizationSystem : ISynchronizationSystem
     {
         private const string LOG_FOLDER_NAME = "Logs";
-        private const string LOG_CONFIG_FILE = "Nlog.config";
+        private const string LOG_CONFIG_FILE = "nlog.config";
 
         #region Fields (and Constants)
 

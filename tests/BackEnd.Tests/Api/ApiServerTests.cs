@@ -75,6 +75,13 @@ namespace BackEnd.Tests.Api
         [InlineData("POST", "v1/connections/Taken/rename?newName=Taken", HttpStatusCode.BadRequest)]
         [InlineData("POST", "v1/connections/Taken/copy?newName=a%3Ab", HttpStatusCode.BadRequest)]
         [InlineData("GET", "v1/connections/histories?count=many", HttpStatusCode.BadRequest)]
+        [InlineData("POST", "v1/connections/Missing/abortSync", HttpStatusCode.NotFound)]
+        [InlineData("DELETE", "v1/connections/Missing/log", HttpStatusCode.NotFound)]
+        [InlineData("GET", "v1/connections/Missing/supportPackage", HttpStatusCode.NotFound)]
+        [InlineData("GET", "v1/connections/Taken/middleEntity/dynamicColumns/X", HttpStatusCode.BadRequest)]
+        [InlineData("GET", "v1/connections/Taken/leftEntity/dynamicColumns/Missing", HttpStatusCode.NotFound)]
+        [InlineData("POST", "v1/connections/Taken/rightEntity/dynamicColumns/validateExpression", HttpStatusCode.BadRequest)]
+        [InlineData("PUT", "v1/server/globalLogLevel/loud", HttpStatusCode.BadRequest)]
         public async Task ConnectionRoutesAnswerErrors(string method, string url, HttpStatusCode expected)
         {
             await Send("POST", "v1/connections", "{\"name\":\"Taken\"}");
@@ -104,7 +111,7 @@ namespace BackEnd.Tests.Api
             return connection;
         }
 
-        private static void Execute(string database, params string[] statements)
+        internal static void Execute(string database, params string[] statements)
         {
             using (var connection = Open(database))
             {
@@ -119,7 +126,7 @@ namespace BackEnd.Tests.Api
             }
         }
 
-        private static List<string> Read(string database)
+        internal static List<string> Read(string database)
         {
             var rows = new List<string>();
             using (var connection = Open(database))
