@@ -40,12 +40,12 @@ namespace Syrilix.SharePoint
 
         #region Data Access
 
-        public override object GetValue(ListItem listItem)
+        public override object GetValue(SharePointListItemChangeTracker listItem)
         {
             return SuffixedField.GetValue(listItem);
         }
 
-        public override void SetValue(ListItem listItem, object value)
+        public override void SetValue(SharePointListItemChangeTracker listItem, object value)
         {
             SuffixedField.SetValue(listItem, value);
         }

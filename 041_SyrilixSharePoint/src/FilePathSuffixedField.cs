@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using Syrilix.NamingEnforcing;
 using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.SharePoint

@@ -13,7 +13,7 @@ namespace Syrilix.SharePoint
             _suffixedField = suffixedField;
         }
 
-		public override void SetValue(ListItem listItem, object value)
+		public override void SetValue(SharePointListItemChangeTracker listItem, object value)
 		{
             var val = (_suffixedField.GetValue(listItem) as string) ?? string.Empty;
             // Any existing suffix is stripped first, so repeated sets replace it rather than

@@ -23,7 +23,7 @@ namespace Syrilix.SharePoint
 			get { return "ConflictRole"; }
 		}
 
-		public override object GetValue(ListItem listItem)
+		public override object GetValue(SharePointListItemChangeTracker listItem)
 		{
 			// A missing or non-string value reads as empty, as does text without a suffix.
 			var val = (_suffixedField.GetValue(listItem) as string) ?? string.Empty;

@@ -83,7 +83,16 @@ namespace Syrilix.SharePoint.FastFileUpload
 				// the current metrics, discarding any prior definitions under that name.
 				if (PerformanceCounterCategory.Exists(_category))
 				{
-					PerformanceCounterCategory.Delete(_category);
+					try
+					{
+						PerformanceCounterCategory.Delete(_category);
+					}
+					catch (InvalidOperationException)
+					{
+						// Mono cannot delete a category once one of its counters was opened in this
+						// process: the existing category (same metrics) is kept.
+						return;
+					}
 				}
 
 				PerformanceCounterCategory.Create(_category, _categoryDescription,

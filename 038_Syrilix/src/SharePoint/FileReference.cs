@@ -5,7 +5,7 @@ using Syrilix.CloudConnector.Common;
 
 namespace Syrilix.SharePoint
 {
-    internal class FileReference : IFileReference, ISaveAsString
+    internal class FileReference : IFileReference, ISaveAsString, IStreamSource
     {
         private readonly SharePointClientContext _context;
         private readonly bool _isFolder;
@@ -13,6 +13,7 @@ namespace Syrilix.SharePoint
         public string FileName { get; private set; }
         public long FileSize { get; }
         public string FileRef { get; set; }
+        public long Length => FileSize;
 
         internal FileReference(SharePointClientContext context, string fileRef, string fileName, bool isFolder, long fileSize)
         {

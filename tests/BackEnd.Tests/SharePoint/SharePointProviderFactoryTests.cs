@@ -51,5 +51,28 @@ namespace BackEnd.Tests.SharePoint
 
             Assert.Equal(new[] { "B", "C" }, tasks.Items.Select(x => (string)x.Values["Title"]).OrderBy(x => x));
         }
+
+        [Fact]
+        public void LibraryFilesAreFilledWithTheirContent()
+        {
+            var docs = _site.AddList("Docs", documentLibrary: true);
+            docs.WriteFile(docs.RootFolderUrl + "/a.txt", new byte[] { 1, 2 }, false);
+            var factory = Sp.Provider.Instance;
+            var connection = factory.CreateConnection();
+            connection.ConnectionString = "Url=" + _url + ";List=Docs;Authentication=Anonymous";
+            connection.Open();
+            var command = factory.CreateCommand();
+            command.Connection = connection;
+            var adapter = factory.CreateDataAdapter();
+            adapter.SelectCommand = command;
+            var table = new DataTable();
+
+            adapter.Fill(table);
+
+            var file = (Syrilix.CloudConnector.Common.IStreamSource)table.Rows.Cast<DataRow>().Single()["FileContent"];
+            var content = new System.IO.MemoryStream();
+            using (var stream = file.Open()) stream.CopyTo(content);
+            Assert.Equal(new byte[] { 1, 2 }, content.ToArray());
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Syrilix.Data.Sdr.Operations
     /// <summary>
     /// Executor of record operations.
     /// </summary>
-    internal interface IOperationExecutor
+    public interface IOperationExecutor
     {
         /// <summary>
         /// Executes the operations asynchronously.

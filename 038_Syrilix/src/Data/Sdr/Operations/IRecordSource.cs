@@ -7,7 +7,7 @@ namespace Syrilix.Data.Sdr.Operations
     /// <summary>
     /// A record source.
     /// </summary>
-    internal interface IRecordSource
+    public interface IRecordSource
     {
         /// <summary>
         /// Reads asynchronously.

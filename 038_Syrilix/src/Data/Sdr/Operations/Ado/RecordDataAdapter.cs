@@ -7,7 +7,7 @@ using Syrilix.Data.Sdr.Extensions;
 
 namespace Syrilix.Data.Sdr.Operations.Ado
 {
-    internal class RecordDataAdapter : BaseDataAdapter
+    public class RecordDataAdapter : BaseDataAdapter
     {
         public RecordDataAdapter(int maxItems, string name)
             : base(maxItems, name)

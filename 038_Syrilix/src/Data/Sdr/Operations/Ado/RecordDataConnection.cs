@@ -10,7 +10,7 @@ using Syrilix.Data.Sdr.Extensions;
 
 namespace Syrilix.Data.Sdr.Operations.Ado
 {
-    internal abstract class RecordDataConnection : BaseDataConnection
+    public abstract class RecordDataConnection : BaseDataConnection
     {
         private OperationsBatch _batch = new OperationsBatch();
         private IRecordSource _recordSource;

@@ -5,7 +5,7 @@ namespace Syrilix.Data.Sdr.Operations.Ado
     /// <summary>
     /// The <see cref="RecordInsertCommand" />
     /// </summary>
-    internal class RecordInsertCommand : BaseRecordCommand
+    public class RecordInsertCommand : BaseRecordCommand
     {
         /// <summary>
         /// Queues an insert that carries only the fields the connection says the row needs sent. It

@@ -6,7 +6,7 @@ namespace Syrilix.Data.Sdr.Operations.Ado
     /// The <see cref="RecordProvider{T}" />.
     /// </summary>
     /// <typeparam name="TConnection"></typeparam>
-    internal abstract class RecordProvider<TConnection> : BaseProvider<RecordInsertCommand, RecordUpdateCommand, RecordDeleteCommand>
+    public abstract class RecordProvider<TConnection> : BaseProvider<RecordInsertCommand, RecordUpdateCommand, RecordDeleteCommand>
         where TConnection : RecordDataConnection, new()
     {
         /// <summary>

@@ -4,7 +4,7 @@ namespace Syrilix.Data.Sdr.Operations.Ado
     /// <summary>
     /// The <see cref="RecordUpdateCommand" />
     /// </summary>
-    internal class RecordUpdateCommand : BaseRecordCommand
+    public class RecordUpdateCommand : BaseRecordCommand
     {
         public override int ExecuteNonQuery()
         {
