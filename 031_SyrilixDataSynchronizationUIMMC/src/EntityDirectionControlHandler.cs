@@ -16,7 +16,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 
         protected override Control InternalCreateControl<T>(IProperty<T> property)
         {
-            var binding = new Binding("Text", property, "Value", false, DataSourceUpdateMode.OnPropertyChanged);
+            var binding = new Binding("Text", property, "Value", false, DataSourceUpdateMode.Never);
             // Removing the handler before adding it keeps binding_Format attached only once.
             binding.Format -= binding_Format;
             binding.Format += binding_Format;

@@ -21,7 +21,16 @@ namespace Microsoft.ManagementConsole
         public string DisplayName { get; set; }
         public string Description { get; set; }
         public int ImageIndex { get; set; } = -1;
-        public bool Enabled { get; set; } = true;
+        private bool _enabled = true;
+
+        public bool Enabled
+        {
+            get { return _enabled; }
+            set { _enabled = value; EnabledChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        /// <summary>Lets the console redraw the item when the snap-in enables or disables it.</summary>
+        public event EventHandler EnabledChanged;
     }
 
     public abstract class ActionBase : ActionsPaneExtendedItem

@@ -8,6 +8,9 @@ namespace Syrilix.UI.Common
     public interface IBindableControl
     {
         void Bind(object source);
+
+        /// <summary>Called once the view shows the control.</summary>
+        void Activate();
     }
 
     /// <summary>

@@ -51,9 +51,14 @@ namespace Syrilix.UI.Common
                 _action?.Invoke();
         }
 
+        /// <summary>Raised with PropertyChanged for the bound members: Mono's data binding watches only these events.</summary>
+        public event EventHandler DisplayNameChanged, IsEnabledChanged, IsVisibleChanged;
+
         protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            var changed = propertyName == nameof(DisplayName) ? DisplayNameChanged : propertyName == nameof(IsEnabled) ? IsEnabledChanged : IsVisibleChanged;
+            changed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -41,6 +41,7 @@ namespace Syrilix.UI.Common
             _value = value;
             _isEditable = isEditable;
             _isVisible = isVisible;
+            Watch(value, true);
         }
 
         public Property(string displayName, string description, T value, bool isEditable, bool isVisible,
@@ -67,7 +68,9 @@ namespace Syrilix.UI.Common
             get { return _value; }
             set
             {
-                if (EqualityComparer<T>.Default.Equals(_value, value))
+                // An empty text is no change of a text that is not set (a bound text box shows both as empty).
+                if (EqualityComparer<T>.Default.Equals(_value, value)
+                    || typeof(T) == typeof(string) && string.IsNullOrEmpty((object)_value as string) && string.IsNullOrEmpty((object)value as string))
                     return;
 
                 var handler = BeforeValueChange;
@@ -83,7 +86,9 @@ namespace Syrilix.UI.Common
                     }
                 }
 
+                Watch(_value, false);
                 _value = value;
+                Watch(_value, true);
                 OnPropertyChanged(nameof(Value));
             }
         }
@@ -127,17 +132,44 @@ namespace Syrilix.UI.Common
             OnPropertyChanged(nameof(DescriptionLinks));
         }
 
-        /// <summary>Tells the views the value changed inside (e.g. a list's items) though it is the same object.</summary>
+        /// <summary>
+        /// Tells the views the value changed inside (e.g. a list's items) though it is the same object: an empty name
+        /// (all members), so handlers that act on a new Value only are not run.
+        /// </summary>
         public void NotifyChange()
         {
-            OnPropertyChanged(nameof(Value));
+            OnPropertyChanged(string.Empty);
         }
 
         public override string ToString() => Convert.ToString(_value);
 
+        /// <summary>A value that reports changes of its own members (e.g. a description edited in place) changes the property.</summary>
+        private void Watch(T value, bool watch)
+        {
+            if (!(value is INotifyPropertyChanged notifying))
+                return;
+            if (watch)
+                notifying.PropertyChanged += ValueMemberChanged;
+            else
+                notifying.PropertyChanged -= ValueMemberChanged;
+        }
+
+        private void ValueMemberChanged(object sender, PropertyChangedEventArgs e) => OnPropertyChanged(nameof(Value));
+
+        /// <summary>Raised with PropertyChanged for the bound members: Mono's data binding watches only these events.</summary>
+        public event EventHandler ValueChanged, DisplayNameChanged, IsEditableChanged, IsVisibleChanged;
+
         protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            if (string.IsNullOrEmpty(propertyName) || propertyName == nameof(Value))
+                ValueChanged?.Invoke(this, EventArgs.Empty);
+            else if (propertyName == nameof(DisplayName))
+                DisplayNameChanged?.Invoke(this, EventArgs.Empty);
+            else if (propertyName == nameof(IsEditable))
+                IsEditableChanged?.Invoke(this, EventArgs.Empty);
+            else if (propertyName == nameof(IsVisible))
+                IsVisibleChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void Set<TField>(ref TField field, TField value, string propertyName)

@@ -25,7 +25,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             Controls.Add(_items);
             Controls.Add(buttons);
             _items.DoubleClick += (sender, e) => WithSelected(_property.Value.EditItem);
-            _property.PropertyChanged += (sender, e) => { if (e.PropertyName == "Value") RefreshItems(); };
+            _property.PropertyChanged += (sender, e) => { if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == "Value") RefreshItems(); };
             RefreshItems();
         }
 

@@ -13,7 +13,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             base.OnInitialize(status);
             var model = ((ScopeNodeBase)ScopeNode).Model;
             ((IBindableControl)Control).Bind(model);
-            (Control as ModelForm)?.ActivateForm();
+            ((IBindableControl)Control).Activate();
         }
     }
 

@@ -6,17 +6,11 @@ using Syrilix.UI.Common;
 
 namespace Syrilix.Data.Synchronization.UI.MMC
 {
-    /// <summary>Lets a view activate a form without knowing its model type.</summary>
-    public interface ModelForm
-    {
-        void ActivateForm();
-    }
-
     /// <summary>
     /// A form listing the model's properties (each IProperty in a PropertyControl, each link button view model
     /// in a LinkButtonControl) in the order the model declares them.
     /// </summary>
-    public abstract class PropertyListForm<T> : BaseForm<T>, ModelForm
+    public abstract class PropertyListForm<T> : BaseForm<T>
     {
         private static readonly MethodInfo _bind = typeof(PropertyControl).GetMethod(nameof(PropertyControl.Bind));
         private readonly TableLayoutPanel _table = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 1 };
@@ -26,8 +20,6 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             AutoScroll = true;
             Controls.Add(_table);
         }
-
-        public void ActivateForm() => Activate();
 
         protected override void BindInternal()
         {
@@ -56,9 +48,41 @@ namespace Syrilix.Data.Synchronization.UI.MMC
                 }
                 else if (value is LinkButtonViewModel linkButton)
                 {
-                    _table.Controls.Add(new LinkButtonControl(linkButton) { Dock = DockStyle.Top });
+                    var linkButtonControl = new LinkButtonControl(linkButton) { Dock = DockStyle.Top };
+                    _table.Controls.Add(linkButtonControl);
+                    // A check that runs by itself (e.g. NameVerification) runs when the property it checks (Name) changes.
+                    var checkedProperty = typeof(T).GetProperty(member.Name.Replace("Verification", string.Empty))?.GetValue(Model) as global::System.ComponentModel.INotifyPropertyChanged;
+                    if (linkButton.SupportsAutoExecution && checkedProperty != null)
+                        checkedProperty.PropertyChanged += (sender, e) => { if (e.PropertyName == "Value") linkButtonControl.AutoAction(); };
                 }
             }
+            if (Model is ConnectionSpecificViewModel connection)
+                BindStatusControl(FindStatusControl(this), connection);
+        }
+
+        /// <summary>The status control's buttons run the connection's commands and follow their state.</summary>
+        private static void BindStatusControl(SynchronizationStatusControl status, ConnectionSpecificViewModel model)
+        {
+            if (status == null)
+                return;
+            BindingHelper.Bind(status.RunNowButton, model.RunSynchronizationCommand);
+            BindingHelper.Bind(status.AbortButton, model.AbortSynchronizationCommand);
+            BindingHelper.Bind(status.RunWithoutDeletionPreventionButton, model.RunWithoutDeletionProtectionCommand);
+            BindingHelper.Bind(status.DisableDeletionPreventionButton, model.DisableDeletionProtectionCommand);
+            status.ExplainDeletionPreventionButton.Click += (sender, e) => model.ExplainDeletionProtectionCommand.Execute();
+            status.ExplainDeletionPreventionButton.DataBindings.Add("Visible", model.ExplainDeletionProtectionCommand, "IsVisible");
+            status.DeletionPreventionNotice.DataBindings.Add("Visible", model.RunWithoutDeletionProtectionCommand, "IsVisible");
+        }
+
+        private static SynchronizationStatusControl FindStatusControl(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                var found = child as SynchronizationStatusControl ?? FindStatusControl(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
     }
 

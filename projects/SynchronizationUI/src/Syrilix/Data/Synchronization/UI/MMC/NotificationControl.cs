@@ -8,17 +8,20 @@ namespace Syrilix.Data.Synchronization.UI.MMC
     /// </summary>
     public class NotificationControl : UserControl
     {
-        private readonly PictureBox _picture = new PictureBox { Dock = DockStyle.Left, SizeMode = PictureBoxSizeMode.Zoom, Width = 20 };
-        private readonly Label _message = new Label { AutoSize = true, Dock = DockStyle.Left };
-        private readonly LinkLabel _link = new LinkLabel { AutoSize = true, Dock = DockStyle.Left, Visible = false };
+        private readonly FlowLayoutPanel _row = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
+        private readonly PictureBox _picture = new PictureBox { SizeMode = PictureBoxSizeMode.Zoom, Width = 20 };
+        private readonly Label _message = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
+        private readonly LinkLabel _link = new LinkLabel { AutoSize = true, Anchor = AnchorStyles.Left, Visible = false };
         private NotificationMessageModel _model;
 
         public NotificationControl()
         {
             AutoSize = true;
-            Controls.Add(_link);
-            Controls.Add(_message);
-            Controls.Add(_picture);
+            // Laid out in a row that sizes itself, so the control grows with the message.
+            _row.Controls.Add(_picture);
+            _row.Controls.Add(_message);
+            _row.Controls.Add(_link);
+            Controls.Add(_row);
             _link.Click += (sender, e) => _model?.ViewLogCommand.Execute();
         }
 

@@ -34,6 +34,8 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             DataBindings.Add("Visible", property, "IsVisible");
 
             Editor = _controlFactory.CreateControl(property);
+            // The row is at least as high as its editor (a filled text box adds nothing to the row's own size).
+            MinimumSize = new Size(0, Editor.Height);
             Editor.Dock = DockStyle.Fill;
             Controls.Add(Editor);
             Editor.BringToFront();
