@@ -13,14 +13,14 @@ namespace PostgresDriver
 		private byte[] header;
 		private int headerLength;
 
-		private Packet currentPacket;
+		private PacketBuffer currentPacket;
 
 		private long pendingBytes;
 		private int packetLength;
 
 		private bool shortHeader = false;
 
-		private System.Collections.Generic.Queue<Packet> packets = new System.Collections.Generic.Queue<Packet>();
+		private System.Collections.Generic.Queue<PacketBuffer> packets = new System.Collections.Generic.Queue<PacketBuffer>();
 		private bool resizePending = false; // toggle to true for adjusting pool size on next packet read
 
 		private int retryCount;
@@ -205,7 +205,7 @@ namespace PostgresDriver
 			shortHeader = true;
 		}
 
-		public Packet ReadPacket()
+		public PacketBuffer ReadPacket()
 		{
 			lock (syncRoot)
 			{
@@ -239,7 +239,7 @@ namespace PostgresDriver
 						Fail(failure);
 					}
 
-					Packet res = packets.Dequeue();
+					PacketBuffer res = packets.Dequeue();
 					pendingBytes -= res.c();
 					sizer.AddBytes(res.c());
 					return res;
@@ -266,7 +266,7 @@ namespace PostgresDriver
 				Fail(failure);
 			}
 			// if close command just send it into network
-			connection.GetNetClient().j(f, 0, g);
+			connection.GetNetClient().SendBytes(f, 0, g);
 		}
 
 		public void ReleaseBuffers()

@@ -415,7 +415,7 @@ namespace PostgresDriver
 			}
 		}
 
-		public virtual ColumnInfo[] GetColumns(string catalog, string schema, string table)
+		public virtual ColumnInfo[] GetColumns(string catalog, string schema, string table, string column)
 		{
 			PostgresConnection connection = GetSession();
 			try
@@ -492,6 +492,24 @@ namespace PostgresDriver
 				ThrowError(error);
 				return new SpParameterInfo[0];
 			}
+		}
+
+		/// <summary>
+		/// PostgreSQL keeps functions and procedures in one catalog (pg_proc), so functions are listed as the
+		/// procedures are.
+		/// </summary>
+		public SpInfo[] GetFunctions(string catalog, string schema, string function)
+		{
+			return GetProcedures(catalog, schema, function);
+		}
+
+		public SpParameterInfo[] GetFunctionParameters(string catalog, string schema, string function)
+		{
+			return GetProcedureParameters(catalog, schema, function);
+		}
+
+		public void SetContextVariable(string variableName, string variableValue)
+		{
 		}
 
 		public IResultSet GetRelationalCatalogs(string filter)
@@ -894,9 +912,9 @@ namespace PostgresDriver
 			CancelAndClear(statement.GetUserStatementId());
 		}
 
-		public virtual void AddBatch(SqlParser parser)
+		public virtual void AddBatch(IDataStatement statement, SqlParser parser)
 		{
-			AddBatch(parser, null);
+			AddBatch(statement, parser, null);
 		}
 
 		/// <summary>
@@ -905,7 +923,7 @@ namespace PostgresDriver
 		/// command exist. Statement types other than INSERT, UPDATE and DELETE are silently ignored
 		/// and not counted.
 		/// </summary>
-		public virtual void AddBatch(SqlParser parser, QueryParameterCollection parameters)
+		public virtual void AddBatch(IDataStatement statement, SqlParser parser, QueryParameterCollection parameters)
 		{
 			if (parser.failedParseException != null)
 			{

@@ -926,7 +926,7 @@ namespace PostgresDriver
                 IReadableStream o2 = (IReadableStream)c;
                 o = ((o == null) ? new SqlBuilder2() : o);
                 o.CM('\'').CM("\\x");
-                Packet o3 = RentBuffer(BufferSize);
+                PacketBuffer o3 = RentBuffer(BufferSize);
                 try
                 {
                     byte[] array = o3.E();
@@ -2085,9 +2085,9 @@ namespace PostgresDriver
             return result;
         }
 
-        public Packet RentBuffer(int u)
+        public PacketBuffer RentBuffer(int u)
         {
-            Packet w = bufferPool.m(u);
+            PacketBuffer w = bufferPool.m(u);
             return w;
         }
 

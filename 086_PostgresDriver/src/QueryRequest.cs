@@ -27,7 +27,7 @@ namespace PostgresDriver {
         /// <summary>
         /// Returns the execution object passed in as aV.
         /// </summary>
-        public override ccl GetParentCommand() {
+        public override WorkItem GetParentCommand() {
             var x = R;
             return x;
         }

@@ -510,7 +510,7 @@ namespace PostgresDriver {
     public void CancelAndDrain(bool b) {
       canceled = false;
       int h;
-      if (!connection.GetNetClient().Q()) {
+      if (!connection.GetNetClient().IsLogging()) {
         return;
       }
       if (activeStatement == null) {
@@ -549,7 +549,7 @@ namespace PostgresDriver {
               rows.Clear();
             }
             // Drains rows until the count completion marks the end of the canceled statement.
-            while (connection.GetNetClient().Q() && FetchRow() && !countDone) {
+            while (connection.GetNetClient().IsLogging() && FetchRow() && !countDone) {
               h++;
             }
             activeStatement.DJ().DN(false);
@@ -557,7 +557,7 @@ namespace PostgresDriver {
               TraceLog.WriteLine(6, connection, "Sync cancel query.");
             }
           }
-          while (connection.GetNetClient().Q() && FetchRow()) {
+          while (connection.GetNetClient().IsLogging() && FetchRow()) {
             h++;
           }
           this.ResetState();

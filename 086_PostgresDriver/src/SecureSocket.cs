@@ -352,7 +352,7 @@ namespace PostgresDriver {
             else {
                 if (eventHandler != null) {
                     try {
-                        eventHandler.tN(aN, 0, component.i());
+                        eventHandler.TryWrite(aN, 0, component.i());
                     }
                     catch (Exception aR) {
                         if (logger != null) {

@@ -8,7 +8,7 @@ namespace rxo240o {
   /// Sealed override of the CCS key list that supplies the spreadsheet provider's full set of
   /// connection setting names, so callers can recognize provider-specific options.
   /// </summary>
-  internal sealed class CCC : CCS {
+  internal sealed partial class CCC : CCS {
     /// <summary>
     /// The keys that the user application can pass to set provider specific properties.
     /// </summary>

@@ -6,7 +6,7 @@ namespace rxo240o {
   /// Recognises connection setting names for this provider by overriding MPP from CCS. It holds no
   /// state, so one instance can answer any number of lookups.
   /// </summary>
-  internal sealed class CCC : CCS {
+  internal sealed partial class CCC : CCS {
     /// <summary>
     /// Returns true when c matches a listed name in either its compact spelling or its spaced
     /// spelling, and false otherwise. Every match comes down to ldz.Compare returning zero, so what

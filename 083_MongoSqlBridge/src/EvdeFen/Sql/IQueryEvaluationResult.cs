@@ -1,7 +1,5 @@
 namespace EvdeFen.Sql;
 
-using MongoSqlBridge;
-
 /// <summary>
 /// GetResultInfo gives Complete, Partial or None. The unsupported lists and execution tips explain
 /// a Partial or None outcome.
@@ -25,9 +23,9 @@ public interface IQueryEvaluationResult
   /// <seealso cref="IQueryEvaluation.CanExecute(CData.Sql.SQLQuery)">
   /// IQueryEvaluation.CanExecute(Statement)
   /// </seealso>
-  ITA<OperationRank, ItemList<object>> GetUnsupportedOperations();
+  KeyValueMap<OperationRank, ItemList<object>> GetUnsupportedOperations();
   /// <summary>
   /// Returns the execution tips for an engine.
   /// </summary>
-  ITA<object, object> GetExecutionTips();
+  KeyValueMap<object, object> GetExecutionTips();
 }

@@ -119,6 +119,18 @@ namespace EvdeFen.Sql {
 		public string GetColumnName() { return _columnName; }
 		public string GetColumnAlias() { return _columnAlias; }
 		public int GetDataType() { return _dataType; }
+
+		/// <summary>
+		/// The source's own type name (extra info "native type") when it gives one, else the name of the type code
+		/// (the System.Data.DbType numbers: 16 String, 11 Int32, ...).
+		/// </summary>
+		public string GetDataTypeName() {
+			string native = GetExtraInfo("native type");
+			if(native != null) {
+				return native;
+			}
+			return global::System.Enum.IsDefined(typeof(global::System.Data.DbType), _dataType) ? ((global::System.Data.DbType)_dataType).ToString() : null;
+		}
 		public int GetBinaryDataType() { return _binaryDataType; }
 		public int GetColumnSize() { return _columnSize; }
 		public int GetPrecision() { return _precision; }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// plain-named members the parts call (Count is a method here, as the parts call it); each part's obfuscated names
 /// for the same operations belong in that part's project, as extension methods over this class.
 /// </summary>
-public class ItemList<T> : IEnumerable<T> {
+public class ItemList<T> : IList<T> {
 	private readonly List<T> items;
 
 	public ItemList() {
@@ -58,6 +58,35 @@ public class ItemList<T> : IEnumerable<T> {
 		T[] rc = (T[])Array.CreateInstance(elementType, items.Count);
 		items.CopyTo(rc);
 		return rc;
+	}
+
+	public int IndexOf(T item) {
+		return items.IndexOf(item);
+	}
+
+	public void Insert(int index, T item) {
+		items.Insert(index, item);
+	}
+
+	public bool Remove(T item) {
+		return items.Remove(item);
+	}
+
+	public void CopyTo(T[] array, int arrayIndex) {
+		items.CopyTo(array, arrayIndex);
+	}
+
+	public T this[int index] {
+		get { return items[index]; }
+		set { items[index] = value; }
+	}
+
+	int ICollection<T>.Count {
+		get { return items.Count; }
+	}
+
+	bool ICollection<T>.IsReadOnly {
+		get { return false; }
 	}
 
 	public IEnumerator<T> GetEnumerator() {

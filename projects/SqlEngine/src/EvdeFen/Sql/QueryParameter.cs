@@ -45,6 +45,10 @@ namespace EvdeFen.Sql {
 			return Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		public string GetValueAsString() {
+			return GetValueAsString(null);
+		}
+
 		public QueryParameter Clone() {
 			return (QueryParameter)MemberwiseClone();
 		}

@@ -76,8 +76,12 @@ namespace EvdeFen.Sql {
 			return rc;
 		}
 
-		public IEnumerator<QueryParameter> GetEnumerator() {
-			return items.GetEnumerator();
+		public SqlCollectionEnum<QueryParameter> GetEnumerator() {
+			return new SqlCollectionEnum<QueryParameter>(items);
+		}
+
+		IEnumerator<QueryParameter> IEnumerable<QueryParameter>.GetEnumerator() {
+			return GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator() {

@@ -5,7 +5,7 @@ namespace EvdeFen.Sql {
 	/// batch it belongs to (null when none).
 	/// </summary>
 	public class SQLQuery {
-		private readonly SqlParser _query;
+		private SqlParser _query;
 		private readonly int _commandType;
 		private readonly string _queryId;
 		private readonly string _batchId;
@@ -22,6 +22,10 @@ namespace EvdeFen.Sql {
 
 		public SqlParser GetQuery() {
 			return _query;
+		}
+
+		public void SetQuery(SqlParser query) {
+			_query = query;
 		}
 
 		public int GetCommandType() {

@@ -21,6 +21,23 @@ namespace EvdeFen.Sql {
 			return items.Count;
 		}
 
+		public void Set(int index, T item) {
+			items[index] = item;
+		}
+
+		public void AddAll(SqlCollection<T> other) {
+			items.AddRange(other.items);
+		}
+
+		/// <summary>
+		/// A new collection with the same items.
+		/// </summary>
+		public object Clone() {
+			SqlCollection<T> c = new SqlCollection<T>();
+			c.items.AddRange(items);
+			return c;
+		}
+
 		public bool Contains(T item) {
 			return items.Contains(item);
 		}

@@ -1,7 +1,15 @@
 namespace EvdeFen.Sql {
 	/// <summary>
-	/// Base of the nodes of a WHERE/HAVING/ON criteria tree.
+	/// Base of the nodes of a WHERE/HAVING/ON criteria tree: SqlCriteria (a comparison), SqlCondition (two nodes
+	/// joined by AND/OR), SqlConditionNot, SqlConditionExists and SqlConditionInSelect.
 	/// </summary>
-	public abstract class SqlConditionNode {
+	public abstract class SqlConditionNode : ISqlCloneable {
+		public virtual object Clone() {
+			return MemberwiseClone();
+		}
+
+		public override string ToString() {
+			return new SqlBuilder().BuildCondition(this);
+		}
 	}
 }

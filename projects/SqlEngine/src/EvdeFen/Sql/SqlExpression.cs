@@ -1,7 +1,28 @@
+using System;
+
 namespace EvdeFen.Sql {
 	/// <summary>
-	/// Base of the parsed expressions (values, columns, operations, sub-queries).
+	/// Base of the parsed expressions (values, parameters, columns, operations, sub-queries). Clone gives a deep
+	/// copy; ToString the expression as SQL text in the default form.
 	/// </summary>
-	public abstract class SqlExpression {
+	public abstract class SqlExpression : ISqlCloneable {
+		/// <summary>
+		/// The value of a constant expression; an expression that needs a row gives the NULL value.
+		/// </summary>
+		public virtual SqlValue Evaluate() {
+			return SqlValue.GetNullValueInstance();
+		}
+
+		public virtual object Clone() {
+			return MemberwiseClone();
+		}
+
+		internal static SqlExpression CloneOf(SqlExpression e) {
+			return e == null ? null : (SqlExpression)e.Clone();
+		}
+
+		public override string ToString() {
+			return new SqlBuilder().BuildExpr(this);
+		}
 	}
 }

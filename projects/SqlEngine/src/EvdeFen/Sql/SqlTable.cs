@@ -1,7 +1,166 @@
 namespace EvdeFen.Sql {
 	/// <summary>
-	/// A table reference of a statement (name, schema, catalog, alias, joins).
+	/// A table reference of a statement: catalog.schema.name and alias, or a derived table (a sub-query with its
+	/// alias). In a FROM list every table after the first has the join that brings it in (GetJoinType: COMMA for a
+	/// comma, NONE for the first) and its ON criteria.
 	/// </summary>
-	public class SqlTable {
+	public class SqlTable : ISqlCloneable {
+		private string _catalog;
+		private string _schema;
+		private string _name;
+		private string _alias;
+		private SqlQueryStatement _query;
+		private SqlTableValueFunction _function;
+		private JoinType _joinType = JoinType.NONE;
+		private SqlTable _next;
+		private SqlConditionNode _joinCriteria;
+
+		public SqlTable(string name) : this(null, null, name, null) {
+		}
+
+		public SqlTable(string catalog, string schema, string name) : this(catalog, schema, name, null) {
+		}
+
+		public SqlTable(string catalog, string schema, string name, string alias) {
+			_catalog = catalog;
+			_schema = schema;
+			_name = name;
+			_alias = alias;
+		}
+
+		public SqlTable(SqlQueryStatement query, string alias) {
+			_query = query;
+			_alias = alias;
+		}
+
+		public string GetName() { return _name; }
+		public string GetSchema() { return _schema; }
+		public string GetCatalog() { return _catalog; }
+		public string GetAlias() { return _alias; }
+		public void SetAlias(string alias) { _alias = alias; }
+		public void SetName(string name) { _name = name; }
+		public void SetSchema(string schema) { _schema = schema; }
+		public void SetCatalog(string catalog) { _catalog = catalog; }
+
+		/// <summary>
+		/// The sub-query of a derived table (null for a named table).
+		/// </summary>
+		public SqlQueryStatement GetQuery() { return _query; }
+
+		/// <summary>
+		/// Whether this is a derived table (a sub-query in FROM).
+		/// </summary>
+		public bool IsNestedQueryTable() { return _query != null; }
+
+		/// <summary>
+		/// FROM function(arguments): the table is the result of a function.
+		/// </summary>
+		public SqlTable(SqlTableValueFunction function, string alias) {
+			_function = function;
+			_name = function.GetName();
+			_schema = function.GetSchema();
+			_alias = alias;
+		}
+
+		public bool IsFunctionValueTable() { return _function != null; }
+		public SqlTableValueFunction GetTableValueFunction() { return _function; }
+
+		/// <summary>
+		/// catalog.schema.name (the parts it has), unquoted.
+		/// </summary>
+		public string GetFullName() {
+			return Join(_catalog, _schema, _name, null);
+		}
+
+		/// <summary>
+		/// The full name with each part in <paramref name="quote"/> (a quote inside doubled).
+		/// </summary>
+		public string GetFullName(char quote) {
+			return Join(_catalog, _schema, _name, quote.ToString());
+		}
+
+		private static string Join(string catalog, string schema, string name, string quote) {
+			string rc = "";
+			foreach(string part in new string[] { catalog, schema, name }) {
+				if(string.IsNullOrEmpty(part)) {
+					continue;
+				}
+				string p = quote == null ? part : quote + part.Replace(quote, quote + quote) + quote;
+				rc = rc.Length == 0 ? p : rc + "." + p;
+			}
+			return rc;
+		}
+
+		public static Builder CreateBuilder(string name) {
+			return new Builder(null, null, name);
+		}
+
+		public static Builder CreateBuilder(string catalog, string schema, string name) {
+			return new Builder(catalog, schema, name);
+		}
+
+		/// <summary>
+		/// Makes a table step by step: CreateBuilder(...).SetAlias(...).Build().
+		/// </summary>
+		public sealed class Builder {
+			private readonly SqlTable _table;
+
+			internal Builder(string catalog, string schema, string name) {
+				_table = new SqlTable(catalog, schema, name);
+			}
+
+			public Builder SetAlias(string alias) {
+				_table._alias = alias;
+				return this;
+			}
+
+			public Builder SetQuery(SqlQueryStatement query) {
+				_table._query = query;
+				return this;
+			}
+
+			public SqlTable Build() {
+				return (SqlTable)_table.Clone();
+			}
+		}
+
+		/// <summary>
+		/// The join to the next table of the FROM list (null for the last one).
+		/// </summary>
+		public SqlJoin GetJoin() {
+			return _next == null ? null : new SqlJoin(_next._joinType, _next, _next._joinCriteria);
+		}
+
+		/// <summary>
+		/// A parenthesized group of joined tables standing as one table; null (the parser reads joins as one list).
+		/// </summary>
+		public SqlTable GetNestedJoin() {
+			return null;
+		}
+
+		/// <summary>
+		/// Links each table of a FROM list to the one after it (GetJoin).
+		/// </summary>
+		internal static void Link(SqlCollection<SqlTable> tables) {
+			for(int i = 0; i < tables.Size(); i++) {
+				tables.Get(i)._next = i + 1 < tables.Size() ? tables.Get(i + 1) : null;
+			}
+		}
+
+		public JoinType GetJoinType() { return _joinType; }
+		public SqlConditionNode GetJoinCriteria() { return _joinCriteria; }
+
+		public void SetJoin(JoinType joinType, SqlConditionNode criteria) {
+			_joinType = joinType;
+			_joinCriteria = criteria;
+		}
+
+		public object Clone() {
+			SqlTable c = (SqlTable)MemberwiseClone();
+			c._query = _query == null ? null : (SqlQueryStatement)_query.Clone();
+			c._function = _function == null ? null : _function.Clone();
+			c._joinCriteria = _joinCriteria == null ? null : (SqlConditionNode)_joinCriteria.Clone();
+			return c;
+		}
 	}
 }

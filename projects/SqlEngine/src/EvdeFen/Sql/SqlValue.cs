@@ -18,6 +18,28 @@ namespace EvdeFen.Sql {
 			_value = value;
 		}
 
+		/// <summary>
+		/// A value of the kind its CLR type gives (text, number, boolean, date-time, bytes; NULL for null/DBNull).
+		/// </summary>
+		public static SqlValue Of(object value) {
+			if(value == null || value is DBNull) {
+				return NullValue;
+			}
+			if(value is string || value is char || value is Guid) {
+				return new SqlValue(SqlValueType.STRING, Convert.ToString(value, CultureInfo.InvariantCulture));
+			}
+			if(value is bool) {
+				return new SqlValue(SqlValueType.BOOLEAN, value);
+			}
+			if(value is DateTime) {
+				return new SqlValue(SqlValueType.DATETIME, value);
+			}
+			if(value is byte[]) {
+				return new SqlValue(SqlValueType.BINARY, value);
+			}
+			return value is IConvertible ? new SqlValue(SqlValueType.NUMBER, value) : new SqlValue(SqlValueType.STRING, value.ToString());
+		}
+
 		public static SqlValue GetNullValueInstance() {
 			return NullValue;
 		}

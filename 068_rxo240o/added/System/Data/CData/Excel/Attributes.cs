@@ -1,0 +1,28 @@
+using System;
+
+namespace System.Data.CData.Excel {
+	/// <summary>
+	/// The comma-separated values a setting of ExcelConnectionStringBuilder offers (read by
+	/// ExcelConnectionStringBuilderConverter.GetStandardValues); as in the other providers of the product.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Property, Inherited = false, AllowMultiple = false)]
+	public sealed class CandidateValueAttribute : Attribute {
+		private readonly string _value;
+
+		public CandidateValueAttribute(string value) {
+			_value = value;
+		}
+
+		public string Value {
+			get { return _value; }
+		}
+	}
+
+	/// <summary>
+	/// Marks a setting of ExcelConnectionStringBuilder by the provider versions that show it (NamedInt, 0 when unset).
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Property, Inherited = false, AllowMultiple = false)]
+	public sealed class MyBrowsableAttribute : Attribute {
+		public int NamedInt { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+namespace System.Data.CData.RSS
+{
+    using rro220s;
+
+    /// <summary>
+    /// A source of schemas (as in 083's System.Data.CData.MongoDB.ISchemaDefinition): the names it
+    /// holds, and the text of one (null when there is no such schema).
+    /// </summary>
+    internal interface ISchemaDefinition
+    {
+        huY<string> ListSchemas();
+        string GetSchema(string schemaName);
+    }
+}

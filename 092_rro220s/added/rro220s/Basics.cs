@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+
+namespace rro220s
+{
+    /// <summary>Error of the script engine: a code such as "mirorel:parse" and its text.</summary>
+    internal class sF : Exception
+    {
+        private string code;
+
+        public sF(string code, string message) : base(message)
+        {
+            this.code = code;
+        }
+
+        public string Code()
+        {
+            return this.code;
+        }
+    }
+
+    /// <summary>String helpers.</summary>
+    internal static class Dou
+    {
+        /// <summary>Equal ignoring letter case; two nulls are equal, null and a text are not.</summary>
+        public static bool J(string a, string b)
+        {
+            return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    /// <summary>List of the engine.</summary>
+    internal class huY<T> : List<T>
+    {
+    }
+
+    /// <summary>Gives schema names and schema texts (sau, from an ISchemaDefinition).</summary>
+    internal interface zk
+    {
+        huY<string> wk();
+        string mr(string schemaName);
+    }
+
+    /// <summary>One "name=value" part of a query string.</summary>
+    internal sealed class Dww
+    {
+        private string name;
+        private string value;
+
+        private Dww(string name, string value)
+        {
+            this.name = name;
+            this.value = value;
+        }
+
+        /// <summary>Splits a query ("?a=1&amp;b=2", the '?' optional) at separator; a part with no '=' has an empty value.</summary>
+        public static Dww[] A(string query, char separator)
+        {
+            List<Dww> parts = new List<Dww>();
+            if (!string.IsNullOrEmpty(query))
+            {
+                if (query[0] == '?')
+                    query = query.Substring(1);
+                foreach (string part in query.Split(separator))
+                {
+                    if (part.Length == 0)
+                        continue;
+                    int eq = part.IndexOf('=');
+                    parts.Add(eq < 0 ? new Dww(Decode(part), "") : new Dww(Decode(part.Substring(0, eq)), Decode(part.Substring(eq + 1))));
+                }
+            }
+            return parts.ToArray();
+        }
+
+        private static string Decode(string text)
+        {
+            return Uri.UnescapeDataString(text.Replace('+', ' '));
+        }
+
+        /// <summary>True when the part is named name (any letter case).</summary>
+        public bool lV(string name)
+        {
+            return Dou.J(this.name, name);
+        }
+
+        /// <summary>The decoded value.</summary>
+        public string B()
+        {
+            return this.value;
+        }
+    }
+
+    /// <summary>Time helpers.</summary>
+    internal static class DPg
+    {
+        private const long EpochTicks = 621355968000000000L;
+
+        /// <summary>.NET ticks to milliseconds since 1970-01-01 (the engine's time values).</summary>
+        public static long d(long ticks)
+        {
+            return (ticks - EpochTicks) / TimeSpan.TicksPerMillisecond;
+        }
+    }
+
+    /// <summary>A file store reached by URI (Del: Azure storage; the rro220s side of MelmeTro.RSSLocation).</summary>
+    internal interface Dwb
+    {
+        System.IO.Stream Db(string path, string mode, bool pIsPublic);
+        System.IO.Stream Dz(string path, string mode, bool pIsPublic);
+        void mj(string source, string dest);
+        void Nq(string path);
+        void Nh(string path);
+        string ND(string path);
+        long NY(string path);
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+
+namespace rro220s
+{
+    /// <summary>Identifies a session (DeN passes it to each session it opens).</summary>
+    internal sealed class hqD
+    {
+        public hqD(string id)
+        {
+            this.Id = id;
+        }
+
+        public readonly string Id;
+
+        public override string ToString()
+        {
+            return this.Id;
+        }
+    }
+
+    /// <summary>Options a session is opened with; built from its owner (DeN passes null).</summary>
+    internal sealed class DFa
+    {
+        public DFa(object owner)
+        {
+            this.Owner = owner;
+        }
+
+        public readonly object Owner;
+    }
+
+    /// <summary>A session of the engine.</summary>
+    internal sealed class Drs
+    {
+        public Drs(DNN engine, DFa options, hqD sessionId, int poolSize)
+        {
+            this.Engine = engine;
+            this.Options = options;
+            this.SessionId = sessionId;
+            this.PoolSize = poolSize;
+        }
+
+        public readonly DNN Engine;
+        public readonly DFa Options;
+        public readonly hqD SessionId;
+        public readonly int PoolSize;
+    }
+
+    /// <summary>The engine shared by a process (DeN builds one for a host and user).</summary>
+    internal sealed class DNN
+    {
+        private string host;
+        private string user;
+
+        public DNN(string host, string user)
+        {
+            this.host = host;
+            this.user = user;
+        }
+
+        /// <summary>Opens a session with the options, for sessionId, with up to poolSize pooled connections.</summary>
+        public Drs Q(DFa options, object a, object b, hqD sessionId, int poolSize)
+        {
+            return new Drs(this, options, sessionId, poolSize);
+        }
+
+        /// <summary>Where the engine runs: "user@host", or the host alone.</summary>
+        public string M()
+        {
+            return string.IsNullOrEmpty(this.user) ? this.host : this.user + "@" + this.host;
+        }
+    }
+}

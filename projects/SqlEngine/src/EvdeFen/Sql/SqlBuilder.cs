@@ -1,0 +1,116 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// Writes a parsed statement (or an expression, a criteria node) back as SQL text for a dialect and rebuild
+	/// options. The writing itself is done by the builder core (SqlBuilderBase), which a provider replaces with its
+	/// own subclass to write some nodes its own way (SetBuilderCore).
+	/// </summary>
+	public class SqlBuilder {
+		private Dialect _dialect;
+		private SqlBuilderBase _core;
+		private RebuildOptions _options;
+		private SqlStatement _statement;
+		private QueryParameterCollection _parameters;
+
+		public SqlBuilder() : this((Dialect)null) {
+		}
+
+		public SqlBuilder(Dialect dialect) {
+			_dialect = dialect ?? new Dialect();
+			_options = _dialect.GetRebuildOptions();
+			_core = new SqlBuilderBase(this);
+		}
+
+		public static SqlBuilder CreateBuilder() {
+			return new SqlBuilder((Dialect)null);
+		}
+
+		public static SqlBuilder CreateBuilder(Dialect dialect) {
+			return new SqlBuilder(dialect);
+		}
+
+		/// <summary>
+		/// A builder for a product by name ("MySQL", "MariaDB", "PostgreSQL", "SQLite"; any other name gives the generic
+		/// form).
+		/// </summary>
+		public static SqlBuilder CreateBuilder(string product) {
+			string p = (product ?? "").ToUpperInvariant();
+			Dialect d = p == "MYSQL" || p == "MARIADB" ? new MySQLDialect()
+				: p == "POSTGRESQL" || p == "POSTGRES" ? (Dialect)new PostgreSQLDialect() : new Dialect();
+			SqlBuilder builder = new SqlBuilder(d);
+			if(p == "SQLITE") {
+				builder.SetBuildOptions(RebuildOptions.SQLite.Clone());
+			}
+			return builder;
+		}
+
+		public Dialect GetDialect() {
+			return _dialect;
+		}
+
+		public SqlBuilderBase GetBuilderCore() {
+			return _core;
+		}
+
+		public void SetBuilderCore(SqlBuilderBase core) {
+			_core = core;
+			core.SetOwner(this);
+		}
+
+		public RebuildOptions GetBuildOptions() {
+			return _options;
+		}
+
+		public void SetBuildOptions(RebuildOptions options) {
+			_options = options;
+		}
+
+		public SqlStatement GetStatement() {
+			return _statement;
+		}
+
+		public void SetStatement(SqlStatement statement) {
+			_statement = statement;
+		}
+
+		/// <summary>
+		/// The values parameters are written as when the options resolve parameter values (by name, ignoring the
+		/// prefix and case).
+		/// </summary>
+		public void SetParameters(QueryParameterCollection parameters) {
+			_parameters = parameters;
+		}
+
+		public QueryParameterCollection GetParameters() {
+			return _parameters;
+		}
+
+		/// <summary>
+		/// Makes LIMIT/OFFSET come out as LIMIT (useLimit) or as TOP.
+		/// </summary>
+		public void SetLimitOrTop(bool useLimit) {
+			_options = _options.Clone();
+			_options.SetUseLimit(useLimit);
+			_options.SetUseTop(!useLimit);
+		}
+
+		public string Build() {
+			return Build(_statement);
+		}
+
+		public string Build(SqlStatement statement) {
+			return _core.RenderStatement(statement);
+		}
+
+		public string BuildExpr(SqlExpression expression) {
+			return _core.RenderExpression(expression);
+		}
+
+		public string BuildCondition(SqlConditionNode condition) {
+			return _core.RenderCondition(condition);
+		}
+
+		public override string ToString() {
+			return _statement == null ? "" : Build();
+		}
+	}
+}

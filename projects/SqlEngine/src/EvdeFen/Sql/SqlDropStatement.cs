@@ -1,0 +1,21 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// DROP TABLE [IF EXISTS] name.
+	/// </summary>
+	public class SqlDropStatement : SqlStatement {
+		private bool _ifExists;
+
+		public SqlDropStatement() : base(null) {
+		}
+
+		public SqlDropStatement(Dialect dialect) : base(dialect) {
+		}
+
+		public override StatementType GetStatementType() {
+			return StatementType.DROP;
+		}
+
+		public bool GetDropIfExist() { return _ifExists; }
+		public void SetDropIfExist(bool value) { _ifExists = value; }
+	}
+}

@@ -1,0 +1,24 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// A column reference by name (t.name), or an INSERT/UPDATE target with its value.
+	/// </summary>
+	public class SqlGeneralColumn : SqlColumn {
+		public SqlGeneralColumn(string name) {
+			_name = name;
+		}
+
+		public SqlGeneralColumn(string name, SqlExpression valueExpr) {
+			_name = name;
+			_valueExpr = valueExpr;
+		}
+
+		/// <summary>
+		/// A column qualified by the table's alias, or its name when it has none.
+		/// </summary>
+		public SqlGeneralColumn(SqlTable table, string name) {
+			_name = name;
+			_tableName = table == null ? null : (table.GetAlias() ?? table.GetName());
+			_table = table;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+namespace EvdeFen.Sql {
+	/// <summary>
+	/// The join from a FROM table to the next one: its kind, the joined table (whose own GetJoin leads on) and the ON
+	/// criteria (null for a comma or CROSS join).
+	/// </summary>
+	public class SqlJoin {
+		private readonly JoinType _joinType;
+		private readonly SqlTable _table;
+		private readonly SqlConditionNode _condition;
+
+		public SqlJoin(JoinType joinType, SqlTable table, SqlConditionNode condition) {
+			_joinType = joinType;
+			_table = table;
+			_condition = condition;
+		}
+
+		public JoinType GetJoinType() { return _joinType; }
+		public SqlTable GetTable() { return _table; }
+		public SqlConditionNode GetCondition() { return _condition; }
+
+		/// <summary>
+		/// Whether it is an outer join (LEFT, RIGHT or FULL).
+		/// </summary>
+		public bool HasOuter() {
+			return _joinType == JoinType.LEFT || _joinType == JoinType.RIGHT || _joinType == JoinType.FULL;
+		}
+	}
+}

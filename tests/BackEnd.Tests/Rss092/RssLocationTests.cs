@@ -1,0 +1,172 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using BackEnd.Tests.Providers;
+using MelmeTro;
+using rro220s;
+using Xunit;
+
+namespace BackEnd.Tests.Rss092
+{
+    /// <summary>An operation type in an add-in assembly (service 1, kind operation).</summary>
+    public sealed class FeedOperation : RSSStreamable, cw
+    {
+    }
+
+    /// <summary>A service-1 type that is not an operation.</summary>
+    public sealed class NotAnOperation : RSSStreamable
+    {
+    }
+
+    public class RssLocationTests
+    {
+        private const string Feed = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Local</title>" +
+            "<item><title>First</title></item><item><title>Second</title></item></channel></rss>";
+
+        /// <summary>Serves the files of folder; a missing file is a 404 with a storage-style error body.</summary>
+        private static LocalHttpServer ServeFolder(string folder, Func<LocalHttpServer.Request, bool> accept = null)
+        {
+            return new LocalHttpServer(request =>
+            {
+                if (accept != null && !accept(request))
+                    return new LocalHttpServer.Reply { Status = 403, ContentType = "application/xml", Body = "<?xml version=\"1.0\"?><Error><Code>AuthenticationFailed</Code><Message>Bad signature.</Message></Error>" };
+                string relative = request.PathAndQuery.Split('?')[0].TrimStart('/').Replace('/', Path.DirectorySeparatorChar);
+                string path = Path.Combine(folder, relative);
+                if (!File.Exists(path))
+                    return new LocalHttpServer.Reply { Status = 404, ContentType = "application/xml", Body = "<?xml version=\"1.0\"?><Error><Code>BlobNotFound</Code><Message>The specified blob does not exist.</Message></Error>" };
+                return new LocalHttpServer.Reply { ContentType = "application/rss+xml", Body = File.ReadAllText(path) };
+            });
+        }
+
+        private static string FeedFolder(string relative)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "rss092-" + Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(folder, relative.Replace('/', Path.DirectorySeparatorChar));
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, Feed);
+            return folder;
+        }
+
+        private static string[] ItemTitles(Stream stream)
+        {
+            XDocument document = XDocument.Load(stream);
+            return Array.ConvertAll(new System.Collections.Generic.List<XElement>(document.Descendants("item")).ToArray(), item => (string)item.Element("title"));
+        }
+
+        [Fact]
+        public void HttpLocation_ReadsFeedFromLocalFolder()
+        {
+            string folder = FeedFolder("feeds/news.xml");
+            using (LocalHttpServer server = ServeFolder(folder))
+            {
+                RSSHttpLocation location = new RSSHttpLocation();
+                using (Stream stream = location.Open(server.BaseUrl + "feeds/news.xml", "r", false))
+                {
+                    Assert.Equal(new[] { "First", "Second" }, ItemTitles(stream));
+                }
+                Assert.Equal("news.xml", location.GetName(server.BaseUrl + "feeds/news.xml"));
+            }
+        }
+
+        [Theory]
+        [InlineData("rw")]
+        [InlineData("r+")]
+        [InlineData("w+")]
+        public void HttpLocation_RefusesReadWriteAndAppend(string mode)
+        {
+            RSSHttpLocation location = new RSSHttpLocation();
+            Assert.Throws<NotSupportedException>(() => location.Open("http://localhost:1/feed.xml", mode, false));
+        }
+
+        private static string Sign(string key, string text)
+        {
+            using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(key)))
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(text)));
+        }
+
+        /// <summary>Accepts a request whose Authorization is the shared-key signature of its date and path with key.</summary>
+        private static Func<LocalHttpServer.Request, bool> SignedWith(string key)
+        {
+            return request =>
+            {
+                string date = request.Headers["x-ms-date"];
+                string path = request.PathAndQuery.Split('?')[0];
+                string expected = "SharedKey acct:" + Sign(key, "GET\n\n\n\nx-ms-date:" + date + "\n/acct" + path);
+                return request.Headers["Authorization"] == expected;
+            };
+        }
+
+        [Fact]
+        public void AzureLocation_ReadsBlobSignedWithSharedKey()
+        {
+            // The key holds '+' characters, which a query string turns into spaces.
+            const string key = "++++AQID";
+            string folder = FeedFolder("acct/feeds/news.xml");
+            using (LocalHttpServer server = ServeFolder(folder, SignedWith(key)))
+            {
+                string url = server.BaseUrl.Replace("http://", "mscs://") + "acct/feeds/news.xml?SharedKey=" + key;
+                using (Stream stream = new Del().Db(url, "r", false))
+                {
+                    Assert.Equal(new[] { "First", "Second" }, ItemTitles(stream));
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData("acct/feeds/missing.xml?SharedKey=AQID", "(BlobNotFound) The specified blob does not exist.")]
+        [InlineData("acct/feeds/news.xml?SharedKey=AQIDBA==", "(AuthenticationFailed) Bad signature.")]
+        [InlineData("acct/feeds/news.xml", "The Azure SharedKey is required on the query string")]
+        public void AzureLocation_Errors(string path, string message)
+        {
+            string folder = FeedFolder("acct/feeds/news.xml");
+            using (LocalHttpServer server = ServeFolder(folder, SignedWith("AQID")))
+            {
+                string url = server.BaseUrl.Replace("http://", "mscs://") + path;
+                sF error = Assert.Throws<sF>(() => new Del().Db(url, "r", false).Dispose());
+                Assert.Equal(message, error.Message);
+            }
+        }
+
+        [Theory]
+        [InlineData("BackEnd.Tests.Rss092.FeedOperation", true)]
+        [InlineData("BackEnd.Tests.Rss092.NotAnOperation", false)]
+        [InlineData("BackEnd.Tests.Rss092.Missing", false)]
+        public void Operations_AreFoundByTypeNameInScannedAssemblies(string name, bool found)
+        {
+            ScriptTypes types = new ScriptTypes(new RSSOneDriveCMachine(null));
+            types.Add(typeof(FeedOperation).Assembly);
+            DNl context = new DNl(types, new ScriptGroup());
+            if (found)
+            {
+                Assert.IsType<FeedOperation>(new DeP().S(name, context));
+            }
+            else
+            {
+                sF error = Assert.Throws<sF>(() => new DeP().S(name, context));
+                Assert.Equal("The operation '" + name + "' could not be found.", error.Message);
+            }
+        }
+
+        [Theory]
+        [InlineData("ja-JP", "yは、属性xを必要とします。")]
+        [InlineData("en-US", "The attribute x is required by y.")]
+        public void ErrorTexts_FollowTheUiLanguage(string culture, string expected)
+        {
+            CultureInfo previous = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
+                RSSException error = RSSCErrorsCatalog.CreateException("mirorel:attribute", "The attribute {0} is required by {1}.", "x", "y");
+                Assert.Equal(expected, error.Message);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = previous;
+            }
+        }
+    }
+}
