@@ -17,7 +17,7 @@ namespace sr240k {
         public void AddPacket(Byte[] packet) {
             packets.AddLast(packet);
         }
-        public Byte[] ReadPacket(Boolean wait) {
+        public Byte[] Y(Boolean wait) {
             Byte[] c=ReadPacket(wait, false);
             return c;
         }
@@ -39,7 +39,7 @@ namespace sr240k {
             packets=next.packets;
             return ReadPacket(wait, peek);
         }
-        public void Release(Byte[] packet) {
+        public void w(Byte[] packet) {
             connection.t(packet);
         }
         public LinkedList<Byte[]> GetPackets() {

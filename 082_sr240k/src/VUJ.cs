@@ -133,7 +133,7 @@ namespace sr240k
 
 			if (this.connection != null)
 				{
-				this.connection.cF().a();
+				this.connection.cF().Reset();
 				// When Fb is true the connection is released and cleared, so a second Close skips
 				// this block.
 				if (this.connection.Fb())
@@ -176,7 +176,7 @@ namespace sr240k
 			// are applied.
 			if (this.commandType == 4)
 				{
-				this.reader = new Vbt(null, this.connection);
+				this.reader = new MariaDBProcedureResultSet(null, this.connection);
 				}
 			else if (this.commandType == 18)
 				{

@@ -21,7 +21,7 @@ namespace sr240k
 		/// <summary>
 		/// The current channel reader.
 		/// </summary>
-		private VbH channelReader;
+		private MariaDBPacketReader channelReader;
 
 		/// <summary>
 		/// The Binlog file name.
@@ -122,7 +122,7 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 		/// <summary>
 		/// Sets the session and the channel reader used for the download.
 		/// </summary>
-		public override void gg(VbY session, VbH channelReader)
+		public override void gg(VbY session, MariaDBPacketReader channelReader)
 		{
 			this.session = session;
 			this.channelReader = channelReader;

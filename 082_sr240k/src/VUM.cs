@@ -11,7 +11,7 @@ namespace sr240k
 		private qZV database = new qZV();
 		private qZV user = new qZV();
 		private qZV password = new qZV();
-		private Vbb transport;
+		private MariaDBTransport transport;
 		private int port;
 		private qZV charset = new qZV();
 		private bool useSsl;
@@ -19,7 +19,7 @@ namespace sr240k
 		private qZV firewallServer = new qZV();
 		private qZV firewallUser = new qZV();
 		private qZV firewallPassword = new qZV();
-		private int maxBytesInFlight = VbW.dhq;
+		private int maxBytesInFlight = MariaDBPacketBuffer.DefaultMaxBufferedBytes;
 		private bool zeroDatesToNull;
 		private bool replaceInvalidDatesWithNull;
 		private bool convertDateTimeToGmt;
@@ -126,7 +126,7 @@ namespace sr240k
 			this.session.R(0);
 			this.serverCharsetId = 0;
 			this.logger = new VUr(this.connection.GetLogger());
-			this.transport = new Vbb(this.server.C(), this.port);
+			this.transport = new MariaDBTransport(this.server.C(), this.port);
 			this.transport.tM(transportOption);
 			if (this.connection is OM)
 			{
@@ -435,7 +435,7 @@ namespace sr240k
 			{
 				this.UseDatabase(this.database.C());
 			}
-			this.transport.w().d(this.maxBytesInFlight);
+			this.transport.w().SetMaxBufferedBytes(this.maxBytesInFlight);
 		}
 
 		public void J()
@@ -445,7 +445,7 @@ namespace sr240k
 			{
 				return;
 			}
-			Vbb activeTransport = this.session.J();
+			MariaDBTransport activeTransport = this.session.J();
 			if (activeTransport != null && activeTransport.S())
 			{
 				try
@@ -465,7 +465,7 @@ namespace sr240k
 			this.logger.t();
 		}
 
-		private static void SendPacket(Vbb target, VtO packet, byte sequence, bool flush)
+		private static void SendPacket(MariaDBTransport target, VtO packet, byte sequence, bool flush)
         {
 			byte[] data = packet.H(sequence);
 			target.Y(data, flush);
@@ -751,7 +751,7 @@ namespace sr240k
 			try
 			{
 				byte sequence = 1;
-				VbH reader = this.transport.R();
+				MariaDBPacketReader reader = this.transport.R();
 				byte[] packet = reader.Y(false);
 				int packetLength = packet.Length;
 				this.logger.H(3, "Handshake", "Initial handshake packet is received.");
@@ -1415,7 +1415,7 @@ namespace sr240k
 			this.transport.tJ(this.timeout);
 		}
 
-		public VbW cF()
+		public MariaDBPacketBuffer cF()
         {
 			return this.transport.w();
 		}

@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 namespace sr240k
 {
 	// Token: 0x02000065 RID: 101
-	internal sealed class VUP : VUH
+	internal sealed partial class VUP : VUH
 	{
 		// Token: 0x060010B3 RID: 4275 RVA: 0x00060008 File Offset: 0x0005E208
 		public VUP(VUJ helper, SqlParser sqlParser) : base(helper, sqlParser)
@@ -26,7 +26,7 @@ namespace sr240k
 			{
 				// Only INSERT statements can be merged. Any other type turns batching off for this
 				// instance from here on, and the statement is rendered on its own.
-				if (StatementType.INSERT != base.l.GetStatementType())
+				if (EvdeFen.Sql.StatementType.INSERT != base.l.GetStatementType())
 				{
 					this.batchable = false;
 					this.AppendStatement(parameters);

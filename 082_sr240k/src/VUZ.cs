@@ -1148,7 +1148,7 @@ namespace sr240k
             killStmt.M(thrKill);
             killStmt.R(statementType);
             thrKill.x(killStmt);
-            conn.i().J().w().G(killStmt);
+            conn.i().J().w().SetListener(killStmt);
         }
 
         public EvdeFen.Sql.IResultSet ExecuteQuery(EvdeFen.Sql.IDataStatement pStmt, EvdeFen.Sql.QueryParameterCollection parameters, int pOptions)
@@ -1189,7 +1189,7 @@ namespace sr240k
                 }
                 else
                 {
-                    VbK res = (VbK)ExecuteDML(rsmd.n(), parameters, bInsertnStatement ? query.GetQuery().GetInsert().GetTable() : null, columns);
+                    MariaDBMessageResultSet res = (MariaDBMessageResultSet)ExecuteDML(rsmd.n(), parameters, bInsertnStatement ? query.GetQuery().GetInsert().GetTable() : null, columns);
 
                     // After a prepared INSERT that returned a result, the table's columns are
                     // fetched again so HandleBatchedIdentity can find the key column.
@@ -1197,7 +1197,7 @@ namespace sr240k
                     {
                         EvdeFen.Sql.SqlTable insertTable = query.GetQuery().GetInsert().GetTable();
                         EvdeFen.Sql.ColumnInfo[] identityInfo = this.dataConnection.GetColumns(insertTable.GetCatalog(), insertTable.GetSchema(), insertTable.GetName());
-                        HandleBatchedIdentity(query.GetQuery(), res.GetRowsAffected(), res.P(), identityInfo);
+                        HandleBatchedIdentity(query.GetQuery(), res.GetRowsAffected(), res.GetRawValue(), identityInfo);
                     }
 
                     result = res;
@@ -1289,7 +1289,7 @@ namespace sr240k
                                 }
 
                                 HandleBatchedIdentity(query.GetQuery(), rowsAffected, identity, identityInfo);
-                                EvdeFen.Sql.IResultSet result = new VbK(rowsAffected, keyEnum, identity);
+                                EvdeFen.Sql.IResultSet result = new MariaDBMessageResultSet(rowsAffected, keyEnum, identity);
 
                                 return result;
                             }
@@ -1301,7 +1301,7 @@ namespace sr240k
                         else if (commandType == EvdeFen.Sql.StatementType.UPDATE || commandType == EvdeFen.Sql.StatementType.DELETE)
                         {
                             int a = cmd.L();
-                            EvdeFen.Sql.IResultSet result = new VbK(a);
+                            EvdeFen.Sql.IResultSet result = new MariaDBMessageResultSet(a);
                             return result;
                         }
                         else
@@ -1360,10 +1360,10 @@ namespace sr240k
                         SetParameters(cmd, spParameterInfoArray, parameters2);
                         VUt resultset = cmd.R();
                         // When the result is a Vbt, it is given the caller's parameter collection.
-                        if (resultset is Vbt)
+                        if (resultset is MariaDBProcedureResultSet)
                         {
-                            Vbt mysqlset = (Vbt)resultset;
-                            mysqlset.R(parameters);
+                            MariaDBProcedureResultSet mysqlset = (MariaDBProcedureResultSet)resultset;
+                            mysqlset.SetParameters(parameters);
                         }
 
                         return resultset;
@@ -2242,7 +2242,7 @@ namespace sr240k
         private EvdeFen.Sql.IResultSet GetSelectResult(int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.ColumnInfo[] columns)
         {
             VbY protocol = this.connection.i();
-            Vbb channel = protocol.J();
+            MariaDBTransport channel = protocol.J();
             VSt packet = new VSK();
             EvdeFen.Sql.IResultSet result;
 
@@ -2250,7 +2250,7 @@ namespace sr240k
             {
                 VUI.O(packet, statementId, parameters, protocol.b());
                 byte[] data = VUI.Q(packet.sj(), 0);
-                VbH response = channel.Y(data, true);
+                MariaDBPacketReader response = channel.Y(data, true);
                 if (response == null)
                     throw new YS("Statement", "No expected response packet from server.");
 
@@ -2278,14 +2278,14 @@ namespace sr240k
         private EvdeFen.Sql.IResultSet ExecuteDML(int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.SqlTable table, EvdeFen.Sql.ColumnInfo[] columns)
         {
             VbY protocol = this.connection.i();
-            Vbb channel = protocol.J();
+            MariaDBTransport channel = protocol.J();
             VSt packet = new VSK();
 
             try
             {
                 VUI.O(packet, statementId, parameters, protocol.b());
                 byte[] data = VUI.Q(packet.sj(), 0);
-                VbH response = channel.Y(data, true);
+                MariaDBPacketReader response = channel.Y(data, true);
                 if (response == null)
                     throw new YS("Statement", "No expected response packet from server.");
 
@@ -2302,10 +2302,10 @@ namespace sr240k
                         if (table != null && columns == null)
                             columns = this.dataConnection.GetColumns(table.GetCatalog(), table.GetSchema(), table.GetName());
 
-                        return new VbK(okPacket.S(), columns == null ? null : new IL(columns), okPacket.f().ToString());
+                        return new MariaDBMessageResultSet(okPacket.S(), columns == null ? null : new IL(columns), okPacket.f().ToString());
                     }
 
-                    return new VbK(okPacket.S());
+                    return new MariaDBMessageResultSet(okPacket.S());
                 }
 
                 if (header == 255)

@@ -464,7 +464,7 @@ namespace sr240k
 		}
 
 		// Token: 0x06001063 RID: 4195 RVA: 0x0005ED50 File Offset: 0x0005CF50
-		public virtual void gg(VbY conn, VbH packetHandler)
+		public virtual void gg(VbY conn, MariaDBPacketReader packetHandler)
 		{
 			this.y = conn;
 			this.packetHandler = packetHandler;
@@ -530,7 +530,7 @@ namespace sr240k
 		// Token: 0x06001069 RID: 4201 RVA: 0x0005EE88 File Offset: 0x0005D088
 		public int O()
 		{
-			byte[] array = this.packetHandler.Q(true, true);
+			byte[] array = this.packetHandler.ReadPacket(true, true);
 			int packetLength = (array == null) ? 0 : array.Length;
 			return VUn.G(array, packetLength);
 		}
@@ -623,7 +623,7 @@ namespace sr240k
 				this.W = -1;
 				// Remembers the index of the last packet buffered so far, so it points at the
 				// point where the rows begin.
-				this.packetIndex = this.packetHandler.R().Count - 1;
+				this.packetIndex = this.packetHandler.GetPackets().Count - 1;
 				this.dff = false;
 				if (this.followsOkPacket)
 				{
@@ -1046,7 +1046,7 @@ namespace sr240k
 		protected internal VbY y;
 
 		// Token: 0x04000BAC RID: 3004
-		private VbH packetHandler;
+		private MariaDBPacketReader packetHandler;
 
 		// Token: 0x04000BAD RID: 3005
 		private int state;

@@ -16,7 +16,7 @@ namespace EvdeFen.MariaDB {
   /// same settings, so adding or renaming a setting means editing all of them, or the lookups will
   /// disagree.
   /// </summary>
-  internal sealed class MariaDBConnectionProperties : ConnectionPropertiesBase {
+  internal sealed partial class MariaDBConnectionProperties : ConnectionPropertiesBase {
     /// <summary>
     /// Restores every setting to its default. Most text settings default to an empty string and
     /// every bool defaults to false except Use SSL, which is true. Port and SSH Port are text,

@@ -10,6 +10,8 @@ namespace EvdeFen.Sql {
 		private RebuildOptions _options;
 		private SqlStatement _statement;
 		private QueryParameterCollection _parameters;
+		private SqlExpression _limit;
+		private SqlExpression _offset;
 
 		public SqlBuilder() : this((Dialect)null) {
 		}
@@ -97,8 +99,33 @@ namespace EvdeFen.Sql {
 			return Build(_statement);
 		}
 
+		/// <summary>
+		/// Writes a query with this LIMIT (and OFFSET, when not null) in place of its own, leaving the statement as
+		/// it is: e.g. LIMIT 0 to read only the result's columns.
+		/// </summary>
+		public void SetLimitOrTop(SqlExpression limit, SqlExpression offset) {
+			_limit = limit;
+			_offset = offset;
+		}
+
 		public string Build(SqlStatement statement) {
-			return _core.RenderStatement(statement);
+			SqlQueryStatement query = statement as SqlQueryStatement;
+			if(query == null || (_limit == null && _offset == null)) {
+				return _core.RenderStatement(statement);
+			}
+			SqlExpression limit = query.GetLimitExpr(), offset = query.GetOffsetExpr();
+			try {
+				if(_limit != null) {
+					query.SetLimitExpr(_limit);
+				}
+				if(_offset != null) {
+					query.SetOffsetExpr(_offset);
+				}
+				return _core.RenderStatement(statement);
+			} finally {
+				query.SetLimitExpr(limit);
+				query.SetOffsetExpr(offset);
+			}
 		}
 
 		public string BuildExpr(SqlExpression expression) {

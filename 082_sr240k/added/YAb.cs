@@ -1,0 +1,138 @@
+// Stand-in for the SSH client and TLS-over-channel engine that the provider's SSH tunnel (Vtb) drives; the SSH library is not part of this build.
+using System;
+using System.Collections.Generic;
+
+namespace sr240k {
+  /// <summary>What the SSH client reports to (the tunnel, Vtb).</summary>
+  internal interface VtU {
+  }
+
+  /// <summary>What the TLS engine over a channel reports to (the tunnel's TLS part).</summary>
+  internal interface VtP {
+  }
+
+  /// <summary>An SSH error (the server's host key does not match, ...).</summary>
+  internal class qAH : YS {
+    public qAH(string code, string message) : base(code, message) {
+    }
+  }
+
+  /// <summary>
+  /// Stands in for the SSH client: it keeps the settings it is given (server, port, user,
+  /// password, client key, firewall, timeout, "Name=Value" settings) and refuses to connect,
+  /// since no SSH implementation comes with this build; nothing is sent anywhere.
+  /// </summary>
+  internal sealed class YAb : IDisposable {
+    private readonly VtU events;
+    private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    private string host;
+    private int port = 22;
+    private string user;
+    private string password;
+    private string authMode;
+    private string clientKey;
+    private int timeout = 60;
+    private int firewallType;
+    private string firewallHost;
+    private int firewallPort;
+    private string firewallUser;
+    private string firewallPassword;
+
+    public YAb(VtU events) {
+      this.events = events;
+    }
+
+    public void J(string value) { host = value; }
+    public void z(int value) { port = value; }
+    public void Dw(string value) { user = value; }
+    public void i(string value) { password = value; }
+    public void v(string value) { authMode = value; }
+    public void J(int type, string store, string storePassword, string subject) { clientKey = store; }
+    public void R(string value) { firewallHost = value; }
+    public void L(int value) { firewallPort = value; }
+    public void f(string value) { firewallUser = value; }
+    public void S(string value) { firewallPassword = value; }
+    public void n(int value) { firewallType = value; }
+    public void Dn(int value) { timeout = value; }
+    public int J() { return timeout; }
+
+    public string DS(string setting) {
+      if (setting == null) return null;
+      int eq = setting.IndexOf('=');
+      if (eq < 0) {
+        string v;
+        return settings.TryGetValue(setting.Trim(), out v) ? v : null;
+      }
+      settings[setting.Substring(0, eq).Trim()] = setting.Substring(eq + 1);
+      return "";
+    }
+
+    /// <summary>Connecting is refused: there is no SSH implementation in this build.</summary>
+    public void w(bool connect) {
+      if (connect) throw new XZA("Unable to connect to the SSH server " + host + ":" + port + ": SSH tunnelling is not available in this build.");
+    }
+
+    public bool x() { return false; }
+    public void e() { }
+    public void P() { }
+
+    public string e(string remoteHost, int remotePort, string localHost, int localPort) {
+      throw new XZA("SSH tunnelling is not available in this build.");
+    }
+
+    public void x(object channel, byte[] data, int offset, int length) {
+      throw new XZA("SSH tunnelling is not available in this build.");
+    }
+
+    public void O(string channel, byte[] data) {
+      throw new XZA("SSH tunnelling is not available in this build.");
+    }
+
+    public void DR(string channel) { }
+    public void Dispose() { }
+  }
+
+  /// <summary>
+  /// Stands in for the TLS engine run over an SSH channel: it keeps its settings and refuses to
+  /// start, as the channel it would run over cannot be opened in this build.
+  /// </summary>
+  internal sealed class YAc {
+    private readonly VtP events;
+    private readonly object owner;
+    private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+    private bool client;
+    private int protocols;
+    private string acceptedCert;
+    private string serverCert;
+
+    public YAc(VtP events, object owner) {
+      this.events = events;
+      this.owner = owner;
+    }
+
+    public void G(bool asClient) { client = asClient; }
+    public void i(int enabledProtocols) { protocols = enabledProtocols; }
+    public void Q(string cert) { acceptedCert = cert; }
+    public void J(int type, string host, string user, string password) { }
+
+    public void x(string setting) {
+      int eq = setting.IndexOf('=');
+      if (eq > 0) settings[setting.Substring(0, eq).Trim()] = setting.Substring(eq + 1);
+    }
+
+    /// <summary>The server certificate to trust.</summary>
+    internal void ServerCert(string cert) { serverCert = cert; }
+
+    public void S() {
+      throw new XZA("TLS over SSH is not available in this build.");
+    }
+
+    public void e(byte[] data, int offset, int length, int kind) {
+      throw new XZA("TLS over SSH is not available in this build.");
+    }
+
+    public void O(byte[] data, int offset, int length) {
+      throw new XZA("TLS over SSH is not available in this build.");
+    }
+  }
+}

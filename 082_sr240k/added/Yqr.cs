@@ -1,0 +1,34 @@
+// Stand-in for the NTLM engine behind the authentication_windows_client plugin; NTLM is not part of this build.
+namespace sr240k {
+  /// <summary>
+  /// Stands in for the NTLM engine: it keeps the account, secret and version it is given and
+  /// refuses to build a message, since no NTLM implementation comes with this build.
+  /// </summary>
+  internal sealed class Yqr {
+    private string account;
+    private string secret;
+    private int version;
+    private string challenge;
+
+    public void e(string value) { account = value; }
+    public void O(string value) { secret = value; }
+    public void x(int value) { version = value; }
+    public void Q(string value) { challenge = value; }
+
+    public void i() {
+      throw new YS("authentication_windows_client", "Windows (NTLM) authentication is not available in this build.");
+    }
+
+    public void Q() {
+      throw new YS("authentication_windows_client", "Windows (NTLM) authentication is not available in this build.");
+    }
+
+    public string d() {
+      throw new YS("authentication_windows_client", "Windows (NTLM) authentication is not available in this build.");
+    }
+
+    public string G() {
+      throw new YS("authentication_windows_client", "Windows (NTLM) authentication is not available in this build.");
+    }
+  }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+
+namespace sr240k {
+  /// <summary>
+  /// Named values (request headers and the like), names compared ignoring case: S sets, R
+  /// gets (null when absent), Clone copies.
+  /// </summary>
+  internal sealed class qIU : ICloneable {
+    private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+    public void S(string name, object value) {
+      values[name] = value;
+    }
+
+    public object R(string name) {
+      object value;
+      return name != null && values.TryGetValue(name, out value) ? value : null;
+    }
+
+    public bool ContainsKey(string name) {
+      return name != null && values.ContainsKey(name);
+    }
+
+    public object Clone() {
+      qIU copy = new qIU();
+      foreach (KeyValuePair<string, object> pair in values) copy.values[pair.Key] = pair.Value;
+      return copy;
+    }
+
+    /// <summary>The names, sorted by their lower-case form.</summary>
+    internal string[] SortedNames() {
+      List<string> names = new List<string>(values.Keys);
+      names.Sort((a, b) => string.CompareOrdinal(a.ToLowerInvariant(), b.ToLowerInvariant()));
+      return names.ToArray();
+    }
+  }
+
+  /// <summary>Marks the part's result sets (VUt).</summary>
+  internal interface ZJ {
+  }
+
+  /// <summary>Marks the part's result sets (VUt).</summary>
+  internal interface OAS {
+  }
+
+  /// <summary>Marks the part's data access (VUZ).</summary>
+  internal interface OAW {
+  }
+}
+
+namespace sr240k {
+  /// <summary>
+  /// Marks the part's settings catalogues (flat string tables, 19 strings a setting: YYK, YYb,
+  /// YYc, ConnectionPropertyTable, PropertyCatalog); nothing in the part reads them through it.
+  /// </summary>
+  internal interface nY {
+  }
+}
