@@ -4,7 +4,7 @@ namespace sr240k {
   /// <summary>
   /// Calls a stored procedure: the statement text is the procedure's name, and O sends
   /// CALL name(...) with the parameters in the order they were added: a value as a literal
-  /// (text quoted and escaped, numbers and binary literals as given, NULL for none), an output
+  /// (text quoted and escaped, numbers and X'..' binary literals as given, anything else quoted, NULL for none), an output
   /// parameter or user variable as @name.
   /// </summary>
   internal sealed class VUF : VUE {
@@ -36,13 +36,17 @@ namespace sr240k {
     internal static string Literal(string value, int type) {
       if (value == null) return "NULL";
       switch (type) {
-        case 1: case 2: case 3: case 8: case 252:
-          return value;
+        case 1: case 2: case 3: case 8:
+          decimal number;
+          if (decimal.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) return value;
+          break;
+        case 252:
+          if (System.Text.RegularExpressions.Regex.IsMatch(value, "^X'[0-9A-Fa-f]*'$")) return value;
+          break;
         case 16:
           return Wr.Og(value, false) ? "1" : "0";
-        default:
-          return "'" + value.Replace("\\", "\\\\").Replace("'", "''") + "'";
       }
+      return "'" + value.Replace("\\", "\\\\").Replace("'", "''") + "'";
     }
   }
 }

@@ -7,7 +7,7 @@ namespace sr240k
 	{
 		private SQLQuery query;
                /// <summary>
-               /// 4 selects the procedure batch and the Vbt reader, 18 selects the VUK reader, and
+               /// 4 selects the procedure batch and the MariaDBProcedureResultSet reader, 18 selects the VUK reader, and
                /// any other value selects the text batch.
                /// </summary>
                private int commandType;

@@ -1359,7 +1359,7 @@ namespace sr240k
 
                         SetParameters(cmd, spParameterInfoArray, parameters2);
                         VUt resultset = cmd.R();
-                        // When the result is a Vbt, it is given the caller's parameter collection.
+                        // When the result is a MariaDBProcedureResultSet, it is given the caller's parameter collection.
                         if (resultset is MariaDBProcedureResultSet)
                         {
                             MariaDBProcedureResultSet mysqlset = (MariaDBProcedureResultSet)resultset;

@@ -14,6 +14,16 @@ namespace PostgresDriver {
     protected internal MetaQueryBase(string sql, PostgresConnection connection) : base(sql, null, 0, connection, DataStatementContext.Empty.Clone()) {
     }
 
+    /// <summary>A query with positional parameters: key information asks for the extended protocol, which binds them.</summary>
+    protected internal MetaQueryBase(string sql, QueryParameterCollection parameters, PostgresConnection connection) : base(sql, parameters, FetchOptions.KeyInfo, connection, DataStatementContext.Empty.Clone()) {
+    }
+
+    /// <summary>" AND column LIKE $n", with the pattern as the next positional parameter.</summary>
+    protected internal static SqlBuilder2 AndLike(SqlBuilder2 sql, string column, string pattern, QueryParameterCollection parameters) {
+      parameters.Add(new QueryParameter("p" + (parameters.Size() + 1), 16, pattern));
+      return sql.CM(" AND ").CM(column).CM(" LIKE $").CM(parameters.Size().ToString());
+    }
+
     /// <summary>The connection the query runs on.</summary>
     protected internal PostgresConnection L() {
       return GetContext();
@@ -166,12 +176,15 @@ namespace PostgresDriver {
     private readonly string schema;
     private readonly string table;
 
-    public ColumnQuery(string schema, string table, string tableOid, PostgresConnection connection) : base(BuildQuery(schema, table, tableOid), connection) {
+    public ColumnQuery(string schema, string table, string tableOid, PostgresConnection connection) : this(new QueryParameterCollection(), schema, table, tableOid, connection) {
+    }
+
+    private ColumnQuery(QueryParameterCollection parameters, string schema, string table, string tableOid, PostgresConnection connection) : base(BuildQuery(schema, table, tableOid, parameters), parameters, connection) {
       this.schema = schema;
       this.table = table;
     }
 
-    private static string BuildQuery(string schema, string table, string tableOid) {
+    private static string BuildQuery(string schema, string table, string tableOid, QueryParameterCollection parameters) {
       SqlBuilder2 sql = new SqlBuilder2("SELECT current_database(), n.nspname, c.relname, a.attname, a.attnum, ");
       sql.CM("pg_catalog.pg_get_expr(d.adbin, d.adrelid), t.typname, a.attlen, a.atttypmod, NOT a.attnotnull, c.oid, ");
       sql.CM("EXISTS (SELECT 1 FROM pg_catalog.pg_index i WHERE i.indrelid = c.oid AND i.indisprimary AND a.attnum = ANY (i.indkey)) ");
@@ -184,10 +197,10 @@ namespace PostgresDriver {
         sql.CM(" AND c.oid = ").CM(StringChecks.ij(tableOid, 0).ToString());
       }
       if (!StringChecks.JY(schema)) {
-        c(sql.CM(" AND "), "n.nspname", schema, "");
+        AndLike(sql, "n.nspname", schema, parameters);
       }
       if (!StringChecks.JY(table)) {
-        c(sql.CM(" AND "), "c.relname", table, "");
+        AndLike(sql, "c.relname", table, parameters);
       }
       sql.CM(" ORDER BY n.nspname, c.relname, a.attnum");
       return sql.ToString();
@@ -211,10 +224,13 @@ namespace PostgresDriver {
   /// The primary key columns of tables.
   /// </summary>
   internal sealed class PrimaryKeyQuery : MetaQueryBase {
-    public PrimaryKeyQuery(string schema, string table, PostgresConnection connection) : base(BuildQuery(schema, table), connection) {
+    public PrimaryKeyQuery(string schema, string table, PostgresConnection connection) : this(new QueryParameterCollection(), schema, table, connection) {
     }
 
-    private static string BuildQuery(string schema, string table) {
+    private PrimaryKeyQuery(QueryParameterCollection parameters, string schema, string table, PostgresConnection connection) : base(BuildQuery(schema, table, parameters), parameters, connection) {
+    }
+
+    private static string BuildQuery(string schema, string table, QueryParameterCollection parameters) {
       SqlBuilder2 sql = new SqlBuilder2("SELECT current_database(), n.nspname, c.relname, a.attname, ");
       sql.CM("array_position(i.indkey::int2[], a.attnum), ic.relname ");
       sql.CM("FROM pg_catalog.pg_index i JOIN pg_catalog.pg_class c ON i.indrelid = c.oid ");
@@ -223,10 +239,10 @@ namespace PostgresDriver {
       sql.CM("JOIN pg_catalog.pg_attribute a ON a.attrelid = c.oid AND a.attnum = ANY (i.indkey) ");
       sql.CM("WHERE i.indisprimary");
       if (!StringChecks.JY(schema)) {
-        c(sql.CM(" AND "), "n.nspname", schema, "");
+        AndLike(sql, "n.nspname", schema, parameters);
       }
       if (!StringChecks.JY(table)) {
-        c(sql.CM(" AND "), "c.relname", table, "");
+        AndLike(sql, "c.relname", table, parameters);
       }
       sql.CM(" ORDER BY n.nspname, c.relname, 5");
       return sql.ToString();
@@ -247,10 +263,13 @@ namespace PostgresDriver {
   /// The index columns of tables.
   /// </summary>
   internal sealed class IndexQuery : MetaQueryBase {
-    public IndexQuery(string schema, string table, PostgresConnection connection) : base(BuildQuery(schema, table), connection) {
+    public IndexQuery(string schema, string table, PostgresConnection connection) : this(new QueryParameterCollection(), schema, table, connection) {
     }
 
-    private static string BuildQuery(string schema, string table) {
+    private IndexQuery(QueryParameterCollection parameters, string schema, string table, PostgresConnection connection) : base(BuildQuery(schema, table, parameters), parameters, connection) {
+    }
+
+    private static string BuildQuery(string schema, string table, QueryParameterCollection parameters) {
       SqlBuilder2 sql = new SqlBuilder2("SELECT current_database(), n.nspname, c.relname, ic.relname, a.attname, ");
       sql.CM("i.indisunique, i.indisprimary, array_position(i.indkey::int2[], a.attnum) ");
       sql.CM("FROM pg_catalog.pg_index i JOIN pg_catalog.pg_class c ON i.indrelid = c.oid ");
@@ -259,10 +278,10 @@ namespace PostgresDriver {
       sql.CM("JOIN pg_catalog.pg_attribute a ON a.attrelid = c.oid AND a.attnum = ANY (i.indkey) WHERE ");
       j(sql, "n.nspname");
       if (!StringChecks.JY(schema)) {
-        c(sql.CM(" AND "), "n.nspname", schema, "");
+        AndLike(sql, "n.nspname", schema, parameters);
       }
       if (!StringChecks.JY(table)) {
-        c(sql.CM(" AND "), "c.relname", table, "");
+        AndLike(sql, "c.relname", table, parameters);
       }
       sql.CM(" ORDER BY n.nspname, c.relname, ic.relname, 8");
       return sql.ToString();

@@ -84,6 +84,33 @@ namespace BackEnd.Tests.PostgresDriver
         }
 
         [Fact]
+        public void TheCatalogGivesATablesColumnsAndPrimaryKey()
+        {
+            PostgresConnection connection = Open();
+            try
+            {
+                string table = "pg086_o'cat_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                Affected(connection, "CREATE TABLE \"" + table + "\" (id int PRIMARY KEY, name text)");
+                try
+                {
+                    ColumnInfo[] columns = connection.GetColumns("public", table);
+                    Assert.Equal(new[] { "id", "name" }, Array.ConvertAll(columns, c => c.GetColumnName()));
+                    Assert.True(columns[0].GetIsKey());
+                    PrimaryKeyInfo[] keys = connection.GetPrimaryKeys("public", table);
+                    Assert.Single(keys);
+                }
+                finally
+                {
+                    Affected(connection, "DROP TABLE \"" + table + "\"");
+                }
+            }
+            finally
+            {
+                connection.Disconnect(true);
+            }
+        }
+
+        [Fact]
         public void AParameterizedQueryRunsOverTheExtendedProtocol()
         {
             PostgresConnection connection = Open();

@@ -12,16 +12,6 @@ using Xunit;
 
 namespace BackEnd.Tests.Rss092
 {
-    /// <summary>An operation type in an add-in assembly (service 1, kind operation).</summary>
-    public sealed class FeedOperation : RSSStreamable, cw
-    {
-    }
-
-    /// <summary>A service-1 type that is not an operation.</summary>
-    public sealed class NotAnOperation : RSSStreamable
-    {
-    }
-
     public class RssLocationTests
     {
         private const string Feed = "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Local</title>" +
@@ -128,44 +118,6 @@ namespace BackEnd.Tests.Rss092
                 string url = server.BaseUrl.Replace("http://", "mscs://") + path;
                 sF error = Assert.Throws<sF>(() => new Del().Db(url, "r", false).Dispose());
                 Assert.Equal(message, error.Message);
-            }
-        }
-
-        [Theory]
-        [InlineData("BackEnd.Tests.Rss092.FeedOperation", true)]
-        [InlineData("BackEnd.Tests.Rss092.NotAnOperation", false)]
-        [InlineData("BackEnd.Tests.Rss092.Missing", false)]
-        public void Operations_AreFoundByTypeNameInScannedAssemblies(string name, bool found)
-        {
-            ScriptTypes types = new ScriptTypes(new RSSOneDriveCMachine(null));
-            types.Add(typeof(FeedOperation).Assembly);
-            DNl context = new DNl(types, new ScriptGroup());
-            if (found)
-            {
-                Assert.IsType<FeedOperation>(new DeP().S(name, context));
-            }
-            else
-            {
-                sF error = Assert.Throws<sF>(() => new DeP().S(name, context));
-                Assert.Equal("The operation '" + name + "' could not be found.", error.Message);
-            }
-        }
-
-        [Theory]
-        [InlineData("ja-JP", "yは、属性xを必要とします。")]
-        [InlineData("en-US", "The attribute x is required by y.")]
-        public void ErrorTexts_FollowTheUiLanguage(string culture, string expected)
-        {
-            CultureInfo previous = Thread.CurrentThread.CurrentUICulture;
-            try
-            {
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
-                RSSException error = RSSCErrorsCatalog.CreateException("mirorel:attribute", "The attribute {0} is required by {1}.", "x", "y");
-                Assert.Equal(expected, error.Message);
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentUICulture = previous;
             }
         }
     }

@@ -59,7 +59,7 @@ namespace BackEnd.Tests.SharePoint
                 catch (Exception ex) { error = ex; }
             }) { Name = "Upload test" };
             thread.Start();
-            thread.Join();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the update did not end");
             if (error != null) throw new AggregateException(error);
         }
 

@@ -43,9 +43,15 @@ namespace BackEnd.Tests.Soap
                 HttpListenerContext context;
                 try { context = _listener.GetContext(); }
                 catch (Exception) { return; }
-                var (status, contentType, body) = context.Request.HttpMethod == "GET"
-                    ? (200, "text/xml; charset=utf-8", context.Request.Url.Query == "?wsdl" ? Wsdl() : "<html/>")
-                    : Call(XDocument.Load(context.Request.InputStream));
+                (int, string, string) answer;
+                try
+                {
+                    answer = context.Request.HttpMethod == "GET"
+                        ? (200, "text/xml; charset=utf-8", context.Request.Url.Query == "?wsdl" ? Wsdl() : "<html/>")
+                        : Call(XDocument.Load(context.Request.InputStream));
+                }
+                catch (Exception ex) { answer = (500, "text/plain", ex.Message); }
+                var (status, contentType, body) = answer;
                 var bytes = Encoding.UTF8.GetBytes(body);
                 context.Response.StatusCode = status;
                 context.Response.ContentType = contentType;

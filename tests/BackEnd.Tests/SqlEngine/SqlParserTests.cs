@@ -88,8 +88,8 @@ namespace BackEnd.Tests.SqlEngine
             parameters.Add(new QueryParameter("name", "it's"));
             builder.SetParameters(parameters);
 
-            Assert.Equal("UPDATE `t` SET `v` = 'it''s' WHERE `k` = NULL",
-                builder.Build(SqlParser.Parse("UPDATE t SET v = @name WHERE k = @missing").GetStatement()).Replace("@missing", "NULL"));
+            Assert.Equal("UPDATE `t` SET `v` = 'it''s' WHERE `k` = @missing",
+                builder.Build(SqlParser.Parse("UPDATE t SET v = @name WHERE k = @missing").GetStatement()));
         }
 
         [Fact]

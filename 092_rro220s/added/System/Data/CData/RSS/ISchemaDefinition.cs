@@ -3,7 +3,7 @@ namespace System.Data.CData.RSS
     using rro220s;
 
     /// <summary>
-    /// A source of schemas (as in 083's System.Data.CData.MongoDB.ISchemaDefinition): the names it
+    /// A source of schemas (as 083's ISchemaDefinition): the names it
     /// holds, and the text of one (null when there is no such schema).
     /// </summary>
     internal interface ISchemaDefinition
