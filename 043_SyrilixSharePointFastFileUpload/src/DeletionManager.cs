@@ -21,7 +21,9 @@ namespace Syrilix.SharePoint.FastFileUpload
 
         public async Task Delete(IEnumerable<Record> itemsToDelete, Action<UploadState> onProcessed, CancellationToken cancellationToken)
         {
-            await Task.Run(() => Delete(_connectionProvider, itemsToDelete.Select(CreateUploadState), onProcessed, cancellationToken));
+            // A thread of its own: Delete names its thread, and a pool thread's name can only be set once.
+            await Task.Factory.StartNew(() => Delete(_connectionProvider, itemsToDelete.Select(CreateUploadState), onProcessed, cancellationToken),
+                CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
         }
 
         private static UploadState CreateUploadState(Record record)

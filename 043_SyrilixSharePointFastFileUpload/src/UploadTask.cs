@@ -44,8 +44,9 @@ namespace Syrilix.SharePoint.FastFileUpload
             // Seeding from the name gives workers with different names different pick sequences,
             // so they tend to compete less for the same items.
             _random = new Random(_name.GetHashCode());
-            // The task is created cold, so nothing runs until Start is called.
-            _task = new Task(Run);
+            // The task is created cold, so nothing runs until Start is called. It gets a thread of
+            // its own, because Run names its thread and a pool thread's name can only be set once.
+            _task = new Task(Run, TaskCreationOptions.LongRunning);
 
             // Only a SharePointScopeException with this server code ends the worker. Network
             // errors and ObjectDisposedException are requeued, and any other error finishes the

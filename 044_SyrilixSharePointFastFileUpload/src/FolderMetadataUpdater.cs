@@ -27,7 +27,8 @@ namespace Syrilix.SharePoint.FastFileUpload
 
             FileSystemElement[] folders = foldersToUpdate.ToArray();
 
-            _task = Task.Run(() =>
+            // A thread of its own: the task names its thread, and a pool thread's name can only be set once.
+            _task = Task.Factory.StartNew(() =>
             {
                 Thread.CurrentThread.Name = "Folder metadata update";
 
@@ -50,7 +51,7 @@ namespace Syrilix.SharePoint.FastFileUpload
                 {
                     _sharePointConnection.Flush();
                 }
-            });
+            }, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
         }
 
         public void Finish()

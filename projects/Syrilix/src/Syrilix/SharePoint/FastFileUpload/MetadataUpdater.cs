@@ -34,7 +34,8 @@ namespace Syrilix.SharePoint.FastFileUpload
             _updated = new CallbackMetric("Metadata updates", "Items whose metadata has been written", () => Interlocked.Read(ref _updatedCount));
             _cancellationToken = cancellationToken;
             _connection = connectionProvider.Open(cancellationToken);
-            _task = Task.Run(() => Run());
+            // Run names its thread, and a pool thread's name can only be set once.
+            _task = Task.Factory.StartNew(Run, CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
         }
 
         public IEnumerable<IMetric> Metrics => new IMetric[] { _updated };
