@@ -5,6 +5,12 @@ namespace rxo240o {
 	/// The untyped list of part 068: s() counts the items, V(index) reads one.
 	/// </summary>
 	internal class JZJ : ArrayList {
+		public JZJ() {
+		}
+
+		public JZJ(int capacity) : base(capacity) {
+		}
+
 		public int s() {
 			return Count;
 		}

@@ -1,11 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.CData.BasePath;
-using System.Data.CData.DataReader;
-using System.Data.CData.ExcelCommon;
-using System.Data.CData.Framework;
-using rxo240o.dsy.mgs;
-using rxo240o.dsy;
 namespace rxo240o
 {
 	internal sealed partial class Nie : NiY

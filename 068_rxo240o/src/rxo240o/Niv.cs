@@ -1,4 +1,3 @@
-using rxo240o.dsy;
 namespace rxo240o
 {
 	/// <summary>

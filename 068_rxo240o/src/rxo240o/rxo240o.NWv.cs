@@ -266,18 +266,18 @@ namespace rxo240o
 			else orientation = orientations.ContainsKey("default_property_key_name") ? orientations.y("default_property_key_name") : "";
 			string location;
 			// An unparsable or empty header counts as true. Any non-empty orientation other than
-			// "vertical" gives Top or None; otherwise the result is Left or NoneVertical.
+			// "vertical" gives Left or NoneVertical; otherwise the result is Top or None.
 			if (PY.Eb(header, true)) {
 				if (!PY.FM(orientation) && !PY.Er(orientation, "vertical")) {
-					location = "Top";
+					location = "Left";
 				}
-				else location = "Left";
+				else location = "Top";
 			}
 			else {
 				if (!PY.FM(orientation) && !PY.Er(orientation, "vertical")) {
-					location = "None";
+					location = "NoneVertical";
 				}
-				else location = "NoneVertical";
+				else location = "None";
 			}
 			string result = location;
 			return result;

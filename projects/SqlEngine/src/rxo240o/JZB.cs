@@ -6,7 +6,15 @@ namespace rxo240o {
 	/// length, E(index) a character.
 	/// </summary>
 	public class JZB {
-		private readonly StringBuilder sb = new StringBuilder();
+		private readonly StringBuilder sb;
+
+		public JZB() {
+			sb = new StringBuilder();
+		}
+
+		public JZB(int capacity) {
+			sb = new StringBuilder(capacity);
+		}
 
 		public JZB We(string value) {
 			sb.Append(value);
@@ -31,6 +39,17 @@ namespace rxo240o {
 		/// <summary>The character at index.</summary>
 		public char E(int index) {
 			return sb[index];
+		}
+
+		/// <summary>Sets the length; G(0) empties the builder.</summary>
+		public void G(int length) {
+			sb.Length = length;
+		}
+
+		/// <summary>Inserts value at index.</summary>
+		public JZB fB(int index, string value) {
+			sb.Insert(index, value);
+			return this;
 		}
 
 		public override string ToString() {

@@ -24,6 +24,13 @@ namespace rxo240o {
 		}
 
 		/// <summary>
+		/// The keys of the map (the same as X()).
+		/// </summary>
+		public ICollection<TKey> o() {
+			return Keys;
+		}
+
+		/// <summary>
 		/// An iterator over a copy of the keys.
 		/// </summary>
 		public JZh p() {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text;
 
 namespace rxo240o {
@@ -102,6 +103,240 @@ namespace rxo240o {
 		/// </summary>
 		public static JZh gp<TKey, TValue>(Jfg<TKey, TValue> map) {
 			return new JZh(new List<TKey>(map.Keys));
+		}
+			/// <summary>Equal ignoring case; two nulls are equal.</summary>
+		public static bool Er(string a, string b) {
+			return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>The same as Er.</summary>
+		public static bool Ek(string a, string b) {
+			return Er(a, b);
+		}
+
+		/// <summary>
+		/// Starts with prefix; an empty prefix matches only an empty (or null) text, so callers use it as "is empty".
+		/// </summary>
+		public static bool m(string text, string prefix, bool ignoreCase) {
+			if(FM(prefix)) {
+				return FM(text);
+			}
+			return text != null && text.StartsWith(prefix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
+		}
+
+		/// <summary>Ends with suffix (null text: false).</summary>
+		public static bool o(string text, string suffix, bool ignoreCase) {
+			return text != null && suffix != null && text.EndsWith(suffix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
+		}
+
+		/// <summary>"true"/"1"/"yes" or "false"/"0"/"no" (any case, trimmed); fallback for anything else.</summary>
+		public static bool Eb(string value, bool fallback) {
+			if(FM(value)) {
+				return fallback;
+			}
+			switch(value.Trim().ToLowerInvariant()) {
+				case "true": case "1": case "yes": return true;
+				case "false": case "0": case "no": return false;
+			}
+			return fallback;
+		}
+
+		/// <summary>The integer the text holds (invariant), or fallback.</summary>
+		public static int EO(string value, int fallback) {
+			int result;
+			return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : fallback;
+		}
+
+		public static int FU(string value) {
+			return int.Parse(value, CultureInfo.InvariantCulture);
+		}
+
+		public static string Ft(int value) {
+			return value.ToString(CultureInfo.InvariantCulture);
+		}
+
+		public static string Fb(bool value) {
+			return value ? "true" : "false";
+		}
+
+		/// <summary>Replaces every find by replace; null stays null.</summary>
+		public static string pX(string text, string find, string replace) {
+			return text == null ? null : text.Replace(find, replace ?? "");
+		}
+
+		/// <summary>Splits at separator; null or empty text gives no parts.</summary>
+		public static string[] Jb(string text, string separator) {
+			return FM(text) ? new string[0] : text.Split(new string[] { separator }, StringSplitOptions.None);
+		}
+
+		public static string[] Ja(string text, char separator) {
+			return FM(text) ? new string[0] : text.Split(separator);
+		}
+
+		/// <summary>Splits at every separator (all) or at the first only; pieces trimmed when trim; null gives no parts.</summary>
+		public static string[] V(string text, bool all, string separator, bool trim) {
+			if(text == null) {
+				return new string[0];
+			}
+			string[] parts = text.Split(new string[] { separator }, all ? int.MaxValue : 2, StringSplitOptions.None);
+			if(trim) {
+				for(int i = 0; i < parts.Length; i++) {
+					parts[i] = parts[i].Trim();
+				}
+			}
+			return parts;
+		}
+
+		/// <summary>
+		/// Splits at separator; with quotes, separators inside "..." don't split; with skipEmpty, empty pieces are dropped;
+		/// null gives null.
+		/// </summary>
+		public static string[] W(string text, bool trim, char separator, bool skipEmpty, bool quotes) {
+			if(text == null) {
+				return null;
+			}
+			List<string> parts = new List<string>();
+			StringBuilder part = new StringBuilder();
+			bool quoted = false;
+			foreach(char c in text + separator) {
+				if(quotes && c == '"') {
+					quoted = !quoted;
+				}
+				if(c != separator || quoted) {
+					part.Append(c);
+					continue;
+				}
+				string piece = trim ? part.ToString().Trim() : part.ToString();
+				if(!(skipEmpty && piece.Length == 0)) {
+					parts.Add(piece);
+				}
+				part.Length = 0;
+			}
+			return parts.ToArray();
+		}
+
+		/// <summary>Reads "k=v&amp;k2&amp;k3=v3" into keys and values (a key without '=' gets ""; empty pieces are skipped).</summary>
+		public static void pW(string query, System.Collections.IList keys, System.Collections.IList values) {
+			if(FM(query)) {
+				return;
+			}
+			foreach(string pair in query.Split('&')) {
+				if(pair.Length == 0) {
+					continue;
+				}
+				int i = pair.IndexOf('=');
+				keys.Add(i < 0 ? pair : pair.Substring(0, i));
+				values.Add(i < 0 ? "" : pair.Substring(i + 1));
+			}
+		}
+
+		public static string GO(string format, params object[] args) {
+			return string.Format(format, args);
+		}
+
+		public static string GH(string format, params object[] args) {
+			return string.Format(format, args);
+		}
+
+		/// <summary>An item equals value (ordinal); a null array holds nothing.</summary>
+		public static bool EU(string[] items, string value) {
+			return items != null && Array.IndexOf(items, value) >= 0;
+		}
+
+		public static string Fh(string value) {
+			return value == null ? null : Uri.EscapeDataString(value);
+		}
+
+		public static string FX(string value) {
+			return value == null ? null : Uri.UnescapeDataString(value);
+		}
+
+		/// <summary>A simple column name: characters other than letters, digits and '_' become '_'.</summary>
+		public static string Fp(string name) {
+			StringBuilder sb = new StringBuilder(name);
+			for(int i = 0; i < sb.Length; i++) {
+				if(!char.IsLetterOrDigit(sb[i]) && sb[i] != '_') {
+					sb[i] = '_';
+				}
+			}
+			return sb.ToString();
+		}
+
+		public static string Fw(string value) {
+			return value == null ? null : value.ToUpperInvariant();
+		}
+
+		/// <summary>An ASCII letter.</summary>
+		public static bool Jz(char c) {
+			return (c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z');
+		}
+
+		/// <summary>XML-unescapes a text read from an attribute; null stays null.</summary>
+		public static string FN(string value) {
+			return value == null ? null : System.Net.WebUtility.HtmlDecode(value);
+		}
+
+		public static string Lb(string value) {
+			return FN(value);
+		}
+
+		/// <summary>An iterator over a copy of the map's keys.</summary>
+		public static JZh gQ(System.Collections.IDictionary map) {
+			return new JZh(new List<object>(System.Linq.Enumerable.Cast<object>(map.Keys)));
+		}
+
+		public static bool E(string path) {
+			return File.Exists(path);
+		}
+
+		public static bool Jt(string path) {
+			return Directory.Exists(path);
+		}
+
+		/// <summary>The file name of a path.</summary>
+		public static string F(string path) {
+			return Path.GetFileName(path);
+		}
+
+		/// <summary>The temporary folder.</summary>
+		public static string F() {
+			return Path.GetTempPath();
+		}
+
+		/// <summary>A new unique name.</summary>
+		public static string t() {
+			return Guid.NewGuid().ToString("N");
+		}
+
+		public static string b(string folder, string name) {
+			return Path.Combine(folder, name);
+		}
+
+		/// <summary>The extension of a path, with its dot.</summary>
+		public static string X(string path) {
+			return Path.GetExtension(path);
+		}
+
+		/// <summary>The sub-folders of folder that match pattern.</summary>
+		public static string[] k(string folder, string pattern) {
+			return Directory.GetDirectories(folder, pattern);
+		}
+
+		/// <summary>Deletes the file when it is there.</summary>
+		public static void JV(string path) {
+			if(File.Exists(path)) {
+				File.Delete(path);
+			}
+		}
+
+		/// <summary>A local path made full; a "scheme://" address stays as it is.</summary>
+		public static string a(string uri) {
+			return uri != null && uri.Contains("://") ? uri : Path.GetFullPath(uri);
+		}
+
+		/// <summary>The path with a trailing separator.</summary>
+		public static string JE(string path) {
+			return path.EndsWith("/") || path.EndsWith("\\") ? path : path + Path.DirectorySeparatorChar;
 		}
 	}
 }

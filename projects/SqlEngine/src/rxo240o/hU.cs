@@ -15,6 +15,11 @@ namespace rxo240o {
 			this.code = code;
 		}
 
+		/// <summary>The message is format filled with args.</summary>
+		public hU(string code, string format, params object[] args) : base(string.Format(format, args)) {
+			this.code = code;
+		}
+
 		/// <summary>The error code given when the exception was made.</summary>
 		public string j() {
 			return code;

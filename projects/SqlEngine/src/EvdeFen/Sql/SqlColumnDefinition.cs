@@ -12,6 +12,11 @@ namespace EvdeFen.Sql {
 		/// </summary>
 		public string Constraints;
 
+		/// <summary>The defined column's name.</summary>
+		public string ColumnName {
+			get { return GetColumnName(); }
+		}
+
 		public SqlColumnDefinition(string name, string dataType, string columnSize) {
 			_name = name;
 			DataType = dataType;

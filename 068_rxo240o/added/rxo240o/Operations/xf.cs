@@ -1,0 +1,38 @@
+namespace rxo240o {
+	/// <summary>
+	/// An operation of part 068 (a sheet read, write, column or table listing): Ng(context) runs it against the
+	/// context's inputs and emits its result records through the context; NO() gives its extra description.
+	/// </summary>
+	internal interface xf {
+		void Ng(JAv context);
+
+		string NO();
+	}
+
+	/// <summary>
+	/// The receiver of an inner operation's result records (JAv.iO): hC(record) is called once per record the inner
+	/// operation emits.
+	/// </summary>
+	internal interface MJf {
+		void hC(JOZ result);
+	}
+
+	/// <summary>
+	/// A set of sheet operations chosen for a connection (OperationFactorySelector): Rh() reads the rows, RC() lists
+	/// the columns, Rf() appends a row.
+	/// </summary>
+	internal interface NWK {
+		xf Rh();
+
+		xf RC();
+
+		xf Rf();
+	}
+
+	/// <summary>
+	/// An entry of a connection's object cache (ZN) that holds something to release: Nx() releases it.
+	/// </summary>
+	internal interface Ah {
+		void Nx();
+	}
+}

@@ -1,0 +1,33 @@
+namespace rxo240o {
+	/// <summary>
+	/// The listener of the read/write workbook engine NWD: Ye(code, text) a formula error, NT(name,
+	/// parameter, arguments) a custom function met while calculating.
+	/// </summary>
+	internal interface NMP {
+		void Ye(int code, string text);
+		void NT(string name, string parameter, string[] arguments);
+	}
+
+	/// <summary>
+	/// The listener of the forward-only workbook reader NWl: YD(level, message) an error.
+	/// </summary>
+	internal interface NMe {
+		void YD(int level, string message);
+	}
+
+	/// <summary>
+	/// What the workbook engine NhS reports to its owner (NWD): MW(code, text) an error, SQ(name,
+	/// parameter, arguments) a custom function.
+	/// </summary>
+	internal interface NSP {
+		void MW(int code, string text);
+		void SQ(string name, string parameter, string[] arguments);
+	}
+
+	/// <summary>
+	/// What the forward-only reader engine NhC reports to its owner (NWl): eN(code, text) an error.
+	/// </summary>
+	internal interface Nhh {
+		void eN(int code, string text);
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace rxo240o {
+	/// <summary>
+	/// The namespace scopes of the XML tokenizer NNY: prefix to URI per open element; UA() drops them all.
+	/// </summary>
+	internal class NND : List<Dictionary<string, string>> {
+		public void UA() {
+			Clear();
+		}
+	}
+}

@@ -1,0 +1,64 @@
+namespace rxo240o {
+	/// <summary>
+	/// The workbook file at a path, read through the streaming reader Nie (NiK). The areas found for
+	/// sheets that name none are kept for later calls of w.
+	/// </summary>
+	internal class Nig : NiK {
+		private readonly string path;
+
+		private readonly Jfg<string, string> areas = new Jfg<string, string>();
+
+		public Nig(string file) {
+			path = file;
+		}
+
+		/// <summary>
+		/// The sheet's area: the one kept by m, else the dimension the sheet states (null when it states none).
+		/// </summary>
+		public string w(string sheet) {
+			string kept = areas.y(PY.Fa(sheet));
+			if (kept != null) {
+				return kept;
+			}
+			NiT rows = new NiT(path, sheet, new NiO());
+			try {
+				rows.Ug();
+				NiP range = rows.Uv();
+				return NNi.z(range) ? NNi.lj(range) : null;
+			}
+			finally {
+				rows.UR();
+			}
+		}
+
+		public string YZ(string sheet, NiO options) {
+			NiO workbookOnly = new NiO();
+			workbookOnly.O = true;
+			workbookOnly.dtr = options != null && options.dtr;
+			byte[] unsaved = NhS.Unsaved(path);
+			Nie workbook = unsaved == null ? new Nie(path, workbookOnly) : new Nie(new JRR(new System.IO.MemoryStream(unsaved)), workbookOnly);
+			try {
+				return workbook.F(sheet);
+			}
+			finally {
+				workbook.c();
+			}
+		}
+
+		public NiT b(string queryId, string sheet, NiO options) {
+			return YB(sheet, options);
+		}
+
+		public NiT YB(string sheet, NiO options) {
+			return new NiT(path, sheet, options);
+		}
+
+		public void m(string sheet, string area) {
+			areas.y(PY.Fa(sheet), area);
+		}
+
+		public void o() {
+			areas.Clear();
+		}
+	}
+}

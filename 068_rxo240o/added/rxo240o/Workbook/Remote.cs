@@ -1,0 +1,147 @@
+using System.IO;
+
+namespace rxo240o {
+	/// <summary>
+	/// The settings of a remote workbook source: V() its URI, X(name, value) sets one more setting,
+	/// t(output) names the stream a download goes to.
+	/// </summary>
+	internal class iOi {
+		private readonly JOZ settings;
+
+		private iUg output;
+
+		public iOi(JAv operationContext, JOZ remoteSettings) {
+			settings = remoteSettings;
+		}
+
+		public string V() {
+			return settings.vR("URI");
+		}
+
+		public void X(string name, string value) {
+			settings.fU(name, value);
+		}
+
+		public void t(iUg stream) {
+			output = stream;
+		}
+
+	}
+
+	/// <summary>
+	/// Remote source helpers: d(context, settings, connection) puts the connection's URI into the
+	/// remote settings.
+	/// </summary>
+	internal static class iOU {
+		public static void d(JAv context, JOZ settings, RA connection) {
+			string uri = connection.GetConnectionProperty("URI");
+			if (PY.FM(uri)) {
+				uri = connection.GetConnectionProperty("ExcelFile");
+			}
+			settings.fU("URI", uri);
+		}
+	}
+
+	/// <summary>
+	/// The clients of the remote storages: w() the one factory, a(remote) the client for a remote
+	/// source. No storage client is built into this provider (the cloud clients of the part stay out),
+	/// so every remote source is refused with an error.
+	/// </summary>
+	internal sealed class iOJ {
+		private static readonly iOJ instance = new iOJ();
+
+		public static iOJ w() {
+			return instance;
+		}
+
+		public iUB a(iOi remote) {
+			throw new hU("RemoteFile", PY.GO("No client for the storage of [{0}] is available in this provider.", remote.V()));
+		}
+	}
+
+	/// <summary>
+	/// A remote storage client: gW(folder) lists a folder, gv(file) downloads a file to the remote
+	/// source's output stream, Nx() closes the client.
+	/// </summary>
+	internal interface iUB {
+		ixN gW(ixZ folder);
+		void gv(ixZ file);
+		void Nx();
+	}
+
+	/// <summary>
+	/// An entry of a storage: y() whether it is a file, k() its name, t() its path, u() its storage.
+	/// </summary>
+	internal class ixZ {
+		private readonly ixB storage;
+
+		private readonly string path;
+
+		private readonly string name;
+
+		private readonly bool file;
+
+		public ixZ(ixB storageType, string entryPath) : this(storageType, entryPath, false) {
+		}
+
+		public ixZ(ixB storageType, string entryPath, bool isFile) {
+			storage = storageType;
+			path = entryPath;
+			name = PY.FM(entryPath) ? entryPath : entryPath.TrimEnd('/', '\\').Substring(entryPath.TrimEnd('/', '\\').LastIndexOfAny(new char[] { '/', '\\' }) + 1);
+			file = isFile;
+		}
+
+		public bool y() {
+			return file;
+		}
+
+		public string k() {
+			return name;
+		}
+
+		public string t() {
+			return path;
+		}
+
+		public ixB u() {
+			return storage;
+		}
+	}
+
+	/// <summary>
+	/// The entries of a storage folder (E() walks them).
+	/// </summary>
+	internal class ixN : MJO<ixZ> {
+	}
+
+	/// <summary>
+	/// A stream that a download is written to; Nx() closes it.
+	/// </summary>
+	internal interface iUg {
+		void Nx();
+	}
+
+	/// <summary>
+	/// A download target file (created, or appended to with append).
+	/// </summary>
+	internal class iUR : iUg {
+		private readonly FileStream stream;
+
+		public iUR(string path, bool append) {
+			stream = new FileStream(path, append ? FileMode.Append : FileMode.Create, FileAccess.Write);
+		}
+
+		public void Nx() {
+			stream.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// File system names: z() the directory separator.
+	/// </summary>
+	internal static class JZM {
+		public static string z() {
+			return Path.DirectorySeparatorChar.ToString();
+		}
+	}
+}

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using rxo240o;
+using Xunit;
+
+namespace BackEnd.Tests.Excel068 {
+	/// <summary>
+	/// The Excel provider (068) on workbooks the tests make. The job: SELECT, CREATE TABLE and DROP TABLE through the
+	/// provider's internal factory (CCg.y; its public classes, where its licence check would sit, are in no part).
+	/// Reading (Nig/NiT on the first commit's Nie, NiM and part readers, under SELECT): a cell comes back with the value
+	/// kind its type and number format give, as Excel writes them. Writing (the first commit's NJg, NJK and NMY, called
+	/// here directly: the command refuses INSERT, UPDATE and DELETE in this build) changes the cells, and a read sees
+	/// changes held in memory before they are saved.
+	/// </summary>
+	public class ExcelProviderTests : IDisposable {
+		private readonly string folder = Path.Combine(Path.GetTempPath(), "excel068-" + Guid.NewGuid().ToString("N"));
+
+		public ExcelProviderTests() {
+			Directory.CreateDirectory(folder);
+		}
+
+		public void Dispose() {
+			Directory.Delete(folder, true);
+		}
+
+		[Fact]
+		public void SelectCreateAndDropRunThroughTheProvidersFactory() {
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Age</t></is></c></row>" +
+				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Cid</t></is></c><c r=\"B2\"><v>41</v></c></row>" +
+				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Ann</t></is></c><c r=\"B3\"><v>35</v></c></row>" +
+				"<row r=\"4\"><c r=\"A4\" t=\"inlineStr\"><is><t>Bob</t></is></c><c r=\"B4\"><v>20</v></c></row>");
+			DbProviderFactory factory = CCg.y;
+			using (DbConnection connection = factory.CreateConnection()) {
+				connection.ConnectionString = "Excel File=" + file;
+				connection.Open();
+				DbParameter age = factory.CreateParameter();
+				age.ParameterName = "@age";
+				age.Value = 30;
+				Assert.Equal(new[] { "Ann 35", "Cid 41" }, Select(connection, "SELECT Name, Age FROM Data WHERE Age > @age ORDER BY Name", age));
+				Execute(connection, "CREATE TABLE Staff (Id INT, Name VARCHAR(20))");
+				Assert.Empty(Select(connection, "SELECT Id, Name FROM Staff"));
+				Execute(connection, "DROP TABLE Staff");
+				Assert.ThrowsAny<Exception>(() => Select(connection, "SELECT Id FROM Staff"));
+			}
+		}
+
+		private static void Execute(DbConnection connection, string sql) {
+			using (DbCommand command = connection.CreateCommand()) {
+				command.CommandText = sql;
+				command.ExecuteNonQuery();
+			}
+		}
+
+		private static List<string> Select(DbConnection connection, string sql, params DbParameter[] parameters) {
+			List<string> rows = new List<string>();
+			using (DbCommand command = connection.CreateCommand()) {
+				command.CommandText = sql;
+				command.Parameters.AddRange(parameters);
+				using (DbDataReader reader = command.ExecuteReader()) {
+					while (reader.Read()) {
+						rows.Add(reader[0] + " " + Convert.ToString(reader[1], CultureInfo.InvariantCulture));
+					}
+				}
+			}
+			return rows;
+		}
+
+		[Theory]
+		[InlineData("t=\"s\"", "<v>1</v>", "Bob & Co", typeof(string))]
+		[InlineData("t=\"inlineStr\"", "<is><t>Ann</t></is>", "Ann", typeof(string))]
+		[InlineData("", "<v>42.5</v>", "42.5", typeof(double))]
+		[InlineData("s=\"1\"", "<v>36526</v>", "2000-01-01", typeof(fP))]
+		[InlineData("s=\"2\"", "<v>44000.5</v>", "2020-06-18 12:00:00", typeof(hA))]
+		[InlineData("t=\"b\"", "<v>1</v>", "True", typeof(bool))]
+		[InlineData("t=\"str\"", "<f>A1&amp;\"x\"</f><v>Annx</v>", "Annx", typeof(string))]
+		public void ReadsACellWithTheKindOfItsTypeAndFormat(string attributes, string content, string expected, Type kind) {
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Ann</t></is></c></row>" +
+				"<row r=\"3\"><c r=\"B3\" " + attributes + ">" + content + "</c></row>");
+			NiT rows = new Nig(file).YB("Data", new NiO());
+			try {
+				rows.Ug();
+				Assert.True(rows.UU());
+				Assert.Equal(new object[] { 1, "Ann" }, rows.UK());
+				// The missing row 2 comes as an empty row, so row numbers (the row ids) stay the sheet's.
+				Assert.True(rows.UU());
+				Assert.True(rows.UW());
+				Assert.Equal(2, rows.UK()[0]);
+				Assert.True(rows.UU());
+				object[] values = rows.UK();
+				Assert.Equal(3, values[0]);
+				Assert.IsType(kind, values[2]);
+				Assert.Equal(expected, Convert.ToString(values[2], CultureInfo.InvariantCulture));
+				Assert.False(rows.UU());
+			}
+			finally {
+				rows.UR();
+			}
+		}
+
+		[Fact]
+		public void WritesAreReadBackBeforeAndAfterTheWorkbookIsSaved() {
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Born</t></is></c></row>" +
+				"<row r=\"2\"><c r=\"A2\" t=\"s\"><v>1</v></c><c r=\"B2\" s=\"1\"><v>36526</v></c></row>" +
+				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Cid</t></is></c><c r=\"B3\" s=\"1\"><v>36527</v></c></row>");
+			NMK options = new NMK();
+			options.S = file;
+			options.o = "vertical";
+			options.U = true;
+			options.drw = new Jfg<string, bool>();
+			options.N = new Jfg<string, string>();
+			NJg workbook = new NJg(options, false);
+			workbook.X();
+			NJQ cells = workbook.a("Data").a();
+			// Row 2 (0-based 1) gets a new name and a date given as text; row 3 is deleted; a row is added.
+			cells.Rh(1);
+			cells.RS(0);
+			cells.Rf("string");
+			cells.RC("Bea");
+			cells.RS(1);
+			cells.Rf("datetime");
+			cells.RC("2001-02-03");
+			cells.YW(2, 1);
+			cells.Rh(2);
+			cells.RS(0);
+			cells.Rf("string");
+			cells.RC("Dan");
+			// Changes held in memory until the workbook is closed are what a read of the same file sees; closing
+			// saves them.
+			workbook.F(true);
+			Assert.Equal(new[] { "1 Name Born", "2 Bea 2001-02-03", "3 Dan " }, Rows(file));
+			workbook.d();
+			Assert.Equal(new[] { "1 Name Born", "2 Bea 2001-02-03", "3 Dan " }, Rows(file));
+		}
+
+		/// <summary>The rows of sheet "Data" as "row value value ...", read as SELECT reads them.</summary>
+		private static List<string> Rows(string file) {
+			List<string> rows = new List<string>();
+			NiT reader = new Nig(file).YB("Data", new NiO());
+			try {
+				reader.Ug();
+				while (reader.UU()) {
+					rows.Add(string.Join(" ", Array.ConvertAll(reader.UK(), value => Convert.ToString(value, CultureInfo.InvariantCulture))));
+				}
+			}
+			finally {
+				reader.UR();
+			}
+			return rows;
+		}
+
+		/// <summary>A workbook whose sheet "Data" holds the rows given, with shared strings and date styles as Excel writes them.</summary>
+		private string Workbook(string rows) {
+			string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".xlsx");
+			const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+			const string Relations = "http://schemas.openxmlformats.org/package/2006/relationships";
+			const string Type = "http://schemas.openxmlformats.org/officeDocument/2006/relationships/";
+			using (ZipArchive zip = new ZipArchive(File.Create(path), ZipArchiveMode.Create)) {
+				Entry(zip, "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/></Types>");
+				Entry(zip, "_rels/.rels", "<Relationships xmlns=\"" + Relations + "\"><Relationship Id=\"rId1\" Type=\"" + Type + "officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
+				Entry(zip, "xl/workbook.xml", "<workbook xmlns=\"" + Main + "\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
+				Entry(zip, "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"" + Relations + "\"><Relationship Id=\"rId1\" Type=\"" + Type + "worksheet\" Target=\"worksheets/sheet1.xml\"/>" +
+					"<Relationship Id=\"rId2\" Type=\"" + Type + "sharedStrings\" Target=\"sharedStrings.xml\"/><Relationship Id=\"rId3\" Type=\"" + Type + "styles\" Target=\"styles.xml\"/></Relationships>");
+				Entry(zip, "xl/sharedStrings.xml", "<sst xmlns=\"" + Main + "\"><si><t>Name</t></si><si><r><t>Bob</t></r><r><rPr><b/></rPr><t xml:space=\"preserve\"> &amp; Co</t></r></si></sst>");
+				Entry(zip, "xl/styles.xml", "<styleSheet xmlns=\"" + Main + "\"><numFmts count=\"1\"><numFmt numFmtId=\"164\" formatCode=\"yyyy\\-mm\\-dd\\ hh:mm\"/></numFmts>" +
+					"<cellXfs count=\"3\"><xf numFmtId=\"0\"/><xf numFmtId=\"14\" applyNumberFormat=\"1\"/><xf numFmtId=\"164\" applyNumberFormat=\"1\"/></cellXfs></styleSheet>");
+				Entry(zip, "xl/worksheets/sheet1.xml", "<worksheet xmlns=\"" + Main + "\"><sheetData>" + rows + "</sheetData></worksheet>");
+			}
+			return path;
+		}
+
+		private static void Entry(ZipArchive zip, string name, string text) {
+			using (StreamWriter writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false))) {
+				writer.Write("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" + text);
+			}
+		}
+	}
+}
