@@ -4,7 +4,7 @@ namespace rxo240o {
 	/// <summary>
 	/// The text buffer of part 068 that its settings and records keep their values in: p(value) sets
 	/// it, m() reads it (empty when unset), G() clears it, d() gives its length, t(value, length) appends;
-	/// RH/Rd test its start/end, Ry(n) drops its first n characters.
+	/// RH tests its start, Ry(n) drops its first n characters.
 	/// </summary>
 	internal class SAS {
 		private readonly StringBuilder text = new StringBuilder();
@@ -46,13 +46,6 @@ namespace rxo240o {
 		/// </summary>
 		public bool RH(string prefix) {
 			return m().StartsWith(prefix, System.StringComparison.Ordinal);
-		}
-
-		/// <summary>
-		/// True when the text ends with suffix.
-		/// </summary>
-		public bool Rd(string suffix) {
-			return m().EndsWith(suffix, System.StringComparison.Ordinal);
 		}
 
 		/// <summary>

@@ -28,7 +28,6 @@ namespace sr240k {
   /// <summary>Building the client's packets and answering the server's challenges.</summary>
   internal static partial class VUn {
     private const int ConnectWithDb = 8;
-    private const int Protocol41 = 512;
     private const int SecureConnection = 32768;
     private const int PluginAuth = 524288;
     private const int ConnectAttrs = 1048576;

@@ -139,11 +139,6 @@ namespace sr240k {
       return cert;
     }
 
-    /// <summary>The names of a set of named values, sorted by their lower-case form.</summary>
-    public static string[] GQ(qIU values) {
-      return values.SortedNames();
-    }
-
     /// <summary>The bytes as base64 text.</summary>
     public static string dG(byte[] data) {
       return data == null ? "" : Convert.ToBase64String(data);

@@ -18,41 +18,30 @@ namespace sr240k {
   }
 
   /// <summary>
-  /// Stands in for the SSH client: it keeps the settings it is given (server, port, user,
+  /// Stands in for the SSH client: it takes the settings it is given (server, port, user,
   /// password, client key, firewall, timeout, "Name=Value" settings) and refuses to connect,
   /// since no SSH implementation comes with this build; nothing is sent anywhere.
   /// </summary>
   internal sealed class YAb : IDisposable {
-    private readonly VtU events;
     private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     private string host;
     private int port = 22;
-    private string user;
-    private string password;
-    private string authMode;
-    private string clientKey;
     private int timeout = 60;
-    private int firewallType;
-    private string firewallHost;
-    private int firewallPort;
-    private string firewallUser;
-    private string firewallPassword;
 
     public YAb(VtU events) {
-      this.events = events;
     }
 
     public void J(string value) { host = value; }
     public void z(int value) { port = value; }
-    public void Dw(string value) { user = value; }
-    public void i(string value) { password = value; }
-    public void v(string value) { authMode = value; }
-    public void J(int type, string store, string storePassword, string subject) { clientKey = store; }
-    public void R(string value) { firewallHost = value; }
-    public void L(int value) { firewallPort = value; }
-    public void f(string value) { firewallUser = value; }
-    public void S(string value) { firewallPassword = value; }
-    public void n(int value) { firewallType = value; }
+    public void Dw(string value) { }
+    public void i(string value) { }
+    public void v(string value) { }
+    public void J(int type, string store, string storePassword, string subject) { }
+    public void R(string value) { }
+    public void L(int value) { }
+    public void f(string value) { }
+    public void S(string value) { }
+    public void n(int value) { }
     public void Dn(int value) { timeout = value; }
     public int J() { return timeout; }
 
@@ -93,35 +82,21 @@ namespace sr240k {
   }
 
   /// <summary>
-  /// Stands in for the TLS engine run over an SSH channel: it keeps its settings and refuses to
+  /// Stands in for the TLS engine run over an SSH channel: it takes its settings and refuses to
   /// start, as the channel it would run over cannot be opened in this build.
   /// </summary>
   internal sealed class YAc {
-    private readonly VtP events;
-    private readonly object owner;
-    private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-    private bool client;
-    private int protocols;
-    private string acceptedCert;
-    private string serverCert;
-
     public YAc(VtP events, object owner) {
-      this.events = events;
-      this.owner = owner;
     }
 
-    public void G(bool asClient) { client = asClient; }
-    public void i(int enabledProtocols) { protocols = enabledProtocols; }
-    public void Q(string cert) { acceptedCert = cert; }
+    public void G(bool asClient) { }
+    public void i(int enabledProtocols) { }
+    public void Q(string cert) { }
     public void J(int type, string host, string user, string password) { }
-
-    public void x(string setting) {
-      int eq = setting.IndexOf('=');
-      if (eq > 0) settings[setting.Substring(0, eq).Trim()] = setting.Substring(eq + 1);
-    }
+    public void x(string setting) { }
 
     /// <summary>The server certificate to trust.</summary>
-    internal void ServerCert(string cert) { serverCert = cert; }
+    internal void ServerCert(string cert) { }
 
     public void S() {
       throw new XZA("TLS over SSH is not available in this build.");

@@ -27,13 +27,6 @@ namespace sr240k {
       foreach (KeyValuePair<string, object> pair in values) copy.values[pair.Key] = pair.Value;
       return copy;
     }
-
-    /// <summary>The names, sorted by their lower-case form.</summary>
-    internal string[] SortedNames() {
-      List<string> names = new List<string>(values.Keys);
-      names.Sort((a, b) => string.CompareOrdinal(a.ToLowerInvariant(), b.ToLowerInvariant()));
-      return names.ToArray();
-    }
   }
 
   /// <summary>Marks the part's result sets (VUt).</summary>

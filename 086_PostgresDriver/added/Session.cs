@@ -153,10 +153,6 @@ namespace PostgresDriver {
       return extensions.TryGetValue(extension, out e) ? e : null;
     }
 
-    public void AddExtension(Type extension, object value) {
-      extensions[extension] = value;
-    }
-
     public ConnectionHandle tI() {
       return this;
     }
@@ -368,20 +364,13 @@ namespace PostgresDriver {
   }
 
   /// <summary>
-  /// An error of the driver, with the server's SQLSTATE code when it has one.
+  /// An error of the driver; the first argument names where it was raised (or is null).
   /// </summary>
   internal sealed class PgsqlException : Exception {
-    private readonly string sqlState;
-
-    public PgsqlException(string sqlState, string message, Exception inner) : base(message, inner) {
-      this.sqlState = sqlState;
+    public PgsqlException(string source, string message, Exception inner) : base(message, inner) {
     }
 
-    public PgsqlException(string sqlState, string message) : this(sqlState, message, null) {
-    }
-
-    public string GetSqlState() {
-      return sqlState;
+    public PgsqlException(string source, string message) : this(source, message, null) {
     }
   }
 

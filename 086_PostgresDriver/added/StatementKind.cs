@@ -31,8 +31,6 @@ namespace PostgresDriver {
     ExtendedQuery = BULK_EXECUTE,
     Execute = EXECUTE,
     COPY = COPY_FROM,
-    PREPARED = PREPARED_QUERY,
-    BULK = BULK_EXECUTE,
     Batch = META,
     Insert = PREPARED_QUERY,
     Delete = QUERY

@@ -1,20 +1,15 @@
 using System;
-using System.Collections.Generic;
 
 namespace MelmeTro
 {
   /// <summary>An add-in assembly that can describe itself (RSSOneDriveCConnector).</summary>
   internal interface RSSAssemblyConnector
   {
-    RSSConnectorDescription ConnectorDescription();
   }
 
   /// <summary>Finds the service types of an add-in assembly by name and service number (1 to 5).</summary>
   internal interface RSSConnectorFinder
   {
-    IEnumerable<RSSServiceInfo> GetServices(int service);
-    RSSConnectorFinder GetProvider(string name);
-    RSSTypeInfo GetTypeInfo(string name, int service);
   }
 
   /// <summary>The assembly that holds the connectors a machine serves; the machine only keeps it.</summary>
@@ -87,12 +82,5 @@ namespace MelmeTro
   /// <summary>A file store reached by URI (RSSHttpLocation: HTTP).</summary>
   internal interface RSSLocation
   {
-    System.IO.Stream Open(string uri, string mode, bool createPath);
-    System.IO.Stream OpenNew(string uri, string mode, bool createPath);
-    void Move(string oldName, string newName);
-    void Delete(string name);
-    void CreateDir(string name);
-    string GetName(string uri);
-    long GetLastModified(string uri);
   }
 }

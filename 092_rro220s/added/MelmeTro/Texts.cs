@@ -4,15 +4,12 @@ using System.Globalization;
 
 namespace MelmeTro
 {
-  /// <summary>An error of the script engine, with its code (e.g. "mirorel:internal_error").</summary>
+  /// <summary>An error of the script engine, with its text (the code its callers pass, e.g. "mirorel:internal_error", is not kept).</summary>
   internal class RSSException : Exception
   {
     public RSSException(string code, string message) : base(message)
     {
-      Code = code;
     }
-
-    public string Code { get; private set; }
   }
 
   /// <summary>Texts of one kind in other languages, keyed by their English wording.</summary>

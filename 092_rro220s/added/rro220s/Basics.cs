@@ -3,19 +3,11 @@ using System.Collections.Generic;
 
 namespace rro220s
 {
-    /// <summary>Error of the script engine: a code such as "mirorel:parse" and its text.</summary>
+    /// <summary>Error of the script engine, with its text (the code its callers pass, e.g. "mirorel:parse", is not kept).</summary>
     internal class sF : Exception
     {
-        private string code;
-
         public sF(string code, string message) : base(message)
         {
-            this.code = code;
-        }
-
-        public string Code()
-        {
-            return this.code;
         }
     }
 
@@ -37,8 +29,6 @@ namespace rro220s
     /// <summary>Gives schema names and schema texts (sau, from an ISchemaDefinition).</summary>
     internal interface zk
     {
-        huY<string> wk();
-        string mr(string schemaName);
     }
 
     /// <summary>One "name=value" part of a query string.</summary>
@@ -105,12 +95,5 @@ namespace rro220s
     /// <summary>A file store reached by URI (Del: Azure storage; the rro220s side of MelmeTro.RSSLocation).</summary>
     internal interface Dwb
     {
-        System.IO.Stream Db(string path, string mode, bool pIsPublic);
-        System.IO.Stream Dz(string path, string mode, bool pIsPublic);
-        void mj(string source, string dest);
-        void Nq(string path);
-        void Nh(string path);
-        string ND(string path);
-        long NY(string path);
     }
 }

@@ -27,10 +27,7 @@ namespace rro220s
     {
         public DlP(oP schema)
         {
-            this.Schema = schema;
         }
-
-        public readonly oP Schema;
     }
 
     /// <summary>A type found for a name (the rro220s side of MelmeTro.RSSTypeInfo).</summary>
@@ -65,12 +62,6 @@ namespace rro220s
         public ScriptTypes(RSSOneDriveCMachine machine)
         {
             this.machine = machine;
-        }
-
-        /// <summary>Scans assembly for service types.</summary>
-        public void Add(Assembly assembly)
-        {
-            this.machine.EnssureConnectorFinder(assembly);
         }
 
         /// <summary>The type named name for service kind (1 operation, 2 formatter, 3 item formatter, 4 feed formatter, 5 compiled script); null if none.</summary>

@@ -5,17 +5,6 @@ namespace rro220s
     /// <summary>Identifies a session (DeN passes it to each session it opens).</summary>
     internal sealed class hqD
     {
-        public hqD(string id)
-        {
-            this.Id = id;
-        }
-
-        public readonly string Id;
-
-        public override string ToString()
-        {
-            return this.Id;
-        }
     }
 
     /// <summary>Options a session is opened with; built from its owner (DeN passes null).</summary>
@@ -23,10 +12,7 @@ namespace rro220s
     {
         public DFa(object owner)
         {
-            this.Owner = owner;
         }
-
-        public readonly object Owner;
     }
 
     /// <summary>A session of the engine.</summary>
@@ -34,16 +20,7 @@ namespace rro220s
     {
         public Drs(DNN engine, DFa options, hqD sessionId, int poolSize)
         {
-            this.Engine = engine;
-            this.Options = options;
-            this.SessionId = sessionId;
-            this.PoolSize = poolSize;
         }
-
-        public readonly DNN Engine;
-        public readonly DFa Options;
-        public readonly hqD SessionId;
-        public readonly int PoolSize;
     }
 
     /// <summary>The engine shared by a process (DeN builds one for a host and user).</summary>
@@ -58,7 +35,7 @@ namespace rro220s
             this.user = user;
         }
 
-        /// <summary>Opens a session with the options, for sessionId, with up to poolSize pooled connections.</summary>
+        /// <summary>A session for sessionId; it holds no connections, since the engine's session and pool are in no part.</summary>
         public Drs Q(DFa options, object a, object b, hqD sessionId, int poolSize)
         {
             return new Drs(this, options, sessionId, poolSize);

@@ -50,7 +50,7 @@ namespace BackEnd.Tests.Providers
 
         public List<Request> Requests { get; } = new List<Request>();
 
-        private static int GetFreePort()
+        internal static int GetFreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

@@ -25,14 +25,6 @@ namespace BackEnd.Tests.SharePoint
             LocalSite.Remove(_url);
         }
 
-        private class Bytes : IStreamSource
-        {
-            private readonly byte[] _content;
-            public Bytes(byte[] content) { _content = content; }
-            public long Length => _content.Length;
-            public Stream Open() => new MemoryStream(_content);
-        }
-
         private (DataTable, System.Data.Common.DbDataAdapter) Fill(string connectionString)
         {
             var factory = Ffu.Provider.Instance;
@@ -75,7 +67,7 @@ namespace BackEnd.Tests.SharePoint
 
             var row = table.NewRow();
             row["FilePath"] = "big.bin";
-            row["FileContent"] = new Bytes(content);
+            row["FileContent"] = new Syrilix.Data.Synchronization.Common.ByteArrayStreamSource(content);
             table.Rows.Add(row);
             table.Rows[0].Delete();
             UpdateInASynchronizationThread(adapter, table);
@@ -95,7 +87,7 @@ namespace BackEnd.Tests.SharePoint
             var (table, adapter) = Fill("Url=" + _url + ";List=Docs;Authentication=Anonymous" + setting);
             var row = table.NewRow();
             row["FilePath"] = path;
-            row["FileContent"] = new Bytes(new byte[] { 1, 2, 3 });
+            row["FileContent"] = new Syrilix.Data.Synchronization.Common.ByteArrayStreamSource(new byte[] { 1, 2, 3 });
             table.Rows.Add(row);
 
             UpdateInASynchronizationThread(adapter, table);

@@ -1,11 +1,8 @@
 // Stand-in for a SOAP 1.2 web service: answers "?wsdl" with its description and GetOrders calls from the orders it is given.
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Xml.Linq;
+using BackEnd.Tests.Providers;
 
 namespace BackEnd.Tests.Soap
 {
@@ -13,51 +10,24 @@ namespace BackEnd.Tests.Soap
     {
         private static readonly XNamespace Envelope = "http://www.w3.org/2003/05/soap-envelope";
         private static readonly XNamespace Orders = "http://orders.example/";
-        private readonly HttpListener _listener = new HttpListener();
+        private readonly LocalHttpServer _server;
         private readonly (string Customer, int Id, string City)[] _orders;
 
         public OrderServiceStandIn(params (string Customer, int Id, string City)[] orders)
         {
             _orders = orders;
-            Url = "http://localhost:" + FreePort() + "/orders/";
-            _listener.Prefixes.Add(Url);
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            _server = new LocalHttpServer(Answer);
+            Url = _server.BaseUrl + "orders/";
         }
 
         public string Url { get; }
 
-        public static int FreePort()
+        private LocalHttpServer.Reply Answer(LocalHttpServer.Request request)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        private void Serve()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                (int, string, string) answer;
-                try
-                {
-                    answer = context.Request.HttpMethod == "GET"
-                        ? (200, "text/xml; charset=utf-8", context.Request.Url.Query == "?wsdl" ? Wsdl() : "<html/>")
-                        : Call(XDocument.Load(context.Request.InputStream));
-                }
-                catch (Exception ex) { answer = (500, "text/plain", ex.Message); }
-                var (status, contentType, body) = answer;
-                var bytes = Encoding.UTF8.GetBytes(body);
-                context.Response.StatusCode = status;
-                context.Response.ContentType = contentType;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
-            }
+            var (status, contentType, body) = request.Method == "GET"
+                ? (200, "text/xml; charset=utf-8", request.PathAndQuery.EndsWith("?wsdl") ? Wsdl() : "<html/>")
+                : Call(XDocument.Parse(request.Body));
+            return new LocalHttpServer.Reply { Status = status, ContentType = contentType, Body = body };
         }
 
         private (int, string, string) Call(XDocument request)
@@ -123,7 +93,7 @@ namespace BackEnd.Tests.Soap
 
         public void Dispose()
         {
-            _listener.Close();
+            _server.Dispose();
         }
     }
 }

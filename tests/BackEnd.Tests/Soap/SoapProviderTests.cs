@@ -80,7 +80,7 @@ namespace BackEnd.Tests.Soap
             var connection = Provider.Instance.CreateConnection();
 
             var exception = Assert.Throws<InvalidConnectionStringException>(() =>
-                connection.ConnectionString = "Url=http://localhost:" + OrderServiceStandIn.FreePort() + "/orders/");
+                connection.ConnectionString = "Url=http://localhost:" + BackEnd.Tests.Providers.LocalHttpServer.GetFreePort() + "/orders/");
 
             Assert.Contains("could not be established", exception.Message);
         }

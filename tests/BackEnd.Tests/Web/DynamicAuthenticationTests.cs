@@ -32,11 +32,7 @@ namespace BackEnd.Tests.Web
                 Headers = { { "Set-Cookie", r.Body == "user=bob+smith" ? "session=s-1; path=/" : "other=x; path=/" } }
             }))
             {
-                var files = new MemoryFileSystem
-                {
-                    ["Portal.xml"] = Description,
-                    ["Shared/OptionalCookie.xml"] = SharedAction
-                };
+                var files = Files();
                 var settings = new Dictionary<string, string> { { "Url", server.BaseUrl }, { "User", "bob smith" }, { "Password", "pw-secret" } };
                 var authentication = new DynamicAuthentication(new AuthenticationDescriptionProvider(files), settings, "Portal",
                     files, new InMemoryPersistenceHandler());
@@ -57,7 +53,7 @@ namespace BackEnd.Tests.Web
         {
             using (var server = new LocalHttpServer(r => new LocalHttpServer.Reply { Headers = { { "Set-Cookie", "other=x; path=/" } } }))
             {
-                var files = new MemoryFileSystem { ["Portal.xml"] = Description, ["Shared/OptionalCookie.xml"] = SharedAction };
+                var files = Files();
                 var settings = new Dictionary<string, string> { { "Url", server.BaseUrl }, { "User", "eve" } };
                 var authentication = new DynamicAuthentication(new AuthenticationDescriptionProvider(files), settings, "Portal",
                     files, new InMemoryPersistenceHandler());
@@ -68,17 +64,12 @@ namespace BackEnd.Tests.Web
             }
         }
 
-        private class MemoryFileSystem : Dictionary<string, string>, IFileSystem
+        private static InMemoryFileSystem Files()
         {
-            public Stream Create(string filePath) => throw new NotSupportedException();
-
-            public Stream Read(string path) => new MemoryStream(Encoding.UTF8.GetBytes(this[path]));
-
-            public void Delete(string path) => Remove(path);
-
-            public bool Exists(string path) => ContainsKey(path);
-
-            public IEnumerable<string> GetFilenames(string folderPath) => Keys.Where(x => x.StartsWith(folderPath + "/")).ToList();
+            var files = new InMemoryFileSystem();
+            files.Add("Portal.xml", Encoding.UTF8.GetBytes(Description));
+            files.Add("Shared/OptionalCookie.xml", Encoding.UTF8.GetBytes(SharedAction));
+            return files;
         }
     }
 }

@@ -1,12 +1,10 @@
 namespace rxo240o {
 	/// <summary>
 	/// An operation of part 068 (a sheet read, write, column or table listing): Ng(context) runs it against the
-	/// context's inputs and emits its result records through the context; NO() gives its extra description.
+	/// context's inputs and emits its result records through the context.
 	/// </summary>
 	internal interface xf {
 		void Ng(JAv context);
-
-		string NO();
 	}
 
 	/// <summary>
@@ -19,14 +17,12 @@ namespace rxo240o {
 
 	/// <summary>
 	/// A set of sheet operations chosen for a connection (OperationFactorySelector): Rh() reads the rows, RC() lists
-	/// the columns, Rf() appends a row.
+	/// the columns.
 	/// </summary>
 	internal interface NWK {
 		xf Rh();
 
 		xf RC();
-
-		xf Rf();
 	}
 
 	/// <summary>

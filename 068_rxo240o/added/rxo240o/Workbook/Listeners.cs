@@ -16,12 +16,9 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// What the workbook engine NhS reports to its owner (NWD): MW(code, text) an error, SQ(name,
-	/// parameter, arguments) a custom function.
+	/// The owner of the workbook engine NhS (NWD); NhS reports nothing to it.
 	/// </summary>
 	internal interface NSP {
-		void MW(int code, string text);
-		void SQ(string name, string parameter, string[] arguments);
 	}
 
 	/// <summary>

@@ -3,7 +3,7 @@ namespace rxo240o {
 	/// A workbook that the sheet readers work on (NMY read and write, NMD forward-only read):
 	/// gR/gA open and close it, UU saves it, UR/UA add and drop a sheet, gx lists the sheets, gO the
 	/// named ranges, Ux one named range, gT the focused sheet's dimension, UO focuses a sheet; UB/UZ
-	/// set the current row and column (gZ/gB read them), UT/UQ read the current cell (typed / raw),
+	/// set the current row and column, UT/UQ read the current cell (typed / raw),
 	/// UM its type, RQ/RM/RJ write its value, type and formula, Ri a column format, UJ recalculates,
 	/// Yh/YC insert and Yf/YP delete rows and columns, YY freezes panes.
 	/// </summary>
@@ -18,8 +18,6 @@ namespace rxo240o {
 		string Ux(string name);
 		string gT();
 		void UO(string sheet);
-		int gB();
-		int gZ();
 		string UT(string type);
 		string UQ();
 		string UM();

@@ -59,7 +59,6 @@ namespace rxo240o {
 		/// <summary>The open workbooks with changes not yet saved, by the full path of their file.</summary>
 		private static readonly Dictionary<string, NhS> unsaved = new Dictionary<string, NhS>(StringComparer.OrdinalIgnoreCase);
 
-		private readonly NSP owner;
 		private readonly object syncRoot;
 		private readonly Dictionary<string, string> options = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private Dictionary<string, byte[]> parts;
@@ -82,7 +81,6 @@ namespace rxo240o {
 		private int pendingType = -1;
 
 		public NhS(NSP listener, object lockObject) {
-			owner = listener;
 			syncRoot = lockObject ?? new object();
 		}
 

@@ -1,7 +1,7 @@
 namespace rxo240o {
 	/// <summary>
 	/// The receiver of the XML parser's events: f/C start and end of an element (namespace, local name,
-	/// qualified name, empty), Mx text, MB whitespace, MO comment, MT CDATA, MW(code, text) error,
+	/// qualified name, empty), Mx text, MB whitespace, MO comment, MT CDATA,
 	/// MK(entity, replacement) an unknown entity, MZ and JQ declarations, Mg(target, data) a processing
 	/// instruction, MU(name, value) a pseudo attribute.
 	/// </summary>
@@ -12,7 +12,6 @@ namespace rxo240o {
 		void MB(string text);
 		void MO(string text);
 		void MT(string text);
-		void MW(int code, string text);
 		void MK(string name, string[] replacement);
 		void MZ(string text);
 		void JQ(string text);

@@ -22,7 +22,6 @@ namespace EvdeFen.Sql {
 		private bool _useOffset;
 		private bool _resolveParameterValues;
 		private bool _quoteOnlyWhenNeeded;
-		private bool _uppercaseKeywords = true;
 
 		public RebuildOptions(string identifierQuotePattern, string paraNamePattern, bool useLimit, bool useTop, bool useOffset, bool resolveParameterValues, bool quoteOnlyWhenNeeded) {
 			_identifierQuotePattern = identifierQuotePattern;
@@ -34,9 +33,11 @@ namespace EvdeFen.Sql {
 			_quoteOnlyWhenNeeded = quoteOnlyWhenNeeded;
 		}
 
+		/// <summary>
+		/// As above; keywords are always written in capitals, so uppercaseKeywords changes nothing.
+		/// </summary>
 		public RebuildOptions(string identifierQuotePattern, string paraNamePattern, bool useLimit, bool useTop, bool useOffset, bool resolveParameterValues, bool quoteOnlyWhenNeeded, bool uppercaseKeywords)
 			: this(identifierQuotePattern, paraNamePattern, useLimit, useTop, useOffset, resolveParameterValues, quoteOnlyWhenNeeded) {
-			_uppercaseKeywords = uppercaseKeywords;
 		}
 
 		public string GetIdentifierQuotePattern() { return _identifierQuotePattern; }
@@ -52,8 +53,6 @@ namespace EvdeFen.Sql {
 		public bool IsResolveParameterValues() { return _resolveParameterValues; }
 		public void SetResolveParameterValues(bool value) { _resolveParameterValues = value; }
 		public bool IsQuoteOnlyWhenNeeded() { return _quoteOnlyWhenNeeded; }
-		public void SetQuoteOnlyWhenNeeded(bool value) { _quoteOnlyWhenNeeded = value; }
-		public bool IsUppercaseKeywords() { return _uppercaseKeywords; }
 
 		public RebuildOptions Clone() {
 			return (RebuildOptions)MemberwiseClone();

@@ -49,10 +49,6 @@ namespace EvdeFen.Sql {
 			return _dialect;
 		}
 
-		public SqlBuilderBase GetBuilderCore() {
-			return _core;
-		}
-
 		public void SetBuilderCore(SqlBuilderBase core) {
 			_core = core;
 			core.SetOwner(this);

@@ -21,10 +21,6 @@ namespace EvdeFen.Sql {
 			_owner = owner;
 		}
 
-		public SqlBuilder GetOwner() {
-			return _owner;
-		}
-
 		protected RebuildOptions Options {
 			get { return _owner.GetBuildOptions(); }
 		}

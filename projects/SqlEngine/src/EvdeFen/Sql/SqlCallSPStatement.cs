@@ -5,7 +5,6 @@ namespace EvdeFen.Sql {
 	/// </summary>
 	public class SqlCallSPStatement : SqlStatement {
 		private SqlCollection<SqlExpression> _parameters = new SqlCollection<SqlExpression>();
-		private bool _hasReturnValue;
 
 		public SqlCallSPStatement(Dialect dialect) : base(dialect) {
 		}
@@ -20,17 +19,6 @@ namespace EvdeFen.Sql {
 
 		public string GetSPName() {
 			return GetTableName();
-		}
-
-		/// <summary>
-		/// Whether it was written {? = call ...}.
-		/// </summary>
-		public bool HasReturnValue() {
-			return _hasReturnValue;
-		}
-
-		public void SetHasReturnValue(bool value) {
-			_hasReturnValue = value;
 		}
 
 		public override object Clone() {

@@ -5,9 +5,9 @@ namespace EvdeFen.Sql {
 	/// <summary>
 	/// Parses a SQL text into its statement (SqlStatement) for a dialect: SELECT (columns and aliases, FROM with
 	/// joins and derived tables, WHERE, GROUP BY, HAVING, ORDER BY, LIMIT/OFFSET, TOP, UNION/EXCEPT/INTERSECT),
-	/// INSERT (VALUES rows or a query), UPDATE, DELETE, EXEC, CALL (also {[? =] call ...}) and COPY ... FROM 'file';
-	/// parameters are @name, :name, $n and ?. A statement of another kind (CREATE, DROP, ...) is kept as a
-	/// pass-through statement of type UNKNOWN. A text that can not be read does not throw: the parser keeps the error
+	/// INSERT (VALUES rows or a query), UPDATE, DELETE, EXEC, CALL (also {[? =] call ...}), COPY ... FROM 'file',
+	/// CREATE TABLE and DROP TABLE; parameters are @name, :name, $n and ?. A statement of another kind (ALTER,
+	/// CREATE INDEX, ...) is kept as a pass-through statement of type UNKNOWN. A text that can not be read does not throw: the parser keeps the error
 	/// (failedParseException, GetFailedParseException) and holds a pass-through statement.
 	/// </summary>
 	public class SqlParser : ISqlCloneable {
@@ -1167,15 +1167,12 @@ namespace EvdeFen.Sql {
 			/// </summary>
 			private SqlCallSPStatement ReadEscapedCall() {
 				_t.NextToken();
-				bool returns = false;
 				if(PeekIs("?") || PeekKind(TokenKind.Parameter)) {
 					_t.NextToken();
 					Expect("=");
-					returns = true;
 				}
 				Expect("CALL");
 				SqlCallSPStatement s = ReadCall();
-				s.SetHasReturnValue(returns);
 				ExpectKind(TokenKind.ESCTerminator, "'}'");
 				return s;
 			}

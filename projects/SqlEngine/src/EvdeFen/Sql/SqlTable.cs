@@ -38,9 +38,6 @@ namespace EvdeFen.Sql {
 		public string GetCatalog() { return _catalog; }
 		public string GetAlias() { return _alias; }
 		public void SetAlias(string alias) { _alias = alias; }
-		public void SetName(string name) { _name = name; }
-		public void SetSchema(string schema) { _schema = schema; }
-		public void SetCatalog(string catalog) { _catalog = catalog; }
 
 		/// <summary>
 		/// The sub-query of a derived table (null for a named table).

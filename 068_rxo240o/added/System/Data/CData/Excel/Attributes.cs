@@ -19,10 +19,9 @@ namespace System.Data.CData.Excel {
 	}
 
 	/// <summary>
-	/// Marks a setting of ExcelConnectionStringBuilder by the provider versions that show it (NamedInt, 0 when unset).
+	/// Marks a setting of ExcelConnectionStringBuilder.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Property, Inherited = false, AllowMultiple = false)]
 	public sealed class MyBrowsableAttribute : Attribute {
-		public int NamedInt { get; set; }
 	}
 }

@@ -57,7 +57,8 @@ namespace Syrilix.UI.Common
         protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-            var changed = propertyName == nameof(DisplayName) ? DisplayNameChanged : propertyName == nameof(IsEnabled) ? IsEnabledChanged : IsVisibleChanged;
+            var changed = propertyName == nameof(DisplayName) ? DisplayNameChanged : propertyName == nameof(IsEnabled) ? IsEnabledChanged
+                : propertyName == nameof(IsVisible) ? IsVisibleChanged : null;
             changed?.Invoke(this, EventArgs.Empty);
         }
     }
