@@ -43,11 +43,11 @@ namespace rxo240o {
 			c.y("MELMETRO.EXCELOPS.CLOSE", typeof(NMi));
 			c.y("MELMETRO.EXCELOPS.GET", typeof(NMT));
 			c.y("MELMETRO.EXCELOPS.CREATE", typeof(NMN));
-			c.y("MELMETRO.EXCELADOOPS.CREATE", typeof(NWO));
-			c.y("MELMETRO.EXCELADOOPS.DROP", typeof(NWT));
+			c.y("MELMETRO.EXCELADOOPS.CREATE", typeof(CreateSheetOperation));
+			c.y("MELMETRO.EXCELADOOPS.DROP", typeof(DropSheetOperation));
 			c.y("MELMETRO.EXCELADOOPS.EXECUTEOPERATION", typeof(NWZ));
 			c.y("MELMETRO.EXCELADOOPS.TESTCONNECTION", typeof(NKS));
-			c.y("MELMETRO.EXCELADOOPS.CLOSECONNECTION", typeof(NWW));
+			c.y("MELMETRO.EXCELADOOPS.CLOSECONNECTION", typeof(CloseOperation));
 			c.y("MELMETRO.EXCELADOOPS.LISTSCHEMAS", typeof(NKJ));
 			c.y("MELMETRO.EXCELADOOPS.LISTTABLES", typeof(NKi));
 			c.y("MELMETRO.EXCELADOOPS.LISTCOLUMNS", typeof(NKM));
@@ -55,7 +55,7 @@ namespace rxo240o {
 			c.y("MELMETRO.EXCELADOOPS.FREEZE", typeof(NKQ));
 			c.y("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(iOR));
 			c.y("COREOPS.CREATESCHEMA", typeof(xx));
-			SqlParser.RegisterDialectProcessor(new NWB());
+			SqlParser.RegisterDialectProcessor(new ExcelDialect());
 			MCN.d(new MCC("RTF", 16, 1, 1));
 		}
 	}

@@ -10,12 +10,12 @@ using Xunit;
 
 namespace BackEnd.Tests.Excel068 {
 	/// <summary>
-	/// The Excel provider (068) on workbooks the tests make. The job: SELECT, CREATE TABLE and DROP TABLE through the
-	/// provider's internal factory (CCg.y; its public classes, where its licence check would sit, are in no part).
+	/// The Excel provider (068) on workbooks the tests make. The job: SELECT, INSERT, UPDATE, DELETE, CREATE TABLE and
+	/// DROP TABLE through the provider's internal factory (CCg.y; its public classes, where its licence check would
+	/// sit, are in no part).
 	/// Reading (Nig/NiT on the first commit's Nie, NiM and part readers, under SELECT): a cell comes back with the value
 	/// kind its type and number format give, as Excel writes them. Writing (the first commit's NJg, NJK and NMY, called
-	/// here directly: the command refuses INSERT, UPDATE and DELETE in this build) changes the cells, and a read sees
-	/// changes held in memory before they are saved.
+	/// here directly) changes the cells, and a read sees changes held in memory before they are saved.
 	/// </summary>
 	public class ExcelProviderTests : IDisposable {
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "excel068-" + Guid.NewGuid().ToString("N"));
@@ -29,7 +29,7 @@ namespace BackEnd.Tests.Excel068 {
 		}
 
 		[Fact]
-		public void SelectCreateAndDropRunThroughTheProvidersFactory() {
+		public void SelectInsertUpdateDeleteCreateAndDropRunThroughTheProvidersFactory() {
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Age</t></is></c></row>" +
 				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Cid</t></is></c><c r=\"B2\"><v>41</v></c></row>" +
 				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Ann</t></is></c><c r=\"B3\"><v>35</v></c></row>" +
@@ -42,17 +42,45 @@ namespace BackEnd.Tests.Excel068 {
 				age.ParameterName = "@age";
 				age.Value = 30;
 				Assert.Equal(new[] { "Ann 35", "Cid 41" }, Select(connection, "SELECT Name, Age FROM Data WHERE Age > @age ORDER BY Name", age));
+				Assert.Equal(2, Execute(connection, "INSERT INTO Data (Name, Age) VALUES ('Dan', 52), ('Eve', 45)"));
+				Assert.Equal(2, Execute(connection, "UPDATE Data SET Age = 30 WHERE Age < 40"));
+				Assert.Equal(3, Execute(connection, "DELETE FROM Data WHERE Age > 40"));
+				string bob = Select(connection, "SELECT RowId, Name FROM Data WHERE Name = 'Bob'")[0].Split(' ')[0];
+				Assert.Equal(1, Execute(connection, "UPDATE Data SET Age = 31 WHERE RowId = " + bob));
+				Assert.Equal(new[] { "Ann 30", "Bob 31" }, Select(connection, "SELECT Name, Age FROM Data ORDER BY Name"));
 				Execute(connection, "CREATE TABLE Staff (Id INT, Name VARCHAR(20))");
 				Assert.Empty(Select(connection, "SELECT Id, Name FROM Staff"));
 				Execute(connection, "DROP TABLE Staff");
 				Assert.ThrowsAny<Exception>(() => Select(connection, "SELECT Id FROM Staff"));
 			}
+			using (DbConnection connection = factory.CreateConnection()) {
+				connection.ConnectionString = "Excel File=" + file;
+				connection.Open();
+				Assert.Equal(new[] { "Ann 30", "Bob 31" }, Select(connection, "SELECT Name, Age FROM Data ORDER BY Name"));
+			}
 		}
 
-		private static void Execute(DbConnection connection, string sql) {
+		[Fact]
+		public void StatementsTheCommandCannotRunAreRefusedWithAnError() {
+			Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Name</t></is></c></row>");
+			using (DbConnection connection = CCg.y.CreateConnection()) {
+				connection.ConnectionString = "URI=" + folder;
+				connection.Open();
+				Assert.IsType<hU>(Record.Exception(() => Execute(connection, "UPDATE Data SET Name = 'x' WHERE")));
+				Assert.Contains("not supported", Record.Exception(() => Execute(connection, "INSERT INTO Data VALUES ('Eve')")).Message);
+			}
+			using (DbConnection connection = CCg.y.CreateConnection()) {
+				connection.ConnectionString = "URI=" + folder + ";AggregateFiles=true";
+				connection.Open();
+				Exception error = Assert.ThrowsAny<Exception>(() => Execute(connection, "INSERT INTO Data (Name) VALUES ('Eve')"));
+				Assert.Contains("not permitted when AggregateFiles is set to true", error.Message);
+			}
+		}
+
+		private static int Execute(DbConnection connection, string sql) {
 			using (DbCommand command = connection.CreateCommand()) {
 				command.CommandText = sql;
-				command.ExecuteNonQuery();
+				return command.ExecuteNonQuery();
 			}
 		}
 

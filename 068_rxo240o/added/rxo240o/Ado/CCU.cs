@@ -10,7 +10,8 @@ namespace rxo240o {
 	/// <summary>
 	/// The command of the provider (CCg.CreateCommand): parses its SQL (with the Excel dialect) and runs it as the
 	/// sheet operations: SELECT reads the rows of a sheet (filtered by WHERE, ordered, limited and projected here),
-	/// CREATE TABLE and DROP TABLE add and remove a sheet; INSERT, UPDATE and DELETE are refused (see RowOperation).
+	/// INSERT appends a row, UPDATE and DELETE change the rows the WHERE clause selects, CREATE TABLE and DROP TABLE
+	/// add and remove a sheet.
 	/// Parameters (@name) are bound to the statement's parameter markers.
 	/// </summary>
 	internal class CCU : DbCommand {
@@ -140,11 +141,57 @@ namespace rxo240o {
 		}
 
 		/// <summary>
-		/// A row operation (AppendRow, UpdateRow, DeleteRow) runs through NWZ, which reads its options from NKh; both
-		/// are out of the build (ExcelProvider.csproj says why), so the operation is refused.
+		/// A row operation (AppendRow, UpdateRow, DeleteRow) runs as NWZ's; it gives the number of rows it changed.
+		/// INSERT runs once per VALUES row, into the columns it names. UPDATE and DELETE with WHERE RowId = n name
+		/// their row; any other WHERE (or none) is read as a SELECT of the table's RowIds, and the statement runs once
+		/// per row found, its WHERE replaced by that RowId. A statement naming a temporary table (a batch of staged
+		/// rows, which nothing here stages), an INSERT from a query and one without a column list are not run.
 		/// </summary>
 		private int RowOperation(SqlParser query, string operation) {
-			throw new hU("ExecuteOperationException", "The [" + operation + "] operation is not available: the row operations are not part of this build.");
+			SqlStatement statement = query.GetStatement();
+			SqlXsertStatement insert = statement as SqlXsertStatement;
+			if(AS.Cs(statement) || (insert != null && (insert.GetQuery() != null || insert.GetColumns().Size() == 0))) {
+				throw Unsupported(query);
+			}
+			if(insert != null) {
+				int added = 0;
+				for(int i = 0; i < insert.GetValues().Size(); i++) {
+					SqlExpression[] values = insert.GetValues().Get(i);
+					for(int c = 0; c < values.Length; c++) {
+						insert.GetColumns().Get(c).SetValueExpr(values[c]);
+					}
+					added += Write(query, operation);
+				}
+				return added;
+			}
+			if(statement.GetCriteria() is SqlCriteria && AS.I(statement.GetCriteria(), "RowId", false) != null) {
+				return Write(query, operation);
+			}
+			SqlSelectStatement select = new SqlSelectStatement(new ExcelDialect());
+			select.SetTable(statement.GetTable());
+			select.SetCriteria(statement.GetCriteria());
+			SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
+			columns.Add(new SqlWildcardColumn(null));
+			select.SetColumns(columns);
+			DataTable rows = Select(new SqlParser(select));
+			int affected = 0;
+			// From the bottom up, so a deleted row leaves the RowIds of the rows still to delete in place.
+			for(int i = rows.Rows.Count - 1; i >= 0; i--) {
+				statement.SetCriteria(new SqlCriteria(new SqlGeneralColumn("RowId"), ComparisonType.EQUAL,
+					new SqlValueExpression(SqlValueType.NUMBER, Convert.ToString(rows.Rows[i]["RowId"], CultureInfo.InvariantCulture))));
+				affected += Write(query, operation);
+			}
+			return affected;
+		}
+
+		private int Write(SqlParser query, string operation) {
+			JOZ input = MRR.m();
+			input.fU("operation", operation);
+			int affected = 0;
+			foreach(JOZ result in Run(new NWZ(), query, input)) {
+				affected += PY.EO(result.vR("@affectedrows"), 0);
+			}
+			return affected;
 		}
 
 		/// <summary>

@@ -52,6 +52,42 @@ namespace rxo240o {
 			return null;
 		}
 
+		/// <summary>The columns of a table as a list (a() how many, y(i) the i-th).</summary>
+		public static MCD k(IDataConnection connection, string catalog, string schema, string table) {
+			return new MCD(V(connection, catalog, schema, table));
+		}
+
+		/// <summary>Whether the statement names a temporary table, whose staged rows a batch applies (Cg names it).</summary>
+		public static bool Cs(SqlStatement statement) {
+			return Cg(statement) != null;
+		}
+
+		/// <summary>
+		/// The temporary table (a name ending in "#TEMP") the statement names, in its own tables or in those of the
+		/// query it inserts from; null when it names none.
+		/// </summary>
+		public static string Cg(SqlStatement statement) {
+			if(statement == null) {
+				return null;
+			}
+			string name = TempTable(statement.GetTables());
+			SqlXsertStatement xsert = statement as SqlXsertStatement;
+			if(name == null && xsert != null && xsert.GetQuery() != null) {
+				name = TempTable(xsert.GetQuery().GetTables());
+			}
+			return name;
+		}
+
+		private static string TempTable(SqlCollection<SqlTable> tables) {
+			for(int i = 0; tables != null && i < tables.Size(); i++) {
+				string name = tables.Get(i).GetName();
+				if(name != null && name.EndsWith("#TEMP", StringComparison.OrdinalIgnoreCase)) {
+					return name;
+				}
+			}
+			return null;
+		}
+
 		private static bool IsColumn(SqlExpression expression, string column) {
 			SqlColumn sqlColumn = expression as SqlColumn;
 			return sqlColumn != null && string.Equals(sqlColumn.GetColumnName(), column, StringComparison.OrdinalIgnoreCase);

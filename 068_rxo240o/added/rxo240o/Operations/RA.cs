@@ -17,6 +17,7 @@ namespace rxo240o {
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> propertyNames = new List<string>();
 		private readonly ZN cache = new ZN();
+		private readonly MNl tempStore = new MNl();
 		private readonly string id = "Connection" + Interlocked.Increment(ref lastId);
 		private readonly ILogger logger;
 
@@ -75,6 +76,11 @@ namespace rxo240o {
 		/// <summary>The cache of objects this connection keeps between operations.</summary>
 		public ZN Jd() {
 			return cache;
+		}
+
+		/// <summary>The connection's store of temporary tables (MNl).</summary>
+		public MNl NM() {
+			return tempStore;
 		}
 
 		/// <summary>Logs a step the connection takes.</summary>

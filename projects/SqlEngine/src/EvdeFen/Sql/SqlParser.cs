@@ -20,6 +20,13 @@ namespace EvdeFen.Sql {
 		public SqlParser() {
 		}
 
+		/// <summary>
+		/// A provider registers its dialect here. The engine is shared by every provider in the process, so the parse
+		/// takes no process-wide default from it: each provider passes its own dialect to the parse.
+		/// </summary>
+		public static void RegisterDialectProcessor(Dialect dialect) {
+		}
+
 		public SqlParser(string sql) : this(sql, (Dialect)null) {
 		}
 
@@ -823,7 +830,8 @@ namespace EvdeFen.Sql {
 			}
 
 			private SqlExpression ReadPrimary() {
-				SqlExpression custom = _d.ReadTerm(_t);
+				// A dialect reads a term only where there is a token to read.
+				SqlExpression custom = _t.EOF() ? null : _d.ReadTerm(_t);
 				if(custom != null) {
 					return custom;
 				}
