@@ -48,6 +48,11 @@ namespace sr240k {
 
     /// <summary>"Name=Value" stores a setting and gives ""; a bare name gives its value.</summary>
     public string f(string setting) {
+      return Setting(settings, setting);
+    }
+
+    /// <summary>"Name=Value" stores a setting in settings and gives ""; a bare name gives its value.</summary>
+    internal static string Setting(Dictionary<string, string> settings, string setting) {
       if (setting == null) return null;
       int eq = setting.IndexOf('=');
       if (eq < 0) {

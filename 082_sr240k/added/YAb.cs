@@ -46,14 +46,7 @@ namespace sr240k {
     public int J() { return timeout; }
 
     public string DS(string setting) {
-      if (setting == null) return null;
-      int eq = setting.IndexOf('=');
-      if (eq < 0) {
-        string v;
-        return settings.TryGetValue(setting.Trim(), out v) ? v : null;
-      }
-      settings[setting.Substring(0, eq).Trim()] = setting.Substring(eq + 1);
-      return "";
+      return OD.Setting(settings, setting);
     }
 
     /// <summary>Connecting is refused: there is no SSH implementation in this build.</summary>

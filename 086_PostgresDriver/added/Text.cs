@@ -227,38 +227,15 @@ namespace PostgresDriver {
   }
 
   /// <summary>
-  /// An enumerator that callers dispose.
+  /// An enumerator that callers dispose: the engine's (JZl), under the driver's name, with m() for MoveNext.
   /// </summary>
-  internal sealed class SequenceEnumerator<T> : IEnumerator<T> {
-    private readonly IEnumerator<T> inner;
-
-    public SequenceEnumerator(IEnumerable<T> items) {
-      inner = items.GetEnumerator();
-    }
-
-    public T Current {
-      get { return inner.Current; }
-    }
-
-    object System.Collections.IEnumerator.Current {
-      get { return inner.Current; }
-    }
-
-    public bool MoveNext() {
-      return inner.MoveNext();
+  internal sealed class SequenceEnumerator<T> : rxo240o.JZl<T> {
+    public SequenceEnumerator(IEnumerable<T> items) : base(items) {
     }
 
     /// <summary>Moves to the next item (MoveNext).</summary>
     public bool m() {
-      return inner.MoveNext();
-    }
-
-    public void Reset() {
-      inner.Reset();
-    }
-
-    public void Dispose() {
-      inner.Dispose();
+      return MoveNext();
     }
   }
 
