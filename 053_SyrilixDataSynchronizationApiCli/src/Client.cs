@@ -105,8 +105,8 @@ namespace Syrilix.Data.Synchronization.Api.Client
             => await ExecuteGet<IDictionary<string, ConnectionStatusModel>>("/connections/executingStatus");
 
         /// <summary>
-        /// The log is fetched with POST, not GET. The since value uses the sortable "s" format, for
-        /// example 2020-01-31T13:45:00, with no time zone.
+        /// The log is fetched with POST, not GET. The since value uses the sortable format with all
+        /// fractional digits, for example 2020-01-31T13:45:00.1234567, with no time zone.
         /// </summary>
         public async Task<IEnumerable<LogEntryContractModel>> GetConnectionLog(string connectionName,
             DateTime? since = null)
@@ -114,7 +114,7 @@ namespace Syrilix.Data.Synchronization.Api.Client
             var url = $"/connections/{connectionName}/log";
             if (since != null)
             {
-                url += $"?since={since:s}";
+                url += $"?since={since:yyyy-MM-ddTHH:mm:ss.fffffff}";
             }
 
             return await ExecuteApiCall<IEnumerable<LogEntryContractModel>>(

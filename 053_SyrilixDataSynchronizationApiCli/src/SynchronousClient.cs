@@ -120,9 +120,9 @@ namespace Syrilix.Data.Synchronization.Api.Client
 
             if (since != null)
             {
-                // The "s" format gives yyyy-MM-ddTHH:mm:ss with no offset, so the server reads it
-                // without a time zone.
-                path += $"?since={since.Value:s}";
+                // The sortable format with all fractional digits and no offset, so the server reads it
+                // without a time zone and returns no entry before this exact time.
+                path += $"?since={since.Value:yyyy-MM-ddTHH:mm:ss.fffffff}";
             }
 
             // Reading the log uses POST with no body, and the expected status is 200.

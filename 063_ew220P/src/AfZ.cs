@@ -9,7 +9,7 @@ namespace ew220P
 		/// Pushdown is offered only for tables without an internal view path. Any lookup or parse
 		/// exception reports the expression as unsupported.
 		/// </summary>
-		protected internal override bool uB(SqlExpression expression) {
+		protected internal override bool uB(SqlConditionNode expression) {
 			bool supported = false;
 			try {
 				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);

@@ -129,7 +129,7 @@ namespace ew220P
 				}
 
 				// Data type 5 values are reparsed and reformatted with ANr.C before the write.
-				if (column.l != null && column.l.GetDataType() == 5) {
+				if (column.l != null && column.l.GetDataType() == (int)global::System.Data.DbType.DateTime) {
 					this.dateValue = Um.r(value.l, false, true);
 					value.l = this.dateValue.BK(ANr.C);
 				}
@@ -180,7 +180,7 @@ namespace ew220P
 		
 		private void ParseOrderBy(SqlQueryStatement statement) {
 			for (int i = 0; i < statement.GetOrderBy().Size(); ++i) {
-				String dir = statement.GetOrderBy().Get(i).GetOrder() == SqlOrderByClause.ASC ? "asc" : "desc";
+				String dir = statement.GetOrderBy().Get(i).GetOrder() == SortOrder.Asc ? "asc" : "desc";
 				// Keys look like "sort[0]/name" -> "asc", one for each ORDER BY item in order.
 				this.sortMap.N("sort[" + i + "]" + "/" + statement.GetOrderBy().Get(i).GetResolvedColumnName(), dir);
 			}
@@ -191,7 +191,7 @@ namespace ew220P
 		/// returns false when any part cannot be turned into a selector, and the caller then treats
 		/// the whole expression as unsupported.
 		/// </summary>
-		public bool g(SqlExpression expression, Nmw result, String prefix, bool negated) {
+		public bool g(SqlConditionNode expression, Nmw result, String prefix, bool negated) {
 
 			if (expression is SqlCondition) {
 				SqlCondition condition = (SqlCondition)expression;
@@ -261,7 +261,7 @@ namespace ew220P
 					return false;
 				}
 
-				if (column.y != null && column.y.GetDataType() == 11 && value.uB() == ep.Hx.String) {
+				if (column.y != null && column.y.GetDataType() == (int)global::System.Data.DbType.Binary && value.uB() == ep.Hx.String) {
 					// a string value cannot be matched against a binary column, so the column is treated as text
 					column.y = new ColumnInfo(column.y.GetColumnName(), 16, 2000);
 				}

@@ -5,7 +5,7 @@ namespace MailChimpConnector
   /// <summary>
   /// Resolves the id of the first record of a parent resource so a table that needs that id as an
   /// input can still be read when the caller left it unset. Records from the lookup request arrive
-  /// through AddRecord.
+  /// through HandleRow.
   /// </summary>
   internal class RecordIdResolver : IResponseHandler
   {
@@ -213,7 +213,7 @@ namespace MailChimpConnector
       return result;
     }
 
-    public void AddRecord(RequestParameters parameters)
+    public void HandleRow(RequestParameters parameters)
     {
       this.records.Add((object) parameters);
     }
@@ -227,7 +227,7 @@ namespace MailChimpConnector
   internal class ColumnsSchemaReader : MailChimpRequestBase, IRequest, IResponseHandler
   {
 
-    public void ReadColumns(ExecutionContext executionContext)
+    public void Execute(ExecutionContext executionContext)
     {
       Initialize(executionContext);
       string tableName = this.request.gg("tablename");
@@ -364,7 +364,7 @@ namespace MailChimpConnector
               this.request.og("aggregatexpaths", "");
               this.request.og("xpath", "merge_fields");
               this.request.og("multiitemresponse", "true");
-              // Each merge field is collected in pendingRequests through AddRecord before the
+              // Each merge field is collected in pendingRequests through HandleRow before the
               // columns are written.
               executionContext.Ro((IRequest) new SelectRecordsOperation(), this.request, (IResponseHandler) this);
               this.AddListMemberColumns();
@@ -559,7 +559,7 @@ namespace MailChimpConnector
       return null;
     }
 
-    public void AddRecord(RequestParameters parameters)
+    public void HandleRow(RequestParameters parameters)
     {
       this.pendingRequests.Add((object) parameters);
     }
@@ -623,7 +623,7 @@ namespace MailChimpConnector
   }
 
   /// <summary>
-  /// Lists the tables: the fixed ListMembers table, then, through AddListTables, ListMembers_ and
+  /// Lists the tables: the fixed ListMembers table, then, through HandleRow, ListMembers_ and
   /// ListMergeFields_ tables for each list.
   /// </summary>
   internal class TablesSchemaReader : MailChimpRequestBase, IRequest, IResponseHandler
@@ -631,7 +631,7 @@ namespace MailChimpConnector
     private string catalogName;
     private string schemaName;
 
-    public void ReadTables(ExecutionContext executionContext)
+    public void Execute(ExecutionContext executionContext)
     {
       Initialize(executionContext);
       // Returns without rows when the helper's criteria check on the context fails.
@@ -660,7 +660,7 @@ namespace MailChimpConnector
       return null;
     }
 
-    public void AddListTables(RequestParameters parameters)
+    public void HandleRow(RequestParameters parameters)
     {
       string listId = parameters.gg("id");
       // Sets the row for every column before the per-list values are written.
@@ -703,7 +703,7 @@ namespace MailChimpConnector
     private string catalogName;
     private string schemaName;
 
-    public void ReadViews(ExecutionContext executionContext)
+    public void Execute(ExecutionContext executionContext)
     {
       Initialize(executionContext);
       if (!CriteriaHelper.vL(executionContext))
@@ -742,7 +742,7 @@ namespace MailChimpConnector
       return null;
     }
 
-    public void AddListViews(RequestParameters parameters)
+    public void HandleRow(RequestParameters parameters)
     {
       this.context.gJ().gM("*");
       this.context.nM("TableName", "ListMemberTags_" + parameters.gg("name").Replace(" ", ""));

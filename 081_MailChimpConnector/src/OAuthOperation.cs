@@ -43,7 +43,7 @@ namespace MailChimpConnector
       context.Ro(operation, parameters, (IResponseHandler)this);
     }
 
-    public void MapOAuthResponse(RequestParameters response)
+    public void HandleRow(RequestParameters response)
     {
       response.og("OAuthAccessToken", response.gg("oauthtoken"));
       response.og("OAuthRefreshToken", response.gg("refresh_token"));

@@ -61,9 +61,9 @@ namespace MailChimpConnector {
 					return;
 				}
 			}
-			check = StringUtil.oN(CriteriaHelper.z((EvdeFen.Sql.SqlExpression)this.parser.GetStatement().GetCriteria(), "listid"));
+			check = StringUtil.oN(CriteriaHelper.z(this.parser.GetStatement().GetCriteria(), "listid"));
 			if (!check) {
-				StateStore.j(connection, "listid", CriteriaHelper.z((EvdeFen.Sql.SqlExpression)this.parser.GetStatement().GetCriteria(), "listid"));
+				StateStore.j(connection, "listid", CriteriaHelper.z(this.parser.GetStatement().GetCriteria(), "listid"));
 			}
 			
 			// Build the column information
@@ -573,9 +573,9 @@ namespace MailChimpConnector {
 						if (!check) {
 							value = filters.w(columnName.ToLower()).A();
 						} else {
-							check = CriteriaHelper.z((EvdeFen.Sql.SqlExpression)parser.GetStatement().GetCriteria(), columnName) == null;
+							check = CriteriaHelper.z(parser.GetStatement().GetCriteria(), columnName) == null;
 							if (!check) {
-								value = CriteriaHelper.z((EvdeFen.Sql.SqlExpression)parser.GetStatement().GetCriteria(), columnName);
+								value = CriteriaHelper.z(parser.GetStatement().GetCriteria(), columnName);
 								this.context.nX(columnName, value);
 							} else {
 								check = CriteriaHelper.dl(parser.GetStatement().GetColumns(), columnName) == null;

@@ -197,13 +197,13 @@ namespace App.Caching
 		  if (sqlStmt is SqlQueryStatement && ConnectionHelper.e(conn, table.GetName()))
 		  {
 			  SqlParser query = (SqlParser) context.BQ("query");
-			  this.resourceSubType = ExpressionEvaluator.S((SqlExpression) query.GetStatement().GetCriteria(), ConnectionHelper.m(conn, table.GetName()));
+			  this.resourceSubType = ExpressionEvaluator.S(query.GetStatement().GetCriteria(), ConnectionHelper.m(conn, table.GetName()));
 		  }
 		  if (sqlStmt is SqlQueryStatement || sqlStmt is SqlUpdateStatement || sqlStmt is SqlDeleteStatement)
 		  {
 			  // A TenantId in the WHERE clause, or in the inserted columns, overrides the tenant
 			  // set by the caller.
-			  this.tenantId = ExpressionEvaluator.S((SqlExpression) sqlStmt.GetCriteria(), "TenantId");
+			  this.tenantId = ExpressionEvaluator.S(sqlStmt.GetCriteria(), "TenantId");
 		  }
 		  else if (sqlStmt is SqlXsertStatement)
 		  {

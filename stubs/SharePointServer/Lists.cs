@@ -180,7 +180,8 @@ namespace Microsoft.SharePoint
             {
                 var field = ParentList.Fields.TryGet(fieldName);
                 if (field == null) throw new ArgumentException("Value does not fall within the expected range.");
-                Values[field.InternalName] = value;
+                // As in SharePoint, a URL value is kept as its text "url, description".
+                Values[field.InternalName] = value is SPFieldUrlValue url ? url.ToString() : value;
             }
         }
 

@@ -525,4 +525,28 @@ public enum DbOptions
   /// </p>
   /// </summary>
   EnforceStoredProcedureOutputSchema,
+  // Options that provider parts set (012, 063, 067, 073, 081, 085).
+  DATE_TIME_PARSER_FORMAT,
+  IsBulkModeSupport,
+  ListingReports,
+  ReplicationReferenceColumns,
+  ReplicationExporterOnlyTables,
+  ReplicationAllowedHostname,
+  RequiredConnectionProperties,
+  TransactionSupport,
+  SupportedNormalizations,
+  UnsupportedFeatures,
+  PrimaryKeyColumnNames,
+  DocumentTableSchemaName,
+  RequiredPrivilegeTables,
+  ObfuscationFields,
+  CreateSchemaCommandScriptFiles,
+  SupportedDateTimeFormats,
+  Exclusive,
+  NormalizationDateFormats,
+  UseColumnFullName,
+  DateTimeColumns,
+  DateTimeFormats,
+  NormalizerConfigurations,
+  AggregateEngine,
 }

@@ -530,7 +530,7 @@ namespace System.Data.CData.QuickBooksOnline
             }
 
             tableInfo = OperationBase.GetTableInfo(ReqCmd, insertedTable);
-            SqlExpression criteria = Query.GetStatement().GetCriteria();
+            SqlConditionNode criteria = Query.GetStatement().GetCriteria();
 
             // BuildWhere has to run before AddSpecialFilters, because it fills filterValues, and
             // those take precedence over the raw inputs.
@@ -621,7 +621,7 @@ namespace System.Data.CData.QuickBooksOnline
             }
         }
 
-        private void BuildWhere(SqlExpression criteria)
+        private void BuildWhere(SqlConditionNode criteria)
         {
                 // AND and OR nodes are walked on both sides, so every leaf criterion is collected
                 // no matter how they are combined.
@@ -684,7 +684,7 @@ namespace System.Data.CData.QuickBooksOnline
                         } //other operators are only allowed with SupportEnhancedSQL.
                         else if (!this.Connection.GetBoolean("SupportEnhancedSQL", false))
                         {
-                            throw Errors.Create("", "The {0} operator is not supported for the column {1} of {2} table.", criteriaExpression.GetOperatorAsString(), columnName.Value, insertedTable);
+                            throw Errors.Create("", "The {0} operator is not supported for the column {1} of {2} table.", SqlCriteria.GetOperatorAsString(comparisonOperator), columnName.Value, insertedTable);
                         }
                     }
                 }

@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+
+namespace rno220O {
+	/// <summary>
+	/// A set of named values, each name with one or more values (names ignore case): the inputs of an operation,
+	/// a result row.
+	/// </summary>
+	internal class ulW {
+		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+		private readonly List<string> order = new List<string>();
+
+		public string jW(string name) {
+			List<string> list;
+			return values.TryGetValue(name, out list) && list.Count > 0 ? list[0] : null;
+		}
+
+		public void Fj(string name, string value) {
+			jz(name);
+			Add(name, value);
+		}
+
+		public void Add(string name, string value) {
+			List<string> list;
+			if(!values.TryGetValue(name, out list)) {
+				values[name] = list = new List<string>();
+				order.Add(name);
+			}
+			list.Add(value);
+		}
+
+		/// <summary>
+		/// Removes a name; null removes every name.
+		/// </summary>
+		public void jz(string name) {
+			if(name == null) {
+				values.Clear();
+				order.Clear();
+			} else if(values.Remove(name)) {
+				order.RemoveAll(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
+			}
+		}
+
+		public int je(string name) {
+			List<string> list;
+			return values.TryGetValue(name, out list) ? list.Count : 0;
+		}
+
+		public string FI(string name, int index) {
+			return values[name][index];
+		}
+
+		public string[] je() {
+			return order.ToArray();
+		}
+
+		public IEnumerable<string> Names() {
+			return order.ToArray();
+		}
+
+		/// <summary>
+		/// A copy of the values (jg) that UM puts into another row.
+		/// </summary>
+		public ulW jg() {
+			ulW copy = new ulW();
+			System.Data.CData.QuickBooksOnline.Utils.CopyValues(this, copy, false);
+			return copy;
+		}
+
+		public void UM(ulW source) {
+			System.Data.CData.QuickBooksOnline.Utils.CopyValues(source, this, false);
+		}
+
+		/// <summary>
+		/// Clears the row (true) before new columns are put in.
+		/// </summary>
+		public void Ur(bool clear) {
+			if(clear) {
+				jz(null);
+			}
+		}
+
+		/// <summary>
+		/// Makes sure the row has the given columns (empty where it has none).
+		/// </summary>
+		public void Ul(string[] names) {
+			foreach(string name in names) {
+				if(je(name) == 0) {
+					Add(name, null);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// An operation that runs on a request context (br executes it).
+	/// </summary>
+	internal interface BG {
+		void br(uCd context);
+		string bt();
+	}
+
+	/// <summary>
+	/// Takes the rows an operation run through uCd.MF reports.
+	/// </summary>
+	internal interface NB {
+		void bh(ulW row);
+	}
+
+	/// <summary>
+	/// Callbacks of the response parser um: e for each row (in the context's current row), g for a page of rows.
+	/// </summary>
+	internal interface uh {
+		void e(uCd context);
+		void g(XhG<ulW> rows);
+	}
+
+	/// <summary>
+	/// Runs an operation as its record counter: the operation sees FROMRECORDCOUNTER set and does its work.
+	/// </summary>
+	internal class VVK : BG {
+		private readonly BG inner;
+
+		public VVK(BG inner) {
+			this.inner = inner;
+		}
+
+		public void br(uCd context) {
+			context.jj().Fj("FROMRECORDCOUNTER", "true");
+			inner.br(context);
+		}
+
+		public string bt() {
+			return inner.bt();
+		}
+	}
+
+	/// <summary>
+	/// The context an operation runs in: its inputs, the objects it shares (the connection), the output row it
+	/// fills (qh) and commits (jP), and the rows committed so far (or the NB they are handed to).
+	/// </summary>
+	internal class uCd {
+		private ulW inputs;
+		private readonly Dictionary<string, object> objects;
+		private readonly NB sink;
+		private readonly uCd parent;
+		private ulW current = new ulW();
+		public readonly XhG<ulW> Rows = new XhG<ulW>();
+
+		public uCd(ulW inputs) : this(inputs, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), null, null) {
+		}
+
+		protected uCd(ulW inputs, Dictionary<string, object> objects, NB sink, uCd parent) {
+			this.inputs = inputs;
+			this.objects = objects;
+			this.sink = sink;
+			this.parent = parent;
+		}
+
+		public string jd(string name) {
+			return inputs.jW(name);
+		}
+
+		public int jA(string name) {
+			return inputs.je(name);
+		}
+
+		public string qy(string name, int index) {
+			return inputs.FI(name, index);
+		}
+
+		public ulW jj() {
+			return inputs;
+		}
+
+		/// <summary>
+		/// Runs an operation through its record counter (VVK) on the current inputs.
+		/// </summary>
+		public void jj(BG counter) {
+			qO(counter, inputs);
+		}
+
+		public void qO(BG operation, ulW values) {
+			inputs = values;
+			operation.br(this);
+		}
+
+		public ulW jh() {
+			return new ulW();
+		}
+
+		public object jh(string name) {
+			object value;
+			return objects.TryGetValue(name, out value) ? value : null;
+		}
+
+		public void SetObject(string name, object value) {
+			objects[name] = value;
+		}
+
+		public void qh(string name, string value) {
+			current.Fj(name, value);
+		}
+
+		public ulW jU() {
+			return current;
+		}
+
+		/// <summary>
+		/// Commits the current output row and starts a new one.
+		/// </summary>
+		public void jP() {
+			ulW row = current;
+			current = new ulW();
+			Commit(row);
+		}
+
+		private void Commit(ulW row) {
+			if(sink != null) {
+				sink.bh(row);
+			} else if(parent != null) {
+				parent.Commit(row);
+			} else {
+				Rows.Add(row);
+			}
+		}
+
+		/// <summary>
+		/// Runs another operation on the given inputs in a context of its own that shares the objects; its rows go
+		/// to rowSink (or, without one, to this context's rows).
+		/// </summary>
+		public void MF(BG operation, ulW values, NB rowSink) {
+			ulW copy = values.jg();
+			operation.br(new uCJ(copy, objects, rowSink, this));
+		}
+	}
+
+	internal class uCJ : System.Data.CData.QuickBooksOnline.RequestExecutor {
+		public uCJ(ulW inputs) : base(inputs) {
+		}
+
+		public uCJ(ulW inputs, Dictionary<string, object> objects, NB sink, uCd parent) : base(inputs, objects, sink, parent) {
+		}
+	}
+}
+
+namespace System.Data.CData.QuickBooksOnline {
+	using rno220O;
+
+	/// <summary>
+	/// ulW under the names QuickBooksOnlineCmdProxy calls.
+	/// </summary>
+	internal class NameValues : ulW {
+		public string Get(string name) {
+			return jW(name);
+		}
+
+		public void Set(string name, string value) {
+			Fj(name, value);
+		}
+
+		public void Clear(string name) {
+			jz(name);
+		}
+	}
+
+	/// <summary>
+	/// The request context (uCd) under the names QuickBooksOnlineCmdProxy calls.
+	/// </summary>
+	internal class RequestCommand : uCd {
+		public RequestCommand(ulW inputs) : base(inputs) {
+		}
+
+		protected RequestCommand(ulW inputs, Collections.Generic.Dictionary<string, object> objects, NB sink, uCd parent) : base(inputs, objects, sink, parent) {
+		}
+
+		public object GetObject(string name) {
+			return jh(name);
+		}
+
+		public string GetInput(string name) {
+			return jd(name);
+		}
+
+		public NameValues GetInputs() {
+			NameValues copy = new NameValues();
+			Utils.CopyValues(jj(), copy, false);
+			return copy;
+		}
+
+		public NameValues CreateValues() {
+			return new NameValues();
+		}
+
+		public void SetOutput(string name, string value) {
+			qh(name, value);
+		}
+
+		public void CommitRow() {
+			jP();
+		}
+
+		public void Execute(BG operation, NameValues values, NB rowSink) {
+			MF(operation, values, rowSink);
+		}
+	}
+
+	internal class RequestExecutor : RequestCommand {
+		public RequestExecutor(ulW inputs) : base(inputs) {
+		}
+
+		protected RequestExecutor(ulW inputs, Collections.Generic.Dictionary<string, object> objects, NB sink, uCd parent) : base(inputs, objects, sink, parent) {
+		}
+
+		public void Execute(BG operation, NameValues values) {
+			MF(operation, values, null);
+		}
+	}
+}

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Data.CData.QuickBooksOnline;
+using EvdeFen.Sql;
+
+namespace rno220O {
+	/// <summary>
+	/// The provider's connection: its properties (CompanyId, OAuthAccessToken, UseSandbox, CustomBaseURL, ...; names
+	/// ignore case), the cache of tables read and the options (VuS) the engine reads.
+	/// </summary>
+	internal class aC : IDataConnection {
+		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
+		private readonly TableCache cache = new TableCache();
+
+		public aC(IDictionary<string, string> values) {
+			foreach(KeyValuePair<string, string> value in values) {
+				properties.Put(value.Key, value.Value);
+			}
+		}
+
+		public TableCache My() {
+			return cache;
+		}
+
+		/// <summary>
+		/// Refuses an operation that changes data on a connection set ReadOnly.
+		/// </summary>
+		public void R(string constraintTypes, string operationName) {
+			if(dK.To(GetConnectionProperty("ReadOnly"), false)) {
+				throw new fa("ReadOnly", "The connection is read-only; " + operationName + " is not allowed.");
+			}
+		}
+
+		public string GetCatalogName() { return "QuickBooksOnline"; }
+		public string GetSchemaName() { return "QuickBooksOnline"; }
+
+		public ItemList<string> ListConnectionPropertyNames() {
+			return new ItemList<string>(properties.Keys);
+		}
+
+		public string GetConnectionProperty(string name) { return properties.Get(name); }
+		public void SetConnectionProperty(string name, string value) { properties.Put(name, value); }
+
+		public bool GetBoolean(string name, bool defaultValue) {
+			return dK.To(GetConnectionProperty(name), defaultValue);
+		}
+
+		public CatalogInfo[] GetCatalogs() { return VuS.V(this, DataAccessOptions.None).GetCatalogs(); }
+		public SchemaInfo[] GetSchemas(string catalog) { return VuS.V(this, DataAccessOptions.None).GetSchemas(catalog); }
+		public TableInfo[] GetTables(string catalog, string schema, string table) { return VuS.V(this, DataAccessOptions.None).GetTables(catalog, schema, table, null); }
+		public TableInfo[] GetViews(string catalog, string schema, string view) { return new TableInfo[0]; }
+		public ColumnInfo[] GetColumns(string catalog, string schema, string table) { return VuS.V(this, DataAccessOptions.None).GetColumns(catalog, schema, table, null); }
+		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
+		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
+
+		public object GetDbOption(DbOptions option) {
+			string[] values = VuS.ctj.GetConfigAsStringArray(option, null);
+			return values != null ? (object)values : VuS.ctj.GetConfigAsString(option, null);
+		}
+
+		public void RegisterFunction(IFunction function) {
+			throw new NotSupportedException("The QuickBooks Online connection registers no functions.");
+		}
+
+		public IFunctionResolver GetFunctionResolver(SqlStatement statement) { return null; }
+		public ILogger GetLogger() { return null; }
+	}
+
+	// The layers of the data-access chain (VuS.V): each passes every call on to the layer below; the bottom one
+	// (XJm) runs them against the service.
+	internal class Ru : ProxyIDataAccess {
+		public Ru(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+	}
+
+	internal class uXq : ProxyIDataAccess {
+		public uXq(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+	}
+
+	internal class NN : ProxyIDataAccess {
+		public NN(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+	}
+
+	internal class XJo : ProxyIDataAccess {
+		public XJo(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+	}
+
+	/// <summary>
+	/// The bottom layer: tables (VuG) and columns (Vuf), SELECT through the search operation (VuW), UPDATE and
+	/// DELETE through the table operations (Vue, DeleteOperation), and the connection test (Vut).
+	/// </summary>
+	internal class XJm : ProxyIDataAccess {
+		private readonly aC connection;
+
+		public XJm(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (aC)connection;
+		}
+
+		public override CatalogInfo[] GetCatalogs() { return new CatalogInfo[] { new CatalogInfo(connection.GetCatalogName(), null) }; }
+		public override SchemaInfo[] GetSchemas(string catalog) { return new SchemaInfo[] { new SchemaInfo(connection.GetCatalogName(), connection.GetSchemaName(), null) }; }
+
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			return new VuG(connection).W(table);
+		}
+
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			return new Vuf(connection).W(table, column);
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new Statement(connection, query);
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser query = statement.GetQuery().GetQuery();
+			uCJ context = new uCJ(new NameValues());
+			context.SetObject("connection", connection);
+			context.SetObject("query", query);
+			switch(query.GetStatementType()) {
+				case StatementType.SELECT:
+					return new VuW().Run(context);
+				case StatementType.UPDATE:
+					new Vue().br(context);
+					return RowsResultSet.Of(context.Rows, null);
+				case StatementType.DELETE:
+					new DeleteOperation().RetrieveData(context);
+					return RowsResultSet.Of(context.Rows, null);
+				default:
+					throw new fa("500", "The statement " + query.GetStatementType() + " is not supported by QuickBooks Online.");
+			}
+		}
+
+		public override void TestConnection() {
+			uCJ context = new uCJ(new NameValues());
+			context.SetObject("connection", connection);
+			new Vut().br(context);
+		}
+
+		public override void Connect() { }
+		public override void Disconnect() { }
+		public override void Reset() { }
+		public override int GetIsolationLevel() { return 0; }
+		public override bool GetAutoCommit() { return true; }
+		public override void SetAutoCommit(bool commitOption) { }
+		public override void BeginTransaction() { throw new NotSupportedException("QuickBooks Online has no transactions."); }
+		public override void CommitTransaction() { }
+		public override void RollbackTransaction() { }
+		public override void SetIsolationLevel(int level) { }
+		public override void CancelQuery(IDataStatement statement) { }
+		public override PreparedResult PrepareQuery(IDataStatement statement) { return new PreparedResult(new MetaInfo[0], new SpParameterInfo[0]); }
+		public override PrimaryKeyInfo[] GetPrimaryKeys(string catalog, string schema, string table) { return new PrimaryKeyInfo[0]; }
+		public override ForeignKeyInfo[] GetForeignKeys(string catalog, string schema, string table, int keyType) { return new ForeignKeyInfo[0]; }
+		public override IndexInfo[] GetIndexes(string catalog, string schema, string table) { return new IndexInfo[0]; }
+		public override SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
+		public override SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
+		public override SpInfo[] GetFunctions(string catalog, string schema, string function) { return new SpInfo[0]; }
+		public override SpParameterInfo[] GetFunctionParameters(string catalog, string schema, string function) { return new SpParameterInfo[0]; }
+
+		private class Statement : IDataStatement {
+			private readonly IDataConnection connection;
+			private SQLQuery query;
+			private QueryParameterCollection parameters;
+			private int timeout;
+			private bool passThrough;
+			private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
+
+			public Statement(IDataConnection connection, SQLQuery query) {
+				this.connection = connection;
+				this.query = query;
+			}
+
+			public IDataConnection GetConnection() { return connection; }
+			public string GetUserStatementId() { return query.GetQueryId(); }
+			public int GetTimeout() { return timeout; }
+			public void SetTimeout(int timeout) { this.timeout = timeout; }
+			public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+			public SQLQuery GetQuery() { return query; }
+			public void SetQuery(SQLQuery query) { this.query = query; }
+			public QueryParameterCollection GetQueryParameters() { return parameters; }
+			public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+			public bool GetQueryPassThrough() { return passThrough; }
+			public void Close() { }
+			public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+			public string GetContextVariableValue(string variableName) { string v; return variables.TryGetValue(variableName, out v) ? v : null; }
+			public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
+		}
+	}
+
+	/// <summary>
+	/// Rows read from the service as a result set (text values; the columns given, or those of the rows).
+	/// </summary>
+	internal class RowsResultSet : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly List<ulW> rows;
+		private int position = -1;
+
+		private RowsResultSet(ColumnInfo[] columns, List<ulW> rows) {
+			this.columns = columns;
+			this.rows = rows;
+		}
+
+		public static RowsResultSet Of(IEnumerable<ulW> source, string[] names) {
+			List<ulW> rows = new List<ulW>(source);
+			List<string> columns = new List<string>();
+			if(names != null) {
+				columns.AddRange(names);
+			} else {
+				foreach(ulW row in rows) {
+					foreach(string name in row.Names()) {
+						if(!columns.Exists(c => dK.Tl(c, name))) {
+							columns.Add(name);
+						}
+					}
+				}
+			}
+			return new RowsResultSet(columns.ConvertAll(c => new ColumnInfo(c, c)).ToArray(), rows);
+		}
+
+		public bool Previous() { return --position >= 0; }
+		public bool Next() { return ++position < rows.Count; }
+		public bool Absolute(int row) { position = row; return row >= 0 && row < rows.Count; }
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows[position].jW(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return -1; }
+		public void AddNextPageWatcher(INextPageWatcher watcher) { }
+	}
+}
+
+namespace System.Data.CData.QuickBooksOnline {
+	/// <summary>
+	/// The connection (aC) under the names QuickBooksOnlineCmdProxy calls.
+	/// </summary>
+	internal class ProviderConnection : rno220O.aC {
+		public ProviderConnection(Collections.Generic.IDictionary<string, string> values) : base(values) {
+		}
+
+		public rno220O.TableCache GetCache() {
+			return My();
+		}
+	}
+}

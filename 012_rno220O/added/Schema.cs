@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Data.CData.QuickBooksOnline;
+using System.Text;
+using EvdeFen.Sql;
+
+namespace rno220O {
+	/// <summary>
+	/// A table of the provider: its entity (other:entityname), object type (other:objecttype) and line key
+	/// (other:linekey) as extra information.
+	/// </summary>
+	internal class QboTableInfo : TableInfo {
+		public QboTableInfo(string name, string entity, string objectType, string lineKey)
+			: base("QuickBooksOnline", "QuickBooksOnline", name, "TABLE", null, null, false, new List<string> { "other:entityname", entity, "other:objecttype", objectType, "other:linekey", lineKey }) {
+		}
+	}
+
+	/// <summary>
+	/// Lists the tables: the QuickBooks Online entities the provider's operations name (the line items of a
+	/// transaction as IPPLineItem tables keyed by Line).
+	/// </summary>
+	internal class VuG {
+		private static readonly string[][] Tables = {
+			new[] { "Accounts", "Account", "IPPEntity", "" },
+			new[] { "Bills", "Bill", "IPPTransaction", "" },
+			new[] { "Class", "Class", "IPPEntity", "" },
+			new[] { "CompanyInfo", "CompanyInfo", "IPPEntity", "" },
+			new[] { "Customers", "Customer", "IPPEntity", "" },
+			new[] { "Departments", "Department", "IPPEntity", "" },
+			new[] { "Employees", "Employee", "IPPEntity", "" },
+			new[] { "InvoiceLineItems", "Invoice", "IPPLineItem", "Line" },
+			new[] { "Invoices", "Invoice", "IPPTransaction", "" },
+			new[] { "Items", "Item", "IPPEntity", "" },
+			new[] { "PaymentMethods", "PaymentMethod", "IPPEntity", "" },
+			new[] { "Preferences", "Preferences", "IPPEntity", "" },
+			new[] { "Vendors", "Vendor", "IPPEntity", "" }
+		};
+
+		private readonly aC connection;
+
+		public VuG(aC connection) {
+			this.connection = connection;
+		}
+
+		public TableInfo[] W(string filter) {
+			List<TableInfo> tables = new List<TableInfo>();
+			foreach(string[] table in Tables) {
+				if(dK.jV(filter) || dK.Tl(filter, table[0])) {
+					tables.Add(new QboTableInfo(table[0], table[1], table[2], table[3]));
+				}
+			}
+			return tables.ToArray();
+		}
+
+		public QboTableInfo Find(string name) {
+			foreach(string[] table in Tables) {
+				if(dK.Tl(name, table[0])) {
+					return new QboTableInfo(table[0], table[1], table[2], table[3]);
+				}
+			}
+			throw new fa("500", "The table " + name + " does not exist.");
+		}
+	}
+
+	/// <summary>
+	/// Lists a table's columns as the service gives them: the leaves (Id, DisplayName, PrimaryEmailAddr_Address...)
+	/// of the first entity a one-row query returns.
+	/// </summary>
+	internal class Vuf {
+		private readonly aC connection;
+
+		public Vuf(aC connection) {
+			this.connection = connection;
+		}
+
+		public ColumnInfo[] W(string table, string column) {
+			QboTableInfo info = new VuG(connection).Find(table);
+			uCJ context = VuW.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1");
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			if(context.Rows.Fh() > 0) {
+				foreach(string name in context.Rows.qy(0).Names()) {
+					if(dK.jV(column) || dK.Tl(column, name)) {
+						columns.Add(new ColumnInfo(columns.Count + 1, "QuickBooksOnline", "QuickBooksOnline", table, name, 12, 2000, 0, 0, false, true, false, true, false, dK.Tl(name, "Id"), false, null, null, (IList<string>)null));
+					}
+				}
+			}
+			return columns.ToArray();
+		}
+	}
+
+	/// <summary>
+	/// The search: a SELECT becomes a QuickBooks query ("SELECT * FROM Customer WHERE DisplayName = 'A' MAXRESULTS
+	/// 10") run by the query operation (qbippGetObject); its rows are cached for the table and returned with the
+	/// columns the SELECT names.
+	/// </summary>
+	internal class VuW {
+		public IResultSet Run(uCJ request) {
+			aC connection = (aC)request.jh("connection");
+			SqlParser query = (SqlParser)request.jh("query");
+			SqlStatement select = query.GetStatement();
+			QboTableInfo table = new VuG(connection).Find(select.GetTableName());
+			StringBuilder text = new StringBuilder("SELECT * FROM ").Append(table.GetExtraInfo("other:entityname"));
+			if(select.GetCriteria() != null) {
+				text.Append(" WHERE ");
+				Where(select.GetCriteria(), text);
+			}
+			int limit = ((SqlQueryStatement)select).GetLimit();
+			if(limit > 0) {
+				text.Append(" MAXRESULTS ").Append(limit);
+			}
+			uCJ context = Context(connection, table, text.ToString());
+			List<string> names = null;
+			if(!((SqlQueryStatement)select).IsAsteriskQuery()) {
+				names = new List<string>();
+				foreach(SqlColumn column in select.GetColumns()) {
+					names.Add(column.GetColumnName());
+				}
+			}
+			List<ulW> rows = new List<ulW>(context.Rows);
+			RowsResultSet result = RowsResultSet.Of(rows, names == null ? null : names.ToArray());
+			List<string> cachedColumns = new List<string>();
+			foreach(ColumnInfo column in result.GetMetadata()) {
+				cachedColumns.Add(column.GetColumnName());
+			}
+			connection.My().Put(select.GetTableName(), cachedColumns.ToArray(), rows);
+			return result;
+		}
+
+		/// <summary>
+		/// Runs a QuickBooks query on the connection and returns the context holding its rows.
+		/// </summary>
+		internal static uCJ Context(aC connection, QboTableInfo table, string query) {
+			NameValues inputs = new NameValues();
+			ConnectionSettings.Apply(inputs, connection);
+			inputs.Fj("entityname", table.GetExtraInfo("other:entityname"));
+			inputs.Fj("query", query);
+			uCJ context = new uCJ(inputs);
+			context.SetObject("connection", connection);
+			new VVJ().br(context);
+			return context;
+		}
+
+		/// <summary>
+		/// The WHERE clause in QuickBooks' query language: comparisons of a column with a value, joined by AND (the
+		/// service has no OR); values are quoted, a quote escaped with a backslash.
+		/// </summary>
+		private static void Where(SqlConditionNode criteria, StringBuilder text) {
+			SqlCondition condition = criteria as SqlCondition;
+			if(condition != null) {
+				if(condition.GetLogicOp() != SqlLogicalOperator.And) {
+					throw new fa("500", "QuickBooks Online queries support only AND between criteria.");
+				}
+				Where(condition.GetLeft(), text);
+				text.Append(" AND ");
+				Where(condition.GetRight(), text);
+				return;
+			}
+			SqlCriteria leaf = criteria as SqlCriteria;
+			if(leaf == null) {
+				throw new fa("500", "The criteria " + criteria + " are not supported by QuickBooks Online.");
+			}
+			StringValue name = new StringValue();
+			StringValue value = new StringValue();
+			Metadata.ParseCriteria(leaf, name, value, null, leaf.GetOperator(), null);
+			if(name.Value == null || value.Value == null) {
+				throw new fa("500", "The criteria " + criteria + " are not supported by QuickBooks Online.");
+			}
+			text.Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(" '").Append(value.Value.Replace("\\", "\\\\").Replace("'", "\\'")).Append('\'');
+		}
+	}
+
+	/// <summary>
+	/// The connection test: a query of the company's information, which fails without a working company and token.
+	/// </summary>
+	internal class Vut : BG {
+		public void br(uCd context) {
+			aC connection = (aC)context.jh("connection");
+			if(dK.jV(connection.GetConnectionProperty("CompanyId"))) {
+				throw new fa("500", "The CompanyID must be specified in order to communicate with QuickBooks Online.");
+			}
+			VuW.Context(connection, new VuG(connection).Find("CompanyInfo"), "SELECT * FROM CompanyInfo");
+		}
+
+		public string bt() {
+			return "";
+		}
+	}
+
+	/// <summary>
+	/// The authorization URL a user opens to grant the app access (no request is sent).
+	/// </summary>
+	internal class VVp : BG {
+		public void br(uCd context) {
+			string clientId = dK.xl(context.jd("client_id"), "OAuth Client ID must be specified.");
+			string url = "https://appcenter.intuit.com/connect/oauth2?client_id=" + dK.jd(clientId) + "&scope=" + dK.jd(dK.TB(context.jd("scope"), "com.intuit.quickbooks.accounting")) + "&redirect_uri=" + dK.jd(context.jd("callbackurl")) + "&response_type=code&state=" + dK.jd(context.jd("state"));
+			context.qh("URL", url);
+			context.jP();
+		}
+
+		public string bt() {
+			return "";
+		}
+	}
+
+	/// <summary>
+	/// Sends an invoice by e-mail: POST /v3/company/{realmId}/invoice/{id}/send (sendTo when given).
+	/// </summary>
+	internal class VVB : VuR, BG {
+		public void br(uCd context) {
+			U = context;
+			H(true);
+			string baseUrl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");
+			string id = dK.xl(U.jd("InvoiceId"), "InvoiceId is required for this operation.");
+			uaX parameters = new uaX();
+			if(!dK.jV(U.jd("SendTo"))) {
+				parameters.B("sendTo", dK.jd(U.jd("SendTo")));
+			}
+			parameters.B("minorversion", dK.TB(U.jd("minorversion"), "8"));
+			VuR.rE request = new VuR.rE(U.jj());
+			request.p.hF("application/octet-stream");
+			string response = u(request, "POST", baseUrl + "/v3/company/" + dK.jd(U.jd("realmid")) + "/invoice/" + dK.jd(id) + "/send", parameters, U.jd("qbedition"), "", I);
+			new VVm(U).J("/IntuitResponse", "Invoice", response);
+		}
+
+		public string bt() {
+			return "";
+		}
+	}
+
+	/// <summary>
+	/// The capabilities a table reports (VuY).
+	/// </summary>
+	internal interface Nh {
+		string[] rW(string catalog, string schema, string tableName);
+	}
+
+	// The operation types VuS registers by name and nothing here looks up again: where a named operation of the
+	// same role exists they are that one.
+	internal class VuC : DeleteOperation { }
+	internal class Vuo : ReportOperation { }
+	internal class Vul : OAuthOperation { }
+	internal class Vuq : PassThroughOperation { }
+	internal class Vud : OperationBase { }
+	internal class Vuh : OperationBase { }
+	internal class Vuu : OperationBase { }
+	internal class VuV : OperationBase { }
+	internal class Vum { }
+	internal class VuK { }
+}

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace ew220P
+{
+	/// <summary>An operation the command map names (ANl.Q), or a request handler: FB runs it on a context.</summary>
+	internal interface hN
+	{
+		void FB(Nkl context);
+
+		string Fj();
+	}
+
+	/// <summary>Takes the rows a request hands back, one at a time.</summary>
+	internal interface tN
+	{
+		void FK(Nwf row);
+	}
+
+	/// <summary>
+	/// The context an operation runs in: its input (the connection's settings and the operation's own values, Ry/RT),
+	/// the named objects (RL: "connection", "query", "StateStore"), the row being written (RL(), hK, RW) and the
+	/// requests it runs through a handler (xp, hW, hn, hj, Bj).
+	/// </summary>
+	internal class Nkl
+	{
+		private readonly jv connection;
+		private readonly SqlParser query;
+		private readonly Nwf input;
+		private readonly fph state;
+		private readonly List<Nwf> output = new List<Nwf>();
+		private Nwf current = new Nwf();
+		private tN sink;
+		internal int RowsAffected = -1;
+
+		public Nkl(jv connection, SqlParser query, Nwf input, fph state) {
+			this.connection = connection;
+			this.query = query;
+			this.input = input;
+			this.state = state ?? new fph();
+		}
+
+		/// <summary>The rows the operation wrote.</summary>
+		public List<Nwf> Output {
+			get { return output; }
+		}
+
+		public Nwf RA() {
+			return new Nwf();
+		}
+
+		public Nwf Ry() {
+			return input;
+		}
+
+		public string RT(string name) {
+			return input.Rj(name);
+		}
+
+		public object RL(string name) {
+			if (vm.RP(name, "connection")) {
+				return connection;
+			}
+			if (vm.RP(name, "query")) {
+				return query;
+			}
+			if (vm.RP(name, "StateStore")) {
+				return state;
+			}
+			return null;
+		}
+
+		/// <summary>The row being written.</summary>
+		public Nwf RL() {
+			return current;
+		}
+
+		public void hK(string name, string value) {
+			current.pR(name, value);
+		}
+
+		/// <summary>Writes the current row out and starts a new one.</summary>
+		public void RW() {
+			output.Add(current);
+			current = new Nwf();
+		}
+
+		/// <summary>Writes a row that a reader read.</summary>
+		internal void Write(Nwf row) {
+			current = row;
+			RW();
+		}
+
+		/// <summary>Hands a row that a request read to the taker of the running request (or writes it out).</summary>
+		internal void Deliver(Nwf row) {
+			current = row;
+			if (sink == null) {
+				RW();
+			} else {
+				sink.FK(row);
+			}
+		}
+
+		/// <summary>Runs a request with the settings; rows go to rows.</summary>
+		public void xp(hN handler, Nwf settings, tN rows) {
+			Run(handler, settings, rows);
+		}
+
+		/// <summary>Runs a request with the settings and an extra input row; rows go to rows.</summary>
+		public void Bj(hN handler, Nwf settings, tN rows, Nwf extra) {
+			if (extra != null) {
+				vm.MH(extra, settings, false);
+			}
+			Run(handler, settings, rows);
+		}
+
+		/// <summary>Runs a request with the settings; its rows are written out.</summary>
+		public void hW(hN handler, Nwf settings) {
+			Run(handler, settings, null);
+		}
+
+		/// <summary>Runs a request with the settings and gives its rows back.</summary>
+		public Nwf[] hn(hN handler, Nwf settings) {
+			Collector rows = new Collector();
+			Run(handler, settings, rows);
+			return rows.Rows.ToArray();
+		}
+
+		/// <summary>Sends the request and gives the reader of its rows, to be read page by page.</summary>
+		public NZf hj(hN handler, Nwf settings) {
+			return ((NZU)handler).Open(this, settings);
+		}
+
+		private void Run(hN handler, Nwf settings, tN rows) {
+			NZU request = handler as NZU;
+			if (request != null) {
+				request.N = settings;
+			}
+			tN previous = sink;
+			sink = rows;
+			try {
+				handler.FB(this);
+			} finally {
+				sink = previous;
+				current = new Nwf();
+			}
+		}
+
+		private sealed class Collector : tN
+		{
+			internal readonly List<Nwf> Rows = new List<Nwf>();
+
+			public void FK(Nwf row) {
+				Rows.Add(row);
+			}
+		}
+	}
+
+	/// <summary>Counts the rows an operation changed.</summary>
+	internal static class NZG
+	{
+		public static void d(Nkl context, int count) {
+			context.RowsAffected = Math.Max(context.RowsAffected, 0) + count;
+		}
+	}
+
+	/// <summary>The state kept between the pages of one query (the page iterator): uA reads, xo keeps, uW drops.</summary>
+	internal sealed class fph
+	{
+		private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+		public object uA(string name) {
+			object value;
+			return values.TryGetValue(name, out value) ? value : null;
+		}
+
+		public void xo(string name, object value) {
+			values[name] = value;
+		}
+
+		public void uW(string name) {
+			values.Remove(name);
+		}
+	}
+
+	/// <summary>The reader of a query read page by page (all documents of a database).</summary>
+	internal sealed class fvd
+	{
+		public NZf D;
+	}
+}

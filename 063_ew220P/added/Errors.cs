@@ -1,0 +1,29 @@
+using rxo240o;
+
+namespace ew220P
+{
+	/// <summary>The provider's error (the engine's coded exception, hU): a code and a message.</summary>
+	internal class Uw : hU
+	{
+		public Uw(string code, string message) : base(code, message) {
+		}
+	}
+
+	/// <summary>A catalogue of messages: m gives the text to show for a message of a type.</summary>
+	internal interface fk
+	{
+		string m(string type, string message);
+	}
+
+	/// <summary>Makes the provider's errors from a message catalogue.</summary>
+	internal static class OG
+	{
+		/// <summary>The type of a message that the catalogue may put in other words.</summary>
+		public static readonly string anv = "message";
+
+		public static Uw X(fk catalogue, string code, string message, object[] args) {
+			string text = catalogue.m(anv, message);
+			return new Uw(code, args == null || args.Length == 0 ? text : string.Format(text, args));
+		}
+	}
+}

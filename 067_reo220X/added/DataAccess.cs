@@ -1,0 +1,400 @@
+namespace reo220X {
+	using System;
+	using System.Collections;
+	using System.Collections.Generic;
+
+	using EvdeFen.Sql;
+
+	/// <summary>
+	/// The bottom of the provider's data-access chain: runs a statement as the provider's operation for its table
+	/// (EmailADOFactory.Operations: sys_tables, sys_tablecolumns, Mailboxes, or the messages of a mailbox) on an
+	/// input item of the connection's properties, and gives its rows back as a result set. Tables and columns come
+	/// from the same operations.
+	/// </summary>
+	internal class Hpr : ProxyIDataAccess {
+		private readonly sq connection;
+		private TableInfo[] tables;
+
+		public Hpr(IDataConnection conn, IDataAccess next) : base(conn, next) {
+			connection = (sq)conn;
+		}
+
+		public override IDataAccess GetNext() {
+			return null;
+		}
+
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			if (tables == null) {
+				List<TableInfo> found = new List<TableInfo>();
+				foreach (Vcn row in Run("SYSTABLES", null, null)) {
+					found.Add(new TableInfo("Email", "Email", row.qo("TableName"), row.qo("TableType"), null, null, false,
+						new List<string> { "other:FullTableName", row.qo("FullTableName") }));
+				}
+				tables = found.ToArray();
+			}
+			List<TableInfo> matched = new List<TableInfo>();
+			foreach (TableInfo info in tables) {
+				if (table == null || pH.kd(table, info.GetTableName())) {
+					matched.Add(info);
+				}
+			}
+			return matched.ToArray();
+		}
+
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			Vcn input = new Vcn();
+			input.LA("table", table);
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach (Vcn row in Run("SYSTABLECOLUMNS", null, input)) {
+				if (column == null || pH.kd(column, row.qo("ColumnName"))) {
+					columns.Add(new ColumnInfo(columns.Count, "Email", "Email", table, row.qo("ColumnName"), int.Parse(row.qo("DataType")), 0, 0, 0,
+						false, false, false, true, false, pH.kk(row.qo("IsKey"), false), false, null, null, (IList<string>)null));
+				}
+			}
+			return columns.ToArray();
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new VHa(connection, query);
+		}
+
+		public override PreparedResult PrepareQuery(IDataStatement statement) {
+			return new PreparedResult(new MetaInfo[0], new SpParameterInfo[0]);
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser parser = statement.GetQuery().GetQuery();
+			string table = parser.GetStatement().GetTableName();
+			Vcn input = new Vcn();
+			string key = pH.kd(table, "sys_tables") ? "SYSTABLES" : pH.kd(table, "sys_tablecolumns") ? "SYSTABLECOLUMNS"
+				: pH.kd(table, "Mailboxes") ? "MAILBOXES" : "MAILMESSAGES";
+			foreach (SqlColumn column in parser.GetStatementType() == StatementType.SELECT ? new SqlCollection<SqlColumn>() : parser.GetStatement().GetColumns()) {
+				string value = new VOh().eg(parser.GetStatement().GetColumns(), column.GetColumnName());
+				if (value != null) {
+					input.LA(column.GetColumnName(), value);
+				}
+			}
+			if (key == "SYSTABLECOLUMNS") {
+				input.LA("table", new VOh().ep(parser.GetStatement().GetCriteria(), "TableName"));
+			}
+			List<Vcn> rows = Run(key, parser, input);
+			List<string> names = new List<string>();
+			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			if (select != null && !select.IsAsteriskQuery()) {
+				foreach (SqlColumn column in select.GetColumns()) {
+					names.Add(column.HasAlias() ? column.GetAlias() : column.GetColumnName());
+				}
+			} else if (key == "SYSTABLES" || key == "SYSTABLECOLUMNS") {
+				names.AddRange(key == "SYSTABLES" ? new[] { "TableName", "TableType", "FullTableName" } : new[] { "TableName", "ColumnName", "DataType", "IsKey" });
+			} else {
+				foreach (ColumnInfo column in GetColumns(null, null, table, null)) {
+					names.Add(column.GetColumnName());
+				}
+			}
+			return new VHb(names.ToArray(), rows, connection.D);
+		}
+
+		/// <summary>
+		/// Runs the operation registered under key on the connection's properties (and the input's), and gives its rows.
+		/// </summary>
+		private List<Vcn> Run(string key, SqlParser statement, Vcn extra) {
+			Vcn input = new Vcn();
+			foreach (string name in connection.ListConnectionPropertyNames()) {
+				input.LA(name, connection.GetConnectionProperty(name));
+			}
+			if (extra != null) {
+				pH.Hd(extra, input, false);
+			}
+			Iy operation = (Iy)Activator.CreateInstance(EmailADOFactory.Operations.Get("MELMETRO.EMAILADOOPS." + key));
+			VMk run = new VMk(statement, connection, input);
+			operation.rL(run);
+			Hashtable last = new Hashtable(StringComparer.OrdinalIgnoreCase);
+			if (run.Rows.Count > 0) {
+				foreach (KeyValuePair<string, List<string>> attr in run.Rows[run.Rows.Count - 1].Attributes) {
+					last[attr.Key] = attr.Value.Count > 0 ? attr.Value[0] : null;
+				}
+			}
+			connection.LastResult = last;
+			return run.Rows;
+		}
+
+		public override void TestConnection() {
+			Run("TESTCONNECTION", null, null);
+		}
+
+		public override void Connect() {
+			TestConnection();
+		}
+
+		public override void Disconnect() {
+			tables = null;
+		}
+
+		public override void Reset() {
+			tables = null;
+		}
+
+		public override int GetIsolationLevel() {
+			return 0;
+		}
+
+		public override bool GetAutoCommit() {
+			return true;
+		}
+
+		public override CatalogInfo[] GetCatalogs() {
+			return CatalogInfo.Build(new[] { "Email" });
+		}
+
+		public override SchemaInfo[] GetSchemas(string catalog) {
+			return new[] { new SchemaInfo("Email", "Email", null) };
+		}
+
+		public override PrimaryKeyInfo[] GetPrimaryKeys(string catalog, string schema, string table) {
+			return new PrimaryKeyInfo[0];
+		}
+
+		public override ForeignKeyInfo[] GetForeignKeys(string catalog, string schema, string table, int keyType) {
+			return new ForeignKeyInfo[0];
+		}
+
+		public override IndexInfo[] GetIndexes(string catalog, string schema, string table) {
+			return new IndexInfo[0];
+		}
+
+		public override SpInfo[] GetProcedures(string catalog, string schema, string procedure) {
+			return new SpInfo[0];
+		}
+
+		public override SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) {
+			return new SpParameterInfo[0];
+		}
+
+		public override SpInfo[] GetFunctions(string catalog, string schema, string function) {
+			return new SpInfo[0];
+		}
+
+		public override SpParameterInfo[] GetFunctionParameters(string catalog, string schema, string function) {
+			return new SpParameterInfo[0];
+		}
+
+		public override void SetAutoCommit(bool commitOption) {
+		}
+
+		public override void BeginTransaction() {
+		}
+
+		public override void CommitTransaction() {
+		}
+
+		public override void RollbackTransaction() {
+		}
+
+		public override void SetIsolationLevel(int level) {
+		}
+
+		public override void CancelQuery(IDataStatement statement) {
+		}
+	}
+
+	/// <summary>
+	/// The layer that puts the command's parameter values into the statement's parameters (@name) before it runs.
+	/// </summary>
+	internal class Hpg : ProxyIDataAccess {
+		public Hpg(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			if (commandParameters != null) {
+				foreach (SqlValueExpression parameter in statement.GetQuery().GetQuery().GetStatement().GetParameterList()) {
+					QueryParameter value = commandParameters.Get(parameter.GetParameterName());
+					if (value == null) {
+						throw new tVB("No value was given for the parameter " + parameter.GetParameterName() + ".");
+					}
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
+			return base.ExecuteQuery(statement, commandParameters, behavior);
+		}
+	}
+
+	/// <summary>
+	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation, VOs) whether the
+	/// source can run the query, and refuses one it cannot.
+	/// </summary>
+	internal class VHW : ProxyIDataAccess {
+		private readonly IDataConnection connection;
+
+		public VHW(IDataConnection conn, IDataAccess next) : base(conn, next) {
+			connection = conn;
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			IQueryEvaluation evaluation = new VOs();
+			evaluation.SetConnection(connection);
+			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
+			if (result.GetResultInfo() != ResultInfo.Complete) {
+				throw new tVB("The query is not supported: " + string.Join(", ", result.GetUnsupportedElements().ToArray(typeof(object))));
+			}
+			return base.ExecuteQuery(statement, commandParameters, behavior);
+		}
+	}
+
+	/// <summary>
+	/// The top layer: an error from below reaches the caller as the provider's DbException.
+	/// </summary>
+	internal class OH : ProxyIDataAccess {
+		public OH(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			try {
+				return base.ExecuteQuery(statement, commandParameters, behavior);
+			} catch (Exception ex) {
+				throw tVB.E(ex);
+			}
+		}
+
+		public override void TestConnection() {
+			try {
+				base.TestConnection();
+			} catch (Exception ex) {
+				throw tVB.E(ex);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The provider's query evaluation: a query on one table, without joins, grouping or unions, runs on the
+	/// source; anything else is not supported.
+	/// </summary>
+	internal class VOs : IQueryEvaluation {
+		private IDataConnection connection;
+
+		public IQueryEvaluationResult CanExecute(SQLQuery query) {
+			SqlStatement statement = query.GetQuery().GetStatement();
+			ItemList<object> unsupported = new ItemList<object>();
+			SqlQueryStatement select = statement as SqlQueryStatement;
+			if (statement is SqlSelectUnionStatement) {
+				unsupported.Add("UNION");
+			}
+			if (select != null && select.IsJoinQuery()) {
+				unsupported.Add("JOIN");
+			}
+			if (select != null && select.GetGroupBy().Size() > 0) {
+				unsupported.Add("GROUP BY");
+			}
+			return new Result(query, unsupported);
+		}
+
+		public IQueryEvaluationResult CanExecuteCUD(SQLQuery query) {
+			return new Result(query, new ItemList<object>());
+		}
+
+		public IDataConnection GetConnection() {
+			return connection;
+		}
+
+		public void SetConnection(IDataConnection connection) {
+			this.connection = connection;
+		}
+
+		private sealed class Result : IQueryEvaluationResult {
+			private readonly SQLQuery query;
+			private readonly ItemList<object> unsupported;
+
+			public Result(SQLQuery query, ItemList<object> unsupported) {
+				this.query = query;
+				this.unsupported = unsupported;
+			}
+
+			public ResultInfo GetResultInfo() {
+				return unsupported.Size() == 0 ? ResultInfo.Complete : ResultInfo.None;
+			}
+
+			public SQLQuery GetExecutableQuery() {
+				return query;
+			}
+
+			public ItemList<object> GetUnsupportedElements() {
+				return unsupported;
+			}
+
+			public KeyValueMap<OperationRank, ItemList<object>> GetUnsupportedOperations() {
+				return new KeyValueMap<OperationRank, ItemList<object>>();
+			}
+
+			public KeyValueMap<object, object> GetExecutionTips() {
+				return new KeyValueMap<object, object>();
+			}
+		}
+	}
+
+	/// <summary>
+	/// A statement of the provider: its query, parameters and context variables.
+	/// </summary>
+	internal class VHa : IDataStatement {
+		private readonly IDataConnection connection;
+		private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
+		private SQLQuery query;
+		private QueryParameterCollection parameters = new QueryParameterCollection();
+		private int timeout;
+		private bool passThrough;
+
+		public VHa(IDataConnection connection, SQLQuery query) {
+			this.connection = connection;
+			this.query = query;
+		}
+
+		public IDataConnection GetConnection() { return connection; }
+		public string GetUserStatementId() { return null; }
+		public int GetTimeout() { return timeout; }
+		public void SetTimeout(int timeout) { this.timeout = timeout; }
+		public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+		public SQLQuery GetQuery() { return query; }
+		public void SetQuery(SQLQuery query) { this.query = query; }
+		public QueryParameterCollection GetQueryParameters() { return parameters; }
+		public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+		public bool GetQueryPassThrough() { return passThrough; }
+		public void Close() { }
+		public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+		public string GetContextVariableValue(string variableName) { string value; return variables.TryGetValue(variableName, out value) ? value : null; }
+		public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
+	}
+
+	/// <summary>
+	/// The rows an operation gave, as a result set of the named columns (text values; a row of "@affectedrows"
+	/// counts as changed rows). limit: the most rows given (-1: all).
+	/// </summary>
+	internal class VHb : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly List<Vcn> rows = new List<Vcn>();
+		private readonly int affected;
+		private int position = -1;
+
+		public VHb(string[] names, List<Vcn> source, int limit) {
+			columns = new ColumnInfo[names.Length];
+			for (int i = 0; i < names.Length; i++) {
+				columns[i] = new ColumnInfo(names[i], (int)System.Data.DbType.String, 0);
+			}
+			foreach (Vcn row in source) {
+				if (row.qo("@affectedrows") != null) {
+					affected += int.Parse(row.qo("@affectedrows"));
+				} else if (limit < 0 || rows.Count < limit) {
+					rows.Add(row);
+				}
+			}
+		}
+
+		public bool Previous() { return --position >= 0; }
+		public bool Next() { return ++position < rows.Count; }
+		public bool Absolute(int row) { position = row; return row >= 0 && row < rows.Count; }
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows[position].qo(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return affected; }
+		public void AddNextPageWatcher(INextPageWatcher watcher) { }
+	}
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace MailChimpConnector {
+  /// <summary>
+  /// The bottom layer of the provider's data access: it answers the catalog and runs statements by running the
+  /// operations ConnectorBootstrap registers (LISTTABLES and LISTVIEWS, LISTTABLECOLUMNS, TESTCONNECTION, and
+  /// EXECUTEOPERATION with the statement's table, its resource and its operation) on the connection.
+  /// </summary>
+  internal class cqm : ProxyIDataAccess {
+    private const string Prefix = "MELMETRO.MAILCHIMPADOOPS.";
+    private readonly MailChimpConnection connection;
+
+    public cqm(IDataConnection connection, IDataAccess next) : base(connection, next) {
+      this.connection = (MailChimpConnection)connection;
+    }
+
+    /// <summary>Runs the registered operation on input (with the statement as "query") and returns the rows it pushes.</summary>
+    internal List<RequestParameters> Run(string operation, RequestParameters input, SqlParser query) {
+      Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "query", query } };
+      List<RequestParameters> rows = new List<RequestParameters>();
+      IRequest request = (IRequest)Activator.CreateInstance(ConnectorBootstrap.OperationTypes.w(Prefix + operation));
+      request.Execute(new ExecutionContext(input, objects, rows.Add));
+      return rows;
+    }
+
+    public override CatalogInfo[] GetCatalogs() {
+      return connection.GetCatalogs();
+    }
+
+    public override SchemaInfo[] GetSchemas(string catalog) {
+      return connection.GetSchemas(catalog);
+    }
+
+    public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+      RequestParameters input = new RequestParameters();
+      input.og("types", types == null ? "" : string.Join(",", types));
+      List<RequestParameters> rows = Run("LISTTABLES", input, null);
+      rows.AddRange(Run("LISTVIEWS", input, null));
+      List<TableInfo> tables = new List<TableInfo>();
+      foreach (RequestParameters row in rows) {
+        if (table == null || StringUtil.Yb(table, row.gg("TableName"))) {
+          tables.Add(new TableInfo(connection.GetCatalogName(), connection.GetSchemaName(), row.gg("TableName"), row.gg("TableType"), null,
+            row.gg("Description"), false, Extra(row)));
+        }
+      }
+      return tables.ToArray();
+    }
+
+    public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+      RequestParameters input = new RequestParameters();
+      input.og("tablename", table);
+      List<ColumnInfo> columns = new List<ColumnInfo>();
+      foreach (RequestParameters row in Run("LISTTABLECOLUMNS", input, null)) {
+        if (column == null || StringUtil.Yb(column, row.gg("ColumnName"))) {
+          columns.Add(Column(columns.Count, table, row.gg("ColumnName"), row.gg("DataTypeName"), row.gg("IsKey"), row.gg("IsReadOnly"),
+            row.gg("IsNullable"), row.gg("Description"), row.gg("ColumnSize"), row));
+        }
+      }
+      return columns.ToArray();
+    }
+
+    /// <summary>A column from the values a listing gives (every attribute of the row is its extra information).</summary>
+    internal static ColumnInfo Column(int ordinal, string table, string name, string dataTypeName, string isKey, string isReadonly, string isNullable,
+        string description, string columnSize, RequestParameters row) {
+      System.Data.DbType type;
+      if (!Enum.TryParse(dataTypeName, true, out type)) {
+        type = System.Data.DbType.String;
+      }
+      return new ColumnInfo(ordinal, null, null, table, name, (int)type, StringUtil.q(columnSize, 0), 0, 0, false, false, false,
+        StringUtil.YY(isNullable, true), StringUtil.YY(isReadonly, false), StringUtil.YY(isKey, false), false, description, null, Extra(row));
+    }
+
+    private static IList<string> Extra(RequestParameters row) {
+      List<string> extra = new List<string>();
+      foreach (string name in row.gY("*")) {
+        extra.Add(name);
+        extra.Add(row.gg(name));
+      }
+      return extra;
+    }
+
+    public override void TestConnection() {
+      Run("TESTCONNECTION", new RequestParameters(), null);
+    }
+
+    public override IDataStatement CreateStatement(SQLQuery query) {
+      return new ResultQuery(connection, query);
+    }
+
+    /// <summary>
+    /// Runs the statement through EXECUTEOPERATION: a SELECT gives its rows with the columns it names (all for "*"),
+    /// an INSERT, UPDATE or DELETE the rows it changed (and the row the service returns, if any).
+    /// </summary>
+    public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
+      SqlParser parser = statement.GetQuery().GetQuery();
+      SqlStatement sql = parser.GetStatement();
+      foreach (SqlValueExpression parameter in sql.GetParameterList()) {
+        QueryParameter value = parameters == null ? null : parameters.Get(parameter.GetParameterName());
+        if (value != null) {
+          parameter.SetParameterValue(value.GetOriginalValue());
+        }
+      }
+      string operation;
+      switch (parser.GetStatementType()) {
+        case StatementType.SELECT: operation = "mailchimpQuery"; break;
+        case StatementType.INSERT: operation = "mailchimpAdd"; break;
+        case StatementType.UPDATE: operation = "mailchimpUpdate"; break;
+        case StatementType.DELETE: operation = "mailchimpDelete"; break;
+        default: throw new MailChimpException("MailChimp", "Statements of type " + parser.GetStatementType() + " are not supported.");
+      }
+      RequestParameters input = new RequestParameters();
+      input.og("operation", operation);
+      TableInfo[] tables = GetTables(null, null, sql.GetTableName(), null);
+      if (tables.Length > 0) {
+        input.og("resource", tables[0].GetExtraInfo("resource"));
+        input.og("xpath", tables[0].GetExtraInfo("xpath"));
+      }
+      List<RequestParameters> rows = Run("EXECUTEOPERATION", input, parser);
+      int affected = operation == "mailchimpQuery" ? -1 : 0;
+      rows.RemoveAll(row => {
+        if (row.gg("@affectedrows") == null) {
+          return false;
+        }
+        affected += StringUtil.q(row.gg("@affectedrows"), 0);
+        return true;
+      });
+      ColumnInfo[] columns = GetColumns(null, null, sql.GetTableName(), null);
+      if (parser.GetSelect() != null && !parser.GetSelect().IsAsteriskQuery()) {
+        TableColumnMetadata all = new TableColumnMetadata(columns);
+        List<ColumnInfo> named = new List<ColumnInfo>();
+        foreach (SqlColumn column in sql.GetColumns()) {
+          named.Add(all.P(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), column.GetColumnName()));
+        }
+        columns = named.ToArray();
+      }
+      return new RowResultSet(columns, rows, affected);
+    }
+  }
+
+  /// <summary>The layers of the provider's data access above cqm (ConnectorBootstrap.CreateDataAccess): each passes every call on.</summary>
+  internal class cqi : ProxyIDataAccess {
+    public cqi(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  internal class hck : ProxyIDataAccess {
+    public hck(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  internal class pw : ProxyIDataAccess {
+    public pw(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  internal class bU : ProxyIDataAccess {
+    public bU(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  internal class haU : ProxyIDataAccess {
+    public haU(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+}

@@ -1,0 +1,104 @@
+using EvdeFen.Sql;
+
+namespace App.Caching
+{
+	/// <summary>
+	/// Turns the WHERE clause of a statement into the service's filter: K builds the "where" expression of the
+	/// Accounting and Payroll APIs (Name=="x" AND Total>=5), and a condition on a column the request message already
+	/// names (UpdatedDateUTC, ModifiedAfter, ...) sets that value instead. m() tells whether an OR was used, x()
+	/// whether every condition went to the service (so a LIMIT can be applied to the rows as they come).
+	/// </summary>
+	internal class FilterBuilder
+	{
+		private bool isOr;
+		private bool complete = true;
+
+		public string K(SqlStatement statement, ColumnMap columns, IRequestMessage request)
+		{
+			isOr = false;
+			complete = true;
+			return statement.GetCriteria() == null ? "" : Build(statement.GetCriteria(), columns, request);
+		}
+
+		public bool m()
+		{
+			return isOr;
+		}
+
+		public bool x()
+		{
+			return complete;
+		}
+
+		private string Build(SqlConditionNode node, ColumnMap columns, IRequestMessage request)
+		{
+			SqlCondition condition = node as SqlCondition;
+			if (condition != null)
+			{
+				string left = Build(condition.GetLeft(), columns, request);
+				string right = Build(condition.GetRight(), columns, request);
+				bool or = condition.GetLogicOp() == SqlLogicalOperator.Or;
+				isOr |= or;
+				if (StringHelper.yu(left) || StringHelper.yu(right))
+				{
+					// A condition that went elsewhere leaves an OR incomplete: the service would return too few rows.
+					complete &= !or;
+					return left + right;
+				}
+				return "(" + left + (or ? " OR " : " AND ") + right + ")";
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
+			string op = criteria == null ? null : OperatorOf(criteria.GetOperator());
+			if (column == null || op == null || !(criteria.GetRight() is SqlValueExpression))
+			{
+				complete = false;
+				return "";
+			}
+			string name = column.GetColumnName();
+			SqlValue value = criteria.GetRight().Evaluate();
+			if (StringHelper.hs(name, "TenantId") || StringHelper.hs(name, request.BF("XeroKeyAttr")))
+			{
+				// The tenant goes in a header and the key in the URL.
+				return "";
+			}
+			if (request.BF(name) != null)
+			{
+				request.QB(name, value.GetValueAsString(""));
+				return "";
+			}
+			if (columns.m(name) < 0)
+			{
+				complete = false;
+				return "";
+			}
+			return name + op + Literal(value);
+		}
+
+		private static string OperatorOf(ComparisonType type)
+		{
+			switch (type)
+			{
+				case ComparisonType.EQUAL: return "==";
+				case ComparisonType.NOT_EQUAL: return "!=";
+				case ComparisonType.BIGGER: return ">";
+				case ComparisonType.BIGGER_EQUAL: return ">=";
+				case ComparisonType.SMALLER: return "<";
+				case ComparisonType.SMALLER_EQUAL: return "<=";
+				default: return null;
+			}
+		}
+
+		private static string Literal(SqlValue value)
+		{
+			switch (value.GetValueType())
+			{
+				case SqlValueType.NULL: return "null";
+				case SqlValueType.NUMBER: return value.GetValueAsString("");
+				case SqlValueType.BOOLEAN: return value.GetValueAsString("").ToLowerInvariant();
+				default:
+					return "\"" + value.GetValueAsString("").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+			}
+		}
+	}
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Data.CData.QuickBooksOnline;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using EvdeFen.Sql;
+using rno220O;
+using Xunit;
+
+namespace BackEnd.Tests.Provider012 {
+	/// <summary>
+	/// The QuickBooks Online provider piece (012) through its data-access chain (VuS.V), against a local listener that
+	/// answers as the REST API does, from the entities each test gives it (CustomBaseURL points the provider there).
+	/// </summary>
+	public class QuickBooksOnlineTests : IDisposable {
+		private const string Customers = "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><QueryResponse startPosition=\"1\" maxResults=\"2\">" +
+			"<Customer domain=\"QBO\"><Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName><PrimaryEmailAddr><Address>ann@example.com</Address></PrimaryEmailAddr></Customer>" +
+			"<Customer domain=\"QBO\"><Id>7</Id><SyncToken>0</SyncToken><DisplayName>O'Neil</DisplayName></Customer>" +
+			"</QueryResponse></IntuitResponse>";
+
+		private readonly HttpListener listener = new HttpListener();
+		private readonly List<string> requests = new List<string>();
+		private Func<HttpListenerRequest, string> answer;
+
+		public QuickBooksOnlineTests() {
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			BaseUrl = "http://localhost:" + port;
+			listener.Prefixes.Add(BaseUrl + "/");
+			listener.Start();
+			new Thread(Serve) { IsBackground = true }.Start();
+		}
+
+		private string BaseUrl { get; }
+
+		public void Dispose() {
+			listener.Close();
+		}
+
+		private void Serve() {
+			while(listener.IsListening) {
+				HttpListenerContext context;
+				try {
+					context = listener.GetContext();
+				} catch(Exception) {
+					return;
+				}
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				lock(requests) {
+					requests.Add(context.Request.HttpMethod + " " + Uri.UnescapeDataString(context.Request.Url.PathAndQuery) + " " + context.Request.Headers["Authorization"] + " " + body);
+				}
+				string text = answer(context.Request);
+				context.Response.StatusCode = text.Contains("<Fault") ? 400 : 200;
+				byte[] bytes = Encoding.UTF8.GetBytes(text);
+				context.Response.ContentType = "application/xml";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+		}
+
+		private IDataAccess Access(string companyId) {
+			Dictionary<string, string> properties = new Dictionary<string, string> { { "OAuthAccessToken", "token1" }, { "CustomBaseURL", BaseUrl } };
+			if(companyId != null) {
+				properties["CompanyId"] = companyId;
+			}
+			return VuS.V(new ProviderConnection(properties), DataAccessOptions.None);
+		}
+
+		private static List<string> Rows(IResultSet result) {
+			List<string> rows = new List<string>();
+			while(result.Next()) {
+				List<string> values = new List<string>();
+				for(int i = 0; i < result.GetColumnCount(); i++) {
+					values.Add(result.GetMetadata()[i].GetColumnName() + "=" + result.GetValue(i));
+				}
+				rows.Add(string.Join(" ", values));
+			}
+			return rows;
+		}
+
+		private static IResultSet Run(IDataAccess access, string sql) {
+			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+		}
+
+		[Fact]
+		public void SelectListsTablesAndColumnsAndReadsRowsFromTheQueryEndpoint() {
+			answer = request => Customers;
+			IDataAccess access = Access("123");
+			Assert.Contains(access.GetTables(null, null, null, null), t => t.GetTableName() == "Customers" && t.GetExtraInfo("other:entityname") == "Customer");
+			Assert.Equal(new[] { "domain", "Id", "SyncToken", "DisplayName", "PrimaryEmailAddr_Address", "maxResults", "startPosition" }, Array.ConvertAll(access.GetColumns(null, null, "Customers", null), c => c.GetColumnName()));
+
+			List<string> rows = Rows(Run(access, "SELECT Id, DisplayName, PrimaryEmailAddr_Address FROM Customers WHERE DisplayName = 'O''Neil' AND Id > '1'"));
+
+			Assert.Equal(new[] { "Id=5 DisplayName=Ann PrimaryEmailAddr_Address=ann@example.com", "Id=7 DisplayName=O'Neil PrimaryEmailAddr_Address=" }, rows);
+			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1'&minorversion=8 Bearer token1 ", requests[1]);
+		}
+
+		[Fact]
+		public void DeleteReadsTheRecordAndPostsItsIdAndSyncTokenForDeletion() {
+			answer = request => request.HttpMethod == "GET"
+				? "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Customer domain=\"QBO\"><Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName></Customer></IntuitResponse>"
+				: "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Customer status=\"Deleted\"><Id>5</Id></Customer></IntuitResponse>";
+
+			List<string> rows = Rows(Run(Access("123"), "DELETE FROM Customers WHERE Id = '5'"));
+
+			Assert.StartsWith("GET /v3/company/123/customer/5?minorversion=8 Bearer token1", requests[0]);
+			Assert.StartsWith("POST /v3/company/123/customer?minorversion=8&operation=delete Bearer token1 <Customer xmlns=\"http://schema.intuit.com/finance/v3\">", requests[1]);
+			Assert.Contains("<Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName>", requests[1]);
+			Assert.Contains("@affectedrows=1", rows[0]);
+		}
+
+		[Fact]
+		public void DeleteWithoutCompanyIdIsRefusedBeforeAnyRequest() {
+			answer = request => Customers;
+
+			fa error = Assert.ThrowsAny<fa>(() => Run(Access(null), "DELETE FROM Customers WHERE Id = '5'"));
+
+			Assert.Equal("The CompanyID must be specified in order to communicate with QuickBooks Online.", error.Message);
+			Assert.Empty(requests);
+		}
+
+		[Fact]
+		public void AFaultOfTheServiceIsRaisedWithItsMessage() {
+			answer = request => "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Fault type=\"ValidationFault\"><Error code=\"4000\"><Message>Error parsing query</Message><Detail>QueryParserError: Encountered \"Bogus\"</Detail></Error></Fault></IntuitResponse>";
+
+			fa error = Assert.ThrowsAny<fa>(() => Run(Access("123"), "SELECT Id FROM Customers"));
+
+			Assert.Equal("400", error.Code);
+			Assert.Contains("Error parsing query", error.Message);
+		}
+	}
+}

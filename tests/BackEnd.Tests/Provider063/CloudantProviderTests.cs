@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using EvdeFen.Sql;
+using ew220P;
+using Xunit;
+
+namespace BackEnd.Tests.Provider063 {
+	/// <summary>
+	/// The Cloudant provider (063) against a listener on localhost that answers as Cloudant would, from data the tests
+	/// give it. The job runs behind the licence check (which sits in the provider's public classes, in no part): through
+	/// the internal data-access chain (ANl.f) on the internal data connection (jv), the operations of the command map
+	/// (ANl.Q), the request builder (Afd) and its JSON reader.
+	/// </summary>
+	public class CloudantProviderTests : IDisposable {
+		private const string Doc = "{\"_id\":\"a1\",\"_rev\":\"1-x\",\"name\":\"Apple\",\"qty\":3}";
+		private readonly Listener server = new Listener();
+
+		public CloudantProviderTests() {
+			server.Answers["GET /_all_dbs"] = "[\"items\"]";
+			server.Answers["GET /items"] = "{\"db_name\":\"items\",\"props\":{}}";
+			server.Answers["GET /items/_all_docs?include_docs=true&limit=50"] = "{\"rows\":[{\"id\":\"a1\",\"doc\":" + Doc + "}]}";
+		}
+
+		public void Dispose() {
+			server.Dispose();
+		}
+
+		[Fact]
+		public void ASelectWithCriteriaIsSentAsAFindQueryAndItsDocumentsComeBackAsRows() {
+			server.Answers["POST /items/_find"] = "{\"docs\":[" + Doc + "],\"bookmark\":\"b1\"}";
+			server.Answers["POST /items/_find bookmark"] = "{\"docs\":[],\"bookmark\":\"b1\"}";
+			IResultSet rows = Query("SELECT name, qty FROM items WHERE qty > 2");
+			Assert.Equal(new[] { "Apple 3" }, Read(rows));
+			string find = server.Bodies.Find(b => b.Contains("selector"));
+			Assert.Contains("\"selector\":{\"$and\":[{\"qty\":{\"$gt\":2}}]}", find);
+			Assert.Contains("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("ann:secret")), server.Authorizations);
+		}
+
+		[Fact]
+		public void TheSchemaReadersListTheDatabasesAndTheFieldsOfTheirDocuments() {
+			IDataAccess access = Access();
+			TableInfo[] tables = access.GetTables(null, null, null, new[] { "TABLE" });
+			Assert.Equal("items", Assert.Single(tables).GetTableName());
+			List<string> columns = new List<string>();
+			foreach (ColumnInfo column in access.GetColumns(null, null, "items", null)) {
+				columns.Add(column.GetColumnName() + ":" + column.GetDataTypeName());
+			}
+			Assert.Equal(new[] { "_id:String", "_rev:String", "name:String", "PartitionKey:String", "qty:Int32" }, columns);
+		}
+
+		[Fact]
+		public void AnUnknownTableIsAnError() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("SELECT name FROM pears"));
+			Assert.Contains("pears", error.Message);
+		}
+
+		[Fact]
+		public void AnIdEqualityReadsTheDocumentByItsId() {
+			server.Answers["GET /items/a1"] = Doc;
+			Assert.Equal(new[] { "Apple 3" }, Read(Query("SELECT name, qty FROM items WHERE _id = 'a1'")));
+		}
+
+		[Fact]
+		public void CriteriaThatNoSelectorExpressesAreRefused() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("SELECT name FROM items WHERE NOT name LIKE 'A%'"));
+			Assert.Contains("cannot run", error.Message);
+		}
+
+		[Fact]
+		public void AnInsertPostsTheValuesTypedByTheirColumnsAndReportsTheNewId() {
+			server.Answers["POST /items"] = "{\"ok\":true,\"id\":\"n1\",\"rev\":\"1-y\"}";
+			IResultSet result = Query("INSERT INTO items (name, qty) VALUES ('Pear', 5)");
+			Assert.Equal(1, result.GetRowsAffected());
+			Assert.Contains("{\"name\":\"Pear\",\"qty\":5}", server.Bodies);
+			Assert.True(result.Next());
+			Assert.Equal("n1", result.GetValue(Array.FindIndex(result.GetMetadata(), c => c.GetColumnName() == "_id")));
+		}
+
+		[Fact]
+		public void ADeleteWithoutAnIdIsRefusedBeforeAnyRequest() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM items WHERE name = 'Apple'"));
+			Assert.Contains("'_id' is required", error.Message);
+			Assert.DoesNotContain(server.Requests, r => r.StartsWith("DELETE"));
+		}
+
+		[Fact]
+		public void AFailedRequestReportsTheReasonCloudantGives() {
+			server.Status = 401;
+			server.Answers["GET /_all_dbs?limit=1"] = "{\"error\":\"unauthorized\",\"reason\":\"Name or password is incorrect.\"}";
+			Exception error = Assert.ThrowsAny<Exception>(() => Access().TestConnection());
+			Assert.Equal("Name or password is incorrect.", error.Message);
+		}
+
+		private IDataAccess Access() {
+			return ANl.f(new jv("URL=" + server.Url + ";User=ann;Password=secret"), DataAccessOptions.None);
+		}
+
+		private IResultSet Query(string sql) {
+			IDataAccess access = Access();
+			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+		}
+
+		private static List<string> Read(IResultSet rows) {
+			List<string> lines = new List<string>();
+			while (rows.Next()) {
+				List<string> values = new List<string>();
+				for (int i = 0; i < rows.GetColumnCount(); i++) {
+					values.Add(Convert.ToString(rows.GetValue(i)));
+				}
+				lines.Add(string.Join(" ", values));
+			}
+			return lines;
+		}
+
+		/// <summary>
+		/// Answers "METHOD /path?query" from Answers (a POST whose body holds a bookmark from "METHOD /path bookmark"),
+		/// with Status for every answer; 404 when there is none. Keeps the requests, bodies and Authorization headers.
+		/// </summary>
+		private sealed class Listener : IDisposable {
+			private readonly HttpListener listener = new HttpListener();
+			private readonly Thread thread;
+			internal readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
+			internal readonly List<string> Requests = new List<string>();
+			internal readonly List<string> Bodies = new List<string>();
+			internal readonly List<string> Authorizations = new List<string>();
+			internal int Status = 200;
+			internal readonly string Url;
+
+			public Listener() {
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				Url = "http://localhost:" + port;
+				listener.Prefixes.Add(Url + "/");
+				listener.Start();
+				thread = new Thread(Serve) { IsBackground = true };
+				thread.Start();
+			}
+
+			private void Serve() {
+				while (listener.IsListening) {
+					HttpListenerContext context;
+					try {
+						context = listener.GetContext();
+					} catch (Exception) {
+						return;
+					}
+					string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+					string key = context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery;
+					string answer;
+					lock (Answers) {
+						Requests.Add(key);
+						Bodies.Add(body);
+						Authorizations.Add(context.Request.Headers["Authorization"]);
+						if (!(body.Contains("\"bookmark\"") && Answers.TryGetValue(key + " bookmark", out answer)) && !Answers.TryGetValue(key, out answer)) {
+							answer = null;
+						}
+					}
+					byte[] data = Encoding.UTF8.GetBytes(answer ?? "{\"error\":\"not_found\",\"reason\":\"missing\"}");
+					context.Response.StatusCode = answer == null ? 404 : Status;
+					context.Response.ContentType = "application/json";
+					context.Response.OutputStream.Write(data, 0, data.Length);
+					context.Response.Close();
+				}
+			}
+
+			public void Dispose() {
+				listener.Stop();
+				listener.Close();
+			}
+		}
+	}
+}

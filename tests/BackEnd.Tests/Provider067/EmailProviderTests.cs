@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data.CData.Email;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using EvdeFen.Sql;
+using reo220X;
+using Xunit;
+
+namespace BackEnd.Tests.Provider067 {
+	/// <summary>
+	/// The Email provider (067) behind its licence check: its data connection (sU) and data-access chain against a
+	/// small IMAP listener on localhost that answers from the messages a test gives it.
+	/// </summary>
+	public class EmailProviderTests {
+		[Fact]
+		public void SelectListsTablesAndReadsTheMailboxsMessagesAsRows() {
+			using (ImapListener server = new ImapListener("From: Ann <ann@example.org>\r\nSubject: =?UTF-8?B?SGVsbG8=?=\r\n\r\nHi\r\n", "From: bob@example.org\r\nSubject: Two\r\n\r\nYo\r\n")) {
+				sU connection = server.Open("");
+				TableInfo[] tables = connection.GetTables(null, null, null);
+				Assert.Equal(new[] { "Mailboxes", "INBOX", "Archive" }, Array.ConvertAll(tables, t => t.GetTableName()));
+				Assert.Contains(connection.GetColumns(null, null, "INBOX"), c => c.GetColumnName() == "Subject");
+				IResultSet rows = connection.ExecuteQuery("SELECT Id, Subject, [From] FROM INBOX", null, 0);
+				List<string> read = new List<string>();
+				while (rows.Next()) {
+					read.Add(rows.GetValue(0) + " " + rows.GetValue(1) + " " + rows.GetValue(2));
+				}
+				Assert.Equal(new[] { "1 Hello ann@example.org", "2 Two bob@example.org" }, read);
+				Assert.Contains("EXAMINE \"INBOX\"", server.Commands);
+			}
+		}
+
+		[Fact]
+		public void AnUnknownTableIsRefused() {
+			using (ImapListener server = new ImapListener()) {
+				Exception error = Assert.ThrowsAny<Exception>(() => server.Open("").ExecuteQuery("SELECT * FROM Nowhere", null, 0));
+				Assert.Contains("does not exist", error.Message);
+			}
+		}
+
+		[Fact]
+		public void UpdatingFlagsStoresThemAndCountsTheRow() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
+				IResultSet result = server.Open("").ExecuteQuery("UPDATE INBOX SET Flags = 'Seen,Flagged' WHERE Id = 1", null, 0);
+				Assert.Equal(1, result.GetRowsAffected());
+				Assert.Contains("STORE 1 FLAGS.SILENT (\\Seen \\Flagged)", server.Commands);
+			}
+		}
+
+		[Fact]
+		public void AReadonlyConnectionRefusesChanges() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
+				Exception error = Assert.ThrowsAny<Exception>(() => server.Open("true").ExecuteQuery("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 1", null, 0));
+				Assert.Contains("403", error.Message);
+				Assert.DoesNotContain(server.Commands, c => c.StartsWith("STORE"));
+			}
+		}
+
+		[Fact]
+		public void DeletingNeedsTheMessageId() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
+				Exception error = Assert.ThrowsAny<Exception>(() => server.Open("").ExecuteQuery("DELETE FROM INBOX", null, 0));
+				Assert.Contains("You must specify the Id", error.Message);
+			}
+		}
+
+		[Fact]
+		public void ThePublicConnectionRefusesEveryRuntimeAndOemKey() {
+			using (ImapListener server = new ImapListener()) {
+				EmailConnection connection = new EmailConnection("Server=127.0.0.1;Port=" + server.Port + ";User=u;Password=p;RTK=ABC;OEMKey=XYZ");
+				Assert.False(connection.CheckRuntimeLicense);
+				Exception error = Assert.ThrowsAny<Exception>(() => connection.Open());
+				Assert.IsType<LicenseException>(error.InnerException);
+				Assert.Empty(server.Commands);
+			}
+		}
+
+		/// <summary>
+		/// An IMAP server on a free localhost port with one mailbox (INBOX, and Archive listed) holding the messages given.
+		/// </summary>
+		private sealed class ImapListener : IDisposable {
+			private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			private readonly string[] messages;
+			public readonly List<string> Commands = new List<string>();
+
+			public ImapListener(params string[] messages) {
+				this.messages = messages;
+				listener.Start();
+				new Thread(Serve) { IsBackground = true }.Start();
+			}
+
+			public int Port {
+				get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+			}
+
+			public sU Open(string readOnly) {
+				KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
+				properties.Put("server", "127.0.0.1");
+				properties.Put("port", Port.ToString());
+				properties.Put("user", "u");
+				properties.Put("password", "p");
+				properties.Put("readonly", readOnly);
+				sU connection = new sU(tVp.m);
+				connection.y(properties);
+				connection.Open();
+				return connection;
+			}
+
+			private void Serve() {
+				try {
+					while (true) {
+						using (TcpClient client = listener.AcceptTcpClient())
+						using (NetworkStream stream = client.GetStream()) {
+							StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+							Action<string> send = text => { byte[] b = Encoding.UTF8.GetBytes(text); stream.Write(b, 0, b.Length); };
+							send("* OK ready\r\n");
+							string line;
+							while ((line = reader.ReadLine()) != null) {
+								string tag = line.Substring(0, line.IndexOf(' '));
+								string command = line.Substring(tag.Length + 1);
+								lock (Commands) {
+									Commands.Add(command);
+								}
+								if (command.StartsWith("LIST")) {
+									send("* LIST () \"/\" INBOX\r\n* LIST (\\HasNoChildren) \"/\" \"Archive\"\r\n");
+								} else if (command.StartsWith("EXAMINE") || command.StartsWith("SELECT")) {
+									send("* " + messages.Length + " EXISTS\r\n");
+								} else if (command.StartsWith("FETCH")) {
+									for (int i = 0; i < messages.Length; i++) {
+										string header = messages[i].Substring(0, messages[i].IndexOf("\r\n\r\n") + 4);
+										send("* " + (i + 1) + " FETCH (UID " + (i + 1) + " FLAGS () RFC822.SIZE " + messages[i].Length + " BODY[HEADER] {" + Encoding.UTF8.GetByteCount(header) + "}\r\n" + header + ")\r\n");
+									}
+								}
+								send(tag + " OK done\r\n");
+								if (command == "LOGOUT") {
+									break;
+								}
+							}
+						}
+					}
+				} catch (Exception) {
+				}
+			}
+
+			public void Dispose() {
+				listener.Stop();
+			}
+		}
+	}
+}

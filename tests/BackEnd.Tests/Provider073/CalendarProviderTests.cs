@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using eg220J;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider073
+{
+    /// <summary>
+    /// The calendar provider's statements through its data-access chain (LAq.U) against a local stand-in of the
+    /// service. The tests share the service's address, so they run one after another (one class).
+    /// </summary>
+    public class CalendarProviderTests
+    {
+        private static IDataAccess Chain(string connectionString)
+        {
+            return LAq.U(new ju(connectionString), DataAccessOptions.None);
+        }
+
+        private static List<object[]> Run(IDataAccess chain, string sql, out int affected)
+        {
+            IDataStatement statement = chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0));
+            IResultSet result = chain.ExecuteQuery(statement, null, 0);
+            List<object[]> rows = new List<object[]>();
+            while (result.Next())
+            {
+                object[] row = new object[result.GetColumnCount()];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = result.GetValue(i);
+                }
+                rows.Add(row);
+            }
+            affected = result.GetRowsAffected();
+            return rows;
+        }
+
+        [Fact]
+        public void SelectSendsTheFilterAsQueryAndReadsTheItemsIntoRows()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(200, "{\"items\":[{\"id\":\"e1\",\"summary\":\"Standup\",\"start\":{\"dateTime\":\"2024-01-10T09:00:00Z\"},\"attendees\":[{\"email\":\"a@x.org\"},{\"email\":\"b@x.org\"}]},"
+                    + "{\"id\":\"e2\",\"summary\":\"Holiday\",\"start\":{\"date\":\"2024-01-12\"},\"end\":{\"date\":\"2024-01-13\"}}]}");
+                IDataAccess chain = Chain("OAuthAccessToken=t0k");
+                int affected;
+                List<object[]> rows = Run(chain, "SELECT Id, Summary, StartDateTime, AllDayEvent, Attendees, CalendarId FROM Events WHERE StartDateTime < '2024-02-01T00:00:00Z'", out affected);
+
+                Assert.Equal("GET /calendar/v3/calendars/primary/events?timeMax=2024-01-31T23%3A59%3A59%2B00%3A00 Bearer t0k", Assert.Single(service.Requests));
+                Assert.Equal(new object[] { "e1", "Standup", "2024-01-10T09:00:00Z", "false", "a@x.org,b@x.org", "primary" }, rows[0]);
+                // An all-day event's dates go into the date-time columns.
+                Assert.Equal(new object[] { "e2", "Holiday", "2024-01-12", "true", null, "primary" }, rows[1]);
+
+                Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "AccessControlRules");
+                Assert.True(Array.Exists(chain.GetColumns(null, null, "Events", null), column => column.GetColumnName() == "Id" && column.GetIsKey()));
+            }
+        }
+
+        [Fact]
+        public void PagesAreFollowedByTheirTokenUntilTheLimit()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(200, "{\"nextPageToken\":\"p2\",\"items\":[{\"id\":\"a\"},{\"id\":\"b\"}]}")
+                    .Answer(200, "{\"nextPageToken\":\"p3\",\"items\":[{\"id\":\"c\"},{\"id\":\"d\"}]}");
+                int affected;
+                List<object[]> rows = Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Calendars LIMIT 3", out affected);
+
+                Assert.Equal(new[] { "a", "b", "c" }, rows.ConvertAll(row => (string)row[0]));
+                Assert.Equal(2, service.Requests.Count);
+                Assert.Contains("pageToken=p2", service.Requests[1]);
+            }
+        }
+
+        [Fact]
+        public void ColorsAreSplitIntoOneRowPerColourId()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(200, "{\"kind\":\"calendar#colors\",\"updated\":\"2024-01-01T00:00:00.000Z\",\"calendar\":{\"1\":{\"background\":\"#ac725e\",\"foreground\":\"#1d1d1d\"}},"
+                    + "\"event\":{\"1\":{\"background\":\"#a4bdfc\",\"foreground\":\"#1d1d1d\"},\"2\":{\"background\":\"#7ae7bf\",\"foreground\":\"#1d1d1d\"}}}");
+                int affected;
+                List<object[]> rows = Run(Chain("OAuthAccessToken=t"), "SELECT EntityType, Id, ColorBackground FROM Colors", out affected);
+
+                Assert.Equal("GET /calendar/v3/colors Bearer t", Assert.Single(service.Requests));
+                Assert.Equal(new[] { "calendar 1 #ac725e", "event 1 #a4bdfc", "event 2 #7ae7bf" }, rows.ConvertAll(row => string.Join(" ", row)));
+            }
+        }
+
+        [Fact]
+        public void UpdateIsAPatchOfTheChangedColumnsOnTheRowTheIdNames()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(200, "{\"id\":\"e1\",\"summary\":\"Moved\"}");
+                int affected;
+                Run(Chain("OAuthAccessToken=t"), "UPDATE Events SET Summary = 'Moved', StartDateTime = '2024-03-01T10:00:00Z' WHERE Id = 'e1'", out affected);
+
+                Assert.Equal(1, affected);
+                Assert.Equal("PATCH /calendar/v3/calendars/primary/events/e1?conferenceDataVersion=1 Bearer t {\"summary\":\"Moved\",\"start\":{\"dateTime\":\"2024-03-01T10:00:00+00:00\"}}", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void AMissingRowIsReportedAsNotFound()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(404, "{\"error\":{\"code\":404,\"message\":\"Not Found\"}}");
+                int affected;
+                ZC error = Assert.Throws<ZC>(() => Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Events WHERE Id = 'gone'", out affected));
+
+                Assert.Equal("A row with that key was not found", error.Message);
+                Assert.EndsWith("/events/gone Bearer t", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void StatementsWithoutTokenOrIdOrOnAnUnknownTableAreRefusedBeforeAnyRequest()
+        {
+            int affected;
+            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<RX>(() => Run(Chain(""), "SELECT Id FROM Calendars", out affected)).Message);
+            Assert.Equal("The Id must be specified.", Assert.Throws<RX>(() => Run(Chain("OAuthAccessToken=t"), "DELETE FROM Events WHERE Summary = 'x'", out affected)).Message);
+            Assert.Equal("Unknown table: Nope.", Assert.Throws<RX>(() => Run(Chain("OAuthAccessToken=t"), "SELECT * FROM Nope", out affected)).Message);
+        }
+    }
+}

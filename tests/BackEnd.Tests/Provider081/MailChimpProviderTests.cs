@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using MailChimpConnector;
+using Xunit;
+
+namespace BackEnd.Tests.Provider081
+{
+    /// <summary>
+    /// The MailChimp provider's operations against a local server that answers as the MailChimp API would, with the
+    /// provider's API address (MailChimpApiBase.ApiBaseUrl) pointed at it. The tests of this class run one at a time.
+    /// </summary>
+    public class MailChimpProviderTests : IDisposable
+    {
+        private const string Lists = "{\"lists\":[{\"id\":\"a1\",\"name\":\"News Letter\"}]}";
+        private const string Members = "{\"members\":[{\"id\":\"m1\",\"tags\":[{\"id\":7,\"name\":\"vip\"},{\"id\":8,\"name\":\"new\"}]},{\"id\":\"m2\",\"tags\":[]}]}";
+
+        private readonly string baseUrl = MailChimpApiBase.ApiBaseUrl;
+        private readonly LocalHttpServer server;
+        private volatile bool membersGone;
+
+        public MailChimpProviderTests()
+        {
+            server = new LocalHttpServer(request =>
+            {
+                string path = request.PathAndQuery.Split('?')[0];
+                if (path == "/us9/3.0/lists")
+                    return Json(200, Lists);
+                if (path == "/us9/3.0/lists/a1/members" && !membersGone)
+                    return Json(200, Members);
+                return Json(404, "{\"title\":\"Resource Not Found\",\"status\":404,\"detail\":\"The requested resource could not be found.\"}");
+            });
+            MailChimpApiBase.ApiBaseUrl = server.BaseUrl + "{dc}/3.0";
+        }
+
+        public void Dispose()
+        {
+            MailChimpApiBase.ApiBaseUrl = baseUrl;
+            server.Dispose();
+        }
+
+        private static LocalHttpServer.Reply Json(int status, string body)
+        {
+            return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
+        }
+
+        private static MailChimpConnection Connect(string extra = "")
+        {
+            return new MailChimpConnection("APIKey=secret-us9;" + extra);
+        }
+
+        /// <summary>The layer of the connection's data access that runs the provider's operations.</summary>
+        private static cqm Bottom(MailChimpConnection connection)
+        {
+            IDataAccess access = connection.DataAccess();
+            while (access.GetNext() != null)
+                access = access.GetNext();
+            return (cqm)access;
+        }
+
+        private static List<string> Read(IResultSet rows)
+        {
+            var read = new List<string>();
+            while (rows.Next())
+            {
+                var values = new List<string>();
+                for (int i = 0; i < rows.GetColumnCount(); i++)
+                    values.Add(rows.GetMetadata()[i].GetColumnName() + "=" + rows.GetValue(i));
+                read.Add(string.Join(",", values));
+            }
+            return read;
+        }
+
+        [Fact]
+        public void QueryReadsTheTagsOfTheListsMembers()
+        {
+            var rows = new QueryFactory().CF(Connect(), 1, "SELECT * FROM [ListMemberTags_NewsLetter]").Ri(new QueryParameterCollection());
+
+            Assert.Equal(new[] { "Id=7,Name=vip,ListMemberId=m1", "Id=8,Name=new,ListMemberId=m1" }, Read(rows));
+            var request = server.Requests.FindLast(r => r.PathAndQuery.StartsWith("/us9/3.0/lists/a1/members"));
+            Assert.Equal("/us9/3.0/lists/a1/members?count=1000&offset=0&fields=members.tags.id,members.tags.name,members.id", request.PathAndQuery);
+            Assert.Equal("Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("apikey:secret-us9")), request.Headers["Authorization"]);
+        }
+
+        [Fact]
+        public void SchemaListsATableAndViewPerListAndTheTagColumns()
+        {
+            var access = Connect().DataAccess();
+
+            var tables = Array.ConvertAll(access.GetTables(null, null, null, null), t => t.GetTableName() + ":" + t.GetTableType());
+            var columns = Array.ConvertAll(access.GetColumns(null, null, "ListMemberTags_NewsLetter", null), c => c.GetColumnName() + ":" + c.GetIsKey());
+
+            Assert.Equal(new[] { "ListMembers:TABLE", "ListMembers_NewsLetter:TABLE", "ListMergeFields_NewsLetter:TABLE", "ListMemberTags_NewsLetter:VIEW" }, tables);
+            Assert.Equal(new[] { "Id:True", "Name:False", "ListMemberId:False" }, columns);
+        }
+
+        [Fact]
+        public void AnswerNotFoundGivesNoRows()
+        {
+            membersGone = true;
+
+            var rows = new QueryFactory().CF(Connect(), 1, "SELECT * FROM [ListMemberTags_NewsLetter]").Ri(new QueryParameterCollection());
+
+            Assert.False(rows.Next());
+        }
+
+        [Fact]
+        public void UnknownTableIsRefused()
+        {
+            var query = new QueryFactory().CF(Connect(), 1, "SELECT * FROM [ListMemberTags_Nowhere]");
+
+            var error = Assert.ThrowsAny<Exception>(() => query.Ri(new QueryParameterCollection()));
+
+            Assert.Equal("Table [ListMemberTags_Nowhere] not found.", error.Message);
+        }
+
+        [Fact]
+        public void ConnectionWithoutKeyOrTokenIsRefused()
+        {
+            var connection = new MailChimpConnection("DataCenter=us9");
+
+            var error = Assert.ThrowsAny<Exception>(() => connection.DataAccess().TestConnection());
+
+            Assert.Equal("An OAuth Access Token or API Key are required for all requests to MailChimp.", error.Message);
+        }
+
+        [Fact]
+        public void InsertOfReadOnlyColumnsIsRefused()
+        {
+            var query = new QueryFactory().CF(Connect(), 1, "INSERT INTO [ListMemberTags_NewsLetter] (Name) VALUES ('vip')");
+
+            var error = Assert.ThrowsAny<Exception>(() => query.Ri(new QueryParameterCollection()));
+
+            Assert.Equal("The following columns are read-only in ListMemberTags_NewsLetter table: Name.", error.Message);
+        }
+
+        [Fact]
+        public void ReadonlyConnectionRefusesAnActionThatChangesData()
+        {
+            var input = new RequestParameters();
+            input.og("constraintType", "insert");
+            input.og("operationName", "SendTest");
+
+            var error = Assert.ThrowsAny<Exception>(() => Bottom(Connect("Readonly=true")).Run("EXECUTESTOREDPROCEDURE", input, null));
+
+            Assert.Equal("The connection is read-only: [SendTest] changes data.", error.Message);
+        }
+
+        [Fact]
+        public void AuthorizationUrlCallsBackToTheLoopbackAddress()
+        {
+            var input = new RequestParameters();
+            input.og("Operation", "mailchimpGetUserAuthorizationURL");
+            input.og("callbackurl", "http://LocalHost:33333/done");
+            input.og("state", "s1");
+            var access = Bottom(Connect("OAuthClientId=client 1"));
+
+            var rows = access.Run("OAUTH", input, null);
+
+            Assert.Equal("https://login.mailchimp.com/oauth2/authorize?response_type=code&client_id=client%201&redirect_uri=http%3A%2F%2F127.0.0.1%3A33333%2Fdone&state=s1",
+                rows[0].gg("url"));
+        }
+    }
+}

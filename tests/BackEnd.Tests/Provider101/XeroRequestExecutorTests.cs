@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using App.Caching;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider101
+{
+	public class XeroRequestExecutorTests
+	{
+		private const string Tenant = "2b1c9e4a-5d7f-4c3b-9a8e-0f1d2c3b4a5e";
+
+		private const string Contacts = "<Response><Contacts>"
+			+ "<Contact><ContactID>c-1</ContactID><Name>Bob</Name><EmailAddress>bob@example.com</EmailAddress></Contact>"
+			+ "<Contact><ContactID>c-2</ContactID><Name>Bob</Name></Contact></Contacts></Response>";
+
+		private static ColumnInfo Column(string name, bool key, params string[] extra)
+		{
+			return new ColumnInfo(0, null, null, null, name, 16, 255, 0, 0, false, false, false, true, false, key, false, null, null, extra.ToList());
+		}
+
+		private static XeroConnection Connect(LocalXeroService service)
+		{
+			KeyValueMap<string, string> contacts = new KeyValueMap<string, string>();
+			contacts.Put("Resource", "Contacts");
+			contacts.Put("RepeatElement", "/Response/Contacts/Contact");
+			contacts.Put("SupportsWhere", "true");
+			KeyValueMap<string, string> invoices = new KeyValueMap<string, string>();
+			invoices.Put("Resource", "Invoices");
+			invoices.Put("RepeatElement", "/Response/Invoices/Invoice");
+			invoices.Put("SubRepeatElement", "/Response/Invoices/Invoice/LineItems/LineItem");
+			XeroConnection connection = new XeroConnection(new[] {
+				new XeroView("Contacts", RequestBase.Oy.Accounting, contacts, new[] {
+					Column("ContactID", true, "other:xeroId", "true"), Column("Name", false, "Required", "true"), Column("EmailAddress", false) }),
+				new XeroView("Invoices", RequestBase.Oy.Accounting, invoices, new[] {
+					Column("Id", true), Column("InvoiceID", false, "other:xeroId", "true"), Column("LineItem_Description", false, "other:xPath", "/Response/Invoices/Invoice/LineItems/LineItem/Description") })
+			});
+			connection.SetConnectionProperty("URL", service.Url);
+			return connection;
+		}
+
+		private static List<string[]> Run(XeroConnection connection, string sql, out int affected)
+		{
+			IResultSet rs = connection.IZ().LX(connection, 1, sql).PX(connection.Timeout);
+			List<string[]> rows = new List<string[]>();
+			while (rs.Next())
+			{
+				rows.Add(Enumerable.Range(0, rs.GetColumnCount()).Select(i => (string) rs.GetValue(i)).ToArray());
+			}
+			affected = rs.GetRowsAffected();
+			return rows;
+		}
+
+		[Fact]
+		public void SelectSendsTheFilterAndTenantAndReadsTheRows()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, Contacts)))
+			{
+				XeroConnection connection = Connect(service);
+				Assert.Equal(new[] { "Contacts", "Invoices" }, connection.GetTables(null, null, null).Select(t => t.GetTableName()));
+				Assert.Equal("EmailAddress", connection.GetColumns(null, null, "contacts")[2].GetColumnName());
+
+				int affected;
+				List<string[]> rows = Run(connection, "SELECT * FROM Contacts WHERE Name = 'Bob' AND TenantId = '" + Tenant + "'", out affected);
+
+				Assert.Equal(new[] { "GET", "/api.xro/2.0/Contacts?where=Name==\"Bob\"", Tenant, "" }, service.Requests.Single());
+				Assert.Equal(new[] { "c-1", "Bob", "bob@example.com" }, rows[0]);
+				Assert.Equal(new[] { "c-2", "Bob", null }, rows[1]);
+			}
+		}
+
+		[Fact]
+		public void AnUnknownTenantIsRefusedBeforeAnyCall()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, Contacts)))
+			{
+				int affected;
+				XeroException ex = Assert.Throws<XeroException>(() => Run(Connect(service), "SELECT * FROM Contacts WHERE TenantId = 'my-company'", out affected));
+				Assert.Contains("'my-company' is not valid", ex.Message);
+				Assert.Empty(service.Requests);
+			}
+		}
+
+		[Fact]
+		public void AnInsertWithoutARequiredColumnIsRefused()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, Contacts)))
+			{
+				int affected;
+				XeroException ex = Assert.Throws<XeroException>(() => Run(Connect(service), "INSERT INTO Contacts (EmailAddress) VALUES ('ann@example.com')", out affected));
+				Assert.Equal("Missing required column: Name", ex.Message);
+				Assert.Empty(service.Requests);
+			}
+		}
+
+		[Fact]
+		public void AnInsertPutsTheBodyAndReadsTheAnswerBack()
+		{
+			string created = "<Response><Contacts><Contact><ContactID>c-9</ContactID><Name>Ann &amp; Co</Name></Contact></Contacts></Response>";
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, created)))
+			{
+				int affected;
+				List<string[]> rows = Run(Connect(service), "INSERT INTO Contacts (Name) VALUES ('Ann & Co')", out affected);
+
+				string[] request = service.Requests.Single();
+				Assert.Equal("PUT", request[0]);
+				Assert.Equal("/api.xro/2.0/Contacts", request[1]);
+				Assert.EndsWith("<Contacts><Contact><Name>Ann &amp; Co</Name></Contact></Contacts>", request[3]);
+				Assert.Equal(1, affected);
+				Assert.Equal(new[] { "c-9", "Ann & Co", null }, rows.Single());
+			}
+		}
+
+		[Fact]
+		public void LineItemsAreNumberedWithinTheirInvoice()
+		{
+			string invoices = "<Response><Invoices><Invoice><InvoiceID>i-1</InvoiceID><LineItems>"
+				+ "<LineItem><Description>Apples</Description></LineItem><LineItem><Description>Pears</Description></LineItem>"
+				+ "</LineItems></Invoice></Invoices></Response>";
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, invoices)))
+			{
+				int affected;
+				List<string[]> rows = Run(Connect(service), "SELECT * FROM Invoices", out affected);
+
+				Assert.Equal(new[] { "1|i-1", "i-1", "Apples" }, rows[0]);
+				Assert.Equal(new[] { "2|i-1", "i-1", "Pears" }, rows[1]);
+			}
+		}
+
+		[Fact]
+		public void AnErrorAnswerOfTheServiceIsReported()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(401, "<ApiException><Message>token expired</Message></ApiException>")))
+			{
+				int affected;
+				XeroException ex = Assert.Throws<XeroException>(() => Run(Connect(service), "SELECT * FROM Contacts", out affected));
+				Assert.Contains("401", ex.Message);
+				Assert.Contains("token expired", ex.Message);
+			}
+		}
+	}
+}
