@@ -86,7 +86,7 @@ namespace Syrilix.Data.Synchronization.Base
             }
 
             // Only integrated providers get the OEM key, OAuth tokens and trace logging.
-            if (!providerId.StartsWith(Constants.IntegratedCDataProviderNamespace))
+            if (!providerId.StartsWith(Common.Constants.IntegratedCDataProviderNamespace))
             {
                 return parsedConnectionString.CreateConnectionString();
             }
@@ -161,7 +161,7 @@ namespace Syrilix.Data.Synchronization.Base
 
         private static string GetNextCDataLogfileName(string logFileBaseName)
         {
-            var logDirectory = Environment.ExpandEnvironmentVariables("%ProgramData%\\Syrilix Cloud Connector\\Logs\\");
+            var logDirectory = Path.Combine(Environment.ExpandEnvironmentVariables("%ProgramData%"), "Syrilix Cloud Connector", "Logs") + Path.DirectorySeparatorChar;
             var info = new DirectoryInfo(logDirectory);
             if (!info.Exists)
             {

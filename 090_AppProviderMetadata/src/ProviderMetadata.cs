@@ -321,7 +321,7 @@ internal class TableDefinition {
 /// Connects the SQL engine to a Redis session. The session is created and connected lazily on first
 /// use. Transactions are no-ops and auto-commit is always reported as on.
 /// </summary>
-internal class RedisDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IBatchOperationMgr, EvdeFen.Sql.IQueryEvaluation, IErrorHandler {
+internal partial class RedisDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IBatchOperationMgr, EvdeFen.Sql.IQueryEvaluation, IErrorHandler {
     private RedisBatchOperationManager batchManager = null;
     private EvdeFen.Sql.IDataConnection connection = null;
     private RedisClusterSession session = null;

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 namespace App.ProviderMetadata
 {
-    internal class RedisBatchOperationManager : IBatchOperationMgr
+    internal partial class RedisBatchOperationManager : IBatchOperationMgr
     {
         private GroupMap<SqlParser, BatchCommand> batches = null;
         private int pendingCount = 0; //pending batch count
