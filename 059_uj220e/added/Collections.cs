@@ -31,7 +31,7 @@ namespace uj220e {
 		}
 
 		public Lee q() {
-			return new Lee(new List<TKey>(order));
+			return new Lee(order.FindAll(ContainsKey));
 		}
 	}
 
@@ -156,6 +156,16 @@ namespace uj220e {
 namespace EvdeFen.Sql {
 	/// <summary>A map (engine's KeyValueMap): Add puts, Get reads (null when missing), Keys walks the names.</summary>
 	internal class RMap<TKey, TValue> : KeyValueMap<TKey, TValue> {
+		public RMap() {
+		}
+
+		public RMap(IEqualityComparer<TKey> comparer) : base(comparer) {
+		}
+
+		public new int Count() {
+			return base.Count;
+		}
+
 		public void Add(TKey key, TValue value) {
 			Put(key, value);
 		}

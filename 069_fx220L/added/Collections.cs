@@ -197,7 +197,7 @@ namespace fx220L
 	{
 		public override IEnumerable<K> Keys {
 			get {
-				List<K> keys = new List<K>(base.Keys);
+				List<K> keys = new List<K>(((Dictionary<K, V>)this).Keys);
 				keys.Sort();
 				return keys;
 			}
@@ -221,6 +221,10 @@ namespace fx220L
 
 		public V t(K key) {
 			return Get(key);
+		}
+
+		public bool ContainsKey(object key) {
+			return key is K && base.ContainsKey((K)key);
 		}
 
 		public int U() {

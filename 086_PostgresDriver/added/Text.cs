@@ -209,6 +209,52 @@ namespace PostgresDriver {
       Array.Copy(b, 0, r, a.Length, b.Length);
       return r;
     }
+
+    // The store's two sets of routines (the buffer adapters): bytes written at a position, read
+    // back in order from the start; each set keeps its own bytes.
+    private sealed class Store {
+      private readonly MemoryStream data = new MemoryStream();
+      private long readPosition;
+
+      public void Write(long position, byte[] buffer, int offset, int count) {
+        lock (this) {
+          data.Position = position;
+          data.Write(buffer, offset, count);
+        }
+      }
+
+      public long Read(byte[] buffer, int offset, int count) {
+        lock (this) {
+          data.Position = readPosition;
+          int n = data.Read(buffer, offset, count);
+          readPosition += n;
+          return n;
+        }
+      }
+    }
+
+    private static readonly Store primary = new Store();
+    private static readonly Store secondary = new Store();
+
+    /// <summary>Writes count bytes of buffer at position of the primary store.</summary>
+    public static void P(long position, byte[] buffer, int offset, int count) {
+      primary.Write(position, buffer, offset, count);
+    }
+
+    /// <summary>Reads up to count bytes of the primary store; the number read.</summary>
+    public static long ad(byte[] buffer, int offset, int count) {
+      return primary.Read(buffer, offset, count);
+    }
+
+    /// <summary>Writes count bytes of buffer at position of the secondary store.</summary>
+    public static void B(long position, byte[] buffer, int offset, int count) {
+      secondary.Write(position, buffer, offset, count);
+    }
+
+    /// <summary>Reads up to count bytes of the secondary store; the number read.</summary>
+    public static long ac(byte[] buffer, int offset, int count) {
+      return secondary.Read(buffer, offset, count);
+    }
   }
 
   /// <summary>

@@ -106,8 +106,8 @@ namespace PostgresDriver {
             return aS;
         }
 
-        public ColumnInfo[] GetColumns(string aO, string aP, string aQ) {
-            var aR = next.GetColumns(aO, aP, aQ);
+        public ColumnInfo[] GetColumns(string aO, string aP, string aQ, string aT) {
+            var aR = next.GetColumns(aO, aP, aQ, aT);
             return aR;
         }
 
@@ -129,6 +129,14 @@ namespace PostgresDriver {
         public SpInfo[] GetProcedures(string aO, string aP, string aQ) {
             var aR = next.GetProcedures(aO, aP, aQ);
             return aR;
+        }
+
+        public SpInfo[] GetFunctions(string aO, string aP, string aQ) {
+            return next.GetFunctions(aO, aP, aQ);
+        }
+
+        public SpParameterInfo[] GetFunctionParameters(string aO, string aP, string aQ) {
+            return next.GetFunctionParameters(aO, aP, aQ);
         }
 
         public SpParameterInfo[] GetProcedureParameters(string aO, string aP, string aQ) {
@@ -251,12 +259,16 @@ namespace PostgresDriver {
             ((IRelationalDataAccess)next.GetNext()).ChangeCatalog(aO);
         }
 
-        public void AddBatch(SqlParser aO) {
-            ((IBatchOperationMgr)next.GetNext()).AddBatch(aO);
+        public void AddBatch(IDataStatement aS, SqlParser aO) {
+            ((IBatchOperationMgr)next.GetNext()).AddBatch(aS, aO);
         }
 
-        public void AddBatch(SqlParser aO, QueryParameterCollection aP) {
-            ((IBatchOperationMgr)next.GetNext()).AddBatch(aO, aP);
+        public void AddBatch(IDataStatement aS, SqlParser aO, QueryParameterCollection aP) {
+            ((IBatchOperationMgr)next.GetNext()).AddBatch(aS, aO, aP);
+        }
+
+        public void SetContextVariable(string aO, string aP) {
+            ((IBatchOperationMgr)next.GetNext()).SetContextVariable(aO, aP);
         }
 
         public void ClearBatch() {

@@ -7,7 +7,7 @@ namespace App.ProviderMetadata
      * When a node answers with a redirection, the affected commands are gathered per node into redirection groups.
      * When the current pass is done, those groups are sent to the nodes they belong to and read in a new pass.
      */
-    internal sealed class BatchExecutor : ReadBuffer
+    internal sealed partial class BatchExecutor : ReadBuffer
     {
         /*
          * The groups of this batch and their buffers

@@ -247,7 +247,7 @@ namespace App.ProviderMetadata
             int index = 0;
             while (index < keys.kC())
             {
-                runner.AddCommand(RedisCommand.CommandKind.Get, new string[] {keys.jj(index)});
+                runner.AddCommand(RedisCommand.CommandKind.Type, new string[] {keys.jj(index)});
                 index++;
             }
 

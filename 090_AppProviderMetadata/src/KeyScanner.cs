@@ -172,7 +172,7 @@ namespace App.ProviderMetadata
 
                     // The count check runs after each key, so the result never holds more keys
                     // than count.
-                    if(count > 0 && zNodeNames.Count >= count)
+                    if(count > 0 && zNodeNames.Count() >= count)
                     {
                         redo = false;
                         break;

@@ -47,7 +47,7 @@ namespace App.ProviderMetadata
 			return true;
 		}
 
-		public void AddCommand(RedisCommand.CommandKind kind, string[] arguments)
+		public void AddCommand(RedisCommand.CommandKind kind, params string[] arguments)
 		{
 			// Consecutive calls with the same kind are merged into the last child while it has
 			// capacity, so many keys can share one command.

@@ -92,7 +92,7 @@ namespace App.ProviderMetadata
 			}
 		}
 
-		private RowFilter BuildFilter(EvdeFen.Sql.SqlExpression expression, EvdeFen.Sql.QueryParameterCollection parameters)
+		private RowFilter BuildFilter(EvdeFen.Sql.SqlConditionNode expression, EvdeFen.Sql.QueryParameterCollection parameters)
 		{
 			// Anything that is not a condition, including a null WHERE, gives a null filter, which
 			// matches every key.
@@ -130,10 +130,10 @@ namespace App.ProviderMetadata
 					{
 						EvdeFen.Sql.SqlExpressionList list = (EvdeFen.Sql.SqlExpressionList)right;
 						FilterGroup filters = new FilterGroup();
-						EvdeFen.Sql.SqlExpression[] items = list.GetExprList();
-						for (int i = 0; i < items.Length; i++)
+						EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> items = list.GetExprList();
+						for (int i = 0; i < items.Size(); i++)
 						{
-							EvdeFen.Sql.SqlExpression item = items[i];
+							EvdeFen.Sql.SqlExpression item = items.Get(i);
 							if (item is EvdeFen.Sql.SqlValueExpression)
 							{
 								// A list item that is not a value keeps the previous item's value,

@@ -690,7 +690,7 @@ namespace App.ProviderMetadata {
 		/// Only EQUAL, IN and LIKE comparisons of a known column against a literal or a list are
 		/// handed to the store. Every other expression is passed to XN and evaluated locally.
 		/// </summary>
-		protected internal override bool CanPushDown(EvdeFen.Sql.SqlExpression expression) {
+		protected internal override bool CanPushDown(EvdeFen.Sql.SqlConditionNode expression) {
 			bool canPush;
 			if (expression is EvdeFen.Sql.SqlConditionInSelect) {
 				canPush = true;

@@ -164,9 +164,9 @@ namespace App.ProviderMetadata
             // A deadline of -1 means no timeout. For example, a Timeout of 5000 gives a deadline
             // of now plus 5000 ms, which is shared by routing and the query group.
             long deadline = -1L;
-            if (session.GetSettings().Timeout > 0)
+            if (session.GetSettings().QueryTimeout > 0)
             {
-                deadline = Clock.CurrentMillis() + session.GetSettings().Timeout;
+                deadline = Clock.CurrentMillis() + session.GetSettings().QueryTimeout;
             }
             //locate key
             ItemList<string> keys = GetKeys(command);
@@ -251,7 +251,7 @@ namespace App.ProviderMetadata
             return key;
         }
 
-        private string extractVal(SqlExpression expression, QueryParameterCollection parameters)
+        private string extractVal(object expression, QueryParameterCollection parameters)
         {
             string left = null, right = null;
             if (expression is SqlCondition)
@@ -338,7 +338,7 @@ namespace App.ProviderMetadata
                 SqlExpressionList list = (SqlExpressionList)expression;
                 // For an IN list only the first element is used as the key. An empty list would
                 // fail on this index.
-                SqlExpression valueExpr = list.GetExprList()[0];
+                SqlExpression valueExpr = list.GetExprList().Get(0);
                 if (valueExpr != null && valueExpr is SqlValueExpression)
                 {
                     SqlValue value = valueExpr.Evaluate();

@@ -732,7 +732,7 @@ namespace uj220e
 			if (!(c.GetCriteria() == null))
 			{
 				RMp<Lbs> handled = new RMp<Lbs>();
-				u((SqlExpression) c.GetCriteria(), handled, false);
+				u(c.GetCriteria(), handled, false);
 			}
 			// Deletes use only the WHERE criteria. Updates also collect the SET values, and
 			// inserts collect only the values.
@@ -744,7 +744,7 @@ namespace uj220e
 			if (!(c.GetCriteria() == null))
 			{
 				RMp<Lbs> handled = new RMp<Lbs>();
-				u((SqlExpression) c.GetCriteria(), handled, false);
+				u(c.GetCriteria(), handled, false);
 			}
 			
 			R();
@@ -814,7 +814,7 @@ namespace uj220e
 			if (!(statement.GetCriteria() == null))
 			{
 				RMp<Lbs> handled = new RMp<Lbs>();
-				u((SqlExpression) statement.GetCriteria(), handled, false);
+				u(statement.GetCriteria(), handled, false);
 			}
 			if (!(((SqlQueryStatement) statement).GetLimitExpr() == null))
 			{
@@ -854,7 +854,7 @@ namespace uj220e
 			return handled;
 		}
 
-		public virtual bool u(SqlExpression expression, RMp<Lbs> handled, bool negated)
+		public virtual bool u(SqlConditionNode expression, RMp<Lbs> handled, bool negated)
 		{
 			if ((expression is SqlCondition))
 			{
@@ -942,7 +942,7 @@ namespace uj220e
 			return added;
 		}
 
-		public virtual bool s(ComparisonType comparison, iK leftValue, iK rightValue, bool negated, EvdeFen.Sql.SqlExpression expression)
+		public virtual bool s(ComparisonType comparison, iK leftValue, iK rightValue, bool negated, EvdeFen.Sql.SqlConditionNode expression)
 		{
 			bool added = ar(comparison, leftValue, rightValue, negated);
 			if ((!added))

@@ -525,7 +525,7 @@ public enum DbOptions
   /// </p>
   /// </summary>
   EnforceStoredProcedureOutputSchema,
-  // Options that provider parts set (012, 063, 067, 073, 081, 085).
+  // Options that provider parts set (012, 063, 066, 067, 073, 075, 081, 085).
   DATE_TIME_PARSER_FORMAT,
   IsBulkModeSupport,
   ListingReports,
@@ -549,4 +549,8 @@ public enum DbOptions
   DateTimeFormats,
   NormalizerConfigurations,
   AggregateEngine,
+  AuthenticatedDatasources,
+  CachedMetadataTypes,
+  MetadataConnectionProperties,
+  ExtraColumnInfoMappings,
 }

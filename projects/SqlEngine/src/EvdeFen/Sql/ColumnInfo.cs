@@ -152,5 +152,9 @@ namespace EvdeFen.Sql {
 		public string[] ListExtraInfoNames() {
 			return InfoUtilities.ListExtraInfoNames(_extraInfo);
 		}
+	
+		public ColumnInfo(string tableName, string tableAlias, string columnName, string columnAlias, int dataType, int columnSize)
+			: this(0, null, null, tableName, tableAlias, columnName, columnAlias, dataType, columnSize, 0, 0, false, false, false, true, false, false, false, null, null, (IList<string>)null) {
+		}
 	}
 }

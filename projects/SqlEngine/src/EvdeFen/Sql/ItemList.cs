@@ -15,6 +15,10 @@ public class ItemList<T> : IList<T> {
 		items = new List<T>();
 	}
 
+	public ItemList(int capacity) {
+		items = new List<T>(capacity);
+	}
+
 	public ItemList(IEnumerable<T> source) {
 		items = new List<T>(source);
 	}

@@ -21,10 +21,21 @@ namespace EvdeFen.Sql {
 			_dataType = dataType;
 		}
 
+		public QueryParameter(string name, int dataType, int direction, object value) : this(name, dataType, value) {
+			_direction = direction;
+		}
+
+		/// <summary>
+		/// A large value (a stream or a long text) with the size the command gives; the value is read as a whole.
+		/// </summary>
+		public QueryParameter(string name, int dataType, int direction, object value, int size) : this(name, dataType, direction, value) {
+		}
+
 		public string GetName() { return _name; }
 		public void SetName(string name) { _name = name; }
 		public object GetOriginalValue() { return _value; }
 		public void SetValue(object value) { _value = value; }
+		public void SetValue(object value, int size) { _value = value; }
 		public int GetDataType() { return _dataType; }
 		public void SetDataType(int dataType) { _dataType = dataType; }
 		public int GetDirection() { return _direction; }

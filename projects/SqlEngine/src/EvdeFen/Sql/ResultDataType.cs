@@ -3,5 +3,8 @@ namespace EvdeFen.Sql {
 	/// The data type a formula yields (IFormula.GetResultDataType).
 	/// </summary>
 	public class ResultDataType {
+		public int ColumnSize;
+		public int Precision;
+		public int Scale;
 	}
 }

@@ -3,8 +3,8 @@ namespace EvdeFen.Sql {
 	/// Base of the nodes of a WHERE/HAVING/ON criteria tree: SqlCriteria (a comparison), SqlCondition (two nodes
 	/// joined by AND/OR), SqlConditionNot, SqlConditionExists and SqlConditionInSelect.
 	/// </summary>
-	public abstract class SqlConditionNode : ISqlCloneable {
-		public virtual object Clone() {
+	public abstract class SqlConditionNode : SqlExpression {
+		public override object Clone() {
 			return MemberwiseClone();
 		}
 

@@ -24,6 +24,16 @@ namespace EvdeFen.Sql {
 			_escape = escape;
 		}
 
+		/// <summary>The name of the left side: a column's (a formula's) name, else null.</summary>
+		public string GetResolvedLeftName() {
+			return GetLeft() is SqlColumn ? ((SqlColumn)GetLeft()).GetColumnName() : null;
+		}
+
+		/// <summary>This comparison as SQL writes it.</summary>
+		public string GetOperatorAsString() {
+			return GetOperatorAsString(GetOperator());
+		}
+
 		/// <summary>
 		/// The comparison as SQL writes it (=, &gt;=, &lt;&gt;, IS NOT, LIKE, NOT IN, ...); the enum name for one SQL has
 		/// no operator for (CONTAINS, CUSTOM).

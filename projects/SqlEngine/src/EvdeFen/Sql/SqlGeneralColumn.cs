@@ -12,6 +12,12 @@ namespace EvdeFen.Sql {
 			_valueExpr = valueExpr;
 		}
 
+		/// <summary>A column of a table with its alias and value.</summary>
+		public SqlGeneralColumn(SqlTable table, string name, string alias, SqlExpression valueExpr) : this(table, name) {
+			SetAlias(alias);
+			SetValueExpr(valueExpr);
+		}
+
 		/// <summary>
 		/// A column qualified by the table's alias, or its name when it has none.
 		/// </summary>

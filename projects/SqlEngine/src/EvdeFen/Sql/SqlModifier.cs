@@ -8,6 +8,9 @@ namespace EvdeFen.Sql {
 	/// Visit(SqlExpression); the returned node takes the visited one's place.
 	/// </summary>
 	public class SqlModifier {
+		/// <summary>The clause being visited: CRITERIA while the WHERE clause is.</summary>
+		protected CLAUSE_TYPE _clause = CLAUSE_TYPE.NONE;
+
 		public virtual void Modify(SqlParser parser) {
 			if(parser != null && parser.GetStatement() != null) {
 				Modify(parser.GetStatement());
@@ -31,7 +34,9 @@ namespace EvdeFen.Sql {
 				returning.Set(i, Visit(returning.Get(i)));
 			}
 			if(s.GetCriteria() != null) {
+				_clause = CLAUSE_TYPE.CRITERIA;
 				s.SetCriteria(Visit(s.GetCriteria()));
+				_clause = CLAUSE_TYPE.NONE;
 			}
 			if(s is SqlQueryStatement) {
 				SqlQueryStatement q = (SqlQueryStatement)s;

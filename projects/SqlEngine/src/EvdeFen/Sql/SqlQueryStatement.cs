@@ -52,6 +52,15 @@ namespace EvdeFen.Sql {
 			return false;
 		}
 
+		/// <summary>The joins of the main table, in order.</summary>
+		public SqlCollection<SqlJoin> GetJoins() {
+			SqlCollection<SqlJoin> joins = new SqlCollection<SqlJoin>();
+			for(SqlJoin join = GetTable() == null ? null : GetTable().GetJoin(); join != null; join = join.GetTable().GetJoin()) {
+				joins.Add(join);
+			}
+			return joins;
+		}
+
 		/// <summary>
 		/// Whether the FROM list has more than one table.
 		/// </summary>

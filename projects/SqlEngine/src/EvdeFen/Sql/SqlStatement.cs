@@ -18,6 +18,11 @@ namespace EvdeFen.Sql {
 
 		public abstract StatementType GetStatementType();
 
+		/// <summary>Hands the statement to a visitor.</summary>
+		public virtual void Accept(ISqlQueryVisitor visitor) {
+			visitor.Visit(this);
+		}
+
 		public Dialect GetDialectProcessor() {
 			return _dialect;
 		}

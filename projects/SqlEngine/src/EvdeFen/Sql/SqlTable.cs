@@ -48,6 +48,8 @@ namespace EvdeFen.Sql {
 		/// Whether this is a derived table (a sub-query in FROM).
 		/// </summary>
 		public bool IsNestedQueryTable() { return _query != null; }
+		/// <summary>A table of the source, not a derived table or a table function.</summary>
+		public bool IsSourceTable() { return _query == null && _function == null; }
 
 		/// <summary>
 		/// FROM function(arguments): the table is the result of a function.

@@ -99,6 +99,12 @@ namespace EvdeFen.Sql {
 			return double.TryParse(GetValueAsString(null).Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : nullValue;
 		}
 
+		/// <summary>The value as an integer, or nullValue when it is null or no number.</summary>
+		public int GetValueAsInt(int nullValue) {
+			double number = GetValueAsNumber(double.NaN);
+			return double.IsNaN(number) ? nullValue : (int)number;
+		}
+
 		/// <summary>
 		/// The value as a DateTime (text read in the invariant culture), or nullValue.
 		/// </summary>

@@ -74,5 +74,10 @@ namespace EvdeFen.Sql {
 		public override SqlValue Evaluate() {
 			return _value;
 		}
+	
+		/// <summary>The value (a parameter's bound value or the literal's), as it was given.</summary>
+		public object GetParameterValue() {
+			return Evaluate().GetOriginalValue();
+		}
 	}
 }

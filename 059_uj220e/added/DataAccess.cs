@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace uj220e {
+	/// <summary>
+	/// The bottom layer of the data-access chain (KLs.N): runs a statement through the operation KLs registers for its
+	/// kind and answers the schema calls and the connection test through the connection's operations.
+	/// </summary>
+	internal class KRD : ProxyIDataAccess {
+		private readonly jW connection;
+
+		public KRD(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (jW)connection;
+		}
+
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			return connection.GetTables(catalog, schema, table);
+		}
+
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach(ColumnInfo info in connection.GetColumns(catalog, schema, table)) {
+				if(column == null || uQ.uA(info.GetColumnName(), column)) {
+					columns.Add(info);
+				}
+			}
+			return columns.ToArray();
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new KRS(connection, query);
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser query = statement.GetQuery().GetQuery();
+			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
+			StatementType type = query.GetStatementType();
+			LWT item = connection.Run(type.ToString(), query, null);
+			if(type != StatementType.SELECT) {
+				return new KRs(new ColumnInfo[0], item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
+			}
+			pD table = av.YY(connection, query.GetStatement().GetTableName());
+			List<ColumnInfo> selected = new List<ColumnInfo>();
+			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
+				selected.Add(table.R(column.GetColumnName()));
+			}
+			return new KRs(selected.ToArray(), item.Rows, -1);
+		}
+
+		public override void TestConnection() {
+			connection.Run("TESTCONNECTION", null, null);
+		}
+
+		public override void Connect() {
+		}
+
+		public override void Disconnect() {
+		}
+
+		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
+			if(parameters == null) {
+				return;
+			}
+			foreach(SqlValueExpression parameter in statement.GetParameterList()) {
+				QueryParameter value = parameters.Get(parameter.GetParameterName());
+				if(value != null) {
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
+		}
+	}
+
+	/// <summary>The layer of the chain over KRD (LZj.R); it passes every call on.</summary>
+	internal class KRA : ProxyIDataAccess {
+		public KRA(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		}
+	}
+
+	/// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
+	internal sealed class KRS : IDataStatement {
+		private readonly IDataConnection connection;
+		private readonly string id = Guid.NewGuid().ToString();
+		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
+		private SQLQuery query;
+		private QueryParameterCollection parameters;
+		private int timeout;
+		private bool passThrough;
+
+		public KRS(IDataConnection connection, SQLQuery query) {
+			this.connection = connection;
+			this.query = query;
+		}
+
+		public IDataConnection GetConnection() { return connection; }
+		public string GetUserStatementId() { return id; }
+		public int GetTimeout() { return timeout; }
+		public void SetTimeout(int timeout) { this.timeout = timeout; }
+		public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+		public SQLQuery GetQuery() { return query; }
+		public void SetQuery(SQLQuery query) { this.query = query; }
+		public QueryParameterCollection GetQueryParameters() { return parameters; }
+		public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+		public bool GetQueryPassThrough() { return passThrough; }
+		public void Close() { }
+		public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+		public string GetContextVariableValue(string variableName) { return variables.Get(variableName); }
+		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
+	}
+
+	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name.</summary>
+	internal sealed class KRs : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly RMp<LsM> rows;
+		private readonly int rowsAffected;
+		private int position = -1;
+
+		public KRs(ColumnInfo[] columns, RMp<LsM> rows, int rowsAffected) {
+			this.columns = columns;
+			this.rows = rows;
+			this.rowsAffected = rowsAffected;
+		}
+
+		public bool Previous() { return Absolute(position - 1); }
+		public bool Next() { return Absolute(position + 1); }
+
+		public bool Absolute(int row) {
+			position = Math.Max(-1, Math.Min(row, rows.CL()));
+			return position >= 0 && position < rows.CL();
+		}
+
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows.Vj(position).ji(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return rowsAffected; }
+		public void AddNextPageWatcher(INextPageWatcher watcher) { }
+	}
+}

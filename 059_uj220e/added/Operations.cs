@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using EvdeFen.Asana.Sql;
+using EvdeFen.Sql;
+using Newtonsoft.Json.Linq;
+
+namespace uj220e {
+	/// <summary>
+	/// The service request of the handlers (LbC.OC): sends the settings' request (address from the request settings
+	/// "OpSettings", method from "requestType" or the operation, body from "body", the OAuth token as a bearer) and hands
+	/// the answer to its steps (KXi: errors, KXn: rows).
+	/// </summary>
+	internal sealed class KLL : LZO {
+		internal const string BaseUrl = "https://app.asana.com/api/1.0/";
+
+		public override void Da(LWT item) {
+			LZy operation = (LZy)item.jG("OpSettings");
+			LsM settings = item.jj();
+			string method = (settings.ji("requestType") ?? operation.Operation ?? "GET").ToUpperInvariant();
+			LX request = new LX(settings);
+			if(!uQ.Qk(settings.ji("OAuthAccessToken"))) {
+				request.Z("Bearer " + settings.ji("OAuthAccessToken"));
+			}
+			request.jy(operation.Url ?? settings.ji("url"));
+			request.ue("application/json");
+			request.g("application/json");
+			RO exchange = new RO(request);
+			if(settings.ji("body") != null) {
+				exchange.E(uQ.Cr(settings.ji("body")));
+			}
+			string answer = new Ry().J(exchange, method);
+			foreach(LZv step in steps) {
+				step.Run(item, settings, exchange.g(), answer);
+			}
+		}
+	}
+
+	/// <summary>An error answer (status 400 and above) is thrown with the message at the first error path that has one.</summary>
+	internal sealed class KXi : LZv {
+		public override void Run(LWT item, LsM settings, int status, string body) {
+			if(status < 400) {
+				return;
+			}
+			string message = null;
+			try {
+				JToken answer = JToken.Parse(body);
+				foreach(string path in uQ.fW(settings.ji("ErrorMessagePaths") ?? "", ",")) {
+					JToken node = answer;
+					foreach(string name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+						if(uQ.uA(name, "json") || node == null) {
+							continue;
+						}
+						node = name.StartsWith("[") ? (node is JArray && ((JArray)node).Count >= int.Parse(name.Trim('[', ']')) ? node[int.Parse(name.Trim('[', ']')) - 1] : null) : (node is JObject ? node[name] : null);
+					}
+					if(node is JValue && !uQ.Qk(Convert.ToString(((JValue)node).Value))) {
+						message = Convert.ToString(((JValue)node).Value);
+						break;
+					}
+				}
+			} catch(Newtonsoft.Json.JsonException) {
+			}
+			throw new hj(status.ToString(), message ?? body);
+		}
+	}
+
+	/// <summary>The rows of an answer: each element at the settings' "repeatElementXPath", read by its paths (Ly).</summary>
+	internal sealed class KXn : LZv {
+		public override void Run(LWT item, LsM settings, int status, string body) {
+			string path = settings.ji("repeatElementXPath");
+			if(uQ.Qk(path) || uQ.Qk(body)) {
+				return;
+			}
+			foreach(JToken element in Ly.Elements(body, path)) {
+				Ly.Flatten(element, "", item.jG());
+				item.jU();
+			}
+		}
+	}
+
+	/// <summary>The Asana sign-in settings: OAuth 2 with the connection's token.</summary>
+	internal sealed class KRb : LbL {
+		public KRb() {
+			cmo = Xv.OAuth;
+		}
+	}
+
+	/// <summary>
+	/// The Asana request builder: the statement's filters go to an AsanaQueryFormatter (only what it takes is handled)
+	/// and OB gives its resource path, with the connection's default workspace (H) and project (M).
+	/// </summary>
+	internal sealed class KRp : Lbv {
+		private readonly AsanaQueryFormatter formatter = new AsanaQueryFormatter();
+
+		public void H(string workspaceId) {
+			formatter.setWorkspaceId(workspaceId);
+		}
+
+		public void M(string projectId) {
+			formatter.setProjectId(projectId);
+		}
+
+		public override bool ar(ComparisonType comparison, iK leftValue, iK rightValue, bool negated) {
+			return formatter.AreOperationsSupported(comparison, new ConditionValue(leftValue.d, (string)leftValue.Q), new ConditionValue(null, (string)rightValue.Q), negated);
+		}
+
+		public override string OB() {
+			formatter.SetStatement(c, w, cmy, l);
+			return formatter.GetQuery();
+		}
+	}
+
+	/// <summary>The value of a column in an answer row: by its internal name, else its aggregate path.</summary>
+	internal static class KRv {
+		public static void Write(LWT item, pD table, LsM result) {
+			foreach(ColumnInfo column in table.Columns) {
+				string name = column.GetExtraInfo("other:internalname");
+				if(uQ.Qk(name) && !uQ.Qk(column.GetExtraInfo("other:aggregate"))) {
+					name = column.GetExtraInfo("other:aggregate").TrimStart('/');
+				}
+				item.VL(column.GetColumnName(), uQ.Qk(name) ? null : result.ji(name));
+			}
+			item.jU();
+		}
+	}
+
+	/// <summary>SELECT: a GET of the statement's resource path; each element of /json/data is a row.</summary>
+	internal sealed class KLu : LbC, ph, Tu {
+		public void Da(LWT config) {
+			Ox(config);
+			cmv.K();
+			x = KLL.BaseUrl + cmv.d();
+			L.jy(x);
+			L.R("GET");
+			I.Cj("repeatElementXPath", "/json/data");
+			u(a, I, this, L);
+		}
+
+		public string De() {
+			return "";
+		}
+
+		public void DL(LsM result) {
+			KRv.Write(N, r, result);
+		}
+	}
+
+	/// <summary>INSERT (POST) and UPDATE (PUT): the statement's values as the JSON body (LbC.A); the answer's row comes back.</summary>
+	internal abstract class KRw : LbW {
+		protected abstract string Operation { get; }
+
+		protected abstract string Method { get; }
+
+		public override void OC() {
+			a = new KLL();
+			cmw = new KRb();
+			cmv = new KRp();
+		}
+
+		public override void b() {
+			cmv.K();
+			x = KLL.BaseUrl + cmv.d();
+			I.Cj("body", A(Operation));
+			I.Cj("requestType", Method);
+			I.Cj("repeatElementXPath", "/json/data");
+			L.jy(x);
+			L.R(Method);
+			foreach(LsM row in R(a, I, L)) {
+				KRv.Write(N, r, row);
+			}
+		}
+	}
+
+	internal sealed class KLK : KRw {
+		protected override string Operation { get { return "insert"; } }
+
+		protected override string Method { get { return "POST"; } }
+	}
+
+	internal sealed class KLv : KRw {
+		protected override string Operation { get { return "update"; } }
+
+		protected override string Method { get { return "PUT"; } }
+	}
+
+	/// <summary>DELETE: a DELETE of the statement's resource path.</summary>
+	internal sealed class KRZ : LbM {
+		public override void Ok() {
+			cmv.K();
+			((Lbh)this).x = KLL.BaseUrl + cmv.d();
+			W = true;
+		}
+	}
+
+	/// <summary>The table definitions (ScriptCatalog's .RSD scripts): tables by title, internal ones under the name LbC.R gives.</summary>
+	internal static class KRc {
+		/// <summary>The attributes of the script's info element (the first of a repeated name counts).</summary>
+		internal static KeyValueMap<string, string> Info(string script) {
+			return Attributes(System.Text.RegularExpressions.Regex.Match(script, "<mirorel:info\\b[^>]*>").Value);
+		}
+
+		/// <summary>The attributes of each attr element of the script.</summary>
+		internal static List<KeyValueMap<string, string>> Columns(string script) {
+			List<KeyValueMap<string, string>> columns = new List<KeyValueMap<string, string>>();
+			foreach(System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(script, "<attr\\b[^>]*>")) {
+				columns.Add(Attributes(match.Value));
+			}
+			return columns;
+		}
+
+		private static KeyValueMap<string, string> Attributes(string element) {
+			KeyValueMap<string, string> attributes = new KeyValueMap<string, string>();
+			foreach(System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(element, "([\\w:]+)\\s*=\\s*\"([^\"]*)\"")) {
+				if(!attributes.ContainsKey(match.Groups[1].Value)) {
+					attributes.Put(match.Groups[1].Value, System.Net.WebUtility.HtmlDecode(match.Groups[2].Value));
+				}
+			}
+			return attributes;
+		}
+
+		/// <summary>The script of a table (its internal definition for the tables LbC.R names), null when unknown.</summary>
+		internal static string Script(string table) {
+			ScriptCatalog catalog = ScriptCatalog.GetDefault();
+			return new LbC().R.Contains((table ?? "").ToLowerInvariant()) ? catalog.GetScript(table + "Internal.rsd") : catalog.GetScript(table + ".rsd");
+		}
+
+		internal static int DataType(string type) {
+			switch(type) {
+				case "boolean": return (int)System.Data.DbType.Boolean;
+				case "date": return (int)System.Data.DbType.Date;
+				case "datetime": return (int)System.Data.DbType.DateTime;
+				case "double": return (int)System.Data.DbType.Double;
+				case "integer": return (int)System.Data.DbType.Int32;
+				default: return (int)System.Data.DbType.String;
+			}
+		}
+	}
+
+	/// <summary>LISTTABLES: a row (TableName, Description) per table definition.</summary>
+	internal sealed class KLC : ph {
+		public void Da(LWT item) {
+			RMp<string> internalTables = new LbC().R;
+			foreach(string name in ScriptCatalog.GetDefault().GetNames()) {
+				if(!name.EndsWith(".RSD")) {
+					continue;
+				}
+				KeyValueMap<string, string> info = KRc.Info(ScriptCatalog.GetDefault().GetScript(name));
+				string title = info.Get("title");
+				if(uQ.ux(info.Get("other:isinternal"), false)) {
+					title = title.EndsWith("Internal") ? title.Substring(0, title.Length - "Internal".Length) : null;
+					if(title == null || !internalTables.Contains(title.ToLowerInvariant())) {
+						continue;
+					}
+				}
+				item.VL("TableName", title);
+				item.VL("Description", info.Get("desc"));
+				item.jU();
+			}
+		}
+
+		public string De() {
+			return "";
+		}
+	}
+
+	/// <summary>LISTCOLUMNS: a row per attr of the table's definition (other: attributes as its extra info).</summary>
+	internal sealed class KLh : ph {
+		public void Da(LWT item) {
+			string table = item.jC("TableName");
+			string script = KRc.Script(table);
+			if(script == null) {
+				return;
+			}
+			foreach(KeyValueMap<string, string> attr in KRc.Columns(script)) {
+				List<string> extraInfo = new List<string>();
+				foreach(KeyValuePair<string, string> attribute in attr) {
+					if(attribute.Key.StartsWith("other:")) {
+						extraInfo.Add(attribute.Key);
+						extraInfo.Add(attribute.Value);
+					}
+				}
+				item.VL("TableName", table);
+				item.VL("ColumnName", attr.Get("name"));
+				item.VL("DataType", KRc.DataType(attr.Get("xs:type")).ToString());
+				item.VL("IsKey", attr.Get("key"));
+				item.VL("IsReadOnly", attr.Get("readonly"));
+				item.VL("Description", attr.Get("desc"));
+				item.VL("References", attr.Get("references"));
+				item.VL("ExtraInfo", string.Join("\n", extraInfo.ToArray()));
+				item.jU();
+			}
+		}
+
+		public string De() {
+			return "";
+		}
+	}
+
+	/// <summary>TESTCONNECTION: a GET of the signed-in user (users/me); an error answer is thrown.</summary>
+	internal sealed class KLW : ph {
+		public void Da(LWT item) {
+			KLL request = new KLL();
+			request.b(typeof(KXi), (LZv.nd)1);
+			LZy operation = new LZy();
+			operation.jy(KLL.BaseUrl + "users/me");
+			operation.R("GET");
+			item.Vi("OpSettings", operation);
+			LsM settings = item.jL();
+			uQ.QJ(item.jj(), settings, false);
+			item.VQ(request, settings);
+		}
+
+		public string De() {
+			return "";
+		}
+	}
+
+	/// <summary>EXECUTEOPERATION: the stored procedure the item names (operationName); UploadAttachment runs KLO, others are refused.</summary>
+	internal sealed class KLR : ph {
+		public void Da(LWT item) {
+			if(!uQ.uA(item.jC("operationName"), "UploadAttachment")) {
+				throw new hj("500", "The stored procedure " + item.jC("operationName") + " is not supported.");
+			}
+			new KLO().Da(item);
+		}
+
+		public string De() {
+			return "";
+		}
+	}
+
+	/// <summary>The query slicer the provider's options name (DbOptions.QuerySlicer); no layer of the part's chain slices queries.</summary>
+	internal sealed class KRT {
+	}
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using BackEnd.Tests.Providers;
+using EvdeFen.Asana.Sql;
+using EvdeFen.Sql;
+using uj220e;
+using Xunit;
+
+namespace BackEnd.Tests.Provider059
+{
+    /// <summary>
+    /// The Asana provider's statements through its data-access chain (KLs.N) against a local HTTP server: the
+    /// service's address (fixed in the provider) is sent there through a WebRequest prefix. The tests share that
+    /// prefix, so they stay in one class (run one after another).
+    /// </summary>
+    public class AsanaProviderTests
+    {
+        private static string serverUrl;
+
+        static AsanaProviderTests()
+        {
+            WebRequest.RegisterPrefix("https://app.asana.com/api/1.0/", new ToLocalServer());
+        }
+
+        private static List<string> Select(string connectionString, string sql)
+        {
+            IDataAccess chain = KLs.N(new jW(connectionString), DataAccessOptions.None);
+            IDataStatement statement = chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0));
+            IResultSet result = chain.ExecuteQuery(statement, null, 0);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                List<string> values = new List<string>();
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                {
+                    values.Add((string)result.GetValue(i));
+                }
+                rows.Add(string.Join("|", values));
+            }
+            return rows;
+        }
+
+        private static LocalHttpServer Server(int status, string json)
+        {
+            LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = json });
+            serverUrl = server.BaseUrl;
+            return server;
+        }
+
+        [Fact]
+        public void SelectGetsTheTablesPathWithTheFilterAndReadsTheDataIntoRows()
+        {
+            using (LocalHttpServer server = Server(200, "{\"data\":[{\"gid\":\"p1\",\"name\":\"Launch\",\"workspace\":{\"gid\":\"w1\"}},{\"gid\":\"p2\",\"name\":\"Docs\",\"workspace\":{\"gid\":\"w1\"}}]}"))
+            {
+                List<string> rows = Select("OAuthAccessToken=t0k", "SELECT Id, Name, WorkspaceId FROM Projects WHERE WorkspaceId = 'w1'");
+
+                LocalHttpServer.Request request = Assert.Single(server.Requests);
+                Assert.Equal("GET /api/1.0/projects/?workspace=w1&limit=100&opt_fields=gid,name,workspace Bearer t0k", request.Method + " " + request.PathAndQuery + " " + request.Headers["Authorization"]);
+                Assert.Equal(new[] { "p1|Launch|w1", "p2|Docs|w1" }, rows);
+
+                jW connection = new jW("");
+                Assert.Contains(connection.GetTables(null, null, null), table => table.GetTableName() == "Tasks");
+                Assert.Contains(connection.GetColumns(null, null, "Tasks"), column => column.GetColumnName() == "Id" && column.GetIsKey());
+            }
+        }
+
+        [Fact]
+        public void AttachmentsWithoutATaskAreRefusedBeforeAnyRequest()
+        {
+            using (LocalHttpServer server = Server(200, "{\"data\":[]}"))
+            {
+                Exception error = Assert.ThrowsAny<Exception>(() => Select("OAuthAccessToken=t", "SELECT Name FROM Attachments"));
+
+                Assert.Equal("Column TaskID or Id is required to retrieve the results from Attachments table", error.Message);
+                Assert.Empty(server.Requests);
+            }
+        }
+
+        [Fact]
+        public void AnErrorAnswerIsThrownWithTheServicesMessage()
+        {
+            using (Server(400, "{\"errors\":[{\"message\":\"workspace: Not a recognized ID: w9\",\"help\":\"See docs\"}]}"))
+            {
+                hj error = Assert.IsAssignableFrom<hj>(Assert.ThrowsAny<Exception>(() => Select("OAuthAccessToken=t", "SELECT Id FROM Projects WHERE WorkspaceId = 'w9'")));
+
+                Assert.Equal("400", error.Code);
+                Assert.Equal("workspace: Not a recognized ID: w9", error.Message);
+            }
+        }
+
+        [Fact]
+        public void AScriptThatIncludesItselfStopsAtTheNestingLimit()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "asana059-" + Guid.NewGuid().ToString("N") + ".rsb");
+            File.WriteAllText(path, "<mirorel:script><mirorel:include file=\"" + Path.GetFileName(path) + "\"/></mirorel:script>");
+            try
+            {
+                LOv document = new LOv(path, path);
+                document.M();
+
+                LMT error = Assert.Throws<LMT>(() => document.jS(new LsL()));
+
+                Assert.Equal("Unable to include file because scripts circular references.", error.Message);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverUrl.TrimEnd('/') + uri.PathAndQuery));
+            }
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using fbo220A;
+using Xunit;
+
+namespace BackEnd.Tests.Provider066
+{
+    /// <summary>
+    /// The Business Central provider's statements through its data connection (behind the licence check) against a
+    /// local server that answers as the service's API v2.0 would, with the OrganizationUrl property pointed at it.
+    /// </summary>
+    public class D365BusinessCentralProviderTests : IDisposable
+    {
+        private const string Company = "a1b2c3d4-0000-0000-0000-000000000001";
+        private const string Invoice = "d1d2d3d4-0000-0000-0000-000000000002";
+
+        private const string ServiceDocument = "{\"@odata.context\":\"$metadata\",\"value\":[" +
+            "{\"name\":\"companies\",\"kind\":\"EntitySet\",\"url\":\"companies\"}," +
+            "{\"name\":\"customers\",\"kind\":\"EntitySet\",\"url\":\"customers\"}," +
+            "{\"name\":\"salesInvoiceLines\",\"kind\":\"EntitySet\",\"url\":\"salesInvoiceLines\"}]}";
+
+        private const string Metadata = "<edmx:Edmx Version=\"4.0\" xmlns:edmx=\"http://docs.oasis-open.org/odata/ns/edmx\"><edmx:DataServices>" +
+            "<Schema Namespace=\"Microsoft.NAV\" xmlns=\"http://docs.oasis-open.org/odata/ns/edm\">" +
+            "<EntityType Name=\"customer\"><Key><PropertyRef Name=\"id\"/></Key>" +
+            "<Property Name=\"id\" Type=\"Edm.Guid\" Nullable=\"false\"/><Property Name=\"displayName\" Type=\"Edm.String\"/>" +
+            "<Property Name=\"blocked\" Type=\"Microsoft.NAV.customerBlocked\"/></EntityType>" +
+            "<EntityContainer Name=\"default\"><EntitySet Name=\"customers\" EntityType=\"Microsoft.NAV.customer\"/></EntityContainer>" +
+            "</Schema></edmx:DataServices></edmx:Edmx>";
+
+        private readonly LocalHttpServer server;
+
+        public D365BusinessCentralProviderTests()
+        {
+            server = new LocalHttpServer(request =>
+            {
+                string path = request.PathAndQuery.Substring("/api/v2.0".Length);
+                switch (request.Method + " " + path)
+                {
+                    case "GET /":
+                        return Json(200, ServiceDocument);
+                    case "GET /companies":
+                        return Json(200, "{\"value\":[{\"id\":\"" + Company + "\",\"name\":\"CRONUS\"}]}");
+                    case "GET /$metadata":
+                        return new LocalHttpServer.Reply { ContentType = "application/xml", Body = Metadata };
+                    case "GET /companies(" + Company + ")/customers?$filter=displayName ne 'O''Neil'":
+                        return Json(200, "{\"value\":[{\"@odata.etag\":\"W/1\",\"id\":\"c1\",\"displayName\":\"Adatum\",\"blocked\":\"_x0020_\"}]," +
+                            "\"@odata.nextLink\":\"" + server.BaseUrl + "api/v2.0/companies(" + Company + ")/customers?$skiptoken=2\"}");
+                    case "GET /companies(" + Company + ")/customers?$skiptoken=2":
+                        return Json(200, "{\"value\":[{\"id\":\"c2\",\"displayName\":\"Trey\",\"blocked\":\"All\"}]}");
+                    case "POST /companies(" + Company + ")/salesInvoices(" + Invoice + ")/salesInvoiceLines":
+                        return Json(201, "{\"id\":\"l1\",\"documentId\":\"" + Invoice + "\",\"quantity\":3}");
+                }
+                return Json(404, "{\"error\":{\"code\":\"BadRequest_NotFound\",\"message\":\"Resource not found for the segment '" + path + "'.\"}}");
+            });
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private static LocalHttpServer.Reply Json(int status, string body)
+        {
+            return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
+        }
+
+        private cg Connect()
+        {
+            return new cg("OrganizationUrl=" + server.BaseUrl + "api/v2.0/;Company=CRONUS;OAuthAccessToken=token-1");
+        }
+
+        private static List<string> Read(IResultSet rows)
+        {
+            var read = new List<string>();
+            while (rows.Next())
+            {
+                var values = new List<string>();
+                for (int i = 0; i < rows.GetColumnCount(); i++)
+                    values.Add(rows.GetMetadata()[i].GetColumnName() + "=" + rows.GetValue(i));
+                read.Add(string.Join(",", values));
+            }
+            return read;
+        }
+
+        [Fact]
+        public void QueryReadsTheCompanysEntitiesPageByPage()
+        {
+            cg connection = Connect();
+
+            var rows = connection.Execute("SELECT id, displayName, blocked FROM customers WHERE displayName <> @name",
+                new QueryParameterCollection { new QueryParameter("@name", "O'Neil") });
+
+            Assert.Equal(new[] { "id=c1,displayName=Adatum,blocked=_x0020_", "id=c2,displayName=Trey,blocked=All" }, Read(rows));
+            var columns = connection.GetColumns(null, null, "customers");
+            Assert.Equal("id:Guid:key,displayName:String:,blocked:String:enum",
+                string.Join(",", columns.Select(c => c.GetColumnName() + ":" + (System.Data.DbType)c.GetDataType() + ":" +
+                    (c.GetIsKey() ? "key" : c.GetExtraInfo("other:isenumeration") == "true" ? "enum" : ""))));
+            var query = server.Requests.First(r => r.PathAndQuery.Contains("$filter"));
+            Assert.Equal("Bearer token-1", query.Headers["Authorization"]);
+            Assert.Equal("odata.maxpagesize=5000", query.Headers["Prefer"]);
+        }
+
+        [Fact]
+        public void InsertIntoInvoiceLinesPostsUnderTheirInvoice()
+        {
+            var result = Connect().Execute("INSERT INTO salesInvoiceLines (documentId, quantity) VALUES ('" + Invoice + "', 3)", null);
+
+            Assert.Equal(1, result.GetRowsAffected());
+            var post = server.Requests.Single(r => r.Method == "POST");
+            Assert.Equal("{\"documentId\":\"" + Invoice + "\",\"quantity\":3}", post.Body);
+        }
+
+        [Fact]
+        public void UpdateOfAMissingEntityRaisesResourceNotFound()
+        {
+            var error = Assert.Throws<ResourceNotFoundException>(() =>
+                Connect().Execute("UPDATE customers SET displayName = 'X' WHERE id = 'c9'", null));
+
+            Assert.Contains("Resource not found", error.Message);
+            Assert.Equal("*", server.Requests.Single(r => r.Method == "PATCH").Headers["If-Match"]);
+        }
+
+        [Fact]
+        public void ConnectionWithoutOrganizationUrlIsRefused()
+        {
+            var error = Assert.Throws<MR>(() => new cg("Company=CRONUS;OAuthAccessToken=token-1").GetTables(null, null, null));
+
+            Assert.Equal("The OrganizationUrl connection property is required.", error.Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void UnknownEndpointTypeOfTheWebClientUrlIsRefused()
+        {
+            var error = Assert.Throws<MR>(() => new cg("OrganizationUrl=https://businesscentral.dynamics.com/tenant/env;EndpointType=Other;OAuthAccessToken=t")
+                .GetTables(null, null, null));
+
+            Assert.Equal("Unrecognized EndpointType [Other]", error.Message);
+        }
+
+        [Fact]
+        public void PublicConnectionRefusesToOpenWithoutALicence()
+        {
+            var connection = new System.Data.CData.D365BusinessCentral.D365BusinessCentralConnection(
+                "OrganizationUrl=" + server.BaseUrl + "api/v2.0/;OAuthAccessToken=token-1;RTK=ABCD");
+
+            Assert.Throws<LicenseException>(() => connection.Open());
+            Assert.Equal(System.Data.ConnectionState.Closed, connection.State);
+        }
+    }
+}

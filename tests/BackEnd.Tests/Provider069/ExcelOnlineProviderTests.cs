@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using fx220L;
+using Xunit;
+
+namespace BackEnd.Tests.Provider069 {
+	/// <summary>
+	/// The Excel Online provider (069) against a local listener that answers as Microsoft Graph would, from the data
+	/// below. The tests start behind the licence check (ExcelOnlineConnection.ValidateMode): on the internal driver
+	/// session (MConnection) and its data-access chain; the Graph base address (XAZ.A) points at the listener.
+	/// </summary>
+	public class ExcelOnlineProviderTests : IDisposable {
+		private const string Sheet = "/v1.0/me/drive/items/w1/workbook/worksheets/s1";
+		private readonly Dictionary<string, string> answers = new Dictionary<string, string> {
+			["GET /v1.0/me/drive"] = "{\"id\":\"d1\",\"name\":\"OneDrive\"}",
+			["GET /v1.0/me/drive/root/search(q='.xls')"] = "{\"value\":[{\"id\":\"w1\",\"name\":\"Book.xlsx\",\"file\":{\"mimeType\":\"application/xlsx\"}}]}",
+			["GET /v1.0/me/drive/items/w1/workbook/worksheets"] = "{\"value\":[{\"id\":\"s1\",\"name\":\"Sheet1\"}]}",
+			["GET " + Sheet + "/usedRange/address"] = "{\"value\":\"Sheet1!A1:B3\"}",
+			["GET " + Sheet + "/Range(address='A1:B100')"] = "{\"columnCount\":2,\"rowCount\":3,\"rowIndex\":0,"
+				+ "\"text\":[[\"Name\",\"Qty\"],[\"Apple\",\"3\"],[\"Pear\",\"5\"]],"
+				+ "\"numberFormat\":[[\"General\",\"General\"],[\"General\",\"General\"],[\"General\",\"General\"]],"
+				+ "\"valueTypes\":[[\"String\",\"String\"],[\"String\",\"Double\"],[\"String\",\"Double\"]],"
+				+ "\"formulas\":[[\"Name\",\"Qty\"],[\"Apple\",3],[\"Pear\",5]]}",
+			["GET " + Sheet + "/Range(address='a2:b3')"] = "{\"values\":[[\"Apple\",3],[\"Pear\",5]]}",
+		};
+		private readonly LocalHttpServer server;
+
+		public ExcelOnlineProviderTests() {
+			server = new LocalHttpServer(r => answers.TryGetValue(r.Method + " " + r.PathAndQuery, out string body)
+				? new LocalHttpServer.Reply { Body = body, ContentType = "application/json" }
+				: new LocalHttpServer.Reply { Status = 404, Body = "{\"error\":{\"code\":\"itemNotFound\",\"message\":\"Not found: " + r.PathAndQuery + "\"}}" });
+			XAZ.A = server.BaseUrl + "v1.0/";
+		}
+
+		public void Dispose() {
+			server.Dispose();
+		}
+
+		private static MConnection Open(string token = "tok") {
+			MConnection connection = new MConnection("ExcelOnline");
+			ConnectionProperties properties = new ConnectionProperties();
+			properties.Set("oauthaccesstoken", token);
+			properties.Set("header", "True");
+			properties.Set("typedetectionscheme", "ColumnFormat");
+			properties.Set("valueinputoption", "UserEntered");
+			connection.Configure(properties);
+			connection.Open();
+			return connection;
+		}
+
+		private static List<string> Read(IResultSet rows) {
+			List<string> lines = new List<string>();
+			while (rows.Next()) {
+				List<string> values = new List<string>();
+				for (int i = 0; i < rows.GetColumnCount(); i++) {
+					values.Add(Convert.ToString(rows.GetValue(i)));
+				}
+				lines.Add(string.Join(" ", values));
+			}
+			return lines;
+		}
+
+		[Fact]
+		public void ASelectReadsTheSheetsCellsAsRowsWithTheirRowNumbersAsId() {
+			IResultSet rows = Open().ExecuteQuery("SELECT Id, Name, Qty FROM Book_Sheet1 WHERE Qty > 4", null, 0);
+			Assert.Equal(new[] { "3 Pear 5" }, Read(rows));
+			Assert.Contains(server.Requests, r => r.Headers["Authorization"] == "Bearer tok");
+		}
+
+		[Fact]
+		public void TheSchemaReadersListTheSheetsAsTablesAndTheHeaderCellsAsColumns() {
+			MConnection connection = Open();
+			Assert.Equal("Book_Sheet1", Assert.Single(connection.GetTables(null, null, null)).GetTableName());
+			List<string> columns = new List<string>();
+			foreach (ColumnInfo column in connection.GetColumns(null, null, "Book_Sheet1")) {
+				columns.Add(column.GetColumnName() + ":" + column.GetDataTypeName());
+			}
+			Assert.Equal(new[] { "Id:Int32", "Name:String", "Qty:Decimal" }, columns);
+		}
+
+		[Fact]
+		public void AnUnknownTableIsAnError() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Open().ExecuteQuery("SELECT * FROM Book_Pears", null, 0));
+			Assert.Contains("Book_Pears", error.Message);
+		}
+
+		[Fact]
+		public void ADeleteWithoutAnIdIsRefusedBeforeItsRequest() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Open().ExecuteQuery("DELETE FROM Book_Sheet1 WHERE Name = 'Apple'", null, 0));
+			Assert.Contains("[id] column is required", error.Message);
+			Assert.DoesNotContain(server.Requests, r => r.Method == "POST");
+		}
+
+		[Fact]
+		public void WithoutAnAccessTokenNoRequestIsSent() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Open("").GetTables(null, null, null));
+			Assert.Contains("OAuthAccessToken", error.Message);
+			Assert.Empty(server.Requests);
+		}
+	}
+}
