@@ -24,14 +24,9 @@ namespace fbo220A {
 	}
 
 	/// <summary>
-	/// The normalizations of an option set under the names StatementNormalizer reads, and SqlParser.Normalize, which
-	/// runs StatementNormalizer on the parsed statement (its warnings are dropped).
+	/// The normalizations of an option set under the names StatementNormalizer reads.
 	/// </summary>
 	internal static class NormalizationOptionNames {
-		public static void Normalize(this SqlParser parser, NormalizationOption option, IDataMetadata metadata) {
-			new StatementNormalizer(option, metadata, new List<Exception>()).Normalize(parser.GetStatement());
-		}
-
 		public static bool NormalizeAnonymousAlias(this NormalizationOption option) { return option.IsEnabled(NormalizationOptions.AnonymousAlias); }
 		public static bool NormalizeConcatFlatten(this NormalizationOption option) { return option.IsEnabled(NormalizationOptions.ConcatFlatten); }
 		public static bool NormalizeConstantColumn(this NormalizationOption option) { return option.IsEnabled(NormalizationOptions.ConstantColumn); }

@@ -185,6 +185,50 @@ namespace EvdeFen.Sql {
 		}
 
 		/// <summary>
+		/// Applies the normalizations of the option that the engine holds: ResolveTableAlias qualifies each unqualified
+		/// column of a SELECT (and of its sub-queries) with the FROM table whose columns (metadata) hold it; the other
+		/// normalizations leave the statement as it is.
+		/// </summary>
+		public void Normalize(NormalizationOption option, IDataMetadata metadata) {
+			if(_statement != null && option.IsEnabled(NormalizationOptions.ResolveTableAlias)) {
+				new AliasResolver(metadata).Modify(this);
+			}
+		}
+
+		/// <summary>
+		/// Qualifies the unqualified columns of each SELECT met with the table of its FROM list that holds them.
+		/// </summary>
+		private sealed class AliasResolver : SqlModifier {
+			private readonly IDataMetadata _metadata;
+			private SqlCollection<SqlTable> _tables;
+
+			public AliasResolver(IDataMetadata metadata) {
+				_metadata = metadata;
+			}
+
+			protected override bool Modify(SqlStatement s) {
+				SqlCollection<SqlTable> outer = _tables;
+				_tables = s is SqlQueryStatement ? s.GetTables() : null;
+				base.Modify(s);
+				_tables = outer;
+				return true;
+			}
+
+			protected override SqlColumn Visit(SqlColumn column) {
+				if(_tables != null && _metadata != null && column is SqlGeneralColumn && string.IsNullOrEmpty(column.GetTableName())) {
+					foreach(SqlTable t in _tables) {
+						if(t.IsSourceTable() && Array.Exists(_metadata.GetColumnMetadata(t.GetCatalog(), t.GetSchema(), t.GetName()), c => string.Equals(c.GetColumnName(), column.GetColumnName(), StringComparison.OrdinalIgnoreCase))) {
+							column.SetTableName(string.IsNullOrEmpty(t.GetAlias()) ? t.GetName() : t.GetAlias());
+							column.SetTable(t);
+							break;
+						}
+					}
+				}
+				return base.Visit(column);
+			}
+		}
+
+		/// <summary>
 		/// Links the qualified columns of a SELECT to its FROM tables (by alias, else by name).
 		/// </summary>
 		private sealed class TableResolver : SqlModifier {

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace quabera {
+	/// <summary>
+	/// Builds a statement's request (wBV): T reads the statement's conditions into request filters (lc, daj), its
+	/// column values (iU, dak) and then the endpoint (iV, which picks from the table's ';' list with D). H gives the
+	/// endpoint with its {placeholders} filled from the filters and the other filters as query parameters.
+	/// </summary>
+	internal abstract class QZw : QZQ {
+		protected internal SqlStatement dam;
+		protected internal GO dao;
+		protected internal TableInfo dap;
+		protected internal StatementType dan;
+		protected internal QKR daj = new QKR();
+		protected internal QKR dak = new QKR();
+		protected internal bool dal;
+		private string endpoint;
+		/// <summary>Whether the endpoint names one item (it has placeholders).</summary>
+		public bool Single;
+		private readonly List<string> usedFilters = new List<string>();
+
+		protected QZw(SqlStatement a, GO b) {
+			dam = a;
+			dao = b;
+		}
+
+		public void G(TableInfo a) { dap = a; }
+		public void L(StatementType a) { dan = a; }
+		public QKR u() { return dak; }
+
+		public bool T() {
+			if(dam.GetCriteria() != null) {
+				Walk(dam.GetCriteria());
+			}
+			if(dan == StatementType.INSERT || dan == StatementType.UPDATE) {
+				iU();
+			}
+			iV();
+			return dal;
+		}
+
+		private void Walk(object a) {
+			if(a is SqlCondition && ((SqlCondition)a).GetLogicOp() == SqlLogicalOperator.And) {
+				Walk(((SqlCondition)a).GetLeft());
+				Walk(((SqlCondition)a).GetRight());
+			} else if(a is SqlCriteria) {
+				Criteria((SqlCriteria)a);
+			}
+		}
+
+		public bool iJ(SqlExpression a) {
+			return false;
+		}
+
+		private bool Criteria(SqlCriteria c) {
+			if(!(c.GetLeft() is SqlGeneralColumn)) {
+				return false;
+			}
+			uJ left = new uJ();
+			left.m = dao.B(((SqlGeneralColumn)c.GetLeft()).GetColumnName());
+			uJ right = new uJ();
+			Ae.Q(c.GetRight(), right);
+			return lc(c.GetOperator(), left, right, false);
+		}
+
+		public bool ir(SqlOrderSpec a) { return false; }
+		public bool iV(SqlColumn a) { return true; }
+		public xdd<QZG> ir() { return new xdd<QZG>(); }
+
+		public virtual bool lc(ComparisonType comp, uJ lCnd, uJ rCnd, bool nDw) { return false; }
+		protected internal virtual void iV() { }
+		protected internal virtual void iU() { }
+		public void S(QZS a) { dak.f(a.iE(), a); }
+
+		/// <summary>
+		/// Picks the endpoint: of the listed ones, the one whose {placeholders} the filters fill, using the most of them
+		/// (the first of equals).
+		/// </summary>
+		protected internal bool D(QKR filters, string[] ops, bool success, bool and, bool pushDown, bool format, bool wrap) {
+			int best = -1;
+			foreach(string op in ops) {
+				List<string> holders = Placeholders(op);
+				if(holders.TrueForAll(h => filters.ContainsKey(h)) && holders.Count > best) {
+					best = holders.Count;
+					endpoint = op;
+					Single = holders.Count > 0;
+				}
+			}
+			if(endpoint == null) {
+				throw wBA.j("500", "The table {0} has no endpoint for this statement.", dap.GetTableName());
+			}
+			return success;
+		}
+
+		public string H() {
+			string path = endpoint;
+			List<string> holders = Placeholders(endpoint);
+			foreach(string h in holders) {
+				path = path.Replace("{" + h + "}", ((QZS)daj.T(h)).ih());
+			}
+			string query = "";
+			foreach(KeyValuePair<string, object> f in daj) {
+				if(holders.Exists(h => CT.Og(h, f.Key))) {
+					continue;
+				}
+				QZS v = (QZS)f.Value;
+				query += (query.Length == 0 ? "?" : "&") + Uri.EscapeDataString(v.iE()) + "=" + Uri.EscapeDataString(v.ih() ?? "");
+			}
+			return path + query;
+		}
+
+		private static List<string> Placeholders(string op) {
+			List<string> r = new List<string>();
+			int start = op.IndexOf('{');
+			while(start >= 0) {
+				int end = op.IndexOf('}', start);
+				r.Add(op.Substring(start + 1, end - start - 1));
+				start = op.IndexOf('{', end);
+			}
+			return r;
+		}
+	}
+
+	/// <summary>The paging of a lookup by Id (wBl.xl): a mode and a page size (-1: none).</summary>
+	internal sealed class QTx {
+		internal enum qf { f, F, o }
+		public readonly qf Mode;
+		public readonly int Size;
+		public QTx(qf a, int b) { Mode = a; Size = b; }
+	}
+
+	/// <summary>Makes the request builder that evaluates a statement (Vd) and the paging of a lookup (xl) for the evaluation layer.</summary>
+	internal abstract class QZO {
+		protected internal abstract QZQ Vd(GO a, SqlStatement b);
+		protected internal abstract object xl(string a, string b);
+	}
+
+	/// <summary>
+	/// The layer that maps a table to the source tables it is read from (wBK, iU); b is the connection, V the
+	/// statement's pseudo-column values.
+	/// </summary>
+	internal abstract class QZC : ProxyIDataAccess {
+		protected internal object b;
+		protected internal KeyValueMap<string, string> V = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		protected QZC(IDataConnection a, IDataAccess c) : base(a, c) {
+			b = a;
+		}
+
+		public abstract xdd<qw> iU(string a);
+
+		/// <summary>A source of a table: the column that links it, the source table, its column, and a condition (B).</summary>
+		internal sealed class qw {
+			public readonly string Column;
+			public readonly string Table;
+			public readonly string SourceColumn;
+			public string B;
+			public qw(string a, string c, string d) { Column = a; Table = c; SourceColumn = d; }
+		}
+	}
+
+	/// <summary>The part's helpers over the engine's statements, connection and columns.</summary>
+	internal static class Ae {
+		public static Zm Xe(QOO a) { return (Km)a.ME("connection"); }
+		public static TableInfo C(IDataConnection a, string table, bool required) { return ((Km)a).Table(table); }
+		public static GO w(QOO a, string table) { return D((Km)a.ME("connection"), table); }
+		public static GO D(Km a, string table) { return new GO(a.GetColumns(null, null, table)); }
+		public static GO H(IDataConnection a, SqlTable table) { return D((Km)a, table.GetName()); }
+		public static QQ Xc(Km a) { return new QQ(); }
+		public static bool XM(QOO a) { return a.MaxRows < 0 || a.Rows.Vs() < a.MaxRows; }
+		public static string Q(StatementType a) { return a.ToString(); }
+
+		/// <summary>The value a condition tree sets for a column with =, or null.</summary>
+		public static string RM(SqlConditionNode a, string column) {
+			if(a is SqlCondition) {
+				return RM(((SqlCondition)a).GetLeft(), column) ?? RM(((SqlCondition)a).GetRight(), column);
+			}
+			SqlCriteria c = a as SqlCriteria;
+			if(c != null && c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlGeneralColumn && CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), column)) {
+				uJ v = new uJ();
+				Q(c.GetRight(), v);
+				return v.T;
+			}
+			return null;
+		}
+
+		/// <summary>Reads an expression's value (T) and, for a list, its values (v).</summary>
+		public static void Q(SqlExpression a, uJ b) {
+			if(a is SqlExpressionList) {
+				foreach(SqlExpression e in ((SqlExpressionList)a).GetExprList()) {
+					uJ item = new uJ();
+					Q(e, item);
+					b.v.Add(item.T);
+				}
+				return;
+			}
+			SqlValue v = a == null ? null : a.Evaluate();
+			b.T = v == null ? null : v.GetValueAsString(null);
+			b.v.Add(b.T);
+		}
+
+		/// <summary>How a column's value is written into a body: numbers and bools as such, the rest as given.</summary>
+		public static QY Rv(int dataType, QY other) {
+			switch(dataType) {
+				case (int)System.Data.DbType.Int32: case (int)System.Data.DbType.Int64: case (int)System.Data.DbType.Double: case (int)System.Data.DbType.Decimal:
+					return QY.Number;
+				case (int)System.Data.DbType.Boolean:
+					return QY.Boolean;
+			}
+			return other;
+		}
+
+		/// <summary>Whether a ',' list of operators ("=,in") holds the comparison.</summary>
+		public static bool RT(string a, ComparisonType b) {
+			foreach(string op in CT.pm(a, ",")) {
+				if(Xt(op.Trim()) == b) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public static ComparisonType Xt(string a) {
+			switch((a ?? "").ToUpperInvariant()) {
+				case "=": return ComparisonType.EQUAL;
+				case "IN": return ComparisonType.IN;
+				case "<": return ComparisonType.SMALLER;
+				case ">": return ComparisonType.BIGGER;
+				case "LIKE": return ComparisonType.LIKE;
+			}
+			return ComparisonType.NONE;
+		}
+
+		/// <summary>Keeps the rows of a statement run in batches on the source connection, for the run's result.</summary>
+		public static void u(object a, pK b, QVm<QFu> rows) { b.Results = rows; }
+	}
+
+	/// <summary>The column values of SELECT ... in SqlDataAccessImplBase: it points at the part's schema reader.</summary>
+	internal class QZi : SqlDataAccessImplBase {
+		public static QFu[] v(string a, Km b) { return QueryProperties(a, b); }
+		public static void A(string a, string b, xdd<QZT> c, Km d) { ListColumns(a, b, c, d); }
+		public static void L(xdd<QZT> a, QOO b) { SetColumnProperties(a, b); }
+	}
+
+	/// <summary>
+	/// The connection's temporary tables (the rows an INSERT ... SELECT or DELETE ... IN reads; names end in "#TEMP"):
+	/// S opens one; Results keeps the rows of a batch run.
+	/// </summary>
+	internal sealed class pK {
+		public readonly KeyValueMap<string, xdd<QFu>> Tables = new KeyValueMap<string, xdd<QFu>>(StringComparer.OrdinalIgnoreCase);
+		public QVm<QFu> Results;
+
+		public pH S(SqlTable a) {
+			xdd<QFu> rows = Tables.Get(a.GetName());
+			if(rows == null) {
+				throw wBA.j("404", "The temporary table {0} does not exist.", a.GetName());
+			}
+			return new pH(rows);
+		}
+	}
+
+	/// <summary>Reads a temporary table: bJ moves on, br names the columns, xs finds one, xY says it has a value, xp reads it.</summary>
+	internal sealed class pH {
+		private readonly xdd<QFu> rows;
+		private int position = -1;
+		private string[] names = new string[0];
+
+		public pH(xdd<QFu> a) {
+			rows = a;
+			if(a.Vs() > 0) {
+				names = a[0].MO();
+			}
+		}
+
+		public bool bJ() { return ++position < rows.Vs(); }
+		public string[] br() { return names; }
+		public int xs(string a) { return Array.FindIndex(names, n => CT.Og(n, a)); }
+		public bool xY(int a) { return a >= 0 && rows[position].Mp(names[a]) != null; }
+		public string xp(int a) { return rows[position].Mp(names[a]); }
+	}
+
+	/// <summary>The columns an INSERT ... SELECT takes from its source (W) and the columns of the table they go to (bfn).</summary>
+	internal sealed class pO {
+		public readonly string[] W;
+		public readonly ColumnInfo[] bfn;
+
+		public pO(pH a, SqlParser b, GO c, Km d) {
+			SqlCollection<SqlColumn> columns = b.GetStatement().GetColumns();
+			W = new string[columns.Size()];
+			bfn = new ColumnInfo[columns.Size()];
+			for(int i = 0; i < columns.Size(); i++) {
+				W[i] = columns.Get(i).GetColumnName();
+				bfn[i] = c.B(columns.Get(i).GetColumnName());
+			}
+		}
+	}
+
+	/// <summary>Reads the rows of a temporary table (W).</summary>
+	internal static class xBe {
+		public static QFu[] W(pK a, string table, string alias, string criteria, bool all, bool close) {
+			return a.Tables.Get(table) == null ? new QFu[0] : a.Tables.Get(table).Q();
+		}
+	}
+}

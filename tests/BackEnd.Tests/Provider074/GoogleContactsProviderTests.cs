@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using quabera;
+using Xunit;
+
+namespace BackEnd.Tests.Provider074
+{
+    /// <summary>
+    /// The Google Contacts provider (074) through its connection's data-access chain (Km.Nd) against a local HTTP
+    /// server that answers as the People API would, from the data below: the service's address (fixed in wBJ.P) is
+    /// sent there through a WebRequest prefix. The tests share that prefix, so they stay in one class.
+    /// </summary>
+    public class GoogleContactsProviderTests : IDisposable
+    {
+        private const string Groups = "{\"contactGroups\":[{\"resourceName\":\"contactGroups/g1\",\"formattedName\":\"Friends\",\"groupType\":\"USER_CONTACT_GROUP\"},"
+            + "{\"resourceName\":\"contactGroups/family\",\"formattedName\":\"Family\",\"groupType\":\"SYSTEM_CONTACT_GROUP\"}]}";
+        // The group fields a SELECT on ContactGroups asks for: the selectable columns' fields.
+        private const string Fields = "groupFields=name,groupType,memberCount,metadata,clientData";
+        private static string serverUrl;
+        private readonly Dictionary<string, string> answers = new Dictionary<string, string>
+        {
+            ["GET /v1/contactGroups?pageSize=1000"] = Groups,
+            ["GET /v1/people/me/connections?pageSize=1000&personFields=UserDefined"] = "{\"connections\":[{\"userDefined\":[{\"metadata\":{\"source\":{\"id\":\"s1\"}},\"key\":\"Shoe\",\"value\":\"42\"}]}]}",
+        };
+        private readonly LocalHttpServer server;
+
+        static GoogleContactsProviderTests()
+        {
+            WebRequest.RegisterPrefix("https://people.googleapis.com/v1/", new ToLocalServer());
+        }
+
+        public GoogleContactsProviderTests()
+        {
+            server = new LocalHttpServer(r => answers.TryGetValue(r.Method + " " + r.PathAndQuery, out string body)
+                ? new LocalHttpServer.Reply { Body = body, ContentType = "application/json; charset=UTF-8" }
+                : new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"error\":{\"code\":404,\"message\":\"Requested entity was not found.\"}}" });
+            serverUrl = server.BaseUrl;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private static List<string> Run(IDataAccess chain, string sql)
+        {
+            IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                List<string> values = new List<string>();
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                {
+                    values.Add(Convert.ToString(result.GetValue(i)));
+                }
+                rows.Add(string.Join("|", values));
+            }
+            return rows;
+        }
+
+        private List<string> Requests()
+        {
+            return server.Requests.ConvertAll(r => r.Method + " " + r.PathAndQuery + " " + r.Headers["Authorization"] + (r.Body.Length > 0 ? " " + r.Body : ""));
+        }
+
+        private string LastRequest()
+        {
+            List<string> requests = Requests();
+            return requests[requests.Count - 1];
+        }
+
+        [Fact]
+        public void TablesColumnsAndTheContactGroupsAreReadFromTheService()
+        {
+            answers["GET /v1/contactGroups?" + Fields] = "{\"contactGroups\":["
+                + "{\"resourceName\":\"contactGroups/g1\",\"etag\":\"e1\",\"name\":\"Friends\",\"formattedName\":\"Friends\",\"groupType\":\"USER_CONTACT_GROUP\",\"memberCount\":2,\"metadata\":{\"updateTime\":\"2024-01-02T03:04:05Z\"}},"
+                + "{\"resourceName\":\"contactGroups/starred\",\"name\":\"starred\",\"formattedName\":\"Starred\",\"groupType\":\"SYSTEM_CONTACT_GROUP\",\"memberResourceNames\":[\"people/c1\"]}]}";
+            IDataAccess chain = new Km("OAuthAccessToken=t0k").Nd();
+
+            TableInfo[] tables = chain.GetTables(null, null, null, null);
+            Assert.Contains(tables, t => t.GetTableName() == "ContactGroups" && t.GetTableType() == "TABLE");
+            Assert.Contains(tables, t => t.GetTableName() == "PeopleConnections" && t.GetTableType() == "VIEW");
+            Assert.Contains(tables, t => t.GetTableName() == "Friends" && t.GetExtraInfo("groupId") == "g1");
+            Assert.Contains(chain.GetColumns(null, null, "ContactGroups", null), c => c.GetColumnName() == "Id" && c.GetIsKey());
+            // A group's table has the contact columns and one for each user-defined key found on the contacts.
+            ColumnInfo[] friends = chain.GetColumns(null, null, "Friends", null);
+            Assert.Contains(friends, c => c.GetColumnName() == "GivenName");
+            Assert.Contains(friends, c => c.GetColumnName() == "Shoe" && c.GetExtraInfo("other:internalname") == "userDefined");
+
+            List<string> rows = Run(chain, "SELECT Id, Name, GroupType, MemberCount, MetadataUpdatedTime, MemberResourceNames FROM ContactGroups");
+
+            Assert.Equal(new[] { "g1|Friends|USER_CONTACT_GROUP|2|2024-01-02T03:04:05Z|", "starred|starred|SYSTEM_CONTACT_GROUP|||[\"people/c1\"]" }, rows);
+            Assert.Equal("GET /v1/contactGroups?" + Fields + " Bearer t0k", LastRequest());
+        }
+
+        [Fact]
+        public void AnIdListIsOneBatchGetOfTheGroupsResourceNames()
+        {
+            answers["GET /v1/contactGroups:batchGet?resourceNames=contactGroups/a&resourceNames=contactGroups/b&" + Fields] =
+                "{\"responses\":[{\"contactGroup\":{\"resourceName\":\"contactGroups/a\",\"name\":\"A\"}},{\"contactGroup\":{\"resourceName\":\"contactGroups/b\",\"name\":\"B\"}}]}";
+
+            Assert.Equal(new[] { "a|A", "b|B" }, Run(new Km("OAuthAccessToken=t").Nd(), "SELECT Id, Name FROM ContactGroups WHERE Id IN ('a', 'b')"));
+        }
+
+        [Fact]
+        public void PagesAreFollowedByTheirTokenUntilTheLimit()
+        {
+            answers["GET /v1/contactGroups?" + Fields] = "{\"nextPageToken\":\"p2\",\"contactGroups\":[{\"resourceName\":\"contactGroups/a\"},{\"resourceName\":\"contactGroups/b\"}]}";
+            answers["GET /v1/contactGroups?" + Fields + "&pageToken=p2"] = "{\"nextPageToken\":\"p3\",\"contactGroups\":[{\"resourceName\":\"contactGroups/c\"},{\"resourceName\":\"contactGroups/d\"}]}";
+
+            Assert.Equal(new[] { "a", "b", "c" }, Run(new Km("OAuthAccessToken=t").Nd(), "SELECT Id FROM ContactGroups LIMIT 3"));
+            Assert.Equal(2, Requests().FindAll(r => r.StartsWith("GET /v1/contactGroups?" + Fields)).Count);
+        }
+
+        [Fact]
+        public void AMissingGroupIsReportedAsNotFound()
+        {
+            xBS error = Assert.Throws<xBS>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM ContactGroups WHERE Id = 'gone'"));
+
+            Assert.Equal("Requested entity was not found.", error.Message);
+            Assert.StartsWith("GET /v1/contactGroups/gone?groupFields=", LastRequest());
+        }
+
+        [Fact]
+        public void InsertsPostTheContactsWithTheGroupsMembershipOneByOneOrInABatch()
+        {
+            answers["POST /v1/people:createContact"] = "{\"resourceName\":\"people/c9\",\"etag\":\"e9\"}";
+            answers["POST /v1/people:batchCreateContacts"] = "{\"createdPeople\":[{\"httpStatusCode\":200,\"person\":{\"resourceName\":\"people/c1\"}},{\"httpStatusCode\":400,\"person\":{\"resourceName\":\"people/c2\"}}]}";
+            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+
+            Assert.Equal(new[] { "people/c9|e9" }, Run(chain, "INSERT INTO Friends (GivenName, FamilyName) VALUES ('Ann', 'Lee')"));
+            Assert.Equal("POST /v1/people:createContact Bearer t {\"memberships\":[{\"contactGroupMembership\":{\"contactGroupResourceName\":\"contactGroups/g1\"}}],"
+                + "\"names\":[{\"givenName\":\"Ann\",\"familyName\":\"Lee\"}]}", LastRequest());
+
+            // The rows of a temporary table go in one request, each contact with the group's membership.
+            Run(chain, "INSERT INTO [Friends#TEMP] (GivenName) VALUES ('Bob')");
+            Run(chain, "INSERT INTO [Friends#TEMP] (GivenName) VALUES ('Cy')");
+            Assert.Equal(new[] { "c1|True", "c2|False" }, Run(chain, "INSERT INTO Friends (GivenName) SELECT GivenName FROM [Friends#TEMP]"));
+            Assert.Equal("POST /v1/people:batchCreateContacts Bearer t {\"contacts\":["
+                + "{\"contactPerson\":{\"memberships\":[{\"contactGroupMembership\":{\"contactGroupResourceName\":\"contactGroups/g1\"}}],\"names\":[{\"givenName\":\"Bob\"}]}},"
+                + "{\"contactPerson\":{\"memberships\":[{\"contactGroupMembership\":{\"contactGroupResourceName\":\"contactGroups/g1\"}}],\"names\":[{\"givenName\":\"Cy\"}]}}],"
+                + "\"readMask\":\"names\",\"sources\":[\"READ_SOURCE_TYPE_CONTACT\"]}", LastRequest());
+        }
+
+        [Fact]
+        public void StatementsWithoutTokenOrGroupIdOrIntoASystemGroupOrOnAnUnknownTableAreRefused()
+        {
+            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<Tw>(() => Run(new Km("").Nd(), "SELECT * FROM ContactGroups")).Message);
+            Assert.Empty(server.Requests);
+            Assert.Equal("Column Id is required", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM GroupMembers")).Message);
+            // A system group other than My Contacts and Starred takes no new contact.
+            Assert.Equal("Contact cannot be inserted into Family Contact Group", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "INSERT INTO Family (GivenName) VALUES ('Ann')")).Message);
+            Assert.DoesNotContain(Requests(), r => r.StartsWith("POST"));
+            Assert.Equal("The table Nope does not exist.", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM Nope")).Message);
+        }
+
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverUrl + uri.PathAndQuery.TrimStart('/')));
+            }
+        }
+    }
+}
