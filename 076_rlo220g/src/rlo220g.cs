@@ -876,7 +876,7 @@ namespace rlo220g
             for (int index = 0; index < rows.Length; index++)
             {
                 jrn row = rows[index];
-                string idValue = row.ContainsKey(YPn.cup) ? (string)row.E(YPn.cup) : null;
+                string idValue = row.ContainsKey(this.cup) ? (string)row.E(this.cup) : null;
                 int id;
                 jcx result;
                 // A missing or empty id stops the whole batch before any request is built, so a
@@ -897,7 +897,7 @@ namespace rlo220g
                 // An id is queued for deletion only when it passes the cum/cuo bounds check. A
                 // success row is still written for every input row, even an id that was filtered
                 // out.
-                condition = (YPn.cum || id < 0) && (!YPn.cum || !(id > YPn.cuo));
+                condition = (this.cum || id < 0) && (!this.cum || !(id > this.cuo));
                 if (!condition)
                 {
                     ids.Add(id);
@@ -921,7 +921,7 @@ namespace rlo220g
             string sheetId = this.V.GetExtraInfo("other:SheetId");
             string dimension = ((jDY)this).N.yG("Orientation");
             YT request = new YT();
-            YPn.cuh = "https://sheets.googleapis.com/v4/spreadsheets/" + this.F() + ":batchUpdate";
+            this.cuh = "https://sheets.googleapis.com/v4/spreadsheets/" + this.F() + ":batchUpdate";
             // Rows are deleted from the highest id down within one batch, so an earlier delete
             // never shifts the rows a later request points at.
             PIQ<int> sorted = jZr.C<int>(ids);
@@ -952,7 +952,7 @@ namespace rlo220g
             }
 
             ((jDY)this).N.qK("postdata", request.ToString());
-            YPn.cui = "POST";
+            this.cui = "POST";
         }
 
         public override void fs(jcx row)
@@ -965,10 +965,10 @@ namespace rlo220g
             int id;
             // Criteria keys are stored in lower case, so the id column name is lowered before the
             // lookup.
-            bool missing = !criteria.ContainsKey(YPn.cup.ToLower());
+            bool missing = !criteria.ContainsKey(this.cup.ToLower());
             if (!missing)
             {
-                id = xa.wp(criteria.S(YPn.cup.ToLower()).m());
+                id = xa.wp(criteria.S(this.cup.ToLower()).m());
             }
             else
             {

@@ -94,7 +94,7 @@ namespace EvdeFen.Sql {
 			: this(columnName, columnAlias, 0, 0) {
 		}
 
-		public ColumnInfo() : this(null, null) {
+		public ColumnInfo() : this((string)null, (string)null) {
 		}
 
 		/// <summary>
@@ -155,6 +155,13 @@ namespace EvdeFen.Sql {
 	
 		public ColumnInfo(string tableName, string tableAlias, string columnName, string columnAlias, int dataType, int columnSize)
 			: this(0, null, null, tableName, tableAlias, columnName, columnAlias, dataType, columnSize, 0, 0, false, false, false, true, false, false, false, null, null, (IList<string>)null) {
+		}
+	
+		/// <summary>
+		/// A copy of baseInfo with more extra info (name/value pairs; a name it has already takes the new value).
+		/// </summary>
+		public ColumnInfo(ColumnInfo baseInfo, IDictionary extraInfo)
+			: this(baseInfo._ordinal, baseInfo._catalogName, baseInfo._schemaName, baseInfo._tableName, baseInfo._tableAlias, baseInfo._columnName, baseInfo._columnAlias, baseInfo._dataType, baseInfo._binaryDataType, baseInfo._columnSize, baseInfo._precision, baseInfo._scale, baseInfo._isDbGenerated, baseInfo._isOwnedByDB, baseInfo._isHidden, baseInfo._isNullable, baseInfo._isReadonly, baseInfo._isKey, baseInfo._isAutoIncrement, baseInfo._description, baseInfo._reference, InfoUtilities.CreateExtraInfo(baseInfo._extraInfo, extraInfo == null ? null : new Hashtable(extraInfo))) {
 		}
 	}
 }

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+using rlo220g;
+using Xunit;
+
+namespace BackEnd.Tests.Provider076
+{
+    /// <summary>
+    /// The Google Sheets provider's statements through its data-access layer (GoogleSheetsDataAccess over its
+    /// connection Vc) against a local stand-in of the Sheets and Drive services. The tests share the services'
+    /// addresses, so they run one after another (one class).
+    /// </summary>
+    public class SheetsProviderTests
+    {
+        private const string Id = "1AbCdEfGhIjKlMnOpQrStUvWxYz0123456789abcdEFG";
+        private const string Spreadsheet = "GET /v4/spreadsheets/" + Id;
+        private const string Listing = "{\"spreadsheetId\":\"" + Id + "\",\"properties\":{\"title\":\"Budget\",\"locale\":\"en_US\"},"
+            + "\"sheets\":[{\"properties\":{\"sheetId\":7,\"title\":\"Sheet1\",\"index\":0,\"gridProperties\":{\"rowCount\":1000,\"columnCount\":26}}}]}";
+        private const string Header = "{\"values\":[[\"Name\",\"Amount\"],[\"Rent\",\"900\"]]}";
+        private const string Options = "?valueRenderOption=FORMATTED_VALUE&dateTimeRenderOption=SERIAL_NUMBER&majorDimension=ROWS&prettyPrint=false";
+
+        private static IDataAccess Chain(string connectionString)
+        {
+            return new GoogleSheetsDataAccess(new Vc(connectionString), null);
+        }
+
+        private static List<string> Run(IDataAccess chain, string sql, out int affected)
+        {
+            IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                string[] row = new string[result.GetColumnCount()];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = (string)result.GetValue(i);
+                }
+                rows.Add(string.Join("|", row));
+            }
+            affected = result.GetRowsAffected();
+            return rows;
+        }
+
+        [Fact]
+        public void SheetsAreListedDescribedByTheirHeaderAndReadIntoRowsNumberedByRow()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing)
+                    .Answer(200, "{\"values\":[[\"Name\",\"Amount\"],[\"Rent\",\"900\"],[\"Tea\",\"4\"]]}")
+                    .Answer(200, "{\"range\":\"Sheet1!A1:Z1000\",\"values\":[[\"Name\",\"Amount\"],[\"Rent\",\"900\"],[],[\"Tea\",\"4\"],[\"Milk\",\"2\"]]}");
+                IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t0k");
+
+                Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "Budget_Sheet1" && table.GetExtraInfo("other:SheetId") == "7");
+                Assert.Equal(new[] { "Id 11", "Name 16", "Amount 11" }, Array.ConvertAll(chain.GetColumns(null, null, "Budget_Sheet1", null), column => column.GetColumnName() + " " + column.GetDataType()));
+                int affected;
+                // The empty third row is left out; Amount < 100 is applied to the rows read, and LIMIT after it.
+                Assert.Equal(new[] { "4|Tea|4" }, Run(chain, "SELECT Id, Name, Amount FROM Budget_Sheet1 WHERE Amount < 100 LIMIT 1", out affected));
+
+                Assert.Equal(new[] {
+                    Spreadsheet + "?includeGridData=false Bearer t0k",
+                    Spreadsheet + "/values/'Sheet1'!A1:101" + Options + " Bearer t0k",
+                    Spreadsheet + "/values/'Sheet1'!A1:ZZZ" + Options + " Bearer t0k" }, service.Requests);
+            }
+        }
+
+        [Fact]
+        public void InsertAppendsTheValuesAndGivesTheRowNumberOfTheUpdatedRange()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing).Answer(200, Header)
+                    .Answer(200, "{\"updates\":{\"updatedRange\":\"Sheet1!A5:B5\",\"updatedRows\":1,\"updatedData\":{\"range\":\"Sheet1!A5:B5\",\"values\":[[\"Tea\",\"4\"]]}}}");
+                int affected;
+                List<string> rows = Run(Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t"), "INSERT INTO Budget_Sheet1 (Name, Amount) VALUES ('Tea', '4')", out affected);
+
+                Assert.Equal(1, affected);
+                Assert.Equal("Tea|4|5", Assert.Single(rows));
+                Assert.Equal("POST /v4/spreadsheets/" + Id + "/values/'Sheet1'!A1:101:append?valueInputOption=RAW&responseValueRenderOption=FORMATTED_VALUE"
+                    + "&responseDateTimeRenderOption=SERIAL_NUMBER&includeValuesInResponse=True&insertDataOption=OVERWRITE Bearer t {\"range\":\"'Sheet1'!A1:101\",\"values\":[[\"Tea\",\"4\"]]}", service.Requests[2]);
+            }
+        }
+
+        [Fact]
+        public void DeletingTheLastRowOfASheetWritesAnEmptyRowFirstAndDeletesAgain()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                string refusal = "{\"error\":{\"code\":400,\"message\":\"Invalid requests[0].deleteDimension: You can't delete all the rows on the sheet.\",\"status\":\"INVALID_ARGUMENT\"}}";
+                service.Answer(200, Listing).Answer(200, Header)
+                    .Answer(400, refusal)
+                    .Answer(200, "{\"updates\":{\"updatedRange\":\"Sheet1!A3:B3\",\"updatedRows\":1}}")
+                    .Answer(200, "{\"replies\":[{}]}");
+                int affected;
+                Run(Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t"), "DELETE FROM Budget_Sheet1 WHERE Id = 2", out affected);
+
+                string delete = "POST /v4/spreadsheets/" + Id + ":batchUpdate Bearer t {\"requests\":[{\"deleteDimension\":{\"range\":{\"sheetId\":7,\"dimension\":\"ROWS\",\"startIndex\":1,\"endIndex\":2}}}]}";
+                Assert.Equal(1, affected);
+                Assert.Equal(delete, service.Requests[2]);
+                Assert.StartsWith("POST /v4/spreadsheets/" + Id + "/values/'Sheet1'!A1:50:append?", service.Requests[3]);
+                Assert.EndsWith("{\"range\":\"'Sheet1'!A1:50\",\"values\":[[\"\",\"\"]]}", service.Requests[3]);
+                Assert.Equal(delete, service.Requests[4]);
+            }
+        }
+
+        [Fact]
+        public void SpreadsheetsAreSearchedInDriveByNameFollowingThePageTokens()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, "{\"nextPageToken\":\"p2\",\"files\":[{\"id\":\"s1\",\"name\":\"Budget\",\"owners\":[{\"displayName\":\"Ann\",\"emailAddress\":\"ann@x.org\"}],\"parents\":[\"f1\",\"f2\"]}]}")
+                    .Answer(200, "{\"files\":[{\"id\":\"s2\",\"name\":\"Budget\"}]}");
+                int affected;
+                List<string> rows = Run(Chain("OAuthAccessToken=t"), "SELECT Id, OwnerEmail, ParentIds FROM Spreadsheets WHERE Name = 'Budget'", out affected);
+
+                Assert.Equal(new[] { "s1|ann@x.org|f1,f2", "s2||" }, rows);
+                string search = "GET /drive/v3/files?q=trashed=falseandmimeType='application/vnd.google-apps.spreadsheet' and name = 'Budget'&fields=nextPageToken,files(id,owners,parents)&pageSize=1000";
+                Assert.Equal(new[] { search + " Bearer t", search + "&pageToken=p2 Bearer t" }, service.Requests);
+            }
+        }
+
+        [Fact]
+        public void AProcedureRunsTheOperationItsScriptSets()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, "{\"replies\":[{\"addSheet\":{\"properties\":{\"sheetId\":42,\"title\":\"New\"}}}]}");
+                int affected;
+                List<string> rows = Run(Chain("OAuthAccessToken=t"), "EXEC AddSheet @SpreadsheetId = 'abc', @Title = 'New', @RowCount = 10", out affected);
+
+                Assert.Equal("42|True", Assert.Single(rows));
+                Assert.Equal("POST /v4/spreadsheets/abc:batchUpdate Bearer t {\"requests\":[{\"addSheet\":{\"properties\":{\"title\":\"New\",\"sheetType\":\"GRID\",\"gridProperties\":{\"rowCount\":10}}}}]}", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void AThrottledListingIsTriedAgainThenRefusedWithAdvice()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                string throttled = "{\"error\":{\"code\":429,\"message\":\"Quota exceeded\",\"status\":\"RESOURCE_EXHAUSTED\"}}";
+                service.Answer(429, throttled).Answer(429, throttled);
+                IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t;RetryWaitTime=10;MaximumRequestRetries=1");
+
+                Assert.Equal("Use Spreadsheet/Folder connection property to avoid 429 and list subset of sheets", Assert.Throws<Tn>(() => chain.GetTables(null, null, null, null)).Message);
+                Assert.Equal(2, service.Requests.Count);
+            }
+        }
+
+        [Fact]
+        public void StatementsTheProviderRefusesFailBeforeTheirRequest()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing).Answer(200, Header);
+                IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t");
+                int affected;
+
+                Assert.Equal("Inserts with ID is not supported", Assert.Throws<Tn>(() => Run(chain, "INSERT INTO Budget_Sheet1 (Id, Name) VALUES ('9', 'x')", out affected)).Message);
+                Assert.Equal("The column [Nope] does not exist", Assert.Throws<Tn>(() => Run(chain, "SELECT Nope FROM Budget_Sheet1", out affected)).Message);
+                Assert.Equal("You must specify at least one Spreadsheet Id while using the APIKey authentication.", Assert.Throws<Tn>(() => Chain("APIKey=k").GetTables(null, null, null, null)).Message);
+                Assert.Equal(2, service.Requests.Count);
+            }
+        }
+    }
+}
