@@ -4,6 +4,7 @@ using System.Data.CData;
 
 namespace System.Data.CData.AuthorizeNet
 {
+#if REPEAT_OF_AUTHORIZENETCONNECTION_CS // repeat of AuthorizeNetConnection.cs's class, which is built
 	/// <summary>
 	/// Represents a Authorize.Net connection, using the System.Data.CData.AuthorizeNet provider.
 	/// </summary>
@@ -29,6 +30,7 @@ namespace System.Data.CData.AuthorizeNet
 		}
 	}
 
+#endif
 	[System.Runtime.InteropServices.ComVisible(false)]
 	public class AboutAuthorizeNetConnectionTypeEditor : ixmerio.wfC
 	{

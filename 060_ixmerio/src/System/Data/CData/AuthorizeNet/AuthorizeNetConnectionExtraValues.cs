@@ -9,7 +9,7 @@ namespace System.Data.CData.AuthorizeNet
 		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
 		{
 			int _status = 0;
-			ixmerio.wIY _license = null;
+			ixmerio.CwAuthorizeNetLicense _license = null;
 				
 			if (context != null) 
 			{
@@ -27,7 +27,7 @@ namespace System.Data.CData.AuthorizeNet
 
 					if (_key != null)
 					{
-						_license = new ixmerio.wIY(Encoding.Default.GetBytes(_key + '\0'));
+						_license = new ixmerio.CwAuthorizeNetLicense(Encoding.Default.GetBytes(_key + '\0'));
 						AuthorizeNetConnection _connection = (AuthorizeNetConnection)instance;
 						_connection.RuntimeLicense = _key;
 					}
@@ -54,7 +54,7 @@ namespace System.Data.CData.AuthorizeNet
 					}
 				}
 
-				return new ixmerio.wIY(null);
+				return new ixmerio.CwAuthorizeNetLicense(null);
 			}
 
 			return null;

@@ -90,29 +90,29 @@ namespace System.Data.CData.AuthorizeNet
 		public static System.Collections.Generic.Dictionary<string, string> GetInformation(string platform)
 		{
 			System.Collections.Generic.Dictionary<string, string> info = new System.Collections.Generic.Dictionary<string, string>();
-			info.Add("Product", ixmerio.wfE.V("Product"));
-			info.Add("Version", ixmerio.wfE.V("Version"));
-			info.Add("Datasource", ixmerio.wfE.V("Datasource"));
-			info.Add("NodeId", ixmerio.wfE.V("NodeId"));
-			info.Add("HelpURL", ixmerio.wfE.V("HelpURL"));
-			info.Add("SKU", ixmerio.wfE.V("SKU"));
-			info.Add("Location", ixmerio.wfE.V("Location"));
-			info.Add("Environment", ixmerio.wfE.V("Environment"));
-			info.Add("AppCfg", ixmerio.wfE.V("AppCfg"));
-			info.Add("MarketingCategory", ixmerio.wfE.V("MarketingCategory"));
-			info.Add("RealDB", ixmerio.wfE.V("RealDB"));
+			info.Add("Product", ixmerio.ProductInfo.GetInfo("Product"));
+			info.Add("Version", ixmerio.ProductInfo.GetInfo("Version"));
+			info.Add("Datasource", ixmerio.ProductInfo.GetInfo("Datasource"));
+			info.Add("NodeId", ixmerio.ProductInfo.GetInfo("NodeId"));
+			info.Add("HelpURL", ixmerio.ProductInfo.GetInfo("HelpURL"));
+			info.Add("SKU", ixmerio.ProductInfo.GetInfo("SKU"));
+			info.Add("Location", ixmerio.ProductInfo.GetInfo("Location"));
+			info.Add("Environment", ixmerio.ProductInfo.GetInfo("Environment"));
+			info.Add("AppCfg", ixmerio.ProductInfo.GetInfo("AppCfg"));
+			info.Add("MarketingCategory", ixmerio.ProductInfo.GetInfo("MarketingCategory"));
+			info.Add("RealDB", ixmerio.ProductInfo.GetInfo("RealDB"));
 			// Sync platforms also report cache and data-sync details.
 			if (ixmerio.LE.ai("sync", platform))
 			{
 				info.Add(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions.ToString(), ixmerio.YmJ.O.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
-				info.Add("DataSyncVersion", ixmerio.wfE.V("DataSyncVersion"));
-				info.Add("DataSyncCategory", ixmerio.wfE.V("DataSyncCategory"));
+				info.Add("DataSyncVersion", ixmerio.ProductInfo.GetInfo("DataSyncVersion"));
+				info.Add("DataSyncCategory", ixmerio.ProductInfo.GetInfo("DataSyncCategory"));
 			}
 
 			// The License entry is left out for cloudhub, enterprisehub and sync platforms.
 			if (!ixmerio.LE.ai("cloudhub", platform) && !ixmerio.LE.ai("enterprisehub", platform) && !ixmerio.LE.ai("sync", platform))
 			{
-				info.Add("License", ixmerio.wfE.V("License"));
+				info.Add("License", ixmerio.ProductInfo.GetInfo("License"));
 			}
 
 			System.Collections.Generic.Dictionary<string, string> result = info;

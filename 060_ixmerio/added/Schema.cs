@@ -1,0 +1,166 @@
+namespace ixmerio {
+	using System;
+	using System.Collections.Generic;
+	using System.Globalization;
+	using System.Text;
+
+	using EvdeFen.Sql;
+
+	/// <summary>
+	/// The columns of a table as the operations read them: q the count, h a column's name, Wj one of its extra
+	/// infos (such as "other:xPath").
+	/// </summary>
+	internal sealed class ta {
+		internal readonly ColumnInfo[] Columns;
+
+		public ta() : this(new ColumnInfo[0]) {
+		}
+
+		public ta(ColumnInfo[] columns) {
+			Columns = columns ?? new ColumnInfo[0];
+		}
+
+		public int q() {
+			return Columns.Length;
+		}
+
+		public string h(int index) {
+			return Columns[index].GetColumnName();
+		}
+
+		public string Wj(int index, string infoName) {
+			return Columns[index].GetExtraInfo(infoName);
+		}
+
+		/// <summary>The table's spelling of a column's name (null when the table has no such column).</summary>
+		internal string Find(string name) {
+			foreach (ColumnInfo column in Columns) {
+				if (LE.ai(column.GetColumnName(), name)) {
+					return column.GetColumnName();
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// One side of a comparison: what it is (Oi: a column, a value or nothing).
+	/// </summary>
+	internal class fs {
+		internal sX.RL Kind = sX.RL.None;
+
+		public sX.RL Oi() {
+			return Kind;
+		}
+	}
+
+	/// <summary>
+	/// One side of a comparison with its text (Op: the column's name or the value).
+	/// </summary>
+	internal class fK : fs {
+		internal string Text;
+
+		public string Op() {
+			return Text;
+		}
+	}
+
+	/// <summary>
+	/// Helpers over the statement and the connection that the operations call.
+	/// </summary>
+	internal static class sX {
+		/// <summary>What a side of a comparison is: A a column, B a value.</summary>
+		public enum RL {
+			None,
+			A,
+			B,
+		}
+
+		/// <summary>Copies the connection's request settings into an operation's settings: its Timeout.</summary>
+		public static void q(rhf settings, IDataConnection connection) {
+			string timeout = connection.GetConnectionProperty("timeout");
+			if (!LE.rW(timeout) && LE.rW(settings.lt("timeout"))) {
+				settings.ul("timeout", timeout);
+			}
+		}
+
+		/// <summary>
+		/// Collects the values that the criteria compare column key with (key = value, also in OR and AND trees),
+		/// as SQL literals.
+		/// </summary>
+		public static void G(SqlExpression criteria, nBB<string> values, string key) {
+			SqlCondition condition = criteria as SqlCondition;
+			if (condition != null) {
+				G(condition.GetLeft(), values, key);
+				G(condition.GetRight(), values, key);
+				return;
+			}
+			SqlCriteria comparison = criteria as SqlCriteria;
+			if (comparison == null || comparison.GetOperator() != ComparisonType.EQUAL) {
+				return;
+			}
+			SqlGeneralColumn column = comparison.GetLeft() as SqlGeneralColumn;
+			SqlValueExpression value = comparison.GetRight() as SqlValueExpression;
+			if (column == null) {
+				column = comparison.GetRight() as SqlGeneralColumn;
+				value = comparison.GetLeft() as SqlValueExpression;
+			}
+			if (column != null && value != null && LE.ai(column.GetColumnName(), key)) {
+				object given = value.IsParameter() ? value.GetParameterValue() : value.GetValue().GetOriginalValue();
+				if (given is string) {
+					values.Add("'" + ((string)given).Replace("'", "''") + "'");
+				} else if (given != null) {
+					values.Add(Convert.ToString(given, CultureInfo.InvariantCulture));
+				}
+			}
+		}
+
+		/// <summary>A column side: its name as the table spells it.</summary>
+		public static fs y(SqlGeneralColumn column, fK side, ta columns, string alias) {
+			side.Kind = RL.A;
+			side.Text = (columns == null ? null : columns.Find(column.GetColumnName())) ?? column.GetColumnName();
+			return side;
+		}
+
+		/// <summary>A value side: the value (a parameter's given value) as text.</summary>
+		public static fs Xd(SqlValueExpression value, fK side) {
+			object given = value.IsParameter() ? value.GetParameterValue() : value.GetValue().GetOriginalValue();
+			side.Kind = RL.B;
+			side.Text = given is DateTime ? ((DateTime)given).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) : Convert.ToString(given, CultureInfo.InvariantCulture);
+			return side;
+		}
+
+		/// <summary>The columns of a table of the context's connection.</summary>
+		public static ta A(rDD context, string table) {
+			return new ta(s((IDataConnection)context.lu("connection"), null, null, table));
+		}
+
+		public static ColumnInfo[] s(IDataConnection connection, string catalog, string schema, string table) {
+			return connection.GetColumns(catalog, schema, table);
+		}
+
+		/// <summary>A table of the context's connection (also among its views with includeViews); one it lacks is refused.</summary>
+		public static TableInfo h(rDD context, string table, bool includeViews) {
+			IDataConnection connection = (IDataConnection)context.lu("connection");
+			List<TableInfo> found = new List<TableInfo>(connection.GetTables(null, null, table));
+			if (includeViews) {
+				found.AddRange(connection.GetViews(null, null, table));
+			}
+			if (found.Count == 0) {
+				throw new ws("500", "The table {0} does not exist.", table);
+			}
+			return found[0];
+		}
+
+		/// <summary>An id for a read: the query's text and the item's values.</summary>
+		public static string Xk(rDD context, rhf item) {
+			StringBuilder text = new StringBuilder();
+			SqlParser query = context.lu("query") as SqlParser;
+			text.Append(query == null ? "" : query.GetOriginal());
+			foreach (string name in item.Names()) {
+				text.Append('|').Append(name).Append('=').Append(string.Join(",", item.Values(name).ToArray()));
+			}
+			return text.ToString().GetHashCode().ToString("X8", CultureInfo.InvariantCulture);
+		}
+	}
+}
