@@ -42,7 +42,8 @@ namespace App.Cryptography {
 		}
 
 		/// <summary>
-		/// Connects the data connection after the connection's licence check.
+		/// Connects the data connection after the connection's licence check (a connection string opened with
+		/// UseConnectionPooling keeps its builder in the pool).
 		/// </summary>
 		public override void Open() {
 			DataConnection connection = DataConnection;
@@ -51,6 +52,9 @@ namespace App.Cryptography {
 				azure.ValidateLicense();
 			}
 			connection.Open();
+			if (FeatureFlags.vY(connection.GetConnectionProperty("UseConnectionPooling"), false)) {
+				ConnectionPoolManager.g().Add(connectionString, ConnString);
+			}
 		}
 
 		public override void Close() {
@@ -74,7 +78,8 @@ namespace App.Cryptography {
 		}
 
 		/// <summary>
-		/// The schema collections: MetaDataCollections, Tables and Columns (restrictions: catalog, schema, table).
+		/// The schema collections: MetaDataCollections, Tables and Columns (restrictions: catalog, schema, table) and
+		/// ProcedureParameters (restriction: the procedure).
 		/// </summary>
 		internal DataTable GetSchemaCore(string collection, string[] restrictions) {
 			if (State != ConnectionState.Open) {
@@ -106,6 +111,14 @@ namespace App.Cryptography {
 						result.Rows.Add(column.GetCatalogName(), column.GetSchemaName(), column.GetTableName(), column.GetColumnName(),
 							((DbType)column.GetDataType()).ToString(), column.GetIsKey());
 					}
+				}
+			} else if (FeatureFlags.vw(collection, SchemaCollectionNames.ProcedureParameters)) {
+				result.Columns.Add("PARAMETER_NAME");
+				result.Columns.Add("PROVIDER_TYPE", typeof(Type));
+				result.Columns.Add("PARAMETER_MODE");
+				string procedure = restrictions != null && restrictions.Length > 0 ? restrictions[0] : null;
+				foreach (SpParameterInfo parameter in v.GetProcedureParameters(null, null, procedure)) {
+					result.Rows.Add(parameter.GetParameterName(), SqlHelper.toType(parameter.GetDataType()), "IN");
 				}
 			} else {
 				throw new ArgumentException("The schema collection " + collection + " is not known.");

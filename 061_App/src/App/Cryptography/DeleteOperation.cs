@@ -43,7 +43,7 @@ namespace App.Cryptography
             // with no delete node, goes through the batch path.
             if ( parser.GetDelete() != null && parser.GetDelete().GetSelect() == null )
             {
-                EvdeFen.Sql.SqlQueryCriteriaNode criteria = parser.GetDelete().GetCriteria();
+                EvdeFen.Sql.SqlConditionNode criteria = parser.GetDelete().GetCriteria();
                 String id = this.E( criteria , table , this.s() );
 
                 // A non-empty OverrideId takes precedence over the id derived from the WHERE

@@ -11,7 +11,7 @@ namespace App.Cryptography
         /// Loads one page of tables, then calls itself again while the NextTableName continuation
         /// header is present.
         /// </summary>
-        public void LoadSchema(IRequestContext context)
+        public void Execute(IRequestContext context)
         {
             if (!this.initialized)
             {
@@ -52,11 +52,11 @@ namespace App.Cryptography
                 this.checkContinuation = true;
                 String url = this.tablesUrl + "?NextTableName=" + this.nextTableName;
                 ((FeedQueryBase)this).a.FP("url", url);
-                this.LoadSchema(this.csa);
+                this.Execute(this.csa);
             }
         }
 
-        public override void ProcessTableDefinition(ResponseParameters request)
+        public override void ProcessTableDefinition(BatchRequestItem request)
         {
             // Only the first row of each page reads the continuation headers. A missing header
             // clears the token, which ends the recursion.

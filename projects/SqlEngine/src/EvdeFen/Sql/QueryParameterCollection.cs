@@ -61,6 +61,10 @@ namespace EvdeFen.Sql {
 			return items.Count;
 		}
 
+		public int Count {
+			get { return items.Count; }
+		}
+
 		public void Clear() {
 			items.Clear();
 		}

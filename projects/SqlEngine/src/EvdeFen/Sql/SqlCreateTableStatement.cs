@@ -7,6 +7,7 @@ namespace EvdeFen.Sql {
 		private SqlCollection<SqlColumnDefinition> _definitions = new SqlCollection<SqlColumnDefinition>();
 		private SqlCollection<string> _constraints = new SqlCollection<string>();
 		private bool _ifNotExists;
+		private string _tableType;
 
 		public SqlCreateTableStatement() : base(null) {
 		}
@@ -22,6 +23,8 @@ namespace EvdeFen.Sql {
 		public SqlCollection<string> GetTableConstraints() { return _constraints; }
 		public bool GetCreateIfNotExists() { return _ifNotExists; }
 		public void SetCreateIfNotExists(bool value) { _ifNotExists = value; }
+		public string GetTableType() { return _tableType; }
+		public void SetTableType(string value) { _tableType = value; }
 
 		public override object Clone() {
 			SqlCreateTableStatement c = (SqlCreateTableStatement)base.Clone();

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.Common;
+using App.Cryptography;
 using EvdeFen.Sql;
 
 namespace System.Data.CData.AzureTables {
@@ -119,8 +120,21 @@ namespace System.Data.CData.AzureTables {
 		}
 	}
 
+	/// <summary>
+	/// Fills data sets from the provider's commands; RowUpdating is raised before each row's change is sent (the
+	/// command builder writes its commands there).
+	/// </summary>
 	public class AzureTablesDataAdapter : DbDataAdapter {
+		public event RowUpdatingEventHandler RowUpdating;
+
+		protected override void OnRowUpdating(RowUpdatingEventArgs value) {
+			if (RowUpdating != null) {
+				RowUpdating(this, value);
+			}
+		}
 	}
+
+	public delegate void RowUpdatingEventHandler(object sender, RowUpdatingEventArgs e);
 
 	/// <summary>
 	/// A transaction of the connection (the service has none: commit and rollback end it).

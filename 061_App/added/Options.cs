@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using EvdeFen.Sql;
+
+namespace App.Cryptography {
+	/// <summary>
+	/// Writes a query's OData options from its statement (H) and its table's columns (J): $filter (g()) from the
+	/// WHERE clause, $select (u), $orderby (n), whether the LIMIT can go as $top (m), and the entity's own address
+	/// when the WHERE clause gives exactly its keys (H(base, entity set, href); bk turns that off). The other settings
+	/// of the query change nothing here: literals are OData v3 ones in UTC, and no functions, LIKE, navigation or
+	/// count are sent.
+	/// </summary>
+	internal class QueryOptionsBuilder {
+		internal ColumnSet B = new ColumnSet();
+		protected SqlQueryStatement statement;
+		protected bool getOnKeyFilter = true;
+
+		internal void J(ColumnSet columns) { B = columns; }
+		internal void H(SqlQueryStatement value) { statement = value; }
+		internal void bk(bool value) { getOnKeyFilter = value; }
+		internal void bb(bool value) { }
+		internal void q(bool value) { }
+		internal void g(string value) { }
+		internal void V(string value) { }
+		internal void C(string value) { }
+		internal void Z(string value) { }
+		internal void bJ(bool value) { }
+		internal void bT(bool value) { }
+		internal void bU(bool value) { }
+		internal void bM(string value) { }
+		internal void p(string value) { }
+		internal void b(string value) { }
+		internal void L(string value) { }
+		internal void s(string value) { }
+		internal void bH(bool value) { }
+		internal void bo(string value) { }
+		internal void bX(string value) { }
+
+		/// <summary>
+		/// $expand: none (the columns of a table are its own properties).
+		/// </summary>
+		internal string C() { return ""; }
+
+		/// <summary>
+		/// $apply: none (aggregates are not sent to the service).
+		/// </summary>
+		internal string K() { return ""; }
+
+		/// <summary>
+		/// The count mode: none (rows are counted as they are read).
+		/// </summary>
+		internal string L() { return ""; }
+
+		/// <summary>
+		/// Whether the LIMIT can go to the service as $top: not when the rows are to be ordered and the service does
+		/// not order them.
+		/// </summary>
+		internal virtual bool m() {
+			return statement == null || statement.GetOrderBy().Size() == 0 || !FeatureFlags.lp(n());
+		}
+
+		/// <summary>
+		/// $select: the service names of the statement's columns (empty for "*").
+		/// </summary>
+		internal string u() {
+			if (statement == null || statement.IsAsteriskQuery()) {
+				return "";
+			}
+			List<string> names = new List<string>();
+			foreach (SqlColumn column in statement.GetColumns()) {
+				ColumnInfo info = B.Find(column.GetColumnName());
+				string name = info == null ? column.GetColumnName() : FeedQueryBase.qo(info);
+				if (!name.StartsWith("EvdeFen.") && !names.Contains(name)) {
+					names.Add(name);
+				}
+			}
+			return string.Join(",", names.ToArray());
+		}
+
+		/// <summary>
+		/// $orderby: each ORDER BY column with asc or desc.
+		/// </summary>
+		internal virtual string n() {
+			if (statement == null) {
+				return "";
+			}
+			List<string> parts = new List<string>();
+			foreach (SqlOrderSpec spec in statement.GetOrderBy()) {
+				SqlColumn column = spec.GetExpr() as SqlColumn;
+				if (column == null) {
+					throw new MirorelException("OData", "Only columns can be ordered by in the service's query.");
+				}
+				parts.Add(Name(column.GetColumnName()) + (spec.GetOrder() == SortOrder.Desc ? " desc" : " asc"));
+			}
+			return string.Join(",", parts.ToArray());
+		}
+
+		/// <summary>
+		/// $filter: the WHERE clause in OData's terms (comparisons of a column with a value, AND, OR, NOT, IN).
+		/// </summary>
+		internal string g() {
+			return statement == null || statement.GetCriteria() == null ? "" : Filter(statement.GetCriteria());
+		}
+
+		/// <summary>
+		/// The address of the one entity the WHERE clause asks for (only its keys, each equal to a value; when the
+		/// service is asked by key), else "".
+		/// </summary>
+		internal string H(string baseUrl, string entitySet, string href) {
+			if (!getOnKeyFilter || statement == null || statement.GetCriteria() == null) {
+				return "";
+			}
+			List<ColumnInfo> keys = new List<ColumnInfo>();
+			foreach (ColumnInfo column in B) {
+				if (column.GetIsKey() && !FeedQueryBase.qo(column).StartsWith("EvdeFen.")) {
+					keys.Add(column);
+				}
+			}
+			Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			if (keys.Count == 0 || !KeyValues(statement.GetCriteria(), values) || values.Count != keys.Count) {
+				return "";
+			}
+			List<string> parts = new List<string>();
+			foreach (ColumnInfo key in keys) {
+				string value;
+				if (!values.TryGetValue(key.GetColumnName(), out value)) {
+					return "";
+				}
+				parts.Add(KeyFormatter.Format(key.GetExtraInfo("other:internaldatatype"), value, 3.0, keys.Count > 1 ? FeedQueryBase.qo(key) + "=" : "", false, null, null, null, "", true));
+			}
+			string set = FeatureFlags.lp(href) ? (baseUrl ?? "").TrimEnd('/') + "/" + entitySet : href;
+			return set + "(" + string.Join(",", parts.ToArray()) + ")";
+		}
+
+		/// <summary>
+		/// Collects column = value pairs joined by AND; false when the criteria hold anything else.
+		/// </summary>
+		private static bool KeyValues(SqlConditionNode criteria, Dictionary<string, string> values) {
+			SqlCondition condition = criteria as SqlCondition;
+			if (condition != null) {
+				return condition.GetLogicOp() == SqlLogicalOperator.And && KeyValues(condition.GetLeft(), values) && KeyValues(condition.GetRight(), values);
+			}
+			SqlCriteria leaf = criteria as SqlCriteria;
+			if (leaf == null || leaf.GetOperator() != ComparisonType.EQUAL || !(leaf.GetLeft() is SqlGeneralColumn) || !(leaf.GetRight() is SqlValueExpression)) {
+				return false;
+			}
+			SqlValue value = leaf.GetRight().Evaluate();
+			if (value == null || value.GetOriginalValue() == null) {
+				return false;
+			}
+			values[((SqlGeneralColumn)leaf.GetLeft()).GetColumnName()] = EntityBody.Text(value.GetOriginalValue());
+			return true;
+		}
+
+		private string Name(string column) {
+			ColumnInfo info = B.Find(column);
+			return info == null ? column : FeedQueryBase.qo(info);
+		}
+
+		private string Filter(SqlConditionNode node) {
+			SqlCondition condition = node as SqlCondition;
+			if (condition != null) {
+				string op = condition.GetLogicOp() == SqlLogicalOperator.And ? " and " : " or ";
+				return "(" + Filter(condition.GetLeft()) + ")" + op + "(" + Filter(condition.GetRight()) + ")";
+			}
+			SqlConditionNot not = node as SqlConditionNot;
+			if (not != null) {
+				return "not (" + Filter(not.GetCondition()) + ")";
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			if (criteria != null) {
+				SqlExpression left = criteria.GetLeft();
+				SqlExpression right = criteria.GetRight();
+				ComparisonType op = criteria.GetOperator();
+				if (!(left is SqlGeneralColumn) && right is SqlGeneralColumn) {
+					SqlExpression swap = left;
+					left = right;
+					right = swap;
+					op = Reverse(op);
+				}
+				SqlGeneralColumn column = left as SqlGeneralColumn;
+				if (column != null && op == ComparisonType.IN && right is SqlExpressionList) {
+					List<string> parts = new List<string>();
+					foreach (SqlExpression item in ((SqlExpressionList)right).GetExprList()) {
+						parts.Add(Name(column.GetColumnName()) + " eq " + Literal(column.GetColumnName(), item));
+					}
+					return "(" + string.Join(" or ", parts.ToArray()) + ")";
+				}
+				string odataOp = Operator(op);
+				if (column != null && odataOp != null && right is SqlValueExpression) {
+					return Name(column.GetColumnName()) + " " + odataOp + " " + Literal(column.GetColumnName(), right);
+				}
+			}
+			throw new MirorelException("OData", "The condition [" + node + "] can't be sent to the service as a filter.");
+		}
+
+		private static ComparisonType Reverse(ComparisonType op) {
+			switch (op) {
+				case ComparisonType.BIGGER: return ComparisonType.SMALLER;
+				case ComparisonType.BIGGER_EQUAL: return ComparisonType.SMALLER_EQUAL;
+				case ComparisonType.SMALLER: return ComparisonType.BIGGER;
+				case ComparisonType.SMALLER_EQUAL: return ComparisonType.BIGGER_EQUAL;
+				default: return op;
+			}
+		}
+
+		private static string Operator(ComparisonType op) {
+			switch (op) {
+				case ComparisonType.EQUAL: return "eq";
+				case ComparisonType.NOT_EQUAL: return "ne";
+				case ComparisonType.BIGGER: return "gt";
+				case ComparisonType.BIGGER_EQUAL: return "ge";
+				case ComparisonType.SMALLER: return "lt";
+				case ComparisonType.SMALLER_EQUAL: return "le";
+				default: return null;
+			}
+		}
+
+		/// <summary>
+		/// A value as an OData literal of the column's Edm type.
+		/// </summary>
+		private string Literal(string column, SqlExpression expression) {
+			SqlValue value = expression.Evaluate();
+			object original = value == null ? null : value.GetOriginalValue();
+			if (original == null) {
+				return "null";
+			}
+			ColumnInfo info = B.Find(column);
+			string type = info == null ? null : FeatureFlags.vJ(info.GetExtraInfo("other:internaldatatype"), EdmTypeMapper.GetEdmTypeName(info.GetDataType()));
+			return KeyFormatter.Format(type, EntityBody.Text(original), 3.0, "", false, null, null, null, "", true);
+		}
+	}
+
+	/// <summary>
+	/// The query options of the Table service: it takes no $orderby.
+	/// </summary>
+	internal class qkT : QueryOptionsBuilder {
+		internal override string n() {
+			return "";
+		}
+	}
+
+	/// <summary>
+	/// Writes a value as an OData (v3) literal of an Edm type: quoted text (quotes doubled), numbers as they are
+	/// (Int64 with L, Double with a decimal point), datetime'..', guid'..', X'..' for binary, true/false.
+	/// </summary>
+	internal static class KeyFormatter {
+		internal static string Format(string keyType, string keyValue, double version, string prefix, bool convertToGmt, string dateTimeFormat, string dateFormat, string timeFormat, string suffix, bool quoteStrings) {
+			string type = FeatureFlags.vJ(keyType, "Edm.String");
+			string literal;
+			switch (type) {
+				case "Edm.Int32":
+				case "Edm.Int16":
+				case "Edm.Byte":
+				case "Edm.SByte":
+				case "Edm.Decimal":
+					literal = keyValue;
+					break;
+				case "Edm.Int64":
+					literal = keyValue + (version < 4.0 ? "L" : "");
+					break;
+				case "Edm.Double":
+				case "Edm.Single":
+					literal = keyValue.IndexOfAny(new[] { '.', 'E', 'e' }) < 0 ? keyValue + ".0" : keyValue;
+					break;
+				case "Edm.Boolean":
+					literal = MirorelValueParser.ParseBool(keyValue) ? "true" : "false";
+					break;
+				case "Edm.DateTime":
+				case "Edm.DateTimeOffset":
+					DateTime date = DateTime.Parse(keyValue, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+					string text = date.ToString("yyyy-MM-dd'T'HH:mm:ss.fffffff'Z'", CultureInfo.InvariantCulture);
+					literal = version < 4.0 ? "datetime'" + text + "'" : text;
+					break;
+				case "Edm.Guid":
+					literal = version < 4.0 ? "guid'" + keyValue + "'" : keyValue;
+					break;
+				case "Edm.Binary":
+					literal = "X'" + BitConverter.ToString(Convert.FromBase64String(keyValue)).Replace("-", "") + "'";
+					break;
+				default:
+					literal = quoteStrings ? "'" + keyValue.Replace("'", "''") + "'" : keyValue;
+					break;
+			}
+			return prefix + literal + suffix;
+		}
+	}
+}

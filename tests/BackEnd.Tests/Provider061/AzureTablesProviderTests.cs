@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using App.Cryptography;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider061 {
+	/// <summary>
+	/// The Azure Table Storage provider of part 061, behind its licence check (through its internal data connection),
+	/// against a local server that answers the Table service's REST requests from the tests' data. The connection is
+	/// the storage emulator's (Backend=Emulator), whose account is the server's address.
+	/// </summary>
+	public class AzureTablesProviderTests : IDisposable {
+		private const string Key = "a2V5LW9mLXRoZS10ZXN0LWFjY291bnQ=";
+		private const string Tables = "{\"value\":[{\"TableName\":\"people\"}]}";
+		private const string Scan = "{\"value\":[{\"odata.etag\":\"W/\\\"1\\\"\",\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Timestamp\":\"2024-01-02T03:04:05Z\","
+			+ "\"Timestamp@odata.type\":\"Edm.DateTime\",\"Name\":\"Ann\",\"Age\":30}]}";
+
+		private readonly LocalHttpServer server;
+		private readonly Dictionary<string, LocalHttpServer.Reply> answers = new Dictionary<string, LocalHttpServer.Reply>();
+
+		public AzureTablesProviderTests() {
+			Answer("GET /devstoreaccount1/Tables", 200, Tables);
+			Answer("GET /devstoreaccount1/people?$top=50", 200, Scan);
+			server = new LocalHttpServer(request => {
+				LocalHttpServer.Reply reply;
+				return answers.TryGetValue(request.Method + " " + request.PathAndQuery, out reply) ? reply
+					: new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"odata.error\":{\"code\":\"ResourceNotFound\",\"message\":{\"value\":\"The specified resource does not exist.\"}}}" };
+			});
+		}
+
+		public void Dispose() {
+			server.Dispose();
+		}
+
+		private void Answer(string request, int status, string body, params KeyValuePair<string, string>[] headers) {
+			LocalHttpServer.Reply reply = new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
+			foreach (KeyValuePair<string, string> header in headers) {
+				reply.Headers[header.Key] = header.Value;
+			}
+			answers[request] = reply;
+		}
+
+		private ConnectionContext Connect(string name = null, string value = null) {
+			ConnectionContext connection = new ConnectionContext(ProductInfo.d);
+			connection.SetConnectionProperty("Backend", "Emulator");
+			connection.SetConnectionProperty("UseSSL", "false");
+			connection.SetConnectionProperty("Account", server.BaseUrl + "devstoreaccount1");
+			connection.SetConnectionProperty("AccessKey", Key);
+			if (name != null) {
+				connection.SetConnectionProperty(name, value);
+			}
+			connection.Open();
+			return connection;
+		}
+
+		private static IResultSet Run(ConnectionContext connection, string sql, params QueryParameter[] parameters) {
+			QueryParameterCollection values = new QueryParameterCollection();
+			foreach (QueryParameter parameter in parameters) {
+				values.Add(parameter);
+			}
+			return connection.GetStatementFactory().GetAdoStatement(connection, 1, sql).executeQuery(values);
+		}
+
+		private static List<string> Read(IResultSet rows) {
+			List<string> read = new List<string>();
+			while (rows.Next()) {
+				read.Add(string.Join(",", Enumerable.Range(0, rows.GetColumnCount()).Select(i => rows.GetMetadata()[i].GetColumnName() + "=" + rows.GetValue(i))));
+			}
+			return read;
+		}
+
+		[Fact]
+		public void QueryGoesAsASignedFilteredRequestAndItsPagesComeBackAsOrderedRows() {
+			string query = "GET /devstoreaccount1/people?$filter=(PartitionKey eq 'p1') and (Age gt 20)&$select=Name,Age,PartitionKey,RowKey";
+			Answer(query, 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30}]}",
+				new KeyValuePair<string, string>("x-ms-continuation-NextPartitionKey", "p1"), new KeyValuePair<string, string>("x-ms-continuation-NextRowKey", "r2"));
+			Answer(query + "&NextPartitionKey=p1&NextRowKey=r2", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\",\"Age\":41}]}");
+
+			IResultSet rows = Run(Connect(), "SELECT Name, Age FROM people WHERE PartitionKey = @pk AND Age > 20 ORDER BY Age DESC", new QueryParameter("pk", "p1"));
+
+			Assert.Equal(new[] { "Name=Bob,Age=41", "Name=Ann,Age=30" }, Read(rows));
+			LocalHttpServer.Request first = server.Requests.First(r => r.PathAndQuery.StartsWith("/devstoreaccount1/people?$filter"));
+			string signed = "GET\n\n\n" + first.Headers["x-ms-date"] + "\n/devstoreaccount1/people";
+			using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
+				Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(signed))), first.Headers["Authorization"]);
+			}
+			Assert.Equal("2014-02-14", first.Headers["x-ms-version"]);
+		}
+
+		[Fact]
+		public void SchemaReadersListTheTablesAndTheColumnsTheRowsGive() {
+			ConnectionContext connection = Connect();
+
+			Assert.Equal(new[] { "people" }, connection.GetTables(null, null, null).Select(t => t.GetTableName()));
+			Assert.Equal(new[] { "PartitionKey String key", "RowKey String key", "Etag String", "Timestamp DateTime", "Name String", "Age Int32" },
+				connection.GetColumns(null, null, "people").Select(c => c.GetColumnName() + " " + (System.Data.DbType)c.GetDataType() + (c.GetIsKey() ? " key" : "")));
+		}
+
+		[Fact]
+		public void InsertPostsTheEntityWithItsTypes() {
+			Answer("POST /devstoreaccount1/people", 201, "{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":7}");
+
+			IResultSet result = Run(Connect(), "INSERT INTO people (PartitionKey, RowKey, Name, Age) VALUES ('p1', 'r3', 'Cy', 7)");
+
+			Assert.Equal(1, result.GetRowsAffected());
+			Assert.Equal("{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":7}", server.Requests.Last().Body);
+		}
+
+		[Fact]
+		public void DeleteOfAnEntityTheServiceDoesNotHaveGivesItsError() {
+			ConnectionContext connection = Connect();
+
+			Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "DELETE FROM people WHERE PartitionKey = 'p1' AND RowKey = 'r9'"));
+
+			Assert.Equal("The specified resource does not exist.", error.Message);
+			LocalHttpServer.Request delete = server.Requests.Last();
+			Assert.Equal("DELETE /devstoreaccount1/people(PartitionKey='p1',RowKey='r9')", delete.Method + " " + delete.PathAndQuery);
+			Assert.Equal("*", delete.Headers["If-Match"]);
+		}
+
+		[Fact]
+		public void UpdateWithoutARowKeyIsRefused() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Run(Connect(), "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1'"));
+
+			Assert.Equal("Both a PartitionKey and RowKey must be set to update a new record into the table.", error.Message);
+		}
+
+		[Fact]
+		public void RowScanDepthBelowOneIsRefused() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Connect("RowScanDepth", "0").GetColumns(null, null, "people"));
+
+			Assert.Equal("RowScanDepth must be greater than 0", error.Message);
+		}
+
+		[Fact]
+		public void UnknownTableIsRefused() {
+			Exception error = Assert.ThrowsAny<Exception>(() => Run(Connect(), "SELECT * FROM nowhere"));
+
+			Assert.Equal("Table [nowhere] not found.", error.Message);
+		}
+
+		[Fact]
+		public void PublicConnectionOpensOnlyWithALicence() {
+			var connection = new System.Data.CData.AzureTables.AzureTablesConnection("Backend=Emulator;Account=" + server.BaseUrl + "devstoreaccount1;AccessKey=" + Key);
+
+			Exception error = Assert.ThrowsAny<Exception>(() => connection.Open());
+
+			Assert.IsType<System.ComponentModel.LicenseException>(error.InnerException);
+			Assert.Empty(server.Requests);
+		}
+	}
+}
