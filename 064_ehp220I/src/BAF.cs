@@ -6,7 +6,7 @@ namespace ehp220I {
   /// Translates parsed SQL for one table into the service's query text, always addressing documents
   /// through the collection alias "C".
   /// </summary>
-  class BAF
+  partial class BAF
   {
       public static class GP
       {

@@ -15,13 +15,13 @@ namespace ehp220I {
           this.operation = operation; this.command = command; this.settings = settings; this.opSettings = opSettings;
       }
 
-      public void tB() {
+      public override void tB() {
           // opSettings must be attached before the command runs.
           operation.aD("opSettings", opSettings);
           operation.kU(command, settings, this);
       }
 
-      public yRe<AxF> tF() {
+      public override yRe<AxF> tF() {
           yRe<AxF> result;
           result = results;
           return result;

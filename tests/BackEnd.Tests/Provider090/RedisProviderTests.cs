@@ -6,6 +6,8 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider090
 {
+    using DataConnection = App.ProviderMetadata.DataConnection;   // 061 declares a DataConnection in the global namespace
+
     /// <summary>The Redis provider's connection, schema readers and query path against a local RESP server.</summary>
     public class RedisProviderTests : IDisposable
     {

@@ -553,4 +553,7 @@ public enum DbOptions
   CachedMetadataTypes,
   MetadataConnectionProperties,
   ExtraColumnInfoMappings,
+  TimeStampFormat,
+  DynamicColumns,
+  NonDefaultOWNERKeyWords,
 }

@@ -14,6 +14,14 @@ namespace EvdeFen.Sql {
 		}
 
 		/// <summary>
+		/// Reads a whole statement of a form of the dialect's own; null (the base) leaves the statement to the generic
+		/// parser.
+		/// </summary>
+		public virtual SqlStatement Parse(SqlTokenizer tokenizer) {
+			return null;
+		}
+
+		/// <summary>
 		/// The name an identifier token stands for.
 		/// </summary>
 		public virtual string ParseIdentifierName(SqlToken t) {

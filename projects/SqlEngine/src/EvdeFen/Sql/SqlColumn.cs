@@ -23,8 +23,22 @@ namespace EvdeFen.Sql {
 			return _alias;
 		}
 
-		public bool HasAlias() {
+		public virtual bool HasAlias() {
 			return !string.IsNullOrEmpty(_alias);
+		}
+
+		/// <summary>
+		/// Whether the column's value is known without a row (a plain column's is not).
+		/// </summary>
+		public virtual bool IsEvaluatable() {
+			return false;
+		}
+
+		/// <summary>
+		/// Whether the column is the one of that name (its name, ignoring case).
+		/// </summary>
+		public virtual bool Equals(string name) {
+			return string.Equals(name, GetColumnName(), global::System.StringComparison.OrdinalIgnoreCase);
 		}
 
 		public void SetAlias(string alias) {

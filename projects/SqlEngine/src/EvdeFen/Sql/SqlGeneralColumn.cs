@@ -7,6 +7,12 @@ namespace EvdeFen.Sql {
 			_name = name;
 		}
 
+		/// <summary>A column of that name with an alias.</summary>
+		public SqlGeneralColumn(string name, string alias) {
+			_name = name;
+			_alias = alias;
+		}
+
 		public SqlGeneralColumn(string name, SqlExpression valueExpr) {
 			_name = name;
 			_valueExpr = valueExpr;

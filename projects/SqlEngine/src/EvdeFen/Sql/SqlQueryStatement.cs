@@ -107,6 +107,17 @@ namespace EvdeFen.Sql {
 			_offsetExpr = offset;
 		}
 
+		protected override void Take(SqlStatement copy) {
+			base.Take(copy);
+			SqlQueryStatement q = (SqlQueryStatement)copy;
+			_orderBy = q._orderBy;
+			_limitExpr = q._limitExpr;
+			_offsetExpr = q._offsetExpr;
+			_groupBy = q._groupBy;
+			_with = q._with;
+			_recursiveWith = q._recursiveWith;
+		}
+
 		public override object Clone() {
 			SqlQueryStatement c = (SqlQueryStatement)base.Clone();
 			c._orderBy = new SqlCollection<SqlOrderSpec>();

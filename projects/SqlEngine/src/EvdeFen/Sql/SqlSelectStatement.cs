@@ -13,6 +13,24 @@ namespace EvdeFen.Sql {
 		public SqlSelectStatement(Dialect dialect) : base(dialect) {
 		}
 
+		/// <summary>
+		/// A SELECT of those parts (the parameters are those its expressions hold; the engine keeps no per-group items
+		/// and no FROM LAST).
+		/// </summary>
+		public SqlSelectStatement(SqlCollection<SqlColumn> columns, SqlConditionNode criteria, SqlConditionNode having, SqlCollection<SqlOrderSpec> orderBy,
+			SqlCollection<SqlExpression> groupBy, SqlCollection<SqlExpression> eachGroupBy, SqlCollection<SqlTable> tables, SqlCollection<SqlValueExpression> parameters,
+			bool fromLast, SqlExpression limit, SqlExpression offset, bool distinct, Dialect dialect) : base(dialect) {
+			SetColumns(columns);
+			SetCriteria(criteria);
+			_having = having;
+			_orderBy = orderBy ?? new SqlCollection<SqlOrderSpec>();
+			_groupBy = groupBy ?? new SqlCollection<SqlExpression>();
+			_tables = tables ?? new SqlCollection<SqlTable>();
+			_limitExpr = limit;
+			_offsetExpr = offset;
+			_distinct = distinct;
+		}
+
 		public override StatementType GetStatementType() {
 			return StatementType.SELECT;
 		}
@@ -21,6 +39,12 @@ namespace EvdeFen.Sql {
 		public void SetDistinct(bool distinct) { _distinct = distinct; }
 		public SqlConditionNode GetHavingClause() { return _having; }
 		public void SetHavingClause(SqlConditionNode having) { _having = having; }
+
+		protected override void Take(SqlStatement copy) {
+			base.Take(copy);
+			_distinct = ((SqlSelectStatement)copy)._distinct;
+			_having = ((SqlSelectStatement)copy)._having;
+		}
 
 		public override object Clone() {
 			SqlSelectStatement c = (SqlSelectStatement)base.Clone();

@@ -141,6 +141,25 @@ namespace EvdeFen.Sql {
 			return c;
 		}
 
+		/// <summary>
+		/// Takes a deep copy of the parts of source, a statement of the same kind.
+		/// </summary>
+		protected void Copy(SqlStatement source) {
+			Take((SqlStatement)source.Clone());
+		}
+
+		/// <summary>
+		/// Takes the parts of copy as its own.
+		/// </summary>
+		protected virtual void Take(SqlStatement copy) {
+			_dialect = copy._dialect;
+			_tables = copy._tables;
+			_columns = copy._columns;
+			_criteria = copy._criteria;
+			_returning = copy._returning;
+			_trailingText = copy._trailingText;
+		}
+
 		public override string ToString() {
 			return SqlBuilder.CreateBuilder(_dialect).Build(this);
 		}

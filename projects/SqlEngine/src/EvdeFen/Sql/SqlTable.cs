@@ -21,6 +21,10 @@ namespace EvdeFen.Sql {
 		public SqlTable(string catalog, string schema, string name) : this(catalog, schema, name, null) {
 		}
 
+		/// <summary>A table of that name with an alias.</summary>
+		public SqlTable(string name, string alias) : this(null, null, name, alias) {
+		}
+
 		public SqlTable(string catalog, string schema, string name, string alias) {
 			_catalog = catalog;
 			_schema = schema;

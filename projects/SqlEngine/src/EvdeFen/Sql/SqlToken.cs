@@ -4,6 +4,11 @@ namespace EvdeFen.Sql {
 	/// quoted and where it starts in the text.
 	/// </summary>
 	public class SqlToken {
+		/// <summary>
+		/// The token that stands for the end of the text (no token).
+		/// </summary>
+		public static readonly SqlToken None = new SqlToken(TokenKind.Identifier, "", false, -1);
+
 		public TokenKind Kind;
 		public string Value;
 		public bool WasQuoted;

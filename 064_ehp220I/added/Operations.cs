@@ -1,0 +1,93 @@
+// The names the provider's definition (Byc) gives its dialect, operations and function resolver, for the classes of
+// the part that hold those roles.
+
+namespace com.evdefen.COSMOSDBADO
+{
+	/// <summary>The provider's SQL dialect (BAy).</summary>
+	internal sealed class COSMOSDBADODialect : ehp220I.BAy
+	{
+	}
+}
+
+namespace com.evdefen.COSMOSDBADO.operation
+{
+	/// <summary>EXEC of the provider's own operations (by operationName: AddDocument and the OAuth ones).</summary>
+	internal sealed class COSMOSDBADOExecOperation : ehp220I.BAR
+	{
+	}
+
+	/// <summary>The provider's operations by operationName (EXECUTEOPERATION).</summary>
+	internal sealed class COSMOSDBADOUnifyExecOperation : ehp220I.BAR
+	{
+	}
+
+	/// <summary>INSERT, UPDATE and DELETE, one request per statement.</summary>
+	internal sealed class COSMOSDBADOMultithreadCUDOper : ehp220I.BAc
+	{
+	}
+
+	/// <summary>SELECT, by partition range when it aggregates or groups.</summary>
+	internal sealed class COSMOSDBADOMultithreadSelectOperation : ehp220I.BAS
+	{
+	}
+
+	/// <summary>The collections of a database.</summary>
+	internal sealed class COSMOSDBADOSysTablesOperation : ehp220I.BBy
+	{
+	}
+
+	/// <summary>The columns the documents of a collection hold.</summary>
+	internal sealed class COSMOSDBADOSysTableColumnsOperation : ehp220I.BBl
+	{
+	}
+
+	/// <summary>The databases.</summary>
+	internal sealed class COSMOSDBADOSysSchemasOperation : ehp220I.BAt
+	{
+	}
+
+	/// <summary>The stored procedures.</summary>
+	internal sealed class COSMOSDBADOSysProceduresOperation : ehp220I.BAz
+	{
+	}
+
+	/// <summary>A stored procedure's parameters.</summary>
+	internal sealed class COSMOSDBADOSysProcedureParamsOperation : ehp220I.BAO
+	{
+	}
+
+	/// <summary>A stored procedure's run.</summary>
+	internal sealed class COSMOSDBADOExcuteSPOperation : ehp220I.BAA
+	{
+	}
+
+	/// <summary>The connection test.</summary>
+	internal sealed class COSMOSDBADOTestConnectionOperation : ehp220I.BBA
+	{
+	}
+
+	/// <summary>The CreateSchema procedure: a table's schema text.</summary>
+	internal sealed class COSMOSDBADOCreateSchemaOperation : ehp220I.BAl
+	{
+	}
+}
+
+namespace ext.com.evdefen.COSMOSDBADO
+{
+	/// <summary>The provider's function resolver (BAB: udf. functions run on the service).</summary>
+	internal sealed class COSMOSDBADOFunctionResolverExtension : ehp220I.BAB
+	{
+	}
+}
+
+// Namespaces the provider's files import, which hold none of the types they use.
+namespace evdefen.util { internal sealed class NamespaceMarker { } }
+namespace EvdeFen.ADO { internal sealed class NamespaceMarker { } }
+namespace EvdeFen.Sql.Support { internal sealed class NamespaceMarker { } }
+namespace EvdeFen.Sql.Support.Connection { internal sealed class NamespaceMarker { } }
+namespace EvdeFen.Sql.Support.Logging { internal sealed class NamespaceMarker { } }
+namespace EvdeFen.Sql.Support.Factory { internal sealed class NamespaceMarker { } }
+namespace EvdeFen.Sql.Support.Resources { internal sealed class NamespaceMarker { } }
+namespace System.Data.CData.CosmosDB { internal sealed class NamespaceMarker { } }
+namespace CData { internal sealed class NamespaceMarker { } }
+namespace CData.Local { internal sealed class NamespaceMarker { } }

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using ehp220I;
+using Xunit;
+
+namespace BackEnd.Tests.Provider064
+{
+	/// <summary>
+	/// The Cosmos DB provider (064) against a local server that answers as the Cosmos DB REST API would, from data the
+	/// tests give it, with the connection's AccountEndpoint pointed at it. The provider's licence check sits in its
+	/// public classes, which no part holds; the tests start behind it, on the internal data connection (GJ) and the
+	/// data-access chain of the provider's definition (Byc.L).
+	/// </summary>
+	public class CosmosDbProviderTests : IDisposable
+	{
+		private const string Docs = "/dbs/db1/colls/coll1/docs";
+		private readonly Dictionary<string, string> answers = new Dictionary<string, string>();
+		private readonly LocalHttpServer server;
+
+		public CosmosDbProviderTests()
+		{
+			answers["GET /dbs"] = "{\"Databases\":[{\"id\":\"shop\",\"_rid\":\"db1\"}]}";
+			answers["GET /dbs/db1/colls"] = "{\"DocumentCollections\":[{\"id\":\"Items\",\"_rid\":\"coll1\",\"partitionKey\":{\"paths\":[\"/category\"],\"kind\":\"Hash\"}}]}";
+			answers["GET " + Docs] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":3}],\"_count\":1}";
+			server = new LocalHttpServer(request =>
+			{
+				string key = request.Method + " " + request.PathAndQuery;
+				string range = request.Headers["x-ms-documentdb-partitionkeyrangeid"];
+				string next = request.Headers["x-ms-continuation"];
+				string answer;
+				lock (answers)
+				{
+					if (!(range != null && answers.TryGetValue(key + " range " + range, out answer)) && !(next != null && answers.TryGetValue(key + " next " + next, out answer)) && !answers.TryGetValue(key, out answer))
+						return Json(404, "{\"code\":\"NotFound\",\"message\":\"Resource Not Found\"}");
+				}
+				LocalHttpServer.Reply reply = Json(200, answer.Split('|')[0]);
+				if (answer.Contains("|"))
+					reply.Headers["x-ms-continuation"] = answer.Split('|')[1];
+				return reply;
+			});
+		}
+
+		public void Dispose()
+		{
+			server.Dispose();
+		}
+
+		[Fact]
+		public void ASelectIsSentAsAQueryAndItsDocumentsComeBackAsRows()
+		{
+			answers["POST " + Docs] = "{\"Documents\":[{\"name\":\"Apple\",\"qty\":3}],\"_count\":1}";
+			Assert.Equal(new[] { "Apple 3" }, Read(Query("SELECT name, qty FROM Items WHERE qty > 2")));
+			LocalHttpServer.Request query = server.Requests.FindLast(r => r.Method == "POST");
+			Assert.Equal("{\"query\":\"SELECT C[\\\"name\\\"], C[\\\"qty\\\"] FROM C WHERE C[\\\"qty\\\"] > 2\",\"parameters\":[]}", query.Body);
+			Assert.Equal("true", query.Headers["x-ms-documentdb-query-enablecrosspartition"]);
+			Assert.Equal("type=aad&ver=1.0&sig=secret", Uri.UnescapeDataString(query.Headers["Authorization"]));
+		}
+
+		[Fact]
+		public void TheSchemaReadersListTheCollectionsAndTheFieldsOfTheirDocuments()
+		{
+			IDataAccess access = Access();
+			TableInfo table = Assert.Single(access.GetTables(null, null, null, new[] { "TABLE" }));
+			Assert.Equal("shop.Items", table.GetSchemaName() + "." + table.GetTableName());
+			List<string> columns = new List<string>();
+			foreach (ColumnInfo column in access.GetColumns(null, null, "Items", null))
+				columns.Add(column.GetColumnName() + ":" + column.GetDataTypeName() + (column.GetIsKey() ? ":key" : ""));
+			Assert.Equal(new[] { "id:String", "category:String:key", "name:String", "qty:Int32", "_rid:String:key" }, columns);
+		}
+
+		[Fact]
+		public void WithoutAnAccountEndpointNothingIsAsked()
+		{
+			Exception error = Assert.ThrowsAny<Exception>(() => new GJ("OAuthAccessToken=secret").GetSchemas(null));
+			Assert.Equal("The AccountEndpoint connection property is required.", error.Message);
+			Assert.Empty(server.Requests);
+		}
+
+		[Fact]
+		public void AnEqualityOnThePartitionKeyGoesAsTheKeyHeaderNotAsAFilter()
+		{
+			answers["POST " + Docs] = "{\"Documents\":[{\"name\":\"Apple\"}]}";
+			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE category = 'fruit'")));
+			LocalHttpServer.Request query = server.Requests.FindLast(r => r.Method == "POST");
+			Assert.Equal("[\"fruit\"]", query.Headers["x-ms-documentdb-partitionkey"]);
+			Assert.Null(query.Headers["x-ms-documentdb-query-enablecrosspartition"]);
+			Assert.DoesNotContain("WHERE", query.Body);
+		}
+
+		[Fact]
+		public void TheNextPageIsAskedWithTheContinuationTheServiceGave()
+		{
+			answers["POST " + Docs] = "{\"Documents\":[{\"name\":\"Apple\"}]}|t1";
+			answers["POST " + Docs + " next t1"] = "{\"Documents\":[{\"name\":\"Pear\"}]}";
+			Assert.Equal(new[] { "Apple", "Pear" }, Read(Query("SELECT name FROM Items")));
+		}
+
+		[Fact]
+		public void ACountAddsUpThePartitionRangesAnswers()
+		{
+			answers["GET /dbs/db1/colls/coll1/pkranges"] = "{\"PartitionKeyRanges\":[{\"id\":\"0\"},{\"id\":\"1\"}]}";
+			answers["POST " + Docs + " range coll1,0"] = "{\"Documents\":[{\"n\":2,\"EVDEFEN_COUNT\":2}]}";
+			answers["POST " + Docs + " range coll1,1"] = "{\"Documents\":[{\"n\":3,\"EVDEFEN_COUNT\":3}]}";
+			Assert.Equal(new[] { "5" }, Read(Query("SELECT COUNT(*) AS n FROM Items")));
+		}
+
+		[Fact]
+		public void AnInsertPostsTheDocumentToItsPartitionAndGivesBackWhatTheServiceMade()
+		{
+			answers["POST " + Docs] = "{\"id\":\"b2\",\"_rid\":\"r2\",\"category\":\"fruit\",\"name\":\"Pear\",\"qty\":5}";
+			IResultSet result = Query("INSERT INTO Items (id, category, name, qty) VALUES ('b2', 'fruit', 'Pear', 5)");
+			Assert.Equal(1, result.GetRowsAffected());
+			LocalHttpServer.Request insert = server.Requests.FindLast(r => r.Method == "POST");
+			Assert.Equal("{\"id\":\"b2\",\"category\":\"fruit\",\"name\":\"Pear\",\"qty\":5}", insert.Body);
+			Assert.Equal("[\"fruit\"]", insert.Headers["x-ms-documentdb-partitionkey"]);
+			Assert.True(result.Next());
+			Assert.Equal("r2", result.GetValue(Array.FindIndex(result.GetMetadata(), c => c.GetColumnName() == "_rid")));
+		}
+
+		[Fact]
+		public void AnUpdateWithoutTheDocumentsRidIsRefused()
+		{
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("UPDATE Items SET qty = 4 WHERE name = 'Apple'"));
+			Assert.Equal("UPDATE/DELETE operations can be performed by specifying at least the document _rid.", error.Message);
+			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT");
+		}
+
+		[Fact]
+		public void AFailedRequestReportsTheMessageTheServiceGives()
+		{
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("SELECT name FROM Items"));
+			Assert.Equal("Resource Not Found", error.Message);
+		}
+
+		private static LocalHttpServer.Reply Json(int status, string body)
+		{
+			return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
+		}
+
+		private IDataAccess Access()
+		{
+			return Byc.L(new GJ("AccountEndpoint=" + server.BaseUrl + ";OAuthAccessToken=secret"), DataAccessOptions.None);
+		}
+
+		private IResultSet Query(string sql)
+		{
+			IDataAccess access = Access();
+			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql, new BAy()), 0)), null, 0);
+		}
+
+		private static List<string> Read(IResultSet rows)
+		{
+			List<string> lines = new List<string>();
+			while (rows.Next())
+			{
+				List<string> values = new List<string>();
+				for (int i = 0; i < rows.GetColumnCount(); i++)
+					values.Add(Convert.ToString(rows.GetValue(i)));
+				lines.Add(string.Join(" ", values));
+			}
+			return lines;
+		}
+	}
+}
