@@ -61,7 +61,10 @@ namespace sr240k {
     OAI ms();
   }
 
-  /// <summary>A row's key values by column name (Ay sets one); qEO matches names with the comparer it is given.</summary>
+  /// <summary>
+  /// Named text values (Ay sets one, Xm reads one, Names lists them): a row's key values by column
+  /// name, or settings and credentials; qEO matches names with the comparer it is given.
+  /// </summary>
   internal class qED {
     protected readonly Dictionary<string, string> values;
 
@@ -71,6 +74,17 @@ namespace sr240k {
 
     public void Ay(string column, string value) {
       values[column] = value;
+    }
+
+    /// <summary>The value under a name; null when there is none.</summary>
+    public string Xm(string name) {
+      string value;
+      return name != null && values.TryGetValue(name, out value) ? value : null;
+    }
+
+    /// <summary>The names that hold a value.</summary>
+    public ICollection<string> Names() {
+      return values.Keys;
     }
   }
 

@@ -62,10 +62,13 @@ namespace sr240k {
   /// A connection that brings its own value converters (mk for values, mh for text), transport
   /// option (OK) and type sizes (OE).
   /// </summary>
-  internal interface rr {
+  internal interface rr : IDataConnection {
     nI mk();
     nI mh();
     string OK();
     ML OE();
+
+    /// <summary>A switch setting of the connection ("true"/"false", ...); the default when it is not set.</summary>
+    bool DW(string name, bool defaultValue);
   }
 }

@@ -158,6 +158,116 @@ namespace sr240k {
       return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
+    /// <summary>True when the value is one of the texts, ignoring case.</summary>
+    public static bool Oy(string[] values, string value) {
+      foreach (string v in values) {
+        if (Ol(v, value)) return true;
+      }
+      return false;
+    }
+
+    /// <summary>Copies the named values of one set into another; a name already set in the target stays unless overwrite.</summary>
+    public static void lU(qED source, qED target, bool overwrite) {
+      foreach (string name in new System.Collections.Generic.List<string>(source.Names())) {
+        if (overwrite || target.Xm(name) == null) target.Ay(name, source.Xm(name));
+      }
+    }
+
+    /// <summary>The names of a set of named values, sorted by their lower-case form (as AWS signs headers).</summary>
+    public static string[] GQ(qIU headers) {
+      System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>(headers.Names());
+      names.Sort((a, b) => string.CompareOrdinal(a.ToLowerInvariant(), b.ToLowerInvariant()));
+      return names.ToArray();
+    }
+
+    /// <summary>The bytes of text whose characters each stand for one byte (Latin-1).</summary>
+    public static byte[] dA(string value) {
+      return Encoding.GetEncoding("ISO-8859-1").GetBytes(value ?? "");
+    }
+
+    /// <summary>The UTF-8 bytes of the text.</summary>
+    public static byte[] pZ(string value) {
+      return Encoding.UTF8.GetBytes(value ?? "");
+    }
+
+    /// <summary>The bytes as lower-case hexadecimal text.</summary>
+    public static string dG(sbyte[] data) {
+      return rT(data);
+    }
+
+    /// <summary>The bytes as lower-case hexadecimal text.</summary>
+    public static string rT(sbyte[] data) {
+      StringBuilder hex = new StringBuilder(data.Length * 2);
+      foreach (sbyte b in data) hex.Append(((byte)b).ToString("x2", System.Globalization.CultureInfo.InvariantCulture));
+      return hex.ToString();
+    }
+
+    /// <summary>Splits text at a character; trim takes the blanks off each piece and drops pieces left empty.</summary>
+    public static string[] rT(string value, bool trim, char separator) {
+      return ri(value, trim, separator.ToString());
+    }
+
+    /// <summary>A character percent-encoded as its UTF-8 bytes ("%2F"), in lower-case hexadecimal when lower.</summary>
+    public static string rH(char value, int count, bool lower) {
+      StringBuilder text = new StringBuilder();
+      byte[] bytes = Encoding.UTF8.GetBytes(new string(value, Math.Max(count, 1)));
+      foreach (byte b in bytes) text.Append('%').Append(b.ToString(lower ? "x2" : "X2", System.Globalization.CultureInfo.InvariantCulture));
+      return text.ToString();
+    }
+
+    /// <summary>Percent-encodes all but the unreserved characters (A-Z a-z 0-9 - _ . ~); "/" too when encodeSlash.</summary>
+    public static string Oz(string value, bool encodeSlash) {
+      StringBuilder text = new StringBuilder();
+      foreach (char c in value ?? "") {
+        if ((c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '~' || (c == '/' && !encodeSlash)) text.Append(c);
+        else text.Append(rH(c, 1, false));
+      }
+      return text.ToString();
+    }
+
+    /// <summary>Undoes percent-encoding.</summary>
+    public static string rh(string value) {
+      return Uri.UnescapeDataString(value ?? "");
+    }
+
+    /// <summary>Sorts the list in place.</summary>
+    public static void UK<T>(ItemList<T> list, System.Collections.Generic.IComparer<T> comparer) {
+      T[] items = list.ToArray(typeof(T));
+      Array.Sort(items, comparer);
+      for (int i = 0; i < items.Length; i++) list.Set(i, items[i]);
+    }
+
+    /// <summary>The text with every occurrence of a part replaced.</summary>
+    public static string rF(string value, string part, string replacement) {
+      return rv(value, part, replacement);
+    }
+
+    /// <summary>When the file was last written, in milliseconds since 1970.</summary>
+    public static long d(string path) {
+      if (!File.Exists(path)) throw new IOException("No file " + path + ".");
+      return (long)(File.GetLastWriteTimeUtc(path) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+    }
+
+    /// <summary>A value read from a reply: "" for null, without its outer blanks when trim.</summary>
+    public static string KP(string value, bool trim) {
+      if (value == null) return "";
+      return trim ? value.Trim() : value;
+    }
+
+    /// <summary>A text that differs from one call to the next (the time in milliseconds and a counter).</summary>
+    public static string C() {
+      long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+      return now.ToString(System.Globalization.CultureInfo.InvariantCulture) + Interlocked.Increment(ref uniqueCounter).ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    private static long uniqueCounter;
+
+    /// <summary>Sets the paths of a service's error replies in a request's options: where the message and the code stand.</summary>
+    public static void rm(qED options, string[] messagePaths, string[] codePaths) {
+      options.Ay(qJ.MessagePathsOption, string.Join("|", messagePaths));
+      options.Ay(qJ.CodePathsOption, string.Join("|", codePaths));
+    }
+
     /// <summary>The text with the given characters taken off both ends.</summary>
     public static string Kz(string value, string characters) {
       return value == null ? "" : value.Trim(characters.ToCharArray());

@@ -22,6 +22,11 @@ namespace sr240k {
       return name != null && values.ContainsKey(name);
     }
 
+    /// <summary>The names set, as they were first given.</summary>
+    public ICollection<string> Names() {
+      return values.Keys;
+    }
+
     public object Clone() {
       qIU copy = new qIU();
       foreach (KeyValuePair<string, object> pair in values) copy.values[pair.Key] = pair.Value;
