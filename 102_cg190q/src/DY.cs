@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 namespace cg190q
 {
-	internal sealed class DY : ISqlQueryVisitor
+	internal sealed partial class DY : ISqlQueryVisitor
 	{
 		/// <summary>
 		/// Matches a column when its name is one of the key columns. 0 means match and -1 means no
@@ -119,7 +119,7 @@ namespace cg190q
 			ColumnInfo[] array = new ColumnInfo[0];
 			try
 			{
-				array = this.metadata.GetTableMetadata(table.GetCatalog(), table.GetSchema(), table.GetName());
+				array = this.metadata.GetColumnMetadata(table.GetCatalog(), table.GetSchema(), table.GetName());
 			}
 			catch (Exception)
 			{

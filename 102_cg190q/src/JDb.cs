@@ -398,7 +398,7 @@ namespace cg190q
 			}.Concat(hidden).ToArray();
 			// The raw edition string is stored as given; only the lookup below lowercases it.
 			ezj = edition;
-			e = -12;
+			this.index = -12;
 			ezk = option;
 			// With a null edition no table is chosen, and G keeps whatever value it already had.
 			if (ezj != null)
@@ -421,7 +421,7 @@ namespace cg190q
 					{
 						// G refers to the same array as the matching field rather than a copy, so
 						// a change made through one is visible through the other.
-						G = tables[index];
+						CurrentModel = tables[index];
 						break;
 					}
 					index++;

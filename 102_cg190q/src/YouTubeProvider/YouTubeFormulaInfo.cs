@@ -14,7 +14,7 @@ namespace YouTubeProvider
 	/// Evaluates one node of a parsed SELECT column tree; child nodes are held in parameters in the
 	/// order they were added and are evaluated per row.
 	/// </summary>
-	internal class YouTubeFormulaInfo : IFormula
+	internal partial class YouTubeFormulaInfo : IFormula
 	{
 		private YouTubeConnection conn;
 		private SqlStatement statement;

@@ -525,7 +525,7 @@ public enum DbOptions
   /// </p>
   /// </summary>
   EnforceStoredProcedureOutputSchema,
-  // Options that provider parts set (012, 063, 066, 067, 073, 075, 081, 085).
+  // Options that provider parts set (012, 063, 064, 066, 067, 073, 075, 081, 085, 102).
   DATE_TIME_PARSER_FORMAT,
   IsBulkModeSupport,
   ListingReports,
@@ -556,4 +556,5 @@ public enum DbOptions
   TimeStampFormat,
   DynamicColumns,
   NonDefaultOWNERKeyWords,
+  RefreshTokenOverloads,
 }

@@ -153,6 +153,11 @@ namespace EvdeFen.Sql {
 			return InfoUtilities.ListExtraInfoNames(_extraInfo);
 		}
 	
+		/// <summary>A nullable, writable column of a table, at an ordinal.</summary>
+		public ColumnInfo(int ordinal, string tableName, string tableAlias, string columnName, string columnAlias, int dataType, int columnSize)
+			: this(ordinal, null, null, tableName, tableAlias, columnName, columnAlias, dataType, columnSize, 0, 0, false, false, false, true, false, false, false, null, null, (IList<string>)null) {
+		}
+
 		public ColumnInfo(string tableName, string tableAlias, string columnName, string columnAlias, int dataType, int columnSize)
 			: this(0, null, null, tableName, tableAlias, columnName, columnAlias, dataType, columnSize, 0, 0, false, false, false, true, false, false, false, null, null, (IList<string>)null) {
 		}

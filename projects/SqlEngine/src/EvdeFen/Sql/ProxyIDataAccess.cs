@@ -118,5 +118,20 @@ namespace EvdeFen.Sql {
 		public virtual void CancelQuery(IDataStatement statement) {
 			next.CancelQuery(statement);
 		}
+
+		/// <summary>The provider's options (the next layer's, when it is a proxy layer; else none).</summary>
+		public virtual DbOption GetDbOption() {
+			return next is ProxyIDataAccess ? ((ProxyIDataAccess)next).GetDbOption() : null;
+		}
+
+		/// <summary>A table's columns (all of them: the four-part call with no column).</summary>
+		public virtual ColumnInfo[] GetColumns(string catalog, string schema, string table) {
+			return GetColumns(catalog, schema, table, null);
+		}
+
+		/// <summary>Runs a query: as a statement of this layer's chain (CreateStatement) with the given parameters.</summary>
+		public virtual IResultSet ExecuteQuery(SQLQuery query, QueryParameterCollection commandParameters, int behavior) {
+			return ExecuteQuery(CreateStatement(query), commandParameters, behavior);
+		}
 	}
 }

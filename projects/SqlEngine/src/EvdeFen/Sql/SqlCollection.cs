@@ -13,6 +13,20 @@ namespace EvdeFen.Sql {
 			items.Add(item);
 		}
 
+		/// <summary>Inserts item at index.</summary>
+		public void Add(int index, T item) {
+			items.Insert(index, item);
+		}
+
+		public void RemoveAt(int index) {
+			items.RemoveAt(index);
+		}
+
+		/// <summary>The items as an array.</summary>
+		public static implicit operator T[](SqlCollection<T> collection) {
+			return collection == null ? null : collection.items.ToArray();
+		}
+
 		public T Get(int index) {
 			return items[index];
 		}

@@ -11,6 +11,10 @@ namespace EvdeFen.Sql {
 		protected SqlExpression _valueExpr;
 		protected SqlTable _table;
 
+		public override void Accept(ISqlQueryVisitor visitor) {
+			visitor.Visit(this);
+		}
+
 		public virtual string GetColumnName() {
 			return _name;
 		}
@@ -30,7 +34,7 @@ namespace EvdeFen.Sql {
 		/// <summary>
 		/// Whether the column's value is known without a row (a plain column's is not).
 		/// </summary>
-		public virtual bool IsEvaluatable() {
+		public override bool IsEvaluatable() {
 			return false;
 		}
 

@@ -4,6 +4,10 @@ namespace EvdeFen.Sql {
 	/// joined by AND/OR), SqlConditionNot, SqlConditionExists and SqlConditionInSelect.
 	/// </summary>
 	public abstract class SqlConditionNode : SqlExpression {
+		public override void Accept(ISqlQueryVisitor visitor) {
+			visitor.Visit(this);
+		}
+
 		public override object Clone() {
 			return MemberwiseClone();
 		}

@@ -24,6 +24,10 @@ namespace EvdeFen.Sql {
 			SetValueExpr(valueExpr);
 		}
 
+		/// <summary>A column of a table with its alias.</summary>
+		public SqlGeneralColumn(SqlTable table, string name, string alias) : this(table, name, alias, null) {
+		}
+
 		/// <summary>
 		/// A column qualified by the table's alias, or its name when it has none.
 		/// </summary>

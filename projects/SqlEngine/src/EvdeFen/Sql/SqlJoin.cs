@@ -14,6 +14,18 @@ namespace EvdeFen.Sql {
 			_condition = condition;
 		}
 
+		private readonly bool _each;
+		private readonly bool _outer;
+
+		/// <summary>A join with its EACH flag and an explicit OUTER.</summary>
+		public SqlJoin(JoinType joinType, SqlTable table, SqlConditionNode condition, bool each, bool outer) : this(joinType, table, condition) {
+			_each = each;
+			_outer = outer;
+		}
+
+		/// <summary>Whether the join is an EACH join.</summary>
+		public bool IsEach() { return _each; }
+
 		public JoinType GetJoinType() { return _joinType; }
 		public SqlTable GetTable() { return _table; }
 		public SqlConditionNode GetCondition() { return _condition; }
@@ -22,7 +34,7 @@ namespace EvdeFen.Sql {
 		/// Whether it is an outer join (LEFT, RIGHT or FULL).
 		/// </summary>
 		public bool HasOuter() {
-			return _joinType == JoinType.LEFT || _joinType == JoinType.RIGHT || _joinType == JoinType.FULL;
+			return _outer || _joinType == JoinType.LEFT || _joinType == JoinType.RIGHT || _joinType == JoinType.FULL;
 		}
 	}
 }

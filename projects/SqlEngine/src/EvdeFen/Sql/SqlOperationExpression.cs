@@ -16,6 +16,10 @@ namespace EvdeFen.Sql {
 			_right = right;
 		}
 
+		public override bool IsEvaluatable() {
+			return _left != null && _left.IsEvaluatable() && (_right == null || _right.IsEvaluatable());
+		}
+
 		public SqlOperationType GetOperator() {
 			return _operator;
 		}

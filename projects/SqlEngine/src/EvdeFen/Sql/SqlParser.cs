@@ -542,7 +542,7 @@ namespace EvdeFen.Sql {
 			private SqlColumn ReadSelectItem() {
 				if(PeekIs("*")) {
 					_t.NextToken();
-					return new SqlWildcardColumn(null);
+					return new SqlWildcardColumn((string)null);
 				}
 				SqlExpression e = ReadExpression();
 				string alias = ReadAlias();
@@ -919,7 +919,7 @@ namespace EvdeFen.Sql {
 				}
 				if(t.Kind == TokenKind.Operator && t.Value == "*") {
 					_t.NextToken();
-					return new SqlWildcardColumn(null);
+					return new SqlWildcardColumn((string)null);
 				}
 				if(t.Is("CAST") && PeekKind(TokenKind.Open, 1)) {
 					return ReadCast();

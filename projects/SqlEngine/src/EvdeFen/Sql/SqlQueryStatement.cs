@@ -18,6 +18,10 @@ namespace EvdeFen.Sql {
 			return _orderBy;
 		}
 
+		public void SetOrderBy(SqlCollection<SqlOrderSpec> orderBy) {
+			_orderBy = orderBy ?? new SqlCollection<SqlOrderSpec>();
+		}
+
 		/// <summary>
 		/// The GROUP BY items of a SELECT (empty for a union).
 		/// </summary>
@@ -59,13 +63,6 @@ namespace EvdeFen.Sql {
 				joins.Add(join);
 			}
 			return joins;
-		}
-
-		/// <summary>
-		/// Whether the FROM list has more than one table.
-		/// </summary>
-		public bool IsJoinQuery() {
-			return _tables.Size() > 1;
 		}
 
 		/// <summary>

@@ -5,6 +5,7 @@ namespace EvdeFen.Sql {
 	public class SqlSelectStatement : SqlQueryStatement {
 		private bool _distinct;
 		private SqlConditionNode _having;
+		private bool _eachGroupBy;
 
 
 		public SqlSelectStatement() : base(null) {
@@ -38,6 +39,14 @@ namespace EvdeFen.Sql {
 		public bool IsDistinct() { return _distinct; }
 		public void SetDistinct(bool distinct) { _distinct = distinct; }
 		public SqlConditionNode GetHavingClause() { return _having; }
+
+		/// <summary>Sets the GROUP BY items and whether it is a GROUP BY EACH.</summary>
+		public void SetGroupByClause(SqlCollection<SqlExpression> groupBy, bool each) {
+			_groupBy = groupBy ?? new SqlCollection<SqlExpression>();
+			_eachGroupBy = each;
+		}
+
+		public bool GetEachGroupBy() { return _eachGroupBy; }
 		public void SetHavingClause(SqlConditionNode having) { _having = having; }
 
 		protected override void Take(SqlStatement copy) {

@@ -62,6 +62,27 @@ namespace EvdeFen.Sql {
 			}
 		}
 
+		/// <summary>
+		/// Whether the FROM list has more than one table.
+		/// </summary>
+		public bool IsJoinQuery() {
+			return _tables.Size() > 1;
+		}
+
+		/// <summary>
+		/// The select-list column a reference names (by its alias, else its name; of the table named, when one is), or
+		/// null.
+		/// </summary>
+		public SqlColumn GetResolvedColumn(string tableName, string columnName) {
+			foreach(SqlColumn column in _columns) {
+				if((tableName == null || string.Equals(tableName, column.GetTableName(), System.StringComparison.OrdinalIgnoreCase))
+					&& (string.Equals(columnName, column.GetAlias(), System.StringComparison.OrdinalIgnoreCase) || string.Equals(columnName, column.GetColumnName(), System.StringComparison.OrdinalIgnoreCase))) {
+					return column;
+				}
+			}
+			return null;
+		}
+
 		public string GetTableName() {
 			SqlTable t = GetTable();
 			return t == null ? null : t.GetName();

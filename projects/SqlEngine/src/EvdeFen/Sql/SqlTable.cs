@@ -14,6 +14,7 @@ namespace EvdeFen.Sql {
 		private JoinType _joinType = JoinType.NONE;
 		private SqlTable _next;
 		private SqlConditionNode _joinCriteria;
+		private SqlTable _nestedJoin;
 
 		public SqlTable(string name) : this(null, null, name, null) {
 		}
@@ -138,7 +139,36 @@ namespace EvdeFen.Sql {
 		/// A parenthesized group of joined tables standing as one table; null (the parser reads joins as one list).
 		/// </summary>
 		public SqlTable GetNestedJoin() {
-			return null;
+			return _nestedJoin;
+		}
+
+		/// <summary>Whether the table is a parenthesized group of joined tables (GetNestedJoin).</summary>
+		public bool IsNestedJoinTable() {
+			return _nestedJoin != null;
+		}
+
+		/// <summary>Whether a table follows this one in the FROM list (GetJoin).</summary>
+		public bool HasJoin() {
+			return _next != null;
+		}
+
+		/// <summary>The name the statement knows the table by: its alias, else its name.</summary>
+		public string GetValidName() {
+			return _alias ?? _name;
+		}
+
+		/// <summary>
+		/// A table with all its parts: names, the join to the table after it (the joined table keeps its join's kind and
+		/// condition), the group of joined tables it stands for, its sub-query or table function, and the ON criteria it
+		/// is joined by.
+		/// </summary>
+		public SqlTable(string catalog, string schema, string name, string alias, SqlJoin join, SqlTable nestedJoin, SqlQueryStatement query, SqlTableValueFunction function, SqlConditionNode joinCriteria)
+			: this(catalog, schema, name, alias) {
+			_next = join == null ? null : join.GetTable();
+			_nestedJoin = nestedJoin;
+			_query = query;
+			_function = function;
+			_joinCriteria = joinCriteria;
 		}
 
 		/// <summary>

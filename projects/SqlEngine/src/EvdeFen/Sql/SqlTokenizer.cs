@@ -69,6 +69,14 @@ namespace EvdeFen.Sql {
 			return _position < _tokens.Count ? _tokens[_position++] : null;
 		}
 
+		/// <summary>Consumes the next token, which must be text (else a SqlParseException).</summary>
+		public void EnsureNextToken(string text) {
+			SqlToken token = NextToken();
+			if(token == null || !token.Is(text)) {
+				throw new SqlParseException(string.Format("'{0}' expected.", text));
+			}
+		}
+
 		/// <summary>
 		/// Whether every token has been read.
 		/// </summary>

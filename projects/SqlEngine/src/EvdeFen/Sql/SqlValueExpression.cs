@@ -56,7 +56,7 @@ namespace EvdeFen.Sql {
 		/// <summary>
 		/// A literal, or a parameter with a bound value.
 		/// </summary>
-		public bool IsEvaluatable() {
+		public override bool IsEvaluatable() {
 			return !IsParameter() || _bound;
 		}
 

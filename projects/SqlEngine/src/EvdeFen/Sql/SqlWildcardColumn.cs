@@ -6,5 +6,10 @@ namespace EvdeFen.Sql {
 		public SqlWildcardColumn(string tableName) : base("*") {
 			_tableName = tableName;
 		}
+
+		/// <summary>table.* (qualified by the table's alias, or its name when it has none).</summary>
+		public SqlWildcardColumn(SqlTable table) : this(table == null ? null : (table.GetAlias() ?? table.GetName())) {
+			_table = table;
+		}
 	}
 }
