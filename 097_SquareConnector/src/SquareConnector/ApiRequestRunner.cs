@@ -22,7 +22,7 @@ namespace SquareConnector{
 
 		private System.Exception lastError;
 
-		public void HandlePage(RequestContext context){
+		public void HandleResponse(RequestContext context){
 			pageCount+=1;
 			// Skips the page once the running total pageCount+resultsSoFar goes past limit; a
 			// limit of -1 means no limit.

@@ -31,7 +31,7 @@ namespace SquareConnector
 			aCustomOAuth.SendRequest(this.context,"POST",url,body,this);
 		}
 		
-		public void FillResult(RequestContext request)
+		public void HandleResponse(RequestContext request)
 		{
 			ResultRow csfRow = request.Hm();
 			csfRow.Bm("ImageId", csfRow.HX("catalog_object_image_id"));

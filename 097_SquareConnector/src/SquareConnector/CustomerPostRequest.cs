@@ -9,7 +9,7 @@ namespace SquareConnector
 
 		private string customerId = (string)null;
 
-		void IOperationHandler.Qy(RequestContext context)
+		void IOperationHandler.Execute(RequestContext context)
 		{
 			this.SubmitCustomerRequest(context);
 		}

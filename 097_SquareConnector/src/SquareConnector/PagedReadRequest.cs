@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.Security.Cryptography;
 using EvdeFen.Sql;
+using StatementType = EvdeFen.Sql.StatementType;
 
 namespace SquareConnector
 {
@@ -14,7 +15,7 @@ namespace SquareConnector
         private bool rowsEmitted = false;
         private string paymentId;
 
-        void IOperationHandler.Qy(RequestContext context)
+        void IOperationHandler.Execute(RequestContext context)
         {
             this.ExecutePagedQuery(context);
         }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.Security.Cryptography;
 using EvdeFen.Sql;
+using StatementType = EvdeFen.Sql.StatementType;
 
 namespace SquareConnector
 {
@@ -46,7 +47,7 @@ namespace SquareConnector
         {
             string str = "";
             StatementCache.Load();
-            string[] strArray = StatementCache.Statements.T(this.v.ToLower()).T(this.dnk);
+            string[] strArray = StatementCache.Statements.T(this.v.ToLower()).T(TypeMapper.StatementCacheKey(this.dnk));
             this.isOrdersTable = KeywordRegistry.vX(this.v, "Orders") || KeywordRegistry.vX(this.v, "OrderItems") || KeywordRegistry.vX(this.v, "OrderDiscounts") || KeywordRegistry.vX(this.v, "OrderTaxes");
             if (this.dnk == StatementType.SELECT)
             {

@@ -89,7 +89,7 @@ namespace SquareConnector
 			 return result;
 		}
         
-        public void ProcessResponse(ResultRow m)
+        public void nd(ResultRow m)
         {
             if(KeywordRegistry.vX(this.TableName,"refunds"))
             {

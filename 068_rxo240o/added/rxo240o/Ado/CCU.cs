@@ -171,7 +171,7 @@ namespace rxo240o {
 			select.SetTable(statement.GetTable());
 			select.SetCriteria(statement.GetCriteria());
 			SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
-			columns.Add(new SqlWildcardColumn(null));
+			columns.Add(new SqlWildcardColumn((string)null));
 			select.SetColumns(columns);
 			DataTable rows = Select(new SqlParser(select));
 			int affected = 0;

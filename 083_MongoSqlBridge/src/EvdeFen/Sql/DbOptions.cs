@@ -525,7 +525,7 @@ public enum DbOptions
   /// </p>
   /// </summary>
   EnforceStoredProcedureOutputSchema,
-  // Options that provider parts set (012, 063, 064, 066, 067, 073, 075, 081, 085, 102).
+  // Options that provider parts set (012, 063, 064, 066, 067, 073, 075, 081, 085, 097, 102).
   DATE_TIME_PARSER_FORMAT,
   IsBulkModeSupport,
   ListingReports,
@@ -557,4 +557,7 @@ public enum DbOptions
   DynamicColumns,
   NonDefaultOWNERKeyWords,
   RefreshTokenOverloads,
+  DbDateFormatsToTry,
+  RequiredProperties,
+  SortableDateTimeFields,
 }

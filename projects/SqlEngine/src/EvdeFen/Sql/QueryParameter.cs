@@ -11,6 +11,7 @@ namespace EvdeFen.Sql {
 		private int _dataType;
 		private int _direction;
 		private string _datetimeFormat;
+		private string[] _sourceDateTimeFormats;
 
 		public QueryParameter(string name, object value) {
 			_name = name;
@@ -42,6 +43,9 @@ namespace EvdeFen.Sql {
 		public void SetDirection(int direction) { _direction = direction; }
 		public string GetDatetimeFormat() { return _datetimeFormat; }
 		public void SetDatetimeFormat(string format) { _datetimeFormat = format; }
+
+		/// <summary>The formats a text date value of the parameter is read with.</summary>
+		public void SetSourceDateTimeFormats(string[] formats) { _sourceDateTimeFormats = formats; }
 
 		/// <summary>
 		/// The value as text (dates in the parameter's format when it has one); nullValue for a null or DBNull value.

@@ -35,6 +35,10 @@ namespace EvdeFen.Sql {
 			return items.Count;
 		}
 
+		public int Count {
+			get { return items.Count; }
+		}
+
 		public void Set(int index, T item) {
 			items[index] = item;
 		}

@@ -57,6 +57,11 @@ namespace EvdeFen.Sql {
 			}
 		}
 
+		/// <summary>The comparison by its name (EQUAL, BIGGER_EQUAL, IN, ...), as a provider's filter-operator lists write it.</summary>
+		public static string GetOperatorAsEnglishString(ComparisonType op) {
+			return op.ToString();
+		}
+
 		public SqlExpression GetLeft() {
 			return _left;
 		}

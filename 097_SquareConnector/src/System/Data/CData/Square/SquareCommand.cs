@@ -589,7 +589,7 @@ using System;
             // TimeConstants.BaseTicks and then tagged as a Time type.
             DateTime dtTimevalue = new DateTime(timevalue.Ticks + TimeConstants.BaseTicks);
             paramValue = new DateTimeValue(dtTimevalue);
-            ((DateTimeValue)paramValue).SetDataType(global::EvdeFen.Sql.DbType.Time);
+            ((DateTimeValue)paramValue).SetDataType(global::System.Data.DbType.Time);
           }
         }
         else if (param.Value == System.DBNull.Value){
@@ -600,13 +600,13 @@ using System;
         // above.
         if (paramValue is DateTimeValue) {
           if (DbType.DateTime == param.DbType) {
-            ((DateTimeValue)paramValue).SetDataType(global::EvdeFen.Sql.DbType.DateTime);
+            ((DateTimeValue)paramValue).SetDataType(global::System.Data.DbType.DateTime);
           }
           else if (DbType.Date == param.DbType) {
-            ((DateTimeValue)paramValue).SetDataType(global::EvdeFen.Sql.DbType.Date);
+            ((DateTimeValue)paramValue).SetDataType(global::System.Data.DbType.Date);
           }
           else if (DbType.Time == param.DbType) {
-            ((DateTimeValue)paramValue).SetDataType(global::EvdeFen.Sql.DbType.Time);
+            ((DateTimeValue)paramValue).SetDataType(global::System.Data.DbType.Time);
           }
         }
 

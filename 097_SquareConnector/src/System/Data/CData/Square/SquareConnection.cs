@@ -618,7 +618,7 @@ public class SquareConnection : global::SquareConnector.ConnectionBase, IDbConne
 
     private void InitializeProperties() {
         SquareConnectionStringBuilder settings = (SquareConnectionStringBuilder)ConnString;
-        settings.PropertyManagerInternal.co(H);
+        settings.PropertyManagerInternal.Publish(H);
         // Undocumented properties are added after the documented ones, so for the same key they
         // win.
         foreach(KeyValuePair<String, String> p in settings.UndocumentedProperties) {

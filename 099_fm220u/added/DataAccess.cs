@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace fm220u {
+	/// <summary>
+	/// The bottom layer of the data-access chain (Li.DataAccess): runs a statement through the provider's select
+	/// operation (which refuses other statements) page by page, and answers the schema calls and the connection test
+	/// through the connection's operations.
+	/// </summary>
+	internal sealed class SurveyMonkeyDataAccess : ProxyIDataAccess {
+		private readonly Li connection;
+
+		public SurveyMonkeyDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (Li)connection;
+		}
+
+		public override CatalogInfo[] GetCatalogs() {
+			return connection.GetCatalogs();
+		}
+
+		public override SchemaInfo[] GetSchemas(string catalog) {
+			return connection.GetSchemas(catalog);
+		}
+
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			return connection.GetTables(catalog, schema, table);
+		}
+
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach(ColumnInfo info in connection.GetColumns(catalog, schema, table)) {
+				if(column == null || MP.Bg(info.GetColumnName(), column)) {
+					columns.Add(info);
+				}
+			}
+			return columns.ToArray();
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new DataStatement(connection, query);
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser query = statement.GetQuery().GetQuery();
+			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
+			kaf<UhW> rows = connection.Select(query);
+			return new RowsResultSet(Selected(query), rows);
+		}
+
+		public override void TestConnection() {
+			connection.Run(Li.TestConnectionOperation, null, null, null);
+		}
+
+		public override void Connect() {
+		}
+
+		public override void Disconnect() {
+		}
+
+		/// <summary>The columns a SELECT names (the table's columns that are not hidden for *).</summary>
+		private ColumnInfo[] Selected(SqlParser query) {
+			jW table = Qi.h(connection, query.GetStatement().GetTableName());
+			List<ColumnInfo> selected = new List<ColumnInfo>();
+			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
+				if(column is SqlWildcardColumn) {
+					foreach(ColumnInfo info in table.k()) {
+						if(!info.GetIsHidden()) {
+							selected.Add(info);
+						}
+					}
+				} else {
+					selected.Add(table.Find(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), (int)System.Data.DbType.String, 2000));
+				}
+			}
+			return selected.ToArray();
+		}
+
+		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
+			if(parameters == null) {
+				return;
+			}
+			foreach(SqlValueExpression parameter in statement.GetParameterList()) {
+				QueryParameter value = parameters.Get(parameter.GetParameterName());
+				if(value != null) {
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
+		}
+	}
+
+	/// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
+	internal sealed class DataStatement : IDataStatement {
+		private readonly IDataConnection connection;
+		private readonly string id = Guid.NewGuid().ToString();
+		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
+		private SQLQuery query;
+		private QueryParameterCollection parameters;
+		private int timeout;
+		private bool passThrough;
+
+		public DataStatement(IDataConnection connection, SQLQuery query) {
+			this.connection = connection;
+			this.query = query;
+		}
+
+		public IDataConnection GetConnection() { return connection; }
+		public string GetUserStatementId() { return id; }
+		public int GetTimeout() { return timeout; }
+		public void SetTimeout(int timeout) { this.timeout = timeout; }
+		public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+		public SQLQuery GetQuery() { return query; }
+		public void SetQuery(SQLQuery query) { this.query = query; }
+		public QueryParameterCollection GetQueryParameters() { return parameters; }
+		public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+		public bool GetQueryPassThrough() { return passThrough; }
+		public void Close() { }
+		public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+		public string GetContextVariableValue(string variableName) { return variables.Get(variableName); }
+		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
+	}
+
+	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name.</summary>
+	internal sealed class RowsResultSet : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly kaf<UhW> rows;
+		private int position = -1;
+
+		public RowsResultSet(ColumnInfo[] columns, kaf<UhW> rows) {
+			this.columns = columns;
+			this.rows = rows;
+		}
+
+		public bool Previous() { return Absolute(position - 1); }
+		public bool Next() { return Absolute(position + 1); }
+
+		public bool Absolute(int row) {
+			position = Math.Max(-1, Math.Min(row, rows.OX()));
+			return position >= 0 && position < rows.OX();
+		}
+
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows.Fv(position).je(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return -1; }
+		public void AddNextPageWatcher(INextPageWatcher watcher) { }
+	}
+}

@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using EvdeFen.Sql;
+
+namespace fm220u {
+	/// <summary>
+	/// The base of the operations that call the service (NNE, NNM). Rp takes the run's context (B), a copy of its
+	/// input as the request settings (m) and, for a query, its statement (cmu), table (M), the table's columns (cmw)
+	/// and the request builder (W); cnb is the service's address, under the connection's AccessURL when it has one.
+	/// </summary>
+	internal abstract class Uzo {
+		internal const string DefaultAccessUrl = "https://api.surveymonkey.com";
+
+		// The page size the requests ask for (the service's own default).
+		internal const int PageSize = 50;
+
+		protected internal UVi B;
+		protected internal UhW m;
+		protected internal string M;
+		protected internal string cnb;
+		protected internal SqlParser cmu;
+		protected internal jW cmw;
+		protected internal NND W;
+
+		protected internal void Rp(UVi context) {
+			B = context;
+			m = new UhT();
+			context.jK().CopyTo(m, true);
+			cnb = MP.BN(m.je("AccessURL"), DefaultAccessUrl).TrimEnd('/') + "/v3/";
+			cmu = context.jn("query") as SqlParser;
+			if(cmu != null) {
+				SqlStatement statement = cmu.GetStatement();
+				M = statement.GetTableName();
+				cmw = Qi.h((IDataConnection)context.jn("connection"), M);
+				W = new NND(statement, cmw, cmu.GetStatementType(), PageSize);
+			}
+		}
+
+		/// <summary>Whether the table's name ends with the suffix (ignoring case).</summary>
+		public static bool P(string table, string suffix) {
+			return table != null && table.EndsWith(suffix, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>The include query the columns with an internal name need ("&amp;include=a,b"), empty when none has one.</summary>
+		protected internal string o(jW columns) {
+			List<string> names = new List<string>();
+			foreach(ColumnInfo column in columns.k()) {
+				string name = column.GetExtraInfo("other:internalname");
+				if(!MP.bU(name)) {
+					names.Add(name);
+				}
+			}
+			return names.Count == 0 ? "" : "&include=" + string.Join(",", names.ToArray());
+		}
+	}
+
+	/// <summary>The base of the provider's request builders (NND builds a request's address from a statement).</summary>
+	internal abstract class QP {
+	}
+
+	/// <summary>The columns of a table (k); Find gives one by name (ignoring case), null when absent.</summary>
+	internal sealed class jW : ItemList<ColumnInfo> {
+		public jW(IEnumerable<ColumnInfo> columns) : base(columns) {
+		}
+
+		public ColumnInfo[] k() {
+			return ToArray(typeof(ColumnInfo));
+		}
+
+		internal ColumnInfo Find(string name) {
+			foreach(ColumnInfo column in this) {
+				if(MP.Bg(column.GetColumnName(), name)) {
+					return column;
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// A side of a comparison: R its text (a column's internal name, else its name; a value's text), Q the column,
+	/// ID() the name an address takes (a column's in lower case, a value's text) and IO() the values of an IN list.
+	/// </summary>
+	internal sealed class XY {
+		public string R;
+		public ColumnInfo Q;
+		internal readonly kaf<string> Values = new kaf<string>();
+
+		public string ID() {
+			return Q != null && R != null ? R.ToLowerInvariant() : R;
+		}
+
+		public kaf<string> IO() {
+			return Values;
+		}
+	}
+
+	/// <summary>A request parameter: I its name, T its value and the comparison it came from (EQUAL unless given).</summary>
+	internal sealed class ML {
+		public string I;
+		public string T;
+		internal readonly string Comparison;
+
+		public ML(string name, string value) : this(name, value, ComparisonType.EQUAL.ToString()) {
+		}
+
+		public ML(string name, string value, string comparison) {
+			I = name;
+			T = value;
+			Comparison = comparison;
+		}
+	}
+
+	/// <summary>The sub-repeat paths of a response's pages, questions and answers: W for one response (by id), crh for a page of them.</summary>
+	internal static class NNY {
+		public static readonly string[] W = { "/json/pages/", "/json/pages/questions/", "/json/pages/questions/answers/" };
+		public static readonly string[] crh = { "/json/data/pages/", "/json/data/pages/questions/", "/json/data/pages/questions/answers/" };
+	}
+
+	/// <summary>A point in time (UTC): k reads one, o moves it by seconds, gb writes it in a format.</summary>
+	internal sealed class YP {
+		private DateTime value;
+
+		private YP(DateTime value) {
+			this.value = value;
+		}
+
+		/// <summary>Reads a date or date and time; without a zone it is taken as UTC (utc), else as local time.</summary>
+		public static YP k(string text, bool exact, bool utc) {
+			DateTimeStyles styles = utc ? DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal : DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal;
+			DateTime parsed;
+			if(!DateTime.TryParse(text, CultureInfo.InvariantCulture, styles, out parsed)) {
+				throw new YL("500", "Could not read the date: " + text + ".");
+			}
+			return new YP(parsed);
+		}
+
+		public void o(int seconds) {
+			value = value.AddSeconds(seconds);
+		}
+
+		public string gb(string format) {
+			return value.ToString(format, CultureInfo.InvariantCulture);
+		}
+	}
+
+	/// <summary>
+	/// The query helpers of the operations: the columns (h) and tables (u) of the connection, the comparisons of a
+	/// statement (d, Qn), the address of a request (r), the columns' internal names (E, Qe), aggregates (F), the
+	/// values mirrored from the query into the rows (Y, o) and the connection's cache (uA).
+	/// </summary>
+	internal static class Qi {
+		public static jW h(IDataConnection connection, string table) {
+			return new jW(connection.GetColumns(null, null, table));
+		}
+
+		/// <summary>The table of that name; an unknown one is an error when required, else null.</summary>
+		public static TableInfo u(UVi context, string table, bool required) {
+			TableInfo[] tables = ((Li)context.jn("connection")).GetTables(null, null, table);
+			if(tables.Length == 0) {
+				if(required) {
+					throw NNP.LC("500", "A table could not be found that matches {0}.", new object[] { table });
+				}
+				return null;
+			}
+			return tables[0];
+		}
+
+		/// <summary>
+		/// Reads a comparison of a column of the table with a value (or an IN list): false for anything else. The
+		/// column is named by its extra info nameInfo when it has one.
+		/// </summary>
+		public static bool d(SqlCriteria criteria, XY column, XY value, jW columns, ComparisonType op, string nameInfo) {
+			SqlColumn left = criteria.GetLeft() as SqlColumn;
+			ColumnInfo info = left == null ? null : columns.Find(left.GetColumnName());
+			if(info == null) {
+				return false;
+			}
+			column.Q = info;
+			column.R = MP.BN(info.GetExtraInfo(nameInfo), info.GetColumnName());
+			SqlExpression right = criteria.GetRight();
+			if(right is SqlExpressionList) {
+				foreach(SqlExpression item in ((SqlExpressionList)right).GetExprList()) {
+					SqlValueExpression itemValue = item as SqlValueExpression;
+					if(itemValue == null) {
+						return false;
+					}
+					value.Values.Add(itemValue.GetParameterValueAsString());
+				}
+				value.R = value.Values.Count() > 0 ? value.Values.Fv(0) : null;
+				return true;
+			}
+			SqlValueExpression single = right as SqlValueExpression;
+			if(single == null) {
+				return false;
+			}
+			value.R = single.GetParameterValueAsString();
+			value.Values.Add(value.R);
+			return true;
+		}
+
+		/// <summary>The value an equality in the condition (its AND parts) gives the column, null when none does.</summary>
+		public static string Qn(SqlExpression condition, string columnName) {
+			if(condition is SqlCondition) {
+				SqlCondition and = (SqlCondition)condition;
+				if(and.GetLogicOp() != SqlLogicalOperator.And) {
+					return null;
+				}
+				return Qn(and.GetLeft(), columnName) ?? Qn(and.GetRight(), columnName);
+			}
+			SqlCriteria criteria = condition as SqlCriteria;
+			if(criteria == null || criteria.GetOperator() != ComparisonType.EQUAL || !(criteria.GetLeft() is SqlColumn) || !(criteria.GetRight() is SqlValueExpression)) {
+				return null;
+			}
+			return MP.Bg(((SqlColumn)criteria.GetLeft()).GetColumnName(), columnName) ? ((SqlValueExpression)criteria.GetRight()).GetParameterValueAsString() : null;
+		}
+
+		/// <summary>
+		/// The address of the endpoint whose {name} parts the equality parameters fill, the one with the most such
+		/// parts first; when none is filled whole, the first endpoint. With escape the values are URL-escaped.
+		/// </summary>
+		public static string r(kaf<ML> parameters, string[] endpoints, bool escape) {
+			string best = null;
+			int bestCount = -1;
+			foreach(string endpoint in endpoints) {
+				MatchCollection names = Regex.Matches(endpoint, "\\{([^}]+)\\}");
+				string address = endpoint;
+				bool filled = true;
+				foreach(Match name in names) {
+					ML parameter = Find(parameters, name.Groups[1].Value);
+					if(parameter == null) {
+						filled = false;
+						break;
+					}
+					address = address.Replace(name.Value, escape ? Uri.EscapeDataString(parameter.T ?? "") : parameter.T);
+				}
+				if(filled && names.Count > bestCount) {
+					best = address;
+					bestCount = names.Count;
+				}
+			}
+			return best ?? endpoints[0];
+		}
+
+		private static ML Find(kaf<ML> parameters, string name) {
+			foreach(ML parameter in parameters) {
+				if(MP.Bg(parameter.I, name) && parameter.Comparison == ComparisonType.EQUAL.ToString()) {
+					return parameter;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Notes a column's internal name (its extra info nameInfo) with the column's name.</summary>
+		public static void E(ColumnInfo column, URb<string, string> internalNames, string nameInfo) {
+			string internalName = column.GetExtraInfo(nameInfo);
+			if(!MP.bU(internalName)) {
+				internalNames.E(internalName, column.GetColumnName());
+			}
+		}
+
+		/// <summary>Renames the layout's internal names to the columns' names.</summary>
+		public static void Qe(ULM layout, URb<string, string> internalNames) {
+			foreach(KeyValuePair<string, string> name in internalNames) {
+				object index = layout.f(name.Key);
+				if(index != null && !MP.Bg(name.Key, name.Value)) {
+					layout.Remove(name.Key);
+					layout.B(name.Value, index);
+				}
+			}
+		}
+
+		/// <summary>
+		/// For a column with an aggregate (its extra info aggregateInfo, a path under the row), adds that path under
+		/// the repeat path to the settings' list pathsName and the column's name to namesName.
+		/// </summary>
+		public static void F(ColumnInfo column, UhW settings, string aggregateInfo, string pathsName, string namesName, string repeatPath) {
+			string aggregate = column.GetExtraInfo(aggregateInfo);
+			if(MP.bU(aggregate)) {
+				return;
+			}
+			settings.OR(pathsName, (repeatPath ?? "").TrimEnd('/') + "/" + aggregate.TrimStart('/'));
+			settings.OR(namesName, column.GetColumnName());
+		}
+
+		/// <summary>
+		/// For the columns marked by mirrorInfo that the statement gives a value by equality, adds the column to the
+		/// layout (when absent) and notes the value in mirrored.
+		/// </summary>
+		public static void Y(ULM layout, jW columns, SqlStatement statement, ULM mirrored, string mirrorInfo) {
+			foreach(ColumnInfo column in columns.k()) {
+				if(!MP.BD(column.GetExtraInfo(mirrorInfo), false)) {
+					continue;
+				}
+				string value = Qn(statement.GetCriteria(), column.GetColumnName());
+				if(value == null) {
+					continue;
+				}
+				if(!layout.ContainsKey(column.GetColumnName())) {
+					layout.B(column.GetColumnName(), layout.Q());
+				}
+				mirrored.B(column.GetColumnName(), value);
+			}
+		}
+
+		/// <summary>Puts the mirrored values into a row's values.</summary>
+		public static void o(ULM layout, Uob values, ULM mirrored) {
+			foreach(KeyValuePair<string, object> value in mirrored) {
+				object index = layout.f(value.Key);
+				if(index != null) {
+					values.J((int)index, value.Value);
+				}
+			}
+		}
+
+		public static kRV uA(UVi context) {
+			return ((Li)context.jn("connection")).Cache;
+		}
+	}
+}

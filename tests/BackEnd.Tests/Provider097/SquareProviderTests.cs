@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Data.CData.Square;
+using System.Data.Common;
+using System.Linq;
+using System.Net;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using SquareConnector;
+using Xunit;
+
+namespace BackEnd.Tests.Provider097
+{
+    /// <summary>
+    /// The Square provider's statements through its data-access chain (ProviderSetup.CreateDataAccess) against a local
+    /// stand-in of the Square Connect API: the provider's requests to the service's address are sent to the local
+    /// server through a WebRequest prefix. The tests share that prefix, so they run one after another (one class).
+    /// </summary>
+    public class SquareProviderTests : IDisposable
+    {
+        private static string serverAddress;
+        private readonly Dictionary<string, Queue<LocalHttpServer.Reply>> answers = new Dictionary<string, Queue<LocalHttpServer.Reply>>();
+        private readonly LocalHttpServer server;
+
+        static SquareProviderTests()
+        {
+            WebRequest.RegisterPrefix("https://connect.squareup.com/", new ToLocalServer());
+        }
+
+        public SquareProviderTests()
+        {
+            server = new LocalHttpServer(request =>
+            {
+                lock (answers)
+                {
+                    Queue<LocalHttpServer.Reply> queue;
+                    return answers.TryGetValue(request.Method + " " + request.PathAndQuery, out queue) && queue.Count > 0
+                        ? queue.Dequeue()
+                        : new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"errors\":[{\"code\":\"NOT_FOUND\",\"detail\":\"No route " + request.PathAndQuery + "\"}]}" };
+                }
+            });
+            serverAddress = server.BaseUrl;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private SquareProviderTests Answer(string methodAndPath, string json, int status = 200)
+        {
+            if (!answers.ContainsKey(methodAndPath))
+            {
+                answers[methodAndPath] = new Queue<LocalHttpServer.Reply>();
+            }
+            answers[methodAndPath].Enqueue(new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = json });
+            return this;
+        }
+
+        private static DataConnectionImpl Connection(params string[] properties)
+        {
+            SettingsDictionary values = new SettingsDictionary();
+            values.a("Schema", "v2");
+            for (int i = 0; i < properties.Length; i += 2)
+            {
+                values.a(properties[i], properties[i + 1]);
+            }
+            DataConnectionImpl connection = new DataConnectionImpl(ConnectionConstants.s);
+            connection.l(values);
+            return connection;
+        }
+
+        private static IResultSet Execute(DataConnectionImpl connection, string sql)
+        {
+            IDataAccess chain = ProviderSetup.CreateDataAccess(connection, DataAccessOptions.EnhancedQuery);
+            return chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+        }
+
+        private static List<object[]> Rows(IResultSet result)
+        {
+            List<object[]> rows = new List<object[]>();
+            while (result.Next())
+            {
+                object[] row = new object[result.GetColumnCount()];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = result.GetValue(i);
+                }
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void SelectReadsEveryPageOfTheTable()
+        {
+            Answer("GET /v2/customers", "{\"customers\":[{\"id\":\"C1\",\"given_name\":\"Ann\",\"address\":{\"locality\":\"Oslo\"},\"created_at\":\"2020-01-02T03:04:05Z\"}],\"cursor\":\"K2\"}")
+                .Answer("GET /v2/customers?cursor=K2", "{\"customers\":[{\"id\":\"C2\",\"given_name\":\"Bob\"}]}");
+
+            List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id, GivenName, AddressLocality, CreatedAt FROM Customers"));
+
+            Assert.Equal(new[] { "C1", "C2" }, rows.Select(row => (string)row[0]).ToArray());
+            Assert.Equal(new object[] { "C1", "Ann", "Oslo", new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc) }, rows[0]);
+            Assert.Equal(new[] { "GET /v2/customers", "GET /v2/customers?cursor=K2" }, server.Requests.Select(r => r.Method + " " + r.PathAndQuery).ToArray());
+            Assert.Equal("Bearer tok1", server.Requests[0].Headers["Authorization"]);
+        }
+
+        [Fact]
+        public void SchemaListsTheTablesAndColumnsOfTheConnectionsApiVersion()
+        {
+            IDataAccess chain = ProviderSetup.CreateDataAccess(Connection(), DataAccessOptions.EnhancedQuery);
+
+            Assert.Contains("Payments", chain.GetTables(null, null, null, null).Select(table => table.GetTableName()));
+            ColumnInfo[] columns = chain.GetColumns(null, null, "Customers", null);
+            Assert.Equal("Id", columns[0].GetColumnName());
+            Assert.True(columns[0].GetIsKey());
+            Assert.Equal("given_name", columns.Single(column => column.GetColumnName() == "GivenName").GetExtraInfo("other:OutputName"));
+            Assert.Empty(ProviderSetup.CreateDataAccess(Connection("Schema", "v1"), DataAccessOptions.EnhancedQuery).GetTables(null, null, "Payments", null));
+        }
+
+        [Fact]
+        public void InsertPostsTheColumnsAtTheirPathsAndKeepsTheNewRow()
+        {
+            Answer("POST /v2/customers", "{\"customer\":{\"id\":\"C9\",\"given_name\":\"Ann\"}}");
+            DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
+
+            IResultSet result = Execute(connection, "INSERT INTO Customers (GivenName, Email, AddressLocality) VALUES ('Ann', 'ann@example.org', 'Oslo')");
+
+            Assert.Equal(1, result.GetRowsAffected());
+            Assert.Equal("{\"given_name\":\"Ann\",\"email_address\":\"ann@example.org\",\"address\":{\"locality\":\"Oslo\"}}", server.Requests.Single().Body);
+            Assert.Equal("C9", connection.LastResult["id"]);
+        }
+
+        [Fact]
+        public void PaymentsWithoutALocationAreReadForEachLocation()
+        {
+            Answer("GET /v2/locations", "{\"locations\":[{\"id\":\"L1\"},{\"id\":\"L2\"}]}")
+                .Answer("GET /v2/payments?location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/payments?location_id=L2", "{\"payments\":[{\"id\":\"P2\",\"location_id\":\"L2\"}]}");
+
+            List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1"), "SELECT Id, LocationId FROM Payments"));
+
+            Assert.Equal(new[] { "P1 L1", "P2 L2" }, rows.Select(row => row[0] + " " + row[1]).ToArray());
+            Assert.Equal(3, server.Requests.Count);
+        }
+
+        [Fact]
+        public void ALocationListIsReadOneLocationAtATime()
+        {
+            Answer("GET /v2/refunds?locationid=L1", "{\"refunds\":[{\"id\":\"R1\"}]}")
+                .Answer("GET /v2/refunds?locationid=L2", "{\"refunds\":[{\"id\":\"R2\"}]}");
+
+            List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id FROM Refunds WHERE LocationId IN ('L1', 'L2')"));
+
+            Assert.Equal(new[] { "R1", "R2" }, rows.Select(row => (string)row[0]).ToArray());
+        }
+
+        [Fact]
+        public void TheCommandReadsAnItemByItsIdAndAnItemNotFoundIsNoRow()
+        {
+            Answer("GET /v2/customers/C1", "{\"customer\":{\"id\":\"C1\",\"given_name\":\"Ann\"}}");
+            using (SquareConnection connection = new SquareConnection("OAuthAccessToken=tok1;Schema=v2"))
+            {
+                // the data connection opens behind the licence check
+                connection.DataConnection.Open();
+                SquareCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT GivenName FROM Customers WHERE Id = @id";
+                command.Parameters.AddWithValue("@id", "C1");
+
+                Assert.Equal("Ann", command.ExecuteScalar());
+                command.Parameters["@id"].Value = "C2";
+                Assert.Null(command.ExecuteScalar());
+                Assert.Equal(new[] { "/v2/customers/C1", "/v2/customers/C2" }, server.Requests.Select(r => r.PathAndQuery).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ADateInTheFutureIsRefusedBeforeAnyRequest()
+        {
+            DbException error = Assert.ThrowsAny<DbException>(() => Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id FROM Refunds WHERE CreatedAt < '2999-01-01'"));
+
+            Assert.Contains("query a date in the future", error.Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void AReadOnlyTableRefusesAnInsert()
+        {
+            DbException error = Assert.ThrowsAny<DbException>(() => Execute(Connection("OAuthAccessToken", "tok1"), "INSERT INTO BankAccounts (Id) VALUES ('B1')"));
+
+            Assert.Contains("BankAccounts does not support INSERT", error.Message);
+        }
+
+        [Fact]
+        public void WithoutAnAccessTokenNoRequestIsSent()
+        {
+            DbException error = Assert.ThrowsAny<DbException>(() => Execute(Connection(), "SELECT Id FROM Customers"));
+
+            Assert.Contains("You must provide the OAuth access token", error.Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void CaptureTransactionPostsToTheLocationsTransaction()
+        {
+            Answer("POST /v2/locations/L1/transactions/T1/capture", "{}");
+
+            List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "EXEC CaptureTransaction @TransactionId = 'T1'"));
+
+            Assert.Equal(true, rows.Single()[0]);
+        }
+
+        [Fact]
+        public void ThePublicConnectionDoesNotOpenWithoutALicence()
+        {
+            using (SquareConnection connection = new SquareConnection("OAuthAccessToken=tok1;Schema=v2;RTK=ABC"))
+            {
+                DbException error = Assert.ThrowsAny<DbException>(() => connection.Open());
+
+                Assert.Contains("licence could not be validated", error.Message);
+                Assert.Equal(System.Data.ConnectionState.Closed, connection.State);
+            }
+        }
+
+        /// <summary>Sends the provider's requests to the service's address to the local server.</summary>
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverAddress + uri.PathAndQuery.TrimStart('/')));
+            }
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using fm220u;
+using Xunit;
+
+namespace BackEnd.Tests.Provider099
+{
+    /// <summary>
+    /// The SurveyMonkey provider's operations through its data-access chain (Li.DataAccess) against a local server
+    /// that answers as the SurveyMonkey API would, with the connection's AccessURL pointed at it.
+    /// </summary>
+    public class SurveyMonkeyProviderTests : IDisposable
+    {
+        private const string Surveys = "{\"data\":[{\"id\":\"s1\",\"title\":\"Customer Feedback\"}],\"per_page\":50,\"page\":1,\"total\":1,\"links\":{}}";
+        private const string Responses = "{\"data\":[{\"id\":\"r1\",\"survey_id\":\"s1\",\"pages\":[{\"id\":\"p1\",\"questions\":["
+            + "{\"id\":\"q1\",\"answers\":[{\"choice_id\":\"ch2\"}]},{\"id\":\"q2\",\"answers\":[{\"text\":\"Great service\"}]}]}]}],\"per_page\":50,\"page\":1,\"total\":1,\"links\":{}}";
+        private const string Details = "{\"id\":\"s1\",\"page_count\":1,\"pages\":[{\"id\":\"p1\",\"title\":\"Page 1\",\"question_count\":2,\"questions\":["
+            + "{\"id\":\"q1\",\"family\":\"single_choice\",\"subtype\":\"vertical\",\"position\":1,\"headings\":[{\"heading\":\"How satisfied are you?\"}],"
+            + "\"answers\":{\"choices\":[{\"id\":\"ch1\",\"text\":\"Unhappy\"},{\"id\":\"ch2\",\"text\":\"Happy\"}]}},"
+            + "{\"id\":\"q2\",\"family\":\"open_ended\",\"subtype\":\"essay\",\"position\":2,\"headings\":[{\"heading\":\"Any comments?\"}]}]}]}";
+
+        private const string MatrixDetails = "{\"id\":\"s1\",\"page_count\":1,\"pages\":[{\"id\":\"p1\",\"title\":\"Page 1\",\"question_count\":1,\"questions\":["
+            + "{\"id\":\"q3\",\"family\":\"matrix\",\"subtype\":\"rating\",\"position\":1,\"headings\":[{\"heading\":\"Rate us\"}],\"answers\":{"
+            + "\"rows\":[{\"id\":\"rw1\",\"text\":\"Speed\"},{\"id\":\"rw2\",\"text\":\"Price\"}],"
+            + "\"choices\":[{\"id\":\"ch1\",\"text\":\"Bad\",\"weight\":1},{\"id\":\"ch2\",\"text\":\"Good\",\"weight\":2}]}}]}]}";
+
+        private readonly LocalHttpServer server;
+        private volatile bool matrixDetails;
+
+        public SurveyMonkeyProviderTests()
+        {
+            server = new LocalHttpServer(Answer);
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private LocalHttpServer.Reply Answer(LocalHttpServer.Request request)
+        {
+            string path = request.PathAndQuery.Split('?')[0];
+            switch (path)
+            {
+                case "/v3/surveys/s1/collectors":
+                    return request.PathAndQuery.Contains("page=2")
+                        ? Json(200, "{\"data\":[{\"id\":\"c2\",\"name\":\"Email Invite\"}],\"per_page\":1,\"page\":2,\"total\":2,\"links\":{}}")
+                        : Json(200, "{\"data\":[{\"id\":\"c1\",\"name\":\"Web Link 1\"}],\"per_page\":1,\"page\":1,\"total\":2,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys/s1/collectors?page=2&per_page=1\"}}");
+                case "/v3/surveys":
+                    return Json(200, Surveys);
+                case "/v3/surveys/s1/responses/bulk":
+                    return Json(200, Responses);
+                case "/v3/surveys/s1/details":
+                    return Json(200, matrixDetails ? MatrixDetails : Details);
+                default:
+                    return Json(404, "{\"error\": {\"id\": \"1020\", \"name\": \"Resource Not Found\", \"message\": \"There was an error retrieving the requested resource.\"}}");
+            }
+        }
+
+        private static LocalHttpServer.Reply Json(int status, string body)
+        {
+            return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
+        }
+
+        private Li Connect(string extra = "AccessToken=tok1")
+        {
+            return new Li("AccessURL=" + server.BaseUrl + ";" + extra);
+        }
+
+        private static List<string> Query(Li connection, string sql)
+        {
+            IDataAccess access = connection.DataAccess();
+            IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                List<string> values = new List<string>();
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                    values.Add(result.GetMetadata()[i].GetColumnName() + "=" + result.GetValue(i));
+                rows.Add(string.Join(",", values));
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void SelectFollowsThePagesOfTheSurveysCollectors()
+        {
+            List<string> rows = Query(Connect(), "SELECT Id, Name, SurveyId FROM Collectors WHERE SurveyId = 's1'");
+
+            Assert.Equal(new[] { "Id=c1,Name=Web Link 1,SurveyId=s1", "Id=c2,Name=Email Invite,SurveyId=s1" }, rows);
+            Assert.Equal("/v3/surveys/s1/collectors?page=1&per_page=50", server.Requests[0].PathAndQuery);
+            Assert.Equal("/v3/surveys/s1/collectors?page=2&per_page=1", server.Requests[1].PathAndQuery);
+            Assert.Equal("Bearer tok1", server.Requests[0].Headers["Authorization"]);
+        }
+
+        [Fact]
+        public void SchemaListsTheScriptTablesAndTheSurveysTables()
+        {
+            IDataAccess access = Connect().DataAccess();
+
+            string[] tables = Array.ConvertAll(access.GetTables(null, null, null, null), t => t.GetTableName());
+            ColumnInfo[] columns = access.GetColumns(null, null, "CustomerFeedback_Responses", null);
+
+            Assert.Contains("Surveys", tables);
+            Assert.Contains("Contacts", tables);
+            Assert.Contains("CustomerFeedback_Responses", tables);
+            Assert.Contains("CustomerFeedback_Questions", tables);
+            ColumnInfo respondent = Array.Find(columns, c => c.GetColumnName() == "RespondentId");
+            Assert.True(respondent.GetIsKey());
+            Assert.Equal("id", respondent.GetExtraInfo("other:internalname"));
+            Assert.True(Array.Find(columns, c => c.GetColumnName() == "TotalTimeUnit").GetIsHidden());
+        }
+
+        [Fact]
+        public void ResponsesAreFilteredOnTheServiceAndGetTheTextsOfTheirAnswers()
+        {
+            List<string> rows = Query(Connect(), "SELECT RespondentId, QuestionId, QuestionText, ChoiceId, ChoiceText, AnswerText FROM CustomerFeedback_Responses "
+                + "WHERE DateModified >= '2024-01-01 00:00:00' AND QuestionId IN ('q1', 'q2')");
+
+            Assert.Equal(new[] {
+                "RespondentId=r1,QuestionId=q1,QuestionText=How satisfied are you?,ChoiceId=ch2,ChoiceText=Happy,AnswerText=",
+                "RespondentId=r1,QuestionId=q2,QuestionText=Any comments?,ChoiceId=,ChoiceText=,AnswerText=Great service" }, rows);
+            // An inclusive bound is moved by a second, since the service's bound leaves the value out.
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/responses/bulk?page=1&per_page=50&start_modified_at=2023-12-31T23:59:59Z&question_ids=q1,q2");
+            Assert.Single(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/details");
+        }
+
+        [Fact]
+        public void QuestionsTableWritesAMatrixQuestionsRowsUnderEachChoice()
+        {
+            matrixDetails = true;
+
+            List<string> rows = Query(Connect(), "SELECT QuestionId, ChoiceText, ChoiceWeight, RowText FROM CustomerFeedback_Questions");
+
+            Assert.Equal(new[] {
+                "QuestionId=q3,ChoiceText=Bad,ChoiceWeight=1,RowText=Speed", "QuestionId=q3,ChoiceText=Bad,ChoiceWeight=1,RowText=Price",
+                "QuestionId=q3,ChoiceText=Good,ChoiceWeight=2,RowText=Speed", "QuestionId=q3,ChoiceText=Good,ChoiceWeight=2,RowText=Price" }, rows);
+        }
+
+        [Fact]
+        public void AResourceTheServiceDoesNotFindGivesNoRows()
+        {
+            List<string> rows = Query(Connect(), "SELECT Id, Title FROM Surveys WHERE Id = 'gone'");
+
+            Assert.Empty(rows);
+            Assert.Equal("/v3/surveys/gone", Assert.Single(server.Requests).PathAndQuery);
+        }
+
+        [Fact]
+        public void OnlySelectStatementsAreSent()
+        {
+            var error = Assert.Throws<YL>(() => Query(Connect(), "DELETE FROM Surveys WHERE Id = 's1'"));
+
+            Assert.Equal("The SQL statement 'DELETE' is not supported.", error.Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void AQueryWithoutTheAccessTokenIsRefused()
+        {
+            var error = Assert.Throws<YL>(() => Query(Connect("AuthScheme=AccessToken"), "SELECT Id FROM Surveys"));
+
+            Assert.Equal("You must provide the AccessToken for AuthScheme = AccessToken.", error.Message);
+        }
+
+        [Fact]
+        public void ATimeUnitOtherThanSecondsIsLeftToLocalEvaluation()
+        {
+            var evaluation = new NNa();
+            evaluation.SetConnection(Connect());
+
+            IQueryEvaluationResult minutes = evaluation.CanExecute(new SQLQuery(SqlParser.Parse("SELECT * FROM CustomerFeedback_Responses WHERE TotalTimeUnit = 'minute'"), 1));
+            IQueryEvaluationResult seconds = evaluation.CanExecute(new SQLQuery(SqlParser.Parse("SELECT * FROM CustomerFeedback_Responses WHERE TotalTimeUnit = 'second'"), 1));
+
+            Assert.Equal(ResultInfo.Partial, minutes.GetResultInfo());
+            Assert.Equal(ResultInfo.Complete, seconds.GetResultInfo());
+        }
+    }
+}
