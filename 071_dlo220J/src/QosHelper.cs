@@ -1,7 +1,7 @@
 using System;
 using System.Net.Sockets;
 using dlo220J;
-using nsoftware.Sys.Internal.Public.NSSystem;
+using nsoftware.Sys.Internal.Public;
 
 namespace dlo220J
 {

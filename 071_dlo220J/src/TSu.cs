@@ -137,8 +137,8 @@ namespace dlo220J
 
 		public void A(SqlParser parser)
 		{
-			StatementType statementType = parser.GetStatementType();
-			if (statementType == StatementType.SELECT)
+			EvdeFen.Sql.StatementType statementType = parser.GetStatementType();
+			if (statementType == EvdeFen.Sql.StatementType.SELECT)
 			{
 				ParseSelect(parser.GetSelect());
 			}

@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace dlo220J {
+	/// <summary>
+	/// The bottom layer of the provider's data-access chain: the connection's tables and columns, and statements run
+	/// through the part's operations (GmailOperations); a SELECT's rows come back as a result set of the columns it
+	/// names, another statement's as its count of affected rows.
+	/// </summary>
+	internal class GmailDataAccess : ProxyIDataAccess {
+		private readonly vJ connection;
+
+		public GmailDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (vJ)connection;
+		}
+
+		/// <summary>The chain of a connection: the evaluation layer over this one.</summary>
+		internal static IDataAccess Create(vJ connection) {
+			return new GmailEvaluation(connection, new GmailDataAccess(connection, null));
+		}
+
+		public override CatalogInfo[] GetCatalogs() {
+			return connection.GetCatalogs();
+		}
+
+		public override SchemaInfo[] GetSchemas(string catalog) {
+			return connection.GetSchemas(catalog);
+		}
+
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			List<TableInfo> tables = new List<TableInfo>();
+			foreach(TableInfo info in connection.GetTables(catalog, schema, table)) {
+				if(types == null || types.Length == 0 || Array.Exists(types, type => OD.Lr(type, info.GetTableType()))) {
+					tables.Add(info);
+				}
+			}
+			return tables.ToArray();
+		}
+
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach(ColumnInfo info in connection.Columns(table)) {
+				if(column == null || OD.Lr(info.GetColumnName(), column)) {
+					columns.Add(info);
+				}
+			}
+			return columns.ToArray();
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new GmailStatement(connection, query);
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser query = statement.GetQuery().GetQuery();
+			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
+			QDH<PXG> rows = GmailOperations.Execute(connection, query, select == null ? -1 : select.GetLimit());
+			if(select != null) {
+				List<ColumnInfo> columns = new List<ColumnInfo>();
+				List<string> names = new List<string>();
+				ri schema = AQ.C(connection, select.GetTableName());
+				foreach(SqlColumn column in select.GetColumns()) {
+					if(column is SqlWildcardColumn) {
+						foreach(ColumnInfo info in schema.G()) {
+							if(!OD.Lg(info.GetExtraInfo("IsPseudoColumn"), false)) {
+								columns.Add(info);
+								names.Add(info.GetColumnName());
+							}
+						}
+					} else if(column is SqlFormulaColumn) {
+						columns.Add(new ColumnInfo(column.GetAlias(), 12, 0));
+						names.Add(column.GetAlias());
+					} else {
+						columns.Add(schema.q(column.GetColumnName()));
+						names.Add(column.GetColumnName());
+					}
+				}
+				int limit = select.GetLimit();
+				while(limit >= 0 && rows.FQ() > limit) {
+					rows.RemoveAt(rows.FQ() - 1);
+				}
+				return new GmailRows(columns.ToArray(), names.ToArray(), rows, -1);
+			}
+			if(query.GetStatementType() == StatementType.EXEC) {
+				List<string> names = new List<string>();
+				foreach(PXG row in rows) {
+					foreach(string name in row.Names()) {
+						if(!names.Exists(known => OD.Lr(known, name))) {
+							names.Add(name);
+						}
+					}
+				}
+				ColumnInfo[] columns = names.ConvertAll(name => new ColumnInfo(name, 16, 2000)).ToArray();
+				return new GmailRows(columns, names.ToArray(), rows, -1);
+			}
+			int affected = 0;
+			foreach(PXG row in rows) {
+				affected += OD.LA(row.hv("@affectedrows"), 0);
+			}
+			return new GmailRows(new ColumnInfo[0], new string[0], new QDH<PXG>(), affected);
+		}
+
+		/// <summary>Lists the tables, which reaches the service.</summary>
+		public override void TestConnection() {
+			connection.Tables();
+		}
+
+		public override void Connect() {
+		}
+
+		public override void Disconnect() {
+		}
+	}
+
+	/// <summary>
+	/// The evaluation layer: the command's parameters take their values, each select-list item without an alias takes
+	/// its name as one, and a SELECT whose WHERE clause the source can't take whole (the connection's query
+	/// evaluation: TYu, TSL) is refused, since no layer evaluates criteria in memory here.
+	/// </summary>
+	internal sealed class GmailEvaluation : ProxyIDataAccess {
+		private readonly vJ connection;
+
+		public GmailEvaluation(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (vJ)connection;
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SQLQuery query = statement.GetQuery();
+			SqlStatement parsed = query.GetQuery().GetStatement();
+			QueryParameterCollection parameters = commandParameters ?? statement.GetQueryParameters();
+			foreach(SqlValueExpression parameter in parsed.GetParameterList()) {
+				QueryParameter value = parameters == null ? null : parameters.Get(parameter.GetParameterName());
+				if(value != null) {
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
+			if(parsed is SqlQueryStatement) {
+				foreach(SqlColumn column in parsed.GetColumns()) {
+					if(!column.HasAlias()) {
+						column.SetAlias(column.GetColumnName());
+					}
+				}
+				IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)connection.GetDbOption(DbOptions.QueryEvaluation), true);
+				evaluation.SetConnection(connection);
+				IQueryEvaluationResult result = evaluation.CanExecute(query);
+				if(result.GetResultInfo() != ResultInfo.Complete) {
+					List<string> parts = new List<string>();
+					foreach(object element in result.GetUnsupportedElements()) {
+						parts.Add(Convert.ToString(element));
+					}
+					throw new SY("400", "The query's criteria " + string.Join(", ", parts.ToArray()) + " can't go to the service, and evaluating them in memory is not in this build.");
+				}
+			}
+			return base.ExecuteQuery(statement, commandParameters, behavior);
+		}
+	}
+
+	/// <summary>A statement of the chain: the query, its parameters, timeout and context variables.</summary>
+	internal sealed class GmailStatement : IDataStatement {
+		private readonly IDataConnection connection;
+		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
+		private SQLQuery query;
+		private QueryParameterCollection parameters;
+		private int timeout;
+		private bool passThrough;
+
+		public GmailStatement(IDataConnection connection, SQLQuery query) {
+			this.connection = connection;
+			this.query = query;
+		}
+
+		public IDataConnection GetConnection() { return connection; }
+		public string GetUserStatementId() { return null; }
+		public int GetTimeout() { return timeout; }
+		public void SetTimeout(int timeout) { this.timeout = timeout; }
+		public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+		public SQLQuery GetQuery() { return query; }
+		public void SetQuery(SQLQuery query) { this.query = query; }
+		public QueryParameterCollection GetQueryParameters() { return parameters; }
+		public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+		public bool GetQueryPassThrough() { return passThrough; }
+		public void Close() { }
+		public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+		public string GetContextVariableValue(string variableName) { return variables.Get(variableName); }
+		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
+	}
+
+	/// <summary>The rows of a statement as a result set: a column's value is the row's value of its name.</summary>
+	internal sealed class GmailRows : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly string[] names;
+		private readonly QDH<PXG> rows;
+		private readonly int rowsAffected;
+		private int position = -1;
+
+		public GmailRows(ColumnInfo[] columns, string[] names, QDH<PXG> rows, int rowsAffected) {
+			this.columns = columns;
+			this.names = names;
+			this.rows = rows;
+			this.rowsAffected = rowsAffected;
+		}
+
+		public bool Previous() { return Absolute(position - 1); }
+		public bool Next() { return Absolute(position + 1); }
+
+		public bool Absolute(int row) {
+			position = Math.Max(-1, Math.Min(row, rows.FQ()));
+			return position >= 0 && position < rows.FQ();
+		}
+
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows.jy(position).hv(names[colIndex]); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return rowsAffected; }
+		public void AddNextPageWatcher(INextPageWatcher watcher) { }
+	}
+}

@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using EvdeFen.Sql;
+
+namespace dlo220J {
+	/// <summary>
+	/// Runs the part's operations for the data-access layer, in a context whose input holds the connection's
+	/// properties. With the Gmail API (vJ.IsRest): the tables of the REST scripts and the mail labels (TOJ), a
+	/// table's columns (its script, or the messages' one: TYZ), SELECT (TOP, page after page and the follow-up fetch
+	/// of each message), INSERT and DELETE (TYm) and the scripts' procedures (SendMailMessage: TOT, the OAuth ones:
+	/// TOQ). With IMAP or POP: the mailboxes (MailboxTablesList), the message columns (MessageColumnsTable) and every
+	/// statement on a mailbox (MailMessagesTable); the procedures of the scripts (EXEC) run what their scripts call.
+	/// </summary>
+	internal static class GmailOperations {
+		private static readonly string[] ColumnFields = { "TableName", "ColumnName", "DataTypeName", "IsReadOnly", "IsKey", "ColumnSize", "Description", "BaseSchemaName", "BaseCatalogName" };
+
+		internal static TableInfo[] ListTables(vJ connection) {
+			List<TableInfo> tables = new List<TableInfo>();
+			PBr context = Context(connection, null);
+			if(connection.IsRest) {
+				GNm scripts = connection.Scripts();
+				iX reader = new iX(connection, null);
+				foreach(string name in scripts.C()) {
+					if(!name.EndsWith(".RSD", StringComparison.Ordinal) || name.StartsWith("SYS_", StringComparison.Ordinal)) {
+						continue;
+					}
+					PXG info = reader.Info(scripts.f(name));
+					if(!OD.Lg(info.hv("other:isinternal"), false)) {
+						tables.Add(TableOf(connection, info.hv("title"), "TABLE", info));
+					}
+				}
+				new TOJ().SS(connection, null, new PZf(context, null, new ZZ()));
+			} else {
+				new MailboxTablesList().Sh(context);
+			}
+			foreach(PXG row in context.Rows) {
+				tables.Add(TableOf(connection, row.hv("TableName"), OD.Lc(row.hv("TableType"), "TABLE"), row));
+			}
+			return tables.ToArray();
+		}
+
+		internal static ColumnInfo[] ListColumns(vJ connection, TableInfo table) {
+			PXG input = new PXG();
+			input.Uc("tablename", table.GetTableName());
+			PBr context = Context(connection, null, input);
+			string script = connection.IsRest ? connection.Scripts().f(table.GetTableName() + ".RSD") : null;
+			if(script != null) {
+				foreach(PXG column in new iX(connection, null).r(script)) {
+					context.Rows.Add(ScriptColumn(column));
+				}
+			} else if(connection.IsRest) {
+				new TYZ().SS(connection, null, new PZf(context, null, new ZZ()));
+			} else {
+				new MessageColumnsTable().Sh(context);
+			}
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach(PXG row in context.Rows) {
+				columns.Add(ColumnOf(connection, table.GetTableName(), columns.Count + 1, row));
+			}
+			return columns.ToArray();
+		}
+
+		/// <summary>
+		/// Runs a statement and gives the rows it writes (at most limit rows of a SELECT, all for a limit below 0),
+		/// following the pages the service gives.
+		/// </summary>
+		internal static QDH<PXG> Execute(vJ connection, SqlParser query, int limit) {
+			PXG values = StatementValues(query);
+			PBr context;
+			if(query.GetStatementType() == StatementType.EXEC) {
+				return Procedure(connection, query, values);
+			}
+			TableInfo table = connection.Table(query.GetStatement().GetTableName(), true);
+			if(connection.IsRest) {
+				OD.Ky(ScriptInfo(connection, table), values, false);
+				context = Context(connection, query, values);
+				PZN operation = query.GetStatementType() == StatementType.SELECT ? (PZN)new TOP() : new TYm();
+				ZZ pending = new ZZ();
+				string token = null;
+				do {
+					context.NextPage = null;
+					operation.SS(connection, query, new PZf(context, token, pending));
+					token = context.NextPage;
+					string fetch;
+					while(Wants(context, limit) && (fetch = pending.Take()) != null) {
+						operation.SS(connection, query, new PZf(context, fetch, pending));
+					}
+				} while(!OD.jB(token) && Wants(context, limit));
+			} else {
+				values.Uc("Table", table.GetTableName());
+				context = Context(connection, query, values);
+				while(true) {
+					int before = context.Rows.FQ();
+					new MailMessagesTable().Sh(context);
+					string next = context.Rows.FQ() > before ? context.Rows.jy(context.Rows.FQ() - 1).hv("rows@next") : null;
+					if(query.GetStatementType() != StatementType.SELECT || OD.jB(next) || !Wants(context, limit)) {
+						break;
+					}
+					values.Uc("rows@next", next);
+					context = Next(connection, query, values, context);
+				}
+			}
+			return context.Rows;
+		}
+
+		/// <summary>
+		/// A procedure of the scripts (EXEC name ...): its script's values go into the input, and the operation its
+		/// script calls runs (the Gmail API's caller: SendMailMessage TOT, the OAuth ones TOQ; IMAP and POP: the
+		/// message table, the mailboxes table, the IMAP or POP component by the script's Operation).
+		/// </summary>
+		private static QDH<PXG> Procedure(vJ connection, SqlParser query, PXG values) {
+			string name = query.GetStatement().GetTableName();
+			string script = connection.Scripts().f(name + ".MIROREL");
+			if(script == null) {
+				throw new SY("404", "The procedure '" + name + "' does not exist.");
+			}
+			foreach(Match set in Regex.Matches(script, "<mirorel:set attr=\"([^\"]*)\"\\s+value=\"([^\"]*)\"")) {
+				values.Uc(set.Groups[1].Value, set.Groups[2].Value);
+			}
+			string caller = Regex.Match(script, "<mirorel:(?:call|push)\\s+op=\"([^\"]*)\"").Groups[1].Value;
+			string operation = values.hv("Operation");
+			object procedure = null;
+			if(caller == "gmailrestadoProviderOperationCaller") {
+				procedure = OD.Lr(values.hv("operationname"), "sendmailmessage") ? new TOT() : OD.JK(operation, "googleauth", true) ? (object)new TOQ() : null;
+			} else if(caller == "gmailadoOAuth") {
+				procedure = new TOQ();
+			} else if(caller == "gmailadoMailMessages") {
+				procedure = new MailMessagesTable();
+			} else if(caller == "gmailadoStoredProcedures") {
+				procedure = OD.Lr(operation, "gmailadoMailboxes") ? new MailboxesTable() : OD.JK(operation, "imap", true) ? new TSm() : OD.JK(operation, "pop", true) ? (object)new TSZ() : null;
+			}
+			PBr context = Context(connection, query, values);
+			if(procedure is PZN) {
+				((PZN)procedure).SS(connection, query, new PZf(context, null, new ZZ()));
+			} else if(procedure is rS) {
+				((rS)procedure).Sh(context);
+			} else {
+				throw TSe.l(name, "The operation {0} has not been mapped.", OD.Lc(values.hv("operationname"), operation));
+			}
+			return context.Rows;
+		}
+
+		private static bool Wants(PBr context, int limit) {
+			return limit < 0 || context.Rows.FQ() < limit;
+		}
+
+		/// <summary>The values a statement gives: those it sets (SET, VALUES, EXEC's arguments) and the equalities of its WHERE clause.</summary>
+		private static PXG StatementValues(SqlParser query) {
+			PXG values = new PXG();
+			if(query == null) {
+				return values;
+			}
+			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
+				if(column.GetValueExpr() != null && !OD.jB(column.GetColumnName())) {
+					values.Uc(column.GetColumnName().TrimStart('@'), AQ.ValueOf(column.GetValueExpr()));
+				}
+			}
+			Equalities(query.GetStatement().GetCriteria(), values);
+			return values;
+		}
+
+		private static void Equalities(SqlExpression criteria, PXG values) {
+			SqlCondition condition = criteria as SqlCondition;
+			if(condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
+				Equalities(condition.GetLeft(), values);
+				Equalities(condition.GetRight(), values);
+			}
+			SqlCriteria comparison = criteria as SqlCriteria;
+			if(comparison != null && comparison.GetOperator() == ComparisonType.EQUAL && comparison.GetLeft() is SqlGeneralColumn && comparison.GetRight() is SqlValueExpression) {
+				values.Uc(((SqlColumn)comparison.GetLeft()).GetColumnName(), AQ.ValueOf(comparison.GetRight()));
+			}
+		}
+
+		/// <summary>The values a table's script sets (its repeated element paths), from its own script or the messages' one.</summary>
+		private static PXG ScriptInfo(vJ connection, TableInfo table) {
+			GNm scripts = connection.Scripts();
+			string script = scripts.f(table.GetTableName() + ".RSD") ?? scripts.f("MessagesInternal.rsd");
+			PXG info = new iX(connection, null).Info(script);
+			info.Remove("title");
+			return info;
+		}
+
+		private static PBr Context(vJ connection, SqlParser query) {
+			return Context(connection, query, new PXG());
+		}
+
+		/// <summary>A context whose input is the connection's properties with the values given over them.</summary>
+		private static PBr Context(vJ connection, SqlParser query, PXG values) {
+			PXG input = new PXG();
+			foreach(string name in connection.ListConnectionPropertyNames()) {
+				input.Uc(name, connection.GetConnectionProperty(name));
+			}
+			OD.Ky(values, input, false);
+			return new PBr(input, connection, query);
+		}
+
+		/// <summary>The context for the next page: a new one with the rows so far.</summary>
+		private static PBr Next(vJ connection, SqlParser query, PXG values, PBr previous) {
+			PBr context = Context(connection, query, values);
+			foreach(PXG row in previous.Rows) {
+				context.Rows.Add(row);
+			}
+			return context;
+		}
+
+		private static TableInfo TableOf(vJ connection, string name, string type, PXG row) {
+			List<string> extra = new List<string>();
+			foreach(string field in row.hF("other:*")) {
+				extra.Add(field);
+				extra.Add(row.hv(field));
+			}
+			return new TableInfo(connection.GetCatalogName(), connection.GetSchemaName(), name, type, null, null, false, extra);
+		}
+
+		/// <summary>A column of a script as a row of the column listings.</summary>
+		private static PXG ScriptColumn(PXG column) {
+			PXG row = new PXG();
+			row.Uc("ColumnName", column.hv("info:name"));
+			row.Uc("DataTypeName", column.hv("info:datatype"));
+			row.Uc("IsKey", column.hv("info:iskey"));
+			row.Uc("IsReadOnly", column.hv("info:isreadonly"));
+			row.Uc("Description", column.hv("info:description"));
+			row.Uc("ColumnSize", column.hv("info:columnsize"));
+			row.Uc("IsPseudoColumn", OD.Lr(column.hv("info:type"), "input").ToString());
+			foreach(string name in column.hF("other:*")) {
+				row.Uc(name, column.hv(name));
+			}
+			return row;
+		}
+
+		/// <summary>A row of the column listings as a column; its other values are the column's extra info.</summary>
+		private static ColumnInfo ColumnOf(vJ connection, string table, int ordinal, PXG row) {
+			List<string> extra = new List<string>();
+			foreach(string name in row.Names()) {
+				if(Array.IndexOf(ColumnFields, name) < 0 && row.hv(name) != null) {
+					extra.Add(name);
+					extra.Add(row.hv(name));
+				}
+			}
+			return new ColumnInfo(ordinal, connection.GetCatalogName(), connection.GetSchemaName(), table, row.hv("ColumnName"),
+				TypeCode(row.hv("DataTypeName")), OD.LA(row.hv("ColumnSize"), 2000), 0, 0, false, false, false, true,
+				OD.Lg(row.hv("IsReadOnly"), false), OD.Lg(row.hv("IsKey"), false), false, row.hv("Description"), null, extra);
+		}
+
+		/// <summary>The type code (System.Data.DbType) of a script's type name.</summary>
+		private static int TypeCode(string name) {
+			switch((name ?? "").ToLowerInvariant()) {
+				case "datetime": case "date": return 6;
+				case "int": case "integer": return 11;
+				case "long": return 12;
+				case "boolean": case "bool": return 3;
+				case "double": case "float": return 8;
+				case "decimal": return 7;
+				default: return 16;
+			}
+		}
+	}
+}

@@ -1,0 +1,230 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using EvdeFen.Sql;
+
+namespace dlo220J {
+	/// <summary>The columns of a table (G); q finds one by name (an unknown one is an error).</summary>
+	internal sealed class ri {
+		private readonly string table;
+		private readonly ColumnInfo[] columns;
+
+		public ri(string table, ColumnInfo[] columns) {
+			this.table = table;
+			this.columns = columns;
+		}
+
+		public ColumnInfo[] G() {
+			return columns;
+		}
+
+		public ColumnInfo q(string name) {
+			foreach(ColumnInfo column in columns) {
+				if(OD.Lr(column.GetColumnName(), name)) {
+					return column;
+				}
+			}
+			throw new SY("400", "The column '" + name + "' does not exist in the table '" + table + "'.");
+		}
+	}
+
+	/// <summary>
+	/// Reads the connection's scripts (GNm): P gives a script's text, r its columns (one item each "attr" or "input"
+	/// element: info:name, info:type "data" or "input", info:datatype, info:iskey, info:isreadonly,
+	/// info:description, info:columnsize, info:filterable and the element's "other:" values), Info the script's
+	/// own values (title, its "other:" values and the values it sets with "api:set").
+	/// </summary>
+	internal sealed class iX {
+		private static readonly Regex Element = new Regex("<(attr|input|mirorel:info|api:set)\\b((?:[^>\"']|\"[^\"]*\"|'[^']*')*)>", RegexOptions.Singleline);
+		private static readonly Regex Attribute = new Regex("([\\w:#@.-]+)\\s*=\\s*(?:\"([^\"]*)\"|'([^']*)')");
+		private readonly vJ connection;
+
+		/// <summary>A reader of the connection's scripts (location: a folder of script files; the scripts are the connection's own).</summary>
+		public iX(vJ connection, string location) {
+			this.connection = connection;
+		}
+
+		public string P(string name) {
+			string script = connection.Scripts().f(name);
+			if(script == null) {
+				throw new SY("404", "The script '" + name + "' does not exist.");
+			}
+			return script;
+		}
+
+		public QDH<PXG> r(string script) {
+			QDH<PXG> columns = new QDH<PXG>();
+			foreach(Match element in Element.Matches(script)) {
+				string kind = element.Groups[1].Value;
+				if(kind != "attr" && kind != "input") {
+					continue;
+				}
+				PXG values = Values(element);
+				PXG column = new PXG();
+				column.Uc("info:name", values.hv("name"));
+				column.Uc("info:type", kind == "attr" ? "data" : "input");
+				column.Uc("info:datatype", OD.Lc(values.hv("xs:type"), "string"));
+				column.Uc("info:iskey", OD.Lc(values.hv("key"), "false"));
+				column.Uc("info:isreadonly", OD.Lc(values.hv("readonly"), "false"));
+				column.Uc("info:description", values.hv("description") ?? values.hv("desc"));
+				column.Uc("info:columnsize", values.hv("columnsize"));
+				column.Uc("info:filterable", values.hv("other:filterable"));
+				foreach(string name in values.hF("other:*")) {
+					column.Uc(name, values.hv(name));
+				}
+				columns.Add(column);
+			}
+			return columns;
+		}
+
+		public PXG Info(string script) {
+			PXG info = new PXG();
+			foreach(Match element in Element.Matches(script)) {
+				PXG values = Values(element);
+				if(element.Groups[1].Value == "mirorel:info" && info.hv("title") == null) {
+					info.Uc("title", values.hv("title"));
+					foreach(string name in values.hF("other:*")) {
+						info.Uc(name, values.hv(name));
+					}
+				} else if(element.Groups[1].Value == "api:set") {
+					info.Uc(values.hv("attr"), values.hv("value"));
+				}
+			}
+			return info;
+		}
+
+		private static PXG Values(Match element) {
+			PXG values = new PXG();
+			foreach(Match attribute in Attribute.Matches(element.Groups[2].Value)) {
+				values.Uc(attribute.Groups[1].Value, attribute.Groups[2].Success ? attribute.Groups[2].Value : attribute.Groups[3].Value);
+			}
+			return values;
+		}
+	}
+
+	/// <summary>
+	/// The operations' helpers: the connection's tables (A, k) and columns (C, k), a request with the connection's
+	/// settings (gy), the values a statement gives a column (Il in its WHERE clause, IU in its SET or VALUES), the
+	/// comparisons a column takes (Ij), and the sides of a comparison (X).
+	/// </summary>
+	internal static class AQ {
+		public static TableInfo A(vJ connection, string table, bool required) {
+			return connection.Table(table, required);
+		}
+
+		public static ri C(vJ connection, string table) {
+			return new ri(table, connection.Columns(table));
+		}
+
+		public static TableInfo k(PBr context, string table, bool required) {
+			return A((vJ)context.Bi("connection"), table, required);
+		}
+
+		/// <summary>The columns of a table; for a procedure (the context runs an EXEC), the inputs of its script.</summary>
+		public static ri k(PBr context, string table) {
+			vJ connection = (vJ)context.Bi("connection");
+			SqlParser statement = context.Bi("statement") as SqlParser;
+			if(statement == null || !statement.IsStoredProcedure()) {
+				return C(connection, table);
+			}
+			iX reader = new iX(connection, null);
+			QDH<PXG> items = reader.r(reader.P(table + ".MIROREL"));
+			ColumnInfo[] columns = new ColumnInfo[items.FQ()];
+			for(int index = 0; index < columns.Length; index++) {
+				columns[index] = new ColumnInfo(items.jy(index).hv("info:name"), 16, 2000);
+			}
+			return new ri(table, columns);
+		}
+
+		/// <summary>A request with the connection's timeout (the Timeout property, in seconds; 60 by default).</summary>
+		public static PH gy(vJ connection) {
+			return new PH(1000 * OD.LA(connection.GetConnectionProperty("Timeout"), 60));
+		}
+
+		/// <summary>Whether the context runs on a connection (the listings need one).</summary>
+		public static bool gT(PBr context) {
+			return context.Bi("connection") != null;
+		}
+
+		/// <summary>The value an equality on the column gives in a WHERE clause (AND-ed parts only); null when none.</summary>
+		public static string Il(SqlExpression criteria, string column) {
+			SqlCondition condition = criteria as SqlCondition;
+			if(condition != null) {
+				return condition.GetLogicOp() == SqlLogicalOperator.And ? Il(condition.GetLeft(), column) ?? Il(condition.GetRight(), column) : null;
+			}
+			SqlCriteria comparison = criteria as SqlCriteria;
+			if(comparison != null && comparison.GetOperator() == ComparisonType.EQUAL && comparison.GetLeft() is SqlColumn
+				&& OD.Lr(((SqlColumn)comparison.GetLeft()).GetColumnName(), column) && comparison.GetRight() is SqlValueExpression) {
+				return ValueOf(comparison.GetRight());
+			}
+			return null;
+		}
+
+		/// <summary>The value a statement sets the column to (null when it sets none).</summary>
+		public static string IU(SqlCollection<SqlColumn> columns, string name) {
+			foreach(SqlColumn column in columns) {
+				if(OD.Lr(column.GetColumnName().TrimStart('@'), name) && column.GetValueExpr() != null) {
+					return ValueOf(column.GetValueExpr());
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Whether the comparison is one of a comma-separated list ("=,IN,>="; "!=" stands for not equal too).</summary>
+		public static bool Ij(string operators, ComparisonType comparison) {
+			if(operators == null) {
+				return false;
+			}
+			string symbol = SqlCriteria.GetOperatorAsString(comparison);
+			foreach(string item in operators.Split(',')) {
+				string name = item.Trim();
+				if(OD.Lr(name, symbol) || (comparison == ComparisonType.NOT_EQUAL && name == "!=")) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The sides of a comparison of a table's column with a value or an IN list: the column's name and info, and
+		/// the value's text (or the list's values). False for any other comparison.
+		/// </summary>
+		public static bool X(SqlCriteria criteria, uP column, uP value, ri table, ComparisonType comparison, object options) {
+			SqlColumn left = criteria.GetLeft() as SqlColumn;
+			if(left == null || left is SqlFormulaColumn || left is SqlWildcardColumn) {
+				return false;
+			}
+			column.X = table.q(left.GetColumnName());
+			column.t = column.X.GetColumnName();
+			if(criteria.GetRight() is SqlValueExpression) {
+				value.t = ValueOf(criteria.GetRight());
+				return true;
+			}
+			if(criteria.GetRight() is SqlExpressionList) {
+				QDH<string> values = new QDH<string>();
+				foreach(SqlExpression item in ((SqlExpressionList)criteria.GetRight()).GetExprList()) {
+					if(!(item is SqlValueExpression)) {
+						return false;
+					}
+					values.Add(ValueOf(item));
+				}
+				value.SetValues(values);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>The text of a value expression (null for NULL).</summary>
+		internal static string ValueOf(SqlExpression expression) {
+			SqlValueExpression value = expression as SqlValueExpression;
+			if(value == null) {
+				return null;
+			}
+			object raw = value.GetParameterValue();
+			if(raw is DateTime) {
+				return ((DateTime)raw).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+			}
+			return raw == null ? null : Convert.ToString(raw, CultureInfo.InvariantCulture);
+		}
+	}
+}

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Text;
+using BackEnd.Tests.Providers;
+using dlo220J;
+using EvdeFen.Sql;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace BackEnd.Tests.Provider071
+{
+    /// <summary>
+    /// The Gmail provider's statements on the Gmail API (Schema=REST) through its data-access chain against a local
+    /// stand-in of the API, which answers each request with the next answer a test gives it; the provider's requests
+    /// to the API's fixed address reach it through a WebRequest prefix. The tests share that address, so they run one
+    /// after another (one class).
+    /// </summary>
+    public class GmailProviderTests : IDisposable
+    {
+        private static string serverUrl;
+        private readonly Queue<KeyValuePair<int, string>> answers = new Queue<KeyValuePair<int, string>>();
+        private readonly LocalHttpServer server;
+
+        static GmailProviderTests()
+        {
+            WebRequest.RegisterPrefix("https://www.googleapis.com/gmail/v1/", new ToLocalServer());
+        }
+
+        public GmailProviderTests()
+        {
+            server = new LocalHttpServer(request =>
+            {
+                KeyValuePair<int, string> answer = answers.Dequeue();
+                return new LocalHttpServer.Reply { Status = answer.Key, Body = answer.Value, ContentType = "application/json; charset=UTF-8" };
+            });
+            serverUrl = server.BaseUrl;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private GmailProviderTests Answer(int status, string json)
+        {
+            answers.Enqueue(new KeyValuePair<int, string>(status, json));
+            return this;
+        }
+
+        /// <summary>The requests the service was sent: "METHOD path Authorization body".</summary>
+        private List<string> Requests()
+        {
+            return server.Requests.ConvertAll(request => request.Method + " " + request.PathAndQuery + " " + request.Headers["Authorization"] + (request.Body.Length > 0 ? " " + request.Body : ""));
+        }
+
+        private const string Labels = "{\"labels\":[{\"id\":\"INBOX\",\"name\":\"INBOX\",\"type\":\"system\"},{\"id\":\"Label_1\",\"name\":\"Work\",\"type\":\"user\"}]}";
+
+        private static IDataAccess Chain(string connectionString)
+        {
+            return GmailDataAccess.Create(new vJ(connectionString));
+        }
+
+        private static List<string> Run(IDataAccess chain, string sql, out int affected)
+        {
+            IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                string[] row = new string[result.GetColumnCount()];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = (string)result.GetValue(i);
+                }
+                rows.Add(string.Join("|", row));
+            }
+            affected = result.GetRowsAffected();
+            return rows;
+        }
+
+        [Fact]
+        public void SelectOnALabelSearchesItsMessagesAndFetchesEachOne()
+        {
+            Answer(200, Labels)
+                .Answer(200, "{\"messages\":[{\"id\":\"m1\",\"threadId\":\"t1\"}],\"resultSizeEstimate\":1}")
+                .Answer(200, "{\"id\":\"m1\",\"threadId\":\"t1\",\"labelIds\":[\"INBOX\",\"UNREAD\"],\"internalDate\":\"1704067200000\",\"payload\":{\"mimeType\":\"text/plain\","
+                    + "\"headers\":[{\"name\":\"From\",\"value\":\"Ann <ann@example.org>\"},{\"name\":\"Subject\",\"value\":\"Hello\"}],\"body\":{\"size\":5,\"data\":\"SGVsbG8\"}}}");
+            IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t0k");
+            int affected;
+            List<string> rows = Run(chain, "SELECT Id, Subject, [From], Content, Labels, Date FROM INBOX WHERE [From] = 'ann@example.org'", out affected);
+
+            Assert.Equal(new[] { "m1|Hello|Ann <ann@example.org>|Hello|INBOX,UNREAD|1704067200000" }, rows);
+            Assert.Equal(new[]
+            {
+                "GET /gmail/v1/users/me/labels Bearer t0k",
+                "GET /gmail/v1/users/me/messages?q=From:\"ann@example.org\"&labelIds=INBOX Bearer t0k",
+                "GET /gmail/v1/users/me/messages/m1?q=From:\"ann@example.org\" Bearer t0k"
+            }, Requests());
+            Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "Work" && table.GetTableType() == "VIEW");
+            Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "Filters");
+            Assert.Contains(chain.GetColumns(null, null, "Work", null), column => column.GetColumnName() == "Subject");
+        }
+
+        [Fact]
+        public void InsertIntoMessagesSendsARawMimeMessage()
+        {
+            Answer(200, Labels).Answer(200, "{\"id\":\"s1\",\"threadId\":\"t9\",\"labelIds\":[\"SENT\"]}");
+            int affected;
+            Run(Chain("Schema=REST;OAuthAccessToken=t"), "INSERT INTO Messages (To, Subject, Content) VALUES ('bob@example.org', 'Hi', 'Body text')", out affected);
+
+            Assert.Equal(1, affected);
+            string send = Requests()[1];
+            Assert.StartsWith("POST /gmail/v1/users/me/messages/send Bearer t {\"raw\":", send);
+            string raw = (string)JObject.Parse(send.Substring(send.IndexOf('{')))["raw"];
+            string mime = Encoding.UTF8.GetString(Convert.FromBase64String(raw.Replace('-', '+').Replace('_', '/')));
+            Assert.Contains("To: bob@example.org\n", mime);
+            Assert.Contains("Content-Type: text/plain; charset=us-ascii\nContent-Transfer-Encoding: 7bit\n\nBody text\n", mime);
+        }
+
+        [Fact]
+        public void AnErrorOfTheApiIsReadFromItsErrorMessage()
+        {
+            Answer(200, Labels).Answer(404, "{\"error\":{\"code\":404,\"message\":\"Requested entity was not found.\"}}");
+            int affected;
+            SY error = Assert.Throws<SY>(() => Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id FROM Messages WHERE Id = 'gone'", out affected));
+
+            Assert.Equal("Requested entity was not found.", error.Message);
+            Assert.Equal("404", error.Code);
+            Assert.Equal("GET /gmail/v1/users/me/messages/gone Bearer t", Requests()[1]);
+        }
+
+        [Fact]
+        public void StatementsTheProviderCannotSendAreRefusedBeforeTheirRequest()
+        {
+            Answer(200, Labels);
+            int affected;
+            IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
+            // Gmail matches a subject partly, and nothing here filters the rows it gives in memory.
+            Assert.Contains("can't go to the service", Assert.Throws<SY>(() => Run(chain, "SELECT Id FROM INBOX WHERE Subject = 'x'", out affected)).Message);
+            Assert.Equal("The table 'Nope' does not exist.", Assert.Throws<SY>(() => Run(chain, "SELECT * FROM Nope", out affected)).Message);
+            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<SY>(() => Run(Chain("Schema=REST"), "SELECT Id FROM INBOX", out affected)).Message);
+            Assert.Single(Requests());
+        }
+
+        [Fact]
+        public void TheSendMailMessageProcedureRunsTheOperationItsScriptNames()
+        {
+            Answer(200, "{\"id\":\"s2\",\"threadId\":\"t2\"}");
+            int affected;
+            List<string> rows = Run(Chain("Schema=REST;OAuthAccessToken=t"), "EXEC SendMailMessage @To = 'bob@example.org', @Subject = 'Hi', @Content = 'Text'", out affected);
+
+            Assert.Equal(new[] { "s2|t2" }, rows);
+            Assert.StartsWith("POST /gmail/v1/users/me/messages/send Bearer t {\"raw\":", Assert.Single(Requests()));
+        }
+
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverUrl + uri.PathAndQuery.TrimStart('/')));
+            }
+        }
+    }
+}
