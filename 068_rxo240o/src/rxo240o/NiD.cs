@@ -1,7 +1,4 @@
 using System;
-using System.Data.CData.ExcelCommon;
-using System.Data.CData.Framework;
-using rxo240o.t.gG;
 namespace rxo240o
 {
 	internal sealed class NiD

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Data.CData.Excel;
 using System.Data.Common;
 using System.Globalization;
 using System.IO;
@@ -10,9 +13,9 @@ using Xunit;
 
 namespace BackEnd.Tests.Excel068 {
 	/// <summary>
-	/// The Excel provider (068) on workbooks the tests make. The job: SELECT, INSERT, UPDATE, DELETE, CREATE TABLE and
-	/// DROP TABLE through the provider's internal factory (CCg.y; its public classes, where its licence check would
-	/// sit, are in no part).
+	/// The Excel provider (068) on workbooks the tests make. Its public factory (ExcelProviderFactory) hands out the
+	/// connection whose Open runs the licence check, which refuses; behind it, SELECT, INSERT, UPDATE, DELETE, CREATE
+	/// TABLE and DROP TABLE run through the provider's internal factory (CCg.y) and its public command and reader.
 	/// Reading (Nig/NiT on the first commit's Nie, NiM and part readers, under SELECT): a cell comes back with the value
 	/// kind its type and number format give, as Excel writes them. Writing (the first commit's NJg, NJK and NMY, called
 	/// here directly) changes the cells, and a read sees changes held in memory before they are saved.
@@ -57,6 +60,57 @@ namespace BackEnd.Tests.Excel068 {
 				connection.ConnectionString = "Excel File=" + file;
 				connection.Open();
 				Assert.Equal(new[] { "Ann 30", "Bob 31" }, Select(connection, "SELECT Name, Age FROM Data ORDER BY Name"));
+			}
+		}
+
+		[Fact]
+		public void ThePublicFactorysConnectionIsRefusedByTheLicenceCheck() {
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c></row>");
+			// As the back end loads a registered provider: DbProviderFactories reads the type's Instance field.
+			DataRow registration = DbProviderFactories.GetFactoryClasses().NewRow();
+			registration["AssemblyQualifiedName"] = typeof(ExcelProviderFactory).AssemblyQualifiedName;
+			DbProviderFactory factory = DbProviderFactories.GetFactory(registration);
+			using (DbConnection connection = factory.CreateConnection())
+			using (DbCommand command = factory.CreateCommand()) {
+				connection.ConnectionString = "Excel File=" + file + ";RTK=ABCDEF";
+				command.Connection = connection;
+				command.CommandText = "SELECT Name FROM Data";
+				Exception error = Assert.Throws<LicenseException>(() => connection.Open());
+				Assert.Contains("licence could not be validated", error.Message);
+				Assert.Equal(ConnectionState.Closed, connection.State);
+				Assert.Throws<InvalidOperationException>(() => command.ExecuteReader());
+			}
+		}
+
+		[Fact]
+		public void ThePublicCommandAndReaderRunOnTheInternalConnection() {
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Age</t></is></c></row>" +
+				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Ann</t></is></c><c r=\"B2\"><v>35</v></c></row>");
+			using (DbConnection connection = CCg.y.CreateConnection()) {
+				connection.ConnectionString = "Excel File=" + file;
+				connection.Open();
+				DbCommand insert = ExcelProviderFactory.Instance.CreateCommand();
+				insert.Connection = connection;
+				insert.CommandText = "INSERT INTO Data (Name, Age) VALUES (@name, 52)";
+				DbParameter name = ExcelProviderFactory.Instance.CreateParameter();
+				name.ParameterName = "@name";
+				name.Value = "Dan";
+				insert.Parameters.Add(name);
+				Assert.Equal(1, insert.ExecuteNonQuery());
+				DbCommand select = ExcelProviderFactory.Instance.CreateCommand();
+				select.Connection = connection;
+				select.CommandText = "SELECT Name, Age FROM Data ORDER BY Age DESC";
+				using (DbDataReader reader = select.ExecuteReader()) {
+					Assert.IsType<ExcelDataReader>(reader);
+					Assert.True(reader.Read());
+					Assert.Equal("Dan", reader.GetString(0));
+					Assert.Equal(52.0, Convert.ToDouble(reader["Age"], CultureInfo.InvariantCulture));
+					Assert.True(reader.Read());
+					Assert.Equal("Ann", reader.GetString(reader.GetOrdinal("Name")));
+					Assert.False(reader.Read());
+				}
+				select.CommandText = "SELECT Name FROM Staff";
+				Assert.Equal("Sheet is invalid: Staff", Assert.ThrowsAny<Exception>(() => select.ExecuteReader()).Message);
 			}
 		}
 

@@ -7,13 +7,16 @@ namespace rxo240o {
 	/// an Sf receiver. c(chars, offset, length) parses the next characters; L(name) reads an attribute
 	/// of the element whose start the receiver is being told of (null when it has none), the value
 	/// decoded; a prefixed attribute is found by its local name too.
-	/// z("Name=value") takes a parser setting; I(on) decodes _xHHHH_ escapes in names, q(on) normalizes
-	/// line ends.
+	/// d() counts those attributes, p(i) and c(i) give the name and value of one, in document order.
+	/// z("Name=value") takes a parser setting (and gives ""); I(on) decodes _xHHHH_ escapes in names, q(on)
+	/// normalizes line ends.
 	/// </summary>
 	internal class ChC : NNY, IDisposable {
 		private readonly Sf receiver;
 
 		private readonly Dictionary<string, string> attributes = new Dictionary<string, string>();
+
+		private readonly List<KeyValuePair<string, string>> attributeList = new List<KeyValuePair<string, string>>();
 
 		private string[] pending;
 
@@ -23,9 +26,10 @@ namespace rxo240o {
 			receiver = target;
 		}
 
-		public void z(string setting) {
+		public string z(string setting) {
 			// The settings given (CacheContent=false, CheckPendingException=false) are how the tokenizer
 			// works anyway: it keeps no content and raises its errors at once.
+			return "";
 		}
 
 		public void I(bool value) {
@@ -45,6 +49,18 @@ namespace rxo240o {
 			return attributes.TryGetValue(name, out value) ? value : null;
 		}
 
+		public new int d() {
+			return attributeList.Count;
+		}
+
+		public string p(int index) {
+			return attributeList[index].Key;
+		}
+
+		public string c(int index) {
+			return attributeList[index].Value;
+		}
+
 		public void Dispose() {
 			c();
 		}
@@ -55,12 +71,14 @@ namespace rxo240o {
 				pending = null;
 				receiver.f(start[0], start[1], start[2], pendingEmpty || empty);
 				attributes.Clear();
+				attributeList.Clear();
 			}
 		}
 
 		public override void Jw(string name) {
 			string value = E();
 			attributes[name] = value;
+			attributeList.Add(new KeyValuePair<string, string>(name, value));
 			// A prefixed attribute (r:id) is found by its local name (id) too.
 			int colon = name.IndexOf(':');
 			if (colon >= 0 && !attributes.ContainsKey(name.Substring(colon + 1))) {
@@ -75,6 +93,7 @@ namespace rxo240o {
 		public override void r(string prefix, string localName, string qualifiedName, bool isEmpty) {
 			Flush(false);
 			attributes.Clear();
+			attributeList.Clear();
 			pending = new string[] { prefix, localName, qualifiedName };
 			pendingEmpty = isEmpty;
 		}

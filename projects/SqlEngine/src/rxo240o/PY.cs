@@ -9,6 +9,15 @@ namespace rxo240o {
 	/// The string and collection helpers of part 068 that the EvdeFen.Sql classes call.
 	/// </summary>
 	public static class PY {
+		/// <summary>A path for a URL: each segment percent-encoded, the slashes kept ("/a b/c" gives "/a%20b/c").</summary>
+		public static string FC(string path) {
+			string[] segments = path.Split('/');
+			for (int i = 0; i < segments.Length; i++) {
+				segments[i] = Uri.EscapeDataString(segments[i]);
+			}
+			return string.Join("/", segments);
+		}
+
 		/// <summary>
 		/// True when the text is null or empty.
 		/// </summary>

@@ -22,7 +22,7 @@ namespace System.Data.CData.SendGrid {
 	internal sealed class SendGridConnectionExtraValues : System.ComponentModel.LicenseProvider {
 		public override System.ComponentModel.License GetLicense(System.ComponentModel.LicenseContext context, Type type, object instance, bool allowExceptions) {
       int daysLeft = 0;
-			SqlCore.License runtimeLic = null;
+			global::ProviderCore.KeyLicense runtimeLic = null;
 			// Without a licence context no licence is produced. LicenseManager then treats the
 			// result as a missing licence.
 			if (null == context) { 
@@ -34,7 +34,7 @@ namespace System.Data.CData.SendGrid {
         if (key != null) {
           // The key is passed as bytes with a trailing NUL terminator, encoded with the system
           // default code page.
-          runtimeLic = new SqlCore.License(System.Text.Encoding.Default.GetBytes(key+"\0"));
+          runtimeLic = new global::ProviderCore.KeyLicense(System.Text.Encoding.Default.GetBytes(key+"\0"));
           // update runtime key automatically
           ((SendGridConnection) instance).RuntimeLicense = key;
         }
@@ -52,7 +52,7 @@ namespace System.Data.CData.SendGrid {
       }
 			// This path always returns a licence object built with no key bytes, whether or not a
 			// key was saved.
-			return new SqlCore.License(null);
+			return new global::ProviderCore.KeyLicense(null);
 		}
 
 	}
@@ -173,7 +173,7 @@ namespace System.Data.CData.SendGrid {
           try {
             // A provider-specific context is installed for validation. LockContext stops other
             // code from replacing it until the matching UnlockContext.
-            System.ComponentModel.LicenseManager.CurrentContext = new SqlCore.LicenseContext();
+            System.ComponentModel.LicenseManager.CurrentContext = new global::ProviderCore.ProviderLicenseContext();
             System.ComponentModel.LicenseManager.LockContext(licenseManagerLock);
             // Exceptions from runtime validation are swallowed. Licence failures are instead
             // enforced later, in CheckValidLicense.
@@ -698,7 +698,7 @@ namespace System.Data.CData.SendGrid {
         // Passing null removes any schema override. The data connection must already exist here.
         dataConnection.SetSchemaOverride(null);
       } else {
-        dataConnection.SetSchemaOverride(new SqlCore.SchemaDefinitionAdapter(schemaDefinition));
+        dataConnection.SetSchemaOverride(new global::bg220w.SchemaDefinitionAdapter(schemaDefinition));
       }
     }
 

@@ -1,0 +1,203 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Data.CData.SendGrid;
+using System.Globalization;
+using System.Net;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider093
+{
+    /// <summary>
+    /// The SendGrid provider (093) behind its licence check: statements made by the data connection's statement
+    /// factory run through its data-access chain, table scripts and operations against a local HTTP server that
+    /// answers the v3 API's requests; the API's address (fixed in the provider) is sent there through a WebRequest
+    /// prefix. The tests share that prefix, so they stay in one class (run one after another).
+    /// </summary>
+    public class SendGridProviderTests
+    {
+        private static string serverUrl;
+
+        static SendGridProviderTests()
+        {
+            WebRequest.RegisterPrefix("https://api.sendgrid.com/", new ToLocalServer());
+        }
+
+        private static LocalHttpServer Server(params string[] answers)
+        {
+            int next = 0;
+            LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                string answer = answers[Math.Min(next++, answers.Length - 1)];
+                int status = answer.StartsWith("4", StringComparison.Ordinal) ? int.Parse(answer.Substring(0, 3)) : 200;
+                return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = status == 200 ? answer : answer.Substring(4) };
+            });
+            serverUrl = server.BaseUrl;
+            return server;
+        }
+
+        private static SendGridDataConnection Connect(string apiKey, params string[] properties)
+        {
+            Hashtable values = new Hashtable { { "apikey", apiKey } };
+            foreach (string property in properties)
+            {
+                values[property.Split('=')[0]] = property.Split('=')[1];
+            }
+            SendGridDataConnection connection = new SendGridDataConnection("SendGrid");
+            connection.SetConnectionProperties(values);
+            connection.Open();
+            return connection;
+        }
+
+        private static IResultSet Run(SendGridDataConnection connection, string sql, params QueryParameter[] parameters)
+        {
+            QueryParameterCollection given = new QueryParameterCollection();
+            foreach (QueryParameter parameter in parameters)
+            {
+                given.Add(parameter);
+            }
+            return connection.IZ().Fw(connection, (int)CommandType.Text, sql).Mw(given);
+        }
+
+        private static List<string> Rows(IResultSet result)
+        {
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                List<string> values = new List<string>();
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                {
+                    object value = result.GetValue(i);
+                    values.Add(value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture));
+                }
+                rows.Add(string.Join("|", values));
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void SelectAsksForTheKeysRecordAndReadsTheAnswerIntoTypedRows()
+        {
+            using (LocalHttpServer server = Server("{\"id\":5,\"email_to\":\"ops@example.com\",\"percentage\":90,\"created_at\":1700000000,\"type\":\"usage_limit\"}"))
+            {
+                List<string> rows = Rows(Run(Connect("k3y"), "SELECT Id, EmailTo, Percentage, CreatedAt FROM Alerts WHERE Id = @id", new QueryParameter("@id", 5)));
+
+                Assert.Equal(new[] { "5|ops@example.com|90|2023-11-14 22:13" }, rows);
+                LocalHttpServer.Request request = Assert.Single(server.Requests);
+                Assert.Equal("GET /v3/alerts/5", request.Method + " " + request.PathAndQuery);
+                Assert.Equal("Bearer k3y", request.Headers["Authorization"]);
+            }
+        }
+
+        [Fact]
+        public void TheSchemaListsTheScriptTablesAndTheContactsTableWithTheAccountsCustomFields()
+        {
+            using (LocalHttpServer server = Server("{\"custom_fields\":[{\"id\":\"e1_T\",\"name\":\"favorite_color\",\"field_type\":\"Text\"}],\"reserved_fields\":[]}"))
+            {
+                SendGridDataConnection connection = Connect("k3y", "includecustomfields=True");
+
+                TableInfo[] tables = connection.GetTables(null, null, null);
+                Assert.Contains(tables, table => table.GetTableName() == "NMCLists");
+                Assert.Contains(tables, table => table.GetTableName() == "NMCContacts");
+                Assert.DoesNotContain(tables, table => table.GetTableName() == "Lists" || table.GetTableName().StartsWith("Sys_", StringComparison.Ordinal));
+                ColumnInfo emailTo = Assert.Single(connection.GetColumns(null, null, "Alerts"), column => column.GetColumnName() == "EmailTo");
+                Assert.Equal("Email_To", emailTo.GetExtraInfo("other:outputname"));
+                ColumnInfo[] contacts = connection.GetColumns(null, null, "NMCContacts");
+                Assert.True(Assert.Single(contacts, column => column.GetColumnName() == "Id").GetIsKey());
+                Assert.Equal("custom_fields/favorite_color", Assert.Single(contacts, column => column.GetColumnName() == "favorite_color").GetExtraInfo("other:outputname"));
+                Assert.Equal("GET /v3/marketing/field_definitions", server.Requests[0].Method + " " + server.Requests[0].PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void InsertPostsTheColumnsByTheirJsonNamesAndGivesTheCreatedId()
+        {
+            using (LocalHttpServer server = Server("{\"id\":12,\"email_to\":\"ops@example.com\",\"type\":\"usage_limit\",\"percentage\":90}"))
+            {
+                IResultSet result = Run(Connect("k3y"), "INSERT INTO Alerts (EmailTo, Type, Percentage) VALUES ('ops@example.com', 'usage_limit', 90)");
+
+                Assert.Equal(1, result.GetRowsAffected());
+                Assert.True(result.Next());
+                Assert.Equal(12, result.GetValue(0));
+                LocalHttpServer.Request request = Assert.Single(server.Requests);
+                Assert.Equal("POST /v3/alerts", request.Method + " " + request.PathAndQuery);
+                Assert.Equal("{\"email_to\":\"ops@example.com\",\"type\":\"usage_limit\",\"percentage\":90}", request.Body);
+            }
+        }
+
+        [Fact]
+        public void TheNextPageIsAskedForAtTheAddressTheAnswerGives()
+        {
+            using (LocalHttpServer server = Server(
+                "{\"result\":[{\"id\":\"a1\",\"name\":\"Customers\",\"contact_count\":3}],\"_metadata\":{\"next\":\"https://api.sendgrid.com/v3/marketing/lists?page_token=p2\"}}",
+                "{\"result\":[{\"id\":\"b2\",\"name\":\"Leads\",\"contact_count\":4}],\"_metadata\":{}}"))
+            {
+                List<string> rows = Rows(Run(Connect("k3y"), "SELECT Id, Name, ContactCount FROM NMCLists"));
+
+                Assert.Equal(new[] { "a1|Customers|3", "b2|Leads|4" }, rows);
+                Assert.Equal(new[] { "/v3/marketing/lists", "/v3/marketing/lists?page_token=p2" }, server.Requests.ConvertAll(request => request.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void AProcedurePostsToItsAddressAndGivesItsOutputs()
+        {
+            using (LocalHttpServer server = Server("{}"))
+            {
+                List<string> rows = Rows(Run(Connect("k3y", "schema=Legacy"), "EXEC AddRecipientToList @ListId = 7, @RecipientId = 'cmVj'"));
+
+                Assert.Equal(new[] { "True" }, rows);
+                Assert.Equal("POST /v3/contactdb/lists/7/recipients/cmVj", Assert.Single(server.Requests).Method + " " + server.Requests[0].PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void AnErrorAnswerIsRefusedWithTheApisMessage()
+        {
+            using (LocalHttpServer server = Server("401 {\"errors\":[{\"field\":null,\"message\":\"authorization required\"}]}"))
+            {
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(Connect("wrong"), "SELECT * FROM Alerts"));
+
+                Assert.Equal("authorization required", error.Message);
+            }
+        }
+
+        [Fact]
+        public void AMissingApiKeyOrAnUnknownTableIsRefusedBeforeAnyRequest()
+        {
+            using (LocalHttpServer server = Server("[]"))
+            {
+                Assert.Equal("Authorization properties not set up properly.", Assert.ThrowsAny<Exception>(() => Run(Connect(""), "SELECT * FROM Alerts")).Message);
+                Assert.Equal("The table Nowhere does not exist.", Assert.ThrowsAny<Exception>(() => Run(Connect("k3y"), "SELECT * FROM Nowhere")).Message);
+                Assert.Empty(server.Requests);
+            }
+        }
+
+        [Fact]
+        public void ThePublicConnectionRefusesEveryRuntimeAndOemKey()
+        {
+            using (LocalHttpServer server = Server("[]"))
+            {
+                SendGridConnection connection = (SendGridConnection)SendGridProviderFactory.Instance.CreateConnection();
+                connection.ConnectionString = "APIKey=k3y;RTK=ABC;OEMKey=XYZ";
+
+                Assert.False(connection.CheckRuntimeLicense);
+                Exception error = Assert.ThrowsAny<Exception>(() => new SendGridCommand("SELECT * FROM Alerts", connection).ExecuteReader());
+                Assert.IsType<LicenseException>(error.InnerException);
+                Assert.Empty(server.Requests);
+            }
+        }
+
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverUrl + uri.PathAndQuery.TrimStart('/')));
+            }
+        }
+    }
+}
