@@ -114,7 +114,7 @@ namespace rto220B {
             }
       	}
 
-      	protected internal string n(pS a, dp d, dSB e, string f, string h, dcZ i, string j) {
+      	protected internal string n(pS a, dp d, dSB e, string f, string h, dcZ i, string j = null) {
             return this.u.n(a, d, e, f, h, i, l, false, j, true);
       	}
 

@@ -17,7 +17,7 @@ namespace AnalyticsConnector
 		return name;
 	  }
 
-	  public void ExecuteAccountSummariesQuery(IExecutionContext context)
+	  public void Execute(IExecutionContext context)
 	  {
 		bool byName = false;
 		CriteriaTrace query = new CriteriaTrace();

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Runtime.CompilerServices;
-using EvdeFen.Serialization.Json;
 
 namespace AnalyticsConnector
 {
@@ -49,7 +48,7 @@ namespace AnalyticsConnector
 			return text;
 		}
 
-		public void PrepareRequest(IExecutionContext context)
+		public void Execute(IExecutionContext context)
 		{
 			this.S(context);
 			// The apiversion comparison decides how HandleResponse maps rows back onto columns.
@@ -501,7 +500,7 @@ namespace AnalyticsConnector
 				flag = this.queryBuilder.GetFilterMap().ContainsKey("name");
 				if (flag)
 				{
-					strings = ConnectionStringParser2.yc(this.queryBuilder.GetFilterMap().n("name").S(), ",");
+					strings = ConnectionStringParser2.yc(this.queryBuilder.GetFilterMap().n("name").GetComparisonValue(), ",");
 					this.queryBuilder.GetFilterMap().Clear();
 					this.queryBuilder.hasDynamicFilter = false;
 				}
@@ -544,7 +543,7 @@ namespace AnalyticsConnector
 		{
 			CriteriaTrace builder = new CriteriaTrace();
 			short num = 0;
-			bool flag = this.queryBuilder.allColumns.W(0).Kind == GaQueryBuilder.ColumnKind.All;
+			bool flag = this.queryBuilder.allColumns.W(0).Kind == GaQueryBuilder.ColumnKind.wildcard;
 			bool flag2 = this.useDefaultMetrics;
 			if (flag2)
 			{
@@ -647,7 +646,7 @@ namespace AnalyticsConnector
 		{
 			CriteriaTrace builder = new CriteriaTrace();
 			short num = 0;
-			bool flag2 = this.queryBuilder.allColumns.W(0).Kind == GaQueryBuilder.ColumnKind.All;
+			bool flag2 = this.queryBuilder.allColumns.W(0).Kind == GaQueryBuilder.ColumnKind.wildcard;
 			bool flag3 = this.useDefaultDimensions && this.queryBuilder.GetFilterDimensionNames().l() > 0;
 			if (flag3)
 			{
@@ -739,7 +738,7 @@ namespace AnalyticsConnector
 			}
 			else
 			{
-				bool flag2 = this.queryBuilder.allColumns.l() > 0 && this.queryBuilder.allColumns.W(0).Kind == GaQueryBuilder.ColumnKind.All;
+				bool flag2 = this.queryBuilder.allColumns.l() > 0 && this.queryBuilder.allColumns.W(0).Kind == GaQueryBuilder.ColumnKind.wildcard;
 				if (flag2)
 				{
 					this.useDefaultMetrics = true;
@@ -780,7 +779,7 @@ namespace AnalyticsConnector
 					bool hasDimension = false;
 					for (int j = 0; j < this.queryBuilder.allColumns.l(); j++)
 					{
-						if (this.queryBuilder.allColumns.W(j).Kind == GaQueryBuilder.ColumnKind.Dimension)
+						if (this.queryBuilder.allColumns.W(j).Kind == GaQueryBuilder.ColumnKind.dimension)
 						{
 							hasDimension = true;
 							break;
@@ -870,10 +869,10 @@ namespace AnalyticsConnector
 				{
 					GaQueryBuilder.ColumnEntry et = this.queryBuilder.allColumns.W(j);
 					string text = (et.ColumnName.Contains("custom") ? et.ColumnName : et.ColumnName.ToLower());
-					bool flag2 = et.Kind == GaQueryBuilder.ColumnKind.Other;
+					bool flag2 = et.Kind == GaQueryBuilder.ColumnKind.unknownType;
 					if (!flag2)
 					{
-						flag2 = et.Kind == GaQueryBuilder.ColumnKind.Dimension;
+						flag2 = et.Kind == GaQueryBuilder.ColumnKind.dimension;
 						if (flag2)
 						{
 							flag2 = dimensionList.B() > 0;
@@ -885,7 +884,7 @@ namespace AnalyticsConnector
 						}
 						else
 						{
-							flag2 = et.Kind == GaQueryBuilder.ColumnKind.Metric;
+							flag2 = et.Kind == GaQueryBuilder.ColumnKind.metric;
 							if (flag2)
 							{
 								flag2 = metricList.B() > 0;

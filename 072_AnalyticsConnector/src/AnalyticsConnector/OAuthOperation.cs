@@ -60,7 +60,7 @@ namespace AnalyticsConnector
         /// <summary>
         /// Callback after the handler responds; it completes the request saved in Execute.
         /// </summary>
-        public void FinishResponse(JsonRecord response)
+        public void HandleResponse(JsonRecord response)
         {
             RequestHelper.g(response);
             Request.mU();

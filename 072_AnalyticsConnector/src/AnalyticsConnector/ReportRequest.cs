@@ -17,7 +17,7 @@ namespace AnalyticsConnector
 		/// Chooses the request shape: the GA4 schema wins over the ApiVersion setting, then "v3"
 		/// selects the query-string form and anything else falls back to the v4 batch body.
 		/// </summary>
-		public void Process(IExecutionContext context)
+		public void Execute(IExecutionContext context)
 		{
 			string apiVersion = context.mI("ApiVersion");
 			if (ConnectionStringParser2.yi(context.mI("schema"), AnalyticsBase.Ga4Schema))

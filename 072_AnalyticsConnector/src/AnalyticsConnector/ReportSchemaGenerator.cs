@@ -18,7 +18,7 @@ namespace AnalyticsConnector
 			return name;
 		}
 
-		public void Run(IExecutionContext nContext)
+		public void Execute(IExecutionContext nContext)
 		{
 			// The context must be stored before S and CreateSchema run, because both read B.
 			B = nContext;
@@ -99,14 +99,14 @@ namespace AnalyticsConnector
 					// Columns are keyed by lowercase name, so the same name requested twice with
 					// different case maps to a single key; part 0 becomes the column name and part
 					// 1 the label.
-					columns.a(nDim.ToLower(), new ColumnDefinition(this.GetNamePart(nDim, 0), GaQueryBuilder.ColumnKind.Dimension, null, this.GetNamePart(nDim, 1)));
+					columns.a(nDim.ToLower(), new ColumnDefinition(this.GetNamePart(nDim, 0), GaQueryBuilder.ColumnKind.dimension, null, this.GetNamePart(nDim, 1)));
 				}
 			}
 			if( metricNames != null )
 			{
 				foreach( String nMetric in metricNames )
 				{
-					columns.a(nMetric.ToLower(), new ColumnDefinition(this.GetNamePart(nMetric, 0), GaQueryBuilder.ColumnKind.Metric, null, this.GetNamePart(nMetric, 1)));
+					columns.a(nMetric.ToLower(), new ColumnDefinition(this.GetNamePart(nMetric, 0), GaQueryBuilder.ColumnKind.metric, null, this.GetNamePart(nMetric, 1)));
 				}
 			}
 			// Metadata is fetched only for the legacy schema with apiversion v3 or for the GA4
@@ -130,7 +130,7 @@ namespace AnalyticsConnector
 			{
 				foreach( String id in ConnectionStringParser2.fN(columns) )
 				{
-					if( ((ColumnDefinition)columns.p(id)).Kind==GaQueryBuilder.ColumnKind.Dimension )
+					if( ((ColumnDefinition)columns.p(id)).Kind==GaQueryBuilder.ColumnKind.dimension )
 					{
 						// The third argument closes the quote of other:dimension early, so a
 						// dimension column renders as other:dimension="true"
@@ -248,11 +248,11 @@ namespace AnalyticsConnector
                         GaQueryBuilder.ColumnKind type;
                         if( ConnectionStringParser2.fS(entry.mP("type")) )
                         {
-                            type = GaQueryBuilder.ColumnKind.Dimension;
+                            type = GaQueryBuilder.ColumnKind.dimension;
                         }
                         else
                         {
-                            type = GaQueryBuilder.ColumnKind.Metric;
+                            type = GaQueryBuilder.ColumnKind.metric;
                             typeValue = MapDataType(entry.mP("type"));
                         }
                         columns.a(apiName.ToLower(), new ColumnDefinition(apiName, type, typeValue));
@@ -423,7 +423,7 @@ namespace AnalyticsConnector
   }
 
   // ResponseListener implementation
-  public void ApplySettings(IExecutionContext context)
+  public void HandleError(IExecutionContext context)
   {
     JsonRecord request = context.ms();
     JsonRecord response = context.mx();
@@ -434,7 +434,7 @@ namespace AnalyticsConnector
   /// Left empty; the records are read through reader.g() after the request instead of through this
   /// callback.
   /// </summary>
-  public void HandleResponse(ObjectList<JsonRecord> nodes)
+  public void OnRowsLoaded(ObjectList<JsonRecord> nodes)
   {
 
   }
@@ -616,7 +616,7 @@ namespace AnalyticsConnector
         }
 
 
-        public void AddProfile(JsonRecord profileNode)
+        public void HandleResponse(JsonRecord profileNode)
         {
             // Each callback record is converted and appended; duplicates are not filtered.
             kWB newProfile = ((kyD)(object) profileNode).p();

@@ -16,7 +16,7 @@ namespace AnalyticsConnector
 		}
 
 
-		public void Process(IExecutionContext context)
+		public void Execute(IExecutionContext context)
 		{
 			string nextLink = context.mI("nextlink");
 			if (!ConnectionStringParser2.fS(nextLink))

@@ -10,7 +10,7 @@ namespace AnalyticsConnector
 		}
 
 
-		public void Process(IExecutionContext context)
+		public void Execute(IExecutionContext context)
 		{
 			// Service-account sign-in goes through JWT authentication with a fresh handler each
 			// time.

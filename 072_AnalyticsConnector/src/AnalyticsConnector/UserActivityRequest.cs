@@ -10,7 +10,7 @@ namespace AnalyticsConnector
 	internal class UserActivityRequest : ReportRequestBase, IAnalyticsCommand
 	{
 
-		public void Process(IExecutionContext context)
+		public void Execute(IExecutionContext context)
 		{
 			string url = ReportRequestBase.UserActivitySearchUrl;
 			if (!ConnectionStringParser2.fS(context.mI("profileid")))

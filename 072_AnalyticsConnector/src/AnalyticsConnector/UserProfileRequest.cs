@@ -15,7 +15,7 @@ namespace AnalyticsConnector
 		}
 
 
-		public void Process(IExecutionContext context)
+		public void Execute(IExecutionContext context)
 		{
 			HttpRequestBuilder builder = new HttpRequestBuilder(context.mm());
 			builder.t("Bearer " + context.mI("token"));

@@ -27,6 +27,17 @@ namespace EvdeFen.Sql {
 			return collection == null ? null : collection.items.ToArray();
 		}
 
+		/// <summary>The number of items (as an array's Length).</summary>
+		public int Length {
+			get { return items.Count; }
+		}
+
+		/// <summary>The item at an index (as an array's).</summary>
+		public T this[int index] {
+			get { return items[index]; }
+			set { items[index] = value; }
+		}
+
 		public T Get(int index) {
 			return items[index];
 		}

@@ -29,6 +29,11 @@ namespace EvdeFen.Sql {
 			return GetLeft() is SqlColumn ? ((SqlColumn)GetLeft()).GetColumnName() : null;
 		}
 
+		/// <summary>The name of the right side: a column's (a formula's) name, else null.</summary>
+		public string GetResolvedRightName() {
+			return GetRight() is SqlColumn ? ((SqlColumn)GetRight()).GetColumnName() : null;
+		}
+
 		/// <summary>This comparison as SQL writes it.</summary>
 		public string GetOperatorAsString() {
 			return GetOperatorAsString(GetOperator());

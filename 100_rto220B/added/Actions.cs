@@ -1,0 +1,210 @@
+using System;
+using rto220B;
+
+namespace EvdeFen.ADO.NET.Sync.Actions {
+	/// <summary>
+	/// The base of the user actions (Actions.cs) under the names they call: an operation of the provider (dYO) whose
+	/// run (tD) hands its context to the action's Execute as a Procedure, and whose rows (k, s) go to the action's
+	/// ProcessCursor and ProcessParse.
+	/// </summary>
+	internal class ProcedureActionBase : dYO {
+		protected internal Procedure procedure;
+
+		public void tD(dFT context) {
+			((IAction)this).Execute(new Procedure(context));
+		}
+
+		public string tp() {
+			return ((IAction)this).GetInfo();
+		}
+
+		public void k(dFT context) {
+			((ICursorAction)this).ProcessCursor(new Procedure(context));
+		}
+
+		public void s(paJ<dSB> rows) {
+			ParseResult<Response> result = new ParseResult<Response>();
+			foreach(dSB row in rows) {
+				result.Add(new Response(row));
+			}
+			((ICursorAction)this).ProcessParse(result);
+		}
+
+		/// <summary>Reads the settings and checks the credentials (dYO.n) for the procedure's context.</summary>
+		protected internal void Initialize() {
+			l = procedure.Context;
+			n();
+		}
+
+		protected internal string GetParam(string name) {
+			return b(name);
+		}
+
+		protected internal void RequireParams(string name) {
+			V(name);
+		}
+
+		protected internal string BuildAPIRequest(AuthorizationHeaderBuilder transfer, HttpTransfer request, Response settings, string method, string url, HttpParams parameters, string body) {
+			return n(transfer, request, settings.Item, method, url, parameters, body);
+		}
+
+		protected internal void GetXMLResponse(string response, string path, string contentType, ICursorAction cursor) {
+			H(response, path, contentType, cursor);
+		}
+
+		protected internal void GetSingleObjectResponse(string response, string path, string contentType) {
+			V(response, path, contentType);
+		}
+
+		/// <summary>
+		/// After a response: its headers (the rate limits) are kept by the request client (dZZ), so nothing more is read
+		/// into the procedure's settings here.
+		/// </summary>
+		protected internal void GetResponseHeaders(Response settings) {
+		}
+	}
+
+	/// <summary>An action: an operation (Um) run as Execute, described by GetInfo.</summary>
+	internal interface IAction : Um {
+		void Execute(Procedure procedure);
+
+		string GetInfo();
+	}
+
+	/// <summary>An action that takes the rows of its responses (a dF): ProcessCursor each, ProcessParse all.</summary>
+	internal interface ICursorAction : dF {
+		void ProcessCursor(Procedure procedure);
+
+		void ProcessParse(ParseResult<Response> result);
+	}
+
+	/// <summary>
+	/// The context of an action (dFT): GetParam reads its settings, GetResponse gives them, GetRequest the row being
+	/// written, SetParam sets a value of that row, RequestNextPage commits it.
+	/// </summary>
+	internal sealed class Procedure {
+		internal readonly dFT Context;
+
+		public Procedure(dFT context) {
+			Context = context;
+		}
+
+		public Response GetResponse() {
+			return new Response(Context.WW());
+		}
+
+		public string GetParam(string name) {
+			return Context.WD(name);
+		}
+
+		public Response GetRequest() {
+			return new Response(Context.WI());
+		}
+
+		public void SetParam(string name, string value) {
+			Context.lA(name, value);
+		}
+
+		public void RequestNextPage() {
+			Context.Wx();
+		}
+	}
+
+	/// <summary>An item (dSB) of an action: GetParam reads a value, SetParamRespectingCase sets one.</summary>
+	internal sealed class Response {
+		internal readonly dSB Item;
+
+		public Response(dSB item) {
+			Item = item;
+		}
+
+		public string GetParam(string name) {
+			return Item.WA(name);
+		}
+
+		public void SetParamRespectingCase(string name, string value) {
+			Item.Jo(name, value);
+		}
+	}
+
+	/// <summary>The rows of a response (the list dF.s is given).</summary>
+	internal sealed class ParseResult<T> : paJ<T> {
+	}
+
+	/// <summary>The error an action ends with (HZ); Create builds one from the message table (dZR.b).</summary>
+	internal sealed class TwitterException : HZ {
+		public TwitterException(string message) : base(message) {
+		}
+
+		public static TB Create(string code, string message) {
+			return dZR.b(code, message);
+		}
+	}
+
+	/// <summary>The parameters of a request (dcZ; Add puts one).</summary>
+	internal sealed class HttpParams : dcZ {
+	}
+
+	/// <summary>The settings of a request (dp) from the action's settings.</summary>
+	internal sealed class HttpTransfer : dp {
+		public HttpTransfer(Response settings) : base(settings.Item) {
+		}
+	}
+
+	/// <summary>The transfer of a request (pS); GetAuthorizationHeader gives its response's content type.</summary>
+	internal sealed class AuthorizationHeaderBuilder : pS {
+		public AuthorizationHeaderBuilder(HttpTransfer request) : base(request) {
+		}
+
+		public string GetAuthorizationHeader() {
+			return U();
+		}
+	}
+}
+
+namespace EvdeFen.ADO.NET.Sync.Mgmt {
+	/// <summary>The text helpers of the actions, under the names they call (GO's).</summary>
+	internal static class Utils {
+		public static bool IsNullOrEmpty(string value) {
+			return GO.lk(value);
+		}
+
+		public static string GetExceptionMessage(Exception error) {
+			return GO.JA(error);
+		}
+
+		public static string DefaultIfEmpty(string value, string defaultValue) {
+			return GO.vD(value, defaultValue);
+		}
+
+		public static string[] Split(string value, string separator) {
+			return GO.TY(value, separator);
+		}
+
+		public static int ToInt(string value, int defaultValue) {
+			return GO.vY(value, defaultValue);
+		}
+	}
+}
+
+namespace rto220B {
+	/// <summary>twitterUserFollowing: the user action UserFollowing.</summary>
+	internal sealed class JlJ : EvdeFen.ADO.NET.Sync.Actions.UserFollowing {
+	}
+
+	/// <summary>twitterUserLookup: the user action UserLookup.</summary>
+	internal sealed class JlT : EvdeFen.ADO.NET.Sync.Actions.UserLookup {
+	}
+
+	/// <summary>twitterUserSearch: the user action UserSearch.</summary>
+	internal sealed class JlH : EvdeFen.ADO.NET.Sync.Actions.UserSearch {
+	}
+
+	/// <summary>twitterUserShow: the user action UserGet.</summary>
+	internal sealed class JlG : EvdeFen.ADO.NET.Sync.Actions.UserGet {
+	}
+
+	/// <summary>twitterUserUnfollow: the user action UserUnfollow.</summary>
+	internal sealed class JlI : EvdeFen.ADO.NET.Sync.Actions.UserUnfollow {
+	}
+}

@@ -1,0 +1,151 @@
+namespace BackEnd.Tests.Provider072
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.CData.GoogleAnalytics;
+    using System.Data.Common;
+    using System.IO;
+    using AnalyticsConnector;
+    using EvdeFen.Sql;
+    using Xunit;
+
+    /// <summary>
+    /// The Google Analytics provider behind its licence check: its public connection is opened through its internal
+    /// data connection, and statements run through the connection's statements and data-access chain against a local
+    /// stand-in of Google's services. The tests share the services' addresses, so they run one after another (one class).
+    /// </summary>
+    public class AnalyticsProviderTests : IDisposable
+    {
+        private const string Metadata = "{\"dimensions\":[{\"apiName\":\"country\",\"uiName\":\"Country\"},{\"apiName\":\"date\",\"uiName\":\"Date\"}],"
+            + "\"metrics\":[{\"apiName\":\"activeUsers\",\"uiName\":\"Active users\",\"type\":\"TYPE_INTEGER\"}]}";
+
+        private readonly string location = Path.Combine(Path.GetTempPath(), "ga072-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(location))
+            {
+                Directory.Delete(location, true);
+            }
+        }
+
+        /// <summary>A connection whose data connection is open (the licence check is not passed through).</summary>
+        private GoogleAnalyticsConnection Open(string properties)
+        {
+            GoogleAnalyticsConnection connection = new GoogleAnalyticsConnection("Location=" + location + ";" + properties);
+            connection.Initialize();
+            connection.M().Open();
+            return connection;
+        }
+
+        private static List<object[]> Run(GoogleAnalyticsConnection connection, string sql)
+        {
+            AdoStatement statement = connection.M((int)CommandType.Text, sql);
+            GoogleAnalyticsDataReader reader = new GoogleAnalyticsDataReader(statement.bG(new QueryParameterCollection()), "Table", 0);
+            reader.O();
+            List<object[]> rows = new List<object[]>();
+            while (reader.Read())
+            {
+                object[] row = new object[reader.FieldCount];
+                reader.GetValues(row);
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void ACreatedReportTableIsListedAndReadThroughTheDataApi()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
+            {
+                service.Answer(200, Metadata).Answer(200, "{\"dimensionHeaders\":[{\"name\":\"country\"},{\"name\":\"date\"}],"
+                    + "\"metricHeaders\":[{\"name\":\"activeUsers\",\"type\":\"TYPE_INTEGER\"}],"
+                    + "\"rows\":[{\"dimensionValues\":[{\"value\":\"Spain\"},{\"value\":\"20230105\"}],\"metricValues\":[{\"value\":\"42\"}]},"
+                    + "{\"dimensionValues\":[{\"value\":\"Spain\"},{\"value\":\"20230106\"}],\"metricValues\":[{\"value\":\"7\"}]}],"
+                    + "\"rowCount\":2,\"kind\":\"analyticsData#runReport\"}");
+
+                List<object[]> created = Run(connection, "EXEC CreateSchema @TableName = 'Visits', @Dimensions = 'country,date', @Metrics = 'activeUsers'");
+                DataTable columns = connection.GetSchema("Columns", new[] { null, null, "Visits" });
+                List<object[]> rows = Run(connection, "SELECT country, date, activeUsers FROM Visits "
+                    + "WHERE StartDate = '2023-01-01' AND EndDate = '2023-01-31' AND country = 'Spain' ORDER BY activeUsers DESC");
+
+                Assert.Equal("True", created[0][0]);
+                Assert.Equal(new[] { "Visits" }, Array.ConvertAll(connection.GetSchema("Tables").Select(), row => (string)row["TABLE_NAME"]));
+                Assert.Contains(columns.Select(), row => (string)row["COLUMN_NAME"] == "activeUsers" && (string)row["DATA_TYPE"] == "Int32" && (string)row["IS_DIMENSION"] == "false");
+                Assert.Contains(columns.Select(), row => (string)row["COLUMN_NAME"] == "country" && (string)row["IS_DIMENSION"] == "true");
+                Assert.Equal(2, rows.Count);
+                Assert.Equal(new object[] { "Spain", "2023-01-05", 42 }, rows[0]);
+                Assert.Equal(7, rows[1][2]);
+                Assert.Equal("GET /v1alpha/properties/123/metadata Bearer tok1", service.Requests[0]);
+                string report = service.Requests[1];
+                Assert.StartsWith("POST /v1beta/properties/123:runReport Bearer tok1 ", report);
+                Assert.Contains("\"dateRanges\":[{\"startDate\":\"2023-01-01\",\"endDate\":\"2023-01-31\",\"name\":\"0\"}]", report);
+                Assert.Contains("\"metrics\":[{\"name\":\"activeUsers\"}]", report);
+                Assert.Contains("\"dimensions\":[{\"name\":\"country\"},{\"name\":\"date\"}]", report);
+                Assert.Contains("\"dimensionFilter\":{\"filter\":{\"fieldName\":\"country\",\"stringFilter\":{\"value\":\"Spain\"}}}", report);
+                Assert.Contains("\"orderBys\":[{\"metric\":{\"metricName\":\"activeUsers\"},\"desc\":\"true\"}]", report);
+            }
+        }
+
+        [Fact]
+        public void TheServicesErrorMessageIsTheQuerysError()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
+            {
+                service.Answer(200, Metadata).Answer(403, "{\"error\":{\"code\":403,\"message\":\"User does not have sufficient permissions for this property.\",\"status\":\"PERMISSION_DENIED\"}}");
+                Run(connection, "EXEC CreateSchema @TableName = 'Visits', @Dimensions = 'country', @Metrics = 'activeUsers'");
+
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT country, activeUsers FROM Visits"));
+
+                Assert.Equal("User does not have sufficient permissions for this property.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void SortingByADimensionAndAMetricIsRefusedBeforeAnyReportRequest()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
+            {
+                service.Answer(200, Metadata);
+                Run(connection, "EXEC CreateSchema @TableName = 'Visits', @Dimensions = 'country', @Metrics = 'activeUsers'");
+
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT country, activeUsers FROM Visits ORDER BY country, activeUsers"));
+
+                Assert.Contains("ORDER BY both Dimension(s) and Metric(s) is not supported", error.Message);
+                Assert.Single(service.Requests);
+            }
+        }
+
+        [Fact]
+        public void AQueryWithoutAnAccessTokenIsRefused()
+        {
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(location, "GoogleAnalytics4")).FullName, "Visits.rsd"),
+                "<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Visits\">"
+                + "<attr name=\"country\" xs:type=\"string\" other:dimension=\"true\" /><attr name=\"activeUsers\" xs:type=\"integer\" other:dimension=\"false\" />"
+                + "</api:info><api:set attr=\"service\" value=\"Reporting\" /><api:script method=\"GET\"><api:set attr=\"operation\" value=\"googleanalyticsReportingList\" />"
+                + "<api:call op=\"googleanalyticsadoGetAnalyticsData\" output=\"out\"><api:push item=\"out\"/></api:call></api:script></api:script>");
+            using (GoogleAnalyticsConnection connection = Open("PropertyId=123"))
+            {
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT country, activeUsers FROM Visits"));
+
+                Assert.Equal("You must provide the OAuth access token. Refer to the help documentation to obtain the access token.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void ThePublicConnectionDoesNotOpenWithoutALicence()
+        {
+            using (GoogleAnalyticsConnection connection = new GoogleAnalyticsConnection("OAuthAccessToken=tok1;RTK=ABC;OEMKey=XYZ"))
+            {
+                Exception error = Assert.ThrowsAny<DbException>(() => connection.Open());
+
+                Assert.Contains("licence could not be validated", error.Message);
+                Assert.Equal(ConnectionState.Closed, connection.State);
+            }
+        }
+    }
+}

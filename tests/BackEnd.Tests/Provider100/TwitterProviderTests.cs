@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using rto220B;
+using Xunit;
+
+namespace BackEnd.Tests.Provider100
+{
+    /// <summary>
+    /// The Twitter provider (100) through its data connection's data-access chain (dYB.H) against a local HTTP server
+    /// that answers as the Twitter API would, from the data below: the API's addresses (fixed in the operations) are
+    /// sent there (under /host/...) through WebRequest prefixes. The tests share those prefixes, so they stay in one
+    /// class. Each test signs with its own access token, since the provider keeps the rate limits per token.
+    /// </summary>
+    public class TwitterProviderTests : IDisposable
+    {
+        private const string Api = "/api.twitter.com/1.1/";
+        private const string Credentials = "OAuthClientId=ck;OAuthClientSecret=cs;OAuthAccessTokenSecret=ts;OAuthAccessToken=";
+        private static string serverUrl;
+        private readonly Dictionary<string, Queue<LocalHttpServer.Reply>> answers = new Dictionary<string, Queue<LocalHttpServer.Reply>>();
+        private readonly LocalHttpServer server;
+
+        static TwitterProviderTests()
+        {
+            foreach (string prefix in new[] { "https://api.twitter.com/", "https://stream.twitter.com/" })
+            {
+                WebRequest.RegisterPrefix(prefix, new ToLocalServer());
+            }
+        }
+
+        public TwitterProviderTests()
+        {
+            server = new LocalHttpServer(r =>
+            {
+                lock (answers)
+                {
+                    return answers.TryGetValue(r.Method + " " + r.PathAndQuery, out Queue<LocalHttpServer.Reply> replies)
+                        ? (replies.Count > 1 ? replies.Dequeue() : replies.Peek())
+                        : new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"errors\":[{\"code\":34,\"message\":\"Sorry, that page does not exist.\"}]}" };
+                }
+            });
+            serverUrl = server.BaseUrl;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        /// <summary>Adds an answer to a request (JSON; a status and headers as name, value pairs after it).</summary>
+        private void Answer(string request, string json, int status = 200, params string[] headers)
+        {
+            LocalHttpServer.Reply reply = new LocalHttpServer.Reply { Status = status, ContentType = "application/json;charset=utf-8", Body = json };
+            for (int i = 0; i + 1 < headers.Length; i += 2)
+            {
+                reply.Headers[headers[i]] = headers[i + 1];
+            }
+            if (!answers.ContainsKey(request))
+            {
+                answers[request] = new Queue<LocalHttpServer.Reply>();
+            }
+            answers[request].Enqueue(reply);
+        }
+
+        private static IDataAccess Chain(string connection)
+        {
+            return dYB.H(new qe(connection), DataAccessOptions.EnhancedQuery);
+        }
+
+        private static IResultSet Execute(string connection, string sql)
+        {
+            IDataAccess chain = Chain(connection);
+            return chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+        }
+
+        private static List<string> Run(string connection, string sql)
+        {
+            IResultSet result = Execute(connection, sql);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                List<string> values = new List<string>();
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                {
+                    object value = result.GetValue(i);
+                    values.Add(value is DateTime ? ((DateTime)value).ToString("o") : Convert.ToString(value));
+                }
+                rows.Add(string.Join("|", values));
+            }
+            return rows;
+        }
+
+        private List<string> Requests()
+        {
+            lock (server.Requests)
+            {
+                return server.Requests.ConvertAll(r => r.Method + " " + r.PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void TweetsAreSearchedPageByPageWithSignedRequests()
+        {
+            const string Search = "GET " + Api + "search/tweets.json?q=cats&show_user=false&result_type=mixed&tweet_mode=extended&count=100";
+            const string Next = "GET " + Api + "search/tweets.json?q=cats&max_id=1000&show_user=false&result_type=mixed&tweet_mode=extended&count=100";
+            Answer(Search, "{\"statuses\":[{\"id\":1002,\"id_str\":\"1002\",\"full_text\":\"Cat one\",\"created_at\":\"Wed Oct 10 20:19:24 +0000 2018\",\"user\":{\"id\":7,\"screen_name\":\"kit\"}},"
+                + "{\"id\":1001,\"id_str\":\"1001\",\"full_text\":\"Cat two\",\"created_at\":\"Wed Oct 10 20:19:20 +0000 2018\",\"user\":{\"id\":8,\"screen_name\":\"tom\"}}]}");
+            Answer(Next, "{\"statuses\":[]}");
+
+            List<string> rows = Run(Credentials + "t1", "SELECT ID, Text, Created_At, From_User_Screen_Name FROM Tweets WHERE SearchTerms = 'cats'");
+
+            Assert.Equal(new[] { "1002|Cat one|2018-10-10T20:19:24.0000000Z|kit", "1001|Cat two|2018-10-10T20:19:20.0000000Z|tom" }, rows);
+            Assert.Equal(new[] { Search, Next }, Requests());
+            string authorization = server.Requests[0].Headers["Authorization"];
+            Assert.StartsWith("OAuth ", authorization);
+            Assert.Contains("oauth_consumer_key=\"ck\"", authorization);
+            Assert.Contains("oauth_token=\"t1\"", authorization);
+            Assert.Contains("oauth_signature=\"", authorization);
+        }
+
+        [Fact]
+        public void TablesColumnsAndProceduresComeFromTheScriptsAndTheConnectionTestReadsTheHomeTimeline()
+        {
+            Answer("GET " + Api + "statuses/home_timeline.json?tweet_mode=extended&count=200", "[]");
+            IDataAccess chain = Chain(Credentials + "t2");
+
+            Assert.Contains(chain.GetTables(null, null, null, null), t => t.GetTableName() == "Tweets" && t.GetTableType() == "TABLE");
+            Assert.Contains(chain.GetTables(null, null, null, null), t => t.GetTableName() == "Trends" && t.GetTableType() == "VIEW");
+            ColumnInfo[] columns = chain.GetColumns(null, null, "Tweets", null);
+            Assert.Contains(columns, c => c.GetColumnName() == "ID" && c.GetIsKey());
+            Assert.Contains(columns, c => c.GetColumnName() == "Created_At" && c.GetDataType() == (int)System.Data.DbType.DateTime);
+            Assert.Contains(chain.GetProcedures(null, null, null), p => p.GetProcedureName() == "GetRemainingRequests");
+
+            chain.TestConnection();
+            Assert.Equal(new[] { "GET " + Api + "statuses/home_timeline.json?tweet_mode=extended&count=200" }, Requests());
+        }
+
+        [Fact]
+        public void ATweetIsPostedAsAFormAndDeletedById()
+        {
+            Answer("POST " + Api + "statuses/update.json", "{\"id\":55,\"id_str\":\"55\",\"full_text\":\"Hello, world!\"}");
+            Answer("POST " + Api + "statuses/destroy/55.json", "{\"id\":55,\"id_str\":\"55\"}");
+
+            Assert.Equal(1, Execute(Credentials + "t3", "INSERT INTO Tweets (Text) VALUES ('Hello, world!')").GetRowsAffected());
+            Assert.Equal(1, Execute(Credentials + "t3", "DELETE FROM Tweets WHERE ID = '55'").GetRowsAffected());
+
+            Assert.Equal(new[] { "POST " + Api + "statuses/update.json", "POST " + Api + "statuses/destroy/55.json" }, Requests());
+            Assert.Equal("status=Hello%2C%20world%21", server.Requests[0].Body);
+            Assert.Equal("application/x-www-form-urlencoded", server.Requests[0].ContentType);
+            Assert.Equal("id=55", server.Requests[1].Body);
+        }
+
+        [Fact]
+        public void TheRateLimitProcedureReadsTheLimitsOfEachResource()
+        {
+            Answer("GET " + Api + "application/rate_limit_status.json?resources=search",
+                "{\"resources\":{\"search\":{\"/search/tweets\":{\"limit\":180,\"remaining\":179,\"reset\":1403602426}}}}");
+
+            IResultSet result = Execute(Credentials + "t4", "EXEC GetRemainingRequests @Resources = 'search'");
+
+            Assert.True(result.Next());
+            Assert.Equal(new object[] { "179", "1403602426", "180", "/search/tweets" }, new[] { result.GetValue(0), result.GetValue(2), result.GetValue(3), result.GetValue(4) });
+            Assert.False(result.Next());
+        }
+
+        [Fact]
+        public void TheAccessTokenIsExchangedForTheVerifierAndTheBrowserSignInIsRefused()
+        {
+            Answer("POST /api.twitter.com/oauth/access_token", "oauth_token=at&oauth_token_secret=as&screen_name=kit");
+
+            List<string> rows = Run("OAuthClientId=ck;OAuthClientSecret=cs", "EXEC GetOAuthAccessToken @AuthMode = 'WEB', @AuthToken = 'rt', @AuthKey = 'rs', @Verifier = 'v9'");
+
+            Assert.Equal(new[] { "at|as|-1" }, rows);
+            string authorization = server.Requests[0].Headers["Authorization"];
+            Assert.Contains("oauth_token=\"rt\"", authorization);
+            Assert.Contains("oauth_verifier=\"v9\"", authorization);
+            Assert.StartsWith("The OAuth sign-in in a browser is not available here",
+                Assert.ThrowsAny<Exception>(() => Run("OAuthClientId=ck;OAuthClientSecret=cs", "EXEC GetOAuthAccessToken")).Message);
+            Assert.Single(server.Requests);
+        }
+
+        [Fact]
+        public void StatementsTheProviderCannotTakeAreRefusedBeforeAnyRequest()
+        {
+            Assert.Equal("Authentication is required in all requests to Twitter. Please set the OAuth connection properties.",
+                Assert.ThrowsAny<Exception>(() => Run("OAuthClientId=ck", "SELECT ID FROM Tweets")).Message);
+            Assert.Equal("The table [Nope] does not exist.", Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "SELECT * FROM Nope")).Message);
+            Assert.Equal("Updates cannot be performed on tweets.",
+                Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "UPDATE Tweets SET Text = 'x' WHERE ID = '1'")).Message);
+            Assert.Equal("Invalid use of AND operator.  An AND cannot be performed on the same column using the specified operators: ID AND ID",
+                Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "SELECT ID FROM Tweets WHERE ID = '5' AND ID > '3'")).Message);
+            Assert.Equal("Only JPG, PNG, GIF, WEBP, MP4 format are supported!",
+                Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "INSERT INTO Tweets (Text, MediaFilePath) VALUES ('x', 'notes.txt')")).Message);
+            Assert.Empty(server.Requests);
+            Assert.Null(Tdx.w("SNO"));
+        }
+
+        [Fact]
+        public void ARequestTooManyIsSentAgainOnceAndAnEndpointAtItsLimitIsNotAskedAgain()
+        {
+            const string Home = "GET " + Api + "statuses/home_timeline.json?tweet_mode=extended&count=200";
+            string reset = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds().ToString();
+            Answer(Home, "{\"errors\":[{\"code\":88,\"message\":\"Rate limit exceeded\"}]}", 429);
+            Answer(Home, "[{\"id\":9,\"id_str\":\"9\",\"full_text\":\"Last\"}]", 200, "x-rate-limit-limit", "15", "x-rate-limit-remaining", "0", "x-rate-limit-reset", reset);
+
+            Exception error = Assert.ThrowsAny<Exception>(() => Run(Credentials + "t6", "SELECT ID, Text FROM Tweets"));
+
+            Assert.StartsWith("The request limit of [15] has been reached for endpoint [https://api.twitter.com/1.1/statuses/home_timeline.json].", error.Message);
+            Assert.Equal(new[] { Home, Home }, Requests());
+        }
+
+        [Fact]
+        public void TheStreamIsReadUntilItsLimit()
+        {
+            Answer("GET /stream.twitter.com/1.1/statuses/sample.json", "{\"id\":1,\"text\":\"one\"}\r\n{\"id\":2,\"text\":\"two\"}\r\n{\"id\":3,\"text\":\"three\"}\r\n");
+
+            Assert.Equal(new[] { "1|one", "2|two" }, Run(Credentials + "t7", "SELECT ID, Text FROM TweetStream LIMIT 2"));
+        }
+
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverUrl + uri.Host + uri.PathAndQuery));
+            }
+        }
+    }
+}
