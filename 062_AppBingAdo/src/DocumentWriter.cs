@@ -44,7 +44,7 @@ namespace App.BingAdo {
             formatter = new CDY(this, pgd);
             try {
                 Reset();
-            } catch (CbD) {
+            } catch (ConfigException) {
                 // Possibly could not reset an open file, but this
                 // would not be a problem.
             }
@@ -102,7 +102,7 @@ namespace App.BingAdo {
 
         public void ValidateNameSetter(String val) {
             if (CsW.EG(val) == false) {
-                throw new CbD(702, "Not yet implemented.");
+                throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
@@ -132,19 +132,19 @@ namespace App.BingAdo {
 
         public void ValidatePrefix(String val) {
             if (CsW.EG(val) == false) {
-                throw new CbD(702, "Not yet implemented.");
+                throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
         public void ValidateNamespace(String val) {
             if (CsW.EG(val) == false) {
-                throw new CbD(702, "Not yet implemented.");
+                throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
         public void ValidateLocalName(String val) {
             if (CsW.EG(val) == false) {
-                throw new CbD(702, "Not yet implemented.");
+                throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
@@ -190,8 +190,8 @@ namespace App.BingAdo {
                     parser.vY(str);
                 }
             } catch (IOException ex) {
-                throw new CbD(305, "Can't read file \"" + filePath + "\": "
-                        + CbD.r(ex));
+                throw new ConfigException(305, "Can't read file \"" + filePath + "\": "
+                        + ConfigException.ExceptionMessage(ex));
             } finally {
                 if (this.ownsInput && this.input != null) {
                     try {
