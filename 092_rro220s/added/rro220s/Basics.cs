@@ -3,11 +3,26 @@ using System.Collections.Generic;
 
 namespace rro220s
 {
-    /// <summary>Error of the script engine, with its text (the code its callers pass, e.g. "mirorel:parse", is not kept).</summary>
+    /// <summary>Error of the script engine: its code (e.g. "mirorel:parse", which catch sections match) and its text.</summary>
     internal class sF : Exception
     {
+        private string code;
+
         public sF(string code, string message) : base(message)
         {
+            this.code = code;
+        }
+
+        /// <summary>The error's code.</summary>
+        public string Code
+        {
+            get { return this.code; }
+        }
+
+        /// <summary>The error's text.</summary>
+        public string O()
+        {
+            return this.Message;
         }
     }
 
@@ -19,11 +34,40 @@ namespace rro220s
         {
             return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>The text from start up to (not including) end.</summary>
+        public static string L(string text, int start, int end)
+        {
+            return text.Substring(start, end - start);
+        }
+
+        /// <summary>The text from start to its end.</summary>
+        public static string H(string text, int start)
+        {
+            return text.Substring(start);
+        }
+
+        /// <summary>The buffer's text from start up to (not including) end.</summary>
+        public static string O(DoF text, int start, int end)
+        {
+            return L(text.ToString(), start, end);
+        }
     }
 
     /// <summary>List of the engine.</summary>
     internal class huY<T> : List<T>
     {
+        /// <summary>How many elements the list holds.</summary>
+        public int PN()
+        {
+            return this.Count;
+        }
+
+        /// <summary>The element at index.</summary>
+        public T f(int index)
+        {
+            return this[index];
+        }
     }
 
     /// <summary>Gives schema names and schema texts (sau, from an ISchemaDefinition).</summary>

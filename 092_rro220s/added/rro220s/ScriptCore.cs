@@ -5,16 +5,34 @@ using MelmeTro;
 
 namespace rro220s
 {
-    /// <summary>An operation (service 1) that a script calls.</summary>
-    internal interface cw { }
+    /// <summary>An operation (service 1) that a script calls: the call keyword runs it (Dut.wl).</summary>
+    internal interface cw : Dut { }
     /// <summary>A formatter (service 2).</summary>
     internal interface hIo { }
     /// <summary>An item formatter (service 3).</summary>
     internal interface Dtt { }
-    /// <summary>A feed formatter (service 4).</summary>
-    internal interface Dts { }
-    /// <summary>A compiled script (service 5).</summary>
-    internal interface Dlk { }
+    /// <summary>A feed formatter (service 4): the text of a feed's head, of each item and of its end.</summary>
+    internal interface Dts
+    {
+        /// <summary>The head of the feed, from its meta item (title: a title to give it, or null).</summary>
+        string wh(DNx meta, string title);
+
+        /// <summary>The text of one item.</summary>
+        string Nm(DNx item);
+
+        /// <summary>The end of the feed.</summary>
+        string Fw();
+    }
+
+    /// <summary>A script that can be run (a script file, an inline script, a compiled script: service 5).</summary>
+    internal interface Dlk
+    {
+        /// <summary>What names the script on the stack of renders (its path).</summary>
+        object Fj();
+
+        /// <summary>Runs the script in context.</summary>
+        void Fl(DNl context);
+    }
 
     /// <summary>A schema that a script group shares by its name sh().</summary>
     internal interface oP
@@ -69,34 +87,6 @@ namespace rro220s
         {
             RSSTypeInfo info = this.machine.GetTypeInfo(name, kind);
             return info == null ? null : new DFl(info.Type);
-        }
-    }
-
-    /// <summary>What the scripts of one group share: the names of the shared schemas.</summary>
-    internal sealed class ScriptGroup
-    {
-        public huY<string> cht = new huY<string>();
-    }
-
-    /// <summary>The context a script runs in: its types, its group and its items by name.</summary>
-    internal partial class DNl
-    {
-        private ScriptTypes types;
-
-        public DNl(ScriptTypes types, ScriptGroup group)
-        {
-            this.types = types;
-            this.m = group;
-        }
-
-        public ScriptGroup m;
-
-        /// <summary>Items by name.</summary>
-        public Hashtable r = new Hashtable();
-
-        public ScriptTypes d()
-        {
-            return this.types;
         }
     }
 
