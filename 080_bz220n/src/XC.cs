@@ -144,7 +144,7 @@ namespace bz220n
                 while (enumer.MoveNext())
                 {
                     rB item = enumer.Current;
-                    ColumnInfo colum = item.O;
+                    EvdeFen.Sql.ColumnInfo colum = item.O;
 
                     if(!colum.GetIsReadonly()){
                         var xpath = !pq.Lb(colum.GetExtraInfo("OTHER:XPATH")) ? colum.GetExtraInfo("OTHER:XPATH") : colum.GetExtraInfo("OTHER:INTERNALNAME");

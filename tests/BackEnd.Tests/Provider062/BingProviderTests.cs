@@ -9,6 +9,8 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider062
 {
+    using DataConnection = App.BingAdo.DataConnection;   // 061 declares a DataConnection in the global namespace
+
     /// <summary>
     /// The Bing provider's statements through its data-access chain (BingAdoConfig.CreateDataAccess, behind the
     /// licence check of BingConnection.Open) against a local stand-in of the Bing Search API. The tests share the

@@ -1,0 +1,279 @@
+using System;
+using Newtonsoft.Json.Linq;
+
+namespace bz220n
+{
+	/// <summary>A property schema of the API description: its type (NN), description (NI) and required flag (NM).</summary>
+	internal interface CXq
+	{
+		string NN();
+
+		string NI();
+
+		void NM(bool required);
+	}
+
+	/// <summary>A model (a definition or a body's schema) of the API description.</summary>
+	internal interface CXo
+	{
+	}
+
+	/// <summary>A parameter of an operation of the API description.</summary>
+	internal interface CXi
+	{
+	}
+
+	/// <summary>A parameter with a simple type (CXS).</summary>
+	internal interface CXT
+	{
+	}
+
+	/// <summary>
+	/// The methods of a path's operations (CCS.e): CCz GET (also cyN, V), CCg PUT (cyP), CCl POST (cyM), CCr DELETE
+	/// (cyO), CCs PATCH, CCx HEAD, CCt OPTIONS; they sort in this order.
+	/// </summary>
+	internal enum CCl
+	{
+		CCz,
+		CCg,
+		CCl,
+		CCr,
+		CCs,
+		CCx,
+		CCt,
+		GET = CCz,
+		cyN = CCz,
+		V = CCz,
+		cyP = CCg,
+		cyM = CCl,
+		cyO = CCr
+	}
+
+	/// <summary>The forms of a reference: CCj local (#/...), CCh a URL, CCu a relative file.</summary>
+	internal enum CCV
+	{
+		CCj,
+		CCh,
+		CCu
+	}
+
+	/// <summary>The XML naming of a property schema (kept, not read).</summary>
+	internal class Cml
+	{
+	}
+
+	/// <summary>A tag of the API description: its name and description.</summary>
+	internal class CmK
+	{
+		internal string Name;
+		internal string Description;
+	}
+
+	/// <summary>
+	/// Reads the API description (swagger 2.0 JSON) the service gives at a URL (W, with the request settings' token or
+	/// authorization): its paths with their operations, parameters and responses, and its definitions (CmJ). An
+	/// operation's name (CCi.x) is its method (get, put, post, delete, patch), which the column listing reads.
+	/// </summary>
+	internal class Cmf
+	{
+		public CmJ W(XoC settings, string url) {
+			aW request = new aW(settings);
+			request.Method = "GET";
+			request.HK(url);
+			return Read((JObject)Xd.Parse(new aS().q(new af(request))));
+		}
+
+		internal static CmJ Read(JObject document) {
+			CmJ spec = new CmJ();
+			spec.p((string)document["swagger"] ?? "2.0");
+			JObject info = document["info"] as JObject;
+			if (info != null) {
+				CCo about = new CCo();
+				about.V((string)info["description"]);
+				about.B((string)info["version"]);
+				about.e((string)info["title"]);
+				about.p((string)info["termsOfService"]);
+				spec.O(about);
+			}
+			spec.x((string)document["host"]);
+			spec.f((string)document["basePath"]);
+			Xqp<Cma> schemes = new Xqp<Cma>();
+			foreach (JToken scheme in Items(document["schemes"])) {
+				schemes.Add(Cma.h((string)scheme));
+			}
+			spec.T(schemes);
+			Xqp<CmK> tags = new Xqp<CmK>();
+			foreach (JToken tag in Items(document["tags"])) {
+				tags.Add(new CmK { Name = (string)tag["name"], Description = (string)tag["description"] });
+			}
+			spec.r(tags);
+			aZm<string, CXo> definitions = new aZm<string, CXo>();
+			JObject models = document["definitions"] as JObject ?? new JObject();
+			foreach (JProperty model in models.Properties()) {
+				definitions.q(model.Name, new CCe());
+			}
+			foreach (JProperty model in models.Properties()) {
+				Model((CCe)definitions.u(model.Name), model.Name, (JObject)model.Value);
+			}
+			spec.Y(definitions);
+			aZm<string, CCS> paths = new aZm<string, CCS>();
+			foreach (JProperty path in ((JObject)document["paths"] ?? new JObject()).Properties()) {
+				CCS item = new CCS();
+				foreach (JProperty method in ((JObject)path.Value).Properties()) {
+					if (!(method.Value is JObject)) {
+						continue;
+					}
+					CCi operation = Operation((JObject)method.Value, definitions);
+					operation.i(method.Name.ToLowerInvariant());
+					switch (method.Name.ToLowerInvariant()) {
+						case "get": item.d(operation); break;
+						case "put": item.i(operation); break;
+						case "post": item.e(operation); break;
+						case "delete": item.S(operation); break;
+						case "patch": item.r(operation); break;
+					}
+				}
+				paths.q(path.Name, item);
+			}
+			spec.d(paths);
+			return spec;
+		}
+
+		private static JToken[] Items(JToken list) {
+			return list is JArray ? ((JArray)list).ToObject<JToken[]>() : new JToken[0];
+		}
+
+		private static CCi Operation(JObject value, aZm<string, CXo> definitions) {
+			CCi operation = new CCi();
+			Xqp<string> tags = new Xqp<string>();
+			foreach (JToken tag in Items(value["tags"])) {
+				tags.Add((string)tag);
+			}
+			operation.L(tags);
+			operation.m((string)value["summary"]);
+			operation.f((string)value["description"]);
+			Xqp<CXi> parameters = new Xqp<CXi>();
+			foreach (JToken parameter in Items(value["parameters"])) {
+				parameters.Add(Parameter((JObject)parameter, definitions));
+			}
+			operation.B(parameters);
+			aZm<string, CmB> responses = new aZm<string, CmB>();
+			foreach (JProperty response in ((JObject)value["responses"] ?? new JObject()).Properties()) {
+				CmB answer = new CmB();
+				answer.q((string)response.Value["description"]);
+				if (response.Value["schema"] is JObject) {
+					answer.i(Property((JObject)response.Value["schema"]));
+				}
+				responses.q(response.Name, answer);
+			}
+			operation.j(responses);
+			return operation;
+		}
+
+		private static CXi Parameter(JObject value, aZm<string, CXo> definitions) {
+			string place = (string)value["in"];
+			CXY parameter;
+			if (place == "body") {
+				CXH body = new CXH();
+				JObject schema = value["schema"] as JObject ?? new JObject();
+				string reference = (string)schema["$ref"];
+				if (reference != null) {
+					body.p(definitions.u(new CCK(CCZ.F, reference).Y()));
+				} else if ((string)schema["type"] == "array") {
+					CXU array = new CXU();
+					array.m((string)schema["description"]);
+					array.T(schema["items"] is JObject ? Property((JObject)schema["items"]) : null);
+					body.p(array);
+				} else {
+					CCe model = new CCe();
+					Model(model, null, schema);
+					body.p(model);
+				}
+				parameter = body;
+			} else {
+				if (place == "path") {
+					parameter = Simple(new CCr(), value);
+				} else if (place == "formData") {
+					parameter = Simple(new CCN(), value);
+				} else {
+					CCU query = Simple(new CCU(), value);
+					query.NP(place);
+					parameter = query;
+				}
+			}
+			parameter.NR((string)value["name"]);
+			parameter.Ny((string)value["description"]);
+			if (value["required"] != null) {
+				parameter.No((bool)value["required"]);
+			}
+			return (CXi)parameter;
+		}
+
+		/// <summary>A parameter of a simple type: its type and format.</summary>
+		private static T Simple<T>(CXS<T> parameter, JObject value) where T : CXS<T> {
+			parameter.FX((string)value["type"]);
+			parameter.Ft((string)value["format"]);
+			return (T)parameter;
+		}
+
+		/// <summary>A model: its type, name, properties and required properties.</summary>
+		private static void Model(CCe model, string name, JObject value) {
+			model.B((string)value["type"] ?? "object");
+			model.h(name);
+			model.NE((string)value["title"]);
+			aZm<string, CXq> properties = new aZm<string, CXq>();
+			foreach (JProperty property in ((JObject)value["properties"] ?? new JObject()).Properties()) {
+				if (property.Value is JObject) {
+					properties.q(property.Name, Property((JObject)property.Value));
+				}
+			}
+			model.j(properties);
+			Xqp<string> required = new Xqp<string>();
+			foreach (JToken item in Items(value["required"])) {
+				required.Add((string)item);
+			}
+			model.q(required);
+		}
+
+		/// <summary>A property schema of its type and format (a reference for $ref).</summary>
+		private static CXq Property(JObject value) {
+			CXG property;
+			string reference = (string)value["$ref"];
+			string type = (string)value["type"];
+			string format = (string)value["format"];
+			if (reference != null) {
+				CCH link = new CCH();
+				link.W(reference);
+				property = link;
+			} else if (type == "string" && format == "date-time") {
+				property = new CCa(format);
+			} else if (type == "string" && format == "date") {
+				property = new CCX(format);
+			} else if (type == "integer") {
+				property = format == "int32" ? new CCd() : format == "int64" ? (CXG)new CCG() : new CXW(format);
+			} else if (type == "number") {
+				property = format == "double" ? new CCm() : format == "float" ? (CXG)new CCp() : new CCC(format);
+			} else if (type == "boolean") {
+				property = new CXZ();
+			} else if (type == "array") {
+				CXV array = new CXV();
+				array.i(value["items"] is JObject ? Property((JObject)value["items"]) : null);
+				property = array;
+			} else if (type == "object") {
+				property = new CCY();
+			} else {
+				Cmm text = new Cmm(format);
+				if (value["enum"] is JArray) {
+					Xqp<string> values = new Xqp<string>();
+					foreach (JToken item in value["enum"]) {
+						values.Add((string)item);
+					}
+					text.W(values);
+				}
+				property = text;
+			}
+			property.NQ((string)value["description"]);
+			return property;
+		}
+	}
+}

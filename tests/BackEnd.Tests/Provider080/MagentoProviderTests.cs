@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.Linq;
+using BackEnd.Tests.Providers;
+using bz220n;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider080
+{
+    public class MagentoProviderTests
+    {
+        private static readonly Dictionary<string, string> Products = new Dictionary<string, string>
+        {
+            { "MB-01", MagentoService.Product(1, "MB-01", "Joust Bag", "34", "49") },
+            { "MB-02", MagentoService.Product(2, "MB-02", "Strive Bag", "32.5", "50") },
+            { "MB-03", MagentoService.Product(3, "MB-03", "Wayfarer Bag", "45", "49") },
+        };
+
+        /// <summary>Runs sql through the provider's data-access chain (CXl.V on the connection) and reads the rows as text.</summary>
+        private static List<string[]> Run(Gf connection, string sql, params QueryParameter[] parameters)
+        {
+            IResultSet result = Execute(connection, sql, parameters);
+            List<string[]> rows = new List<string[]>();
+            while (result.Next())
+                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
+            return rows;
+        }
+
+        private static IResultSet Execute(Gf connection, string sql, params QueryParameter[] parameters)
+        {
+            IDataAccess access = connection.DataAccess();
+            QueryParameterCollection values = new QueryParameterCollection();
+            foreach (QueryParameter parameter in parameters)
+                values.Add(parameter);
+            return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), values, 0);
+        }
+
+        private static Gf Connect(LocalHttpServer server, string more = "")
+        {
+            return new Gf("URL=" + server.BaseUrl + ";User=admin;Password=secret" + more);
+        }
+
+        [Fact]
+        public void SelectSignsInListsTheSchemaAndSendsTheFilterAsSearchCriteria()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                Gf connection = Connect(server);
+
+                List<string[]> rows = Run(connection, "SELECT Sku, Name, Price, CreatedAt, color FROM Products WHERE Name = @name", new QueryParameter("@name", "Strive Bag"));
+
+                Assert.Contains("Products", connection.GetTables(null, null, null).Select(table => table.GetTableName()));
+                string[] columns = connection.GetColumns(null, null, "Products").Select(column => column.GetColumnName()).ToArray();
+                Assert.Equal(new[] { "Id", "CreatedAt", "ExtensionAttributes", "Name", "Price", "SearchCriteria", "Sku", "TotalCount", "color" }, columns);
+                LocalHttpServer.Request token = server.Requests[0];
+                Assert.Equal("POST /rest/V1/integration/admin/token {\"username\":\"admin\",\"password\":\"secret\"}", token.Method + " " + token.PathAndQuery + " " + token.Body);
+                LocalHttpServer.Request search = server.Requests.Last();
+                Assert.Equal("/rest/default/V1/products?searchCriteria[currentPage]=1&searchCriteria[pageSize]=100&searchCriteria[filter_groups][0][filters][0][field]=name"
+                    + "&searchCriteria[filter_groups][0][filters][0][value]=Strive Bag&searchCriteria[filter_groups][0][filters][0][condition_type]=eq", search.PathAndQuery);
+                Assert.Equal("Bearer TOKEN1", search.Headers["Authorization"]);
+                // The store answers with every product; the rows are those it gives.
+                Assert.Equal(new[] { "MB-01", "Joust Bag", "34", "2024-01-02 03:04:05", "49" }, rows[0]);
+                Assert.Equal(3, rows.Count);
+            }
+        }
+
+        [Fact]
+        public void PagesAreReadUntilTheTotalCount()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                List<string[]> rows = Run(Connect(server, ";PageSize=2;RowScanDepth=2"), "SELECT Sku FROM Products");
+
+                Assert.Equal(new[] { "MB-01", "MB-02", "MB-03" }, rows.Select(row => row[0]));
+                Assert.Equal(new[] { "searchCriteria[currentPage]=1", "searchCriteria[currentPage]=2" },
+                    server.Requests.Where(request => request.PathAndQuery.StartsWith("/rest/default/V1/products?")).Select(request => request.PathAndQuery.Split('?', '&')[1]));
+            }
+        }
+
+        [Fact]
+        public void InsertPostsTheColumnsUnderTheBodysRequiredElement()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                IResultSet result = Execute(Connect(server), "INSERT INTO Products (Sku, Name, Price, color) VALUES ('NEW-1', 'New', 1.5, '7')");
+
+                LocalHttpServer.Request post = server.Requests.Last();
+                Assert.Equal("POST /rest/default/V1/products", post.Method + " " + post.PathAndQuery);
+                Assert.Equal("{\"product\":{\"sku\":\"NEW-1\",\"name\":\"New\",\"price\":1.5,\"custom_attributes\":[{\"attribute_code\":\"color\",\"value\":7}]}}", post.Body);
+                Assert.Equal(1, result.GetRowsAffected());
+            }
+        }
+
+        [Fact]
+        public void UpdatePutsTheCurrentRecordWithTheChangedColumns()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                IResultSet result = Execute(Connect(server), "UPDATE Products SET Price = 30 WHERE Sku = 'MB-01'");
+
+                LocalHttpServer.Request put = server.Requests.Last();
+                Assert.Equal("PUT /rest/default/V1/products/MB-01", put.Method + " " + put.PathAndQuery);
+                Assert.Equal("{\"product\":{\"id\":1,\"sku\":\"MB-01\",\"name\":\"Joust Bag\",\"price\":30,\"created_at\":\"2024-01-02 03:04:05\","
+                    + "\"extension_attributes\":{\"website_ids\":[1]},\"custom_attributes\":[{\"attribute_code\":\"color\",\"value\":\"49\"}]}}", put.Body);
+                Assert.Equal(1, result.GetRowsAffected());
+            }
+        }
+
+        [Fact]
+        public void AMissingProductIsReportedWithTheStoresMessage()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                mo error = Assert.ThrowsAny<mo>(() => Execute(Connect(server), "DELETE FROM Products WHERE Sku = 'NOPE'"));
+
+                Assert.Equal("The product that was requested does not exist. Verify the product and try again.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void ARowScanDeeperThanAPageIsRefused()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                mo error = Assert.ThrowsAny<mo>(() => Execute(Connect(server, ";PageSize=50"), "SELECT Sku FROM Products"));
+
+                Assert.StartsWith("RowScanDepth can not exceed page size property!", error.Message);
+            }
+        }
+
+        [Fact]
+        public void AConnectionWithoutUrlIsRefusedBeforeAnyRequest()
+        {
+            mo error = Assert.ThrowsAny<mo>(() => new Gf("User=admin;Password=secret").GetTables(null, null, null));
+
+            Assert.Equal("Connection property url is required.", error.Message);
+        }
+    }
+}
