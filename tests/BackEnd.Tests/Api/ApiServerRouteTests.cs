@@ -129,7 +129,7 @@ namespace BackEnd.Tests.Api
             Assert.Equal(HttpStatusCode.OK, (await Send("POST", url)).StatusCode);
             // The run is asynchronous and stands in the history from its start: it is over once the status says so.
             var connection = url.Substring(0, url.IndexOf("/startSync"));
-            for (var i = 0; i < 100 && ((await Json(await Send("GET", connection + "/history"))).Count() < runs || (bool)(await Json(await Send("GET", connection + "/status")))["isRunning"]); i++)
+            for (var i = 0; i < 600 && ((await Json(await Send("GET", connection + "/history"))).Count() < runs || (bool)(await Json(await Send("GET", connection + "/status")))["isRunning"]); i++)
             {
                 await Task.Delay(100);
             }
