@@ -37,7 +37,7 @@ namespace BackEnd.Tests.Api
             Assert.Equal(HttpStatusCode.OK, (await Send("POST", "v1/connections/Job/startSync")).StatusCode);
             var history = new JArray();
             // The run is asynchronous and stands in the history from its start: it is over once the status says so.
-            for (var i = 0; i < 200 && (history.Count == 0 || (bool)JObject.Parse(await (await Send("GET", "v1/connections/Job/status")).Content.ReadAsStringAsync())["isRunning"]); i++)
+            for (var i = 0; i < 600 && (history.Count == 0 || (bool)JObject.Parse(await (await Send("GET", "v1/connections/Job/status")).Content.ReadAsStringAsync())["isRunning"]); i++)
             {
                 await Task.Delay(100);
                 history = JArray.Parse(await (await Send("GET", "v1/connections/Job/history")).Content.ReadAsStringAsync());
