@@ -12,7 +12,7 @@ namespace FacebookConnector {
 			return myExpires;
 		}
 
-		public void Authorize(SelectRequest request) {
+		public void Yh(SelectRequest request) {
 			Initialize(request);
 			Context = request;
 
@@ -139,12 +139,12 @@ namespace FacebookConnector {
 			}
 		}
 
-		public void StoreAccessToken(SelectRequest request) {
+		public void AddResult(SelectRequest request) {
 			Context.Bl("OAuthAccessToken", request.fR().fg("access_token"));
 			Context.Bl("oauthrefreshtoken", request.fR().fg("access_token")); // no refresh token until access token expires
 		}
 
-		public void ReadAccessToken(DataRow row) {
+		public void Yp(DataRow row) {
 			accessToken = row.fg("oauthaccesstoken");	// need access token to exchange for long access token
 		}
 
@@ -160,7 +160,7 @@ namespace FacebookConnector {
 			return myExpires;
 		}
 
-		public void Authorize(SelectRequest request) {
+		public void Yh(SelectRequest request) {
 			Configure(request, false);
 
 			if ( !StringHelper.qP(request.fJ("callbackurl"))) { 
@@ -218,7 +218,7 @@ namespace FacebookConnector {
 			return myExpires;
 		}
 
-		public void Authorize(SelectRequest request) {
+		public void Yh(SelectRequest request) {
 			Initialize(request);
 
 			if (FacebookConnectionUtil.q(Connection)) {
@@ -274,7 +274,7 @@ namespace FacebookConnector {
 			}
 		}
 
-		public void CollectRow(DataRow row) {
+		public void Yp(DataRow row) {
 			ResultRecord record = ((RowAdapter) row).fZ();
 			Results.Add(record);
 		}
@@ -473,7 +473,7 @@ namespace FacebookConnector {
 					for (int i = 0; i < criteriaValues.Vl(); ++i) {
 						// fix the SQL statement by changing the cache criteria (FacebookPageId IN (criteriaValues[i])) to FacebookPageId = criteriaValue[i]
 						FacebookTargetCriteriaModifier replaceCriteria = new FacebookTargetCriteriaModifier(columnName, criteriaValues.BO(i));
-						EvdeFen.Sql.SqlParser copyParser = query.GetQuery().CloneInternal();
+						EvdeFen.Sql.SqlParser copyParser = (EvdeFen.Sql.SqlParser) query.GetQuery().Clone();
 						try {
 							replaceCriteria.Modify(copyParser);
 						} catch (Exception err) {
@@ -562,7 +562,7 @@ namespace FacebookConnector {
 			return msg;
 		}
 
-		public void Authorize(SelectRequest request) {
+		public void Yh(SelectRequest request) {
 			Initialize(request);
 
 			RequestParams.Vf("AccessToken", request.fJ("oauthrefreshtoken"));
@@ -592,7 +592,7 @@ namespace FacebookConnector {
 			return myExpires;
 		}
 
-		public void Authorize(SelectRequest request) {
+		public void Yh(SelectRequest request) {
 			Initialize(request);
 
 			if ( FacebookConnectionUtil.q(Connection)) {
@@ -823,7 +823,7 @@ namespace FacebookConnector {
 			}
 		}
 
-		public void CollectRow(DataRow row) {
+		public void Yp(DataRow row) {
 			ResultRecord record = ((RowAdapter) row).fZ();
 			Results.Add(record);
 		}

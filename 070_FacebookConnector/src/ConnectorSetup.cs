@@ -1,14 +1,6 @@
 using System;
 
-using EvdeFen.ADO.NET.Core;
-using EvdeFen.ADO.NET.Core.Auth;
-using EvdeFen.ADO.NET.DataSource;
-using EvdeFen.ADO.NET.DataSource.Entities;
-using EvdeFen.ADO.NET.DataSource.Facebook;
-using EvdeFen.ADO.NET.DataSource.Facebook.Commands;
-using EvdeFen.ADO.NET.DataSource.Facebook.OAuth;
 using EvdeFen.Sql;
-using EvdeFen.Translation;
 
 namespace FacebookConnector {
   internal class ConnectorSetup {

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 namespace FacebookConnector {
   internal class DeleteEntityOperation : OperationBase, IQueryRequest {
     //deletes an entity
-    public void Execute(SelectRequest request) {
+    public void Yh(SelectRequest request) {
       Context = request;
 
       RequireField("ID", request, "DELETE");

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 namespace FacebookConnector {
   internal class DeleteLikeOperation : OperationBase, IQueryRequest {
     //unlikes a target
-    public void Execute(SelectRequest request) {
+    public void Yh(SelectRequest request) {
       Context = request;
 
       HttpPost post = null;

@@ -30,7 +30,7 @@ internal class FacebookQuery : ConnectorBase, IQueryRequest, IResultPager
   /// Executes the SELECT request.
   /// </summary>
   /// <param name="request">The select request.</param>
-	public void ExecuteSelect(SelectRequest request)
+	public void Yh(SelectRequest request)
 	{
 			// Must run first: every later step reads Connection, Context, Query, Columns and
 			// RequestParams.
@@ -157,7 +157,7 @@ internal class FacebookQuery : ConnectorBase, IQueryRequest, IResultPager
   /// Adds the given row to the results.
   /// </summary>
   /// <param name="row">The row to add to the results.</param>
-	public void AddResultRow(DataRow row) {
+	public void Yp(DataRow row) {
 			// The row must be a RowAdapter; any other DataRow makes the cast throw
 			// InvalidCastException.
 			ResultRecord record = ((RowAdapter)row).fZ();

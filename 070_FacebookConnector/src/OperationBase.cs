@@ -1,6 +1,5 @@
 using System;
 
-using EvdeFen.Auth.OAuth;
 
 namespace FacebookConnector {
   internal class OperationBase : IResponseListener {

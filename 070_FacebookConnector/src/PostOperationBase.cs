@@ -1,7 +1,6 @@
 using System;
 
 using EvdeFen.Sql;
-using EvdeFen.Translation;
 
 namespace FacebookConnector {
   internal abstract class PostOperationBase : OperationBase {

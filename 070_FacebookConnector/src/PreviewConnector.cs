@@ -24,7 +24,7 @@ namespace FacebookConnector
         /// Method to prepare the GET request. Setup is done here.
         /// </summary>
         /// <param name="request">The <code>SelectRequest</code> to retreive the request properties</param>
-        public void ExecutePreview(SelectRequest request)
+        public void Yh(SelectRequest request)
         {
              this.Initialize(request);
              RequestParams.Vf("RelationType","previews");
@@ -49,7 +49,7 @@ namespace FacebookConnector
         /// Read the iframe address from the preview body and write it to the output.
         /// </summary>
         /// <param name="response">The values of the response.</param>
-        public void ExtractIframeUrl(DataRow response) 
+        public void Yp(DataRow response) 
         {
             String body = response.fg("body");
             if(!StringHelper.qP(body) && body.IndexOf("<iframe src=") > -1)

@@ -1,9 +1,6 @@
 using System;
 
-using EvdeFen.ADO.NET.DataSource;
 using EvdeFen.Sql;
-using EvdeFen.Translation;
-using EvdeFen.Translation.JSON;
 
 namespace FacebookConnector {
   internal abstract class ReadOperationBase : RequestOperationBase {

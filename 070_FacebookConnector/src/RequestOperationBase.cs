@@ -1,10 +1,7 @@
 using System;
 using System.Xml.XPath;
 
-using EvdeFen.Auth.OAuth;
 using EvdeFen.Sql;
-using EvdeFen.Translation;
-using EvdeFen.Translation.JSON;
 
 namespace FacebookConnector {
   internal abstract class RequestOperationBase : OperationBase, IResponseListener {

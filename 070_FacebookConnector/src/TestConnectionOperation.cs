@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace FacebookConnector {
   internal class TestConnectionOperation : ConnectorBase, IQueryRequest {
-    public void Execute(SelectRequest request) {
+    public void Yh(SelectRequest request) {
       Initialize(request);
       RequestParams.Vf("Version", StringHelper.hm(Connection.GetConnectionProperty("version"), "11.0"));
       ValidateConnection(request, RequestParams);

@@ -7,7 +7,7 @@ namespace FacebookConnector {
       return body;
     }
 
-    public void Execute(SelectRequest request) {
+    public void Yh(SelectRequest request) {
       Initialize(request);
       var skip = !FacebookConnectionUtil.q(Connection);
       if (!skip) {
@@ -24,7 +24,7 @@ namespace FacebookConnector {
       Fetch(true);
     }
 
-    public void CollectResult(DataRow row) {
+    public void Yp(DataRow row) {
       ResultRecord record = ((RowAdapter) row).fZ();
       Results.Add(record);
     }

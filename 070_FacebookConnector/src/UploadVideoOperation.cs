@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace FacebookConnector {
   internal class UploadVideoOperation : ConnectorBase, IQueryRequest {
-    public void Execute(SelectRequest request) {
+    public void Yh(SelectRequest request) {
       Configure(request, true);
       RequestParams.fU("url");
       FacebookConnectionUtil.N(request, Connection, RequestParams);

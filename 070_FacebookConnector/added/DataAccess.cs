@@ -1,0 +1,527 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using EvdeFen.Sql;
+
+namespace FacebookConnector {
+  /// <summary>
+  /// The bottom layer of the provider's data access (ConnectorSetup.CreateDataAccess): a statement runs through the
+  /// operation its table's script names for it (GET for SELECT, POST for INSERT, MERGE for UPDATE, DELETE), a SELECT
+  /// split by the query slicer (FacebookPagesQueryRewriter) first and read a page at a time (while its last row gives
+  /// "rows@next"); an INSERT, UPDATE or DELETE counts the rows its operation reports ("@affectedrows") and gives the
+  /// rows the service returns; EXEC runs a procedure's script. The conditions and the LIMIT/OFFSET are applied to the rows once
+  /// they are read. Tables and columns come from the connection.
+  /// </summary>
+  internal class TJC : ProxyIDataAccess {
+    private readonly ApiConnection connection;
+
+    public TJC(IDataConnection connection, IDataAccess next) : base(connection, next) {
+      this.connection = (ApiConnection)connection;
+    }
+
+    public override CatalogInfo[] GetCatalogs() {
+      return connection.GetCatalogs();
+    }
+
+    public override SchemaInfo[] GetSchemas(string catalog) {
+      return connection.GetSchemas(catalog);
+    }
+
+    public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+      return connection.GetTables(catalog, schema, table);
+    }
+
+    public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+      return Array.FindAll(connection.GetColumns(catalog, schema, table), info => column == null || StringHelper.ch(info.GetColumnName(), column));
+    }
+
+    public override SpInfo[] GetProcedures(string catalog, string schema, string procedure) {
+      return connection.GetProcedures(catalog, schema, procedure);
+    }
+
+    public override IDataStatement CreateStatement(SQLQuery query) {
+      return new DataStatement(connection, query);
+    }
+
+    public override void TestConnection() {
+      DataRow settings = new DataRow();
+      connection.Run(Scripts.Operation("SYS_CONNECT.RSD", "GET", settings, connection), settings, null, null);
+    }
+
+    public override void Connect() {
+    }
+
+    public override void Disconnect() {
+    }
+
+    public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+      SqlParser query = statement.GetQuery().GetQuery();
+      QueryParameterCollection parameters = commandParameters ?? statement.GetQueryParameters();
+      Bind(query.GetStatement(), parameters);
+      StatementType type = query.GetStatementType();
+      if (type == StatementType.SELECT) {
+        return new RowsResultSet(Selected(query), Select(query, parameters), -1);
+      }
+      if (type == StatementType.EXEC) {
+        List<DataRow> result = Exec(query, parameters);
+        return new RowsResultSet(Columns(result), result, result.Count);
+      }
+      string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
+      DataRow settings = new DataRow();
+      SqlConditionNode criteria = query.GetStatement().GetCriteria();
+      foreach (string name in new[] { "ID", "Target" }) {
+        string value = CriteriaHelper.FF(criteria, name);
+        if (value != null) {
+          settings.Vf(name, value);
+        }
+      }
+      List<DataRow> rows = Run(query, method, settings, parameters);
+      int affected = 0;
+      rows.RemoveAll(row => {
+        int count;
+        if (!int.TryParse(row.fg("@affectedrows"), out count)) {
+          return false;
+        }
+        affected += count;
+        return true;
+      });
+      return new RowsResultSet(Columns(rows), rows, Math.Max(affected, rows.Count));
+    }
+
+    /// <summary>The rows of a SELECT: each statement the slicer splits it into (or itself) read page by page, then filtered and cut.</summary>
+    private List<DataRow> Select(SqlParser query, QueryParameterCollection parameters) {
+      List<DataRow> rows = new List<DataRow>();
+      SQLQuery[] parts = new FacebookPagesQueryRewriter().Split(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
+      foreach (SQLQuery part in parts) {
+        DataRow input = new DataRow();
+        while (true) {
+          List<DataRow> page = Run(part.GetQuery(), "GET", input, parameters);
+          foreach (DataRow row in page) {
+            if (query.GetStatement().GetCriteria() == null || Matches(query.GetStatement().GetCriteria(), row)) {
+              rows.Add(row);
+            }
+          }
+          if (page.Count == 0 || StringHelper.qP(page[page.Count - 1].fg("rows@next"))) {
+            break;
+          }
+          input = new DataRow();
+          input.Vf("rows@next", page[page.Count - 1].fg("rows@next"));
+        }
+      }
+      SqlQueryStatement select = query.GetSelect();
+      List<DataRow> cut = new List<DataRow>();
+      for (int i = Math.Max(select.GetOffset(), 0); i < rows.Count && (select.GetLimit() < 0 || cut.Count < select.GetLimit()); i++) {
+        cut.Add(rows[i]);
+      }
+      return cut;
+    }
+
+    /// <summary>Runs the operation the table's script names for the method.</summary>
+    private List<DataRow> Run(SqlParser query, string method, DataRow input, QueryParameterCollection parameters) {
+      string table = query.GetStatement().GetTableName();
+      string operation = method == null || !Scripts.Tables().Exists(name => StringHelper.ch(name, table)) ? null
+        : Scripts.Operation(table + ".RSD", method, input, connection);
+      if (operation == null) {
+        throw new LookupException("500", "The table [" + table + "] does not exist or does not support " + query.GetStatementType() + ".");
+      }
+      return connection.Run(operation, input, query, parameters);
+    }
+
+    /// <summary>EXEC: runs a procedure's script with the arguments (@name = value) and the values it sets.</summary>
+    private List<DataRow> Exec(SqlParser query, QueryParameterCollection parameters) {
+      string name = query.GetStatement().GetTableName();
+      if (!Scripts.Procedures().Exists(procedure => StringHelper.ch(procedure, name))) {
+        throw new LookupException("500", "The procedure [" + name + "] does not exist.");
+      }
+      DataRow settings = new DataRow();
+      foreach (SqlColumn argument in query.GetStatement().GetColumns()) {
+        settings.Vf(argument.GetColumnName().TrimStart('@'), argument.GetValueExpr().Evaluate().GetValueAsString(null));
+      }
+      string operation = Scripts.Operation(name + ".MIROREL", "GET", settings, connection);
+      return connection.Run(operation, settings, query, parameters);
+    }
+
+    /// <summary>The columns a SELECT gives: the table's for *, else each column of the table it names.</summary>
+    private ColumnInfo[] Selected(SqlParser query) {
+      ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
+      List<ColumnInfo> selected = new List<ColumnInfo>();
+      foreach (SqlColumn column in query.GetStatement().GetColumns()) {
+        if (column is SqlWildcardColumn) {
+          selected.AddRange(table);
+          continue;
+        }
+        ColumnInfo info = Array.Find(table, item => StringHelper.ch(item.GetColumnName(), column.GetColumnName()));
+        string name = info == null ? column.GetColumnName() : info.GetColumnName();
+        selected.Add(new ColumnInfo(name, StringHelper.hm(column.GetAlias(), name), info == null ? 16 : info.GetDataType(), 2000));
+      }
+      return selected.ToArray();
+    }
+
+    /// <summary>The columns of result rows: every name they have, in order.</summary>
+    private static ColumnInfo[] Columns(List<DataRow> rows) {
+      List<ColumnInfo> columns = new List<ColumnInfo>();
+      foreach (DataRow row in rows) {
+        foreach (string name in row.fW()) {
+          if (!columns.Exists(column => StringHelper.ch(column.GetColumnName(), name))) {
+            columns.Add(new ColumnInfo(name, 16, 2000));
+          }
+        }
+      }
+      return columns.ToArray();
+    }
+
+    /// <summary>
+    /// Whether a row meets a condition: comparisons of a column with a value (as numbers when both are numbers, else
+    /// as text), IN, IS [NOT] NULL, AND, OR and NOT; a condition on a column the row does not have holds.
+    /// </summary>
+    private static bool Matches(SqlConditionNode condition, DataRow row) {
+      SqlCondition pair = condition as SqlCondition;
+      if (pair != null) {
+        return pair.GetLogicOp() == SqlLogicalOperator.Or ? Matches(pair.GetLeft(), row) || Matches(pair.GetRight(), row)
+          : Matches(pair.GetLeft(), row) && Matches(pair.GetRight(), row);
+      }
+      if (condition is SqlConditionNot) {
+        return !Matches(((SqlConditionNot)condition).GetCondition(), row);
+      }
+      SqlCriteria criteria = condition as SqlCriteria;
+      SqlGeneralColumn column = criteria == null ? null : criteria.GetLeft() as SqlGeneralColumn;
+      if (column == null || row.Count(column.GetColumnName()) == 0) {
+        return true;
+      }
+      string value = row.fg(column.GetColumnName());
+      ComparisonType op = criteria.GetOperator();
+      if (op == ComparisonType.IS || op == ComparisonType.IS_NOT) {
+        return (value == null) == (op == ComparisonType.IS);
+      }
+      if (op == ComparisonType.IN || op == ComparisonType.NOT_IN) {
+        StringList<string> values = new StringList<string>();
+        CriteriaHelper.W(criteria, values, column.GetColumnName(), -1);
+        bool found = false;
+        foreach (string item in values) {
+          found = found || Compare(value, item) == 0;
+        }
+        return found == (op == ComparisonType.IN);
+      }
+      string other = criteria.GetRight() == null ? null : criteria.GetRight().Evaluate().GetValueAsString(null);
+      if (value == null || other == null) {
+        return false;
+      }
+      switch (op) {
+        case ComparisonType.EQUAL: return Compare(value, other) == 0;
+        case ComparisonType.NOT_EQUAL: return Compare(value, other) != 0;
+        case ComparisonType.BIGGER: return Compare(value, other) > 0;
+        case ComparisonType.BIGGER_EQUAL: return Compare(value, other) >= 0;
+        case ComparisonType.SMALLER: return Compare(value, other) < 0;
+        case ComparisonType.SMALLER_EQUAL: return Compare(value, other) <= 0;
+        default: return true;
+      }
+    }
+
+    private static int Compare(string value, string other) {
+      double a, b;
+      if (value != null && other != null && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a)
+          && double.TryParse(other, NumberStyles.Float, CultureInfo.InvariantCulture, out b)) {
+        return a.CompareTo(b);
+      }
+      return string.Compare(value, other, StringComparison.OrdinalIgnoreCase);
+    }
+
+    private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
+      if (parameters == null) {
+        return;
+      }
+      foreach (SqlValueExpression parameter in statement.GetParameterList()) {
+        QueryParameter value = parameters.Get(parameter.GetParameterName());
+        if (value != null) {
+          parameter.SetParameterValue(value.GetOriginalValue());
+        }
+      }
+    }
+  }
+
+  /// <summary>The layers of the provider's data access above TJC (ConnectorSetup.CreateDataAccess): each passes every call on.</summary>
+  internal class TJT : ProxyIDataAccess {
+    public TJT(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  internal class bE : ProxyIDataAccess {
+    public bE(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  internal class Df : ProxyIDataAccess {
+    public Df(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    }
+  }
+
+  /// <summary>The layer for enhanced queries, with its handler (KTJ).</summary>
+  internal class KTn : ProxyIDataAccess {
+    internal readonly KTJ Handler;
+
+    public KTn(IDataConnection connection, IDataAccess next, KTJ handler) : base(connection, next) {
+      Handler = handler;
+    }
+  }
+
+  /// <summary>The options of the enhanced-query layer: r sets whether the engine may run what the service cannot.</summary>
+  internal class KTJ {
+    internal bool Enabled;
+
+    public void r(bool enabled) {
+      Enabled = enabled;
+    }
+  }
+
+  /// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
+  internal sealed class DataStatement : IDataStatement {
+    private readonly IDataConnection connection;
+    private readonly string id = Guid.NewGuid().ToString();
+    private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
+    private SQLQuery query;
+    private QueryParameterCollection parameters;
+    private int timeout;
+    private bool passThrough;
+
+    public DataStatement(IDataConnection connection, SQLQuery query) {
+      this.connection = connection;
+      this.query = query;
+    }
+
+    public IDataConnection GetConnection() { return connection; }
+    public string GetUserStatementId() { return id; }
+    public int GetTimeout() { return timeout; }
+    public void SetTimeout(int timeout) { this.timeout = timeout; }
+    public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+    public SQLQuery GetQuery() { return query; }
+    public void SetQuery(SQLQuery query) { this.query = query; }
+    public QueryParameterCollection GetQueryParameters() { return parameters; }
+    public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+    public bool GetQueryPassThrough() { return passThrough; }
+    public void Close() { }
+    public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+    public string GetContextVariableValue(string variableName) { return variables.Get(variableName); }
+    public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
+  }
+
+  /// <summary>Rows as a result set: each column's value is the row's value under the column's name.</summary>
+  internal sealed class RowsResultSet : IResultSet {
+    private readonly ColumnInfo[] columns;
+    private readonly List<DataRow> rows;
+    private readonly int rowsAffected;
+    private int position = -1;
+
+    public RowsResultSet(ColumnInfo[] columns, List<DataRow> rows, int rowsAffected) {
+      this.columns = columns;
+      this.rows = rows;
+      this.rowsAffected = rowsAffected;
+    }
+
+    public bool Previous() { return Absolute(position - 1); }
+    public bool Next() { return Absolute(position + 1); }
+
+    public bool Absolute(int row) {
+      position = Math.Max(-1, Math.Min(row, rows.Count));
+      return position >= 0 && position < rows.Count;
+    }
+
+    public void Close() { }
+    public ColumnInfo[] GetMetadata() { return columns; }
+    public object GetValue(int colIndex) { return rows[position].fg(columns[colIndex].GetColumnName()); }
+    public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+    public int GetColumnCount() { return columns.Length; }
+    public int GetRowsAffected() { return rowsAffected; }
+    public void AddNextPageWatcher(INextPageWatcher watcher) { }
+  }
+
+  /// <summary>
+  /// The query evaluation (DbOptions.QueryEvaluation): a query runs complete when each condition of its WHERE is on a
+  /// column whose supportedfilters name the operator; other conditions are left to the rows once they are read.
+  /// </summary>
+  internal class KVr : IQueryEvaluation {
+    private IDataConnection connection;
+
+    public IQueryEvaluationResult CanExecute(SQLQuery query) {
+      Result result = new Result(query);
+      SqlStatement statement = query.GetQuery().GetStatement();
+      if (statement.GetCriteria() != null && !Supported(statement.GetCriteria(), connection.GetColumns(null, null, statement.GetTableName()))) {
+        result.Add(OperationRank.Where, statement.GetCriteria());
+      }
+      return result;
+    }
+
+    private static bool Supported(SqlConditionNode node, ColumnInfo[] columns) {
+      SqlCondition pair = node as SqlCondition;
+      if (pair != null) {
+        return pair.GetLogicOp() != SqlLogicalOperator.Or && Supported(pair.GetLeft(), columns) && Supported(pair.GetRight(), columns);
+      }
+      SqlCriteria criteria = node as SqlCriteria;
+      SqlGeneralColumn column = criteria == null ? null : criteria.GetLeft() as SqlGeneralColumn;
+      ColumnInfo info = column == null ? null : Array.Find(columns, item => StringHelper.ch(item.GetColumnName(), column.GetColumnName()));
+      string filters = info == null ? null : info.GetExtraInfo("other:supportedfilters");
+      return !StringHelper.qP(filters) && Array.IndexOf(StringHelper.cW(filters, true), criteria.GetOperatorAsString()) >= 0;
+    }
+
+    public IQueryEvaluationResult CanExecuteCUD(SQLQuery query) {
+      return new Result(query);
+    }
+
+    public IDataConnection GetConnection() {
+      return connection;
+    }
+
+    public void SetConnection(IDataConnection connection) {
+      this.connection = connection;
+    }
+
+    private sealed class Result : IQueryEvaluationResult {
+      private readonly SQLQuery query;
+      private readonly ItemList<object> elements = new ItemList<object>();
+      private readonly KeyValueMap<OperationRank, ItemList<object>> operations = new KeyValueMap<OperationRank, ItemList<object>>();
+
+      public Result(SQLQuery query) {
+        this.query = query;
+      }
+
+      internal void Add(OperationRank rank, object element) {
+        elements.Add(element);
+        if (!operations.Contains(rank)) {
+          operations.Put(rank, new ItemList<object>());
+        }
+        operations.Get(rank).Add(element);
+      }
+
+      public ResultInfo GetResultInfo() { return elements.Size() == 0 ? ResultInfo.Complete : ResultInfo.Partial; }
+      public SQLQuery GetExecutableQuery() { return query; }
+      public ItemList<object> GetUnsupportedElements() { return elements; }
+      public KeyValueMap<OperationRank, ItemList<object>> GetUnsupportedOperations() { return operations; }
+      public KeyValueMap<object, object> GetExecutionTips() { return new KeyValueMap<object, object>(); }
+    }
+  }
+
+  /// <summary>The base of the query slicer (DbOptions.QuerySlicer).</summary>
+  internal abstract class QueryRewriterBase {
+  }
+
+  /// <summary>The base of the request preparers.</summary>
+  internal abstract class ApiRequestBase {
+  }
+
+  /// <summary>The DELETE operation: a like of a target (relation "likes") or an entity by its Id.</summary>
+  internal class KVI : IQueryRequest {
+    public void Yh(SelectRequest request) {
+      if (StringHelper.ch(request.fJ("RelationType"), "likes")) {
+        new DeleteLikeOperation().Yh(request);
+      } else {
+        new DeleteEntityOperation().Yh(request);
+      }
+    }
+  }
+
+  /// <summary>The update of an entity: a POST of the fields (FieldName, Fieldvalue) to the entity (ID).</summary>
+  internal class KZx : PostOperationBase, IQueryRequest {
+    public void Yh(SelectRequest request) {
+      Context = request;
+      string body = "";
+      for (int i = 0; i < request.fc("FieldName"); i++) {
+        body += (i > 0 ? "&" : "") + StringHelper.qc(request.BP("FieldName", i).ToLower()) + "=" + StringHelper.qc(request.BP("Fieldvalue", i));
+      }
+      SetEntityId(body);
+      ExecutePost(request, string.Format("https://graph.facebook.com/v{0}/", request.fJ("Version")) + StringHelper.qc(RequireField("ID", request, "UPDATE")) + "/?");
+    }
+
+    public override string GetRequestBody() {
+      return "";
+    }
+  }
+
+  /// <summary>
+  /// The upload of a photo or video (MediaType "photos" or "videos") to a target: a local file (Source) is posted as
+  /// multipart form data, an address is handed to the service as "url". H tells a location's media type.
+  /// </summary>
+  internal class UploadRequest : PostOperationBase, IQueryRequest {
+    private static readonly string[] Videos = { ".mp4", ".mov", ".avi", ".wmv", ".mkv", ".3gp" };
+
+    public static string H(string location) {
+      if (StringHelper.qP(location) || location.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || location.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) {
+        return "notlocalmedia";
+      }
+      return Array.IndexOf(Videos, Path.GetExtension(location).ToLowerInvariant()) >= 0 ? "videos" : "photos";
+    }
+
+    public void Yh(SelectRequest request) {
+      Context = request;
+      string source = RequireField("Source", request, "upload");
+      string url = string.Format("https://graph.facebook.com/v{0}/", request.fJ("Version")) + StringHelper.qc(StringHelper.hm(request.fJ("Target"), "me")) + "/" +
+        StringHelper.hm(request.fJ("MediaType"), "photos") + "/?";
+      if (H(source) == "notlocalmedia") {
+        SetEntityId("url=" + StringHelper.qc(source) + Field(request, "caption") + Field(request, "published"));
+      } else {
+        Body = Multipart(source, request);
+        ContentType = "multipart/form-data; boundary=" + BoundaryMarker;
+      }
+      ExecutePost(request, url);
+    }
+
+    private static string Field(SelectRequest request, string name) {
+      return StringHelper.qP(request.fJ(name)) ? "" : "&" + name + "=" + StringHelper.qc(request.fJ(name));
+    }
+
+    private byte[] Multipart(string file, SelectRequest request) {
+      MemoryStream body = new MemoryStream();
+      foreach (string name in new[] { "caption", "published", "Title", "Description" }) {
+        if (!StringHelper.qP(request.fJ(name))) {
+          Write(body, "--" + BoundaryMarker + "\r\nContent-Disposition: form-data; name=\"" + name.ToLower() + "\"\r\n\r\n" + request.fJ(name) + "\r\n");
+        }
+      }
+      Write(body, "--" + BoundaryMarker + "\r\nContent-Disposition: form-data; name=\"source\"; filename=\"" + Path.GetFileName(file) + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+      byte[] data = File.ReadAllBytes(file);
+      body.Write(data, 0, data.Length);
+      Write(body, "\r\n--" + BoundaryMarker + "--\r\n");
+      return body.ToArray();
+    }
+
+    private static void Write(MemoryStream stream, string text) {
+      byte[] data = System.Text.Encoding.UTF8.GetBytes(text);
+      stream.Write(data, 0, data.Length);
+    }
+
+    public override string GetRequestBody() {
+      return "";
+    }
+  }
+
+  /// <summary>
+  /// CreateInsightSchema: writes a table script for an insight (InsightName, Target, the date range) into the folder
+  /// the Location connection property names; the table reads the insight through RetrieveInsights.
+  /// </summary>
+  internal class KVC : IQueryRequest {
+    private static readonly string[] Columns = { "Target", "InsightName", "Period", "EndTime", "Value", "FromDateTime", "ToDateTime" };
+
+    public void Yh(SelectRequest request) {
+      ApiConnection connection = (ApiConnection)request.ft("connection");
+      string location = connection.GetConnectionProperty("Location");
+      if (StringHelper.qP(location)) {
+        throw ErrorMessages.CreateException("CreateSchemaException", "You must specify the Location connection string property to indicate where the schema file will be saved.");
+      }
+      string insight = new OperationBase().RequireField("InsightName", request, "CreateInsightSchema");
+      string target = new OperationBase().RequireField("Target", request, "CreateInsightSchema");
+      System.Text.StringBuilder script = new System.Text.StringBuilder();
+      script.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">\n  <mirorel:info title=\"" + insight + "\" description=\"" +
+        System.Security.SecurityElement.Escape(StringHelper.hm(request.fJ("Description"), insight)) + "\">\n");
+      foreach (string column in Columns) {
+        script.Append("    <attr name=\"" + column + "\" xs:type=\"" + (column == "EndTime" ? "datetime" : "string") + "\" readonly=\"true\" other:internalcolumnname=\"" + column + "\" />\n");
+      }
+      script.Append("  </mirorel:info>\n  <mirorel:script method=\"GET\">\n    <mirorel:set attr=\"InsightName\" value=\"" + insight + "\"/>\n" +
+        "    <mirorel:set attr=\"Target\" value=\"" + System.Security.SecurityElement.Escape(target) + "\"/>\n" +
+        "    <mirorel:call op=\"facebookadoRetrieveInsights\" output=\"out\">\n      <mirorel:push item=\"out\"/>\n    </mirorel:call>\n  </mirorel:script>\n</mirorel:script>\n");
+      string file = Path.Combine(location, insight + ".rsd");
+      File.WriteAllText(file, script.ToString());
+      request.Bl("Result", "Success");
+      request.Bl("SchemaFile", file);
+      request.Bl("Columns", Columns.Length.ToString(CultureInfo.InvariantCulture));
+      request.fg();
+    }
+  }
+}

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+using FacebookConnector;
+using Xunit;
+
+namespace BackEnd.Tests.Provider070
+{
+    /// <summary>
+    /// The Facebook provider's statements through its data-access chain (ConnectorSetup.CreateDataAccess) against a
+    /// local stand-in of the Graph API. The tests share the service's address, so they run one after another (one class).
+    /// </summary>
+    public class FacebookProviderTests
+    {
+        private static IDataAccess Chain(string connectionString)
+        {
+            return ConnectorSetup.CreateDataAccess(new ApiConnection(connectionString), DataAccessOptions.None);
+        }
+
+        private static List<object[]> Run(IDataAccess chain, string sql)
+        {
+            IDataStatement statement = chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0));
+            IResultSet result = chain.ExecuteQuery(statement, null, 0);
+            List<object[]> rows = new List<object[]>();
+            while (result.Next())
+            {
+                object[] row = new object[result.GetColumnCount()];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = result.GetValue(i);
+                }
+                rows.Add(row);
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void SelectAsksTheGraphApiAndReadsTheDataIntoRows()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"data\":[{\"permission\":\"public_profile\",\"status\":\"granted\"},{\"permission\":\"email\",\"status\":\"declined\"}]}");
+                IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
+                List<object[]> rows = Run(chain, "SELECT PermissionName, Status FROM Permissions");
+
+                Assert.Equal("GET /v11.0/me/permissions?&limit=50&access_token=t0k", Assert.Single(service.Requests));
+                Assert.Equal(new object[] { "public_profile", "granted" }, rows[0]);
+                Assert.Equal(new object[] { "email", "declined" }, rows[1]);
+
+                Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "Posts");
+                Assert.True(Array.Exists(chain.GetColumns(null, null, "Permissions", null), column => column.GetColumnName() == "PermissionName" && column.GetIsKey()));
+            }
+        }
+
+        [Fact]
+        public void AnAppSecretAddsTheProofOfTheTokenToTheRequest()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"data\":[]}");
+                Run(Chain("OAuthAccessToken=t0k;OAuthClientSecret=s3cr3t;Version=11.0"), "SELECT PermissionName FROM Permissions");
+
+                string proof;
+                using (System.Security.Cryptography.HMACSHA256 hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes("s3cr3t")))
+                {
+                    proof = BitConverter.ToString(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes("t0k"))).Replace("-", "").ToLowerInvariant();
+                }
+                Assert.EndsWith("&access_token=t0k&appsecret_proof=" + proof, Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void InsertPostsTheWritableColumnsToTheTargetsEdge()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"id\":\"1_2\"}");
+                List<object[]> rows = Run(Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false"), "INSERT INTO Posts (Target, Message) VALUES ('me', 'hi there')");
+
+                Assert.Equal("POST /v11.0/me/feed/?&access_token=t0k message=hi%20there", Assert.Single(service.Requests));
+                Assert.Equal("1_2", Assert.Single(rows)[0]);
+            }
+        }
+
+        [Fact]
+        public void AnErrorAnswerGivesTheGraphApiMessage()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(400, "{\"error\":{\"message\":\"Invalid OAuth access token.\",\"type\":\"OAuthException\",\"code\":190}}");
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(Chain("OAuthAccessToken=bad;UseAppsecretProof=false"), "SELECT PermissionName FROM Permissions"));
+
+                Assert.Contains("Invalid OAuth access token.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void DeleteWithoutAnAccessTokenIsRefusedBeforeAnyRequest()
+        {
+            using (GraphService service = new GraphService())
+            {
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(Chain("Version=11.0"), "DELETE FROM Posts WHERE ID = '10_20'"));
+
+                Assert.Equal("The [AccessToken] must be specified to execute a DELETE operation.", error.Message);
+                Assert.Empty(service.Requests);
+            }
+        }
+    }
+}
