@@ -9,15 +9,6 @@ namespace ew220P
 		o
 	}
 
-	/// <summary>An ORDER BY item's column name (its expression's text when it is no column).</summary>
-	internal static class OrderSpecNames
-	{
-		public static string GetResolvedColumnName(this SqlOrderSpec spec) {
-			SqlColumn column = spec.GetExpr() as SqlColumn;
-			return column != null ? column.GetColumnName() : spec.GetExpr().ToString();
-		}
-	}
-
 	/// <summary>
 	/// Checks a connection's settings (xW) before an operation reads them: g(name) tells whether one is set, b whether
 	/// one is set (trimmed; an error when required and not), f sets a default (an error when required and not set or

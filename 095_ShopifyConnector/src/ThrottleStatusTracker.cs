@@ -10,11 +10,11 @@ namespace ShopifyConnector
             next = httpResponseProcessor;
         }
 
-        public void Ev(QueryContext context) {
+        public override void Ev(QueryContext context) {
             Reset(context);
         }
 
-        public void F(IRequestContext a) {
+        public override void F(IRequestContext a) {
             RecordThrottleStatus(a);
         }
 

@@ -236,27 +236,27 @@ namespace ShopifyConnector
 				}
 				else
 				{
-					if (StringUtil2.EqualsIgnoreCase(option.StringValue(), "BestEffort"))
+					if (StringUtil.EqualsIgnoreCase(option.StringValue(), "BestEffort"))
 					{
 						this.QosTrafficType = 0;
 					}
-					else if (StringUtil2.EqualsIgnoreCase(option.StringValue(), "Background"))
+					else if (StringUtil.EqualsIgnoreCase(option.StringValue(), "Background"))
 					{
 						this.QosTrafficType = 1;
 					}
-					else if (StringUtil2.EqualsIgnoreCase(option.StringValue(), "ExcellentEffort"))
+					else if (StringUtil.EqualsIgnoreCase(option.StringValue(), "ExcellentEffort"))
 					{
 						this.QosTrafficType = 2;
 					}
-					else if (StringUtil2.EqualsIgnoreCase(option.StringValue(), "AudioVideo"))
+					else if (StringUtil.EqualsIgnoreCase(option.StringValue(), "AudioVideo"))
 					{
 						this.QosTrafficType = 3;
 					}
-					else if (StringUtil2.EqualsIgnoreCase(option.StringValue(), "Voice"))
+					else if (StringUtil.EqualsIgnoreCase(option.StringValue(), "Voice"))
 					{
 						this.QosTrafficType = 4;
 					}
-					else if (StringUtil2.EqualsIgnoreCase(option.StringValue(), "Control"))
+					else if (StringUtil.EqualsIgnoreCase(option.StringValue(), "Control"))
 					{
 						this.QosTrafficType = 5;
 					}

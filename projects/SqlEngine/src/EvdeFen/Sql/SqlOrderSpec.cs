@@ -23,6 +23,8 @@ namespace EvdeFen.Sql {
 		public bool HasNulls() { return _hasNulls; }
 
 		public SqlExpression GetExpr() { return _expr; }
+		/// <summary>The name of the column the order sorts by, else its expression's text.</summary>
+		public string GetResolvedColumnName() { return _expr is SqlColumn ? ((SqlColumn)_expr).GetColumnName() : _expr.ToString(); }
 		public void SetExpr(SqlExpression expr) { _expr = expr; }
 		public SortOrder GetOrder() { return _order; }
 

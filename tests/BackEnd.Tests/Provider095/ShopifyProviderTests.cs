@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using ShopifyConnector;
+using Xunit;
+
+namespace BackEnd.Tests.Provider095
+{
+    /// <summary>
+    /// The Shopify provider's statements through its data-access chain (DataAccessFactory.CreateDataAccess) against a
+    /// local server that answers as the Shopify Admin API would, with the provider's ShopUrl pointed at it. The table
+    /// scripts the provider reads from its Location folder are written by the tests (none ships with the part).
+    /// </summary>
+    public class ShopifyProviderTests : IDisposable
+    {
+        private const string Script = "<api:script xmlns:api=\"urn:test:api\" xmlns:xs=\"urn:test:xs\" xmlns:other=\"urn:test:other\">{0}</api:script>";
+
+        private readonly Dictionary<string, Queue<string>> answers = new Dictionary<string, Queue<string>>();
+        private readonly LocalHttpServer server;
+        private readonly string location = Path.Combine(Path.GetTempPath(), "shopify095-" + Guid.NewGuid().ToString("N"));
+
+        public ShopifyProviderTests()
+        {
+            server = new LocalHttpServer(request =>
+            {
+                lock (answers)
+                {
+                    Queue<string> queue;
+                    string reply = answers.TryGetValue(request.Method + " " + request.PathAndQuery, out queue) && queue.Count > 0 ? queue.Dequeue() : "404 {\"errors\":\"Not Found\"}";
+                    return new LocalHttpServer.Reply { Status = int.Parse(reply.Substring(0, 3)), ContentType = "application/json", Body = reply.Substring(4) };
+                }
+            });
+            Directory.CreateDirectory(location);
+            Table("Customers", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" readonly=\"true\" other:filterable=\"true\" other:internalName=\"id\"/>"
+                + "<attr name=\"Email\" xs:type=\"string\" other:internalName=\"email\"/><attr name=\"FirstName\" xs:type=\"string\" other:internalName=\"first_name\"/>",
+                "/json/customers", "<api:set attr=\"insertRoot\" value=\"/json/customer/\"/><api:set attr=\"insertReturnedId\" value=\"customer_id\"/>");
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(location, true);
+        }
+
+        private void Table(string name, string columns, string repeatPath, string inputs = "", string info = "")
+        {
+            File.WriteAllText(Path.Combine(location, name + ".rsd"), string.Format(Script, "<api:info title=\"" + name + "\" " + info + ">" + columns
+                + "</api:info><api:set attr=\"repeatElementXPath\" value=\"" + repeatPath + "\"/>" + inputs));
+        }
+
+        private void Answer(string methodAndPath, int status, string json)
+        {
+            lock (answers)
+            {
+                if (!answers.ContainsKey(methodAndPath))
+                    answers[methodAndPath] = new Queue<string>();
+                answers[methodAndPath].Enqueue(status + " " + json);
+            }
+        }
+
+        private ConnectionInfo Connect(string extra = "")
+        {
+            return new ConnectionInfo("ShopUrl=" + server.BaseUrl + ";AuthScheme=AccessToken;AccessToken=shpat_test;Location=" + location + ";" + extra);
+        }
+
+        private static List<string> Read(ConnectionInfo connection, string sql)
+        {
+            IResultSet rows = new ShopifyStatement(connection, sql).Execute(new QueryParameterCollection());
+            var read = new List<string>();
+            while (rows.Next())
+                read.Add(string.Join(",", Enumerable.Range(0, rows.GetColumnCount()).Select(i => rows.GetMetadata()[i].GetColumnName() + "=" + rows.GetValue(i))));
+            return read;
+        }
+
+        private List<string> Paths()
+        {
+            lock (server.Requests)
+                return server.Requests.Select(r => r.Method + " " + r.PathAndQuery).ToList();
+        }
+
+        [Fact]
+        public void QueryReadsTheCustomersOfTheRestApi()
+        {
+            Answer("GET /admin/api/2021-10/customers.json?limit=250&since_id=0", 200,
+                "{\"customers\":[{\"id\":207119551,\"email\":\"bob@example.com\",\"first_name\":\"Bob\"},{\"id\":207119552,\"email\":\"ann@example.com\",\"first_name\":\"Ann\"}]}");
+
+            var rows = Read(Connect(), "SELECT Id, Email, FirstName FROM Customers");
+
+            Assert.Equal(new[] { "Id=207119551,Email=bob@example.com,FirstName=Bob", "Id=207119552,Email=ann@example.com,FirstName=Ann" }, rows);
+            Assert.Equal("shpat_test", server.Requests.Single().Headers["X-Shopify-Access-Token"]);
+        }
+
+        [Fact]
+        public void SchemaListsTheScriptedAndTheCustomFieldTables()
+        {
+            File.WriteAllText(Path.Combine(location, "ProductsInternal.rsd"), string.Format(Script, "<api:info title=\"Products\"><attr name=\"Id\" xs:type=\"long\" key=\"true\"/></api:info>"));
+            ConnectionInfo connection = Connect("IncludeCustomFields=true");
+
+            Assert.Equal(new[] { "Products", "ProductVariants", "Customers" }, connection.GetTables(null, null, null).Select(t => t.GetTableName()));
+            Assert.Equal("products/{id}/metafields.json", connection.GetTables(null, null, "Products")[0].GetExtraInfo("other:mfUrl"));
+            Assert.Equal(new[] { "Id:String:True", "Email:String:False", "FirstName:String:False" },
+                connection.GetColumns(null, null, "Customers").Select(c => c.GetColumnName() + ":" + c.GetDataTypeName() + ":" + c.GetIsKey()));
+        }
+
+        [Fact]
+        public void FullPageAsksForTheRowsAfterItsLastId()
+        {
+            Answer("GET /admin/api/2021-10/customers.json?limit=250&since_id=0", 200,
+                "{\"customers\":[" + string.Join(",", Enumerable.Range(1, 250).Select(i => "{\"id\":" + i + "}")) + "]}");
+            Answer("GET /admin/api/2021-10/customers.json?limit=250&since_id=250", 200, "{\"customers\":[{\"id\":251}]}");
+
+            Assert.Equal(251, Read(Connect(), "SELECT Id FROM Customers").Count);
+            Assert.Equal(2, server.Requests.Count);
+        }
+
+        [Fact]
+        public void InsertPostsTheCustomerAndGivesItsId()
+        {
+            Answer("POST /admin/api/2021-10/customers.json", 201, "{\"customer\":{\"id\":42,\"email\":\"eve@example.com\"}}");
+
+            IResultSet result = new ShopifyStatement(Connect(), "INSERT INTO Customers (Email, FirstName) VALUES ('eve@example.com', 'Eve')").Execute(new QueryParameterCollection());
+
+            Assert.Equal(1, result.GetRowsAffected());
+            Assert.True(result.Next());
+            Assert.Equal("42", result.GetValue(0));
+            Assert.Equal("{\"customer\":{\"email\":\"eve@example.com\",\"first_name\":\"Eve\"}}", server.Requests.Single().Body);
+        }
+
+        [Fact]
+        public void RefusedInsertReportsTheServicesValidationErrors()
+        {
+            Answer("POST /admin/api/2021-10/customers.json", 422, "{\"errors\":{\"email\":[\"has already been taken\"]}}");
+
+            var error = Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "INSERT INTO Customers (Email) VALUES ('eve@example.com')").Execute(new QueryParameterCollection()));
+
+            Assert.Equal("Validation failed : email => has already been taken", error.Message);
+        }
+
+        [Fact]
+        public void ChildTableIsReadForEachRowOfItsParent()
+        {
+            Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>", "/json/orders");
+            Table("OrderTransactions", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>"
+                + "<attr name=\"OrderId\" xs:type=\"string\" other:filterable=\"true\" other:filterName=\"order_id\" other:internalName=\"order_id\"/>", "/json/transactions");
+            Answer("GET /admin/api/2021-10/orders.json?status=any&limit=250&since_id=0", 200, "{\"orders\":[{\"id\":1},{\"id\":2}]}");
+            Answer("GET /admin/api/2021-10/orders/1/transactions.json?limit=250&since_id=0", 200, "{\"transactions\":[{\"id\":10,\"order_id\":1}]}");
+            Answer("GET /admin/api/2021-10/orders/2/transactions.json?limit=250&since_id=0", 200, "{\"transactions\":[{\"id\":20,\"order_id\":2},{\"id\":21,\"order_id\":2}]}");
+
+            Assert.Equal(new[] { "Id=10,OrderId=1", "Id=20,OrderId=2", "Id=21,OrderId=2" }, Read(Connect(), "SELECT Id, OrderId FROM OrderTransactions"));
+        }
+
+        [Fact]
+        public void GraphQlQueryFollowsTheCursorsAndSortsByTheFirstOrderColumn()
+        {
+            Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/>"
+                + "<attr name=\"Name\" xs:type=\"string\" other:relativePath=\"name\" other:orderBy=\"NAME\" other:orderByArgumentType=\"OrderSortKeys\"/>",
+                "/json/data/orders/edges/node", "", "other:possiblePaths=\"{'path':'orders/edges/node'}\" other:paginationObjects=\"{'orders':{'isConnection':'true'}}\" other:pageSizes=\"2\"");
+            string page = "{{\"data\":{{\"orders\":{{\"edges\":[{0}],\"pageInfo\":{{\"hasNextPage\":{1}}}}}}},\"extensions\":{{\"cost\":{{\"requestedQueryCost\":10,\"throttleStatus\":{{\"currentlyAvailable\":990,\"restoreRate\":50}}}}}}}}";
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "{\"cursor\":\"c1\",\"node\":{\"id\":\"gid://1\",\"name\":\"#1001\"}},{\"cursor\":\"c2\",\"node\":{\"id\":\"gid://2\",\"name\":\"#1002\"}}", "true"));
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "{\"cursor\":\"c3\",\"node\":{\"id\":\"gid://3\",\"name\":\"#1003\"}}", "false"));
+
+            var rows = Read(Connect("Schema=GRAPHQL"), "SELECT Id, Name FROM Orders ORDER BY Name DESC");
+
+            Assert.Equal(new[] { "Id=gid://1,Name=#1001", "Id=gid://2,Name=#1002", "Id=gid://3,Name=#1003" }, rows);
+            Assert.Matches("\"first\":2[,}]", server.Requests[0].Body);
+            Assert.Contains("\"sortKey\":\"NAME\"", server.Requests[0].Body);
+            Assert.Contains("\"reverse\":true", server.Requests[0].Body);
+            Assert.Contains("\"after\":\"c2\"", server.Requests[1].Body);
+        }
+
+        [Fact]
+        public void GraphQlErrorOfTheServiceIsRaised()
+        {
+            Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/>", "/json/data/orders/edges/node", "",
+                "other:possiblePaths=\"{'path':'orders/edges/node'}\" other:paginationObjects=\"{'orders':{'isConnection':'true'}}\" other:pageSizes=\"50\"");
+            Answer("POST /admin/api/2021-10/graphql.json", 200, "{\"errors\":[{\"message\":\"Throttled\",\"extensions\":{\"code\":\"THROTTLED\"}}]}");
+
+            var error = Assert.ThrowsAny<Exception>(() => Read(Connect("Schema=GRAPHQL"), "SELECT Id FROM Orders"));
+
+            Assert.Equal("Throttled", error.Message);
+        }
+
+        [Fact]
+        public void MissingShopUrlOrUnknownTableIsAnError()
+        {
+            Assert.Contains("'ShopUrl' is required", Assert.ThrowsAny<Exception>(() => Read(new ConnectionInfo("AccessToken=x"), "SELECT Id FROM Customers")).Message);
+            Assert.Contains("'Nothing' does not exist", Assert.ThrowsAny<Exception>(() => Read(Connect(), "SELECT Id FROM Nothing")).Message);
+            Assert.Empty(server.Requests);
+        }
+    }
+}
