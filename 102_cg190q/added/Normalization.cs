@@ -145,11 +145,12 @@ namespace cg190q {
 		public zJ(SqlSelectStatement statement, IDataMetadata metadata) {
 		}
 
-		public override void Modify(SqlParser parser) {
+		public override bool Modify(SqlParser parser) {
 			try {
-				base.Modify(parser);
+				return base.Modify(parser);
 			} catch(Exception e) {
 				error = e;
+				return false;
 			}
 		}
 

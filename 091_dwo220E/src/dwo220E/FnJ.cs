@@ -21,7 +21,7 @@ namespace dwo220E
         protected internal abstract string jY(MIRORELContext context);
         /// Method to run this command.
         /// 
-        public override void Exec(MIRORELContext context)
+        public virtual void Exec(MIRORELContext context)
         {
             // This runs the matching insert, update or delete command against a temporary local
             // copy of the file and then writes that copy back to the target.
@@ -154,7 +154,7 @@ namespace dwo220E
                 context.Call(GetOperation(parser.GetStatementType()), context.GetInputItem());
             }
         }
-        public override string Info()
+        public virtual string Info()
         {
             string info = null;
             return info;

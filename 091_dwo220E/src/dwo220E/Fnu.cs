@@ -42,7 +42,7 @@ namespace dwo220E
         /// If true the RowNumber column is left out of the written columns and values.
         private bool hideRowNumber = false;
         /// Method to run this command.
-        public override void Exec(MIRORELContext context)
+        public virtual void Exec(MIRORELContext context)
         {
             // The connection object must be in the context before Exec; the cast throws if another
             // type was stored under "connection".
@@ -481,7 +481,7 @@ namespace dwo220E
         {
             resetColumnNames = reset;
         }
-        public override string Info()
+        public virtual string Info()
         {
             string info = null;
             return info;

@@ -195,7 +195,7 @@ namespace dwo220E
         private string UrlDecode(string value)
         {
             string decoded;
-            if (!Pdx.gE(value))
+            if (Pdx.gE(value))
             {
                 decoded = "";
             }

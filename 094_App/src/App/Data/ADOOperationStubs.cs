@@ -2,7 +2,7 @@ namespace App.Data {
     using EvdeFen.Sql;
     
     internal class TestConnectionOperation : IMetadataBase, IRecordSink {
-        public void Execute(IListingContext r)
+        public void AK(IListingContext r)
         {
             i(r);
             dfr.Bl("jsonPath", "/json/result");
@@ -17,7 +17,7 @@ namespace App.Data {
     }
     
     internal class UpdateOperation : IMetadataBase, IRecordSink, IReadCallback {
-        public void Execute(IListingContext r)
+        public void AK(IListingContext r)
         {
             i(r);
             if ((dfs == null))
@@ -42,7 +42,7 @@ namespace App.Data {
             string retUrl = null;
             return retUrl;
         }
-        public void AddParameter(ConnectionInfo op) {
+        public void HandleRecord(ConnectionInfo op) {
             E.Add(op);
         }
     }
@@ -58,11 +58,11 @@ namespace App.Data {
             optionBuilder = new EvdeFen.Sql.DbOptionBuilder();
             ConfigureOptions(optionBuilder);
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.SELECT", typeof(RecordSetReader));
-            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.INSERT", typeof(ish));
+            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.INSERT", typeof(InsertOperation));
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.UPDATE", typeof(UpdateOperation));
-            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.DELETE", typeof(iLz));
-            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.GETDELETED", typeof(isU));
-            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.EXECUTEOPERATION", typeof(isb));
+            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.DELETE", typeof(DeleteOperation));
+            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.GETDELETED", typeof(GetDeletedOperation));
+            operationTypes.sK("MELMETRO.SERVICENOWADOOPS.EXECUTEOPERATION", typeof(StoredProcedureOperation));
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.LISTCOLUMNS", typeof(SchemaLister));
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.LISTTABLES", typeof(TableMetadataReader));
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
@@ -135,7 +135,7 @@ namespace App.Data {
     }
     
     internal class AddToCartOperation : IMetadataBase, IRecordSink {
-        public void Execute(IListingContext r)
+        public void AK(IListingContext r)
         {
             string host = r.uW().uO("InstanceUrl");
             string id = r.EC("ID").ToLower();
@@ -158,7 +158,7 @@ namespace App.Data {
     }
 
     internal class SubmitOrderOperation : IMetadataBase, IRecordSink {
-        public void Execute(IListingContext r)
+        public void AK(IListingContext r)
         {
             string host = r.uW().uO("InstanceUrl");
             string url = (host + "/api/sn_sc/servicecatalog/cart/submit_order");

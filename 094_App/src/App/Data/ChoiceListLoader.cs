@@ -56,7 +56,7 @@ namespace App.Data {
 			ResultSink.HC(new ServiceNowRequest(ResultSink), RequestParams, this);
 		}
 
-		public void HandleChoice(ConnectionInfo reader) {
+		public void HandleRecord(ConnectionInfo reader) {
 			if (reader.uO("choices_value") == null) {
 				return;
 			}

@@ -31,7 +31,7 @@ namespace App.Data {
 		//type of query
 		private ListingStage requestType;
 
-		public void Initialize(IListingContext context) {
+		public void AK(IListingContext context) {
 			i(context);
 			schemaName = ConnectionInfo2.GetSchemaName();
 			catalogName = ConnectionInfo2.GetCatalogName();

@@ -11,7 +11,7 @@ namespace App.Data
 		private string catalogName;
 		private bool hideSystemTables;
 
-		public void ReadTables(IListingContext schemaContext)
+		public void AK(IListingContext schemaContext)
 		{
 			i(schemaContext);
 			this.schemaName = this.u.GetSchemaName();
@@ -57,7 +57,7 @@ namespace App.Data
 			H.HC(new ServiceNowRequest(H), dfr, this);
 		}
 
-		public void ProcessTableRow(ConnectionInfo transport)
+		public void HandleRecord(ConnectionInfo transport)
 		{
 			string label = transport.uO("label");
 			string internalName = IMetadataBase.b(transport.uO("name"), true);
@@ -104,12 +104,12 @@ namespace App.Data
 		private LookupTable<string, string> columnNameMap = new LookupTable<string, string>();
 		private UserInputCollection mirrorColumns = new UserInputCollection();
 
-		public void ReadRecords(IListingContext setContext)
+		public void AK(IListingContext setContext)
 		{
 			w(setContext, EvdeFen.Sql.StatementType.SELECT);
 
 			string tableName = N(this.dfu.GetTableName().ToLower(), false);
-			string queryString = dft.h(this.dfs.GetSelect());
+			string queryString = dft.BuildEncodedQuery(this.dfs.GetSelect());
 			string baseUrl = this.dfr.uO("BaseUrl");
 			string url;
 
@@ -123,7 +123,7 @@ namespace App.Data
 			{
 				// A non-empty aggregate map switches the endpoint from the table API to the stats
 				// API.
-				url = this.dft.T.J() == 0 ? baseUrl : KeywordValidator.gj(baseUrl, "table", "stats");
+				url = this.dft.StatisticAliases.J() == 0 ? baseUrl : KeywordValidator.gj(baseUrl, "table", "stats");
 				// The display-value mode is always appended, so the select string is expected to
 				// end with a separator.
 				url = url + tableName + queryString + "sysparm_display_value=" + IMetadataBase.b(this.h);
@@ -231,7 +231,7 @@ namespace App.Data
 			return str;
 		}
 
-		public void ProcessRecord(ConnectionInfo resultTransport)
+		public void HandleRecord(ConnectionInfo resultTransport)
 		{
 			ColumnEnumerator<ColumnDescriptor> enumerator;
 			// Column indexes are resolved once, from the first record, and reused for every later
@@ -365,13 +365,13 @@ namespace App.Data
 				}
 			}
 
-			KeyEnumerator keys = KeywordValidator.OG<string, string>(this.dft.T);
+			KeyEnumerator keys = KeywordValidator.OG<string, string>(this.dft.StatisticAliases);
 			while (keys.uZ())
 			{
 				string key = (string)keys.uI();
 				if (!KeywordValidator.GC(resultTransport.uO(key)))
 				{
-					string name = this.dft.T.h(key);
+					string name = this.dft.StatisticAliases.h(key);
 					// Copies each non-empty aggregate result under its mapped column name.
 					resultTransport.Bl(name, resultTransport.uO(key));
 				}

@@ -48,43 +48,43 @@ namespace App.Data
 
         public override System.Data.Common.DbCommand CreateCommand()
         {
-            System.Data.Common.DbCommand command = new MirorelCommand();
+            System.Data.Common.DbCommand command = new System.Data.CData.ServiceNow.ServiceNowCommand();
             return command;
         }
 
         public override System.Data.Common.DbCommandBuilder CreateCommandBuilder()
         {
-            System.Data.Common.DbCommandBuilder builder = new MirorelCommandBuilder();
+            System.Data.Common.DbCommandBuilder builder = new System.Data.CData.ServiceNow.ServiceNowCommandBuilder();
             return builder;
         }
 
         public override System.Data.Common.DbConnection CreateConnection()
         {
-            System.Data.Common.DbConnection connection = new MirorelConnection();
+            System.Data.Common.DbConnection connection = new System.Data.CData.ServiceNow.ServiceNowConnection();
             return connection;
         }
 
         public override System.Data.Common.DbDataAdapter CreateDataAdapter()
         {
-            System.Data.Common.DbDataAdapter adapter = new MirorelDataAdapter();
+            System.Data.Common.DbDataAdapter adapter = new System.Data.CData.ServiceNow.ServiceNowDataAdapter();
             return adapter;
         }
 
         public override System.Data.Common.DbDataSourceEnumerator CreateDataSourceEnumerator()
         {
-            System.Data.Common.DbDataSourceEnumerator enumerator = new MirorelDataSourceEnumerator();
+            System.Data.Common.DbDataSourceEnumerator enumerator = new System.Data.CData.ServiceNow.ServiceNowDataSourceEnumerator();
             return enumerator;
         }
 
         public override System.Data.Common.DbParameter CreateParameter()
         {
-            System.Data.Common.DbParameter parameter = new MirorelParameter();
+            System.Data.Common.DbParameter parameter = new System.Data.CData.ServiceNow.ServiceNowParameter();
             return parameter;
         }
 
         public override System.Data.Common.DbConnectionStringBuilder CreateConnectionStringBuilder()
         {
-            System.Data.Common.DbConnectionStringBuilder builder = new MirorelConnectionStringBuilder();
+            System.Data.Common.DbConnectionStringBuilder builder = new System.Data.CData.ServiceNow.ServiceNowConnectionStringBuilder();
             return builder;
         }
     }

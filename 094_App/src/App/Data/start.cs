@@ -597,7 +597,7 @@ namespace App.Data
 
     internal class DeleteOperation : IMetadataBase, IRecordSink
     {
-        public void Execute(IListingContext method)
+        public void AK(IListingContext method)
         {
 			Initialize(method);
 			if(QueryInfo == null)
@@ -630,7 +630,7 @@ namespace App.Data
 
     internal class StoredProcedureOperation : IMetadataBase, IRecordSink
     {
-        public void Execute(IListingContext method)
+        public void AK(IListingContext method)
         {
 			Initialize(method);
 			String constraintId = method.EC("operationName");
@@ -689,7 +689,7 @@ namespace App.Data
             return null;
         }
 
-        public void Execute(IListingContext method)
+        public void AK(IListingContext method)
         {
 			this.InitializeStatement(method, StatementType.GETDELETED);
 			writer = new Ty(method);
@@ -704,7 +704,7 @@ namespace App.Data
 			this.CacheTokenList(TableInfo3, method2.GetTotalCount());
         }
 
-        public void HandleChoice(ConnectionInfo jsonResult)
+        public void HandleRecord(ConnectionInfo jsonResult)
         {
 			UserInputCollection jsonAttrs = (UserInputCollection)jsonResult.uG();
 			RecordValues jsonValues = (RecordValues)jsonResult.uE();
@@ -721,7 +721,7 @@ namespace App.Data
 
     internal class InsertOperation : IMetadataBase, IRecordSink, IReadCallback
     {
-        public void Execute(IListingContext method)
+        public void AK(IListingContext method)
         {
             Initialize(method);
             if (QueryInfo == null)
@@ -747,7 +747,7 @@ namespace App.Data
             return null;
         }
 
-        public void HandleChoice(ConnectionInfo jsonResult)
+        public void HandleRecord(ConnectionInfo jsonResult)
         {
             results.Add(jsonResult);
         }

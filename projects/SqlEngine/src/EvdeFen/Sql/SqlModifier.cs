@@ -11,10 +11,11 @@ namespace EvdeFen.Sql {
 		/// <summary>The clause being visited: CRITERIA while the WHERE clause is.</summary>
 		protected CLAUSE_TYPE _clause = CLAUSE_TYPE.NONE;
 
-		public virtual void Modify(SqlParser parser) {
+		public virtual bool Modify(SqlParser parser) {
 			if(parser != null && parser.GetStatement() != null) {
-				Modify(parser.GetStatement());
+				return Modify(parser.GetStatement());
 			}
+			return false;
 		}
 
 		protected virtual bool Modify(SqlStatement s) {

@@ -184,6 +184,26 @@ namespace EvdeFen.Sql {
 			return _original;
 		}
 
+		/// <summary>Normalize with the metadata of a connection.</summary>
+		public static void Normalize(SqlParser parser, IDataConnection connection, NormalizationOption option) {
+			parser.Normalize(option, new ConnectionMetadata(connection));
+		}
+
+		private sealed class ConnectionMetadata : IDataMetadata {
+			private readonly IDataConnection _connection;
+
+			public ConnectionMetadata(IDataConnection connection) {
+				_connection = connection;
+			}
+
+			public ColumnInfo[] GetColumnMetadata(string catalog, string schema, string table) { return _connection.GetColumns(catalog, schema, table); }
+			public TableInfo[] GetTableMetadata(string catalog, string schema, string table) { return _connection.GetTables(catalog, schema, table); }
+			public TableInfo[] GetViewMetadata(string catalog, string schema, string table) { return _connection.GetViews(catalog, schema, table); }
+			public SpParameterInfo[] GetProcedureParameterMetadata(string catalog, string schema, string procedure) { return _connection.GetProcedureParameters(catalog, schema, procedure); }
+			public string GetDefaultCatalog() { return _connection.GetCatalogName(); }
+			public string GetDefaultSchema() { return _connection.GetSchemaName(); }
+		}
+
 		/// <summary>
 		/// Applies the normalizations of the option that the engine holds: ResolveTableAlias qualifies each unqualified
 		/// column of a SELECT (and of its sub-queries) with the FROM table whose columns (metadata) hold it; the other

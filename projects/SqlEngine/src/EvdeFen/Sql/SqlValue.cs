@@ -119,6 +119,17 @@ namespace EvdeFen.Sql {
 			return DateTime.TryParse(GetValueAsString(null).Trim(), CultureInfo.InvariantCulture, DateTimeStyles.None, out dt) ? (object)dt : nullValue;
 		}
 
+		/// <summary>The data type (System.Data.DbType code) of the value's kind.</summary>
+		public int GetDataType() {
+			switch(_valueType) {
+				case SqlValueType.BOOLEAN: return (int)System.Data.DbType.Boolean;
+				case SqlValueType.NUMBER: return _value is int || _value is long || _value is short ? (int)System.Data.DbType.Int64 : (int)System.Data.DbType.Double;
+				case SqlValueType.DATETIME: return (int)System.Data.DbType.DateTime;
+				case SqlValueType.BINARY: return (int)System.Data.DbType.Binary;
+				default: return (int)System.Data.DbType.String;
+			}
+		}
+
 		public override string ToString() {
 			return GetValueAsString("NULL");
 		}

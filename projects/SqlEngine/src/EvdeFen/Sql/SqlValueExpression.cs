@@ -8,6 +8,12 @@ namespace EvdeFen.Sql {
 		private readonly string _parameterName;
 		private bool _bound;
 
+		private static readonly SqlValueExpression NullValueInstance = new SqlValueExpression(SqlValue.GetNullValueInstance());
+
+		public static SqlValueExpression GetNullValueInstance() {
+			return NullValueInstance;
+		}
+
 		public SqlValueExpression(SqlValue value) {
 			_value = value ?? SqlValue.GetNullValueInstance();
 		}

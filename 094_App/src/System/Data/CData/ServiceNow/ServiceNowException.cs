@@ -10,7 +10,7 @@ namespace System.Data.CData.ServiceNow {
   /// and SQL state are also stored in Data so they can be read through the base Exception type.
   /// </summary>
   [Serializable()]
-  public class ServiceNowException: DbException {
+  public class ServiceNowException: System.Data.Common.DbException {
     internal int code;
     internal int kind;
     internal string sqlState;

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using BackEnd.Tests.Providers;
+using dwo220E;
+using MelmeTro;
+using Xunit;
+
+namespace BackEnd.Tests.Provider091
+{
+    /// <summary>
+    /// The REST provider's delimited-file reader (FTu) run on its own, behind the licence check: a file or a
+    /// localhost URL read into rows; the delimiter rule; the licence check of the write command.
+    /// </summary>
+    public class RestProviderTests
+    {
+        private static List<MIRORELItem> Read(MIRORELItem input)
+        {
+            MIRORELContext context = new MIRORELContext(input);
+            context.SetObject("connection", new rg("", null));
+            new FTu().Exec(context);
+            return context.Rows;
+        }
+
+        private static MIRORELItem Input(string uri, string format)
+        {
+            MIRORELItem input = new MIRORELItem();
+            input.SetAttr("URI", uri);
+            input.SetAttr("HDR", "true");
+            input.SetAttr("FMT", format);
+            return input;
+        }
+
+        [Fact]
+        public void ReadsALocalDelimitedFileIntoRows()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "t091_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "people.txt");
+                File.WriteAllText(file, "Name;City\r\n\"Ann; Lee\";Oslo\r\nBob;\"Rome\"\r\n");
+                List<MIRORELItem> rows = Read(Input(file, "Delimited(;)"));
+                Assert.Equal(2, rows.Count);
+                Assert.Equal("Ann; Lee", rows[0].GetAttr("Name"));
+                Assert.Equal("Oslo", rows[0].GetAttr("City"));
+                Assert.Equal("Rome", rows[1].GetAttr("City"));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void ReadsAUrlIntoRows()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "text/csv", Body = "id,total\n7,12.5\n" }))
+            {
+                List<MIRORELItem> rows = Read(Input(server.BaseUrl + "orders.csv", null));
+                Assert.Single(rows);
+                Assert.Equal("7", rows[0].GetAttr("id"));
+                Assert.Equal("12.5", rows[0].GetAttr("total"));
+                Assert.Equal("GET", server.Requests[0].Method);
+                Assert.Equal("/orders.csv", server.Requests[0].PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void AnEmptyDelimiterIsRefused()
+        {
+            MIRORELException error = Assert.Throws<MIRORELException>(() => FTV.E("Delimited()"));
+            Assert.Equal("300", error.GetCode());
+        }
+
+        [Fact]
+        public void WritingNeedsALicence()
+        {
+            MIRORELItem input = new MIRORELItem();
+            input.SetAttr("query", "INSERT INTO people (Name) VALUES ('Cy')");
+            MIRORELContext context = new MIRORELContext(input);
+            context.SetObject("connection", new rg("Location=" + Path.GetTempPath(), null));
+            MIRORELException error = Assert.Throws<MIRORELException>(() => new Fnu().Exec(context));
+            Assert.Contains("not licensed", error.Message);
+        }
+    }
+}
