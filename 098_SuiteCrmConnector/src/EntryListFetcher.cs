@@ -16,7 +16,7 @@ namespace SuiteCrmConnector {
         {
         }
 
-        public void Run(ImportRequest request)
+        public void Execute(ImportRequest request)
         {
             this.Initialize(request,true);
 

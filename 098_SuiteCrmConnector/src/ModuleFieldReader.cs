@@ -9,7 +9,7 @@ namespace SuiteCrmConnector
     {
         #region Dynamic Data Model Section
         // Requests get_module_fields for the module and builds the columns from the response
-        public void LoadTable(ImportRequest request)
+        public void Execute(ImportRequest request)
         {
             // Clear the request state before anything else, so that state from an earlier request
             // never reaches the new request body.
@@ -69,7 +69,7 @@ namespace SuiteCrmConnector
         }
 
         // For each field in the REST API response this method will execute
-        public void ReadColumn(ListRecord record)
+        public void HandleResponse(ListRecord record)
         {
             // The API name of the field
             string the_field_name = record.KN("name");
@@ -686,7 +686,7 @@ namespace SuiteCrmConnector
         private string moduleName = "";
 
         #region Interface members
-        public string GetDataSourceName()
+        public string GetText()
         {
             // This loader returns an empty name, while ModuleListLoader returns null.
             string what = "";

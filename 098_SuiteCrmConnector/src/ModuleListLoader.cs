@@ -9,14 +9,14 @@ namespace SuiteCrmConnector
     {
         #region Interface members
         // Appended to schema url query
-        public string GetDataSourceName()
+        public string GetText()
         {
             string what = null;
             return what;
         }
 
         // Create the modules request
-        public void LoadModules(ImportRequest request)
+        public void Execute(ImportRequest request)
         {
             // When the helper returns false, no modules are requested and no tables are written.
             bool IS = ConnectionHelper.GF(request);
@@ -43,7 +43,7 @@ namespace SuiteCrmConnector
         }
 
         // Writes one table for each module in the response
-        public void ReadModule(ListRecord record)
+        public void HandleResponse(ListRecord record)
         {
             string tolayer = record.KN("module_key");
             string d_visiblename = record.KN("module_label");

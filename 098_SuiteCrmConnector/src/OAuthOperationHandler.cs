@@ -3,7 +3,7 @@ using System.Xml.XPath;
 namespace SuiteCrmConnector {
 internal class OAuthOperationHandler : OAuthOperationBase, IOperation {
     
-    public void HandleOperation(ImportRequest a) {
+    public void Execute(ImportRequest a) {
         fR(a);
         string d = a.Kv("operationName");
         bool l = !StringUtil.lp(d, "GetOAuthAccessToken") && !StringUtil.lp(d, "RefreshOAuthAccessToken");
@@ -12,7 +12,7 @@ internal class OAuthOperationHandler : OAuthOperationBase, IOperation {
             a.ie((IOperation)new OAuthTokenRequest(), cqg);
         }
     }
-    public string GetHandlerId() {
+    public string GetText() {
         string a = "";
         return a;
     }

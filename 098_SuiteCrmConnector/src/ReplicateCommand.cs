@@ -328,7 +328,7 @@ namespace SuiteCrmConnector
 				{
 					while (tableEnum.MoveNext())
 					{
-						TableInfo info = tableEnum.get_Current();
+						TableInfo info = tableEnum.Current;
 						SqlTable table = new SqlTable(supportsCatalogs ? info.GetCatalogName() : null, supportsSchemas ? info.GetSchemaName() : null, info.GetTableName());
 						if (!StringUtil.sk(text))
 						{
@@ -353,7 +353,7 @@ namespace SuiteCrmConnector
 				{
 					while (viewEnum.MoveNext())
 					{
-						TableInfo info = viewEnum.get_Current();
+						TableInfo info = viewEnum.Current;
 						SqlTable table = new SqlTable(supportsCatalogs ? info.GetCatalogName() : null, supportsSchemas ? info.GetSchemaName() : null, info.GetTableName());
 						if (!StringUtil.sk(text))
 						{
@@ -423,7 +423,7 @@ namespace SuiteCrmConnector
 			{
 				while (targetEnum.MoveNext())
 				{
-					ReplicateTarget current2 = targetEnum.get_Current();
+					ReplicateTarget current2 = targetEnum.Current;
 					// Reset must run before excluded columns are removed, because Reset rebuilds
 					// the column list.
 					current2.Reset();
@@ -1020,7 +1020,7 @@ namespace SuiteCrmConnector
 			{
 				while (targetEnum.MoveNext())
 				{
-					ReplicateTarget current = targetEnum.get_Current();
+					ReplicateTarget current = targetEnum.Current;
 					SqlTable candidate = current.Table;
 					// A match needs the same name, with the catalog and schema compared only when
 					// given. Failing that, the full names may match.

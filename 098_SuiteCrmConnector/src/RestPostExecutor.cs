@@ -11,7 +11,7 @@ internal class RestPostExecutor : IOperation, ICallbackSink, IHeaderSink, ITextW
     public bool IsSessionIdSet = false;
     private System.Exception writeError = null;
     private ByteBuffer responseBuffer = new ByteBuffer();
-    public void ExecutePost(ImportRequest a) {
+    public void Execute(ImportRequest a) {
         chunkWriter = new TextChunkWriter("UTF8", (ITextWriter)this);
         HttpResponseWriter c = new HttpResponseWriter(a.Km());
         IsSessionIdSet = StringUtil.lM(a.Kv("isSessionIdSet"), false);
@@ -126,7 +126,7 @@ internal class RestPostExecutor : IOperation, ICallbackSink, IHeaderSink, ITextW
             }
         }
     }
-    public string GetRequestId() {
+    public string GetText() {
         string a = null;
         return a;
     }

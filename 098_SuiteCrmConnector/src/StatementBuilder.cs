@@ -746,7 +746,7 @@ namespace SuiteCrmConnector {
 
                             // A match by alias is turned back into the real column name; with
                             // several matches, the last one wins.
-                            cond=!column.GetAlias().Equals(columnName);
+                            cond=!columnName.Equals(column.GetAlias());
 
                             if(!cond) {
                                 columnName=column.GetColumnName();

@@ -8,7 +8,7 @@ namespace SuiteCrmConnector {
     internal class UpdateExecutor: SuiteCrmOperation, IOperation, IRecordHandler {
         private bool found=false;
 
-        public void ExecuteUpdate(ImportRequest request)
+        public void Execute(ImportRequest request)
         {
             this.Initialize(request,true);
 
@@ -88,7 +88,7 @@ namespace SuiteCrmConnector {
         /// <summary>
         /// Any returned row marks the record as found.
         /// </summary>
-        public void MarkSession(ListRecord record)
+        public void HandleResponse(ListRecord record)
         {
             this.found=true;
         }

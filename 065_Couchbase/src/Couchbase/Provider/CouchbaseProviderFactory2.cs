@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Data.CData.Couchbase;
 namespace Couchbase.Provider
 {
     /// <summary>

@@ -2,7 +2,7 @@ namespace Couchbase.Provider
 {
     using EvdeFen.Sql;
 
-    internal class CouchbaseRebuildOptions : RebuildOptionsBase
+    internal class CouchbaseRebuildOptions : Dialect
     {
         public override RebuildOptions GetRebuildOptions()
         {

@@ -84,7 +84,7 @@ namespace Couchbase.Provider
 			if (remainder == null)
 				remainder = other.remainder;
 			else if (other.remainder != null)
-				remainder = new fCondition(remainder, op, other.remainder);
+				remainder = new fCondition((fConditionNode)remainder, op, (fConditionNode)other.remainder);
 		}
 		
 		public void MergeOr(IndexMatch other, fCondition condition)

@@ -992,7 +992,7 @@ internal sealed class N1qlStatementBuilder
             {
                 while(keys.MoveNext())
                 {
-                    string key = keys.get_Current();
+                    string key = keys.Current;
 
                     SqlValueExpression keyValue = new SqlValueExpression(EvdeFen.Sql.SqlValueType.STRING, key);
                     keyValues.Add(keyValue);
@@ -1150,13 +1150,13 @@ internal sealed class N1qlStatementBuilder
 
         switch (statementType)
         {
-            case StatementType.INSERT:
+            case EvdeFen.Sql.StatementType.INSERT:
                 this.WriteInsert(sql);
                 break;
-            case StatementType.UPDATE:
+            case EvdeFen.Sql.StatementType.UPDATE:
                 WriteUpdate(sql, whereClause);
                 break;
-            case StatementType.DELETE:
+            case EvdeFen.Sql.StatementType.DELETE:
                 WriteDelete(sql, whereClause);
                 break;
         }

@@ -85,7 +85,7 @@ namespace Couchbase.Provider
 					return;
 				}
 				
-				switch(parameter.GetDataType())
+				switch((SqlValueType)parameter.GetDataType())
 				{
 					case SqlValueType.BOOLEAN:
 					case SqlValueType.BYTE:

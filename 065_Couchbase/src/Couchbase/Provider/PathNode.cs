@@ -67,7 +67,7 @@ internal sealed class PathNode
         {
             while (items.MoveNext())
             {
-                child = items.get_Current();
+                child = items.Current;
 
                 if (child.IsIndex && (child.Index == index))
                 {
@@ -93,7 +93,7 @@ internal sealed class PathNode
         {
             while (items.MoveNext())
             {
-                child = items.get_Current();
+                child = items.Current;
 
                 if (!child.IsIndex && child.Name.Equals(name))
                 {
@@ -197,7 +197,7 @@ internal sealed class PathNode
         {
             while (items.MoveNext())
             {
-                child = items.get_Current();
+                child = items.Current;
 
                 if (child.IsIndex && !added)
                 {

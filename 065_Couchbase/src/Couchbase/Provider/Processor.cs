@@ -279,19 +279,19 @@ namespace Couchbase.Provider
       String result;
       if (StringUtils.Oj(calculatedKey))
       {
-        result = "META(" + CouchbaseContext.Quote(AliasMap.g("").J) + ").id";
+        result = "META(" + CouchbaseContext.Quote(AliasMap.GetEntry("").Alias) + ").id";
       }
       else
       {
         ItemList<String> keyComponents = new ItemList<String>();
         while (!StringUtils.Oj(calculatedKey))
         {
-          keyComponents.Add(AliasMap.g(calculatedKey).J);
-          calculatedKey = AliasMap.g(calculatedKey).W;
+          keyComponents.Add(AliasMap.GetEntry(calculatedKey).Alias);
+          calculatedKey = AliasMap.GetEntry(calculatedKey).ParentPath;
         }
 
         PathBuilder keyComponentsClause = new PathBuilder();
-        keyComponentsClause.Ml("CONCAT(META(").Ml(CouchbaseContext.Quote(AliasMap.g("").J)).Ml(").id");
+        keyComponentsClause.Ml("CONCAT(META(").Ml(CouchbaseContext.Quote(AliasMap.GetEntry("").Alias)).Ml(").id");
 
         // Components were collected innermost first, so they are walked backwards to get
         // outermost-first order.
@@ -315,7 +315,7 @@ namespace Couchbase.Provider
       if (AliasMap != null)
       {
         String calculatedTableAlias = this.Metadata.GetPath(name);
-        result = CouchbaseContext.Quote(AliasMap.g(calculatedTableAlias).J);
+        result = CouchbaseContext.Quote(AliasMap.GetEntry(calculatedTableAlias).Alias);
       }
       else
       {

@@ -83,11 +83,11 @@ namespace Couchbase.Provider {
 			return unsupportedElements;
 		}
 
-		public KeyedDictionary<OperationRank, ItemList<object>> GetUnsupportedOperations() {
+		public KeyValueMap<OperationRank, ItemList<object>> GetUnsupportedOperations() {
 			return new KeyedDictionary<OperationRank, ItemList<object>>();
 		}
 
-		public KeyedDictionary<object, object> GetExecutionTips() {
+		public KeyValueMap<object, object> GetExecutionTips() {
 			return null;
 		}
 	}

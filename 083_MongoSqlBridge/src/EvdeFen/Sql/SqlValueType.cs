@@ -11,5 +11,13 @@ public enum SqlValueType
   BOOLEAN,
   NUMBER,
   DATETIME,
-  BINARY
+  BINARY,
+  BYTE,
+  INTEGER,
+  SHORT,
+  LONG,
+  DECIMAL,
+  FLOAT,
+  CHAR,
+  XML
 }

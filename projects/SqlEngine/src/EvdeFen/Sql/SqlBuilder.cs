@@ -45,8 +45,22 @@ namespace EvdeFen.Sql {
 			return builder;
 		}
 
-		public Dialect GetDialect() {
+		public Dialect GetDialectProcessor() {
 			return _dialect;
+		}
+
+		/// <summary>
+		/// The name of the dialect the builder writes (a provider's builder gives its own).
+		/// </summary>
+		public virtual string GetDialect() {
+			return _dialect.GetType().Name;
+		}
+
+		/// <summary>
+		/// A builder with the same dialect, options and builder core.
+		/// </summary>
+		public virtual SqlBuilder Clone() {
+			return (SqlBuilder)MemberwiseClone();
 		}
 
 		public void SetBuilderCore(SqlBuilderBase core) {
@@ -126,6 +140,20 @@ namespace EvdeFen.Sql {
 
 		public string BuildExpr(SqlExpression expression) {
 			return _core.RenderExpression(expression);
+		}
+
+		/// <summary>A table as the statements write it.</summary>
+		public string BuildTable(SqlTable table) {
+			return _core.RenderTable(table);
+		}
+
+		/// <summary>Columns as a select list writes them (comma separated).</summary>
+		public string BuildColumns(SqlCollection<SqlColumn> columns) {
+			string rc = "";
+			foreach(SqlColumn column in columns) {
+				rc += (rc.Length == 0 ? "" : ", ") + _core.RenderSelectColumn(column);
+			}
+			return rc;
 		}
 
 		public string BuildCondition(SqlConditionNode condition) {

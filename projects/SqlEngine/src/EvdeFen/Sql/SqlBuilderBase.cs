@@ -26,7 +26,7 @@ namespace EvdeFen.Sql {
 		}
 
 		protected Dialect DialectProcessor {
-			get { return _owner.GetDialect(); }
+			get { return _owner.GetDialectProcessor(); }
 		}
 
 		public virtual string RenderStatement(SqlStatement s) {

@@ -17,6 +17,25 @@ namespace EvdeFen.Sql {
 			get { return GetColumnName(); }
 		}
 
+		/// <summary>Whether the column's constraints make it the primary key.</summary>
+		public bool IsKey {
+			get { return Constraints != null && Constraints.IndexOf("PRIMARY KEY", global::System.StringComparison.OrdinalIgnoreCase) >= 0; }
+		}
+
+		/// <summary>Whether the column's constraints make it unique.</summary>
+		public bool IsUnique {
+			get { return Constraints != null && Constraints.IndexOf("UNIQUE", global::System.StringComparison.OrdinalIgnoreCase) >= 0; }
+		}
+
+		public bool IsNullable {
+			get { return Nullable; }
+		}
+
+		/// <summary>The scale of a size given as (precision, scale); null when none is given.</summary>
+		public string Scale {
+			get { int comma = ColumnSize == null ? -1 : ColumnSize.IndexOf(','); return comma < 0 ? null : ColumnSize.Substring(comma + 1); }
+		}
+
 		public SqlColumnDefinition(string name, string dataType, string columnSize) {
 			_name = name;
 			DataType = dataType;

@@ -34,6 +34,11 @@ namespace EvdeFen.Sql {
 			return GetRight() is SqlColumn ? ((SqlColumn)GetRight()).GetColumnName() : null;
 		}
 
+		/// <summary>Whether the right side is a parameter.</summary>
+		public bool IsRightParameter() {
+			return _right is SqlValueExpression && ((SqlValueExpression)_right).IsParameter();
+		}
+
 		/// <summary>This comparison as SQL writes it.</summary>
 		public string GetOperatorAsString() {
 			return GetOperatorAsString(GetOperator());

@@ -9,6 +9,13 @@ namespace EvdeFen.Sql {
 			_items = items;
 		}
 
+		/// <summary>A list of these expressions.</summary>
+		public SqlExpressionList(SqlExpression[] items) : this(new SqlCollection<SqlExpression>()) {
+			foreach(SqlExpression e in items) {
+				_items.Add(e);
+			}
+		}
+
 		public SqlCollection<SqlExpression> GetExprList() {
 			return _items;
 		}

@@ -24,6 +24,10 @@ namespace EvdeFen.Sql {
 			SetValueExpr(valueExpr);
 		}
 
+		/// <summary>A column of a table with its alias and value; hasAlias false makes it a column without alias.</summary>
+		public SqlGeneralColumn(SqlTable table, string name, string alias, SqlExpression valueExpr, bool hasAlias) : this(table, name, hasAlias ? alias : null, valueExpr) {
+		}
+
 		/// <summary>A column of a table with its alias.</summary>
 		public SqlGeneralColumn(SqlTable table, string name, string alias) : this(table, name, alias, null) {
 		}

@@ -27,6 +27,19 @@ namespace EvdeFen.Sql {
 		public bool IsEach() { return _each; }
 
 		public JoinType GetJoinType() { return _joinType; }
+
+		/// <summary>The join's keywords as SQL writes them (INNER JOIN, LEFT OUTER JOIN, ...).</summary>
+		public string GetJoinTypeAsString() {
+			switch(_joinType) {
+				case JoinType.LEFT: return "LEFT OUTER JOIN";
+				case JoinType.RIGHT: return "RIGHT OUTER JOIN";
+				case JoinType.FULL: return "FULL OUTER JOIN";
+				case JoinType.CROSS: return "CROSS JOIN";
+				case JoinType.NATURAL: return "NATURAL JOIN";
+				case JoinType.COMMA: return ",";
+				default: return "INNER JOIN";
+			}
+		}
 		public SqlTable GetTable() { return _table; }
 		public SqlConditionNode GetCondition() { return _condition; }
 

@@ -32,7 +32,7 @@ namespace EvdeFen.Sql {
 		/// <summary>
 		/// The common table expressions of a WITH clause (empty when none).
 		/// </summary>
-		public SqlCollection<SqlCommonTableExpression> GetWithClause() {
+		public override SqlCollection<SqlCommonTableExpression> GetWithClause() {
 			return _with;
 		}
 

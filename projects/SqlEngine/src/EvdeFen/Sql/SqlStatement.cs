@@ -27,6 +27,33 @@ namespace EvdeFen.Sql {
 			return _dialect;
 		}
 
+		/// <summary>
+		/// The statement's table known by that alias (else by that name), or null.
+		/// </summary>
+		public SqlTable GetResolvedTable(string aliasOrName) {
+			if(aliasOrName == null) {
+				return null;
+			}
+			foreach(SqlTable t in _tables) {
+				if(string.Equals(t.GetAlias(), aliasOrName, global::System.StringComparison.OrdinalIgnoreCase)) {
+					return t;
+				}
+			}
+			foreach(SqlTable t in _tables) {
+				if(string.Equals(t.GetName(), aliasOrName, global::System.StringComparison.OrdinalIgnoreCase)) {
+					return t;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The common table expressions of a WITH clause (none for a statement that is not a query).
+		/// </summary>
+		public virtual SqlCollection<SqlCommonTableExpression> GetWithClause() {
+			return new SqlCollection<SqlCommonTableExpression>();
+		}
+
 		public SqlCollection<SqlColumn> GetColumns() {
 			return _columns;
 		}
@@ -113,6 +140,11 @@ namespace EvdeFen.Sql {
 
 		public void SetCriteria(SqlConditionNode criteria) {
 			_criteria = criteria;
+		}
+
+		/// <summary>Adds a condition to the WHERE clause (joined by AND to the one there).</summary>
+		public void AddCondition(SqlConditionNode condition) {
+			_criteria = _criteria == null ? condition : new SqlCondition(_criteria, SqlLogicalOperator.And, condition);
 		}
 
 		/// <summary>

@@ -42,6 +42,16 @@ namespace EvdeFen.Sql {
 		public string GetSchema() { return _schema; }
 		public string GetCatalog() { return _catalog; }
 		public string GetAlias() { return _alias; }
+
+		/// <summary>Whether the table has an alias other than its own name.</summary>
+		public bool HasAlias() {
+			return !string.IsNullOrEmpty(_alias) && !string.Equals(_alias, _name, global::System.StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>The CROSS APPLY that follows the table; null (the parser reads none).</summary>
+		public SqlCrossApply GetCrossApply() {
+			return null;
+		}
 		public void SetAlias(string alias) { _alias = alias; }
 
 		/// <summary>
@@ -81,6 +91,18 @@ namespace EvdeFen.Sql {
 		/// </summary>
 		public string GetFullName(char quote) {
 			return Join(_catalog, _schema, _name, quote.ToString());
+		}
+
+		/// <summary>The full name with each part between <paramref name="open"/> and <paramref name="close"/>.</summary>
+		public string GetFullName(char open, char close) {
+			string rc = "";
+			foreach(string part in new string[] { _catalog, _schema, _name }) {
+				if(!string.IsNullOrEmpty(part)) {
+					string p = open + part.Replace(close.ToString(), close.ToString() + close) + close;
+					rc = rc.Length == 0 ? p : rc + "." + p;
+				}
+			}
+			return rc;
 		}
 
 		private static string Join(string catalog, string schema, string name, string quote) {

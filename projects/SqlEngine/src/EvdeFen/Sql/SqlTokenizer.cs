@@ -237,5 +237,18 @@ namespace EvdeFen.Sql {
 			_tokens.Add(new SqlToken(kind, sb.ToString(), true, start));
 			return i;
 		}
+
+		/// <summary>A value as a SQL literal: NULL, a number or boolean as it is, any other value quoted ('' for ').</summary>
+		public static string Quote(SqlValue value) {
+			switch(value.GetValueType()) {
+				case SqlValueType.NULL:
+					return "NULL";
+				case SqlValueType.NUMBER:
+				case SqlValueType.BOOLEAN:
+					return value.GetValueAsString("");
+				default:
+					return "'" + value.GetValueAsString("").Replace("'", "''") + "'";
+			}
+		}
 	}
 }

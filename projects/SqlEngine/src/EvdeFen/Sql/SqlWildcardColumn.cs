@@ -3,6 +3,10 @@ namespace EvdeFen.Sql {
 	/// * or t.* in a select list (and the * of COUNT(*)).
 	/// </summary>
 	public class SqlWildcardColumn : SqlGeneralColumn {
+		/// <summary>The wildcard of no table (*).</summary>
+		public SqlWildcardColumn() : this((string)null) {
+		}
+
 		public SqlWildcardColumn(string tableName) : base("*") {
 			_tableName = tableName;
 		}

@@ -10,6 +10,11 @@ namespace EvdeFen.Sql {
 		protected SqlXsertStatement(Dialect dialect) : base(dialect) {
 		}
 
+		/// <summary>The statement's verb: UPSERT for an upsert, else INSERT.</summary>
+		public string GetVerb() {
+			return this is SqlUpsertStatement ? "UPSERT" : "INSERT";
+		}
+
 		public SqlCollection<SqlExpression[]> GetValues() {
 			return _values;
 		}
