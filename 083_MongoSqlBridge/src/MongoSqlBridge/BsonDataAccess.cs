@@ -1,10 +1,5 @@
 using System;
 
-using EvdeFen.Sql.Engines;
-using CData.MongoDB.Internal;
-using CData.MongoDB.Net;
-using CData.MongoDB;
-using EvdeFen.Sql.Types;
 using EvdeFen.Sql;
 
 namespace MongoSqlBridge

@@ -1,5 +1,4 @@
 using System.Data.Common;
-using System.Data.CData.Base;
 
 namespace MongoSqlBridge
 {

@@ -1,13 +1,7 @@
 using System;
 using EvdeFen.Sql;
-using EvdeFen.Sql.Drivers;
-using EvdeFen.Sql.Engines;
-using EvdeFen.Sql.Logging;
-using CData.MongoDB;
-using CData.MongoDB.Internal;
 using System.Data;
 using System.Data.CData.MongoDB;
-using EvdeFen.Sql.Types;
 
 namespace MongoSqlBridge
 {
@@ -101,7 +95,7 @@ namespace MongoSqlBridge
         {
             // UPDATE and DELETE are judged by rewriting them as SELECT * over the same table and
             // criteria, so their WHERE clause follows the same pushdown rules as a query.
-            if ( query . GetQuery ( ) . GetStatementType ( ) == StatementType . UPDATE || query . GetQuery ( ) . GetStatementType ( )== StatementType . DELETE )
+            if ( query . GetQuery ( ) . GetStatementType ( ) == EvdeFen.Sql.StatementType . UPDATE || query . GetQuery ( ) . GetStatementType ( )== EvdeFen.Sql.StatementType . DELETE )
             {
                 SqlSelectStatement select = new SqlSelectStatement(null) ;
                 SqlCollection < SqlColumn > columns = new SqlCollection < SqlColumn > ( ) ;

@@ -19,5 +19,8 @@ public enum SqlValueType
   DECIMAL,
   FLOAT,
   CHAR,
-  XML
+  XML,
+  INT64,
+  DOUBLE,
+  CUSTOM_SENSITIVE
 }

@@ -10,6 +10,11 @@ namespace EvdeFen.Sql {
 		private readonly string _queryId;
 		private readonly string _batchId;
 
+		/// <summary>The query's settings (part 083); null when none were given.</summary>
+		public System.Collections.Generic.IDictionary<string, string> GetSettings() {
+			return null;
+		}
+
 		public SQLQuery(SqlParser query, int commandType, string queryId, string batchId) {
 			_query = query;
 			_commandType = commandType;

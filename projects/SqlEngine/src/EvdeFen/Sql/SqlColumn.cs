@@ -10,6 +10,16 @@ namespace EvdeFen.Sql {
 		protected string _tableName;
 		protected SqlExpression _valueExpr;
 		protected SqlTable _table;
+		private SqlColumnMeta _metadata;
+
+		/// <summary>The column's metadata (part 083).</summary>
+		public SqlColumnMeta GetMetadata() {
+			return _metadata;
+		}
+
+		public void SetMetadata(SqlColumnMeta metadata) {
+			_metadata = metadata;
+		}
 
 		public override void Accept(ISqlQueryVisitor visitor) {
 			visitor.Visit(this);

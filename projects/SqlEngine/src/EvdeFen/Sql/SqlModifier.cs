@@ -11,6 +11,17 @@ namespace EvdeFen.Sql {
 		/// <summary>The clause being visited: CRITERIA while the WHERE clause is.</summary>
 		protected CLAUSE_TYPE _clause = CLAUSE_TYPE.NONE;
 
+		/// <summary>The clause being visited, as part 083 reads it (_statuses.a().Clause).</summary>
+		protected SqlModifierStatuses _statuses;
+
+		public SqlModifier() {
+			_statuses = new SqlModifierStatuses(this);
+		}
+
+		internal CLAUSE_TYPE Clause {
+			get { return _clause; }
+		}
+
 		public virtual bool Modify(SqlParser parser) {
 			if(parser != null && parser.GetStatement() != null) {
 				return Modify(parser.GetStatement());

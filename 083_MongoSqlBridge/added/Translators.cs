@@ -1,0 +1,355 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using EvdeFen.Sql;
+
+namespace MongoSqlBridge {
+	/// <summary>
+	/// Writes a statement (uX, SetStatement) as MongoDB request documents: the command (BuildCommandBytes, for
+	/// OP_MSG, with "$db"), the query (LN) and the fields (LC) of a legacy query. A WHERE clause becomes a filter
+	/// ($and, $or, $nor, $eq, $ne, $gt, $gte, $lt, $lte, $in, $regex for LIKE), ORDER BY a sort, LIMIT and OFFSET
+	/// the limit and skip, the columns a projection.
+	/// </summary>
+	internal abstract class ExtraFieldWriter {
+		/// <summary>The bytes of an empty document.</summary>
+		public static readonly byte[] EmptyDocument = { 5, 0, 0, 0, 0 };
+
+		protected readonly IDataConnection Connection;
+		protected readonly ScriptWriter Errors;
+		protected SqlStatement Statement;
+
+		protected ExtraFieldWriter(IDataConnection connection, CommandContext context, ScriptWriter errors) {
+			Connection = connection;
+			QueryOptions = context;
+			Errors = errors ?? new ScriptWriter();
+		}
+
+		/// <summary>The connection's settings.</summary>
+		protected CommandContext QueryOptions { get; }
+
+		public void uX(SqlStatement statement) {
+			Statement = statement;
+		}
+
+		public void SetStatement(SqlStatement statement) {
+			Statement = statement;
+		}
+
+		/// <summary>The query document (the command document where the request is a command).</summary>
+		public virtual byte[] LN() {
+			return BuildCommandBytes();
+		}
+
+		/// <summary>The fields document of a legacy query.</summary>
+		public virtual byte[] LC() {
+			BsonWriter writer = new BsonWriter(Errors);
+			writer.StartDocument();
+			WriteProjection(writer);
+			writer.EndDocument();
+			return writer.ToArray();
+		}
+
+		/// <summary>The command document: a find of the statement's table.</summary>
+		protected internal virtual byte[] BuildCommandBytes() {
+			BsonWriter writer = new BsonWriter(Errors);
+			writer.StartDocument();
+			writer.StartElement("find", 2);
+			writer.WriteValue(Collection());
+			writer.EndElement();
+			writer.StartElement("filter", 3);
+			WriteFilter(writer);
+			writer.EndElement();
+			if (HasProjection()) {
+				writer.StartElement("projection", 3);
+				WriteProjection(writer);
+				writer.EndElement();
+			}
+			WriteSortSkipLimit(writer);
+			if (QueryOptions.BatchSize > 0) {
+				writer.StartElement("batchSize", 16);
+				writer.WriteValue(QueryOptions.BatchSize);
+				writer.EndElement();
+			}
+			WriteCommonFields(writer);
+			WriteExtraFields(writer);
+			if (!StringHelper.IsNullOrEmpty(QueryOptions.ReadPreferenceMode)) {
+				WriteReadPreference(writer, QueryOptions.ReadPreferenceMode, QueryOptions.ReadPreferenceTags);
+			}
+			writer.EndDocument();
+			return writer.ToArray();
+		}
+
+		/// <summary>The collection the statement names.</summary>
+		protected virtual string Collection() {
+			return Statement.GetTableName();
+		}
+
+		/// <summary>The database of the request ("$db").</summary>
+		protected internal void WriteCommonFields(BsonWriter writer) {
+			SqlTable table = Statement == null ? null : Statement.GetTable();
+			writer.StartElement("$db", 2);
+			writer.WriteValue(table != null && table.GetSchema() != null ? table.GetSchema() : QueryOptions.Database);
+			writer.EndElement();
+		}
+
+		/// <summary>The fields the connection adds to every request: none beyond "$db".</summary>
+		protected internal void WriteExtraFields(BsonWriter writer) {
+		}
+
+		/// <summary>"$readPreference" with its mode and tags ("name:value,...").</summary>
+		public static void WriteReadPreference(BsonWriter writer, string mode, string tags) {
+			writer.StartElement("$readPreference", 3);
+			writer.StartElement("mode", 2);
+			writer.WriteValue(mode);
+			writer.EndElement();
+			if (!StringHelper.IsNullOrEmpty(tags)) {
+				writer.StartElement("tags", 4);
+				writer.StartElement("0", 3);
+				foreach (string pair in StringHelper.rb(tags, ",")) {
+					int colon = pair.IndexOf(':');
+					if (colon > 0) {
+						writer.StartElement(pair.Substring(0, colon).Trim(), 2);
+						writer.WriteValue(pair.Substring(colon + 1).Trim());
+						writer.EndElement();
+					}
+				}
+				writer.EndElement();
+				writer.EndElement();
+			}
+			writer.EndElement();
+		}
+
+		public static void O(BsonWriter writer, string mode, string tags) {
+			WriteReadPreference(writer, mode, tags);
+		}
+
+		/// <summary>The WHERE clause as filter fields.</summary>
+		protected void WriteFilter(BsonWriter writer) {
+			SqlConditionNode criteria = Statement == null ? null : Statement.GetCriteria();
+			if (criteria != null) {
+				WriteCondition(writer, criteria);
+			}
+		}
+
+		private void WriteCondition(BsonWriter writer, SqlExpression node) {
+			if (node is SqlCondition) {
+				SqlCondition condition = (SqlCondition)node;
+				writer.StartElement(condition.GetLogicOp() == SqlLogicalOperator.Or ? "$or" : "$and", 4);
+				writer.StartElement("0", 3);
+				WriteCondition(writer, condition.GetLeft());
+				writer.EndElement();
+				writer.StartElement("1", 3);
+				WriteCondition(writer, condition.GetRight());
+				writer.EndElement();
+				writer.EndElement();
+			} else if (node is SqlConditionNot) {
+				writer.StartElement("$nor", 4);
+				writer.StartElement("0", 3);
+				WriteCondition(writer, ((SqlConditionNot)node).GetCondition());
+				writer.EndElement();
+				writer.EndElement();
+			} else if (node is SqlCriteria) {
+				WriteCriteria(writer, (SqlCriteria)node);
+			} else {
+				throw new UnsupportedException("The condition '" + node + "' can't be sent to MongoDB.");
+			}
+		}
+
+		private void WriteCriteria(BsonWriter writer, SqlCriteria criteria) {
+			SqlGeneralColumn column = criteria.GetLeft() as SqlGeneralColumn;
+			if (column == null) {
+				throw new UnsupportedException("Only a column can be compared in a filter sent to MongoDB.");
+			}
+			string name = column.GetColumnName();
+			SqlExpression right = criteria.GetRight();
+			writer.StartElement(name, 3);
+			switch (criteria.GetOperator()) {
+			case ComparisonType.EQUAL:
+				WriteOperand(writer, "$eq", name, right);
+				break;
+			case ComparisonType.NOT_EQUAL:
+				WriteOperand(writer, "$ne", name, right);
+				break;
+			case ComparisonType.BIGGER:
+				WriteOperand(writer, "$gt", name, right);
+				break;
+			case ComparisonType.BIGGER_EQUAL:
+				WriteOperand(writer, "$gte", name, right);
+				break;
+			case ComparisonType.SMALLER:
+				WriteOperand(writer, "$lt", name, right);
+				break;
+			case ComparisonType.SMALLER_EQUAL:
+				WriteOperand(writer, "$lte", name, right);
+				break;
+			case ComparisonType.IS:
+				writer.StartElement("$eq", 10);
+				writer.EndElement();
+				break;
+			case ComparisonType.IS_NOT:
+				writer.StartElement("$ne", 10);
+				writer.EndElement();
+				break;
+			case ComparisonType.LIKE:
+				writer.StartElement("$regex", 2);
+				writer.WriteValue("^" + Regex.Escape(right.Evaluate().GetValueAsString("")).Replace("%", ".*").Replace("_", ".") + "$");
+				writer.EndElement();
+				break;
+			case ComparisonType.IN:
+				writer.StartElement("$in", 4);
+				int index = 0;
+				foreach (SqlExpression item in ((SqlExpressionList)right).GetExprList()) {
+					WriteValue(writer, (index++).ToString(CultureInfo.InvariantCulture), name, item);
+				}
+				writer.EndElement();
+				break;
+			default:
+				throw new UnsupportedException("The operator " + criteria.GetOperator() + " can't be sent to MongoDB.");
+			}
+			writer.EndElement();
+		}
+
+		private void WriteOperand(BsonWriter writer, string op, string column, SqlExpression value) {
+			WriteValue(writer, op, column, value);
+		}
+
+		/// <summary>A value of the statement as a BSON element (an "_id" of 24 hex digits as an ObjectId).</summary>
+		protected void WriteValue(BsonWriter writer, string name, string column, SqlExpression expression) {
+			SqlValue value = expression.Evaluate();
+			string text = value.GetValueAsString(null);
+			switch (value.GetValueType()) {
+			case SqlValueType.NULL:
+				writer.StartElement(name, 10);
+				break;
+			case SqlValueType.BOOLEAN:
+				writer.StartElement(name, 8);
+				writer.WriteValue(text);
+				break;
+			case SqlValueType.NUMBER:
+			case SqlValueType.INTEGER:
+			case SqlValueType.LONG:
+			case SqlValueType.SHORT:
+			case SqlValueType.DECIMAL:
+			case SqlValueType.FLOAT: {
+				long whole;
+				if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole)) {
+					writer.StartElement(name, whole >= int.MinValue && whole <= int.MaxValue ? 16 : 18);
+					writer.WriteValue(whole);
+				} else {
+					writer.StartElement(name, 1);
+					writer.WriteValue(text);
+				}
+				break;
+			}
+			case SqlValueType.DATETIME:
+				writer.StartElement(name, 9);
+				writer.WriteValue(text);
+				break;
+			default:
+				bool objectId = column == "_id" && text != null && Regex.IsMatch(text, "^[0-9a-fA-F]{24}$");
+				writer.StartElement(name, objectId ? 7 : 2);
+				writer.WriteValue(text);
+				break;
+			}
+			writer.EndElement();
+		}
+
+		private bool HasProjection() {
+			if (Statement == null || Statement.GetColumns() == null || Statement.GetColumns().Size() == 0) {
+				return false;
+			}
+			foreach (SqlColumn column in Statement.GetColumns()) {
+				if (!(column is SqlGeneralColumn) || column is SqlWildcardColumn || column is SqlFormulaColumn) {
+					return false;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>The statement's plain columns as a projection (nothing for "*" or functions).</summary>
+		protected void WriteProjection(BsonWriter writer) {
+			if (!HasProjection()) {
+				return;
+			}
+			foreach (SqlColumn column in Statement.GetColumns()) {
+				writer.StartElement(column.GetColumnName(), 16);
+				writer.WriteValue(1);
+				writer.EndElement();
+			}
+		}
+
+		/// <summary>ORDER BY, OFFSET and LIMIT of a query.</summary>
+		protected void WriteSortSkipLimit(BsonWriter writer) {
+			SqlQueryStatement query = Statement as SqlQueryStatement;
+			if (query == null) {
+				return;
+			}
+			SqlCollection<SqlOrderSpec> order = query.GetOrderBy();
+			if (order != null && order.Size() > 0) {
+				writer.StartElement("sort", 3);
+				foreach (SqlOrderSpec spec in order) {
+					writer.StartElement(spec.GetResolvedColumnName(), 16);
+					writer.WriteValue(spec.GetOrder() == SortOrder.Desc ? -1 : 1);
+					writer.EndElement();
+				}
+				writer.EndElement();
+			}
+			if (query.GetOffset() > 0) {
+				writer.StartElement("skip", 16);
+				writer.WriteValue(query.GetOffset());
+				writer.EndElement();
+			}
+			if (query.GetLimit() > 0) {
+				writer.StartElement("limit", 16);
+				writer.WriteValue(query.GetLimit());
+				writer.EndElement();
+			}
+		}
+
+		/// <summary>The filter alone.</summary>
+		protected byte[] FilterBytes() {
+			BsonWriter writer = new BsonWriter(Errors);
+			writer.StartDocument();
+			WriteFilter(writer);
+			writer.EndDocument();
+			return writer.ToArray();
+		}
+	}
+
+	/// <summary>A SELECT as a find command (the cursor path).</summary>
+	internal sealed class ProjectionTranslator : ExtraFieldWriter {
+		public ProjectionTranslator(IDataConnection connection, CommandContext context) : base(connection, context, null) {
+		}
+	}
+
+	/// <summary>A SELECT as a legacy query: the filter (LN) and the fields (LC).</summary>
+	internal sealed class DocumentRecordBuilder : ExtraFieldWriter {
+		public DocumentRecordBuilder(IDataConnection connection, CommandContext context, ScriptWriter errors) : base(connection, context, errors) {
+		}
+
+		public override byte[] LN() {
+			return FilterBytes();
+		}
+	}
+
+	/// <summary>A COUNT as a count command, whose reply holds "n".</summary>
+	internal sealed class ScalarRecordBuilder : ExtraFieldWriter {
+		public ScalarRecordBuilder(IDataConnection connection, CommandContext context) : base(connection, context, null) {
+		}
+
+		protected internal override byte[] BuildCommandBytes() {
+			BsonWriter writer = new BsonWriter(Errors);
+			writer.StartDocument();
+			writer.StartElement("count", 2);
+			writer.WriteValue(Statement.GetTableName());
+			writer.EndElement();
+			writer.StartElement("query", 3);
+			WriteFilter(writer);
+			writer.EndElement();
+			WriteCommonFields(writer);
+			writer.EndDocument();
+			return writer.ToArray();
+		}
+	}
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using EvdeFen.Sql;
+using MongoSqlBridge;
+using Xunit;
+
+namespace BackEnd.Tests.Provider083 {
+	using Connection083 = TestConnection;
+
+	/// <summary>A data connection over connection properties; its metadata calls go to the provider.</summary>
+	internal sealed class TestConnection : IDataConnection {
+		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		public MongoDataProvider Provider;
+
+		public TestConnection(int port) {
+			properties["Server"] = "localhost";
+			properties["Port"] = port.ToString();
+			properties["Database"] = "test";
+			properties["UseSSL"] = "false";
+			properties["_userconnection"] = Guid.NewGuid().ToString();
+		}
+
+		public string GetCatalogName() { return "CData"; }
+		public string GetSchemaName() { return "test"; }
+		public ItemList<string> ListConnectionPropertyNames() { return new ItemList<string>(properties.Keys); }
+
+		public string GetConnectionProperty(string name) {
+			string value;
+			return properties.TryGetValue(name, out value) ? value : null;
+		}
+
+		public void SetConnectionProperty(string name, string value) { properties[name] = value; }
+		public CatalogInfo[] GetCatalogs() { return new CatalogInfo[0]; }
+		public SchemaInfo[] GetSchemas(string catalog) { return Provider.GetSchemas(catalog); }
+		public TableInfo[] GetTables(string catalog, string schema, string table) { return Provider.GetTables(catalog, schema, table, new[] { "TABLE" }); }
+		public TableInfo[] GetViews(string catalog, string schema, string view) { return Provider.GetTables(catalog, schema, view, new[] { "VIEW" }); }
+		public ColumnInfo[] GetColumns(string catalog, string schema, string table) { return Provider.GetColumns(catalog, schema, table, null); }
+		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
+		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
+		public object GetDbOption(DbOptions option) { return null; }
+		public void RegisterFunction(IFunction function) { }
+		public IFunctionResolver GetFunctionResolver(SqlStatement statement) { return null; }
+		public ILogger GetLogger() { return null; }
+	}
+
+	public class MongoProviderTests {
+		private static MongoWireServer Server() {
+			return new MongoWireServer(new Dictionary<string, Doc[]> {
+				["people"] = new[] {
+					new Doc().Add("_id", "a1").Add("name", "Ann").Add("age", 31),
+					new Doc().Add("_id", "b2").Add("name", "Bob").Add("age", 45),
+				}
+			});
+		}
+
+		private static MongoDataProvider Open(MongoWireServer server) {
+			Connection083 connection = new Connection083(server.Port);
+			connection.Provider = new MongoDataProvider(connection);
+			connection.Provider.Connect();
+			return connection.Provider;
+		}
+
+		[Fact]
+		public void SelectSendsFindWithFilterAndReadsRows() {
+			using (MongoWireServer server = Server()) {
+				MongoDataProvider provider = Open(server);
+				try {
+					Assert.Contains(provider.GetTables(null, "test", null, new[] { "TABLE" }), t => t.GetTableName() == "people");
+					ColumnInfo[] columns = provider.GetColumns(null, "test", "people", null);
+					Assert.Equal(new[] { "_id", "name", "age" }, Array.ConvertAll(columns, c => c.GetColumnName()));
+					Assert.Equal(11, columns[2].GetDataType());
+
+					SQLQuery query = new SQLQuery(SqlParser.Parse("SELECT name, age FROM people WHERE age > 40"), 1);
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(query), new QueryParameterCollection(), 0);
+					// the server answers with every document; the rows are its answer, typed by the columns
+					Assert.True(rows.Next());
+					Assert.Equal("Ann", rows.GetValue(0));
+					Assert.Equal(31, rows.GetValue(1));
+					Assert.True(rows.Next());
+					Assert.Equal("Bob", rows.GetValue(0));
+					Assert.False(rows.Next());
+
+					byte[] find = server.Requests[server.Requests.Count - 1];
+					string text = Encoding.UTF8.GetString(find);
+					Assert.Contains("filter", text);
+					Assert.Contains("$gt", text);
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void ColumnsOfAnUnknownCollectionAreRefused() {
+			using (MongoWireServer server = Server()) {
+				MongoDataProvider provider = Open(server);
+				try {
+					Exception error = Assert.ThrowsAny<Exception>(() => provider.GetColumns(null, "test", "nope", null));
+					Assert.Contains("The collection or view 'nope' doesn't exist.", error.Message);
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace BackEnd.Tests.Provider083 {
+	/// <summary>A BSON document for the test server: its fields in order.</summary>
+	public sealed class Doc : List<KeyValuePair<string, object>> {
+		public Doc Add(string name, object value) {
+			Add(new KeyValuePair<string, object>(name, value));
+			return this;
+		}
+	}
+
+	/// <summary>
+	/// A MongoDB wire-protocol server on a free localhost port, answering from the test's data: buildinfo,
+	/// listCollections (the collections given), find (all the collection's documents: the filter is not applied)
+	/// over OP_QUERY or OP_MSG; it keeps the command documents it received.
+	/// </summary>
+	public sealed class MongoWireServer : IDisposable {
+		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		private readonly Dictionary<string, Doc[]> collections;
+		private readonly Thread thread;
+
+		public readonly List<string> Commands = new List<string>();
+		public readonly List<byte[]> Requests = new List<byte[]>();
+
+		public MongoWireServer(Dictionary<string, Doc[]> collections) {
+			this.collections = collections;
+			listener.Start();
+			thread = new Thread(Serve) { IsBackground = true };
+			thread.Start();
+		}
+
+		public int Port {
+			get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+		}
+
+		private void Serve() {
+			try {
+				while (true) {
+					TcpClient client = listener.AcceptTcpClient();
+					new Thread(() => Answer(client)) { IsBackground = true }.Start();
+				}
+			} catch (SocketException) {
+			} catch (ObjectDisposedException) {
+			}
+		}
+
+		private void Answer(TcpClient client) {
+			using (client) {
+				NetworkStream stream = client.GetStream();
+				try {
+					while (true) {
+						byte[] header = ReadExactly(stream, 16);
+						int length = BitConverter.ToInt32(header, 0);
+						int requestId = BitConverter.ToInt32(header, 4);
+						int opCode = BitConverter.ToInt32(header, 12);
+						byte[] body = ReadExactly(stream, length - 16);
+						int at = 4;
+						if (opCode == 2004) {
+							at = Array.IndexOf(body, (byte)0, 4) + 1 + 8;
+						} else {
+							at = 5;
+						}
+						byte[] command = new byte[BitConverter.ToInt32(body, at)];
+						Array.Copy(body, at, command, 0, command.Length);
+						string name = Encoding.UTF8.GetString(command, 5, Array.IndexOf(command, (byte)0, 5) - 5);
+						lock (Commands) {
+							Commands.Add(name);
+							Requests.Add(command);
+						}
+						byte[] reply = Encode(Reply(name, command));
+						MemoryStream message = new MemoryStream();
+						Write(message, 0);
+						Write(message, 1);
+						Write(message, requestId);
+						if (opCode == 2004) {
+							Write(message, 1);
+							Write(message, 0);
+							message.Write(BitConverter.GetBytes(0L), 0, 8);
+							Write(message, 0);
+							Write(message, 1);
+						} else {
+							Write(message, 2013);
+							Write(message, 0);
+							message.WriteByte(0);
+						}
+						message.Write(reply, 0, reply.Length);
+						byte[] bytes = message.ToArray();
+						Array.Copy(BitConverter.GetBytes(bytes.Length), bytes, 4);
+						stream.Write(bytes, 0, bytes.Length);
+					}
+				} catch (IOException) {
+				}
+			}
+		}
+
+		private Doc Reply(string name, byte[] command) {
+			switch (name.ToLowerInvariant()) {
+			case "buildinfo":
+				return new Doc().Add("version", "6.0.0").Add("ok", 1.0);
+			case "listcollections": {
+				List<object> names = new List<object>();
+				foreach (string collection in collections.Keys) {
+					names.Add(new Doc().Add("name", collection).Add("type", "collection"));
+				}
+				return Cursor("test.$cmd.listCollections", names.ToArray());
+			}
+			case "find": {
+				string collection = Encoding.UTF8.GetString(command, 14, BitConverter.ToInt32(command, 10) - 1);
+				Doc[] documents;
+				if (!collections.TryGetValue(collection, out documents)) {
+					return new Doc().Add("ok", 0.0).Add("code", 26).Add("errmsg", "ns does not exist");
+				}
+				return Cursor("test." + collection, documents);
+			}
+			default:
+				return new Doc().Add("ok", 0.0).Add("code", 59).Add("errmsg", "no such command: '" + name + "'");
+			}
+		}
+
+		private static Doc Cursor(string ns, object[] batch) {
+			return new Doc().Add("cursor", new Doc().Add("firstBatch", batch).Add("id", 0L).Add("ns", ns)).Add("ok", 1.0);
+		}
+
+		private static byte[] ReadExactly(Stream stream, int count) {
+			byte[] buffer = new byte[count];
+			int done = 0;
+			while (done < count) {
+				int read = stream.Read(buffer, done, count - done);
+				if (read <= 0) {
+					throw new EndOfStreamException();
+				}
+				done += read;
+			}
+			return buffer;
+		}
+
+		private static void Write(Stream stream, int value) {
+			stream.Write(BitConverter.GetBytes(value), 0, 4);
+		}
+
+		/// <summary>The BSON of a document.</summary>
+		public static byte[] Encode(Doc document) {
+			MemoryStream body = new MemoryStream();
+			foreach (KeyValuePair<string, object> field in document) {
+				WriteElement(body, field.Key, field.Value);
+			}
+			return Wrap(body.ToArray());
+		}
+
+		private static byte[] Wrap(byte[] body) {
+			byte[] result = new byte[body.Length + 5];
+			Array.Copy(BitConverter.GetBytes(result.Length), result, 4);
+			Array.Copy(body, 0, result, 4, body.Length);
+			return result;
+		}
+
+		private static void WriteElement(MemoryStream stream, string name, object value) {
+			byte[] bytes;
+			byte type;
+			if (value == null) {
+				type = 10;
+				bytes = new byte[0];
+			} else if (value is string) {
+				type = 2;
+				byte[] text = Encoding.UTF8.GetBytes((string)value);
+				bytes = new byte[text.Length + 5];
+				Array.Copy(BitConverter.GetBytes(text.Length + 1), bytes, 4);
+				Array.Copy(text, 0, bytes, 4, text.Length);
+			} else if (value is int) {
+				type = 16;
+				bytes = BitConverter.GetBytes((int)value);
+			} else if (value is long) {
+				type = 18;
+				bytes = BitConverter.GetBytes((long)value);
+			} else if (value is double) {
+				type = 1;
+				bytes = BitConverter.GetBytes((double)value);
+			} else if (value is bool) {
+				type = 8;
+				bytes = new[] { (bool)value ? (byte)1 : (byte)0 };
+			} else if (value is Doc) {
+				type = 3;
+				bytes = Encode((Doc)value);
+			} else {
+				type = 4;
+				Doc items = new Doc();
+				object[] array = (object[])value;
+				for (int i = 0; i < array.Length; i++) {
+					items.Add(i.ToString(), array[i]);
+				}
+				bytes = Encode(items);
+			}
+			stream.WriteByte(type);
+			byte[] key = Encoding.UTF8.GetBytes(name);
+			stream.Write(key, 0, key.Length);
+			stream.WriteByte(0);
+			stream.Write(bytes, 0, bytes.Length);
+		}
+
+		public void Dispose() {
+			listener.Stop();
+		}
+	}
+}
