@@ -76,7 +76,7 @@ namespace Syrilix.Data.ProviderBase
 			if (_restrictionViolations > 0)
 			{
 				// The count picks the plural or singular word forms passed into the warning text,
-				// e.g. 1 gives "restriction ... must a", 3 gives "restrictions ... must".
+				// e.g. 1 gives "restriction ... has not been written to a", 3 gives "restrictions ... have not been written to".
 				bool multipleViolations = _restrictionViolations != 1;
 				Logger.Write(LoggingLevel.Warn,
 					string.Format(Syrilix_Data_ProviderBase_Texts.TargetSystemRestrictionViolationsWarningMessage, _restrictionViolations,

@@ -114,7 +114,7 @@ namespace Syrilix.Data.Synchronization.Api.Client
             var url = $"/connections/{connectionName}/log";
             if (since != null)
             {
-                url += $"?since={since:yyyy-MM-ddTHH:mm:ss.fffffff}";
+                url += "?since=" + since.Value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffffff", global::System.Globalization.CultureInfo.InvariantCulture);
             }
 
             return await ExecuteApiCall<IEnumerable<LogEntryContractModel>>(

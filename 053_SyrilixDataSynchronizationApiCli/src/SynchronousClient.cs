@@ -122,7 +122,7 @@ namespace Syrilix.Data.Synchronization.Api.Client
             {
                 // The sortable format with all fractional digits and no offset, so the server reads it
                 // without a time zone and returns no entry before this exact time.
-                path += $"?since={since.Value:yyyy-MM-ddTHH:mm:ss.fffffff}";
+                path += "?since=" + since.Value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffffff", global::System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // Reading the log uses POST with no body, and the expected status is 200.

@@ -3,8 +3,7 @@ namespace EvdeFen.Sql {
 	using System.Data;
 
 	/// <summary>
-	/// Statement helpers of the engine that the part's command calls (the engine does not hold this class yet;
-	/// other parts call more of its members): the parameters a statement names.
+	/// Statement helpers that the part's command calls: the parameters a statement names.
 	/// </summary>
 	internal static class SqlUtilities {
 		/// <summary>Adds the statement's parameters (name as written, the value bound to it), in the order they stand.</summary>

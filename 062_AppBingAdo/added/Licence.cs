@@ -30,12 +30,9 @@ namespace App.BingAdo {
 		}
 	}
 
-	/// <summary>The licence details of the product: this machine's node id; no licence is valid, none is a trial or has days left.</summary>
+	/// <summary>The licence details of the product: this machine's node id.</summary>
 	internal sealed class LicenseInfo {
 		public readonly string NodeId;
-		public readonly bool IsValid = false;
-		public readonly bool IsTrial = false;
-		public readonly int DaysLeft = -1;
 
 		public LicenseInfo(string nodeId) {
 			NodeId = nodeId;

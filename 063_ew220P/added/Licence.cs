@@ -22,11 +22,9 @@ namespace ew220P
 		}
 	}
 
-	/// <summary>A licence's state. This build holds no licence, so it is never valid and has no expiry.</summary>
+	/// <summary>A licence's state (this build holds no licence).</summary>
 	internal sealed class fpZ
 	{
-		internal readonly bool Valid = false;
-		internal readonly DateTime Expires = DateTime.MinValue;
 	}
 
 	/// <summary>The machine's node id (UUw's NodeId).</summary>

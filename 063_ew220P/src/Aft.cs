@@ -128,7 +128,7 @@ namespace ew220P
 				} catch (Uw) {
 				}
 
-				// Data type 5 values are reparsed and reformatted with ANr.C before the write.
+				// DateTime values are reparsed and reformatted with ANr.C before the write.
 				if (column.l != null && column.l.GetDataType() == (int)global::System.Data.DbType.DateTime) {
 					this.dateValue = Um.r(value.l, false, true);
 					value.l = this.dateValue.BK(ANr.C);

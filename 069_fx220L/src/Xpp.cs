@@ -117,7 +117,7 @@ namespace fx220L
             }
             return result;
         }
-		private void ParseExpression(SqlConditionNode expression, pEs pes)
+		private void ParseExpression(SqlExpression expression, pEs pes)
 		{
 			if (expression != null)
 			{

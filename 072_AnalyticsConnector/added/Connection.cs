@@ -14,7 +14,6 @@ namespace AnalyticsConnector {
   /// schema files' folder (If, the Location property).
   /// </summary>
   internal class EvdeFenConnection : IDataConnection {
-    private static readonly List<IFunction> noFunctions = new List<IFunction>();
     protected readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>();
     protected IDataAccess access;
     internal zT SchemaDefinition;

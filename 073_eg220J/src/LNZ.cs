@@ -249,7 +249,7 @@ namespace eg220J
 		#endregion // GetOrderBy
 
 		#region Build_SqlExpression
-		public bool Build_SqlExpression(object sqlExpression)
+		public bool Build_SqlExpression(EvdeFen.Sql.SqlExpression sqlExpression)
 		{
 			if(sqlExpression is EvdeFen.Sql.SqlCondition)
 			{

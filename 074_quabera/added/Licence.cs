@@ -17,7 +17,6 @@ namespace quabera {
 
 	/// <summary>A licence as read: none is valid.</summary>
 	internal sealed class xdJ {
-		public bool IsValid { get { return false; } }
 	}
 
 	/// <summary>A packaging's licence settings (RQN.T): the packaging kind (GG) it was made for.</summary>
@@ -28,7 +27,6 @@ namespace quabera {
 
 	/// <summary>A packaging kind of the provider; none of them accepts a key.</summary>
 	internal abstract class GG {
-		public bool Accepts(string key) { return false; }
 	}
 
 	internal sealed class RQY : GG { }

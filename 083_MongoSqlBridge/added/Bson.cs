@@ -279,10 +279,6 @@ namespace MongoSqlBridge {
 			buffer[offset + 2] = (byte)(value >> 16);
 			buffer[offset + 3] = (byte)(value >> 24);
 		}
-
-		public static int ReadInt32(byte[] buffer, int offset) {
-			return BitConverter.ToInt32(buffer, offset);
-		}
 	}
 
 	/// <summary>A message written for the wire.</summary>

@@ -168,7 +168,7 @@ namespace bp220M {
 				return result;
 			}
 
-			private void AddCriteria(EvdeFen.Sql.SqlConditionNode expression, msw builder) {
+			private void AddCriteria(EvdeFen.Sql.SqlExpression expression, msw builder) {
 				if ((expression is EvdeFen.Sql.SqlCondition)) {
 					EvdeFen.Sql.SqlCondition condition = ((EvdeFen.Sql.SqlCondition)expression);
 					EvdeFen.Sql.SqlLogicalOperator logicalOperator = condition.GetLogicOp();

@@ -274,12 +274,12 @@ namespace App.Security.BlockCipher
     {
         public static bool QK(string left, string right)
         {
-            return string.Equals(left, right, StringComparison.OrdinalIgnoreCase);
+            return StringHelper.QK(left, right);
         }
 
         public static bool EqualsIgnoreCase(string left, string right)
         {
-            return string.Equals(left, right, StringComparison.OrdinalIgnoreCase);
+            return StringHelper.QK(left, right);
         }
 
         public static string GetMessage(Exception e)

@@ -121,7 +121,6 @@ namespace dwo220E {
 			return list;
 		}
 
-		/// <summary>The table named, or null.</summary>
 		/// <summary>The columns of the table named.</summary>
 		public TQ i(string catalog, string schema, string table) {
 			return new TQ(GetColumns(catalog, schema, table));

@@ -324,9 +324,9 @@ namespace App.Data {
 	/// </summary>
 	internal class Cq : ProxyIDataAccess {
 		private readonly NativeDataConnection connection;
-		private readonly UUV sso;
+		private readonly OktaAuthProvider sso;
 
-		public Cq(IDataConnection conn, IDataAccess next, UUV sso) : base(conn, next) {
+		public Cq(IDataConnection conn, IDataAccess next, OktaAuthProvider sso) : base(conn, next) {
 			connection = (NativeDataConnection)conn;
 			this.sso = sso;
 		}

@@ -79,6 +79,7 @@ namespace BackEnd.Tests.Synchronization
                 Logger.ThreadContextIdentifier = null;
                 Logger.MinLoggingLevel = level;
                 Environment.SetEnvironmentVariable("ProgramData", previous);
+                Directory.Delete(programData, true);
             }
         }
 

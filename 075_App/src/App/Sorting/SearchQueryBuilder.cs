@@ -94,7 +94,7 @@ namespace App.Sorting {
     private string HelperFunction() {
 
       if (statement.GetCriteria() != null) {
-        countOnly = ApplyExpression(statement.GetCriteria());
+        countOnly = ApplyExpression((SqlExpression)statement.GetCriteria());
       } else {
         // A query with no WHERE clause is refused, because the request cannot be built without
         // search terms.
@@ -116,7 +116,7 @@ namespace App.Sorting {
     /// Walks the WHERE tree left to right. The return value comes only from the rightmost leaf, so
     /// a false from a left branch is lost.
     /// </summary>
-    public bool ApplyExpression(SqlConditionNode o) {
+    public bool ApplyExpression(SqlExpression o) {
       if (o is SqlCondition) {
         SqlCondition conditionNode = (SqlCondition)o;
         ApplyExpression(conditionNode.GetLeft());
