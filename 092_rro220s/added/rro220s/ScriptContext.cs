@@ -27,6 +27,17 @@ namespace rro220s
         void wl(DNl context, bool forQuery);
     }
 
+    /// <summary>Collects copies of the items pushed to it (the feed of a script run without a response writer).</summary>
+    internal sealed class ScriptResults : hYo
+    {
+        public readonly List<Dlh> Items = new List<Dlh>();
+
+        public void Yo(DNl context, Dlh item)
+        {
+            this.Items.Add(Dlh.W(item, true));
+        }
+    }
+
     /// <summary>A stream a script writes to (or reads from).</summary>
     internal class Dur
     {
