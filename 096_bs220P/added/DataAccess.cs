@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using bs220P;
+using EvdeFen.Sql;
+
+namespace CData {
+	/// <summary>
+	/// The bottom layer of the data-access chain (KCV.x): runs a statement through the operation KCV.L registers for its
+	/// kind (on the connection, xO.Run) and answers the schema calls through the connection's schema operations.
+	/// </summary>
+	internal partial class RWI : ProxyIDataAccess {
+		private readonly xO connection;
+
+		public RWI(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (xO)connection;
+		}
+
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			return connection.GetTables(catalog, schema, table);
+		}
+
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach (ColumnInfo info in connection.GetColumns(catalog, schema, table)) {
+				if (column == null || WK.hf(info.GetColumnName(), column)) {
+					columns.Add(info);
+				}
+			}
+			return columns.ToArray();
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new RWS(connection, query);
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser query = statement.GetQuery().GetQuery();
+			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
+			StatementType type = query.GetStatementType();
+			RtV<CUO> rows = connection.Run(Operation(type), query, Inputs(query.GetStatement()));
+			if (query.GetStatement() is SqlExecStatement) {
+				return new RWR(Outputs(rows), rows, -1);
+			}
+			if (type != StatementType.SELECT) {
+				int affected = 0;
+				foreach (CUO row in rows) {
+					affected += WK.hP(row.Pi("@affectedrows"), 0);
+				}
+				return new RWR(new ColumnInfo[0], rows, affected);
+			}
+			Dt table = new Dt(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
+			List<ColumnInfo> selected = new List<ColumnInfo>();
+			foreach (SqlColumn column in query.GetStatement().GetColumns()) {
+				if (column is SqlWildcardColumn) {
+					foreach (ColumnInfo info in table.k()) {
+						if (!info.GetIsHidden()) {
+							selected.Add(info);
+						}
+					}
+				} else {
+					selected.Add(table.q(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), (int)System.Data.DbType.String, 2000));
+				}
+			}
+			return new RWR(selected.ToArray(), rows, -1);
+		}
+
+		public override void TestConnection() {
+			connection.Run("TESTCONNECTION", null, null);
+		}
+
+		public override void Connect() {
+		}
+
+		public override void Disconnect() {
+		}
+
+		// A procedure's inputs: its name (operationName) and its arguments (@name = value).
+		private static CUO Inputs(SqlStatement statement) {
+			if (!(statement is SqlExecStatement)) {
+				return null;
+			}
+			CUO inputs = new CUO();
+			inputs.tP("operationName", statement.GetTableName());
+			foreach (SqlColumn argument in statement.GetColumns()) {
+				SqlValue value = argument.GetValueExpr() == null ? null : argument.GetValueExpr().Evaluate();
+				if (value != null && value.GetValueAsString(null) != null) {
+					inputs.tP(argument.GetColumnName().TrimStart('@'), value.GetValueAsString(null));
+				}
+			}
+			return inputs;
+		}
+
+		// A procedure's outputs: the names its rows hold, in the order first given.
+		private static ColumnInfo[] Outputs(RtV<CUO> rows) {
+			List<string> names = new List<string>();
+			foreach (CUO row in rows) {
+				foreach (string name in row.PQ()) {
+					if (!names.Contains(name)) {
+						names.Add(name);
+					}
+				}
+			}
+			return names.ConvertAll(name => new ColumnInfo(name, (int)System.Data.DbType.String, 2000)).ToArray();
+		}
+
+		// The name KCV.L registers the statement's operation under.
+		private static string Operation(StatementType type) {
+			switch (type) {
+				case StatementType.CREATE: return "CREATETABLE";
+				case StatementType.DROP: return "DROPTABLE";
+				case StatementType.EXEC:
+				case StatementType.CALL:
+				case StatementType.SP: return "EXECUTEOPERATION";
+				default: return type.ToString();
+			}
+		}
+
+		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
+			if (parameters == null) {
+				return;
+			}
+			foreach (SqlValueExpression parameter in statement.GetParameterList()) {
+				QueryParameter value = parameters.Get(parameter.GetParameterName());
+				if (value != null) {
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
+		}
+	}
+
+	/// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
+	internal sealed class RWS : IDataStatement {
+		private readonly IDataConnection connection;
+		private readonly string id = Guid.NewGuid().ToString();
+		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
+		private SQLQuery query;
+		private QueryParameterCollection parameters;
+		private int timeout;
+		private bool passThrough;
+
+		public RWS(IDataConnection connection, SQLQuery query) {
+			this.connection = connection;
+			this.query = query;
+		}
+
+		public IDataConnection GetConnection() { return connection; }
+		public string GetUserStatementId() { return id; }
+		public int GetTimeout() { return timeout; }
+		public void SetTimeout(int timeout) { this.timeout = timeout; }
+		public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+		public SQLQuery GetQuery() { return query; }
+		public void SetQuery(SQLQuery query) { this.query = query; }
+		public QueryParameterCollection GetQueryParameters() { return parameters; }
+		public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+		public bool GetQueryPassThrough() { return passThrough; }
+		public void Close() { }
+		public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+		public string GetContextVariableValue(string variableName) { return variables.Get(variableName); }
+		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
+	}
+
+	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name.</summary>
+	internal sealed class RWR : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly RtV<CUO> rows;
+		private readonly int rowsAffected;
+		private int position = -1;
+
+		public RWR(ColumnInfo[] columns, RtV<CUO> rows, int rowsAffected) {
+			this.columns = columns;
+			this.rows = rows;
+			this.rowsAffected = rowsAffected;
+		}
+
+		public bool Previous() { return Absolute(position - 1); }
+		public bool Next() { return Absolute(position + 1); }
+
+		public bool Absolute(int row) {
+			position = Math.Max(-1, Math.Min(row, rows.th()));
+			return position >= 0 && position < rows.th();
+		}
+
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows.XP(position).Pi(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return rowsAffected; }
+		public void AddNextPageWatcher(INextPageWatcher watcher) { }
+	}
+}

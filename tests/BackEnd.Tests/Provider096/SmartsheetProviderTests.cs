@@ -1,0 +1,39 @@
+using System;
+using System.Data.CData.Smartsheet;
+using bs220P;
+using Xunit;
+
+namespace BackEnd.Tests.Provider096
+{
+    /// <summary>
+    /// The Smartsheet provider's own rules that run without the service: the column-type mapping of its request
+    /// builder (KCB.E), the end-of-stream value of its stream reader (Ctx) and the connection string check.
+    /// </summary>
+    public class SmartsheetProviderTests
+    {
+        [Fact]
+        public void ServiceColumnTypesMapToDriverTypes()
+        {
+            Assert.Equal("date", KCB.E("DATE"));
+            Assert.Equal("datetime", KCB.E("ABSTRACT_DATETIME"));
+            Assert.Equal("boolean", KCB.E("checkbox"));
+            Assert.Equal("", KCB.E("TEXT_NUMBER"));
+            Assert.Equal("string", KCB.E("PICKLIST"));
+        }
+
+        [Fact]
+        public void ReadAtEndOfStreamGivesMinusOne()
+        {
+            Ctx reader = new Ctx(new System.IO.MemoryStream(new byte[] { 7 }));
+            byte[] buffer = new byte[4];
+            Assert.Equal(1, reader.q(buffer, 0, 4));
+            Assert.Equal(-1, reader.q(buffer, 0, 4));
+        }
+
+        [Fact]
+        public void UnknownConnectionPropertyIsRefused()
+        {
+            Assert.Throws<ArgumentException>(() => new SmartsheetConnectionStringBuilder("Auth Scheme=OAuth;NoSuchProperty=1"));
+        }
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using BackEnd.Tests.Providers;
+using bs220P;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider096
+{
+    /// <summary>
+    /// The Smartsheet provider's statements through its data-access chain (KCV.x) against a local HTTP server: the
+    /// service's address (fixed in the provider) is sent there through a WebRequest prefix. The tests share that
+    /// prefix, so they stay in one class (run one after another).
+    /// </summary>
+    public class SmartsheetServiceTests
+    {
+        private const string Home = "{\"sheets\":[{\"id\":111,\"name\":\"Budget\"}],\"folders\":[{\"id\":7,\"name\":\"Plans\",\"sheets\":[{\"id\":222,\"name\":\"Roadmap\"}]}],\"reports\":[],\"workspaces\":[]}";
+        private const string Columns = "{\"id\":111,\"columns\":[{\"id\":501,\"index\":0,\"title\":\"Item\",\"type\":\"TEXT_NUMBER\"},{\"id\":502,\"index\":1,\"title\":\"Done\",\"type\":\"CHECKBOX\"}]}";
+        private const string Rows = "{\"id\":111,\"totalRowCount\":2,\"rows\":["
+            + "{\"id\":9001,\"rowNumber\":1,\"cells\":[{\"columnId\":501,\"value\":\"Pens\",\"displayValue\":\"Pens\"},{\"columnId\":502,\"value\":true}]},"
+            + "{\"id\":9002,\"rowNumber\":2,\"cells\":[{\"columnId\":501,\"value\":12,\"displayValue\":\"12\"},{\"columnId\":502,\"value\":false}]}]}";
+
+        private static string serverUrl;
+
+        static SmartsheetServiceTests()
+        {
+            WebRequest.RegisterPrefix("https://api.smartsheet.com/2.0/", new ToLocalServer());
+        }
+
+        /// <summary>The service: the home and the sheet's columns, else the answer the test gives (the rows by default).</summary>
+        private static LocalHttpServer Server(int status = 200, string answer = Rows)
+        {
+            LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
+            {
+                ContentType = "application/json",
+                Status = request.PathAndQuery == "/2.0/home" || request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? 200 : status,
+                Body = request.PathAndQuery == "/2.0/home" ? Home
+                    : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? Columns
+                    : answer
+            });
+            serverUrl = server.BaseUrl;
+            return server;
+        }
+
+        private static IResultSet Run(xO connection, string sql)
+        {
+            IDataAccess chain = KCV.x(connection, DataAccessOptions.None);
+            return chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+        }
+
+        private static List<string> Select(xO connection, string sql)
+        {
+            IResultSet result = Run(connection, sql);
+            List<string> rows = new List<string>();
+            while (result.Next())
+            {
+                List<string> values = new List<string>();
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                {
+                    values.Add((string)result.GetValue(i));
+                }
+                rows.Add(string.Join("|", values));
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void ASheetIsListedAndItsRowsAreReadByColumnTitle()
+        {
+            using (LocalHttpServer server = Server())
+            {
+                xO connection = new xO("AuthScheme=PersonalAccessToken;PersonalAccessToken=t0k");
+
+                List<string> rows = Select(connection, "SELECT RowId, Item, Done FROM Sheet_Budget");
+
+                Assert.Equal(new[] { "9001|Pens|true", "9002|12|false" }, rows);
+                Assert.Equal("Bearer t0k", server.Requests[0].Headers["Authorization"]);
+                TableInfo[] tables = connection.GetTables(null, null, null);
+                Assert.Equal(new[] { "Sheet_Budget", "Sheet_Roadmap", "Info_Folders", "Info_Templates" }, Array.ConvertAll(tables, table => table.GetTableName()));
+                Assert.Equal("7", tables[1].GetExtraInfo("folderid"));
+                Assert.Equal(new[] { "RowId", "Item", "Done", "ToTop" }, Array.ConvertAll(connection.GetColumns(null, null, "Sheet_Budget"), column => column.GetColumnName()));
+                ColumnInfo[] folderColumns = connection.GetColumns(null, null, "Info_Folders");
+                Assert.Equal(new[] { "Id", "Name", "Permalink", "Favorite", "WorkspaceId" }, Array.ConvertAll(folderColumns, column => column.GetColumnName()));
+                Assert.True(folderColumns[0].GetIsKey());
+            }
+        }
+
+        [Fact]
+        public void AnUnknownTableIsRefused()
+        {
+            using (Server())
+            {
+                VR error = Assert.Throws<VR>(() => Select(new xO("PersonalAccessToken=t"), "SELECT * FROM Sheet_Nothing"));
+
+                Assert.Equal("A table could not be found that matches [Sheet_Nothing].", error.Message);
+            }
+        }
+
+        [Fact]
+        public void AnInsertPostsTheValuesAsCellsByColumnId()
+        {
+            using (LocalHttpServer server = Server(200, "{\"message\":\"SUCCESS\",\"result\":{\"id\":9003}}"))
+            {
+                IResultSet result = Run(new xO("PersonalAccessToken=t"), "INSERT INTO Sheet_Budget (Item, Done) VALUES ('Ink', 'true')");
+
+                LocalHttpServer.Request post = server.Requests.Find(request => request.Method == "POST");
+                Assert.Equal("/2.0/sheets/111/rows", post.PathAndQuery);
+                Assert.Equal("{\"cells\":[{\"columnId\":501,\"value\":\"Ink\"},{\"columnId\":502,\"value\":\"true\"}]}", post.Body);
+                Assert.Equal(1, result.GetRowsAffected());
+            }
+        }
+
+        [Fact]
+        public void AnErrorAnswerIsThrownWithTheServicesMessageButASheetNotFoundGivesNoRows()
+        {
+            using (Server(403, "{\"errorCode\":1004,\"message\":\"You are not authorized to perform this action.\"}"))
+            {
+                VR error = Assert.Throws<VR>(() => Select(new xO("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
+
+                Assert.Equal("403", error.Code);
+                Assert.Equal("You are not authorized to perform this action.", error.Message);
+            }
+            using (Server(404, "{\"errorCode\":1006,\"message\":\"Not Found\"}"))
+            {
+                Assert.Empty(Select(new xO("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
+            }
+        }
+
+        [Fact]
+        public void GetOAuthAccessTokenSendsTheSecretHashedWithTheCode()
+        {
+            using (LocalHttpServer server = Server(200, "{\"access_token\":\"a1\",\"token_type\":\"bearer\",\"refresh_token\":\"r1\",\"expires_in\":604799}"))
+            {
+                List<string> rows = Select(new xO("OAuthClientId=id1;OAuthClientSecret=s3cret"), "EXEC GetOAuthAccessToken @Verifier = 'c0de'");
+
+                string hash;
+                using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
+                {
+                    hash = BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes("s3cret|c0de"))).Replace("-", "").ToLowerInvariant();
+                }
+                LocalHttpServer.Request token = Assert.Single(server.Requests);
+                Assert.Equal("POST /2.0/token", token.Method + " " + token.PathAndQuery);
+                Assert.StartsWith("grant_type=authorization_code&code=c0de&client_id=id1&hash=" + hash + "&", token.Body);
+                Assert.DoesNotContain("s3cret", token.Body);
+                Assert.Equal(new[] { "a1|r1|604799" }, rows);
+            }
+        }
+
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(serverUrl.TrimEnd('/') + uri.PathAndQuery));
+            }
+        }
+    }
+}
