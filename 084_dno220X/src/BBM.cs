@@ -544,7 +544,7 @@ namespace dno220X
 				{
 					while (dates.MoveNext())
 					{
-						BBd current = dates.get_Current();
+						BBd current = dates.Current;
 						string dateValue = this.currentRow.sY(current.S);
 						if (!xG.AI(dateValue))
 						{
@@ -693,7 +693,7 @@ namespace dno220X
 				{
 					while (enumerator.MoveNext())
 					{
-						BBH join = enumerator.get_Current();
+						BBH join = enumerator.Current;
 						// For advanced transaction and item joins, the join applies only when the
 						// response's "<key>_type_searchvalue" equals the join's search type.
 						// Otherwise the join is skipped. joinType keeps its value from earlier
@@ -744,7 +744,7 @@ namespace dno220X
 			{
 				while (dates.MoveNext())
 				{
-					BBd current = dates.get_Current();
+					BBd current = dates.Current;
 					string dateValue = this.currentRow.sY(current.S);
 					if (!xG.AI(dateValue))
 					{

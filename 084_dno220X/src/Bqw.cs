@@ -248,7 +248,7 @@ namespace dno220X {
 		private void RemoveValue(qKl row, String attribute, int index) {
 			qGf columns = (qGf)row.sc();
 			qTM values = (qTM)row.sY();
-			int position = columns.e(attribute);
+			int position = (int)columns.e(attribute);
 			Object value = values.b(position);
 			if (value is qTM)
 				((qTM)value).RemoveAt(index);

@@ -221,7 +221,7 @@ namespace dno220X
           {
             percentColumns.Add(idx);
           }
-          else if(idx != -1 && (c.GetDataType() == DbType.Date || c.GetDataType() == DbType.DateTime))
+          else if(idx != -1 && (c.GetDataType() == (int)DbType.Date || c.GetDataType() == (int)DbType.DateTime))
           {
             dateColumns.Add(idx);
           }
@@ -559,7 +559,7 @@ namespace dno220X
     {
       j(req);
 
-      if (cta.GetStatementType() != StatementType.SELECT)
+      if (cta.GetStatementType() != EvdeFen.Sql.StatementType.SELECT)
       {
         throw BnT.O("500", "Unsupported request: {0}.", cta.GetOriginal());
       }
@@ -638,7 +638,7 @@ namespace dno220X
       qGG query = new qGG();
       BBu sp = new BBu();
       sp.d(csz);
-      if (cta.GetStatementType() != StatementType.SELECT)
+      if (cta.GetStatementType() != EvdeFen.Sql.StatementType.SELECT)
       {
         throw BnT.O("500", "Unsupported request: {0}.", cta.GetOriginal());
       }

@@ -6,8 +6,10 @@ namespace EvdeFen.Sql {
 	/// </summary>
 	public class ProxyIDataAccess : IDataAccess {
 		protected internal IDataAccess next;
+		protected internal IDataConnection _connObj;
 
 		public ProxyIDataAccess(IDataConnection connection, IDataAccess next) {
+			_connObj = connection;
 			this.next = next;
 		}
 

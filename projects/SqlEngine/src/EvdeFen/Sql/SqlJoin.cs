@@ -41,6 +41,7 @@ namespace EvdeFen.Sql {
 			}
 		}
 		public SqlTable GetTable() { return _table; }
+		public string GetTableName() { return _table == null ? null : _table.GetName(); }
 		public SqlConditionNode GetCondition() { return _condition; }
 
 		/// <summary>

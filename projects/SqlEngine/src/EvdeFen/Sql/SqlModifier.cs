@@ -29,7 +29,11 @@ namespace EvdeFen.Sql {
 			return false;
 		}
 
+		/// <summary>The statement being modified.</summary>
+		protected SqlStatement _statement;
+
 		protected virtual bool Modify(SqlStatement s) {
+			_statement = s;
 			SqlCollection<SqlTable> tables = s.GetTables();
 			for(int i = 0; i < tables.Size(); i++) {
 				tables.Set(i, Visit(tables.Get(i)));

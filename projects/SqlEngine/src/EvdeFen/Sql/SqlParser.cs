@@ -135,6 +135,10 @@ namespace EvdeFen.Sql {
 			return _statementType == StatementType.SP || _statement is SqlExecStatement || _statement is SqlCallSPStatement;
 		}
 
+		public SqlGetDeletedStatement GetGetDeleted() {
+			return _statement as SqlGetDeletedStatement;
+		}
+
 		public SqlQueryStatement GetSelect() {
 			return _statement as SqlQueryStatement;
 		}

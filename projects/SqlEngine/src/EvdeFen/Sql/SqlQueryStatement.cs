@@ -4,6 +4,8 @@ namespace EvdeFen.Sql {
 	/// LIMIT and OFFSET.
 	/// </summary>
 	public abstract class SqlQueryStatement : SqlStatement {
+		public virtual bool IsDistinct() { return false; }
+
 		protected SqlCollection<SqlOrderSpec> _orderBy = new SqlCollection<SqlOrderSpec>();
 		protected SqlExpression _limitExpr;
 		protected SqlExpression _offsetExpr;

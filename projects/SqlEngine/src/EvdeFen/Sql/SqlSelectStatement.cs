@@ -36,7 +36,7 @@ namespace EvdeFen.Sql {
 			return StatementType.SELECT;
 		}
 
-		public bool IsDistinct() { return _distinct; }
+		public override bool IsDistinct() { return _distinct; }
 		public void SetDistinct(bool distinct) { _distinct = distinct; }
 		public SqlConditionNode GetHavingClause() { return _having; }
 

@@ -17,6 +17,12 @@ namespace EvdeFen.Sql {
 			return StatementType.SELECT;
 		}
 
+		public SqlSelectUnionStatement(SqlQueryStatement left, Dialect dialect) : base(dialect) {
+			_left = left;
+		}
+
+		public void SetRight(SqlQueryStatement right) { _right = right; }
+		public void SetUnionType(UnionType unionType) { _unionType = unionType; }
 		public SqlQueryStatement GetLeft() { return _left; }
 		public SqlQueryStatement GetRight() { return _right; }
 		public UnionType GetUnionType() { return _unionType; }

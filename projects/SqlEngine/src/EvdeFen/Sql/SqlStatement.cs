@@ -134,6 +134,11 @@ namespace EvdeFen.Sql {
 			_trailingText = text;
 		}
 
+		public string GetResolvedTableName(string aliasOrName) {
+			SqlTable table = GetResolvedTable(aliasOrName);
+			return table == null ? null : table.GetName();
+		}
+
 		public SqlConditionNode GetCriteria() {
 			return _criteria;
 		}

@@ -38,6 +38,11 @@ namespace EvdeFen.Sql {
 			_alias = alias;
 		}
 
+		/// <summary>A derived table with a name (null: none) and an alias.</summary>
+		public SqlTable(SqlQueryStatement query, string name, string alias) : this(query, alias) {
+			_name = name;
+		}
+
 		public string GetName() { return _name; }
 		public string GetSchema() { return _schema; }
 		public string GetCatalog() { return _catalog; }
@@ -48,9 +53,21 @@ namespace EvdeFen.Sql {
 			return !string.IsNullOrEmpty(_alias) && !string.Equals(_alias, _name, global::System.StringComparison.OrdinalIgnoreCase);
 		}
 
-		/// <summary>The CROSS APPLY that follows the table; null (the parser reads none).</summary>
+		/// <summary>A table with the CROSS APPLY and PIVOT that follow it.</summary>
+		public SqlTable(string catalog, string schema, string name, string alias, SqlJoin join, SqlTable nestedJoin, SqlQueryStatement query, SqlTableValueFunction function, SqlCrossApply crossApply, SqlPivot pivot)
+			: this(catalog, schema, name, alias, join, nestedJoin, query, function, (SqlConditionNode)null) {
+			_crossApply = crossApply;
+			_pivot = pivot;
+		}
+
+		private SqlPivot _pivot;
+		private SqlCrossApply _crossApply;
+
+		public SqlPivot GetPivot() { return _pivot; }
+
+		/// <summary>The CROSS APPLY that follows the table (the parser reads none).</summary>
 		public SqlCrossApply GetCrossApply() {
-			return null;
+			return _crossApply;
 		}
 		public void SetAlias(string alias) { _alias = alias; }
 

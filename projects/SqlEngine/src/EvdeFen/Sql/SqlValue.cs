@@ -18,6 +18,24 @@ namespace EvdeFen.Sql {
 			_value = value;
 		}
 
+		/// <summary>A text value of a column type (a System.Data.DbType code); the format provider is not used.</summary>
+		public SqlValue(int dataType, string value, IFormatProvider format) {
+			_value = value;
+			switch((System.Data.DbType)dataType) {
+				case System.Data.DbType.Boolean: _valueType = SqlValueType.BOOLEAN; break;
+				case System.Data.DbType.Byte: case System.Data.DbType.SByte: case System.Data.DbType.Int16: case System.Data.DbType.Int32:
+				case System.Data.DbType.Int64: case System.Data.DbType.UInt16: case System.Data.DbType.UInt32: case System.Data.DbType.UInt64:
+				case System.Data.DbType.Decimal: case System.Data.DbType.Double: case System.Data.DbType.Single: case System.Data.DbType.Currency:
+				case System.Data.DbType.VarNumeric: _valueType = SqlValueType.NUMBER; break;
+				case System.Data.DbType.Date: case System.Data.DbType.DateTime: case System.Data.DbType.DateTime2: case System.Data.DbType.DateTimeOffset:
+				case System.Data.DbType.Time: _valueType = SqlValueType.DATETIME; break;
+				default: _valueType = value == null ? SqlValueType.NULL : SqlValueType.STRING; break;
+			}
+			if(value == null) {
+				_valueType = SqlValueType.NULL;
+			}
+		}
+
 		/// <summary>
 		/// A value of the kind its CLR type gives (text, number, boolean, date-time, bytes; NULL for null/DBNull).
 		/// </summary>
@@ -54,6 +72,17 @@ namespace EvdeFen.Sql {
 
 		private bool IsNull() {
 			return _valueType == SqlValueType.NULL || _value == null || _value is DBNull;
+		}
+
+		/// <summary>The value as text, numbers and dates written in the given culture.</summary>
+		public string GetValueAsString(string nullValue, IFormatProvider culture) {
+			if(IsNull()) {
+				return nullValue;
+			}
+			if(_value is DateTime) {
+				return ((DateTime)_value).ToString("yyyy-MM-dd HH:mm:ss", culture);
+			}
+			return _value is IFormattable ? ((IFormattable)_value).ToString(null, culture) : Convert.ToString(_value, culture);
 		}
 
 		public string GetValueAsString(string nullValue) {

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace dno220X
+{
+    /// <summary>
+    /// The bottom layer of the provider's data access (Bxl.M): it answers the catalog and runs statements by running
+    /// the operations Bxl registers (LISTTABLES, LISTCOLUMNS, SELECT, INSERT, UPDATE, DELETE, GETDELETED,
+    /// TESTCONNECTION) on the connection, with the statement as "query".
+    /// </summary>
+    internal class fyJ : ProxyIDataAccess
+    {
+        private const string Prefix = "MELMETRO.NETSUITEADOOPS.";
+        private readonly GA connection;
+
+        public fyJ(IDataConnection connection, IDataAccess next) : base(connection, next)
+        {
+            this.connection = (GA)connection;
+        }
+
+        /// <summary>Runs a registered operation over the input (with the statement as "query"); returns the rows it sends.</summary>
+        internal static List<qKl> Run(GA connection, string operation, qKl input, SqlParser query)
+        {
+            Type type = Bxl.U.p(operation);
+            if (type == null)
+            {
+                throw BnT.O("500", "Unsupported operation: {0}.", operation);
+            }
+            var items = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            items["connection"] = connection;
+            items["query"] = query;
+            items["statestore"] = new fix();
+            items["pageprovider"] = new zy();
+            var rows = new Rows();
+            var context = new qAx(input ?? new qKl(), items, rows);
+            ((vi)Activator.CreateInstance(type)).ft(context);
+            return rows.List;
+        }
+
+        public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types)
+        {
+            return connection.GetTables(catalog, schema, table);
+        }
+
+        public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column)
+        {
+            var found = new List<ColumnInfo>();
+            foreach (ColumnInfo info in connection.GetColumns(catalog, schema, table))
+            {
+                if (column == null || string.Equals(column, info.GetColumnName(), StringComparison.OrdinalIgnoreCase)) found.Add(info);
+            }
+            return found.ToArray();
+        }
+
+        public override void TestConnection()
+        {
+            Run(connection, "MELMETRO.NETSUITERESTOPS.TESTCONNECTION", null, null);
+        }
+
+        public override IDataStatement CreateStatement(SQLQuery query)
+        {
+            return new Bst(connection, query);
+        }
+
+        /// <summary>Runs the statement through the operation registered for its type and returns the rows it sends.</summary>
+        public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior)
+        {
+            SqlParser parser = statement.GetQuery().GetQuery();
+            SqlStatement sql = parser.GetStatement();
+            foreach (SqlValueExpression parameter in sql.GetParameterList())
+            {
+                QueryParameter value = parameters == null ? null : parameters.Get(parameter.GetParameterName());
+                if (value != null) parameter.SetParameterValue(value.GetOriginalValue());
+            }
+            string operation;
+            switch (parser.GetStatementType())
+            {
+                case StatementType.SELECT: operation = xG.RA("SuiteQL", connection.GetSchemaName()) ? "SUITEQLQUERY" : "SELECT"; break;
+                case StatementType.INSERT: operation = "INSERT"; break;
+                case StatementType.UPDATE: operation = "UPDATE"; break;
+                case StatementType.DELETE: operation = "DELETE"; break;
+                case StatementType.GETDELETED: operation = "GETDELETED"; break;
+                default: throw BnT.O("500", "Unsupported request: {0}.", parser.GetOriginal());
+            }
+            // The operations key the tables by alias: a table without one goes by its name.
+            foreach (SqlTable table in sql.GetTables())
+            {
+                if (string.IsNullOrEmpty(table.GetAlias()) && table.GetName() != null) table.SetAlias(table.GetName());
+            }
+            if (parser.GetSelect() != null)
+            {
+                foreach (SqlJoin join in parser.GetSelect().GetJoins())
+                {
+                    SqlTable table = join.GetTable();
+                    if (table != null && string.IsNullOrEmpty(table.GetAlias()) && table.GetName() != null) table.SetAlias(table.GetName());
+                }
+            }
+            // As the engine gives statements to the provider: each column linked to its table and named by its alias
+            // (its name when it has none).
+            SqlParser.Normalize(parser, connection, new NormalizationOption());
+            foreach (SqlColumn column in sql.GetColumns())
+            {
+                if (string.IsNullOrEmpty(column.GetAlias()) && column is SqlGeneralColumn) column.SetAlias(column.GetColumnName());
+            }
+            var input = new qKl();
+            List<qKl> rows = Run(connection, Prefix + operation, input, parser);
+            ColumnInfo[] columns = Columns(parser, sql, rows);
+            return new BrS(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : rows.Count);
+        }
+
+        /// <summary>The columns of the result: those the statement names (all the table's for "*").</summary>
+        private ColumnInfo[] Columns(SqlParser parser, SqlStatement sql, List<qKl> rows)
+        {
+            string table = sql.GetTableName();
+            ColumnInfo[] all = table == null ? new ColumnInfo[0] : connection.GetColumns(null, null, table);
+            var named = new List<ColumnInfo>();
+            if (parser.GetSelect() != null && !parser.GetSelect().IsAsteriskQuery())
+            {
+                var map = new MB(all);
+                foreach (SqlColumn column in sql.GetColumns())
+                {
+                    string name = column.GetAlias() ?? column.GetColumnName();
+                    named.Add(map.d(column.GetColumnName()) ?? new ColumnInfo(name, name));
+                }
+                return named.ToArray();
+            }
+            if (all.Length > 0) return all;
+            foreach (qKl row in rows)
+            {
+                foreach (string name in row.sJ())
+                {
+                    if (!named.Exists(c => string.Equals(c.GetColumnName(), name, StringComparison.OrdinalIgnoreCase))) named.Add(new ColumnInfo(name, name));
+                }
+            }
+            return named.ToArray();
+        }
+
+        private sealed class Rows : HT
+        {
+            public readonly List<qKl> List = new List<qKl>();
+            public void fG(qKl row) { List.Add(row); }
+        }
+    }
+
+    /// <summary>The layers of the provider's data access above fyJ (Bxl.M): each passes every call on.</summary>
+    internal class fyy : ProxyIDataAccess
+    {
+        public fyy(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+    }
+
+    internal class qfw : ProxyIDataAccess
+    {
+        public qfw(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+    }
+
+    internal class CC : ProxyIDataAccess
+    {
+        public CC(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+    }
+
+    internal class Hr : ProxyIDataAccess
+    {
+        public Hr(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+    }
+
+    /// <summary>A statement on the connection.</summary>
+    internal class Bst : IDataStatement
+    {
+        private readonly GA connection;
+        private SQLQuery query;
+        private QueryParameterCollection parameters = new QueryParameterCollection();
+        private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
+        private int timeout;
+        private bool passThrough;
+
+        public Bst(GA connection, SQLQuery query)
+        {
+            this.connection = connection;
+            this.query = query;
+        }
+
+        public IDataConnection GetConnection() { return connection; }
+        public string GetUserStatementId() { return null; }
+        public int GetTimeout() { return timeout; }
+        public void SetTimeout(int timeout) { this.timeout = timeout; }
+        public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+        public bool GetQueryPassThrough() { return passThrough; }
+        public SQLQuery GetQuery() { return query; }
+        public void SetQuery(SQLQuery query) { this.query = query; }
+        public QueryParameterCollection GetQueryParameters() { return parameters; }
+        public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+        public void Close() { }
+        public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+        public string GetContextVariableValue(string variableName) { string value; return variables.TryGetValue(variableName, out value) ? value : null; }
+        public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
+    }
+
+    /// <summary>The rows an operation sent, read by column name; GetRowsAffected is -1 for a query.</summary>
+    internal class BrS : IResultSet
+    {
+        private readonly ColumnInfo[] columns;
+        private readonly List<qKl> rows;
+        private readonly int affected;
+        private int at = -1;
+
+        public BrS(ColumnInfo[] columns, List<qKl> rows, int affected)
+        {
+            this.columns = columns;
+            this.rows = rows;
+            this.affected = affected;
+        }
+
+        public bool Previous() { return Absolute(at - 1); }
+        public bool Next() { return Absolute(at + 1); }
+
+        public bool Absolute(int row)
+        {
+            at = Math.Max(-1, Math.Min(row, rows.Count));
+            return at >= 0 && at < rows.Count;
+        }
+
+        public void Close() { }
+        public ColumnInfo[] GetMetadata() { return columns; }
+        public object GetValue(int colIndex) { return rows[at].sY(columns[colIndex].GetColumnName()); }
+        public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+        public int GetColumnCount() { return columns.Length; }
+        public int GetRowsAffected() { return affected; }
+
+        public void AddNextPageWatcher(INextPageWatcher watcher)
+        {
+            throw new NotSupportedException("The rows of a NetSuite query come in one page.");
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace EvdeFen.Sql {
+	/// <summary>The PIVOT part of a table.</summary>
+	public class SqlPivot {
+	}
+}

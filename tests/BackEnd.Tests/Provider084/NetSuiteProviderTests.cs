@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using BackEnd.Tests.Providers;
+using Xunit;
+
+namespace BackEnd.Tests.Provider084
+{
+    // Inside the namespace, so that the provider's names go before any global-namespace names of other parts.
+    using dno220X;
+    using EvdeFen.Sql;
+
+    /// <summary>
+    /// The NetSuite provider behind its licence check: its SOAP operations against a local server that answers as the
+    /// SuiteTalk service would (the web services address must be https, so it is sent to the local server through a
+    /// WebRequest prefix), and its data access over a schema file the test writes into the connection's schema folder.
+    /// </summary>
+    public class NetSuiteProviderTests : IDisposable
+    {
+        private const string Service = "https://webservices.netsuite.test";
+        private static string target;
+
+        private const string Schema = "<api:script xmlns:api=\"http://apiscript.com/ns?v1\">\r\n"
+            + "  <api:info title=\"Account\" other:searchname=\"AccountSearchAdvanced\" other:namespaceuri=\"urn:accounting_2021_2.lists.webservices.netsuite.com\">\r\n"
+            + "    <attr name=\"InternalId\" xs:type=\"string\" key=\"true\" readonly=\"true\" other:xpath=\"internalid\" />\r\n"
+            + "    <attr name=\"AcctName\" xs:type=\"string\" other:xpath=\"acctname\" />\r\n"
+            + "  </api:info>\r\n</api:script>\r\n";
+
+        private const string Found = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Body>"
+            + "<searchResponse xmlns=\"urn:messages_2021_2.platform.webservices.netsuite.com\"><platformCore:searchResult xmlns:platformCore=\"urn:core_2021_2.platform.webservices.netsuite.com\">"
+            + "<platformCore:status isSuccess=\"true\"/><platformCore:totalRecords>2</platformCore:totalRecords><platformCore:totalPages>1</platformCore:totalPages>"
+            + "<platformCore:recordList><platformCore:record internalId=\"1\"><acctName>Cash</acctName></platformCore:record>"
+            + "<platformCore:record internalId=\"2\"><acctName>Bank</acctName></platformCore:record></platformCore:recordList>"
+            + "</platformCore:searchResult></searchResponse></soapenv:Body></soapenv:Envelope>";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ns084-" + Guid.NewGuid().ToString("N"));
+        private readonly LocalHttpServer server;
+        private string answer = Found;
+
+        static NetSuiteProviderTests()
+        {
+            WebRequest.RegisterPrefix(Service, new ToLocalServer());
+        }
+
+        public NetSuiteProviderTests()
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Account.rsd"), Schema);
+            server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "text/xml", Body = answer });
+            target = server.BaseUrl;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        private IDataAccess Connect()
+        {
+            var properties = new Dictionary<string, string>
+            {
+                { "location", folder }, { "user", "user@example.com" }, { "password", "secret" },
+                { "_webservicesurl", Service }, { "_resturl", Service }, { "_systemurl", Service }
+            };
+            var connection = new GA(properties, null, null);
+            return Bxl.M(connection, DataAccessOptions.None);
+        }
+
+        private static IResultSet Run(IDataAccess access, string sql)
+        {
+            return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), new QueryParameterCollection(), 0);
+        }
+
+        /// <summary>The settings the provider's layers put into a call (Bqq.S), with the search element BBM builds.</summary>
+        private static qKl Search(string webServicesUrl)
+        {
+            var settings = new qKl();
+            settings.HD("webservicesurl", webServicesUrl);
+            settings.HD("nsversion", "2021_2");
+            settings.HD("user", "user@example.com");
+            settings.HD("password", "secret");
+            settings.HD("accountid", "tstdrv1-sb1");
+            settings.HD("query", "<search xmlns=\"urn:messages_2021_2.platform.webservices.netsuite.com\">\r\n  <searchRecord xmlns:platformSearch=\"urn:accounting_2021_2.lists.webservices.netsuite.com\" xsi:type=\"platformSearch:AccountSearchAdvanced\">\r\n  </searchRecord>\r\n</search>");
+            return settings;
+        }
+
+        private static qKl[] Call(vi operation, qKl settings)
+        {
+            return new qAx(new qKl(), new Dictionary<string, object>(), null).Xm(operation, settings);
+        }
+
+        [Fact]
+        public void SearchPostsTheEnvelopeAndReadsTheRecords()
+        {
+            qKl[] rows = Call(new Bnv(), Search(Service));
+
+            Assert.Equal(new[] { "1|Cash|2", "2|Bank|2" }, Array.ConvertAll(rows, r => r.sY("internalid") + "|" + r.sY("acctname") + "|" + r.sY("totalrecords")));
+            LocalHttpServer.Request request = server.Requests[0];
+            Assert.Equal("/services/NetSuitePort_2021_2", request.PathAndQuery);
+            Assert.Equal("search", request.Headers["SOAPAction"]);
+            Assert.Contains("<platformCore:email>user@example.com</platformCore:email>", request.Body);
+            Assert.Contains("<platformCore:account>TSTDRV1_SB1</platformCore:account>", request.Body);
+            Assert.Contains("xsi:type=\"platformSearch:AccountSearchAdvanced\"", request.Body);
+        }
+
+        [Fact]
+        public void SchemaFolderListsTablesAndColumns()
+        {
+            IDataAccess access = Connect();
+
+            TableInfo table = Assert.Single(access.GetTables(null, null, null, null));
+            ColumnInfo[] columns = access.GetColumns(null, null, "Account", null);
+
+            Assert.Equal("Account", table.GetTableName());
+            Assert.Equal("AccountSearchAdvanced", table.GetExtraInfo("other:searchname"));
+            Assert.Equal(new[] { "InternalId", "AcctName" }, Array.ConvertAll(columns, c => c.GetColumnName()));
+            Assert.True(columns[0].GetIsKey());
+            Assert.Equal("acctname", columns[1].GetExtraInfo("other:xpath"));
+        }
+
+        [Fact]
+        public void UnknownTableIsRefused()
+        {
+            Ew error = Assert.Throws<Ew>(() => Run(Connect(), "SELECT * FROM Nope"));
+
+            Assert.Equal("The table Nope does not exist.", error.Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void FailedStatusRaisesTheServiceMessage()
+        {
+            answer = Found.Replace("<platformCore:status isSuccess=\"true\"/>", "<platformCore:status isSuccess=\"false\"><platformCore:statusDetail><platformCore:code>INVALID_LOGIN_CREDENTIALS</platformCore:code>"
+                + "<platformCore:message>Invalid login attempt.</platformCore:message></platformCore:statusDetail></platformCore:status>");
+
+            Ew error = Assert.Throws<Ew>(() => Call(new Bnv(), Search(Service)));
+
+            Assert.Equal("INVALID_LOGIN_CREDENTIALS", error.x());
+            Assert.Equal("Invalid login attempt.", error.Message);
+        }
+
+        [Fact]
+        public void PlainHttpAddressIsRefused()
+        {
+            Ew error = Assert.Throws<Ew>(() => Call(new Bnv(), Search("http://webservices.netsuite.test")));
+
+            Assert.Equal("An HTTPS URL must be used in order to connect to NetSuite Web Services.", error.Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void TokenCredentialsGoBeforeThePassword()
+        {
+            qKl settings = Search(Service);
+            foreach (string name in new[] { "consumerkey", "consumersecret", "tokenid", "tokensecret" })
+                settings.HD(name, name + "-value");
+
+            Call(new Bnv(), settings);
+
+            string body = server.Requests[0].Body;
+            Assert.Contains("<platformCore:token>tokenid-value</platformCore:token>", body);
+            Assert.Contains("<platformCore:signature algorithm=\"HMAC_SHA256\">", body);
+            Assert.DoesNotContain("<platformCore:password>", body);
+        }
+
+        [Fact]
+        public void CommandsStopAtTheLicenceCheck()
+        {
+            Exception error = Record.Exception(() =>
+            {
+                using (var connection = new System.Data.CData.NetSuite.NetSuiteConnection("User=user@example.com;Password=secret;OEMKey=any-key;Location=" + folder))
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = "SELECT * FROM Account";
+                    command.ExecuteReader();
+                }
+            });
+
+            Assert.IsAssignableFrom<System.ComponentModel.LicenseException>(error);
+            Assert.Empty(server.Requests);
+        }
+
+        /// <summary>Sends the requests to the service's address to the local server.</summary>
+        private sealed class ToLocalServer : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(target + uri.PathAndQuery.TrimStart('/')));
+            }
+        }
+    }
+}
