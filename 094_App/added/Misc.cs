@@ -331,26 +331,4 @@ namespace App.Data {
 	/// <summary>An operation on an input, in a context.</summary>
 	internal interface IOperation<TInput, TContext> {
 	}
-
-	/// <summary>A GETDELETED statement: the rows of a table deleted at the source that its criteria name.</summary>
-	internal sealed class SqlGetDeletedStatement : SqlStatement {
-		public SqlGetDeletedStatement(Dialect dialect) : base(dialect) {
-		}
-
-		public override StatementType GetStatementType() {
-			return StatementType.GETDELETED;
-		}
-
-		/// <summary>A GETDELETED statement takes no LIMIT.</summary>
-		public SqlExpression GetLimitExpr() {
-			return null;
-		}
-	}
-
-	/// <summary>The GETDELETED statement of a parser (null for any other).</summary>
-	internal static class ParserStatements {
-		public static SqlGetDeletedStatement GetGetDeleted(this SqlParser parser) {
-			return parser.GetStatement() as SqlGetDeletedStatement;
-		}
-	}
 }

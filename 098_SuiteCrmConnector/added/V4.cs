@@ -278,7 +278,7 @@ namespace SuiteCrmConnector {
 				parts.Add(tokenizer.NextToken().Value);
 			}
 			string[] names = parts.n();
-			return names.Length == 1 ? new SqlTable(names[0]) : names.Length == 2 ? new SqlTable(null, names[0], names[1]) : new SqlTable(names[0], names[1], names[2]);
+			return names.Length == 1 ? new SqlTable(names[0]) : names.Length == 2 ? new SqlTable((string)null, names[0], names[1]) : new SqlTable(names[0], names[1], names[2]);
 		}
 	}
 

@@ -31,7 +31,10 @@ namespace BackEnd.Tests.Provider094
                 return Json("{\"result\":["
                     + "{\"name\":\"incident\",\"element\":\"sys_id\",\"internal_type\":{\"value\":\"GUID\"},\"max_length\":\"32\"},"
                     + "{\"name\":\"incident\",\"element\":\"number\",\"internal_type\":{\"value\":\"string\"},\"max_length\":\"40\"},"
-                    + "{\"name\":\"incident\",\"element\":\"short_description\",\"internal_type\":{\"value\":\"string\"},\"max_length\":\"160\"}]}");
+                    + "{\"name\":\"incident\",\"element\":\"short_description\",\"internal_type\":{\"value\":\"string\"},\"max_length\":\"160\"},"
+                    + "{\"name\":\"incident\",\"element\":\"sys_updated_on\",\"internal_type\":{\"value\":\"glide_date_time\"},\"max_length\":\"40\"}]}");
+            if (path.StartsWith("/api/now/v1/table/sys_audit_delete"))
+                return Json("{\"result\":[{\"payload\":\"<xml><incident><sys_id>d9</sys_id><number>INC009</number><short_description>Gone</short_description></incident></xml>\"}]}", 1);
             if (path.StartsWith("/api/now/v1/table/incident"))
                 return Json("{\"result\":[{\"sys_id\":\"a1\",\"number\":\"INC001\",\"short_description\":\"Printer down\"}]}", 1);
             return new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"error\":{\"message\":\"No such table\"}}" };
@@ -73,6 +76,23 @@ namespace BackEnd.Tests.Provider094
         }
 
         [Fact]
+        public void GetDeletedReadsTheAuditOfDeletedRows()
+        {
+            using (var server = new LocalHttpServer(Answer))
+            {
+                var connection = Connect(server.BaseUrl);
+                var rows = new StatementFactory().qH(connection, 1, "GETDELETED FROM incident WHERE sys_updated_on > '2024-01-01'").ExecuteReader(new QueryParameterCollection());
+
+                Assert.True(rows.Next());
+                var names = rows.GetMetadata().Select(c => c.GetColumnName()).ToList();
+                Assert.Equal("INC009", rows.GetValue(names.IndexOf("number")));
+                Assert.False(rows.Next());
+                var query = server.Requests.Last(r => r.PathAndQuery.StartsWith("/api/now/v1/table/sys_audit_delete"));
+                Assert.EndsWith("sysparm_query=tablename=incident^sys_updated_on>2024-01-01 00:00:00", Uri.UnescapeDataString(query.PathAndQuery));
+            }
+        }
+
+        [Fact]
         public void SchemaReadersListTablesAndColumns()
         {
             using (var server = new LocalHttpServer(Answer))
@@ -80,7 +100,7 @@ namespace BackEnd.Tests.Provider094
                 var connection = Connect(server.BaseUrl);
                 Assert.Equal(new[] { "incident" }, connection.GetTables(null, null, null).Select(t => t.GetTableName()).ToArray());
                 var columns = connection.GetColumns(null, null, "incident");
-                Assert.Equal(new[] { "sys_id", "number", "short_description", "sys_tags" }, columns.Select(c => c.GetColumnName()).ToArray());
+                Assert.Equal(new[] { "sys_id", "number", "short_description", "sys_tags", "sys_updated_on" }, columns.Select(c => c.GetColumnName()).ToArray());
                 Assert.True(columns[0].GetIsKey());
             }
         }

@@ -3,5 +3,9 @@ namespace EvdeFen.Sql {
 	public class SqlGetDeletedStatement : SqlSelectStatement {
 		public SqlGetDeletedStatement(Dialect dialect) : base(dialect) {
 		}
+
+		public override StatementType GetStatementType() {
+			return StatementType.GETDELETED;
+		}
 	}
 }

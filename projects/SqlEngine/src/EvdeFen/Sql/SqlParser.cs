@@ -384,6 +384,8 @@ namespace EvdeFen.Sql {
 					s = ReadUpdate();
 				} else if(first.Is("DELETE")) {
 					s = ReadDelete();
+				} else if(first.Is("GETDELETED")) {
+					s = ReadGetDeleted();
 				} else if(first.Is("EXEC") || first.Is("EXECUTE")) {
 					s = ReadExec();
 				} else if(first.Is("CALL")) {
@@ -1187,6 +1189,20 @@ namespace EvdeFen.Sql {
 				Expect("DELETE");
 				Accept("FROM");
 				SqlDeleteStatement s = new SqlDeleteStatement(_d);
+				SqlTable table = ReadTableName();
+				table.SetAlias(ReadAlias());
+				s.GetTables().Add(table);
+				if(Accept("WHERE")) {
+					s.SetCriteria(ReadCondition());
+				}
+				return s;
+			}
+
+			/// <summary>GETDELETED FROM table [WHERE criteria].</summary>
+			private SqlGetDeletedStatement ReadGetDeleted() {
+				Expect("GETDELETED");
+				Expect("FROM");
+				SqlGetDeletedStatement s = new SqlGetDeletedStatement(_d);
 				SqlTable table = ReadTableName();
 				table.SetAlias(ReadAlias());
 				s.GetTables().Add(table);
