@@ -64,7 +64,7 @@ namespace bao220o
             X(d, customer);
 
             R(d, customer);
-            j(d, customer);
+            this.j(d, customer);
             customer.l(P(d, "billing", customer.Q()));
             customer.Yw(P(d, "shipping", customer.Uk()));
 

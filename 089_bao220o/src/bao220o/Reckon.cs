@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Data.Common;
+using EvdeFen.Sql;
 
 namespace bao220o
 {

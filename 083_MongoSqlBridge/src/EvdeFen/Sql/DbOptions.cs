@@ -525,7 +525,7 @@ public enum DbOptions
   /// </p>
   /// </summary>
   EnforceStoredProcedureOutputSchema,
-  // Options that provider parts set (012, 062, 063, 064, 065, 066, 067, 070, 072, 073, 075, 080, 081, 084, 085, 094, 095, 097, 100, 102).
+  // Options that provider parts set (012, 062, 063, 064, 065, 066, 067, 070, 072, 073, 075, 080, 081, 084, 085, 089, 094, 095, 097, 100, 102).
   DATE_TIME_PARSER_FORMAT,
   IsBulkModeSupport,
   ListingReports,
@@ -590,5 +590,10 @@ public enum DbOptions
   BaselineConnectionProperties,
   NonPropertyOptions,
   SchemaProcedures,
-  StandardAggregates
+  StandardAggregates,
+  CreateSchemaType,
+  RowScanDepthMap,
+  StartIndexMap,
+  NoPageCount,
+  OAuth4DOptions
 }

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace bao220o {
+	/// <summary>
+	/// A set of named values (an operation's inputs or one output row); a name may hold several values, counted from 0
+	/// (rk, ew) and written "name#" to append. Names ignore case; a missing value reads as "".
+	/// </summary>
+	internal class aDY {
+		private readonly KeyValueMap<string, List<string>> values = new KeyValueMap<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+		private readonly List<string> order = new List<string>();
+
+		/// <summary>
+		/// Sets a value; a name ending in '#' appends one more value under the name before it.
+		/// </summary>
+		public void eV(string name, string value) {
+			if(name.EndsWith("#")) {
+				string baseName = name.Substring(0, name.Length - 1);
+				rk(baseName, value, dy(baseName));
+				return;
+			}
+			dg(name);
+			rk(name, value, 0);
+		}
+
+		public string dd(string name) { return ew(name, 0); }
+
+		public string ew(string name, int index) {
+			List<string> list = values.Get(name);
+			return list != null && index >= 0 && index < list.Count ? list[index] ?? "" : "";
+		}
+
+		/// <summary>
+		/// Sets the value at an index, filling the values before it with "".
+		/// </summary>
+		public void rk(string name, string value, int index) {
+			List<string> list = values.Get(name);
+			if(list == null) {
+				list = new List<string>();
+				values.Put(name, list);
+				order.Add(name);
+			}
+			while(list.Count <= index) {
+				list.Add("");
+			}
+			list[index] = value;
+		}
+
+		public void dg(string name) {
+			if(values.Remove(name)) {
+				order.RemoveAll(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
+			}
+		}
+
+		public int dy(string name) {
+			List<string> list = values.Get(name);
+			return list == null ? 0 : list.Count;
+		}
+
+		public string[] du() { return order.ToArray(); }
+
+		private aUW columns;
+
+		/// <summary>
+		/// Marks the set as one row of a table (the insert's result information).
+		/// </summary>
+		public void dF(bool tabular) { }
+
+		/// <summary>
+		/// The table's column names, each with its position in the rows dT writes.
+		/// </summary>
+		public void ds(aUW columnPositions) { columns = columnPositions; }
+
+		public void dT(aUM row) {
+			foreach(KeyValuePair<object, object> column in columns) {
+				eV((string)column.Key, Convert.ToString(row.i((int)column.Value)));
+			}
+		}
+	}
+
+	/// <summary>
+	/// A name-value set that is also read as a response's columns (c).
+	/// </summary>
+	internal class aDS : aDY {
+		public aqo c() { return new aqo(this); }
+	}
+
+	/// <summary>
+	/// The columns of one response or output row: K reads a column, D its n-th value (from 1), M counts its values,
+	/// OD lists the names; G hands the row to Ot of another reader, which copies its values in.
+	/// </summary>
+	internal class aqo {
+		private readonly aDS row;
+
+		public aqo(aDS row) { this.row = row; }
+
+		public string K(string name) { return row.dd(name); }
+		public string D(string name, int number) { return row.ew(name, number - 1); }
+		public int M(string name) { return row.dy(name); }
+		public aDS G() { return row; }
+
+		public aUM OD(string pattern) {
+			aUM names = new aUM();
+			foreach(string name in row.du()) {
+				names.Add(name);
+			}
+			return names;
+		}
+
+		public void Ot(aDS source) { SM.tF(source, row, true); }
+	}
+
+	/// <summary>
+	/// The state of one operation run: its inputs (dd, Oz), the objects it is given (dB: connection, query, queryid), and
+	/// the rows it writes (Ny sets a value of the current row, dx ends the row). kI, Hu and Ng run another operation (an
+	/// rS or the name of one, aXv) on given inputs: its rows go to a callback (py) or, for Ng, to this run's rows.
+	/// </summary>
+	internal class aCF {
+		private readonly KeyValueMap<string, object> objects = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
+		private readonly aDY inputs;
+		private readonly List<aDS> rows = new List<aDS>();
+		private aDS current = new aDS();
+		private readonly bS sink;
+
+		public aCF(aDY inputs) : this(inputs, null) { }
+
+		private aCF(aDY inputs, bS sink) {
+			this.inputs = inputs ?? new aDS();
+			this.sink = sink;
+		}
+
+		public void SetObject(string name, object value) { objects.Put(name, value); }
+		public List<aDS> Rows { get { return rows; } }
+
+		public object dB(string name) { return objects.Get(name); }
+		public aDY dd() { return inputs; }
+		public aDY dg() { return new aDS(); }
+		public string Oz(string name) { return inputs.dd(name); }
+		public void Ny(string name, string value) { current.eV(name, value); }
+		public aDY dy() { return current; }
+
+		public void dx() {
+			if(sink != null) {
+				sink.py(current);
+			} else {
+				rows.Add(current);
+			}
+			current = new aDS();
+		}
+
+		public void kI(object operation, aDY operationInputs, bS callback) {
+			Run(operation, operationInputs, callback);
+		}
+
+		public void Hu(object operation, aDY operationInputs, bS callback, aDY output) {
+			Run(operation, operationInputs, callback);
+		}
+
+		public void Ng(object operation, aDY operationInputs) {
+			Run(operation, operationInputs, new RowSink(this));
+		}
+
+		private void Run(object operation, aDY operationInputs, bS callback) {
+			rS op = operation as rS ?? aXv.Find(operation as string);
+			aCF child = new aCF(operationInputs, callback);
+			foreach(KeyValuePair<string, object> entry in objects) {
+				child.objects.Put(entry.Key, entry.Value);
+			}
+			op.rz(child);
+		}
+
+		private class RowSink : bS {
+			private readonly aCF owner;
+
+			public RowSink(aCF owner) { this.owner = owner; }
+
+			public void py(aDY row) { owner.rows.Add((aDS)row); }
+		}
+	}
+
+	/// <summary>
+	/// An operation of the part: rz runs it on a run's state; pu names its schema (none).
+	/// </summary>
+	internal interface rS {
+		void rz(aCF context);
+		string pu();
+	}
+
+	/// <summary>
+	/// Takes the rows another operation writes.
+	/// </summary>
+	internal interface bS {
+		void py(aDY row);
+	}
+}

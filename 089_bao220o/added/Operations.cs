@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace bao220o {
+	/// <summary>
+	/// The base of the table operations (select, update, delete, get-deleted, report, passthrough): the part's
+	/// QbOperationBase under the names its operations call.
+	/// </summary>
+	internal class apZ : QbOperationBase {
+		protected internal SqlParser cor { get { return parser; } set { parser = value; } }
+		protected internal aCF r { get { return context; } set { context = value; } }
+		protected internal aDY N { get { return inputs; } set { inputs = value; } }
+		protected internal vq p { get { return connection; } set { connection = value; } }
+		protected internal string n { get { return entityName; } set { entityName = value; } }
+		protected internal string coo { get { return objectType; } set { objectType = value; } }
+		protected internal string cop { get { return lineId; } set { lineId = value; } }
+		protected internal string coq { get { return lineKey; } set { lineKey = value; } }
+		protected internal aUM con { get { return responses; } set { responses = value; } }
+		protected internal aUM k { get { return collections; } set { collections = value; } }
+		protected internal static aUW com { get { return connectionGuids; } }
+		protected internal static aXv u { get { return functionMap; } }
+
+		public void W(aCF c) { InitRequest(c); }
+		public void Q(aCF c) { ReadObjectInfo(c); }
+		public void b(aCF c) { SetQbXmlVersion(c); }
+		public aXW G(aCF c) { return CreateInsertInfo(c); }
+		public void j(ES e) { RethrowError(e); }
+		public void S() { WriteCollectionOutputs(); }
+		public void i() { WriteOutputs(); }
+		public string j(string lineItemId, bool returnLineCustomers) { return WriteLineItemOutputs(lineItemId, returnLineCustomers); }
+		public void D(string outputColumns) { WriteOtherCollectionOutputs(outputColumns); }
+		public void Y(string lineItemId) { SetUpdateIds(lineItemId); }
+		public void W(aDY input, string behavior) { SetLineBehavior(input, behavior); }
+		public void v(int affectedRows) { SetAffectedRows(affectedRows); }
+
+		public static string K(string entityName) { return GetShortName(entityName); }
+		public static string b(string value, string placeHolder, string placeValue) { return ReplacePlaceholder(value, placeHolder, placeValue); }
+		public static string P(string value) { return FormatDate(value); }
+		public static string l(string value) { return FormatDateTime(value); }
+		public static string R(string keyColumn) { return GetBehaviorKey(keyColumn); }
+	}
+
+	/// <summary>
+	/// An aggregate (a child collection) of a request: the part's QbCollectionInfo under the names aXW sets.
+	/// </summary>
+	internal class aXJ : QbCollectionInfo {
+		public string F { get { return CollectionName; } set { CollectionName = value; } }
+		public string U { get { return OutputColumn; } set { OutputColumn = value; } }
+		public string i { get { return Key; } set { Key = value; } }
+		public aUW R { get { return ColumnMap; } }
+	}
+
+	// The bases of the registered Desktop operations (aZa.u): each is the part's operation for its statement, under
+	// the step names the Desktop operation calls.
+
+	internal class aXD : SelectOperation {
+		public void D(aCF c) { Select(c); }
+	}
+
+	internal class aXU : UpdateOperation {
+		public void t(aCF c) { Update(c); }
+	}
+
+	internal class aXS : DeleteOperation {
+		public void j(aCF c) { Delete(c); }
+	}
+
+	internal class aXn : GetDeletedOperation {
+		public new void W(aCF c) { GetDeleted(c); }
+	}
+
+	internal class aXC : ReportOperation {
+		public void n(aCF c) { ExecuteReport(c); }
+	}
+
+	internal class aXq : PassthroughOperation {
+		public new void W(aCF c) { ExecuteOperation(c); }
+	}
+
+	internal class aXG : apZ {
+		/// <summary>
+		/// The insert: the part's QbInsertOperation on the same run.
+		/// </summary>
+		public void v(aCF c) { new QbInsertOperation().rz(c); }
+	}
+
+	internal class aXa {
+		/// <summary>
+		/// Closing the connection: the part's QbReleaseConnectionOperation.
+		/// </summary>
+		public void t(aCF c) { new QbReleaseConnectionOperation().rz(c); }
+	}
+
+	internal class aXE : apZ {
+		/// <summary>
+		/// A report's schema is the table's own (the connection's table definitions); there is nothing to write.
+		/// </summary>
+		public void o(aCF c) { }
+
+		public string pu() { return ""; }
+	}
+
+	internal class aXI : apZ {
+		/// <summary>
+		/// The connection test: the host query, which reaches the service.
+		/// </summary>
+		public void U(aCF c) { new aXM().P(c, N); }
+	}
+
+	/// <summary>
+	/// The supported qbXML version from the host query: the part's HostVersionReader.
+	/// </summary>
+	internal class aXM : HostVersionReader {
+		public string P(aCF c, aDY d) { return GetSupportedVersion(c, d); }
+	}
+
+	/// <summary>
+	/// The operations the table operations run by name (qbSearch..., qbGet..., qbGetCount, qbDelete..., and the
+	/// add and update of a known entity, qbAdd&lt;Entity&gt; and qbUpdate&lt;Entity&gt;).
+	/// </summary>
+	internal class aXv {
+		public rS c(string name) { return Find(name); }
+
+		public static rS Find(string name) {
+			if(name != null && (name.StartsWith("qbSearch") || name.StartsWith("qbGet"))) {
+				return new QbQueryOperation(name);
+			}
+			if(name != null && (name.StartsWith("qbAdd") || name.StartsWith("qbUpdate")) && name != "qbAdd" && name != "qbUpdate") {
+				return new QbSaveOperation(name);
+			}
+			if(name != null && name.StartsWith("qbDelete")) {
+				return new QbDeleteOperation(name);
+			}
+			throw TSM.n("500", "The operation {0} is not available.", new object[] { name });
+		}
+	}
+
+	/// <summary>
+	/// The hidden names of the part's string table: not decoded, so each reads as "".
+	/// </summary>
+	internal static class ln {
+		public static string bhh = "";
+		public static string bhd = "";
+		public static string bhj = "";
+	}
+}

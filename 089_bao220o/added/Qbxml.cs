@@ -1,0 +1,349 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using EvdeFen.Sql;
+
+namespace bao220o {
+	/// <summary>
+	/// Sends a qbXML request to the Reckon Remote Connector at the "url" of the request's connection settings ("conn",
+	/// written by aXT), as an HTTP POST with the headers the part's connector server (TXU) reads, and reads the answer
+	/// into rows. Without a URL the local company file would be opened through the Reckon SDK, which is not here.
+	/// </summary>
+	internal static class QbXmlChannel {
+		public static string Send(aDY inputs, string qbxml) {
+			Dictionary<string, string> settings = ReadSettings(inputs.dd("conn"));
+			string url;
+			if(!settings.TryGetValue("url", out url) || SM.oG(url)) {
+				throw TSM.n("500", "A local company file is opened through the Reckon SDK, which is not available; set the URL of a Remote Connector.", new object[0]);
+			}
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+			request.Method = "POST";
+			request.ContentType = "text/xml";
+			string timeout;
+			int seconds;
+			if(settings.TryGetValue("Timeout", out timeout) && int.TryParse(timeout, out seconds) && seconds > 0) {
+				request.Timeout = Math.Min(seconds, int.MaxValue / 1000) * 1000;
+			}
+			string user;
+			if(settings.TryGetValue("user", out user) && !SM.oG(user)) {
+				string password;
+				settings.TryGetValue("password", out password);
+				request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
+			}
+			AddHeader(request, "X-QBXMLVersion", inputs.dd("qbxmlversion"));
+			AddHeader(request, "X-AcctSyncApplicationName", Setting(settings, aXT.F));
+			AddHeader(request, "X-AcctSyncCompanyFile", Setting(settings, aXT.d));
+			byte[] body = Encoding.UTF8.GetBytes(qbxml);
+			request.ContentLength = body.Length;
+			using(Stream stream = request.GetRequestStream()) {
+				stream.Write(body, 0, body.Length);
+			}
+			try {
+				using(HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+				using(StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) {
+					return reader.ReadToEnd();
+				}
+			} catch(WebException e) {
+				HttpWebResponse response = e.Response as HttpWebResponse;
+				if(response == null) {
+					throw new ES("500", e.Message, e);
+				}
+				using(StreamReader reader = new StreamReader(response.GetResponseStream())) {
+					throw new ES(((int)response.StatusCode).ToString(), response.StatusDescription + " " + reader.ReadToEnd());
+				}
+			}
+		}
+
+		private static string Setting(Dictionary<string, string> settings, string name) {
+			string value;
+			return settings.TryGetValue(name, out value) ? value : null;
+		}
+
+		private static void AddHeader(HttpWebRequest request, string name, string value) {
+			if(!SM.oG(value)) {
+				request.Headers[name] = value;
+			}
+		}
+
+		/// <summary>
+		/// The name="value" pairs aXT writes into "conn".
+		/// </summary>
+		private static Dictionary<string, string> ReadSettings(string conn) {
+			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			foreach(Match match in Regex.Matches(conn ?? "", "(\\w+)=\"([^\"]*)\"")) {
+				settings[match.Groups[1].Value] = match.Groups[2].Value;
+			}
+			return settings;
+		}
+
+		/// <summary>
+		/// The rows of a qbXML response: one per ...Ret element, its child elements as columns (lower-case names,
+		/// nested ones joined with '_', a repeated element as several values); an answer without Ret elements (a
+		/// ListDelRs) is one row of its own elements, a count (retCount) one row "count". An error status is thrown; a
+		/// status other than an error (such as "no match") gives its rows, none.
+		/// </summary>
+		public static List<aDS> Read(string response) {
+			List<aDS> rows = new List<aDS>();
+			XmlDocument document = new XmlDocument();
+			document.LoadXml(response);
+			foreach(XmlElement rs in document.SelectNodes("/QBXML/QBXMLMsgsRs/*")) {
+				if(rs.GetAttribute("statusSeverity") == "Error") {
+					throw new ES(rs.GetAttribute("statusCode"), rs.GetAttribute("statusMessage"));
+				}
+				if(rs.HasAttribute("retCount") && rs.SelectNodes("*").Count == 0) {
+					aDS count = new aDS();
+					count.eV("count", rs.GetAttribute("retCount"));
+					rows.Add(count);
+				}
+				bool hasRet = false;
+				foreach(XmlNode node in rs.ChildNodes) {
+					if(node is XmlElement && node.Name.EndsWith("Ret")) {
+						aDS row = new aDS();
+						Flatten((XmlElement)node, "", row);
+						rows.Add(row);
+						hasRet = true;
+					}
+				}
+				if(!hasRet && rs.SelectNodes("*").Count > 0) {
+					aDS row = new aDS();
+					Flatten(rs, "", row);
+					rows.Add(row);
+				}
+			}
+			return rows;
+		}
+
+		private static void Flatten(XmlElement element, string prefix, aDS row) {
+			foreach(XmlNode node in element.ChildNodes) {
+				XmlElement child = node as XmlElement;
+				if(child == null) {
+					continue;
+				}
+				string name = prefix + child.Name.ToLowerInvariant();
+				if(child.SelectNodes("*").Count > 0) {
+					Flatten(child, name + "_", row);
+				} else {
+					row.eV(name + "#", child.InnerText);
+				}
+			}
+		}
+
+		public static string Envelope(string version, string body) {
+			return "<?xml version=\"1.0\" ?><?qbxml version=\"" + (SM.oG(version) ? "6.0" : version) + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + body + "</QBXMLMsgsRq></QBXML>";
+		}
+
+		public static string Element(string name, string value) {
+			return "<" + name + ">" + SecurityElement.Escape(value) + "</" + name + ">";
+		}
+
+		/// <summary>
+		/// Sends a request and writes each row of the answer as a row of the run.
+		/// </summary>
+		public static void Run(aCF c, string qbxml) {
+			foreach(aDS row in Read(Send(c.dd(), qbxml))) {
+				foreach(string name in row.du()) {
+					for(int i = 0; i < row.dy(name); i++) {
+						((aDS)c.dy()).rk(name, row.ew(name, i), i);
+					}
+				}
+				c.dx();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sends the request's own qbXML ("rawxml") and writes the rows of the answer.
+	/// </summary>
+	internal class TTX : rS {
+		public virtual void rz(aCF c) {
+			QbXmlChannel.Run(c, c.Oz("rawxml"));
+		}
+
+		public string pu() { return ""; }
+	}
+
+	/// <summary>
+	/// The direct operation's request: the request's own qbXML as well.
+	/// </summary>
+	internal class TqH : TTX {
+	}
+
+	/// <summary>
+	/// Releases the connection ids of a closed connection: the Remote Connector keeps no session over HTTP, so there
+	/// is nothing to send.
+	/// </summary>
+	internal class TaG : rS {
+		public void rz(aCF c) { }
+		public string pu() { return ""; }
+	}
+
+	/// <summary>
+	/// qbSearch&lt;Entity&gt;, qbGet&lt;Entity&gt;, qbSearchEntities, qbGet and qbGetCount: an &lt;Entity&gt;QueryRq
+	/// (the entity from the name, else "objectname") by ListID or TxnID ("id") or FullName (an exact "name"), else with
+	/// MaxReturned ("maxresults") and a NameFilter ("name", "namematchtype"); then the IncludeRetElement list
+	/// ("includeretelements"). A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
+	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
+	/// "endmodifieddate".
+	/// </summary>
+	internal class QbQueryOperation : rS {
+		private readonly string name;
+
+		public QbQueryOperation(string name) { this.name = name; }
+
+		public void rz(aCF c) {
+			aDY inputs = c.dd();
+			if(!SM.oG(inputs.dd("rawxml"))) {
+				QbXmlChannel.Run(c, inputs.dd("rawxml"));
+				return;
+			}
+			if(name.StartsWith("qbSearchDeleted")) {
+				string kind = name.Equals("qbSearchDeletedTransactions") ? "Txn" : "List";
+				StringBuilder deleted = new StringBuilder("<" + kind + "DeletedQueryRq>" + QbXmlChannel.Element(kind + "DelType", inputs.dd("deltype")));
+				if(!SM.oG(inputs.dd("startmodifieddate")) || !SM.oG(inputs.dd("endmodifieddate"))) {
+					deleted.Append("<DeletedDateRangeFilter>");
+					if(!SM.oG(inputs.dd("startmodifieddate"))) {
+						deleted.Append(QbXmlChannel.Element("FromDeletedDate", inputs.dd("startmodifieddate")));
+					}
+					if(!SM.oG(inputs.dd("endmodifieddate"))) {
+						deleted.Append(QbXmlChannel.Element("ToDeletedDate", inputs.dd("endmodifieddate")));
+					}
+					deleted.Append("</DeletedDateRangeFilter>");
+				}
+				deleted.Append("</" + kind + "DeletedQueryRq>");
+				QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), deleted.ToString()));
+				return;
+			}
+			string entity = name.Equals("qbGetCount") || name.Equals("qbSearchEntities") || name.Equals("qbGet")
+				? inputs.dd("objectname")
+				: name.Substring(name.StartsWith("qbSearch") ? "qbSearch".Length : "qbGet".Length);
+			StringBuilder body = new StringBuilder("<" + entity + "QueryRq" + (name.Equals("qbGetCount") ? " metaData=\"MetaDataOnly\"" : "") + ">");
+			if(!SM.oG(inputs.dd("id"))) {
+				body.Append(QbXmlChannel.Element(IsTransaction(inputs) ? "TxnID" : "ListID", inputs.dd("id")));
+			} else if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT") {
+				body.Append(QbXmlChannel.Element("FullName", inputs.dd("name")));
+			} else {
+				if(!SM.oG(inputs.dd("maxresults"))) {
+					body.Append(QbXmlChannel.Element("MaxReturned", inputs.dd("maxresults")));
+				}
+				if(!SM.oG(inputs.dd("name"))) {
+					body.Append("<NameFilter>" + QbXmlChannel.Element("MatchCriterion", MatchCriterion(inputs.dd("namematchtype"))) + QbXmlChannel.Element("Name", inputs.dd("name")) + "</NameFilter>");
+				}
+			}
+			foreach(string element in SM.NH(inputs.dd("includeretelements"), true)) {
+				body.Append(QbXmlChannel.Element("IncludeRetElement", element));
+			}
+			body.Append("</" + entity + "QueryRq>");
+			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body.ToString()));
+		}
+
+		/// <summary>
+		/// The qbXML name of aXW's match type (STARTSWITH, CONTAINS, ENDSWITH).
+		/// </summary>
+		private static string MatchCriterion(string matchType) {
+			switch(matchType) {
+				case "CONTAINS": return "Contains";
+				case "ENDSWITH": return "EndsWith";
+				default: return "StartsWith";
+			}
+		}
+
+		internal static bool IsTransaction(aDY inputs) {
+			return inputs.dd("objecttype").IndexOf("Transaction", StringComparison.OrdinalIgnoreCase) >= 0 || inputs.dd("objecttype") == "Txn";
+		}
+
+		public string pu() { return ""; }
+	}
+
+	/// <summary>
+	/// qbDelete&lt;Entity&gt; and qbDelete: a ListDelRq or TxnDelRq of the entity by "id".
+	/// </summary>
+	internal class QbDeleteOperation : rS {
+		private readonly string name;
+
+		public QbDeleteOperation(string name) { this.name = name; }
+
+		public void rz(aCF c) {
+			aDY inputs = c.dd();
+			string entity = name.Equals("qbDelete") ? inputs.dd("objectname") : name.Substring("qbDelete".Length);
+			string kind = QbQueryOperation.IsTransaction(inputs) ? "Txn" : "List";
+			string body = "<" + kind + "DelRq>" + QbXmlChannel.Element(kind + "DelType", entity) + QbXmlChannel.Element(kind + "ID", inputs.dd("id")) + "</" + kind + "DelRq>";
+			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body));
+		}
+
+		public string pu() { return ""; }
+	}
+
+	/// <summary>
+	/// qbAdd&lt;Entity&gt; and qbUpdate&lt;Entity&gt;: an &lt;Entity&gt;AddRq, or an &lt;Entity&gt;ModRq of the record
+	/// "id" with the EditSequence that a query of the record gives first (as the part's own Mod operations do). The
+	/// values are the request's values of the table's columns; a column name with '_' is a nested element
+	/// (BillAddress_City: BillAddress/City). Custom fields are not sent (qbXML sets them by DataExt requests).
+	/// </summary>
+	internal class QbSaveOperation : rS {
+		private readonly string name;
+
+		public QbSaveOperation(string name) { this.name = name; }
+
+		public void rz(aCF c) {
+			aDY inputs = c.dd();
+			bool add = name.StartsWith("qbAdd");
+			string entity = name.Substring(add ? "qbAdd".Length : "qbUpdate".Length);
+			string idElement = QbQueryOperation.IsTransaction(inputs) ? "TxnID" : "ListID";
+			XmlDocument document = new XmlDocument();
+			XmlElement record = document.CreateElement(entity + (add ? "Add" : "Mod"));
+			document.AppendChild(record);
+			if(!add) {
+				string query = QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), "<" + entity + "QueryRq>" + QbXmlChannel.Element(idElement, inputs.dd("id")) + "</" + entity + "QueryRq>");
+				List<aDS> found = QbXmlChannel.Read(QbXmlChannel.Send(inputs, query));
+				if(found.Count == 0) {
+					throw TSM.n("500", "The {0} {1} does not exist.", new object[] { entity, inputs.dd("id") });
+				}
+				Child(record, idElement).InnerText = inputs.dd("id");
+				Child(record, "EditSequence").InnerText = found[0].dd("editsequence");
+			}
+			SqlParser parser = (SqlParser)c.dB("query");
+			foreach(ColumnInfo column in ((vq)c.dB("connection")).Table(parser.GetStatement().GetTableName()).Columns) {
+				string columnName = column.GetColumnName();
+				if(inputs.dy(columnName) == 0 || Skipped(columnName, idElement)) {
+					continue;
+				}
+				XmlElement element = record;
+				foreach(string part in columnName.Split('_')) {
+					element = Child(element, part);
+				}
+				element.InnerText = inputs.dd(columnName);
+			}
+			string body = "<" + entity + (add ? "AddRq>" : "ModRq>") + record.OuterXml + "</" + entity + (add ? "AddRq>" : "ModRq>");
+			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body));
+		}
+
+		/// <summary>
+		/// The id and EditSequence (written first for a Mod) and the custom fields and contact information, which aXW
+		/// gives as name/value pairs (customfield_name, contactinfo_name) that an Add or Mod request does not carry.
+		/// </summary>
+		private static bool Skipped(string columnName, string idElement) {
+			foreach(string name in new[] { idElement, "EditSequence", "CustomFields", "AdditionalContactInfo" }) {
+				if(string.Equals(columnName, name, StringComparison.OrdinalIgnoreCase)) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static XmlElement Child(XmlElement parent, string name) {
+			foreach(XmlNode node in parent.ChildNodes) {
+				if(node.Name == name) {
+					return (XmlElement)node;
+				}
+			}
+			return (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement(name));
+		}
+
+		public string pu() { return ""; }
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace bao220o {
+	/// <summary>
+	/// The base of the request builder aXW.
+	/// </summary>
+	internal class WW {
+		/// <summary>
+		/// The columns an UPDATE sets to NULL, comma-separated (their values are cleared in the request).
+		/// </summary>
+		public string K(SqlStatement statement) {
+			List<string> names = new List<string>();
+			foreach(SqlColumn column in statement.GetColumns()) {
+				SqlValue value = null;
+				try {
+					value = column.EvaluateValue();
+				} catch(Exception) {
+				}
+				if(value != null && value.GetValueType() == SqlValueType.NULL) {
+					names.Add(column.GetColumnName());
+				}
+			}
+			return string.Join(",", names.ToArray());
+		}
+	}
+
+	internal partial class aXW {
+		internal enum Xr { F, J, JB }
+	}
+
+	internal partial class EHX {
+		/// <summary>
+		/// A stack of up to 100 entries (k: the top; slot 0 stays empty).
+		/// </summary>
+		internal class aq {
+			public int k;
+			public ag[] t = new ag[100];
+		}
+
+		internal class ag {
+			public int d;
+			public int m;
+			public zx g;
+		}
+
+		internal class zx {
+		}
+
+		/// <summary>
+		/// A push past the 100th entry.
+		/// </summary>
+		internal static void kb(aq stack, zx owner) {
+			throw TSM.n("500", "The nesting is deeper than 100 levels.", new object[0]);
+		}
+	}
+}

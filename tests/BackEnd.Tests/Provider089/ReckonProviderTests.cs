@@ -1,0 +1,134 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using BackEnd.Tests.Providers;
+using bao220o;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider089 {
+	/// <summary>
+	/// The Reckon provider piece (089) through its data-access chain (aZa.U) and its registered Desktop operations,
+	/// against a local listener that answers as a Remote Connector does (qbXML over HTTP) from the rows each test gives
+	/// it; the connection's URL points the provider there.
+	/// </summary>
+	public class ReckonProviderTests : IDisposable {
+		private const string Customers = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><CustomerQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+			"<CustomerRet><ListID>80000001</ListID><Name>Ann</Name><BillAddress><City>Perth</City></BillAddress></CustomerRet>" +
+			"<CustomerRet><ListID>80000002</ListID><Name>O'Neil</Name></CustomerRet>" +
+			"</CustomerQueryRs></QBXMLMsgsRs></QBXML>";
+
+		private readonly LocalHttpServer server;
+		private string answer = Customers;
+
+		public ReckonProviderTests() {
+			server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "text/xml", Body = answer });
+		}
+
+		public void Dispose() {
+			server.Dispose();
+		}
+
+		private static ColumnInfo Column(string name, string element) {
+			return new ColumnInfo(new ColumnInfo(name, name), new Hashtable { { "other:selectcolumnname", element } });
+		}
+
+		private IDataAccess Access(params string[] more) {
+			Dictionary<string, string> properties = new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } };
+			for(int i = 0; i < more.Length; i += 2) {
+				properties[more[i]] = more[i + 1];
+			}
+			ReckonTable customers = new ReckonTable("Customers",
+				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
+				new[] { Column("ListId", "ListID"), Column("Name", "Name"), Column("BillAddress_City", "BillAddress") });
+			return aZa.U(new vq(properties, new[] { customers }), DataAccessOptions.None);
+		}
+
+		private static List<string> Rows(IResultSet result) {
+			List<string> rows = new List<string>();
+			while(result.Next()) {
+				List<string> values = new List<string>();
+				for(int i = 0; i < result.GetColumnCount(); i++) {
+					values.Add(result.GetMetadata()[i].GetColumnName() + "=" + result.GetValue(i));
+				}
+				rows.Add(string.Join(" ", values));
+			}
+			return rows;
+		}
+
+		private static IResultSet Run(IDataAccess access, string sql) {
+			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+		}
+
+		[Fact]
+		public void SelectSendsAnEntityQueryToTheRemoteConnectorAndReadsItsRetElementsAsRows() {
+			IDataAccess access = Access();
+			Assert.Equal(new[] { "Customers" }, Array.ConvertAll(access.GetTables(null, null, null, null), t => t.GetTableName()));
+			Assert.Equal(new[] { "ListId", "Name", "BillAddress_City" }, Array.ConvertAll(access.GetColumns(null, null, "Customers", null), c => c.GetColumnName()));
+
+			List<string> rows = Rows(Run(access, "SELECT ListId, Name, BillAddress_City FROM Customers"));
+
+			Assert.Equal(new[] { "ListId=80000001 Name=Ann BillAddress_City=Perth", "ListId=80000002 Name=O'Neil BillAddress_City=" }, rows);
+			LocalHttpServer.Request request = server.Requests[0];
+			Assert.Equal("POST", request.Method);
+			Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("bob:secret")), request.Headers["Authorization"]);
+			Assert.Contains("<?qbxml version=\"6.0\"?>", request.Body);
+			Assert.Contains("<CustomerQueryRq><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>Name</IncludeRetElement><IncludeRetElement>BillAddress</IncludeRetElement></CustomerQueryRq>", request.Body);
+		}
+
+		[Fact]
+		public void AUrlAndACompanyFileTogetherAreRefusedBeforeAnyRequest() {
+			ES error = Assert.Throws<ES>(() => Run(Access("CompanyFile", "company.qbw"), "SELECT Name FROM Customers"));
+
+			Assert.StartsWith("You may specify only a URL or a company file.", error.Message);
+			Assert.Empty(server.Requests);
+		}
+
+		[Fact]
+		public void AnIdCriterionAsksForTheOneRecordByItsListId() {
+			answer = Customers.Replace("<CustomerRet><ListID>80000002</ListID><Name>O'Neil</Name></CustomerRet>", "");
+
+			List<string> rows = Rows(Run(Access(), "SELECT Name FROM Customers WHERE Id = '80000001'"));
+
+			Assert.Equal(new[] { "Name=Ann" }, rows);
+			Assert.Contains("<CustomerQueryRq><ListID>80000001</ListID><IncludeRetElement>Name</IncludeRetElement></CustomerQueryRq>", server.Requests[0].Body);
+		}
+
+		[Fact]
+		public void ALikeOnTheNameBecomesANameFilterOfItsMatchType() {
+			Run(Access(), "SELECT Name FROM Customers WHERE Name LIKE '%Neil'");
+
+			Assert.Contains("<NameFilter><MatchCriterion>EndsWith</MatchCriterion><Name>Neil</Name></NameFilter>", server.Requests[0].Body);
+		}
+
+		[Fact]
+		public void ConnectDirectlyNeedsAnExplicitQbXmlVersion() {
+			ES error = Assert.Throws<ES>(() => Run(Access("ConnectDirectly", "true", "QBXMLVersion", "QBDEFAULT"), "SELECT Name FROM Customers"));
+
+			Assert.StartsWith("QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT)", error.Message);
+			Assert.Empty(server.Requests);
+		}
+
+		[Fact]
+		public void AnUpdateNeedsTheIdOfItsRecord() {
+			ES error = Assert.Throws<ES>(() => Run(Access(), "UPDATE Customers SET Name = 'Zed' WHERE Name = 'Ann'"));
+
+			Assert.Equal("The Id must be specified to perform an update.", error.Message);
+			Assert.Empty(server.Requests);
+		}
+
+		[Fact]
+		public void TheIndexFormatterReadsTheOneBasedEntryAndRefusesAnIndexOutsideTheItems() {
+			Assert.Equal("Blue", new EvdeFen.Interop.Reckon._Index().GetValue(new[] { "1*Red+2*Blue" }, new[] { "2" }));
+
+			Exception error = Assert.ThrowsAny<Exception>(() => new EvdeFen.Interop.Reckon._Index().GetValue(new[] { "1*Red+2*Blue" }, new[] { "3" }));
+			Assert.Equal("Index was outside the bounds of the items attribute.", error.Message);
+		}
+
+		[Fact]
+		public void SplitCountsANegativeIndexFromTheEnd() {
+			Assert.Equal("c", new System.Data.CData.Reckon.FunctionSPLIT().Evaluate(null, new object[] { "a,b,c", ",", -1 }));
+		}
+	}
+}
