@@ -38,7 +38,7 @@ namespace MongoSqlBridge
 
 			EvdeFen.Sql.SqlSelectStatement ss = new EvdeFen.Sql.SqlSelectStatement();
 			ss.SetColumns(this.columns);
-			ss.SetTable(new EvdeFen.Sql.SqlTable(null, collectionName, tableName));
+			ss.SetTable(new EvdeFen.Sql.SqlTable((string)null, collectionName, tableName));
 			ss.SetLimitExpr(new EvdeFen.Sql.SqlValueExpression(new EvdeFen.Sql.SqlValue(EvdeFen.Sql.SqlValueType.NUMBER, options.dpo + "")));
 			ss.SetOffsetExpr(new EvdeFen.Sql.SqlValueExpression(new EvdeFen.Sql.SqlValue(EvdeFen.Sql.SqlValueType.NUMBER, to + "")));
 
@@ -287,7 +287,7 @@ namespace MongoSqlBridge
 
 				EvdeFen.Sql.SqlSelectStatement ss = new EvdeFen.Sql.SqlSelectStatement();
 				ss.SetColumns(this.columns);
-				ss.SetTable(new EvdeFen.Sql.SqlTable(null, collectionName, tableName));
+				ss.SetTable(new EvdeFen.Sql.SqlTable((string)null, collectionName, tableName));
 				// The limit is only set when dpo is positive; the offset is always applied.
 				if(connection.y().dpo > 0) {
 					ss.SetLimitExpr(new EvdeFen.Sql.SqlValueExpression(new EvdeFen.Sql.SqlValue(EvdeFen.Sql.SqlValueType.NUMBER, connection.y().dpo + "")));
