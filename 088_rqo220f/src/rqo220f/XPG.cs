@@ -289,8 +289,8 @@ namespace rqo220f
 	  while(attributeEnumerator.Io())
 	  {
 		string attributeName = (string)attributeEnumerator.IV();
-		XPY.Lf columnInfo = N(attributeName);
-		string attribute = ft.oM(columnInfo.I);
+		XPY.ColumnInfo columnInfo = N(attributeName);
+		string attribute = ft.oM(columnInfo.Name);
 		if (g.b() > 0 && !g.ContainsKey("*") && !g.ContainsKey(attribute))
 		{
 		  continue;
@@ -304,10 +304,10 @@ namespace rqo220f
 		{
 		  Y();
 		};
-		string columnType = columnInfo.G;
+		string columnType = columnInfo.Type;
 		if(!(bus))
 		{
-		  attributeName = columnInfo.I;
+		  attributeName = columnInfo.Name;
 		};
 		a(attributeName, columnType, values == null? null : (string) values.W(0));
 		wroteField = true;

@@ -54,7 +54,7 @@ internal sealed class XPR : XPG
 		  label = field.U;
 		};
 		string type = field.M;
-		I.J(name.ToLower(), new Lf(label, type));
+		I.J(name.ToLower(), new ColumnInfo(label, type));
 	  }
 	}
   }

@@ -1,0 +1,136 @@
+using System;
+using BackEnd.Tests.Providers;
+using rqo220f;
+using Xunit;
+
+namespace BackEnd.Tests.Provider088 {
+	/// <summary>
+	/// The QuickBooks provider piece (088): its script operations (KXc deletes an object after reading it by id, Klj
+	/// changes one, SearchPurchaseOrders searches) send qbXML to a local listener that answers as the Remote Connector
+	/// does (the connection string's URL points there) and write the answer back as rows of their item.
+	/// </summary>
+	public class QuickBooksTests : IDisposable {
+		private const string CustomerRs = "<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><CustomerQueryRs statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+			"<CustomerRet><ListID>80000001-1</ListID><EditSequence>17</EditSequence><Name>Ann &amp; Co</Name>" +
+			"<ParentRef><ListID>80000009-1</ListID><FullName>Wholesale</FullName></ParentRef></CustomerRet></CustomerQueryRs></QBXMLMsgsRs></QBXML>";
+		private const string DelRs = "<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><ListDelRs statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+			"<ListDelType>Customer</ListDelType><ListID>80000001-1</ListID><TimeDeleted>2024-05-01T10:00:00</TimeDeleted><FullName>Ann &amp; Co</FullName>" +
+			"</ListDelRs></QBXMLMsgsRs></QBXML>";
+
+		private readonly LocalHttpServer server;
+		private Func<string, string> answer;
+
+		public QuickBooksTests() {
+			server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "application/xml", Body = answer(request.Body) });
+		}
+
+		public void Dispose() {
+			server.Dispose();
+		}
+
+		private XhK Item(string id) {
+			XhK item = new XhK();
+			if (id != null) item.Set("id", id);
+			item.Set("objectname", "Customer");
+			item.Set("objecttype", "List");
+			item.Set("conn", "URL=" + server.BaseUrl + ";User=admin;Password=secret");
+			return item;
+		}
+
+		[Fact]
+		public void DeleteReadsTheObjectWritesItsRowAndDeletesIt() {
+			answer = body => body.Contains("<CustomerQueryRq>") ? CustomerRs : DelRs;
+			XhK item = Item("80000001-1");
+
+			new KXc().pz(item);
+
+			Assert.Equal(2, server.Requests.Count);
+			Assert.Contains("<QBXMLMsgsRq onError=\"stopOnError\"><CustomerQueryRq><ListID>80000001-1</ListID></CustomerQueryRq>", server.Requests[0].Body);
+			Assert.Equal("Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("admin:secret")), server.Requests[0].Headers["Authorization"]);
+			Assert.Contains("<ListDelRq><ListDelType>Customer</ListDelType><ListID>80000001-1</ListID></ListDelRq>", server.Requests[1].Body);
+			Assert.Equal(2, item.Rows.Count);
+			Assert.Equal("Ann & Co", item.Rows[0]["Name"]);
+			Assert.Equal("Wholesale", item.Rows[0]["ParentRef_FullName"]);
+			Assert.Equal("2024-05-01T10:00:00", item.Rows[1]["TimeDeleted"]);
+		}
+
+		[Fact]
+		public void DeleteWithoutIdIsRefusedBeforeAnyRequest() {
+			answer = body => CustomerRs;
+
+			Exception error = Assert.ThrowsAny<Exception>(() => new KXc().pz(Item(null)));
+
+			Assert.Equal("The id must be specified.", error.Message);
+			Assert.Empty(server.Requests);
+		}
+
+		[Fact]
+		public void AnErrorStatusOfQuickBooksStopsTheDelete() {
+			answer = body => "<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><CustomerQueryRs statusCode=\"500\" statusSeverity=\"Error\" " +
+				"statusMessage=\"The query request has not been fully completed. There was a required element (&quot;80000099-1&quot;) that could not be found in QuickBooks.\"/></QBXMLMsgsRs></QBXML>";
+
+			Exception error = Assert.ThrowsAny<Exception>(() => new KXc().pz(Item("80000099-1")));
+
+			Assert.Contains("could not be found in QuickBooks", error.Message);
+			Assert.Single(server.Requests);
+		}
+
+		[Fact]
+		public void ModifySendsTheEditSequenceThatQuickBooksGaveForTheObject() {
+			answer = body => CustomerRs;
+			XhK item = Item("80000001-1");
+			item.Set("includeretelements", "ListID,EditSequence");
+
+			new Klj().pz(item);
+
+			Assert.Equal(2, server.Requests.Count);
+			Assert.Contains("<ListID>80000001-1</ListID><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>EditSequence</IncludeRetElement>", server.Requests[0].Body);
+			Assert.Contains("<CustomerModRq><CustomerMod><ListID>80000001-1</ListID><EditSequence>17</EditSequence></CustomerMod></CustomerModRq>", server.Requests[1].Body);
+		}
+
+		private static string PurchaseOrders(string remaining, params string[] refNumbers) {
+			string rets = "";
+			foreach (string refNumber in refNumbers) {
+				rets += "<PurchaseOrderRet><TxnID>T-" + refNumber + "</TxnID><RefNumber>" + refNumber + "</RefNumber><VendorRef><FullName>Acme</FullName></VendorRef>" +
+					"<PurchaseOrderLineRet><TxnLineID>L1</TxnLineID></PurchaseOrderLineRet></PurchaseOrderRet>";
+			}
+			return "<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><PurchaseOrderQueryRs statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\" " +
+				"iteratorRemainingCount=\"" + remaining + "\" iteratorID=\"{it-1}\">" + rets + "</PurchaseOrderQueryRs></QBXMLMsgsRs></QBXML>";
+		}
+
+		private XhK Search(string nextRows) {
+			XhK input = new XhK();
+			input.Set("entityname", "PurchaseOrder");
+			input.Set("connectionguid", "c-" + server.BaseUrl);
+			input.Set("vendorname", "Acme");
+			input.Set("startdate", "2024-01-31");
+			if (nextRows != null) input.Set("rows@next", nextRows);
+			input.Set("conn", "URL=" + server.BaseUrl);
+			return input;
+		}
+
+		[Fact]
+		public void SearchSendsItsFiltersAndWritesARowPerTransaction() {
+			answer = body => PurchaseOrders("0", "100", "101");
+			XhK input = Search(null);
+
+			new SearchPurchaseOrders().pz(input);
+
+			Assert.Contains("<PurchaseOrderQueryRq><TxnDateRangeFilter><FromTxnDate>2024-01-31</FromTxnDate></TxnDateRangeFilter>" +
+				"<EntityFilter><FullName>Acme</FullName></EntityFilter><IncludeLineItems>true</IncludeLineItems>", server.Requests[0].Body);
+			Assert.Equal(new[] { "100", "101" }, input.Rows.ConvertAll(row => row["RefNumber"]));
+			Assert.Equal("Acme", input.Rows[0]["VendorRef_FullName"]);
+			Assert.False(input.Rows[1].ContainsKey("rows@next"));
+		}
+
+		[Fact]
+		public void NextPageOfASearchThatIsNotOpenIsRefused() {
+			answer = body => PurchaseOrders("0");
+
+			Exception error = Assert.ThrowsAny<Exception>(() => new SearchPurchaseOrders().pz(Search("2")));
+
+			Assert.Equal("Unable to retrieve next page of results from a closed connection.", error.Message);
+			Assert.Empty(server.Requests);
+		}
+	}
+}
