@@ -8,7 +8,7 @@ namespace rxo240o {
 	/// platforms) gives the defaults (MhW), the setting names (MhK), the look-ups by name (RU, RR, MPP, MPf) and the
 	/// display names (MPY).
 	/// </summary>
-	internal abstract class CCS {
+	internal abstract partial class CCS {
 		public string U, J, F, L, g, a, w, R, V, b, t, s;
 		public string o, lcz, d, h, X, i, C, E, Q, p, K, y;
 		public string N, z, JU, JJ, JF, JL, Jg, Ja, Jw, JR, JV, Jb;

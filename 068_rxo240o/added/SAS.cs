@@ -7,7 +7,7 @@ namespace rxo240o {
 	/// RH tests its start, Ry(n) drops its first n characters; y(value) appends, Rq/Rd/Rw/Rp compare and search,
 	/// E/qR trim, a(start, end) cuts, y() reads a number.
 	/// </summary>
-	internal class SAS {
+	internal partial class SAS {
 		private readonly StringBuilder text = new StringBuilder();
 
 		public SAS() { }

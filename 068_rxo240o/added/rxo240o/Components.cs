@@ -3,7 +3,7 @@ namespace rxo240o {
 	/// The base of the network components and their callbacks (heZ): egu is the empty byte array they share; a
 	/// component is made for its owner (the object whose events it raises).
 	/// </summary>
-	internal class NUh {
+	internal partial class NUh {
 		public static readonly byte[] egu = new byte[0];
 
 		protected readonly object owner;

@@ -11,7 +11,7 @@ namespace rxo240o {
 	/// and set the read position; F(position), k(position), b(start, length) read where the bytes stand and L(position,
 	/// value) sets one; y() gives all bytes written; TZ() empties the buffer. Numbers are big-endian.
 	/// </summary>
-	internal class SYQ {
+	internal partial class SYQ {
 		private byte[] data;
 		protected int fuf;
 		protected int fud;
@@ -178,7 +178,7 @@ namespace rxo240o {
 	}
 
 	/// <summary>The untyped list of the network classes (the frames of a QUIC packet, the parts of an upload, ...).</summary>
-	internal class SfU : ArrayList {
+	internal partial class SfU : ArrayList {
 	}
 
 	/// <summary>Hexadecimal text of bytes (SgQ.p: "0a1b...").</summary>
@@ -269,7 +269,7 @@ namespace rxo240o {
 	/// The clock of the network classes: V() gives the milliseconds on a steady clock (for round-trip times and timers),
 	/// from 1 on, since its callers read 0 as "no time taken yet".
 	/// </summary>
-	internal static class hZC {
+	internal static partial class hZC {
 		private static readonly System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew();
 
 		public static long V() {

@@ -445,7 +445,7 @@ namespace rxo240o
 
 			SAS fingerprint = new SAS();
 			SAS curveParameters = new SAS();
-			if (secretKey.w() == 18)
+			if (((hlv)secretKey).w() == 18)
 			{
 				curveParameters.H(secretKey.CV(), secretKey.Pm());
 				secretKey.V(fingerprint);

@@ -6,7 +6,7 @@ namespace rxo240o {
 	/// Catalog and statement helpers of the operations: V the columns of a table, X the table of a name, I the value
 	/// a criteria compares a column with (WHERE RowId = 5 gives 5).
 	/// </summary>
-	internal static class AS {
+	internal static partial class AS {
 		public static ColumnInfo[] V(IDataConnection connection, string catalog, string schema, string table) {
 			return connection.GetColumns(catalog, schema, table);
 		}

@@ -12,7 +12,7 @@ namespace rxo240o {
 	/// <summary>
 	/// The log module part 068 writes under (CU.wf, the workbook layer).
 	/// </summary>
-	internal sealed class CU : EvdeFen.Sql.ILogModule {
+	internal sealed partial class CU : EvdeFen.Sql.ILogModule {
 		public static readonly CU wf = new CU("Excel");
 
 		private readonly string name;

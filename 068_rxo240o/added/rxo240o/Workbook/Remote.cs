@@ -5,7 +5,7 @@ namespace rxo240o {
 	/// The settings of a remote workbook source: V() its URI, X(name, value) sets one more setting,
 	/// t(output) names the stream a download goes to.
 	/// </summary>
-	internal class iOi {
+	internal partial class iOi {
 		private readonly JOZ settings;
 
 		private iUg output;
@@ -32,7 +32,7 @@ namespace rxo240o {
 	/// Remote source helpers: d(context, settings, connection) puts the connection's URI into the
 	/// remote settings.
 	/// </summary>
-	internal static class iOU {
+	internal static partial class iOU {
 		public static void d(JAv context, JOZ settings, RA connection) {
 			string uri = connection.GetConnectionProperty("URI");
 			if (PY.FM(uri)) {
@@ -44,8 +44,9 @@ namespace rxo240o {
 
 	/// <summary>
 	/// The clients of the remote storages: w() the one factory, a(remote) the client for a remote
-	/// source. No storage client is built into this provider (the cloud clients of the part stay out),
-	/// so every remote source is refused with an error.
+	/// source. The part's cloud clients (iRf, iRK, iRl) build, but their transport classes are not held
+	/// by any part (added/rxo240o/Internals.cs reaches no network), so every remote source is refused
+	/// with an error.
 	/// </summary>
 	internal sealed class iOJ {
 		private static readonly iOJ instance = new iOJ();
@@ -63,7 +64,7 @@ namespace rxo240o {
 	/// A remote storage client: gW(folder) lists a folder, gv(file) downloads a file to the remote
 	/// source's output stream, Nx() closes the client.
 	/// </summary>
-	internal interface iUB {
+	internal partial interface iUB {
 		ixN gW(ixZ folder);
 		void gv(ixZ file);
 		void Nx();
@@ -72,7 +73,7 @@ namespace rxo240o {
 	/// <summary>
 	/// An entry of a storage: y() whether it is a file, k() its name, t() its path, u() its storage.
 	/// </summary>
-	internal class ixZ {
+	internal partial class ixZ {
 		private readonly ixB storage;
 
 		private readonly string path;
@@ -111,7 +112,7 @@ namespace rxo240o {
 	/// <summary>
 	/// The entries of a storage folder (E() walks them).
 	/// </summary>
-	internal class ixN : MJO<ixZ> {
+	internal partial class ixN : MJO<ixZ> {
 	}
 
 	/// <summary>

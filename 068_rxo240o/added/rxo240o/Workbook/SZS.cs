@@ -5,7 +5,7 @@ namespace rxo240o {
 	/// The error of the workbook engines (NhS, NhC) and the network classes, with its code: t() the message, q() the
 	/// code (-1 when none is given); F(error) gives an error's message for another error's text.
 	/// </summary>
-	internal class SZS : Exception {
+	internal partial class SZS : Exception {
 		private readonly int code;
 
 		public SZS(string message) : this(-1, message) {

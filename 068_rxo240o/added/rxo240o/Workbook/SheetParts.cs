@@ -72,7 +72,7 @@ namespace rxo240o {
 	}
 
 	/// <summary>The collector of a download's bytes (NhR): p appends, s gives all appended so far.</summary>
-	internal sealed class ff {
+	internal sealed partial class ff {
 		private readonly MemoryStream bytes = new MemoryStream();
 
 		public void p(byte[] data) {

@@ -25,7 +25,7 @@ namespace rxo240o {
 	/// A date and time value read from a cell (kind 6); its text is yyyy-MM-dd HH:mm:ss, with the
 	/// milliseconds when there are any.
 	/// </summary>
-	internal sealed class hA {
+	internal sealed partial class hA {
 		public readonly DateTime Value;
 
 		public hA(DateTime value) {

@@ -37,9 +37,10 @@ namespace rxo240o {
 			listener = target;
 		}
 
-		public void V(string setting) {
+		public string V(string setting) {
 			// The settings given (WriteToProgressEvent=true, WriteToFile=false) are how the extractor works
 			// anyway: it hands the extracted blocks to the listener and writes no files.
+			return "";
 		}
 
 		public void UY(string path) {

@@ -347,5 +347,77 @@ namespace rxo240o {
 		public static string JE(string path) {
 			return path.EndsWith("/") || path.EndsWith("\\") ? path : path + Path.DirectorySeparatorChar;
 		}
+
+		/// <summary>The text without the given character at its start.</summary>
+		public static string Gy(string text, char c) {
+			return text.TrimStart(c);
+		}
+
+		/// <summary>The text without the given string at its start.</summary>
+		public static string GE(string text, string prefix) {
+			while(prefix.Length > 0 && text.StartsWith(prefix, StringComparison.Ordinal)) {
+				text = text.Substring(prefix.Length);
+			}
+			return text;
+		}
+
+		/// <summary>True when value is one of items.</summary>
+		public static bool pp(string[] items, string value, bool ignoreCase) {
+			foreach(string item in items) {
+				if(string.Equals(item, value, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal)) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>The bytes of a Base-64 text; a text that is not Base-64 throws.</summary>
+		public static byte[] Lo(string value) {
+			return Convert.FromBase64String(value);
+		}
+
+		/// <summary>A certificate's text as it goes to a TLS component: the text, with "\n" escapes made line breaks unless raw.</summary>
+		public static string Ey(string value, bool raw) {
+			return raw || value == null ? value : value.Replace("\\n", "\n");
+		}
+
+		/// <summary>Waits on the lock's monitor for up to the given milliseconds.</summary>
+		public static void Gb(object waitLock, int milliseconds) {
+			System.Threading.Monitor.Wait(waitLock, milliseconds);
+		}
+
+		/// <summary>The text with each match of the pattern replaced.</summary>
+		public static string pe(string text, string pattern, string replacement) {
+			return System.Text.RegularExpressions.Regex.Replace(text, pattern, replacement);
+		}
+
+		/// <summary>True when text contains find.</summary>
+		public static bool pd(string text, string find, bool ignoreCase) {
+			return text != null && text.IndexOf(find, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) >= 0;
+		}
+
+		/// <summary>The pieces between separators; empty pieces left out when skipEmpty.</summary>
+		public static string[] pc(string text, bool skipEmpty, string separator) {
+			return text.Split(new string[] { separator }, skipEmpty ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
+		}
+
+		/// <summary>Puts the paths where a JSON service reports its error message and code into the settings, when they are a map.</summary>
+		public static void pr(object settings, string[] messagePaths, string[] codePaths) {
+			System.Collections.IDictionary map = settings as System.Collections.IDictionary;
+			if(map != null) {
+				map["ErrorMessagePaths"] = messagePaths;
+				map["ErrorCodePaths"] = codePaths;
+			}
+		}
+
+		/// <summary>Reads from the stream until the buffer is full or the stream ends; the count read.</summary>
+		public static int F(Stream stream, byte[] buffer) {
+			int total = 0;
+			int read;
+			while(total < buffer.Length && (read = stream.Read(buffer, total, buffer.Length - total)) > 0) {
+				total += read;
+			}
+			return total;
+		}
 	}
 }

@@ -6,5 +6,9 @@ namespace rxo240o {
 	/// </summary>
 	public class fl : Exception {
 		public fl(string message, Exception cause) : base(message, cause) { }
+
+		public fl(string message) : base(message) { }
+
+		public fl(Exception cause) : base(cause.Message, cause) { }
 	}
 }
