@@ -63,7 +63,7 @@ namespace bj220w {
 			// Parse the query string, if any.
 			if (!Global.IsNullOrEmpty(queryString)) {
 				// A malformed query string fails in the parser here before any status is read.
-				EvdeFen.Sql.SqlStatement stmt = EvdeFen.Sql.SqlParser.Parse(queryString);
+				EvdeFen.Sql.SqlStatement stmt = EvdeFen.Sql.SqlParser.Parse(queryString).GetStatement();
 				replicateStatement = stmt.GetReplicate();
 			}
 			

@@ -19,7 +19,7 @@ namespace bj220w
         public override void fs(EvdeFen.Sql.SQLQuery query)
         {
             // Only SELECT statements are processed further here, including the base class step.
-            bool notSelect = !(query.GetQuery().GetStatementType() == StatementType.SELECT);
+            bool notSelect = !(query.GetQuery().GetStatementType() == EvdeFen.Sql.StatementType.SELECT);
             if (!(notSelect))
             {
                 base.fs(query);
@@ -39,7 +39,7 @@ namespace bj220w
             IResultSet result;
             // The updated-date filter is only captured when the connection's CDataApp property is
             // DataSync.
-            bool skip = query.GetQuery().GetStatementType() != StatementType.SELECT || !(gp.vS(j.GetConnectionProperty("CDataApp"), "DataSync"));
+            bool skip = query.GetQuery().GetStatementType() != EvdeFen.Sql.StatementType.SELECT || !(gp.vS(j.GetConnectionProperty("CDataApp"), "DataSync"));
             if (!(skip))
             {
                 criteria = query.GetQuery().GetSelect().GetCriteria();

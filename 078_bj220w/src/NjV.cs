@@ -1079,7 +1079,7 @@ namespace bj220w
       // analysis is done.
       if (Nuh.r(table) && this.qA().AD().m())
       {
-        EvdeFen.Sql.SqlTableValues function = table.GetTableValueFunction();
+        EvdeFen.Sql.SqlTableValueFunction function = table.GetTableValueFunction();
         EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> values = function.GetValues();
         if (values == null || values.Size() != 1)
         {
@@ -1227,7 +1227,7 @@ namespace bj220w
         // expects this formula as the last SELECT column.
         if (current.GetPivot() != null)
         {
-          EvdeFen.Sql.SqlPIVOT pivot = current.GetPivot();
+          EvdeFen.Sql.SqlPivot pivot = current.GetPivot();
           EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression> parameters = new EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlExpression>();
           parameters.Add(pivot.GetValueColumn());
           if (pivot.GetType() == EvdeFen.Sql.PIVOTType.UNPIVOT)
@@ -1420,7 +1420,7 @@ namespace bj220w
     {
       if (table.GetPivot() != null && statement is EvdeFen.Sql.SqlSelectStatement)
       {
-        EvdeFen.Sql.SqlPIVOT pivot = table.GetPivot();
+        EvdeFen.Sql.SqlPivot pivot = table.GetPivot();
         string alias = NRX.V(table.GetAlias()) ? "" : table.GetAlias();
 
         // PIVOT requires the value column to be a formula whose name Nuh.L accepts. Anything else

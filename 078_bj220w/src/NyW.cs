@@ -29,10 +29,10 @@ namespace bj220w {
         {
             // A null operation map from the result means the source reported no unsupported
             // operations; hasUnsupported keeps that fact even after the map is replaced below.
-            unsupportedOperations = result.GetUnsupportedOperations();
-            VBA<object> elements = result.GetUnsupportedElements();
+            unsupportedOperations = gp.Of(result.GetUnsupportedOperations());
+            VBA<object> elements = gp.Of(result.GetUnsupportedElements());
             resultInfo = result.GetResultInfo();
-            executionTips = result.GetExecutionTips();
+            executionTips = gp.Of(result.GetExecutionTips());
             hasUnsupported = unsupportedOperations != null;
             bool check = hasUnsupported;
             if(!check)

@@ -112,7 +112,7 @@ namespace bj220w
 				{
 					orderBy.WH(", ");
 				}
-				string sortOrder = ordSpec.GetOrder() == EvdeFen.Sql.SortOrder.Ascending ? "ASC" : "DESC";
+				string sortOrder = ordSpec.GetOrder() == EvdeFen.Sql.SortOrder.Asc ? "ASC" : "DESC";
 				if (!gp.Va(ci.GetExtraInfo("other:customFieldType")))
 				{
 					orderBy.WH(ci.GetExtraInfo("other:cfclause")).WH(" ").WH(sortOrder);

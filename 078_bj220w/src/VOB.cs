@@ -5,7 +5,7 @@ namespace bj220w {
     /// Works out which parts of a query the service can run. The result begins as Partial, and the
     /// unsupported elements are grouped by operation rank.
     /// </summary>
-    internal sealed class VOB : EvdeFen.Sql.IQueryEvaluationResult {
+    internal sealed partial class VOB : EvdeFen.Sql.IQueryEvaluationResult {
         private EvdeFen.Sql.ResultInfo resultInfo = EvdeFen.Sql.ResultInfo.Partial;
         internal NjI<EvdeFen.Sql.OperationRank, VBA<object>> K = new NjI<EvdeFen.Sql.OperationRank, VBA<object>>();
         public VOB(EvdeFen.Sql.SQLQuery query) {

@@ -293,7 +293,7 @@ namespace bj220w {
                 } else {
                     // A schema created on demand takes its catalog name from this entry, or null
                     // when this entry has no catalog info.
-                    entry = new VVF(new SchemaInfo((catalog == null) ? null : catalog.GetCatalogName(), schema, (string) null), provider, options);
+                    entry = new VVF(new SchemaInfo((catalog == null) ? null : catalog.GetCatalogName(), schema, (System.Collections.Generic.IList<string>) null), provider, options);
                     schemas.V((object) schemaKey, (object) entry);
                 }
                 entry.V(kind, name, info);

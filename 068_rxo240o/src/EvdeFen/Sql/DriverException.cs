@@ -46,6 +46,18 @@ namespace EvdeFen.Sql {
 			}
 		}
 
+		private bool fatalForMetadata = true;
+
+		/// <summary>Whether the error stops a metadata listing (true) or only leaves the failing item out.</summary>
+		public DriverException SetFatalForMetadata(bool fatal) {
+			fatalForMetadata = fatal;
+			return this;
+		}
+
+		public bool IsFatalForMetadata() {
+			return fatalForMetadata;
+		}
+
 		public ErrorBehavior GetBehavior() {
 			return _behavior;
 		}
@@ -65,6 +77,11 @@ namespace EvdeFen.Sql {
 
 		public IEnumerable<ErrorRecord> ListRecords() {
 			return _records;
+		}
+
+		/// <summary>The code of the newest record.</summary>
+		public int Code() {
+			return Top().Code();
 		}
 
 		/// <summary>

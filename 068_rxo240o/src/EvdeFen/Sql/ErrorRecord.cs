@@ -48,6 +48,14 @@ namespace EvdeFen.Sql {
 			this._stackFrame = GetCurrentStackFrame(1);
 		}
 
+		public ErrorRecord(string msg) : this(ErrorSource.CORE, msg) {
+		}
+
+		/// <summary>A builder over an exception: its message.</summary>
+		public static Builder FromException(Exception ex) {
+			return new Builder().WithMessage(ex == null ? null : ex.Message);
+		}
+
 		public ErrorRecord(ErrorSource source, string msg) {
 			this._source = source;
 			this._code = ErrorCodes.NONE;
@@ -195,6 +203,17 @@ namespace EvdeFen.Sql {
 				return this;
 			}
 
+			/// <summary>A message from a format and its values ("{0}", ...); without values the format is the message.</summary>
+			public Builder WithMessage(string format, object[] args) {
+				rec._message = args == null || args.Length == 0 ? format : string.Format(format, args);
+				return this;
+			}
+
+			/// <summary>A message whose format a catalog gives for the key (in English), then formatted with its values.</summary>
+			public Builder WithMessage(IMessageCatalog catalog, string key, object[] args) {
+				return WithMessage(catalog == null ? key : catalog.LookupMessage("en", key), args);
+			}
+
 			/// <summary>
 			/// A null value is skipped, so a property never holds null.
 			/// </summary>
@@ -207,6 +226,11 @@ namespace EvdeFen.Sql {
 
 			public ErrorRecord Build() {
 				return rec;
+			}
+
+			/// <summary>The record, as Build gives it (its source and code stay as set, else their defaults).</summary>
+			public ErrorRecord BuildDefaults() {
+				return Build();
 			}
 		}
 	}

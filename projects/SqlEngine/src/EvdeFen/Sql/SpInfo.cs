@@ -24,6 +24,8 @@ namespace EvdeFen.Sql {
 		public string GetCatalogName() { return _catalogName; }
 		public string GetSchemaName() { return _schemaName; }
 		public string GetProcedureName() { return _procedureName; }
+		/// <summary>The name that tells overloads apart; procedures here have none, so it is the procedure's name.</summary>
+		public string GetSpecificName() { return _procedureName; }
 		public string GetProcedureType() { return _procedureType; }
 		public string GetDescription() { return _description; }
 

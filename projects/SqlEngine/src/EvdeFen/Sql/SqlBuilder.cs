@@ -138,6 +138,26 @@ namespace EvdeFen.Sql {
 			}
 		}
 
+		/// <summary>A table-valued function as SQL: its name and its values in parentheses.</summary>
+		public string BuildTableValueFunction(SqlTableValueFunction function) {
+			global::System.Text.StringBuilder sb = new global::System.Text.StringBuilder();
+			if(!string.IsNullOrEmpty(function.GetSchema())) sb.Append(function.GetSchema()).Append('.');
+			sb.Append(function.GetName()).Append('(');
+			SqlCollection<SqlExpression> values = function.GetValues();
+			for(int i = 0; values != null && i < values.Size(); i++) {
+				if(i > 0) sb.Append(", ");
+				sb.Append(BuildExpr(values.Get(i)));
+			}
+			return sb.Append(')').ToString();
+		}
+
+		/// <summary>A CROSS APPLY as SQL: CROSS APPLY and its table.</summary>
+		public string BuildCrossApply(SqlCrossApply crossApply) {
+			SqlTable table = crossApply.GetPseudoTable();
+			string name = table.IsFunctionValueTable() ? BuildTableValueFunction(table.GetTableValueFunction()) : table.GetName();
+			return "CROSS APPLY " + name + (table.HasAlias() ? " AS " + table.GetAlias() : "");
+		}
+
 		public string BuildExpr(SqlExpression expression) {
 			return _core.RenderExpression(expression);
 		}
@@ -158,6 +178,11 @@ namespace EvdeFen.Sql {
 
 		public string BuildCondition(SqlConditionNode condition) {
 			return _core.RenderCondition(condition);
+		}
+
+		/// <summary>The SQL text of a WHERE condition (as BuildCondition).</summary>
+		public string BuildCriteria(SqlConditionNode condition) {
+			return BuildCondition(condition);
 		}
 
 		public override string ToString() {

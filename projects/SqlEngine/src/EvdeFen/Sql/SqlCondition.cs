@@ -7,6 +7,10 @@ namespace EvdeFen.Sql {
 		private SqlLogicalOperator _logicOp;
 		private SqlConditionNode _right;
 
+		/// <summary>Two conditions given as expressions (each must be a condition).</summary>
+		public SqlCondition(SqlExpression left, SqlLogicalOperator logicOp, SqlExpression right) : this((SqlConditionNode)left, logicOp, (SqlConditionNode)right) {
+		}
+
 		public SqlCondition(SqlConditionNode left, SqlLogicalOperator logicOp, SqlConditionNode right) {
 			_left = left;
 			_logicOp = logicOp;

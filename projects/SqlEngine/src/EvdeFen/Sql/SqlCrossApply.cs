@@ -9,8 +9,24 @@ namespace EvdeFen.Sql {
 			_table = table;
 		}
 
+		private readonly SqlCrossApply _next;
+
+		public SqlCrossApply(SqlTable table, SqlCrossApply next) : this(table) {
+			_next = next;
+		}
+
 		public SqlTable GetTable() {
 			return _table;
+		}
+
+		/// <summary>The table the CROSS APPLY gives (its table-valued expression as a table).</summary>
+		public SqlTable GetPseudoTable() {
+			return _table;
+		}
+
+		/// <summary>The CROSS APPLY after this one (null for the last).</summary>
+		public SqlCrossApply GetCrossApply() {
+			return _next;
 		}
 	}
 }

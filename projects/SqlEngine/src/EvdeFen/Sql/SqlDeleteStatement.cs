@@ -13,11 +13,17 @@ namespace EvdeFen.Sql {
 			return StatementType.DELETE;
 		}
 
+		private SqlQueryStatement _select;
+
 		/// <summary>
-		/// The query a DELETE takes its rows from; null (the parser reads no such form).
+		/// The query a DELETE takes its rows from; null unless set (the parser reads no such form).
 		/// </summary>
 		public SqlQueryStatement GetSelect() {
-			return null;
+			return _select;
+		}
+
+		public void SetSelect(SqlQueryStatement select) {
+			_select = select;
 		}
 	}
 }

@@ -208,6 +208,11 @@ namespace EvdeFen.Sql {
 			public string GetDefaultSchema() { return _connection.GetSchemaName(); }
 		}
 
+		/// <summary>Normalize with the metadata of a connection (as the static form).</summary>
+		public void Normalize(NormalizationOption option, IDataConnection connection) {
+			Normalize(option, new ConnectionMetadata(connection));
+		}
+
 		/// <summary>
 		/// Applies the normalizations of the option that the engine holds: ResolveTableAlias qualifies each unqualified
 		/// column of a SELECT (and of its sub-queries) with the FROM table whose columns (metadata) hold it; the other

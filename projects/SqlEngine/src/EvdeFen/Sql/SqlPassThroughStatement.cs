@@ -10,6 +10,9 @@ namespace EvdeFen.Sql {
 			_text = tokenizer == null ? "" : tokenizer.GetText();
 		}
 
+		public SqlPassThroughStatement(SqlTokenizer tokenizer) : this(tokenizer, null) {
+		}
+
 		internal SqlPassThroughStatement(string text, Dialect dialect) : base(dialect) {
 			_text = text ?? "";
 		}

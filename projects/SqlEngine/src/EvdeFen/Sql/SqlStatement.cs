@@ -54,6 +54,15 @@ namespace EvdeFen.Sql {
 			return new SqlCollection<SqlCommonTableExpression>();
 		}
 
+		/// <summary>The names of the statement's columns, in their order.</summary>
+		public SqlCollection<string> GetColumnNames() {
+			SqlCollection<string> names = new SqlCollection<string>();
+			foreach(SqlColumn column in GetColumns()) {
+				names.Add(column.GetColumnName());
+			}
+			return names;
+		}
+
 		public SqlCollection<SqlColumn> GetColumns() {
 			return _columns;
 		}
@@ -175,6 +184,11 @@ namespace EvdeFen.Sql {
 				}
 				return base.Visit(expr);
 			}
+		}
+
+		/// <summary>The statement as a REPLICATE statement, or null when it is another kind.</summary>
+		public virtual SqlReplicateStatement GetReplicate() {
+			return this as SqlReplicateStatement;
 		}
 
 		/// <summary>

@@ -15,6 +15,7 @@ namespace EvdeFen.Sql {
 		private SqlTable _next;
 		private SqlConditionNode _joinCriteria;
 		private SqlTable _nestedJoin;
+		private SqlTableMeta _meta;
 
 		public SqlTable(string name) : this(null, null, name, null) {
 		}
@@ -64,6 +65,15 @@ namespace EvdeFen.Sql {
 		private SqlCrossApply _crossApply;
 
 		public SqlPivot GetPivot() { return _pivot; }
+
+		/// <summary>The parts of the table's name that are given: catalog, schema and name.</summary>
+		public string[] GetParts() {
+			global::System.Collections.Generic.List<string> parts = new global::System.Collections.Generic.List<string>();
+			if(_catalog != null) parts.Add(_catalog);
+			if(_schema != null) parts.Add(_schema);
+			if(_name != null) parts.Add(_name);
+			return parts.ToArray();
+		}
 
 		/// <summary>The CROSS APPLY that follows the table (the parser reads none).</summary>
 		public SqlCrossApply GetCrossApply() {
@@ -142,6 +152,21 @@ namespace EvdeFen.Sql {
 			return new Builder(catalog, schema, name);
 		}
 
+		/// <summary>A builder that starts from a copy of the table.</summary>
+		public static Builder CreateBuilder(SqlTable table) {
+			return new Builder(table);
+		}
+
+		/// <summary>A builder that starts from a copy of the table, with the given metadata.</summary>
+		public static Builder CreateBuilder(SqlTable table, SqlTableMeta meta) {
+			return new Builder(table).SetMetaData(meta);
+		}
+
+		/// <summary>What a provider marked on the table (SqlTableMeta); null if nothing.</summary>
+		public SqlTableMeta GetMetaData() {
+			return _meta;
+		}
+
 		/// <summary>
 		/// Makes a table step by step: CreateBuilder(...).SetAlias(...).Build().
 		/// </summary>
@@ -150,6 +175,40 @@ namespace EvdeFen.Sql {
 
 			internal Builder(string catalog, string schema, string name) {
 				_table = new SqlTable(catalog, schema, name);
+			}
+
+			internal Builder(SqlTable table) {
+				_table = (SqlTable)table.Clone();
+			}
+
+			public Builder SetJoin(SqlJoin join) {
+				_table._next = join == null ? null : join.GetTable();
+				return this;
+			}
+
+			public Builder SetNestedJoin(SqlTable nestedJoin) {
+				_table._nestedJoin = nestedJoin;
+				return this;
+			}
+
+			public Builder SetTableValueFunction(SqlTableValueFunction function) {
+				_table._function = function;
+				return this;
+			}
+
+			public Builder SetCrossApply(SqlCrossApply crossApply) {
+				_table._crossApply = crossApply;
+				return this;
+			}
+
+			public Builder SetPivot(SqlPivot pivot) {
+				_table._pivot = pivot;
+				return this;
+			}
+
+			public Builder SetMetaData(SqlTableMeta meta) {
+				_table._meta = meta;
+				return this;
 			}
 
 			public Builder SetAlias(string alias) {

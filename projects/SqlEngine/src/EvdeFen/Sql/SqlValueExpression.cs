@@ -81,6 +81,19 @@ namespace EvdeFen.Sql {
 			return _value;
 		}
 	
+		/// <summary>The data type of the value (its DbType number; String for a parameter that is not bound).</summary>
+		public int GetParameterDataType() {
+			object value = IsEvaluatable() ? GetParameterValue() : null;
+			if(value is bool) return (int)global::System.Data.DbType.Boolean;
+			if(value is int) return (int)global::System.Data.DbType.Int32;
+			if(value is long) return (int)global::System.Data.DbType.Int64;
+			if(value is decimal) return (int)global::System.Data.DbType.Decimal;
+			if(value is double || value is float) return (int)global::System.Data.DbType.Double;
+			if(value is global::System.DateTime) return (int)global::System.Data.DbType.DateTime;
+			if(value is byte[]) return (int)global::System.Data.DbType.Binary;
+			return (int)global::System.Data.DbType.String;
+		}
+
 		/// <summary>The value (a parameter's bound value or the literal's), as it was given.</summary>
 		public object GetParameterValue() {
 			return Evaluate().GetOriginalValue();

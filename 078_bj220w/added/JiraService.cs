@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using EvdeFen.Sql;
+using Newtonsoft.Json.Linq;
+
+namespace bj220w {
+    /// <summary>
+    /// The bottom of the part's data-access chain: runs a SELECT on a JIRA table as the REST request of the
+    /// table (JiraTables), after the part's required-input rule (JiraRequiredInputs) is met, and reads the JSON
+    /// answer into rows. The service's address is the URL connection property; User and APIToken (or
+    /// Password) sign the request (Basic).
+    /// </summary>
+    internal sealed class JiraService : ProxyIDataAccess {
+        private readonly ED connection;
+
+        public JiraService(ED connection) : base(connection, null) {
+            this.connection = connection;
+        }
+
+        /// <summary>The part's chain of data-access layers over this service, for a connection.</summary>
+        internal static IDataAccess Chain(Jira connection) {
+            IDataAccess access = new Oyj(connection, new OVy(connection, new OOc(connection, new JiraQueryExecutor(connection, new JiraService(connection)))));
+            connection.SetDataAccess(access);
+            return access;
+        }
+
+        public override IDataStatement CreateStatement(SQLQuery query) {
+            return new JiraStatement(connection, query);
+        }
+
+        public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+            return connection.GetColumns(catalog, schema, table);
+        }
+
+        public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+            return connection.GetTables(catalog, schema, table);
+        }
+
+        public override SchemaInfo[] GetSchemas(string catalog) {
+            return connection.GetSchemas(catalog);
+        }
+
+        public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
+            SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
+            string tableName = sql.GetTableName();
+            Dictionary<string, string> inputs = Inputs(sql.GetCriteria());
+            CheckRequiredInputs(tableName, inputs);
+            JiraTables.Def table = JiraTables.Find(tableName);
+            if (table == null) {
+                throw new uT("JiraService", "The table " + tableName + " does not exist.");
+            }
+            string answer = Get(table.Search ? table.Path + SearchRequest(table, sql) : Path(table.Path, inputs));
+            JToken root = JToken.Parse(answer);
+            JToken items = string.IsNullOrEmpty(table.Array) ? root : root[table.Array];
+            List<object[]> rows = new List<object[]>();
+            foreach (JToken item in items ?? new JArray()) {
+                object[] row = new object[table.Columns.Length];
+                for (int i = 0; i < row.Length; i++) {
+                    JToken value = item.SelectToken(table.Columns[i][1]);
+                    row[i] = value == null || value.Type == JTokenType.Null ? null : value.ToString();
+                }
+                rows.Add(row);
+            }
+            return new JiraResultSet(connection.GetColumns(null, null, table.Name), rows);
+        }
+
+        /// <summary>The part's rule: a table listed in JiraRequiredInputs needs one of its input columns in the WHERE.</summary>
+        private static void CheckRequiredInputs(string tableName, Dictionary<string, string> inputs) {
+            JiraRequiredInputs registry = new JiraRequiredInputs();
+            registry.ff();
+            string[] required = registry.S.F((tableName ?? "").ToLowerInvariant());
+            if (required == null || required.Length == 0) {
+                return;
+            }
+            RequiredInputTracker tracker = new RequiredInputTracker();
+            tracker.AddRequired(required[0]);
+            for (int i = 1; i < required.Length; i++) {
+                VBA<string> first = new VBA<string>();
+                first.Add(required[0]);
+                tracker.alternatives.eZ(gp.Vy(required[i]), first);
+            }
+            foreach (string column in inputs.Keys) {
+                tracker.Satisfy(column);
+            }
+            tracker.Validate();
+        }
+
+        /// <summary>The values that the WHERE gives columns (column = value, joined by AND).</summary>
+        private static Dictionary<string, string> Inputs(SqlConditionNode node) {
+            Dictionary<string, string> inputs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            Collect(node, inputs);
+            return inputs;
+        }
+
+        private static void Collect(SqlConditionNode node, Dictionary<string, string> inputs) {
+            SqlCondition condition = node as SqlCondition;
+            if (condition != null) {
+                Collect(condition.GetLeft(), inputs);
+                Collect(condition.GetRight(), inputs);
+                return;
+            }
+            SqlCriteria criteria = node as SqlCriteria;
+            if (criteria != null && criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetRight() is SqlValueExpression) {
+                inputs[criteria.GetResolvedLeftName()] = ((SqlValueExpression)criteria.GetRight()).GetParameterValueAsString();
+            }
+        }
+
+        /// <summary>
+        /// The search request of a statement, as the part's request builder (OyW) writes it: the fields the
+        /// columns name and the JQL of the WHERE and ORDER BY.
+        /// </summary>
+        private string SearchRequest(JiraTables.Def table, SqlStatement sql) {
+            OyW builder = new OyW();
+            OyI columns = new OyI();
+            foreach (ColumnInfo column in connection.GetColumns(null, null, table.Name)) {
+                columns.Add(column);
+            }
+            builder.F = columns;
+            builder.G(table.Name);
+            builder.C(StatementType.SELECT);
+            builder.N(sql);
+            builder.Vm(true);
+            builder.fW(sql);
+            return builder.fH();
+        }
+
+        /// <summary>The table's REST path with its {Input} parts filled from the inputs (escaped).</summary>
+        private static string Path(string path, Dictionary<string, string> inputs) {
+            foreach (KeyValuePair<string, string> input in inputs) {
+                path = path.Replace("{" + input.Key + "}", Uri.EscapeDataString(input.Value ?? ""));
+            }
+            return path;
+        }
+
+        private string Get(string path) {
+            string url = connection.GetConnectionProperty("URL");
+            if (string.IsNullOrEmpty(url)) {
+                throw new uT("JiraService", "The URL connection property must be set.");
+            }
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url.TrimEnd('/') + "/" + path);
+            request.Method = "GET";
+            request.Accept = "application/json";
+            string user = connection.GetConnectionProperty("User");
+            if (!string.IsNullOrEmpty(user)) {
+                string secret = connection.GetConnectionProperty("APIToken") ?? connection.GetConnectionProperty("Password");
+                request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + secret));
+            }
+            try {
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) {
+                    return reader.ReadToEnd();
+                }
+            } catch (WebException ex) when (ex.Response != null) {
+                using (StreamReader reader = new StreamReader(ex.Response.GetResponseStream(), Encoding.UTF8)) {
+                    throw new uT("JiraService", ErrorMessage(reader.ReadToEnd(), ex.Message), ex);
+                }
+            }
+        }
+
+        /// <summary>The service's error messages (JIRA's errorMessages), else the transport's message.</summary>
+        private static string ErrorMessage(string body, string fallback) {
+            try {
+                JArray messages = JObject.Parse(body)["errorMessages"] as JArray;
+                if (messages != null && messages.Count > 0) {
+                    return string.Join(" ", messages.Values<string>());
+                }
+            } catch (Newtonsoft.Json.JsonException) {
+            }
+            return fallback;
+        }
+    }
+
+    /// <summary>A statement of the part: its connection and query (and the context variables of NNR).</summary>
+    internal sealed class JiraStatement : NNR, IDataStatement {
+        private readonly IDataConnection connection;
+        private SQLQuery query;
+        private QueryParameterCollection parameters;
+        private int timeout;
+        private bool passThrough;
+
+        public JiraStatement(IDataConnection connection, SQLQuery query) {
+            this.connection = connection;
+            this.query = query;
+        }
+
+        public IDataConnection GetConnection() { return connection; }
+        public string GetUserStatementId() { return null; }
+        public int GetTimeout() { return timeout; }
+        public void SetTimeout(int value) { timeout = value; }
+        public void SetQueryPassThrough(bool value) { passThrough = value; }
+        public SQLQuery GetQuery() { return query; }
+        public void SetQuery(SQLQuery value) { query = value; }
+        public QueryParameterCollection GetQueryParameters() { return parameters; }
+        public void SetQueryParameters(QueryParameterCollection value) { parameters = value; }
+        public bool GetQueryPassThrough() { return passThrough; }
+        public void Close() { }
+    }
+
+    /// <summary>Rows read from the service, forward and back, with the table's columns.</summary>
+    internal sealed class JiraResultSet : IResultSet {
+        private readonly ColumnInfo[] columns;
+        private readonly List<object[]> rows;
+        private int position = -1;
+
+        public JiraResultSet(ColumnInfo[] columns, List<object[]> rows) {
+            this.columns = columns;
+            this.rows = rows;
+        }
+
+        public bool Previous() { return --position >= 0; }
+        public bool Next() { return ++position < rows.Count; }
+        public bool Absolute(int row) { position = row; return row >= 0 && row < rows.Count; }
+        public void Close() { }
+        public ColumnInfo[] GetMetadata() { return columns; }
+        public object GetValue(int colIndex) { return rows[position][colIndex]; }
+        public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+        public int GetColumnCount() { return columns.Length; }
+        public int GetRowsAffected() { return -1; }
+        public void AddNextPageWatcher(INextPageWatcher watcher) { }
+    }
+}

@@ -1,0 +1,583 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace bj220w {
+    /// <summary>
+    /// A value of the part's evaluator: cI tells whether it is null, cY gives the value, cZ its data type, ec
+    /// compares it with another value.
+    /// </summary>
+    internal partial interface VZj {
+        bool cI();
+        object cY();
+        int cZ();
+        int ec(VZj other, NOV context);
+    }
+
+    /// <summary>
+    /// A node of the evaluator's expression tree: Mv is its parent, Mg its children, eM replaces a child (or adds
+    /// one when the old child is null), Mo its label.
+    /// </summary>
+    internal partial interface VZy {
+        bool eD(VZR child, Njj collector);
+        void eM(VZR oldChild, VZR newChild);
+        void eM(VZR oldChild, VZy newChild);
+        bool MB();
+        bool Mc();
+        bool Me();
+        bool Ml();
+        bool MM();
+        string Mo();
+        bool MP();
+        bool Mq();
+        int Mf();
+        VBA<VZR> Mg();
+        string MH();
+        void Ms();
+        VZy Mv();
+        bool Mx();
+        bool MD();
+    }
+
+    /// <summary>A node that stands as a child in the expression tree.</summary>
+    internal partial interface VZR : VZy {
+    }
+
+    /// <summary>
+    /// The base of the evaluator's nodes: a label and a parent. cs gives the node's value for a row (through cn),
+    /// eq its column description (through eA).
+    /// </summary>
+    internal abstract partial class VZu : VZR, VZj {
+        private readonly string label;
+        private VZy parent;
+
+        protected VZu(string label, VZy parent) {
+            this.label = label;
+            this.parent = parent;
+        }
+
+        public abstract VBA<VZR> Mg();
+        protected abstract ColumnInfo eA(int index, int dataType);
+        protected abstract VZj cn(VZI row);
+        public abstract void eM(VZR oldChild, VZR newChild);
+        public abstract void cj(Njj collector);
+        public abstract VZj cP(VZI row);
+        public abstract bool MB();
+        public abstract bool MM();
+        public abstract bool Mq();
+        public abstract bool MD();
+        public abstract void cW(NNp value);
+        public abstract string MA();
+        public abstract string MH();
+        public abstract int MW();
+        public abstract int Mf();
+        public abstract VZy[] MR();
+
+        public virtual VZj cs(VZI row) {
+            return cn(row);
+        }
+
+        public virtual ColumnInfo eq(int index, int dataType) {
+            return eA(index, dataType);
+        }
+
+        public virtual string Mo() {
+            return label;
+        }
+
+        public virtual VZy Mv() {
+            return parent;
+        }
+
+        public virtual void Mn(VZy newParent) {
+            parent = newParent;
+        }
+
+        public virtual bool eD(VZR child, Njj collector) {
+            return false;
+        }
+
+        public virtual bool Mc() {
+            return false;
+        }
+
+        public virtual bool Me() {
+            return false;
+        }
+
+        public virtual bool Ml() {
+            return false;
+        }
+
+        public virtual bool MP() {
+            return false;
+        }
+
+        public virtual void Ms() {
+        }
+
+        public virtual bool Mx() {
+            return Mv() != null && Mv().Mx();
+        }
+
+        public virtual bool cI() {
+            return cY() == null;
+        }
+
+        public virtual object cY() {
+            return null;
+        }
+
+        public virtual int cZ() {
+            return 0;
+        }
+
+        public virtual int ec(VZj other, NOV context) {
+            return Equals(cY(), other == null ? null : other.cY()) ? 0 : -1;
+        }
+
+        /// <summary>Drops the key expression of an order spec that was removed.</summary>
+        internal void a(SqlOrderSpec spec)
+        {
+            keyExpressions.Remove(spec.GetExpr());
+        }
+
+        /// <summary>The key expressions of the node (ORDER BY keys first, then GROUP BY keys).</summary>
+        internal readonly VBA<SqlExpression> keyExpressions = new VBA<SqlExpression>();
+
+        internal void cA(SqlOrderSpec spec)
+        {
+            cA(spec.GetExpr());
+        }
+
+        internal void cA(SqlExpression expression)
+        {
+            keyExpressions.Add(expression);
+        }
+    }
+
+    /// <summary>The base of the nodes that copy themselves (Do): Q is the alias of a node with no table.</summary>
+    internal abstract partial class Njg : VZu {
+        public const string Q = "";
+
+        protected Njg(string label, VZy parent) : base(label, parent) {
+        }
+
+        protected abstract Njg Do();
+    }
+
+    /// <summary>
+    /// A column of a query in the evaluator: its expression, alias, table and name; qT is its ordinal in the row,
+    /// cs reads its value from a row at that ordinal.
+    /// </summary>
+    internal abstract partial class NjR : Njg {
+        private SqlExpression expression;
+        private SqlExpression source;
+        private string alias;
+        private SqlTable table;
+        private string name;
+        private string tableAlias;
+        private int ordinal = -1;
+        private ColumnInfo columnInfo;
+        private Nuh.CM.CF field;
+        private bool hidden;
+        private NjR matched;
+
+        protected NjR(SqlExpression expression, SqlExpression source, string alias, SqlTable table, string name, string tableAlias, VZy parent) : base(name, parent) {
+            this.expression = expression;
+            this.source = source;
+            this.alias = alias;
+            this.table = table;
+            this.name = name;
+            this.tableAlias = tableAlias;
+        }
+
+        protected NjR(NjR other) : base(other.Mo(), other.Mv()) {
+            expression = other.expression;
+            source = other.source;
+            alias = other.alias;
+            table = other.table;
+            name = other.name;
+            tableAlias = other.tableAlias;
+            ordinal = other.ordinal;
+            columnInfo = other.columnInfo;
+            field = other.field;
+            hidden = other.hidden;
+        }
+
+        public override VBA<VZR> Mg() {
+            return null;
+        }
+
+        protected override ColumnInfo eA(int index, int dataType) {
+            return columnInfo;
+        }
+
+        protected override VZj cn(VZI row) {
+            IList<VZj> values = row as IList<VZj>;
+            return values != null && ordinal >= 0 && ordinal < values.Count ? values[ordinal] : null;
+        }
+
+        public override void eM(VZR oldChild, VZR newChild) {
+        }
+
+        public override void cj(Njj collector) {
+        }
+
+        public override VZj cP(VZI row) {
+            return cs(row);
+        }
+
+        public override bool MB() {
+            return false;
+        }
+
+        public override bool MM() {
+            return false;
+        }
+
+        public override bool Mq() {
+            return false;
+        }
+
+        public override bool MD() {
+            return false;
+        }
+
+        public override void cW(NNp value) {
+        }
+
+        /// <summary>The column's alias (its name when it has none).</summary>
+        public override string MA() {
+            return alias ?? name;
+        }
+
+        /// <summary>The alias of the column's table.</summary>
+        public override string MH() {
+            return tableAlias;
+        }
+
+        public override int MW() {
+            return ordinal;
+        }
+
+        public override int Mf() {
+            return 1;
+        }
+
+        public override VZy[] MR() {
+            return new VZy[0];
+        }
+
+        public void cR(int position) {
+            ordinal = position;
+        }
+
+        public void eI(int position, ColumnInfo info) {
+            ordinal = position;
+            columnInfo = info;
+        }
+
+        /// <summary>A copy of this column bound to the field of a table at a position.</summary>
+        public NjR eT(int position, Nuh.CM.CF tableField) {
+            NjR copy = qI();
+            copy.ordinal = position;
+            copy.field = tableField;
+            return copy;
+        }
+
+        public NEu MI(NEu builder) {
+            if (!string.IsNullOrEmpty(tableAlias)) {
+                builder.WH(tableAlias).WH(".");
+            }
+            return builder.WH(name);
+        }
+
+        public void Mk(NjR candidate) {
+            matched = candidate;
+        }
+
+        public void Mn(NNL owner) {
+            base.Mn(owner);
+        }
+
+        public void MP(SqlTable expandedTable) {
+            table = expandedTable;
+        }
+
+        public bool Mu() {
+            return hidden;
+        }
+
+        public void MY(bool value) {
+            hidden = value;
+        }
+
+        public NjR qI() {
+            return (NjR)Do();
+        }
+
+        public SqlExpression qn() {
+            return expression;
+        }
+
+        /// <summary>The column's name.</summary>
+        public string qP() {
+            return name;
+        }
+
+        public SqlTable qs() {
+            return table;
+        }
+
+        public int qT() {
+            return ordinal;
+        }
+
+        /// <summary>Sets the column's position in the row.</summary>
+        public void Ml(int position) {
+            ordinal = position;
+        }
+
+        public Nuh.CM.CF qZ() {
+            return field;
+        }
+    }
+
+    /// <summary>The base of the columns that are built from an expression (NNI and its kin).</summary>
+    internal partial class NjB : NjR {
+
+        protected NjB(NjR other) : base(other) {
+        }
+
+        protected NjB(SqlExpression expression, SqlExpression source, string alias, SqlTable table, string name, string tableAlias, VZy parent) : base(expression, source, alias, table, name, tableAlias, parent) {
+        }
+
+        /// <summary>A column of a table as a node of the query.</summary>
+        public NjB(SqlColumn column, VZy parent, SqlTable sqlTable) : base(column, column, column.GetAlias(), sqlTable, column.GetColumnName(), sqlTable == null ? null : sqlTable.GetAlias() ?? sqlTable.GetName(), parent)
+        {
+        }
+
+        protected override Njg Do() {
+            return new NjB(this);
+        }
+
+        /// <summary>Appends a text to a builder and gives the builder back.</summary>
+        internal static NEu r(NEu builder, string text) {
+            return builder.WH(text);
+        }
+
+        /// <summary>Sets the column's position in the row.</summary>
+        internal void cf(int position)
+        {
+            Ml(position);
+        }
+    }
+}
+
+namespace bj220w {
+    /// <summary>A value of the evaluator: the value, its data type (0 when not given) and the options it came with.</summary>
+    internal sealed class VZN : VZj {
+        private readonly object value;
+        private readonly int type;
+        private readonly object options;
+
+        public VZN(object value) : this(value, 0, null) {
+        }
+
+        public VZN(object value, int type, object options) {
+            this.value = value;
+            this.type = type;
+            this.options = options;
+        }
+
+        public bool cI() {
+            return value == null || value is System.DBNull;
+        }
+
+        public object cY() {
+            return value;
+        }
+
+        public int cZ() {
+            return type;
+        }
+
+        /// <summary>Compares the values: null first, then numbers by value, then text without regard to case.</summary>
+        public int ec(VZj other, NOV context) {
+            object right = other == null ? null : other.cY();
+            if (cI() || right == null) {
+                return cI() ? (right == null ? 0 : -1) : 1;
+            }
+            decimal leftNumber, rightNumber;
+            if (decimal.TryParse(System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out leftNumber)
+                && decimal.TryParse(System.Convert.ToString(right, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out rightNumber)) {
+                return leftNumber.CompareTo(rightNumber);
+            }
+            return string.Compare(System.Convert.ToString(value), System.Convert.ToString(right), System.StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    /// <summary>A named key of a group (its name and value); keys compare by their value.</summary>
+    internal class VZc : VZs, VZj {
+        private readonly string name;
+        private readonly object value;
+
+        public VZc(string name, object value) {
+            this.name = name;
+            this.value = value;
+        }
+
+        public bool cI() {
+            return value == null;
+        }
+
+        public object cY() {
+            return value;
+        }
+
+        public int cZ() {
+            return 0;
+        }
+
+        public int ec(VZj other, NOV context) {
+            return new VZN(value).ec(other, context);
+        }
+
+        public int ej<NNT>(NNT right, NOV context) where NNT : VZm {
+            VZj other = right as VZj;
+            return other == null ? 1 : ec(other, context);
+        }
+
+        public override string ToString() {
+            return name;
+        }
+    }
+
+    /// <summary>A column of an outer query that a correlated sub-query refers to (L is the column).</summary>
+    internal class NjW : NjB {
+        private readonly NjR reference;
+
+        public NjW(NjR reference) : base(reference) {
+            this.reference = reference;
+        }
+
+        public NjR L() {
+            return reference;
+        }
+
+        protected override Njg Do() {
+            return new NjW(reference);
+        }
+    }
+}
+
+namespace bj220w {
+    /// <summary>
+    /// The keys of a GROUP BY or ORDER BY node: their nodes (Mg), the directions and null orders of the order,
+    /// and a row's key value (K, cs: the keys' values of the row joined into one value).
+    /// </summary>
+    internal sealed class VZK {
+        private readonly VBA<VZR> keys = new VBA<VZR>();
+        private readonly bool grouped;
+        private readonly NND owner;
+        private int[] directions = new int[0];
+        private int[] nullOrders = new int[0];
+        private NNp comparer;
+
+        private VZK(bool grouped, NND owner) {
+            this.grouped = grouped;
+            this.owner = owner;
+        }
+
+        internal static VZK w(bool grouped, string label, NND owner, object first, object second) {
+            return new VZK(grouped, owner);
+        }
+
+        internal void a(int[] directions, int[] nullOrders) {
+            this.directions = directions ?? new int[0];
+            this.nullOrders = nullOrders ?? new int[0];
+        }
+
+        internal void cj(Njj collector) {
+            foreach (VZR key in keys) {
+                VZu node = key as VZu;
+                if (node != null) {
+                    node.cj(collector);
+                }
+            }
+        }
+
+        internal int cR() {
+            return keys.Size();
+        }
+
+        internal VZj uH(int index) {
+            return keys.Get(index) as VZj;
+        }
+
+        internal VZj K(VZI row) {
+            System.Text.StringBuilder key = new System.Text.StringBuilder();
+            foreach (VZR node in keys) {
+                VZu value = node as VZu;
+                VZj cell = value == null ? null : value.cs(row);
+                key.Append(cell == null || cell.cI() ? "" : System.Convert.ToString(cell.cY(), System.Globalization.CultureInfo.InvariantCulture)).Append('\u0001');
+            }
+            return new VZN(key.ToString());
+        }
+
+        internal VZj cs(VZI row) {
+            return K(row);
+        }
+
+        internal void eM(VZR oldColumn, VZR newColumn) {
+            int index = oldColumn == null ? -1 : keys.IndexOf(oldColumn);
+            if (index >= 0) {
+                keys[index] = newColumn;
+            } else if (newColumn != null) {
+                keys.Add(newColumn);
+            }
+        }
+
+        internal ColumnInfo eq(int index, int dataType) {
+            VZu node = keys.Get(index) as VZu;
+            return node == null ? null : node.eq(index, dataType);
+        }
+
+        internal void J(int index, VZj moved) {
+            keys.Insert(index, (VZR)moved);
+        }
+
+        internal bool MB() {
+            return grouped;
+        }
+
+        internal bool MD() {
+            return directions.Length > 0;
+        }
+
+        internal VBA<VZR> Mg() {
+            return keys;
+        }
+
+        internal VZy[] MR() {
+            VZy[] nodes = new VZy[keys.Size()];
+            for (int i = 0; i < nodes.Length; i++) {
+                nodes[i] = keys.Get(i);
+            }
+            return nodes;
+        }
+
+        internal void Mx(NNp value) {
+            comparer = value;
+        }
+
+        internal void Remove(VZR column) {
+            keys.Remove(column);
+        }
+
+        internal void RemoveAt(int index) {
+            keys.RemoveAt(index);
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using BackEnd.Tests.Providers;
+using EvdeFen.Sql;
+using Xunit;
+
+namespace BackEnd.Tests.Provider078
+{
+    using Jira = bj220w.Jira;
+    using JiraService = bj220w.JiraService;
+    using VAg = bj220w.VAg;
+    using uT = bj220w.uT;
+
+    public class JiraProviderTests
+    {
+        private static LocalHttpServer.Reply Json(string body, int status = 200)
+        {
+            return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
+        }
+
+        /// <summary>Runs sql through the part's data-access chain and reads the rows as text.</summary>
+        private static List<string[]> Query(Jira connection, string sql)
+        {
+            IDataAccess access = JiraService.Chain(connection);
+            IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+            List<string[]> rows = new List<string[]>();
+            while (result.Next())
+                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
+            return rows;
+        }
+
+        [Fact]
+        public void Select_ReadsProjectsFromTheService()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("[{\"id\":\"10000\",\"key\":\"EV\",\"name\":\"Evdefen\",\"projectTypeKey\":\"software\"},{\"id\":\"10001\",\"key\":\"OPS\",\"name\":\"Operations\",\"projectTypeKey\":\"business\"}]")))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl + ";User=ann@example.test;APIToken=T0K");
+
+                Assert.Contains("Projects", connection.GetTables(null, null, null).Select(table => table.GetTableName()));
+                Assert.Equal(new[] { "Id", "Key", "Name", "ProjectTypeKey" }, connection.GetColumns(null, null, "Projects").Select(column => column.GetColumnName()));
+
+                List<string[]> rows = Query(connection, "SELECT Id, Key, Name, ProjectTypeKey FROM Projects");
+
+                Assert.Equal(new[] { new[] { "10000", "EV", "Evdefen", "software" }, new[] { "10001", "OPS", "Operations", "business" } }, rows);
+                LocalHttpServer.Request sent = server.Requests.Single();
+                Assert.Equal("GET", sent.Method);
+                Assert.Equal("/rest/api/2/project", sent.PathAndQuery);
+                Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("ann@example.test:T0K")), sent.Headers["Authorization"]);
+                Assert.Equal("true", connection.GetConnectionProperty("_noCriteriaSpecified"));
+            }
+        }
+
+        [Fact]
+        public void Select_FillsTheIssueOfTheWatchersPathFromTheWhere()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("{\"watchers\":[{\"accountId\":\"a1\",\"displayName\":\"Ann\"}]}")))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                List<string[]> rows = Query(connection, "SELECT AccountId, DisplayName FROM Watchers WHERE IssueId = 'EV-7'");
+
+                Assert.Equal(new[] { new[] { "a1", "Ann" } }, rows);
+                Assert.Equal("/rest/api/2/issue/EV-7/watchers", server.Requests.Single().PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void Select_Issues_SendsTheWhereAsJql()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("{\"issues\":[{\"id\":\"10010\",\"key\":\"EV-7\",\"fields\":{\"summary\":\"Fix sync\",\"status\":{\"name\":\"Open\"}}}]}")))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                List<string[]> rows = Query(connection, "SELECT Key, Summary, StatusName FROM Issues WHERE Key = 'EV-7'");
+
+                Assert.Equal(new[] { new[] { "10010", "EV-7", "Fix sync", "Open" } }, rows);
+                string sent = server.Requests.Single().PathAndQuery;
+                Assert.StartsWith("/rest/api/2/search?", sent);
+                Assert.Contains("&jql=Key+=+\"EV-7\"+ORDER+BY+id+ASC&", sent);
+                Assert.Contains("&fields=summary,status&", sent);
+            }
+        }
+
+        [Fact]
+        public void Select_WithoutTheInputTheTableRequires_IsRefused()
+        {
+            Jira connection = new Jira("URL=http://localhost:1/");
+
+            Exception error = Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT * FROM Watchers"));
+
+            Assert.Equal("At least IssueId must be specified in this SQL Query", error.Message);
+        }
+
+        [Fact]
+        public void Select_ServiceError_IsReportedWithItsMessages()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("{\"errorMessages\":[\"Issue does not exist or you do not have permission to see it.\"]}", 404)))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                Exception error = Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT * FROM Watchers WHERE IssueId = 'NOPE-1'"));
+
+                Assert.Equal("Issue does not exist or you do not have permission to see it.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void EoMonth_GivesTheLastDayOfTheMonthAfterTheMonthsToAdd()
+        {
+            Assert.Equal("2024-02-29", new VAg().cM(new[] { "2024-01-15", "1" }));
+        }
+
+        [Fact]
+        public void EoMonth_WithMonthsToAddNotAnInteger_IsRefused()
+        {
+            uT error = Assert.ThrowsAny<uT>(() => new VAg().cM(new[] { "2024-01-15", "x" }));
+
+            Assert.Equal("The value for month_to_add must be an integer.", error.Message);
+        }
+    }
+}
