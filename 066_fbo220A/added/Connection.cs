@@ -14,6 +14,7 @@ namespace fbo220A {
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> names = new List<string>();
 		private IDataAccess access;
+		private ProviderOptionsExtensionBase extension;
 
 		public cg(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
@@ -97,8 +98,14 @@ namespace fbo220A {
 			return Access().GetProcedureParameters(catalog, schema, procedure);
 		}
 
+		/// <summary>The option of the options extension (DbOptions.ProviderOptionsExtensionClass) the connection chooses.</summary>
 		public object GetDbOption(DbOptions option) {
-			return ProviderOptions.Options.GetConfigAsObject(option);
+			if (extension == null) {
+				extension = (ProviderOptionsExtensionBase)Activator.CreateInstance((Type)ProviderOptions.Options.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
+				extension.SetDataConnection(this);
+				extension.Initialize();
+			}
+			return extension.GetConfig(option);
 		}
 
 		public void RegisterFunction(IFunction function) {

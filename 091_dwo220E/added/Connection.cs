@@ -12,9 +12,9 @@ namespace dwo220E {
 	}
 
 	/// <summary>
-	/// The provider's connection: its properties (the connection string's), the tables and columns its schema
-	/// readers found (kept until MV clears them), the in-memory result tables of a run (Md), the state store
-	/// of its operations (rn) and its logger. G(feature, operation) is the licence check an operation runs first.
+	/// The provider's connection: its properties (the connection string's), the tables its table discovery (Frm)
+	/// found (kept until MV clears them), the in-memory result tables of a run (Md) and the state store of its
+	/// operations (rn); it has no logger. G(feature, operation) is the licence check an operation runs first.
 	/// </summary>
 	internal class rg : IDataConnection {
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -24,7 +24,6 @@ namespace dwo220E {
 		private readonly zF stateStore = new zF();
 		private readonly xx culture = new xx();
 		private readonly string id = Guid.NewGuid().ToString("N");
-		private ILogger logger;
 		private vR licence;
 
 		public rg(string connectionString, vR licence) {
@@ -79,20 +78,31 @@ namespace dwo220E {
 			columns.Clear();
 		}
 
-		/// <summary>Keeps a table the schema readers found, with its columns.</summary>
+		/// <summary>Keeps a table the discovery found, with its columns.</summary>
 		public void Register(TableInfo table, ColumnInfo[] tableColumns) {
 			tables[table.GetTableName()] = table;
 			columns[table.GetTableName()] = tableColumns;
 		}
 
-		public void SetLogger(ILogger value) { logger = value; }
-		public ILogger GetLogger() { return logger; }
-
-		/// <summary>Logs a message at a level under a module.</summary>
-		public void n(string message, int level, string module, string subModule) {
-			if(logger != null) {
-				logger.Log(level, "", message, module, subModule);
+		/// <summary>Runs the table discovery (Frm) on the connection's properties; each table it gives is kept, its other:* outputs as extra info.</summary>
+		private void Discover() {
+			MIRORELItem input = new MIRORELItem();
+			foreach(KeyValuePair<string, string> property in properties) input.SetAttr(property.Key, property.Value);
+			MIRORELContext context = new MIRORELContext(input);
+			context.SetObject("connection", this);
+			new Frm().Exec(context);
+			foreach(MIRORELItem item in context.Rows) {
+				List<string> extra = new List<string>();
+				foreach(string name in item.ListAttrs("other:*")) extra.AddRange(new[] { name, item.GetAttr(name) });
+				Register(new TableInfo(GetCatalogName(), GetSchemaName(), item.GetAttr("tablename"), item.GetAttr("TableType"), null, null, false, extra), new ColumnInfo[0]);
 			}
+		}
+
+		/// <summary>The connection's logger: none is given to it.</summary>
+		public ILogger GetLogger() { return null; }
+
+		/// <summary>Logs a message at a level under a module: there is no logger to take it.</summary>
+		public void n(string message, int level, string module, string subModule) {
 		}
 
 		public CatalogInfo[] GetCatalogs() { return new CatalogInfo[] { new CatalogInfo(GetCatalogName(), null) }; }
@@ -112,8 +122,11 @@ namespace dwo220E {
 		public void RegisterFunction(IFunction function) { }
 		public IFunctionResolver GetFunctionResolver(SqlStatement statement) { return null; }
 
-		/// <summary>The tables (all, or the one named).</summary>
+		/// <summary>The tables (all, or the one named); while none is known, the table discovery (Frm) looks for them first.</summary>
 		public Ogx E(string catalog, string schema, string table) {
+			if(tables.Count == 0) {
+				Discover();
+			}
 			Ogx list = new Ogx();
 			foreach(TableInfo info in tables.Values) {
 				if(table == null || Vn.OQ(info.GetTableName(), table)) list.Add(info);

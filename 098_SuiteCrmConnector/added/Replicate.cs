@@ -9,11 +9,10 @@ using EvdeFen.Sql;
 namespace SuiteCrmConnector {
 	/// <summary>
 	/// A CACHE statement: the rows of a statement (GetCacheStatement) copied into a table of the cache database
-	/// (GetTable); IsSkipDeleted: rows deleted at the source are not looked for. Written as "CACHE table statement".
+	/// (GetTable); IsSkipDeleted: rows deleted at the source are not looked for (the SkipDeleted option sets that). Written as "CACHE table statement".
 	/// </summary>
 	internal class SqlCacheStatement : SqlStatement {
 		private SqlStatement cached;
-		private bool skipDeleted;
 
 		public SqlCacheStatement(Dialect dialect) : base(dialect) {
 		}
@@ -30,12 +29,9 @@ namespace SuiteCrmConnector {
 			cached = statement;
 		}
 
+		/// <summary>The statement's own skip-deleted mark: the CACHE form the dialect reads has none.</summary>
 		public bool IsSkipDeleted() {
-			return skipDeleted;
-		}
-
-		public void SetSkipDeleted(bool skip) {
-			skipDeleted = skip;
+			return false;
 		}
 
 		public override string ToString() {

@@ -276,17 +276,9 @@ namespace sr240k {
     }
   }
 
-  /// <summary>AES in OCB mode: f sets the key size (the key given to mV has it), mV gives the decryptor of a key, nonce, associated data and tag.</summary>
+  /// <summary>AES in OCB mode: f takes the key size (the key given to mV has it, so it is not kept), mV gives the decryptor of a key, nonce, associated data and tag.</summary>
   public sealed class VEP {
-    private int keyBits = 128;
-
     public void f(int bits) {
-      keyBits = bits;
-    }
-
-    /// <summary>The key size set.</summary>
-    public int KeyBits {
-      get { return keyBits; }
     }
 
     public VEK mV(byte[] key, byte[] nonce, byte[] associatedData, byte[] tag) {

@@ -30,7 +30,6 @@ namespace sr240k {
   public class XcJ {
     public const string NotAvailable = "SSH is not available in this build: no SSH session can be opened, so the channel cannot be used and nothing is sent.";
 
-    private readonly List<string> log = new List<string>();
     private int nextOperation;
 
     /// <summary>A log line (VjF).</summary>
@@ -51,11 +50,6 @@ namespace sr240k {
     /// <summary>A download (Vs) or upload (Vp) completed: operation id, code, text.</summary>
     public event Action<string, int, string> Completed;
 
-    /// <summary>The log lines written so far.</summary>
-    public IList<string> LogLines {
-      get { return log.AsReadOnly(); }
-    }
-
     /// <summary>Whether the streams a command is given are closed when it is done (they are).</summary>
     public bool CloseStreams = true;
 
@@ -63,7 +57,6 @@ namespace sr240k {
     public bool Cancelled;
 
     public void VjF(string line) {
-      log.Add(line);
       if (Log != null) Log(line);
     }
 

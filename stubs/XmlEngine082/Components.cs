@@ -7,41 +7,31 @@ using System.Text;
 namespace sr240k {
   /// <summary>
   /// The base of the EDI components that work with one standard (VTI sets it: 0 X12, 1 EDIFACT,
-  /// 2 TRADACOMS, 3 HL7, 4 NCPDP, ...).
+  /// 2 TRADACOMS, 3 HL7, 4 NCPDP, ...; nothing here reads it back).
   /// </summary>
   public abstract class XOX : VMW {
-    private int standard;
-
     protected XOX(object owner, object context) : base(owner, context) {
     }
 
-    public void VTI(int value) { standard = value; }
-    public int Standard { get { return standard; } }
+    public void VTI(int value) { }
   }
 
-  /// <summary>The base of the EDI writers that work with one standard (VTI sets it).</summary>
+  /// <summary>The base of the EDI writers that work with one standard (VTI sets it; nothing here reads it back).</summary>
   public abstract class XOU : VMW {
-    private int standard;
-
     protected XOU(object owner, object context) : base(owner, context) {
     }
 
-    public void VTI(int value) { standard = value; }
-    public int Standard { get { return standard; } }
+    public void VTI(int value) { }
   }
 
-  /// <summary>The base of the EDI document components: P sets their standard, VTW sets them back to their start (standard 0).</summary>
+  /// <summary>The base of the EDI document components: P sets their standard (nothing here reads it back), VTW sets them back to their start.</summary>
   public abstract class XOW : VMW {
-    private int standard;
-
     protected XOW(object owner, object context) : base(owner, context) {
     }
 
-    public void P(int value) { standard = value; }
-    public int Standard { get { return standard; } }
+    public void P(int value) { }
 
     public virtual void VTW() {
-      standard = 0;
       lg();
     }
   }
@@ -132,37 +122,21 @@ namespace sr240k {
   }
 
   /// <summary>
-  /// Ids handed out and given back: G gives one back (taken off the list of those out); i takes
-  /// an id off that list; Take hands a new one out.
+  /// Ids given back: G gives one back, i takes one off the list of those out. This build hands no
+  /// id out (no job here opens a node), so there is nothing to keep.
   /// </summary>
   public sealed class XIL {
-    private readonly List<long> released = new List<long>();
-    private readonly List<long> outstanding = new List<long>();
-    private long next = 1;
-
-    public long Take() {
-      long id = next++;
-      outstanding.Add(id);
-      return id;
-    }
-
     public void G(long id) {
-      outstanding.Remove(id);
-      released.Add(id);
     }
 
     public void i(long id) {
-      outstanding.Remove(id);
     }
-
-    public IList<long> Outstanding { get { return outstanding.AsReadOnly(); } }
-    public IList<long> Released { get { return released.AsReadOnly(); } }
   }
 
   /// <summary>
   /// The base of a node-buffer writer: g the writer it hands the output to (a memory buffer unless
-  /// one is given), juh the id of a node still open (0: none), l the ids handed out, juo those in
-  /// use; rD sets it back to its start, M flushes the output.
+  /// one is given), juh the id of a node still open (0: none), l and juo the ids given back; rD
+  /// sets it back to its start, M flushes the output.
   /// </summary>
   public abstract class XIA {
     protected internal XIW g;
@@ -177,12 +151,6 @@ namespace sr240k {
       g = target;
     }
 
-    /// <summary>Opens a node: its id becomes the pending one (juh).</summary>
-    public long Open() {
-      juh = l.Take();
-      return juh;
-    }
-
     public virtual void rD() {
       juh = 0;
     }
@@ -192,32 +160,19 @@ namespace sr240k {
     }
   }
 
-  /// <summary>The memory buffer a node writer writes into: its bytes and text (Text), the items and ids it was given.</summary>
+  /// <summary>The memory buffer a node writer writes into when it is given none: nothing reads it back, so it keeps nothing.</summary>
   public sealed class XIM : XIW {
-    private readonly MemoryStream bytes = new MemoryStream();
-    private readonly List<XIV> items = new List<XIV>();
-    private readonly List<long> ended = new List<long>();
-    private int level;
-
-    public bool Indent;
-    public bool Checked;
-
-    public string Text { get { return Encoding.UTF8.GetString(bytes.ToArray()); } }
-    public IList<XIV> Items { get { return items.AsReadOnly(); } }
-    public IList<long> Ended { get { return ended.AsReadOnly(); } }
-    public int Level { get { return level; } }
-
-    public void VFq(bool value) { Indent = value; }
-    public void VBT(bool value) { Checked = value; }
-    public void rD() { bytes.SetLength(0); items.Clear(); ended.Clear(); level = 0; }
-    public void VFZ(XIV item) { items.Add(item); }
-    public void Fg(byte[] buffer, int offset, int count) { bytes.Write(buffer, offset, count); }
-    public void WU(int value) { bytes.WriteByte((byte)value); }
-    public void VFU(int value) { VBV(value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-    public void VjX() { level++; }
-    public void VjI() { level--; }
-    public void VBV(string text) { byte[] b = Encoding.UTF8.GetBytes(text ?? ""); bytes.Write(b, 0, b.Length); }
-    public void VBD(long id) { ended.Add(id); }
-    public void M() { bytes.Flush(); }
+    public void VFq(bool value) { }
+    public void VBT(bool value) { }
+    public void rD() { }
+    public void VFZ(XIV item) { }
+    public void Fg(byte[] buffer, int offset, int count) { }
+    public void WU(int value) { }
+    public void VFU(int value) { }
+    public void VjX() { }
+    public void VjI() { }
+    public void VBV(string text) { }
+    public void VBD(long id) { }
+    public void M() { }
   }
 }

@@ -7,55 +7,37 @@ using System.Text;
 namespace sr240k {
   /// <summary>
   /// A field of a segment's schema: e its id ("ST01"), Y(name) its name (Y() gives the name, else
-  /// the id), P its reference designator, R its data element number, x its description, J
-  /// whether it is required (1) or not (0); descriptions in other languages go through XAY.
+  /// the id), R its data element number; P (reference designator), x (description) and J
+  /// (required or not) are taken and not kept, since nothing here reads them back (nor the
+  /// descriptions in other languages that XAY takes).
   /// </summary>
   public abstract class XDt {
     private string id = "";
     private string name = "";
-    private string reference = "";
     private string number = "";
-    private string description = "";
-    private int required;
-    private readonly Dictionary<int, string> descriptions = new Dictionary<int, string>();
 
     public void e(string value) { id = value ?? ""; }
     public void Y(string value) { name = value ?? ""; }
     public string Y() { return name.Length > 0 ? name : id; }
-    public void P(string value) { reference = value ?? ""; }
+    public void P(string value) { }
     public void R(string value) { number = value ?? ""; }
-    public void x(string value) { description = value ?? ""; }
-    public void J(int value) { required = value; }
+    public void x(string value) { }
+    public void J(int value) { }
 
     /// <summary>The id.</summary>
     public string Id { get { return id; } }
-    public string Reference { get { return reference; } }
     public string Number { get { return number; } }
-    public string Description { get { return description; } }
-    public bool Required { get { return required != 0; } }
-
-    /// <summary>The description in a language (XAY.v); the field's own when none was given.</summary>
-    public string DescriptionIn(int language) {
-      string text;
-      return descriptions.TryGetValue(language, out text) ? text : description;
-    }
-
-    internal void SetDescription(int language, string text) {
-      descriptions[language] = text;
-    }
   }
 
   /// <summary>
   /// A simple field: Y() its type (0 any, 1 ID, 2 decimal, 3 AN, 4 numeric, 5 date, 6 time, 7
   /// binary; XAH.R maps the type names), O() and VTX() its shortest and longest value (set with Q
-  /// and x), e(codes) the values it allows and L the id of their code list.
+  /// and x); e(codes) (the values it allows) and L (their code list) are taken and not kept.
   /// </summary>
   public sealed class XYU : XDt {
     private int type;
     private int minLength;
     private int maxLength;
-    private ASr codes = new ASr();
-    private string codeList = "";
 
     public new int Y() { return type; }
     public void O(int value) { type = value; }
@@ -63,12 +45,8 @@ namespace sr240k {
     public void Q(int value) { minLength = value; }
     public int VTX() { return maxLength; }
     public void x(int value) { maxLength = value; }
-    public void e(ASr values) { codes = values ?? new ASr(); }
-    public void L(string value) { codeList = value ?? ""; }
-
-    /// <summary>The values the field allows (empty: any).</summary>
-    public ASr Codes { get { return codes; } }
-    public string CodeList { get { return codeList; } }
+    public void e(ASr values) { }
+    public void L(string value) { }
   }
 
   /// <summary>A composite field: its components (u adds a simple one, d adds any), w their count, f one of them.</summary>
@@ -106,7 +84,6 @@ namespace sr240k {
 
     /// <summary>The kind of node (0 set, 1 group, 2 loop, 3 segment).</summary>
     public void O(int value) { kind = value; }
-    public int Kind { get { return kind; } }
     public void K(string value) { name = value ?? ""; }
     public string J() { return name; }
     public void S(int value) { minOccurs = value; }
@@ -184,16 +161,14 @@ namespace sr240k {
   }
 
   /// <summary>
-  /// A segment's schema: G(tag) its tag, K(name) its name, J its description, n how often it may
-  /// repeat; its fields: O adds a simple one (id, type, shortest and longest value, whether it may
+  /// A segment's schema: G(tag) its tag, K(name) its name (J its description and n how often it may
+  /// repeat are taken and not kept); its fields: O adds a simple one (id, type, shortest and longest value, whether it may
   /// be left out, description), G(id, ...) a composite, i any; d reads one, Q one as a composite,
   /// K() counts them, O() removes them all.
   /// </summary>
   public sealed class XSX : XqY {
     private readonly List<XDt> fields = new List<XDt>();
     private string tag = "";
-    private string description = "";
-    private int maxUse;
 
     public XSX() {
       O(3);
@@ -201,10 +176,8 @@ namespace sr240k {
 
     public void G(string value) { tag = value ?? ""; }
     public string Tag { get { return tag; } }
-    public void J(string value) { description = value ?? ""; }
-    public string Description { get { return description; } }
-    public void n(int value) { maxUse = value; }
-    public int MaxUse { get { return maxUse; } }
+    public void J(string value) { }
+    public void n(int value) { }
 
     public void O() { fields.Clear(); }
 
@@ -344,10 +317,9 @@ namespace sr240k {
     }
   }
 
-  /// <summary>Descriptions of fields in a language (1 English): v sets one.</summary>
+  /// <summary>Descriptions of fields in a language (1 English): v takes one; nothing here reads them back, so none is kept.</summary>
   public static class XAY {
     public static void v(int language, XYU field, string description) {
-      field.SetDescription(language, description);
     }
   }
 }

@@ -26,8 +26,6 @@ namespace sr240k {
       if (value != null) tag = value.Tag;
     }
 
-    public XSX Schema { get { return schema; } }
-
     public string t() { return tag; }
 
     /// <summary>The segment's name from its schema; its tag when it has none.</summary>
@@ -138,14 +136,6 @@ namespace sr240k {
 
     public string Name { get { return name; } }
     public IList<ArM> Children { get { return children.AsReadOnly(); } }
-
-    /// <summary>The value of an attribute; null when it has none.</summary>
-    public string Attribute(string attributeName) {
-      foreach (ArK a in attributes) {
-        if (a.b() == attributeName) return a.J();
-      }
-      return null;
-    }
 
     public void Add(ArM child) { children.Add(child); }
 

@@ -55,17 +55,10 @@ namespace sr240k {
   /// texts ignoring case.
   /// </summary>
   public abstract class VMW {
-    private readonly object owner;
-    private readonly object context;
     private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
     protected VMW(object owner, object context) {
-      this.owner = owner;
-      this.context = context;
     }
-
-    public object Owner { get { return owner; } }
-    public object Context { get { return context; } }
 
     /// <summary>Reads ("Name", "Name[i]") or sets ("Name=Value") a property; a set gives "".</summary>
     public string pp(string setting) {

@@ -221,7 +221,6 @@ namespace rro220s
         private List<hYo> calls = new List<hYo>();
         private List<DtY> http = new List<DtY>();
         private List<Duh> keywords = new List<Duh>();
-        private Dictionary<string, Dur> streams = new Dictionary<string, Dur>(StringComparer.OrdinalIgnoreCase);
         private int line;
         private int keys;
 
@@ -418,17 +417,10 @@ namespace rro220s
             return this.output;
         }
 
-        /// <summary>A stream the host gave the context for path (e.g. an uploaded template); null when none.</summary>
+        /// <summary>A stream the host gave the context for path (e.g. an uploaded template): no host here gives one.</summary>
         public Dur L(string path)
         {
-            Dur stream;
-            return path != null && this.streams.TryGetValue(path, out stream) ? stream : null;
-        }
-
-        /// <summary>Gives the context a stream for path (L).</summary>
-        public void SetStream(string path, Dur stream)
-        {
-            this.streams[path] = stream;
+            return null;
         }
 
         /// <summary>The feed formatter named name.</summary>

@@ -67,6 +67,24 @@ namespace BackEnd.Tests.Provider091
         }
 
         [Fact]
+        public void TheTablesAreThoseTheDiscoveryFindsAtTheUri()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "t091_" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, "{\"people\":[{\"name\":\"Ann\"},{\"name\":\"Bob\"}]}");
+            try
+            {
+                EvdeFen.Sql.TableInfo[] tables = new rg("URI=" + file + ";XPath=/json/people", null).GetTables(null, null, null);
+                Assert.Single(tables);
+                Assert.Equal("people", tables[0].GetTableName());
+                Assert.Equal("/json/people", tables[0].GetExtraInfo("other:xpath"));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void AnEmptyDelimiterIsRefused()
         {
             MIRORELException error = Assert.Throws<MIRORELException>(() => FTV.E("Delimited()"));
