@@ -1,3 +1,4 @@
+using StatementType = EvdeFen.Sql.StatementType;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -135,9 +136,9 @@ namespace HubSpotConnector {
       ItemList<ResultRow> rows = ((statement == null)
                 ? null
                 : statement.o());
-      ResultRow row = ((rows == null) || (rows.Count == 0))
+      ResultRow row = ((rows == null) || (rows.Count() == 0))
                 ? null
-                : rows[rows.Count - 1];
+                : rows[rows.Count() - 1];
       if (row != null) {
         ValueList prefixes = ((RowSource)(row)).p().F();
         List<string> names = new List<string>(row.WS());

@@ -101,7 +101,7 @@ namespace HubSpotConnector {
 
                     try {
                         for (; p.MoveNext();) {
-                            l = p.get_Current();
+                            l = p.Current;
                             this.ReadAssociations(c, l[0], l[1], false);
                         }
                     } finally {
@@ -290,7 +290,7 @@ namespace HubSpotConnector {
 
             try {
                 for (; e.MoveNext();) {
-                    d = e.get_Current();
+                    d = e.Current;
                     c.RJ(d.sourceObject, d.targetObject);
                     c.RJ(d.linkType, d.linkName);
                     c.RJ("TypeLabel", d.dns);

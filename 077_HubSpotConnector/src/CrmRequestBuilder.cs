@@ -9,7 +9,7 @@ namespace HubSpotConnector
     /// Along the way it records side flags the caller reads after translation: full scan needed,
     /// vid offset, history vids and properties, batch body, and extra aggregates.
     /// </summary>
-    internal class CrmRequestBuilder : QueryTranslator
+    internal partial class CrmRequestBuilder : QueryTranslator
     {
 		/// <summary>
 		/// Records which columns the API request must return. The return value is always true, so

@@ -4,13 +4,13 @@ namespace HubSpotConnector
 {
     internal partial class EndpointCatalog
     {
-        private static LookupDictionary<string, LookupDictionary<string, string>> NestedLookup;
+        // (declared in EndpointCatalog.cs) private static LookupDictionary<string, LookupDictionary<string, string>> NestedLookup;
 
-        private static LookupDictionary<string, List<string[]>> RowsByKey;
+        // (declared in EndpointCatalog.cs) private static LookupDictionary<string, List<string[]>> RowsByKey;
 
-        private LookupDictionary<string, string> settings;
+        // (declared in EndpointCatalog.cs) private LookupDictionary<string, string> settings;
 
-        private List<string[]> endpoints;
+        // (declared in EndpointCatalog.cs) private List<string[]> endpoints;
 
         public string GetSetting(string name)
         {
@@ -109,22 +109,22 @@ namespace HubSpotConnector
         private static void RegisterDefinitions()
         {
             List<string[]> rows;
-            rows = new ItemList<string[]>();
+            rows = new List<string[]>();
             // This entry is registered before its rows are added, so it depends on the list being
             // stored by reference. If the transformed "HubSpot" key comes out as "HUBSPOT", the
             // later call under "HUBSPOT" targets the same key, and which list survives depends on
             // how t handles a duplicate key.
             EndpointCatalog.RowsByKey.t(StringHelper.jL("HubSpot"), rows);
             EndpointCatalog.AddCoreEndpoints(rows);
-            rows = new ItemList<string[]>();
+            rows = new List<string[]>();
             EndpointCatalog.AddStandardEndpoints(rows);
             // Here the list is filled first and registered afterwards. Either order yields the
             // same contents as long as the list is stored by reference.
             EndpointCatalog.RowsByKey.t("HUBSPOT", rows);
-            rows = new ItemList<string[]>();
+            rows = new List<string[]>();
             EndpointCatalog.PopulateV3Tables(rows);
             EndpointCatalog.RowsByKey.t("HUBSPOTV3", rows);
-            rows = new ItemList<string[]>();
+            rows = new List<string[]>();
             EndpointCatalog.PopulateV4Tables(rows);
             EndpointCatalog.RowsByKey.t("HUBSPOTV4", rows);
         }

@@ -21,6 +21,6 @@ namespace HubSpotConnector
 		/// <summary>
 		/// Declared as List but initialized with ItemList.
 		/// </summary>
-		private List<string[]> endpoints = new ItemList<string[]>();
+		private List<string[]> endpoints = new List<string[]>();
 	}
 }

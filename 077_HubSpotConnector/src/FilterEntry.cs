@@ -3,7 +3,7 @@ namespace HubSpotConnector {
     /// One filter or column value: a column name with a single value or a list of values, plus its
     /// operator and the source expression.
     /// </summary>
-    internal class FilterEntry {
+    internal partial class FilterEntry {
         private EvdeFen.Sql.SqlLogicalOperator leftOperator;
 
         private EvdeFen.Sql.SqlLogicalOperator rightOperator;

@@ -855,15 +855,15 @@ namespace HubSpotConnector
    // in the first error.
    if (StringHelper.bt(row.Oc("message"), "required properties", true))
    {
-    mode = InsertValidator.InsertMode.RequiredProperties;
+    mode = InsertValidator.InsertMode.MissingColumns;
    }
    else if (StringHelper.bt(row.Oc("errors.0.code"), "INVALID_OPTION", true))
    {
-    mode = InsertValidator.InsertMode.InvalidOption;
+    mode = InsertValidator.InsertMode.InvalidOptions;
    }
    else
    {
-    mode = InsertValidator.InsertMode.Default;
+    mode = InsertValidator.InsertMode.Unknown;
    }
 
    return mode;

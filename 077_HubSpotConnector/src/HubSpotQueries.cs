@@ -3,7 +3,7 @@ using System.Linq;
 using EvdeFen.Sql;
 
 namespace HubSpotConnector {
-	internal class HubSpotQueries {
+	internal partial class HubSpotQueries {
 		public static string ContactsTable = "Contacts";
 		public static string LeadsTable = "Leads";
 		public static string UserProvisioningTable = "UserProvisioning";

@@ -1,3 +1,4 @@
+using StatementType = EvdeFen.Sql.StatementType;
 using System;
 using System.Data;
 using EvdeFen.Sql;

@@ -154,7 +154,7 @@ namespace HubSpotConnector
                 // Push-down needs either criteria on an objects API table or a non-empty ORDER BY.
                 // Archived queries and queries whose builder already has pushed filters never push
                 // down.
-                result = objectsApi && parser.GetStatement().GetCriteria() != default(EvdeFen.Sql.SqlCriteria) || (parser.GetSelect().GetOrderBy() != default(EvdeFen.Sql.SqlOrderByClause) && parser.GetSelect().GetOrderBy().Size() > 0);
+                result = objectsApi && parser.GetStatement().GetCriteria() != default(EvdeFen.Sql.SqlCriteria) || (parser.GetSelect().GetOrderBy() != null && parser.GetSelect().GetOrderBy().Size() > 0);
             }
             else
             {
@@ -858,21 +858,21 @@ namespace HubSpotConnector
             else
             {
                 EvdeFen.Sql.SqlSelectStatement selectStatement = ((EvdeFen.Sql.SqlSelectStatement)(hj));
-                bool hasJoins = selectStatement.GetJoins() != default(EvdeFen.Sql.SqlJoin[]) && selectStatement.GetJoins().Size() > 0;
+                bool hasJoins = selectStatement.GetJoins() != null && selectStatement.GetJoins().Size() > 0;
                 if (hasJoins)
                 {
                     this.canPage = false;
                 }
                 else
                 {
-                    bool hasGroupBy = selectStatement.GetGroupBy() != default(EvdeFen.Sql.SqlExpression[]) && selectStatement.GetGroupBy().Size() > 0;
+                    bool hasGroupBy = selectStatement.GetGroupBy() != null && selectStatement.GetGroupBy().Size() > 0;
                     if (hasGroupBy)
                     {
                         this.canPage = false;
                     }
                     else
                     {
-                        bool hasFilterOrSort = selectStatement.GetCriteria() != default(EvdeFen.Sql.SqlCriteria) || selectStatement.GetOrderBy() != default(EvdeFen.Sql.SqlOrderByClause) && selectStatement.GetOrderBy().Size() != 0;
+                        bool hasFilterOrSort = selectStatement.GetCriteria() != default(EvdeFen.Sql.SqlCriteria) || selectStatement.GetOrderBy() != null && selectStatement.GetOrderBy().Size() != 0;
                         if (!hasFilterOrSort)
                         {
                             this.canPage = false;

@@ -1,3 +1,4 @@
+using StatementType = EvdeFen.Sql.StatementType;
 using System.Data;
 using System.Data.Common;
 using System.Transactions;

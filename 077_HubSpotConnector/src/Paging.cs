@@ -5,7 +5,7 @@ namespace HubSpotConnector {
 	/// Describes a link between two record types; isAssociation is computed once, at construction,
 	/// from the label and fallback label.
 	/// </summary>
-	internal class AssociationDescriptor {
+	internal partial class AssociationDescriptor {
 		internal string sourceObject;
 		internal string targetObject;
 		internal string linkType;

@@ -36,7 +36,7 @@ namespace HubSpotConnector {
       base.SetRequestMethod(met);
     }
 
-    private InsertValidator.InsertMode insertMode = InsertValidator.InsertMode.Json;
+    private InsertValidator.InsertMode insertMode = InsertValidator.InsertMode.Unknown;
 
     public override void HandleResponseError(System.Exception e) {
       string emsg = "";

@@ -8,7 +8,7 @@ namespace HubSpotConnector
 	/// "getbyid" fetches records for those IDs and writes rows, saving the rest of the work in the
 	/// "rows@next" state.
 	/// </summary>
-	class ResultWriter : IDefinitionReader, BatchCallback
+	partial class ResultWriter : IDefinitionReader, BatchCallback
 	{
 		private LookupDictionary<string, string> propertyPaths;
 		private string limitParameter;

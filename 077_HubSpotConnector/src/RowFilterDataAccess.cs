@@ -64,7 +64,7 @@ namespace HubSpotConnector
             {
                 while (enumerator.MoveNext())
                 {
-                    SqlQueryStatement statement = enumerator.get_Current();
+                    SqlQueryStatement statement = enumerator.Current;
                     // Conditions are collected per statement, so each statement starts with an
                     // empty map. Otherwise a condition from one subquery would suppress a filter
                     // in another.
@@ -146,7 +146,7 @@ namespace HubSpotConnector
             {
                 while (enumerator.MoveNext())
                 {
-                    FilterTarget target = enumerator.get_Current();
+                    FilterTarget target = enumerator.Current;
                     new FilterApplier(Connection, table, target).Apply(statement);
                 }
             }
@@ -178,7 +178,7 @@ namespace HubSpotConnector
                 {
                     while (enumerator.MoveNext())
                     {
-                        FilterTarget target = enumerator.get_Current();
+                        FilterTarget target = enumerator.Current;
                         FilterKind kind = DetermineKind(target, Connection);
                         target.Kind = kind;
                         // Of the value-list and subquery filters, only the first one found is
@@ -759,7 +759,7 @@ namespace HubSpotConnector
             {
                 while (enumerator.MoveNext())
                 {
-                    FilterTarget target = enumerator.get_Current();
+                    FilterTarget target = enumerator.Current;
                     // The first pass counts filter columns the query already constrains. Each one
                     // uses up a slot of the limit before any filter is chosen.
                     if (HasMatchingCondition(alias, target.ColumnName))
@@ -780,7 +780,7 @@ namespace HubSpotConnector
             {
                 while (enumerator.MoveNext())
                 {
-                    FilterTarget target = enumerator.get_Current();
+                    FilterTarget target = enumerator.Current;
                     ResolutionMode mode = target.Resolver.GetResolutionMode(Connection);
                     // A filter is taken only when its column is still free, a slot remains, and
                     // its resolver reports Default mode for this connection.
@@ -991,7 +991,7 @@ namespace HubSpotConnector
                 {
                     while (enumerator.MoveNext())
                     {
-                        FilterTarget target = enumerator.get_Current();
+                        FilterTarget target = enumerator.Current;
                         new FilterApplier(connection, table, target).Apply(query);
                     }
                 }
@@ -1101,7 +1101,7 @@ namespace HubSpotConnector
                 {
                     while (enumerator.MoveNext())
                     {
-                        SqlTable current = enumerator.get_Current();
+                        SqlTable current = enumerator.Current;
                         found |= StringHelper.oE(current.GetName(), table.GetName()) && StringHelper.oE(current.GetAlias(), table.GetAlias());
                     }
                 }

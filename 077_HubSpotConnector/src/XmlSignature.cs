@@ -226,7 +226,7 @@ namespace HubSpotConnector {
 
       public int GetCanonicalizationMethod()
       {
-         int result = base . ParseCanonicalizationMethod ( context . CanonicalizationMethod . GetText() );
+         int result = base . ParseCanonicalizationMethod ( (string) context . CanonicalizationMethod . GetText() );
          return result;
       }
 

@@ -6,6 +6,7 @@ namespace HubSpotConnector {
   using System.Data.Common;
   using System.Collections.Generic;
   using EvdeFen.Sql;
+  using StatementType = EvdeFen.Sql.StatementType;
 
   internal class QueryCommandBase {
     protected internal SqlParser Parser;
