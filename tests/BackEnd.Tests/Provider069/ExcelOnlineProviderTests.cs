@@ -6,6 +6,8 @@ using fx220L;
 using Xunit;
 
 namespace BackEnd.Tests.Provider069 {
+	using ConnectionProperties = fx220L.ConnectionProperties;
+
 	/// <summary>
 	/// The Excel Online provider (069) against a local listener that answers as Microsoft Graph would, from the data
 	/// below. The tests start behind the licence check (ExcelOnlineConnection.ValidateMode): on the internal driver
