@@ -18,7 +18,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		private IExpression mainArgument;
 
-		private ItemList2<IExpression> extraArguments;
+		private ItemList<IExpression> extraArguments;
 
 		private int index;
 
@@ -103,12 +103,12 @@ namespace ActiveDirectoryProvider.Settings
 		/// Returns null, not an empty list, when there are no extra arguments. Extra arguments are
 		/// evaluated in the order they were added.
 		/// </summary>
-		protected virtual ItemList2<IValue> GetExtraValues(IValueList scope)
+		protected virtual ItemList<IValue> GetExtraValues(IValueList scope)
 		{
-			ItemList2<IValue> values = null;
+			ItemList<IValue> values = null;
 			if (extraArguments != null)
 			{
-				values = new ItemList2<IValue>();
+				values = new ItemList<IValue>();
 				using (System.Collections.Generic.IEnumerator<IExpression> enumerator = extraArguments.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
@@ -244,7 +244,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				return aggregator.GetResult(null, null, 0, false, -1);
 			}
-			ItemList2<IValue> extraValues = GetExtraValues(scope);
+			ItemList<IValue> extraValues = GetExtraValues(scope);
 			IValue value = GetArgumentValue(scope);
 			return aggregator.GetResult(value, extraValues, GetDefaultOffset(), IsIgnoreNulls(), GetDefaultPosition());
 		}
@@ -291,7 +291,7 @@ namespace ActiveDirectoryProvider.Settings
 		{
 			if (extraArguments == null)
 			{
-				extraArguments = new ItemList2<IExpression>();
+				extraArguments = new ItemList<IExpression>();
 			}
 			extraArguments.Add(argument);
 		}
@@ -327,7 +327,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 		}
 
-		protected ItemList2<IExpression> GetExtraArguments()
+		protected ItemList<IExpression> GetExtraArguments()
 		{
 			return extraArguments;
 		}
@@ -368,13 +368,13 @@ namespace ActiveDirectoryProvider.Settings
 		/// Null when no main argument is set; otherwise the main argument first, then the extra
 		/// arguments in order. ArgumentsEqual relies on this order.
 		/// </summary>
-		public override ItemList2<IExpression> GetChildren()
+		public override ItemList<IExpression> GetChildren()
 		{
 			if (mainArgument == null)
 			{
 				return null;
 			}
-			ItemList2<IExpression> children = new ItemList2<IExpression>();
+			ItemList<IExpression> children = new ItemList<IExpression>();
 			children.Add(mainArgument);
 			if (extraArguments != null)
 			{
@@ -497,7 +497,7 @@ namespace ActiveDirectoryProvider.Settings
 
 			private int stateIndex;
 
-			public abstract IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position);
+			public abstract IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position);
 
 			protected static void ThrowOrderByRequired(string functionName)
 			{
@@ -541,7 +541,7 @@ namespace ActiveDirectoryProvider.Settings
 			/// Null or SQL-null inputs never reach Aggregate, so a subclass never sees a null value
 			/// here.
 			/// </summary>
-			public IValue GetResult(IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public IValue GetResult(IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				if (value == null || value.IsNull())
 				{
@@ -586,7 +586,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				return state;
 			}
@@ -602,7 +602,7 @@ namespace ActiveDirectoryProvider.Settings
 			/// The first value becomes the state, widened so later additions have more room: Int32
 			/// and Int16 become long, Byte becomes int. Other values are stored as given.
 			/// </summary>
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				if (state.IsNull())
 				{
@@ -676,7 +676,7 @@ namespace ActiveDirectoryProvider.Settings
 				return value.GetValue();
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				return base.Aggregate(state, value, extraValues, offset, ignoreNulls, position);
 			}
@@ -727,7 +727,7 @@ namespace ActiveDirectoryProvider.Settings
 			/// Types the first non-null value once. When that value is not numeric, no later value
 			/// is stored, so the state stays as it was created.
 			/// </summary>
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				if (checkType && !value.IsNull())
 				{
@@ -774,7 +774,7 @@ namespace ActiveDirectoryProvider.Settings
 			/// then 2*1 = 2. Finishing divides by n (2/2 = 1) here, or by n - 1 in the subclass
 			/// (2/1 = 2).
 			/// </summary>
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				VarianceState varianceState = (VarianceState)state;
 				long count = varianceState.GetCount();
@@ -872,7 +872,7 @@ namespace ActiveDirectoryProvider.Settings
 				return new BasicState(0);
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				// A repeated frame keeps its count, so a row that is seen again is not counted
 				// twice.
@@ -919,7 +919,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				IValue result;
 				// Ties keep the stored value. A null state always takes the incoming value.
@@ -947,7 +947,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				IValue result;
 				if (!state.IsNull() && state.CompareTo(value, GetContext()) >= 0)
@@ -983,7 +983,7 @@ namespace ActiveDirectoryProvider.Settings
 				return new FirstValueState();
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				if (value.IsNull())
 				{
@@ -1028,7 +1028,7 @@ namespace ActiveDirectoryProvider.Settings
 			/// The value and extra values are not used; only the offset and the null-skipping flag
 			/// move the state forward.
 			/// </summary>
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				((OffsetState)state).Advance(offset, ignoreNulls, GetContext());
 				return state;
@@ -1085,7 +1085,7 @@ namespace ActiveDirectoryProvider.Settings
 				}
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				int dataType = value.GetDataType();
 				if (dataType != 11 && dataType != 12)
@@ -1127,7 +1127,7 @@ namespace ActiveDirectoryProvider.Settings
 				}
 			}
 
-			public override IValue Aggregate(IAggregateState state, IValue value, ItemList2<IValue> extraValues, int offset, bool ignoreNulls, int position)
+			public override IValue Aggregate(IAggregateState state, IValue value, ItemList<IValue> extraValues, int offset, bool ignoreNulls, int position)
 			{
 				((PercentState)state).Update(position, ignoreNulls, offset != 0);
 				return state;

@@ -13,7 +13,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		private IValue cachedValue;
 
-		private ItemList2<object> attachedObjects = new ItemList2<object>();
+		private ItemList<object> attachedObjects = new ItemList<object>();
 
 		/// <summary>
 		/// Starts with no value; ComputeValue supplies values on demand.
@@ -30,8 +30,8 @@ namespace ActiveDirectoryProvider.Settings
 		/// </summary>
 		public static bool ArgumentsEqual(IColumn first, IColumn second, IRowContext context)
 		{
-			ItemList2<IExpression> firstChildren = first.GetChildren();
-			ItemList2<IExpression> secondChildren = second.GetChildren();
+			ItemList<IExpression> firstChildren = first.GetChildren();
+			ItemList<IExpression> secondChildren = second.GetChildren();
 			if ((firstChildren == null) ^ (secondChildren == null))
 			{
 				return false;
@@ -115,7 +115,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		public abstract void ReplaceChild(IExpression oldChild, IExpression newChild);
 
-		public abstract ItemList2<IExpression> GetChildren();
+		public abstract ItemList<IExpression> GetChildren();
 
 		public abstract bool IsConstant();
 
@@ -159,7 +159,7 @@ namespace ActiveDirectoryProvider.Settings
 			return false;
 		}
 
-		public bool ContainsAnyObject(ItemList2<object> items)
+		public bool ContainsAnyObject(ItemList<object> items)
 		{
 			if (items == null)
 			{

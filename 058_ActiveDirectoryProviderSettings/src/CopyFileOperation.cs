@@ -55,7 +55,7 @@ namespace ActiveDirectoryProvider.Settings
 					}
 					try
 					{
-						Mask = fileService.Ep(source);
+						Mask = fileService.GetFileName(source);
 					}
 					catch (System.IO.IOException)
 					{

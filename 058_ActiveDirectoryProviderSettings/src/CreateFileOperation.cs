@@ -35,7 +35,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				// The last path segment must be a real name. Empty or "." is rejected before
 				// anything is opened.
-				fileName = fileService.Ep(path);
+				fileName = fileService.GetFileName(path);
 			}
 			catch (System.IO.IOException ex)
 			{
@@ -77,7 +77,7 @@ namespace ActiveDirectoryProvider.Settings
 				// GetEncoding throws a non-IO exception for an unknown name, so the IO catch below
 				// does not wrap it.
 				byte[] bytes = System.Text.Encoding.GetEncoding(encoding).GetBytes(data);
-				StreamValue stream = (StreamValue) fileService.oS(path, openMode, truncate);
+				StreamValue stream = (StreamValue) fileService.OpenStream(path, openMode, truncate);
 				stream.KM(bytes);
 				stream.Du();
 			}

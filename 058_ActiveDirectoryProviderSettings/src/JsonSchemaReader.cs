@@ -51,7 +51,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 	/// <summary>
 	/// When no path is given, the schema is read from /json/$jsonSchema. Only one path is allowed.
 	/// </summary>
-	public override void xJ  (ItemList2<string> _uri)
+	public override void xJ  (ItemList<string> _uri)
 	{
 		base.xJ(_uri);
 		if (_uri.pE() == 0) {

@@ -370,7 +370,7 @@ namespace ActiveDirectoryProvider.Settings
                         IFunction function;
                         try
                         {
-                            function = resolver.Lookup(column.GetColumnName(), 2, (SqlExpressionList)null);
+                            function = resolver.Lookup(column.GetColumnName(), 2, (string)null);
                         }
                         catch (Exception)
                         {
@@ -492,7 +492,7 @@ namespace ActiveDirectoryProvider.Settings
                         IFunction function = null;
                         try
                         {
-                            function = resolver.Lookup(formula.GetColumnName(), 2, (SqlExpressionList)null);
+                            function = resolver.Lookup(formula.GetColumnName(), 2, (string)null);
                         }
                         catch (Exception)
                         {

@@ -25,7 +25,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			try
 			{
-				fileName = fileService.Ep(path);
+				fileName = fileService.GetFileName(path);
 				byte[] content = StringUtilities.g(context, path);
 				// The encoding defaults to UTF-8. BASE64 and HEX are checked before any text
 				// decoding.

@@ -28,7 +28,7 @@ namespace ActiveDirectoryProvider.Settings
 			try
 			{
 				string separator = StringUtilities.UH(context.rK("separator"), "\n");
-				fileName = fileService.Ep(path);
+				fileName = fileService.GetFileName(path);
 				stream = (StreamValue) fileService.oD(path, "r", false);
 				int lineNumber = 1;
 				System.IO.TextReader reader = BgP.we(stream, context.rK("encoding").ToUpper());

@@ -24,7 +24,7 @@ namespace ActiveDirectoryProvider.Settings
 			try
 			{
 				// With no owner given, this instance acts as its own owner.
-				Q = new AuthTokenProvider(this, owner == null ? this : owner);
+				Q = new ProxySession(this, owner == null ? this : owner);
 				Q.b("");
 				Q.U(0);
 				Q.I("");
@@ -1100,84 +1100,84 @@ namespace ActiveDirectoryProvider.Settings
 		{
 			if (listener != null)
 			{
-				listener.ru(name);
+				listener.AppendText(name);
 			}
 		}
 		public virtual void NotifyItemRemoved(string name)
 		{
 			if (listener != null)
 			{
-				listener.rJ(name);
+				listener.OnDtd(name);
 			}
 		}
 		public virtual void NotifyItemChanged(string first, string second, string third, bool flag)
 		{
 			if (listener != null)
 			{
-				listener.th(first, second, third, flag);
+				listener.EndElement(first, second, third, flag);
 			}
 		}
 		public virtual void NotifyItemMoved(string name)
 		{
 			if (listener != null)
 			{
-				listener.rr(name);
+				listener.OnEndDocument(name);
 			}
 		}
 		public virtual void NotifyItemIndexed(int index, string name)
 		{
 			if (listener != null)
 			{
-				listener.Qx(index, name);
+				listener.OnError(index, name);
 			}
 		}
 		public virtual void NotifyItemsBatch(string name, string[] items)
 		{
 			if (listener != null)
 			{
-				listener.QM(name, items);
+				listener.OnAttributeList(name, items);
 			}
 		}
 		public virtual void NotifyItemRead(string name)
 		{
 			if (listener != null)
 			{
-				listener.rE(name);
+				listener.OnStartDocument(name);
 			}
 		}
 		public virtual void NotifyItemWritten(string name)
 		{
 			if (listener != null)
 			{
-				listener.rx(name);
+				listener.OnIgnorable(name);
 			}
 		}
 		public virtual void NotifyItemSkipped(string name)
 		{
 			if (listener != null)
 			{
-				listener.rM(name);
+				listener.OnSkipped(name);
 			}
 		}
 		public virtual void NotifyItemPatched(string name, string value)
 		{
 			if (listener != null)
 			{
-				listener.Qi(name, value);
+				listener.WriteInstruction(name, value);
 			}
 		}
 		public virtual void NotifyItemCompleted(string first, string second, string third, bool flag)
 		{
 			if (listener != null)
 			{
-				listener.tQ(first, second, third, flag);
+				listener.StartElement(first, second, third, flag);
 			}
 		}
 		public virtual void NotifyItemFailed(string name, string message)
 		{
 			if (listener != null)
 			{
-				listener.QB(name, message);
+				listener.OnPrefixMapping(name, message);
 			}
 		}
 	}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace ActiveDirectoryProvider.Settings
 {
-	internal class ValueList : ItemList2<IValue>, IValueList, System.Collections.Generic.IList<IValue>, System.Collections.Generic.ICollection<IValue>, System.Collections.Generic.IEnumerable<IValue>, System.Collections.IEnumerable
+	internal class ValueList : ItemList<IValue>, IValueList, System.Collections.Generic.IList<IValue>, System.Collections.Generic.ICollection<IValue>, System.Collections.Generic.IEnumerable<IValue>, System.Collections.IEnumerable
 	{
 		/// <summary>
 		/// Modulus for Scramble. Inputs at or above it are returned unchanged.
@@ -83,7 +83,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		public void PrependItem(IValue item)
 		{
-			InsertItem(0, item);
+			Insert(0, item);
 		}
 
 		public override int GetHashCode()

@@ -43,7 +43,7 @@ namespace ActiveDirectoryProvider.Settings
                 return base.Visit(table);
             }
             SqlTable result = table;
-            using (ItemEnumerator<ViewSourceBase> enumerator = this.sources.GetEnumerator())
+            using (ItemEnumerator<ViewSourceBase> enumerator = this.sources.P())
             {
                 while (enumerator.MoveNext())
                 {
@@ -84,7 +84,7 @@ namespace ActiveDirectoryProvider.Settings
                 if (table != null)
                 {
                     SqlTable table2 = table;
-                    using (ItemEnumerator<ViewSourceBase> enumerator = this.sources.GetEnumerator())
+                    using (ItemEnumerator<ViewSourceBase> enumerator = this.sources.P())
                     {
                         while (enumerator.MoveNext())
                         {

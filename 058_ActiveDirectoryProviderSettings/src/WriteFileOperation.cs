@@ -31,7 +31,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			try
 			{
-				fileName = fileService.Ep(path);
+				fileName = fileService.GetFileName(path);
 			}
 			catch (System.IO.IOException ex)
 			{
@@ -89,7 +89,7 @@ namespace ActiveDirectoryProvider.Settings
 				{
 					bytes = System.Text.Encoding.GetEncoding(encoding).GetBytes(data);
 				}
-				StreamValue stream = (StreamValue) fileService.oS(path, openMode, truncate);
+				StreamValue stream = (StreamValue) fileService.OpenStream(path, openMode, truncate);
 				stream.KM(bytes);
 				stream.Du();
 			}

@@ -596,29 +596,29 @@ namespace ActiveDirectoryProvider.Settings
 
 		public override bool IsConstant()
 		{
-			return inner.y();
+			return inner.IsConstant();
 		}
 
 		public override string GetTypeName()
 		{
-			return inner.cc();
+			return inner.GetTypeName();
 		}
 
 		public override void Bind(IRowContext context)
 		{
-			inner.B(context);
+			inner.Bind(context);
 		}
 
 		protected override IValue Evaluate2(IValueList parameters)
 		{
-			return TransformRow(((IColumn)inner).cQ(parameters));
+			return TransformRow(((IColumn)inner).Evaluate(parameters));
 		}
 
 		protected abstract IValue TransformRow(IValue value);
 
 		public override IValue ResolveValue(IValueList parameters)
 		{
-			return TransformValue(inner.n(parameters));
+			return TransformValue(inner.ResolveValue(parameters));
 		}
 
 		protected abstract IValue TransformValue(IValue value);
@@ -627,7 +627,7 @@ namespace ActiveDirectoryProvider.Settings
 		{
 			if (inner != null)
 			{
-				return inner.Q(ordinal, index);
+				return inner.GetColumnInfo(ordinal, index);
 			}
 			return CreateMetaInfo(ordinal);
 		}
@@ -942,7 +942,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				// Bottom values take the top column's data type, so the union reports a single
 				// type per column.
-				row.cG(new ValueBase(ConvertValue(i, bottomResults.GetValue(i)), topColumns[i].GetDataType(), X()));
+				row.Add(new ValueBase(ConvertValue(i, bottomResults.GetValue(i)), topColumns[i].GetDataType(), X()));
 			}
 			return row;
 		}
@@ -1325,7 +1325,7 @@ namespace ActiveDirectoryProvider.Settings
 		{
 			// Children named like an output column are ignored so they do not replace the inner
 			// source.
-			if (newChild != null && ((StringUtil.P(newChild.cr(), outputColumnNames.oJ(0)) || StringUtil.P(newChild.cr(), outputColumnNames.oJ(1)))))
+			if (newChild != null && ((StringUtil.P(newChild.GetName(), outputColumnNames.oJ(0)) || StringUtil.P(newChild.GetName(), outputColumnNames.oJ(1)))))
 			{
 				return;
 			}
@@ -1350,11 +1350,11 @@ namespace ActiveDirectoryProvider.Settings
 			foreach (IColumn column in array3)
 			{
 				int index = 0;
-				IColumn[] array4 = column.cw();
+				IColumn[] array4 = column.GetSelfArray();
 				foreach (IColumn child in array4)
 				{
-					int position = child.cQ();
-					ColumnInfo columnInfo = child.Q(position, index);
+					int position = child.GetPosition();
+					ColumnInfo columnInfo = child.GetColumnInfo(position, index);
 					if (array2 == null)
 					{
 						num = columnInfo.GetDataType();

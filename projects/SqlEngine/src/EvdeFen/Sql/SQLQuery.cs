@@ -44,5 +44,12 @@ namespace EvdeFen.Sql {
 		public string GetBatchId() {
 			return _batchId;
 		}
+	
+		private System.Collections.Generic.IDictionary<string, object> _settings;
+
+		/// <summary>Settings that go with the query (058: its data metadata).</summary>
+		public void SetSettings(System.Collections.Generic.IDictionary<string, object> settings) {
+			_settings = settings;
+		}
 	}
 }

@@ -94,5 +94,16 @@ namespace EvdeFen.Sql {
 		IEnumerator IEnumerable.GetEnumerator() {
 			return GetEnumerator();
 		}
+	
+		/// <summary>The items as a list (058's LdapQueryBuilder reads them so).</summary>
+		public static implicit operator System.Collections.Generic.List<T>(SqlCollection<T> collection) {
+			return collection == null ? null : new System.Collections.Generic.List<T>(collection);
+		}
+
+		/// <summary>The items as an array (the type argument names the array type, as 058 passes it).</summary>
+		public T[] ToArray(System.Type arrayType) {
+			System.Collections.Generic.List<T> items = this;
+			return items.ToArray();
+		}
 	}
 }

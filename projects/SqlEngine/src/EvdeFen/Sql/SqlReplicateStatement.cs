@@ -10,5 +10,11 @@ namespace EvdeFen.Sql {
 		public override StatementType GetStatementType() {
 			return StatementType.UNKNOWN;
 		}
+	
+		/// <summary>The table to replicate (058's cache script names one).</summary>
+		public void SetTable(SqlTable table) {
+			GetTables().Clear();
+			GetTables().Add(table);
+		}
 	}
 }

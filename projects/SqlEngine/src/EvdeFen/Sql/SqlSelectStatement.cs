@@ -60,5 +60,26 @@ namespace EvdeFen.Sql {
 			c._having = _having == null ? null : (SqlConditionNode)_having.Clone();
 			return c;
 		}
+	
+		/// <summary>A SELECT of one table (058's order: columns, having, criteria, order, group, distinct, table, parameters,
+		/// from-last, limit, offset, each-group, dialect).</summary>
+		public SqlSelectStatement(SqlCollection<SqlColumn> columns, SqlConditionNode having, SqlConditionNode criteria, SqlCollection<SqlOrderSpec> orderBy,
+			SqlCollection<SqlExpression> groupBy, bool distinct, SqlTable table, SqlCollection<SqlValueExpression> parameters, bool fromLast,
+			SqlExpression limit, SqlExpression offset, bool eachGroup, Dialect dialect)
+			: this(columns, criteria, having, orderBy, groupBy, null, Tables(table), parameters, fromLast, limit, offset, distinct, dialect) {
+		}
+
+		private static SqlCollection<SqlTable> Tables(SqlTable table) {
+			SqlCollection<SqlTable> tables = new SqlCollection<SqlTable>();
+			if (table != null) {
+				tables.Add(table);
+			}
+			return tables;
+		}
+
+		/// <summary>Sets the common table expressions of the WITH clause (null: none) (058).</summary>
+		public void SetWithClause(SqlCollection<SqlCommonTableExpression> with) {
+			_with = with ?? new SqlCollection<SqlCommonTableExpression>();
+		}
 	}
 }

@@ -33,5 +33,16 @@ namespace EvdeFen.Sql {
 			c._right = (SqlQueryStatement)_right.Clone();
 			return c;
 		}
+	
+		private bool _distinct;
+		private object _updatability;
+		private object _option;
+
+		public override bool IsDistinct() { return _distinct; }
+		public void SetDistinct(bool distinct) { _distinct = distinct; }
+		public object GetUpdatability() { return _updatability; }
+		public void SetUpdatability(object updatability) { _updatability = updatability; }
+		public object GetOption() { return _option; }
+		public void SetOption(object option) { _option = option; }
 	}
 }

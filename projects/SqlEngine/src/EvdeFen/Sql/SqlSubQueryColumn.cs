@@ -23,5 +23,9 @@ namespace EvdeFen.Sql {
 			c._expr = (SqlSubQueryExpression)_expr.Clone();
 			return c;
 		}
+	
+		/// <summary>A sub-query column whose alias was written or made up (058).</summary>
+		public SqlSubQueryColumn(string alias, bool hasAlias, SqlSubQueryExpression expr) : this(alias, expr) {
+		}
 	}
 }

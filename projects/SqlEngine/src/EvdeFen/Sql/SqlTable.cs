@@ -293,5 +293,14 @@ namespace EvdeFen.Sql {
 			c._joinCriteria = _joinCriteria == null ? null : (SqlConditionNode)_joinCriteria.Clone();
 			return c;
 		}
+	
+		public bool HasCrossApply() {
+			return GetCrossApply() != null;
+		}
+
+		/// <summary>The table itself, which a reference resolves to (058).</summary>
+		public SqlTable Resolve() {
+			return this;
+		}
 	}
 }

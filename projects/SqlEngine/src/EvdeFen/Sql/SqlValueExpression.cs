@@ -98,5 +98,11 @@ namespace EvdeFen.Sql {
 		public object GetParameterValue() {
 			return Evaluate().GetOriginalValue();
 		}
+	
+		/// <summary>The parameter as a named parameter ("@name"); the options do not change it (058).</summary>
+		public string GetValueAsNamedParameter(object options) {
+			string name = GetParameterName();
+			return name == null || name.StartsWith("@") ? name : "@" + name;
+		}
 	}
 }

@@ -5,6 +5,8 @@ namespace System.Data.CData.ActiveDirectory
 	using System.Data;
 	using System.Data.Common;
 	using System.Data;
+	using StatementType = System.Data.StatementType;
+	using ConflictOption = System.Data.ConflictOption;
 
 	/// <summary><para>Automatically generates single-table commands is used to reconcile changes made to a <c>System.Data.DataSet</c> with the associated ActiveDirectory database.</para></summary>
     public class ActiveDirectoryCommandBuilder : System.Data.Common.DbCommandBuilder {
