@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EvdeFen.Sql;
 
 namespace bj220w {
@@ -10,7 +11,28 @@ namespace bj220w {
         internal readonly Dictionary<string, VjL> stores = new Dictionary<string, VjL>(StringComparer.OrdinalIgnoreCase);
         internal readonly Dictionary<string, object> handlers = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         internal readonly List<object> executors = new List<object>();
-        internal readonly List<object[]> calls = new List<object[]>();
+        /// <summary>The runner that sends the requests of the context's operations.</summary>
+        internal Fm runner;
+    }
+
+    internal partial class NWc {
+        /// <summary>Hands a row of an answer to the registered handlers.</summary>
+        internal void Row(NLB row) {
+            foreach (NhL handler in handlers) {
+                handler.Add(row);
+            }
+        }
+    }
+
+    internal partial class NhL {
+        internal void Add(NLB row) {
+            collector.rows.Add(row);
+        }
+    }
+
+    /// <summary>A named operation: the executor that runs it.</summary>
+    internal partial class FK {
+        internal TI operation;
     }
 
     internal partial class OyI {
@@ -61,7 +83,8 @@ namespace bj220w {
         internal int pages;
     }
 
-    internal partial class NZu {
+    /// <summary>An executor is an operation the runner (Fm) runs, and the handler of its answer's rows.</summary>
+    internal partial class NZu : TI, AI {
         internal NWs settings;
     }
 
@@ -178,8 +201,100 @@ namespace bj220w {
 namespace bj220w {
     internal partial class Fm {
         internal ED connection;
+        /// <summary>The service the requests go to.</summary>
+        internal JiraService service;
+        /// <summary>How many requests the service answered.</summary>
+        internal int sent;
         internal readonly Dictionary<string, FK> definitions = new Dictionary<string, FK>(StringComparer.OrdinalIgnoreCase);
-        internal readonly List<object[]> executed = new List<object[]>();
+        private List<NLB> received;
+
+        /// <summary>
+        /// Runs an operation (one of the part's executors) in a context: the parameters go into its request, the
+        /// executor writes the request (fA), and the request is sent when the executor marks it (cmo or G) with
+        /// its URL (cll) unless the request names one. Gives the rows of the answers.
+        /// </summary>
+        private List<NLB> Run(NWs context, TI operation, NDK parameters) {
+            NZu executor = (NZu)operation;
+            context.runner = this;
+            executor.n = context;
+            executor.C = operation;
+            if (executor.V == null) {
+                executor.V = new NLB();
+            }
+            if (parameters != null) {
+                foreach (System.Collections.DictionaryEntry parameter in parameters) {
+                    executor.V.cW((string)parameter.Key, parameter.Value);
+                }
+            }
+            received = new List<NLB>();
+            if (executor is NZp) {
+                ((NZp)executor).fA();
+            } else if (executor is NZB) {
+                ((NZB)executor).fA();
+            }
+            if (executor.cmo || executor.G) {
+                if (executor.V.Hn("url") == null) {
+                    executor.V.cW("url", executor.cll);
+                }
+                context.Bc(operation, executor.V, executor);
+            }
+            return received;
+        }
+
+        /// <summary>
+        /// Sends a request (url, requesttype, postdata) to the service: its method is the requesttype, else the
+        /// one of the executor's statement. Each row of the answer (the items under repeatelementxpath, else the
+        /// answer itself) goes to the handler (an insert executor's fA) and to the context's handlers.
+        /// </summary>
+        internal void Send(NWs context, TI operation, NLB request, AI handler) {
+            string method = request.Hn("requesttype") ?? Method(((NZu)operation).L.M);
+            string body = method == "post" || method == "put" ? request.Hn("postdata") : null;
+            string answer = service.Send(method.ToUpperInvariant(), request.Hn("url"), body);
+            sent++;
+            foreach (NLB row in Rows(answer, request.Hn("repeatelementxpath"))) {
+                received.Add(row);
+                if (handler is NZp) {
+                    ((NZp)handler).fA(row);
+                }
+                if (context is NWc) {
+                    ((NWc)context).Row(row);
+                }
+            }
+        }
+
+        private static string Method(StatementType type) {
+            switch (type) {
+                case StatementType.INSERT: return "post";
+                case StatementType.UPDATE: return "put";
+                case StatementType.DELETE: return "delete";
+                default: return "get";
+            }
+        }
+
+        /// <summary>The rows of a JSON answer (none when it is empty), each value under its path (a.b).</summary>
+        private static List<NLB> Rows(string answer, string repeat) {
+            List<NLB> rows = new List<NLB>();
+            if (string.IsNullOrWhiteSpace(answer)) {
+                return rows;
+            }
+            Newtonsoft.Json.Linq.JToken items = Newtonsoft.Json.Linq.JToken.Parse(answer);
+            foreach (string name in (repeat ?? "").Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+                if (name != "json" && items != null) {
+                    items = items[name];
+                }
+            }
+            if (items == null) {
+                return rows;
+            }
+            foreach (Newtonsoft.Json.Linq.JToken item in items is Newtonsoft.Json.Linq.JArray ? (IEnumerable<Newtonsoft.Json.Linq.JToken>)items : new[] { items }) {
+                NLB row = new NLB();
+                foreach (Newtonsoft.Json.Linq.JValue value in item is Newtonsoft.Json.Linq.JContainer ? ((Newtonsoft.Json.Linq.JContainer)item).Descendants().OfType<Newtonsoft.Json.Linq.JValue>() : Enumerable.Empty<Newtonsoft.Json.Linq.JValue>()) {
+                    row.cW(value.Path.Substring(item.Path.Length).TrimStart('.'), value.Type == Newtonsoft.Json.Linq.JTokenType.Null ? null : value.ToString());
+                }
+                rows.Add(row);
+            }
+            return rows;
+        }
     }
 }
 

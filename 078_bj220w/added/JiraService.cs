@@ -46,12 +46,12 @@ namespace bj220w {
         public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
             SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
             string tableName = sql.GetTableName();
+            if (sql.GetStatementType() != StatementType.SELECT) {
+                return Write(Table(tableName), sql);
+            }
             Dictionary<string, string> inputs = Inputs(sql.GetCriteria());
             CheckRequiredInputs(tableName, inputs);
-            JiraTables.Def table = JiraTables.Find(tableName);
-            if (table == null) {
-                throw new uT("JiraService", "The table " + tableName + " does not exist.");
-            }
+            JiraTables.Def table = Table(tableName);
             string answer = Get(table.Search ? table.Path + SearchRequest(table, sql) : Path(table.Path, inputs));
             JToken root = JToken.Parse(answer);
             JToken items = string.IsNullOrEmpty(table.Array) ? root : root[table.Array];
@@ -64,7 +64,44 @@ namespace bj220w {
                 }
                 rows.Add(row);
             }
-            return new JiraResultSet(connection.GetColumns(null, null, table.Name), rows);
+            return new JiraResultSet(connection.GetColumns(null, null, table.Name), rows, -1);
+        }
+
+        private static JiraTables.Def Table(string tableName) {
+            JiraTables.Def table = JiraTables.Find(tableName);
+            if (table == null) {
+                throw new uT("JiraService", "The table " + tableName + " does not exist.");
+            }
+            return table;
+        }
+
+        /// <summary>
+        /// An INSERT, UPDATE or DELETE: the part's executor of the statement (OyR inserts, Oyy updates and
+        /// deletes) writes its request with the request builder (OyW), and the part's runner (Fm) sends it here
+        /// and hands the answer's rows back (an insert's new id and key). The rows affected are the requests
+        /// the service answered.
+        /// </summary>
+        private IResultSet Write(JiraTables.Def table, SqlStatement sql) {
+            NZu executor = sql.GetStatementType() == StatementType.INSERT ? (NZu)new OyR() : new Oyy();
+            executor.I = table.Name;
+            executor.h = "rest/api/2/";
+            executor.L = Builder(table, sql);
+            executor.V = new NLB();
+            executor.b = new VBA<NLB>();
+            Fm runner = new Fm();
+            runner.connection = connection;
+            runner.service = this;
+            VgA task = new VgA(runner, new NWc(), executor, null);
+            task.xP();
+            List<object[]> rows = new List<object[]>();
+            foreach (NLB answer in task.xl()) {
+                object[] row = new object[table.Columns.Length];
+                for (int i = 0; i < row.Length; i++) {
+                    row[i] = answer.Hn(table.Columns[i][1]);
+                }
+                rows.Add(row);
+            }
+            return new JiraResultSet(connection.GetColumns(null, null, table.Name), rows, runner.sent);
         }
 
         /// <summary>The part's rule: a table listed in JiraRequiredInputs needs one of its input columns in the WHERE.</summary>
@@ -113,6 +150,14 @@ namespace bj220w {
         /// columns name and the JQL of the WHERE and ORDER BY.
         /// </summary>
         private string SearchRequest(JiraTables.Def table, SqlStatement sql) {
+            OyW builder = Builder(table, sql);
+            builder.Vm(true);
+            builder.fW(sql);
+            return builder.fH();
+        }
+
+        /// <summary>The part's request builder for a statement on a table, with the table's columns.</summary>
+        private OyW Builder(JiraTables.Def table, SqlStatement sql) {
             OyW builder = new OyW();
             OyI columns = new OyI();
             foreach (ColumnInfo column in connection.GetColumns(null, null, table.Name)) {
@@ -120,11 +165,9 @@ namespace bj220w {
             }
             builder.F = columns;
             builder.G(table.Name);
-            builder.C(StatementType.SELECT);
+            builder.C(sql.GetStatementType());
             builder.N(sql);
-            builder.Vm(true);
-            builder.fW(sql);
-            return builder.fH();
+            return builder;
         }
 
         /// <summary>The table's REST path with its {Input} parts filled from the inputs (escaped).</summary>
@@ -136,17 +179,29 @@ namespace bj220w {
         }
 
         private string Get(string path) {
+            return Send("GET", path, null);
+        }
+
+        /// <summary>Sends a request (with a JSON body when one is given) and gives the answer's text.</summary>
+        internal string Send(string method, string path, string body) {
             string url = connection.GetConnectionProperty("URL");
             if (string.IsNullOrEmpty(url)) {
                 throw new uT("JiraService", "The URL connection property must be set.");
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url.TrimEnd('/') + "/" + path);
-            request.Method = "GET";
+            request.Method = method;
             request.Accept = "application/json";
             string user = connection.GetConnectionProperty("User");
             if (!string.IsNullOrEmpty(user)) {
                 string secret = connection.GetConnectionProperty("APIToken") ?? connection.GetConnectionProperty("Password");
                 request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + secret));
+            }
+            if (body != null) {
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                request.ContentType = "application/json";
+                using (Stream stream = request.GetRequestStream()) {
+                    stream.Write(bytes, 0, bytes.Length);
+                }
             }
             try {
                 using (WebResponse response = request.GetResponse())
@@ -199,15 +254,17 @@ namespace bj220w {
         public void Close() { }
     }
 
-    /// <summary>Rows read from the service, forward and back, with the table's columns.</summary>
+    /// <summary>Rows read from the service, forward and back, with the table's columns (and the rows a write affected).</summary>
     internal sealed class JiraResultSet : IResultSet {
         private readonly ColumnInfo[] columns;
         private readonly List<object[]> rows;
+        private readonly int affected;
         private int position = -1;
 
-        public JiraResultSet(ColumnInfo[] columns, List<object[]> rows) {
+        public JiraResultSet(ColumnInfo[] columns, List<object[]> rows, int affected) {
             this.columns = columns;
             this.rows = rows;
+            this.affected = affected;
         }
 
         public bool Previous() { return --position >= 0; }
@@ -218,7 +275,7 @@ namespace bj220w {
         public object GetValue(int colIndex) { return rows[position][colIndex]; }
         public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
         public int GetColumnCount() { return columns.Length; }
-        public int GetRowsAffected() { return -1; }
+        public int GetRowsAffected() { return affected; }
         public void AddNextPageWatcher(INextPageWatcher watcher) { }
     }
 }

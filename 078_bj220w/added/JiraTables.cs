@@ -14,7 +14,10 @@ namespace bj220w {
             public string Path;
             public string Array;
             public string[][] Columns;
-            /// <summary>The extra information of each column (name, value, ...) that the request builder reads.</summary>
+            /// <summary>
+            /// The extra information of each column (name, value, ...) that the request builder reads; a column with
+            /// an insert path (other:insertXPath) can be written.
+            /// </summary>
             public string[][] Extra;
             /// <summary>Whether the rows come from the JQL search, whose request the part's builder (OyW) writes.</summary>
             public bool Search;
@@ -26,9 +29,9 @@ namespace bj220w {
             new Def { Name = "Issues", Path = "rest/api/2/", Array = "issues", Search = true, Columns = new[] {
                 new[] { "Id", "id" }, new[] { "Key", "key" }, new[] { "Summary", "fields.summary" }, new[] { "StatusName", "fields.status.name" } },
                 Extra = new[] {
-                    new[] { "other:internalname", "id", "other:supportedoperators", "=,!=,IN,NOT_IN,>,<,>=,<=" },
-                    new[] { "other:internalname", "key", "other:supportedoperators", "=,!=,IN,NOT_IN" },
-                    new[] { "other:internalname", "summary", "other:fieldName", "summary", "other:supportedoperators", "LIKE" },
+                    new[] { "other:internalname", "id", "other:supportedoperators", "=,!=,IN,NOT_IN,>,<,>=,<=", "other:cudParameterName", "issueIdOrKey" },
+                    new[] { "other:internalname", "key", "other:supportedoperators", "=,!=,IN,NOT_IN", "other:isCUDFilter", "true", "other:cudParameterName", "issueIdOrKey" },
+                    new[] { "other:internalname", "summary", "other:fieldName", "summary", "other:supportedoperators", "LIKE", "other:insertXPath", "fields/summary" },
                     new[] { "other:internalname", "status", "other:fieldName", "status", "other:supportedoperators", "=,!=,IN,NOT_IN" } } },
             new Def { Name = "Watchers", Path = "rest/api/2/issue/{IssueId}/watchers", Array = "watchers", Columns = new[] {
                 new[] { "AccountId", "accountId" }, new[] { "DisplayName", "displayName" } } },
@@ -62,7 +65,7 @@ namespace bj220w {
             }
             ColumnInfo[] columns = new ColumnInfo[def.Columns.Length];
             for (int i = 0; i < columns.Length; i++) {
-                columns[i] = new MetaInfo(i, catalog, schema, def.Name, def.Name, def.Columns[i][0], def.Columns[i][0], (int)DbType.String, 0, 2000, 0, 0, false, false, false, true, true, i == 0, false, null, def.Columns[i][1], def.Extra == null ? null : def.Extra[i]);
+                columns[i] = new MetaInfo(i, catalog, schema, def.Name, def.Name, def.Columns[i][0], def.Columns[i][0], (int)DbType.String, 0, 2000, 0, 0, false, false, false, true, def.Extra == null || Array.IndexOf(def.Extra[i], "other:insertXPath") < 0, i == 0, false, null, def.Columns[i][1], def.Extra == null ? null : def.Extra[i]);
             }
             return columns;
         }

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal class GGD
+    internal partial class GGD
     {
         protected internal yVh pusher = null;
         protected internal LO pushError = null;

@@ -17,7 +17,7 @@ namespace djo250e {
   /// in any single row shifts every later row, and all settings after it are read with the wrong
   /// fields. Keep every row at 19 entries.
   /// </summary>
-  internal sealed class xQz : jhV {
+  internal sealed partial class xQz : jhV {
     public string[] nh() {
       // The null check makes the large array literal run only once per instance. Later calls skip
       // straight to the return and get the same reference.

@@ -10,7 +10,7 @@ namespace djo250e{
 /// Overrides the base list of connection setting names with the fixed set this JSON connector
 /// offers.
 /// </summary>
-internal sealed class xyP : xyx{
+internal sealed partial class xyP : xyx{
 /// <summary>
 /// Builds a new list on every call, so a caller can add, remove or reorder entries without changing
 /// what later calls return. It never returns null or an empty list: it always holds the 110 names

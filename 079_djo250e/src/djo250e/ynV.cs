@@ -2,7 +2,7 @@ using System;
 
 using EvdeFen.Sql;
 using EvdeFen.Sql.Command;
-using EvdeFen.Sql.ErrorCodes;
+using static EvdeFen.Sql.ErrorCodes;
 using EvdeFen.Sql.Storage;
 
 namespace djo250e

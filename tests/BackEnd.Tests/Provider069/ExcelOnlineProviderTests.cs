@@ -6,7 +6,7 @@ using fx220L;
 using Xunit;
 
 namespace BackEnd.Tests.Provider069 {
-	using ConnectionProperties = fx220L.ConnectionProperties;
+	using ConnectionProperties = EvdeFen.Sql.ConnectionProperties;
 
 	/// <summary>
 	/// The Excel Online provider (069) against a local listener that answers as Microsoft Graph would, from the data

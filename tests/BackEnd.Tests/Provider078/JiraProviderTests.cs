@@ -23,8 +23,17 @@ namespace BackEnd.Tests.Provider078
         /// <summary>Runs sql through the part's data-access chain and reads the rows as text.</summary>
         private static List<string[]> Query(Jira connection, string sql)
         {
+            return Read(Run(connection, sql));
+        }
+
+        private static IResultSet Run(Jira connection, string sql)
+        {
             IDataAccess access = JiraService.Chain(connection);
-            IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+            return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+        }
+
+        private static List<string[]> Read(IResultSet result)
+        {
             List<string[]> rows = new List<string[]>();
             while (result.Next())
                 rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
@@ -81,7 +90,7 @@ namespace BackEnd.Tests.Provider078
                 Assert.Equal(new[] { new[] { "10010", "EV-7", "Fix sync", "Open" } }, rows);
                 string sent = server.Requests.Single().PathAndQuery;
                 Assert.StartsWith("/rest/api/2/search?", sent);
-                Assert.Contains("&jql=Key+=+\"EV-7\"+ORDER+BY+id+ASC&", sent);
+                Assert.Contains("?jql=Key+=+\"EV-7\"+ORDER+BY+id+ASC&", sent);
                 Assert.Contains("&fields=summary,status&", sent);
             }
         }
@@ -107,6 +116,57 @@ namespace BackEnd.Tests.Provider078
                 Exception error = Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT * FROM Watchers WHERE IssueId = 'NOPE-1'"));
 
                 Assert.Equal("Issue does not exist or you do not have permission to see it.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void InsertUpdateDelete_Issues_SendTheIssueRequests()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => request.Method == "POST"
+                ? Json("{\"id\":\"10011\",\"key\":\"EV-8\",\"self\":\"x\"}", 201)
+                : new LocalHttpServer.Reply { Status = 204 }))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                IResultSet inserted = Run(connection, "INSERT INTO Issues (Summary) VALUES ('Sync stalls')");
+                IResultSet updated = Run(connection, "UPDATE Issues SET Summary = 'Sync stalls at night' WHERE Key = 'EV-8'");
+                IResultSet deleted = Run(connection, "DELETE FROM Issues WHERE Key = 'EV-8'");
+
+                Assert.Equal(new[] { new[] { "10011", "EV-8", null, null } }, Read(inserted));
+                Assert.Equal(new[] { 1, 1, 1 }, new[] { inserted.GetRowsAffected(), updated.GetRowsAffected(), deleted.GetRowsAffected() });
+                Assert.Equal(new[] { "POST /rest/api/2/issue {\"fields\":{\"summary\":\"Sync stalls\"}}", "PUT /rest/api/2/issue/EV-8 {\"fields\":{\"summary\":\"Sync stalls at night\"}}", "DELETE /rest/api/2/issue/EV-8 " },
+                    server.Requests.Select(sent => sent.Method + " " + sent.PathAndQuery + " " + sent.Body));
+            }
+        }
+
+        [Fact]
+        public void NullValue_ClearsTheFieldInAnUpdate_AndIsLeftOutOfAnInsert()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => request.Method == "POST"
+                ? Json("{\"id\":\"10012\",\"key\":\"EV-9\"}", 201)
+                : new LocalHttpServer.Reply { Status = 204 }))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                Run(connection, "INSERT INTO Issues (Summary) VALUES (NULL)");
+                Run(connection, "UPDATE Issues SET Summary = NULL WHERE Key = 'EV-9'");
+
+                Assert.Equal(new[] { "{}", "{\"fields\":{\"summary\":null}}" }, server.Requests.Select(sent => sent.Body));
+            }
+        }
+
+        [Fact]
+        public void Update_RefusedByTheService_IsReportedWithItsMessages()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("{\"errorMessages\":[\"Issue does not exist or you do not have permission to see it.\"]}", 404)))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "UPDATE Issues SET Summary = 'x' WHERE Key = 'NOPE-1'"));
+
+                Assert.Equal("Issue does not exist or you do not have permission to see it.", error.Message);
+                Assert.Equal("PUT /rest/api/2/issue/NOPE-1", server.Requests.Single().Method + " " + server.Requests.Single().PathAndQuery);
             }
         }
 

@@ -13,6 +13,8 @@ using License = Syrilix.Data.Licensing.License;
 
 namespace BackEnd.Tests.Synchronization
 {
+    using Connection = Syrilix.Data.Synchronization.Base.Connection;
+
     /// <summary>
     /// Runs connections through the engine as the back end joins them: a connection definition with two
     /// SQLite data entities (the "Mono.Data.Sqlite" ADO.NET provider registered in Mono's machine.config),

@@ -13,7 +13,7 @@ namespace Connection.Validation {
     /// "SharePointEdition" pairs with "Share Point Edition", and "SSEEnableS3BucketKeys" pairs with
     /// "SSE Enable S3 Bucket Keys". Any name not written out here is treated as unknown.
     /// </summary>
-    internal sealed class KnownPropertyValidator : PropertyValidatorBase {
+    internal sealed partial class KnownPropertyValidator {
         /// <summary>
         /// Returns true only when StringHelper.Compare reports 0 against one of the listed
         /// spellings, and false otherwise. Partly spaced variants are not listed, so they are

@@ -16,7 +16,7 @@ using System.Transactions;
 using System.Windows.Forms;
 
 namespace System.Data.CData.JSON {
-	internal sealed partial class JSONConnectionStringBuilder : ConnectionStringBuilderBase {
+	public partial class JSONConnectionStringBuilder : ConnectionStringBuilderBase {
 		/// <summary>
 		/// Retrieves the canonical name of the specified connection property.
 		/// </summary>

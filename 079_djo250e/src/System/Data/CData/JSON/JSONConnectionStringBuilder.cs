@@ -9,7 +9,7 @@ using System.Data.Common;
 namespace System.Data.CData.JSON {
     [DefaultProperty("AuthScheme")]
     [TypeConverter(typeof(JSONConnectionStringBuilderPropertySorter))]
-    public class JSONConnectionStringBuilder : DbConnectionStringBuilder {
+    public partial class JSONConnectionStringBuilder : ConnectionStringBuilderBase {
         /// <summary>
         /// An empty string goes through the setter's empty branch, so a new builder starts with no
         /// property manager. The manager is created lazily with a null platform on first use.

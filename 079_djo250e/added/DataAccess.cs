@@ -1,0 +1,354 @@
+using System;
+using System.Collections.Generic;
+using EvdeFen.Sql;
+
+namespace djo250e {
+	/// <summary>
+	/// The bottom layer of the provider's data access (GGQ.i): it runs the operations that GGQ registers
+	/// (MELMETRO.JSONPROVIDEROPS.*) on the connection.
+	/// </summary>
+	internal class jDj : ProxyIDataAccess {
+		private const string Prefix = "MELMETRO.JSONPROVIDEROPS.";
+		private readonly IDataConnection connection;
+
+		public jDj(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = connection;
+		}
+
+		/// <summary>The registered operation's type for a name (GET, SYSTABLES, SYSTABLECOLUMNS, ...).</summary>
+		internal static Type OperationType(string name) {
+			Type type;
+			if (!GGQ.S.TryGetValue(Prefix + name, out type)) {
+				throw new InvalidOperationException("The operation " + name + " is not registered.");
+			}
+			return type;
+		}
+
+		/// <summary>Runs a registered operation on the inputs (with the connection) and returns the rows it pushes.</summary>
+		internal List<QnF> Run(string operation, QnF inputs) {
+			List<QnF> rows = new List<QnF>();
+			Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "statestore", new jjI() } };
+			Vx op = (Vx)Activator.CreateInstance(OperationType(operation));
+			op.sC(new QOP(inputs, objects, rows.Add));
+			return rows;
+		}
+
+		/// <summary>The inputs of an operation: the connection's properties (URI, BackwardsCompatibilityMode, ...).</summary>
+		private QnF Inputs() {
+			QnF inputs = new QnF();
+			foreach (string name in connection.ListConnectionPropertyNames()) {
+				inputs.sY(name, connection.GetConnectionProperty(name));
+			}
+			return inputs;
+		}
+
+		/// <summary>The tables that SYSTABLES lists (its rows: tablename, TableType, other:uri, ...).</summary>
+		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
+			List<TableInfo> tables = new List<TableInfo>();
+			foreach (QnF row in Run("SYSTABLES", Inputs())) {
+				string name = row.po("tablename");
+				if (table != null && !string.Equals(table, name, StringComparison.OrdinalIgnoreCase)) {
+					continue;
+				}
+				List<string> extra = new List<string>();
+				foreach (string attribute in row.Names) {
+					extra.Add(attribute);
+					extra.Add(row.po(attribute));
+				}
+				tables.Add(new TableInfo(row.po("BaseCatalogName"), row.po("BaseSchemaName"), name, row.po("TableType"), null, null, false, extra));
+			}
+			return tables.ToArray();
+		}
+
+		public override IDataStatement CreateStatement(SQLQuery query) {
+			return new JsonStatement(connection, query);
+		}
+
+		/// <summary>
+		/// Runs a statement through the GET operation (GyF) with the connection's properties and the statement's
+		/// table as inputs; its rows come back with the columns they hold.
+		/// </summary>
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
+			QnF inputs = Inputs();
+			SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
+			if (sql.GetTable() != null) {
+				inputs.sY("tablename", sql.GetTable().GetName());
+			}
+			List<QnF> rows = Run("GET", inputs);
+			List<string> names = new List<string>();
+			foreach (QnF row in rows) {
+				foreach (string name in row.Names) {
+					if (name.IndexOf('@') < 0 && !names.Contains(name)) {
+						names.Add(name);
+					}
+				}
+			}
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach (string name in names) {
+				columns.Add(new ColumnInfo(name, name));
+			}
+			return new RowResultSet(columns.ToArray(), rows);
+		}
+
+		/// <summary>
+		/// The columns that SYSTABLECOLUMNS lists for a table (its rows: ColumnName, DataTypeName, ColumnSize,
+		/// IsKey, IsReadOnly, Description, other:xPath, ...); their type names as the System.Data.DbType numbers.
+		/// </summary>
+		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
+			QnF inputs = Inputs();
+			inputs.sY("tablename", table);
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach (QnF row in Run("SYSTABLECOLUMNS", inputs)) {
+				string name = row.po("ColumnName");
+				if (column != null && !string.Equals(column, name, StringComparison.OrdinalIgnoreCase)) {
+					continue;
+				}
+				List<string> extra = new List<string>();
+				foreach (string attribute in row.Names) {
+					extra.Add(attribute);
+					extra.Add(row.po(attribute));
+				}
+				columns.Add(new ColumnInfo(columns.Count, row.po("BaseCatalogName"), row.po("BaseSchemaName"), table, name, (int)TypeOf(row.po("DataTypeName")), wI.aS(row.po("ColumnSize"), 0), wI.aS(row.po("NumericPrecision"), 0), 0, false, false, false, true, wI.aW(row.po("IsReadOnly"), true), wI.aW(row.po("IsKey"), false), false, row.po("Description"), null, extra));
+			}
+			return columns.ToArray();
+		}
+
+		private static System.Data.DbType TypeOf(string name) {
+			switch ((name ?? "").ToLowerInvariant()) {
+				case "integer": case "int": return System.Data.DbType.Int32;
+				case "long": return System.Data.DbType.Int64;
+				case "double": return System.Data.DbType.Double;
+				case "decimal": return System.Data.DbType.Decimal;
+				case "boolean": return System.Data.DbType.Boolean;
+				case "date": return System.Data.DbType.Date;
+				case "datetime": return System.Data.DbType.DateTime;
+				default: return System.Data.DbType.String;
+			}
+		}
+
+		/// <summary>A table's columns (GyV reads them for CREATESCHEMA).</summary>
+		internal ColumnInfo[] i(string table, object items, bool refresh) {
+			return GetColumns(null, null, table, null);
+		}
+
+		public override void TestConnection() {
+		}
+
+		public override void Connect() {
+		}
+
+		public override void Disconnect() {
+		}
+		public dynamic i(object p0, object p1, object p2) { throw new NotSupportedException("jDj.i is not here."); }
+	}
+
+	/// <summary>A statement on the connection, as the bottom layer runs it.</summary>
+	internal sealed class JsonStatement : IDataStatement {
+		private readonly IDataConnection connection;
+		private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
+		private SQLQuery query;
+		private QueryParameterCollection parameters = new QueryParameterCollection();
+		private int timeout;
+		private bool passThrough;
+
+		public JsonStatement(IDataConnection connection, SQLQuery query) {
+			this.connection = connection;
+			this.query = query;
+		}
+
+		public IDataConnection GetConnection() { return connection; }
+		public string GetUserStatementId() { return null; }
+		public int GetTimeout() { return timeout; }
+		public void SetTimeout(int timeout) { this.timeout = timeout; }
+		public void SetQueryPassThrough(bool passThrough) { this.passThrough = passThrough; }
+		public bool GetQueryPassThrough() { return passThrough; }
+		public SQLQuery GetQuery() { return query; }
+		public void SetQuery(SQLQuery query) { this.query = query; }
+		public QueryParameterCollection GetQueryParameters() { return parameters; }
+		public void SetQueryParameters(QueryParameterCollection parameters) { this.parameters = parameters; }
+		public void Close() { }
+		public string[] GetContextVariableNames() { return new List<string>(variables.Keys).ToArray(); }
+
+		public string GetContextVariableValue(string variableName) {
+			string value;
+			return variables.TryGetValue(variableName, out value) ? value : null;
+		}
+
+		public void SetContextVariable(string variableName, string variableValue) {
+			variables[variableName] = variableValue;
+		}
+	}
+
+	/// <summary>The rows an operation pushed, read by column name.</summary>
+	internal sealed class RowResultSet : IResultSet {
+		private readonly ColumnInfo[] columns;
+		private readonly List<QnF> rows;
+		private int at = -1;
+
+		public RowResultSet(ColumnInfo[] columns, List<QnF> rows) {
+			this.columns = columns;
+			this.rows = rows;
+		}
+
+		public bool Previous() { return Absolute(at - 1); }
+		public bool Next() { return Absolute(at + 1); }
+
+		public bool Absolute(int row) {
+			at = Math.Max(-1, Math.Min(row, rows.Count));
+			return at >= 0 && at < rows.Count;
+		}
+
+		public void Close() { }
+		public ColumnInfo[] GetMetadata() { return columns; }
+		public object GetValue(int colIndex) { return rows[at].po(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
+		public int GetColumnCount() { return columns.Length; }
+		public int GetRowsAffected() { return -1; }
+
+		public void AddNextPageWatcher(INextPageWatcher watcher) {
+			throw new NotSupportedException("The rows of a JSON query come in one page.");
+		}
+	}
+
+	/// <summary>The layers of the data access above jDj (GGQ.i): each passes every call on.</summary>
+	internal class jSE : ProxyIDataAccess {
+		public jSE(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		}
+	}
+
+	/// <summary>
+	/// The filtering layer of the data access (GGQ.i's filteredAccess): the rows of a statement come back from
+	/// the layers below it whole; only those its WHERE criteria hold for pass (comparisons of a column with a
+	/// value, joined by AND and OR; numbers compared as numbers, other values as text), with the columns it names
+	/// (all of them for *).
+	/// </summary>
+	internal class FL : ProxyIDataAccess {
+		public FL(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		}
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
+			IResultSet result = base.ExecuteQuery(statement, parameters, behavior);
+			SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
+			SqlConditionNode criteria = sql.GetCriteria();
+			List<ColumnInfo> named = new List<ColumnInfo>();
+			foreach (SqlColumn column in sql.GetColumns()) {
+				if (!(column is SqlWildcardColumn)) {
+					named.Add(new ColumnInfo(column.GetColumnName(), column.GetColumnName()));
+				}
+			}
+			if (criteria == null && named.Count == 0) {
+				return result;
+			}
+			ColumnInfo[] columns = result.GetMetadata();
+			List<QnF> rows = new List<QnF>();
+			while (result.Next()) {
+				QnF row = new QnF();
+				for (int i = 0; i < columns.Length; i++) {
+					object value = result.GetValue(i);
+					row.sY(columns[i].GetColumnName(), value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+				}
+				if (criteria == null || Holds(criteria, row)) {
+					rows.Add(row);
+				}
+			}
+			result.Close();
+			return new RowResultSet(named.Count > 0 ? named.ToArray() : columns, rows);
+		}
+
+		private static bool Holds(SqlConditionNode node, QnF row) {
+			SqlCondition condition = node as SqlCondition;
+			if (condition != null) {
+				return condition.GetLogicOp() == SqlLogicalOperator.Or
+					? Holds(condition.GetLeft(), row) || Holds(condition.GetRight(), row)
+					: Holds(condition.GetLeft(), row) && Holds(condition.GetRight(), row);
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
+			if (column == null) {
+				throw new NotSupportedException("The JSON provider filters rows on comparisons of a column with a value only.");
+			}
+			string left = row.po(column.GetColumnName());
+			SqlValue value = criteria.GetRight() == null ? null : criteria.GetRight().Evaluate();
+			string right = value == null ? null : value.GetValueAsString(null);
+			switch (criteria.GetOperator()) {
+				case ComparisonType.IS: return left == null;
+				case ComparisonType.IS_NOT: return left != null;
+			}
+			if (left == null || right == null) {
+				return false;
+			}
+			int order = Compare(left, right);
+			switch (criteria.GetOperator()) {
+				case ComparisonType.EQUAL: return order == 0;
+				case ComparisonType.NOT_EQUAL: return order != 0;
+				case ComparisonType.BIGGER: return order > 0;
+				case ComparisonType.BIGGER_EQUAL: return order >= 0;
+				case ComparisonType.SMALLER: return order < 0;
+				case ComparisonType.SMALLER_EQUAL: return order <= 0;
+				default: throw new NotSupportedException("The JSON provider does not filter rows on " + criteria.GetOperatorAsString() + ".");
+			}
+		}
+
+		private static int Compare(string left, string right) {
+			double a, b;
+			System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+			if (double.TryParse(left, System.Globalization.NumberStyles.Float, invariant, out a) && double.TryParse(right, System.Globalization.NumberStyles.Float, invariant, out b)) {
+				return a.CompareTo(b);
+			}
+			return string.CompareOrdinal(left, right);
+		}
+	}
+
+	internal class QPx : ProxyIDataAccess {
+		public QPx(IDataConnection connection, IDataAccess next, QPC options) : base(connection, next) {
+		}
+	}
+
+	internal class Fn : ProxyIDataAccess {
+		public Fn(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		}
+	}
+
+	internal class OA : ProxyIDataAccess {
+		public OA(IDataConnection connection, IDataAccess next, ywF options) : base(connection, next) {
+		}
+	}
+}
+
+namespace EvdeFen.Sql {
+	/// <summary>The connection's properties, as the part's AWS sign-in code reads and writes them (yMV).</summary>
+	internal interface IConnectionProperties {
+		string GetConnectionProperty(string name);
+
+		void SetConnectionProperty(string name, string value);
+
+		bool GetConnectionPropertyAsBoolean(string name, bool defaultValue);
+
+		djo250e.ID Connection();
+	}
+
+	/// <summary>The properties of a connection (its ID), for the AWS sign-in code.</summary>
+	internal sealed class DataConnectionProperties : IConnectionProperties {
+		private readonly djo250e.ID connection;
+
+		public DataConnectionProperties(djo250e.ID connection) {
+			this.connection = connection;
+		}
+
+		public string GetConnectionProperty(string name) {
+			return connection.GetConnectionProperty(name);
+		}
+
+		public void SetConnectionProperty(string name, string value) {
+			connection.SetConnectionProperty(name, value);
+		}
+
+		public bool GetConnectionPropertyAsBoolean(string name, bool defaultValue) {
+			return djo250e.wI.aW(GetConnectionProperty(name), defaultValue);
+		}
+
+		public djo250e.ID Connection() {
+			return connection;
+		}
+	}
+}

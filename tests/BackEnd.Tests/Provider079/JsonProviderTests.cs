@@ -1,0 +1,189 @@
+using System;
+using System.ComponentModel;
+using System.Data.Common;
+using System.IO;
+using BackEnd.Tests.Providers;
+using Connection.Validation;
+using djo250e;
+using EvdeFen.Sql;
+using Xunit;
+using JsonCommand = System.Data.CData.JSON.JSONCommand;
+using JsonConnection = System.Data.CData.JSON.JSONConnection;
+using JsonConnectionStringBuilder = System.Data.CData.JSON.JSONConnectionStringBuilder;
+
+namespace BackEnd.Tests.Provider079
+{
+    /// <summary>
+    /// The JSON provider (part 079), behind its licence check (OpenData): a SELECT on a document the test writes or
+    /// serves from a localhost listener, the tables and columns it lists, its result-code rule and a missing file;
+    /// then its licence check, its connection-property rules and the operations it registers.
+    /// </summary>
+    public class JsonProviderTests
+    {
+        private const string People = "{\"people\":[{\"id\":1,\"name\":\"Ada\",\"address\":{\"city\":\"London\"}},{\"id\":2,\"name\":\"Linus\",\"address\":{\"city\":\"Helsinki\"}}]}";
+
+        /// <summary>Runs the test on a folder holding people.json, deleted afterwards.</summary>
+        private static void WithDocument(Action<string> test)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "json079-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string file = Path.Combine(folder, "people.json");
+                File.WriteAllText(file, People);
+                test(file);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static string Read(JsonConnection connection, string sql = "SELECT * FROM people")
+        {
+            using (DbDataReader reader = new JsonCommand(sql, connection).ExecuteReader())
+            {
+                string rows = "";
+                while (reader.Read())
+                {
+                    rows += reader["id"] + " " + reader["name"] + " " + reader["address_city"] + ";";
+                }
+                return rows;
+            }
+        }
+
+        [Fact]
+        public void ASelectOnAFileComesBackAsRows()
+        {
+            WithDocument(file =>
+            {
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";JSONPath=$.people;BackwardsCompatibilityMode=true"))
+                {
+                    connection.OpenData();
+                    Assert.Equal("1 Ada London;2 Linus Helsinki;", Read(connection));
+                }
+            });
+        }
+
+        [Fact]
+        public void OnlyTheRowsTheCriteriaHoldForComeBackWithTheNamedColumns()
+        {
+            WithDocument(file =>
+            {
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";JSONPath=$.people;BackwardsCompatibilityMode=true"))
+                {
+                    connection.OpenData();
+                    using (DbDataReader reader = new JsonCommand("SELECT name FROM people WHERE id > 1 AND address_city = 'Helsinki'", connection).ExecuteReader())
+                    {
+                        Assert.True(reader.Read());
+                        Assert.Equal(1, reader.FieldCount);
+                        Assert.Equal("Linus", reader["name"]);
+                        Assert.False(reader.Read());
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void TheSchemaListsTheDocumentAsATable()
+        {
+            WithDocument(file =>
+            {
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";BackwardsCompatibilityMode=true"))
+                {
+                    connection.OpenData();
+                    TableInfo table = Assert.Single(connection.GetTables(null, null, null));
+                    Assert.Equal("JSONData", table.GetTableName());
+                    Assert.Equal("TABLE", table.GetTableType());
+                    Assert.Equal(file, table.GetExtraInfo("other:uri"));
+                }
+            });
+        }
+
+        [Fact]
+        public void ASelectOnAUrlReadsTheServedDocument()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "application/json", Body = People }))
+            using (JsonConnection connection = new JsonConnection("URI=" + server.BaseUrl + "people.json;JSONPath=$.people;BackwardsCompatibilityMode=true"))
+            {
+                connection.OpenData();
+                Assert.Equal("1 Ada London;2 Linus Helsinki;", Read(connection, "SELECT id, name, address_city FROM people"));
+                Assert.Equal("/people.json", Assert.Single(server.Requests).PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void TheColumnsOfATableAreListedWithTheirTypes()
+        {
+            WithDocument(file =>
+            {
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";JSONPath=$.people;BackwardsCompatibilityMode=true"))
+                {
+                    connection.OpenData();
+                    ColumnInfo[] columns = connection.GetColumns(null, null, "people");
+                    Assert.Equal(new[] { "address_city", "id", "name" }, Array.ConvertAll(columns, c => c.GetColumnName()));
+                    Assert.Equal(new[] { "String", "Int32", "String" }, Array.ConvertAll(columns, c => c.GetDataTypeName()));
+                }
+            });
+        }
+
+        [Fact]
+        public void AMissingFileIsReportedByItsUri()
+        {
+            using (JsonConnection connection = new JsonConnection("URI=" + Path.Combine(Path.GetTempPath(), "json079-none.json") + ";BackwardsCompatibilityMode=true"))
+            {
+                connection.OpenData();
+                Exception error = Assert.ThrowsAny<Exception>(() => Read(connection));
+                Assert.Contains("Could not resolve URI", error.Message);
+            }
+        }
+
+        [Fact]
+        public void AResultCodeOtherThanTheSuccessCodeFailsTheQuery()
+        {
+            WithDocument(file =>
+            {
+                File.WriteAllText(file, "{\"status\":\"expired\",\"people\":[]}");
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";ResultCodeXPath=$.status;ResultSuccessCode=ok;BackwardsCompatibilityMode=true"))
+                {
+                    connection.OpenData();
+                    Assert.Equal("expired", Assert.ThrowsAny<Exception>(() => Read(connection)).Message);
+                }
+            });
+        }
+
+        [Fact]
+        public void OpenIsRefusedWithoutALicence()
+        {
+            using (JsonConnection connection = new JsonConnection("URI=people.json;RTK=ABCDEFGH"))
+            {
+                Assert.Throws<LicenseException>(() => connection.Open());
+            }
+        }
+
+        [Fact]
+        public void KnownPropertiesMatchTheirJoinedAndSpacedSpellingsOnly()
+        {
+            KnownPropertyValidator validator = new KnownPropertyValidator();
+            Assert.True(validator.IsKnownProperty("AWSAccessKey"));
+            Assert.True(validator.IsKnownProperty("AWS Access Key"));
+            Assert.False(validator.IsKnownProperty("AWSAccess Key"));
+        }
+
+        [Fact]
+        public void AnUnknownPropertyHasNoCanonicalName()
+        {
+            JsonConnectionStringBuilder builder = new JsonConnectionStringBuilder();
+            Assert.Equal("Auth Scheme", builder.GetCanonicalPropertyName("authscheme"));
+            Assert.Equal("", builder.GetCanonicalPropertyName("NoSuchProperty"));
+        }
+
+        [Fact]
+        public void TheDataAccessFindsTheOperationsTheProviderRegisters()
+        {
+            Assert.Equal(typeof(GyF), jDj.OperationType("GET"));
+            Assert.Equal(typeof(Gyz), jDj.OperationType("SYSTABLES"));
+            Assert.Throws<InvalidOperationException>(() => jDj.OperationType("NOSUCHOPERATION"));
+        }
+    }
+}
