@@ -829,11 +829,6 @@ namespace AnalyticsConnector {
       return builder.Config(option, values);
     }
 
-    /// <summary>A copy of the statement.</summary>
-    public static SqlParser CloneInternal(this SqlParser parser) {
-      return (SqlParser)parser.Clone();
-    }
-
     /// <summary>A value's text (null for none).</summary>
     public static string GetValueAsString(this SqlValue value) {
       return value.GetValueAsString(null);

@@ -6,9 +6,6 @@ using System.Text.RegularExpressions;
 
 namespace EvdeFen.Sql {
 	internal static class EngineMembers096 {
-		/// <summary>The kind of object a DROP statement drops: the engine reads DROP TABLE only.</summary>
-		public static string DropTargetType(this SqlDropStatement drop) { return "TABLE"; }
-
 		/// <summary>The ALTER TABLE statement of the parser's text, null for another text.</summary>
 		public static SqlAlterTableStatement GetAlterTable(this SqlParser parser) {
 			Match match = Regex.Match(parser.GetOriginal() ?? "", @"^\s*ALTER\s+TABLE\s+(\[[^\]]+\]|""[^""]+""|\S+)\s+(ADD|ALTER|DROP|RENAME)\s+(?:COLUMN\s+)?(.*?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);

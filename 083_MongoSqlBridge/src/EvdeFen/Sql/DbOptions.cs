@@ -525,7 +525,7 @@ public enum DbOptions
   /// </p>
   /// </summary>
   EnforceStoredProcedureOutputSchema,
-  // Options that provider parts set (012, 058, 062, 063, 064, 065, 066, 067, 070, 072, 073, 075, 077, 079, 080, 081, 084, 085, 089, 094, 095, 097, 100, 102).
+  // Options that provider parts set (012, 057, 058, 062, 063, 064, 065, 066, 067, 070, 072, 073, 075, 077, 079, 080, 081, 084, 085, 089, 094, 095, 097, 100, 102).
   DATE_TIME_PARSER_FORMAT,
   IsBulkModeSupport,
   ListingReports,
@@ -609,5 +609,6 @@ public enum DbOptions
   Server,
   Tables,
   ShowOtherExtraInfo,
-  EnableCachedQueryMetadata
+  EnableCachedQueryMetadata,
+  AllowUpdateWithSubQuery
 }

@@ -188,5 +188,20 @@ namespace EvdeFen.Sql {
 		public override string ToString() {
 			return _statement == null ? "" : Build();
 		}
+
+		/// <summary>Builds an UPDATE: the statement to write back.</summary>
+		public void SetUpdateStatement(SqlUpdateStatement update) {
+			SetStatement(update);
+		}
+
+		/// <summary>The columns (with their values) the UPDATE sets.</summary>
+		public void SetUpdateColumns(SqlCollection<SqlColumn> columns) {
+			_statement.SetColumns(columns);
+		}
+
+		/// <summary>The WHERE condition of the statement being built (null for none).</summary>
+		public void SetCriteria(SqlConditionNode criteria) {
+			_statement.SetCriteria(criteria);
+		}
 	}
 }

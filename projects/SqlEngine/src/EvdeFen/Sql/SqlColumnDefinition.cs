@@ -41,5 +41,11 @@ namespace EvdeFen.Sql {
 			DataType = dataType;
 			ColumnSize = columnSize;
 		}
+
+		/// <summary>The column's DEFAULT value as written, or null.</summary>
+		public string DefaultValue;
+
+		/// <summary>Whether the column is AUTO_INCREMENT (IDENTITY).</summary>
+		public bool AutoIncrement;
 	}
 }

@@ -17,5 +17,11 @@ namespace EvdeFen.Sql {
 
 		public bool GetDropIfExist() { return _ifExists; }
 		public void SetDropIfExist(bool value) { _ifExists = value; }
+
+		private string _targetType = "TABLE";
+
+		/// <summary>What the statement drops ("TABLE", "VIEW", "LOCAL VIEW", ...).</summary>
+		public string DropTargetType() { return _targetType; }
+		public void SetDropTargetType(string value) { _targetType = value; }
 	}
 }

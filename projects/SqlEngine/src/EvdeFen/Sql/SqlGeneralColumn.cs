@@ -18,6 +18,10 @@ namespace EvdeFen.Sql {
 			_valueExpr = valueExpr;
 		}
 
+		/// <summary>A column of a table with its value.</summary>
+		public SqlGeneralColumn(SqlTable table, string name, SqlExpression valueExpr) : this(table, name, null, valueExpr) {
+		}
+
 		/// <summary>A column of a table with its alias and value.</summary>
 		public SqlGeneralColumn(SqlTable table, string name, string alias, SqlExpression valueExpr) : this(table, name) {
 			SetAlias(alias);

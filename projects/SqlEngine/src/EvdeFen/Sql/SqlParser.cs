@@ -1445,5 +1445,20 @@ namespace EvdeFen.Sql {
 				return s;
 			}
 		}
+
+		/// <summary>A copy of the parser and its statement that the caller may change (as Clone).</summary>
+		public SqlParser CloneInternal() {
+			return (SqlParser)Clone();
+		}
+
+		/// <summary>The statement when it is a CREATE VIEW, or null.</summary>
+		public SqlStatement GetCreateView() {
+			return _statement != null && _statement.GetStatementType() == StatementType.CREATEVIEW ? _statement : null;
+		}
+
+		/// <summary>The statement when it is an ALTER VIEW, or null.</summary>
+		public SqlStatement GetAlterView() {
+			return _statement != null && _statement.GetStatementType() == StatementType.ALTERVIEW ? _statement : null;
+		}
 	}
 }

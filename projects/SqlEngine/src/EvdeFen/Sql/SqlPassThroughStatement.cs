@@ -28,5 +28,10 @@ namespace EvdeFen.Sql {
 		public override string ToString() {
 			return _text;
 		}
+
+		/// <summary>The statement's text (as GetText).</summary>
+		public string GetSqlText() {
+			return _text;
+		}
 	}
 }

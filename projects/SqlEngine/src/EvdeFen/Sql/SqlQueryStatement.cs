@@ -135,5 +135,16 @@ namespace EvdeFen.Sql {
 			c._offsetExpr = SqlExpression.CloneOf(_offsetExpr);
 			return c;
 		}
+
+		private bool _fromLast;
+
+		/// <summary>SELECT ... FROM LAST: the query reads the last results again instead of the table.</summary>
+		public bool GetFromLast() {
+			return _fromLast;
+		}
+
+		public void SetFromLast(bool fromLast) {
+			_fromLast = fromLast;
+		}
 	}
 }

@@ -81,5 +81,9 @@ namespace EvdeFen.Sql {
 		public void SetWithClause(SqlCollection<SqlCommonTableExpression> with) {
 			_with = with ?? new SqlCollection<SqlCommonTableExpression>();
 		}
+
+		public void SetTables(SqlCollection<SqlTable> tables) {
+			_tables = tables ?? new SqlCollection<SqlTable>();
+		}
 	}
 }

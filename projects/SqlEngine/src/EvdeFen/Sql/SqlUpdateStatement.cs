@@ -19,5 +19,10 @@ namespace EvdeFen.Sql {
 		public SqlQueryStatement GetSelect() {
 			return null;
 		}
+
+		/// <summary>The tables of an UPDATE ... FROM clause (empty without one).</summary>
+		public SqlCollection<SqlTable> GetFromClause() {
+			return _tables;
+		}
 	}
 }

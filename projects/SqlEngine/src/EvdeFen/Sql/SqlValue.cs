@@ -162,5 +162,16 @@ namespace EvdeFen.Sql {
 		public override string ToString() {
 			return GetValueAsString("NULL");
 		}
+
+		/// <summary>A value as text (nullValue for null, dates in dateFormat when given, numbers in the culture).</summary>
+		public static string GetValueAsString(object value, string nullValue, string dateFormat, IFormatProvider culture) {
+			if (value == null || value is DBNull) {
+				return nullValue;
+			}
+			if (value is DateTime && dateFormat != null) {
+				return ((DateTime)value).ToString(dateFormat, culture);
+			}
+			return value is IFormattable ? ((IFormattable)value).ToString(null, culture) : Convert.ToString(value, culture);
+		}
 	}
 }
