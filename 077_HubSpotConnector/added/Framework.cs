@@ -3,7 +3,9 @@
 // as the files pass them; virtual members return the default where the part's classes override them. A member that
 // stands off the query path refuses (NotInPart); those of outside libraries (XML signature, certificate, codec and
 // cipher engines, Windows CNG) refuse as such. The query path's types are written out in Runtime.cs, Requests.cs,
-// Query.cs, HubSpotQueries.cs, Collections.cs, Records.cs, Json.cs, SqlUtilities.cs and Text.cs.
+// Query.cs, HubSpotQueries.cs, Collections.cs, Records.cs, Json.cs, SqlUtilities.cs and Text.cs; the operations' cycle
+// (the bottom data-access layer, ConnectorBase's configuration, MetadataTableBase, rNP) and the members it calls in
+// Cycle.cs.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -30,10 +32,6 @@ namespace HubSpotConnector {
 	public partial class ActionContext {
 		public dynamic Oa(params object[] args) { throw NotInPart.Member("ActionContext.Oa"); }
 		public dynamic DZ(params object[] args) { throw NotInPart.Member("ActionContext.DZ"); }
-		public dynamic WM(params object[] args) { throw NotInPart.Member("ActionContext.WM"); }
-		public dynamic SetProperty(params object[] args) { throw NotInPart.Member("ActionContext.SetProperty"); }
-		public dynamic IterateResults(params object[] args) { throw NotInPart.Member("ActionContext.IterateResults"); }
-		public dynamic CustomJSON(params object[] args) { throw NotInPart.Member("ActionContext.CustomJSON"); }
 		public dynamic RW(params object[] args) { throw NotInPart.Member("ActionContext.RW"); }
 		public dynamic GetResult(params object[] args) { throw NotInPart.Member("ActionContext.GetResult"); }
 		public dynamic SetState(params object[] args) { throw NotInPart.Member("ActionContext.SetState"); }
@@ -906,9 +904,7 @@ namespace HubSpotConnector {
 		public dynamic Settings { get; set; }
 		public dynamic ExecuteRequest(params object[] args) { throw NotInPart.Member("ConnectorBase.ExecuteRequest"); }
 		public dynamic RequestSpec { get; set; }
-		public virtual void Configure(ActionContext context) { }
 		public virtual void Prepare() { }
-		public virtual void LoadTableAndMetadata() { }
 		protected internal virtual void RegisterTypes() { }
 		public virtual System.Boolean IsSupportedStatement(EvdeFen.Sql.StatementType type) { return default(System.Boolean); }
 	}
@@ -1830,22 +1826,6 @@ namespace HubSpotConnector {
 		public dynamic Y(params object[] args) { throw NotInPart.Member("MetadataResultSet.Y"); }
 		public dynamic m(params object[] args) { throw NotInPart.Member("MetadataResultSet.m"); }
 	}
-	internal partial class MetadataTableBase : ConnectorBase {
-		public MetadataTableBase() { }
-		public MetadataTableBase(params object[] args) { }
-		public dynamic dgv { get; set; }
-		public dynamic J { get; set; }
-		public TableInfo dgw { get; set; }
-		public dynamic t { get; set; }
-		public dynamic dgx { get; set; }
-		public virtual void AddStandardColumns() { }
-		public virtual void AddSourceColumn(ResultRow row) { }
-		public virtual void Initialize(ActionContext context) { }
-		public virtual void LoadMetadata() { }
-		public virtual ColumnDescriptor ApplyColumnOverrides(ResultRow row, ColumnDescriptor column) { throw NotInPart.Member("MetadataTableBase.ApplyColumnOverrides"); }
-		public virtual void ConfigureTable() { }
-		public virtual ConnectionProperties GetPropertiesFiles() { throw NotInPart.Member("MetadataTableBase.GetPropertiesFiles"); }
-	}
 	public partial class ModelFormat {
 		public ModelFormat() { }
 		public ModelFormat(params object[] args) { }
@@ -2153,10 +2133,6 @@ namespace HubSpotConnector {
 		public RequestOptions() { }
 		public RequestOptions(params object[] args) { }
 	}
-	public partial class RequestSpec {
-		public RequestSpec() { }
-		public RequestSpec(params object[] args) { }
-	}
 	public partial class RequestTarget {
 		public RequestTarget() { }
 		public RequestTarget(params object[] args) { }
@@ -2284,14 +2260,6 @@ namespace HubSpotConnector {
 		public static dynamic bkg { get; set; }
 		public static dynamic bkc { get; set; }
 		public static dynamic Compose(params object[] args) { throw NotInPart.Member("SchemaRegistry.Compose"); }
-	}
-	public partial class SchemaTables {
-		public SchemaTables() { }
-		public SchemaTables(params object[] args) { }
-		public dynamic t(params object[] args) { throw NotInPart.Member("SchemaTables.t"); }
-		public dynamic Add(params object[] args) { throw NotInPart.Member("SchemaTables.Add"); }
-		public dynamic Size(params object[] args) { throw NotInPart.Member("SchemaTables.Size"); }
-		public dynamic ItemAt(params object[] args) { throw NotInPart.Member("SchemaTables.ItemAt"); }
 	}
 	public partial class ScriptedDataAccess : ProxyIDataAccess {
 		public ScriptedDataAccess() : base(null, null) { }
@@ -2934,41 +2902,6 @@ namespace HubSpotConnector {
 		public rNI(params object[] args) { }
 		public dynamic dgx { get; set; }
 		public virtual void BuildEndpointUrl() { }
-	}
-	public partial class rNP : ConnectorBase {
-		public rNP() { }
-		public rNP(params object[] args) { }
-		public dynamic t { get; set; }
-		public dynamic B { get; set; }
-		public dynamic V { get; set; }
-		public TableInfo dgw { get; set; }
-		public dynamic IsListTable { get; set; }
-		public dynamic LoadPortalDetails(params object[] args) { throw NotInPart.Member("rNP.LoadPortalDetails"); }
-		public dynamic dgu { get; set; }
-		public dynamic e { get; set; }
-		public dynamic IsAssociationTable { get; set; }
-		public dynamic dgv { get; set; }
-		public dynamic dgx { get; set; }
-		public dynamic D { get; set; }
-		public dynamic W { get; set; }
-		public dynamic F { get; set; }
-		public dynamic O { get; set; }
-		public dynamic C { get; set; }
-		public dynamic Y { get; set; }
-		public dynamic IsListMembershipTable { get; set; }
-		public dynamic L { get; set; }
-		public dynamic o { get; set; }
-		public dynamic BuildRecordUrl(params object[] args) { throw NotInPart.Member("rNP.BuildRecordUrl"); }
-		public dynamic dgz { get; set; }
-		public virtual void CreateRequestBuilder() { }
-		public virtual void ResolveRequestUrl() { }
-		public virtual void ReadNextPage(ResultRow row) { }
-		public virtual void ProcessColumn(EvdeFen.Sql.ColumnInfo column) { }
-		public virtual void ProcessRecord(ResultRow row) { }
-		public virtual void ConfigureRequest(ActionContext context) { }
-		public virtual void ProcessTypeRecord(ResultRow row) { }
-		protected internal virtual void AttachCompletionHandler() { }
-		protected internal virtual void Prepare() { }
 	}
 	public partial class rNz : ConnectorBase {
 		public rNz() { }

@@ -13,7 +13,8 @@ namespace HubSpotConnector {
 	/// The context an operation runs in: named objects ("connection", "query", ...), the input item whose attributes
 	/// the operation reads (Dl the first value, Rc one by position, DQ how many), the operation's settings (WE,
 	/// GetSettings) and the output: RJ sets an attribute of the current output row, WI hands that row on.
-	/// Ua/ExecuteAll run a handler on a request item and give its rows; Execute/fZ/GZ hand each row to a reader.
+	/// Ua/ExecuteAll run a handler on a request item and give its rows (a REST handler's through the HTTP request
+	/// operation); Execute/fZ/GZ hand each row to a reader.
 	/// </summary>
 	public partial class ActionContext {
 		private readonly Dictionary<string, object> objects;
@@ -86,10 +87,12 @@ namespace HubSpotConnector {
 		}
 
 		public ResultRow[] Ua(IRequestHandler handler, ResultRow request, ResultRow requestSettings) {
-			ActionContext child = new ActionContext(objects, request, requestSettings ?? settings);
-			PagedQueryExecutor executor = handler as PagedQueryExecutor;
+			// The REST handler's requests are sent by the HTTP request operation.
+			bool rest = handler is RestRequestBase;
+			ActionContext child = new ActionContext(objects, rest ? AsHttpRequest(request) : request, requestSettings ?? settings);
+			PagedQueryExecutor executor = rest ? new PagedQueryExecutor() : handler as PagedQueryExecutor;
 			if (executor == null) {
-				throw new NotSupportedException("Running the operation " + handler.GetType().Name + " from a context is not in this part: only the HTTP request operation (PagedQueryExecutor) runs here.");
+				throw new NotSupportedException("Running the operation " + handler.GetType().Name + " from a context is not in this part: only the HTTP request operation (PagedQueryExecutor) and the REST handler's requests run here.");
 			}
 			executor.ExecuteRequest(child);
 			return child.rows.ToArray();

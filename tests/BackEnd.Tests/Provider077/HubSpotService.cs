@@ -22,7 +22,15 @@ namespace BackEnd.Tests.Provider077 {
 		}
 
 		public static LocalHttpServer Start(int status, string json) {
-			current = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = json });
+			return Start(request => json, status);
+		}
+
+		/// <summary>A service that answers each request with the JSON the test gives for it (404 for null).</summary>
+		public static LocalHttpServer Start(Func<LocalHttpServer.Request, string> answer, int status = 200) {
+			current = new LocalHttpServer(request => {
+				string json = answer(request);
+				return new LocalHttpServer.Reply { Status = json == null ? 404 : status, ContentType = "application/json", Body = json ?? "{\"status\":\"error\",\"message\":\"Not found: " + request.PathAndQuery + "\"}" };
+			});
 			return current;
 		}
 	}
