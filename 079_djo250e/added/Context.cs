@@ -40,9 +40,21 @@ namespace djo250e {
 			row.sY(name, value);
 		}
 
-		/// <summary>Runs a pusher operation on inputs in this context (its rows are this context's rows).</summary>
+		/// <summary>
+		/// Runs a pusher operation on inputs in this context: each row it makes becomes this context's row, which the
+		/// handler takes (and pushes when it keeps it; one it does not keep is dropped); without a handler its rows
+		/// are this context's rows.
+		/// </summary>
 		public void DX(Vx pusher, QnF inputs, jjA handler) {
-			pusher.sC(new QOP(inputs, objects, push));
+			if (handler == null) {
+				pusher.sC(new QOP(inputs, objects, push));
+				return;
+			}
+			pusher.sC(new QOP(inputs, objects, made => {
+				pQ(made);
+				handler.oW(made);
+				pf("*");
+			}));
 		}
 
 		/// <summary>Pushes the row being built and starts the next one.</summary>
@@ -125,7 +137,13 @@ namespace djo250e {
 		public dynamic Co(object p0, object p1) { throw new NotSupportedException("QOP.Co is not here."); }
 		public dynamic CU(object p0, object p1) { throw new NotSupportedException("QOP.CU is not here."); }
 		public dynamic pE(object p0) { throw new NotSupportedException("QOP.pE is not here."); }
-		public dynamic IA(object p0, object p1, object p2) { throw new NotSupportedException("QOP.IA is not here."); }
+
+		/// <summary>Runs an operation on inputs in this context's objects and gives the rows it pushes.</summary>
+		public QnF[] IA(Vx operation, QnF inputs, jjA handler) {
+			List<QnF> rows = new List<QnF>();
+			operation.sC(new QOP(inputs, objects, rows.Add));
+			return rows.ToArray();
+		}
 	}
 
 	/// <summary>Named values (each name may hold several, by index), as the operations' inputs and rows hold them.</summary>
@@ -205,9 +223,26 @@ namespace djo250e {
 			}
 		}
 
-		public dynamic pU(object p0) { throw new NotSupportedException("QnF.pU is not here."); }
-		public dynamic pr(object p0) { throw new NotSupportedException("QnF.pr is not here."); }
-		public dynamic pK(object p0) { throw new NotSupportedException("QnF.pK is not here."); }
+		private QMM pending;
+
+		/// <summary>Whether the values are set as lists: each is set as it comes here.</summary>
+		public void pU(bool vectorItems) {
+		}
+
+		/// <summary>Takes values that pK then names.</summary>
+		public void pr(QMM values) {
+			pending = values;
+		}
+
+		/// <summary>Names the values pr took: each name gets the value at its index.</summary>
+		public void pK(QzL names) {
+			foreach (string name in names.Keys()) {
+				int index = (int)names.x(name);
+				if (pending != null && index < pending.y()) {
+					sY(name, (string)pending.S(index));
+				}
+			}
+		}
 		public dynamic pb(object p0) { throw new NotSupportedException("QnF.pb is not here."); }
 		public dynamic QX(params object[] args) { throw new NotSupportedException("QnF.QX is not here."); }
 	}
@@ -218,16 +253,23 @@ namespace djo250e {
 		protected internal QnF dve;
 		protected internal ID dvf;
 
-		/// <summary>Takes the context: its inputs and the connection it gives.</summary>
+		/// <summary>Takes the context: its inputs, the connection and the query (its parsed SQL, or none) it gives.</summary>
 		public void x(QOP context) {
 			n = context;
 			dve = context.Inputs;
 			dvf = (ID)context.pD("connection");
+			g = context.pD("query");
 		}
 
 		public dynamic a { get; set; }
-		public static dynamic x(object p0, object p1) { throw new NotSupportedException("Gyr.x is not here."); }
-		public static dynamic t(object p0, object p1) { throw new NotSupportedException("Gyr.t is not here."); }
+		/// <summary>The name of the table of a whole document.</summary>
+		public static string x(QnF inputs, string uri) {
+			return "JSONData";
+		}
+
+		/// <summary>The table paths found, as the data model keeps them: as they were found.</summary>
+		public static void t(jjh<string> paths, string dataModel) {
+		}
 		/// <summary>
 		/// Resolves the inputs' URI into the resources it names (d; also the inputs' "uri" values, by index) and
 		/// tells whether errors are pushed in the result set ("pusherrorsinresultset").
@@ -246,13 +288,37 @@ namespace djo250e {
 		public dynamic v { get; set; }
 		public dynamic w(object p0, object p1) { throw new NotSupportedException("Gyr.w is not here."); }
 		public dynamic dvh { get; set; }
-		public static dynamic B(object p0, object p1, object p2, object p3, object p4, object p5) { throw new NotSupportedException("Gyr.B is not here."); }
-		public dynamic k(object p0, object p1, object p2, object p3, object p4) { throw new NotSupportedException("Gyr.k is not here."); }
+		/// <summary>
+		/// Sets the inputs' repeat elements to a table's JSONPath (";" between paths), each with the path of a
+		/// child table below it (childPath, "." between names) when a parent is named, and gives the first.
+		/// </summary>
+		public static string B(QnF inputs, string jsonPath, string rootPath, string parentName, string childPath, string dataModel) {
+			string first = null;
+			int index = 0;
+			foreach (string part in wI.Ea(jsonPath, true, ";")) {
+				string path = GO.x(part);
+				if (!wI.jY(parentName) && !wI.jY(childPath)) {
+					path += "/" + childPath.Replace('.', '/');
+				}
+				inputs.ID("repeatelement", path, index++);
+				first = first ?? path;
+			}
+			return first;
+		}
+		/// <summary>Runs a query's read of the document (GGV, on the resources i found) with the handler taking its rows.</summary>
+		public void k(QOP context, QMz<string> nestedColumns, GyE columns, QnF inputs, jjA handler) {
+			GGV operation = new GGV();
+			operation.u(d);
+			context.DX(operation, inputs, handler);
+		}
 		public dynamic e(object p0) { throw new NotSupportedException("Gyr.e is not here."); }
 		public dynamic dvi { get { throw new NotSupportedException("Gyr.dvi is not here."); } }
 		public dynamic M(params object[] args) { throw new NotSupportedException("Gyr.M is not here."); }
 		public dynamic R(object p0, object p1, object p2, object p3) { throw new NotSupportedException("Gyr.R is not here."); }
-		public dynamic t(object p0, object p1, object p2, object p3) { throw new NotSupportedException("Gyr.t is not here."); }
+		/// <summary>Runs a query's read of the document in the earlier way (GGw) with the handler taking its rows.</summary>
+		public void t(QOP context, GyE columns, QnF inputs, jjA handler) {
+			context.DX(new GGw(), inputs, handler);
+		}
 	}
 
 	internal partial class rQ {
@@ -261,7 +327,35 @@ namespace djo250e {
 			return true;
 		}
 		public static dynamic ju(object p0) { throw new NotSupportedException("rQ.ju is not here."); }
-		public static dynamic jE(object p0) { throw new NotSupportedException("rQ.jE is not here."); }
+		/// <summary>The columns the connection lists for a table.</summary>
+		public static ColumnInfo[] M(IDataConnection connection, string catalog, string schema, string table) {
+			return connection.GetColumns(catalog, schema, table);
+		}
+
+		/// <summary>The logger of the context's connection.</summary>
+		public static ILogger jE(QOP context) {
+			return ((IDataConnection)context.pD("connection")).GetLogger();
+		}
+
+		/// <summary>
+		/// The table the connection lists (SYSTABLES, on the context's inputs) by a name, its "other:" attributes as
+		/// its extra information; an error when it lists none by that name.
+		/// </summary>
+		public static TableInfo L(QOP context, string name, bool refresh) {
+			QnF inputs = new QnF();
+			wI.HB(context.QQ(), inputs, false);
+			foreach (QnF row in context.IA(new Gyz(), inputs, null)) {
+				if (string.Equals(row.po("tablename"), name, StringComparison.OrdinalIgnoreCase)) {
+					List<string> extra = new List<string>();
+					foreach (string attribute in row.Names) {
+						extra.Add(attribute.StartsWith("other:") ? attribute.Substring(6) : attribute);
+						extra.Add(row.po(attribute));
+					}
+					return new TableInfo(row.po("BaseCatalogName"), row.po("BaseSchemaName"), row.po("tablename"), row.po("TableType"), null, null, false, extra);
+				}
+			}
+			throw yw.N(new ErrorRecord(ErrorSource.METADATA, "The table " + name + " was not found."));
+		}
 	}
 
 	internal partial class yMI {

@@ -24,10 +24,10 @@ namespace djo250e {
 			return type;
 		}
 
-		/// <summary>Runs a registered operation on the inputs (with the connection) and returns the rows it pushes.</summary>
-		internal List<QnF> Run(string operation, QnF inputs) {
+		/// <summary>Runs a registered operation on the inputs (with the connection and the query, if any) and returns the rows it pushes.</summary>
+		internal List<QnF> Run(string operation, QnF inputs, SqlParser query = null) {
 			List<QnF> rows = new List<QnF>();
-			Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "statestore", new jjI() } };
+			Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "statestore", new jjI() }, { "query", query } };
 			Vx op = (Vx)Activator.CreateInstance(OperationType(operation));
 			op.sC(new QOP(inputs, objects, rows.Add));
 			return rows;
@@ -70,11 +70,12 @@ namespace djo250e {
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			QnF inputs = Inputs();
-			SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
+			SqlParser query = statement.GetQuery().GetQuery();
+			SqlStatement sql = query.GetStatement();
 			if (sql.GetTable() != null) {
 				inputs.sY("tablename", sql.GetTable().GetName());
 			}
-			List<QnF> rows = Run("GET", inputs);
+			List<QnF> rows = Run("GET", inputs, query);
 			List<string> names = new List<string>();
 			foreach (QnF row in rows) {
 				foreach (string name in row.Names) {

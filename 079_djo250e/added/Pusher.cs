@@ -12,9 +12,19 @@ namespace djo250e {
 			get { return JSONTransformer; }
 			set { JSONTransformer = value; }
 		}
-		public static dynamic ss { get { throw new NotSupportedException("GGD.ss is not here."); } }
-		public dynamic g(object p0, object p1) { throw new NotSupportedException("GGD.g is not here."); }
-		public dynamic k { get; set; }
-		public static dynamic sv { get { throw new NotSupportedException("GGD.sv is not here."); } }
+		/// <summary>The table identification options when none is given: none.</summary>
+		public static string ss = "";
+
+		/// <summary>Reads the document at a URI (through the parser or transformer set).</summary>
+		public void g(QOP context, string uri) {
+			pushArgs(context, uri);
+		}
+
+		/// <summary>The error the reading met, or null.</summary>
+		public LO k {
+			get { return pushError; }
+		}
+		/// <summary>The value GGM keeps for a parent path (only whether a path is a parent is read).</summary>
+		public static string sv = "";
 	}
 }

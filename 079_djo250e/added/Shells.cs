@@ -15,10 +15,8 @@ namespace djo250e {
 		public static dynamic c(object p0, object p1, object p2) { throw new NotSupportedException("yBy.c is not here."); }
 	}
 	internal partial class rQ {
-		public static dynamic L(object p0, object p1, object p2) { throw new NotSupportedException("rQ.L is not here."); }
 		public static dynamic jC(object p0) { throw new NotSupportedException("rQ.jC is not here."); }
 		public static dynamic a(object p0, object p1) { throw new NotSupportedException("rQ.a is not here."); }
-		public static dynamic M(object p0, object p1, object p2, object p3) { throw new NotSupportedException("rQ.M is not here."); }
 		public static dynamic MF(object p0, object p1) { throw new NotSupportedException("rQ.MF is not here."); }
 		public static dynamic y(object p0, object p1, object p2) { throw new NotSupportedException("rQ.y is not here."); }
 		public static dynamic jB(object p0) { throw new NotSupportedException("rQ.jB is not here."); }
@@ -380,14 +378,35 @@ namespace djo250e {
 	internal static partial class wI {
 		public static dynamic HB(object p0, object p1, object p2) { throw new NotSupportedException("wI.HB is not here."); }
 		public static dynamic hC(object p0) { throw new NotSupportedException("wI.hC is not here."); }
-		public static dynamic he(object p0) { throw new NotSupportedException("wI.he is not here."); }
+		/// <summary>The parts as a list.</summary>
+		public static jjh<string> he(string[] parts) {
+			return new jjh<string>(parts);
+		}
 		public static dynamic hp(object p0) { throw new NotSupportedException("wI.hp is not here."); }
-		public static dynamic Ep(object p0, object p1, object p2) { throw new NotSupportedException("wI.Ep is not here."); }
+		/// <summary>Whether the text starts with a prefix (case ignored when asked).</summary>
+		public static bool Ep(string text, string prefix, bool ignoreCase) {
+			return text != null && text.StartsWith(prefix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
+		}
 		public static dynamic jr(object p0) { throw new NotSupportedException("wI.jr is not here."); }
-		public static dynamic rY(object p0) { throw new NotSupportedException("wI.rY is not here."); }
+		/// <summary>An error's message.</summary>
+		public static string rY(Exception error) {
+			return error.Message;
+		}
 		public static dynamic JN(object p0, object p1) { throw new NotSupportedException("wI.JN is not here."); }
-		public static dynamic bK(object p0, object p1) { throw new NotSupportedException("wI.bK is not here."); }
-		public static dynamic c(object p0, object p1, object p2) { throw new NotSupportedException("wI.c is not here."); }
+		/// <summary>Whether the text starts with the pattern ("%" in it standing for any characters; case ignored).</summary>
+		public static bool bK(string pattern, string text) {
+			string expression = "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("%", ".*");
+			return System.Text.RegularExpressions.Regex.IsMatch(text, expression, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		}
+		/// <summary>A name no name in the set has yet (the name, else it with a number after it), which is added to the set.</summary>
+		public static string c(HashSet<string> used, string name, bool ignoreCase) {
+			string unique = name;
+			for (int number = 1; used.Contains(ignoreCase ? unique.ToLowerInvariant() : unique); number++) {
+				unique = name + number;
+			}
+			used.Add(ignoreCase ? unique.ToLowerInvariant() : unique);
+			return unique;
+		}
 		public static dynamic Ew(object p0, object p1, object p2) { throw new NotSupportedException("wI.Ew is not here."); }
 		public static dynamic bd(object p0, object p1) { throw new NotSupportedException("wI.bd is not here."); }
 		public static dynamic hm(object p0) { throw new NotSupportedException("wI.hm is not here."); }
@@ -496,7 +515,10 @@ namespace djo250e {
 	internal partial class QzS {
 		public static dynamic P(object p0, object p1, object p2) { throw new NotSupportedException("QzS.P is not here."); }
 		public static dynamic i(object p0, object p1) { throw new NotSupportedException("QzS.i is not here."); }
-		public static dynamic w(object p0, object p1) { throw new NotSupportedException("QzS.w is not here."); }
+		/// <summary>Whether two texts are the same (either may be null).</summary>
+		public static bool w(string a, string b) {
+			return string.Equals(a, b);
+		}
 		public static dynamic v(object p0, object p1, object p2) { throw new NotSupportedException("QzS.v is not here."); }
 		public static dynamic P(object p0, object p1) { throw new NotSupportedException("QzS.P is not here."); }
 	}
@@ -549,29 +571,13 @@ namespace djo250e {
 	internal partial class TO : LO {
 		public TO(params object[] args) { }
 	}
-	internal class KL {
-		public KL(params object[] args) { }
-	}
-	internal class ala {
-		public static dynamic r(params object[] args) { throw new NotSupportedException("ala.r is not here."); }
-		public static dynamic Ps(object p0) { throw new NotSupportedException("ala.Ps is not here."); }
-		public static dynamic f(params object[] args) { throw new NotSupportedException("ala.f is not here."); }
-	}
-	internal class akp {
-		public static dynamic N(object p0, object p1, object p2) { throw new NotSupportedException("akp.N is not here."); }
-		public static dynamic u(object p0, object p1) { throw new NotSupportedException("akp.u is not here."); }
-		public static dynamic R(params object[] args) { throw new NotSupportedException("akp.R is not here."); }
-		public static dynamic w(params object[] args) { throw new NotSupportedException("akp.w is not here."); }
-		public static dynamic d(object p0) { throw new NotSupportedException("akp.d is not here."); }
-		public static dynamic RR(params object[] args) { throw new NotSupportedException("akp.RR is not here."); }
-		public static dynamic i(params object[] args) { throw new NotSupportedException("akp.i is not here."); }
-		public static dynamic t(params object[] args) { throw new NotSupportedException("akp.t is not here."); }
-		public static dynamic P(object p0, object p1, object p2, object p3) { throw new NotSupportedException("akp.P is not here."); }
-	}
 	internal partial class QzQ {
 	}
 	internal class Kx {
-		public static dynamic g(object p0, object p1) { throw new NotSupportedException("Kx.g is not here."); }
+		/// <summary>The column name of a path below a row ("a/b" as "a.b" with "." the path delimiter).</summary>
+		public static string g(string path, char delimiter) {
+			return path.Replace('/', delimiter);
+		}
 	}
 	internal partial class TB {
 		public dynamic u { get; set; }
@@ -1438,7 +1444,9 @@ namespace djo250e {
 	}
 	internal class FileSelector {
 	}
+	/// <summary>What takes each row an operation run by another (QOP.DX) makes; it pushes the row when it keeps it.</summary>
 	internal interface jjA {
+		void oW(QnF row);
 	}
 	internal class nK {
 		public dynamic TY(params object[] args) { throw new NotSupportedException("nK.TY is not here."); }
@@ -1461,12 +1469,6 @@ namespace djo250e {
 	internal partial class LO : Exception {
 		public dynamic y(params object[] args) { throw new NotSupportedException("LO.y is not here."); }
 		public LO(params object[] args) { }
-	}
-	internal class QMM {
-		public dynamic y(params object[] args) { throw new NotSupportedException("QMM.y is not here."); }
-		public dynamic S(object p0) { throw new NotSupportedException("QMM.S is not here."); }
-		public dynamic Clear(params object[] args) { throw new NotSupportedException("QMM.Clear is not here."); }
-		public dynamic Add(object p0) { throw new NotSupportedException("QMM.Add is not here."); }
 	}
 	/// <summary>The part's connection: the engine's data connection with its error table, timeouts and location.</summary>
 	internal interface ID : IDataConnection {
@@ -1772,50 +1774,6 @@ namespace djo250e {
 
 		dynamic I();
 	}
-	internal class GF : GO {
-		protected internal QzV aks = new QzV();
-		public dynamic N(object p0) { throw new NotSupportedException("GF.N is not here."); }
-		protected internal virtual void YQ(string value) { }
-		public virtual void YG(jjh <string> paths) { }
-		public virtual void Tf(string value) { }
-		public virtual void Tr(string name) { }
-		public virtual void TQ(string value) { }
-		public dynamic R(object p0) { throw new NotSupportedException("GF.R is not here."); }
-		public dynamic X(params object[] args) { throw new NotSupportedException("GF.X is not here."); }
-		public dynamic bH(object p0) { throw new NotSupportedException("GF.bH is not here."); }
-		public dynamic akz { get { throw new NotSupportedException("GF.akz is not here."); } }
-		public GF(params object[] args) { }
-		public dynamic alb { get { throw new NotSupportedException("GF.alb is not here."); } }
-		public dynamic x { get; set; }
-		public dynamic d { get; set; }
-		public dynamic H(object p0) { throw new NotSupportedException("GF.H is not here."); }
-		public dynamic F(object p0) { throw new NotSupportedException("GF.F is not here."); }
-		public dynamic P(object p0) { throw new NotSupportedException("GF.P is not here."); }
-		public dynamic c(object p0) { throw new NotSupportedException("GF.c is not here."); }
-		public dynamic y(object p0) { throw new NotSupportedException("GF.y is not here."); }
-		public dynamic g(object p0) { throw new NotSupportedException("GF.g is not here."); }
-		public dynamic v(object p0) { throw new NotSupportedException("GF.v is not here."); }
-		public dynamic O(object p0) { throw new NotSupportedException("GF.O is not here."); }
-		public dynamic be(object p0) { throw new NotSupportedException("GF.be is not here."); }
-		public dynamic bR(object p0) { throw new NotSupportedException("GF.bR is not here."); }
-		public dynamic Yf(object p0) { throw new NotSupportedException("GF.Yf is not here."); }
-		public dynamic bA(object p0) { throw new NotSupportedException("GF.bA is not here."); }
-		public dynamic Yh(object p0) { throw new NotSupportedException("GF.Yh is not here."); }
-		public dynamic R(params object[] args) { throw new NotSupportedException("GF.R is not here."); }
-		public static dynamic akb { get { throw new NotSupportedException("GF.akb is not here."); } }
-		public static dynamic V { get { throw new NotSupportedException("GF.V is not here."); } }
-		public dynamic H(object p0, object p1) { throw new NotSupportedException("GF.H is not here."); }
-		public dynamic a { get; set; }
-		public dynamic u { get; set; }
-		public dynamic L { get; set; }
-		public dynamic Y { get; set; }
-		public dynamic j { get; set; }
-		public dynamic p(params object[] args) { throw new NotSupportedException("GF.p is not here."); }
-		public dynamic q(object p0) { throw new NotSupportedException("GF.q is not here."); }
-		public dynamic k { get; set; }
-		public dynamic e(object p0) { throw new NotSupportedException("GF.e is not here."); }
-		public dynamic g() { throw new NotSupportedException("GF.g is not here."); }
-	}
 	internal class KQ : GO {
 		public dynamic e(object p0) { throw new NotSupportedException("KQ.e is not here."); }
 		public dynamic J(params object[] args) { throw new NotSupportedException("KQ.J is not here."); }
@@ -1836,12 +1794,6 @@ namespace djo250e {
 		public dynamic k(params object[] args) { throw new NotSupportedException("KQ.k is not here."); }
 	}
 	internal partial class jjh<T> : List<T> {
-		public dynamic Yn(params object[] args) { throw new NotSupportedException("jjh.Yn is not here."); }
-		public dynamic k(params object[] args) { throw new NotSupportedException("jjh.k is not here."); }
-		public dynamic oV(object p0) { throw new NotSupportedException("jjh.oV is not here."); }
-		public dynamic M(params object[] args) { throw new NotSupportedException("jjh.M is not here."); }
-		public dynamic P(object p0) { throw new NotSupportedException("jjh.P is not here."); }
-		public dynamic g(params object[] args) { throw new NotSupportedException("jjh.g is not here."); }
 	}
 	internal interface yVh {
 		void VW(ynD entry);
@@ -1872,37 +1824,28 @@ namespace djo250e {
 			U value;
 			return TryGetValue(key, out value) ? value : default(U);
 		}
-		public dynamic P(params object[] args) { throw new NotSupportedException("QxM.P is not here."); }
-		public dynamic k(params object[] args) { throw new NotSupportedException("QxM.k is not here."); }
-		public dynamic u(object p0) { throw new NotSupportedException("QxM.u is not here."); }
+		/// <summary>The walk over the keys.</summary>
+		public QzQ P() {
+			List<string> keys = new List<string>();
+			foreach (T key in Keys) {
+				keys.Add(Convert.ToString(key));
+			}
+			return new QzQ(keys);
+		}
+		/// <summary>How many keys.</summary>
+		public int k() {
+			return Count;
+		}
+		/// <summary>Removes a key.</summary>
+		public void u(T key) {
+			Remove(key);
+		}
 		public dynamic d(params object[] args) { throw new NotSupportedException("QxM.d is not here."); }
 		public dynamic w(object p0, object p1, object p2, object p3, object p4) { throw new NotSupportedException("QxM.w is not here."); }
 		public dynamic w(object p0, object p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9) { throw new NotSupportedException("QxM.w is not here."); }
 		public dynamic w(object p0, object p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, object p14, object p15, object p16, object p17, object p18, object p19, object p20) { throw new NotSupportedException("QxM.w is not here."); }
 		public dynamic w(object p0, object p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, object p14, object p15, object p16, object p17) { throw new NotSupportedException("QxM.w is not here."); }
 		public dynamic w(object p0, object p1, object p2, object p3, object p4, object p5, object p6) { throw new NotSupportedException("QxM.w is not here."); }
-	}
-	internal class KA : GF {
-		public virtual void YG(jjh<string> _h) { }
-		public virtual void Tr(string s) { }
-		protected internal virtual void YQ(String _s) { }
-		public dynamic ake { get { throw new NotSupportedException("KA.ake is not here."); } }
-		public KA(params object[] args) { }
-		public dynamic ama { get { throw new NotSupportedException("KA.ama is not here."); } }
-		public dynamic akf { get { throw new NotSupportedException("KA.akf is not here."); } }
-		public dynamic i(object p0) { throw new NotSupportedException("KA.i is not here."); }
-		public dynamic t(object p0) { throw new NotSupportedException("KA.t is not here."); }
-		public dynamic S(object p0) { throw new NotSupportedException("KA.S is not here."); }
-	}
-	internal class GO {
-		public static dynamic V { get { throw new NotSupportedException("GO.V is not here."); } }
-		public dynamic g(object p0) { throw new NotSupportedException("GO.g is not here."); }
-		public static dynamic h { get { throw new NotSupportedException("GO.h is not here."); } }
-		public static dynamic x(object p0) { throw new NotSupportedException("GO.x is not here."); }
-		public dynamic a { get; set; }
-	}
-	internal interface GT {
-
 	}
 	internal interface Gw {
 	}
@@ -1925,9 +1868,21 @@ namespace djo250e {
 		public dynamic Ys(params object[] args) { throw new NotSupportedException("ynn.Ys is not here."); }
 	}
 	internal partial class QzV {
-		public dynamic mE(object p0) { throw new NotSupportedException("QzV.mE is not here."); }
-		public dynamic x(params object[] args) { throw new NotSupportedException("QzV.x is not here."); }
-		public dynamic O(object p0) { throw new NotSupportedException("QzV.O is not here."); }
+		/// <summary>Appends a value's text.</summary>
+		public QzV mE(object value) {
+			text.Append(value);
+			return this;
+		}
+
+		/// <summary>The text's length.</summary>
+		public int x() {
+			return text.Length;
+		}
+
+		/// <summary>Cuts the text to a length.</summary>
+		public void O(int length) {
+			text.Length = length;
+		}
 		public QzV(params object[] args) { }
 		public dynamic mE(object p0, object p1, object p2) { throw new NotSupportedException("QzV.mE is not here."); }
 		public dynamic mE(object p0, object p1) { throw new NotSupportedException("QzV.mE is not here."); }
@@ -1938,25 +1893,33 @@ namespace djo250e {
 		public dynamic S(params object[] args) { throw new NotSupportedException("xO.S is not here."); }
 		public dynamic v(params object[] args) { throw new NotSupportedException("xO.v is not here."); }
 	}
-	internal class Kj : GF {
-		public virtual void Tf(string value) { }
-		public virtual void Tr(string name) { }
-		public virtual void TQ(string value) { }
-		public virtual void YG(jjh <string> paths) { }
-		protected internal virtual void YQ(string value) { }
+	/// <summary>
+	/// The base of the column scanner (GGn): KA's row reader, with the settings GGM gives it (whether names are
+	/// escaped: akn) and what it keeps of a table (N, r, F).
+	/// </summary>
+	internal class Kj : KA {
+		public Kj(QOP options) : base(options) { }
+		public override void Tf(string value) { }
+		public override void TQ(string value) { base.TQ(value); }
+		protected internal override void YQ(string value) { }
 		protected internal virtual void lm(string path, string value) { }
-		public dynamic akn { get { throw new NotSupportedException("Kj.akn is not here."); } }
+
+		/// <summary>Whether path characters in names are escaped.</summary>
+		public bool akn {
+			get { return k; }
+		}
+
+		/// <summary>A table starts: its rows are read when the reading ends (X), so nothing is kept here.</summary>
+		public void m() { }
+
+		/// <summary>Takes whether the parser's own settings apply (GGM gives false) and the FlattenArrays and FlattenObjects settings: rows are read by GB, which keeps arrays as their JSON text and flattens objects.</summary>
+		public void a(bool value) { }
+		public void M(int flattenArrays) { }
+		public new void L(bool flattenObjects) { }
 		public dynamic r { get; set; }
-		public dynamic m(params object[] args) { throw new NotSupportedException("Kj.m is not here."); }
 		public dynamic F { get; set; }
-		public dynamic d { get; set; }
-		public Kj(params object[] args) { }
-		public dynamic x { get; set; }
-		public dynamic M(object p0) { throw new NotSupportedException("Kj.M is not here."); }
 		public dynamic e(object p0) { throw new NotSupportedException("Kj.e is not here."); }
-		public dynamic u { get; set; }
 		protected internal new ItemList<string> N = new ItemList<string>();
-		public dynamic a(bool p0) { throw new NotSupportedException("Kj.a is not here."); }
 	}
 	internal class KBT {
 		public dynamic RR(object p0) { throw new NotSupportedException("KBT.RR is not here."); }
@@ -2205,7 +2168,10 @@ namespace djo250e {
 		public static dynamic x(object p0) { throw new NotSupportedException("yw.x is not here."); }
 		public static dynamic y(object p0) { throw new NotSupportedException("yw.y is not here."); }
 		public static dynamic i(object p0) { throw new NotSupportedException("yw.i is not here."); }
-		public static dynamic cj(object p0, object p1) { throw new NotSupportedException("yw.cj is not here."); }
+		/// <summary>The error of an error record, caused by another error.</summary>
+		public static LO cj(Exception cause, ErrorRecord record) {
+			return new LO(record.Message(), cause);
+		}
 		public static dynamic P(object p0, object p1) { throw new NotSupportedException("yw.P is not here."); }
 		public static dynamic Md(object p0) { throw new NotSupportedException("yw.Md is not here."); }
 		public static dynamic S(object p0, object p1) { throw new NotSupportedException("yw.S is not here."); }

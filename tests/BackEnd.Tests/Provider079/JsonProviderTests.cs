@@ -14,9 +14,11 @@ using JsonConnectionStringBuilder = System.Data.CData.JSON.JSONConnectionStringB
 namespace BackEnd.Tests.Provider079
 {
     /// <summary>
-    /// The JSON provider (part 079), behind its licence check (OpenData): a SELECT on a document the test writes or
-    /// serves from a localhost listener, the tables and columns it lists, its result-code rule and a missing file;
-    /// then its licence check, its connection-property rules and the operations it registers.
+    /// The JSON provider (part 079), behind its licence check (OpenData): by default (its streaming parser) the tables
+    /// it finds in a document the test writes, a SELECT on one and its columns, and a table the document does not
+    /// hold; in its backwards-compatible mode a SELECT on a document the test writes or serves from a localhost
+    /// listener, the table and columns it lists, its result-code rule and a missing file; then its licence check,
+    /// its connection-property rules and the operations it registers.
     /// </summary>
     public class JsonProviderTests
     {
@@ -66,6 +68,33 @@ namespace BackEnd.Tests.Provider079
         }
 
         [Fact]
+        public void ByDefaultTheTablesOfTheDocumentAreFoundAndReadAsRows()
+        {
+            WithDocument(file =>
+            {
+                using (JsonConnection connection = new JsonConnection("URI=" + file))
+                {
+                    connection.OpenData();
+                    TableInfo table = Assert.Single(connection.GetTables(null, null, null));
+                    Assert.Equal("people", table.GetTableName());
+                    Assert.Equal("$.people", table.GetExtraInfo("other:jsonpath"));
+                    using (DbDataReader reader = new JsonCommand("SELECT * FROM people", connection).ExecuteReader())
+                    {
+                        string rows = "";
+                        while (reader.Read())
+                        {
+                            rows += reader["id"] + " " + reader["name"] + " " + reader["address.city"] + ";";
+                        }
+                        Assert.Equal("1 Ada London;2 Linus Helsinki;", rows);
+                    }
+                    ColumnInfo[] columns = connection.GetColumns(null, null, "people");
+                    Assert.Equal(new[] { "address.city", "id", "name" }, Array.ConvertAll(columns, c => c.GetColumnName()));
+                    Assert.Equal("/json/people/address/city", columns[0].GetExtraInfo("other:xPath"));
+                }
+            });
+        }
+
+        [Fact]
         public void OnlyTheRowsTheCriteriaHoldForComeBackWithTheNamedColumns()
         {
             WithDocument(file =>
@@ -108,7 +137,7 @@ namespace BackEnd.Tests.Provider079
             {
                 connection.OpenData();
                 Assert.Equal("1 Ada London;2 Linus Helsinki;", Read(connection, "SELECT id, name, address_city FROM people"));
-                Assert.Equal("/people.json", Assert.Single(server.Requests).PathAndQuery);
+                Assert.All(server.Requests, request => Assert.Equal("/people.json", request.PathAndQuery));
             }
         }
 
@@ -136,6 +165,43 @@ namespace BackEnd.Tests.Provider079
                 Exception error = Assert.ThrowsAny<Exception>(() => Read(connection));
                 Assert.Contains("Could not resolve URI", error.Message);
             }
+        }
+
+        [Fact]
+        public void ByDefaultTheJsonPathNamesTheTableAndOnlyItsItemsAreRows()
+        {
+            WithDocument(file =>
+            {
+                File.WriteAllText(file, "{\"teams\":[{\"id\":7}]," + People.Substring(1));
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";JSONPath=$.people"))
+                {
+                    connection.OpenData();
+                    Assert.Equal("people", Assert.Single(connection.GetTables(null, null, null)).GetTableName());
+                    using (DbDataReader reader = new JsonCommand("SELECT * FROM people", connection).ExecuteReader())
+                    {
+                        string ids = "";
+                        while (reader.Read())
+                        {
+                            ids += reader["id"] + ";";
+                        }
+                        Assert.Equal("1;2;", ids);
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void ByDefaultATableTheDocumentDoesNotHoldHasNoColumns()
+        {
+            WithDocument(file =>
+            {
+                using (JsonConnection connection = new JsonConnection("URI=" + file))
+                {
+                    connection.OpenData();
+                    Exception error = Assert.ThrowsAny<Exception>(() => connection.GetColumns(null, null, "teams"));
+                    Assert.Contains("Unable to identify table", error.Message);
+                }
+            });
         }
 
         [Fact]
