@@ -36,11 +36,8 @@ namespace ActiveDirectoryProvider.Settings {
 			return Enum.TryParse(capability, true, out option) && tZ(option, false);
 		}
 
-		private static TokenStoreFactoryAdapter tokenStoreFactory;
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private IDataAccess access;
-		private object schemaProvider;
-		private ConnectionEventSink eventSink;
 		private int isolationLevel;
 
 		/// <summary>The most rows a reader gives (-1: no limit).</summary>
@@ -49,7 +46,6 @@ namespace ActiveDirectoryProvider.Settings {
 		internal readonly DateTimeSettings L = new DateTimeSettings();
 
 		internal static void SetTokenStoreFactory(TokenStoreFactoryAdapter factory) {
-			tokenStoreFactory = factory;
 		}
 
 		/// <summary>Takes the connection's properties.</summary>
@@ -61,11 +57,9 @@ namespace ActiveDirectoryProvider.Settings {
 		}
 
 		internal void SetEventSink(ConnectionEventSink sink) {
-			eventSink = sink;
 		}
 
 		internal void SetSchemaProvider(object provider) {
-			schemaProvider = provider;
 		}
 
 		/// <summary>Opens the data-access chain.</summary>

@@ -86,7 +86,6 @@ namespace ActiveDirectoryProvider.Settings {
 		}
 
 
-		internal dynamic Ep(params object[] args) { throw new NotSupportedException("Bkv.Ep is not written."); }
 		internal dynamic GE(params object[] args) { throw new NotSupportedException("Bkv.GE is not written."); }
 		internal dynamic GJ(params object[] args) { throw new NotSupportedException("Bkv.GJ is not written."); }
 		internal dynamic Gr(params object[] args) { throw new NotSupportedException("Bkv.Gr is not written."); }
@@ -949,15 +948,12 @@ namespace ActiveDirectoryProvider.Settings {
 
 		private int dataType;
 
-		private IRowContext context;
-
 		public ValueBase(object value) : this(value, TypeOf(value), null) {
 		}
 
 		public ValueBase(object value, int dataType, IRowContext context) {
 			this.value = value;
 			this.dataType = dataType;
-			this.context = context;
 		}
 
 		internal static int TypeOf(object value) {
@@ -1000,10 +996,6 @@ namespace ActiveDirectoryProvider.Settings {
 		/// <summary>The value's System.TypeCode as a number.</summary>
 		public virtual int GetTypeCode() {
 			return (int)Convert.GetTypeCode(value);
-		}
-
-		protected IRowContext GetRowContext() {
-			return context;
 		}
 
 		/// <summary>Compares with another value (nulls first; numbers as numbers, others as text).</summary>

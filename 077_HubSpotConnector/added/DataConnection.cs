@@ -6,7 +6,6 @@ using EvdeFen.Sql;
 namespace HubSpotConnector {
 	/// <summary>The engine's calls on the connection that the part's file leaves to its base.</summary>
 	public partial class DataConnection {
-		private readonly ItemList<IFunction> functions = new ItemList<IFunction>();
 		private ProviderOptionsBase providerOptions;
 
 		/// <summary>
@@ -26,7 +25,6 @@ namespace HubSpotConnector {
 		}
 
 		public void RegisterFunction(IFunction function) {
-			functions.Add(function);
 		}
 
 		/// <summary>The part resolves no functions of its own; the engine's built-in ones apply.</summary>

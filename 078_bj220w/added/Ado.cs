@@ -7,18 +7,6 @@ using EvdeFen.Sql;
 using Newtonsoft.Json.Linq;
 
 namespace EvdeFen.ADO.UsingJIRA {
-    internal partial class JIRARequestHelper {
-        private bool isSearch;
-        private bool notifyUsers = true;
-        private bool useDefaultOrderBy = true;
-        private string timezone;
-
-        /// <summary>Whether the table is read through the search (JQL) endpoint.</summary>
-        internal void SetSearch(bool value) {
-            isSearch = value;
-        }
-    }
-
     /// <summary>A list of the request framework, on the engine's ItemList.</summary>
     internal class ValueList<T> : ItemList<T> {
     }
@@ -67,16 +55,9 @@ namespace EvdeFen.ADO.UsingJIRA {
         }
     }
 
-    /// <summary>The request of a table: the row processors it runs on the answer, by stage.</summary>
+    /// <summary>The request of a table (the row processors its callers add are not run: they are empty here).</summary>
     internal sealed class JSONRequester {
-        private readonly List<Type> processors = new List<Type>();
-
         internal void AddProcessor(Type type, RequestProcessor.Stage stage) {
-            processors.Add(type);
-        }
-
-        internal IList<Type> Processors {
-            get { return processors; }
         }
     }
 

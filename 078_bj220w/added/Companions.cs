@@ -64,7 +64,6 @@ namespace bj220w {
 
     internal partial class gK {
         internal string value;
-        internal bool sent;
     }
 
     internal partial class NIW {
@@ -79,8 +78,6 @@ namespace bj220w {
 
     internal partial class NLg {
         internal readonly Queue<NLB> queue = new Queue<NLB>();
-        internal readonly List<VyB> pageHandlers = new List<VyB>();
-        internal int pages;
     }
 
     /// <summary>An executor is an operation the runner (Fm) runs, and the handler of its answer's rows.</summary>
@@ -98,8 +95,6 @@ namespace bj220w {
 
     internal partial class NLO {
         internal NIF current = new NIF();
-        internal readonly List<NBF> running = new List<NBF>();
-        internal readonly List<string> errors = new List<string>();
     }
 
     internal partial class NOV {
@@ -140,20 +135,8 @@ namespace bj220w {
         internal readonly VBA<VZR> items = new VBA<VZR>();
     }
 
-    internal partial class NOL {
-        internal VZR operand;
-    }
-
-    internal partial class OuB {
-        internal bool ready;
-    }
-
     internal partial class yg {
         internal readonly NDK values = new NDK();
-    }
-
-    internal partial class VjL {
-        internal bool saved;
     }
 
     internal partial class NNO {

@@ -6,13 +6,11 @@ using EvdeFen.Sql;
 namespace bj220w {
     /// <summary>
     /// The part's data connection: the connection properties (from a "name=value;..." text, names without
-    /// regard to case), the engine options that callers set and read, and the schema readers, which list the
+    /// regard to case) and the schema readers, which list the
     /// tables and columns of the part's table catalog (JiraTables).
     /// </summary>
     internal partial class ED : Xp {
         private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
-        private readonly KeyValueMap<DbOptions, object> options = new KeyValueMap<DbOptions, object>();
-        private readonly KeyValueMap<string, IFunction> functions = new KeyValueMap<string, IFunction>(StringComparer.OrdinalIgnoreCase);
 
         public ED(string connectionString) {
             foreach (string pair in (connectionString ?? "").Split(';')) {
@@ -76,15 +74,10 @@ namespace bj220w {
         }
 
         public object GetDbOption(DbOptions option) {
-            return options.Get(option);
-        }
-
-        public void SetDbOption(DbOptions option, object value) {
-            options.Put(option, value);
+            return null;
         }
 
         public void RegisterFunction(IFunction function) {
-            functions.Put(function.GetName(), function);
         }
 
         public IFunctionResolver GetFunctionResolver(SqlStatement statement) {
@@ -125,15 +118,9 @@ namespace bj220w {
             return null;
         }
 
-        private VjZ lastExecution;
-
-        /// <summary>The last batch the connection ran (null before any).</summary>
+        /// <summary>The last batch the connection ran: null, as no batch here records itself.</summary>
         internal VjZ Bx() {
-            return lastExecution;
-        }
-
-        internal void SetLastExecution(VjZ execution) {
-            lastExecution = execution;
+            return null;
         }
 
         /// <summary>The provider of the connection's own tables (LastResultInfo).</summary>
@@ -170,10 +157,9 @@ namespace bj220w {
     }
 
     /// <summary>
-    /// The JIRA connection: the data connection with the options and capabilities that the system tables read.
+    /// The JIRA connection: the data connection that the system tables read.
     /// </summary>
     internal partial class Jira : ED {
-        private readonly KeyValueMap<string, bool> capabilities = new KeyValueMap<string, bool>(StringComparer.OrdinalIgnoreCase);
         private IDataAccess dataAccess;
 
         public Jira(string connectionString) : base(connectionString) {
@@ -219,11 +205,7 @@ namespace bj220w {
         }
 
         public bool HasSQLCapability(string capability) {
-            return capabilities.Get(capability);
-        }
-
-        internal void SetSQLCapability(string capability, bool supported) {
-            capabilities.Put(capability, supported);
+            return false;
         }
 
         public bool IsCredentialConnectionProperty(string name) {

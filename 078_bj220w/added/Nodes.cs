@@ -136,14 +136,10 @@ namespace bj220w {
             return Equals(cY(), other == null ? null : other.cY()) ? 0 : -1;
         }
 
-        /// <summary>Drops the key expression of an order spec that was removed.</summary>
+        // The key expressions its callers add (cA) and drop (a): nothing here reads them, so none is kept.
         internal void a(SqlOrderSpec spec)
         {
-            keyExpressions.Remove(spec.GetExpr());
         }
-
-        /// <summary>The key expressions of the node (ORDER BY keys first, then GROUP BY keys).</summary>
-        internal readonly VBA<SqlExpression> keyExpressions = new VBA<SqlExpression>();
 
         internal void cA(SqlOrderSpec spec)
         {
@@ -152,7 +148,6 @@ namespace bj220w {
 
         internal void cA(SqlExpression expression)
         {
-            keyExpressions.Add(expression);
         }
     }
 

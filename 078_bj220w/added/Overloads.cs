@@ -41,14 +41,9 @@ namespace bj220w {
     }
 
     internal partial class NLO {
-        /// <summary>Removes an item from the script's context by name.</summary>
+        /// <summary>Removes an item from the script's context by name: the context holds no named items (z).</summary>
         internal void h(string item) {
-            if (item != null) {
-                removed.Add(item);
-            }
         }
-
-        private readonly VBA<string> removed = new VBA<string>();
     }
 
     internal partial class NLg {

@@ -78,8 +78,6 @@ namespace dno220X
     internal static class LogLevel
     {
         public const int SEVERE = 1;
-        public const int INFO = 2;
-        public const int VERBOSE = 3;
     }
 
     /// <summary>Path helpers.</summary>

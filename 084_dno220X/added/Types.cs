@@ -63,15 +63,9 @@ namespace dno220X
     internal class Bfu
     {
         private readonly qGf parameters = new qGf();
-        private readonly System.Collections.Generic.List<string> keys = new System.Collections.Generic.List<string>();
         private qAx context;
-        private string version;
         private string serverUrl;
-        private string scope;
         private string signatureMethod;
-        private string token;
-        private string refreshToken;
-        private string option;
 
         /// <summary>A request for the given context or row handler.</summary>
         public static Bfu wZ(object owner) { return new Bfu { context = owner as qAx }; }
@@ -82,14 +76,14 @@ namespace dno220X
         /// <summary>The extra parameters of the request.</summary>
         public qGf GI() { return parameters; }
 
-        public void C(string value) { version = value; }
+        public void C(string value) { }
         public void Z(string url) { serverUrl = url; }
-        public void l(string value) { scope = value; }
+        public void l(string value) { }
         public void yq(string method) { signatureMethod = method; }
-        public void yw(string value) { keys.Add(value); }
-        public void yy(string value) { token = value; }
-        public void wG(string value) { refreshToken = value; }
-        public void wq(string name) { option = name; }
+        public void yw(string value) { }
+        public void yy(string value) { }
+        public void wG(string value) { }
+        public void wq(string name) { }
 
         /// <summary>
         /// The OAuth 1.0 Authorization header of a request (HMAC-SHA256 or HMAC-SHA1) with the consumer key and
@@ -241,22 +235,16 @@ namespace dno220X
     /// <summary>An HTTP client.</summary>
     internal class fi
     {
-        /// <summary>The request settings the client sends with.</summary>
-        public readonly fp Request;
-
-        public fi(fp request) { Request = request; }
+        public fi(fp request) { }
     }
 
-    /// <summary>The settings of an HTTP request: the authentication scheme, whether to follow redirects, the agent and the Authorization header.</summary>
+    /// <summary>The settings of an HTTP request (its callers build no request from them: the SOAP calls post through BnH).</summary>
     internal class fp
     {
-        public string AuthScheme, Agent, Authorization;
-        public bool FollowRedirects;
-
-        public void tH(string scheme) { AuthScheme = scheme; }
-        public void tP(bool follow) { FollowRedirects = follow; }
-        public void Yk(string agent) { Agent = agent; }
-        public void tV(string header) { Authorization = header; }
+        public void tH(string scheme) { }
+        public void tP(bool follow) { }
+        public void Yk(string agent) { }
+        public void tV(string header) { }
     }
 
 
@@ -453,9 +441,6 @@ namespace dno220X
         private qKl[] rows;
         private int next;
 
-        /// <summary>The call's page size, time-out (seconds) and retry count.</summary>
-        public int PageSize, Timeout, Retries;
-
         public qKM(qAx context, vi operation, qKl request)
         {
             this.context = context;
@@ -463,9 +448,10 @@ namespace dno220X
             this.request = request;
         }
 
-        public void sG(int value) { PageSize = value; }
-        public void sP(int value) { Timeout = value; }
-        public void sD(int value) { Retries = value; }
+        // The page size, time-out and retry count its caller gives: the post (BnH.K) reads the time-out from the context.
+        public void sG(int value) { }
+        public void sP(int value) { }
+        public void sD(int value) { }
 
         /// <summary>Whether the call has a further result row (the call runs when first asked).</summary>
         public bool sf()

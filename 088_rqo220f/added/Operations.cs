@@ -6,12 +6,9 @@ using System.Text;
 using System.Xml;
 
 namespace rqo220f {
-	/// <summary>An error of the component library: its code and message.</summary>
+	/// <summary>An error of the component library: its message (nothing reads the code).</summary>
 	internal class KiO : Exception {
-		public readonly int Code;
-
 		public KiO(int code, string message) : base(message) {
-			Code = code;
 		}
 	}
 

@@ -74,7 +74,6 @@ namespace rqo220f {
 		private readonly Dictionary<string, string> config = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> filters = new List<string>();
 		private readonly List<string> results = new List<string>();
-		private int queryType;
 		private int pageSize;
 		private int remaining;
 		private string iteratorId;
@@ -97,9 +96,8 @@ namespace rqo220f {
 			return config.TryGetValue(setting, out value) ? value : "";
 		}
 
-		/// <summary>The kind of search (kept as given; the request is named by the item's entity).</summary>
+		/// <summary>The kind of search (not read: the request is named by the item's entity).</summary>
 		public void D(int type) {
-			queryType = type;
 		}
 
 		public void P(int size) {

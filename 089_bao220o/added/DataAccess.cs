@@ -80,13 +80,11 @@ namespace bao220o {
 			throw TSM.n("500", "Temporary tables are not available on this connection.", new object[0]);
 		}
 
-		private System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.InvariantCulture;
-
 		/// <summary>
-		/// The holder of the culture the connection formats values in (Sl sets it).
+		/// The holder of the culture its caller sets (Sl); the connection formats no values by it, so it is not kept.
 		/// </summary>
 		public vq rr() { return this; }
-		public void Sl(System.Globalization.CultureInfo value) { culture = value; }
+		public void Sl(System.Globalization.CultureInfo value) { }
 
 		public string GetCatalogName() { return "Reckon"; }
 		public string GetSchemaName() { return "Reckon"; }

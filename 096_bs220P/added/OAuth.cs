@@ -48,24 +48,20 @@ namespace bs220P {
 		private string verifier;
 		private string refreshToken;
 		private string authorizeUrl;
-		private string version;
-		private string successText;
-		private string failureText;
 
 		private KRD(Css context) {
 			this.context = context;
 			authorizeUrl = context.Pt("authorize_url");
-			version = context.Pt("version");
 			refreshToken = context.Pt("oauthrefreshtoken");
 		}
 
 		public static KRD nt(Css context) { return new KRD(context); }
 
-		public void wZ(string text) { successText = text; }
-		public void nK(string text) { failureText = text; }
+		public void wZ(string text) { }
+		public void nK(string text) { }
 		public void R(string verifier) { this.verifier = verifier; }
 		public void nw(string option) { options.Add(option); }
-		public void H(string version) { this.version = version; }
+		public void H(string version) { }
 		public void g(string url) { authorizeUrl = url; }
 		public void wC(string grant) { this.grant = WK.hf(grant, "refresh") ? "refresh_token" : grant; }
 		public void nn(string refreshToken) { this.refreshToken = refreshToken; }

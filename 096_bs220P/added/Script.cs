@@ -111,10 +111,9 @@ namespace bs220P {
 		public void yI(Ctx output) { this.output = output; }
 	}
 
-	/// <summary>A run's log: H keeps a message with its error.</summary>
+	/// <summary>A run's log: H takes a message with its error (nothing reads them, so none is kept).</summary>
 	internal class CUL {
-		public readonly List<string> Messages = new List<string>();
-		public void H(string message, Exception error) { Messages.Add(message + (error == null ? "" : " " + error.Message)); }
+		public void H(string message, Exception error) { }
 	}
 
 	/// <summary>The file service: LL a file's last change (milliseconds since 1970; an error for a missing file), yZ and em open it.</summary>

@@ -17,10 +17,8 @@ namespace System.Data.CData.NetSuite
     /// <summary>Runs the connection's statements: holds the connection properties and the data connection (GA).</summary>
     internal class ConnectionProvider
     {
-        private static object tokenStoreFactory;
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private bool open;
-        private object schemaSource;
         private ILogger logger;
 
         internal int RowsLimit = -1;
@@ -28,7 +26,6 @@ namespace System.Data.CData.NetSuite
 
         public static void SetTokenStoreFactory(object factory)
         {
-            tokenStoreFactory = factory;
         }
 
         public void SetProperties(IDictionary<string, object> properties)
@@ -95,7 +92,6 @@ namespace System.Data.CData.NetSuite
 
         public void SetSchemaSource(object source)
         {
-            schemaSource = source;
         }
 
         /// <summary>The Tables (restriction: the table name) and Columns (restriction: the table name) of the provider's data access.</summary>
@@ -230,33 +226,24 @@ namespace System.Data.CData.NetSuite
     /// <summary>A caller's token store factory.</summary>
     internal sealed class TokenStoreFactoryAdapter
     {
-        public readonly object Factory;
-
         public TokenStoreFactoryAdapter(object factory)
         {
-            Factory = factory;
         }
     }
 
-    /// <summary>The scalar functions registered by callers.</summary>
+    /// <summary>Takes the scalar functions callers register (no query of this build resolves them).</summary>
     internal static class FunctionManager
     {
-        private static readonly List<IFunction> Functions = new List<IFunction>();
-
         public static void Register(IFunction function)
         {
-            lock (Functions) Functions.Add(function);
         }
     }
 
     /// <summary>The language of the provider's messages.</summary>
     internal static class Localization
     {
-        public static string Language = "en";
-
         public static void SetLanguage(string language)
         {
-            Language = language;
         }
     }
 
