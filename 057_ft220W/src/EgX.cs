@@ -28,9 +28,9 @@ namespace ft220W
 			this.catalogName = base.i.GetCatalogName();
 			if (base.g)
 			{
-				Egk.O(this.M, base.P);
+				Egk.O(this.M, ((TzU)this).P);
 			}
-			base.C = base.P.hr("Url") + "/api/" + base.cno.ToLower() + "?";
+			base.C = ((TzU)this).P.hr("Url") + "/api/" + base.cno.ToLower() + "?";
 		}
 
 		public override void Mp()
@@ -39,19 +39,19 @@ namespace ft220W
 			this.k();
 			if (base.g)
 			{
-				base.P.Tf("url", base.C + "$top=1&$skip=0");
-				base.P.Tf("repeatElementXPath", "/json/customFields");
-				base.P.Tf("requestType", base.cnp);
+				((TzU)this).P.Tf("url", base.C + "$top=1&$skip=0");
+				((TzU)this).P.Tf("repeatElementXPath", "/json/customFields");
+				((TzU)this).P.Tf("requestType", base.cnp);
 				if (this.useRowScan)
 				{
 					while (true)
 					{
 						int skip = this.pageNumber * 500 - 500;
 						string url = base.C + "$top=500&$skip=" + skip;
-						base.P.Tf("url", url);
+						((TzU)this).P.Tf("url", url);
 						base.a.eI(url);
 						this.hasRows = false;
-						this.E(new Egd(), base.P, this, base.a);
+						this.E(new Egd(), ((TzU)this).P, this, base.a);
 						if (!(this.hasRows && skip < this.rowScanDepth))
 						{
 							break;
@@ -61,7 +61,7 @@ namespace ft220W
 				}
 				else
 				{
-					this.E(new Egd(), base.P, this, base.a);
+					this.E(new Egd(), ((TzU)this).P, this, base.a);
 				}
 			}
 			this.AddCustomFieldColumns();

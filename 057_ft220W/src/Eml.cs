@@ -4,7 +4,7 @@ namespace ft220W;
 /// Drives one HTTP operation: builds the request from operation settings, streams the response
 /// through a charset decoder into a row sink, and rethrows any captured failure afterwards.
 /// </summary>
-class Eml : EmJ, EXY, Esd, ft220W.okB, oBp, oBl, oBY
+partial class Eml : EmJ, EXY, Esd, ft220W.okB, oBp, oBl, oBY
 {
 	public ohs cmy;
 	public oBI cmz;

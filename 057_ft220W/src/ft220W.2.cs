@@ -483,7 +483,7 @@ namespace ft220W {
 
     }
 
-    internal class TQm : IDataAccess, ISupportClose
+    internal partial class TQm : IDataAccess, ISupportClose
     {
         /// <summary>
         /// Wraps the next data-access layer and answers metadata calls from a cache shared by every

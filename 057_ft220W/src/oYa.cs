@@ -408,7 +408,7 @@ namespace ft220W
 			modifier.j(this.d.Id());
 			modifier.i(this.d.IU());
 			modifier.A(7);
-			SqlParser parser = new SqlParser((string)null, cache, StatementType.CACHE);
+			SqlParser parser = new SqlParser((string)null, cache, EvdeFen.Sql.StatementType.CACHE);
 			modifier.Modify(parser);
 			return cache;
 		}
@@ -572,7 +572,7 @@ namespace ft220W
 				{
 					osR = new TIE();
 					osR.i(this.d);
-					osR.SN(new SqlParser(sql, null, StatementType.UNPARSED));
+					osR.SN(new SqlParser(sql, null, EvdeFen.Sql.StatementType.UNPARSED));
 					osR.m(1);
 					osR.qp();
 				}
@@ -592,7 +592,7 @@ namespace ft220W
 			{
 				if (passThrough)
 				{
-					this.dhw = this.targetAccess.CreateStatement(new SQLQuery(new SqlParser(sql, null, StatementType.UNPARSED), 1));
+					this.dhw = this.targetAccess.CreateStatement(new SQLQuery(new SqlParser(sql, null, EvdeFen.Sql.StatementType.UNPARSED), 1));
 				}
 				else
 				{
@@ -679,7 +679,7 @@ namespace ft220W
 			TEm tEm = this.BuildTransformer(dataContext);
 			if (tEm != null)
 			{
-				SqlParser queryParser = new SqlParser(text, cacheStatement, StatementType.SELECT);
+				SqlParser queryParser = new SqlParser(text, cacheStatement, EvdeFen.Sql.StatementType.SELECT);
 				resultSet = new oYz(tEm, queryParser, resultSet);
 			}
 			if (this.I.m)
