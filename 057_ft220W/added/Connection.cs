@@ -213,11 +213,10 @@ namespace ft220W {
 		}
 
 		/// <summary>
-		/// Runs a statement (the values of its @name parameters given) through the data-access chain: below the
-		/// metadata layer, which answers schema calls only (its ExecuteQuery gives null).
+		/// Runs a statement (the values of its @name parameters given) through the data-access chain.
 		/// </summary>
 		internal IResultSet Execute(string sql, QueryParameterCollection parameters) {
-			IDataAccess chain = Access() is TQm ? Access().GetNext() : Access();
+			IDataAccess chain = Access();
 			SqlParser parser = new SqlParser(sql);
 			IDataStatement statement = chain.CreateStatement(new SQLQuery(parser, (int)CommandType.Text));
 			return chain.ExecuteQuery(statement, parameters, 0);

@@ -1088,14 +1088,13 @@ namespace ft220W {
         }
 
         /// <summary>
-        /// The prepare and execute calls are forwarded, but this layer always returns null for
-        /// them, whatever the next layer returns.
+        /// The prepare and execute calls are forwarded; the next layer's result is returned.
         /// </summary>
         public PreparedResult PrepareQuery(IDataStatement stmt)
         {
             if (this.next != null)
             {
-                this.next.PrepareQuery(stmt);
+                return this.next.PrepareQuery(stmt);
             }
             return null;
         }
@@ -1104,7 +1103,7 @@ namespace ft220W {
         {
             if (this.next != null)
             {
-                this.next.ExecuteQuery(stmt, paras, queryTimeout);
+                return this.next.ExecuteQuery(stmt, paras, queryTimeout);
             }
             return null;
         }
