@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using EvdeFen.Sql;
 
 namespace App.Caching
@@ -6,17 +8,25 @@ namespace App.Caching
 	/// Turns the WHERE clause of a statement into the service's filter: K builds the "where" expression of the
 	/// Accounting and Payroll APIs (Name=="x" AND Total>=5), and a condition on a column the request message already
 	/// names (UpdatedDateUTC, ModifiedAfter, ...) sets that value instead. m() tells whether an OR was used, x()
-	/// whether every condition went to the service (so a LIMIT can be applied to the rows as they come).
+	/// whether every condition went to the service (so a LIMIT can be applied to the rows as they come). Rest() gives
+	/// the conditions to apply to the rows that come back: those the service does not take, and, where the "where"
+	/// expression was not sent, those it holds.
 	/// </summary>
 	internal class FilterBuilder
 	{
 		private bool isOr;
 		private bool complete = true;
+		private readonly List<SqlConditionNode> unsent = new List<SqlConditionNode>();
+		private readonly List<SqlConditionNode> sent = new List<SqlConditionNode>();
 
 		public string K(SqlStatement statement, ColumnMap columns, IRequestMessage request)
 		{
 			isOr = false;
-			complete = true;
+			SqlQueryStatement select = statement as SqlQueryStatement;
+			// Rows are sorted or skipped only once all have come, so a LIMIT can't cut them as they come.
+			complete = select == null || ((select.GetOrderBy() == null || select.GetOrderBy().Count == 0) && select.GetOffset() <= 0);
+			unsent.Clear();
+			sent.Clear();
 			return statement.GetCriteria() == null ? "" : Build(statement.GetCriteria(), columns, request);
 		}
 
@@ -30,20 +40,40 @@ namespace App.Caching
 			return complete;
 		}
 
+		public IEnumerable<SqlConditionNode> Rest(bool whereSent)
+		{
+			return whereSent ? unsent : unsent.Concat(sent);
+		}
+
 		private string Build(SqlConditionNode node, ColumnMap columns, IRequestMessage request)
 		{
 			SqlCondition condition = node as SqlCondition;
 			if (condition != null)
 			{
+				int unsentBefore = unsent.Count, sentBefore = sent.Count;
 				string left = Build(condition.GetLeft(), columns, request);
 				string right = Build(condition.GetRight(), columns, request);
 				bool or = condition.GetLogicOp() == SqlLogicalOperator.Or;
 				isOr |= or;
+				if (or && unsent.Count > unsentBefore)
+				{
+					// The service would return too few rows for an OR of which it does not take a part: the whole OR
+					// is applied to the rows that come back.
+					unsent.RemoveRange(unsentBefore, unsent.Count - unsentBefore);
+					sent.RemoveRange(sentBefore, sent.Count - sentBefore);
+					unsent.Add(condition);
+					return "";
+				}
 				if (StringHelper.yu(left) || StringHelper.yu(right))
 				{
 					// A condition that went elsewhere leaves an OR incomplete: the service would return too few rows.
 					complete &= !or;
 					return left + right;
+				}
+				if (or)
+				{
+					sent.RemoveRange(sentBefore, sent.Count - sentBefore);
+					sent.Add(condition);
 				}
 				return "(" + left + (or ? " OR " : " AND ") + right + ")";
 			}
@@ -53,6 +83,7 @@ namespace App.Caching
 			if (column == null || op == null || !(criteria.GetRight() is SqlValueExpression))
 			{
 				complete = false;
+				unsent.Add(node);
 				return "";
 			}
 			string name = column.GetColumnName();
@@ -70,8 +101,10 @@ namespace App.Caching
 			if (columns.m(name) < 0)
 			{
 				complete = false;
+				unsent.Add(node);
 				return "";
 			}
+			sent.Add(node);
 			return name + op + Literal(value);
 		}
 

@@ -44,6 +44,10 @@ namespace App.Caching
 				M.QB(property.Key, property.Value);
 			}
 			M.QB("Action", ActionOf(l.GetStatementType()));
+			if (!StringHelper.yu(K.Next))
+			{
+				M.QB("rows@next", K.Next);
+			}
 			n = new FilterBuilder();
 			cqt = s.Timeout;
 		}
@@ -76,6 +80,9 @@ namespace App.Caching
 
 		/// <summary>The most seconds a service call may take (0: no limit).</summary>
 		internal int Timeout;
+
+		/// <summary>The token of the service's page to read next ("queriesDone|nextValue"; null: the first).</summary>
+		internal string Next;
 
 		public RequestRunner(XeroConnection connection, SqlParser query)
 		{

@@ -170,7 +170,9 @@ namespace App.Caching
 	}
 
 	/// <summary>
-	/// A SQL statement on a connection: PX parses it, runs it through the request executor and gives back the rows.
+	/// A SQL statement on a connection: PX parses it, runs it through the request executor (once more for each next
+	/// page the rows of a query offer) and gives back the rows, with what the service did not take of a query applied
+	/// to them.
 	/// </summary>
 	internal class SqlCommandWrapper
 	{
@@ -189,8 +191,30 @@ namespace App.Caching
 			SqlParser query = SqlParser.Parse(sql);
 			RequestRunner runner = new RequestRunner(connection, query);
 			runner.Timeout = timeout;
-			new XeroRequestExecutor().ExecuteRequest(new RequestContext(connection, query, runner, null, null));
-			return new RowResultSet(connection.GetView(query.GetStatement().GetTable().GetName()).Columns, runner.Rows);
+			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
+			XeroRequestExecutor executor;
+			int read = 0;
+			do
+			{
+				executor = new XeroRequestExecutor();
+				executor.ExecuteRequest(new RequestContext(connection, query, runner, null, null));
+				// The last row of a page carries the token of the service's next page ("rows@next").
+				runner.Next = select != null && runner.Rows.Count > read ? runner.Rows[runner.Rows.Count - 1].BF("rows@next") : null;
+				read = runner.Rows.Count;
+			}
+			while (!StringHelper.yu(runner.Next));
+			RowResultSet rows = new RowResultSet(connection.GetView(query.GetStatement().GetTable().GetName()).Columns, runner.Rows);
+			if (select == null)
+			{
+				return rows;
+			}
+			select = (SqlQueryStatement) select.Clone();
+			select.SetCriteria(null);
+			foreach (SqlConditionNode condition in executor.n.Rest(!StringHelper.yu(executor.M.BF("where"))))
+			{
+				select.AddCondition(condition);
+			}
+			return RowFilter.Apply(rows, select);
 		}
 	}
 

@@ -71,6 +71,33 @@ namespace BackEnd.Tests.Provider101
 		}
 
 		[Fact]
+		public void ConditionsAndColumnsTheServiceDoesNotTakeApplyToEveryPage()
+		{
+			// 102 items: the service answers 100 on the first page and the last 2 on page 2.
+			Func<int, int, string> items = (from, to) => "<Response><Items>" + string.Concat(Enumerable.Range(from, to - from + 1).Select(i =>
+				"<Item><ItemID>i-" + i + "</ItemID><Code>C" + i.ToString("000") + "</Code><Name>" + (i % 3 == 0 ? "Hex bolt " : "Nut ") + i + "</Name></Item>")) + "</Items></Response>";
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, target.EndsWith("page=2") ? items(101, 102) : items(1, 100))))
+			{
+				KeyValueMap<string, string> properties = new KeyValueMap<string, string>();
+				properties.Put("Resource", "Items");
+				properties.Put("RepeatElement", "/Response/Items/Item");
+				properties.Put("SupportsWhere", "true");
+				XeroConnection connection = new XeroConnection(new[] { new XeroView("Items", RequestBase.Oy.Accounting, properties, new[] {
+					Column("ItemID", true, "other:xeroId", "true"), Column("Code", false), Column("Name", false) }) });
+				connection.SetConnectionProperty("URL", service.Url);
+
+				int affected;
+				List<string[]> rows = Run(connection, "SELECT Code, Name FROM Items WHERE Name LIKE 'Hex%'", out affected);
+				Assert.Equal(Enumerable.Range(1, 34).Select(i => new[] { "C" + (3 * i).ToString("000"), "Hex bolt " + 3 * i }), rows);
+				Assert.Equal(new[] { "/api.xro/2.0/Items", "/api.xro/2.0/Items?page=2" }, service.Requests.Select(r => r[1]));
+
+				rows = Run(connection, "SELECT Code, Name FROM Items", out affected);
+				Assert.Equal(102, rows.Count);
+				Assert.Equal(new[] { "C102", "Hex bolt 102" }, rows[101]);
+			}
+		}
+
+		[Fact]
 		public void AnUnknownTenantIsRefusedBeforeAnyCall()
 		{
 			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, Contacts)))
