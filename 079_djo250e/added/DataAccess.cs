@@ -66,7 +66,7 @@ namespace djo250e {
 
 		/// <summary>
 		/// Runs a statement through the GET operation (GyF) with the connection's properties and the statement's
-		/// table as inputs; its rows come back with the columns they hold.
+		/// table as inputs; its rows come back with the columns they hold, typed as the table's columns are listed.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			QnF inputs = Inputs();
@@ -76,6 +76,7 @@ namespace djo250e {
 				inputs.sY("tablename", sql.GetTable().GetName());
 			}
 			List<QnF> rows = Run("GET", inputs, query);
+			ColumnInfo[] listed = sql is SqlQueryStatement && sql.GetTable() != null ? GetColumns(null, null, sql.GetTable().GetName(), null) : new ColumnInfo[0];
 			List<string> names = new List<string>();
 			foreach (QnF row in rows) {
 				foreach (string name in row.Names) {
@@ -86,7 +87,8 @@ namespace djo250e {
 			}
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			foreach (string name in names) {
-				columns.Add(new ColumnInfo(name, name));
+				ColumnInfo match = Array.Find(listed, c => string.Equals(c.GetColumnName(), name, StringComparison.OrdinalIgnoreCase));
+				columns.Add(match != null ? new ColumnInfo(columns.Count, match) : new ColumnInfo(name, name));
 			}
 			return new RowResultSet(columns.ToArray(), rows);
 		}
@@ -180,7 +182,7 @@ namespace djo250e {
 		}
 	}
 
-	/// <summary>The rows an operation pushed, read by column name.</summary>
+	/// <summary>The rows an operation pushed, read by column name, each value as its column's type (text that does not read as it stays text).</summary>
 	internal sealed class RowResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
 		private readonly List<QnF> rows;
@@ -201,7 +203,31 @@ namespace djo250e {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows[at].po(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) {
+			string text = rows[at].po(columns[colIndex].GetColumnName());
+			Type type = ClrType(columns[colIndex].GetDataType());
+			try {
+				return text == null || type == typeof(string) || type == typeof(object) ? text : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+			} catch (FormatException) {
+				return text;
+			} catch (OverflowException) {
+				return text;
+			}
+		}
+
+		/// <summary>The type of the values of a column type (a System.Data.DbType number), as the columns are listed.</summary>
+		internal static Type ClrType(int dataType) {
+			switch ((System.Data.DbType)dataType) {
+				case System.Data.DbType.Int32: return typeof(int);
+				case System.Data.DbType.Int64: return typeof(long);
+				case System.Data.DbType.Double: return typeof(double);
+				case System.Data.DbType.Decimal: return typeof(decimal);
+				case System.Data.DbType.Boolean: return typeof(bool);
+				case System.Data.DbType.Date: case System.Data.DbType.DateTime: return typeof(DateTime);
+				case System.Data.DbType.Object: return typeof(object);
+				default: return typeof(string);
+			}
+		}
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return -1; }
@@ -218,10 +244,9 @@ namespace djo250e {
 	}
 
 	/// <summary>
-	/// The filtering layer of the data access (GGQ.i's filteredAccess): the rows of a statement come back from
-	/// the layers below it whole; only those its WHERE criteria hold for pass (comparisons of a column with a
-	/// value, joined by AND and OR; numbers compared as numbers, other values as text), with the columns it names
-	/// (all of them for *).
+	/// The filtering layer of the data access (GGQ.i's filteredAccess): the rows of a SELECT come back from the
+	/// layers below it whole (the document reader takes none of the statement); the engine's RowFilter applies its
+	/// WHERE, ORDER BY, OFFSET/LIMIT and select list (columns, operations, COUNT) to them.
 	/// </summary>
 	internal class FL : ProxyIDataAccess {
 		public FL(IDataConnection connection, IDataAccess next) : base(connection, next) {
@@ -229,74 +254,8 @@ namespace djo250e {
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			IResultSet result = base.ExecuteQuery(statement, parameters, behavior);
-			SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
-			SqlConditionNode criteria = sql.GetCriteria();
-			List<ColumnInfo> named = new List<ColumnInfo>();
-			foreach (SqlColumn column in sql.GetColumns()) {
-				if (!(column is SqlWildcardColumn)) {
-					named.Add(new ColumnInfo(column.GetColumnName(), column.GetColumnName()));
-				}
-			}
-			if (criteria == null && named.Count == 0) {
-				return result;
-			}
-			ColumnInfo[] columns = result.GetMetadata();
-			List<QnF> rows = new List<QnF>();
-			while (result.Next()) {
-				QnF row = new QnF();
-				for (int i = 0; i < columns.Length; i++) {
-					object value = result.GetValue(i);
-					row.sY(columns[i].GetColumnName(), value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
-				}
-				if (criteria == null || Holds(criteria, row)) {
-					rows.Add(row);
-				}
-			}
-			result.Close();
-			return new RowResultSet(named.Count > 0 ? named.ToArray() : columns, rows);
-		}
-
-		private static bool Holds(SqlConditionNode node, QnF row) {
-			SqlCondition condition = node as SqlCondition;
-			if (condition != null) {
-				return condition.GetLogicOp() == SqlLogicalOperator.Or
-					? Holds(condition.GetLeft(), row) || Holds(condition.GetRight(), row)
-					: Holds(condition.GetLeft(), row) && Holds(condition.GetRight(), row);
-			}
-			SqlCriteria criteria = node as SqlCriteria;
-			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
-			if (column == null) {
-				throw new NotSupportedException("The JSON provider filters rows on comparisons of a column with a value only.");
-			}
-			string left = row.po(column.GetColumnName());
-			SqlValue value = criteria.GetRight() == null ? null : criteria.GetRight().Evaluate();
-			string right = value == null ? null : value.GetValueAsString(null);
-			switch (criteria.GetOperator()) {
-				case ComparisonType.IS: return left == null;
-				case ComparisonType.IS_NOT: return left != null;
-			}
-			if (left == null || right == null) {
-				return false;
-			}
-			int order = Compare(left, right);
-			switch (criteria.GetOperator()) {
-				case ComparisonType.EQUAL: return order == 0;
-				case ComparisonType.NOT_EQUAL: return order != 0;
-				case ComparisonType.BIGGER: return order > 0;
-				case ComparisonType.BIGGER_EQUAL: return order >= 0;
-				case ComparisonType.SMALLER: return order < 0;
-				case ComparisonType.SMALLER_EQUAL: return order <= 0;
-				default: throw new NotSupportedException("The JSON provider does not filter rows on " + criteria.GetOperatorAsString() + ".");
-			}
-		}
-
-		private static int Compare(string left, string right) {
-			double a, b;
-			System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
-			if (double.TryParse(left, System.Globalization.NumberStyles.Float, invariant, out a) && double.TryParse(right, System.Globalization.NumberStyles.Float, invariant, out b)) {
-				return a.CompareTo(b);
-			}
-			return string.CompareOrdinal(left, right);
+			SqlQueryStatement query = statement.GetQuery().GetQuery().GetStatement() as SqlQueryStatement;
+			return query == null ? result : RowFilter.Apply(result, query);
 		}
 	}
 

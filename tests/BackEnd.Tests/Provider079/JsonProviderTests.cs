@@ -218,6 +218,51 @@ namespace BackEnd.Tests.Provider079
             });
         }
 
+        private const string Boats = "{\"boats\":[{\"name\":\"Ada\",\"lengthM\":23.0,\"sails\":true},{\"name\":\"Bea\",\"lengthM\":7.5,\"sails\":false},{\"name\":\"Cy\",\"lengthM\":12.25,\"sails\":true}]}";
+
+        /// <summary>The rows of a statement, each as its values joined by "|" (null as "NULL"), with the type of each value.</summary>
+        private static string Rows(JsonConnection connection, string sql)
+        {
+            using (DbDataReader reader = new JsonCommand(sql, connection).ExecuteReader())
+            {
+                string rows = "";
+                while (reader.Read())
+                {
+                    for (int i = 0; i < reader.FieldCount; i++)
+                    {
+                        object value = reader.GetValue(i);
+                        rows += (i > 0 ? "|" : "") + (value is DBNull ? "NULL" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}:{1}", value, value.GetType().Name));
+                    }
+                    rows += ";";
+                }
+                return rows;
+            }
+        }
+
+        [Fact]
+        public void WhatTheDocumentReaderDoesNotDoIsAppliedToTheRowsWithTheColumnsTypes()
+        {
+            WithDocument(file =>
+            {
+                File.WriteAllText(file, Boats);
+                using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "application/json", Body = Boats }))
+                {
+                    foreach (string uri in new[] { "URI=" + file, "URI=" + file + ";BackwardsCompatibilityMode=true", "URI=" + server.BaseUrl + "boats.json;BackwardsCompatibilityMode=true" })
+                    {
+                        using (JsonConnection connection = new JsonConnection(uri + ";JSONPath=$.boats"))
+                        {
+                            connection.OpenData();
+                            Assert.Equal("Ada:String|23:Double|True:Boolean;", Rows(connection, "SELECT name, lengthM, sails FROM boats WHERE name = 'Ada'"));
+                            Assert.Equal("Ada:String;Cy:String;", Rows(connection, "SELECT name FROM boats WHERE sails = true"));
+                            Assert.Equal("3:Int32;", Rows(connection, "SELECT COUNT(*) FROM boats"));
+                            Assert.Equal("Cy:String;Bea:String;", Rows(connection, "SELECT name FROM boats ORDER BY lengthM DESC LIMIT 2 OFFSET 1"));
+                            Assert.Equal("15:Double;", Rows(connection, "SELECT lengthM * 2 AS twice FROM boats WHERE name = 'Bea'"));
+                        }
+                    }
+                }
+            });
+        }
+
         [Fact]
         public void OpenIsRefusedWithoutALicence()
         {

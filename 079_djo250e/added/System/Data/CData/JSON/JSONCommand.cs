@@ -130,7 +130,7 @@ namespace System.Data.CData.JSON {
 	}
 
 	/// <summary>
-	/// The rows of an JSONCommand's result (text values).
+	/// The rows of an JSONCommand's result (values of their columns' types).
 	/// </summary>
 	public class JSONDataReader : DbDataReader {
 		private readonly IResultSet result;
@@ -171,8 +171,8 @@ namespace System.Data.CData.JSON {
 			return count;
 		}
 		public override bool IsDBNull(int ordinal) { return result.GetValue(ordinal) == null; }
-		public override string GetDataTypeName(int ordinal) { return "String"; }
-		public override Type GetFieldType(int ordinal) { return typeof(string); }
+		public override string GetDataTypeName(int ordinal) { return GetFieldType(ordinal).Name; }
+		public override Type GetFieldType(int ordinal) { return RowResultSet.ClrType(columns[ordinal].GetDataType()); }
 		public override string GetString(int ordinal) { return (string)result.GetValue(ordinal); }
 		public override bool GetBoolean(int ordinal) { return Convert.ToBoolean(GetValue(ordinal)); }
 		public override byte GetByte(int ordinal) { return Convert.ToByte(GetValue(ordinal)); }
