@@ -93,6 +93,39 @@ namespace BackEnd.Tests.Provider083 {
 		}
 
 		[Fact]
+		public void OrderByLimitAndStarGiveTheRightDocumentAndEveryColumn() {
+			using (MongoWireServer server = new MongoWireServer(new Dictionary<string, Doc[]> {
+				["readings"] = new[] {
+					new Doc().Add("_id", "r1").Add("city", "Oslo").Add("temp", 4.5).Add("hits", 3),
+					new Doc().Add("_id", "r2").Add("city", "Cairo").Add("temp", 31.25).Add("hits", 7),
+					new Doc().Add("_id", "r3").Add("city", "Lima").Add("temp", 18.0).Add("hits", 5),
+				}
+			})) {
+				MongoDataProvider provider = Open(server);
+				try {
+					SQLQuery query = new SQLQuery(SqlParser.Parse("SELECT city, temp FROM readings ORDER BY temp DESC LIMIT 1"), 1);
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(query), new QueryParameterCollection(), 0);
+					Assert.True(rows.Next());
+					Assert.Equal("Cairo", rows.GetValue(0));
+					Assert.Equal(31.25, rows.GetValue(1));
+					Assert.False(rows.Next());
+
+					query = new SQLQuery(SqlParser.Parse("SELECT * FROM readings"), 1);
+					rows = provider.ExecuteQuery(provider.CreateStatement(query), new QueryParameterCollection(), 0);
+					List<object[]> all = new List<object[]>();
+					while (rows.Next()) {
+						all.Add(new[] { rows.GetValue(0), rows.GetValue(1), rows.GetValue(2), rows.GetValue(3) });
+					}
+					Assert.Equal(new[] { "_id", "city", "temp", "hits" }, Array.ConvertAll(rows.GetMetadata(), c => c.GetColumnName()));
+					Assert.Equal(3, all.Count);
+					Assert.Equal(new object[] { "r3", "Lima", 18.0, 5 }, all[2]);
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
 		public void ColumnsOfAnUnknownCollectionAreRefused() {
 			using (MongoWireServer server = Server()) {
 				MongoDataProvider provider = Open(server);

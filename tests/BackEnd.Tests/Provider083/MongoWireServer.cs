@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -17,8 +18,8 @@ namespace BackEnd.Tests.Provider083 {
 
 	/// <summary>
 	/// A MongoDB wire-protocol server on a free localhost port, answering from the test's data: buildinfo,
-	/// listCollections (the collections given), find (all the collection's documents: the filter is not applied)
-	/// over OP_QUERY or OP_MSG; it keeps the command documents it received.
+	/// listCollections (the collections given), find (the collection's documents in the command's sort order, up to
+	/// its limit: the filter is not applied) over OP_QUERY or OP_MSG; it keeps the command documents it received.
 	/// </summary>
 	public sealed class MongoWireServer : IDisposable {
 		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -116,11 +117,66 @@ namespace BackEnd.Tests.Provider083 {
 				if (!collections.TryGetValue(collection, out documents)) {
 					return new Doc().Add("ok", 0.0).Add("code", 26).Add("errmsg", "ns does not exist");
 				}
-				return Cursor("test." + collection, documents);
+				return Cursor("test." + collection, SortAndLimit(documents, Decode(command, 0)));
 			}
 			default:
 				return new Doc().Add("ok", 0.0).Add("code", 59).Add("errmsg", "no such command: '" + name + "'");
 			}
+		}
+
+		/// <summary>The documents in the find command's "sort" order (numbers by value, else as text), up to its "limit".</summary>
+		private static Doc[] SortAndLimit(Doc[] documents, Doc find) {
+			List<Doc> sorted = new List<Doc>(documents);
+			Doc sort = (Doc)Field(find, "sort");
+			if (sort != null) {
+				Comparison<Doc> order = (a, b) => {
+					foreach (KeyValuePair<string, object> key in sort) {
+						object x = Field(a, key.Key), y = Field(b, key.Key);
+						int c = x == null || y == null ? (x == null ? 0 : 1) - (y == null ? 0 : 1)
+							: x is string || y is string ? string.CompareOrdinal(x.ToString(), y.ToString()) : Convert.ToDouble(x).CompareTo(Convert.ToDouble(y));
+						if (c != 0) {
+							return Convert.ToInt32(key.Value) < 0 ? -c : c;
+						}
+					}
+					return 0;
+				};
+				sorted = sorted.OrderBy(d => d, Comparer<Doc>.Create(order)).ToList();
+			}
+			object limit = Field(find, "limit");
+			return (limit != null && Convert.ToInt32(limit) > 0 ? sorted.Take(Convert.ToInt32(limit)) : sorted).ToArray();
+		}
+
+		private static object Field(Doc document, string name) {
+			foreach (KeyValuePair<string, object> field in document) {
+				if (field.Key == name) {
+					return field.Value;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The document of the BSON at the offset (the types the tests send; others end the reading).</summary>
+		private static Doc Decode(byte[] bson, int at) {
+			Doc document = new Doc();
+			int end = at + BitConverter.ToInt32(bson, at) - 1;
+			at += 4;
+			while (at < end) {
+				byte type = bson[at++];
+				int zero = Array.IndexOf(bson, (byte)0, at);
+				string name = Encoding.UTF8.GetString(bson, at, zero - at);
+				at = zero + 1;
+				switch (type) {
+				case 1: document.Add(name, BitConverter.ToDouble(bson, at)); at += 8; break;
+				case 2: document.Add(name, Encoding.UTF8.GetString(bson, at + 4, BitConverter.ToInt32(bson, at) - 1)); at += 4 + BitConverter.ToInt32(bson, at); break;
+				case 3: case 4: document.Add(name, Decode(bson, at)); at += BitConverter.ToInt32(bson, at); break;
+				case 8: document.Add(name, bson[at] != 0); at += 1; break;
+				case 10: document.Add(name, null); break;
+				case 16: document.Add(name, BitConverter.ToInt32(bson, at)); at += 4; break;
+				case 18: document.Add(name, BitConverter.ToInt64(bson, at)); at += 8; break;
+				default: return document;
+				}
+			}
+			return document;
 		}
 
 		private static Doc Cursor(string ns, object[] batch) {
