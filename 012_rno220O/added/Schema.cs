@@ -89,9 +89,9 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The search: a SELECT becomes a QuickBooks query ("SELECT * FROM Customer WHERE DisplayName = 'A' MAXRESULTS
-	/// 10") run by the query operation (qbippGetObject); its rows are cached for the table and returned with the
-	/// columns the SELECT names.
+	/// The search: a SELECT becomes QuickBooks queries ("SELECT * FROM Customer WHERE DisplayName = 'A' STARTPOSITION
+	/// 1 MAXRESULTS 1000", then the next pages) run by the query operation (qbippGetObject); its rows are cached for
+	/// the table and returned with the columns the SELECT names.
 	/// </summary>
 	internal class VuW {
 		public IResultSet Run(uCJ request) {
@@ -104,11 +104,18 @@ namespace rno220O {
 				text.Append(" WHERE ");
 				Where(select.GetCriteria(), text);
 			}
+			// The service gives a query at most 1000 entities: its pages are read by STARTPOSITION (from the OFFSET on)
+			// until one comes back short or the LIMIT is reached.
 			int limit = ((SqlQueryStatement)select).GetLimit();
-			if(limit > 0) {
-				text.Append(" MAXRESULTS ").Append(limit);
+			List<ulW> rows = new List<ulW>();
+			for(int start = Math.Max(((SqlQueryStatement)select).GetOffset(), 0) + 1, size = 0; limit < 0 || rows.Count < limit; start += size) {
+				size = limit < 0 ? 1000 : Math.Min(1000, limit - rows.Count);
+				uCJ context = Context(connection, table, text + " STARTPOSITION " + start + " MAXRESULTS " + size);
+				rows.AddRange(context.Rows);
+				if(context.Rows.Fh() < size) {
+					break;
+				}
 			}
-			uCJ context = Context(connection, table, text.ToString());
 			List<string> names = null;
 			if(!((SqlQueryStatement)select).IsAsteriskQuery()) {
 				names = new List<string>();
@@ -116,7 +123,6 @@ namespace rno220O {
 					names.Add(column.GetColumnName());
 				}
 			}
-			List<ulW> rows = new List<ulW>(context.Rows);
 			RowsResultSet result = RowsResultSet.Of(rows, names == null ? null : names.ToArray());
 			List<string> cachedColumns = new List<string>();
 			foreach(ColumnInfo column in result.GetMetadata()) {

@@ -126,7 +126,6 @@ namespace ft220W {
 				throw new NotSupportedException("The rows of " + table + " are read through its parent table's relation, which is not part of this build.");
 			}
 			ColumnInfo[] all = GetColumns(null, null, table, null);
-			ColumnInfo[] columns = Selected(sql, all);
 			SqlConditionNode criteria = sql.GetCriteria();
 			List<object[]> rows = new List<object[]>();
 			foreach (JObject item in Select(table)) {
@@ -137,13 +136,16 @@ namespace ft220W {
 				if (criteria != null && !Holds(criteria, values, parameters)) {
 					continue;
 				}
-				object[] row = new object[columns.Length];
-				for (int i = 0; i < columns.Length; i++) {
-					row[i] = values[columns[i].GetColumnName()];
+				object[] row = new object[all.Length];
+				for (int i = 0; i < all.Length; i++) {
+					row[i] = values[all[i].GetColumnName()];
 				}
 				rows.Add(row);
 			}
-			return new ActRows(columns, rows);
+			// The WHERE clause is applied above; its ORDER BY, OFFSET/LIMIT, column list and COUNT by the engine's row filter.
+			SqlQueryStatement rest = (SqlQueryStatement)sql.Clone();
+			rest.SetCriteria(null);
+			return RowFilter.Apply(all, rows, rest, -1);
 		}
 
 		/// <summary>
@@ -201,22 +203,6 @@ namespace ft220W {
 			}
 			SqlValue evaluated = expression == null ? null : expression.Evaluate();
 			return evaluated == null ? null : evaluated.GetValueAsString(null);
-		}
-
-		/// <summary>The columns a SELECT names (all of them for *); a name the table lacks is refused.</summary>
-		private static ColumnInfo[] Selected(SqlStatement sql, ColumnInfo[] all) {
-			List<ColumnInfo> rc = new List<ColumnInfo>();
-			foreach (SqlColumn column in sql.GetColumns()) {
-				if (column is SqlWildcardColumn) {
-					return all;
-				}
-				ColumnInfo match = Array.Find(all, c => string.Equals(c.GetColumnName(), column.GetColumnName(), StringComparison.OrdinalIgnoreCase));
-				if (match == null) {
-					throw oNz.C("The column [{0}] does not exist.", column.GetColumnName());
-				}
-				rc.Add(match);
-			}
-			return rc.Count == 0 ? all : rc.ToArray();
 		}
 
 		/// <summary>The value of an attr: its other:fieldname as a path ("attachment_displayName" is attachment.displayName).</summary>
@@ -412,37 +398,6 @@ namespace ft220W {
 
 		public void SetContextVariable(string variableName, string variableValue) {
 			variables[variableName] = variableValue;
-		}
-	}
-
-	/// <summary>The rows of a table, in the order of its columns.</summary>
-	internal sealed class ActRows : IResultSet {
-		private readonly ColumnInfo[] columns;
-		private readonly List<object[]> rows;
-		private int at = -1;
-
-		public ActRows(ColumnInfo[] columns, List<object[]> rows) {
-			this.columns = columns;
-			this.rows = rows;
-		}
-
-		public bool Previous() { return Absolute(at - 1); }
-		public bool Next() { return Absolute(at + 1); }
-
-		public bool Absolute(int row) {
-			at = Math.Max(-1, Math.Min(row, rows.Count));
-			return at >= 0 && at < rows.Count;
-		}
-
-		public void Close() { }
-		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows[at][colIndex]; }
-		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
-		public int GetColumnCount() { return columns.Length; }
-		public int GetRowsAffected() { return -1; }
-
-		public void AddNextPageWatcher(INextPageWatcher watcher) {
-			throw new NotSupportedException("The rows of an Act! CRM table come back whole; they have no next page to watch.");
 		}
 	}
 }

@@ -45,11 +45,14 @@ namespace eg220J {
 			yfH<LWL> rows = new yfH<LWL>();
 			LWL input = new LWL();
 			string repeatXPath = connection.Table(query.GetStatement().GetTableName()).GetExtraInfo("other:repeatElementXPath");
+			yfH<LAj> criteriaNotSupported = null;
 			while(true) {
 				if(repeatXPath != null) {
 					input.gd("repeatElementXPath", repeatXPath);
 				}
-				yfH<LWL> page = connection.Run(type.ToString(), query, input).Rows;
+				Lus context = connection.Run(type.ToString(), query, input);
+				criteriaNotSupported = (yfH<LAj>)context.Ky("criteriaNotSupported");
+				yfH<LWL> page = context.Rows;
 				foreach(LWL row in page) {
 					rows.Add(row);
 				}
@@ -63,7 +66,14 @@ namespace eg220J {
 			if(type != StatementType.SELECT) {
 				return new RowsResultSet(new ColumnInfo[0], rows, rows.gX() == 0 ? 0 : IC.U(rows.CR(0).KJ("@affectedrows"), 0));
 			}
-			return new RowsResultSet(Selected(query), rows, -1);
+			// What the service did not take (the conditions it left, ORDER BY, OFFSET, LIMIT, the select list) is applied
+			// to the rows that came back.
+			SqlQueryStatement filter = (SqlQueryStatement)query.GetStatement().Clone();
+			filter.SetCriteria(null);
+			foreach(LAj criteria in criteriaNotSupported) {
+				filter.SetCriteria(filter.GetCriteria() == null ? (SqlConditionNode)criteria.L : new SqlCondition(filter.GetCriteria(), SqlLogicalOperator.And, (SqlConditionNode)criteria.L));
+			}
+			return RowFilter.Apply(new RowsResultSet(connection.GetColumns(null, null, query.GetStatement().GetTableName()), rows, -1), filter);
 		}
 
 		public override void TestConnection() {
@@ -74,20 +84,6 @@ namespace eg220J {
 		}
 
 		public override void Disconnect() {
-		}
-
-		/// <summary>The columns a SELECT names (all of the table's for *).</summary>
-		private ColumnInfo[] Selected(SqlParser query) {
-			GV columns = new GV(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
-			List<ColumnInfo> selected = new List<ColumnInfo>();
-			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
-				if(column is SqlWildcardColumn) {
-					selected.AddRange(columns.P());
-				} else {
-					selected.Add(columns.v(column.GetColumnName()));
-				}
-			}
-			return selected.ToArray();
 		}
 
 		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {

@@ -33,6 +33,8 @@ namespace eg220J {
 			X.set_Table(F);
 			X.set_ColumnsInfo(T);
 			X.Build_SqlStatemet(cfl.GetStatement(), statementType);
+			// The conditions the service does not take, which the chain (yfK) applies to the rows that come back.
+			context.Put("criteriaNotSupported", X.Get_CriteriaNotSupported());
 		}
 
 		/// <summary>Refuses a statement that sets an unknown or read-only column.</summary>

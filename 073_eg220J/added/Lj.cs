@@ -120,10 +120,15 @@ namespace eg220J {
 			Read(body);
 		}
 
-		/// <summary>Reads a text with one repeated path (the rows are kept).</summary>
+		/// <summary>Reads a text with one repeated path (the rows are kept); an empty body (a 204 answer) gives none, as P does.</summary>
 		public void Q(string body, string repeatPath) {
 			repeatPaths.Clear();
 			repeatPaths.Add(repeatPath);
+			if(string.IsNullOrWhiteSpace(body)) {
+				count = 0;
+				kept.Clear();
+				return;
+			}
 			Read(body);
 		}
 

@@ -88,7 +88,8 @@ namespace eg220J
 					absoluteUri = absoluteUri + (IC.U(absoluteUri, "?", true) ? "&" : "?") + "singleEvents=" + connection.GetConnectionProperty("SingleEvents").ToLower();
 				}
 			}
-			this.v.gd("limit", this.cfl.GetSelect().GetLimit().ToString());
+			// The limit goes to the request only where nothing is applied to the rows that come back.
+			this.v.gd("limit", this.X.Get_CriteriaNotSupported().gX() > 0 || this.cfl.GetSelect().GetOffset() > 0 || this.cfl.GetSelect().GetOrderBy().Count > 0 ? "-1" : this.cfl.GetSelect().GetLimit().ToString());
 			this.v.gd("url", "https://www.googleapis.com/calendar/v3" + absoluteUri);
 			this.v.gd("requestType", "GET");
 			this.v.gd("tableName", tableName);

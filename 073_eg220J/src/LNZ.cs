@@ -13,6 +13,7 @@ namespace eg220J
 		private EvdeFen.Sql.TableInfo table;
 		private EvdeFen.Sql.StatementType statementType = EvdeFen.Sql.StatementType.UNKNOWN;
 		private yfH<LAj> unsupportedCriteria = new yfH<LAj>();
+		private System.Collections.Generic.Dictionary<IX, EvdeFen.Sql.SqlExpression> criteriaParams = new System.Collections.Generic.Dictionary<IX, EvdeFen.Sql.SqlExpression>();
 		private RC dateValue;
 		private EvdeFen.Sql.SqlStatement statement;
 		#endregion // Private Members
@@ -42,7 +43,16 @@ namespace eg220J
 		#region get_ServiceRequest
 		public string get_ServiceRequest()
 		{
-			string serviceRequest = CM.O(this.serviceParams, get_OperationPath(), true, true, true) + CM.l(this.serviceParams, true);
+			string servicePath = CM.O(this.serviceParams, get_OperationPath(), true, true, true);
+			// A condition that the path does not take is applied to the rows that come back, not sent as an ignored parameter.
+			foreach (System.Collections.Generic.KeyValuePair<IX, EvdeFen.Sql.SqlExpression> criteriaParam in this.criteriaParams)
+			{
+				if (!criteriaParam.Key.used && this.serviceParams.Remove(criteriaParam.Key))
+				{
+					this.unsupportedCriteria.Add(new LAj(criteriaParam.Value, EvdeFen.Sql.OperationRank.Where));
+				}
+			}
+			string serviceRequest = servicePath + CM.l(this.serviceParams, true);
 			return serviceRequest;
 		}
 		#endregion // get_ServiceRequest
@@ -262,8 +272,8 @@ namespace eg220J
 				{
 					isBuildFilterLeft = Build_SqlExpression(condition.GetLeft());
 					isBuildFilterRight = Build_SqlExpression(condition.GetRight());
+					return (isBuildFilterRight && isBuildFilterLeft);
 				}
-				return (isBuildFilterRight && isBuildFilterLeft);
 			}
 			else if(sqlExpression is EvdeFen.Sql.SqlCriteria)
 			{
@@ -323,13 +333,14 @@ namespace eg220J
 							return true;
 						}
 					}
-					else
+					else if (comparisonType == EvdeFen.Sql.ComparisonType.EQUAL)
 					{
 						if (!idSpecified)
 						{
 							idSpecified= leftFilter.t.GetIsKey() && (!IC.dt(leftFilter.Su().GetColumnName(), "calendarid") || (!IC.dt(table.GetTableName(), "AllCalendars") && (!IC.dt(this.table.GetTableName(), "AccessControlRules"))));
 						}
 						this.serviceParams.Add(new IX(leftFilter.Si(), rightFilter.V));
+						this.criteriaParams.Add(this.serviceParams.CR(this.serviceParams.gX() - 1), sqlExpression);
 						return true;
 					}
 				}
@@ -352,7 +363,8 @@ namespace eg220J
 			string tableName = this.table.GetTableName();
 			if(IC.Z(this.table.GetExtraInfo("other:isEventsTable"),false))
 			{
-			string calendarId = IC.dt(tableName, "AllCalendars") ? Get_CalendarId() : this.table.GetExtraInfo("calendarid");
+			string calendarId = Get_CalendarId();
+			calendarId = IC.Ui(calendarId) && !IC.dt(tableName, "AllCalendars") ? this.table.GetExtraInfo("calendarid") : calendarId;
 				return new string[]{this.idSpecified ? "/calendars/" + IC.UZ(calendarId) + "/events/{id}" : "/calendars/" + IC.UZ(calendarId) + "/events"}; 
 			}
 			else if (IC.dt(tableName, "Calendars"))
@@ -405,7 +417,7 @@ namespace eg220J
 		private string Get_CalendarId()
 		{
 			string calendarIds="";
-			if(statementType == EvdeFen.Sql.StatementType.INSERT)
+			if(statementType == EvdeFen.Sql.StatementType.INSERT && IC.dt(this.table.GetTableName(), "AllCalendars"))
 			{
 				calendarIds = CM.Ij(statement.GetColumns(), "calendarId");
 				if(IC.Ui(calendarIds))

@@ -97,7 +97,42 @@ namespace BackEnd.Tests.Provider012 {
 			List<string> rows = Rows(Run(access, "SELECT Id, DisplayName, PrimaryEmailAddr_Address FROM Customers WHERE DisplayName = 'O''Neil' AND Id > '1'"));
 
 			Assert.Equal(new[] { "Id=5 DisplayName=Ann PrimaryEmailAddr_Address=ann@example.com", "Id=7 DisplayName=O'Neil PrimaryEmailAddr_Address=" }, rows);
-			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1'&minorversion=8 Bearer token1 ", requests[1]);
+			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ", requests[1]);
+		}
+
+		/// <summary>
+		/// Answers a query as the service does from customers 1..total: from STARTPOSITION (1 when not given), at most
+		/// MAXRESULTS of them (100 when not given, never more than 1000).
+		/// </summary>
+		private static string Page(HttpListenerRequest request, int total) {
+			System.Text.RegularExpressions.Match start = System.Text.RegularExpressions.Regex.Match(request.QueryString["query"], "STARTPOSITION (\\d+)");
+			System.Text.RegularExpressions.Match max = System.Text.RegularExpressions.Regex.Match(request.QueryString["query"], "MAXRESULTS (\\d+)");
+			int first = start.Success ? int.Parse(start.Groups[1].Value) : 1;
+			int last = Math.Min(total, first - 1 + Math.Min(1000, max.Success ? int.Parse(max.Groups[1].Value) : 100));
+			StringBuilder text = new StringBuilder("<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><QueryResponse>");
+			for(int id = first; id <= last; id++) {
+				text.Append("<Customer><Id>").Append(id).Append("</Id><DisplayName>C").Append(id).Append("</DisplayName></Customer>");
+			}
+			return text.Append("</QueryResponse></IntuitResponse>").ToString();
+		}
+
+		[Fact]
+		public void ASelectFollowsTheServicesPagesByStartPositionToTheEndOrItsLimit() {
+			answer = request => Page(request, 1205);
+			IDataAccess access = Access("123");
+
+			List<string> all = Rows(Run(access, "SELECT Id, DisplayName FROM Customers WHERE DisplayName > 'A'"));
+			Assert.Equal(1205, all.Count);
+			Assert.Equal("Id=1 DisplayName=C1", all[0]);
+			Assert.Equal("Id=1205 DisplayName=C1205", all[1204]);
+			Assert.Equal(new[] { "GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ",
+				"GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1001 MAXRESULTS 1000&minorversion=8 Bearer token1 " }, requests);
+
+			List<string> some = Rows(Run(access, "SELECT Id FROM Customers LIMIT 1100 OFFSET 50"));
+			Assert.Equal(1100, some.Count);
+			Assert.Equal("Id=51", some[0]);
+			Assert.Equal("Id=1150", some[1099]);
+			Assert.Equal(new[] { "Id=1", "Id=2", "Id=3" }, Rows(Run(access, "SELECT Id FROM Customers LIMIT 3")));
 		}
 
 		[Fact]

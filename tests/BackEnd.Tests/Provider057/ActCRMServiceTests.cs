@@ -82,6 +82,50 @@ namespace BackEnd.Tests.Provider057
             }
         }
 
+        /// <summary>Three rows over two pages of two: the statements' ORDER BY, OFFSET/LIMIT and COUNT are applied to all of them.</summary>
+        private static LocalHttpServer.Reply Paged(LocalHttpServer.Request request)
+        {
+            string json = request.PathAndQuery == "/act.web.api/api/activities?$top=2&$skip=0"
+                ? "[{\"id\":\"a1\",\"subject\":\"Call Ann\",\"isCleared\":true},{\"id\":\"a2\",\"subject\":\"Visit Bob\",\"isCleared\":false}]"
+                : request.PathAndQuery == "/act.web.api/api/activities?$top=2&$skip=2" ? "[{\"id\":\"a3\",\"subject\":\"Email Cy\",\"isCleared\":false}]" : null;
+            return json == null ? Answer(request) : new LocalHttpServer.Reply { ContentType = "application/json", Body = json };
+        }
+
+        private static List<string> Read(IResultSet rows)
+        {
+            List<string> read = new List<string>();
+            while (rows.Next())
+            {
+                List<string> cells = new List<string>();
+                for (int i = 0; i < rows.GetColumnCount(); i++)
+                {
+                    cells.Add(Convert.ToString(rows.GetValue(i)));
+                }
+                read.Add(string.Join("|", cells));
+            }
+            return read;
+        }
+
+        [Fact]
+        public void OrderByOffsetLimitAndCountAreAppliedToTheRowsOfEveryPage()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(Paged))
+            {
+                ft220W.olw connection = Connection(server.BaseUrl);
+                connection.SetConnectionProperty("PageSize", "2");
+                QueryParameterCollection parameters = new QueryParameterCollection();
+                parameters.Add(new QueryParameter("@cleared", false));
+
+                Assert.Equal(new[] { "Visit Bob", "Email Cy", "Call Ann" }, Read(connection.Execute("SELECT Subject FROM Activities ORDER BY Subject DESC", new QueryParameterCollection())));
+                Assert.Equal(new[] { "a2|Visit Bob" }, Read(connection.Execute("SELECT Id, Subject FROM Activities WHERE IsCleared = @cleared ORDER BY Subject LIMIT 1 OFFSET 1", parameters)));
+                IResultSet count = connection.Execute("SELECT COUNT(*) FROM Activities WHERE IsCleared = @cleared", parameters);
+                Assert.True(count.Next());
+                Assert.Equal(2, count.GetValue(0));
+                Assert.False(count.Next());
+                Assert.Equal(new[] { "3" }, Read(connection.Execute("SELECT COUNT(*) FROM Activities", new QueryParameterCollection())));
+            }
+        }
+
         [Fact]
         public void APageRefusedWithAnEmptyUnauthorizedAnswerSignsInAgainAndIsAskedAgain()
         {

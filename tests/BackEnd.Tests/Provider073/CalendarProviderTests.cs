@@ -57,6 +57,55 @@ namespace BackEnd.Tests.Provider073
         }
 
         [Fact]
+        public void ConditionsTheServiceDoesNotTakeAreAppliedToTheRowsThatComeBack()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                string page1 = "{\"nextPageToken\":\"p2\",\"items\":[{\"id\":\"e1\",\"summary\":\"Standup\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-09T09:00:00Z\"}},"
+                    + "{\"id\":\"e2\",\"summary\":\"Review\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-10T10:00:00Z\"}}]}";
+                string page2 = "{\"items\":[{\"id\":\"e3\",\"summary\":\"Lunch\",\"location\":\"Canteen\",\"start\":{\"dateTime\":\"2024-04-11T12:00:00Z\"}},"
+                    + "{\"id\":\"e4\",\"summary\":\"Retro\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-12T15:00:00Z\"}}]}";
+                service.Answer(200, page1).Answer(200, page2).Answer(200, page1).Answer(200, page2);
+                IDataAccess chain = Chain("OAuthAccessToken=t");
+                int affected;
+                List<object[]> rows = Run(chain, "SELECT Summary, Id, StartDateTime FROM Events WHERE StartDateTime >= '2024-04-10' AND Location = 'Gate'", out affected);
+
+                Assert.Equal(new[] { "Review e2 2024-04-10T10:00:00Z", "Retro e4 2024-04-12T15:00:00Z" }, rows.ConvertAll(row => string.Join(" ", row)));
+                Assert.Equal("GET /calendar/v3/calendars/primary/events Bearer t", service.Requests[0]);
+                Assert.Equal("GET /calendar/v3/calendars/primary/events?pageToken=p2 Bearer t", service.Requests[1]);
+
+                // An OR, an ORDER BY and a LIMIT the service does not take: the limit counts the kept rows.
+                rows = Run(chain, "SELECT Id, Location FROM Events WHERE Location = 'Gate' OR Summary = 'Lunch' ORDER BY Summary LIMIT 3", out affected);
+                Assert.Equal(new[] { "e3 Canteen", "e4 Gate", "e2 Gate" }, rows.ConvertAll(row => string.Join(" ", row)));
+                Assert.Equal(4, service.Requests.Count);
+            }
+        }
+
+        [Fact]
+        public void TheCalendarIdGoesIntoTheEventsPathAndA204DeleteSucceeds()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(200, "{\"items\":[{\"id\":\"e1\",\"summary\":\"Standup\"},{\"id\":\"e2\",\"summary\":\"Review\"},{\"id\":\"e3\",\"summary\":\"Lunch\"}]}")
+                    .Answer(200, "{\"id\":\"n1\",\"summary\":\"Planning\"}")
+                    .Answer(204, "");
+                IDataAccess chain = Chain("OAuthAccessToken=t");
+                int affected;
+                List<object[]> rows = Run(chain, "SELECT Id, CalendarId FROM Events WHERE CalendarId = 'teamcal'", out affected);
+                Assert.Equal(new[] { "e1 teamcal", "e2 teamcal", "e3 teamcal" }, rows.ConvertAll(row => string.Join(" ", row)));
+                Assert.Equal("GET /calendar/v3/calendars/teamcal/events Bearer t", service.Requests[0]);
+
+                Run(chain, "INSERT INTO Events (CalendarId, Summary) VALUES ('teamcal', 'Planning')", out affected);
+                Assert.Equal(1, affected);
+                Assert.Equal("POST /calendar/v3/calendars/teamcal/events?conferenceDataVersion=1 Bearer t {\"summary\":\"Planning\"}", service.Requests[1]);
+
+                Run(chain, "DELETE FROM Events WHERE CalendarId = 'teamcal' AND Id = 'e2'", out affected);
+                Assert.Equal(1, affected);
+                Assert.Equal("DELETE /calendar/v3/calendars/teamcal/events/e2 Bearer t", service.Requests[2]);
+            }
+        }
+
+        [Fact]
         public void PagesAreFollowedByTheirTokenUntilTheLimit()
         {
             using (CalendarService service = new CalendarService())
