@@ -253,8 +253,8 @@ namespace MailChimpConnector {
     public int GetColumnCount() { return columns.Length; }
     public int GetRowsAffected() { return affected; }
 
+    /// <summary>The rows of every page are read before they are given (cqm.ExecuteQuery): no next page follows.</summary>
     public void AddNextPageWatcher(INextPageWatcher watcher) {
-      throw new NotSupportedException("The rows of a MailChimp query come in one page.");
     }
   }
 }

@@ -90,8 +90,9 @@ namespace MailChimpConnector {
     }
 
     /// <summary>
-    /// Runs the statement through EXECUTEOPERATION: a SELECT gives its rows with the columns it names (all for "*"),
-    /// an INSERT, UPDATE or DELETE the rows it changed (and the row the service returns, if any).
+    /// Runs the statement through EXECUTEOPERATION: a SELECT gives the rows of every page that its WHERE keeps, in its
+    /// order, with its select list (RowFilter applies what the service does not take), an INSERT, UPDATE or DELETE
+    /// the rows it changed (and the row the service returns, if any).
     /// </summary>
     public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
       SqlParser parser = statement.GetQuery().GetQuery();
@@ -117,7 +118,33 @@ namespace MailChimpConnector {
         input.og("resource", tables[0].GetExtraInfo("resource"));
         input.og("xpath", tables[0].GetExtraInfo("xpath"));
       }
-      List<RequestParameters> rows = Run("EXECUTEOPERATION", input, parser);
+      // The service takes a query's equalities on key columns, its column list and LIMIT; what it does not take is
+      // applied below by RowFilter. A statement with other conditions, an order, an offset or an expression asks the
+      // service for every column and row, so that the filter sees them.
+      SqlParser service = parser;
+      SqlQueryStatement select = parser.GetSelect();
+      if (select != null && (sql.GetCriteria() != null || select.GetOrderBy().Count > 0 || select.GetOffset() > 0
+          || !new List<SqlColumn>(sql.GetColumns()).TrueForAll(c => c is SqlWildcardColumn || (c.GetExpr() == c && !(c is SqlFormulaColumn))))) {
+        service = (SqlParser)parser.Clone();
+        service.GetStatement().SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+        service.GetSelect().SetLimitExpr(null);
+      }
+      // A query's page that ends with a full count marks its last row with "rows@next" (the offset of the next
+      // page); the next page is asked for until a page comes back without it.
+      List<RequestParameters> rows = new List<RequestParameters>();
+      for (string next = null; ; ) {
+        List<RequestParameters> page = Run("EXECUTEOPERATION", input, service);
+        rows.AddRange(page);
+        RequestParameters marked = page.FindLast(row => row.gg("rows@next") != null);
+        if (operation != "mailchimpQuery" || marked == null || marked.gg("rows@next") == next) {
+          break;
+        }
+        if (marked.gY("*").Length == 1) {
+          rows.Remove(marked); // the mark of a page whose last member has no tags (ListMemberTags_), not a row
+        }
+        next = marked.gg("rows@next");
+        input.og("rows@next", next);
+      }
       int affected = operation == "mailchimpQuery" ? -1 : 0;
       rows.RemoveAll(row => {
         if (row.gg("@affectedrows") == null) {
@@ -127,13 +154,8 @@ namespace MailChimpConnector {
         return true;
       });
       ColumnInfo[] columns = GetColumns(null, null, sql.GetTableName(), null);
-      if (parser.GetSelect() != null && !parser.GetSelect().IsAsteriskQuery()) {
-        TableColumnMetadata all = new TableColumnMetadata(columns);
-        List<ColumnInfo> named = new List<ColumnInfo>();
-        foreach (SqlColumn column in sql.GetColumns()) {
-          named.Add(all.P(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), column.GetColumnName()));
-        }
-        columns = named.ToArray();
+      if (select != null) {
+        return RowFilter.Apply(new RowResultSet(columns, rows, affected), select);
       }
       return new RowResultSet(columns, rows, affected);
     }

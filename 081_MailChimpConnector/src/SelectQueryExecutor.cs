@@ -12,6 +12,7 @@ namespace MailChimpConnector {
 		private TableColumnMetadata columns;
 		private MailChimpConnection activeConnection;
 		private bool isMemberTagsTable;
+		private string lastMemberId;
 		private bool isListMemberTags;
 		private bool isQuery;
 		
@@ -658,8 +659,13 @@ namespace MailChimpConnector {
 					string key = (string)keys.Js();
 					row.og(key, String.Concat(resolvedValues.S(key)));
 				}
-				rowCount ++;
-				check = !(rowCount % pageSize == 0);
+				// A member of ListMemberTags_ gives a row per tag: its page counts members.
+				if (!isMemberTagsTable || !StringUtil.Yb(row.gg("ListMemberId"), lastMemberId)) {
+					rowCount ++;
+				}
+				lastMemberId = row.gg("ListMemberId");
+				// A single record (by id) or a transactional search has no next page.
+				check = !(rowCount % pageSize == 0) || useTransactionalApi || !StringUtil.oN(base.request.gg("id"));
 				if (!check) {
 					this.context.nM("rows@next", String.Concat(startOffset + rowCount));
 				}
@@ -682,6 +688,12 @@ namespace MailChimpConnector {
 				if (!check) {
 					check = StringUtil.oN(row.gg("name"));
 					if (!check) {
+						this.context.gu();
+					} else if (row.gg("rows@next") != null) {
+						// A member without tags that ends a page still passes the next page's offset on, in a row of its own.
+						string next = row.gg("rows@next");
+						row.gM("*");
+						this.context.nM("rows@next", next);
 						this.context.gu();
 					}
 				} else {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using BackEnd.Tests.Providers;
 using EvdeFen.Sql;
 using MailChimpConnector;
@@ -19,6 +20,8 @@ namespace BackEnd.Tests.Provider081
         private readonly string baseUrl = MailChimpApiBase.ApiBaseUrl;
         private readonly LocalHttpServer server;
         private volatile bool membersGone;
+        private volatile string[] pagedMembers;
+        private readonly string location = Path.Combine(Path.GetTempPath(), "p081-" + Guid.NewGuid().ToString("N"));
 
         public MailChimpProviderTests()
         {
@@ -27,6 +30,10 @@ namespace BackEnd.Tests.Provider081
                 string path = request.PathAndQuery.Split('?')[0];
                 if (path == "/us9/3.0/lists")
                     return Json(200, Lists);
+                if (path == "/us9/3.0/lists/a1/members" && pagedMembers != null)
+                    return Json(200, Page(request.PathAndQuery));
+                if (path == "/us9/3.0/lists/a1/merge-fields")
+                    return Json(200, "{\"merge_fields\":[]}");
                 if (path == "/us9/3.0/lists/a1/members" && !membersGone)
                     return Json(200, Members);
                 return Json(404, "{\"title\":\"Resource Not Found\",\"status\":404,\"detail\":\"The requested resource could not be found.\"}");
@@ -38,6 +45,22 @@ namespace BackEnd.Tests.Provider081
         {
             MailChimpApiBase.ApiBaseUrl = baseUrl;
             server.Dispose();
+            if (Directory.Exists(location))
+                Directory.Delete(location, true);
+        }
+
+        private static string Argument(string pathAndQuery, string name)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(pathAndQuery, "[?&]" + name + "=([^&]*)");
+            return match.Success ? match.Groups[1].Value : null;
+        }
+
+        /// <summary>The members of pagedMembers from the request's offset, at most its count of them.</summary>
+        private string Page(string pathAndQuery)
+        {
+            int offset = int.Parse(Argument(pathAndQuery, "offset") ?? "0"), count = int.Parse(Argument(pathAndQuery, "count") ?? "1000");
+            var members = new List<string>(pagedMembers);
+            return "{\"members\":[" + string.Join(",", members.GetRange(Math.Min(offset, members.Count), Math.Max(0, Math.Min(count, members.Count - offset)))) + "]}";
         }
 
         private static LocalHttpServer.Reply Json(int status, string body)
@@ -81,6 +104,37 @@ namespace BackEnd.Tests.Provider081
             var request = server.Requests.FindLast(r => r.PathAndQuery.StartsWith("/us9/3.0/lists/a1/members"));
             Assert.Equal("/us9/3.0/lists/a1/members?count=1000&offset=0&fields=members.tags.id,members.tags.name,members.id", request.PathAndQuery);
             Assert.Equal("Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("apikey:secret-us9")), request.Headers["Authorization"]);
+        }
+
+        [Fact]
+        public void ConditionsOrderAndOffsetAreAppliedToTheRowsOfEveryPage()
+        {
+            Directory.CreateDirectory(location);
+            File.WriteAllText(Path.Combine(location, "ListMembers.rsd"),
+                "<api:script xmlns:api=\"urn:t:api\" xmlns:other=\"urn:t:other\"><api:info title=\"ListMembers\">" +
+                "<attr name=\"Id\" datatype=\"string\" iskey=\"true\" isreadonly=\"true\" other:jsonpath=\"id\" />" +
+                "<attr name=\"Email\" datatype=\"string\" other:jsonpath=\"email_address\" />" +
+                "<attr name=\"Status\" datatype=\"string\" other:jsonpath=\"status\" /></api:info></api:script>");
+            pagedMembers = new[]
+            {
+                "{\"id\":\"mA1\",\"email_address\":\"a@x.org\",\"status\":\"subscribed\",\"tags\":[{\"id\":1,\"name\":\"vip\"},{\"id\":2,\"name\":\"new\"}]}",
+                "{\"id\":\"mB2\",\"email_address\":\"b@x.org\",\"status\":\"unsubscribed\",\"tags\":[]}",
+                "{\"id\":\"mC3\",\"email_address\":\"c@x.org\",\"status\":\"subscribed\",\"tags\":[{\"id\":3,\"name\":\"old\"}]}",
+                "{\"id\":\"mD4\",\"email_address\":\"d@x.org\",\"status\":\"subscribed\",\"tags\":[{\"id\":1,\"name\":\"vip\"},{\"id\":4,\"name\":\"x\"}]}",
+                "{\"id\":\"mE5\",\"email_address\":\"e@x.org\",\"status\":\"cleaned\",\"tags\":[]}",
+            };
+            var connection = Connect("pagesize=2;Location=" + location);
+            Func<string, List<string>> select = sql => Read(new QueryFactory().CF(connection, 1, sql).Ri(new QueryParameterCollection()));
+
+            Assert.Equal(new[] { "Email=d@x.org,Id=mD4", "Email=c@x.org,Id=mC3", "Email=a@x.org,Id=mA1" },
+                select("SELECT Email, Id FROM [ListMembers_NewsLetter] WHERE Status = 'subscribed' ORDER BY Email DESC"));
+            Assert.Equal(new[] { "Id=mC3", "Id=mD4" }, select("SELECT Id FROM [ListMembers_NewsLetter] WHERE Status = 'subscribed' LIMIT 2 OFFSET 1"));
+            Assert.Equal(new[] { "Name=vip", "Name=new" }, select("SELECT Name FROM [ListMemberTags_NewsLetter] WHERE ListMemberId = 'mA1'"));
+            Assert.Equal(new[] { "Id=1,Name=vip,ListMemberId=mD4", "Id=1,Name=vip,ListMemberId=mA1" },
+                select("SELECT * FROM [ListMemberTags_NewsLetter] WHERE Name = 'vip' ORDER BY ListMemberId DESC"));
+            var offsets = server.Requests.FindAll(r => r.PathAndQuery.StartsWith("/us9/3.0/lists/a1/members?"))
+                .ConvertAll(r => Argument(r.PathAndQuery, "offset"));
+            Assert.Equal(new[] { "0", "2", "4", "0", "2", "4", "0", "2", "4", "0", "2", "4" }, offsets);
         }
 
         [Fact]
