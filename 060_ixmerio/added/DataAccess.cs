@@ -587,34 +587,51 @@ namespace ixmerio {
 			}
 		}
 
-		/// <summary>The result of a query over a table's rows: its selected columns, up to its LIMIT (and the trial's).</summary>
-		internal static RowResultSet Select(SqlStatement statement, ColumnInfo[] table, List<rhf> items, mI connection) {
-			List<ColumnInfo> selected = new List<ColumnInfo>();
-			SqlQueryStatement query = statement as SqlQueryStatement;
-			if (query == null || query.IsAsteriskQuery()) {
-				selected.AddRange(table);
-			} else {
-				foreach (SqlColumn column in query.GetColumns()) {
-					ColumnInfo found = null;
-					foreach (ColumnInfo info in table) {
-						if (column is SqlGeneralColumn && LE.ai(info.GetColumnName(), column.GetColumnName())) {
-							found = info;
-						}
-					}
-					if (found == null) {
-						throw new ws("500", "The column {0} does not exist in the table {1}.", column.GetColumnName(), statement.GetTableName());
-					}
-					selected.Add(ColumnInfo.CreateFrom(found, selected.Count + 1, found.GetCatalogName(), found.GetSchemaName(), found.GetTableName(), found.GetTableAlias(), found.GetColumnName(),
-						column.HasAlias() ? column.GetAlias() : found.GetColumnName(), found.GetDataType(), found.GetBinaryDataType(), found.GetColumnSize(), found.GetPrecision(), found.GetScale(),
-						found.GetIsDbGenerated(), found.GetIsOwnedByDB(), found.GetIsHidden(), found.GetIsNullable(), found.GetIsReadonly(), found.GetIsKey(), found.GetIsAutoIncrement(), found.GetDescription(), found.GetReference()));
+		/// <summary>A result over another result's rows (up to limit; -1: all).</summary>
+		private RowResultSet(IResultSet source, ColumnInfo[] tableColumns, List<rhf> items, int limit) {
+			columns = source.GetMetadata();
+			TableColumns = tableColumns;
+			Items = items;
+			while ((limit < 0 || rows.Count < limit) && source.Next()) {
+				object[] values = new object[columns.Length];
+				for (int i = 0; i < columns.Length; i++) {
+					values[i] = source.GetValue(i);
 				}
+				rows.Add(values);
 			}
-			int limit = query == null ? -1 : query.GetLimit();
-			int trial = connection.TrialRowsLimit;
-			if (trial > 0 && (limit < 0 || trial < limit)) {
-				limit = trial;
+		}
+
+		/// <summary>
+		/// The result of a query over a table's rows: what the service does not take (WHERE, ORDER BY, OFFSET/LIMIT,
+		/// the select list, COUNT) applied by the engine's row filter (terms on the table's inputs, which the service
+		/// takes and the rows do not hold, left out), up to the trial's limit.
+		/// </summary>
+		internal static RowResultSet Select(SqlStatement statement, ColumnInfo[] table, List<rhf> items, mI connection) {
+			IResultSet result = new RowResultSet(table, table, items, -1);
+			SqlQueryStatement query = statement as SqlQueryStatement;
+			if (query != null) {
+				ScriptDefinition definition = connection.Definition(statement.GetTableName() + ".rsd");
+				SqlConditionNode criteria = query.GetCriteria() == null || definition == null ? query.GetCriteria() : WithoutInputs(query.GetCriteria(), definition.Inputs);
+				if (criteria != query.GetCriteria()) {
+					query = (SqlQueryStatement)query.Clone();
+					query.SetCriteria(criteria);
+				}
+				result = RowFilter.Apply(result, query);
 			}
-			return new RowResultSet(selected.ToArray(), table, items, limit);
+			return new RowResultSet(result, table, items, connection.TrialRowsLimit > 0 ? connection.TrialRowsLimit : -1);
+		}
+
+		/// <summary>A condition without its AND-joined comparisons on the inputs (null: nothing is left).</summary>
+		private static SqlConditionNode WithoutInputs(SqlConditionNode node, List<rhf> inputs) {
+			SqlCondition condition = node as SqlCondition;
+			if (condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = WithoutInputs(condition.GetLeft(), inputs);
+				SqlConditionNode right = WithoutInputs(condition.GetRight(), inputs);
+				return left == null ? right : right == null ? left : left == condition.GetLeft() && right == condition.GetRight() ? node : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn ?? criteria.GetRight() as SqlColumn;
+			return column != null && inputs.Exists(input => LE.ai(input.lt("name"), column.GetColumnName())) ? null : node;
 		}
 
 		/// <summary>The type code of a script type (xs:type).</summary>

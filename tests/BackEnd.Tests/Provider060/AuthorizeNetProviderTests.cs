@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Data.CData.AuthorizeNet;
+using System.Data.Common;
 using System.Net;
 using BackEnd.Tests.Providers;
 using CData.Core;
@@ -108,6 +109,24 @@ namespace BackEnd.Tests.Provider060
         }
 
         [Fact]
+        public void TheWhereOrderAndColumnListAreAppliedToTheRowsThatComeBack()
+        {
+            string transactions = "";
+            foreach (string row in new[] { "11|Ann|Quince", "12|Bob|Tate", "13|Cy|Quince", "14|Di|Quincey" })
+            {
+                string[] values = row.Split('|');
+                transactions += "<transaction><transId>" + values[0] + "</transId><firstName>" + values[1] + "</firstName><lastName>" + values[2] + "</lastName></transaction>";
+            }
+            using (LocalHttpServer server = Server("<getTransactionListResponse xmlns=\"" + Api + "\"><messages><resultCode>Ok</resultCode></messages><transactions>" + transactions + "</transactions></getTransactionListResponse>"))
+            {
+                List<string> rows = Select("SELECT FirstName, TransId AS Id FROM TransactionList WHERE BatchId = '5' AND LastName = 'Quince' ORDER BY TransId DESC");
+
+                Assert.Equal(new[] { "Cy|13", "Ann|11" }, rows);
+                Assert.Contains("<batchId>5</batchId>", Assert.Single(server.Requests).Body);
+            }
+        }
+
+        [Fact]
         public void KeyValuesJoinedByOrAreAskedForOneByOne()
         {
             using (LocalHttpServer server = Server(Transactions("1"), Transactions("22")))
@@ -124,12 +143,12 @@ namespace BackEnd.Tests.Provider060
         public void SettledBatchesAreAskedForPerThirtyDayWindowPageByPage()
         {
             int batch = 0;
-            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Body = "<getSettledBatchListResponse xmlns=\"" + Api + "\"><messages><resultCode>Ok</resultCode></messages><batchList><batch><batchId>" + ++batch + "</batchId><settlementState>settledSuccessfully</settlementState></batch></batchList></getSettledBatchListResponse>" }))
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Body = "<getSettledBatchListResponse xmlns=\"" + Api + "\"><messages><resultCode>Ok</resultCode></messages><batchList><batch><batchId>" + ++batch + "</batchId><settlementTimeUTC>" + DateTime.UtcNow.AddDays(-1).ToString("s") + "Z</settlementTimeUTC><settlementState>settledSuccessfully</settlementState></batch></batchList></getSettledBatchListResponse>" }))
             {
                 serverUrl = server.BaseUrl;
                 string from = DateTime.UtcNow.AddDays(-40).ToString("yyyy-MM-dd");
 
-                List<string> rows = Select("SELECT BatchId, SettlementState FROM SettledBatchList WHERE SettlementTime >= '" + from + "'");
+                List<string> rows = Select("SELECT BatchId, SettlementState FROM SettledBatchList WHERE SettlementTime >= '" + from + "' AND IncludeStatistics = 'false'");
 
                 Assert.Equal(new[] { "1|settledSuccessfully", "2|settledSuccessfully" }, rows);
                 Assert.Equal(2, server.Requests.Count);
@@ -190,6 +209,24 @@ namespace BackEnd.Tests.Provider060
                 Assert.False(connection.CheckRuntimeLicense);
                 Exception error = Assert.ThrowsAny<Exception>(() => new AuthorizeNetCommand("SELECT * FROM TransactionList WHERE BatchId = '1'", connection).ExecuteReader());
                 Assert.IsType<LicenseException>(error.InnerException);
+                Assert.Empty(server.Requests);
+            }
+        }
+
+        [Fact]
+        public void ARefusedOpenLeavesNoConnectionThatRunsCommands()
+        {
+            using (LocalHttpServer server = Server(Transactions("1")))
+            {
+                DbConnection connection = AuthorizeNetProviderFactory.Instance.CreateConnection();
+                connection.ConnectionString = "LoginID=merchant;TransactionKey=k3y;UseSandbox=true";
+                Assert.ThrowsAny<Exception>(() => connection.Open());
+                Assert.Equal(ConnectionState.Closed, connection.State);
+
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT * FROM TransactionList WHERE BatchId = '1'";
+                Assert.IsType<LicenseException>(Assert.ThrowsAny<Exception>(() => command.ExecuteReader()).InnerException);
+                Assert.IsType<LicenseException>(Assert.ThrowsAny<Exception>(() => command.ExecuteNonQuery()).InnerException);
                 Assert.Empty(server.Requests);
             }
         }

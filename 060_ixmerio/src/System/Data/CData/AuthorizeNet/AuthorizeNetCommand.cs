@@ -695,8 +695,9 @@ namespace System.Data.CData.AuthorizeNet {
       int flags = _adoStatement.GetRequiredMask();
 
       // Once the connection is opened or initialized, the statement is moved off the placeholder
-      // entity and onto the real one, and its data-access chain and events are set up again.
-      if (!provider.IsEntity()) {
+      // entity and onto the real one, and its data-access chain and events are set up again. A data
+      // connection that is not open (one a refused Open left) is opened again, through the licence check.
+      if (!provider.IsEntity() || ((flags & 2) > 0 && Connection.State != ConnectionState.Open)) {
         if ((flags & 2) > 0) {
           Connection.Open();
         }
