@@ -80,9 +80,9 @@ namespace fm220u {
 
 		/// <summary>
 		/// The rows of a query: its table's script settings as input, each page of the answer in turn (the next page
-		/// from the last row's "rows@next" or the page provider) up to the query's limit.
+		/// from the last row's "rows@next" or the page provider) up to the query's limit (all of them when allPages).
 		/// </summary>
-		internal kaf<UhW> Select(SqlParser query) {
+		internal kaf<UhW> Select(SqlParser query, bool allPages = false) {
 			UhW input = new UhT();
 			string script = YMk.V().B(query.GetStatement().GetTableName() + ".rsd");
 			if(script != null) {
@@ -91,7 +91,7 @@ namespace fm220u {
 				}
 			}
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
-			int limit = select == null ? -1 : select.GetLimit();
+			int limit = select == null || allPages ? -1 : select.GetLimit();
 			kaf<UhW> rows = new kaf<UhW>();
 			while(true) {
 				kRk pages = new kRk();

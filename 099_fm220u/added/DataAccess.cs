@@ -6,7 +6,8 @@ namespace fm220u {
 	/// <summary>
 	/// The bottom layer of the data-access chain (Li.DataAccess): runs a statement through the provider's select
 	/// operation (which refuses other statements) page by page, and answers the schema calls and the connection test
-	/// through the connection's operations.
+	/// through the connection's operations. What the part's evaluation (NNa) finds the request does not take of a
+	/// SELECT is applied to the rows that come back by the engine's RowFilter, with its LIMIT and column list.
 	/// </summary>
 	internal sealed class SurveyMonkeyDataAccess : ProxyIDataAccess {
 		private readonly Li connection;
@@ -44,8 +45,13 @@ namespace fm220u {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
-			kaf<UhW> rows = connection.Select(query);
-			return new RowsResultSet(Selected(query), rows);
+			NNa evaluation = new NNa();
+			evaluation.SetConnection(connection);
+			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
+			kaf<UhW> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete);
+			jW table = Qi.h(connection, query.GetStatement().GetTableName());
+			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
+			return select == null ? (IResultSet)new RowsResultSet(table.k(), rows) : RowFilter.Apply(new RowsResultSet(table.k(), rows), RowQuery(select, table, result));
 		}
 
 		public override void TestConnection() {
@@ -58,22 +64,37 @@ namespace fm220u {
 		public override void Disconnect() {
 		}
 
-		/// <summary>The columns a SELECT names (the table's columns that are not hidden for *).</summary>
-		private ColumnInfo[] Selected(SqlParser query) {
-			jW table = Qi.h(connection, query.GetStatement().GetTableName());
-			List<ColumnInfo> selected = new List<ColumnInfo>();
-			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
+		/// <summary>
+		/// The statement as the rows need it: its WHERE only the parts the evaluation lists (the request took the
+		/// others) but those on an input (a hidden column, which the rows do not hold), * the table's columns that are
+		/// not hidden.
+		/// </summary>
+		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table, IQueryEvaluationResult result) {
+			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
+			SqlConditionNode criteria = null;
+			foreach(object part in result.GetUnsupportedOperations().Get(OperationRank.Where) ?? new ItemList<object>()) {
+				SqlColumn left = part is SqlCriteria ? ((SqlCriteria)part).GetLeft() as SqlColumn : null;
+				ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
+				if(column != null && column.GetIsHidden()) {
+					continue;
+				}
+				criteria = criteria == null ? (SqlConditionNode)part : new SqlCondition(criteria, SqlLogicalOperator.And, (SqlConditionNode)part);
+			}
+			query.SetCriteria(criteria);
+			SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
+			foreach(SqlColumn column in query.GetColumns()) {
 				if(column is SqlWildcardColumn) {
 					foreach(ColumnInfo info in table.k()) {
 						if(!info.GetIsHidden()) {
-							selected.Add(info);
+							columns.Add(new SqlGeneralColumn(info.GetColumnName()));
 						}
 					}
 				} else {
-					selected.Add(table.Find(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), (int)System.Data.DbType.String, 2000));
+					columns.Add(column);
 				}
 			}
-			return selected.ToArray();
+			query.SetColumns(columns);
+			return query;
 		}
 
 		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
@@ -120,7 +141,7 @@ namespace fm220u {
 		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
 	}
 
-	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name.</summary>
+	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, read as the column's type.</summary>
 	internal sealed class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
 		private readonly kaf<UhW> rows;
@@ -141,7 +162,23 @@ namespace fm220u {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows.Fv(position).je(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) { return Typed(rows.Fv(position).je(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
+
+		private static object Typed(string text, int dataType) {
+			try {
+				switch(text == null ? System.Data.DbType.String : (System.Data.DbType)dataType) {
+					case System.Data.DbType.Boolean: return bool.Parse(text);
+					case System.Data.DbType.Int32: return int.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					case System.Data.DbType.Double: return double.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					case System.Data.DbType.Date:
+					case System.Data.DbType.DateTime:
+						return DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
+					default: return text;
+				}
+			} catch(FormatException) {
+				return text;
+			}
+		}
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return -1; }

@@ -1,9 +1,13 @@
+using System;
+using System.Collections.Generic;
 using EvdeFen.Sql;
 
 namespace fm220u {
 	/// <summary>
-	/// The query evaluation (NNa): a query runs complete on the service unless its WHERE needs evaluating locally
-	/// (IU); Ig checks a query statement. bfz is the connection.
+	/// The query evaluation (NNa): Ig lists what the request does not take of a query statement, for the data access
+	/// to apply to the rows that come back: each AND part of its WHERE that the request sends no filter for (a column's
+	/// other:filtername with the operator in its other:filterOperator), every part where IU says the WHERE needs
+	/// evaluating locally; its ORDER BY and OFFSET. bfz is the connection.
 	/// </summary>
 	internal abstract class zY : IQueryEvaluation {
 		protected internal IDataConnection bfz;
@@ -14,10 +18,37 @@ namespace fm220u {
 
 		protected internal virtual IQueryEvaluationResult Ig(SqlQueryStatement statement) {
 			Result result = new Result();
-			if(statement.GetCriteria() != null && IU(statement.GetCriteria())) {
-				result.Add(OperationRank.Where, statement.GetCriteria());
+			if(statement.GetCriteria() != null) {
+				bool local = IU(statement.GetCriteria());
+				jW columns = Qi.h(bfz, statement.GetTableName());
+				foreach(SqlConditionNode part in AndParts(statement.GetCriteria())) {
+					SqlCriteria criteria = part as SqlCriteria;
+					XY column = new XY();
+					bool known = criteria != null && Qi.d(criteria, column, new XY(), columns, criteria.GetOperator(), "other:internalname");
+					if(local || !known || MP.bU(column.Q.GetExtraInfo("other:filtername"))
+						|| !Array.Exists(MP.Dk(column.Q.GetExtraInfo("other:filterOperator"), ","), op => MP.Bg(op, criteria.GetOperator().ToString()))) {
+						result.Add(OperationRank.Where, part);
+					}
+				}
+			}
+			if(statement.GetOrderBy().Count > 0) {
+				result.Add(OperationRank.OrderBy, statement.GetOrderBy());
+			}
+			if(statement.GetOffset() > 0) {
+				result.Add(OperationRank.Offset, statement.GetOffsetExpr());
 			}
 			return result;
+		}
+
+		/// <summary>The parts of a condition joined by AND (the condition itself when it is none).</summary>
+		private static List<SqlConditionNode> AndParts(SqlConditionNode condition) {
+			SqlCondition and = condition as SqlCondition;
+			if(and == null || and.GetLogicOp() != SqlLogicalOperator.And) {
+				return new List<SqlConditionNode> { condition };
+			}
+			List<SqlConditionNode> parts = AndParts(and.GetLeft());
+			parts.AddRange(AndParts(and.GetRight()));
+			return parts;
 		}
 
 		public IQueryEvaluationResult CanExecute(SQLQuery query) {

@@ -9,8 +9,8 @@ namespace cg190q {
 	/// statement through the operation its table's script names for the statement's method (GET for SELECT), found in
 	/// the operations JFR registers ("youtubeadoSelect": MELMETRO.YOUTUBEADOOPS.SELECT). The operation runs in a context
 	/// whose input is the connection's properties, the table's name and the values its script sets, with the query
-	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name) into the
-	/// statement's result set. A procedure (EXEC) runs its operation on its arguments. The connection test runs the
+	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name), and what
+	/// the request did not take of a SELECT is applied to them by the engine's RowFilter (RowQuery). A procedure (EXEC) runs its operation on its arguments. The connection test runs the
 	/// TESTCONNECTION operation.
 	/// </summary>
 	internal class Yh : ProxyIDataAccess {
@@ -65,8 +65,14 @@ namespace cg190q {
 			input.mK("query:table", script.Name);
 			Age context = new Age(input);
 			context.Put("query", parser);
+			SqlQueryStatement rowQuery = parser.GetStatement() is SqlQueryStatement ? RowQuery((SqlQueryStatement)parser.GetStatement(), script.Columns) : null;
+			if(rowQuery != null) {
+				context.Put("limit", rowQuery.GetCriteria() != null || rowQuery.GetOrderBy().Count > 0 || rowQuery.GetLimit() < 0 ? -1 : rowQuery.GetLimit() + Math.Max(0, rowQuery.GetOffset()));
+			}
 			Run(OperationName(operation), context);
 			ASI<AUn> rows = new ASI<AUn>();
+			SqlSelectStatement all = new SqlSelectStatement();
+			all.SetTable(new SqlTable(script.Name));
 			foreach(AUn row in context.Rows) {
 				AUn values = Yg.M();
 				foreach(ColumnInfo column in script.Columns) {
@@ -74,7 +80,54 @@ namespace cg190q {
 				}
 				rows.Add(values);
 			}
-			return new UR(rows, parser.GetStatement(), connection, null);
+			foreach(ColumnInfo column in script.Columns) {
+				all.GetColumns().Add(new SqlGeneralColumn(column.GetColumnName()));
+			}
+			return rowQuery == null ? new UR(rows, parser.GetStatement(), connection, null) : RowFilter.Apply(new UR(rows, all, connection, null), rowQuery);
+		}
+
+		/// <summary>
+		/// What the rows that come back still need of a SELECT, for the engine's row filter: its WHERE, ORDER BY,
+		/// OFFSET/LIMIT and select list. The request's inputs (pseudo columns, and the columns the script mirrors to the
+		/// output) are the service's to apply and the rows do not hold them, so a condition on one that the request
+		/// takes (joined by AND) is left out, as is an ORDER BY the rows can't sort by (an input or the service's own
+		/// order, such as relevance); * is the table's columns but its pseudo columns.
+		/// </summary>
+		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, List<ColumnInfo> columns) {
+			Predicate<string> input = name => columns.Exists(c => mg.ED(c.GetColumnName(), name)
+				&& (mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false) || mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)));
+			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
+			query.SetCriteria(WithoutInputs(query.GetCriteria(), input));
+			SqlCollection<SqlOrderSpec> order = new SqlCollection<SqlOrderSpec>();
+			foreach(SqlOrderSpec spec in query.GetOrderBy()) {
+				SqlColumn column = spec.GetExpr() as SqlColumn;
+				if(column == null || columns.Exists(c => mg.ED(c.GetColumnName(), column.GetColumnName())) && !input(column.GetColumnName())) {
+					order.Add(spec);
+				}
+			}
+			query.SetOrderBy(order);
+			SqlCollection<SqlColumn> select = new SqlCollection<SqlColumn>();
+			foreach(SqlColumn column in query.GetColumns()) {
+				if(column is SqlWildcardColumn) {
+					columns.FindAll(c => !mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false)).ForEach(c => select.Add(new SqlGeneralColumn(c.GetColumnName())));
+				} else {
+					select.Add(column);
+				}
+			}
+			query.SetColumns(select);
+			return query;
+		}
+
+		/// <summary>The condition without its AND'ed criteria on an input (null when nothing is left).</summary>
+		private static SqlConditionNode WithoutInputs(SqlConditionNode node, Predicate<string> input) {
+			SqlCondition and = node as SqlCondition;
+			if(and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = WithoutInputs(and.GetLeft(), input);
+				SqlConditionNode right = WithoutInputs(and.GetRight(), input);
+				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			return criteria != null && criteria.GetLeft() is SqlColumn && input(((SqlColumn)criteria.GetLeft()).GetColumnName()) ? null : node;
 		}
 
 		/// <summary>

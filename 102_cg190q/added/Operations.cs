@@ -34,8 +34,8 @@ namespace cg190q {
 	/// and filters) and the aggregates its columns read (other:aggregate: a node kept as its JSON text), adds the ids
 	/// JFF kept for videos (an Id list, or the first 50 videos a search of a ChannelId finds: the most one request
 	/// takes), runs it through the JSON request JFm page by page (pageToken: the answer's nextPageToken) until the
-	/// statement's LIMIT is reached or no page follows, and writes the rows. A search's item gives its id (id_videoId,
-	/// ...) as the row's id.
+	/// rows the data-access layer asks for ("limit"; else the statement's LIMIT) are read or no page follows, and
+	/// writes the rows. A search's item gives its id (id_videoId, ...) as the row's id.
 	/// </summary>
 	internal class JAz : JAV, Ae, oU {
 		private ASI<AUn> page;
@@ -82,7 +82,7 @@ namespace cg190q {
 				}
 				path += "&id=" + list.ToString();
 			}
-			int limit = statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
+			int limit = context.Oe("limit") is int ? (int)context.Oe("limit") : statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
 			foreach(AUn row in Pages(context, JAV.i + path, limit)) {
 				if(builder.W() && row.OT("id") == null) {
 					foreach(string kind in new string[] { "id_videoId", "id_channelId", "id_playlistId" }) {

@@ -28,6 +28,7 @@ namespace BackEnd.Tests.Provider099
 
         private readonly LocalHttpServer server;
         private volatile bool matrixDetails;
+        private volatile bool pagedSurveys;
 
         public SurveyMonkeyProviderTests()
         {
@@ -49,7 +50,12 @@ namespace BackEnd.Tests.Provider099
                         ? Json(200, "{\"data\":[{\"id\":\"c2\",\"name\":\"Email Invite\"}],\"per_page\":1,\"page\":2,\"total\":2,\"links\":{}}")
                         : Json(200, "{\"data\":[{\"id\":\"c1\",\"name\":\"Web Link 1\"}],\"per_page\":1,\"page\":1,\"total\":2,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys/s1/collectors?page=2&per_page=1\"}}");
                 case "/v3/surveys":
-                    return Json(200, Surveys);
+                    if (!pagedSurveys)
+                        return Json(200, Surveys);
+                    return request.PathAndQuery.Contains("page=2")
+                        ? Json(200, "{\"data\":[{\"id\":\"s3\",\"title\":\"Annual Review\",\"question_count\":9}],\"per_page\":2,\"page\":2,\"total\":3,\"links\":{}}")
+                        : Json(200, "{\"data\":[{\"id\":\"s1\",\"title\":\"Pruning Poll\",\"question_count\":12},{\"id\":\"s2\",\"title\":\"Customer Feedback\",\"question_count\":5}],"
+                            + "\"per_page\":2,\"page\":1,\"total\":3,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys?page=2&per_page=2\"}}");
                 case "/v3/surveys/s1/responses/bulk":
                     return Json(200, Responses);
                 case "/v3/surveys/s1/details":
@@ -146,6 +152,20 @@ namespace BackEnd.Tests.Provider099
 
             Assert.Empty(rows);
             Assert.Equal("/v3/surveys/gone", Assert.Single(server.Requests).PathAndQuery);
+        }
+
+        [Fact]
+        public void WhatTheRequestDoesNotTakeIsAppliedToTheRowsOfAllPages()
+        {
+            pagedSurveys = true;
+            Li connection = Connect();
+
+            Assert.Equal(new[] { "Id=s1,Title=Pruning Poll" }, Query(connection, "SELECT Id, Title FROM Surveys WHERE Title = 'Pruning Poll'"));
+            Assert.Equal(new[] { "Title=Pruning Poll", "Title=Customer Feedback", "Title=Annual Review" }, Query(connection, "SELECT Title FROM Surveys ORDER BY Title DESC"));
+            Assert.Equal(new[] { "Title=Annual Review,QuestionCount=9" }, Query(connection, "SELECT Title, QuestionCount FROM Surveys WHERE QuestionCount > 4 ORDER BY QuestionCount LIMIT 1 OFFSET 1"));
+            Assert.Equal(new[] { "Id=s1", "Id=s2" }, Query(connection, "SELECT Id FROM Surveys LIMIT 2"));
+            Assert.Equal("The column [Colour] does not exist.", Assert.Throws<DriverException>(() => Query(connection, "SELECT Id, Colour FROM Surveys")).Message);
+            Assert.All(server.Requests, r => Assert.StartsWith("/v3/surveys?page=", r.PathAndQuery));
         }
 
         [Fact]

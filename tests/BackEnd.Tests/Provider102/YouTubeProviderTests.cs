@@ -107,9 +107,30 @@ namespace BackEnd.Tests.Provider102
         public void SearchFiltersSendTheQueryToTheSearchEndpointWithTheDateBound()
         {
             answers["GET /youtube/v3/search?maxResults=50&q=cats&publishedAfter=2020-01-01T00:00:01Z&type=video&part=snippet"] =
-                "{\"items\":[{\"id\":{\"kind\":\"youtube#video\",\"videoId\":\"v9\"},\"snippet\":{\"title\":\"Cat\"}}]}";
+                "{\"items\":[{\"id\":{\"kind\":\"youtube#video\",\"videoId\":\"v9\"},\"snippet\":{\"title\":\"Cat\",\"publishedAt\":\"2021-03-04T05:06:07Z\"}}]}";
 
             Assert.Equal(new[] { "v9|Cat" }, Run("OAuthAccessToken=t", "SELECT Id, Title FROM Videos WHERE SearchTerms = 'cats' AND PublishedAt > '2020-01-01T00:00:00Z'"));
+        }
+
+        [Fact]
+        public void WhatTheRequestDoesNotTakeIsAppliedToTheRowsThatComeBack()
+        {
+            const string Playlists = "GET /youtube/v3/playlists?maxResults=2&channelId=ch1&part=contentDetails,id,player,snippet,status";
+            answers[Playlists] = "{\"nextPageToken\":\"p2\",\"items\":[{\"id\":\"l1\",\"snippet\":{\"channelId\":\"ch1\",\"title\":\"First\"},\"contentDetails\":{\"itemCount\":4}},"
+                + "{\"id\":\"l2\",\"snippet\":{\"channelId\":\"ch1\",\"title\":\"Second\"},\"contentDetails\":{\"itemCount\":9}}]}";
+            answers[Playlists + "&pageToken=p2"] = "{\"items\":[{\"id\":\"l3\",\"snippet\":{\"channelId\":\"ch1\",\"title\":\"Third\"},\"contentDetails\":{\"itemCount\":7}},"
+                + "{\"id\":\"l4\",\"snippet\":{\"channelId\":\"ch1\",\"title\":\"Fourth\"},\"contentDetails\":{\"itemCount\":12}}]}";
+            answers["GET /youtube/v3/i18nRegions?part=snippet"] = "{\"items\":[{\"id\":\"US\",\"snippet\":{\"gl\":\"US\",\"name\":\"United States\"}},"
+                + "{\"id\":\"TR\",\"snippet\":{\"gl\":\"TR\",\"name\":\"Turkey\"}},{\"id\":\"TH\",\"snippet\":{\"gl\":\"TH\",\"name\":\"Thailand\"}}]}";
+            const string Search = "GET /youtube/v3/search?maxResults=2&order=title&q=cats&type=video&part=snippet";
+            answers[Search] = "{\"nextPageToken\":\"s2\",\"items\":[{\"id\":{\"videoId\":\"v1\"},\"snippet\":{\"title\":\"Alley\"}},{\"id\":{\"videoId\":\"v2\"},\"snippet\":{\"title\":\"Barn\"}}]}";
+            answers[Search + "&pageToken=s2"] = "{\"items\":[{\"id\":{\"videoId\":\"v3\"},\"snippet\":{\"title\":\"Cellar\"}}]}";
+
+            Assert.Equal(new[] { "Second|9", "Third|7" }, Run("OAuthAccessToken=t", "SELECT Title, VideoCount FROM Playlists WHERE ChannelId = 'ch1' AND VideoCount > 5 LIMIT 2"));
+            Assert.Equal(new[] { "TR|Turkey", "TH|Thailand" }, Run("OAuthAccessToken=t", "SELECT Id, Name FROM Regions WHERE Name LIKE 'T%'"));
+            Assert.Equal(new[] { "Thailand" }, Run("OAuthAccessToken=t", "SELECT Name FROM Regions WHERE Country <> 'US' LIMIT 1 OFFSET 1"));
+            Assert.Equal(new[] { "v3|Cellar", "v2|Barn" }, Run("OAuthAccessToken=t", "SELECT Id, Title FROM Videos WHERE SearchTerms = 'cats' ORDER BY Title DESC LIMIT 2"));
+            Assert.Equal("The column [Colour] does not exist.", Assert.Throws<DriverException>(() => Run("OAuthAccessToken=t", "SELECT Id, Colour FROM Regions")).Message);
         }
 
         [Fact]

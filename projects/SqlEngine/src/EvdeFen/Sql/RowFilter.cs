@@ -354,7 +354,7 @@ namespace EvdeFen.Sql {
 				date = ((DateTimeOffset)value).UtcDateTime;
 				return true;
 			}
-			return DateTime.TryParse(Text(value), CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+			return DateTime.TryParse(Text(value), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date);
 		}
 
 		private static string Text(object value) {
