@@ -298,7 +298,7 @@ namespace bp220M
                 List<string> extra = new List<string>();
                 foreach (XmlAttribute attribute in attr.Attributes)
                 {
-                    extra.Add(attribute.Name);
+                    extra.Add(attribute.Name == "other:filterParameter" ? "filterParameter" : attribute.Name);
                     extra.Add(attribute.Value);
                 }
                 columns.Add(new ColumnInfo(columns.Count, connection.GetCatalogName(), connection.GetSchemaName(), title, name, DataType(attr.GetAttribute("xs:type")), 2000, 0, 0, false, false, false, true, false, Ad.sm(attr.GetAttribute("key"), false), false, attr.GetAttribute("desc"), null, extra));
@@ -339,7 +339,7 @@ namespace bp220M
         {
         }
 
-        /// <summary>Runs the query through its table's script; the rows hold the selected columns (all for *).</summary>
+        /// <summary>Runs the query through its table's script; what the service did not take is applied to the rows (RowFilter).</summary>
         public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior)
         {
             SqlParser query = statement.GetQuery().GetQuery();
@@ -347,12 +347,7 @@ namespace bp220M
             if (query.GetStatementType() != StatementType.SELECT)
                 throw Imx.K("500", "The SQL statement '{0}' is not supported.", query.GetOriginal());
             jI columns = new jI(GetColumns(null, null, sql.GetTableName(), null));
-            List<ColumnInfo> selected = new List<ColumnInfo>();
-            foreach (SqlColumn column in sql.GetColumns())
-            {
-                if (column is SqlWildcardColumn) selected.AddRange(columns.qB());
-                else selected.Add(columns.N(column.GetColumnName()));
-            }
+            List<ColumnInfo> selected = new List<ColumnInfo>(columns.qB());
             List<object[]> rows = new List<object[]>();
             foreach (mws item in Run(query, columns))
             {
@@ -361,7 +356,7 @@ namespace bp220M
                     row[index] = item.HF(selected[index].GetColumnName());
                 rows.Add(row);
             }
-            return new ScriptRows(InfoUtilities.ConvertToMetaInfos(selected.ToArray()), rows);
+            return RowFilter.Apply(InfoUtilities.ConvertToMetaInfos(selected.ToArray()), rows, query.GetSelect(), -1);
         }
 
         /// <summary>
@@ -418,8 +413,8 @@ namespace bp220M
     }
 
     /// <summary>
-    /// The query-slicing layer: a SELECT that the connection's slicer (DbOptions.QuerySlicer) splits runs as its
-    /// slices, and their rows come back as one result.
+    /// The query-slicing layer: binds the command's parameters into the statement; a SELECT that the connection's
+    /// slicer (DbOptions.QuerySlicer) splits runs as its slices, and the statement is applied to their rows as one result.
     /// </summary>
     internal class uz : ProxyIDataAccess
     {
@@ -432,6 +427,11 @@ namespace bp220M
 
         public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior)
         {
+            foreach (SqlValueExpression parameter in statement.GetQuery().GetQuery().GetStatement().GetParameterList())
+            {
+                QueryParameter value = commandParameters == null ? null : commandParameters.Get(parameter.GetParameterName());
+                if (value != null) parameter.SetParameterValue(value.GetOriginalValue());
+            }
             Type slicerType = connection.GetDbOption(DbOptions.QuerySlicer) as Type;
             SQLQuery[] slices = slicerType == null ? null : ((zH)Activator.CreateInstance(slicerType)).Ey(connection, statement.GetQuery());
             if (slices == null) return next.ExecuteQuery(statement, commandParameters, behavior);
@@ -448,7 +448,7 @@ namespace bp220M
                     rows.Add(row);
                 }
             }
-            return new ScriptRows(columns, rows);
+            return RowFilter.Apply(columns, rows, statement.GetQuery().GetQuery().GetSelect(), -1);
         }
     }
 

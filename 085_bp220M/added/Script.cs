@@ -310,12 +310,13 @@ namespace bp220M
         }
 
         /// <summary>
-        /// The first path whose {names} the parameters all give, with the values put in (escaped); an error naming the
-        /// missing ones when no path has them all.
+        /// Of the paths whose {names} the parameters all give, the one with the most (the first of equals), with the
+        /// values put in (escaped); an error naming the missing ones when no path has them all.
         /// </summary>
         public static string Y(vbm<lN> parameters, string[] paths)
         {
-            string missing = "";
+            string missing = "", best = null;
+            int bestCount = -1;
             foreach (string path in paths)
             {
                 string result = path;
@@ -337,8 +338,13 @@ namespace bp220M
                     }
                     result = result.Substring(0, open) + Uri.EscapeDataString(value) + result.Substring(close + 1);
                 }
-                if (missing.Length == 0) return result;
+                if (missing.Length == 0 && path.Split('{').Length > bestCount)
+                {
+                    best = result;
+                    bestCount = path.Split('{').Length;
+                }
             }
+            if (best != null) return best;
             throw Imx.K("500", "Those columns are required : {0}", missing);
         }
 

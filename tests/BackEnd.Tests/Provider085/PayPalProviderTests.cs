@@ -16,10 +16,10 @@ namespace BackEnd.Tests.Provider085
         }
 
         /// <summary>Runs sql through the provider's data-access chain (ImH.v) and reads the rows as text.</summary>
-        private static List<string[]> Query(sT connection, string sql)
+        private static List<string[]> Query(sT connection, string sql, QueryParameterCollection parameters = null)
         {
             IDataAccess access = ImH.v(connection, DataAccessOptions.None);
-            IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
+            IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), parameters, 0);
             List<string[]> rows = new List<string[]>();
             while (result.Next())
                 rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
@@ -64,6 +64,53 @@ namespace BackEnd.Tests.Provider085
 
                 Assert.Equal(new[] { "/v1/payments/sale/S1", "/v1/payments/sale/S2" }, server.Requests.Select(request => request.PathAndQuery.Split('?')[0]));
                 Assert.Equal(new[] { "S1", "S2" }, rows.Select(row => row[0]));
+            }
+        }
+
+        [Fact]
+        public void Select_SendsFiltersReadsSingleItemsAndAppliesTheRest()
+        {
+            string[][] plans =
+            {
+                new[] { "P-AA", "PROD-APPLE", "Apple plan" },
+                new[] { "P-BB13", "PROD-ORANGE", "Orange plan" },
+                new[] { "P-CC", "PROD-ORANGE", "Orange yearly" },
+                new[] { "P-DD", "PROD-PEAR", "Pear plan" },
+            };
+            Func<string[], string> plan = p => "{\"id\":\"" + p[0] + "\",\"product_id\":\"" + p[1] + "\",\"name\":\"" + p[2] + "\",\"status\":\"ACTIVE\"}";
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                string path = request.PathAndQuery.Split('?')[0];
+                string query = request.PathAndQuery.Contains("?") ? request.PathAndQuery.Split('?')[1] : "";
+                string product = query.Split('&').Where(pair => pair.StartsWith("product_id=")).Select(pair => pair.Substring(11)).FirstOrDefault();
+                if (path == "/v1/billing/plans")
+                    return Json("{\"plans\":[" + string.Join(",", plans.Where(p => product == null || p[1] == product).Select(plan)) + "]}");
+                string[] one = plans.FirstOrDefault(p => path == "/v1/billing/plans/" + p[0]);
+                if (one != null) return Json(plan(one));
+                if (path == "/v1/customer/disputes/D1") return Json("{\"dispute_id\":\"D1\",\"status\":\"OPEN\"}");
+                if (path == "/v2/invoicing/invoices/INV1") return Json("{\"id\":\"INV1\",\"status\":\"PAID\",\"amount\":{\"value\":\"12.50\",\"currency_code\":\"USD\"}}");
+                return Json("{\"name\":\"RESOURCE_NOT_FOUND\",\"message\":\"The specified resource does not exist.\"}", 404);
+            }))
+            {
+                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+
+                Assert.Equal(new[] { new[] { "P-BB13", "Orange plan" }, new[] { "P-CC", "Orange yearly" } }, Query(connection, "SELECT Id, Name FROM Plans WHERE ProductId = 'PROD-ORANGE'"));
+                Assert.Contains("product_id=PROD-ORANGE", server.Requests.Last().PathAndQuery.Split('?')[1].Split('&'));
+
+                QueryParameterCollection parameters = new QueryParameterCollection();
+                parameters.Add(new QueryParameter("@id", "P-BB13"));
+                Assert.Equal(new[] { new[] { "P-BB13", "Orange plan" } }, Query(connection, "SELECT Id, Name FROM Plans WHERE Id = @id", parameters));
+                Assert.Equal("/v1/billing/plans/P-BB13", server.Requests.Last().PathAndQuery.Split('?')[0]);
+
+                eH error = Assert.ThrowsAny<eH>(() => Query(connection, "SELECT Id FROM Plans WHERE Id = 'P-NONE'"));
+                Assert.Equal("RESOURCE_NOT_FOUND => The specified resource does not exist.", error.Message);
+
+                Assert.Equal(new[] { new[] { "P-AA" }, new[] { "P-CC" } }, Query(connection, "SELECT Id FROM Plans WHERE Id = 'P-AA' OR Id = 'P-CC'"));
+                Assert.Equal("/v1/billing/plans", server.Requests.Last().PathAndQuery.Split('?')[0]);
+
+                Assert.Equal(new[] { new[] { "D1", "OPEN" } }, Query(connection, "SELECT DisputeId, Status FROM Disputes WHERE DisputeId = 'D1'"));
+                Assert.Equal(new[] { new[] { "INV1", "PAID", "12.50" } }, Query(connection, "SELECT Id, Status, InvoiceAmount FROM Invoices WHERE Id = 'INV1'"));
+                Assert.Equal("/v2/invoicing/invoices/INV1", server.Requests.Last().PathAndQuery.Split('?')[0]);
             }
         }
 
