@@ -77,10 +77,13 @@ namespace reo220X {
 			if (key == "SYSTABLECOLUMNS") {
 				input.LA("table", new VOh().ep(parser.GetStatement().GetCriteria(), "TableName"));
 			}
+			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			if (key == "MAILBOXES" && select != null) {
+				input.LA("Mailbox", new VOh().ep(select.GetCriteria(), "Mailbox"));
+			}
 			List<Vcn> rows = Run(key, parser, input);
 			List<string> names = new List<string>();
-			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
-			if (select != null && !select.IsAsteriskQuery()) {
+			if (select != null && !select.IsAsteriskQuery() && key != "MAILBOXES") {
 				foreach (SqlColumn column in select.GetColumns()) {
 					names.Add(column.HasAlias() ? column.GetAlias() : column.GetColumnName());
 				}
@@ -91,7 +94,8 @@ namespace reo220X {
 					names.Add(column.GetColumnName());
 				}
 			}
-			return new VHb(names.ToArray(), rows, connection.D);
+			IResultSet result = new VHb(names.ToArray(), rows, connection.D);
+			return key == "MAILBOXES" && select != null ? RowFilter.Apply(result, select) : result;
 		}
 
 		/// <summary>

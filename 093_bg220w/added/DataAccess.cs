@@ -396,7 +396,9 @@ namespace bg220w {
 				input.nT(set.Key, set.Value);
 			}
 			int limit = type == EvdeFen.Sql.StatementType.SELECT ? Limit(parser) : -1;
-			List<WVK> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, limit);
+			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			SqlConditionNode criteria = select == null ? null : RowCriteria(select.GetCriteria(), new Du(tableName, GetColumns(Catalog, Schema, tableName, null)));
+			List<WVK> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, criteria == null ? limit : -1);
 			ColumnInfo[] columns = GetColumns(Catalog, Schema, tableName, null);
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
 				int affected = 0;
@@ -410,7 +412,18 @@ namespace bg220w {
 				}
 				return new RowResultSet(columns, keys, -1, affected);
 			}
-			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			if (criteria != null) {
+				// The address takes only some conditions: the WHERE is applied to the rows that came back.
+				RowResultSet all = new RowResultSet(columns, rows, -1, 0);
+				Du every = new Du(tableName, columns);
+				List<WVK> kept = new List<WVK>();
+				for (int i = 0; all.Next(); i++) {
+					if (RowFilter.Matches(criteria, name => all.GetValue(Array.IndexOf(columns, every.v(name))))) {
+						kept.Add(rows[i]);
+					}
+				}
+				rows = kept;
+			}
 			if (select != null && !select.IsAsteriskQuery()) {
 				Du table2 = new Du(tableName, columns);
 				List<ColumnInfo> selected = new List<ColumnInfo>();
@@ -421,6 +434,21 @@ namespace bg220w {
 				columns = selected.ToArray();
 			}
 			return new RowResultSet(columns, rows, limit, 0);
+		}
+
+		/// <summary>
+		/// The conditions the rows can be tested on: an AND-joined one on a pseudo column (an input the service takes,
+		/// which the rows do not carry) is left out.
+		/// </summary>
+		private static SqlConditionNode RowCriteria(SqlConditionNode node, Du table) {
+			SqlCondition and = node as SqlCondition;
+			if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = RowCriteria(and.GetLeft(), table), right = RowCriteria(and.GetRight(), table);
+				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			SqlCriteria test = node as SqlCriteria;
+			ColumnInfo column = test == null || !(test.GetLeft() is SqlColumn) ? null : table.Find(((SqlColumn)test.GetLeft()).GetColumnName());
+			return column != null && column.GetIsHidden() ? null : node;
 		}
 
 		/// <summary>

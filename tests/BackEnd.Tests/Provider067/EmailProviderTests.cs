@@ -35,6 +35,32 @@ namespace BackEnd.Tests.Provider067 {
 		}
 
 		[Fact]
+		public void TheMailboxesWhereKeepsOnlyTheMatchingMailboxes() {
+			using (ImapListener server = new ImapListener()) {
+				server.More = new[] { "Receipts", "Travel", "Rent" };
+				sU connection = server.Open("");
+				Assert.Equal(new[] { "Receipts|Receipts|8|0" }, Read(connection.ExecuteQuery("SELECT * FROM Mailboxes WHERE Mailbox='Receipts'", null, 0)));
+				Assert.Contains("STATUS \"Receipts\" (MESSAGES RECENT UNSEEN)", server.Commands);
+				Assert.Equal(new[] { "Receipts", "Rent" }, Read(connection.ExecuteQuery("SELECT Mailbox FROM Mailboxes WHERE Mailbox LIKE 'R%'", null, 0)));
+				QueryParameterCollection parameters = new QueryParameterCollection();
+				parameters.Add(new QueryParameter("@box", "Travel"));
+				Assert.Equal(new[] { "Travel" }, Read(connection.ExecuteQuery("SELECT Id AS Name FROM Mailboxes WHERE Mailbox = @box OR Mailbox = 'Nowhere'", parameters, 0)));
+			}
+		}
+
+		private static List<string> Read(IResultSet rows) {
+			List<string> read = new List<string>();
+			while (rows.Next()) {
+				List<string> values = new List<string>();
+				for (int i = 0; i < rows.GetColumnCount(); i++) {
+					values.Add(Convert.ToString(rows.GetValue(i)));
+				}
+				read.Add(string.Join("|", values));
+			}
+			return read;
+		}
+
+		[Fact]
 		public void AnUnknownTableIsRefused() {
 			using (ImapListener server = new ImapListener()) {
 				Exception error = Assert.ThrowsAny<Exception>(() => server.Open("").ExecuteQuery("SELECT * FROM Nowhere", null, 0));
@@ -86,6 +112,7 @@ namespace BackEnd.Tests.Provider067 {
 			private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 			private readonly string[] messages;
 			public readonly List<string> Commands = new List<string>();
+			public string[] More = new string[0];
 
 			public ImapListener(params string[] messages) {
 				this.messages = messages;
@@ -127,6 +154,12 @@ namespace BackEnd.Tests.Provider067 {
 								}
 								if (command.StartsWith("LIST")) {
 									send("* LIST () \"/\" INBOX\r\n* LIST (\\HasNoChildren) \"/\" \"Archive\"\r\n");
+									foreach (string box in More) {
+										send("* LIST () \"/\" \"" + box + "\"\r\n");
+									}
+								} else if (command.StartsWith("STATUS")) {
+									string box = command.Split('"')[1];
+									send("* STATUS \"" + box + "\" (MESSAGES " + box.Length + " RECENT 0 UNSEEN 0)\r\n");
 								} else if (command.StartsWith("EXAMINE") || command.StartsWith("SELECT")) {
 									send("* " + messages.Length + " EXISTS\r\n");
 								} else if (command.StartsWith("FETCH")) {

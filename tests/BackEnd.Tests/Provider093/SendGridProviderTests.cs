@@ -94,6 +94,24 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void TheWhereTheAddressDoesNotTakeIsAppliedToTheRows()
+        {
+            using (LocalHttpServer server = Server("[{\"id\":1,\"email_to\":\"a@example.com\",\"type\":\"usage_limit\",\"percentage\":90},"
+                + "{\"id\":2,\"email_to\":\"b@example.com\",\"type\":\"stats_notification\",\"frequency\":\"daily\"},"
+                + "{\"id\":3,\"email_to\":\"c@example.com\",\"type\":\"usage_limit\",\"percentage\":50}]"))
+            {
+                SendGridDataConnection connection = Connect("k3y");
+
+                Assert.Equal(new[] { "1|usage_limit", "3|usage_limit" }, Rows(Run(connection, "SELECT Id, Type FROM Alerts WHERE Type = 'usage_limit'")));
+                Assert.Equal(new[] { "b@example.com", "c@example.com" }, Rows(Run(connection, "SELECT EmailTo AS Mail FROM Alerts WHERE Percentage < @p OR Type = 'stats_notification'", new QueryParameter("@p", 80))));
+                IResultSet all = Run(connection, "SELECT * FROM Alerts WHERE Type = 'usage_limit' AND Percentage > 60");
+                Assert.Equal(7, all.GetColumnCount());
+                Assert.Equal(new[] { "1|||a@example.com|90|usage_limit|" }, Rows(all));
+                Assert.All(server.Requests, request => Assert.Equal("GET /v3/alerts", request.Method + " " + request.PathAndQuery));
+            }
+        }
+
+        [Fact]
         public void TheSchemaListsTheScriptTablesAndTheContactsTableWithTheAccountsCustomFields()
         {
             using (LocalHttpServer server = Server("{\"custom_fields\":[{\"id\":\"e1_T\",\"name\":\"favorite_color\",\"field_type\":\"Text\"}],\"reserved_fields\":[]}"))
