@@ -1001,7 +1001,6 @@ namespace rqo220f {
 	internal partial class KjO {
 		public KjO(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
-		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1014,7 +1013,6 @@ namespace rqo220f {
 	internal partial class KjR {
 		public KjR(params object[] args) { }
 		public dynamic KC(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
-		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kl(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1028,7 +1026,6 @@ namespace rqo220f {
 	}
 	internal partial class KjS {
 		public KjS(params object[] args) { }
-		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Q(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1054,7 +1051,6 @@ namespace rqo220f {
 	internal partial class KjY {
 		public KjY(params object[] args) { }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
-		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
 		public dynamic T(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1067,7 +1063,6 @@ namespace rqo220f {
 	}
 	internal partial class Kjc {
 		public Kjc(params object[] args) { }
-		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic M(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic O(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1562,7 +1557,6 @@ namespace rqo220f {
 		public XzD(params object[] args) { }
 		public dynamic Kb(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
-		public static dynamic M(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public static dynamic O(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }

@@ -229,6 +229,11 @@ namespace rqo220f {
 			values.Add(value);
 		}
 
+		/// <summary>The names of the input attributes, in the order given.</summary>
+		internal IEnumerable<string> Names() {
+			return inputs.Keys;
+		}
+
 		public string Ez(string name) {
 			List<string> values;
 			return inputs.TryGetValue(name, out values) && values.Count > 0 ? values[0] : null;
@@ -283,8 +288,10 @@ namespace rqo220f {
 		private string objectType = "";
 		private string lastRequest = "";
 		private string lastResponse = "";
+		private readonly XhK request;
 
 		public Kff(XhK request) {
+			this.request = request;
 			string conn = request.Ez("conn");
 			if (!ft.oC(conn)) Rl(conn);
 			H(request.Ez("objectname") ?? "");
@@ -356,6 +363,13 @@ namespace rqo220f {
 		/// <summary>The fields of the object last read, in their order.</summary>
 		internal IEnumerable<KeyValuePair<string, string>> Fields() {
 			foreach (string name in fieldOrder) yield return new KeyValuePair<string, string>(name, fields[name]);
+		}
+
+		/// <summary>Sets the fields the item gives (its inputs but the operation's own: id, conn, objectname, objecttype, includeretelements).</summary>
+		internal void Given() {
+			foreach (string name in request.Names()) {
+				if (Array.IndexOf(new[] { "id", "conn", "objectname", "objecttype", "includeretelements" }, name.ToLowerInvariant()) < 0) M(name, request.Ez(name));
+			}
 		}
 
 		/// <summary>Reads the object with the given id (a &lt;Name&gt;QueryRq by its ListID or TxnID).</summary>
@@ -466,8 +480,9 @@ namespace rqo220f {
 			item.Delete();
 		}
 
-		/// <summary>Prepares the fields to send (they are set on the item by the caller).</summary>
+		/// <summary>Sets the fields to send: those the item gives.</summary>
 		public void f(Kff item) {
+			item.Given();
 		}
 
 		public void N(XhK request, Kff item) {

@@ -61,6 +61,15 @@ namespace rqo220f {
 			if (ft.oC(value)) return value;
 			return DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 		}
+
+		/// <summary>The output schema of an address of the object (prefix line1 to line5, city, state, postal code, country, note).</summary>
+		public static string M(string prefix, string objectName, string description) {
+			string schema = "";
+			foreach (string field in new[] { "line1", "line2", "line3", "line4", "line5", "city", "state", "postalcode", "country", "note" }) {
+				schema += "<output name=" + prefix + field + " desc='The " + description + "address " + field + " of the " + objectName + ".'/>";
+			}
+			return schema;
+		}
 	}
 
 	/// <summary>
@@ -401,7 +410,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>The purchase order search's steps.</summary>
-	internal partial class KjR {
+	internal partial class KjR : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
 		public void Wj(XhK input, KuR query) { }
 		public void Wm(XhK input, KuR query) { }
@@ -415,12 +424,15 @@ namespace rqo220f {
 		public void W(XhK input, Kfv transaction) { SearchSteps.Row(input, transaction, null, null); }
 		public void Q(XhK input, Kfv transaction, string rowNumber, Xtw<string> columns) { SearchSteps.Row(input, transaction, rowNumber, null); }
 		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
-		/// <summary>The answer to the named request, for a log of the exchange; the part keeps none.</summary>
+	}
+
+	/// <summary>The step all searches share: Kh takes the answer to the named request, for a log of the exchange; the part keeps none.</summary>
+	internal abstract class SearchLog {
 		public void Kh(XhK input, string request, string answer) { }
 	}
 
 	/// <summary>The item receipt search's steps.</summary>
-	internal partial class Kjc {
+	internal partial class Kjc : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
 		public void Wj(XhK input, KuR query) { }
 		public void Wm(XhK input, KuR query) { }
@@ -436,7 +448,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>The received payment search's steps.</summary>
-	internal partial class KjO {
+	internal partial class KjO : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
 		public void Wj(XhK input, KuR query) { }
 		public void Wm(XhK input, KuR query) { }
@@ -452,7 +464,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>The journal entry search's steps.</summary>
-	internal partial class KjS {
+	internal partial class KjS : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
 		public void Wj(XhK input, KuR query) { }
 		public void Wm(XhK input, KuR query) { }
@@ -468,7 +480,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>The price level search's steps.</summary>
-	internal partial class KjY {
+	internal partial class KjY : SearchLog {
 		public void Wm(XhK input, KuR query) { }
 		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
 		public void a(XhK input, KuR query, string startModified, string endModified, string maxResults) { SearchSteps.ListFilters(query, startModified, endModified, maxResults); }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using BackEnd.Tests.Providers;
 using rqo220f;
 using Xunit;
@@ -6,7 +8,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider088 {
 	/// <summary>
 	/// The QuickBooks provider piece (088): its script operations (KXc deletes an object after reading it by id, Klj
-	/// changes one, SearchPurchaseOrders searches) send qbXML to a local listener that answers as the Remote Connector
+	/// changes one with the fields the item gives, the Search* operations search) send qbXML to a local listener that answers as the Remote Connector
 	/// does (the connection string's URL points there) and write the answer back as rows of their item.
 	/// </summary>
 	public class QuickBooksTests : IDisposable {
@@ -76,16 +78,34 @@ namespace BackEnd.Tests.Provider088 {
 		}
 
 		[Fact]
-		public void ModifySendsTheEditSequenceThatQuickBooksGaveForTheObject() {
-			answer = body => CustomerRs;
+		public void ModifySendsTheGivenFieldsWithTheEditSequenceThatTheServiceGaveForTheObject() {
+			answer = body => body.Contains("<CustomerQueryRq>") ? CustomerRs : CustomerRs.Replace("CustomerQueryRs", "CustomerModRs")
+				.Replace("<EditSequence>17</EditSequence><Name>Ann &amp; Co</Name>", "<EditSequence>18</EditSequence><Name>Ann Ltd</Name>");
 			XhK item = Item("80000001-1");
 			item.Set("includeretelements", "ListID,EditSequence");
+			item.Set("Name", "Ann Ltd");
+			item.Set("Phone", "555-0100");
 
 			new Klj().pz(item);
 
 			Assert.Equal(2, server.Requests.Count);
 			Assert.Contains("<ListID>80000001-1</ListID><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>EditSequence</IncludeRetElement>", server.Requests[0].Body);
-			Assert.Contains("<CustomerModRq><CustomerMod><ListID>80000001-1</ListID><EditSequence>17</EditSequence></CustomerMod></CustomerModRq>", server.Requests[1].Body);
+			Assert.Contains("<CustomerModRq><CustomerMod><ListID>80000001-1</ListID><EditSequence>17</EditSequence><Name>Ann Ltd</Name><Phone>555-0100</Phone>" +
+				"</CustomerMod></CustomerModRq>", server.Requests[1].Body);
+			Assert.Single(item.Rows);
+			Assert.Equal("Ann Ltd", item.Rows[0]["Name"]);
+			Assert.Equal("18", item.Rows[0]["EditSequence"]);
+		}
+
+		[Fact]
+		public void ATypedChangeOrDeleteThatCannotRunIsRefusedClearly() {
+			answer = body => CustomerRs;
+
+			foreach (YA operation in new YA[] { new Klh(), new KXb() }) {
+				Exception error = Assert.ThrowsAny<Exception>(() => operation.pz(Item("80000001-1")));
+				Assert.EndsWith("component library that this operation needs is not part of this build.", error.Message);
+			}
+			Assert.Empty(server.Requests);
 		}
 
 		private static string PurchaseOrders(string remaining, params string[] refNumbers) {
@@ -121,6 +141,33 @@ namespace BackEnd.Tests.Provider088 {
 			Assert.Equal(new[] { "100", "101" }, input.Rows.ConvertAll(row => row["RefNumber"]));
 			Assert.Equal("Acme", input.Rows[0]["VendorRef_FullName"]);
 			Assert.False(input.Rows[1].ContainsKey("rows@next"));
+		}
+
+		[Fact]
+		public void TheOtherSearchesWriteARowPerResult() {
+			answer = body => {
+				string entity = Regex.Match(body, "<(\\w+)QueryRq>").Groups[1].Value;
+				string key = entity == "PriceLevel" ? "Name" : "RefNumber";
+				return "<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><" + entity + "QueryRs statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+					"<" + entity + "Ret><" + key + ">" + entity + "-1</" + key + "></" + entity + "Ret><" + entity + "Ret><" + key + ">" + entity + "-2</" + key + "></" + entity + "Ret>" +
+					"</" + entity + "QueryRs></QBXMLMsgsRs></QBXML>";
+			};
+			Dictionary<string, YA> searches = new Dictionary<string, YA> {
+				{ "ReceivePayment", new SearchReceivePayments() }, { "ItemReceipt", new SearchItemReceipt() }, { "JournalEntry", new SearchJournalEntries() }, { "PriceLevel", new SearchPriceLevels() }
+			};
+
+			foreach (KeyValuePair<string, YA> search in searches) {
+				XhK input = new XhK();
+				input.Set("entityname", search.Key);
+				input.Set("connectionguid", "c-" + search.Key);
+				input.Set("conn", "URL=" + server.BaseUrl);
+
+				search.Value.pz(input);
+
+				Assert.Contains("<" + search.Key + "QueryRq>", server.Requests[server.Requests.Count - 1].Body);
+				Assert.Equal(new[] { search.Key + "-1", search.Key + "-2" }, input.Rows.ConvertAll(row => row[search.Key == "PriceLevel" ? "Name" : "RefNumber"]));
+			}
+			Assert.Equal(4, server.Requests.Count);
 		}
 
 		[Fact]
