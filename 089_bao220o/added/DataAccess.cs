@@ -202,7 +202,9 @@ namespace bao220o {
 
 	/// <summary>
 	/// The bottom layer: tables and columns from the connection's definitions; SELECT, INSERT, UPDATE, DELETE,
-	/// GETDELETED and the connection test through the Desktop operations that aZa registers.
+	/// GETDELETED and the connection test through the Desktop operations that aZa registers. What a SELECT's request
+	/// does not take (the conditions aXW leaves, ORDER BY, OFFSET/LIMIT, the select list, COUNT) is applied to the rows
+	/// that come back by the engine's RowFilter; a write reports the rows its operation changed (@affectedrows).
 	/// </summary>
 	internal class JMT : ProxyIDataAccess {
 		private readonly vq connection;
@@ -233,6 +235,7 @@ namespace bao220o {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
 			ReckonTable table = connection.Table(query.GetStatement().GetTableName());
+			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			string name;
 			switch(query.GetStatementType()) {
 				case StatementType.SELECT: name = "MELMETRO.RECKONADOOPS.DESKTOPSEARCH"; break;
@@ -243,7 +246,25 @@ namespace bao220o {
 				default: throw TSM.n("500", "The statement {0} is not supported by Reckon.", new object[] { query.GetStatementType() });
 			}
 			aCF context = Run(name, table, query, statement.GetQuery().GetQueryId());
-			return query.GetStatementType() == StatementType.SELECT ? RowsResultSet.Of(context.Rows, table, query.GetStatement()) : RowsResultSet.Of(context.Rows, null, null);
+			if(query.GetStatementType() != StatementType.SELECT) {
+				return RowsResultSet.Of(context.Rows, null, null);
+			}
+			aXW request = (aXW)context.dB("request");
+			if(request.Fr() == "CountOnly") {
+				return RowsResultSet.Of(context.Rows, table, query.GetStatement());
+			}
+			SqlQueryStatement filter = (SqlQueryStatement)query.GetStatement().Clone();
+			filter.SetCriteria(request.CriteriaNotTaken);
+			return RowFilter.Apply(new RowsResultSet(table.Columns, context.Rows), filter);
+		}
+
+		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
+			foreach(SqlValueExpression parameter in statement.GetParameterList()) {
+				QueryParameter value = parameters == null ? null : parameters.Get(parameter.GetParameterName()) ?? parameters.Get(parameter.GetParameterName().Substring(1));
+				if(value != null) {
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
 		}
 
 		public override void TestConnection() { Run("MELMETRO.RECKONADOOPS.DESKTOPTESTCONNECTION", null, null, null); }
@@ -322,7 +343,7 @@ namespace bao220o {
 		private readonly List<aDS> rows;
 		private int position = -1;
 
-		private RowsResultSet(ColumnInfo[] columns, List<aDS> rows) {
+		internal RowsResultSet(ColumnInfo[] columns, List<aDS> rows) {
 			this.columns = columns;
 			this.rows = rows;
 		}
@@ -357,7 +378,16 @@ namespace bao220o {
 		public object GetValue(int colIndex) { return rows[position].dd(columns[colIndex].GetColumnName()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
-		public int GetRowsAffected() { return -1; }
+		/// <summary>
+		/// The rows a write changed: the sum of the counts its operation wrote (@affectedrows); -1 where none is written.
+		/// </summary>
+		public int GetRowsAffected() {
+			int affected = -1;
+			foreach(aDS row in rows.FindAll(r => r.dd("@affectedrows") != "")) {
+				affected = Math.Max(affected, 0) + int.Parse(row.dd("@affectedrows"));
+			}
+			return affected;
+		}
 		public void AddNextPageWatcher(INextPageWatcher watcher) { }
 	}
 }

@@ -28,6 +28,16 @@ namespace bao220o {
 
 	internal partial class aXW {
 		internal enum Xr { F, J, JB }
+
+		/// <summary>
+		/// The conditions of the WHERE that the request does not take (joined by AND), which the bottom layer (JMT)
+		/// applies to the rows that come back.
+		/// </summary>
+		internal SqlConditionNode CriteriaNotTaken;
+
+		private void NotTaken(SqlExpression condition) {
+			CriteriaNotTaken = CriteriaNotTaken == null ? (SqlConditionNode)condition : new SqlCondition(CriteriaNotTaken, SqlLogicalOperator.And, (SqlConditionNode)condition);
+		}
 	}
 
 	internal partial class EHX {

@@ -48,20 +48,20 @@ namespace CData {
 				}
 				return new RWR(new ColumnInfo[0], rows, affected);
 			}
+			// The service takes no condition, order or select list of a sheet's rows: the engine's RowFilter applies the
+			// statement to the rows over the table's columns (a hidden one only where the select list names it).
 			Dt table = new Dt(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
 			List<ColumnInfo> selected = new List<ColumnInfo>();
+			List<string> named = new List<string>();
 			foreach (SqlColumn column in query.GetStatement().GetColumns()) {
-				if (column is SqlWildcardColumn) {
-					foreach (ColumnInfo info in table.k()) {
-						if (!info.GetIsHidden()) {
-							selected.Add(info);
-						}
-					}
-				} else {
-					selected.Add(table.q(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), (int)System.Data.DbType.String, 2000));
+				named.Add(column.GetColumnName());
+			}
+			foreach (ColumnInfo info in table.k()) {
+				if (!info.GetIsHidden() || named.Exists(name => WK.hf(name, info.GetColumnName()))) {
+					selected.Add(info);
 				}
 			}
-			return new RWR(selected.ToArray(), rows, -1);
+			return RowFilter.Apply(new RWR(selected.ToArray(), rows, -1), (SqlQueryStatement)query.GetStatement());
 		}
 
 		public override void TestConnection() {

@@ -290,8 +290,8 @@ namespace bs220P
                 // Use the column name to look up the actual ColumnInfo definition for this column
                 EvdeFen.Sql.ColumnInfo ci = this.columnMetadata.q(column.GetColumnName());
 
-                // Use the "include" name to append to the URL query portion 
-                temp = ci.GetExtraInfo("other:include");
+                // Use the "include" name to append to the URL query portion (none for an operation such as COUNT(*))
+                temp = ci == null ? null : ci.GetExtraInfo("other:include");
 
                 // Don't add any that evaluate to null or are already in the string
                 if (!WK.hq(temp) && !WK.z(include.ToString(), temp, true))

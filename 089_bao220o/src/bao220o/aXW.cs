@@ -94,7 +94,11 @@ namespace bao220o
 		{
 			this.selectColumns = this.BuildSelectColumns(statement);
 			this.ProcessCriteria(statement, false, request);
-			this.DetectCountMode(statement);
+			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there.
+			if (this.CriteriaNotTaken != null || ((SqlQueryStatement)statement).GetOrderBy().Count > 0)
+				this.selectColumns = this.ResolveSelectColumns(statement, new JMl<string>(), true);
+			else
+				this.DetectCountMode(statement);
 			this.AddAggregates(statement, request);
 		}
 
@@ -728,6 +732,10 @@ namespace bao220o
 					this.ProcessExpression(condition.GetLeft(), passAll, request);
 					this.ProcessExpression(condition.GetRight(), passAll, request);
 				}
+				else if (!passAll)
+				{
+					this.NotTaken(expression);
+				}
 			}
 			else if (expression is SqlCriteria)
 			{
@@ -772,6 +780,7 @@ namespace bao220o
 					{
 						if (SM.dV(this.objectName, "ReceivePaymentToDeposit"))
 						{
+							this.NotTaken(expression);
 							return;
 						}
 						this.recordId = value;
@@ -798,6 +807,10 @@ namespace bao220o
 								value = date.Hy("");
 							}
 							this.modifiedTo = value;
+						}
+						else
+						{
+							this.NotTaken(expression);
 						}
 					}
 					else if (aUX.Q(columnName, "date") || aUX.Q(columnName, "txndate"))
@@ -879,6 +892,10 @@ namespace bao220o
 						{
 							this.maxBalance = value;
 						}
+						else
+						{
+							this.NotTaken(expression);
+						}
 					}
 					else if ((aUX.Q(columnName, "entity") || aUX.Q(columnName, "entityid")) && isEqualOrLike)
 					{
@@ -938,7 +955,19 @@ namespace bao220o
 					{
 						this.postingStatus = value;
 					}
+					else
+					{
+						this.NotTaken(expression);
+					}
 				}
+				else if (!passAll)
+				{
+					this.NotTaken(expression);
+				}
+			}
+			else if (!passAll)
+			{
+				this.NotTaken(expression);
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace BackEnd.Tests.Provider089 {
 			}
 			ReckonTable customers = new ReckonTable("Customers",
 				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
-				new[] { Column("ListId", "ListID"), Column("Name", "Name"), Column("BillAddress_City", "BillAddress") });
+				new[] { Column("ListId", "ListID"), Column("Name", "Name"), Column("BillAddress_City", "BillAddress"), Column("Phone", "Phone") });
 			return aZa.U(new vq(properties, new[] { customers }), DataAccessOptions.None);
 		}
 
@@ -65,7 +65,7 @@ namespace BackEnd.Tests.Provider089 {
 		public void SelectSendsAnEntityQueryToTheRemoteConnectorAndReadsItsRetElementsAsRows() {
 			IDataAccess access = Access();
 			Assert.Equal(new[] { "Customers" }, Array.ConvertAll(access.GetTables(null, null, null, null), t => t.GetTableName()));
-			Assert.Equal(new[] { "ListId", "Name", "BillAddress_City" }, Array.ConvertAll(access.GetColumns(null, null, "Customers", null), c => c.GetColumnName()));
+			Assert.Equal(new[] { "ListId", "Name", "BillAddress_City", "Phone" }, Array.ConvertAll(access.GetColumns(null, null, "Customers", null), c => c.GetColumnName()));
 
 			List<string> rows = Rows(Run(access, "SELECT ListId, Name, BillAddress_City FROM Customers"));
 
@@ -75,6 +75,28 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("bob:secret")), request.Headers["Authorization"]);
 			Assert.Contains("<?qbxml version=\"6.0\"?>", request.Body);
 			Assert.Contains("<CustomerQueryRq><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>Name</IncludeRetElement><IncludeRetElement>BillAddress</IncludeRetElement></CustomerQueryRq>", request.Body);
+		}
+
+		[Fact]
+		public void AConditionTheRequestDoesNotTakeIsAppliedToTheRowsAndAWriteReportsItsCount() {
+			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><CustomerQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+				"<CustomerRet><ListID>1</ListID><Name>Ann</Name><Phone>555-1</Phone></CustomerRet>" +
+				"<CustomerRet><ListID>2</ListID><Name>Bob</Name><Phone>555-2</Phone></CustomerRet>" +
+				"<CustomerRet><ListID>3</ListID><Name>Cid</Name><Phone>555-1</Phone></CustomerRet>" +
+				"</CustomerQueryRs></QBXMLMsgsRs></QBXML>";
+			IDataAccess access = Access();
+			SQLQuery query = new SQLQuery(SqlParser.Parse("SELECT Name FROM Customers WHERE Phone = @phone ORDER BY Name DESC"), 1);
+			QueryParameterCollection parameters = new QueryParameterCollection();
+			parameters.Add(new QueryParameter("@phone", "555-1"));
+
+			Assert.Equal(new[] { "Name=Cid", "Name=Ann" }, Rows(access.ExecuteQuery(access.CreateStatement(query), parameters, 0)));
+			Assert.Equal(new[] { "COUNT=2" }, Rows(Run(access, "SELECT COUNT(*) FROM Customers WHERE Phone = '555-1' OR Name = 'Bob' AND ListId = '9'")));
+			Assert.Equal(new[] { "ListId=2 Phone=555-2" }, Rows(Run(access, "SELECT ListId, Phone FROM Customers WHERE Phone <> '555-1'")));
+			Assert.DoesNotContain("IncludeRetElement", server.Requests[0].Body);
+
+			answer = answer.Replace("CustomerQueryRs", "CustomerModRs");
+			Assert.Equal(1, Run(access, "UPDATE Customers SET Phone = '555-9' WHERE Id = '2'").GetRowsAffected());
+			Assert.Contains("<Phone>555-9</Phone>", server.Requests[server.Requests.Count - 1].Body);
 		}
 
 		[Fact]

@@ -87,6 +87,44 @@ namespace BackEnd.Tests.Provider096
         }
 
         [Fact]
+        public void AConditionOnACellIsAppliedToTheRowsAndADeleteReportsItsCount()
+        {
+            const string stock = "{\"id\":111,\"columns\":[{\"id\":501,\"index\":0,\"title\":\"Item\",\"type\":\"TEXT_NUMBER\"},{\"id\":503,\"index\":1,\"title\":\"Lager\",\"type\":\"TEXT_NUMBER\"}]}";
+            const string rows = "{\"id\":111,\"totalRowCount\":3,\"rows\":["
+                + "{\"id\":9001,\"rowNumber\":1,\"cells\":[{\"columnId\":501,\"value\":\"Pens\"},{\"columnId\":503,\"value\":\"Halle A\"}]},"
+                + "{\"id\":9002,\"rowNumber\":2,\"cells\":[{\"columnId\":501,\"value\":\"Tape\"},{\"columnId\":503,\"value\":\"Halle B\"}]},"
+                + "{\"id\":9003,\"rowNumber\":3,\"cells\":[{\"columnId\":501,\"value\":\"Ink\"},{\"columnId\":503,\"value\":\"Halle B\"}]}]}";
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
+            {
+                ContentType = "application/json",
+                Body = request.PathAndQuery == "/2.0/home" ? Home
+                    : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? stock
+                    : request.Method == "DELETE" ? "{\"message\":\"SUCCESS\",\"result\":[9001]}" : rows
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                xO connection = new xO("PersonalAccessToken=t");
+                IDataAccess chain = KCV.x(connection, DataAccessOptions.None);
+                QueryParameterCollection parameters = new QueryParameterCollection();
+                parameters.Add(new QueryParameter("@lager", "Halle B"));
+                IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT Item, Lager FROM Sheet_Budget WHERE Lager = @lager ORDER BY Item"), 0)), parameters, 0);
+                List<string> found = new List<string>();
+                while (result.Next())
+                {
+                    found.Add(result.GetValue(0) + "|" + result.GetValue(1));
+                }
+
+                Assert.Equal(new[] { "Ink|Halle B", "Tape|Halle B" }, found);
+                Assert.Equal(new[] { "9001|Pens" }, Select(connection, "SELECT RowId, Item FROM Sheet_Budget WHERE Lager <> 'Halle B'"));
+                IResultSet count = Run(connection, "SELECT COUNT(*) AS n FROM Sheet_Budget WHERE Lager = 'Halle B'");
+                Assert.True(count.Next());
+                Assert.Equal(2, Convert.ToInt32(count.GetValue(0)));
+                Assert.Equal(1, Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '9001'").GetRowsAffected());
+                Assert.Equal("/2.0/sheets/111/rows?ids=9001", server.Requests.Find(request => request.Method == "DELETE").PathAndQuery);
+            }
+        }
+
+        [Fact]
         public void AnUnknownTableIsRefused()
         {
             using (Server())
