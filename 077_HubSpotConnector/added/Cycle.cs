@@ -110,7 +110,10 @@ namespace HubSpotConnector {
 
 		/// <summary>
 		/// A SELECT runs through the schema's SELECT operation; its rows give the columns the statement names (all of
-		/// the table's for "*"). Other statements run through operations that are not in this part.
+		/// the table's for "*"). A plain list request (the operation's method "get") sends no ORDER BY or LIMIT, and no
+		/// WHERE where its request builder left a condition out: the engine's row filter applies these and the column
+		/// list to its rows (its OFFSET went as the first page's cursor). Other statements run through operations that
+		/// are not in this part.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
@@ -128,7 +131,8 @@ namespace HubSpotConnector {
 			rNP operation = (rNP)Written(Operation("SELECT"), typeof(rNP));
 			operation.Execute(context);
 			List<ColumnInfo> columns = new List<ColumnInfo>(((PropertyGroup)operation.b).j());
-			if (parser.GetSelect() != null && !parser.GetSelect().IsAsteriskQuery()) {
+			bool listed = StringHelper.oE((string)operation.K, "get");
+			if (!listed && parser.GetSelect() != null && !parser.GetSelect().IsAsteriskQuery()) {
 				List<ColumnInfo> named = new List<ColumnInfo>();
 				foreach (SqlColumn column in sql.GetColumns()) {
 					ColumnInfo info = columns.Find(c => StringHelper.oE(c.GetColumnName(), column.GetColumnName()));
@@ -143,6 +147,21 @@ namespace HubSpotConnector {
 					values[i] = row.Oc(columns[i].GetColumnName());
 				}
 				rows.Add(values);
+			}
+			if (listed) {
+				SqlQueryStatement select = parser.GetSelect();
+				SqlExpression offset = select.GetOffsetExpr();
+				SqlConditionNode where = select.GetCriteria();
+				select.SetOffsetExpr(null);
+				if (((QueryTranslator)operation.t).GetUnsupportedItems().Eh() == 0) {
+					select.SetCriteria(null);
+				}
+				try {
+					return RowFilter.Apply(columns.ToArray(), rows, select, -1);
+				} finally {
+					select.SetOffsetExpr(offset);
+					select.SetCriteria(where);
+				}
 			}
 			return new RowResultSet(columns.ToArray(), rows, -1);
 		}

@@ -72,5 +72,28 @@ namespace HubSpotConnector {
 		internal static void B(ActionContext context, MetadataItem item) {
 			AddOAuthScopes(context, item);
 		}
+
+		/// <summary>The names of the columns a statement's WHERE and ORDER BY read.</summary>
+		private sealed class ReadColumns : SqlModifier {
+			private readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+
+			internal static System.Collections.Generic.List<string> Of(SqlStatement statement) {
+				ReadColumns reader = new ReadColumns();
+				if (statement.GetCriteria() != null) {
+					reader.Visit(statement.GetCriteria());
+				}
+				if (statement is SqlQueryStatement) {
+					foreach (SqlOrderSpec order in ((SqlQueryStatement)statement).GetOrderBy()) {
+						reader.Visit(order.GetExpr());
+					}
+				}
+				return reader.names;
+			}
+
+			protected override SqlColumn Visit(SqlColumn column) {
+				names.Add(column.GetColumnName());
+				return base.Visit(column);
+			}
+		}
 	}
 }

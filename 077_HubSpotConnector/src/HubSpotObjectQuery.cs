@@ -409,9 +409,10 @@ namespace HubSpotConnector
 
         public override void ReadNextPage(ResultRow row)
         {
-            // Paging only applies when a full page came back and this is not an association
-            // subquery.
-            bool isPaged = base.F == this.O && !base.IsAssociationTable;
+            // Paging applies when a full page came back, or a cursor-paged table's answer names a
+            // next page (the service may give fewer rows than asked), and this is not an
+            // association subquery.
+            bool isPaged = (base.F == this.O || !this.canPage && !StringHelper.Qj(row.Oc("NextOffset"))) && !base.IsAssociationTable;
             // Cursor-paged tables and property history take the next cursor from the response row.
             // List tables only continue while hasMore is true.
             if ((isPaged && !this.canPage) || this.isPropertiesHistory)

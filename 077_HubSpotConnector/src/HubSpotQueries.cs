@@ -290,6 +290,11 @@ namespace HubSpotConnector {
 			}
 			if (table != null && statement != null) {
 				EvdeFen.Sql.SqlCollection<string> columnNames = statement.GetColumnNames();
+				// The columns the WHERE and ORDER BY read are asked for too: a list request sends
+				// neither, and they are applied to the rows that come back.
+				foreach (string name in ReadColumns.Of(statement))
+					if (mapper.t(name) != null)
+						columnNames.Add(name);
 				// History tables use projection names; other tables send their internal column
 				// names only when projection is supported and the query does not select "*".
 				if (StringHelper.oE("properties_history", table.GetExtraInfo("other:hubspottabletype"))) {

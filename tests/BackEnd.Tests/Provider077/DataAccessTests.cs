@@ -64,6 +64,73 @@ namespace BackEnd.Tests.Provider077 {
 			}
 		}
 
+		private const string DealProperties = "{\"results\":[{\"name\":\"hs_object_id\",\"type\":\"number\",\"fieldType\":\"number\"},{\"name\":\"dealname\",\"type\":\"string\",\"fieldType\":\"text\"},{\"name\":\"dealstage\",\"type\":\"enumeration\",\"fieldType\":\"radio\"},{\"name\":\"amount\",\"type\":\"number\",\"fieldType\":\"number\"}]}";
+
+		/// <summary>
+		/// 235 deals, answered 10 to a page (whatever limit is asked) with the cursor in paging.next.after; each deal holds
+		/// only the properties the request names (hs_object_id always).
+		/// </summary>
+		private static string Deals(LocalHttpServer.Request request) {
+			if (request.PathAndQuery.StartsWith("/crm/v3/properties/")) {
+				return DealProperties;
+			}
+			if (!request.PathAndQuery.StartsWith("/crm/v3/objects/deals")) {
+				return null;
+			}
+			Dictionary<string, string> query = new Dictionary<string, string>();
+			foreach (string pair in new Uri("http://x" + request.PathAndQuery).Query.TrimStart('?').Split('&')) {
+				string[] parts = pair.Split('=');
+				query[parts[0]] = Uri.UnescapeDataString(parts.Length > 1 ? parts[1] : "");
+			}
+			List<string> asked = new List<string>(query.ContainsKey("properties") ? query["properties"].Split(',') : new string[0]);
+			int after = query.ContainsKey("after") ? int.Parse(query["after"]) : 0;
+			List<string> results = new List<string>();
+			for (int id = after + 1; id <= Math.Min(after + 10, 235); id++) {
+				string properties = "\"hs_object_id\":\"" + id + "\"";
+				properties += asked.Contains("dealname") ? ",\"dealname\":\"" + (id % 50 == 7 ? "Skylight " : "Deal ") + id + "\"" : "";
+				properties += asked.Contains("dealstage") ? ",\"dealstage\":\"" + (id % 40 == 3 ? "contractsent" : "appointmentscheduled") + "\"" : "";
+				properties += asked.Contains("amount") ? ",\"amount\":\"" + (id * 100) + "\"" : "";
+				results.Add("{\"id\":\"" + id + "\",\"properties\":{" + properties + "}}");
+			}
+			return "{\"results\":[" + string.Join(",", results) + "]" + (after + 10 < 235 ? ",\"paging\":{\"next\":{\"after\":\"" + (after + 10) + "\"}}" : "") + "}";
+		}
+
+		/// <summary>The rows of a result that holds the given number of columns.</summary>
+		private static List<object[]> Rows(IResultSet result, int columns) {
+			Assert.Equal(columns, result.GetMetadata().Length);
+			List<object[]> rows = new List<object[]>();
+			while (result.Next()) {
+				object[] row = new object[columns];
+				for (int i = 0; i < columns; i++) {
+					row[i] = result.GetValue(i);
+				}
+				rows.Add(row);
+			}
+			return rows;
+		}
+
+		[Fact]
+		public void ConditionsTheServiceDoesNotTakeAreAppliedToAllPagesOfRows() {
+			using (LocalHttpServer service = HubSpotService.Start(Deals)) {
+				IDataAccess access = Access();
+				Func<string, IResultSet> select = sql => access.ExecuteQuery(access.CreateStatement(new SQLQuery(new SqlParser(sql), 1)), new QueryParameterCollection(), 0);
+
+				List<object[]> rows = Rows(select("SELECT hs_object_id, dealname FROM Deals WHERE dealstage = 'contractsent'"), 2);
+				List<LocalHttpServer.Request> lists = service.Requests.FindAll(r => r.PathAndQuery.StartsWith("/crm/v3/objects/deals"));
+				Assert.Equal(24, lists.Count);
+				Assert.Equal("/crm/v3/objects/deals?archived=false&properties=hs_object_id,dealname,dealstage", lists[0].PathAndQuery);
+				Assert.Contains("after=230", lists[23].PathAndQuery);
+				Assert.Equal(new[] { "3", "43", "83", "123", "163", "203" }, rows.ConvertAll(r => Convert.ToString(r[0])).ToArray());
+				Assert.Equal("Deal 43", rows[1][1]);
+
+				rows = Rows(select("SELECT dealname, amount FROM Deals WHERE dealname LIKE '%light%'"), 2);
+				Assert.Equal(new[] { "Skylight 7", "Skylight 57", "Skylight 107", "Skylight 157", "Skylight 207" }, rows.ConvertAll(r => (string)r[0]).ToArray());
+				Assert.Equal("700", Convert.ToString(rows[0][1]));
+
+				Assert.Equal(235, Rows(select("SELECT hs_object_id FROM Deals"), 1).Count);
+			}
+		}
+
 		[Fact]
 		public void SelectFromAnUnknownTableIsRefusedBeforeAnyRequest() {
 			using (LocalHttpServer service = HubSpotService.Start(Answer)) {
