@@ -183,7 +183,7 @@ namespace fx220L
 		protected override void Read(pRp row, pRp settings) {
 			int count = row.Gu("excel:_");
 			for (int i = 0; i < count; i++) {
-				row.TG("excel:" + XXA.l(i).ToLowerInvariant(), row.TS("excel:_", i));
+				row.TG("excel:" + XXA.l(i + 1).ToLowerInvariant(), row.TS("excel:_", i));
 			}
 		}
 	}
@@ -295,8 +295,8 @@ namespace fx220L
 				}
 				body = string.Join("&", pairs);
 			}
-			if (body != null && method != "GET") {
-				byte[] data = Encoding.UTF8.GetBytes(body);
+			if (method != "GET") {
+				byte[] data = Encoding.UTF8.GetBytes(body ?? "");
 				http.ContentType = settings.ContentType;
 				http.ContentLength = data.Length;
 				using (Stream stream = http.GetRequestStream()) {

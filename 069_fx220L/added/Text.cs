@@ -297,7 +297,8 @@ namespace fx220L
 	/// <summary>
 	/// A cell range in A1 form ("A1:C10"): g and d the first and last row, p and r the first and last column (from 1),
 	/// U the last column's letters, K the range text, o the Graph range segment; C, A, K(n), n set them. l gives the
-	/// letters of a column (from 0), v the number of a column's letters (from 1).
+	/// letters of a column (from 1), v the number of a column's letters (from 1). A range built by its setters (wV) takes
+	/// the rows' cell indices, which count from 0.
 	/// </summary>
 	internal sealed class XXA
 	{
@@ -305,8 +306,10 @@ namespace fx220L
 		private int lastRow;
 		private int firstColumn;
 		private int lastColumn;
+		private readonly int columnBase = 1;
 
 		public XXA() {
+			columnBase = 0;
 		}
 
 		public XXA(string range) {
@@ -342,7 +345,7 @@ namespace fx220L
 		public void n(int column) { lastColumn = column; }
 
 		public string U() {
-			return lastColumn > 0 ? l(lastColumn - 1) : null;
+			return lastColumn >= columnBase ? l(lastColumn + 1 - columnBase) : null;
 		}
 
 		public string K() {
@@ -353,13 +356,13 @@ namespace fx220L
 			return "Range(address='" + K() + "')";
 		}
 
-		private static string Cell(int column, int row) {
-			return (column > 0 ? l(column - 1) : "") + (row > 0 ? row.ToString(CultureInfo.InvariantCulture) : "");
+		private string Cell(int column, int row) {
+			return l(column + 1 - columnBase) + (row > 0 ? row.ToString(CultureInfo.InvariantCulture) : "");
 		}
 
 		public static string l(int index) {
 			string letters = "";
-			for (int n = index + 1; n > 0; n = (n - 1) / 26) {
+			for (int n = index; n > 0; n = (n - 1) / 26) {
 				letters = (char)('A' + (n - 1) % 26) + letters;
 			}
 			return letters;

@@ -258,7 +258,7 @@ namespace fx220L {
 						table2Columns.Add(new XpC.wF(columnName, XpT.F("@"), "@"));
 						continue;
 					}
-					string cellKey = "excel:" + XXA.l(i - 1).ToLower();
+					string cellKey = "excel:" + XXA.l(i).ToLower();
 					string dataType;
 					if (bh.o(columns[formulaRow].GV(cellKey), "=", true) && base.I) {
 						dataType = "string";
@@ -394,7 +394,7 @@ namespace fx220L {
 			}
 			string found;
 			{
-				found = XXA.l((i + baseIndex));
+				found = XXA.l((i + baseIndex + 1));
 			}
 			return found;
 		}

@@ -408,7 +408,7 @@ namespace FacebookConnector {
   internal abstract class ApiRequestBase {
   }
 
-  /// <summary>The DELETE operation: a like of a target (relation "likes") or an entity by its Id.</summary>
+  /// <summary>The DELETE operation: a like of a target (relation "likes") or an entity by its Id; the one it removed is counted.</summary>
   internal class KVI : IQueryRequest {
     public void Yh(SelectRequest request) {
       if (StringHelper.ch(request.fJ("RelationType"), "likes")) {
@@ -416,6 +416,8 @@ namespace FacebookConnector {
       } else {
         new DeleteEntityOperation().Yh(request);
       }
+      request.Bl("@affectedrows", "1");
+      request.fg();
     }
   }
 

@@ -7,8 +7,9 @@ namespace FacebookConnector {
   /// <summary>
   /// The connection's settings on a request's parameters: N sets the access token, the app secret, the Graph API
   /// version and whether the appsecret proof is sent; q tells whether requests are made as a page
-  /// (AuthenticateAsPage), e then puts the page's token in (the connection's FacebookRequestPreparer); b and y are the
-  /// SearchTerms and Target the connection gives; L copies the statement's table into the parameters.
+  /// (AuthenticateAsPage), e then puts the page's token in (the connection's FacebookRequestPreparer); b is the
+  /// SearchTerms the connection gives, y the Target the statement gives (its Target column, else its Target = condition),
+  /// else the connection's; L copies the statement's table into the parameters.
   /// </summary>
   internal static class FacebookConnectionUtil {
     private static readonly ConditionalWeakTable<ApiConnection, FacebookRequestPreparer> preparers = new ConditionalWeakTable<ApiConnection, FacebookRequestPreparer>();
@@ -55,7 +56,8 @@ namespace FacebookConnector {
     }
 
     public static string y(IDataConnection connection, SqlStatement statement) {
-      return connection.GetConnectionProperty("Target") ?? "";
+      return (statement == null ? null : CriteriaHelper.FY(statement.GetColumns(), "Target") ?? CriteriaHelper.FF(statement.GetCriteria(), "Target"))
+        ?? connection.GetConnectionProperty("Target") ?? "";
     }
   }
 

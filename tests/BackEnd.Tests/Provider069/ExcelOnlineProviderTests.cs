@@ -96,6 +96,26 @@ namespace BackEnd.Tests.Provider069 {
 		}
 
 		[Fact]
+		public void AnInsertAndADeleteSendTheRowsRangeOverTheSheetsColumns() {
+			answers["GET " + Sheet + "/usedRange/address"] = "{\"value\":\"Sheet1!A1:C4\"}";
+			answers["GET " + Sheet + "/Range(address='A1:C100')"] = "{\"columnCount\":3,\"rowCount\":4,\"rowIndex\":0,"
+				+ "\"text\":[[\"Name\",\"Qty\",\"Note\"],[\"Apple\",\"3\",\"a\"],[\"Pear\",\"5\",\"b\"],[\"Fig\",\"7\",\"c\"]],"
+				+ "\"numberFormat\":[[\"General\",\"General\",\"General\"],[\"General\",\"General\",\"General\"],[\"General\",\"General\",\"General\"],[\"General\",\"General\",\"General\"]],"
+				+ "\"valueTypes\":[[\"String\",\"String\",\"String\"],[\"String\",\"Double\",\"String\"],[\"String\",\"Double\",\"String\"],[\"String\",\"Double\",\"String\"]],"
+				+ "\"formulas\":[[\"Name\",\"Qty\",\"Note\"],[\"Apple\",3,\"a\"],[\"Pear\",5,\"b\"],[\"Fig\",7,\"c\"]]}";
+			answers["PATCH " + Sheet + "/Range(address='A5:C5')"] = "{\"rowIndex\":4,\"values\":[[\"Plum\",9,\"d\"]]}";
+			answers["POST " + Sheet + "/Range(address='A3:C3')/delete?shift=up"] = "";
+			MConnection connection = Open();
+			IResultSet inserted = connection.ExecuteQuery("INSERT INTO Book_Sheet1 (Name, Qty, Note) VALUES ('Plum', 9, 'd')", null, 0);
+			IResultSet deleted = connection.ExecuteQuery("DELETE FROM Book_Sheet1 WHERE Id = 3", null, 0);
+			string sent = string.Join("\n", server.Requests.ConvertAll(r => r.Method + " " + r.PathAndQuery + " " + r.Body));
+			Assert.True(server.Requests.Exists(r => r.Method == "PATCH" && r.PathAndQuery == Sheet + "/Range(address='A5:C5')" && r.Body == "{\"values\":[[\"Plum\",\"9\",\"d\"]]}"), sent);
+			Assert.True(server.Requests.Exists(r => r.Method == "POST" && r.PathAndQuery == Sheet + "/Range(address='A3:C3')/delete?shift=up"), sent);
+			Assert.Equal(1, inserted.GetRowsAffected());
+			Assert.Equal(1, deleted.GetRowsAffected());
+		}
+
+		[Fact]
 		public void WithoutAnAccessTokenNoRequestIsSent() {
 			Exception error = Assert.ThrowsAny<Exception>(() => Open("").GetTables(null, null, null));
 			Assert.Contains("OAuthAccessToken", error.Message);

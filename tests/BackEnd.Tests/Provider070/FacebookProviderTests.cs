@@ -83,6 +83,22 @@ namespace BackEnd.Tests.Provider070
         }
 
         [Fact]
+        public void InsertPostsToTheStatementsTargetAndDeleteCountsTheRowItRemoved()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"id\":\"4410_7\"}").Answer(200, "{\"success\":true}");
+                IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
+                List<object[]> rows = Run(chain, "INSERT INTO Posts (Target, Message) VALUES ('4410', 'hi')");
+                IResultSet deleted = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM Posts WHERE ID = '4410_7'"), 0)), null, 0);
+
+                Assert.Equal(new[] { "POST /v11.0/4410/feed/?&access_token=t0k message=hi", "DELETE /v11.0/4410_7?access_token=t0k" }, service.Requests);
+                Assert.Equal("4410_7", Assert.Single(rows)[0]);
+                Assert.Equal(1, deleted.GetRowsAffected());
+            }
+        }
+
+        [Fact]
         public void AnErrorAnswerGivesTheGraphApiMessage()
         {
             using (GraphService service = new GraphService())
