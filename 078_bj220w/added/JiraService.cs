@@ -52,19 +52,29 @@ namespace bj220w {
             Dictionary<string, string> inputs = Inputs(sql.GetCriteria());
             CheckRequiredInputs(tableName, inputs);
             JiraTables.Def table = Table(tableName);
-            string answer = Get(table.Search ? table.Path + SearchRequest(table, sql) : Path(table.Path, inputs));
-            JToken root = JToken.Parse(answer);
-            JToken items = string.IsNullOrEmpty(table.Array) ? root : root[table.Array];
+            int pageSize = int.Parse(connection.GetConnectionProperty("Pagesize") ?? "100");
             List<object[]> rows = new List<object[]>();
-            foreach (JToken item in items ?? new JArray()) {
-                object[] row = new object[table.Columns.Length];
-                for (int i = 0; i < row.Length; i++) {
-                    JToken value = item.SelectToken(table.Columns[i][1]);
-                    row[i] = value == null || value.Type == JTokenType.Null ? null : value.ToString();
+            for (int startAt = 0; ; ) {
+                string answer = Get(table.Search ? table.Path + SearchRequest(table, sql, pageSize, startAt) : Path(table.Path, inputs));
+                JToken root = JToken.Parse(answer);
+                JToken items = string.IsNullOrEmpty(table.Array) ? root : root[table.Array];
+                int before = rows.Count;
+                foreach (JToken item in items ?? new JArray()) {
+                    object[] row = new object[table.Columns.Length];
+                    for (int i = 0; i < row.Length; i++) {
+                        string input;
+                        JToken value = table.Columns[i][1] == null ? (inputs.TryGetValue(table.Columns[i][0], out input) ? input : null) : item.SelectToken(table.Columns[i][1]);
+                        row[i] = value == null || value.Type == JTokenType.Null ? null : value.ToString();
+                    }
+                    rows.Add(row);
                 }
-                rows.Add(row);
+                startAt += rows.Count - before;
+                int? total = table.Search ? (int?)root["total"] : null;
+                if (!table.Search || rows.Count == before || (bool?)root["isLast"] == true || (total == null ? rows.Count - before < pageSize : startAt >= total)) {
+                    break;
+                }
             }
-            return new JiraResultSet(connection.GetColumns(null, null, table.Name), rows, -1);
+            return RowFilter.Apply(new JiraResultSet(connection.GetColumns(null, null, table.Name), rows, -1), (SqlQueryStatement)sql);
         }
 
         private static JiraTables.Def Table(string tableName) {
@@ -146,13 +156,20 @@ namespace bj220w {
         }
 
         /// <summary>
-        /// The search request of a statement, as the part's request builder (OyW) writes it: the fields the
-        /// columns name and the JQL of the WHERE and ORDER BY.
+        /// The request of a page of a statement's rows, as the part's request builder (OyW) writes it: for issues the
+        /// fields of the table's columns and the JQL of the WHERE and ORDER BY, for users the group of the WHERE.
         /// </summary>
-        private string SearchRequest(JiraTables.Def table, SqlStatement sql) {
+        private string SearchRequest(JiraTables.Def table, SqlStatement sql, int pageSize, int startAt) {
             OyW builder = Builder(table, sql);
-            builder.Vm(true);
+            builder.Vm(table.Name == "Issues");
             builder.fW(sql);
+            SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
+            foreach (string[] column in table.Columns) {
+                columns.Add(new SqlGeneralColumn(column[0]));
+            }
+            builder.ff(columns);
+            builder.T = pageSize;
+            builder.L = startAt.ToString();
             return builder.fH();
         }
 
@@ -215,12 +232,16 @@ namespace bj220w {
             }
         }
 
-        /// <summary>The service's error messages (JIRA's errorMessages), else the transport's message.</summary>
+        /// <summary>The service's error messages (JIRA's errorMessages and its errors by field), else the transport's message.</summary>
         private static string ErrorMessage(string body, string fallback) {
             try {
-                JArray messages = JObject.Parse(body)["errorMessages"] as JArray;
-                if (messages != null && messages.Count > 0) {
-                    return string.Join(" ", messages.Values<string>());
+                JObject answer = JObject.Parse(body);
+                List<string> messages = new List<string>(answer["errorMessages"] is JArray ? answer["errorMessages"].Values<string>() : new string[0]);
+                foreach (JProperty error in answer["errors"] is JObject ? ((JObject)answer["errors"]).Properties() : new JProperty[0]) {
+                    messages.Add(error.Name + ": " + error.Value);
+                }
+                if (messages.Count > 0) {
+                    return string.Join(" ", messages);
                 }
             } catch (Newtonsoft.Json.JsonException) {
             }

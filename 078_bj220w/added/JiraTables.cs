@@ -6,7 +6,8 @@ using EvdeFen.Sql;
 namespace bj220w {
     /// <summary>
     /// The JIRA tables the part serves: each with the REST path that lists its rows, the JSON array that holds
-    /// them (empty when the answer is the array itself) and its columns with the JSON path of each value.
+    /// them (empty when the answer is the array itself) and its columns with the JSON path of each value (none for
+    /// an input column, whose value is the one the WHERE gives).
     /// </summary>
     internal static class JiraTables {
         internal sealed class Def {
@@ -19,7 +20,7 @@ namespace bj220w {
             /// an insert path (other:insertXPath) can be written.
             /// </summary>
             public string[][] Extra;
-            /// <summary>Whether the rows come from the JQL search, whose request the part's builder (OyW) writes.</summary>
+            /// <summary>Whether the part's builder (OyW) writes the request (the JQL search, a group's members), page by page.</summary>
             public bool Search;
         }
 
@@ -29,14 +30,16 @@ namespace bj220w {
             new Def { Name = "Issues", Path = "rest/api/2/", Array = "issues", Search = true, Columns = new[] {
                 new[] { "Id", "id" }, new[] { "Key", "key" }, new[] { "Summary", "fields.summary" }, new[] { "StatusName", "fields.status.name" } },
                 Extra = new[] {
-                    new[] { "other:internalname", "id", "other:supportedoperators", "=,!=,IN,NOT_IN,>,<,>=,<=", "other:cudParameterName", "issueIdOrKey" },
-                    new[] { "other:internalname", "key", "other:supportedoperators", "=,!=,IN,NOT_IN", "other:isCUDFilter", "true", "other:cudParameterName", "issueIdOrKey" },
-                    new[] { "other:internalname", "summary", "other:fieldName", "summary", "other:supportedoperators", "LIKE", "other:insertXPath", "fields/summary" },
-                    new[] { "other:internalname", "status", "other:fieldName", "status", "other:supportedoperators", "=,!=,IN,NOT_IN" } } },
+                    new[] { "other:internalname", "id", "other:urlname", "id", "other:supportedoperators", "=,!=,IN,NOT_IN,>,<,>=,<=", "other:cudParameterName", "issueIdOrKey" },
+                    new[] { "other:internalname", "key", "other:urlname", "key", "other:supportedoperators", "=,!=,IN,NOT_IN", "other:isCUDFilter", "true", "other:cudParameterName", "issueIdOrKey" },
+                    new[] { "other:internalname", "summary", "other:fieldName", "summary", "other:urlname", "summary", "other:supportedoperators", "LIKE", "other:insertXPath", "fields/summary" },
+                    new[] { "other:internalname", "status", "other:fieldName", "status", "other:urlname", "status", "other:supportedoperators", "=,!=,IN,NOT_IN" } } },
             new Def { Name = "Watchers", Path = "rest/api/2/issue/{IssueId}/watchers", Array = "watchers", Columns = new[] {
-                new[] { "AccountId", "accountId" }, new[] { "DisplayName", "displayName" } } },
-            new Def { Name = "Users", Path = "rest/api/2/users/search", Array = "", Columns = new[] {
-                new[] { "AccountId", "accountId" }, new[] { "DisplayName", "displayName" }, new[] { "EmailAddress", "emailAddress" } } },
+                new[] { "AccountId", "accountId" }, new[] { "DisplayName", "displayName" }, new[] { "IssueId", null } } },
+            new Def { Name = "Users", Path = "rest/api/2/", Array = "values", Search = true, Columns = new[] {
+                new[] { "AccountId", "accountId" }, new[] { "DisplayName", "displayName" }, new[] { "EmailAddress", "emailAddress" }, new[] { "GroupName", null }, new[] { "GroupId", null } },
+                Extra = new[] { new string[0], new string[0], new string[0],
+                    new[] { "other:urlname", "groupname", "other:supportedoperators", "=" }, new[] { "other:urlname", "groupId", "other:supportedoperators", "=" } } },
         };
 
         public static Def Find(string table) {

@@ -87,11 +87,52 @@ namespace BackEnd.Tests.Provider078
 
                 List<string[]> rows = Query(connection, "SELECT Key, Summary, StatusName FROM Issues WHERE Key = 'EV-7'");
 
-                Assert.Equal(new[] { new[] { "10010", "EV-7", "Fix sync", "Open" } }, rows);
+                Assert.Equal(new[] { new[] { "EV-7", "Fix sync", "Open" } }, rows);
                 string sent = server.Requests.Single().PathAndQuery;
                 Assert.StartsWith("/rest/api/2/search?", sent);
-                Assert.Contains("?jql=Key+=+\"EV-7\"+ORDER+BY+id+ASC&", sent);
-                Assert.Contains("&fields=summary,status&", sent);
+                Assert.Contains("?jql=key+=+\"EV-7\"+ORDER+BY+id+ASC&", sent);
+                Assert.Contains("&fields=id,key,summary,status&", sent);
+            }
+        }
+
+        /// <summary>A page of items (startAt and maxResults from the request) as the service's paged answers give it.</summary>
+        private static LocalHttpServer.Reply Page(LocalHttpServer.Request request, string array, params string[] items)
+        {
+            int startAt = int.Parse(System.Text.RegularExpressions.Regex.Match(request.PathAndQuery, "[?&]startAt=(\\d+)").Groups[1].Value);
+            int maxResults = int.Parse(System.Text.RegularExpressions.Regex.Match(request.PathAndQuery, "[?&]maxResults=(\\d+)").Groups[1].Value);
+            string[] page = items.Skip(startAt).Take(maxResults).ToArray();
+            return Json("{\"startAt\":" + startAt + ",\"maxResults\":" + maxResults + ",\"total\":" + items.Length + ",\"isLast\":" + (startAt + page.Length >= items.Length ? "true" : "false") + ",\"" + array + "\":[" + string.Join(",", page) + "]}");
+        }
+
+        [Fact]
+        public void Select_GivesTheAskedRowsAndColumns_SendingWhatTheServiceTakes_AndFollowsItsPages()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                request.PathAndQuery == "/rest/api/2/project"
+                    ? Json("[{\"id\":\"1\",\"key\":\"EV\",\"name\":\"Evdefen\",\"projectTypeKey\":\"software\"},{\"id\":\"2\",\"key\":\"OPS\",\"name\":\"Operations\",\"projectTypeKey\":\"business\"},{\"id\":\"3\",\"key\":\"HR\",\"name\":\"People\",\"projectTypeKey\":\"business\"}]")
+                : request.PathAndQuery.StartsWith("/rest/api/2/search?")
+                    ? Page(request, "issues", "{\"id\":\"11\",\"key\":\"EV-1\",\"fields\":{\"summary\":\"a\",\"status\":{\"name\":\"In Progress\"}}}", "{\"id\":\"12\",\"key\":\"EV-2\",\"fields\":{\"summary\":\"b\",\"status\":{\"name\":\"In Progress\"}}}", "{\"id\":\"13\",\"key\":\"EV-3\",\"fields\":{\"summary\":\"c\",\"status\":{\"name\":\"In Progress\"}}}")
+                    : Page(request, "values", "{\"accountId\":\"a1\",\"displayName\":\"Ann\"}", "{\"accountId\":\"a2\",\"displayName\":\"Bob\"}", "{\"accountId\":\"a3\",\"displayName\":\"Cy\"}")))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl + ";Pagesize=2");
+
+                IResultSet projects = Run(connection, "SELECT Name, Key FROM Projects");
+                Assert.Equal(new[] { "Name", "Key" }, projects.GetMetadata().Select(column => column.GetColumnName()));
+                Assert.Equal(new[] { new[] { "Evdefen", "EV" }, new[] { "Operations", "OPS" }, new[] { "People", "HR" } }, Read(projects));
+                Assert.Equal(new[] { new[] { "OPS" }, new[] { "HR" } }, Query(connection, "SELECT Key FROM Projects WHERE ProjectTypeKey = 'business'"));
+
+                server.Requests.Clear();
+                Assert.Equal(new[] { new[] { "EV-1", "In Progress" }, new[] { "EV-2", "In Progress" }, new[] { "EV-3", "In Progress" } },
+                    Query(connection, "SELECT Key, StatusName FROM Issues WHERE StatusName = 'In Progress'"));
+                Assert.Equal(new[] { "/rest/api/2/search?jql=status+=+\"In+Progress\"+ORDER+BY+id+ASC&fields=id,key,summary,status&maxResults=2&startAt=0",
+                    "/rest/api/2/search?jql=status+=+\"In+Progress\"+ORDER+BY+id+ASC&fields=id,key,summary,status&maxResults=2&startAt=2" },
+                    server.Requests.Select(sent => sent.PathAndQuery));
+
+                server.Requests.Clear();
+                Assert.Equal(new[] { new[] { "Ann", "gardeners" }, new[] { "Cy", "gardeners" } },
+                    Query(connection, "SELECT DisplayName, GroupName FROM Users WHERE DisplayName <> 'Bob' AND GroupName = 'gardeners'"));
+                Assert.Equal(new[] { "/rest/api/2/group/member?groupname=gardeners&maxResults=2&startAt=0", "/rest/api/2/group/member?groupname=gardeners&maxResults=2&startAt=2" },
+                    server.Requests.Select(sent => sent.PathAndQuery));
             }
         }
 
@@ -116,6 +157,20 @@ namespace BackEnd.Tests.Provider078
                 Exception error = Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT * FROM Watchers WHERE IssueId = 'NOPE-1'"));
 
                 Assert.Equal("Issue does not exist or you do not have permission to see it.", error.Message);
+            }
+        }
+
+        [Fact]
+        public void Select_RefusedWithFieldErrors_ReportsThem()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                Json("{\"errorMessages\":[],\"errors\":{\"status\":\"Field 'status' does not exist.\"}}", 400)))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                Exception error = Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT Key FROM Issues WHERE StatusName = 'x'"));
+
+                Assert.Equal("status: Field 'status' does not exist.", error.Message);
             }
         }
 
