@@ -111,8 +111,8 @@ namespace quabera {
 		}
 	}
 
-	/// <summary>The proxy layer over the bottom one; it passes every call on.</summary>
-	internal class xCA : ProxyIDataAccess {
+	/// <summary>The proxy layer over the bottom one: the part's table-to-source mapping (wBK), which fills a group table's ids.</summary>
+	internal class xCA : wBK {
 		public xCA(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 

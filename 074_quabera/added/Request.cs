@@ -139,7 +139,9 @@ namespace quabera {
 
 	/// <summary>
 	/// The layer that maps a table to the source tables it is read from (wBK, iU); b is the connection, V the
-	/// statement's pseudo-column values.
+	/// statement's values set with "=". A SELECT on a mapped table whose conditions name no value of the linking
+	/// column reads those values from the source table (under its condition B) through the layers below and asks
+	/// for them (column IN (...)); a source that gives none gives no row.
 	/// </summary>
 	internal abstract class QZC : ProxyIDataAccess {
 		protected internal object b;
@@ -150,6 +152,59 @@ namespace quabera {
 		}
 
 		public abstract xdd<qw> iU(string a);
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
+			if(statement.GetQuery().GetQuery().GetStatementType() != StatementType.SELECT || select.GetTable() == null || select.GetTable().GetQuery() != null) {
+				return base.ExecuteQuery(statement, commandParameters, behavior);
+			}
+			V = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
+			Values(select.GetCriteria());
+			foreach(qw source in iU(select.GetTable().GetName())) {
+				if(Names(select.GetCriteria(), source.Column)) {
+					continue;
+				}
+				SqlCollection<SqlExpression> ids = new SqlCollection<SqlExpression>();
+				IResultSet found = next.ExecuteQuery(next.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT [" + source.SourceColumn + "] FROM [" + source.Table + "] " + source.B), 0)), null, behavior);
+				while(found.Next()) {
+					string value = Convert.ToString(found.GetValue(0));
+					// A list of values (a group's member names) comes as its JSON text.
+					foreach(string id in value.StartsWith("[") ? Newtonsoft.Json.Linq.JArray.Parse(value).ToObject<string[]>() : new string[] { value }) {
+						if(id.Length > 0) {
+							ids.Add(new SqlValueExpression(SqlValue.Of(id)));
+						}
+					}
+				}
+				if(ids.Size() == 0) {
+					return RowFilter.Apply(next.GetColumns(null, null, select.GetTable().GetName(), null), new object[0][], select, 0);
+				}
+				SqlConditionNode inIds = new SqlCriteria(new SqlGeneralColumn(source.Column), ComparisonType.IN, new SqlExpressionList(ids));
+				select.SetCriteria(select.GetCriteria() == null ? inIds : new SqlCondition(select.GetCriteria(), SqlLogicalOperator.And, inIds));
+			}
+			return base.ExecuteQuery(statement, commandParameters, behavior);
+		}
+
+		/// <summary>Whether a condition tree compares the column.</summary>
+		private static bool Names(SqlConditionNode a, string column) {
+			if(a is SqlCondition) {
+				return Names(((SqlCondition)a).GetLeft(), column) || Names(((SqlCondition)a).GetRight(), column);
+			}
+			SqlCriteria c = a as SqlCriteria;
+			return c != null && c.GetLeft() is SqlGeneralColumn && CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), column);
+		}
+
+		/// <summary>Keeps the values the conditions set with "=" in V.</summary>
+		private void Values(SqlConditionNode a) {
+			if(a is SqlCondition) {
+				Values(((SqlCondition)a).GetLeft());
+				Values(((SqlCondition)a).GetRight());
+			} else if(a is SqlCriteria && ((SqlCriteria)a).GetLeft() is SqlGeneralColumn) {
+				string value = Ae.RM(a, ((SqlGeneralColumn)((SqlCriteria)a).GetLeft()).GetColumnName());
+				if(value != null) {
+					V.Put(((SqlGeneralColumn)((SqlCriteria)a).GetLeft()).GetColumnName(), value);
+				}
+			}
+		}
 
 		/// <summary>A source of a table: the column that links it, the source table, its column, and a condition (B).</summary>
 		internal sealed class qw {

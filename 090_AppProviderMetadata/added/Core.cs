@@ -39,7 +39,8 @@ namespace App.ProviderMetadata
 		public int GetColumnCount() { return columns.Length; }
 		public ColumnInfo GetColumnInfo(int index) { return columns[index]; }
 		public string GetColumnName(int index) { return columns[index].GetColumnName(); }
-		public bool dR(string name) { return Find(name) != null; }
+		/// <summary>Whether the column is the table's key (RedisKey), the one a condition can choose keys by.</summary>
+		public bool dR(string name) { return Find(name) != null && Find(name).GetIsKey(); }
 		public string GetExtraInfo(string column, string name) { ColumnInfo info = Find(column); return info == null ? null : info.GetExtraInfo(name); }
 		private ColumnInfo Find(string name) {
 			foreach (ColumnInfo column in columns) if (ConnectionStringParser.Yr(column.GetColumnName(), name)) return column;

@@ -174,6 +174,9 @@ namespace App.ProviderMetadata
 	internal static class ColumnNameValidator
 	{
 		public static bool IsValidName(string name) { return !string.IsNullOrEmpty(name); }
-		public static bool IsDataColumn(string name) { return !ConnectionStringParser.Yr(name, "RedisKey") && !ConnectionStringParser.Yr(name, "RedisType"); }
+		public static bool IsDataColumn(string name) {
+			return ConnectionStringParser.Yr(name, "RedisKey") || ConnectionStringParser.Yr(name, "Value")
+				|| name.StartsWith("ValueIndex", StringComparison.OrdinalIgnoreCase) || name.StartsWith("ValueScore", StringComparison.OrdinalIgnoreCase);
+		}
 	}
 }

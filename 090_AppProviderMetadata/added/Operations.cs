@@ -178,8 +178,33 @@ namespace App.ProviderMetadata
 		}
 	}
 
-	/// <summary>The layers of the data-access chain above RedisDataAccess (on the engine's ProxyIDataAccess).</summary>
-	internal sealed class YrK : ProxyIDataAccess { public YrK(IDataConnection connection, IDataAccess next) : base(connection, next) { } }
+	/// <summary>
+	/// The first layer of the data-access chain over RedisDataAccess: a SELECT with conditions the store does not take
+	/// (its query evaluation: keys are chosen by RedisKey only) reads every column of the keys the statement's
+	/// conditions leave, without a limit, and its WHERE, ORDER BY, OFFSET/LIMIT and select list are applied to those
+	/// rows by the engine's row filter.
+	/// </summary>
+	internal sealed class YrK : ProxyIDataAccess
+	{
+		public YrK(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
+			SqlParser query = statement.GetQuery().GetQuery();
+			if (query.GetStatementType() != StatementType.SELECT || ((IQueryEvaluation)next).CanExecute(statement.GetQuery()).GetResultInfo() == ResultInfo.Complete) {
+				return base.ExecuteQuery(statement, parameters, behavior);
+			}
+			SqlParser all = SqlParser.Parse("SELECT * FROM [" + query.GetStatement().GetTableName() + "]");
+			all.GetSelect().SetCriteria(query.GetSelect().GetCriteria());
+			foreach (SqlValueExpression parameter in query.GetStatement().GetParameterList()) {
+				for (int i = 0; parameters != null && i < parameters.Size(); i++) {
+					if (ConnectionStringParser.Yr(parameters.Get(i).GetName().TrimStart('@'), parameter.GetParameterName().TrimStart('@'))) parameter.SetParameterValue(parameters.Get(i).GetOriginalValue());
+				}
+			}
+			return EvdeFen.Sql.RowFilter.Apply(next.ExecuteQuery(next.CreateStatement(new SQLQuery(all, 0)), parameters, behavior), query.GetSelect());
+		}
+	}
+
+	/// <summary>The other layers of the data-access chain (on the engine's ProxyIDataAccess).</summary>
 	internal sealed class YrG : ProxyIDataAccess { public YrG(IDataConnection connection, IDataAccess next) : base(connection, next) { } }
 	internal sealed class jhZ : ProxyIDataAccess { public jhZ(IDataConnection connection, IDataAccess next) : base(connection, next) { } }
 	internal sealed class Tc : ProxyIDataAccess { public Tc(IDataConnection connection, IDataAccess next) : base(connection, next) { } }

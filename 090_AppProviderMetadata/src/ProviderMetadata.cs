@@ -329,9 +329,9 @@ internal partial class RedisDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IB
         this.connection = connection;
     }
     public EvdeFen.Sql.IQueryEvaluationResult CanExecute(EvdeFen.Sql.SQLQuery query) {
-        // A fresh evaluator comes from the shared option builder on each call and is bound to this
-        // connection before use.
-        EvdeFen.Sql.IQueryEvaluation evaluation = (EvdeFen.Sql.IQueryEvaluation) DataAccessRegistry.optionBuilder.GetConfigAsObject(EvdeFen.Sql.DbOptions.QueryEvaluation);
+        // A fresh evaluator is made on each call from the type the shared option builder names, and is
+        // bound to this connection before use.
+        EvdeFen.Sql.IQueryEvaluation evaluation = (EvdeFen.Sql.IQueryEvaluation) Activator.CreateInstance((Type) DataAccessRegistry.optionBuilder.GetConfigAsObject(EvdeFen.Sql.DbOptions.QueryEvaluation));
         evaluation.SetConnection(this.connection);
         EvdeFen.Sql.IQueryEvaluationResult result = evaluation.CanExecute(query);
         return result;

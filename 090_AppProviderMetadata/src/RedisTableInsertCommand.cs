@@ -54,7 +54,7 @@ internal sealed class RedisTableInsertCommand:RedisStatementBase {
     for(int i=0;i<columns.Size();i++) {
       SqlColumn column=columns.Get(i);
       string columnName=column.GetColumnName();
-      if(!ColumnNameValidator.IsValidName(columnName)||!ColumnNameValidator.IsDataColumn(columnName)) {
+      if(!ColumnNameValidator.IsValidName(columnName)||ColumnNameValidator.IsDataColumn(columnName)) {
         continue;
       }
       string columnParameter=QueryUtil.GetColumnValue(column,parameters);

@@ -125,6 +125,31 @@ namespace BackEnd.Tests.Provider074
         }
 
         [Fact]
+        public void AGroupsTableReadsItsMembersIdsAndThenTheirContactsInOneBatchGet()
+        {
+            answers["GET /v1/contactGroups/g1?maxMembers=25000&groupFields=memberCount"] = "{\"resourceName\":\"contactGroups/g1\",\"memberCount\":3,\"memberResourceNames\":[\"people/c1\",\"people/c2\",\"people/c3\"]}";
+            answers["GET /v1/contactGroups/family?maxMembers=25000&groupFields=memberCount"] = "{\"resourceName\":\"contactGroups/family\",\"memberCount\":0}";
+            string people = "{\"responses\":[";
+            foreach (string[] p in new[] { new[] { "c1", "Ann", "Lee" }, new[] { "c2", "Bob", "Ray" }, new[] { "c3", "Cy", "Lee" } })
+            {
+                people += (p[0] == "c1" ? "" : ",") + "{\"person\":{\"resourceName\":\"people/" + p[0] + "\",\"names\":[{\"givenName\":\"" + p[1] + "\",\"familyName\":\"" + p[2] + "\"}]}}";
+            }
+            answers["GET /v1/people:batchGet?resourceNames=people/c1&resourceNames=people/c2&resourceNames=people/c3&personFields=names,nicknames,birthdays,genders,photos,"
+                + "emailAddresses,phoneNumbers,addresses,ageRanges,biographies,calendarUrls,clientData,coverPhotos,events,externalIds,fileAses,imClients,interests,locales,"
+                + "locations,memberships,miscKeywords,occupations,organizations,relations,sipAddresses,skills,urls,userDefined"] = people + "]}";
+            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+
+            Assert.Equal(new[] { "c1|Ann|Lee", "c2|Bob|Ray", "c3|Cy|Lee" }, Run(chain, "SELECT Id, GivenName, FamilyName FROM Friends"));
+            Assert.Contains("GET /v1/contactGroups/g1?maxMembers=25000&groupFields=memberCount Bearer t", Requests());
+            Assert.Equal(3, Run(chain, "SELECT * FROM Friends").Count);
+            Assert.Equal(2, Requests().FindAll(r => r.StartsWith("GET /v1/people:batchGet?resourceNames=people/c1&resourceNames=people/c2&resourceNames=people/c3&personFields=")).Count);
+            // A group without members gives no row and asks for no contact.
+            Assert.Empty(Run(chain, "SELECT Id FROM Family"));
+            Assert.Contains("GET /v1/contactGroups/family?maxMembers=25000&groupFields=memberCount Bearer t", Requests());
+            Assert.Equal(2, Requests().FindAll(r => r.StartsWith("GET /v1/people:batchGet")).Count);
+        }
+
+        [Fact]
         public void InsertsPostTheContactsWithTheGroupsMembershipOneByOneOrInABatch()
         {
             answers["POST /v1/people:createContact"] = "{\"resourceName\":\"people/c9\",\"etag\":\"e9\"}";

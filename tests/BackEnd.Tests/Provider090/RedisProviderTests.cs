@@ -85,6 +85,47 @@ namespace BackEnd.Tests.Provider090
         }
 
         [Fact]
+        public void AnInsertIsReadBackAndAWhereOnAFieldKeepsTheMatchingRows()
+        {
+            var store = new Dictionary<string, List<string>>
+            {
+                { "trip:1", new List<string> { "dest", "Quito", "origin", "Lima" } },
+                { "trip:2", new List<string> { "dest", "Cusco", "origin", "Lima" } },
+            };
+            Func<string[], string> answer = command =>
+            {
+                lock (store)
+                {
+                    switch (command[0].ToUpperInvariant())
+                    {
+                        case "PING": return "+PONG\r\n";
+                        case "SELECT": return "+OK\r\n";
+                        case "SCAN": return LocalRespServer.Array("0", LocalRespServer.Array(new List<string>(store.Keys).ToArray()));
+                        case "TYPE": return store.ContainsKey(command[1]) ? "+hash\r\n" : "+none\r\n";
+                        case "HGETALL": return store.ContainsKey(command[1]) ? LocalRespServer.Array(store[command[1]].ToArray()) : "*0\r\n";
+                        case "HMSET":
+                            store[command[1]] = new List<string>(command).GetRange(2, command.Length - 2);
+                            return "+OK\r\n";
+                        default: return null;
+                    }
+                }
+            };
+            using (var redis = new LocalRespServer(answer))
+            {
+                var connection = new DataConnection("Server=localhost;Port=" + redis.Port + ";TablePattern=*:*;");
+
+                Assert.Equal(1, connection.Query("INSERT INTO trip (RedisKey, dest, origin) VALUES ('trip:3', 'Quito', 'Tacna')", null).GetRowsAffected());
+                Assert.Contains("HMSET trip:3 dest Quito origin Tacna", redis.Commands);
+                // The key is chosen by RedisKey only; a condition on a field is applied to the rows read.
+                Assert.Equal(new[] { "RedisKey=trip:1,dest=Quito,origin=Lima", "RedisKey=trip:3,dest=Quito,origin=Tacna" },
+                    Read(connection.Query("SELECT * FROM trip WHERE dest = 'Quito'", null)));
+                Assert.DoesNotContain("TYPE Quito", redis.Commands);
+                Assert.Equal(new[] { "origin=Tacna" }, Read(connection.Query("SELECT origin FROM trip WHERE dest = 'Quito' ORDER BY origin DESC LIMIT 1", null)));
+                Assert.Equal(new[] { "RedisKey=trip:3,dest=Quito,origin=Tacna" }, Read(connection.Query("SELECT * FROM trip WHERE RedisKey = 'trip:3'", null)));
+            }
+        }
+
+        [Fact]
         public void ATablePatternWithoutATrailingStarIsRejected()
         {
             var error = Assert.Throws<RedisCommandException>(() => Connect("TablePattern=customer").GetTables(null, null, null));
