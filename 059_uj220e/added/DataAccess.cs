@@ -38,7 +38,7 @@ namespace uj220e {
 			StatementType type = query.GetStatementType();
 			LWT item = connection.Run(type.ToString(), query, null);
 			if(type != StatementType.SELECT) {
-				return new KRs(new ColumnInfo[0], item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
+				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : av.YY(connection, query.GetStatement().GetTableName()).Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
 			}
 			pD table = av.YY(connection, query.GetStatement().GetTableName());
 			List<ColumnInfo> selected = new List<ColumnInfo>();

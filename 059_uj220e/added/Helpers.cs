@@ -248,7 +248,7 @@ namespace uj220e {
 
 		public static void YG(SqlValueExpression expression, iK value) {
 			object parameter = expression.Evaluate().GetOriginalValue();
-			value.Q = parameter == null ? null : Convert.ToString(parameter, System.Globalization.CultureInfo.InvariantCulture);
+			value.Q = parameter == null ? null : parameter is bool ? ((bool)parameter ? "true" : "false") : Convert.ToString(parameter, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>A column compared with a value: the column (by name) and both values; false for anything else.</summary>

@@ -471,7 +471,7 @@ namespace uj220e
 			{
 				Ljh path = new Ljh("/json/data").Gj("/");
 				Lbs cell = cmv.N().xh((string)keys.GT());
-				int type = Lp<Li>.afu;
+				int type = av.Yx(cell.d().GetDataType(), Lp<Li>.afu);
 				String value = cell.y();
 				// Columns marked as URL parameters are left out of the body, because they travel
 				// in the request path or query instead.

@@ -67,6 +67,24 @@ namespace BackEnd.Tests.Provider059
         }
 
         [Fact]
+        public void InsertAndUpdateSendTypedValuesAndGiveTheAnswersRow()
+        {
+            using (LocalHttpServer server = Server(200, "{\"data\":{\"gid\":\"t9\",\"name\":\"Write\",\"completed\":true}}"))
+            {
+                IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                IResultSet inserted = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO Tasks (Name, Completed, WorkspaceId) VALUES ('Write', true, 'w1')"), 0)), null, 0);
+                IResultSet updated = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET Completed = true WHERE Id = 't9'"), 0)), null, 0);
+
+                Assert.Equal("POST /api/1.0/tasks {\"data\":{\"name\":\"Write\",\"completed\":true,\"workspace\":\"w1\"}}", server.Requests[0].Method + " " + server.Requests[0].PathAndQuery + " " + server.Requests[0].Body);
+                Assert.Equal("PUT /api/1.0/tasks/t9/ {\"data\":{\"completed\":true}}", server.Requests[1].Method + " " + server.Requests[1].PathAndQuery + " " + server.Requests[1].Body);
+                Assert.Equal(1, inserted.GetRowsAffected());
+                Assert.True(inserted.Next());
+                Assert.Equal("t9", inserted.GetValue(Array.FindIndex(inserted.GetMetadata(), column => column.GetColumnName() == "Id")));
+                Assert.Equal(1, updated.GetRowsAffected());
+            }
+        }
+
+        [Fact]
         public void AttachmentsWithoutATaskAreRefusedBeforeAnyRequest()
         {
             using (LocalHttpServer server = Server(200, "{\"data\":[]}"))

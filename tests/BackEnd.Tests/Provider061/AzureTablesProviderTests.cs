@@ -29,6 +29,7 @@ namespace BackEnd.Tests.Provider061 {
 			server = new LocalHttpServer(request => {
 				LocalHttpServer.Reply reply;
 				return answers.TryGetValue(request.Method + " " + request.PathAndQuery, out reply) ? reply
+					: request.Headers["X-HTTP-Method"] == "MERGE" && request.Headers["If-Match"] == null ? new LocalHttpServer.Reply { Status = 204 }
 					: new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"odata.error\":{\"code\":\"ResourceNotFound\",\"message\":{\"value\":\"The specified resource does not exist.\"}}}" };
 			});
 		}
@@ -121,6 +122,24 @@ namespace BackEnd.Tests.Provider061 {
 			LocalHttpServer.Request delete = server.Requests.Last();
 			Assert.Equal("DELETE /devstoreaccount1/people(PartitionKey='p1',RowKey='r9')", delete.Method + " " + delete.PathAndQuery);
 			Assert.Equal("*", delete.Headers["If-Match"]);
+		}
+
+		[Fact]
+		public void UpdateMergesOnlyAnEntityThatIsThere() {
+			// The service merges into an entity that is there; a MERGE without If-Match inserts a missing one.
+			string entity = "POST /devstoreaccount1/people(PartitionKey='p1',RowKey='r1')";
+			Answer(entity, 204, "");
+			server.Requests.Clear();
+			ConnectionContext connection = Connect();
+
+			IResultSet result = Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'r1'");
+			Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'r9'"));
+
+			Assert.Equal(1, result.GetRowsAffected());
+			LocalHttpServer.Request merge = server.Requests.First(r => r.Method + " " + r.PathAndQuery == entity);
+			Assert.Equal("MERGE * {\"Name\":\"Al\"}", merge.Headers["X-HTTP-Method"] + " " + merge.Headers["If-Match"] + " " + merge.Body);
+			Assert.Equal("The specified resource does not exist.", error.Message);
+			Assert.Equal("*", server.Requests.Last().Headers["If-Match"]);
 		}
 
 		[Fact]

@@ -13,6 +13,8 @@ namespace App.Cryptography
 
             // Required method parameters
             base.U = true;
+            // The MERGE goes with If-Match (the WHERE's Etag, else *): without it the service inserts a missing entity.
+            base.i = true;
 
             this.csf = "json";
 
