@@ -12,10 +12,11 @@ namespace ehp220I
 	/// The records of a JSON response, read one at a time (X), each as values (C) under a header all records share
 	/// (H). The records are the elements at the repeat path ("/json" is the document, each further name a member,
 	/// through arrays). With named elements (path to name), a record's values are the texts at those paths (a path
-	/// equal to the repeat path is the record's JSON text, also given as AzO.f); otherwise its members, objects
-	/// flattened into names joined by the separator (unless FlattenObjects is false), the first FlattenArrays elements
-	/// of an array into name.0, name.1, ..., an array of plain values as the values joined by commas and any other
-	/// array as its JSON text. With PushRawJsonValues a value is its JSON text (a string keeps its quotes).
+	/// outside the repeat path is read from the record as if the record were /json; a path equal to the repeat path
+	/// is the record's JSON text, also given as AzO.f); otherwise its members, objects flattened into names joined by
+	/// the separator (unless FlattenObjects is false), the first FlattenArrays elements of an array into name.0,
+	/// name.1, ..., an array of plain values as the values joined by commas and any other array as its JSON text.
+	/// With PushRawJsonValues a value is its JSON text (a string keeps its quotes).
 	/// </summary>
 	internal sealed class JsonRecords
 	{
@@ -100,7 +101,10 @@ namespace ehp220I
 		private void Read(JToken record) {
 			if (elements != null) {
 				foreach (object path in elements.Keys()) {
-					string relative = Convert.ToString(path).Substring(Math.Min(Convert.ToString(path).Length, repeatPath.TrimEnd('/').Length));
+					// A path outside the repeat path (a column's /json/name where the records are a query's
+					// documents) is the record's member of that name.
+					int start = Convert.ToString(path).StartsWith(repeatPath.TrimEnd('/'), StringComparison.OrdinalIgnoreCase) ? repeatPath.TrimEnd('/').Length : "/json".Length;
+					string relative = Convert.ToString(path).Substring(Math.Min(Convert.ToString(path).Length, start));
 					List<JToken> found = Select(record, "/json" + relative);
 					Put(Convert.ToString(elements.N(path)), found.Count == 0 ? null : Text(found[0]));
 				}

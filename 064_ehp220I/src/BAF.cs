@@ -354,7 +354,9 @@ namespace ehp220I {
               } else
                 path = columnName;
 
-              // An AS clause is added only when the alias differs from the column name.
+              // An AS clause is added only when the alias differs from the column name; a column
+              // given without an alias (the DELETE's read-back columns) takes its name as alias.
+              if(general.GetAlias() == null) general.SetAlias(general.GetColumnName());
               String aliasClause = !FS.SG(general.GetColumnName(), general.GetAlias()) ? " AS " + FS.ff(general.GetAlias()) : "";
               aliasMap.N(general.GetAlias().ToLower(), FS.ff(general.GetAlias()));
               string separator = ByS.h.ToString();
@@ -538,9 +540,8 @@ namespace ehp220I {
       }
 
       /// <summary>
-      /// Builds the WHERE text. The first condition and every AND condition each write " WHERE ..."
-      /// into the AND part, so two AND conditions give two WHERE keywords. OR conditions are
-      /// gathered separately and appended after it.
+      /// Builds the WHERE text. The first condition writes " WHERE ..." into the AND part and every
+      /// later AND condition " AND ...". OR conditions are gathered separately and appended after it.
       /// </summary>
       private string BuildWhere() {
           AGB builder = new AGB();
@@ -561,7 +562,7 @@ namespace ehp220I {
               else
                   target = collectionAlias + QuotePath(columnName);
               if(logicalOperator == EvdeFen.Sql.SqlLogicalOperator.And || andPart.W() == 0) {
-                  andPart.pw(" WHERE ").pw(target).pw(comparison).pw(value);
+                  andPart.pw(andPart.W() == 0 ? " WHERE " : " AND ").pw(target).pw(comparison).pw(value);
               } else {
                   // The first OR fragment has no leading space, because a space is added when the
                   // parts are joined.

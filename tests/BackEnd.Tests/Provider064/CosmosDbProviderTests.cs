@@ -32,10 +32,10 @@ namespace BackEnd.Tests.Provider064
 				string answer;
 				lock (answers)
 				{
-					if (!(range != null && answers.TryGetValue(key + " range " + range, out answer)) && !(next != null && answers.TryGetValue(key + " next " + next, out answer)) && !answers.TryGetValue(key, out answer))
+					if (!(range != null && answers.TryGetValue(key + " range " + range, out answer)) && !(next != null && answers.TryGetValue(key + " next " + next, out answer)) && !answers.TryGetValue(key + " " + request.Body, out answer) && !answers.TryGetValue(key, out answer))
 						return Json(404, "{\"code\":\"NotFound\",\"message\":\"Resource Not Found\"}");
 				}
-				LocalHttpServer.Reply reply = Json(200, answer.Split('|')[0]);
+				LocalHttpServer.Reply reply = Json(answer.Length == 0 ? 204 : 200, answer.Split('|')[0]);
 				if (answer.Contains("|"))
 					reply.Headers["x-ms-continuation"] = answer.Split('|')[1];
 				return reply;
@@ -132,6 +132,31 @@ namespace BackEnd.Tests.Provider064
 		{
 			Exception error = Assert.ThrowsAny<Exception>(() => Query("SELECT name FROM Items"));
 			Assert.Equal("Resource Not Found", error.Message);
+		}
+
+		[Fact]
+		public void ConditionsJoinWithAndAndAnUpdateOrDeleteReadsItsDocumentThenWritesIt()
+		{
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND C[\"name\"] = \"Apple\"")] = "{\"Documents\":[{\"name\":\"Apple\"}],\"_count\":1}";
+			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND name = 'Apple'")));
+
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C WHERE C[\"_rid\"] = \"r1\"")] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":3,\"_etag\":\"e1\"}],\"_count\":1}";
+			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":4,\"_etag\":\"e2\"}";
+			Assert.Equal(1, Query("UPDATE Items SET qty = 4 WHERE _rid = 'r1'").GetRowsAffected());
+			LocalHttpServer.Request update = server.Requests.FindLast(r => r.Method == "PUT");
+			Assert.Equal("{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"_etag\":\"e1\",\"qty\":4}", update.Body);
+			Assert.Equal("[\"fruit\"]", update.Headers["x-ms-documentdb-partitionkey"]);
+
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"_rid\"], C[\"category\"] FROM C WHERE C[\"_rid\"] = \"r1\"")] = "{\"Documents\":[{\"_rid\":\"r1\",\"category\":\"fruit\"}],\"_count\":1}";
+			answers["DELETE " + Docs + "/r1"] = "";
+			Assert.Equal(1, Query("DELETE FROM Items WHERE _rid = 'r1'").GetRowsAffected());
+			LocalHttpServer.Request delete = Assert.Single(server.Requests, r => r.Method == "DELETE");
+			Assert.Equal("[\"fruit\"]", delete.Headers["x-ms-documentdb-partitionkey"]);
+		}
+
+		private static string QueryBody(string text)
+		{
+			return "{\"query\":\"" + text.Replace("\"", "\\\"") + "\",\"parameters\":[]}";
 		}
 
 		private static LocalHttpServer.Reply Json(int status, string body)
