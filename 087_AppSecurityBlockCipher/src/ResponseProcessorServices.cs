@@ -253,7 +253,7 @@ namespace App.Security.BlockCipher
             Context.Au("IsPseudoColumn", string.Concat(item.IsPseudoColumn));
             Context.Au("values", item.Values);          
             Context.xC();
-            uniqueList.Add(item.Name);
+            uniqueList.Add(item.Name.ToLower());
         }
 
         private void addApiColumns(string tableName)

@@ -53,8 +53,8 @@ namespace SuiteCrmConnector {
 
         /// <summary>
         /// Returns whether the expression can be sent to the service. Anything it rejects is added
-        /// to unsupportedExpressions for local filtering. An equality on the key column switches a
-        /// SELECT to get_entry.
+        /// to unsupportedExpressions for local filtering. An equality on the key column that every
+        /// row must meet (no OR above it) switches a SELECT to get_entry.
         /// </summary>
         public bool CanPushDown(Sql.SqlExpression expression)
         {
@@ -121,7 +121,9 @@ namespace SuiteCrmConnector {
 
                             string op=criteria.GetOperatorAsString();
 
-                            cond=!info.GetIsKey();
+                            // A key inside an OR (or under one) does not hold for every row, so
+                            // it goes into the query as any other column.
+                            cond=!info.GetIsKey()||this.Kind==EvdeFen.Sql.StatementType.SELECT&&!this.HoldsForEveryRow(this.statement.GetCriteria(),expression);
 
                             if(!cond) {
                                 cond=!(this.Kind==EvdeFen.Sql.StatementType.SELECT);
@@ -198,6 +200,13 @@ namespace SuiteCrmConnector {
             }
 
             return true;
+        }
+
+        private bool HoldsForEveryRow(Sql.SqlExpression where, Sql.SqlExpression expression)
+        {
+            Sql.SqlCondition condition=where as Sql.SqlCondition;
+
+            return where==expression||condition!=null&&condition.GetLogicOp()==Sql.SqlLogicalOperator.And&&(this.HoldsForEveryRow(condition.GetLeft(),expression)||this.HoldsForEveryRow(condition.GetRight(),expression));
         }
 
         public void BuildParameters()

@@ -55,6 +55,31 @@ namespace BackEnd.Tests.Provider087 {
 			Assert.Equal(2, connection.Requests.Count);
 		}
 
+		private sealed class ListenerConnection : ProviderConnection {
+			private readonly string baseUrl;
+
+			public ListenerConnection(string connectionString, string baseUrl) : base(connectionString) {
+				this.baseUrl = baseUrl;
+			}
+
+			protected internal override byte[] Send(DataNode options, out int status) {
+				options.sN("url", options.xE("url").Replace(Api, baseUrl.TrimEnd('/') + "/"));
+				return base.Send(options, out status);
+			}
+		}
+
+		[Fact]
+		public void RepeatedColumnNamesInAnyCaseGetNumberedThroughTheHttpPath() {
+			using (BackEnd.Tests.Providers.LocalHttpServer server = new BackEnd.Tests.Providers.LocalHttpServer(request => new BackEnd.Tests.Providers.LocalHttpServer.Reply {
+				ContentType = "application/json",
+				Body = "{\"dataset\":{\"dataset_code\":\"UST\",\"database_code\":\"FED\",\"column_names\":[\"Date\",\"Yield\",\"Yield\",\"YIELD\"]}}"
+			})) {
+				ColumnInfo[] columns = new ListenerConnection("APIKey=k1;DatabaseCode=FED", server.BaseUrl).GetColumns(null, null, "UST");
+				Assert.Equal(new[] { "Date", "Yield", "Yield2", "YIELD3", "Collapse", "Transform" }, columns.Select(c => c.GetColumnName()));
+				Assert.Equal("/datasets/FED/UST/metadata?api_key=k1", server.Requests.Single().PathAndQuery);
+			}
+		}
+
 		[Fact]
 		public void WithoutADatabaseCodeTheFirstDatabaseIsAskedForOnceAndKeptOnTheConnection() {
 			AnsweringConnection connection = new AnsweringConnection("APIKey=k2");

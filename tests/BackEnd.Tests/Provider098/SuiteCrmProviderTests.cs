@@ -147,6 +147,23 @@ namespace BackEnd.Tests.Provider098
         }
 
         [Fact]
+        public void AKeyEqualityInsideAnOrStaysInTheListQuery()
+        {
+            methods["get_entry_list"] = data => (string)data["query"] == "((accounts.name LIKE 'A%') OR (accounts.id = 'b9') )"
+                ? "{\"result_count\":3,\"total_count\":\"3\",\"next_offset\":3,\"entry_list\":[" + Entry("a1", "Acme", "10.5") + "," + Entry("a2", "Apex", "20") + "," + Entry("b9", "Bolt", "7") + "]}"
+                : "{\"result_count\":0,\"total_count\":\"0\",\"next_offset\":0,\"entry_list\":[]}";
+            methods["get_entry"] = data => "{\"entry_list\":[" + Entry((string)data["id"], "Bolt", "7") + "],\"relationship_list\":[]}";
+            using (SuiteCrmConnection connection = Open())
+            {
+                Assert.Equal(new[] { "a1|Acme", "a2|Apex", "b9|Bolt" }, Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'A%' OR ID = 'b9' ORDER BY ID"));
+                Assert.Equal(new[] { "b9|Bolt" }, Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'B%' AND ID = 'b9'"));
+            }
+
+            Assert.StartsWith("get_entry_list {\"session\":\"s1\",\"module_name\":\"Accounts\",\"query\":\"((accounts.name LIKE 'A%') OR (accounts.id = 'b9') )\"", calls[3]);
+            Assert.StartsWith("get_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"id\":\"b9\"", calls[4]);
+        }
+
+        [Fact]
         public void AnUpdateReadsItsEntryFirstAndWritesGoAsSetEntry()
         {
             methods["get_entry"] = data => "{\"entry_list\":[" + Entry("a1", "Acme", "10.5") + "],\"relationship_list\":[]}";
