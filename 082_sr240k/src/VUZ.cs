@@ -1185,11 +1185,11 @@ namespace sr240k
 
                 if (bSelectStatement)
                 {
-                    result = this.GetSelectResult(rsmd.n(), parameters, columns);
+                    result = this.GetSelectResult(conn, rsmd.n(), parameters, columns);
                 }
                 else
                 {
-                    MariaDBMessageResultSet res = (MariaDBMessageResultSet)ExecuteDML(rsmd.n(), parameters, bInsertnStatement ? query.GetQuery().GetInsert().GetTable() : null, columns);
+                    MariaDBMessageResultSet res = (MariaDBMessageResultSet)ExecuteDML(conn, rsmd.n(), parameters, bInsertnStatement ? query.GetQuery().GetInsert().GetTable() : null, columns);
 
                     // After a prepared INSERT that returned a result, the table's columns are
                     // fetched again so HandleBatchedIdentity can find the key column.
@@ -2236,12 +2236,12 @@ namespace sr240k
 
         /// <summary>
         /// Sends the execute packet for an already prepared statement id. A missing response is an
-        /// error. The reader takes its settings from this.connection, not from the statement's
-        /// connection.
+        /// error. It runs on the statement's connection, the one it was prepared on, and the reader
+        /// takes its settings from there.
         /// </summary>
-        private EvdeFen.Sql.IResultSet GetSelectResult(int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.ColumnInfo[] columns)
+        private EvdeFen.Sql.IResultSet GetSelectResult(VUM conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.ColumnInfo[] columns)
         {
-            VbY protocol = this.connection.i();
+            VbY protocol = conn.i();
             MariaDBTransport channel = protocol.J();
             VSt packet = new VSK();
             EvdeFen.Sql.IResultSet result;
@@ -2254,13 +2254,13 @@ namespace sr240k
                 if (response == null)
                     throw new YS("Statement", "No expected response packet from server.");
 
-                VUt resultSet = new VUt(null, this.connection);
-                resultSet.gg(this.connection.i(), response);
+                VUt resultSet = new VUt(null, conn);
+                resultSet.gg(conn.i(), response);
                 resultSet.sX();
                 resultSet.w(true);
-                resultSet.e(this.connection.u());
-                resultSet.b(this.connection.Q());
-                resultSet.M(this.connection.Fi());
+                resultSet.e(conn.u());
+                resultSet.b(conn.Q());
+                resultSet.M(conn.Fi());
                 result = resultSet;
             }
             catch (YS e)
@@ -2275,9 +2275,9 @@ namespace sr240k
         /// The response header 0 is an OK packet, and 255 is an error packet. Error 1053 is raised
         /// as OPb and every other error as YS. Any other header falls through and returns null.
         /// </summary>
-        private EvdeFen.Sql.IResultSet ExecuteDML(int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.SqlTable table, EvdeFen.Sql.ColumnInfo[] columns)
+        private EvdeFen.Sql.IResultSet ExecuteDML(VUM conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.SqlTable table, EvdeFen.Sql.ColumnInfo[] columns)
         {
-            VbY protocol = this.connection.i();
+            VbY protocol = conn.i();
             MariaDBTransport channel = protocol.J();
             VSt packet = new VSK();
 

@@ -182,6 +182,7 @@ namespace ShopifyConnector {
 				}
 			}
 			if (chosen == null) {
+				if (write) throw new ApiException("500", "The statement's WHERE clause gives no value for the names in the table's endpoints ({0}).", string.Join(", ", endpoints));
 				return "";
 			}
 			List<string> used = new List<string>();

@@ -148,6 +148,47 @@ namespace BackEnd.Tests.MariaDb
         }
 
         [Fact]
+        public void APreparedStatementMadeWhileAReaderIsOpenRunsOnItsOwnConnection()
+        {
+            Settings settings = new Settings();
+            VUZ access = settings.Access = new VUZ(settings);
+            access.Connect();
+            string table = "m082_open_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                Run(access, "CREATE TABLE " + table + " (id INT PRIMARY KEY, name VARCHAR(40))").Close();
+                try
+                {
+                    Run(access, "INSERT INTO " + table + " (id, name) VALUES (1, 'one'), (2, 'two'), (3, 'three')").Close();
+                    IResultSet open = Run(access, "SELECT id FROM " + table + " ORDER BY id");
+                    Assert.True(open.Next());
+
+                    IDataStatement select = access.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT name FROM " + table + " WHERE id = ?"), 1));
+                    access.PrepareQuery(select);
+                    IResultSet rows = access.ExecuteQuery(select, Parameters("id", 3), 0);
+                    Assert.True(rows.Next());
+                    Assert.Equal("three", rows.GetValue(0));
+                    Assert.False(rows.Next());
+                    rows.Close();
+                    select.Close();
+
+                    Assert.Equal("1", Convert.ToString(open.GetValue(0)));
+                    Assert.True(open.Next());
+                    Assert.Equal("2", Convert.ToString(open.GetValue(0)));
+                    open.Close();
+                }
+                finally
+                {
+                    Run(access, "DROP TABLE " + table).Close();
+                }
+            }
+            finally
+            {
+                access.Disconnect();
+            }
+        }
+
+        [Fact]
         public void BatchedInsertsAreMergedAndCountedPerRow()
         {
             Settings settings = new Settings();
