@@ -44,7 +44,20 @@ namespace quabera {
 			}
 			context.Put("connection", connection);
 			context.Put("query", query);
-			new StatementExecutor().bt(context);
+			// An Id IN list goes in pages of the size wBl.xl gives for the table (a batchGet takes about 200 names).
+			SqlCriteria ids = Ids(query);
+			SqlExpression list = ids == null ? null : ids.GetRight();
+			List<SqlExpression> values = ids == null ? null : new List<SqlExpression>(((SqlExpressionList)list).GetExprList());
+			int size = ids == null ? -1 : ((QTx)new wBl().xl(query.GetStatement().GetTableName(), "Id")).Size;
+			for(int start = 0; start == 0 || (size > 0 && start < values.Count); start += Math.Max(size, 1)) {
+				if(size > 0) {
+					ids.SetRight(new SqlExpressionList(values.GetRange(start, Math.Min(size, values.Count - start)).ToArray()));
+				}
+				new StatementExecutor().bt(context);
+			}
+			if(ids != null) {
+				ids.SetRight(list);
+			}
 			xdd<QFu> rows = source.Results ?? context.Rows;
 			if(query.GetStatementType() == StatementType.SELECT) {
 				return new RowsResultSet(Selected(query), rows, -1);
@@ -85,6 +98,22 @@ namespace quabera {
 			return new RowsResultSet(new ColumnInfo[0], new xdd<QFu>(), insert.GetValues().Size());
 		}
 
+		/// <summary>A SELECT's AND-joined Id IN (...) list, or null.</summary>
+		private static SqlCriteria Ids(SqlParser query) {
+			List<SqlConditionNode> nodes = new List<SqlConditionNode>();
+			nodes.Add(query.GetStatementType() == StatementType.SELECT ? query.GetSelect().GetCriteria() : null);
+			for(int i = 0; i < nodes.Count; i++) {
+				SqlCriteria c = nodes[i] as SqlCriteria;
+				if(nodes[i] is SqlCondition && ((SqlCondition)nodes[i]).GetLogicOp() == SqlLogicalOperator.And) {
+					nodes.Add(((SqlCondition)nodes[i]).GetLeft());
+					nodes.Add(((SqlCondition)nodes[i]).GetRight());
+				} else if(c != null && c.GetOperator() == ComparisonType.IN && c.GetLeft() is SqlGeneralColumn && CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), "Id") && c.GetRight() is SqlExpressionList) {
+					return c;
+				}
+			}
+			return null;
+		}
+
 		private ColumnInfo[] Selected(SqlParser query) {
 			GO columns = Ae.D(connection, query.GetStatement().GetTableName());
 			List<ColumnInfo> selected = new List<ColumnInfo>();
@@ -121,9 +150,52 @@ namespace quabera {
 		public Qxp(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
-	/// <summary>The evaluation layer; it passes every call on.</summary>
+	/// <summary>
+	/// The evaluation layer: a SELECT on a table reads all the table's columns (and, where a condition, order or offset
+	/// is applied to the rows, all its rows); the engine's row filter then applies the statement to the rows, with its
+	/// condition less the AND-joined comparisons of input columns (SearchTerms), which the rows do not hold.
+	/// </summary>
 	internal class eT : ProxyIDataAccess {
 		public eT(IDataConnection a, IDataAccess b) : base(a, b) { }
+
+		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
+			if(statement.GetQuery().GetQuery().GetStatementType() != StatementType.SELECT || select.GetTable() == null || select.GetTable().GetQuery() != null) {
+				return base.ExecuteQuery(statement, commandParameters, behavior);
+			}
+			SqlConditionNode criteria = select.GetCriteria();
+			SqlConditionNode onRows = criteria == null ? null : OnRows(criteria, next.GetColumns(null, null, select.GetTable().GetName(), null));
+			SqlCollection<SqlColumn> columns = select.GetColumns();
+			SqlExpression limit = select.GetLimitExpr();
+			SqlCollection<SqlColumn> all = new SqlCollection<SqlColumn>();
+			all.Add(new SqlWildcardColumn());
+			select.SetColumns(all);
+			if(onRows != null || select.GetOrderBy().Size() > 0 || select.GetOffset() > 0) {
+				select.SetLimitExpr(null);
+			}
+			try {
+				IResultSet rows = base.ExecuteQuery(statement, commandParameters, behavior);
+				select.SetColumns(columns);
+				select.SetLimitExpr(limit);
+				select.SetCriteria(onRows);
+				return RowFilter.Apply(rows, select);
+			} finally {
+				select.SetColumns(columns);
+				select.SetLimitExpr(limit);
+				select.SetCriteria(criteria);
+			}
+		}
+
+		/// <summary>The condition without its AND-joined comparisons of input columns.</summary>
+		private static SqlConditionNode OnRows(SqlConditionNode a, ColumnInfo[] columns) {
+			SqlCondition and = a as SqlCondition;
+			if(and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = OnRows(and.GetLeft(), columns), right = OnRows(and.GetRight(), columns);
+				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			SqlGeneralColumn column = a is SqlCriteria ? ((SqlCriteria)a).GetLeft() as SqlGeneralColumn : null;
+			return column != null && Array.Exists(columns, c => CT.Og(c.GetColumnName(), column.GetColumnName()) && CT.Oa(c.GetExtraInfo("IsPseudoColumn"), false)) ? null : a;
+		}
 	}
 
 	/// <summary>The OAuth layer (DbOptions.UseOAuth set); it passes every call on.</summary>

@@ -137,11 +137,11 @@ namespace quabera {
 			return Column(ordinal, properties.Rows[0]);
 		}
 
-		/// <summary>A column from the values SetColumnProperties writes.</summary>
+		/// <summary>A column from the values SetColumnProperties writes (its extra info: the "other:" values and IsPseudoColumn, set for an input).</summary>
 		private ColumnInfo Column(int ordinal, QFu row) {
 			List<string> extra = new List<string>();
 			foreach(string key in row.MO()) {
-				if(key.StartsWith("other:", StringComparison.OrdinalIgnoreCase) && row.Mp(key) != null) {
+				if((key.StartsWith("other:", StringComparison.OrdinalIgnoreCase) || key == "IsPseudoColumn") && row.Mp(key) != null) {
 					extra.Add(key);
 					extra.Add(row.Mp(key));
 				}

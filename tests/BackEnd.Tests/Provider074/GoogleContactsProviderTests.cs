@@ -124,29 +124,65 @@ namespace BackEnd.Tests.Provider074
             Assert.StartsWith("GET /v1/contactGroups/gone?groupFields=", LastRequest());
         }
 
-        [Fact]
-        public void AGroupsTableReadsItsMembersIdsAndThenTheirContactsInOneBatchGet()
+        // The person fields a SELECT on a group's table asks for: the selectable columns' fields.
+        private const string PersonFields = "personFields=names,nicknames,birthdays,genders,photos,emailAddresses,phoneNumbers,addresses,ageRanges,biographies,"
+            + "calendarUrls,clientData,coverPhotos,events,externalIds,fileAses,imClients,interests,locales,locations,memberships,miscKeywords,occupations,organizations,"
+            + "relations,sipAddresses,skills,urls,userDefined";
+
+        private static string People(IEnumerable<string[]> people)
         {
+            List<string> responses = new List<string>();
+            foreach (string[] p in people)
+            {
+                responses.Add("{\"person\":{\"resourceName\":\"people/" + p[0] + "\",\"names\":[{\"givenName\":\"" + p[1] + "\",\"familyName\":\"" + p[2] + "\"}]}}");
+            }
+            return "{\"responses\":[" + string.Join(",", responses) + "]}";
+        }
+
+        [Fact]
+        public void AGroupsTableReadsItsMembersIdsAndThenTheirContactsInBatchGetsOf50AndAppliesTheStatementToTheRows()
+        {
+            answers["GET /v1/contactGroups?pageSize=1000"] = Groups.Replace("]}", ",{\"resourceName\":\"contactGroups/big\",\"formattedName\":\"Big\",\"groupType\":\"USER_CONTACT_GROUP\"}]}");
             answers["GET /v1/contactGroups/g1?maxMembers=25000&groupFields=memberCount"] = "{\"resourceName\":\"contactGroups/g1\",\"memberCount\":3,\"memberResourceNames\":[\"people/c1\",\"people/c2\",\"people/c3\"]}";
             answers["GET /v1/contactGroups/family?maxMembers=25000&groupFields=memberCount"] = "{\"resourceName\":\"contactGroups/family\",\"memberCount\":0}";
-            string people = "{\"responses\":[";
-            foreach (string[] p in new[] { new[] { "c1", "Ann", "Lee" }, new[] { "c2", "Bob", "Ray" }, new[] { "c3", "Cy", "Lee" } })
-            {
-                people += (p[0] == "c1" ? "" : ",") + "{\"person\":{\"resourceName\":\"people/" + p[0] + "\",\"names\":[{\"givenName\":\"" + p[1] + "\",\"familyName\":\"" + p[2] + "\"}]}}";
-            }
-            answers["GET /v1/people:batchGet?resourceNames=people/c1&resourceNames=people/c2&resourceNames=people/c3&personFields=names,nicknames,birthdays,genders,photos,"
-                + "emailAddresses,phoneNumbers,addresses,ageRanges,biographies,calendarUrls,clientData,coverPhotos,events,externalIds,fileAses,imClients,interests,locales,"
-                + "locations,memberships,miscKeywords,occupations,organizations,relations,sipAddresses,skills,urls,userDefined"] = people + "]}";
+            answers["GET /v1/people:batchGet?resourceNames=people/c1&resourceNames=people/c2&resourceNames=people/c3&" + PersonFields] =
+                People(new[] { new[] { "c1", "Ann", "Lee" }, new[] { "c2", "Bob", "Ray" }, new[] { "c3", "Cy", "Lee" } });
             IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
 
             Assert.Equal(new[] { "c1|Ann|Lee", "c2|Bob|Ray", "c3|Cy|Lee" }, Run(chain, "SELECT Id, GivenName, FamilyName FROM Friends"));
             Assert.Contains("GET /v1/contactGroups/g1?maxMembers=25000&groupFields=memberCount Bearer t", Requests());
             Assert.Equal(3, Run(chain, "SELECT * FROM Friends").Count);
             Assert.Equal(2, Requests().FindAll(r => r.StartsWith("GET /v1/people:batchGet?resourceNames=people/c1&resourceNames=people/c2&resourceNames=people/c3&personFields=")).Count);
+            // What the service does not take is applied to the rows: the condition, the order, the limit after the condition and the select list.
+            Assert.Equal(new[] { "c3", "c1" }, Run(chain, "SELECT Id FROM Friends WHERE FamilyName = 'Lee' ORDER BY GivenName DESC"));
+            Assert.Equal(new[] { "Cy" }, Run(chain, "SELECT GivenName AS G FROM Friends WHERE GivenName = 'Cy' LIMIT 1"));
+            Assert.Equal(new[] { "2" }, Run(chain, "SELECT COUNT(*) FROM Friends WHERE FamilyName = 'Lee'"));
             // A group without members gives no row and asks for no contact.
             Assert.Empty(Run(chain, "SELECT Id FROM Family"));
             Assert.Contains("GET /v1/contactGroups/family?maxMembers=25000&groupFields=memberCount Bearer t", Requests());
-            Assert.Equal(2, Requests().FindAll(r => r.StartsWith("GET /v1/people:batchGet")).Count);
+            Assert.Equal(5, Requests().FindAll(r => r.StartsWith("GET /v1/people:batchGet")).Count);
+
+            // 120 members are asked for in batchGets of 50, 50 and 20 names.
+            List<string> ids = new List<string>();
+            for (int i = 0; i < 120; i++)
+            {
+                ids.Add("m" + i);
+            }
+            answers["GET /v1/contactGroups/big?maxMembers=25000&groupFields=memberCount"] = "{\"resourceName\":\"contactGroups/big\",\"memberCount\":120,\"memberResourceNames\":[\"people/"
+                + string.Join("\",\"people/", ids) + "\"]}";
+            for (int start = 0; start < 120; start += 50)
+            {
+                List<string> page = ids.GetRange(start, Math.Min(50, 120 - start));
+                answers["GET /v1/people:batchGet?resourceNames=people/" + string.Join("&resourceNames=people/", page) + "&" + PersonFields] =
+                    People(page.ConvertAll(id => new[] { id, "N" + id, id == "m7" || id == "m77" ? "Lee" : "Ray" }));
+            }
+            int before = Requests().Count;
+
+            Assert.Equal(120, Run(chain, "SELECT Id FROM Big").Count);
+            Assert.Equal(new[] { "m7|Nm7", "m77|Nm77" }, Run(chain, "SELECT Id, GivenName FROM Big WHERE FamilyName = 'Lee'"));
+            List<string> batches = Requests().GetRange(before, Requests().Count - before).FindAll(r => r.StartsWith("GET /v1/people:batchGet"));
+            Assert.Equal(6, batches.Count);
+            Assert.StartsWith("GET /v1/people:batchGet?resourceNames=people/m100&", batches[2]);
         }
 
         [Fact]
