@@ -56,7 +56,8 @@ namespace dno220X
     }
 
     /// <summary>
-    /// The record models of the API versions, read from the service's XML schemas (*.xsd) in the metadata folder:
+    /// The record models of the API versions, read from the service's XML schemas (*.xsd) that ship beside the
+    /// assembly (NetSuiteMetadata: the simple types a SELECT reads) and those of the metadata folder (which add or replace):
     /// each complex type is a Bxd (S: its base type, A: its elements, M: its attributes; each element with M/D its
     /// type's name, H its type's prefix and S its type's model), each simple type with values a BxH (M: the values);
     /// a type's A is its namespace and v the schema's prefix of it. e applies the connection's settings to a call.
@@ -76,14 +77,15 @@ namespace dno220X
             }
         }
 
-        /// <summary>Reads the models of the version from the schemas of the folder (none when it has none).</summary>
+        /// <summary>Reads the models of the version from the shipped schemas, then from those of the folder.</summary>
         public static fzv<string, BxM> Load(string version, string folder)
         {
             var found = new fzv<string, BxM>();
             var types = new Dictionary<string, string>();
-            if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
+            foreach (string place in new[] { Path.Combine(Path.GetDirectoryName(new Uri(typeof(Bnu).Assembly.CodeBase).LocalPath), "NetSuiteMetadata"), folder })
+            if (!string.IsNullOrEmpty(place) && Directory.Exists(place))
             {
-                foreach (string file in Directory.GetFiles(folder, "*.xsd"))
+                foreach (string file in Directory.GetFiles(place, "*.xsd"))
                 {
                     var document = new System.Xml.XmlDocument();
                     document.Load(file);

@@ -160,10 +160,13 @@ namespace dwo220E {
 		/// <summary>The folder for temporary files.</summary>
 		public static string U() { return Path.GetTempPath(); }
 
-		/// <summary>A file: URI or path made a local path.</summary>
+		/// <summary>A file: URI or path made a local path; any other URI made the name of its local temporary copy
+		/// (its address without scheme and query, kept to name characters, so the extension stays).</summary>
 		public static string y(string uri) {
 			if(uri == null) return null;
 			if(uri.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return new Uri(uri).LocalPath;
+			int scheme = uri.IndexOf("://", StringComparison.Ordinal);
+			if(scheme > 1) return Regex.Replace(uri.Split('?')[0].Substring(scheme + 3), "[^A-Za-z0-9._-]", "_");
 			return uri;
 		}
 

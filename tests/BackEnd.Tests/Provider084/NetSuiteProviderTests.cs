@@ -27,6 +27,12 @@ namespace BackEnd.Tests.Provider084
             + "    <attr name=\"AcctName\" xs:type=\"string\" other:xpath=\"acctname\" />\r\n"
             + "  </api:info>\r\n</api:script>\r\n";
 
+        private const string CustomerSchema = "<api:script xmlns:api=\"http://apiscript.com/ns?v1\">\r\n"
+            + "  <api:info title=\"Customer\" other:searchname=\"CustomerSearchAdvanced\" other:namespaceuri=\"urn:relationships_2021_2.lists.webservices.netsuite.com\">\r\n"
+            + "    <attr name=\"InternalId\" xs:type=\"string\" key=\"true\" readonly=\"true\" other:xpath=\"internalid\" />\r\n"
+            + "    <attr name=\"CompanyName\" xs:type=\"string\" other:xpath=\"companyname\" />\r\n"
+            + "  </api:info>\r\n</api:script>\r\n";
+
         private const string Found = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Body>"
             + "<searchResponse xmlns=\"urn:messages_2021_2.platform.webservices.netsuite.com\"><platformCore:searchResult xmlns:platformCore=\"urn:core_2021_2.platform.webservices.netsuite.com\">"
             + "<platformCore:status isSuccess=\"true\"/><platformCore:totalRecords>2</platformCore:totalRecords><platformCore:totalPages>1</platformCore:totalPages>"
@@ -118,6 +124,21 @@ namespace BackEnd.Tests.Provider084
             Assert.Equal(new[] { "InternalId", "AcctName" }, Array.ConvertAll(columns, c => c.GetColumnName()));
             Assert.True(columns[0].GetIsKey());
             Assert.Equal("acctname", columns[1].GetExtraInfo("other:xpath"));
+        }
+
+        [Fact]
+        public void SelectReadsTheShippedSearchModelsThenStopsAtTheAccountId()
+        {
+            File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema);
+
+            // The search date values it needs now ship; the session pool then wants the account id, whose property
+            // name is among the hidden strings, so nothing is sent.
+            Ew error = Assert.Throws<Ew>(() => Run(Connect(), "SELECT InternalId, CompanyName FROM Customer"));
+
+            Assert.StartsWith("Specify the user, password, and account Id", error.Message);
+            Assert.Empty(server.Requests);
+            Assert.Contains("today", (IEnumerable<string>)((BxH)BqE.x("SearchDate", "2021_2", false)).M);
+            Assert.Contains("customer", (IEnumerable<string>)((BxH)BqE.x("RecordType", "2021_2", false)).M);
         }
 
         [Fact]

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Threading;
 using BackEnd.Tests.Providers;
 using dwo220E;
 using MelmeTro;
@@ -64,6 +67,49 @@ namespace BackEnd.Tests.Provider091
                 Assert.Equal("GET", server.Requests[0].Method);
                 Assert.Equal("/orders.csv", server.Requests[0].PathAndQuery);
             }
+        }
+
+        [Fact]
+        public void ReadsAGzipAndAZipAtAUrlIntoRows()
+        {
+            byte[] csv = System.Text.Encoding.UTF8.GetBytes("id,total\n7,12.5\n8,3\n");
+            MemoryStream gzip = new MemoryStream();
+            using (GZipStream zipper = new GZipStream(gzip, CompressionMode.Compress, true)) zipper.Write(csv, 0, csv.Length);
+            MemoryStream zip = new MemoryStream();
+            using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (Stream entry = archive.CreateEntry("orders.csv").Open()) entry.Write(csv, 0, csv.Length);
+            string baseUrl = "http://localhost:" + LocalHttpServer.GetFreePort() + "/";
+            List<string> paths = new List<string>();
+            using (HttpListener listener = new HttpListener())
+            {
+                listener.Prefixes.Add(baseUrl);
+                listener.Start();
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            HttpListenerContext call = listener.GetContext();
+                            lock (paths) paths.Add(call.Request.Url.AbsolutePath);
+                            byte[] body = call.Request.Url.AbsolutePath.EndsWith(".gz") ? gzip.ToArray() : zip.ToArray();
+                            call.Response.ContentLength64 = body.Length;
+                            call.Response.OutputStream.Write(body, 0, body.Length);
+                            call.Response.Close();
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true }.Start();
+                foreach (string name in new[] { "orders.csv.gz", "orders.zip" })
+                {
+                    List<MIRORELItem> rows = Read(Input(baseUrl + "data/" + name, null));
+                    Assert.Equal(2, rows.Count);
+                    Assert.Equal("7", rows[0].GetAttr("id"));
+                    Assert.Equal("12.5", rows[0].GetAttr("total"));
+                    Assert.Equal("3", rows[1].GetAttr("total"));
+                }
+            }
+            Assert.Equal(new[] { "/data/orders.csv.gz", "/data/orders.zip" }, paths.ToArray());
         }
 
         [Fact]
