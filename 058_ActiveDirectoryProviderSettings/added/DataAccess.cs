@@ -158,6 +158,9 @@ namespace ActiveDirectoryProvider.Settings {
 			DirectorySchema directory = ReadSchema();
 			DirectorySchema.ObjectClass objectClass = directory.Find(table);
 			if (objectClass == null) {
+				if (table != null) {
+					throw ErrorMessages2.CreateException("", "Unrecognized table [{0}].", table);
+				}
 				return new ColumnInfo[0];
 			}
 			List<string> names = new List<string> { "Id", "DN", "RDN", "BaseDN" };
@@ -198,10 +201,14 @@ namespace ActiveDirectoryProvider.Settings {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			foreach (SqlColumn selected in parser.GetStatement().GetColumns()) {
 				string name = selected.GetColumnName().Trim();
+				int found = columns.Count;
 				foreach (ColumnInfo info in table) {
 					if (name == "*" || string.Equals(name, info.GetColumnName(), StringComparison.OrdinalIgnoreCase)) {
 						columns.Add(info);
 					}
+				}
+				if (columns.Count == found && selected is SqlGeneralColumn) {
+					throw ErrorMessages2.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", name, parser.GetStatement().GetTableName());
 				}
 			}
 			List<object[]> values = new List<object[]>();

@@ -195,11 +195,19 @@ namespace dlo220J {
 			});
 		}
 
-		/// <summary>Deletes the messages (Id).</summary>
+		/// <summary>Deletes the messages (Id) the mailbox holds; when it holds none, nothing is sent and no row is written.</summary>
 		public void A() {
-			Change((folder, uids) => {
-				folder.AddFlags(uids, MessageFlags.Deleted, true);
-				folder.Expunge(uids);
+			Run(client => {
+				IMailFolder folder = Open(client, FolderAccess.ReadWrite);
+				IList<UniqueId> uids = Uids(folder, request.Ba("Id"));
+				if(uids.Count > 0 && OD.Lg(request.Ba("uidmode"), false)) {
+					uids = folder.Search(SearchQuery.Uids(uids));
+				}
+				if(uids.Count > 0) {
+					folder.AddFlags(uids, MessageFlags.Deleted, true);
+					folder.Expunge(uids);
+					Success();
+				}
 			});
 		}
 

@@ -74,6 +74,20 @@ namespace BackEnd.Tests.Provider058
         }
 
         [Fact]
+        public void AnUnknownTableOrColumnIsRefusedWithTheirErrors()
+        {
+            CapabilityConnection connection = Open(true);
+
+            foreach (string query in new[] { "SELECT cn FROM nosuchclass WHERE sn = 'Smith'", "SELECT cn FROM nosuchclass" })
+            {
+                Exception table = Assert.ThrowsAny<Exception>(() => connection.LL().pw(connection, 1, query).Mf(new QueryParameterCollection()));
+                Assert.Contains("Unrecognized table [nosuchclass]", table.Message);
+            }
+            Exception column = Assert.ThrowsAny<Exception>(() => connection.LL().pw(connection, 1, "SELECT cn, nosuchattribute FROM person WHERE sn = 'Smith'").Mf(new QueryParameterCollection()));
+            Assert.Contains("Unrecognized column [nosuchattribute] in query for table [person]", column.Message);
+        }
+
+        [Fact]
         public void AMissingServerPropertyIsRefusedBeforeAnythingConnects()
         {
             CapabilityConnection connection = Open(false);

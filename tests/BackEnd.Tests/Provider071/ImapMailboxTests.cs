@@ -59,5 +59,51 @@ namespace BackEnd.Tests.Provider071
                 Assert.Contains(server.Lines, line => line.EndsWith(" UID SEARCH SUBJECT \"Hi\" OR (SINCE \"05-Jan-2024\") (ON \"05-Jan-2024\")", StringComparison.Ordinal));
             }
         }
+
+        /// <summary>Answers as Answer does, with INBOX holding one message (number 1, UID 7) that can be deleted.</summary>
+        private static bool AnswerWithOneMessage(string line, StreamWriter writer)
+        {
+            string tag = line.Substring(0, line.IndexOf(' '));
+            string command = line.Substring(tag.Length + 1);
+            if (command.StartsWith("SELECT", StringComparison.Ordinal))
+            {
+                writer.WriteLine("* 1 EXISTS\r\n* OK [UIDVALIDITY 1] valid\r\n" + tag + " OK [READ-WRITE] done");
+                return true;
+            }
+            if (command.StartsWith("FETCH 1 ", StringComparison.Ordinal))
+            {
+                writer.WriteLine("* 1 FETCH (UID 7)");
+            }
+            else if (command.StartsWith("UID EXPUNGE 7", StringComparison.Ordinal))
+            {
+                writer.WriteLine("* 1 EXPUNGE");
+            }
+            if (command.StartsWith("FETCH", StringComparison.Ordinal) || command.StartsWith("UID", StringComparison.Ordinal))
+            {
+                writer.WriteLine(tag + " OK done");
+                return true;
+            }
+            return Answer(line, writer);
+        }
+
+        [Fact]
+        public void ADeleteRemovesTheMessageOfItsIdAndReportsNoRowForAnIdTheMailboxDoesNotHold()
+        {
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS] ready", AnswerWithOneMessage))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                IResultSet missing = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM INBOX WHERE Id = 5"), 0)), null, 0);
+
+                Assert.Equal(0, missing.GetRowsAffected());
+                Assert.DoesNotContain(server.Lines, line => line.Contains(" STORE "));
+
+                IResultSet deleted = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM INBOX WHERE Id = 1"), 0)), null, 0);
+
+                Assert.Equal(1, deleted.GetRowsAffected());
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID STORE 7 +FLAGS.SILENT (\\Deleted)", StringComparison.Ordinal));
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID EXPUNGE 7", StringComparison.Ordinal));
+            }
+        }
     }
 }
