@@ -91,7 +91,8 @@ namespace rno220O {
 	/// <summary>
 	/// The search: a SELECT becomes QuickBooks queries ("SELECT * FROM Customer WHERE DisplayName = 'A' STARTPOSITION
 	/// 1 MAXRESULTS 1000", then the next pages) run by the query operation (qbippGetObject); its rows are cached for
-	/// the table and returned with the columns the SELECT names.
+	/// the table, and the rest of the statement (ORDER BY, the select list with its aliases and COUNT, and OFFSET/LIMIT
+	/// where the query could not take them) is applied to them by the engine's RowFilter.
 	/// </summary>
 	internal class VuW {
 		public IResultSet Run(uCJ request) {
@@ -105,10 +106,17 @@ namespace rno220O {
 				Where(select.GetCriteria(), text);
 			}
 			// The service gives a query at most 1000 entities: its pages are read by STARTPOSITION (from the OFFSET on)
-			// until one comes back short or the LIMIT is reached.
-			int limit = ((SqlQueryStatement)select).GetLimit();
+			// until one comes back short or the LIMIT is reached. Rows to be sorted or counted are all read, from the first.
+			SqlQueryStatement rest = (SqlQueryStatement)select.Clone();
+			rest.SetCriteria(null);
+			bool whole = rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn);
+			if(!whole) {
+				rest.SetOffsetExpr(null);
+				rest.SetLimitExpr(null);
+			}
+			int limit = whole ? -1 : ((SqlQueryStatement)select).GetLimit();
 			List<ulW> rows = new List<ulW>();
-			for(int start = Math.Max(((SqlQueryStatement)select).GetOffset(), 0) + 1, size = 0; limit < 0 || rows.Count < limit; start += size) {
+			for(int start = (whole ? 0 : Math.Max(((SqlQueryStatement)select).GetOffset(), 0)) + 1, size = 0; limit < 0 || rows.Count < limit; start += size) {
 				size = limit < 0 ? 1000 : Math.Min(1000, limit - rows.Count);
 				uCJ context = Context(connection, table, text + " STARTPOSITION " + start + " MAXRESULTS " + size);
 				rows.AddRange(context.Rows);
@@ -129,7 +137,14 @@ namespace rno220O {
 				cachedColumns.Add(column.GetColumnName());
 			}
 			connection.My().Put(select.GetTableName(), cachedColumns.ToArray(), rows);
-			return result;
+			// The rows hold the columns the service gave them and, as null, those the statement names that none holds.
+			List<string> columns = new List<string>(Array.ConvertAll(RowsResultSet.Of(rows, null).GetMetadata(), c => c.GetColumnName()));
+			foreach(SqlColumn column in select.GetColumns()) {
+				if(column.GetExpr() == column && !(column is SqlFormulaColumn) && !(column is SqlWildcardColumn) && !columns.Exists(c => dK.Tl(c, column.GetColumnName()))) {
+					columns.Add(column.GetColumnName());
+				}
+			}
+			return RowFilter.Apply(RowsResultSet.Of(rows, columns.ToArray()), rest);
 		}
 
 		/// <summary>

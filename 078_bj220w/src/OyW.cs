@@ -144,19 +144,20 @@ namespace bj220w
 				{
 					return ("(" + left + " " + qE.WF((EvdeFen.Sql.SqlCondition)condExpr).ToUpper() + " " + right + ")");
 				}
-				else if (!gp.Va(left))
+				else if (!gp.Va(left) && ((EvdeFen.Sql.SqlCondition)condExpr).GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.And)
 				{
 					return ("(" + left + ")");
 				}
-				else if (!gp.Va(right))
+				else if (!gp.Va(right) && ((EvdeFen.Sql.SqlCondition)condExpr).GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.And)
 				{
 					return ("(" + right + ")");
 				}
 			}
 			else if (condExpr is EvdeFen.Sql.SqlConditionNot)
 			{
-				// JQL doesn't support NOT in the WHERE, so the inner condition is built as inverted
-				return BuildJql(((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition(), true);
+				// JQL doesn't support NOT in the WHERE: a NOT LIKE is built as inverted (!~), any other NOT is handled locally
+				if (((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition() is EvdeFen.Sql.SqlCriteria && ((EvdeFen.Sql.SqlCriteria)((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition()).GetOperator() == EvdeFen.Sql.ComparisonType.LIKE)
+					return BuildJql(((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition(), true);
 			}
 			else
 			{

@@ -136,6 +136,27 @@ namespace BackEnd.Tests.Provider012 {
 		}
 
 		[Fact]
+		public void OrderByAliasesCountAndLimitAreAppliedToTheRowsOfAllPages() {
+			answer = request => Page(request, 1205);
+			IDataAccess access = Access("123");
+
+			IResultSet sorted = Run(access, "SELECT Id AS CustomerId, DisplayName FROM Customers WHERE DisplayName > 'A' ORDER BY DisplayName DESC LIMIT 2 OFFSET 1");
+			Assert.Equal(new[] { "CustomerId", "DisplayName" }, Array.ConvertAll(sorted.GetMetadata(), c => c.GetColumnAlias()));
+			Assert.Equal(new[] { "Id=998 DisplayName=C998", "Id=997 DisplayName=C997" }, Rows(sorted));
+			Assert.Equal(new[] { "GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ",
+				"GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1001 MAXRESULTS 1000&minorversion=8 Bearer token1 " }, requests);
+
+			IResultSet counted = Run(access, "SELECT COUNT(*) AS Customers FROM Customers WHERE DisplayName > 'A'");
+			Assert.Equal(new[] { "Customers" }, Array.ConvertAll(counted.GetMetadata(), c => c.GetColumnAlias()));
+			Assert.True(counted.Next());
+			Assert.Equal(1205, Convert.ToInt32(counted.GetValue(0)));
+			Assert.False(counted.Next());
+
+			answer = request => Page(request, 0);
+			Assert.Empty(Rows(Run(access, "SELECT Id, Balance FROM Customers WHERE DisplayName = 'nobody' ORDER BY Balance")));
+		}
+
+		[Fact]
 		public void DeleteReadsTheRecordAndPostsItsIdAndSyncTokenForDeletion() {
 			answer = request => request.HttpMethod == "GET"
 				? "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Customer domain=\"QBO\"><Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName></Customer></IntuitResponse>"

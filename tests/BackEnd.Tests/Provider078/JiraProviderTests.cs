@@ -137,6 +137,31 @@ namespace BackEnd.Tests.Provider078
         }
 
         [Fact]
+        public void Select_Issues_OrAndNotThatJqlCannotCarry_AreAppliedToTheRows()
+        {
+            string[][] issues = { new[] { "EV-1", "alpha", "Open" }, new[] { "EV-2", "beta", "Done" }, new[] { "EV-3", "gamma", "Open" } };
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                // The service: a search gives the issues its JQL's status = / summary !~ clauses keep.
+                string jql = Uri.UnescapeDataString(System.Text.RegularExpressions.Regex.Match(request.PathAndQuery, "jql=([^&]*)").Groups[1].Value.Replace("+", " "));
+                System.Text.RegularExpressions.Match status = System.Text.RegularExpressions.Regex.Match(jql, "status = \"([^\"]*)\"");
+                System.Text.RegularExpressions.Match notLike = System.Text.RegularExpressions.Regex.Match(jql, "summary !~ \"([^\"*]*)\\*\"");
+                IEnumerable<string[]> kept = issues.Where(issue => (!status.Success || issue[2] == status.Groups[1].Value) && (!notLike.Success || !issue[1].StartsWith(notLike.Groups[1].Value)));
+                return Json("{\"total\":" + kept.Count() + ",\"issues\":[" + string.Join(",", kept.Select(issue => "{\"key\":\"" + issue[0] + "\",\"fields\":{\"summary\":\"" + issue[1] + "\",\"status\":{\"name\":\"" + issue[2] + "\"}}}")) + "]}");
+            }))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                Assert.Equal(new[] { new[] { "EV-2" }, new[] { "EV-3" } }, Query(connection, "SELECT Key FROM Issues WHERE StatusName = 'Done' OR Summary = 'gamma'"));
+                Assert.Equal(new[] { new[] { "EV-1" }, new[] { "EV-3" } }, Query(connection, "SELECT Key FROM Issues WHERE NOT (StatusName = 'Done')"));
+                Assert.Equal(new[] { new[] { "EV-2" }, new[] { "EV-3" } }, Query(connection, "SELECT Key FROM Issues WHERE NOT (StatusName = 'Open' AND Summary LIKE 'a%')"));
+                Assert.Equal(new[] { new[] { "EV-2" } }, Query(connection, "SELECT Key FROM Issues WHERE NOT (Summary LIKE 'a%') AND StatusName = 'Done'"));
+                Assert.Equal(new[] { "", "", "", "(summary !~ \"a*\" AND status = \"Done\")" },
+                    server.Requests.Select(sent => Uri.UnescapeDataString(System.Text.RegularExpressions.Regex.Match(sent.PathAndQuery, "jql=([^&]*)").Groups[1].Value.Replace("+", " ")).Replace(" ORDER BY id ASC", "").Replace("ORDER BY id ASC", "")));
+            }
+        }
+
+        [Fact]
         public void Select_WithoutTheInputTheTableRequires_IsRefused()
         {
             Jira connection = new Jira("URL=http://localhost:1/");
