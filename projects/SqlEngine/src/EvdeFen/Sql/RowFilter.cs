@@ -56,17 +56,20 @@ namespace EvdeFen.Sql {
 					list.Add(column);
 				}
 			}
-			if(list.Count > 0 && list.TrueForAll(c => c is SqlFormulaColumn && IsCount((SqlFormulaColumn)c))) {
+			bool counted = list.Count > 0 && list.TrueForAll(c => c is SqlFormulaColumn && IsCount((SqlFormulaColumn)c));
+			if(counted) {
 				object[] counts = new object[list.Count];
 				ColumnInfo[] countColumns = new ColumnInfo[list.Count];
 				for(int i = 0; i < list.Count; i++) {
 					counts[i] = Count((SqlFormulaColumn)list[i], kept, reader);
 					countColumns[i] = new ColumnInfo(list[i].GetAlias() ?? "COUNT", (int)System.Data.DbType.Int32, 10);
 				}
-				return new RowFilter(countColumns, new List<object[]> { counts }, rowsAffected);
+				kept = new List<object[]> { counts };
+				columns = countColumns;
+				list.Clear();
 			}
 			SqlCollection<SqlOrderSpec> orderBy = query.GetOrderBy();
-			if(orderBy != null && orderBy.Count > 0) {
+			if(orderBy != null && orderBy.Count > 0 && !counted) {
 				List<SqlOrderSpec> specs = new List<SqlOrderSpec>();
 				foreach(SqlOrderSpec spec in orderBy) {
 					specs.Add(spec);
