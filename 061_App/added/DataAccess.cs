@@ -246,7 +246,7 @@ namespace App.Cryptography {
 		/// <summary>
 		/// Runs a statement: SELECT, INSERT, UPDATE and DELETE through sys_data's operations, EXEC through its
 		/// procedure's script (its inputs: the EXEC's named values and the command's parameters). A query gives its rows with the table's columns (those it names, or all for "*"), in
-		/// the ORDER BY's order and no more than its LIMIT; a change gives the rows it changed.
+		/// the ORDER BY's order, past its OFFSET and no more than its LIMIT; a change gives the rows it changed.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
@@ -306,6 +306,9 @@ namespace App.Cryptography {
 			}
 			if (select.GetOrderBy().Size() > 0) {
 				rows = Order(rows, select, new ColumnSet(all));
+			}
+			if (select.GetOffset() > 0) {
+				rows.RemoveRange(0, Math.Min(select.GetOffset(), rows.Count));
 			}
 			if (select.GetLimit() > -1 && rows.Count > select.GetLimit()) {
 				rows.RemoveRange(select.GetLimit(), rows.Count - select.GetLimit());

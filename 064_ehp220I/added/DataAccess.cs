@@ -124,12 +124,14 @@ namespace ehp220I
 
 		/// <summary>
 		/// The rows of a SELECT by its columns (a wildcard: the table's columns and those the operation found in the
-		/// rows, marked @isschema); a column's value is read by its alias.
+		/// rows, marked @isschema; a named column has the type of the table's column of that name); a column's value is
+		/// read by its alias.
 		/// </summary>
 		private IResultSet Select(SqlParser query, List<AxF> rows) {
 			List<AxF> found = rows.FindAll(r => FS.Su(r.wD("@isschema"), false));
 			rows.RemoveAll(r => FS.Su(r.wD("@isschema"), false));
 			List<ColumnInfo> columns = new List<ColumnInfo>();
+			ColumnInfo[] table = null;
 			SqlStatement statement = query.GetStatement();
 			foreach (SqlColumn column in statement.GetColumns()) {
 				if (column is SqlWildcardColumn) {
@@ -141,7 +143,9 @@ namespace ehp220I
 					}
 				} else {
 					string name = FS.Sa(column.GetAlias(), column.GetColumnName());
-					columns.Add(new ColumnInfo(column.GetColumnName(), name, (int)DbType.String, 2000));
+					ColumnInfo known = column is SqlFormulaColumn || statement.GetTable() == null ? null
+						: Array.Find(table = table ?? connection.GetColumns(null, statement.GetTable().GetSchema(), statement.GetTableName()), c => FS.SG(c.GetColumnName(), column.GetColumnName()));
+					columns.Add(new ColumnInfo(column.GetColumnName(), name, known == null ? (int)DbType.String : known.GetDataType(), 2000));
 				}
 			}
 			return new DataRows(columns.ToArray(), rows, -1);
@@ -171,8 +175,10 @@ namespace ehp220I
 
 	/// <summary>
 	/// The layer that checks a SELECT with the provider's query evaluation (DbOptions.QueryEvaluation) and the argument
-	/// counts of the functions it calls: a part the service cannot run would be evaluated by the client in memory, which
-	/// this build does not hold, so such a query is refused.
+	/// counts of the functions it calls: an ORDER BY and OFFSET, which the service's query text takes neither of, are
+	/// applied (with the LIMIT that follows them) to the rows that come back by the engine's row filter; any other part
+	/// the service cannot run would be evaluated by the client in memory, which this build does not hold, so such a
+	/// query is refused.
 	/// </summary>
 	internal sealed class yRl : ProxyIDataAccess
 	{
@@ -193,6 +199,25 @@ namespace ehp220I
 				IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)connection.GetDbOption(DbOptions.QueryEvaluation), true);
 				evaluation.SetConnection(connection);
 				IQueryEvaluationResult result = evaluation.CanExecute(query);
+				List<OperationRank> ranks = new List<OperationRank>(result.GetUnsupportedOperations().Keys);
+				if (result.GetResultInfo() != ResultInfo.Complete && ranks.TrueForAll(rank => rank == OperationRank.OrderBy || rank == OperationRank.Offset)) {
+					// The rows are read without the ORDER BY, OFFSET and LIMIT, which the filter then applies; the statement keeps them.
+					SqlQueryStatement read = (SqlQueryStatement)query.GetQuery().GetStatement();
+					SqlQueryStatement rest = SqlParser.Parse("SELECT * FROM t").GetSelect();
+					rest.GetOrderBy().AddAll(read.GetOrderBy());
+					rest.SetOffsetExpr(read.GetOffsetExpr());
+					rest.SetLimitExpr(read.GetLimitExpr());
+					read.GetOrderBy().Clear();
+					read.SetOffsetExpr(null);
+					read.SetLimitExpr(null);
+					try {
+						return RowFilter.Apply(base.ExecuteQuery(statement, commandParameters, behavior), rest);
+					} finally {
+						read.GetOrderBy().AddAll(rest.GetOrderBy());
+						read.SetOffsetExpr(rest.GetOffsetExpr());
+						read.SetLimitExpr(rest.GetLimitExpr());
+					}
+				}
 				if (result.GetResultInfo() != ResultInfo.Complete) {
 					// The evaluation finds no part runnable on a table it cannot read; the table's columns tell why first.
 					SqlStatement select = query.GetQuery().GetStatement();
@@ -272,7 +297,7 @@ namespace ehp220I
 		public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
 	}
 
-	/// <summary>The rows an operation wrote, read by the result's columns (by alias, else by name).</summary>
+	/// <summary>The rows an operation wrote, read by the result's columns (by alias, else by name), as the column's type where the text reads as one.</summary>
 	internal sealed class DataRows : IResultSet
 	{
 		private readonly ColumnInfo[] columns;
@@ -303,7 +328,22 @@ namespace ehp220I
 		public object GetValue(int colIndex) {
 			ColumnInfo column = columns[colIndex];
 			AxF row = rows[position];
-			return row.Value(FS.Sa(column.GetColumnAlias(), column.GetColumnName())) ?? row.Value(column.GetColumnName());
+			object value = row.Value(FS.Sa(column.GetColumnAlias(), column.GetColumnName())) ?? row.Value(column.GetColumnName());
+			string text = value as string;
+			System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+			long whole;
+			double number;
+			bool flag;
+			DateTime date;
+			switch (text == null ? DbType.Object : (DbType)column.GetDataType()) {
+				case DbType.Int32: return long.TryParse(text, System.Globalization.NumberStyles.Integer, invariant, out whole) && whole >= int.MinValue && whole <= int.MaxValue ? (object)(int)whole : text;
+				case DbType.Int64: return long.TryParse(text, System.Globalization.NumberStyles.Integer, invariant, out whole) ? (object)whole : text;
+				case DbType.Double: return double.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out number) ? (object)number : text;
+				case DbType.Boolean: return bool.TryParse(text, out flag) ? (object)flag : text;
+				case DbType.DateTime:
+				case DbType.Date: return DateTime.TryParse(text, invariant, System.Globalization.DateTimeStyles.RoundtripKind, out date) ? (object)date : text;
+				default: return value;
+			}
 		}
 
 		public object GetValue(int colIndex, int dataType) {

@@ -366,6 +366,9 @@ namespace ehp220I
 		private readonly ColumnInfo column;
 		private readonly SqlLogicalOperator previous;
 
+		/// <summary>How many parentheses open before this condition and close after it (the OR groups it starts and ends).</summary>
+		public int Opened, Closed;
+
 		public AOx(string name, string value, ComparisonType comparison, ColumnInfo column, SqlLogicalOperator previous, SqlLogicalOperator next) {
 			this.name = name;
 			this.value = value;

@@ -540,13 +540,12 @@ namespace ehp220I {
       }
 
       /// <summary>
-      /// Builds the WHERE text. The first condition writes " WHERE ..." into the AND part and every
-      /// later AND condition " AND ...". OR conditions are gathered separately and appended after it.
+      /// Builds the WHERE text. The first condition writes " WHERE ..." and every later one the AND or
+      /// OR that joins it to the one before, in the statement's order, with the parentheses of its
+      /// OR groups.
       /// </summary>
       private string BuildWhere() {
           AGB builder = new AGB();
-          AGB andPart = new AGB();
-          AGB orPart = new AGB();
           foreach(AOx condition in query.e()) {
               string columnName;
               columnName = condition.d();
@@ -561,22 +560,8 @@ namespace ehp220I {
                   target = AQz.M(columnName, columnName.IndexOf(":") + 1);
               else
                   target = collectionAlias + QuotePath(columnName);
-              if(logicalOperator == EvdeFen.Sql.SqlLogicalOperator.And || andPart.W() == 0) {
-                  andPart.pw(andPart.W() == 0 ? " WHERE " : " AND ").pw(target).pw(comparison).pw(value);
-              } else {
-                  // The first OR fragment has no leading space, because a space is added when the
-                  // parts are joined.
-                  if(!hasOrClause) {
-                      orPart.pw(BAF.GQ.A(logicalOperator)).pw(" ").pw(target).pw(comparison).pw(value);
-                      hasOrClause = true;
-                  } else {
-                      orPart.pw(" ").pw(BAF.GQ.A(logicalOperator)).pw(" ").pw(target).pw(comparison).pw(value);
-                  }
-              }
+              builder.pw(builder.W() == 0 ? " WHERE " : " " + BAF.GQ.A(logicalOperator) + " ").pw(new string('(', condition.Opened)).pw(target).pw(comparison).pw(value).pw(new string(')', condition.Closed));
           }
-          builder.pw(andPart);
-          if(orPart.W() > 0)
-              builder.pw(" ").pw(orPart);
           String result;
           result = builder.ToString();
           return result;

@@ -491,10 +491,17 @@ namespace ehp220I
 			{
 				SqlCondition sqlCondition = (SqlCondition)expression;
 				SqlLogicalOperator logicOp = sqlCondition.GetLogicOp();
-				bool leftResult = T(sqlCondition.GetLeft(), SqlLogicalOperator.Unknown, logicOp);
+				int first = filters.x();
+				bool leftResult = T(sqlCondition.GetLeft(), previousOperator, logicOp);
 				// For OR the right side is only walked when the left translated; for other
 				// operators it is skipped.
 				bool rightResult = (logicOp == SqlLogicalOperator.And || (leftResult && logicOp == SqlLogicalOperator.Or)) && T(sqlCondition.GetRight(), logicOp, nextOperator);
+				// An OR inside another condition is kept in parentheses, from its first filter to its last.
+				if (logicOp == SqlLogicalOperator.Or && (previousOperator != SqlLogicalOperator.Unknown || nextOperator != SqlLogicalOperator.Unknown) && filters.x() > first)
+				{
+					filters.R(first).Opened++;
+					filters.R(filters.x() - 1).Closed++;
+				}
 				return rightResult && leftResult;
 			}
 			if (expression is SqlConditionNot)

@@ -515,6 +515,7 @@ namespace bz220n
 				operators = new aZm <string, string>();
 				operators.q("=", "eq");
 				operators.q("!=", "neq");
+				operators.q("<>", "neq");
 				operators.q(">", "gt");
 				operators.q(">=", "gteq");
 				operators.q("<", "lt");

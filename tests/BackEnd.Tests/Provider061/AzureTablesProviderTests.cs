@@ -94,6 +94,16 @@ namespace BackEnd.Tests.Provider061 {
 		}
 
 		[Fact]
+		public void OrderByOffsetAndLimitAreAppliedToTheRowsThatComeBack() {
+			Answer("GET /devstoreaccount1/people?$select=Name,Age,PartitionKey,RowKey", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
+				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\",\"Age\":41},{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":25}]}");
+
+			IResultSet rows = Run(Connect(), "SELECT Name, Age FROM people ORDER BY Age LIMIT 1 OFFSET 1");
+
+			Assert.Equal(new[] { "Name=Ann,Age=30" }, Read(rows));
+		}
+
+		[Fact]
 		public void SchemaReadersListTheTablesAndTheColumnsTheRowsGive() {
 			ConnectionContext connection = Connect();
 

@@ -154,6 +154,24 @@ namespace BackEnd.Tests.Provider064
 			Assert.Equal("[\"fruit\"]", delete.Headers["x-ms-documentdb-partitionkey"]);
 		}
 
+		[Fact]
+		public void OrAndAndConditionsKeepTheirGroupingInTheQuery()
+		{
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 5 OR C[\"name\"] = \"Pear\" AND C[\"qty\"] < 3")] = "{\"Documents\":[{\"name\":\"Fig\"},{\"name\":\"Pear\"}]}";
+			Assert.Equal(new[] { "Fig", "Pear" }, Read(Query("SELECT name FROM Items WHERE qty > 5 OR name = 'Pear' AND qty < 3")));
+
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE (C[\"qty\"] > 5 OR C[\"name\"] = \"Pear\") AND C[\"qty\"] < 9")] = "{\"Documents\":[{\"name\":\"Fig\"}]}";
+			Assert.Equal(new[] { "Fig" }, Read(Query("SELECT name FROM Items WHERE (qty > 5 OR name = 'Pear') AND qty < 9")));
+		}
+
+		[Fact]
+		public void OrderByOffsetAndLimitAreAppliedToTheRowsThatComeBack()
+		{
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"], C[\"qty\"] FROM C")] = "{\"Documents\":[{\"name\":\"Apple\",\"qty\":3}]}|t1";
+			answers["POST " + Docs + " next t1"] = "{\"Documents\":[{\"name\":\"Fig\",\"qty\":10},{\"name\":\"Pear\",\"qty\":5},{\"name\":\"Kiwi\",\"qty\":1}]}";
+			Assert.Equal(new[] { "Pear 5", "Apple 3" }, Read(Query("SELECT name, qty FROM Items ORDER BY qty DESC LIMIT 2 OFFSET 1")));
+		}
+
 		private static string QueryBody(string text)
 		{
 			return "{\"query\":\"" + text.Replace("\"", "\\\"") + "\",\"parameters\":[]}";

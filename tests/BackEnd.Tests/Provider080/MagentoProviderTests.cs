@@ -58,9 +58,20 @@ namespace BackEnd.Tests.Provider080
                 Assert.Equal("/rest/default/V1/products?searchCriteria[currentPage]=1&searchCriteria[pageSize]=100&searchCriteria[filter_groups][0][filters][0][field]=name"
                     + "&searchCriteria[filter_groups][0][filters][0][value]=Strive Bag&searchCriteria[filter_groups][0][filters][0][condition_type]=eq", search.PathAndQuery);
                 Assert.Equal("Bearer TOKEN1", search.Headers["Authorization"]);
-                // The store answers with every product; the rows are those it gives.
-                Assert.Equal(new[] { "MB-01", "Joust Bag", "34", "2024-01-02 03:04:05", "49" }, rows[0]);
-                Assert.Equal(3, rows.Count);
+                Assert.Equal(new[] { "MB-02", "Strive Bag", "32.5", "2024-01-02 03:04:05", "50" }, rows.Single());
+            }
+        }
+
+        [Fact]
+        public void ANotEqualConditionIsSentAsNeq()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                List<string[]> rows = Run(Connect(server), "SELECT Sku FROM Products WHERE Name <> 'Strive Bag'");
+
+                Assert.EndsWith("[filters][0][field]=name&searchCriteria[filter_groups][0][filters][0][value]=Strive Bag"
+                    + "&searchCriteria[filter_groups][0][filters][0][condition_type]=neq", server.Requests.Last().PathAndQuery);
+                Assert.Equal(new[] { "MB-01", "MB-03" }, rows.Select(row => row[0]));
             }
         }
 

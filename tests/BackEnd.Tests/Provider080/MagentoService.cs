@@ -8,7 +8,8 @@ namespace BackEnd.Tests.Provider080
     /// <summary>
     /// Answers the provider's requests as a Magento 2 store would, from the test's products: the admin token, the
     /// store's API description (one table, Products), the product attributes, the product search (the page that
-    /// searchCriteria[currentPage] and [pageSize] name) and the requests on one product by its SKU.
+    /// searchCriteria[currentPage] and [pageSize] name, a first filter on name, eq or neq, applied) and the requests on
+    /// one product by its SKU.
     /// </summary>
     internal static class MagentoService
     {
@@ -67,7 +68,7 @@ namespace BackEnd.Tests.Provider080
                 {
                     int page = int.Parse(Value(query, "searchCriteria[currentPage]"));
                     int size = int.Parse(Value(query, "searchCriteria[pageSize]"));
-                    string[] items = products.Values.Skip((page - 1) * size).Take(size).ToArray();
+                    string[] items = products.Values.Where(product => Matches(product, query)).Skip((page - 1) * size).Take(size).ToArray();
                     return Json("{'items':[" + string.Join(",", items) + "],'search_criteria':{'current_page':" + page + ",'page_size':" + size + "},'total_count':" + products.Count + "}");
                 }
                 if (path == "/rest/default/V1/products" && request.Method == "POST")
@@ -81,6 +82,16 @@ namespace BackEnd.Tests.Provider080
                     return Json(products[sku]);
                 return Json("{'message':'Request does not match any route.'}", 404);
             };
+        }
+
+        /// <summary>Whether a product passes the first filter on name (eq or neq) that the search names, if any.</summary>
+        private static bool Matches(string product, string query)
+        {
+            const string filter = "searchCriteria[filter_groups][0][filters][0]";
+            if (!query.Contains(filter + "[field]=name"))
+                return true;
+            bool equal = product.Contains("'name':'" + Value(query, filter + "[value]") + "'");
+            return Value(query, filter + "[condition_type]") == "neq" ? !equal : equal;
         }
 
         private static string Value(string query, string name)
