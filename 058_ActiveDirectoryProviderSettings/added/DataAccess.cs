@@ -183,10 +183,26 @@ namespace ActiveDirectoryProvider.Settings {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
 			StatementType type = parser.GetStatementType();
+			foreach (SqlValueExpression parameter in parser.GetStatement().GetParameterList()) {
+				QueryParameter value = parameters == null ? null : parameters.Get(parameter.GetParameterName());
+				if (value != null) {
+					parameter.SetParameterValue(value.GetOriginalValue());
+				}
+			}
 			PropertyBag input = new PropertyBag();
 			input.ww("action", type == StatementType.SELECT ? "Get" : type == StatementType.INSERT ? "Post" : type == StatementType.UPDATE ? "Merge" : type == StatementType.DELETE ? "Delete" : type.ToString());
 			List<PropertyBag> rows = new List<PropertyBag>();
-			new LdapQuery().Execute(new CommandContext(Objects(parser), input, rows.Add));
+			// A SELECT searches for every column (its WHERE and ORDER BY are checked on the rows); its LIMIT, with the
+			// rows of its OFFSET, goes to the search only where it has no ORDER BY.
+			SqlQueryStatement select = parser.GetSelect();
+			SqlParser search = parser;
+			if (type == StatementType.SELECT) {
+				search = (SqlParser)parser.Clone();
+				search.GetStatement().SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+				search.GetSelect().SetLimitExpr(select.GetOrderBy().Count > 0 || select.GetLimit() < 0 ? null : new SqlValueExpression(SqlValue.Of(Math.Max(select.GetOffset(), 0) + select.GetLimit())));
+			}
+			LdapQuery query = new LdapQuery();
+			query.Execute(new CommandContext(Objects(search), input, rows.Add));
 			if (type != StatementType.SELECT) {
 				int affected = 0;
 				foreach (PropertyBag row in rows) {
@@ -213,13 +229,18 @@ namespace ActiveDirectoryProvider.Settings {
 			}
 			List<object[]> values = new List<object[]>();
 			foreach (PropertyBag row in rows) {
-				object[] value = new object[columns.Count];
-				for (int i = 0; i < columns.Count; i++) {
-					value[i] = row.Ew(columns[i].GetColumnName());
+				object[] value = new object[table.Length];
+				for (int i = 0; i < table.Length; i++) {
+					value[i] = row.Ew(table[i].GetColumnName());
 				}
 				values.Add(value);
 			}
-			return new RowResultSet(columns.ToArray(), values, -1);
+			// The WHERE is checked again where the search's filter left part of it out or widened it.
+			SqlQueryStatement local = (SqlQueryStatement)select.Clone();
+			if (!query.Translator.HasSkippedFilter()) {
+				local.SetCriteria(null);
+			}
+			return RowFilter.Apply(table, values, local, -1);
 		}
 
 		private KeyValueMap<string, object> Objects(SqlParser parser) {

@@ -228,7 +228,7 @@ namespace ActiveDirectoryProvider.Settings {
 
         Boolean leftSkipped = BuildCondition(condition.GetLeft(), enhancedSql, group);
         Boolean rightSkipped = BuildCondition(condition.GetRight(), enhancedSql, group);
-        skippedFilter = leftSkipped || rightSkipped;
+        skippedFilter = skippedFilter || leftSkipped || rightSkipped;
 
         // An AND group is still emitted when one side was skipped, because dropping a conjunct
         // only widens the result. An OR group with a skipped side is dropped entirely, because
@@ -247,12 +247,15 @@ namespace ActiveDirectoryProvider.Settings {
         }
       }
       else if (expression is SqlConditionNot) {
-        // Negation requires enhanced SQL. If the inner condition is skipped, the whole NOT is
-        // dropped rather than negating a partial filter.
+        // Negation requires enhanced SQL. If the inner condition, or any part of it, is skipped or
+        // widened, the whole NOT is dropped rather than negating a partial filter.
         if (enhancedSql) {
           TextBuilder negation = new TextBuilder();
-          negation.nh("!(");
-          Boolean innerSkipped = BuildCondition((SqlConditionNode)((SqlConditionNot)expression).GetCondition(), enhancedSql, negation);
+          negation.nh("(!");
+          Boolean outerSkipped = skippedFilter;
+          skippedFilter = false;
+          Boolean innerSkipped = BuildCondition((SqlConditionNode)((SqlConditionNot)expression).GetCondition(), enhancedSql, negation) || skippedFilter;
+          skippedFilter = outerSkipped || innerSkipped;
           negation.nh(")");
           if (!innerSkipped) {
             output.nh(negation);
@@ -345,10 +348,10 @@ namespace ActiveDirectoryProvider.Settings {
           if (columnOperand.Kind == OperandKind.COLUMN && !columnOperand.Text.Equals("") && valueOperand.Kind != OperandKind.UNKNOWN && valueOperand.Kind != OperandKind.EXPRESSION) {
             String attributeName = columnOperand.Column.GetColumnName();
             String value = EscapeValue(valueOperand);
-            // An empty value ends translation of this term without marking it as skipped, so the
-            // term adds nothing to the filter.
+            // An empty value ends translation of this term and marks it as skipped, so the term
+            // adds nothing to the filter and is checked on the rows.
             if (StringUtilities.og(value)) {
-              return false;
+              return true;
             }
 
             String dataFormat = StringUtilities.UH(tableMetadata.wy(attributeName, "other:dataFormat"), "delimitedData");
@@ -577,9 +580,9 @@ namespace ActiveDirectoryProvider.Settings {
       return op;
     }
     /// <summary>
-    /// With enhanced SQL, strict &gt; and &lt; are widened to &gt;= and &lt;=. This is a looser
-    /// match that leaves the exact check to client-side filtering. Without enhanced SQL they become
-    /// "skipcriteria".
+    /// With enhanced SQL, strict &gt; and &lt; are widened to &gt;= and &lt;= and the filter is
+    /// marked as skipped. This is a looser match that leaves the exact check to client-side
+    /// filtering. Without enhanced SQL they become "skipcriteria".
     /// </summary>
     private String GetOperator(SqlCriteria criteria, bool reversed, bool enhancedSql) {
       String op = "";
@@ -601,6 +604,7 @@ namespace ActiveDirectoryProvider.Settings {
       else {
         op = "skipcriteria";
       }
+      skippedFilter = skippedFilter || enhancedSql && (criteria.GetOperator() == ComparisonType.BIGGER || criteria.GetOperator() == ComparisonType.SMALLER);
 
       if (reversed) {
         op = ReverseOperator(op);

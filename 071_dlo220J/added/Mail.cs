@@ -195,19 +195,11 @@ namespace dlo220J {
 			});
 		}
 
-		/// <summary>Deletes the messages (Id) the mailbox holds; when it holds none, nothing is sent and no row is written.</summary>
+		/// <summary>Deletes the messages (Id).</summary>
 		public void A() {
-			Run(client => {
-				IMailFolder folder = Open(client, FolderAccess.ReadWrite);
-				IList<UniqueId> uids = Uids(folder, request.Ba("Id"));
-				if(uids.Count > 0 && OD.Lg(request.Ba("uidmode"), false)) {
-					uids = folder.Search(SearchQuery.Uids(uids));
-				}
-				if(uids.Count > 0) {
-					folder.AddFlags(uids, MessageFlags.Deleted, true);
-					folder.Expunge(uids);
-					Success();
-				}
+			Change((folder, uids) => {
+				folder.AddFlags(uids, MessageFlags.Deleted, true);
+				folder.Expunge(uids);
 			});
 		}
 
@@ -239,8 +231,13 @@ namespace dlo220J {
 		public void In() {
 			Run(client => {
 				IMailFolder folder = Open(client, FolderAccess.ReadWrite);
-				folder.MoveTo(Uids(folder, request.Ba("Id")), client.GetFolder(request.Ba("destination")));
-				Success();
+				IList<UniqueId> uids = Found(folder);
+				if(uids.Count > 0) {
+					folder.MoveTo(uids, client.GetFolder(request.Ba("destination")));
+				}
+				foreach(UniqueId uid in uids) {
+					Success();
+				}
 			});
 		}
 
@@ -325,12 +322,24 @@ namespace dlo220J {
 			request.FS("unreadmessagecount", folder.Unread.ToString(CultureInfo.InvariantCulture));
 		}
 
+		/// <summary>Changes the messages (Id) the mailbox holds, with a row for each; when it holds none, nothing is sent and no row is written.</summary>
 		private void Change(Action<IMailFolder, IList<UniqueId>> change) {
 			Run(client => {
 				IMailFolder folder = Open(client, FolderAccess.ReadWrite);
-				change(folder, Uids(folder, request.Ba("Id")));
-				Success();
+				IList<UniqueId> uids = Found(folder);
+				if(uids.Count > 0) {
+					change(folder, uids);
+				}
+				foreach(UniqueId uid in uids) {
+					Success();
+				}
 			});
+		}
+
+		/// <summary>The UIDs of the messages (Id) the mailbox holds.</summary>
+		private IList<UniqueId> Found(IMailFolder folder) {
+			IList<UniqueId> uids = Uids(folder, request.Ba("Id"));
+			return uids.Count > 0 && OD.Lg(request.Ba("uidmode"), false) ? folder.Search(SearchQuery.Uids(uids)) : uids;
 		}
 
 		private void Success() {

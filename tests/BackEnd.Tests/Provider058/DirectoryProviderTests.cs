@@ -13,8 +13,8 @@ namespace BackEnd.Tests.Provider058
     {
         public readonly DirectoryServer Server = new DirectoryServer(
             "dn: ou=people,o=example\nobjectClass: organizationalUnit\nou: people\n\n" +
-            "dn: cn=Ann Smith,ou=people,o=example\nobjectClass: person\ncn: Ann Smith\nsn: Smith\ntelephoneNumber: 555 0101\n\n" +
-            "dn: cn=Bob Jones,ou=people,o=example\nobjectClass: person\ncn: Bob Jones\nsn: Jones\n\n");
+            "dn: cn=Ann Smith,ou=people,o=example\nobjectClass: person\ncn: Ann Smith\nsn: Smith\ntelephoneNumber: 555 0101\nrank: 1001\n\n" +
+            "dn: cn=Bob Jones,ou=people,o=example\nobjectClass: person\ncn: Bob Jones\nsn: Jones\nrank: 1002\n\n");
 
         public void Dispose()
         {
@@ -85,6 +85,24 @@ namespace BackEnd.Tests.Provider058
             }
             Exception column = Assert.ThrowsAny<Exception>(() => connection.LL().pw(connection, 1, "SELECT cn, nosuchattribute FROM person WHERE sn = 'Smith'").Mf(new QueryParameterCollection()));
             Assert.Contains("Unrecognized column [nosuchattribute] in query for table [person]", column.Message);
+        }
+
+        [Fact]
+        public void TheRowsAreFilteredSortedCutAndNamedAsTheSelectAsks()
+        {
+            CapabilityConnection connection = Open(true);
+
+            IResultSet count = connection.LL().pw(connection, 1, "SELECT COUNT(*) AS total FROM person WHERE rank > 1001").Mf(new QueryParameterCollection());
+
+            Assert.Equal(new[] { "total" }, Array.ConvertAll(count.GetMetadata(), c => c.GetColumnName()));
+            Assert.Equal(new object[] { 1 }, Assert.Single(Rows(count)));
+
+            QueryParameterCollection parameters = new QueryParameterCollection();
+            parameters.Add(new QueryParameter("@sn", "Nobody"));
+            IResultSet named = connection.LL().pw(connection, 1, "SELECT cn AS name FROM person WHERE NOT sn = @sn ORDER BY cn DESC LIMIT 1").Mf(parameters);
+
+            Assert.Equal(new[] { "name" }, Array.ConvertAll(named.GetMetadata(), c => c.GetColumnAlias()));
+            Assert.Equal(new object[] { "Bob Jones" }, Assert.Single(Rows(named)));
         }
 
         [Fact]

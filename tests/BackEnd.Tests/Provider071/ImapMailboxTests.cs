@@ -105,5 +105,25 @@ namespace BackEnd.Tests.Provider071
                 Assert.Contains(server.Lines, line => line.EndsWith(" UID EXPUNGE 7", StringComparison.Ordinal));
             }
         }
+
+        [Fact]
+        public void AnUpdateChangesTheMessageOfItsIdAndReportsNoRowForAnIdTheMailboxDoesNotHold()
+        {
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS MOVE] ready", AnswerWithOneMessage))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                foreach (string update in new[] { "UPDATE INBOX SET Flags = 'Seen' WHERE Id = 5", "UPDATE INBOX SET Mailbox = 'INBOX' WHERE Id = 5" })
+                {
+                    Assert.Equal(0, chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(update), 0)), null, 0).GetRowsAffected());
+                }
+                Assert.DoesNotContain(server.Lines, line => line.Contains(" UID STORE ") || line.Contains(" UID MOVE "));
+
+                IResultSet changed = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 1"), 0)), null, 0);
+
+                Assert.Equal(1, changed.GetRowsAffected());
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID STORE 7 FLAGS.SILENT (\\Seen)", StringComparison.Ordinal));
+            }
+        }
     }
 }
