@@ -5,6 +5,7 @@
 // (PagedQueryExecutor, JSON rows) in Runtime.cs.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using EvdeFen.Sql;
 
 namespace HubSpotConnector {
@@ -110,10 +111,11 @@ namespace HubSpotConnector {
 
 		/// <summary>
 		/// A SELECT runs through the schema's SELECT operation; its rows give the columns the statement names (all of
-		/// the table's for "*"). A plain list request (the operation's method "get") sends no ORDER BY or LIMIT, and no
-		/// WHERE where its request builder left a condition out: the engine's row filter applies these and the column
-		/// list to its rows (its OFFSET went as the first page's cursor). Other statements run through operations that
-		/// are not in this part.
+		/// the table's for "*"). A plain list request (the operation's method "get") sends no ORDER BY or LIMIT, and it
+		/// and a search (method "post") send no WHERE where their request builder left a condition out: the engine's row
+		/// filter applies these (the ORDER BY where the search did not sort; the OFFSET where a condition was left out,
+		/// else it went as the first page's cursor) and the column list to their rows. Other statements run through
+		/// operations that are not in this part.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
@@ -131,12 +133,14 @@ namespace HubSpotConnector {
 			rNP operation = (rNP)Written(Operation("SELECT"), typeof(rNP));
 			operation.Execute(context);
 			List<ColumnInfo> columns = new List<ColumnInfo>(((PropertyGroup)operation.b).j());
-			bool listed = StringHelper.oE((string)operation.K, "get");
+			bool listed = StringHelper.oE((string)operation.K, "get") || StringHelper.oE((string)operation.K, "post");
 			if (!listed && parser.GetSelect() != null && !parser.GetSelect().IsAsteriskQuery()) {
 				List<ColumnInfo> named = new List<ColumnInfo>();
 				foreach (SqlColumn column in sql.GetColumns()) {
 					ColumnInfo info = columns.Find(c => StringHelper.oE(c.GetColumnName(), column.GetColumnName()));
-					named.Add(info ?? new ColumnInfo(column.GetColumnName(), column.GetColumnName()));
+					// An aggregate's row holds its value under its alias (its name where it has none); a count is a whole number.
+					string name = StringHelper.Qj(column.GetAlias()) ? column.GetColumnName() : column.GetAlias();
+					named.Add(info ?? new ColumnInfo(name, StringHelper.oE(column.GetColumnName(), "count") ? (int)System.Data.DbType.Int64 : 0, 0));
 				}
 				columns = named;
 			}
@@ -144,7 +148,7 @@ namespace HubSpotConnector {
 			foreach (ResultRow row in context.Output()) {
 				object[] values = new object[columns.Count];
 				for (int i = 0; i < values.Length; i++) {
-					values[i] = row.Oc(columns[i].GetColumnName());
+					values[i] = Typed(row.Oc(columns[i].GetColumnName()), columns[i]);
 				}
 				rows.Add(values);
 			}
@@ -152,18 +156,47 @@ namespace HubSpotConnector {
 				SqlQueryStatement select = parser.GetSelect();
 				SqlExpression offset = select.GetOffsetExpr();
 				SqlConditionNode where = select.GetCriteria();
-				select.SetOffsetExpr(null);
+				SqlCollection<SqlOrderSpec> order = select.GetOrderBy();
 				if (((QueryTranslator)operation.t).GetUnsupportedItems().Eh() == 0) {
+					select.SetOffsetExpr(null);
 					select.SetCriteria(null);
+				}
+				if (StringHelper.oE((string)operation.K, "post") && !((HubSpotQueryBuilder)operation.t).IsSortRejected()) {
+					select.SetOrderBy(null);
 				}
 				try {
 					return RowFilter.Apply(columns.ToArray(), rows, select, -1);
 				} finally {
 					select.SetOffsetExpr(offset);
 					select.SetCriteria(where);
+					select.SetOrderBy(order);
 				}
 			}
 			return new RowResultSet(columns.ToArray(), rows, -1);
+		}
+
+		/// <summary>A value of the answer (text) as its column's type; text that does not read as that type stays text.</summary>
+		private static object Typed(string text, ColumnInfo column) {
+			decimal number;
+			double real;
+			long whole;
+			bool flag;
+			DateTime date;
+			switch ((System.Data.DbType)column.GetDataType()) {
+				case System.Data.DbType.Decimal:
+					return decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : (object)text;
+				case System.Data.DbType.Double:
+					return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out real) ? real : (object)text;
+				case System.Data.DbType.Int64:
+					return long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole) ? whole : (object)text;
+				case System.Data.DbType.Boolean:
+					return bool.TryParse(text, out flag) ? flag : (object)text;
+				case System.Data.DbType.Date:
+				case System.Data.DbType.DateTime:
+					return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out date) ? date : (object)text;
+				default:
+					return text;
+			}
 		}
 	}
 

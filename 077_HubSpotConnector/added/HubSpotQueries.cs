@@ -74,7 +74,7 @@ namespace HubSpotConnector {
 		}
 
 		/// <summary>The names of the columns a statement's WHERE and ORDER BY read.</summary>
-		private sealed class ReadColumns : SqlModifier {
+		internal sealed class ReadColumns : SqlModifier {
 			private readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
 
 			internal static System.Collections.Generic.List<string> Of(SqlStatement statement) {

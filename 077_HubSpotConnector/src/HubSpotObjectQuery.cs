@@ -162,6 +162,11 @@ namespace HubSpotConnector
             probe.Dispatch();
             this.canPage = probe.CanPushDown();
             this.hasIdFilter = probe.IsSortApplied();
+            // An aggregate is asked of the service only where it takes the whole WHERE; else it, and
+            // the OFFSET (the first page starts at the first row), are applied to the rows.
+            this.isAggregateQuery &= probe.GetUnsupportedItems().Eh() == 0;
+            if (probe.GetUnsupportedItems().Eh() > 0)
+                base.V = "0";
         }
 
         protected internal virtual QueryTranslator CreateOperation()
@@ -204,7 +209,7 @@ namespace HubSpotConnector
                 if (usePost)
                 {
                     ((ConnectorBase)this).K = "post";
-                    string body = builder.BuildPayload(this.B, CountMode.Write);
+                    string body = builder.BuildPayload(this.B, CountMode.ResolvePropertiesOnly);
                     ((ConnectorBase)this).F.B(body);
                 }
                 else if (StringHelper.ob(this.dgw.GetExtraInfo("other:supportsUrlParameters"), false))
@@ -231,13 +236,13 @@ namespace HubSpotConnector
         }
 
         /// <summary>
-        /// Sends one count request and writes a single row. "count" maps to Read, "max" to Update,
-        /// and anything else, such as "min", to Upsert.
+        /// Sends one count request and writes a single row. "count" maps to Total (the search's
+        /// total), "max" to Update, and anything else, such as "min", to Upsert.
         /// </summary>
         private void ExecuteAggregate()
         {
             bool isMax;
-            CountMode mode = StringHelper.oE(this.B.GetStatement().GetColumns().Get(0).GetColumnName(), "count") ? CountMode.Read : ((isMax = StringHelper.oE(this.B.GetStatement().GetColumns().Get(0).GetColumnName(), "max")) ? CountMode.Update : CountMode.Upsert);
+            CountMode mode = StringHelper.oE(this.B.GetStatement().GetColumns().Get(0).GetColumnName(), "count") ? CountMode.Total : ((isMax = StringHelper.oE(this.B.GetStatement().GetColumns().Get(0).GetColumnName(), "max")) ? CountMode.Update : CountMode.Upsert);
             string payload = ((HubSpotQueryBuilder)((ConnectorBase)this).t).BuildPayload(this.B, mode);
             RecordCountReader reader = new RecordCountReader((HubSpotQueryBuilder)((ConnectorBase)this).t, mode, this.dgx, payload);
             reader.ExecuteCountQuery(this.dgu);

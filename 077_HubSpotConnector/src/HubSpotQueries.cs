@@ -315,9 +315,11 @@ namespace HubSpotConnector {
 			// Values are deduplicated and empty ones skipped, so columns A and B that both map to
 			// "email" produce "email" once, and a list with no values gives an empty string.
 			foreach (string columnName in columnNames) {
-				// Every selected column must resolve through the mapper, since its result is
-				// dereferenced without a check.
+				// A name that is no column of the table (an aggregate such as "count") names no
+				// property.
 				EvdeFen.Sql.ColumnInfo column = mapper.t(columnName);
+				if (column == null)
+					continue;
 				string value = column.GetExtraInfo(infoName);
 				if (!StringHelper.Qj(value) && !values.Contains(value)) {
 					values.Add(value);

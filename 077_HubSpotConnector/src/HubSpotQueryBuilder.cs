@@ -969,7 +969,7 @@ namespace HubSpotConnector {
       AddPaging(body, Priority, Separator);
       AddSort(body, orderSpec);
       AddFilterGroups(body, this.filterGroups);
-      AddProperties(body, parser.GetSelect().GetColumns(), mode);
+      AddProperties(body, parser.GetSelect(), mode);
 
       return body.ToString();
     }
@@ -1058,22 +1058,26 @@ namespace HubSpotConnector {
       }
     }
 
-    private void AddProperties(RequestClient body, SqlCollection<SqlColumn> columns, CountMode mode)
+    // The properties are the columns the statement reads: its select list (every column for "*"), WHERE and ORDER BY,
+    // so that the conditions the search does not take can be applied to the rows that come back.
+    private void AddProperties(RequestClient body, SqlQueryStatement select, CountMode mode)
     {
       if (mode != CountMode.ResolvePropertiesOnly)
       {
-        AddAggregateProperty(body, columns, mode);
+        AddAggregateProperty(body, select.GetColumns(), mode);
       }
       else
       {
         var seen = new ItemList<string>();
         var index = 0;
-        foreach (var column in columns)
+        var columnNames = select.GetColumnNames();
+        foreach (var name in HubSpotQueries.ReadColumns.Of(select)) columnNames.Add(name);
+        if (select.IsAsteriskQuery()) foreach (var column in ColumnMapper.j()) columnNames.Add(column.GetColumnName());
+        foreach (var columnName in columnNames)
         {
-          var columnName = column.GetColumnName();
           if (seen.Contains(columnName.ToLower())) continue;
           var columnInfo = ColumnMapper.t(columnName);
-          if (!StringHelper.Qj(columnInfo.GetExtraInfo("other:internalname")))
+          if (columnInfo != null && !StringHelper.Qj(columnInfo.GetExtraInfo("other:internalname")))
           {
             body.C("/json/properties[" + index + "]", columnInfo.GetExtraInfo("other:internalname"), JsonFieldTypes<RequestMethod>.K);
             index++;
@@ -1114,7 +1118,8 @@ namespace HubSpotConnector {
           var columnInfo = ColumnMapper.t(parameterColumn.GetColumnName());
           const string searchNameKey = "other:searchpropertyname";
           const string internalNameKey = "other:internalname";
-          var propertyName = StringHelper.ov(columnInfo.GetExtraInfo(searchNameKey), columnInfo.GetExtraInfo(internalNameKey));
+          // COUNT(*) names no column.
+          var propertyName = columnInfo == null ? null : StringHelper.ov(columnInfo.GetExtraInfo(searchNameKey), columnInfo.GetExtraInfo(internalNameKey));
           if (!StringHelper.Qj(propertyName))
           {
             return aggregateProperty = propertyName;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using BackEnd.Tests.Providers;
 using EvdeFen.Sql;
 using Xunit;
@@ -58,7 +59,7 @@ namespace BackEnd.Tests.Provider077 {
 				Assert.Equal("/crm/v3/objects/contacts/search", search.PathAndQuery);
 				Assert.Contains("\"propertyName\":\"email\",\"operator\":\"EQ\",\"value\":\"ann@example.org\"", search.Body);
 				Assert.True(rows.Next());
-				Assert.Equal("101", rows.GetValue(0));
+				Assert.Equal(101m, rows.GetValue(0));
 				Assert.Equal("ann@example.org", rows.GetValue(1));
 				Assert.False(rows.Next());
 			}
@@ -66,13 +67,45 @@ namespace BackEnd.Tests.Provider077 {
 
 		private const string DealProperties = "{\"results\":[{\"name\":\"hs_object_id\",\"type\":\"number\",\"fieldType\":\"number\"},{\"name\":\"dealname\",\"type\":\"string\",\"fieldType\":\"text\"},{\"name\":\"dealstage\",\"type\":\"enumeration\",\"fieldType\":\"radio\"},{\"name\":\"amount\",\"type\":\"number\",\"fieldType\":\"number\"}]}";
 
+		/// <summary>A deal with the properties a request names (hs_object_id always).</summary>
+		private static string Deal(int id, List<string> asked) {
+			string properties = "\"hs_object_id\":\"" + id + "\"";
+			properties += asked.Contains("dealname") ? ",\"dealname\":\"" + (id % 50 == 7 ? "Skylight " : "Deal ") + id + "\"" : "";
+			properties += asked.Contains("dealstage") ? ",\"dealstage\":\"" + (id % 40 == 3 ? "contractsent" : "appointmentscheduled") + "\"" : "";
+			properties += asked.Contains("amount") ? ",\"amount\":\"" + (id * 100) + "\"" : "";
+			return "{\"id\":\"" + id + "\",\"properties\":{" + properties + "}}";
+		}
+
 		/// <summary>
-		/// 235 deals, answered 10 to a page (whatever limit is asked) with the cursor in paging.next.after; each deal holds
-		/// only the properties the request names (hs_object_id always).
+		/// 235 deals. The list answers 10 to a page (whatever limit is asked) with the cursor in paging.next.after; the
+		/// search takes "amount GT" and "dealname EQ" filters and a descending sort by amount, and answers its limit of
+		/// them from its "after"; each deal holds only the properties the request names.
 		/// </summary>
 		private static string Deals(LocalHttpServer.Request request) {
 			if (request.PathAndQuery.StartsWith("/crm/v3/properties/")) {
 				return DealProperties;
+			}
+			if (request.PathAndQuery == "/crm/v3/objects/deals/search") {
+				Match names = Regex.Match(request.Body, "\"properties\":\\[([^\\]]*)\\]");
+				List<string> named = new List<string>(names.Groups[1].Value.Replace("\"", "").Split(','));
+				List<int> found = new List<int>();
+				for (int id = 1; id <= 235; id++) {
+					bool matches = true;
+					foreach (Match filter in Regex.Matches(request.Body, "\"propertyName\":\"(\\w+)\",\"operator\":\"(\\w+)\",\"value\":\"([^\"]*)\"")) {
+						string property = filter.Groups[1].Value + " " + filter.Groups[2].Value;
+						matches &= property == "amount GT" ? id * 100 > decimal.Parse(filter.Groups[3].Value) : property == "dealname EQ" && filter.Groups[3].Value == "Deal " + id;
+					}
+					if (matches) {
+						found.Add(id);
+					}
+				}
+				if (request.Body.Contains("\"sorts\":[{\"propertyName\":\"amount\",\"direction\":\"DESCENDING\"}]")) {
+					found.Reverse();
+				}
+				int from = int.Parse(Regex.Match(request.Body, "\"after\":\"?(\\d+)").Groups[1].Value);
+				int limit = int.Parse(Regex.Match(request.Body, "\"limit\":\"?(\\d+)").Groups[1].Value);
+				List<string> page = found.GetRange(from, Math.Min(limit, found.Count - from)).ConvertAll(id => Deal(id, named));
+				return "{\"total\":" + found.Count + ",\"results\":[" + string.Join(",", page) + "]" + (from + limit < found.Count ? ",\"paging\":{\"next\":{\"after\":\"" + (from + limit) + "\"}}" : "") + "}";
 			}
 			if (!request.PathAndQuery.StartsWith("/crm/v3/objects/deals")) {
 				return null;
@@ -86,11 +119,7 @@ namespace BackEnd.Tests.Provider077 {
 			int after = query.ContainsKey("after") ? int.Parse(query["after"]) : 0;
 			List<string> results = new List<string>();
 			for (int id = after + 1; id <= Math.Min(after + 10, 235); id++) {
-				string properties = "\"hs_object_id\":\"" + id + "\"";
-				properties += asked.Contains("dealname") ? ",\"dealname\":\"" + (id % 50 == 7 ? "Skylight " : "Deal ") + id + "\"" : "";
-				properties += asked.Contains("dealstage") ? ",\"dealstage\":\"" + (id % 40 == 3 ? "contractsent" : "appointmentscheduled") + "\"" : "";
-				properties += asked.Contains("amount") ? ",\"amount\":\"" + (id * 100) + "\"" : "";
-				results.Add("{\"id\":\"" + id + "\",\"properties\":{" + properties + "}}");
+				results.Add(Deal(id, asked));
 			}
 			return "{\"results\":[" + string.Join(",", results) + "]" + (after + 10 < 235 ? ",\"paging\":{\"next\":{\"after\":\"" + (after + 10) + "\"}}" : "") + "}";
 		}
@@ -128,6 +157,27 @@ namespace BackEnd.Tests.Provider077 {
 				Assert.Equal("700", Convert.ToString(rows[0][1]));
 
 				Assert.Equal(235, Rows(select("SELECT hs_object_id FROM Deals"), 1).Count);
+
+				// The search takes the amount filter, not the dealstage one: that is applied to all its pages of rows.
+				service.Requests.Clear();
+				rows = Rows(select("SELECT dealname FROM Deals WHERE amount > 1000 AND dealstage = 'contractsent' ORDER BY amount DESC"), 1);
+				List<LocalHttpServer.Request> searches = service.Requests.FindAll(r => r.PathAndQuery == "/crm/v3/objects/deals/search");
+				Assert.Equal(3, searches.Count);
+				Assert.Contains("\"filters\":[{\"propertyName\":\"amount\",\"operator\":\"GT\",\"value\":\"1000\"}]", searches[0].Body);
+				Assert.Contains("\"properties\":[\"dealname\",\"amount\",\"dealstage\"]", searches[0].Body);
+				Assert.Equal(new[] { "Deal 203", "Deal 163", "Deal 123", "Deal 83", "Deal 43" }, rows.ConvertAll(r => (string)r[0]).ToArray());
+				rows = Rows(select("SELECT dealname FROM Deals WHERE amount > 1000 AND dealstage = 'contractsent' ORDER BY amount DESC LIMIT 2 OFFSET 1"), 1);
+				Assert.Equal(new[] { "Deal 163", "Deal 123" }, rows.ConvertAll(r => (string)r[0]).ToArray());
+				Assert.Empty(Rows(select("SELECT dealname, amount FROM Deals WHERE dealname = 'Deal 44' AND dealstage = 'contractsent'"), 2));
+				IResultSet all = select("SELECT * FROM Deals WHERE dealname = 'Deal 43' AND dealstage = 'contractsent'");
+				int amount = Array.FindIndex(all.GetMetadata(), c => c.GetColumnName() == "amount");
+				Assert.Equal(4300m, Assert.Single(Rows(all, all.GetMetadata().Length))[amount]);
+
+				Assert.Equal(226, Rows(select("SELECT dealname FROM Deals WHERE amount > 1000 OR dealstage = 'contractsent'"), 1).Count);
+				Assert.Equal(5, Convert.ToInt32(Rows(select("SELECT COUNT(*) FROM Deals WHERE amount > 1000 AND dealstage = 'contractsent'"), 1)[0][0]));
+				Assert.Equal(6, Convert.ToInt32(Rows(select("SELECT COUNT(*) AS n FROM Deals WHERE dealstage = 'contractsent'"), 1)[0][0]));
+				Assert.Equal(225L, Rows(select("SELECT COUNT(*) AS n FROM Deals WHERE amount > 1000"), 1)[0][0]);
+				Assert.StartsWith("{\"limit\":1,", service.Requests[service.Requests.Count - 1].Body);
 			}
 		}
 
