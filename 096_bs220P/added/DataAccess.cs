@@ -48,6 +48,25 @@ namespace CData {
 				}
 				return new RWR(new ColumnInfo[0], rows, affected);
 			}
+			// The service's next pages: the select operation writes the next page's token (rows@next) on the row that fills
+			// a page; it is run again with that token until a page writes none, or, where no condition or order comes
+			// before a LIMIT, the rows it asks for are read.
+			SqlQueryStatement select = (SqlQueryStatement)query.GetStatement();
+			bool cut = select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetLimit() >= 0;
+			for (int read = 0; read < rows.th() && !(cut && rows.th() >= Math.Max(0, select.GetOffset()) + select.GetLimit()); ) {
+				string next = null;
+				for (; read < rows.th(); read++) {
+					next = WK.hq(rows.XP(read).Pi("rows@next")) ? next : rows.XP(read).Pi("rows@next");
+				}
+				if (next == null) {
+					break;
+				}
+				CUO page = new CUO();
+				page.tP("rows@next", next);
+				foreach (CUO row in connection.Run(Operation(type), query, page)) {
+					rows.Add(row);
+				}
+			}
 			// The service takes no condition, order or select list of a sheet's rows: the engine's RowFilter applies the
 			// statement to the rows over the table's columns (a hidden one only where the select list names it).
 			Dt table = new Dt(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
@@ -61,7 +80,7 @@ namespace CData {
 					selected.Add(info);
 				}
 			}
-			return RowFilter.Apply(new RWR(selected.ToArray(), rows, -1), (SqlQueryStatement)query.GetStatement());
+			return RowFilter.Apply(new RWR(selected.ToArray(), rows, -1), select);
 		}
 
 		public override void TestConnection() {

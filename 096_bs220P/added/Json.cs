@@ -74,7 +74,11 @@ namespace bs220P {
 						foreach (DictionaryEntry entry in elements) {
 							string at = (string)entry.Key;
 							JToken node = at.StartsWith(path + "/", StringComparison.OrdinalIgnoreCase) ? Select(element, at.Substring(path.Length)) : Select(answer, at);
-							Put(map, values, (string)entry.Value, node is JValue ? Text((JValue)node) : null);
+							// A path the answer lacks leaves the value another path of that name gave (a list's
+							// totalCount, a sheet's totalRowCount): the element map is a Hashtable, read in no set order.
+							if (node is JValue || !map.ContainsKey(entry.Value)) {
+								Put(map, values, (string)entry.Value, node is JValue ? Text((JValue)node) : null);
+							}
 						}
 						foreach (DictionaryEntry entry in aggregates) {
 							JToken node = Select(element, (string)entry.Key);

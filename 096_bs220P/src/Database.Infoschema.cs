@@ -228,8 +228,8 @@ namespace bs220P
         {
             RtV<WR> requestParams = new RtV<WR>();
 
-            // Set the limit if specified
-            if (statement.GetLimit() != -1)
+            // Set the limit if specified, unless a condition, order or offset is applied to the rows that come back (RWI)
+            if (statement.GetLimit() != -1 && statement.GetCriteria() == null && statement.GetOrderBy().Count == 0 && statement.GetOffset() <= 0)
             {
                 requestParams.Add(new WR("pageSize", WK.hM(statement.GetLimit())));
             }

@@ -203,8 +203,8 @@ namespace bs220P
                     this.homePrefix = "sheets";
                 }
             } 
-            // Set after both branches, so this mapping takes the place of the earlier
-            // totalRowCount path.
+            // Set after both branches; where the answer holds no totalRowCount (a list's pages),
+            // the reader keeps the value the earlier totalCount path gave.
             this.m.tJ("elementmap:path", "/json/totalRowCount");
             this.m.tJ("elementmap:name", "totalRowCount");
             this.m.tP("jsonPath", jsonPath);

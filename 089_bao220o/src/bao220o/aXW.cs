@@ -815,6 +815,8 @@ namespace bao220o
 					}
 					else if (aUX.Q(columnName, "date") || aUX.Q(columnName, "txndate"))
 					{
+						// Sent as a range at most (another date or modified-time condition replaces it): also applied to the rows.
+						this.NotTaken(expression);
 						if (@operator == ComparisonType.BIGGER_EQUAL)
 						{
 							this.dateFrom = value;
@@ -835,7 +837,7 @@ namespace bao220o
 							date.i(-1);
 							this.dateTo = date.Hy("yyyy-MM-dd");
 						}
-						else
+						else if (@operator == ComparisonType.EQUAL)
 						{
 							this.dateFrom = value;
 							this.dateTo = value;
@@ -880,6 +882,8 @@ namespace bao220o
 					}
 					else if (aUX.Q(columnName, "balance"))
 					{
+						// Sent as an inclusive bound at most, and one balance input only: also applied to the rows.
+						this.NotTaken(expression);
 						if (@operator == ComparisonType.EQUAL)
 						{
 							this.balanceEquals = value;
@@ -891,10 +895,6 @@ namespace bao220o
 						else if (@operator == ComparisonType.SMALLER || @operator == ComparisonType.SMALLER_EQUAL)
 						{
 							this.maxBalance = value;
-						}
-						else
-						{
-							this.NotTaken(expression);
 						}
 					}
 					else if ((aUX.Q(columnName, "entity") || aUX.Q(columnName, "entityid")) && isEqualOrLike)

@@ -30,8 +30,8 @@ namespace BackEnd.Tests.Provider089 {
 			server.Dispose();
 		}
 
-		private static ColumnInfo Column(string name, string element) {
-			return new ColumnInfo(new ColumnInfo(name, name), new Hashtable { { "other:selectcolumnname", element } });
+		private static ColumnInfo Column(string name, string element, System.Data.DbType type = System.Data.DbType.AnsiString) {
+			return new ColumnInfo(new ColumnInfo(name, name, (int)type, 0), new Hashtable { { "other:selectcolumnname", element } });
 		}
 
 		private IDataAccess Access(params string[] more) {
@@ -97,6 +97,24 @@ namespace BackEnd.Tests.Provider089 {
 			answer = answer.Replace("CustomerQueryRs", "CustomerModRs");
 			Assert.Equal(1, Run(access, "UPDATE Customers SET Phone = '555-9' WHERE Id = '2'").GetRowsAffected());
 			Assert.Contains("<Phone>555-9</Phone>", server.Requests[server.Requests.Count - 1].Body);
+		}
+
+		[Fact]
+		public void ADateOrBalanceConditionTheRequestTakesOnlyLooselyIsAlsoAppliedToTheRows() {
+			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><InvoiceQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+				"<InvoiceRet><TxnID>1</TxnID><TxnDate>2024-01-02</TxnDate><Balance>5.00</Balance></InvoiceRet>" +
+				"<InvoiceRet><TxnID>2</TxnID><TxnDate>2024-01-03</TxnDate><Balance>7.50</Balance></InvoiceRet>" +
+				"<InvoiceRet><TxnID>3</TxnID><TxnDate>2024-02-01</TxnDate><Balance>10.00</Balance></InvoiceRet>" +
+				"</InvoiceQueryRs></QBXMLMsgsRs></QBXML>";
+			ReckonTable invoices = new ReckonTable("Invoices",
+				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "KnownTransaction" } },
+				new[] { Column("TxnId", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("Balance", "Balance", System.Data.DbType.Decimal) });
+			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { invoices }), DataAccessOptions.None);
+
+			Assert.Equal(new[] { "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Balance > 5 AND Balance < 10")));
+			Assert.Equal(new[] { "TxnId=2", "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TxnDate <> '2024-01-02'")));
+			Assert.Equal(new[] { "TxnId=1", "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TxnDate LIKE '2024-01%'")));
+			Assert.Equal(new[] { "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Balance >= 10 AND TxnDate = '2024-02-01'")));
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using BackEnd.Tests.Providers;
 using bs220P;
@@ -121,6 +122,45 @@ namespace BackEnd.Tests.Provider096
                 Assert.Equal(2, Convert.ToInt32(count.GetValue(0)));
                 Assert.Equal(1, Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '9001'").GetRowsAffected());
                 Assert.Equal("/2.0/sheets/111/rows?ids=9001", server.Requests.Find(request => request.Method == "DELETE").PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void TheServicesNextPagesAreFollowedAndALimitIsNotSentWithAConditionAppliedToTheRows()
+        {
+            string[] rows = new[] { "Pens", "Tape", "Ink", "Glue", "Clips" }
+                .Select((item, i) => "{\"id\":" + (9001 + i) + ",\"cells\":[{\"columnId\":501,\"value\":\"" + item + "\"},{\"columnId\":502,\"value\":false}]}").ToArray();
+            string[] templates = { "{\"id\":1,\"name\":\"A\"}", "{\"id\":2,\"name\":\"B\"}", "{\"id\":3,\"name\":\"C\"}" };
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                // The service's pages: pageSize rows of page (from 1) of the sheet's rows or the templates.
+                Func<string, int, int> argument = (name, fallback) =>
+                {
+                    System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(request.PathAndQuery, "[?&]" + name + "=(\\d+)");
+                    return match.Success ? int.Parse(match.Groups[1].Value) : fallback;
+                };
+                int size = argument("pageSize", 100), page = argument("page", 1);
+                Func<string[], string> pageOf = items => string.Join(",", items.Skip((page - 1) * size).Take(size));
+                return new LocalHttpServer.Reply
+                {
+                    ContentType = "application/json",
+                    Body = request.PathAndQuery == "/2.0/home" ? Home
+                        : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? Columns
+                        : request.PathAndQuery.StartsWith("/2.0/templates") ? "{\"pageNumber\":" + page + ",\"pageSize\":" + size + ",\"totalCount\":3,\"data\":[" + pageOf(templates) + "]}"
+                        : "{\"id\":111,\"totalRowCount\":5,\"rows\":[" + pageOf(rows) + "]}"
+                };
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                xO connection = new xO("PersonalAccessToken=t;PageSize=2");
+
+                Assert.Equal(new[] { "9001|Pens", "9002|Tape", "9003|Ink", "9004|Glue", "9005|Clips" }, Select(connection, "SELECT RowId, Item FROM Sheet_Budget"));
+                Assert.Equal(new[] { "/2.0/sheets/111?pageSize=2&page=1", "/2.0/sheets/111?pageSize=2&page=2", "/2.0/sheets/111?pageSize=2&page=3" },
+                    server.Requests.FindAll(request => request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=2")).ConvertAll(request => request.PathAndQuery));
+                Assert.Equal(new[] { "Pens", "Glue" }, Select(connection, "SELECT Item FROM Sheet_Budget WHERE Item LIKE '%e%' ORDER BY Item DESC LIMIT 2 OFFSET 1"));
+                Assert.Equal(new[] { "3|C" }, Select(connection, "SELECT Id, Name FROM Info_Templates WHERE Name = 'C' LIMIT 1"));
+                Assert.Equal(new[] { "9003|Ink" }, Select(connection, "SELECT RowId, Item FROM Sheet_Budget LIMIT 1 OFFSET 2"));
+                Assert.Equal("/2.0/sheets/111?pageSize=2&page=2", server.Requests[server.Requests.Count - 1].PathAndQuery);
             }
         }
 

@@ -219,7 +219,13 @@ namespace EvdeFen.Sql {
 				if(!value.IsEvaluatable()) {
 					throw Refuse("The parameter " + value.GetParameterName() + " has no value.");
 				}
-				return value.Evaluate().GetValueType() == SqlValueType.NULL ? null : value.GetParameterValue();
+				SqlValue literal = value.Evaluate();
+				decimal number;
+				if(literal.GetValueType() == SqlValueType.NUMBER && literal.GetOriginalValue() is string
+					&& decimal.TryParse((string)literal.GetOriginalValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
+					return number;
+				}
+				return literal.GetValueType() == SqlValueType.NULL ? null : value.GetParameterValue();
 			}
 			if(expr.IsEvaluatable()) {
 				return expr.Evaluate().GetOriginalValue();
