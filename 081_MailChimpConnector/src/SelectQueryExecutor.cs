@@ -178,7 +178,8 @@ namespace MailChimpConnector {
 			String id = "";
 			String idColumn = tableName.StartsWith("ListMergeFields") ? "mergeid" : "id";
 			FilterCondition idFilter = filters.w(idColumn);
-			check = idFilter == null;
+			// The Id of a ListMemberTags_ view is a tag's, no member's: a query applies it to the rows that come back.
+			check = idFilter == null || isMemberTagsTable && this.isQuery;
 			if (!check) {
 				id = idFilter.A();
 			}

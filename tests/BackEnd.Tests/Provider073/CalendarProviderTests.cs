@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using eg220J;
 using EvdeFen.Sql;
 using Xunit;
@@ -47,9 +48,9 @@ namespace BackEnd.Tests.Provider073
                 List<object[]> rows = Run(chain, "SELECT Id, Summary, StartDateTime, AllDayEvent, Attendees, CalendarId FROM Events WHERE StartDateTime < '2024-02-01T00:00:00Z'", out affected);
 
                 Assert.Equal("GET /calendar/v3/calendars/primary/events?timeMax=2024-01-31T23%3A59%3A59%2B00%3A00 Bearer t0k", Assert.Single(service.Requests));
-                Assert.Equal(new object[] { "e1", "Standup", "2024-01-10T09:00:00Z", "false", "a@x.org,b@x.org", "primary" }, rows[0]);
+                Assert.Equal(new object[] { "e1", "Standup", new DateTime(2024, 1, 10, 9, 0, 0), false, "a@x.org,b@x.org", "primary" }, rows[0]);
                 // An all-day event's dates go into the date-time columns.
-                Assert.Equal(new object[] { "e2", "Holiday", "2024-01-12", "true", null, "primary" }, rows[1]);
+                Assert.Equal(new object[] { "e2", "Holiday", new DateTime(2024, 1, 12), true, null, "primary" }, rows[1]);
 
                 Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "AccessControlRules");
                 Assert.True(Array.Exists(chain.GetColumns(null, null, "Events", null), column => column.GetColumnName() == "Id" && column.GetIsKey()));
@@ -61,8 +62,9 @@ namespace BackEnd.Tests.Provider073
         {
             using (CalendarService service = new CalendarService())
             {
-                string page1 = "{\"nextPageToken\":\"p2\",\"items\":[{\"id\":\"e1\",\"summary\":\"Standup\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-09T09:00:00Z\"}},"
-                    + "{\"id\":\"e2\",\"summary\":\"Review\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-10T10:00:00Z\"}}]}";
+                // Times with other UTC offsets: e1 is 2024-04-09 23:00 UTC, e2 2024-04-10 01:00 UTC (they compare as dates, not as text).
+                string page1 = "{\"nextPageToken\":\"p2\",\"items\":[{\"id\":\"e1\",\"summary\":\"Standup\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-10T01:00:00+02:00\"}},"
+                    + "{\"id\":\"e2\",\"summary\":\"Review\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-09T23:00:00-02:00\"}}]}";
                 string page2 = "{\"items\":[{\"id\":\"e3\",\"summary\":\"Lunch\",\"location\":\"Canteen\",\"start\":{\"dateTime\":\"2024-04-11T12:00:00Z\"}},"
                     + "{\"id\":\"e4\",\"summary\":\"Retro\",\"location\":\"Gate\",\"start\":{\"dateTime\":\"2024-04-12T15:00:00Z\"}}]}";
                 service.Answer(200, page1).Answer(200, page2).Answer(200, page1).Answer(200, page2);
@@ -70,7 +72,7 @@ namespace BackEnd.Tests.Provider073
                 int affected;
                 List<object[]> rows = Run(chain, "SELECT Summary, Id, StartDateTime FROM Events WHERE StartDateTime >= '2024-04-10' AND Location = 'Gate'", out affected);
 
-                Assert.Equal(new[] { "Review e2 2024-04-10T10:00:00Z", "Retro e4 2024-04-12T15:00:00Z" }, rows.ConvertAll(row => string.Join(" ", row)));
+                Assert.Equal(new[] { "Review e2 2024-04-10 01:00", "Retro e4 2024-04-12 15:00" }, rows.ConvertAll(row => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2:yyyy-MM-dd HH:mm}", row)));
                 Assert.Equal("GET /calendar/v3/calendars/primary/events Bearer t", service.Requests[0]);
                 Assert.Equal("GET /calendar/v3/calendars/primary/events?pageToken=p2 Bearer t", service.Requests[1]);
 

@@ -114,14 +114,16 @@ namespace BackEnd.Tests.Provider081
                 "<api:script xmlns:api=\"urn:t:api\" xmlns:other=\"urn:t:other\"><api:info title=\"ListMembers\">" +
                 "<attr name=\"Id\" datatype=\"string\" iskey=\"true\" isreadonly=\"true\" other:jsonpath=\"id\" />" +
                 "<attr name=\"Email\" datatype=\"string\" other:jsonpath=\"email_address\" />" +
-                "<attr name=\"Status\" datatype=\"string\" other:jsonpath=\"status\" /></api:info></api:script>");
+                "<attr name=\"Status\" datatype=\"string\" other:jsonpath=\"status\" />" +
+                "<attr name=\"Rating\" datatype=\"int32\" other:jsonpath=\"member_rating\" />" +
+                "<attr name=\"Changed\" datatype=\"datetime\" other:jsonpath=\"last_changed\" /></api:info></api:script>");
             pagedMembers = new[]
             {
-                "{\"id\":\"mA1\",\"email_address\":\"a@x.org\",\"status\":\"subscribed\",\"tags\":[{\"id\":1,\"name\":\"vip\"},{\"id\":2,\"name\":\"new\"}]}",
-                "{\"id\":\"mB2\",\"email_address\":\"b@x.org\",\"status\":\"unsubscribed\",\"tags\":[]}",
-                "{\"id\":\"mC3\",\"email_address\":\"c@x.org\",\"status\":\"subscribed\",\"tags\":[{\"id\":3,\"name\":\"old\"}]}",
-                "{\"id\":\"mD4\",\"email_address\":\"d@x.org\",\"status\":\"subscribed\",\"tags\":[{\"id\":1,\"name\":\"vip\"},{\"id\":4,\"name\":\"x\"}]}",
-                "{\"id\":\"mE5\",\"email_address\":\"e@x.org\",\"status\":\"cleaned\",\"tags\":[]}",
+                "{\"id\":\"mA1\",\"email_address\":\"a@x.org\",\"status\":\"subscribed\",\"member_rating\":5,\"last_changed\":\"2024-04-10T01:00:00+02:00\",\"tags\":[{\"id\":1,\"name\":\"vip\"},{\"id\":2,\"name\":\"new\"}]}",
+                "{\"id\":\"mB2\",\"email_address\":\"b@x.org\",\"status\":\"unsubscribed\",\"member_rating\":10,\"last_changed\":\"2024-04-09T23:00:00-02:00\",\"tags\":[]}",
+                "{\"id\":\"mC3\",\"email_address\":\"c@x.org\",\"status\":\"subscribed\",\"member_rating\":2,\"last_changed\":\"2024-04-11T08:00:00+00:00\",\"tags\":[{\"id\":3,\"name\":\"old\"}]}",
+                "{\"id\":\"mD4\",\"email_address\":\"d@x.org\",\"status\":\"subscribed\",\"member_rating\":9,\"last_changed\":\"2024-04-12T00:00:00Z\",\"tags\":[{\"id\":1,\"name\":\"vip\"},{\"id\":4,\"name\":\"x\"}]}",
+                "{\"id\":\"mE5\",\"email_address\":\"e@x.org\",\"status\":\"cleaned\",\"member_rating\":1,\"last_changed\":\"2024-04-08T00:00:00Z\",\"tags\":[]}",
             };
             var connection = Connect("pagesize=2;Location=" + location);
             Func<string, List<string>> select = sql => Read(new QueryFactory().CF(connection, 1, sql).Ri(new QueryParameterCollection()));
@@ -135,6 +137,20 @@ namespace BackEnd.Tests.Provider081
             var offsets = server.Requests.FindAll(r => r.PathAndQuery.StartsWith("/us9/3.0/lists/a1/members?"))
                 .ConvertAll(r => Argument(r.PathAndQuery, "offset"));
             Assert.Equal(new[] { "0", "2", "4", "0", "2", "4", "0", "2", "4", "0", "2", "4" }, offsets);
+
+            // Values keep their column's type: numbers sort as numbers, times with other UTC offsets (mA1 is
+            // 2024-04-09 23:00 UTC, mB2 2024-04-10 01:00 UTC) compare as dates.
+            var typed = new QueryFactory().CF(connection, 1, "SELECT Id, Rating, Changed FROM [ListMembers_NewsLetter] WHERE Changed >= '2024-04-10' ORDER BY Rating DESC")
+                .Ri(new QueryParameterCollection());
+            Assert.Equal(new[] { "Id=mB2,Rating=10", "Id=mD4,Rating=9", "Id=mC3,Rating=2" }, Read(typed).ConvertAll(row => row.Substring(0, row.IndexOf(",Changed="))));
+            Assert.True(typed.Absolute(0));
+            Assert.Equal(10, typed.GetValue(1));
+            Assert.Equal(new DateTime(2024, 4, 10, 1, 0, 0), typed.GetValue(2));
+
+            // A tag's Id is applied to the tags of every member, not asked for as a member's id.
+            server.Requests.Clear();
+            Assert.Equal(new[] { "Id=1,ListMemberId=mA1", "Id=1,ListMemberId=mD4" }, select("SELECT Id, ListMemberId FROM [ListMemberTags_NewsLetter] WHERE Id = '1'"));
+            Assert.DoesNotContain(server.Requests, r => r.PathAndQuery.StartsWith("/us9/3.0/lists/a1/members/"));
         }
 
         [Fact]
