@@ -112,6 +112,9 @@ namespace ehp220I
 
 		private bool useRid = true;
 
+		// How many ORs the condition being walked lies under, and the index of the filter whose value went as the partition key.
+		private int orDepth, keyFilter;
+
 		public Byw(SqlStatement statement, StatementType statementType, Sw tableSchema)
 		{
 			this.statement = statement;
@@ -211,14 +214,12 @@ namespace ehp220I
 			}
 			else if (partitionKey != null)
 			{
-				// The partition filter is removed because the key travels separately; the index
-				// still advances after a removal, so an entry right after a removed one is not
-				// checked.
+				// The filter that gave the key is removed because the key travels separately.
 				int index = 0;
 				while (index < filters.x())
 				{
 					AOx filter = filters.R(index);
-					if (FS.SG(filter.d(), partitionKeyColumn))
+					if (index == keyFilter)
 					{
 						filters.x(index);
 					}
@@ -282,7 +283,11 @@ namespace ehp220I
 		{
 			if (statement.GetCriteria() != null)
 			{
-				T(statement.GetCriteria(), SqlLogicalOperator.Unknown, SqlLogicalOperator.Unknown);
+				// A condition the filters cannot hold (a NOT among them) is refused, as a SELECT's is.
+				if (!T(statement.GetCriteria(), SqlLogicalOperator.Unknown, SqlLogicalOperator.Unknown))
+				{
+					throw BBB.i("500", "Filter not supported. Please check the submitted fields.", new object[0]);
+				}
 				if (!FS.iS(partitionKeyColumn) && FS.iS(documentId))
 				{
 					throw BBB.i("500", "UPDATE/DELETE operations can be performed by specifying at least the document _rid.", new object[0]);
@@ -492,10 +497,12 @@ namespace ehp220I
 				SqlCondition sqlCondition = (SqlCondition)expression;
 				SqlLogicalOperator logicOp = sqlCondition.GetLogicOp();
 				int first = filters.x();
+				orDepth += logicOp == SqlLogicalOperator.Or ? 1 : 0;
 				bool leftResult = T(sqlCondition.GetLeft(), previousOperator, logicOp);
 				// For OR the right side is only walked when the left translated; for other
 				// operators it is skipped.
 				bool rightResult = (logicOp == SqlLogicalOperator.And || (leftResult && logicOp == SqlLogicalOperator.Or)) && T(sqlCondition.GetRight(), logicOp, nextOperator);
+				orDepth -= logicOp == SqlLogicalOperator.Or ? 1 : 0;
 				// An OR inside another condition is kept in parentheses, from its first filter to its last.
 				if (logicOp == SqlLogicalOperator.Or && (previousOperator != SqlLogicalOperator.Unknown || nextOperator != SqlLogicalOperator.Unknown) && filters.x() > first)
 				{
@@ -566,15 +573,18 @@ namespace ehp220I
 								{
 									throw BBB.i("500", "Filter not supported. Please check the submitted fields.", new object[0]);
 								}
-								if (partitionKey == null)
+								// Only an equality every row must meet (reached through ANDs alone) goes as the key;
+								// under an OR it stays a filter.
+								if (partitionKey == null && orDepth == 0)
 								{
 									partitionKey = new GN(value, left.h);
+									keyFilter = filters.x();
 									if (statementType == StatementType.DELETE)
 									{
 										deleteKeys.N(left.ts().GetColumnName(), value);
 									}
 								}
-								else
+								else if (orDepth == 0)
 								{
 									hasMultiplePartitionKeys = true;
 								}
@@ -596,13 +606,13 @@ namespace ehp220I
 							{
 								string aliasName = "C";
 								SqlTable table = statement.GetTable();
-								if (!FS.SG(table.GetAlias(), table.GetName()))
+								if (table.HasAlias())
 								{
 									aliasName = table.GetAlias();
 								}
 								string expressionValue = "BUILTIN:" + BAF.X(sqlFormulaColumn, "", false, tableSchema, aliasName, true, new AQc(), new AQc());
 								string value = (sqlCriteria.GetCustomOp() == null || !sqlCriteria.GetCustomOp().Equals("PREDICT TRUE")) ? ((SqlValueExpression)sqlCriteria.GetRight()).GetParameterValueAsString() : "";
-								filters.Add(new AOx(expressionValue, value, comparison, (ColumnInfo)null));
+								filters.Add(new AOx(expressionValue, value, comparison, (ColumnInfo)null, previousOperator, nextOperator));
 								return true;
 							}
 						}

@@ -87,6 +87,22 @@ namespace BackEnd.Tests.Provider064
 			Assert.Equal("[\"fruit\"]", query.Headers["x-ms-documentdb-partitionkey"]);
 			Assert.Null(query.Headers["x-ms-documentdb-query-enablecrosspartition"]);
 			Assert.DoesNotContain("WHERE", query.Body);
+
+			// Only an equality every row must meet (reached through ANDs alone) goes as the key; under an OR it stays a filter and the query crosses partitions.
+			answers.Remove("POST " + Docs);
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"category\"] = \"fruit\" OR C[\"qty\"] > 2")] = "{\"Documents\":[{\"name\":\"Apple\"},{\"name\":\"Leek\"}]}";
+			Assert.Equal(new[] { "Apple", "Leek" }, Read(Query("SELECT name FROM Items WHERE category = 'fruit' OR qty > 2")));
+			query = server.Requests.FindLast(r => r.Method == "POST");
+			Assert.Null(query.Headers["x-ms-documentdb-partitionkey"]);
+			Assert.Equal("true", query.Headers["x-ms-documentdb-query-enablecrosspartition"]);
+
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE (C[\"category\"] = \"fruit\" OR C[\"qty\"] > 2) AND C[\"name\"] = \"Leek\"")] = "{\"Documents\":[{\"name\":\"Leek\"}]}";
+			Assert.Equal(new[] { "Leek" }, Read(Query("SELECT name FROM Items WHERE (category = 'fruit' OR qty > 2) AND name = 'Leek'")));
+
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND (C[\"category\"] = \"veg\" OR C[\"name\"] = \"Apple\")")] = "{\"Documents\":[{\"name\":\"Apple\"}]}";
+			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND category = 'fruit' AND (category = 'veg' OR name = 'Apple')")));
+			query = server.Requests.FindLast(r => r.Method == "POST");
+			Assert.Equal("[\"fruit\"]", query.Headers["x-ms-documentdb-partitionkey"]);
 		}
 
 		[Fact]
@@ -125,6 +141,16 @@ namespace BackEnd.Tests.Provider064
 			Exception error = Assert.ThrowsAny<Exception>(() => Query("UPDATE Items SET qty = 4 WHERE name = 'Apple'"));
 			Assert.Equal("UPDATE/DELETE operations can be performed by specifying at least the document _rid.", error.Message);
 			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT");
+
+			// A NOT is refused as in a SELECT, not sent without it.
+			answers["POST " + Docs] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":3}],\"_count\":1}";
+			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":4}";
+			answers["DELETE " + Docs + "/r1"] = "";
+			error = Assert.ThrowsAny<Exception>(() => Query("UPDATE Items SET qty = 4 WHERE NOT (_rid = 'r1')"));
+			Assert.Equal("Filter not supported. Please check the submitted fields.", error.Message);
+			error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE NOT (_rid = 'r1')"));
+			Assert.Equal("Filter not supported. Please check the submitted fields.", error.Message);
+			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT" || r.Method == "DELETE");
 		}
 
 		[Fact]
@@ -139,6 +165,8 @@ namespace BackEnd.Tests.Provider064
 		{
 			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND C[\"name\"] = \"Apple\"")] = "{\"Documents\":[{\"name\":\"Apple\"}],\"_count\":1}";
 			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND name = 'Apple'")));
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND LOWER(C.name) = \"apple\"")] = "{\"Documents\":[{\"name\":\"Apple\"}],\"_count\":1}";
+			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND LOWER(name) = 'apple'")));
 
 			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C WHERE C[\"_rid\"] = \"r1\"")] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":3,\"_etag\":\"e1\"}],\"_count\":1}";
 			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":4,\"_etag\":\"e2\"}";
