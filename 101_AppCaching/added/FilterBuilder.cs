@@ -16,6 +16,7 @@ namespace App.Caching
 	{
 		private bool isOr;
 		private bool complete = true;
+		private int ors;
 		private readonly List<SqlConditionNode> unsent = new List<SqlConditionNode>();
 		private readonly List<SqlConditionNode> sent = new List<SqlConditionNode>();
 
@@ -27,6 +28,7 @@ namespace App.Caching
 			complete = select == null || ((select.GetOrderBy() == null || select.GetOrderBy().Count == 0) && select.GetOffset() <= 0);
 			unsent.Clear();
 			sent.Clear();
+			ors = 0;
 			return statement.GetCriteria() == null ? "" : Build(statement.GetCriteria(), columns, request);
 		}
 
@@ -51,9 +53,11 @@ namespace App.Caching
 			if (condition != null)
 			{
 				int unsentBefore = unsent.Count, sentBefore = sent.Count;
+				bool or = condition.GetLogicOp() == SqlLogicalOperator.Or;
+				ors += or ? 1 : 0;
 				string left = Build(condition.GetLeft(), columns, request);
 				string right = Build(condition.GetRight(), columns, request);
-				bool or = condition.GetLogicOp() == SqlLogicalOperator.Or;
+				ors -= or ? 1 : 0;
 				isOr |= or;
 				if (or && unsent.Count > unsentBefore)
 				{
@@ -88,9 +92,18 @@ namespace App.Caching
 			}
 			string name = column.GetColumnName();
 			SqlValue value = criteria.GetRight().Evaluate();
-			if (StringHelper.hs(name, "TenantId") || StringHelper.hs(name, request.BF("XeroKeyAttr")))
+			bool key = StringHelper.hs(name, "Id") || StringHelper.hs(name, request.BF("XeroKeyAttr"));
+			if (StringHelper.hs(name, "TenantId") || (ors == 0 && criteria.GetOperator() == ComparisonType.EQUAL && !StringHelper.yu(request.BF("ResourceId"))
+				&& (key || ((StringHelper.hs(name, "ObjectId") || StringHelper.hs(name, "ProjectId")) && request.BF("ResourceId").Contains(value.GetValueAsString(""))))))
 			{
-				// The tenant goes in a header and the key in the URL.
+				// The tenant goes in a header, and an id that holds for every row (outside an OR) in the URL.
+				return "";
+			}
+			if (key)
+			{
+				// An id the URL does not carry is compared on the rows that come back.
+				complete = false;
+				unsent.Add(node);
 				return "";
 			}
 			if (request.BF(name) != null)

@@ -11,13 +11,16 @@ namespace App.Caching
 			return connection.GetColumns(catalog, schema, table);
 		}
 
-		/// <summary>The value that criteria compares column to with '=' (first such condition; null when none).</summary>
+		/// <summary>
+		/// The value that criteria compares column to with '=' where that holds for every row it keeps (the first
+		/// such condition outside an OR; null when none).
+		/// </summary>
 		public static string S(SqlConditionNode criteria, string column)
 		{
 			SqlCondition condition = criteria as SqlCondition;
 			if (condition != null)
 			{
-				return S(condition.GetLeft(), column) ?? S(condition.GetRight(), column);
+				return condition.GetLogicOp() == SqlLogicalOperator.Or ? null : S(condition.GetLeft(), column) ?? S(condition.GetRight(), column);
 			}
 			SqlCriteria comparison = criteria as SqlCriteria;
 			SqlColumn left = comparison == null ? null : comparison.GetLeft() as SqlColumn;

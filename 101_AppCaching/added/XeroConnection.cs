@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
 using EvdeFen.Sql;
 
 namespace App.Caching
@@ -219,8 +221,9 @@ namespace App.Caching
 	}
 
 	/// <summary>
-	/// The rows a statement put out, read by the view's columns; a row that carries only "@affectedrows" adds to
-	/// the affected rows and is not read as data.
+	/// The rows a statement put out, read by the view's columns (each value in its column's type; text that does not
+	/// read as that type stays text); a row that carries only "@affectedrows" adds to the affected rows and is not
+	/// read as data.
 	/// </summary>
 	internal class RowResultSet : IResultSet
 	{
@@ -228,6 +231,13 @@ namespace App.Caching
 		private readonly List<IRequestMessage> rows = new List<IRequestMessage>();
 		private readonly int affected;
 		private int position = -1;
+
+		private static readonly Dictionary<DbType, Type> Types = new Dictionary<DbType, Type> {
+			{ DbType.Boolean, typeof(bool) }, { DbType.Byte, typeof(byte) }, { DbType.SByte, typeof(sbyte) }, { DbType.Int16, typeof(short) },
+			{ DbType.UInt16, typeof(ushort) }, { DbType.Int32, typeof(int) }, { DbType.UInt32, typeof(uint) }, { DbType.Int64, typeof(long) },
+			{ DbType.UInt64, typeof(ulong) }, { DbType.Decimal, typeof(decimal) }, { DbType.Currency, typeof(decimal) }, { DbType.VarNumeric, typeof(decimal) },
+			{ DbType.Double, typeof(double) }, { DbType.Single, typeof(float) }, { DbType.Date, typeof(DateTime) }, { DbType.DateTime, typeof(DateTime) },
+			{ DbType.DateTime2, typeof(DateTime) }, { DbType.DateTimeOffset, typeof(DateTimeOffset) } };
 
 		public RowResultSet(ColumnInfo[] columns, List<IRequestMessage> output)
 		{
@@ -275,7 +285,25 @@ namespace App.Caching
 
 		public object GetValue(int colIndex)
 		{
-			return rows[position].BF(columns[colIndex].GetColumnName());
+			string text = rows[position].BF(columns[colIndex].GetColumnName());
+			Type type;
+			if (text == null || !Types.TryGetValue((DbType) columns[colIndex].GetDataType(), out type))
+			{
+				return text;
+			}
+			try
+			{
+				return type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)
+					: type == typeof(DateTimeOffset) ? DateTimeOffset.Parse(text, CultureInfo.InvariantCulture) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+			}
+			catch (FormatException)
+			{
+				return text;
+			}
+			catch (OverflowException)
+			{
+				return text;
+			}
 		}
 
 		public object GetValue(int colIndex, int dataType)

@@ -368,11 +368,10 @@ namespace App.Caching
 			  // A server-side where clause is built only for Accounting and Payroll resources that
 			  // support it; the other branches still apply filters through the same call.
 			  bool supportsWhere = (base.S == RequestBase.Oy.Accounting || base.S == RequestBase.Oy.Payroll) && StringHelper.hN(M.BF("SupportsWhere"), false);
-			  bool hasSpecialFilter = StringHelper.hN(M.BF("HasSpecialFilter"), false);
 			  if (!StringHelper.yu(resourceSubType))
 			  {
 				  M.QB("ResourceId", resourceSubType);
-				  if (hasSpecialFilter)
+				  // The other conditions of a read by id are applied to the rows it gives.
 				  {
 					  try {
 						  base.n.K((SqlStatement) base.l.GetSelect(), vm, M);
@@ -418,7 +417,7 @@ namespace App.Caching
 					  throw new XeroException("Xero", ExceptionFormatter.l(ex), ex);
 				  }
 			  }
-			  else if (base.S == RequestBase.Oy.Assets && tableName.Equals("Assets"))
+			  else
 			  {
 				  try {
 					  base.n.K((SqlStatement) base.l.GetSelect(), vm, M);

@@ -98,6 +98,49 @@ namespace BackEnd.Tests.Provider101
 		}
 
 		[Fact]
+		public void ConditionsApplyOnEveryReadAndValuesKeepTheirColumnsType()
+		{
+			string[] files = {
+				"{\"Id\":\"f-1\",\"Name\":\"a.txt\",\"Size\":1000,\"CreatedDateUtc\":\"2024-03-05T10:00:00\"}",
+				"{\"Id\":\"f-2\",\"Name\":\"b.txt\",\"Size\":99,\"CreatedDateUtc\":\"2024-03-06T10:00:00\"}",
+				"{\"Id\":\"f-3\",\"Name\":\"c.txt\",\"Size\":250,\"CreatedDateUtc\":\"2024-03-07T10:00:00\"}",
+				"{\"Id\":\"f-4\",\"Name\":\"d.txt\",\"Size\":20000,\"CreatedDateUtc\":\"2024-03-08T10:00:00\"}" };
+			// The file list, or, at Files/f-1, that file alone.
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200,
+				"{\"Items\":[" + (target.EndsWith("/Files/f-1") ? files[0] : string.Join(",", files)) + "]}")))
+			{
+				KeyValueMap<string, string> properties = new KeyValueMap<string, string>();
+				properties.Put("Resource", "Files");
+				properties.Put("RepeatElement", "/json/Items");
+				XeroConnection connection = new XeroConnection(new[] { new XeroView("Files", RequestBase.Oy.Files, properties, new[] {
+					Column("Id", true, "other:xeroId", "true", "other:xPath", "Id"), Column("Name", false),
+					new ColumnInfo(0, null, null, null, "Size", (int) System.Data.DbType.Int32, 10, 0, 0, false, false, false, true, false, false, false, null, null, new List<string>()),
+					new ColumnInfo(0, null, null, null, "CreatedDateUtc", (int) System.Data.DbType.DateTime, 0, 0, 0, false, false, false, true, false, false, false, null, null, new List<string>()) }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				Func<string, List<object[]>> read = sql =>
+				{
+					IResultSet rs = connection.IZ().LX(connection, 1, sql).PX(connection.Timeout);
+					List<object[]> rows = new List<object[]>();
+					while (rs.Next())
+					{
+						rows.Add(Enumerable.Range(0, rs.GetColumnCount()).Select(i => rs.GetValue(i)).ToArray());
+					}
+					return rows;
+				};
+
+				// Sizes compare and sort as numbers, dates come back as dates.
+				Assert.Equal(new[] { new object[] { "c.txt", 250, new DateTime(2024, 3, 7, 10, 0, 0) }, new object[] { "a.txt", 1000, new DateTime(2024, 3, 5, 10, 0, 0) },
+					new object[] { "d.txt", 20000, new DateTime(2024, 3, 8, 10, 0, 0) } }, read("SELECT Name, Size, CreatedDateUtc FROM Files WHERE Size > 100 ORDER BY Size"));
+				// A key read applies the other conditions to the file it gives.
+				Assert.Empty(read("SELECT Name FROM Files WHERE Id = 'f-1' AND Size > 5000"));
+				Assert.Equal("/files.xro/1.0/Files/f-1", service.Requests.Last()[1]);
+				// An id inside an OR reads the list.
+				Assert.Equal(new[] { new object[] { "a.txt" }, new object[] { "c.txt" } }, read("SELECT Name FROM Files WHERE Id = 'f-1' OR Name = 'c.txt'"));
+				Assert.Equal("/files.xro/1.0/Files", service.Requests.Last()[1]);
+			}
+		}
+
+		[Fact]
 		public void AnUnknownTenantIsRefusedBeforeAnyCall()
 		{
 			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, Contacts)))
