@@ -64,7 +64,7 @@ namespace ShopifyConnector {
 	/// <summary>
 	/// The base of the REST request builder: Prepare (e) reads the statement into filters (the criteria the builder
 	/// takes, TryAddFilter), the values it sets (BuildUpdateValues) and the fields asked for (BuildFieldList);
-	/// GetRequestPath (q) is the path and query BuildSqlText writes.
+	/// GetRequestPath (q) is the path and query BuildSqlText writes (GetRequestPath refuses an empty one: no endpoint was filled).
 	/// </summary>
 	internal class SqlBuilderBase {
 		protected FilterMap Filters = new FilterMap();
@@ -130,6 +130,7 @@ namespace ShopifyConnector {
 		}
 
 		public string GetRequestPath() {
+			if (requestPath == "") throw new ApiException("500", "The statement's WHERE clause gives no value for the names in the endpoints of the table [{0}].", TableName);
 			return requestPath;
 		}
 

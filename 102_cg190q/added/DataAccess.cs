@@ -9,7 +9,8 @@ namespace cg190q {
 	/// statement through the operation its table's script names for the statement's method (GET for SELECT), found in
 	/// the operations JFR registers ("youtubeadoSelect": MELMETRO.YOUTUBEADOOPS.SELECT). The operation runs in a context
 	/// whose input is the connection's properties, the table's name and the values its script sets, with the query
-	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name), and what
+	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name; a column
+	/// the script mirrors to the output gives the value the WHERE compares it with by =), and what
 	/// the request did not take of a SELECT is applied to them by the engine's RowFilter (RowQuery). A procedure (EXEC) runs its operation on its arguments. The connection test runs the
 	/// TESTCONNECTION operation.
 	/// </summary>
@@ -76,7 +77,8 @@ namespace cg190q {
 			foreach(AUn row in context.Rows) {
 				AUn values = Yg.M();
 				foreach(ColumnInfo column in script.Columns) {
-					values.mK(column.GetColumnName(), row.OT(mg.Et(column.GetExtraInfo("other:xpath"), column.GetColumnName())));
+					SqlExpression mirrored = mg.Ey(column.GetExtraInfo("other:mirrortooutput"), false) ? pc.o(parser.GetStatement().GetCriteria(), column.GetColumnName(), false) : null;
+					values.mK(column.GetColumnName(), mirrored != null ? mirrored.Evaluate().GetValueAsString(null) : row.OT(mg.Et(column.GetExtraInfo("other:xpath"), column.GetColumnName())));
 				}
 				rows.Add(values);
 			}
@@ -89,7 +91,7 @@ namespace cg190q {
 		/// <summary>
 		/// What the rows that come back still need of a SELECT, for the engine's row filter: its WHERE, ORDER BY,
 		/// OFFSET/LIMIT and select list. The request's inputs (pseudo columns, and the columns the script mirrors to the
-		/// output) are the service's to apply and the rows do not hold them, so a condition on one that the request
+		/// output) are the service's to apply and the rows do not hold what the service matched, so a condition on one that the request
 		/// takes (joined by AND) is left out, as is an ORDER BY the rows can't sort by (an input or the service's own
 		/// order, such as relevance); * is the table's columns but its pseudo columns.
 		/// </summary>

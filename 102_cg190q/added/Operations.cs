@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EvdeFen.Sql;
 
 namespace cg190q {
@@ -32,8 +33,8 @@ namespace cg190q {
 	/// <summary>
 	/// The SELECT operation (youtubeadoSelect): builds the request of the statement with JFF (the endpoint, its parts
 	/// and filters) and the aggregates its columns read (other:aggregate: a node kept as its JSON text), adds the ids
-	/// JFF kept for videos (an Id list, or the first 50 videos a search of a ChannelId finds: the most one request
-	/// takes), runs it through the JSON request JFm page by page (pageToken: the answer's nextPageToken) until the
+	/// JFF kept for videos (an Id list, or the videos a search of a ChannelId finds on all its pages) 50 to a request
+	/// (the most one takes), runs them through the JSON request JFm page by page (pageToken: the answer's nextPageToken) until the
 	/// rows the data-access layer asks for ("limit"; else the statement's LIMIT) are read or no page follows, and
 	/// writes the rows. A search's item gives its id (id_videoId, ...) as the row's id.
 	/// </summary>
@@ -66,7 +67,7 @@ namespace cg190q {
 			if(channel is ASI<string>) {
 				ASI<string> found = new ASI<string>();
 				foreach(string channelId in (ASI<string>)channel) {
-					foreach(AUn row in Pages(context, JAV.i + "search?part=id&type=video&maxResults=50&channelId=" + mg.tl(channelId), 50)) {
+					foreach(AUn row in Pages(context, JAV.i + "search?part=id&type=video&maxResults=50&channelId=" + mg.tl(channelId), 0)) {
 						found.Add(row.OT("id_videoId"));
 					}
 				}
@@ -75,15 +76,22 @@ namespace cg190q {
 				}
 				ids = found;
 			}
+			List<string> paths = new List<string> { path };
 			if(ids is ASI<string>) {
+				paths.Clear();
 				ADp list = new ADp();
+				int count = 0;
 				foreach(string id in (ASI<string>)ids) {
 					JAV.o(list, mg.tl(id));
+					if(++count % 50 == 0 || count == ((ASI<string>)ids).q()) {
+						paths.Add(path + "&id=" + list.ToString());
+						list = new ADp();
+					}
 				}
-				path += "&id=" + list.ToString();
 			}
 			int limit = context.Oe("limit") is int ? (int)context.Oe("limit") : statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
-			foreach(AUn row in Pages(context, JAV.i + path, limit)) {
+			foreach(string each in paths.Where(u => limit <= 0 || context.Rows.q() < limit))
+			foreach(AUn row in Pages(context, JAV.i + each, limit)) {
 				if(builder.W() && row.OT("id") == null) {
 					foreach(string kind in new string[] { "id_videoId", "id_channelId", "id_playlistId" }) {
 						if(row.OT(kind) != null) {

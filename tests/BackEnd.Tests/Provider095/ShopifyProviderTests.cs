@@ -184,15 +184,19 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
-        public void DeleteWithoutItsKeyAndRefusedTokenAreClearErrors()
+        public void ReadOrDeleteWithoutTheKeysOfItsEndpointsAndRefusedTokenAreClearErrors()
         {
             Table("Redirects", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/><attr name=\"Path\" xs:type=\"string\" other:internalName=\"path\"/>", "/json/redirects");
+            Table("FulfillmentEvents", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>"
+                + "<attr name=\"OrderId\" xs:type=\"string\" other:filterable=\"true\" other:filterName=\"orderid\" other:internalName=\"order_id\"/>", "/json/fulfillment_events");
             Answer("GET /admin/api/2021-10/customers.json?limit=250&since_id=0", 401, "{\"errors\":\"[API] Invalid API key or access token (unrecognized login or wrong password)\"}");
 
             var delete = Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "DELETE FROM Redirects WHERE Path = '/kissen'").Execute(new QueryParameterCollection()));
+            var read = Assert.ThrowsAny<Exception>(() => Read(Connect(), "SELECT Id FROM FulfillmentEvents WHERE OrderId = '1'"));
             var refused = Assert.ThrowsAny<Exception>(() => Read(Connect(), "SELECT Id FROM Customers"));
 
             Assert.Contains("redirects/{id}.json", delete.Message);
+            Assert.Contains("endpoints of the table [FulfillmentEvents]", read.Message);
             Assert.Contains("401", refused.Message);
             Assert.Contains("Invalid API key or access token", refused.Message);
             Assert.Equal(new[] { "GET /admin/api/2021-10/customers.json?limit=250&since_id=0" }, Paths());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using BackEnd.Tests.Providers;
 using cg190q;
@@ -109,7 +110,24 @@ namespace BackEnd.Tests.Provider102
             answers["GET /youtube/v3/search?maxResults=50&q=cats&publishedAfter=2020-01-01T00:00:01Z&type=video&part=snippet"] =
                 "{\"items\":[{\"id\":{\"kind\":\"youtube#video\",\"videoId\":\"v9\"},\"snippet\":{\"title\":\"Cat\",\"publishedAt\":\"2021-03-04T05:06:07Z\"}}]}";
 
-            Assert.Equal(new[] { "v9|Cat" }, Run("OAuthAccessToken=t", "SELECT Id, Title FROM Videos WHERE SearchTerms = 'cats' AND PublishedAt > '2020-01-01T00:00:00Z'"));
+            Assert.Equal(new[] { "v9|Cat|cats" }, Run("OAuthAccessToken=t", "SELECT Id, Title, SearchTerms FROM Videos WHERE SearchTerms = 'cats' AND PublishedAt > '2020-01-01T00:00:00Z'"));
+        }
+
+        [Fact]
+        public void AChannelsVideosAreReadFromEveryPageOfItsSearchFiftyToARequest()
+        {
+            Func<int, int, string> ids = (from, count) => string.Join(",", Enumerable.Range(from, count).Select(i => "v" + i));
+            Func<int, int, string> items = (from, count) => string.Join(",", Enumerable.Range(from, count).Select(i => "{\"id\":\"v" + i + "\",\"snippet\":{\"channelId\":\"ch1\",\"title\":\"T" + i + "\"}}"));
+            const string Search = "GET /youtube/v3/search?part=id&type=video&maxResults=50&channelId=ch1";
+            answers[Search] = "{\"nextPageToken\":\"n2\",\"items\":[" + items(0, 50).Replace("\"id\":\"v", "\"id\":{\"videoId\":\"v").Replace("\",\"snippet", "\"},\"snippet") + "]}";
+            answers[Search + "&pageToken=n2"] = "{\"items\":[{\"id\":{\"videoId\":\"v50\"}}]}";
+            answers["GET /youtube/v3/videos?maxResults=50&" + VideoParts + "&id=" + ids(0, 50)] = "{\"items\":[" + items(0, 50) + "]}";
+            answers["GET /youtube/v3/videos?maxResults=50&" + VideoParts + "&id=v50"] = "{\"items\":[" + items(50, 1) + "]}";
+
+            List<string> rows = Run("OAuthAccessToken=t", "SELECT Id, Title FROM Videos WHERE ChannelId = 'ch1'");
+
+            Assert.Equal(Enumerable.Range(0, 51).Select(i => "v" + i + "|T" + i), rows);
+            Assert.Equal(4, Requests().Count);
         }
 
         [Fact]
