@@ -127,9 +127,10 @@ namespace rxo240o {
 						target.fU("value#", value);
 					}
 				}
-				// On insert the last table column is always written, with a null value if the
-				// statement left it out, so the appended row spans the full width.
-				if (isInsert && !lastColumnSet) {
+				// On insert the last table column is written, with a null value if the statement
+				// left it out, so the appended row spans the full width; with no cell matched, none
+				// is, and the append refuses as an update does.
+				if (isInsert && !lastColumnSet && target.vA("cell") > 0) {
 					string lastColumnName = lastColumn.GetColumnName();
 					if (useInternalName) {
 						lastColumnName = lastColumn.GetExtraInfo("internalcolumnname");

@@ -249,6 +249,8 @@ sealed class Del : Dwb {
 
             try {
                 response = (HttpWebResponse)request.GetResponse();
+                // Nothing reads the answer of a PUT or DELETE; it is closed so its connection is free again.
+                if (request.Method == "PUT" || request.Method == "DELETE") response.Close();
             }
             catch (WebException ex) {
                 throw ConvertException(ex.Response);
@@ -345,6 +347,12 @@ sealed class Del : Dwb {
         private Exception ConvertException(WebResponse resp) {
             string code = null;
             string message = null;
+
+            // A HEAD answer has no body: its status tells the error.
+            if (request.Method == "HEAD") {
+                using (HttpWebResponse head = (HttpWebResponse)resp)
+                    return new sF("rd:FileService", string.Format("({0}) {1}", (int)head.StatusCode, head.StatusDescription));
+            }
 
             // Parse error response as XML (this is common to blobs, queues, and tables)
             using (Stream resp_stream = resp.GetResponseStream())
@@ -583,6 +591,7 @@ sealed class Del : Dwb {
         long res = 0;
 
         var lastModified = response.LastModified;
+        response.Close();
         lastModified = lastModified.ToLocalTime();
 
         // LastModified is converted to local time before its ticks are passed on.

@@ -131,6 +131,41 @@ namespace BackEnd.Tests.Excel068 {
 			}
 		}
 
+		[Fact]
+		public void WithoutATypeDetectionSchemeColumnsTakeTheirColumnFormatsAndAnInsertOfAnUnknownColumnIsRefused() {
+			// The builder's default scheme (ColumnFormat): a column's type is the number format of its column style.
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Fruit</t></is></c><c r=\"B1\" t=\"inlineStr\"><is><t>Kilos</t></is></c>" +
+				"<c r=\"C1\" t=\"inlineStr\"><is><t>Picked</t></is></c></row>" +
+				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Apple</t></is></c><c r=\"B2\"><v>66.5</v></c><c r=\"C2\" s=\"1\"><v>43831</v></c></row>" +
+				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Pear</t></is></c><c r=\"B3\"><v>301</v></c><c r=\"C3\" s=\"1\"><v>43832</v></c></row>" +
+				"<row r=\"4\"><c r=\"A4\" t=\"inlineStr\"><is><t>Plum</t></is></c><c r=\"B4\"><v>127.25</v></c><c r=\"C4\" s=\"1\"><v>43833</v></c></row>",
+				"<cols><col min=\"2\" max=\"2\" style=\"3\"/><col min=\"3\" max=\"3\" style=\"1\"/></cols>");
+			using (DbConnection connection = CCg.y.CreateConnection()) {
+				connection.ConnectionString = "Excel File=" + file;
+				connection.Open();
+				Assert.Equal(new[] { "Pear 301", "Plum 127.25", "Apple 66.5" }, Select(connection, "SELECT Fruit, Kilos FROM Data ORDER BY Kilos DESC"));
+				Assert.Equal(new[] { "Plum 127.25", "Pear 301" }, Select(connection, "SELECT Fruit, Kilos FROM Data WHERE Kilos > 100 ORDER BY Kilos"));
+				Assert.Equal(1, Execute(connection, "INSERT INTO Data (Fruit, Kilos, Picked) VALUES ('Fig', 12.5, '2021-03-04')"));
+				string refused = Assert.ThrowsAny<Exception>(() => Execute(connection, "UPDATE Data SET Colour = 'red' WHERE Fruit = 'Fig'")).Message;
+				Assert.Equal(refused, Assert.ThrowsAny<Exception>(() => Execute(connection, "INSERT INTO Data (Colour) VALUES ('red')")).Message);
+			}
+			NiT rows = new Nig(file).YB("Data", new NiO());
+			try {
+				rows.Ug();
+				for (int i = 0; i < 5; i++) {
+					Assert.True(rows.UU());
+				}
+				object[] fig = rows.UK();
+				Assert.Equal("Fig", fig[1]);
+				Assert.Equal(12.5, Assert.IsType<double>(fig[2]));
+				Assert.Equal("2021-03-04", Convert.ToString(Assert.IsType<fP>(fig[3]), CultureInfo.InvariantCulture));
+				Assert.False(rows.UU());
+			}
+			finally {
+				rows.UR();
+			}
+		}
+
 		private static int Execute(DbConnection connection, string sql) {
 			using (DbCommand command = connection.CreateCommand()) {
 				command.CommandText = sql;
@@ -236,7 +271,7 @@ namespace BackEnd.Tests.Excel068 {
 		}
 
 		/// <summary>A workbook whose sheet "Data" holds the rows given, with shared strings and date styles as Excel writes them.</summary>
-		private string Workbook(string rows) {
+		private string Workbook(string rows, string columns = "") {
 			string path = Path.Combine(folder, Guid.NewGuid().ToString("N") + ".xlsx");
 			const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
 			const string Relations = "http://schemas.openxmlformats.org/package/2006/relationships";
@@ -249,8 +284,8 @@ namespace BackEnd.Tests.Excel068 {
 					"<Relationship Id=\"rId2\" Type=\"" + Type + "sharedStrings\" Target=\"sharedStrings.xml\"/><Relationship Id=\"rId3\" Type=\"" + Type + "styles\" Target=\"styles.xml\"/></Relationships>");
 				Entry(zip, "xl/sharedStrings.xml", "<sst xmlns=\"" + Main + "\"><si><t>Name</t></si><si><r><t>Bob</t></r><r><rPr><b/></rPr><t xml:space=\"preserve\"> &amp; Co</t></r></si></sst>");
 				Entry(zip, "xl/styles.xml", "<styleSheet xmlns=\"" + Main + "\"><numFmts count=\"1\"><numFmt numFmtId=\"164\" formatCode=\"yyyy\\-mm\\-dd\\ hh:mm\"/></numFmts>" +
-					"<cellXfs count=\"3\"><xf numFmtId=\"0\"/><xf numFmtId=\"14\" applyNumberFormat=\"1\"/><xf numFmtId=\"164\" applyNumberFormat=\"1\"/></cellXfs></styleSheet>");
-				Entry(zip, "xl/worksheets/sheet1.xml", "<worksheet xmlns=\"" + Main + "\"><sheetData>" + rows + "</sheetData></worksheet>");
+					"<cellXfs count=\"4\"><xf numFmtId=\"0\"/><xf numFmtId=\"14\" applyNumberFormat=\"1\"/><xf numFmtId=\"164\" applyNumberFormat=\"1\"/><xf numFmtId=\"2\" applyNumberFormat=\"1\"/></cellXfs></styleSheet>");
+				Entry(zip, "xl/worksheets/sheet1.xml", "<worksheet xmlns=\"" + Main + "\">" + columns + "<sheetData>" + rows + "</sheetData></worksheet>");
 			}
 			return path;
 		}

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using BackEnd.Tests.Providers;
 using MelmeTro;
@@ -103,6 +106,52 @@ namespace BackEnd.Tests.Rss092
                 {
                     Assert.Equal(new[] { "First", "Second" }, ItemTitles(stream));
                 }
+            }
+        }
+
+        [Fact]
+        public void AzureLocation_CopiesAfterALastModifiedQueryAndReportsTheStatusOfAHeadError()
+        {
+            // As the blob service answers: HEAD gives the blob's headers (an error only its status and error-code
+            // header), GET its content, PUT stores it.
+            Dictionary<string, string> blobs = new Dictionary<string, string> { { "/acct/feeds/news.xml", Feed } };
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                string path = request.PathAndQuery.Split('?')[0];
+                if (request.Method == "PUT")
+                {
+                    lock (blobs)
+                        blobs[path] = request.Body;
+                    return new LocalHttpServer.Reply { Status = 201 };
+                }
+                string blob;
+                lock (blobs)
+                    blobs.TryGetValue(path, out blob);
+                if (blob == null)
+                {
+                    LocalHttpServer.Reply missing = new LocalHttpServer.Reply { Status = 404, ContentType = "application/xml" };
+                    missing.Headers["x-ms-error-code"] = "BlobNotFound";
+                    if (request.Method != "HEAD")
+                        missing.Body = "<?xml version=\"1.0\"?><Error><Code>BlobNotFound</Code><Message>The specified blob does not exist.</Message></Error>";
+                    return missing;
+                }
+                LocalHttpServer.Reply found = new LocalHttpServer.Reply { ContentType = "application/rss+xml", Body = request.Method == "HEAD" ? "" : blob };
+                found.Headers["Last-Modified"] = "Tue, 02 Mar 2021 10:00:00 GMT";
+                return found;
+            }))
+            {
+                // Two connections per host, as .NET's default: a response left open holds one (Mono's client frees a
+                // HEAD's connection by itself, so there the copy completes either way).
+                ServicePointManager.FindServicePoint(new Uri(server.BaseUrl)).ConnectionLimit = 2;
+                string root = server.BaseUrl.Replace("http://", "mscs://") + "acct/feeds/";
+                Del location = new Del();
+                Assert.Equal(DPg.d(new DateTime(2021, 3, 2, 10, 0, 0, DateTimeKind.Utc).ToLocalTime().Ticks), location.NY(root + "news.xml?SharedKey=AQID"));
+                Task copy = Task.Run(() => location.mj(root + "news.xml?SharedKey=AQID", root + "copy.xml?SharedKey=AQID"));
+                Assert.True(copy.Wait(TimeSpan.FromSeconds(30)), "The copy did not complete.");
+                lock (blobs)
+                    Assert.Equal(Feed, blobs["/acct/feeds/copy.xml"]);
+                sF error = Assert.Throws<sF>(() => location.NY(root + "missing.xml?SharedKey=AQID"));
+                Assert.Equal("(404) Not Found", error.Message);
             }
         }
 

@@ -15,9 +15,13 @@ namespace rxo240o {
 			if(GetConnectionProperty("SupportEnhancedSQL") == null) {
 				SetConnectionProperty("SupportEnhancedSQL", "true");
 			}
-			// The connection string builder's default (ExcelConnectionStringBuilder.Header): the first row names the columns.
+			// The connection string builder's defaults (ExcelConnectionStringBuilder.Header, TypeDetectionScheme): the first
+			// row names the columns, and a column takes the type of its column style's number format.
 			if(GetConnectionProperty("Header") == null) {
 				SetConnectionProperty("Header", "true");
+			}
+			if(GetConnectionProperty("TypeDetectionScheme") == null) {
+				SetConnectionProperty("TypeDetectionScheme", "ColumnFormat");
 			}
 		}
 
