@@ -225,8 +225,9 @@ namespace MailChimpConnector {
     public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
   }
 
-  /// <summary>The rows an operation pushed, read by column as the column's type (text that does not read as it stays text); GetRowsAffected is -1 for a query.</summary>
+  /// <summary>The rows an operation pushed, read by column as the column's type (text that does not read as it stays text), or as the service's text when Text; GetRowsAffected is -1 for a query.</summary>
   internal class RowResultSet : IResultSet {
+    internal bool Text;
     private readonly ColumnInfo[] columns;
     private readonly List<RequestParameters> rows;
     private readonly int affected;
@@ -248,7 +249,7 @@ namespace MailChimpConnector {
 
     public void Close() { }
     public ColumnInfo[] GetMetadata() { return columns; }
-    public object GetValue(int colIndex) { return Typed(rows[at].gg(columns[colIndex].GetColumnName()), (System.Data.DbType)columns[colIndex].GetDataType()); }
+    public object GetValue(int colIndex) { string text = rows[at].gg(columns[colIndex].GetColumnName()); return Text ? text : Typed(text, (System.Data.DbType)columns[colIndex].GetDataType()); }
 
     private static object Typed(string text, System.Data.DbType type) {
       DateTime date;

@@ -11,6 +11,7 @@ namespace MailChimpConnector {
   internal class cqm : ProxyIDataAccess {
     private const string Prefix = "MELMETRO.MAILCHIMPADOOPS.";
     private readonly MailChimpConnection connection;
+    private bool updating; // an UPDATE runs: its lookup of the current row reads the values in the service's text
 
     public cqm(IDataConnection connection, IDataAccess next) : base(connection, next) {
       this.connection = (MailChimpConnection)connection;
@@ -21,7 +22,13 @@ namespace MailChimpConnector {
       Dictionary<string, object> objects = new Dictionary<string, object> { { "connection", connection }, { "query", query } };
       List<RequestParameters> rows = new List<RequestParameters>();
       IRequest request = (IRequest)Activator.CreateInstance(ConnectorBootstrap.OperationTypes.w(Prefix + operation));
-      request.Execute(new ExecutionContext(input, objects, rows.Add));
+      bool outer = updating;
+      updating = query != null && query.GetStatementType() == StatementType.UPDATE;
+      try {
+        request.Execute(new ExecutionContext(input, objects, rows.Add));
+      } finally {
+        updating = outer;
+      }
       return rows;
     }
 
@@ -155,7 +162,7 @@ namespace MailChimpConnector {
       });
       ColumnInfo[] columns = GetColumns(null, null, sql.GetTableName(), null);
       if (select != null) {
-        return RowFilter.Apply(new RowResultSet(columns, rows, affected), select);
+        return RowFilter.Apply(new RowResultSet(columns, rows, affected) { Text = updating }, select);
       }
       return new RowResultSet(columns, rows, affected);
     }

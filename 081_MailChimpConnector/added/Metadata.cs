@@ -69,11 +69,15 @@ namespace MailChimpConnector {
 
   /// <summary>The base of the part's translators of statements into requests.</summary>
   internal class SqlTranslatorBase {
-    /// <summary>The names of the columns the statement sets, comma-separated.</summary>
+    /// <summary>The names of the columns the statement sets to no value (NULL), comma-separated: an UPDATE sends them empty.</summary>
     public string CollectUpdateValues(SqlStatement statement) {
       List<string> names = new List<string>();
       foreach (SqlColumn column in statement.GetColumns()) {
-        names.Add(column.GetColumnName());
+        ValueHolder value = new ValueHolder();
+        CriteriaHelper.N((SqlValueExpression)column.GetValueExpr(), value);
+        if (value.x == null) {
+          names.Add(column.GetColumnName());
+        }
       }
       return string.Join(",", names);
     }

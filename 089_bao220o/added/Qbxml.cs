@@ -185,7 +185,8 @@ namespace bao220o {
 	/// <summary>
 	/// qbSearch&lt;Entity&gt;, qbGet&lt;Entity&gt;, qbSearchEntities, qbGet and qbGetCount: an &lt;Entity&gt;QueryRq
 	/// (the entity from the name, else "objectname") by ListID or TxnID ("id") or FullName (an exact "name"), else with
-	/// MaxReturned ("maxresults") and a NameFilter ("name", "namematchtype"); then the IncludeRetElement list
+	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype") and PaidStatus (aXW's
+	/// ACTIVE/INACTIVE and PAID/UNPAID as their qbXML values; ALL sends none); then the IncludeRetElement list
 	/// ("includeretelements"). A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
 	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
 	/// "endmodifieddate".
@@ -230,8 +231,14 @@ namespace bao220o {
 				if(!SM.oG(inputs.dd("maxresults"))) {
 					body.Append(QbXmlChannel.Element("MaxReturned", inputs.dd("maxresults")));
 				}
+				if(inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE") {
+					body.Append(QbXmlChannel.Element("ActiveStatus", inputs.dd("ActiveStatus") == "ACTIVE" ? "ActiveOnly" : "InactiveOnly"));
+				}
 				if(!SM.oG(inputs.dd("name"))) {
 					body.Append("<NameFilter>" + QbXmlChannel.Element("MatchCriterion", MatchCriterion(inputs.dd("namematchtype"))) + QbXmlChannel.Element("Name", inputs.dd("name")) + "</NameFilter>");
+				}
+				if(inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID") {
+					body.Append(QbXmlChannel.Element("PaidStatus", inputs.dd("PaidStatus") == "PAID" ? "PaidOnly" : "NotPaidOnly"));
 				}
 			}
 			foreach(string element in SM.NH(inputs.dd("includeretelements"), true)) {

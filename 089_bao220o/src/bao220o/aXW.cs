@@ -775,6 +775,9 @@ namespace bao220o
 					if (passAll || ((SM.dV(columnName, "classname") || SM.dV(columnName, "classid")) && @operator == ComparisonType.EQUAL))
 					{
 						request.eV(columnName, value);
+						// The query request does not send it: applied to the rows.
+						if (!passAll)
+							this.NotTaken(expression);
 					}
 					else if ((aUX.Q(columnName, "id") || aUX.Q(columnName, this.objectName + "id")) && @operator == ComparisonType.EQUAL)
 					{
@@ -788,6 +791,8 @@ namespace bao220o
 					}
 					else if (aUX.Q(columnName, "timemodified"))
 					{
+						// Sent only by a deleted-records query: applied to the rows.
+						this.NotTaken(expression);
 						if (@operator == ComparisonType.BIGGER || @operator == ComparisonType.BIGGER_EQUAL)
 						{
 							if (@operator == ComparisonType.BIGGER)
@@ -807,10 +812,6 @@ namespace bao220o
 								value = date.Hy("");
 							}
 							this.modifiedTo = value;
-						}
-						else
-						{
-							this.NotTaken(expression);
 						}
 					}
 					else if (aUX.Q(columnName, "date") || aUX.Q(columnName, "txndate"))
@@ -843,7 +844,7 @@ namespace bao220o
 							this.dateTo = value;
 						}
 					}
-					else if ((aUX.Q(columnName, "name") || aUX.Q(columnName, "fullname") || aUX.Q(columnName, "parentname") || aUX.Q(columnName, "Initial")) && isEqualOrLike)
+					else if ((aUX.Q(columnName, "name") || aUX.Q(columnName, "fullname") || aUX.Q(columnName, "parentname") || aUX.Q(columnName, "Initial")) && isEqualOrLike && !(@operator == ComparisonType.LIKE && this.TrimWildcards(value).IndexOfAny(new char[] { '%', '_' }) >= 0))
 					{
 						if (aUX.Q(columnName, "parentname"))
 						{
@@ -869,6 +870,8 @@ namespace bao220o
 					}
 					else if ((aUX.Q(columnName, "referencenumber") || aUX.Q(columnName, "refnumber")) && isEqualOrLike)
 					{
+						// The query request does not send it (nor the entity, item, account, class and type below): applied to the rows.
+						this.NotTaken(expression);
 						if (@operator == ComparisonType.EQUAL)
 						{
 							this.refNumberMatchCriterion = "EXACT";
@@ -899,21 +902,25 @@ namespace bao220o
 					}
 					else if ((aUX.Q(columnName, "entity") || aUX.Q(columnName, "entityid")) && isEqualOrLike)
 					{
+						this.NotTaken(expression);
 						this.entityFilter = this.GetFilterValue(columnName, value, "entity", "entityid", @operator);
 						this.entityFilterType = this.GetFilterType(columnName, value, "entity", "entityid", @operator);
 					}
 					else if ((aUX.Q(columnName, "item") || aUX.Q(columnName, "itemid")) && isEqualOrLike)
 					{
+						this.NotTaken(expression);
 						this.itemFilter = this.GetFilterValue(columnName, value, "item", "itemid", @operator);
 						this.itemFilterType = this.GetFilterType(columnName, value, "item", "itemid", @operator);
 					}
 					else if ((aUX.Q(columnName, "account") || aUX.Q(columnName, "accountid")) && isEqualOrLike)
 					{
+						this.NotTaken(expression);
 						this.accountFilter = this.GetFilterValue(columnName, value, "account", "accountid", @operator);
 						this.accountFilterType = this.GetFilterType(columnName, value, "account", "accountid", @operator);
 					}
 					else if ((aUX.Q(columnName, "class") || aUX.Q(columnName, "classid")) && isEqualOrLike)
 					{
+						this.NotTaken(expression);
 						this.classFilter = this.GetFilterValue(columnName, value, "class", "classid", @operator);
 						this.classFilterType = this.GetFilterType(columnName, value, "class", "classid", @operator);
 					}
@@ -945,6 +952,7 @@ namespace bao220o
 					}
 					else if (aUX.Q(columnName, "Type") && @operator == ComparisonType.EQUAL)
 					{
+						this.NotTaken(expression);
 						this.typeFilter.yp((this.typeFilter.yO() > 0) ? ("," + value) : value);
 					}
 					else if (aUX.Q(columnName, "DetailLevel") && @operator == ComparisonType.EQUAL)

@@ -21,6 +21,7 @@ namespace BackEnd.Tests.Provider081
         private readonly LocalHttpServer server;
         private volatile bool membersGone;
         private volatile string[] pagedMembers;
+        private volatile string member;
         private readonly string location = Path.Combine(Path.GetTempPath(), "p081-" + Guid.NewGuid().ToString("N"));
 
         public MailChimpProviderTests()
@@ -32,6 +33,8 @@ namespace BackEnd.Tests.Provider081
                     return Json(200, Lists);
                 if (path == "/us9/3.0/lists/a1/members" && pagedMembers != null)
                     return Json(200, Page(request.PathAndQuery));
+                if (path == "/us9/3.0/lists/a1/members/mA1" && member != null)
+                    return Json(200, member);
                 if (path == "/us9/3.0/lists/a1/merge-fields")
                     return Json(200, "{\"merge_fields\":[]}");
                 if (path == "/us9/3.0/lists/a1/members" && !membersGone)
@@ -151,6 +154,32 @@ namespace BackEnd.Tests.Provider081
             server.Requests.Clear();
             Assert.Equal(new[] { "Id=1,ListMemberId=mA1", "Id=1,ListMemberId=mD4" }, select("SELECT Id, ListMemberId FROM [ListMemberTags_NewsLetter] WHERE Id = '1'"));
             Assert.DoesNotContain(server.Requests, r => r.PathAndQuery.StartsWith("/us9/3.0/lists/a1/members/"));
+        }
+
+        [Fact]
+        public void UpdateSendsTheCurrentValuesAsTheServiceGaveThem()
+        {
+            Directory.CreateDirectory(location);
+            File.WriteAllText(Path.Combine(location, "ListMembers.rsd"),
+                "<api:script xmlns:api=\"urn:t:api\" xmlns:other=\"urn:t:other\"><api:info title=\"ListMembers\">" +
+                "<attr name=\"Id\" datatype=\"string\" iskey=\"true\" isreadonly=\"true\" other:jsonpath=\"id\" />" +
+                "<attr name=\"Email\" datatype=\"string\" other:jsonpath=\"email_address\" />" +
+                "<attr name=\"Status\" datatype=\"string\" other:jsonpath=\"status\" />" +
+                "<attr name=\"Rating\" datatype=\"int32\" other:jsonpath=\"member_rating\" />" +
+                "<attr name=\"Score\" datatype=\"double\" other:jsonpath=\"score\" />" +
+                "<attr name=\"Changed\" datatype=\"datetime\" other:jsonpath=\"last_changed\" />" +
+                "<attr name=\"Opted\" datatype=\"date\" other:jsonpath=\"opted\" /></api:info></api:script>");
+            member = "{\"id\":\"mA1\",\"email_address\":\"a@x.org\",\"status\":\"subscribed\",\"member_rating\":5,\"score\":2.5,\"last_changed\":\"2024-04-10T01:00:00+02:00\",\"opted\":\"0001-01-01\"}";
+            var connection = Connect("Location=" + location);
+
+            var result = new QueryFactory().CF(connection, 1, "UPDATE [ListMembers_NewsLetter] SET Email = 'n@x.org', Status = NULL WHERE Id = 'mA1'").Ri(new QueryParameterCollection());
+
+            // The current row is read as the service's text: the date keeps its own offset's day, the empty date
+            // (0001-01-01) is left out, the number is sent as a number; a column set to NULL is sent empty.
+            var patch = server.Requests.Find(r => r.Method == "PATCH");
+            Assert.Equal("/us9/3.0/lists/a1/members/mA1", patch.PathAndQuery);
+            Assert.Equal("{\"email_address\":\"n@x.org\",\"status\":\"\",\"member_rating\":5,\"score\":2.5,\"last_changed\":\"2024-04-10\"}", patch.Body);
+            Assert.Equal(1, result.GetRowsAffected());
         }
 
         [Fact]

@@ -100,21 +100,30 @@ namespace BackEnd.Tests.Provider089 {
 		}
 
 		[Fact]
-		public void ADateOrBalanceConditionTheRequestTakesOnlyLooselyIsAlsoAppliedToTheRows() {
+		public void AConditionTheRequestTakesOnlyLooselyOrDoesNotSendIsAppliedToTheRowsAndAPaidStatusIsSent() {
 			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><InvoiceQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
-				"<InvoiceRet><TxnID>1</TxnID><TxnDate>2024-01-02</TxnDate><Balance>5.00</Balance></InvoiceRet>" +
-				"<InvoiceRet><TxnID>2</TxnID><TxnDate>2024-01-03</TxnDate><Balance>7.50</Balance></InvoiceRet>" +
-				"<InvoiceRet><TxnID>3</TxnID><TxnDate>2024-02-01</TxnDate><Balance>10.00</Balance></InvoiceRet>" +
+				"<InvoiceRet><TxnID>1</TxnID><TimeModified>2024-01-05T10:00:00+10:00</TimeModified><TxnType>Invoice</TxnType><EntityRef><FullName>Ann</FullName></EntityRef><TxnDate>2024-01-02</TxnDate><RefNumber>INV-1</RefNumber><Balance>5.00</Balance></InvoiceRet>" +
+				"<InvoiceRet><TxnID>2</TxnID><TimeModified>2024-03-05T10:00:00+10:00</TimeModified><TxnType>Invoice</TxnType><EntityRef><FullName>Bob</FullName></EntityRef><TxnDate>2024-01-03</TxnDate><RefNumber>INV-2</RefNumber><Balance>7.50</Balance></InvoiceRet>" +
+				"<InvoiceRet><TxnID>3</TxnID><TimeModified>2024-06-05T10:00:00+10:00</TimeModified><TxnType>CreditMemo</TxnType><EntityRef><FullName>Ann</FullName></EntityRef><TxnDate>2024-02-01</TxnDate><RefNumber>CM-3</RefNumber><Balance>10.00</Balance></InvoiceRet>" +
 				"</InvoiceQueryRs></QBXMLMsgsRs></QBXML>";
 			ReckonTable invoices = new ReckonTable("Invoices",
-				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "KnownTransaction" } },
-				new[] { Column("TxnId", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("Balance", "Balance", System.Data.DbType.Decimal) });
+				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "KnownTransaction" }, { "renameoutputs", "entityref_fullname,Entity,txntype,Type" } },
+				new[] { Column("TxnId", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("Balance", "Balance", System.Data.DbType.Decimal),
+					Column("TimeModified", "TimeModified", System.Data.DbType.DateTime), Column("RefNumber", "RefNumber"), Column("Entity", "EntityRef"), Column("Type", "TxnType") });
 			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { invoices }), DataAccessOptions.None);
 
 			Assert.Equal(new[] { "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Balance > 5 AND Balance < 10")));
 			Assert.Equal(new[] { "TxnId=2", "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TxnDate <> '2024-01-02'")));
 			Assert.Equal(new[] { "TxnId=1", "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TxnDate LIKE '2024-01%'")));
 			Assert.Equal(new[] { "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Balance >= 10 AND TxnDate = '2024-02-01'")));
+
+			// Conditions on columns the rows hold that the request does not send: applied to the rows (TimeModified as a date).
+			Assert.Equal(new[] { "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TimeModified > '2024-02-01' AND TimeModified <= '2024-05-01'")));
+			Assert.Equal(new[] { "TxnId=1" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE RefNumber LIKE 'INV%' AND Entity = 'Ann'")));
+			Assert.Equal(new[] { "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Type = 'CreditMemo'")));
+			// A paid status, which the rows do not hold, is sent as its element.
+			Assert.Equal(new[] { "TxnId=1", "TxnId=2", "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE PaidStatus = 0")));
+			Assert.Contains("<PaidStatus>NotPaidOnly</PaidStatus><IncludeRetElement>", server.Requests[server.Requests.Count - 1].Body);
 		}
 
 		[Fact]
@@ -136,10 +145,15 @@ namespace BackEnd.Tests.Provider089 {
 		}
 
 		[Fact]
-		public void ALikeOnTheNameBecomesANameFilterOfItsMatchType() {
+		public void ALikeOnTheNameBecomesANameFilterOfItsMatchTypeAndAnyOtherPatternIsAppliedToTheRows() {
 			Run(Access(), "SELECT Name FROM Customers WHERE Name LIKE '%Neil'");
 
 			Assert.Contains("<NameFilter><MatchCriterion>EndsWith</MatchCriterion><Name>Neil</Name></NameFilter>", server.Requests[0].Body);
+
+			Assert.Equal(new[] { "Name=Ann" }, Rows(Run(Access(), "SELECT Name FROM Customers WHERE Name LIKE 'A_n'")));
+			Assert.DoesNotContain("<FullName>", server.Requests[1].Body);
+			Assert.Equal(new[] { "Name=O'Neil" }, Rows(Run(Access(), "SELECT Name FROM Customers WHERE Name LIKE 'O%l' AND ActiveStatus = 'false'")));
+			Assert.Contains("<CustomerQueryRq><ActiveStatus>InactiveOnly</ActiveStatus></CustomerQueryRq>", server.Requests[2].Body);
 		}
 
 		[Fact]

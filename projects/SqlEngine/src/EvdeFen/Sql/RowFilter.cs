@@ -356,7 +356,7 @@ namespace EvdeFen.Sql {
 
 		private static bool ToDate(object value, out DateTime date) {
 			if(value is DateTime) {
-				date = (DateTime)value;
+				date = ((DateTime)value).Kind == DateTimeKind.Local ? ((DateTime)value).ToUniversalTime() : (DateTime)value;
 				return true;
 			}
 			if(value is DateTimeOffset) {
