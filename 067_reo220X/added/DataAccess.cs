@@ -82,8 +82,17 @@ namespace reo220X {
 				input.LA("Mailbox", new VOh().ep(select.GetCriteria(), "Mailbox"));
 			}
 			List<Vcn> rows = Run(key, parser, input);
+			VOW count = new VOW(false);
+			count.I(parser);
+			// The mailboxes and a mailbox's messages (but a COUNT the server gave) are read as the table's columns and
+			// pass the engine's row filter, without the AND-joined conditions on the operation's inputs.
+			if (select != null && (key == "MAILBOXES" || key == "MAILMESSAGES" && count.U() == "")) {
+				SqlQueryStatement applied = (SqlQueryStatement)select.Clone();
+				applied.SetCriteria(WithoutInputs(select.GetCriteria()));
+				return RowFilter.Apply(new VHb(GetColumns(null, null, table, null), rows, connection.D), applied);
+			}
 			List<string> names = new List<string>();
-			if (select != null && !select.IsAsteriskQuery() && key != "MAILBOXES") {
+			if (select != null && !select.IsAsteriskQuery()) {
 				foreach (SqlColumn column in select.GetColumns()) {
 					names.Add(column.HasAlias() ? column.GetAlias() : column.GetColumnName());
 				}
@@ -94,8 +103,26 @@ namespace reo220X {
 					names.Add(column.GetColumnName());
 				}
 			}
-			IResultSet result = new VHb(names.ToArray(), rows, connection.D);
-			return key == "MAILBOXES" && select != null ? RowFilter.Apply(result, select) : result;
+			return new VHb(names.ToArray(), rows, connection.D);
+		}
+
+		/// <summary>
+		/// The inputs of the message operation that a WHERE sets (VOI reads them); the rows do not hold them.
+		/// </summary>
+		private static readonly string[] Inputs = { "DownloadAttachments", "IncludeMessage", "ItemsPerPage" };
+
+		/// <summary>
+		/// The criteria without their AND-joined conditions on the operation's inputs (null when nothing is left).
+		/// </summary>
+		private static SqlConditionNode WithoutInputs(SqlConditionNode node) {
+			SqlCondition condition = node as SqlCondition;
+			if (condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = WithoutInputs(condition.GetLeft()), right = WithoutInputs(condition.GetRight());
+				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			SqlCriteria test = node as SqlCriteria;
+			SqlColumn column = test == null ? null : test.GetLeft() as SqlColumn;
+			return column != null && Array.Exists(Inputs, name => pH.kd(name, column.GetColumnName())) ? null : node;
 		}
 
 		/// <summary>
@@ -367,8 +394,9 @@ namespace reo220X {
 	}
 
 	/// <summary>
-	/// The rows an operation gave, as a result set of the named columns (text values; a row of "@affectedrows"
-	/// counts as changed rows). limit: the most rows given (-1: all).
+	/// The rows an operation gave, as a result set of the named columns (a row of "@affectedrows" counts as changed
+	/// rows); a value of an Int32 or DateTime column is given as one where its text reads as one, else as text.
+	/// limit: the most rows given (-1: all).
 	/// </summary>
 	internal class VHb : IResultSet {
 		private readonly ColumnInfo[] columns;
@@ -376,11 +404,12 @@ namespace reo220X {
 		private readonly int affected;
 		private int position = -1;
 
-		public VHb(string[] names, List<Vcn> source, int limit) {
-			columns = new ColumnInfo[names.Length];
-			for (int i = 0; i < names.Length; i++) {
-				columns[i] = new ColumnInfo(names[i], (int)System.Data.DbType.String, 0);
-			}
+		public VHb(string[] names, List<Vcn> source, int limit)
+			: this(Array.ConvertAll(names, name => new ColumnInfo(name, (int)System.Data.DbType.String, 0)), source, limit) {
+		}
+
+		public VHb(ColumnInfo[] columns, List<Vcn> source, int limit) {
+			this.columns = columns;
 			foreach (Vcn row in source) {
 				if (row.qo("@affectedrows") != null) {
 					affected += int.Parse(row.qo("@affectedrows"));
@@ -395,7 +424,19 @@ namespace reo220X {
 		public bool Absolute(int row) { position = row; return row >= 0 && row < rows.Count; }
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows[position].qo(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) {
+			string text = rows[position].qo(columns[colIndex].GetColumnName());
+			int number;
+			DateTimeOffset date;
+			if (columns[colIndex].GetDataType() == (int)System.Data.DbType.Int32 && int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out number)) {
+				return number;
+			}
+			if (columns[colIndex].GetDataType() == (int)System.Data.DbType.DateTime && text != null && DateTimeOffset.TryParse(System.Text.RegularExpressions.Regex.Replace(text, " \\([^)]*\\)$", ""),
+				System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal, out date)) {
+				return date.UtcDateTime;
+			}
+			return text;
+		}
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return affected; }

@@ -169,15 +169,19 @@ namespace reo220X {
 		}
 
 		/// <summary>
-		/// The aggregate the SELECT asks for (COUNT), or "".
+		/// The aggregate the SELECT asks of the server (COUNT, where it has no WHERE; else the rows are counted), or "".
 		/// </summary>
 		public string U() {
-			return Count() == null ? "" : "COUNT";
+			return Count() == null || statement.GetStatement().GetCriteria() != null ? "" : "COUNT";
 		}
 
+		/// <summary>
+		/// The most messages to list: the LIMIT and OFFSET, where no WHERE or ORDER BY is applied to the rows before
+		/// them; else -1.
+		/// </summary>
 		public int V() {
 			SqlQueryStatement select = statement.GetStatement() as SqlQueryStatement;
-			return select == null ? -1 : select.GetLimit();
+			return select == null || select.GetLimit() < 0 || select.GetCriteria() != null || select.GetOrderBy().Size() > 0 ? -1 : select.GetLimit() + Math.Max(0, select.GetOffset());
 		}
 
 		/// <summary>

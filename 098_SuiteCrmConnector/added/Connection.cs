@@ -127,8 +127,8 @@ namespace SuiteCrmConnector {
 
 	/// <summary>
 	/// The layer that asks the v4 query evaluation (PermissionFilterEvaluator) whether a SELECT's WHERE can go to
-	/// SuiteCRM: no part evaluates criteria on the rows that come back, so a query whose criteria it cannot send is
-	/// refused.
+	/// SuiteCRM: a query whose criteria it cannot send whole is read with the part it can send, and its rows pass the
+	/// engine's row filter.
 	/// </summary>
 	internal sealed class QueryLayer : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -145,7 +145,22 @@ namespace SuiteCrmConnector {
 				evaluation.SetConnection(connection);
 				IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
 				if(result.GetResultInfo() != ResultInfo.Complete) {
-					throw new ConnectorException("", "The criteria [" + string.Join("], [", result.GetUnsupportedElements().Select(e => Convert.ToString(e))) + "] cannot be sent to SuiteCRM.");
+					// All of the table's columns and pages are read, and the engine's row filter applies the statement to them.
+					SqlQueryStatement select = (SqlQueryStatement)query;
+					SqlCollection<SqlColumn> columns = select.GetColumns();
+					SqlExpression limit = select.GetLimitExpr(), offset = select.GetOffsetExpr();
+					select.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+					select.SetLimitExpr(null);
+					select.SetOffsetExpr(null);
+					IResultSet rows;
+					try {
+						rows = base.ExecuteQuery(statement, commandParameters, behavior);
+					} finally {
+						select.SetColumns(columns);
+						select.SetLimitExpr(limit);
+						select.SetOffsetExpr(offset);
+					}
+					return RowFilter.Apply(rows, select);
 				}
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);

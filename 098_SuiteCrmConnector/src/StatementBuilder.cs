@@ -68,11 +68,11 @@ namespace SuiteCrmConnector {
                 if(!cond) {
                     Sql.SqlCondition condition=(Sql.SqlCondition)expression;
 
-                    cond=!(condition.GetLogicOp()==Sql.SqlLogicalOperator.And);
+                    cond=!(condition.GetLogicOp()==Sql.SqlLogicalOperator.And)&&!(condition.GetLogicOp()==Sql.SqlLogicalOperator.Or);
 
                     if(!cond) {
-                        // Both sides are always checked; a rejected AND is recorded as a whole, in
-                        // addition to any rejected side.
+                        // A rejected AND or OR is recorded as a whole, in addition to any rejected
+                        // side.
                         bool pushed=this.CanPushDown(condition.GetLeft())&&this.CanPushDown(condition.GetRight());
 
                         cond=pushed;
@@ -674,11 +674,16 @@ namespace SuiteCrmConnector {
             if(!cond) {
                 Sql.SqlCondition condition=(Sql.SqlCondition)expression;
 
-                // A side that cannot be pushed is left out of the query. Parentheses and the
-                // operator are written only when both sides are kept.
+                // A side that cannot be pushed is left out of the query; an OR with such a side is
+                // left out whole. Parentheses and the operator are written only when both sides
+                // are kept.
                 bool leftPushed=this.CanPushDown(condition.GetLeft());
 
                 bool rightPushed=this.CanPushDown(condition.GetRight());
+
+                if(condition.GetLogicOp()==Sql.SqlLogicalOperator.Or) {
+                    leftPushed=rightPushed=leftPushed&&rightPushed;
+                }
 
                 cond=!leftPushed||!rightPushed;
 

@@ -48,6 +48,30 @@ namespace BackEnd.Tests.Provider067 {
 			}
 		}
 
+		[Fact]
+		public void MessageRowsPassTheWhereOrderAndLimitExactlyWithTheirColumnsTypes() {
+			using (ImapListener server = new ImapListener(
+				"Subject: Report\r\nDate: Tue, 02 Jan 2024 10:00:00 +0000\r\n\r\nx\r\n",
+				"Subject: Report and more\r\nDate: Wed, 27 Dec 2023 09:00:00 +0100 (CET)\r\n\r\nlonger text\r\n",
+				"Subject: Other\r\n\r\ny\r\n")) {
+				sU connection = server.Open("");
+				QueryParameterCollection parameters = new QueryParameterCollection();
+				parameters.Add(new QueryParameter("@subject", "Report"));
+				Assert.Equal(new[] { "1|Report" }, Read(connection.ExecuteQuery("SELECT Id, Subject FROM INBOX WHERE Subject = @subject AND ItemsPerPage = 5", parameters, 0)));
+				Assert.Contains("SEARCH SUBJECT \"Report\"", server.Commands);
+				Assert.Equal(new[] { "2", "1" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE Subject LIKE 'Report%' ORDER BY Date", null, 0)));
+				IResultSet rows = connection.ExecuteQuery("SELECT Subject, Size FROM INBOX WHERE Size > 50 ORDER BY Size DESC LIMIT 1 OFFSET 1", null, 0);
+				Assert.True(rows.Next());
+				Assert.Equal(new object[] { "Report", 61 }, new[] { rows.GetValue(0), rows.GetValue(1) });
+				Assert.False(rows.Next());
+				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT COUNT(*) FROM INBOX WHERE Subject LIKE 'Report%'", null, 0)));
+				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX LIMIT 1 OFFSET 1", null, 0)));
+				rows = connection.ExecuteQuery("SELECT Date FROM INBOX WHERE Id = 1", null, 0);
+				Assert.True(rows.Next());
+				Assert.Equal(new DateTime(2024, 1, 2, 10, 0, 0), rows.GetValue(0));
+			}
+		}
+
 		private static List<string> Read(IResultSet rows) {
 			List<string> read = new List<string>();
 			while (rows.Next()) {
@@ -162,8 +186,16 @@ namespace BackEnd.Tests.Provider067 {
 									send("* STATUS \"" + box + "\" (MESSAGES " + box.Length + " RECENT 0 UNSEEN 0)\r\n");
 								} else if (command.StartsWith("EXAMINE") || command.StartsWith("SELECT")) {
 									send("* " + messages.Length + " EXISTS\r\n");
-								} else if (command.StartsWith("FETCH")) {
+								} else if (command.StartsWith("SEARCH")) {
+									List<string> found = new List<string>();
 									for (int i = 0; i < messages.Length; i++) {
+										if (messages[i].IndexOf(command.Split('"')[1], StringComparison.OrdinalIgnoreCase) >= 0) {
+											found.Add((i + 1).ToString());
+										}
+									}
+									send("* SEARCH " + string.Join(" ", found) + "\r\n");
+								} else if (command.StartsWith("FETCH")) {
+									foreach (int i in Set(command.Split(' ')[1])) {
 										string header = messages[i].Substring(0, messages[i].IndexOf("\r\n\r\n") + 4);
 										send("* " + (i + 1) + " FETCH (UID " + (i + 1) + " FLAGS () RFC822.SIZE " + messages[i].Length + " BODY[HEADER] {" + Encoding.UTF8.GetByteCount(header) + "}\r\n" + header + ")\r\n");
 									}
@@ -176,6 +208,16 @@ namespace BackEnd.Tests.Provider067 {
 						}
 					}
 				} catch (Exception) {
+				}
+			}
+
+			/// <summary>The message indexes (from 0) of an IMAP sequence set (1:3, 2,4).</summary>
+			private IEnumerable<int> Set(string set) {
+				foreach (string part in set.Split(',')) {
+					string[] range = part.Split(':');
+					for (int id = int.Parse(range[0]); id <= int.Parse(range[range.Length - 1]) && id <= messages.Length; id++) {
+						yield return id - 1;
+					}
 				}
 			}
 

@@ -186,11 +186,34 @@ namespace BackEnd.Tests.Provider098
         }
 
         [Fact]
-        public void CriteriaOnCustomFieldsAnUnknownTableAndAFailedSignInAreRefused()
+        public void AnOrWithACustomFieldSideIsLeftOutOfTheQueryAndAppliedToTheRows()
+        {
+            Func<string, string, string, string> rated = (id, name, rating) => Entry(id, name, "1").Replace("\"}}}", "\"},\"rating_c\":{\"name\":\"rating_c\",\"value\":\"" + rating + "\"}}}");
+            methods["get_entry_list"] = data => (int)data["offset"] == 0
+                ? "{\"result_count\":2,\"total_count\":\"4\",\"next_offset\":2,\"entry_list\":[" + rated("a1", "Acme", "hot") + "," + rated("a2", "Apex", "cold") + "]}"
+                : "{\"result_count\":2,\"total_count\":\"4\",\"next_offset\":4,\"entry_list\":[" + rated("a3", "Atlas", "hot") + "," + rated("b4", "Bolt", "cold") + "]}";
+            using (SuiteCrmConnection connection = Open())
+            {
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT ID, Name FROM Accounts WHERE Name = @name OR Rating = 'hot' ORDER BY Name DESC LIMIT 2";
+                DbParameter name = command.CreateParameter();
+                name.ParameterName = "@name";
+                name.Value = "Bolt";
+                command.Parameters.Add(name);
+                Assert.Equal(new[] { "b4|Bolt", "a3|Atlas" }, Query(command));
+                Assert.Equal(new[] { "a1|Acme|hot" }, Query(connection, "SELECT ID, Name, Rating FROM Accounts WHERE Name LIKE 'A%' AND (Name = 'Apex' AND ID = 'x' OR Rating = 'hot') LIMIT 1"));
+            }
+
+            Func<string, string, int, string> list = (query, order, offset) => "get_entry_list {\"session\":\"s1\",\"module_name\":\"Accounts\",\"query\":\"" + query + "\",\"order_by\":\"" + order
+                + "\",\"offset\":" + offset + ",\"select_fields\":[],\"link_name_to_fields_array\":[],\"max_results\":100,\"deleted\":0,\"favorites\":false}";
+            Assert.Equal(new[] { list("", "name DESC", 0), list("", "name DESC", 2), list("(accounts.name LIKE 'A%')", "", 0), list("(accounts.name LIKE 'A%')", "", 2) }, calls.Skip(3));
+        }
+
+        [Fact]
+        public void AnUnknownTableAndAFailedSignInAreRefused()
         {
             using (SuiteCrmConnection connection = Open())
             {
-                Assert.StartsWith("The criteria [", Assert.Throws<ConnectorException>(() => Query(connection, "SELECT ID FROM Accounts WHERE Rating = 'hot'")).Message);
                 Assert.Equal("The table [Nope] does not exist.", Assert.Throws<ConnectorException>(() => Query(connection, "SELECT * FROM Nope")).Message);
             }
             Assert.DoesNotContain(calls, c => c.StartsWith("get_entry_list"));
