@@ -353,15 +353,34 @@ namespace bp220M
             {
                 object[] row = new object[selected.Count];
                 for (int index = 0; index < row.Length; index++)
-                    row[index] = item.HF(selected[index].GetColumnName());
+                    row[index] = Typed(item.HF(selected[index].GetColumnName()), selected[index].GetDataType());
                 rows.Add(row);
             }
             return RowFilter.Apply(InfoUtilities.ConvertToMetaInfos(selected.ToArray()), rows, query.GetSelect(), -1);
         }
 
+        /// <summary>The text as the column's type (DataType); text that does not read as it stays text.</summary>
+        private static object Typed(string text, int dataType)
+        {
+            System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+            bool flag; int integer; decimal number; double real; DateTime date;
+            switch (text == null ? System.Data.DbType.String : (System.Data.DbType)dataType)
+            {
+                case System.Data.DbType.Boolean: return bool.TryParse(text, out flag) ? (object)flag : text;
+                case System.Data.DbType.Int32: return int.TryParse(text, System.Globalization.NumberStyles.Integer, invariant, out integer) ? (object)integer : text;
+                case System.Data.DbType.Decimal: return decimal.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out number) ? (object)number : text;
+                case System.Data.DbType.Double: return double.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out real) ? (object)real : text;
+                case System.Data.DbType.Date:
+                case System.Data.DbType.DateTime:
+                    return DateTime.TryParse(text, invariant, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out date) ? (object)date : text;
+                default: return text;
+            }
+        }
+
         /// <summary>
         /// Runs the table's script: each "set" puts a value on the input (with the connection's properties), each
-        /// "call" runs its operation; the items the operations push are the result.
+        /// "call" runs its operation; the items the operations push are the result. While the last item of a run
+        /// holds the next page's marker (rows@next), the script runs again with it.
         /// </summary>
         private List<mws> Run(SqlParser query, jI columns)
         {
@@ -370,7 +389,14 @@ namespace bp220M
                 input.mH(name, connection.GetConnectionProperty(name));
             List<mws> items = new List<mws>();
             mxI context = new mxI(input, connection, query, columns, items.Add);
-            Run(Script(query.GetStatement().GetTableName()), context, input);
+            string next;
+            do
+            {
+                int count = items.Count;
+                Run(Script(query.GetStatement().GetTableName()), context, input);
+                next = items.Count > count ? items[items.Count - 1].HF("rows@next") : null;
+                if (next != null) input.mH("rows@next", next);
+            } while (next != null);
             return items;
         }
 

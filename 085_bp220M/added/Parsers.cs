@@ -45,7 +45,7 @@ namespace bp220M
             aggregates = paths;
         }
 
-        /// <summary>With true, the paging values (M) are put on each row.</summary>
+        /// <summary>With true, the paging values (M) and the href of the response's "next" link (as __next_link__) are put on each row.</summary>
         public void c(bool value)
         {
             paging = value;
@@ -152,6 +152,8 @@ namespace bp220M
                     JToken value = At(root, (string)names.DI());
                     if (value != null) row.mH((string)pagingPaths.S(names.DI()), value.ToString());
                 }
+                foreach (JToken link in At(root, "/json/links") as JArray ?? new JArray())
+                    if (link is JObject && (string)link["rel"] == "next") row.mH("__next_link__", (string)link["href"]);
             }
             return row;
         }

@@ -437,6 +437,17 @@ namespace bp220M
             return body.ToString();
         }
 
+        /// <summary>
+        /// The statement's LIMIT where the service's rows are the statement's rows, else -1 (all pages are read): a
+        /// WHERE, ORDER BY, OFFSET or COUNT is applied to the rows after (RowFilter).
+        /// </summary>
+        protected static int Limit(EvdeFen.Sql.SqlQueryStatement select)
+        {
+            bool counted = false;
+            foreach (EvdeFen.Sql.SqlColumn column in select.GetColumns()) counted |= column is EvdeFen.Sql.SqlFormulaColumn && Ad.su(column.GetColumnName(), "COUNT");
+            return select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetOffset() <= 0 && !counted ? select.GetLimit() : -1;
+        }
+
         /// <summary>Keeps the access token Imc pushes.</summary>
         private sealed class TokenSink : Os
         {

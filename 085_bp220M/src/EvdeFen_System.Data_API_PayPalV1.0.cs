@@ -578,7 +578,7 @@ namespace bp220M {
 				if ((Ad.dw(a.HF("rows@next")).Equals(false))) {
 					string[] nextParts = Ad.xJ(a.HF("rows@next"), "|");
 					a.mH("resultsSoFar", nextParts[0]);
-					query = "start_id=" + nextParts[1] + "&" + V.j();
+					query = (nextParts[1].Contains("://") ? new Uri(nextParts[1]).Query.TrimStart('?') : "start_id=" + nextParts[1] + "&" + V.j());
 				} else {
 					query = V.j();
 				}
@@ -611,7 +611,7 @@ namespace bp220M {
 			a.mH("tablename", tableName);
 			a.mH("repeatElementXpath", V.mZ(a.HF("relativexpath"), schemaName));
 			a.mH("url", url);
-			a.mH("limit", (y.GetSelect().GetLimit() + ""));
+			a.mH("limit", (Limit(y.GetSelect()) + ""));
 			a.mH("requesttype", requestType);
 			responseHandler = new ImA();
 			cpy.Em(responseHandler, a, this);

@@ -162,11 +162,11 @@ namespace bp220M
                     }
                     if (rowCount == pageSize && (rowCount + resultsSoFar <= limit || limit == -1))
                     {
-                        nextId = context.HJ().mo("__next_id__", 0);
+                        nextId = context.HJ().mo("__next_id__", 0) ?? context.HJ().mo("__next_link__", 0);
                         if (!Ad.dw(nextId))
                         {
-                            // The REST marker is "total|nextId". It is written only when the page
-                            // is full and next_id is present.
+                            // The REST marker is "total|nextId" (or "total|next link"). It is written
+                            // only when the page is full and next_id or a next link is present.
                             context.sn("rows@next", (rowCount + resultsSoFar) + "|" + nextId);
                         }
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using BackEnd.Tests.Providers;
 using bp220M;
@@ -15,15 +16,21 @@ namespace BackEnd.Tests.Provider085
             return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
         }
 
-        /// <summary>Runs sql through the provider's data-access chain (ImH.v) and reads the rows as text.</summary>
-        private static List<string[]> Query(sT connection, string sql, QueryParameterCollection parameters = null)
+        /// <summary>Runs sql through the provider's data-access chain (ImH.v) and reads the rows' values.</summary>
+        private static List<object[]> Values(sT connection, string sql, QueryParameterCollection parameters = null)
         {
             IDataAccess access = ImH.v(connection, DataAccessOptions.None);
             IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), parameters, 0);
-            List<string[]> rows = new List<string[]>();
+            List<object[]> rows = new List<object[]>();
             while (result.Next())
-                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
+                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => result.GetValue(index)).ToArray());
             return rows;
+        }
+
+        /// <summary>The rows of sql (Values) as text.</summary>
+        private static List<string[]> Query(sT connection, string sql, QueryParameterCollection parameters = null)
+        {
+            return Values(connection, sql, parameters).Select(row => row.Select(value => value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture)).ToArray()).ToList();
         }
 
         [Fact]
@@ -111,6 +118,28 @@ namespace BackEnd.Tests.Provider085
                 Assert.Equal(new[] { new[] { "D1", "OPEN" } }, Query(connection, "SELECT DisputeId, Status FROM Disputes WHERE DisputeId = 'D1'"));
                 Assert.Equal(new[] { new[] { "INV1", "PAID", "12.50" } }, Query(connection, "SELECT Id, Status, InvoiceAmount FROM Invoices WHERE Id = 'INV1'"));
                 Assert.Equal("/v2/invoicing/invoices/INV1", server.Requests.Last().PathAndQuery.Split('?')[0]);
+            }
+        }
+
+        [Fact]
+        public void Select_FollowsTheNextLinkAndKeepsColumnTypes()
+        {
+            Func<string, string, string, bool, string> invoice = (id, amount, date, tip) =>
+                "{\"id\":\"" + id + "\",\"detail\":{\"invoice_date\":\"" + date + "\"},\"amount\":{\"value\":\"" + amount + "\"},\"configuration\":{\"allow_tip\":" + (tip ? "true" : "false") + "}}";
+            using (LocalHttpServer server = new LocalHttpServer(request => request.PathAndQuery.Contains("page=2")
+                ? Json("{\"items\":[" + invoice("INV3", "12.00", "2024-03-01T08:00:00Z", true) + "],\"links\":[{\"rel\":\"self\",\"href\":\"x\"}]}")
+                : Json("{\"items\":[" + invoice("INV1", "100.00", "2024-01-01T08:00:00Z", false) + "," + invoice("INV2", "9.50", "2024-02-01T08:00:00Z", true) + "],"
+                    + "\"links\":[{\"rel\":\"next\",\"href\":\"https://other.test/v2/invoicing/invoices?page=2&page_size=2\"}]}")))
+            {
+                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+
+                List<object[]> rows = Values(connection, "SELECT Id, InvoiceAmount, InvoiceDate, AllowTip FROM Invoices ORDER BY InvoiceAmount");
+
+                Assert.Equal(new[] { "/v2/invoicing/invoices?", "/v2/invoicing/invoices?page=2&page_size=2" }, server.Requests.Select(request => request.PathAndQuery));
+                Assert.Equal(new object[] { "INV2", 9.50m, new DateTime(2024, 2, 1, 8, 0, 0, DateTimeKind.Utc), true }, rows[0]);
+                Assert.Equal(new[] { "INV2", "INV3", "INV1" }, rows.Select(row => row[0]));
+                Assert.Equal(new[] { "INV3" }, Query(connection, "SELECT Id FROM Invoices WHERE AllowTip = true AND InvoiceDate > '2024-02-15'").Select(row => row[0]));
+                Assert.Equal(new[] { "INV3" }, Query(connection, "SELECT Id FROM Invoices ORDER BY InvoiceDate DESC LIMIT 1").Select(row => row[0]));
             }
         }
 
