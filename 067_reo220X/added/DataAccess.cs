@@ -103,7 +103,8 @@ namespace reo220X {
 					names.Add(column.GetColumnName());
 				}
 			}
-			return new VHb(names.ToArray(), rows, connection.D);
+			// A COUNT the server gave is a number (Int32, as the engine's row filter types a COUNT).
+			return new VHb(names.ConvertAll(name => new ColumnInfo(name, (int)(count.U() != "" && name == count.s() ? System.Data.DbType.Int32 : System.Data.DbType.String), 0)).ToArray(), rows, connection.D);
 		}
 
 		/// <summary>
@@ -403,10 +404,6 @@ namespace reo220X {
 		private readonly List<Vcn> rows = new List<Vcn>();
 		private readonly int affected;
 		private int position = -1;
-
-		public VHb(string[] names, List<Vcn> source, int limit)
-			: this(Array.ConvertAll(names, name => new ColumnInfo(name, (int)System.Data.DbType.String, 0)), source, limit) {
-		}
 
 		public VHb(ColumnInfo[] columns, List<Vcn> source, int limit) {
 			this.columns = columns;

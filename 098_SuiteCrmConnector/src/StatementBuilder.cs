@@ -148,6 +148,10 @@ namespace SuiteCrmConnector {
                                     this.parameters.Add(new ApiParameter("module_name",this.moduleName));
 
                                     this.parameters.Add(new ApiParameter("id",value));
+
+                                    // get_entry takes no other condition: where the WHERE holds more
+                                    // than the key, the whole WHERE is applied to the entry's row.
+                                    return this.statement.GetCriteria()==expression;
                                 }
                                 else {
                                     cond=this.Kind!=EvdeFen.Sql.StatementType.DELETE&&!(this.Kind==EvdeFen.Sql.StatementType.UPDATE);

@@ -65,6 +65,10 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.Equal(new object[] { "Report", 61 }, new[] { rows.GetValue(0), rows.GetValue(1) });
 				Assert.False(rows.Next());
 				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT COUNT(*) FROM INBOX WHERE Subject LIKE 'Report%'", null, 0)));
+				rows = connection.ExecuteQuery("SELECT COUNT(*) AS Messages FROM INBOX", null, 0);
+				Assert.True(rows.Next());
+				Assert.Equal(new object[] { "Messages", (int)System.Data.DbType.Int32, 3 }, new[] { rows.GetMetadata()[0].GetColumnName(), rows.GetMetadata()[0].GetDataType(), rows.GetValue(0) });
+				Assert.Contains("STATUS \"INBOX\" (MESSAGES RECENT UNSEEN)", server.Commands);
 				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX LIMIT 1 OFFSET 1", null, 0)));
 				rows = connection.ExecuteQuery("SELECT Date FROM INBOX WHERE Id = 1", null, 0);
 				Assert.True(rows.Next());
@@ -183,7 +187,7 @@ namespace BackEnd.Tests.Provider067 {
 									}
 								} else if (command.StartsWith("STATUS")) {
 									string box = command.Split('"')[1];
-									send("* STATUS \"" + box + "\" (MESSAGES " + box.Length + " RECENT 0 UNSEEN 0)\r\n");
+									send("* STATUS \"" + box + "\" (MESSAGES " + (box == "INBOX" ? messages.Length : box.Length) + " RECENT 0 UNSEEN 0)\r\n");
 								} else if (command.StartsWith("EXAMINE") || command.StartsWith("SELECT")) {
 									send("* " + messages.Length + " EXISTS\r\n");
 								} else if (command.StartsWith("SEARCH")) {

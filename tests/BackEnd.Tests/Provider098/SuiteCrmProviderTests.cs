@@ -147,7 +147,7 @@ namespace BackEnd.Tests.Provider098
         }
 
         [Fact]
-        public void AKeyEqualityInsideAnOrStaysInTheListQuery()
+        public void AKeyEqualityInsideAnOrStaysInTheListQueryAndTheEntryOfOneMeetsTheWholeWhere()
         {
             methods["get_entry_list"] = data => (string)data["query"] == "((accounts.name LIKE 'A%') OR (accounts.id = 'b9') )"
                 ? "{\"result_count\":3,\"total_count\":\"3\",\"next_offset\":3,\"entry_list\":[" + Entry("a1", "Acme", "10.5") + "," + Entry("a2", "Apex", "20") + "," + Entry("b9", "Bolt", "7") + "]}"
@@ -157,10 +157,12 @@ namespace BackEnd.Tests.Provider098
             {
                 Assert.Equal(new[] { "a1|Acme", "a2|Apex", "b9|Bolt" }, Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'A%' OR ID = 'b9' ORDER BY ID"));
                 Assert.Equal(new[] { "b9|Bolt" }, Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'B%' AND ID = 'b9'"));
+                Assert.Empty(Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'A%' AND ID = 'b9'"));
             }
 
             Assert.StartsWith("get_entry_list {\"session\":\"s1\",\"module_name\":\"Accounts\",\"query\":\"((accounts.name LIKE 'A%') OR (accounts.id = 'b9') )\"", calls[3]);
             Assert.StartsWith("get_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"id\":\"b9\"", calls[4]);
+            Assert.StartsWith("get_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"id\":\"b9\"", calls[5]);
         }
 
         [Fact]
