@@ -329,21 +329,7 @@ namespace ehp220I
 			ColumnInfo column = columns[colIndex];
 			AxF row = rows[position];
 			object value = row.Value(FS.Sa(column.GetColumnAlias(), column.GetColumnName())) ?? row.Value(column.GetColumnName());
-			string text = value as string;
-			System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
-			long whole;
-			double number;
-			bool flag;
-			DateTime date;
-			switch (text == null ? DbType.Object : (DbType)column.GetDataType()) {
-				case DbType.Int32: return long.TryParse(text, System.Globalization.NumberStyles.Integer, invariant, out whole) && whole >= int.MinValue && whole <= int.MaxValue ? (object)(int)whole : text;
-				case DbType.Int64: return long.TryParse(text, System.Globalization.NumberStyles.Integer, invariant, out whole) ? (object)whole : text;
-				case DbType.Double: return double.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out number) ? (object)number : text;
-				case DbType.Boolean: return bool.TryParse(text, out flag) ? (object)flag : text;
-				case DbType.DateTime:
-				case DbType.Date: return DateTime.TryParse(text, invariant, System.Globalization.DateTimeStyles.RoundtripKind, out date) ? (object)date : text;
-				default: return value;
-			}
+			return value is string ? RowFilter.Typed((string)value, column.GetDataType()) : value;
 		}
 
 		public object GetValue(int colIndex, int dataType) {

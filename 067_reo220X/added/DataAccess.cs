@@ -396,7 +396,7 @@ namespace reo220X {
 
 	/// <summary>
 	/// The rows an operation gave, as a result set of the named columns (a row of "@affectedrows" counts as changed
-	/// rows); a value of an Int32 or DateTime column is given as one where its text reads as one, else as text.
+	/// rows); a value of an Int32 or DateTime column is given as one where its text reads as one (empty: NULL), else as text.
 	/// limit: the most rows given (-1: all).
 	/// </summary>
 	internal class VHb : IResultSet {
@@ -423,16 +423,9 @@ namespace reo220X {
 		public ColumnInfo[] GetMetadata() { return columns; }
 		public object GetValue(int colIndex) {
 			string text = rows[position].qo(columns[colIndex].GetColumnName());
-			int number;
-			DateTimeOffset date;
-			if (columns[colIndex].GetDataType() == (int)System.Data.DbType.Int32 && int.TryParse(text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out number)) {
-				return number;
-			}
-			if (columns[colIndex].GetDataType() == (int)System.Data.DbType.DateTime && text != null && DateTimeOffset.TryParse(System.Text.RegularExpressions.Regex.Replace(text, " \\([^)]*\\)$", ""),
-				System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal, out date)) {
-				return date.UtcDateTime;
-			}
-			return text;
+			int type = columns[colIndex].GetDataType();
+			// A mail date may end with its zone's name in brackets ("+0100 (CET)"), which a date does not read.
+			return RowFilter.Typed(type == (int)System.Data.DbType.DateTime && text != null ? System.Text.RegularExpressions.Regex.Replace(text, " \\([^)]*\\)$", "") : text, type);
 		}
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }

@@ -183,19 +183,7 @@ namespace eg220J {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return Typed(rows.CR(position).KJ(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
-
-		private static object Typed(string text, int dataType) {
-			bool flag;
-			DateTime date;
-			switch(text == null ? System.Data.DbType.String : (System.Data.DbType)dataType) {
-				case System.Data.DbType.Boolean: return bool.TryParse(text, out flag) ? (object)flag : text;
-				case System.Data.DbType.Date:
-				case System.Data.DbType.DateTime:
-					return DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out date) ? (object)date : text;
-				default: return text;
-			}
-		}
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows.CR(position).KJ(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return rowsAffected; }

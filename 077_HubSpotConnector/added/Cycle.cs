@@ -5,7 +5,6 @@
 // (PagedQueryExecutor, JSON rows) in Runtime.cs.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using EvdeFen.Sql;
 
 namespace HubSpotConnector {
@@ -148,7 +147,7 @@ namespace HubSpotConnector {
 			foreach (ResultRow row in context.Output()) {
 				object[] values = new object[columns.Count];
 				for (int i = 0; i < values.Length; i++) {
-					values[i] = Typed(row.Oc(columns[i].GetColumnName()), columns[i]);
+					values[i] = RowFilter.Typed(row.Oc(columns[i].GetColumnName()), columns[i].GetDataType());
 				}
 				rows.Add(values);
 			}
@@ -173,30 +172,6 @@ namespace HubSpotConnector {
 				}
 			}
 			return new RowResultSet(columns.ToArray(), rows, -1);
-		}
-
-		/// <summary>A value of the answer (text) as its column's type; text that does not read as that type stays text.</summary>
-		private static object Typed(string text, ColumnInfo column) {
-			decimal number;
-			double real;
-			long whole;
-			bool flag;
-			DateTime date;
-			switch ((System.Data.DbType)column.GetDataType()) {
-				case System.Data.DbType.Decimal:
-					return decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : (object)text;
-				case System.Data.DbType.Double:
-					return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out real) ? real : (object)text;
-				case System.Data.DbType.Int64:
-					return long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out whole) ? whole : (object)text;
-				case System.Data.DbType.Boolean:
-					return bool.TryParse(text, out flag) ? flag : (object)text;
-				case System.Data.DbType.Date:
-				case System.Data.DbType.DateTime:
-					return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out date) ? date : (object)text;
-				default:
-					return text;
-			}
 		}
 	}
 

@@ -203,17 +203,7 @@ namespace djo250e {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) {
-			string text = rows[at].po(columns[colIndex].GetColumnName());
-			Type type = ClrType(columns[colIndex].GetDataType());
-			try {
-				return text == null || type == typeof(string) || type == typeof(object) ? text : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
-			} catch (FormatException) {
-				return text;
-			} catch (OverflowException) {
-				return text;
-			}
-		}
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows[at].po(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 
 		/// <summary>The type of the values of a column type (a System.Data.DbType number), as the columns are listed.</summary>
 		internal static Type ClrType(int dataType) {

@@ -249,37 +249,8 @@ namespace MailChimpConnector {
 
     public void Close() { }
     public ColumnInfo[] GetMetadata() { return columns; }
-    public object GetValue(int colIndex) { string text = rows[at].gg(columns[colIndex].GetColumnName()); return Text ? text : Typed(text, (System.Data.DbType)columns[colIndex].GetDataType()); }
+    public object GetValue(int colIndex) { string text = rows[at].gg(columns[colIndex].GetColumnName()); return Text ? text : RowFilter.Typed(text, columns[colIndex].GetDataType()); }
 
-    private static object Typed(string text, System.Data.DbType type) {
-      DateTime date;
-      switch (text == null ? System.Data.DbType.String : type) {
-        case System.Data.DbType.Date:
-        case System.Data.DbType.DateTime:
-          return DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out date) ? (object)date : text;
-        case System.Data.DbType.Boolean: return Changed(text, typeof(bool));
-        case System.Data.DbType.Byte: return Changed(text, typeof(byte));
-        case System.Data.DbType.Int16: return Changed(text, typeof(short));
-        case System.Data.DbType.Int32: return Changed(text, typeof(int));
-        case System.Data.DbType.Int64: return Changed(text, typeof(long));
-        case System.Data.DbType.Single: return Changed(text, typeof(float));
-        case System.Data.DbType.Double: return Changed(text, typeof(double));
-        case System.Data.DbType.Currency:
-        case System.Data.DbType.Decimal:
-        case System.Data.DbType.VarNumeric: return Changed(text, typeof(decimal));
-        default: return text;
-      }
-    }
-
-    private static object Changed(string text, Type type) {
-      try {
-        return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
-      } catch (FormatException) {
-        return text;
-      } catch (OverflowException) {
-        return text;
-      }
-    }
     public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
     public int GetColumnCount() { return columns.Length; }
     public int GetRowsAffected() { return affected; }

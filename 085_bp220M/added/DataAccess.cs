@@ -353,28 +353,10 @@ namespace bp220M
             {
                 object[] row = new object[selected.Count];
                 for (int index = 0; index < row.Length; index++)
-                    row[index] = Typed(item.HF(selected[index].GetColumnName()), selected[index].GetDataType());
+                    row[index] = RowFilter.Typed(item.HF(selected[index].GetColumnName()), selected[index].GetDataType());
                 rows.Add(row);
             }
             return RowFilter.Apply(InfoUtilities.ConvertToMetaInfos(selected.ToArray()), rows, query.GetSelect(), -1);
-        }
-
-        /// <summary>The text as the column's type (DataType); text that does not read as it stays text.</summary>
-        private static object Typed(string text, int dataType)
-        {
-            System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
-            bool flag; int integer; decimal number; double real; DateTime date;
-            switch (text == null ? System.Data.DbType.String : (System.Data.DbType)dataType)
-            {
-                case System.Data.DbType.Boolean: return bool.TryParse(text, out flag) ? (object)flag : text;
-                case System.Data.DbType.Int32: return int.TryParse(text, System.Globalization.NumberStyles.Integer, invariant, out integer) ? (object)integer : text;
-                case System.Data.DbType.Decimal: return decimal.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out number) ? (object)number : text;
-                case System.Data.DbType.Double: return double.TryParse(text, System.Globalization.NumberStyles.Float, invariant, out real) ? (object)real : text;
-                case System.Data.DbType.Date:
-                case System.Data.DbType.DateTime:
-                    return DateTime.TryParse(text, invariant, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out date) ? (object)date : text;
-                default: return text;
-            }
         }
 
         /// <summary>

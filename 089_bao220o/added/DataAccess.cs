@@ -379,20 +379,7 @@ namespace bao220o {
 		/// The value as its column's type (a number, boolean or date-time column's empty value is NULL), so that the
 		/// conditions applied to the rows compare it as that type.
 		/// </summary>
-		public object GetValue(int colIndex) {
-			string text = rows[position].dd(columns[colIndex].GetColumnName());
-			Type type = null;
-			switch((System.Data.DbType)columns[colIndex].GetDataType()) {
-				case System.Data.DbType.Boolean: type = typeof(bool); break;
-				case System.Data.DbType.Int16: type = typeof(short); break;
-				case System.Data.DbType.Int32: type = typeof(int); break;
-				case System.Data.DbType.Int64: type = typeof(long); break;
-				case System.Data.DbType.Double: type = typeof(double); break;
-				case System.Data.DbType.Decimal: case System.Data.DbType.Currency: type = typeof(decimal); break;
-				case System.Data.DbType.Date: case System.Data.DbType.DateTime: type = typeof(DateTime); break;
-			}
-			return type == null ? text : text == "" ? null : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
-		}
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows[position].dd(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		/// <summary>

@@ -162,23 +162,7 @@ namespace fm220u {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return Typed(rows.Fv(position).je(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
-
-		private static object Typed(string text, int dataType) {
-			try {
-				switch(text == null ? System.Data.DbType.String : (System.Data.DbType)dataType) {
-					case System.Data.DbType.Boolean: return bool.Parse(text);
-					case System.Data.DbType.Int32: return int.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
-					case System.Data.DbType.Double: return double.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
-					case System.Data.DbType.Date:
-					case System.Data.DbType.DateTime:
-						return DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal);
-					default: return text;
-				}
-			} catch(FormatException) {
-				return text;
-			}
-		}
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows.Fv(position).je(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return -1; }

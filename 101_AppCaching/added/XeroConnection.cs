@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Globalization;
 using EvdeFen.Sql;
 
 namespace App.Caching
@@ -232,13 +230,6 @@ namespace App.Caching
 		private readonly int affected;
 		private int position = -1;
 
-		private static readonly Dictionary<DbType, Type> Types = new Dictionary<DbType, Type> {
-			{ DbType.Boolean, typeof(bool) }, { DbType.Byte, typeof(byte) }, { DbType.SByte, typeof(sbyte) }, { DbType.Int16, typeof(short) },
-			{ DbType.UInt16, typeof(ushort) }, { DbType.Int32, typeof(int) }, { DbType.UInt32, typeof(uint) }, { DbType.Int64, typeof(long) },
-			{ DbType.UInt64, typeof(ulong) }, { DbType.Decimal, typeof(decimal) }, { DbType.Currency, typeof(decimal) }, { DbType.VarNumeric, typeof(decimal) },
-			{ DbType.Double, typeof(double) }, { DbType.Single, typeof(float) }, { DbType.Date, typeof(DateTime) }, { DbType.DateTime, typeof(DateTime) },
-			{ DbType.DateTime2, typeof(DateTime) }, { DbType.DateTimeOffset, typeof(DateTimeOffset) } };
-
 		public RowResultSet(ColumnInfo[] columns, List<IRequestMessage> output)
 		{
 			this.columns = columns;
@@ -285,25 +276,7 @@ namespace App.Caching
 
 		public object GetValue(int colIndex)
 		{
-			string text = rows[position].BF(columns[colIndex].GetColumnName());
-			Type type;
-			if (text == null || !Types.TryGetValue((DbType) columns[colIndex].GetDataType(), out type))
-			{
-				return text;
-			}
-			try
-			{
-				return type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind)
-					: type == typeof(DateTimeOffset) ? DateTimeOffset.Parse(text, CultureInfo.InvariantCulture) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-			}
-			catch (FormatException)
-			{
-				return text;
-			}
-			catch (OverflowException)
-			{
-				return text;
-			}
+			return RowFilter.Typed(rows[position].BF(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType());
 		}
 
 		public object GetValue(int colIndex, int dataType)

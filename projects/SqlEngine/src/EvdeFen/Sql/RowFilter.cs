@@ -125,6 +125,54 @@ namespace EvdeFen.Sql {
 			return new RowFilter(outColumns.ToArray(), projected, rowsAffected);
 		}
 
+		/// <summary>
+		/// A service's text as the value of a column of dataType (a System.Data.DbType code): numbers and booleans read in
+		/// the invariant culture, dates as UTC; empty text is NULL for those types, and text that does not read as the
+		/// type stays text.
+		/// </summary>
+		public static object Typed(string text, int dataType) {
+			Type type;
+			switch((System.Data.DbType)dataType) {
+				case System.Data.DbType.Boolean: type = typeof(bool); break;
+				case System.Data.DbType.Byte: type = typeof(byte); break;
+				case System.Data.DbType.SByte: type = typeof(sbyte); break;
+				case System.Data.DbType.Int16: type = typeof(short); break;
+				case System.Data.DbType.Int32: type = typeof(int); break;
+				case System.Data.DbType.Int64: type = typeof(long); break;
+				case System.Data.DbType.UInt16: type = typeof(ushort); break;
+				case System.Data.DbType.UInt32: type = typeof(uint); break;
+				case System.Data.DbType.UInt64: type = typeof(ulong); break;
+				case System.Data.DbType.Single: type = typeof(float); break;
+				case System.Data.DbType.Double: type = typeof(double); break;
+				case System.Data.DbType.Decimal: case System.Data.DbType.Currency: case System.Data.DbType.VarNumeric: type = typeof(decimal); break;
+				case System.Data.DbType.Date: case System.Data.DbType.DateTime: case System.Data.DbType.DateTime2: type = typeof(DateTime); break;
+				case System.Data.DbType.DateTimeOffset: type = typeof(DateTimeOffset); break;
+				default: return text;
+			}
+			if(text == null || text.Trim().Length == 0) {
+				return null;
+			}
+			if(type == typeof(DateTime)) {
+				DateTime date;
+				return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date) ? (object)date : text;
+			}
+			if(type == typeof(DateTimeOffset)) {
+				DateTimeOffset offset;
+				return DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out offset) ? (object)offset : text;
+			}
+			decimal number;
+			if(type == typeof(decimal)) {
+				return decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (object)number : text;
+			}
+			try {
+				return Convert.ChangeType(text.Trim(), type, CultureInfo.InvariantCulture);
+			} catch(FormatException) {
+				return text;
+			} catch(OverflowException) {
+				return text;
+			}
+		}
+
 		/// <summary>Whether a row (whose values valueOf gives by column name) meets condition; NULL in a comparison does not.</summary>
 		public static bool Matches(SqlConditionNode condition, Func<string, object> valueOf) {
 			return Test(condition, valueOf) == true;
