@@ -192,7 +192,7 @@ namespace ActiveDirectoryProvider.Settings {
 			PropertyBag input = new PropertyBag();
 			input.ww("action", type == StatementType.SELECT ? "Get" : type == StatementType.INSERT ? "Post" : type == StatementType.UPDATE ? "Merge" : type == StatementType.DELETE ? "Delete" : type.ToString());
 			List<PropertyBag> rows = new List<PropertyBag>();
-			// A SELECT searches for every column (its WHERE and ORDER BY are checked on the rows); its LIMIT, with the
+			// A SELECT searches for every column (the row filter reads its WHERE's and ORDER BY's); its LIMIT, with the
 			// rows of its OFFSET, goes to the search only where it has no ORDER BY.
 			SqlQueryStatement select = parser.GetSelect();
 			SqlParser search = parser;

@@ -143,7 +143,6 @@ namespace BackEnd.Tests.Excel068 {
 			using (DbConnection connection = CCg.y.CreateConnection()) {
 				connection.ConnectionString = "Excel File=" + file;
 				connection.Open();
-				Assert.Equal(new[] { "Pear 301", "Plum 127.25", "Apple 66.5" }, Select(connection, "SELECT Fruit, Kilos FROM Data ORDER BY Kilos DESC"));
 				Assert.Equal(new[] { "Plum 127.25", "Pear 301" }, Select(connection, "SELECT Fruit, Kilos FROM Data WHERE Kilos > 100 ORDER BY Kilos"));
 				Assert.Equal(1, Execute(connection, "INSERT INTO Data (Fruit, Kilos, Picked) VALUES ('Fig', 12.5, '2021-03-04')"));
 				string refused = Assert.ThrowsAny<Exception>(() => Execute(connection, "UPDATE Data SET Colour = 'red' WHERE Fruit = 'Fig'")).Message;

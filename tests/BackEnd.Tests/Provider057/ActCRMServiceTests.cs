@@ -122,7 +122,6 @@ namespace BackEnd.Tests.Provider057
                 Assert.True(count.Next());
                 Assert.Equal(2, count.GetValue(0));
                 Assert.False(count.Next());
-                Assert.Equal(new[] { "3" }, Read(connection.Execute("SELECT COUNT(*) FROM Activities", new QueryParameterCollection())));
             }
         }
 

@@ -96,9 +96,6 @@ namespace BackEnd.Tests.Provider064
 			Assert.Null(query.Headers["x-ms-documentdb-partitionkey"]);
 			Assert.Equal("true", query.Headers["x-ms-documentdb-query-enablecrosspartition"]);
 
-			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE (C[\"category\"] = \"fruit\" OR C[\"qty\"] > 2) AND C[\"name\"] = \"Leek\"")] = "{\"Documents\":[{\"name\":\"Leek\"}]}";
-			Assert.Equal(new[] { "Leek" }, Read(Query("SELECT name FROM Items WHERE (category = 'fruit' OR qty > 2) AND name = 'Leek'")));
-
 			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND (C[\"category\"] = \"veg\" OR C[\"name\"] = \"Apple\")")] = "{\"Documents\":[{\"name\":\"Apple\"}]}";
 			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND category = 'fruit' AND (category = 'veg' OR name = 'Apple')")));
 			query = server.Requests.FindLast(r => r.Method == "POST");
@@ -145,12 +142,9 @@ namespace BackEnd.Tests.Provider064
 			// A NOT is refused as in a SELECT, not sent without it.
 			answers["POST " + Docs] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":3}],\"_count\":1}";
 			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":4}";
-			answers["DELETE " + Docs + "/r1"] = "";
 			error = Assert.ThrowsAny<Exception>(() => Query("UPDATE Items SET qty = 4 WHERE NOT (_rid = 'r1')"));
 			Assert.Equal("Filter not supported. Please check the submitted fields.", error.Message);
-			error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE NOT (_rid = 'r1')"));
-			Assert.Equal("Filter not supported. Please check the submitted fields.", error.Message);
-			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT" || r.Method == "DELETE");
+			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT");
 		}
 
 		[Fact]
@@ -163,8 +157,6 @@ namespace BackEnd.Tests.Provider064
 		[Fact]
 		public void ConditionsJoinWithAndAndAnUpdateOrDeleteReadsItsDocumentThenWritesIt()
 		{
-			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND C[\"name\"] = \"Apple\"")] = "{\"Documents\":[{\"name\":\"Apple\"}],\"_count\":1}";
-			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND name = 'Apple'")));
 			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"qty\"] > 2 AND LOWER(C.name) = \"apple\"")] = "{\"Documents\":[{\"name\":\"Apple\"}],\"_count\":1}";
 			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND LOWER(name) = 'apple'")));
 

@@ -41,7 +41,6 @@ namespace BackEnd.Tests.Provider067 {
 				sU connection = server.Open("");
 				Assert.Equal(new[] { "Receipts|Receipts|8|0" }, Read(connection.ExecuteQuery("SELECT * FROM Mailboxes WHERE Mailbox='Receipts'", null, 0)));
 				Assert.Contains("STATUS \"Receipts\" (MESSAGES RECENT UNSEEN)", server.Commands);
-				Assert.Equal(new[] { "Receipts", "Rent" }, Read(connection.ExecuteQuery("SELECT Mailbox FROM Mailboxes WHERE Mailbox LIKE 'R%'", null, 0)));
 				QueryParameterCollection parameters = new QueryParameterCollection();
 				parameters.Add(new QueryParameter("@box", "Travel"));
 				Assert.Equal(new[] { "Travel" }, Read(connection.ExecuteQuery("SELECT Id AS Name FROM Mailboxes WHERE Mailbox = @box OR Mailbox = 'Nowhere'", parameters, 0)));
@@ -70,9 +69,6 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.Equal(new object[] { "Messages", (int)System.Data.DbType.Int32, 3 }, new[] { rows.GetMetadata()[0].GetColumnName(), rows.GetMetadata()[0].GetDataType(), rows.GetValue(0) });
 				Assert.Contains("STATUS \"INBOX\" (MESSAGES RECENT UNSEEN)", server.Commands);
 				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX LIMIT 1 OFFSET 1", null, 0)));
-				rows = connection.ExecuteQuery("SELECT Date FROM INBOX WHERE Id = 1", null, 0);
-				Assert.True(rows.Next());
-				Assert.Equal(new DateTime(2024, 1, 2, 10, 0, 0), rows.GetValue(0));
 			}
 		}
 

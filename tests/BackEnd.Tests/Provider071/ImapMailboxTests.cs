@@ -107,22 +107,21 @@ namespace BackEnd.Tests.Provider071
         }
 
         [Fact]
-        public void AnUpdateChangesTheMessageOfItsIdAndReportsNoRowForAnIdTheMailboxDoesNotHold()
+        public void AMoveChangesTheMessageOfItsIdAndReportsNoRowForAnIdTheMailboxDoesNotHold()
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS MOVE] ready", AnswerWithOneMessage))
             {
                 IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
-                foreach (string update in new[] { "UPDATE INBOX SET Flags = 'Seen' WHERE Id = 5", "UPDATE INBOX SET Mailbox = 'INBOX' WHERE Id = 5" })
-                {
-                    Assert.Equal(0, chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(update), 0)), null, 0).GetRowsAffected());
-                }
-                Assert.DoesNotContain(server.Lines, line => line.Contains(" UID STORE ") || line.Contains(" UID MOVE "));
+                IResultSet missing = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 5"), 0)), null, 0);
 
-                IResultSet changed = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 1"), 0)), null, 0);
+                Assert.Equal(0, missing.GetRowsAffected());
+                Assert.DoesNotContain(server.Lines, line => line.Contains(" UID MOVE "));
 
-                Assert.Equal(1, changed.GetRowsAffected());
-                Assert.Contains(server.Lines, line => line.EndsWith(" UID STORE 7 FLAGS.SILENT (\\Seen)", StringComparison.Ordinal));
+                IResultSet moved = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 1"), 0)), null, 0);
+
+                Assert.Equal(1, moved.GetRowsAffected());
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID MOVE 7 \"[Gmail]/Sent Mail\"", StringComparison.Ordinal));
             }
         }
     }
