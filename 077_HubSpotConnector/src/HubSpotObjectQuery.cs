@@ -166,7 +166,9 @@ namespace HubSpotConnector
             // the OFFSET (the first page starts at the first row), are applied to the rows.
             this.isAggregateQuery &= probe.GetUnsupportedItems().Eh() == 0;
             if (probe.GetUnsupportedItems().Eh() > 0)
+            {
                 base.V = "0";
+            }
         }
 
         protected internal virtual QueryTranslator CreateOperation()

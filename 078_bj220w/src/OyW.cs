@@ -157,7 +157,9 @@ namespace bj220w
 			{
 				// JQL doesn't support NOT in the WHERE: a NOT LIKE is built as inverted (!~), any other NOT is handled locally
 				if (((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition() is EvdeFen.Sql.SqlCriteria && ((EvdeFen.Sql.SqlCriteria)((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition()).GetOperator() == EvdeFen.Sql.ComparisonType.LIKE)
+				{
 					return BuildJql(((EvdeFen.Sql.SqlConditionNot)condExpr).GetCondition(), true);
+				}
 			}
 			else
 			{

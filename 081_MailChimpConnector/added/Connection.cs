@@ -250,7 +250,6 @@ namespace MailChimpConnector {
     public void Close() { }
     public ColumnInfo[] GetMetadata() { return columns; }
     public object GetValue(int colIndex) { string text = rows[at].gg(columns[colIndex].GetColumnName()); return Text ? text : RowFilter.Typed(text, columns[colIndex].GetDataType()); }
-
     public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
     public int GetColumnCount() { return columns.Length; }
     public int GetRowsAffected() { return affected; }

@@ -82,8 +82,7 @@ namespace dno220X
         {
             var found = new fzv<string, BxM>();
             var types = new Dictionary<string, string>();
-            foreach (string place in new[] { Path.Combine(Path.GetDirectoryName(new Uri(typeof(Bnu).Assembly.CodeBase).LocalPath), "NetSuiteMetadata"), folder })
-            if (!string.IsNullOrEmpty(place) && Directory.Exists(place))
+            foreach (string place in Array.FindAll(new[] { Path.Combine(Path.GetDirectoryName(new Uri(typeof(Bnu).Assembly.CodeBase).LocalPath), "NetSuiteMetadata"), folder }, p => !string.IsNullOrEmpty(p) && Directory.Exists(p)))
             {
                 foreach (string file in Directory.GetFiles(place, "*.xsd"))
                 {

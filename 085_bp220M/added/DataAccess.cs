@@ -192,37 +192,6 @@ namespace bp220M
         public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
     }
 
-    /// <summary>Rows read into memory, as the chain's result.</summary>
-    internal sealed class ScriptRows : IResultSet
-    {
-        private readonly ColumnInfo[] columns;
-        internal readonly List<object[]> Rows;
-        private int position = -1;
-
-        public ScriptRows(ColumnInfo[] columns, List<object[]> rows)
-        {
-            this.columns = columns;
-            Rows = rows;
-        }
-
-        public bool Previous() { return --position >= 0; }
-        public bool Next() { return ++position < Rows.Count; }
-        public bool Absolute(int row) { position = row; return row >= 0 && row < Rows.Count; }
-        public void Close() { }
-        public ColumnInfo[] GetMetadata() { return columns; }
-        public object GetValue(int colIndex) { return Rows[position][colIndex]; }
-
-        public object GetValue(int colIndex, int dataType)
-        {
-            object value = GetValue(colIndex);
-            return value == null ? null : Convert.ChangeType(value, ((System.Data.DbType)dataType) == System.Data.DbType.String ? typeof(string) : value.GetType(), System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        public int GetColumnCount() { return columns.Length; }
-        public int GetRowsAffected() { return -1; }
-        public void AddNextPageWatcher(INextPageWatcher watcher) { }
-    }
-
     /// <summary>
     /// The bottom layer of the chain: lists the tables and columns from the scripts of the connection's schema
     /// (ScriptResources) and runs a query through its table's script, whose operation (ImH.G) sends the request.

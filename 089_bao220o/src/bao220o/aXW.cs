@@ -96,9 +96,13 @@ namespace bao220o
 			this.ProcessCriteria(statement, false, request);
 			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there.
 			if (this.CriteriaNotTaken != null || ((SqlQueryStatement)statement).GetOrderBy().Count > 0)
+			{
 				this.selectColumns = this.ResolveSelectColumns(statement, new JMl<string>(), true);
+			}
 			else
+			{
 				this.DetectCountMode(statement);
+			}
 			this.AddAggregates(statement, request);
 		}
 
@@ -777,7 +781,9 @@ namespace bao220o
 						request.eV(columnName, value);
 						// The query request does not send it: applied to the rows.
 						if (!passAll)
+						{
 							this.NotTaken(expression);
+						}
 					}
 					else if ((aUX.Q(columnName, "id") || aUX.Q(columnName, this.objectName + "id")) && @operator == ComparisonType.EQUAL)
 					{

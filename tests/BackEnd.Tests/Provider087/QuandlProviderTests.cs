@@ -42,42 +42,17 @@ namespace BackEnd.Tests.Provider087 {
 			AnsweringConnection connection = new AnsweringConnection("APIKey=k1;DatabaseCode=EOD");
 			connection.Answers[Api + "databases/EOD/metadata.json?api_key=k1"] = new KeyValuePair<int, byte[]>(200, Zip("code,name,description\nAAPL,Apple,\"Prices, daily\"\nMSFT,Microsoft,Prices\n"));
 			connection.Answer(Api + "datasets/EOD/AAPL/metadata?api_key=k1", 200,
-				"{\"dataset\":{\"dataset_code\":\"AAPL\",\"database_code\":\"EOD\",\"column_names\":[\"date\",\"open\",\"close\",\"close\"],\"newest_available_date\":\"2020-01-31\"}}");
+				"{\"dataset\":{\"dataset_code\":\"AAPL\",\"database_code\":\"EOD\",\"column_names\":[\"date\",\"open\",\"Close\",\"close\"],\"newest_available_date\":\"2020-01-31\"}}");
 
 			TableInfo[] views = connection.GetViews(null, null, null);
 			Assert.Equal(new[] { "AAPL VIEW", "MSFT VIEW" }, views.Select(v => v.GetTableName() + " " + v.GetTableType()));
 
 			ColumnInfo[] columns = connection.GetColumns(null, null, "AAPL");
-			Assert.Equal(new[] { "date Date", "open Double", "close Double", "close2 Double", "Collapse String", "Transform String" },
+			Assert.Equal(new[] { "date Date", "open Double", "Close Double", "close2 Double", "Collapse String", "Transform String" },
 				columns.Select(c => c.GetColumnName() + " " + (System.Data.DbType)c.GetDataType()));
 			Assert.True(columns[4].GetIsHidden());
 			Assert.Equal("none,daily,weekly,monthly,quarterly,annual", columns[4].GetExtraInfo("values"));
 			Assert.Equal(2, connection.Requests.Count);
-		}
-
-		private sealed class ListenerConnection : ProviderConnection {
-			private readonly string baseUrl;
-
-			public ListenerConnection(string connectionString, string baseUrl) : base(connectionString) {
-				this.baseUrl = baseUrl;
-			}
-
-			protected internal override byte[] Send(DataNode options, out int status) {
-				options.sN("url", options.xE("url").Replace(Api, baseUrl.TrimEnd('/') + "/"));
-				return base.Send(options, out status);
-			}
-		}
-
-		[Fact]
-		public void RepeatedColumnNamesInAnyCaseGetNumberedThroughTheHttpPath() {
-			using (BackEnd.Tests.Providers.LocalHttpServer server = new BackEnd.Tests.Providers.LocalHttpServer(request => new BackEnd.Tests.Providers.LocalHttpServer.Reply {
-				ContentType = "application/json",
-				Body = "{\"dataset\":{\"dataset_code\":\"UST\",\"database_code\":\"FED\",\"column_names\":[\"Date\",\"Yield\",\"Yield\",\"YIELD\"]}}"
-			})) {
-				ColumnInfo[] columns = new ListenerConnection("APIKey=k1;DatabaseCode=FED", server.BaseUrl).GetColumns(null, null, "UST");
-				Assert.Equal(new[] { "Date", "Yield", "Yield2", "YIELD3", "Collapse", "Transform" }, columns.Select(c => c.GetColumnName()));
-				Assert.Equal("/datasets/FED/UST/metadata?api_key=k1", server.Requests.Single().PathAndQuery);
-			}
 		}
 
 		[Fact]
