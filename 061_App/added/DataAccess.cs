@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 using EvdeFen.Sql;
 
@@ -245,8 +244,8 @@ namespace App.Cryptography {
 
 		/// <summary>
 		/// Runs a statement: SELECT, INSERT, UPDATE and DELETE through sys_data's operations, EXEC through its
-		/// procedure's script (its inputs: the EXEC's named values and the command's parameters). A query gives its rows with the table's columns (those it names, or all for "*"), in
-		/// the ORDER BY's order, past its OFFSET and no more than its LIMIT; a change gives the rows it changed.
+		/// procedure's script (its inputs: the EXEC's named values and the command's parameters). A query's rows go
+		/// through the engine's RowFilter for its select list, ORDER BY, OFFSET and LIMIT; a change gives the rows it changed.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
@@ -288,54 +287,10 @@ namespace App.Cryptography {
 				}
 				return new RowResultSet(new ColumnInfo[0], new List<ResponseParameters>(), affected);
 			}
-			ColumnInfo[] all = connection.GetColumns(null, null, sql.GetTableName());
-			List<ColumnInfo> columns = new List<ColumnInfo>();
-			SqlQueryStatement select = parser.GetSelect();
-			if (select.IsAsteriskQuery()) {
-				columns.AddRange(all);
-			} else {
-				ColumnSet set = new ColumnSet(all);
-				foreach (SqlColumn column in sql.GetColumns()) {
-					ColumnInfo info = set.Find(column.GetColumnName());
-					if (info == null) {
-						throw new MirorelException("Column", "The column [" + column.GetColumnName() + "] is not in the table [" + sql.GetTableName() + "].");
-					}
-					columns.Add(column.HasAlias() ? new ColumnInfo(info.GetOrdinal(), info.GetCatalogName(), info.GetSchemaName(), info.GetTableName(), null, info.GetColumnName(), column.GetAlias(),
-						info.GetDataType(), 0, 0, 0, false, false, false, info.GetIsNullable(), info.GetIsReadonly(), info.GetIsKey(), false, info.GetDescription(), null, (IList<string>)null) : info);
-				}
-			}
-			if (select.GetOrderBy().Size() > 0) {
-				rows = Order(rows, select, new ColumnSet(all));
-			}
-			if (select.GetOffset() > 0) {
-				rows.RemoveRange(0, Math.Min(select.GetOffset(), rows.Count));
-			}
-			if (select.GetLimit() > -1 && rows.Count > select.GetLimit()) {
-				rows.RemoveRange(select.GetLimit(), rows.Count - select.GetLimit());
-			}
-			return new RowResultSet(columns.ToArray(), rows, -1);
-		}
-
-		/// <summary>
-		/// Orders the rows as the ORDER BY says (the service takes no $orderby): by the value of each column.
-		/// </summary>
-		private static List<ResponseParameters> Order(List<ResponseParameters> rows, SqlQueryStatement select, ColumnSet columns) {
-			IOrderedEnumerable<ResponseParameters> ordered = null;
-			foreach (SqlOrderSpec spec in select.GetOrderBy()) {
-				SqlColumn column = spec.GetExpr() as SqlColumn;
-				ColumnInfo info = column == null ? null : columns.Find(column.GetColumnName());
-				if (info == null) {
-					throw new MirorelException("Column", "Only the table's columns can be ordered by.");
-				}
-				Func<ResponseParameters, object> key = row => SqlHelper.ToValue(row.QS(info.GetColumnName()), info.GetDataType());
-				bool descending = spec.GetOrder() == SortOrder.Desc;
-				if (ordered == null) {
-					ordered = descending ? rows.OrderByDescending(key, Comparer<object>.Default) : rows.OrderBy(key, Comparer<object>.Default);
-				} else {
-					ordered = descending ? ordered.ThenByDescending(key, Comparer<object>.Default) : ordered.ThenBy(key, Comparer<object>.Default);
-				}
-			}
-			return ordered.ToList();
+			// The service took the WHERE clause (as $filter or the entity's address); the engine's row filter applies the rest.
+			SqlQueryStatement rest = (SqlQueryStatement)parser.GetSelect().Clone();
+			rest.SetCriteria(null);
+			return RowFilter.Apply(new RowResultSet(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), rest);
 		}
 
 		/// <summary>

@@ -101,6 +101,9 @@ namespace BackEnd.Tests.Provider061 {
 			IResultSet rows = Run(Connect(), "SELECT Name, Age FROM people ORDER BY Age LIMIT 1 OFFSET 1");
 
 			Assert.Equal(new[] { "Name=Ann,Age=30" }, Read(rows));
+			IResultSet named = Run(Connect(), "SELECT Name AS Who, Age FROM people ORDER BY Who DESC LIMIT 2");
+			Assert.Equal(new[] { "Name=Cy,Age=25", "Name=Bob,Age=41" }, Read(named));
+			Assert.Equal("Who", named.GetMetadata()[0].GetColumnAlias());
 		}
 
 		[Fact]
