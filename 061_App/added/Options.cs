@@ -53,22 +53,28 @@ namespace App.Cryptography {
 		internal string L() { return ""; }
 
 		/// <summary>
-		/// Whether the LIMIT can go to the service as $top: not when the rows are to be ordered and the service does
-		/// not order them.
+		/// Whether the LIMIT can go to the service as $top: not when an OFFSET is to be skipped first (the service takes
+		/// no $skip), nor when the rows are to be ordered and the service does not order them.
 		/// </summary>
 		internal virtual bool m() {
-			return statement == null || statement.GetOrderBy().Size() == 0 || !FeatureFlags.lp(n());
+			return statement == null || statement.GetOffset() <= 0 && (statement.GetOrderBy().Size() == 0 || !FeatureFlags.lp(n()));
 		}
 
 		/// <summary>
-		/// $select: the service names of the statement's columns (empty for "*").
+		/// $select: the service names of the statement's columns and of the table's columns it orders by (empty for "*").
 		/// </summary>
 		internal string u() {
 			if (statement == null || statement.IsAsteriskQuery()) {
 				return "";
 			}
 			List<string> names = new List<string>();
-			foreach (SqlColumn column in statement.GetColumns()) {
+			List<SqlColumn> columns = new List<SqlColumn>(statement.GetColumns());
+			foreach (SqlOrderSpec spec in statement.GetOrderBy()) {
+				if (spec.GetExpr() is SqlColumn && B.Find(((SqlColumn)spec.GetExpr()).GetColumnName()) != null) {
+					columns.Add((SqlColumn)spec.GetExpr());
+				}
+			}
+			foreach (SqlColumn column in columns) {
 				ColumnInfo info = B.Find(column.GetColumnName());
 				string name = info == null ? column.GetColumnName() : FeedQueryBase.qo(info);
 				if (!name.StartsWith("EvdeFen.") && !names.Contains(name)) {

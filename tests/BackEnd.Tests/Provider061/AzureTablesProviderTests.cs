@@ -104,6 +104,13 @@ namespace BackEnd.Tests.Provider061 {
 			IResultSet named = Run(Connect(), "SELECT Name AS Who, Age FROM people ORDER BY Who DESC LIMIT 2");
 			Assert.Equal(new[] { "Name=Cy,Age=25", "Name=Bob,Age=41" }, Read(named));
 			Assert.Equal("Who", named.GetMetadata()[0].GetColumnAlias());
+			// The service's answers to a $top of the LIMIT alone and to a $select without the ORDER BY's column.
+			Answer("GET /devstoreaccount1/people?$select=Name,Age,PartitionKey,RowKey&$top=2", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
+				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\",\"Age\":41}]}");
+			Answer("GET /devstoreaccount1/people?$select=Name,PartitionKey,RowKey", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\"},"
+				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\"},{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\"}]}");
+			Assert.Equal(new[] { "Name=Bob,Age=41", "Name=Cy,Age=25" }, Read(Run(Connect(), "SELECT Name, Age FROM people LIMIT 2 OFFSET 1")));
+			Assert.Equal(new[] { "Name=Bob", "Name=Ann", "Name=Cy" }, Read(Run(Connect(), "SELECT Name FROM people ORDER BY Age DESC")));
 		}
 
 		[Fact]
