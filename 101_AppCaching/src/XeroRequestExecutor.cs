@@ -368,6 +368,7 @@ namespace App.Caching
 			  // A server-side where clause is built only for Accounting and Payroll resources that
 			  // support it; the other branches still apply filters through the same call.
 			  bool supportsWhere = (base.S == RequestBase.Oy.Accounting || base.S == RequestBase.Oy.Payroll) && StringHelper.hN(M.BF("SupportsWhere"), false);
+			  bool hasSpecialFilter = StringHelper.hN(M.BF("HasSpecialFilter"), false);
 			  if (!StringHelper.yu(resourceSubType))
 			  {
 				  M.QB("ResourceId", resourceSubType);

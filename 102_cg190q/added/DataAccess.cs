@@ -10,9 +10,9 @@ namespace cg190q {
 	/// the operations JFR registers ("youtubeadoSelect": MELMETRO.YOUTUBEADOOPS.SELECT). The operation runs in a context
 	/// whose input is the connection's properties, the table's name and the values its script sets, with the query
 	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name; a column
-	/// the script mirrors to the output gives the value the WHERE compares it with by =), and what
-	/// the request did not take of a SELECT is applied to them by the engine's RowFilter (RowQuery). A procedure (EXEC) runs its operation on its arguments. The connection test runs the
-	/// TESTCONNECTION operation.
+	/// the script mirrors to the output gives the value the WHERE compares it with by =), and what the request did
+	/// not take of a SELECT is applied to them by the engine's RowFilter (RowQuery). A procedure (EXEC) runs its
+	/// operation on its arguments. The connection test runs the TESTCONNECTION operation.
 	/// </summary>
 	internal class Yh : ProxyIDataAccess {
 		private readonly ID connection;
@@ -91,9 +91,9 @@ namespace cg190q {
 		/// <summary>
 		/// What the rows that come back still need of a SELECT, for the engine's row filter: its WHERE, ORDER BY,
 		/// OFFSET/LIMIT and select list. The request's inputs (pseudo columns, and the columns the script mirrors to the
-		/// output) are the service's to apply and the rows do not hold what the service matched, so a condition on one that the request
-		/// takes (joined by AND) is left out, as is an ORDER BY the rows can't sort by (an input or the service's own
-		/// order, such as relevance); * is the table's columns but its pseudo columns.
+		/// output) are the service's to apply and the rows do not hold what the service matched, so a condition on one
+		/// that the request takes (joined by AND) is left out, as is an ORDER BY the rows can't sort by (an input or the
+		/// service's own order, such as relevance); * is the table's columns but its pseudo columns.
 		/// </summary>
 		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, List<ColumnInfo> columns) {
 			Predicate<string> input = name => columns.Exists(c => mg.ED(c.GetColumnName(), name)

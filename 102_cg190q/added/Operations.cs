@@ -34,9 +34,9 @@ namespace cg190q {
 	/// The SELECT operation (youtubeadoSelect): builds the request of the statement with JFF (the endpoint, its parts
 	/// and filters) and the aggregates its columns read (other:aggregate: a node kept as its JSON text), adds the ids
 	/// JFF kept for videos (an Id list, or the videos a search of a ChannelId finds on all its pages) 50 to a request
-	/// (the most one takes), runs them through the JSON request JFm page by page (pageToken: the answer's nextPageToken) until the
-	/// rows the data-access layer asks for ("limit"; else the statement's LIMIT) are read or no page follows, and
-	/// writes the rows. A search's item gives its id (id_videoId, ...) as the row's id.
+	/// (the most one takes), runs them through the JSON request JFm page by page (pageToken: the answer's
+	/// nextPageToken) until the rows the data-access layer asks for ("limit"; else the statement's LIMIT) are read or
+	/// no page follows, and writes the rows. A search's item gives its id (id_videoId, ...) as the row's id.
 	/// </summary>
 	internal class JAz : JAV, Ae, oU {
 		private ASI<AUn> page;
@@ -90,8 +90,7 @@ namespace cg190q {
 				}
 			}
 			int limit = context.Oe("limit") is int ? (int)context.Oe("limit") : statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
-			foreach(string each in paths.Where(u => limit <= 0 || context.Rows.q() < limit))
-			foreach(AUn row in Pages(context, JAV.i + each, limit)) {
+			foreach(AUn row in paths.Where(u => limit <= 0 || context.Rows.q() < limit).SelectMany(each => Pages(context, JAV.i + each, limit))) {
 				if(builder.W() && row.OT("id") == null) {
 					foreach(string kind in new string[] { "id_videoId", "id_channelId", "id_playlistId" }) {
 						if(row.OT(kind) != null) {
