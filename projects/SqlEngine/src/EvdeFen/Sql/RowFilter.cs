@@ -41,7 +41,11 @@ namespace EvdeFen.Sql {
 
 		/// <summary>The rows (each holding the values of columns, in order) that query gives.</summary>
 		public static IResultSet Apply(ColumnInfo[] columns, IEnumerable<object[]> rows, SqlQueryStatement query, int rowsAffected) {
-			Func<object[], Func<string, object>> reader = row => name => row[IndexOf(columns, name, true)];
+			ColumnInfo[] source = columns;
+			Func<object[], Func<string, object>> reader = row => name => row[IndexOf(source, name)];
+			if(query.GetGroupBy().Count > 0 || (query is SqlSelectStatement && ((SqlSelectStatement)query).GetHavingClause() != null)) {
+				throw Refuse("GROUP BY and HAVING can not be applied to the rows.");
+			}
 			SqlConditionNode criteria = query.GetCriteria();
 			List<object[]> kept = new List<object[]>();
 			foreach(object[] row in rows) {
@@ -68,27 +72,33 @@ namespace EvdeFen.Sql {
 				columns = countColumns;
 				list.Clear();
 			}
+			SqlColumn function = list.Find(c => c is SqlFormulaColumn);
+			if(function != null) {
+				throw Refuse("The function " + function.GetColumnName() + " can not be applied to the rows.");
+			}
 			SqlCollection<SqlOrderSpec> orderBy = query.GetOrderBy();
 			if(orderBy != null && orderBy.Count > 0 && !counted) {
 				List<SqlOrderSpec> specs = new List<SqlOrderSpec>();
 				foreach(SqlOrderSpec spec in orderBy) {
 					specs.Add(spec);
 				}
-				List<KeyValuePair<int, object[]>> numbered = new List<KeyValuePair<int, object[]>>();
+				List<SqlExpression> exprs = specs.ConvertAll(spec => OrderExpression(spec.GetExpr(), list, columns));
+				List<KeyValuePair<int, object[]>> keyed = new List<KeyValuePair<int, object[]>>();
 				for(int i = 0; i < kept.Count; i++) {
-					numbered.Add(new KeyValuePair<int, object[]>(i, kept[i]));
+					object[] row = kept[i];
+					keyed.Add(new KeyValuePair<int, object[]>(i, exprs.ConvertAll(expr => Evaluate(expr, reader(row))).ToArray()));
 				}
-				numbered.Sort((a, b) => {
-					foreach(SqlOrderSpec spec in specs) {
-						SqlExpression expr = OrderExpression(spec.GetExpr(), list);
-						int c = CompareForOrder(Evaluate(expr, reader(a.Value)), Evaluate(expr, reader(b.Value)));
+				keyed.Sort((a, b) => {
+					for(int j = 0; j < specs.Count; j++) {
+						int c = CompareForOrder(a.Value[j], b.Value[j]);
 						if(c != 0) {
-							return spec.GetOrder() == SortOrder.Desc ? -c : c;
+							return specs[j].GetOrder() == SortOrder.Desc ? -c : c;
 						}
 					}
 					return a.Key.CompareTo(b.Key);
 				});
-				kept = numbered.ConvertAll(p => p.Value);
+				List<object[]> rowsOf = kept;
+				kept = keyed.ConvertAll(p => rowsOf[p.Key]);
 			}
 			int offset = query.GetOffset();
 			int limit = query.GetLimit();
@@ -98,7 +108,7 @@ namespace EvdeFen.Sql {
 			if(limit >= 0 && limit < kept.Count) {
 				kept = kept.GetRange(0, limit);
 			}
-			if(list.Count == 0 || (list.Count == 1 && list[0] is SqlWildcardColumn)) {
+			if(list.Count == 0 || (list.Count == 1 && list[0] is SqlWildcardColumn && !query.IsDistinct())) {
 				return new RowFilter(columns, kept, rowsAffected);
 			}
 			List<ColumnInfo> outColumns = new List<ColumnInfo>();
@@ -111,7 +121,7 @@ namespace EvdeFen.Sql {
 						values.Add(row => row[index]);
 					}
 				} else if(column.GetExpr() == column && !(column is SqlFormulaColumn)) {
-					int index = IndexOf(columns, column.GetColumnName(), true);
+					int index = IndexOf(columns, column.GetColumnName());
 					ColumnInfo info = columns[index];
 					outColumns.Add(column.HasAlias() ? new ColumnInfo(info.GetColumnName(), column.GetAlias(), info.GetDataType(), info.GetColumnSize()) : info);
 					values.Add(row => row[index]);
@@ -122,6 +132,10 @@ namespace EvdeFen.Sql {
 				}
 			}
 			List<object[]> projected = kept.ConvertAll(row => values.ConvertAll(value => value(row)).ToArray());
+			if(query.IsDistinct()) {
+				HashSet<string> seen = new HashSet<string>();
+				projected = projected.FindAll(row => seen.Add(string.Join("\u0001", Array.ConvertAll(row, value => value == null || value is DBNull ? "\u0000" : Text(value)))));
+			}
 			return new RowFilter(outColumns.ToArray(), projected, rowsAffected);
 		}
 
@@ -198,6 +212,13 @@ namespace EvdeFen.Sql {
 			}
 			object left = Evaluate(criteria.GetLeft(), valueOf);
 			switch(criteria.GetOperator()) {
+				case ComparisonType.TRUE:
+				case ComparisonType.FALSE:
+					bool truth;
+					if(left == null || left is DBNull || !ToBool(left, out truth)) {
+						return null;
+					}
+					return truth == (criteria.GetOperator() == ComparisonType.TRUE);
 				case ComparisonType.IS:
 				case ComparisonType.IS_NOT:
 					bool isNull = left == null || left is DBNull;
@@ -216,12 +237,13 @@ namespace EvdeFen.Sql {
 					if(left == null || left is DBNull) {
 						return null;
 					}
-					bool found = false;
+					bool found = false, nullItem = false;
 					foreach(SqlExpression item in list.GetExprList()) {
 						object value = Evaluate(item, valueOf);
+						nullItem |= value == null || value is DBNull;
 						found |= value != null && !(value is DBNull) && Compare(left, value) == 0;
 					}
-					return criteria.GetOperator() == ComparisonType.IN ? found : !found;
+					return !found && nullItem ? null : (bool?)(criteria.GetOperator() == ComparisonType.IN ? found : !found);
 			}
 			object right = Evaluate(criteria.GetRight(), valueOf);
 			if(left == null || left is DBNull || right == null || right is DBNull) {
@@ -273,7 +295,7 @@ namespace EvdeFen.Sql {
 					&& decimal.TryParse((string)literal.GetOriginalValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
 					return number;
 				}
-				return literal.GetValueType() == SqlValueType.NULL ? null : value.GetParameterValue();
+				return literal.GetValueType() == SqlValueType.NULL ? null : literal.GetOriginalValue();
 			}
 			if(expr.IsEvaluatable()) {
 				return expr.Evaluate().GetOriginalValue();
@@ -286,7 +308,17 @@ namespace EvdeFen.Sql {
 		/// as one, else as text (ordinal).
 		/// </summary>
 		public static int Compare(object left, object right) {
+			if(left is bool || right is bool) {
+				bool a, b;
+				if(ToBool(left, out a) && ToBool(right, out b)) {
+					return a.CompareTo(b);
+				}
+			}
 			if(IsNumber(left) || IsNumber(right)) {
+				decimal x, y;
+				if(ToDecimal(left, out x) && ToDecimal(right, out y)) {
+					return x.CompareTo(y);
+				}
 				double a, b;
 				if(ToNumber(left, out a) && ToNumber(right, out b)) {
 					return a.CompareTo(b);
@@ -295,12 +327,6 @@ namespace EvdeFen.Sql {
 			if(left is DateTime || right is DateTime || left is DateTimeOffset || right is DateTimeOffset) {
 				DateTime a, b;
 				if(ToDate(left, out a) && ToDate(right, out b)) {
-					return a.CompareTo(b);
-				}
-			}
-			if(left is bool || right is bool) {
-				bool a, b;
-				if(bool.TryParse(Text(left), out a) && bool.TryParse(Text(right), out b)) {
 					return a.CompareTo(b);
 				}
 			}
@@ -316,12 +342,20 @@ namespace EvdeFen.Sql {
 			return Compare(left, right);
 		}
 
-		private static SqlExpression OrderExpression(SqlExpression expr, List<SqlColumn> select) {
+		private static SqlExpression OrderExpression(SqlExpression expr, List<SqlColumn> select, ColumnInfo[] columns) {
 			SqlValueExpression position = expr as SqlValueExpression;
 			if(position != null && !position.IsParameter() && position.GetValue().GetValueType() == SqlValueType.NUMBER) {
 				int index = position.GetValue().GetValueAsInt(0) - 1;
-				if(index >= 0 && index < select.Count) {
-					return select[index].GetExpr();
+				List<SqlExpression> items = new List<SqlExpression>();
+				foreach(SqlColumn item in select.Count == 0 ? new List<SqlColumn> { new SqlWildcardColumn() } : select) {
+					if(item is SqlWildcardColumn) {
+						items.AddRange(Array.ConvertAll(columns, c => (SqlExpression)new SqlGeneralColumn(c.GetColumnName())));
+					} else {
+						items.Add(item.GetExpr());
+					}
+				}
+				if(index >= 0 && index < items.Count) {
+					return items[index];
 				}
 			}
 			SqlColumn column = expr as SqlColumn;
@@ -355,7 +389,7 @@ namespace EvdeFen.Sql {
 			return count;
 		}
 
-		private static int IndexOf(ColumnInfo[] columns, string name, bool required) {
+		private static int IndexOf(ColumnInfo[] columns, string name) {
 			for(int i = 0; i < columns.Length; i++) {
 				if(string.Equals(columns[i].GetColumnName(), name, StringComparison.OrdinalIgnoreCase)) {
 					return i;
@@ -366,10 +400,7 @@ namespace EvdeFen.Sql {
 					return i;
 				}
 			}
-			if(required) {
-				throw Refuse("The column [" + name + "] does not exist.");
-			}
-			return -1;
+			throw Refuse("The column [" + name + "] does not exist.");
 		}
 
 		private static bool Like(string text, string pattern, string escape) {
@@ -402,6 +433,27 @@ namespace EvdeFen.Sql {
 			return double.TryParse(Text(value), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 		}
 
+		private static bool ToDecimal(object value, out decimal number) {
+			if(IsNumber(value) && !(value is double) && !(value is float)) {
+				number = Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+				return true;
+			}
+			return decimal.TryParse(Text(value), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+		}
+
+		private static bool ToBool(object value, out bool truth) {
+			double number;
+			if(value is bool) {
+				truth = (bool)value;
+				return true;
+			}
+			if(ToNumber(value, out number)) {
+				truth = number != 0;
+				return true;
+			}
+			return bool.TryParse(Text(value), out truth);
+		}
+
 		private static bool ToDate(object value, out DateTime date) {
 			if(value is DateTime) {
 				date = ((DateTime)value).Kind == DateTimeKind.Local ? ((DateTime)value).ToUniversalTime() : (DateTime)value;
@@ -415,7 +467,7 @@ namespace EvdeFen.Sql {
 		}
 
 		private static string Text(object value) {
-			return value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
+			return value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture).TrimEnd('.')
 				: Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
