@@ -92,14 +92,19 @@ namespace cg190q {
 		/// What the rows that come back still need of a SELECT, for the engine's row filter: its WHERE, ORDER BY,
 		/// OFFSET/LIMIT and select list. The request's inputs (pseudo columns, and the columns the script mirrors to the
 		/// output) are the service's to apply and the rows do not hold what the service matched, so a condition on one
-		/// that the request takes (joined by AND) is left out, as is an ORDER BY the rows can't sort by (an input or the
-		/// service's own order, such as relevance); * is the table's columns but its pseudo columns.
+		/// that the request takes (joined by AND: an = on an input with a filter kind) is left out, as is an ORDER BY the
+		/// rows can't sort by (an input or the service's own order, such as relevance); another condition on an input is
+		/// kept where the rows hold its value (a mirrored column given a value by =), else the statement is refused; * is
+		/// the table's columns but its pseudo columns.
 		/// </summary>
 		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, List<ColumnInfo> columns) {
 			Predicate<string> input = name => columns.Exists(c => mg.ED(c.GetColumnName(), name)
 				&& (mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false) || mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)));
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
-			query.SetCriteria(WithoutInputs(query.GetCriteria(), input));
+			Predicate<SqlCriteria> sent = c => c.GetOperator() == ComparisonType.EQUAL && !mg.tk(c.GetRight().Evaluate().GetValueAsString(null))
+				&& columns.Exists(k => mg.ED(k.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()) && Array.Exists(new[] { "searchspecific", "single", "optional", "conditional" }, f => mg.ED(k.GetExtraInfo(JAV.p), f)));
+			Predicate<string> held = name => columns.Exists(c => mg.ED(c.GetColumnName(), name) && mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)) && pc.o(statement.GetCriteria(), name, false) != null;
+			query.SetCriteria(WithoutInputs(query.GetCriteria(), input, sent, held));
 			SqlCollection<SqlOrderSpec> order = new SqlCollection<SqlOrderSpec>();
 			foreach(SqlOrderSpec spec in query.GetOrderBy()) {
 				SqlColumn column = spec.GetExpr() as SqlColumn;
@@ -120,16 +125,25 @@ namespace cg190q {
 			return query;
 		}
 
-		/// <summary>The condition without its AND'ed criteria on an input (null when nothing is left).</summary>
-		private static SqlConditionNode WithoutInputs(SqlConditionNode node, Predicate<string> input) {
+		/// <summary>
+		/// The condition without its AND'ed criteria on an input that the request sends (null when nothing is left); one
+		/// it does not send stays where the rows hold the input's value, else the statement is refused.
+		/// </summary>
+		private static SqlConditionNode WithoutInputs(SqlConditionNode node, Predicate<string> input, Predicate<SqlCriteria> sent, Predicate<string> held) {
 			SqlCondition and = node as SqlCondition;
 			if(and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
-				SqlConditionNode left = WithoutInputs(and.GetLeft(), input);
-				SqlConditionNode right = WithoutInputs(and.GetRight(), input);
+				SqlConditionNode left = WithoutInputs(and.GetLeft(), input, sent, held);
+				SqlConditionNode right = WithoutInputs(and.GetRight(), input, sent, held);
 				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
 			}
 			SqlCriteria criteria = node as SqlCriteria;
-			return criteria != null && criteria.GetLeft() is SqlColumn && input(((SqlColumn)criteria.GetLeft()).GetColumnName()) ? null : node;
+			if(criteria == null || !(criteria.GetLeft() is SqlColumn) || !input(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
+				return node;
+			}
+			if(!sent(criteria) && !held(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
+				throw new RQ("", nT.o("The condition on the input column [{0}] can't be applied: the service does not take it, and the rows do not hold the column's value.", new object[] { ((SqlColumn)criteria.GetLeft()).GetColumnName() }));
+			}
+			return sent(criteria) ? null : node;
 		}
 
 		/// <summary>

@@ -492,7 +492,8 @@ namespace cg190q
                             else
                             {
                                 // Apart from PublishedAt, only equality turns into a parameter;
-                                // any other operator is silently ignored.
+                                // any other operator sends nothing (the rows are filtered by it,
+                                // or the statement is refused where it is on an input column).
                                 K = !comparison.Equals(EvdeFen.Sql.ComparisonType.EQUAL);
                                 if (!K)
                                 {

@@ -148,6 +148,8 @@ namespace BackEnd.Tests.Provider102
             Assert.Equal(new[] { "TR|Turkey", "TH|Thailand" }, Run("OAuthAccessToken=t", "SELECT Id, Name FROM Regions WHERE Name LIKE 'T%'"));
             Assert.Equal(new[] { "Thailand" }, Run("OAuthAccessToken=t", "SELECT Name FROM Regions WHERE Country <> 'US' LIMIT 1 OFFSET 1"));
             Assert.Equal(new[] { "v3|Cellar", "v2|Barn" }, Run("OAuthAccessToken=t", "SELECT Id, Title FROM Videos WHERE SearchTerms = 'cats' ORDER BY Title DESC LIMIT 2"));
+            Assert.Equal(new[] { "v1|Alley|cats", "v2|Barn|cats" }, Run("OAuthAccessToken=t", "SELECT Id, Title, SearchTerms FROM Videos WHERE SearchTerms = 'cats' AND SearchTerms LIKE 'ca%' ORDER BY Title LIMIT 2"));
+            Assert.Empty(Run("OAuthAccessToken=t", "SELECT Id, Title FROM Videos WHERE SearchTerms = 'cats' AND SearchTerms LIKE 'dog%' ORDER BY Title LIMIT 2"));
             Assert.Equal("The column [Colour] does not exist.", Assert.Throws<DriverException>(() => Run("OAuthAccessToken=t", "SELECT Id, Colour FROM Regions")).Message);
         }
 
@@ -162,6 +164,8 @@ namespace BackEnd.Tests.Provider102
                 Assert.Throws<RQ>(() => Run("OAuthAccessToken=t", "SELECT Id FROM Videos WHERE Id = 'a' ORDER BY Title")).Message);
             Assert.Equal("The OAuth sign-in to Google is not available: give the access token (OAuthAccessToken).",
                 Assert.Throws<RQ>(() => Run("", "EXEC RefreshOAuthAccessToken @OAuthRefreshToken = 'r'")).Message);
+            Assert.Equal("The condition on the input column [SearchTerms] can't be applied: the service does not take it, and the rows do not hold the column's value.",
+                Assert.Throws<RQ>(() => Run("OAuthAccessToken=t", "SELECT Id FROM Videos WHERE SearchTerms LIKE 'cat%'")).Message);
             Assert.Empty(server.Requests);
             Assert.Equal("The table [Nope] does not exist.", Assert.Throws<RQ>(() => Run("OAuthAccessToken=t", "SELECT * FROM Nope")).Message);
             Assert.StartsWith("HTTP protocol error. 404", Assert.Throws<RQ>(() => Run("OAuthAccessToken=t", "SELECT Id FROM Videos WHERE Id = 'gone'")).Message);
