@@ -623,15 +623,10 @@ namespace ixmerio {
 
 		/// <summary>A condition without its AND-joined comparisons on the inputs (null: nothing is left).</summary>
 		private static SqlConditionNode WithoutInputs(SqlConditionNode node, List<rhf> inputs) {
-			SqlCondition condition = node as SqlCondition;
-			if (condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
-				SqlConditionNode left = WithoutInputs(condition.GetLeft(), inputs);
-				SqlConditionNode right = WithoutInputs(condition.GetRight(), inputs);
-				return left == null ? right : right == null ? left : left == condition.GetLeft() && right == condition.GetRight() ? node : new SqlCondition(left, SqlLogicalOperator.And, right);
-			}
-			SqlCriteria criteria = node as SqlCriteria;
-			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn ?? criteria.GetRight() as SqlColumn;
-			return column != null && inputs.Exists(input => LE.ai(input.lt("name"), column.GetColumnName())) ? null : node;
+			return RowFilter.Without(node, criteria => {
+				SqlColumn column = criteria.GetLeft() as SqlColumn ?? criteria.GetRight() as SqlColumn;
+				return column != null && inputs.Exists(input => LE.ai(input.lt("name"), column.GetColumnName()));
+			});
 		}
 
 		/// <summary>The type code of a script type (xs:type).</summary>

@@ -116,14 +116,7 @@ namespace reo220X {
 		/// The criteria without their AND-joined conditions on the operation's inputs (null when nothing is left).
 		/// </summary>
 		private static SqlConditionNode WithoutInputs(SqlConditionNode node) {
-			SqlCondition condition = node as SqlCondition;
-			if (condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
-				SqlConditionNode left = WithoutInputs(condition.GetLeft()), right = WithoutInputs(condition.GetRight());
-				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
-			}
-			SqlCriteria test = node as SqlCriteria;
-			SqlColumn column = test == null ? null : test.GetLeft() as SqlColumn;
-			return column != null && Array.Exists(Inputs, name => pH.kd(name, column.GetColumnName())) ? null : node;
+			return RowFilter.Without(node, test => test.GetLeft() is SqlColumn && Array.Exists(Inputs, name => pH.kd(name, ((SqlColumn)test.GetLeft()).GetColumnName())));
 		}
 
 		/// <summary>

@@ -188,13 +188,10 @@ namespace quabera {
 
 		/// <summary>The condition without its AND-joined comparisons of input columns.</summary>
 		private static SqlConditionNode OnRows(SqlConditionNode a, ColumnInfo[] columns) {
-			SqlCondition and = a as SqlCondition;
-			if(and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
-				SqlConditionNode left = OnRows(and.GetLeft(), columns), right = OnRows(and.GetRight(), columns);
-				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
-			}
-			SqlGeneralColumn column = a is SqlCriteria ? ((SqlCriteria)a).GetLeft() as SqlGeneralColumn : null;
-			return column != null && Array.Exists(columns, c => CT.Og(c.GetColumnName(), column.GetColumnName()) && CT.Oa(c.GetExtraInfo("IsPseudoColumn"), false)) ? null : a;
+			return RowFilter.Without(a, criteria => {
+				SqlGeneralColumn column = criteria.GetLeft() as SqlGeneralColumn;
+				return column != null && Array.Exists(columns, c => CT.Og(c.GetColumnName(), column.GetColumnName()) && CT.Oa(c.GetExtraInfo("IsPseudoColumn"), false));
+			});
 		}
 	}
 

@@ -441,14 +441,10 @@ namespace bg220w {
 		/// which the rows do not carry) is left out.
 		/// </summary>
 		private static SqlConditionNode RowCriteria(SqlConditionNode node, Du table) {
-			SqlCondition and = node as SqlCondition;
-			if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
-				SqlConditionNode left = RowCriteria(and.GetLeft(), table), right = RowCriteria(and.GetRight(), table);
-				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
-			}
-			SqlCriteria test = node as SqlCriteria;
-			ColumnInfo column = test == null || !(test.GetLeft() is SqlColumn) ? null : table.Find(((SqlColumn)test.GetLeft()).GetColumnName());
-			return column != null && column.GetIsHidden() ? null : node;
+			return RowFilter.Without(node, test => {
+				ColumnInfo column = test.GetLeft() is SqlColumn ? table.Find(((SqlColumn)test.GetLeft()).GetColumnName()) : null;
+				return column != null && column.GetIsHidden();
+			});
 		}
 
 		/// <summary>

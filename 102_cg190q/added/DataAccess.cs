@@ -130,20 +130,15 @@ namespace cg190q {
 		/// it does not send stays where the rows hold the input's value, else the statement is refused.
 		/// </summary>
 		private static SqlConditionNode WithoutInputs(SqlConditionNode node, Predicate<string> input, Predicate<SqlCriteria> sent, Predicate<string> held) {
-			SqlCondition and = node as SqlCondition;
-			if(and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
-				SqlConditionNode left = WithoutInputs(and.GetLeft(), input, sent, held);
-				SqlConditionNode right = WithoutInputs(and.GetRight(), input, sent, held);
-				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
-			}
-			SqlCriteria criteria = node as SqlCriteria;
-			if(criteria == null || !(criteria.GetLeft() is SqlColumn) || !input(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
-				return node;
-			}
-			if(!sent(criteria) && !held(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
-				throw new RQ("", nT.o("The condition on the input column [{0}] can't be applied: the service does not take it, and the rows do not hold the column's value.", new object[] { ((SqlColumn)criteria.GetLeft()).GetColumnName() }));
-			}
-			return sent(criteria) ? null : node;
+			return RowFilter.Without(node, criteria => {
+				if(!(criteria.GetLeft() is SqlColumn) || !input(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
+					return false;
+				}
+				if(!sent(criteria) && !held(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
+					throw new RQ("", nT.o("The condition on the input column [{0}] can't be applied: the service does not take it, and the rows do not hold the column's value.", new object[] { ((SqlColumn)criteria.GetLeft()).GetColumnName() }));
+				}
+				return sent(criteria);
+			});
 		}
 
 		/// <summary>

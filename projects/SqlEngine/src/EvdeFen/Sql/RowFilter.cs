@@ -187,6 +187,19 @@ namespace EvdeFen.Sql {
 			}
 		}
 
+		/// <summary>
+		/// The condition without its AND-joined comparisons that leaveOut names (those on inputs a service took, which
+		/// the rows do not hold); null when nothing is left.
+		/// </summary>
+		public static SqlConditionNode Without(SqlConditionNode condition, Predicate<SqlCriteria> leaveOut) {
+			SqlCondition and = condition as SqlCondition;
+			if(and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = Without(and.GetLeft(), leaveOut), right = Without(and.GetRight(), leaveOut);
+				return left == null ? right : right == null ? left : left == and.GetLeft() && right == and.GetRight() ? condition : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			return condition is SqlCriteria && leaveOut((SqlCriteria)condition) ? null : condition;
+		}
+
 		/// <summary>Whether a row (whose values valueOf gives by column name) meets condition; NULL in a comparison does not.</summary>
 		public static bool Matches(SqlConditionNode condition, Func<string, object> valueOf) {
 			return Test(condition, valueOf) == true;
