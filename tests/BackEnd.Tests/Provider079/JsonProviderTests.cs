@@ -264,6 +264,26 @@ namespace BackEnd.Tests.Provider079
         }
 
         [Fact]
+        public void AnAliasedColumnIsNamedAndFoundByItsAlias()
+        {
+            WithDocument(file =>
+            {
+                File.WriteAllText(file, Boats);
+                using (JsonConnection connection = new JsonConnection("URI=" + file + ";JSONPath=$.boats"))
+                {
+                    connection.OpenData();
+                    using (DbDataReader reader = new JsonCommand("SELECT name AS n, lengthM AS len FROM boats ORDER BY len DESC", connection).ExecuteReader())
+                    {
+                        Assert.Equal("n,len", reader.GetName(0) + "," + reader.GetName(1));
+                        Assert.True(reader.Read());
+                        Assert.Equal("Ada", reader["n"]);
+                        Assert.Equal(23.0, reader["len"]);
+                    }
+                }
+            });
+        }
+
+        [Fact]
         public void OpenIsRefusedWithoutALicence()
         {
             using (JsonConnection connection = new JsonConnection("URI=people.json;RTK=ABCDEFGH"))

@@ -153,10 +153,10 @@ namespace System.Data.CData.JSON {
 		public override bool Read() { return result.Next(); }
 		public override bool NextResult() { return false; }
 		public override void Close() { closed = true; result.Close(); }
-		public override string GetName(int ordinal) { return columns[ordinal].GetColumnName(); }
+		public override string GetName(int ordinal) { return string.IsNullOrEmpty(columns[ordinal].GetColumnAlias()) ? columns[ordinal].GetColumnName() : columns[ordinal].GetColumnAlias(); }
 		public override int GetOrdinal(string name) {
 			for (int i = 0; i < columns.Length; i++) {
-				if (string.Equals(columns[i].GetColumnName(), name, StringComparison.OrdinalIgnoreCase)) {
+				if (string.Equals(GetName(i), name, StringComparison.OrdinalIgnoreCase)) {
 					return i;
 				}
 			}
