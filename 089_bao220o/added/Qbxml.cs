@@ -186,7 +186,7 @@ namespace bao220o {
 	/// qbSearch&lt;Entity&gt;, qbGet&lt;Entity&gt;, qbSearchEntities, qbGet and qbGetCount: an &lt;Entity&gt;QueryRq
 	/// (the entity from the name, else "objectname") by ListID or TxnID ("id") or FullName (an exact "name"), else with
 	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype") and PaidStatus (aXW's
-	/// ACTIVE/INACTIVE and PAID/UNPAID as their qbXML values; ALL sends none); then the IncludeRetElement list
+	/// ACTIVE/INACTIVE/ALL (ALL on a list only) and PAID/UNPAID as their qbXML values); then the IncludeRetElement list
 	/// ("includeretelements"). A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
 	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
 	/// "endmodifieddate".
@@ -231,8 +231,8 @@ namespace bao220o {
 				if(!SM.oG(inputs.dd("maxresults"))) {
 					body.Append(QbXmlChannel.Element("MaxReturned", inputs.dd("maxresults")));
 				}
-				if(inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE") {
-					body.Append(QbXmlChannel.Element("ActiveStatus", inputs.dd("ActiveStatus") == "ACTIVE" ? "ActiveOnly" : "InactiveOnly"));
+				if(inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("ActiveStatus") == "ALL" && !IsTransaction(inputs)) {
+					body.Append(QbXmlChannel.Element("ActiveStatus", inputs.dd("ActiveStatus") == "ACTIVE" ? "ActiveOnly" : inputs.dd("ActiveStatus") == "INACTIVE" ? "InactiveOnly" : "All"));
 				}
 				if(!SM.oG(inputs.dd("name"))) {
 					body.Append("<NameFilter>" + QbXmlChannel.Element("MatchCriterion", MatchCriterion(inputs.dd("namematchtype"))) + QbXmlChannel.Element("Name", inputs.dd("name")) + "</NameFilter>");

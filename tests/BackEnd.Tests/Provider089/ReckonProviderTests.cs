@@ -74,7 +74,7 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.Equal("POST", request.Method);
 			Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("bob:secret")), request.Headers["Authorization"]);
 			Assert.Contains("<?qbxml version=\"6.0\"?>", request.Body);
-			Assert.Contains("<CustomerQueryRq><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>Name</IncludeRetElement><IncludeRetElement>BillAddress</IncludeRetElement></CustomerQueryRq>", request.Body);
+			Assert.Contains("<CustomerQueryRq><ActiveStatus>All</ActiveStatus><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>Name</IncludeRetElement><IncludeRetElement>BillAddress</IncludeRetElement></CustomerQueryRq>", request.Body);
 		}
 
 		[Fact]
