@@ -139,6 +139,12 @@ namespace App.Cryptography {
 			return set + "(" + string.Join(",", parts.ToArray()) + ")";
 		}
 
+		/// <summary>Whether the criteria hold nothing but PartitionKey and RowKey, each equal to a value (a point read).</summary>
+		internal static bool OnlyKeys(SqlConditionNode criteria) {
+			Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			return KeyValues(criteria, values) && values.Count == 2 && values.ContainsKey("PartitionKey") && values.ContainsKey("RowKey");
+		}
+
 		/// <summary>
 		/// Collects column = value pairs joined by AND; false when the criteria hold anything else.
 		/// </summary>

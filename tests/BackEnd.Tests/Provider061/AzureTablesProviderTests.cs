@@ -94,6 +94,18 @@ namespace BackEnd.Tests.Provider061 {
 		}
 
 		[Fact]
+		public void BothKeysWithAnotherConditionGoAsAFilterSignedForTheTable() {
+			string query = "GET /devstoreaccount1/people?$filter=((PartitionKey eq 'p1') and (RowKey eq 'r1')) and (Age gt 20)&$select=Name,PartitionKey,RowKey";
+			Answer(query, 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30}]}");
+
+			Assert.Equal(new[] { "Name=Ann" }, Read(Run(Connect(), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND RowKey = 'r1' AND Age > 20")));
+			LocalHttpServer.Request sent = server.Requests.Single(r => r.PathAndQuery == query.Substring(4));
+			using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
+				Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes("GET\n\n\n" + sent.Headers["x-ms-date"] + "\n/devstoreaccount1/people"))), sent.Headers["Authorization"]);
+			}
+		}
+
+		[Fact]
 		public void OrderByOffsetAndLimitAreAppliedToTheRowsThatComeBack() {
 			Answer("GET /devstoreaccount1/people?$select=Name,Age,PartitionKey,RowKey", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
 				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\",\"Age\":41},{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":25}]}");

@@ -75,9 +75,9 @@ namespace App.Cryptography
                     pk = SqlHelper.rB(statement.GetSelect().GetCriteria(), "PartitionKey");
                     rk = SqlHelper.rB(statement.GetSelect().GetCriteria(), "RowKey");
 
-                    // A point read is built only when both keys appear in the criteria; otherwise
-                    // the request queries the whole table.
-                    if (!pk.lp() && !rk.lp())
+                    // A point read is built only when the criteria hold both keys and nothing else (as the
+                    // request's address does); otherwise the request queries the whole table.
+                    if (!pk.lp() && !rk.lp() && QueryOptionsBuilder.OnlyKeys(statement.GetSelect().GetCriteria()))
                     {
                         resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { pk, rk }));
                     }
