@@ -126,15 +126,11 @@ namespace ft220W {
 				throw new NotSupportedException("The rows of " + table + " are read through its parent table's relation, which is not part of this build.");
 			}
 			ColumnInfo[] all = GetColumns(null, null, table, null);
-			SqlConditionNode criteria = sql.GetCriteria();
 			List<object[]> rows = new List<object[]>();
 			foreach (JObject item in Select(table)) {
 				Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 				foreach (ColumnInfo column in all) {
 					values[column.GetColumnName()] = Value(item, column);
-				}
-				if (criteria != null && !Holds(criteria, values, parameters)) {
-					continue;
 				}
 				object[] row = new object[all.Length];
 				for (int i = 0; i < all.Length; i++) {
@@ -142,67 +138,14 @@ namespace ft220W {
 				}
 				rows.Add(row);
 			}
-			// The WHERE clause is applied above; its ORDER BY, OFFSET/LIMIT, column list and COUNT by the engine's row filter.
-			SqlQueryStatement rest = (SqlQueryStatement)sql.Clone();
-			rest.SetCriteria(null);
-			return RowFilter.Apply(all, rows, rest, -1);
-		}
-
-		/// <summary>
-		/// Whether a row holds for a WHERE clause: comparisons of a column with a value or a parameter, joined by AND
-		/// and OR (numbers compared as numbers, other values as text, case ignored).
-		/// </summary>
-		private static bool Holds(SqlConditionNode node, Dictionary<string, object> row, QueryParameterCollection parameters) {
-			SqlCondition condition = node as SqlCondition;
-			if (condition != null) {
-				return condition.GetLogicOp() == SqlLogicalOperator.Or
-					? Holds(condition.GetLeft(), row, parameters) || Holds(condition.GetRight(), row, parameters)
-					: Holds(condition.GetLeft(), row, parameters) && Holds(condition.GetRight(), row, parameters);
+			// The WHERE clause (with the parameters' values), ORDER BY, OFFSET/LIMIT, column list and COUNT by the engine's row filter.
+			foreach (SqlValueExpression parameter in sql.GetParameterList()) {
+				QueryParameter given = parameters == null ? null : parameters.Get(parameter.GetParameterName()) ?? parameters.Get(parameter.GetParameterName().TrimStart('@', ':'));
+				if (given != null) {
+					parameter.SetParameterValue(given.GetOriginalValue());
+				}
 			}
-			SqlCriteria criteria = node as SqlCriteria;
-			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
-			if (column == null) {
-				throw new NotSupportedException("The Act! CRM provider filters rows on comparisons of a column with a value only.");
-			}
-			object cell;
-			if (!row.TryGetValue(column.GetColumnName(), out cell)) {
-				throw oNz.C("The column [{0}] does not exist.", column.GetColumnName());
-			}
-			string left = cell == null ? null : Convert.ToString(cell, System.Globalization.CultureInfo.InvariantCulture);
-			string right = Text(criteria.GetRight(), parameters);
-			switch (criteria.GetOperator()) {
-				case ComparisonType.IS: return left == null;
-				case ComparisonType.IS_NOT: return left != null;
-			}
-			if (left == null || right == null) {
-				return false;
-			}
-			double a, b;
-			System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
-			int order = double.TryParse(left, System.Globalization.NumberStyles.Float, invariant, out a) && double.TryParse(right, System.Globalization.NumberStyles.Float, invariant, out b)
-				? a.CompareTo(b) : string.Compare(left, right, StringComparison.OrdinalIgnoreCase);
-			switch (criteria.GetOperator()) {
-				case ComparisonType.EQUAL: return order == 0;
-				case ComparisonType.NOT_EQUAL: return order != 0;
-				case ComparisonType.BIGGER: return order > 0;
-				case ComparisonType.BIGGER_EQUAL: return order >= 0;
-				case ComparisonType.SMALLER: return order < 0;
-				case ComparisonType.SMALLER_EQUAL: return order <= 0;
-				default: throw new NotSupportedException("The Act! CRM provider does not filter rows on " + criteria.GetOperatorAsString() + ".");
-			}
-		}
-
-		/// <summary>The text of a value in a comparison: a literal, or the value given for a parameter.</summary>
-		private static string Text(SqlExpression expression, QueryParameterCollection parameters) {
-			SqlValueExpression value = expression as SqlValueExpression;
-			if (value != null && value.IsParameter()) {
-				string name = value.GetParameterName();
-				QueryParameter parameter = parameters == null ? null : parameters.Get(name) ?? parameters.Get(name.TrimStart('@', ':'));
-				object given = parameter == null ? value.GetParameterValue() : parameter.GetOriginalValue();
-				return given == null ? null : Convert.ToString(given, System.Globalization.CultureInfo.InvariantCulture);
-			}
-			SqlValue evaluated = expression == null ? null : expression.Evaluate();
-			return evaluated == null ? null : evaluated.GetValueAsString(null);
+			return RowFilter.Apply(all, rows, (SqlQueryStatement)sql, -1);
 		}
 
 		/// <summary>The value of an attr: its other:fieldname as a path ("attachment_displayName" is attachment.displayName).</summary>

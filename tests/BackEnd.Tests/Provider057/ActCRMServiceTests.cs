@@ -117,6 +117,8 @@ namespace BackEnd.Tests.Provider057
                 parameters.Add(new QueryParameter("@cleared", false));
 
                 Assert.Equal(new[] { "Visit Bob", "Email Cy", "Call Ann" }, Read(connection.Execute("SELECT Subject FROM Activities ORDER BY Subject DESC", new QueryParameterCollection())));
+                Assert.Equal(new[] { "Email Cy|False", "Call Ann|True" }, Read(connection.Execute("SELECT Subject, IsCleared FROM Activities WHERE Subject IN ('Call Ann', 'Email Cy') OR Subject LIKE 'Nobody%' ORDER BY Subject DESC", new QueryParameterCollection())));
+                Assert.Equal(new[] { "Visit Bob" }, Read(connection.Execute("SELECT Subject FROM Activities WHERE NOT IsCleared = true AND Subject LIKE '%i_it%'", new QueryParameterCollection())));
                 Assert.Equal(new[] { "a2|Visit Bob" }, Read(connection.Execute("SELECT Id, Subject FROM Activities WHERE IsCleared = @cleared ORDER BY Subject LIMIT 1 OFFSET 1", parameters)));
                 IResultSet count = connection.Execute("SELECT COUNT(*) FROM Activities WHERE IsCleared = @cleared", parameters);
                 Assert.True(count.Next());
