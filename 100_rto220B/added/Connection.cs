@@ -283,8 +283,9 @@ namespace rto220B {
 
 	/// <summary>
 	/// Statement and metadata helpers: a table's columns with its pseudo columns (a) and as a set (K), the value a
-	/// statement gives a column (uF: an INSERT's, uI: a condition's, = or IN), whether an operator is in a list of
-	/// supported ones (uB), a column of a set (O), and the request settings of the connection (wF).
+	/// statement gives a column (uF: an INSERT's, uI: a condition's that every row meets through ANDs, = or IN of one
+	/// value), whether an operator is in a list of supported ones (uB), a column of a set (O), and the request settings
+	/// of the connection (wF).
 	/// </summary>
 	internal static class BK {
 		public static ColumnInfo[] a(qe connection, string catalog, string schema, string table) {
@@ -313,7 +314,7 @@ namespace rto220B {
 		public static string uI(SqlConditionNode criteria, string name) {
 			SqlCondition pair = criteria as SqlCondition;
 			if(pair != null) {
-				return uI(pair.GetLeft() as SqlConditionNode, name) ?? uI(pair.GetRight() as SqlConditionNode, name);
+				return pair.GetLogicOp() != SqlLogicalOperator.And ? null : uI(pair.GetLeft() as SqlConditionNode, name) ?? uI(pair.GetRight() as SqlConditionNode, name);
 			}
 			SqlCriteria single = criteria as SqlCriteria;
 			if(single == null || !(single.GetLeft() is SqlColumn) || !GO.vs(((SqlColumn)single.GetLeft()).GetColumnName(), name)) {
@@ -323,7 +324,7 @@ namespace rto220B {
 				return single.GetRight().Evaluate().GetValueAsString(null);
 			}
 			SqlExpressionList list = single.GetRight() as SqlExpressionList;
-			if(single.GetOperator() == ComparisonType.IN && list != null) {
+			if(single.GetOperator() == ComparisonType.IN && list != null && list.GetExprList().Length == 1) {
 				List<string> values = new List<string>();
 				foreach(SqlExpression item in list.GetExprList()) {
 					values.Add(item.Evaluate().GetValueAsString(""));

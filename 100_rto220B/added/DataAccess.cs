@@ -9,9 +9,10 @@ namespace rto220B {
 	/// The bottom layer of the provider's data-access chain (dYB.H): a statement runs through the part of its table's
 	/// script for its method (SELECT: GET, INSERT: POST, UPDATE: MERGE, DELETE: DELETE; EXEC: the procedure's script),
 	/// which runs the provider's operations (dYB.l). A SELECT reads page after page while its rows name a next page
-	/// ("rows@next"; a cursor of 0 is the last page), keeps the rows its conditions hold for (those on columns the rows
-	/// have) and applies OFFSET and LIMIT. Tables, columns and procedures come from the connection; the connection test
-	/// runs the Sys_Connect script.
+	/// ("rows@next"; a cursor of 0 is the last page), once for each value of an OR or IN over a key or input column, and
+	/// its rows pass the engine's row filter (without the AND-joined =/IN on inputs, which were sent). A DELETE whose
+	/// WHERE is more than its key's values deletes the keys of the rows that SELECT gives. Tables, columns and
+	/// procedures come from the connection; the connection test runs the Sys_Connect script.
 	/// </summary>
 	internal class pIc : ProxyIDataAccess {
 		private readonly qe connection;
@@ -66,48 +67,128 @@ namespace rto220B {
 				throw new TB("500", "The table [" + table + "] does not exist.");
 			}
 			if(type == StatementType.SELECT) {
-				return new RowsResultSet(connection, Selected(table, query), Select(table, query), -1);
+				SqlQueryStatement applied = (SqlQueryStatement)query.GetSelect().Clone();
+				applied.SetCriteria(RowFilter.Without(applied.GetCriteria(), c => Sent(c, table)));
+				return RowFilter.Apply(new RowsResultSet(connection, Scripts.Columns(table, !applied.IsAsteriskQuery()), Select(table, query), -1), applied);
 			}
 			string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
 			if(method == null) {
 				throw new TB("500", "The statement " + type + " is not supported.");
 			}
 			List<dSB> rows = new List<dSB>();
-			ScriptRunner.Run(connection, table + ".RSD", method, new dSO(), query, new ZV(), rows);
+			ColumnInfo key = Array.Find(Scripts.Columns(table, false), c => c.GetIsKey());
+			List<string> keys = null;
+			string column = null;
+			SqlConditionNode where = query.GetStatement().GetCriteria();
+			if(type == StatementType.DELETE && where != null && key != null && (!Equalities(where, keys = new List<string>(), ref column) || !GO.vs(column, key.GetColumnName()))) {
+				keys.Clear();
+				SqlParser read = SqlParser.Parse("SELECT * FROM " + table);
+				read.GetSelect().SetCriteria(where);
+				IResultSet found = ExecuteQuery(new DataStatement(connection, new SQLQuery(read, 0)), null, behavior);
+				while(found.Next()) {
+					keys.Add(Convert.ToString(found.GetValue(Array.FindIndex(found.GetMetadata(), c => GO.vs(c.GetColumnName(), key.GetColumnName())))));
+				}
+			}
+			foreach(string value in keys ?? new List<string> { null }) {
+				dSB input = new dSO();
+				if(value != null) {
+					input.Jo(key.GetColumnName(), value);
+				}
+				ScriptRunner.Run(connection, table + ".RSD", method, input, query, new ZV(), rows);
+			}
 			List<dSB> data = rows.FindAll(row => row.WA("@affectedrows") == null);
 			int affected = rows.Count - data.Count;
 			return new RowsResultSet(connection, Columns(table, data), data, affected > 0 ? affected : data.Count);
 		}
 
-		/// <summary>The rows of a SELECT, page after page, kept by its conditions, cut by its OFFSET and LIMIT.</summary>
+		/// <summary>
+		/// The rows of a SELECT, page after page (up to its OFFSET and LIMIT where it has no WHERE or ORDER BY), once for
+		/// each value of an OR or IN over a key or input column that every row must meet (the value is the input, and a
+		/// row lacking the column holds it).
+		/// </summary>
 		private List<dSB> Select(string table, SqlParser query) {
 			SqlQueryStatement select = query.GetSelect();
 			int offset = Math.Max(select.GetOffset(), 0);
 			int limit = select.GetLimit();
 			List<dSB> rows = new List<dSB>();
-			ZV state = new ZV();
-			dSB input = new dSO();
-			string previous = null;
-			while(true) {
-				List<dSB> page = new List<dSB>();
-				ScriptRunner.Run(connection, table + ".RSD", "GET", input, query, state, page);
-				foreach(dSB row in page) {
-					if(query.GetStatement().GetCriteria() == null || Matches(query.GetStatement().GetCriteria(), row)) {
-						rows.Add(row);
+			string name = null;
+			foreach(string value in Each(select.GetCriteria(), Scripts.Columns(table, true), ref name) ?? new List<string> { null }) {
+				ZV state = new ZV();
+				dSB input = new dSO();
+				if(name != null) {
+					input.Jo(name, value);
+				}
+				string previous = null;
+				while(true) {
+					List<dSB> page = new List<dSB>();
+					ScriptRunner.Run(connection, table + ".RSD", "GET", input, query, state, page);
+					foreach(dSB row in page) {
+						if(name == null || row.Wc(name) == 0 || GO.vs(row.WA(name), value)) {
+							if(name != null && row.Wc(name) == 0) {
+								row.Jo(name, value);
+							}
+							rows.Add(row);
+						}
 					}
+					string next = page.Count == 0 ? null : page[page.Count - 1].WA("rows@next");
+					if(GO.lk(next) || next == previous || GO.TY(next, "|")[0] == "0" || (limit >= 0 && select.GetCriteria() == null && select.GetOrderBy().Count == 0 && rows.Count >= offset + limit)) {
+						break;
+					}
+					input.Jo("rows@next", next);
+					previous = next;
 				}
-				string next = page.Count == 0 ? null : page[page.Count - 1].WA("rows@next");
-				if(GO.lk(next) || next == previous || GO.TY(next, "|")[0] == "0" || (limit >= 0 && rows.Count >= offset + limit)) {
-					break;
+			}
+			return rows;
+		}
+
+		/// <summary>Whether a condition is on an input (sent, the rows do not hold it): = or IN; another comparison is refused.</summary>
+		private static bool Sent(SqlCriteria condition, string table) {
+			SqlColumn column = condition.GetLeft() as SqlColumn;
+			if(column == null || !Array.Exists(Scripts.Columns(table, true), c => GO.vs(c.GetColumnName(), column.GetColumnName()) && GO.vx(c.GetExtraInfo("IsPseudoColumn"), false))) {
+				return false;
+			}
+			if(condition.GetOperator() != ComparisonType.EQUAL && condition.GetOperator() != ComparisonType.IN) {
+				throw new TB("500", "The input [" + column.GetColumnName() + "] takes only = or IN.");
+			}
+			return true;
+		}
+
+		/// <summary>The values of an OR of equalities or an IN over a key or input column that every row meets (through ANDs), else null.</summary>
+		private static List<string> Each(SqlConditionNode condition, ColumnInfo[] columns, ref string name) {
+			SqlCondition pair = condition as SqlCondition;
+			if(pair != null && pair.GetLogicOp() == SqlLogicalOperator.And) {
+				return Each(pair.GetLeft() as SqlConditionNode, columns, ref name) ?? Each(pair.GetRight() as SqlConditionNode, columns, ref name);
+			}
+			List<string> values = new List<string>();
+			string column = null;
+			if(condition == null || !Equalities(condition, values, ref column) || values.Count < 2 || !Array.Exists(columns, c => GO.vs(c.GetColumnName(), column)
+				&& (c.GetIsKey() || GO.vx(c.GetExtraInfo("IsPseudoColumn"), false) || GO.vx(c.GetExtraInfo("other:reflectvalue"), false)))) {
+				return null;
+			}
+			name = column;
+			return values;
+		}
+
+		/// <summary>Whether a condition is only equalities and INs over one column (joined by OR), whose values it adds.</summary>
+		private static bool Equalities(SqlConditionNode condition, List<string> values, ref string column) {
+			SqlCondition pair = condition as SqlCondition;
+			if(pair != null) {
+				return pair.GetLogicOp() == SqlLogicalOperator.Or && Equalities(pair.GetLeft() as SqlConditionNode, values, ref column) && Equalities(pair.GetRight() as SqlConditionNode, values, ref column);
+			}
+			SqlCriteria criteria = condition as SqlCriteria;
+			SqlColumn left = criteria == null ? null : criteria.GetLeft() as SqlColumn;
+			if(left == null || (column != null && !GO.vs(column, left.GetColumnName())) || criteria.GetRight() == null) {
+				return false;
+			}
+			column = left.GetColumnName();
+			SqlExpressionList list = criteria.GetRight() as SqlExpressionList;
+			bool taken = criteria.GetOperator() == ComparisonType.IN && list != null || criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetRight().IsEvaluatable();
+			foreach(SqlExpression item in !taken ? new SqlExpression[0] : list != null ? list.GetExprList() : new[] { criteria.GetRight() }) {
+				if(!values.Contains(item.Evaluate().GetValueAsString(null))) {
+					values.Add(item.Evaluate().GetValueAsString(null));
 				}
-				input.Jo("rows@next", next);
-				previous = next;
 			}
-			List<dSB> cut = new List<dSB>();
-			for(int i = offset; i < rows.Count && (limit < 0 || cut.Count < limit); i++) {
-				cut.Add(rows[i]);
-			}
-			return cut;
+			return taken;
 		}
 
 		/// <summary>EXEC: the procedure's script with the arguments (@name = value) and its inputs' defaults; its outputs are the columns.</summary>
@@ -136,22 +217,6 @@ namespace rto220B {
 			return new RowsResultSet(connection, outputs.Count > 0 ? outputs.ToArray() : Columns(null, rows), rows, rows.Count);
 		}
 
-		/// <summary>The columns a SELECT gives: the table's for *, else each column named (with its alias).</summary>
-		private ColumnInfo[] Selected(string table, SqlParser query) {
-			ColumnInfo[] known = Scripts.Columns(table, true);
-			List<ColumnInfo> selected = new List<ColumnInfo>();
-			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
-				if(column is SqlWildcardColumn) {
-					selected.AddRange(connection.GetColumns(null, null, table));
-					continue;
-				}
-				ColumnInfo info = Array.Find(known, item => GO.vs(item.GetColumnName(), column.GetColumnName()));
-				string name = info == null ? column.GetColumnName() : info.GetColumnName();
-				selected.Add(new ColumnInfo(name, GO.vD(column.GetAlias(), name), info == null ? 16 : info.GetDataType(), info == null ? 2000 : info.GetColumnSize()));
-			}
-			return selected.ToArray();
-		}
-
 		/// <summary>The columns of written rows: the table's that they have, else every name they have.</summary>
 		private ColumnInfo[] Columns(string table, List<dSB> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
@@ -165,64 +230,6 @@ namespace rto220B {
 				}
 			}
 			return columns.ToArray();
-		}
-
-		/// <summary>
-		/// Whether a row meets a condition: comparisons of a column with values (as numbers when both are numbers, else
-		/// as text), IN, IS [NOT] NULL, LIKE, AND, OR and NOT; a condition on a column the row does not have holds.
-		/// </summary>
-		private static bool Matches(SqlConditionNode condition, dSB row) {
-			SqlCondition pair = condition as SqlCondition;
-			if(pair != null) {
-				bool left = Matches(pair.GetLeft() as SqlConditionNode, row);
-				bool right = Matches(pair.GetRight() as SqlConditionNode, row);
-				return pair.GetLogicOp() == SqlLogicalOperator.Or ? left || right : left && right;
-			}
-			if(condition is SqlConditionNot) {
-				return !Matches(((SqlConditionNot)condition).GetCondition(), row);
-			}
-			SqlCriteria criteria = condition as SqlCriteria;
-			SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
-			if(column == null || row.Wc(column.GetColumnName()) == 0) {
-				return true;
-			}
-			string value = row.WA(column.GetColumnName());
-			ComparisonType op = criteria.GetOperator();
-			if(op == ComparisonType.IS || op == ComparisonType.IS_NOT) {
-				return (value == null) == (op == ComparisonType.IS);
-			}
-			if(op == ComparisonType.IN || op == ComparisonType.NOT_IN) {
-				bool found = false;
-				SqlExpressionList list = criteria.GetRight() as SqlExpressionList;
-				if(list != null) {
-					foreach(SqlExpression item in list.GetExprList()) {
-						found = found || Compare(value, item.Evaluate().GetValueAsString(null)) == 0;
-					}
-				}
-				return found == (op == ComparisonType.IN);
-			}
-			string other = criteria.GetRight() == null ? null : criteria.GetRight().Evaluate().GetValueAsString(null);
-			if(value == null || other == null) {
-				return false;
-			}
-			switch(op) {
-				case ComparisonType.EQUAL: return Compare(value, other) == 0;
-				case ComparisonType.NOT_EQUAL: return Compare(value, other) != 0;
-				case ComparisonType.BIGGER: return Compare(value, other) > 0;
-				case ComparisonType.BIGGER_EQUAL: return Compare(value, other) >= 0;
-				case ComparisonType.SMALLER: return Compare(value, other) < 0;
-				case ComparisonType.SMALLER_EQUAL: return Compare(value, other) <= 0;
-				case ComparisonType.LIKE: return Regex.IsMatch(value, "^" + Regex.Escape(other).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-				default: return true;
-			}
-		}
-
-		private static int Compare(string value, string other) {
-			decimal a, b;
-			if(value != null && other != null && decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a) && decimal.TryParse(other, NumberStyles.Float, CultureInfo.InvariantCulture, out b)) {
-				return a.CompareTo(b);
-			}
-			return string.Compare(value, other, StringComparison.OrdinalIgnoreCase);
 		}
 
 		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {

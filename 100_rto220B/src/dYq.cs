@@ -61,6 +61,11 @@ namespace rto220B {
                   		leftExpr = ((SqlCondition)leftExpr).GetRight();
                		}
 
+               		// A NOT on the left, as on the right below, leaves the whole condition unlifted.
+               		if(leftExpr is SqlConditionNot) {
+                  		return false;
+               		}
+
                		string sLeftColumn = "";
 
                		// A condition may be written with the column on either side ("id = 5" or "5 =

@@ -428,9 +428,9 @@ namespace rto220B {
         }
 
         if (strColumn.Equals("id")) {
-          // A lower bound on id maps to min_id and an upper bound to max_id. Equality sets
-          // neither; every id filter is also stored under the operation name.
-          if (strBinaryOp.Equals(">") || strBinaryOp.Equals(">="))
+          // A lower bound on id maps to min_id (only ">": since_id leaves its id out) and an upper bound
+          // to max_id. Equality sets neither; every id filter is also stored under the operation name.
+          if (strBinaryOp.Equals(">"))
             base.S.Jo("min_id", strValue);
           else if (strBinaryOp.Equals("<") || strBinaryOp.Equals("<="))
             base.S.Jo("max_id", strValue);

@@ -219,6 +219,68 @@ namespace BackEnd.Tests.Provider100
             Assert.Equal(new[] { "1|one", "2|two" }, Run(Credentials + "t7", "SELECT ID, Text FROM TweetStream LIMIT 2"));
         }
 
+        private const string Home = "GET " + Api + "statuses/home_timeline.json?";
+
+        /// <summary>Five tweets of the home timeline on two pages (and the last, empty one); 7706 and 7705 have more than two likes.</summary>
+        private void AnswerHomeTimeline()
+        {
+            Answer(Home + "tweet_mode=extended&count=200", "[" + Tweet(7707, "seven", "Wed Oct 10 20:19:24 +0000 2018", 1) + "," + Tweet(7706, "six", "Sat Jan 04 10:00:00 +0000 2020", 5) + "," + Tweet(7705, "five", "Mon Mar 02 10:00:00 +0000 2020", 3) + "]");
+            Answer(Home + "max_id=7704&tweet_mode=extended&count=200", "[" + Tweet(7704, "four", "Tue Dec 31 10:00:00 +0000 2019", 0) + "," + Tweet(7703, "three", "Fri Jun 05 10:00:00 +0000 2020", 2) + "]");
+            Answer(Home + "max_id=7702&tweet_mode=extended&count=200", "[]");
+        }
+
+        private static string Tweet(int id, string text, string created, int likes)
+        {
+            return "{\"id\":" + id + ",\"id_str\":\"" + id + "\",\"full_text\":\"" + text + "\",\"created_at\":\"" + created + "\",\"favorite_count\":" + likes + "}";
+        }
+
+        [Fact]
+        public void KeysAndInputsUnderOrAndInAreReadInTurnAndTheRowsPassTheEngineRowFilter()
+        {
+            AnswerHomeTimeline();
+            foreach (int id in new[] { 7706, 7707 })
+            {
+                Answer("GET " + Api + "statuses/show/" + id + ".json?trim_user=false&include_entities=false&tweet_mode=extended", Tweet(id, "t" + id, "Fri Jun 05 10:00:00 +0000 2020", 2));
+            }
+            foreach (string term in new[] { "cats|1001", "dogs|2001" })
+            {
+                string[] parts = term.Split('|');
+                Answer("GET " + Api + "search/tweets.json?q=" + parts[0] + "&show_user=false&result_type=mixed&tweet_mode=extended&count=100", "{\"statuses\":[" + Tweet(int.Parse(parts[1]), parts[0], "Fri Jun 05 10:00:00 +0000 2020", 2) + "]}");
+                Answer("GET " + Api + "search/tweets.json?q=" + parts[0] + "&max_id=" + (int.Parse(parts[1]) - 1) + "&show_user=false&result_type=mixed&tweet_mode=extended&count=100", "{\"statuses\":[]}");
+            }
+            Answer("GET " + Api + "friends/ids.json?count=5000&cursor=-1", "{\"ids\":[11,12,13],\"next_cursor\":0}");
+            Answer("GET " + Api + "users/lookup.json?user_id=11,12,13", "[{\"id\":11,\"name\":\"A\",\"followers_count\":3},{\"id\":12,\"name\":\"B\",\"followers_count\":1},{\"id\":13,\"name\":\"C\",\"followers_count\":2}]");
+            const string Credential = Credentials + "t8";
+
+            Assert.Equal(new[] { "7706", "7707" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID = '7706' OR ID = '7707'"));
+            Assert.Equal(new[] { "7706", "7707" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID IN ('7706', '7707')"));
+            Assert.Equal(new[] { "1001|cats", "2001|dogs" }, Run(Credential, "SELECT ID, Text FROM Tweets WHERE SearchTerms IN ('cats', 'dogs')"));
+            Assert.Equal(new[] { "7707", "7706" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID >= 7706"));
+            Assert.Equal(new[] { "7706|5", "7705|3", "7703|2" }, Run(Credential, "SELECT ID, Favorite_Count AS Likes FROM Tweets WHERE Created_At > '2020-01-01' ORDER BY Likes DESC"));
+            Assert.Equal(new[] { "2" }, Run(Credential, "SELECT COUNT(*) FROM Tweets WHERE Favorite_Count > 2"));
+            Assert.Equal("The column [Nope] does not exist.", Assert.ThrowsAny<Exception>(() => Run(Credential, "SELECT ID FROM Tweets WHERE Nope = 1")).Message);
+            Assert.Equal(new[] { "13|C", "11|A" }, Run(Credential, "SELECT ID, Name FROM Following WHERE Followers_Count > 1 ORDER BY Followers_Count"));
+        }
+
+        [Fact]
+        public void ADeleteRemovesOnlyTheTweetsItsWholeWhereNames()
+        {
+            AnswerHomeTimeline();
+            Answer("GET " + Api + "statuses/show/7703.json?trim_user=false&include_entities=false&tweet_mode=extended", Tweet(7703, "three", "Fri Jun 05 10:00:00 +0000 2020", 2));
+            foreach (int id in new[] { 7703, 7706, 7707 })
+            {
+                Answer("POST " + Api + "statuses/destroy/" + id + ".json", Tweet(id, "gone", "Fri Jun 05 10:00:00 +0000 2020", 0));
+            }
+            const string Credential = Credentials + "t9";
+
+            Assert.Equal(0, Execute(Credential, "DELETE FROM Tweets WHERE ID = '7703' AND Text = 'nope'").GetRowsAffected());
+            Assert.Equal(2, Execute(Credential, "DELETE FROM Tweets WHERE ID = '7706' OR ID = '7707'").GetRowsAffected());
+            Assert.Equal(1, Execute(Credential, "DELETE FROM Tweets WHERE Text = 'three'").GetRowsAffected());
+
+            Assert.Equal(new[] { "POST " + Api + "statuses/destroy/7706.json", "POST " + Api + "statuses/destroy/7707.json", "POST " + Api + "statuses/destroy/7703.json" },
+                Requests().FindAll(r => r.StartsWith("POST")));
+        }
+
         private sealed class ToLocalServer : IWebRequestCreate
         {
             public WebRequest Create(Uri uri)

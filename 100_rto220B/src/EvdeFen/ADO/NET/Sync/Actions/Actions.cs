@@ -61,6 +61,10 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 
 			// Runs after the reply has been read, so the headers come from this request.
 			GetResponseHeaders(response);
+
+			// The ids' users are looked up (as the followers' are), each a row through ProcessCursor.
+			CURRENT_OP = FILE_OFFSET;
+			rto220B.Jld.LookUp(this, this, userIds, response.Item);
 		}
 
 		public
