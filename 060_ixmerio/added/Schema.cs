@@ -85,17 +85,27 @@ namespace ixmerio {
 		}
 
 		/// <summary>
-		/// Collects the values that the criteria compare column key with (key = value, also in OR and AND trees),
-		/// as SQL literals.
+		/// Collects the values that the criteria compare column key with (key = value or IN, also in OR and AND
+		/// trees), as SQL literals: from an OR only when each of its sides names the key's values.
 		/// </summary>
 		public static void G(SqlExpression criteria, nBB<string> values, string key) {
 			SqlCondition condition = criteria as SqlCondition;
 			if (condition != null) {
+				int before = values.uf();
 				G(condition.GetLeft(), values, key);
+				int left = values.uf();
 				G(condition.GetRight(), values, key);
+				while (condition.GetLogicOp() == SqlLogicalOperator.Or && (left == before || values.uf() == left) && values.uf() > before) {
+					values.RemoveAt(values.uf() - 1);
+				}
 				return;
 			}
 			SqlCriteria comparison = criteria as SqlCriteria;
+			if (comparison != null && comparison.GetOperator() == ComparisonType.IN && comparison.GetRight() is SqlExpressionList) {
+				foreach (SqlExpression item in ((SqlExpressionList)comparison.GetRight()).GetExprList()) {
+					G(new SqlCriteria(comparison.GetLeft(), ComparisonType.EQUAL, item), values, key);
+				}
+			}
 			if (comparison == null || comparison.GetOperator() != ComparisonType.EQUAL) {
 				return;
 			}

@@ -210,8 +210,8 @@ namespace ixmerio {
 	/// rows: one per element at each "repeatelement" (and per element at a "subrepeatelement" below it), its values
 	/// by element path ("a_b", the second of a name "b_1") and by column (the columns' "other:xPath", else their
 	/// name). A "resultcodexpath" whose value is not "resultsuccesscode" refuses the answer with the text at
-	/// "errormsgxpath"; without one, that text is the rows' "" value. Each row goes to the handler as the context's
-	/// output item.
+	/// "errormsgxpath" (the first of its paths, "a|b", that the answer holds); without one, that text is the rows' ""
+	/// value. Each row goes to the handler as the context's output item.
 	/// </summary>
 	internal class YsO {
 		public static string M = "DOCUMENT";
@@ -312,9 +312,10 @@ namespace ixmerio {
 		internal static void Read(rDD context, ta columns, rhf settings, II handler, string answer) {
 			XmlDocument document = Yst.Load(answer);
 			string error = null;
-			string errorPath = settings.lt("errormsgxpath");
-			if (!LE.rW(errorPath) && Yst.Select(document, errorPath).Count > 0) {
-				error = Yst.Select(document, errorPath)[0].InnerText;
+			foreach (string errorPath in LE.ax(settings.lt("errormsgxpath"), "").Split('|')) {
+				if (error == null && !LE.rW(errorPath) && Yst.Select(document, errorPath).Count > 0) {
+					error = Yst.Select(document, errorPath)[0].InnerText;
+				}
 			}
 			string codePath = settings.lt("resultcodexpath");
 			if (!LE.rW(codePath) && Yst.Select(document, codePath).Count > 0) {

@@ -111,7 +111,8 @@ namespace ixmerio {
             if (matches) {
               matches = !column.Op().ToLower().Equals("settlementtime");
               if (matches) {
-                matches = !column.Op().ToLower().Equals("batchid") && !column.Op().ToLower().Equals("transid") && !column.Op().ToLower().Equals("customerprofileid") && !column.Op().ToLower().Equals("customerpaymentprofileid");
+                // A key id is sent only from an equality; a range on it is left to the rows.
+                matches = op != EvdeFen.Sql.ComparisonType.EQUAL || !column.Op().ToLower().Equals("batchid") && !column.Op().ToLower().Equals("transid") && !column.Op().ToLower().Equals("customerprofileid") && !column.Op().ToLower().Equals("customerpaymentprofileid");
                 if (matches) {
                   matches = column.Op().ToLower().Equals("includestatistics");
                   if (matches) {

@@ -25,7 +25,7 @@ namespace ixmerio
          LE.JT(input.lt(),settings,false);
          Yma.q(context,settings);
          ParseQuery(input);
-         limit=query.dpv.GetLimit();
+         limit=-1; // WHERE, ORDER BY, OFFSET and LIMIT go to the row filter: every row is read
          tableName=query.dpv.GetTableName().ToLower();
          includeStatistics=LE.ak(query.D(),false);
          if(LE.rW(input.li("test")))
@@ -180,6 +180,10 @@ namespace ixmerio
                {
                   context.Yj("batchid",(string)query.q().n("batchid"));
                }
+               if(operation.Contains("transactionlist")&&rowCount%1000==0)
+               {
+                  context.Yj("rows@next",(rowCount/1000+1).ToString());
+               }
                context.lN();
             }
          }
@@ -305,6 +309,7 @@ namespace ixmerio
          builder.SY("<getTransactionListRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<batchId>"+EscapeXml((string)query.q().n("batchid"))+"</batchId>");
+         builder.SY(Paging());
          builder.SY("</getTransactionListRequest>");
          string result=builder.ToString();
          return result;
@@ -321,6 +326,7 @@ namespace ixmerio
          builder.SY("<getTransactionListForCustomerRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
          builder.SY("<customerProfileId>"+EscapeXml((string)query.q().n("customerprofileid"))+"</customerProfileId>");
+         builder.SY(Paging());
          builder.SY("</getTransactionListForCustomerRequest>");
          string result=builder.ToString();
          return result;
@@ -331,9 +337,16 @@ namespace ixmerio
          rmP builder=new rmP();
          builder.SY("<getUnsettledTransactionListRequest xmlns=\"AnetApi/xml/v1/schema/AnetApiSchema.xsd\">");
          builder.SY(BuildAuthentication(values));
+         builder.SY(Paging());
          builder.SY("</getUnsettledTransactionListRequest>");
          string result=builder.ToString();
          return result;
+      }
+
+      /// <summary>The page of a transaction list to read (1000 rows a page, by id; "rows@next" gives the next page).</summary>
+      private string Paging()
+      {
+         return "<sorting><orderBy>id</orderBy><orderDescending>false</orderDescending></sorting><paging><limit>1000</limit><offset>"+LE.aN(context.li("rows@next"),1)+"</offset></paging>";
       }
 
       private string BuildSettledBatchListRequest(rhf values,ReportingOperation.DateRange range)
@@ -482,11 +495,11 @@ namespace ixmerio
             {
                if(comparison.Equals("<"))
                {
-                  date.q(-1);
+                  date.D(-1);
                }
                else if(comparison.Equals(">"))
                {
-                  date.q(1);
+                  date.D(1);
                }
             }
             else
@@ -604,7 +617,9 @@ namespace ixmerio
             throw new ws("AuthorizeDotNetOps","An Operation must be specified within the rsd file.");
          }
          settings.ul("data",request);
-         settings.ul("errormsgxpath",context.li("ResponseXpath")+"/errors/error/errorText");
+         settings.ul("errormsgxpath",context.li("ResponseXpath")+"/errors/error/errorText|/createTransactionResponse/messages/message/text");
+         settings.ul("resultcodexpath","/createTransactionResponse/messages/resultCode");
+         settings.ul("resultsuccesscode","Ok");
          settings.ul("RepeatElement",context.li("ResponseXpath"));
          settings.ul("method","POST");
          settings.ul("contenttype","text/xml");
@@ -675,7 +690,7 @@ namespace ixmerio
          builder.SY("<amount>"+EscapeXml(values.lt("amount"))+"</amount>");
          builder.SY("<refTransId>"+EscapeXml(values.lt("transid"))+"</refTransId>");
          string invoiceNumber=values.lt("InvoiceNumber");
-         string description=values.lt("InvoiceNumber");
+         string description=values.lt("Orderdescription");
          if(!(invoiceNumber==null&&description==null))
          {
             builder.SY("<order>");
@@ -742,7 +757,7 @@ namespace ixmerio
          builder.SY("</creditCard>");
          builder.SY("</payment>");
          string invoiceNumber=values.lt("InvoiceNumber");
-         string description=values.lt("InvoiceNumber");
+         string description=values.lt("TransactionDescription");
          if(!(invoiceNumber==null&&description==null))
          {
             builder.SY("<order>");

@@ -91,7 +91,7 @@ namespace BackEnd.Tests.Provider060
                 Assert.Equal(new[] { "60001|2024-03-05 10:15|15.50|S60001", "600002|2024-03-06 10:15|16.50|S600002" }, rows);
                 LocalHttpServer.Request request = Assert.Single(server.Requests);
                 Assert.Equal("POST /xml/v1/request.api", request.Method + " " + request.PathAndQuery);
-                Assert.Equal("<getTransactionListRequest xmlns=\"" + Api + "\"><merchantAuthentication><name>merchant</name><transactionKey>k3y</transactionKey></merchantAuthentication><batchId>9876</batchId></getTransactionListRequest>", request.Body);
+                Assert.Equal("<getTransactionListRequest xmlns=\"" + Api + "\"><merchantAuthentication><name>merchant</name><transactionKey>k3y</transactionKey></merchantAuthentication><batchId>9876</batchId><sorting><orderBy>id</orderBy><orderDescending>false</orderDescending></sorting><paging><limit>1000</limit><offset>1</offset></paging></getTransactionListRequest>", request.Body);
             }
         }
 
@@ -228,6 +228,58 @@ namespace BackEnd.Tests.Provider060
                 Assert.IsType<LicenseException>(Assert.ThrowsAny<Exception>(() => command.ExecuteReader()).InnerException);
                 Assert.IsType<LicenseException>(Assert.ThrowsAny<Exception>(() => command.ExecuteNonQuery()).InnerException);
                 Assert.Empty(server.Requests);
+            }
+        }
+
+        private static string Unsettled(int from, int to)
+        {
+            string transactions = "";
+            for (int i = from; i <= to; i++)
+            {
+                transactions += "<transaction><transId>" + (60000 + i) + "</transId><lastName>" + (i % 3 == 0 ? "Medlar" : "Quince") + "</lastName><settleAmount>" + (i == 8 ? 80 : i == 6 ? 60 : i) + ".25</settleAmount></transaction>";
+            }
+            return "<getUnsettledTransactionListResponse xmlns=\"" + Api + "\"><messages><resultCode>Ok</resultCode></messages><transactions>" + transactions + "</transactions></getUnsettledTransactionListResponse>";
+        }
+
+        [Fact]
+        public void LimitOffsetPagesKeysAndDateBoundsGiveTheRowsTheStatementNames()
+        {
+            string day = DateTime.UtcNow.AddDays(-3).ToString("yyyy-MM-dd");
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { ContentType = "text/xml", Body =
+                request.Body.Contains("<offset>2</offset>") ? Unsettled(1001, 1150) : request.Body.Contains("Unsettled") ? Unsettled(1, 1000)
+                : request.Body.Contains("SettledBatch") ? "<getSettledBatchListResponse xmlns=\"" + Api + "\"><messages><resultCode>Ok</resultCode></messages><batchList><batch><batchId>9001</batchId><settlementTimeUTC>" + day + "T00:00:00Z</settlementTimeUTC></batch><batch><batchId>9002</batchId><settlementTimeUTC>" + day + "T15:30:00Z</settlementTimeUTC></batch></batchList></getSettledBatchListResponse>"
+                : Transactions(request.Body.Contains("9002") ? "90021" : "90031") }))
+            {
+                serverUrl = server.BaseUrl;
+                Assert.Equal(new[] { "60008", "60006" }, Select("SELECT TransId FROM UnsettledTransactionList WHERE TransId < '60010' ORDER BY SettleAmount DESC LIMIT 2"));
+                Assert.Equal(new[] { "60003|Medlar" }, Select("SELECT TransId, LastName FROM UnsettledTransactionList WHERE LastName = 'Medlar' LIMIT 1"));
+                Assert.Equal(new[] { "60004", "60005" }, Select("SELECT TransId FROM UnsettledTransactionList WHERE TransId < '60010' LIMIT 2 OFFSET 3"));
+                Assert.Equal(new[] { "1150" }, Select("SELECT COUNT(*) FROM UnsettledTransactionList"));
+                Assert.Contains("<paging><limit>1000</limit><offset>2</offset></paging>", server.Requests[server.Requests.Count - 1].Body);
+
+                Assert.Contains("BatchId must be specified", Assert.ThrowsAny<Exception>(() => Select("SELECT TransId FROM TransactionList WHERE BatchId >= '9002' AND BatchId <= '9003'")).Message);
+                Assert.Contains("BatchId must be specified", Assert.ThrowsAny<Exception>(() => Select("SELECT TransId FROM TransactionList WHERE BatchId = '9002' OR LastName = 'Medlar'")).Message);
+                Assert.Equal(new[] { "90021|9002", "90031|9003" }, Select("SELECT TransId, BatchId FROM TransactionList WHERE BatchId IN ('9002', '9003')"));
+                Assert.Equal(new[] { "9002" }, Select("SELECT BatchId FROM SettledBatchList WHERE SettlementTime > '" + day + "'"));
+            }
+        }
+
+        [Fact]
+        public void ProceduresSendTheGivenDescriptionAndRefuseAnErrorAnswer()
+        {
+            using (LocalHttpServer server = Server("<createTransactionResponse xmlns=\"" + Api + "\"><messages><resultCode>Error</resultCode><message><code>E00007</code><text>User authentication failed due to invalid authentication values.</text></message></messages></createTransactionResponse>"))
+            {
+                foreach (string procedure in new[] { "CaptureTransaction|Orderdescription", "ChargeCreditCard|TransactionDescription" })
+                {
+                    QueryParameterCollection given = new QueryParameterCollection();
+                    foreach (string pair in new[] { "TransId=7", "Amount=5.00", "CardNumber=4111111111111111", "ExpirationMonth=12", "ExpirationYear=2030", "CardCode=123", "InvoiceNumber=INV1", procedure.Split('|')[1] + "=Books" })
+                    {
+                        given.Add(new QueryParameter("@" + pair.Split('=')[0], pair.Split('=')[1]));
+                    }
+                    Exception error = Assert.ThrowsAny<Exception>(() => Drivers.Builtin.AuthorizeNet.CreateStatement(Connect("bad"), (int)CommandType.StoredProcedure, procedure.Split('|')[0]).ExecuteDataAccess(given).Next());
+                    Assert.Contains("User authentication failed", error.Message);
+                    Assert.Contains("<order><invoiceNumber>INV1</invoiceNumber><description>Books</description></order>", server.Requests[server.Requests.Count - 1].Body);
+                }
             }
         }
 
