@@ -311,13 +311,16 @@ namespace rlo220g {
 			return op.Success ? op.Groups[1].Value : null;
 		}
 
-		/// <summary>The default values of a script's inputs, for the inputs the settings do not have.</summary>
+		/// <summary>The default values of a script's inputs, for the inputs the settings do not have; a required input without a value is refused.</summary>
 		public static void Defaults(string key, jcx settings) {
 			foreach(Match input in Regex.Matches(Tgn.R().Y(key) ?? "", "<input\\s([^>]*?)/>")) {
 				Dictionary<string, string> values = Values(input.Groups[1].Value);
 				string name = Value(values, "name");
 				if(values.ContainsKey("default") && name != null && xa.hw(settings.yG(name))) {
 					settings.qK(name, values["default"]);
+				}
+				if(xa.wp(Value(values, "required"), "true") && name != null && xa.hw(settings.yG(name))) {
+					throw new Tn("500", "The input [" + name + "] is required.");
 				}
 			}
 		}

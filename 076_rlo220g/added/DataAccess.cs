@@ -8,8 +8,9 @@ namespace rlo220g {
 	/// The provider's data-access layer over its connection (the bottom of the chain): a statement runs through the
 	/// operation its table's script names for it (a sheet's: SYS_DATA's), a SELECT on Sheets split by YjY first and a
 	/// SELECT on a sheet read a page at a time (while its rows say "rows@next"); EXEC runs a procedure's script. The
-	/// conditions and the LIMIT/OFFSET the operations leave to the rows once they are read are applied here. Tables
-	/// and columns come from the connection.
+	/// rows read are typed by their columns and the engine's row filter applies the SELECT to them (WHERE, ORDER BY,
+	/// OFFSET/LIMIT, the select list, COUNT). A DELETE whose WHERE is more than "key = value" reads the rows first and
+	/// deletes those that meet it, one by one. Tables and columns come from the connection.
 	/// </summary>
 	internal class GoogleSheetsDataAccess : ProxyIDataAccess {
 		private readonly Vc connection;
@@ -49,19 +50,28 @@ namespace rlo220g {
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			StatementType type = query.GetStatementType();
 			if(type == StatementType.SELECT) {
-				return new RowsResultSet(Selected(connection, query), Select(connection, query), -1);
+				ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
+				return RowFilter.Apply(table, Typed(table, Select(connection, query)), query.GetSelect(), -1);
 			}
 			if(type == StatementType.EXEC) {
 				return Exec(query);
 			}
 			string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
-			jlb context = Run(connection, query, method, null, null);
-			jrS<jcx> rows = connection.pu().Results ?? context.Rows;
-			connection.pu().Results = null;
-			return new RowsResultSet(Columns(rows), rows, context.AffectedRows >= 0 ? context.AffectedRows : rows.Count());
+			jrS<jcx> rows = new jrS<jcx>();
+			int affected = 0;
+			foreach(SqlParser each in type == StatementType.DELETE && query.GetStatement().GetCriteria() != null && !KeyEquality(query.GetStatement().GetCriteria()) ? Deletes(query) : new List<SqlParser> { query }) {
+				jlb context = Run(connection, each, method, null, null);
+				jrS<jcx> done = connection.pu().Results ?? context.Rows;
+				connection.pu().Results = null;
+				foreach(jcx row in done) {
+					rows.Add(row);
+				}
+				affected += context.AffectedRows >= 0 ? context.AffectedRows : done.Count();
+			}
+			return new RowsResultSet(Columns(rows), rows, affected);
 		}
 
-		/// <summary>The rows of a SELECT: each statement YjY splits it into (or itself) read page by page, then filtered and cut.</summary>
+		/// <summary>The rows of a SELECT: each statement YjY splits it into (or itself) read page by page (the row filter applies the rest).</summary>
 		internal static jrS<jcx> Select(Vc connection, SqlParser query) {
 			jrS<jcx> rows = new jrS<jcx>();
 			SQLQuery[] parts = new YjY().pL(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
@@ -71,9 +81,7 @@ namespace rlo220g {
 				while(true) {
 					jrS<jcx> page = Run(connection, part.GetQuery(), "GET", input, state).Rows;
 					foreach(jcx row in page) {
-						if(query.GetStatement().GetCriteria() == null || Matches(query.GetStatement().GetCriteria(), row)) {
-							rows.Add(row);
-						}
+						rows.Add(row);
 					}
 					if(page.k() == 0 || xa.hw(page.W().yG("rows@next"))) {
 						break;
@@ -81,16 +89,47 @@ namespace rlo220g {
 					input.qK("rows@next", "1");
 				}
 			}
-			SqlQueryStatement select = query.GetSelect();
-			bool sheet = !Scripts.Tables().Exists(name => xa.wp(name, query.GetStatement().GetTableName()));
-			if(sheet && connection.wf("ShowEmptyRows", false)) {
-				return rows;
+			return rows;
+		}
+
+		/// <summary>The rows as values of the table's columns, each read as its column's type (a value the row lacks is NULL).</summary>
+		private static List<object[]> Typed(ColumnInfo[] table, jrS<jcx> rows) {
+			List<object[]> typed = new List<object[]>();
+			foreach(jcx row in rows) {
+				typed.Add(Array.ConvertAll(table, column => RowFilter.Typed(row.yG(column.GetColumnName()), column.GetDataType())));
 			}
-			jrS<jcx> cut = new jrS<jcx>();
-			for(int i = Math.Max(select.GetOffset(), 0); i < rows.k() && (select.GetLimit() < 0 || cut.k() < select.GetLimit()); i++) {
-				cut.Add(rows.S(i));
+			return typed;
+		}
+
+		/// <summary>Whether a condition is only "key = value" (the key is the PrimaryKeyIdentifier column, Id by default).</summary>
+		private bool KeyEquality(SqlConditionNode condition) {
+			SqlCriteria criteria = condition as SqlCriteria;
+			return criteria != null && criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlGeneralColumn && criteria.GetRight() is SqlValueExpression
+				&& xa.wp(((SqlGeneralColumn)criteria.GetLeft()).GetColumnName(), xa.wO(connection.GetConnectionProperty("primaryKeyIdentifier"), "id"));
+		}
+
+		/// <summary>
+		/// A DELETE whose WHERE is more than "key = value": the rows that meet the whole WHERE are read first, and each is
+		/// deleted by its key ("key = @id"), the highest row first (so the rows above keep their numbers).
+		/// </summary>
+		private List<SqlParser> Deletes(SqlParser query) {
+			string table = "[" + query.GetStatement().GetTableName().Replace("]", "]]") + "]", key = "[" + xa.wO(connection.GetConnectionProperty("primaryKeyIdentifier"), "id") + "]";
+			ColumnInfo[] columns = connection.GetColumns(null, null, query.GetStatement().GetTableName());
+			SqlQueryStatement select = SqlParser.Parse("SELECT " + key + " FROM " + table).GetSelect();
+			select.SetCriteria(query.GetStatement().GetCriteria());
+			IResultSet read = RowFilter.Apply(columns, Typed(columns, Select(connection, SqlParser.Parse("SELECT * FROM " + table))), select, -1);
+			List<long> ids = new List<long>();
+			while(read.Next()) {
+				ids.Add(Convert.ToInt64(read.GetValue(0), CultureInfo.InvariantCulture));
 			}
-			return cut;
+			ids.Sort((a, b) => b.CompareTo(a));
+			return ids.ConvertAll(id => {
+				SqlParser delete = SqlParser.Parse("DELETE FROM " + table + " WHERE " + key + " = @id");
+				foreach(SqlValueExpression parameter in delete.GetStatement().GetParameterList()) {
+					parameter.SetParameterValue(id);
+				}
+				return delete;
+			});
 		}
 
 		/// <summary>Runs the operation the table's script names for the method.</summary>
@@ -125,22 +164,6 @@ namespace rlo220g {
 			return new RowsResultSet(Columns(rows), rows, rows.k());
 		}
 
-		/// <summary>The columns a SELECT gives: the table's for *, else each column (a formula under its alias).</summary>
-		private static ColumnInfo[] Selected(Vc connection, SqlParser query) {
-			ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
-			List<ColumnInfo> selected = new List<ColumnInfo>();
-			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
-				if(column is SqlWildcardColumn) {
-					selected.AddRange(table);
-					continue;
-				}
-				ColumnInfo info = Array.Find(table, item => xa.wp(item.GetColumnName(), column.GetColumnName()));
-				string name = column is SqlFormulaColumn || info == null ? xa.wO(column.GetAlias(), column.GetColumnName()) : info.GetColumnName();
-				selected.Add(new ColumnInfo(name, xa.wO(column.GetAlias(), name), info == null ? 16 : info.GetDataType(), 255));
-			}
-			return selected.ToArray();
-		}
-
 		/// <summary>The columns of result rows: every name they have, in order.</summary>
 		private static ColumnInfo[] Columns(jrS<jcx> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
@@ -152,60 +175,6 @@ namespace rlo220g {
 				}
 			}
 			return columns.ToArray();
-		}
-
-		/// <summary>
-		/// Whether a row meets a condition: comparisons of a column with values (as numbers when both are numbers, else
-		/// as text), IN, IS [NOT] NULL, LIKE, AND, OR and NOT; a condition on no column of the row holds.
-		/// </summary>
-		private static bool Matches(SqlConditionNode condition, jcx row) {
-			SqlCondition pair = condition as SqlCondition;
-			if(pair != null) {
-				return pair.GetLogicOp() == SqlLogicalOperator.Or ? Matches(pair.GetLeft(), row) || Matches(pair.GetRight(), row) : Matches(pair.GetLeft(), row) && Matches(pair.GetRight(), row);
-			}
-			if(condition is SqlConditionNot) {
-				return !Matches(((SqlConditionNot)condition).GetCondition(), row);
-			}
-			SqlCriteria criteria = condition as SqlCriteria;
-			SqlGeneralColumn column = criteria == null ? null : criteria.GetLeft() as SqlGeneralColumn;
-			if(column == null || row.yM(column.GetColumnName()) == 0) {
-				return true;
-			}
-			string value = row.yG(column.GetColumnName());
-			ComparisonType op = criteria.GetOperator();
-			if(op == ComparisonType.IS || op == ComparisonType.IS_NOT) {
-				return (value == null) == (op == ComparisonType.IS);
-			}
-			if(op == ComparisonType.IN || op == ComparisonType.NOT_IN) {
-				bool found = false;
-				SqlExpressionList list = criteria.GetRight() as SqlExpressionList;
-				foreach(SqlExpression item in list == null ? new SqlCollection<SqlExpression>() : list.GetExprList()) {
-					found = found || Compare(value, item.Evaluate().GetValueAsString(null)) == 0;
-				}
-				return found == (op == ComparisonType.IN);
-			}
-			string other = criteria.GetRight() == null ? null : criteria.GetRight().Evaluate().GetValueAsString(null);
-			if(value == null || other == null) {
-				return false;
-			}
-			switch(op) {
-				case ComparisonType.EQUAL: return Compare(value, other) == 0;
-				case ComparisonType.NOT_EQUAL: return Compare(value, other) != 0;
-				case ComparisonType.BIGGER: return Compare(value, other) > 0;
-				case ComparisonType.BIGGER_EQUAL: return Compare(value, other) >= 0;
-				case ComparisonType.SMALLER: return Compare(value, other) < 0;
-				case ComparisonType.SMALLER_EQUAL: return Compare(value, other) <= 0;
-				case ComparisonType.LIKE: return System.Text.RegularExpressions.Regex.IsMatch(value, "^" + System.Text.RegularExpressions.Regex.Escape(other).Replace("%", ".*").Replace("_", ".") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
-				default: return true;
-			}
-		}
-
-		private static int Compare(string value, string other) {
-			double a, b;
-			if(value != null && other != null && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a) && double.TryParse(other, NumberStyles.Float, CultureInfo.InvariantCulture, out b)) {
-				return a.CompareTo(b);
-			}
-			return string.CompareOrdinal(value, other);
 		}
 
 		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {

@@ -60,10 +60,10 @@ namespace rlo220g {
 			return false;
 		}
 
-		/// <summary>Adds the values a condition gives a column (column = value, column IN (...)).</summary>
+		/// <summary>Adds the values a condition gives a column (column = value, column IN (...)) that every row must meet (through ANDs).</summary>
 		public static void H(SqlConditionNode condition, PIQ<string> values, string column) {
 			SqlCondition pair = condition as SqlCondition;
-			if(pair != null) {
+			if(pair != null && pair.GetLogicOp() == SqlLogicalOperator.And) {
 				H(pair.GetLeft(), values, column);
 				H(pair.GetRight(), values, column);
 				return;

@@ -261,10 +261,10 @@ namespace rlo220g
 				// get the start and limit so I can construct the range if provided. Honor use header after calculating the start/limit
 				if (base.m != null && base.m.GetStatementType() == EvdeFen.Sql.StatementType.SELECT)
 				{
-					// Without showEmptyRows the range starts at 0 and is open-ended (-1), leaving
-					// offset and limit to later processing.
-					start = !cun ?  0 : System.Math.Max(base.m.GetSelect().GetOffset(), 0);
-					limit = !cun ? -1 : base.m.GetSelect().GetLimit();
+					// The range starts at 0 and is open-ended (-1), also with showEmptyRows: offset and
+					// limit are applied to the rows after the WHERE and ORDER BY.
+					start = 0;
+					limit = -1;
 
 					if(!cun && useHeader)
 					{
@@ -493,8 +493,8 @@ namespace rlo220g
 				string colName = column.GetColumnName();
 
 				// Unknown columns are an error when a header row names the columns; without one
-				// they are taken as column letters.
-				if (base.k.I(colName, colName) == false && !(column is EvdeFen.Sql.SqlWildcardColumn))
+				// they are taken as column letters. A function (COUNT) is applied to the rows.
+				if (base.k.I(colName, colName) == false && !(column is EvdeFen.Sql.SqlWildcardColumn) && !(column is EvdeFen.Sql.SqlFormulaColumn))
 				{
 					if (xa.wF(base.N.yG("Header"), true) == true)
 					{

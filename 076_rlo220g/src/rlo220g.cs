@@ -859,7 +859,7 @@ namespace rlo220g
             PIQ<int> ids = new PIQ<int>();
             ids.Add(this.ReadIdFromCriteria());
             this.BuildDeleteRequest(ids);
-            jcx row = ((jDY)this).F.yK();
+            jcx row = new jcx();
             row.qK("id", ids.nV(0) + "");
             this.q.Add(row);
         }
@@ -903,7 +903,7 @@ namespace rlo220g
                     ids.Add(id);
                 }
 
-                result = ((jDY)this).F.yK();
+                result = new jcx();
                 result.qK("id", id + "");
                 result.qK("Success", "True");
                 base.C.Add(result);
@@ -972,7 +972,7 @@ namespace rlo220g
             }
             else
             {
-                throw YjV.k("500", "[{0}] column is required in the WHERE clause in order to perform this operation");
+                throw YjV.k("500", "[{0}] column is required in the WHERE clause in order to perform this operation", this.cup);
             }
 
             return id;
@@ -1169,7 +1169,7 @@ namespace rlo220g
                                                             {
                                                                 // Trashed spreadsheets are left out unless
                                                                 // ShowTrashedFiles is true.
-                                                                query = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false) ? "mimeType='application/vnd.google-apps.spreadsheet'" : "trashed=falseandmimeType='application/vnd.google-apps.spreadsheet'";
+                                                                query = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false) ? "mimeType='application/vnd.google-apps.spreadsheet'" : "trashed=false and mimeType='application/vnd.google-apps.spreadsheet'";
                                                                 condition = this.c.g().S("name") == null;
                                                                 if (!condition)
                                                                 {
@@ -1254,7 +1254,9 @@ namespace rlo220g
             // A lone wildcard asks for every field with "*". Otherwise the list holds column field
             // names, using fieldname, then internalname, then the column name, and leaves out
             // columns marked excludefilter.
-            bool condition = columns.Size() != 1 || !((object)columns.Get(0) is EvdeFen.Sql.SqlWildcardColumn);
+            // A WHERE or ORDER BY is applied to the rows, so they then hold every field too.
+            EvdeFen.Sql.SqlQueryStatement select = ((jDY)this).m.GetSelect();
+            bool condition = (columns.Size() != 1 || !((object)columns.Get(0) is EvdeFen.Sql.SqlWildcardColumn)) && select.GetCriteria() == null && (select.GetOrderBy() == null || select.GetOrderBy().Count == 0);
             if (!condition)
             {
                 result = "*";
@@ -1263,7 +1265,12 @@ namespace rlo220g
             {
                 for (int index = 0; index < columns.Size(); index++)
                 {
-                    info = ((jDY)this).k.d(columns.Get(index).GetColumnName());
+                    info = columns.Get(index) is EvdeFen.Sql.SqlFormulaColumn ? null : ((jDY)this).k.d(columns.Get(index).GetColumnName());
+                    if (info == null)
+                    {
+                        return "*";
+                    }
+
                     condition = xa.wF(info.GetExtraInfo("other:excludefilter"), false);
                     if (!condition)
                     {
@@ -1319,6 +1326,12 @@ namespace rlo220g
             // Equality on Spreadsheets.name is pushed down only when the value passes YjD.S or
             // YjD.g. Otherwise it returns false and the filter stays in the query.
             bool condition = !xa.wp(column.q.GetColumnName(), "name") || !xa.wp(column.q.GetTableName(), "Spreadsheets");
+            // Only an equality (or, on the name, an IN) that is not under a NOT is taken; any other
+            // comparison (LIKE, a range) is left to the rows.
+            if (flag || comparison != EvdeFen.Sql.ComparisonType.EQUAL && (comparison != EvdeFen.Sql.ComparisonType.IN || condition))
+            {
+                return false;
+            }
             if (!condition)
             {
                 condition = xa.hw(value.c);

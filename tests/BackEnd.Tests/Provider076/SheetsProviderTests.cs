@@ -34,7 +34,7 @@ namespace BackEnd.Tests.Provider076
                 string[] row = new string[result.GetColumnCount()];
                 for (int i = 0; i < row.Length; i++)
                 {
-                    row[i] = (string)result.GetValue(i);
+                    row[i] = Convert.ToString(result.GetValue(i), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 rows.Add(string.Join("|", row));
             }
@@ -115,8 +115,52 @@ namespace BackEnd.Tests.Provider076
                 List<string> rows = Run(Chain("OAuthAccessToken=t"), "SELECT Id, OwnerEmail, ParentIds FROM Spreadsheets WHERE Name = 'Budget'", out affected);
 
                 Assert.Equal(new[] { "s1|ann@x.org|f1,f2", "s2||" }, rows);
-                string search = "GET /drive/v3/files?q=trashed=falseandmimeType='application/vnd.google-apps.spreadsheet' and name = 'Budget'&fields=nextPageToken,files(id,owners,parents)&pageSize=1000";
+                string search = "GET /drive/v3/files?q=trashed=false and mimeType='application/vnd.google-apps.spreadsheet' and name = 'Budget'&fields=*&pageSize=1000";
                 Assert.Equal(new[] { search + " Bearer t", search + "&pageToken=p2 Bearer t" }, service.Requests);
+            }
+        }
+
+        private const string Fruits = "{\"values\":[[\"Fruit\",\"Amount\",\"Organic\",\"Notes\"],[\"Plum\",\"12\",\"TRUE\",\"sweet\"],[\"Apricot\",\"3\",\"FALSE\"],[\"Fig\",\"7\",\"TRUE\",\"dry\"]]}";
+
+        [Fact]
+        public void ReadsApplyTheWholeSelectToTypedRowsAndSendOnlyExactConditions()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing).Answer(200, Fruits).Answer(200, Fruits).Answer(200, Fruits).Answer(200, Fruits).Answer(200, Fruits).Answer(200, Fruits)
+                    .Answer(200, "{\"nextPageToken\":\"p2\",\"files\":[{\"id\":\"s1\",\"name\":\"Budget\"},{\"id\":\"s2\",\"name\":\"Plan\"}]}")
+                    .Answer(200, "{\"files\":[{\"id\":\"s3\",\"name\":\"Budget 2024\"}]}");
+                IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t");
+                int affected;
+
+                Assert.Equal(new[] { "Plum|12", "Fig|7" }, Run(chain, "SELECT Fruit, Amount AS A FROM Budget_Sheet1 WHERE Organic = true ORDER BY 2 DESC", out affected));
+                Assert.Equal(new[] { "Plum", "Fig" }, Run(chain, "SELECT Fruit FROM Budget_Sheet1 WHERE Notes IS NOT NULL", out affected));
+                Assert.Equal(new[] { "3|Apricot" }, Run(chain, "SELECT Id, Fruit FROM Budget_Sheet1 ORDER BY Amount LIMIT 1", out affected));
+                Assert.Equal(new[] { "2" }, Run(chain, "SELECT COUNT(*) FROM Budget_Sheet1 WHERE Amount > 5", out affected));
+                Assert.Contains("[Colour]", Assert.ThrowsAny<Exception>(() => Run(chain, "SELECT * FROM Budget_Sheet1 WHERE Colour = 'red'", out affected)).Message);
+                Assert.Equal(new[] { "s1", "s3" }, Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Spreadsheets WHERE Name LIKE 'Budget%'", out affected));
+                Assert.EndsWith("q=trashed=false and mimeType='application/vnd.google-apps.spreadsheet'&fields=*&pageSize=1000&pageToken=p2 Bearer t", service.Requests[8]);
+            }
+        }
+
+        [Fact]
+        public void DeleteChangesOnlyTheRowsItsWholeWhereNamesHighestFirst()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing).Answer(200, Fruits).Answer(200, Fruits).Answer(200, Fruits)
+                    .Answer(200, "{\"replies\":[{}]}").Answer(200, "{\"replies\":[{}]}");
+                IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t0k");
+                int affected;
+
+                Assert.Empty(Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 2 AND Fruit = 'Fig'", out affected));
+                Assert.Equal(0, affected);
+                Assert.Equal(new[] { "4", "3" }, Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id IN (3, 4) OR Id > 9", out affected));
+                Assert.Equal(2, affected);
+                Assert.Equal(6, service.Requests.Count);
+                Assert.EndsWith("\"startIndex\":3,\"endIndex\":4}}}]}", service.Requests[4]);
+                Assert.EndsWith("\"startIndex\":2,\"endIndex\":3}}}]}", service.Requests[5]);
+                Assert.Equal("[id] column is required in the WHERE clause in order to perform this operation", Assert.Throws<Tn>(() => Run(chain, "DELETE FROM Budget_Sheet1", out affected)).Message);
             }
         }
 
@@ -130,6 +174,7 @@ namespace BackEnd.Tests.Provider076
                 List<string> rows = Run(Chain("OAuthAccessToken=t"), "EXEC AddSheet @SpreadsheetId = 'abc', @Title = 'New', @RowCount = 10", out affected);
 
                 Assert.Equal("42|True", Assert.Single(rows));
+                Assert.Equal("The input [SpreadsheetId] is required.", Assert.Throws<Tn>(() => Run(Chain("OAuthAccessToken=t"), "EXEC AddSheet @Title = 'New'", out affected)).Message);
                 Assert.Equal("POST /v4/spreadsheets/abc:batchUpdate Bearer t {\"requests\":[{\"addSheet\":{\"properties\":{\"title\":\"New\",\"sheetType\":\"GRID\",\"gridProperties\":{\"rowCount\":10}}}}]}", Assert.Single(service.Requests));
             }
         }
