@@ -146,30 +146,28 @@ namespace AnalyticsConnector {
           break;
         }
       }
+      // The rows hold the table's columns the service gave (all of them for "*"); the engine's row filter applies the
+      // statement to them: its WHERE but the conditions on the script's inputs and those sent on columns the rows do not
+      // hold, ORDER BY, OFFSET/LIMIT, the select list and COUNT.
       SqlQueryStatement select = parser.GetSelect();
+      GaQueryBuilder sent = store.Is("attrBuilder") as GaQueryBuilder;
       List<ColumnInfo> columns = new List<ColumnInfo>();
       List<string> keys = new List<string>();
-      foreach (SqlColumn column in select.GetColumns()) {
-        if (column is SqlWildcardColumn) {
-          foreach (ColumnInfo info in script.Columns) {
-            if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false)) {
-              columns.Add(info);
-              keys.Add(info.GetColumnName());
-            }
-          }
-        } else {
-          ColumnInfo info = Array.Find(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), column.GetColumnName()));
-          string alias = column.HasAlias() ? column.GetAlias() : column.GetColumnName();
-          if (info == null) {
-            columns.Add(new ColumnInfo(script.Name, null, alias, alias, (int)DbType.String, 0));
-          } else {
-            columns.Add(new ColumnInfo(info.GetOrdinal(), info.GetCatalogName(), info.GetSchemaName(), info.GetTableName(), null, info.GetColumnName(), alias,
-              info.GetDataType(), info.GetColumnSize(), 0, 0, false, false, false, true, true, false, false, info.GetDescription(), null, InfoUtilities.CloneExtraInfo(info)));
-          }
-          keys.Add(info == null ? alias : info.GetColumnName());
+      foreach (ColumnInfo info in script.Columns) {
+        if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false)
+          && (rows.Count == 0 || select.IsAsteriskQuery() || Array.Exists(rows[0].Names(), name => ConnectionStringParser2.yi(name, info.GetColumnName())))) {
+          columns.Add(info);
+          keys.Add(info.GetColumnName());
         }
       }
-      return new ResultRows(columns.ToArray(), keys.ToArray(), rows);
+      SqlQueryStatement local = (SqlQueryStatement)select.Clone();
+      local.SetCriteria(select.GetCriteria() == null ? null : RowFilter.Without(select.GetCriteria(), criteria => {
+        SqlColumn column = criteria.GetLeft() as SqlColumn;
+        ColumnInfo info = column == null ? null : Array.Find(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), column.GetColumnName()));
+        return info != null && (ConnectionStringParser2.Z(info.GetExtraInfo(AnalyticsTableBase.Y), false) || ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false)
+          || !keys.Contains(info.GetColumnName()) && sent != null && !System.Linq.Enumerable.Any(sent.GetUnsupportedFilters(), filter => filter.Operand == criteria));
+      }));
+      return RowFilter.Apply(new ResultRows(columns.ToArray(), keys.ToArray(), rows), local);
     }
 
     /// <summary>EXEC procedure @name = value, …: the values are the operation's inputs (names without their @).</summary>
@@ -278,10 +276,9 @@ namespace AnalyticsConnector {
   }
 
   /// <summary>
-  /// The layer that checks a SELECT with the provider's query evaluation (DbOptions.QueryEvaluation): a part the
-  /// service cannot run would be evaluated by the client in memory, which this build does not hold, so such a query is
-  /// refused. A SELECT the provider's query slicer (DbOptions.QuerySlicer) splits runs as its parts, their rows one
-  /// after the other.
+  /// The layer of a SELECT's parts: what the service does not run is applied to the rows read (RawDataAccess, the
+  /// engine's row filter). A SELECT the provider's query slicer (DbOptions.QuerySlicer) splits runs as its parts, their
+  /// rows one after the other.
   /// </summary>
   internal class QueryDataAccess : ProxyIDataAccess {
     private readonly EvdeFenConnection connection;
@@ -294,19 +291,6 @@ namespace AnalyticsConnector {
       SQLQuery query = statement.GetQuery();
       if (query.GetQuery().GetStatementType() != EvdeFen.Sql.StatementType.SELECT) {
         return base.ExecuteQuery(statement, commandParameters, behavior);
-      }
-      Type evaluationType = connection.GetDbOption(DbOptions.QueryEvaluation) as Type;
-      if (evaluationType != null) {
-        IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance(evaluationType, true);
-        evaluation.SetConnection(connection);
-        IQueryEvaluationResult result = evaluation.CanExecute(query);
-        if (result.GetResultInfo() != ResultInfo.Complete) {
-          List<string> parts = new List<string>();
-          foreach (OperationRank rank in result.GetUnsupportedOperations().Keys) {
-            parts.Add(rank.ToString());
-          }
-          throw new ApiException("500", "The query '" + query.GetQuery().GetOriginal() + "' has parts that Google Analytics cannot run (" + string.Join(", ", parts) + "); evaluating them in memory is not in this build.");
-        }
       }
       Type slicerType = connection.GetDbOption(DbOptions.QuerySlicer) as Type;
       SQLQuery[] parts2 = slicerType == null ? null : ((QueryRewriter)Activator.CreateInstance(slicerType, true)).RewriteQuery(connection, query);

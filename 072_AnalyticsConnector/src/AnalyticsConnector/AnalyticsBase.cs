@@ -525,7 +525,8 @@ namespace AnalyticsConnector
 	  {
 		  EvdeFenConnection connection = (EvdeFenConnection) context.mJ("connection");
 		  EvdeFen.Sql.SqlParser query = (EvdeFen.Sql.SqlParser) context.mJ("query");
-		  int limit = query.GetSelect().GetLimit();
+		  // Every page is read: LIMIT is applied to the rows read (the engine's row filter).
+		  int limit = 0;
 		  int offset = ConnectionStringParser2.fT(context.mI("offset"));
 		  int currentCount = ConnectionStringParser2.M(connection.GetConnectionProperty("_currentRowCount"), 0) + ga4Rows.Ex();
 		  int totalCount = ConnectionStringParser2.fT(rowCount);

@@ -135,9 +135,9 @@ namespace AnalyticsConnector
 			{
 				throw LocalizedMessages.CreateException("GetAnalyticsDataException", "The PageSize specified in the connection is not set to a valid integer.", new object[0]);
 			}
-			this.rowLimit = this.parser.GetSelect().GetLimit();
-			// A positive LIMIT smaller than the page size becomes the page size. For example,
-			// LIMIT 50 with PageSize 10000 requests 50 rows per page.
+			// LIMIT and OFFSET are applied to the rows read (the engine's row filter, after the
+			// conditions the service does not take), so every page is read and no LIMIT caps them.
+			this.rowLimit = 0;
 			flag = this.rowLimit > 0 && this.rowLimit < num3;
 			if (flag)
 			{
@@ -154,7 +154,7 @@ namespace AnalyticsConnector
 			{
 				num3
 			}));
-			flag = this.parser.GetSelect().GetOffset() > 0;
+			flag = false;
 			if (flag)
 			{
 				this.cis.Em("startindex", string.Concat(new object[]

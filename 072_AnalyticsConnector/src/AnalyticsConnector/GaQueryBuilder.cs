@@ -153,6 +153,8 @@ namespace AnalyticsConnector {
         /// </summary>
         private int startDateCount = 0;
         private int endDateCount = 0;
+        /// <summary>The number of conditions written into a filter string (GA4), so an AND group knows what it holds.</summary>
+        private int sentCount = 0;
 
         public GaQueryBuilder(EvdeFen.Sql.SqlQueryStatement stmt) {
             statement = stmt;
@@ -256,7 +258,30 @@ namespace AnalyticsConnector {
             foreach (ColumnEntry o in filterColumns)
                 if (o.Kind == ColumnKind.metric && vect.Contains(o.ColumnName) == false)
                     vect.n(o.ColumnName);
+            // Metrics that only the WHERE or ORDER BY name are read too (a metric does not split the
+            // rows), so the rows read can be filtered and sorted by them.
+            if (allColumns.l() > 0 && allColumns.W(0).Kind != ColumnKind.wildcard) {
+                foreach (string name in NamedColumns(statement.GetCriteria(), statement.GetOrderBy()))
+                    if (columnMap.ContainsKey(name) && ((ColumnEntry)columnMap.p(name)).Kind == ColumnKind.metric && !ConnectionStringParser2.Z(columnProvider.y(name).GetExtraInfo(AnalyticsTableBase.Y), false) && vect.Contains(((ColumnEntry)columnMap.p(name)).ColumnName) == false)
+                        vect.n(((ColumnEntry)columnMap.p(name)).ColumnName);
+            }
             return vect;
+        }
+
+        private static System.Collections.Generic.List<string> NamedColumns(EvdeFen.Sql.SqlConditionNode node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlOrderSpec> orderBy) {
+            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
+            if (node is EvdeFen.Sql.SqlCondition) {
+                names.AddRange(NamedColumns((EvdeFen.Sql.SqlConditionNode)((EvdeFen.Sql.SqlCondition)node).GetLeft(), null));
+                names.AddRange(NamedColumns((EvdeFen.Sql.SqlConditionNode)((EvdeFen.Sql.SqlCondition)node).GetRight(), null));
+            } else if (node is EvdeFen.Sql.SqlConditionNot) {
+                names.AddRange(NamedColumns(((EvdeFen.Sql.SqlConditionNot)node).GetCondition(), null));
+            } else if (node is EvdeFen.Sql.SqlCriteria && ((EvdeFen.Sql.SqlCriteria)node).GetLeft() is EvdeFen.Sql.SqlColumn) {
+                names.Add(((EvdeFen.Sql.SqlColumn)((EvdeFen.Sql.SqlCriteria)node).GetLeft()).GetColumnName());
+            }
+            foreach (EvdeFen.Sql.SqlOrderSpec spec in orderBy ?? new EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlOrderSpec>())
+                if (spec.GetExpr() is EvdeFen.Sql.SqlGeneralColumn)
+                    names.Add(((EvdeFen.Sql.SqlGeneralColumn)spec.GetExpr()).GetColumnName());
+            return names;
         }
 
         public DateRangeSpec GetDateRange() {
@@ -326,7 +351,8 @@ namespace AnalyticsConnector {
 
             if (ConnectionStringParser2.yi(tableType, AnalyticsBase.Ga4Schema)) {
                 sortExpression = BuildGa4Sort(statement);
-                startIndex = GetOffset(statement);
+                // OFFSET is applied to the rows read (the engine's row filter), so the service's pages start at 0.
+                startIndex = 0;
             } else {
                 sortExpression = BuildUniversalSort(statement);
             }
@@ -403,9 +429,13 @@ namespace AnalyticsConnector {
                     break;
                 }
                 else if (col is EvdeFen.Sql.SqlFormulaColumn) {
-                    // Aggregates are rejected when the report type is "Reporting". Other formula
-                    // columns are skipped.
-                    if (aggregateFunctions.ContainsKey(col.GetFullName().ToLower()) && ConnectionStringParser2.yi(reportType, "Reporting")) {
+                    // Aggregates are rejected when the report type is "Reporting", but COUNT, which
+                    // the engine's row filter counts on the rows of "*". Other formula columns are
+                    // skipped.
+                    if (ConnectionStringParser2.yi(col.GetColumnName(), "count") && allColumns.l() == 0) {
+                        allColumns.Add(new ColumnEntry("*", ColumnKind.wildcard));
+                    }
+                    else if (aggregateFunctions.ContainsKey(col.GetFullName().ToLower()) && ConnectionStringParser2.yi(reportType, "Reporting")) {
                         throw new ApiException("500", "Aggregate functions are not supported in reporting tables.");
                     }
                 }
@@ -523,41 +553,51 @@ namespace AnalyticsConnector {
                 }
                 EvdeFen.Sql.SqlCondition retCond = (EvdeFen.Sql.SqlCondition)exp;
                 EvdeFen.Sql.SqlLogicalOperator op = retCond.GetLogicOp();
-                if (op == EvdeFen.Sql.SqlLogicalOperator.And || op == EvdeFen.Sql.SqlLogicalOperator.Or) {
+                // An OR is not sent (the dimension and metric filters are ANDed by the service): it is
+                // applied to the rows read.
+                if (op == EvdeFen.Sql.SqlLogicalOperator.Or) {
+                    unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
+                    return true;
+                }
+                if (op == EvdeFen.Sql.SqlLogicalOperator.And) {
                     int beforeAppendPos = sb.B();
-                    optionStr = op == EvdeFen.Sql.SqlLogicalOperator.And ? "andGroup " : "orGroup  ";
+                    int sentBefore = sentCount;
+                    optionStr = "andGroup ";
 
-                    bool leftIgnore = ApplyCriteria(retCond.GetLeft(), sb, fromSelect, false, justOption, op);
-                    if (!leftIgnore) {
+                    ApplyCriteria(retCond.GetLeft(), sb, fromSelect, false, justOption, op);
+                    int afterLeft = sb.B();
+                    bool leftSent = sentCount > sentBefore;
+                    if (leftSent) {
                         // The separator is written only after a left side that was kept. A dropped
                         // left side therefore leaves no leading ";" in front of the right operand.
                         sb.sY(";");
                     }
 
-                    bool rightIgnore = ApplyCriteria(retCond.GetRight(), sb, fromSelect, false, justOption, op);
-                    if (!leftIgnore && !rightIgnore) {
-                        // Inserts the group prefix at the offset recorded before the left operand
-                        // was written, so the prefix lands in front of both operands. It is
-                        // inserted only when neither side was dropped. "andGroup " and "orGroup  "
-                        // are both nine characters, so the prefix width does not depend on the
-                        // operator.
+                    int sentLeft = sentCount;
+                    ApplyCriteria(retCond.GetRight(), sb, fromSelect, false, justOption, op);
+                    if (leftSent && sentCount == sentLeft) {
+                        // A dropped right side takes the separator back.
+                        sb.y(afterLeft, sb.B() - afterLeft);
+                    }
+                    if (parentLogicOp != EvdeFen.Sql.SqlLogicalOperator.And && sentCount - sentBefore > 1) {
+                        // The outermost AND of a chain gets the one group prefix, in front of all
+                        // its operands ("andGroup a;b;c").
                         sb.EP(beforeAppendPos, optionStr);
                     }
-                    // Reports the group as dropped only when both sides were dropped. If one side
-                    // survives, the group still counts as translated.
-                    return leftIgnore && rightIgnore;
+                    // Reports the group as dropped only when nothing of it was written.
+                    return sentCount == sentBefore;
                 }
             }
             else if (exp is EvdeFen.Sql.SqlConditionNot) {
-                ApplyCriteria(((EvdeFen.Sql.SqlConditionNot)exp).GetCondition(), sb, fromSelect, true, justOption, EvdeFen.Sql.SqlLogicalOperator.Unknown);
+                ignore = ApplyCriteria(((EvdeFen.Sql.SqlConditionNot)exp).GetCondition(), sb, fromSelect, true, justOption, EvdeFen.Sql.SqlLogicalOperator.Unknown);
             }
             else if (exp is EvdeFen.Sql.SqlCriteria) {
                 EvdeFen.Sql.SqlCriteria retCriteria = (EvdeFen.Sql.SqlCriteria)exp;
                 EvdeFen.Sql.ComparisonType op = retCriteria.GetOperator();
 
-                // Under NOT, only LIKE can be translated (into a negated match). Every other
-                // negated comparison is queued for local evaluation.
-                if (not && op != EvdeFen.Sql.ComparisonType.LIKE) {
+                // A negated comparison and a LIKE (its inner "%" and "_" have no service form) are
+                // queued for local evaluation.
+                if (not || op == EvdeFen.Sql.ComparisonType.LIKE) {
                     unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
                     return true;
                 }
@@ -602,6 +642,10 @@ namespace AnalyticsConnector {
                     ColumnEntry oldColumn = (ColumnEntry)columnMap.p(c1.H);
                     CriteriaTrace checkStrTmp = new CriteriaTrace();
                     checkStrTmp.sY(c2.H);
+                    if (!SentExactly(op, oldColumn, c1.bds, c2.H, true)) {
+                        unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
+                        return true;
+                    }
                     string gaOp = ResolveOperator(op, oldColumn, checkStrTmp, not);
                     if (gaOp == null) {
                         ignore = true;
@@ -700,12 +744,14 @@ namespace AnalyticsConnector {
                                 // dropped for that pass.
                                 if (justOption && dimensionNames.Contains(oldColumn.ColumnName)) {
                                     sb.sY(oldColumn.ColumnName + GetOperatorSymbol(op) + gaVal);
+                                    sentCount++;
                                 }
                                 else if (justOption && !dimensionNames.Contains(oldColumn.ColumnName)) {
                                     ignore = true;
                                 }
                                 else if (!justOption && metricNames.Contains(oldColumn.ColumnName)) {
                                     sb.sY(oldColumn.ColumnName + GetOperatorSymbol(op) + gaVal);
+                                    sentCount++;
                                 }
                                 else if (!justOption && !metricNames.Contains(oldColumn.ColumnName)) {
                                     ignore = true;
@@ -750,6 +796,12 @@ namespace AnalyticsConnector {
                 }
                 EvdeFen.Sql.SqlCondition retCond = (EvdeFen.Sql.SqlCondition)exp;
                 EvdeFen.Sql.SqlLogicalOperator op = retCond.GetLogicOp();
+                // An OR is not sent (within an AND, "," binds first in the service's filters): it is
+                // applied to the rows read.
+                if (op == EvdeFen.Sql.SqlLogicalOperator.Or) {
+                    unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
+                    return true;
+                }
                 if (op == EvdeFen.Sql.SqlLogicalOperator.And || op == EvdeFen.Sql.SqlLogicalOperator.Or) {
                     string separator = op == EvdeFen.Sql.SqlLogicalOperator.And ? ";" : ",";
                     CriteriaTrace groupStr = new CriteriaTrace();
@@ -779,13 +831,13 @@ namespace AnalyticsConnector {
                 }
             }
             else if (exp is EvdeFen.Sql.SqlConditionNot) {
-                ApplyCriteriaSimple(((EvdeFen.Sql.SqlConditionNot)exp).GetCondition(), sb, fromSelect, true, EvdeFen.Sql.SqlLogicalOperator.Unknown);
+                ignore = ApplyCriteriaSimple(((EvdeFen.Sql.SqlConditionNot)exp).GetCondition(), sb, fromSelect, true, EvdeFen.Sql.SqlLogicalOperator.Unknown);
             }
             else if (exp is EvdeFen.Sql.SqlCriteria) {
                 EvdeFen.Sql.SqlCriteria retCriteria = (EvdeFen.Sql.SqlCriteria)exp;
                 EvdeFen.Sql.ComparisonType op = retCriteria.GetOperator();
 
-                if (not && op != EvdeFen.Sql.ComparisonType.LIKE) {
+                if (not || op == EvdeFen.Sql.ComparisonType.LIKE) {
                     unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
                     return true;
                 }
@@ -823,6 +875,10 @@ namespace AnalyticsConnector {
                     ColumnEntry oldColumn = (ColumnEntry)columnMap.p(c1.H);
                     CriteriaTrace checkStrTmp = new CriteriaTrace();
                     checkStrTmp.sY(c2.H);
+                    if (!SentExactly(op, oldColumn, c1.bds, c2.H, false)) {
+                        unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
+                        return true;
+                    }
                     string gaOp = ResolveOperator(op, oldColumn, checkStrTmp, not);
                     if (gaOp == null) {
                         // Unlike ApplyCriteria, an operator with no mapping is an error here, not
@@ -1023,6 +1079,23 @@ namespace AnalyticsConnector {
             checkStr.y(0, checkStr.B());
             checkStr.sY(vals);
             return gaOp;
+        }
+
+        /// <summary>
+        /// Whether a condition on a report's column is sent: only where the service's filter keeps exactly the
+        /// rows that meet it (the rows read pass the whole WHERE again). A date's rows read yyyy-MM-dd, not the
+        /// service's yyyyMMdd; a GA4 number text would go as a numeric filter. Internal and pseudo columns are inputs.
+        /// </summary>
+        private bool SentExactly(EvdeFen.Sql.ComparisonType op, ColumnEntry c, EvdeFen.Sql.ColumnInfo info, string value, bool ga4) {
+            if (!ConnectionStringParser2.yi(reportType, "Reporting") || ConnectionStringParser2.Z(info.GetExtraInfo(AnalyticsTableBase.Y), false) || IsPseudoColumn(info)) {
+                return true;
+            }
+            bool equal = op == EvdeFen.Sql.ComparisonType.EQUAL || (!ga4 && op == EvdeFen.Sql.ComparisonType.NOT_EQUAL);
+            if (c.Kind == ColumnKind.dimension) {
+                return equal && !ConnectionStringParser2.yi(c.ColumnName, "date") && value.IndexOfAny(new[] { ',', ';', '\\' }) < 0 && !(ga4 && ConnectionStringParser2.fg(value));
+            }
+            return c.Kind == ColumnKind.metric && ConnectionStringParser2.fg(value) && (equal || op == EvdeFen.Sql.ComparisonType.BIGGER || op == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL
+                || op == EvdeFen.Sql.ComparisonType.SMALLER || op == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL);
         }
 
         public bool IsPseudoColumn(EvdeFen.Sql.ColumnInfo qi) {

@@ -442,19 +442,20 @@ namespace AnalyticsConnector
 
 
 		/// <summary>
-		/// Grammar is "andGroup(a;b)" or "orGroup(a;b)", split at the first ";". The skips of 9 and
-		/// 8 cover the keyword plus its opening character. A nested group inside the first operand
-		/// is cut at its own ";".
+		/// Grammar is "andGroup a;b;c" (each operand one condition, the builder's AND chain) or
+		/// "orGroup(a;b)", split at the first ";". The skips of 9 and 8 cover the keyword plus its
+		/// opening character.
 		/// </summary>
 		private void ParseFilterExpression(string expression, string pathPrefix, ObjectList<string> paths, ObjectList<string> values)
 		{
 			expression = expression.Trim();
 			if (expression.StartsWith("andGroup"))
 			{
-				string first = StringSlicer.d(expression, 9, expression.IndexOf(";"));
-				string second = StringSlicer.a(expression, expression.IndexOf(";") + 1);
-				ParseFilterExpression(first, pathPrefix + "andGroup/expressions[0]/", paths, values);
-				ParseFilterExpression(second, pathPrefix + "andGroup/expressions[1]/", paths, values);
+				string[] operands = StringSlicer.a(expression, 9).Split(';');
+				for (int i = 0; i < operands.Length; i++)
+				{
+					ParseFilterExpression(operands[i], pathPrefix + "andGroup/expressions[" + i + "]/", paths, values);
+				}
 			}
 			else if (expression.StartsWith("orGroup"))
 			{
@@ -486,7 +487,7 @@ namespace AnalyticsConnector
 					paths.Add(pathPrefix + "filter/fieldName");
 					values.Add(condition[0]);
 					// Numeric values get an operation and a double or int64 value slot. Anything
-					// else becomes a string filter, so any operator other than "=" is lost.
+					// else becomes a string filter: only a dimension's "=" is sent as one.
 					if (ConnectionStringParser2.fg(condition[1]))
 					{
 						paths.Add(pathPrefix + "filter/numericFilter/operation");

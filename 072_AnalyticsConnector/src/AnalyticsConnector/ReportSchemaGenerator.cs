@@ -109,9 +109,9 @@ namespace AnalyticsConnector
 					columns.a(nMetric.ToLower(), new ColumnDefinition(this.GetNamePart(nMetric, 0), GaQueryBuilder.ColumnKind.metric, null, this.GetNamePart(nMetric, 1)));
 				}
 			}
-			// Metadata is fetched only for the legacy schema with apiversion v3 or for the GA4
-			// schema; otherwise columns keep the type set at construction, "String" by default.
-			if(!ConnectionStringParser2.yi(cis.mP("schema"), AnalyticsBase.Ga4Schema) && ConnectionStringParser2.yi(cis.mP("apiversion"), "v3") )
+			// Metadata types the columns for the legacy schema (with apiversion v3 or v4, one metadata
+			// API) and for the GA4 schema; a column it does not name keeps "String".
+			if(!ConnectionStringParser2.yi(cis.mP("schema"), AnalyticsBase.Ga4Schema) )
 			{
 				this.LoadLegacyMetadata("https://www.googleapis.com/analytics/v3/metadata/ga/columns");
 			}

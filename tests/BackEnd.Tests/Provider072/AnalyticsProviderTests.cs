@@ -89,6 +89,52 @@ namespace BackEnd.Tests.Provider072
             }
         }
 
+        /// <summary>A page of a GA4 report of 450 rows (city, sessions = 700 + row), 200 rows a page.</summary>
+        private static string Ga4Page(int page)
+        {
+            string[] cities = { "Izmir", "Ankara", "Antalya" };
+            List<string> rows = new List<string>();
+            for (int i = page * 200; i < Math.Min(450, page * 200 + 200); i++)
+            {
+                rows.Add("{\"dimensionValues\":[{\"value\":\"" + cities[i % 3] + "\"}],\"metricValues\":[{\"value\":\"" + (700 + i) + "\"}]}");
+            }
+            return "{\"dimensionHeaders\":[{\"name\":\"city\"}],\"metricHeaders\":[{\"name\":\"sessions\",\"type\":\"TYPE_INTEGER\"}],"
+                + "\"rows\":[" + string.Join(",", rows) + "],\"rowCount\":450}";
+        }
+
+        [Fact]
+        public void ConditionsTheServiceCannotTakeOrderLimitAndOffsetApplyToAllPagesRead()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
+            {
+                service.Answer(200, "{\"dimensions\":[{\"apiName\":\"city\"}],\"metrics\":[{\"apiName\":\"sessions\",\"type\":\"TYPE_INTEGER\"}]}");
+                Run(connection, "EXEC CreateSchema @TableName = 'Cities', @Dimensions = 'city', @Metrics = 'sessions'");
+                Func<string, List<object[]>> query = sql =>
+                {
+                    service.Answer(200, Ga4Page(0)).Answer(200, Ga4Page(1)).Answer(200, Ga4Page(2));
+                    return Run(connection, "SELECT city, sessions AS s FROM Cities " + sql);
+                };
+
+                Assert.Equal(300, query("WHERE city <> 'Izmir'").FindAll(row => (string)row[0] != "Izmir").Count);
+                Assert.DoesNotContain("dimensionFilter", service.Requests[service.Requests.Count - 1]);
+                Assert.Equal(449, query("WHERE sessions <> 705").Count);
+                Assert.Equal(300, query("WHERE city LIKE 'An%'").FindAll(row => ((string)row[0]).StartsWith("An")).Count);
+                Assert.Equal(new[] { new object[] { "Antalya", 705 }, new object[] { "Antalya", 885 } }, query("WHERE sessions IN (705, 885)"));
+                Assert.Equal(350, query("WHERE city = 'Izmir' OR sessions > 850").Count);
+                Assert.Equal(49, query("WHERE city = 'Izmir' AND sessions > 850 AND sessions < 1000").Count);
+                Assert.Contains("\"metricFilter\":{\"andGroup\":{\"expressions\":[{", service.Requests[service.Requests.Count - 1]);
+                Assert.Equal(new object[] { "Antalya", 1149 }, query("ORDER BY s DESC")[0]);
+                Assert.Equal(new object[] { "Izmir", 700 }, query("ORDER BY 2")[0]);
+                Assert.Equal(300, query("LIMIT 300").Count);
+                List<object[]> offset = query("LIMIT 10 OFFSET 5");
+                Assert.Equal(new object[] { "Antalya", 705 }, offset[0]);
+                Assert.Equal(714, offset[9][1]);
+                Assert.Contains("\"offset\":\"0\",\"limit\":\"200\"", service.Requests[service.Requests.Count - 3]);
+                Assert.Contains("\"offset\":\"400\"", service.Requests[service.Requests.Count - 1]);
+            }
+        }
+
         [Fact]
         public void TheServicesErrorMessageIsTheQuerysError()
         {
