@@ -148,7 +148,7 @@ namespace App.Data {
 			return new ServiceNowResultSet(SelectColumns(select), rows, limit, 0);
 		}
 
-		/// <summary>The columns a SELECT gives: the table's (*), else each selected column (an aggregate by its alias).</summary>
+		/// <summary>The columns a SELECT gives: the table's (*), else each selected column (an aggregate by its alias, a count as a number).</summary>
 		private ColumnInfo[] SelectColumns(SqlQueryStatement select) {
 			string table = select.GetTableName();
 			ColumnInfo[] all = connection.GetColumns(null, null, table);
@@ -158,7 +158,7 @@ namespace App.Data {
 					columns.AddRange(all);
 				} else if (column is SqlFormulaColumn) {
 					string name = KeywordValidator.ON(column.GetAlias(), column.GetColumnName().ToLowerInvariant());
-					columns.Add(new ColumnInfo(table, table, name, name, 16, 0));
+					columns.Add(new ColumnInfo(table, table, name, name, KeywordValidator.Oi(column.GetColumnName(), "count") ? 11 : 16, 0));
 				} else {
 					ColumnInfo info = new TableInfo2(all).c(column.GetColumnName());
 					if (info == null) {
@@ -281,8 +281,9 @@ namespace App.Data {
 
 	/// <summary>
 	/// The query-evaluation layer: asks the provider's query evaluation (DbOptions.QueryEvaluation) which parts of a
-	/// query the service runs; a query whose criteria, order or aggregates it does not run is refused (a LIMIT is
-	/// applied to the rows the service gives).
+	/// query the service runs; when it does not run its criteria, order, aggregates, offset or DISTINCT, all columns are read
+	/// with what the service takes of the WHERE, without ORDER BY, OFFSET and LIMIT, and the engine's row filter
+	/// applies the whole statement to them (a LIMIT alone is applied to the rows the service gives).
 	/// </summary>
 	internal class Ubz : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -305,7 +306,25 @@ namespace App.Data {
 					}
 				}
 				if (refused.Count > 0) {
-					throw ErrorFactory2.CreateException("500", "The query is not supported by the service: {0}", string.Join(", ", refused.ToArray()));
+					SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
+					SqlCollection<SqlColumn> columns = select.GetColumns();
+					SqlCollection<SqlOrderSpec> order = new SqlCollection<SqlOrderSpec>();
+					order.AddAll(select.GetOrderBy());
+					SqlExpression offset = select.GetOffsetExpr(), limit = select.GetLimitExpr();
+					select.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+					select.GetOrderBy().Clear();
+					select.SetOffsetExpr(null);
+					select.SetLimitExpr(null);
+					IResultSet rows;
+					try {
+						rows = base.ExecuteQuery(statement, commandParameters, behavior);
+					} finally {
+						select.SetColumns(columns);
+						select.GetOrderBy().AddAll(order);
+						select.SetOffsetExpr(offset);
+						select.SetLimitExpr(limit);
+					}
+					return RowFilter.Apply(rows, select);
 				}
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);

@@ -43,7 +43,7 @@ namespace App.Data {
 			bqg = connection;
 		}
 
-		/// <summary>Checks a SELECT's criteria (IsExpressionSupported), HAVING (IsConditionSupported), aggregates and order.</summary>
+		/// <summary>Checks a SELECT's criteria (IsExpressionSupported), HAVING (IsConditionSupported), aggregates, order, offset and DISTINCT (never sent).</summary>
 		protected internal virtual IQueryEvaluationResult ResolveStatement(SqlQueryStatement statement) {
 			if (statement.GetCriteria() != null && !IsExpressionSupported(statement.GetCriteria())) {
 				r(statement.GetCriteria(), OperationRank.Where);
@@ -61,6 +61,12 @@ namespace App.Data {
 				if (!IsOrderSupported(order)) {
 					r(order, OperationRank.OrderBy);
 				}
+			}
+			if (statement.GetOffsetExpr() != null) {
+				r(statement.GetOffsetExpr(), OperationRank.Offset);
+			}
+			if (statement.IsDistinct()) {
+				r(statement.GetColumns(), OperationRank.SelectListItem);
 			}
 			return current;
 		}

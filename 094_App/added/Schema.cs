@@ -277,17 +277,23 @@ namespace App.Data {
 			}
 		}
 
-		/// <summary>The value a criterion gives a column (column = value); a criterion that gives none is an error.</summary>
+		/// <summary>
+		/// The value a criterion gives a column (column = value, through ANDs); a criterion that gives none, or holds any
+		/// other condition (which the service would not check), is an error.
+		/// </summary>
 		public static string YN(SqlExpression criteria, string column) {
 			string value = FindValue(criteria, column);
-			if (value == null) {
+			if (value == null && criteria == null) {
 				throw ErrorFactory2.CreateException("500", "Column {0} is required", column);
+			}
+			if (value == null || RowFilter.Without((SqlConditionNode)criteria, c => FindValue(c, column) != null) != null) {
+				throw ErrorFactory2.CreateException("500", "An UPDATE or DELETE takes only {0} = value as its WHERE; other conditions, ORs and lists of keys are refused, as the service would not check them.", column);
 			}
 			return value;
 		}
 
 		private static string FindValue(SqlExpression criteria, string column) {
-			if (criteria is SqlCondition) {
+			if (criteria is SqlCondition && ((SqlCondition)criteria).GetLogicOp() == SqlLogicalOperator.And) {
 				return FindValue(((SqlCondition)criteria).GetLeft(), column) ?? FindValue(((SqlCondition)criteria).GetRight(), column);
 			}
 			SqlCriteria criterion = criteria as SqlCriteria;

@@ -40,6 +40,32 @@ namespace BackEnd.Tests.Provider094
             return new LocalHttpServer.Reply { Status = 404, ContentType = "application/json", Body = "{\"error\":{\"message\":\"No such table\"}}" };
         }
 
+        /// <summary>Five incidents, read two a page; like a service that takes no condition, every row comes back.</summary>
+        private static LocalHttpServer.Reply Incidents(LocalHttpServer.Request request)
+        {
+            var path = request.PathAndQuery;
+            if (path.StartsWith("/api/now/v1/table/sys_dictionary"))
+                return Json("{\"result\":[" + string.Join(",", new[] { "sys_id:GUID", "short_description:string", "priority:integer", "category:string" }.Select(c =>
+                    "{\"name\":\"incident\",\"element\":\"" + c.Split(':')[0] + "\",\"internal_type\":{\"value\":\"" + c.Split(':')[1] + "\"},\"max_length\":\"40\"}")) + "]}");
+            if (request.Method == "DELETE")
+                return new LocalHttpServer.Reply { Status = 204 };
+            if (!path.StartsWith("/api/now/v1/table/incident?"))
+                return Answer(request);
+            var rows = new[] { "inc0001:Printer jam:1:hardware", "inc0002:Router down:2:network", "inc0003:Printer jam:4:hardware", "inc0004:Email slow:3:software", "inc0005:VPN fails:4:network" }
+                .Select(r => r.Split(':')).Select(v => "{\"sys_id\":\"" + v[0] + "\",\"short_description\":\"" + v[1] + "\",\"priority\":\"" + v[2] + "\",\"category\":\"" + v[3] + "\"}");
+            var offset = System.Text.RegularExpressions.Regex.Match(path, "sysparm_offset=(\\d+)");
+            var limit = System.Text.RegularExpressions.Regex.Match(path, "sysparm_limit=(\\d+)");
+            return Json("{\"result\":[" + string.Join(",", rows.Skip(offset.Success ? int.Parse(offset.Groups[1].Value) : 0).Take(int.Parse(limit.Groups[1].Value))) + "]}", 5);
+        }
+
+        private static object[] Column(NativeDataConnection connection, string sql, int index = 0)
+        {
+            var rows = new StatementFactory().qH(connection, 1, sql).ExecuteReader(new QueryParameterCollection());
+            var values = new List<object>();
+            while (rows.Next()) values.Add(rows.GetValue(index));
+            return values.ToArray();
+        }
+
         private static NativeDataConnection Connect(string url)
         {
             var connection = new ConnectionSession(ProviderConstants.A);
@@ -48,6 +74,7 @@ namespace BackEnd.Tests.Provider094
             properties.w("user", "admin");
             properties.w("password", "secret");
             properties.w("authscheme", "Basic");
+            properties.w("pagesize", "2");
             connection.a(properties);
             return connection;
         }
@@ -72,6 +99,36 @@ namespace BackEnd.Tests.Provider094
                 var query = server.Requests.Last(r => r.PathAndQuery.StartsWith("/api/now/v1/table/incident"));
                 Assert.Contains("sysparm_query=number=INC001", query.PathAndQuery);
                 Assert.Equal("Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("admin:secret")), query.Headers["Authorization"]);
+            }
+        }
+
+        [Fact]
+        public void WhatTheEncodedQueryCannotSayIsAppliedToTheRows()
+        {
+            using (var server = new LocalHttpServer(Incidents))
+            {
+                var connection = Connect(server.BaseUrl);
+                Assert.Equal(new object[] { "inc0002", "inc0004", "inc0005" }, Column(connection, "SELECT sys_id FROM incident WHERE NOT short_description = 'Printer jam'"));
+                Assert.Empty(Column(connection, "SELECT sys_id FROM incident WHERE category = 'network' AND short_description LIKE 'R_oter%'"));
+                Assert.Equal(new object[] { "inc0003", "inc0005" }, Column(connection, "SELECT sys_id FROM incident WHERE category = 'hardware' AND priority = 4 OR sys_id = 'inc0005'"));
+                Assert.Equal(new object[] { 4, 3 }, Column(connection, "SELECT sys_id, priority AS p FROM incident ORDER BY p DESC LIMIT 2 OFFSET 1", 1));
+                Assert.DoesNotContain(server.Requests, r => r.PathAndQuery.Contains("Printer jam") || r.PathAndQuery.Contains("^ORsys_id"));
+            }
+        }
+
+        [Fact]
+        public void UpdateAndDeleteTakeOnlyTheKeyAsTheirWhere()
+        {
+            using (var server = new LocalHttpServer(Incidents))
+            {
+                var connection = Connect(server.BaseUrl);
+                var error = Assert.ThrowsAny<Exception>(() => Column(connection, "UPDATE incident SET priority = 9 WHERE sys_id = 'inc0003' AND priority = 9"));
+                Assert.Contains("takes only sys_id = value", error.Message);
+                Assert.ThrowsAny<Exception>(() => Column(connection, "DELETE FROM incident WHERE sys_id = 'inc0004' OR sys_id = 'inc0005'"));
+                Assert.DoesNotContain(server.Requests, r => r.Method == "PATCH" || r.Method == "DELETE");
+
+                Assert.Equal(1, new StatementFactory().qH(connection, 1, "DELETE FROM incident WHERE sys_id = 'inc0004'").ExecuteReader(new QueryParameterCollection()).GetRowsAffected());
+                Assert.Equal("/api/now/v1/table/incident/inc0004", server.Requests.Single(r => r.Method == "DELETE").PathAndQuery);
             }
         }
 

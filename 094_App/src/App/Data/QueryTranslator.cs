@@ -260,6 +260,8 @@ namespace App.Data
           flag = this.AppendExpression(sqlCondition.GetLeft(), sb, null, forDeleted);
           sb.uI(text);
           flag2 = this.AppendExpression(sqlCondition.GetRight(), sb, null, forDeleted);
+          // The service reads ^OR before ^ (a^b^ORc is a AND (b OR c)), so an OR over an AND is not sent.
+          flag = flag || (logicOp == SqlLogicalOperator.Or && (IsAnd(sqlCondition.GetLeft()) || IsAnd(sqlCondition.GetRight())));
 
           if (!(flag || flag2) || logicOp == SqlLogicalOperator.And)
           {
@@ -290,14 +292,16 @@ namespace App.Data
             }
             builder.uI(sb);
           }
-          return flag && flag2;
+          return flag || flag2;
         }
       }
       else
       {
         if (expression is SqlConditionNot)
         {
-          return this.AppendExpression(((SqlConditionNot)expression).GetCondition(), builder, "NOT", forDeleted);
+          // Only NOT LIKE goes out negated; any other NOT is left to the rows.
+          SqlCriteria negated = ((SqlConditionNot)expression).GetCondition() as SqlCriteria;
+          return negated == null || negated.GetOperator() != ComparisonType.LIKE || this.AppendExpression(negated, builder, "NOT", forDeleted);
         }
         if (expression is SqlCriteria)
         {
@@ -400,6 +404,10 @@ namespace App.Data
                   {
                     text3 = "EMPTY";
                   }
+                  else if (column.L.GetDataType() == 3)
+                  {
+                    text3 = text3.ToLowerInvariant();
+                  }
                 }
               }
             }
@@ -409,6 +417,11 @@ namespace App.Data
         }
       }
       return true;
+    }
+
+    private static bool IsAnd(SqlExpression expression)
+    {
+      return expression is SqlCondition && ((SqlCondition)expression).GetLogicOp() == SqlLogicalOperator.And;
     }
 
     private string JoinValues(SchemaList<string> values)
