@@ -126,7 +126,7 @@ namespace Couchbase.Provider {
 			}
 			for (int i = 0; i < statement.GetOrderBy().Size(); i++) {
 				SqlOrderSpec order = statement.GetOrderBy().Get(i);
-				tail.Ml(i == 0 ? " ORDER BY " : ", ").Ml(mq(order.GetExpr())).Ml(order.GetOrder() == SortOrder.Desc ? " DESC" : "");
+				tail.Ml(i == 0 ? " ORDER BY " : ", ").Ml(OrderTarget(statement, order.GetExpr())).Ml(order.GetOrder() == SortOrder.Desc ? " DESC" : "");
 			}
 			if (statement.GetLimitExpr() != null) {
 				tail.Ml(" LIMIT ").Ml(mq(statement.GetLimitExpr()));
@@ -134,6 +134,20 @@ namespace Couchbase.Provider {
 			if (statement.GetOffsetExpr() != null) {
 				tail.Ml(" OFFSET ").Ml(mq(statement.GetOffsetExpr()));
 			}
+		}
+
+		/// <summary>An ORDER BY position (1, 2, ...) as the select list's column at it (by its alias where it has one), else the expression.</summary>
+		private string OrderTarget(SqlQueryStatement statement, SqlExpression expression) {
+			SqlSelectStatement select = statement as SqlSelectStatement;
+			SqlValueExpression value = expression as SqlValueExpression;
+			int position;
+			if (select == null || value == null || value.IsParameter() || value.GetValue().GetValueType() != SqlValueType.NUMBER
+				|| !int.TryParse(value.GetValue().GetValueAsString(null), out position) || position < 1 || position > select.GetColumns().Size()
+				|| select.GetColumns().Get(position - 1) is SqlWildcardColumn) {
+				return mq(expression);
+			}
+			SqlColumn column = select.GetColumns().Get(position - 1);
+			return column.HasAlias() ? QuoteIdentifier(column.GetAlias(), "alias") : mq(column);
 		}
 
 		private string Assemble(SqlQueryStatement statement) {

@@ -59,6 +59,12 @@ namespace BackEnd.Tests.Provider065 {
 		}
 
 		[Fact]
+		public void AnOrderByPositionIsSentAsTheSelectedColumnAtIt() {
+			server.Results[" ORDER BY `q` DESC, `name`"] = "[{\"name\":\"Pear\",\"q\":7},{\"name\":\"Fig\",\"q\":2}]";
+			Assert.Equal(new[] { "Pear 7", "Fig 2" }, Read(Query("SELECT name, qty AS q FROM items ORDER BY 2 DESC, 1")));
+		}
+
+		[Fact]
 		public void TheSchemaReadersListTheKeyspacesAndTheFieldsOfTheirDocuments() {
 			TableInfo table = Assert.Single(connection.Access.GetTables(null, null, null, null));
 			Assert.Equal("items TABLE", table.GetTableName() + " " + table.GetTableType());
