@@ -55,7 +55,35 @@ namespace dlo220J {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
-			QDH<PXG> rows = GmailOperations.Execute(connection, query, select == null ? -1 : select.GetLimit());
+			// An UPDATE or DELETE writes the messages (items) of its key; a WHERE that names more than an equality on a key
+			// is refused, since the service would change the key's item whatever the rest says.
+			if(query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) {
+				ri keys = AQ.C(connection, query.GetStatement().GetTableName());
+				if(RowFilter.Without(query.GetStatement().GetCriteria(), test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn
+					&& test.GetRight() is SqlValueExpression && keys.q(((SqlColumn)test.GetLeft()).GetColumnName()).GetIsKey()) != null) {
+					throw new SY("400", "An UPDATE or DELETE takes only equalities on the table's key in its WHERE clause.");
+				}
+			}
+			// The service gets a LIMIT (with the OFFSET before it) only where it gives the rows in their order unfiltered.
+			int wanted = select == null || select.GetCriteria() != null || select.GetOrderBy().Count > 0 || select.GetLimit() < 0 ? -1 : select.GetLimit() + Math.Max(select.GetOffset(), 0);
+			QDH<PXG> rows = GmailOperations.Execute(connection, query, wanted);
+			// A mailbox's count that an IMAP server gives (COUNT without a WHERE: TSu) is its row; any other SELECT's rows
+			// hold the table's columns and pass the engine's row filter, without the conditions on input columns.
+			TSu count = new TSu(false);
+			if(select != null && !connection.IsRest && !OD.Lr(connection.GetConnectionProperty("Protocol"), "POP") && select.GetCriteria() == null) {
+				count.r(AQ.C(connection, select.GetTableName()));
+				count.A(query);
+			}
+			if(select != null && count.G() == null) {
+				ColumnInfo[] all = Array.FindAll(AQ.C(connection, select.GetTableName()).G(), info => !OD.Lg(info.GetExtraInfo("IsPseudoColumn"), false));
+				List<object[]> values = new List<object[]>();
+				foreach(PXG row in rows) {
+					values.Add(Array.ConvertAll(all, info => Typed(row.hv(info.GetColumnName()), info.GetDataType())));
+				}
+				SqlQueryStatement applied = (SqlQueryStatement)select.Clone();
+				applied.SetCriteria(RowFilter.Without(select.GetCriteria(), test => test.GetLeft() is SqlColumn && !Array.Exists(all, info => OD.Lr(info.GetColumnName(), ((SqlColumn)test.GetLeft()).GetColumnName()))));
+				return RowFilter.Apply(all, values, applied, -1);
+			}
 			if(select != null) {
 				List<ColumnInfo> columns = new List<ColumnInfo>();
 				List<string> names = new List<string>();
@@ -69,16 +97,12 @@ namespace dlo220J {
 							}
 						}
 					} else if(column is SqlFormulaColumn) {
-						columns.Add(new ColumnInfo(column.GetAlias(), 12, 0));
+						columns.Add(new ColumnInfo(column.GetAlias(), 11, 0));
 						names.Add(column.GetAlias());
 					} else {
 						columns.Add(schema.q(column.GetColumnName()));
 						names.Add(column.GetColumnName());
 					}
-				}
-				int limit = select.GetLimit();
-				while(limit >= 0 && rows.FQ() > limit) {
-					rows.RemoveAt(rows.FQ() - 1);
 				}
 				return new GmailRows(columns.ToArray(), names.ToArray(), rows, -1);
 			}
@@ -101,6 +125,12 @@ namespace dlo220J {
 			return new GmailRows(new ColumnInfo[0], new string[0], new QDH<PXG>(), affected);
 		}
 
+		/// <summary>A service's text as a value of the column's type; a date the Gmail API gives in milliseconds is read as UTC.</summary>
+		private static object Typed(string text, int type) {
+			long milliseconds;
+			return type == 6 && long.TryParse(text, out milliseconds) ? DateTimeOffset.FromUnixTimeMilliseconds(milliseconds).UtcDateTime : RowFilter.Typed(text, type);
+		}
+
 		/// <summary>Lists the tables, which reaches the service.</summary>
 		public override void TestConnection() {
 			connection.Tables();
@@ -114,9 +144,9 @@ namespace dlo220J {
 	}
 
 	/// <summary>
-	/// The evaluation layer: the command's parameters take their values, each select-list item without an alias takes
-	/// its name as one, and a SELECT whose WHERE clause the source can't take whole (the connection's query
-	/// evaluation: TYu, TSL) is refused, since no layer evaluates criteria in memory here.
+	/// The evaluation layer: the command's parameters take their values and each select-list item without an alias
+	/// takes its name as one. What of a SELECT the source does not take (the connection's query evaluation: TYu, TSL)
+	/// the layer below applies to the rows through the engine's row filter.
 	/// </summary>
 	internal sealed class GmailEvaluation : ProxyIDataAccess {
 		private readonly vJ connection;
@@ -140,16 +170,6 @@ namespace dlo220J {
 					if(!column.HasAlias()) {
 						column.SetAlias(column.GetColumnName());
 					}
-				}
-				IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)connection.GetDbOption(DbOptions.QueryEvaluation), true);
-				evaluation.SetConnection(connection);
-				IQueryEvaluationResult result = evaluation.CanExecute(query);
-				if(result.GetResultInfo() != ResultInfo.Complete) {
-					List<string> parts = new List<string>();
-					foreach(object element in result.GetUnsupportedElements()) {
-						parts.Add(Convert.ToString(element));
-					}
-					throw new SY("400", "The query's criteria " + string.Join(", ", parts.ToArray()) + " can't go to the service, and evaluating them in memory is not in this build.");
 				}
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);
@@ -211,7 +231,7 @@ namespace dlo220J {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows.jy(position).hv(names[colIndex]); }
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows.jy(position).hv(names[colIndex]), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return rowsAffected; }

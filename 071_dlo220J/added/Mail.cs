@@ -627,8 +627,8 @@ namespace dlo220J {
 				full.Add(address.ToString());
 				plain.Add(address.Address);
 			}
-			request.FS("Full" + name, string.Join("; ", full.ToArray()));
-			request.FS(name, string.Join("; ", plain.ToArray()));
+			request.FS("Full" + name, full.Count == 0 ? null : string.Join("; ", full.ToArray()));
+			request.FS(name, plain.Count == 0 ? null : string.Join("; ", plain.ToArray()));
 		}
 
 		private static void Add(InternetAddressList list, string addresses) {

@@ -27,10 +27,11 @@ namespace dlo220J {
 			// special handling for user id and key seleciton.
 			hasKey = queryAnalyzer.o();
 			// Follow-up fetches happen only for mail tables, when QueryFullDetails is on, extended
-			// columns are selected, and the query is not already a fetch by key.
+			// columns are selected (or the row filter reads them: a WHERE, an ORDER BY), and the
+			// query is not already a fetch by key.
 			queryFullDetails = !OD.jB(tableInfo.GetExtraInfo("other:hasEmails"))
 				  && arg_conn.WB("QueryFullDetails", true)
-				  && queryAnalyzer.m() // has extended fields to be selected
+				  && (queryAnalyzer.m() || arg_parser.GetSelect().GetCriteria() != null || arg_parser.GetSelect().GetOrderBy().Count > 0) // has extended fields to be selected
 				  && (!hasKey); // is not using threadId or id
 
 			mapColumns(schema, queryAnalyzer.G());

@@ -90,6 +90,8 @@ namespace dlo220J
 
 		private Pfv unsupported = new Pfv();
 
+		private int orDepth = 0;
+
 		public TSu(bool isGmail)
 		{
 			this.isGmail = isGmail;
@@ -155,7 +157,8 @@ namespace dlo220J
 			searchCriteria = builder.ToString();
 			mailbox = GetCountMailbox(query);
 			sortCriteria = BuildSortCriteria(query);
-			limit = query.GetLimit();
+			// The server's maxitems cuts the rows before the row filter: only a LIMIT (with its OFFSET) of all rows in order goes.
+			limit = query.GetCriteria() == null && query.GetOrderBy().Count == 0 && query.GetLimit() >= 0 ? query.GetLimit() + Math.Max(query.GetOffset(), 0) : -1;
 		}
 
 		private void ValidateColumns(SqlCollection<SqlColumn> columns)
@@ -220,8 +223,11 @@ namespace dlo220J
 			{
 				PvQ left = new PvQ();
 				PvQ right = new PvQ();
+				// A key under an OR is no equality every row meets: it reads no ids (orDepth), the row filter applies it.
+				orDepth += sqlCondition.GetLogicOp() == SqlLogicalOperator.Or ? 1 : 0;
 				bool leftHandled = o(sqlCondition.GetLeft(), left, false);
 				bool rightHandled = o(sqlCondition.GetRight(), right, false);
+				orDepth -= sqlCondition.GetLogicOp() == SqlLogicalOperator.Or ? 1 : 0;
 				if (sqlCondition.GetLogicOp() == SqlLogicalOperator.Or)
 				{
 					if (left.Y() > 0 && right.Y() > 0)
@@ -277,7 +283,7 @@ namespace dlo220J
 				{
 					equalFilters.k(criterion.E.ToLower(), criterion);
 				}
-				if (criterion.G.GetIsKey())
+				if (criterion.G.GetIsKey() && orDepth == 0)
 				{
 					bool handled = AppendIdFilter(criterion, valuePart);
 					if (!handled)
@@ -517,7 +523,7 @@ namespace dlo220J
 
 		private string GetCountMailbox(SqlQueryStatement query)
 		{
-			if (equalFilters.f() <= 0)
+			if (query.GetCriteria() == null)
 			{
 				foreach (SqlColumn current in query.GetColumns())
 				{

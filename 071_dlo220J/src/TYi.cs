@@ -108,7 +108,9 @@ namespace dlo220J {
 			if (arg_SearchExpression is SqlCondition) {
 				pq_sb = new PvQ();
 				SqlCondition searchCondition = (SqlCondition)arg_SearchExpression;
-				searchInnerLeaf = (searchCondition.GetLogicOp() == SqlLogicalOperator.Or);
+				// An AND inside an OR stays inner: its leaves are no parameters every row must meet.
+				bool outerLeaf = searchInnerLeaf;
+				searchInnerLeaf = outerLeaf || (searchCondition.GetLogicOp() == SqlLogicalOperator.Or);
 				resultLeft = SW(searchCondition.GetLeft(), filterArrayList, isCaseSensitive);
 				// Saves the left result before the right-hand call overwrites the shared fields.
 				pq_matchType = evaluatedRootLogicalOperator;
@@ -116,10 +118,10 @@ namespace dlo220J {
 
 				// Reset before the right side because evaluating the left side may have changed
 				// the flag.
-				searchInnerLeaf = (searchCondition.GetLogicOp() == SqlLogicalOperator.Or);
+				searchInnerLeaf = outerLeaf || (searchCondition.GetLogicOp() == SqlLogicalOperator.Or);
 				resultRight = SW(searchCondition.GetRight(), filterArrayList, isCaseSensitive);
 				if (searchCondition.GetLogicOp() == SqlLogicalOperator.Or) {
-					searchInnerLeaf = false;
+					searchInnerLeaf = outerLeaf;
 					if (resultLeft && resultRight) {
 						// should use filtername:"filtervalue" format.
 						if (OD.Lr(pq_matchType, "OR")) {

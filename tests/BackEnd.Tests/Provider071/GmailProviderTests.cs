@@ -70,7 +70,7 @@ namespace BackEnd.Tests.Provider071
                 string[] row = new string[result.GetColumnCount()];
                 for (int i = 0; i < row.Length; i++)
                 {
-                    row[i] = (string)result.GetValue(i);
+                    row[i] = Convert.ToString(result.GetValue(i), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 rows.Add(string.Join("|", row));
             }
@@ -87,9 +87,9 @@ namespace BackEnd.Tests.Provider071
                     + "\"headers\":[{\"name\":\"From\",\"value\":\"Ann <ann@example.org>\"},{\"name\":\"Subject\",\"value\":\"Hello\"}],\"body\":{\"size\":5,\"data\":\"SGVsbG8\"}}}");
             IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t0k");
             int affected;
-            List<string> rows = Run(chain, "SELECT Id, Subject, [From], Content, Labels, Date FROM INBOX WHERE [From] = 'ann@example.org'", out affected);
+            List<string> rows = Run(chain, "SELECT Id, Subject, [From], Content, Labels, Date FROM INBOX WHERE [From] = 'Ann <ann@example.org>'", out affected);
 
-            Assert.Equal(new[] { "m1|Hello|Ann <ann@example.org>|Hello|INBOX,UNREAD|1704067200000" }, rows);
+            Assert.Equal(new[] { "m1|Hello|Ann <ann@example.org>|Hello|INBOX,UNREAD|01/01/2024 00:00:00" }, rows);
             Assert.Equal(new[]
             {
                 "GET /gmail/v1/users/me/labels Bearer t0k",
@@ -99,6 +99,21 @@ namespace BackEnd.Tests.Provider071
             Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "Work" && table.GetTableType() == "VIEW");
             Assert.Contains(chain.GetTables(null, null, null, null), table => table.GetTableName() == "Filters");
             Assert.Contains(chain.GetColumns(null, null, "Work", null), column => column.GetColumnName() == "Subject");
+
+            // Two pages of three messages: the rows pass the row filter for the LIKE, the order, the COUNT.
+            foreach (string sql in new[] { "SELECT Id, Subject AS S FROM INBOX WHERE Subject LIKE 'Wal%' OR Subject = 'Hazel' ORDER BY Date DESC", "SELECT COUNT(*) FROM INBOX WHERE Subject = 'Hazel'" })
+            {
+                Answer(200, "{\"messages\":[{\"id\":\"m1\"},{\"id\":\"m2\"}],\"nextPageToken\":\"p2\"}").Answer(200, Message("m1", "Hazel order", 1)).Answer(200, Message("m2", "Hazel", 2))
+                    .Answer(200, "{\"messages\":[{\"id\":\"m3\"}]}").Answer(200, Message("m3", "Walnut", 3));
+                rows.AddRange(Run(chain, sql, out affected));
+            }
+            Assert.Equal(new[] { "m1|Hello|Ann <ann@example.org>|Hello|INBOX,UNREAD|01/01/2024 00:00:00", "m3|Walnut", "m2|Hazel", "1" }, rows);
+            Assert.Contains(Requests(), request => request.Contains("pageToken=p2"));
+        }
+
+        private static string Message(string id, string subject, int day)
+        {
+            return "{\"id\":\"" + id + "\",\"internalDate\":\"" + (1704067200000 + day * 86400000L) + "\",\"payload\":{\"headers\":[{\"name\":\"Subject\",\"value\":\"" + subject + "\"}]}}";
         }
 
         [Fact]
@@ -135,8 +150,7 @@ namespace BackEnd.Tests.Provider071
             Answer(200, Labels);
             int affected;
             IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
-            // Gmail matches a subject partly, and nothing here filters the rows it gives in memory.
-            Assert.Contains("can't go to the service", Assert.Throws<SY>(() => Run(chain, "SELECT Id FROM INBOX WHERE Subject = 'x'", out affected)).Message);
+            Assert.Contains("takes only equalities on the table's key", Assert.Throws<SY>(() => Run(chain, "DELETE FROM INBOX WHERE Id = 'x' OR Id = 'y'", out affected)).Message);
             Assert.Equal("The table 'Nope' does not exist.", Assert.Throws<SY>(() => Run(chain, "SELECT * FROM Nope", out affected)).Message);
             Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<SY>(() => Run(Chain("Schema=REST"), "SELECT Id FROM INBOX", out affected)).Message);
             Assert.Single(Requests());

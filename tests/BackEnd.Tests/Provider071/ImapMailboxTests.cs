@@ -60,6 +60,82 @@ namespace BackEnd.Tests.Provider071
             }
         }
 
+        private static readonly string[] Envelopes =
+        {
+            "\"Tue, 04 Feb 2025 09:30:00 +0000\" \"Hazel order\"", "\"Tue, 04 Feb 2025 12:00:00 +0000\" \"Hazel\"", "\"Wed, 05 Feb 2025 08:00:00 +0000\" \"Walnut\""
+        };
+
+        /// <summary>Answers as Answer does, with INBOX holding three messages (UIDs 1-3) that every search gives.</summary>
+        private static bool AnswerWithThreeMessages(string line, StreamWriter writer)
+        {
+            string tag = line.Substring(0, line.IndexOf(' '));
+            string command = line.Substring(tag.Length + 1);
+            if (command.StartsWith("EXAMINE", StringComparison.Ordinal))
+            {
+                writer.WriteLine("* 3 EXISTS\r\n* OK [UIDVALIDITY 1] valid\r\n" + tag + " OK [READ-ONLY] done");
+                return true;
+            }
+            if (command.StartsWith("UID SEARCH", StringComparison.Ordinal))
+            {
+                writer.WriteLine("* SEARCH 1 2 3\r\n" + tag + " OK done");
+                return true;
+            }
+            if (command.StartsWith("UID FETCH", StringComparison.Ordinal))
+            {
+                string set = command.Split(' ')[2];
+                for (int uid = 1; uid <= 3; uid++)
+                {
+                    if (set.Contains(":") ? uid <= set[2] - '0' : Array.IndexOf(set.Split(','), uid.ToString()) >= 0)
+                    {
+                        writer.WriteLine("* " + uid + " FETCH (UID " + uid + " FLAGS () RFC822.SIZE " + (uid * 100) + " ENVELOPE (" + Envelopes[uid - 1]
+                            + " ((\"Ann\" NIL \"ann\" \"example.org\")) NIL NIL ((NIL NIL \"bob\" \"example.org\")) NIL NIL NIL \"<m" + uid + "@example.org>\")"
+                            + " BODYSTRUCTURE (\"TEXT\" \"PLAIN\" (\"CHARSET\" \"us-ascii\") NIL NIL \"7BIT\" 5 1 NIL NIL NIL NIL))");
+                    }
+                }
+                writer.WriteLine(tag + " OK done");
+                return true;
+            }
+            return Answer(line, writer);
+        }
+
+        private static string Rows(IDataAccess chain, string sql)
+        {
+            IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+            string rows = "";
+            while (result.Next())
+            {
+                for (int i = 0; i < result.GetColumnCount(); i++)
+                {
+                    rows += (i == 0 ? rows.Length == 0 ? "" : ";" : "|") + Convert.ToString(result.GetValue(i), System.Globalization.CultureInfo.InvariantCulture);
+                }
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void TheMessagesASearchGivesPassTheRowFilterForWhatTheSearchDidNotApply()
+        {
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", AnswerWithThreeMessages))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                Assert.Equal("2|Hazel", Rows(chain, "SELECT Id, Subject FROM INBOX WHERE Subject = 'Hazel'"));
+                Assert.Equal("2;3", Rows(chain, "SELECT Id FROM INBOX WHERE Date >= '2025-02-04T12:00:00'"));
+                Assert.Equal("3", Rows(chain, "SELECT Id FROM INBOX WHERE Subject LIKE 'Wal%'"));
+                Assert.Equal("3|Walnut;2|Hazel;1|Hazel order", Rows(chain, "SELECT Id, Subject AS S FROM INBOX ORDER BY Date DESC"));
+                Assert.Equal("2", Rows(chain, "SELECT Id FROM INBOX ORDER BY Id LIMIT 1 OFFSET 1"));
+                Assert.Equal("1", Rows(chain, "SELECT COUNT(*) FROM INBOX WHERE Subject = 'Hazel'"));
+                Assert.Equal("1;3", Rows(chain, "SELECT Id FROM INBOX WHERE Id = 1 OR Size > 250"));
+                Assert.Equal("1;2;3", Rows(chain, "SELECT Id FROM INBOX WHERE ItemsPerPage = 2"));
+                IResultSet typed = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT Date, Size FROM INBOX LIMIT 1"), 0)), null, 0);
+                Assert.True(typed.Next());
+                Assert.Equal(new DateTime(2025, 2, 4, 9, 30, 0), typed.GetValue(0));
+                Assert.Equal(100, typed.GetValue(1));
+                Assert.DoesNotContain(server.Lines, line => line.EndsWith(" FETCH 1 UID", StringComparison.Ordinal));
+                Assert.Contains("takes only equalities on the table's key", Assert.Throws<SY>(() => Rows(chain, "DELETE FROM INBOX WHERE Id = 1 AND Subject = 'Hazel'")).Message);
+            }
+        }
+
         /// <summary>Answers as Answer does, with INBOX holding one message (number 1, UID 7) that can be deleted.</summary>
         private static bool AnswerWithOneMessage(string line, StreamWriter writer)
         {

@@ -71,16 +71,14 @@ namespace BackEnd.Tests.Provider071
                     "1|Hello|ann@example.org|\"Ann\" <ann@example.org>|bob@example.org|Available when specifying only a single message Id or setting IncludeMessage connection property to true.",
                     "2|Again|carl@example.org|carl@example.org|bob@example.org; dora@example.org|Available when specifying only a single message Id or setting IncludeMessage connection property to true."
                 }, rows);
+                Assert.Equal(new[] { "2|Again" }, Select(chain, "SELECT Id, Subject FROM Inbox WHERE Subject LIKE 'Ag%' AND Mailbox = 'Inbox'"));
                 Assert.Contains("USER bob", server.Lines);
             }
         }
 
         [Fact]
-        public void CriteriaPopCannotSearchAreRefusedAndAProtocolMustBeImapOrPop()
+        public void AProtocolMustBeImapOrPop()
         {
-            IDataAccess chain = GmailDataAccess.Create(new vJ("Protocol=POP;Server=localhost"));
-            // A mail search takes no mailbox (it is the table itself), and nothing here filters rows in memory.
-            Assert.Contains("can't go to the service", Assert.Throws<SY>(() => Select(chain, "SELECT Id FROM Inbox WHERE Mailbox = 'Inbox'")).Message);
             Assert.Equal("You must specify the protocol to be used, either IMAP or POP.",
                 Assert.Throws<SY>(() => GmailDataAccess.Create(new vJ("Protocol=SMTP")).GetTables(null, null, null, null)).Message);
         }
