@@ -13,8 +13,10 @@ namespace SquareConnector {
 	/// of the connection's scripts and runs a statement as the operation its table's script calls
 	/// (ProviderSetup.OperationTypes), on an input of the connection's properties (with the OAuth access token as
 	/// "token") and the table's script settings. A SELECT runs again for each next page ("rows@next") the rows carry
-	/// until the LIMIT is reached; a stored procedure (EXEC) runs with its parameters as the input ("optype" sp: the
-	/// answer's values stay in the operation's row, which the procedure's handler gives).
+	/// (to the LIMIT only where nothing is left to apply) and gives all of the table's columns, which the top of the
+	/// chain filters; an UPDATE or DELETE whose WHERE is not a key's equality alone runs once for each row that the
+	/// WHERE names in the rows read first, by its keys; a stored procedure (EXEC) runs with its parameters as the input
+	/// ("optype" sp: the answer's values stay in the operation's row, which the procedure's handler gives).
 	/// </summary>
 	internal class oqW : ProxyIDataAccess {
 		private readonly ConnectionWrapper connection;
@@ -97,11 +99,14 @@ namespace SquareConnector {
 				throw ErrorFactory.s("500", "The table {0} does not support {1} statements.", table.Name, type);
 			}
 			if (type != StatementType.SELECT) {
-				List<ResultRow> changed = Run(operation, Input(table), parser, new KeyValueMap<string, object>(), new PageProvider());
+				List<ResultRow> changed = new List<ResultRow>();
+				foreach (SqlParser write in Writes(table, parser)) {
+					changed.AddRange(Run(operation, Input(table), write, new KeyValueMap<string, object>(), new PageProvider()));
+				}
 				return new RowResultSet(new ColumnInfo[0], changed, changed.Count);
 			}
 			SqlQueryStatement select = (SqlQueryStatement)parser.GetStatement();
-			int limit = select.GetLimit();
+			int limit = select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetLimit() >= 0 ? select.GetLimit() + Math.Max(0, select.GetOffset()) : -1;
 			List<ResultRow> rows = new List<ResultRow>();
 			string next = null;
 			string previous;
@@ -116,26 +121,39 @@ namespace SquareConnector {
 				rows.AddRange(page);
 				next = pages.NextPage ?? (page.Count > 0 ? page[page.Count - 1].HX("rows@next") : null);
 			} while (!KeywordRegistry.mK(next) && next != previous && (limit < 0 || rows.Count < limit));
-			if (limit >= 0 && rows.Count > limit) {
-				rows.RemoveRange(limit, rows.Count - limit);
-			}
-			return new RowResultSet(Columns(select, table), rows, -1);
+			return new RowResultSet(table.Columns, rows, -1);
 		}
 
-		/// <summary>The selected columns (all of the table's for *), by their names in the rows.</summary>
-		private static ColumnInfo[] Columns(SqlQueryStatement select, TableMetadata table) {
-			if (select.IsAsteriskQuery()) {
-				return table.Columns;
+		/// <summary>
+		/// The statements an UPDATE or DELETE runs: itself where the service takes its whole WHERE with a key, else one
+		/// for each row of the table that its WHERE names, by the row's keys.
+		/// </summary>
+		private IEnumerable<SqlParser> Writes(TableMetadata table, SqlParser parser) {
+			QueryTranslator check = new QueryTranslator(parser.GetStatement(), table, parser.GetStatementType());
+			check.tI();
+			if (parser.GetStatementType() == StatementType.INSERT || check.Supported && check.FindIdValue() != null) {
+				return new[] { parser };
 			}
-			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (SqlColumn column in select.GetColumns()) {
-				ColumnInfo info = table.j(column.GetColumnName());
-				if (info == null) {
-					throw ErrorFactory.s("500", "The column {0} does not exist in the table {1}.", column.GetColumnName(), table.Name);
+			SqlQueryStatement read = (SqlQueryStatement)SqlParser.Parse("SELECT * FROM " + table.Name).GetStatement();
+			read.SetCriteria(parser.GetStatement().GetCriteria());
+			IResultSet rows = RowFilter.Apply(ExecuteQuery(CreateStatement(new SQLQuery(new SqlParser(parser.GetOriginal(), read, StatementType.SELECT), 0)), null, 0), read);
+			List<SqlParser> writes = new List<SqlParser>();
+			while (rows.Next()) {
+				SqlConditionNode keys = null;
+				for (int i = 0; i < table.Columns.Length; i++) {
+					if (table.Columns[i].GetIsKey() && rows.GetValue(i) != null) {
+						SqlConditionNode key = new SqlCriteria(new SqlGeneralColumn(table.Columns[i].GetColumnName()), ComparisonType.EQUAL, new SqlValueExpression(SqlValueType.STRING, Convert.ToString(rows.GetValue(i))));
+						keys = keys == null ? key : new SqlCondition(keys, SqlLogicalOperator.And, key);
+					}
 				}
-				columns.Add(new ColumnInfo(table.Name, null, info.GetColumnName(), column.HasAlias() ? column.GetAlias() : null, info.GetDataType(), info.GetColumnSize()));
+				if (keys == null) {
+					throw ErrorFactory.s("500", "A row of {0} that the WHERE names has no key to change it by.", table.Name);
+				}
+				SqlStatement write = (SqlStatement)parser.GetStatement().Clone();
+				write.SetCriteria(keys);
+				writes.Add(new SqlParser(parser.GetOriginal(), write, parser.GetStatementType()));
 			}
-			return columns.ToArray();
+			return writes;
 		}
 
 		/// <summary>A procedure's run: its EXEC arguments (@name = value, or by position) and the command's parameters are its input.</summary>
@@ -281,25 +299,27 @@ namespace SquareConnector {
 	}
 
 	/// <summary>
-	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation) whether the service
-	/// takes the query's criteria, and refuses a query whose criteria it does not take.
+	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation) which of the query's
+	/// criteria the service takes (exactly); Rest gives the others, which the top of the chain applies to the rows.
 	/// </summary>
 	internal class cYY : ProxyIDataAccess {
-		private readonly IDataConnection connection;
-
 		public cYY(IDataConnection conn, IDataAccess next) : base(conn, next) {
-			connection = conn;
 		}
 
-		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+		/// <summary>The SELECT with only the criteria the service does not take (its parameters bound).</summary>
+		public static SqlQueryStatement Rest(IDataConnection connection, SQLQuery query) {
 			IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)ProviderSetup.Options.GetConfigAsObject(DbOptions.QueryEvaluation));
 			evaluation.SetConnection(connection);
-			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-			if (result.GetResultInfo() != ResultInfo.Complete) {
-				string[] elements = result.GetUnsupportedElements().Select(element => new SqlBuilder().BuildExpr((SqlExpression)element)).ToArray();
-				throw ErrorFactory.s("500", "The service does not take these criteria: {0}.", string.Join(", ", elements));
+			IQueryEvaluationResult result = evaluation.CanExecute(query);
+			SqlQueryStatement select = (SqlQueryStatement)query.GetQuery().GetStatement();
+			SqlQueryStatement rest = (SqlQueryStatement)select.Clone();
+			if (result.GetResultInfo() == ResultInfo.Complete) {
+				rest.SetCriteria(null);
+			} else {
+				List<object> elements = result.GetUnsupportedElements().ToList();
+				rest.SetCriteria(RowFilter.Without(select.GetCriteria(), criteria => !elements.Contains(criteria)));
 			}
-			return base.ExecuteQuery(statement, commandParameters, behavior);
+			return rest;
 		}
 	}
 
@@ -407,7 +427,9 @@ namespace SquareConnector {
 
 	/// <summary>
 	/// A layer that reads a table's rows for each row of a parent table when the query does not name the column that
-	/// links them (tS gives the links of a table: column, parent table, parent column); tX sees the query first.
+	/// links them (tS gives the links of a table: column, parent table, parent column); tX sees the query first. As the
+	/// top of the chain it applies to a SELECT's rows (all of the table's columns) what the service did not take: the
+	/// criteria it did not take exactly, ORDER BY, OFFSET/LIMIT, the select list and COUNT (RowFilter).
 	/// </summary>
 	internal class QueryBuilderBase : ProxyIDataAccess {
 		protected internal readonly IDataConnection g;
@@ -429,6 +451,16 @@ namespace SquareConnector {
 			if (parser.GetStatementType() != StatementType.SELECT) {
 				return base.ExecuteQuery(statement, commandParameters, behavior);
 			}
+			try {
+				IResultSet rows = Joined(statement, commandParameters, behavior);
+				return RowFilter.Apply(rows, cYY.Rest(g, statement.GetQuery()));
+			} catch (Exception ex) {
+				throw ExceptionFactory.V(ex);
+			}
+		}
+
+		private IResultSet Joined(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlParser parser = statement.GetQuery().GetQuery();
 			SqlStatement query = parser.GetStatement();
 			JoinDefinition link = tS(query.GetTableName()).Fy().FirstOrDefault(join => !Names(query.GetCriteria(), join.Column));
 			if (link == null) {
@@ -460,8 +492,9 @@ namespace SquareConnector {
 			SqlParser parent = new SqlParser("SELECT " + link.ParentColumn + " FROM " + link.Table);
 			IResultSet rows = base.ExecuteQuery(CreateStatement(new SQLQuery(parent, commandType)), null, 0);
 			List<string> values = new List<string>();
+			int column = Array.FindIndex(rows.GetMetadata(), info => KeywordRegistry.vX(info.GetColumnName(), link.ParentColumn));
 			while (rows.Next()) {
-				values.Add(Convert.ToString(rows.GetValue(0)));
+				values.Add(Convert.ToString(rows.GetValue(column)));
 			}
 			rows.Close();
 			return values;

@@ -33,7 +33,9 @@ namespace SquareConnector
         public void ExecutePagedQuery(RequestContext context)
         {
             this.Prepare(context);
-            int limit = ((SqlSelectStatement)this.SqlQuery.GetStatement()).GetLimit();
+            SqlSelectStatement select = (SqlSelectStatement)this.SqlQuery.GetStatement();
+            // the LIMIT goes to the service only where no condition, order or offset is left to apply to the rows
+            int limit = select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetOffset() <= 0 ? select.GetLimit() : -1;
             string resultsSoFar = "0";
             this.paymentId = this.RequestSettings.HX("paymentid");
             this.QueryState.XJ(StatementType.SELECT);
@@ -43,7 +45,8 @@ namespace SquareConnector
                 this.LocationIdValue = str;
             else if (this.UsesLocationFilter)
                 this.LocationIdValue = this.ResolveSessionId();
-            bool flag = !this.IsInventoryResource && !this.IsOrdersResource && !this.IsOrderItemsResource;
+            // a search sent as a POST takes its cursor in the body, not in the URL
+            bool flag = !this.IsInventoryResource && !this.IsOrdersResource && !this.IsOrderItemsResource && !this.IsTeamsResource && !KeywordRegistry.vX(this.TableName, "OrderDiscounts") && !KeywordRegistry.vX(this.TableName, "OrderTaxes");
             string paymentDate;
             string endPaymentDate;
             if (KeywordRegistry.mK(this.RequestSettings.HX("rows@next")) || !flag)

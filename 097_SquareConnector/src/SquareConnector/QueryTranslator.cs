@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Data.Common;
 using System.Security.Cryptography;
 using EvdeFen.Sql;
@@ -85,7 +86,7 @@ namespace SquareConnector
                 SqlLogicalOperator logicOp = sqlCondition.GetLogicOp();
                 bool flag1 = false;
                 bool flag2 = false;
-                if (logicOp == SqlLogicalOperator.And || logicOp == SqlLogicalOperator.Or && (this.dnk == StatementType.DELETE || this.dnk == StatementType.UPDATE))
+                if (logicOp == SqlLogicalOperator.And)
                 {
                     flag1 = this.QJ(sqlCondition.GetLeft(), filters, option);
                     flag2 = this.QJ(sqlCondition.GetRight(), filters, option);
@@ -99,7 +100,8 @@ namespace SquareConnector
         {
             string columnName = left.no().GetColumnName();
             string value = right.nX();
-            bool flag = this.IsOperatorSupported(comparison, left.no()) || this.dnk == StatementType.DELETE || this.dnk == StatementType.UPDATE;
+            // an UPDATE or DELETE takes only a key's equality (the rows' other conditions are checked on the rows read first)
+            bool flag = this.dnk == StatementType.DELETE || this.dnk == StatementType.UPDATE ? comparison == ComparisonType.EQUAL && left.no().GetIsKey() : this.IsOperatorSupported(comparison, left.no());
             if (flag)
             {
                 if (KeywordRegistry.vX(columnName, "CreatedAt"))
@@ -174,7 +176,8 @@ namespace SquareConnector
                     }
                 }
             }
-            return flag;
+            // the service's dates are a window around the condition's, so the rows are checked against it
+            return flag && !KeywordRegistry.vX(columnName, "CreatedAt");
         }
 
         private bool IsOperatorSupported(ComparisonType comparison, ColumnInfo column)
@@ -236,30 +239,35 @@ namespace SquareConnector
             }
             else if (this.isOrdersTable)
             {
-                flag = this.requestBody.ToString().Contains("location_ids");
-                if (!flag)
+                // the WHERE's locations where it names them, else the request's location (where there is one)
+                flag = this.requestBody.ToString().Contains("location_ids") || this.queryParams.Fy().Any(parameter => KeywordRegistry.vX(parameter.v, "LocationId"));
+                if (!flag && !KeywordRegistry.mK(location))
                     this.requestBody.i("/json/location_ids[0]", location, FieldTypes<FieldType>.A);
                 if (!KeywordRegistry.mK(cursor))
                     this.requestBody.i("/json/cursor", cursor, FieldTypes<FieldType>.A);
+                int orders = 0, locations = 0;
                 for (int index = 0; index < this.queryParams.FB(); ++index)
                 {
                     string paramName = this.queryParams.uw(index).v;
                     flag = KeywordRegistry.vX(paramName, "Id") || KeywordRegistry.vX(paramName, "OrderID");
                     if (flag)
-                        this.requestBody.i("/json/order_ids[" + KeywordRegistry.mr(index) + "]", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
+                        this.requestBody.i("/json/order_ids[" + KeywordRegistry.mr(orders++) + "]", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
                     else if (KeywordRegistry.vX(paramName, "LocationId"))
-                        this.requestBody.i("/json/location_ids[" + KeywordRegistry.mr(index) + "]", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
+                        this.requestBody.i("/json/location_ids[" + KeywordRegistry.mr(locations++) + "]", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
                 }
             }
             else if (KeywordRegistry.vX(this.v, "Teams"))
             {
+                if (!KeywordRegistry.mK(cursor))
+                    this.requestBody.i("/json/cursor", cursor, FieldTypes<FieldType>.A);
+                int locations = 0;
                 for (int index = 0; index < this.queryParams.FB(); ++index)
                 {
                     string paramName = this.queryParams.uw(index).v;
                     if (KeywordRegistry.vX(paramName, "Status"))
                         this.requestBody.i("/json/query/filter/status", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
                     if (KeywordRegistry.vX(paramName, "location_ids"))
-                        this.requestBody.i("/json/query/filter/location_ids[" + KeywordRegistry.mr(index) + "]", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
+                        this.requestBody.i("/json/query/filter/location_ids[" + KeywordRegistry.mr(locations++) + "]", this.queryParams.uw(index).L, FieldTypes<FieldType>.A);
                 }
             }
             return this.requestBody.ToString();

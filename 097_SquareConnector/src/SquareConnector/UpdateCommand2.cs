@@ -70,10 +70,12 @@ namespace SquareConnector
 			// Catalog tables update through POST, and all other tables use PUT.
 			this.RequestSettings.Bm("requesttype", KeywordRegistry.r(this.TableName,"catalog",true)?"POST":"PUT");
 			this.RequestSettings.Bm("oauthaccesstoken", this.Connection.GetConnectionProperty("oauthaccesstoken"));
+			// The answer is the changed row: the answer as a whole (a catalog table's list path
+			// would find no row in it), for Customers the single-item XPath when one is configured.
+			this.RequestSettings.Bm("xpath","/json");
+			this.RequestSettings.Bm("repeatElementXpath","/json");
 			if(KeywordRegistry.vX(TableName,"Customers"))
 			{
-				// For Customers, the single-item XPath replaces the response path when one is
-				// configured.
 				if(!KeywordRegistry.mK(this.RequestSettings.HX("XPathSingle")))
 				{
 					this.RequestSettings.Bm("xpath",this.RequestSettings.HX("XPathSingle"));

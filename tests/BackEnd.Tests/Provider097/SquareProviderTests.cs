@@ -147,8 +147,8 @@ namespace BackEnd.Tests.Provider097
         [Fact]
         public void ALocationListIsReadOneLocationAtATime()
         {
-            Answer("GET /v2/refunds?locationid=L1", "{\"refunds\":[{\"id\":\"R1\"}]}")
-                .Answer("GET /v2/refunds?locationid=L2", "{\"refunds\":[{\"id\":\"R2\"}]}");
+            Answer("GET /v2/refunds?locationid=L1", "{\"refunds\":[{\"id\":\"R1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/refunds?locationid=L2", "{\"refunds\":[{\"id\":\"R2\",\"location_id\":\"L2\"}]}");
 
             List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id FROM Refunds WHERE LocationId IN ('L1', 'L2')"));
 
@@ -220,6 +220,54 @@ namespace BackEnd.Tests.Provider097
                 Assert.Contains("licence could not be validated", error.Message);
                 Assert.Equal(System.Data.ConnectionState.Closed, connection.State);
             }
+        }
+
+        [Fact]
+        public void AReadAppliesWhatTheServiceDoesNotTakeToTheRowsOfEveryPage()
+        {
+            Answer("GET /v2/customers", "{\"customers\":[{\"id\":\"C1\",\"given_name\":\"Ann\"},{\"id\":\"C2\",\"given_name\":\"Bob\"}],\"cursor\":\"K2\"}")
+                .Answer("GET /v2/customers?cursor=K2", "{\"customers\":[{\"id\":\"C3\",\"given_name\":\"Cid\"}]}")
+                .Answer("GET /v2/customers", "{\"customers\":[{\"id\":\"C1\",\"given_name\":\"Ann\"},{\"id\":\"C2\",\"given_name\":\"Bob\"}],\"cursor\":\"K2\"}")
+                .Answer("GET /v2/customers?cursor=K2", "{\"customers\":[{\"id\":\"C3\",\"given_name\":\"Cid\"}]}")
+                .Answer("GET /v2/payments/P2", "{\"payment\":{\"id\":\"P2\"}}")
+                .Answer("GET /v2/payments?begin_time=2026-11-01T10:00:00Z&end_time=2026-11-03T10:00:00Z", "{\"payments\":[{\"id\":\"P1\",\"created_at\":\"2026-11-01T10:00:00Z\"},{\"id\":\"P2\",\"created_at\":\"2026-11-02T10:00:00Z\"},{\"id\":\"P3\",\"created_at\":\"2026-11-02T11:00:00Z\"}]}")
+                .Answer("POST /v2/orders/batch-retrieve", "{\"orders\":[{\"id\":\"ORD-3\",\"location_id\":\"L2\"}]}")
+                .Answer("POST /v2/team-members/search", "{\"team_members\":[{\"id\":\"TM-1\"},{\"id\":\"TM-2\"}],\"cursor\":\"T2\"}")
+                .Answer("POST /v2/team-members/search", "{\"team_members\":[{\"id\":\"TM-3\"}]}");
+            DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
+
+            List<object[]> rows = Rows(Execute(connection, "SELECT GivenName AS N, Id FROM Customers ORDER BY N DESC LIMIT 1 OFFSET 1"));
+            Assert.Equal("Bob C2", string.Join(" | ", rows.Select(row => row[0] + " " + row[1])));
+            Assert.Equal(2, Rows(Execute(connection, "SELECT COUNT(*) FROM Customers WHERE GivenName <> 'Bob'")).Single()[0]);
+            Assert.Equal("P2", Rows(Execute(connection, "SELECT Id FROM Payments WHERE Id = 'P2'")).Single()[0]);
+            Assert.Equal("P2", Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id FROM Payments WHERE CreatedAt = '2026-11-02T10:00Z'")).Single()[0]);
+            Assert.Equal("ORD-3", Rows(Execute(connection, "SELECT Id FROM Orders WHERE Id = 'ORD-3'")).Single()[0]);
+            Assert.Equal("TM-1 TM-2 TM-3", string.Join(" ", Rows(Execute(connection, "SELECT Id FROM Teams")).Select(row => row[0])));
+            Assert.Contains("\"cursor\":\"T2\"", server.Requests.Last().Body);
+        }
+
+        [Fact]
+        public void AWriteChangesOnlyTheRowsItsWholeWhereNames()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Answer("GET /v2/customers", "{\"customers\":[{\"id\":\"C1\",\"given_name\":\"Ann\"},{\"id\":\"C2\",\"given_name\":\"Bob\"}],\"cursor\":\"K2\"}")
+                    .Answer("GET /v2/customers?cursor=K2", "{\"customers\":[{\"id\":\"C3\",\"given_name\":\"Cid\"}]}");
+            }
+            Answer("DELETE /v2/customers/C1", "{}").Answer("DELETE /v2/customers/C3", "{}").Answer("DELETE /v2/customers/C2", "{}")
+                .Answer("PUT /v2/customers/C2", "{\"customer\":{\"id\":\"C2\",\"family_name\":\"Z\"}}")
+                .Answer("GET /v2/catalog/list?types=ITEM", "{\"objects\":[{\"id\":\"I1\",\"item_data\":{\"name\":\"Arnott\"}},{\"id\":\"I2\",\"item_data\":{\"name\":\"Tim Tam\"}}]}")
+                .Answer("POST /v2/catalog/object?id=I2", "{\"catalog_object\":{\"id\":\"I2\"}}");
+            DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
+
+            Assert.Equal(0, Execute(connection, "UPDATE Customers SET FamilyName = 'Z' WHERE Id = 'C1' AND GivenName = 'Nobody'").GetRowsAffected());
+            Assert.Equal(2, Execute(connection, "DELETE FROM Customers WHERE Id = 'C1' OR Id = 'C3'").GetRowsAffected());
+            Assert.Equal(1, Execute(connection, "DELETE FROM Customers WHERE Id IN ('C2', 'C9')").GetRowsAffected());
+            Assert.Equal(1, Execute(connection, "UPDATE Customers SET FamilyName = 'Z' WHERE Id = 'C2'").GetRowsAffected());
+            Assert.Equal(1, Execute(connection, "UPDATE CatalogItems SET Name = 'Tim Tam Dark' WHERE Name = 'Tim Tam'").GetRowsAffected());
+            Assert.Contains("\"id\":\"I2\"", server.Requests.Last().Body);
+            Assert.Equal(new[] { "DELETE /v2/customers/C1", "DELETE /v2/customers/C3", "DELETE /v2/customers/C2", "PUT /v2/customers/C2" },
+                server.Requests.Where(r => r.Method != "GET" && r.Method != "POST").Select(r => r.Method + " " + r.PathAndQuery).ToArray());
         }
 
         /// <summary>Sends the provider's requests to the service's address to the local server.</summary>
