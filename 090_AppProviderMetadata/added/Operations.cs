@@ -179,10 +179,9 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>
-	/// The first layer of the data-access chain over RedisDataAccess: a SELECT with conditions the store does not take
-	/// (its query evaluation: keys are chosen by RedisKey only) reads every column of the keys the statement's
-	/// conditions leave, without a limit, and its WHERE, ORDER BY, OFFSET/LIMIT and select list are applied to those
-	/// rows by the engine's row filter.
+	/// The first layer of the data-access chain over RedisDataAccess: a SELECT reads every column of the keys that the
+	/// RedisKey equalities (IN) every row must meet leave (the store chooses keys by RedisKey only), without a limit,
+	/// and its WHERE, ORDER BY, OFFSET/LIMIT, COUNT and select list are applied to those rows by the engine's row filter.
 	/// </summary>
 	internal sealed class YrK : ProxyIDataAccess
 	{
@@ -190,17 +189,30 @@ namespace App.ProviderMetadata
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
-			if (query.GetStatementType() != StatementType.SELECT || ((IQueryEvaluation)next).CanExecute(statement.GetQuery()).GetResultInfo() == ResultInfo.Complete) {
+			if (query.GetStatementType() != StatementType.SELECT) {
 				return base.ExecuteQuery(statement, parameters, behavior);
 			}
 			SqlParser all = SqlParser.Parse("SELECT * FROM [" + query.GetStatement().GetTableName() + "]");
-			all.GetSelect().SetCriteria(query.GetSelect().GetCriteria());
+			all.GetSelect().SetCriteria(KeyOnly(query.GetSelect().GetCriteria()));
 			foreach (SqlValueExpression parameter in query.GetStatement().GetParameterList()) {
 				for (int i = 0; parameters != null && i < parameters.Size(); i++) {
 					if (ConnectionStringParser.Yr(parameters.Get(i).GetName().TrimStart('@'), parameter.GetParameterName().TrimStart('@'))) parameter.SetParameterValue(parameters.Get(i).GetOriginalValue());
 				}
 			}
 			return EvdeFen.Sql.RowFilter.Apply(next.ExecuteQuery(next.CreateStatement(new SQLQuery(all, 0)), parameters, behavior), query.GetSelect());
+		}
+
+		/// <summary>The conditions of a WHERE that every row must meet through ANDs and that are RedisKey = or IN a value (an OR only of such).</summary>
+		private static SqlConditionNode KeyOnly(SqlConditionNode condition) {
+			SqlCondition both = condition as SqlCondition;
+			if (both != null) {
+				SqlConditionNode left = KeyOnly(both.GetLeft()), right = KeyOnly(both.GetRight());
+				if (left == both.GetLeft() && right == both.GetRight()) return condition;
+				return both.GetLogicOp() != SqlLogicalOperator.And ? null : left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			SqlCriteria key = condition as SqlCriteria;
+			bool equality = key != null && (key.GetOperator() == ComparisonType.EQUAL || key.GetOperator() == ComparisonType.IN) && (key.GetRight() is SqlValueExpression || key.GetRight() is SqlExpressionList);
+			return equality && key.GetLeft() is SqlGeneralColumn && ConnectionStringParser.Yr(((SqlGeneralColumn)key.GetLeft()).GetColumnName(), "RedisKey") ? condition : null;
 		}
 	}
 

@@ -126,6 +126,49 @@ namespace BackEnd.Tests.Provider090
         }
 
         [Fact]
+        public void EverySelectPassesTheRowFilterAndAKeyIsTakenOnlyFromAnEqualityEveryRowMeets()
+        {
+            var store = new SortedDictionary<string, string[]>(StringComparer.Ordinal)
+            {
+                { "crate:1", new[] { "dest", "Quito", "weight", "9" } },
+                { "crate:2", new[] { "dest", "Lima", "weight", "10" } },
+                { "crate:3", new[] { "dest", "Cusco", "weight", "2" } },
+                { "crate:4", new[] { "dest", "Quito", "weight", "30" } },
+            };
+            var keys = new List<string>(store.Keys);
+            Func<string[], string> answer = command =>
+            {
+                switch (command[0].ToUpperInvariant())
+                {
+                    case "PING": return "+PONG\r\n";
+                    case "SELECT": return "+OK\r\n";
+                    case "SCAN":   // pages of two keys
+                        int at = int.Parse(command[1]);
+                        return LocalRespServer.Array(at + 2 >= keys.Count ? "0" : (at + 2).ToString(), LocalRespServer.Array(keys.GetRange(at, 2).ToArray()));
+                    case "TYPE": return store.ContainsKey(command[1]) ? "+hash\r\n" : "+none\r\n";
+                    case "HGETALL": return store.ContainsKey(command[1]) ? LocalRespServer.Array(store[command[1]]) : "*0\r\n";
+                    default: return null;
+                }
+            };
+            using (var redis = new LocalRespServer(answer))
+            {
+                var connection = new DataConnection("Server=localhost;Port=" + redis.Port + ";TablePattern=*:*;");
+
+                Assert.Equal(new[] { "COUNT=4" }, Read(connection.Query("SELECT COUNT(*) FROM crate", null)));
+                Assert.Equal(new[] { "dest=Cusco", "dest=Lima", "dest=Quito", "dest=Quito" }, Read(connection.Query("SELECT dest FROM crate ORDER BY dest", null)));
+                Assert.Equal(new[] { "RedisKey=crate:4,weight=30" }, Read(connection.Query("SELECT RedisKey, weight FROM crate ORDER BY weight OFFSET 3 ROWS", null)));
+                IResultSet typed = connection.Query("SELECT weight FROM crate WHERE RedisKey = 'crate:1'", null);
+                Assert.True(typed.Next());
+                Assert.Equal<object>(9, typed.GetValue(0));
+                Assert.Contains("nosuch", Assert.ThrowsAny<Exception>(() => connection.Query("SELECT nosuch FROM crate", null)).Message);
+                Assert.Equal(new[] { "RedisKey=crate:1", "RedisKey=crate:2", "RedisKey=crate:4" },
+                    Read(connection.Query("SELECT RedisKey FROM crate WHERE dest = 'Quito' OR RedisKey = 'crate:2'", null)));
+                Assert.Equal(new[] { "RedisKey=crate:2" }, Read(connection.Query("SELECT RedisKey FROM crate WHERE RedisKey IN ('crate:2', 'crate:3') AND weight > 5", null)));
+                Assert.Equal("HGETALL crate:3", redis.Commands[redis.Commands.Count - 1]);
+            }
+        }
+
+        [Fact]
         public void ATablePatternWithoutATrailingStarIsRejected()
         {
             var error = Assert.Throws<RedisCommandException>(() => Connect("TablePattern=customer").GetTables(null, null, null));
