@@ -183,6 +183,15 @@ namespace ew220P
 			return columns[index].GetColumnName();
 		}
 
+		public string[] Names() {
+			return Array.ConvertAll(columns, c => c.GetColumnName());
+		}
+
+		/// <summary>A row's values by column name, typed by these columns (an unknown column is an error).</summary>
+		public Func<string, object> Of(Nwf row) {
+			return name => RowFilter.Typed(row.Rj(vm.RT(Y(name).GetExtraInfo("other:internalname"), Y(name).GetColumnName())), Y(name).GetDataType());
+		}
+
 		public ColumnInfo Y(string name) {
 			ColumnInfo column = Array.Find(columns, c => vm.RP(c.GetColumnName(), name));
 			if (column == null) {

@@ -6,9 +6,9 @@ using EvdeFen.Sql;
 namespace ew220P
 {
 	/// <summary>
-	/// The provider's data-access chain (ANl.f): a layer that checks a query with the provider's query evaluation
-	/// (DbOptions.QueryEvaluation, AfZ) over the bottom layer, which runs a statement through the operation the command
-	/// map (ANl.Q) gives for its type and hands the rows it wrote back as a result set.
+	/// The provider's data-access chain (ANl.f): the layer that runs a statement through the operation the command map
+	/// (ANl.Q) gives for its type and hands the rows it wrote back as a result set; a SELECT's rows, typed by their
+	/// columns, pass the engine's row filter for what Cloudant does not take.
 	/// </summary>
 	internal class NZk : ProxyIDataAccess
 	{
@@ -19,9 +19,9 @@ namespace ew220P
 			this.connection = (jv)connection;
 		}
 
-		/// <summary>The chain for a connection: the evaluation layer over this one (over next, when given).</summary>
+		/// <summary>The chain for a connection: next when given, else this layer.</summary>
 		public static IDataAccess X(IDataConnection connection, DataAccessOptions options, IDataAccess next) {
-			return new Evaluation(connection, next ?? new NZk(connection));
+			return next ?? new NZk(connection);
 		}
 
 		/// <summary>The state kept between the pages of the context's query.</summary>
@@ -98,20 +98,26 @@ namespace ew220P
 			// Under FlexibleSchema the operation writes the columns it found in the rows first, marked @isschema.
 			List<Nwf> found = rows.FindAll(r => vm.Ry(r.Rj("@isschema"), false));
 			rows.RemoveAll(r => vm.Ry(r.Rj("@isschema"), false));
-			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (SqlColumn column in query.GetStatement().GetColumns()) {
-				if (column is SqlWildcardColumn) {
-					columns.AddRange(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
-					foreach (Nwf schema in found) {
-						if (!columns.Exists(c => vm.RP(c.GetColumnName(), schema.Rj("ColumnName")))) {
-							columns.Add(new ColumnInfo(schema.Rj("ColumnName"), fNN.I(schema.Rj("DataTypeName")), 2000));
-						}
+			SqlQueryStatement select = (SqlQueryStatement)query.GetStatement();
+			foreach (SqlColumn column in select.GetColumns()) {
+				// DOCUMENT(*) gives each document's JSON as it comes; what would read its fields is refused.
+				if (column is SqlFormulaColumn && vm.RP(column.GetColumnName(), "document")) {
+					if (select.GetCriteria() != null || select.GetOrderBy().Size() > 0 || select.GetLimit() >= 0 || select.GetOffset() > 0 || select.GetColumns().Size() > 1) {
+						throw AfS.b("500", "DOCUMENT(*) is selected alone, without WHERE, ORDER BY, OFFSET or LIMIT.");
 					}
-				} else {
-					columns.Add(new ColumnInfo(column.GetColumnName(), column.HasAlias() ? column.GetAlias() : column.GetColumnName(), (int)DbType.String, 2000));
+					rows.RemoveAll(r => ((string)Newtonsoft.Json.Linq.JObject.Parse(r.Rj("document"))["id"] ?? "").StartsWith("_design/"));
+					return new Rows(new[] { new ColumnInfo(column.GetColumnName(), (int)DbType.String, 2000) }, rows, -1);
 				}
 			}
-			return new Rows(columns.ToArray(), rows, -1);
+			// The rows hold the table's columns; the row filter applies the WHERE, ORDER BY, OFFSET/LIMIT, select list
+			// and COUNT.
+			List<ColumnInfo> columns = new List<ColumnInfo>(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
+			foreach (Nwf schema in found) {
+				if (!vm.RP(schema.Rj("ColumnName"), "rows@next") && !columns.Exists(c => vm.RP(c.GetColumnName(), schema.Rj("ColumnName")))) {
+					columns.Add(new ColumnInfo(schema.Rj("ColumnName"), fNN.I(schema.Rj("DataTypeName")), 2000));
+				}
+			}
+			return RowFilter.Apply(new Rows(columns.ToArray(), rows, -1), select);
 		}
 
 		/// <summary>The columns of the rows an operation wrote (other than the page mark).</summary>
@@ -127,29 +133,6 @@ namespace ew220P
 				}
 			}
 			return columns.ToArray();
-		}
-
-		/// <summary>The layer that refuses a query whose WHERE or ORDER BY the provider's query evaluation cannot hand to Cloudant.</summary>
-		private sealed class Evaluation : ProxyIDataAccess
-		{
-			private readonly IDataConnection connection;
-
-			public Evaluation(IDataConnection connection, IDataAccess next) : base(connection, next) {
-				this.connection = connection;
-			}
-
-			public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
-				SQLQuery query = statement.GetQuery();
-				if (query.GetQuery().GetStatementType() == StatementType.SELECT) {
-					IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)connection.GetDbOption(DbOptions.QueryEvaluation), true);
-					evaluation.SetConnection(connection);
-					IQueryEvaluationResult result = evaluation.CanExecute(query);
-					if (result.GetResultInfo() != ResultInfo.Complete) {
-						throw AfS.b("500", "The query '{0}' has criteria or an ordering that Cloudant cannot run.", query.GetQuery().GetOriginal());
-					}
-				}
-				return base.ExecuteQuery(statement, commandParameters, behavior);
-			}
 		}
 
 		/// <summary>A statement of the connection.</summary>
@@ -213,7 +196,8 @@ namespace ew220P
 
 			public object GetValue(int colIndex) {
 				ColumnInfo column = columns[colIndex];
-				return rows[position].Value(vm.RT(column.GetExtraInfo("other:internalname"), column.GetColumnName()));
+				object value = rows[position].Value(vm.RT(column.GetExtraInfo("other:internalname"), column.GetColumnName()));
+				return value is string ? RowFilter.Typed((string)value, column.GetDataType()) : value;
 			}
 
 			public object GetValue(int colIndex, int dataType) {

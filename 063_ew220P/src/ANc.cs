@@ -64,7 +64,8 @@ namespace ew220P
       Nmw selectorValues = base.D.l();
       Nmw queryOptions = base.D.f();
       Nmw fieldValues = base.D.a();
-      Afi idValue = (Afi)fieldValues.l("_id");
+      // The id is taken only from an _id equality that every row must meet.
+      Afi idValue = new Afi("_id", (ColumnInfo)null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
 
       // An empty _id is treated as no id, so it cannot produce a lookup of an empty document path.
       if (idValue != null && vm.ec(idValue.C))
@@ -98,7 +99,8 @@ namespace ew220P
       else if (isTable && ((idValue == null && (selectorValues.Q() > 0 || queryOptions.Q() > 0)) || !vm.ec(base.D.M())))
       {
         T.pR("tokenxpath", "/json/bookmark");
-        BuildFindQuery(tableUrl, selectorValues, queryOptions, fieldValues);
+        // Every field is asked for: the rows must hold the columns that the WHERE and ORDER BY read after.
+        BuildFindQuery(tableUrl, selectorValues, queryOptions, new Nmw());
         context.xp(new Afd(), T, this);
       }
       else if (idValue != null && isTable)
@@ -106,7 +108,14 @@ namespace ew220P
         T.pR("url", ANr.r(tableUrl, new string[] { idValue.C }));
         T.pR("requesttype", "get");
         T.pR("repeatelementxpath", "/json");
-        context.xp(new Afd(), T, this);
+        try
+        {
+          context.xp(new Afd(), T, this);
+        }
+        catch (Uw ex) when (ex.j() == "404")
+        {
+          // No document of that id: no rows.
+        }
       }
       else
       {
@@ -116,8 +125,8 @@ namespace ew220P
 
         pageIterator = new fvd();
         pageIterator.D = context.hj(new Afd(), T);
-        // The reader is given a limit of five pages' worth of rows.
-        pageIterator.D.yp(ANr.cku * 5);
+        // The reader reads every row of the response; ReadPage hands them on a page at a time.
+        pageIterator.D.yp(int.MaxValue);
         // The iterator is kept in the connection state so that later calls with rows@next continue
         // from it.
         NZk.X(context).xo("iterator", pageIterator);
@@ -253,6 +262,13 @@ namespace ew220P
         while (pageIterator.D.yi() && count < ANr.cku)
         {
           Nwf row = pageIterator.D.yc();
+
+          // The index design documents that _all_docs lists are no rows.
+          if ((row.Rj("_id") ?? "").StartsWith("_design/"))
+          {
+            pageIterator.D.yB();
+            continue;
+          }
 
           if (count == 0)
           {

@@ -18,14 +18,20 @@ namespace ew220P
       // before any request.
       if (id == null)
       {
-        throw AfS.b("500", "Column '{0}' is required", "_id");
+        throw AfS.b("500", "Column '{0}' is required as an equality that every row meets", "_id");
       }
 
       T.pR("repeatelementxpath", "/json");
       T.pR("url", ckw + "/" + e + "/" + id);
       T.pR("requesttype", "put");
-      // The body is built from a GET of the same URL, so the update costs two requests.
-      T.pR("postdata", ANr.t(MergeExistingValues(context)));
+      // The body is built from a GET of the same URL, so the update costs two requests; a
+      // stored document that does not meet the whole WHERE is left as it is.
+      var merged = MergeExistingValues(context);
+      if (merged == null)
+      {
+        return;
+      }
+      T.pR("postdata", ANr.t(merged));
       T.pR("FlattenObjects", "false");
 
       context.xp(new Afd(), T, new ANf(context));
@@ -46,6 +52,11 @@ namespace ew220P
       var results = context.hn(new Afd(), settings);
 
       var values = D.l();
+
+      if (!RowFilter.Matches(H.GetStatement().GetCriteria(), v.Of(results[0])))
+      {
+        return null;
+      }
 
       var columnIndexes = (Nmw)results[0].Rs();
       var rowValues = (NmA)results[0].Rz();

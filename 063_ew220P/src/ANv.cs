@@ -7,15 +7,18 @@ namespace ew220P
 		public void FB(Nkl metaData) {
 			t(metaData, StatementType.DELETE);
 
-			// DELETE needs an _id equality in WHERE. _rev is taken from WHERE when present, or
-			// else fetched.
-			Afi uh = (Afi) D.l().l("_id");
+			// DELETE needs an _id equality in WHERE that every row must meet. The document is read
+			// first: its _rev is taken, and the whole WHERE checked on it.
+			Afi uh = new Afi("_id", null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
 
-			if (uh == null) {
-				throw AfS.b("500", "Column '{0}' is required", "_id");				
+			if (uh.C == null) {
+				throw AfS.b("500", "Column '{0}' is required as an equality that every row meets", "_id");				
 			}
 
 			Afi pn = this.GetRevision(metaData, uh.C);
+			if (pn == null) {
+				return;
+			}
 
 			T.pR("url", (ckw + "/" + this.e) + "/" + uh.C + "?rev=" + pn.C);
 			T.pR("requesttype", "delete");
@@ -26,14 +29,9 @@ namespace ew220P
 		}
 
 		private Afi GetRevision(Nkl metaData, string documentId) {
-			Afi revision = (Afi) D.l().l("_rev");
-			if (revision != null){
-				return revision;
-			}
-
 			Nwf r = metaData.RA();
 			vm.MH(T, r, false);
-			r.pR("FlattenObjects", "false");
+			r.pR("FlattenObjects", "true");
 
 			r.pR("url", ckw + "/" + this.e + "/" + documentId);
 			r.pR("requesttype", "get");
@@ -44,7 +42,9 @@ namespace ew220P
 				throw AfS.b("500", "Driver was not able to get revision of specified document.");
 			}
 			
-			return new Afi("_rev", null, rows[0].Rj("_rev"));
+			// A document that does not meet the WHERE is left as it is.
+			Afi revision = RowFilter.Matches(H.GetStatement().GetCriteria(), v.Of(rows[0])) ? new Afi("_rev", null, rows[0].Rj("_rev")) : null;
+			return revision;
 		}
 
 		public string Fj() {

@@ -70,7 +70,7 @@ namespace ew220P
 
 		/// <summary>
 		/// Only SELECT's return value (the selector criteria) is stored in columns. DELETE ignores
-		/// the criteria map and keeps only what the walk adds to columns, such as _id and _rev.
+		/// the criteria map; it takes _id from an equality and checks its WHERE itself (ANv).
 		/// </summary>
 		public void U(SqlStatement statement, StatementType type) {
 			if (type == StatementType.SELECT) {
@@ -181,7 +181,9 @@ namespace ew220P
 		private void ParseOrderBy(SqlQueryStatement statement) {
 			for (int i = 0; i < statement.GetOrderBy().Size(); ++i) {
 				String dir = statement.GetOrderBy().Get(i).GetOrder() == SortOrder.Asc ? "asc" : "desc";
-				// Keys look like "sort[0]/name" -> "asc", one for each ORDER BY item in order.
+				// Keys look like "sort[0]/name" -> "asc", one for each ORDER BY item that names a column of the table (an
+				// alias or a position is left to the rows).
+				if (Array.Exists(metaData.Names(), n => vm.RP(n, statement.GetOrderBy().Get(i).GetResolvedColumnName())))
 				this.sortMap.N("sort[" + i + "]" + "/" + statement.GetOrderBy().Get(i).GetResolvedColumnName(), dir);
 			}
 		}
@@ -193,7 +195,7 @@ namespace ew220P
 		/// </summary>
 		public bool g(SqlConditionNode expression, Nmw result, String prefix, bool negated) {
 
-			if (expression is SqlCondition) {
+			if (expression is SqlCondition && !negated) {
 				SqlCondition condition = (SqlCondition)expression;
 				SqlLogicalOperator condOp = condition.GetLogicOp();
 
@@ -213,9 +215,9 @@ namespace ew220P
 
 					String index = "[1]";
 
-					// When the left branch was a PartitionKey test, it is lifted out of the
-					// selector and the right side takes index [0], so no gap is left.
-					if (branch.ContainsKey("PartitionKey")) {
+					// When the left branch was a PartitionKey test under ANDs only, it is lifted out of
+					// the selector and the right side takes index [0], so no gap is left.
+					if (!path.ToString().Contains("$or") && branch.ContainsKey("PartitionKey")) {
 						this.partitionKey = ((Afi) branch.Remove("PartitionKey")).C;
 						index = "[0]";
 					}
@@ -233,14 +235,14 @@ namespace ew220P
 						}
 					}
 
-					return left && right;
+					return left && right && !branch.ContainsKey("PartitionKey");
 				} else {
 					return false;
 				}
 			} else if (expression is SqlConditionNot) {
-				// NOT is applied by flipping the operator of the criteria underneath it, not by
+				// NOT is applied by flipping the operator of the criteria underneath it (= only), not by
 				// adding a $not node.
-				return g(((SqlConditionNot)expression).GetCondition(), result, prefix, true);
+				return g(((SqlConditionNot)expression).GetCondition(), result, prefix, !negated);
 			} else if (expression is SqlCriteria) {
 
 				SqlCriteria sqlCriteria = (SqlCriteria)expression;
@@ -257,8 +259,15 @@ namespace ew220P
 
 				column.Fx(ANr.S(column.ui(), metaData));
 
-				if (value.uB() == ep.Hx.Unresolved) {
+				// Only what Cloudant compares as SQL does is sent: no dates, no LIKE with ESCAPE, and ranges on
+				// numbers only; the rest is left to the rows.
+				if (value.uB() == ep.Hx.Unresolved || column.y == null || column.y.GetDataType() == (int)global::System.Data.DbType.DateTime
+						|| (comparison == "$regex" && sqlCriteria.GetEscape() != null) || ((comparison.StartsWith("$g") || comparison.StartsWith("$l")) && ep.hd(column.y.GetDataType(), 0) != Ne<Nq>.b)) {
 					return false;
+				}
+				if (comparison == "$regex") {
+					// LIKE is sent as the whole-text, case-blind pattern it means: % any text, _ one character.
+					value.l = "(?is)^" + global::System.Text.RegularExpressions.Regex.Escape(value.l).Replace("%", ".*").Replace("_", ".") + "$";
 				}
 
 				if (column.y != null && column.y.GetDataType() == (int)global::System.Data.DbType.Binary && value.uB() == ep.Hx.String) {
@@ -274,7 +283,7 @@ namespace ew220P
 				// The partition key is kept apart from the selector. IN lists are rejected for it,
 				// because only one key can be used.
 				if (vm.Ro(column.l, "PartitionKey")) {
-					if (value.X == ep.Hx.Array)  {
+					if (value.X == ep.Hx.Array || comparison != "$eq")  {
 						return false;
 					}
 					if (prefix == null) {
@@ -347,11 +356,13 @@ namespace ew220P
 		}
 
 		/// <summary>
-		/// Returns null for a comparison that cannot be expressed. NOT LIKE is one such case, and
+		/// Returns null for a comparison that cannot be expressed. NOT with any but = is such a case, and
 		/// any null here makes the criteria unsupported.
 		/// </summary>
 		private String ParseComparisonType(ComparisonType type, bool negated) {
-			
+			if (negated && ComparisonType.EQUAL != type) {
+				return null;
+			}
 			if (ComparisonType.EQUAL == type) {
 				if (negated) {
 					return "$ne";

@@ -66,9 +66,33 @@ namespace BackEnd.Tests.Provider063 {
 		}
 
 		[Fact]
-		public void CriteriaThatNoSelectorExpressesAreRefused() {
-			Exception error = Assert.ThrowsAny<Exception>(() => Query("SELECT name FROM items WHERE NOT name LIKE 'A%'"));
-			Assert.Contains("cannot run", error.Message);
+		public void ASelectGivesTheRowsOfItsWholeWhereInItsOrderLimitAndCountTyped() {
+			string docs = Doc + ",{\"_id\":\"b2\",\"name\":\"Green Apple\",\"qty\":7},{\"_id\":\"c3\",\"name\":\"Pear\",\"qty\":12}";
+			server.Answers["POST /items/_find"] = "{\"docs\":[" + docs + "],\"bookmark\":\"b1\"}";
+			server.Answers["POST /items/_find bookmark"] = "{\"docs\":[],\"bookmark\":\"b1\"}";
+			server.Answers["GET /items/_all_docs?include_docs=true"] = "{\"rows\":[" + docs.Replace("{\"_id", "{\"doc\":{\"_id").Replace("},", "}},") + "}]}";
+			Assert.Equal(new[] { "Apple", "Pear" }, Read(Query("SELECT name FROM items WHERE _id IN ('a1', 'c3')")));
+			Assert.Contains(server.Bodies, b => b.Contains("{\"_id\":{\"$in\":[\"a1\",\"c3\"]}}"));
+			Assert.Equal(new[] { "Apple", "Pear" }, Read(Query("SELECT name FROM items WHERE _id = 'a1' OR _id = 'c3'")));
+			Assert.Equal(new[] { "b2", "c3" }, Read(Query("SELECT _id FROM items WHERE _id > 'a1'")));
+			Assert.Equal(new[] { "a1" }, Read(Query("SELECT _id FROM items WHERE _id <> 'c3' AND NOT qty > 5")));
+			Assert.Empty(Read(Query("SELECT _id FROM items WHERE _id = 'nope'")));
+			Assert.Equal(new[] { "b2" }, Read(Query("SELECT _id FROM items WHERE name LIKE 'gre%'")));
+			Assert.Contains(server.Bodies, b => b.Contains("{\"name\":{\"$regex\":\"(?is)^gre.*$\"}}"));
+			Assert.Equal(new[] { "a1" }, Read(Query("SELECT _id FROM items WHERE name LIKE 'Apple'")));
+			Assert.Equal(new[] { "Green Apple 7", "Apple 3" }, Read(Query("SELECT name AS s, qty FROM items ORDER BY s DESC LIMIT 2 OFFSET 1")));
+			IResultSet typed = Query("SELECT _id, qty FROM items ORDER BY 2");
+			Assert.Equal(new[] { "a1 3", "b2 7", "c3 12" }, Read(typed));
+			Assert.True(typed.Absolute(2));
+			Assert.Equal(12, typed.GetValue(1));
+			Assert.DoesNotContain(server.Bodies, b => b.Contains("\"s\":\"desc\"") || b.Contains("\"2\":\"asc\""));
+			Assert.ThrowsAny<Exception>(() => Query("SELECT nope FROM items"));
+			StringBuilder many = new StringBuilder("{\"rows\":[{\"id\":\"_design/i\",\"doc\":{\"_id\":\"_design/i\",\"language\":\"query\"}}");
+			for (int i = 0; i < 5301; i++) {
+				many.Append(",{\"doc\":{\"_id\":\"d" + i + "\",\"qty\":1}}");
+			}
+			server.Answers["GET /items/_all_docs?include_docs=true"] = many.Append("]}").ToString();
+			Assert.Equal(new[] { "5301" }, Read(Query("SELECT COUNT(*) FROM items")));
 		}
 
 		[Fact]
@@ -86,6 +110,21 @@ namespace BackEnd.Tests.Provider063 {
 			Exception error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM items WHERE name = 'Apple'"));
 			Assert.Contains("'_id' is required", error.Message);
 			Assert.DoesNotContain(server.Requests, r => r.StartsWith("DELETE"));
+		}
+
+		[Fact]
+		public void AnUpdateOrDeleteChangesOnlyTheDocumentItsWholeWhereNames() {
+			server.Answers["GET /items/a1"] = Doc;
+			server.Answers["PUT /items/a1"] = server.Answers["DELETE /items/a1?rev=1-x"] = "{\"ok\":true,\"id\":\"a1\",\"rev\":\"2-y\"}";
+			Assert.Contains("'_id' is required", Assert.ThrowsAny<Exception>(() => Query("DELETE FROM items WHERE _id <> 'a1'")).Message);
+			Assert.Contains("'_id' is required", Assert.ThrowsAny<Exception>(() => Query("UPDATE items SET qty = 4 WHERE _id = 'a1' OR _id = 'b2'")).Message);
+			Assert.Equal(0, Query("DELETE FROM items WHERE _id = 'a1' AND name = 'Pear'").GetRowsAffected());
+			Assert.Equal(0, Query("UPDATE items SET qty = 4 WHERE _id = 'a1' AND name = 'Pear'").GetRowsAffected());
+			Assert.DoesNotContain(server.Requests, r => r.StartsWith("DELETE") || r.StartsWith("PUT"));
+			Assert.Equal(1, Query("UPDATE items SET qty = 4 WHERE _id = 'a1' AND name = 'Apple'").GetRowsAffected());
+			Assert.Contains(server.Bodies, b => b.Contains("\"qty\":4") && b.Contains("\"name\":\"Apple\""));
+			Assert.Equal(1, Query("DELETE FROM items WHERE _id = 'a1' AND qty = 3").GetRowsAffected());
+			Assert.Contains("DELETE /items/a1?rev=1-x", server.Requests);
 		}
 
 		[Fact]
