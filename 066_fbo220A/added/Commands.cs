@@ -68,7 +68,11 @@ namespace fbo220A {
 		}
 	}
 
-	/// <summary>A SELECT: the table's entity set read with the WHERE clause as $filter and LIMIT as $top, page by page.</summary>
+	/// <summary>
+	/// A SELECT: the table's entity set read with what the WHERE clause can send as $filter (OData.Filter) and, where
+	/// the service's first rows are those the statement keeps (no WHERE, ORDER BY, DISTINCT or function), OFFSET +
+	/// LIMIT as $top, every page; the row filter applies the whole statement to the rows.
+	/// </summary>
 	internal class SearchCommandBase : CommandBase {
 		protected internal SearchResultHandler handler;
 
@@ -76,12 +80,17 @@ namespace fbo220A {
 			Prepare(context);
 			factory.ApplyParameters(context, parameters);
 			SqlStatement statement;
-			string url = Table(context, out statement).GetExtraInfo("other:TableHref");
+			TableInfo table = Table(context, out statement);
+			string url = table.GetExtraInfo("other:TableHref");
+			Dictionary<string, System.Data.DbType> types = dataConnection.GetColumns(null, null, table.GetTableName()).ToDictionary(c => c.GetColumnName(), c => (System.Data.DbType)c.GetDataType(), StringComparer.OrdinalIgnoreCase);
 			List<string> options = new List<string>();
-			if (statement.GetCriteria() != null) {
-				options.Add("$filter=" + Uri.EscapeDataString(OData.Filter(statement.GetCriteria())));
+			string filter = statement.GetCriteria() == null ? null : OData.Filter(statement.GetCriteria(), types);
+			if (filter != null) {
+				options.Add("$filter=" + Uri.EscapeDataString(filter));
 			}
-			int limit = statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
+			SqlQueryStatement query = statement as SqlQueryStatement;
+			int limit = query != null && query.GetLimit() >= 0 && query.GetCriteria() == null && (query.GetOrderBy() == null || query.GetOrderBy().Count == 0) && !query.IsDistinct()
+				&& !query.GetColumns().Any(c => c is SqlFormulaColumn) ? Math.Max(query.GetOffset(), 0) + query.GetLimit() : -1;
 			if (limit > 0) {
 				options.Add("$top=" + limit);
 			}
@@ -91,7 +100,7 @@ namespace fbo220A {
 			while (url != null) {
 				JObject answer = OData.Parse(Send(context, "GET", url, null));
 				handler.AddRows(context, answer);
-				url = limit > 0 ? null : (string)answer["@odata.nextLink"];
+				url = (string)answer["@odata.nextLink"];
 			}
 		}
 	}

@@ -96,8 +96,9 @@ namespace fbo220A {
 		}
 
 		/// <summary>
-		/// A SELECT gives its rows with the columns it names (all for "*"); an INSERT, UPDATE or DELETE the number of
-		/// entities it changed.
+		/// A SELECT gives the rows the service sent, typed by their columns, as the engine's row filter applies the
+		/// statement to them (WHERE, ORDER BY, OFFSET/LIMIT, select list, COUNT); an INSERT, UPDATE or DELETE the number
+		/// of entities it changed.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
@@ -112,15 +113,7 @@ namespace fbo220A {
 				case EvdeFen.Sql.StatementType.SELECT:
 					List<ParameterSet> rows = Run("EXECUTESEARCH", new ParameterSet(), parser);
 					EvdeFen.Sql.ColumnInfo[] columns = GetColumns(null, null, sql.GetTableName(), null);
-					if (!((SqlQueryStatement)sql).IsAsteriskQuery()) {
-						List<EvdeFen.Sql.ColumnInfo> named = new List<EvdeFen.Sql.ColumnInfo>();
-						foreach (SqlColumn column in sql.GetColumns()) {
-							EvdeFen.Sql.ColumnInfo info = Array.Find(columns, c => Utils.EqualsIgnoreCase(c.GetColumnName(), column.GetColumnName()));
-							named.Add(info ?? new EvdeFen.Sql.ColumnInfo(column.GetColumnName(), column.GetColumnName(), (int)DbType.String, 0));
-						}
-						columns = named.ToArray();
-					}
-					return new RowResultSet(columns, rows, -1);
+					return RowFilter.Apply(columns, rows.ConvertAll(row => Array.ConvertAll(columns, c => RowFilter.Typed(row.Get(c.GetColumnName()), c.GetDataType()))), (SqlQueryStatement)sql, -1);
 				case EvdeFen.Sql.StatementType.INSERT:
 					return new RowResultSet(new EvdeFen.Sql.ColumnInfo[0], new List<ParameterSet>(), Run("EXECUTEINSERT", new ParameterSet(), parser).Count);
 				case EvdeFen.Sql.StatementType.UPDATE:

@@ -1,6 +1,7 @@
 namespace fbo220A {
 	using System;
 	using System.Collections.Generic;
+	using System.Data;
 	using System.Globalization;
 	using System.IO;
 	using System.Net;
@@ -124,55 +125,86 @@ namespace fbo220A {
 		}
 
 		/// <summary>
-		/// The $filter of a WHERE clause: AND, OR, NOT, comparisons of a column with a value, IS [NOT] NULL and IN
-		/// lists; other criteria can not be sent.
+		/// The $filter of a WHERE clause, as far as the service keeps every row it names (the row filter applies the whole
+		/// clause after): AND (of the parts that can be sent), OR, comparisons of a column with a value of the column's
+		/// type (types: its DbType by column name; null types the value by the literal), IS [NOT] NULL and IN lists; null
+		/// where nothing can be sent (NOT, LIKE, a range on text, a value not of the column's type, other criteria).
 		/// </summary>
-		public static string Filter(SqlExpression node) {
+		public static string Filter(SqlExpression node, IDictionary<string, DbType> types) {
 			if (node is SqlCondition) {
 				SqlCondition condition = (SqlCondition)node;
-				string op = condition.GetLogicOp() == SqlLogicalOperator.And ? " and " : " or ";
-				return "(" + Filter(condition.GetLeft()) + op + Filter(condition.GetRight()) + ")";
-			}
-			if (node is SqlConditionNot) {
-				return "not (" + Filter(((SqlConditionNot)node).GetCondition()) + ")";
+				string left = Filter(condition.GetLeft(), types), right = Filter(condition.GetRight(), types);
+				if (condition.GetLogicOp() == SqlLogicalOperator.And) {
+					return left == null ? right : right == null ? left : "(" + left + " and " + right + ")";
+				}
+				return left == null || right == null ? null : "(" + left + " or " + right + ")";
 			}
 			SqlCriteria criteria = node as SqlCriteria;
-			if (criteria != null && criteria.GetLeft() is SqlGeneralColumn) {
+			DbType type = DbType.Object;
+			if (criteria != null && criteria.GetLeft() is SqlGeneralColumn && (types == null || types.TryGetValue(((SqlGeneralColumn)criteria.GetLeft()).GetColumnName(), out type))) {
 				string column = ((SqlGeneralColumn)criteria.GetLeft()).GetColumnName();
+				DbType? typed = types == null ? (DbType?)null : type;
 				switch (criteria.GetOperator()) {
-					case ComparisonType.EQUAL: return column + " eq " + Literal(criteria.GetRight());
-					case ComparisonType.NOT_EQUAL: return column + " ne " + Literal(criteria.GetRight());
-					case ComparisonType.BIGGER: return column + " gt " + Literal(criteria.GetRight());
-					case ComparisonType.BIGGER_EQUAL: return column + " ge " + Literal(criteria.GetRight());
-					case ComparisonType.SMALLER: return column + " lt " + Literal(criteria.GetRight());
-					case ComparisonType.SMALLER_EQUAL: return column + " le " + Literal(criteria.GetRight());
+					case ComparisonType.EQUAL: return Term(column + " eq ", Literal(criteria.GetRight(), typed, false));
+					case ComparisonType.NOT_EQUAL: return Term(column + " ne ", Literal(criteria.GetRight(), typed, false));
+					case ComparisonType.BIGGER: return Term(column + " gt ", Literal(criteria.GetRight(), typed, true));
+					case ComparisonType.BIGGER_EQUAL: return Term(column + " ge ", Literal(criteria.GetRight(), typed, true));
+					case ComparisonType.SMALLER: return Term(column + " lt ", Literal(criteria.GetRight(), typed, true));
+					case ComparisonType.SMALLER_EQUAL: return Term(column + " le ", Literal(criteria.GetRight(), typed, true));
 					case ComparisonType.IS: return column + " eq null";
 					case ComparisonType.IS_NOT: return column + " ne null";
 					case ComparisonType.IN:
 						if (criteria.GetRight() is SqlExpressionList) {
 							List<string> items = new List<string>();
 							foreach (SqlExpression item in ((SqlExpressionList)criteria.GetRight()).GetExprList()) {
-								items.Add(column + " eq " + Literal(item));
+								items.Add(Term(column + " eq ", Literal(item, typed, false)));
 							}
-							return "(" + string.Join(" or ", items) + ")";
+							return items.Contains(null) ? null : "(" + string.Join(" or ", items) + ")";
 						}
 						break;
 				}
 			}
-			throw new MR("", "The criteria [" + node + "] can not be sent to the service.");
+			return null;
 		}
 
-		/// <summary>An OData literal: numbers and flags as they are, GUIDs bare, text quoted ('' for ').</summary>
-		public static string Literal(SqlExpression expression) {
+		private static string Term(string comparison, string literal) {
+			return literal == null ? null : comparison + literal;
+		}
+
+		/// <summary>
+		/// An OData literal of a column of type (null: by the value): numbers and flags as they are, GUIDs bare, dates as
+		/// dates, text quoted ('' for '); null where the value is not of the type (or a range is on text or a GUID).
+		/// </summary>
+		public static string Literal(SqlExpression expression, DbType? type, bool range) {
 			SqlValue value = expression.Evaluate();
-			switch (value.GetValueType()) {
-				case SqlValueType.NULL: return "null";
-				case SqlValueType.NUMBER: return Convert.ToString(value.GetOriginalValue(), CultureInfo.InvariantCulture);
-				case SqlValueType.BOOLEAN: return value.GetValueAsBool(false) ? "true" : "false";
-			}
-			string text = value.GetValueAsString("");
+			string text = Convert.ToString(value.GetOriginalValue(), CultureInfo.InvariantCulture);
 			Guid guid;
-			return Guid.TryParse(text, out guid) ? text : "'" + text.Replace("'", "''") + "'";
+			DateTime date;
+			decimal number;
+			bool flag;
+			if (value.GetValueType() == SqlValueType.NULL) {
+				return "null";
+			}
+			switch (type) {
+				case null:
+					switch (value.GetValueType()) {
+						case SqlValueType.NUMBER: return text;
+						case SqlValueType.BOOLEAN: return value.GetValueAsBool(false) ? "true" : "false";
+					}
+					return Guid.TryParse(text, out guid) ? text : "'" + text.Replace("'", "''") + "'";
+				case DbType.String: return range || value.GetValueType() != SqlValueType.STRING ? null : "'" + text.Replace("'", "''") + "'";
+				case DbType.Guid: return !range && Guid.TryParse(text, out guid) ? text : null;
+				case DbType.Boolean: return bool.TryParse(text, out flag) ? (flag ? "true" : "false") : null;
+				case DbType.Date:
+				case DbType.DateTime:
+					if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date) || (type == DbType.Date && date.TimeOfDay.Ticks != 0)) {
+						return null;
+					}
+					return date.ToString(type == DbType.Date ? "yyyy-MM-dd" : "yyyy-MM-dd'T'HH:mm:ss.fff'Z'", CultureInfo.InvariantCulture);
+				case DbType.Byte: case DbType.Int16: case DbType.Int32: case DbType.Int64: case DbType.Decimal: case DbType.Double: case DbType.Single:
+					return decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number.ToString(CultureInfo.InvariantCulture) : null;
+			}
+			return null;
 		}
 	}
 }

@@ -41,8 +41,7 @@ namespace fbo220A {
 
 		protected internal virtual bool IsExpressionSupported(SqlExpression sqlExpression) {
 			try {
-				OData.Filter(sqlExpression);
-				return true;
+				return OData.Filter(sqlExpression, null) != null;
 			} catch (MR) {
 				return false;
 			}

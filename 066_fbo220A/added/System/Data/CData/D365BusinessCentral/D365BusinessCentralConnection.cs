@@ -131,7 +131,7 @@ namespace System.Data.CData.D365BusinessCentral {
 		}
 	}
 
-	/// <summary>The rows of a command's result (text values).</summary>
+	/// <summary>The rows of a command's result (values of their columns' types, columns by alias).</summary>
 	public class D365BusinessCentralDataReader : DbDataReader {
 		private readonly IResultSet result;
 		private readonly EvdeFen.Sql.ColumnInfo[] columns;
@@ -153,10 +153,10 @@ namespace System.Data.CData.D365BusinessCentral {
 		public override bool Read() { return result.Next(); }
 		public override bool NextResult() { return false; }
 		public override void Close() { closed = true; result.Close(); }
-		public override string GetName(int ordinal) { return columns[ordinal].GetColumnName(); }
+		public override string GetName(int ordinal) { return columns[ordinal].GetColumnAlias() ?? columns[ordinal].GetColumnName(); }
 		public override int GetOrdinal(string name) {
 			for (int i = 0; i < columns.Length; i++) {
-				if (Utils.EqualsIgnoreCase(columns[i].GetColumnName(), name)) {
+				if (Utils.EqualsIgnoreCase(GetName(i), name)) {
 					return i;
 				}
 			}
@@ -171,9 +171,9 @@ namespace System.Data.CData.D365BusinessCentral {
 			return count;
 		}
 		public override bool IsDBNull(int ordinal) { return result.GetValue(ordinal) == null; }
-		public override string GetDataTypeName(int ordinal) { return "String"; }
-		public override Type GetFieldType(int ordinal) { return typeof(string); }
-		public override string GetString(int ordinal) { return (string)result.GetValue(ordinal); }
+		public override string GetDataTypeName(int ordinal) { return ((DbType)columns[ordinal].GetDataType()).ToString(); }
+		public override Type GetFieldType(int ordinal) { DbType type = (DbType)columns[ordinal].GetDataType(); return type == DbType.Date ? typeof(DateTime) : type == DbType.Guid ? typeof(string) : Type.GetType("System." + type) ?? typeof(string); }
+		public override string GetString(int ordinal) { return Convert.ToString(result.GetValue(ordinal), Globalization.CultureInfo.InvariantCulture); }
 		public override bool GetBoolean(int ordinal) { return Convert.ToBoolean(GetValue(ordinal)); }
 		public override byte GetByte(int ordinal) { return Convert.ToByte(GetValue(ordinal)); }
 		public override char GetChar(int ordinal) { return Convert.ToChar(GetValue(ordinal)); }
