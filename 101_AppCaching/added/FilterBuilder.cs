@@ -6,10 +6,10 @@ namespace App.Caching
 {
 	/// <summary>
 	/// Turns the WHERE clause of a statement into the service's filter: K builds the "where" expression of the
-	/// Accounting and Payroll APIs (Name=="x" AND Total>=5), and a condition on a column the request message already
-	/// names (UpdatedDateUTC, ModifiedAfter, ...) sets that value instead. m() tells whether an OR was used, x()
-	/// whether every condition went to the service (so a LIMIT can be applied to the rows as they come). Rest() gives
-	/// the conditions to apply to the rows that come back: those the service does not take, and, where the "where"
+	/// Accounting and Payroll APIs (Name=="x" AND Total>=5); an equality on ModifiedAfter, which the request message
+	/// names, sets that value instead, and the other dates it names (UpdatedDateUTC, ...) are compared on the rows.
+	/// m() tells whether an OR was used, x() whether every condition went to the service (so a LIMIT can be applied to
+	/// the rows as they come). Rest() gives the conditions to apply to the rows that come back: those the service does not take, and, where the "where"
 	/// expression was not sent, those it holds.
 	/// </summary>
 	internal class FilterBuilder
@@ -108,7 +108,21 @@ namespace App.Caching
 			}
 			if (request.BF(name) != null)
 			{
-				request.QB(name, value.GetValueAsString(""));
+				// ModifiedAfter (the If-Modified-Since header) is taken only from an equality every row must meet; the
+				// dates the message holds out of the "where" (UpdatedDateUTC, CreatedDateUTC) are compared on the rows.
+				if (!StringHelper.hs(name, "ModifiedAfter"))
+				{
+					complete = false;
+					unsent.Add(node);
+				}
+				else if (ors > 0 || criteria.GetOperator() != ComparisonType.EQUAL)
+				{
+					throw new XeroException("Xero", "ModifiedAfter takes only '=' outside an OR.");
+				}
+				else
+				{
+					request.QB(name, value.GetValueAsString(""));
+				}
 				return "";
 			}
 			if (columns.m(name) < 0)

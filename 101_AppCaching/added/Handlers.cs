@@ -12,9 +12,9 @@ namespace App.Caching
 	/// <summary>
 	/// The base of the handlers that call a Xero service. The URL is the connection's URL, the service's path, the
 	/// Resource (or, for history tables, the History resource) and the ResourceId; "A#B" resources become
-	/// A/{ResourceId}/B. The Accounting and Payroll services speak XML; the Files, Assets and Projects services speak
-	/// JSON, which is read as XML under a "json" root (and written from XML). Read handlers put one row per node of
-	/// the SubRepeatElement (else the RepeatElement) out through the writer; write handlers send the body built from
+	/// A/{ResourceId}/B (a ResourceId "x/y": A/x/B/y). The Accounting and Payroll services speak XML; the Files,
+	/// Assets and Projects services speak JSON, which is read as XML under a "json" root (and written from XML). Read
+	/// handlers put one row per node of the SubRepeatElement (else the RepeatElement) out through the writer; write handlers send the body built from
 	/// xmlRequestPath/xmlRequestPathValue (and the aggregate) and give back the answer as "responseXML".
 	/// </summary>
 	internal abstract class ServiceHandler : IRequestHandler
@@ -42,7 +42,10 @@ namespace App.Caching
 			doc.LoadXml(xml);
 			string repeat = request.BF("RepeatElement");
 			string rowPath = StringHelper.hv(request.BF("SubRepeatElement"), repeat);
-			bool fullPage = doc.SelectNodes(repeat).Count >= PageSize && StringHelper.yu(request.BF("ResourceId"));
+			// The Projects and Assets services tell their page count; the others give a full page while more follow.
+			Xml.XmlNode pageCount = doc.SelectSingleNode("/json/pagination/pageCount");
+			bool fullPage = pageCount != null ? StringHelper.hQ(request.BF("page"), 1) < StringHelper.hQ(pageCount.InnerText, 0)
+				: doc.SelectNodes(repeat).Count >= PageSize && StringHelper.yu(request.BF("ResourceId"));
 			foreach (Xml.XmlNode node in doc.SelectNodes(rowPath))
 			{
 				ResponseBuilder row = runner.Bk();
@@ -203,9 +206,11 @@ namespace App.Caching
 		private string ResourcePath(IRequestMessage request)
 		{
 			string resource = history ? request.BF("History") : request.BF("Resource");
+			// The Projects service's tasks and time entries are read under their project: projects/{id}/tasks/{taskId}.
+			resource = json && (resource == "tasks" || resource == "time") ? "projects#" + resource : resource;
 			string id = string.Join("/", (request.BF("ResourceId") ?? "").Trim('/').Split('/').Select(Uri.EscapeDataString));
-			int hash = resource.IndexOf('#');
-			string path = hash >= 0 ? resource.Substring(0, hash) + "/" + id + "/" + resource.Substring(hash + 1)
+			int hash = resource.IndexOf('#'), slash = (id + "/").IndexOf('/');
+			string path = hash >= 0 ? resource.Substring(0, hash) + "/" + id.Substring(0, slash) + "/" + resource.Substring(hash + 1) + id.Substring(slash)
 				: StringHelper.yu(id) ? resource : resource + "/" + id;
 			if (history)
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EvdeFen.Sql;
 
 namespace App.Caching
@@ -198,8 +199,9 @@ namespace App.Caching
 			{
 				executor = new XeroRequestExecutor();
 				executor.ExecuteRequest(new RequestContext(connection, query, runner, null, null));
-				// The last row of a page carries the token of the service's next page ("rows@next").
-				runner.Next = select != null && runner.Rows.Count > read ? runner.Rows[runner.Rows.Count - 1].BF("rows@next") : null;
+				// The rows of a page carry the token of the service's next page ("rows@next"); an asset list reads each
+				// status in turn, so any status with a next page reads them all once more.
+				runner.Next = select != null ? runner.Rows.Skip(read).Select(r => r.BF("rows@next")).LastOrDefault(n => !StringHelper.yu(n)) : null;
 				read = runner.Rows.Count;
 			}
 			while (!StringHelper.yu(runner.Next));

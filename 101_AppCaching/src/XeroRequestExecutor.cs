@@ -124,6 +124,11 @@ namespace App.Caching
 		protected internal bool singleResource = false;
 
 		/// <summary>
+		/// if 'true' a row read before an UPDATE or DELETE meets its whole WHERE
+		/// </summary>
+		private bool whereMet = false;
+
+		/// <summary>
 		/// query variables passed to Xero
 		/// </summary>
 		protected internal KeyIndex<string, string> queryProperties = new KeyIndex<string, string>();
@@ -295,6 +300,10 @@ namespace App.Caching
 			  if (taskOrTimeId != null)
 			  {
 				  string subTaskOrTimeId = SqlColumnReader.N(sqlStmt, taskOrTimeId);
+				  if (StringHelper.yu(projectId) && (resourceSubType ?? "").IndexOf('/') < 0)
+				  {
+					  throw new XeroException("Xero", "The " + tableName + " of a project need ProjectId = '...' outside an OR.");
+				  }
 				  if (!StringHelper.yu(projectId) && !StringHelper.yu(subTaskOrTimeId))
 				  {
 					  // A project id together with a task or time id forms the path
@@ -327,6 +336,9 @@ namespace App.Caching
 		  {
 			  repeatElement = StringHelper.hv(M.BF("SingularRepeatElement"), repeatElement);
 			  repeatElementAlt = StringHelper.hv(M.BF("SingularSubRepeatElement"), repeatElementAlt);
+			  // The read handler takes its rows at the message's paths.
+			  M.QB("RepeatElement", repeatElement);
+			  M.QB("SubRepeatElement", repeatElementAlt);
 		  }
 	
 		  if (!StringHelper.yu(repeatElementAlt) && !StringHelper.yu(resourceSubType))
@@ -547,6 +559,10 @@ namespace App.Caching
 				  M.QB(idResourceURL, resourceSubType);
 				  M.QB("ResourceId", resourceSubType);
 			  }
+			  else
+			  {
+				  throw new XeroException("Xero", "An UPDATE takes its " + idResourceURL + " only from '=' outside an OR.");
+			  }
 			  IRequestHandler writeRequest;
 			  if (!historyTable)
 			  {
@@ -564,6 +580,10 @@ namespace App.Caching
 			  }
 			  catch (System.Exception ex) {
 				  throw new XeroException("Xero", ExceptionFormatter.l(ex), ex);
+			  }
+			  if (!whereMet)
+			  {
+				  return;
 			  }
 			  if (base.S == RequestBase.Oy.Accounting)
 			  {
@@ -622,6 +642,10 @@ namespace App.Caching
 				  M.QB(idResourceURL, resourceSubType);
 				  M.QB("ResourceId", resourceSubType);
 			  }
+			  else
+			  {
+				  throw new XeroException("Xero", "A DELETE takes its " + idResourceURL + " only from '=' outside an OR.");
+			  }
 			  try {
 				  BuildRequestBody(M, base.l.GetDelete().GetColumns());
 			  }
@@ -629,6 +653,10 @@ namespace App.Caching
 				  // Unlike Post and Merge, every failure here is wrapped, and the inner exception
 				  // is not kept.
 				  throw new XeroException("Xero", ExceptionFormatter.l(ex));
+			  }
+			  if (!whereMet)
+			  {
+				  return;
 			  }
 			  if (base.S == RequestBase.Oy.Accounting && tableName.Equals("ContactGroups"))
 			  {
@@ -1323,8 +1351,11 @@ namespace App.Caching
 			  try
 			  {
 				  ColumnInfo[] md = resultSet.GetMetadata();
+				  // An UPDATE or DELETE writes only where a row read meets its whole WHERE (the tenant is a header).
+				  SqlConditionNode where = RowFilter.Without(base.l.GetStatement().GetCriteria(), c => c.GetLeft() is SqlColumn && StringHelper.hs(((SqlColumn) c.GetLeft()).GetColumnName(), "TenantId"));
 				  while (resultSet.Next())
 				  {
+					  whereMet |= where == null || RowFilter.Matches(where, name => { int k = Array.FindIndex(md, c => StringHelper.hs(c.GetColumnName(), name)); return k < 0 ? null : resultSet.GetValue(k); });
 					  for (int i = 0; i < resultSet.GetColumnCount(); i++)
 					  {
 						  if (StringHelper.hs(md[i].GetColumnName(), "Id"))

@@ -141,6 +141,79 @@ namespace BackEnd.Tests.Provider101
 		}
 
 		[Fact]
+		public void DateConditionsApplyToTheRowsAndProjectsReadByIdAndEveryPage()
+		{
+			Func<string, string, string> contact = (id, date) => "<Contact><ContactID>" + id + "</ContactID><Name>N" + id + "</Name><UpdatedDateUTC>" + date
+				+ "</UpdatedDateUTC><CreatedDateUTC>" + date + "</CreatedDateUTC></Contact>";
+			string contacts = "<Response><Contacts>" + contact("c-1", "2024-03-20T10:00:00") + contact("c-2", "2024-04-05T10:00:00") + contact("c-3", "2024-04-12T10:00:00") + "</Contacts></Response>";
+			Func<int, string> project = i => "{\"projectId\":\"pr-" + i + "\",\"name\":\"P" + i + "\"}";
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, target.StartsWith("/api.xro") ? contacts
+				: target.EndsWith("/projects/pr-2") ? project(2) : "{\"pagination\":{\"page\":" + (target.EndsWith("page=2") ? "2" : "1") + ",\"pageSize\":50,\"pageCount\":2,\"itemCount\":60},\"items\":["
+				+ string.Join(",", Enumerable.Range(target.EndsWith("page=2") ? 51 : 1, target.EndsWith("page=2") ? 10 : 50).Select(project)) + "]}")))
+			{
+				Func<bool, KeyValueMap<string, string>> contactView = where =>
+				{
+					KeyValueMap<string, string> p = new KeyValueMap<string, string>();
+					p.Put("Resource", "Contacts");
+					p.Put("RepeatElement", "/Response/Contacts/Contact");
+					p.Put("SupportsWhere", where ? "true" : "false");
+					return p;
+				};
+				KeyValueMap<string, string> projects = new KeyValueMap<string, string>();
+				projects.Put("Resource", "projects");
+				projects.Put("RepeatElement", "/json/items");
+				projects.Put("SingularRepeatElement", "/json");
+				ColumnInfo[] contactColumns = { Column("ContactID", true, "other:xeroId", "true"), Column("UpdatedDateUTC", false), Column("CreatedDateUTC", false) };
+				XeroConnection connection = new XeroConnection(new[] {
+					new XeroView("Contacts", RequestBase.Oy.Accounting, contactView(true), contactColumns),
+					new XeroView("People", RequestBase.Oy.Accounting, contactView(false), contactColumns),
+					new XeroView("Projects", RequestBase.Oy.Projects, projects, new[] { Column("ProjectId", true, "other:xeroId", "true", "other:xPath", "projectId"), Column("Name", false, "other:xPath", "name") }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				int affected;
+				Func<string, string[]> ids = sql => Run(connection, sql, out affected).Select(r => r[0]).ToArray();
+
+				Assert.Equal(new[] { "c-3" }, ids("SELECT ContactID FROM Contacts WHERE UpdatedDateUTC >= '2024-04-10'"));
+				Assert.Equal(new[] { "c-1" }, ids("SELECT ContactID FROM Contacts WHERE UpdatedDateUTC < '2024-04-01'"));
+				Assert.Equal(new[] { "c-3" }, ids("SELECT ContactID FROM People WHERE CreatedDateUTC >= '2024-04-10'"));
+				Assert.Equal(new[] { "pr-2" }, ids("SELECT ProjectId FROM Projects WHERE ProjectId = 'pr-2'"));
+				Assert.Equal("/projects.xro/2.0/projects/pr-2", service.Requests.Last()[1]);
+				Assert.Equal(Enumerable.Range(1, 60).Select(i => "pr-" + i), ids("SELECT ProjectId FROM Projects"));
+			}
+		}
+
+		[Fact]
+		public void UpdatesAndDeletesWriteOnlyARowTheirWholeWhereNames()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, target.StartsWith("/api.xro") ? Contacts
+				: "{\"projectId\":\"pr-1\",\"taskId\":\"t-2\",\"name\":\"Paint\"}")))
+			{
+				KeyValueMap<string, string> tasks = new KeyValueMap<string, string>();
+				tasks.Put("Resource", "tasks");
+				tasks.Put("RepeatElement", "/json/items");
+				tasks.Put("SingularRepeatElement", "/json");
+				KeyValueMap<string, string> contacts = new KeyValueMap<string, string>();
+				contacts.Put("Resource", "Contacts");
+				contacts.Put("RepeatElement", "/Response/Contacts/Contact");
+				XeroConnection connection = new XeroConnection(new[] {
+					new XeroView("Contacts", RequestBase.Oy.Accounting, contacts, new[] { Column("ContactID", true, "other:xeroId", "true"), Column("Name", false) }),
+					new XeroView("tasks", RequestBase.Oy.Projects, tasks, new[] { Column("TaskId", true, "other:xeroId", "true", "other:xPath", "taskId"),
+						Column("ProjectId", false, "other:xPath", "projectId"), Column("Name", false, "other:xPath", "name") }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				int affected;
+
+				Run(connection, "UPDATE Contacts SET Name = 'Ann' WHERE ContactID = 'c-1' AND Name = 'Eve'", out affected);
+				Assert.Equal(0, affected);
+				Assert.Equal("GET", service.Requests.Single()[0]);
+				Assert.Contains("ContactID only from '='", Assert.Throws<XeroException>(() => Run(connection, "UPDATE Contacts SET Name = 'Ann' WHERE ContactID = 'c-1' OR ContactID = 'c-2'", out affected)).Message);
+				Assert.Contains("ProjectId", Assert.Throws<XeroException>(() => Run(connection, "SELECT * FROM tasks WHERE ProjectId IN ('pr-1', 'pr-2')", out affected)).Message);
+
+				Run(connection, "DELETE FROM tasks WHERE ProjectId = 'pr-1' AND TaskId = 't-2' AND Name = 'Paint'", out affected);
+				Assert.Equal(1, affected);
+				Assert.Equal(new[] { "DELETE", "/projects.xro/2.0/projects/pr-1/tasks/t-2" }, service.Requests.Last().Take(2));
+			}
+		}
+
+		[Fact]
 		public void AnUnknownTenantIsRefusedBeforeAnyCall()
 		{
 			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, Contacts)))
