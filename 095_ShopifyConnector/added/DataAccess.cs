@@ -154,6 +154,19 @@ namespace ShopifyConnector {
 			return new ShopifyStatement(connection, query);
 		}
 
+		/// <summary>Whether the condition holds more than AND-joined equalities on key columns (keyed[0]: it holds one of those).</summary>
+		private static bool Keys(SqlConditionNode node, ColumnSetInfo columns, bool[] keyed) {
+			SqlCondition and = node as SqlCondition;
+			if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+				return Keys(and.GetLeft(), columns, keyed) | Keys(and.GetRight(), columns, keyed);
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			ColumnInfo column = criteria == null || criteria.GetResolvedLeftName() == null ? null : columns.f(criteria.GetResolvedLeftName());
+			bool key = column != null && column.GetIsKey() && criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetRight() is SqlValueExpression;
+			keyed[0] |= key;
+			return !key;
+		}
+
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
 			SqlStatement sql = parser.GetStatement();
@@ -188,22 +201,43 @@ namespace ShopifyConnector {
 			if (operation == null) {
 				throw new ApiException("NotSupported", "The {0} schema does not run {1} statements.", connection.GetConnectionProperty("Schema"), name);
 			}
+			bool[] keyed = new bool[1];
+			if ((name == "UPDATE" || name == "DELETE") && sql.GetCriteria() != null && Keys(sql.GetCriteria(), ColumnInfoHelper.eO(connection, table), keyed) && keyed[0]) {
+				// A write whose WHERE holds more than equalities on the table's keys changes its row only where that row,
+				// read first with the whole WHERE, meets it.
+				ShopifyStatement check = new ShopifyStatement(connection, "SELECT * FROM [" + table + "]");
+				check.GetQuery().GetQuery().GetStatement().SetCriteria(sql.GetCriteria());
+				if (!ExecuteQuery(check, parameters, behavior).Next()) {
+					return new RowResultSet(new ColumnInfo[0], new List<DataRecord>(), 0);
+				}
+			}
 			List<DataRecord> rows = new List<DataRecord>();
 			ResultSet store = new ResultSet();
 			string page = null;
-			while (true) {
-				DataRecord pageInput = new DataRecord();
-				StringUtil.Le(input, pageInput, false);
-				if (page != null) {
-					pageInput.vr("rows@next", page);
+			// A query asks the service for every column of its table: the row filter below applies the statement to them.
+			SqlCollection<SqlColumn> asked = sql.GetColumns();
+			ColumnSetInfo all = parser.GetStatementType() == StatementType.SELECT ? ColumnInfoHelper.eO(connection, table) : null;
+			if (all != null) {
+				sql.SetColumns(new SqlCollection<SqlColumn>());
+				Array.ForEach(all.c(), c => sql.GetColumns().Add(new SqlGeneralColumn(c.GetColumnName())));
+			}
+			try {
+				while (true) {
+					DataRecord pageInput = new DataRecord();
+					StringUtil.Le(input, pageInput, false);
+					if (page != null) {
+						pageInput.vr("rows@next", page);
+					}
+					PageProvider pages = new PageProvider();
+					rows.AddRange(Run(operation, pageInput, parser, store, pages));
+					string next = pages.GetNextPage();
+					if (StringUtil.wy(next) || next == page) {
+						break;
+					}
+					page = next;
 				}
-				PageProvider pages = new PageProvider();
-				rows.AddRange(Run(operation, pageInput, parser, store, pages));
-				string next = pages.GetNextPage();
-				if (StringUtil.wy(next) || next == page) {
-					break;
-				}
-				page = next;
+			} finally {
+				sql.SetColumns(asked);
 			}
 			int affected = parser.GetStatementType() == StatementType.SELECT ? -1 : 0;
 			List<DataRecord> data = new List<DataRecord>();
@@ -216,16 +250,23 @@ namespace ShopifyConnector {
 			}
 			ColumnInfo[] columns;
 			if (parser.GetStatementType() == StatementType.SELECT) {
-				ColumnSetInfo all = ColumnInfoHelper.eO(connection, table);
-				List<ColumnInfo> named = new List<ColumnInfo>();
-				foreach (SqlColumn column in sql.GetColumns()) {
-					if (column is SqlWildcardColumn) {
-						named.AddRange(all.c());
-					} else {
-						named.Add(all.f(column.GetColumnName()) ?? new ColumnInfo(column.GetColumnName(), column.GetColumnName()));
-					}
+				// The rows in their columns' types; the statement's WHERE, ORDER BY (unless the service sorted them, imW),
+				// OFFSET/LIMIT and select list are applied to them, or not where the relation provider applies it to the
+				// rows of all parents (parentRows).
+				if (statement.GetContextVariableValue("parentRows") != null) {
+					return new RowResultSet(all.c(), data, affected);
 				}
-				columns = named.ToArray();
+				List<object[]> named = data.ConvertAll(row => Array.ConvertAll(all.c(), c => RowFilter.Typed(row.WJ(c.GetColumnName()), c.GetDataType())));
+				SqlQueryStatement select = (SqlQueryStatement)sql;
+				SqlCollection<SqlOrderSpec> order = select.GetOrderBy();
+				if (statement.GetContextVariableValue("orderedByService") != null) {
+					select.SetOrderBy(null);
+				}
+				try {
+					return RowFilter.Apply(all.c(), named, select, affected);
+				} finally {
+					select.SetOrderBy(order);
+				}
 			} else {
 				List<ColumnInfo> returned = new List<ColumnInfo>();
 				foreach (DataRecord row in data) {
@@ -264,8 +305,8 @@ namespace ShopifyConnector {
 	}
 
 	/// <summary>
-	/// The layer that evaluates a query (the connection's DbOptions.QueryEvaluation): a query with parts the service does
-	/// not take is refused, since evaluating them in memory is not in this build.
+	/// The layer that evaluates a query (the connection's DbOptions.QueryEvaluation): the parts the service does not take
+	/// are applied to the rows by mLL; a query whose ORDER BY the service takes whole is marked orderedByService.
 	/// </summary>
 	internal class imW : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -280,14 +321,9 @@ namespace ShopifyConnector {
 				IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance(type, true);
 				evaluation.SetConnection(connection);
 				IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-				if (result.GetResultInfo() != ResultInfo.Complete) {
-					List<string> parts = new List<string>();
-					foreach (OperationRank rank in result.GetUnsupportedOperations().Keys) {
-						parts.Add(rank.ToString());
-					}
-					throw new ApiException("NotSupported", "The query '{0}' has parts the Shopify API does not take ({1}); evaluating them in memory is not in this build.",
-						statement.GetQuery().GetQuery().GetOriginal(), parts.Count > 0 ? string.Join(", ", parts) : "the request");
-				}
+				bool sorted = result.GetResultInfo() == ResultInfo.Complete
+					|| (result.GetUnsupportedOperations().Count > 0 && !result.GetUnsupportedOperations().ContainsKey(OperationRank.OrderBy));
+				statement.SetContextVariable("orderedByService", sorted ? "true" : null);
 			}
 			return base.ExecuteQuery(statement, parameters, behavior);
 		}
@@ -322,7 +358,8 @@ namespace ShopifyConnector {
 	/// <summary>
 	/// A layer that reads a table through its parent: when a query of a table does not compare a relation's column
 	/// with a value (Criteria: the "=" comparisons of its criteria), the parent table's values of the related column
-	/// are read and the query runs once for each of them. GetRelations names a table's relations.
+	/// are read and the query runs once for each of them (parentRows: each gives its rows whole); the statement is
+	/// applied to the rows of all of them (RowFilter). GetRelations names a table's relations.
 	/// </summary>
 	internal abstract class RelationProviderBase : ProxyIDataAccess {
 		protected Dictionary2<string, QueryField> Criteria = new Dictionary2<string, QueryField>();
@@ -348,7 +385,8 @@ namespace ShopifyConnector {
 				IResultSet parents = base.ExecuteQuery(CreateStatement(parentQuery), null, behavior);
 				SqlConditionNode criteria = sql.GetCriteria();
 				ColumnInfo[] columns = null;
-				List<DataRecord> rows = new List<DataRecord>();
+				List<object[]> rows = new List<object[]>();
+				statement.SetContextVariable("parentRows", "true");
 				try {
 					while (parents.Next()) {
 						SqlValueExpression value = new SqlValueExpression("@" + relation.Column);
@@ -358,17 +396,18 @@ namespace ShopifyConnector {
 						IResultSet part = base.ExecuteQuery(statement, parameters, behavior);
 						columns = part.GetMetadata();
 						while (part.Next()) {
-							DataRecord row = new DataRecord();
+							object[] row = new object[columns.Length];
 							for (int i = 0; i < columns.Length; i++) {
-								row.vr(columns[i].GetColumnName(), Convert.ToString(part.GetValue(i)));
+								row[i] = RowFilter.Typed(part.GetValue(i) as string, columns[i].GetDataType());
 							}
 							rows.Add(row);
 						}
 					}
 				} finally {
 					sql.SetCriteria(criteria);
+					statement.SetContextVariable("parentRows", null);
 				}
-				return new RowResultSet(columns ?? new ColumnInfo[0], rows, -1);
+				return RowFilter.Apply(columns ?? _connObj.GetColumns(null, null, sql.GetTableName()), rows, (SqlQueryStatement)sql, -1);
 			}
 			return base.ExecuteQuery(statement, parameters, behavior);
 		}
@@ -378,7 +417,7 @@ namespace ShopifyConnector {
 			if (condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
 				ReadCriteria(condition.GetLeft());
 				ReadCriteria(condition.GetRight());
-			} else if (node is SqlCriteria && ((SqlCriteria)node).GetResolvedLeftName() != null) {
+			} else if (node is SqlCriteria && ((SqlCriteria)node).GetResolvedLeftName() != null && ((SqlCriteria)node).GetOperator() == ComparisonType.EQUAL) {
 				SqlCriteria criteria = (SqlCriteria)node;
 				string value = criteria.GetRight() is SqlValueExpression ? ((SqlValueExpression)criteria.GetRight()).GetParameterValueAsString() : null;
 				Criteria.h(criteria.GetResolvedLeftName().ToLowerInvariant(), new QueryField(criteria.GetResolvedLeftName(), value, criteria.GetOperator()));

@@ -203,6 +203,51 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
+        public void QueryAppliesItsWholeStatementToTheRowsInTheirTypes()
+        {
+            Table("Customers", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:filterable=\"true\" other:internalName=\"id\"/><attr name=\"Email\" xs:type=\"string\" other:internalName=\"email\"/>"
+                + "<attr name=\"Orders\" xs:type=\"int\" other:internalName=\"orders_count\"/><attr name=\"Since\" xs:type=\"datetime\" other:internalName=\"created_at\"/>"
+                + "<attr name=\"Verified\" xs:type=\"boolean\" other:internalName=\"verified_email\"/>", "/json/customers");
+            string[] sql = { "SELECT * FROM Customers WHERE Email = 'al_x@example.com'", "SELECT Id AS CustomerId FROM Customers ORDER BY Orders DESC LIMIT 2", "SELECT COUNT(*) FROM Customers",
+                "SELECT COUNT(*) FROM Customers WHERE Since > '2021-01-15'", "SELECT Id FROM Customers WHERE Email LIKE 'al_x%' OR Verified IS NULL ORDER BY 1",
+                "SELECT Id FROM Customers WHERE Id IN ('2', '3') AND NOT Orders = 100", "SELECT Id FROM Customers WHERE Id > '1' ORDER BY Since OFFSET 1" };
+            for (int i = 0; i < sql.Length + 2; i++)
+                Answer("GET /admin/api/2021-10/customers.json?limit=250&since_id=0", 200, "{\"customers\":[{\"id\":3,\"email\":\"cy@example.com\",\"orders_count\":42,\"created_at\":\"2021-03-01T10:00:00Z\",\"verified_email\":true},"
+                    + "{\"id\":1,\"email\":\"al_x@example.com\",\"orders_count\":7,\"created_at\":\"2021-01-01T10:00:00Z\",\"verified_email\":false},{\"id\":2,\"email\":\"bo@example.com\",\"orders_count\":100,\"created_at\":\"2021-02-01T10:00:00Z\"}]}");
+            ConnectionInfo connection = Connect();
+
+            IResultSet all = new ShopifyStatement(connection, sql[0]).Execute(new QueryParameterCollection());
+            Assert.True(all.Next());
+            Assert.Equal(new object[] { "1", "al_x@example.com", 7, new DateTime(2021, 1, 1, 10, 0, 0), false }, Enumerable.Range(0, 5).Select(i => all.GetValue(i)));
+            Assert.False(all.Next());
+            IResultSet aliased = new ShopifyStatement(connection, sql[1]).Execute(new QueryParameterCollection());
+            Assert.Equal("CustomerId", aliased.GetMetadata().Single().GetColumnAlias());
+            Assert.Equal(new[] { "Id=2", "Id=3" }, Read(connection, sql[1]));
+            Assert.Equal(new[] { "COUNT=3" }, Read(connection, sql[2]));
+            Assert.Equal(new[] { "COUNT=2" }, Read(connection, sql[3]));
+            Assert.Equal(new[] { "Id=1", "Id=2" }, Read(connection, sql[4]));
+            Assert.Equal(new[] { "Id=3" }, Read(connection, sql[5]));
+            Assert.Equal(new[] { "Id=3" }, Read(connection, sql[6]));
+            Assert.Contains("Colour", Assert.ThrowsAny<Exception>(() => Read(connection, "SELECT Id, Colour FROM Customers")).Message);
+            Assert.All(Paths(), path => Assert.Equal("GET /admin/api/2021-10/customers.json?limit=250&since_id=0", path));
+        }
+
+        [Fact]
+        public void DeleteWithAKeyAndAnotherConditionChangesTheRowOnlyWhereItMeetsBoth()
+        {
+            Table("Customers", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:filterable=\"true\" other:internalName=\"id\"/><attr name=\"Email\" xs:type=\"string\" other:internalName=\"email\"/>",
+                "/json/customers", "<api:set attr=\"isSpecificKeySelect\" value=\"true\"/><api:set attr=\"repeatElementXPathSingle\" value=\"/json/customer\"/>");
+            for (int i = 0; i < 2; i++)
+                Answer("GET /admin/api/2021-10/customers/2.json?limit=250&since_id=0", 200, "{\"customer\":{\"id\":2,\"email\":\"bo@example.com\"}}");
+            Answer("DELETE /admin/api/2021-10/customers/2.json", 200, "{}");
+
+            Assert.Equal(0, new ShopifyStatement(Connect(), "DELETE FROM Customers WHERE Id = '2' AND Email = 'x'").Execute(new QueryParameterCollection()).GetRowsAffected());
+            Assert.Equal(1, new ShopifyStatement(Connect(), "DELETE FROM Customers WHERE Id = '2' AND Email = 'bo@example.com'").Execute(new QueryParameterCollection()).GetRowsAffected());
+            Assert.Contains("customers/{id}.json", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "DELETE FROM Customers WHERE Id = '1' OR Id = '2'").Execute(new QueryParameterCollection())).Message);
+            Assert.Equal(new[] { "GET /admin/api/2021-10/customers/2.json?limit=250&since_id=0", "GET /admin/api/2021-10/customers/2.json?limit=250&since_id=0", "DELETE /admin/api/2021-10/customers/2.json" }, Paths());
+        }
+
+        [Fact]
         public void MissingShopUrlOrUnknownTableIsAnError()
         {
             Assert.Contains("'ShopUrl' is required", Assert.ThrowsAny<Exception>(() => Read(new ConnectionInfo("AccessToken=x"), "SELECT Id FROM Customers")).Message);
