@@ -126,9 +126,10 @@ namespace SuiteCrmConnector {
 	}
 
 	/// <summary>
-	/// The layer that asks the v4 query evaluation (PermissionFilterEvaluator) whether a SELECT's WHERE can go to
-	/// SuiteCRM: a query whose criteria it cannot send whole is read with the part it can send, and its rows pass the
-	/// engine's row filter.
+	/// The layer that asks the v4 query evaluation (PermissionFilterEvaluator) whether a SELECT can go to SuiteCRM
+	/// whole: a query whose criteria, select list or ORDER BY it cannot send whole, and any SELECT from a scripted table
+	/// (sys_tables, ...), is read with the part it can send, and its rows pass the engine's row filter. A v4 UPDATE or
+	/// DELETE whose WHERE holds more than its key's equality writes only when the entry read first meets the whole WHERE.
 	/// </summary>
 	internal sealed class QueryLayer : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -139,12 +140,12 @@ namespace SuiteCrmConnector {
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlStatement query = statement.GetQuery().GetQuery().GetStatement();
-			if(query.GetStatementType() == StatementType.SELECT && StringUtil.lp(ConnectionHelper.Catalog(connection), "suitecrmv4") && !ScriptLayer.IsScripted(connection, query)) {
+			bool scripted = ScriptLayer.IsScripted(connection, query);
+			if(query.GetStatementType() == StatementType.SELECT && (StringUtil.lp(ConnectionHelper.Catalog(connection), "suitecrmv4") || scripted)) {
 				ScriptLayer.Bind(query, commandParameters);
 				PermissionFilterEvaluator evaluation = new PermissionFilterEvaluator();
 				evaluation.SetConnection(connection);
-				IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-				if(result.GetResultInfo() != ResultInfo.Complete) {
+				if(scripted || evaluation.CanExecute(statement.GetQuery()).GetResultInfo() != ResultInfo.Complete) {
 					// All of the table's columns and pages are read, and the engine's row filter applies the statement to them.
 					SqlQueryStatement select = (SqlQueryStatement)query;
 					SqlCollection<SqlColumn> columns = select.GetColumns();
@@ -160,7 +161,31 @@ namespace SuiteCrmConnector {
 						select.SetLimitExpr(limit);
 						select.SetOffsetExpr(offset);
 					}
-					return RowFilter.Apply(rows, select);
+					// A script's input (column = value through ANDs, a column its rows do not hold) was taken by the script.
+					SqlConditionNode where = select.GetCriteria();
+					select.SetCriteria(where == null || !scripted ? where : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
+						&& !rows.GetMetadata().Any(m => StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()))));
+					try {
+						return RowFilter.Apply(rows, select);
+					} finally {
+						select.SetCriteria(where);
+					}
+				}
+			}
+			SqlConditionNode criteria = query.GetCriteria();
+			if((query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) && criteria != null && StringUtil.lp(ConnectionHelper.Catalog(connection), "suitecrmv4")) {
+				// The key's equality names the entry; the WHERE's other conditions are checked on the entry read first, and an entry that fails them is not written.
+				ColumnInfo[] table = connection.GetColumns(null, null, query.GetTableName());
+				if(RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
+					&& table.Any(m => m.GetIsKey() && StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()))) is SqlConditionNode rest && rest != criteria) {
+					ScriptLayer.Bind(query, commandParameters);
+					SqlSelectStatement read = new SqlSelectStatement();
+					read.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+					read.SetTable(query.GetTable());
+					read.SetCriteria(criteria);
+					if(!ExecuteQuery(CreateStatement(new SQLQuery(new SqlParser(read), 0)), commandParameters, behavior).Next()) {
+						return new RowSet(new ColumnInfo[0], new List<ListRecord>(), 0);
+					}
 				}
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using EvdeFen.Sql;
@@ -403,6 +404,16 @@ namespace SuiteCrmConnector {
 			}
 			foreach(SqlOrderSpec order in statement.GetOrderBy()) {
 				result.GetExecutionTips().Put(OperationRank.OrderBy, EvaluateOrderBy(order.GetExpr()));
+				// An ORDER BY position or select-list alias is not a field the service can sort by.
+				if(!(order.GetExpr() is SqlGeneralColumn) || statement.GetColumns().Any(c => string.Equals(c.GetAlias(), ((SqlColumn)order.GetExpr()).GetColumnName(), StringComparison.OrdinalIgnoreCase))) {
+					k(order.GetExpr(), OperationRank.OrderBy);
+				}
+			}
+			// The service gives fields only: COUNT, operations and DISTINCT are applied to the rows.
+			foreach(SqlColumn column in statement.GetColumns()) {
+				if(!(column is SqlGeneralColumn) || column.GetExpr() != column || statement.IsDistinct()) {
+					k(column, OperationRank.SelectListItem);
+				}
 			}
 			return result;
 		}

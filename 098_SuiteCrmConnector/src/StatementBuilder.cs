@@ -122,8 +122,8 @@ namespace SuiteCrmConnector {
                             string op=criteria.GetOperatorAsString();
 
                             // A key inside an OR (or under one) does not hold for every row, so
-                            // it goes into the query as any other column.
-                            cond=!info.GetIsKey()||this.Kind==EvdeFen.Sql.StatementType.SELECT&&!this.HoldsForEveryRow(this.statement.GetCriteria(),expression);
+                            // it goes into the query as any other column (and names no entry to write).
+                            cond=!info.GetIsKey()||!this.HoldsForEveryRow(this.statement.GetCriteria(),expression);
 
                             if(!cond) {
                                 cond=!(this.Kind==EvdeFen.Sql.StatementType.SELECT);
@@ -194,6 +194,12 @@ namespace SuiteCrmConnector {
 
                             return false;
                         }
+                    }
+                    else {
+                        // A NOT or EXISTS is applied to the rows.
+                        this.unsupportedExpressions.Add(new qfy(expression,Sql.OperationRank.Where));
+
+                        return false;
                     }
                 }
             }
@@ -733,7 +739,12 @@ namespace SuiteCrmConnector {
                 }
             }
             else {
-                Sql.SqlCriteria criteria=(Sql.SqlCriteria)expression;
+                Sql.SqlCriteria criteria=expression as Sql.SqlCriteria;
+
+                // A NOT or EXISTS is left out of the query and applied to the rows.
+                if(criteria==null) {
+                    return;
+                }
 
                 // A formula column is replaced by a neutral term: 1=1 under AND and 1!=1 under OR,
                 // so the rest of the query keeps its meaning.
@@ -892,6 +903,11 @@ namespace SuiteCrmConnector {
                     try {
                         while(orderEnum.MoveNext()) {
                             Sql.SqlOrderSpec order=orderEnum.Current;
+
+                            // A position or an alias is no field of the service; the rows are sorted by it after.
+                            if(!(order.GetExpr() is Sql.SqlGeneralColumn)||!this.columnInfos.L(order.GetResolvedColumnName())) {
+                                continue;
+                            }
 
                             cond=count++==0;
 

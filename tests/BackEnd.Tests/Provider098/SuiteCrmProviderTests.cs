@@ -321,5 +321,38 @@ namespace BackEnd.Tests.Provider098
             }
             Assert.Equal(text, cipher.CreateDecryptor(key, iv).TransformFinalBlock(encrypted, 0, encrypted.Length));
         }
+
+        [Fact]
+        public void CountDistinctNotAndAnOrderByAliasOrPositionAreAppliedToTheRowsOfEveryPage()
+        {
+            using (SuiteCrmConnection connection = Open(";PageSize=2"))
+            {
+                Assert.Equal(new[] { "3" }, Query(connection, "SELECT COUNT(*) FROM Accounts"));
+                Assert.Equal(new[] { "2" }, Query(connection, "SELECT COUNT(*) AS c FROM Accounts WHERE Name <> 'Acme'"));
+                Assert.Equal(new[] { "a3|Atlas", "a2|Apex" }, Query(connection, "SELECT ID, Name AS n FROM Accounts WHERE NOT Name = 'Acme' ORDER BY n DESC"));
+                Assert.Equal(new[] { "Atlas", "Apex" }, Query(connection, "SELECT DISTINCT Name FROM Accounts ORDER BY 1 DESC LIMIT 2"));
+                Assert.Equal(new[] { "Bugs" }, Query(connection, "SELECT TableName FROM sys_tables WHERE TableName = 'Bugs'"));
+                Assert.Equal(new[] { "1" }, Query(connection, "SELECT COUNT(*) FROM sys_tablecolumns WHERE TableName = 'Accounts' AND ColumnName LIKE 'A%'"));
+            }
+
+            Assert.Contains(calls, c => c.Contains("\"query\":\"(accounts.name <> 'Acme')\",\"order_by\":\"\",\"offset\":2,"));
+            Assert.Equal(8, calls.Count(c => c.StartsWith("get_entry_list")));
+        }
+
+        [Fact]
+        public void AWriteChangesItsEntryOnlyWhereTheWholeWhereHoldsAndAnOrOfKeysIsRefused()
+        {
+            methods["get_entry"] = data => "{\"entry_list\":[" + Entry((string)data["id"], "Apex", "20") + "],\"relationship_list\":[]}";
+            methods["set_entry"] = data => "{\"id\":\"a2\"}";
+            using (SuiteCrmConnection connection = Open())
+            {
+                Assert.Equal(0, Execute(connection, "UPDATE Accounts SET Name = 'X' WHERE ID = 'a2' AND Name = 'Acme'"));
+                Assert.Equal(0, Execute(connection, "DELETE FROM Accounts WHERE ID = 'a2' AND NOT Name = 'Apex'"));
+                Assert.Equal(1, Execute(connection, "DELETE FROM Accounts WHERE ID = 'a2' AND Name = 'Apex'"));
+                Assert.Equal("ID is required to Update the Accounts table", Assert.Throws<ConnectorException>(() => Execute(connection, "DELETE FROM Accounts WHERE ID = 'a2' OR ID = 'a3'")).Message);
+            }
+
+            Assert.Single(calls, c => c.StartsWith("set_entry"));
+        }
     }
 }
