@@ -78,26 +78,38 @@ namespace reo220X {
 				input.LA("table", new VOh().ep(parser.GetStatement().GetCriteria(), "TableName"));
 			}
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
-			if (key == "MAILBOXES" && select != null) {
-				input.LA("Mailbox", new VOh().ep(select.GetCriteria(), "Mailbox"));
+			if (key == "MAILBOXES") {
+				input.LA(select != null ? "Mailbox" : "Id", new VOh().ep(parser.GetStatement().GetCriteria(), select != null ? "Mailbox" : "Id"));
 			}
-			List<Vcn> rows = Run(key, parser, input);
+			// An UPDATE or DELETE takes its row only from an Id equality: other conditions (OR, ranges, other columns) are refused.
+			if (select == null && RowFilter.Without(WithoutInputs(parser.GetStatement().GetCriteria()), test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlColumn && pH.kd(((SqlColumn)test.GetLeft()).GetColumnName(), "Id")) != null) {
+				throw new tVB("An UPDATE or DELETE of " + table + " takes only Id = value in its WHERE.");
+			}
+			List<Vcn> rows = new List<Vcn>();
+			// sys_tablecolumns without a TableName equality: the columns of every table.
+			foreach (TableInfo info in key == "SYSTABLECOLUMNS" && input.qo("table") == null ? GetTables(null, null, null, null) : new TableInfo[1]) {
+				if (info != null) {
+					input.LA("table", info.GetTableName());
+				}
+				rows.AddRange(Run(key, parser, input));
+			}
 			VOW count = new VOW(false);
 			count.I(parser);
-			// The mailboxes and a mailbox's messages (but a COUNT the server gave) are read as the table's columns and
-			// pass the engine's row filter, without the AND-joined conditions on the operation's inputs.
-			if (select != null && (key == "MAILBOXES" || key == "MAILMESSAGES" && count.U() == "")) {
+			string[] sys = key == "SYSTABLES" ? new[] { "TableName", "TableType", "FullTableName" } : key == "SYSTABLECOLUMNS" ? new[] { "TableName", "ColumnName", "DataType", "IsKey" } : null;
+			// Every table's rows (but a COUNT the IMAP server gave; POP lists the messages) are read as the table's columns
+			// and pass the engine's row filter, without the AND-joined conditions on the operation's inputs.
+			if (select != null && (key != "MAILMESSAGES" || count.U() == "" || pH.kd(connection.GetConnectionProperty("Protocol"), "POP"))) {
 				SqlQueryStatement applied = (SqlQueryStatement)select.Clone();
 				applied.SetCriteria(WithoutInputs(select.GetCriteria()));
-				return RowFilter.Apply(new VHb(GetColumns(null, null, table, null), rows, connection.D), applied);
+				return RowFilter.Apply(new VHb(sys == null ? GetColumns(null, null, table, null) : Array.ConvertAll(sys, name => new ColumnInfo(name, (int)(name == "DataType" ? System.Data.DbType.Int32 : System.Data.DbType.String), 0)), rows, connection.D), applied);
 			}
 			List<string> names = new List<string>();
 			if (select != null && !select.IsAsteriskQuery()) {
 				foreach (SqlColumn column in select.GetColumns()) {
 					names.Add(column.HasAlias() ? column.GetAlias() : column.GetColumnName());
 				}
-			} else if (key == "SYSTABLES" || key == "SYSTABLECOLUMNS") {
-				names.AddRange(key == "SYSTABLES" ? new[] { "TableName", "TableType", "FullTableName" } : new[] { "TableName", "ColumnName", "DataType", "IsKey" });
+			} else if (sys != null) {
+				names.AddRange(sys);
 			} else {
 				foreach (ColumnInfo column in GetColumns(null, null, table, null)) {
 					names.Add(column.GetColumnName());

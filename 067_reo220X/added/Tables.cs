@@ -66,7 +66,7 @@ namespace reo220X {
 			foreach (string column in mailboxes ? MailboxColumns : MessageColumns) {
 				cjz.jY("TableName", table);
 				cjz.jY("ColumnName", column);
-				bool number = column == "Size" || column.EndsWith("Count");
+				bool number = column == "Size" || column.EndsWith("Count") || column == "Id" && !mailboxes;
 				cjz.jY("DataType", pH.Jv(number ? (int)System.Data.DbType.Int32 : column == "Date" ? (int)System.Data.DbType.DateTime : (int)System.Data.DbType.String));
 				cjz.jY("IsKey", column == "Id" ? "true" : "false");
 				cjz.qX();
@@ -169,19 +169,19 @@ namespace reo220X {
 		}
 
 		/// <summary>
-		/// The aggregate the SELECT asks of the server (COUNT, where it has no WHERE; else the rows are counted), or "".
+		/// The aggregate the SELECT asks of the server (COUNT(*), where it has no WHERE; else the rows are counted), or "".
 		/// </summary>
 		public string U() {
-			return Count() == null || statement.GetStatement().GetCriteria() != null ? "" : "COUNT";
+			return Count() == null || statement.GetStatement().GetCriteria() != null || Count().GetParameters().Count > 0 && !(Count().GetParameters()[0] is SqlWildcardColumn) ? "" : "COUNT";
 		}
 
 		/// <summary>
-		/// The most messages to list: the LIMIT and OFFSET, where no WHERE or ORDER BY is applied to the rows before
-		/// them; else -1.
+		/// The most messages to list: the LIMIT and OFFSET, where no WHERE, ORDER BY, DISTINCT or COUNT is applied to
+		/// the rows before them; else -1.
 		/// </summary>
 		public int V() {
 			SqlQueryStatement select = statement.GetStatement() as SqlQueryStatement;
-			return select == null || select.GetLimit() < 0 || select.GetCriteria() != null || select.GetOrderBy().Size() > 0 ? -1 : select.GetLimit() + Math.Max(0, select.GetOffset());
+			return select == null || select.GetLimit() < 0 || select.GetCriteria() != null || select.GetOrderBy().Size() > 0 || select.IsDistinct() || Count() != null ? -1 : select.GetLimit() + Math.Max(0, select.GetOffset());
 		}
 
 		/// <summary>
@@ -265,7 +265,12 @@ namespace reo220X {
 				case "messagebody": key = "BODY"; break;
 				default: return;
 			}
+			// A LIKE searches the text up to its first inner % or _ (the rows pass the whole LIKE after); none with an ESCAPE.
 			string value = test.GetRight().Evaluate().GetValueAsString("").Trim('%');
+			value = test.GetOperator() == ComparisonType.LIKE ? (test.GetEscape() == null ? value.Split('%', '_')[0] : "") : value;
+			if (value.Length == 0) {
+				return;
+			}
 			keys.Add(key + " \"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
 		}
 	}

@@ -49,7 +49,7 @@ namespace reo220X {
 			}
 			this.g = this.k.s();
 			this.w = this.k.U();
-			this.G = !pH.Jn(this.w);
+			this.G = !pH.Jn(this.w) && base.c;
 			this.PreparePaging();
 			this.PrepareServiceOptions();
 			this.H();

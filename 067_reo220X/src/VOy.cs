@@ -66,7 +66,7 @@ namespace reo220X {
 			} else {
 				this.t = "imapListMailboxes";
 				this.Y.LA("searchcriteria", pH.kM(this.cjz.qv("Mailbox"), "*"));
-				this.Y.LA("outputMailboxOnly", "true");
+				this.Y.LA("outputMailboxOnly", "false");
 			}
 		}
 		private void PrepareRename() {
@@ -91,6 +91,9 @@ namespace reo220X {
 				info.LA("Mailbox", this.cjz.qv("Mailbox"));
 			}
 			VOy.p(info, this.I, this.D);
+			if (!this.d && pH.kk(info.qo("success"), false)) {
+				info.LA("@affectedrows", "1");
+			}
 			flag = !this.W;
 			if (!flag) {
 				base.E(info);

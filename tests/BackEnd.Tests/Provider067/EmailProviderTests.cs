@@ -72,6 +72,41 @@ namespace BackEnd.Tests.Provider067 {
 			}
 		}
 
+		[Fact]
+		public void InnerWildcardsAndAPopCountGiveExactlyTheMatchingRows() {
+			string[] mails = { "Subject: Spare parts invoice\r\n\r\nx\r\n", "Subject: Spare wheel\r\n\r\ny\r\n", "Subject: Cider press manual\r\n\r\nz\r\n", "Subject: Ciderpress\r\n\r\nw\r\n" };
+			using (ImapListener server = new ImapListener(mails)) {
+				sU connection = server.Open("");
+				Assert.Equal(new[] { "1|Spare parts invoice" }, Read(connection.ExecuteQuery("SELECT Id, Subject FROM INBOX WHERE Subject LIKE 'Spare%invoice'", null, 0)));
+				Assert.Equal(new[] { "3" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE Subject LIKE 'Cider_press%'", null, 0)));
+				Assert.Contains("SEARCH SUBJECT \"Cider\"", server.Commands);
+				Assert.Equal(new[] { "Archive|7" }, Read(connection.ExecuteQuery("SELECT Id, MessagesCount FROM Mailboxes WHERE MessagesCount > 4", null, 0)));
+				Assert.Equal(new[] { "Archive" }, Read(connection.ExecuteQuery("SELECT TableName FROM sys_tables WHERE TableName LIKE 'A%'", null, 0)));
+			}
+			using (ImapListener server = new ImapListener(mails) { Pop = true }) {
+				sU connection = server.Open("", "POP");
+				IResultSet rows = connection.ExecuteQuery("SELECT COUNT(*) FROM INBOX", null, 0);
+				Assert.True(rows.Next());
+				Assert.Equal(new object[] { (int)System.Data.DbType.Int32, 4 }, new[] { rows.GetMetadata()[0].GetDataType(), rows.GetValue(0) });
+				Assert.False(rows.Next());
+				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT COUNT(*) FROM INBOX WHERE Subject LIKE 'Spare%'", null, 0)));
+				Assert.Equal(new[] { "4|Ciderpress", "3|Cider press manual" }, Read(connection.ExecuteQuery("SELECT Id, Subject FROM INBOX WHERE Subject LIKE 'Cider%' ORDER BY Id DESC", null, 0)));
+			}
+		}
+
+		[Fact]
+		public void AWriteTakesItsRowOnlyFromAnIdEqualityAndCountsIt() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n", "Subject: Three\r\n\r\nz\r\n")) {
+				sU connection = server.Open("");
+				Exception error = Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Subject = 'One'", null, 0));
+				Assert.Contains("takes only Id = value", error.Message);
+				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 1 OR Id = 3", null, 0));
+				Assert.DoesNotContain(server.Commands, c => c.Contains("STORE"));
+				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM Mailboxes WHERE Id = 'Archive'", null, 0).GetRowsAffected());
+				Assert.Contains("DELETE \"Archive\"", server.Commands);
+			}
+		}
+
 		private static List<string> Read(IResultSet rows) {
 			List<string> read = new List<string>();
 			while (rows.Next()) {
@@ -137,6 +172,7 @@ namespace BackEnd.Tests.Provider067 {
 			private readonly string[] messages;
 			public readonly List<string> Commands = new List<string>();
 			public string[] More = new string[0];
+			public bool Pop;
 
 			public ImapListener(params string[] messages) {
 				this.messages = messages;
@@ -148,13 +184,14 @@ namespace BackEnd.Tests.Provider067 {
 				get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
 			}
 
-			public sU Open(string readOnly) {
+			public sU Open(string readOnly, string protocol = "") {
 				KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
 				properties.Put("server", "127.0.0.1");
 				properties.Put("port", Port.ToString());
 				properties.Put("user", "u");
 				properties.Put("password", "p");
 				properties.Put("readonly", readOnly);
+				properties.Put("protocol", protocol);
 				sU connection = new sU(tVp.m);
 				connection.y(properties);
 				connection.Open();
@@ -168,9 +205,20 @@ namespace BackEnd.Tests.Provider067 {
 						using (NetworkStream stream = client.GetStream()) {
 							StreamReader reader = new StreamReader(stream, Encoding.ASCII);
 							Action<string> send = text => { byte[] b = Encoding.UTF8.GetBytes(text); stream.Write(b, 0, b.Length); };
-							send("* OK ready\r\n");
+							send(Pop ? "+OK ready\r\n" : "* OK ready\r\n");
 							string line;
 							while ((line = reader.ReadLine()) != null) {
+								if (Pop) {
+									// POP: STAT, LIST n, TOP n 0 and RETR n on the messages given; else +OK.
+									string[] word = line.Split(' ');
+									int n = word.Length > 1 && word[0] != "USER" && word[0] != "PASS" ? int.Parse(word[1]) - 1 : 0;
+									send(word[0] == "STAT" ? "+OK " + messages.Length + " 0\r\n" : word[0] == "LIST" ? "+OK " + word[1] + " " + messages[n].Length + "\r\n"
+										: word[0] == "TOP" || word[0] == "RETR" ? "+OK\r\n" + messages[n] + ".\r\n" : "+OK\r\n");
+									if (word[0] == "QUIT") {
+										break;
+									}
+									continue;
+								}
 								string tag = line.Substring(0, line.IndexOf(' '));
 								string command = line.Substring(tag.Length + 1);
 								lock (Commands) {
