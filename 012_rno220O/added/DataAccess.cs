@@ -119,14 +119,46 @@ namespace rno220O {
 				case StatementType.SELECT:
 					return new VuW().Run(context);
 				case StatementType.UPDATE:
+					if(!Meets(query)) {
+						return RowsResultSet.Of(new[] { Affected() }, null);
+					}
 					new Vue().br(context);
 					return RowsResultSet.Of(context.Rows, null);
 				case StatementType.DELETE:
+					if(!Meets(query)) {
+						return RowsResultSet.Of(new[] { Affected() }, null);
+					}
 					new DeleteOperation().RetrieveData(context);
 					return RowsResultSet.Of(context.Rows, null);
 				default:
 					throw new fa("500", "The statement " + query.GetStatementType() + " is not supported by QuickBooks Online.");
 			}
+		}
+
+		/// <summary>
+		/// Whether the row an UPDATE or DELETE names by its key (an equality every row must meet) meets the rest of its
+		/// WHERE: where there is more than key equalities, the row is read first by a SELECT with the whole WHERE (without
+		/// a key the operation refuses the statement).
+		/// </summary>
+		private bool Meets(SqlParser query) {
+			SqlConditionNode criteria = query.GetStatement().GetCriteria();
+			string entity = new VuG(connection).Find(query.GetStatement().GetTableName()).GetExtraInfo("other:entityname");
+			if(criteria == null || dK.jV(connection.GetConnectionProperty("CompanyId")) || Metadata.GetCriteriaValue(criteria, "Id") == null && Metadata.GetCriteriaValue(criteria, entity + "Id") == null || RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn
+				&& Array.Exists(new[] { "Id", "LineId", entity + "Id" }, key => dK.Tl(key, ((SqlColumn)c.GetLeft()).GetColumnName()))) == null) {
+				return true;
+			}
+			SqlParser select = SqlParser.Parse("SELECT * FROM " + query.GetStatement().GetTableName());
+			((SqlQueryStatement)select.GetStatement()).SetCriteria(criteria);
+			uCJ context = new uCJ(new NameValues());
+			context.SetObject("connection", connection);
+			context.SetObject("query", select);
+			return new VuW().Run(context).Next();
+		}
+
+		private static ulW Affected() {
+			ulW row = new ulW();
+			row.Fj("@affectedrows", "0");
+			return row;
 		}
 
 		public override void TestConnection() {
@@ -186,7 +218,8 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// Rows read from the service as a result set (text values; the columns given, or those of the rows).
+	/// Rows read from the service as a result set (values typed by their column, Vuf.TypeOf; the columns given, or
+	/// those of the rows).
 	/// </summary>
 	internal class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
@@ -212,7 +245,7 @@ namespace rno220O {
 					}
 				}
 			}
-			return new RowsResultSet(columns.ConvertAll(c => new ColumnInfo(c, c)).ToArray(), rows);
+			return new RowsResultSet(columns.ConvertAll(c => new ColumnInfo(c, c, Vuf.TypeOf(c), 0)).ToArray(), rows);
 		}
 
 		public bool Previous() { return --position >= 0; }
@@ -220,7 +253,7 @@ namespace rno220O {
 		public bool Absolute(int row) { position = row; return row >= 0 && row < rows.Count; }
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows[position].jW(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows[position].jW(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return -1; }

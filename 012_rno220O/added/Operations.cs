@@ -386,11 +386,12 @@ namespace System.Data.CData.QuickBooksOnline {
 		}
 
 		/// <summary>
-		/// The value the criteria give a column ("column = value", at any depth of the ANDs and ORs); null when none.
+		/// The value the criteria give a column ("column = value" that every row must meet, at any depth of the ANDs; not
+		/// under an OR or NOT); null when none.
 		/// </summary>
 		public static string GetCriteriaValue(SqlConditionNode criteria, string column) {
 			SqlCondition condition = criteria as SqlCondition;
-			if(condition != null) {
+			if(condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
 				return GetCriteriaValue(condition.GetLeft(), column) ?? GetCriteriaValue(condition.GetRight(), column);
 			}
 			SqlCriteria leaf = criteria as SqlCriteria;

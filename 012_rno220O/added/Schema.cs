@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.CData.QuickBooksOnline;
 using System.Text;
+using System.Text.RegularExpressions;
 using EvdeFen.Sql;
 
 namespace rno220O {
@@ -64,7 +65,7 @@ namespace rno220O {
 
 	/// <summary>
 	/// Lists a table's columns as the service gives them: the leaves (Id, DisplayName, PrimaryEmailAddr_Address...)
-	/// of the first entity a one-row query returns.
+	/// of the entities of a query's first page, typed by TypeOf.
 	/// </summary>
 	internal class Vuf {
 		private readonly aC connection;
@@ -75,24 +76,38 @@ namespace rno220O {
 
 		public ColumnInfo[] W(string table, string column) {
 			QboTableInfo info = new VuG(connection).Find(table);
-			uCJ context = VuW.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1");
+			uCJ context = VuW.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1000");
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			if(context.Rows.Fh() > 0) {
-				foreach(string name in context.Rows.qy(0).Names()) {
+				foreach(string name in Array.ConvertAll(RowsResultSet.Of(context.Rows, null).GetMetadata(), c => c.GetColumnName())) {
 					if(dK.jV(column) || dK.Tl(column, name)) {
-						columns.Add(new ColumnInfo(columns.Count + 1, "QuickBooksOnline", "QuickBooksOnline", table, name, 12, 2000, 0, 0, false, true, false, true, false, dK.Tl(name, "Id"), false, null, null, (IList<string>)null));
+						columns.Add(new ColumnInfo(columns.Count + 1, "QuickBooksOnline", "QuickBooksOnline", table, name, TypeOf(name), 2000, 0, 0, false, true, false, true, false, dK.Tl(name, "Id"), false, null, null, (IList<string>)null));
 					}
 				}
 			}
 			return columns.ToArray();
+		}
+
+		/// <summary>
+		/// A column's type (a DbType code) as QuickBooks' schema types its leaves: amounts, balances, prices, quantities,
+		/// rates and taxes are numbers, its flags booleans, *Date dates, *Time (MetaData_CreateTime) date-times, the rest text.
+		/// </summary>
+		internal static int TypeOf(string name) {
+			if(Regex.IsMatch(name, "(Amt|Amount|Balance|BalanceWithJobs|Price|Qty|QtyOnHand|Rate|Cost|Percent|Tax)$", RegexOptions.IgnoreCase)) {
+				return (int)System.Data.DbType.Decimal;
+			}
+			if(Regex.IsMatch(name, "(^|_)(Active|Taxable|Job|BillWithParent|SubAccount|IsProject|TrackQtyOnHand|Sparse|Vendor1099|Organization|ApplyTaxAfterDiscount|AllowOnline[A-Za-z]+)$", RegexOptions.IgnoreCase)) {
+				return (int)System.Data.DbType.Boolean;
+			}
+			return (int)(name.EndsWith("Date") ? System.Data.DbType.Date : name.EndsWith("Time") ? System.Data.DbType.DateTime : System.Data.DbType.String);
 		}
 	}
 
 	/// <summary>
 	/// The search: a SELECT becomes QuickBooks queries ("SELECT * FROM Customer WHERE DisplayName = 'A' STARTPOSITION
 	/// 1 MAXRESULTS 1000", then the next pages) run by the query operation (qbippGetObject); its rows are cached for
-	/// the table, and the rest of the statement (ORDER BY, the select list with its aliases and COUNT, and OFFSET/LIMIT
-	/// where the query could not take them) is applied to them by the engine's RowFilter.
+	/// the table, and the whole statement (its WHERE again, ORDER BY, the select list with its aliases and COUNT, and
+	/// OFFSET/LIMIT where the query could not take them) is applied to them, typed, by the engine's RowFilter.
 	/// </summary>
 	internal class VuW {
 		public IResultSet Run(uCJ request) {
@@ -101,15 +116,17 @@ namespace rno220O {
 			SqlStatement select = query.GetStatement();
 			QboTableInfo table = new VuG(connection).Find(select.GetTableName());
 			StringBuilder text = new StringBuilder("SELECT * FROM ").Append(table.GetExtraInfo("other:entityname"));
+			StringBuilder where = new StringBuilder();
 			if(select.GetCriteria() != null) {
-				text.Append(" WHERE ");
-				Where(select.GetCriteria(), text);
+				Where(select.GetCriteria(), where);
+			}
+			if(where.Length > 0) {
+				text.Append(" WHERE ").Append(where);
 			}
 			// The service gives a query at most 1000 entities: its pages are read by STARTPOSITION (from the OFFSET on)
-			// until one comes back short or the LIMIT is reached. Rows to be sorted or counted are all read, from the first.
+			// until one comes back short or the LIMIT is reached. Rows to be filtered, sorted or counted are all read, from the first.
 			SqlQueryStatement rest = (SqlQueryStatement)select.Clone();
-			rest.SetCriteria(null);
-			bool whole = rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn);
+			bool whole = rest.GetCriteria() != null || rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn);
 			if(!whole) {
 				rest.SetOffsetExpr(null);
 				rest.SetLimitExpr(null);
@@ -137,10 +154,13 @@ namespace rno220O {
 				cachedColumns.Add(column.GetColumnName());
 			}
 			connection.My().Put(select.GetTableName(), cachedColumns.ToArray(), rows);
-			// The rows hold the columns the service gave them and, as null, those the statement names that none holds.
+			// The rows hold the columns the service gave them and, as null, those the statement names that none holds but
+			// the table's columns (Vuf) list, or all it names where the table has no entity; another is refused by RowFilter.
 			List<string> columns = new List<string>(Array.ConvertAll(RowsResultSet.Of(rows, null).GetMetadata(), c => c.GetColumnName()));
+			ColumnInfo[] known = null;
 			foreach(SqlColumn column in select.GetColumns()) {
-				if(column.GetExpr() == column && !(column is SqlFormulaColumn) && !(column is SqlWildcardColumn) && !columns.Exists(c => dK.Tl(c, column.GetColumnName()))) {
+				if(column.GetExpr() == column && !(column is SqlFormulaColumn) && !(column is SqlWildcardColumn) && !columns.Exists(c => dK.Tl(c, column.GetColumnName()))
+					&& ((known = known ?? new Vuf(connection).W(table.GetTableName(), null)).Length == 0 || Array.Exists(known, c => dK.Tl(c.GetColumnName(), column.GetColumnName())))) {
 					columns.Add(column.GetColumnName());
 				}
 			}
@@ -162,31 +182,31 @@ namespace rno220O {
 		}
 
 		/// <summary>
-		/// The WHERE clause in QuickBooks' query language: comparisons of a column with a value, joined by AND (the
-		/// service has no OR); values are quoted, a quote escaped with a backslash.
+		/// The WHERE clause in QuickBooks' query language: the AND-joined comparisons (=, &lt;, &gt;, &lt;=, &gt;=, LIKE
+		/// without _) of an entity's own field with a value that every row must meet; values are quoted, a quote escaped
+		/// with a backslash. The rest (OR, NOT, IN, IS NULL, &lt;&gt;, nested fields) is left to the rows (RowFilter).
 		/// </summary>
 		private static void Where(SqlConditionNode criteria, StringBuilder text) {
 			SqlCondition condition = criteria as SqlCondition;
 			if(condition != null) {
 				if(condition.GetLogicOp() != SqlLogicalOperator.And) {
-					throw new fa("500", "QuickBooks Online queries support only AND between criteria.");
+					return;
 				}
 				Where(condition.GetLeft(), text);
-				text.Append(" AND ");
 				Where(condition.GetRight(), text);
 				return;
 			}
 			SqlCriteria leaf = criteria as SqlCriteria;
-			if(leaf == null) {
-				throw new fa("500", "The criteria " + criteria + " are not supported by QuickBooks Online.");
+			if(leaf == null || !(leaf.GetLeft() is SqlColumn) || !(leaf.GetRight() is SqlValueExpression) || Array.IndexOf(new[] { ComparisonType.EQUAL, ComparisonType.BIGGER, ComparisonType.BIGGER_EQUAL, ComparisonType.SMALLER, ComparisonType.SMALLER_EQUAL, ComparisonType.LIKE }, leaf.GetOperator()) < 0) {
+				return;
 			}
 			StringValue name = new StringValue();
 			StringValue value = new StringValue();
 			Metadata.ParseCriteria(leaf, name, value, null, leaf.GetOperator(), null);
-			if(name.Value == null || value.Value == null) {
-				throw new fa("500", "The criteria " + criteria + " are not supported by QuickBooks Online.");
+			if(name.Value == null || value.Value == null || name.Value.Contains("_") || leaf.GetOperator() == ComparisonType.LIKE && (value.Value.Contains("_") || leaf.GetEscape() != null)) {
+				return;
 			}
-			text.Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(" '").Append(value.Value.Replace("\\", "\\\\").Replace("'", "\\'")).Append('\'');
+			text.Append(text.Length > 0 ? " AND " : "").Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(" '").Append(value.Value.Replace("\\", "\\\\").Replace("'", "\\'")).Append('\'');
 		}
 	}
 

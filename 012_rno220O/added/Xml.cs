@@ -236,7 +236,8 @@ namespace rno220O {
 
 	/// <summary>
 	/// Turns a query response into rows: each element at the XPath is a row of its leaves (Line_Amount, ...); the
-	/// values at xpaths (maxResults, startPosition, count) and the aggregates at agpaths are added to every row.
+	/// values at xpaths of the row's own element (count; not the page's maxResults and startPosition) and the aggregates
+	/// at agpaths are added to every row.
 	/// </summary>
 	internal class VVl {
 		private readonly uCd context;
@@ -273,7 +274,9 @@ namespace rno220O {
 				ulW row = new ulW();
 				ResponseXml.Flatten(element, "", row);
 				foreach(var entry in xpaths) {
-					row.Fj((string)entry.Value, ResponseXml.Value(document, entry.Key));
+					if(entry.Key.StartsWith(xpath)) {
+						row.Fj((string)entry.Value, ResponseXml.Value(document, entry.Key));
+					}
 				}
 				foreach(var entry in agpaths) {
 					List<XElement> aggregate = ResponseXml.Select(document, entry.Key);

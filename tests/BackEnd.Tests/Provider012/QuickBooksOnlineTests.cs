@@ -92,11 +92,11 @@ namespace BackEnd.Tests.Provider012 {
 			answer = request => Customers;
 			IDataAccess access = Access("123");
 			Assert.Contains(access.GetTables(null, null, null, null), t => t.GetTableName() == "Customers" && t.GetExtraInfo("other:entityname") == "Customer");
-			Assert.Equal(new[] { "domain", "Id", "SyncToken", "DisplayName", "PrimaryEmailAddr_Address", "maxResults", "startPosition" }, Array.ConvertAll(access.GetColumns(null, null, "Customers", null), c => c.GetColumnName()));
+			Assert.Equal(new[] { "domain", "Id", "SyncToken", "DisplayName", "PrimaryEmailAddr_Address" }, Array.ConvertAll(access.GetColumns(null, null, "Customers", null), c => c.GetColumnName()));
 
 			List<string> rows = Rows(Run(access, "SELECT Id, DisplayName, PrimaryEmailAddr_Address FROM Customers WHERE DisplayName = 'O''Neil' AND Id > '1'"));
 
-			Assert.Equal(new[] { "Id=5 DisplayName=Ann PrimaryEmailAddr_Address=ann@example.com", "Id=7 DisplayName=O'Neil PrimaryEmailAddr_Address=" }, rows);
+			Assert.Equal(new[] { "Id=7 DisplayName=O'Neil PrimaryEmailAddr_Address=" }, rows);
 			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ", requests[1]);
 		}
 
@@ -154,6 +154,40 @@ namespace BackEnd.Tests.Provider012 {
 
 			answer = request => Page(request, 0);
 			Assert.Empty(Rows(Run(access, "SELECT Id, Balance FROM Customers WHERE DisplayName = 'nobody' ORDER BY Balance")));
+		}
+
+		private const string Balances = "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><QueryResponse startPosition=\"1\" maxResults=\"4\">" +
+			"<Customer><Id>1</Id><DisplayName>Ann</DisplayName><Active>true</Active><Balance>998.87</Balance><MetaData><CreateTime>2024-01-05T10:00:00-08:00</CreateTime></MetaData></Customer>" +
+			"<Customer><Id>2</Id><DisplayName>Bob_1</DisplayName><Active>false</Active><Balance>1250.75</Balance><MetaData><CreateTime>2024-03-01T10:00:00-08:00</CreateTime></MetaData></Customer>" +
+			"<Customer><Id>3</Id><DisplayName>Cy</DisplayName><Active>true</Active><Balance>998.70</Balance><PrimaryEmailAddr><Address>cy@example.com</Address></PrimaryEmailAddr></Customer>" +
+			"<Customer><Id>4</Id><DisplayName>Bob%1</DisplayName><Active>true</Active><Balance>5</Balance></Customer></QueryResponse></IntuitResponse>";
+
+		[Fact]
+		public void EverySelectPassesTheRowFilterTypedWithTheTablesColumnsOnly() {
+			answer = request => Balances;
+			IDataAccess access = Access("123");
+			Func<string, string> rows = sql => string.Join(" | ", Rows(Run(access, sql)));
+
+			Assert.Equal("Id=2 Balance=1250.75 | Id=1 Balance=998.87 | Id=3 Balance=998.70", rows("SELECT Id, Balance FROM Customers ORDER BY Balance DESC LIMIT 3"));
+			IResultSet typed = Run(access, "SELECT * FROM Customers WHERE Id = '2'");
+			Assert.DoesNotContain(typed.GetMetadata(), c => c.GetColumnName() == "maxResults" || c.GetColumnName() == "startPosition");
+			Assert.True(typed.Next());
+			Assert.Equal(new object[] { "2", 1250.75m, false }, new[] { typed.GetValue(0), typed.GetValue(3), typed.GetValue(2) });
+			Assert.IsType<DateTime>(typed.GetValue(4));
+			Assert.ThrowsAny<Exception>(() => Run(access, "SELECT Id, Colour FROM Customers"));
+			Assert.Equal("Id=3 | Id=4", rows("SELECT Id FROM Customers WHERE Id = '3' OR Balance < 10"));
+			Assert.Equal("Id=1", rows("SELECT Id FROM Customers WHERE Active = true AND NOT Id IN ('3', '4') AND Balance > 900"));
+			Assert.Equal("Id=2 | Id=4", rows("SELECT Id FROM Customers WHERE PrimaryEmailAddr_Address IS NULL AND DisplayName LIKE 'B%1' ORDER BY 1"));
+			Assert.Equal("Id=2", rows("SELECT Id FROM Customers WHERE DisplayName LIKE 'Bob_1' AND MetaData_CreateTime > '2024-02-01' AND DisplayName <> 'x'"));
+			Assert.Equal("COUNT=3", rows("SELECT COUNT(*) FROM Customers WHERE Active = true"));
+			Assert.Contains("SELECT * FROM Customer WHERE DisplayName LIKE 'B%1' STARTPOSITION 1", requests.Find(r => r.Contains("LIKE 'B%1'")));
+			Assert.DoesNotContain(requests, r => r.Contains("Bob_1") || r.Contains(" OR ") || r.Contains("<>"));
+
+			requests.Clear();
+			Assert.Contains("@affectedrows=0", Rows(Run(access, "DELETE FROM Customers WHERE Id = '2' AND DisplayName = 'Ann'"))[0]);
+			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+			Assert.ThrowsAny<Exception>(() => Run(access, "DELETE FROM Customers WHERE Id = '1' OR Id = '2'"));
+			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
 		}
 
 		[Fact]
