@@ -178,7 +178,7 @@ namespace FacebookConnector {
         return new ColumnInfo[0];
       }
       string info = Regex.Match(script, "<mirorel:info.*?</mirorel:info>", RegexOptions.Singleline).Value;
-      foreach (Match attr in Regex.Matches(info, "<attr\\s([^>]*?)/>")) {
+      foreach (Match attr in Regex.Matches(info, "<attr\\s((?:[^>\"']|\"[^\"]*\"|'[^']*')*?)/>")) {
         Dictionary<string, string> values = Values(attr.Groups[1].Value);
         List<string> extraInfo = new List<string>();
         foreach (KeyValuePair<string, string> value in values) {
@@ -200,7 +200,7 @@ namespace FacebookConnector {
       if (script == null) {
         return null;
       }
-      Match part = Regex.Match(script, "<mirorel:script method=\"" + method + "\">(.*?)</mirorel:script>", RegexOptions.Singleline);
+      Match part = Regex.Match(script, "<mirorel:script method=[\"']" + method + "[\"']>(.*?)</mirorel:script>", RegexOptions.Singleline);
       string body = part.Success ? part.Groups[1].Value : Regex.Match(script, "</mirorel:info>(.*)", RegexOptions.Singleline).Groups[1].Value;
       if (!part.Success && body.Contains("method=")) {
         return null;

@@ -9,8 +9,9 @@ namespace FacebookConnector {
   /// The bottom layer of the provider's data access (ConnectorSetup.CreateDataAccess): a statement runs through the
   /// operation its table's script names for it (GET for SELECT, POST for INSERT, MERGE for UPDATE, DELETE), a SELECT
   /// split by the query slicer (FacebookPagesQueryRewriter) first and read a page at a time (while its last row gives
-  /// "rows@next"); an INSERT, UPDATE or DELETE counts the rows its operation reports ("@affectedrows") and gives the
-  /// rows the service returns; EXEC runs a procedure's script. The conditions and the LIMIT/OFFSET are applied to the rows once
+  /// "rows@next"); an UPDATE or DELETE takes only ID = and Target = joined by AND; an INSERT, UPDATE or DELETE counts
+  /// the rows its operation reports ("@affectedrows") and gives the
+  /// rows the service returns; EXEC runs a procedure's script. The engine's row filter applies the SELECT to the rows once
   /// they are read. Tables and columns come from the connection.
   /// </summary>
   internal class TJC : ProxyIDataAccess {
@@ -61,7 +62,7 @@ namespace FacebookConnector {
       Bind(query.GetStatement(), parameters);
       StatementType type = query.GetStatementType();
       if (type == StatementType.SELECT) {
-        return new RowsResultSet(Selected(query), Select(query, parameters), -1);
+        return Select(query, parameters);
       }
       if (type == StatementType.EXEC) {
         List<DataRow> result = Exec(query, parameters);
@@ -70,6 +71,10 @@ namespace FacebookConnector {
       string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
       DataRow settings = new DataRow();
       SqlConditionNode criteria = query.GetStatement().GetCriteria();
+      if (criteria != null && RowFilter.Without(criteria, test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn
+          && Array.Exists(new[] { "ID", "Target" }, name => StringHelper.ch(name, ((SqlGeneralColumn)test.GetLeft()).GetColumnName()))) != null) {
+        throw new LookupException("500", "An UPDATE or DELETE takes only ID = and Target = conditions joined by AND (each names the one entity it changes).");
+      }
       foreach (string name in new[] { "ID", "Target" }) {
         string value = CriteriaHelper.FF(criteria, name);
         if (value != null) {
@@ -89,18 +94,28 @@ namespace FacebookConnector {
       return new RowsResultSet(Columns(rows), rows, Math.Max(affected, rows.Count));
     }
 
-    /// <summary>The rows of a SELECT: each statement the slicer splits it into (or itself) read page by page, then filtered and cut.</summary>
-    private List<DataRow> Select(SqlParser query, QueryParameterCollection parameters) {
-      List<DataRow> rows = new List<DataRow>();
+    /// <summary>
+    /// The rows of a SELECT: each statement the slicer splits it into (or itself) read page by page, each value as its
+    /// column's type, then the engine's row filter applies the statement (WHERE, ORDER BY, OFFSET/LIMIT, the select
+    /// list, COUNT). Target names the target read, so it is refused in a condition other than an = or IN joined by AND.
+    /// </summary>
+    private IResultSet Select(SqlParser query, QueryParameterCollection parameters) {
+      ColumnInfo[] columns = connection.GetColumns(null, null, query.GetStatement().GetTableName());
+      List<object[]> rows = new List<object[]>();
+      List<string> used = new List<string>();
+      if (query.GetStatement().GetCriteria() != null && CriteriaHelper.FF(query.GetStatement().GetCriteria(), "Target") == null) {
+        RowFilter.Matches(query.GetStatement().GetCriteria(), name => { used.Add(name); return null; });
+      }
+      if (used.Exists(name => StringHelper.ch(name, "Target"))) {
+        throw new LookupException("500", "A condition on Target is only taken as = or IN joined by AND to the others (it names the target whose rows are read).");
+      }
       SQLQuery[] parts = new FacebookPagesQueryRewriter().Split(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
       foreach (SQLQuery part in parts) {
         DataRow input = new DataRow();
         while (true) {
           List<DataRow> page = Run(part.GetQuery(), "GET", input, parameters);
           foreach (DataRow row in page) {
-            if (query.GetStatement().GetCriteria() == null || Matches(query.GetStatement().GetCriteria(), row)) {
-              rows.Add(row);
-            }
+            rows.Add(Array.ConvertAll(columns, column => RowFilter.Typed(row.fg(column.GetColumnName()), column.GetDataType())));
           }
           if (page.Count == 0 || StringHelper.qP(page[page.Count - 1].fg("rows@next"))) {
             break;
@@ -109,12 +124,7 @@ namespace FacebookConnector {
           input.Vf("rows@next", page[page.Count - 1].fg("rows@next"));
         }
       }
-      SqlQueryStatement select = query.GetSelect();
-      List<DataRow> cut = new List<DataRow>();
-      for (int i = Math.Max(select.GetOffset(), 0); i < rows.Count && (select.GetLimit() < 0 || cut.Count < select.GetLimit()); i++) {
-        cut.Add(rows[i]);
-      }
-      return cut;
+      return RowFilter.Apply(columns, rows, query.GetSelect(), -1);
     }
 
     /// <summary>Runs the operation the table's script names for the method.</summary>
@@ -142,22 +152,6 @@ namespace FacebookConnector {
       return connection.Run(operation, settings, query, parameters);
     }
 
-    /// <summary>The columns a SELECT gives: the table's for *, else each column of the table it names.</summary>
-    private ColumnInfo[] Selected(SqlParser query) {
-      ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
-      List<ColumnInfo> selected = new List<ColumnInfo>();
-      foreach (SqlColumn column in query.GetStatement().GetColumns()) {
-        if (column is SqlWildcardColumn) {
-          selected.AddRange(table);
-          continue;
-        }
-        ColumnInfo info = Array.Find(table, item => StringHelper.ch(item.GetColumnName(), column.GetColumnName()));
-        string name = info == null ? column.GetColumnName() : info.GetColumnName();
-        selected.Add(new ColumnInfo(name, StringHelper.hm(column.GetAlias(), name), info == null ? 16 : info.GetDataType(), 2000));
-      }
-      return selected.ToArray();
-    }
-
     /// <summary>The columns of result rows: every name they have, in order.</summary>
     private static ColumnInfo[] Columns(List<DataRow> rows) {
       List<ColumnInfo> columns = new List<ColumnInfo>();
@@ -169,62 +163,6 @@ namespace FacebookConnector {
         }
       }
       return columns.ToArray();
-    }
-
-    /// <summary>
-    /// Whether a row meets a condition: comparisons of a column with a value (as numbers when both are numbers, else
-    /// as text), IN, IS [NOT] NULL, AND, OR and NOT; a condition on a column the row does not have holds.
-    /// </summary>
-    private static bool Matches(SqlConditionNode condition, DataRow row) {
-      SqlCondition pair = condition as SqlCondition;
-      if (pair != null) {
-        return pair.GetLogicOp() == SqlLogicalOperator.Or ? Matches(pair.GetLeft(), row) || Matches(pair.GetRight(), row)
-          : Matches(pair.GetLeft(), row) && Matches(pair.GetRight(), row);
-      }
-      if (condition is SqlConditionNot) {
-        return !Matches(((SqlConditionNot)condition).GetCondition(), row);
-      }
-      SqlCriteria criteria = condition as SqlCriteria;
-      SqlGeneralColumn column = criteria == null ? null : criteria.GetLeft() as SqlGeneralColumn;
-      if (column == null || row.Count(column.GetColumnName()) == 0) {
-        return true;
-      }
-      string value = row.fg(column.GetColumnName());
-      ComparisonType op = criteria.GetOperator();
-      if (op == ComparisonType.IS || op == ComparisonType.IS_NOT) {
-        return (value == null) == (op == ComparisonType.IS);
-      }
-      if (op == ComparisonType.IN || op == ComparisonType.NOT_IN) {
-        StringList<string> values = new StringList<string>();
-        CriteriaHelper.W(criteria, values, column.GetColumnName(), -1);
-        bool found = false;
-        foreach (string item in values) {
-          found = found || Compare(value, item) == 0;
-        }
-        return found == (op == ComparisonType.IN);
-      }
-      string other = criteria.GetRight() == null ? null : criteria.GetRight().Evaluate().GetValueAsString(null);
-      if (value == null || other == null) {
-        return false;
-      }
-      switch (op) {
-        case ComparisonType.EQUAL: return Compare(value, other) == 0;
-        case ComparisonType.NOT_EQUAL: return Compare(value, other) != 0;
-        case ComparisonType.BIGGER: return Compare(value, other) > 0;
-        case ComparisonType.BIGGER_EQUAL: return Compare(value, other) >= 0;
-        case ComparisonType.SMALLER: return Compare(value, other) < 0;
-        case ComparisonType.SMALLER_EQUAL: return Compare(value, other) <= 0;
-        default: return true;
-      }
-    }
-
-    private static int Compare(string value, string other) {
-      double a, b;
-      if (value != null && other != null && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a)
-          && double.TryParse(other, NumberStyles.Float, CultureInfo.InvariantCulture, out b)) {
-        return a.CompareTo(b);
-      }
-      return string.Compare(value, other, StringComparison.OrdinalIgnoreCase);
     }
 
     private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {

@@ -7,7 +7,10 @@ namespace FacebookConnector {
   /// <summary>
   /// Reads a JSON answer into the rows of a request. The document stands at "/json"; each element of the array (or
   /// the object) at a base path is one row: its values are named by their path below the element with '_' between the
-  /// steps ("actions_action_type"), and the values of arrays below it become several values of one name. Mappings put
+  /// steps ("actions_action_type"), and the values of arrays below it become several values of one name; where an
+  /// extra path (the base path and a path below the element, "/json/data/values") holds a non-empty array, each of its
+  /// elements is a row of its own, with the element's other values and its own below the path's name
+  /// ("values_end_time"). Mappings put
   /// the value at an absolute path ("/json/paging/next") under a name in every row; aggregate paths put the text of
   /// the JSON there (e sets its format, "json" as it is). Each row goes to the listener (a), or is pushed.
   /// </summary>
@@ -71,13 +74,21 @@ namespace FacebookConnector {
         }
         IEnumerable<JToken> items = node is JArray ? (IEnumerable<JToken>)node : new[] { node };
         foreach (JToken item in items) {
+          JToken whole = item.DeepClone();
+          string extra = null;
+          foreach (string path in extraPaths) {
+            string below = path.StartsWith(basePath) ? path.Substring(basePath.Length) : path;
+            extra = extra ?? ((Select(whole, below) as JArray ?? new JArray()).Count > 0 ? below : null);
+          }
+          JArray repeat = extra == null ? new JArray(JValue.CreateNull()) : (JArray)Select(whole, extra);
+          if (extra != null) {
+            repeat.Parent.Remove();
+          }
+          foreach (JToken element in repeat) {
           DataRow row = request.fR();
-          Flatten(item, "", row);
-          foreach (string extra in extraPaths) {
-            JToken value = Select(root, extra);
-            if (value != null) {
-              Flatten(value, Name(extra), row);
-            }
+          Flatten(whole, "", row);
+          if (extra != null) {
+            Flatten(element, Name(extra), row);
           }
           Map(root, mappings, row);
           Map(root, secondaryMappings, row);
@@ -91,6 +102,7 @@ namespace FacebookConnector {
             listener.AddResult(request);
           } else {
             request.fg();
+          }
           }
         }
         return;
@@ -126,10 +138,10 @@ namespace FacebookConnector {
       }
     }
 
-    /// <summary>The document, standing at "/json".</summary>
+    /// <summary>The document, standing at "/json" (dates stay the service's text).</summary>
     internal static JToken Parse(string text) {
       try {
-        return new JObject(new JProperty("json", JToken.Parse(text)));
+        return new JObject(new JProperty("json", JsonConvert.DeserializeObject<JToken>(text, new JsonSerializerSettings { DateParseHandling = DateParseHandling.None })));
       } catch (JsonException ex) {
         throw new LookupException("JSON", "Error parsing response data. " + ex.Message, ex);
       }

@@ -108,9 +108,9 @@ namespace FacebookConnector {
   /// <summary>
   /// The options of the current query: C reads the statement's conditions (joined by AND) as "name[operator]" to the
   /// value (names in lower case), F and PQ the values given for a column (= or IN), K the Fields the service is asked
-  /// for (the selectname of each selected column), y the statement's parameters that no column takes, as URL
-  /// parameters; PB keeps whether the engine filters the rows (SupportEnhancedSQL), M() tells whether the statement's
-  /// LIMIT goes to the service.
+  /// for (the selectname of each column the statement selects, counts, filters or orders by), y the statement's
+  /// parameters that no column takes, as URL parameters; PB keeps whether the engine filters the rows
+  /// (SupportEnhancedSQL), M() tells whether the statement's LIMIT goes to the service.
   /// </summary>
   internal class ResultContext {
     private readonly ParameterMap<string, StringList<string>> values = new ParameterMap<string, StringList<string>>();
@@ -168,9 +168,20 @@ namespace FacebookConnector {
 
     public string K(SqlStatement statement, ColumnMap columns, ParameterMap<string, string> criteria, DataRow input) {
       List<string> fields = new List<string>();
+      List<string> used = new List<string>();
+      Func<string, object> use = name => { used.Add(name); return null; };
       bool all = false;
       foreach (SqlColumn column in statement.GetColumns()) {
         all = all || column is SqlWildcardColumn;
+        foreach (SqlExpression argument in column is SqlFormulaColumn ? (IEnumerable<SqlExpression>)((SqlFormulaColumn)column).GetParameters() ?? new SqlExpression[0] : new SqlExpression[0]) {
+          RowFilter.Evaluate(argument, use);
+        }
+      }
+      if (statement.GetCriteria() != null) {
+        RowFilter.Matches(statement.GetCriteria(), use);
+      }
+      foreach (SqlOrderSpec order in statement is SqlQueryStatement ? (IEnumerable<SqlOrderSpec>)((SqlQueryStatement)statement).GetOrderBy() : new SqlOrderSpec[0]) {
+        RowFilter.Evaluate(order.GetExpr(), use);
       }
       for (int index = 0; index < columns.F(); index++) {
         string selectName = columns.cP(index, "other:selectname");
@@ -178,6 +189,7 @@ namespace FacebookConnector {
         foreach (SqlColumn column in statement.GetColumns()) {
           selected = selected || StringHelper.ch(column.GetColumnName(), columns.D(index));
         }
+        selected = selected || used.Exists(name => StringHelper.ch(name, columns.D(index)));
         if (selected && !StringHelper.qP(selectName) && !fields.Contains(selectName)) {
           fields.Add(selectName);
         }

@@ -8,7 +8,7 @@ namespace FacebookConnector
         public void Yh(SelectRequest request)
         {
             Context = request;
-            bool flag = !StringHelper.qP(request.fJ("ID"));
+            bool flag = StringHelper.qP(request.fJ("ID"));
             if (!flag)
             {
                 SetDataPath("/json");

@@ -53,6 +53,37 @@ namespace BackEnd.Tests.Provider070
         }
 
         [Fact]
+        public void SelectFollowsThePagesAndAppliesTheWholeStatementToTheRows()
+        {
+            using (GraphService service = new GraphService())
+            {
+                string first = "{\"data\":[{\"id\":\"1_1\",\"message\":\"Live jazz this Friday\",\"created_time\":\"2020-05-01T10:00:00+0000\",\"likes\":{\"summary\":{\"total_count\":12}}},"
+                    + "{\"id\":\"1_3\",\"message\":\"Boat trip\",\"created_time\":\"2021-05-01T10:00:00+0000\"}],\"paging\":{\"next\":\"https://graph.facebook.com/v11.0/p1/posts?after=2\"}}";
+                string second = "{\"data\":[{\"id\":\"1_2\",\"message\":\"Oatmeal recipe\",\"created_time\":\"2022-05-01T10:00:00+0000\",\"likes\":{\"summary\":{\"total_count\":3}}}]}";
+                for (int i = 0; i < 5; i++)
+                {
+                    service.Answer(200, first).Answer(200, second);
+                }
+                IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
+
+                Assert.Equal("1_1", Assert.Single(Run(chain, "SELECT ID FROM Posts WHERE Target = 'p1' AND Message = 'Live jazz this Friday'"))[0]);
+                Assert.Equal(new[] { "GET /v11.0/p1/posts?&limit=100&fields=id%2Cmessage&access_token=t0k", "GET /v11.0/p1/posts?after=2&access_token=t0k" }, service.Requests);
+                Assert.Equal(new[] { "1_3", "1_2" }, Run(chain, "SELECT ID FROM Posts WHERE Target = 'p1' AND Message LIKE '%oat%'").ConvertAll(row => row[0]));
+                List<object[]> ordered = Run(chain, "SELECT ID, CreatedTime, LikesCount FROM Posts WHERE Target = 'p1' ORDER BY ID DESC");
+                Assert.Equal(new object[] { "1_3", new DateTime(2021, 5, 1, 10, 0, 0), null }, ordered[0]);
+                Assert.Equal(new object[] { "1_2", new DateTime(2022, 5, 1, 10, 0, 0), 3 }, ordered[1]);
+                Assert.Equal("1_1", ordered[2][0]);
+                Assert.Equal(3, Assert.Single(Run(chain, "SELECT COUNT(*) FROM Posts WHERE Target = 'p1'"))[0]);
+                Assert.Contains("[Nope]", Assert.ThrowsAny<Exception>(() => Run(chain, "SELECT Nope FROM Posts WHERE Target = 'p1'")).Message);
+                Assert.Contains("Target", Assert.ThrowsAny<Exception>(() => Run(chain, "SELECT ID FROM Posts WHERE Target = 'p1' OR Target = 'p2'")).Message);
+                Assert.Equal(10, service.Requests.Count);
+
+                service.Answer(200, "{\"data\":[{\"name\":\"page_fans\",\"period\":\"day\",\"values\":[{\"value\":10,\"end_time\":\"2020-01-02T08:00:00+0000\"},{\"value\":12,\"end_time\":\"2020-01-03T08:00:00+0000\"},{\"value\":15,\"end_time\":\"2020-01-04T08:00:00+0000\"}]}]}");
+                Assert.Equal(new[] { 12L, 15L }, Run(chain, "SELECT Value FROM SimpleInsights WHERE Target = 'p1' AND InsightName = 'PAGE_FANS' AND Period = 'day' AND Value > 10").ConvertAll(row => (long)row[0]));
+            }
+        }
+
+        [Fact]
         public void AnAppSecretAddsTheProofOfTheTokenToTheRequest()
         {
             using (GraphService service = new GraphService())
@@ -95,6 +126,20 @@ namespace BackEnd.Tests.Provider070
                 Assert.Equal(new[] { "POST /v11.0/4410/feed/?&access_token=t0k message=hi", "DELETE /v11.0/4410_7?access_token=t0k" }, service.Requests);
                 Assert.Equal("4410_7", Assert.Single(rows)[0]);
                 Assert.Equal(1, deleted.GetRowsAffected());
+            }
+        }
+
+        [Fact]
+        public void UpdateAndDeleteTakeOnlyTheEqualitiesOfTheirKeysJoinedByAnd()
+        {
+            using (GraphService service = new GraphService())
+            {
+                IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
+                foreach (string sql in new[] { "DELETE FROM Posts WHERE ID = '1_2' AND Message = 'hi'", "DELETE FROM Posts WHERE ID = '1_2' OR ID = '1_3'", "UPDATE Posts SET Message = 'x' WHERE ID = '1_2' AND Message = 'hi'" })
+                {
+                    Assert.Contains("ID =", Assert.ThrowsAny<Exception>(() => Run(chain, sql)).Message);
+                }
+                Assert.Empty(service.Requests);
             }
         }
 
