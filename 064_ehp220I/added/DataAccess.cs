@@ -124,8 +124,8 @@ namespace ehp220I
 
 		/// <summary>
 		/// The rows of a SELECT by its columns (a wildcard: the table's columns and those the operation found in the
-		/// rows, marked @isschema; a named column has the type of the table's column of that name); a column's value is
-		/// read by its alias.
+		/// rows, marked @isschema; a named column has the type of the table's column of that name, a COUNT Int32); a column's
+		/// value is read by its alias.
 		/// </summary>
 		private IResultSet Select(SqlParser query, List<AxF> rows) {
 			List<AxF> found = rows.FindAll(r => FS.Su(r.wD("@isschema"), false));
@@ -137,7 +137,7 @@ namespace ehp220I
 				if (column is SqlWildcardColumn) {
 					columns.AddRange(connection.GetColumns(null, statement.GetTable().GetSchema(), statement.GetTableName()));
 					foreach (AxF schema in found) {
-						if (!columns.Exists(c => FS.SG(c.GetColumnName(), schema.wD("ColumnName")))) {
+						if (!FS.SG(schema.wD("ColumnName"), "rows@next") && !columns.Exists(c => FS.SG(c.GetColumnName(), schema.wD("ColumnName")))) {
 							columns.Add(new ColumnInfo(schema.wD("ColumnName"), GJ.DataType(schema.wD("DataTypeName")), 2000));
 						}
 					}
@@ -145,7 +145,7 @@ namespace ehp220I
 					string name = FS.Sa(column.GetAlias(), column.GetColumnName());
 					ColumnInfo known = column is SqlFormulaColumn || statement.GetTable() == null ? null
 						: Array.Find(table = table ?? connection.GetColumns(null, statement.GetTable().GetSchema(), statement.GetTableName()), c => FS.SG(c.GetColumnName(), column.GetColumnName()));
-					columns.Add(new ColumnInfo(column.GetColumnName(), name, known == null ? (int)DbType.String : known.GetDataType(), 2000));
+					columns.Add(new ColumnInfo(column.GetColumnName(), name, known == null ? (int)(column is SqlFormulaColumn && FS.SG(column.GetColumnName(), "COUNT") ? DbType.Int32 : DbType.String) : known.GetDataType(), 2000));
 				}
 			}
 			return new DataRows(columns.ToArray(), rows, -1);
@@ -176,9 +176,9 @@ namespace ehp220I
 	/// <summary>
 	/// The layer that checks a SELECT with the provider's query evaluation (DbOptions.QueryEvaluation) and the argument
 	/// counts of the functions it calls: an ORDER BY and OFFSET, which the service's query text takes neither of, are
-	/// applied (with the LIMIT that follows them) to the rows that come back by the engine's row filter; any other part
-	/// the service cannot run would be evaluated by the client in memory, which this build does not hold, so such a
-	/// query is refused.
+	/// applied (with the LIMIT that follows them) to the rows that come back by the engine's row filter, as are DISTINCT
+	/// and, for a select list of columns or COUNTs, a WHERE the service can't take; any other part the service cannot
+	/// run would be evaluated by the client in memory, which this build does not hold, so such a query is refused.
 	/// </summary>
 	internal sealed class yRl : ProxyIDataAccess
 	{
@@ -200,10 +200,28 @@ namespace ehp220I
 				evaluation.SetConnection(connection);
 				IQueryEvaluationResult result = evaluation.CanExecute(query);
 				List<OperationRank> ranks = new List<OperationRank>(result.GetUnsupportedOperations().Keys);
-				if (result.GetResultInfo() != ResultInfo.Complete && ranks.TrueForAll(rank => rank == OperationRank.OrderBy || rank == OperationRank.Offset)) {
-					// The rows are read without the ORDER BY, OFFSET and LIMIT, which the filter then applies; the statement keeps them.
-					SqlQueryStatement read = (SqlQueryStatement)query.GetQuery().GetStatement();
-					SqlQueryStatement rest = SqlParser.Parse("SELECT * FROM t").GetSelect();
+				SqlQueryStatement read = (SqlQueryStatement)query.GetQuery().GetStatement();
+				List<SqlColumn> asked = new List<SqlColumn>(read.GetColumns());
+				bool plain = asked.TrueForAll(column => !(column is SqlFormulaColumn) || FS.SG(column.GetColumnName(), "COUNT"));
+				if ((result.GetResultInfo() != ResultInfo.Complete || read.IsDistinct()) && ranks.TrueForAll(rank => rank == OperationRank.OrderBy || rank == OperationRank.Offset || plain && rank == OperationRank.Where)) {
+					// The rows are read without the ORDER BY, OFFSET and LIMIT (and a WHERE the service can't take, DISTINCT), which
+					// the filter then applies; the statement keeps them. A select list of columns (or COUNTs) alone is read as *, so the
+					// ORDER BY and WHERE may name a column not selected; the filter picks the list.
+					SqlSelectStatement rest = (SqlSelectStatement)SqlParser.Parse("SELECT * FROM t").GetSelect();
+					rest.SetDistinct(read.IsDistinct());
+					if (ranks.Contains(OperationRank.Where)) {
+						rest.SetCriteria(read.GetCriteria());
+						read.SetCriteria(null);
+					}
+					if (plain) {
+						rest.GetColumns().Clear();
+						asked.ForEach(rest.GetColumns().Add);
+						read.GetColumns().Clear();
+						SqlWildcardColumn all = new SqlWildcardColumn(read.GetTableName());
+						all.SetTable(read.GetTable());
+						all.SetAlias("*");
+						read.GetColumns().Add(all);
+					}
 					rest.GetOrderBy().AddAll(read.GetOrderBy());
 					rest.SetOffsetExpr(read.GetOffsetExpr());
 					rest.SetLimitExpr(read.GetLimitExpr());
@@ -213,6 +231,9 @@ namespace ehp220I
 					try {
 						return RowFilter.Apply(base.ExecuteQuery(statement, commandParameters, behavior), rest);
 					} finally {
+						read.SetCriteria(read.GetCriteria() ?? rest.GetCriteria());
+						read.GetColumns().Clear();
+						asked.ForEach(read.GetColumns().Add);
 						read.GetOrderBy().AddAll(rest.GetOrderBy());
 						read.SetOffsetExpr(rest.GetOffsetExpr());
 						read.SetLimitExpr(rest.GetLimitExpr());

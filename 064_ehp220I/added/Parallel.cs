@@ -122,5 +122,10 @@ namespace ehp220I
 		private int Y(ColumnInfo column, string value) {
 			return GetJsonValueType(column, value);
 		}
+
+		/// <summary>Whether the WHERE holds conditions besides the document's key and partition key (a read of the document checks them first).</summary>
+		internal bool Others() {
+			return filters.x() > (partitionKey != null ? 2 : 1);
+		}
 	}
 }

@@ -223,13 +223,13 @@ namespace ehp220I
 				else if (statementType == StatementType.UPDATE)
 				{
 					string sa = sq;
-					if (cqt.N() == null)
+					if (cqt.N() == null || cqt.Others())
 					{
 						sa = ByS.L(crk, base.C, crj, cqt.R(), false);
 					}
 					text = BuildUpdateBody(partitionKeyPath, sa, text2);
 				}
-				else if (!FS.iS(partitionKeyPath) && cqt.N() == null)
+				else if (!FS.iS(partitionKeyPath) && (cqt.N() == null || cqt.Others()))
 				{
 					string sa2 = ByS.L(crk, base.C, crj, cqt.R(), false);
 					AxF[] array = N(sa2, "docs", partitionKeyPath, "/json/Documents");
@@ -285,7 +285,7 @@ namespace ehp220I
 			ColumnInfo columnInfo = cqu.d(partitionKeyName) ? cqu.J(partitionKeyName) : new ColumnInfo(partitionKeyName, partitionKeyName);
 			if (!cqt.bR())
 			{
-				bool flag = cqt.N() != null;
+				bool flag = cqt.N() != null && !cqt.Others();
 				if (cqz)
 				{
 					collectionId = collectionId.ToLower();

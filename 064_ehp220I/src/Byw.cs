@@ -558,7 +558,7 @@ namespace ehp220I
 							{
 								value = JoinValues(right);
 							}
-							else if (isKey)
+							else if (isKey && comparison == ComparisonType.EQUAL && orDepth == 0)
 							{
 								documentId = value;
 								if (statementType == StatementType.DELETE)

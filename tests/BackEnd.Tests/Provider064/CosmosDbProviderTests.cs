@@ -187,9 +187,42 @@ namespace BackEnd.Tests.Provider064
 		[Fact]
 		public void OrderByOffsetAndLimitAreAppliedToTheRowsThatComeBack()
 		{
-			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"], C[\"qty\"] FROM C")] = "{\"Documents\":[{\"name\":\"Apple\",\"qty\":3}]}|t1";
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C")] = "{\"Documents\":[{\"name\":\"Apple\",\"qty\":3}]}|t1";
 			answers["POST " + Docs + " next t1"] = "{\"Documents\":[{\"name\":\"Fig\",\"qty\":10},{\"name\":\"Pear\",\"qty\":5},{\"name\":\"Kiwi\",\"qty\":1}]}";
 			Assert.Equal(new[] { "Pear 5", "Apple 3" }, Read(Query("SELECT name, qty FROM Items ORDER BY qty DESC LIMIT 2 OFFSET 1")));
+		}
+
+		[Fact]
+		public void WhatTheServiceDoesNotTakeIsAppliedToAllTheRowsThatComeBack()
+		{
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C")] = "{\"Documents\":[{\"_rid\":\"r1\",\"category\":\"fruit\",\"name\":\"Fig\",\"qty\":10}]}|t1";
+			answers["POST " + Docs + " next t1"] = "{\"Documents\":[{\"_rid\":\"r2\",\"category\":\"fruit\",\"name\":\"Pear\",\"qty\":5},{\"_rid\":\"r3\",\"category\":\"fruit\",\"name\":\"Apple\",\"qty\":3}]}";
+			Assert.Equal(new[] { "Apple", "Pear", "Fig" }, Read(Query("SELECT name FROM Items ORDER BY qty")));
+			Assert.Equal(new[] { "Pear" }, Read(Query("SELECT name FROM Items WHERE name LIKE 'P_a%' OR NOT (qty > 2)")));
+			Assert.Equal(new[] { "fruit" }, Read(Query("SELECT DISTINCT category FROM Items")));
+			IResultSet count = Query("SELECT COUNT(*) FROM Items WHERE name LIKE '%e%'");
+			Assert.True(count.Next());
+			Assert.Equal(2, count.GetValue(0));
+
+			answers["GET /dbs/db1/colls/coll1/pkranges"] = "{\"PartitionKeyRanges\":[{\"id\":\"0\"}]}";
+			answers["POST " + Docs + " range coll1,0"] = "{\"Documents\":[{\"n\":3,\"EVDEFEN_COUNT\":3}]}";
+			count = Query("SELECT COUNT(*) AS n FROM Items");
+			Assert.True(count.Next());
+			Assert.Equal(3, count.GetValue(0));
+		}
+
+		[Fact]
+		public void AnUpdateOrDeleteTakesTheRidOnlyFromAnEqualityAndChecksItsOtherConditions()
+		{
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE _rid = 'r1' OR _rid = 'r2'"));
+			Assert.Equal("UPDATE/DELETE operations can be performed by specifying at least the document _rid.", error.Message);
+			Assert.ThrowsAny<Exception>(() => Query("UPDATE Items SET qty = 4 WHERE _rid > 'r1'"));
+
+			// With the partition key given, another condition is still checked by reading the document first.
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C WHERE C[\"_rid\"] = \"r1\" AND C[\"category\"] = \"fruit\" AND C[\"name\"] = \"Zed\"")] = "{\"Documents\":[]}";
+			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\"}";
+			Assert.ThrowsAny<Exception>(() => Query("UPDATE Items SET qty = 4 WHERE _rid = 'r1' AND category = 'fruit' AND name = 'Zed'"));
+			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT" || r.Method == "DELETE");
 		}
 
 		private static string QueryBody(string text)
