@@ -36,16 +36,44 @@ namespace uj220e {
 			SqlParser query = statement.GetQuery().GetQuery();
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			StatementType type = query.GetStatementType();
+			pD table = av.YY(connection, query.GetStatement().GetTableName());
+			SqlConditionNode rest = RowFilter.Without(query.GetStatement().GetCriteria(), criteria => Taken(criteria, table));
+			bool parent = false;
+			EvdeFen.Sql.QueryFormatter.Walk(rest, column => parent |= Parent(table.R(column.GetColumnName() ?? "")));
+			if(rest != null && (type == StatementType.UPDATE || type == StatementType.DELETE || parent)) {
+				throw new hj("400", "Asana takes " + (parent ? "a parent id" : "the rows of an UPDATE or DELETE") + " only from column = value conditions joined by AND; " + rest + " can not be sent.");
+			}
 			LWT item = connection.Run(type.ToString(), query, null);
 			if(type != StatementType.SELECT) {
-				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : av.YY(connection, query.GetStatement().GetTableName()).Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
+				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
 			}
-			pD table = av.YY(connection, query.GetStatement().GetTableName());
-			List<ColumnInfo> selected = new List<ColumnInfo>();
-			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
-				selected.Add(table.R(column.GetColumnName()));
-			}
-			return new KRs(selected.ToArray(), item.Rows, -1);
+			// The rows hold the table's columns (a parent id a path took from an equality every row meets is each row's
+			// value); the engine's row filter applies the whole statement to them.
+			RowFilter.Without(query.GetStatement().GetCriteria(), criteria => {
+				ColumnInfo mirror = Taken(criteria, table) ? table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()) : null;
+				if(mirror != null && uQ.ux(mirror.GetExtraInfo("other:mirror"), false)) {
+					iK value = new iK();
+					av.YG((SqlValueExpression)criteria.GetRight(), value);
+					foreach(LsM row in item.Rows) {
+						row.Cj(mirror.GetColumnName(), row.ji(mirror.GetColumnName()) ?? (string)value.Q);
+					}
+				}
+				return false;
+			});
+			return RowFilter.Apply(new KRs(table.Columns, item.Rows, -1), (SqlQueryStatement)query.GetStatement());
+		}
+
+		/// <summary>Whether the column is a parent id a path or parameter takes (filterable, a mirror or a reference).</summary>
+		private static bool Parent(ColumnInfo column) {
+			return column != null && uQ.ux(column.GetExtraInfo("other:filterable"), false) && (uQ.ux(column.GetExtraInfo("other:mirror"), false) || !uQ.Qk(column.GetReference()));
+		}
+
+		/// <summary>Whether the request builder takes the condition: column = value on a filterable column (AsanaQueryFormatter).</summary>
+		private static bool Taken(SqlCriteria criteria, pD table) {
+			SqlColumn column = criteria.GetLeft() as SqlColumn;
+			return criteria.GetOperator() == ComparisonType.EQUAL && column != null && column.GetExpr() == column && !(column is SqlFormulaColumn)
+				&& criteria.GetRight() is SqlValueExpression && column.GetColumnName() != null && table.R(column.GetColumnName()) != null
+				&& uQ.ux(table.R(column.GetColumnName()).GetExtraInfo("other:filterable"), false);
 		}
 
 		public override void TestConnection() {
@@ -108,7 +136,7 @@ namespace uj220e {
 		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
 	}
 
-	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name.</summary>
+	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, typed as the column.</summary>
 	internal sealed class KRs : IResultSet {
 		private readonly ColumnInfo[] columns;
 		private readonly RMp<LsM> rows;
@@ -131,7 +159,7 @@ namespace uj220e {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows.Vj(position).ji(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows.Vj(position).ji(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return rowsAffected; }

@@ -9,7 +9,7 @@ namespace uj220e {
 	/// <summary>
 	/// The service request of the handlers (LbC.OC): sends the settings' request (address from the request settings
 	/// "OpSettings", method from "requestType" or the operation, body from "body", the OAuth token as a bearer) and hands
-	/// the answer to its steps (KXi: errors, KXn: rows).
+	/// the answer to its steps (KXi: errors, KXn: rows), and of a GET each next page the answer names.
 	/// </summary>
 	internal sealed class KLL : LZO {
 		internal const string BaseUrl = "https://app.asana.com/api/1.0/";
@@ -22,16 +22,21 @@ namespace uj220e {
 			if(!uQ.Qk(settings.ji("OAuthAccessToken"))) {
 				request.Z("Bearer " + settings.ji("OAuthAccessToken"));
 			}
-			request.jy(operation.Url ?? settings.ji("url"));
 			request.ue("application/json");
 			request.g("application/json");
-			RO exchange = new RO(request);
-			if(settings.ji("body") != null) {
-				exchange.E(uQ.Cr(settings.ji("body")));
-			}
-			string answer = new Ry().J(exchange, method);
-			foreach(LZv step in steps) {
-				step.Run(item, settings, exchange.g(), answer);
+			// A GET answer's next_page (its uri) is read in turn until the service gives none.
+			for(string url = operation.Url ?? settings.ji("url"); url != null; ) {
+				request.jy(url);
+				RO exchange = new RO(request);
+				if(settings.ji("body") != null) {
+					exchange.E(uQ.Cr(settings.ji("body")));
+				}
+				string answer = new Ry().J(exchange, method);
+				foreach(LZv step in steps) {
+					step.Run(item, settings, exchange.g(), answer);
+				}
+				JObject page = method == "GET" && answer.TrimStart().StartsWith("{") ? JObject.Parse(answer) : null;
+				url = page != null && page["next_page"] is JObject ? (string)page["next_page"]["uri"] : null;
 			}
 		}
 	}

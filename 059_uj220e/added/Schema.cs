@@ -119,6 +119,49 @@ namespace EvdeFen.Sql {
 		public abstract string GetQuery();
 
 		/// <summary>
+		/// The table's columns the rows must hold for the statement: those it selects (all for *) and those its WHERE
+		/// and ORDER BY name (the engine's row filter applies them to the rows).
+		/// </summary>
+		protected internal SqlCollection<SqlColumn> Needed() {
+			SqlCollection<SqlColumn> needed = new SqlCollection<SqlColumn>();
+			Action<SqlColumn> add = column => {
+				if(column is SqlWildcardColumn) {
+					Array.ForEach(tableInfo.Columns, info => needed.Add(new SqlGeneralColumn(info.GetColumnName())));
+				} else if(tableInfo.GetColumn(column.GetColumnName() ?? "") != null) {
+					needed.Add(column);
+				}
+			};
+			foreach(SqlColumn column in table.GetColumns()) Walk(column, add);
+			Walk(table.GetCriteria(), add);
+			if(table is SqlQueryStatement && ((SqlQueryStatement)table).GetOrderBy() != null) {
+				foreach(SqlOrderSpec spec in ((SqlQueryStatement)table).GetOrderBy()) Walk(spec.GetExpr(), add);
+			}
+			return needed;
+		}
+
+		/// <summary>Each plain column (or *) an expression or condition names, to found (the * of a function is none).</summary>
+		internal static void Walk(SqlExpression node, Action<SqlColumn> found) {
+			if(node is SqlFormulaColumn) {
+				foreach(SqlExpression parameter in ((SqlFormulaColumn)node).GetParameters()) if(!(parameter is SqlWildcardColumn)) Walk(parameter, found);
+			} else if(node is SqlColumn && ((SqlColumn)node).GetExpr() != node) {
+				Walk(((SqlColumn)node).GetExpr(), found);
+			} else if(node is SqlColumn) {
+				found((SqlColumn)node);
+			} else if(node is SqlCondition) {
+				Walk(((SqlCondition)node).GetLeft(), found);
+				Walk(((SqlCondition)node).GetRight(), found);
+			} else if(node is SqlConditionNot) {
+				Walk(((SqlConditionNot)node).GetCondition(), found);
+			} else if(node is SqlCriteria) {
+				Walk(((SqlCriteria)node).GetLeft(), found);
+				Walk(((SqlCriteria)node).GetRight(), found);
+			} else if(node is SqlOperationExpression) {
+				Walk(((SqlOperationExpression)node).GetLeft(), found);
+				Walk(((SqlOperationExpression)node).GetRight(), found);
+			}
+		}
+
+		/// <summary>
 		/// The path of the first template with the most {names}, all of which the placeholders have, filled with their
 		/// values (escaped); for a query the placeholders no {name} took follow as the query string.
 		/// </summary>

@@ -85,6 +85,61 @@ namespace BackEnd.Tests.Provider059
         }
 
         [Fact]
+        public void SelectFollowsTheNextPagesAndAppliesTheWholeStatementToTypedRows()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                int offset = request.PathAndQuery.Contains("offset=") ? int.Parse(request.PathAndQuery.Split(new[] { "offset=" }, StringSplitOptions.None)[1]) : 0;
+                List<string> tasks = new List<string>();
+                for (int i = offset; i < Math.Min(offset + 100, 230); i++)
+                {
+                    tasks.Add("{\"gid\":\"t" + i + "\",\"name\":\"Buoy " + i + "\",\"completed\":" + (i % 2 == 0 ? "true" : "false") + ",\"num_subtasks\":" + i + "}");
+                }
+                string next = offset + 100 < 230 ? "{\"uri\":\"https://app.asana.com/api/1.0/projects/p1/tasks?limit=100&offset=" + (offset + 100) + "\"}" : "null";
+                return new LocalHttpServer.Reply { ContentType = "application/json", Body = "{\"data\":[" + string.Join(",", tasks) + "],\"next_page\":" + next + "}" };
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t;ProjectId=p1;WorkspaceId=w1"), DataAccessOptions.None);
+                Func<string, List<object[]>> select = sql =>
+                {
+                    IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+                    List<object[]> rows = new List<object[]>();
+                    while (result.Next())
+                    {
+                        object[] row = new object[result.GetColumnCount()];
+                        for (int i = 0; i < row.Length; i++) row[i] = result.GetValue(i);
+                        rows.Add(row);
+                    }
+                    return rows;
+                };
+
+                Assert.Equal(230, select("SELECT COUNT(*) FROM Tasks WHERE ProjectId = 'p1'")[0][0]);
+                Assert.Equal(new[] { "/api/1.0/projects/p1/tasks/?limit=100&opt_fields=projects", "/api/1.0/projects/p1/tasks?limit=100&offset=100", "/api/1.0/projects/p1/tasks?limit=100&offset=200" }, server.Requests.ConvertAll(r => r.PathAndQuery));
+                Assert.Equal(new[] { new object[] { "t12", true, 12 }, new object[] { "t120", true, 120 }, new object[] { "t122", true, 122 } }, select("SELECT Id, Completed, NumberofSubTasks FROM Tasks WHERE Completed = true AND Name LIKE 'Buoy 12%' LIMIT 3"));
+                Assert.Equal(new[] { "Buoy 99", "Buoy 98", "Buoy 97" }, select("SELECT Name FROM Tasks ORDER BY Name DESC LIMIT 3").ConvertAll(row => row[0]));
+                Assert.Equal(new[] { "t200", "t201", "t202" }, select("SELECT Id FROM Tasks LIMIT 3 OFFSET 200").ConvertAll(row => row[0]));
+                Assert.Equal(229, select("SELECT COUNT(*) FROM Tasks WHERE NOT Id = 't1'")[0][0]);
+                Assert.Contains("Colour", Assert.ThrowsAny<Exception>(() => select("SELECT Colour FROM Tags")).Message);
+                Assert.Contains("ProjectId IN", Assert.ThrowsAny<Exception>(() => select("SELECT Id FROM Tasks WHERE ProjectId IN ('p1', 'p2')")).Message);
+            }
+        }
+
+        [Fact]
+        public void UpdateAndDeleteRefuseAWhereBeyondTheKey()
+        {
+            using (LocalHttpServer server = Server(200, "{\"data\":{}}"))
+            {
+                IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                Func<string, Exception> refused = sql => Assert.ThrowsAny<Exception>(() => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0));
+
+                Assert.Contains("Completed = TRUE", refused("UPDATE Tasks SET Name = 'x' WHERE Id = 't1' AND Completed = true").Message);
+                Assert.Contains("Id = 't1' OR Id = 't2'", refused("DELETE FROM Tasks WHERE Id = 't1' OR Id = 't2'").Message);
+                Assert.Empty(server.Requests);
+            }
+        }
+
+        [Fact]
         public void AttachmentsWithoutATaskAreRefusedBeforeAnyRequest()
         {
             using (LocalHttpServer server = Server(200, "{\"data\":[]}"))

@@ -14,13 +14,13 @@ namespace EvdeFen.Asana.Sql {
     public AsanaQueryFormatter() { }
 
     /// <summary>
-    /// Only EQUAL on a column marked filterable is accepted; anything else returns false and no
-    /// placeholder is added.
+    /// Only EQUAL (not under NOT) on a column marked filterable is accepted; anything else returns
+    /// false and no placeholder is added.
     /// </summary>
     public override bool AreOperationsSupported(ComparisonType operatr, ConditionValue leftValue, ConditionValue rightValue, bool reverse)
     {
       bool isSupported = true;
-      if(operatr == ComparisonType.EQUAL && 
+      if(operatr == ComparisonType.EQUAL && !reverse &&
         QueryUtils.toBoolean(leftValue.column.GetExtraInfo("other:filterable"), false))
       {
         string columnName = leftValue.column.GetColumnName();
@@ -56,7 +56,7 @@ namespace EvdeFen.Asana.Sql {
       Boolean isQuery = false;
       String query = ResourceUtils.getSqlType(this.statementType);
       parsedQuery = Resources.ParseResource(this.tableName, query);
-      columns = this.table.GetColumns();
+      columns = Needed();
       // ParseResource throws itself for an unknown operation, so this guards only a null array
       // result.
       if(parsedQuery == null) {
@@ -133,8 +133,8 @@ namespace EvdeFen.Asana.Sql {
           }
         }
         // Drops the trailing comma; e.g. "custom_fields,name," becomes "custom_fields,name". If
-        // nothing was appended this would set a negative length.
-        fields.Length = fields.Length - 1;
+        // nothing was appended the length stays.
+        fields.Length = Math.Max(0, fields.Length - 1);
         this.addPlaceholderValue(new ColumnInfo(this.tableName, this.tableName, "limit", "limit", 12, 2000), "limit", Limit);
         if(!QueryUtils.isNull(fields.ToString())) {
           this.addPlaceholderValue(new ColumnInfo(this.tableName, this.tableName, "opt_fields", "opt_fields", 12, 2000), "opt_fields", fields.ToString());
