@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using EvdeFen.Sql;
 
 namespace fx220L
@@ -294,57 +293,11 @@ namespace fx220L
 			return new Rows(new ColumnInfo[0], new List<pRp>(), 1);
 		}
 
-		/// <summary>A SELECT's rows: those its WHERE clause keeps, with the columns it names (all of the table's for *).</summary>
+		/// <summary>A SELECT's rows, typed by the table's columns, through the engine's row filter (WHERE, ORDER BY, OFFSET/LIMIT, the select list, COUNT).</summary>
 		private IResultSet Select(SqlParser query, List<pRp> rows) {
 			SqlStatement select = query.GetStatement();
 			ColumnInfo[] table = connection.GetColumns(null, null, select.GetTableName());
-			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (SqlColumn column in select.GetColumns()) {
-				if (column is SqlWildcardColumn) {
-					columns.AddRange(table);
-					continue;
-				}
-				ColumnInfo info = Array.Find(table, c => bh.GF(c.GetColumnName(), column.GetColumnName()));
-				if (info == null) {
-					throw new mE("500", "The column '" + column.GetColumnName() + "' does not exist in the table '" + select.GetTableName() + "'.");
-				}
-				columns.Add(info);
-			}
-			return new Rows(columns.ToArray(), rows.FindAll(r => Matches(select.GetCriteria(), r)), -1);
-		}
-
-		/// <summary>Whether a row meets the criteria: comparisons of a column with a value (numbers as numbers), joined by AND/OR.</summary>
-		private static bool Matches(SqlConditionNode criteria, pRp row) {
-			if (criteria == null) {
-				return true;
-			}
-			SqlCondition condition = criteria as SqlCondition;
-			if (condition != null) {
-				return condition.GetLogicOp() == SqlLogicalOperator.Or
-					? Matches(condition.GetLeft(), row) || Matches(condition.GetRight(), row)
-					: Matches(condition.GetLeft(), row) && Matches(condition.GetRight(), row);
-			}
-			SqlCriteria compare = criteria as SqlCriteria;
-			SqlColumn column = compare == null ? null : compare.GetLeft() as SqlColumn;
-			if (column == null) {
-				throw new mE("500", "The criteria '" + criteria + "' is not supported.");
-			}
-			string value = row.GV(column.GetColumnName());
-			string wanted = compare.GetRight().Evaluate().GetValueAsString(null);
-			double a, b;
-			int order = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a) && double.TryParse(wanted, NumberStyles.Float, CultureInfo.InvariantCulture, out b)
-				? a.CompareTo(b) : string.Compare(value, wanted, StringComparison.OrdinalIgnoreCase);
-			switch (compare.GetOperator()) {
-				case ComparisonType.EQUAL: return value != null && order == 0;
-				case ComparisonType.NOT_EQUAL: return value != null && order != 0;
-				case ComparisonType.BIGGER: return value != null && order > 0;
-				case ComparisonType.BIGGER_EQUAL: return value != null && order >= 0;
-				case ComparisonType.SMALLER: return value != null && order < 0;
-				case ComparisonType.SMALLER_EQUAL: return value != null && order <= 0;
-				case ComparisonType.IS: return value == null;
-				case ComparisonType.IS_NOT: return value != null;
-				default: throw new mE("500", "The operator of '" + criteria + "' is not supported.");
-			}
+			return RowFilter.Apply(table, rows.ConvertAll(r => Array.ConvertAll(table, c => RowFilter.Typed(r.GV(c.GetColumnName()), c.GetDataType()))), (SqlQueryStatement)select, -1);
 		}
 
 		/// <summary>The type code (System.Data.DbType number) of a column's type name.</summary>

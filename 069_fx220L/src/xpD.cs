@@ -27,9 +27,6 @@ namespace fx220L {
         ckt = 20000;
       }
       
-      if (cki.GetSelect().GetLimit() > 0) {
-        ckt = Math.Min(ckt, cki.GetSelect().GetLimit());
-      }
       if (bh.GX(nextLink)) {
         pageOffset = ckp;
         ((Zi)(object)psPageProvider).W(ckt);
@@ -39,13 +36,16 @@ namespace fx220L {
       }else {
         int[] pageSize = new int[1];
         pageOffset = Zi.x(this.nextLink, pageSize);
-        int minIndex = Math.Max(pageOffset, cki.GetSelect().GetOffset());
-        int maxIndex = pageOffset + ckt;
+        int minIndex = pageOffset;
+        int maxIndex = pageOffset + ckt - 1;
         
         C();
         string url = C(null) + "/items/" + ckm + "/workbook/worksheets/";
         int lastRow = d(ckh, ckg, url, ckl);
         string maxColumnLetter = rowidColumnInfo.GetExtraInfo("other:lastColumn");
+        if (a != null && a.d() > 0) {
+          lastRow = Math.Min(lastRow, a.d());
+        }
         if (maxIndex > lastRow )
         {
           maxIndex = lastRow;

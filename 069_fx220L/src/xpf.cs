@@ -435,7 +435,7 @@ namespace fx220L {
 			ckh.Bj("IsReadOnly", "true");
 			ckh.Bj("Description", "The primary key of the table.");
 			if (ckv && a != null) {
-				ckh.Bj("OTHER:HEADERINDEX", String.Format("{0}", a.g()));
+				ckh.Bj("OTHER:HEADERINDEX", String.Format("{0}", cko ? a.g() + 1 : a.g()));
 			} else {
 				ckh.Bj("OTHER:HEADERINDEX", String.Format("{0}", ckq));
 			}

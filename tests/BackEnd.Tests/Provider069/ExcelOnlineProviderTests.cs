@@ -116,6 +116,37 @@ namespace BackEnd.Tests.Provider069 {
 		}
 
 		[Fact]
+		public void ASelectReadsEveryPageOnceAndAppliesItsWhereOrderCountAndLimitToTypedRows() {
+			answers["GET " + Sheet + "/usedRange/address"] = "{\"value\":\"Sheet1!A1:D6\"}";
+			answers["GET " + Sheet + "/Range(address='A1:D4')"] = answers["GET " + Sheet + "/Range(address='A1:D100')"] = "{\"columnCount\":4,\"rowCount\":2,\"rowIndex\":0,"
+				+ "\"text\":[[\"Name\",\"Age\",\"Born\",\"Active\"],[\"Ann\",\"30\",\"2023-03-15\",\"TRUE\"]],"
+				+ "\"numberFormat\":[[\"General\",\"General\",\"General\",\"General\"],[\"General\",\"General\",\"yyyy-mm-dd\",\"General\"]],"
+				+ "\"valueTypes\":[[\"String\",\"String\",\"String\",\"String\"],[\"String\",\"Double\",\"Double\",\"Boolean\"]],"
+				+ "\"formulas\":[[\"Name\",\"Age\",\"Born\",\"Active\"],[\"Ann\",30,45000,true]]}";
+			List<string> sheet = new List<string> { "[\"Ann\",30,45000,true]", "[\"Bob\",25,45001,false]", "[\"Cy\",41,45002,true]", "[\"Di\",25,45003,false]", "[\"Ed\",35,45004,true]" };
+			for (int first = 2; first <= 6; first++) {
+				for (int last = first; last <= 6; last++) {
+					answers["GET " + Sheet + "/Range(address='a" + first + ":d" + last + "')"] = "{\"values\":[" + string.Join(",", sheet.GetRange(first - 2, last - first + 1)) + "]}";
+				}
+			}
+			MConnection connection = Open();
+			connection.SetConnectionProperty("PageSize", "2");
+			Assert.Equal(new[] { "2 Ann", "3 Bob", "4 Cy", "5 Di", "6 Ed" }, Read(connection.ExecuteQuery("SELECT Id, Name FROM Book_Sheet1", null, 0)));
+			Assert.Equal(new[] { "a2:d3", "a4:d5", "a6:d6" }, server.Requests.FindAll(r => r.PathAndQuery.Contains("='a")).ConvertAll(r => r.PathAndQuery.Split('\'')[1]));
+			Assert.Equal(new[] { "Cy 41", "Ed 35", "Ann 30", "Bob 25", "Di 25" }, Read(connection.ExecuteQuery("SELECT Name, Age FROM Book_Sheet1 ORDER BY Age DESC, Name", null, 0)));
+			Assert.Equal(new[] { "Bob", "Di" }, Read(connection.ExecuteQuery("SELECT Name AS n FROM Book_Sheet1 WHERE Active = false AND Born >= '2023-03-16' ORDER BY 1", null, 0)));
+			Assert.Equal(new[] { "5", "3" }, new[] { Read(connection.ExecuteQuery("SELECT COUNT(*) FROM Book_Sheet1", null, 0))[0], Read(connection.ExecuteQuery("SELECT COUNT(*) FROM Book_Sheet1 WHERE Name LIKE '%n%' OR Age IN (41, 35)", null, 0))[0] });
+			Assert.Equal(new[] { "Ann", "Bob" }, Read(connection.ExecuteQuery("SELECT Name FROM Book_Sheet1 LIMIT 2", null, 0)));
+			Assert.Equal(new[] { "Cy", "Di" }, Read(connection.ExecuteQuery("SELECT Name FROM Book_Sheet1 LIMIT 2 OFFSET 2", null, 0)));
+			IResultSet typed = connection.ExecuteQuery("SELECT * FROM Book_Sheet1 WHERE Id = 3", null, 0);
+			Assert.True(typed.Next());
+			Assert.Equal(new object[] { 3, "Bob", 25m, new DateTime(2023, 3, 16), false }, new[] { typed.GetValue(0), typed.GetValue(1), typed.GetValue(2), typed.GetValue(3), typed.GetValue(4) });
+			Assert.Equal(new[] { "2 Ann", "3 Bob", "4 Cy" }, Read(connection.ExecuteQuery("SELECT Id, Name FROM [Book_Sheet1#A1:D4]", null, 0)));
+			Exception error = Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("SELECT Name FROM Book_Sheet1 WHERE Nickname = 'x'", null, 0));
+			Assert.Contains("Nickname", error.Message);
+		}
+
+		[Fact]
 		public void WithoutAnAccessTokenNoRequestIsSent() {
 			Exception error = Assert.ThrowsAny<Exception>(() => Open("").GetTables(null, null, null));
 			Assert.Contains("OAuthAccessToken", error.Message);
