@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using EvdeFen.Sql;
 
 namespace cg190q {
@@ -11,7 +12,8 @@ namespace cg190q {
 	/// whose input is the connection's properties, the table's name and the values its script sets, with the query
 	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name; a column
 	/// the script mirrors to the output gives the value the WHERE compares it with by =), and what the request did
-	/// not take of a SELECT is applied to them by the engine's RowFilter (RowQuery). A procedure (EXEC) runs its
+	/// not take of a SELECT is applied to them by the engine's RowFilter (RowQuery); an OR or IN over a filter column is
+	/// run as one request per value (Disjuncts), each one's rows filtered by its own condition. A procedure (EXEC) runs its
 	/// operation on its arguments. The connection test runs the TESTCONNECTION operation.
 	/// </summary>
 	internal class Yh : ProxyIDataAccess {
@@ -64,28 +66,86 @@ namespace cg190q {
 			}
 			input.mK("tablename", script.Name);
 			input.mK("query:table", script.Name);
-			Age context = new Age(input);
-			context.Put("query", parser);
-			SqlQueryStatement rowQuery = parser.GetStatement() is SqlQueryStatement ? RowQuery((SqlQueryStatement)parser.GetStatement(), script.Columns) : null;
-			if(rowQuery != null) {
-				context.Put("limit", rowQuery.GetCriteria() != null || rowQuery.GetOrderBy().Count > 0 || rowQuery.GetLimit() < 0 ? -1 : rowQuery.GetLimit() + Math.Max(0, rowQuery.GetOffset()));
-			}
-			Run(OperationName(operation), context);
-			ASI<AUn> rows = new ASI<AUn>();
-			SqlSelectStatement all = new SqlSelectStatement();
-			all.SetTable(new SqlTable(script.Name));
-			foreach(AUn row in context.Rows) {
-				AUn values = Yg.M();
-				foreach(ColumnInfo column in script.Columns) {
-					SqlExpression mirrored = mg.Ey(column.GetExtraInfo("other:mirrortooutput"), false) ? pc.o(parser.GetStatement().GetCriteria(), column.GetColumnName(), false) : null;
-					values.mK(column.GetColumnName(), mirrored != null ? mirrored.Evaluate().GetValueAsString(null) : row.OT(mg.Et(column.GetExtraInfo("other:xpath"), column.GetColumnName())));
+			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			Predicate<string> filtered = name => script.Columns.Exists(k => mg.ED(k.GetColumnName(), name) && Array.Exists(new[] { "searchspecific", "single", "optional", "conditional" }, f => mg.ED(k.GetExtraInfo(JAV.p), f)));
+			Predicate<string> listed = name => mg.ED(script.Name, "Videos") && (mg.ED(name, "Id") || mg.ED(name, "ChannelId")) || mg.ED(script.Name, "VideoCategories") && mg.ED(name, "Id");
+			List<SqlParser> queries = select == null ? new List<SqlParser> { parser } : Disjuncts(select.GetCriteria(), filtered, listed).ConvertAll(d => {
+				SqlQueryStatement each = (SqlQueryStatement)select.Clone();
+				each.SetCriteria(d);
+				return new SqlParser(parser.GetOriginal(), each, parser.GetStatementType());
+			});
+			List<SqlQueryStatement> rowQueries = queries.ConvertAll(q => select == null ? null : RowQuery((SqlQueryStatement)q.GetStatement(), script.Columns));
+			List<object[]> kept = new List<object[]>();
+			HashSet<string> seen = new HashSet<string>();
+			ColumnInfo[] read = null;
+			for(int i = 0; i < queries.Count; i++) {
+				SqlParser query = queries[i];
+				Age context = new Age(input);
+				context.Put("query", query);
+				SqlQueryStatement rowQuery = rowQueries[i];
+				if(rowQuery != null) {
+					context.Put("limit", rowQuery.GetCriteria() != null || rowQuery.GetOrderBy().Count > 0 || rowQuery.GetLimit() < 0 ? -1 : rowQuery.GetLimit() + Math.Max(0, rowQuery.GetOffset()));
 				}
-				rows.Add(values);
+				Run(OperationName(operation), context);
+				ASI<AUn> rows = new ASI<AUn>();
+				SqlSelectStatement all = new SqlSelectStatement();
+				all.SetTable(new SqlTable(script.Name));
+				foreach(AUn row in context.Rows) {
+					AUn values = Yg.M();
+					foreach(ColumnInfo column in script.Columns) {
+						SqlExpression mirrored = mg.Ey(column.GetExtraInfo("other:mirrortooutput"), false) ? pc.o(query.GetStatement().GetCriteria(), column.GetColumnName(), false) : null;
+						values.mK(column.GetColumnName(), mirrored != null ? mirrored.Evaluate().GetValueAsString(null) : row.OT(mg.Et(column.GetExtraInfo("other:xpath"), column.GetColumnName())));
+					}
+					rows.Add(values);
+				}
+				foreach(ColumnInfo column in script.Columns) {
+					all.GetColumns().Add(new SqlGeneralColumn(column.GetColumnName()));
+				}
+				if(rowQuery == null) {
+					return new UR(rows, parser.GetStatement(), connection, null);
+				}
+				all.SetCriteria(rowQuery.GetCriteria());
+				IResultSet matching = RowFilter.Apply(new UR(rows, all, connection, null), all);
+				read = matching.GetMetadata();
+				while(matching.Next()) {
+					object[] values = new object[read.Length];
+					for(int c = 0; c < values.Length; c++) {
+						values[c] = matching.GetValue(c);
+					}
+					if(queries.Count == 1 || seen.Add(string.Join("\u0001", Array.ConvertAll(values, v => v == null ? "\u0000" : Convert.ToString(v, CultureInfo.InvariantCulture))))) {
+						kept.Add(values);
+					}
+				}
 			}
-			foreach(ColumnInfo column in script.Columns) {
-				all.GetColumns().Add(new SqlGeneralColumn(column.GetColumnName()));
+			rowQueries[0].SetCriteria(null);
+			return RowFilter.Apply(read, kept, rowQueries[0], -1);
+		}
+
+		/// <summary>
+		/// The conditions of which a row meets one, each read by a request of its own: an OR with a comparison on a filter
+		/// column in it gives each side's, an IN over a filter column whose list the request does not take (listed) each
+		/// value's =, an AND each pair of its sides'; any other condition (NOT among them) is one, applied to the rows.
+		/// </summary>
+		private static List<SqlConditionNode> Disjuncts(SqlConditionNode node, Predicate<string> filtered, Predicate<string> listed) {
+			SqlCondition condition = node as SqlCondition;
+			SqlCriteria criteria = node as SqlCriteria;
+			if(condition != null && condition.GetLogicOp() == SqlLogicalOperator.Or && Filters(node, filtered)) {
+				return Disjuncts(condition.GetLeft(), filtered, listed).Concat(Disjuncts(condition.GetRight(), filtered, listed)).ToList();
 			}
-			return rowQuery == null ? new UR(rows, parser.GetStatement(), connection, null) : RowFilter.Apply(new UR(rows, all, connection, null), rowQuery);
+			if(condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
+				List<SqlConditionNode> right = Disjuncts(condition.GetRight(), filtered, listed);
+				return Disjuncts(condition.GetLeft(), filtered, listed).SelectMany(l => right.Select(r => (SqlConditionNode)new SqlCondition(l, SqlLogicalOperator.And, r))).ToList();
+			}
+			if(criteria != null && criteria.GetOperator() == ComparisonType.IN && criteria.GetRight() is SqlExpressionList && Filters(node, filtered) && !listed(((SqlColumn)criteria.GetLeft()).GetColumnName())) {
+				return ((SqlExpressionList)criteria.GetRight()).GetExprList().Select(v => (SqlConditionNode)new SqlCriteria(criteria.GetLeft(), ComparisonType.EQUAL, v)).ToList();
+			}
+			return new List<SqlConditionNode> { node };
+		}
+
+		/// <summary>Whether a condition compares a filter column (one the request may take) outside a NOT.</summary>
+		private static bool Filters(SqlConditionNode node, Predicate<string> filtered) {
+			return node is SqlCondition ? Filters(((SqlCondition)node).GetLeft(), filtered) || Filters(((SqlCondition)node).GetRight(), filtered)
+				: node is SqlCriteria && ((SqlCriteria)node).GetLeft() is SqlColumn && filtered(((SqlColumn)((SqlCriteria)node).GetLeft()).GetColumnName());
 		}
 
 		/// <summary>

@@ -212,9 +212,9 @@ namespace cg190q
                         else
                         {
                             // The other tables need one of their exclusive parameters, which the
-                            // error message names. videos is let through because its id and
-                            // channelid filters are kept in dlc instead.
-                            R = !mg.tk(exclusiveParameters) && !tableName.Equals("videos");
+                            // error message names. videos is let through where its id or
+                            // channelid filter is kept in dlc instead.
+                            R = !mg.tk(exclusiveParameters) && !(tableName.Equals("videos") && (dlc.ContainsKey("id") || dlc.ContainsKey("channelid")));
                             if (R)
                             {
                                 throw JFQ.b("500", "Only one of those parameters '{0}' must be specified.", exclusiveParameters);
@@ -225,12 +225,21 @@ namespace cg190q
             }
             else
             {
-                // A search-specific filter on videos combined with channelid stays on the videos
-                // endpoint and is no longer treated as a search.
-                R = !tableName.Equals("videos") || !dlc.ContainsKey("channelid");
+                // A search-specific filter on videos combined with id or channelid stays on the videos
+                // endpoint and is no longer treated as a search: PublishedAt is not sent (the rows are
+                // filtered by it), any other search filter is refused.
+                R = !tableName.Equals("videos") || !dlc.ContainsKey("channelid") && !dlc.ContainsKey("id");
                 if (!R)
                 {
                     hasSearchFilter = false;
+                    foreach (JFF.iX filter in V.u())
+                    {
+                        R = filter.w != JFF.iu.SearchSpecific || ((System.Collections.Generic.IList<JFF.iX>)V).Remove(filter) && mg.ED(filter.G.GetColumnName(), "PublishedAt");
+                        if (!R)
+                        {
+                            throw JFQ.b("500", "The search filter {0} can't be used with Id or ChannelId on Videos.", filter.G.GetColumnName());
+                        }
+                    }
                 }
                 else
                 {
@@ -345,7 +354,8 @@ namespace cg190q
         }
         /// <summary>
         /// Walks the WHERE tree. Only AND branches are followed, so OR conditions and criteria the
-        /// column mapping rejects add no filter.
+        /// column mapping rejects add no filter (the data-access layer sends each side of an OR over
+        /// a filter column as a query of its own).
         /// </summary>
         private void CollectFilters(EvdeFen.Sql.SqlExpression expression)
         {
@@ -380,9 +390,10 @@ namespace cg190q
                     if (!K)
                     {
                         // The filter kind comes from the column's extra info in the table
-                        // metadata; columns that carry no known kind are dropped.
+                        // metadata; columns that carry no known kind are dropped, and so is
+                        // PublishedAt where it is a Single filter (playlists take no date bound).
                         JFF.iu kind = GetFilterKind(column.w.GetExtraInfo(JAV.p));
-                        K = kind == JFF.iu.Ignored;
+                        K = kind == JFF.iu.Ignored || kind == JFF.iu.Single && mg.ED(column.Sm(), "PublishedAt");
                         if (K)
                         {
                             return;
@@ -394,7 +405,7 @@ namespace cg190q
                             // IN on the videos id or channelid is kept in dlc as a list, not sent
                             // as a parameter, and only the first one for each name is kept. IN on
                             // videocategories id is joined into one value; IN on any other column
-                            // adds nothing.
+                            // adds nothing (the data-access layer reads its values one at a time).
                             K = tableName.Equals("videos") && (name.Equals("id")
                             || name.Equals("channelid")) && !dlc.ContainsKey(name);
                             if (K)

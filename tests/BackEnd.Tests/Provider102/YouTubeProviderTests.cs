@@ -154,6 +154,28 @@ namespace BackEnd.Tests.Provider102
         }
 
         [Fact]
+        public void AnOrOrInOverAFilterColumnReadsEachValueInTurn()
+        {
+            const string Playlists = "GET /youtube/v3/playlists?maxResults=50&";
+            const string Parts = "&part=contentDetails,id,player,snippet,status";
+            Func<string, string, string, int, string> item = (id, channel, privacy, count) => "{\"id\":\"" + id + "\",\"snippet\":{\"channelId\":\"" + channel
+                + "\",\"publishedAt\":\"2020-0" + count + "-01T00:00:00Z\"},\"status\":{\"privacyStatus\":\"" + privacy + "\"},\"contentDetails\":{\"itemCount\":" + count + "}}";
+            answers[Playlists + "channelId=UCorchard42" + Parts] = "{\"nextPageToken\":\"p2\",\"items\":[" + item("o1", "UCorchard42", "public", 9) + "," + item("o2", "UCorchard42", "private", 3) + "]}";
+            answers[Playlists + "channelId=UCorchard42" + Parts + "&pageToken=p2"] = "{\"items\":[" + item("o3", "UCorchard42", "private", 7) + "]}";
+            answers[Playlists + "channelId=UCme" + Parts] = "{\"items\":[" + item("m1", "UCme", "public", 2) + "]}";
+            answers[Playlists + "mine=true" + Parts] = answers[Playlists + "channelId=UCme" + Parts];
+
+            Assert.Equal(new[] { "o1", "o2", "o3", "m1" }, Run("OAuthAccessToken=t", "SELECT Id FROM Playlists WHERE ChannelId = 'UCorchard42' OR ChannelId = 'UCme'"));
+            Assert.Equal(new[] { "o1|9", "o2|3", "o3|7", "m1|2" }, Run("OAuthAccessToken=t", "SELECT Id, VideoCount FROM Playlists WHERE ChannelId IN ('UCorchard42', 'UCme')"));
+            Assert.Equal(new[] { "o1", "o2" }, Run("OAuthAccessToken=t", "SELECT Id FROM Playlists WHERE ChannelId = 'UCorchard42' AND PrivacyStatus = 'public' OR ChannelId = 'UCorchard42' AND VideoCount < 5"));
+            Assert.Equal(new[] { "o3" }, Run("OAuthAccessToken=t", "SELECT Id FROM Playlists WHERE (ChannelId = 'UCorchard42' OR ChannelId = 'UCme') AND NOT PrivacyStatus = 'public' AND VideoCount > 5"));
+            Assert.Equal(new[] { "o1", "o3" }, Run("OAuthAccessToken=t", "SELECT Id FROM Playlists WHERE ChannelId = 'UCorchard42' AND PublishedAt > '2020-05-01'"));
+            answers["GET /youtube/v3/videos?maxResults=50&" + VideoParts + "&id=a,b"] = "{\"items\":[{\"id\":\"a\",\"snippet\":{\"publishedAt\":\"2020-01-02T03:04:05Z\"}},{\"id\":\"b\",\"snippet\":{\"publishedAt\":\"2021-05-06T07:08:09Z\"}}]}";
+            Assert.Equal(new[] { "a" }, Run("OAuthAccessToken=t", "SELECT Id FROM Videos WHERE Id IN ('a', 'b') AND PublishedAt < '2021-01-01'"));
+            Assert.Equal("Only one of those parameters 'id, ChannelId, chart, myRating' must be specified.", Assert.Throws<RQ>(() => Run("OAuthAccessToken=t", "SELECT Id FROM Videos WHERE Title = 'x'")).Message);
+        }
+
+        [Fact]
         public void StatementsTheApiCannotTakeTheOAuthSignInAndAnUnknownTableAreRefused()
         {
             Assert.Equal("You must provide the OAuth access token. Refer to the help documentation to obtain the access token.",
