@@ -37,6 +37,9 @@ namespace CData {
 			SqlParser query = statement.GetQuery().GetQuery();
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			StatementType type = query.GetStatementType();
+			if ((type == StatementType.UPDATE || type == StatementType.DELETE) && !Meets(query)) {
+				return new RWR(new ColumnInfo[0], new RtV<CUO>(), 0);
+			}
 			RtV<CUO> rows = connection.Run(Operation(type), query, Inputs(query.GetStatement()));
 			if (query.GetStatement() is SqlExecStatement) {
 				return new RWR(Outputs(rows), rows, -1);
@@ -81,6 +84,21 @@ namespace CData {
 				}
 			}
 			return RowFilter.Apply(new RWR(selected.ToArray(), rows, -1), select);
+		}
+
+		// Whether the row an UPDATE or DELETE names by its RowId (an equality every row must meet, KCe) meets the rest of
+		// its WHERE: where there is more than that, the row is read first by a SELECT with the whole WHERE (without a RowId,
+		// KCe refuses the statement).
+		private bool Meets(SqlParser query) {
+			SqlConditionNode criteria = query.GetStatement().GetCriteria();
+			SqlConditionNode rest = criteria == null ? null : RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && WK.hf(((SqlColumn)c.GetLeft()).GetColumnName(), "RowId"));
+			if (rest == null || rest == criteria) {
+				return true;
+			}
+			SqlParser select = SqlParser.Parse("SELECT RowId FROM t");
+			select.GetStatement().SetTable(query.GetStatement().GetTable());
+			select.GetStatement().SetCriteria(criteria);
+			return ExecuteQuery(CreateStatement(new SQLQuery(select, 0)), null, 0).Next();
 		}
 
 		public override void TestConnection() {
@@ -178,7 +196,7 @@ namespace CData {
 		public void SetContextVariable(string variableName, string variableValue) { variables.Put(variableName, variableValue); }
 	}
 
-	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name.</summary>
+	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, as the column's type.</summary>
 	internal sealed class RWR : IResultSet {
 		private readonly ColumnInfo[] columns;
 		private readonly RtV<CUO> rows;
@@ -201,7 +219,7 @@ namespace CData {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows.XP(position).Pi(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows.XP(position).Pi(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return rowsAffected; }

@@ -142,6 +142,11 @@ namespace bs220P
 
                         this.ParseCriteria(statement.GetCriteria(), new CxP());
 
+                        if (((EvdeFen.Sql.SqlUpdateStatement)statement).GetSelect() == null && parameterizedColumns.th() == 0)
+                        {
+                            throw KKf.g("500", "{0} should be specified in this SQL statement.", "RowId");
+                        }
+
                         path = this.GetPath(statement.GetTableName(), EvdeFen.Sql.StatementType.UPDATE);
                     }
                     else if (statement is EvdeFen.Sql.SqlDeleteStatement)

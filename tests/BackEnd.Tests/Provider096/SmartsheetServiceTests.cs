@@ -164,6 +164,62 @@ namespace BackEnd.Tests.Provider096
             }
         }
 
+        /// <summary>A sheet of three rows over a text, a number, a date and a checkbox column, read two rows to a page.</summary>
+        private static LocalHttpServer Stock()
+        {
+            string[] rows = { "7701,Pens,Halle A,12.5,2024-03-01,true", "7702,Tape,Halle B,3,2024-01-15,false", "7703,Ink,Halle B,40,2023-12-31,true" };
+            rows = Array.ConvertAll(rows, row => row.Split(',')).Select(v => "{\"id\":" + v[0] + ",\"cells\":[{\"columnId\":501,\"value\":\"" + v[1] + "\"},{\"columnId\":503,\"value\":\""
+                + v[2] + "\"},{\"columnId\":504,\"value\":" + v[3] + "},{\"columnId\":505,\"value\":\"" + v[4] + "\"},{\"columnId\":502,\"value\":" + v[5] + "}]}").ToArray();
+            const string columns = "\"columns\":[{\"id\":501,\"index\":0,\"title\":\"Item\",\"type\":\"TEXT_NUMBER\"},{\"id\":503,\"index\":1,\"title\":\"Lager\",\"type\":\"TEXT_NUMBER\"},"
+                + "{\"id\":504,\"index\":2,\"title\":\"Menge\",\"type\":\"TEXT_NUMBER\"},{\"id\":505,\"index\":3,\"title\":\"Datum\",\"type\":\"DATE\"},{\"id\":502,\"index\":4,\"title\":\"Done\",\"type\":\"CHECKBOX\"}]";
+            LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
+            {
+                ContentType = "application/json",
+                Body = request.PathAndQuery == "/2.0/home" ? Home
+                    : request.PathAndQuery.Contains("&level=2&include=objectValue") ? "{\"id\":111," + columns + ",\"rows\":[" + string.Join(",", rows) + "]}"
+                    : request.Method != "GET" ? "{\"message\":\"SUCCESS\",\"result\":[{\"id\":7702}]}"
+                    : "{\"id\":111,\"totalRowCount\":3,\"rows\":[" + string.Join(",", rows.Skip(request.PathAndQuery.EndsWith("page=2") ? 2 : 0).Take(2)) + "]}"
+            });
+            serverUrl = server.BaseUrl;
+            return server;
+        }
+
+        [Fact]
+        public void ASheetsValuesKeepTheTypesItsColumnsSay()
+        {
+            using (LocalHttpServer server = Stock())
+            {
+                IResultSet result = Run(new xO("PersonalAccessToken=t;PageSize=2;TypeDetectionScheme=RowScan;RowScanDepth=10"), "SELECT RowId, Menge, Datum, Done FROM Sheet_Budget WHERE Datum > '2023-06-01' ORDER BY Menge DESC");
+
+                List<object[]> rows = new List<object[]>();
+                while (result.Next())
+                {
+                    rows.Add(new[] { result.GetValue(0), result.GetValue(1), result.GetValue(2), result.GetValue(3) });
+                }
+                Assert.Equal(new[] { new object[] { "7703", 40m, new DateTime(2023, 12, 31), true }, new object[] { "7701", 12.5m, new DateTime(2024, 3, 1), true },
+                    new object[] { "7702", 3m, new DateTime(2024, 1, 15), false } }, rows);
+                Assert.Contains(server.Requests, request => request.PathAndQuery == "/2.0/sheets/111?pageSize=2&page=2");
+            }
+        }
+
+        [Fact]
+        public void AnUpdateOrDeleteChangesOnlyTheRowItsWholeWhereNames()
+        {
+            using (LocalHttpServer server = Stock())
+            {
+                xO connection = new xO("PersonalAccessToken=t;PageSize=2");
+
+                Assert.Equal(0, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7701' AND Lager = 'Halle B'").GetRowsAffected());
+                Assert.Equal(0, Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' AND Lager = 'Halle B'").GetRowsAffected());
+                Assert.DoesNotContain(server.Requests, request => request.Method != "GET");
+                Assert.Equal(1, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7702' AND Lager = 'Halle B'").GetRowsAffected());
+                Assert.Equal("{\"cells\":[{\"columnId\":501,\"value\":\"X\"}],\"id\":7702}", server.Requests.Find(request => request.Method == "PUT").Body);
+                Assert.Equal("RowId should be specified in this SQL statement.", Assert.Throws<VR>(() => Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE Lager = 'Halle B'")).Message);
+                Assert.Throws<VR>(() => Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' OR RowId = '7702'"));
+                Assert.Single(server.Requests, request => request.Method != "GET");
+            }
+        }
+
         [Fact]
         public void AnUnknownTableIsRefused()
         {
