@@ -6,8 +6,9 @@ namespace fm220u {
 	/// <summary>
 	/// The bottom layer of the data-access chain (Li.DataAccess): runs a statement through the provider's select
 	/// operation (which refuses other statements) page by page, and answers the schema calls and the connection test
-	/// through the connection's operations. What the part's evaluation (NNa) finds the request does not take of a
-	/// SELECT is applied to the rows that come back by the engine's RowFilter, with its LIMIT and column list.
+	/// through the connection's operations. A SELECT's WHERE (but on inputs) is applied to the rows that come back by
+	/// the engine's RowFilter, with what the part's evaluation (NNa) finds the request does not take, its LIMIT and
+	/// column list.
 	/// </summary>
 	internal sealed class SurveyMonkeyDataAccess : ProxyIDataAccess {
 		private readonly Li connection;
@@ -48,10 +49,11 @@ namespace fm220u {
 			NNa evaluation = new NNa();
 			evaluation.SetConnection(connection);
 			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-			kaf<UhW> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete);
 			jW table = Qi.h(connection, query.GetStatement().GetTableName());
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
-			return select == null ? (IResultSet)new RowsResultSet(table.k(), rows) : RowFilter.Apply(new RowsResultSet(table.k(), rows), RowQuery(select, table, result));
+			SqlQueryStatement rowQuery = select == null ? null : RowQuery(select, table, result);
+			kaf<UhW> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete || rowQuery != null && rowQuery.GetCriteria() != null);
+			return select == null ? (IResultSet)new RowsResultSet(table.k(), rows) : RowFilter.Apply(new RowsResultSet(table.k(), rows), rowQuery);
 		}
 
 		public override void TestConnection() {
@@ -65,21 +67,17 @@ namespace fm220u {
 		}
 
 		/// <summary>
-		/// The statement as the rows need it: its WHERE only the parts the evaluation lists (the request took the
-		/// others) but those on an input (a hidden column, which the rows do not hold), * the table's columns that are
-		/// not hidden.
+		/// The statement as the rows need it: its whole WHERE (also the parts the request took, which a single-record
+		/// request does not send) but those on an input (a hidden column, which the rows do not hold), * the table's
+		/// columns that are not hidden.
 		/// </summary>
 		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table, IQueryEvaluationResult result) {
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
-			SqlConditionNode criteria = null;
-			foreach(object part in result.GetUnsupportedOperations().Get(OperationRank.Where) ?? new ItemList<object>()) {
-				SqlColumn left = part is SqlCriteria ? ((SqlCriteria)part).GetLeft() as SqlColumn : null;
+			SqlConditionNode criteria = statement.GetCriteria() == null ? null : RowFilter.Without(statement.GetCriteria(), part => {
+				SqlColumn left = part.GetLeft() as SqlColumn;
 				ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
-				if(column != null && column.GetIsHidden()) {
-					continue;
-				}
-				criteria = criteria == null ? (SqlConditionNode)part : new SqlCondition(criteria, SqlLogicalOperator.And, (SqlConditionNode)part);
-			}
+				return column != null && column.GetIsHidden();
+			});
 			query.SetCriteria(criteria);
 			SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
 			foreach(SqlColumn column in query.GetColumns()) {

@@ -219,11 +219,15 @@ namespace fm220u {
 
 		/// <summary>
 		/// The address of the endpoint whose {name} parts the equality parameters fill, the one with the most such
-		/// parts first; when none is filled whole, the first endpoint. With escape the values are URL-escaped.
+		/// parts first (of equals, the later one: a parent's list, whose rows the other conditions are applied to);
+		/// used gives that endpoint. When none is filled whole, the inputs missing are refused by their column's name.
+		/// With escape the values are URL-escaped.
 		/// </summary>
-		public static string r(kaf<ML> parameters, string[] endpoints, bool escape) {
+		public static string r(kaf<ML> parameters, string[] endpoints, bool escape, jW columns, out string used) {
 			string best = null;
 			int bestCount = -1;
+			List<string> missing = new List<string>();
+			used = null;
 			foreach(string endpoint in endpoints) {
 				MatchCollection names = Regex.Matches(endpoint, "\\{([^}]+)\\}");
 				string address = endpoint;
@@ -232,16 +236,24 @@ namespace fm220u {
 					ML parameter = Find(parameters, name.Groups[1].Value);
 					if(parameter == null) {
 						filled = false;
+						ColumnInfo column = columns.Find(name.Groups[1].Value);
+						if(!missing.Contains(column == null ? name.Groups[1].Value : column.GetColumnName())) {
+							missing.Add(column == null ? name.Groups[1].Value : column.GetColumnName());
+						}
 						break;
 					}
 					address = address.Replace(name.Value, escape ? Uri.EscapeDataString(parameter.T ?? "") : parameter.T);
 				}
-				if(filled && names.Count > bestCount) {
+				if(filled && names.Count >= bestCount) {
 					best = address;
 					bestCount = names.Count;
+					used = endpoint;
 				}
 			}
-			return best ?? endpoints[0];
+			if(best == null) {
+				throw NNP.LC("500", "The input {0} is required: give it by an equality (=) that every row must meet.", new object[] { string.Join(" or ", missing.ToArray()) });
+			}
+			return best;
 		}
 
 		private static ML Find(kaf<ML> parameters, string name) {

@@ -75,7 +75,10 @@ namespace fm220u {
 				urlParameters.Add(new ML("surveyid", surveyId));
 			}
 			string[] endpoints = GetEndpoints(tableName);
-			string url = Qi.r(urlParameters, endpoints, true);
+			string endpoint;
+			string url = Qi.r(urlParameters, endpoints, true, columns, out endpoint);
+			// Only an endpoint of one record (its {id} filled) answers with a single object.
+			hasIdCriteria = hasIdCriteria && endpoint.Contains("{id}");
 			// When a total time filter is given without a unit, the unit is set to seconds.
 			if (hasTotalTimeFilter && !hasTotalTimeUnit) {
 				queryParameters.Add(new ML("total_time_units", "second"));

@@ -15,11 +15,10 @@ namespace fm220u
 		private kaf<SummaryRow> rows = new kaf<SummaryRow>();
 		private string surveyId;
 		/// <summary>
-		/// The order here fixes the order of stat values in every row, which differs from the
-		/// column order written in WriteRows (max, min, mean, median, std), so each stat lands one
-		/// place off from its name after "max".
+		/// The order here fixes the order of stat values in every row: the column order written in
+		/// WriteRows (max, min, mean, median, std).
 		/// </summary>
-		private static string[] statNames = new string[] {"max", "mean", "median", "min", "std"};
+		private static string[] statNames = new string[] {"max", "min", "mean", "median", "std"};
 		private string nextLink;
 		private string questionPath;
 

@@ -14,7 +14,7 @@ namespace BackEnd.Tests.Provider099
     public class SurveyMonkeyProviderTests : IDisposable
     {
         private const string Surveys = "{\"data\":[{\"id\":\"s1\",\"title\":\"Customer Feedback\"}],\"per_page\":50,\"page\":1,\"total\":1,\"links\":{}}";
-        private const string Responses = "{\"data\":[{\"id\":\"r1\",\"survey_id\":\"s1\",\"pages\":[{\"id\":\"p1\",\"questions\":["
+        private const string Responses = "{\"data\":[{\"id\":\"r1\",\"survey_id\":\"s1\",\"date_modified\":\"2024-02-01T00:00:00+00:00\",\"pages\":[{\"id\":\"p1\",\"questions\":["
             + "{\"id\":\"q1\",\"answers\":[{\"choice_id\":\"ch2\"}]},{\"id\":\"q2\",\"answers\":[{\"text\":\"Great service\"}]}]}]}],\"per_page\":50,\"page\":1,\"total\":1,\"links\":{}}";
         private const string Details = "{\"id\":\"s1\",\"page_count\":1,\"pages\":[{\"id\":\"p1\",\"title\":\"Page 1\",\"question_count\":2,\"questions\":["
             + "{\"id\":\"q1\",\"family\":\"single_choice\",\"subtype\":\"vertical\",\"position\":1,\"headings\":[{\"heading\":\"How satisfied are you?\"}],"
@@ -58,6 +58,8 @@ namespace BackEnd.Tests.Provider099
                             + "\"per_page\":2,\"page\":1,\"total\":3,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys?page=2&per_page=2\"}}");
                 case "/v3/surveys/s1/responses/bulk":
                     return Json(200, Responses);
+                case "/v3/surveys/s1/responses/r1/details":
+                    return Json(200, Responses.Substring(9, Responses.IndexOf("],\"per_page") - 9));
                 case "/v3/surveys/s1/details":
                     return Json(200, matrixDetails ? MatrixDetails : Details);
                 default:
@@ -143,6 +145,23 @@ namespace BackEnd.Tests.Provider099
             Assert.Equal(new[] {
                 "QuestionId=q3,ChoiceText=Bad,ChoiceWeight=1,RowText=Speed", "QuestionId=q3,ChoiceText=Bad,ChoiceWeight=1,RowText=Price",
                 "QuestionId=q3,ChoiceText=Good,ChoiceWeight=2,RowText=Speed", "QuestionId=q3,ChoiceText=Good,ChoiceWeight=2,RowText=Price" }, rows);
+        }
+
+        [Fact]
+        public void AKeyOrInputTakesThePathOnlyFromAnEqualityEveryRowMeets()
+        {
+            Li connection = Connect();
+
+            foreach (string where in new[] { "", " WHERE SurveyId <> 'sv-91'", " WHERE SurveyId = 's1' OR SurveyId = 's2'", " WHERE SurveyId IN ('s1')" })
+                Assert.Equal("The input Id or SurveyId is required: give it by an equality (=) that every row must meet.",
+                    Assert.Throws<YL>(() => Query(connection, "SELECT Id FROM Collectors" + where)).Message);
+            Assert.Empty(server.Requests);
+            Assert.Equal(new[] { "Id=c2,SurveyId=s1" }, Query(connection, "SELECT Id, SurveyId FROM Collectors WHERE SurveyId = 's1' AND Id = 'c2'"));
+            Assert.Equal(new[] { "Id=c1", "Id=c2" }, Query(connection, "SELECT Id FROM Collectors WHERE SurveyId = 's1' AND Id IN ('c1', 'c2')"));
+            Assert.All(server.Requests, r => Assert.StartsWith("/v3/surveys/s1/collectors?page=", r.PathAndQuery));
+            // A single response is read by its id; the condition that request does not send is applied to its rows.
+            Assert.Equal(new[] { "RespondentId=r1,QuestionId=q2" }, Query(connection, "SELECT RespondentId, QuestionId FROM CustomerFeedback_Responses WHERE RespondentId = 'r1' AND QuestionId = 'q2'"));
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/responses/r1/details");
         }
 
         [Fact]
