@@ -143,13 +143,15 @@ namespace bz220n
 				foreach (SqlColumn column in sql.GetColumns()) {
 					count |= column is SqlFormulaColumn && pq.Np(column.GetColumnName(), "COUNT");
 				}
+				// The service's total comes as the one row "count" (CaU.c()); otherwise the rows are counted.
+				count &= rows.Count > 0 && rows[0].Ab("count", 0) != null && Array.TrueForAll(rows[0].Names(), n => n.StartsWith("__") || pq.Np(n, "count") || pq.Np(n, "rows@next"));
 				for (string next = rows.Count == 0 ? null : rows[rows.Count - 1].Ab("rows@next", 0); next != null && !count; next = rows.Count == 0 ? null : rows[rows.Count - 1].Ab("rows@next", 0)) {
 					rows[rows.Count - 1].My("rows@next");
 					XoC page = input.Mw();
 					page.Ag("rows@next", next);
 					rows.AddRange(Run(operation, page, query));
 				}
-				return Selected(sql, rows);
+				return Selected(sql, rows, count);
 			}
 			int affected = -1;
 			List<string> names = new List<string>();
@@ -165,9 +167,15 @@ namespace bz220n
 			return new Rows(returned.ToArray(), names.ToArray(), rows, affected < 0 ? rows.Count : affected);
 		}
 
-		/// <summary>The rows of a SELECT with the columns it names: all of the table's for *, the total for COUNT.</summary>
-		private IResultSet Selected(SqlStatement sql, List<XoC> rows) {
+		/// <summary>
+		/// The rows of a SELECT, of the table's columns in their types, through the engine's row filter (the WHERE, ORDER BY,
+		/// OFFSET/LIMIT, columns and COUNT the service may not have taken); the service's total for a count it answered.
+		/// </summary>
+		private IResultSet Selected(SqlStatement sql, List<XoC> rows, bool count) {
 			EvdeFen.Sql.ColumnInfo[] all = GetColumns(null, null, sql.GetTableName(), null);
+			if (!count) {
+				return RowFilter.Apply(all, rows.ConvertAll(row => Array.ConvertAll(all, c => RowFilter.Typed(row.Ab(c.GetColumnName(), 0), c.GetDataType()))), (SqlQueryStatement)sql, -1);
+			}
 			List<EvdeFen.Sql.ColumnInfo> selected = new List<EvdeFen.Sql.ColumnInfo>();
 			List<string> keys = new List<string>();
 			foreach (SqlColumn column in sql.GetColumns()) {
@@ -262,7 +270,7 @@ namespace bz220n
 
 			public void Close() { }
 			public EvdeFen.Sql.ColumnInfo[] GetMetadata() { return columns; }
-			public object GetValue(int colIndex) { return rows[position].Ab(keys[colIndex], 0); }
+			public object GetValue(int colIndex) { return RowFilter.Typed(rows[position].Ab(keys[colIndex], 0), columns[colIndex].GetDataType()); }
 			public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 			public int GetColumnCount() { return columns.Length; }
 			public int GetRowsAffected() { return affected; }
@@ -274,29 +282,12 @@ namespace bz220n
 	}
 
 	/// <summary>
-	/// The layer that checks a SELECT with the provider's query evaluation (DbOptions.QueryEvaluation, CaH): a query
-	/// whose WHERE or ORDER BY the service can't take is refused, since no part holds an evaluator that would apply
-	/// them to the rows.
+	/// The layer of the provider's query evaluation (DbOptions.QueryEvaluation, CaH); it passes every call on: what of a
+	/// WHERE or ORDER BY the service can't take is applied to the rows by the bottom layer (apZ, RowFilter).
 	/// </summary>
 	internal class XBH : ProxyIDataAccess
 	{
-		private readonly IDataConnection connection;
-
 		public XBH(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = connection;
-		}
-
-		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
-			SQLQuery query = statement.GetQuery();
-			Type evaluation = connection.GetDbOption(DbOptions.QueryEvaluation) as Type;
-			if (query.GetQuery().GetStatementType() == StatementType.SELECT && evaluation != null) {
-				IQueryEvaluation check = (IQueryEvaluation)Activator.CreateInstance(evaluation, true);
-				check.SetConnection(connection);
-				if (check.CanExecute(query).GetResultInfo() != ResultInfo.Complete) {
-					throw new mo("500", "The query [" + query.GetQuery().GetOriginal() + "] has criteria or an ordering that Magento can't take.");
-				}
-			}
-			return base.ExecuteQuery(statement, commandParameters, behavior);
 		}
 	}
 

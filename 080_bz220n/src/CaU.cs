@@ -19,6 +19,7 @@ namespace bz220n
 		private bool countOnly = false;
 		private int pageSize = 100;
 		private bool pathLookup = true;
+		private int orDepth = 0;
 		private afe <afe <CaV>> filterGroups = new afe <afe <CaV>>();
 		private Xqq nestLevels = new Xqq ();
 		internal afe <po> ctq = new afe <po>();
@@ -92,6 +93,7 @@ namespace bz220n
 			{
 				throw CXN.i("500", "This table does not support {0} statement", new object[]{"UPDATE"});
 			}
+			RequireKeyOnly ("UPDATE");
 			string result = eN.j (urlParams, urlNames, true);
 			return result;
 		}
@@ -137,6 +139,21 @@ namespace bz220n
 			return result;
 		}
 
+		/// <summary>
+		/// An UPDATE or DELETE addresses one record by its keys: a WHERE with anything but AND-joined equalities on key or
+		/// path columns (which would not be checked on the record) is refused.
+		/// </summary>
+		private void RequireKeyOnly(string kind)
+		{
+			EvdeFen.Sql.SqlConditionNode rest = EvdeFen.Sql.RowFilter.Without (statement.GetCriteria (), crit => {
+				EvdeFen.Sql.ColumnInfo col = crit.GetLeft () is EvdeFen.Sql.SqlColumn ? columnResolver.q (((EvdeFen.Sql.SqlColumn)crit.GetLeft ()).GetColumnName ()) : null;
+				return col != null && crit.GetOperator () == EvdeFen.Sql.ComparisonType.EQUAL && (col.GetIsKey () || pq.NA (col.GetExtraInfo ("OTHER:PATHPARAMETER"), false));
+			});
+			if (rest != null || urlParams.AF () == 0) {
+				throw CXN.i ("500", "{0} takes only equalities on the key columns (joined by AND) in its WHERE.", new object[]{ kind });
+			}
+		}
+
 		private void RequireColumn(string name)
 		{
 			bool foundName = false;
@@ -157,7 +174,6 @@ namespace bz220n
 			// B must run before the addresses are chosen: it fills urlParams, which pick the path
 			// and supply the delete id.
 			bool supported = B ((EvdeFen.Sql.SqlExpression)statement.GetCriteria ());
-			countOnly = IsCountQuery ();
 			
 			string[] urlNames = (t.Equals (EvdeFen.Sql.StatementType.SELECT)) ?
 			                    pq.dg (((EvdeFen.Sql.TableInfo)table).GetExtraInfo ("OTHER:SELECTURL"), ";") : pq.dg (((EvdeFen.Sql.TableInfo)table).GetExtraInfo ("OTHER:DELETEURL"), ";");
@@ -165,8 +181,8 @@ namespace bz220n
 				throw CXN.i ("500", "This table does not support {0} statement", new object[]{eN.qq (t)});
 			}
 			if (t==EvdeFen.Sql.StatementType.DELETE) {
-				// DELETE reads the first URL parameter without a check, so a DELETE with no usable
-				// WHERE filter fails here.
+				// DELETE reads the first URL parameter, which RequireKeyOnly leaves to be a key.
+				RequireKeyOnly ("DELETE");
 				deleteId = ((po)urlParams.Cg (0)).O;
 			}
 			string thisPath = eN.Rc(urlParams, urlNames);
@@ -177,6 +193,8 @@ namespace bz220n
 					pathLookup = false;
 				}
 			}
+			// The service's total_count is the answer only when it filtered by the whole WHERE.
+			countOnly = IsCountQuery () && !pathLookup && (supported || statement.GetCriteria () == null);
 			string urlPath;
 			
 			
@@ -266,6 +284,7 @@ namespace bz220n
 				} else if (logicOp == EvdeFen.Sql.SqlLogicalOperator.Or) {
 					// Under OR only plain criteria or further ORs keep support; a nested AND
 					// inside an OR cannot be expressed as one group.
+					orDepth++;
 					bool rightSupported = condExpr.GetRight () is EvdeFen.Sql.SqlCriteria ||
 					                      (condExpr.GetRight() is EvdeFen.Sql.SqlCondition &&
 						((EvdeFen.Sql.SqlCondition)condExpr.GetRight()).GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.Or);
@@ -277,11 +296,12 @@ namespace bz220n
 						((EvdeFen.Sql.SqlCondition)condExpr.GetLeft ()).GetLogicOp () == EvdeFen.Sql.SqlLogicalOperator.Or);
 					
 					parsedLeft = V (condExpr.GetLeft (), nestLevel, (supported) ? leftSupported : false, depth + 1);
+					orDepth--;
 				}
 				return (parsedRight && parsedLeft);
 			} else if (expr is EvdeFen.Sql.SqlConditionNot) {
-				return V (((EvdeFen.Sql.SqlConditionNot)expr).GetCondition (), nestLevel,
-					supported, depth + 1);
+				// A NOT is not sent (nor its keys taken): it is applied to the rows.
+				return false;
 			} else if (expr is EvdeFen.Sql.SqlConditionExists || 
 				expr is EvdeFen.Sql.SqlConditionInSelect) {
 				
@@ -324,7 +344,12 @@ namespace bz220n
 							rightVal = right.j;
 						}
 					}
-					if (colInfo.GetIsKey ()) {
+					// A key or input takes the path only from an equality that every row must meet.
+					bool everyRow = orDepth == 0 && crit.GetOperator () == EvdeFen.Sql.ComparisonType.EQUAL;
+					if (!everyRow && pq.NA (colInfo.GetExtraInfo ("OTHER:PATHPARAMETER"), false)) {
+						throw CXN.i ("500", "The input column {0} takes only an equality joined by AND.", new object[]{ colInfo.GetColumnName () });
+					}
+					if (colInfo.GetIsKey () && everyRow) {
 						string name = colInfo.GetExtraInfo ("OTHER:SELECTPARAM");
 						// When an ItemId key has productSku as its select parameter, the resolved
 						// parameter name is used instead.
@@ -334,7 +359,9 @@ namespace bz220n
 						keyParam = new po (name, rightVal);
 						ctq.Add (keyParam);
 					}
-					urlParams.Add (new po (pq.yj (colName, "_", ""), rightVal, pq.Lx (left.j), sqlOperator));
+					if (everyRow) {
+						urlParams.Add (new po (pq.yj (colName, "_", ""), rightVal, pq.Lx (left.j), sqlOperator));
+					}
 	
 					AddFilter (nestLevel, new CaV (colInfo, rightVal, sqlOperator));
 					return true;

@@ -23,7 +23,8 @@ internal class CaZ : Caq, TC, UC {
   public void lz (XNT context) {
   this.d(context);
 
-  this.limit = this.R.GetSelect().GetLimit();
+  // The LIMIT is applied to the rows (with the WHERE and ORDER BY the service may not take), so every page is read.
+  this.limit = -1;
 
   this.cta = eN.q(this.c, this.B, true);
   this.p.h(this.cta);

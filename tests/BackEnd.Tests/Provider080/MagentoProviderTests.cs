@@ -22,8 +22,13 @@ namespace BackEnd.Tests.Provider080
             IResultSet result = Execute(connection, sql, parameters);
             List<string[]> rows = new List<string[]>();
             while (result.Next())
-                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
+                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => Text(result.GetValue(index))).ToArray());
             return rows;
+        }
+
+        private static string Text(object value)
+        {
+            return value is System.DateTime ? ((System.DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private static IResultSet Execute(Gf connection, string sql, params QueryParameter[] parameters)
@@ -59,6 +64,32 @@ namespace BackEnd.Tests.Provider080
                     + "&searchCriteria[filter_groups][0][filters][0][value]=Strive Bag&searchCriteria[filter_groups][0][filters][0][condition_type]=eq", search.PathAndQuery);
                 Assert.Equal("Bearer TOKEN1", search.Headers["Authorization"]);
                 Assert.Equal(new[] { "MB-02", "Strive Bag", "32.5", "2024-01-02 03:04:05", "50" }, rows.Single());
+            }
+        }
+
+        [Fact]
+        public void TaxClassRowsMeetTheWholeStatementAndTheKeyTakesThePathOnlyFromAnEquality()
+        {
+            Dictionary<string, string> classes = new[] { "31 Retail CUSTOMER", "32 Taxable PRODUCT", "33 Wholesale CUSTOMER", "34 Shipping PRODUCT" }
+                .Select(line => line.Split(' ')).ToDictionary(part => part[0], part => "{'class_id':" + part[0] + ",'class_name':'" + part[1] + "','class_type':'" + part[2] + "'}");
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, classes)))
+            {
+                Gf connection = Connect(server, ";PageSize=2;RowScanDepth=2");
+
+                Assert.Equal(new[] { "31", "33" }, Run(connection, "SELECT ClassId FROM TaxClass WHERE NOT ClassType = 'PRODUCT'").Select(row => row[0]));
+                Assert.Equal(new[] { "34", "33" }, Run(connection, "SELECT ClassId FROM TaxClass WHERE ClassId > 32 ORDER BY ClassName").Select(row => row[0]));
+                Assert.Equal(new[] { "33", "31" }, Run(connection, "SELECT ClassId AS Id FROM TaxClass WHERE ClassId IN (31, 33) ORDER BY 1 DESC").Select(row => row[0]));
+                Assert.DoesNotContain(server.Requests, request => request.PathAndQuery.Contains("/taxClasses/3"));
+                Assert.Equal(new[] { "Taxable" }, Run(connection, "SELECT ClassName FROM TaxClass ORDER BY ClassId LIMIT 1 OFFSET 1").Single());
+                Assert.Equal(new[] { "3" }, Run(connection, "SELECT COUNT(*) FROM TaxClass WHERE NOT ClassName = 'Retail'").Single());
+                Assert.Equal(new[] { "2" }, Run(connection, "SELECT COUNT(*) FROM TaxClass WHERE ClassType = 'CUSTOMER'").Single());
+                IResultSet one = Execute(connection, "SELECT ClassId, ClassName FROM TaxClass WHERE ClassId = 32 AND ClassType = 'PRODUCT'");
+                Assert.True(one.Next());
+                Assert.Equal(new object[] { 32, "Taxable" }, new[] { one.GetValue(0), one.GetValue(1) });
+                Assert.False(one.Next());
+                Assert.StartsWith("/rest/default/V1/taxClasses/32?", server.Requests.Last().PathAndQuery);
+                Assert.Empty(Run(connection, "SELECT ClassId FROM TaxClass WHERE ClassId = 32 AND ClassType = 'CUSTOMER'"));
+                Assert.ThrowsAny<System.Exception>(() => Execute(connection, "SELECT ClassId, Colour FROM TaxClass"));
             }
         }
 
@@ -114,6 +145,22 @@ namespace BackEnd.Tests.Provider080
                 Assert.Equal("{\"product\":{\"id\":1,\"sku\":\"MB-01\",\"name\":\"Joust Bag\",\"price\":30,\"created_at\":\"2024-01-02 03:04:05\","
                     + "\"extension_attributes\":{\"website_ids\":[1]},\"custom_attributes\":[{\"attribute_code\":\"color\",\"value\":\"49\"}]}}", put.Body);
                 Assert.Equal(1, result.GetRowsAffected());
+            }
+        }
+
+        [Fact]
+        public void AWriteWhoseWhereIsMoreThanItsKeyIsRefusedBeforeAnyChange()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                Gf connection = Connect(server);
+
+                Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' AND Name = 'Strive Bag'"));
+                Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' OR Sku = 'MB-02'"));
+                mo error = Assert.ThrowsAny<mo>(() => Execute(connection, "UPDATE Products SET Price = 1 WHERE Sku IN ('MB-01', 'MB-02')"));
+
+                Assert.Equal("UPDATE takes only equalities on the key columns (joined by AND) in its WHERE.", error.Message);
+                Assert.DoesNotContain(server.Requests, request => request.Method == "DELETE" || request.Method == "PUT");
             }
         }
 
