@@ -287,26 +287,36 @@ namespace bp220M
             }
         }
 
-        /// <summary>Collects the values the criteria compares column to with = (under AND and OR).</summary>
-        public static void Q(EvdeFen.Sql.SqlConditionNode criteria, vbm<string> values, string column)
+        /// <summary>
+        /// Collects the values that every row meeting the criteria has in column (from =, IN, an AND with such a side,
+        /// an OR of such sides); false, with none collected, where the criteria does not bound the column so.
+        /// </summary>
+        public static bool Q(EvdeFen.Sql.SqlConditionNode criteria, vbm<string> values, string column)
         {
             EvdeFen.Sql.SqlCondition condition = criteria as EvdeFen.Sql.SqlCondition;
             if (condition != null)
             {
-                Q(condition.GetLeft(), values, column);
-                Q(condition.GetRight(), values, column);
-                return;
+                vbm<string> leftValues = new vbm<string>(), rightValues = new vbm<string>();
+                bool and = condition.GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.And;
+                bool leftBound = Q(condition.GetLeft(), leftValues, column), rightBound = Q(condition.GetRight(), rightValues, column);
+                if (and ? !(leftBound || rightBound) : !(leftBound && rightBound)) return false;
+                foreach (string value in (leftBound ? leftValues : rightValues)) if (!values.Contains(value)) values.Add(value);
+                if (!and) foreach (string value in rightValues) if (!values.Contains(value)) values.Add(value);
+                return true;
             }
             EvdeFen.Sql.SqlCriteria comparison = criteria as EvdeFen.Sql.SqlCriteria;
-            if (comparison == null || comparison.GetOperator() != EvdeFen.Sql.ComparisonType.EQUAL) return;
+            if (comparison == null || (comparison.GetOperator() != EvdeFen.Sql.ComparisonType.EQUAL && comparison.GetOperator() != EvdeFen.Sql.ComparisonType.IN)) return false;
             EvdeFen.Sql.SqlColumn left = comparison.GetLeft() as EvdeFen.Sql.SqlColumn;
-            EvdeFen.Sql.SqlValueExpression right = comparison.GetRight() as EvdeFen.Sql.SqlValueExpression;
-            if (left != null && right != null && Ad.su(left.GetColumnName(), column))
+            EvdeFen.Sql.SqlExpressionList list = comparison.GetRight() as EvdeFen.Sql.SqlExpressionList;
+            EvdeFen.Sql.SqlExpression[] rights = list != null ? list.GetExprList().ToArray(typeof(EvdeFen.Sql.SqlExpression)) : new[] { comparison.GetRight() };
+            if (left == null || !Ad.su(left.GetColumnName(), column) || !System.Array.TrueForAll(rights, right => right is EvdeFen.Sql.SqlValueExpression)) return false;
+            foreach (EvdeFen.Sql.SqlExpression right in rights)
             {
                 Fw value = new Fw();
-                t(right, value);
-                values.Add(value.a);
+                t((EvdeFen.Sql.SqlValueExpression)right, value);
+                if (!values.Contains(value.a)) values.Add(value.a);
             }
+            return true;
         }
 
         /// <summary>
@@ -441,7 +451,7 @@ namespace bp220M
         /// The statement's LIMIT where the service's rows are the statement's rows, else -1 (all pages are read): a
         /// WHERE, ORDER BY, OFFSET or COUNT is applied to the rows after (RowFilter).
         /// </summary>
-        protected static int Limit(EvdeFen.Sql.SqlQueryStatement select)
+        protected internal static int Limit(EvdeFen.Sql.SqlQueryStatement select)
         {
             bool counted = false;
             foreach (EvdeFen.Sql.SqlColumn column in select.GetColumns()) counted |= column is EvdeFen.Sql.SqlFormulaColumn && Ad.su(column.GetColumnName(), "COUNT");

@@ -150,8 +150,8 @@ namespace bp220M {
             
 			private string AddSelectParameters(EvdeFen.Sql.SqlSelectStatement statement) {
 				string table = statement.GetTableName();
-                // Invoices and disputes take the limit as page_size, all other tables as count
-                if (statement.GetLimit() > 0) {
+                // Invoices and disputes take the limit as page_size, all other tables as count, where the service's rows are the statement's rows
+                if (IvN.Limit(statement) > 0) {
 					if ((Ad.su(table, "invoices") || Ad.su(table, "disputes"))) {
 						queryParameters.b("page_size", new Imm.oB("page_size", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
 					} else {
@@ -183,7 +183,8 @@ namespace bp220M {
 						Fw left = new Fw();
 						Fw right = new Fw();
 						pj.U(criteria, left, right, columns, comparison, "other:internalname");
-						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown)) {
+						// A range goes out only as a date's start or end field; other conditions are applied to the rows
+						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown && (comparison == EvdeFen.Sql.ComparisonType.EQUAL || (left.d.GetExtraInfo("other:endfield") != null && (left.d.GetDataType() == 5 || left.d.GetDataType() == 6))))) {
 							if (Ad.dw(right.a).Equals(false)) {
 								if ((left.d != null)) {
 									Imm.oB parameter = new Imm.oB();

@@ -144,6 +144,45 @@ namespace BackEnd.Tests.Provider085
         }
 
         [Fact]
+        public void Select_KeysAndFiltersGoOutOnlyFromEqualities_RangesApplyToTheRows()
+        {
+            Func<string, string, string> arg = (query, name) => query.Split('&').Where(pair => pair.StartsWith(name + "=")).Select(pair => Uri.UnescapeDataString(pair.Substring(name.Length + 1))).FirstOrDefault();
+            Func<string, string, string, string[], LocalHttpServer.Reply> page = (list, path, query, items) =>
+            {
+                int size = int.Parse(arg(query, "page_size") ?? arg(query, "count") ?? "2"), number = int.Parse(arg(query, "page") ?? "1");
+                string next = number * size < items.Length ? ",\"links\":[{\"rel\":\"next\",\"href\":\"http://x.test" + path + "?page=" + (number + 1) + "&page_size=" + size + "\"}]" : "";
+                return Json("{\"" + list + "\":[" + string.Join(",", items.Skip((number - 1) * size).Take(size)) + "]" + next + "}");
+            };
+            string[] products = { "PROD-A", "PROD-B", "PROD-C", "PROD-D", "PROD-E" };
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                string path = request.PathAndQuery.Split('?')[0], query = request.PathAndQuery.Split('?').Last();
+                if (path == "/v1/billing/plans")
+                    return page("plans", path, query, products.Where(p => arg(query, "product_id") == null || p == arg(query, "product_id")).Select(p => "{\"id\":\"P-" + p.Last() + "\",\"product_id\":\"" + p + "\",\"name\":\"" + (p == "PROD-B" ? "Banana" : "Other") + "\"}").ToArray());
+                if (path == "/v1/customer/disputes")
+                    return page("items", path, query, new[] { "D1:01", "D2:02", "D3:03", "D4:04" }.Where(d => string.CompareOrdinal("2024-" + d.Substring(3) + "-10", arg(query, "start_time") ?? "") >= 0).Select(d => "{\"dispute_id\":\"" + d.Substring(0, 2) + "\",\"create_time\":\"2024-" + d.Substring(3) + "-10T00:00:00.000Z\"}").ToArray());
+                string id = path.Split('/').Last();
+                return path.StartsWith("/v2/invoicing/invoices/") ? Json("{\"id\":\"" + id + "\",\"status\":\"PAID\"}") : Json("{\"name\":\"RESOURCE_NOT_FOUND\",\"message\":\"The specified resource does not exist.\"}", 404);
+            }))
+            {
+                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+
+                Assert.Equal(new[] { "P-D", "P-E" }, Query(connection, "SELECT Id FROM Plans WHERE ProductId > 'PROD-C'").Select(row => row[0]));
+                Assert.Equal(new[] { "P-D", "P-E" }, Query(connection, "SELECT Id FROM Plans WHERE Id > 'P-C'").Select(row => row[0]));
+                Assert.Equal(new[] { "/v1/billing/plans?", "/v1/billing/plans?page=2&page_size=2", "/v1/billing/plans?page=3&page_size=2" }, server.Requests.Skip(3).Select(request => request.PathAndQuery));
+                Assert.Equal(new[] { "D1", "D2" }, Query(connection, "SELECT DisputeId FROM Disputes WHERE CreatedTime < '2024-03-01'").Select(row => row[0]));
+                Assert.Equal(new[] { "D3", "D4" }, Query(connection, "SELECT DisputeId FROM Disputes WHERE NOT CreatedTime < '2024-03-01'").Select(row => row[0]));
+                int before = server.Requests.Count;
+                Assert.Equal(new[] { "P-B" }, Query(connection, "SELECT Id FROM Plans WHERE Name = 'Banana' LIMIT 1").Select(row => row[0]));
+                Assert.Equal(new[] { "/v1/billing/plans?", "/v1/billing/plans?page=2&page_size=2", "/v1/billing/plans?page=3&page_size=2" }, server.Requests.Skip(before).Select(request => request.PathAndQuery));
+                before = server.Requests.Count;
+                Assert.Equal(new[] { "INV1", "INV3" }, Query(connection, "SELECT Id FROM Invoices WHERE Id IN ('INV1', 'INV3', 'INV1')").Select(row => row[0]));
+                Assert.Equal(new[] { "/v2/invoicing/invoices/INV1", "/v2/invoicing/invoices/INV3" }, server.Requests.Skip(before).Select(request => request.PathAndQuery.Split('?')[0]));
+                Assert.Equal("Those columns are required : id", Assert.ThrowsAny<eH>(() => Query(connection, "SELECT Id FROM SaleDetails WHERE Id = 'S1' OR State = 'completed'")).Message);
+            }
+        }
+
+        [Fact]
         public void Select_WithoutTheKeyItsPathNeeds_IsRefused()
         {
             sT connection = new sT("BaseURL=http://localhost:1/;OAuthAccessToken=T");
