@@ -50,12 +50,21 @@ namespace bj220w {
                 return Write(Table(tableName), sql);
             }
             Dictionary<string, string> inputs = Inputs(sql.GetCriteria());
-            CheckRequiredInputs(tableName, inputs);
             JiraTables.Def table = Table(tableName);
+            // No input column given through ANDs: one under an OR of its equalities or an IN is read for each of its values.
+            string column = null;
+            List<string> values = null;
+            foreach (string[] each in Array.Exists(table.Columns, c => c[1] == null && inputs.ContainsKey(c[0])) ? new string[0][] : table.Columns) {
+                if (each[1] == null && values == null && (values = Values(sql.GetCriteria(), each[0])) != null) {
+                    inputs[column = each[0]] = values[0];
+                }
+            }
+            CheckRequiredInputs(tableName, inputs);
+            ColumnInfo[] columns = connection.GetColumns(null, null, table.Name);
             int pageSize = int.Parse(connection.GetConnectionProperty("Pagesize") ?? "100");
             List<object[]> rows = new List<object[]>();
-            for (int startAt = 0; ; ) {
-                string answer = Get(table.Search ? table.Path + SearchRequest(table, sql, pageSize, startAt) : Path(table.Path, inputs));
+            for (int startAt = 0, read = 0; ; ) {
+                string answer = Get(table.Search ? table.Path + SearchRequest(table, sql, pageSize, startAt, column, column == null ? null : inputs[column]) : Path(table.Path, inputs));
                 JToken root = JToken.Parse(answer);
                 JToken items = string.IsNullOrEmpty(table.Array) ? root : root[table.Array];
                 int before = rows.Count;
@@ -63,18 +72,22 @@ namespace bj220w {
                     object[] row = new object[table.Columns.Length];
                     for (int i = 0; i < row.Length; i++) {
                         string input;
-                        JToken value = table.Columns[i][1] == null ? (inputs.TryGetValue(table.Columns[i][0], out input) ? input : null) : item.SelectToken(table.Columns[i][1]);
-                        row[i] = value == null || value.Type == JTokenType.Null ? null : value.ToString();
+                        JToken value = table.Columns[i][1] == null ? null : item.SelectToken(table.Columns[i][1]);
+                        row[i] = table.Columns[i][1] == null ? (inputs.TryGetValue(table.Columns[i][0], out input) ? input : null) : value == null || value.Type == JTokenType.Null ? null : RowFilter.Typed(value.ToString(), columns[i].GetDataType());
                     }
                     rows.Add(row);
                 }
                 startAt += rows.Count - before;
                 int? total = table.Search ? (int?)root["total"] : null;
                 if (!table.Search || rows.Count == before || (bool?)root["isLast"] == true || (total == null ? rows.Count - before < pageSize : startAt >= total)) {
-                    break;
+                    if (values == null || ++read == values.Count) {
+                        break;
+                    }
+                    inputs[column] = values[read];
+                    startAt = 0;
                 }
             }
-            return RowFilter.Apply(new JiraResultSet(connection.GetColumns(null, null, table.Name), rows, -1), (SqlQueryStatement)sql);
+            return RowFilter.Apply(new JiraResultSet(columns, rows, -1), (SqlQueryStatement)sql);
         }
 
         private static JiraTables.Def Table(string tableName) {
@@ -89,9 +102,13 @@ namespace bj220w {
         /// An INSERT, UPDATE or DELETE: the part's executor of the statement (OyR inserts, Oyy updates and
         /// deletes) writes its request with the request builder (OyW), and the part's runner (Fm) sends it here
         /// and hands the answer's rows back (an insert's new id and key). The rows affected are the requests
-        /// the service answered.
+        /// the service answered. An UPDATE or DELETE names its issue by one Key or Id equality, its whole WHERE.
         /// </summary>
         private IResultSet Write(JiraTables.Def table, SqlStatement sql) {
+            SqlCriteria key = sql.GetCriteria() as SqlCriteria;
+            if (sql.GetStatementType() != StatementType.INSERT && (key == null || key.GetOperator() != ComparisonType.EQUAL || !JiraTables.IsOneOf(key.GetResolvedLeftName(), "Key", "Id") || !(key.GetRight() is SqlValueExpression))) {
+                throw new uT("JiraService", "An UPDATE or DELETE of " + table.Name + " takes one row by its key: WHERE Key = value (or Id = value), and no other condition.");
+            }
             NZu executor = sql.GetStatementType() == StatementType.INSERT ? (NZu)new OyR() : new Oyy();
             executor.I = table.Name;
             executor.h = "rest/api/2/";
@@ -104,14 +121,15 @@ namespace bj220w {
             VgA task = new VgA(runner, new NWc(), executor, null);
             task.xP();
             List<object[]> rows = new List<object[]>();
+            ColumnInfo[] columns = connection.GetColumns(null, null, table.Name);
             foreach (NLB answer in task.xl()) {
                 object[] row = new object[table.Columns.Length];
                 for (int i = 0; i < row.Length; i++) {
-                    row[i] = answer.Hn(table.Columns[i][1]);
+                    row[i] = RowFilter.Typed(answer.Hn(table.Columns[i][1]), columns[i].GetDataType());
                 }
                 rows.Add(row);
             }
-            return new JiraResultSet(connection.GetColumns(null, null, table.Name), rows, runner.sent);
+            return new JiraResultSet(columns, rows, runner.sent);
         }
 
         /// <summary>The part's rule: a table listed in JiraRequiredInputs needs one of its input columns in the WHERE.</summary>
@@ -135,7 +153,7 @@ namespace bj220w {
             tracker.Validate();
         }
 
-        /// <summary>The values that the WHERE gives columns (column = value, joined by AND).</summary>
+        /// <summary>The values that the WHERE gives columns (column = value, joined by AND, where every row must meet it).</summary>
         private static Dictionary<string, string> Inputs(SqlConditionNode node) {
             Dictionary<string, string> inputs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             Collect(node, inputs);
@@ -145,6 +163,9 @@ namespace bj220w {
         private static void Collect(SqlConditionNode node, Dictionary<string, string> inputs) {
             SqlCondition condition = node as SqlCondition;
             if (condition != null) {
+                if (condition.GetLogicOp() == SqlLogicalOperator.Or) {
+                    return;
+                }
                 Collect(condition.GetLeft(), inputs);
                 Collect(condition.GetRight(), inputs);
                 return;
@@ -155,14 +176,49 @@ namespace bj220w {
             }
         }
 
+        /// <summary>The values of a column under an OR of its equalities or an IN list, joined to the WHERE by AND; else null.</summary>
+        private static List<string> Values(SqlConditionNode node, string column) {
+            SqlCondition condition = node as SqlCondition;
+            if (condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
+                return Values(condition.GetLeft(), column) ?? Values(condition.GetRight(), column);
+            }
+            List<string> values = new List<string>();
+            return Either(node, column, values) ? values : null;
+        }
+
+        private static bool Either(SqlConditionNode node, string column, List<string> values) {
+            SqlCondition condition = node as SqlCondition;
+            if (condition != null) {
+                return condition.GetLogicOp() == SqlLogicalOperator.Or && Either(condition.GetLeft(), column, values) && Either(condition.GetRight(), column, values);
+            }
+            SqlCriteria criteria = node as SqlCriteria;
+            bool list = criteria != null && criteria.GetOperator() == ComparisonType.IN && criteria.GetRight() is SqlExpressionList;
+            if (criteria == null || !string.Equals(criteria.GetResolvedLeftName(), column, StringComparison.OrdinalIgnoreCase) || !list && criteria.GetOperator() != ComparisonType.EQUAL) {
+                return false;
+            }
+            foreach (SqlExpression item in list ? (IEnumerable<SqlExpression>)((SqlExpressionList)criteria.GetRight()).GetExprList() : new[] { criteria.GetRight() }) {
+                if (!(item is SqlValueExpression)) {
+                    return false;
+                }
+                if (!values.Contains(((SqlValueExpression)item).GetParameterValueAsString())) {
+                    values.Add(((SqlValueExpression)item).GetParameterValueAsString());
+                }
+            }
+            return true;
+        }
+
         /// <summary>
         /// The request of a page of a statement's rows, as the part's request builder (OyW) writes it: for issues the
-        /// fields of the table's columns and the JQL of the WHERE and ORDER BY, for users the group of the WHERE.
+        /// fields of the table's columns and the JQL of the WHERE and ORDER BY, for users the group of the WHERE
+        /// (or the input column's value of this read).
         /// </summary>
-        private string SearchRequest(JiraTables.Def table, SqlStatement sql, int pageSize, int startAt) {
+        private string SearchRequest(JiraTables.Def table, SqlStatement sql, int pageSize, int startAt, string input, string value) {
             OyW builder = Builder(table, sql);
             builder.Vm(table.Name == "Issues");
             builder.fW(sql);
+            if (input != null) {
+                builder.BP(new SqlCriteria(new SqlGeneralColumn(input), ComparisonType.EQUAL, new SqlValueExpression(SqlValue.Of(value))), new VBA<NZL>(), false);
+            }
             SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
             foreach (string[] column in table.Columns) {
                 columns.Add(new SqlGeneralColumn(column[0]));

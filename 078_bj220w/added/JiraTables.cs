@@ -68,7 +68,7 @@ namespace bj220w {
             }
             ColumnInfo[] columns = new ColumnInfo[def.Columns.Length];
             for (int i = 0; i < columns.Length; i++) {
-                columns[i] = new MetaInfo(i, catalog, schema, def.Name, def.Name, def.Columns[i][0], def.Columns[i][0], (int)DbType.String, 0, 2000, 0, 0, false, false, false, true, def.Extra == null || Array.IndexOf(def.Extra[i], "other:insertXPath") < 0, i == 0, false, null, def.Columns[i][1], def.Extra == null ? null : def.Extra[i]);
+                columns[i] = new MetaInfo(i, catalog, schema, def.Name, def.Name, def.Columns[i][0], def.Columns[i][0], (int)(def.Columns[i][0] == "Id" ? DbType.Int64 : DbType.String), 0, 2000, 0, 0, false, false, false, true, def.Extra == null || Array.IndexOf(def.Extra[i], "other:insertXPath") < 0, i == 0, false, null, def.Columns[i][1], def.Extra == null ? null : def.Extra[i]);
             }
             return columns;
         }

@@ -36,7 +36,7 @@ namespace BackEnd.Tests.Provider078
         {
             List<string[]> rows = new List<string[]>();
             while (result.Next())
-                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => (string)result.GetValue(index)).ToArray());
+                rows.Add(Enumerable.Range(0, result.GetColumnCount()).Select(index => result.GetValue(index)?.ToString()).ToArray());
             return rows;
         }
 
@@ -109,7 +109,7 @@ namespace BackEnd.Tests.Provider078
         {
             using (LocalHttpServer server = new LocalHttpServer(request =>
                 request.PathAndQuery == "/rest/api/2/project"
-                    ? Json("[{\"id\":\"1\",\"key\":\"EV\",\"name\":\"Evdefen\",\"projectTypeKey\":\"software\"},{\"id\":\"2\",\"key\":\"OPS\",\"name\":\"Operations\",\"projectTypeKey\":\"business\"},{\"id\":\"3\",\"key\":\"HR\",\"name\":\"People\",\"projectTypeKey\":\"business\"}]")
+                    ? Json("[{\"id\":\"9\",\"key\":\"EV\",\"name\":\"Evdefen\",\"projectTypeKey\":\"software\"},{\"id\":\"10\",\"key\":\"OPS\",\"name\":\"Operations\",\"projectTypeKey\":\"business\"},{\"id\":\"11\",\"key\":\"HR\",\"name\":\"People\",\"projectTypeKey\":\"business\"}]")
                 : request.PathAndQuery.StartsWith("/rest/api/2/search?")
                     ? Page(request, "issues", "{\"id\":\"11\",\"key\":\"EV-1\",\"fields\":{\"summary\":\"a\",\"status\":{\"name\":\"In Progress\"}}}", "{\"id\":\"12\",\"key\":\"EV-2\",\"fields\":{\"summary\":\"b\",\"status\":{\"name\":\"In Progress\"}}}", "{\"id\":\"13\",\"key\":\"EV-3\",\"fields\":{\"summary\":\"c\",\"status\":{\"name\":\"In Progress\"}}}")
                     : Page(request, "values", "{\"accountId\":\"a1\",\"displayName\":\"Ann\"}", "{\"accountId\":\"a2\",\"displayName\":\"Bob\"}", "{\"accountId\":\"a3\",\"displayName\":\"Cy\"}")))
@@ -120,6 +120,7 @@ namespace BackEnd.Tests.Provider078
                 Assert.Equal(new[] { "Name", "Key" }, projects.GetMetadata().Select(column => column.GetColumnName()));
                 Assert.Equal(new[] { new[] { "Evdefen", "EV" }, new[] { "Operations", "OPS" }, new[] { "People", "HR" } }, Read(projects));
                 Assert.Equal(new[] { new[] { "OPS" }, new[] { "HR" } }, Query(connection, "SELECT Key FROM Projects WHERE ProjectTypeKey = 'business'"));
+                Assert.Equal(new[] { new[] { "HR" }, new[] { "OPS" } }, Query(connection, "SELECT Key FROM Projects WHERE Id > 9 ORDER BY Id DESC"));
 
                 server.Requests.Clear();
                 Assert.Equal(new[] { new[] { "EV-1", "In Progress" }, new[] { "EV-2", "In Progress" }, new[] { "EV-3", "In Progress" } },
@@ -158,6 +159,35 @@ namespace BackEnd.Tests.Provider078
                 Assert.Equal(new[] { new[] { "EV-2" } }, Query(connection, "SELECT Key FROM Issues WHERE NOT (Summary LIKE 'a%') AND StatusName = 'Done'"));
                 Assert.Equal(new[] { "", "", "", "(summary !~ \"a*\" AND status = \"Done\")" },
                     server.Requests.Select(sent => Uri.UnescapeDataString(System.Text.RegularExpressions.Regex.Match(sent.PathAndQuery, "jql=([^&]*)").Groups[1].Value.Replace("+", " ")).Replace(" ORDER BY id ASC", "").Replace("ORDER BY id ASC", "")));
+            }
+        }
+
+        [Fact]
+        public void Select_InputUnderOrOrIn_ReadsEachValue_ElseIsRefused()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                request.PathAndQuery.StartsWith("/rest/api/2/issue/GRN-12/") ? Json("{\"watchers\":[{\"accountId\":\"a1\",\"displayName\":\"Ann\"},{\"accountId\":\"a2\",\"displayName\":\"Bob\"}]}")
+                : request.PathAndQuery.StartsWith("/rest/api/2/issue/GRN-13/") ? Json("{\"watchers\":[{\"accountId\":\"a3\",\"displayName\":\"Cy\"}]}")
+                : request.PathAndQuery.Contains("groupname=pickers") ? Page(request, "values", "{\"accountId\":\"a3\",\"displayName\":\"Cy\"}")
+                : Page(request, "values", "{\"accountId\":\"a1\",\"displayName\":\"Ann\"}", "{\"accountId\":\"a2\",\"displayName\":\"Bob\"}", "{\"accountId\":\"a4\",\"displayName\":\"Di\"}")))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl + ";Pagesize=2");
+
+                Assert.Equal(new[] { new[] { "a1", "GRN-12" }, new[] { "a2", "GRN-12" }, new[] { "a3", "GRN-13" } },
+                    Query(connection, "SELECT AccountId, IssueId FROM Watchers WHERE IssueId = 'GRN-12' OR IssueId = 'GRN-13'"));
+                Assert.Equal(new[] { new[] { "a2", "GRN-12" }, new[] { "a3", "GRN-13" } },
+                    Query(connection, "SELECT AccountId, IssueId FROM Watchers WHERE IssueId IN ('GRN-12', 'GRN-13') AND DisplayName <> 'Ann'"));
+                Assert.Empty(Query(connection, "SELECT AccountId FROM Watchers WHERE IssueId = 'GRN-12' AND IssueId = 'GRN-13'"));
+                Assert.Equal("At least IssueId must be specified in this SQL Query",
+                    Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT * FROM Watchers WHERE IssueId = 'GRN-12' OR DisplayName = 'Cy'")).Message);
+                Assert.Equal("At least IssueId must be specified in this SQL Query",
+                    Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT * FROM Watchers WHERE NOT (IssueId = 'GRN-12')")).Message);
+
+                server.Requests.Clear();
+                Assert.Equal(new[] { new[] { "Ann", "gardeners" }, new[] { "Bob", "gardeners" }, new[] { "Di", "gardeners" }, new[] { "Cy", "pickers" } },
+                    Query(connection, "SELECT DisplayName, GroupName FROM Users WHERE GroupName = 'gardeners' OR GroupName = 'pickers'"));
+                Assert.Equal(new[] { "/rest/api/2/group/member?groupname=gardeners&maxResults=2&startAt=0", "/rest/api/2/group/member?groupname=gardeners&maxResults=2&startAt=2",
+                    "/rest/api/2/group/member?groupname=pickers&maxResults=2&startAt=0" }, server.Requests.Select(sent => sent.PathAndQuery));
             }
         }
 
@@ -216,6 +246,21 @@ namespace BackEnd.Tests.Provider078
                 Assert.Equal(new[] { 1, 1, 1 }, new[] { inserted.GetRowsAffected(), updated.GetRowsAffected(), deleted.GetRowsAffected() });
                 Assert.Equal(new[] { "POST /rest/api/2/issue {\"fields\":{\"summary\":\"Sync stalls\"}}", "PUT /rest/api/2/issue/EV-8 {\"fields\":{\"summary\":\"Sync stalls at night\"}}", "DELETE /rest/api/2/issue/EV-8 " },
                     server.Requests.Select(sent => sent.Method + " " + sent.PathAndQuery + " " + sent.Body));
+            }
+        }
+
+        [Fact]
+        public void UpdateDelete_WithAWhereOtherThanOneKeyEquality_IsRefused()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 204 }))
+            {
+                Jira connection = new Jira("URL=" + server.BaseUrl);
+
+                foreach (string sql in new[] { "UPDATE Issues SET Summary = 'x' WHERE Key = 'EV-1' AND StatusName = 'Done'", "DELETE FROM Issues WHERE Key = 'EV-1' OR Key = 'EV-2'", "DELETE FROM Issues WHERE Summary = 'a'" })
+                    Assert.StartsWith("An UPDATE or DELETE of Issues takes one row by its key", Assert.ThrowsAny<Exception>(() => Run(connection, sql)).Message);
+                Assert.Empty(server.Requests);
+                Assert.Equal(1, Run(connection, "DELETE FROM Issues WHERE Id = 10").GetRowsAffected());
+                Assert.Equal("DELETE /rest/api/2/issue/10", server.Requests.Single().Method + " " + server.Requests.Single().PathAndQuery);
             }
         }
 
