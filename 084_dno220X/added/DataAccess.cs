@@ -19,7 +19,7 @@ namespace dno220X
             this.connection = (GA)connection;
         }
 
-        /// <summary>Runs a registered operation over the input (with the statement as "query"); returns the rows it sends.</summary>
+        /// <summary>Runs a registered operation over the input (with the statement as "query"); returns the rows it sends (of every page of a search).</summary>
         internal static List<qKl> Run(GA connection, string operation, qKl input, SqlParser query)
         {
             Type type = Bxl.U.p(operation);
@@ -31,10 +31,18 @@ namespace dno220X
             items["connection"] = connection;
             items["query"] = query;
             items["statestore"] = new fix();
-            items["pageprovider"] = new zy();
+            var pages = new zy();
+            items["pageprovider"] = pages;
             var rows = new Rows();
             var context = new qAx(input ?? new qKl(), items, rows);
             ((vi)Activator.CreateInstance(type)).ft(context);
+            // A search notes the service's next page (BBM, Bnd); each is read in turn until none is left.
+            for (string next = pages.Next(); next != null && operation == Prefix + "SELECT"; next = pages.Next())
+            {
+                pages.tP(null);
+                context.XG("rows@next", next);
+                ((vi)Activator.CreateInstance(type)).ft(context);
+            }
             return rows.List;
         }
 
@@ -104,7 +112,24 @@ namespace dno220X
                 if (string.IsNullOrEmpty(column.GetAlias()) && column is SqlGeneralColumn) column.SetAlias(column.GetColumnName());
             }
             var input = new qKl();
+            // A search (no join) applies what it does not take, as the part's evaluator BBr tells, to its rows by the
+            // engine's row filter: it then reads every column with the conditions it takes, unsorted and unlimited.
+            SqlSelectStatement select = operation == "SELECT" && !sql.IsJoinQuery() ? parser.GetSelect() as SqlSelectStatement : null;
+            var evaluation = new BBr();
+            evaluation.SetConnection(connection);
+            if (select != null && evaluation.CanExecute(statement.GetQuery()).GetResultInfo() != ResultInfo.Complete)
+            {
+                var read = (SqlSelectStatement)select.Clone();
+                read.GetColumns().Clear();
+                read.GetColumns().Add(new SqlWildcardColumn(read.GetTable()));
+                read.GetOrderBy().Clear();
+                read.SetOffsetExpr(null);
+                read.SetLimitExpr(null);
+                read.SetDistinct(false);
+                parser = new SqlParser(parser.GetOriginal(), read, StatementType.SELECT);
+            }
             List<qKl> rows = Run(connection, Prefix + operation, input, parser);
+            if (select != null) return RowFilter.Apply(new BrS(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), select);
             ColumnInfo[] columns = Columns(parser, sql, rows);
             return new BrS(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : rows.Count);
         }
@@ -196,7 +221,7 @@ namespace dno220X
         public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
     }
 
-    /// <summary>The rows an operation sent, read by column name; GetRowsAffected is -1 for a query.</summary>
+    /// <summary>The rows an operation sent, read by column name in the column's type; GetRowsAffected is -1 for a query.</summary>
     internal class BrS : IResultSet
     {
         private readonly ColumnInfo[] columns;
@@ -222,7 +247,7 @@ namespace dno220X
 
         public void Close() { }
         public ColumnInfo[] GetMetadata() { return columns; }
-        public object GetValue(int colIndex) { return rows[at].sY(columns[colIndex].GetColumnName()); }
+        public object GetValue(int colIndex) { return RowFilter.Typed(rows[at].sY(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
         public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
         public int GetColumnCount() { return columns.Length; }
         public int GetRowsAffected() { return affected; }

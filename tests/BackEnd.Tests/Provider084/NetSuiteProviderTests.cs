@@ -31,6 +31,10 @@ namespace BackEnd.Tests.Provider084
             + "  <api:info title=\"Customer\" other:searchname=\"CustomerSearchAdvanced\" other:namespaceuri=\"urn:relationships_2021_2.lists.webservices.netsuite.com\">\r\n"
             + "    <attr name=\"InternalId\" xs:type=\"string\" key=\"true\" readonly=\"true\" other:xpath=\"internalid\" />\r\n"
             + "    <attr name=\"CompanyName\" xs:type=\"string\" other:xpath=\"companyname\" />\r\n"
+            + "    <attr name=\"EntityId\" xs:type=\"string\" other:xpath=\"entityid\" />\r\n"
+            + "    <attr name=\"Balance\" xs:type=\"double\" other:xpath=\"balance\" />\r\n"
+            + "    <attr name=\"DateCreated\" xs:type=\"datetime\" other:xpath=\"datecreated\" />\r\n"
+            + "    <attr name=\"IsInactive\" xs:type=\"boolean\" other:xpath=\"isinactive\" />\r\n"
             + "  </api:info>\r\n</api:script>\r\n";
 
         private const string Found = "<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\"><soapenv:Body>"
@@ -39,6 +43,16 @@ namespace BackEnd.Tests.Provider084
             + "<platformCore:recordList><platformCore:record internalId=\"1\"><acctName>Cash</acctName></platformCore:record>"
             + "<platformCore:record internalId=\"2\"><acctName>Bank</acctName></platformCore:record></platformCore:recordList>"
             + "</platformCore:searchResult></searchResponse></soapenv:Body></soapenv:Envelope>";
+
+        private static readonly string Customers = Found.Replace("<platformCore:recordList>", "<platformCore:recordList>"
+            + Customer(7, "CUST-HW-7", "Hardware 7", "900", "2021-03-01", "false") + Customer(8, "CUST-HW-8", "Hardware 8", "1200", "2020-05-01", "true")
+            + Customer(9, "CUST-TX_9", "Textiles", "75.5", "2022-01-15", "false"));
+
+        private static string Customer(int id, string entity, string company, string balance, string created, string inactive)
+        {
+            return "<platformCore:record internalId=\"" + id + "\"><entityId>" + entity + "</entityId><companyName>" + company + "</companyName><balance>" + balance
+                + "</balance><dateCreated>" + created + "</dateCreated><isInactive>" + inactive + "</isInactive></platformCore:record>";
+        }
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "ns084-" + Guid.NewGuid().ToString("N"));
         private readonly LocalHttpServer server;
@@ -201,6 +215,64 @@ namespace BackEnd.Tests.Provider084
 
             Assert.IsAssignableFrom<System.ComponentModel.LicenseException>(error);
             Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void SelectAppliesWhatTheSearchDoesNotTakeToItsRows()
+        {
+            File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema);
+            answer = Customers;
+            Type select = Bxl.U.p("MELMETRO.NETSUITEADOOPS.SELECT");
+            Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SearchRows));
+            try
+            {
+                IDataAccess access = Connect();
+                // No criteria attribute takes EntityId: the search reads every row and the condition is applied to them.
+                Assert.Equal(new[] { "InternalId|EntityId", "7|CUST-HW-7" }, Read(access, "SELECT InternalId, EntityId FROM Customer WHERE EntityId = 'CUST-HW-7'"));
+                Assert.True(SearchRows.Given.GetSelect().IsAsteriskQuery());
+                Assert.Equal(new[] { "Who|B", "CUST-HW-8|1200", "CUST-HW-7|900" }, Read(access, "SELECT EntityId AS Who, Balance B FROM Customer WHERE IsInactive = false AND DateCreated > '2021-01-01' OR EntityId LIKE 'CUST-_W-8' ORDER BY 2 DESC LIMIT 2"));
+                Assert.Null(SearchRows.Given.GetSelect().GetLimitExpr());
+                Assert.Equal(new[] { "COUNT", "2" }, Read(access, "SELECT COUNT(*) FROM Customer WHERE Balance BETWEEN 80 AND 1500 AND NOT EntityId IS NULL"));
+                IResultSet rows = Run(access, "SELECT Balance, DateCreated, IsInactive FROM Customer WHERE InternalId IN ('8', '9') ORDER BY CompanyName DESC");
+                Assert.True(rows.Next());
+                Assert.Equal(new object[] { 75.5d, new DateTime(2022, 1, 15), false }, new[] { rows.GetValue(0), rows.GetValue(1), rows.GetValue(2) });
+                Assert.Equal("The column [Nope] does not exist.", Assert.ThrowsAny<Exception>(() => Read(access, "SELECT Nope FROM Customer WHERE Balance > 1")).Message);
+            }
+            finally
+            {
+                Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
+            }
+        }
+
+        private static string[] Read(IDataAccess access, string sql)
+        {
+            IResultSet rows = Run(access, sql);
+            var lines = new List<string> { string.Join("|", Array.ConvertAll(rows.GetMetadata(), c => c.GetColumnAlias() ?? c.GetColumnName())) };
+            while (rows.Next())
+                lines.Add(string.Join("|", Array.ConvertAll(rows.GetMetadata(), c => Convert.ToString(rows.GetValue(Array.IndexOf(rows.GetMetadata(), c)), System.Globalization.CultureInfo.InvariantCulture))));
+            return lines.ToArray();
+        }
+
+        /// <summary>
+        /// In the place of the SELECT operation, which stops at the hidden account id before it sends anything: the
+        /// search it would send, whose records it passes on as its rows in two pages; notes the statement it was given.
+        /// </summary>
+        private sealed class SearchRows : vi
+        {
+            public static SqlParser Given;
+
+            public string fI() { return ""; }
+
+            public void ft(qAx context)
+            {
+                Given = (SqlParser)context.DI("query");
+                qKl[] records = context.Xm(new Bnv(), Search(Service));
+                bool first = context.Do("rows@next") == null;
+                if (first)
+                    ((zy)context.DI("pageprovider")).tP("2");
+                for (int i = first ? 0 : 2; i < (first ? 2 : records.Length); i++)
+                    context.Push(records[i]);
+            }
         }
 
         /// <summary>Sends the requests to the service's address to the local server.</summary>
