@@ -106,10 +106,14 @@ namespace Couchbase.Provider {
 			}
 		}
 
-		/// <summary>The columns of the select list first (columnorder#i, typed by typeoverride#i), then the others.</summary>
+		/// <summary>
+		/// The columns of the select list first (columnorder#i, typed by typeoverride#i; also where no row holds them),
+		/// then the others.
+		/// </summary>
 		private void OrderColumns(QueryConnection conn) {
 			List<Column> ordered = new List<Column>();
 			for (int i = 0; conn.Qu("columnorder#" + i) != null; i++) {
+				Note(conn.Qu("columnorder#" + i), conn.Qu("columnorder#" + i), "", null);
 				Column column;
 				if (byName.TryGetValue(conn.Qu("columnorder#" + i), out column) && !ordered.Contains(column)) {
 					int type = StringUtils.ns(conn.Qu("typeoverride#" + i), -99);

@@ -65,6 +65,18 @@ namespace BackEnd.Tests.Provider065 {
 		}
 
 		[Fact]
+		public void TheSelectedColumnsComeBackAlsoWhereNoReturnedDocumentHoldsThem() {
+			server.Results["WHERE TONUMBER(`items`.`qty`) > 100"] = "[]";
+			server.Results["SELECT `items`.`name` AS `name`, `items`.`qty` AS `q` FROM `items`"] = "[{\"name\":\"Apple\"},{\"name\":\"Pear\"}]";
+			IResultSet empty = Query("SELECT name, qty FROM items WHERE qty > 100");
+			Assert.Equal(new[] { "name:String", "qty:Int32" }, empty.GetMetadata().Select(c => c.GetColumnName() + ":" + c.GetDataTypeName()));
+			Assert.Empty(Read(empty));
+			IResultSet rows = Query("SELECT name, qty AS q FROM items");
+			Assert.Equal(new[] { "name", "q" }, rows.GetMetadata().Select(c => c.GetColumnName()));
+			Assert.Equal(new[] { "Apple ", "Pear " }, Read(rows));
+		}
+
+		[Fact]
 		public void TheSchemaReadersListTheKeyspacesAndTheFieldsOfTheirDocuments() {
 			TableInfo table = Assert.Single(connection.Access.GetTables(null, null, null, null));
 			Assert.Equal("items TABLE", table.GetTableName() + " " + table.GetTableType());
