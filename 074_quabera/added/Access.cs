@@ -127,7 +127,7 @@ namespace quabera {
 			return selected.ToArray();
 		}
 
-		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
+		internal static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
 			if(parameters == null) {
 				return;
 			}
@@ -260,7 +260,7 @@ namespace quabera {
 
 		public void Close() { }
 		public ColumnInfo[] GetMetadata() { return columns; }
-		public object GetValue(int colIndex) { return rows[position].Mp(columns[colIndex].GetColumnName()); }
+		public object GetValue(int colIndex) { return RowFilter.Typed(rows[position].Mp(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		public int GetRowsAffected() { return rowsAffected; }

@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using EvdeFen.Sql;
+using Newtonsoft.Json.Linq;
 
 namespace quabera {
 	/// <summary>
 	/// Runs SELECT on a table: the request builder (wBV) gives the endpoint and its parameters, each page is read
 	/// at the table's row paths (a single item's at its single path), following nextPageToken; each row's columns
-	/// are read at their internal names (a key column without one takes the last part of resourceName).
+	/// are read at their internal names (a key or Id column without one takes the last part of resourceName; a list column
+	/// with other:rel_type or other:valueType its slice of the list).
 	/// </summary>
 	internal class wBe : QZK, Qi {
 		private QOO resultSet;
@@ -48,13 +51,38 @@ namespace quabera {
 			foreach(ColumnInfo c in columns) {
 				string name = CT.OH(c.GetExtraInfo("other:internalname"), null);
 				string value = name == null ? null : row.Mp(name);
-				if(name == null && c.GetIsKey()) {
+				if(name == null && (c.GetIsKey() || CT.Og(c.GetColumnName(), "Id"))) {
 					string[] parts = CT.pm(row.Mp("resourceName"), "/");
 					value = parts.Length > 0 ? parts[parts.Length - 1] : null;
+				} else if(value != null && value.StartsWith("[") && !CT.jF(c.GetExtraInfo("other:rel_type") ?? c.GetExtraInfo("other:valueType"))) {
+					value = Slice(c, value);
 				}
 				resultSet.ri(c.GetColumnName(), value);
 			}
 			resultSet.MY();
+		}
+
+		/// <summary>
+		/// A list column's value: the field valueType (else rel_type) of the elements of its label rel_type (none: the
+		/// unlabeled ones; "type": those of a label no other column of the list has; "key": those keyed by the column's
+		/// name; all where rel_type names the field and the column is no custom one), joined by ';'.
+		/// </summary>
+		private string Slice(ColumnInfo c, string list) {
+			string label = CT.OH(c.GetExtraInfo("other:rel_type"), null), field = CT.OH(c.GetExtraInfo("other:valueType"), label);
+			bool all = field == label && !CT.Oa(c.GetExtraInfo("other:iscustom"), false);
+			List<string> values = new List<string>();
+			foreach(JObject e in JArray.Parse(list).Children<JObject>()) {
+				string type = (string)e["type"];
+				if(all || (label == null ? type == null : CT.Og(label, "key") ? CT.Og((string)e["key"], c.GetColumnName())
+					: CT.Og(label, "type") ? type != null && !Array.Exists(columns, o => CT.Og(o.GetExtraInfo("other:internalname"), c.GetExtraInfo("other:internalname")) && CT.Og(o.GetExtraInfo("other:rel_type"), type))
+					: CT.Og(label, type))) {
+					JToken v = e[field];
+					if(v != null) {
+						values.Add(v is JValue ? Convert.ToString(((JValue)v).Value, System.Globalization.CultureInfo.InvariantCulture) : v.ToString(Newtonsoft.Json.Formatting.None));
+					}
+				}
+			}
+			return values.Count == 0 ? null : string.Join(";", values);
 		}
 	}
 

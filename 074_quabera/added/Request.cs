@@ -139,9 +139,10 @@ namespace quabera {
 
 	/// <summary>
 	/// The layer that maps a table to the source tables it is read from (wBK, iU); b is the connection, V the
-	/// statement's values set with "=". A SELECT on a mapped table whose conditions name no value of the linking
-	/// column reads those values from the source table (under its condition B) through the layers below and asks
-	/// for them (column IN (...)); a source that gives none gives no row.
+	/// statement's values set with "=". A SELECT on a mapped table reads the values of the linking column from the
+	/// source table (under its condition B) through the layers below, keeps those that meet the statement's AND-joined
+	/// comparisons of that column, and asks for them (column IN (...)) in place of those comparisons; a source that
+	/// gives none gives no row.
 	/// </summary>
 	internal abstract class QZC : ProxyIDataAccess {
 		protected internal object b;
@@ -155,22 +156,24 @@ namespace quabera {
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
+			SqlParser query = statement.GetQuery().GetQuery();
+			if((query.GetUpdate() != null || (query.GetDelete() != null && query.GetDelete().GetSelect() == null)) && query.GetStatement().GetCriteria() != null) {
+				return Each(query.GetStatement(), statement, commandParameters, behavior);
+			}
 			if(statement.GetQuery().GetQuery().GetStatementType() != StatementType.SELECT || select.GetTable() == null || select.GetTable().GetQuery() != null) {
 				return base.ExecuteQuery(statement, commandParameters, behavior);
 			}
 			V = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
+			xCJ.Bind(select, commandParameters ?? statement.GetQueryParameters());
 			Values(select.GetCriteria());
 			foreach(qw source in iU(select.GetTable().GetName())) {
-				if(Names(select.GetCriteria(), source.Column)) {
-					continue;
-				}
 				SqlCollection<SqlExpression> ids = new SqlCollection<SqlExpression>();
 				IResultSet found = next.ExecuteQuery(next.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT [" + source.SourceColumn + "] FROM [" + source.Table + "] " + source.B), 0)), null, behavior);
 				while(found.Next()) {
 					string value = Convert.ToString(found.GetValue(0));
 					// A list of values (a group's member names) comes as its JSON text.
 					foreach(string id in value.StartsWith("[") ? Newtonsoft.Json.Linq.JArray.Parse(value).ToObject<string[]>() : new string[] { value }) {
-						if(id.Length > 0) {
+						if(id.Length > 0 && Meets(select.GetCriteria(), source.Column, id.Substring(id.LastIndexOf('/') + 1))) {
 							ids.Add(new SqlValueExpression(SqlValue.Of(id)));
 						}
 					}
@@ -179,18 +182,41 @@ namespace quabera {
 					return RowFilter.Apply(next.GetColumns(null, null, select.GetTable().GetName(), null), new object[0][], select, 0);
 				}
 				SqlConditionNode inIds = new SqlCriteria(new SqlGeneralColumn(source.Column), ComparisonType.IN, new SqlExpressionList(ids));
-				select.SetCriteria(select.GetCriteria() == null ? inIds : new SqlCondition(select.GetCriteria(), SqlLogicalOperator.And, inIds));
+				SqlConditionNode others = select.GetCriteria() == null ? null : RowFilter.Without(select.GetCriteria(), c => c.GetLeft() is SqlGeneralColumn && CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), source.Column));
+				select.SetCriteria(others == null ? inIds : new SqlCondition(others, SqlLogicalOperator.And, inIds));
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);
 		}
 
-		/// <summary>Whether a condition tree compares the column.</summary>
-		private static bool Names(SqlConditionNode a, string column) {
-			if(a is SqlCondition) {
-				return Names(((SqlCondition)a).GetLeft(), column) || Names(((SqlCondition)a).GetRight(), column);
+		/// <summary>
+		/// An UPDATE or DELETE with a WHERE: reads the Ids of the rows that meet the whole WHERE (through the connection's
+		/// chain, so a group table's rows are its members) and runs the statement on each by "Id = value".
+		/// </summary>
+		private IResultSet Each(SqlStatement write, IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
+			SqlConditionNode criteria = write.GetCriteria();
+			xCJ.Bind(write, commandParameters ?? statement.GetQueryParameters());
+			SqlParser read = SqlParser.Parse("SELECT [Id] FROM [" + write.GetTableName().Replace("]", "]]") + "]");
+			read.GetSelect().SetCriteria(criteria);
+			IResultSet ids = ((Km)b).Nd().ExecuteQuery(new uB((Km)b, new SQLQuery(read, 0)), null, behavior);
+			int count = 0;
+			try {
+				while(ids.Next()) {
+					write.SetCriteria(new SqlCriteria(new SqlGeneralColumn("Id"), ComparisonType.EQUAL, new SqlValueExpression(SqlValue.Of(Convert.ToString(ids.GetValue(0))))));
+					count += Math.Max(base.ExecuteQuery(statement, commandParameters, behavior).GetRowsAffected(), 0);
+				}
+			} finally {
+				write.SetCriteria(criteria);
+			}
+			return new RowsResultSet(new ColumnInfo[0], new xdd<QFu>(), count);
+		}
+
+		/// <summary>Whether a value of the column meets the condition tree's AND-joined comparisons of the column.</summary>
+		private static bool Meets(SqlConditionNode a, string column, string value) {
+			if(a is SqlCondition && ((SqlCondition)a).GetLogicOp() == SqlLogicalOperator.And) {
+				return Meets(((SqlCondition)a).GetLeft(), column, value) && Meets(((SqlCondition)a).GetRight(), column, value);
 			}
 			SqlCriteria c = a as SqlCriteria;
-			return c != null && c.GetLeft() is SqlGeneralColumn && CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), column);
+			return c == null || !(c.GetLeft() is SqlGeneralColumn) || !CT.Og(((SqlGeneralColumn)c.GetLeft()).GetColumnName(), column) || RowFilter.Matches(c, name => value);
 		}
 
 		/// <summary>Keeps the values the conditions set with "=" in V.</summary>

@@ -62,8 +62,8 @@ namespace quabera {
 						ColumnInfo[] columns = r.GetMetadata();
 						for(int i = 0; i < columns.Length; i++) {
 							ColumnInfo c = columns[i];
-							object value = r.GetValue(c.GetOrdinal());
-							properties.Vh(c.GetColumnName(), (value == null) ? "" : value.ToString());
+							object value = r.GetValue(i);
+							properties.Vh(c.GetColumnName(), (value == null) ? "" : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
 						}
 
 						o.Add(properties);

@@ -92,7 +92,7 @@ namespace BackEnd.Tests.Provider074
 
             List<string> rows = Run(chain, "SELECT Id, Name, GroupType, MemberCount, MetadataUpdatedTime, MemberResourceNames FROM ContactGroups");
 
-            Assert.Equal(new[] { "g1|Friends|USER_CONTACT_GROUP|2|2024-01-02T03:04:05Z|", "starred|starred|SYSTEM_CONTACT_GROUP|||[\"people/c1\"]" }, rows);
+            Assert.Equal(new[] { "g1|Friends|USER_CONTACT_GROUP|2|" + Convert.ToString(new DateTime(2024, 1, 2, 3, 4, 5)) + "|", "starred|starred|SYSTEM_CONTACT_GROUP|||[\"people/c1\"]" }, rows);
             Assert.Equal("GET /v1/contactGroups?" + Fields + " Bearer t0k", LastRequest());
         }
 
@@ -216,6 +216,64 @@ namespace BackEnd.Tests.Provider074
             Assert.Equal("Contact cannot be inserted into Family Contact Group", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "INSERT INTO Family (GivenName) VALUES ('Ann')")).Message);
             Assert.DoesNotContain(Requests(), r => r.StartsWith("POST"));
             Assert.Equal("The table Nope does not exist.", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM Nope")).Message);
+        }
+
+        private static int Affected(IDataAccess chain, string sql)
+        {
+            return chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0).GetRowsAffected();
+        }
+
+        [Fact]
+        public void AGroupsKeyConditionsGiveOnlyItsMembersAndAListColumnTheValuesOfItsLabel()
+        {
+            answers["GET /v1/contactGroups?pageSize=1000"] = Groups.Replace("]}", ",{\"resourceName\":\"contactGroups/choir\",\"formattedName\":\"Choir\",\"groupType\":\"USER_CONTACT_GROUP\"}]}");
+            answers["GET /v1/contactGroups/choir?maxMembers=25000&groupFields=memberCount"] = "{\"memberResourceNames\":[\"people/p1\",\"people/p2\",\"people/p3\"]}";
+            string[] people = {
+                "{\"resourceName\":\"people/p1\",\"names\":[{\"givenName\":\"Ann\"}],\"emailAddresses\":[{\"value\":\"a@h\",\"type\":\"home\"},{\"value\":\"a@w\",\"type\":\"work\"},{\"value\":\"a@u\"},{\"value\":\"a@g\",\"type\":\"gym\"}]}",
+                "{\"resourceName\":\"people/p2\",\"names\":[{\"givenName\":\"Bob\"}],\"emailAddresses\":[{\"value\":\"b@w\",\"type\":\"work\"},{\"value\":\"b@w2\",\"type\":\"work\"}]}",
+                "{\"resourceName\":\"people/p3\",\"names\":[{\"givenName\":\"Cy\"}]}" };
+            foreach (string ids in new[] { "1,2,3", "1", "1,3", "2,3" })
+            {
+                List<string> numbers = new List<string>(ids.Split(','));
+                answers["GET /v1/people:batchGet?resourceNames=people/p" + string.Join("&resourceNames=people/p", numbers) + "&" + PersonFields] =
+                    "{\"responses\":[" + string.Join(",", numbers.ConvertAll(i => "{\"person\":" + people[int.Parse(i) - 1] + "}")) + "]}";
+            }
+            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+
+            // p11 is no member of Choir: a condition on the key is met only by members, and = or IN ask for those alone.
+            Assert.Empty(Run(chain, "SELECT Id, GivenName FROM Choir WHERE Id = 'p11'"));
+            Assert.Equal(new[] { "p1|Ann" }, Run(chain, "SELECT Id, GivenName FROM Choir WHERE Id = 'p1'"));
+            Assert.Equal(new[] { "p1", "p3" }, Run(chain, "SELECT Id FROM Choir WHERE Id IN ('p1', 'p11', 'p3')"));
+            Assert.Equal(new[] { "p1" }, Run(chain, "SELECT Id FROM Choir WHERE Id = 'p1' OR Id = 'p11'"));
+            Assert.Equal(new[] { "p2", "p3" }, Run(chain, "SELECT Id FROM Choir WHERE Id > 'p1'"));
+            Assert.Equal(new[] { "p2", "p3" }, Run(chain, "SELECT Id FROM Choir WHERE NOT Id = 'p1'"));
+            Assert.Equal(0, Affected(chain, "DELETE FROM Choir WHERE Id = 'p11'"));
+            Assert.DoesNotContain(Requests(), r => r.Contains("p11"));
+            // A list column holds the values of its label (none: the unlabeled ones; custom: the other labels), joined by ';'.
+            Assert.Equal(new[] { "p1|a@h|a@w|a@u|gym|a@g", "p2||b@w;b@w2|||", "p3|||||" },
+                Run(chain, "SELECT Id, HomeEmailAddresses, WorkEmailAddresses, UnlabeledEmailAddresses, CustomEmailAddressTypes, CustomEmailAddresses FROM Choir"));
+            Assert.Equal(new[] { "p2" }, Run(chain, "SELECT Id FROM Choir WHERE WorkEmailAddresses LIKE '%w2'"));
+        }
+
+        [Fact]
+        public void UpdatesAndDeletesChangeOnlyTheRowsTheirWholeWhereNames()
+        {
+            answers["GET /v1/contactGroups?" + Fields] = "{\"contactGroups\":[{\"resourceName\":\"contactGroups/a\",\"name\":\"A\",\"memberCount\":10},"
+                + "{\"resourceName\":\"contactGroups/b\",\"name\":\"B\",\"memberCount\":9},{\"resourceName\":\"contactGroups/c\",\"name\":\"C\",\"memberCount\":2}]}";
+            answers["GET /v1/contactGroups/a?" + Fields] = "{\"resourceName\":\"contactGroups/a\",\"etag\":\"ea\",\"name\":\"A\",\"memberCount\":10}";
+            answers["PUT /v1/contactGroups/a"] = "{}";
+            answers["DELETE /v1/contactGroups/a"] = "{}";
+            answers["DELETE /v1/contactGroups/c"] = "{}";
+            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+
+            Assert.Equal(new[] { "a", "b", "c" }, Run(chain, "SELECT Id FROM ContactGroups ORDER BY MemberCount DESC"));
+            Assert.Equal(0, Affected(chain, "UPDATE ContactGroups SET Name = 'X' WHERE Id = 'a' AND Name = 'Zed'"));
+            Assert.Equal(0, Affected(chain, "DELETE FROM ContactGroups WHERE Id = 'a' AND Name = 'Zed'"));
+            Assert.DoesNotContain(Requests(), r => !r.StartsWith("GET"));
+            Assert.Equal(1, Affected(chain, "UPDATE ContactGroups SET Name = 'X' WHERE Id = 'a' AND Name = 'A'"));
+            Assert.Equal("PUT /v1/contactGroups/a Bearer t {\"updateGroupFields\":\"name\",\"contactGroup\":{\"etag\":\"ea\",\"name\":\"X\"}}", LastRequest());
+            Assert.Equal(2, Affected(chain, "DELETE FROM ContactGroups WHERE Id = 'a' OR Id = 'c'"));
+            Assert.Equal(new[] { "DELETE /v1/contactGroups/a Bearer t", "DELETE /v1/contactGroups/c Bearer t" }, Requests().FindAll(r => r.StartsWith("DELETE")));
         }
 
         private sealed class ToLocalServer : IWebRequestCreate
