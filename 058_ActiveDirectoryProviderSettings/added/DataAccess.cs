@@ -153,7 +153,7 @@ namespace ActiveDirectoryProvider.Settings {
 		}
 
 		/// <summary>A table's columns: Id (the DN with its server part), DN, RDN, BaseDN, then every attribute the
-		/// object class (with its superclasses) must or may have.</summary>
+		/// object class (with its superclasses) must or may have, typed by its syntax (integer, boolean, else text).</summary>
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
 			DirectorySchema directory = ReadSchema();
 			DirectorySchema.ObjectClass objectClass = directory.Find(table);
@@ -174,8 +174,9 @@ namespace ActiveDirectoryProvider.Settings {
 				if (column != null && !string.Equals(column, names[i], StringComparison.OrdinalIgnoreCase)) {
 					continue;
 				}
-				List<string> extra = new List<string> { "other:objectClass", objectClass.Name };
-				columns.Add(new ColumnInfo(i, connection.GetCatalogName(), connection.GetSchemaName(), objectClass.Name, objectClass.Name, names[i], names[i], 16, 0, 0, 0, 0, false, false, false, true, i < 4, i == 0, false, null, null, extra));
+				int type = i < 4 ? 16 : directory.TypeOf(names[i]);
+				List<string> extra = new List<string> { "other:objectClass", objectClass.Name, "other:ldaptype", type == 12 ? "integer" : type == 3 ? "boolean" : "" };
+				columns.Add(new ColumnInfo(i, connection.GetCatalogName(), connection.GetSchemaName(), objectClass.Name, objectClass.Name, names[i], names[i], type, 0, 0, 0, 0, false, false, false, true, i < 4, i == 0, false, null, null, extra));
 			}
 			return columns.ToArray();
 		}
@@ -201,6 +202,28 @@ namespace ActiveDirectoryProvider.Settings {
 				search.GetStatement().SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
 				search.GetSelect().SetLimitExpr(select.GetOrderBy().Count > 0 || select.GetLimit() < 0 ? null : new SqlValueExpression(SqlValue.Of(Math.Max(select.GetOffset(), 0) + select.GetLimit())));
 			}
+			ColumnInfo[] table = GetColumns(null, null, parser.GetStatement().GetTableName(), null);
+			List<ColumnInfo> columns = new List<ColumnInfo>();
+			foreach (SqlColumn selected in parser.GetStatement().GetColumns()) {
+				string name = selected.GetColumnName().Trim();
+				int found = columns.Count;
+				foreach (ColumnInfo info in table) {
+					if (name == "*" || string.Equals(name, info.GetColumnName(), StringComparison.OrdinalIgnoreCase)) {
+						columns.Add(info);
+					}
+				}
+				if (columns.Count == found && selected is SqlGeneralColumn && type == StatementType.SELECT) {
+					throw ErrorMessages2.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", name, parser.GetStatement().GetTableName());
+				}
+			}
+			// An UPDATE or DELETE by Id changes the entry only where it meets the statement's whole WHERE (read first).
+			if ((type == StatementType.UPDATE || type == StatementType.DELETE) && ConnectionHelper.z(parser.GetStatement().GetCriteria(), "ID") != null) {
+				SqlParser read = new SqlParser("SELECT * FROM [" + parser.GetStatement().GetTableName() + "]");
+				read.GetSelect().SetCriteria(parser.GetStatement().GetCriteria());
+				if (!ExecuteQuery(CreateStatement(new SQLQuery(read, 1)), null, behavior).Next()) {
+					return new RowResultSet(new ColumnInfo[0], new List<object[]>(), 0);
+				}
+			}
 			LdapQuery query = new LdapQuery();
 			query.Execute(new CommandContext(Objects(search), input, rows.Add));
 			if (type != StatementType.SELECT) {
@@ -213,25 +236,11 @@ namespace ActiveDirectoryProvider.Settings {
 				}
 				return new RowResultSet(new ColumnInfo[0], new List<object[]>(), affected);
 			}
-			ColumnInfo[] table = GetColumns(null, null, parser.GetStatement().GetTableName(), null);
-			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (SqlColumn selected in parser.GetStatement().GetColumns()) {
-				string name = selected.GetColumnName().Trim();
-				int found = columns.Count;
-				foreach (ColumnInfo info in table) {
-					if (name == "*" || string.Equals(name, info.GetColumnName(), StringComparison.OrdinalIgnoreCase)) {
-						columns.Add(info);
-					}
-				}
-				if (columns.Count == found && selected is SqlGeneralColumn) {
-					throw ErrorMessages2.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", name, parser.GetStatement().GetTableName());
-				}
-			}
 			List<object[]> values = new List<object[]>();
 			foreach (PropertyBag row in rows) {
 				object[] value = new object[table.Length];
 				for (int i = 0; i < table.Length; i++) {
-					value[i] = row.Ew(table[i].GetColumnName());
+					value[i] = RowFilter.Typed(row.Ew(table[i].GetColumnName()), table[i].GetDataType());
 				}
 				values.Add(value);
 			}
@@ -264,7 +273,7 @@ namespace ActiveDirectoryProvider.Settings {
 			return context.QZ(new LdapSearchOperation(), search);
 		}
 
-		/// <summary>The schema the directory publishes (its subschema entry, named on the base entry).</summary>
+		/// <summary>The schema the directory publishes (its subschema entry, named on the base entry): object classes and attribute types.</summary>
 		private DirectorySchema ReadSchema() {
 			PropertyBag[] root = Search(null, "BASEOBJECT", "objectClass=*", "subschemaSubentry");
 			string subschema = root.Length > 0 ? root[0].Ew("subschemaSubentry") : null;
@@ -272,13 +281,18 @@ namespace ActiveDirectoryProvider.Settings {
 				return new DirectorySchema(new string[0]);
 			}
 			PropertyBag[] entries = Search(subschema, "BASEOBJECT", "objectClass=*", "objectClasses");
+			PropertyBag[] types = Search(subschema, "BASEOBJECT", "objectClass=*", "attributeTypes");
 			List<string> definitions = new List<string>();
+			List<string> attributes = new List<string>();
 			if (entries.Length > 0) {
 				for (int i = 0; i < entries[0].EL("objectClasses"); i++) {
 					definitions.Add(entries[0].wQ("objectClasses", i));
 				}
 			}
-			return new DirectorySchema(definitions);
+			for (int i = 0; types.Length > 0 && i < types[0].EL("attributeTypes"); i++) {
+				attributes.Add(types[0].wQ("attributeTypes", i));
+			}
+			return new DirectorySchema(definitions, attributes);
 		}
 	}
 
@@ -293,6 +307,27 @@ namespace ActiveDirectoryProvider.Settings {
 		}
 
 		internal readonly List<ObjectClass> Classes = new List<ObjectClass>();
+		private readonly Dictionary<string, string> syntaxes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>The object classes, and each attribute type's SYNTAX (else its SUP) by every NAME.</summary>
+		public DirectorySchema(IEnumerable<string> definitions, IEnumerable<string> attributeTypes) : this(definitions) {
+			foreach (string definition in attributeTypes) {
+				List<string> syntax = definition == null ? new List<string>() : Field(definition, "SYNTAX");
+				List<string> superior = definition == null ? new List<string>() : Field(definition, "SUP");
+				foreach (string name in definition == null ? new List<string>() : Field(definition, "NAME")) {
+					syntaxes[name] = syntax.Count > 0 ? syntax[0].Split('{')[0] : superior.Count > 0 ? superior[0] : null;
+				}
+			}
+		}
+
+		/// <summary>The DbType code of an attribute by its syntax (followed through SUP): Int64 for Integer, Boolean for
+		/// Boolean, else String.</summary>
+		internal int TypeOf(string attribute) {
+			for (int depth = 0; depth < 10 && attribute != null && syntaxes.ContainsKey(attribute); depth++) {
+				attribute = syntaxes[attribute];
+			}
+			return attribute == "1.3.6.1.4.1.1466.115.121.1.27" ? 12 : attribute == "1.3.6.1.4.1.1466.115.121.1.7" ? 3 : 16;
+		}
 
 		public DirectorySchema(IEnumerable<string> definitions) {
 			foreach (string definition in definitions) {

@@ -546,11 +546,11 @@ namespace ActiveDirectoryProvider.Settings {
 			return columns[index].GetColumnName();
 		}
 
-		/// <summary>The column of a name; an unknown name throws.</summary>
+		/// <summary>The column of a name; an unknown name throws the part's ConnectorException (which its callers catch).</summary>
 		public ColumnInfo H(string name) {
 			ColumnInfo column = Find(name);
 			if (column == null) {
-				throw new ArgumentException("Unknown column " + name);
+				throw new ConnectorException("", "Unknown column " + name);
 			}
 			return column;
 		}

@@ -255,7 +255,8 @@ namespace ActiveDirectoryProvider.Settings {
           Boolean outerSkipped = skippedFilter;
           skippedFilter = false;
           Boolean innerSkipped = BuildCondition((SqlConditionNode)((SqlConditionNot)expression).GetCondition(), enhancedSql, negation) || skippedFilter;
-          skippedFilter = outerSkipped || innerSkipped;
+          // A NOT also takes entries without the attribute (SQL leaves those out), so it counts as widened.
+          skippedFilter = true;
           negation.nh(")");
           if (!innerSkipped) {
             output.nh(negation);
@@ -328,8 +329,10 @@ namespace ActiveDirectoryProvider.Settings {
           }
 
           // Id and Dn can only be matched with = on the server. Using != marks the filter as
-          // incomplete, and any other operator is skipped.
+          // incomplete, and any other operator is skipped. With enhanced SQL every Id and Dn term is
+          // checked on the rows (a directory without a distinguishedName attribute, as OpenLDAP, matches none).
           if (StringUtil2.d(columnName, "id") || StringUtil2.d(columnName, "dn")) {
+            skipped = enhancedSql;
             if (!StringUtil2.d(op, "=")) {
               filterComplete = false;
               if (!StringUtil2.d(op, "<>") && !StringUtil2.d(op, "!=")) {
@@ -347,7 +350,8 @@ namespace ActiveDirectoryProvider.Settings {
         if (!skipped) {
           if (columnOperand.Kind == OperandKind.COLUMN && !columnOperand.Text.Equals("") && valueOperand.Kind != OperandKind.UNKNOWN && valueOperand.Kind != OperandKind.EXPRESSION) {
             String attributeName = columnOperand.Column.GetColumnName();
-            String value = EscapeValue(valueOperand);
+            // A boolean attribute matches only TRUE or FALSE.
+            String value = "boolean".Equals(ldapType) ? EscapeValue(valueOperand).ToUpper() : EscapeValue(valueOperand);
             // An empty value ends translation of this term and marks it as skipped, so the term
             // adds nothing to the filter and is checked on the rows.
             if (StringUtilities.og(value)) {
@@ -419,9 +423,9 @@ namespace ActiveDirectoryProvider.Settings {
                   return false;
                 }
                 else if (op.Equals("LIKE")) {
-                  // A LIKE value with a '*' between its first and last characters is reported as
-                  // skipped, so it is filtered client-side.
-                  if (value.Length >= 3 && StringUtil2.P(value, 1, value.Length - 2).Contains("*")) {
+                  // A LIKE value with a '*' between its first and last characters, or with a '_'
+                  // (which LDAP has no wildcard for), is reported as skipped, so it is filtered client-side.
+                  if (value.Length >= 3 && StringUtil2.P(value, 1, value.Length - 2).Contains("*") || value.Contains("_")) {
                     return true;
                   }
                 }
@@ -582,7 +586,8 @@ namespace ActiveDirectoryProvider.Settings {
     /// <summary>
     /// With enhanced SQL, strict &gt; and &lt; are widened to &gt;= and &lt;= and the filter is
     /// marked as skipped. This is a looser match that leaves the exact check to client-side
-    /// filtering. Without enhanced SQL they become "skipcriteria".
+    /// filtering; so is != (which also takes entries without the attribute). Without enhanced SQL
+    /// strict &gt; and &lt; become "skipcriteria".
     /// </summary>
     private String GetOperator(SqlCriteria criteria, bool reversed, bool enhancedSql) {
       String op = "";
@@ -604,7 +609,7 @@ namespace ActiveDirectoryProvider.Settings {
       else {
         op = "skipcriteria";
       }
-      skippedFilter = skippedFilter || enhancedSql && (criteria.GetOperator() == ComparisonType.BIGGER || criteria.GetOperator() == ComparisonType.SMALLER);
+      skippedFilter = skippedFilter || enhancedSql && (criteria.GetOperator() == ComparisonType.BIGGER || criteria.GetOperator() == ComparisonType.SMALLER || criteria.GetOperator() == ComparisonType.NOT_EQUAL);
 
       if (reversed) {
         op = ReverseOperator(op);

@@ -13,8 +13,9 @@ namespace BackEnd.Tests.Provider058
     {
         public readonly DirectoryServer Server = new DirectoryServer(
             "dn: ou=people,o=example\nobjectClass: organizationalUnit\nou: people\n\n" +
-            "dn: cn=Ann Smith,ou=people,o=example\nobjectClass: person\ncn: Ann Smith\nsn: Smith\ntelephoneNumber: 555 0101\nrank: 1001\n\n" +
-            "dn: cn=Bob Jones,ou=people,o=example\nobjectClass: person\ncn: Bob Jones\nsn: Jones\nrank: 1002\n\n");
+            "dn: cn=Ann Smith,ou=people,o=example\nobjectClass: person\ncn: Ann Smith\nsn: Smith\ntelephoneNumber: 555 0101\nrank: 1001\nactive: TRUE\n\n" +
+            "dn: cn=Bob Jones,ou=people,o=example\nobjectClass: person\ncn: Bob Jones\nsn: Jones\nrank: 1002\n\n" +
+            "dn: cn=Al Brown,ou=people,o=example\nobjectClass: person\ncn: Al Brown\nsn: Brown\nrank: 99\nactive: FALSE\n\n");
 
         public void Dispose()
         {
@@ -103,6 +104,34 @@ namespace BackEnd.Tests.Provider058
 
             Assert.Equal(new[] { "name" }, Array.ConvertAll(named.GetMetadata(), c => c.GetColumnAlias()));
             Assert.Equal(new object[] { "Bob Jones" }, Assert.Single(Rows(named)));
+        }
+
+        [Fact]
+        public void AliasesKeysLikeAndTypedColumnsOrderAndFilterTheRows()
+        {
+            CapabilityConnection connection = Open(true);
+            Func<string, List<object>> first = sql => Rows(connection.LL().pw(connection, 1, sql).Mf(new QueryParameterCollection())).ConvertAll(row => row[0]);
+
+            Assert.Equal(new object[] { "Brown", "Jones", "Smith" }, first("SELECT sn AS surname FROM person ORDER BY surname"));
+            Assert.Equal(new object[] { "Bob Jones", "Ann Smith", "Al Brown" }, first("SELECT cn FROM person ORDER BY rank DESC"));
+            Assert.Contains("nosuch", Assert.ThrowsAny<Exception>(() => first("SELECT sn FROM person ORDER BY nosuch")).Message);
+            Assert.Equal(new object[] { "Ann Smith", 1001L, true }, Assert.Single(Rows(connection.LL().pw(connection, 1,
+                "SELECT cn, rank, active FROM person WHERE DN = 'cn=Ann Smith,ou=people,o=example'").Mf(new QueryParameterCollection()))));
+            Assert.Equal(new object[] { "Ann Smith", "Bob Jones" }, first("SELECT cn FROM person WHERE cn LIKE 'Bo_ Jones' OR Id = '1|cn=Ann Smith,ou=people,o=example' ORDER BY 1"));
+            Assert.Equal(new object[] { "Al Brown" }, first("SELECT cn FROM person WHERE active <> true"));
+            Assert.Equal(new object[] { "Al Brown" }, first("SELECT cn FROM person WHERE NOT active = true"));
+        }
+
+        [Fact]
+        public void AnUpdateOrDeleteByIdChangesNothingWhereTheRestOfItsWhereFails()
+        {
+            CapabilityConnection connection = Open(true);
+            Func<string, IResultSet> run = sql => connection.LL().pw(connection, 1, sql).Mf(new QueryParameterCollection());
+
+            Assert.Equal(0, run("UPDATE person SET telephoneNumber = '777' WHERE Id = '1|cn=Ann Smith,ou=people,o=example' AND sn = 'Jones'").GetRowsAffected());
+            Assert.Equal(0, run("DELETE FROM person WHERE Id = '1|cn=Bob Jones,ou=people,o=example' AND rank = 9").GetRowsAffected());
+            Assert.Equal(new object[] { "Ann Smith", "555 0101" }, Assert.Single(Rows(run("SELECT cn, telephoneNumber FROM person WHERE telephoneNumber IS NOT NULL"))));
+            Assert.Equal(new object[] { 3 }, Assert.Single(Rows(run("SELECT COUNT(*) FROM person"))));
         }
 
         [Fact]

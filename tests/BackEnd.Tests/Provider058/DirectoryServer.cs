@@ -24,9 +24,10 @@ namespace BackEnd.Tests.Provider058
             "attributetype ( 2.5.4.11 NAME ( 'ou' 'organizationalUnitName' ) SUP name )\n" +
             "attributetype ( 2.5.4.20 NAME 'telephoneNumber' EQUALITY telephoneNumberMatch SUBSTR telephoneNumberSubstringsMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.50{32} )\n" +
             "attributetype ( 1.3.6.1.4.1.99999.58.1 NAME 'rank' EQUALITY integerMatch ORDERING integerOrderingMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.27 )\n" +
+            "attributetype ( 1.3.6.1.4.1.99999.58.2 NAME 'active' EQUALITY booleanMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.7 )\n" +
             "objectclass ( 2.5.6.4 NAME 'organization' SUP top STRUCTURAL MUST o MAY description )\n" +
             "objectclass ( 2.5.6.5 NAME 'organizationalUnit' SUP top STRUCTURAL MUST ou MAY description )\n" +
-            "objectclass ( 2.5.6.6 NAME 'person' DESC 'A person' SUP top STRUCTURAL MUST ( sn $ cn ) MAY ( telephoneNumber $ description $ rank ) )\n";
+            "objectclass ( 2.5.6.6 NAME 'person' DESC 'A person' SUP top STRUCTURAL MUST ( sn $ cn ) MAY ( telephoneNumber $ description $ rank $ active ) )\n";
 
         private readonly string folder;
         private readonly Process process;
