@@ -57,12 +57,20 @@ namespace App.Sorting {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			List<string> keys = new List<string>();
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			if (select != null && !new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn && FeatureChecker.gS(c.GetColumnName(), "totalresults"))) {
+				// the rows of every page, typed, with what the service did not take (a condition on a result column,
+				// ORDER BY, OFFSET/LIMIT, the select list, COUNT) applied by the engine's row filter
+				SqlQueryStatement rest = (SqlQueryStatement)select.Clone();
+				rest.SetCriteria(SearchQueryBuilder.RowConditions(select, table));
+				ColumnInfo[] all = table.I();
+				return RowFilter.Apply(all, rows.ConvertAll(row => Array.ConvertAll(all, c => RowFilter.Typed(row.EG(c.GetColumnName()), c.GetDataType()))), rest, -1);
+			}
 			if (select != null && !select.IsAsteriskQuery()) {
 				foreach (SqlColumn column in select.GetColumns()) {
 					if (column is SqlFormulaColumn) {
-						// a count: its row holds the value under the column's alias
-						columns.Add(new ColumnInfo(column.GetAlias(), (int)System.Data.DbType.Int32, 0));
-						keys.Add(column.GetAlias());
+						// TotalResults: its row holds the value under the column's alias (else its name)
+						columns.Add(new ColumnInfo(column.GetAlias() ?? column.GetColumnName(), (int)System.Data.DbType.Int64, 0));
+						keys.Add(column.GetAlias() ?? column.GetColumnName());
 					} else {
 						ColumnInfo info = DataTypeMapper.V(column.GetColumnName(), table);
 						columns.Add(new ColumnInfo(info.GetColumnName(), column.GetAlias(), info.GetDataType(), info.GetColumnSize()));
@@ -205,7 +213,8 @@ namespace App.Sorting {
 
 	/// <summary>
 	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation) whether the service
-	/// runs the whole query, and refuses one it does not.
+	/// runs the whole query, and refuses a function it does not take (the conditions it does not take are applied to
+	/// the rows below, in VID).
 	/// </summary>
 	internal class nVu : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -221,9 +230,9 @@ namespace App.Sorting {
 			if (result.GetResultInfo() != ResultInfo.Complete) {
 				List<string> elements = new List<string>();
 				foreach (object element in result.GetUnsupportedElements()) {
-					elements.Add(Convert.ToString(element));
+					if (element is SqlColumn) elements.Add(Convert.ToString(element));
 				}
-				throw new GoogleSheetsException("500", "The query is not supported by the service: " + string.Join(", ", elements.ToArray()));
+				if (elements.Count > 0) throw new GoogleSheetsException("500", "The query is not supported by the service: " + string.Join(", ", elements.ToArray()));
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);
 		}
@@ -294,7 +303,7 @@ namespace App.Sorting {
 	}
 
 	/// <summary>
-	/// The rows an operation gave, as a result set of the columns (text values; keys: the row field each column reads);
+	/// The rows an operation gave, as a result set of the columns (values typed by the columns; keys: the row field each column reads);
 	/// limit: the most rows given (-1: all).
 	/// </summary>
 	internal class SearchResultSet : IResultSet {
@@ -320,7 +329,7 @@ namespace App.Sorting {
 		public ColumnInfo[] GetMetadata() { return columns; }
 
 		public object GetValue(int colIndex) {
-			return rows[position].EG(keys[colIndex]);
+			return RowFilter.Typed(rows[position].EG(keys[colIndex]), columns[colIndex].GetDataType());
 		}
 
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }

@@ -66,7 +66,7 @@ namespace App.Sorting {
 		private static bm Build(string name, string[] readColumns) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			for (int i = 0; i < readColumns.Length; i += 2) {
-				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, readColumns[i], (int)DbType.String, 2000, 0, 0,
+				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, readColumns[i], (int)(Array.IndexOf(new[] { "Height", "Width", "ByteSize" }, readColumns[i]) >= 0 ? DbType.Int32 : DbType.String), 2000, 0, 0,
 					false, true, false, true, true, false, false, null, null, new List<string> { "other:xpath", readColumns[i + 1] }));
 			}
 			foreach (string filter in FilterColumns) {

@@ -65,6 +65,37 @@ namespace BackEnd.Tests.Provider075
         }
 
         [Fact]
+        public void WhatTheServiceDoesNotTakeIsAppliedToTheTypedRowsOfEveryPage()
+        {
+            string[] pages = {
+                "{\"queries\":{\"nextPage\":[{\"startIndex\":3}]},\"items\":[{\"title\":\"Foghorn acoustics\",\"image\":{\"width\":90}},{\"title\":\"Buoys\",\"image\":{\"width\":800}}]}",
+                "{\"queries\":{\"nextPage\":[{\"startIndex\":5}]},\"items\":[{\"title\":\"Sirens\",\"image\":{\"width\":100}},{\"title\":\"Horns\",\"image\":{\"width\":1200}}]}",
+                "{\"items\":[{\"title\":\"Bells\",\"image\":{\"width\":5}}]}" };
+            using (SearchService service = new SearchService())
+            {
+                Array.ForEach(new[] { 0, 1, 2 }, i => Array.ForEach(pages, page => service.Answer(page)));
+
+                List<object[]> one = Run(Chain(), "SELECT Title FROM ImageSearch WHERE Title = 'Foghorn acoustics' AND SearchTerms = 'fog'");
+                List<object[]> ordered = Run(Chain(), "SELECT Title AS T, Width FROM ImageSearch WHERE SearchTerms = 'fog' ORDER BY Width DESC LIMIT 2 OFFSET 1");
+                List<object[]> counted = Run(Chain(), "SELECT COUNT(*) FROM ImageSearch WHERE SearchTerms = 'fog' AND Width > 95");
+
+                Assert.Equal("Foghorn acoustics", Assert.Single(one)[0]);
+                Assert.Equal(new object[] { "Buoys", 800 }, ordered[0]);
+                Assert.Equal(new object[] { "Sirens", 100 }, ordered[1]);
+                Assert.Equal(2, ordered.Count);
+                Assert.Equal(3, Assert.Single(counted)[0]);
+                Assert.Equal(9, service.Requests.Count);
+                Exception error = Assert.ThrowsAny<DbException>(() => Run(Chain(), "SELECT Title FROM WebSearch WHERE SearchTerms = 'fog' OR Site = 'b.org'"));
+                Assert.Contains("OR", error.Message);
+                Assert.Equal(9, service.Requests.Count);
+                service.Answer(pages[2]);
+                Run(Chain(), "SELECT Title FROM WebSearch WHERE SearchTerms = 'fog' AND TraditionalChineseSearch = true AND Site <> 'b.org'");
+                Assert.Contains("c2coff=1", service.Requests[9]);
+                Assert.Contains("siteSearch=b.org&siteSearchFilter=e", service.Requests[9]);
+            }
+        }
+
+        [Fact]
         public void TotalResultsGivesOneRowFromOneRequest()
         {
             using (SearchService service = new SearchService())
@@ -74,7 +105,7 @@ namespace BackEnd.Tests.Provider075
 
                 List<object[]> rows = Run(Chain(), "SELECT TotalResults() AS Total FROM ImageSearch WHERE SearchTerms = 'owl'");
 
-                Assert.Equal("1234", Assert.Single(rows)[0]);
+                Assert.Equal(1234L, Assert.Single(rows)[0]);
                 Assert.Contains("searchType=image", Assert.Single(service.Requests));
             }
         }

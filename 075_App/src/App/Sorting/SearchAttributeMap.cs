@@ -28,7 +28,7 @@ namespace App.Sorting {
                       attrs.A("RelatedAttrs2".ToLower(), "q highRange|st ste");
                       attrs.A("RelatedAttrs3".ToLower(), "q exactTerms|like");
                       attrs.A("RelatedAttrs4".ToLower(), "q excludeTerms|ne");
-                      attrs.A("RelatedAttrs5".ToLower(), "c2coff c2off|eq");
+                      attrs.A("RelatedAttrs5".ToLower(), "c2coff c2coff|eq");
                       attrs.A("RelatedAttrs6".ToLower(), "siteSearch siteSearch|ne");
                       attrs.A("RelatedAttrs7".ToLower(), "siteSearch siteSearch|eq");
                       attrs.A("RelatedAttrsStaticVal1".ToLower(), "siteSearch siteSearchFilter=e|ne");
@@ -41,7 +41,7 @@ namespace App.Sorting {
                       attrs = new StringMap<string, string>();
                       attrs.A("other:urlname", "q");
                       attrs.A("other:orderbysupported", "false");
-                      attrs.A("other:supportedoperators", "> < >= <= = !=");
+                      attrs.A("other:supportedoperators", "> < >= <= = != <>");
                       columnAttrs.A("SearchTerms", attrs);
 
                       attrs = new StringMap<string, string>();
@@ -147,7 +147,7 @@ namespace App.Sorting {
                       attrs = new StringMap<string, string>();
                       attrs.A("other:urlname", "siteSearch");
                       attrs.A("other:orderbysupported", "false");
-                      attrs.A("other:supportedoperators", "= !=");
+                      attrs.A("other:supportedoperators", "= != <>");
                       columnAttrs.A("Site", attrs);
 
                       attrs = new StringMap<string, string>();

@@ -22,6 +22,7 @@ namespace App.Sorting {
     private StringMap<string, StringMap<string, string>> attributes;
     private bool filterById = false;
     private bool allColumnsSupported = true;
+    private bool underOr = false;
     public bool countOnly = true;
 
     public bool HasIdFilter() {
@@ -65,21 +66,20 @@ namespace App.Sorting {
     }
 
     /// <summary>
-    /// Runs after the URL is built and after ApplyExpression has set countOnly. "count" is accepted
-    /// only while countOnly is still true; "totalresults" is always accepted and forces countOnly
+    /// Runs after the URL is built and after ApplyExpression has set countOnly. "count" is counted
+    /// on the rows that come back (the engine's row filter); "totalresults" is always accepted and forces countOnly
     /// back to true. Any other formula column clears allColumnsSupported.
     /// </summary>
     private void Check() {
       foreach (SqlColumn column in statement.GetColumns()) {
         if (column is SqlFormulaColumn) {
           SqlFormulaColumn formulaColumn = (SqlFormulaColumn) column;
-          if(countOnly && FeatureChecker.gS(formulaColumn.GetColumnName(), "count")) {
-            hasCountColumn = true;
-            countAlias = formulaColumn.GetAlias();
+          if(FeatureChecker.gS(formulaColumn.GetColumnName(), "count")) {
+            continue;
           } else if(FeatureChecker.gS(formulaColumn.GetColumnName(), "totalresults")) {
             countOnly = true;
             hasCountColumn = true;
-            countAlias = formulaColumn.GetAlias();
+            countAlias = formulaColumn.GetAlias() ?? formulaColumn.GetColumnName();
           } else {
             allColumnsSupported = false;
           }
@@ -113,20 +113,29 @@ namespace App.Sorting {
     }
 
     /// <summary>
-    /// Walks the WHERE tree left to right. The return value comes only from the rightmost leaf, so
-    /// a false from a left branch is lost.
+    /// Walks the WHERE tree left to right; true when every leaf went to the service. A search filter
+    /// under OR or NOT can't be sent, so it is refused; other leaves are applied to the rows.
     /// </summary>
     public bool ApplyExpression(SqlExpression o) {
       if (o is SqlCondition) {
         SqlCondition conditionNode = (SqlCondition)o;
-        ApplyExpression(conditionNode.GetLeft());
+        bool outerOr = underOr;
+        underOr |= conditionNode.GetLogicOp() == SqlLogicalOperator.Or;
+        bool leftTaken = ApplyExpression(conditionNode.GetLeft());
         if (conditionNode.GetLogicOp() != SqlLogicalOperator.And && conditionNode.GetLogicOp() != SqlLogicalOperator.Or) {
           throw ErrorFactory.h("500", "'{0}' is not supported for column '{1}' in ProviderGoogle.", new object[] { conditionNode.GetLogicOp() });
         }
         // Remembered so the next leaf records which operator joined it to the one before; FillArgs
         // uses this to send OR and AND terms to separate parameters.
         logicOperator = conditionNode.GetLogicOp() + "";
-        return ApplyExpression(conditionNode.GetRight());
+        bool taken = ApplyExpression(conditionNode.GetRight()) && leftTaken;
+        underOr = outerOr;
+        return taken;
+      } else if (o is SqlConditionNot) {
+        bool outerOr = underOr;
+        underOr = true;
+        ApplyExpression(((SqlConditionNot)o).GetCondition());
+        underOr = outerOr;
 
       } else if( o is SqlCriteria ) {
         string text = null; string value = null; 
@@ -200,6 +209,7 @@ namespace App.Sorting {
         // Only columns in the attribute map add a filter; any other column leaves the method
         // returning false.
         if (attributes.ContainsKey(text)) {
+          if (underOr) throw new GoogleSheetsException("500", "The search filter " + text + " can not be sent under OR or NOT; join its = by AND.");
           if (!FeatureChecker.tG(GetColumnAttribute(columnInfo, "other:urlname"))) {
             text = GetColumnAttribute(columnInfo, "other:urlname");
           }
@@ -486,7 +496,8 @@ namespace App.Sorting {
           continue;
         }
         string[] orderParts = FeatureChecker.gL(orders[i], " ");
-        ColumnInfo column = DataTypeMapper.V(orderParts[0], table);
+        ColumnInfo column = Array.Find(table.I(), c => FeatureChecker.gS(c.GetColumnName(), orderParts[0]));
+        if (column == null) continue; // an alias or position: ordered on the rows
         if (FeatureChecker.gS(orderParts[0], column.GetColumnName()) && !FeatureChecker.tG(GetColumnAttribute(column, "other:orderbysupported")) && FeatureChecker.gS(GetColumnAttribute(column, "other:orderbysupported"), "true")) {
           url = npu.k(url, "sort", orderParts[0].ToLower() + "-s" + orderParts[0].ToLower() + ((orderParts[1] == SortOrder.Asc.ToString()) ? ":a" : ""), 0);
         }
@@ -554,6 +565,18 @@ namespace App.Sorting {
 
         return null;
       }
+    }
+
+    /// <summary>
+    /// The WHERE without the comparisons of a search filter with a value (sent to the service; the rows do not
+    /// hold them); the rest is applied to the rows by the engine's row filter.
+    /// </summary>
+    public static SqlConditionNode RowConditions(SqlStatement statement, bm table) {
+      return RowFilter.Without(statement.GetCriteria(), c => IsFilter(c.GetLeft(), table) && c.GetRight() is SqlValueExpression || IsFilter(c.GetRight(), table) && c.GetLeft() is SqlValueExpression);
+    }
+
+    public static bool IsFilter(SqlExpression side, bm table) {
+      return side is SqlColumn && FeatureChecker.gS(DataTypeMapper.V(((SqlColumn)side).GetColumnName(), table).GetExtraInfo("other:filteronly"), "true");
     }
 
     public bool IsCountQuery() {

@@ -20,10 +20,10 @@ namespace App.Sorting {
     }
 
     /// <summary>
-    /// Expressions are pushed down only while the builder reports a count query.
+    /// A comparison is pushed down only on a search filter column; the rest is applied to the rows.
     /// </summary>
     protected internal override bool CanPushDownExpression(SqlExpression exp) {
-      return queryBuilder.IsCountQuery();
+      return SearchQueryBuilder.IsFilter(exp, table);
     }
 
     protected internal override bool CanPushDownColumn(SqlColumn c) {

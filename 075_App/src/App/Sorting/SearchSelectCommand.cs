@@ -13,7 +13,9 @@ namespace App.Sorting {
       this.k(args);
 
       string resultsSoFar = "0";
-      long limit = ((SqlSelectStatement)crx.GetStatement()).GetLimit();
+      SqlSelectStatement select = (SqlSelectStatement)crx.GetStatement();
+      // LIMIT (after OFFSET's rows) stops the paging only where the rows need no filter, order, count or DISTINCT of their own.
+      long limit = select.GetLimit() < 0 || select.GetOrderBy().Count > 0 || select.IsDistinct() || new System.Collections.Generic.List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn) || SearchQueryBuilder.RowConditions(select, M) != null ? -1 : select.GetLimit() + Math.Max(select.GetOffset(), 0);
       string url = m.BuildSelectClause();
       if (!FeatureChecker.tG(N.ES("rows@next"))) {
         string[] prev = FeatureChecker.gL(N.ES("rows@next"), "|");
