@@ -18,6 +18,8 @@ namespace MongoSqlBridge {
 		protected readonly IDataConnection Connection;
 		protected readonly ScriptWriter Errors;
 		protected SqlStatement Statement;
+		/// <summary>The result's columns, by which an ORDER BY alias or position is read (none: the names as written).</summary>
+		public ColumnInfo[] Columns;
 
 		protected ExtraFieldWriter(IDataConnection connection, CommandContext context, ScriptWriter errors) {
 			Connection = connection;
@@ -128,8 +130,22 @@ namespace MongoSqlBridge {
 		protected void WriteFilter(BsonWriter writer) {
 			SqlConditionNode criteria = Statement == null ? null : Statement.GetCriteria();
 			if (criteria != null) {
+				dateColumns = DateColumns();
 				WriteCondition(writer, criteria);
 			}
+		}
+
+		/// <summary>The table's date columns: text compared with them (or set into them) is sent as a date.</summary>
+		private HashSet<string> dateColumns = new HashSet<string>();
+
+		private HashSet<string> DateColumns() {
+			HashSet<string> names = new HashSet<string>();
+			foreach (ColumnInfo info in Connection.GetColumns(null, Statement.GetTable().GetSchema(), Statement.GetTableName())) {
+				if (info.GetDataType() == (int)System.Data.DbType.DateTime || info.GetDataType() == (int)System.Data.DbType.Date) {
+					names.Add(info.GetColumnName());
+				}
+			}
+			return names;
 		}
 
 		private void WriteCondition(BsonWriter writer, SqlExpression node) {
@@ -248,7 +264,9 @@ namespace MongoSqlBridge {
 				break;
 			default:
 				bool objectId = column == "_id" && text != null && Regex.IsMatch(text, "^[0-9a-fA-F]{24}$");
-				writer.StartElement(name, objectId ? 7 : 2);
+				DateTime when;
+				bool date = dateColumns.Contains(column) && DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out when);
+				writer.StartElement(name, objectId ? 7 : date ? 9 : 2);
 				writer.WriteValue(text);
 				break;
 			}
@@ -289,7 +307,7 @@ namespace MongoSqlBridge {
 			if (order != null && order.Size() > 0) {
 				writer.StartElement("sort", 3);
 				foreach (SqlOrderSpec spec in order) {
-					writer.StartElement(spec.GetResolvedColumnName(), 16);
+					writer.StartElement(SortField(spec), 16);
 					writer.WriteValue(spec.GetOrder() == SortOrder.Desc ? -1 : 1);
 					writer.EndElement();
 				}
@@ -305,6 +323,24 @@ namespace MongoSqlBridge {
 				writer.WriteValue(query.GetLimit());
 				writer.EndElement();
 			}
+		}
+
+		/// <summary>The field an ORDER BY item sorts by: a position or an alias of the result's columns as its column's name.</summary>
+		private string SortField(SqlOrderSpec spec) {
+			SqlValueExpression position = spec.GetExpr() as SqlValueExpression;
+			if (Columns != null && position != null && position.GetValue().GetValueType() == SqlValueType.NUMBER) {
+				int index = position.GetValue().GetValueAsInt(0);
+				if (index < 1 || index > Columns.Length) {
+					throw new UnsupportedException("ORDER BY " + index + " is not a position of the select list.");
+				}
+				return Columns[index - 1].GetColumnName();
+			}
+			foreach (ColumnInfo column in Columns ?? new ColumnInfo[0]) {
+				if (spec.GetExpr() is SqlGeneralColumn && StringHelper.lH(column.GetColumnAlias(), spec.GetResolvedColumnName())) {
+					return column.GetColumnName();
+				}
+			}
+			return spec.GetResolvedColumnName();
 		}
 
 		/// <summary>The filter alone.</summary>

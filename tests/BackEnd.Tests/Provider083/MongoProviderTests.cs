@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using EvdeFen.Sql;
 using MongoSqlBridge;
@@ -119,6 +120,50 @@ namespace BackEnd.Tests.Provider083 {
 					Assert.Equal(new[] { "_id", "city", "temp", "hits" }, Array.ConvertAll(rows.GetMetadata(), c => c.GetColumnName()));
 					Assert.Equal(3, all.Count);
 					Assert.Equal(new object[] { "r3", "Lima", 18.0, 5 }, all[2]);
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void OrderByAliasOrPositionAndCountsAndAggregatesGiveTheirRows() {
+			using (MongoWireServer server = new MongoWireServer(new Dictionary<string, Doc[]> {
+				["rooms"] = new[] {
+					new Doc().Add("_id", "a1").Add("room", "Blue").Add("temp", 21.5).Add("seats", 4).Add("made", new DateTime(2024, 3, 1, 0, 0, 0, DateTimeKind.Utc)),
+					new Doc().Add("_id", "b2").Add("room", "Red").Add("temp", 19.0).Add("seats", 12).Add("made", new DateTime(2023, 5, 9, 0, 0, 0, DateTimeKind.Utc)),
+					new Doc().Add("_id", "c3").Add("room", "Green").Add("temp", 23.25).Add("seats", 8).Add("made", new DateTime(2024, 7, 2, 0, 0, 0, DateTimeKind.Utc)),
+				}
+			}) { PageSize = 2 }) {
+				MongoDataProvider provider = Open(server);
+				Func<string, List<object[]>> run = sql => {
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), new QueryParameterCollection(), 0);
+					List<object[]> all = new List<object[]> { Array.ConvertAll(rows.GetMetadata(), c => (object)c.GetColumnName()) };
+					while (rows.Next()) {
+						all.Add(Array.ConvertAll(rows.GetMetadata(), c => rows.GetValue(Array.IndexOf(rows.GetMetadata(), c))));
+					}
+					return all;
+				};
+				try {
+					// the sort goes out by the aliased or numbered column's field; the second page is read
+					Assert.Equal(new[] { "Red", "Green", "Blue" }, run("SELECT room AS r FROM rooms ORDER BY r DESC").Skip(1).Select(r => r[0]));
+					Assert.Equal(new object[] { 12, 8, 4 }, run("SELECT room, seats FROM rooms ORDER BY 2 DESC").Skip(1).Select(r => r[1]));
+					// a text compared with a date column goes out as a date (BSON type 9)
+					run("SELECT room FROM rooms WHERE made > '2024-01-01'");
+					Assert.Contains("\t$gt\0", Encoding.UTF8.GetString(server.Requests.Last(r => Encoding.UTF8.GetString(r).Contains("find"))));
+
+					server.Answers["aggregate"] = new Doc().Add("cursor", new Doc().Add("firstBatch", new object[0]).Add("id", 0L).Add("ns", "test.rooms")).Add("ok", 1.0);
+					Assert.Equal(new object[] { 0 }, run("SELECT COUNT(*) AS c FROM rooms WHERE seats > 100")[1]);
+					server.Answers["aggregate"] = new Doc().Add("cursor", new Doc().Add("firstBatch", new object[] { new Doc().Add("_id", null).Add("MAX", 23.25) }).Add("id", 0L).Add("ns", "test.rooms")).Add("ok", 1.0);
+					Assert.Equal(23.25, run("SELECT MAX(temp) FROM rooms")[1][0]);
+					Assert.Contains("$max", Encoding.UTF8.GetString(server.Requests.Last()));
+
+					Exception error = Assert.ThrowsAny<Exception>(() => run("SELECT COUNT(*) FROM rooms"));
+					Assert.Contains("no such command: 'count'", error.Message);
+					server.Answers["count"] = new Doc().Add("n", 3).Add("ok", 1.0);
+					List<object[]> counted = run("SELECT COUNT(*) AS c FROM rooms");
+					Assert.Equal(new object[] { "c" }, counted[0]);
+					Assert.Equal(new object[] { 3 }, counted[1]);
 				} finally {
 					provider.Disconnect();
 				}

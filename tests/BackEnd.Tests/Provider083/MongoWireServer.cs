@@ -19,7 +19,8 @@ namespace BackEnd.Tests.Provider083 {
 	/// <summary>
 	/// A MongoDB wire-protocol server on a free localhost port, answering from the test's data: buildinfo,
 	/// listCollections (the collections given), find (the collection's documents in the command's sort order, up to
-	/// its limit: the filter is not applied) over OP_QUERY or OP_MSG; it keeps the command documents it received.
+	/// its limit: the filter and skip are not applied; PageSize documents a batch, the rest on getMore) over OP_QUERY
+	/// or OP_MSG, and the test's Answers; it keeps the command documents it received.
 	/// </summary>
 	public sealed class MongoWireServer : IDisposable {
 		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -28,6 +29,11 @@ namespace BackEnd.Tests.Provider083 {
 
 		public readonly List<string> Commands = new List<string>();
 		public readonly List<byte[]> Requests = new List<byte[]>();
+		/// <summary>Documents a find answers in its first batch (0: all), the rest on getMore.</summary>
+		public int PageSize;
+		private Doc[] rest = new Doc[0];
+		/// <summary>Replies the test gives to other commands (count, aggregate), by command name.</summary>
+		public readonly Dictionary<string, Doc> Answers = new Dictionary<string, Doc>();
 
 		public MongoWireServer(Dictionary<string, Doc[]> collections) {
 			this.collections = collections;
@@ -117,9 +123,19 @@ namespace BackEnd.Tests.Provider083 {
 				if (!collections.TryGetValue(collection, out documents)) {
 					return new Doc().Add("ok", 0.0).Add("code", 26).Add("errmsg", "ns does not exist");
 				}
-				return Cursor("test." + collection, SortAndLimit(documents, Decode(command, 0)));
+				Doc[] found = SortAndLimit(documents, Decode(command, 0));
+				if (PageSize > 0 && found.Length > PageSize) {
+					rest = found.Skip(PageSize).ToArray();
+					return new Doc().Add("cursor", new Doc().Add("firstBatch", found.Take(PageSize).ToArray()).Add("id", 7L).Add("ns", "test." + collection)).Add("ok", 1.0);
+				}
+				return Cursor("test." + collection, found);
 			}
+			case "getmore":
+				return new Doc().Add("cursor", new Doc().Add("nextBatch", rest).Add("id", 0L).Add("ns", "test.rest")).Add("ok", 1.0);
 			default:
+				if (Answers.ContainsKey(name)) {
+					return Answers[name];
+				}
 				return new Doc().Add("ok", 0.0).Add("code", 59).Add("errmsg", "no such command: '" + name + "'");
 			}
 		}
@@ -240,6 +256,9 @@ namespace BackEnd.Tests.Provider083 {
 			} else if (value is bool) {
 				type = 8;
 				bytes = new[] { (bool)value ? (byte)1 : (byte)0 };
+			} else if (value is DateTime) {
+				type = 9;
+				bytes = BitConverter.GetBytes((long)((DateTime)value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds);
 			} else if (value is Doc) {
 				type = 3;
 				bytes = Encode((Doc)value);
