@@ -10,8 +10,8 @@ namespace App.BingAdo {
 	/// provider's scripts and runs a statement as the operation its table's script calls for the statement's method
 	/// (BingAdoConfig.RegisteredTypes), on an input of the table's script values ("XPaths1", ...) and the table's name.
 	/// A SELECT runs again for each next page ("rows@next") its last row carries, until the LIMIT (with the OFFSET) is
-	/// reached when no row is filtered out afterwards (a COUNT reads one page: its row holds the total); each row also
-	/// carries the values of its request's parameters.
+	/// reached when no row is filtered out, sorted or counted afterwards (a COUNT the service answers reads one page: its
+	/// row holds the total); each row also carries the values of its request's parameters, and holds the table's columns.
 	/// </summary>
 	internal class RestDataAccess : ProxyIDataAccess {
 		private readonly DataConnection connection;
@@ -106,7 +106,8 @@ namespace App.BingAdo {
 				throw new MirorelException("", "The table " + table.Info.GetTableName() + " does not support " + parser.GetStatementType() + " statements.");
 			}
 			SqlQueryStatement select = sql as SqlQueryStatement;
-			int wanted = select == null || select.GetLimit() < 0 || RowsFiltered(sql, table) ? -1 : select.GetLimit() + Math.Max(select.GetOffset(), 0);
+			int wanted = select == null || select.GetLimit() < 0 || RowsFiltered(sql, table) || select.GetOrderBy().Count > 0 || select.IsDistinct()
+				|| select.GetColumns().Get(0) is SqlFormulaColumn ? -1 : select.GetLimit() + Math.Max(select.GetOffset(), 0);
 			bool counting = select != null && new BingStatement(sql).HasUnknownOffset();
 			List<PropStore> rows = new List<PropStore>();
 			string next = null;
@@ -126,13 +127,13 @@ namespace App.BingAdo {
 					row.Set(parameter.Key.GetColumnName(), parameter.Value);
 				}
 			}
-			return new RowResultSet(Columns(sql, table), rows);
+			return new RowResultSet(counting ? Columns(sql, table) : table.Columns.ToArray(typeof(ColumnInfo)), rows);
 		}
 
-		/// <summary>Whether the criteria compare a column the service does not take (the filter layer keeps only some rows).</summary>
-		private static bool RowsFiltered(SqlStatement sql, TableScript table) {
-			foreach (SqlCriteria criteria in BingStatement.Comparisons(sql.GetCriteria())) {
-				ColumnInfo column = table.Columns.Find(criteria.GetResolvedLeftName());
+		/// <summary>Whether the criteria hold more than the request's parameters (the filter layer keeps only some rows).</summary>
+		internal static bool RowsFiltered(SqlStatement sql, TableScript table) {
+			foreach (SqlConditionNode node in BingStatement.Comparisons(sql.GetCriteria())) {
+				ColumnInfo column = node is SqlCriteria ? table.Columns.Find(((SqlCriteria)node).GetResolvedLeftName()) : null;
 				if (column == null || !TableScript.IsRequestParameter(column)) {
 					return true;
 				}
@@ -140,7 +141,7 @@ namespace App.BingAdo {
 			return false;
 		}
 
-		/// <summary>The result's columns: the table's for *, else each selected one (a count by its alias); an unknown column is an error.</summary>
+		/// <summary>The columns of a count the service answers: the table's for *, else each selected one (a count by its alias); an unknown column is an error.</summary>
 		private static ColumnInfo[] Columns(SqlStatement sql, TableScript table) {
 			SqlQueryStatement select = sql as SqlQueryStatement;
 			if (select == null || select.IsAsteriskQuery()) {
@@ -216,9 +217,9 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>
-	/// The filter layer: the criteria the service does not apply. A comparison with an operator the provider does not
-	/// take (ProviderMetadata.GetSupportedOperators), or criteria joined otherwise than by AND, are refused before any
-	/// request; the rows that come back are kept when they meet every comparison, then the OFFSET and LIMIT are applied.
+	/// The filter layer: what the service does not apply. The rows that come back (of the table's columns) pass the
+	/// engine's row filter with the whole SELECT: its WHERE, ORDER BY (also by alias or position), OFFSET, LIMIT, select
+	/// list and COUNT; a count the service answered is given as it is.
 	/// </summary>
 	internal class FilterDataAccess : ProxyIDataAccess {
 		public FilterDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
@@ -226,100 +227,22 @@ namespace App.BingAdo {
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlStatement sql = statement.GetQuery().GetQuery().GetStatement();
-			List<SqlCriteria> comparisons = BingStatement.Comparisons(sql == null ? null : sql.GetCriteria());
-			List<string> operators = new List<string>(ProviderMetadata.GetSupportedOperators());
-			foreach (SqlCriteria criteria in comparisons) {
-				if (!operators.Contains(criteria.GetOperatorAsString())) {
-					throw BingErrorMessages.CreateError("", "Operator {0} not supported", criteria.GetOperatorAsString());
-				}
-			}
 			IResultSet result = base.ExecuteQuery(statement, commandParameters, behavior);
 			RowResultSet rows = result as RowResultSet;
 			SqlQueryStatement select = sql as SqlQueryStatement;
-			if (rows == null || select == null) {
+			if (rows == null || select == null || new BingStatement(sql).HasUnknownOffset()) {
 				return result;
 			}
-			List<PropStore> kept = new List<PropStore>();
-			foreach (PropStore row in rows.Rows) {
-				if (comparisons.TrueForAll(criteria => Meets(row, criteria))) {
-					kept.Add(row);
-				}
-			}
-			int offset = Math.Max(select.GetOffset(), 0);
-			kept = kept.GetRange(Math.Min(offset, kept.Count), kept.Count - Math.Min(offset, kept.Count));
-			if (select.GetLimit() >= 0 && kept.Count > select.GetLimit()) {
-				kept = kept.GetRange(0, select.GetLimit());
-			}
-			return new RowResultSet(rows.GetMetadata(), kept);
-		}
-
-		/// <summary>Whether a row's value of the compared column meets the comparison (numbers as numbers, else text in any case).</summary>
-		private static bool Meets(PropStore row, SqlCriteria criteria) {
-			int compared = RowResultSet.Compare(row.Get(criteria.GetResolvedLeftName()), criteria.GetRight().Evaluate().GetValueAsString(null));
-			switch (criteria.GetOperator()) {
-				case ComparisonType.EQUAL: return compared == 0;
-				case ComparisonType.BIGGER: return compared > 0;
-				case ComparisonType.BIGGER_EQUAL: return compared >= 0;
-				case ComparisonType.SMALLER: return compared < 0;
-				default: return compared <= 0;
-			}
+			return RowFilter.Apply(rows, select);
 		}
 	}
 
 	/// <summary>
-	/// The enhanced-query layer: what the service does not do, by the provider's query evaluation
-	/// (DbOptions.QueryEvaluation). An ORDER BY it reports is done here: the query runs below without its ORDER BY,
-	/// OFFSET and LIMIT, and its rows are sorted, then the OFFSET and LIMIT applied.
+	/// The enhanced-query layer (DbOptions.QueryEvaluation): it passes every call on; an ORDER BY the service does not do
+	/// is applied to the rows, with their WHERE, OFFSET and LIMIT, by the filter layer.
 	/// </summary>
 	internal class EnhancedDataAccess : ProxyIDataAccess {
-		private readonly IDataConnection connection;
-
 		public EnhancedDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
-			connection = conn;
-		}
-
-		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
-			IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)connection.GetDbOption(DbOptions.QueryEvaluation));
-			evaluation.SetConnection(connection);
-			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-			ItemList<object> order = result.GetUnsupportedOperations().Get(OperationRank.OrderBy);
-			if (order == null) {
-				return base.ExecuteQuery(statement, commandParameters, behavior);
-			}
-			SqlQueryStatement select = (SqlQueryStatement)statement.GetQuery().GetQuery().GetStatement();
-			SqlQueryStatement unsorted = (SqlQueryStatement)select.Clone();
-			unsorted.SetOrderBy(null);
-			unsorted.SetLimitExpr(null);
-			unsorted.SetOffsetExpr(null);
-			IDataStatement below = base.CreateStatement(new SQLQuery(new SqlParser(unsorted), statement.GetQuery().GetCommandType()));
-			RowResultSet rows = (RowResultSet)base.ExecuteQuery(below, commandParameters, behavior);
-			List<PropStore> sorted = new List<PropStore>(rows.Rows);
-			Comparison<PropStore> comparison = (left, right) => 0;
-			for (int i = order.Count() - 1; i >= 0; i--) {
-				SqlOrderSpec spec = (SqlOrderSpec)order.Get(i);
-				string name = spec.GetExpr() is SqlColumn ? ((SqlColumn)spec.GetExpr()).GetColumnName() : spec.GetExpr().ToString();
-				int direction = spec.GetOrder() == SortOrder.Desc ? -1 : 1;
-				Comparison<PropStore> then = comparison;
-				comparison = (left, right) => {
-					int compared = RowResultSet.Compare(left.Get(name), right.Get(name)) * direction;
-					return compared != 0 ? compared : then(left, right);
-				};
-			}
-			List<KeyValuePair<int, PropStore>> numbered = new List<KeyValuePair<int, PropStore>>();
-			for (int i = 0; i < sorted.Count; i++) {
-				numbered.Add(new KeyValuePair<int, PropStore>(i, sorted[i]));
-			}
-			numbered.Sort((left, right) => {
-				int compared = comparison(left.Value, right.Value);
-				return compared != 0 ? compared : left.Key.CompareTo(right.Key);
-			});
-			sorted = numbered.ConvertAll(pair => pair.Value);
-			int offset = Math.Max(select.GetOffset(), 0);
-			sorted = sorted.GetRange(Math.Min(offset, sorted.Count), sorted.Count - Math.Min(offset, sorted.Count));
-			if (select.GetLimit() >= 0 && sorted.Count > select.GetLimit()) {
-				sorted = sorted.GetRange(0, select.GetLimit());
-			}
-			return new RowResultSet(rows.GetMetadata(), sorted);
 		}
 	}
 
@@ -460,19 +383,6 @@ namespace App.BingAdo {
 				default:
 					return text;
 			}
-		}
-
-		/// <summary>Two values compared as numbers when both are, else as text in any case (a missing value first).</summary>
-		internal static int Compare(string left, string right) {
-			double first;
-			double second;
-			if (left == null || right == null) {
-				return left == null ? (right == null ? 0 : -1) : 1;
-			}
-			if (double.TryParse(left, NumberStyles.Float, CultureInfo.InvariantCulture, out first) && double.TryParse(right, NumberStyles.Float, CultureInfo.InvariantCulture, out second)) {
-				return first.CompareTo(second);
-			}
-			return string.Compare(left, right, StringComparison.OrdinalIgnoreCase);
 		}
 	}
 }

@@ -57,12 +57,12 @@ namespace App.BingAdo {
 				false, true, false, true, true, false, false, Attribute(element, "desc") ?? Attribute(element, "description"), null, extra);
 		}
 
-		/// <summary>The type code of a script type (string, integer, datetime, boolean).</summary>
+		/// <summary>The type code of a script type (string, integer as 64 bits: view counts pass 2^31, datetime, boolean).</summary>
 		private static int DataType(string type) {
 			switch ((type ?? "").ToLowerInvariant()) {
 				case "integer":
 				case "int":
-					return (int)System.Data.DbType.Int32;
+					return (int)System.Data.DbType.Int64;
 				case "datetime":
 					return (int)System.Data.DbType.DateTime;
 				case "boolean":
@@ -168,9 +168,10 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>
-	/// A statement as the Bing request builder sees it: its table, whether it only counts (COUNT: the total is read from
-	/// the answer, at an offset not known before), and the request path: the table's endpoint with the criteria on the
-	/// request's parameters (inputs such as SearchTerms, sent as q) and the page size (count).
+	/// A statement as the Bing request builder sees it: its table, whether it only counts (COUNT with no condition but
+	/// the request's: the total is read from the answer, at an offset not known before), and the request path: the
+	/// table's endpoint with the criteria on the request's parameters (inputs such as SearchTerms, sent as q) and the
+	/// page size (count).
 	/// </summary>
 	internal sealed class BingStatement {
 		private readonly SqlStatement statement;
@@ -186,7 +187,7 @@ namespace App.BingAdo {
 
 		public bool HasUnknownOffset() {
 			SqlFormulaColumn first = statement.GetColumns().Size() > 0 ? statement.GetColumns().Get(0) as SqlFormulaColumn : null;
-			return first != null && KeywordParser.EqualsIgnoreCase(first.GetColumnName(), "COUNT");
+			return first != null && KeywordParser.EqualsIgnoreCase(first.GetColumnName(), "COUNT") && !RestDataAccess.RowsFiltered(statement, SchemaHelper.Table(GetTableName()));
 		}
 
 		public void SetColumns(ColumnList tableColumns) {
@@ -204,12 +205,23 @@ namespace App.BingAdo {
 			return BingApiBase.SetQueryParameter(path, "count", endpoint == "search" ? "50" : "100", 0);
 		}
 
-		/// <summary>The request parameters of a statement's criteria (column = value joined by AND); another operator on one is refused.</summary>
+		/// <summary>
+		/// The request parameters of a statement's criteria (column = value joined by AND); another operator on one, or one
+		/// under an OR or NOT, is refused (the rest is applied to the rows).
+		/// </summary>
 		internal static List<KeyValuePair<ColumnInfo, string>> RequestParameters(SqlStatement statement, ColumnList columns) {
 			List<KeyValuePair<ColumnInfo, string>> parameters = new List<KeyValuePair<ColumnInfo, string>>();
-			foreach (SqlCriteria criteria in Comparisons(statement.GetCriteria())) {
-				ColumnInfo column = columns.Find(criteria.GetResolvedLeftName());
+			foreach (SqlConditionNode node in Comparisons(statement.GetCriteria())) {
+				SqlCriteria criteria = node as SqlCriteria;
+				ColumnInfo column = criteria == null ? null : columns.Find(criteria.GetResolvedLeftName());
 				if (column == null || !TableScript.IsRequestParameter(column)) {
+					RowFilter.Matches(node, name => {
+						ColumnInfo input = columns.Find(name);
+						if (input != null && TableScript.IsRequestParameter(input)) {
+							throw BingErrorMessages.CreateError("", "The input {0} is sent only from an equality joined by AND", input.GetColumnName());
+						}
+						return null;
+					});
 					continue;
 				}
 				if (criteria.GetOperator() != ComparisonType.EQUAL) {
@@ -220,20 +232,15 @@ namespace App.BingAdo {
 			return parameters;
 		}
 
-		/// <summary>The comparisons of criteria joined by AND; other joins and nodes are refused.</summary>
-		internal static List<SqlCriteria> Comparisons(SqlConditionNode node) {
-			List<SqlCriteria> comparisons = new List<SqlCriteria>();
-			if (node is SqlCondition) {
+		/// <summary>The conditions joined by AND (comparisons, and ORs and NOTs whole).</summary>
+		internal static List<SqlConditionNode> Comparisons(SqlConditionNode node) {
+			List<SqlConditionNode> comparisons = new List<SqlConditionNode>();
+			if (node is SqlCondition && ((SqlCondition)node).GetLogicOp() == SqlLogicalOperator.And) {
 				SqlCondition condition = (SqlCondition)node;
-				if (condition.GetLogicOp() != SqlLogicalOperator.And) {
-					throw BingErrorMessages.CreateError("", "Operator {0} not supported", condition.GetLogicOp().ToString().ToUpperInvariant());
-				}
 				comparisons.AddRange(Comparisons(condition.GetLeft()));
 				comparisons.AddRange(Comparisons(condition.GetRight()));
-			} else if (node is SqlCriteria) {
-				comparisons.Add((SqlCriteria)node);
 			} else if (node != null) {
-				throw BingErrorMessages.CreateError("", "Operator {0} not supported", node.ToString());
+				comparisons.Add(node);
 			}
 			return comparisons;
 		}

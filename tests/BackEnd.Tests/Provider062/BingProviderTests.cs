@@ -57,7 +57,7 @@ namespace BackEnd.Tests.Provider062
                 List<object[]> rows = Run("SELECT Title, ContentUrl, Width FROM ImageSearch WHERE SearchTerms = 'owl' AND Market = 'en-US' LIMIT 102");
 
                 Assert.Equal(102, rows.Count);
-                Assert.Equal(new object[] { "owl 0", "http://i.example/0.jpg", 100 }, rows[0]);
+                Assert.Equal(new object[] { "owl 0", "http://i.example/0.jpg", 100L }, rows[0]);
                 Assert.Equal("owl 101", rows[101][0]);
                 Assert.Equal(new[] { "/bing/v7.0/images/search?q=owl&mkt=en-US&count=100", "/bing/v7.0/images/search?q=owl&mkt=en-US&count=100&offset=100" }, service.Requests);
                 Assert.Equal(new[] { "k1", "k1" }, service.Keys);
@@ -132,6 +132,31 @@ namespace BackEnd.Tests.Provider062
 
                 Assert.Equal(new[] { "c", "b" }, rows.Select(row => (string)row[0]).ToArray());
                 Assert.Equal("/bing/v7.0/images/search?q=owl&count=100", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void WhatTheServiceDoesNotTakePassesTheEnginesRowFilter()
+        {
+            string news = "{\"value\":[{\"name\":\"n1\",\"datePublished\":\"2024-01-01T09:00:00.0000000Z\",\"category\":\"Sports\"},"
+                + "{\"name\":\"n2\",\"datePublished\":\"2024-02-01T10:30:00.0000000Z\",\"category\":\"Politics\"},{\"name\":\"n_3\",\"datePublished\":\"2023-12-31T23:00:00.0000000Z\"}]}";
+            using (BingService service = new BingService())
+            {
+                for (int i = 0; i < 6; i++)
+                {
+                    service.Answer(news);
+                }
+                service.Answer("{\"value\":[{\"name\":\"v1\",\"viewCount\":3000000000},{\"name\":\"v2\",\"viewCount\":12}]}");
+
+                Assert.Equal(new[] { "n_3", "n2", "n1" }, Run("SELECT Title AS T FROM NewsSearch WHERE SearchTerms = 'x' AND Market = 'de-DE' ORDER BY T DESC").Select(row => (string)row[0]).ToArray());
+                Assert.Equal(new[] { "n_3|", "n2|Politics", "n1|Sports" }, Run("SELECT Title, Category FROM NewsSearch WHERE SearchTerms = 'x' ORDER BY 2").Select(row => string.Join("|", row)).ToArray());
+                Assert.ThrowsAny<DbException>(() => Run("SELECT Title FROM NewsSearch WHERE SearchTerms = 'x' AND Nope = 1"));
+                Assert.Equal("n1", Assert.Single(Run("SELECT Title FROM NewsSearch WHERE SearchTerms = 'x' AND DatePublished = '2024-01-01T09:00:00'"))[0]);
+                Assert.Equal("n_3", Assert.Single(Run("SELECT Title FROM NewsSearch WHERE SearchTerms = 'x' AND (Title LIKE 'n_3' OR Category IS NULL)"))[0]);
+                Assert.Equal(2, Assert.Single(Run("SELECT COUNT(*) FROM NewsSearch WHERE SearchTerms = 'x' AND Category <> 'Music'"))[0]);
+                Assert.Equal(new object[] { "v1", 3000000000L }, Assert.Single(Run("SELECT Title, ViewCount FROM VideoSearch WHERE SearchTerms = 'x' AND ViewCount > 100")));
+                Assert.Equal("/bing/v7.0/news/search?q=x&mkt=de-DE&count=100", service.Requests[0]);
+                Assert.Equal(7, service.Requests.Count);
             }
         }
 
