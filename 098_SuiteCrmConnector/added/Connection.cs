@@ -127,9 +127,9 @@ namespace SuiteCrmConnector {
 
 	/// <summary>
 	/// The layer that asks the v4 query evaluation (PermissionFilterEvaluator) whether a SELECT can go to SuiteCRM
-	/// whole: a query whose criteria, select list or ORDER BY it cannot send whole, and any SELECT from a scripted table
-	/// (sys_tables, ...), is read with the part it can send, and its rows pass the engine's row filter. A v4 UPDATE or
-	/// DELETE whose WHERE holds more than its key's equality writes only when the entry read first meets the whole WHERE.
+	/// whole: a query whose criteria, select list or ORDER BY it cannot send whole, any v8 SELECT and any SELECT from a
+	/// scripted table (sys_tables, ...), is read with the part it can send, and its rows pass the engine's row filter. An
+	/// UPDATE or DELETE whose WHERE holds more than its key's equality writes only when the entry read first meets the whole WHERE.
 	/// </summary>
 	internal sealed class QueryLayer : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -141,16 +141,19 @@ namespace SuiteCrmConnector {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlStatement query = statement.GetQuery().GetQuery().GetStatement();
 			bool scripted = ScriptLayer.IsScripted(connection, query);
-			if(query.GetStatementType() == StatementType.SELECT && (StringUtil.lp(ConnectionHelper.Catalog(connection), "suitecrmv4") || scripted)) {
+			bool v4 = StringUtil.lp(ConnectionHelper.Catalog(connection), "suitecrmv4");
+			if(query.GetStatementType() == StatementType.SELECT) {
 				ScriptLayer.Bind(query, commandParameters);
 				PermissionFilterEvaluator evaluation = new PermissionFilterEvaluator();
 				evaluation.SetConnection(connection);
-				if(scripted || evaluation.CanExecute(statement.GetQuery()).GetResultInfo() != ResultInfo.Complete) {
-					// All of the table's columns and pages are read, and the engine's row filter applies the statement to them.
+				if(!v4 || scripted || evaluation.CanExecute(statement.GetQuery()).GetResultInfo() != ResultInfo.Complete) {
+					// All of the table's columns and pages are read (v8: with the WHERE's conditions it can send, no ORDER BY), and the engine's row filter applies the statement to them.
 					SqlQueryStatement select = (SqlQueryStatement)query;
 					SqlCollection<SqlColumn> columns = select.GetColumns();
+					SqlCollection<SqlOrderSpec> orderBy = select.GetOrderBy();
 					SqlExpression limit = select.GetLimitExpr(), offset = select.GetOffsetExpr();
 					select.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+					select.SetOrderBy(v4 ? orderBy : new SqlCollection<SqlOrderSpec>());
 					select.SetLimitExpr(null);
 					select.SetOffsetExpr(null);
 					IResultSet rows;
@@ -158,6 +161,7 @@ namespace SuiteCrmConnector {
 						rows = base.ExecuteQuery(statement, commandParameters, behavior);
 					} finally {
 						select.SetColumns(columns);
+						select.SetOrderBy(orderBy);
 						select.SetLimitExpr(limit);
 						select.SetOffsetExpr(offset);
 					}
@@ -173,7 +177,7 @@ namespace SuiteCrmConnector {
 				}
 			}
 			SqlConditionNode criteria = query.GetCriteria();
-			if((query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) && criteria != null && StringUtil.lp(ConnectionHelper.Catalog(connection), "suitecrmv4")) {
+			if((query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) && criteria != null) {
 				// The key's equality names the entry; the WHERE's other conditions are checked on the entry read first, and an entry that fails them is not written.
 				ColumnInfo[] table = connection.GetColumns(null, null, query.GetTableName());
 				if(RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
@@ -497,7 +501,7 @@ namespace SuiteCrmConnector {
 			try {
 				switch(dataType) {
 					case 3: return ValueParser.ParseBool(text);
-					case 5: case 6: return DateTimeParser.x(text);
+					case 5: case 6: return DateTimeParser.x(text).Value;
 					case 7: return decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
 					case 8: return double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
 					case 11: return int.Parse(text, CultureInfo.InvariantCulture);

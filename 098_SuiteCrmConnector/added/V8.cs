@@ -364,10 +364,10 @@ namespace SuiteCrmConnector {
 
 	/// <summary>
 	/// Reads a statement (k) for a request (I): its kind (cqo), table (cqp) and columns (n), the WHERE's column
-	/// operator value criteria joined by AND (cqr, by the fields' names), the values it writes (r: with the WHERE's
-	/// equalities), its select list (BuildFieldList, AddColumnField) and ORDER BY (BuildSortClause); then the request's
-	/// path (V: BuildRequestUrl, with the page i of size Y). A part of the statement the builder does not take is
-	/// refused. x is the module's name.
+	/// operator value criteria joined by AND that the v8 filter takes (cqr, by the fields' names; the row filter applies
+	/// the rest), the values it writes (r: with the key's equality), its select list (BuildFieldList, AddColumnField) and
+	/// ORDER BY (BuildSortClause); then the request's path (V: BuildRequestUrl, with the page i of size Y). A column or
+	/// ORDER BY the builder does not take is refused. x is the module's name.
 	/// </summary>
 	internal abstract class QueryBuilderBase {
 		internal RestRequestBase Owner;
@@ -425,12 +425,18 @@ namespace SuiteCrmConnector {
 			if(condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
 				Criteria(condition.GetLeft());
 				Criteria(condition.GetRight());
-			} else if(pair != null && pair.GetLeft() is SqlGeneralColumn && !(pair.GetLeft() is SqlWildcardColumn) && n.L(((SqlColumn)pair.GetLeft()).GetColumnName()) && pair.GetRight() is SqlValueExpression) {
+			} else if(pair != null && pair.GetLeft() is SqlGeneralColumn && !(pair.GetLeft() is SqlWildcardColumn) && n.L(((SqlColumn)pair.GetLeft()).GetColumnName()) && pair.GetRight() is SqlValueExpression
+				&& Sendable(pair.GetOperator(), n.r(((SqlColumn)pair.GetLeft()).GetColumnName()))) {
 				FieldItem item = Item((SqlColumn)pair.GetLeft(), pair.GetOperator(), pair.GetRight());
 				cqr.M(item.k(), item);
-			} else {
-				throw new ConnectorException("", "The criteria [" + criteria + "] cannot be sent to SuiteCRM.");
 			}
+			// Any other condition (OR, NOT, IN, LIKE, IS NULL, a boolean or unfilterable field) is not sent: the engine's row filter applies
+			// the whole WHERE to the rows (QueryLayer), and a write's other conditions are checked on the entry read first.
+		}
+
+		/// <summary>Whether the v8 filter takes the operator (=, <>, <, <=, >, >=) on the field.</summary>
+		protected virtual bool Sendable(ComparisonType op, ColumnInfo column) {
+			return new[] { ComparisonType.EQUAL, ComparisonType.NOT_EQUAL, ComparisonType.BIGGER, ComparisonType.BIGGER_EQUAL, ComparisonType.SMALLER, ComparisonType.SMALLER_EQUAL }.Contains(op) && column.GetDataType() != 3 && StringUtil.lM(column.GetExtraInfo("other:filterable"), true);
 		}
 
 		private FieldItem Item(SqlColumn column, ComparisonType op, SqlExpression value) {
@@ -454,7 +460,7 @@ namespace SuiteCrmConnector {
 				written.M(value.Key, value.Value);
 			}
 			foreach(KeyValuePair<string, FieldItem> criteria in cqr) {
-				if(criteria.Value.D() == ComparisonType.EQUAL && !written.ContainsKey(criteria.Key)) {
+				if(criteria.Value.D() == ComparisonType.EQUAL && criteria.Value.A().GetIsKey() && !written.ContainsKey(criteria.Key)) {
 					written.M(criteria.Key, criteria.Value);
 				}
 			}

@@ -60,12 +60,12 @@ internal class FieldMetaLoader : FieldMetaBase {
                 d = "boolean";
             }
             else {
-                l = !StringUtil.li(a, "float");
+                l = !StringUtil.li(a, "float") && !StringUtil.li(a, "double");
                 if (!l) {
                     d = "double";
                 }
                 else {
-                    d = "string";
+                    d = StringUtil.li(a, "int") ? "int" : StringUtil.li(a, "decimal") || StringUtil.li(a, "currency") ? "decimal" : StringUtil.lp(a, "date") ? "date" : "string";
                 }
             }
         }

@@ -13,7 +13,9 @@ internal class UpdateDataRequest : UpdateRequestBase {
         }
         a = cqi.r();
         bodyWriter.V("/json/data/type", u, JsonFormatOptions<JsonFormatKind>.l);
-        bodyWriter.V("/json/data/id", a.J("id").w(), JsonFormatOptions<JsonFormatKind>.l);
+        if (a.J("id") != null) {
+            bodyWriter.V("/json/data/id", a.J("id").w(), JsonFormatOptions<JsonFormatKind>.l);
+        }
         a.o("id");
         bodyWriter.V("/json/data/attributes", BuildUpdateBody(a, "JSON"), JsonFormatOptions<JsonFormatKind>.R);
         j.I(bodyWriter.ToString());

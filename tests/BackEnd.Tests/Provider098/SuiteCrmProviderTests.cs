@@ -231,7 +231,7 @@ namespace BackEnd.Tests.Provider098
             paths["GET /Api/V8/meta/modules"] = "{\"data\":{\"type\":\"modules\",\"attributes\":{\"Accounts\":{\"label\":\"Accounts\"},\"Bugs\":{\"label\":\"Bugs\"}}}}";
             paths["GET /Api/V8/meta/fields/Accounts"] = "{\"data\":{\"type\":\"Accounts\",\"attributes\":{\"id\":{\"type\":\"id\",\"dbType\":\"id\"},"
                 + "\"name\":{\"type\":\"name\",\"dbType\":\"varchar\",\"required\":true},\"date_modified\":{\"type\":\"datetime\",\"dbType\":\"datetime\"}}}}";
-            const string Records = "GET /Api/V8/module/Accounts?&filter[operator]=and&filter[name][EQ]=Acme&fields[Accounts]=id,name&sort=name";
+            const string Records = "GET /Api/V8/module/Accounts?&filter[operator]=and&filter[name][EQ]=Acme";
             paths[Records + "&page[number]=1&page[size]=2"] = "{\"meta\":{\"total-pages\":2},\"data\":[{\"type\":\"Accounts\",\"id\":\"a1\",\"attributes\":{\"name\":\"Acme\"}},"
                 + "{\"type\":\"Accounts\",\"id\":\"a2\",\"attributes\":{\"name\":\"Acme\"}}]}";
             paths[Records + "&page[number]=2&page[size]=2"] = "{\"meta\":{\"total-pages\":2},\"data\":[{\"type\":\"Accounts\",\"id\":\"a3\",\"attributes\":{\"name\":\"Acme\"}}]}";
@@ -353,6 +353,48 @@ namespace BackEnd.Tests.Provider098
             }
 
             Assert.Single(calls, c => c.StartsWith("set_entry"));
+        }
+
+        private SuiteCrmConnection OpenV8()
+        {
+            Func<string, string, int, string> record = (id, name, employees) => "{\"type\":\"Accounts\",\"id\":\"" + id + "\",\"attributes\":{\"id\":\"" + id + "\",\"name\":\"" + name + "\",\"employees\":\"" + employees + "\"}}";
+            paths["POST /Api/access_token"] = "{\"token_type\":\"Bearer\",\"expires_in\":3600,\"access_token\":\"t1\"}";
+            paths["GET /Api/V8/meta/modules"] = "{\"data\":{\"type\":\"modules\",\"attributes\":{\"Accounts\":{\"label\":\"Accounts\"}}}}";
+            paths["GET /Api/V8/meta/fields/Accounts"] = "{\"data\":{\"type\":\"Accounts\",\"attributes\":{\"id\":{\"dbType\":\"id\"},\"name\":{\"dbType\":\"varchar\"},\"employees\":{\"dbType\":\"int\"}}}}";
+            paths["GET /Api/V8/module/Accounts?&page[number]=1&page[size]=2"] = "{\"meta\":{\"total-pages\":2},\"data\":[" + record("a1", "Acme", 10) + "," + record("a2", "Apex", 9) + "]}";
+            paths["GET /Api/V8/module/Accounts?&page[number]=2&page[size]=2"] = "{\"meta\":{\"total-pages\":2},\"data\":[" + record("a3", "Atlas", 100) + "]}";
+            paths["GET /Api/V8/module/Accounts/a1"] = paths["PATCH /Api/V8/module"] = "{\"data\":" + record("a1", "Acme", 10) + "}";
+            return Open(";schema=suitecrmv8;oauthclientid=c1;oauthclientsecret=s1;PageSize=2");
+        }
+
+        [Fact]
+        public void AV8SelectPassesTheRowFilterForWhatTheFilterDoesNotTakeWithTypedValues()
+        {
+            using (SuiteCrmConnection connection = OpenV8())
+            {
+                Assert.Equal(new[] { "3" }, Query(connection, "SELECT COUNT(*) FROM Accounts"));
+                Assert.Equal(new[] { "a3|100", "a1|10" }, Query(connection, "SELECT id, employees AS e FROM Accounts WHERE name LIKE '%me' OR id = 'a3' ORDER BY e DESC"));
+                Assert.Equal(new[] { "Acme" }, Query(connection, "SELECT name FROM Accounts WHERE NOT name = 'x' ORDER BY employees LIMIT 1 OFFSET 1"));
+                Assert.Empty(Query(connection, "SELECT id FROM Accounts WHERE id = 'a1' AND name = 'Apex'"));
+                DbCommand command = connection.CreateCommand();
+                command.CommandText = "SELECT employees FROM Accounts WHERE id = 'a1'";
+                Assert.Equal(10, command.ExecuteScalar());
+            }
+            Assert.Equal(6, calls.Count(c => c.StartsWith("GET /Api/V8/module/Accounts?&page")));
+        }
+
+        [Fact]
+        public void AV8WriteSendsOnlyItsSetValuesAndChangesItsEntryOnlyWhereTheWholeWhereHolds()
+        {
+            using (SuiteCrmConnection connection = OpenV8())
+            {
+                Assert.Equal(0, Execute(connection, "UPDATE Accounts SET name = 'X' WHERE id = 'a1' AND name = 'Apex'"));
+                Assert.Equal(0, Execute(connection, "DELETE FROM Accounts WHERE id = 'a1' AND NOT name = 'Acme'"));
+                Assert.Equal(1, Execute(connection, "UPDATE Accounts SET employees = 11 WHERE id = 'a1' AND name = 'Acme'"));
+                Assert.Equal("ID is required", Assert.Throws<ConnectorException>(() => Execute(connection, "DELETE FROM Accounts WHERE id = 'a1' OR id = 'a2'")).Message);
+            }
+            Assert.Equal("{\"data\":{\"type\":\"Accounts\",\"id\":\"a1\",\"attributes\":{\"employees\":11}}}", server.Requests.Single(r => r.Method == "PATCH").Body);
+            Assert.DoesNotContain(calls, c => c.StartsWith("DELETE"));
         }
     }
 }
