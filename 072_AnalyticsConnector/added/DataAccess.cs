@@ -146,16 +146,17 @@ namespace AnalyticsConnector {
           break;
         }
       }
-      // The rows hold the table's columns the service gave (all of them for "*"); the engine's row filter applies the
-      // statement to them: its WHERE but the conditions on the script's inputs and those sent on columns the rows do not
-      // hold, ORDER BY, OFFSET/LIMIT, the select list and COUNT.
+      // The rows hold the table's columns the service gave (all of them for "*" and for a table that is not a report,
+      // whose rows may leave out a field); the engine's row filter applies the statement to them: its WHERE but the
+      // conditions on the script's inputs and those sent on columns the rows do not hold, ORDER BY, OFFSET/LIMIT, the
+      // select list and COUNT.
       SqlQueryStatement select = parser.GetSelect();
       GaQueryBuilder sent = store.Is("attrBuilder") as GaQueryBuilder;
       List<ColumnInfo> columns = new List<ColumnInfo>();
       List<string> keys = new List<string>();
       foreach (ColumnInfo info in script.Columns) {
         if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false)
-          && (rows.Count == 0 || select.IsAsteriskQuery() || Array.Exists(rows[0].Names(), name => ConnectionStringParser2.yi(name, info.GetColumnName())))) {
+          && (rows.Count == 0 || select.IsAsteriskQuery() || !ConnectionStringParser2.yi(baseInput.mP("service"), "Reporting") || Array.Exists(rows[0].Names(), name => ConnectionStringParser2.yi(name, info.GetColumnName())))) {
           columns.Add(info);
           keys.Add(info.GetColumnName());
         }

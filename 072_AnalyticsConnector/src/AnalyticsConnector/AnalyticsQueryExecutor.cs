@@ -267,7 +267,8 @@ namespace AnalyticsConnector
 					this.ApplyDateRange();
 				}
 				// For the properties list, an IN list on "parent" takes priority over an IN list
-				// on "id". With no WHERE clause, properties are listed for every account.
+				// on "id". With no parent or id from an "=" every row meets, properties are listed
+				// for every account (the WHERE is applied to the rows).
 				flag = ConnectionStringParser2.yi(string5, "googleanalyticsPropertiesList");
 				if (flag)
 				{
@@ -289,14 +290,11 @@ namespace AnalyticsConnector
 							return;
 						}
 					}
-					else
+					flag = !this.queryBuilder.GetFilterMap().ContainsKey("parent") && !this.queryBuilder.GetFilterMap().ContainsKey("id");
+					if (flag)
 					{
-						flag = ((EvdeFen.Sql.SqlSelectStatement)this.parser.GetSelect()).GetCriteria() == null;
-						if (flag)
-						{
-							this.RunForParents(string5, null);
-							return;
-						}
+						this.RunForParents(string5, null);
+						return;
 					}
 				}
 				else
@@ -406,9 +404,9 @@ namespace AnalyticsConnector
 		}
 
 		/// <summary>
-		/// This searches the condition tree for "column IN (...)" and returns its values. When both
-		/// sides of an AND/OR match, the left side wins. It returns null when no match is found or
-		/// when the right-hand side is not a list.
+		/// This searches the condition tree for "column IN (...)" and returns its values, through
+		/// ANDs only (every row meets the list). When both sides of an AND match, the left side
+		/// wins. It returns null when no match is found or when the right-hand side is not a list.
 		/// </summary>
 		private string[] GetInValues(EvdeFen.Sql.SqlConditionNode sqlConditionNode, string columnName)
 		{
@@ -448,7 +446,7 @@ namespace AnalyticsConnector
 			}
 			else
 			{
-				flag = sqlConditionNode is EvdeFen.Sql.SqlCondition;
+				flag = sqlConditionNode is EvdeFen.Sql.SqlCondition && ((EvdeFen.Sql.SqlCondition)sqlConditionNode).GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.And;
 				if (flag)
 				{
 					string[] array2 = this.GetInValues((EvdeFen.Sql.SqlConditionNode)((EvdeFen.Sql.SqlCondition)sqlConditionNode).GetLeft(), columnName);

@@ -634,17 +634,17 @@ namespace AnalyticsConnector {
                     return true;
                 }
                 if (c1.bds != null && !ConnectionStringParser2.fS(c2.H)) {
-                    // Columns flagged other:mirror keep their raw filter value in mirroredFilters,
-                    // keyed by column name, for the caller to use.
-                    if (ConnectionStringParser2.Z(c1.bds.GetExtraInfo("other:mirror"), false)) {
-                        mirroredFilters.a(c1.bds.GetColumnName(), c2.H);
-                    }
                     ColumnEntry oldColumn = (ColumnEntry)columnMap.p(c1.H);
                     CriteriaTrace checkStrTmp = new CriteriaTrace();
                     checkStrTmp.sY(c2.H);
                     if (!SentExactly(op, oldColumn, c1.bds, c2.H, true)) {
                         unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
                         return true;
+                    }
+                    // Columns flagged other:mirror keep their raw filter value in mirroredFilters,
+                    // keyed by column name, for the caller to use.
+                    if (ConnectionStringParser2.Z(c1.bds.GetExtraInfo("other:mirror"), false)) {
+                        mirroredFilters.a(c1.bds.GetColumnName(), c2.H);
                     }
                     string gaOp = ResolveOperator(op, oldColumn, checkStrTmp, not);
                     if (gaOp == null) {
@@ -869,15 +869,15 @@ namespace AnalyticsConnector {
                     return true;
                 }
                 if (c1.bds != null && !ConnectionStringParser2.fS(c2.H)) {
-                    if (ConnectionStringParser2.Z(c1.bds.GetExtraInfo("other:mirror"), false)) {
-                        mirroredFilters.a(c1.bds.GetColumnName(), c2.H);
-                    }
                     ColumnEntry oldColumn = (ColumnEntry)columnMap.p(c1.H);
                     CriteriaTrace checkStrTmp = new CriteriaTrace();
                     checkStrTmp.sY(c2.H);
                     if (!SentExactly(op, oldColumn, c1.bds, c2.H, false)) {
                         unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
                         return true;
+                    }
+                    if (ConnectionStringParser2.Z(c1.bds.GetExtraInfo("other:mirror"), false)) {
+                        mirroredFilters.a(c1.bds.GetColumnName(), c2.H);
                     }
                     string gaOp = ResolveOperator(op, oldColumn, checkStrTmp, not);
                     if (gaOp == null) {
@@ -1085,10 +1085,14 @@ namespace AnalyticsConnector {
         /// Whether a condition on a report's column is sent: only where the service's filter keeps exactly the
         /// rows that meet it (the rows read pass the whole WHERE again). A date's rows read yyyy-MM-dd, not the
         /// service's yyyyMMdd; a GA4 number text would go as a numeric filter. Internal and pseudo columns are inputs.
+        /// A management table's column (an account, property or link id in the path) is taken only from an "=".
         /// </summary>
         private bool SentExactly(EvdeFen.Sql.ComparisonType op, ColumnEntry c, EvdeFen.Sql.ColumnInfo info, string value, bool ga4) {
-            if (!ConnectionStringParser2.yi(reportType, "Reporting") || ConnectionStringParser2.Z(info.GetExtraInfo(AnalyticsTableBase.Y), false) || IsPseudoColumn(info)) {
+            if (ConnectionStringParser2.Z(info.GetExtraInfo(AnalyticsTableBase.Y), false) || IsPseudoColumn(info)) {
                 return true;
+            }
+            if (!ConnectionStringParser2.yi(reportType, "Reporting")) {
+                return op == EvdeFen.Sql.ComparisonType.EQUAL;
             }
             bool equal = op == EvdeFen.Sql.ComparisonType.EQUAL || (!ga4 && op == EvdeFen.Sql.ComparisonType.NOT_EQUAL);
             if (c.Kind == ColumnKind.dimension) {

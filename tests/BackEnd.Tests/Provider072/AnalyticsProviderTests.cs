@@ -136,6 +136,39 @@ namespace BackEnd.Tests.Provider072
         }
 
         [Fact]
+        public void AManagementTableTakesAnIdOnlyFromAnEqualityAndFiltersAllPagesRead()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(location, "GoogleAnalytics4")).FullName;
+            foreach (string[] table in new[] { new[] { "Accounts", "AccountsList", "name", "deleted\" xs:type=\"boolean" }, new[] { "Properties", "PropertiesList", "Id", "parent" } })
+            {
+                File.WriteAllText(Path.Combine(folder, table[0] + ".rsd"), "<api:script><api:info><attr name=\"" + table[2] + "\" key=\"true\" /><attr name=\"" + table[3] + "\" />"
+                    + "<attr name=\"displayName\" /></api:info><api:set attr=\"service\" value=\"Management\" /><api:script method=\"GET\"><api:set attr=\"operation\" "
+                    + "value=\"googleanalytics" + table[1] + "\" /><api:call op=\"googleanalyticsadoGetAnalyticsData\" output=\"out\"><api:push item=\"out\"/></api:call></api:script></api:script>");
+            }
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1"))
+            {
+                Func<string, List<object[]>> accounts = sql =>
+                {
+                    service.Answer(200, "{\"accounts\":[{\"name\":\"accounts/1\"},{\"name\":\"accounts/2\",\"deleted\":true}],\"nextPageToken\":\"t2\"}")
+                        .Answer(200, "{\"accounts\":[{\"name\":\"accounts/3\"},{\"name\":\"accounts/4\",\"deleted\":true}]}");
+                    return Run(connection, sql);
+                };
+
+                Assert.Equal(new[] { new object[] { "accounts/2" }, new object[] { "accounts/4" } }, accounts("SELECT name FROM Accounts WHERE deleted = true"));
+                Assert.Equal(3, accounts("SELECT name FROM Accounts WHERE name <> 'accounts/2'").Count);
+                Assert.Equal("GET /v1alpha/accounts?pageSize=200&pageToken=t2 Bearer tok1", service.Requests[service.Requests.Count - 1]);
+                service.Answer(200, "{\"accounts\":[{\"name\":\"accounts/1\"},{\"name\":\"accounts/2\"}]}")
+                    .Answer(200, "{\"properties\":[{\"name\":\"properties/11\",\"parent\":\"accounts/1\",\"displayName\":\"P11\"}]}")
+                    .Answer(200, "{\"properties\":[{\"name\":\"properties/21\",\"parent\":\"accounts/2\",\"displayName\":\"P21\"}],\"nextPageToken\":\"n2\"}")
+                    .Answer(200, "{\"properties\":[{\"name\":\"properties/22\",\"parent\":\"accounts/2\",\"displayName\":\"P22\"}]}");
+                Assert.Equal(new[] { new object[] { "22", "P22" }, new object[] { "21", "P21" } },
+                    Run(connection, "SELECT Id, displayName FROM Properties WHERE parent <> 'accounts/1' OR Id IN ('11') AND displayName = 'none' ORDER BY 2 DESC"));
+                Assert.Equal("GET /v1alpha/properties?filter=parent:accounts/2&pageSize=200&pageToken=n2 Bearer tok1", service.Requests[service.Requests.Count - 1]);
+            }
+        }
+
+        [Fact]
         public void TheServicesErrorMessageIsTheQuerysError()
         {
             using (AnalyticsService service = new AnalyticsService())
