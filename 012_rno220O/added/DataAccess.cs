@@ -138,11 +138,15 @@ namespace rno220O {
 		/// <summary>
 		/// Whether the row an UPDATE or DELETE names by its key (an equality every row must meet) meets the rest of its
 		/// WHERE: where there is more than key equalities, the row is read first by a SELECT with the whole WHERE (without
-		/// a key the operation refuses the statement).
+		/// a key the operation refuses the statement; a line without its parent's Id and LineId is refused here).
 		/// </summary>
 		private bool Meets(SqlParser query) {
 			SqlConditionNode criteria = query.GetStatement().GetCriteria();
-			string entity = new VuG(connection).Find(query.GetStatement().GetTableName()).GetExtraInfo("other:entityname");
+			QboTableInfo table = new VuG(connection).Find(query.GetStatement().GetTableName());
+			string entity = table.GetExtraInfo("other:entityname");
+			if(criteria != null && !dK.jV(table.GetExtraInfo("other:linekey")) && (Metadata.GetCriteriaValue(criteria, entity + "Id") == null || Metadata.GetCriteriaValue(criteria, "LineId") == null)) {
+				throw new fa("500", "A line is changed or deleted by its " + entity + "Id and LineId, each given by an equality that every row must meet.");
+			}
 			if(criteria == null || dK.jV(connection.GetConnectionProperty("CompanyId")) || Metadata.GetCriteriaValue(criteria, "Id") == null && Metadata.GetCriteriaValue(criteria, entity + "Id") == null || RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn
 				&& Array.Exists(new[] { "Id", "LineId", entity + "Id" }, key => dK.Tl(key, ((SqlColumn)c.GetLeft()).GetColumnName()))) == null) {
 				return true;

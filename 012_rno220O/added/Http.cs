@@ -14,6 +14,8 @@ namespace rno220O {
 		protected internal ulW C;
 		protected internal OAuthSettings S;
 		protected internal bool I;
+		// The line (line key and Id) an update of one line changes: the inputs go into it only.
+		protected internal string[] updateLine;
 
 		protected internal virtual int hb() {
 			return 0;
@@ -136,10 +138,11 @@ namespace rno220O {
 			return dK.Tl(elementName, dK.TB(lineKey, "Line"));
 		}
 
-		private void Write(StringBuilder xml, VVG node, string[] skipLine) {
+		private void Write(StringBuilder xml, VVG node, string[] skipLine, bool asIs = false) {
 			if(skipLine != null && dK.Tl(node.T, skipLine[0]) && node.R.S() > 0 && dK.Tl(node.R.J(0).s, skipLine[1])) {
 				return;
 			}
+			asIs = asIs || updateLine != null && dK.Tl(node.T, updateLine[0]) && !(node.R.S() > 0 && dK.Tl(node.R.J(0).s, updateLine[1]));
 			xml.Append('<').Append(node.T);
 			foreach(VVG attribute in node.B) {
 				xml.Append(' ').Append(attribute.T).Append("=\"").Append(dK.jp(attribute.s)).Append('"');
@@ -147,10 +150,10 @@ namespace rno220O {
 			xml.Append('>');
 			if(node.R.S() > 0) {
 				foreach(VVG child in node.R) {
-					Write(xml, child, skipLine);
+					Write(xml, child, skipLine, asIs);
 				}
 			} else {
-				string input = C != null && !dK.jV(node.u) ? C.jW(node.u) : null;
+				string input = !asIs && C != null && !dK.jV(node.u) ? C.jW(node.u) : null;
 				xml.Append(dK.jp(input ?? node.s));
 			}
 			xml.Append("</").Append(node.T).Append(">\r\n");

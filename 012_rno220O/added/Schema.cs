@@ -90,10 +90,10 @@ namespace rno220O {
 
 		/// <summary>
 		/// A column's type (a DbType code) as QuickBooks' schema types its leaves: amounts, balances, prices, quantities,
-		/// rates and taxes are numbers, its flags booleans, *Date dates, *Time (MetaData_CreateTime) date-times, the rest text.
+		/// rates, taxes and line numbers are numbers, its flags booleans, *Date dates, *Time (MetaData_CreateTime) date-times, the rest text.
 		/// </summary>
 		internal static int TypeOf(string name) {
-			if(Regex.IsMatch(name, "(Amt|Amount|Balance|BalanceWithJobs|Price|Qty|QtyOnHand|Rate|Cost|Percent|Tax)$", RegexOptions.IgnoreCase)) {
+			if(Regex.IsMatch(name, "(Amt|Amount|Balance|BalanceWithJobs|Price|Qty|QtyOnHand|Rate|Cost|Percent|Tax|LineNum)$", RegexOptions.IgnoreCase)) {
 				return (int)System.Data.DbType.Decimal;
 			}
 			if(Regex.IsMatch(name, "(^|_)(Active|Taxable|Job|BillWithParent|SubAccount|IsProject|TrackQtyOnHand|Sparse|Vendor1099|Organization|ApplyTaxAfterDiscount|AllowOnline[A-Za-z]+)$", RegexOptions.IgnoreCase)) {
@@ -118,15 +118,16 @@ namespace rno220O {
 			StringBuilder text = new StringBuilder("SELECT * FROM ").Append(table.GetExtraInfo("other:entityname"));
 			StringBuilder where = new StringBuilder();
 			if(select.GetCriteria() != null) {
-				Where(select.GetCriteria(), where);
+				Where(RowFilter.Without(select.GetCriteria(), c => c.GetLeft() is SqlColumn && Array.Exists(new[] { table.GetExtraInfo("other:entityname") + "Id", "LineId" }, k => dK.Tl(k, ((SqlColumn)c.GetLeft()).GetColumnName()))), where);
 			}
 			if(where.Length > 0) {
 				text.Append(" WHERE ").Append(where);
 			}
 			// The service gives a query at most 1000 entities: its pages are read by STARTPOSITION (from the OFFSET on)
-			// until one comes back short or the LIMIT is reached. Rows to be filtered, sorted or counted are all read, from the first.
+			// until one comes back short or the LIMIT is reached. Rows to be filtered, sorted or counted, and lines (a page
+			// counts entities), are all read, from the first.
 			SqlQueryStatement rest = (SqlQueryStatement)select.Clone();
-			bool whole = rest.GetCriteria() != null || rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn);
+			bool whole = rest.GetCriteria() != null || !dK.jV(table.GetExtraInfo("other:linekey")) || rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn);
 			if(!whole) {
 				rest.SetOffsetExpr(null);
 				rest.SetLimitExpr(null);
@@ -175,6 +176,10 @@ namespace rno220O {
 			ConnectionSettings.Apply(inputs, connection);
 			inputs.Fj("entityname", table.GetExtraInfo("other:entityname"));
 			inputs.Fj("query", query);
+			if(!dK.jV(table.GetExtraInfo("other:linekey"))) {
+				// A line-item table's rows are the lines (the element its line key names) of the entity's query.
+				inputs.Fj("xpath", "/IntuitResponse/QueryResponse/" + table.GetExtraInfo("other:entityname") + "/" + table.GetExtraInfo("other:linekey"));
+			}
 			uCJ context = new uCJ(inputs);
 			context.SetObject("connection", connection);
 			new VVJ().br(context);

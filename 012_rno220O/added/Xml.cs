@@ -237,11 +237,14 @@ namespace rno220O {
 	/// <summary>
 	/// Turns a query response into rows: each element at the XPath is a row of its leaves (Line_Amount, ...); the
 	/// values at xpaths of the row's own element (count; not the page's maxResults and startPosition) and the aggregates
-	/// at agpaths are added to every row.
+	/// at agpaths are added to every row. Where the XPath is a repeat element below the entity's node (an invoice's
+	/// Line), each is a row of its entity holding only that line (Line_Amount, ...), keyed by &lt;entity&gt;Id and LineId.
 	/// </summary>
 	internal class VVl {
 		private readonly uCd context;
 		private readonly string xpath;
+		private readonly string nodeName;
+		private readonly string entityName;
 		private readonly VuR.rE response;
 		private readonly uaX xpaths;
 		private readonly uaX agpaths;
@@ -251,6 +254,8 @@ namespace rno220O {
 		public VVl(uCd context, string xpath, string nodeName, string entityName, VuR.rE response, uaX xpaths, uaX agpaths, bool pushRows, string format) {
 			this.context = context;
 			this.xpath = xpath;
+			this.nodeName = nodeName;
+			this.entityName = entityName;
 			this.response = response;
 			this.xpaths = xpaths;
 			this.agpaths = agpaths;
@@ -272,7 +277,15 @@ namespace rno220O {
 			XElement document = Root();
 			foreach(XElement element in ResponseXml.Select(document, xpath)) {
 				ulW row = new ulW();
-				ResponseXml.Flatten(element, "", row);
+				XElement entity = element;
+				if(xpath.StartsWith(nodeName + "/")) {
+					entity = new XElement(element.Parent);
+					entity.Elements(element.Name).Remove();
+					entity.Add(element);
+					row.Fj(entityName + "Id", (string)element.Parent.Element(element.Name.Namespace + "Id"));
+					row.Fj("LineId", (string)element.Element(element.Name.Namespace + "Id"));
+				}
+				ResponseXml.Flatten(entity, "", row);
 				foreach(var entry in xpaths) {
 					if(entry.Key.StartsWith(xpath)) {
 						row.Fj((string)entry.Value, ResponseXml.Value(document, entry.Key));

@@ -49,6 +49,9 @@ namespace rno220O {
             }
             string entityName = dK.xl(U.jd("entityname"), "EntityName is required for this operation.");
             string id = dK.xl(U.jd("id"), "Id is required for this operation.");
+            // One line's update names it "<entity Id>|<line Id>": the entity is read by its Id, the inputs go into that line.
+            updateLine = id.Contains("|") ? new string[] { dK.TB(U.jd("linekey"), "Line"), id.Substring(id.IndexOf('|') + 1) } : null;
+            U.jj().Fj("id", id = id.Split('|')[0]);
             // The realm id and the escaped Id are joined onto the lower-cased entity name, for
             // example /v3/company/123/invoice/45.
             string url = baseUrl + "/v3/company/" + dK.jd(U.jd("realmid")) + "/" + entityName.ToLower() + "/" + dK.jp(id);

@@ -104,14 +104,14 @@ namespace BackEnd.Tests.Provider012 {
 		/// Answers a query as the service does from customers 1..total: from STARTPOSITION (1 when not given), at most
 		/// MAXRESULTS of them (100 when not given, never more than 1000).
 		/// </summary>
-		private static string Page(HttpListenerRequest request, int total) {
+		private static string Page(HttpListenerRequest request, int total, string entity = "<Customer><Id>{0}</Id><DisplayName>C{0}</DisplayName></Customer>") {
 			System.Text.RegularExpressions.Match start = System.Text.RegularExpressions.Regex.Match(request.QueryString["query"], "STARTPOSITION (\\d+)");
 			System.Text.RegularExpressions.Match max = System.Text.RegularExpressions.Regex.Match(request.QueryString["query"], "MAXRESULTS (\\d+)");
 			int first = start.Success ? int.Parse(start.Groups[1].Value) : 1;
 			int last = Math.Min(total, first - 1 + Math.Min(1000, max.Success ? int.Parse(max.Groups[1].Value) : 100));
 			StringBuilder text = new StringBuilder("<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><QueryResponse>");
 			for(int id = first; id <= last; id++) {
-				text.Append("<Customer><Id>").Append(id).Append("</Id><DisplayName>C").Append(id).Append("</DisplayName></Customer>");
+				text.AppendFormat(entity, id);
 			}
 			return text.Append("</QueryResponse></IntuitResponse>").ToString();
 		}
@@ -188,6 +188,38 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
 			Assert.ThrowsAny<Exception>(() => Run(access, "DELETE FROM Customers WHERE Id = '1' OR Id = '2'"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+		}
+
+		[Fact]
+		public void InvoiceLineItemsGiveARowPerLineOfEachInvoiceOfAllPages() {
+			answer = request => Page(request, 1001, "<Invoice><Id>{0}</Id><DocNumber>D{0}</DocNumber><Line><Id>1</Id><LineNum>1</LineNum><Amount>{0}.5</Amount><SalesItemLineDetail><Qty>2</Qty></SalesItemLineDetail></Line>" +
+				"<Line><Id>2</Id><LineNum>2</LineNum><Amount>{0}0</Amount><SubTotalLineDetail><ItemRef>9</ItemRef></SubTotalLineDetail></Line></Invoice>");
+			IDataAccess access = Access("123");
+			Func<string, string> rows = sql => string.Join(" | ", Rows(Run(access, sql)));
+
+			Assert.Equal("COUNT=2002", rows("SELECT COUNT(*) FROM InvoiceLineItems"));
+			Assert.Equal("InvoiceId=1001 LineId=2 Line_Amount=10010 | InvoiceId=1000 LineId=2 Line_Amount=10000 | InvoiceId=999 LineId=2 Line_Amount=9990",
+				rows("SELECT InvoiceId, LineId, Line_Amount FROM InvoiceLineItems ORDER BY Line_Amount DESC LIMIT 3"));
+			Assert.Equal("InvoiceId=1 Line_Amount=10 Line_SalesItemLineDetail_Qty= | InvoiceId=2 Line_Amount=2.5 Line_SalesItemLineDetail_Qty=2", rows("SELECT InvoiceId AS Id, Line_Amount AS Amount, Line_SalesItemLineDetail_Qty AS Qty FROM InvoiceLineItems LIMIT 2 OFFSET 1"));
+			Assert.Equal("DocNumber=D7 Line_LineNum=1 | DocNumber=D7 Line_LineNum=2", rows("SELECT DocNumber, Line_LineNum FROM InvoiceLineItems WHERE Id = '7' AND LineId IN ('1', '2') ORDER BY Line_LineNum"));
+			Assert.Equal("LineId=1", rows("SELECT LineId FROM InvoiceLineItems WHERE InvoiceId = '7' AND Line_SubTotalLineDetail_ItemRef IS NULL"));
+			Assert.Contains(requests, r => r.Contains("SELECT * FROM Invoice WHERE Id = '7' STARTPOSITION 1 MAXRESULTS 1000"));
+			Assert.Contains(requests, r => r.Contains("SELECT * FROM Invoice STARTPOSITION 1001 MAXRESULTS 1000"));
+			Assert.DoesNotContain(requests, r => r.Contains("LineId") || r.Contains("InvoiceId"));
+		}
+
+		[Fact]
+		public void AnUpdateOfALineChangesOnlyThatLineOfItsInvoice() {
+			answer = request => request.Url.AbsolutePath.EndsWith("query") ? Page(request, 3, "<Invoice><Id>{0}</Id><SyncToken>0</SyncToken><Line><Id>1</Id><Amount>{0}00</Amount></Line><Line><Id>2</Id><Amount>20</Amount></Line></Invoice>")
+				: "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Invoice><Id>1</Id><SyncToken>0</SyncToken><Line><Id>1</Id><Amount>100</Amount></Line><Line><Id>2</Id><Amount>20</Amount></Line></Invoice></IntuitResponse>";
+			IDataAccess access = Access("123");
+
+			Assert.Contains("@affectedrows=0", Rows(Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount > 50"))[0]);
+			Assert.ThrowsAny<fa>(() => Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND (LineId = '1' OR LineId = '2')"));
+			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+			Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount < 50");
+			Assert.Contains(requests, r => r.StartsWith("GET /v3/company/123/invoice/1?"));
+			Assert.Contains("<Id>1</Id><SyncToken>0</SyncToken><Line><Id>1</Id><Amount>100</Amount></Line><Line><Id>2</Id><Amount>5</Amount></Line>", requests.Find(r => r.StartsWith("POST")).Replace("\r\n", ""));
 		}
 
 		[Fact]
