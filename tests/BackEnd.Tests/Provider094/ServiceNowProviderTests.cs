@@ -58,6 +58,26 @@ namespace BackEnd.Tests.Provider094
             return Json("{\"result\":[" + string.Join(",", rows.Skip(offset.Success ? int.Parse(offset.Groups[1].Value) : 0).Take(int.Parse(limit.Groups[1].Value))) + "]}", 5);
         }
 
+        /// <summary>The incidents, incident extending task, and a database view u_inc_view of three of their fields (prefix inc).</summary>
+        private static LocalHttpServer.Reply IncidentView(LocalHttpServer.Request request)
+        {
+            var path = request.PathAndQuery;
+            if (path.StartsWith("/api/now/v1/table/sys_db_object"))
+                return Json("{\"result\":[{\"sys_id\":\"t0\",\"name\":\"task\"},{\"sys_id\":\"t1\",\"name\":\"incident\",\"super_class\":{\"value\":\"t0\"}}]}");
+            if (path.StartsWith("/api/now/v1/table/sys_db_view_table_field"))
+                return Json("{\"result\":[" + string.Join(",", new[] { "sys_id", "short_description", "priority" }.Select(f => "{\"view_table\":{\"value\":\"vt1\"},\"field\":\"" + f + "\"}")) + "]}");
+            if (path.StartsWith("/api/now/v1/table/sys_db_view_table"))
+                return Json("{\"result\":[{\"sys_id\":\"vt1\",\"view\":{\"value\":\"v1\"},\"table\":\"incident\",\"variable_prefix\":\"inc\"}]}");
+            if (path.StartsWith("/api/now/v1/table/sys_db_view"))
+                return Json("{\"result\":[{\"sys_id\":\"v1\",\"name\":\"u_inc_view\"}]}");
+            var reply = Incidents(new LocalHttpServer.Request { Method = request.Method, PathAndQuery = path.Replace("/u_inc_view?", "/incident?") });
+            if (path.StartsWith("/api/now/v1/table/sys_dictionary"))
+                reply.Body = reply.Body.Replace("{\"result\":[", "{\"result\":[{\"name\":\"task\",\"element\":\"number\",\"internal_type\":{\"value\":\"string\"}},");
+            if (path.StartsWith("/api/now/v1/table/u_inc_view?"))
+                reply.Body = System.Text.RegularExpressions.Regex.Replace(reply.Body, "\"(\\w+)\":\"", "\"inc_$1\":\"");
+            return reply;
+        }
+
         private static object[] Column(NativeDataConnection connection, string sql, int index = 0)
         {
             var rows = new StatementFactory().qH(connection, 1, sql).ExecuteReader(new QueryParameterCollection());
@@ -66,7 +86,7 @@ namespace BackEnd.Tests.Provider094
             return values.ToArray();
         }
 
-        private static NativeDataConnection Connect(string url)
+        private static NativeDataConnection Connect(string url, bool views = false)
         {
             var connection = new ConnectionSession(ProviderConstants.A);
             var properties = new UserInputCollection();
@@ -75,6 +95,7 @@ namespace BackEnd.Tests.Provider094
             properties.w("password", "secret");
             properties.w("authscheme", "Basic");
             properties.w("pagesize", "2");
+            if (views) properties.w("includedatabaseviews", "true");
             connection.a(properties);
             return connection;
         }
@@ -129,6 +150,20 @@ namespace BackEnd.Tests.Provider094
 
                 Assert.Equal(1, new StatementFactory().qH(connection, 1, "DELETE FROM incident WHERE sys_id = 'inc0004'").ExecuteReader(new QueryParameterCollection()).GetRowsAffected());
                 Assert.Equal("/api/now/v1/table/incident/inc0004", server.Requests.Single(r => r.Method == "DELETE").PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void DatabaseViewsAndParentTablesGiveTheirColumnsAndRows()
+        {
+            using (var server = new LocalHttpServer(IncidentView))
+            {
+                var connection = Connect(server.BaseUrl, true);
+                Assert.Contains("number", connection.GetColumns(null, null, "incident").Select(c => c.GetColumnName()));
+                Assert.Equal(new[] { "inc_sys_id", "inc_priority", "inc_short_description" }, connection.GetColumns(null, null, "u_inc_view").Select(c => c.GetColumnName()).ToArray());
+                const string sql = "SELECT inc_sys_id, inc_priority FROM u_inc_view WHERE NOT inc_short_description = 'Printer jam' ORDER BY inc_priority DESC";
+                Assert.Equal(new object[] { "inc0005", "inc0004", "inc0002" }, Column(connection, sql));
+                Assert.Equal(new object[] { 4, 3, 2 }, Column(connection, sql, 1));
             }
         }
 

@@ -60,6 +60,8 @@ namespace App.Data
 		public void HandleRecord(ConnectionInfo transport)
 		{
 			string label = transport.uO("label");
+			// Read before the row is cleared: the row written here is the record itself.
+			string parentTableId = transport.uO("super_class_value"), sysId = transport.uO("sys_id");
 			string internalName = IMetadataBase.b(transport.uO("name"), true);
 			// When labels are used as names, the label is deduplicated against names already
 			// emitted, and the internal name is used if the label is empty.
@@ -79,8 +81,8 @@ namespace App.Data
 				this.H.Vu("SupportGetDeleted", KeywordValidator.Oi("TABLE", tableType) ? "true" : "false");
 				this.H.Vu("Description", label);
 				this.H.Vu("other:internalname", internalName);
-				this.H.Vu("other:parenttableid", transport.uO("super_class_value"));
-				this.H.Vu("other:parentsysid", transport.uO("sys_id"));
+				this.H.Vu("other:parenttableid", parentTableId);
+				this.H.Vu("other:parentsysid", sysId);
 				// Only tables whose internal name starts with "system_" are hidden, and only when
 				// system tables are excluded.
 				bool isHidden = this.hideSystemTables && KeywordValidator.gq(internalName, "system_", true);
