@@ -303,16 +303,7 @@ namespace MongoSqlBridge {
 			if (query == null) {
 				return;
 			}
-			SqlCollection<SqlOrderSpec> order = query.GetOrderBy();
-			if (order != null && order.Size() > 0) {
-				writer.StartElement("sort", 3);
-				foreach (SqlOrderSpec spec in order) {
-					writer.StartElement(SortField(spec), 16);
-					writer.WriteValue(spec.GetOrder() == SortOrder.Desc ? -1 : 1);
-					writer.EndElement();
-				}
-				writer.EndElement();
-			}
+			WriteSort(writer, query, "sort");
 			if (query.GetOffset() > 0) {
 				writer.StartElement("skip", 16);
 				writer.WriteValue(query.GetOffset());
@@ -321,6 +312,20 @@ namespace MongoSqlBridge {
 			if (query.GetLimit() > 0) {
 				writer.StartElement("limit", 16);
 				writer.WriteValue(query.GetLimit());
+				writer.EndElement();
+			}
+		}
+
+		/// <summary>ORDER BY as the element of the name ("sort" of a find, "$orderby" of a legacy query).</summary>
+		protected void WriteSort(BsonWriter writer, SqlQueryStatement query, string name) {
+			SqlCollection<SqlOrderSpec> order = query.GetOrderBy();
+			if (order != null && order.Size() > 0) {
+				writer.StartElement(name, 3);
+				foreach (SqlOrderSpec spec in order) {
+					writer.StartElement(SortField(spec), 16);
+					writer.WriteValue(spec.GetOrder() == SortOrder.Desc ? -1 : 1);
+					writer.EndElement();
+				}
 				writer.EndElement();
 			}
 		}
@@ -359,13 +364,24 @@ namespace MongoSqlBridge {
 		}
 	}
 
-	/// <summary>A SELECT as a legacy query: the filter (LN) and the fields (LC).</summary>
+	/// <summary>A SELECT as a legacy query: the filter, with "$orderby" under "$query" where it has an ORDER BY (LN), and the fields (LC).</summary>
 	internal sealed class DocumentRecordBuilder : ExtraFieldWriter {
 		public DocumentRecordBuilder(IDataConnection connection, CommandContext context, ScriptWriter errors) : base(connection, context, errors) {
 		}
 
 		public override byte[] LN() {
-			return FilterBytes();
+			SqlQueryStatement query = Statement as SqlQueryStatement;
+			if (query == null || query.GetOrderBy() == null || query.GetOrderBy().Size() == 0) {
+				return FilterBytes();
+			}
+			BsonWriter writer = new BsonWriter(Errors);
+			writer.StartDocument();
+			writer.StartElement("$query", 3);
+			WriteFilter(writer);
+			writer.EndElement();
+			WriteSort(writer, query, "$orderby");
+			writer.EndDocument();
+			return writer.ToArray();
 		}
 	}
 

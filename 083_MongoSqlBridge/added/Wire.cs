@@ -442,8 +442,8 @@ namespace MongoSqlBridge {
 		/// <summary>OP_MSG and "$db": 3.6.</summary>
 		public static readonly ServerFeature OpMsg = new ServerFeature("3.6");
 		public static readonly ServerFeature t = OpMsg;
-		/// <summary>Aggregations answer with a cursor: 3.6.</summary>
-		public static readonly ServerFeature r = OpMsg;
+		/// <summary>Aggregations (sent with "cursor") answer with a cursor: 3.2.</summary>
+		public static readonly ServerFeature r = CommandCursors;
 		/// <summary>Views: 3.4.</summary>
 		public static readonly ServerFeature g = new ServerFeature("3.4");
 		/// <summary>listCollections with nameOnly: 4.0.</summary>

@@ -168,6 +168,37 @@ namespace BackEnd.Tests.Provider083 {
 					provider.Disconnect();
 				}
 			}
+			// the find path, and a 3.4 server without the find command (a legacy query: ORDER BY under "$orderby", the
+			// LIMIT as one batch, the selected fields); a DISTINCT is applied to the rows before its LIMIT
+			foreach (string version in new[] { "6.0.0", "3.4.0" }) {
+				using (MongoWireServer server = new MongoWireServer(new Dictionary<string, Doc[]> {
+					["rooms"] = new[] {
+						new Doc().Add("_id", "a1").Add("room", "Blue").Add("seats", 4),
+						new Doc().Add("_id", "b2").Add("room", "Red").Add("seats", 12),
+						new Doc().Add("_id", "c3").Add("room", "Green").Add("seats", 8),
+						new Doc().Add("_id", "d4").Add("room", "Blue").Add("seats", 6),
+					}
+				}) { Version = version }) {
+					Connection083 connection = new Connection083(server.Port);
+					connection.SetConnectionProperty("UseFindAPI", version == "6.0.0" ? "true" : "false");
+					connection.Provider = new MongoDataProvider(connection);
+					connection.Provider.Connect();
+					Func<string, string> run = sql => {
+						IResultSet rows = connection.Provider.ExecuteQuery(connection.Provider.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), new QueryParameterCollection(), 0);
+						StringBuilder text = new StringBuilder();
+						while (rows.Next()) {
+							text.Append(string.Join(":", Enumerable.Range(0, rows.GetColumnCount()).Select(i => rows.GetValue(i))) + " ");
+						}
+						return text.ToString();
+					};
+					try {
+						Assert.Equal("Blue:6 Green:8 ", run("SELECT room AS r, seats FROM rooms ORDER BY 2 LIMIT 2 OFFSET 1"));
+						Assert.Equal("Blue Green ", run("SELECT DISTINCT room FROM rooms ORDER BY room LIMIT 2"));
+					} finally {
+						connection.Provider.Disconnect();
+					}
+				}
+			}
 		}
 
 		[Fact]

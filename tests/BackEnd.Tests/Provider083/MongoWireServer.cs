@@ -19,8 +19,8 @@ namespace BackEnd.Tests.Provider083 {
 	/// <summary>
 	/// A MongoDB wire-protocol server on a free localhost port, answering from the test's data: buildinfo,
 	/// listCollections (the collections given), find (the collection's documents in the command's sort order, up to
-	/// its limit: the filter and skip are not applied; PageSize documents a batch, the rest on getMore) over OP_QUERY
-	/// or OP_MSG, and the test's Answers; it keeps the command documents it received.
+	/// its limit, after its skip: the filter is not applied; PageSize documents a batch, the rest on getMore) over OP_QUERY
+	/// or OP_MSG, a legacy query on a collection (below 3.6), and the test's Answers; it keeps the command documents it received.
 	/// </summary>
 	public sealed class MongoWireServer : IDisposable {
 		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -68,6 +68,11 @@ namespace BackEnd.Tests.Provider083 {
 						int opCode = BitConverter.ToInt32(header, 12);
 						byte[] body = ReadExactly(stream, length - 16);
 						int at = 4;
+						string ns = Encoding.UTF8.GetString(body, 4, Math.Max(0, Array.IndexOf(body, (byte)0, 4) - 4));
+						if (opCode == 2005 || opCode == 2004 && !ns.EndsWith(".$cmd")) {
+							LegacyReply(stream, requestId, opCode, ns, body);
+							continue;
+						}
 						if (opCode == 2004) {
 							at = Array.IndexOf(body, (byte)0, 4) + 1 + 8;
 						} else {
@@ -106,10 +111,48 @@ namespace BackEnd.Tests.Provider083 {
 			}
 		}
 
+		/// <summary>
+		/// A legacy OP_QUERY on a collection (its "$query" filter is not applied, its "$orderby" is; skip; a
+		/// numberToReturn n > 0 is a batch, the rest on OP_GET_MORE; n < 0 is -n documents and no cursor) or an
+		/// OP_GET_MORE, answered with an OP_REPLY.
+		/// </summary>
+		private void LegacyReply(Stream stream, int requestId, int opCode, string ns, byte[] body) {
+			int at = Array.IndexOf(body, (byte)0, 4) + 1;
+			Doc[] found = rest;
+			if (opCode == 2004) {
+				Doc query = Decode(body, at + 8);
+				lock (Commands) {
+					Commands.Add(ns);
+					Requests.Add(body.Skip(at + 8).ToArray());
+				}
+				found = SortAndLimit(collections[ns.Substring(ns.IndexOf('.') + 1)], new Doc().Add("sort", Field(query, "$orderby")).Add("skip", BitConverter.ToInt32(body, at)));
+			}
+			int count = BitConverter.ToInt32(body, at + 4);
+			Doc[] batch = count == 0 ? found : found.Take(Math.Abs(count)).ToArray();
+			rest = count > 0 ? found.Skip(count).ToArray() : new Doc[0];
+			MemoryStream message = new MemoryStream();
+			foreach (int value in new[] { 0, 1, requestId, 1, 0 }) {
+				Write(message, value);
+			}
+			message.Write(BitConverter.GetBytes(rest.Length > 0 ? 9L : 0L), 0, 8);
+			Write(message, 0);
+			Write(message, batch.Length);
+			foreach (Doc document in batch) {
+				byte[] bytes = Encode(document);
+				message.Write(bytes, 0, bytes.Length);
+			}
+			byte[] reply = message.ToArray();
+			Array.Copy(BitConverter.GetBytes(reply.Length), reply, 4);
+			stream.Write(reply, 0, reply.Length);
+		}
+
+		/// <summary>The version buildinfo answers (below 3.6: the legacy query path).</summary>
+		public string Version = "6.0.0";
+
 		private Doc Reply(string name, byte[] command) {
 			switch (name.ToLowerInvariant()) {
 			case "buildinfo":
-				return new Doc().Add("version", "6.0.0").Add("ok", 1.0);
+				return new Doc().Add("version", Version).Add("ok", 1.0);
 			case "listcollections": {
 				List<object> names = new List<object>();
 				foreach (string collection in collections.Keys) {
@@ -140,7 +183,7 @@ namespace BackEnd.Tests.Provider083 {
 			}
 		}
 
-		/// <summary>The documents in the find command's "sort" order (numbers by value, else as text), up to its "limit".</summary>
+		/// <summary>The documents in the find command's "sort" order (numbers by value, else as text), after its "skip", up to its "limit".</summary>
 		private static Doc[] SortAndLimit(Doc[] documents, Doc find) {
 			List<Doc> sorted = new List<Doc>(documents);
 			Doc sort = (Doc)Field(find, "sort");
@@ -158,6 +201,7 @@ namespace BackEnd.Tests.Provider083 {
 				};
 				sorted = sorted.OrderBy(d => d, Comparer<Doc>.Create(order)).ToList();
 			}
+			sorted = sorted.Skip(Convert.ToInt32(Field(find, "skip"))).ToList();
 			object limit = Field(find, "limit");
 			return (limit != null && Convert.ToInt32(limit) > 0 ? sorted.Take(Convert.ToInt32(limit)) : sorted).ToArray();
 		}
