@@ -55,6 +55,7 @@ namespace ixmerio {
         string[] keys = ixmerio.YmB.tableKeys.M(table);
         for (int keyIndex = 0; keyIndex < keys.Length; keyIndex++) {
           ixmerio.sX.G((EvdeFen.Sql.SqlExpression)(select.GetCriteria()), values, keys[keyIndex]);
+          for (int valueIndex = values.uf() - 1; valueIndex > 0; valueIndex--) if (values.IndexOf(values.Yg(valueIndex)) < valueIndex) values.RemoveAt(valueIndex); // a value named twice is read once
           bool found = values.uf() > 0;
           if (found) {
             queries = new EvdeFen.Sql.SQLQuery[values.uf()];

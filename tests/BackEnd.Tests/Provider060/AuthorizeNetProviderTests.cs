@@ -260,6 +260,7 @@ namespace BackEnd.Tests.Provider060
                 Assert.Contains("BatchId must be specified", Assert.ThrowsAny<Exception>(() => Select("SELECT TransId FROM TransactionList WHERE BatchId >= '9002' AND BatchId <= '9003'")).Message);
                 Assert.Contains("BatchId must be specified", Assert.ThrowsAny<Exception>(() => Select("SELECT TransId FROM TransactionList WHERE BatchId = '9002' OR LastName = 'Medlar'")).Message);
                 Assert.Equal(new[] { "90021|9002", "90031|9003" }, Select("SELECT TransId, BatchId FROM TransactionList WHERE BatchId IN ('9002', '9003')"));
+                Assert.Equal(new[] { "90021|9002" }, Select("SELECT TransId, BatchId FROM TransactionList WHERE BatchId = '9002' AND BatchId IN ('9002', '9003')"));
                 Assert.Equal(new[] { "9002" }, Select("SELECT BatchId FROM SettledBatchList WHERE SettlementTime > '" + day + "'"));
             }
         }
