@@ -50,6 +50,7 @@ namespace BackEnd.Tests.SqlEngine
             Assert.Equal(new[] { "a|66.5|plum" }, Rows("SELECT * FROM t WHERE Id NOT IN ('b', 'c') ORDER BY 2"));
             Assert.Empty(Rows("SELECT Id FROM t WHERE Id NOT IN ('b', NULL)"));
             Assert.Equal(new[] { "plum", "" }, Rows("SELECT DISTINCT Kind FROM t"));
+            Assert.Equal(new[] { "" }, Rows("SELECT DISTINCT Kind FROM t LIMIT 1 OFFSET 1"));
             Assert.Equal(new[] { "2" }, Rows("SELECT COUNT(Kind) AS n FROM t"));
             Assert.Equal(new[] { "b|602" }, Rows("SELECT Id, Kilos * 2 AS twice FROM t ORDER BY twice DESC LIMIT 1"));
         }

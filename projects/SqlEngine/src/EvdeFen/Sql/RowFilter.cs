@@ -100,16 +100,8 @@ namespace EvdeFen.Sql {
 				List<object[]> rowsOf = kept;
 				kept = keyed.ConvertAll(p => rowsOf[p.Key]);
 			}
-			int offset = query.GetOffset();
-			int limit = query.GetLimit();
-			if(offset > 0) {
-				kept = kept.GetRange(Math.Min(offset, kept.Count), kept.Count - Math.Min(offset, kept.Count));
-			}
-			if(limit >= 0 && limit < kept.Count) {
-				kept = kept.GetRange(0, limit);
-			}
 			if(list.Count == 0 || (list.Count == 1 && list[0] is SqlWildcardColumn && !query.IsDistinct())) {
-				return new RowFilter(columns, kept, rowsAffected);
+				return new RowFilter(columns, Page(kept, query), rowsAffected);
 			}
 			List<ColumnInfo> outColumns = new List<ColumnInfo>();
 			List<Func<object[], object>> values = new List<Func<object[], object>>();
@@ -136,7 +128,20 @@ namespace EvdeFen.Sql {
 				HashSet<string> seen = new HashSet<string>();
 				projected = projected.FindAll(row => seen.Add(string.Join("\u0001", Array.ConvertAll(row, value => value == null || value is DBNull ? "\u0000" : Text(value)))));
 			}
-			return new RowFilter(outColumns.ToArray(), projected, rowsAffected);
+			return new RowFilter(outColumns.ToArray(), Page(projected, query), rowsAffected);
+		}
+
+		/// <summary>The rows after the query's OFFSET and within its LIMIT (applied after DISTINCT).</summary>
+		private static List<object[]> Page(List<object[]> rows, SqlQueryStatement query) {
+			int offset = query.GetOffset();
+			int limit = query.GetLimit();
+			if(offset > 0) {
+				rows = rows.GetRange(Math.Min(offset, rows.Count), rows.Count - Math.Min(offset, rows.Count));
+			}
+			if(limit >= 0 && limit < rows.Count) {
+				rows = rows.GetRange(0, limit);
+			}
+			return rows;
 		}
 
 		/// <summary>
