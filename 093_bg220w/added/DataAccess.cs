@@ -390,6 +390,16 @@ namespace bg220w {
 			}
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
 				connection.L(type.ToString().ToLowerInvariant(), tableName);
+				// An UPDATE or DELETE goes to one address: its WHERE may hold only = on the key (or a column of the address) joined by AND.
+				pzA<string, string> paths = qWe.y.ag(tableName.ToLowerInvariant());
+				string path = (paths == null ? null : paths.ag("TablePath" + (type == EvdeFen.Sql.StatementType.UPDATE ? "Update" : "Delete"))) ?? "";
+				Du keys = new Du(tableName, GetColumns(Catalog, Schema, tableName, null));
+				if (RowFilter.Without(parser.GetStatement().GetCriteria(), test => {
+					ColumnInfo column = test.GetLeft() is SqlColumn ? keys.Find(((SqlColumn)test.GetLeft()).GetColumnName()) : null;
+					return test.GetOperator() == ComparisonType.EQUAL && column != null && (column.GetIsKey() || path.IndexOf("{" + OD.CO(column.GetExtraInfo("other:urlname"), column.GetColumnName()) + "}", StringComparison.OrdinalIgnoreCase) >= 0);
+				}) != null) {
+					throw new Xs("500", "An UPDATE or DELETE of {0} takes only = on its key joined by AND.", tableName);
+				}
 			}
 			WVK input = new WVK();
 			foreach (KeyValuePair<string, string> set in table.Sets) {
@@ -398,7 +408,7 @@ namespace bg220w {
 			int limit = type == EvdeFen.Sql.StatementType.SELECT ? Limit(parser) : -1;
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
 			SqlConditionNode criteria = select == null ? null : RowCriteria(select.GetCriteria(), new Du(tableName, GetColumns(Catalog, Schema, tableName, null)));
-			List<WVK> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, criteria == null ? limit : -1);
+			List<WVK> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, FirstRows(select, criteria) && limit >= 0 ? limit + Math.Max(0, select.GetOffset()) : -1);
 			ColumnInfo[] columns = GetColumns(Catalog, Schema, tableName, null);
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
 				int affected = 0;
@@ -412,39 +422,35 @@ namespace bg220w {
 				}
 				return new RowResultSet(columns, keys, -1, affected);
 			}
-			if (criteria != null) {
-				// The address takes only some conditions: the WHERE is applied to the rows that came back.
-				RowResultSet all = new RowResultSet(columns, rows, -1, 0);
-				Du every = new Du(tableName, columns);
-				List<WVK> kept = new List<WVK>();
-				for (int i = 0; all.Next(); i++) {
-					if (RowFilter.Matches(criteria, name => all.GetValue(Array.IndexOf(columns, every.v(name))))) {
-						kept.Add(rows[i]);
-					}
-				}
-				rows = kept;
-			}
-			if (select != null && !select.IsAsteriskQuery()) {
-				Du table2 = new Du(tableName, columns);
-				List<ColumnInfo> selected = new List<ColumnInfo>();
-				foreach (SqlColumn column in select.GetColumns()) {
-					ColumnInfo info = table2.v(column.GetColumnName());
-					selected.Add(column.HasAlias() && !OD.CB(column.GetAlias(), info.GetColumnName()) ? new ColumnInfo(new ColumnInfo(info.GetTableName(), null, info.GetColumnName(), column.GetAlias(), info.GetDataType(), info.GetColumnSize()), Extra(info)) : info);
-				}
-				columns = selected.ToArray();
+			if (select != null) {
+				// The address takes only some conditions: the WHERE (but its inputs), ORDER BY, OFFSET/LIMIT (else
+				// MaxRows), the column list and COUNT are applied to the rows that came back.
+				SqlQueryStatement applied = (SqlQueryStatement)select.Clone();
+				applied.SetCriteria(criteria);
+				applied.SetLimitExpr(limit >= 0 ? new SqlValueExpression(SqlValueType.NUMBER, limit.ToString(CultureInfo.InvariantCulture)) : null);
+				return RowFilter.Apply(new RowResultSet(columns, rows, -1, 0), applied);
 			}
 			return new RowResultSet(columns, rows, limit, 0);
 		}
 
 		/// <summary>
-		/// The conditions the rows can be tested on: an AND-joined one on a pseudo column (an input the service takes,
-		/// which the rows do not carry) is left out.
+		/// The conditions the rows can be tested on: an AND-joined = or IN on a pseudo column (an input the service takes,
+		/// which the rows do not carry) is left out; any other condition on one is refused, as is one other than an
+		/// AND-joined = or range on the date of a table that reads a default date range without one.
 		/// </summary>
 		private static SqlConditionNode RowCriteria(SqlConditionNode node, Du table) {
-			return RowFilter.Without(node, test => {
-				ColumnInfo column = test.GetLeft() is SqlColumn ? table.Find(((SqlColumn)test.GetLeft()).GetColumnName()) : null;
-				return column != null && column.GetIsHidden();
-			});
+			pzA<string, string> info = qWe.y.ag(table.Name.ToLowerInvariant());
+			bool defaults = info != null && (info.ag("StartEndDateDefaults") != null || info.ag("StartEndTimeDefaults") != null);
+			Predicate<string> pseudo = name => table.Find(name) != null && table.Find(name).GetIsHidden();
+			Predicate<string> ranged = name => defaults && table.Find(name) != null && !OD.oW(table.Find(name).GetExtraInfo("other:lturlname"));
+			SqlConditionNode rest = RowFilter.Without(node, test => test.GetLeft() is SqlColumn && pseudo(((SqlColumn)test.GetLeft()).GetColumnName())
+				&& (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN));
+			SqlConditionNode untaken = RowFilter.Without(rest, test => test.GetLeft() is SqlColumn && ranged(((SqlColumn)test.GetLeft()).GetColumnName())
+				&& (test.GetOperator() == ComparisonType.EQUAL || TV.fm(test.GetOperator()) && test.GetOperator() != ComparisonType.IN));
+			if (untaken != null) {
+				RowFilter.Matches(untaken, name => { if (pseudo(name) || ranged(name)) throw new Xs("500", "The input {0} is taken only from = or IN (a date from = or a range) joined by AND.", name); return null; });
+			}
+			return rest;
 		}
 
 		/// <summary>
@@ -529,20 +535,17 @@ namespace bg220w {
 			return rows;
 		}
 
+		/// <summary>Whether the service's first rows are those a SELECT gives (no WHERE left for the rows, no ORDER BY, DISTINCT or COUNT).</summary>
+		internal static bool FirstRows(SqlQueryStatement select, SqlConditionNode criteria) {
+			return select != null && criteria == null && select.GetOrderBy().Count == 0 && !select.IsDistinct() && !((List<SqlColumn>)select.GetColumns()).Exists(column => column is SqlFormulaColumn);
+		}
+
 		/// <summary>The most rows a SELECT gives: its LIMIT, else the MaxRows property (-1: all).</summary>
 		private int Limit(SqlParser parser) {
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
 			int limit = select == null ? -1 : select.GetLimit();
 			int maxRows = connection.GetConnectionPropertyInt("MaxRows", -1);
 			return limit >= 0 ? limit : (maxRows > 0 ? maxRows : -1);
-		}
-
-		private static IDictionary Extra(ColumnInfo info) {
-			Hashtable extra = new Hashtable();
-			foreach (string name in info.ListExtraInfoNames()) {
-				extra[name] = info.GetExtraInfo(name);
-			}
-			return extra;
 		}
 
 		public override void TestConnection() {

@@ -530,7 +530,11 @@ namespace bg220w {
 			SqlColumn left = criteria.GetLeft() as SqlColumn;
 			ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
 			SqlExpression right = criteria.GetRight();
-			if (column == null || right == null) {
+			bool upper = comparison == ComparisonType.SMALLER || comparison == ComparisonType.SMALLER_EQUAL;
+			// Only an equality, an IN on the contacts' export (read as its list) and a range on the service's own
+			// bounds (other:lturlname/sturlname) go into the address; the rest is applied to the rows.
+			if (column == null || right == null || (comparison == ComparisonType.IN ? !OD.CB(table.Name, "nmccontacts")
+				: comparison != ComparisonType.EQUAL && (!fm(comparison) || OD.oW(column.GetExtraInfo(upper ? "other:sturlname" : "other:lturlname"))))) {
 				return false;
 			}
 			if (comparison == ComparisonType.IN || comparison == ComparisonType.NOT_IN) {

@@ -13,7 +13,8 @@ namespace bg220w {
 
 			string url = cvr.Ha();
 			string resultsSoFar = "0";
-			int limit = ((EvdeFen.Sql.SqlSelectStatement)base.B.GetStatement()).GetLimit();
+			EvdeFen.Sql.SqlSelectStatement select = (EvdeFen.Sql.SqlSelectStatement)base.B.GetStatement();
+			int limit = SendGridDataAccess.FirstRows(select, select.GetCriteria()) && select.GetOffset() <= 0 ? select.GetLimit() : -1;
 
 			// A continuation token in rows@next is either a full URL or "url|count"; the count
 			// becomes resultsSoFar for the next page.

@@ -46,10 +46,8 @@ namespace bg220w
 			tableInfo.jZ("TablePathUpdate", "alerts/{id}");
 			qWe.y.jZ("alerts", tableInfo);
 			tableInfo = new pzA<string, string>();
-			// This table's second path has a leading '/' and the others have none, so the two
-			// paths will not join a base URL the same way.
-			tableInfo.jZ("TablePathSelect", "suppression/invalid_emails;/suppression/invalid_emails/{email}");
-			tableInfo.jZ("TablePathDelete", "suppression/invalid_emails;/suppression/invalid_emails/{email}");
+			tableInfo.jZ("TablePathSelect", "suppression/invalid_emails;suppression/invalid_emails/{email}");
+			tableInfo.jZ("TablePathDelete", "suppression/invalid_emails;suppression/invalid_emails/{email}");
 			qWe.y.jZ("invalidemails", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "senders;senders/{id}");

@@ -112,6 +112,43 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void OrderOffsetLimitCountAndKeyInOrRangeAreAppliedToAllTheRows()
+        {
+            using (LocalHttpServer server = Server("[{\"id\":31,\"email_to\":\"a@example.com\",\"type\":\"usage_limit\",\"percentage\":90,\"created_at\":1700000000},"
+                + "{\"id\":32,\"email_to\":\"b@example.com\",\"type\":\"stats_notification\",\"created_at\":1700000300},"
+                + "{\"id\":33,\"email_to\":\"c@example.com\",\"type\":\"usage_limit\",\"percentage\":50,\"created_at\":1700000100}]"))
+            {
+                SendGridDataConnection connection = Connect("k3y");
+
+                Assert.Equal(new[] { "32|2023-11-14 22:18" }, Rows(Run(connection, "SELECT Id, CreatedAt FROM Alerts ORDER BY CreatedAt DESC LIMIT 1")));
+                Assert.Equal(new[] { "32", "33" }, Rows(Run(connection, "SELECT Id FROM Alerts ORDER BY Id LIMIT 2 OFFSET 1")));
+                Assert.Equal(new[] { "3" }, Rows(Run(connection, "SELECT COUNT(*) FROM Alerts")));
+                Assert.Equal(new[] { "2" }, Rows(Run(connection, "SELECT COUNT(*) FROM Alerts WHERE Type = 'usage_limit'")));
+                Assert.Equal(new[] { "31", "32" }, Rows(Run(connection, "SELECT Id FROM Alerts WHERE Id IN (31, 32)")));
+                Assert.Equal(new[] { "33|c@example.com", "32|b@example.com" }, Rows(Run(connection, "SELECT Id, EmailTo AS Mail FROM Alerts WHERE Id > 31 OR Id = 99 ORDER BY 2 DESC")));
+                Assert.Equal(new[] { "31|a@example.com" }, Rows(Run(connection, "SELECT Id AS No, EmailTo FROM Alerts WHERE Id <= 31")));
+                Assert.Equal(new[] { "33" }, Rows(Run(connection, "SELECT Id FROM Alerts WHERE NOT Id = 31 AND EmailTo LIKE 'c%' AND Percentage IS NOT NULL")));
+                Assert.All(server.Requests, request => Assert.Equal("GET /v3/alerts", request.Method + " " + request.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void AnUpdateOrDeleteGoesOutOnlyForAnEqualityOnTheKey()
+        {
+            using (LocalHttpServer server = Server("{}"))
+            {
+                SendGridDataConnection connection = Connect("k3y");
+
+                Assert.Equal(1, Run(connection, "DELETE FROM Alerts WHERE Id = 31").GetRowsAffected());
+                foreach (string sql in new[] { "DELETE FROM Alerts WHERE Id = 31 AND Type = 'x'", "DELETE FROM Alerts WHERE Id = 31 OR Id = 32", "UPDATE Alerts SET Percentage = 5 WHERE Id IN (31, 32)" })
+                {
+                    Assert.Equal("An UPDATE or DELETE of Alerts takes only = on its key joined by AND.", Assert.ThrowsAny<Exception>(() => Run(connection, sql)).Message);
+                }
+                Assert.Equal("DELETE /v3/alerts/31", Assert.Single(server.Requests).Method + " " + server.Requests[0].PathAndQuery);
+            }
+        }
+
+        [Fact]
         public void TheSchemaListsTheScriptTablesAndTheContactsTableWithTheAccountsCustomFields()
         {
             using (LocalHttpServer server = Server("{\"custom_fields\":[{\"id\":\"e1_T\",\"name\":\"favorite_color\",\"field_type\":\"Text\"}],\"reserved_fields\":[]}"))
