@@ -325,6 +325,10 @@ namespace djo250e {
 			if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out real)) {
 				return "double";
 			}
+			DateTime when;
+			if (System.Text.RegularExpressions.Regex.IsMatch(value, "^\\d{4}-\\d{2}-\\d{2}([T ]\\d{2}:\\d{2}(:\\d{2}(\\.\\d+)?)?(Z|[+-]\\d{2}:?\\d{2})?)?$") && DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out when)) {
+				return value.Length == 10 ? "date" : "datetime";
+			}
 			return "string";
 		}
 

@@ -99,9 +99,17 @@ namespace BackEnd.Tests.Provider061 {
 			Answer(query, 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30}]}");
 
 			Assert.Equal(new[] { "Name=Ann" }, Read(Run(Connect(), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND RowKey = 'r1' AND Age > 20")));
-			LocalHttpServer.Request sent = server.Requests.Single(r => r.PathAndQuery == query.Substring(4));
-			using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
-				Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes("GET\n\n\n" + sent.Headers["x-ms-date"] + "\n/devstoreaccount1/people"))), sent.Headers["Authorization"]);
+			// keys alone go as a filter where SupportsGetOnPKFilter is false, and as the entity's address (quotes doubled) otherwise
+			string byFilter = "GET /devstoreaccount1/people?$filter=(PartitionKey eq 'p1') and (RowKey eq 'r1')&$select=Name,PartitionKey,RowKey", byKey = "GET /devstoreaccount1/people(PartitionKey='p1',RowKey='O''Neil')";
+			Answer(byFilter, 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30}]}");
+			Answer(byKey, 200, "{\"PartitionKey\":\"p1\",\"RowKey\":\"O'Neil\",\"Name\":\"Cy\"}");
+			Assert.Equal(new[] { "Name=Ann" }, Read(Run(Connect("SupportsGetOnPKFilter", "false"), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND RowKey = 'r1'")));
+			Assert.Equal(new[] { "Name=Cy" }, Read(Run(Connect(), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND RowKey = 'O''Neil'")));
+			foreach (string request in new[] { query, byFilter, byKey }) {
+				LocalHttpServer.Request sent = server.Requests.Single(r => r.PathAndQuery == request.Substring(4));
+				using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
+					Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes("GET\n\n\n" + sent.Headers["x-ms-date"] + "\n" + sent.PathAndQuery.Split('?')[0]))), sent.Headers["Authorization"]);
+				}
 			}
 		}
 

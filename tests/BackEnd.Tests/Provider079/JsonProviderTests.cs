@@ -218,7 +218,7 @@ namespace BackEnd.Tests.Provider079
             });
         }
 
-        private const string Boats = "{\"boats\":[{\"name\":\"Ada\",\"lengthM\":23.0,\"sails\":true},{\"name\":\"Bea\",\"lengthM\":7.5,\"sails\":false},{\"name\":\"Cy\",\"lengthM\":12.25,\"sails\":true}]}";
+        private const string Boats = "{\"boats\":[{\"name\":\"Ada\",\"lengthM\":23.0,\"sails\":true,\"built\":\"2019-04-01T00:00:00Z\"},{\"name\":\"Bea\",\"lengthM\":7.5,\"sails\":false,\"built\":\"2021-06-15T00:00:00Z\"},{\"name\":\"Cy\",\"lengthM\":12.25,\"sails\":true}]}";
 
         /// <summary>The rows of a statement, each as its values joined by "|" (null as "NULL"), with the type of each value.</summary>
         private static string Rows(JsonConnection connection, string sql)
@@ -257,6 +257,7 @@ namespace BackEnd.Tests.Provider079
                             Assert.Equal("3:Int32;", Rows(connection, "SELECT COUNT(*) FROM boats"));
                             Assert.Equal("Cy:String;Bea:String;", Rows(connection, "SELECT name FROM boats ORDER BY lengthM DESC LIMIT 2 OFFSET 1"));
                             Assert.Equal("15:Double;", Rows(connection, "SELECT lengthM * 2 AS twice FROM boats WHERE name = 'Bea'"));
+                            Assert.Equal("Bea:String|06/15/2021 00:00:00:DateTime;", Rows(connection, "SELECT name, built FROM boats WHERE built > '2019-04-01'"));
                         }
                     }
                 }

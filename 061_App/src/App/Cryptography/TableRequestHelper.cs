@@ -75,11 +75,12 @@ namespace App.Cryptography
                     pk = SqlHelper.rB(statement.GetSelect().GetCriteria(), "PartitionKey");
                     rk = SqlHelper.rB(statement.GetSelect().GetCriteria(), "RowKey");
 
-                    // A point read is built only when the criteria hold both keys and nothing else (as the
-                    // request's address does); otherwise the request queries the whole table.
-                    if (!pk.lp() && !rk.lp() && QueryOptionsBuilder.OnlyKeys(statement.GetSelect().GetCriteria()))
+                    // A point read is built only when the criteria hold both keys and nothing else and
+                    // SupportsGetOnPKFilter allows it (as the request's address does, its quotes doubled);
+                    // otherwise the request queries the whole table.
+                    if (!pk.lp() && !rk.lp() && QueryOptionsBuilder.OnlyKeys(statement.GetSelect().GetCriteria()) && connection.Nz("SupportsGetOnPKFilter", true))
                     {
-                        resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { pk, rk }));
+                        resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { pk.Replace("'", "''"), rk.Replace("'", "''") }));
                     }
                 }
                 else if (type == EvdeFen.Sql.StatementType.UPDATE)
