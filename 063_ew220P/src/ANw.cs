@@ -41,6 +41,8 @@ namespace ew220P
 
     public void FK(Nwf row)
     {
+      // The fields of the index design documents that _all_docs lists are no columns.
+      if (!(row.Rj("_id") ?? "").StartsWith("_design/"))
       ANr.r(row, columns, base.P);
     }
 

@@ -92,11 +92,11 @@ namespace rlo220g {
 			return rows;
 		}
 
-		/// <summary>The rows as values of the table's columns, each read as its column's type (a value the row lacks is NULL).</summary>
+		/// <summary>The rows as values of the table's columns, each read as its column's type (a value the row lacks, or an empty cell, is NULL).</summary>
 		private static List<object[]> Typed(ColumnInfo[] table, jrS<jcx> rows) {
 			List<object[]> typed = new List<object[]>();
 			foreach(jcx row in rows) {
-				typed.Add(Array.ConvertAll(table, column => RowFilter.Typed(row.yG(column.GetColumnName()), column.GetDataType())));
+				typed.Add(Array.ConvertAll(table, column => RowFilter.Typed(xa.hw(row.yG(column.GetColumnName())) ? null : row.yG(column.GetColumnName()), column.GetDataType())));
 			}
 			return typed;
 		}

@@ -121,7 +121,11 @@ namespace rto220B {
 				string previous = null;
 				while(true) {
 					List<dSB> page = new List<dSB>();
-					ScriptRunner.Run(connection, table + ".RSD", "GET", input, query, state, page);
+					try {
+						ScriptRunner.Run(connection, table + ".RSD", "GET", input, query, state, page);
+					} catch(TB error) when(error.Message.StartsWith("HTTP protocol error. 404 ") && Array.Exists(Scripts.Columns(table, true), c => c.GetIsKey() && (GO.vs(c.GetColumnName(), name) || BK.uI(select.GetCriteria(), c.GetColumnName()) != null))) {
+						// No row has the key the request names: none.
+					}
 					foreach(dSB row in page) {
 						if(name == null || row.Wc(name) == 0 || GO.vs(row.WA(name), value)) {
 							if(name != null && row.Wc(name) == 0) {

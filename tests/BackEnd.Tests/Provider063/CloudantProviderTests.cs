@@ -43,6 +43,7 @@ namespace BackEnd.Tests.Provider063 {
 
 		[Fact]
 		public void TheSchemaReadersListTheDatabasesAndTheFieldsOfTheirDocuments() {
+			server.Answers["GET /items/_all_docs?include_docs=true&limit=50"] = "{\"rows\":[{\"id\":\"_design/i\",\"doc\":{\"_id\":\"_design/i\",\"language\":\"query\"}},{\"id\":\"a1\",\"doc\":" + Doc + "}]}";
 			IDataAccess access = Access();
 			TableInfo[] tables = access.GetTables(null, null, null, new[] { "TABLE" });
 			Assert.Equal("items", Assert.Single(tables).GetTableName());

@@ -120,7 +120,7 @@ namespace BackEnd.Tests.Provider076
             }
         }
 
-        private const string Fruits = "{\"values\":[[\"Fruit\",\"Amount\",\"Organic\",\"Notes\"],[\"Plum\",\"12\",\"TRUE\",\"sweet\"],[\"Apricot\",\"3\",\"FALSE\"],[\"Fig\",\"7\",\"TRUE\",\"dry\"]]}";
+        private const string Fruits = "{\"values\":[[\"Fruit\",\"Amount\",\"Organic\",\"Notes\"],[\"Plum\",\"12\",\"TRUE\",\"sweet\"],[\"Apricot\",\"3\",\"FALSE\",\"\"],[\"Fig\",\"7\",\"TRUE\",\"dry\"]]}";
 
         [Fact]
         public void ReadsApplyTheWholeSelectToTypedRowsAndSendOnlyExactConditions()

@@ -254,6 +254,7 @@ namespace BackEnd.Tests.Provider100
 
             Assert.Equal(new[] { "7706", "7707" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID = '7706' OR ID = '7707'"));
             Assert.Equal(new[] { "7706", "7707" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID IN ('7706', '7707')"));
+            Assert.Equal(new[] { "7706" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID IN ('7706', '9999')"));
             Assert.Equal(new[] { "1001|cats", "2001|dogs" }, Run(Credential, "SELECT ID, Text FROM Tweets WHERE SearchTerms IN ('cats', 'dogs')"));
             Assert.Equal(new[] { "7707", "7706" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID >= 7706"));
             Assert.Equal(new[] { "7706|5", "7705|3", "7703|2" }, Run(Credential, "SELECT ID, Favorite_Count AS Likes FROM Tweets WHERE Created_At > '2020-01-01' ORDER BY Likes DESC"));
