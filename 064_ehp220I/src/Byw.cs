@@ -361,9 +361,10 @@ namespace ehp220I
 					while (enumerator.MoveNext())
 					{
 						string current = (string)enumerator.Current;
+						// The list is split on its commas again when it is written (BAF), so no space follows them.
 						if (builder.W() != 0)
 						{
-							builder.pw(", ");
+							builder.pw(",");
 						}
 						builder.pw(current);
 					}

@@ -254,9 +254,9 @@ namespace ShopifyConnector
         }
         public virtual bool CanOrderBy(EvdeFen.Sql.SqlOrderSpec orderSpec)
         {
-            // Throws when the sort column is not in the schema; that exception reaches
-            // EvaluateQuery, which returns a partial result.
-            bool supported = !StringUtil.wy(Schema.f(orderSpec.GetResolvedColumnName()).GetExtraInfo("other:orderBy"));
+            // A sort column not in the schema (an alias, a position) is not sent: the row filter applies it.
+            EvdeFen.Sql.ColumnInfo column = Schema.f(orderSpec.GetResolvedColumnName());
+            bool supported = column != null && !StringUtil.wy(column.GetExtraInfo("other:orderBy"));
             return supported;
         }
         protected virtual ConditionCompiler CreateCriteriaBuilder()

@@ -182,6 +182,9 @@ namespace BackEnd.Tests.Provider064
 
 			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE (C[\"qty\"] > 5 OR C[\"name\"] = \"Pear\") AND C[\"qty\"] < 9")] = "{\"Documents\":[{\"name\":\"Fig\"}]}";
 			Assert.Equal(new[] { "Fig" }, Read(Query("SELECT name FROM Items WHERE (qty > 5 OR name = 'Pear') AND qty < 9")));
+
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C WHERE C[\"name\"] IN (\"Fig\", \"Pear\") OR C[\"qty\"] IN (1,2)")] = "{\"Documents\":[{\"name\":\"Fig\"},{\"name\":\"Pear\"}]}";
+			Assert.Equal(new[] { "Fig", "Pear" }, Read(Query("SELECT name FROM Items WHERE name IN ('Fig', 'Pear') OR qty IN (1, 2)")));
 		}
 
 		[Fact]

@@ -169,6 +169,8 @@ namespace BackEnd.Tests.Provider095
             Assert.Contains("\"sortKey\":\"NAME\"", server.Requests[0].Body);
             Assert.Contains("\"reverse\":true", server.Requests[0].Body);
             Assert.Contains("\"after\":\"c2\"", server.Requests[1].Body);
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "{\"cursor\":\"c3\",\"node\":{\"id\":\"gid://3\",\"name\":\"#1003\"}},{\"cursor\":\"c1\",\"node\":{\"id\":\"gid://1\",\"name\":\"#1001\"}}", "false"));
+            Assert.Equal(new[] { "Name=#1001", "Name=#1003" }, Read(Connect("Schema=GRAPHQL"), "SELECT Name AS N FROM Orders ORDER BY N"));
         }
 
         [Fact]
