@@ -104,7 +104,8 @@ namespace bj220w
 		public override bool fj(EvdeFen.Sql.SqlOrderSpec ordSpec)
 		{
 			EvdeFen.Sql.ColumnInfo ci = qE.y(ordSpec.GetResolvedColumnName(), F);
-			bool bServerSideOrderBy = gp.vb(ci.GetExtraInfo("other:serversideOrderBy"), false);
+			// An alias or a position names no column here: the rows are sorted by it once they have come.
+			bool bServerSideOrderBy = ci != null && gp.vb(ci.GetExtraInfo("other:serversideOrderBy"), false);
 			if (bServerSideOrderBy)
 			{
 				bool bIsFirst = orderBy.K() <= 0;

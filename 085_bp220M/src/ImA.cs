@@ -160,7 +160,7 @@ namespace bp220M
                     {
                         pageSize = jsonParser.J().mP();
                     }
-                    if (rowCount == pageSize && (rowCount + resultsSoFar <= limit || limit == -1))
+                    if (rowCount == pageSize && (rowCount + resultsSoFar < limit || limit == -1))
                     {
                         nextId = context.HJ().mo("__next_id__", 0) ?? context.HJ().mo("__next_link__", 0);
                         if (!Ad.dw(nextId))

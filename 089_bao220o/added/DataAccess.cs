@@ -355,7 +355,8 @@ namespace bao220o {
 					if(column is SqlWildcardColumn) {
 						columns.AddRange(table.Columns);
 					} else {
-						columns.Add(new ColumnInfo(column.GetColumnName(), column.GetAlias() ?? column.GetColumnName()));
+						// A count the service gave is held under its alias, and is a number.
+						columns.Add(new ColumnInfo(column.GetAlias() ?? column.GetColumnName(), column.GetAlias() ?? column.GetColumnName(), column is SqlFormulaColumn ? (int)System.Data.DbType.Int32 : 0, 0));
 					}
 				}
 			} else {

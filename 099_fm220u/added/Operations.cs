@@ -218,6 +218,21 @@ namespace fm220u {
 		}
 
 		/// <summary>
+		/// Refuses a condition on an input the rows hold only as the value an equality every row must meet gives it (a
+		/// column mirrored to the output, but the key) where no such equality gives one.
+		/// </summary>
+		public static void Mirrored(SqlConditionNode node, SqlExpression where, jW columns) {
+			SqlCriteria criteria = node as SqlCriteria;
+			ColumnInfo column = criteria == null || !(criteria.GetLeft() is SqlColumn) ? null : columns.Find(((SqlColumn)criteria.GetLeft()).GetColumnName());
+			if(node is SqlCondition || node is SqlConditionNot) {
+				Mirrored(node is SqlConditionNot ? ((SqlConditionNot)node).GetCondition() : ((SqlCondition)node).GetLeft(), where, columns);
+				Mirrored(node is SqlConditionNot ? null : ((SqlCondition)node).GetRight(), where, columns);
+			} else if(column != null && !column.GetIsKey() && MP.BD(column.GetExtraInfo("other:mirrorToOutput"), false) && Qn(where, column.GetColumnName()) == null) {
+				throw NNP.LC("500", "The input {0} is taken only from an equality (=) that every row must meet.", new object[] { column.GetColumnName() });
+			}
+		}
+
+		/// <summary>
 		/// The address of the endpoint whose {name} parts the equality parameters fill, the one with the most such
 		/// parts first (of equals, the later one: a parent's list, whose rows the other conditions are applied to);
 		/// used gives that endpoint. When none is filled whole, the inputs missing are refused by their column's name.

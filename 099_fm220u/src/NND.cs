@@ -77,6 +77,8 @@ namespace fm220u {
 			string[] endpoints = GetEndpoints(tableName);
 			string endpoint;
 			string url = Qi.r(urlParameters, endpoints, true, columns, out endpoint);
+			// The rows hold an input such as ContactListId only from the equality that fills its endpoint.
+			Qi.Mirrored(statement.GetCriteria(), statement.GetCriteria(), columns);
 			// Only an endpoint of one record (its {id} filled) answers with a single object.
 			hasIdCriteria = hasIdCriteria && endpoint.Contains("{id}");
 			// When a total time filter is given without a unit, the unit is set to seconds.

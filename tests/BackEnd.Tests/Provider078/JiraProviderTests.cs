@@ -134,6 +134,9 @@ namespace BackEnd.Tests.Provider078
                     Query(connection, "SELECT DisplayName, GroupName FROM Users WHERE DisplayName <> 'Bob' AND GroupName = 'gardeners'"));
                 Assert.Equal(new[] { "/rest/api/2/group/member?groupname=gardeners&maxResults=2&startAt=0", "/rest/api/2/group/member?groupname=gardeners&maxResults=2&startAt=2" },
                     server.Requests.Select(sent => sent.PathAndQuery));
+                // An ORDER BY alias or position is applied to the rows of every page.
+                Assert.Equal(new[] { new[] { "EV-3" }, new[] { "EV-2" }, new[] { "EV-1" } }, Query(connection, "SELECT Key AS k FROM Issues ORDER BY k DESC"));
+                Assert.Equal(new[] { new[] { "Cy" }, new[] { "Bob" }, new[] { "Ann" } }, Query(connection, "SELECT DisplayName FROM Users WHERE GroupName = 'gardeners' ORDER BY 1 DESC"));
             }
         }
 

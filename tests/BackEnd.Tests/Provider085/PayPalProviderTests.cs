@@ -176,6 +176,9 @@ namespace BackEnd.Tests.Provider085
                 Assert.Equal(new[] { "P-B" }, Query(connection, "SELECT Id FROM Plans WHERE Name = 'Banana' LIMIT 1").Select(row => row[0]));
                 Assert.Equal(new[] { "/v1/billing/plans?", "/v1/billing/plans?page=2&page_size=2", "/v1/billing/plans?page=3&page_size=2" }, server.Requests.Skip(before).Select(request => request.PathAndQuery));
                 before = server.Requests.Count;
+                Assert.Equal(new[] { "P-A", "P-B" }, Query(connection, "SELECT Id FROM Plans LIMIT 2").Select(row => row[0]));
+                Assert.Equal(new[] { "/v1/billing/plans?count=2" }, server.Requests.Skip(before).Select(request => request.PathAndQuery));
+                before = server.Requests.Count;
                 Assert.Equal(new[] { "INV1", "INV3" }, Query(connection, "SELECT Id FROM Invoices WHERE Id IN ('INV1', 'INV3', 'INV1')").Select(row => row[0]));
                 Assert.Equal(new[] { "/v2/invoicing/invoices/INV1", "/v2/invoicing/invoices/INV3" }, server.Requests.Skip(before).Select(request => request.PathAndQuery.Split('?')[0]));
                 Assert.Equal("Those columns are required : id", Assert.ThrowsAny<eH>(() => Query(connection, "SELECT Id FROM SaleDetails WHERE Id = 'S1' OR State = 'completed'")).Message);

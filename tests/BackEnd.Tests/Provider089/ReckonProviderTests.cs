@@ -75,6 +75,13 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("bob:secret")), request.Headers["Authorization"]);
 			Assert.Contains("<?qbxml version=\"6.0\"?>", request.Body);
 			Assert.Contains("<CustomerQueryRq><ActiveStatus>All</ActiveStatus><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>Name</IncludeRetElement><IncludeRetElement>BillAddress</IncludeRetElement></CustomerQueryRq>", request.Body);
+
+			// A count of all records (active or not) is the service's retCount, a number under its alias.
+			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><CustomerQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\" retCount=\"4\"/></QBXMLMsgsRs></QBXML>";
+			IResultSet count = Run(access, "SELECT COUNT(*) AS n FROM Customers");
+			Assert.True(count.Next());
+			Assert.Equal(new object[] { "n", 4 }, new[] { count.GetMetadata()[0].GetColumnName(), count.GetValue(0) });
+			Assert.Contains("<CustomerQueryRq metaData=\"MetaDataOnly\"><ActiveStatus>All</ActiveStatus></CustomerQueryRq>", server.Requests[1].Body);
 		}
 
 		[Fact]

@@ -155,6 +155,8 @@ namespace BackEnd.Tests.Provider099
             foreach (string where in new[] { "", " WHERE SurveyId <> 'sv-91'", " WHERE SurveyId = 's1' OR SurveyId = 's2'", " WHERE SurveyId IN ('s1')" })
                 Assert.Equal("The input Id or SurveyId is required: give it by an equality (=) that every row must meet.",
                     Assert.Throws<YL>(() => Query(connection, "SELECT Id FROM Collectors" + where)).Message);
+            Assert.Equal("The input ContactListId is taken only from an equality (=) that every row must meet.",
+                Assert.Throws<YL>(() => Query(connection, "SELECT Id FROM Contacts WHERE ContactListId = 'x' OR ContactListId = 'y'")).Message);
             Assert.Empty(server.Requests);
             Assert.Equal(new[] { "Id=c2,SurveyId=s1" }, Query(connection, "SELECT Id, SurveyId FROM Collectors WHERE SurveyId = 's1' AND Id = 'c2'"));
             Assert.Equal(new[] { "Id=c1", "Id=c2" }, Query(connection, "SELECT Id FROM Collectors WHERE SurveyId = 's1' AND Id IN ('c1', 'c2')"));
