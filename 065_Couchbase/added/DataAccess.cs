@@ -282,7 +282,8 @@ namespace Couchbase.Provider {
 		/// <summary>
 		/// Prepares a statement and each statement in it (derived tables, sub-queries) for the writers: each table without
 		/// an alias gets its name as alias, each plain column of a select list (or of an UPDATE's SET list) its name as
-		/// alias, and * (DbOptions.ExpandAsteriskColumn) is spread into the columns of the tables it stands for.
+		/// alias, each function without an alias its name (COUNT as the engine names it; a name taken already: none), and
+		/// * (DbOptions.ExpandAsteriskColumn) is spread into the columns of the tables it stands for.
 		/// </summary>
 		private sealed class Normalizer : SqlModifier {
 			private readonly NativeConnection connection;
@@ -315,6 +316,8 @@ namespace Couchbase.Provider {
 							i--;
 						} else if (column is SqlGeneralColumn && !(column is SqlWildcardColumn) && !column.HasAlias()) {
 							column.SetAlias(column.GetColumnName());
+						} else if (column is SqlFormulaColumn && !column.HasAlias() && !columns.Any(c => StringUtils.nY(c.GetAlias(), column.GetColumnName()))) {
+							column.SetAlias(StringUtils.nY(column.GetColumnName(), "COUNT") ? "COUNT" : column.GetColumnName());
 						}
 					}
 				}

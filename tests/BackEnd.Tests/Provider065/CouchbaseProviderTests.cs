@@ -71,6 +71,7 @@ namespace BackEnd.Tests.Provider065 {
 			IResultSet empty = Query("SELECT name, qty FROM items WHERE qty > 100");
 			Assert.Equal(new[] { "name:String", "qty:Int32" }, empty.GetMetadata().Select(c => c.GetColumnName() + ":" + c.GetDataTypeName()));
 			Assert.Empty(Read(empty));
+			Assert.Equal(new[] { "COUNT:Int32" }, Query("SELECT COUNT(*) FROM items WHERE qty > 100 GROUP BY name").GetMetadata().Select(c => c.GetColumnName() + ":" + c.GetDataTypeName()));
 			IResultSet rows = Query("SELECT name, qty AS q FROM items");
 			Assert.Equal(new[] { "name", "q" }, rows.GetMetadata().Select(c => c.GetColumnName()));
 			Assert.Equal(new[] { "Apple ", "Pear " }, Read(rows));
