@@ -5,9 +5,9 @@ using EvdeFen.Sql;
 
 namespace bs220P {
 	/// <summary>
-	/// The provider's connection: its properties (from a connection string, names ignoring case) and the runner of the
-	/// operations KCV.L registers. Tables and columns come from the schema operations (LISTTABLES, LISTCOLUMNS), read
-	/// once per connection.
+	/// The provider's connection: its properties (from a connection string over the builder's defaults, names ignoring
+	/// case and spaces) and the runner of the operations KCV.L registers. Tables and columns come from the schema
+	/// operations (LISTTABLES, LISTCOLUMNS), read once per connection.
 	/// </summary>
 	internal partial class xO : IDataConnection {
 		private const string OperationPrefix = "MELMETRO.SMARTSHEETADOOPS.";
@@ -16,10 +16,15 @@ namespace bs220P {
 		private TableInfo[] tables;
 
 		public xO(string connectionString) {
+			// The builder's documented defaults first (its connection string leaves them out), each under its name without spaces.
+			System.Data.CData.Smartsheet.SmartsheetConnectionStringBuilder defaults = new System.Data.CData.Smartsheet.SmartsheetConnectionStringBuilder();
+			foreach (string name in defaults.Keys) {
+				properties.Put(name.Replace(" ", ""), Convert.ToString(defaults[name], System.Globalization.CultureInfo.InvariantCulture));
+			}
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach (string name in builder.Keys) {
-				properties.Put(name, Convert.ToString(builder[name]));
+				properties.Put(name.Replace(" ", ""), Convert.ToString(builder[name]));
 			}
 		}
 

@@ -35,9 +35,9 @@ namespace BackEnd.Tests.Provider096
             LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
             {
                 ContentType = "application/json",
-                Status = request.PathAndQuery == "/2.0/home" || request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? 200 : status,
+                Status = request.PathAndQuery == "/2.0/home" || request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=100&") ? 200 : status,
                 Body = request.PathAndQuery == "/2.0/home" ? Home
-                    : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? Columns
+                    : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=100&") ? Columns
                     : answer
             });
             serverUrl = server.BaseUrl;
@@ -99,7 +99,7 @@ namespace BackEnd.Tests.Provider096
             {
                 ContentType = "application/json",
                 Body = request.PathAndQuery == "/2.0/home" ? Home
-                    : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? stock
+                    : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=100&") ? stock
                     : request.Method == "DELETE" ? "{\"message\":\"SUCCESS\",\"result\":[9001]}" : rows
             }))
             {
@@ -145,7 +145,7 @@ namespace BackEnd.Tests.Provider096
                 {
                     ContentType = "application/json",
                     Body = request.PathAndQuery == "/2.0/home" ? Home
-                        : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=1&") ? Columns
+                        : request.PathAndQuery.StartsWith("/2.0/sheets/111?pageSize=100&") ? Columns
                         : request.PathAndQuery.StartsWith("/2.0/templates") ? "{\"pageNumber\":" + page + ",\"pageSize\":" + size + ",\"totalCount\":3,\"data\":[" + pageOf(templates) + "]}"
                         : "{\"id\":111,\"totalRowCount\":5,\"rows\":[" + pageOf(rows) + "]}"
                 };
@@ -199,6 +199,10 @@ namespace BackEnd.Tests.Provider096
                 Assert.Equal(new[] { new object[] { "7703", 40m, new DateTime(2023, 12, 31), true }, new object[] { "7701", 12.5m, new DateTime(2024, 3, 1), true },
                     new object[] { "7702", 3m, new DateTime(2024, 1, 15), false } }, rows);
                 Assert.Contains(server.Requests, request => request.PathAndQuery == "/2.0/sheets/111?pageSize=2&page=2");
+                // Without TypeDetectionScheme in the string its documented default, RowScan, types the columns.
+                IResultSet plain = Run(new xO("PersonalAccessToken=t;PageSize=2"), "SELECT Menge, Datum, Done FROM Sheet_Budget ORDER BY Menge");
+                Assert.Equal(new object[] { 3m, new DateTime(2024, 1, 15), false, 12.5m, new DateTime(2024, 3, 1), true, 40m, new DateTime(2023, 12, 31), true },
+                    Enumerable.Range(0, 9).Select(i => i % 3 != 0 || plain.Next() ? plain.GetValue(i % 3) : null).ToArray());
             }
         }
 
