@@ -287,9 +287,10 @@ namespace App.Cryptography {
 				}
 				return new RowResultSet(new ColumnInfo[0], new List<ResponseParameters>(), affected);
 			}
-			// The service took the WHERE clause (as $filter or the entity's address); the engine's row filter applies the rest.
+			// The service took the WHERE clause (as $filter or the entity's address) but for what $filter can't send (LIKE,
+			// IS NULL, ...); the engine's row filter applies that and the rest.
 			SqlQueryStatement rest = (SqlQueryStatement)parser.GetSelect().Clone();
-			rest.SetCriteria(null);
+			rest.SetCriteria(new QueryOptionsBuilder().Rest(rest.GetCriteria()));
 			return RowFilter.Apply(new RowResultSet(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), rest);
 		}
 

@@ -9,7 +9,7 @@ namespace App.Cryptography {
 	/// WHERE clause, $select (u), $orderby (n), whether the LIMIT can go as $top (m), and the entity's own address
 	/// when the WHERE clause gives exactly its keys (H(base, entity set, href); bk turns that off). The other settings
 	/// of the query change nothing here: literals are OData v3 ones in UTC, and no functions, LIKE, navigation or
-	/// count are sent.
+	/// count are sent (conditions that can't be sent, as LIKE or IS NULL, are left to the engine's row filter: Rest).
 	/// </summary>
 	internal class QueryOptionsBuilder {
 		internal ColumnSet B = new ColumnSet();
@@ -54,17 +54,18 @@ namespace App.Cryptography {
 
 		/// <summary>
 		/// Whether the LIMIT can go to the service as $top: not when an OFFSET is to be skipped first (the service takes
-		/// no $skip), nor when the rows are to be ordered and the service does not order them.
+		/// no $skip), nor when the rows are to be ordered and the service does not order them, or filtered by the row filter.
 		/// </summary>
 		internal virtual bool m() {
-			return statement == null || statement.GetOffset() <= 0 && (statement.GetOrderBy().Size() == 0 || !FeatureFlags.lp(n()));
+			return statement == null || statement.GetOffset() <= 0 && Rest(statement.GetCriteria()) == null && (statement.GetOrderBy().Size() == 0 || !FeatureFlags.lp(n()));
 		}
 
 		/// <summary>
-		/// $select: the service names of the statement's columns and of the table's columns it orders by (empty for "*").
+		/// $select: the service names of the statement's columns and of the table's columns it orders by (empty for "*", and
+		/// where the row filter applies a condition, so that the columns it names come back).
 		/// </summary>
 		internal string u() {
-			if (statement == null || statement.IsAsteriskQuery()) {
+			if (statement == null || statement.IsAsteriskQuery() || Rest(statement.GetCriteria()) != null) {
 				return "";
 			}
 			List<string> names = new List<string>();
@@ -103,10 +104,21 @@ namespace App.Cryptography {
 		}
 
 		/// <summary>
-		/// $filter: the WHERE clause in OData's terms (comparisons of a column with a value, AND, OR, NOT, IN).
+		/// $filter: the WHERE clause in OData's terms (comparisons of a column with a value, AND, OR, NOT, IN), without
+		/// its AND-joined conditions that can't be sent (Rest).
 		/// </summary>
 		internal string g() {
-			return statement == null || statement.GetCriteria() == null ? "" : Filter(statement.GetCriteria());
+			return statement == null || statement.GetCriteria() == null ? "" : Filter(statement.GetCriteria(), true) ?? "";
+		}
+
+		/// <summary>The AND-joined conditions of the WHERE clause that $filter does not take, for the row filter; null when it takes all.</summary>
+		internal SqlConditionNode Rest(SqlConditionNode node) {
+			SqlCondition and = node as SqlCondition;
+			if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+				SqlConditionNode left = Rest(and.GetLeft()), right = Rest(and.GetRight());
+				return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+			}
+			return node == null || Filter(node, false) != null ? null : node;
 		}
 
 		/// <summary>
@@ -170,15 +182,19 @@ namespace App.Cryptography {
 			return info == null ? column : FeedQueryBase.qo(info);
 		}
 
-		private string Filter(SqlConditionNode node) {
+		/// <summary>The condition as a filter; null where it can't be sent (top: an AND of the WHERE clause sends the parts it can).</summary>
+		private string Filter(SqlConditionNode node, bool top) {
 			SqlCondition condition = node as SqlCondition;
 			if (condition != null) {
 				string op = condition.GetLogicOp() == SqlLogicalOperator.And ? " and " : " or ";
-				return "(" + Filter(condition.GetLeft()) + ")" + op + "(" + Filter(condition.GetRight()) + ")";
+				top &= op == " and ";
+				string left = Filter(condition.GetLeft(), top), right = Filter(condition.GetRight(), top);
+				return left == null || right == null ? (top ? left ?? right : null) : "(" + left + ")" + op + "(" + right + ")";
 			}
 			SqlConditionNot not = node as SqlConditionNot;
 			if (not != null) {
-				return "not (" + Filter(not.GetCondition()) + ")";
+				string inner = Filter(not.GetCondition(), false);
+				return inner == null ? null : "not (" + inner + ")";
 			}
 			SqlCriteria criteria = node as SqlCriteria;
 			if (criteria != null) {
@@ -204,7 +220,7 @@ namespace App.Cryptography {
 					return Name(column.GetColumnName()) + " " + odataOp + " " + Literal(column.GetColumnName(), right);
 				}
 			}
-			throw new MirorelException("OData", "The condition [" + node + "] can't be sent to the service as a filter.");
+			return null;
 		}
 
 		private static ComparisonType Reverse(ComparisonType op) {

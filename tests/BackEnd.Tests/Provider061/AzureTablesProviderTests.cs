@@ -91,6 +91,10 @@ namespace BackEnd.Tests.Provider061 {
 				Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(signed))), first.Headers["Authorization"]);
 			}
 			Assert.Equal("2014-02-14", first.Headers["x-ms-version"]);
+			// LIKE and IS NULL are not sent: the service takes the key's equality, the row filter the rest (all columns read).
+			Answer("GET /devstoreaccount1/people?$filter=PartitionKey eq 'p1'", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
+				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\"},{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Anna\",\"Age\":25},{\"PartitionKey\":\"p1\",\"RowKey\":\"r4\",\"Name\":\"Cy\",\"Age\":7}]}");
+			Assert.Equal(new[] { "Name=Ann", "Name=Bob" }, Read(Run(Connect(), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND (Name LIKE 'A_n' OR Age IS NULL) LIMIT 2")));
 		}
 
 		[Fact]
