@@ -154,19 +154,6 @@ namespace ShopifyConnector {
 			return new ShopifyStatement(connection, query);
 		}
 
-		/// <summary>Whether the condition holds more than AND-joined equalities on key columns (keyed[0]: it holds one of those).</summary>
-		private static bool Keys(SqlConditionNode node, ColumnSetInfo columns, bool[] keyed) {
-			SqlCondition and = node as SqlCondition;
-			if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
-				return Keys(and.GetLeft(), columns, keyed) | Keys(and.GetRight(), columns, keyed);
-			}
-			SqlCriteria criteria = node as SqlCriteria;
-			ColumnInfo column = criteria == null || criteria.GetResolvedLeftName() == null ? null : columns.f(criteria.GetResolvedLeftName());
-			bool key = column != null && column.GetIsKey() && criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetRight() is SqlValueExpression;
-			keyed[0] |= key;
-			return !key;
-		}
-
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
 			SqlStatement sql = parser.GetStatement();
@@ -201,8 +188,10 @@ namespace ShopifyConnector {
 			if (operation == null) {
 				throw new ApiException("NotSupported", "The {0} schema does not run {1} statements.", connection.GetConnectionProperty("Schema"), name);
 			}
-			bool[] keyed = new bool[1];
-			if ((name == "UPDATE" || name == "DELETE") && sql.GetCriteria() != null && Keys(sql.GetCriteria(), ColumnInfoHelper.eO(connection, table), keyed) && keyed[0]) {
+			ColumnSetInfo keys = (name == "UPDATE" || name == "DELETE") && sql.GetCriteria() != null ? ColumnInfoHelper.eO(connection, table) : null;
+			SqlConditionNode rest = keys == null ? null : RowFilter.Without(sql.GetCriteria(), c => c.GetResolvedLeftName() != null && keys.f(c.GetResolvedLeftName()) != null
+				&& keys.f(c.GetResolvedLeftName()).GetIsKey() && c.GetOperator() == ComparisonType.EQUAL && c.GetRight() is SqlValueExpression);
+			if (rest != null && rest != sql.GetCriteria()) {
 				// A write whose WHERE holds more than equalities on the table's keys changes its row only where that row,
 				// read first with the whole WHERE, meets it.
 				ShopifyStatement check = new ShopifyStatement(connection, "SELECT * FROM [" + table + "]");

@@ -51,7 +51,7 @@ namespace fm220u {
 			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
 			jW table = Qi.h(connection, query.GetStatement().GetTableName());
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
-			SqlQueryStatement rowQuery = select == null ? null : RowQuery(select, table, result);
+			SqlQueryStatement rowQuery = select == null ? null : RowQuery(select, table);
 			kaf<UhW> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete || rowQuery != null && rowQuery.GetCriteria() != null);
 			return select == null ? (IResultSet)new RowsResultSet(table.k(), rows) : RowFilter.Apply(new RowsResultSet(table.k(), rows), rowQuery);
 		}
@@ -71,7 +71,7 @@ namespace fm220u {
 		/// request does not send) but those on an input (a hidden column, which the rows do not hold), * the table's
 		/// columns that are not hidden.
 		/// </summary>
-		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table, IQueryEvaluationResult result) {
+		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table) {
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
 			SqlConditionNode criteria = statement.GetCriteria() == null ? null : RowFilter.Without(statement.GetCriteria(), part => {
 				SqlColumn left = part.GetLeft() as SqlColumn;

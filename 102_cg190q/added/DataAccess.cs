@@ -74,7 +74,7 @@ namespace cg190q {
 				each.SetCriteria(d);
 				return new SqlParser(parser.GetOriginal(), each, parser.GetStatementType());
 			});
-			List<SqlQueryStatement> rowQueries = queries.ConvertAll(q => select == null ? null : RowQuery((SqlQueryStatement)q.GetStatement(), script.Columns));
+			List<SqlQueryStatement> rowQueries = queries.ConvertAll(q => select == null ? null : RowQuery((SqlQueryStatement)q.GetStatement(), script.Columns, filtered));
 			List<object[]> kept = new List<object[]>();
 			HashSet<string> seen = new HashSet<string>();
 			ColumnInfo[] read = null;
@@ -157,12 +157,12 @@ namespace cg190q {
 		/// kept where the rows hold its value (a mirrored column given a value by =), else the statement is refused; * is
 		/// the table's columns but its pseudo columns.
 		/// </summary>
-		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, List<ColumnInfo> columns) {
+		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, List<ColumnInfo> columns, Predicate<string> filtered) {
 			Predicate<string> input = name => columns.Exists(c => mg.ED(c.GetColumnName(), name)
 				&& (mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false) || mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)));
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
 			Predicate<SqlCriteria> sent = c => c.GetOperator() == ComparisonType.EQUAL && !mg.tk(c.GetRight().Evaluate().GetValueAsString(null))
-				&& columns.Exists(k => mg.ED(k.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()) && Array.Exists(new[] { "searchspecific", "single", "optional", "conditional" }, f => mg.ED(k.GetExtraInfo(JAV.p), f)));
+				&& filtered(((SqlColumn)c.GetLeft()).GetColumnName());
 			Predicate<string> held = name => columns.Exists(c => mg.ED(c.GetColumnName(), name) && mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)) && pc.o(statement.GetCriteria(), name, false) != null;
 			query.SetCriteria(WithoutInputs(query.GetCriteria(), input, sent, held));
 			SqlCollection<SqlOrderSpec> order = new SqlCollection<SqlOrderSpec>();
