@@ -135,7 +135,7 @@ namespace MongoSqlBridge {
 			}
 		}
 
-		/// <summary>The table's date columns: text compared with them (or set into them) is sent as a date.</summary>
+		/// <summary>The table's date columns, read with a WHERE: text compared with them (or set into them by an UPDATE with a WHERE) is sent as a date.</summary>
 		private HashSet<string> dateColumns = new HashSet<string>();
 
 		private HashSet<string> DateColumns() {

@@ -16,7 +16,7 @@ namespace MongoSqlBridge {
 		public static readonly string u = "$cmd";
 		public static readonly string CommandCollection = "$cmd";
 		/// <summary>The fields of a count reply.</summary>
-		public static readonly string[] dpc = { "ok", "n" };
+		public static readonly string[] dpc = { "ok", "n", "errmsg" };
 
 		/// <summary>Reads the 16-byte message header at the offset.</summary>
 		public static ResponseHeader S(byte[] data, int offset) {

@@ -297,15 +297,13 @@ namespace App.Data {
 				IQueryEvaluation evaluation = (IQueryEvaluation)Activator.CreateInstance((Type)DriverConfiguration.optionBuilder.GetConfigAsObject(DbOptions.QueryEvaluation));
 				evaluation.SetConnection(connection);
 				IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-				List<string> refused = new List<string>();
+				int untaken = 0;
 				foreach (KeyValuePair<OperationRank, ItemList<object>> operation in result.GetUnsupportedOperations()) {
 					if (operation.Key != OperationRank.Limit) {
-						foreach (object element in operation.Value) {
-							refused.Add(Convert.ToString(element, CultureInfo.InvariantCulture));
-						}
+						untaken += operation.Value.Count;
 					}
 				}
-				if (refused.Count > 0) {
+				if (untaken > 0) {
 					SqlQueryStatement select = statement.GetQuery().GetQuery().GetSelect();
 					SqlCollection<SqlColumn> columns = select.GetColumns();
 					SqlCollection<SqlOrderSpec> order = new SqlCollection<SqlOrderSpec>();
