@@ -143,7 +143,7 @@ namespace AnalyticsConnector
 			{
 				num3 = this.rowLimit;
 			}
-			// The GA4 schema caps a page at 200 rows, applied after LIMIT. For example, LIMIT 500
+			// The GA4 schema caps a page at 200 rows, whatever the LIMIT. For example, LIMIT 500
 			// still requests only 200 rows per page.
 			flag = ConnectionStringParser2.yi(this.cis.mP("schema"), AnalyticsBase.Ga4Schema) && num3 > 200;
 			if (flag)

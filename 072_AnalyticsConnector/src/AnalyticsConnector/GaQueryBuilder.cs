@@ -808,8 +808,8 @@ namespace AnalyticsConnector {
                     bool leftIgnore = ApplyCriteriaSimple(retCond.GetLeft(), groupStr, fromSelect, false, op);
                     groupStr.sY(separator);
                     bool rightIgnore = ApplyCriteriaSimple(retCond.GetRight(), groupStr, fromSelect, false, op);
-                    // An AND keeps whatever side survived. An OR is written only when both sides
-                    // were kept, because a partial OR would change the result set.
+                    // An AND keeps whatever side survived. An OR does not come here (it is
+                    // applied to the rows read, above).
                     if (!(leftIgnore || rightIgnore) || op == EvdeFen.Sql.SqlLogicalOperator.And) {
                         if (!leftIgnore && !rightIgnore) {
                             sb.sY(groupStr);
