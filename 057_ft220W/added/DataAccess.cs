@@ -128,15 +128,7 @@ namespace ft220W {
 			ColumnInfo[] all = GetColumns(null, null, table, null);
 			List<object[]> rows = new List<object[]>();
 			foreach (JObject item in Select(table)) {
-				Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-				foreach (ColumnInfo column in all) {
-					values[column.GetColumnName()] = Value(item, column);
-				}
-				object[] row = new object[all.Length];
-				for (int i = 0; i < all.Length; i++) {
-					row[i] = values[all[i].GetColumnName()];
-				}
-				rows.Add(row);
+				rows.Add(Array.ConvertAll(all, column => Value(item, column)));
 			}
 			// The WHERE clause (with the parameters' values), ORDER BY, OFFSET/LIMIT, column list and COUNT by the engine's row filter.
 			foreach (SqlValueExpression parameter in sql.GetParameterList()) {

@@ -40,11 +40,7 @@ namespace fbo220A {
 		}
 
 		protected internal virtual bool IsExpressionSupported(SqlExpression sqlExpression) {
-			try {
-				return OData.Filter(sqlExpression, null) != null;
-			} catch (MR) {
-				return false;
-			}
+			return OData.Filter(sqlExpression, null) != null;
 		}
 
 		protected internal virtual bool IsColumnSupported(SqlColumn sqlColumn) {
