@@ -300,7 +300,7 @@ namespace App.Data {
 				int untaken = 0;
 				foreach (KeyValuePair<OperationRank, ItemList<object>> operation in result.GetUnsupportedOperations()) {
 					if (operation.Key != OperationRank.Limit) {
-						untaken += operation.Value.Count;
+						untaken += operation.Value.Count();
 					}
 				}
 				if (untaken > 0) {
