@@ -38,28 +38,44 @@ namespace uj220e {
 			StatementType type = query.GetStatementType();
 			pD table = av.YY(connection, query.GetStatement().GetTableName());
 			SqlConditionNode rest = RowFilter.Without(query.GetStatement().GetCriteria(), criteria => Taken(criteria, table));
-			bool parent = false;
+			bool parent = false, write = type == StatementType.UPDATE || type == StatementType.DELETE;
 			EvdeFen.Sql.QueryFormatter.Walk(rest, column => parent |= Parent(table.R(column.GetColumnName() ?? "")));
-			if(rest != null && (type == StatementType.UPDATE || type == StatementType.DELETE || parent)) {
-				throw new hj("400", "Asana takes " + (parent ? "a parent id" : "the rows of an UPDATE or DELETE") + " only from column = value conditions joined by AND; " + rest + " can not be sent.");
+			if(rest != null && parent || write && RowFilter.Without(query.GetStatement().GetCriteria(), criteria => Taken(criteria, table) && table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetIsKey()) == query.GetStatement().GetCriteria()) {
+				throw new hj("400", "Asana takes " + (write ? "the row of an UPDATE or DELETE only from key = value conditions joined by AND; " + (query.GetStatement().GetCriteria() ?? (object)"a statement without them") : "a parent id only from column = value conditions joined by AND; " + rest) + " can not be sent.");
 			}
-			LWT item = connection.Run(type.ToString(), query, null);
-			if(type != StatementType.SELECT) {
-				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
-			}
-			// The rows hold the table's columns (a parent id a path took from an equality every row meets is each row's
-			// value); the engine's row filter applies the whole statement to them.
+			// The mirrors (a parent id a path takes from an equality every row meets, each row's value): one parent a query.
+			List<KeyValuePair<string, string>> mirrors = new List<KeyValuePair<string, string>>();
 			RowFilter.Without(query.GetStatement().GetCriteria(), criteria => {
 				ColumnInfo mirror = Taken(criteria, table) ? table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()) : null;
 				if(mirror != null && uQ.ux(mirror.GetExtraInfo("other:mirror"), false)) {
 					iK value = new iK();
 					av.YG((SqlValueExpression)criteria.GetRight(), value);
-					foreach(LsM row in item.Rows) {
-						row.Cj(mirror.GetColumnName(), row.ji(mirror.GetColumnName()) ?? (string)value.Q);
-					}
+					mirrors.Add(new KeyValuePair<string, string>(mirror.GetColumnName(), (string)value.Q));
 				}
 				return false;
 			});
+			if(mirrors.Exists(mirror => !uQ.uA(mirror.Key, mirrors[0].Key))) {
+				throw new hj("400", "Asana takes one parent id a query; " + mirrors[0].Key + " and " + mirrors.Find(mirror => !uQ.uA(mirror.Key, mirrors[0].Key)).Key + " can not both be sent.");
+			}
+			// The rest of an UPDATE's or DELETE's WHERE (and the table's own view) is checked on the rows read first.
+			if(write) {
+				SqlParser read = SqlParser.Parse("SELECT * FROM " + query.GetStatement().GetTableName());
+				read.GetStatement().SetCriteria(query.GetStatement().GetCriteria());
+				if(!ExecuteQuery(CreateStatement(new SQLQuery(read, 0)), null, behavior).Next()) {
+					return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, new RMp<LsM>(), 0);
+				}
+			}
+			LWT item = connection.Run(type.ToString(), query, null);
+			if(type != StatementType.SELECT) {
+				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
+			}
+			// The rows hold the table's columns (a mirror is each row's value); the engine's row filter applies the whole
+			// statement to them.
+			foreach(KeyValuePair<string, string> mirror in mirrors) {
+				foreach(LsM row in item.Rows) {
+					row.Cj(mirror.Key, mirror.Value);
+				}
+			}
 			return RowFilter.Apply(new KRs(table.Columns, item.Rows, -1), (SqlQueryStatement)query.GetStatement());
 		}
 

@@ -111,6 +111,20 @@ namespace uj220e {
 
 		public override string OB() {
 			formatter.SetStatement(c, w, cmy, l);
+			// A write's path takes a parent id from a WHERE equality by its column's name, or from an INSERT's values,
+			// before any default.
+			foreach(Placeholder placeholder in new List<Placeholder>(w == StatementType.SELECT ? new Placeholder[0] : formatter.placeholders.Values)) {
+				formatter.placeholders[placeholder.Column.GetColumnName()] = formatter.placeholders.Get(placeholder.Column.GetColumnName()) ?? placeholder;
+			}
+			foreach(SqlColumn column in w == StatementType.INSERT ? c.GetColumns() : new SqlCollection<SqlColumn>()) {
+				iK value = new iK();
+				if(column.GetValueExpr() is SqlValueExpression && l.R(column.GetColumnName()) != null) {
+					av.YG((SqlValueExpression)column.GetValueExpr(), value);
+				}
+				if(value.Q != null) {
+					formatter.placeholders.Add(column.GetColumnName(), new Placeholder(column.GetColumnName(), (string)value.Q, ComparisonType.EQUAL, l.R(column.GetColumnName())));
+				}
+			}
 			return formatter.GetQuery();
 		}
 	}
@@ -188,12 +202,25 @@ namespace uj220e {
 		protected override string Method { get { return "PUT"; } }
 	}
 
-	/// <summary>DELETE: a DELETE of the statement's resource path.</summary>
+	/// <summary>DELETE: a DELETE of the statement's resource path; a member or item goes by a POST of the remove action.</summary>
 	internal sealed class KRZ : LbM {
 		public override void Ok() {
 			cmv.K();
 			((Lbh)this).x = KLL.BaseUrl + cmv.d();
 			W = true;
+			KL body = new KL();
+			// The remove action takes the member from the WHERE's equalities, under the column's insert name.
+			RowFilter.Without(((Lbh)this).x.Contains("/remove") ? cmv.c.GetCriteria() : null, criteria => {
+				ColumnInfo column = criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlColumn && criteria.GetRight() is SqlValueExpression ? cmv.l.R(((SqlColumn)criteria.GetLeft()).GetColumnName()) : null;
+				iK value = new iK();
+				if(column != null && !uQ.ux(column.GetExtraInfo("other:urlparam"), false) && !uQ.Qk(column.GetExtraInfo("other:insert"))) {
+					av.YG((SqlValueExpression)criteria.GetRight(), value);
+					body.t("/json/data/" + column.GetExtraInfo("other:insert"), (string)value.Q, Lp<Li>.afu);
+					I.Cj("body", body.ToString());
+					I.Cj("requestType", "POST");
+				}
+				return false;
+			});
 		}
 	}
 

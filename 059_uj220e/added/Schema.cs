@@ -168,13 +168,15 @@ namespace EvdeFen.Sql {
 		public static string generateDataURL(RMap<string, Placeholder> placeholders, string[] templates, bool escape, bool isQuery) {
 			string best = null;
 			List<string> bestNames = null;
+			// A {name} takes the placeholder of that key, else the one whose column has that name.
+			Func<string, Placeholder> find = name => placeholders.Get(name) ?? System.Linq.Enumerable.FirstOrDefault(placeholders.Values, placeholder => placeholder.Value != null && placeholder.Column != null && QueryUtils.eq(placeholder.Column.GetColumnName(), name));
 			List<string> missing = null;
 			foreach(string template in templates) {
 				List<string> names = new List<string>();
 				List<string> absent = new List<string>();
 				foreach(System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(template, "\\{([^}]+)\\}")) {
 					names.Add(match.Groups[1].Value);
-					if(!placeholders.ContainsKey(match.Groups[1].Value)) {
+					if(find(match.Groups[1].Value) == null) {
 						absent.Add(match.Groups[1].Value);
 					}
 				}
@@ -190,13 +192,13 @@ namespace EvdeFen.Sql {
 			}
 			StringBuilder url = new StringBuilder(best);
 			foreach(string name in bestNames) {
-				string value = placeholders.Get(name).Value ?? "";
+				string value = find(name).Value ?? "";
 				url.Replace("{" + name + "}", escape ? Uri.EscapeDataString(value) : value);
 			}
 			if(isQuery) {
 				string separator = "?";
 				foreach(KeyValuePair<string, Placeholder> entry in placeholders) {
-					if(bestNames.Exists(name => string.Equals(name, entry.Key, StringComparison.OrdinalIgnoreCase)) || entry.Value.Value == null) {
+					if(bestNames.Exists(name => find(name) == entry.Value) || entry.Value.Value == null) {
 						continue;
 					}
 					url.Append(separator).Append(entry.Key).Append('=').Append(escape ? Uri.EscapeDataString(entry.Value.Value) : entry.Value.Value);

@@ -76,7 +76,7 @@ namespace BackEnd.Tests.Provider059
                 IResultSet updated = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET Completed = true WHERE Id = 't9'"), 0)), null, 0);
 
                 Assert.Equal("POST /api/1.0/tasks {\"data\":{\"name\":\"Write\",\"completed\":true,\"workspace\":\"w1\"}}", server.Requests[0].Method + " " + server.Requests[0].PathAndQuery + " " + server.Requests[0].Body);
-                Assert.Equal("PUT /api/1.0/tasks/t9/ {\"data\":{\"completed\":true}}", server.Requests[1].Method + " " + server.Requests[1].PathAndQuery + " " + server.Requests[1].Body);
+                Assert.Equal("PUT /api/1.0/tasks/t9/ {\"data\":{\"completed\":true}}", server.Requests[2].Method + " " + server.Requests[2].PathAndQuery + " " + server.Requests[2].Body);
                 Assert.Equal(1, inserted.GetRowsAffected());
                 Assert.True(inserted.Next());
                 Assert.Equal("t9", inserted.GetValue(Array.FindIndex(inserted.GetMetadata(), column => column.GetColumnName() == "Id")));
@@ -122,20 +122,45 @@ namespace BackEnd.Tests.Provider059
                 Assert.Equal(229, select("SELECT COUNT(*) FROM Tasks WHERE NOT Id = 't1'")[0][0]);
                 Assert.Contains("Colour", Assert.ThrowsAny<Exception>(() => select("SELECT Colour FROM Tags")).Message);
                 Assert.Contains("ProjectId IN", Assert.ThrowsAny<Exception>(() => select("SELECT Id FROM Tasks WHERE ProjectId IN ('p1', 'p2')")).Message);
+                Assert.Contains("ProjectId and TagId", Assert.ThrowsAny<Exception>(() => select("SELECT Id FROM Tasks WHERE ProjectId = 'p1' AND TagId = 't5'")).Message);
             }
         }
 
         [Fact]
-        public void UpdateAndDeleteRefuseAWhereBeyondTheKey()
+        public void UpdateAndDeleteChangeOnlyTheRowTheirWholeWhereNames()
         {
-            using (LocalHttpServer server = Server(200, "{\"data\":{}}"))
+            string task9103 = "{\"gid\":\"9103\",\"name\":\"Gamma\",\"projects\":[{\"gid\":\"78\"}]}";
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
+            {
+                ContentType = "application/json",
+                Body = request.PathAndQuery.StartsWith("/api/1.0/projects/77/") ? "{\"data\":[{\"gid\":\"9101\",\"projects\":[{\"gid\":\"77\"}]}]}"
+                    : request.PathAndQuery.StartsWith("/api/1.0/projects/78/") ? "{\"data\":[" + task9103 + "]}" : "{\"data\":" + task9103 + "}"
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                Func<string, IResultSet> run = sql => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+
+                Assert.Equal(new[] { "9103|78" }, Select("OAuthAccessToken=t", "SELECT Id, ProjectId FROM Tasks WHERE Id = '9103'"));
+                Assert.Equal(0, run("UPDATE Tasks SET Name = 'x' WHERE Id = '9103' AND ProjectId = '77'").GetRowsAffected());
+                Assert.Equal(0, run("DELETE FROM Tasks WHERE Id = '9107' AND Id = '9103'").GetRowsAffected());
+                Assert.Equal(1, run("DELETE FROM Tasks WHERE Id = '9103' AND ProjectId = '78'").GetRowsAffected());
+                Assert.Contains("Id = 't1' OR Id = 't2'", Assert.ThrowsAny<Exception>(() => run("DELETE FROM Tasks WHERE Id = 't1' OR Id = 't2'")).Message);
+                Assert.Equal(new[] { "GET", "GET", "GET", "GET", "DELETE /api/1.0/tasks/9103/" }, server.Requests.ConvertAll(r => r.Method == "GET" ? "GET" : r.Method + " " + r.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void MembershipWritesSendTheParentAndTheMemberTheStatementGives()
+        {
+            using (LocalHttpServer server = Server(200, "{\"data\":[{\"gid\":\"m1\",\"user\":{\"gid\":\"u1\"},\"project\":{\"gid\":\"p1\"}}]}"))
             {
                 IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
-                Func<string, Exception> refused = sql => Assert.ThrowsAny<Exception>(() => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0));
+                chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO ProjectMembership (UserId, ProjectId) VALUES ('u2', 'p2')"), 0)), null, 0);
+                chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM ProjectMembership WHERE ProjectId = 'p1' AND UserId = 'u1'"), 0)), null, 0);
 
-                Assert.Contains("Completed = TRUE", refused("UPDATE Tasks SET Name = 'x' WHERE Id = 't1' AND Completed = true").Message);
-                Assert.Contains("Id = 't1' OR Id = 't2'", refused("DELETE FROM Tasks WHERE Id = 't1' OR Id = 't2'").Message);
-                Assert.Empty(server.Requests);
+                Assert.Equal(new[] { "POST /api/1.0/projects/p2/addMembers {\"data\":{\"members\":\"u2\"}}", "GET /api/1.0/projects/p1/project_memberships/?limit=100&opt_fields=gid,project,write_access,user,resource_type ",
+                    "POST /api/1.0/projects/p1/removeMembers {\"data\":{\"members\":\"u1\"}}" }, server.Requests.ConvertAll(r => r.Method + " " + r.PathAndQuery + " " + r.Body));
             }
         }
 
