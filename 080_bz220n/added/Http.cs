@@ -499,7 +499,7 @@ namespace bz220n
 			}
 			if (kind != Xe<Xi>.aha) {
 				try {
-					JToken token = Xd.Parse(value);
+					JToken token = Xd.Parse(value == bool.TrueString || value == bool.FalseString ? value.ToLowerInvariant() : value);
 					if (kind == Xe<Xi>.s ? token is JValue : kind == Xe<Xi>.J ? token is JArray : token is JObject) {
 						return token;
 					}

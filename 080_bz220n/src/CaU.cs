@@ -141,7 +141,7 @@ namespace bz220n
 
 		/// <summary>
 		/// An UPDATE or DELETE addresses one record by its keys: a WHERE with anything but AND-joined equalities on key or
-		/// path columns (which would not be checked on the record) is refused.
+		/// path columns that agree (which would not be checked on the record) is refused.
 		/// </summary>
 		private void RequireKeyOnly(string kind)
 		{
@@ -149,7 +149,7 @@ namespace bz220n
 				EvdeFen.Sql.ColumnInfo col = crit.GetLeft () is EvdeFen.Sql.SqlColumn ? columnResolver.q (((EvdeFen.Sql.SqlColumn)crit.GetLeft ()).GetColumnName ()) : null;
 				return col != null && crit.GetOperator () == EvdeFen.Sql.ComparisonType.EQUAL && (col.GetIsKey () || pq.NA (col.GetExtraInfo ("OTHER:PATHPARAMETER"), false));
 			});
-			if (rest != null || urlParams.AF () == 0) {
+			if (rest != null || urlParams.AF () == 0 || System.Linq.Enumerable.Any (urlParams, a => System.Linq.Enumerable.Any (urlParams, b => pq.Np (a.E, b.E) && a.O != b.O))) {
 				throw CXN.i ("500", "{0} takes only equalities on the key columns (joined by AND) in its WHERE.", new object[]{ kind });
 			}
 		}
@@ -228,7 +228,7 @@ namespace bz220n
 		}
 
 		/// <summary>
-		/// Only COUNT with one plain-column argument counts; COUNT(expression) does not.
+		/// Only COUNT(*) counts; COUNT(column), which leaves out nulls, and COUNT(expression) do not.
 		/// </summary>
 		private bool IsCountQuery()
 		{
@@ -237,7 +237,7 @@ namespace bz220n
 					if ("COUNT".Equals (col.GetColumnName())) {
 						if (((EvdeFen.Sql.SqlFormulaColumn)col).GetParameters ().Size () == 1) {
 							EvdeFen.Sql.SqlExpression param = ((EvdeFen.Sql.SqlFormulaColumn)col).GetParameters ().Get (0);
-							if (param is EvdeFen.Sql.SqlGeneralColumn) {
+							if (param is EvdeFen.Sql.SqlWildcardColumn) {
 								return true;
 							}
 						}
@@ -493,8 +493,8 @@ namespace bz220n
 						EvdeFen.Sql.ColumnInfo column = filter.a();
 						if (filter.L() != null)
 						{
-							// Values of data type 3 are sent in lower case.
-							value = column.GetDataType() == 3 ? filter.L().ToLower() : filter.L();
+							// Values of data type 3 are sent as the store's 1 and 0.
+							value = column.GetDataType() == 3 ? pq.yj(pq.yj(filter.L().ToLower(), "true", "1"), "false", "0") : filter.L();
 						}
 						string field = column.GetExtraInfo("OTHER:URLPARAMNAME");
 						if (pq.Lb(field))

@@ -3,6 +3,7 @@ using System.Linq;
 using BackEnd.Tests.Providers;
 using bz220n;
 using EvdeFen.Sql;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BackEnd.Tests.Provider080
@@ -15,6 +16,13 @@ namespace BackEnd.Tests.Provider080
             { "MB-02", MagentoService.Product(2, "MB-02", "Strive Bag", "32.5", "50") },
             { "MB-03", MagentoService.Product(3, "MB-03", "Wayfarer Bag", "45", "49") },
         };
+
+        /// <summary>Sales rules as the store keeps them: rule_id, name, is_active (0 or 1) and description (- for none).</summary>
+        private static Dictionary<string, JObject> Rules()
+        {
+            return new[] { "1 Spring 1 first", "2 Summer 1 -", "3 Old 0 retired", "4 Fall 1 x", "5 Winter 1 big", "6 Ship 1 ship" }.Select(line => line.Split(' '))
+                .ToDictionary(part => part[0], part => new JObject { { "rule_id", int.Parse(part[0]) }, { "name", part[1] }, { "is_active", int.Parse(part[2]) }, { "description", part[3] == "-" ? null : part[3] } });
+        }
 
         /// <summary>Runs sql through the provider's data-access chain (CXl.V on the connection) and reads the rows as text.</summary>
         private static List<string[]> Run(Gf connection, string sql, params QueryParameter[] parameters)
@@ -107,6 +115,34 @@ namespace BackEnd.Tests.Provider080
         }
 
         [Fact]
+        public void ABooleanConditionIsSentAsTheStoresOneOrZero()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, null, Rules())))
+            {
+                Gf connection = Connect(server);
+
+                Assert.Equal(new[] { "1", "2", "4", "5", "6" }, Run(connection, "SELECT RuleId, Name FROM SalesRule WHERE IsActive = true").Select(row => row[0]));
+                Assert.EndsWith("[filters][0][field]=is_active&searchCriteria[filter_groups][0][filters][0][value]=1"
+                    + "&searchCriteria[filter_groups][0][filters][0][condition_type]=eq", server.Requests.Last().PathAndQuery);
+                Assert.Equal(new[] { "4" }, Run(connection, "SELECT COUNT(Description) FROM SalesRule WHERE IsActive = true").Single());
+            }
+        }
+
+        [Fact]
+        public void AnUpdatePutsABooleanAsAJsonFlag()
+        {
+            Dictionary<string, JObject> rules = Rules();
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, null, rules)))
+            {
+                IResultSet result = Execute(Connect(server), "UPDATE SalesRule SET IsActive = false WHERE RuleId = 2");
+
+                Assert.Equal("{\"rule\":{\"rule_id\":2,\"name\":\"Summer\",\"is_active\":false,\"description\":null}}", server.Requests.Last().Body);
+                Assert.Equal(new[] { 1, 0, 0, 1, 1, 1 }, rules.Values.Select(rule => (int)rule["is_active"]));
+                Assert.Equal(1, result.GetRowsAffected());
+            }
+        }
+
+        [Fact]
         public void PagesAreReadUntilTheTotalCount()
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
@@ -157,6 +193,7 @@ namespace BackEnd.Tests.Provider080
 
                 Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' AND Name = 'Strive Bag'"));
                 Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' OR Sku = 'MB-02'"));
+                Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM Products WHERE Sku = 'MB-01' AND Sku = 'MB-02'"));
                 mo error = Assert.ThrowsAny<mo>(() => Execute(connection, "UPDATE Products SET Price = 1 WHERE Sku IN ('MB-01', 'MB-02')"));
 
                 Assert.Equal("UPDATE takes only equalities on the key columns (joined by AND) in its WHERE.", error.Message);

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using BackEnd.Tests.Providers;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace BackEnd.Tests.Provider080
 {
@@ -9,12 +13,13 @@ namespace BackEnd.Tests.Provider080
     /// Answers the provider's requests as a Magento 2 store would, from the test's products: the admin token, the
     /// store's API description (one table, Products), the product attributes, the product search (the page that
     /// searchCriteria[currentPage] and [pageSize] name, a first filter on name, eq or neq, applied) and the requests on
-    /// one product by its SKU; the tax classes (TaxClass) alike, by search or by id.
+    /// one product by its SKU; the tax classes (TaxClass) alike, by search or by id; the sales rules (SalesRule), kept as the
+    /// store keeps them (see Rules).
     /// </summary>
     internal static class MagentoService
     {
         public const string Schema = @"{'swagger':'2.0','info':{'version':'2.4','title':'Magento Community'},'basePath':'/rest/default','schemes':['http'],
- 'tags':[{'name':'catalogProductRepositoryV1'},{'name':'taxTaxClassRepositoryV1'}],
+ 'tags':[{'name':'catalogProductRepositoryV1'},{'name':'taxTaxClassRepositoryV1'},{'name':'salesRuleRuleRepositoryV1'}],
  'paths':{
   '/V1/products':{
    'get':{'tags':['catalogProductRepositoryV1'],'parameters':[{'name':'searchCriteria[pageSize]','in':'query','type':'integer'}],
@@ -33,8 +38,24 @@ namespace BackEnd.Tests.Provider080
   '/V1/taxClasses/search':{'get':{'tags':['taxTaxClassRepositoryV1'],'parameters':[{'name':'searchCriteria[pageSize]','in':'query','type':'integer'}],
     'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/tax-data-tax-class-search-results-interface'}}}}},
   '/V1/taxClasses/{taxClassId}':{'get':{'tags':['taxTaxClassRepositoryV1'],'parameters':[{'name':'taxClassId','in':'path','type':'integer','required':true}],
-    'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/tax-data-tax-class-interface'}}}}}},
+    'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/tax-data-tax-class-interface'}}}}},
+  '/V1/salesRules':{'post':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'$body','in':'body','required':true,'schema':{'required':['rule'],'type':'object',
+     'properties':{'rule':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}}],'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}}},
+  '/V1/salesRules/search':{'get':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'searchCriteria[pageSize]','in':'query','type':'integer'}],
+    'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/sales-rule-data-rule-search-result-interface'}}}}},
+  '/V1/salesRules/{ruleId}':{
+   'get':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'ruleId','in':'path','type':'integer','required':true}],
+    'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}},
+   'put':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'ruleId','in':'path','type':'integer','required':true},{'name':'$body','in':'body','required':true,
+     'schema':{'required':['rule'],'type':'object','properties':{'rule':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}}],
+    'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}},
+   'delete':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'ruleId','in':'path','type':'integer','required':true}],
+    'responses':{'200':{'description':'200 Success.','schema':{'type':'boolean'}}}}}},
  'definitions':{
+  'sales-rule-data-rule-search-result-interface':{'type':'object','properties':{'items':{'type':'array','items':{'$ref':'#/definitions/sales-rule-data-rule-interface'}},
+   'search_criteria':{'$ref':'#/definitions/framework-search-criteria-interface'},'total_count':{'type':'integer'}}},
+  'sales-rule-data-rule-interface':{'type':'object','required':['is_active'],'properties':{'rule_id':{'type':'integer'},'name':{'type':'string'},'description':{'type':'string'},
+   'from_date':{'type':'string'},'uses_per_customer':{'type':'integer'},'is_active':{'type':'boolean'},'discount_amount':{'type':'number'}}},
   'tax-data-tax-class-search-results-interface':{'type':'object','properties':{'items':{'type':'array','items':{'$ref':'#/definitions/tax-data-tax-class-interface'}},
    'search_criteria':{'$ref':'#/definitions/framework-search-criteria-interface'},'total_count':{'type':'integer'}}},
   'tax-data-tax-class-interface':{'type':'object','properties':{'class_id':{'type':'integer'},'class_name':{'type':'string'},'class_type':{'type':'string'}}},
@@ -59,12 +80,14 @@ namespace BackEnd.Tests.Provider080
         }
 
         /// <summary>A handler over the products (by SKU); a request it does not know gets 404.</summary>
-        public static Func<LocalHttpServer.Request, LocalHttpServer.Reply> Store(Dictionary<string, string> products, Dictionary<string, string> taxClasses = null)
+        public static Func<LocalHttpServer.Request, LocalHttpServer.Reply> Store(Dictionary<string, string> products, Dictionary<string, string> taxClasses = null, Dictionary<string, JObject> rules = null)
         {
             return request =>
             {
                 string path = request.PathAndQuery.Split('?')[0];
                 string query = request.PathAndQuery.Contains("?") ? request.PathAndQuery.Split(new[] { '?' }, 2)[1] : "";
+                if (path.StartsWith("/rest/default/V1/salesRules"))
+                    return Rules(rules, request.Method, path.Substring("/rest/default/V1/salesRules".Length).TrimStart('/'), query, request.Body);
                 if (path == "/rest/V1/integration/admin/token")
                     return Json("'TOKEN1'");
                 if (path == "/rest/default/schema")
@@ -92,6 +115,66 @@ namespace BackEnd.Tests.Provider080
                     return Json(products[sku]);
                 return Json("{'message':'Request does not match any route.'}", 404);
             };
+        }
+
+        /// <summary>
+        /// The sales rules as the store keeps them (is_active 0 or 1, as its database column) and answers them (is_active a
+        /// flag): the search applies every filter group (AND) of filters (OR) to the stored values as text, numbers
+        /// compared as numbers, and pages; one rule by id is read or changed (PUT: is_active a flag or text, as PHP casts it).
+        /// </summary>
+        private static LocalHttpServer.Reply Rules(Dictionary<string, JObject> rules, string method, string id, string query, string body)
+        {
+            Func<JObject, string> answer = rule => { JObject copy = (JObject)rule.DeepClone(); copy["is_active"] = (int)rule["is_active"] == 1; return copy.ToString(Formatting.None); };
+            if (id == "search")
+            {
+                Dictionary<string, string> criteria = query.Split('&').Where(pair => pair.Contains("=")).ToDictionary(pair => Uri.UnescapeDataString(pair.Split('=')[0]), pair => Uri.UnescapeDataString(pair.Substring(pair.IndexOf('=') + 1)));
+                int page = int.Parse(criteria["searchCriteria[currentPage]"]), size = int.Parse(criteria["searchCriteria[pageSize]"]);
+                JObject[] found = rules.Values.Where(rule => Enumerable.Range(0, 20).All(g => !criteria.ContainsKey("searchCriteria[filter_groups][" + g + "][filters][0][field]")
+                    || Enumerable.Range(0, 20).Any(f => Passes(rule, criteria, "searchCriteria[filter_groups][" + g + "][filters][" + f + "]")))).ToArray();
+                return Json("{\"items\":[" + string.Join(",", found.Skip((page - 1) * size).Take(size).Select(answer)) + "],\"search_criteria\":{\"current_page\":" + page + ",\"page_size\":" + size + "},\"total_count\":" + found.Length + "}");
+            }
+            if (!rules.ContainsKey(id))
+                return Json("{'message':'No such entity with id = " + id + "'}", 404);
+            if (method == "PUT")
+            {
+                JObject changed = (JObject)JObject.Parse(body)["rule"];
+                foreach (JProperty field in changed.Properties())
+                    rules[id][field.Name] = field.Name == "is_active" ? Flag(field.Value) : field.Value;
+            }
+            return Json(answer(rules[id]));
+        }
+
+        /// <summary>A flag as the store casts it: false, 0, "" and "0" are 0, anything else (the text "False" too) is 1.</summary>
+        private static int Flag(JToken value)
+        {
+            string text = value.Type == JTokenType.Boolean ? ((bool)value ? "1" : "0") : (string)value;
+            return string.IsNullOrEmpty(text) || text == "0" ? 0 : 1;
+        }
+
+        private static bool Passes(JObject rule, Dictionary<string, string> criteria, string filter)
+        {
+            if (!criteria.ContainsKey(filter + "[field]"))
+                return false;
+            JToken stored = rule[criteria[filter + "[field]"]];
+            string value = stored == null || stored.Type == JTokenType.Null ? null : (string)stored, wanted = criteria[filter + "[value]"];
+            double a, b;
+            bool numbers = value != null && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a) & double.TryParse(wanted, NumberStyles.Float, CultureInfo.InvariantCulture, out b);
+            int order = value == null ? 0 : numbers ? double.Parse(value, CultureInfo.InvariantCulture).CompareTo(double.Parse(wanted, CultureInfo.InvariantCulture)) : string.Compare(value, wanted, StringComparison.OrdinalIgnoreCase);
+            switch (criteria.ContainsKey(filter + "[condition_type]") ? criteria[filter + "[condition_type]"] : "eq")
+            {
+                case "eq": return value != null && order == 0;
+                case "neq": return value != null && order != 0;
+                case "gt": return value != null && order > 0;
+                case "gteq": return value != null && order >= 0;
+                case "lt": return value != null && order < 0;
+                case "lteq": return value != null && order <= 0;
+                case "in": return value != null && wanted.Split(',').Any(item => string.Equals(item, value, StringComparison.OrdinalIgnoreCase));
+                case "nin": return value != null && !wanted.Split(',').Any(item => string.Equals(item, value, StringComparison.OrdinalIgnoreCase));
+                case "null": return value == null;
+                case "notnull": return value != null;
+                case "like": return value != null && Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                default: throw new InvalidOperationException("condition " + criteria[filter + "[condition_type]"]);
+            }
         }
 
         /// <summary>Whether an item passes the search's filter on one of its text fields (eq or neq), if it names only that one.</summary>
