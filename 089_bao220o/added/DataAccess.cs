@@ -181,6 +181,34 @@ namespace bao220o {
 		}
 
 		/// <summary>
+		/// Whether the record of a write's id meets the write's whole WHERE: true where the rest of it is only equalities
+		/// of the Id that agree, else whether a SELECT * of the whole WHERE reads the record. A condition on what the
+		/// table's rows do not hold (an input such as ActiveStatus) is refused before any request.
+		/// </summary>
+		public static bool Names(aCF c, SqlStatement statement, string id) {
+			SqlConditionNode rest = RowFilter.Without(statement.GetCriteria(), k => k.GetOperator() == ComparisonType.EQUAL && IsId(k.GetLeft(), k.GetRight(), id) || k.GetOperator() == ComparisonType.EQUAL && IsId(k.GetRight(), k.GetLeft(), id));
+			if(rest == null) {
+				return true;
+			}
+			rb schema = l(c, statement.GetTableName());
+			RowFilter.Matches(rest, name => {
+				if(!schema.h(name)) {
+					throw TSM.n("500", "The condition on {0} can not be checked on the record before a write; only the table's columns can be.", new object[] { name });
+				}
+				return null;
+			});
+			SqlParser select = SqlParser.Parse("SELECT * FROM [" + statement.GetTableName() + "]");
+			((SqlQueryStatement)select.GetStatement()).SetCriteria(statement.GetCriteria());
+			IDataAccess access = new JMT((vq)c.dB("connection"), null);
+			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(select, 1)), null, 0).Next();
+		}
+
+		private static bool IsId(SqlExpression column, SqlExpression value, string id) {
+			return column is SqlGeneralColumn && string.Equals(((SqlGeneralColumn)column).GetColumnName(), "id", StringComparison.OrdinalIgnoreCase)
+				&& value is SqlValueExpression && ((SqlValueExpression)value).Evaluate().GetValueAsString("") == id;
+		}
+
+		/// <summary>
 		/// The connection settings aXT writes are all the Remote Connector takes; nothing more is added.
 		/// </summary>
 		public static void o(aDY request, vq connection) { }
@@ -378,9 +406,9 @@ namespace bao220o {
 		public ColumnInfo[] GetMetadata() { return columns; }
 		/// <summary>
 		/// The value as its column's type (a number, boolean or date-time column's empty value is NULL), so that the
-		/// conditions applied to the rows compare it as that type.
+		/// conditions applied to the rows compare it as that type; an element the record does not hold is NULL.
 		/// </summary>
-		public object GetValue(int colIndex) { return RowFilter.Typed(rows[position].dd(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
+		public object GetValue(int colIndex) { return rows[position].dy(columns[colIndex].GetColumnName()) == 0 ? null : RowFilter.Typed(rows[position].dd(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType()); }
 		public object GetValue(int colIndex, int dataType) { return GetValue(colIndex); }
 		public int GetColumnCount() { return columns.Length; }
 		/// <summary>

@@ -83,9 +83,9 @@ namespace bao220o {
 
 		/// <summary>
 		/// The rows of a qbXML response: one per ...Ret element, its child elements as columns (lower-case names,
-		/// nested ones joined with '_', a repeated element as several values); an answer without Ret elements (a
-		/// ListDelRs) is one row of its own elements, a count (retCount) one row "count". An error status is thrown; a
-		/// status other than an error (such as "no match") gives its rows, none.
+		/// nested ones joined with '_', a repeated element as several values) and its ListID or TxnID as "id"; an
+		/// answer without Ret elements (a ListDelRs) is one row of its own elements, a count (retCount) one row "count".
+		/// An error status is thrown; a status other than an error (such as "no match") gives its rows, none.
 		/// </summary>
 		public static List<aDS> Read(string response) {
 			List<aDS> rows = new List<aDS>();
@@ -105,6 +105,7 @@ namespace bao220o {
 					if(node is XmlElement && node.Name.EndsWith("Ret")) {
 						aDS row = new aDS();
 						Flatten((XmlElement)node, "", row);
+						row.eV("id", row.dd("listid") != "" ? row.dd("listid") : row.dd("txnid"));
 						rows.Add(row);
 						hasRet = true;
 					}
@@ -185,7 +186,8 @@ namespace bao220o {
 	/// <summary>
 	/// qbSearch&lt;Entity&gt;, qbGet&lt;Entity&gt;, qbSearchEntities, qbGet and qbGetCount: an &lt;Entity&gt;QueryRq
 	/// (the entity from the name, else "objectname") by ListID or TxnID ("id") or FullName (an exact "name"), else with
-	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype") and PaidStatus (aXW's
+	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype"; an exact one a NameRangeFilter
+	/// of the one name) and PaidStatus (aXW's
 	/// ACTIVE/INACTIVE/ALL (ALL on a list only) and PAID/UNPAID as their qbXML values); then the IncludeRetElement list
 	/// ("includeretelements"). A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
 	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
@@ -224,8 +226,11 @@ namespace bao220o {
 				: name.Substring(name.StartsWith("qbSearch") ? "qbSearch".Length : "qbGet".Length);
 			StringBuilder body = new StringBuilder("<" + entity + "QueryRq" + (name.Equals("qbGetCount") ? " metaData=\"MetaDataOnly\"" : "") + ">");
 			if(!SM.oG(inputs.dd("id"))) {
+				if(Narrowed(inputs)) {
+					throw TSM.n("500", "An active or paid status can not be asked for with the Id of a record.", new object[0]);
+				}
 				body.Append(QbXmlChannel.Element(IsTransaction(inputs) ? "TxnID" : "ListID", inputs.dd("id")));
-			} else if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT") {
+			} else if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT" && !Narrowed(inputs)) {
 				body.Append(QbXmlChannel.Element("FullName", inputs.dd("name")));
 			} else {
 				if(!SM.oG(inputs.dd("maxresults"))) {
@@ -234,7 +239,9 @@ namespace bao220o {
 				if(inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("ActiveStatus") == "ALL" && !IsTransaction(inputs)) {
 					body.Append(QbXmlChannel.Element("ActiveStatus", inputs.dd("ActiveStatus") == "ACTIVE" ? "ActiveOnly" : inputs.dd("ActiveStatus") == "INACTIVE" ? "InactiveOnly" : "All"));
 				}
-				if(!SM.oG(inputs.dd("name"))) {
+				if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT") {
+					body.Append("<NameRangeFilter>" + QbXmlChannel.Element("FromName", inputs.dd("name")) + QbXmlChannel.Element("ToName", inputs.dd("name")) + "</NameRangeFilter>");
+				} else if(!SM.oG(inputs.dd("name"))) {
 					body.Append("<NameFilter>" + QbXmlChannel.Element("MatchCriterion", MatchCriterion(inputs.dd("namematchtype"))) + QbXmlChannel.Element("Name", inputs.dd("name")) + "</NameFilter>");
 				}
 				if(inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID") {
@@ -257,6 +264,14 @@ namespace bao220o {
 				case "ENDSWITH": return "EndsWith";
 				default: return "StartsWith";
 			}
+		}
+
+		/// <summary>
+		/// Whether the request asks for active or inactive records only, or paid or unpaid ones (which a query by ListID,
+		/// TxnID or FullName does not take).
+		/// </summary>
+		private static bool Narrowed(aDY inputs) {
+			return inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID";
 		}
 
 		internal static bool IsTransaction(aDY inputs) {
@@ -288,8 +303,8 @@ namespace bao220o {
 	/// <summary>
 	/// qbAdd&lt;Entity&gt; and qbUpdate&lt;Entity&gt;: an &lt;Entity&gt;AddRq, or an &lt;Entity&gt;ModRq of the record
 	/// "id" with the EditSequence that a query of the record gives first (as the part's own Mod operations do). The
-	/// values are the request's values of the table's columns; a column name with '_' is a nested element
-	/// (BillAddress_City: BillAddress/City). Custom fields are not sent (qbXML sets them by DataExt requests).
+	/// values are the request's values of the table's columns (a boolean as qbXML's true or false); a column name
+	/// with '_' is a nested element (BillAddress_City: BillAddress/City). Custom fields are not sent (qbXML sets them by DataExt requests).
 	/// </summary>
 	internal class QbSaveOperation : rS {
 		private readonly string name;
@@ -316,22 +331,22 @@ namespace bao220o {
 			SqlParser parser = (SqlParser)c.dB("query");
 			foreach(ColumnInfo column in ((vq)c.dB("connection")).Table(parser.GetStatement().GetTableName()).Columns) {
 				string columnName = column.GetColumnName();
-				if(inputs.dy(columnName) == 0 || Skipped(columnName, idElement)) {
+				if(inputs.dy(columnName) == 0 || Skipped(columnName, idElement) || Skipped(column.GetExtraInfo("other:selectcolumnname") ?? "", idElement)) {
 					continue;
 				}
 				XmlElement element = record;
 				foreach(string part in columnName.Split('_')) {
 					element = Child(element, part);
 				}
-				element.InnerText = inputs.dd(columnName);
+				element.InnerText = Value(column, inputs.dd(columnName));
 			}
 			string body = "<" + entity + (add ? "AddRq>" : "ModRq>") + record.OuterXml + "</" + entity + (add ? "AddRq>" : "ModRq>");
 			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body));
 		}
 
 		/// <summary>
-		/// The id and EditSequence (written first for a Mod) and the custom fields and contact information, which aXW
-		/// gives as name/value pairs (customfield_name, contactinfo_name) that an Add or Mod request does not carry.
+		/// The id and EditSequence (written first for a Mod; also a column of their element, such as Id) and the custom
+		/// fields and contact information, which aXW gives as name/value pairs (customfield_name, contactinfo_name) that an Add or Mod request does not carry.
 		/// </summary>
 		private static bool Skipped(string columnName, string idElement) {
 			foreach(string name in new[] { idElement, "EditSequence", "CustomFields", "AdditionalContactInfo" }) {
@@ -340,6 +355,16 @@ namespace bao220o {
 				}
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// A boolean column's true, false, 1 or 0 as qbXML's true or false; any other value as it is given.
+		/// </summary>
+		private static string Value(ColumnInfo column, string value) {
+			if(column.GetDataType() == (int)System.Data.DbType.Boolean && Array.Exists(new[] { "true", "false", "1", "0" }, b => string.Equals(b, value.Trim(), StringComparison.OrdinalIgnoreCase))) {
+				return SM.dm(value, false) ? "true" : "false";
+			}
+			return value;
 		}
 
 		private static XmlElement Child(XmlElement parent, string name) {

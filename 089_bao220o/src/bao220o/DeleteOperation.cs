@@ -34,6 +34,11 @@ namespace bao220o
       {
         throw TSM.n("500", "The Id must be specified to perform a delete.", new object[]{});
       }
+      if (!Wn.Names(c, cor.GetStatement(), id))
+      {
+        v(0);
+        return;
+      }
       if (coo.Equals("KnownList") || coo.Equals("KnownTransaction"))
       {
         query = "qbDelete" + n;

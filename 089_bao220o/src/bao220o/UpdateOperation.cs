@@ -74,6 +74,11 @@ namespace bao220o
       {
         throw TSM.n("500", "The Id must be specified to perform an update.", new object[]{});
       }
+      if (!Wn.Names(c, cor.GetStatement(), id))
+      {
+        v(0);
+        return;
+      }
       if (coo.Equals("LineItem"))
       {
         W(N, "UPDATE");

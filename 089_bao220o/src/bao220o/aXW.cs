@@ -94,12 +94,13 @@ namespace bao220o
 		{
 			this.selectColumns = this.BuildSelectColumns(statement);
 			this.ProcessCriteria(statement, false, request);
-			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there.
+			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there
+			// (so is one record asked for by its Id).
 			if (this.CriteriaNotTaken != null || ((SqlQueryStatement)statement).GetOrderBy().Count > 0)
 			{
 				this.selectColumns = this.ResolveSelectColumns(statement, new JMl<string>(), true);
 			}
-			else
+			else if (SM.oG(this.recordId))
 			{
 				this.DetectCountMode(statement);
 			}
@@ -792,6 +793,11 @@ namespace bao220o
 							this.NotTaken(expression);
 							return;
 						}
+						if (!SM.oG(this.recordId) && !this.recordId.Equals(value))
+						{
+							this.NotTaken(expression);
+							return;
+						}
 						this.recordId = value;
 						this.isPrefixedId = aUX.Q(columnName, this.objectName + "id");
 					}
@@ -873,6 +879,10 @@ namespace bao220o
 							value = this.TrimWildcards(value);
 						}
 						this.nameFilter = value;
+						if (this.tableSchema != null && this.tableSchema.h(columnName))
+						{
+							this.NotTaken(expression);
+						}
 					}
 					else if ((aUX.Q(columnName, "referencenumber") || aUX.Q(columnName, "refnumber")) && isEqualOrLike)
 					{
@@ -965,7 +975,7 @@ namespace bao220o
 					{
 						this.detailLevel = value;
 					}
-					else if (SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "PostingStatus") && @operator == ComparisonType.EQUAL)
+					else if (request != null && SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "PostingStatus") && @operator == ComparisonType.EQUAL)
 					{
 						this.postingStatus = value;
 					}

@@ -45,6 +45,16 @@ namespace BackEnd.Tests.Provider089 {
 			return aZa.U(new vq(properties, new[] { customers }), DataAccessOptions.None);
 		}
 
+		/// <summary>
+		/// The customers as a table of an Id, a boolean and a text column, answered from answer.
+		/// </summary>
+		private IDataAccess Listed() {
+			ReckonTable customers = new ReckonTable("Customers",
+				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
+				new[] { Column("Id", "ListID"), Column("Name", "Name"), Column("IsActive", "IsActive", System.Data.DbType.Boolean), Column("Phone", "Phone") });
+			return aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { customers }), DataAccessOptions.None);
+		}
+
 		private static List<string> Rows(IResultSet result) {
 			List<string> rows = new List<string>();
 			while(result.Next()) {
@@ -149,6 +159,8 @@ namespace BackEnd.Tests.Provider089 {
 
 			Assert.Equal(new[] { "Name=Ann" }, rows);
 			Assert.Contains("<CustomerQueryRq><ListID>80000001</ListID><IncludeRetElement>Name</IncludeRetElement></CustomerQueryRq>", server.Requests[0].Body);
+			Assert.Throws<ES>(() => Run(Access(), "SELECT Name FROM Customers WHERE Id = '80000001' AND ActiveStatus = 'true'"));
+			Assert.Single(server.Requests);
 		}
 
 		[Fact]
@@ -161,6 +173,9 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.DoesNotContain("<FullName>", server.Requests[1].Body);
 			Assert.Equal(new[] { "Name=O'Neil" }, Rows(Run(Access(), "SELECT Name FROM Customers WHERE Name LIKE 'O%l' AND ActiveStatus = 'false'")));
 			Assert.Contains("<CustomerQueryRq><ActiveStatus>InactiveOnly</ActiveStatus></CustomerQueryRq>", server.Requests[2].Body);
+			// An exact name with an active status, which a FullName query does not take, is a range of the one name.
+			Run(Access(), "SELECT Name FROM Customers WHERE Name = 'Ann' AND ActiveStatus = 'true'");
+			Assert.Contains("<ActiveStatus>ActiveOnly</ActiveStatus><NameRangeFilter><FromName>Ann</FromName><ToName>Ann</ToName></NameRangeFilter>", server.Requests[3].Body);
 		}
 
 		[Fact]
@@ -177,6 +192,32 @@ namespace BackEnd.Tests.Provider089 {
 
 			Assert.Equal("The Id must be specified to perform an update.", error.Message);
 			Assert.Empty(server.Requests);
+		}
+
+		[Fact]
+		public void AWriteChangesItsRecordOnlyWhereTheRecordMeetsItsWholeWhere() {
+			answer = Customers.Replace("<CustomerRet><ListID>80000001</ListID><Name>Ann</Name><BillAddress><City>Perth</City></BillAddress></CustomerRet><CustomerRet><ListID>80000002</ListID><Name>O'Neil</Name></CustomerRet>",
+				"<CustomerRet><ListID>1</ListID><EditSequence>5</EditSequence><Name>Ann</Name><IsActive>true</IsActive></CustomerRet>");
+			IDataAccess access = Listed();
+
+			Assert.Equal(0, Run(access, "UPDATE Customers SET Phone = '555-9' WHERE Id = '1' AND Name = 'Nobody'").GetRowsAffected());
+			Assert.Equal(0, Run(access, "DELETE FROM Customers WHERE Id = '1' AND IsActive = false").GetRowsAffected());
+			Assert.Equal("The Id must be specified to perform a delete.", Assert.Throws<ES>(() => Run(access, "DELETE FROM Customers WHERE Id <> '1'")).Message);
+			Assert.Equal(2, server.Requests.Count);
+			Assert.All(server.Requests, r => Assert.Contains("<CustomerQueryRq><ListID>1</ListID></CustomerQueryRq>", r.Body));
+
+			Assert.Equal(1, Run(access, "UPDATE Customers SET IsActive = 0 WHERE Id = '1' AND Name = 'Ann'").GetRowsAffected());
+			Assert.Contains("<CustomerModRq><CustomerMod><ListID>1</ListID><EditSequence>5</EditSequence><IsActive>false</IsActive></CustomerMod></CustomerModRq>", server.Requests[server.Requests.Count - 1].Body);
+		}
+
+		[Fact]
+		public void ADistinctListIsLimitedOnTheRowsAndIdsAndAbsentElementsAreReadAsValues() {
+			answer = Customers.Replace("<Name>Ann</Name>", "<Name>Ann</Name><IsActive>true</IsActive><Phone>555-1</Phone>").Replace("<Name>O'Neil</Name>", "<Name>O'Neil</Name><IsActive>true</IsActive>")
+				.Replace("</CustomerQueryRs>", "<CustomerRet><ListID>80000003</ListID><Name>Cid</Name><IsActive>false</IsActive></CustomerRet></CustomerQueryRs>");
+
+			Assert.Equal(new[] { "IsActive=True", "IsActive=False" }, Rows(Run(Listed(), "SELECT DISTINCT IsActive FROM Customers LIMIT 2")));
+			Assert.DoesNotContain("MaxReturned", server.Requests[0].Body);
+			Assert.Equal(new[] { "Id=80000003" }, Rows(Run(Listed(), "SELECT Id FROM Customers WHERE Id IN ('80000001', '80000003') AND Phone IS NULL")));
 		}
 
 		[Fact]
