@@ -56,12 +56,24 @@ namespace dlo220J {
 			SqlParser query = statement.GetQuery().GetQuery();
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
 			// An UPDATE or DELETE writes the messages (items) of its key; a WHERE that names more than an equality on a key
-			// is refused, since the service would change the key's item whatever the rest says.
+			// is refused, since the service would change the key's item whatever the rest says. Equalities that disagree,
+			// or a mailbox's Id that is no single message number ("1:3", "1,2"), name no item, and on a label's view the
+			// item is read first: one the view does not hold is not written.
 			if(query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) {
 				ri keys = AQ.C(connection, query.GetStatement().GetTableName());
-				if(RowFilter.Without(query.GetStatement().GetCriteria(), test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn
+				SqlConditionNode criteria = query.GetStatement().GetCriteria();
+				if(RowFilter.Without(criteria, test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn
 					&& test.GetRight() is SqlValueExpression && keys.q(((SqlColumn)test.GetLeft()).GetColumnName()).GetIsKey()) != null) {
 					throw new SY("400", "An UPDATE or DELETE takes only equalities on the table's key in its WHERE clause.");
+				}
+				SqlSelectStatement read = new SqlSelectStatement();
+				read.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
+				read.SetTable(query.GetStatement().GetTable());
+				read.SetCriteria(criteria);
+				int number;
+				if(criteria != null && (!RowFilter.Matches(criteria, name => AQ.Il(criteria, name)) || !connection.IsRest && !int.TryParse(AQ.Il(criteria, "Id"), System.Globalization.NumberStyles.None, null, out number) || connection.IsRest && TYe.l(query.GetStatementType(), read.GetTableName()) != null
+					&& !OD.jB(connection.Table(read.GetTableName(), true).GetExtraInfo("other:labelId")) && !ExecuteQuery(new GmailStatement(connection, new SQLQuery(new SqlParser(read), 0)), null, behavior).Next())) {
+					return new GmailRows(new ColumnInfo[0], new string[0], new QDH<PXG>(), 0);
 				}
 			}
 			// The service gets a LIMIT (with the OFFSET before it) only where it gives the rows in their order unfiltered.

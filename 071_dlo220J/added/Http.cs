@@ -53,8 +53,8 @@ namespace dlo220J {
 
 	/// <summary>
 	/// Sends a request (through System.Net's WebRequest) and hands the response to its reader: J sends a GET, C the
-	/// body (f) with the method of the statement the reader's context runs (DELETE for a DELETE, POST otherwise). A
-	/// status of 400 or more is an error, read by the error handler (I) when there is one.
+	/// body (f) with the method of the statement the reader's context runs (DELETE for a DELETE, POST otherwise and to a
+	/// trash path). A status of 400 or more is an error, read by the error handler (I) when there is one.
 	/// </summary>
 	internal sealed class PZY {
 		private readonly PH request;
@@ -81,7 +81,7 @@ namespace dlo220J {
 
 		public void C() {
 			SqlParser statement = reader.Context().Bi("statement") as SqlParser;
-			Send(statement != null && statement.GetStatementType() == StatementType.DELETE ? "DELETE" : "POST", body);
+			Send(statement != null && statement.GetStatementType() == StatementType.DELETE && !request.Url.EndsWith("/trash", StringComparison.Ordinal) ? "DELETE" : "POST", body);
 		}
 
 		private void Send(string method, string content) {

@@ -10,6 +10,7 @@ namespace dlo220J {
 		private ZZ pendingQueries;
 		private string rawNextToken;
 		private bool hasKey;
+		private string labelId;
 		private bool queryFullDetails;
 
 		public void SS(vJ arg_conn, SqlParser arg_parser, PZf arg_query) {
@@ -26,6 +27,7 @@ namespace dlo220J {
 
 			// special handling for user id and key seleciton.
 			hasKey = queryAnalyzer.o();
+			labelId = tableInfo.GetExtraInfo("other:labelId");
 			// Follow-up fetches happen only for mail tables, when QueryFullDetails is on, extended
 			// columns are selected (or the row filter reads them: a WHERE, an ORDER BY), and the
 			// query is not already a fetch by key.
@@ -127,7 +129,7 @@ namespace dlo220J {
 				string filterQuery = "id=" + row.hv("id");
 				pendingQueries.WO(filterQuery);
 			}
-			else {
+			else if (!hasKey || OD.jB(labelId) || ("," + row.hv("labelIds") + ",").Contains("," + labelId + ",")) { // a fetch by key keeps only a message of the view's label
 				result.BX();
 			}
 		}

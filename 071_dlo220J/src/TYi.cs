@@ -192,14 +192,14 @@ namespace dlo220J {
 			if (left.X.GetDataType() == DataTypeId.Datetime) {
 				// date parsing.
 				SD tmpDt = new SD().C(right.t);
-				// Equality becomes a two-day window: after the previous day, or before the day two
-				// days later than that.
+				// Equality becomes a window: after the previous day and before the day two days
+				// later than that.
 				if (arg_operator == ComparisonType.EQUAL) {
 					tmpDt.o(-1); // in gmail api, "after" means exclusive.
-					left.t = "";
-					right.t = "after:" + tmpDt.Wc("yyyy/MM/dd"); // don't use USA style date.
+					left.t = "after";
+					right.t = tmpDt.Wc("yyyy/MM/dd"); // don't use USA style date.
 					tmpDt.o(2);
-					right.t = right.t + " or before:" + tmpDt.Wc("yyyy/MM/dd");
+					right.t = right.t + " before:" + tmpDt.Wc("yyyy/MM/dd");
 				}
 				else if (arg_operator == ComparisonType.BIGGER || arg_operator == ComparisonType.BIGGER_EQUAL) {
 					left.t = "after";

@@ -26,8 +26,8 @@ namespace dlo220J {
 			responseReader.I(this);
 			responseReader.o("/json");
 			PZY executor = new PZY(request, responseReader);
-			// Tables that hold emails send a raw MIME message; other tables send a JSON body.
-			executor.f(queryAnalyzer.D(hasEmails));
+			// Tables that hold emails send a raw MIME message; other tables send a JSON body; a DELETE an empty one.
+			executor.f(parser.GetStatementType() == StatementType.DELETE ? "" : queryAnalyzer.D(hasEmails));
 			executor.I(new TYv());
 			executor.C();
 		}

@@ -111,9 +111,32 @@ namespace BackEnd.Tests.Provider071
             Assert.Contains(Requests(), request => request.Contains("pageToken=p2"));
         }
 
+        [Fact]
+        public void ALabelsViewHoldsOnlyItsMessagesAndAWriteChangesOnlyTheMessageItsWholeWhereNames()
+        {
+            string sent = "{\"id\":\"mQ7\",\"labelIds\":[\"SENT\"],\"sizeEstimate\":40,\"payload\":{\"headers\":[]}}";
+            Answer(200, Labels).Answer(200, sent).Answer(200, sent).Answer(200, sent).Answer(200, "{\"messages\":[]}").Answer(200, "{}");
+            IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
+            int affected;
+
+            Assert.Empty(Run(chain, "SELECT Id FROM INBOX WHERE Id = 'mQ7'", out affected));
+            Assert.Equal(new[] { "mQ7|40" }, Run(chain, "SELECT Id, Size FROM Messages WHERE Id = 'mQ7'", out affected));
+            Run(chain, "DELETE FROM INBOX WHERE Id = 'mQ7'", out affected);
+            Assert.Equal(0, affected);
+            Run(chain, "DELETE FROM INBOX WHERE Id = 'mQ1' AND Id = 'mQ2'", out affected);
+            Assert.Equal(0, affected);
+            Run(chain, "SELECT Id FROM INBOX WHERE Date = '2025-02-04 09:30:00'", out affected);
+            Run(chain, "DELETE FROM Threads WHERE Id = 't1'", out affected);
+            Assert.Equal(new[]
+            {
+                "GET /gmail/v1/users/me/labels Bearer t", "GET /gmail/v1/users/me/messages/mQ7 Bearer t", "GET /gmail/v1/users/me/messages/mQ7 Bearer t", "GET /gmail/v1/users/me/messages/mQ7 Bearer t",
+                "GET /gmail/v1/users/me/messages?q=after:2025/02/03 before:2025/02/05&labelIds=INBOX Bearer t", "POST /gmail/v1/users/me/threads/t1/trash Bearer t"
+            }, Requests());
+        }
+
         private static string Message(string id, string subject, int day)
         {
-            return "{\"id\":\"" + id + "\",\"internalDate\":\"" + (1704067200000 + day * 86400000L) + "\",\"payload\":{\"headers\":[{\"name\":\"Subject\",\"value\":\"" + subject + "\"}]}}";
+            return "{\"id\":\"" + id + "\",\"labelIds\":[\"INBOX\"],\"internalDate\":\"" + (1704067200000 + day * 86400000L) + "\",\"payload\":{\"headers\":[{\"name\":\"Subject\",\"value\":\"" + subject + "\"}]}}";
         }
 
         [Fact]

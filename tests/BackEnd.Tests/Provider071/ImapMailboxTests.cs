@@ -190,8 +190,10 @@ namespace BackEnd.Tests.Provider071
                 IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 IResultSet missing = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 5"), 0)), null, 0);
+                IResultSet none = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 1 AND Id = 5"), 0)), null, 0);
 
                 Assert.Equal(0, missing.GetRowsAffected());
+                Assert.Equal(0, none.GetRowsAffected());
                 Assert.DoesNotContain(server.Lines, line => line.Contains(" UID MOVE "));
 
                 IResultSet moved = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 1"), 0)), null, 0);
