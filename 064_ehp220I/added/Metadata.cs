@@ -98,7 +98,7 @@ namespace ehp220I
 					if (value == null) {
 						return false;
 					}
-					right.tk().Add(value.Evaluate().GetValueAsString(null));
+					right.tk().Add(Literal(value.Evaluate()));
 				}
 				return true;
 			}
@@ -106,8 +106,13 @@ namespace ehp220I
 			if (single == null) {
 				return false;
 			}
-			right.E = single.Evaluate().GetValueAsString(null);
+			right.E = Literal(single.Evaluate());
 			return true;
+		}
+
+		/// <summary>A value's text, a boolean as the service's literal (true, false).</summary>
+		private static string Literal(SqlValue value) {
+			return value.GetValueType() == SqlValueType.BOOLEAN ? FS.iM(value.GetValueAsBool(false)) : value.GetValueAsString(null);
 		}
 
 		/// <summary>Puts the key names into a header (name to index).</summary>
@@ -368,6 +373,9 @@ namespace ehp220I
 
 		/// <summary>How many parentheses open before this condition and close after it (the OR groups it starts and ends).</summary>
 		public int Opened, Closed;
+
+		/// <summary>An IN list's values as the statement gives them (a value may hold a comma).</summary>
+		internal string[] Items;
 
 		public AOx(string name, string value, ComparisonType comparison, ColumnInfo column, SqlLogicalOperator previous, SqlLogicalOperator next) {
 			this.name = name;

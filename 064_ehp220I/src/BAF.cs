@@ -579,12 +579,11 @@ namespace ehp220I {
               switch(info.GetDataType()) {
               case 5:
               case 16:
-                  // IN lists of type 5 or 16 are split on commas and each item is quoted: a,b
-                  // becomes ("a", "b").
+                  // In IN lists of type 5 or 16 each item is quoted: a and b become ("a", "b").
                   if(comparison == EvdeFen.Sql.ComparisonType.IN) {
                       AGB list = new AGB("(");
                       string[] items;
-                      items = FS.VV(value, ",");
+                      items = condition.Items;
                       foreach(string item in items) {
                           if(list.W() != 1)
                               list.pw(", ");
@@ -597,8 +596,15 @@ namespace ehp220I {
                   result = FS.fj(value);
                   break;
               case 6:
-                  // Type 6 values are parsed and re-rendered using the timestamp setting before
-                  // quoting.
+                  // Type 6 values (each of an IN list's) are parsed and re-rendered using the
+                  // timestamp setting before quoting.
+                  if(comparison == EvdeFen.Sql.ComparisonType.IN) {
+                      AGB dates = new AGB("(");
+                      foreach(string item in condition.Items)
+                          dates.pw(dates.W() == 1 ? "" : ", ").pw(FS.fj(NS.V(item).R(ByS.o(timestampSetting), true)));
+                      result = dates.pw(")").ToString();
+                      break;
+                  }
                   result = FS.fj(NS.V(value).R(ByS.o(timestampSetting), true));
                   break;
               default:

@@ -145,7 +145,7 @@ namespace ehp220I
 				Sw statementWrapper = Px.N(crd, statement.GetTable().GetCatalog(), statement.GetTable().GetSchema(), G(statement.GetTableName()));
 				queryWrapper = new Byw(cre.GetStatement(), StatementType.SELECT, statementWrapper);
 				queryWrapper.bh();
-				return queryWrapper.b() || queryWrapper.bf();
+				return (queryWrapper.b() || queryWrapper.bf()) && !FS.iS(statementWrapper.sp("_rid", "OTHER:PARTITIONPATH"));
 			}
 			return false;
 		}

@@ -361,7 +361,7 @@ namespace ehp220I
 					while (enumerator.MoveNext())
 					{
 						string current = (string)enumerator.Current;
-						// The list is split on its commas again when it is written (BAF), so no space follows them.
+						// A list of numbers or booleans goes out as it is written here (BAF), so no space follows the commas.
 						if (builder.W() != 0)
 						{
 							builder.pw(",");
@@ -590,7 +590,7 @@ namespace ehp220I
 									hasMultiplePartitionKeys = true;
 								}
 							}
-							filters.Add(new AOx(left.E, value, comparison, left.h, previousOperator, nextOperator));
+							filters.Add(new AOx(left.E, value, comparison, left.h, previousOperator, nextOperator) { Items = right.tk().u(typeof(string)) });
 							return true;
 						}
 						if (sqlCriteria.GetLeft() is SqlFormulaColumn)

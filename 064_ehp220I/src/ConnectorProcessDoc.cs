@@ -233,6 +233,7 @@ namespace ehp220I {
                 pages = new AQU<Gi>();
               }
             }
+            H(csp.f());
             Y(schemaCase, resheader, soleadocs);
             crc.Uw("x-ms-continuation", continuation);
             // The continuation is stored as a connection property so the next call on this
@@ -565,7 +566,7 @@ namespace ehp220I {
   }
 
   class BBl : ByS, SF {
-    int rowsInCurr = 0, colsInCurr = 0;
+    int rowsInCurr = 0;
     public void kZ(ADw dc) {
       L(dc);
 
@@ -655,12 +656,9 @@ namespace ehp220I {
     }
 
     public void RecordOut(AxF row) {
-      // The header is replaced only when a row has more columns than the widest seen so far, so
-      // sampled rows with fewer fields still use the widest header.
-      if (!(s != null && colsInCurr >= ((AQc) row.wv()).G())) {
-        s = (AQc) row.wv();
-        colsInCurr = s.G();
-      }
+      // Each page's rows share that page's header, so a row's values are read by its own header
+      // (fields in another order on a later page stay with their names).
+      s = (AQc) row.wv();
       V((AQD) row.wj(), null, cqx);
     }
 

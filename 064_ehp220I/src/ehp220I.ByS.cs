@@ -653,13 +653,13 @@ namespace ehp220I
 			options.Uw("x-ms-date", t.ToString());
 			options.Uw("contenttype", "application/query+json");
 			options.Uw("x-ms-documentdb-isquery", "true");
+			if (!FS.iS(elementName))
+			{
+				options.Uw("elementname#", elementName);
+				options.Uw("elementpath#", selectPath + "/" + u(elementName, "/"));
+			}
 			if (cqv == EvdeFen.Sql.StatementType.UPDATE)
 			{
-				if (!FS.iS(elementName))
-				{
-					options.Uw("elementname#", elementName);
-					options.Uw("elementpath#", selectPath + "/" + u(elementName, "/"));
-				}
 				options.Uw("elementname#", "result");
 				options.Uw("elementpath#", selectPath);
 			}
@@ -675,10 +675,12 @@ namespace ehp220I
 			{
 				options.Uw("enablecrosspartition", "true");
 			}
-			BAF query = new BAF(cqu, cqt, n, (ByS)null);
+			J(partitionKey, options);
+			BAF query = new BAF(cqu, cqt, n, FS.Sa(crd.GetConnectionProperty("DateFormat"), "yyyy-MM-ddTHH:mm:ss.fff zzz"));
 			options.Uw("postdata", query.S());
 			BBN charge = new BBN();
 			AxF[] array = crb.aF((SF)charge, options);
+			ms(crb);
 			if (array.Length == 0)
 			{
 				throw BBB.i("500", "The requested document, does not exist.");
@@ -699,7 +701,7 @@ namespace ehp220I
 				{
 					text = "[{}]";
 				}
-				else if (value.V() == null || value.V().GetDataType() == 16)
+				else if (value.V() == null || value.V().GetDataType() == 16 || value.V().GetDataType() == 0)
 				{
 					text = "[\"" + value.Y() + "\"]";
 				}

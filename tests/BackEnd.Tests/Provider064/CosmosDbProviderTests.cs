@@ -228,6 +228,32 @@ namespace BackEnd.Tests.Provider064
 			Assert.DoesNotContain(server.Requests, r => r.Method == "PUT" || r.Method == "DELETE");
 		}
 
+		[Fact]
+		public void AnUpdateOrDeleteChecksItsDatesAndBooleansInTheServicesForm()
+		{
+			answers["GET " + Docs] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"born\":\"2019-05-02\",\"tame\":true}]}";
+			string born = QueryBody("SELECT C[\"_rid\"], C[\"category\"] FROM C WHERE C[\"_rid\"] = \"r1\" AND C[\"born\"] >= \"2019-06-01T00:00:00.000 +00:00\"");
+			answers["POST " + Docs + " " + born] = "{\"Documents\":[]}";
+			answers["DELETE " + Docs + "/r1"] = "";
+			Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE _rid = 'r1' AND born >= '2019-06-01'"));
+			Assert.Contains(server.Requests, r => r.Body == born);
+			Assert.DoesNotContain(server.Requests, r => r.Method == "DELETE");
+
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C WHERE C[\"_rid\"] = \"r1\" AND C[\"tame\"] = true")] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"category\":\"fruit\",\"tame\":true}]}";
+			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\"}";
+			Assert.Equal(1, Query("UPDATE Items SET qty = 4 WHERE _rid = 'r1' AND tame = true").GetRowsAffected());
+		}
+
+		[Fact]
+		public void ADeleteAfterItsCheckReadSendsThePartitionAndReportsTheServicesRefusal()
+		{
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"_rid\"], C[\"category\"] FROM C WHERE C[\"_rid\"] = \"r1\" AND C[\"category\"] = \"fruit\" AND C[\"qty\"] = 3")] = "{\"Documents\":[{\"_rid\":\"r1\",\"category\":\"fruit\"}]}";
+			Exception error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE _rid = 'r1' AND category = 'fruit' AND qty = 3"));
+			Assert.Equal("Resource Not Found", error.Message);
+			Assert.Equal("[\"fruit\"]", server.Requests.Find(r => r.Method == "POST").Headers["x-ms-documentdb-partitionkey"]);
+			Assert.Single(server.Requests, r => r.Method == "DELETE");
+		}
+
 		private static string QueryBody(string text)
 		{
 			return "{\"query\":\"" + text.Replace("\"", "\\\"") + "\",\"parameters\":[]}";
