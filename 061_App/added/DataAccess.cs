@@ -279,6 +279,15 @@ namespace App.Cryptography {
 				default: throw new MirorelException("Statement", "Statements of type " + parser.GetStatementType() + " are not supported.");
 			}
 			input.Set("table", sql.GetTableName());
+			// A change goes to the entity its keys give; the rest of its WHERE is checked on that entity, read first.
+			SqlConditionNode where = method == "MERGE" || method == "DELETE" ? sql.GetCriteria() : null;
+			if (SqlHelper.rB(where, "PartitionKey") != null && SqlHelper.rB(where, "RowKey") != null && !QueryOptionsBuilder.OnlyKeys(where)) {
+				SqlParser read = SqlParser.Parse("SELECT * FROM " + sql.GetTable().GetFullName('[', ']'));
+				read.GetSelect().SetCriteria(where);
+				if (!ExecuteQuery(CreateStatement(new SQLQuery(read, (int)System.Data.CommandType.Text)), null, behavior).Next()) {
+					return new RowResultSet(new ColumnInfo[0], new List<ResponseParameters>(), 0);
+				}
+			}
 			List<ResponseParameters> rows = Run(ScriptCalls.Op(Script("sys_data.rsd"), method), input, parser);
 			if (method != "GET") {
 				int affected = 0;
@@ -290,8 +299,10 @@ namespace App.Cryptography {
 			// The service took the WHERE clause (as $filter or the entity's address) but for what $filter can't send (LIKE,
 			// IS NULL, ...); the engine's row filter applies that and the rest.
 			SqlQueryStatement rest = (SqlQueryStatement)parser.GetSelect().Clone();
-			rest.SetCriteria(new QueryOptionsBuilder().Rest(rest.GetCriteria()));
-			return RowFilter.Apply(new RowResultSet(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), rest);
+			QueryOptionsBuilder options = new QueryOptionsBuilder();
+			options.J(new ColumnSet(connection.GetColumns(null, null, sql.GetTableName())));
+			rest.SetCriteria(options.Rest(rest.GetCriteria()));
+			return RowFilter.Apply(new RowResultSet(options.B.ToArray(), rows, -1), rest);
 		}
 
 		/// <summary>

@@ -219,7 +219,7 @@ namespace App.Cryptography {
 				if (value == null) {
 					return "";
 				}
-				keys.Add(KeyFormatter.Format(column.GetExtraInfo("other:internaldatatype"), value, version, keyColumns.Count > 1 ? qo(column) + "=" : "", false, null, null, null, "", true));
+				keys.Add(Uri.EscapeUriString(KeyFormatter.Format(column.GetExtraInfo("other:internaldatatype"), value, version, keyColumns.Count > 1 ? qo(column) + "=" : "", false, null, null, null, "", true)));
 			}
 			return keys.Count == 0 ? "" : Href(table) + "(" + string.Join(",", keys.ToArray()) + ")";
 		}

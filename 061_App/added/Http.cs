@@ -198,8 +198,8 @@ namespace App.Cryptography {
 	/// <summary>
 	/// Reads the entities of a JSON answer: the objects of its "value" array, or the answer itself when it is one
 	/// entity. A row gets each property as text; a property's type is kept under name@odata.type (from the answer's
-	/// annotation, else from its JSON value), and in the layout of service versions up to 2014 (the "version"
-	/// parameter) as properties_name and properties_name@type.
+	/// annotation, Edm.DateTime for the service's Timestamp, else from its JSON value), and in the layout of service
+	/// versions up to 2014 (the "version" parameter) as properties_name and properties_name@type.
 	/// </summary>
 	internal static class EntityJson {
 		internal static List<BatchRequestItem> Rows(string body, bool oldLayout) {
@@ -228,13 +228,14 @@ namespace App.Cryptography {
 					continue;
 				}
 				string text = Text(property.Value);
-				string type = (string)entity[property.Name + "@odata.type"] ?? EdmType(property.Value);
+				string annotated = (string)entity[property.Name + "@odata.type"] ?? (property.Name == "Timestamp" ? "Edm.DateTime" : null);
+				string type = annotated ?? EdmType(property.Value);
 				if (oldLayout && !property.Name.StartsWith("odata.")) {
 					row.Set("properties_" + property.Name, text);
 					row.Set("properties_" + property.Name + "@type", type);
 				} else {
 					row.Set(property.Name, text);
-					if (entity[property.Name + "@odata.type"] != null) {
+					if (annotated != null) {
 						row.Set(property.Name + "@odata.type", type);
 					}
 				}
@@ -314,7 +315,8 @@ namespace App.Cryptography {
 
 	/// <summary>
 	/// A query's request: GET url (the "direct" url as it is; else with $filter, $select, $orderby, $top, $skip,
-	/// $expand and $apply from the parameters of the same names). Its address is kept as "requesturl".
+	/// $expand and $apply from the parameters of the same names). Its address is kept as "requesturl". An entity's
+	/// address ("id") that the service does not find gives no rows.
 	/// </summary>
 	internal class PipelineStage : RequestCommand {
 		public override void Execute(IRequestContext context) {
@@ -333,7 +335,15 @@ namespace App.Cryptography {
 				}
 			}
 			request.Set("requesturl", url);
-			HttpRequestSender sender = Send(request, url, "GET");
+			HttpRequestSender sender;
+			try {
+				sender = Send(request, url, "GET");
+			} catch (MirorelException ex) {
+				if (FeatureFlags.vw(request.Get("urltype"), "id") && ex.Code == "ResourceNotFound") {
+					return;
+				}
+				throw;
+			}
 			PushEntities(context, sender, false);
 		}
 	}

@@ -9,7 +9,7 @@ namespace App.Cryptography {
 	/// WHERE clause, $select (u), $orderby (n), whether the LIMIT can go as $top (m), and the entity's own address
 	/// when the WHERE clause gives exactly its keys (H(base, entity set, href); bk turns that off). The other settings
 	/// of the query change nothing here: literals are OData v3 ones in UTC, and no functions, LIKE, navigation or
-	/// count are sent (conditions that can't be sent, as LIKE or IS NULL, are left to the engine's row filter: Rest).
+	/// count are sent (conditions that can't be sent, as LIKE, IS NULL or NOT, are left to the engine's row filter: Rest).
 	/// </summary>
 	internal class QueryOptionsBuilder {
 		internal ColumnSet B = new ColumnSet();
@@ -104,8 +104,8 @@ namespace App.Cryptography {
 		}
 
 		/// <summary>
-		/// $filter: the WHERE clause in OData's terms (comparisons of a column with a value, AND, OR, NOT, IN), without
-		/// its AND-joined conditions that can't be sent (Rest).
+		/// $filter: the WHERE clause in OData's terms (comparisons of a column with a value, AND, OR, IN), without
+		/// its AND-joined conditions that can't be sent (Rest), NOT among them.
 		/// </summary>
 		internal string g() {
 			return statement == null || statement.GetCriteria() == null ? "" : Filter(statement.GetCriteria(), true) ?? "";
@@ -145,7 +145,7 @@ namespace App.Cryptography {
 				if (!values.TryGetValue(key.GetColumnName(), out value)) {
 					return "";
 				}
-				parts.Add(KeyFormatter.Format(key.GetExtraInfo("other:internaldatatype"), value, 3.0, keys.Count > 1 ? FeedQueryBase.qo(key) + "=" : "", false, null, null, null, "", true));
+				parts.Add(Uri.EscapeUriString(KeyFormatter.Format(key.GetExtraInfo("other:internaldatatype"), value, 3.0, keys.Count > 1 ? FeedQueryBase.qo(key) + "=" : "", false, null, null, null, "", true)));
 			}
 			string set = FeatureFlags.lp(href) ? (baseUrl ?? "").TrimEnd('/') + "/" + entitySet : href;
 			return set + "(" + string.Join(",", parts.ToArray()) + ")";
@@ -158,7 +158,7 @@ namespace App.Cryptography {
 		}
 
 		/// <summary>
-		/// Collects column = value pairs joined by AND; false when the criteria hold anything else.
+		/// Collects column = value pairs joined by AND; false when the criteria hold anything else or give a column two values.
 		/// </summary>
 		private static bool KeyValues(SqlConditionNode criteria, Dictionary<string, string> values) {
 			SqlCondition condition = criteria as SqlCondition;
@@ -173,8 +173,10 @@ namespace App.Cryptography {
 			if (value == null || value.GetOriginalValue() == null) {
 				return false;
 			}
-			values[((SqlGeneralColumn)leaf.GetLeft()).GetColumnName()] = EntityBody.Text(value.GetOriginalValue());
-			return true;
+			string name = ((SqlGeneralColumn)leaf.GetLeft()).GetColumnName(), text = EntityBody.Text(value.GetOriginalValue()), seen;
+			bool agrees = !values.TryGetValue(name, out seen) || seen == text;
+			values[name] = text;
+			return agrees;
 		}
 
 		private string Name(string column) {
@@ -191,11 +193,7 @@ namespace App.Cryptography {
 				string left = Filter(condition.GetLeft(), top), right = Filter(condition.GetRight(), top);
 				return left == null || right == null ? (top ? left ?? right : null) : "(" + left + ")" + op + "(" + right + ")";
 			}
-			SqlConditionNot not = node as SqlConditionNot;
-			if (not != null) {
-				string inner = Filter(not.GetCondition(), false);
-				return inner == null ? null : "not (" + inner + ")";
-			}
+			// NOT is left to the row filter: the service's not keeps the entities that lack the property.
 			SqlCriteria criteria = node as SqlCriteria;
 			if (criteria != null) {
 				SqlExpression left = criteria.GetLeft();
@@ -208,6 +206,9 @@ namespace App.Cryptography {
 					op = Reverse(op);
 				}
 				SqlGeneralColumn column = left as SqlGeneralColumn;
+				if (column != null && Name(column.GetColumnName()).StartsWith("EvdeFen.")) {
+					return null;
+				}
 				if (column != null && op == ComparisonType.IN && right is SqlExpressionList) {
 					List<string> parts = new List<string>();
 					foreach (SqlExpression item in ((SqlExpressionList)right).GetExprList()) {

@@ -86,15 +86,16 @@ namespace BackEnd.Tests.Provider061 {
 
 			Assert.Equal(new[] { "Name=Bob,Age=41", "Name=Ann,Age=30" }, Read(rows));
 			LocalHttpServer.Request first = server.Requests.First(r => r.PathAndQuery.StartsWith("/devstoreaccount1/people?$filter"));
-			string signed = "GET\n\n\n" + first.Headers["x-ms-date"] + "\n/devstoreaccount1/people";
+			string signed = "GET\n\n\n" + first.Headers["x-ms-date"] + "\n/devstoreaccount1/devstoreaccount1/people";
 			using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
 				Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(signed))), first.Headers["Authorization"]);
 			}
 			Assert.Equal("2014-02-14", first.Headers["x-ms-version"]);
-			// LIKE and IS NULL are not sent: the service takes the key's equality, the row filter the rest (all columns read).
+			// LIKE, IS NULL and NOT are not sent: the service takes the key's equality, the row filter the rest (all columns read).
 			Answer("GET /devstoreaccount1/people?$filter=PartitionKey eq 'p1'", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
 				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\"},{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Anna\",\"Age\":25},{\"PartitionKey\":\"p1\",\"RowKey\":\"r4\",\"Name\":\"Cy\",\"Age\":7}]}");
 			Assert.Equal(new[] { "Name=Ann", "Name=Bob" }, Read(Run(Connect(), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND (Name LIKE 'A_n' OR Age IS NULL) LIMIT 2")));
+			Assert.Equal(new[] { "Name=Anna", "Name=Cy" }, Read(Run(Connect(), "SELECT Name FROM people WHERE PartitionKey = 'p1' AND NOT (Age = 30)")));
 		}
 
 		[Fact]
@@ -112,7 +113,7 @@ namespace BackEnd.Tests.Provider061 {
 			foreach (string request in new[] { query, byFilter, byKey }) {
 				LocalHttpServer.Request sent = server.Requests.Single(r => r.PathAndQuery == request.Substring(4));
 				using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
-					Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes("GET\n\n\n" + sent.Headers["x-ms-date"] + "\n" + sent.PathAndQuery.Split('?')[0]))), sent.Headers["Authorization"]);
+					Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes("GET\n\n\n" + sent.Headers["x-ms-date"] + "\n/devstoreaccount1" + sent.PathAndQuery.Split('?')[0]))), sent.Headers["Authorization"]);
 				}
 			}
 		}
@@ -144,6 +145,7 @@ namespace BackEnd.Tests.Provider061 {
 			Assert.Equal(new[] { "people" }, connection.GetTables(null, null, null).Select(t => t.GetTableName()));
 			Assert.Equal(new[] { "PartitionKey String key", "RowKey String key", "Etag String", "Timestamp DateTime", "Name String", "Age Int32" },
 				connection.GetColumns(null, null, "people").Select(c => c.GetColumnName() + " " + (System.Data.DbType)c.GetDataType() + (c.GetIsKey() ? " key" : "")));
+			Assert.Equal("application/json", server.Requests.Single(r => r.PathAndQuery == "/devstoreaccount1/people?$top=50").Headers["Accept"]);
 		}
 
 		[Fact]
@@ -184,6 +186,27 @@ namespace BackEnd.Tests.Provider061 {
 			Assert.Equal("MERGE * {\"Name\":\"Al\"}", merge.Headers["X-HTTP-Method"] + " " + merge.Headers["If-Match"] + " " + merge.Body);
 			Assert.Equal("The specified resource does not exist.", error.Message);
 			Assert.Equal("*", server.Requests.Last().Headers["If-Match"]);
+		}
+
+		[Fact]
+		public void UpdateAndDeleteChangeTheEntityOnlyWhereTheRestOfTheirWhereHoldsOnIt() {
+			// The entity is read first with the whole WHERE; only an entity that comes back is changed, at its address.
+			string read = "GET /devstoreaccount1/people?$filter=((PartitionKey eq 'p1') and (RowKey eq 'o''hare')) and (Age gt 100)";
+			Answer(read, 200, "{\"value\":[]}");
+			Answer(read.Replace("gt 100", "lt 100"), 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"o'hare\",\"Name\":\"Ann\",\"Age\":30}]}");
+			string entity = "POST /devstoreaccount1/people(PartitionKey='p1',RowKey='o''hare')";
+			Answer(entity, 204, "");
+			ConnectionContext connection = Connect();
+
+			Assert.Equal(0, Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'o''hare' AND Age > 100").GetRowsAffected());
+			Assert.Equal(0, Run(connection, "DELETE FROM people WHERE PartitionKey = 'p1' AND RowKey = 'o''hare' AND Age > 100").GetRowsAffected());
+			Assert.DoesNotContain(server.Requests, r => r.Method != "GET");
+			Assert.Equal(1, Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'o''hare' AND Age < 100").GetRowsAffected());
+			LocalHttpServer.Request merge = server.Requests.Single(r => r.Method + " " + r.PathAndQuery == entity);
+			using (HMACSHA256 hmac = new HMACSHA256(Convert.FromBase64String(Key))) {
+				string signed = "POST\n\napplication/json\n" + merge.Headers["x-ms-date"] + "\n/devstoreaccount1/devstoreaccount1/people(PartitionKey='p1',RowKey='o''hare')";
+				Assert.Equal("SharedKey devstoreaccount1:" + Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(signed))), merge.Headers["Authorization"]);
+			}
 		}
 
 		[Fact]

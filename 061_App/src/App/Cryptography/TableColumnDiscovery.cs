@@ -44,6 +44,7 @@ namespace App.Cryptography
 
             string version = TableRequestHelper.GetServiceVersion(context);
             TableRequestHelper.PrepareRequest(context, this.a, this.tableName, "GET", version);
+            TableRequestHelper.SetJsonAcceptHeader(this.a);
 
             this.a.FP("version", version);
             // The first four characters of the version are read as the year, and that year picks

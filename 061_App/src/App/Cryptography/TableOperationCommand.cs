@@ -55,6 +55,7 @@ namespace App.Cryptography
             }
 
             string version = TableRequestHelper.GetServiceVersion(responseObj);
+            TableRequestHelper.SetJsonAcceptHeader(request);
 
             if (operation.Equals("azureCreateTable"))
             {
@@ -73,7 +74,7 @@ namespace App.Cryptography
                 try
                 {
                     TableRequestHelper.PrepareRequest(responseObj, request, "Tables", "POST", version);
-                    responseObj.Mh(new qkk(), request);
+                    responseObj.Mo(new qkk(), request);
                 }
                 catch (Exception)
                 {

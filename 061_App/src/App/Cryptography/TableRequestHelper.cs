@@ -37,7 +37,7 @@ namespace App.Cryptography
                 }
             }
             // The emulator account is an address, so only the segment after the last slash is used
-            // for signing.
+            // for signing; its address is path-style, so that segment also starts the signed resource.
             if (backend.vw("Emulator") && !account.lp())
             {
                 account = account.J(account.LastIndexOf('/') + 1);
@@ -76,11 +76,11 @@ namespace App.Cryptography
                     rk = SqlHelper.rB(statement.GetSelect().GetCriteria(), "RowKey");
 
                     // A point read is built only when the criteria hold both keys and nothing else and
-                    // SupportsGetOnPKFilter allows it (as the request's address does, its quotes doubled);
-                    // otherwise the request queries the whole table.
+                    // SupportsGetOnPKFilter allows it (as the request's address does, its quotes doubled and
+                    // its keys escaped as they are sent); otherwise the request queries the whole table.
                     if (!pk.lp() && !rk.lp() && QueryOptionsBuilder.OnlyKeys(statement.GetSelect().GetCriteria()) && connection.Nz("SupportsGetOnPKFilter", true))
                     {
-                        resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { pk.Replace("'", "''"), rk.Replace("'", "''") }));
+                        resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { Uri.EscapeUriString(pk.Replace("'", "''")), Uri.EscapeUriString(rk.Replace("'", "''")) }));
                     }
                 }
                 else if (type == EvdeFen.Sql.StatementType.UPDATE)
@@ -97,7 +97,7 @@ namespace App.Cryptography
                     request.FP("httpmethod", "MERGE");
 
                     method = "POST";
-                    resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { pk, rk }));
+                    resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { Uri.EscapeUriString(pk.Replace("'", "''")), Uri.EscapeUriString(rk.Replace("'", "''")) }));
                     request.FP("id", BuildBaseUrl(request, ((EvdeFen.Sql.IDataConnection)responseObj.Qe("connection")).GetConnectionProperty("backend")) + resource);
                 }
                 else if (type == EvdeFen.Sql.StatementType.DELETE)
@@ -112,7 +112,7 @@ namespace App.Cryptography
                     request.FP("httpmethod", "DELETE");
 
                     method = "DELETE";
-                    resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { pk, rk }));
+                    resource += ("(PartitionKey='{0}',RowKey='{1}')".xv(new string[] { Uri.EscapeUriString(pk.Replace("'", "''")), Uri.EscapeUriString(rk.Replace("'", "''")) }));
                     request.FP("id", BuildBaseUrl(request, ((EvdeFen.Sql.IDataConnection)responseObj.Qe("connection")).GetConnectionProperty("backend")) + resource);
                 }
                 else if (type == EvdeFen.Sql.StatementType.INSERT)
@@ -160,7 +160,7 @@ namespace App.Cryptography
             }
             else
             {
-                SignRequest(account, method, null, contentType, request, resource, version);
+                SignRequest(account, method, null, contentType, request, (backend.vw("Emulator") ? account + "/" : "") + resource, version);
             }
 
             request.FP("appendAcceptHeader", "false");
