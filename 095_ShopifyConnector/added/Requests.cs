@@ -231,6 +231,12 @@ namespace ShopifyConnector {
 			DraftOrders,
 			AbandonedCheckouts
 		}
+
+		/// <summary>The endpoints an UPDATE or DELETE takes: those that name a row, where the table has any.</summary>
+		private string[] RowEndpoints(string[] endpoints) {
+			string[] named = Array.FindAll(endpoints, endpoint => endpoint.Contains("{"));
+			return (StmtType == StatementType.UPDATE || StmtType == StatementType.DELETE) && named.Length > 0 ? named : endpoints;
+		}
 	}
 
 	internal partial class QueryPathNode {

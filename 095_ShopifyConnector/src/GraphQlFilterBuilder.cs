@@ -30,7 +30,7 @@ namespace ShopifyConnector
         string left = BuildFilter(condition.GetLeft(), negate);
         string right = BuildFilter(condition.GetRight(), negate);
 
-        SqlLogicalOperator logicOp = condition.GetLogicOp();
+        SqlLogicalOperator logicOp = negate && condition.GetLogicOp() == SqlLogicalOperator.And ? SqlLogicalOperator.Or : negate && condition.GetLogicOp() == SqlLogicalOperator.Or ? SqlLogicalOperator.And : condition.GetLogicOp();
         if (logicOp == SqlLogicalOperator.And) {
           if (StringUtil.wy(left) && StringUtil.wy(right)) {
             return "";
@@ -58,8 +58,8 @@ namespace ShopifyConnector
         filter.rW(")");
       }
       else if (expression is SqlConditionNot) {
-        // Negation is pushed down as a flag, so each criterion gets a leading minus sign.
-        string inner = BuildFilter(((SqlConditionNot) expression).GetCondition(), true);
+        // Negation is pushed down as a flag (AND and OR swap under it), so each criterion gets a leading minus sign.
+        string inner = BuildFilter(((SqlConditionNot) expression).GetCondition(), !negate);
         if (!StringUtil.wy(inner)) {
           filter.rW(inner);
         }
@@ -104,7 +104,7 @@ namespace ShopifyConnector
         string criteriaTarget = this.FormatValue(rightSideInfo, column);
 
         // special case calls to IS NOT and !=
-        if (negator || comparison == EvdeFen.Sql.ComparisonType.NOT_EQUAL || comparison == EvdeFen.Sql.ComparisonType.IS_NOT) {
+        if (negator != (comparison == EvdeFen.Sql.ComparisonType.NOT_EQUAL || comparison == EvdeFen.Sql.ComparisonType.IS_NOT)) {
           legalQuery.rW("-");
         }
         
@@ -131,7 +131,7 @@ namespace ShopifyConnector
       // A single value is written bare; a list becomes (a,b,c), with each item quoted and
       // date-formatted the same way.
       if (values == null) {
-        string value = isDate ? FormatDate(b.Ma()) : b.Ma();
+        string value = isDate ? FormatDate(b.Ma()) : column.GetDataType() == 3 ? b.Ma().ToLowerInvariant() : b.Ma();
         valueText.rW(quoted ? "'" : "").rW(value).rW(quoted ? "'" : "");
       } else {
         valueText.rW("(");

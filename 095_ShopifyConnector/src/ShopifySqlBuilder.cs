@@ -50,14 +50,14 @@ namespace ShopifyConnector
                 }
             }
             
-            String text = SqlBuilderBase.BuildQuery(Filters, EndpointResolver.ResolveEndpoints(Filters, TableName, StmtType, pathParameters.ToString(), this.hasIdFilter, this.endpointKind, this.singleCriteria), true, false, this.StmtType == StatementType.SELECT, this.StmtType != StatementType.SELECT, true);
+            String text = SqlBuilderBase.BuildQuery(Filters, RowEndpoints(EndpointResolver.ResolveEndpoints(Filters, TableName, StmtType, pathParameters.ToString(), this.hasIdFilter, this.endpointKind, this.singleCriteria)), true, false, this.StmtType == StatementType.SELECT, this.StmtType != StatementType.SELECT, true);
             return text;
         }
         
         public override bool TryAddFilter(ComparisonType op, FilterParameters column, FilterParameters value, bool option)
         {            
             bool result = true;
-            if (!((StringUtil.ToBoolean(column.Column.GetExtraInfo("other:filterable"), false) && ColumnInfoHelper.SupportsOperator(column.Column.GetExtraInfo("other:supportedoperators"), op)) || StmtType != StatementType.SELECT))
+            if (!(StmtType == StatementType.SELECT ? StringUtil.ToBoolean(column.Column.GetExtraInfo("other:filterable"), false) && ColumnInfoHelper.SupportsOperator(column.Column.GetExtraInfo("other:supportedoperators"), op) : op == ComparisonType.EQUAL))
             {
                 return false;
             }
@@ -145,6 +145,12 @@ namespace ShopifyConnector
             if(StringUtil.ToBoolean(column.Column.GetExtraInfo("other:isFilteringByParentId"), false))
             {
                 hasParentFilter = true;
+            }
+            
+            String filterKey = StringUtil.EqualsIgnoreCase(TableName, "productoptions") && StmtType == StatementType.UPDATE ? column.Column.GetColumnName().ToLower() : column.Value;
+            if(StmtType != StatementType.SELECT && Filters.ContainsKey(filterKey) && !StringUtil.EqualsIgnoreCase(Filters.Get(filterKey).GetValue(), value.Value))
+            {
+                throw new ApiException("500", "The WHERE clause gives " + column.GetColumn().GetColumnName() + " two values: no row meets it.");
             }
             
             // Product options table has same name fields, but we need to specify column to update

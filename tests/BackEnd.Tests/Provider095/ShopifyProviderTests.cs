@@ -179,10 +179,12 @@ namespace BackEnd.Tests.Provider095
             Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/>", "/json/data/orders/edges/node", "",
                 "other:possiblePaths=\"{'path':'orders/edges/node'}\" other:paginationObjects=\"{'orders':{'isConnection':'true'}}\" other:pageSizes=\"50\"");
             Answer("POST /admin/api/2021-10/graphql.json", 200, "{\"errors\":[{\"message\":\"Throttled\",\"extensions\":{\"code\":\"THROTTLED\"}}]}");
+            Answer("POST /admin/api/2021-10/graphql.json", 401, "{\"errors\":\"[API] Invalid API key or access token\"}");
 
             var error = Assert.ThrowsAny<Exception>(() => Read(Connect("Schema=GRAPHQL"), "SELECT Id FROM Orders"));
 
             Assert.Equal("Throttled", error.Message);
+            Assert.Equal("[API] Invalid API key or access token", Assert.ThrowsAny<Exception>(() => Read(Connect("Schema=GRAPHQL"), "SELECT Id FROM Orders")).Message);
         }
 
         [Fact]
@@ -247,6 +249,32 @@ namespace BackEnd.Tests.Provider095
             Assert.Equal(1, new ShopifyStatement(Connect(), "DELETE FROM Customers WHERE Id = '2' AND Email = 'bo@example.com'").Execute(new QueryParameterCollection()).GetRowsAffected());
             Assert.Contains("customers/{id}.json", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "DELETE FROM Customers WHERE Id = '1' OR Id = '2'").Execute(new QueryParameterCollection())).Message);
             Assert.Equal(new[] { "GET /admin/api/2021-10/customers/2.json?limit=250&since_id=0", "GET /admin/api/2021-10/customers/2.json?limit=250&since_id=0", "DELETE /admin/api/2021-10/customers/2.json" }, Paths());
+        }
+
+        [Fact]
+        public void WriteTakesItsRowOnlyFromKeyEqualitiesThatAgree()
+        {
+            Table("Users", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>", "/json/users");
+            string[] sql = { "UPDATE Customers SET FirstName = 'x' WHERE Id <> '2'", "DELETE FROM Customers WHERE Id IN ('1', '2')", "DELETE FROM Customers WHERE Id > '1'",
+                "DELETE FROM Users WHERE Id = '1' OR Id = '2'" };
+
+            foreach (string statement in sql)
+                Assert.Contains("{id}.json", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), statement).Execute(new QueryParameterCollection())).Message);
+            Assert.Contains("two values", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "UPDATE Customers SET FirstName = 'x' WHERE Id = '1' AND Id = '2'").Execute(new QueryParameterCollection())).Message);
+            Assert.Empty(server.Requests);
+        }
+
+        [Fact]
+        public void GraphQlNotOfAConditionTurnsItsAndIntoOr()
+        {
+            Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/><attr name=\"Email\" xs:type=\"string\" other:relativePath=\"email\" other:filterName=\"email\"/>"
+                + "<attr name=\"Test\" xs:type=\"boolean\" other:relativePath=\"test\" other:filterName=\"test\"/>", "/json/data/orders/edges/node", "",
+                "other:possiblePaths=\"{'path':'orders/edges/node'}\" other:paginationObjects=\"{'orders':{'isConnection':'true'}}\" other:pageSizes=\"50\"");
+            Answer("POST /admin/api/2021-10/graphql.json", 200, "{\"data\":{\"orders\":{\"edges\":[{\"cursor\":\"c1\",\"node\":{\"id\":\"gid://1\",\"email\":\"bob@ex.com\",\"test\":false}},"
+                + "{\"cursor\":\"c2\",\"node\":{\"id\":\"gid://2\",\"email\":\"bob@ex.com\",\"test\":true}}],\"pageInfo\":{\"hasNextPage\":false}}}}");
+
+            Assert.Equal(new[] { "Id=gid://1" }, Read(Connect("Schema=GRAPHQL"), "SELECT Id FROM Orders WHERE NOT (Email = 'bob@ex.com' AND Test = true)"));
+            Assert.Contains("(-email:'bob@ex.com' OR -test:true)", server.Requests.Single().Body);
         }
 
         [Fact]
