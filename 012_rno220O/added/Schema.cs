@@ -120,6 +120,13 @@ namespace rno220O {
 			if(select.GetCriteria() != null) {
 				Where(RowFilter.Without(select.GetCriteria(), c => c.GetLeft() is SqlColumn && Array.Exists(new[] { table.GetExtraInfo("other:entityname") + "Id", "LineId" }, k => dK.Tl(k, ((SqlColumn)c.GetLeft()).GetColumnName()))), where);
 			}
+			// The service lists only the active entities of a table with Active unless its query names Active: all are
+			// asked for where no Active equality is sent.
+			StringBuilder active = new StringBuilder();
+			Where(RowFilter.Without(select.GetCriteria(), c => !(c.GetLeft() is SqlColumn && dK.Tl(((SqlColumn)c.GetLeft()).GetColumnName(), "Active"))), active);
+			if(active.Length == 0 && Array.IndexOf(new[] { "Account", "Class", "Customer", "Department", "Employee", "Item", "PaymentMethod", "Vendor" }, table.GetExtraInfo("other:entityname")) >= 0) {
+				where.Append(where.Length > 0 ? " AND " : "").Append("Active IN (true, false)");
+			}
 			if(where.Length > 0) {
 				text.Append(" WHERE ").Append(where);
 			}
@@ -188,8 +195,9 @@ namespace rno220O {
 
 		/// <summary>
 		/// The WHERE clause in QuickBooks' query language: the AND-joined comparisons (=, &lt;, &gt;, &lt;=, &gt;=, LIKE
-		/// without _) of an entity's own field with a value that every row must meet; values are quoted, a quote escaped
-		/// with a backslash. The rest (OR, NOT, IN, IS NULL, &lt;&gt;, nested fields) is left to the rows (RowFilter).
+		/// on text without _) of an entity's own field with a value that every row must meet; values are quoted, a quote
+		/// escaped with a backslash, but a boolean's (= true or = false only); a date's only as yyyy-MM-dd. The rest (OR,
+		/// NOT, IN, IS NULL, &lt;&gt;, nested fields) is left to the rows (RowFilter).
 		/// </summary>
 		private static void Where(SqlConditionNode criteria, StringBuilder text) {
 			SqlCondition condition = criteria as SqlCondition;
@@ -208,10 +216,13 @@ namespace rno220O {
 			StringValue name = new StringValue();
 			StringValue value = new StringValue();
 			Metadata.ParseCriteria(leaf, name, value, null, leaf.GetOperator(), null);
-			if(name.Value == null || value.Value == null || name.Value.Contains("_") || leaf.GetOperator() == ComparisonType.LIKE && (value.Value.Contains("_") || leaf.GetEscape() != null)) {
+			if(name.Value == null || value.Value == null || name.Value.Contains("_") || leaf.GetOperator() == ComparisonType.LIKE && (value.Value.Contains("_") || leaf.GetEscape() != null || Vuf.TypeOf(name.Value) != (int)System.Data.DbType.String)
+				|| Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Boolean && (leaf.GetOperator() != ComparisonType.EQUAL || !Regex.IsMatch(value.Value, "^(true|false)$", RegexOptions.IgnoreCase))
+				|| Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Date && !Regex.IsMatch(value.Value, "^\\d{4}-\\d{2}-\\d{2}$")) {
 				return;
 			}
-			text.Append(text.Length > 0 ? " AND " : "").Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(" '").Append(value.Value.Replace("\\", "\\\\").Replace("'", "\\'")).Append('\'');
+			text.Append(text.Length > 0 ? " AND " : "").Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(' ')
+				.Append(Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Boolean ? value.Value.ToLowerInvariant() : "'" + value.Value.Replace("\\", "\\\\").Replace("'", "\\'") + "'");
 		}
 	}
 

@@ -97,7 +97,7 @@ namespace BackEnd.Tests.Provider012 {
 			List<string> rows = Rows(Run(access, "SELECT Id, DisplayName, PrimaryEmailAddr_Address FROM Customers WHERE DisplayName = 'O''Neil' AND Id > '1'"));
 
 			Assert.Equal(new[] { "Id=7 DisplayName=O'Neil PrimaryEmailAddr_Address=" }, rows);
-			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ", requests[1]);
+			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1' AND Active IN (true, false) STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ", requests[1]);
 		}
 
 		/// <summary>
@@ -125,8 +125,8 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.Equal(1205, all.Count);
 			Assert.Equal("Id=1 DisplayName=C1", all[0]);
 			Assert.Equal("Id=1205 DisplayName=C1205", all[1204]);
-			Assert.Equal(new[] { "GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ",
-				"GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1001 MAXRESULTS 1000&minorversion=8 Bearer token1 " }, requests);
+			Assert.Equal(new[] { "GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' AND Active IN (true, false) STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ",
+				"GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' AND Active IN (true, false) STARTPOSITION 1001 MAXRESULTS 1000&minorversion=8 Bearer token1 " }, requests);
 
 			List<string> some = Rows(Run(access, "SELECT Id FROM Customers LIMIT 1100 OFFSET 50"));
 			Assert.Equal(1100, some.Count);
@@ -143,8 +143,8 @@ namespace BackEnd.Tests.Provider012 {
 			IResultSet sorted = Run(access, "SELECT Id AS CustomerId, DisplayName FROM Customers WHERE DisplayName > 'A' ORDER BY DisplayName DESC LIMIT 2 OFFSET 1");
 			Assert.Equal(new[] { "CustomerId", "DisplayName" }, Array.ConvertAll(sorted.GetMetadata(), c => c.GetColumnAlias()));
 			Assert.Equal(new[] { "Id=998 DisplayName=C998", "Id=997 DisplayName=C997" }, Rows(sorted));
-			Assert.Equal(new[] { "GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ",
-				"GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' STARTPOSITION 1001 MAXRESULTS 1000&minorversion=8 Bearer token1 " }, requests);
+			Assert.Equal(new[] { "GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' AND Active IN (true, false) STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ",
+				"GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName > 'A' AND Active IN (true, false) STARTPOSITION 1001 MAXRESULTS 1000&minorversion=8 Bearer token1 " }, requests);
 
 			IResultSet counted = Run(access, "SELECT COUNT(*) AS Customers FROM Customers WHERE DisplayName > 'A'");
 			Assert.Equal(new[] { "Customers" }, Array.ConvertAll(counted.GetMetadata(), c => c.GetColumnAlias()));
@@ -180,7 +180,7 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.Equal("Id=2 | Id=4", rows("SELECT Id FROM Customers WHERE PrimaryEmailAddr_Address IS NULL AND DisplayName LIKE 'B%1' ORDER BY 1"));
 			Assert.Equal("Id=2", rows("SELECT Id FROM Customers WHERE DisplayName LIKE 'Bob_1' AND MetaData_CreateTime > '2024-02-01' AND DisplayName <> 'x'"));
 			Assert.Equal("COUNT=3", rows("SELECT COUNT(*) FROM Customers WHERE Active = true"));
-			Assert.Contains("SELECT * FROM Customer WHERE DisplayName LIKE 'B%1' STARTPOSITION 1", requests.Find(r => r.Contains("LIKE 'B%1'")));
+			Assert.Contains("SELECT * FROM Customer WHERE DisplayName LIKE 'B%1' AND Active IN (true, false) STARTPOSITION 1", requests.Find(r => r.Contains("LIKE 'B%1'")));
 			Assert.DoesNotContain(requests, r => r.Contains("Bob_1") || r.Contains(" OR ") || r.Contains("<>"));
 
 			requests.Clear();
@@ -188,6 +188,33 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
 			Assert.ThrowsAny<Exception>(() => Run(access, "DELETE FROM Customers WHERE Id = '1' OR Id = '2'"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+		}
+
+		[Fact]
+		public void InactiveEntitiesAreAskedForUnlessActiveIsSentAsAnEquality() {
+			string[] vendors = { "<Vendor><Id>1</Id><SyncToken>0</SyncToken><DisplayName>Kim</DisplayName><Active>true</Active><Balance>0</Balance></Vendor>",
+				"<Vendor><Id>2</Id><SyncToken>0</SyncToken><DisplayName>Ann</DisplayName><Active>true</Active><Balance>60</Balance></Vendor>",
+				"<Vendor><Id>63</Id><SyncToken>0</SyncToken><DisplayName>Kay</DisplayName><Active>false</Active><Balance>100</Balance></Vendor>" };
+			// As the service: a query lists the active vendors only unless it names Active.
+			answer = request => {
+				string query = request.QueryString["query"];
+				return "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\">" + (query == null ? vendors[2] : "<QueryResponse>" + string.Concat(Array.FindAll(vendors, v => (!query.Contains("Id = ") || query.Contains("Id = '63'") == v.Contains("<Id>63<"))
+					&& (query.Contains("Active IN (true, false)") || v.Contains(query.Contains("Active = false") ? ">false<" : ">true<")))) + "</QueryResponse>") + "</IntuitResponse>";
+			};
+			IDataAccess access = Access("123");
+			Func<string, string> rows = sql => string.Join(" | ", Rows(Run(access, sql)));
+
+			Assert.Equal("COUNT=1", rows("SELECT COUNT(*) FROM Vendors WHERE NOT Active = true"));
+			Assert.Equal("COUNT=2", rows("SELECT COUNT(*) FROM Vendors WHERE Active = false OR DisplayName LIKE 'K%'"));
+			Assert.Equal("Id=63", rows("SELECT Id FROM Vendors WHERE Active = 'false'"));
+			Assert.Contains(requests, r => r.Contains("SELECT * FROM Vendor WHERE Active IN (true, false) STARTPOSITION 1 "));
+			Assert.Contains(requests, r => r.Contains("SELECT * FROM Vendor WHERE Active = false STARTPOSITION 1 "));
+
+			requests.Clear();
+			Assert.Contains("@affectedrows=0", rows("UPDATE Vendors SET DisplayName = 'Kay2' WHERE Id = '2' AND Id = '63'"));
+			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+			rows("UPDATE Vendors SET DisplayName = 'Kay2' WHERE Id = '63' AND Balance > 50");
+			Assert.Contains("<Id>63</Id><SyncToken>0</SyncToken><DisplayName>Kay2</DisplayName><Active>false</Active>", requests.Find(r => r.StartsWith("POST /v3/company/123/vendor?")).Replace("\r\n", ""));
 		}
 
 		[Fact]
