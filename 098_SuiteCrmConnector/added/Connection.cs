@@ -177,11 +177,16 @@ namespace SuiteCrmConnector {
 				}
 			}
 			SqlConditionNode criteria = query.GetCriteria();
-			if((query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) && criteria != null) {
-				// The key's equality names the entry; the WHERE's other conditions are checked on the entry read first, and an entry that fails them is not written.
+			if(query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) {
+				// The key's equality that every row must meet names the entry (none: refused before any request); the WHERE's other conditions, a second key
+				// equality among them, are checked on the entry read first, and an entry that fails them is not written.
 				ColumnInfo[] table = connection.GetColumns(null, null, query.GetTableName());
-				if(RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
-					&& table.Any(m => m.GetIsKey() && StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()))) is SqlConditionNode rest && rest != criteria) {
+				SqlConditionNode rest = RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
+					&& table.Any(m => m.GetIsKey() && StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName())));
+				if(rest == criteria && v4) {
+					throw new ConnectorException("", "ID is required to Update the " + query.GetTableName() + " table");
+				}
+				if(rest != criteria && (rest != null || !(criteria is SqlCriteria))) {
 					ScriptLayer.Bind(query, commandParameters);
 					SqlSelectStatement read = new SqlSelectStatement();
 					read.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
@@ -333,7 +338,11 @@ namespace SuiteCrmConnector {
 				ColumnInfoList tableColumns = new ColumnInfoList(connection.GetColumns(null, null, table));
 				List<ListRecord> rows;
 				if(IsScripted(connection, query)) {
-					rows = Run(registry.FindSchema(table + ".rsd"), null, Inputs(query.GetCriteria(), new ListRecord()), query);
+					ListRecord input = Inputs(query.GetCriteria(), new ListRecord());
+					if(StringUtil.lp(table, "sys_tablecolumns") && StringUtil.sk(input.KN("TableName"))) {
+						throw new ConnectorException("", "The input [TableName] of sys_tablecolumns is required.");
+					}
+					rows = Run(registry.FindSchema(table + ".rsd"), null, input, query);
 				} else {
 					rows = Run(registry.FindSchema("sys_data.rsd"), "GET", new ListRecord(), query);
 				}

@@ -428,10 +428,12 @@ namespace SuiteCrmConnector {
 			} else if(pair != null && pair.GetLeft() is SqlGeneralColumn && !(pair.GetLeft() is SqlWildcardColumn) && n.L(((SqlColumn)pair.GetLeft()).GetColumnName()) && pair.GetRight() is SqlValueExpression
 				&& Sendable(pair.GetOperator(), n.r(((SqlColumn)pair.GetLeft()).GetColumnName()))) {
 				FieldItem item = Item((SqlColumn)pair.GetLeft(), pair.GetOperator(), pair.GetRight());
-				cqr.M(item.k(), item);
+				if(cqr.J(item.k()) == null || cqr.J(item.k()).D() != ComparisonType.EQUAL) {
+					cqr.M(item.k(), item);
+				}
 			}
-			// Any other condition (OR, NOT, IN, LIKE, IS NULL, a boolean or unfilterable field) is not sent: the engine's row filter applies
-			// the whole WHERE to the rows (QueryLayer), and a write's other conditions are checked on the entry read first.
+			// Any other condition (OR, NOT, IN, LIKE, IS NULL, a boolean or unfilterable field, a field's second condition after its equality) is not
+			// sent: the engine's row filter applies the whole WHERE to the rows (QueryLayer), and a write's other conditions are checked on the entry read first.
 		}
 
 		/// <summary>Whether the v8 filter takes the operator (=, <>, <, <=, >, >=) on the field.</summary>

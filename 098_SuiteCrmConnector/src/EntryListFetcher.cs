@@ -26,6 +26,8 @@ namespace SuiteCrmConnector {
 
             limit=this.queryBuilder.GetLimit2();
 
+            this.offset=Math.Max(this.queryBuilder.GetOffset2(),0);
+
             // When the SQL limit is smaller than a page, one page of exactly the limit's size is
             // asked for; -1 means no limit.
             bool cond=limit>=this.queryBuilder.pageSize||limit==-1;
@@ -212,12 +214,12 @@ namespace SuiteCrmConnector {
                 cond=this.pageCount!=count||total==0||nextOffset>=total||this.limit!=-1&&!(this.pageCount+currentOffset-this.offset<this.limit);
 
                 if(!cond) {
-                    // Example: limit 250, page size 100, nextOffset 200 gives 300, not under 250,
-                    // so max_results is cut to 250-200=50.
-                    cond=this.limit==-1||this.queryBuilder.pageSize+nextOffset<this.limit;
+                    // Example: limit 250, no offset, page size 100, nextOffset 200 gives 300, not
+                    // under 250, so max_results is cut to 250-200=50.
+                    cond=this.limit==-1||this.queryBuilder.pageSize+nextOffset-this.offset<this.limit;
 
                     if(!cond) {
-                        int remaining=this.limit-nextOffset;
+                        int remaining=this.limit-nextOffset+this.offset;
 
                         int maxStart=request.IndexOf("\"max_results\":")+14;
 

@@ -154,11 +154,11 @@ namespace SuiteCrmConnector {
                                     return this.statement.GetCriteria()==expression;
                                 }
                                 else {
-                                    cond=this.Kind!=EvdeFen.Sql.StatementType.DELETE&&!(this.Kind==EvdeFen.Sql.StatementType.UPDATE);
+                                    cond=this.Kind!=EvdeFen.Sql.StatementType.DELETE&&!(this.Kind==EvdeFen.Sql.StatementType.UPDATE)||!StringUtil.lp("=",op);
 
                                     if(!cond) {
-                                        // An UPDATE or DELETE must name the record by a non-empty
-                                        // id, or it is refused here.
+                                        // Only an equality on the key names the record of an UPDATE
+                                        // or DELETE; an empty id is refused here.
                                         cond=!StringUtil.sk(value);
 
                                         if(!cond) {

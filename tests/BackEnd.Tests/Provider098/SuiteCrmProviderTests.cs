@@ -355,6 +355,42 @@ namespace BackEnd.Tests.Provider098
             Assert.Single(calls, c => c.StartsWith("set_entry"));
         }
 
+        [Fact]
+        public void AWriteTakesItsEntryOnlyFromKeyEqualitiesThatAgree()
+        {
+            methods["get_entry"] = data => "{\"entry_list\":[" + Entry((string)data["id"], "Apex", "20") + "],\"relationship_list\":[]}";
+            methods["set_entry"] = data => "{\"id\":\"a1\"}";
+            using (SuiteCrmConnection connection = Open())
+            {
+                Assert.Equal("ID is required to Update the Accounts table", Assert.Throws<ConnectorException>(() => Execute(connection, "UPDATE Accounts SET Name = 'X' WHERE ID <> 'a1'")).Message);
+                Assert.Equal("ID is required to Update the Accounts table", Assert.Throws<ConnectorException>(() => Execute(connection, "DELETE FROM Accounts WHERE ID > 'a1'")).Message);
+                Assert.Equal(0, Execute(connection, "UPDATE Accounts SET Name = 'X' WHERE ID = 'a1' AND ID = 'a2'"));
+                Assert.Equal(1, Execute(connection, "DELETE FROM Accounts WHERE ID = 'a1' AND ID <> 'a2'"));
+            }
+            using (SuiteCrmConnection connection = OpenV8())
+            {
+                Assert.Equal(0, Execute(connection, "DELETE FROM Accounts WHERE id = 'a1' AND id = 'a2'"));
+                Assert.Equal(1, Execute(connection, "UPDATE Accounts SET employees = 12 WHERE id = 'a1' AND id <> 'a2'"));
+            }
+            Assert.Equal(new[] { "set_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"name_value_list\":[{\"name\":\"id\",\"value\":\"a1\"},{\"name\":\"deleted\",\"value\":1}]}" }, calls.Where(c => c.StartsWith("set_entry")));
+            Assert.DoesNotContain(calls, c => c.StartsWith("get_entry_list") || c.StartsWith("DELETE"));
+            Assert.Equal("{\"data\":{\"type\":\"Accounts\",\"id\":\"a1\",\"attributes\":{\"employees\":12}}}", server.Requests.Single(r => r.Method == "PATCH").Body);
+        }
+
+        [Fact]
+        public void ALimitAfterAnOffsetIsReadAcrossPagesAndSysTableColumnsNeedsItsTableName()
+        {
+            string[] names = { "Acme", "Apex", "Atlas", "Bolt", "Crux" };
+            methods["get_entry_list"] = data => "{\"result_count\":" + names.Skip((int)data["offset"]).Take((int)data["max_results"]).Count() + ",\"total_count\":\"5\",\"next_offset\":"
+                + Math.Min(5, (int)data["offset"] + (int)data["max_results"]) + ",\"entry_list\":[" + string.Join(",", names.Select((n, i) => Entry("a" + i, n, "1")).Skip((int)data["offset"]).Take((int)data["max_results"])) + "]}";
+            using (SuiteCrmConnection connection = Open(";PageSize=2"))
+            {
+                Assert.Equal(new[] { "Apex", "Atlas", "Bolt" }, Query(connection, "SELECT Name FROM Accounts ORDER BY Name LIMIT 3 OFFSET 1"));
+                Assert.Equal("The input [TableName] of sys_tablecolumns is required.", Assert.Throws<ConnectorException>(() => Query(connection, "SELECT ColumnName FROM sys_tablecolumns")).Message);
+            }
+            Assert.Equal(new[] { "\"offset\":1,2", "\"offset\":3,1" }, calls.Where(c => c.StartsWith("get_entry_list")).Select(c => c.Substring(c.IndexOf("\"offset\"")).Split(',')[0] + "," + c.Split(new[] { "\"max_results\":" }, StringSplitOptions.None)[1].Split(',')[0]));
+        }
+
         private SuiteCrmConnection OpenV8()
         {
             Func<string, string, int, string> record = (id, name, employees) => "{\"type\":\"Accounts\",\"id\":\"" + id + "\",\"attributes\":{\"id\":\"" + id + "\",\"name\":\"" + name + "\",\"employees\":\"" + employees + "\"}}";
