@@ -194,6 +194,15 @@ namespace FacebookConnector {
       return list.ToArray();
     }
 
+    /// <summary>The names of a table's inputs (its script's input elements).</summary>
+    public static List<string> Inputs(string table) {
+      List<string> names = new List<string>();
+      foreach (Match input in Regex.Matches(Registry.GetFileContent(table + ".RSD") ?? "", "<input\\s+name=\"([^\"]*)\"")) {
+        names.Add(input.Groups[1].Value);
+      }
+      return names;
+    }
+
     /// <summary>The operation a script runs for the method (GET, POST, MERGE, DELETE; the whole script when it has no part for methods).</summary>
     public static string Operation(string key, string method, DataRow settings, ApiConnection connection) {
       string script = Registry.GetFileContent(key);

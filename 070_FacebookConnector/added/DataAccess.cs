@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using EvdeFen.Sql;
 
 namespace FacebookConnector {
@@ -9,10 +10,11 @@ namespace FacebookConnector {
   /// The bottom layer of the provider's data access (ConnectorSetup.CreateDataAccess): a statement runs through the
   /// operation its table's script names for it (GET for SELECT, POST for INSERT, MERGE for UPDATE, DELETE), a SELECT
   /// split by the query slicer (FacebookPagesQueryRewriter) first and read a page at a time (while its last row gives
-  /// "rows@next"); an UPDATE or DELETE takes only ID = and Target = joined by AND; an INSERT, UPDATE or DELETE counts
-  /// the rows its operation reports ("@affectedrows") and gives the
-  /// rows the service returns; EXEC runs a procedure's script. The engine's row filter applies the SELECT to the rows once
-  /// they are read. Tables and columns come from the connection.
+  /// "rows@next"); an UPDATE or DELETE takes its entity only from ID = conditions joined by AND that agree (else it
+  /// changes nothing), the rest of its WHERE and the connection's Target checked on the entity read first; an INSERT,
+  /// UPDATE or DELETE counts the rows its operation reports ("@affectedrows") and gives the rows the service returns;
+  /// EXEC runs a procedure's script. The engine's row filter applies the SELECT to the rows once they are read. Tables
+  /// and columns come from the connection.
   /// </summary>
   internal class TJC : ProxyIDataAccess {
     private readonly ApiConnection connection;
@@ -71,17 +73,28 @@ namespace FacebookConnector {
       string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
       DataRow settings = new DataRow();
       SqlConditionNode criteria = query.GetStatement().GetCriteria();
-      if (criteria != null && RowFilter.Without(criteria, test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn
-          && Array.Exists(new[] { "ID", "Target" }, name => StringHelper.ch(name, ((SqlGeneralColumn)test.GetLeft()).GetColumnName()))) != null) {
-        throw new LookupException("500", "An UPDATE or DELETE takes only ID = and Target = conditions joined by AND (each names the one entity it changes).");
+      List<string> ids = new List<string>();
+      SqlConditionNode rest = criteria == null ? null : RowFilter.Without(criteria, test => {
+        bool key = test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn && !(test.GetRight() is SqlGeneralColumn)
+          && StringHelper.ch("ID", ((SqlGeneralColumn)test.GetLeft()).GetColumnName());
+        if (key) {
+          ids.Add(test.GetRight().Evaluate().GetValueAsString(null));
+        }
+        return key;
+      });
+      if (rest != null && ids.Count == 0) {
+        throw new LookupException("500", "An UPDATE or DELETE takes its entity only from ID = conditions joined by AND (the rest of its WHERE is checked on the entity read first).");
       }
       foreach (string name in new[] { "ID", "Target" }) {
-        string value = CriteriaHelper.FF(criteria, name);
+        string value = name == "ID" ? (ids.Count == 0 ? null : ids[0]) : CriteriaHelper.FF(criteria, name);
         if (value != null) {
           settings.Vf(name, value);
         }
       }
-      List<DataRow> rows = Run(query, method, settings, parameters);
+      SqlParser read = SqlParser.Parse("SELECT [ID] FROM [" + query.GetStatement().GetTableName() + "]");
+      read.GetStatement().SetCriteria(criteria);
+      List<DataRow> rows = Run(query, method, settings, parameters, () => ids.Distinct().Count() < 2
+        && (rest == null && StringHelper.qP(connection.GetConnectionProperty("Target")) || Select(read, parameters).Next()));
       int affected = 0;
       rows.RemoveAll(row => {
         int count;
@@ -97,21 +110,43 @@ namespace FacebookConnector {
     /// <summary>
     /// The rows of a SELECT: each statement the slicer splits it into (or itself) read page by page, each value as its
     /// column's type, then the engine's row filter applies the statement (WHERE, ORDER BY, OFFSET/LIMIT, the select
-    /// list, COUNT). Target names the target read, so it is refused in a condition other than an = or IN joined by AND.
+    /// list, COUNT). Target names the target read, so it is refused in a condition other than an = or IN joined by AND;
+    /// an input (TaggedUser, offset) goes to the script by an = joined by AND, else is refused. Without a target, the
+    /// IDs every row must hold one of (= or IN, joined by AND or OR) are each read by ID.
     /// </summary>
     private IResultSet Select(SqlParser query, QueryParameterCollection parameters) {
       ColumnInfo[] columns = connection.GetColumns(null, null, query.GetStatement().GetTableName());
       List<object[]> rows = new List<object[]>();
-      List<string> used = new List<string>();
-      if (query.GetStatement().GetCriteria() != null && CriteriaHelper.FF(query.GetStatement().GetCriteria(), "Target") == null) {
-        RowFilter.Matches(query.GetStatement().GetCriteria(), name => { used.Add(name); return null; });
+      List<string> used = new List<string>(), inputs = Scripts.Inputs(query.GetStatement().GetTableName());
+      Dictionary<string, string> given = new Dictionary<string, string>();
+      SqlParser filter = (SqlParser)query.Clone();
+      filter.GetStatement().SetCriteria(query.GetStatement().GetCriteria() == null ? null : RowFilter.Without(query.GetStatement().GetCriteria(), test => {
+        string input = test.GetOperator() != ComparisonType.EQUAL || !(test.GetLeft() is SqlGeneralColumn) ? null
+          : inputs.Find(name => StringHelper.ch(name, ((SqlGeneralColumn)test.GetLeft()).GetColumnName()));
+        if (input != null) {
+          given[input] = test.GetRight().Evaluate().GetValueAsString(null);
+        }
+        return input != null;
+      }));
+      if (filter.GetStatement().GetCriteria() != null) {
+        RowFilter.Matches(filter.GetStatement().GetCriteria(), name => { used.Add(name); return null; });
       }
-      if (used.Exists(name => StringHelper.ch(name, "Target"))) {
+      if (used.Exists(name => StringHelper.ch(name, "Target")) && CriteriaHelper.FF(query.GetStatement().GetCriteria(), "Target") == null) {
         throw new LookupException("500", "A condition on Target is only taken as = or IN joined by AND to the others (it names the target whose rows are read).");
       }
-      SQLQuery[] parts = new FacebookPagesQueryRewriter().Split(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
+      if (used.Exists(name => inputs.Exists(input => StringHelper.ch(input, name)))) {
+        throw new LookupException("500", "A condition on an input of [" + query.GetStatement().GetTableName() + "] (" + string.Join(", ", inputs) + ") is only taken as = joined by AND to the others.");
+      }
+      List<string> keys = Keys(query.GetStatement().GetCriteria(), "ID");
+      SQLQuery[] parts = new FacebookPagesQueryRewriter().Split(connection, new SQLQuery(query, 0)) ?? (keys == null || given.Count > 0
+        || !StringHelper.qP(connection.GetConnectionProperty("Target")) ? new SQLQuery[] { new SQLQuery(query, 0) }
+        : keys.ConvertAll(key => { SqlParser part = (SqlParser)query.Clone(); part.GetStatement().SetCriteria(new SqlCondition(SqlParser.Parse("SELECT * FROM t WHERE [ID] = '"
+        + key.Replace("'", "''") + "'").GetSelect().GetCriteria(), SqlLogicalOperator.And, query.GetStatement().GetCriteria())); return new SQLQuery(part, 0); }).ToArray());
       foreach (SQLQuery part in parts) {
         DataRow input = new DataRow();
+        foreach (KeyValuePair<string, string> value in given) {
+          input.Vf(value.Key, value.Value);
+        }
         while (true) {
           List<DataRow> page = Run(part.GetQuery(), "GET", input, parameters);
           foreach (DataRow row in page) {
@@ -120,22 +155,34 @@ namespace FacebookConnector {
           if (page.Count == 0 || StringHelper.qP(page[page.Count - 1].fg("rows@next"))) {
             break;
           }
-          input = new DataRow();
           input.Vf("rows@next", page[page.Count - 1].fg("rows@next"));
         }
       }
-      return RowFilter.Apply(columns, rows, query.GetSelect(), -1);
+      return RowFilter.Apply(columns, rows, filter.GetSelect(), -1);
     }
 
-    /// <summary>Runs the operation the table's script names for the method.</summary>
-    private List<DataRow> Run(SqlParser query, string method, DataRow input, QueryParameterCollection parameters) {
+    /// <summary>The values of the column one of which every row the condition keeps holds (its = and IN, joined by AND or OR), or null.</summary>
+    private static List<string> Keys(SqlConditionNode node, string name) {
+      SqlCondition pair = node as SqlCondition;
+      if (pair != null) {
+        List<string> left = Keys(pair.GetLeft(), name), right = Keys(pair.GetRight(), name);
+        return pair.GetLogicOp() == SqlLogicalOperator.Or ? (left == null || right == null ? null : left.Union(right).ToList())
+          : left == null ? right : right == null ? left : left.Intersect(right).ToList();
+      }
+      StringList<string> found = new StringList<string>();
+      CriteriaHelper.a(node as SqlCriteria, found, name);
+      return found.Vl() == 0 ? null : new List<string>(found);
+    }
+
+    /// <summary>Runs the operation the table's script names for the method (when proceed, asked once the operation is known, allows it).</summary>
+    private List<DataRow> Run(SqlParser query, string method, DataRow input, QueryParameterCollection parameters, Func<bool> proceed = null) {
       string table = query.GetStatement().GetTableName();
       string operation = method == null || !Scripts.Tables().Exists(name => StringHelper.ch(name, table)) ? null
         : Scripts.Operation(table + ".RSD", method, input, connection);
       if (operation == null) {
         throw new LookupException("500", "The table [" + table + "] does not exist or does not support " + query.GetStatementType() + ".");
       }
-      return connection.Run(operation, input, query, parameters);
+      return proceed == null || proceed() ? connection.Run(operation, input, query, parameters) : new List<DataRow>();
     }
 
     /// <summary>EXEC: runs a procedure's script with the arguments (@name = value) and the values it sets.</summary>

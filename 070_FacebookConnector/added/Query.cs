@@ -108,9 +108,9 @@ namespace FacebookConnector {
   /// <summary>
   /// The options of the current query: C reads the statement's conditions (joined by AND) as "name[operator]" to the
   /// value (names in lower case), F and PQ the values given for a column (= or IN), K the Fields the service is asked
-  /// for (the selectname of each column the statement selects, counts, filters or orders by), y the statement's
-  /// parameters that no column takes, as URL parameters; PB keeps whether the engine filters the rows
-  /// (SupportEnhancedSQL), M() tells whether the statement's LIMIT goes to the service.
+  /// for (the selectname of each column the statement selects, counts, filters or orders by; "from-id" and "from-name"
+  /// as the field from{id,name}), y the statement's parameters that no column takes, as URL parameters; PB keeps whether
+  /// the engine filters the rows (SupportEnhancedSQL), M() tells whether the statement's LIMIT goes to the service.
   /// </summary>
   internal class ResultContext {
     private readonly ParameterMap<string, StringList<string>> values = new ParameterMap<string, StringList<string>>();
@@ -190,8 +190,13 @@ namespace FacebookConnector {
           selected = selected || StringHelper.ch(column.GetColumnName(), columns.D(index));
         }
         selected = selected || used.Exists(name => StringHelper.ch(name, columns.D(index)));
-        if (selected && !StringHelper.qP(selectName) && !fields.Contains(selectName)) {
-          fields.Add(selectName);
+        string parent = StringHelper.qP(selectName) ? null : selectName.Split('-')[0];
+        int at = parent == null ? -1 : fields.FindIndex(field => field == parent || field.StartsWith(parent + "{"));
+        string merged = parent == null || parent == selectName ? null : (at < 0 || fields[at] == parent ? parent + "{" : fields[at].TrimEnd('}') + ",") + selectName.Substring(parent.Length + 1) + "}";
+        if (selected && merged != null && at >= 0) {
+          fields[at] = merged;
+        } else if (selected && parent != null && at < 0) {
+          fields.Add(merged ?? selectName);
         }
       }
       return string.Join(",", fields);

@@ -121,7 +121,7 @@ namespace FacebookConnector
             StringHelper.L(RequestParams, GraphResponsePaths.ErrorMessagePaths, GraphResponsePaths.ErrorCodePaths, GraphResponsePaths.ErrorCodeAliasPaths, GraphResponsePaths.RetryableErrorCodes, "EQUALS", null, null, "json");
             FacebookConnectionUtil.L(request, RequestParams);
             SearchTerms = FacebookConnectionUtil.b(Connection, Query != null ? Query.GetStatement() : null);
-            TargetId = FacebookConnectionUtil.y(Connection, Query != null ? Query.GetStatement() : null);
+            TargetId = StringHelper.hm(request.fJ("Target"), FacebookConnectionUtil.y(Connection, Query != null ? Query.GetStatement() : null));
 
             this.Options.PB(StringHelper.hk(RequestParams.fg("SupportEnhancedSQL"), true));            
             this.maxRequestRetries = this.Connection.hm("MaximumRequestRetries", this.maxRequestRetries);

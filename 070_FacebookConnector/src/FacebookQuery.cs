@@ -85,6 +85,11 @@ internal class FacebookQuery : ConnectorBase, IQueryRequest, IResultPager
             {
                 TargetId = sortedColumns.i("target[=]");
             }
+            // With a target, an Id is looked up among the target's rows.
+            if (!StringHelper.qP(TargetId) && Columns.T("Target"))
+            {
+                sortedColumns.Remove("id[=]");
+            }
 
             // Check for Required Target
             ValidateTarget();

@@ -130,16 +130,37 @@ namespace BackEnd.Tests.Provider070
         }
 
         [Fact]
-        public void UpdateAndDeleteTakeOnlyTheEqualitiesOfTheirKeysJoinedByAnd()
+        public void DeleteTakesThePostOnlyFromIdsThatAgreeAndChecksTheRestOnThePostsReadFirst()
         {
             using (GraphService service = new GraphService())
             {
+                service.Answer(200, "{\"data\":[{\"id\":\"4410_1\"}]}").Answer(200, "{\"data\":[{\"id\":\"4410_1\"}]}").Answer(200, "{\"success\":true}");
                 IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
-                foreach (string sql in new[] { "DELETE FROM Posts WHERE ID = '1_2' AND Message = 'hi'", "DELETE FROM Posts WHERE ID = '1_2' OR ID = '1_3'", "UPDATE Posts SET Message = 'x' WHERE ID = '1_2' AND Message = 'hi'" })
-                {
-                    Assert.Contains("ID =", Assert.ThrowsAny<Exception>(() => Run(chain, sql)).Message);
-                }
-                Assert.Empty(service.Requests);
+                Func<string, int> affected = sql => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0).GetRowsAffected();
+
+                Assert.Equal(0, affected("DELETE FROM Posts WHERE ID = '5520_2' AND Target = '4410'"));
+                Assert.Equal(0, affected("DELETE FROM Posts WHERE ID = '4410_1' AND ID = '4410_2'"));
+                Assert.Equal(1, affected("DELETE FROM Posts WHERE ID = '4410_1' AND Target = '4410'"));
+                Assert.Contains("ID =", Assert.ThrowsAny<Exception>(() => Run(chain, "DELETE FROM Posts WHERE ID = '4410_1' OR ID = '4410_2'")).Message);
+                Assert.Contains("not allow", Assert.ThrowsAny<Exception>(() => Run(chain, "UPDATE Posts SET Message = 'x' WHERE ID = '4410_1' AND Message = 'hi'")).Message);
+                Assert.Equal(new[] { "GET /v11.0/4410/posts?&limit=100&fields=id&access_token=t0k", "GET /v11.0/4410/posts?&limit=100&fields=id&access_token=t0k",
+                    "DELETE /v11.0/4410_1?access_token=t0k" }, service.Requests);
+            }
+        }
+
+        [Fact]
+        public void SelectAsksForFromAsAGraphFieldReadsEachIdOfAnInAndTakesAnInput()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"id\":\"4410_3\",\"from\":{\"id\":\"4410\",\"name\":\"Jazz Bar\"}}").Answer(200, "{\"id\":\"5520_1\",\"from\":{\"id\":\"5520\",\"name\":\"Cafe\"}}")
+                    .Answer(200, "{\"data\":[{\"id\":\"5520_2\"}]}");
+                IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
+
+                Assert.Equal(new[] { "Jazz Bar", "Cafe" }, Run(chain, "SELECT ID, FromName FROM Posts WHERE ID = '4410_3' OR ID IN ('5520_1')").ConvertAll(row => row[1]));
+                Assert.Equal("5520_2", Assert.Single(Run(chain, "SELECT ID FROM Posts WHERE TaggedUser = '77'"))[0]);
+                Assert.Equal(new[] { "GET /v11.0/4410_3/?fields=id%2Cfrom%7Bname%7D&access_token=t0k", "GET /v11.0/5520_1/?fields=id%2Cfrom%7Bname%7D&access_token=t0k",
+                    "GET /v11.0/77/tagged?&limit=50&fields=id&access_token=t0k" }, service.Requests);
             }
         }
 
