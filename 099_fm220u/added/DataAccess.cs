@@ -68,8 +68,8 @@ namespace fm220u {
 
 		/// <summary>
 		/// The statement as the rows need it: its whole WHERE (also the parts the request took, which a single-record
-		/// request does not send) but those on an input (a hidden column, which the rows do not hold), * the table's
-		/// columns that are not hidden.
+		/// request does not send) but those on an input (a hidden column, which the rows do not hold), TotalTime in the
+		/// TotalTimeUnit given, * the table's columns that are not hidden.
 		/// </summary>
 		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table) {
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
@@ -78,6 +78,11 @@ namespace fm220u {
 				ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
 				return column != null && column.GetIsHidden();
 			});
+			string unit = Qi.Qn(statement.GetCriteria(), "TotalTimeUnit");
+			if(criteria != null && (MP.Bg(unit, "minute") || MP.Bg(unit, "hour"))) {
+				criteria = (SqlConditionNode)criteria.Clone();
+				InUnit(criteria, MP.Bg(unit, "minute") ? 60 : 3600);
+			}
 			query.SetCriteria(criteria);
 			SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
 			foreach(SqlColumn column in query.GetColumns()) {
@@ -93,6 +98,19 @@ namespace fm220u {
 			}
 			query.SetColumns(columns);
 			return query;
+		}
+
+		/// <summary>Reads the condition's TotalTime (seconds in the rows) in the TotalTimeUnit its comparisons are given in.</summary>
+		private static void InUnit(SqlConditionNode node, int seconds) {
+			SqlCriteria criteria = node as SqlCriteria;
+			if(node is SqlCondition) {
+				InUnit(((SqlCondition)node).GetLeft(), seconds);
+				InUnit(((SqlCondition)node).GetRight(), seconds);
+			} else if(node is SqlConditionNot) {
+				InUnit(((SqlConditionNot)node).GetCondition(), seconds);
+			} else if(criteria != null && criteria.GetLeft() is SqlColumn && MP.Bg(((SqlColumn)criteria.GetLeft()).GetColumnName(), "TotalTime")) {
+				criteria.SetLeft(new SqlOperationExpression(SqlOperationType.DIVIDE, criteria.GetLeft(), new SqlValueExpression(SqlValue.Of(seconds))));
+			}
 		}
 
 		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {

@@ -7,7 +7,7 @@ namespace fm220u {
 	/// The query evaluation (NNa): Ig lists what the request does not take of a query statement, for the data access
 	/// to apply to the rows that come back: each AND part of its WHERE that the request sends no filter for (a column's
 	/// other:filtername with the operator in its other:filterOperator), every part where IU says the WHERE needs
-	/// evaluating locally; its ORDER BY and OFFSET. bfz is the connection.
+	/// evaluating locally; its ORDER BY, OFFSET and a DISTINCT or COUNT select list. bfz is the connection.
 	/// </summary>
 	internal abstract class zY : IQueryEvaluation {
 		protected internal IDataConnection bfz;
@@ -36,6 +36,9 @@ namespace fm220u {
 			}
 			if(statement.GetOffset() > 0) {
 				result.Add(OperationRank.Offset, statement.GetOffsetExpr());
+			}
+			if(statement.IsDistinct() || Array.Exists<SqlColumn>(statement.GetColumns(), column => column is SqlFormulaColumn)) {
+				result.Add(OperationRank.SelectListItem, statement.GetColumns());
 			}
 			return result;
 		}

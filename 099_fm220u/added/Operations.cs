@@ -43,16 +43,10 @@ namespace fm220u {
 			return table != null && table.EndsWith(suffix, StringComparison.OrdinalIgnoreCase);
 		}
 
-		/// <summary>The include query the columns with an internal name need ("&amp;include=a,b"), empty when none has one.</summary>
-		protected internal string o(jW columns) {
-			List<string> names = new List<string>();
-			foreach(ColumnInfo column in columns.k()) {
-				string name = column.GetExtraInfo("other:internalname");
-				if(!MP.bU(name)) {
-					names.Add(name);
-				}
-			}
-			return names.Count == 0 ? "" : "&include=" + string.Join(",", names.ToArray());
+		/// <summary>The include query of the first page's address ("&amp;include=a,b") for a next page's address that has none, else empty.</summary>
+		protected internal string o(string next, string first) {
+			Match include = Regex.Match(first, "[?&](include=[^&]*)");
+			return !include.Success || Regex.IsMatch(next, "[?&]include=") ? "" : (next.Contains("?") ? "&" : "?") + include.Groups[1].Value;
 		}
 	}
 
@@ -219,7 +213,7 @@ namespace fm220u {
 
 		/// <summary>
 		/// Refuses a condition on an input the rows hold only as the value an equality every row must meet gives it (a
-		/// column mirrored to the output, but the key) where no such equality gives one.
+		/// column mirrored to the output, but the key, or a hidden input) where no such equality gives one.
 		/// </summary>
 		public static void Mirrored(SqlConditionNode node, SqlExpression where, jW columns) {
 			SqlCriteria criteria = node as SqlCriteria;
@@ -227,7 +221,7 @@ namespace fm220u {
 			if(node is SqlCondition || node is SqlConditionNot) {
 				Mirrored(node is SqlConditionNot ? ((SqlConditionNot)node).GetCondition() : ((SqlCondition)node).GetLeft(), where, columns);
 				Mirrored(node is SqlConditionNot ? null : ((SqlCondition)node).GetRight(), where, columns);
-			} else if(column != null && !column.GetIsKey() && MP.BD(column.GetExtraInfo("other:mirrorToOutput"), false) && Qn(where, column.GetColumnName()) == null) {
+			} else if(column != null && !column.GetIsKey() && (MP.BD(column.GetExtraInfo("other:mirrorToOutput"), false) || column.GetIsHidden()) && Qn(where, column.GetColumnName()) == null) {
 				throw NNP.LC("500", "The input {0} is taken only from an equality (=) that every row must meet.", new object[] { column.GetColumnName() });
 			}
 		}

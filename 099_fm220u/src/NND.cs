@@ -31,7 +31,7 @@ namespace fm220u {
 				};
 			}
 			if (table.Equals("collectors")) {
-				return new string[] { "collectors/{id}", "surveys/{surveyid}/collectors" };
+				return new string[] { "collectors/{id}", "surveys/{surveyid}/collectors?include=type,status,date_created,date_modified,url" };
 			}
 			if (table.Equals("collectorstats")) {
 				return new string[] { "collectors/{collectorid}/stats", "collectors/{collectorid}/messages/{messageid}/stats" };
@@ -52,7 +52,7 @@ namespace fm220u {
 				return new string[] { "surveys/{surveyid}/pages", "surveys/{surveyid}/pages/{id}" };
 			}
 			if (table.Equals("surveys")) {
-				return new string[] { "surveys", "surveys/{id}" };
+				return new string[] { "surveys?include=category,date_created,date_modified,folder_id,is_owner,language,question_count,response_count", "surveys/{id}" };
 			}
 			// Tables not listed here cannot be queried.
 			throw NNP.LC("500", "A table could not be found that matches {0}.", new object[] { table });

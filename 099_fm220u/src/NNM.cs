@@ -39,9 +39,9 @@ namespace fm220u {
 				// Set before the URL is built, because the builder uses this flag to decide
 				// whether to append page parameters.
 				this.W.J(MP.BD(base.B.ja("nopagination"), false));
-				// A stored next link is followed as it is; collector recipient next links get the
-				// query string added again.
-				url = MP.bU(base.B.ja("rows@next")) ? string.Concat(cnb, this.W.nj()) : string.Concat(base.B.ja("rows@next"), MP.Bg(base.M, "CollectorRecipients") ? this.o(cmw) : "");
+				// A stored next link is followed as it is; one without the include of the first
+				// request gets it added again.
+				url = MP.bU(base.B.ja("rows@next")) ? string.Concat(cnb, this.W.nj()) : string.Concat(base.B.ja("rows@next"), this.o(base.B.ja("rows@next"), this.W.nj()));
 				if (this.W.nR()) {
 					repeatElementXPath = "/json";
 				}

@@ -16,6 +16,10 @@ namespace BackEnd.Tests.Provider099
         private const string Surveys = "{\"data\":[{\"id\":\"s1\",\"title\":\"Customer Feedback\"}],\"per_page\":50,\"page\":1,\"total\":1,\"links\":{}}";
         private const string Responses = "{\"data\":[{\"id\":\"r1\",\"survey_id\":\"s1\",\"date_modified\":\"2024-02-01T00:00:00+00:00\",\"pages\":[{\"id\":\"p1\",\"questions\":["
             + "{\"id\":\"q1\",\"answers\":[{\"choice_id\":\"ch2\"}]},{\"id\":\"q2\",\"answers\":[{\"text\":\"Great service\"}]}]}]}],\"per_page\":50,\"page\":1,\"total\":1,\"links\":{}}";
+        // Total times of 100, 400 and 170 seconds; the service has taken total_time_max=3 in minutes and left out r2.
+        private const string TimedResponses = "{\"data\":["
+            + "{\"id\":\"r1\",\"total_time\":100,\"pages\":[{\"id\":\"p1\",\"questions\":[{\"id\":\"q2\",\"answers\":[{\"text\":\"Fast\"}]}]}]},"
+            + "{\"id\":\"r3\",\"total_time\":170,\"pages\":[{\"id\":\"p1\",\"questions\":[{\"id\":\"q2\",\"answers\":[{\"text\":\"Fine\"}]}]}]}],\"per_page\":50,\"page\":1,\"total\":2,\"links\":{}}";
         private const string Details = "{\"id\":\"s1\",\"page_count\":1,\"pages\":[{\"id\":\"p1\",\"title\":\"Page 1\",\"question_count\":2,\"questions\":["
             + "{\"id\":\"q1\",\"family\":\"single_choice\",\"subtype\":\"vertical\",\"position\":1,\"headings\":[{\"heading\":\"How satisfied are you?\"}],"
             + "\"answers\":{\"choices\":[{\"id\":\"ch1\",\"text\":\"Unhappy\"},{\"id\":\"ch2\",\"text\":\"Happy\"}]}},"
@@ -29,6 +33,7 @@ namespace BackEnd.Tests.Provider099
         private readonly LocalHttpServer server;
         private volatile bool matrixDetails;
         private volatile bool pagedSurveys;
+        private volatile bool includedSurveys;
 
         public SurveyMonkeyProviderTests()
         {
@@ -50,6 +55,15 @@ namespace BackEnd.Tests.Provider099
                         ? Json(200, "{\"data\":[{\"id\":\"c2\",\"name\":\"Email Invite\"}],\"per_page\":1,\"page\":2,\"total\":2,\"links\":{}}")
                         : Json(200, "{\"data\":[{\"id\":\"c1\",\"name\":\"Web Link 1\"}],\"per_page\":1,\"page\":1,\"total\":2,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys/s1/collectors?page=2&per_page=1\"}}");
                 case "/v3/surveys":
+                    if (includedSurveys)
+                    {
+                        // The list answers the fields beyond id and title only where include names them; its next link drops include.
+                        bool category = request.PathAndQuery.Contains("include=category,");
+                        return request.PathAndQuery.Contains("page=2")
+                            ? Json(200, "{\"data\":[{\"id\":\"s3\",\"title\":\"Third\"" + (category ? ",\"category\":\"community\"" : "") + "}],\"per_page\":2,\"page\":2,\"total\":3,\"links\":{}}")
+                            : Json(200, "{\"data\":[{\"id\":\"s1\",\"title\":\"Customer Feedback\"" + (category ? ",\"category\":\"community\"" : "") + "},{\"id\":\"s2\",\"title\":\"Other\"}],"
+                                + "\"per_page\":2,\"page\":1,\"total\":3,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys?page=2&per_page=2\"}}");
+                    }
                     if (!pagedSurveys)
                         return Json(200, Surveys);
                     return request.PathAndQuery.Contains("page=2")
@@ -57,7 +71,7 @@ namespace BackEnd.Tests.Provider099
                         : Json(200, "{\"data\":[{\"id\":\"s1\",\"title\":\"Pruning Poll\",\"question_count\":12},{\"id\":\"s2\",\"title\":\"Customer Feedback\",\"question_count\":5}],"
                             + "\"per_page\":2,\"page\":1,\"total\":3,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys?page=2&per_page=2\"}}");
                 case "/v3/surveys/s1/responses/bulk":
-                    return Json(200, Responses);
+                    return Json(200, includedSurveys ? TimedResponses : Responses);
                 case "/v3/surveys/s1/responses/r1/details":
                     return Json(200, Responses.Substring(9, Responses.IndexOf("],\"per_page") - 9));
                 case "/v3/surveys/s1/details":
@@ -98,8 +112,8 @@ namespace BackEnd.Tests.Provider099
             List<string> rows = Query(Connect(), "SELECT Id, Name, SurveyId FROM Collectors WHERE SurveyId = 's1'");
 
             Assert.Equal(new[] { "Id=c1,Name=Web Link 1,SurveyId=s1", "Id=c2,Name=Email Invite,SurveyId=s1" }, rows);
-            Assert.Equal("/v3/surveys/s1/collectors?page=1&per_page=50", server.Requests[0].PathAndQuery);
-            Assert.Equal("/v3/surveys/s1/collectors?page=2&per_page=1", server.Requests[1].PathAndQuery);
+            Assert.Equal("/v3/surveys/s1/collectors?include=type,status,date_created,date_modified,url&page=1&per_page=50", server.Requests[0].PathAndQuery);
+            Assert.Equal("/v3/surveys/s1/collectors?page=2&per_page=1&include=type,status,date_created,date_modified,url", server.Requests[1].PathAndQuery);
             Assert.Equal("Bearer tok1", server.Requests[0].Headers["Authorization"]);
         }
 
@@ -160,7 +174,7 @@ namespace BackEnd.Tests.Provider099
             Assert.Empty(server.Requests);
             Assert.Equal(new[] { "Id=c2,SurveyId=s1" }, Query(connection, "SELECT Id, SurveyId FROM Collectors WHERE SurveyId = 's1' AND Id = 'c2'"));
             Assert.Equal(new[] { "Id=c1", "Id=c2" }, Query(connection, "SELECT Id FROM Collectors WHERE SurveyId = 's1' AND Id IN ('c1', 'c2')"));
-            Assert.All(server.Requests, r => Assert.StartsWith("/v3/surveys/s1/collectors?page=", r.PathAndQuery));
+            Assert.All(server.Requests, r => Assert.StartsWith("/v3/surveys/s1/collectors?", r.PathAndQuery));
             // A single response is read by its id; the condition that request does not send is applied to its rows.
             Assert.Equal(new[] { "RespondentId=r1,QuestionId=q2" }, Query(connection, "SELECT RespondentId, QuestionId FROM CustomerFeedback_Responses WHERE RespondentId = 'r1' AND QuestionId = 'q2'"));
             Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/responses/r1/details");
@@ -186,7 +200,21 @@ namespace BackEnd.Tests.Provider099
             Assert.Equal(new[] { "Title=Annual Review,QuestionCount=9" }, Query(connection, "SELECT Title, QuestionCount FROM Surveys WHERE QuestionCount > 4 ORDER BY QuestionCount LIMIT 1 OFFSET 1"));
             Assert.Equal(new[] { "Id=s1", "Id=s2" }, Query(connection, "SELECT Id FROM Surveys LIMIT 2"));
             Assert.Equal("The column [Colour] does not exist.", Assert.Throws<DriverException>(() => Query(connection, "SELECT Id, Colour FROM Surveys")).Message);
-            Assert.All(server.Requests, r => Assert.StartsWith("/v3/surveys?page=", r.PathAndQuery));
+            Assert.All(server.Requests, r => Assert.StartsWith("/v3/surveys?", r.PathAndQuery));
+        }
+
+        [Fact]
+        public void SurveysNameTheirFieldsACountReadsAllPagesAndTotalTimeKeepsItsUnit()
+        {
+            includedSurveys = true;
+            Li connection = Connect();
+
+            Assert.Equal(new[] { "Id=s1", "Id=s3" }, Query(connection, "SELECT Id FROM Surveys WHERE Category = 'community'"));
+            Assert.Equal(new[] { "COUNT=3" }, Query(connection, "SELECT COUNT(*) FROM Surveys LIMIT 1"));
+            Assert.Equal(new[] { "RespondentId=r1,TotalTime=100", "RespondentId=r3,TotalTime=170" },
+                Query(connection, "SELECT RespondentId, TotalTime FROM CustomerFeedback_Responses WHERE TotalTimeUnit = 'minute' AND TotalTime < 3"));
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/responses/bulk?page=1&per_page=50&total_time_units=minute&total_time_max=3");
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys?page=2&per_page=2&include=category,date_created,date_modified,folder_id,is_owner,language,question_count,response_count");
         }
 
         [Fact]
