@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using EvdeFen.Sql;
@@ -94,7 +95,7 @@ namespace App.Caching
 			SqlValue value = criteria.GetRight().Evaluate();
 			bool key = StringHelper.hs(name, "Id") || StringHelper.hs(name, request.BF("XeroKeyAttr"));
 			if (StringHelper.hs(name, "TenantId") || (ors == 0 && criteria.GetOperator() == ComparisonType.EQUAL && !StringHelper.yu(request.BF("ResourceId"))
-				&& (key || ((StringHelper.hs(name, "ObjectId") || StringHelper.hs(name, "ProjectId")) && request.BF("ResourceId").Contains(value.GetValueAsString(""))))))
+				&& (key || StringHelper.hs(name, "ObjectId") || StringHelper.hs(name, "ProjectId")) && ("/" + request.BF("ResourceId") + "/").Contains("/" + value.GetValueAsString("") + "/")))
 			{
 				// The tenant goes in a header, and an id that holds for every row (outside an OR) in the URL.
 				return "";
@@ -125,14 +126,33 @@ namespace App.Caching
 				}
 				return "";
 			}
-			if (columns.m(name) < 0)
+			string path = columns.m(name) < 0 ? null : FieldPath(columns, name, request);
+			string literal = path == null ? null : Literal(value, columns.m(name), criteria.GetOperator());
+			if (literal == null)
 			{
 				complete = false;
 				unsent.Add(node);
 				return "";
 			}
 			sent.Add(node);
-			return name + op + Literal(value);
+			return path + op + literal;
+		}
+
+		/// <summary>
+		/// The model's field path the "where" takes for a column (SalesDetails.UnitPrice for the xPath SalesDetails/UnitPrice
+		/// under the RepeatElement); null for a path it can't name (a line item, an array, an attribute or a node elsewhere).
+		/// </summary>
+		private static string FieldPath(ColumnMap columns, string name, IRequestMessage request)
+		{
+			string repeat = request.BF("RepeatElement") + "/", sub = request.BF("SubRepeatElement");
+			string path = StringHelper.hv(columns.IF(name, "other:xPath"), name);
+			path = path.StartsWith("/") ? path : repeat + path;
+			if (!path.StartsWith(repeat) || (!StringHelper.yu(sub) && path.StartsWith(sub + "/")) || StringHelper.hN(columns.IF(name, "other:isarray"), false)
+				|| path.IndexOfAny(new[] { '@', '[', '(' }) >= 0)
+			{
+				return null;
+			}
+			return path.Substring(repeat.Length).Replace('/', '.');
 		}
 
 		private static string OperatorOf(ComparisonType type)
@@ -140,7 +160,6 @@ namespace App.Caching
 			switch (type)
 			{
 				case ComparisonType.EQUAL: return "==";
-				case ComparisonType.NOT_EQUAL: return "!=";
 				case ComparisonType.BIGGER: return ">";
 				case ComparisonType.BIGGER_EQUAL: return ">=";
 				case ComparisonType.SMALLER: return "<";
@@ -149,16 +168,25 @@ namespace App.Caching
 			}
 		}
 
-		private static string Literal(SqlValue value)
+		/// <summary>
+		/// The value in the service's form for a column of type (a DbType code): a number, true/false, DateTime(y, M, d, h,
+		/// m, s) or, for "==" only, a quoted text; null where the service can't compare it as SQL does (NULL, a value not of
+		/// the column's type, a range on text), so that it is compared on the rows.
+		/// </summary>
+		private static string Literal(SqlValue value, int type, ComparisonType op)
 		{
-			switch (value.GetValueType())
+			object typed = value.GetValueType() == SqlValueType.NULL ? null : RowFilter.Typed(value.GetValueAsString(""), type);
+			System.Data.DbType[] text = { System.Data.DbType.AnsiString, System.Data.DbType.AnsiStringFixedLength, System.Data.DbType.String, System.Data.DbType.StringFixedLength };
+			if (typed == null || (typed is string && !text.Contains((System.Data.DbType) type)) || ((typed is string || typed is bool) && op != ComparisonType.EQUAL))
 			{
-				case SqlValueType.NULL: return "null";
-				case SqlValueType.NUMBER: return value.GetValueAsString("");
-				case SqlValueType.BOOLEAN: return value.GetValueAsString("").ToLowerInvariant();
-				default:
-					return "\"" + value.GetValueAsString("").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+				return null;
 			}
+			if (typed is DateTime)
+			{
+				return ((DateTime) typed).ToString("'DateTime('yyyy', 'MM', 'dd', 'HH', 'mm', 'ss')'", System.Globalization.CultureInfo.InvariantCulture);
+			}
+			return typed is string ? "\"" + value.GetValueAsString("").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""
+				: typed is bool ? typed.ToString().ToLowerInvariant() : Convert.ToString(typed, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -141,6 +141,29 @@ namespace BackEnd.Tests.Provider101
 		}
 
 		[Fact]
+		public void TheWhereTakesTheModelsFieldPathsAndValuesInTheServicesForm()
+		{
+			string items = "<Response><Items><Item><ItemID>i-1</ItemID><SalesDetails><UnitPrice>0.1</UnitPrice></SalesDetails></Item></Items></Response>";
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(target.Contains("_") ? 400 : 200, items)))
+			{
+				KeyValueMap<string, string> properties = new KeyValueMap<string, string>();
+				properties.Put("Resource", "Items");
+				properties.Put("RepeatElement", "/Response/Items/Item");
+				properties.Put("SupportsWhere", "true");
+				XeroConnection connection = new XeroConnection(new[] { new XeroView("Items", RequestBase.Oy.Accounting, properties, new[] { Column("ItemID", true, "other:xeroId", "true"),
+					new ColumnInfo(0, null, null, null, "SalesDetails_UnitPrice", (int) System.Data.DbType.Double, 0, 0, 0, false, false, false, true, false, false, false, null, null, new List<string> { "other:xPath", "SalesDetails/UnitPrice" }),
+					new ColumnInfo(0, null, null, null, "Date", (int) System.Data.DbType.DateTime, 0, 0, 0, false, false, false, true, false, false, false, null, null, new List<string>()) }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				int affected;
+
+				Assert.Equal("i-1", Run(connection, "SELECT ItemID FROM Items WHERE SalesDetails_UnitPrice BETWEEN 0.1 AND 0.2 AND Date < '2024-04-01'", out affected).Single()[0]);
+				Assert.Equal("/api.xro/2.0/Items?where=((SalesDetails.UnitPrice>=0.1 AND SalesDetails.UnitPrice<=0.2) AND Date<DateTime(2024, 04, 01, 00, 00, 00))", service.Requests.Last()[1]);
+				// A second, other id names no row.
+				Assert.Empty(Run(connection, "SELECT ItemID FROM Items WHERE ItemID = 'i-1' AND ItemID = 'i-2'", out affected));
+			}
+		}
+
+		[Fact]
 		public void DateConditionsApplyToTheRowsAndProjectsReadByIdAndEveryPage()
 		{
 			Func<string, string, string> contact = (id, date) => "<Contact><ContactID>" + id + "</ContactID><Name>N" + id + "</Name><UpdatedDateUTC>" + date
