@@ -9,7 +9,7 @@ namespace rto220B {
 	/// The bottom layer of the provider's data-access chain (dYB.H): a statement runs through the part of its table's
 	/// script for its method (SELECT: GET, INSERT: POST, UPDATE: MERGE, DELETE: DELETE; EXEC: the procedure's script),
 	/// which runs the provider's operations (dYB.l). A SELECT reads page after page while its rows name a next page
-	/// ("rows@next"; a cursor of 0 is the last page), once for each value of an OR or IN over a key or input column, and
+	/// ("rows@next"; a cursor of 0 is the last page), once for each value of an OR or IN over a key, input or filterable column, and
 	/// its rows pass the engine's row filter (without the AND-joined =/IN on inputs, which were sent). A DELETE whose
 	/// WHERE is more than its key's values deletes the keys of the rows that SELECT gives. Tables, columns and
 	/// procedures come from the connection; the connection test runs the Sys_Connect script.
@@ -103,7 +103,7 @@ namespace rto220B {
 
 		/// <summary>
 		/// The rows of a SELECT, page after page (up to its OFFSET and LIMIT where it has no WHERE or ORDER BY), once for
-		/// each value of an OR or IN over a key or input column that every row must meet (the value is the input, and a
+		/// each value of an OR or IN over a key, input or filterable column that every row must meet (the value is the input, and a
 		/// row lacking the column holds it).
 		/// </summary>
 		private List<dSB> Select(string table, SqlParser query) {
@@ -123,8 +123,8 @@ namespace rto220B {
 					List<dSB> page = new List<dSB>();
 					try {
 						ScriptRunner.Run(connection, table + ".RSD", "GET", input, query, state, page);
-					} catch(TB error) when(error.Message.StartsWith("HTTP protocol error. 404 ") && Array.Exists(Scripts.Columns(table, true), c => c.GetIsKey() && (GO.vs(c.GetColumnName(), name) || BK.uI(select.GetCriteria(), c.GetColumnName()) != null))) {
-						// No row has the key the request names: none.
+					} catch(TB error) when(error.Message.StartsWith("HTTP protocol error. 404 ") && Array.Exists(Scripts.Columns(table, true), c => (c.GetIsKey() || GO.vx(c.GetExtraInfo("other:filterable"), false)) && (GO.vs(c.GetColumnName(), name) || BK.uI(select.GetCriteria(), c.GetColumnName()) != null))) {
+						// No row has the key or user the request names: none.
 					}
 					foreach(dSB row in page) {
 						if(name == null || row.Wc(name) == 0 || GO.vs(row.WA(name), value)) {
@@ -145,9 +145,12 @@ namespace rto220B {
 			return rows;
 		}
 
-		/// <summary>Whether a condition is on an input (sent, the rows do not hold it): = or IN; another comparison is refused.</summary>
+		/// <summary>Whether a condition is on an input (sent, the rows do not hold it): = or IN; another comparison is refused, as is one that a column's own operators do not list.</summary>
 		private static bool Sent(SqlCriteria condition, string table) {
 			SqlColumn column = condition.GetLeft() as SqlColumn;
+			if(column != null) {
+				Takes(Scripts.Columns(table, true), column.GetColumnName(), condition.GetOperator());
+			}
 			if(column == null || !Array.Exists(Scripts.Columns(table, true), c => GO.vs(c.GetColumnName(), column.GetColumnName()) && GO.vx(c.GetExtraInfo("IsPseudoColumn"), false))) {
 				return false;
 			}
@@ -157,7 +160,15 @@ namespace rto220B {
 			return true;
 		}
 
-		/// <summary>The values of an OR of equalities or an IN over a key or input column that every row meets (through ANDs), else null.</summary>
+		/// <summary>Refuses a comparison that the column's own operators (other:supportedoperators) do not list.</summary>
+		private static void Takes(ColumnInfo[] columns, string column, ComparisonType op) {
+			ColumnInfo info = Array.Find(columns, c => GO.vs(c.GetColumnName(), column) && !GO.lk(c.GetExtraInfo("other:supportedoperators")));
+			if(info != null && !BK.uB(info.GetExtraInfo("other:supportedoperators"), op)) {
+				throw new TB("500", "The column [" + column + "] takes only " + info.GetExtraInfo("other:supportedoperators") + ".");
+			}
+		}
+
+		/// <summary>The values of an OR of equalities or an IN over a key, input or filterable column that every row meets (through ANDs), else null.</summary>
 		private static List<string> Each(SqlConditionNode condition, ColumnInfo[] columns, ref string name) {
 			SqlCondition pair = condition as SqlCondition;
 			if(pair != null && pair.GetLogicOp() == SqlLogicalOperator.And) {
@@ -165,8 +176,12 @@ namespace rto220B {
 			}
 			List<string> values = new List<string>();
 			string column = null;
-			if(condition == null || !Equalities(condition, values, ref column) || values.Count < 2 || !Array.Exists(columns, c => GO.vs(c.GetColumnName(), column)
-				&& (c.GetIsKey() || GO.vx(c.GetExtraInfo("IsPseudoColumn"), false) || GO.vx(c.GetExtraInfo("other:reflectvalue"), false)))) {
+			if(condition == null || !Equalities(condition, values, ref column) || values.Count < 2) {
+				return null;
+			}
+			Takes(columns, column, ComparisonType.IN);
+			if(!Array.Exists(columns, c => GO.vs(c.GetColumnName(), column)
+				&& (c.GetIsKey() || GO.vx(c.GetExtraInfo("IsPseudoColumn"), false) || GO.vx(c.GetExtraInfo("other:reflectvalue"), false) || GO.vx(c.GetExtraInfo("other:filterable"), false)))) {
 				return null;
 			}
 			name = column;

@@ -191,6 +191,7 @@ namespace BackEnd.Tests.Provider100
                 Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "UPDATE Tweets SET Text = 'x' WHERE ID = '1'")).Message);
             Assert.Equal("Invalid use of AND operator.  An AND cannot be performed on the same column using the specified operators: ID AND ID",
                 Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "SELECT ID FROM Tweets WHERE ID = '5' AND ID > '3'")).Message);
+            Assert.Equal("The column [Track] takes only =.", Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "SELECT ID FROM TweetStream WHERE Track = 'a' OR Track = 'b'")).Message);
             Assert.Equal("Only JPG, PNG, GIF, WEBP, MP4 format are supported!",
                 Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "INSERT INTO Tweets (Text, MediaFilePath) VALUES ('x', 'notes.txt')")).Message);
             Assert.Empty(server.Requests);
@@ -280,6 +281,33 @@ namespace BackEnd.Tests.Provider100
 
             Assert.Equal(new[] { "POST " + Api + "statuses/destroy/7706.json", "POST " + Api + "statuses/destroy/7707.json", "POST " + Api + "statuses/destroy/7703.json" },
                 Requests().FindAll(r => r.StartsWith("POST")));
+        }
+
+        [Fact]
+        public void ScreenNamesUnderInAreLookedUpInTurnAndFollowingListsTheAccountsOwnFriends()
+        {
+            foreach (string user in new[] { "9001|mkeel|Mara Keel", "9004|lhull|L Hull" })
+            {
+                string[] parts = user.Split('|');
+                Answer("GET " + Api + "users/lookup.json?screen_name=" + parts[1] + "&include_entities=false", "[{\"id\":" + parts[0] + ",\"id_str\":\"" + parts[0] + "\",\"screen_name\":\"" + parts[1] + "\",\"name\":\"" + parts[2] + "\"}]");
+            }
+            foreach (string tweet in new[] { "8903|quayside_ops", "8901|tidewatch" })
+            {
+                string[] parts = tweet.Split('|');
+                Answer("GET " + Api + "statuses/user_timeline.json?screen_name=" + parts[1] + "&tweet_mode=extended&count=200", "[{\"id\":" + parts[0] + ",\"id_str\":\"" + parts[0] + "\",\"user\":{\"screen_name\":\"" + parts[1] + "\"}}]");
+                Answer("GET " + Api + "statuses/user_timeline.json?screen_name=" + parts[1] + "&max_id=" + (int.Parse(parts[0]) - 1) + "&tweet_mode=extended&count=200", "[]");
+            }
+            Answer("GET " + Api + "friends/ids.json?count=5000&cursor=-1", "{\"ids\":[9001,9002],\"next_cursor\":0}");
+            Answer("GET " + Api + "users/lookup.json?user_id=9001,9002", "[{\"id\":9001,\"screen_name\":\"mkeel\"},{\"id\":9002,\"screen_name\":\"quayside_ops\"}]");
+            Answer("POST " + Api + "friendships/destroy.json", "{\"id\":9001,\"screen_name\":\"mkeel\"}");
+            const string Credential = Credentials + "t10";
+
+            Assert.Equal(new[] { "9001|Mara Keel", "9004|L Hull" }, Run(Credential, "SELECT ID, Name FROM Users WHERE Screen_Name IN ('mkeel', 'nobody', 'lhull')"));
+            Assert.Equal(new[] { "8903", "8901" }, Run(Credential, "SELECT ID FROM Tweets WHERE From_User_Screen_Name IN ('quayside_ops', 'tidewatch')"));
+            Assert.Equal(1, Execute(Credential, "DELETE FROM Following WHERE ID = '9001' AND Screen_Name = 'mkeel'").GetRowsAffected());
+
+            Assert.Equal("user_id=9001&screen_name=mkeel", server.Requests.Find(r => r.Method == "POST").Body);
+            Assert.DoesNotContain(Requests(), r => r.Contains("screen_name=twitter") || r.Contains("home_timeline") || r.Contains("friends/ids.json?count=5000&screen_name"));
         }
 
         private sealed class ToLocalServer : IWebRequestCreate

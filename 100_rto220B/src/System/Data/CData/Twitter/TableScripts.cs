@@ -352,8 +352,8 @@ namespace System.Data.CData.Twitter {
 				Column("Current_User_Retweet_Id", "string", "Details the tweet Id of the authenticated user's own retweet (if it exists) of this tweet.") +
 				Column("Scopes", "string", "A set of key-value pairs indicating the intended contextual delivery of the containing tweet. Currently used by Twitter's promoted products.") +
 				Column("In_Reply_To_Status_Id", "string", "Represents the Id of the original status if this tweet is in reply to another.") +
-				Column("From_User_Id", "string", "references=\"Users.ID\" other:relativexpath=\"/user/id\" ", "Id of the user who made the tweet. Use this in the WHERE clause to get tweets for the specified user.") +
-				Column("From_User_Screen_Name", "string", "references=\"Users.Screen_Name\" other:relativexpath=\"/user/screen_name\" ", "Screen name of the user who made the tweet. Use this in the WHERE clause to get tweets for the specified user.") +
+				Column("From_User_Id", "string", "references=\"Users.ID\" other:relativexpath=\"/user/id\" other:filterable=\"true\" ", "Id of the user who made the tweet. Use this in the WHERE clause to get tweets for the specified user.") +
+				Column("From_User_Screen_Name", "string", "references=\"Users.Screen_Name\" other:relativexpath=\"/user/screen_name\" other:filterable=\"true\" ", "Screen name of the user who made the tweet. Use this in the WHERE clause to get tweets for the specified user.") +
 				Column("From_User_Name", "string", "references=\"Users.Name\" other:relativexpath=\"/user/name\" ", "Name of the user who made the tweet.") +
 				Column("From_User_Location", "string", "other:relativexpath=\"/user/location\" ", "Location of the user who made the tweet.") +
 				Column("From_User_Profile_URL", "string", "other:relativexpath=\"/user/url\" ", "URL to the user who made the tweet. This is not returned when a SearchTerms is specified.") +

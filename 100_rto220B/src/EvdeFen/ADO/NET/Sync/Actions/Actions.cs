@@ -26,7 +26,7 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 
 			string url = "https://api.twitter.com/1.1/friends/ids.json";
 			string userId = procedure.GetParam("User_Id");
-			string screenName = GetParam("screen_name");
+			string screenName = procedure.GetParam("screen_name");
 
 			// With a user token, the account to list may be left out, and the API then uses the
 			// authenticating user. Without a token and secret key, one of user id or screen name
