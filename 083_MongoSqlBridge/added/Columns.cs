@@ -144,13 +144,16 @@ namespace MongoSqlBridge {
 
 	/// <summary>Values of documents along selectors.</summary>
 	internal static class RowHelpers {
-		/// <summary>The element at the chain's end (null when the document has none).</summary>
+		/// <summary>The element at the chain's end, a group's first chain's (null when the document has none).</summary>
 		public static ResponseElement Find(ResponseElement document, ColumnSelector selector) {
 			if (document == null || selector == null) {
 				return null;
 			}
 			if (selector.Path == "$ROOT") {
 				return document;
+			}
+			if (selector.Path == null) {
+				return Find(document, selector.Children.Get(0));
 			}
 			ResponseElement element = document.Find(selector.Path);
 			if (element == null || selector.Children.Size() == 0) {

@@ -302,7 +302,7 @@ namespace MongoSqlBridge {
 					if (item.Type == 3) {
 						AddColumns(schema, item, "");
 					} else {
-						schema.Add(spec.drg.Path, item.Type);
+						schema.Add(spec.drg.Children.Get(0).Path, item.Type);
 					}
 				}
 				scanned++;
@@ -555,7 +555,7 @@ namespace MongoSqlBridge {
 
 	/// <summary>
 	/// The table of a statement that names an array of a collection ("collection.array"): the collection (R)
-	/// and the array's path (drg).
+	/// and the array's path, a group of its one chain (drg).
 	/// </summary>
 	internal sealed class ProjectionSpec {
 		public readonly string R;
@@ -568,7 +568,7 @@ namespace MongoSqlBridge {
 
 		/// <summary>Whether the array is nested in another array or document.</summary>
 		public bool e() {
-			return !drg.IsTerminal;
+			return !drg.Children.Get(0).IsTerminal;
 		}
 
 		/// <summary>The spec of a table named "collection.array[.more]".</summary>
@@ -577,7 +577,9 @@ namespace MongoSqlBridge {
 			int dot = name.IndexOf('.');
 			string collection = dot < 0 ? name : name.Substring(0, dot);
 			string path = dot < 0 ? name : name.Substring(dot + 1);
-			return new ProjectionSpec(collection, ColumnSelector.r(new[] { path }, new[] { path }));
+			ColumnSelector group = new ColumnSelector();
+			group.Children.Add(ColumnSelector.r(new[] { path }, new[] { path }));
+			return new ProjectionSpec(collection, group);
 		}
 
 		/// <summary>The spec of the table when it names an array of a collection, else null.</summary>

@@ -43,7 +43,8 @@ namespace MongoSqlBridge {
 			}
 			if (Statement is SqlSelectStatement) {
 				SqlSelectStatement select = (SqlSelectStatement)Statement;
-				if (select.GetColumns().Size() == 1 && select.GetColumns().Get(0) is SqlFormulaColumn && StringHelper.lH("COUNT", select.GetColumns().Get(0).GetColumnName()) && select.GetGroupBy().Size() == 0 && select.GetCriteria() == null) {
+				SqlFormulaColumn count = select.GetColumns().Size() == 1 ? select.GetColumns().Get(0) as SqlFormulaColumn : null;
+				if (count != null && StringHelper.lH("COUNT", count.GetColumnName()) && !count.IsDistinct() && count.GetParameters().Get(0) is SqlWildcardColumn && select.GetGroupBy().Size() == 0 && select.GetCriteria() == null) {
 					return new SingleValueExecutor(DataConnection, Connection, Statement, Parameters);
 				}
 				if (ColumnBinder.k(select, ColumnBinder.L) || select.GetGroupBy().Size() > 0) {
@@ -85,7 +86,10 @@ namespace MongoSqlBridge {
 			if (Command != null) {
 				return new JoinedDocumentExecutor(DataConnection, Connection, Command);
 			}
-			return Statement is SqlSelectStatement ? new FilteredExecutor(DataConnection, Connection, Statement, Parameters) : null;
+			if (!(Statement is SqlSelectStatement)) {
+				throw new UnsupportedException("The array table '" + Statement.GetTableName() + "' can only be read: write to its collection.");
+			}
+			return new FilteredExecutor(DataConnection, Connection, Statement, Parameters);
 		}
 	}
 

@@ -8,8 +8,8 @@ namespace MongoSqlBridge {
 	/// <summary>
 	/// Writes a statement (uX, SetStatement) as MongoDB request documents: the command (BuildCommandBytes, for
 	/// OP_MSG, with "$db"), the query (LN) and the fields (LC) of a legacy query. A WHERE clause becomes a filter
-	/// ($and, $or, $nor, $eq, $ne, $gt, $gte, $lt, $lte, $in, $regex for LIKE), ORDER BY a sort, LIMIT and OFFSET
-	/// the limit and skip, the columns a projection.
+	/// ($and, $or, $eq, $gt, $gte, $lt, $lte, $in, $regex for LIKE; <> and NOT as $not on a field that is $ne null),
+	/// ORDER BY a sort, LIMIT and OFFSET the limit and skip, the columns a projection.
 	/// </summary>
 	internal abstract class ExtraFieldWriter {
 		/// <summary>The bytes of an empty document.</summary>
@@ -131,7 +131,7 @@ namespace MongoSqlBridge {
 			SqlConditionNode criteria = Statement == null ? null : Statement.GetCriteria();
 			if (criteria != null) {
 				dateColumns = DateColumns();
-				WriteCondition(writer, criteria);
+				WriteCondition(writer, criteria, false);
 			}
 		}
 
@@ -148,31 +148,28 @@ namespace MongoSqlBridge {
 			return names;
 		}
 
-		private void WriteCondition(BsonWriter writer, SqlExpression node) {
+		/// <summary>The condition, or under a NOT (not) its negation: AND and OR swapped, each comparison negated on a non-null field.</summary>
+		private void WriteCondition(BsonWriter writer, SqlExpression node, bool not) {
 			if (node is SqlCondition) {
 				SqlCondition condition = (SqlCondition)node;
-				writer.StartElement(condition.GetLogicOp() == SqlLogicalOperator.Or ? "$or" : "$and", 4);
+				writer.StartElement((condition.GetLogicOp() == SqlLogicalOperator.Or) != not ? "$or" : "$and", 4);
 				writer.StartElement("0", 3);
-				WriteCondition(writer, condition.GetLeft());
+				WriteCondition(writer, condition.GetLeft(), not);
 				writer.EndElement();
 				writer.StartElement("1", 3);
-				WriteCondition(writer, condition.GetRight());
+				WriteCondition(writer, condition.GetRight(), not);
 				writer.EndElement();
 				writer.EndElement();
 			} else if (node is SqlConditionNot) {
-				writer.StartElement("$nor", 4);
-				writer.StartElement("0", 3);
-				WriteCondition(writer, ((SqlConditionNot)node).GetCondition());
-				writer.EndElement();
-				writer.EndElement();
+				WriteCondition(writer, ((SqlConditionNot)node).GetCondition(), !not);
 			} else if (node is SqlCriteria) {
-				WriteCriteria(writer, (SqlCriteria)node);
+				WriteCriteria(writer, (SqlCriteria)node, not);
 			} else {
 				throw new UnsupportedException("The condition '" + node + "' can't be sent to MongoDB.");
 			}
 		}
 
-		private void WriteCriteria(BsonWriter writer, SqlCriteria criteria) {
+		private void WriteCriteria(BsonWriter writer, SqlCriteria criteria, bool not) {
 			SqlGeneralColumn column = criteria.GetLeft() as SqlGeneralColumn;
 			if (column == null) {
 				throw new UnsupportedException("Only a column can be compared in a filter sent to MongoDB.");
@@ -180,12 +177,21 @@ namespace MongoSqlBridge {
 			string name = column.GetColumnName();
 			SqlExpression right = criteria.GetRight();
 			writer.StartElement(name, 3);
-			switch (criteria.GetOperator()) {
+			ComparisonType op = criteria.GetOperator();
+			if (op == ComparisonType.NOT_EQUAL || op == ComparisonType.NOT_IN) {
+				op = op == ComparisonType.NOT_IN ? ComparisonType.IN : ComparisonType.EQUAL;
+				not = !not;
+			}
+			if (not && op != ComparisonType.IS && op != ComparisonType.IS_NOT) {
+				writer.StartElement("$ne", 10);
+				writer.EndElement();
+			}
+			if (not) {
+				writer.StartElement("$not", 3);
+			}
+			switch (op) {
 			case ComparisonType.EQUAL:
 				WriteOperand(writer, "$eq", name, right);
-				break;
-			case ComparisonType.NOT_EQUAL:
-				WriteOperand(writer, "$ne", name, right);
 				break;
 			case ComparisonType.BIGGER:
 				WriteOperand(writer, "$gt", name, right);
@@ -222,6 +228,9 @@ namespace MongoSqlBridge {
 				break;
 			default:
 				throw new UnsupportedException("The operator " + criteria.GetOperator() + " can't be sent to MongoDB.");
+			}
+			if (not) {
+				writer.EndElement();
 			}
 			writer.EndElement();
 		}

@@ -171,7 +171,8 @@ namespace MongoSqlBridge {
 
 	/// <summary>
 	/// A SELECT with aggregates as an aggregate command: $match of the WHERE clause, $group by the GROUP BY
-	/// columns with the aggregates (COUNT, SUM, AVG, MIN, MAX) under their aliases, then the grouped columns.
+	/// columns with the aggregates (COUNT, SUM, AVG, MIN, MAX; COUNT of a column counts its non-null values) under
+	/// their aliases, then the grouped columns.
 	/// </summary>
 	internal sealed class AggregateRecordBuilder : ExtraFieldWriter {
 		public AggregateRecordBuilder(IDataConnection connection, CommandContext context, ScriptWriter errors) : base(connection, context, errors) {
@@ -208,9 +209,32 @@ namespace MongoSqlBridge {
 				string function = StringHelper.gH(formula.GetColumnName());
 				SqlExpression argument = formula.GetParameters().Size() > 0 ? formula.GetParameters().Get(0) : null;
 				writer.StartElement(formula.GetAlias() ?? formula.GetColumnName(), 3);
-				if (function == "COUNT" || function == "COUNT_BIG") {
+				if (formula.IsDistinct()) {
+					throw new UnsupportedException("The aggregate " + function + "(DISTINCT ...) can't be sent to MongoDB.");
+				}
+				if ((function == "COUNT" || function == "COUNT_BIG") && argument is SqlWildcardColumn) {
 					writer.StartElement("$sum", 16);
 					writer.WriteValue(1);
+				} else if (function == "COUNT" || function == "COUNT_BIG") {
+					// a document counts where the field is there and not null: {$sum: {$cond: [{$gt: ["$field", null]}, 1, 0]}}
+					writer.StartElement("$sum", 3);
+					writer.StartElement("$cond", 4);
+					writer.StartElement("0", 3);
+					writer.StartElement("$gt", 4);
+					writer.StartElement("0", 2);
+					writer.WriteValue("$" + ((SqlColumn)argument).GetColumnName());
+					writer.EndElement();
+					writer.StartElement("1", 10);
+					writer.EndElement();
+					writer.EndElement();
+					writer.EndElement();
+					writer.StartElement("1", 16);
+					writer.WriteValue(1);
+					writer.EndElement();
+					writer.StartElement("2", 16);
+					writer.WriteValue(0);
+					writer.EndElement();
+					writer.EndElement();
 				} else {
 					writer.StartElement("$" + (function == "AVG" ? "avg" : function.ToLowerInvariant()), 2);
 					writer.WriteValue("$" + ((SqlColumn)argument).GetColumnName());

@@ -467,6 +467,8 @@ namespace MongoSqlBridge
 
         protected override SqlConditionNode Visit(SqlConditionNode node)
         {
+            // Under a NOT the added IS NOT NULL would turn into IS NULL; the translator guards negations itself.
+            if (node is SqlConditionNot) return node;
             if (node is SqlCriteria)
             {
                 SqlCriteria criteria = ( SqlCriteria ) node ;

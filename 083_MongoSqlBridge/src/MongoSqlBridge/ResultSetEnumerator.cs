@@ -60,8 +60,8 @@ namespace MongoSqlBridge
 			{
 				LoadFirstBatch();
 			}
-			// When the buffered batch is used up, the next batch is fetched. An empty batch ends
-			// enumeration even if the cursor is still open.
+			// When the buffered batch is used up, the next batch is fetched; a batch that gives no
+			// rows (documents whose array is empty) is passed over while the cursor is open.
 			if (rowIndex + 1 < rows.GetCount())
 			{
 				rowIndex++;
@@ -72,7 +72,7 @@ namespace MongoSqlBridge
 				moved = false;
 				try
 				{
-					if (reader.TryAdvance())
+					while (!moved && reader.TryAdvance())
 					{
 						rows.Clear();
 						if (this.arrayPath != null)

@@ -202,6 +202,40 @@ namespace BackEnd.Tests.Provider083 {
 		}
 
 		[Fact]
+		public void ArrayItemsAreRowsTheWhereKeepsAndNotOrCountOfAColumnLeaveNullsOut() {
+			using (MongoWireServer server = new MongoWireServer(new Dictionary<string, Doc[]> {
+				["orders"] = new[] {
+					new Doc().Add("_id", "o1").Add("zone", "north").Add("items", new object[] { new Doc().Add("sku", "A-1").Add("qty", 2), new Doc().Add("sku", "B-2").Add("qty", 1) }),
+					new Doc().Add("_id", "o2").Add("zone", null).Add("items", new object[0]),
+					new Doc().Add("_id", "o3").Add("items", new object[] { new Doc().Add("sku", "A-1").Add("qty", 5) }),
+				}
+			}) { PageSize = 1 }) {
+				MongoDataProvider provider = Open(server);
+				Func<string, string> run = sql => {
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), new QueryParameterCollection(), 0);
+					StringBuilder text = new StringBuilder();
+					while (rows.Next()) {
+						text.Append(string.Join(":", Enumerable.Range(0, rows.GetColumnCount()).Select(i => rows.GetValue(i))) + " ");
+					}
+					return text.ToString();
+				};
+				try {
+					// a row for each item (a page whose document has none is passed over); the WHERE keeps the items it names
+					Assert.Equal("o1:1:A-1:2 o1:2:B-2:1 o3:1:A-1:5 ", run("SELECT * FROM [orders.items]"));
+					Assert.Equal("o1:A-1 o3:A-1 ", run("SELECT _id, sku FROM [orders.items] WHERE sku = 'A-1'"));
+					// NOT negates on a field that is there and not null; COUNT(zone) counts only the documents that have a zone
+					run("SELECT _id FROM orders WHERE NOT (zone = 'north')");
+					Assert.Contains("\n$ne\0\u0003$not\0", Encoding.UTF8.GetString(server.Requests.Last(r => Encoding.UTF8.GetString(r).Contains("find"))));
+					server.Answers["aggregate"] = new Doc().Add("cursor", new Doc().Add("firstBatch", new object[] { new Doc().Add("_id", null).Add("COUNT", 1) }).Add("id", 0L).Add("ns", "test.orders")).Add("ok", 1.0);
+					Assert.Equal("1 ", run("SELECT COUNT(zone) FROM orders"));
+					Assert.Contains("$cond\0", Encoding.UTF8.GetString(server.Requests.Last()));
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
 		public void ColumnsOfAnUnknownCollectionAreRefused() {
 			using (MongoWireServer server = Server()) {
 				MongoDataProvider provider = Open(server);
