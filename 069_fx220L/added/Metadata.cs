@@ -232,11 +232,20 @@ namespace fx220L
 		}
 	}
 
-	/// <summary>Reads a table name ([catalog].[schema].table) from a tokenizer.</summary>
+	/// <summary>Reads a table name ([catalog].[schema].table, a range after its "!" or "#" kept on the name) from a tokenizer.</summary>
 	internal static class AOm
 	{
 		public static SqlTable v(SqlTokenizer tokenizer) {
-			SqlParser parser = new SqlParser("SELECT * FROM " + tokenizer.GetText());
+			string text = tokenizer.GetText();
+			SqlParser parser = new SqlParser("SELECT * FROM " + text);
+			int range = text.LastIndexOfAny(new[] { '!', '#' });
+			if (parser.GetFailedParseException() != null && range > 0) {
+				parser = new SqlParser("SELECT * FROM " + text.Substring(0, range));
+				if (parser.GetFailedParseException() == null) {
+					SqlTable table = parser.GetStatement().GetTable();
+					return new SqlTable(table.GetCatalog(), table.GetSchema(), table.GetName() + text.Substring(range));
+				}
+			}
 			return parser.GetFailedParseException() != null ? null : parser.GetStatement().GetTable();
 		}
 	}

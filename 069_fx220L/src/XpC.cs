@@ -582,15 +582,11 @@ namespace fx220L
                     }
                 }
                 if ((empty == false)) {
-                    if ((index < offset)) {
-                        record.TG("Id", ("" + index));
-                    } else if (((rowId > 0)
+                    if (((rowId > 0)
                                 && !ckv)) {
                         record.TG("Id", ("" + rowId));
-                    } else if (ckv) {
-                        record.TG("Id", ("" + (((index - 1) + offset))));
                     } else {
-                        result = false;
+                        record.TG("Id", ("" + ((index + offset))));
                     }
                 } else {
                     result = false;

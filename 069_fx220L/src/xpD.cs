@@ -87,7 +87,7 @@ namespace fx220L {
         string found;
         {
           object[] temporaryArray0 = new object[5];
-          temporaryArray0[0] = "A";
+          temporaryArray0[0] = (a != null && a.p() > 0) ? XXA.l(a.p()) : "A";
           temporaryArray0[1] = minIndex;
           temporaryArray0[2] = ":";
           temporaryArray0[3] = bh.GO(maxColumnLetter, "Z");

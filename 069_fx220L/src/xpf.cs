@@ -101,7 +101,7 @@ namespace fx220L {
 					int fullFirstRow = a.g();
 					int fullColCount = a.p();
 					a.C(ckq);
-					a.K(0);
+					a.K(1);
 					ckg.TG("range", a.K());
 					a.C(fullFirstRow);
 					a.K(fullColCount);
@@ -208,8 +208,8 @@ namespace fx220L {
 				for (int i = 0; i < count; ++i) {
 					string columnName = columns[this.headerRow].TS("excel:_", i);
 					if (bh.GX(columnName)) {
-						if (ckv) {
-							columnName = GetColumnLetter(i + firstColumn);
+						if (ckv && a != null) {
+							columnName = GetColumnLetter(i + a.p() - 1);
 						} else {
 							columnName = GetColumnLetter(i);
 						}
@@ -223,7 +223,7 @@ namespace fx220L {
 					string format = formats[i];
 					string valueType = valueTypes[i];
 					string columnName = names[i];
-					if (i < firstColumn - 1) {
+					if (i + (a != null ? a.p() - 1 : 0) < firstColumn - 1) {
 						table2Columns.Add(new XpC.wF(columnName, XpT.F("@"), "@"));
 						continue;
 					}
@@ -244,9 +244,10 @@ namespace fx220L {
 					table2Columns.Add(new XpC.wF(columnName, dataType, format));
 				}
 			} else {
-				int formulaRow = 2;
-				int formatRow = 0;
-				int typeRow = 3;
+				AZm<string, int> elementInfo = GetElementOffsets(columns);
+				int formulaRow = elementInfo.t("formulas");
+				int formatRow = elementInfo.t("numberFormat");
+				int typeRow = elementInfo.t("valueTypes");
 				String[] keyList = columns[formulaRow].GP("excel:*");
 				bh.UK(keyList, new XpO());
 				for (int i = 0; i < keyList.Length; ++i) {

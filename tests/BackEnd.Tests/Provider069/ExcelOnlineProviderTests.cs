@@ -147,6 +147,21 @@ namespace BackEnd.Tests.Provider069 {
 		}
 
 		[Fact]
+		public void ARangeNotStartingAtColumnAIsReadFromItsFirstColumnAlsoAsADefinedTable() {
+			answers["GET " + Sheet + "/usedRange/address"] = "{\"value\":\"Sheet1!A1:C4\"}";
+			answers["GET " + Sheet + "/Range(address='B1:C4')"] = "{\"columnCount\":2,\"rowCount\":4,\"rowIndex\":0,"
+				+ "\"text\":[[\"Name\",\"Qty\"],[\"Apple\",\"3\"],[\"Pear\",\"50\"],[\"Fig\",\"7\"]],"
+				+ "\"numberFormat\":[[\"General\",\"General\"],[\"General\",\"General\"],[\"General\",\"General\"],[\"General\",\"General\"]],"
+				+ "\"valueTypes\":[[\"String\",\"String\"],[\"String\",\"Double\"],[\"String\",\"Double\"],[\"String\",\"Double\"]],"
+				+ "\"formulas\":[[\"Name\",\"Qty\"],[\"Apple\",3],[\"Pear\",50],[\"Fig\",7]]}";
+			answers["GET " + Sheet + "/Range(address='b2:c4')"] = "{\"values\":[[\"Apple\",3],[\"Pear\",50],[\"Fig\",7]]}";
+			MConnection connection = Open();
+			Assert.Equal(new[] { "2 Apple 3", "4 Fig 7" }, Read(connection.ExecuteQuery("SELECT Id, Name, Qty FROM [Book_Sheet1#B1:C4] WHERE Qty < 50", null, 0)));
+			connection.SetConnectionProperty("DefineTables", "Early=Book_Sheet1!B1:C4");
+			Assert.Equal(new[] { "2 Apple 3", "4 Fig 7" }, Read(connection.ExecuteQuery("SELECT Id, Name, Qty FROM Early WHERE Qty < 50", null, 0)));
+		}
+
+		[Fact]
 		public void WithoutAnAccessTokenNoRequestIsSent() {
 			Exception error = Assert.ThrowsAny<Exception>(() => Open("").GetTables(null, null, null));
 			Assert.Contains("OAuthAccessToken", error.Message);
