@@ -70,7 +70,7 @@ namespace App.Sorting {
 					false, true, false, true, true, false, false, null, null, new List<string> { "other:xpath", readColumns[i + 1] }));
 			}
 			foreach (string filter in FilterColumns) {
-				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, filter, (int)DbType.String, 2000, 0, 0,
+				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, filter, (int)(filter == "TraditionalChineseSearch" || filter == "DuplicateFilter" ? DbType.Boolean : DbType.String), 2000, 0, 0,
 					false, true, false, true, true, false, false, null, null, new List<string> { "other:filteronly", "true" }));
 			}
 			TableInfo info = new TableInfo(Catalog, Schema, name, "TABLE", null, null, false, new List<string> { "other:xpath", "/json/items" });

@@ -96,6 +96,20 @@ namespace BackEnd.Tests.Provider075
         }
 
         [Fact]
+        public void TheSearchFiltersHoldTheirAgreeingValuesInTheRows()
+        {
+            using (SearchService service = new SearchService())
+            {
+                service.Answer("{\"items\":[{\"title\":\"Beam\"},{\"title\":\"lighthouse\"}]}");
+
+                List<object[]> rows = Run(Chain(), "SELECT Title, SearchTerms, TraditionalChineseSearch, Site FROM WebSearch "
+                    + "WHERE SearchTerms = 'lighthouse' AND TraditionalChineseSearch = true AND Site <> 'b.org' AND Title <> SearchTerms");
+
+                Assert.Equal(new object[] { "Beam", "lighthouse", true, null }, Assert.Single(rows));
+            }
+        }
+
+        [Fact]
         public void TotalResultsGivesOneRowFromOneRequest()
         {
             using (SearchService service = new SearchService())

@@ -579,6 +579,32 @@ namespace App.Sorting {
       return side is SqlColumn && FeatureChecker.gS(DataTypeMapper.V(((SqlColumn)side).GetColumnName(), table).GetExtraInfo("other:filteronly"), "true");
     }
 
+    /// <summary>
+    /// The value a search filter column holds in the rows: that of its AND-joined equalities with a value, where they
+    /// agree (else null).
+    /// </summary>
+    public static string Input(SqlConditionNode node, ColumnInfo column) {
+      System.Collections.Generic.List<string> values = new System.Collections.Generic.List<string>();
+      Inputs(node, column, values);
+      return values.Count > 0 && values.TrueForAll(v => v == values[0]) ? values[0] : null;
+    }
+
+    private static void Inputs(SqlConditionNode node, ColumnInfo column, System.Collections.Generic.List<string> values) {
+      SqlCondition and = node as SqlCondition;
+      SqlCriteria criteria = node as SqlCriteria;
+      if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+        Inputs(and.GetLeft(), column, values);
+        Inputs(and.GetRight(), column, values);
+      } else if (criteria != null && criteria.GetOperator() == ComparisonType.EQUAL && FeatureChecker.gS(column.GetExtraInfo("other:filteronly"), "true")) {
+        SqlExpression value = Names(criteria.GetLeft(), column) ? criteria.GetRight() : Names(criteria.GetRight(), column) ? criteria.GetLeft() : null;
+        if (value is SqlValueExpression) values.Add(Convert.ToString(RowFilter.Evaluate(value, null), System.Globalization.CultureInfo.InvariantCulture));
+      }
+    }
+
+    private static bool Names(SqlExpression side, ColumnInfo column) {
+      return side is SqlColumn && FeatureChecker.gS(((SqlColumn)side).GetColumnName(), column.GetColumnName());
+    }
+
     public bool IsCountQuery() {
       return countOnly;
     }
