@@ -121,6 +121,15 @@ namespace AnalyticsConnector {
       if (script.Operation == null) {
         throw new ApiException("500", "The script of table " + table + " calls no operation of the provider.");
       }
+      // An input (a pseudo or internal column: the date range, the property) is taken only from an "=" every row meets.
+      Predicate<string> isInput = name => Array.Exists(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), name)
+        && (ConnectionStringParser2.Z(c.GetExtraInfo(AnalyticsTableBase.Y), false) || ConnectionStringParser2.Z(c.GetExtraInfo("IsPseudoColumn"), false)));
+      SqlConditionNode where = parser.GetSelect().GetCriteria();
+      SqlConditionNode rest = where == null ? null : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && isInput(((SqlColumn)c.GetLeft()).GetColumnName()));
+      string refused = rest == null ? null : GaQueryBuilder.NamedColumns(rest, null).Find(isInput);
+      if (refused != null) {
+        throw new ApiException("500", "The input " + refused + " is taken only from an '=' that every row meets; the statement's condition on it is not supported.");
+      }
       JsonRecord baseInput = connection.Properties();
       foreach (KeyValuePair<string, string> set in script.Sets) {
         baseInput.Em(set.Key, set.Value);
@@ -146,29 +155,44 @@ namespace AnalyticsConnector {
           break;
         }
       }
-      // The rows hold the table's columns the service gave (all of them for "*" and for a table that is not a report,
-      // whose rows may leave out a field); the engine's row filter applies the statement to them: its WHERE but the
-      // conditions on the script's inputs and those sent on columns the rows do not hold, ORDER BY, OFFSET/LIMIT, the
-      // select list and COUNT.
+      // The rows hold the table's columns the service gave (all of them for a table that is not a report, whose rows
+      // may leave out a field; "*" lists all, those not read empty); the engine's row filter applies the statement to
+      // them: its WHERE but the "=" on the script's inputs and the conditions sent on columns the rows do not hold,
+      // ORDER BY, OFFSET/LIMIT, the select list and COUNT. Another condition or order on a column the rows do not hold is
+      // refused.
       SqlQueryStatement select = parser.GetSelect();
       GaQueryBuilder sent = store.Is("attrBuilder") as GaQueryBuilder;
+      Predicate<string> held = name => rows.Count == 0 || !ConnectionStringParser2.yi(baseInput.mP("service"), "Reporting") || Array.Exists(rows[0].Names(), n => ConnectionStringParser2.yi(n, name));
       List<ColumnInfo> columns = new List<ColumnInfo>();
       List<string> keys = new List<string>();
       foreach (ColumnInfo info in script.Columns) {
-        if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false)
-          && (rows.Count == 0 || select.IsAsteriskQuery() || !ConnectionStringParser2.yi(baseInput.mP("service"), "Reporting") || Array.Exists(rows[0].Names(), name => ConnectionStringParser2.yi(name, info.GetColumnName())))) {
+        if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false) && (select.IsAsteriskQuery() || held(info.GetColumnName()))) {
           columns.Add(info);
           keys.Add(info.GetColumnName());
         }
       }
       SqlQueryStatement local = (SqlQueryStatement)select.Clone();
-      local.SetCriteria(select.GetCriteria() == null ? null : RowFilter.Without(select.GetCriteria(), criteria => {
-        SqlColumn column = criteria.GetLeft() as SqlColumn;
-        ColumnInfo info = column == null ? null : Array.Find(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), column.GetColumnName()));
-        return info != null && (ConnectionStringParser2.Z(info.GetExtraInfo(AnalyticsTableBase.Y), false) || ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false)
-          || !keys.Contains(info.GetColumnName()) && sent != null && !System.Linq.Enumerable.Any(sent.GetUnsupportedFilters(), filter => filter.Operand == criteria));
+      local.SetCriteria(where == null ? null : Without(where, node => {
+        SqlCriteria criteria = node as SqlCriteria;
+        SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
+        return column != null && (isInput(column.GetColumnName()) || !held(column.GetColumnName()) && sent != null && !System.Linq.Enumerable.Any(sent.GetUnsupportedFilters(), filter => filter.Operand == criteria))
+          || sent != null && sent.GetSentFilters().Contains(node) && GaQueryBuilder.NamedColumns(node, null).Exists(name => !held(name));
       }));
+      string missing = GaQueryBuilder.NamedColumns(local.GetCriteria(), select.GetOrderBy()).Find(name => !held(name) && Array.Exists(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), name)));
+      if (missing != null) {
+        throw new ApiException("500", "Google Analytics can not filter or sort the report as the statement's condition or order on " + missing + " asks, and the rows read do not hold that column: add it to the select list.");
+      }
       return RowFilter.Apply(new ResultRows(columns.ToArray(), keys.ToArray(), rows), local);
+    }
+
+    /// <summary>The condition without its AND-joined parts that leaveOut names; null when nothing is left.</summary>
+    private static SqlConditionNode Without(SqlConditionNode condition, Predicate<SqlConditionNode> leaveOut) {
+      SqlCondition and = condition as SqlCondition;
+      if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
+        SqlConditionNode left = Without(and.GetLeft(), leaveOut), right = Without(and.GetRight(), leaveOut);
+        return left == null ? right : right == null ? left : new SqlCondition(left, SqlLogicalOperator.And, right);
+      }
+      return leaveOut(condition) ? null : condition;
     }
 
     /// <summary>EXEC procedure @name = value, …: the values are the operation's inputs (names without their @).</summary>

@@ -145,6 +145,8 @@ namespace AnalyticsConnector {
         /// </summary>
         private ObjectList<RankedOperand> unsupportedFilters = new ObjectList<RankedOperand>();
         private JsonFieldMap mirroredFilters = new JsonFieldMap();
+        /// <summary>The conditions sent whole as the service's dimension filter (Ga4Filter).</summary>
+        private System.Collections.Generic.List<EvdeFen.Sql.SqlExpression> sentFilters = new System.Collections.Generic.List<EvdeFen.Sql.SqlExpression>();
         private bool isDimensionList = false;
         private bool isMultiValueIn = false;
         /// <summary>
@@ -268,7 +270,7 @@ namespace AnalyticsConnector {
             return vect;
         }
 
-        private static System.Collections.Generic.List<string> NamedColumns(EvdeFen.Sql.SqlConditionNode node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlOrderSpec> orderBy) {
+        internal static System.Collections.Generic.List<string> NamedColumns(EvdeFen.Sql.SqlConditionNode node, EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlOrderSpec> orderBy) {
             System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
             if (node is EvdeFen.Sql.SqlCondition) {
                 names.AddRange(NamedColumns((EvdeFen.Sql.SqlConditionNode)((EvdeFen.Sql.SqlCondition)node).GetLeft(), null));
@@ -544,6 +546,17 @@ namespace AnalyticsConnector {
         public bool ApplyCriteria(EvdeFen.Sql.SqlExpression exp, CriteriaTrace sb, bool fromSelect, bool not, bool justOption, EvdeFen.Sql.SqlLogicalOperator parentLogicOp) {
             bool ignore = false;
             string optionStr = null;
+            // A condition on the report's dimensions that the service's filter keeps exactly is sent whole in the
+            // dimension pass (an OR, a NOT, <>, IN and LIKE too), so the rows read need not hold its columns.
+            string exact = not || exp is EvdeFen.Sql.SqlCondition && ((EvdeFen.Sql.SqlCondition)exp).GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.And ? null : Ga4Filter(exp, false);
+            if (exact != null) {
+                if (justOption) {
+                    sb.sY(exact);
+                    sentCount++;
+                    sentFilters.Add(exp);
+                }
+                return !justOption;
+            }
 
             if (exp is EvdeFen.Sql.SqlCondition) {
                 // A NOT applied to an AND/OR group is not translated. The whole group is reported
@@ -553,7 +566,7 @@ namespace AnalyticsConnector {
                 }
                 EvdeFen.Sql.SqlCondition retCond = (EvdeFen.Sql.SqlCondition)exp;
                 EvdeFen.Sql.SqlLogicalOperator op = retCond.GetLogicOp();
-                // An OR is not sent (the dimension and metric filters are ANDed by the service): it is
+                // Another OR is not sent (the dimension and metric filters are ANDed by the service): it is
                 // applied to the rows read.
                 if (op == EvdeFen.Sql.SqlLogicalOperator.Or) {
                     unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
@@ -595,8 +608,8 @@ namespace AnalyticsConnector {
                 EvdeFen.Sql.SqlCriteria retCriteria = (EvdeFen.Sql.SqlCriteria)exp;
                 EvdeFen.Sql.ComparisonType op = retCriteria.GetOperator();
 
-                // A negated comparison and a LIKE (its inner "%" and "_" have no service form) are
-                // queued for local evaluation.
+                // Another negated comparison and LIKE (on a metric, a number) are queued for local
+                // evaluation.
                 if (not || op == EvdeFen.Sql.ComparisonType.LIKE) {
                     unsupportedFilters.Add(new RankedOperand(exp, EvdeFen.Sql.OperationRank.Where));
                     return true;
@@ -1102,6 +1115,71 @@ namespace AnalyticsConnector {
                 || op == EvdeFen.Sql.ComparisonType.SMALLER || op == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL);
         }
 
+        /// <summary>
+        /// A condition on the report's text dimensions in the service's filter form (field==value, a list field==a,b,
+        /// field=~regular expression, andGroup(...;...), orGroup(...;...), notExpression(...); "\", ";", ",", "(" and ")" of a
+        /// value escaped by "\"), or null where the service's filter would not keep exactly the rows that meet it: a
+        /// range, IS NULL, a number, a date not in yyyy-MM-dd or under a NOT (its "(other)" rows read as NULL).
+        /// </summary>
+        private string Ga4Filter(EvdeFen.Sql.SqlExpression node, bool negated) {
+            if (node is EvdeFen.Sql.SqlCondition) {
+                EvdeFen.Sql.SqlCondition group = (EvdeFen.Sql.SqlCondition)node;
+                string left = Ga4Filter(group.GetLeft(), negated), right = Ga4Filter(group.GetRight(), negated);
+                return left == null || right == null ? null : (group.GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.Or ? "orGroup(" : "andGroup(") + left + ";" + right + ")";
+            }
+            if (node is EvdeFen.Sql.SqlConditionNot) {
+                string inner = Ga4Filter(((EvdeFen.Sql.SqlConditionNot)node).GetCondition(), !negated);
+                return inner == null ? null : "notExpression(" + inner + ")";
+            }
+            EvdeFen.Sql.SqlCriteria criteria = node as EvdeFen.Sql.SqlCriteria;
+            EvdeFen.Sql.SqlGeneralColumn column = criteria == null ? null : criteria.GetLeft() as EvdeFen.Sql.SqlGeneralColumn;
+            ColumnEntry entry = column == null ? null : (ColumnEntry)columnMap.p(column.GetColumnName());
+            if (entry == null || entry.Kind != ColumnKind.dimension || !ConnectionStringParser2.yi(reportType, "Reporting") || columnProvider.y(entry.ColumnName).GetDataType() != (int)System.Data.DbType.String) {
+                return null;
+            }
+            EvdeFen.Sql.ComparisonType op = criteria.GetOperator();
+            bool date = ConnectionStringParser2.yi(entry.ColumnName, "date");
+            bool not = op == EvdeFen.Sql.ComparisonType.NOT_EQUAL || op == EvdeFen.Sql.ComparisonType.NOT_IN;
+            if (date && (negated ^ not) || !(not || op == EvdeFen.Sql.ComparisonType.EQUAL || op == EvdeFen.Sql.ComparisonType.IN || op == EvdeFen.Sql.ComparisonType.LIKE && !date)) {
+                return null;
+            }
+            System.Collections.Generic.List<string> values = new System.Collections.Generic.List<string>();
+            EvdeFen.Sql.SqlExpressionList list = criteria.GetRight() as EvdeFen.Sql.SqlExpressionList;
+            foreach (EvdeFen.Sql.SqlExpression item in list == null ? new[] { criteria.GetRight() } : System.Linq.Enumerable.ToArray(list.GetExprList())) {
+                string value = item is EvdeFen.Sql.SqlValueExpression && item.IsEvaluatable() ? EvdeFen.Sql.RowFilter.Evaluate(item, null) as string : null;
+                if (value == null || date && !System.Text.RegularExpressions.Regex.IsMatch(value, "^[0-9]{4}-[0-9]{2}-[0-9]{2}$")) {
+                    return null;
+                }
+                values.Add(date ? value.Replace("-", "") : value);
+            }
+            if (op == EvdeFen.Sql.ComparisonType.LIKE) {
+                EvdeFen.Sql.SqlExpression escape = criteria.GetEscape();
+                string escapeText = escape is EvdeFen.Sql.SqlValueExpression && escape.IsEvaluatable() ? EvdeFen.Sql.RowFilter.Evaluate(escape, null) as string : null;
+                if (escape != null && escapeText == null) {
+                    return null;
+                }
+                values[0] = LikeExpression(values[0], escapeText);
+            }
+            string filter = entry.ColumnName + (op == EvdeFen.Sql.ComparisonType.LIKE ? "=~" : "==") + string.Join(",", values.ConvertAll(v => System.Text.RegularExpressions.Regex.Replace(v, "[\\\\;,()]", "\\$0")));
+            return not ? "notExpression(" + filter + ")" : filter;
+        }
+
+        /// <summary>A LIKE pattern as the service's full regular expression (RE2): % any text, _ one character.</summary>
+        private static string LikeExpression(string pattern, string escape) {
+            System.Text.StringBuilder regex = new System.Text.StringBuilder("(?s)");
+            for (int i = 0; i < pattern.Length; i++) {
+                char c = pattern[i];
+                if (!string.IsNullOrEmpty(escape) && c == escape[0] && i + 1 < pattern.Length) {
+                    c = pattern[++i];
+                } else if (c == '%' || c == '_') {
+                    regex.Append(c == '%' ? ".*" : ".");
+                    continue;
+                }
+                regex.Append("\\.+*?()|[]{}^$".IndexOf(c) >= 0 ? "\\" + c : c.ToString());
+            }
+            return regex.ToString();
+        }
+
         public bool IsPseudoColumn(EvdeFen.Sql.ColumnInfo qi) {
             return ConnectionStringParser2.Z(qi.GetExtraInfo("IsPseudoColumn"), false);
         }
@@ -1134,6 +1212,10 @@ namespace AnalyticsConnector {
 
         public ObjectList<RankedOperand> GetUnsupportedFilters() {
             return unsupportedFilters;
+        }
+
+        public System.Collections.Generic.List<EvdeFen.Sql.SqlExpression> GetSentFilters() {
+            return sentFilters;
         }
 
         public JsonFieldMap GetMirroredFilters() {

@@ -400,7 +400,7 @@ namespace AnalyticsConnector
 				ParseFilterExpression(dimensionFilter, "", dimensionPaths, dimensionValues);
 				for (int i = 0; i < dimensionValues.Ex(); i++)
 				{
-					AddParameter(queryBody, "/json/dimensionFilter/" + dimensionPaths.VY(i), dimensionValues.VY(i), "");
+					AddParameterValues(queryBody, "/json/dimensionFilter/" + dimensionPaths.VY(i), dimensionValues.VY(i), "", dimensionPaths.VY(i).EndsWith("caseSensitive") ? DateRangeDefaults<DefaultRange>.aib : DateRangeDefaults<DefaultRange>.ahz);
 				}
 
 			}
@@ -442,35 +442,51 @@ namespace AnalyticsConnector
 
 
 		/// <summary>
-		/// Grammar is "andGroup a;b;c" (each operand one condition, the builder's AND chain) or
-		/// "orGroup(a;b)", split at the first ";". The skips of 9 and 8 cover the keyword plus its
-		/// opening character.
+		/// Grammar is "andGroup a;b;c" (each operand one condition, the builder's AND chain),
+		/// "andGroup(a;b)", "orGroup(a;b)" or "notExpression(a)", their operands split at the ";" outside
+		/// parentheses and "\" escapes. A condition "a==x" is an exact, case-sensitive match ("a==x,y" an
+		/// in-list one) and "a=~x" a full regular expression's; their values' "\" escapes are taken off.
 		/// </summary>
 		private void ParseFilterExpression(string expression, string pathPrefix, ObjectList<string> paths, ObjectList<string> values)
 		{
 			expression = expression.Trim();
-			if (expression.StartsWith("andGroup"))
+			string group = expression.StartsWith("andGroup") ? "andGroup" : expression.StartsWith("orGroup") ? "orGroup" : expression.StartsWith("notExpression") ? "notExpression" : null;
+			if (group != null)
 			{
-				string[] operands = StringSlicer.a(expression, 9).Split(';');
-				for (int i = 0; i < operands.Length; i++)
+				string inner = StringSlicer.a(expression, group.Length).Trim();
+				inner = inner.StartsWith("(") && inner.EndsWith(")") ? StringSlicer.d(inner, 1, inner.Length - 1) : inner;
+				System.Collections.Generic.List<string> operands = SplitOperands(inner, ';');
+				for (int i = 0; i < operands.Count; i++)
 				{
-					ParseFilterExpression(operands[i], pathPrefix + "andGroup/expressions[" + i + "]/", paths, values);
+					ParseFilterExpression(operands[i], pathPrefix + group + (group == "notExpression" ? "/" : "/expressions[" + i + "]/"), paths, values);
 				}
-			}
-			else if (expression.StartsWith("orGroup"))
-			{
-				string first = StringSlicer.d(expression, 8, expression.IndexOf(";"));
-				string second = StringSlicer.a(expression, expression.IndexOf(";") + 1);
-				ParseFilterExpression(first, pathPrefix + "orGroup/expressions[0]/", paths, values);
-				ParseFilterExpression(second, pathPrefix + "orGroup/expressions[1]/", paths, values);
 			}
 			else
 			{
 				string[] condition = SplitCondition(expression);
+				if (condition[2] == "EXACT" || condition[2] == "FULL_REGEXP")
+				{
+					System.Collections.Generic.List<string> items = condition[2] == "EXACT" ? SplitOperands(condition[1], ',') : new System.Collections.Generic.List<string> { condition[1] };
+					string filter = pathPrefix + (items.Count > 1 ? "filter/inListFilter/" : "filter/stringFilter/");
+					paths.Add(pathPrefix + "filter/fieldName");
+					values.Add(condition[0]);
+					for (int i = 0; i < items.Count; i++)
+					{
+						paths.Add(filter + (items.Count > 1 ? "values[" + i + "]" : "value"));
+						values.Add(System.Text.RegularExpressions.Regex.Replace(items[i], "\\\\(.)", "$1"));
+					}
+					if (items.Count == 1)
+					{
+						paths.Add(filter + "matchType");
+						values.Add(condition[2]);
+					}
+					paths.Add(filter + "caseSensitive");
+					values.Add(condition[2] == "EXACT" ? "true" : "false");
+				}
 				// A value containing a comma becomes an in-list filter. For example
 				// "country=US,CA" gives values[0]=US and values[1]=CA, and the operator is
 				// dropped.
-				if (condition[1].IndexOf(",") != -1)
+				else if (condition[1].IndexOf(",") != -1)
 				{
 					paths.Add(pathPrefix + "filter/fieldName");
 					values.Add(condition[0]);
@@ -517,6 +533,32 @@ namespace AnalyticsConnector
 		}
 
 
+		/// <summary>The parts of text between its separators outside parentheses and "\" escapes.</summary>
+		private static System.Collections.Generic.List<string> SplitOperands(string text, char separator)
+		{
+			System.Collections.Generic.List<string> parts = new System.Collections.Generic.List<string>();
+			int depth = 0, start = 0;
+			for (int i = 0; i < text.Length; i++)
+			{
+				if (text[i] == '\\')
+				{
+					i++;
+				}
+				else if (text[i] == '(' || text[i] == ')')
+				{
+					depth += text[i] == '(' ? 1 : -1;
+				}
+				else if (text[i] == separator && depth == 0)
+				{
+					parts.Add(StringSlicer.d(text, start, i));
+					start = i + 1;
+				}
+			}
+			parts.Add(StringSlicer.a(text, start));
+			return parts;
+		}
+
+
 		private string[] SplitCondition(string expression)
 		{
 			string[] result = new string[3];
@@ -526,19 +568,25 @@ namespace AnalyticsConnector
 			operatorNames.t("<=", "LESS_THAN_OR_EQUAL");
 			operatorNames.t("<", "LESS_THAN");
 			operatorNames.t(">", "GREATER_THAN");
-			// Two-character operators are tested first, so ">=" is not split as ">". With no
-			// operator every part stays null.
-			string[] operators = new string[] { ">=", "<=", "=", "<", ">" };
+			operatorNames.t("==", "EXACT");
+			operatorNames.t("=~", "FULL_REGEXP");
+			// The operator is the first one after the field's name; of two there, the two-character one,
+			// so ">=" is not split as ">". With no operator every part stays null.
+			string[] operators = new string[] { "==", "=~", ">=", "<=", "=", "<", ">" };
+			string found = null;
 			for (int i = 0; i < operators.Length; i++)
 			{
-				if (expression.Contains(operators[i]))
+				if (expression.Contains(operators[i]) && (found == null || expression.IndexOf(operators[i]) < expression.IndexOf(found)))
 				{
-					result[0] = StringSlicer.d(expression, 0, expression.IndexOf(operators[i]));
-					result[1] = StringSlicer.a(expression, expression.IndexOf(operators[i]) + operators[i].Length);
-					result[2] = operatorNames.n(operators[i]);
-					return result;
+					found = operators[i];
 				}
 
+			}
+			if (found != null)
+			{
+				result[0] = StringSlicer.d(expression, 0, expression.IndexOf(found));
+				result[1] = StringSlicer.a(expression, expression.IndexOf(found) + found.Length);
+				result[2] = operatorNames.n(found);
 			}
 
 			return result;

@@ -84,7 +84,7 @@ namespace BackEnd.Tests.Provider072
                 Assert.Contains("\"dateRanges\":[{\"startDate\":\"2023-01-01\",\"endDate\":\"2023-01-31\",\"name\":\"0\"}]", report);
                 Assert.Contains("\"metrics\":[{\"name\":\"activeUsers\"}]", report);
                 Assert.Contains("\"dimensions\":[{\"name\":\"country\"},{\"name\":\"date\"}]", report);
-                Assert.Contains("\"dimensionFilter\":{\"filter\":{\"fieldName\":\"country\",\"stringFilter\":{\"value\":\"Spain\"}}}", report);
+                Assert.Contains("\"dimensionFilter\":{\"filter\":{\"fieldName\":\"country\",\"stringFilter\":{\"value\":\"Spain\",\"matchType\":\"EXACT\",\"caseSensitive\":true}}}", report);
                 Assert.Contains("\"orderBys\":[{\"metric\":{\"metricName\":\"activeUsers\"},\"desc\":\"true\"}]", report);
             }
         }
@@ -117,7 +117,7 @@ namespace BackEnd.Tests.Provider072
                 };
 
                 Assert.Equal(300, query("WHERE city <> 'Izmir'").FindAll(row => (string)row[0] != "Izmir").Count);
-                Assert.DoesNotContain("dimensionFilter", service.Requests[service.Requests.Count - 1]);
+                Assert.Contains("\"dimensionFilter\":{\"notExpression\":{\"filter\":{\"fieldName\":\"city\"", service.Requests[service.Requests.Count - 1]);
                 Assert.Equal(449, query("WHERE sessions <> 705").Count);
                 Assert.Equal(300, query("WHERE city LIKE 'An%'").FindAll(row => ((string)row[0]).StartsWith("An")).Count);
                 Assert.Equal(new[] { new object[] { "Antalya", 705 }, new object[] { "Antalya", 885 } }, query("WHERE sessions IN (705, 885)"));
@@ -132,6 +132,30 @@ namespace BackEnd.Tests.Provider072
                 Assert.Equal(714, offset[9][1]);
                 Assert.Contains("\"offset\":\"0\",\"limit\":\"200\"", service.Requests[service.Requests.Count - 3]);
                 Assert.Contains("\"offset\":\"400\"", service.Requests[service.Requests.Count - 1]);
+            }
+        }
+
+        [Fact]
+        public void AConditionOnADimensionNotSelectedIsSentWholeAndAnInputIsTakenOnlyFromAnEquality()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
+            {
+                string report = "{\"dimensionHeaders\":[{\"name\":\"city\"}],\"metricHeaders\":[{\"name\":\"sessions\",\"type\":\"TYPE_INTEGER\"}],"
+                    + "\"rows\":[{\"dimensionValues\":[{\"value\":\"Izmir\"}],\"metricValues\":[{\"value\":\"12\"}]}],\"rowCount\":1}";
+                service.Answer(200, "{\"dimensions\":[{\"apiName\":\"city\"},{\"apiName\":\"deviceCategory\"}],\"metrics\":[{\"apiName\":\"sessions\",\"type\":\"TYPE_INTEGER\"}]}")
+                    .Answer(200, report).Answer(200, report);
+                Run(connection, "EXEC CreateSchema @TableName = 'Traffic', @Dimensions = 'city,deviceCategory', @Metrics = 'sessions'");
+
+                Assert.Equal(new[] { new object[] { "Izmir", 12 } },
+                    Run(connection, "SELECT city, sessions FROM Traffic WHERE deviceCategory <> 'tablet' AND (deviceCategory LIKE 'mob%' OR deviceCategory IN ('desktop', 'tv'))"));
+                Assert.Contains("\"dimensionFilter\":{\"andGroup\":{\"expressions\":[{\"notExpression\":{\"filter\":{\"fieldName\":\"deviceCategory\",\"stringFilter\":{\"value\":\"tablet\","
+                    + "\"matchType\":\"EXACT\",\"caseSensitive\":true}}}},{\"orGroup\":{\"expressions\":[{\"filter\":{\"fieldName\":\"deviceCategory\",\"stringFilter\":{\"value\":\"(?s)mob.*\","
+                    + "\"matchType\":\"FULL_REGEXP\",\"caseSensitive\":false}}},{\"filter\":{\"fieldName\":\"deviceCategory\",\"inListFilter\":{\"values\":[\"desktop\",\"tv\"],\"caseSensitive\":true}}}]}}]}}",
+                    service.Requests[1]);
+                Assert.Contains("add it to the select list", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE deviceCategory IS NULL")).Message);
+                Assert.Contains("StartDate is taken only from an '='", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE StartDate > '2026-12-11'")).Message);
+                Assert.Equal(3, service.Requests.Count);
             }
         }
 
