@@ -128,8 +128,8 @@ namespace App.Data {
 				key = "EXECUTEOPERATION";
 				SqlExecStatement exec = (SqlExecStatement)sql;
 				input.Bl("operationName", exec.GetTableName());
-				foreach (SqlValueExpression parameter in sql.GetParameterList()) {
-					input.Bl(parameter.GetParameterName().TrimStart('@'), parameter.Evaluate().GetValueAsString(null));
+				foreach (SqlColumn argument in exec.GetColumns()) {
+					input.Bl(argument.GetColumnName().TrimStart('@'), argument.EvaluateValue().GetValueAsString(null));
 				}
 			}
 			List<ConnectionInfo> rows = Run(Prefix + key, parser, input);
@@ -476,7 +476,7 @@ namespace App.Data {
 				text = row.uO(columns[colIndex].GetColumnAlias());
 			}
 			if (string.IsNullOrEmpty(text)) {
-				return text == null || dataType != 16 ? null : text;
+				return null;
 			}
 			switch (dataType) {
 				case 3: return KeywordValidator.Os(text, false);

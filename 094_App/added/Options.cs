@@ -43,7 +43,7 @@ namespace App.Data {
 			bqg = connection;
 		}
 
-		/// <summary>Checks a SELECT's criteria (IsExpressionSupported), HAVING (IsConditionSupported), aggregates, order, offset and DISTINCT (never sent).</summary>
+		/// <summary>Checks a SELECT's criteria (IsExpressionSupported), HAVING (IsConditionSupported), aggregates (a COUNT of a column is never sent: the service counts records), order, offset and DISTINCT (never sent).</summary>
 		protected internal virtual IQueryEvaluationResult ResolveStatement(SqlQueryStatement statement) {
 			if (statement.GetCriteria() != null && !IsExpressionSupported(statement.GetCriteria())) {
 				r(statement.GetCriteria(), OperationRank.Where);
@@ -53,7 +53,8 @@ namespace App.Data {
 				r(select.GetHavingClause(), OperationRank.Having);
 			}
 			foreach (SqlColumn column in statement.GetColumns()) {
-				if (column is SqlFormulaColumn && !IsAggregateSupported(column)) {
+				SqlFormulaColumn formula = column as SqlFormulaColumn;
+				if (formula != null && (!IsAggregateSupported(column) || KeywordValidator.Oi(formula.GetColumnName(), "count") && !(formula.GetParameters().Get(0) is SqlWildcardColumn))) {
 					r(column, OperationRank.Grouping);
 				}
 			}

@@ -278,7 +278,7 @@ namespace App.Data {
 		}
 
 		/// <summary>
-		/// The value a criterion gives a column (column = value, through ANDs); a criterion that gives none, or holds any
+		/// The value a criterion gives a column (column = value, through ANDs); a criterion that gives none (or keys that disagree), or holds any
 		/// other condition (which the service would not check), is an error.
 		/// </summary>
 		public static string YN(SqlExpression criteria, string column) {
@@ -287,14 +287,15 @@ namespace App.Data {
 				throw ErrorFactory2.CreateException("500", "Column {0} is required", column);
 			}
 			if (value == null || RowFilter.Without((SqlConditionNode)criteria, c => FindValue(c, column) != null) != null) {
-				throw ErrorFactory2.CreateException("500", "An UPDATE or DELETE takes only {0} = value as its WHERE; other conditions, ORs and lists of keys are refused, as the service would not check them.", column);
+				throw ErrorFactory2.CreateException("500", "An UPDATE or DELETE takes only {0} = value as its WHERE; other conditions, ORs, lists of keys and keys that disagree are refused, as the service would not check them.", column);
 			}
 			return value;
 		}
 
 		private static string FindValue(SqlExpression criteria, string column) {
 			if (criteria is SqlCondition && ((SqlCondition)criteria).GetLogicOp() == SqlLogicalOperator.And) {
-				return FindValue(((SqlCondition)criteria).GetLeft(), column) ?? FindValue(((SqlCondition)criteria).GetRight(), column);
+				string left = FindValue(((SqlCondition)criteria).GetLeft(), column), right = FindValue(((SqlCondition)criteria).GetRight(), column);
+				return left == null || right == null || left == right ? left ?? right : null;
 			}
 			SqlCriteria criterion = criteria as SqlCriteria;
 			if (criterion != null && criterion.GetOperator() == ComparisonType.EQUAL && criterion.GetLeft() is SqlColumn

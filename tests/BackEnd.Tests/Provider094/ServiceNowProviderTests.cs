@@ -140,16 +140,31 @@ namespace BackEnd.Tests.Provider094
         [Fact]
         public void UpdateAndDeleteTakeOnlyTheKeyAsTheirWhere()
         {
-            using (var server = new LocalHttpServer(Incidents))
+            using (var server = new LocalHttpServer(r => r.Method == "PATCH" ? Json("{\"result\":{\"sys_id\":\"inc0003\",\"category\":\"\"}}") : Incidents(r)))
             {
                 var connection = Connect(server.BaseUrl);
                 var error = Assert.ThrowsAny<Exception>(() => Column(connection, "UPDATE incident SET priority = 9 WHERE sys_id = 'inc0003' AND priority = 9"));
                 Assert.Contains("takes only sys_id = value", error.Message);
                 Assert.ThrowsAny<Exception>(() => Column(connection, "DELETE FROM incident WHERE sys_id = 'inc0004' OR sys_id = 'inc0005'"));
+                Assert.ThrowsAny<Exception>(() => Column(connection, "DELETE FROM incident WHERE sys_id = 'inc0004' AND sys_id = 'inc0005'"));
                 Assert.DoesNotContain(server.Requests, r => r.Method == "PATCH" || r.Method == "DELETE");
 
                 Assert.Equal(1, new StatementFactory().qH(connection, 1, "DELETE FROM incident WHERE sys_id = 'inc0004'").ExecuteReader(new QueryParameterCollection()).GetRowsAffected());
                 Assert.Equal("/api/now/v1/table/incident/inc0004", server.Requests.Single(r => r.Method == "DELETE").PathAndQuery);
+                Column(connection, "UPDATE incident SET category = NULL WHERE sys_id = 'inc0003'");
+                Assert.Equal("{\"category\":\"\"}", server.Requests.Single(r => r.Method == "PATCH").Body);
+            }
+        }
+
+        [Fact]
+        public void EmptyFieldsReadAsNull()
+        {
+            using (var server = new LocalHttpServer(r => { var reply = Incidents(r); reply.Body = reply.Body.Replace("\"category\":\"network\"", "\"category\":\"\""); return reply; }))
+            {
+                var connection = Connect(server.BaseUrl);
+                Assert.Equal(new object[] { "inc0002", "inc0005" }, Column(connection, "SELECT sys_id FROM incident WHERE category IS NULL"));
+                Assert.Equal(new object[] { 3 }, Column(connection, "SELECT COUNT(*) FROM incident WHERE category IS NOT NULL"));
+                Assert.Equal(new object[] { 3 }, Column(connection, "SELECT COUNT(category) FROM incident"));
             }
         }
 

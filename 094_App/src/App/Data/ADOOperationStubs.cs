@@ -138,6 +138,10 @@ namespace App.Data {
         public void AK(IListingContext r)
         {
             string host = r.uW().uO("InstanceUrl");
+            if (KeywordValidator.GC(r.EC("ID")) || KeywordValidator.GC(r.EC("Quantity")))
+            {
+                throw ErrorFactory2.CreateException("", KeywordValidator.PO("The following inputs are required: {0}", "ID, Quantity."));
+            }
             string id = r.EC("ID").ToLower();
             string url = (host + "/api/sn_sc/servicecatalog/items/" + id + "/add_to_cart");
             iAh config = new iAq(r, true);

@@ -366,7 +366,7 @@ namespace App.Data
             if (ComparisonType.LIKE == @operator)
             {
               string[] array = this.TranslateLike(text3, text2, KeywordValidator.Oi(prefix, "NOT"));
-              if (!this.likeSupported)
+              if (!this.likeSupported || column.L.GetDataType() == 5 || column.L.GetDataType() == 6)
               {
                 return true;
               }

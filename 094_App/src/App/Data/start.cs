@@ -452,7 +452,7 @@ namespace App.Data
                 string internalName = KeywordValidator.GC(columnInfo.GetExtraInfo("other:internalname")) ? columnInfo.GetColumnName() : columnInfo.GetExtraInfo("other:internalname");
                 EvdeFen.Sql.SqlValueType type = value.GetValueType();
                 
-                if (columnInfo.GetIsReadonly() || type == SqlValueType.NULL || KeywordValidator.Oi(internalName, "sys_id"))
+                if (columnInfo.GetIsReadonly() || KeywordValidator.Oi(internalName, "sys_id"))
                 {
                     continue;
                 }
@@ -472,7 +472,7 @@ namespace App.Data
                 }
                 internalName = internalName.ToLower();
                 
-                String newValue = FormatValue(value.GetValueAsString(""), columnInfo);
+                String newValue = type == SqlValueType.NULL ? "" : FormatValue(value.GetValueAsString(""), columnInfo);
                 
                 if (orig != null)
                 {
