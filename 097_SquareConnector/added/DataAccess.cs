@@ -341,8 +341,9 @@ namespace SquareConnector {
 			string[] sliced = rules.Columns(query.GetTableName());
 			SqlCriteria list = Criteria(query.GetCriteria()).FirstOrDefault(criteria => criteria.GetOperator() == ComparisonType.IN
 				&& criteria.GetRight() is SqlExpressionList && KeywordRegistry.HO(sliced, criteria.GetResolvedLeftName(), true)
-				&& ((SqlExpressionList)criteria.GetRight()).GetExprList().Size() > rules.H);
-			if (list == null) {
+				&& (rules.H == 1 || ((SqlExpressionList)criteria.GetRight()).GetExprList().Size() > rules.H));
+			// a read by key is one request (each slice would read the same row again)
+			if (list == null || Criteria(query.GetCriteria()).Any(criteria => criteria.GetOperator() == ComparisonType.EQUAL && TypeMapper.P(_connObj, query.GetTableName()).j(criteria.GetResolvedLeftName())?.GetIsKey() == true)) {
 				return base.ExecuteQuery(statement, commandParameters, behavior);
 			}
 			List<IResultSet> results = new List<IResultSet>();
@@ -426,10 +427,11 @@ namespace SquareConnector {
 	}
 
 	/// <summary>
-	/// A layer that reads a table's rows for each row of a parent table when the query does not name the column that
-	/// links them (tS gives the links of a table: column, parent table, parent column); tX sees the query first. As the
-	/// top of the chain it applies to a SELECT's rows (all of the table's columns) what the service did not take: the
-	/// criteria it did not take exactly, ORDER BY, OFFSET/LIMIT, the select list and COUNT (RowFilter).
+	/// A layer that reads a table's rows for each row of a parent table when the query does not give the column that
+	/// links them a value or list that every row must meet (tS gives the links of a table: column, parent table, parent
+	/// column); tX sees the query first. As the top of the chain it applies to a SELECT's rows (all of the table's
+	/// columns) what the service did not take: the criteria it did not take exactly, ORDER BY, OFFSET/LIMIT, the select
+	/// list and COUNT (RowFilter).
 	/// </summary>
 	internal class QueryBuilderBase : ProxyIDataAccess {
 		protected internal readonly IDataConnection g;
@@ -477,14 +479,14 @@ namespace SquareConnector {
 			return new ConcatResultSet(results);
 		}
 
-		/// <summary>Whether the criteria compare the column with something.</summary>
+		/// <summary>Whether the criteria give the column a value (=) or a list (IN) that every row must meet.</summary>
 		private static bool Names(SqlConditionNode node, string column) {
 			SqlCondition condition = node as SqlCondition;
 			if (condition != null) {
-				return Names(condition.GetLeft(), column) || Names(condition.GetRight(), column);
+				return condition.GetLogicOp() == SqlLogicalOperator.And && (Names(condition.GetLeft(), column) || Names(condition.GetRight(), column));
 			}
 			SqlCriteria criteria = node as SqlCriteria;
-			return criteria != null && KeywordRegistry.vX(criteria.GetResolvedLeftName(), column);
+			return criteria != null && (criteria.GetOperator() == ComparisonType.EQUAL || criteria.GetOperator() == ComparisonType.IN) && KeywordRegistry.vX(criteria.GetResolvedLeftName(), column);
 		}
 
 		/// <summary>The values of the parent table's column (SELECT column FROM table).</summary>

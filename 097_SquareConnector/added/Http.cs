@@ -337,8 +337,9 @@ namespace SquareConnector {
 	/// Reads a JSON answer into rows and hands each to the handler (through the context's current row). The answer's
 	/// text comes in pieces (l) between b(elementMap, repeat, ...) and b(), or whole (W). A row is an element at the
 	/// repeat path (each item of the SubRepeatElement under it when one is set: its names prefixed with the sub
-	/// element's name): its values by their paths joined with "_", the element map's paths (relative to the element,
-	/// or from the root when they start with /json) under their names, the aggregate map's paths as JSON text.
+	/// element's name; each item under each element of a list the repeat path goes through): its values by their paths
+	/// joined with "_", the element map's paths (relative to the element, to the item under the sub element's name, or
+	/// from the root when they start with /json) under their names, the aggregate map's paths as JSON text.
 	/// </summary>
 	internal class ResponseHandlerAdapter {
 		private readonly RequestContext context;
@@ -427,8 +428,21 @@ namespace SquareConnector {
 			using (JsonTextReader reader = new JsonTextReader(new StringReader(answer)) { DateParseHandling = DateParseHandling.None }) {
 				root = JToken.ReadFrom(reader);
 			}
-			foreach (JToken element in Items(Select(root, root, repeatPath))) {
-				if (KeywordRegistry.mK(subRepeat)) {
+			// a repeat path through a list (each order's discounts) repeats the items under each of the list's elements
+			string repeat = repeatPath, inner = null;
+			string[] steps = repeatPath.Trim('/').Split('/');
+			for (int n = 2; KeywordRegistry.mK(subRepeat) && inner == null && n < steps.Length; n++) {
+				if (Select(root, root, "/" + string.Join("/", steps, 0, n)) is JArray) {
+					repeat = "/" + string.Join("/", steps, 0, n);
+					inner = string.Join("/", steps, n, steps.Length - n);
+				}
+			}
+			foreach (JToken element in Items(Select(root, root, repeat))) {
+				if (inner != null) {
+					foreach (JToken item in Items(Select(root, element, inner))) {
+						rows.Add(Row(root, element, item, ""));
+					}
+				} else if (KeywordRegistry.mK(subRepeat)) {
 					rows.Add(Row(root, element, element, ""));
 				} else {
 					string prefix = subRepeat.TrimEnd('/').Substring(subRepeat.TrimEnd('/').LastIndexOf('/') + 1) + "_";
@@ -473,17 +487,29 @@ namespace SquareConnector {
 			return current;
 		}
 
+		/// <summary>
+		/// The token at a path of a row's item: under a sub element, a path under its name is the item's, another the
+		/// element's; an item of a list on the repeat path gives the element's where it does not hold the path.
+		/// </summary>
+		private static JToken Select(JToken root, JToken element, JToken item, string prefix, string path) {
+			string sub = prefix.TrimEnd('_') + "/";
+			if (prefix.Length == 0 || path.StartsWith("/json", StringComparison.OrdinalIgnoreCase)) {
+				return Select(root, item, path) ?? Select(root, element, path);
+			}
+			return path.TrimStart('/').StartsWith(sub, StringComparison.OrdinalIgnoreCase) ? Select(root, item, path.TrimStart('/').Substring(sub.Length)) : Select(root, element, path);
+		}
+
 		private ResultRow Row(JToken root, JToken element, JToken item, string prefix) {
 			ResultRow row = new ResultRow();
 			Flatten(item, prefix.TrimEnd('_'), row);
 			foreach (KeyValuePair<string, object> entry in elementMap) {
-				JToken value = Select(root, item, entry.Key);
+				JToken value = Select(root, element, item, prefix, entry.Key);
 				if (value != null) {
 					row.Bm(Convert.ToString(entry.Value), Text(value));
 				}
 			}
 			foreach (KeyValuePair<string, object> entry in aggregateMap) {
-				JToken value = Select(root, item, entry.Key);
+				JToken value = Select(root, element, item, prefix, entry.Key);
 				if (value != null) {
 					row.Bm(Convert.ToString(entry.Value), value.ToString(Formatting.None));
 				}

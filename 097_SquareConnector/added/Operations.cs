@@ -161,7 +161,8 @@ namespace SquareConnector {
 	/// the translator of the statement); the service's addresses (BaseUrl, BuildUrl, BaseUrlV1: the Square Connect API,
 	/// its sandbox with UseSandbox, by the connection's Schema v1 or v2), the kinds of table, and the request body of an
 	/// INSERT or UPDATE (BuildBody: each column's value at its path, other:insertPath, other:OutputName, other:xpath or
-	/// other:internalName, else its name in lower case; a catalog table's values go into its object).
+	/// other:internalName, else its name in lower case; a catalog table's values go into its object, an UPDATE's into the
+	/// object as the service holds it).
 	/// </summary>
 	internal abstract class SquareQueryBase {
 		private const string ServiceHost = "https://connect.squareup.com/";
@@ -281,13 +282,16 @@ namespace SquareConnector {
 			JsonBuilder body = new JsonBuilder();
 			string prefix = "/json/";
 			string catalogObject = RequestSettings.HX("catalogObjectName");
+			body.Y(true);
 			if (!KeywordRegistry.mK(catalogObject)) {
 				body.i("/json/idempotency_key", KeywordRegistry.U(), FieldTypes<FieldType>.A);
+				if (SqlQuery.GetStatementType() == StatementType.UPDATE) {
+					body.x("/json/object", CatalogObject(QueryState.FindIdValue()));
+				}
 				body.i("/json/object/type", catalogObject, FieldTypes<FieldType>.A);
 				body.i("/json/object/id", KeywordRegistry.vC(QueryState.FindIdValue(), "#" + KeywordRegistry.U()), FieldTypes<FieldType>.A);
 				prefix = "/json/object/";
 			}
-			body.Y(true);
 			foreach (SqlColumn column in SqlQuery.GetStatement().GetColumns()) {
 				if (column.GetValueExpr() == null) {
 					continue;
@@ -303,6 +307,27 @@ namespace SquareConnector {
 				}
 			}
 			return body.ToString();
+		}
+
+		/// <summary>
+		/// The catalog object as the service holds it (its JSON), which an UPDATE sends back with its version and the SET
+		/// list's values: the service replaces the whole object and refuses one without its current version.
+		/// </summary>
+		private string CatalogObject(string id) {
+			ResultRow settings = new ResultRow();
+			foreach (string name in RequestSettings.An()) {
+				settings.Bm(name, RequestSettings.HX(name));
+			}
+			settings.Bm("url", BaseUrl() + "catalog/object/" + Uri.EscapeDataString(id ?? ""));
+			settings.Bm("requesttype", "GET");
+			settings.Bm("repeatElementXpath", "/json");
+			settings.Add("elementmap:path", "/json/object");
+			settings.Add("elementmap:name", "object");
+			ResultRow found = RequestContext.BQ(new ApiRequestRunner(), settings).FirstOrDefault();
+			if (found == null || KeywordRegistry.mK(found.HX("object"))) {
+				throw ErrorFactory.s("404", "The catalog object {0} does not exist.", id);
+			}
+			return found.HX("object");
 		}
 
 		/// <summary>A modifier option's price: its amount (mode 1) or its currency (mode 2).</summary>

@@ -172,7 +172,7 @@ namespace SquareConnector {
 			XmlElement info = Info(script);
 			string table = info.GetAttribute("title");
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (XmlElement attr in info.ChildNodes.OfType<XmlElement>().Where(element => element.LocalName == "attr")) {
+			foreach (XmlElement attr in info.ChildNodes.OfType<XmlElement>().Where(element => element.LocalName == "attr" || element.LocalName == "input")) {
 				int dataType = (int)TypeMapper.FromScriptType(Attribute(attr, "xs:type"));
 				int size;
 				if (!int.TryParse(Attribute(attr, "xs:columnsize", "columnsize"), out size)) {

@@ -154,6 +154,8 @@ namespace SquareConnector{
 
 				responseHandler.b();
 
+				// a page that gives no row still carries the cursor of the next one
+				nextPageToken=rawResponse.TrimStart().StartsWith("{") ? (string)Newtonsoft.Json.Linq.JObject.Parse(rawResponse)["cursor"] : null;
 				if(this.pageCount==0 && !KeywordRegistry.mK(nextPageToken)){
 					((PageProvider)(context.Hy("PageProvider"))).gz(nextPageToken); 
 				}

@@ -42,6 +42,28 @@ namespace SquareConnector
                 this.requestBody = new JsonBuilder();
             }
             base.tI();
+            StatementCache.Load();
+            // a read by key goes to the object's own path (the orders' to batch-retrieve), which takes no other filter: those are
+            // checked on the rows; a filter on a list column, which the rows can't check, reads the list and the key is checked
+            if (this.dnk == StatementType.SELECT && StatementCache.Statements.T(this.v.ToLower())?.T(TypeMapper.StatementCacheKey(this.dnk))?.Length > 1 && this.Filters.Fy().Any(this.IsKey))
+            {
+                bool list = this.Filters.Fy().Any(filter => !this.IsKey(filter) && !KeywordRegistry.mK(base.y.j(filter.Criteria.GetResolvedLeftName()).GetExtraInfo("other:aggregate")));
+                foreach (FilterExpression filter in this.Filters.Fy().Where(filter => this.IsKey(filter) == list).ToArray())
+                {
+                    this.Filters.Remove(filter);
+                    this.Supported = false;
+                    string name = this.GetUrlParameterName(base.y.j(filter.Criteria.GetResolvedLeftName()));
+                    foreach (QueryParameter2 parameter in this.queryParams.Fy().Where(parameter => KeywordRegistry.vX(parameter.v, name)).ToArray())
+                        this.queryParams.Remove(parameter);
+                    if (KeywordRegistry.vX(name, "LocationId"))
+                        this.locationId = null;
+                }
+            }
+        }
+
+        private bool IsKey(FilterExpression filter)
+        {
+            return base.y.j(filter.Criteria.GetResolvedLeftName()).GetIsKey() || KeywordRegistry.vX(filter.Criteria.GetResolvedLeftName(), "OrderId");
         }
 
         public override string tc()
@@ -54,6 +76,8 @@ namespace SquareConnector
             {
                 this.ApplyLimitAndScanParameters();
                 str = TypeMapper.oa(this.queryParams, strArray);
+                // the object's own path (a value in it) answers with the single object
+                this.hasIdFilter |= strArray.Length > 1 && this.queryParams.Fy().Any(parameter => parameter.Used);
                 if (this.isOrdersTable)
                 {
                     for (int index = 0; index < this.queryParams.FB(); ++index)
@@ -61,7 +85,7 @@ namespace SquareConnector
                         string paramName = this.queryParams.uw(index).v;
                         if (KeywordRegistry.vX(this.v, "Orders") && KeywordRegistry.vX(paramName, "id"))
                             str = TypeMapper.oc(this.queryParams, strArray[1]);
-                        else if (KeywordRegistry.vX(this.v, "OrderItems") && KeywordRegistry.vX(paramName, "orderid"))
+                        else if (!KeywordRegistry.vX(this.v, "Orders") && KeywordRegistry.vX(paramName, "orderid"))
                             str = TypeMapper.oc(this.queryParams, strArray[1]);
                     }
                 }
@@ -101,7 +125,9 @@ namespace SquareConnector
             string columnName = left.no().GetColumnName();
             string value = right.nX();
             // an UPDATE or DELETE takes only a key's equality (the rows' other conditions are checked on the rows read first)
-            bool flag = this.dnk == StatementType.DELETE || this.dnk == StatementType.UPDATE ? comparison == ComparisonType.EQUAL && left.no().GetIsKey() : this.IsOperatorSupported(comparison, left.no());
+            // a column's second condition (Id = 1 AND Id = 2) is checked on the rows
+            bool flag = (this.dnk == StatementType.DELETE || this.dnk == StatementType.UPDATE ? comparison == ComparisonType.EQUAL && left.no().GetIsKey() : this.IsOperatorSupported(comparison, left.no()))
+                && !this.Filters.Fy().Any(taken => KeywordRegistry.vX(taken.Criteria.GetResolvedLeftName(), columnName));
             if (flag)
             {
                 if (KeywordRegistry.vX(columnName, "CreatedAt"))
@@ -232,7 +258,7 @@ namespace SquareConnector
             if (KeywordRegistry.vX(this.v, "InventoryChanges"))
             {
                 flag = this.requestBody.ToString().Contains("location_ids");
-                if (!flag)
+                if (!flag && !KeywordRegistry.mK(location))
                     this.requestBody.i("/json/location_ids[0]", location, FieldTypes<FieldType>.A);
                 if (!KeywordRegistry.mK(cursor))
                     this.requestBody.i("/json/cursor", cursor, FieldTypes<FieldType>.A);

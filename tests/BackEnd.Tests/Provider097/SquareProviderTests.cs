@@ -145,10 +145,26 @@ namespace BackEnd.Tests.Provider097
         }
 
         [Fact]
+        public void ALocationConditionBesidesAnEqualityReadsEachLocationAndAReadByKeyChecksTheRestOnTheRow()
+        {
+            Answer("GET /v2/locations", "{\"locations\":[{\"id\":\"L1\"},{\"id\":\"L2\"}]}")
+                .Answer("GET /v2/payments?location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/payments?location_id=L2", "{\"payments\":[{\"id\":\"P2\",\"location_id\":\"L2\",\"status\":\"FAILED\"},{\"id\":\"P3\",\"location_id\":\"L2\"}]}")
+                .Answer("GET /v2/payments/P2", "{\"payment\":{\"id\":\"P2\",\"location_id\":\"L2\"}}")
+                .Answer("GET /v2/customers/C1", "{\"customer\":{\"id\":\"C1\"}}");
+            DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
+
+            Assert.Equal("P1 P2", string.Join(" ", Rows(Execute(connection, "SELECT Id FROM Payments WHERE LocationId = 'L1' OR Status = 'FAILED'")).Select(row => row[0])));
+            Assert.Empty(Rows(Execute(connection, "SELECT Id FROM Payments WHERE LocationId = 'L1' AND Id = 'P2'")));
+            Assert.Empty(Rows(Execute(connection, "SELECT Id FROM Customers WHERE Id = 'C1' AND Id = 'C2'")));
+            Assert.Equal(new[] { "/v2/payments/P2", "/v2/customers/C1" }, server.Requests.Skip(3).Select(r => r.PathAndQuery).ToArray());
+        }
+
+        [Fact]
         public void ALocationListIsReadOneLocationAtATime()
         {
-            Answer("GET /v2/refunds?locationid=L1", "{\"refunds\":[{\"id\":\"R1\",\"location_id\":\"L1\"}]}")
-                .Answer("GET /v2/refunds?locationid=L2", "{\"refunds\":[{\"id\":\"R2\",\"location_id\":\"L2\"}]}");
+            Answer("GET /v2/refunds?location_id=L1", "{\"refunds\":[{\"id\":\"R1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/refunds?location_id=L2", "{\"refunds\":[{\"id\":\"R2\",\"location_id\":\"L2\"}]}");
 
             List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id FROM Refunds WHERE LocationId IN ('L1', 'L2')"));
 
@@ -230,7 +246,7 @@ namespace BackEnd.Tests.Provider097
                 .Answer("GET /v2/customers", "{\"customers\":[{\"id\":\"C1\",\"given_name\":\"Ann\"},{\"id\":\"C2\",\"given_name\":\"Bob\"}],\"cursor\":\"K2\"}")
                 .Answer("GET /v2/customers?cursor=K2", "{\"customers\":[{\"id\":\"C3\",\"given_name\":\"Cid\"}]}")
                 .Answer("GET /v2/payments/P2", "{\"payment\":{\"id\":\"P2\"}}")
-                .Answer("GET /v2/payments?begin_time=2026-11-01T10:00:00Z&end_time=2026-11-03T10:00:00Z", "{\"payments\":[{\"id\":\"P1\",\"created_at\":\"2026-11-01T10:00:00Z\"},{\"id\":\"P2\",\"created_at\":\"2026-11-02T10:00:00Z\"},{\"id\":\"P3\",\"created_at\":\"2026-11-02T11:00:00Z\"}]}")
+                .Answer("GET /v2/payments?begin_time=2026-11-01T10:00:00Z&end_time=2026-11-03T10:00:00Z&location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"created_at\":\"2026-11-01T10:00:00Z\"},{\"id\":\"P2\",\"created_at\":\"2026-11-02T10:00:00Z\"},{\"id\":\"P3\",\"created_at\":\"2026-11-02T11:00:00Z\"}]}")
                 .Answer("POST /v2/orders/batch-retrieve", "{\"orders\":[{\"id\":\"ORD-3\",\"location_id\":\"L2\"}]}")
                 .Answer("POST /v2/team-members/search", "{\"team_members\":[{\"id\":\"TM-1\"},{\"id\":\"TM-2\"}],\"cursor\":\"T2\"}")
                 .Answer("POST /v2/team-members/search", "{\"team_members\":[{\"id\":\"TM-3\"}]}");
@@ -257,6 +273,7 @@ namespace BackEnd.Tests.Provider097
             Answer("DELETE /v2/customers/C1", "{}").Answer("DELETE /v2/customers/C3", "{}").Answer("DELETE /v2/customers/C2", "{}")
                 .Answer("PUT /v2/customers/C2", "{\"customer\":{\"id\":\"C2\",\"family_name\":\"Z\"}}")
                 .Answer("GET /v2/catalog/list?types=ITEM", "{\"objects\":[{\"id\":\"I1\",\"item_data\":{\"name\":\"Arnott\"}},{\"id\":\"I2\",\"item_data\":{\"name\":\"Tim Tam\"}}]}")
+                .Answer("GET /v2/catalog/object/I2", "{\"object\":{\"type\":\"ITEM\",\"id\":\"I2\",\"version\":7,\"item_data\":{\"name\":\"Tim Tam\",\"description\":\"Biscuit\"}}}")
                 .Answer("POST /v2/catalog/object?id=I2", "{\"catalog_object\":{\"id\":\"I2\"}}");
             DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
 
@@ -265,7 +282,7 @@ namespace BackEnd.Tests.Provider097
             Assert.Equal(1, Execute(connection, "DELETE FROM Customers WHERE Id IN ('C2', 'C9')").GetRowsAffected());
             Assert.Equal(1, Execute(connection, "UPDATE Customers SET FamilyName = 'Z' WHERE Id = 'C2'").GetRowsAffected());
             Assert.Equal(1, Execute(connection, "UPDATE CatalogItems SET Name = 'Tim Tam Dark' WHERE Name = 'Tim Tam'").GetRowsAffected());
-            Assert.Contains("\"id\":\"I2\"", server.Requests.Last().Body);
+            Assert.Contains("\"id\":\"I2\",\"version\":7,\"item_data\":{\"name\":\"Tim Tam Dark\",\"description\":\"Biscuit\"}", server.Requests.Last().Body);
             Assert.Equal(new[] { "DELETE /v2/customers/C1", "DELETE /v2/customers/C3", "DELETE /v2/customers/C2", "PUT /v2/customers/C2" },
                 server.Requests.Where(r => r.Method != "GET" && r.Method != "POST").Select(r => r.Method + " " + r.PathAndQuery).ToArray());
         }
