@@ -449,13 +449,13 @@ namespace bp220M
 
         /// <summary>
         /// The statement's LIMIT where the service's rows are the statement's rows, else -1 (all pages are read): a
-        /// WHERE, ORDER BY, OFFSET or COUNT is applied to the rows after (RowFilter).
+        /// WHERE, ORDER BY, OFFSET, DISTINCT or COUNT is applied to the rows after (RowFilter).
         /// </summary>
         protected internal static int Limit(EvdeFen.Sql.SqlQueryStatement select)
         {
             bool counted = false;
             foreach (EvdeFen.Sql.SqlColumn column in select.GetColumns()) counted |= column is EvdeFen.Sql.SqlFormulaColumn && Ad.su(column.GetColumnName(), "COUNT");
-            return select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetOffset() <= 0 && !counted ? select.GetLimit() : -1;
+            return select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetOffset() <= 0 && !select.IsDistinct() && !counted ? select.GetLimit() : -1;
         }
 
         /// <summary>Keeps the access token Imc pushes.</summary>

@@ -150,11 +150,11 @@ namespace bp220M {
             
 			private string AddSelectParameters(EvdeFen.Sql.SqlSelectStatement statement) {
 				string table = statement.GetTableName();
-                // Invoices and disputes take the limit as page_size, all other tables as count, where the service's rows are the statement's rows
+                // Invoices and disputes take the limit as page_size, all other REST tables as count, where the service's rows are the statement's rows
                 if (IvN.Limit(statement) > 0) {
 					if ((Ad.su(table, "invoices") || Ad.su(table, "disputes"))) {
 						queryParameters.b("page_size", new Imm.oB("page_size", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
-					} else {
+					} else if (!Ad.su(columns.qB()[0].GetSchemaName(), "SOAP")) {
 						queryParameters.b("count", new Imm.oB("count", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
 					}
 				}
@@ -598,6 +598,8 @@ namespace bp220M {
 					responseColumns.Add(new Ime.ResponseColumn(name, responsePath.ToLower().Replace("/", "_")));
 				} else if ((Ad.dw(xpath).Equals(false))) {
 					responseColumns.Add(new Ime.ResponseColumn(name, xpath.ToLower().Replace("/", "_")));
+				} else {
+					responseColumns.Add(new Ime.ResponseColumn(name, name.ToLower()));
 				}
 
 				if ((Ad.dw(column.GetExtraInfo("other:aggregate")).Equals(false))) {

@@ -146,7 +146,7 @@ namespace bp220M
                             }
                             context.Hr();
                         }
-                        if (!pagePending)
+                        if (pagePending)
                         {
                             context.Hr();
                         }

@@ -186,6 +186,39 @@ namespace BackEnd.Tests.Provider085
         }
 
         [Fact]
+        public void Select_DistinctWithLimit_ReadsEveryPageBeforeLimiting()
+        {
+            string[] states = { "approved", "approved", "failed" };
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                int page = request.PathAndQuery.Contains("page=2") ? 2 : 1;
+                string next = page == 1 ? ",\"links\":[{\"rel\":\"next\",\"href\":\"http://x.test/v1/payments/payment?page=2&count=2\"}]" : "";
+                return Json("{\"payments\":[" + string.Join(",", states.Skip((page - 1) * 2).Take(2).Select(state => "{\"id\":\"P\",\"state\":\"" + state + "\"}")) + "]" + next + "}");
+            }))
+            {
+                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+
+                Assert.Equal(new[] { "approved", "failed" }, Query(connection, "SELECT DISTINCT State FROM Payments LIMIT 2").Select(row => row[0]));
+                Assert.Equal(new[] { "/v1/payments/payment?", "/v1/payments/payment?page=2&count=2" }, server.Requests.Select(request => request.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void Select_Soap_GivesEveryRowWithColumnsReadByName()
+        {
+            Func<int, string> row = i => "<ns:PaymentTransactions><ns:TransactionID>TX" + i + "</ns:TransactionID><ns:PayerDisplayName>Payer " + i + "</ns:PayerDisplayName><ns:NetAmount currencyID=\"USD\">" + i + ".50</ns:NetAmount></ns:PaymentTransactions>";
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml",
+                Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:ns=\"urn:ebay:api:PayPalAPI\"><SOAP-ENV:Body><ns:TransactionSearchResponse>" + row(1) + row(2) + row(3) + "</ns:TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
+            {
+                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+
+                Assert.Equal(new[] { new object[] { "TX1", "Payer 1", 1.50m }, new object[] { "TX2", "Payer 2", 2.50m }, new object[] { "TX3", "Payer 3", 3.50m } }, Values(connection, "SELECT Id, PayerDisplayName, NetAmount FROM BalanceAffecting"));
+                Assert.Equal(new[] { "TX1", "TX2" }, Query(connection, "SELECT Id FROM BalanceAffecting LIMIT 2").Select(values => values[0]));
+                Assert.DoesNotContain("<urn:count>", server.Requests.Last().Body);
+            }
+        }
+
+        [Fact]
         public void Select_WithoutTheKeyItsPathNeeds_IsRefused()
         {
             sT connection = new sT("BaseURL=http://localhost:1/;OAuthAccessToken=T");
