@@ -77,13 +77,23 @@ namespace reo220X {
 			if (key == "SYSTABLECOLUMNS") {
 				input.LA("table", new VOh().ep(parser.GetStatement().GetCriteria(), "TableName"));
 			}
+			if (key == "MAILMESSAGES") {
+				input.LA("Table", table);
+			}
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
 			if (key == "MAILBOXES") {
 				input.LA(select != null ? "Mailbox" : "Id", new VOh().ep(parser.GetStatement().GetCriteria(), select != null ? "Mailbox" : "Id"));
 			}
-			// An UPDATE or DELETE takes its row only from an Id equality: other conditions (OR, ranges, other columns) are refused.
-			if (select == null && RowFilter.Without(WithoutInputs(parser.GetStatement().GetCriteria()), test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlColumn && pH.kd(((SqlColumn)test.GetLeft()).GetColumnName(), "Id")) != null) {
-				throw new tVB("An UPDATE or DELETE of " + table + " takes only Id = value in its WHERE.");
+			// An UPDATE or DELETE takes its row only from Id equalities that agree: other conditions (OR, ranges, other columns, NULL) are refused.
+			List<object> ids = new List<object>();
+			if (select == null && (RowFilter.Without(WithoutInputs(parser.GetStatement().GetCriteria()), test => {
+				bool id = test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlColumn && pH.kd(((SqlColumn)test.GetLeft()).GetColumnName(), "Id");
+				if (id) {
+					ids.Add(RowFilter.Evaluate(test.GetRight(), name => null));
+				}
+				return id;
+			}) != null || ids.Exists(id => id == null || RowFilter.Compare(id, ids[0]) != 0))) {
+				throw new tVB("An UPDATE or DELETE of " + table + " takes only Id = value (one value) in its WHERE.");
 			}
 			List<Vcn> rows = new List<Vcn>();
 			// sys_tablecolumns without a TableName equality: the columns of every table.

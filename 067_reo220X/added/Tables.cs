@@ -201,12 +201,12 @@ namespace reo220X {
 		}
 
 		/// <summary>
-		/// The message ids of Id = n or Id IN (...), comma separated.
+		/// The message ids of Id = n or Id IN (...), comma separated, each once.
 		/// </summary>
 		public string f() {
 			List<string> ids = new List<string>();
 			Ids(statement.GetStatement().GetCriteria(), ids);
-			return string.Join(",", ids.ToArray());
+			return string.Join(",", System.Linq.Enumerable.Distinct(ids));
 		}
 
 		private SqlFormulaColumn Count() {

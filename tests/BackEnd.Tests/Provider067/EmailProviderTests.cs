@@ -69,6 +69,7 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.Equal(new object[] { "Messages", (int)System.Data.DbType.Int32, 3 }, new[] { rows.GetMetadata()[0].GetColumnName(), rows.GetMetadata()[0].GetDataType(), rows.GetValue(0) });
 				Assert.Contains("STATUS \"INBOX\" (MESSAGES RECENT UNSEEN)", server.Commands);
 				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX LIMIT 1 OFFSET 1", null, 0)));
+				Assert.Equal(new[] { "3" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE Id IN (2, 3) AND Id = 3", null, 0)));
 			}
 		}
 
@@ -104,6 +105,26 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.DoesNotContain(server.Commands, c => c.Contains("STORE"));
 				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM Mailboxes WHERE Id = 'Archive'", null, 0).GetRowsAffected());
 				Assert.Contains("DELETE \"Archive\"", server.Commands);
+			}
+		}
+
+		[Fact]
+		public void IdEqualitiesThatDisagreeAreRefusedBeforeAnyChange() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n", "Subject: Three\r\n\r\nz\r\n")) {
+				sU connection = server.Open("");
+				Assert.Contains("one value", Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Answered' WHERE Id = 2 AND Id = 3", null, 0)).Message);
+				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Id = 3", null, 0));
+				Assert.DoesNotContain(server.Commands, c => c.Contains("STORE") || c == "EXPUNGE");
+				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Id = '2'", null, 0).GetRowsAffected());
+				Assert.Contains("STORE 2 +FLAGS.SILENT (\\Deleted)", server.Commands);
+			}
+		}
+
+		[Fact]
+		public void MovingAMessageCopiesItToTheOtherMailboxAndRemovesItHere() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n")) {
+				Assert.Equal(1, server.Open("").ExecuteQuery("UPDATE INBOX SET Mailbox = 'Archive' WHERE Id = 2", null, 0).GetRowsAffected());
+				Assert.Equal(new[] { "SELECT \"INBOX\"", "COPY 2 \"Archive\"", "STORE 2 +FLAGS.SILENT (\\Deleted)", "EXPUNGE" }, server.Commands.GetRange(server.Commands.IndexOf("SELECT \"INBOX\""), 4));
 			}
 		}
 
