@@ -95,7 +95,7 @@ namespace bao220o
 			this.selectColumns = this.BuildSelectColumns(statement);
 			this.ProcessCriteria(statement, false, request);
 			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there
-			// (so is one record asked for by its Id).
+			// (one record asked for by its Id is counted there too).
 			if (this.CriteriaNotTaken != null || ((SqlQueryStatement)statement).GetOrderBy().Count > 0)
 			{
 				this.selectColumns = this.ResolveSelectColumns(statement, new JMl<string>(), true);
