@@ -30,7 +30,7 @@ namespace SquareConnector
             // rows read by their key (an equality, or a list the service takes, that every row must meet) are read once, not once per location
             string key = KeywordRegistry.vX(tableName, "Orders") || KeywordRegistry.vX(tableName, "Payments") ? "Id" : "OrderId";
             SqlConditionNode where = this.criteria as SqlConditionNode;
-            if (key != null && where != null && RowFilter.Without(where, test => (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN && !KeywordRegistry.vX(tableName, "Payments")) && KeywordRegistry.vX(test.GetResolvedLeftName(), key)) != where)
+            if (where != null && RowFilter.Without(where, test => (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN && !KeywordRegistry.vX(tableName, "Payments")) && KeywordRegistry.vX(test.GetResolvedLeftName(), key)) != where)
                 return omegOrderedHashSet;
             omegOrderedHashSet.Add(new QueryBuilderBase.JoinDefinition("LocationId", "Locations", "Id"));
             return omegOrderedHashSet;

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Data.Common;
 using System.Security.Cryptography;
 using EvdeFen.Sql;
@@ -46,7 +47,7 @@ namespace SquareConnector
             else if (this.UsesLocationFilter)
                 this.LocationIdValue = this.ResolveSessionId();
             // ListPayments without a location answers for the main location only: it reads the connection's location
-            if (KeywordRegistry.mK(str) && KeywordRegistry.vX(this.TableName, "Payments") && this.QueryState.FindIdValue() == null && !KeywordRegistry.mK(this.LocationIdValue))
+            if (!this.QueryState.queryParams.Fy().Any(parameter => KeywordRegistry.vX(parameter.v, "location_id")) && KeywordRegistry.vX(this.TableName, "Payments") && this.QueryState.FindIdValue() == null && !KeywordRegistry.mK(this.LocationIdValue))
                 this.QueryState.queryParams.Add(new QueryParameter2("location_id", this.LocationIdValue));
             // a search sent as a POST takes its cursor in the body, not in the URL
             bool flag = !this.IsInventoryResource && !this.IsOrdersResource && !this.IsOrderItemsResource && !this.IsTeamsResource && !KeywordRegistry.vX(this.TableName, "OrderDiscounts") && !KeywordRegistry.vX(this.TableName, "OrderTaxes");

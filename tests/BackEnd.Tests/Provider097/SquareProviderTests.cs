@@ -158,6 +158,8 @@ namespace BackEnd.Tests.Provider097
             Assert.Empty(Rows(Execute(connection, "SELECT Id FROM Payments WHERE LocationId = 'L1' AND Id = 'P2'")));
             Assert.Empty(Rows(Execute(connection, "SELECT Id FROM Customers WHERE Id = 'C1' AND Id = 'C2'")));
             Assert.Equal(new[] { "/v2/payments/P2", "/v2/customers/C1" }, server.Requests.Skip(3).Select(r => r.PathAndQuery).ToArray());
+            Answer("GET /v2/payments?location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}");
+            Assert.Equal("P1", Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L2"), "SELECT Id FROM Payments WHERE LocationId = 'L1'")).Single()[0]);
         }
 
         [Fact]
