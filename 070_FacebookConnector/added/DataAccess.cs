@@ -93,7 +93,7 @@ namespace FacebookConnector {
       }
       SqlParser read = SqlParser.Parse("SELECT [ID] FROM [" + query.GetStatement().GetTableName() + "]");
       read.GetStatement().SetCriteria(criteria);
-      List<DataRow> rows = Run(query, method, settings, parameters, () => ids.Distinct().Count() < 2
+      List<DataRow> rows = Run(query, method, settings, parameters, () => ids.Count == 0 || ids.Distinct().Count() < 2
         && (rest == null && StringHelper.qP(connection.GetConnectionProperty("Target")) || Select(read, parameters).Next()));
       int affected = 0;
       rows.RemoveAll(row => {
