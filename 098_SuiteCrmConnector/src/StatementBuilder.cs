@@ -71,9 +71,9 @@ namespace SuiteCrmConnector {
                     cond=!(condition.GetLogicOp()==Sql.SqlLogicalOperator.And)&&!(condition.GetLogicOp()==Sql.SqlLogicalOperator.Or);
 
                     if(!cond) {
-                        // A rejected AND or OR is recorded as a whole, in addition to any rejected
-                        // side.
-                        bool pushed=this.CanPushDown(condition.GetLeft())&&this.CanPushDown(condition.GetRight());
+                        // Both sides are always checked; a rejected AND or OR is recorded as a whole,
+                        // in addition to any rejected side.
+                        bool pushed=this.CanPushDown(condition.GetLeft())&this.CanPushDown(condition.GetRight());
 
                         cond=pushed;
 
