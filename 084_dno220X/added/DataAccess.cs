@@ -111,6 +111,32 @@ namespace dno220X
             {
                 if (string.IsNullOrEmpty(column.GetAlias()) && column is SqlGeneralColumn) column.SetAlias(column.GetColumnName());
             }
+            // A write takes its record only from equalities of the table's keys that every row must meet; the rest of its
+            // WHERE (a repeated key among it) is checked first on the rows a SELECT * of the whole WHERE reads.
+            if (operation == "UPDATE" || operation == "DELETE")
+            {
+                ColumnInfo[] keys = Array.FindAll(connection.GetColumns(null, null, sql.GetTableName()), c => c.GetIsKey());
+                var named = new List<string>();
+                SqlConditionNode found = null;
+                SqlConditionNode rest = RowFilter.Without(sql.GetCriteria(), c =>
+                {
+                    SqlCriteria key = Key(c, keys);
+                    if (key == null || named.Contains(((SqlColumn)key.GetLeft()).GetColumnName().ToLower())) return false;
+                    named.Add(((SqlColumn)key.GetLeft()).GetColumnName().ToLower());
+                    found = found == null ? key : new SqlCondition(found, SqlLogicalOperator.And, key);
+                    return true;
+                });
+                ColumnInfo missing = Array.Find(keys, k => !named.Contains(k.GetColumnName().ToLower()));
+                if (keys.Length == 0 || missing != null)
+                    throw BnT.O("500", keys.Length == 0 ? "The table {1} has no key column to name the record of a {0}." : "A {0} on {1} needs an equality of its key {2} that every row must meet.", operation, sql.GetTableName(), missing == null ? "" : missing.GetColumnName());
+                if (rest != null)
+                {
+                    SqlParser read = SqlParser.Parse("SELECT * FROM [" + sql.GetTableName() + "]");
+                    ((SqlQueryStatement)read.GetStatement()).SetCriteria(sql.GetCriteria());
+                    if (!ExecuteQuery(CreateStatement(new SQLQuery(read, 0)), null, 0).Next()) return new BrS(new ColumnInfo[0], new List<qKl>(), 0);
+                }
+                sql.SetCriteria(found);
+            }
             var input = new qKl();
             // A search (no join) applies what it does not take, as the part's evaluator BBr tells, to its rows by the
             // engine's row filter: it then reads every column with the conditions it takes, unsorted and unlimited.
@@ -131,7 +157,16 @@ namespace dno220X
             List<qKl> rows = Run(connection, Prefix + operation, input, parser);
             if (select != null) return RowFilter.Apply(new BrS(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), select);
             ColumnInfo[] columns = Columns(parser, sql, rows);
-            return new BrS(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : rows.Count);
+            return new BrS(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : xG.RX(input.sY("@affectedrows"), rows.Count));
+        }
+
+        /// <summary>The criteria as column = value when it is an equality of one of the key columns, else null.</summary>
+        private static SqlCriteria Key(SqlCriteria criteria, ColumnInfo[] keys)
+        {
+            var column = (criteria.GetLeft() as SqlGeneralColumn) ?? (criteria.GetRight() as SqlGeneralColumn);
+            var value = (criteria.GetLeft() as SqlValueExpression) ?? (criteria.GetRight() as SqlValueExpression);
+            if (criteria.GetOperator() != ComparisonType.EQUAL || column == null || value == null) return null;
+            return Array.Exists(keys, k => string.Equals(k.GetColumnName(), column.GetColumnName(), StringComparison.OrdinalIgnoreCase)) ? new SqlCriteria(column, ComparisonType.EQUAL, value) : null;
         }
 
         /// <summary>The columns of the result: those the statement names (all the table's for "*").</summary>

@@ -304,13 +304,14 @@ namespace dno220X
             foreach (string name in names) row.HD(name, value);
         }
 
-        /// <summary>The value a criteria sets a column to (column = value), or null.</summary>
+        /// <summary>The value a criteria sets a column to (column = value), or null; "" where its equalities disagree.</summary>
         public static string jI(SqlExpression criteria, string column)
         {
             var node = criteria as SqlCondition;
             if (node != null && node.GetLogicOp() == SqlLogicalOperator.And)
             {
-                return jI(node.GetLeft(), column) ?? jI(node.GetRight(), column);
+                string left = jI(node.GetLeft(), column), right = jI(node.GetRight(), column);
+                return left == null || right == null || left == right ? left ?? right : "";
             }
             var criterion = criteria as SqlCriteria;
             if (criterion != null && criterion.GetOperator() == ComparisonType.EQUAL)

@@ -94,8 +94,10 @@ namespace dno220X
                         if (type == null || type.NamespaceURI != Xs || type.GetAttribute("name").Length == 0) continue;
                         BxM model = type.LocalName == "simpleType" ? Simple(type) : type.LocalName == "complexType" ? Complex(type, types) : null;
                         if (model == null) continue;
-                        model.A = document.DocumentElement.GetAttribute("targetNamespace");
+                        model.A = model.cxu = document.DocumentElement.GetAttribute("targetNamespace");
                         model.v = document.DocumentElement.GetPrefixOfNamespace(model.A);
+                        // The elements of a record are in its namespace.
+                        for (int i = 0; model is Bxd && i < ((Bxd)model).A.M(); i++) { ((Bxd)model).A.K(i).v = model.v; ((Bxd)model).A.K(i).cxu = model.cxu; }
                         found.d(model.e, model);
                     }
                 }

@@ -177,7 +177,7 @@ namespace dno220X
             return string.IsNullOrEmpty(format) ? value.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) : value.ToString(Net(format), CultureInfo.InvariantCulture).Replace("''", "");
         }
 
-        private static string Net(string format) { return format.Replace("Z", "zzz"); }
+        private static string Net(string format) { return System.Text.RegularExpressions.Regex.Replace(format, "Z(?=(?:[^']*'[^']*')*[^']*$)", "zzz"); }
     }
 }
 

@@ -942,7 +942,7 @@ namespace dno220X {
                  else
                 {
                     SqlCondition condition = (SqlCondition)expression;
-                    if (condition.GetLogicOp() == SqlLogicalOperator.And)
+                    if (condition.GetLogicOp() == SqlLogicalOperator.And && !negated)
                     {
                         if (condition.GetLeft() != null) {
                             ParseCriteria(condition.GetLeft(), fields, customFields, columnMap, statement, negated);
@@ -1188,6 +1188,9 @@ namespace dno220X {
                 }
                 field.SearchType = searchType;
                 string value = right.C;
+                if (searchType.StartsWith("SearchBoolean")) {
+                    value = xG.Rt(value, false) ? "true" : "false";
+                }
                 if (criterion.GetOperator() == EvdeFen.Sql.ComparisonType.LIKE || criterion.GetOperator() == EvdeFen.Sql.ComparisonType.CONTAINS)
                 {
                     if (value.IndexOf('%') == 0 && value.Length > 1) {
@@ -1869,7 +1872,7 @@ namespace dno220X {
 
             if (qGJ.Hu(searchType, "SearchStringField") || qGJ.Hu(searchType, "SearchStringCustomField"))
             {
-                if ((comparison == EvdeFen.Sql.ComparisonType.LIKE || comparison == EvdeFen.Sql.ComparisonType.CONTAINS) && !negated)
+                if ((comparison == EvdeFen.Sql.ComparisonType.LIKE || comparison == EvdeFen.Sql.ComparisonType.CONTAINS) && !negated && System.Text.RegularExpressions.Regex.IsMatch(value ?? "", "^%?[^%_]+%?$"))
                 {
                     result = "contains";
                     if (!(value.LastIndexOf('%') != value.Length - 1 || value.IndexOf('%') == 0)) {
@@ -1877,7 +1880,7 @@ namespace dno220X {
                     }
 
                 }
-                 else if ((comparison == EvdeFen.Sql.ComparisonType.LIKE || comparison == EvdeFen.Sql.ComparisonType.CONTAINS) && negated)
+                 else if ((comparison == EvdeFen.Sql.ComparisonType.LIKE || comparison == EvdeFen.Sql.ComparisonType.CONTAINS) && negated && System.Text.RegularExpressions.Regex.IsMatch(value ?? "", "^%?[^%_]+%$"))
                 {
                     result = "doesNotContain";
                     if (!(value.LastIndexOf('%') != value.Length - 1 || value.IndexOf('%') == 0)) {
@@ -2019,7 +2022,7 @@ namespace dno220X {
                 }
 
             }
-             else if (searchType.Equals("SearchBooleanField") || searchType.Equals("SearchBooleanCustomField"))
+             else if ((searchType.Equals("SearchBooleanField") || searchType.Equals("SearchBooleanCustomField")) && comparison == EvdeFen.Sql.ComparisonType.EQUAL)
             {
                 result = "boolean";
             }

@@ -1881,7 +1881,7 @@ namespace dno220X
             {
                 columns.Add((object)column);
                 columnNames.Add((object)column.GetColumnName());
-                if (column.GetExtraInfo("other:internaltype").Equals("aggregate"))
+                if ("aggregate".Equals(column.GetExtraInfo("other:internaltype")))
                 { aggregates.d(xG.uc(column.GetColumnName()).ToLower(), xG.uc(column.GetExtraInfo("other:internalcolumnname"))); }
             }
         }

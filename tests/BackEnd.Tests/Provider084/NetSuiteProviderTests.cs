@@ -79,13 +79,17 @@ namespace BackEnd.Tests.Provider084
 
         private IDataAccess Connect()
         {
+            return Bxl.M(Connection(), DataAccessOptions.None);
+        }
+
+        private GA Connection()
+        {
             var properties = new Dictionary<string, string>
             {
                 { "location", folder }, { "user", "user@example.com" }, { "password", "secret" },
                 { "_webservicesurl", Service }, { "_resturl", Service }, { "_systemurl", Service }
             };
-            var connection = new GA(properties, null, null);
-            return Bxl.M(connection, DataAccessOptions.None);
+            return new GA(properties, null, null);
         }
 
         private static IResultSet Run(IDataAccess access, string sql)
@@ -242,6 +246,52 @@ namespace BackEnd.Tests.Provider084
             {
                 Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
             }
+        }
+
+        [Fact]
+        public void DeleteTakesItsRecordFromTheKeyAndChecksTheRestOfTheWhereFirst()
+        {
+            File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema);
+            answer = Customers;
+            Type select = Bxl.U.p("MELMETRO.NETSUITEADOOPS.SELECT");
+            Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SearchRows));
+            try
+            {
+                IDataAccess access = Connect();
+                Assert.Equal("A DELETE on Customer needs an equality of its key InternalId that every row must meet.", Assert.Throws<Ew>(() => Run(access, "DELETE FROM Customer WHERE InternalId = '7' OR InternalId = '8'")).Message);
+                Assert.Empty(server.Requests);
+                // Record 7 is not named Nobody: the rows read first leave nothing to delete.
+                Assert.Equal(0, Run(access, "DELETE FROM Customer WHERE InternalId = '7' AND CompanyName = 'Nobody'").GetRowsAffected());
+                // Record 7 meets the whole WHERE: the delete goes on, to the stop at the hidden account id.
+                Assert.StartsWith("Specify the user, password, and account Id", Assert.Throws<Ew>(() => Run(access, "DELETE FROM Customer WHERE InternalId = '7' AND CompanyName = 'Hardware 7'")).Message);
+                Assert.All(server.Requests, request => Assert.Equal("search", request.Headers["SOAPAction"]));
+            }
+            finally
+            {
+                Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
+            }
+        }
+
+        [Fact]
+        public void SearchCriteriaTakeTheServiceFormOrAreLeftToTheRows()
+        {
+            File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema.Replace("other:xpath=\"datecreated\"", "other:xpath=\"datecreated\" other:criteriacolumnname=\"dateCreated\" other:criteriatype=\"SearchDateField\"")
+                .Replace("other:xpath=\"isinactive\"", "other:xpath=\"isinactive\" other:criteriacolumnname=\"isInactive\" other:criteriatype=\"SearchBooleanField\"")
+                .Replace("other:xpath=\"entityid\"", "other:xpath=\"entityid\" other:criteriacolumnname=\"entityId\" other:criteriatype=\"SearchStringField\""));
+            GA connection = Connection();
+            SqlParser query = SqlParser.Parse("SELECT * FROM Customer WHERE DateCreated > '2021-03-02' AND IsInactive = false AND EntityId LIKE 'CUST-_W%'");
+            query.GetSelect().GetTable().SetAlias("Customer");
+            Bnu.Load("2021_2", null);
+            var search = new BBu();
+            search.A("Customer", uA.M(connection, "Customer", true));
+            search.W("Customer", uA.U(connection, "Customer"));
+            search.d(connection);
+            search.g(query.GetSelect());
+
+            string criteria = search.Q();
+            Assert.Contains("<platformCore:searchValue>2021-03-02T00:00:00Z</platformCore:searchValue>", criteria);
+            Assert.Contains("<platformCore:searchValue>false</platformCore:searchValue>", criteria);
+            Assert.DoesNotContain("entityId", criteria);
         }
 
         private static string[] Read(IDataAccess access, string sql)
