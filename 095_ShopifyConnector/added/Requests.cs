@@ -232,10 +232,11 @@ namespace ShopifyConnector {
 			AbandonedCheckouts
 		}
 
-		/// <summary>The endpoints an UPDATE or DELETE takes: those that name a row, where the table has any.</summary>
+		/// <summary>The endpoints an UPDATE or DELETE takes: those that name a row (a table without any is refused).</summary>
 		private string[] RowEndpoints(string[] endpoints) {
 			string[] named = Array.FindAll(endpoints, endpoint => endpoint.Contains("{"));
-			return (StmtType == StatementType.UPDATE || StmtType == StatementType.DELETE) && named.Length > 0 ? named : endpoints;
+			if ((StmtType == StatementType.UPDATE || StmtType == StatementType.DELETE) && named.Length == 0) throw new ApiException("500", "The table [{0}] has no endpoint that names a row: {1} is refused.", TableName, StmtType.ToString());
+			return StmtType == StatementType.UPDATE || StmtType == StatementType.DELETE ? named : endpoints;
 		}
 	}
 

@@ -261,6 +261,8 @@ namespace BackEnd.Tests.Provider095
             foreach (string statement in sql)
                 Assert.Contains("{id}.json", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), statement).Execute(new QueryParameterCollection())).Message);
             Assert.Contains("two values", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "UPDATE Customers SET FirstName = 'x' WHERE Id = '1' AND Id = '2'").Execute(new QueryParameterCollection())).Message);
+            Table("ShippingZones", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>", "/json/shipping_zones");
+            Assert.Contains("no endpoint that names a row", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), "DELETE FROM ShippingZones WHERE Id <> '5'").Execute(new QueryParameterCollection())).Message);
             Assert.Empty(server.Requests);
         }
 
