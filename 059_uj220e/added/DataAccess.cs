@@ -65,7 +65,18 @@ namespace uj220e {
 					return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, new RMp<LsM>(), 0);
 				}
 			}
-			LWT item = connection.Run(type.ToString(), query, null);
+			// A read with a parent id goes by the parent's path (a key's own path would not hold the parent); the key is
+			// checked on the rows.
+			SqlConditionNode where = query.GetStatement().GetCriteria();
+			if(type == StatementType.SELECT && mirrors.Count > 0) {
+				query.GetStatement().SetCriteria(RowFilter.Without(where, criteria => Taken(criteria, table) && table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetIsKey() && !uQ.ux(table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetExtraInfo("other:mirror"), false)));
+			}
+			LWT item;
+			try {
+				item = connection.Run(type.ToString(), query, null);
+			} finally {
+				query.GetStatement().SetCriteria(where);
+			}
 			if(type != StatementType.SELECT) {
 				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
 			}

@@ -221,6 +221,9 @@ namespace uj220e {
 				}
 				return false;
 			});
+			if(((Lbh)this).x.Contains("/remove") && I.ji("body") == null) {
+				throw new hj("400", "Asana removes a member or item only by its column = value condition joined by AND; " + cmv.c.GetCriteria() + " gives none.");
+			}
 		}
 	}
 
