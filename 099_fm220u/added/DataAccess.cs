@@ -68,15 +68,15 @@ namespace fm220u {
 
 		/// <summary>
 		/// The statement as the rows need it: its whole WHERE (also the parts the request took, which a single-record
-		/// request does not send) but those on an input (a hidden column, which the rows do not hold), TotalTime in the
-		/// TotalTimeUnit given, * the table's columns that are not hidden.
+		/// request does not send) but those on an input (a hidden column, which the rows do not hold) that its equality
+		/// meets, TotalTime in the TotalTimeUnit given, * the table's columns that are not hidden.
 		/// </summary>
 		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table) {
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
 			SqlConditionNode criteria = statement.GetCriteria() == null ? null : RowFilter.Without(statement.GetCriteria(), part => {
 				SqlColumn left = part.GetLeft() as SqlColumn;
 				ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
-				return column != null && column.GetIsHidden();
+				return column != null && column.GetIsHidden() && RowFilter.Matches(part, name => Qi.Qn(statement.GetCriteria(), name));
 			});
 			string unit = Qi.Qn(statement.GetCriteria(), "TotalTimeUnit");
 			if(criteria != null && (MP.Bg(unit, "minute") || MP.Bg(unit, "hour"))) {

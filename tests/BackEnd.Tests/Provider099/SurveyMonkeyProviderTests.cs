@@ -213,6 +213,7 @@ namespace BackEnd.Tests.Provider099
             Assert.Equal(new[] { "COUNT=3" }, Query(connection, "SELECT COUNT(*) FROM Surveys LIMIT 1"));
             Assert.Equal(new[] { "RespondentId=r1,TotalTime=100", "RespondentId=r3,TotalTime=170" },
                 Query(connection, "SELECT RespondentId, TotalTime FROM CustomerFeedback_Responses WHERE TotalTimeUnit = 'minute' AND TotalTime < 3"));
+            Assert.Empty(Query(connection, "SELECT RespondentId FROM CustomerFeedback_Responses WHERE TotalTimeUnit = 'minute' AND TotalTimeUnit = 'hour'"));
             Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/responses/bulk?page=1&per_page=50&total_time_units=minute&total_time_max=3");
             Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys?page=2&per_page=2&include=category,date_created,date_modified,folder_id,is_owner,language,question_count,response_count");
         }
