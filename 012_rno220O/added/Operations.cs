@@ -224,7 +224,7 @@ namespace rno220O {
 					continue;
 				}
 				SqlValue value = column.GetValueExpr() == null ? null : column.GetValueExpr().Evaluate();
-				parameters.Fj(column.GetColumnName(), value == null ? null : value.GetValueAsString(null));
+				parameters.Fj(column.GetColumnName(), value == null ? null : Vuf.TypeOf(column.GetColumnName()) == (int)System.Data.DbType.Boolean ? value.GetValueAsString(null)?.ToLowerInvariant() : value.GetValueAsString(null));
 			}
 		}
 	}

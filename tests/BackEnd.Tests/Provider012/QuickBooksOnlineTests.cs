@@ -213,8 +213,8 @@ namespace BackEnd.Tests.Provider012 {
 			requests.Clear();
 			Assert.Contains("@affectedrows=0", rows("UPDATE Vendors SET DisplayName = 'Kay2' WHERE Id = '2' AND Id = '63'"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
-			rows("UPDATE Vendors SET DisplayName = 'Kay2' WHERE Id = '63' AND Balance > 50");
-			Assert.Contains("<Id>63</Id><SyncToken>0</SyncToken><DisplayName>Kay2</DisplayName><Active>false</Active>", requests.Find(r => r.StartsWith("POST /v3/company/123/vendor?")).Replace("\r\n", ""));
+			rows("UPDATE Vendors SET DisplayName = 'Kay2', Active = TRUE WHERE Id = '63' AND Balance > 50");
+			Assert.Contains("<Id>63</Id><SyncToken>0</SyncToken><DisplayName>Kay2</DisplayName><Active>true</Active>", requests.Find(r => r.StartsWith("POST /v3/company/123/vendor?")).Replace("\r\n", ""));
 		}
 
 		[Fact]
