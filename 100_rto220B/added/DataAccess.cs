@@ -80,6 +80,11 @@ namespace rto220B {
 			List<string> keys = null;
 			string column = null;
 			SqlConditionNode where = query.GetStatement().GetCriteria();
+			if(type == StatementType.DELETE && where != null) {
+				// The rows a WHERE on another user's list names (Following_Screen_Name) are not the account's to delete.
+				RowFilter.Matches(where, name => Array.Exists(Scripts.Columns(table, true), c => GO.vs(c.GetColumnName(), name) && GO.vx(c.GetExtraInfo("other:reflectvalue"), false) && !GO.lk(c.GetReference()))
+					? throw new TB("500", "A DELETE changes only the authenticated account's own rows; the column [" + name + "] names another user's.") : (object)null);
+			}
 			if(type == StatementType.DELETE && where != null && key != null && (!Equalities(where, keys = new List<string>(), ref column) || !GO.vs(column, key.GetColumnName()))) {
 				keys.Clear();
 				SqlParser read = SqlParser.Parse("SELECT * FROM " + table);

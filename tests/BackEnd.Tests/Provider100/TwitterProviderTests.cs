@@ -192,6 +192,8 @@ namespace BackEnd.Tests.Provider100
             Assert.Equal("Invalid use of AND operator.  An AND cannot be performed on the same column using the specified operators: ID AND ID",
                 Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "SELECT ID FROM Tweets WHERE ID = '5' AND ID > '3'")).Message);
             Assert.Equal("The column [Track] takes only =.", Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "SELECT ID FROM TweetStream WHERE Track = 'a' OR Track = 'b'")).Message);
+            Assert.Equal("A DELETE changes only the authenticated account's own rows; the column [Following_Screen_Name] names another user's.",
+                Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "DELETE FROM Following WHERE Following_Screen_Name = 'mkeel'")).Message);
             Assert.Equal("Only JPG, PNG, GIF, WEBP, MP4 format are supported!",
                 Assert.ThrowsAny<Exception>(() => Run(Credentials + "t5", "INSERT INTO Tweets (Text, MediaFilePath) VALUES ('x', 'notes.txt')")).Message);
             Assert.Empty(server.Requests);
