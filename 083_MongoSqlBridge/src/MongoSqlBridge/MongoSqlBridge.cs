@@ -524,7 +524,8 @@ namespace MongoSqlBridge
                 }
             }
 
-            return base.Visit(node);
+            // Under another NOT the added IS NOT NULL would turn into IS NULL; the translator guards negations itself.
+            return node is SqlConditionNot ? node : base.Visit(node);
         }
     }
 

@@ -226,6 +226,9 @@ namespace BackEnd.Tests.Provider083 {
 					// NOT negates on a field that is there and not null; COUNT(zone) counts only the documents that have a zone
 					run("SELECT _id FROM orders WHERE NOT (zone = 'north')");
 					Assert.Contains("\n$ne\0\u0003$not\0", Encoding.UTF8.GetString(server.Requests.Last(r => Encoding.UTF8.GetString(r).Contains("find"))));
+					// a NOT LIKE under another NOT gets no IS NOT NULL that the outer NOT would turn into IS NULL
+					run("SELECT _id FROM orders WHERE NOT (NOT zone LIKE 'n%')");
+					Assert.DoesNotContain("$ne", Encoding.UTF8.GetString(server.Requests.Last(r => Encoding.UTF8.GetString(r).Contains("find"))));
 					server.Answers["aggregate"] = new Doc().Add("cursor", new Doc().Add("firstBatch", new object[] { new Doc().Add("_id", null).Add("COUNT", 1) }).Add("id", 0L).Add("ns", "test.orders")).Add("ok", 1.0);
 					Assert.Equal("1 ", run("SELECT COUNT(zone) FROM orders"));
 					Assert.Contains("$cond\0", Encoding.UTF8.GetString(server.Requests.Last()));
