@@ -138,8 +138,8 @@ namespace rlo220g {
 				jcx input = new jcx();
 				input.qK("TableName", table);
 				jrS<jcx> rows = Run("googlesheetsadoListColumns", input, null, null).Rows;
-				TableInfo info = GetTables(null, null, table)[0];
-				string range = info.GetExtraInfo("other:Range");
+				TableInfo info = GetTables(null, null, table.Contains("#") ? table.Substring(0, table.LastIndexOf('#')) : table)[0];
+				string range = table.Contains("#") ? table.Substring(table.LastIndexOf('#') + 1) : info.GetExtraInfo("other:Range");
 				string headerRow = wf("Header", true) ? (xa.hw(range) ? "1" : new Yjn(range).d().ToString()) : "0";
 				List<ColumnInfo> list = new List<ColumnInfo>();
 				list.Add(new ColumnInfo(0, Catalog, Catalog, info.GetTableName(), "Id", 11, 0, 0, 0, false, false, false, false, true, true, false, null, null, new List<string> { "other:headerindex", headerRow }));

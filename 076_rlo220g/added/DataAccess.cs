@@ -9,8 +9,8 @@ namespace rlo220g {
 	/// operation its table's script names for it (a sheet's: SYS_DATA's), a SELECT on Sheets split by YjY first and a
 	/// SELECT on a sheet read a page at a time (while its rows say "rows@next"); EXEC runs a procedure's script. The
 	/// rows read are typed by their columns and the engine's row filter applies the SELECT to them (WHERE, ORDER BY,
-	/// OFFSET/LIMIT, the select list, COUNT). A DELETE whose WHERE is more than "key = value" reads the rows first and
-	/// deletes those that meet it, one by one. Tables and columns come from the connection.
+	/// OFFSET/LIMIT, the select list, COUNT). A DELETE with a WHERE reads the rows first and deletes those that meet it,
+	/// one by one. Tables and columns come from the connection.
 	/// </summary>
 	internal class GoogleSheetsDataAccess : ProxyIDataAccess {
 		private readonly Vc connection;
@@ -59,7 +59,7 @@ namespace rlo220g {
 			string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
 			jrS<jcx> rows = new jrS<jcx>();
 			int affected = 0;
-			foreach(SqlParser each in type == StatementType.DELETE && query.GetStatement().GetCriteria() != null && !KeyEquality(query.GetStatement().GetCriteria()) ? Deletes(query) : new List<SqlParser> { query }) {
+			foreach(SqlParser each in type == StatementType.DELETE && query.GetStatement().GetCriteria() != null ? Deletes(query) : new List<SqlParser> { query }) {
 				jlb context = Run(connection, each, method, null, null);
 				jrS<jcx> done = connection.pu().Results ?? context.Rows;
 				connection.pu().Results = null;
@@ -101,16 +101,10 @@ namespace rlo220g {
 			return typed;
 		}
 
-		/// <summary>Whether a condition is only "key = value" (the key is the PrimaryKeyIdentifier column, Id by default).</summary>
-		private bool KeyEquality(SqlConditionNode condition) {
-			SqlCriteria criteria = condition as SqlCriteria;
-			return criteria != null && criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlGeneralColumn && criteria.GetRight() is SqlValueExpression
-				&& xa.wp(((SqlGeneralColumn)criteria.GetLeft()).GetColumnName(), xa.wO(connection.GetConnectionProperty("primaryKeyIdentifier"), "id"));
-		}
-
 		/// <summary>
-		/// A DELETE whose WHERE is more than "key = value": the rows that meet the whole WHERE are read first, and each is
-		/// deleted by its key ("key = @id"), the highest row first (so the rows above keep their numbers).
+		/// A DELETE with a WHERE: the rows that meet the whole WHERE are read first (a key that names no row read, as the
+		/// header or an empty row, deletes nothing), and each is deleted by its key ("key = @id"), the highest row first
+		/// (so the rows above keep their numbers).
 		/// </summary>
 		private List<SqlParser> Deletes(SqlParser query) {
 			string table = "[" + query.GetStatement().GetTableName().Replace("]", "]]") + "]", key = "[" + xa.wO(connection.GetConnectionProperty("primaryKeyIdentifier"), "id") + "]";

@@ -465,6 +465,8 @@ namespace rlo220g {
             }
             foreach (SheetInfo sheetTable in sheets) {
                 sheetTable.TableName = sheetTable.SpreadSheetTitle + "_" + sheetTable.SheetTitle;
+                sheetTable.Range = null;
+                sheetTable.IsUserDefine = false;
                 if (!definedSheets.ContainsKey(sheetTable.TableName.ToLower())) {
                     WriteTable(useSimpleNames, sheetTable);
                 }

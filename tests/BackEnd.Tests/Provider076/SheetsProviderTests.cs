@@ -88,7 +88,7 @@ namespace BackEnd.Tests.Provider076
             using (SheetsService service = new SheetsService())
             {
                 string refusal = "{\"error\":{\"code\":400,\"message\":\"Invalid requests[0].deleteDimension: You can't delete all the rows on the sheet.\",\"status\":\"INVALID_ARGUMENT\"}}";
-                service.Answer(200, Listing).Answer(200, Header)
+                service.Answer(200, Listing).Answer(200, Header).Answer(200, Header)
                     .Answer(400, refusal)
                     .Answer(200, "{\"updates\":{\"updatedRange\":\"Sheet1!A3:B3\",\"updatedRows\":1}}")
                     .Answer(200, "{\"replies\":[{}]}");
@@ -97,10 +97,10 @@ namespace BackEnd.Tests.Provider076
 
                 string delete = "POST /v4/spreadsheets/" + Id + ":batchUpdate Bearer t {\"requests\":[{\"deleteDimension\":{\"range\":{\"sheetId\":7,\"dimension\":\"ROWS\",\"startIndex\":1,\"endIndex\":2}}}]}";
                 Assert.Equal(1, affected);
-                Assert.Equal(delete, service.Requests[2]);
-                Assert.StartsWith("POST /v4/spreadsheets/" + Id + "/values/'Sheet1'!A1:50:append?", service.Requests[3]);
-                Assert.EndsWith("{\"range\":\"'Sheet1'!A1:50\",\"values\":[[\"\",\"\"]]}", service.Requests[3]);
-                Assert.Equal(delete, service.Requests[4]);
+                Assert.Equal(delete, service.Requests[3]);
+                Assert.StartsWith("POST /v4/spreadsheets/" + Id + "/values/'Sheet1'!A1:50:append?", service.Requests[4]);
+                Assert.EndsWith("{\"range\":\"'Sheet1'!A1:50\",\"values\":[[\"\",\"\"]]}", service.Requests[4]);
+                Assert.Equal(delete, service.Requests[5]);
             }
         }
 
@@ -161,6 +161,29 @@ namespace BackEnd.Tests.Provider076
                 Assert.EndsWith("\"startIndex\":3,\"endIndex\":4}}}]}", service.Requests[4]);
                 Assert.EndsWith("\"startIndex\":2,\"endIndex\":3}}}]}", service.Requests[5]);
                 Assert.Equal("[id] column is required in the WHERE clause in order to perform this operation", Assert.Throws<Tn>(() => Run(chain, "DELETE FROM Budget_Sheet1", out affected)).Message);
+            }
+        }
+
+        [Fact]
+        public void DeleteByKeyAloneChangesOnlyADataRowOfTheWholeSheetReadFirst()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                string grid = "{\"values\":[[\"Fruit\",\"Amount\"],[\"Plum\",\"12\"],[],[\"Fig\",\"7\"]]}";
+                service.Answer(200, Listing).Answer(200, grid).Answer(200, grid).Answer(200, grid).Answer(200, grid).Answer(200, "{\"replies\":[{}]}");
+                IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t;DefineTables=Top=Budget_Sheet1!A1:B2");
+                int affected;
+
+                // Id 1 is the header row and Id 3 an empty row: neither is a row of the table.
+                Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 1", out affected);
+                Assert.Equal(0, affected);
+                Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 3", out affected);
+                Assert.Equal(0, affected);
+                Assert.Equal(new[] { "4" }, Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 4", out affected));
+                Assert.Equal(1, affected);
+                Assert.Equal(6, service.Requests.Count);
+                Assert.Contains("/values/'Sheet1'!A1:ZZZ?", service.Requests[2]);
+                Assert.EndsWith("\"startIndex\":3,\"endIndex\":4}}}]}", service.Requests[5]);
             }
         }
 
