@@ -150,7 +150,7 @@ namespace bs220P {
 				body.Y(row + "/toTop", value, KK.q);
 			} else if (!WK.hq(column.GetExtraInfo("OTHER:COLUMNID"))) {
 				body.Y(row + "/cells[" + cell + "]/columnId", column.GetExtraInfo("OTHER:COLUMNID"), KK.M);
-				body.Y(row + "/cells[" + cell + "]/value", s(value, column.GetDataType()));
+				body.Y(row + "/cells[" + cell + "]/value", s(value, column.GetDataType()), WK.hf(column.GetExtraInfo("OTHER:COLUMNTYPE"), "boolean") ? KK.q : column.GetDataType() == (int)System.Data.DbType.Decimal ? KK.M : KK.k);
 				return cell + 1;
 			}
 			return cell;

@@ -87,12 +87,12 @@ namespace CData {
 		}
 
 		// Whether the row an UPDATE or DELETE names by its RowId (an equality every row must meet, KCe) meets the rest of
-		// its WHERE: where there is more than that, the row is read first by a SELECT with the whole WHERE (without a RowId,
-		// KCe refuses the statement).
+		// its WHERE: where there is more than that one equality, the row is read first by a SELECT with the whole WHERE
+		// (without a RowId, KCe refuses the statement).
 		private bool Meets(SqlParser query) {
 			SqlConditionNode criteria = query.GetStatement().GetCriteria();
 			SqlConditionNode rest = criteria == null ? null : RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && WK.hf(((SqlColumn)c.GetLeft()).GetColumnName(), "RowId"));
-			if (rest == null || rest == criteria) {
+			if (rest == criteria || (rest == null && criteria is SqlCriteria)) {
 				return true;
 			}
 			SqlParser select = SqlParser.Parse("SELECT RowId FROM t");
@@ -127,12 +127,12 @@ namespace CData {
 			return inputs;
 		}
 
-		// A procedure's outputs: the names its rows hold, in the order first given.
+		// A procedure's outputs: the names its rows hold (not the reader's own json: names), in the order first given.
 		private static ColumnInfo[] Outputs(RtV<CUO> rows) {
 			List<string> names = new List<string>();
 			foreach (CUO row in rows) {
 				foreach (string name in row.PQ()) {
-					if (!names.Contains(name)) {
+					if (!names.Contains(name) && !name.StartsWith("json:")) {
 						names.Add(name);
 					}
 				}

@@ -36,7 +36,7 @@ namespace bs220P
         // Whether all rows should be loaded
         public bool Y()
         {
-          bool result = this.loadAll;
+          bool result = this.loadAll && !this.keyIsPathParameter;
           return result;
         }
 
@@ -400,6 +400,10 @@ namespace bs220P
                                             }
                                             columnValue = dateValue.Fh("yyyy-MM-dd'T'HH:mm:ssZ");
                                         }
+                                        else if (columnResult.n.GetDataType() == (int)System.Data.DbType.Boolean)
+                                        {
+                                            columnValue = columnValue.ToLowerInvariant();
+                                        }
 
                                         if (urlBuilder.V() == 0)
                                         {
@@ -412,9 +416,10 @@ namespace bs220P
                                     }
                                 }
 
-                                if (loadAll = WK.hB(columnResult.n.GetExtraInfo("other:loadall"), false))
+                                if (!loadAll && WK.hB(columnResult.n.GetExtraInfo("other:loadall"), false))
                                 {
-                                    urlBuilder.JP("&loadAll=true");
+                                    loadAll = true;
+                                    urlBuilder.JP((urlBuilder.V() == 0 ? "?" : "&") + "loadAll=true");
                                 }
                             }
                         }
@@ -621,7 +626,7 @@ namespace bs220P
                 returnArray = new KCe.YC[4];
                 returnArray[0] = new KCe.YC("workspaces/{workspaceid}", "templates");
                 returnArray[1] = new KCe.YC("folders/{folderid}", "templates");
-                returnArray[2] = new KCe.YC("templates/{templatetype}");
+                returnArray[2] = new KCe.YC("templates/{templatetype}", "data");
                 returnArray[3] = new KCe.YC("templates", "data");
             }
             else if (WK.hf(tableName, "info_serverinformation"))

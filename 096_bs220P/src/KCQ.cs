@@ -49,6 +49,9 @@ namespace bs220P {
 
         public string Y() {
             string sheetName = m.Pi("SheetName");
+            if (WK.hq(sheetName) && WK.hq(m.Pi("SheetId"))) {
+                throw KKf.g("500", "{0} should be specified in this SQL statement.", "SheetId or SheetName");
+            }
             // Adds the "Sheet_" prefix so the lookup matches table names, for example "Budget"
             // becomes "Sheet_Budget".
             bool condition = sheetName.ToLower().StartsWith("sheet_");

@@ -99,7 +99,7 @@ namespace bs220P
                     this.url = this.url + "?pageSize=" + this.pageSize + "&page=1";
                     if (this.objectKind == YN.Q)
                     {
-                        this.url = this.url + "&level=" + this.dcw.GetConnectionProperty("ReportCompatibilityLevel");
+                        this.url = this.url.Replace("&page=1", "&level=" + this.dcw.GetConnectionProperty("ReportCompatibilityLevel") + "&page=1");
                     }
                 }
                 else
@@ -161,7 +161,7 @@ namespace bs220P
                     {
                         IM.V("other:outputname", this.m, column, jsonPath);
                     }
-                    else if (WK.hq(criteriaValue) == false && isPathParameter)
+                    else if (WK.hq(criteriaValue) == false && isPathParameter && WK.z("/" + this.dcy.n() + "/", "/" + criteriaValue + "/", true))
                     {
                         criteria = new Yp(columnName, criteriaValue);
                         this.criteriaValues.Add(criteria);

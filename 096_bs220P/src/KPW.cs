@@ -353,6 +353,7 @@ namespace bs220P {
             dcx.Xh("DataTypeName", rowScan ? dcz.p(a.Name) : "string");
             dcx.Xh("TableName", a.TableName);
             dcx.Xh("OTHER:COLUMNID", a.ColumnId);
+            dcx.Xh("OTHER:COLUMNTYPE", a.DataType);
             dcx.Xh("IsKey", a.IsKey + "");
             dcx.Xh("OTHER:FORMAT", a.Format);
             if (!WK.hq(a.MultiType)) {

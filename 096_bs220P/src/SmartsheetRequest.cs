@@ -257,6 +257,10 @@ namespace bs220P
             body = new KI();
             // The top-level name of the sheet is required
             string sheetName = curProps.Pi("SheetName");
+            if (WK.hq(sheetName))
+            {
+                throw KKf.g("500", "{0} should be specified in this SQL statement.", "SheetName");
+            }
             body.Y("/json/name", sheetName, KK.k);
 
             // Apply each column
@@ -321,9 +325,9 @@ namespace bs220P
             string sheetId = curParams.Pi("SheetId");
             string attachmentId = curParams.Pi("AttachmentId");
 
-            if (!(!WK.hq(sheetId)) && !(!WK.hq(attachmentId)))
+            if (!(!WK.hq(sheetId)) || !(!WK.hq(attachmentId)))
             {
-                throw new VR("500", "Please specify a sheetId or attachmentId");
+                throw new VR("500", "Please specify a sheetId and an attachmentId");
             }
 
             RtV<WR> temp = new RtV<WR>();

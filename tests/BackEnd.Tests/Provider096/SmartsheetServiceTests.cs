@@ -225,6 +225,19 @@ namespace BackEnd.Tests.Provider096
         }
 
         [Fact]
+        public void AnUpdateOrDeleteWhoseRowIdsDisagreeChangesNoRow()
+        {
+            using (LocalHttpServer server = Stock())
+            {
+                xO connection = new xO("PersonalAccessToken=t;PageSize=2");
+
+                Assert.Equal(0, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7701' AND RowId = '7702'").GetRowsAffected());
+                Assert.Equal(0, Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' AND RowId = '7702'").GetRowsAffected());
+                Assert.DoesNotContain(server.Requests, request => request.Method != "GET");
+            }
+        }
+
+        [Fact]
         public void AnUnknownTableIsRefused()
         {
             using (Server())
@@ -244,7 +257,7 @@ namespace BackEnd.Tests.Provider096
 
                 LocalHttpServer.Request post = server.Requests.Find(request => request.Method == "POST");
                 Assert.Equal("/2.0/sheets/111/rows", post.PathAndQuery);
-                Assert.Equal("{\"cells\":[{\"columnId\":501,\"value\":\"Ink\"},{\"columnId\":502,\"value\":\"true\"}]}", post.Body);
+                Assert.Equal("{\"cells\":[{\"columnId\":501,\"value\":\"Ink\"},{\"columnId\":502,\"value\":true}]}", post.Body);
                 Assert.Equal(1, result.GetRowsAffected());
             }
         }
