@@ -125,10 +125,11 @@ namespace AnalyticsConnector {
       Predicate<string> isInput = name => Array.Exists(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), name)
         && (ConnectionStringParser2.Z(c.GetExtraInfo(AnalyticsTableBase.Y), false) || ConnectionStringParser2.Z(c.GetExtraInfo("IsPseudoColumn"), false)));
       SqlConditionNode where = parser.GetSelect().GetCriteria();
-      SqlConditionNode rest = where == null ? null : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && isInput(((SqlColumn)c.GetLeft()).GetColumnName()));
+      HashSet<string> taken = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+      SqlConditionNode rest = where == null ? null : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && isInput(((SqlColumn)c.GetLeft()).GetColumnName()) && taken.Add(((SqlColumn)c.GetLeft()).GetColumnName()));
       string refused = rest == null ? null : GaQueryBuilder.NamedColumns(rest, null).Find(isInput);
       if (refused != null) {
-        throw new ApiException("500", "The input " + refused + " is taken only from an '=' that every row meets; the statement's condition on it is not supported.");
+        throw new ApiException("500", "The input " + refused + " is taken only from one '=' that every row meets; the statement's other condition on it is not supported.");
       }
       JsonRecord baseInput = connection.Properties();
       foreach (KeyValuePair<string, string> set in script.Sets) {
@@ -185,7 +186,8 @@ namespace AnalyticsConnector {
       return RowFilter.Apply(new ResultRows(columns.ToArray(), keys.ToArray(), rows), local);
     }
 
-    /// <summary>The condition without its AND-joined parts that leaveOut names; null when nothing is left.</summary>
+    /// <summary>The condition without its AND-joined parts that leaveOut names, an OR or NOT sent whole too (RowFilter.Without
+    /// leaves out comparisons only); null when nothing is left.</summary>
     private static SqlConditionNode Without(SqlConditionNode condition, Predicate<SqlConditionNode> leaveOut) {
       SqlCondition and = condition as SqlCondition;
       if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {

@@ -154,7 +154,8 @@ namespace BackEnd.Tests.Provider072
                     + "\"matchType\":\"FULL_REGEXP\",\"caseSensitive\":false}}},{\"filter\":{\"fieldName\":\"deviceCategory\",\"inListFilter\":{\"values\":[\"desktop\",\"tv\"],\"caseSensitive\":true}}}]}}]}}",
                     service.Requests[1]);
                 Assert.Contains("add it to the select list", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE deviceCategory IS NULL")).Message);
-                Assert.Contains("StartDate is taken only from an '='", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE StartDate > '2026-12-11'")).Message);
+                Assert.Contains("StartDate is taken only from one '='", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE StartDate > '2026-12-11'")).Message);
+                Assert.Contains("StartDate is taken only from one '='", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE StartDate = '2026-12-01' AND StartDate = '2026-12-05'")).Message);
                 Assert.Equal(3, service.Requests.Count);
             }
         }
