@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Globalization;
-using System.Text.RegularExpressions;
 using BackEnd.Tests.Providers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -119,8 +117,8 @@ namespace BackEnd.Tests.Provider080
 
         /// <summary>
         /// The sales rules as the store keeps them (is_active 0 or 1, as its database column) and answers them (is_active a
-        /// flag): the search applies every filter group (AND) of filters (OR) to the stored values as text, numbers
-        /// compared as numbers, and pages; one rule by id is read or changed (PUT: is_active a flag or text, as PHP casts it).
+        /// flag): the search applies every filter group (AND) of filters (OR) to the stored values as text (eq or neq),
+        /// and pages; one rule by id is read or changed (PUT: is_active a flag or text, as PHP casts it).
         /// </summary>
         private static LocalHttpServer.Reply Rules(Dictionary<string, JObject> rules, string method, string id, string query, string body)
         {
@@ -156,23 +154,11 @@ namespace BackEnd.Tests.Provider080
             if (!criteria.ContainsKey(filter + "[field]"))
                 return false;
             JToken stored = rule[criteria[filter + "[field]"]];
-            string value = stored == null || stored.Type == JTokenType.Null ? null : (string)stored, wanted = criteria[filter + "[value]"];
-            double a, b;
-            bool numbers = value != null && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a) & double.TryParse(wanted, NumberStyles.Float, CultureInfo.InvariantCulture, out b);
-            int order = value == null ? 0 : numbers ? double.Parse(value, CultureInfo.InvariantCulture).CompareTo(double.Parse(wanted, CultureInfo.InvariantCulture)) : string.Compare(value, wanted, StringComparison.OrdinalIgnoreCase);
-            switch (criteria.ContainsKey(filter + "[condition_type]") ? criteria[filter + "[condition_type]"] : "eq")
+            bool equal = string.Equals(stored == null || stored.Type == JTokenType.Null ? null : (string)stored, criteria[filter + "[value]"], StringComparison.OrdinalIgnoreCase);
+            switch (criteria[filter + "[condition_type]"])
             {
-                case "eq": return value != null && order == 0;
-                case "neq": return value != null && order != 0;
-                case "gt": return value != null && order > 0;
-                case "gteq": return value != null && order >= 0;
-                case "lt": return value != null && order < 0;
-                case "lteq": return value != null && order <= 0;
-                case "in": return value != null && wanted.Split(',').Any(item => string.Equals(item, value, StringComparison.OrdinalIgnoreCase));
-                case "nin": return value != null && !wanted.Split(',').Any(item => string.Equals(item, value, StringComparison.OrdinalIgnoreCase));
-                case "null": return value == null;
-                case "notnull": return value != null;
-                case "like": return value != null && Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                case "eq": return equal;
+                case "neq": return stored != null && stored.Type != JTokenType.Null && !equal;
                 default: throw new InvalidOperationException("condition " + criteria[filter + "[condition_type]"]);
             }
         }
