@@ -56,9 +56,6 @@ namespace bs220P {
 
 		internal static void Run(eD operation, Css context) {
 			MethodInfo run = operation.GetType().GetMethod("GF", new Type[] { typeof(Css) });
-			if (run == null) {
-				throw new VR("500", "The operation " + context.Pt("operationName") + " is not supported.");
-			}
 			try {
 				run.Invoke(operation, new object[] { context });
 			} catch (TargetInvocationException e) {

@@ -48,7 +48,7 @@ namespace bs220P {
         }
 
         public string Y() {
-            string sheetName = m.Pi("SheetName");
+            string sheetName = m.Pi("SheetName") ?? "";
             if (WK.hq(sheetName) && WK.hq(m.Pi("SheetId"))) {
                 throw KKf.g("500", "{0} should be specified in this SQL statement.", "SheetId or SheetName");
             }

@@ -231,8 +231,66 @@ namespace bs220P
 
     #region Create Webhook
 
-    class KCn : eD
+    class KCn : eD, hD
     {
+        private Css request;
+
+        public void GF(Css httpRequest)
+        {
+            Post(httpRequest, "copy", "SheetId", "DestinationType", "NewName");
+        }
+
+        // Posts the sheet to sheets/{sheetId}/copy or /move with its destination (a copy with its new name and the
+        // include/exclude parameters); DestinationId is required unless the destination is home.
+        internal void Post(Css httpRequest, string action, params string[] required)
+        {
+            request = httpRequest;
+            CUO curParams = httpRequest.Ph();
+            WK.yw(httpRequest.PP(), curParams, false);
+            foreach (string name in WK.hf(curParams.Pi("DestinationType"), "home") ? required : required.Concat(new[] { "DestinationId" }))
+            {
+                if (WK.hq(curParams.Pi(name)))
+                {
+                    throw KKf.g("500", "{0} should be specified in this SQL statement.", name);
+                }
+            }
+            bool copy = action == "copy";
+
+            KI body = new KI();
+            body.Y("/json/destinationType", curParams.Pi("DestinationType"), KK.k);
+            if (!WK.hq(curParams.Pi("DestinationId")))
+            {
+                body.Y("/json/destinationId", curParams.Pi("DestinationId"), KK.M);
+            }
+            if (copy)
+            {
+                body.Y("/json/newName", curParams.Pi("NewName"), KK.k);
+            }
+
+            RtV<WR> allParams = new RtV<WR>();
+            allParams.Add(new WR("sheetId", curParams.Pi("SheetId")));
+            foreach (string name in copy ? new[] { "include", "exclude" } : new string[0])
+            {
+                if (!WK.hq(curParams.Pi(name)))
+                {
+                    allParams.Add(new WR(name, curParams.Pi(name)));
+                }
+            }
+            string url = IM.qq(allParams, "https://api.smartsheet.com/2.0/sheets/{sheetId}/" + action) + IM.qq(allParams);
+            curParams.tP("url", url);
+            curParams.tP("requesttype", "POST");
+            curParams.tP("jsonpath", "/json/result");
+            curParams.tP("postdata", body.ToString());
+
+            httpRequest.et(new KKC(), curParams, this);
+        }
+
+        public void Gh(CUO row)
+        {
+            row.tP("Success", "True");
+            request.PK();
+        }
+
         public string GQ()
         {
             string connError = null;

@@ -279,6 +279,21 @@ namespace BackEnd.Tests.Provider096
         }
 
         [Fact]
+        public void CopySheetAndMoveSheetPostTheSheetToItsDestination()
+        {
+            using (LocalHttpServer server = Server(200, "{\"message\":\"SUCCESS\",\"result\":{\"id\":333,\"name\":\"Budget 2\"}}"))
+            {
+                xO connection = new xO("PersonalAccessToken=t");
+
+                Assert.Equal(new[] { "True" }, Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @DestinationId = '7', @NewName = 'Budget 2', @Include = 'data', @Exclude = 'sheetHyperlinks'"));
+                Assert.Equal(new[] { "True" }, Select(connection, "EXEC MoveSheet @SheetId = '111', @DestinationType = 'workspace', @DestinationId = '55'"));
+                Assert.Equal("DestinationId should be specified in this SQL statement.", Assert.Throws<VR>(() => Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @NewName = 'B'")).Message);
+                Assert.Equal(new[] { "POST /2.0/sheets/111/copy?include=data&exclude=sheetHyperlinks {\"destinationType\":\"folder\",\"destinationId\":7,\"newName\":\"Budget 2\"}",
+                    "POST /2.0/sheets/111/move {\"destinationType\":\"workspace\",\"destinationId\":55}" }, server.Requests.ConvertAll(request => request.Method + " " + request.PathAndQuery + " " + request.Body));
+            }
+        }
+
+        [Fact]
         public void GetOAuthAccessTokenSendsTheSecretHashedWithTheCode()
         {
             using (LocalHttpServer server = Server(200, "{\"access_token\":\"a1\",\"token_type\":\"bearer\",\"refresh_token\":\"r1\",\"expires_in\":604799}"))
