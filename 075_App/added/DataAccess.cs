@@ -54,10 +54,7 @@ namespace App.Sorting {
 			SqlParser parser = statement.GetQuery().GetQuery();
 			bm table = DataTypeMapper.L(connection, parser.GetStatement().GetTableName());
 			List<FeedEntry> rows = Run(parser.GetStatementType().ToString(), parser, table);
-			foreach (ColumnInfo input in table.I()) {
-				string value = SearchQueryBuilder.Input(parser.GetStatement().GetCriteria(), input);
-				if (value != null) rows.ForEach(row => row.vJ(input.GetColumnName(), value));
-			}
+			SearchQueryBuilder.Inputs(parser.GetStatement().GetCriteria(), table, rows);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			List<string> keys = new List<string>();
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;

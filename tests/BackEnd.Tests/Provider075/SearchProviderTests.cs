@@ -106,6 +106,8 @@ namespace BackEnd.Tests.Provider075
                     + "WHERE SearchTerms = 'lighthouse' AND TraditionalChineseSearch = true AND Site <> 'b.org' AND Title <> SearchTerms");
 
                 Assert.Equal(new object[] { "Beam", "lighthouse", true, null }, Assert.Single(rows));
+                service.Answer("{\"items\":[{\"title\":\"Beam\"}]}");
+                Assert.Empty(Run(Chain(), "SELECT Title FROM WebSearch WHERE SearchTerms = 'lighthouse' AND SearchTerms = 'beam'"));
             }
         }
 

@@ -580,29 +580,22 @@ namespace App.Sorting {
     }
 
     /// <summary>
-    /// The value a search filter column holds in the rows: that of its AND-joined equalities with a value, where they
-    /// agree (else null).
+    /// Puts the value of each AND-joined equality of a search filter into the rows; equalities that disagree keep no row.
     /// </summary>
-    public static string Input(SqlConditionNode node, ColumnInfo column) {
-      System.Collections.Generic.List<string> values = new System.Collections.Generic.List<string>();
-      Inputs(node, column, values);
-      return values.Count > 0 && values.TrueForAll(v => v == values[0]) ? values[0] : null;
-    }
-
-    private static void Inputs(SqlConditionNode node, ColumnInfo column, System.Collections.Generic.List<string> values) {
+    public static void Inputs(SqlConditionNode node, bm table, System.Collections.Generic.List<FeedEntry> rows) {
       SqlCondition and = node as SqlCondition;
-      SqlCriteria criteria = node as SqlCriteria;
+      SqlCriteria c = node as SqlCriteria;
       if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {
-        Inputs(and.GetLeft(), column, values);
-        Inputs(and.GetRight(), column, values);
-      } else if (criteria != null && criteria.GetOperator() == ComparisonType.EQUAL && FeatureChecker.gS(column.GetExtraInfo("other:filteronly"), "true")) {
-        SqlExpression value = Names(criteria.GetLeft(), column) ? criteria.GetRight() : Names(criteria.GetRight(), column) ? criteria.GetLeft() : null;
-        if (value is SqlValueExpression) values.Add(Convert.ToString(RowFilter.Evaluate(value, null), System.Globalization.CultureInfo.InvariantCulture));
+        Inputs(and.GetLeft(), table, rows);
+        Inputs(and.GetRight(), table, rows);
+      } else if (c != null && c.GetOperator() == ComparisonType.EQUAL) {
+        SqlExpression column = IsFilter(c.GetLeft(), table) ? c.GetLeft() : c.GetRight();
+        SqlExpression value = column == c.GetLeft() ? c.GetRight() : c.GetLeft();
+        if (!IsFilter(column, table) || !(value is SqlValueExpression)) return;
+        string name = ((SqlColumn)column).GetColumnName(), text = Convert.ToString(RowFilter.Evaluate(value, null), System.Globalization.CultureInfo.InvariantCulture);
+        rows.RemoveAll(row => row.EG(name) != null && row.EG(name) != text);
+        rows.ForEach(row => row.vJ(name, text));
       }
-    }
-
-    private static bool Names(SqlExpression side, ColumnInfo column) {
-      return side is SqlColumn && FeatureChecker.gS(((SqlColumn)side).GetColumnName(), column.GetColumnName());
     }
 
     public bool IsCountQuery() {
