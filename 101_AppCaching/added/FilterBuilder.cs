@@ -145,7 +145,7 @@ namespace App.Caching
 		private static string FieldPath(ColumnMap columns, string name, IRequestMessage request)
 		{
 			string repeat = request.BF("RepeatElement") + "/", sub = request.BF("SubRepeatElement");
-			string path = StringHelper.hv(columns.IF(name, "other:xPath"), name);
+			string path = StringHelper.hv(columns.IF(name, "other:xPath"), Enumerable.Range(0, columns.A()).Select(columns.T).First(n => StringHelper.hs(n, name)));
 			path = path.StartsWith("/") ? path : repeat + path;
 			if (!path.StartsWith(repeat) || (!StringHelper.yu(sub) && path.StartsWith(sub + "/")) || StringHelper.hN(columns.IF(name, "other:isarray"), false)
 				|| path.IndexOfAny(new[] { '@', '[', '(' }) >= 0)
@@ -181,9 +181,9 @@ namespace App.Caching
 			{
 				return null;
 			}
-			if (typed is DateTime)
+			if (typed is DateTime || typed is DateTimeOffset)
 			{
-				return ((DateTime) typed).ToString("'DateTime('yyyy', 'MM', 'dd', 'HH', 'mm', 'ss')'", System.Globalization.CultureInfo.InvariantCulture);
+				return (typed is DateTime ? (DateTime) typed : ((DateTimeOffset) typed).UtcDateTime).ToString("'DateTime('yyyy', 'MM', 'dd', 'HH', 'mm', 'ss')'", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return typed is string ? "\"" + value.GetValueAsString("").Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""
 				: typed is bool ? typed.ToString().ToLowerInvariant() : Convert.ToString(typed, System.Globalization.CultureInfo.InvariantCulture);

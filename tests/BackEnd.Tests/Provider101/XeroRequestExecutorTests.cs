@@ -156,7 +156,7 @@ namespace BackEnd.Tests.Provider101
 				connection.SetConnectionProperty("URL", service.Url);
 				int affected;
 
-				Assert.Equal("i-1", Run(connection, "SELECT ItemID FROM Items WHERE SalesDetails_UnitPrice BETWEEN 0.1 AND 0.2 AND Date < '2024-04-01'", out affected).Single()[0]);
+				Assert.Equal("i-1", Run(connection, "SELECT ItemID FROM Items WHERE SalesDetails_UnitPrice BETWEEN 0.1 AND 0.2 AND date < '2024-04-01'", out affected).Single()[0]);
 				Assert.Equal("/api.xro/2.0/Items?where=((SalesDetails.UnitPrice>=0.1 AND SalesDetails.UnitPrice<=0.2) AND Date<DateTime(2024, 04, 01, 00, 00, 00))", service.Requests.Last()[1]);
 				// A second, other id names no row.
 				Assert.Empty(Run(connection, "SELECT ItemID FROM Items WHERE ItemID = 'i-1' AND ItemID = 'i-2'", out affected));
