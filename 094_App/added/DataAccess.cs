@@ -127,10 +127,10 @@ namespace App.Data {
 			if (type == StatementType.EXEC) {
 				key = "EXECUTEOPERATION";
 				SqlExecStatement exec = (SqlExecStatement)sql;
-				input.Bl("operationName", exec.GetTableName());
 				foreach (SqlColumn argument in exec.GetColumns()) {
 					input.Bl(argument.GetColumnName().TrimStart('@'), argument.EvaluateValue().GetValueAsString(null));
 				}
+				input.Bl("operationName", exec.GetTableName());
 			}
 			List<ConnectionInfo> rows = Run(Prefix + key, parser, input);
 			if (type != StatementType.SELECT) {

@@ -29,7 +29,7 @@ namespace App.Data {
 				if (!add) {
 					return -1;
 				}
-				at = values.Count;
+				at = index.Count;
 				index[name] = at;
 			}
 			int place = (int)at;

@@ -156,15 +156,17 @@ namespace BackEnd.Tests.Provider094
             }
         }
 
+        /// <summary>category as a reference field: a value comes as {link, value}, an empty one as "" (first on its page).</summary>
         [Fact]
         public void EmptyFieldsReadAsNull()
         {
-            using (var server = new LocalHttpServer(r => { var reply = Incidents(r); reply.Body = reply.Body.Replace("\"category\":\"network\"", "\"category\":\"\""); return reply; }))
+            using (var server = new LocalHttpServer(r => { var reply = Incidents(r); reply.Body = System.Text.RegularExpressions.Regex.Replace(reply.Body.Replace("\"category\":\"hardware\"", "\"category\":\"\"").Replace("category\",\"internal_type\":{\"value\":\"string", "category\",\"internal_type\":{\"value\":\"reference"), "\"category\":\"(\\w+)\"", "\"category\":{\"link\":\"l\",\"value\":\"$1\"}"); return reply; }))
             {
                 var connection = Connect(server.BaseUrl);
-                Assert.Equal(new object[] { "inc0002", "inc0005" }, Column(connection, "SELECT sys_id FROM incident WHERE category IS NULL"));
+                Assert.Equal(new object[] { "inc0001", "inc0003" }, Column(connection, "SELECT sys_id FROM incident WHERE category IS NULL"));
                 Assert.Equal(new object[] { 3 }, Column(connection, "SELECT COUNT(*) FROM incident WHERE category IS NOT NULL"));
                 Assert.Equal(new object[] { 3 }, Column(connection, "SELECT COUNT(category) FROM incident"));
+                Assert.Equal(new object[] { null, "network", null, "software", "network" }, Column(connection, "SELECT category FROM incident"));
             }
         }
 

@@ -236,9 +236,9 @@ namespace App.Data
 		public void HandleRecord(ConnectionInfo resultTransport)
 		{
 			ColumnEnumerator<ColumnDescriptor> enumerator;
-			// Column indexes are resolved once, from the first record, and reused for every later
-			// record. This assumes all records share the same field layout.
-			if (this.columnIndexes == null)
+			// Column indexes are resolved from the first record, and again while a reference field has
+			// come back empty (a plain field, without its suffixed value) in every record so far.
+			if (this.columnIndexes == null || System.Linq.Enumerable.Any(this.columns, c => c.IsReference && c.ColumnIndex < 0))
 			{
 				this.columnIndexes = (UserInputCollection)resultTransport.uG();
 
