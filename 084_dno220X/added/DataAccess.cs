@@ -160,12 +160,12 @@ namespace dno220X
             return new BrS(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : xG.RX(input.sY("@affectedrows"), rows.Count));
         }
 
-        /// <summary>The criteria as column = value when it is an equality of one of the key columns, else null.</summary>
+        /// <summary>The criteria as column = value when it is an equality of one of the key columns to a value (not NULL), else null.</summary>
         private static SqlCriteria Key(SqlCriteria criteria, ColumnInfo[] keys)
         {
             var column = (criteria.GetLeft() as SqlGeneralColumn) ?? (criteria.GetRight() as SqlGeneralColumn);
             var value = (criteria.GetLeft() as SqlValueExpression) ?? (criteria.GetRight() as SqlValueExpression);
-            if (criteria.GetOperator() != ComparisonType.EQUAL || column == null || value == null) return null;
+            if (criteria.GetOperator() != ComparisonType.EQUAL || column == null || value == null || RowFilter.Evaluate(value, name => null) == null) return null;
             return Array.Exists(keys, k => string.Equals(k.GetColumnName(), column.GetColumnName(), StringComparison.OrdinalIgnoreCase)) ? new SqlCriteria(column, ComparisonType.EQUAL, value) : null;
         }
 

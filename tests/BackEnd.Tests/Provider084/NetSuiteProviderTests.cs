@@ -259,6 +259,7 @@ namespace BackEnd.Tests.Provider084
             {
                 IDataAccess access = Connect();
                 Assert.Equal("A DELETE on Customer needs an equality of its key InternalId that every row must meet.", Assert.Throws<Ew>(() => Run(access, "DELETE FROM Customer WHERE InternalId = '7' OR InternalId = '8'")).Message);
+                Assert.Equal("A DELETE on Customer needs an equality of its key InternalId that every row must meet.", Assert.Throws<Ew>(() => Run(access, "DELETE FROM Customer WHERE InternalId = NULL")).Message);
                 Assert.Empty(server.Requests);
                 // Record 7 is not named Nobody: the rows read first leave nothing to delete.
                 Assert.Equal(0, Run(access, "DELETE FROM Customer WHERE InternalId = '7' AND CompanyName = 'Nobody'").GetRowsAffected());
