@@ -390,13 +390,22 @@ namespace bg220w {
 			}
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
 				connection.L(type.ToString().ToLowerInvariant(), tableName);
-				// An UPDATE or DELETE goes to one address: its WHERE may hold only = on the key (or a column of the address) joined by AND.
+				// An UPDATE or DELETE goes to one address: its WHERE may hold only agreeing = on the key (or a column of the address) joined by AND.
 				pzA<string, string> paths = qWe.y.ag(tableName.ToLowerInvariant());
 				string path = (paths == null ? null : paths.ag("TablePath" + (type == EvdeFen.Sql.StatementType.UPDATE ? "Update" : "Delete"))) ?? "";
 				Du keys = new Du(tableName, GetColumns(Catalog, Schema, tableName, null));
+				Dictionary<string, string> named = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 				if (RowFilter.Without(parser.GetStatement().GetCriteria(), test => {
 					ColumnInfo column = test.GetLeft() is SqlColumn ? keys.Find(((SqlColumn)test.GetLeft()).GetColumnName()) : null;
-					return test.GetOperator() == ComparisonType.EQUAL && column != null && (column.GetIsKey() || path.IndexOf("{" + OD.CO(column.GetExtraInfo("other:urlname"), column.GetColumnName()) + "}", StringComparison.OrdinalIgnoreCase) >= 0);
+					bool key = test.GetOperator() == ComparisonType.EQUAL && column != null && (column.GetIsKey() || path.IndexOf("{" + OD.CO(column.GetExtraInfo("other:urlname"), column.GetColumnName()) + "}", StringComparison.OrdinalIgnoreCase) >= 0) && test.GetRight().IsEvaluatable();
+					string value = key ? test.GetRight().Evaluate().GetValueAsString(null) : null, other;
+					if (key && named.TryGetValue(column.GetColumnName(), out other) && other != value) {
+						throw new Xs("500", "An UPDATE or DELETE of {0} names no row: its WHERE gives {1} two values.", tableName, column.GetColumnName());
+					}
+					if (key) {
+						named[column.GetColumnName()] = value;
+					}
+					return key;
 				}) != null) {
 					throw new Xs("500", "An UPDATE or DELETE of {0} takes only = on its key joined by AND.", tableName);
 				}
@@ -434,7 +443,7 @@ namespace bg220w {
 		}
 
 		/// <summary>
-		/// The conditions the rows can be tested on: an AND-joined = or IN on a pseudo column (an input the service takes,
+		/// The conditions the rows can be tested on: one AND-joined = or IN on a pseudo column (an input the service takes,
 		/// which the rows do not carry) is left out; any other condition on one is refused, as is one other than an
 		/// AND-joined = or range on the date of a table that reads a default date range without one.
 		/// </summary>
@@ -443,8 +452,12 @@ namespace bg220w {
 			bool defaults = info != null && (info.ag("StartEndDateDefaults") != null || info.ag("StartEndTimeDefaults") != null);
 			Predicate<string> pseudo = name => table.Find(name) != null && table.Find(name).GetIsHidden();
 			Predicate<string> ranged = name => defaults && table.Find(name) != null && !OD.oW(table.Find(name).GetExtraInfo("other:lturlname"));
+			int inputs = 0;
 			SqlConditionNode rest = RowFilter.Without(node, test => test.GetLeft() is SqlColumn && pseudo(((SqlColumn)test.GetLeft()).GetColumnName())
-				&& (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN));
+				&& (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN) && ++inputs > 0);
+			if (inputs > 1) {
+				throw new Xs("500", "The inputs of {0} are taken from one = or IN only.", table.Name);
+			}
 			SqlConditionNode untaken = RowFilter.Without(rest, test => test.GetLeft() is SqlColumn && ranged(((SqlColumn)test.GetLeft()).GetColumnName())
 				&& (test.GetOperator() == ComparisonType.EQUAL || TV.fm(test.GetOperator()) && test.GetOperator() != ComparisonType.IN));
 			if (untaken != null) {

@@ -656,7 +656,7 @@ namespace bg220w {
 			return new pKj(connection.GetProcedureParameters(null, null, procedure));
 		}
 
-		private static string CriteriaValue(SqlExpression criteria, string column) {
+		internal static string CriteriaValue(SqlExpression criteria, string column) {
 			SqlCondition condition = criteria as SqlCondition;
 			if (condition != null) {
 				return condition.GetLogicOp() == SqlLogicalOperator.And ? CriteriaValue(condition.GetLeft(), column) ?? CriteriaValue(condition.GetRight(), column) : null;

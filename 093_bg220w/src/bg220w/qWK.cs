@@ -47,6 +47,12 @@ namespace bg220w
 			}
 			if (OD.CB("Recipients", this.cvp))
 			{
+				string id = TV.CriteriaValue(this.B.GetStatement().GetCriteria(), "Id");
+				if (OD.oW(id))
+				{
+					throw qWC.G("500", "An UPDATE of Recipients takes its Id from the WHERE.");
+				}
+				this.s.nT("recipientid", id);
 				this.s.nT("recipientupdate", "true");
 				this.s.nT("setupurl", "https://api.sendgrid.com/v3/contactdb/recipients");
 			}

@@ -288,7 +288,12 @@ namespace bg220w {
 
 				foreach (Os parameter in this.parameters) {
 					if (OD.CB("last_event_time", parameter.t)) {
-						if (OD.CB(parameter.u, ">=") || OD.CB(parameter.u, ">")) {
+						if (OD.CB(parameter.u, "=")) {
+							XD day = OD.Ce(parameter.Y, null);
+							from = day.FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
+							day.f(1);
+							to = day.FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
+						} else if (OD.CB(parameter.u, ">=") || OD.CB(parameter.u, ">")) {
 							from = OD.Ce(parameter.Y, null).FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
 						} else if (OD.CB(parameter.u, "<=") || OD.CB(parameter.u, "<")) {
 							to = OD.Ce(parameter.Y, null).FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
@@ -366,12 +371,12 @@ namespace bg220w {
 
 			foreach (Os parameter in this.parameters) {
 				if (OD.CB(parameter.t, "list_id") == true) {
-					json.X("/json/" + parameter.t + "[" + listIndex + "]",
+					json.X("/json/list_ids[" + listIndex + "]",
 						"\"" + parameter.Y + "\"", WN<WH>.I);
 
 					listIndex++;
 				} else if (OD.CB(parameter.t, "segment_id") == true) {
-					json.X("/json/" + parameter.t + "[" + segmentIndex + "]",
+					json.X("/json/segment_ids[" + segmentIndex + "]",
 						"\"" + parameter.Y + "\"", WN<WH>.I);
 
 					segmentIndex++;

@@ -139,6 +139,7 @@ namespace bg220w
 			qWe.y.jZ("messages", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "messages/{msg_id}");
+			tableInfo.jZ("TableExceptionMessage", OD.ac("Column `{0}` should be specified in the WHERE clause to SELECT from this table.", "{0}", "MessageId"));
 			qWe.y.jZ("messageevents", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "teammates;teammates/{username}");
@@ -250,6 +251,7 @@ namespace bg220w
 			qWe.y.jZ("nmccontacts", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "asm/groups/{groupid}/suppressions");
+			tableInfo.jZ("TableExceptionMessage", OD.ac("Column `{0}` should be specified in the WHERE clause to SELECT from this table.", "{0}", "GroupId"));
 			qWe.y.jZ("groupsuppressions", tableInfo);
 		}
 	}

@@ -74,7 +74,7 @@ responseParser.P( nextMap );;
 }
 if (context.TB("recipientupdate")>0)
 {
-string id=GetJsonValue(postData,"id");;
+string id=context.Tn("recipientid");;
 if (!OD.oW(id))
 {
 request.GH(context.Tn("setupurl")+"/"+id);;
@@ -334,7 +334,7 @@ nextPageUrl=url + "|" + (rowCount + resultsSoFar);;
 }
 }
 else
-if (OD.CB(tableName,"Messages") || OD.CB(tableName,"MessageEvents"))
+if ((OD.CB(tableName,"Messages") || OD.CB(tableName,"MessageEvents")) && rowCount >= 1000)
 {
 url=b(url , "offset",1000 + resultsSoFar,1000 + resultsSoFar,false);;
 nextPageUrl=url + "|" +	(1000 + resultsSoFar);;

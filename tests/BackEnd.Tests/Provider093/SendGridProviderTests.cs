@@ -149,6 +149,37 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void AnUpdateOrDeleteWhoseKeyEqualitiesDisagreeIsRefusedBeforeAnyRequest()
+        {
+            using (LocalHttpServer server = Server("{\"id\":31}"))
+            {
+                SendGridDataConnection connection = Connect("k3y");
+
+                foreach (string sql in new[] { "UPDATE Alerts SET Percentage = 5 WHERE Id = 31 AND Id = 32", "DELETE FROM Alerts WHERE Id = 31 AND Id = 32" })
+                {
+                    Assert.Equal("An UPDATE or DELETE of Alerts names no row: its WHERE gives Id two values.", Assert.ThrowsAny<Exception>(() => Run(connection, sql)).Message);
+                }
+                Assert.Empty(server.Requests);
+                Assert.Equal(1, Run(connection, "UPDATE Alerts SET Percentage = 5 WHERE Id = 31 AND Id = 31").GetRowsAffected());
+                Assert.Equal("PATCH /v3/alerts/31", Assert.Single(server.Requests).Method + " " + server.Requests[0].PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void AnUpdateOfARecipientPatchesTheOneItsWhereNames()
+        {
+            using (LocalHttpServer server = Server("{\"id\":\"YQ==\",\"email\":\"a@example.com\"}", "{\"persisted_recipients\":[\"YQ==\"]}"))
+            {
+                SendGridDataConnection connection = Connect("k3y", "schema=Legacy");
+
+                Assert.Equal("An UPDATE of Recipients takes its Id from the WHERE.", Assert.ThrowsAny<Exception>(() => Run(connection, "UPDATE Recipients SET FirstName = 'Ann'")).Message);
+                Run(connection, "UPDATE Recipients SET FirstName = 'Ann' WHERE Id = 'YQ=='");
+                Assert.Equal(new[] { "GET /v3/contactdb/recipients/YQ== ", "PATCH /v3/contactdb/recipients [{\"first_name\":\"Ann\",\"email\":\"a@example.com\"}]" },
+                    server.Requests.ConvertAll(request => request.Method + " " + request.PathAndQuery + " " + request.Body));
+            }
+        }
+
+        [Fact]
         public void TheSchemaListsTheScriptTablesAndTheContactsTableWithTheAccountsCustomFields()
         {
             using (LocalHttpServer server = Server("{\"custom_fields\":[{\"id\":\"e1_T\",\"name\":\"favorite_color\",\"field_type\":\"Text\"}],\"reserved_fields\":[]}"))
