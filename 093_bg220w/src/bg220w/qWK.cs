@@ -11,7 +11,7 @@ using Microsoft.VisualBasic;
 namespace bg220w
 {
 	/// <summary>
-	/// Update command. It sends a PATCH (PUT for apikeys) and returns one row of affected-row
+	/// Update command. It sends a PATCH (PUT for apikeys, POST for a schedule's "now") and returns one row of affected-row
 	/// count, plus the id when the response gave one.
 	/// </summary>
 	internal class qWK : qpD, Dl, Yl
@@ -58,7 +58,7 @@ namespace bg220w
 			}
 			this.s.nT("url", url);
 			this.s.nT("postdata", postData);
-			this.s.nT("requesttype", "PATCH");
+			this.s.nT("requesttype", url.EndsWith("/schedules/now") ? "POST" : "PATCH");
 			if (OD.CB(this.cvp, "apikeys"))
 			{
 				this.s.nT("requesttype", "PUT");
