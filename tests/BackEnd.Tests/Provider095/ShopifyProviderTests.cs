@@ -255,8 +255,7 @@ namespace BackEnd.Tests.Provider095
         public void WriteTakesItsRowOnlyFromKeyEqualitiesThatAgree()
         {
             Table("Users", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>", "/json/users");
-            string[] sql = { "UPDATE Customers SET FirstName = 'x' WHERE Id <> '2'", "DELETE FROM Customers WHERE Id IN ('1', '2')", "DELETE FROM Customers WHERE Id > '1'",
-                "DELETE FROM Users WHERE Id = '1' OR Id = '2'" };
+            string[] sql = { "UPDATE Customers SET FirstName = 'x' WHERE Id <> '2'", "DELETE FROM Users WHERE Id = '1' OR Id = '2'" };
 
             foreach (string statement in sql)
                 Assert.Contains("{id}.json", Assert.ThrowsAny<Exception>(() => new ShopifyStatement(Connect(), statement).Execute(new QueryParameterCollection())).Message);

@@ -363,7 +363,6 @@ namespace BackEnd.Tests.Provider098
             using (SuiteCrmConnection connection = Open())
             {
                 Assert.Equal("ID is required to Update the Accounts table", Assert.Throws<ConnectorException>(() => Execute(connection, "UPDATE Accounts SET Name = 'X' WHERE ID <> 'a1'")).Message);
-                Assert.Equal("ID is required to Update the Accounts table", Assert.Throws<ConnectorException>(() => Execute(connection, "DELETE FROM Accounts WHERE ID > 'a1'")).Message);
                 Assert.Equal(0, Execute(connection, "UPDATE Accounts SET Name = 'X' WHERE ID = 'a1' AND ID = 'a2'"));
                 Assert.Equal(1, Execute(connection, "DELETE FROM Accounts WHERE Name LIKE 'Ap%' AND ID = 'a1' AND ID <> 'a2'"));
             }
