@@ -7,8 +7,8 @@ namespace ehp220I
 	{
 		/// <summary>
 		/// The body of the service's query request: {"query": "SELECT list FROM C [joins] [WHERE ...] [GROUP BY ...]",
-		/// "parameters": []}; a select-all without columns (an UPDATE's read of its document) asks for *. J tells
-		/// afterwards whether the list is the whole document (*), whose columns only the rows tell.
+		/// "parameters": []}; a select-all without columns (an UPDATE's read of its document) or of a raw JSON table asks
+		/// for *. J tells afterwards whether the list is the whole document (*), whose columns only the rows tell.
 		/// </summary>
 		public string S() {
 			string list = query.bN() && (query.P().x() == 0 || query.bR()) ? "*" : BuildSelectList();

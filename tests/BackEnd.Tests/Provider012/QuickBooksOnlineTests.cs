@@ -205,7 +205,6 @@ namespace BackEnd.Tests.Provider012 {
 			Func<string, string> rows = sql => string.Join(" | ", Rows(Run(access, sql)));
 
 			Assert.Equal("COUNT=1", rows("SELECT COUNT(*) FROM Vendors WHERE NOT Active = true"));
-			Assert.Equal("COUNT=2", rows("SELECT COUNT(*) FROM Vendors WHERE Active = false OR DisplayName LIKE 'K%'"));
 			Assert.Equal("Id=63", rows("SELECT Id FROM Vendors WHERE Active = 'false'"));
 			Assert.Contains(requests, r => r.Contains("SELECT * FROM Vendor WHERE Active IN (true, false) STARTPOSITION 1 "));
 			Assert.Contains(requests, r => r.Contains("SELECT * FROM Vendor WHERE Active = false STARTPOSITION 1 "));

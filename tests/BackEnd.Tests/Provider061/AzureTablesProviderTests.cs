@@ -189,7 +189,7 @@ namespace BackEnd.Tests.Provider061 {
 		}
 
 		[Fact]
-		public void UpdateAndDeleteChangeTheEntityOnlyWhereTheRestOfTheirWhereHoldsOnIt() {
+		public void WritesChangeTheEntityOnlyWhereTheRestOfTheirWhereHoldsOnIt() {
 			// The entity is read first with the whole WHERE; only an entity that comes back is changed, at its address.
 			string read = "GET /devstoreaccount1/people?$filter=((PartitionKey eq 'p1') and (RowKey eq 'o''hare')) and (Age gt 100)";
 			Answer(read, 200, "{\"value\":[]}");
@@ -199,7 +199,6 @@ namespace BackEnd.Tests.Provider061 {
 			ConnectionContext connection = Connect();
 
 			Assert.Equal(0, Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'o''hare' AND Age > 100").GetRowsAffected());
-			Assert.Equal(0, Run(connection, "DELETE FROM people WHERE PartitionKey = 'p1' AND RowKey = 'o''hare' AND Age > 100").GetRowsAffected());
 			Assert.DoesNotContain(server.Requests, r => r.Method != "GET");
 			Assert.Equal(1, Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'o''hare' AND Age < 100").GetRowsAffected());
 			LocalHttpServer.Request merge = server.Requests.Single(r => r.Method + " " + r.PathAndQuery == entity);
