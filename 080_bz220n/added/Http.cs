@@ -492,7 +492,7 @@ namespace bz220n
 			return root.ToString(indented ? Formatting.Indented : Formatting.None);
 		}
 
-		/// <summary>The value as a JSON token of its kind (Xe); text that is not JSON of that kind stays text.</summary>
+		/// <summary>The value as a JSON token of its kind (Xe), True and False as true and false; text that is not JSON of that kind stays text.</summary>
 		internal static JToken Value(string value, int kind) {
 			if (value == null) {
 				return JValue.CreateNull();

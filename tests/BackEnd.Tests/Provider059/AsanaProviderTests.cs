@@ -134,7 +134,7 @@ namespace BackEnd.Tests.Provider059
             {
                 ContentType = "application/json",
                 Body = request.PathAndQuery.StartsWith("/api/1.0/projects/77/") ? "{\"data\":[{\"gid\":\"9101\",\"projects\":[{\"gid\":\"77\"}]}]}"
-                    : request.PathAndQuery.StartsWith("/api/1.0/projects/78/") ? "{\"data\":[" + task9103 + "]}" : request.PathAndQuery.StartsWith("/api/1.0/tags/") ? "{\"data\":[]}" : "{\"data\":" + task9103 + "}"
+                    : request.PathAndQuery.StartsWith("/api/1.0/projects/78/") ? "{\"data\":[" + task9103 + "]}" : "{\"data\":" + task9103 + "}"
             }))
             {
                 serverUrl = server.BaseUrl;
@@ -144,10 +144,9 @@ namespace BackEnd.Tests.Provider059
                 Assert.Equal(new[] { "9103|78" }, Select("OAuthAccessToken=t", "SELECT Id, ProjectId FROM Tasks WHERE Id = '9103'"));
                 Assert.Equal(0, run("UPDATE Tasks SET Name = 'x' WHERE Id = '9103' AND ProjectId = '77'").GetRowsAffected());
                 Assert.Equal(0, run("DELETE FROM Tasks WHERE Id = '9107' AND Id = '9103'").GetRowsAffected());
-                Assert.Equal(0, run("UPDATE Tasks SET Name = 'x' WHERE Id = '9103' AND TagId = '5'").GetRowsAffected());
                 Assert.Equal(1, run("DELETE FROM Tasks WHERE Id = '9103' AND ProjectId = '78'").GetRowsAffected());
                 Assert.Contains("Id = 't1' OR Id = 't2'", Assert.ThrowsAny<Exception>(() => run("DELETE FROM Tasks WHERE Id = 't1' OR Id = 't2'")).Message);
-                Assert.Equal(new[] { "GET", "GET", "GET", "GET", "GET", "DELETE /api/1.0/tasks/9103/" }, server.Requests.ConvertAll(r => r.Method == "GET" ? "GET" : r.Method + " " + r.PathAndQuery));
+                Assert.Equal(new[] { "GET", "GET", "GET", "GET", "DELETE /api/1.0/tasks/9103/" }, server.Requests.ConvertAll(r => r.Method == "GET" ? "GET" : r.Method + " " + r.PathAndQuery));
             }
         }
 

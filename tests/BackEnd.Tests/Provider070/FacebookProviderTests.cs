@@ -106,7 +106,7 @@ namespace BackEnd.Tests.Provider070
             using (GraphService service = new GraphService())
             {
                 service.Answer(200, "{\"id\":\"1_2\"}");
-                List<object[]> rows = Run(Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false;Target=me"), "INSERT INTO Posts (Message) VALUES ('hi there')");
+                List<object[]> rows = Run(Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false"), "INSERT INTO Posts (Target, Message) VALUES ('me', 'hi there')");
 
                 Assert.Equal("POST /v11.0/me/feed/?&access_token=t0k message=hi%20there", Assert.Single(service.Requests));
                 Assert.Equal("1_2", Assert.Single(rows)[0]);

@@ -117,7 +117,7 @@ namespace BackEnd.Tests.Provider080
 
         /// <summary>
         /// The sales rules as the store keeps them (is_active 0 or 1, as its database column) and answers them (is_active a
-        /// flag): the search applies every filter group (AND) of filters (OR) to the stored values as text (eq or neq),
+        /// flag): the search applies every filter group (AND) of filters (OR) to the stored values as text (eq),
         /// and pages; one rule by id is read or changed (PUT: is_active a flag or text, as PHP casts it).
         /// </summary>
         private static LocalHttpServer.Reply Rules(Dictionary<string, JObject> rules, string method, string id, string query, string body)
@@ -158,7 +158,6 @@ namespace BackEnd.Tests.Provider080
             switch (criteria[filter + "[condition_type]"])
             {
                 case "eq": return equal;
-                case "neq": return stored != null && stored.Type != JTokenType.Null && !equal;
                 default: throw new InvalidOperationException("condition " + criteria[filter + "[condition_type]"]);
             }
         }
