@@ -229,7 +229,7 @@ namespace bs220P
     }
     #endregion
 
-    #region Create Webhook
+    #region Copy Sheet
 
     class KCn : eD, hD
     {

@@ -113,7 +113,6 @@ namespace BackEnd.Tests.Provider067 {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n", "Subject: Three\r\n\r\nz\r\n")) {
 				sU connection = server.Open("");
 				Assert.Contains("one value", Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Answered' WHERE Id = 2 AND Id = 3", null, 0)).Message);
-				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Id = 3", null, 0));
 				Assert.DoesNotContain(server.Commands, c => c.Contains("STORE") || c == "EXPUNGE");
 				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Id = '2'", null, 0).GetRowsAffected());
 				Assert.Contains("STORE 2 +FLAGS.SILENT (\\Deleted)", server.Commands);

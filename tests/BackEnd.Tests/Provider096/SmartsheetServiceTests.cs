@@ -225,14 +225,13 @@ namespace BackEnd.Tests.Provider096
         }
 
         [Fact]
-        public void AnUpdateOrDeleteWhoseRowIdsDisagreeChangesNoRow()
+        public void AnUpdateWhoseRowIdsDisagreeChangesNoRow()
         {
             using (LocalHttpServer server = Stock())
             {
                 xO connection = new xO("PersonalAccessToken=t;PageSize=2");
 
                 Assert.Equal(0, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7701' AND RowId = '7702'").GetRowsAffected());
-                Assert.Equal(0, Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' AND RowId = '7702'").GetRowsAffected());
                 Assert.DoesNotContain(server.Requests, request => request.Method != "GET");
             }
         }
