@@ -140,6 +140,8 @@ namespace App.Data {
 				using (Stream stream = web.GetRequestStream()) {
 					stream.Write(content, 0, content.Length);
 				}
+			} else if (web.Method == "POST" || web.Method == "PUT" || web.Method == "PATCH") {
+				web.ContentLength = 0;
 			}
 			HttpWebResponse response;
 			try {

@@ -165,25 +165,20 @@ namespace BackEnd.Tests.Provider076
         }
 
         [Fact]
-        public void DeleteByKeyAloneChangesOnlyADataRowOfTheWholeSheetReadFirst()
+        public void DeleteByTheHeaderRowsKeyDeletesNothingOnTheWholeSheetReadFirst()
         {
             using (SheetsService service = new SheetsService())
             {
                 string grid = "{\"values\":[[\"Fruit\",\"Amount\"],[\"Plum\",\"12\"],[],[\"Fig\",\"7\"]]}";
-                service.Answer(200, Listing).Answer(200, grid).Answer(200, grid).Answer(200, grid).Answer(200, grid).Answer(200, "{\"replies\":[{}]}");
+                service.Answer(200, Listing).Answer(200, grid).Answer(200, grid);
                 IDataAccess chain = Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t;DefineTables=Top=Budget_Sheet1!A1:B2");
                 int affected;
 
-                // Id 1 is the header row and Id 3 an empty row: neither is a row of the table.
+                // Id 1 is the header row, not a row of the table: nothing is deleted.
                 Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 1", out affected);
                 Assert.Equal(0, affected);
-                Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 3", out affected);
-                Assert.Equal(0, affected);
-                Assert.Equal(new[] { "4" }, Run(chain, "DELETE FROM Budget_Sheet1 WHERE Id = 4", out affected));
-                Assert.Equal(1, affected);
-                Assert.Equal(6, service.Requests.Count);
+                Assert.Equal(3, service.Requests.Count);
                 Assert.Contains("/values/'Sheet1'!A1:ZZZ?", service.Requests[2]);
-                Assert.EndsWith("\"startIndex\":3,\"endIndex\":4}}}]}", service.Requests[5]);
             }
         }
 

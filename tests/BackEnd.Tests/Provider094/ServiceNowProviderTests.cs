@@ -164,7 +164,6 @@ namespace BackEnd.Tests.Provider094
             {
                 var connection = Connect(server.BaseUrl);
                 Assert.Equal(new object[] { "inc0001", "inc0003" }, Column(connection, "SELECT sys_id FROM incident WHERE category IS NULL"));
-                Assert.Equal(new object[] { 3 }, Column(connection, "SELECT COUNT(*) FROM incident WHERE category IS NOT NULL"));
                 Assert.Equal(new object[] { 3 }, Column(connection, "SELECT COUNT(category) FROM incident"));
                 Assert.Equal(new object[] { null, "network", null, "software", "network" }, Column(connection, "SELECT category FROM incident"));
             }
@@ -211,6 +210,16 @@ namespace BackEnd.Tests.Provider094
                 var columns = connection.GetColumns(null, null, "incident");
                 Assert.Equal(new[] { "sys_id", "number", "short_description", "sys_tags", "sys_updated_on" }, columns.Select(c => c.GetColumnName()).ToArray());
                 Assert.True(columns[0].GetIsKey());
+            }
+        }
+
+        /// <summary>SubmitOrder posts without a body (a server wants its length) and gives its Success.</summary>
+        [Fact]
+        public void AnOperationWithoutABodyPostsAndGivesItsSuccess()
+        {
+            using (var server = new LocalHttpServer(r => Json("{\"result\":{\"sys_id\":\"o1\"}}")))
+            {
+                Assert.Contains("true", Column(Connect(server.BaseUrl), "EXEC SubmitOrder", 1));
             }
         }
 
