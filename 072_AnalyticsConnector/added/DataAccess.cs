@@ -121,15 +121,20 @@ namespace AnalyticsConnector {
       if (script.Operation == null) {
         throw new ApiException("500", "The script of table " + table + " calls no operation of the provider.");
       }
-      // An input (a pseudo or internal column: the date range, the property) is taken only from an "=" every row meets.
+      // An input (a pseudo or internal column: the date range, the property) is taken only from an "=" every row meets;
+      // a second "=" on StartDate and on EndDate gives a second date range (its rows hold its dates).
       Predicate<string> isInput = name => Array.Exists(script.Columns, c => ConnectionStringParser2.yi(c.GetColumnName(), name)
         && (ConnectionStringParser2.Z(c.GetExtraInfo(AnalyticsTableBase.Y), false) || ConnectionStringParser2.Z(c.GetExtraInfo("IsPseudoColumn"), false)));
       SqlConditionNode where = parser.GetSelect().GetCriteria();
-      HashSet<string> taken = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-      SqlConditionNode rest = where == null ? null : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && isInput(((SqlColumn)c.GetLeft()).GetColumnName()) && taken.Add(((SqlColumn)c.GetLeft()).GetColumnName()));
+      HashSet<string> taken = new HashSet<string>(StringComparer.OrdinalIgnoreCase), second = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+      SqlConditionNode rest = where == null ? null : RowFilter.Without(where, c => {
+        string name = c.GetLeft() is SqlColumn ? ((SqlColumn)c.GetLeft()).GetColumnName() : null;
+        return c.GetOperator() == ComparisonType.EQUAL && name != null && isInput(name)
+          && (taken.Add(name) || (ConnectionStringParser2.yi(name, "StartDate") || ConnectionStringParser2.yi(name, "EndDate")) && second.Add(name));
+      });
       string refused = rest == null ? null : GaQueryBuilder.NamedColumns(rest, null).Find(isInput);
-      if (refused != null) {
-        throw new ApiException("500", "The input " + refused + " is taken only from one '=' that every row meets; the statement's other condition on it is not supported.");
+      if (refused != null || second.Count == 1) {
+        throw new ApiException("500", "The input " + (refused ?? System.Linq.Enumerable.First(second)) + " is taken only from one '=' that every row meets (two on StartDate and two on EndDate give two date ranges); the statement's other condition on it is not supported.");
       }
       JsonRecord baseInput = connection.Properties();
       foreach (KeyValuePair<string, string> set in script.Sets) {

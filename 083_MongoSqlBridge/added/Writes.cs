@@ -212,7 +212,7 @@ namespace MongoSqlBridge {
 				if (formula.IsDistinct()) {
 					throw new UnsupportedException("The aggregate " + function + "(DISTINCT ...) can't be sent to MongoDB.");
 				}
-				if ((function == "COUNT" || function == "COUNT_BIG") && argument is SqlWildcardColumn) {
+				if ((function == "COUNT" || function == "COUNT_BIG") && (argument is SqlWildcardColumn || !(argument is SqlColumn))) {
 					writer.StartElement("$sum", 16);
 					writer.WriteValue(1);
 				} else if (function == "COUNT" || function == "COUNT_BIG") {

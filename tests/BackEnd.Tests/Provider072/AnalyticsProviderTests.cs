@@ -136,7 +136,7 @@ namespace BackEnd.Tests.Provider072
         }
 
         [Fact]
-        public void AConditionOnADimensionNotSelectedIsSentWholeAndAnInputIsTakenOnlyFromAnEquality()
+        public void AConditionOnADimensionNotSelectedIsSentWholeAndAnInputIsTakenOnlyFromEqualities()
         {
             using (AnalyticsService service = new AnalyticsService())
             using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
@@ -157,6 +157,13 @@ namespace BackEnd.Tests.Provider072
                 Assert.Contains("StartDate is taken only from one '='", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE StartDate > '2026-12-11'")).Message);
                 Assert.Contains("StartDate is taken only from one '='", Assert.ThrowsAny<Exception>(() => Run(connection, "SELECT city, sessions FROM Traffic WHERE StartDate = '2026-12-01' AND StartDate = '2026-12-05'")).Message);
                 Assert.Equal(3, service.Requests.Count);
+                // Two "=" on StartDate and on EndDate give two date ranges; the service names each row's by the range's name.
+                service.Answer(200, "{\"dimensionHeaders\":[{\"name\":\"city\"},{\"name\":\"dateRange\"}],\"metricHeaders\":[{\"name\":\"sessions\",\"type\":\"TYPE_INTEGER\"}],"
+                    + "\"rows\":[{\"dimensionValues\":[{\"value\":\"Izmir\"},{\"value\":\"0\"}],\"metricValues\":[{\"value\":\"12\"}]},"
+                    + "{\"dimensionValues\":[{\"value\":\"Izmir\"},{\"value\":\"1\"}],\"metricValues\":[{\"value\":\"30\"}]}],\"rowCount\":2}");
+                Assert.Equal(new[] { new object[] { "Izmir", 12, "2026-11-01", "2026-11-30" }, new object[] { "Izmir", 30, "2026-12-01", "2026-12-31" } }, Run(connection,
+                    "SELECT city, sessions, StartDate, EndDate FROM Traffic WHERE StartDate = '2026-11-01' AND EndDate = '2026-11-30' AND StartDate = '2026-12-01' AND EndDate = '2026-12-31'"));
+                Assert.Contains("\"dateRanges\":[{\"startDate\":\"2026-11-01\",\"endDate\":\"2026-11-30\",\"name\":\"0\"},{\"startDate\":\"2026-12-01\",\"endDate\":\"2026-12-31\",\"name\":\"1\"}]", service.Requests[3]);
             }
         }
 

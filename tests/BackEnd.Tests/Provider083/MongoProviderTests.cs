@@ -232,6 +232,7 @@ namespace BackEnd.Tests.Provider083 {
 					server.Answers["aggregate"] = new Doc().Add("cursor", new Doc().Add("firstBatch", new object[] { new Doc().Add("_id", null).Add("COUNT", 1) }).Add("id", 0L).Add("ns", "test.orders")).Add("ok", 1.0);
 					Assert.Equal("1 ", run("SELECT COUNT(zone) FROM orders"));
 					Assert.Contains("$cond\0", Encoding.UTF8.GetString(server.Requests.Last()));
+					Assert.Equal("1 ", run("SELECT COUNT(1) FROM orders"));
 				} finally {
 					provider.Disconnect();
 				}
