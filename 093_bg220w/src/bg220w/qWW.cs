@@ -56,7 +56,7 @@ namespace bg220w {
 				EvdeFen.Sql.ColumnInfo columnInfo = null;
 
 				foreach (EvdeFen.Sql.ColumnInfo candidate in cursor.ju()) {
-					if (OD.CB(candidate.GetColumnName(), column.GetAlias())) {
+					if (OD.CB(candidate.GetColumnName(), column.GetColumnName())) {
 						columnInfo = candidate;
 						break;
 					}
@@ -66,10 +66,10 @@ namespace bg220w {
 					&& OD.CB(columnInfo.GetExtraInfo("other:inserturlparam"), "true")) {
 
 					string urlName = OD.oW(columnInfo.GetExtraInfo("other:urlname"))
-						? column.GetAlias() : columnInfo.GetExtraInfo("other:urlname");
+						? column.GetColumnName() : columnInfo.GetExtraInfo("other:urlname");
 
 					try {
-						this.parameters.Add(new Os(urlName, (string) column.GetValueExpr().Evaluate().GetOriginalValue()));
+						this.parameters.Add(new Os(urlName, column.GetValueExpr().Evaluate().GetValueAsString(null)));
 					} catch (Exception) {
 					}
 				}

@@ -213,6 +213,18 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void AnInsertPutsItsAddressColumnsValueIntoTheAddress()
+        {
+            using (LocalHttpServer server = Server("{\"id\":1234,\"send_at\":1700000000,\"status\":\"Scheduled\"}"))
+            {
+                Assert.Equal(1, Run(Connect("k3y", "schema=Legacy"), "INSERT INTO Schedules (MarketingCampaignId, SendAt) VALUES (1234, '2023-11-14 22:13:20')").GetRowsAffected());
+
+                LocalHttpServer.Request request = Assert.Single(server.Requests);
+                Assert.Equal("POST /v3/campaigns/1234/schedules", request.Method + " " + request.PathAndQuery);
+            }
+        }
+
+        [Fact]
         public void TheNextPageIsAskedForAtTheAddressTheAnswerGives()
         {
             using (LocalHttpServer server = Server(
