@@ -201,7 +201,8 @@ namespace bp220M
 
     /// <summary>
     /// Reads an XML (SOAP) response into rows: each element at one of the repeat paths (local names from the root,
-    /// "/Envelope/Body/..."), its descendants' texts under their paths in lower case joined with "_", handed one by
+    /// "/Envelope/Body/..."), its descendants' texts under their paths in lower case joined with "_", its own attributes
+    /// under "_@name" and, where it has no child elements, its own text under "_" (a Balance row), handed one by
     /// one to the callback as the context's current item.
     /// </summary>
     internal sealed class el
@@ -261,6 +262,7 @@ namespace bp220M
             {
                 if (!Ad.su(repeat.TrimEnd('/'), path)) continue;
                 mws row = new mws();
+                foreach (XmlAttribute attribute in element.Attributes) row.mH("_@" + attribute.LocalName.ToLowerInvariant(), attribute.Value);
                 Read(element, "", row);
                 context.HJ(row);
                 callback.B(context);
@@ -283,7 +285,7 @@ namespace bp220M
                     Read((XmlElement)child, prefix + child.LocalName.ToLowerInvariant() + "_", row);
                 }
             }
-            if (leaf && prefix.Length > 0) row.mH(prefix.TrimEnd('_'), element.InnerText);
+            if (leaf) row.mH(prefix.Length > 0 ? prefix.TrimEnd('_') : "_", element.InnerText);
         }
     }
 }

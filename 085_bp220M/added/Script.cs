@@ -428,11 +428,12 @@ namespace bp220M
 
         /// <summary>
         /// The classic (SOAP) request for the table: TransactionSearch, or GetTransactionDetails for TransactionDetails,
-        /// with the credentials (User, Password, Signature) and the parameters as elements.
+        /// with the credentials (User, Password, Signature) and the parameters as elements; GetBalance for Balance,
+        /// which takes no parameters and asks for every currency's balance.
         /// </summary>
         protected string w(mxI context, vbm<Imm.oB> parameters, string table)
         {
-            string method = Ad.su(table, "TransactionDetails") ? "GetTransactionDetails" : "TransactionSearch";
+            string method = Ad.su(table, "TransactionDetails") ? "GetTransactionDetails" : Ad.su(table, "Balance") ? "GetBalance" : "TransactionSearch";
             StringBuilder body = new StringBuilder();
             body.Append("<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:urn=\"urn:ebay:api:PayPalAPI\" xmlns:ebl=\"urn:ebay:apis:eBLBaseComponents\">");
             body.Append("<soapenv:Header><urn:RequesterCredentials><ebl:Credentials>");
@@ -441,7 +442,8 @@ namespace bp220M
             body.Append("<ebl:Signature>").Append(SecurityElement.Escape(a.HF("signature") ?? "")).Append("</ebl:Signature>");
             body.Append("</ebl:Credentials></urn:RequesterCredentials></soapenv:Header><soapenv:Body>");
             body.Append("<urn:").Append(method).Append("Req><urn:").Append(method).Append("Request><ebl:Version>124.0</ebl:Version>");
-            foreach (Imm.oB parameter in parameters)
+            if (method == "GetBalance") body.Append("<urn:ReturnAllCurrencies>1</urn:ReturnAllCurrencies>");
+            else foreach (Imm.oB parameter in parameters)
                 body.Append("<urn:").Append(parameter.G).Append('>').Append(SecurityElement.Escape(parameter.T)).Append("</urn:").Append(parameter.G).Append('>');
             body.Append("</urn:").Append(method).Append("Request></urn:").Append(method).Append("Req></soapenv:Body></soapenv:Envelope>");
             return body.ToString();

@@ -219,6 +219,23 @@ namespace BackEnd.Tests.Provider085
         }
 
         [Fact]
+        public void Select_SoapBalance_GivesOneTypedRowPerCurrency()
+        {
+            Func<string, string, string> holding = (currency, amount) => "<ns:BalanceHoldings xsi:type=\"cc:BasicAmountType\" currencyID=\"" + currency + "\">" + amount + "</ns:BalanceHoldings>";
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml",
+                Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:ns=\"urn:ebay:api:PayPalAPI\" xmlns:cc=\"urn:ebay:apis:CoreComponentTypes\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><SOAP-ENV:Body><ns:GetBalanceResponse><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Success</Ack>"
+                    + "<ns:Balance currencyID=\"USD\">12.50</ns:Balance>" + holding("USD", "12.50") + holding("EUR", "3.25") + holding("GBP", "0.75") + "</ns:GetBalanceResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
+            {
+                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+
+                Assert.Equal(new[] { new object[] { "USD", 12.5d }, new object[] { "EUR", 3.25d }, new object[] { "GBP", 0.75d } }, Values(connection, "SELECT * FROM Balance"));
+                Assert.Contains("<urn:GetBalanceRequest><ebl:Version>124.0</ebl:Version><urn:ReturnAllCurrencies>1</urn:ReturnAllCurrencies></urn:GetBalanceRequest>", server.Requests.Last().Body);
+                Assert.Equal(new[] { new object[] { "GBP" }, new object[] { "EUR" } }, Values(connection, "SELECT CurrencyID AS C FROM Balance WHERE Balance < 5 OR CurrencyID = 'X' ORDER BY Balance LIMIT 2"));
+                Assert.Equal(new[] { new object[] { 2 } }, Values(connection, "SELECT COUNT(*) FROM Balance WHERE CurrencyID IN ('EUR', 'GBP')"));
+            }
+        }
+
+        [Fact]
         public void Select_WithoutTheKeyItsPathNeeds_IsRefused()
         {
             sT connection = new sT("BaseURL=http://localhost:1/;OAuthAccessToken=T");
