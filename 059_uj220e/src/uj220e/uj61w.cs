@@ -479,9 +479,10 @@ namespace uj220e
 				{
 					string fieldName;
 					// A column needs an "other:insert" or "other:update" mapping for this
-					// operation. Any operation other than "insert" is reported as "updated" in the
-					// message.
-					if (uQ.Qk(fieldName = cell.d().GetExtraInfo("other:" + operation)))
+					// operation (SubTasks' definition gives insert names only, which its update, the
+					// task's PUT, sends too). Any operation other than "insert" is reported as
+					// "updated" in the message.
+					if (uQ.Qk(fieldName = cell.d().GetExtraInfo("other:" + operation)) && (!uQ.uA(cmr, "subtasks") || uQ.Qk(fieldName = cell.d().GetExtraInfo("other:insert"))))
 					{
 						throw KRi.A("400", "The column [{0}] could not be {1}.", new object[] {cell.E(), uQ.uA(operation, "insert") ? "inserted" : "updated"});
 					}

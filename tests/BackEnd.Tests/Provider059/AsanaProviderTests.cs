@@ -151,6 +151,27 @@ namespace BackEnd.Tests.Provider059
         }
 
         [Fact]
+        public void SubTasksUpdateSendsTheTasksPutOnlyForTheRowItsWholeWhereNames()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
+            {
+                ContentType = "application/json",
+                Body = request.PathAndQuery.StartsWith("/api/1.0/tasks/p1/subtasks") ? "{\"data\":[{\"gid\":\"s2\",\"name\":\"Sub\"},{\"gid\":\"s3\",\"name\":\"Other\"}]}"
+                    : request.PathAndQuery.StartsWith("/api/1.0/tasks/p2/subtasks") ? "{\"data\":[]}" : "{\"data\":{\"gid\":\"s2\",\"name\":\"x\"}}"
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                Func<string, IResultSet> run = sql => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
+
+                Assert.Equal(1, run("UPDATE SubTasks SET Name = 'x', Completed = true WHERE ParentTaskId = 'p1' AND Id = 's2'").GetRowsAffected());
+                Assert.Equal(0, run("UPDATE SubTasks SET Name = 'x' WHERE ParentTaskId = 'p2' AND Id = 's2'").GetRowsAffected());
+                Assert.Equal(0, run("UPDATE SubTasks SET Name = 'x' WHERE ParentTaskId = 'p1' AND Id = 's2' AND Name = 'Other'").GetRowsAffected());
+                Assert.Equal(new[] { "GET", "PUT /api/1.0/tasks/s2/ {\"data\":{\"name\":\"x\",\"completed\":true}}", "GET", "GET" }, server.Requests.ConvertAll(r => r.Method == "GET" ? "GET" : r.Method + " " + r.PathAndQuery + " " + r.Body));
+            }
+        }
+
+        [Fact]
         public void MembershipWritesSendTheParentAndTheMemberTheStatementGives()
         {
             using (LocalHttpServer server = Server(200, "{\"data\":[{\"gid\":\"m1\",\"user\":{\"gid\":\"u1\"},\"project\":{\"gid\":\"p1\"}}]}"))
