@@ -336,9 +336,9 @@ namespace dlo220J {
 			});
 		}
 
-		/// <summary>The UIDs of the messages (Id) the mailbox holds.</summary>
+		/// <summary>The UIDs of the messages (Id) the mailbox holds; all of them when no Id is given (no WHERE).</summary>
 		private IList<UniqueId> Found(IMailFolder folder) {
-			IList<UniqueId> uids = Uids(folder, request.Ba("Id"));
+			IList<UniqueId> uids = OD.jB(request.Ba("Id")) ? folder.Search(SearchQuery.All) : Uids(folder, request.Ba("Id"));
 			return uids.Count > 0 && OD.Lg(request.Ba("uidmode"), false) ? folder.Search(SearchQuery.Uids(uids)) : uids;
 		}
 

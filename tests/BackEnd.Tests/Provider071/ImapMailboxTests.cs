@@ -65,14 +65,14 @@ namespace BackEnd.Tests.Provider071
             "\"Tue, 04 Feb 2025 09:30:00 +0000\" \"Hazel order\"", "\"Tue, 04 Feb 2025 12:00:00 +0000\" \"Hazel\"", "\"Wed, 05 Feb 2025 08:00:00 +0000\" \"Walnut\""
         };
 
-        /// <summary>Answers as Answer does, with INBOX holding three messages (UIDs 1-3) that every search gives.</summary>
+        /// <summary>Answers as Answer does, with INBOX holding three messages (UIDs 1-3) that every search gives, for reading or writing.</summary>
         private static bool AnswerWithThreeMessages(string line, StreamWriter writer)
         {
             string tag = line.Substring(0, line.IndexOf(' '));
             string command = line.Substring(tag.Length + 1);
-            if (command.StartsWith("EXAMINE", StringComparison.Ordinal))
+            if (command.StartsWith("EXAMINE", StringComparison.Ordinal) || command.StartsWith("SELECT", StringComparison.Ordinal))
             {
-                writer.WriteLine("* 3 EXISTS\r\n* OK [UIDVALIDITY 1] valid\r\n" + tag + " OK [READ-ONLY] done");
+                writer.WriteLine("* 3 EXISTS\r\n* OK [UIDVALIDITY 1] valid\r\n" + tag + " OK [READ-" + (command[0] == 'S' ? "WRITE" : "ONLY") + "] done");
                 return true;
             }
             if (command.StartsWith("UID SEARCH", StringComparison.Ordinal))
@@ -179,6 +179,21 @@ namespace BackEnd.Tests.Provider071
                 Assert.Equal(1, deleted.GetRowsAffected());
                 Assert.Contains(server.Lines, line => line.EndsWith(" UID STORE 7 +FLAGS.SILENT (\\Deleted)", StringComparison.Ordinal));
                 Assert.Contains(server.Lines, line => line.EndsWith(" UID EXPUNGE 7", StringComparison.Ordinal));
+            }
+        }
+
+        [Fact]
+        public void AnUpdateWithoutAWhereSetsTheFlagsOfEveryMessageAndReportsARowForEach()
+        {
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", AnswerWithThreeMessages))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                IResultSet updated = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Flags = 'Seen'"), 0)), null, 0);
+
+                Assert.Equal(3, updated.GetRowsAffected());
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID STORE 1:3 FLAGS.SILENT (\\Seen)", StringComparison.Ordinal));
+                Assert.Contains("the Id of the mail item to delete", Assert.Throws<SY>(() => Rows(chain, "DELETE FROM INBOX")).Message);
             }
         }
 
