@@ -9,8 +9,8 @@ namespace rto220B {
 	/// The bottom layer of the provider's data-access chain (dYB.H): a statement runs through the part of its table's
 	/// script for its method (SELECT: GET, INSERT: POST, UPDATE: MERGE, DELETE: DELETE; EXEC: the procedure's script),
 	/// which runs the provider's operations (dYB.l). A SELECT reads page after page while its rows name a next page
-	/// ("rows@next"; a cursor of 0 is the last page), once for each value of an OR or IN over a key, input or filterable column, and
-	/// its rows pass the engine's row filter (without the AND-joined =/IN on inputs, which were sent). A DELETE whose
+	/// ("rows@next"; a cursor of 0 is the last page), once for each value of an OR or IN over a key, input or filterable column (or
+	/// over several such columns: each side's rows once), and its rows pass the engine's row filter (without the AND-joined =/IN on inputs, which were sent). A DELETE whose
 	/// WHERE is more than its key's values deletes the keys of the rows that SELECT gives. Tables, columns and
 	/// procedures come from the connection; the connection test runs the Sys_Connect script.
 	/// </summary>
@@ -108,8 +108,9 @@ namespace rto220B {
 
 		/// <summary>
 		/// The rows of a SELECT, page after page (up to its OFFSET and LIMIT where it has no WHERE or ORDER BY), once for
-		/// each value of an OR or IN over a key, input or filterable column that every row must meet (the value is the input, and a
-		/// row lacking the column holds it).
+		/// each value of an OR or IN over a key, input or filterable column that every row must meet, or of each side of an OR
+		/// across such columns (the value is the input, and a row lacking the column holds it; a row that another
+		/// column's read gave already is given once).
 		/// </summary>
 		private List<dSB> Select(string table, SqlParser query) {
 			SqlQueryStatement select = query.GetSelect();
@@ -117,7 +118,12 @@ namespace rto220B {
 			int limit = select.GetLimit();
 			List<dSB> rows = new List<dSB>();
 			string name = null;
-			foreach(string value in Each(select.GetCriteria(), Scripts.Columns(table, true), ref name) ?? new List<string> { null }) {
+			List<string> names = new List<string>();
+			ColumnInfo key = Array.Find(Scripts.Columns(table, false), c => c.GetIsKey());
+			Dictionary<string, string> readBy = new Dictionary<string, string>();
+			int index = 0;
+			foreach(string value in Each(select.GetCriteria(), Scripts.Columns(table, true), names, 2, Each(select.GetCriteria(), Scripts.Columns(table, true), new List<string>(), 1, true) != null) ?? new List<string> { null }) {
+				name = names.Count > 0 ? names[index++] : null;
 				ZV state = new ZV();
 				dSB input = new dSO();
 				if(name != null) {
@@ -132,9 +138,16 @@ namespace rto220B {
 						// No row has the key or user the request names: none.
 					}
 					foreach(dSB row in page) {
+						string by;
+						if(name != null && key != null && readBy.TryGetValue(row.WA(key.GetColumnName()) ?? "", out by) && !GO.vs(by, name)) {
+							continue;
+						}
 						if(name == null || row.Wc(name) == 0 || GO.vs(row.WA(name), value)) {
 							if(name != null && row.Wc(name) == 0) {
 								row.Jo(name, value);
+							}
+							if(name != null && key != null && !GO.lk(row.WA(key.GetColumnName())) && !readBy.ContainsKey(row.WA(key.GetColumnName()))) {
+								readBy[row.WA(key.GetColumnName())] = name;
 							}
 							rows.Add(row);
 						}
@@ -173,23 +186,42 @@ namespace rto220B {
 			}
 		}
 
-		/// <summary>The values of an OR of equalities or an IN over a key, input or filterable column that every row meets (through ANDs), else null.</summary>
-		private static List<string> Each(SqlConditionNode condition, ColumnInfo[] columns, ref string name) {
+		/// <summary>
+		/// The values (at least the least given) of an OR of equalities or an IN over a key, input or filterable column that
+		/// every row meets (through ANDs), or of an OR whose every side names rows so, with each value's column in names;
+		/// else null. An OR of which one side names rows and another does not is refused unless such an = (named) names
+		/// the rows read, since the table's default rows would miss the side's.
+		/// </summary>
+		private static List<string> Each(SqlConditionNode condition, ColumnInfo[] columns, List<string> names, int least, bool named) {
 			SqlCondition pair = condition as SqlCondition;
 			if(pair != null && pair.GetLogicOp() == SqlLogicalOperator.And) {
-				return Each(pair.GetLeft() as SqlConditionNode, columns, ref name) ?? Each(pair.GetRight() as SqlConditionNode, columns, ref name);
+				return Each(pair.GetLeft() as SqlConditionNode, columns, names, least, named) ?? Each(pair.GetRight() as SqlConditionNode, columns, names, least, named);
 			}
 			List<string> values = new List<string>();
 			string column = null;
-			if(condition == null || !Equalities(condition, values, ref column) || values.Count < 2) {
+			bool taken = condition != null && Equalities(condition, values, ref column);
+			if(!taken && pair != null && pair.GetLogicOp() == SqlLogicalOperator.Or) {
+				List<string> sides = new List<string>();
+				List<string> left = Each(pair.GetLeft() as SqlConditionNode, columns, sides, 1, named), right = Each(pair.GetRight() as SqlConditionNode, columns, sides, 1, named);
+				if(left != null && right != null) {
+					names.AddRange(sides);
+					left.AddRange(right);
+					return left;
+				}
+				if((left != null || right != null) && !named) {
+					throw new TB("500", "An OR between a condition that names rows by a key or lookup column and one that does not is not supported: the rows the table lists by default would miss the rows the first names.");
+				}
 				return null;
 			}
-			Takes(columns, column, ComparisonType.IN);
+			if(!taken || values.Count < least) {
+				return null;
+			}
+			Takes(columns, column, values.Count > 1 ? ComparisonType.IN : ComparisonType.EQUAL);
 			if(!Array.Exists(columns, c => GO.vs(c.GetColumnName(), column)
 				&& (c.GetIsKey() || GO.vx(c.GetExtraInfo("IsPseudoColumn"), false) || GO.vx(c.GetExtraInfo("other:reflectvalue"), false) || GO.vx(c.GetExtraInfo("other:filterable"), false)))) {
 				return null;
 			}
-			name = column;
+			names.AddRange(values.ConvertAll(value => column));
 			return values;
 		}
 

@@ -312,6 +312,29 @@ namespace BackEnd.Tests.Provider100
             Assert.DoesNotContain(Requests(), r => r.Contains("screen_name=twitter") || r.Contains("home_timeline") || r.Contains("friends/ids.json?count=5000&screen_name"));
         }
 
+        [Fact]
+        public void AnOrAcrossKeyAndLookupColumnsReadsEachSidesRowsOnce()
+        {
+            foreach (string user in new[] { "9001|mkeel|Mara Keel", "9004|lhull|L Hull" })
+            {
+                string[] parts = user.Split('|');
+                string json = "[{\"id\":" + parts[0] + ",\"id_str\":\"" + parts[0] + "\",\"screen_name\":\"" + parts[1] + "\",\"name\":\"" + parts[2] + "\"}]";
+                Answer("GET " + Api + "users/lookup.json?screen_name=" + parts[1] + "&include_entities=false", json);
+                Answer("GET " + Api + "users/lookup.json?user_id=" + parts[0] + "&include_entities=false", json);
+            }
+            Answer("GET " + Api + "statuses/user_timeline.json?screen_name=tidewatch&tweet_mode=extended&count=200", "[{\"id\":8901,\"id_str\":\"8901\",\"user\":{\"screen_name\":\"tidewatch\"}}]");
+            Answer("GET " + Api + "statuses/user_timeline.json?screen_name=tidewatch&max_id=8900&tweet_mode=extended&count=200", "[]");
+            Answer("GET " + Api + "statuses/show/8903.json?trim_user=false&include_entities=false&tweet_mode=extended", "{\"id\":8903,\"id_str\":\"8903\",\"user\":{\"screen_name\":\"quayside_ops\"}}");
+            const string Credential = Credentials + "t11";
+
+            Assert.Equal(new[] { "9001|Mara Keel", "9004|L Hull" }, Run(Credential, "SELECT ID, Name FROM Users WHERE Screen_Name = 'mkeel' OR ID = '9004'"));
+            Assert.Equal(new[] { "9001|Mara Keel" }, Run(Credential, "SELECT ID, Name FROM Users WHERE Screen_Name = 'mkeel' OR ID = '9001'"));
+            Assert.Equal(new[] { "8901|tidewatch", "8903|quayside_ops" }, Run(Credential, "SELECT ID, From_User_Screen_Name FROM Tweets WHERE From_User_Screen_Name = 'tidewatch' OR ID = '8903'"));
+            Assert.StartsWith("An OR between a condition that names rows by a key or lookup column and one that does not is not supported",
+                Assert.ThrowsAny<Exception>(() => Run(Credential, "SELECT ID FROM Users WHERE Screen_Name = 'mkeel' OR Name = 'L Hull'")).Message);
+            Assert.DoesNotContain(Requests(), r => r.Contains("screen_name=twitter") || r.Contains("home_timeline"));
+        }
+
         private sealed class ToLocalServer : IWebRequestCreate
         {
             public WebRequest Create(Uri uri)
