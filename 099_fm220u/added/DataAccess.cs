@@ -8,7 +8,7 @@ namespace fm220u {
 	/// operation (which refuses other statements) page by page, and answers the schema calls and the connection test
 	/// through the connection's operations. A SELECT's WHERE (but on inputs) is applied to the rows that come back by
 	/// the engine's RowFilter, with what the part's evaluation (NNa) finds the request does not take, its LIMIT and
-	/// column list.
+	/// column list; a list's rows first get the columns only their record's detail read gives where it reads them.
 	/// </summary>
 	internal sealed class SurveyMonkeyDataAccess : ProxyIDataAccess {
 		private readonly Li connection;
@@ -53,6 +53,9 @@ namespace fm220u {
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
 			SqlQueryStatement rowQuery = select == null ? null : RowQuery(select, table);
 			kaf<UhW> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete || rowQuery != null && rowQuery.GetCriteria() != null);
+			if(rowQuery != null) {
+				Details(select, rowQuery, table, rows);
+			}
 			return select == null ? (IResultSet)new RowsResultSet(table.k(), rows) : RowFilter.Apply(new RowsResultSet(table.k(), rows), rowQuery);
 		}
 
@@ -98,6 +101,62 @@ namespace fm220u {
 			}
 			query.SetColumns(columns);
 			return query;
+		}
+
+		/// <summary>
+		/// Fills the rows of a list read with their record's detail (read by its Id, and the parent key a mirrored
+		/// column that references one holds) where the statement reads a column the scripts give "only if queried by
+		/// Id" that the row does not hold.
+		/// </summary>
+		private void Details(SqlQueryStatement statement, SqlQueryStatement rowQuery, jW table, kaf<UhW> rows) {
+			List<string> detailOnly = ReadColumns.Of(rowQuery).FindAll(name => table.Find(name) != null
+				&& (table.Find(name).GetDescription() ?? "").Contains("Only available if resource is being queried by Id"));
+			if(detailOnly.Count == 0) {
+				return;
+			}
+			// A read by Id has had the detail already.
+			NND request = new NND(statement, table, StatementType.SELECT, Uzo.PageSize);
+			request.nj();
+			if(request.nR()) {
+				return;
+			}
+			foreach(UhW row in rows) {
+				if(!detailOnly.Exists(name => row.vD(name) < 0)) {
+					continue;
+				}
+				string sql = "SELECT * FROM " + statement.GetTableName() + " WHERE Id = @id";
+				List<string> values = new List<string> { row.je("Id") };
+				foreach(ColumnInfo column in table.k()) {
+					if(MP.BD(column.GetExtraInfo("other:mirrorToOutput"), false) && !MP.bU(column.GetReference()) && row.je(column.GetColumnName()) != null) {
+						sql += " AND " + column.GetColumnName() + " = @p" + values.Count;
+						values.Add(row.je(column.GetColumnName()));
+					}
+				}
+				SqlParser detail = SqlParser.Parse(sql);
+				SqlCollection<SqlValueExpression> parameters = detail.GetStatement().GetParameterList();
+				for(int i = 0; i < values.Count; i++) {
+					parameters.Get(i).SetParameterValue(values[i]);
+				}
+				foreach(UhW record in connection.Select(detail)) {
+					record.CopyTo(row, true);
+				}
+			}
+		}
+
+		/// <summary>The names of the columns a statement reads (its select list, WHERE and ORDER BY).</summary>
+		private sealed class ReadColumns : SqlModifier {
+			private readonly List<string> names = new List<string>();
+
+			internal static List<string> Of(SqlQueryStatement statement) {
+				ReadColumns reader = new ReadColumns();
+				reader.Modify(statement);
+				return reader.names;
+			}
+
+			protected override SqlColumn Visit(SqlColumn column) {
+				names.Add(column.GetColumnName());
+				return base.Visit(column);
+			}
 		}
 
 		/// <summary>Reads the condition's TotalTime (seconds in the rows) in the TotalTimeUnit its comparisons are given in.</summary>

@@ -54,6 +54,16 @@ namespace BackEnd.Tests.Provider099
                     return request.PathAndQuery.Contains("page=2")
                         ? Json(200, "{\"data\":[{\"id\":\"c2\",\"name\":\"Email Invite\"}],\"per_page\":1,\"page\":2,\"total\":2,\"links\":{}}")
                         : Json(200, "{\"data\":[{\"id\":\"c1\",\"name\":\"Web Link 1\"}],\"per_page\":1,\"page\":1,\"total\":2,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys/s1/collectors?page=2&per_page=1\"}}");
+                case "/v3/collectors/c1":
+                    return Json(200, "{\"id\":\"c1\",\"name\":\"Web Link 1\",\"thank_you_message\":\"Zebra thanks\",\"allow_multiple_responses\":true}");
+                case "/v3/collectors/c2":
+                    return Json(200, "{\"id\":\"c2\",\"name\":\"Email Invite\",\"thank_you_message\":\"Apple thanks\",\"allow_multiple_responses\":false}");
+                case "/v3/collectors/c1/messages":
+                    return Json(200, "{\"data\":[{\"id\":\"m1\",\"status\":\"sent\"},{\"id\":\"m2\",\"status\":\"not_sent\"}],\"per_page\":50,\"page\":1,\"total\":2,\"links\":{}}");
+                case "/v3/collectors/c1/messages/m1":
+                    return Json(200, "{\"id\":\"m1\",\"status\":\"sent\",\"subject\":\"Please answer\",\"is_scheduled\":false}");
+                case "/v3/collectors/c1/messages/m2":
+                    return Json(200, "{\"id\":\"m2\",\"status\":\"not_sent\",\"subject\":\"Reminder\",\"is_scheduled\":true}");
                 case "/v3/surveys":
                     if (includedSurveys)
                     {
@@ -115,6 +125,19 @@ namespace BackEnd.Tests.Provider099
             Assert.Equal("/v3/surveys/s1/collectors?include=type,status,date_created,date_modified,url&page=1&per_page=50", server.Requests[0].PathAndQuery);
             Assert.Equal("/v3/surveys/s1/collectors?page=2&per_page=1&include=type,status,date_created,date_modified,url", server.Requests[1].PathAndQuery);
             Assert.Equal("Bearer tok1", server.Requests[0].Headers["Authorization"]);
+        }
+
+        [Fact]
+        public void ColumnsOnlyTheDetailGivesAreReadForEachRowOfAList()
+        {
+            Li connection = Connect();
+
+            Assert.Equal(new[] { "Id=c2,ThankYouMessage=Apple thanks", "Id=c1,ThankYouMessage=Zebra thanks" },
+                Query(connection, "SELECT Id, ThankYouMessage FROM Collectors WHERE SurveyId = 's1' ORDER BY ThankYouMessage"));
+            Assert.Equal(new[] { "COUNT=1" }, Query(connection, "SELECT COUNT(*) FROM Collectors WHERE SurveyId = 's1' AND AllowMultipleResponses = true"));
+            Assert.Equal(new[] { "Id=m2,Subject=Reminder" }, Query(connection, "SELECT Id, Subject FROM CollectorMessages WHERE CollectorId = 'c1' AND IsScheduled = true"));
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/collectors/c2");
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/collectors/c1/messages/m2");
         }
 
         [Fact]
