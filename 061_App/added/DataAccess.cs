@@ -288,7 +288,16 @@ namespace App.Cryptography {
 					return new RowResultSet(new ColumnInfo[0], new List<ResponseParameters>(), 0);
 				}
 			}
-			List<ResponseParameters> rows = Run(ScriptCalls.Op(Script("sys_data.rsd"), method), input, parser);
+			List<ResponseParameters> rows;
+			try {
+				rows = Run(ScriptCalls.Op(Script("sys_data.rsd"), method), input, parser);
+			} catch (MirorelException ex) {
+				// The service has no entity at the address the keys give: the change names no row.
+				if ((method == "MERGE" || method == "DELETE") && ex.Code == "ResourceNotFound") {
+					return new RowResultSet(new ColumnInfo[0], new List<ResponseParameters>(), 0);
+				}
+				throw;
+			}
 			if (method != "GET") {
 				int affected = 0;
 				foreach (ResponseParameters row in rows) {

@@ -159,12 +159,12 @@ namespace BackEnd.Tests.Provider061 {
 		}
 
 		[Fact]
-		public void DeleteOfAnEntityTheServiceDoesNotHaveGivesItsError() {
+		public void DeleteOfAnEntityTheServiceDoesNotHaveChangesNoRows() {
 			ConnectionContext connection = Connect();
 
-			Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "DELETE FROM people WHERE PartitionKey = 'p1' AND RowKey = 'r9'"));
+			IResultSet result = Run(connection, "DELETE FROM people WHERE PartitionKey = 'p1' AND RowKey = 'r9'");
 
-			Assert.Equal("The specified resource does not exist.", error.Message);
+			Assert.Equal(0, result.GetRowsAffected());
 			LocalHttpServer.Request delete = server.Requests.Last();
 			Assert.Equal("DELETE /devstoreaccount1/people(PartitionKey='p1',RowKey='r9')", delete.Method + " " + delete.PathAndQuery);
 			Assert.Equal("*", delete.Headers["If-Match"]);
@@ -179,12 +179,12 @@ namespace BackEnd.Tests.Provider061 {
 			ConnectionContext connection = Connect();
 
 			IResultSet result = Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'r1'");
-			Exception error = Assert.ThrowsAny<Exception>(() => Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'r9'"));
+			IResultSet missing = Run(connection, "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1' AND RowKey = 'r9'");
 
 			Assert.Equal(1, result.GetRowsAffected());
 			LocalHttpServer.Request merge = server.Requests.First(r => r.Method + " " + r.PathAndQuery == entity);
 			Assert.Equal("MERGE * {\"Name\":\"Al\"}", merge.Headers["X-HTTP-Method"] + " " + merge.Headers["If-Match"] + " " + merge.Body);
-			Assert.Equal("The specified resource does not exist.", error.Message);
+			Assert.Equal(0, missing.GetRowsAffected());
 			Assert.Equal("*", server.Requests.Last().Headers["If-Match"]);
 		}
 
