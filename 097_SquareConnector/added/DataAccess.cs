@@ -319,7 +319,35 @@ namespace SquareConnector {
 				List<object> elements = result.GetUnsupportedElements().ToList();
 				rest.SetCriteria(RowFilter.Without(select.GetCriteria(), criteria => !elements.Contains(criteria)));
 			}
+			if (rest.GetCriteria() != null && KeywordRegistry.vX(select.GetTableName(), "Teams")) {
+				rest.SetCriteria(AssignedLocations(rest.GetCriteria()));
+			}
 			return rest;
+		}
+
+		/// <summary>
+		/// A team member's LocationId is the list of its assigned locations (JSON text, none where it is assigned to all
+		/// of them): =, &lt;&gt;, IN and NOT IN on it ask whether a location is in that list or the member is assigned to all.
+		/// </summary>
+		private static SqlConditionNode AssignedLocations(SqlConditionNode node) {
+			SqlCondition condition = node as SqlCondition;
+			if (condition != null) {
+				return new SqlCondition(AssignedLocations(condition.GetLeft()), condition.GetLogicOp(), AssignedLocations(condition.GetRight()));
+			}
+			if (node is SqlConditionNot) {
+				return new SqlConditionNot(AssignedLocations(((SqlConditionNot)node).GetCondition()));
+			}
+			SqlCriteria criteria = node as SqlCriteria;
+			ComparisonType op = criteria == null ? ComparisonType.NONE : criteria.GetOperator();
+			if (op != ComparisonType.EQUAL && op != ComparisonType.NOT_EQUAL && op != ComparisonType.IN && op != ComparisonType.NOT_IN || !KeywordRegistry.vX(criteria.GetResolvedLeftName(), "LocationId") || criteria.GetRight() is SqlColumn) {
+				return node;
+			}
+			SqlConditionNode assigned = new SqlCriteria(new SqlGeneralColumn("AssignmentType"), ComparisonType.EQUAL, new SqlValueExpression(SqlValueType.STRING, "ALL_CURRENT_AND_FUTURE_LOCATIONS"));
+			foreach (SqlExpression item in criteria.GetRight() is SqlExpressionList ? ((SqlExpressionList)criteria.GetRight()).GetExprList() : new SqlExpression[] { criteria.GetRight() }) {
+				string location = System.Text.RegularExpressions.Regex.Replace(Convert.ToString(RowFilter.Evaluate(item, null)), @"[%_\\]", @"\$0");
+				assigned = new SqlCondition(assigned, SqlLogicalOperator.Or, new SqlCriteria(new SqlGeneralColumn("LocationId"), ComparisonType.LIKE, null, new SqlValueExpression(SqlValueType.STRING, "%\"" + location + "\"%"), new SqlValueExpression(SqlValueType.STRING, "\\")));
+			}
+			return op == ComparisonType.EQUAL || op == ComparisonType.IN ? assigned : new SqlConditionNot(assigned);
 		}
 	}
 

@@ -339,7 +339,7 @@ namespace SquareConnector {
 	/// repeat path (each item of the SubRepeatElement under it when one is set: its names prefixed with the sub
 	/// element's name; each item under each element of a list the repeat path goes through): its values by their paths
 	/// joined with "_", the element map's paths (relative to the element, to the item under the sub element's name, or
-	/// from the root when they start with /json) under their names, the aggregate map's paths as JSON text.
+	/// from the root when they start with /json) under their names, the aggregate map's paths (a list or object as JSON text).
 	/// </summary>
 	internal class ResponseHandlerAdapter {
 		private readonly RequestContext context;
@@ -511,7 +511,7 @@ namespace SquareConnector {
 			foreach (KeyValuePair<string, object> entry in aggregateMap) {
 				JToken value = Select(root, element, item, prefix, entry.Key);
 				if (value != null) {
-					row.Bm(Convert.ToString(entry.Value), value.ToString(Formatting.None));
+					row.Bm(Convert.ToString(entry.Value), Text(value));
 				}
 			}
 			return row;

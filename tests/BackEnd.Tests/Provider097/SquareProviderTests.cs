@@ -174,6 +174,20 @@ namespace BackEnd.Tests.Provider097
         }
 
         [Fact]
+        public void ATeamMemberIsAtEachLocationOfItsListOrAtAllWhereTheRowsAreChecked()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                Answer("POST /v2/team-members/search", "{\"team_members\":[{\"id\":\"TM-1\",\"assigned_locations\":{\"assignment_type\":\"EXPLICIT_LOCATIONS\",\"location_ids\":[\"L1\",\"L2\"]}},"
+                    + "{\"id\":\"TM-2\",\"assigned_locations\":{\"assignment_type\":\"ALL_CURRENT_AND_FUTURE_LOCATIONS\"}},{\"id\":\"TM-3\",\"assigned_locations\":{\"assignment_type\":\"EXPLICIT_LOCATIONS\",\"location_ids\":[\"L3\"]}}]}");
+            }
+            DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
+
+            Assert.Equal("TM-1 TM-2", string.Join(" ", Rows(Execute(connection, "SELECT Id FROM Teams WHERE LocationId = 'L2' OR Id = 'TM-9'")).Select(row => row[0])));
+            Assert.Equal("TM-3", string.Join(" ", Rows(Execute(connection, "SELECT Id FROM Teams WHERE LocationId <> 'L1'")).Select(row => row[0])));
+        }
+
+        [Fact]
         public void TheCommandReadsAnItemByItsIdAndAnItemNotFoundIsNoRow()
         {
             Answer("GET /v2/customers/C1", "{\"customer\":{\"id\":\"C1\",\"given_name\":\"Ann\"}}");
