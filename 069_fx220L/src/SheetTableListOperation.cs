@@ -402,7 +402,7 @@ namespace fx220L {
 
         string source;
         if (bh.GX(table.GetCatalog()) && bh.GX(table.GetSchema())) {
-          source = pair[1];
+          source = pair[1].StartsWith("[") || pair[1].StartsWith("\"") ? table.GetName() : pair[1];
         }
         else {
           source = bh.GX(table.GetName()) ? pair[1] : table.GetName();
@@ -425,7 +425,7 @@ namespace fx220L {
           definedTable = new SheetTableListOperation.DefinedTable(source, "");
         }
 
-        definedTables.p(pair[0], definedTable);
+        definedTables.p(pair[0].Trim('[', ']', '"'), definedTable);
       }
 
       return definedTables;

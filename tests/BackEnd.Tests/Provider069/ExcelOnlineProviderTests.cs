@@ -162,6 +162,21 @@ namespace BackEnd.Tests.Provider069 {
 		}
 
 		[Fact]
+		public void ADefinedTableAndItsSourceMayBeBracketedWhereTheSheetNameHasASpace() {
+			answers["GET /v1.0/me/drive/items/w1/workbook/worksheets"] = "{\"value\":[{\"id\":\"s1\",\"name\":\"Harbour Ledger\"}]}";
+			answers["GET " + Sheet + "/usedRange/address"] = "{\"value\":\"'Harbour Ledger'!A1:C3\"}";
+			answers["GET " + Sheet + "/Range(address='B1:C3')"] = "{\"columnCount\":2,\"rowCount\":3,\"rowIndex\":0,"
+				+ "\"text\":[[\"Name\",\"Qty\"],[\"Apple\",\"3\"],[\"Pear\",\"50\"]],"
+				+ "\"numberFormat\":[[\"General\",\"General\"],[\"General\",\"General\"],[\"General\",\"General\"]],"
+				+ "\"valueTypes\":[[\"String\",\"String\"],[\"String\",\"Double\"],[\"String\",\"Double\"]],"
+				+ "\"formulas\":[[\"Name\",\"Qty\"],[\"Apple\",3],[\"Pear\",50]]}";
+			answers["GET " + Sheet + "/Range(address='b2:c3')"] = "{\"values\":[[\"Apple\",3],[\"Pear\",50]]}";
+			MConnection connection = Open();
+			connection.SetConnectionProperty("DefineTables", "[Early Ledger]=[Book_Harbour Ledger]!B1:C3");
+			Assert.Equal(new[] { "3 Pear 50" }, Read(connection.ExecuteQuery("SELECT Id, Name, Qty FROM [Early Ledger] WHERE Qty > 5", null, 0)));
+		}
+
+		[Fact]
 		public void WithoutAnAccessTokenNoRequestIsSent() {
 			Exception error = Assert.ThrowsAny<Exception>(() => Open("").GetTables(null, null, null));
 			Assert.Contains("OAuthAccessToken", error.Message);
