@@ -793,7 +793,7 @@ namespace uj220e
 			}
 		}
 		/// <summary>
-		/// Formats date and datetime values as yyyy-MM-dd'T'HH:mm:ssZ.
+		/// Formats date values as yyyy-MM-dd and datetime values as yyyy-MM-dd'T'HH:mm:ssZ.
 		/// </summary>
 		public virtual void K(Lbs cell)
 		{
@@ -803,7 +803,7 @@ namespace uj220e
 			// back unchanged.
 			if ((!(val == null)) && ((type == 5) || (type == 6)))
 			{
-				val = hQ.l(val, false, true).aL("yyyy-MM-dd'T'HH:mm:ssZ");
+				val = hQ.l(val, type == 5, true).aL(type == 5 ? "yyyy-MM-dd" : "yyyy-MM-dd'T'HH:mm:ssZ");
 			}
 			cell.I((String) val);
 		}

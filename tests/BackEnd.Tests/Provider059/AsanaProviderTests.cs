@@ -85,6 +85,20 @@ namespace BackEnd.Tests.Provider059
         }
 
         [Fact]
+        public void InsertAndUpdateSendDateColumnsAsDaysAndDateTimesInFull()
+        {
+            using (LocalHttpServer server = Server(200, "{\"data\":{\"gid\":\"t9\",\"name\":\"Write\"}}"))
+            {
+                IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
+                chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO Tasks (Name, DueOn, startOn, DueAt) VALUES ('Write', '2026-01-02', '2026-01-01', '2026-01-02T10:30:00Z')"), 0)), null, 0);
+                chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET DueOn = '2026-03-04' WHERE Id = 't9'"), 0)), null, 0);
+
+                Assert.Equal("{\"data\":{\"name\":\"Write\",\"due_on\":\"2026-01-02\",\"start_on\":\"2026-01-01\",\"due_at\":\"2026-01-02T10:30:00Z\"}}", server.Requests[0].Body);
+                Assert.Equal("PUT /api/1.0/tasks/t9/ {\"data\":{\"due_on\":\"2026-03-04\"}}", server.Requests[2].Method + " " + server.Requests[2].PathAndQuery + " " + server.Requests[2].Body);
+            }
+        }
+
+        [Fact]
         public void SelectFollowsTheNextPagesAndAppliesTheWholeStatementToTypedRows()
         {
             using (LocalHttpServer server = new LocalHttpServer(request =>
