@@ -136,7 +136,8 @@ namespace rlo220g
 								value2 = jZr.W(((jDY)this).N, value2);
 								value2 = FormatDate(info, value2);
 							}
-							body.F("/json/values[" + (row) + "][" + (rangeNum) + "]", value2, jQ<ju>.ajv);
+							// A number column's value goes out as a JSON number, so RAW stores a number, not text.
+							body.F("/json/values[" + (row) + "][" + (rangeNum) + "]", value2, (dataType == 11 || dataType == 8) ? jQ<ju>.T : jQ<ju>.ajv);
 						}
 					}
 					else 

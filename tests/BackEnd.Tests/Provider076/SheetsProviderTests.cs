@@ -78,7 +78,22 @@ namespace BackEnd.Tests.Provider076
                 Assert.Equal(1, affected);
                 Assert.Equal("Tea|4|5", Assert.Single(rows));
                 Assert.Equal("POST /v4/spreadsheets/" + Id + "/values/'Sheet1'!A1:101:append?valueInputOption=RAW&responseValueRenderOption=FORMATTED_VALUE"
-                    + "&responseDateTimeRenderOption=SERIAL_NUMBER&includeValuesInResponse=True&insertDataOption=OVERWRITE Bearer t {\"range\":\"'Sheet1'!A1:101\",\"values\":[[\"Tea\",\"4\"]]}", service.Requests[2]);
+                    + "&responseDateTimeRenderOption=SERIAL_NUMBER&includeValuesInResponse=True&insertDataOption=OVERWRITE Bearer t {\"range\":\"'Sheet1'!A1:101\",\"values\":[[\"Tea\",4]]}", service.Requests[2]);
+            }
+        }
+
+        [Fact]
+        public void InsertSendsTheValuesOfNumberColumnsAsJsonNumbers()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing).Answer(200, "{\"values\":[[\"Fruit\",\"Qty\",\"Price\",\"Picked\"],[\"Pear\",\"5\",\"1.5\",\"2025-01-02\"]]}")
+                    .Answer(200, "{\"updates\":{\"updatedRange\":\"Sheet1!A3:D3\",\"updatedRows\":1,\"updatedData\":{\"range\":\"Sheet1!A3:D3\",\"values\":[[\"Apple\",\"12\"]]}}}");
+                int affected;
+                Run(Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t"), "INSERT INTO Budget_Sheet1 (Fruit, Qty, Price, Picked) VALUES ('Apple', 12, 2.5, '2025-03-01')", out affected);
+
+                // With valueInputOption=RAW a JSON string would be stored as text: the Int32 and Double columns go as numbers.
+                Assert.EndsWith("{\"range\":\"'Sheet1'!A1:101\",\"values\":[[\"Apple\",12,2.5,\"2025-03-01T00:00:00\"]]}", service.Requests[2]);
             }
         }
 
