@@ -229,13 +229,16 @@ namespace ehp220I
 					}
 					text = BuildUpdateBody(partitionKeyPath, sa, text2);
 				}
-				else if (!FS.iS(partitionKeyPath) && (cqt.N() == null || cqt.Others()))
+				else if ((!FS.iS(partitionKeyPath) && cqt.N() == null) || cqt.Others())
 				{
 					string sa2 = ByS.L(crk, base.C, crj, cqt.R(), false);
 					AxF[] array = N(sa2, "docs", partitionKeyPath, "/json/Documents");
 					if (array != null)
 					{
-						cqt.i(array[0].wD(ByS.u(partitionKeyPath, "_")), cqu.d(partitionKeyPath) ? cqu.J(partitionKeyPath) : new ColumnInfo(partitionKeyPath, partitionKeyPath));
+						if (!FS.iS(partitionKeyPath))
+						{
+							cqt.i(array[0].wD(ByS.u(partitionKeyPath, "_")), cqu.d(partitionKeyPath) ? cqu.J(partitionKeyPath) : new ColumnInfo(partitionKeyPath, partitionKeyPath));
+						}
 						if (!FS.iS(array[0].wD("RequestCharge")))
 						{
 							requestCharge += FS.z(array[0].wD("RequestCharge"), 0f);
@@ -270,7 +273,7 @@ namespace ehp220I
 			}
 			aXs.Uw("requesttype", table);
 			aXs.Uw("contenttype", (statementType != StatementType.INSERT) ? "application/query+json" : "text/plain; charset=UTF-8");
-			if (cqt.N() == null)
+			if (cqt.bj())
 			{
 				throw BBB.i("500", "Partition key value parameter is required in order to execute the operation.", new object[0]);
 			}
@@ -313,7 +316,10 @@ namespace ehp220I
 				cqt.L((AQU<BBR>)null, (AQU<BBR>)null, bN);
 				string text = bN.ToString();
 				string value2 = ByS.A(partitionKeyName, cqu.sp("_rid", "OTHER:PARTITIONPATH"), text);
-				cqt.i(value2, columnInfo);
+				if (!FS.iS(partitionKeyName))
+				{
+					cqt.i(value2, columnInfo);
+				}
 				result = text;
 			}
 			return result;

@@ -262,7 +262,7 @@ namespace ehp220I
 				column = tableSchema.J(partitionKeyColumn);
 			}
 			requestBody = body.ToString();
-			if (isRawJson)
+			if (isRawJson && !FS.iS(partitionKeyColumn))
 			{
 				string value = ByS.A(partitionKeyColumn, tableSchema.sp("_rid", "OTHER:PARTITIONPATH"), requestBody);
 				partitionKey = new GN(value, column);
@@ -276,8 +276,8 @@ namespace ehp220I
 		}
 
 		/// <summary>
-		/// UPDATE and DELETE need criteria naming the document; a partitioned table with no _rid or
-		/// id filter is rejected.
+		/// UPDATE and DELETE need criteria naming the document; a table with no _rid or id filter is
+		/// rejected, partitioned or not.
 		/// </summary>
 		private void ParseUpdateOrDelete()
 		{
@@ -288,10 +288,10 @@ namespace ehp220I
 				{
 					throw BBB.i("500", "Filter not supported. Please check the submitted fields.", new object[0]);
 				}
-				if (!FS.iS(partitionKeyColumn) && FS.iS(documentId))
-				{
-					throw BBB.i("500", "UPDATE/DELETE operations can be performed by specifying at least the document _rid.", new object[0]);
-				}
+			}
+			if (FS.iS(documentId))
+			{
+				throw BBB.i("500", "UPDATE/DELETE operations can be performed by specifying at least the document _rid.", new object[0]);
 			}
 			if (statementType == StatementType.UPDATE)
 			{
@@ -299,10 +299,13 @@ namespace ehp220I
 			}
 			else
 			{
-				// DELETE reads back _rid and the partition column so the deleted rows can be
-				// reported.
+				// DELETE reads back _rid and the partition column (where the table has one) so the
+				// deleted rows can be reported.
 				columns.Add(new Gd(partitionKeyColumn, new SqlGeneralColumn("_rid")));
-				columns.Add(new Gd(partitionKeyColumn, new SqlGeneralColumn(partitionKeyColumn)));
+				if (!FS.iS(partitionKeyColumn))
+				{
+					columns.Add(new Gd(partitionKeyColumn, new SqlGeneralColumn(partitionKeyColumn)));
+				}
 			}
 		}
 

@@ -254,6 +254,25 @@ namespace BackEnd.Tests.Provider064
 			Assert.Single(server.Requests, r => r.Method == "DELETE");
 		}
 
+		[Fact]
+		public void OnACollectionWithoutAPartitionKeyWritesGoWithoutTheKeyHeaderAndCheckTheirOtherConditions()
+		{
+			answers["GET /dbs/db1/colls"] = "{\"DocumentCollections\":[{\"id\":\"Items\",\"_rid\":\"coll1\"}]}";
+			answers["POST " + Docs] = "{\"id\":\"b2\",\"_rid\":\"r2\",\"name\":\"Pear\"}";
+			Assert.Equal(1, Query("INSERT INTO Items (id, name) VALUES ('b2', 'Pear')").GetRowsAffected());
+
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C WHERE C[\"_rid\"] = \"r1\" AND C[\"qty\"] = 3")] = "{\"Documents\":[{\"id\":\"a1\",\"_rid\":\"r1\",\"name\":\"Apple\",\"qty\":3}]}";
+			answers["PUT " + Docs + "/r1"] = "{\"id\":\"a1\",\"_rid\":\"r1\",\"name\":\"Apple\",\"qty\":4}";
+			Assert.Equal(1, Query("UPDATE Items SET qty = 4 WHERE _rid = 'r1' AND qty = 3").GetRowsAffected());
+
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"_rid\"] FROM C WHERE C[\"_rid\"] = \"r1\" AND C[\"qty\"] = 9")] = "{\"Documents\":[]}";
+			answers["DELETE " + Docs + "/r1"] = "";
+			Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE _rid = 'r1' AND qty = 9"));
+			Assert.Equal(1, Query("DELETE FROM Items WHERE _rid = 'r1'").GetRowsAffected());
+			Assert.Single(server.Requests, r => r.Method == "DELETE");
+			Assert.All(server.Requests, r => Assert.Null(r.Headers["x-ms-documentdb-partitionkey"]));
+		}
+
 		private static string QueryBody(string text)
 		{
 			return "{\"query\":\"" + text.Replace("\"", "\\\"") + "\",\"parameters\":[]}";
