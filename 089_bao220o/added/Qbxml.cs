@@ -85,9 +85,11 @@ namespace bao220o {
 		/// The rows of a qbXML response: one per ...Ret element, its child elements as columns (lower-case names,
 		/// nested ones joined with '_', a repeated element as several values) and its ListID or TxnID as "id"; an
 		/// answer without Ret elements (a ListDelRs) is one row of its own elements, a count (retCount) one row "count".
-		/// An error status is thrown; a status other than an error (such as "no match") gives its rows, none.
+		/// An error status is thrown; a status other than an error (such as "no match") gives its rows, none. With a line
+		/// element (a line-item query's, such as InvoiceLineRet), a row per line of each Ret instead: the Ret's other
+		/// elements and the line's under the line element's name (a Ret without lines gives none).
 		/// </summary>
-		public static List<aDS> Read(string response) {
+		public static List<aDS> Read(string response, string lineElement = null) {
 			List<aDS> rows = new List<aDS>();
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(response);
@@ -103,10 +105,15 @@ namespace bao220o {
 				bool hasRet = false;
 				foreach(XmlNode node in rs.ChildNodes) {
 					if(node is XmlElement && node.Name.EndsWith("Ret")) {
-						aDS row = new aDS();
-						Flatten((XmlElement)node, "", row);
-						row.eV("id", row.dd("listid") != "" ? row.dd("listid") : row.dd("txnid"));
-						rows.Add(row);
+						foreach(XmlElement line in Lines((XmlElement)node, lineElement)) {
+							aDS row = new aDS();
+							Flatten((XmlElement)node, "", row, lineElement);
+							if(line != null) {
+								Flatten(line, line.Name.ToLowerInvariant() + "_", row);
+							}
+							row.eV("id", row.dd("listid") != "" ? row.dd("listid") : row.dd("txnid"));
+							rows.Add(row);
+						}
 						hasRet = true;
 					}
 				}
@@ -119,10 +126,26 @@ namespace bao220o {
 			return rows;
 		}
 
-		private static void Flatten(XmlElement element, string prefix, aDS row) {
+		/// <summary>
+		/// The line elements of a Ret (without a line element, the Ret itself once, as null).
+		/// </summary>
+		private static List<XmlElement> Lines(XmlElement ret, string lineElement) {
+			List<XmlElement> lines = new List<XmlElement>();
+			foreach(XmlNode node in ret.ChildNodes) {
+				if(lineElement != null && node is XmlElement && string.Equals(node.Name, lineElement, StringComparison.OrdinalIgnoreCase)) {
+					lines.Add((XmlElement)node);
+				}
+			}
+			if(lineElement == null) {
+				lines.Add(null);
+			}
+			return lines;
+		}
+
+		private static void Flatten(XmlElement element, string prefix, aDS row, string skipped = null) {
 			foreach(XmlNode node in element.ChildNodes) {
 				XmlElement child = node as XmlElement;
-				if(child == null) {
+				if(child == null || string.Equals(child.Name, skipped, StringComparison.OrdinalIgnoreCase)) {
 					continue;
 				}
 				string name = prefix + child.Name.ToLowerInvariant();
@@ -145,8 +168,8 @@ namespace bao220o {
 		/// <summary>
 		/// Sends a request and writes each row of the answer as a row of the run.
 		/// </summary>
-		public static void Run(aCF c, string qbxml) {
-			foreach(aDS row in Read(Send(c.dd(), qbxml))) {
+		public static void Run(aCF c, string qbxml, string lineElement = null) {
+			foreach(aDS row in Read(Send(c.dd(), qbxml), lineElement)) {
 				foreach(string name in row.du()) {
 					for(int i = 0; i < row.dy(name); i++) {
 						((aDS)c.dy()).rk(name, row.ew(name, i), i);
@@ -188,8 +211,11 @@ namespace bao220o {
 	/// (the entity from the name, else "objectname") by ListID or TxnID ("id") or FullName (an exact "name"), else with
 	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype"; an exact one a NameRangeFilter
 	/// of the one name) and PaidStatus (aXW's
-	/// ACTIVE/INACTIVE/ALL (ALL on a list only) and PAID/UNPAID as their qbXML values); then the IncludeRetElement list
-	/// ("includeretelements"). A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
+	/// ACTIVE/INACTIVE/ALL (ALL on a list only) and PAID/UNPAID as their qbXML values), and on a TransactionQueryRq the
+	/// TransactionDetailLevelFilter and TransactionPostingStatusFilter ("detaillevel", "postingstatus" other than
+	/// Either); then the IncludeRetElement list ("includeretelements"). A line-item table ("LineItem", its "linekey" the
+	/// line's element path, such as InvoiceLineRet_TxnLineID) asks for whole records with IncludeLineItems and reads a
+	/// row per line; a TxnLineID key makes its Id a TxnID. A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
 	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
 	/// "endmodifieddate".
 	/// </summary>
@@ -225,9 +251,11 @@ namespace bao220o {
 				? inputs.dd("objectname")
 				: name.Substring(name.StartsWith("qbSearch") ? "qbSearch".Length : "qbGet".Length);
 			StringBuilder body = new StringBuilder("<" + entity + "QueryRq" + (name.Equals("qbGetCount") ? " metaData=\"MetaDataOnly\"" : "") + ">");
+			string lineKey = inputs.dd("linekey");
+			string line = inputs.dd("objecttype") == "LineItem" && lineKey.IndexOf('_') > 0 ? lineKey.Substring(0, lineKey.IndexOf('_')) : null;
 			if(!SM.oG(inputs.dd("id"))) {
 				if(Narrowed(inputs)) {
-					throw TSM.n("500", "An active or paid status can not be asked for with the Id of a record.", new object[0]);
+					throw TSM.n("500", "An active, paid or posting status or a detail level can not be asked for with the Id of a record.", new object[0]);
 				}
 				body.Append(QbXmlChannel.Element(IsTransaction(inputs) ? "TxnID" : "ListID", inputs.dd("id")));
 			} else if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT" && !Narrowed(inputs)) {
@@ -244,15 +272,24 @@ namespace bao220o {
 				} else if(!SM.oG(inputs.dd("name"))) {
 					body.Append("<NameFilter>" + QbXmlChannel.Element("MatchCriterion", MatchCriterion(inputs.dd("namematchtype"))) + QbXmlChannel.Element("Name", inputs.dd("name")) + "</NameFilter>");
 				}
+				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("detaillevel"))) {
+					body.Append(QbXmlChannel.Element("TransactionDetailLevelFilter", inputs.dd("detaillevel")));
+				}
+				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either") {
+					body.Append(QbXmlChannel.Element("TransactionPostingStatusFilter", inputs.dd("postingstatus")));
+				}
 				if(inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID") {
 					body.Append(QbXmlChannel.Element("PaidStatus", inputs.dd("PaidStatus") == "PAID" ? "PaidOnly" : "NotPaidOnly"));
 				}
 			}
-			foreach(string element in SM.NH(inputs.dd("includeretelements"), true)) {
+			if(line != null) {
+				body.Append(QbXmlChannel.Element("IncludeLineItems", "true"));
+			}
+			foreach(string element in SM.NH(line == null ? inputs.dd("includeretelements") : "", true)) {
 				body.Append(QbXmlChannel.Element("IncludeRetElement", element));
 			}
 			body.Append("</" + entity + "QueryRq>");
-			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body.ToString()));
+			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body.ToString()), line);
 		}
 
 		/// <summary>
@@ -267,15 +304,24 @@ namespace bao220o {
 		}
 
 		/// <summary>
-		/// Whether the request asks for active or inactive records only, or paid or unpaid ones (which a query by ListID,
-		/// TxnID or FullName does not take).
+		/// Whether the request asks for active or inactive records only, or paid or unpaid ones, or a transaction query's
+		/// detail level or posting status (which a query by ListID, TxnID or FullName does not take).
 		/// </summary>
 		private static bool Narrowed(aDY inputs) {
-			return inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID";
+			return inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID"
+				|| TransactionQuery(inputs) && (!SM.oG(inputs.dd("detaillevel")) || !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either");
+		}
+
+		/// <summary>
+		/// Whether the request is a TransactionQueryRq (a table of the object type Transaction: "Txn" in a search).
+		/// </summary>
+		private static bool TransactionQuery(aDY inputs) {
+			return inputs.dd("objecttype") == "Txn" || inputs.dd("objecttype") == "Transaction";
 		}
 
 		internal static bool IsTransaction(aDY inputs) {
-			return inputs.dd("objecttype").IndexOf("Transaction", StringComparison.OrdinalIgnoreCase) >= 0 || inputs.dd("objecttype") == "Txn";
+			return inputs.dd("objecttype").IndexOf("Transaction", StringComparison.OrdinalIgnoreCase) >= 0 || inputs.dd("objecttype") == "Txn"
+				|| inputs.dd("objecttype") == "LineItem" && inputs.dd("linekey").EndsWith("TxnLineID", StringComparison.OrdinalIgnoreCase);
 		}
 
 		public string pu() { return ""; }

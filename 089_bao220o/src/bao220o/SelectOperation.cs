@@ -166,7 +166,7 @@ namespace bao220o
       }
       N.eV("PaidStatus", context.FC());
       N.eV("ActiveStatus", context.Ft());
-      if (!(p.Ha("supportenhancedsql", true) && cor.GetStatement().GetCriteria() != null) && cor.GetStatementType() == EvdeFen.Sql.StatementType.SELECT && cor.GetSelect().GetLimit() > 0 && !cor.GetSelect().IsDistinct() && cor.GetSelect().GetOffset() <= 0 && cor.GetSelect().GetOrderBy().Count == 0 && context.CriteriaNotTaken == null)
+      if (!(p.Ha("supportenhancedsql", true) && cor.GetStatement().GetCriteria() != null) && cor.GetStatementType() == EvdeFen.Sql.StatementType.SELECT && cor.GetSelect().GetLimit() > 0 && !cor.GetSelect().IsDistinct() && cor.GetSelect().GetOffset() <= 0 && cor.GetSelect().GetOrderBy().Count == 0 && context.CriteriaNotTaken == null && !coo.Equals("LineItem"))
       {
         N.eV("maxresults", string.Concat(cor.GetSelect().GetLimit()));
       }

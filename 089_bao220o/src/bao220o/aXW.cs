@@ -95,12 +95,12 @@ namespace bao220o
 			this.selectColumns = this.BuildSelectColumns(statement);
 			this.ProcessCriteria(statement, false, request);
 			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there
-			// (one record asked for by its Id is counted there too).
+			// (one record asked for by its Id, and the lines of a line-item table, which the service counts by their records, are counted there too).
 			if (this.CriteriaNotTaken != null || ((SqlQueryStatement)statement).GetOrderBy().Count > 0)
 			{
 				this.selectColumns = this.ResolveSelectColumns(statement, new JMl<string>(), true);
 			}
-			else if (SM.oG(this.recordId))
+			else if (SM.oG(this.recordId) && !SM.dV(request.dd("objecttype"), "LineItem"))
 			{
 				this.DetectCountMode(statement);
 			}
@@ -971,7 +971,7 @@ namespace bao220o
 						this.NotTaken(expression);
 						this.typeFilter.yp((this.typeFilter.yO() > 0) ? ("," + value) : value);
 					}
-					else if (aUX.Q(columnName, "DetailLevel") && @operator == ComparisonType.EQUAL)
+					else if (request != null && SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "DetailLevel") && @operator == ComparisonType.EQUAL)
 					{
 						this.detailLevel = value;
 					}

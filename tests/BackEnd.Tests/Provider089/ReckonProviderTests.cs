@@ -144,6 +144,30 @@ namespace BackEnd.Tests.Provider089 {
 		}
 
 		[Fact]
+		public void ALineItemTableGivesARowPerLineAndATransactionQuerySendsItsDetailLevelAndPostingStatus() {
+			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><InvoiceQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+				"<InvoiceRet><TxnID>1</TxnID><InvoiceLineRet><TxnLineID>L1</TxnLineID><Desc>Nuts</Desc><Amount>4.00</Amount></InvoiceLineRet><InvoiceLineRet><TxnLineID>L2</TxnLineID><Amount>6.50</Amount></InvoiceLineRet></InvoiceRet>" +
+				"<InvoiceRet><TxnID>2</TxnID></InvoiceRet><InvoiceRet><TxnID>3</TxnID><InvoiceLineRet><TxnLineID>L3</TxnLineID><Desc>Bolts</Desc><Amount>9.00</Amount></InvoiceLineRet></InvoiceRet>" +
+				"</InvoiceQueryRs></QBXMLMsgsRs></QBXML>";
+			ReckonTable lines = new ReckonTable("InvoiceLineItems",
+				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "LineItem" }, { "linekey", "InvoiceLineRet_TxnLineID" } },
+				new[] { Column("Id", "TxnID"), Column("InvoiceLineRet_Desc", "InvoiceLineRet"), Column("InvoiceLineRet_Amount", "InvoiceLineRet", System.Data.DbType.Decimal) });
+			ReckonTable transactions = new ReckonTable("Transactions",
+				new Dictionary<string, string> { { "entityname", "Transaction" }, { "objecttype", "Transaction" }, { "querytype", "Transaction" } }, new[] { Column("Id", "TxnID") });
+			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines, transactions }), DataAccessOptions.None);
+
+			Assert.Equal(new[] { "Id=1|L1 InvoiceLineRet_Desc=Nuts", "Id=1|L2 InvoiceLineRet_Desc=" }, Rows(Run(access, "SELECT Id, InvoiceLineRet_Desc FROM InvoiceLineItems LIMIT 2")));
+			Assert.Contains("<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>", server.Requests[0].Body);
+			Assert.Equal(new[] { "COUNT=2" }, Rows(Run(access, "SELECT COUNT(*) FROM InvoiceLineItems WHERE InvoiceLineRet_Amount > 5")));
+			Assert.Equal(new[] { "Id=1|L2 InvoiceLineRet_Amount=6.50" }, Rows(Run(access, "SELECT Id, InvoiceLineRet_Amount FROM InvoiceLineItems WHERE Id = '1|L2'")));
+			Assert.Contains("<InvoiceQueryRq><TxnID>1</TxnID><IncludeLineItems>true</IncludeLineItems>", server.Requests[2].Body);
+
+			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><TransactionQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\"/></QBXMLMsgsRs></QBXML>";
+			Run(access, "SELECT Id FROM Transactions WHERE DetailLevel = 'SummaryOnly' AND PostingStatus = 'NonPosting'");
+			Assert.Contains("<TransactionQueryRq><TransactionDetailLevelFilter>SummaryOnly</TransactionDetailLevelFilter><TransactionPostingStatusFilter>NonPosting</TransactionPostingStatusFilter>", server.Requests[3].Body);
+		}
+
+		[Fact]
 		public void AUrlAndACompanyFileTogetherAreRefusedBeforeAnyRequest() {
 			ES error = Assert.Throws<ES>(() => Run(Access("CompanyFile", "company.qbw"), "SELECT Name FROM Customers"));
 
