@@ -136,8 +136,9 @@ namespace rlo220g
 								value2 = jZr.W(((jDY)this).N, value2);
 								value2 = FormatDate(info, value2);
 							}
-							// A number column's value goes out as a JSON number, so RAW stores a number, not text.
-							body.F("/json/values[" + (row) + "][" + (rangeNum) + "]", value2, (dataType == 11 || dataType == 8) ? jQ<ju>.T : jQ<ju>.ajv);
+							// A number column's value goes out as a JSON number and a boolean column's true/false as a JSON
+							// boolean, so RAW stores a number or boolean, not text; an empty or other value stays text.
+							body.F("/json/values[" + (row) + "][" + (rangeNum) + "]", value2, (dataType == 11 || dataType == 8) ? jQ<ju>.T : (dataType == 3 && xa.wF(value2, false) == xa.wF(value2, true)) ? ju.Boolean : jQ<ju>.ajv);
 						}
 					}
 					else 

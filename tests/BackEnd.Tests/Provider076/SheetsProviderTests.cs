@@ -83,17 +83,17 @@ namespace BackEnd.Tests.Provider076
         }
 
         [Fact]
-        public void InsertSendsTheValuesOfNumberColumnsAsJsonNumbers()
+        public void InsertSendsTheValuesOfNumberAndBooleanColumnsAsJsonNumbersAndBooleans()
         {
             using (SheetsService service = new SheetsService())
             {
-                service.Answer(200, Listing).Answer(200, "{\"values\":[[\"Fruit\",\"Qty\",\"Price\",\"Picked\"],[\"Pear\",\"5\",\"1.5\",\"2025-01-02\"]]}")
+                service.Answer(200, Listing).Answer(200, "{\"values\":[[\"Fruit\",\"Qty\",\"Price\",\"Picked\",\"Ripe\"],[\"Pear\",\"5\",\"1.5\",\"2025-01-02\",\"TRUE\"]]}")
                     .Answer(200, "{\"updates\":{\"updatedRange\":\"Sheet1!A3:D3\",\"updatedRows\":1,\"updatedData\":{\"range\":\"Sheet1!A3:D3\",\"values\":[[\"Apple\",\"12\"]]}}}");
                 int affected;
-                Run(Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t"), "INSERT INTO Budget_Sheet1 (Fruit, Qty, Price, Picked) VALUES ('Apple', 12, 2.5, '2025-03-01')", out affected);
+                Run(Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t"), "INSERT INTO Budget_Sheet1 (Fruit, Qty, Price, Picked, Ripe) VALUES ('Apple', 12, 2.5, '2025-03-01', true)", out affected);
 
-                // With valueInputOption=RAW a JSON string would be stored as text: the Int32 and Double columns go as numbers.
-                Assert.EndsWith("{\"range\":\"'Sheet1'!A1:101\",\"values\":[[\"Apple\",12,2.5,\"2025-03-01T00:00:00\"]]}", service.Requests[2]);
+                // With valueInputOption=RAW a JSON string would be stored as text: the Int32 and Double columns go as numbers, the Boolean one as a boolean.
+                Assert.EndsWith("{\"range\":\"'Sheet1'!A1:101\",\"values\":[[\"Apple\",12,2.5,\"2025-03-01T00:00:00\",true]]}", service.Requests[2]);
             }
         }
 
