@@ -714,6 +714,11 @@ namespace AnalyticsConnector
 		  }
 		  for (int range = 0; range < rangeCount; range++)
 		  {
+			  // A row emitted leaves the next one empty: the second range's row gets the dimensions again.
+			  for (int index = 0; range > 0 && index < dimensionCount; index++)
+			  {
+				  SetColumnValue(context, columnNames.W(index), record.EJ("dimensions", index), new CriteriaTrace());
+			  }
 			  for (int index = 0; index < metricCount; index++)
 			  {
 				  int valueIndex = range == 0 ? index : index + metricCount;

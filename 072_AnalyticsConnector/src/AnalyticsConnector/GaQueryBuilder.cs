@@ -1019,10 +1019,10 @@ namespace AnalyticsConnector {
             string vals = checkStr.ToString();
             string gaOp = null;
             if (c.Kind == ColumnKind.dimension) {
-                // Once isMultiValueIn is set, every dimension condition maps to "==", whatever its
-                // SQL operator. The flag is never cleared during a build, so it also applies to
-                // conditions handled later.
-                if (op == EvdeFen.Sql.ComparisonType.EQUAL || isMultiValueIn) {
+                // An IN whose values are joined into one list (isMultiValueIn) maps to "==" too. The
+                // flag is not cleared during a build, so only an IN reads it: a later "<>" stays
+                // "!=".
+                if (op == EvdeFen.Sql.ComparisonType.EQUAL || isMultiValueIn && op == EvdeFen.Sql.ComparisonType.IN) {
                     gaOp = "==";
                 } else if (op == EvdeFen.Sql.ComparisonType.NOT_EQUAL) {
                     gaOp = "!=";

@@ -64,6 +64,11 @@ namespace AnalyticsConnector
 					// with the name of that input.
 					throw new global::ApiException("500", "ProfileID");
 				}
+				// The V3 API takes one date range: two are refused, not cut to the first.
+				if (context.mo("startdate") > 1)
+				{
+					throw new global::ApiException("500", "The V3 API takes one date range; two '=' on StartDate and on EndDate are read with ApiVersion=V4.");
+				}
 
 				if (!ConnectionStringParser2.fS(context.mI("startdate")))
 				{

@@ -168,6 +168,29 @@ namespace BackEnd.Tests.Provider072
         }
 
         [Fact]
+        public void AUniversalAnalyticsReportSendsEachConditionsOwnOperatorAndGivesEachDateRangesRowsTheirDimensions()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;Schema=UniversalAnalytics;Profile=12345"))
+            using (GoogleAnalyticsConnection v3 = Open("OAuthAccessToken=tok1;Schema=UniversalAnalytics;Profile=12345;ApiVersion=V3"))
+            {
+                service.Answer(200, "{\"items\":[{\"id\":\"ga:city\",\"attributes\":{\"type\":\"DIMENSION\",\"dataType\":\"STRING\"}},"
+                    + "{\"id\":\"ga:sessions\",\"attributes\":{\"type\":\"METRIC\",\"dataType\":\"INTEGER\"}}]}")
+                    .Answer(200, "{\"reports\":[{\"columnHeader\":{\"dimensions\":[\"ga:city\"],\"metricHeader\":{\"metricHeaderEntries\":[{\"name\":\"ga:sessions\",\"type\":\"INTEGER\"}]}},"
+                    + "\"data\":{\"rows\":[{\"dimensions\":[\"Ankara\"],\"metrics\":[{\"values\":[\"12\"]},{\"values\":[\"30\"]}]}]}}]}");
+                Run(connection, "EXEC CreateSchema @TableName = 'Cities', @Dimensions = 'city', @Metrics = 'sessions'");
+                string ranges = " AND StartDate = '2026-11-01' AND EndDate = '2026-11-30' AND StartDate = '2026-12-01' AND EndDate = '2026-12-31'";
+
+                Assert.Equal(new[] { new object[] { "Ankara", 12, "2026-11-01" }, new object[] { "Ankara", 30, "2026-12-01" } },
+                    Run(connection, "SELECT city, sessions, StartDate FROM Cities WHERE city IN ('Izmir', 'Ankara') AND city <> 'Izmir'" + ranges));
+                Assert.Contains("\"dateRanges\":[{\"startDate\":\"2026-11-01\",\"endDate\":\"2026-11-30\"},{\"startDate\":\"2026-12-01\",\"endDate\":\"2026-12-31\"}],"
+                    + "\"metrics\":[{\"expression\":\"ga:sessions\"}],\"dimensions\":[{\"name\":\"ga:city\"}],\"filtersExpression\":\"ga:city!=Izmir\"", service.Requests[1]);
+                Assert.Contains("The V3 API takes one date range", Assert.ThrowsAny<Exception>(() => Run(v3, "SELECT city, sessions FROM Cities WHERE city = 'Ankara'" + ranges)).Message);
+                Assert.Equal(2, service.Requests.Count);
+            }
+        }
+
+        [Fact]
         public void AManagementTableTakesAnIdOnlyFromAnEqualityAndFiltersAllPagesRead()
         {
             string folder = Directory.CreateDirectory(Path.Combine(location, "GoogleAnalytics4")).FullName;
