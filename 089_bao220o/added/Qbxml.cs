@@ -212,8 +212,9 @@ namespace bao220o {
 	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype"; an exact one a NameRangeFilter
 	/// of the one name) and PaidStatus (aXW's
 	/// ACTIVE/INACTIVE/ALL (ALL on a list only) and PAID/UNPAID as their qbXML values), and on a TransactionQueryRq the
-	/// TransactionDetailLevelFilter and TransactionPostingStatusFilter ("detaillevel", "postingstatus" other than
-	/// Either); then the IncludeRetElement list ("includeretelements"). A line-item table ("LineItem", its "linekey" the
+	/// TransactionDetailLevelFilter, TransactionPostingStatusFilter and TransactionPaidStatusFilter ("detaillevel",
+	/// "postingstatus" other than Either, a "PaidStatus" as the statement gives it, other than ALL and Either) instead;
+	/// then the IncludeRetElement list ("includeretelements"). A line-item table ("LineItem", its "linekey" the
 	/// line's element path, such as InvoiceLineRet_TxnLineID) asks for whole records with IncludeLineItems and reads a
 	/// row per line; a TxnLineID key makes its Id a TxnID. A given "rawxml" is sent as it is. qbSearchDeletedEntities and qbSearchDeletedTransactions
 	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
@@ -278,7 +279,9 @@ namespace bao220o {
 				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either") {
 					body.Append(QbXmlChannel.Element("TransactionPostingStatusFilter", inputs.dd("postingstatus")));
 				}
-				if(inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID") {
+				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either") {
+					body.Append(QbXmlChannel.Element("TransactionPaidStatusFilter", inputs.dd("PaidStatus")));
+				} else if(inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID") {
 					body.Append(QbXmlChannel.Element("PaidStatus", inputs.dd("PaidStatus") == "PAID" ? "PaidOnly" : "NotPaidOnly"));
 				}
 			}
@@ -305,11 +308,12 @@ namespace bao220o {
 
 		/// <summary>
 		/// Whether the request asks for active or inactive records only, or paid or unpaid ones, or a transaction query's
-		/// detail level or posting status (which a query by ListID, TxnID or FullName does not take).
+		/// detail level, posting or paid status (which a query by ListID, TxnID or FullName does not take).
 		/// </summary>
 		private static bool Narrowed(aDY inputs) {
 			return inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID"
-				|| TransactionQuery(inputs) && (!SM.oG(inputs.dd("detaillevel")) || !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either");
+				|| TransactionQuery(inputs) && (!SM.oG(inputs.dd("detaillevel")) || !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either"
+				|| !SM.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either");
 		}
 
 		/// <summary>

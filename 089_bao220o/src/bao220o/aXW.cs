@@ -940,6 +940,10 @@ namespace bao220o
 						this.classFilter = this.GetFilterValue(columnName, value, "class", "classid", @operator);
 						this.classFilterType = this.GetFilterType(columnName, value, "class", "classid", @operator);
 					}
+					else if (request != null && SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "PaidStatus") && @operator == ComparisonType.EQUAL)
+					{
+						this.paidStatus = value;
+					}
 					else if (aUX.Q(columnName, "PaidStatus") && @operator == ComparisonType.EQUAL)
 					{
 						if (value.Equals("1") || SM.dV(value, "true") || SM.dV(value, "t"))

@@ -144,7 +144,7 @@ namespace BackEnd.Tests.Provider089 {
 		}
 
 		[Fact]
-		public void ALineItemTableGivesARowPerLineAndATransactionQuerySendsItsDetailLevelAndPostingStatus() {
+		public void ALineItemTableGivesARowPerLineAndATransactionQuerySendsItsDetailLevelPostingAndPaidStatus() {
 			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><InvoiceQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
 				"<InvoiceRet><TxnID>1</TxnID><InvoiceLineRet><TxnLineID>L1</TxnLineID><Desc>Nuts</Desc><Amount>4.00</Amount></InvoiceLineRet><InvoiceLineRet><TxnLineID>L2</TxnLineID><Amount>6.50</Amount></InvoiceLineRet></InvoiceRet>" +
 				"<InvoiceRet><TxnID>2</TxnID></InvoiceRet><InvoiceRet><TxnID>3</TxnID><InvoiceLineRet><TxnLineID>L3</TxnLineID><Desc>Bolts</Desc><Amount>9.00</Amount></InvoiceLineRet></InvoiceRet>" +
@@ -163,8 +163,8 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.Contains("<InvoiceQueryRq><TxnID>1</TxnID><IncludeLineItems>true</IncludeLineItems>", server.Requests[2].Body);
 
 			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><TransactionQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\"/></QBXMLMsgsRs></QBXML>";
-			Run(access, "SELECT Id FROM Transactions WHERE DetailLevel = 'SummaryOnly' AND PostingStatus = 'NonPosting'");
-			Assert.Contains("<TransactionQueryRq><TransactionDetailLevelFilter>SummaryOnly</TransactionDetailLevelFilter><TransactionPostingStatusFilter>NonPosting</TransactionPostingStatusFilter>", server.Requests[3].Body);
+			Run(access, "SELECT Id FROM Transactions WHERE DetailLevel = 'SummaryOnly' AND PostingStatus = 'NonPosting' AND PaidStatus = 'Open'");
+			Assert.Contains("<TransactionQueryRq><TransactionDetailLevelFilter>SummaryOnly</TransactionDetailLevelFilter><TransactionPostingStatusFilter>NonPosting</TransactionPostingStatusFilter><TransactionPaidStatusFilter>Open</TransactionPaidStatusFilter><IncludeRetElement>", server.Requests[3].Body);
 		}
 
 		[Fact]
