@@ -8,11 +8,12 @@ namespace ehp220I
 		/// <summary>
 		/// The body of the service's query request: {"query": "SELECT list FROM C [joins] [WHERE ...] [GROUP BY ...]",
 		/// "parameters": []}; a select-all without columns (an UPDATE's read of its document) or of a raw JSON table asks
-		/// for *. J tells afterwards whether the list is the whole document (*), whose columns only the rows tell.
+		/// for *. J tells afterwards whether the list is the whole document (*), whose columns only the rows tell (not on a raw
+		/// JSON table, whose columns are its own: _rid, id and the document's text).
 		/// </summary>
 		public string S() {
 			string list = query.bN() && (query.P().x() == 0 || query.bR()) ? "*" : BuildSelectList();
-			resultFlag = list == "*";
+			resultFlag = list == "*" && !query.bR();
 			AGB text = new AGB("SELECT ").pw(list).pw(" FROM ").pw(collectionAlias);
 			if (columnRefs != null) {
 				foreach (BAV join in columnRefs) {

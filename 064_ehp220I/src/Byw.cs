@@ -729,7 +729,7 @@ namespace ehp220I
 				SqlGeneralColumn sqlGeneralColumn = (SqlGeneralColumn)column;
 				if (isRawJson)
 				{
-					tableSchema.J(sqlGeneralColumn.GetColumnName());
+					if (!(column is SqlWildcardColumn)) tableSchema.J(sqlGeneralColumn.GetColumnName());
 					if (FS.SG(column.GetColumnName(), "JsonData"))
 					{
 						// Selecting JsonData on a raw JSON table replaces every earlier column

@@ -215,6 +215,15 @@ namespace BackEnd.Tests.Provider064
 		}
 
 		[Fact]
+		public void InRawJsonModeASelectAllGivesEachDocumentAsItsText()
+		{
+			string apple = "{\"id\":\"a1\",\"_rid\":\"r1\",\"name\":\"Apple\",\"qty\":3}", leek = "{\"id\":\"b2\",\"_rid\":\"r2\",\"name\":\"Leek\",\"qty\":1}";
+			answers["POST " + Docs + " " + QueryBody("SELECT * FROM C")] = "{\"Documents\":[" + apple + "," + leek + "]}";
+			Assert.Equal(new[] { "r1 a1 " + apple, "r2 b2 " + leek }, Read(Query("SELECT * FROM Items", ";TypeDetectionScheme=RawValue")));
+			Assert.Equal(new[] { "r2 b2 " + leek }, Read(Query("SELECT * FROM Items WHERE id = 'b2'", ";TypeDetectionScheme=RawValue")));
+		}
+
+		[Fact]
 		public void AnUpdateOrDeleteTakesTheRidOnlyFromAnEqualityAndChecksItsOtherConditions()
 		{
 			Exception error = Assert.ThrowsAny<Exception>(() => Query("DELETE FROM Items WHERE _rid = 'r1' OR _rid = 'r2'"));
@@ -283,14 +292,14 @@ namespace BackEnd.Tests.Provider064
 			return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
 		}
 
-		private IDataAccess Access()
+		private IDataAccess Access(string properties = "")
 		{
-			return Byc.L(new GJ("AccountEndpoint=" + server.BaseUrl + ";OAuthAccessToken=secret"), DataAccessOptions.None);
+			return Byc.L(new GJ("AccountEndpoint=" + server.BaseUrl + ";OAuthAccessToken=secret" + properties), DataAccessOptions.None);
 		}
 
-		private IResultSet Query(string sql)
+		private IResultSet Query(string sql, string properties = "")
 		{
-			IDataAccess access = Access();
+			IDataAccess access = Access(properties);
 			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql, new BAy()), 0)), null, 0);
 		}
 
