@@ -304,7 +304,11 @@ namespace App.Cryptography {
 					continue;
 				}
 				SqlValue value = column.GetValueExpr().Evaluate();
-				EntityBody.Put(body, name, info == null ? null : info.GetExtraInfo("other:internaldatatype"), value == null ? null : value.GetOriginalValue());
+				if (value == null || value.GetOriginalValue() == null) {
+					// A merge keeps a property its body leaves out: NULL or a value from the entity's columns would change nothing.
+					throw new MirorelException("Execute Operation", "The column [" + column.GetColumnName() + "] can only be set to a value: the service's merge can't set NULL or a value computed from the entity.");
+				}
+				EntityBody.Put(body, name, info == null ? null : info.GetExtraInfo("other:internaldatatype"), value.GetOriginalValue());
 			}
 			a.FP("postdata", body.ToString(Newtonsoft.Json.Formatting.None));
 			a.FP("contenttype", "application/json");

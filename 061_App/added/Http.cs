@@ -511,7 +511,8 @@ namespace App.Cryptography {
 
 	/// <summary>
 	/// Writes an entity's properties as JSON with the Edm types the service needs to be told (Int64, DateTime, Guid,
-	/// Binary as annotated text; Int32, Double and Boolean as JSON values; strings as they are).
+	/// Binary as annotated text, a date in the service's UTC ISO 8601 form; Int32, Double and Boolean as JSON values;
+	/// strings as they are).
 	/// </summary>
 	internal static class EntityBody {
 		internal static void Put(JObject body, string name, string edmType, object value) {
@@ -534,7 +535,7 @@ namespace App.Cryptography {
 				case "Edm.Guid":
 				case "Edm.Binary":
 				case "Edm.DateTime":
-					body[name] = text;
+					body[name] = type == "Edm.DateTime" ? Text(DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)) : text;
 					body[name + "@odata.type"] = type;
 					break;
 				default:

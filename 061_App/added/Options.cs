@@ -61,8 +61,9 @@ namespace App.Cryptography {
 		}
 
 		/// <summary>
-		/// $select: the service names of the statement's columns and of the table's columns it orders by (empty for "*", and
-		/// where the row filter applies a condition, so that the columns it names come back).
+		/// $select: the service names of the statement's columns and of the table's columns it orders by (empty for "*", for
+		/// a function or expression in the select list or ORDER BY, and where the row filter applies a condition, so that the
+		/// columns they name come back).
 		/// </summary>
 		internal string u() {
 			if (statement == null || statement.IsAsteriskQuery() || Rest(statement.GetCriteria()) != null) {
@@ -73,9 +74,14 @@ namespace App.Cryptography {
 			foreach (SqlOrderSpec spec in statement.GetOrderBy()) {
 				if (spec.GetExpr() is SqlColumn && B.Find(((SqlColumn)spec.GetExpr()).GetColumnName()) != null) {
 					columns.Add((SqlColumn)spec.GetExpr());
+				} else if (!(spec.GetExpr() is SqlGeneralColumn || spec.GetExpr() is SqlValueExpression)) {
+					return "";
 				}
 			}
 			foreach (SqlColumn column in columns) {
+				if (!(column is SqlGeneralColumn)) {
+					return "";
+				}
 				ColumnInfo info = B.Find(column.GetColumnName());
 				string name = info == null ? column.GetColumnName() : FeedQueryBase.qo(info);
 				if (!name.StartsWith("EvdeFen.") && !names.Contains(name)) {

@@ -139,6 +139,18 @@ namespace BackEnd.Tests.Provider061 {
 		}
 
 		[Fact]
+		public void FunctionsAndExpressionsReadTheColumnsTheyName() {
+			// No $select where the select list or ORDER BY holds a function or expression: the row filter needs the columns they read.
+			Answer("GET /devstoreaccount1/people", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
+				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r2\",\"Name\":\"Bob\"},{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":41}]}");
+
+			Assert.Equal(new[] { "COUNT=2" }, Read(Run(Connect(), "SELECT COUNT(Age) FROM people")));
+			Answer("GET /devstoreaccount1/people?$filter=Age gt 0", 200, "{\"value\":[{\"PartitionKey\":\"p1\",\"RowKey\":\"r1\",\"Name\":\"Ann\",\"Age\":30},"
+				+ "{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":41}]}");
+			Assert.Equal(new[] { "Name=Cy", "Name=Ann" }, Read(Run(Connect(), "SELECT Name FROM people WHERE Age > 0 ORDER BY Age * -1")));
+		}
+
+		[Fact]
 		public void SchemaReadersListTheTablesAndTheColumnsTheRowsGive() {
 			ConnectionContext connection = Connect();
 
@@ -156,6 +168,10 @@ namespace BackEnd.Tests.Provider061 {
 
 			Assert.Equal(1, result.GetRowsAffected());
 			Assert.Equal("{\"PartitionKey\":\"p1\",\"RowKey\":\"r3\",\"Name\":\"Cy\",\"Age\":7}", server.Requests.Last().Body);
+			// A date goes in the service's form: UTC ISO 8601, typed.
+			Answer("GET /devstoreaccount1/people?$top=50", 200, Scan.Replace("\"Age\":30", "\"Age\":30,\"Seen\":\"2024-01-01T00:00:00Z\",\"Seen@odata.type\":\"Edm.DateTime\""));
+			Run(Connect(), "INSERT INTO people (PartitionKey, RowKey, Seen) VALUES ('p1', 'r4', '2024-10-10 08:30:00')");
+			Assert.Equal("{\"PartitionKey\":\"p1\",\"RowKey\":\"r4\",\"Seen\":\"2024-10-10T08:30:00.0000000Z\",\"Seen@odata.type\":\"Edm.DateTime\"}", server.Requests.Last().Body);
 		}
 
 		[Fact]
@@ -213,6 +229,19 @@ namespace BackEnd.Tests.Provider061 {
 			Exception error = Assert.ThrowsAny<Exception>(() => Run(Connect(), "UPDATE people SET Name = 'Al' WHERE PartitionKey = 'p1'"));
 
 			Assert.Equal("Both a PartitionKey and RowKey must be set to update a new record into the table.", error.Message);
+		}
+
+		[Fact]
+		public void UpdateToNullOrToAComputedValueIsRefused() {
+			// A merge leaves out what its body does not name: such a change would report a row and change nothing.
+			ConnectionContext connection = Connect();
+
+			Exception toNull = Assert.ThrowsAny<Exception>(() => Run(connection, "UPDATE people SET Name = NULL WHERE PartitionKey = 'p1' AND RowKey = 'r1'"));
+			Exception computed = Assert.ThrowsAny<Exception>(() => Run(connection, "UPDATE people SET Age = Age + 1 WHERE PartitionKey = 'p1' AND RowKey = 'r1'"));
+
+			Assert.Equal("The column [Name] can only be set to a value: the service's merge can't set NULL or a value computed from the entity.", toNull.Message);
+			Assert.Contains("[Age]", computed.Message);
+			Assert.DoesNotContain(server.Requests, r => r.Method != "GET");
 		}
 
 		[Fact]
