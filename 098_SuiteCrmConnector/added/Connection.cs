@@ -129,7 +129,7 @@ namespace SuiteCrmConnector {
 	/// The layer that asks the v4 query evaluation (PermissionFilterEvaluator) whether a SELECT can go to SuiteCRM
 	/// whole: a query whose criteria, select list or ORDER BY it cannot send whole, any v8 SELECT and any SELECT from a
 	/// scripted table (sys_tables, ...), is read with the part it can send, and its rows pass the engine's row filter. An
-	/// UPDATE or DELETE whose WHERE holds more than its key's equality writes only when the entry read first meets the whole WHERE.
+	/// UPDATE or DELETE whose WHERE holds more than its key's equality (and any v4 DELETE) writes only when the entry read first meets the whole WHERE.
 	/// </summary>
 	internal sealed class QueryLayer : ProxyIDataAccess {
 		private readonly IDataConnection connection;
@@ -165,10 +165,11 @@ namespace SuiteCrmConnector {
 						select.SetLimitExpr(limit);
 						select.SetOffsetExpr(offset);
 					}
-					// A script's input (column = value through ANDs, a column its rows do not hold) was taken by the script.
+					// A script's input (column = value through ANDs, an input the script names and its rows do not hold) was taken by the script.
 					SqlConditionNode where = select.GetCriteria();
 					select.SetCriteria(where == null || !scripted ? where : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
-						&& !rows.GetMetadata().Any(m => StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()))));
+						&& !rows.GetMetadata().Any(m => StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()))
+						&& ScriptReader.InputsOf(SchemaRegistry.ForCatalog(ConnectionHelper.Catalog(connection)).FindSchema(query.GetTableName() + ".rsd")).Any(i => StringUtil.lp(i, ((SqlColumn)c.GetLeft()).GetColumnName()))));
 					try {
 						return RowFilter.Apply(rows, select);
 					} finally {
@@ -179,14 +180,15 @@ namespace SuiteCrmConnector {
 			SqlConditionNode criteria = query.GetCriteria();
 			if(query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) {
 				// The key's equality that every row must meet names the entry (none: refused before any request); the WHERE's other conditions, a second key
-				// equality among them, are checked on the entry read first, and an entry that fails them is not written.
+				// equality among them, are checked on the entry read first, and an entry that fails them is not written. A v4 DELETE reads its entry
+				// first in any case: set_entry answers for an entry that was deleted or does not exist too.
 				ColumnInfo[] table = connection.GetColumns(null, null, query.GetTableName());
 				SqlConditionNode rest = RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
 					&& table.Any(m => m.GetIsKey() && StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName())));
 				if(rest == criteria && v4) {
 					throw new ConnectorException("", "ID is required to Update the " + query.GetTableName() + " table");
 				}
-				if(rest != criteria && (rest != null || !(criteria is SqlCriteria))) {
+				if(rest != criteria && (rest != null || !(criteria is SqlCriteria) || v4 && query.GetStatementType() == StatementType.DELETE)) {
 					ScriptLayer.Bind(query, commandParameters);
 					SqlSelectStatement read = new SqlSelectStatement();
 					read.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });

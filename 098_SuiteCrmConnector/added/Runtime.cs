@@ -284,6 +284,11 @@ namespace SuiteCrmConnector {
 				.Select(m => new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Value)).ToList();
 		}
 
+		/// <summary>The inputs a script names.</summary>
+		public static List<string> InputsOf(string script) {
+			return Regex.Matches(script ?? "", "<input\\s+name=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+		}
+
 		/// <summary>The outputs a procedure's script names.</summary>
 		public static List<string> OutputsOf(string script) {
 			return Regex.Matches(script, "<output\\s+name=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();

@@ -68,10 +68,15 @@ namespace SuiteCrmConnector {
         public void HandleResponse(ListRecord record)
         {
             // A row whose first name_value_list entry is named "warning" is a service-side error
-            // and is raised with its value as the message.
+            // and is raised with its value as the message; get_entry's warning that the entry was
+            // deleted or does not exist gives no row.
             bool cond=!StringUtil.lp(record.dX("name_value_list_name",0),"warning");
 
             if(!cond) {
+                if(StringUtil.lp(this.queryBuilder.methodName,"get_entry")) {
+                    return;
+                }
+
                 throw new ValidationException(record.dX("name_value_list_value",0));
             }
 

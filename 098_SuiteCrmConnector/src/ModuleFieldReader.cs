@@ -218,6 +218,10 @@ namespace SuiteCrmConnector
                 {
                     currentRequest.ij("IsKey", "true");
                 }
+                else
+                {
+                    currentRequest.ij("IsKey", "false");
+                }
                 currentRequest.ij("DataTypeName", arg.DataType);
                 // True when there is no direct reference target; only then is the relation id
                 // lookup used.

@@ -149,8 +149,15 @@ namespace SuiteCrmConnector {
 
                                     this.parameters.Add(new ApiParameter("id",value));
 
-                                    // get_entry takes no other condition: where the WHERE holds more
-                                    // than the key, the whole WHERE is applied to the entry's row.
+                                    // get_entry takes no other condition and no OFFSET: where the WHERE
+                                    // holds more than the key, or the query has an OFFSET, the whole
+                                    // WHERE is applied to the entry's row.
+                                    if(StringUtil.lJ(this.C(this.statement),0)>0) {
+                                        this.unsupportedExpressions.Add(new qfy(expression,Sql.OperationRank.Where));
+
+                                        return false;
+                                    }
+
                                     return this.statement.GetCriteria()==expression;
                                 }
                                 else {

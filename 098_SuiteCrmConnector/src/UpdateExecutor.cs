@@ -86,11 +86,12 @@ namespace SuiteCrmConnector {
         }
 
         /// <summary>
-        /// Any returned row marks the record as found.
+        /// A returned row marks the record as found, unless it is the service's warning that the
+        /// entry was deleted or does not exist.
         /// </summary>
         public void HandleResponse(ListRecord record)
         {
-            this.found=true;
+            this.found=!StringUtil.lp(record.dX("name_value_list_name",0),"warning");
         }
 
         public string GetText()

@@ -158,6 +158,7 @@ namespace BackEnd.Tests.Provider098
                 Assert.Equal(new[] { "a1|Acme", "a2|Apex", "b9|Bolt" }, Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'A%' OR ID = 'b9' ORDER BY ID"));
                 Assert.Equal(new[] { "b9|Bolt" }, Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'B%' AND ID = 'b9'"));
                 Assert.Empty(Query(connection, "SELECT ID, Name FROM Accounts WHERE Name LIKE 'A%' AND ID = 'b9'"));
+                Assert.Empty(Query(connection, "SELECT ID, Name FROM Accounts WHERE ID = 'b9' LIMIT 1 OFFSET 1"));
             }
 
             Assert.StartsWith("get_entry_list {\"session\":\"s1\",\"module_name\":\"Accounts\",\"query\":\"((accounts.name LIKE 'A%') OR (accounts.id = 'b9') )\"", calls[3]);
@@ -183,8 +184,25 @@ namespace BackEnd.Tests.Provider098
                 "get_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"id\":\"a1\",\"select_fields\":[\"name\"],\"link_name_to_fields_array\":[],\"track_view\":true}",
                 "set_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"name_value_list\":[{\"name\":\"name\",\"value\":\"Acme Ltd\"},{\"name\":\"id\",\"value\":\"a1\"}]}",
                 "set_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"name_value_list\":[{\"name\":\"name\",\"value\":\"New\"},{\"name\":\"annual_revenue\",\"value\":5}]}",
+                "get_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"id\":\"a2\",\"select_fields\":[],\"link_name_to_fields_array\":[],\"track_view\":true}",
                 "set_entry {\"session\":\"s1\",\"module_name\":\"Accounts\",\"name_value_list\":[{\"name\":\"id\",\"value\":\"a2\"},{\"name\":\"deleted\",\"value\":1}]}"
             }, calls.Skip(3));
+        }
+
+        [Fact]
+        public void AnEntryTheServiceSaysIsDeletedOrMissingGivesNoRowAndIsNotWritten()
+        {
+            methods["get_entry"] = data => "{\"entry_list\":[{\"id\":\"" + (string)data["id"] + "\",\"module_name\":\"Accounts\",\"name_value_list\":[{\"name\":\"warning\","
+                + "\"value\":\"Access to this object is denied since it has been deleted or does not exist\"},{\"name\":\"deleted\",\"value\":\"1\"}]}],\"relationship_list\":[]}";
+            methods["set_entry"] = data => "{\"id\":\"zz\"}";
+            using (SuiteCrmConnection connection = Open())
+            {
+                Assert.Empty(Query(connection, "SELECT ID, Name FROM Accounts WHERE ID = 'zz'"));
+                Assert.Equal(0, Execute(connection, "UPDATE Accounts SET Name = 'X' WHERE ID = 'zz'"));
+                Assert.Equal(0, Execute(connection, "DELETE FROM Accounts WHERE ID = 'zz'"));
+            }
+
+            Assert.DoesNotContain(calls, c => c.StartsWith("set_entry"));
         }
 
         [Fact]
@@ -333,6 +351,8 @@ namespace BackEnd.Tests.Provider098
                 Assert.Equal(new[] { "Atlas", "Apex" }, Query(connection, "SELECT DISTINCT Name FROM Accounts ORDER BY 1 DESC LIMIT 2"));
                 Assert.Equal(new[] { "Bugs" }, Query(connection, "SELECT TableName FROM sys_tables WHERE TableName = 'Bugs'"));
                 Assert.Equal(new[] { "1" }, Query(connection, "SELECT COUNT(*) FROM sys_tablecolumns WHERE TableName = 'Accounts' AND ColumnName LIKE 'A%'"));
+                Assert.Equal(new[] { "3" }, Query(connection, "SELECT COUNT(*) FROM sys_tablecolumns WHERE TableName = 'Accounts' AND IsKey = false"));
+                Assert.Equal("The column [Nope] does not exist.", Assert.ThrowsAny<Exception>(() => Query(connection, "SELECT TableName FROM sys_tables WHERE Nope = 'x'")).Message);
             }
 
             Assert.Contains(calls, c => c.Contains("\"query\":\"(accounts.name <> 'Acme')\",\"order_by\":\"\",\"offset\":2,"));
