@@ -137,8 +137,9 @@ namespace rno220O {
 
 		/// <summary>
 		/// Whether the row an UPDATE or DELETE names by its key (an equality every row must meet) meets the rest of its
-		/// WHERE: where there is more than key equalities that agree, the row is read first by a SELECT with the whole
-		/// WHERE (without a key the operation refuses the statement; a line without its parent's Id and LineId is refused here).
+		/// WHERE: where there is more than key equalities that agree, or the row is a line (which its invoice may not hold),
+		/// the row is read first by a SELECT with the whole WHERE (without a key the operation refuses the statement; a line
+		/// without its parent's Id and LineId is refused here).
 		/// </summary>
 		private bool Meets(SqlParser query) {
 			SqlConditionNode criteria = query.GetStatement().GetCriteria();
@@ -148,7 +149,7 @@ namespace rno220O {
 				throw new fa("500", "A line is changed or deleted by its " + entity + "Id and LineId, each given by an equality that every row must meet.");
 			}
 			if(criteria == null || dK.jV(connection.GetConnectionProperty("CompanyId")) || Metadata.GetCriteriaValue(criteria, "Id") == null && Metadata.GetCriteriaValue(criteria, entity + "Id") == null || RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn
-				&& Array.Exists(new[] { "Id", "LineId", entity + "Id" }, key => dK.Tl(key, ((SqlColumn)c.GetLeft()).GetColumnName()) && Metadata.GetCriteriaValue(c, key) == Metadata.GetCriteriaValue(criteria, key))) == null) {
+				&& Array.Exists(new[] { "Id", "LineId", entity + "Id" }, key => dK.Tl(key, ((SqlColumn)c.GetLeft()).GetColumnName()) && Metadata.GetCriteriaValue(c, key) == Metadata.GetCriteriaValue(criteria, key))) == null && dK.jV(table.GetExtraInfo("other:linekey"))) {
 				return true;
 			}
 			SqlParser select = SqlParser.Parse("SELECT * FROM " + query.GetStatement().GetTableName());

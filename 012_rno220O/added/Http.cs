@@ -16,6 +16,8 @@ namespace rno220O {
 		protected internal bool I;
 		// The line (line key and Id) an update of one line changes: the inputs go into it only.
 		protected internal string[] updateLine;
+		// The element keys (Line_Amount, DisplayName) that took an input's value.
+		private readonly System.Collections.Generic.HashSet<string> written = new System.Collections.Generic.HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		protected internal virtual int hb() {
 			return 0;
@@ -79,8 +81,8 @@ namespace rno220O {
 
 		/// <summary>
 		/// The entity's elements written back as XML from the extracted nodes (of the extractor or the given list);
-		/// an element whose key (Line_Amount, DisplayName) the inputs name takes the input's value. With skipFirst the
-		/// list is a node's children, written as they are.
+		/// an element whose key (Line_Amount, DisplayName) the inputs name takes the input's value, or is left out where
+		/// that value is NULL. With skipFirst the list is a node's children, written as they are.
 		/// </summary>
 		protected string R(VVS extractor, uqe<VVG> nodes, bool fromNode) {
 			uqe<VVG> list = nodes ?? extractor.C();
@@ -90,6 +92,12 @@ namespace rno220O {
 			StringBuilder xml = new StringBuilder();
 			foreach(VVG node in list) {
 				Write(xml, node, null);
+			}
+			// A column the statement sets (other than to NULL) that is no element here would be dropped: refused instead.
+			for(int index = 0; C != null && index < C.je("setcolumns"); index++) {
+				if(C.jW(C.FI("setcolumns", index)) != null && !written.Contains(C.FI("setcolumns", index))) {
+					throw new fa("500", "The column " + C.FI("setcolumns", index) + " is not a field of the record read; it can not be set by this update.");
+				}
 			}
 			return xml.ToString();
 		}
@@ -143,6 +151,10 @@ namespace rno220O {
 				return;
 			}
 			asIs = asIs || updateLine != null && dK.Tl(node.T, updateLine[0]) && !(node.R.S() > 0 && dK.Tl(node.R.J(0).s, updateLine[1]));
+			// A field the statement sets to NULL is left out: a full update clears a field it does not send.
+			if(!asIs && C != null && node.R.S() == 0 && !dK.jV(node.u) && C.je(node.u) > 0 && C.jW(node.u) == null) {
+				return;
+			}
 			xml.Append('<').Append(node.T);
 			foreach(VVG attribute in node.B) {
 				xml.Append(' ').Append(attribute.T).Append("=\"").Append(dK.jp(attribute.s)).Append('"');
@@ -154,6 +166,9 @@ namespace rno220O {
 				}
 			} else {
 				string input = !asIs && C != null && !dK.jV(node.u) ? C.jW(node.u) : null;
+				if(input != null) {
+					written.Add(node.u);
+				}
 				xml.Append(dK.jp(input ?? node.s));
 			}
 			xml.Append("</").Append(node.T).Append(">\r\n");

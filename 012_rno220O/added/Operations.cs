@@ -188,7 +188,7 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// Puts the values an UPDATE sets (or the key columns given with D) into the parameters.
+	/// Puts the values an UPDATE sets (or the key columns given with D) into the parameters, their names as setcolumns.
 	/// </summary>
 	internal class Vua {
 		private readonly SqlCollection<SqlColumn> columns;
@@ -225,6 +225,7 @@ namespace rno220O {
 				}
 				SqlValue value = column.GetValueExpr() == null ? null : column.GetValueExpr().Evaluate();
 				parameters.Fj(column.GetColumnName(), value == null ? null : Vuf.TypeOf(column.GetColumnName()) == (int)System.Data.DbType.Boolean ? value.GetValueAsString(null)?.ToLowerInvariant() : value.GetValueAsString(null));
+				parameters.Add("setcolumns", column.GetColumnName());
 			}
 		}
 	}

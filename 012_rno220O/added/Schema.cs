@@ -90,13 +90,14 @@ namespace rno220O {
 
 		/// <summary>
 		/// A column's type (a DbType code) as QuickBooks' schema types its leaves: amounts, balances, prices, quantities,
-		/// rates, taxes and line numbers are numbers, its flags booleans, *Date dates, *Time (MetaData_CreateTime) date-times, the rest text.
+		/// rates, taxes, deposits, levels, reorder points and line numbers are numbers, its flags (BillableTime too) booleans,
+		/// *Date dates, *Time (MetaData_CreateTime) date-times, the rest text.
 		/// </summary>
 		internal static int TypeOf(string name) {
-			if(Regex.IsMatch(name, "(Amt|Amount|Balance|BalanceWithJobs|Price|Qty|QtyOnHand|Rate|Cost|Percent|Tax|LineNum)$", RegexOptions.IgnoreCase)) {
+			if(Regex.IsMatch(name, "(Amt|Amount|Balance|BalanceWithJobs|BalanceWithSubAccounts|Price|Qty|QtyOnHand|Rate|Cost|Percent|Tax|LineNum|Deposit|ReorderPoint|(^|_)Level)$", RegexOptions.IgnoreCase)) {
 				return (int)System.Data.DbType.Decimal;
 			}
-			if(Regex.IsMatch(name, "(^|_)(Active|Taxable|Job|BillWithParent|SubAccount|IsProject|TrackQtyOnHand|Sparse|Vendor1099|Organization|ApplyTaxAfterDiscount|AllowOnline[A-Za-z]+)$", RegexOptions.IgnoreCase)) {
+			if(Regex.IsMatch(name, "(^|_)(Active|Taxable|Job|BillWithParent|SubAccount|IsProject|TrackQtyOnHand|Sparse|Vendor1099|Organization|ApplyTaxAfterDiscount|AllowOnline[A-Za-z]+|AllowIPNPayment|SalesTaxIncluded|PurchaseTaxIncluded|BillableTime)$", RegexOptions.IgnoreCase)) {
 				return (int)System.Data.DbType.Boolean;
 			}
 			return (int)(name.EndsWith("Date") ? System.Data.DbType.Date : name.EndsWith("Time") ? System.Data.DbType.DateTime : System.Data.DbType.String);
@@ -119,6 +120,11 @@ namespace rno220O {
 			StringBuilder where = new StringBuilder();
 			if(select.GetCriteria() != null) {
 				Where(RowFilter.Without(select.GetCriteria(), c => c.GetLeft() is SqlColumn && Array.Exists(new[] { table.GetExtraInfo("other:entityname") + "Id", "LineId" }, k => dK.Tl(k, ((SqlColumn)c.GetLeft()).GetColumnName()))), where);
+				// A line's parent id (InvoiceId), as an equality every row must meet, is its entity's Id.
+				string parent = dK.jV(table.GetExtraInfo("other:linekey")) ? null : Metadata.GetCriteriaValue(select.GetCriteria(), table.GetExtraInfo("other:entityname") + "Id");
+				if(parent != null) {
+					where.Append(where.Length > 0 ? " AND " : "").Append("Id = '").Append(parent.Replace("\\", "\\\\").Replace("'", "\\'")).Append('\'');
+				}
 			}
 			// The service lists only the active entities of a table with Active unless its query names Active: all are
 			// asked for where no Active equality is sent.
@@ -132,9 +138,9 @@ namespace rno220O {
 			}
 			// The service gives a query at most 1000 entities: its pages are read by STARTPOSITION (from the OFFSET on)
 			// until one comes back short or the LIMIT is reached. Rows to be filtered, sorted or counted, and lines (a page
-			// counts entities), are all read, from the first.
+			// counts entities), are all read, from the first; so are rows made DISTINCT before the LIMIT.
 			SqlQueryStatement rest = (SqlQueryStatement)select.Clone();
-			bool whole = rest.GetCriteria() != null || !dK.jV(table.GetExtraInfo("other:linekey")) || rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn);
+			bool whole = rest.GetCriteria() != null || !dK.jV(table.GetExtraInfo("other:linekey")) || rest.GetOrderBy() != null && rest.GetOrderBy().Count > 0 || new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn) || rest.IsDistinct();
 			if(!whole) {
 				rest.SetOffsetExpr(null);
 				rest.SetLimitExpr(null);
@@ -162,14 +168,22 @@ namespace rno220O {
 				cachedColumns.Add(column.GetColumnName());
 			}
 			connection.My().Put(select.GetTableName(), cachedColumns.ToArray(), rows);
-			// The rows hold the columns the service gave them and, as null, those the statement names that none holds but
-			// the table's columns (Vuf) list, or all it names where the table has no entity; another is refused by RowFilter.
+			// The rows hold the columns the service gave them and, as null, those the statement (its select list, and the
+			// WHERE and ORDER BY of the rows read) names that none holds (a field left out where empty) but the table's
+			// columns (Vuf) list, or all it names where the table has no entity; another is refused by RowFilter.
 			List<string> columns = new List<string>(Array.ConvertAll(RowsResultSet.Of(rows, null).GetMetadata(), c => c.GetColumnName()));
 			ColumnInfo[] known = null;
-			foreach(SqlColumn column in select.GetColumns()) {
-				if(column.GetExpr() == column && !(column is SqlFormulaColumn) && !(column is SqlWildcardColumn) && !columns.Exists(c => dK.Tl(c, column.GetColumnName()))
-					&& ((known = known ?? new Vuf(connection).W(table.GetTableName(), null)).Length == 0 || Array.Exists(known, c => dK.Tl(c.GetColumnName(), column.GetColumnName())))) {
-					columns.Add(column.GetColumnName());
+			List<string> named = new List<SqlColumn>(select.GetColumns()).FindAll(c => c.GetExpr() == c && !(c is SqlFormulaColumn) && !(c is SqlWildcardColumn)).ConvertAll(c => c.GetColumnName());
+			Func<string, object> name = n => { named.Add(n); return null; };
+			if(rows.Count > 0 && select.GetCriteria() != null) {
+				RowFilter.Matches(select.GetCriteria(), name);
+			}
+			foreach(SqlOrderSpec spec in rows.Count > 0 && rest.GetOrderBy() != null ? rest.GetOrderBy() : new SqlCollection<SqlOrderSpec>()) {
+				RowFilter.Evaluate(spec.GetExpr(), name);
+			}
+			foreach(string column in named) {
+				if(!columns.Exists(c => dK.Tl(c, column)) && ((known = known ?? new Vuf(connection).W(table.GetTableName(), null)).Length == 0 || Array.Exists(known, c => dK.Tl(c.GetColumnName(), column)))) {
+					columns.Add(column);
 				}
 			}
 			return RowFilter.Apply(RowsResultSet.Of(rows, columns.ToArray()), rest);

@@ -74,7 +74,7 @@ namespace rno220O
 			uaX xpaths = new uaX();
 			uaX agpaths = new uaX();
 
-			if (query.ToLower().Contains("count%28"))
+			if (query.ToLower().StartsWith("select%20count%28"))
 			{
 				if (format.Equals("json"))
 				{

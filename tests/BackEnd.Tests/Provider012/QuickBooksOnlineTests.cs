@@ -98,6 +98,7 @@ namespace BackEnd.Tests.Provider012 {
 
 			Assert.Equal(new[] { "Id=7 DisplayName=O'Neil PrimaryEmailAddr_Address=" }, rows);
 			Assert.Equal("GET /v3/company/123/query?query=SELECT * FROM Customer WHERE DisplayName = 'O\\'Neil' AND Id > '1' AND Active IN (true, false) STARTPOSITION 1 MAXRESULTS 1000&minorversion=8 Bearer token1 ", requests[1]);
+			Assert.Equal(new[] { "Id=5" }, Rows(Run(access, "SELECT Id FROM Customers WHERE DisplayName < 'Count(1)'")));
 		}
 
 		/// <summary>
@@ -152,15 +153,18 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.Equal(1205, Convert.ToInt32(counted.GetValue(0)));
 			Assert.False(counted.Next());
 
+			answer = request => Page(request, 3, "<Customer><Id>{0}</Id><Active>true</Active></Customer>").Replace("<Id>3</Id><Active>true", "<Id>3</Id><Active>false");
+			Assert.Equal(new[] { "Active=True", "Active=False" }, Rows(Run(access, "SELECT DISTINCT Active FROM Customers LIMIT 2")));
+
 			answer = request => Page(request, 0);
 			Assert.Empty(Rows(Run(access, "SELECT Id, Balance FROM Customers WHERE DisplayName = 'nobody' ORDER BY Balance")));
 		}
 
 		private const string Balances = "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><QueryResponse startPosition=\"1\" maxResults=\"4\">" +
-			"<Customer><Id>1</Id><DisplayName>Ann</DisplayName><Active>true</Active><Balance>998.87</Balance><MetaData><CreateTime>2024-01-05T10:00:00-08:00</CreateTime></MetaData></Customer>" +
-			"<Customer><Id>2</Id><DisplayName>Bob_1</DisplayName><Active>false</Active><Balance>1250.75</Balance><MetaData><CreateTime>2024-03-01T10:00:00-08:00</CreateTime></MetaData></Customer>" +
-			"<Customer><Id>3</Id><DisplayName>Cy</DisplayName><Active>true</Active><Balance>998.70</Balance><PrimaryEmailAddr><Address>cy@example.com</Address></PrimaryEmailAddr></Customer>" +
-			"<Customer><Id>4</Id><DisplayName>Bob%1</DisplayName><Active>true</Active><Balance>5</Balance></Customer></QueryResponse></IntuitResponse>";
+			"<Customer><Id>1</Id><DisplayName>Ann</DisplayName><Active>true</Active><Balance>998.87</Balance><MetaData><CreateTime>2024-01-05T10:00:00-08:00</CreateTime></MetaData><Level>2</Level></Customer>" +
+			"<Customer><Id>2</Id><DisplayName>Bob_1</DisplayName><Active>false</Active><Balance>1250.75</Balance><MetaData><CreateTime>2024-03-01T10:00:00-08:00</CreateTime></MetaData><Level>10</Level></Customer>" +
+			"<Customer><Id>3</Id><DisplayName>Cy</DisplayName><Active>true</Active><Balance>998.70</Balance><PrimaryEmailAddr><Address>cy@example.com</Address></PrimaryEmailAddr><Level>9</Level></Customer>" +
+			"<Customer><Id>4</Id><DisplayName>Bob%1</DisplayName><Active>true</Active><Balance>5</Balance><Level>1</Level></Customer></QueryResponse></IntuitResponse>";
 
 		[Fact]
 		public void EverySelectPassesTheRowFilterTypedWithTheTablesColumnsOnly() {
@@ -174,6 +178,7 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.True(typed.Next());
 			Assert.Equal(new object[] { "2", 1250.75m, false }, new[] { typed.GetValue(0), typed.GetValue(3), typed.GetValue(2) });
 			Assert.IsType<DateTime>(typed.GetValue(4));
+			Assert.Equal("Id=2 | Id=3 | Id=1 | Id=4", rows("SELECT Id FROM Customers ORDER BY Level DESC"));
 			Assert.ThrowsAny<Exception>(() => Run(access, "SELECT Id, Colour FROM Customers"));
 			Assert.Equal("Id=3 | Id=4", rows("SELECT Id FROM Customers WHERE Id = '3' OR Balance < 10"));
 			Assert.Equal("Id=1", rows("SELECT Id FROM Customers WHERE Active = true AND NOT Id IN ('3', '4') AND Balance > 900"));
@@ -188,6 +193,15 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
 			Assert.ThrowsAny<Exception>(() => Run(access, "DELETE FROM Customers WHERE Id = '1' OR Id = '2'"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+		}
+
+		[Fact]
+		public void AFieldThatNoRowReadHoldsIsNullInTheWhereAndOrderBy() {
+			// As the service: a field left empty is left out of an entity; the query by name gives Ann alone, who has no e-mail.
+			answer = request => request.QueryString["query"].Contains("DisplayName = 'Ann'") ? System.Text.RegularExpressions.Regex.Replace(Balances, "<Customer><Id>[234]<.*?</Customer>", "") : Balances;
+			IDataAccess access = Access("123");
+
+			Assert.Equal(new[] { "Id=1" }, Rows(Run(access, "SELECT Id FROM Customers WHERE DisplayName = 'Ann' AND PrimaryEmailAddr_Address IS NULL ORDER BY PrimaryEmailAddr_Address")));
 		}
 
 		[Fact]
@@ -242,6 +256,8 @@ namespace BackEnd.Tests.Provider012 {
 
 			Assert.Contains("@affectedrows=0", Rows(Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount > 50"))[0]);
 			Assert.ThrowsAny<fa>(() => Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND (LineId = '1' OR LineId = '2')"));
+			Assert.Contains("@affectedrows=0", Rows(Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND LineId = '9'"))[0]);
+			Assert.Contains(requests, r => r.Contains("SELECT * FROM Invoice WHERE Id = '1' STARTPOSITION 1 MAXRESULTS 1000"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
 			Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount < 50");
 			Assert.Contains(requests, r => r.StartsWith("GET /v3/company/123/invoice/1?"));
@@ -260,6 +276,17 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.StartsWith("POST /v3/company/123/customer?minorversion=8&operation=delete Bearer token1 <Customer xmlns=\"http://schema.intuit.com/finance/v3\">", requests[1]);
 			Assert.Contains("<Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName>", requests[1]);
 			Assert.Contains("@affectedrows=1", rows[0]);
+		}
+
+		[Fact]
+		public void AnUpdateLeavesOutAFieldSetToNullAndRefusesOneTheRecordLacks() {
+			answer = request => "<IntuitResponse xmlns=\"http://schema.intuit.com/finance/v3\"><Customer><Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann</DisplayName><PrimaryEmailAddr><Address>ann@example.com</Address></PrimaryEmailAddr></Customer></IntuitResponse>";
+			IDataAccess access = Access("123");
+
+			Assert.Contains("Notes", Assert.ThrowsAny<fa>(() => Run(access, "UPDATE Customers SET Notes = 'vip' WHERE Id = '5'")).Message);
+			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
+			Run(access, "UPDATE Customers SET PrimaryEmailAddr_Address = NULL, DisplayName = 'Ann B' WHERE Id = '5'");
+			Assert.Contains("<Id>5</Id><SyncToken>2</SyncToken><DisplayName>Ann B</DisplayName><PrimaryEmailAddr></PrimaryEmailAddr></Customer>", requests.Find(r => r.StartsWith("POST")).Replace("\r\n", ""));
 		}
 
 		[Fact]
