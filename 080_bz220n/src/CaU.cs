@@ -255,8 +255,9 @@ namespace bz220n
 
 		/// <summary>
 		/// Walks the WHERE tree, collecting URL parameters and filter groups. It returns true only
-		/// if every leaf could be translated. Each AND moves its left side one group deeper. OR
-		/// sides stay in the same group, so they are joined by OR in the service's filter syntax.
+		/// if every leaf could be translated. Each side of an AND takes a group of its own (nestLevel
+		/// -1: the next new group). OR sides stay in the same group, so they are joined by OR in the
+		/// service's filter syntax.
 		/// </summary>
 		public bool V(EvdeFen.Sql.SqlExpression expr, int nestLevel, bool supported, int depth)
 		{
@@ -270,8 +271,8 @@ namespace bz220n
 				bool parsedRight = false;
 				bool parsedLeft = false;
 				if (logicOp == EvdeFen.Sql.SqlLogicalOperator.And) {
-					// The per-depth AND counter is keyed by operator name plus depth, e.g. "And2".
-					// A repeated AND at the same depth shifts its group offset further.
+					// The per-depth AND counter is keyed by operator name plus depth, e.g. "And2";
+					// it no longer picks the groups (each side below takes a new one).
 					if (nestLevels.ContainsKey (logicOp.ToString () + depth)) {
 						nestLevel += (int)nestLevels.K (logicOp.ToString () + depth);
 						nestLevels.B (logicOp.ToString () + depth, nestLevel);
@@ -279,12 +280,13 @@ namespace bz220n
 						nestLevels.B (logicOp.ToString () + depth, nestLevel + 1);
 					}
 				
-					parsedRight = V (condExpr.GetRight (), nestLevel, supported, depth + 1);
-					parsedLeft = V(condExpr.GetLeft(), nestLevel+1, supported, depth + 1);
+					parsedRight = V (condExpr.GetRight (), -1, supported, depth + 1);
+					parsedLeft = V(condExpr.GetLeft(), -1, supported, depth + 1);
 				} else if (logicOp == EvdeFen.Sql.SqlLogicalOperator.Or) {
 					// Under OR only plain criteria or further ORs keep support; a nested AND
 					// inside an OR cannot be expressed as one group.
 					orDepth++;
+					nestLevel = nestLevel < 0 ? filterGroups.AF () : nestLevel;
 					bool rightSupported = condExpr.GetRight () is EvdeFen.Sql.SqlCriteria ||
 					                      (condExpr.GetRight() is EvdeFen.Sql.SqlCondition &&
 						((EvdeFen.Sql.SqlCondition)condExpr.GetRight()).GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.Or);
@@ -329,6 +331,10 @@ namespace bz220n
 						afe <string> rightOperand = right.sl ();
 						for (int i = 0; i < rightOperand.AF (); i++) {
 							string piece = rightOperand.Cg (i);
+							// The service splits the list at commas, so a value holding one is not sent.
+							if (piece != null && piece.Contains (",")) {
+								return false;
+							}
 							if (pq.Lb(rightVal)) {
 								rightVal += piece;
 							} else {
@@ -340,6 +346,10 @@ namespace bz220n
 						if (colInfo.GetDataType () == 5 ||
 						    colInfo.GetDataType () == 6) {
 							rightVal = FormatDate (right.j);
+							// A date FormatDate can't read is not sent (it would go as "null"): the rows get it.
+							if (rightVal == null && right.j != null) {
+								return false;
+							}
 						} else {
 							rightVal = right.j;
 						}
@@ -373,9 +383,9 @@ namespace bz220n
 
 		private void AddFilter(int nestLevel, CaV val)
 		{
-			// An index at or past the current count appends a new group, not one at that index.
-			// Gaps in nesting levels therefore collapse.
-			if (nestLevel >= filterGroups.AF()) {
+			// A negative index or one at or past the current count appends a new group, not one at
+			// that index. Gaps in nesting levels therefore collapse.
+			if (nestLevel < 0 || nestLevel >= filterGroups.AF()) {
 				var group2 = new afe <CaV>();
 				group2.Add(val);
 				filterGroups.Add(group2);

@@ -75,7 +75,12 @@ internal class CaZ : Caq, TC, UC {
   this.E.Ag("requesttype", "GET");
   this.E.Ag("repeatElementXPath", repeatXPath);
 
+  // A record the path names that the store doesn't hold (404) is no row, not an error.
+  try {
   this.c.lA(new CXX(), this.E, this);
+  }
+  catch (ZG) when (this.p.B()) {
+  }
   }
 
   private void AddMirroredCriteria (TT table, XNT context, EvdeFen.Sql.SqlParser parser, string infoKey, Xqp<string[]> target) {

@@ -97,6 +97,7 @@ namespace BackEnd.Tests.Provider080
                 Assert.False(one.Next());
                 Assert.StartsWith("/rest/default/V1/taxClasses/32?", server.Requests.Last().PathAndQuery);
                 Assert.Empty(Run(connection, "SELECT ClassId FROM TaxClass WHERE ClassId = 32 AND ClassType = 'CUSTOMER'"));
+                Assert.Empty(Run(connection, "SELECT ClassId FROM TaxClass WHERE ClassId = 39"));
                 Assert.ThrowsAny<System.Exception>(() => Execute(connection, "SELECT ClassId, Colour FROM TaxClass"));
             }
         }
@@ -111,6 +112,29 @@ namespace BackEnd.Tests.Provider080
                 Assert.EndsWith("[filters][0][field]=name&searchCriteria[filter_groups][0][filters][0][value]=Strive Bag"
                     + "&searchCriteria[filter_groups][0][filters][0][condition_type]=neq", server.Requests.Last().PathAndQuery);
                 Assert.Equal(new[] { "MB-01", "MB-03" }, rows.Select(row => row[0]));
+            }
+        }
+
+        [Fact]
+        public void ADateTheStoreCannotTakeAndAListValueWithACommaAreAppliedToTheRows()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))
+            {
+                Gf connection = Connect(server);
+
+                Assert.Equal(3, Run(connection, "SELECT Sku FROM Products WHERE CreatedAt > '2024-1-2'").Count);
+                Assert.DoesNotContain("[value]=null", server.Requests.Last().PathAndQuery);
+                Assert.Equal(new[] { "1" }, Run(connection, "SELECT COUNT(*) FROM Products WHERE Name IN ('Joust Bag', 'x,Strive Bag')").Single());
+            }
+        }
+
+        [Fact]
+        public void ConditionsJoinedByAndTakeAFilterGroupEach()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, null, Rules())))
+            {
+                Assert.Equal(new[] { "0" }, Run(Connect(server), "SELECT COUNT(*) FROM SalesRule WHERE IsActive = true AND (Name = 'Summer' AND Description = 'first')").Single());
+                Assert.Contains("[filter_groups][2][filters][0][field]=", server.Requests.Last().PathAndQuery);
             }
         }
 
