@@ -478,6 +478,16 @@ namespace ShopifyConnector {
 			return null;
 		}
 
+		/// <summary>Whether the statement's column list sets the column to a value (NULL and '' included).</summary>
+		public static bool Sets(SqlCollection<SqlColumn> columns, string column) {
+			foreach (SqlColumn item in columns) {
+				if (StringUtil.xy(item.GetColumnName(), column) && item.GetValueExpr() is SqlValueExpression) {
+					return true;
+				}
+			}
+			return false;
+		}
+
 		/// <summary>Reads the value of an expression into the parameter.</summary>
 		public static object ReadValueExpression(SqlValueExpression expression, FilterParameters parameter) {
 			parameter.Value = expression == null ? null : expression.GetParameterValueAsString();

@@ -72,6 +72,7 @@ namespace ShopifyConnector {
 		protected string TableName;
 		protected SqlStatement Statement;
 		protected ColumnSetInfo Columns;
+		protected string[] Endpoints = new string[0];
 		private string requestPath;
 
 		/// <summary>Sets the statement and the columns of its table.</summary>
@@ -130,7 +131,7 @@ namespace ShopifyConnector {
 		}
 
 		public string GetRequestPath() {
-			if (requestPath == "") throw new ApiException("500", "The statement's WHERE clause gives no value for the names in the endpoints of the table [{0}].", TableName);
+			if (requestPath == "") throw new ApiException("500", "The statement's WHERE clause gives no value for the names in the endpoints of the table [{0}] ({1}).", TableName, string.Join(", ", Endpoints));
 			return requestPath;
 		}
 
@@ -234,6 +235,7 @@ namespace ShopifyConnector {
 
 		/// <summary>The endpoints an UPDATE or DELETE takes: those that name a row (a table without any is refused).</summary>
 		private string[] RowEndpoints(string[] endpoints) {
+			Endpoints = endpoints;
 			string[] named = Array.FindAll(endpoints, endpoint => endpoint.Contains("{"));
 			if ((StmtType == StatementType.UPDATE || StmtType == StatementType.DELETE) && named.Length == 0) throw new ApiException("500", "The table [{0}] has no endpoint that names a row: {1} is refused.", TableName, StmtType.ToString());
 			return StmtType == StatementType.UPDATE || StmtType == StatementType.DELETE ? named : endpoints;

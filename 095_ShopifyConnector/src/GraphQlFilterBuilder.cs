@@ -132,7 +132,8 @@ namespace ShopifyConnector
       // date-formatted the same way.
       if (values == null) {
         string value = isDate ? FormatDate(b.Ma()) : column.GetDataType() == 3 ? b.Ma().ToLowerInvariant() : b.Ma();
-        valueText.rW(quoted ? "'" : "").rW(value).rW(quoted ? "'" : "");
+        // In a quoted value of the search syntax a backslash and a quote are escaped with a backslash.
+        valueText.rW(quoted ? "'" : "").rW(quoted ? value.Replace("\\", "\\\\").Replace("'", "\\'") : value).rW(quoted ? "'" : "");
       } else {
         valueText.rW("(");
         for (int i = 0; i < values.vH(); i++)

@@ -86,9 +86,9 @@ namespace ShopifyConnector
 		}
 
 		/// <summary>
-		/// A column's value comes from the statement's column list, or from its criteria when that
-		/// is empty. Read-only columns, columns with a null value and path-parameter columns are
-		/// left out.
+		/// A column's value comes from the statement's column list (NULL and '' included), or from its
+		/// criteria when the list does not set it. Read-only columns, columns neither sets and
+		/// path-parameter columns are left out.
 		/// </summary>
 		public ItemList<FilterParameters> GetWritableProperties()
 		{
@@ -101,12 +101,13 @@ namespace ShopifyConnector
 			{
 				columnInfo = columns[i];
 				value = ColumnInfoHelper.eb(this.Parser.GetStatement().GetColumns(), columnInfo.GetColumnName());
-				if (StringUtil.wy(value))
+				bool set = ColumnInfoHelper.Sets(this.Parser.GetStatement().GetColumns(), columnInfo.GetColumnName()) && StringUtil.wy(columnInfo.GetExtraInfo("other:aggregate"));
+				if (StringUtil.wy(value) && !set)
 				{
 					value = ColumnInfoHelper.eN(this.Parser.GetStatement().GetCriteria(), columnInfo.GetColumnName());
 				}
 
-				if (!columnInfo.GetIsReadonly() && value != null && !StringUtil.xf(columnInfo.GetExtraInfo("other:isPathParameter"), false))
+				if (!columnInfo.GetIsReadonly() && (value != null || set) && !StringUtil.xf(columnInfo.GetExtraInfo("other:isPathParameter"), false))
 				{
 					parameter = new FilterParameters();
 					parameter.bfn = columnInfo;

@@ -86,7 +86,9 @@ namespace ShopifyConnector
                 else if(column.Column.GetDataType() == 6)
                 {
                     value.Value = DateUtil.Parse(value.Value).Format("yyyy-MM-ddTHH:mm:sszzz");
-                    column.Value = filterName.Contains(",") ? internalName : filterName;
+                    // The service filters a time by its range (max,min): an equality gives both ends its value.
+                    if(filterName.Contains(",")) Filters.Put(StringUtil.Split(filterName, ",")[0], new QueryField(StringUtil.Split(filterName, ",")[0], value.Value, op, (ColumnInfo) null));
+                    column.Value = filterName.Contains(",") ? StringUtil.Split(filterName, ",")[1] : filterName;
                 }
             } else if (op == ComparisonType.IN)
             {

@@ -140,6 +140,18 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
+        public void UpdateSendsTheNullAndEmptyValuesItSets()
+        {
+            Table("Customers", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" readonly=\"true\" other:internalName=\"id\"/><attr name=\"Email\" xs:type=\"string\" other:internalName=\"email\"/>"
+                + "<attr name=\"FirstName\" xs:type=\"string\" other:internalName=\"first_name\"/>", "/json/customers", "<api:set attr=\"repeatElementXPathSingle\" value=\"/json/customer\"/><api:set attr=\"insertRoot\" value=\"/json/customer/\"/>");
+            Answer("PUT /admin/api/2021-10/customers/7.json", 200, "{\"customer\":{\"id\":7}}");
+
+            Assert.Equal(1, new ShopifyStatement(Connect(), "UPDATE Customers SET Email = NULL, FirstName = '' WHERE Id = '7'").Execute(new QueryParameterCollection()).GetRowsAffected());
+
+            Assert.Equal("{\"customer\":{\"email\":null,\"first_name\":\"\"}}", server.Requests.Single().Body);
+        }
+
+        [Fact]
         public void ChildTableIsReadForEachRowOfItsParent()
         {
             Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/>", "/json/orders");
@@ -200,7 +212,7 @@ namespace BackEnd.Tests.Provider095
             var refused = Assert.ThrowsAny<Exception>(() => Read(Connect(), "SELECT Id FROM Customers"));
 
             Assert.Contains("redirects/{id}.json", delete.Message);
-            Assert.Contains("endpoints of the table [FulfillmentEvents]", read.Message);
+            Assert.Contains("endpoints of the table [FulfillmentEvents] (orders/{orderid}/fulfillments/{fulfillmentid}/events.json", read.Message);
             Assert.Contains("401", refused.Message);
             Assert.Contains("Invalid API key or access token", refused.Message);
             Assert.Equal(new[] { "GET /admin/api/2021-10/customers.json?limit=250&since_id=0" }, Paths());
@@ -237,6 +249,15 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
+        public void TimeEqualityIsSentAsBothEndsOfTheServicesRange()
+        {
+            Table("Customers", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/><attr name=\"Since\" xs:type=\"datetime\" other:filterable=\"true\" other:filterName=\"created_at_max,created_at_min\" other:internalName=\"created_at\"/>", "/json/customers");
+            Answer("GET /admin/api/2021-10/customers.json?created_at_max=2021-01-15T17:00:00+00:00&created_at_min=2021-01-15T17:00:00+00:00&limit=250&since_id=0", 200, "{\"customers\":[{\"id\":4,\"created_at\":\"2021-01-15T12:00:00-05:00\"}]}");
+
+            Assert.Equal(new[] { "Id=4" }, Read(Connect(), "SELECT Id FROM Customers WHERE Since = '2021-01-15 17:00:00'"));
+        }
+
+        [Fact]
         public void DeleteWithAKeyAndAnotherConditionChangesTheRowOnlyWhereItMeetsBoth()
         {
             Table("Customers", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:filterable=\"true\" other:internalName=\"id\"/><attr name=\"Email\" xs:type=\"string\" other:internalName=\"email\"/>",
@@ -266,7 +287,7 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
-        public void GraphQlNotOfAConditionTurnsItsAndIntoOr()
+        public void GraphQlSearchTextTurnsANegatedAndIntoOrAndEscapesQuotes()
         {
             Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/><attr name=\"Email\" xs:type=\"string\" other:relativePath=\"email\" other:filterName=\"email\"/>"
                 + "<attr name=\"Test\" xs:type=\"boolean\" other:relativePath=\"test\" other:filterName=\"test\"/>", "/json/data/orders/edges/node", "",
@@ -276,6 +297,9 @@ namespace BackEnd.Tests.Provider095
 
             Assert.Equal(new[] { "Id=gid://1" }, Read(Connect("Schema=GRAPHQL"), "SELECT Id FROM Orders WHERE NOT (Email = 'bob@ex.com' AND Test = true)"));
             Assert.Contains("(-email:'bob@ex.com' OR -test:true)", server.Requests.Single().Body);
+            Answer("POST /admin/api/2021-10/graphql.json", 200, "{\"data\":{\"orders\":{\"edges\":[{\"cursor\":\"c1\",\"node\":{\"id\":\"gid://3\",\"email\":\"o'hare@ex.com\"}}],\"pageInfo\":{\"hasNextPage\":false}}}}");
+            Assert.Equal(new[] { "Id=gid://3" }, Read(Connect("Schema=GRAPHQL"), "SELECT Id FROM Orders WHERE Email = 'o''hare@ex.com'"));
+            Assert.Contains("\"query\":\"email:'o\\\\'hare@ex.com'\"", server.Requests[1].Body);
         }
 
         [Fact]
