@@ -107,10 +107,12 @@ namespace rto220B {
 		}
 
 		/// <summary>
-		/// The rows of a SELECT, page after page (up to its OFFSET and LIMIT where it has no WHERE or ORDER BY), once for
+		/// The rows of a SELECT, page after page (up to its OFFSET and LIMIT where it has no WHERE, ORDER BY, DISTINCT or
+		/// function such as COUNT), once for
 		/// each value of an OR or IN over a key, input or filterable column that every row must meet, or of each side of an OR
 		/// across such columns (the value is the input, and a row lacking the column holds it; a row that another
-		/// column's read gave already is given once).
+		/// column's read gave already is given once). A row lacking an input column with a default (List_Id) holds the
+		/// default, which the read used.
 		/// </summary>
 		private List<dSB> Select(string table, SqlParser query) {
 			SqlQueryStatement select = query.GetSelect();
@@ -138,6 +140,9 @@ namespace rto220B {
 						// No row has the key or user the request names: none.
 					}
 					foreach(dSB row in page) {
+						foreach(ColumnInfo reflected in Array.FindAll(Scripts.Columns(table, false), c => GO.vx(c.GetExtraInfo("other:reflectvalue"), false) && !GO.lk(c.GetExtraInfo("info:default")) && !GO.vs(c.GetColumnName(), name) && GO.lk(row.WA(c.GetColumnName())))) {
+							row.Jo(reflected.GetColumnName(), reflected.GetExtraInfo("info:default"));
+						}
 						string by;
 						if(name != null && key != null && readBy.TryGetValue(row.WA(key.GetColumnName()) ?? "", out by) && !GO.vs(by, name)) {
 							continue;
@@ -153,7 +158,7 @@ namespace rto220B {
 						}
 					}
 					string next = page.Count == 0 ? null : page[page.Count - 1].WA("rows@next");
-					if(GO.lk(next) || next == previous || GO.TY(next, "|")[0] == "0" || (limit >= 0 && select.GetCriteria() == null && select.GetOrderBy().Count == 0 && rows.Count >= offset + limit)) {
+					if(GO.lk(next) || next == previous || GO.TY(next, "|")[0] == "0" || (limit >= 0 && select.GetCriteria() == null && select.GetOrderBy().Count == 0 && !select.IsDistinct() && (select.GetColumns() == null || !new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn)) && rows.Count >= offset + limit)) {
 						break;
 					}
 					input.Jo("rows@next", next);

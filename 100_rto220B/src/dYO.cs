@@ -75,7 +75,7 @@ namespace rto220B {
       	/// <summary>
       	/// Resolves input a with this precedence. For INSERT: the inserted column value, then the
       	/// connection property. For a stored procedure: the property only. Otherwise: a criteria
-      	/// value, then the column's "info:default", then the property.
+      	/// value, then the setting (a property, or the value of an OR or IN read in turn), then the column's "info:default".
       	/// </summary>
       	protected internal string b(string a) {
            
@@ -94,7 +94,7 @@ namespace rto220B {
                     string sCol = BK.uI(cpi.GetStatement().GetCriteria(), a);
                  
                     if(GO.lk(sCol)) {
-                        sCol = L.H(a).GetExtraInfo("info:default");
+                        sCol = GO.vD(l.WD(a), L.H(a).GetExtraInfo("info:default"));
                     }
 
                     if(GO.lk(sCol)) {

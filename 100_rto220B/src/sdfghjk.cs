@@ -40,6 +40,8 @@ namespace rto220B
 			{
 				parameters.P("lat", lat);
 				parameters.P("long", Long);
+				latitude = lat;
+				longitude = Long;
 
 				// currentType tells k which response it is handling. It must be set before each
 				// parse call.
@@ -105,8 +107,8 @@ namespace rto220B
 				l.lA("topic", row.WI().WA("name"));
 				l.lA("country", country);
 				l.lA("countryCode", countrycode);
-				// latitude and longitude fields are never assigned here, so these columns stay
-				// empty.
+				// latitude and longitude are the coordinates the closest place was looked up by (empty
+				// when a woeid was given).
 				l.lA("latitude", latitude);
 				l.lA("longitude", longitude);
 				l.lA("woeid", createrWOEID);

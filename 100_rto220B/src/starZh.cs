@@ -147,9 +147,9 @@ internal class dZc : dYO, Um, dF {
 }
 /// <summary>
 /// Reads the mentions timeline. It uses the same since_id and max_id paging rules as the home
-/// timeline, but has no per-row callback.
+/// timeline, with k producing the next-page token.
 /// </summary>
-internal class dZq : dYO, Um {
+internal class dZq : dYO, Um, dF {
     public void tD(dFT request) {
         l = request;
         try {
@@ -199,13 +199,23 @@ internal class dZq : dYO, Um {
 
         String json = this.n(eng, conn, settings, "GET", url, parameters);
 
-		V(json, "/json", eng.U());
+		H(json, "/json", eng.U(), this);
     }
 
     public String tp() {
 		String SelectQuery = "";
 		return SelectQuery;
 	}
+
+    public void k(dFT row)
+    {
+        row.WI().Jo("nextpage", string.Concat(GO.vv(row.WI().WA("id"), (long)0) - (long)1));
+        row.Wx();
+    }
+
+    public void s(paJ<dSB> items)
+    {
+    }
 }
 /// <summary>
 /// Reposts the status given by id. Only trim_user and tweet_mode are sent; the id travels in the
@@ -347,7 +357,7 @@ internal class dZm : dYO, Um, dF {
 
         String json = this.n(eng, conn, settings, "GET", url, parameters);
 
-		V(json, "/json", eng.U());
+		H(json, "/json", eng.U(), this);
     }
 
     public String tp() {

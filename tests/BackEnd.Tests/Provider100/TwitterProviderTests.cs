@@ -262,8 +262,44 @@ namespace BackEnd.Tests.Provider100
             Assert.Equal(new[] { "7707", "7706" }, Run(Credential, "SELECT ID FROM Tweets WHERE ID >= 7706"));
             Assert.Equal(new[] { "7706|5", "7705|3", "7703|2" }, Run(Credential, "SELECT ID, Favorite_Count AS Likes FROM Tweets WHERE Created_At > '2020-01-01' ORDER BY Likes DESC"));
             Assert.Equal(new[] { "2" }, Run(Credential, "SELECT COUNT(*) FROM Tweets WHERE Favorite_Count > 2"));
+            Assert.Equal(new[] { "5" }, Run(Credential, "SELECT COUNT(*) FROM Tweets LIMIT 1"));
             Assert.Equal("The column [Nope] does not exist.", Assert.ThrowsAny<Exception>(() => Run(Credential, "SELECT ID FROM Tweets WHERE Nope = 1")).Message);
             Assert.Equal(new[] { "13|C", "11|A" }, Run(Credential, "SELECT ID, Name FROM Following WHERE Followers_Count > 1 ORDER BY Followers_Count"));
+        }
+
+        [Fact]
+        public void MentionsAndRetweetsAreReadPageByPage()
+        {
+            foreach (string timeline in new[] { "statuses/mentions_timeline.json?|include_entities=false&trim_user=false&tweet_mode=extended&count=200", "statuses/retweets_of_me.json?|trim_user=false&tweet_mode=extended&count=100" })
+            {
+                string[] parts = timeline.Split('|');
+                Answer("GET " + Api + parts[0] + parts[1], "[" + Tweet(7707, "seven", "Wed Oct 10 20:19:24 +0000 2018", 1) + "]");
+                Answer("GET " + Api + parts[0] + "max_id=7706&" + parts[1], "[" + Tweet(7704, "four", "Tue Dec 31 10:00:00 +0000 2019", 0) + "]");
+                Answer("GET " + Api + parts[0] + "max_id=7703&" + parts[1], "[]");
+            }
+
+            Assert.Equal(new[] { "7707", "7704" }, Run(Credentials + "t12", "SELECT ID FROM Mentions"));
+            Assert.Equal(new[] { "7707", "7704" }, Run(Credentials + "t12", "SELECT ID FROM Retweets"));
+        }
+
+        [Fact]
+        public void ListMembersUnderInAreReadListByListAndTheDefaultListsRowsHoldItsId()
+        {
+            Answer("GET " + Api + "lists/members.json?list_id=77&cursor=-1", "{\"users\":[{\"id\":9001,\"id_str\":\"9001\"}],\"next_cursor\":0}");
+            Answer("GET " + Api + "lists/members.json?list_id=78&cursor=-1", "{\"users\":[{\"id\":9004,\"id_str\":\"9004\"}],\"next_cursor\":0}");
+            Answer("GET " + Api + "lists/members.json?list_id=2031945&cursor=-1", "{\"users\":[{\"id\":783214,\"id_str\":\"783214\"}],\"next_cursor\":0}");
+
+            Assert.Equal(new[] { "9001|77", "9004|78" }, Run(Credentials + "t13", "SELECT ID, List_Id FROM ListMembers WHERE List_Id IN ('77', '78')"));
+            Assert.Equal(new[] { "783214|2031945" }, Run(Credentials + "t13", "SELECT ID, List_Id FROM ListMembers"));
+        }
+
+        [Fact]
+        public void TrendsNearCoordinatesHoldTheCoordinatesTheyWereLookedUpBy()
+        {
+            Answer("GET " + Api + "trends/closest.json?lat=51.5&long=-0.12", "[{\"country\":\"United Kingdom\",\"countryCode\":\"GB\",\"woeid\":44418}]");
+            Answer("GET " + Api + "trends/place.json?id=44418", "[{\"trends\":[{\"name\":\"#tide\",\"query\":\"%23tide\"}],\"as_of\":\"2024-05-01T10:00:00Z\"}]");
+
+            Assert.Equal(new[] { "#tide|44418|51.5|-0.12" }, Run(Credentials + "t14", "SELECT Topic, WoeId, Latitude, Longitude FROM Trends WHERE Latitude = '51.5' AND Longitude = '-0.12'"));
         }
 
         [Fact]
