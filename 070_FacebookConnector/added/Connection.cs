@@ -203,14 +203,15 @@ namespace FacebookConnector {
       return names;
     }
 
-    /// <summary>The operation a script runs for the method (GET, POST, MERGE, DELETE; the whole script when it has no part for methods).</summary>
+    /// <summary>The operation a script runs for the method (GET, POST, MERGE, DELETE, after the steps outside its parts for methods; the whole script when it has no part for methods).</summary>
     public static string Operation(string key, string method, DataRow settings, ApiConnection connection) {
       string script = Registry.GetFileContent(key);
       if (script == null) {
         return null;
       }
       Match part = Regex.Match(script, "<mirorel:script method=[\"']" + method + "[\"']>(.*?)</mirorel:script>", RegexOptions.Singleline);
-      string body = part.Success ? part.Groups[1].Value : Regex.Match(script, "</mirorel:info>(.*)", RegexOptions.Singleline).Groups[1].Value;
+      string rest = Regex.Match(script, "</mirorel:info>(.*)", RegexOptions.Singleline).Groups[1].Value;
+      string body = part.Success ? Regex.Replace(rest, "<mirorel:script method=.*?</mirorel:script>", "", RegexOptions.Singleline) + part.Groups[1].Value : rest;
       if (!part.Success && body.Contains("method=")) {
         return null;
       }

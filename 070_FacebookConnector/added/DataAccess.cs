@@ -112,7 +112,8 @@ namespace FacebookConnector {
     /// column's type, then the engine's row filter applies the statement (WHERE, ORDER BY, OFFSET/LIMIT, the select
     /// list, COUNT). Target names the target read, so it is refused in a condition other than an = or IN joined by AND;
     /// an input (TaggedUser, offset) goes to the script by an = joined by AND, else is refused. Without a target, the
-    /// IDs every row must hold one of (= or IN, joined by AND or OR) are each read by ID.
+    /// IDs every row must hold one of (= or IN, joined by AND or OR) are each read by ID; the Periods every row must
+    /// hold one of are each read (as Period =).
     /// </summary>
     private IResultSet Select(SqlParser query, QueryParameterCollection parameters) {
       ColumnInfo[] columns = connection.GetColumns(null, null, query.GetStatement().GetTableName());
@@ -142,6 +143,9 @@ namespace FacebookConnector {
         || !StringHelper.qP(connection.GetConnectionProperty("Target")) ? new SQLQuery[] { new SQLQuery(query, 0) }
         : keys.ConvertAll(key => { SqlParser part = (SqlParser)query.Clone(); part.GetStatement().SetCriteria(new SqlCondition(SqlParser.Parse("SELECT * FROM t WHERE [ID] = '"
         + key.Replace("'", "''") + "'").GetSelect().GetCriteria(), SqlLogicalOperator.And, query.GetStatement().GetCriteria())); return new SQLQuery(part, 0); }).ToArray());
+      List<string> periods = Array.Exists(columns, column => StringHelper.ch(column.GetColumnName(), "Period")) ? Keys(query.GetStatement().GetCriteria(), "Period") : null;
+      parts = periods == null || periods.Count == 0 ? parts : parts.SelectMany(part => periods.Select(period => {
+        SqlParser one = (SqlParser)part.GetQuery().Clone(); new FacebookTargetCriteriaModifier("Period", period).Modify(one); return new SQLQuery(one, 0); })).ToArray();
       foreach (SQLQuery part in parts) {
         DataRow input = new DataRow();
         foreach (KeyValuePair<string, string> value in given) {

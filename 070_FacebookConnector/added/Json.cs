@@ -11,8 +11,8 @@ namespace FacebookConnector {
   /// extra path (the base path and a path below the element, "/json/data/values") holds a non-empty array, each of its
   /// elements is a row of its own, with the element's other values and its own below the path's name
   /// ("values_end_time"). Mappings put
-  /// the value at an absolute path ("/json/paging/next") under a name in every row; aggregate paths put the text of
-  /// the JSON there (e sets its format, "json" as it is). Each row goes to the listener (a), or is pushed.
+  /// the value at an absolute path ("/json/paging/next") under a name in every row; aggregate paths (below the base
+  /// path: read in the element) put the text of the JSON there (e sets its format, "json" as it is). Each row goes to the listener (a), or is pushed.
   /// </summary>
   internal class AsyncRequest {
     /// <summary>The mode that reads rows (j(int)).</summary>
@@ -93,7 +93,7 @@ namespace FacebookConnector {
           Map(root, mappings, row);
           Map(root, secondaryMappings, row);
           foreach (string path in aggregatePaths.Keys) {
-            JToken value = Select(root, path);
+            JToken value = path.StartsWith(basePath + "/") ? Select(item, path.Substring(basePath.Length)) : Select(root, path);
             if (value != null) {
               row.Vf((string)aggregatePaths.v(path), value.ToString(Formatting.None));
             }

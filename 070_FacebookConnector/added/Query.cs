@@ -259,7 +259,7 @@ namespace FacebookConnector {
       }
     }
 
-    /// <summary>Adds the values one condition on the column gives (all of an IN list, or the one at index when it is not -1).</summary>
+    /// <summary>Adds the values one condition on the column gives (all of an IN list, or the one at index when it is not -1), each once.</summary>
     public static void W(SqlCriteria criterion, StringList<string> found, string column, int index) {
       SqlGeneralColumn left = criterion.GetLeft() as SqlGeneralColumn;
       if (left == null || !StringHelper.ch(left.GetColumnName(), column) || criterion.GetRight() == null) {
@@ -267,15 +267,21 @@ namespace FacebookConnector {
       }
       SqlExpressionList list = criterion.GetRight() as SqlExpressionList;
       if (list == null) {
-        found.Add(criterion.GetRight().Evaluate().GetValueAsString(null));
+        Add(found, criterion.GetRight().Evaluate().GetValueAsString(null));
         return;
       }
       int at = 0;
       foreach (SqlExpression item in list.GetExprList()) {
         if (index == -1 || index == at) {
-          found.Add(item.Evaluate().GetValueAsString(null));
+          Add(found, item.Evaluate().GetValueAsString(null));
         }
         at++;
+      }
+    }
+
+    private static void Add(StringList<string> found, string value) {
+      if (!found.Contains(value)) {
+        found.Add(value);
       }
     }
   }

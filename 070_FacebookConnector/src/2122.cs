@@ -712,8 +712,8 @@ namespace FacebookConnector {
 				String sign = TextHelper.p(currentString, currentString.IndexOf('[') + 1, currentString.IndexOf(']'));
 
 				if ( sign.Equals("=") ) {
-					// pass the url and id to the other queries
-					Extras.F(matched, thing);
+					// pass the url and id to the other queries (the columns whose = the request takes; the answer gives the others)
+					if ( !Columns.T(matched) || Array.IndexOf(StringHelper.cW(Columns.i(matched).GetExtraInfo("other:supportedfilters"), true), "=") >= 0 ) Extras.F(matched, thing);
 
 					if ( TextHelper.o(matched, "InsightName") ) {
 						// app insights lowercase only

@@ -80,6 +80,41 @@ namespace BackEnd.Tests.Provider070
 
                 service.Answer(200, "{\"data\":[{\"name\":\"page_fans\",\"period\":\"day\",\"values\":[{\"value\":10,\"end_time\":\"2020-01-02T08:00:00+0000\"},{\"value\":12,\"end_time\":\"2020-01-03T08:00:00+0000\"},{\"value\":15,\"end_time\":\"2020-01-04T08:00:00+0000\"}]}]}");
                 Assert.Equal(new[] { 12L, 15L }, Run(chain, "SELECT Value FROM SimpleInsights WHERE Target = 'p1' AND InsightName = 'PAGE_FANS' AND Period = 'day' AND Value > 10").ConvertAll(row => (long)row[0]));
+                service.Answer(200, "{\"data\":[{\"name\":\"page_fans\",\"period\":\"day\",\"values\":[{\"value\":10,\"end_time\":\"2020-01-02T08:00:00+0000\"},{\"value\":12,\"end_time\":\"2020-01-03T08:00:00+0000\"}]}]}");
+                Assert.Equal(new object[] { new DateTime(2020, 1, 2), 12L }, Assert.Single(Run(chain, "SELECT EndTime, Value FROM SimpleInsights WHERE Target = 'p1' AND InsightName = 'PAGE_FANS' AND Period = 'day' AND Value = 12")));
+            }
+        }
+
+        [Fact]
+        public void InsightsReadEachPeriodOfAnInAndTakeTheSettingsOfTheirTablesScript()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"data\":[{\"name\":\"page_fans\",\"period\":\"day\",\"values\":[{\"value\":10,\"end_time\":\"2020-01-02T08:00:00+0000\"}]}]}")
+                    .Answer(200, "{\"data\":[{\"name\":\"page_fans\",\"period\":\"week\",\"values\":[{\"value\":70,\"end_time\":\"2020-01-02T08:00:00+0000\"}]}]}")
+                    .Answer(200, "{\"data\":[{\"name\":\"total_video_views\",\"period\":\"lifetime\",\"values\":[{\"value\":500}]}]}");
+                IDataAccess chain = Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false");
+                string dates = " AND FromDateTime = '2020-01-01' AND ToDateTime = '2020-01-03'";
+
+                List<object[]> rows = Run(chain, "SELECT Period, Value FROM SimpleInsights WHERE Target = 'p1' AND InsightName = 'PAGE_FANS' AND Period IN ('day', 'week')" + dates);
+                Assert.Equal(new[] { new object[] { "day", 10L }, new object[] { "week", 70L } }, rows);
+                Assert.Equal(500L, Assert.Single(Run(chain, "SELECT Value FROM SimpleVideoInsights WHERE Target = 'v1' AND InsightName = 'TOTAL_VIDEO_VIEWS'" + dates))[0]);
+                Assert.Equal(new[] { "GET /v11.0/p1/insights/?metric=page_fans&period=day&since=1577836800&until=1578009600&access_token=t0k",
+                    "GET /v11.0/p1/insights/?metric=page_fans&period=week&since=1577836800&until=1578009600&access_token=t0k",
+                    "GET /v11.0/v1/video_insights/?metric=total_video_views&period=lifetime&since=1577836800&until=1578009600&access_token=t0k" }, service.Requests);
+            }
+        }
+
+        [Fact]
+        public void SelectGivesEachRowOfAListItsAggregatesAndReadsARepeatedTargetOnce()
+        {
+            using (GraphService service = new GraphService())
+            {
+                service.Answer(200, "{\"data\":[{\"id\":\"1_1\",\"message_tags\":[{\"id\":\"77\",\"name\":\"Bo\"}]},{\"id\":\"1_2\"}]}");
+                List<object[]> rows = Run(Chain("OAuthAccessToken=t0k;Version=11.0;UseAppsecretProof=false"), "SELECT ID, MessageTags FROM Posts WHERE Target IN ('p1', 'p1') AND MessageTags LIKE '%Bo%'");
+
+                Assert.Equal(new object[] { "1_1", "[{\"id\":\"77\",\"name\":\"Bo\"}]" }, Assert.Single(rows));
+                Assert.Equal("GET /v11.0/p1/posts?&limit=100&fields=id%2Cmessage_tags&access_token=t0k", Assert.Single(service.Requests));
             }
         }
 
