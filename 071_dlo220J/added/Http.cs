@@ -208,7 +208,9 @@ namespace dlo220J {
 				Flatten(element, "", row);
 				foreach(string path in added.Names()) {
 					string name = (string)added.N(path);
-					JToken value = path.StartsWith("/", StringComparison.Ordinal) ? Select(document, path) : Relative(element, path);
+					// A path may start with the repeated element's own name ("history.messagesAdded" under /json/history).
+					string own = repeat.Substring(repeat.LastIndexOf('/') + 1) + ".";
+					JToken value = path.StartsWith("/", StringComparison.Ordinal) ? Select(document, path) : Relative(element, path.StartsWith(own, StringComparison.OrdinalIgnoreCase) ? path.Substring(own.Length) : path);
 					if(value != null && value.Type != JTokenType.Null) {
 						row.Uc(name, value is JValue ? Text(value) : value.ToString(Formatting.None));
 					}

@@ -181,7 +181,8 @@ namespace dlo220J {
 
 		/// <summary>
 		/// The path of the most specific endpoint whose placeholders ("{id}") the parameters all give, with them
-		/// filled in (and taken out of the parameters); the other parameters follow as the query string.
+		/// filled in (they stay among the parameters, for the columns that mirror them); the other parameters follow
+		/// as the query string.
 		/// </summary>
 		public static string A(Pff parameters, string[] endpoints, bool appendQuery, bool encode) {
 			if(endpoints == null) {
@@ -203,12 +204,14 @@ namespace dlo220J {
 			foreach(string name in Placeholders(chosen)) {
 				PZP value = (PZP)parameters.N(name.ToLowerInvariant());
 				path.Replace("{" + name + "}", Encode(value.f(), encode));
-				parameters.Remove(name.ToLowerInvariant());
 			}
 			if(appendQuery) {
 				string separator = "?";
 				foreach(string key in parameters.Names()) {
 					PZP value = (PZP)parameters.N(key);
+					if(Placeholders(chosen).Exists(name => OD.Lr(name, key))) {
+						continue;
+					}
 					path.Append(separator).Append(Encode(value.N(), encode)).Append('=').Append(Encode(value.f(), encode));
 					separator = "&";
 				}

@@ -214,7 +214,7 @@ namespace dlo220J {
 			return false;
 		}
 
-		/// <summary>The text of a value expression (null for NULL).</summary>
+		/// <summary>The text of a value expression (null for NULL; a boolean as the services write it, true or false).</summary>
 		internal static string ValueOf(SqlExpression expression) {
 			SqlValueExpression value = expression as SqlValueExpression;
 			if(value == null) {
@@ -223,6 +223,9 @@ namespace dlo220J {
 			object raw = value.GetParameterValue();
 			if(raw is DateTime) {
 				return ((DateTime)raw).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+			}
+			if(raw is bool) {
+				return (bool)raw ? "true" : "false";
 			}
 			return raw == null ? null : Convert.ToString(raw, CultureInfo.InvariantCulture);
 		}

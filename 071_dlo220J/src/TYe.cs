@@ -29,9 +29,8 @@ namespace dlo220J {
 					case StatementType.SELECT:
 						return new string[] { "users/me/settings/filters", "users/me/settings/filters/{id}" };
 					case StatementType.INSERT:
-						// Filter insert uses the upload path rather than the settings path used
-						// for select and delete.
-						return new string[] { "upload/gmail/v1/users/me/settings/filters" };
+						// Filter insert posts to the settings path used for select and delete.
+						return new string[] { "users/me/settings/filters" };
 					case StatementType.DELETE:
 						return new string[] { "users/me/settings/filters/{id}" };
 				}
@@ -66,6 +65,10 @@ namespace dlo220J {
 					case StatementType.SELECT:
 						return new string[] { "users/me/messages/{messageId}", "users/me/messages/{messageId}/attachments/{id}" };
 				}
+			}
+			// A table with endpoints of its own has no others: only a label's view falls back to the message endpoints.
+			if (OD.JG(new string[] { "users", "labels", "filters", "threads", "history", "attachments" }, tableName, true)) {
+				return null;
 			}
 			switch (st) {
 				case StatementType.SELECT:

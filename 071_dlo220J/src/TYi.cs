@@ -19,7 +19,7 @@ namespace dlo220J {
 		private PZP evaluatedSearchConditionColumn; // filter search result
 		private string evaluatedRootLogicalOperator; // filter search result
 		/// <summary>
-		/// Set once an equality on a key column or an "id=" token is seen; the label filter is then
+		/// Set once an equality on the key column of {id} or an "id=" token is seen; the label filter is then
 		/// skipped because a single item is fetched.
 		/// </summary>
 		private bool hasKey = false; // if key exists, no need for paging
@@ -218,9 +218,9 @@ namespace dlo220J {
 
 			evaluatedRootLogicalOperator = left.t;
 			evaluatedSearchConditionColumn = new PZP(left.t, right.t, arg_operator, left.X);
-			// An equality on a key column means one item is fetched by id, so paging and the label
-			// filter are not needed.
-			hasKey |= (left.X.GetIsKey() && arg_operator == ComparisonType.EQUAL);
+			// An equality on the key that fills an endpoint's {id} means one item is fetched by id, so
+			// paging and the label filter are not needed (a parent's key, as MessageId, lists its items).
+			hasKey |= (left.X.GetIsKey() && arg_operator == ComparisonType.EQUAL && OD.Lr(left.t, "id"));
 
 			if (OD.Lr(left.t, "IncludeAttachmentData")) {
 				includeAttachmentData = OD.Lg(right.t, true);
@@ -265,7 +265,8 @@ namespace dlo220J {
 					if (pq_val.o().GetIsReadonly()) {
 						continue;
 					}
-					tmpWriter.u("/json/" + pq_val.N().ToLower(), pq_val.f(), TN<TX>.v);
+					// The API's field: the column's path (criteria.from as /json/criteria/from), else its name in lower camel case.
+					tmpWriter.u("/json/" + OD.Lc(pq_val.o().GetExtraInfo("other:internalname"), char.ToLowerInvariant(pq_val.N()[0]) + pq_val.N().Substring(1)).Replace('.', '/'), pq_val.f(), TN<TX>.v);
 				}
 				return tmpWriter.ToString();
 			}

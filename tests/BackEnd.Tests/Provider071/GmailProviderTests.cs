@@ -134,6 +134,38 @@ namespace BackEnd.Tests.Provider071
             }, Requests());
         }
 
+        [Fact]
+        public void TheAttachmentsOfAMessageAreItsPartsWithTheMessageIdOfTheWhere()
+        {
+            Answer(200, Labels).Answer(200, "{\"id\":\"m3\",\"payload\":{\"mimeType\":\"multipart/mixed\",\"headers\":[],\"parts\":[{\"partId\":\"0\",\"mimeType\":\"text/plain\",\"filename\":\"\",\"body\":{\"size\":4,\"data\":\"Ym9keQ\"}},"
+                + "{\"partId\":\"1\",\"mimeType\":\"application/pdf\",\"filename\":\"plan.pdf\",\"body\":{\"size\":2048,\"attachmentId\":\"ANGj1\"}}]}}");
+            int affected;
+
+            Assert.Equal(new[] { "ANGj1|m3|plan.pdf|2048" }, Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id, MessageId, Filename, Size FROM Attachments WHERE MessageId = 'm3' AND Size > 100", out affected));
+            Assert.Equal("GET /gmail/v1/users/me/messages/m3 Bearer t", Requests()[1]);
+        }
+
+        [Fact]
+        public void AnInputGoesOutAsTheApisParameterWithItsBooleanLiteral()
+        {
+            Answer(200, Labels).Answer(200, "{\"messages\":[]}");
+            int affected;
+
+            Assert.Empty(Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id FROM Messages WHERE IncludeSpamTrash = true", out affected));
+            Assert.Equal("GET /gmail/v1/users/me/messages?includeSpamTrash=true Bearer t", Requests()[1]);
+        }
+
+        [Fact]
+        public void HistoryRecordsGiveTheChangesOfEachRecord()
+        {
+            Answer(200, Labels).Answer(200, "{\"history\":[{\"id\":\"101\",\"messagesAdded\":[{\"message\":{\"id\":\"m1\"}}]},{\"id\":\"102\",\"labelsRemoved\":[{\"message\":{\"id\":\"m2\"},\"labelIds\":[\"UNREAD\"]}]}],\"historyId\":\"103\"}");
+            int affected;
+
+            Assert.Equal(new[] { "101|[{\"message\":{\"id\":\"m1\"}}]|", "102||[{\"message\":{\"id\":\"m2\"},\"labelIds\":[\"UNREAD\"]}]" },
+                Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id, MessagesAdded, LabelsRemoved FROM History WHERE Id > 100", out affected));
+            Assert.Equal("GET /gmail/v1/users/me/history?startHistoryId=100 Bearer t", Requests()[1]);
+        }
+
         private static string Message(string id, string subject, int day)
         {
             return "{\"id\":\"" + id + "\",\"labelIds\":[\"INBOX\"],\"internalDate\":\"" + (1704067200000 + day * 86400000L) + "\",\"payload\":{\"headers\":[{\"name\":\"Subject\",\"value\":\"" + subject + "\"}]}}";
@@ -156,6 +188,22 @@ namespace BackEnd.Tests.Provider071
         }
 
         [Fact]
+        public void InsertIntoLabelsAndFiltersSendsTheApisFields()
+        {
+            Answer(200, Labels).Answer(200, "{\"id\":\"Label_2\"}").Answer(200, "{\"id\":\"f9\"}");
+            IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
+            int affected;
+            Run(chain, "INSERT INTO Labels (Name, MessageListVisibility) VALUES ('Fig', 'hide')", out affected);
+            Run(chain, "INSERT INTO Filters ([From], Forward) VALUES ('ann@example.org', 'bob@example.org')", out affected);
+
+            Assert.Equal(new[]
+            {
+                "POST /gmail/v1/users/me/labels Bearer t {\"name\":\"Fig\",\"messageListVisibility\":\"hide\"}",
+                "POST /gmail/v1/users/me/settings/filters Bearer t {\"criteria\":{\"from\":\"ann@example.org\"},\"action\":{\"forward\":\"bob@example.org\"}}"
+            }, Requests().GetRange(1, 2));
+        }
+
+        [Fact]
         public void AnErrorOfTheApiIsReadFromItsErrorMessage()
         {
             Answer(200, Labels).Answer(404, "{\"error\":{\"code\":404,\"message\":\"Requested entity was not found.\"}}");
@@ -175,6 +223,7 @@ namespace BackEnd.Tests.Provider071
             IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
             Assert.Contains("takes only equalities on the table's key", Assert.Throws<SY>(() => Run(chain, "DELETE FROM INBOX WHERE Id = 'x' OR Id = 'y'", out affected)).Message);
             Assert.Equal("The table 'Nope' does not exist.", Assert.Throws<SY>(() => Run(chain, "SELECT * FROM Nope", out affected)).Message);
+            Assert.Equal("The statement is not supported on this table.", Assert.Throws<SY>(() => Run(chain, "INSERT INTO Threads (Snippet) VALUES ('x')", out affected)).Message);
             Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<SY>(() => Run(Chain("Schema=REST"), "SELECT Id FROM INBOX", out affected)).Message);
             Assert.Single(Requests());
         }
