@@ -53,12 +53,22 @@ namespace App.Sorting {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
 			bm table = DataTypeMapper.L(connection, parser.GetStatement().GetTableName());
+			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			SqlColumn total = select == null ? null : new List<SqlColumn>(select.GetColumns()).Find(c => c is SqlFormulaColumn && FeatureChecker.gS(c.GetColumnName(), "totalresults"));
+			// TotalResults is the service's estimate for the search: no result column or condition on one goes with it
+			if (total != null && (SearchQueryBuilder.RowConditions(select, table) != null || new List<SqlColumn>(select.GetColumns()).Exists(c => c != total && (c is SqlFormulaColumn || c is SqlWildcardColumn || !SearchQueryBuilder.IsFilter(c, table))))) {
+				throw new GoogleSheetsException("500", "TotalResults() is the service's estimate for the search: it takes only the search filters' columns and conditions beside it.");
+			}
 			List<FeedEntry> rows = Run(parser.GetStatementType().ToString(), parser, table);
+			if (total != null && rows.Count == 0) {
+				// a search with no items: its total is 0
+				rows.Add(new FeedEntry());
+				rows[0].vJ(total.GetAlias() ?? total.GetColumnName(), "0");
+			}
 			SearchQueryBuilder.Inputs(parser.GetStatement().GetCriteria(), table, rows);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			List<string> keys = new List<string>();
-			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
-			if (select != null && !new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn && FeatureChecker.gS(c.GetColumnName(), "totalresults"))) {
+			if (select != null && total == null) {
 				// the rows of every page, typed, with what the service did not take (a condition on a result column,
 				// ORDER BY, OFFSET/LIMIT, the select list, COUNT) applied by the engine's row filter
 				SqlQueryStatement rest = (SqlQueryStatement)select.Clone();

@@ -89,9 +89,12 @@ namespace BackEnd.Tests.Provider075
                 Assert.Contains("OR", error.Message);
                 Assert.Equal(9, service.Requests.Count);
                 service.Answer(pages[2]);
-                Run(Chain(), "SELECT Title FROM WebSearch WHERE SearchTerms = 'fog' AND TraditionalChineseSearch = true AND Site <> 'b.org'");
+                Run(Chain(), "SELECT Title FROM WebSearch WHERE SearchTerms = 'fog' AND TraditionalChineseSearch = true AND Site <> 'b.org' AND Date > '"
+                    + DateTime.UtcNow.AddDays(-10).ToString("yyyy-MM-dd") + "'");
                 Assert.Contains("c2coff=1", service.Requests[9]);
                 Assert.Contains("siteSearch=b.org&siteSearchFilter=e", service.Requests[9]);
+                // a date under > goes as the service's "past days" form
+                Assert.Contains("dateRestrict=d10", service.Requests[9]);
             }
         }
 
@@ -123,6 +126,13 @@ namespace BackEnd.Tests.Provider075
 
                 Assert.Equal(1234L, Assert.Single(rows)[0]);
                 Assert.Contains("searchType=image", Assert.Single(service.Requests));
+                // a search with no items totals 0; a result column or a condition on one is refused before any request
+                service.Answer("{\"searchInformation\":{\"totalResults\":\"0\"}}");
+                Assert.Equal(0L, Assert.Single(Run(Chain(), "SELECT TotalResults() FROM WebSearch WHERE SearchTerms = 'qqzx'"))[0]);
+                Exception error = Assert.ThrowsAny<DbException>(() => Run(Chain(), "SELECT TotalResults() FROM ImageSearch WHERE SearchTerms = 'owl' AND Width > 90"));
+                Assert.Contains("TotalResults()", error.Message);
+                Assert.ThrowsAny<DbException>(() => Run(Chain(), "SELECT TotalResults(), Title FROM ImageSearch WHERE SearchTerms = 'owl'"));
+                Assert.Equal(2, service.Requests.Count);
             }
         }
 

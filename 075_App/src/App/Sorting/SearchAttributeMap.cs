@@ -57,10 +57,11 @@ namespace App.Sorting {
                       attrs.A("other:supportedoperators", "=");
                       columnAttrs.A("CountryRestrictions", attrs);
 
-                      // Date values are not converted to "dN" here, because converttopastdates is
-                      // never set in this map.
+                      // A date under > or >= goes to the service as "dN" (the days since it); a value
+                      // under = (d7, w2, m1, y1) is sent as it is.
                       attrs = new StringMap<string, string>();
                       attrs.A("other:urlname", "dateRestrict");
+                      attrs.A("other:converttopastdates", "true");
                       attrs.A("other:orderbysupported", "true");
                       attrs.A("other:supportedoperators", "= > >=");
                       columnAttrs.A("Date", attrs);

@@ -214,7 +214,7 @@ namespace App.Sorting {
             text = GetColumnAttribute(columnInfo, "other:urlname");
           }
 
-          if (isDate) value = DateToPast(value);
+          if (isDate && !FeatureChecker.gS(opStr, "=")) value = DateToPast(value);
           if (FeatureChecker.tG(logicOperator)) logicOperator = "";
           // Stores the index the filter is about to take and the operator that joined it to the
           // previous leaf; FillArgs reads these back by index.
