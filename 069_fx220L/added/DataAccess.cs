@@ -121,8 +121,8 @@ namespace fx220L
 	/// The bottom layer of the data-access chain: runs the part's operations page by page (each page a new run with
 	/// the page token as rows@next) and gives their rows back. Schemas are the drives (DriveItemListOperation), tables
 	/// the sheets of the workbooks (SheetTableListOperation), columns a sheet's (Xpf); SELECT, INSERT and DELETE run
-	/// XpD, XpY and XpA, a stored procedure Xpb. An INSERT into a "#TEMP" table keeps its rows in the connection's own
-	/// tables, for an INSERT or DELETE from that table.
+	/// XpD, XpY and XpA (a DELETE only after XpD finds a row its WHERE names), a stored procedure Xpb. An INSERT into a
+	/// "#TEMP" table keeps its rows in the connection's own tables, for an INSERT or DELETE from that table.
 	/// </summary>
 	internal sealed class SheetDataAccess : ProxyIDataAccess
 	{
@@ -270,6 +270,10 @@ namespace fx220L
 					rows = Run(() => new XpY(), query, input, out affected);
 					return new Rows(new ColumnInfo[] { new ColumnInfo("Id", 11, 7) }, rows, affected < 0 ? rows.Count : affected);
 				case StatementType.DELETE:
+					if (query.GetDelete() != null && query.GetDelete().GetSelect() == null && query.GetStatement().GetCriteria() != null
+						&& !Meets(query, Run(() => new XpD(), query, input, out affected))) {
+						return new Rows(new ColumnInfo[0], new List<pRp>(), 0);
+					}
 					rows = Run(() => new XpA(), query, input, out affected);
 					return new Rows(new ColumnInfo[0], new List<pRp>(), affected);
 				case StatementType.SP:
@@ -298,6 +302,21 @@ namespace fx220L
 			SqlStatement select = query.GetStatement();
 			ColumnInfo[] table = connection.GetColumns(null, null, select.GetTableName());
 			return RowFilter.Apply(table, rows.ConvertAll(r => Array.ConvertAll(table, c => RowFilter.Typed(r.GV(c.GetColumnName()), c.GetDataType()))), (SqlQueryStatement)select, -1);
+		}
+
+		/// <summary>
+		/// Whether a row of the table (read first, typed by its columns) meets the whole WHERE of a DELETE: one whose Id
+		/// names the header, an empty row or a row past the last changes nothing and sends no request.
+		/// </summary>
+		private bool Meets(SqlParser query, List<pRp> rows) {
+			ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
+			return rows.Exists(r => RowFilter.Matches(query.GetStatement().GetCriteria(), name => {
+				ColumnInfo column = Array.Find(table, c => bh.GF(c.GetColumnName(), name));
+				if (column == null) {
+					throw new mE("500", "The column [" + name + "] does not exist.");
+				}
+				return RowFilter.Typed(r.GV(column.GetColumnName()), column.GetDataType());
+			}));
 		}
 
 		/// <summary>The type code (System.Data.DbType number) of a column's type name.</summary>
@@ -369,7 +388,7 @@ namespace fx220L
 			public void SetContextVariable(string variableName, string variableValue) { variables[variableName] = variableValue; }
 		}
 
-		/// <summary>The rows an operation wrote, read by the result's column names.</summary>
+		/// <summary>The rows an operation wrote, read by the result's column names, typed by its columns.</summary>
 		internal sealed class Rows : IResultSet
 		{
 			private readonly ColumnInfo[] columns;
@@ -398,7 +417,7 @@ namespace fx220L
 			public void AddNextPageWatcher(INextPageWatcher watcher) { }
 
 			public object GetValue(int colIndex) {
-				return rows[position].GV(columns[colIndex].GetColumnName());
+				return RowFilter.Typed(rows[position].GV(columns[colIndex].GetColumnName()), columns[colIndex].GetDataType());
 			}
 
 			public object GetValue(int colIndex, int dataType) {

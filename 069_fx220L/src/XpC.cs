@@ -411,6 +411,9 @@ namespace fx220L
                     found = true;
                 }cells.Add(new XpC.wQ(columnIndex, value, column));
             }
+            if ((values.r() > 0)) {
+                throw Xpj.r("500", "The column [{0}] does not exist.", new object[] { values.n().cf() });
+            }
 
             XpC.wK result = ((row != null) && (header != null))
                 ? new XpC.wK(id, ((found) ? (cells) : (new pET<XpC.wQ>())))
@@ -626,7 +629,7 @@ namespace fx220L
         private string ConvertSerialDate(string value) {
             int days;
             try {
-                days = int.Parse(value);
+                days = (int) Math.Floor(double.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
             } catch (System.FormatException) {
                 string unchanged = value;
                 return unchanged;
@@ -651,16 +654,16 @@ namespace fx220L
                 } catch (mE) {
                     return null;
                 }
-                double hours = days * 24d;
-                double minutes = 60d * (hours % 1d);
-                double seconds = 60d * (minutes % 1d);
-                double millis = 1000d * (seconds % 1d);
-                string millisText = string.Format("{0:000}", millis);
+                double millis = Math.Round(days * 86400000d);
+                double hours = Math.Floor(millis / 3600000d);
+                double minutes = Math.Floor(millis / 60000d) % 60d;
+                double seconds = Math.Floor(millis / 1000d) % 60d;
+                string millisText = string.Format("{0:000}", millis % 1000d);
                 if (bh.Gr(millisText, "1000")) {
                     seconds++;
                     millisText = "";
                 }
-                return (int) hours + ":" + ((minutes < 10d) ? "0" : "") + (int) minutes
+                return ((hours < 10d) ? "0" : "") + (int) hours + ":" + ((minutes < 10d) ? "0" : "") + (int) minutes
                     + ":" + ((seconds < 10d) ? "0" : "") + (int) seconds
                     + "." + millisText;
             }

@@ -104,15 +104,32 @@ namespace BackEnd.Tests.Provider069 {
 				+ "\"valueTypes\":[[\"String\",\"String\",\"String\"],[\"String\",\"Double\",\"String\"],[\"String\",\"Double\",\"String\"],[\"String\",\"Double\",\"String\"]],"
 				+ "\"formulas\":[[\"Name\",\"Qty\",\"Note\"],[\"Apple\",3,\"a\"],[\"Pear\",5,\"b\"],[\"Fig\",7,\"c\"]]}";
 			answers["PATCH " + Sheet + "/Range(address='A5:C5')"] = "{\"rowIndex\":4,\"values\":[[\"Plum\",9,\"d\"]]}";
+			answers["GET " + Sheet + "/Range(address='a2:c4')"] = "{\"values\":[[\"Apple\",3,\"a\"],[\"Pear\",5,\"b\"],[\"Fig\",7,\"c\"]]}";
 			answers["POST " + Sheet + "/Range(address='A3:C3')/delete?shift=up"] = "";
 			MConnection connection = Open();
 			IResultSet inserted = connection.ExecuteQuery("INSERT INTO Book_Sheet1 (Name, Qty, Note) VALUES ('Plum', 9, 'd')", null, 0);
+			Exception unknown = Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("INSERT INTO Book_Sheet1 (Name, Colour) VALUES ('Kiwi', 'green')", null, 0));
 			IResultSet deleted = connection.ExecuteQuery("DELETE FROM Book_Sheet1 WHERE Id = 3", null, 0);
 			string sent = string.Join("\n", server.Requests.ConvertAll(r => r.Method + " " + r.PathAndQuery + " " + r.Body));
 			Assert.True(server.Requests.Exists(r => r.Method == "PATCH" && r.PathAndQuery == Sheet + "/Range(address='A5:C5')" && r.Body == "{\"values\":[[\"Plum\",\"9\",\"d\"]]}"), sent);
 			Assert.True(server.Requests.Exists(r => r.Method == "POST" && r.PathAndQuery == Sheet + "/Range(address='A3:C3')/delete?shift=up"), sent);
 			Assert.Equal(1, inserted.GetRowsAffected());
+			Assert.True(inserted.Next());
+			Assert.Equal(5, inserted.GetValue(0));
+			Assert.Contains("COLOUR", unknown.Message.ToUpperInvariant());
+			Assert.Single(server.Requests, r => r.Method == "PATCH");
 			Assert.Equal(1, deleted.GetRowsAffected());
+		}
+
+		[Fact]
+		public void ADeleteWhoseWhereNamesNoRowOfTheSheetSendsNothing() {
+			answers["GET " + Sheet + "/usedRange/address"] = "{\"value\":\"Sheet1!A1:B4\"}";
+			answers["GET " + Sheet + "/Range(address='a2:b4')"] = "{\"values\":[[\"Apple\",3],[\"\",\"\"],[\"Pear\",5]]}";
+			MConnection connection = Open();
+			foreach (string where in new[] { "Id = 1", "Id = 3", "Id = 9", "Id = 2 AND Name = 'Pear'", "Id = 2 AND Id = 4" }) {
+				Assert.Equal(0, connection.ExecuteQuery("DELETE FROM Book_Sheet1 WHERE " + where, null, 0).GetRowsAffected());
+			}
+			Assert.DoesNotContain(server.Requests, r => r.Method == "POST");
 		}
 
 		[Fact]
@@ -144,6 +161,21 @@ namespace BackEnd.Tests.Provider069 {
 			Assert.Equal(new[] { "2 Ann", "3 Bob", "4 Cy" }, Read(connection.ExecuteQuery("SELECT Id, Name FROM [Book_Sheet1#A1:D4]", null, 0)));
 			Exception error = Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("SELECT Name FROM Book_Sheet1 WHERE Nickname = 'x'", null, 0));
 			Assert.Contains("Nickname", error.Message);
+		}
+
+		[Fact]
+		public void ADateCellWithATimeOfDayIsADateAndTimesSortAsTimes() {
+			answers["GET " + Sheet + "/Range(address='A1:B100')"] = "{\"columnCount\":2,\"rowCount\":3,\"rowIndex\":0,"
+				+ "\"text\":[[\"Day\",\"At\"],[\"3/15/2023\",\"12:00\"],[\"3/16/2023\",\"09:30\"]],"
+				+ "\"numberFormat\":[[\"General\",\"General\"],[\"m/d/yyyy\",\"hh:mm\"],[\"m/d/yyyy\",\"hh:mm\"]],"
+				+ "\"valueTypes\":[[\"String\",\"String\"],[\"Double\",\"Double\"],[\"Double\",\"Double\"]],"
+				+ "\"formulas\":[[\"Day\",\"At\"],[45000.75,0.5],[45001,0.3958333333333333]]}";
+			answers["GET " + Sheet + "/Range(address='a2:b3')"] = "{\"values\":[[45000.75,0.5],[45001,0.3958333333333333]]}";
+			IResultSet rows = Open().ExecuteQuery("SELECT Day, At FROM Book_Sheet1 WHERE Day = '2023-03-15' OR Day = '2023-03-16' ORDER BY At", null, 0);
+			Assert.True(rows.Next());
+			Assert.Equal(new object[] { new DateTime(2023, 3, 16), "09:30:00.000" }, new[] { rows.GetValue(0), rows.GetValue(1) });
+			Assert.True(rows.Next());
+			Assert.Equal(new object[] { new DateTime(2023, 3, 15), "12:00:00.000" }, new[] { rows.GetValue(0), rows.GetValue(1) });
 		}
 
 		[Fact]
