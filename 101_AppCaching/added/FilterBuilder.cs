@@ -25,8 +25,9 @@ namespace App.Caching
 		{
 			isOr = false;
 			SqlQueryStatement select = statement as SqlQueryStatement;
-			// Rows are sorted or skipped only once all have come, so a LIMIT can't cut them as they come.
-			complete = select == null || ((select.GetOrderBy() == null || select.GetOrderBy().Count == 0) && select.GetOffset() <= 0);
+			// Rows are sorted, skipped, counted or made distinct only once all have come, so a LIMIT can't cut them as they come.
+			complete = select == null || ((select.GetOrderBy() == null || select.GetOrderBy().Count == 0) && select.GetOffset() <= 0 && !select.IsDistinct()
+				&& (select.GetColumns() == null || !select.GetColumns().Any(c => c is SqlFormulaColumn)));
 			unsent.Clear();
 			sent.Clear();
 			ors = 0;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xml = System.Xml;
 
 namespace App.Caching
@@ -64,6 +65,11 @@ namespace App.Caching
 						row.h().Add(value.InnerText);
 					}
 					row.QB(request.Qa("xmlArrayResponseAttrName", i), string.Join(",", row.h()));
+				}
+				if (History(request) && StringHelper.yu(row.BF(request.BF("XeroKeyAttr"))))
+				{
+					// A history record does not name the record it tells of: that is the one the URL names.
+					row.QB(request.BF("XeroKeyAttr"), request.BF("ResourceId"));
 				}
 				if (fullPage)
 				{
@@ -159,6 +165,17 @@ namespace App.Caching
 					Xml.XmlDocument doc = new Xml.XmlDocument();
 					doc.LoadXml(body);
 					body = JsonConvert.SerializeXmlNode(doc.DocumentElement, Formatting.None, true);
+					// Numbers and booleans go out as such, by the type of the column whose path the value's path ends with.
+					JToken tree = JToken.Parse(body);
+					EvdeFen.Sql.ColumnInfo[] columns = connection.GetView(((EvdeFen.Sql.SqlParser) context.BQ("query")).GetStatement().GetTable().GetName()).Columns;
+					foreach (JValue leaf in tree.SelectTokens("..*").OfType<JValue>().ToList())
+					{
+						string path = "." + System.Text.RegularExpressions.Regex.Replace(leaf.Path, @"\[\d+\]", "");
+						EvdeFen.Sql.ColumnInfo column = columns.FirstOrDefault(c => path.EndsWith("." + StringHelper.hv(c.GetExtraInfo("other:xPath"), c.GetColumnName()).Trim('/').Replace('/', '.')));
+						object typed = column == null || leaf.Type != JTokenType.String ? null : EvdeFen.Sql.RowFilter.Typed((string) leaf, column.GetDataType());
+						leaf.Value = typed is bool || (typed != null && !(typed is string) && !(typed is DateTime) && !(typed is DateTimeOffset)) ? typed : leaf.Value;
+					}
+					body = tree.ToString(Formatting.None);
 				}
 				byte[] bytes = Encoding.UTF8.GetBytes(body);
 				web.ContentType = json ? "application/json" : "application/xml";
@@ -203,8 +220,15 @@ namespace App.Caching
 			}
 		}
 
+		/// <summary>Whether the request is on a record's history: a history handler's, or an Accounting resource "History" + the History property (HistoryContacts).</summary>
+		private bool History(IRequestMessage request)
+		{
+			return history || (!json && !StringHelper.yu(request.BF("History")) && StringHelper.hs(request.BF("Resource"), "History" + request.BF("History")));
+		}
+
 		private string ResourcePath(IRequestMessage request)
 		{
+			bool history = History(request);
 			string resource = history ? request.BF("History") : request.BF("Resource");
 			// The Projects service's tasks and time entries are read under their project: projects/{id}/tasks/{taskId}.
 			resource = json && (resource == "tasks" || resource == "time") ? "projects#" + resource : resource;

@@ -326,12 +326,19 @@ namespace App.Caching
 			  singleResource = false;
 		  }
 	
-		  // History reads have to name one record, because the history URL is built per record.
-		  if (StringHelper.yu(resourceSubType) && historyBool && this.action.Equals("Get"))
+		  // History reads and adds have to name one record, because the history URL is built per record; history
+		  // records are not changed or deleted.
+		  if (historyBool && (StringHelper.yu(resourceSubType) || !(this.action.Equals("Get") || this.action.Equals("Post"))))
 		  {
-			  throw new XeroException("Xero", "A " + idResourceURL + " is required when using this history table");
+			  throw new XeroException("Xero", StringHelper.yu(resourceSubType) ? "A " + idResourceURL + " is required when using this history table" : "A history table is only read or added to.");
 		  }
 	
+		  // A JSON service creates one object, sent and answered in its single form.
+		  if (historyTable && sqlStmt is SqlXsertStatement)
+		  {
+			  singleResource = true;
+		  }
+
 		  if (singleResource)
 		  {
 			  repeatElement = StringHelper.hv(M.BF("SingularRepeatElement"), repeatElement);
@@ -473,7 +480,8 @@ namespace App.Caching
 			  if (!StringHelper.yu(resourceSubType))
 			  {
 				  M.QB(idResourceURL, resourceSubType);
-				  if (base.S == RequestBase.Oy.Files && tableName.Equals("Associations"))
+				  // An association, and a history record under the record it tells of, are always added.
+				  if ((base.S == RequestBase.Oy.Files && tableName.Equals("Associations")) || historyBool)
 				  {
 					  M.QB("ResourceId", resourceSubType);
 					  M.QB("Operation", "INSERT");
@@ -490,6 +498,11 @@ namespace App.Caching
 			  else
 			  {
 				  M.QB("Operation", "INSERT");
+				  // A project's tasks and time entries are created under their project.
+				  if (base.S == RequestBase.Oy.Projects && (tableName.Equals("tasks") || tableName.Equals("time")))
+				  {
+					  M.QB("ResourceId", SqlColumnReader.N(sqlStmt, "ProjectId") ?? throw new XeroException("Xero", "A new row of " + tableName + " needs its ProjectId."));
+				  }
 			  }
 	
 			  IRequestHandler writeRequest;
@@ -1335,13 +1348,15 @@ namespace App.Caching
 		  string bodyContentAggregatePath = null;
 		  string queryingResourceId = "1";
 		  int lineItemOffset = 0;
-		  if (!StringHelper.yu(resourceSubType))
+		  // A history record added under its record carries nothing of what is stored.
+		  if (!StringHelper.yu(resourceSubType) && !(StringHelper.hs(cmd.BF("Operation"), "INSERT") && !StringHelper.yu(cmd.BF("History"))))
 		  {
 			  // The line-item path is repeatElementAlt with the response root cut off the front,
 			  // so it lines up with the relative paths GetXeroPath returns.
 			  lineItemPath = StringHelper.yu(repeatElementAlt) ? "" : StringSlices.T(repeatElementAlt, originalRepeatElement.Length);
 			  string selectQuery = "SELECT * FROM {0} WHERE {1}='{2}'";
-			  selectQuery = StringHelper.MW(selectQuery, new string[] { cmd.BF("resource"), idColumnName, EscapeSqlLiteral(resourceSubType) });
+			  // The row is read from the statement's own view, whose columns its WHERE names.
+			  selectQuery = StringHelper.MW(selectQuery, new string[] { "[" + base.l.GetStatement().GetTable().GetName() + "]", idColumnName, EscapeSqlLiteral(resourceSubType) });
 			  if (!StringHelper.yu(tenantId))
 			  {
 				  selectQuery = selectQuery + " AND TenantId='" + EscapeSqlLiteral(tenantId) + "'";

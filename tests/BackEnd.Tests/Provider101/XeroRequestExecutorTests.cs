@@ -94,6 +94,10 @@ namespace BackEnd.Tests.Provider101
 				rows = Run(connection, "SELECT Code, Name FROM Items", out affected);
 				Assert.Equal(102, rows.Count);
 				Assert.Equal(new[] { "C102", "Hex bolt 102" }, rows[101]);
+				// A LIMIT does not cut the rows before they are counted.
+				IResultSet count = connection.IZ().LX(connection, 1, "SELECT COUNT(*) FROM Items LIMIT 5").PX(connection.Timeout);
+				Assert.True(count.Next());
+				Assert.Equal(102, count.GetValue(0));
 			}
 		}
 
@@ -219,6 +223,7 @@ namespace BackEnd.Tests.Provider101
 				contacts.Put("RepeatElement", "/Response/Contacts/Contact");
 				XeroConnection connection = new XeroConnection(new[] {
 					new XeroView("Contacts", RequestBase.Oy.Accounting, contacts, new[] { Column("ContactID", true, "other:xeroId", "true"), Column("Name", false) }),
+					new XeroView("People", RequestBase.Oy.Accounting, contacts, new[] { Column("ContactID", true, "other:xeroId", "true"), Column("Nick", false, "other:xPath", "Name") }),
 					new XeroView("tasks", RequestBase.Oy.Projects, tasks, new[] { Column("TaskId", true, "other:xeroId", "true", "other:xPath", "taskId"),
 						Column("ProjectId", false, "other:xPath", "projectId"), Column("Name", false, "other:xPath", "name") }) });
 				connection.SetConnectionProperty("URL", service.Url);
@@ -228,11 +233,69 @@ namespace BackEnd.Tests.Provider101
 				Assert.Equal(0, affected);
 				Assert.Equal("GET", service.Requests.Single()[0]);
 				Assert.Contains("ContactID only from '='", Assert.Throws<XeroException>(() => Run(connection, "UPDATE Contacts SET Name = 'Ann' WHERE ContactID = 'c-1' OR ContactID = 'c-2'", out affected)).Message);
+				// A view on another view's resource checks the row by its own columns.
+				Run(connection, "UPDATE People SET Nick = 'Ann' WHERE ContactID = 'c-1' AND Nick = 'Bob'", out affected);
+				Assert.Equal(1, affected);
+				Assert.Equal(new[] { "POST", "/api.xro/2.0/Contacts/c-1" }, service.Requests.Last().Take(2));
+				Assert.EndsWith("<Contact><ContactID>c-1</ContactID><Name>Ann</Name></Contact></Contacts>", service.Requests.Last()[3]);
 				Assert.Contains("ProjectId", Assert.Throws<XeroException>(() => Run(connection, "SELECT * FROM tasks WHERE ProjectId IN ('pr-1', 'pr-2')", out affected)).Message);
 
 				Run(connection, "DELETE FROM tasks WHERE ProjectId = 'pr-1' AND TaskId = 't-2' AND Name = 'Paint'", out affected);
 				Assert.Equal(1, affected);
 				Assert.Equal(new[] { "DELETE", "/projects.xro/2.0/projects/pr-1/tasks/t-2" }, service.Requests.Last().Take(2));
+			}
+		}
+
+		[Fact]
+		public void AHistoryViewReadsAndAddsToTheHistoryOfTheRecordItNames()
+		{
+			string history = "<Response><HistoryRecords><HistoryRecord><Changes>Created</Changes><User>Ann</User></HistoryRecord>"
+				+ "<HistoryRecord><Changes>Edited</Changes><User>Bob</User></HistoryRecord></HistoryRecords></Response>";
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, history)))
+			{
+				KeyValueMap<string, string> properties = new KeyValueMap<string, string>();
+				properties.Put("Resource", "History");
+				properties.Put("History", "Contacts");
+				properties.Put("RepeatElement", "/Response/HistoryRecords/HistoryRecord");
+				XeroConnection connection = new XeroConnection(new[] { new XeroView("ContactHistory", RequestBase.Oy.Accounting, properties, new[] {
+					Column("ContactID", true, "other:xeroId", "true"), Column("Changes", false), Column("User", false), Column("Details", false) }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				int affected;
+
+				Assert.Equal(new[] { new[] { "c-1", "Bob" } }, Run(connection, "SELECT ContactID, User FROM ContactHistory WHERE ContactID = 'c-1' AND Changes = 'Edited'", out affected));
+				Assert.Equal("/api.xro/2.0/Contacts/c-1/History", service.Requests.Last()[1]);
+
+				Run(connection, "INSERT INTO ContactHistory (ContactID, Details) VALUES ('c-1', 'Called')", out affected);
+				Assert.Equal(new[] { "PUT", "/api.xro/2.0/Contacts/c-1/History" }, service.Requests.Last().Take(2));
+				Assert.EndsWith("<HistoryRecords><HistoryRecord><ContactID>c-1</ContactID><Details>Called</Details></HistoryRecord></HistoryRecords>", service.Requests.Last()[3]);
+				Assert.Equal(1, affected);
+				Assert.Contains("ContactID is required", Assert.Throws<XeroException>(() => Run(connection, "INSERT INTO ContactHistory (Details) VALUES ('Called')", out affected)).Message);
+				Assert.Equal(2, service.Requests.Count);
+			}
+		}
+
+		[Fact]
+		public void ANewTaskIsPostedUnderItsProjectAsOneObjectWithTypedValues()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, "{\"taskId\":\"t-9\",\"projectId\":\"pr-1\",\"name\":\"Paint\",\"estimateMinutes\":90}")))
+			{
+				KeyValueMap<string, string> tasks = new KeyValueMap<string, string>();
+				tasks.Put("Resource", "tasks");
+				tasks.Put("RepeatElement", "/json/items");
+				tasks.Put("SingularRepeatElement", "/json");
+				XeroConnection connection = new XeroConnection(new[] { new XeroView("tasks", RequestBase.Oy.Projects, tasks, new[] {
+					Column("TaskId", true, "other:xeroId", "true", "other:xPath", "taskId"), Column("ProjectId", false, "other:xPath", "projectId"), Column("Name", false, "other:xPath", "name"),
+					new ColumnInfo(0, null, null, null, "EstimateMinutes", (int) System.Data.DbType.Int32, 10, 0, 0, false, false, false, true, false, false, false, null, null, new List<string> { "other:xPath", "estimateMinutes" }) }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				int affected;
+
+				Assert.Contains("ProjectId", Assert.Throws<XeroException>(() => Run(connection, "INSERT INTO tasks (Name) VALUES ('Paint')", out affected)).Message);
+				Assert.Empty(service.Requests);
+				IResultSet rs = connection.IZ().LX(connection, 1, "INSERT INTO tasks (ProjectId, Name, EstimateMinutes) VALUES ('pr-1', 'Paint', 90)").PX(connection.Timeout);
+				Assert.Equal(new[] { "POST", "/projects.xro/2.0/projects/pr-1/tasks", null, "{\"projectId\":\"pr-1\",\"name\":\"Paint\",\"estimateMinutes\":90}" }, service.Requests.Single());
+				Assert.Equal(1, rs.GetRowsAffected());
+				Assert.True(rs.Next());
+				Assert.Equal("t-9", rs.GetValue(0));
 			}
 		}
 
