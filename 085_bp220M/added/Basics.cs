@@ -324,10 +324,10 @@ namespace bp220M
             this.value = value;
         }
 
-        /// <summary>The date read from text; the current time for an empty text.</summary>
+        /// <summary>The date read from text; for an empty text the earliest one (1970-01-01 UTC), so a search from it misses no row.</summary>
         public static ep j(string text)
         {
-            return Ad.dw(text) ? w() : v(text, false, true);
+            return Ad.dw(text) ? new ep(DateTimeOffset.FromUnixTimeSeconds(0)) : v(text, false, true);
         }
 
         /// <summary>The current time.</summary>

@@ -427,13 +427,13 @@ namespace bp220M
         }
 
         /// <summary>
-        /// The classic (SOAP) request for the table: TransactionSearch, or GetTransactionDetails for TransactionDetails,
+        /// The classic (SOAP) request for the table: TransactionSearch, or GetTransactionDetails for TransactionDetails and TransactionItems,
         /// with the credentials (User, Password, Signature) and the parameters as elements; GetBalance for Balance,
         /// which takes no parameters and asks for every currency's balance.
         /// </summary>
         protected string w(mxI context, vbm<Imm.oB> parameters, string table)
         {
-            string method = Ad.su(table, "TransactionDetails") ? "GetTransactionDetails" : Ad.su(table, "Balance") ? "GetBalance" : "TransactionSearch";
+            string method = Ad.su(table, "TransactionDetails") || Ad.su(table, "TransactionItems") ? "GetTransactionDetails" : Ad.su(table, "Balance") ? "GetBalance" : "TransactionSearch";
             StringBuilder body = new StringBuilder();
             body.Append("<soapenv:Envelope xmlns:soapenv=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:urn=\"urn:ebay:api:PayPalAPI\" xmlns:ebl=\"urn:ebay:apis:eBLBaseComponents\">");
             body.Append("<soapenv:Header><urn:RequesterCredentials><ebl:Credentials>");

@@ -33,7 +33,7 @@ namespace bp220M {
 
 				while (keys.Do()) {
 					Imm.oB parameter = (Imm.oB)queryParameters.S(keys.DI());
-					string pair = parameter.G + "=" + parameter.T;
+					string pair = parameter.G + "=" + Uri.EscapeDataString(parameter.T);
 					builder.DH((builder.w() == 0 ? pair : "&" + pair));
 				}
 
@@ -183,8 +183,8 @@ namespace bp220M {
 						Fw left = new Fw();
 						Fw right = new Fw();
 						pj.U(criteria, left, right, columns, comparison, "other:internalname");
-						// A range goes out only as a date's start or end field; other conditions are applied to the rows
-						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown && (comparison == EvdeFen.Sql.ComparisonType.EQUAL || (left.d.GetExtraInfo("other:endfield") != null && (left.d.GetDataType() == 5 || left.d.GetDataType() == 6))))) {
+						// A range goes out only as a date's start or end field (with the column on the left, as its operator reads); other conditions are applied to the rows
+						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown && (comparison == EvdeFen.Sql.ComparisonType.EQUAL || (criteria.GetLeft() is EvdeFen.Sql.SqlColumn && left.d.GetExtraInfo("other:endfield") != null && (left.d.GetDataType() == 5 || left.d.GetDataType() == 6))))) {
 							if (Ad.dw(right.a).Equals(false)) {
 								if ((left.d != null)) {
 									Imm.oB parameter = new Imm.oB();
@@ -269,7 +269,8 @@ namespace bp220M {
             private string BuildUrlPath(string table) {
 				string[] paths = GetUrlPaths(table);
 				vbm<lN> parameters = new vbm<lN>();
-				parameters.i(urlParameters);
+				foreach (lN parameter in urlParameters) if (string.Join("", paths).IndexOf("{" + parameter.j + "}", StringComparison.OrdinalIgnoreCase) >= 0) parameters.Add(parameter);
+				urlParameters = parameters; // the values put on the rows: a column no path takes stays as the service gives it
 				string url = pj.Y(parameters, paths);
 				return url;
             }
@@ -547,7 +548,7 @@ namespace bp220M {
 			}
             
             if ((Ad.su(schemaName, "SOAP").Equals(true))) {
-				if ((Ad.su(tableName, "TransactionDetails").Equals(false))) {
+				if ((Ad.su(tableName, "TransactionDetails") || Ad.su(tableName, "TransactionItems")).Equals(false)) {
 					V.K();
 				}
 

@@ -297,6 +297,9 @@ namespace bp220M
                 client.v();
             }
 
+            // A 200 answer is read too, for its Ack: a classic Failure comes back with status 200.
+            if (Ad.dw(responseText)) responseText = responseData.h();
+
             // Exceptions from the streaming callback are caught there and re-raised here, after
             // the connection has been released.
             if (streamError != null) throw (eH)streamError;
@@ -325,6 +328,7 @@ namespace bp220M
                 vbm<string> errorPaths = new vbm<string>();
                 errorPaths.Add("/Envelope/Body/TransactionSearchResponse/Errors");
                 errorPaths.Add("/Envelope/Body/GetTransactionDetailsResponse/Errors");
+                errorPaths.Add("/Envelope/Body/GetBalanceResponse/Errors");
                 classicParser.k(responseText, null, errorPaths, true);
 
                 // Check if NextPage execution is set to true

@@ -103,6 +103,8 @@ namespace BackEnd.Tests.Provider085
 
                 Assert.Equal(new[] { new[] { "P-BB13", "Orange plan" }, new[] { "P-CC", "Orange yearly" } }, Query(connection, "SELECT Id, Name FROM Plans WHERE ProductId = 'PROD-ORANGE'"));
                 Assert.Contains("product_id=PROD-ORANGE", server.Requests.Last().PathAndQuery.Split('?')[1].Split('&'));
+                Assert.Empty(Query(connection, "SELECT Id FROM Plans WHERE ProductId = 'PROD-%41'"));
+                Assert.Contains("product_id=PROD-%41", server.Requests.Last().PathAndQuery.Split('?')[1].Split('&'));
 
                 QueryParameterCollection parameters = new QueryParameterCollection();
                 parameters.Add(new QueryParameter("@id", "P-BB13"));
@@ -160,7 +162,7 @@ namespace BackEnd.Tests.Provider085
                 if (path == "/v1/billing/plans")
                     return page("plans", path, query, products.Where(p => arg(query, "product_id") == null || p == arg(query, "product_id")).Select(p => "{\"id\":\"P-" + p.Last() + "\",\"product_id\":\"" + p + "\",\"name\":\"" + (p == "PROD-B" ? "Banana" : "Other") + "\"}").ToArray());
                 if (path == "/v1/customer/disputes")
-                    return page("items", path, query, new[] { "D1:01", "D2:02", "D3:03", "D4:04" }.Where(d => string.CompareOrdinal("2024-" + d.Substring(3) + "-10", arg(query, "start_time") ?? "") >= 0).Select(d => "{\"dispute_id\":\"" + d.Substring(0, 2) + "\",\"create_time\":\"2024-" + d.Substring(3) + "-10T00:00:00.000Z\"}").ToArray());
+                    return page("items", path, query, new[] { "D1:01", "D2:02", "D3:03", "D4:04" }.Where(d => string.CompareOrdinal("2024-" + d.Substring(3) + "-10", arg(query, "start_time") ?? "") >= 0).Select(d => "{\"dispute_id\":\"" + d.Substring(0, 2) + "\",\"dispute_state\":\"" + (d == "D2:02" ? "RESOLVED" : "OPEN_INQUIRIES") + "\",\"create_time\":\"2024-" + d.Substring(3) + "-10T00:00:00.000Z\"}").ToArray());
                 string id = path.Split('/').Last();
                 return path.StartsWith("/v2/invoicing/invoices/") ? Json("{\"id\":\"" + id + "\",\"status\":\"PAID\"}") : Json("{\"name\":\"RESOURCE_NOT_FOUND\",\"message\":\"The specified resource does not exist.\"}", 404);
             }))
@@ -172,6 +174,7 @@ namespace BackEnd.Tests.Provider085
                 Assert.Equal(new[] { "/v1/billing/plans?", "/v1/billing/plans?page=2&page_size=2", "/v1/billing/plans?page=3&page_size=2" }, server.Requests.Skip(3).Select(request => request.PathAndQuery));
                 Assert.Equal(new[] { "D1", "D2" }, Query(connection, "SELECT DisputeId FROM Disputes WHERE CreatedTime < '2024-03-01'").Select(row => row[0]));
                 Assert.Equal(new[] { "D3", "D4" }, Query(connection, "SELECT DisputeId FROM Disputes WHERE NOT CreatedTime < '2024-03-01'").Select(row => row[0]));
+                Assert.Equal(new[] { new[] { "D2", "RESOLVED" } }, Query(connection, "SELECT DisputeId, DisputeState FROM DisputeDetails WHERE DisputeState = 'RESOLVED'"));
                 int before = server.Requests.Count;
                 Assert.Equal(new[] { "P-B" }, Query(connection, "SELECT Id FROM Plans WHERE Name = 'Banana' LIMIT 1").Select(row => row[0]));
                 Assert.Equal(new[] { "/v1/billing/plans?", "/v1/billing/plans?page=2&page_size=2", "/v1/billing/plans?page=3&page_size=2" }, server.Requests.Skip(before).Select(request => request.PathAndQuery));
@@ -206,13 +209,16 @@ namespace BackEnd.Tests.Provider085
         [Fact]
         public void Select_Soap_GivesEveryRowWithColumnsReadByName()
         {
-            Func<int, string> row = i => "<ns:PaymentTransactions><ns:TransactionID>TX" + i + "</ns:TransactionID><ns:PayerDisplayName>Payer " + i + "</ns:PayerDisplayName><ns:NetAmount currencyID=\"USD\">" + i + ".50</ns:NetAmount></ns:PaymentTransactions>";
+            Func<int, string> row = i => "<ns:PaymentTransactions><ns:Timestamp>2024-01-0" + i + "T10:00:00Z</ns:Timestamp><ns:TransactionID>TX" + i + "</ns:TransactionID><ns:PayerDisplayName>Payer " + i + "</ns:PayerDisplayName><ns:NetAmount currencyID=\"USD\">" + i + ".50</ns:NetAmount></ns:PaymentTransactions>";
             using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml",
                 Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:ns=\"urn:ebay:api:PayPalAPI\"><SOAP-ENV:Body><ns:TransactionSearchResponse>" + row(1) + row(2) + row(3) + "</ns:TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
             {
                 sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
 
                 Assert.Equal(new[] { new object[] { "TX1", "Payer 1", 1.50m }, new object[] { "TX2", "Payer 2", 2.50m }, new object[] { "TX3", "Payer 3", 3.50m } }, Values(connection, "SELECT Id, PayerDisplayName, NetAmount FROM BalanceAffecting"));
+                Assert.Contains("<urn:StartDate>1970-01-01T00:00:00Z</urn:StartDate>", server.Requests.Last().Body);
+                Assert.Equal(new[] { "TX2", "TX3" }, Query(connection, "SELECT Id FROM BalanceAffecting WHERE '2024-01-02' < Date").Select(values => values[0]));
+                Assert.DoesNotContain("<urn:EndDate>", server.Requests.Last().Body);
                 Assert.Equal(new[] { "TX1", "TX2" }, Query(connection, "SELECT Id FROM BalanceAffecting LIMIT 2").Select(values => values[0]));
                 Assert.DoesNotContain("<urn:count>", server.Requests.Last().Body);
             }
@@ -232,6 +238,22 @@ namespace BackEnd.Tests.Provider085
                 Assert.Contains("<urn:GetBalanceRequest><ebl:Version>124.0</ebl:Version><urn:ReturnAllCurrencies>1</urn:ReturnAllCurrencies></urn:GetBalanceRequest>", server.Requests.Last().Body);
                 Assert.Equal(new[] { new object[] { "GBP" }, new object[] { "EUR" } }, Values(connection, "SELECT CurrencyID AS C FROM Balance WHERE Balance < 5 OR CurrencyID = 'X' ORDER BY Balance LIMIT 2"));
                 Assert.Equal(new[] { new object[] { 2 } }, Values(connection, "SELECT COUNT(*) FROM Balance WHERE CurrencyID IN ('EUR', 'GBP')"));
+            }
+        }
+
+        [Fact]
+        public void Select_SoapTransactionItems_AskGetTransactionDetails()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml",
+                Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\"><SOAP-ENV:Body>" + (request.Body.Contains("<urn:GetTransactionDetailsReq>")
+                    ? "<GetTransactionDetailsResponse xmlns=\"urn:ebay:api:PayPalAPI\"><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Success</Ack><PaymentTransactionDetails xmlns=\"urn:ebay:apis:eBLBaseComponents\"><PaymentInfo><TransactionID>T1</TransactionID></PaymentInfo>"
+                        + "<PaymentItemInfo><PaymentItem><Name>Rope</Name><Quantity>2</Quantity></PaymentItem><PaymentItem><Name>Hook</Name><Quantity>5</Quantity></PaymentItem></PaymentItemInfo></PaymentTransactionDetails></GetTransactionDetailsResponse>"
+                    : "<TransactionSearchResponse xmlns=\"urn:ebay:api:PayPalAPI\"><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Success</Ack></TransactionSearchResponse>") + "</SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
+            {
+                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+
+                Assert.Equal(new[] { new object[] { "T1", "Rope", 2 }, new object[] { "T1", "Hook", 5 } }, Values(connection, "SELECT TransactionID, ItemName, Quantity FROM TransactionItems WHERE TransactionID = 'T1'"));
+                Assert.Contains("<urn:GetTransactionDetailsRequest><ebl:Version>124.0</ebl:Version><urn:TransactionID>T1</urn:TransactionID></urn:GetTransactionDetailsRequest>", server.Requests.Single().Body);
             }
         }
 
@@ -257,6 +279,21 @@ namespace BackEnd.Tests.Provider085
 
                 Assert.Equal("RESOURCE_NOT_FOUND => The specified resource does not exist.", error.Message);
                 Assert.Equal("/v1/notifications/webhooks/NOPE", server.Requests.Single().PathAndQuery.Split('?')[0]);
+            }
+        }
+
+        [Fact]
+        public void Select_SoapFailure_IsReportedWithItsMessage()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml",
+                Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\"><SOAP-ENV:Body><TransactionSearchResponse xmlns=\"urn:ebay:api:PayPalAPI\"><Ack xmlns=\"urn:ebay:apis:eBLBaseComponents\">Failure</Ack><Errors xmlns=\"urn:ebay:apis:eBLBaseComponents\">"
+                    + "<ShortMessage>Authorization error</ShortMessage><LongMessage>You do not have permission to make this API call</LongMessage><ErrorCode>10007</ErrorCode><SeverityCode>Error</SeverityCode></Errors></TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }))
+            {
+                sT connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+
+                eH error = Assert.ThrowsAny<eH>(() => Query(connection, "SELECT Id FROM Dividend"));
+
+                Assert.Equal("Authorization error. You do not have permission to make this API call", error.Message);
             }
         }
     }
