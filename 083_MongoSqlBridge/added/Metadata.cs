@@ -340,14 +340,15 @@ namespace MongoSqlBridge {
 			Name = name;
 		}
 
-		/// <summary>Adds the column, or gives it the string type when a document has another type for it.</summary>
+		/// <summary>Adds the column, or gives it the string type when a document has another type for it (numbers of two types: the wider one, decimal, double, then long).</summary>
 		public void Add(string name, int bsonType) {
 			foreach (SchemaColumn column in Columns) {
 				if (column.Name == name) {
 					if (column.BsonType == 0 || column.BsonType == 10) {
 						column.BsonType = bsonType;
 					} else if (column.BsonType != bsonType && bsonType != 10) {
-						column.BsonType = 2;
+						bool numbers = Array.IndexOf(new[] { 1, 16, 18, 19 }, column.BsonType) >= 0 && Array.IndexOf(new[] { 1, 16, 18, 19 }, bsonType) >= 0;
+						column.BsonType = !numbers ? 2 : column.BsonType == 19 || bsonType == 19 ? 19 : column.BsonType == 1 || bsonType == 1 ? 1 : 18;
 					}
 					return;
 				}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text;
 using System.Text.RegularExpressions;
 using EvdeFen.Sql;
 
@@ -135,8 +136,20 @@ namespace MongoSqlBridge {
 			}
 		}
 
-		/// <summary>The table's date columns, read with a WHERE: text compared with them (or set into them by an UPDATE with a WHERE) is sent as a date.</summary>
-		private HashSet<string> dateColumns = new HashSet<string>();
+		/// <summary>The table's date columns, read with a WHERE or for the first value that reads as a date: text compared with them or set into them is sent as a date.</summary>
+		private HashSet<string> dateColumns;
+
+		private HashSet<string> KnownDateColumns() {
+			if (dateColumns == null) {
+				try {
+					dateColumns = DateColumns();
+				} catch (NotFoundException) {
+					// a collection that an INSERT makes has no columns yet
+					dateColumns = new HashSet<string>();
+				}
+			}
+			return dateColumns;
+		}
 
 		private HashSet<string> DateColumns() {
 			HashSet<string> names = new HashSet<string>();
@@ -182,6 +195,9 @@ namespace MongoSqlBridge {
 				op = op == ComparisonType.NOT_IN ? ComparisonType.IN : ComparisonType.EQUAL;
 				not = !not;
 			}
+			if (op != ComparisonType.IS && op != ComparisonType.IS_NOT && HasNull(right)) {
+				throw new UnsupportedException("The condition '" + criteria + "' compares with NULL, which no value equals; MongoDB would match missing and null fields: write IS NULL.");
+			}
 			if (not && op != ComparisonType.IS && op != ComparisonType.IS_NOT) {
 				writer.StartElement("$ne", 10);
 				writer.EndElement();
@@ -215,7 +231,10 @@ namespace MongoSqlBridge {
 				break;
 			case ComparisonType.LIKE:
 				writer.StartElement("$regex", 2);
-				writer.WriteValue("^" + Regex.Escape(right.Evaluate().GetValueAsString("")).Replace("%", ".*").Replace("_", ".") + "$");
+				writer.WriteValue(LikeRegex(Literal(right).Evaluate().GetValueAsString(""), criteria.GetEscape() == null ? null : Literal(criteria.GetEscape()).Evaluate().GetValueAsString("")));
+				writer.EndElement();
+				writer.StartElement("$options", 2);
+				writer.WriteValue("s");
 				writer.EndElement();
 				break;
 			case ComparisonType.IN:
@@ -235,13 +254,45 @@ namespace MongoSqlBridge {
 			writer.EndElement();
 		}
 
+		/// <summary>A LIKE pattern as an anchored regular expression: % any text, _ one character, the escape character's next character as itself.</summary>
+		private static string LikeRegex(string pattern, string escape) {
+			StringBuilder regex = new StringBuilder("^");
+			for (int i = 0; i < pattern.Length; i++) {
+				char c = pattern[i];
+				bool escaped = !string.IsNullOrEmpty(escape) && c == escape[0] && i + 1 < pattern.Length;
+				regex.Append(escaped ? Regex.Escape(pattern[++i].ToString()) : c == '%' ? ".*" : c == '_' ? "." : Regex.Escape(c.ToString()));
+			}
+			return regex.Append('$').ToString();
+		}
+
+		/// <summary>Whether the value, or an item of the list, is NULL.</summary>
+		private static bool HasNull(SqlExpression right) {
+			if (right is SqlExpressionList) {
+				foreach (SqlExpression item in ((SqlExpressionList)right).GetExprList()) {
+					if (HasNull(item)) {
+						return true;
+					}
+				}
+				return false;
+			}
+			return Literal(right).Evaluate().GetValueType() == SqlValueType.NULL;
+		}
+
+		/// <summary>The expression, where it has a value without a row (a literal, a bound parameter, an operation of those); else refused.</summary>
+		private static SqlExpression Literal(SqlExpression expression) {
+			if (!expression.IsEvaluatable()) {
+				throw new UnsupportedException("Only a literal value can be sent to MongoDB, not '" + expression + "'.");
+			}
+			return expression;
+		}
+
 		private void WriteOperand(BsonWriter writer, string op, string column, SqlExpression value) {
 			WriteValue(writer, op, column, value);
 		}
 
 		/// <summary>A value of the statement as a BSON element (an "_id" of 24 hex digits as an ObjectId).</summary>
 		protected void WriteValue(BsonWriter writer, string name, string column, SqlExpression expression) {
-			SqlValue value = expression.Evaluate();
+			SqlValue value = Literal(expression).Evaluate();
 			string text = value.GetValueAsString(null);
 			switch (value.GetValueType()) {
 			case SqlValueType.NULL:
@@ -274,7 +325,7 @@ namespace MongoSqlBridge {
 			default:
 				bool objectId = column == "_id" && text != null && Regex.IsMatch(text, "^[0-9a-fA-F]{24}$");
 				DateTime when;
-				bool date = dateColumns.Contains(column) && DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out when);
+				bool date = DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out when) && KnownDateColumns().Contains(column);
 				writer.StartElement(name, objectId ? 7 : date ? 9 : 2);
 				writer.WriteValue(text);
 				break;

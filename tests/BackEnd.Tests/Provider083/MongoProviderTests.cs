@@ -240,6 +240,61 @@ namespace BackEnd.Tests.Provider083 {
 		}
 
 		[Fact]
+		public void ValuesGoOutOnlyAsLiteralsNullIsNotComparedAndLikeKeepsItsEscape() {
+			using (MongoWireServer server = Server()) {
+				MongoDataProvider provider = Open(server);
+				Func<string, int> run = sql => {
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), new QueryParameterCollection(), 0);
+					int count = 0;
+					while (rows.Next()) {
+						count++;
+					}
+					return count;
+				};
+				try {
+					// a column or an expression has no value to send: refused, not sent as null
+					Assert.Contains("Only a literal value", Assert.ThrowsAny<Exception>(() => run("UPDATE people SET age = age + 1 WHERE _id = 'a1'")).Message);
+					// = NULL names no document, where MongoDB's null matches those without the field
+					Assert.Contains("compares with NULL", Assert.ThrowsAny<Exception>(() => run("DELETE FROM people WHERE name = NULL")).Message);
+					Assert.DoesNotContain("update", server.Commands);
+					Assert.DoesNotContain("delete", server.Commands);
+					// the escaped % is a % of the text
+					run("SELECT name FROM people WHERE name LIKE 'A!%%' ESCAPE '!'");
+					Assert.Contains("$regex\0\u0007\0\0\0^A%.*$\0", Encoding.UTF8.GetString(server.Requests.Last()));
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void NumbersOfTwoTypesAreNumbersAndTextIntoADateColumnIsADate() {
+			using (MongoWireServer server = new MongoWireServer(new Dictionary<string, Doc[]> {
+				["bills"] = new[] {
+					new Doc().Add("_id", "b1").Add("pay", 10).Add("due", new DateTime(2024, 3, 1, 0, 0, 0, DateTimeKind.Utc)),
+					new Doc().Add("_id", "b2").Add("pay", 10.5).Add("due", new DateTime(2024, 4, 1, 0, 0, 0, DateTimeKind.Utc)),
+				}
+			})) {
+				MongoDataProvider provider = Open(server);
+				server.Answers["insert"] = new Doc().Add("n", 1).Add("ok", 1.0);
+				try {
+					// an int and a double in one field give a double column, not text
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT pay FROM bills"), 1)), new QueryParameterCollection(), 0);
+					Assert.Equal((int)System.Data.DbType.Double, rows.GetMetadata()[0].GetDataType());
+					Assert.True(rows.Next());
+					Assert.Equal(10.0, rows.GetValue(0));
+					Assert.True(rows.Next());
+					Assert.Equal(10.5, rows.GetValue(0));
+					// text put into a date column goes out as a date (BSON type 9) where the statement has no WHERE too
+					provider.ExecuteQuery(provider.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO bills (_id, due) VALUES ('b3', '2024-05-01')"), 1)), new QueryParameterCollection(), 0);
+					Assert.Contains("\tdue\0", Encoding.UTF8.GetString(server.Requests.Last(r => Encoding.UTF8.GetString(r).Contains("insert"))));
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
 		public void ColumnsOfAnUnknownCollectionAreRefused() {
 			using (MongoWireServer server = Server()) {
 				MongoDataProvider provider = Open(server);
