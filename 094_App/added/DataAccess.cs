@@ -148,7 +148,7 @@ namespace App.Data {
 			return new ServiceNowResultSet(SelectColumns(select), rows, limit, 0);
 		}
 
-		/// <summary>The columns a SELECT gives: the table's (*), else each selected column (an aggregate by its alias, a count as a number).</summary>
+		/// <summary>The columns a SELECT gives: the table's (*), else each selected column (an aggregate by its alias, a count, sum or average as a number).</summary>
 		private ColumnInfo[] SelectColumns(SqlQueryStatement select) {
 			string table = select.GetTableName();
 			ColumnInfo[] all = connection.GetColumns(null, null, table);
@@ -158,7 +158,7 @@ namespace App.Data {
 					columns.AddRange(all);
 				} else if (column is SqlFormulaColumn) {
 					string name = KeywordValidator.ON(column.GetAlias(), column.GetColumnName().ToLowerInvariant());
-					columns.Add(new ColumnInfo(table, table, name, name, KeywordValidator.Oi(column.GetColumnName(), "count") ? 11 : 16, 0));
+					columns.Add(new ColumnInfo(table, table, name, name, KeywordValidator.Oi(column.GetColumnName(), "count") ? 11 : KeywordValidator.gr(new[] { "sum", "avg" }, column.GetColumnName(), true) ? 7 : 16, 0));
 				} else {
 					ColumnInfo info = new TableInfo2(all).c(column.GetColumnName());
 					if (info == null) {

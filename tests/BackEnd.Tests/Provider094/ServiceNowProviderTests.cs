@@ -133,6 +133,7 @@ namespace BackEnd.Tests.Provider094
                 Assert.Empty(Column(connection, "SELECT sys_id FROM incident WHERE category = 'network' AND short_description LIKE 'R_oter%'"));
                 Assert.Equal(new object[] { "inc0003", "inc0005" }, Column(connection, "SELECT sys_id FROM incident WHERE category = 'hardware' AND priority = 4 OR sys_id = 'inc0005'"));
                 Assert.Equal(new object[] { 4, 3 }, Column(connection, "SELECT sys_id, priority AS p FROM incident ORDER BY p DESC LIMIT 2 OFFSET 1", 1));
+                Assert.Equal(new object[] { "inc0004" }, Column(connection, "SELECT sys_id FROM incident WHERE short_description IN ('Email slow', 'Printer jam, tray 2') OR category = 'soft^ware'"));
                 Assert.DoesNotContain(server.Requests, r => r.PathAndQuery.Contains("Printer jam") || r.PathAndQuery.Contains("^ORsys_id"));
             }
         }
@@ -180,6 +181,41 @@ namespace BackEnd.Tests.Provider094
                 const string sql = "SELECT inc_sys_id, inc_priority FROM u_inc_view WHERE NOT inc_short_description = 'Printer jam' ORDER BY inc_priority DESC";
                 Assert.Equal(new object[] { "inc0005", "inc0004", "inc0002" }, Column(connection, sql));
                 Assert.Equal(new object[] { 4, 3, 2 }, Column(connection, sql, 1));
+            }
+        }
+
+        /// <summary>With active a boolean: 0 goes out as false; a date-time goes out as given (UTC, as the rows read), whatever the machine's zone.</summary>
+        [Fact]
+        public void ConditionValuesGoOutInTheServicesForm()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            using (var server = new LocalHttpServer(r => { var reply = Answer(r); reply.Body = reply.Body.Replace("{\"name\":\"incident\",\"element\":\"number\"", "{\"name\":\"incident\",\"element\":\"active\",\"internal_type\":{\"value\":\"boolean\"}},{\"name\":\"incident\",\"element\":\"number\""); return reply; }))
+            {
+                try
+                {
+                    Environment.SetEnvironmentVariable("TZ", "America/New_York");
+                    TimeZoneInfo.ClearCachedData();
+                    Column(Connect(server.BaseUrl), "SELECT number FROM incident WHERE active = 0 AND sys_updated_on < '2024-02-15 09:00:00'");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("TZ", zone);
+                    TimeZoneInfo.ClearCachedData();
+                }
+                Assert.Contains("sysparm_query=active=false^sys_updated_on<2024-02-15 09:00:00^", server.Requests.Last().PathAndQuery);
+            }
+        }
+
+        /// <summary>SUM and AVG are read from the stats API and come as numbers.</summary>
+        [Fact]
+        public void SumAndAverageComeAsNumbers()
+        {
+            using (var server = new LocalHttpServer(r => r.PathAndQuery.StartsWith("/api/now/v1/stats/incident?") ? Json("{\"result\":{\"stats\":{\"sum\":{\"priority\":\"14\"},\"avg\":{\"priority\":\"2.8\"}}}}") : Incidents(r)))
+            {
+                var rows = new StatementFactory().qH(Connect(server.BaseUrl), 1, "SELECT SUM(priority), AVG(priority) FROM incident WHERE category = 'network'").ExecuteReader(new QueryParameterCollection());
+                Assert.True(rows.Next());
+                Assert.Equal(new object[] { 14m, 2.8m }, new[] { rows.GetValue(0), rows.GetValue(1) });
+                Assert.Contains(server.Requests, r => r.PathAndQuery.StartsWith("/api/now/v1/stats/incident?sysparm_sum_fields=priority&sysparm_avg_fields=priority&sysparm_query=category=network"));
             }
         }
 

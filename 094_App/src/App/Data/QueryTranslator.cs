@@ -390,7 +390,7 @@ namespace App.Data
             {
               if (column.L.GetDataType() == 6)
               {
-                text3 = DateTimeParameter.J(text3, false, true).Z().qs("yyyy-MM-dd HH:mm:ss");
+                text3 = DateTimeParameter.J(text3, true, true).Z().qs("yyyy-MM-dd HH:mm:ss");
               }
               else
               {
@@ -406,11 +406,16 @@ namespace App.Data
                   }
                   else if (column.L.GetDataType() == 3)
                   {
-                    text3 = text3.ToLowerInvariant();
+                    text3 = text3 == "1" ? "true" : text3 == "0" ? "false" : text3.ToLowerInvariant();
                   }
                 }
               }
             }
+          }
+          // The encoded query splits on ^ (an IN list also on ,): a value holding one is left to the rows.
+          if (text3.Contains("^") || ((ComparisonType.IN == @operator || ComparisonType.NOT_IN == @operator) && text3.Split(',').Length != value.sT().Bl()))
+          {
+            return true;
           }
           builder.uI(column.w).uI(text2).uI(text3);
           return !this.likeSupported;
