@@ -52,10 +52,10 @@ namespace CData {
 				return new RWR(new ColumnInfo[0], rows, affected);
 			}
 			// The service's next pages: the select operation writes the next page's token (rows@next) on the row that fills
-			// a page; it is run again with that token until a page writes none, or, where no condition or order comes
-			// before a LIMIT, the rows it asks for are read.
+			// a page; it is run again with that token until a page writes none, or, where no condition, order, DISTINCT or
+			// COUNT comes before a LIMIT, the rows it asks for are read.
 			SqlQueryStatement select = (SqlQueryStatement)query.GetStatement();
-			bool cut = select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetLimit() >= 0;
+			bool cut = select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetLimit() >= 0 && !select.IsDistinct() && !System.Linq.Enumerable.Any(select.GetColumns(), c => c is SqlFormulaColumn);
 			for (int read = 0; read < rows.th() && !(cut && rows.th() >= Math.Max(0, select.GetOffset()) + select.GetLimit()); ) {
 				string next = null;
 				for (; read < rows.th(); read++) {

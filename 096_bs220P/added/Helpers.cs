@@ -11,10 +11,12 @@ namespace bs220P {
 		// What a criteria side holds.
 		internal enum IW { NULL, VALUE }
 
-		/// <summary>Copies the connection's properties into the request settings.</summary>
+		/// <summary>Copies the connection's properties into the request settings (an operation's input of that name comes first).</summary>
 		public static void n(CUO settings, xO connection) {
 			foreach (string name in connection.ListConnectionPropertyNames()) {
-				settings.tP(name, connection.GetConnectionProperty(name));
+				if (WK.hq(settings.Pi(name))) {
+					settings.tP(name, connection.GetConnectionProperty(name));
+				}
 			}
 		}
 

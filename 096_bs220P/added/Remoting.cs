@@ -131,7 +131,14 @@ namespace Remoting.UI.Metadata.Classes {
 namespace bs220P {
 	/// <summary>COREOPS.CREATESCHEMA: writes a table's schema file (CreateSchema) from the operation's inputs.</summary>
 	internal partial class OU : eD {
-		public void GF(Css context) { new Remoting.UI.Metadata.Classes.CreateSchema().DoAction(new Remoting.UI.Metadata.Classes.CRequest(context)); }
+		public void GF(Css context) {
+			foreach (string name in new[] { "TableName", "FileName" }) {
+				if (WK.hq(context.Pt(name))) {
+					throw KKf.g("500", "{0} should be specified in this SQL statement.", name);
+				}
+			}
+			new Remoting.UI.Metadata.Classes.CreateSchema().DoAction(new Remoting.UI.Metadata.Classes.CRequest(context));
+		}
 		public string GQ() { return null; }
 	}
 

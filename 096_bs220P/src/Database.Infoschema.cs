@@ -203,6 +203,10 @@ namespace bs220P
 
                 KCe.Yx pair = new KCe.Yx();
                 pair.H = columnMetadata.q(column.GetColumnName());
+                if (pair.H == null)
+                {
+                    throw KKf.g("500", "The column [{0}] does not exist.", column.GetColumnName());
+                }
                 if (pair.H.GetDataType() == EvdeFen.Sql.SqlType.DATETIME)
                 {
                     try
@@ -233,8 +237,8 @@ namespace bs220P
         {
             RtV<WR> requestParams = new RtV<WR>();
 
-            // Set the limit if specified, unless a condition, order or offset is applied to the rows that come back (RWI)
-            if (statement.GetLimit() != -1 && statement.GetCriteria() == null && statement.GetOrderBy().Count == 0 && statement.GetOffset() <= 0)
+            // Set the limit if specified, unless a condition, order, offset, DISTINCT or COUNT is applied to the rows that come back (RWI)
+            if (statement.GetLimit() != -1 && statement.GetCriteria() == null && statement.GetOrderBy().Count == 0 && statement.GetOffset() <= 0 && !statement.IsDistinct() && !statement.GetColumns().Any(c => c is EvdeFen.Sql.SqlFormulaColumn))
             {
                 requestParams.Add(new WR("pageSize", WK.hM(statement.GetLimit())));
             }

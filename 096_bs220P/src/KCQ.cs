@@ -39,6 +39,8 @@ namespace bs220P {
                 string sheetId = Y();
                 m.tP("sheetId", sheetId);
                 context.Xv(new KKY(), m);
+            } else if (WK.hf(operation, "CreateSchema")) {
+                context.Xv(new OU(), m);
             }
         }
 

@@ -161,6 +161,13 @@ namespace BackEnd.Tests.Provider096
                 Assert.Equal(new[] { "3|C" }, Select(connection, "SELECT Id, Name FROM Info_Templates WHERE Name = 'C' LIMIT 1"));
                 Assert.Equal(new[] { "9003|Ink" }, Select(connection, "SELECT RowId, Item FROM Sheet_Budget LIMIT 1 OFFSET 2"));
                 Assert.Equal("/2.0/sheets/111?pageSize=2&page=2", server.Requests[server.Requests.Count - 1].PathAndQuery);
+                // A COUNT or DISTINCT under a LIMIT reads every page.
+                foreach (string sql in new[] { "SELECT COUNT(*) FROM Sheet_Budget LIMIT 1", "SELECT COUNT(*) FROM Info_Templates LIMIT 1" })
+                {
+                    IResultSet count = Run(connection, sql);
+                    Assert.True(count.Next());
+                    Assert.Equal(sql.Contains("Sheet") ? 5 : 3, count.GetValue(0));
+                }
             }
         }
 
@@ -252,7 +259,10 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Server(200, "{\"message\":\"SUCCESS\",\"result\":{\"id\":9003}}"))
             {
-                IResultSet result = Run(new xO("PersonalAccessToken=t"), "INSERT INTO Sheet_Budget (Item, Done) VALUES ('Ink', 'true')");
+                xO connection = new xO("PersonalAccessToken=t");
+                Assert.Equal("The column [Nope] does not exist.", Assert.Throws<VR>(() => Run(connection, "INSERT INTO Sheet_Budget (Item, Nope) VALUES ('Ink', 'x')")).Message);
+                Assert.Equal("The column [Nope] does not exist.", Assert.Throws<VR>(() => Run(connection, "UPDATE Sheet_Budget SET Nope = 'x' WHERE RowId = '9001'")).Message);
+                IResultSet result = Run(connection, "INSERT INTO Sheet_Budget (Item, Done) VALUES ('Ink', 'true')");
 
                 LocalHttpServer.Request post = server.Requests.Find(request => request.Method == "POST");
                 Assert.Equal("/2.0/sheets/111/rows", post.PathAndQuery);
@@ -289,6 +299,33 @@ namespace BackEnd.Tests.Provider096
                 Assert.Equal("DestinationId should be specified in this SQL statement.", Assert.Throws<VR>(() => Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @NewName = 'B'")).Message);
                 Assert.Equal(new[] { "POST /2.0/sheets/111/copy?include=data&exclude=sheetHyperlinks {\"destinationType\":\"folder\",\"destinationId\":7,\"newName\":\"Budget 2\"}",
                     "POST /2.0/sheets/111/move {\"destinationType\":\"workspace\",\"destinationId\":55}" }, server.Requests.ConvertAll(request => request.Method + " " + request.PathAndQuery + " " + request.Body));
+            }
+        }
+
+        [Fact]
+        public void CreateSchemaWritesTheTablesSchemaFileAndRefusesAMissingInput()
+        {
+            using (Server())
+            {
+                xO connection = new xO("PersonalAccessToken=t");
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Budget096.rsd");
+
+                Assert.Equal(new[] { "success" }, Select(connection, "EXEC CreateSchema @TableName = 'Sheet_Budget', @FileName = '" + file + "'"));
+                Assert.Contains("<attr name=\"Done\"", System.IO.File.ReadAllText(file));
+                System.IO.File.Delete(file);
+                Assert.Equal("FileName should be specified in this SQL statement.", Assert.Throws<VR>(() => Select(connection, "EXEC CreateSchema @TableName = 'Sheet_Budget'")).Message);
+            }
+        }
+
+        [Fact]
+        public void RefreshOAuthAccessTokenSendsTheRefreshTokenGiven()
+        {
+            using (LocalHttpServer server = Server(200, "{\"access_token\":\"a2\",\"token_type\":\"bearer\",\"refresh_token\":\"r2\",\"expires_in\":604799}"))
+            {
+                xO connection = new xO("OAuthClientId=id1;OAuthClientSecret=s3cret");
+
+                Assert.Equal(new[] { "a2|r2|604799" }, Select(connection, "EXEC RefreshOAuthAccessToken @OAuthRefreshToken = 'r1'"));
+                Assert.StartsWith("grant_type=refresh_token&refresh_token=r1&client_id=id1&", Assert.Single(server.Requests).Body);
             }
         }
 
