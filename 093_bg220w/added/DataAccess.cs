@@ -452,16 +452,20 @@ namespace bg220w {
 			bool defaults = info != null && (info.ag("StartEndDateDefaults") != null || info.ag("StartEndTimeDefaults") != null);
 			Predicate<string> pseudo = name => table.Find(name) != null && table.Find(name).GetIsHidden();
 			Predicate<string> ranged = name => defaults && table.Find(name) != null && !OD.oW(table.Find(name).GetExtraInfo("other:lturlname"));
+			// A column of the address that the rows do not carry (a Recipients list id, put into the rows from its =).
+			Predicate<string> mirrored = name => table.Find(name) != null && !table.Find(name).GetIsKey() && OD.CA(table.Find(name).GetExtraInfo("other:mirrortooutput"), false)
+				&& (info == null ? "" : info.ag("TablePathSelect") ?? "").IndexOf("{" + OD.CO(table.Find(name).GetExtraInfo("other:urlname"), name) + "}", StringComparison.OrdinalIgnoreCase) >= 0;
 			int inputs = 0;
 			SqlConditionNode rest = RowFilter.Without(node, test => test.GetLeft() is SqlColumn && pseudo(((SqlColumn)test.GetLeft()).GetColumnName())
 				&& (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN) && ++inputs > 0);
 			if (inputs > 1) {
 				throw new Xs("500", "The inputs of {0} are taken from one = or IN only.", table.Name);
 			}
-			SqlConditionNode untaken = RowFilter.Without(rest, test => test.GetLeft() is SqlColumn && ranged(((SqlColumn)test.GetLeft()).GetColumnName())
-				&& (test.GetOperator() == ComparisonType.EQUAL || TV.fm(test.GetOperator()) && test.GetOperator() != ComparisonType.IN));
+			SqlConditionNode untaken = RowFilter.Without(rest, test => test.GetLeft() is SqlColumn && (ranged(((SqlColumn)test.GetLeft()).GetColumnName())
+				&& (test.GetOperator() == ComparisonType.EQUAL || TV.fm(test.GetOperator()) && test.GetOperator() != ComparisonType.IN) || mirrored(((SqlColumn)test.GetLeft()).GetColumnName()) && test.GetOperator() == ComparisonType.EQUAL));
 			if (untaken != null) {
 				RowFilter.Matches(untaken, name => { if (pseudo(name) || ranged(name)) throw new Xs("500", "The input {0} is taken only from = or IN (a date from = or a range) joined by AND.", name); return null; });
+				RowFilter.Matches(untaken, name => { if (mirrored(name)) throw new Xs("500", "The input {0} is taken only from = joined by AND.", name); return null; });
 			}
 			return rest;
 		}

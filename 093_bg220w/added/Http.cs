@@ -431,7 +431,9 @@ namespace bg220w {
 				Flatten(row, item, itemPath.Replace('/', '_'), itemPath, null, null);
 			}
 			foreach (KeyValuePair<string, string> mapping in mappings) {
-				JToken value = Select(element, Relative(mapping.Key, repeatPath));
+				// A mapped path outside the repeat path (a list's recipient_count) is read from the document.
+				bool inRow = ("/" + mapping.Key.Trim('/') + "/").StartsWith("/" + repeatPath.Trim('/') + "/", StringComparison.OrdinalIgnoreCase);
+				JToken value = inRow ? Select(element, Relative(mapping.Key, repeatPath)) : Select(document, Relative(mapping.Key, "/json"));
 				if (value != null) {
 					row.SetRaw(mapping.Value, value.Type == JTokenType.String ? (string)value : value.ToString(Formatting.None));
 				}

@@ -206,6 +206,10 @@ if(! OD.oW(info.GetExtraInfo("other:xpath")))
 {
 path = info.GetExtraInfo("other:xpath");
 }
+else if(! OD.oW(info.GetExtraInfo("other:outputname")))
+{
+path = info.GetExtraInfo("other:outputname");
+}
 
 // Map it to a variant type for JSON writing.;
 int variantType = TV.JL(dataType, WN<WH>.o);
@@ -217,7 +221,7 @@ if ((info.GetDataType() == DateDataType || info.GetDataType() == TimestampDataTy
 
 try
 {
-value = XD.J(value, false, true).FH("MM/dd/yyyy");
+value = XD.J(value, false, true).FH(OD.CB(tableName, "Recipients") ? "MM/dd/yyyy" : "yyyy-MM-dd'T'HH:mm:ssZ");
 }
 catch(Exception) {}
 }

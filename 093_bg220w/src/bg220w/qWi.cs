@@ -30,7 +30,7 @@ tableName=context.Tn("tablename").ToLower();;
 }
 isRecipients=tableName.Equals("recipients");;
 isNewMarketingCampaigns=OD.CA(context.Tn("isNMC"),false);;
-isStatsTable=WjR.nd(tableName,"subuserstats")||WjR.nd(tableName,"categorystats");;
+isStatsTable=WjR.nd(tableName,"subuserstats")||WjR.nd(tableName,"categorystats")||tableName.StartsWith("statsby");;
 WGf columns=null;;
 if(columnMap!=null)
 {
@@ -243,10 +243,10 @@ if(OD.CB(op,"st"))
 op="<";;
 if(OD.CB(op,"ne"))
 op="!=";;
-context.Tq().nT("ConditionsField"+(i+1),field);;
-context.Tq().nT("ConditionsValue"+(i+1),value);;
-context.Tq().nT("ConditionsOperator"+(i+1),op);;
-context.Tq().nT("ConditionsAndOr"+(i+1),andOr);;
+context.Tq().nT("Conditions_Field_"+(i+1),field);;
+context.Tq().nT("Conditions_Value_"+(i+1),value);;
+context.Tq().nT("Conditions_Operator_"+(i+1),op);;
+context.Tq().nT("Conditions_And_Or_"+(i+1),andOr);;
 }
 }
 }

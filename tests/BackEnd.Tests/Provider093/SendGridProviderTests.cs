@@ -133,6 +133,19 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void AStatsTableGivesARowForEachEntryOfADate()
+        {
+            using (LocalHttpServer server = Server("[{\"date\":\"2024-01-04\",\"stats\":[{\"type\":\"browser\",\"name\":\"Chrome\",\"metrics\":{\"clicks\":5}},{\"type\":\"browser\",\"name\":\"Firefox\",\"metrics\":{\"clicks\":3}}]},"
+                + "{\"date\":\"2024-01-05\",\"stats\":[{\"type\":\"browser\",\"name\":\"Chrome\",\"metrics\":{\"clicks\":7}}]}]"))
+            {
+                SendGridDataConnection connection = Connect("k3y");
+
+                Assert.Equal(new[] { "Firefox|2024-01-04 00:00|3", "Chrome|2024-01-04 00:00|5", "Chrome|2024-01-05 00:00|7" }, Rows(Run(connection, "SELECT Name, Date, Clicks FROM StatsByBrowser WHERE Date >= '2024-01-04' ORDER BY Clicks")));
+                Assert.Equal(new[] { "3" }, Rows(Run(connection, "SELECT Clicks FROM StatsByBrowser WHERE Date >= '2024-01-04' AND Name = 'Firefox'")));
+            }
+        }
+
+        [Fact]
         public void AnUpdateOrDeleteGoesOutOnlyForAnEqualityOnTheKey()
         {
             using (LocalHttpServer server = Server("{}"))
@@ -177,6 +190,35 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void ARecipientsListIdIsTakenOnlyFromAnEquality()
+        {
+            using (LocalHttpServer server = Server("{\"recipients\":[{\"id\":\"cjE=\",\"email\":\"r1@example.com\"}]}"))
+            {
+                SendGridDataConnection connection = Connect("k3y", "schema=Legacy");
+
+                foreach (string sql in new[] { "SELECT Id FROM Recipients WHERE ListId IN (7, 8)", "SELECT Id FROM Recipients WHERE ListId = 7 OR ListId = 8", "SELECT Id FROM Recipients WHERE ListId <> 7" })
+                {
+                    Assert.Equal("The input ListId is taken only from = joined by AND.", Assert.ThrowsAny<Exception>(() => Run(connection, sql)).Message);
+                }
+                Assert.Empty(server.Requests);
+                Assert.Equal(new[] { "cjE=|7" }, Rows(Run(connection, "SELECT Id, ListId FROM Recipients WHERE ListId = 7")));
+                Assert.Equal("/v3/contactdb/lists/7/recipients", Assert.Single(server.Requests).PathAndQuery);
+            }
+        }
+
+        [Fact]
+        public void ASegmentsConditionsAreReadIntoTheirColumns()
+        {
+            using (LocalHttpServer server = Server("{\"segments\":[{\"id\":1,\"name\":\"Li\",\"list_id\":7,\"conditions\":[{\"field\":\"email\",\"value\":\"x\",\"operator\":\"eq\",\"and_or\":\"\"},"
+                + "{\"field\":\"last_name\",\"value\":\"Li\",\"operator\":\"ne\",\"and_or\":\"and\"}]}]}"))
+            {
+                List<string> rows = Rows(Run(Connect("k3y", "schema=Legacy"), "SELECT Id, ConditionsField1, ConditionsOperator1, ConditionsField2, ConditionsValue2, ConditionsAndOr2 FROM Segments"));
+
+                Assert.Equal(new[] { "1|email|=|last_name|Li|and" }, rows);
+            }
+        }
+
+        [Fact]
         public void TheSchemaListsTheScriptTablesAndTheContactsTableWithTheAccountsCustomFields()
         {
             using (LocalHttpServer server = Server("{\"custom_fields\":[{\"id\":\"e1_T\",\"name\":\"favorite_color\",\"field_type\":\"Text\"}],\"reserved_fields\":[]}"))
@@ -213,6 +255,28 @@ namespace BackEnd.Tests.Provider093
         }
 
         [Fact]
+        public void AWriteNamesAFieldByItsOutputNameWhereItHasNoPath()
+        {
+            using (LocalHttpServer server = Server("{\"id\":1}"))
+            {
+                Assert.Equal(1, Run(Connect("k3y"), "UPDATE UnsubscribeGroups SET IsDefault = true WHERE Id = 1").GetRowsAffected());
+
+                Assert.Equal("PATCH /v3/asm/groups/1 {\"is_default\":true}", Assert.Single(server.Requests).Method + " " + server.Requests[0].PathAndQuery + " " + server.Requests[0].Body);
+            }
+        }
+
+        [Fact]
+        public void AWriteSendsADateTimeInIsoForm()
+        {
+            using (LocalHttpServer server = Server("{\"id\":\"s1\"}"))
+            {
+                Run(Connect("k3y"), "INSERT INTO NMCSingleSends (Name, SendAt) VALUES ('Two', '2024-02-01 10:30:00')");
+
+                Assert.Equal("{\"name\":\"Two\",\"send_at\":\"2024-02-01T10:30:00Z\"}", Assert.Single(server.Requests).Body);
+            }
+        }
+
+        [Fact]
         public void AnInsertPutsItsAddressColumnsValueIntoTheAddress()
         {
             using (LocalHttpServer server = Server("{\"id\":1234,\"send_at\":1700000000,\"status\":\"Scheduled\"}"))
@@ -235,6 +299,20 @@ namespace BackEnd.Tests.Provider093
 
                 Assert.Equal(new[] { "a1|Customers|3", "b2|Leads|4" }, rows);
                 Assert.Equal(new[] { "/v3/marketing/lists", "/v3/marketing/lists?page_token=p2" }, server.Requests.ConvertAll(request => request.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void RecipientsAreReadPageByPageUpToTheirCount()
+        {
+            using (LocalHttpServer server = Server(
+                "{\"recipients\":[{\"id\":\"cjE=\",\"email\":\"r1@example.com\"},{\"id\":\"cjI=\",\"email\":\"r2@example.com\"}],\"recipient_count\":3}",
+                "{\"recipients\":[{\"id\":\"cjM=\",\"email\":\"r3@example.com\"}],\"recipient_count\":3}"))
+            {
+                List<string> rows = Rows(Run(Connect("k3y", "schema=Legacy"), "SELECT Id, Email FROM Recipients"));
+
+                Assert.Equal(new[] { "cjE=|r1@example.com", "cjI=|r2@example.com", "cjM=|r3@example.com" }, rows);
+                Assert.Equal(new[] { "/v3/contactdb/recipients", "/v3/contactdb/recipients?page=2" }, server.Requests.ConvertAll(request => request.PathAndQuery));
             }
         }
 
