@@ -81,6 +81,15 @@ namespace reo220X {
 				input.LA("Table", table);
 			}
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
+			// A WHERE on the messages' text or headers reads the whole messages: the rows of a listing hold neither.
+			if (key == "MAILMESSAGES" && select != null && select.GetCriteria() != null) {
+				RowFilter.Matches(select.GetCriteria(), name => {
+					if (pH.kd(name, "MessageBody") || pH.kd(name, "Headers")) {
+						input.LA("IncludeMessage", "true");
+					}
+					return null;
+				});
+			}
 			if (key == "MAILBOXES") {
 				input.LA(select != null ? "Mailbox" : "Id", new VOh().ep(parser.GetStatement().GetCriteria(), select != null ? "Mailbox" : "Id"));
 			}

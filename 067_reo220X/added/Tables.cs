@@ -169,10 +169,10 @@ namespace reo220X {
 		}
 
 		/// <summary>
-		/// The aggregate the SELECT asks of the server (COUNT(*), where it has no WHERE; else the rows are counted), or "".
+		/// The aggregate the SELECT asks of the server (COUNT(*) alone, where it has no WHERE; else the rows are counted), or "".
 		/// </summary>
 		public string U() {
-			return Count() == null || statement.GetStatement().GetCriteria() != null || Count().GetParameters().Count > 0 && !(Count().GetParameters()[0] is SqlWildcardColumn) ? "" : "COUNT";
+			return Count() == null || statement.GetStatement().GetCriteria() != null || statement.GetStatement().GetColumns().Count > 1 || Count().GetParameters().Count > 0 && !(Count().GetParameters()[0] is SqlWildcardColumn) ? "" : "COUNT";
 		}
 
 		/// <summary>
@@ -266,8 +266,10 @@ namespace reo220X {
 				default: return;
 			}
 			// A LIKE searches the text up to its first inner % or _ (the rows pass the whole LIKE after); none with an ESCAPE.
+			// A search string goes out quoted, which holds only ASCII: the text is searched up to its first other character.
 			string value = test.GetRight().Evaluate().GetValueAsString("").Trim('%');
 			value = test.GetOperator() == ComparisonType.LIKE ? (test.GetEscape() == null ? value.Split('%', '_')[0] : "") : value;
+			value = System.Text.RegularExpressions.Regex.Match(value, "^[ -~]*").Value;
 			if (value.Length == 0) {
 				return;
 			}

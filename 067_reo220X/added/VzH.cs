@@ -75,10 +75,10 @@ namespace reo220X {
 			});
 		}
 
-		/// <summary>imapSearch: the messages of messagestolist, or else those the search keys find.</summary>
+		/// <summary>imapSearch: the messages of messagestolist (a number beyond the mailbox's is none of them), or else those the search keys find.</summary>
 		public void OU() {
 			Run(() => {
-				Select(true);
+				int count = Select(true);
 				string ids = info.qv("messagestolist");
 				if (pH.Jn(ids)) {
 					List<string> found = new List<string>();
@@ -88,6 +88,9 @@ namespace reo220X {
 						}
 					});
 					ids = string.Join(",", found.ToArray());
+				}
+				if (!Uid) {
+					ids = string.Join(",", Array.FindAll(ids.Split(','), id => { int n; return int.TryParse(id, out n) && n >= 1 && n <= count; }));
 				}
 				if (!pH.Jn(ids)) {
 					Fetch(Prefix + "FETCH " + ids.Replace(" ", ""));
@@ -183,9 +186,10 @@ namespace reo220X {
 		public void Oe() {
 			Change(() => {
 				Select(false);
+				string expunge = Expunge();
 				Command(Prefix + "COPY " + Id() + " " + Quote(info.qv("destination")), null);
 				Command(Prefix + "STORE " + Id() + " +FLAGS.SILENT (\\Deleted)", null);
-				Command("EXPUNGE", null);
+				Command(expunge, null);
 			});
 		}
 
@@ -193,8 +197,9 @@ namespace reo220X {
 		public void Oy() {
 			Change(() => {
 				Select(false);
+				string expunge = Expunge();
 				Command(Prefix + "STORE " + Id() + " +FLAGS.SILENT (\\Deleted)", null);
-				Command("EXPUNGE", null);
+				Command(expunge, null);
 			});
 		}
 
@@ -211,6 +216,26 @@ namespace reo220X {
 				Write(Encoding.UTF8.GetString(message) + "\r\n");
 				Finish(current, null);
 			});
+		}
+
+		/// <summary>
+		/// The command that removes the message (id) and no other: UID EXPUNGE of its UID (UIDPLUS), as a plain EXPUNGE
+		/// removes every message flagged \Deleted. Asked before any change; a server without UIDPLUS is refused then.
+		/// </summary>
+		private string Expunge() {
+			bool plus = false;
+			Command("CAPABILITY", (line, literals) => plus |= Regex.IsMatch(line, "^\\* CAPABILITY .*\\b(UIDPLUS|IMAP4rev2)\\b", RegexOptions.IgnoreCase));
+			if (!plus) {
+				throw new tVB("IMAP: the server does not take UID EXPUNGE (UIDPLUS), which removes one message alone; EXPUNGE would remove every message flagged \\Deleted.");
+			}
+			string uid = Id();
+			if (!Uid) {
+				Command("FETCH " + uid + " (UID)", (line, literals) => {
+					Match m = Regex.Match(line, "^\\* " + Id() + " FETCH \\(.*\\bUID (\\d+)");
+					uid = m.Success ? m.Groups[1].Value : uid;
+				});
+			}
+			return "UID EXPUNGE " + uid;
 		}
 
 		private void Store(string item, string values) {

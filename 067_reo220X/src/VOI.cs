@@ -232,9 +232,9 @@ namespace reo220X {
 		private void PrepareUpdate(Vcn info) {
 			string col = this.ad.eg(base.e.GetStatement().GetColumns(), "Labels");
 			string col2 = this.ad.eg(base.e.GetStatement().GetColumns(), "Flags");
-			bool flag = (pH.Jn(col) || pH.Jn(col2)) && (pH.Jn(this.cjz.qv("DestinationMailbox")) || pH.Jn(col)) && (pH.Jn(this.cjz.qv("DestinationMailbox")) || pH.Jn(col2));
+			bool flag = (pH.Jn(col) || pH.Jn(col2)) && (pH.Jn(this.cjz.qv("DestinationMailbox")) || pH.Jn(col)) && (pH.Jn(this.cjz.qv("DestinationMailbox")) || pH.Jn(col2)) && base.e.GetStatement().GetColumns().Count == 1;
 			if (!flag) {
-				throw VOr.O("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time.", new object[0]);
+				throw VOr.O("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time, nor another column with them.", new object[0]);
 			}
 			flag = pH.Jn(col);
 			if (!flag) {

@@ -70,6 +70,9 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.Contains("STATUS \"INBOX\" (MESSAGES RECENT UNSEEN)", server.Commands);
 				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX LIMIT 1 OFFSET 1", null, 0)));
 				Assert.Equal(new[] { "3" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE Id IN (2, 3) AND Id = 3", null, 0)));
+				Assert.Equal(new[] { "3" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE Id IN (3, 9)", null, 0)));
+				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE MessageBody LIKE '%longer%'", null, 0)));
+				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("SELECT COUNT(*), MAX(Size) FROM INBOX", null, 0));
 			}
 		}
 
@@ -92,6 +95,14 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.False(rows.Next());
 				Assert.Equal(new[] { "2" }, Read(connection.ExecuteQuery("SELECT COUNT(*) FROM INBOX WHERE Subject LIKE 'Spare%'", null, 0)));
 				Assert.Equal(new[] { "4|Ciderpress", "3|Cider press manual" }, Read(connection.ExecuteQuery("SELECT Id, Subject FROM INBOX WHERE Subject LIKE 'Cider%' ORDER BY Id DESC", null, 0)));
+			}
+		}
+
+		[Fact]
+		public void ASearchTextGoesOutOnlyUpToItsFirstCharacterBeyondAscii() {
+			using (ImapListener server = new ImapListener("Subject: =?UTF-8?Q?Gr=C3=BC=C3=9Fe_aus_Wien?=\r\n\r\nx\r\n", "Subject: Grand tour\r\n\r\ny\r\n")) {
+				Assert.Equal(new[] { "1" }, Read(server.Open("").ExecuteQuery("SELECT Id FROM INBOX WHERE Subject = 'Grüße aus Wien'", null, 0)));
+				Assert.Contains("SEARCH SUBJECT \"Gr\"", server.Commands);
 			}
 		}
 
@@ -123,7 +134,20 @@ namespace BackEnd.Tests.Provider067 {
 		public void MovingAMessageCopiesItToTheOtherMailboxAndRemovesItHere() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n")) {
 				Assert.Equal(1, server.Open("").ExecuteQuery("UPDATE INBOX SET Mailbox = 'Archive' WHERE Id = 2", null, 0).GetRowsAffected());
-				Assert.Equal(new[] { "SELECT \"INBOX\"", "COPY 2 \"Archive\"", "STORE 2 +FLAGS.SILENT (\\Deleted)", "EXPUNGE" }, server.Commands.GetRange(server.Commands.IndexOf("SELECT \"INBOX\""), 4));
+				Assert.Equal(new[] { "SELECT \"INBOX\"", "CAPABILITY", "FETCH 2 (UID)", "COPY 2 \"Archive\"", "STORE 2 +FLAGS.SILENT (\\Deleted)", "UID EXPUNGE 102" }, server.Commands.GetRange(server.Commands.IndexOf("SELECT \"INBOX\""), 6));
+			}
+		}
+
+		[Fact]
+		public void ADeleteExpungesOnlyItsOwnMessageOrIsRefusedBeforeAnyChange() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n")) {
+				sU connection = server.Open("");
+				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 1", null, 0).GetRowsAffected());
+				Assert.Contains("UID EXPUNGE 101", server.Commands);
+				Assert.DoesNotContain("EXPUNGE", server.Commands);
+				server.UidPlus = false;
+				Assert.Contains("UIDPLUS", Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2", null, 0)).Message);
+				Assert.DoesNotContain("STORE 2 +FLAGS.SILENT (\\Deleted)", server.Commands);
 			}
 		}
 
@@ -150,7 +174,10 @@ namespace BackEnd.Tests.Provider067 {
 		[Fact]
 		public void UpdatingFlagsStoresThemAndCountsTheRow() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
-				IResultSet result = server.Open("").ExecuteQuery("UPDATE INBOX SET Flags = 'Seen,Flagged' WHERE Id = 1", null, 0);
+				sU connection = server.Open("");
+				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen', Mailbox = 'Archive' WHERE Id = 1", null, 0));
+				Assert.DoesNotContain(server.Commands, c => c.StartsWith("STORE") || c.StartsWith("COPY"));
+				IResultSet result = connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen,Flagged' WHERE Id = 1", null, 0);
 				Assert.Equal(1, result.GetRowsAffected());
 				Assert.Contains("STORE 1 FLAGS.SILENT (\\Seen \\Flagged)", server.Commands);
 			}
@@ -185,7 +212,8 @@ namespace BackEnd.Tests.Provider067 {
 		}
 
 		/// <summary>
-		/// An IMAP server on a free localhost port with one mailbox (INBOX, and Archive listed) holding the messages given.
+		/// An IMAP server on a free localhost port with one mailbox (INBOX, and Archive listed) holding the messages given
+		/// (UIDs from 101); it refuses a message number beyond them and 8-bit search text as IMAP servers do.
 		/// </summary>
 		private sealed class ImapListener : IDisposable {
 			private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -193,6 +221,7 @@ namespace BackEnd.Tests.Provider067 {
 			public readonly List<string> Commands = new List<string>();
 			public string[] More = new string[0];
 			public bool Pop;
+			public bool UidPlus = true;
 
 			public ImapListener(params string[] messages) {
 				this.messages = messages;
@@ -223,7 +252,7 @@ namespace BackEnd.Tests.Provider067 {
 					while (true) {
 						using (TcpClient client = listener.AcceptTcpClient())
 						using (NetworkStream stream = client.GetStream()) {
-							StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+							StreamReader reader = new StreamReader(stream, Encoding.UTF8);
 							Action<string> send = text => { byte[] b = Encoding.UTF8.GetBytes(text); stream.Write(b, 0, b.Length); };
 							send(Pop ? "+OK ready\r\n" : "* OK ready\r\n");
 							string line;
@@ -244,7 +273,9 @@ namespace BackEnd.Tests.Provider067 {
 								lock (Commands) {
 									Commands.Add(command);
 								}
-								if (command.StartsWith("LIST")) {
+								if (command == "CAPABILITY") {
+									send("* CAPABILITY IMAP4rev1" + (UidPlus ? " UIDPLUS" : "") + "\r\n");
+								} else if (command.StartsWith("LIST")) {
 									send("* LIST () \"/\" INBOX\r\n* LIST (\\HasNoChildren) \"/\" \"Archive\"\r\n");
 									foreach (string box in More) {
 										send("* LIST () \"/\" \"" + box + "\"\r\n");
@@ -255,6 +286,10 @@ namespace BackEnd.Tests.Provider067 {
 								} else if (command.StartsWith("EXAMINE") || command.StartsWith("SELECT")) {
 									send("* " + messages.Length + " EXISTS\r\n");
 								} else if (command.StartsWith("SEARCH")) {
+									if (Array.Exists(command.ToCharArray(), c => c > 127)) {
+										send(tag + " BAD [BADCHARSET] 8-bit text without CHARSET\r\n");
+										continue;
+									}
 									List<string> found = new List<string>();
 									for (int i = 0; i < messages.Length; i++) {
 										if (messages[i].IndexOf(command.Split('"')[1], StringComparison.OrdinalIgnoreCase) >= 0) {
@@ -263,9 +298,14 @@ namespace BackEnd.Tests.Provider067 {
 									}
 									send("* SEARCH " + string.Join(" ", found) + "\r\n");
 								} else if (command.StartsWith("FETCH")) {
+									if (Array.Exists(command.Split(' ')[1].Split(',', ':'), id => int.Parse(id) < 1 || int.Parse(id) > messages.Length)) {
+										send(tag + " BAD Invalid messageset\r\n");
+										continue;
+									}
 									foreach (int i in Set(command.Split(' ')[1])) {
 										string header = messages[i].Substring(0, messages[i].IndexOf("\r\n\r\n") + 4);
-										send("* " + (i + 1) + " FETCH (UID " + (i + 1) + " FLAGS () RFC822.SIZE " + messages[i].Length + " BODY[HEADER] {" + Encoding.UTF8.GetByteCount(header) + "}\r\n" + header + ")\r\n");
+										string text = command.Contains("BODY.PEEK[TEXT]") ? " BODY[TEXT] {" + Encoding.UTF8.GetByteCount(messages[i].Substring(header.Length)) + "}\r\n" + messages[i].Substring(header.Length) : "";
+										send("* " + (i + 1) + " FETCH (UID " + (i + 101) + " FLAGS () RFC822.SIZE " + messages[i].Length + " BODY[HEADER] {" + Encoding.UTF8.GetByteCount(header) + "}\r\n" + header + text + ")\r\n");
 									}
 								}
 								send(tag + " OK done\r\n");
