@@ -243,11 +243,12 @@ namespace uj220e {
 			return columns;
 		}
 
+		/// <summary>An element's attributes, values trimmed (some definitions write a field name with a trailing space).</summary>
 		private static KeyValueMap<string, string> Attributes(string element) {
 			KeyValueMap<string, string> attributes = new KeyValueMap<string, string>();
 			foreach(System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(element, "([\\w:]+)\\s*=\\s*\"([^\"]*)\"")) {
 				if(!attributes.ContainsKey(match.Groups[1].Value)) {
-					attributes.Put(match.Groups[1].Value, System.Net.WebUtility.HtmlDecode(match.Groups[2].Value));
+					attributes.Put(match.Groups[1].Value, System.Net.WebUtility.HtmlDecode(match.Groups[2].Value).Trim());
 				}
 			}
 			return attributes;

@@ -493,10 +493,10 @@ namespace uj220e
 					if (uQ.Qk(gid = cell.d().GetExtraInfo("gid")))
 					{
 						path.Gj(fieldName);
-						if (!uQ.Qk(cell.d().GetExtraInfo("other:aggregate")))
+						if (!uQ.Qk(cell.d().GetExtraInfo("other:aggregate")) && value != null)
 						{
 							// Aggregate columns are sent as a one-element JSON array. For example,
-							// the value 12 becomes ["12"], and its type is changed to match.
+							// the value 12 becomes ["12"], and its type is changed to match (NULL stays null).
 							value = "[\"" + value + "\"]";
 							type = Lp<Li>.afs;
 						}
@@ -684,9 +684,9 @@ namespace uj220e
 
 		protected internal bool U = false;
 		/// <summary>
-		/// Whether to keep columns whose value is null.
+		/// Whether to keep columns whose value is null (kept: a NULL the statement gives is sent as null).
 		/// </summary>
-		private bool includeNullValues = false;
+		private bool includeNullValues = true;
 		/// <summary>
 		/// A collection of all the Expressions that could not be handled by this
 		/// implementation.
@@ -776,12 +776,14 @@ namespace uj220e
 					return;
 				}
 				av.YG((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
-				// Null values are skipped unless includeNullValues is set. Skipped columns are
-				// therefore absent from the body rather than sent as null.
+				// Null values are skipped unless includeNullValues is set (it is, so a column set to
+				// NULL is sent as null rather than left out of the body).
 				if ((!(value.Q == null)) || includeNullValues)
 				{
 					Lbs cell = new Lbs();
 					EvdeFen.Sql.ColumnInfo columnInfo = this.l.R(column.GetColumnName());
+					if (columnInfo == null)
+						throw KRi.A("400", "The column [{0}] does not exist.", new object[] {column.GetColumnName()});
 					cell.v(columnInfo.GetColumnName());
 					cell.g(columnInfo);
 					cell.I((String) value.Q);

@@ -52,13 +52,16 @@ namespace BackEnd.Tests.Provider059
         [Fact]
         public void SelectGetsTheTablesPathWithTheFilterAndReadsTheDataIntoRows()
         {
-            using (LocalHttpServer server = Server(200, "{\"data\":[{\"gid\":\"p1\",\"name\":\"Launch\",\"workspace\":{\"gid\":\"w1\"}},{\"gid\":\"p2\",\"name\":\"Docs\",\"workspace\":{\"gid\":\"w1\"}}]}"))
+            using (LocalHttpServer server = Server(200, "{\"data\":[{\"gid\":\"p1\",\"name\":\"Launch\",\"workspace\":{\"gid\":\"w1\"},\"default_view\":\"board\"},{\"gid\":\"p2\",\"name\":\"Docs\",\"workspace\":{\"gid\":\"w1\"},\"default_view\":\"list\"}]}"))
             {
                 List<string> rows = Select("OAuthAccessToken=t0k", "SELECT Id, Name, WorkspaceId FROM Projects WHERE WorkspaceId = 'w1'");
 
                 LocalHttpServer.Request request = Assert.Single(server.Requests);
                 Assert.Equal("GET /api/1.0/projects/?workspace=w1&limit=100&opt_fields=gid,name,workspace Bearer t0k", request.Method + " " + request.PathAndQuery + " " + request.Headers["Authorization"]);
                 Assert.Equal(new[] { "p1|Launch|w1", "p2|Docs|w1" }, rows);
+                // a field name the table's definition writes with a trailing space goes out and is read without it
+                Assert.Equal(new[] { "p1|board" }, Select("OAuthAccessToken=t0k", "SELECT Id, DefaultView FROM Projects WHERE DefaultView = 'board'"));
+                Assert.EndsWith("&opt_fields=gid,default_view", server.Requests[1].PathAndQuery);
 
                 jW connection = new jW("");
                 Assert.Contains(connection.GetTables(null, null, null), table => table.GetTableName() == "Tasks");
@@ -81,20 +84,27 @@ namespace BackEnd.Tests.Provider059
                 Assert.True(inserted.Next());
                 Assert.Equal("t9", inserted.GetValue(Array.FindIndex(inserted.GetMetadata(), column => column.GetColumnName() == "Id")));
                 Assert.Equal(1, updated.GetRowsAffected());
+
+                chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO ProjectStatuses (Text, ProjectId) VALUES ('all good', 'p1')"), 0)), null, 0);
+                Assert.Equal("POST /api/1.0/projects/p1/project_statuses {\"data\":{\"text\":\"all good\"}}", server.Requests[3].Method + " " + server.Requests[3].PathAndQuery + " " + server.Requests[3].Body);
+                Assert.Equal("The column [Colour] does not exist.", Assert.ThrowsAny<Exception>(() => chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO Tasks (Name, Colour) VALUES ('a', 'x')"), 0)), null, 0)).Message);
+                Assert.Equal(4, server.Requests.Count);
             }
         }
 
         [Fact]
-        public void InsertAndUpdateSendDateColumnsAsDaysAndDateTimesInFull()
+        public void InsertAndUpdateSendDateColumnsAsDaysAndDateTimesInFullAndNullAsNull()
         {
             using (LocalHttpServer server = Server(200, "{\"data\":{\"gid\":\"t9\",\"name\":\"Write\"}}"))
             {
                 IDataAccess chain = KLs.N(new jW("OAuthAccessToken=t"), DataAccessOptions.None);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("INSERT INTO Tasks (Name, DueOn, startOn, DueAt) VALUES ('Write', '2026-01-02', '2026-01-01', '2026-01-02T10:30:00Z')"), 0)), null, 0);
                 chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET DueOn = '2026-03-04' WHERE Id = 't9'"), 0)), null, 0);
+                chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE Tasks SET DueOn = NULL, Tags = NULL WHERE Id = 't9'"), 0)), null, 0);
 
                 Assert.Equal("{\"data\":{\"name\":\"Write\",\"due_on\":\"2026-01-02\",\"start_on\":\"2026-01-01\",\"due_at\":\"2026-01-02T10:30:00Z\"}}", server.Requests[0].Body);
                 Assert.Equal("PUT /api/1.0/tasks/t9/ {\"data\":{\"due_on\":\"2026-03-04\"}}", server.Requests[2].Method + " " + server.Requests[2].PathAndQuery + " " + server.Requests[2].Body);
+                Assert.Equal("PUT /api/1.0/tasks/t9/ {\"data\":{\"due_on\":null,\"tags\":null}}", server.Requests[4].Method + " " + server.Requests[4].PathAndQuery + " " + server.Requests[4].Body);
             }
         }
 
