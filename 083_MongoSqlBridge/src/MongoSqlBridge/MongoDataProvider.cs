@@ -369,6 +369,14 @@ namespace MongoSqlBridge
             var parser = query.GetQuery();
             var table = parser.GetStatement() != null ? parser.GetStatement().GetTable() : null;
 
+            // Each parameter of the statement takes the value the caller gave under its name; one not given stays
+            // unbound and is refused where it would be sent.
+            foreach (SqlValueExpression parameter in parser.GetStatement() != null && parameters != null ? parser.GetStatement().GetParameterList() : new SqlCollection<SqlValueExpression>())
+            {
+                QueryParameter value = ParameterLookup.n(parameters, parameter.GetParameterName());
+                if (value != null) parameter.SetParameterValue(value.GetOriginalValue());
+            }
+
             // The schema on the statement's table wins; otherwise the default database is used.
             string database;
             if (table != null && table.GetSchema() != null)

@@ -268,6 +268,35 @@ namespace BackEnd.Tests.Provider083 {
 		}
 
 		[Fact]
+		public void ParametersGiveTheirValuesToSelectsAndWrites() {
+			using (MongoWireServer server = Server()) {
+				MongoDataProvider provider = Open(server);
+				server.Answers["insert"] = new Doc().Add("n", 1).Add("ok", 1.0);
+				server.Answers["update"] = new Doc().Add("n", 1).Add("nModified", 1).Add("ok", 1.0);
+				server.Answers["delete"] = new Doc().Add("n", 1).Add("ok", 1.0);
+				QueryParameterCollection parameters = new QueryParameterCollection { new QueryParameter("@id", "b2"), new QueryParameter("@name", "Bo"), new QueryParameter("@age", 46) };
+				Func<string, string> run = sql => {
+					IResultSet rows = provider.ExecuteQuery(provider.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), parameters, 0);
+					while (rows.Next()) {
+					}
+					return Encoding.UTF8.GetString(server.Requests.Last());
+				};
+				try {
+					Assert.Contains("name\0\u0011\0\0\0\u0002$eq\0\u0003\0\0\0Bo\0", run("SELECT name FROM people WHERE name = @name"));
+					Assert.Contains("\u0002_id\0\u0003\0\0\0b2\0\u0002name\0\u0003\0\0\0Bo\0\u0010age\0.\0\0\0", run("INSERT INTO people (_id, name, age) VALUES (@id, @name, @age)"));
+					string update = run("UPDATE people SET name = @name WHERE _id = @id");
+					Assert.Contains("$eq\0\u0003\0\0\0b2\0", update);
+					Assert.Contains("$set\0\u0012\0\0\0\u0002name\0\u0003\0\0\0Bo\0", update);
+					Assert.Contains("\u0002$eq\0\u0003\0\0\0b2\0\0\0\u00031\0\u0018\0\0\0\u0003age\0\u000e\0\0\0\u0010$eq\0.\0\0\0", run("DELETE FROM people WHERE _id = @id AND age = @age"));
+					// a parameter that is not given is still refused
+					Assert.Contains("Only a literal value", Assert.ThrowsAny<Exception>(() => run("SELECT name FROM people WHERE name = @other")).Message);
+				} finally {
+					provider.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
 		public void NumbersOfTwoTypesAreNumbersAndTextIntoADateColumnIsADate() {
 			using (MongoWireServer server = new MongoWireServer(new Dictionary<string, Doc[]> {
 				["bills"] = new[] {
