@@ -291,6 +291,9 @@ namespace SquareConnector {
 				body.i("/json/object/type", catalogObject, FieldTypes<FieldType>.A);
 				body.i("/json/object/id", KeywordRegistry.vC(QueryState.FindIdValue(), "#" + KeywordRegistry.U()), FieldTypes<FieldType>.A);
 				prefix = "/json/object/";
+			} else if (KeywordRegistry.vX(TableName, "Refunds")) {
+				// the service refuses a refund without its idempotency key
+				body.i("/json/idempotency_key", KeywordRegistry.U(), FieldTypes<FieldType>.A);
 			}
 			foreach (SqlColumn column in SqlQuery.GetStatement().GetColumns()) {
 				if (column.GetValueExpr() == null) {

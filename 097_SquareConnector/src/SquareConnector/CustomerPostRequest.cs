@@ -38,7 +38,7 @@ namespace SquareConnector
 			this.RequestSettings.Bm("url", str1);
 			this.RequestSettings.Bm("postdata", this.BuildBody());
 			this.RequestSettings.Bm("requesttype", "POST");
-			if (KeywordRegistry.vX(this.TableName, "Customers") && !KeywordRegistry.mK(this.RequestSettings.HX("XPathSingle")))
+			if ((KeywordRegistry.vX(this.TableName, "Customers") || KeywordRegistry.vX(this.TableName, "Refunds")) && !KeywordRegistry.mK(this.RequestSettings.HX("XPathSingle")))
 				this.RequestSettings.Bm("repeatElementXpath", this.RequestSettings.HX("XPathSingle"));
 			if (KeywordRegistry.vX(this.TableName, "customercards"))
 			{

@@ -21,6 +21,7 @@ namespace SquareConnector
             {
         "LocationId"
             });
+            this.v.j("payouts", new string[1] { "LocationId" });
             if (!KeywordRegistry.vX(this.n, "Orders") && !KeywordRegistry.vX(this.n, "OrderItems"))
                 return;
             this.H = 100;

@@ -46,8 +46,8 @@ namespace SquareConnector
                 this.LocationIdValue = str;
             else if (this.UsesLocationFilter)
                 this.LocationIdValue = this.ResolveSessionId();
-            // ListPayments without a location answers for the main location only: it reads the connection's location
-            if (!this.QueryState.queryParams.Fy().Any(parameter => KeywordRegistry.vX(parameter.v, "location_id")) && KeywordRegistry.vX(this.TableName, "Payments") && this.QueryState.FindIdValue() == null && !KeywordRegistry.mK(this.LocationIdValue))
+            // ListPayments and ListPayouts without a location answer for the main location only: they read the connection's location
+            if (!this.QueryState.queryParams.Fy().Any(parameter => KeywordRegistry.vX(parameter.v, "location_id")) && (KeywordRegistry.vX(this.TableName, "Payments") || KeywordRegistry.vX(this.TableName, "Payouts")) && this.QueryState.FindIdValue() == null && !KeywordRegistry.mK(this.LocationIdValue))
                 this.QueryState.queryParams.Add(new QueryParameter2("location_id", this.LocationIdValue));
             // a search sent as a POST takes its cursor in the body, not in the URL
             bool flag = !this.IsInventoryResource && !this.IsOrdersResource && !this.IsOrderItemsResource && !this.IsTeamsResource && !KeywordRegistry.vX(this.TableName, "OrderDiscounts") && !KeywordRegistry.vX(this.TableName, "OrderTaxes");

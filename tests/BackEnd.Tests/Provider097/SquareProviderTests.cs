@@ -129,6 +129,10 @@ namespace BackEnd.Tests.Provider097
             Assert.Equal(1, result.GetRowsAffected());
             Assert.Equal("{\"given_name\":\"Ann\",\"email_address\":\"ann@example.org\",\"address\":{\"locality\":\"Oslo\"}}", server.Requests.Single().Body);
             Assert.Equal("C9", connection.LastResult["id"]);
+            Answer("POST /v2/refunds", "{\"refund\":{\"id\":\"R9\",\"status\":\"PENDING\"}}");
+            Assert.Equal(1, Execute(connection, "INSERT INTO Refunds (PaymentId, RefundedMoneyAmount, RefundedMoneyCurrency) VALUES ('P1', 100, 'USD')").GetRowsAffected());
+            Assert.Matches("^\\{\"idempotency_key\":\"[^\"]+\",\"payment_id\":\"P1\",\"amount_money\":\\{\"amount\":100,\"currency\":\"USD\"}}$", server.Requests.Last().Body);
+            Assert.Equal("R9", connection.LastResult["id"]);
         }
 
         [Fact]
@@ -142,6 +146,20 @@ namespace BackEnd.Tests.Provider097
 
             Assert.Equal(new[] { "P1 L1", "P2 L2" }, rows.Select(row => row[0] + " " + row[1]).ToArray());
             Assert.Equal(3, server.Requests.Count);
+        }
+
+        [Fact]
+        public void PayoutsAreReadForEachLocationOrTheConnectionsAndTheirAmountsAreNumbers()
+        {
+            Answer("GET /v2/locations", "{\"locations\":[{\"id\":\"L1\"},{\"id\":\"L2\"}]}")
+                .Answer("GET /v2/payouts?location_id=L1", "{\"payouts\":[{\"id\":\"PO1\",\"location_id\":\"L1\",\"amount_money\":{\"amount\":900}}]}")
+                .Answer("GET /v2/payouts?location_id=L2", "{\"payouts\":[{\"id\":\"PO2\",\"location_id\":\"L2\",\"amount_money\":{\"amount\":1000}}]}")
+                .Answer("GET /v2/payouts?location_id=L2", "{\"payouts\":[{\"id\":\"PO2\",\"location_id\":\"L2\",\"amount_money\":{\"amount\":1000}}]}");
+
+            List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1"), "SELECT Id, AmountMoneyAmount FROM Payouts ORDER BY AmountMoneyAmount DESC"));
+
+            Assert.Equal(new[] { new object[] { "PO2", 1000L }, new object[] { "PO1", 900L } }, rows);
+            Assert.Equal("PO2", Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L2"), "SELECT Id FROM Payouts")).Single()[0]);
         }
 
         [Fact]
