@@ -124,8 +124,8 @@ namespace ehp220I
 
 		/// <summary>
 		/// The rows of a SELECT by its columns (a wildcard: the table's columns and those the operation found in the
-		/// rows, marked @isschema; a named column has the type of the table's column of that name, a COUNT Int32); a column's
-		/// value is read by its alias.
+		/// rows, marked @isschema; a named column has the type of the table's column of that name, as a MAX, MIN or SUM of
+		/// one has, a COUNT Int32); a column's value is read by its alias.
 		/// </summary>
 		private IResultSet Select(SqlParser query, List<AxF> rows) {
 			List<AxF> found = rows.FindAll(r => FS.Su(r.wD("@isschema"), false));
@@ -143,8 +143,10 @@ namespace ehp220I
 					}
 				} else {
 					string name = FS.Sa(column.GetAlias(), column.GetColumnName());
-					ColumnInfo known = column is SqlFormulaColumn || statement.GetTable() == null ? null
-						: Array.Find(table = table ?? connection.GetColumns(null, statement.GetTable().GetSchema(), statement.GetTableName()), c => FS.SG(c.GetColumnName(), column.GetColumnName()));
+					SqlGeneralColumn source = !(column is SqlFormulaColumn) ? column as SqlGeneralColumn
+						: Array.Exists(new[] { "MAX", "MIN", "SUM" }, f => FS.SG(f, column.GetColumnName())) && ((SqlFormulaColumn)column).GetParameters().Size() == 1 ? ((SqlFormulaColumn)column).GetParameters().Get(0) as SqlGeneralColumn : null;
+					ColumnInfo known = source == null || statement.GetTable() == null ? null
+						: Array.Find(table = table ?? connection.GetColumns(null, statement.GetTable().GetSchema(), statement.GetTableName()), c => FS.SG(c.GetColumnName(), source.GetColumnName()));
 					columns.Add(new ColumnInfo(column.GetColumnName(), name, known == null ? (int)(column is SqlFormulaColumn && FS.SG(column.GetColumnName(), "COUNT") ? DbType.Int32 : DbType.String) : known.GetDataType(), 2000));
 				}
 			}

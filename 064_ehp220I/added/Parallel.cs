@@ -118,9 +118,13 @@ namespace ehp220I
 	/// <summary>The parts of a statement's JSON body that Byw's files do not hold.</summary>
 	internal partial class Byw
 	{
-		/// <summary>The kind the body writes a value as (BN: 0 object, 1 array, 2 string, 3 number, 4 boolean).</summary>
-		private int Y(ColumnInfo column, string value) {
-			return GetJsonValueType(column, value);
+		/// <summary>
+		/// The kind the body writes a value as (BN: 0 object, 1 array, 2 string, 3 number, 4 boolean); for a column the
+		/// table's sampled columns do not hold, a number or boolean literal keeps its kind.
+		/// </summary>
+		private int Y(ColumnInfo column, SqlValueExpression literal, string value) {
+			SqlValueType type = literal.Evaluate().GetValueType();
+			return column == null && type == SqlValueType.NUMBER ? 3 : column == null && type == SqlValueType.BOOLEAN ? 4 : GetJsonValueType(column, value);
 		}
 
 		/// <summary>Whether the WHERE holds conditions besides the document's key and partition key (a read of the document checks them first).</summary>

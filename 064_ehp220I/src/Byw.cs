@@ -439,13 +439,13 @@ namespace ehp220I
 							entry.V = targetName;
 							entry.b = path;
 							entry.H = FS.Vr(value, convertValues);
-							entry.ctb = GetJsonValueType(columnInfo, value);
+							entry.ctb = Y(columnInfo, sqlValueExpression, value);
 							BBD.c(paths, entry.b);
 							BBD.A(items, entry, new string[1] { "json" });
 						}
 						else
 						{
-							body.L(path, value, Y(columnInfo, value));
+							body.L(path, value, Y(columnInfo, sqlValueExpression, value));
 						}
 						continue;
 					}

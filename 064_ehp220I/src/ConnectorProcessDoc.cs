@@ -84,9 +84,10 @@ namespace ehp220I {
       }
 
       J(listProps, crc);
-      // The limit is pushed only for cross-partition reads; otherwise pushedRecords stays -1 and
-      // the page size header falls back to "-1" unless a pagesize is set.
-      if (!FS.iS(partitionPath) && listProps == null && cre.GetStatement() is SqlSelectStatement) {
+      // The limit is pushed for every read (across partitions, in one partition or on a collection
+      // without a partition key); without one pushedRecords stays -1 and the page size header falls
+      // back to "-1" unless a pagesize is set.
+      if (cre.GetStatement() is SqlSelectStatement) {
         pushedRecords = ((SqlSelectStatement) cre.GetStatement()).GetLimit();
       }
 

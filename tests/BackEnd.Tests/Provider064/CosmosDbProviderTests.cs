@@ -100,6 +100,10 @@ namespace BackEnd.Tests.Provider064
 			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE qty > 2 AND category = 'fruit' AND (category = 'veg' OR name = 'Apple')")));
 			query = server.Requests.FindLast(r => r.Method == "POST");
 			Assert.Equal("[\"fruit\"]", query.Headers["x-ms-documentdb-partitionkey"]);
+
+			// A LIMIT holds within the key's partition too.
+			answers["POST " + Docs + " " + QueryBody("SELECT C[\"name\"] FROM C")] = "{\"Documents\":[{\"name\":\"Apple\"},{\"name\":\"Fig\"}]}";
+			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM Items WHERE category = 'fruit' LIMIT 1")));
 		}
 
 		[Fact]
@@ -117,6 +121,13 @@ namespace BackEnd.Tests.Provider064
 			answers["POST " + Docs + " range coll1,0"] = "{\"Documents\":[{\"n\":2,\"EVDEFEN_COUNT\":2}]}";
 			answers["POST " + Docs + " range coll1,1"] = "{\"Documents\":[{\"n\":3,\"EVDEFEN_COUNT\":3}]}";
 			Assert.Equal(new[] { "5" }, Read(Query("SELECT COUNT(*) AS n FROM Items")));
+
+			// A MAX keeps its column's type.
+			answers["POST " + Docs + " range coll1,0"] = "{\"Documents\":[{\"m\":3,\"EVDEFEN_COUNT\":2}]}";
+			answers["POST " + Docs + " range coll1,1"] = "{\"Documents\":[{\"m\":7,\"EVDEFEN_COUNT\":3}]}";
+			IResultSet max = Query("SELECT MAX(qty) AS m FROM Items");
+			Assert.True(max.Next());
+			Assert.Equal(7, max.GetValue(0));
 		}
 
 		[Fact]
@@ -130,6 +141,10 @@ namespace BackEnd.Tests.Provider064
 			Assert.Equal("[\"fruit\"]", insert.Headers["x-ms-documentdb-partitionkey"]);
 			Assert.True(result.Next());
 			Assert.Equal("r2", result.GetValue(Array.FindIndex(result.GetMetadata(), c => c.GetColumnName() == "_rid")));
+
+			// A field the sampled documents do not hold keeps its literal's kind.
+			Query("INSERT INTO Items (id, category, ripe, weight) VALUES ('c3', 'fruit', true, 120)");
+			Assert.Equal("{\"id\":\"c3\",\"category\":\"fruit\",\"ripe\":true,\"weight\":120}", server.Requests.FindLast(r => r.Method == "POST").Body);
 		}
 
 		[Fact]
