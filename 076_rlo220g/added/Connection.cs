@@ -268,7 +268,7 @@ namespace rlo220g {
 
 		public static ColumnInfo[] Columns(string catalog, string table) {
 			List<ColumnInfo> list = new List<ColumnInfo>();
-			foreach(Match attr in Regex.Matches(Tgn.R().Y(table + ".RSD"), "<attr\\s([^>]*?)/>")) {
+			foreach(Match attr in Regex.Matches(Tgn.R().Y(table + ".RSD"), "<attr\\s((?:[^>\"]|\"[^\"]*\")*?)/>")) {
 				Dictionary<string, string> values = Values(attr.Groups[1].Value);
 				List<string> extraInfo = new List<string>();
 				foreach(KeyValuePair<string, string> value in values) {

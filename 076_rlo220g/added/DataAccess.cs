@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using EvdeFen.Sql;
 
 namespace rlo220g {
@@ -9,8 +10,8 @@ namespace rlo220g {
 	/// operation its table's script names for it (a sheet's: SYS_DATA's), a SELECT on Sheets split by YjY first and a
 	/// SELECT on a sheet read a page at a time (while its rows say "rows@next"); EXEC runs a procedure's script. The
 	/// rows read are typed by their columns and the engine's row filter applies the SELECT to them (WHERE, ORDER BY,
-	/// OFFSET/LIMIT, the select list, COUNT). A DELETE with a WHERE reads the rows first and deletes those that meet it,
-	/// one by one. Tables and columns come from the connection.
+	/// OFFSET/LIMIT, the select list, COUNT; not an equality on a script's input). A DELETE with a WHERE on a sheet
+	/// reads the rows first and deletes those that meet it, one by one. Tables and columns come from the connection.
 	/// </summary>
 	internal class GoogleSheetsDataAccess : ProxyIDataAccess {
 		private readonly Vc connection;
@@ -51,7 +52,7 @@ namespace rlo220g {
 			StatementType type = query.GetStatementType();
 			if(type == StatementType.SELECT) {
 				ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
-				return RowFilter.Apply(table, Typed(table, Select(connection, query)), query.GetSelect(), -1);
+				return RowFilter.Apply(table, Typed(table, Select(connection, query)), Rows(query.GetSelect()), -1);
 			}
 			if(type == StatementType.EXEC) {
 				return Exec(query);
@@ -59,7 +60,7 @@ namespace rlo220g {
 			string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
 			jrS<jcx> rows = new jrS<jcx>();
 			int affected = 0;
-			foreach(SqlParser each in type == StatementType.DELETE && query.GetStatement().GetCriteria() != null ? Deletes(query) : new List<SqlParser> { query }) {
+			foreach(SqlParser each in type == StatementType.DELETE && query.GetStatement().GetCriteria() != null && !Scripts.Tables().Exists(name => xa.wp(name, query.GetStatement().GetTableName())) ? Deletes(query) : new List<SqlParser> { query }) {
 				jlb context = Run(connection, each, method, null, null);
 				jrS<jcx> done = connection.pu().Results ?? context.Rows;
 				connection.pu().Results = null;
@@ -89,6 +90,14 @@ namespace rlo220g {
 					input.qK("rows@next", "1");
 				}
 			}
+			return rows;
+		}
+
+		/// <summary>The SELECT as the rows need it: without its AND-joined equalities on an input of the table's script (Folders' Query), which the operation took and the rows do not hold.</summary>
+		private static SqlQueryStatement Rows(SqlQueryStatement select) {
+			SqlQueryStatement rows = (SqlQueryStatement)select.Clone();
+			rows.SetCriteria(select.GetCriteria() == null ? null : RowFilter.Without(select.GetCriteria(), criteria => criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlGeneralColumn
+				&& Regex.IsMatch(Tgn.R().Y(select.GetTableName() + ".RSD") ?? "", "<input\\s+name=\"" + Regex.Escape(((SqlGeneralColumn)criteria.GetLeft()).GetColumnName()) + "\"", RegexOptions.IgnoreCase)));
 			return rows;
 		}
 

@@ -154,7 +154,8 @@ namespace rlo220g
 		public string Q() {
 
 			string shName = V.GetExtraInfo("other:SheetName");
-			return shName;
+			// The name goes between quotes in A1 notation, so a quote in it is doubled ('Bob''s'!A1).
+			return shName == null ? null : shName.Replace("'", "''");
 		}
 
 		public Yjn d() {

@@ -1197,7 +1197,9 @@ namespace rlo220g
                                                                     folderQuery.o("application/vnd.google-apps.folder");
                                                                     ((jDY)this).N.qK("columnFilters", this.H());
                                                                     query = xa.wF(((jDY)this).N.yG("ShowTrashedFiles"), false) ? folderQuery.U() : "(trashed=false) and " + folderQuery.U();
-                                                                    condition = !folderQuery.j();
+                                                                    // The drive is read only for an equality that every row must meet (TeamDriveId = 'd1'
+                                                                    // under ANDs); <>, a range or an OR leaves it to the rows.
+                                                                    condition = !folderQuery.j() || OE.dk(((jDY)this).m.GetSelect().GetCriteria(), "TeamDriveId") != folderQuery.m();
                                                                     if (!condition)
                                                                     {
                                                                         ((jDY)this).N.qK("TeamDriveId", folderQuery.m());

@@ -66,6 +66,19 @@ namespace BackEnd.Tests.Provider076
         }
 
         [Fact]
+        public void ASheetWhoseTitleHoldsAQuoteIsReadByItsA1NameWithTheQuoteDoubled()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing.Replace("Sheet1", "Bob's")).Answer(200, Header).Answer(200, Header);
+                int affected;
+
+                Assert.Equal(new[] { "2|Rent" }, Run(Chain("SpreadsheetId=" + Id + ";OAuthAccessToken=t"), "SELECT Id, Name FROM [Budget_Bob's]", out affected));
+                Assert.Equal(Spreadsheet + "/values/'Bob''s'!A1:ZZZ" + Options + " Bearer t", service.Requests[2]);
+            }
+        }
+
+        [Fact]
         public void InsertAppendsTheValuesAndGivesTheRowNumberOfTheUpdatedRange()
         {
             using (SheetsService service = new SheetsService())
@@ -132,6 +145,50 @@ namespace BackEnd.Tests.Provider076
                 Assert.Equal(new[] { "s1|ann@x.org|f1,f2", "s2||" }, rows);
                 string search = "GET /drive/v3/files?q=trashed=false and mimeType='application/vnd.google-apps.spreadsheet' and name = 'Budget'&fields=*&pageSize=1000";
                 Assert.Equal(new[] { search + " Bearer t", search + "&pageToken=p2 Bearer t" }, service.Requests);
+            }
+        }
+
+        [Fact]
+        public void FoldersGiveTheirModifiedTimeAndSendAConditionOnItInDrivesDateForm()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, "{\"files\":[{\"id\":\"fo1\",\"name\":\"Reports\",\"modifiedTime\":\"2025-01-05T10:00:00.000Z\"}]}");
+                int affected;
+
+                Assert.Equal(new[] { "fo1|01/05/2025 10:00:00" }, Run(Chain("OAuthAccessToken=t"), "SELECT Id, ModifiedTime FROM Folders WHERE ModifiedTime > '2025-01-01'", out affected));
+                Assert.Contains("q=(trashed=false) and (mimeType='application/vnd.google-apps.folder') and modifiedTime > '2025-01-01T00:00:00'&", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void AFolderSearchSendsTheQueryInputAndFiltersTheRowsByTheRestOfTheWhere()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, "{\"files\":[{\"id\":\"fo1\",\"name\":\"Reports\",\"starred\":true},{\"id\":\"fo2\",\"name\":\"Report drafts\",\"starred\":false}]}");
+                int affected;
+
+                Assert.Equal(new[] { "fo1" }, Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Folders WHERE Query = 'name contains ''Report''' AND Starred = true", out affected));
+                Assert.StartsWith("GET /drive/v3/files?q=name contains 'Report'&fields=*", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
+        public void AFolderSearchReadsOneSharedDriveOnlyForAnEqualityEveryRowMustMeet()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                string files = "{\"files\":[{\"id\":\"fo1\",\"name\":\"Reports\",\"driveId\":\"d1\"},{\"id\":\"fo2\",\"name\":\"Archive\",\"driveId\":\"d2\"}]}";
+                service.Answer(200, files).Answer(200, files);
+                IDataAccess chain = Chain("OAuthAccessToken=t");
+                int affected;
+
+                Assert.Equal(new[] { "fo1" }, Run(chain, "SELECT Id FROM Folders WHERE TeamDriveId = 'd1'", out affected));
+                Assert.Contains("&corpora=drive&driveId=d1&", service.Requests[0]);
+                // <> names the folders of other drives: no drive is read alone, and the condition is applied to the rows.
+                Assert.Equal(new[] { "fo2" }, Run(chain, "SELECT Id FROM Folders WHERE TeamDriveId <> 'd1'", out affected));
+                Assert.DoesNotContain("driveId=", service.Requests[1]);
             }
         }
 
@@ -238,6 +295,7 @@ namespace BackEnd.Tests.Provider076
                 Assert.Equal("Inserts with ID is not supported", Assert.Throws<Tn>(() => Run(chain, "INSERT INTO Budget_Sheet1 (Id, Name) VALUES ('9', 'x')", out affected)).Message);
                 Assert.Equal("The column [Nope] does not exist", Assert.Throws<Tn>(() => Run(chain, "SELECT Nope FROM Budget_Sheet1", out affected)).Message);
                 Assert.Equal("You must specify at least one Spreadsheet Id while using the APIKey authentication.", Assert.Throws<Tn>(() => Chain("APIKey=k").GetTables(null, null, null, null)).Message);
+                Assert.Equal("The table [Spreadsheets] does not support DELETE.", Assert.Throws<Tn>(() => Run(chain, "DELETE FROM Spreadsheets WHERE Id = 's1'", out affected)).Message);
                 Assert.Equal(2, service.Requests.Count);
             }
         }
