@@ -1021,7 +1021,7 @@ namespace dno220X {
                     }
                 }
 
-                if (valid && comparison == EvdeFen.Sql.ComparisonType.EQUAL && left.k == uA.Mw.Variable && xG.RA(left.C, "internalid"))
+                if (valid && comparison == EvdeFen.Sql.ComparisonType.EQUAL && !negated && left.k == uA.Mw.Variable && xG.RA(left.C, "internalid"))
                 {
                     internalIdFilter = right.C;
                 }
@@ -1866,6 +1866,10 @@ namespace dno220X {
                  else if (comparison == EvdeFen.Sql.ComparisonType.IS_NOT)
                 {
                     comparison = EvdeFen.Sql.ComparisonType.IS;
+                }
+                 else if (comparison == EvdeFen.Sql.ComparisonType.IN || comparison == EvdeFen.Sql.ComparisonType.NOT_IN)
+                {
+                    comparison = comparison == EvdeFen.Sql.ComparisonType.IN ? EvdeFen.Sql.ComparisonType.NOT_IN : EvdeFen.Sql.ComparisonType.IN;
                 }
 
             }

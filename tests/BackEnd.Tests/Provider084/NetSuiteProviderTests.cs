@@ -278,9 +278,10 @@ namespace BackEnd.Tests.Provider084
         {
             File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema.Replace("other:xpath=\"datecreated\"", "other:xpath=\"datecreated\" other:criteriacolumnname=\"dateCreated\" other:criteriatype=\"SearchDateField\"")
                 .Replace("other:xpath=\"isinactive\"", "other:xpath=\"isinactive\" other:criteriacolumnname=\"isInactive\" other:criteriatype=\"SearchBooleanField\"")
-                .Replace("other:xpath=\"entityid\"", "other:xpath=\"entityid\" other:criteriacolumnname=\"entityId\" other:criteriatype=\"SearchStringField\""));
+                .Replace("other:xpath=\"entityid\"", "other:xpath=\"entityid\" other:criteriacolumnname=\"entityId\" other:criteriatype=\"SearchStringField\"")
+                .Replace("other:xpath=\"internalid\"", "other:xpath=\"internalid\" other:criteriacolumnname=\"internalId\" other:criteriatype=\"SearchMultiSelectField\""));
             GA connection = Connection();
-            SqlParser query = SqlParser.Parse("SELECT * FROM Customer WHERE DateCreated > '2021-03-02' AND IsInactive = false AND EntityId LIKE 'CUST-_W%'");
+            SqlParser query = SqlParser.Parse("SELECT * FROM Customer WHERE DateCreated > '2021-03-02' AND IsInactive = false AND EntityId LIKE 'CUST-_W%' AND NOT InternalId IN ('8', '9')");
             query.GetSelect().GetTable().SetAlias("Customer");
             Bnu.Load("2021_2", null);
             var search = new BBu();
@@ -293,6 +294,12 @@ namespace BackEnd.Tests.Provider084
             Assert.Contains("<platformCore:searchValue>2021-03-02T00:00:00Z</platformCore:searchValue>", criteria);
             Assert.Contains("<platformCore:searchValue>false</platformCore:searchValue>", criteria);
             Assert.DoesNotContain("entityId", criteria);
+            Assert.Contains("<platformCommon:internalId platformCommon:operator=\"noneOf\">", criteria);
+            // NOT of an id equality is no read of that one record.
+            SqlParser negated = SqlParser.Parse("SELECT * FROM Customer WHERE NOT InternalId = '8'");
+            negated.GetSelect().GetTable().SetAlias("Customer");
+            search.g(negated.GetSelect());
+            Assert.Equal("", search.A());
         }
 
         private static string[] Read(IDataAccess access, string sql)
