@@ -104,7 +104,8 @@ namespace AnalyticsConnector {
     public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
       SqlParser parser = statement.GetQuery().GetQuery();
       if (parser.GetStatementType() == EvdeFen.Sql.StatementType.SELECT) {
-        return Select(parser);
+        SqlQueryStatement local;
+        return RowFilter.Apply(Select(parser, out local), local);
       }
       if (parser.GetStatementType() == EvdeFen.Sql.StatementType.EXEC) {
         return Procedure(parser);
@@ -112,7 +113,8 @@ namespace AnalyticsConnector {
       throw new ApiException("500", "The provider only reads (SELECT) and runs its procedures; the statement '" + parser.GetOriginal() + "' is not supported.");
     }
 
-    private IResultSet Select(SqlParser parser) {
+    /// <summary>The rows a SELECT reads, and (local) the statement the engine's row filter applies to them.</summary>
+    internal ResultRows Select(SqlParser parser, out SqlQueryStatement local) {
       string table = parser.GetStatement().GetTableName();
       TableScript script = TableScripts.Find(connection, table);
       if (script == null) {
@@ -162,22 +164,22 @@ namespace AnalyticsConnector {
         }
       }
       // The rows hold the table's columns the service gave (all of them for a table that is not a report, whose rows
-      // may leave out a field; "*" lists all, those not read empty); the engine's row filter applies the statement to
-      // them: its WHERE but the "=" on the script's inputs and the conditions sent on columns the rows do not hold,
-      // ORDER BY, OFFSET/LIMIT, the select list and COUNT. Another condition or order on a column the rows do not hold is
-      // refused.
+      // may leave out a field; "*" lists all, those not read empty, and a list the internal ones); the engine's row
+      // filter applies the statement to them: its WHERE but the "=" on the script's inputs and the conditions sent on
+      // columns the rows do not hold, ORDER BY, OFFSET/LIMIT, the select list and COUNT. Another condition or order on
+      // a column the rows do not hold is refused.
       SqlQueryStatement select = parser.GetSelect();
       GaQueryBuilder sent = store.Is("attrBuilder") as GaQueryBuilder;
       Predicate<string> held = name => rows.Count == 0 || !ConnectionStringParser2.yi(baseInput.mP("service"), "Reporting") || Array.Exists(rows[0].Names(), n => ConnectionStringParser2.yi(n, name));
       List<ColumnInfo> columns = new List<ColumnInfo>();
       List<string> keys = new List<string>();
       foreach (ColumnInfo info in script.Columns) {
-        if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false) && (select.IsAsteriskQuery() || held(info.GetColumnName()))) {
+        if (!ConnectionStringParser2.Z(info.GetExtraInfo("IsPseudoColumn"), false) && (select.IsAsteriskQuery() || held(info.GetColumnName()) || ConnectionStringParser2.Z(info.GetExtraInfo(AnalyticsTableBase.Y), false))) {
           columns.Add(info);
           keys.Add(info.GetColumnName());
         }
       }
-      SqlQueryStatement local = (SqlQueryStatement)select.Clone();
+      local = (SqlQueryStatement)select.Clone();
       local.SetCriteria(where == null ? null : Without(where, node => {
         SqlCriteria criteria = node as SqlCriteria;
         SqlColumn column = criteria == null ? null : criteria.GetLeft() as SqlColumn;
@@ -188,7 +190,7 @@ namespace AnalyticsConnector {
       if (missing != null) {
         throw new ApiException("500", "Google Analytics can not filter or sort the report as the statement's condition or order on " + missing + " asks, and the rows read do not hold that column: add it to the select list.");
       }
-      return RowFilter.Apply(new ResultRows(columns.ToArray(), keys.ToArray(), rows), local);
+      return new ResultRows(columns.ToArray(), keys.ToArray(), rows);
     }
 
     /// <summary>The condition without its AND-joined parts that leaveOut names, an OR or NOT sent whole too (RowFilter.Without
@@ -310,7 +312,7 @@ namespace AnalyticsConnector {
   /// <summary>
   /// The layer of a SELECT's parts: what the service does not run is applied to the rows read (RawDataAccess, the
   /// engine's row filter). A SELECT the provider's query slicer (DbOptions.QuerySlicer) splits runs as its parts, their
-  /// rows one after the other.
+  /// rows read one after the other and the statement applied to them all at once.
   /// </summary>
   internal class QueryDataAccess : ProxyIDataAccess {
     private readonly EvdeFenConnection connection;
@@ -330,11 +332,11 @@ namespace AnalyticsConnector {
         return base.ExecuteQuery(statement, commandParameters, behavior);
       }
       List<ResultRows> results = new List<ResultRows>();
+      SqlQueryStatement local = null;
       foreach (SQLQuery part in parts2) {
-        IDataStatement partStatement = next.CreateStatement(part);
-        results.Add((ResultRows)next.ExecuteQuery(partStatement, commandParameters, behavior));
+        results.Add(((RawDataAccess)next).Select(part.GetQuery(), out local));
       }
-      return ResultRows.Concat(results);
+      return RowFilter.Apply(ResultRows.Concat(results), local);
     }
   }
 
@@ -562,10 +564,11 @@ namespace AnalyticsConnector {
     public void AddNextPageWatcher(INextPageWatcher watcher) {
     }
 
-    /// <summary>A value's text in a column's type (the text when it reads as none; null for none).</summary>
+    /// <summary>A value's text in a column's type (the text when it reads as none; null for none, but false for a boolean:
+    /// the services' JSON leaves out a false one).</summary>
     private static object Value(string text, int dataType) {
       if (text == null) {
-        return null;
+        return (DbType)dataType == DbType.Boolean ? (object)false : null;
       }
       CultureInfo invariant = CultureInfo.InvariantCulture;
       switch ((DbType)dataType) {

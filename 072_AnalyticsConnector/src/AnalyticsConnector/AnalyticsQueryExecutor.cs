@@ -399,7 +399,15 @@ namespace AnalyticsConnector
 			bool flag = this.rowLimit > 0 && this.rowCount >= this.rowLimit;
 			if (!flag)
 			{
-				this.B.bE(this.CreateCommand(operation), record, this);
+				// A lookup by id, name or parent that the service does not find (404, where the request allows it)
+				// gives no rows.
+				try
+				{
+					this.B.bE(this.CreateCommand(operation), record, this);
+				}
+				catch (NotFoundException)
+				{
+				}
 			}
 		}
 

@@ -287,7 +287,7 @@ namespace AnalyticsConnector
 			// default applies.
 			if (ConnectionStringParser2.Z(context.mI("includeEmptyRows")))
 			{
-				AddParameter(queryBody, "/json/reportRequests[0]/includeEmptyRows", context.mI("includeEmptyRows"), "");
+				AddParameterValues(queryBody, "/json/reportRequests[0]/includeEmptyRows", context.mI("includeEmptyRows"), "", DateRangeDefaults<DefaultRange>.aib);
 			}
 
 			if (!ConnectionStringParser2.fS(context.mI("maxresults")))
@@ -350,7 +350,7 @@ namespace AnalyticsConnector
 
 			if (ConnectionStringParser2.Z(context.mI("includeEmptyRows")))
 			{
-				AddParameter(queryBody, "/json/keepEmptyRows", context.mI("includeEmptyRows"), "");
+				AddParameterValues(queryBody, "/json/keepEmptyRows", context.mI("includeEmptyRows"), "", DateRangeDefaults<DefaultRange>.aib);
 			}
 
 			if (!ConnectionStringParser2.fS(context.mI("sort")))
@@ -374,7 +374,7 @@ namespace AnalyticsConnector
 						AddParameter(queryBody, ConnectionStringParser2.Ri("/json/orderBys[*]/dimension/dimensionName", "*", ConnectionStringParser2.fP(i - 1)), fieldName, "");
 					}
 
-					AddParameter(queryBody, ConnectionStringParser2.Ri("/json/orderBys[*]/desc", "*", ConnectionStringParser2.fP(i - 1)), sortOrder, "");
+					AddParameterValues(queryBody, ConnectionStringParser2.Ri("/json/orderBys[*]/desc", "*", ConnectionStringParser2.fP(i - 1)), sortOrder, "", DateRangeDefaults<DefaultRange>.aib);
 				}
 
 			}

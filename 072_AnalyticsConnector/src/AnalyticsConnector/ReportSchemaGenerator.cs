@@ -395,7 +395,8 @@ namespace AnalyticsConnector
     }
     else if(ConnectionStringParser2.yi(type, "TIME"))
     {
-      convertedtype = "string";
+      // A duration's value is a number of seconds ("123.45").
+      convertedtype = "decimal";
     }
     else if(ConnectionStringParser2.yi(type, "TYPE_CURRENCY"))
     {
@@ -411,11 +412,12 @@ namespace AnalyticsConnector
     }
     else if(ConnectionStringParser2.yi(type, "TYPE_SECONDS"))
     {
-      convertedtype = "string";
+      convertedtype = "decimal";
     }
-    else if(ConnectionStringParser2.yi(type, "TYPE_MILLISECONDS"))
+    // TYPE_MILLISECONDS and the other units (minutes, hours, standard, feet, miles, meters, kilometers) are numbers too.
+    else if(ConnectionStringParser2.W(type, "TYPE_", true))
     {
-      convertedtype = "string";
+      convertedtype = "decimal";
     }
     // Every result is lowercased, so "String" becomes "string" and "decimal" stays "decimal";
     // types not matched above pass through lowercased.

@@ -85,7 +85,8 @@ namespace BackEnd.Tests.Provider072
                 Assert.Contains("\"metrics\":[{\"name\":\"activeUsers\"}]", report);
                 Assert.Contains("\"dimensions\":[{\"name\":\"country\"},{\"name\":\"date\"}]", report);
                 Assert.Contains("\"dimensionFilter\":{\"filter\":{\"fieldName\":\"country\",\"stringFilter\":{\"value\":\"Spain\",\"matchType\":\"EXACT\",\"caseSensitive\":true}}}", report);
-                Assert.Contains("\"orderBys\":[{\"metric\":{\"metricName\":\"activeUsers\"},\"desc\":\"true\"}]", report);
+                Assert.Contains("\"orderBys\":[{\"metric\":{\"metricName\":\"activeUsers\"},\"desc\":true}]", report);
+                Assert.Contains("\"keepEmptyRows\":true", report);
             }
         }
 
@@ -136,6 +137,23 @@ namespace BackEnd.Tests.Provider072
         }
 
         [Fact]
+        public void ADurationMetricReadsAsANumberAndSortsAsOne()
+        {
+            using (AnalyticsService service = new AnalyticsService())
+            using (GoogleAnalyticsConnection connection = Open("OAuthAccessToken=tok1;PropertyId=123"))
+            {
+                service.Answer(200, "{\"dimensions\":[{\"apiName\":\"city\"}],\"metrics\":[{\"apiName\":\"userEngagementDuration\",\"type\":\"TYPE_SECONDS\"}]}")
+                    .Answer(200, "{\"dimensionHeaders\":[{\"name\":\"city\"}],\"metricHeaders\":[{\"name\":\"userEngagementDuration\",\"type\":\"TYPE_SECONDS\"}],\"rows\":["
+                    + "{\"dimensionValues\":[{\"value\":\"Antalya\"}],\"metricValues\":[{\"value\":\"70\"}]},{\"dimensionValues\":[{\"value\":\"Izmir\"}],\"metricValues\":[{\"value\":\"150.5\"}]},"
+                    + "{\"dimensionValues\":[{\"value\":\"Ankara\"}],\"metricValues\":[{\"value\":\"1009.5\"}]}],\"rowCount\":3}");
+                Run(connection, "EXEC CreateSchema @TableName = 'Engagement', @Dimensions = 'city', @Metrics = 'userEngagementDuration'");
+
+                Assert.Equal(new[] { new object[] { "Ankara", 1009.5m }, new object[] { "Izmir", 150.5m }, new object[] { "Antalya", 70m } },
+                    Run(connection, "SELECT city, userEngagementDuration FROM Engagement ORDER BY userEngagementDuration DESC"));
+            }
+        }
+
+        [Fact]
         public void AConditionOnADimensionNotSelectedIsSentWholeAndAnInputIsTakenOnlyFromEqualities()
         {
             using (AnalyticsService service = new AnalyticsService())
@@ -164,6 +182,17 @@ namespace BackEnd.Tests.Provider072
                 Assert.Equal(new[] { new object[] { "Izmir", 12, "2026-11-01", "2026-11-30" }, new object[] { "Izmir", 30, "2026-12-01", "2026-12-31" } }, Run(connection,
                     "SELECT city, sessions, StartDate, EndDate FROM Traffic WHERE StartDate = '2026-11-01' AND EndDate = '2026-11-30' AND StartDate = '2026-12-01' AND EndDate = '2026-12-31'"));
                 Assert.Contains("\"dateRanges\":[{\"startDate\":\"2026-11-01\",\"endDate\":\"2026-11-30\",\"name\":\"0\"},{\"startDate\":\"2026-12-01\",\"endDate\":\"2026-12-31\",\"name\":\"1\"}]", service.Requests[3]);
+                // An IN on Dimensions runs as one report a value (the query slicer); ORDER BY and LIMIT apply to all their rows.
+                Func<string, string, int, string, int, string> byDimension = (dimension, first, firstSessions, second, secondSessions) =>
+                    "{\"dimensionHeaders\":[{\"name\":\"city\"},{\"name\":\"" + dimension + "\"}],\"metricHeaders\":[{\"name\":\"sessions\",\"type\":\"TYPE_INTEGER\"}],\"rows\":["
+                    + "{\"dimensionValues\":[{\"value\":\"Izmir\"},{\"value\":\"" + first + "\"}],\"metricValues\":[{\"value\":\"" + firstSessions + "\"}]},"
+                    + "{\"dimensionValues\":[{\"value\":\"Ankara\"},{\"value\":\"" + second + "\"}],\"metricValues\":[{\"value\":\"" + secondSessions + "\"}]}],\"rowCount\":2}";
+                service.Answer(200, byDimension("deviceCategory", "mobile", 5, "tablet", 9)).Answer(200, byDimension("date", "20261201", 8, "20261202", 3));
+                Assert.Equal(new[] { new object[] { "Ankara", 9 }, new object[] { "Izmir", 8 }, new object[] { "Izmir", 5 } },
+                    Run(connection, "SELECT city, sessions FROM Traffic WHERE Dimensions IN ('deviceCategory', 'date') ORDER BY sessions DESC LIMIT 3"));
+                // An internal column in a list reads as in "*" (empty where the rows do not hold it).
+                service.Answer(200, report);
+                Assert.Equal(new[] { new object[] { "Izmir", DBNull.Value, 12 } }, Run(connection, "SELECT city, Dimensions, sessions FROM Traffic"));
             }
         }
 
@@ -212,6 +241,7 @@ namespace BackEnd.Tests.Provider072
 
                 Assert.Equal(new[] { new object[] { "accounts/2" }, new object[] { "accounts/4" } }, accounts("SELECT name FROM Accounts WHERE deleted = true"));
                 Assert.Equal(3, accounts("SELECT name FROM Accounts WHERE name <> 'accounts/2'").Count);
+                Assert.Equal(new[] { new object[] { "accounts/1" }, new object[] { "accounts/3" } }, accounts("SELECT name FROM Accounts WHERE deleted = false"));
                 Assert.Equal("GET /v1alpha/accounts?pageSize=200&pageToken=t2 Bearer tok1", service.Requests[service.Requests.Count - 1]);
                 service.Answer(200, "{\"accounts\":[{\"name\":\"accounts/1\"},{\"name\":\"accounts/2\"}]}")
                     .Answer(200, "{\"properties\":[{\"name\":\"properties/11\",\"parent\":\"accounts/1\",\"displayName\":\"P11\"}]}")
@@ -220,6 +250,10 @@ namespace BackEnd.Tests.Provider072
                 Assert.Equal(new[] { new object[] { "22", "P22" }, new object[] { "21", "P21" } },
                     Run(connection, "SELECT Id, displayName FROM Properties WHERE parent <> 'accounts/1' OR Id IN ('11') AND displayName = 'none' ORDER BY 2 DESC"));
                 Assert.Equal("GET /v1alpha/properties?filter=parent:accounts/2&pageSize=200&pageToken=n2 Bearer tok1", service.Requests[service.Requests.Count - 1]);
+                // An id the service does not find (404) gives no row.
+                service.Answer(200, "{\"name\":\"properties/11\",\"parent\":\"accounts/1\",\"displayName\":\"P11\"}")
+                    .Answer(404, "{\"error\":{\"code\":404,\"message\":\"Requested entity was not found.\",\"status\":\"NOT_FOUND\"}}");
+                Assert.Equal(new[] { new object[] { "11", "P11" } }, Run(connection, "SELECT Id, displayName FROM Properties WHERE Id IN ('11', '99')"));
             }
         }
 
