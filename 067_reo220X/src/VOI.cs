@@ -259,7 +259,7 @@ namespace reo220X {
 					string[] array2 = pH.kE(text2, ",");
 					Vsr flagList = new Vsr();
 					for (int ix = 0; ix < array2.Length; ix++) {
-						flagList.cW(((flagList.w() == 0) ? "" : " ") + "\\" + array2[ix]);
+						flagList.cW(((flagList.w() == 0) ? "" : " ") + "\\" + array2[ix].Trim());
 					}
 					info.LA("flags", flagList.ToString());
 					this.t = "imapSetFlags";

@@ -177,7 +177,7 @@ namespace BackEnd.Tests.Provider067 {
 				sU connection = server.Open("");
 				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen', Mailbox = 'Archive' WHERE Id = 1", null, 0));
 				Assert.DoesNotContain(server.Commands, c => c.StartsWith("STORE") || c.StartsWith("COPY"));
-				IResultSet result = connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen,Flagged' WHERE Id = 1", null, 0);
+				IResultSet result = connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen, Flagged' WHERE Id = 1", null, 0);
 				Assert.Equal(1, result.GetRowsAffected());
 				Assert.Contains("STORE 1 FLAGS.SILENT (\\Seen \\Flagged)", server.Commands);
 			}
