@@ -353,8 +353,12 @@ namespace bao220o {
 	/// <summary>
 	/// qbAdd&lt;Entity&gt; and qbUpdate&lt;Entity&gt;: an &lt;Entity&gt;AddRq, or an &lt;Entity&gt;ModRq of the record
 	/// "id" with the EditSequence that a query of the record gives first (as the part's own Mod operations do). The
-	/// values are the request's values of the table's columns (a boolean as qbXML's true or false); a column name
-	/// with '_' is a nested element (BillAddress_City: BillAddress/City). Custom fields are not sent (qbXML sets them by DataExt requests).
+	/// values are the request's values of the table's columns (a boolean as qbXML's true or false, a date given as a
+	/// date-time in qbXML's date form); a column name with '_' is a nested element (BillAddress_City: BillAddress/City).
+	/// On a line-item table the line's columns (InvoiceLineRet_Desc) go into a line of the request (InvoiceLineAdd or
+	/// InvoiceLineMod, by the "linekey" line id, -1 for a new line), and a Mod names every other line of the record by
+	/// its id, since qbXML deletes the lines a Mod leaves out (a deleted line is left out; the only line is not deleted).
+	/// Custom fields are not sent (qbXML sets them by DataExt requests).
 	/// </summary>
 	internal class QbSaveOperation : rS {
 		private readonly string name;
@@ -366,19 +370,33 @@ namespace bao220o {
 			bool add = name.StartsWith("qbAdd");
 			string entity = name.Substring(add ? "qbAdd".Length : "qbUpdate".Length);
 			string idElement = QbQueryOperation.IsTransaction(inputs) ? "TxnID" : "ListID";
+			SqlParser parser = (SqlParser)c.dB("query");
+			string lineKey = inputs.dd("linekey");
+			string line = inputs.dd("objecttype") == "LineItem" && lineKey.IndexOf('_') > 0 ? lineKey.Substring(0, lineKey.IndexOf('_')) : null;
 			XmlDocument document = new XmlDocument();
 			XmlElement record = document.CreateElement(entity + (add ? "Add" : "Mod"));
 			document.AppendChild(record);
+			XmlElement changed = line == null ? null : document.CreateElement(Regex.Replace(line, "Ret$", "") + (add ? "Add" : "Mod"));
+			List<string> lines = new List<string>();
 			if(!add) {
-				string query = QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), "<" + entity + "QueryRq>" + QbXmlChannel.Element(idElement, inputs.dd("id")) + "</" + entity + "QueryRq>");
+				string query = QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), "<" + entity + "QueryRq>" + QbXmlChannel.Element(idElement, inputs.dd("id")) + (line != null ? QbXmlChannel.Element("IncludeLineItems", "true") : "") + "</" + entity + "QueryRq>");
 				List<aDS> found = QbXmlChannel.Read(QbXmlChannel.Send(inputs, query));
 				if(found.Count == 0) {
 					throw TSM.n("500", "The {0} {1} does not exist.", new object[] { entity, inputs.dd("id") });
 				}
 				Child(record, idElement).InnerText = inputs.dd("id");
 				Child(record, "EditSequence").InnerText = found[0].dd("editsequence");
+				for(int i = 0; changed != null && i < found[0].dy(lineKey); i++) {
+					lines.Add(found[0].ew(lineKey, i));
+				}
+				if(changed != null) {
+					string lineId = parser.GetStatementType() == StatementType.INSERT ? "-1" : inputs.dd(lineKey);
+					if(lineId != "-1" && !lines.Contains(lineId) || parser.GetStatementType() == StatementType.DELETE && lines.Count == 1) {
+						throw TSM.n("500", lines.Contains(lineId) ? "The only line of the {0} {1} can not be deleted; delete the {0}." : "The {0} line {1}|{2} does not exist.", new object[] { entity, inputs.dd("id"), lineId });
+					}
+					Child(changed, lineKey.Substring(lineKey.IndexOf('_') + 1)).InnerText = lineId;
+				}
 			}
-			SqlParser parser = (SqlParser)c.dB("query");
 			foreach(ColumnInfo column in ((vq)c.dB("connection")).Table(parser.GetStatement().GetTableName()).Columns) {
 				string columnName = column.GetColumnName();
 				if(inputs.dy(columnName) == 0 || Skipped(columnName, idElement) || Skipped(column.GetExtraInfo("other:selectcolumnname") ?? "", idElement)) {
@@ -386,9 +404,19 @@ namespace bao220o {
 				}
 				XmlElement element = record;
 				foreach(string part in columnName.Split('_')) {
-					element = Child(element, part);
+					element = element == record && changed != null && string.Equals(part, line, StringComparison.OrdinalIgnoreCase) ? changed : Child(element, part);
 				}
 				element.InnerText = Value(column, inputs.dd(columnName));
+			}
+			foreach(string lineId in lines) {
+				if(lineId != changed.FirstChild.InnerText) {
+					record.AppendChild(document.CreateElement(changed.Name)).AppendChild(document.CreateElement(changed.FirstChild.Name)).InnerText = lineId;
+				} else if(parser.GetStatementType() != StatementType.DELETE) {
+					record.AppendChild(changed);
+				}
+			}
+			if(changed != null && (add || parser.GetStatementType() == StatementType.INSERT)) {
+				record.AppendChild(changed);
 			}
 			string body = "<" + entity + (add ? "AddRq>" : "ModRq>") + record.OuterXml + "</" + entity + (add ? "AddRq>" : "ModRq>");
 			QbXmlChannel.Run(c, QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), body));
@@ -408,11 +436,16 @@ namespace bao220o {
 		}
 
 		/// <summary>
-		/// A boolean column's true, false, 1 or 0 as qbXML's true or false; any other value as it is given.
+		/// A boolean column's true, false, 1 or 0 as qbXML's true or false; a date or date-time column's value given as a
+		/// date-time (the engine's yyyy-MM-dd HH:mm:ss) as qbXML's yyyy-MM-dd or yyyy-MM-ddTHH:mm:ss; any other value as it is given.
 		/// </summary>
 		private static string Value(ColumnInfo column, string value) {
 			if(column.GetDataType() == (int)System.Data.DbType.Boolean && Array.Exists(new[] { "true", "false", "1", "0" }, b => string.Equals(b, value.Trim(), StringComparison.OrdinalIgnoreCase))) {
 				return SM.dm(value, false) ? "true" : "false";
+			}
+			DateTime date;
+			if((column.GetDataType() == (int)System.Data.DbType.Date || column.GetDataType() == (int)System.Data.DbType.DateTime) && DateTime.TryParseExact(value.Trim(), "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date)) {
+				return date.ToString(column.GetDataType() == (int)System.Data.DbType.Date ? "yyyy-MM-dd" : "yyyy-MM-dd'T'HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return value;
 		}

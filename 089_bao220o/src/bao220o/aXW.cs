@@ -380,7 +380,8 @@ namespace bao220o
 				while (enumerator.MoveNext())
 				{
 					SqlColumn column = enumerator.Current;
-					if (column is SqlFormulaColumn && SM.dV(column.GetColumnName(), "count"))
+					// Only a COUNT(*) is the service's count of records; COUNT of a column or DISTINCT is counted on the rows.
+					if (column is SqlFormulaColumn && SM.dV(column.GetColumnName(), "count") && !((SqlFormulaColumn)column).IsDistinct() && (((SqlFormulaColumn)column).GetParameters().Count == 0 || ((SqlFormulaColumn)column).GetParameters()[0] is SqlWildcardColumn))
 					{
 						hasCount = true;
 					}
@@ -800,6 +801,11 @@ namespace bao220o
 						}
 						this.recordId = value;
 						this.isPrefixedId = aUX.Q(columnName, this.objectName + "id");
+						// A line's Id is its record's and its line's ids joined by '|': the lines read are checked against the whole of it.
+						if (request != null && SM.dV(request.dd("objecttype"), "LineItem") && !this.isPrefixedId)
+						{
+							this.NotTaken(expression);
+						}
 					}
 					else if (aUX.Q(columnName, "timemodified"))
 					{

@@ -161,10 +161,31 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.Equal(new[] { "COUNT=2" }, Rows(Run(access, "SELECT COUNT(*) FROM InvoiceLineItems WHERE InvoiceLineRet_Amount > 5")));
 			Assert.Equal(new[] { "Id=1|L2 InvoiceLineRet_Amount=6.50" }, Rows(Run(access, "SELECT Id, InvoiceLineRet_Amount FROM InvoiceLineItems WHERE Id = '1|L2'")));
 			Assert.Contains("<InvoiceQueryRq><TxnID>1</TxnID><IncludeLineItems>true</IncludeLineItems>", server.Requests[2].Body);
+			// A record's id alone names none of its lines.
+			Assert.Empty(Rows(Run(access, "SELECT Id FROM InvoiceLineItems WHERE Id = '1'")));
 
 			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><TransactionQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\"/></QBXMLMsgsRs></QBXML>";
 			Run(access, "SELECT Id FROM Transactions WHERE DetailLevel = 'SummaryOnly' AND PostingStatus = 'NonPosting' AND PaidStatus = 'Open'");
-			Assert.Contains("<TransactionQueryRq><TransactionDetailLevelFilter>SummaryOnly</TransactionDetailLevelFilter><TransactionPostingStatusFilter>NonPosting</TransactionPostingStatusFilter><TransactionPaidStatusFilter>Open</TransactionPaidStatusFilter><IncludeRetElement>", server.Requests[3].Body);
+			Assert.Contains("<TransactionQueryRq><TransactionDetailLevelFilter>SummaryOnly</TransactionDetailLevelFilter><TransactionPostingStatusFilter>NonPosting</TransactionPostingStatusFilter><TransactionPaidStatusFilter>Open</TransactionPaidStatusFilter><IncludeRetElement>", server.Requests[server.Requests.Count - 1].Body);
+		}
+
+		[Fact]
+		public void ALineWriteNamesEveryLineItsRecordKeepsAndADateGoesOutInQbXmlForm() {
+			answer = "<?xml version=\"1.0\" ?><QBXML><QBXMLMsgsRs><InvoiceQueryRs requestID=\"1\" statusCode=\"0\" statusSeverity=\"Info\" statusMessage=\"Status OK\">" +
+				"<InvoiceRet><TxnID>1</TxnID><EditSequence>7</EditSequence><InvoiceLineRet><TxnLineID>L1</TxnLineID><Desc>Nuts</Desc></InvoiceLineRet><InvoiceLineRet><TxnLineID>L2</TxnLineID><Desc>Bolts</Desc></InvoiceLineRet></InvoiceRet>" +
+				"</InvoiceQueryRs></QBXMLMsgsRs></QBXML>";
+			ReckonTable lines = new ReckonTable("InvoiceLineItems",
+				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "LineItem" }, { "linekey", "InvoiceLineRet_TxnLineID" } },
+				new[] { Column("Id", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("InvoiceLineRet_Desc", "InvoiceLineRet") });
+			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines }), DataAccessOptions.None);
+			QueryParameterCollection parameters = new QueryParameterCollection();
+			parameters.Add(new QueryParameter("@d", new DateTime(2024, 5, 6)));
+
+			access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE InvoiceLineItems SET InvoiceLineRet_Desc = 'Washers', TxnDate = @d WHERE Id = '1|L1'"), 1)), parameters, 0);
+			Assert.Contains("<InvoiceMod><TxnID>1</TxnID><EditSequence>7</EditSequence><TxnDate>2024-05-06</TxnDate><InvoiceLineMod><TxnLineID>L1</TxnLineID><Desc>Washers</Desc></InvoiceLineMod><InvoiceLineMod><TxnLineID>L2</TxnLineID></InvoiceLineMod></InvoiceMod>", server.Requests[server.Requests.Count - 1].Body);
+			// A deleted line is the one the Mod leaves out.
+			Run(access, "DELETE FROM InvoiceLineItems WHERE Id = '1|L1'");
+			Assert.Contains("<EditSequence>7</EditSequence><InvoiceLineMod><TxnLineID>L2</TxnLineID></InvoiceLineMod></InvoiceMod>", server.Requests[server.Requests.Count - 1].Body);
 		}
 
 		[Fact]
@@ -242,6 +263,8 @@ namespace BackEnd.Tests.Provider089 {
 			Assert.Equal(new[] { "IsActive=True", "IsActive=False" }, Rows(Run(Listed(), "SELECT DISTINCT IsActive FROM Customers LIMIT 2")));
 			Assert.DoesNotContain("MaxReturned", server.Requests[0].Body);
 			Assert.Equal(new[] { "Id=80000003" }, Rows(Run(Listed(), "SELECT Id FROM Customers WHERE Id IN ('80000001', '80000003') AND Phone IS NULL")));
+			// A count of a column or of distinct values is counted on the rows, not the service's count of records.
+			Assert.Equal(new[] { "n=1 COUNT=2" }, Rows(Run(Listed(), "SELECT COUNT(Phone) AS n, COUNT(DISTINCT IsActive) FROM Customers")));
 		}
 
 		[Fact]
