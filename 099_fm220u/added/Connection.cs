@@ -220,8 +220,8 @@ namespace fm220u {
 	/// <summary>
 	/// ListViews: a row per table script (its title, description and type VIEW; not the system and internal ones),
 	/// "Contacts" for the contacts script, and for each survey a responses and a questions table
-	/// ("&lt;title&gt;_Responses", "&lt;title&gt;_Questions", the title's letters, digits and underscores) with the
-	/// survey's id and the paths its rows are read at.
+	/// ("&lt;title&gt;_Responses", "&lt;title&gt;_Questions", the title's letters, digits and underscores, followed by
+	/// "_&lt;id&gt;" where an earlier survey gives the same) with the survey's id and the paths its rows are read at.
 	/// </summary>
 	internal sealed class ListViews : jD {
 		public void DU(UVi context) {
@@ -242,9 +242,14 @@ namespace fm220u {
 				context.jT();
 			}
 			Li connection = (Li)context.jn("connection");
+			List<string> prefixes = new List<string>();
 			foreach(UhW survey in connection.Select(SqlParser.Parse("SELECT Id, Title FROM Surveys"))) {
 				string title = Regex.Replace(survey.je("Title") ?? "", "[^A-Za-z0-9_]", "");
 				string prefix = MP.BN(title, survey.je("Id"));
+				if(prefixes.Exists(used => MP.Bg(used, prefix))) {
+					prefix += "_" + survey.je("Id");
+				}
+				prefixes.Add(prefix);
 				Write(context, prefix + "_Responses", survey.je("Title"));
 				context.FM("id", survey.je("Id"));
 				context.FM("repeatElementXPath", "/json/data/");

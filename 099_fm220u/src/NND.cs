@@ -71,8 +71,9 @@ namespace fm220u {
 			if (statement.GetCriteria() != null) {
 				ParseCriteria(statement.GetCriteria());
 			}
+			// A survey's own table reads that survey, whatever survey id its WHERE names (the rows are checked on it).
 			if (!MP.bU(surveyId)) {
-				urlParameters.Add(new ML("surveyid", surveyId));
+				urlParameters.Insert(0, new ML("surveyid", surveyId));
 			}
 			string[] endpoints = GetEndpoints(tableName);
 			string endpoint;

@@ -26,10 +26,10 @@ namespace fm220u
 		public void DU(UVi context)
 		{
 			SqlParser parser = (SqlParser) context.jn("query");
-			this.surveyId = Qi.Qn(parser.GetStatement().GetCriteria(), "surveyId");
-			// Falls back to the connection's surveyId setting when the query gives none.
+			this.surveyId = context.ja("surveyId");
+			// The survey table's own id (its surveyId setting) goes first; the query's equality only without one.
 			if (MP.bU(this.surveyId) == true) {
-				this.surveyId = context.ja("surveyId");
+				this.surveyId = Qi.Qn(parser.GetStatement().GetCriteria(), "surveyId");
 			}
 			ka options = NNi.W(context, null);
 			UG request = new UG(context);

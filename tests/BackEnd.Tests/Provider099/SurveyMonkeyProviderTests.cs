@@ -70,7 +70,7 @@ namespace BackEnd.Tests.Provider099
                         // The list answers the fields beyond id and title only where include names them; its next link drops include.
                         bool category = request.PathAndQuery.Contains("include=category,");
                         return request.PathAndQuery.Contains("page=2")
-                            ? Json(200, "{\"data\":[{\"id\":\"s3\",\"title\":\"Third\"" + (category ? ",\"category\":\"community\"" : "") + "}],\"per_page\":2,\"page\":2,\"total\":3,\"links\":{}}")
+                            ? Json(200, "{\"data\":[{\"id\":\"s3\",\"title\":\"Other\"" + (category ? ",\"category\":\"community\"" : "") + "}],\"per_page\":2,\"page\":2,\"total\":3,\"links\":{}}")
                             : Json(200, "{\"data\":[{\"id\":\"s1\",\"title\":\"Customer Feedback\"" + (category ? ",\"category\":\"community\"" : "") + "},{\"id\":\"s2\",\"title\":\"Other\"}],"
                                 + "\"per_page\":2,\"page\":1,\"total\":3,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys?page=2&per_page=2\"}}");
                     }
@@ -159,6 +159,20 @@ namespace BackEnd.Tests.Provider099
         }
 
         [Fact]
+        public void SurveysOfTheSameTitleGetTablesOfTheirOwn()
+        {
+            includedSurveys = true;
+            Li connection = Connect();
+
+            string[] tables = Array.ConvertAll(connection.DataAccess().GetTables(null, null, null, null), t => t.GetTableName());
+
+            Assert.Contains("Other_Responses", tables);
+            Assert.Contains("Other_s3_Responses", tables);
+            Assert.Empty(Query(connection, "SELECT QuestionId FROM Other_s3_Questions"));
+            Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s3/details");
+        }
+
+        [Fact]
         public void ResponsesAreFilteredOnTheServiceAndGetTheTextsOfTheirAnswers()
         {
             List<string> rows = Query(Connect(), "SELECT RespondentId, QuestionId, QuestionText, ChoiceId, ChoiceText, AnswerText FROM CustomerFeedback_Responses "
@@ -182,6 +196,16 @@ namespace BackEnd.Tests.Provider099
             Assert.Equal(new[] {
                 "QuestionId=q3,ChoiceText=Bad,ChoiceWeight=1,RowText=Speed", "QuestionId=q3,ChoiceText=Bad,ChoiceWeight=1,RowText=Price",
                 "QuestionId=q3,ChoiceText=Good,ChoiceWeight=2,RowText=Speed", "QuestionId=q3,ChoiceText=Good,ChoiceWeight=2,RowText=Price" }, rows);
+        }
+
+        [Fact]
+        public void ASurveysQuestionsTableReadsOnlyItsOwnSurvey()
+        {
+            Li connection = Connect();
+
+            Assert.Empty(Query(connection, "SELECT QuestionId FROM CustomerFeedback_Questions WHERE SurveyId = 's2'"));
+            Assert.Equal(new[] { "SurveyId=s1,QuestionId=q2" }, Query(connection, "SELECT SurveyId, QuestionId FROM CustomerFeedback_Questions WHERE SurveyId = 's1' AND QuestionId = 'q2'"));
+            Assert.All(server.Requests.FindAll(r => r.PathAndQuery.EndsWith("/details")), r => Assert.Equal("/v3/surveys/s1/details", r.PathAndQuery));
         }
 
         [Fact]
