@@ -595,6 +595,14 @@ namespace ShopifyConnector {
 
 		private void Element(string name, JToken value, string path, string rowPath) {
 			if (value is JArray) {
+				if (!value.HasValues && writer != null && JsonPaths.Within(rowPath, path) && !JsonPaths.SamePath(rowPath, path)) {
+					// A parent without rows still hands its cursors and pageInfo on to the paging, in a row that
+					// EmptyRowHandler does not push.
+					DataRecord parent = new DataRecord(schema);
+					AddColumns(parent);
+					parent.Add("Is_Empty_Row", "false");
+					pending.Add(parent);
+				}
 				foreach (JToken item in value) {
 					Element(name, item, path, rowPath);
 				}

@@ -30,19 +30,22 @@ namespace ShopifyConnector
     }
    
     /// <summary>
-    /// A cursor adds an after argument; every page sets first to that depth's page size and asks
-    /// for cursors and hasNextPage to drive paging.
+    /// A cursor adds an after argument; every page sets first to that depth's page size (one above
+    /// the deepest depth) and asks for cursors and hasNextPage to drive paging.
     /// </summary>
     public override void EmitColumn(string path, int depth, string cursor, string resultPath) {
+      // Each depth has variables of its own (after_2, first_2, ...); a level above the deepest reads one parent a
+      // page, so the deeper level's cursor, sent with that same page again, pages that parent's children only.
+      string level = depth > 1 ? "_" + depth : "";
       if (!StringUtil.wy(cursor)) {
-        this.Json.u("/json/variables/after", cursor, JsonFormatter<JsonFormat>.Q);
-        this.QueryBuilder.AddQueryFieldWithArgs("/", "$after", "String");
-        this.QueryBuilder.AddQueryFieldWithArgs(path, "after", "$after");
+        this.Json.u("/json/variables/after" + level, cursor, JsonFormatter<JsonFormat>.Q);
+        this.QueryBuilder.AddQueryFieldWithArgs("/", "$after" + level, "String");
+        this.QueryBuilder.AddQueryFieldWithArgs(path, "after", "$after" + level);
       }
 
-      this.Json.u("/json/variables/first", "" + this.PageSizesByDepth.I(depth), JsonFormatter<JsonFormat>.Y);
-      this.QueryBuilder.AddQueryFieldWithArgs("/", "$first", "Int");
-      this.QueryBuilder.AddQueryFieldWithArgs(path, "first", "$first");
+      this.Json.u("/json/variables/first" + level, "" + (depth < this.PaginationPaths.u() ? 1 : this.PageSizesByDepth.I(depth)), JsonFormatter<JsonFormat>.Y);
+      this.QueryBuilder.AddQueryFieldWithArgs("/", "$first" + level, "Int");
+      this.QueryBuilder.AddQueryFieldWithArgs(path, "first", "$first" + level);
 
       this.QueryBuilder.AddQueryField(path + "/edges/cursor");
       this.QueryBuilder.AddQueryField(path + "/pageInfo/hasNextPage");

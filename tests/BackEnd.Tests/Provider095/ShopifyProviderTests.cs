@@ -186,6 +186,22 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
+        public void GraphQlChildTableFollowsThePagesOfEachParentsChildren()
+        {
+            Table("OrderLineItems", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/><attr name=\"OrderId\" xs:type=\"string\" other:depth=\"1\" other:relativePath=\"id\"/>",
+                "/json/data/orders/edges/node/lineItems/edges/node", "", "other:possiblePaths=\"{'path':'orders/edges/node/lineItems/edges/node'}\" other:paginationObjects=\"{'orders':{'isConnection':'true'},'lineItems':{'isConnection':'true'}}\" other:pageSizes=\"2,2\"");
+            string page = "{{\"data\":{{\"orders\":{{\"edges\":[{{\"cursor\":\"{0}\",\"node\":{{\"id\":\"{0}\",\"lineItems\":{{\"edges\":[{1}],\"pageInfo\":{{\"hasNextPage\":{2}}}}}}}}}],\"pageInfo\":{{\"hasNextPage\":{3}}}}}}}}}";
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "o1", "{\"cursor\":\"l1\",\"node\":{\"id\":\"l1\"}},{\"cursor\":\"l2\",\"node\":{\"id\":\"l2\"}}", "true", "true"));
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "o1", "{\"cursor\":\"l3\",\"node\":{\"id\":\"l3\"}}", "false", "true"));
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "o2", "", "false", "true"));
+            Answer("POST /admin/api/2021-10/graphql.json", 200, string.Format(page, "o3", "{\"cursor\":\"l4\",\"node\":{\"id\":\"l4\"}}", "false", "false"));
+
+            Assert.Equal(new[] { "Id=l1,OrderId=o1", "Id=l2,OrderId=o1", "Id=l3,OrderId=o1", "Id=l4,OrderId=o3" }, Read(Connect("Schema=GRAPHQL"), "SELECT Id, OrderId FROM OrderLineItems"));
+            Assert.Contains("\"variables\":{\"first\":1,\"after_2\":\"l2\",\"first_2\":2}", server.Requests[1].Body);
+            Assert.Contains("\"variables\":{\"after\":\"o2\",\"first\":1,\"first_2\":2}", server.Requests[3].Body);
+        }
+
+        [Fact]
         public void GraphQlErrorOfTheServiceIsRaised()
         {
             Table("Orders", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:relativePath=\"id\"/>", "/json/data/orders/edges/node", "",
