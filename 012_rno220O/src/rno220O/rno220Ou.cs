@@ -194,7 +194,7 @@ namespace rno220O {
           // joined by "|".
           if (n.Equals("IPPLineItem") && !dK.jV(lineId) && !dK.jV(objectId)) {
             id = objectId + "|" + lineId;
-            lineKeys.Add(mp.wM(W.GetStatement().GetCriteria(), base.c));
+            lineKeys.Add(mp.wM(W.GetStatement().GetCriteria(), base.u));
           }
 
           base.F.Fj("id", id);
@@ -209,15 +209,15 @@ namespace rno220O {
         base.F.Fj("isNormalUpdate", "true");
         ((uCJ) context).MF(VuX.csi.B(operationName), base.F, this);
       }
-      // Returned rows are filtered to the changed line keys. The first row is never removed,
-      // whether or not it matches.
+      // Returned rows are filtered to the changed line keys. The first row is kept only when no
+      // line key was given or it holds none.
       if (!dK.jV(base.c)) {
         base.c = base.c.ToLower();
         for (int i = 0; i < base.b.S(); i++) {
           ulW weD = base.b.u(i);
           if (!dK.jV(weD.jW(base.c))) {
             if (!lineKeys.Contains(weD.jW(base.c))) {
-              if (i > 0) {
+              if (i > 0 || lineKeys.S() > 0) {
                 base.b.E(i);
                 i--;
               }

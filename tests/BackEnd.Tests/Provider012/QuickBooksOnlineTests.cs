@@ -259,7 +259,7 @@ namespace BackEnd.Tests.Provider012 {
 			Assert.Contains("@affectedrows=0", Rows(Run(access, "DELETE FROM InvoiceLineItems WHERE InvoiceId = '1' AND LineId = '9'"))[0]);
 			Assert.Contains(requests, r => r.Contains("SELECT * FROM Invoice WHERE Id = '1' STARTPOSITION 1 MAXRESULTS 1000"));
 			Assert.DoesNotContain(requests, r => r.StartsWith("POST"));
-			Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount < 50");
+			Assert.Equal(new[] { "Id=2 Amount=20 Invoiceid=1 Line=2 Success=true" }, Rows(Run(access, "UPDATE InvoiceLineItems SET Line_Amount = 5 WHERE InvoiceId = '1' AND LineId = '2' AND Line_Amount < 50")));
 			Assert.Contains(requests, r => r.StartsWith("GET /v3/company/123/invoice/1?"));
 			Assert.Contains("<Id>1</Id><SyncToken>0</SyncToken><Line><Id>1</Id><Amount>100</Amount></Line><Line><Id>2</Id><Amount>5</Amount></Line>", requests.Find(r => r.StartsWith("POST")).Replace("\r\n", ""));
 		}
