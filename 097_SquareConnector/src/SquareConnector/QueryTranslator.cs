@@ -240,6 +240,9 @@ namespace SquareConnector
                     this.endTime = DateTimeValue.i(parameter.L);
                 }
             }
+            // the payments', refunds' and payouts' lists without a begin_time answer for the last year only: they are read from the earliest time
+            if (!flag1 && !this.hasIdFilter && (KeywordRegistry.vX(this.v, "Payments") || KeywordRegistry.vX(this.v, "Refunds") || KeywordRegistry.vX(this.v, "Payouts")))
+                this.queryParams.Add(new QueryParameter2("begin_time", "2000-01-01T00:00:00Z"));
         }
 
         public string GetLocationId()

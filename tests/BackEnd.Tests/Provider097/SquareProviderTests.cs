@@ -139,22 +139,24 @@ namespace BackEnd.Tests.Provider097
         public void PaymentsWithoutALocationAreReadForEachLocation()
         {
             Answer("GET /v2/locations", "{\"locations\":[{\"id\":\"L1\"},{\"id\":\"L2\"}]}")
-                .Answer("GET /v2/payments?location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}")
-                .Answer("GET /v2/payments?location_id=L2", "{\"payments\":[{\"id\":\"P2\",\"location_id\":\"L2\"}]}");
+                .Answer("GET /v2/payments?location_id=L1&begin_time=2000-01-01T00:00:00Z", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/payments?location_id=L2&begin_time=2000-01-01T00:00:00Z", "{\"payments\":[{\"id\":\"P2\",\"location_id\":\"L2\"}]}");
 
             List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1"), "SELECT Id, LocationId FROM Payments"));
 
             Assert.Equal(new[] { "P1 L1", "P2 L2" }, rows.Select(row => row[0] + " " + row[1]).ToArray());
             Assert.Equal(3, server.Requests.Count);
+            // the list answers for the last year only unless it is sent a begin_time: a plain SELECT reads from the earliest time
+            Assert.Equal("/v2/payments?location_id=L2&begin_time=2000-01-01T00:00:00Z", server.Requests.Last().PathAndQuery);
         }
 
         [Fact]
         public void PayoutsAreReadForEachLocationOrTheConnectionsAndTheirAmountsAreNumbers()
         {
             Answer("GET /v2/locations", "{\"locations\":[{\"id\":\"L1\"},{\"id\":\"L2\"}]}")
-                .Answer("GET /v2/payouts?location_id=L1", "{\"payouts\":[{\"id\":\"PO1\",\"location_id\":\"L1\",\"amount_money\":{\"amount\":900}}]}")
-                .Answer("GET /v2/payouts?location_id=L2", "{\"payouts\":[{\"id\":\"PO2\",\"location_id\":\"L2\",\"amount_money\":{\"amount\":1000}}]}")
-                .Answer("GET /v2/payouts?location_id=L2", "{\"payouts\":[{\"id\":\"PO2\",\"location_id\":\"L2\",\"amount_money\":{\"amount\":1000}}]}");
+                .Answer("GET /v2/payouts?location_id=L1&begin_time=2000-01-01T00:00:00Z", "{\"payouts\":[{\"id\":\"PO1\",\"location_id\":\"L1\",\"amount_money\":{\"amount\":900}}]}")
+                .Answer("GET /v2/payouts?location_id=L2&begin_time=2000-01-01T00:00:00Z", "{\"payouts\":[{\"id\":\"PO2\",\"location_id\":\"L2\",\"amount_money\":{\"amount\":1000}}]}")
+                .Answer("GET /v2/payouts?location_id=L2&begin_time=2000-01-01T00:00:00Z", "{\"payouts\":[{\"id\":\"PO2\",\"location_id\":\"L2\",\"amount_money\":{\"amount\":1000}}]}");
 
             List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1"), "SELECT Id, AmountMoneyAmount FROM Payouts ORDER BY AmountMoneyAmount DESC"));
 
@@ -166,8 +168,8 @@ namespace BackEnd.Tests.Provider097
         public void ALocationConditionBesidesAnEqualityReadsEachLocationAndAReadByKeyChecksTheRestOnTheRow()
         {
             Answer("GET /v2/locations", "{\"locations\":[{\"id\":\"L1\"},{\"id\":\"L2\"}]}")
-                .Answer("GET /v2/payments?location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}")
-                .Answer("GET /v2/payments?location_id=L2", "{\"payments\":[{\"id\":\"P2\",\"location_id\":\"L2\",\"status\":\"FAILED\"},{\"id\":\"P3\",\"location_id\":\"L2\"}]}")
+                .Answer("GET /v2/payments?location_id=L1&begin_time=2000-01-01T00:00:00Z", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/payments?location_id=L2&begin_time=2000-01-01T00:00:00Z", "{\"payments\":[{\"id\":\"P2\",\"location_id\":\"L2\",\"status\":\"FAILED\"},{\"id\":\"P3\",\"location_id\":\"L2\"}]}")
                 .Answer("GET /v2/payments/P2", "{\"payment\":{\"id\":\"P2\",\"location_id\":\"L2\"}}")
                 .Answer("GET /v2/customers/C1", "{\"customer\":{\"id\":\"C1\"}}");
             DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1");
@@ -176,15 +178,15 @@ namespace BackEnd.Tests.Provider097
             Assert.Empty(Rows(Execute(connection, "SELECT Id FROM Payments WHERE LocationId = 'L1' AND Id = 'P2'")));
             Assert.Empty(Rows(Execute(connection, "SELECT Id FROM Customers WHERE Id = 'C1' AND Id = 'C2'")));
             Assert.Equal(new[] { "/v2/payments/P2", "/v2/customers/C1" }, server.Requests.Skip(3).Select(r => r.PathAndQuery).ToArray());
-            Answer("GET /v2/payments?location_id=L1", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}");
+            Answer("GET /v2/payments?location_id=L1&begin_time=2000-01-01T00:00:00Z", "{\"payments\":[{\"id\":\"P1\",\"location_id\":\"L1\"}]}");
             Assert.Equal("P1", Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L2"), "SELECT Id FROM Payments WHERE LocationId = 'L1'")).Single()[0]);
         }
 
         [Fact]
         public void ALocationListIsReadOneLocationAtATime()
         {
-            Answer("GET /v2/refunds?location_id=L1", "{\"refunds\":[{\"id\":\"R1\",\"location_id\":\"L1\"}]}")
-                .Answer("GET /v2/refunds?location_id=L2", "{\"refunds\":[{\"id\":\"R2\",\"location_id\":\"L2\"}]}");
+            Answer("GET /v2/refunds?location_id=L1&begin_time=2000-01-01T00:00:00Z", "{\"refunds\":[{\"id\":\"R1\",\"location_id\":\"L1\"}]}")
+                .Answer("GET /v2/refunds?location_id=L2&begin_time=2000-01-01T00:00:00Z", "{\"refunds\":[{\"id\":\"R2\",\"location_id\":\"L2\"}]}");
 
             List<object[]> rows = Rows(Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1"), "SELECT Id FROM Refunds WHERE LocationId IN ('L1', 'L2')"));
 
