@@ -255,13 +255,19 @@ namespace bp220M
 
         public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column)
         {
+            return Columns(table, column, false);
+        }
+
+        /// <summary>The script's attr elements as columns, with its input elements as hidden columns where inputs is set.</summary>
+        private ColumnInfo[] Columns(string table, string column, bool inputs)
+        {
             XmlElement info = Child(Script(table), "mirorel:info");
             string title = info.GetAttribute("title");
             List<ColumnInfo> columns = new List<ColumnInfo>();
             foreach (XmlNode node in info.ChildNodes)
             {
                 XmlElement attr = node as XmlElement;
-                if (attr == null || attr.Name != "attr") continue;
+                if (attr == null || attr.Name != "attr" && !(inputs && attr.Name == "input")) continue;
                 string name = attr.GetAttribute("name");
                 if (column != null && !Ad.su(column, name)) continue;
                 List<string> extra = new List<string>();
@@ -270,7 +276,7 @@ namespace bp220M
                     extra.Add(attribute.Name == "other:filterParameter" ? "filterParameter" : attribute.Name);
                     extra.Add(attribute.Value);
                 }
-                columns.Add(new ColumnInfo(columns.Count, connection.GetCatalogName(), connection.GetSchemaName(), title, name, DataType(attr.GetAttribute("xs:type")), 2000, 0, 0, false, false, false, true, false, Ad.sm(attr.GetAttribute("key"), false), false, attr.GetAttribute("desc"), null, extra));
+                columns.Add(new ColumnInfo(columns.Count, connection.GetCatalogName(), connection.GetSchemaName(), title, name, DataType(attr.GetAttribute("xs:type")), 2000, 0, 0, false, false, attr.Name == "input", true, false, Ad.sm(attr.GetAttribute("key"), false), false, attr.GetAttribute("desc"), null, extra));
             }
             return columns.ToArray();
         }
@@ -308,15 +314,24 @@ namespace bp220M
         {
         }
 
-        /// <summary>Runs the query through its table's script; what the service did not take is applied to the rows (RowFilter).</summary>
+        /// <summary>
+        /// Runs the query through its table's script; what the service did not take is applied to the rows (RowFilter). An
+        /// input's AND-joined = goes out as the script's input and is left out of the row filter; an input under another operator is refused.
+        /// </summary>
         public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior)
         {
             SqlParser query = statement.GetQuery().GetQuery();
             SqlStatement sql = query.GetStatement();
             if (query.GetStatementType() != StatementType.SELECT)
                 throw Imx.K("500", "The SQL statement '{0}' is not supported.", query.GetOriginal());
-            jI columns = new jI(GetColumns(null, null, sql.GetTableName(), null));
-            List<ColumnInfo> selected = new List<ColumnInfo>(columns.qB());
+            jI columns = new jI(Columns(sql.GetTableName(), null, true));
+            List<ColumnInfo> selected = new List<ColumnInfo>(columns.qB()).FindAll(column => !column.GetIsHidden());
+            Predicate<SqlExpression> input = side => side is SqlColumn && columns.N(((SqlColumn)side).GetColumnName()).GetIsHidden();
+            SqlQueryStatement applied = (SqlQueryStatement)query.GetSelect().Clone();
+            applied.SetCriteria(RowFilter.Without(applied.GetCriteria(), test => test.GetOperator() == ComparisonType.EQUAL
+                && (input(test.GetLeft()) && test.GetRight() is SqlValueExpression || input(test.GetRight()) && test.GetLeft() is SqlValueExpression)));
+            if (applied.GetCriteria() != null)
+                RowFilter.Matches(applied.GetCriteria(), name => { if (columns.N(name).GetIsHidden()) throw Imx.K("500", "The input '{0}' is taken only from = joined by AND.", name); return null; });
             List<object[]> rows = new List<object[]>();
             foreach (mws item in Run(query, columns))
             {
@@ -325,7 +340,7 @@ namespace bp220M
                     row[index] = RowFilter.Typed(item.HF(selected[index].GetColumnName()), selected[index].GetDataType());
                 rows.Add(row);
             }
-            return RowFilter.Apply(InfoUtilities.ConvertToMetaInfos(selected.ToArray()), rows, query.GetSelect(), -1);
+            return RowFilter.Apply(InfoUtilities.ConvertToMetaInfos(selected.ToArray()), rows, applied, -1);
         }
 
         /// <summary>

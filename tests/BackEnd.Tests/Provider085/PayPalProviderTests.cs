@@ -189,6 +189,26 @@ namespace BackEnd.Tests.Provider085
         }
 
         [Fact]
+        public void Select_InputEqualitiesGoOutAsInputs_OtherOperatorsOnThemAreRefused()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request => request.Method == "POST"
+                ? new LocalHttpServer.Reply { Status = 200, ContentType = "text/xml", Body = "<SOAP-ENV:Envelope xmlns:SOAP-ENV=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:ns=\"urn:ebay:api:PayPalAPI\"><SOAP-ENV:Body><ns:TransactionSearchResponse>"
+                    + "<ns:PaymentTransactions><ns:TransactionID>TX1</ns:TransactionID></ns:PaymentTransactions></ns:TransactionSearchResponse></SOAP-ENV:Body></SOAP-ENV:Envelope>" }
+                : Json("{\"transactions\":[{\"id\":\"T1\",\"status\":\"COMPLETED\"},{\"id\":\"T2\",\"status\":\"REFUNDED\"}]}")))
+            {
+                sT connection = new sT("BaseURL=" + server.BaseUrl + ";OAuthAccessToken=T");
+
+                Assert.Equal(new[] { new[] { "I-1", "REFUNDED" } }, Query(connection, "SELECT SubscriptionId, Status FROM SubscriptionTransactions WHERE SubscriptionId = 'I-1' AND StartTime = '2019-01-01' AND Status <> 'COMPLETED'"));
+                Assert.StartsWith("/v1/billing/subscriptions/I-1/transactions?start_time=2019-01-01T00:00:00Z&end_time=", Uri.UnescapeDataString(server.Requests.Last().PathAndQuery));
+                Assert.Equal(12, Values(connection, "SELECT * FROM SubscriptionTransactions WHERE SubscriptionId = 'I-1' AND StartTime = '2019-01-01'")[0].Length);
+                Assert.Equal("The input 'StartTime' is taken only from = joined by AND.", Assert.ThrowsAny<eH>(() => Query(connection, "SELECT * FROM SubscriptionTransactions WHERE SubscriptionId = 'I-1' AND StartTime > '2019-01-01'")).Message);
+                connection = new sT("Schema=SOAP;BaseURL=" + server.BaseUrl + ";User=u;Password=p;Signature=s");
+                Assert.Equal(new[] { "TX1" }, Query(connection, "SELECT Id FROM BalanceAffecting WHERE InvoiceId = 'INV-1'").Select(row => row[0]));
+                Assert.Contains("<urn:InvoiceId>INV-1</urn:InvoiceId>", server.Requests.Last().Body);
+            }
+        }
+
+        [Fact]
         public void Select_DistinctWithLimit_ReadsEveryPageBeforeLimiting()
         {
             string[] states = { "approved", "approved", "failed" };
