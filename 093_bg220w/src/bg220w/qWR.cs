@@ -49,6 +49,13 @@ namespace bg220w {
 				}
 			}
 
+			// Tables the service pages by limit and offset ask every page with both; the next offset follows in qWi.
+			string pageSize = qWe.y.ag(OD.rg(cvp)).ag("PageSize");
+			if (!OD.oW(pageSize) && OD.oW(cvo.Tn("rows@next"))) {
+				url = qWi.b(qWi.b(url, "limit", int.Parse(pageSize), int.Parse(pageSize), false), "offset", 0, 0, false);
+			}
+
+			s.nT("pagesize", pageSize);
 			s.nT("tablename", cvp);
 			s.nT("query:table", cvp);
 			s.nT("url", url);

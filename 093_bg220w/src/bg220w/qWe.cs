@@ -48,6 +48,8 @@ namespace bg220w
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "suppression/invalid_emails;suppression/invalid_emails/{email}");
 			tableInfo.jZ("TablePathDelete", "suppression/invalid_emails;suppression/invalid_emails/{email}");
+			// "PageSize": the service answers the table by pages of this many rows, asked by limit and offset.
+			tableInfo.jZ("PageSize", "500");
 			qWe.y.jZ("invalidemails", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "senders;senders/{id}");
@@ -64,9 +66,11 @@ namespace bg220w
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "suppression/spam_reports;suppression/spam_reports/{email}");
 			tableInfo.jZ("TablePathDelete", "suppression/spam_reports/{email}");
+			tableInfo.jZ("PageSize", "500");
 			qWe.y.jZ("spam", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "categories");
+			tableInfo.jZ("PageSize", "50");
 			qWe.y.jZ("categories", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "user/scheduled_sends;user/scheduled_sends/{batch_id}");
@@ -146,6 +150,7 @@ namespace bg220w
 			tableInfo.jZ("TablePathDelete", "teammates/{username}");
 			tableInfo.jZ("TablePathInsert", "teammates");
 			tableInfo.jZ("TablePathUpdate", "teammates/{username}");
+			tableInfo.jZ("PageSize", "500");
 			qWe.y.jZ("teammates", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "templates?generations=dynamic");
@@ -156,6 +161,7 @@ namespace bg220w
 			tableInfo.jZ("TablePathSelect", "suppression/unsubscribes;suppression/unsubscribes?start_time={start_time}&end_time={end_time}");
 			tableInfo.jZ("TablePathInsert", "asm/suppressions/global");
 			tableInfo.jZ("TablePathDelete", "asm/suppressions/global/{email}");
+			tableInfo.jZ("PageSize", "500");
 			qWe.y.jZ("globalunsubscribes", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "access_settings/activity");
@@ -221,11 +227,13 @@ namespace bg220w
 			// Blocks and bounces use start_time/end_time rather than start_date/end_date, so they
 			// take the separate "StartEndTimeDefaults" flag.
 			tableInfo.jZ("StartEndTimeDefaults", "true");
+			tableInfo.jZ("PageSize", "500");
 			qWe.y.jZ("blocks", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TablePathSelect", "suppression/bounces?start_time={start_time}&end_time={end_time}");
 			tableInfo.jZ("TablePathDelete", "suppression/bounces/{email}");
 			tableInfo.jZ("StartEndTimeDefaults", "true");
+			tableInfo.jZ("PageSize", "500");
 			qWe.y.jZ("bounces", tableInfo);
 			tableInfo = new pzA<string, string>();
 			tableInfo.jZ("TableExceptionMessage", OD.ac("Column `{0}` should be specified in the WHERE clause to SELECT from this table.", "{0}", "CampaignId"));

@@ -14,6 +14,7 @@ string repeatPath=OD.CO(context.Tn("repeatElementXpath"),"/json");;
 string postData=context.Tn("postdata");;
 string requestType=context.Tn("requesttype");;
 limit=OD.CS(context.Tn("limit"),0);;
+pageSize=OD.CS(context.Tn("pagesize"),0);;
 url=context.Tn("url");;
 WW request=new WW(context.TT());;
 httpClient=new pC(request);;
@@ -325,9 +326,9 @@ nextPageUrl=url + "|" + (rowCount + resultsSoFar);;
 }
 }
 else
-if (OD.CB(tableName,"MarketingCampaigns"))
+if (OD.CB(tableName,"MarketingCampaigns") || pageSize > 0)
 {
-if ((resultsSoFar + rowCount) % 10 == 0)
+if ((resultsSoFar + rowCount) % (pageSize > 0 ? pageSize : 10) == 0)
 {
 url=b(url ,"offset",resultsSoFar + rowCount,resultsSoFar + rowCount,false);;
 nextPageUrl=url + "|" + (rowCount + resultsSoFar);;
@@ -570,5 +571,6 @@ private string nextPageUrl="";
 private eY responseBody=new eY();
 private bool canContinue=true;
 private int limit=0;
+private int pageSize=0;
 }
 }

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Data.CData.SendGrid;
 using System.Globalization;
+using System.Linq;
 using System.Net;
 using BackEnd.Tests.Providers;
 using EvdeFen.Sql;
@@ -313,6 +314,20 @@ namespace BackEnd.Tests.Provider093
 
                 Assert.Equal(new[] { "cjE=|r1@example.com", "cjI=|r2@example.com", "cjM=|r3@example.com" }, rows);
                 Assert.Equal(new[] { "/v3/contactdb/recipients", "/v3/contactdb/recipients?page=2" }, server.Requests.ConvertAll(request => request.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void SuppressionsAreAskedPageByPageByLimitAndOffsetUntilAShortPage()
+        {
+            Func<int, int, string> page = (from, count) => "[" + string.Join(",", Enumerable.Range(from, count).Select(i => "{\"email\":\"u" + i + "@example.com\",\"created\":1700000000}")) + "]";
+            using (LocalHttpServer server = Server(page(0, 500), page(500, 2)))
+            {
+                List<string> rows = Rows(Run(Connect("k3y"), "SELECT Email FROM InvalidEmails"));
+
+                Assert.Equal(502, rows.Count);
+                Assert.Equal("u501@example.com", rows[501]);
+                Assert.Equal(new[] { "/v3/suppression/invalid_emails?limit=500&offset=0", "/v3/suppression/invalid_emails?limit=500&offset=500" }, server.Requests.ConvertAll(request => request.PathAndQuery));
             }
         }
 
