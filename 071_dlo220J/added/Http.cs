@@ -340,7 +340,7 @@ namespace dlo220J {
 		}
 	}
 
-	/// <summary>The kind of a value the JSON writer (Ti) writes: TN&lt;TX&gt;.v is the string kind.</summary>
+	/// <summary>The kind of a value the JSON writer (Ti) writes (see TN).</summary>
 	internal sealed class TX {
 		public readonly Type ValueType;
 
@@ -349,9 +349,18 @@ namespace dlo220J {
 		}
 	}
 
-	/// <summary>The kinds of values of the JSON writer (v: text).</summary>
+	/// <summary>The kinds of values of the JSON writer (v: text, b: boolean, n: number, a: array of the comma separated values).</summary>
 	internal static class TN<T> {
 		public static readonly TX v = new TX(typeof(string));
+		public static readonly TX b = new TX(typeof(bool));
+		public static readonly TX n = new TX(typeof(long));
+		public static readonly TX a = new TX(typeof(string[]));
+
+		/// <summary>The kind of a column's value: its boolean or integer type, a list of ids (a field ending in Ids, as action.addLabelIds) as an array, else text.</summary>
+		public static TX k(ColumnInfo column) {
+			int type = column.GetDataType();
+			return type == 3 ? b : type == 11 || type == 12 ? n : OD.Lc(column.GetExtraInfo("other:internalname"), column.GetColumnName()).EndsWith("Ids", StringComparison.Ordinal) ? a : v;
+		}
 	}
 
 	/// <summary>Writes a JSON document: u sets the value at a path such as "/json/raw".</summary>
@@ -369,7 +378,7 @@ namespace dlo220J {
 				}
 				target = child;
 			}
-			target[steps[steps.Length - 1]] = value;
+			target[steps[steps.Length - 1]] = value == null || kind.ValueType == typeof(string) ? new JValue(value) : kind.ValueType == typeof(string[]) ? (JToken)new JArray(Array.ConvertAll(value.Split(','), id => id.Trim())) : new JValue(Convert.ChangeType(value, kind.ValueType, CultureInfo.InvariantCulture));
 		}
 
 		public override string ToString() {

@@ -265,8 +265,8 @@ namespace dlo220J {
 					if (pq_val.o().GetIsReadonly()) {
 						continue;
 					}
-					// The API's field: the column's path (criteria.from as /json/criteria/from), else its name in lower camel case.
-					tmpWriter.u("/json/" + OD.Lc(pq_val.o().GetExtraInfo("other:internalname"), char.ToLowerInvariant(pq_val.N()[0]) + pq_val.N().Substring(1)).Replace('.', '/'), pq_val.f(), TN<TX>.v);
+					// The API's field: the column's path (criteria.from as /json/criteria/from), else its name in lower camel case; the value in the column's kind.
+					tmpWriter.u("/json/" + OD.Lc(pq_val.o().GetExtraInfo("other:internalname"), char.ToLowerInvariant(pq_val.N()[0]) + pq_val.N().Substring(1)).Replace('.', '/'), pq_val.f(), TN<TX>.k(pq_val.o()));
 				}
 				return tmpWriter.ToString();
 			}
