@@ -194,12 +194,12 @@ namespace BackEnd.Tests.Provider071
             IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
             int affected;
             Run(chain, "INSERT INTO Labels (Name, MessageListVisibility) VALUES ('Fig', 'hide')", out affected);
-            Run(chain, "INSERT INTO Filters ([From], Forward, AddLabelIds, HasAttachment, Size) VALUES ('ann@example.org', 'bob@example.org', 'Label_1,Label_2', true, 1000)", out affected);
+            Run(chain, "INSERT INTO Filters ([From], Forward, AddLabelIds, HasAttachment, ExcludedChats, Size) VALUES ('ann@example.org', 'bob@example.org', 'Label_1,Label_2', true, false, 1000)", out affected);
 
             Assert.Equal(new[]
             {
                 "POST /gmail/v1/users/me/labels Bearer t {\"name\":\"Fig\",\"messageListVisibility\":\"hide\"}",
-                "POST /gmail/v1/users/me/settings/filters Bearer t {\"criteria\":{\"from\":\"ann@example.org\",\"hasAttachment\":true,\"size\":1000},\"action\":{\"forward\":\"bob@example.org\",\"addLabelIds\":[\"Label_1\",\"Label_2\"]}}"
+                "POST /gmail/v1/users/me/settings/filters Bearer t {\"criteria\":{\"from\":\"ann@example.org\",\"hasAttachment\":true,\"excludeChats\":false,\"size\":1000},\"action\":{\"forward\":\"bob@example.org\",\"addLabelIds\":[\"Label_1\",\"Label_2\"]}}"
             }, Requests().GetRange(1, 2));
         }
 
