@@ -123,7 +123,7 @@ namespace rno220O {
 				// A line's parent id (InvoiceId), as an equality every row must meet, is its entity's Id.
 				string parent = dK.jV(table.GetExtraInfo("other:linekey")) ? null : Metadata.GetCriteriaValue(select.GetCriteria(), table.GetExtraInfo("other:entityname") + "Id");
 				if(parent != null) {
-					where.Append(where.Length > 0 ? " AND " : "").Append("Id = '").Append(parent.Replace("\\", "\\\\").Replace("'", "\\'")).Append('\'');
+					where.Append(where.Length > 0 ? " AND " : "").Append("Id = ").Append(Quote(parent));
 				}
 			}
 			// The service lists only the active entities of a table with Active unless its query names Active: all are
@@ -236,7 +236,12 @@ namespace rno220O {
 				return;
 			}
 			text.Append(text.Length > 0 ? " AND " : "").Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(' ')
-				.Append(Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Boolean ? value.Value.ToLowerInvariant() : "'" + value.Value.Replace("\\", "\\\\").Replace("'", "\\'") + "'");
+				.Append(Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Boolean ? value.Value.ToLowerInvariant() : Quote(value.Value));
+		}
+
+		/// <summary>A text value as a quoted literal of the service's query, its backslashes and quotes escaped.</summary>
+		private static string Quote(string value) {
+			return "'" + value.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
 		}
 	}
 

@@ -194,7 +194,7 @@ namespace rno220O {
           // joined by "|".
           if (n.Equals("IPPLineItem") && !dK.jV(lineId) && !dK.jV(objectId)) {
             id = objectId + "|" + lineId;
-            lineKeys.Add(mp.wM(W.GetStatement().GetCriteria(), base.u));
+            lineKeys.Add(lineId);
           }
 
           base.F.Fj("id", id);
