@@ -313,8 +313,7 @@ namespace rlo220g {
 
 		/// <summary>The default values of a script's inputs, for the inputs the settings do not have; a required input without a value is refused.</summary>
 		public static void Defaults(string key, jcx settings) {
-			foreach(Match input in Regex.Matches(Tgn.R().Y(key) ?? "", "<input\\s([^>]*?)/>")) {
-				Dictionary<string, string> values = Values(input.Groups[1].Value);
+			foreach(Dictionary<string, string> values in Inputs(key)) {
 				string name = Value(values, "name");
 				if(values.ContainsKey("default") && name != null && xa.hw(settings.yG(name))) {
 					settings.qK(name, values["default"]);
@@ -322,6 +321,13 @@ namespace rlo220g {
 				if(xa.wp(Value(values, "required"), "true") && name != null && xa.hw(settings.yG(name))) {
 					throw new Tn("500", "The input [" + name + "] is required.");
 				}
+			}
+		}
+
+		/// <summary>The attributes of each of a script's inputs.</summary>
+		public static IEnumerable<Dictionary<string, string>> Inputs(string key) {
+			foreach(Match input in Regex.Matches(Tgn.R().Y(key) ?? "", "<input\\s([^>]*?)/>")) {
+				yield return Values(input.Groups[1].Value);
 			}
 		}
 
@@ -338,7 +344,7 @@ namespace rlo220g {
 			return values;
 		}
 
-		private static string Value(Dictionary<string, string> values, string name) {
+		internal static string Value(Dictionary<string, string> values, string name) {
 			string value;
 			return values.TryGetValue(name, out value) ? value : null;
 		}

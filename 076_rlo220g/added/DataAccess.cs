@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using EvdeFen.Sql;
 
@@ -97,7 +98,7 @@ namespace rlo220g {
 		private static SqlQueryStatement Rows(SqlQueryStatement select) {
 			SqlQueryStatement rows = (SqlQueryStatement)select.Clone();
 			rows.SetCriteria(select.GetCriteria() == null ? null : RowFilter.Without(select.GetCriteria(), criteria => criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlGeneralColumn
-				&& Regex.IsMatch(Tgn.R().Y(select.GetTableName() + ".RSD") ?? "", "<input\\s+name=\"" + Regex.Escape(((SqlGeneralColumn)criteria.GetLeft()).GetColumnName()) + "\"", RegexOptions.IgnoreCase)));
+				&& Scripts.Inputs(select.GetTableName() + ".RSD").Any(input => xa.wp(Scripts.Value(input, "name"), ((SqlGeneralColumn)criteria.GetLeft()).GetColumnName()))));
 			return rows;
 		}
 

@@ -470,22 +470,23 @@ namespace ShopifyConnector {
 
 		/// <summary>The value a statement sets the column to, or null.</summary>
 		public static string eb(SqlCollection<SqlColumn> columns, string column) {
-			foreach (SqlColumn item in columns) {
-				if (StringUtil.xy(item.GetColumnName(), column) && item.GetValueExpr() is SqlValueExpression) {
-					return ((SqlValueExpression)item.GetValueExpr()).GetParameterValueAsString();
-				}
-			}
-			return null;
+			SqlValueExpression value = Set(columns, column);
+			return value == null ? null : value.GetParameterValueAsString();
 		}
 
 		/// <summary>Whether the statement's column list sets the column to a value (NULL and '' included).</summary>
 		public static bool Sets(SqlCollection<SqlColumn> columns, string column) {
+			return Set(columns, column) != null;
+		}
+
+		/// <summary>The value expression the statement's column list sets the column to, or null.</summary>
+		private static SqlValueExpression Set(SqlCollection<SqlColumn> columns, string column) {
 			foreach (SqlColumn item in columns) {
 				if (StringUtil.xy(item.GetColumnName(), column) && item.GetValueExpr() is SqlValueExpression) {
-					return true;
+					return (SqlValueExpression)item.GetValueExpr();
 				}
 			}
-			return false;
+			return null;
 		}
 
 		/// <summary>Reads the value of an expression into the parameter.</summary>

@@ -138,11 +138,11 @@ namespace ShopifyConnector
         valueText.rW("(");
         for (int i = 0; i < values.vH(); i++)
         {
-          string value = isDate ? FormatDate(values.CW(i)) : values.CW(i);
+          string value = isDate ? FormatDate(values.CW(i)) : column.GetDataType() == 3 ? values.CW(i).ToLowerInvariant() : values.CW(i);
           if (i != 0) {
             valueText.rW(",");
           }
-          valueText.rW(quoted ? "'" : "").rW(value).rW(quoted ? "'" : "");
+          valueText.rW(quoted ? "'" : "").rW(quoted ? value.Replace("\\", "\\\\").Replace("'", "\\'") : value).rW(quoted ? "'" : "");
         }
 
         valueText.rW(")");

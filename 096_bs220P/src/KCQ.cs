@@ -40,7 +40,7 @@ namespace bs220P {
                 m.tP("sheetId", sheetId);
                 context.Xv(new KKY(), m);
             } else if (WK.hf(operation, "CreateSchema")) {
-                context.Xv(new OU(), m);
+                context.Xv((eD)Activator.CreateInstance(KCV.L.U("COREOPS.CREATESCHEMA")), m);
             }
         }
 

@@ -318,9 +318,7 @@ namespace SquareConnector {
 		/// </summary>
 		private string CatalogObject(string id) {
 			ResultRow settings = new ResultRow();
-			foreach (string name in RequestSettings.An()) {
-				settings.Bm(name, RequestSettings.HX(name));
-			}
+			KeywordRegistry.Hr(RequestSettings, settings, false);
 			settings.Bm("url", BaseUrl() + "catalog/object/" + Uri.EscapeDataString(id ?? ""));
 			settings.Bm("requesttype", "GET");
 			settings.Bm("repeatElementXpath", "/json");

@@ -406,7 +406,7 @@ namespace App.Data
                   }
                   else if (column.L.GetDataType() == 3)
                   {
-                    text3 = text3 == "1" ? "true" : text3 == "0" ? "false" : text3.ToLowerInvariant();
+                    text3 = ValueParser.ParseBool(text3) ? "true" : "false";
                   }
                 }
               }

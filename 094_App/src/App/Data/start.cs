@@ -474,7 +474,7 @@ namespace App.Data
                 
                 String newValue = type == SqlValueType.NULL ? "" : FormatValue(value.GetValueAsString(""), columnInfo);
                 
-                if (orig != null)
+                if (orig != null && type != SqlValueType.NULL)
                 {
                     orig.ValidateChoice(columnInfo.GetColumnName(), internalName, newValue);
                 }
