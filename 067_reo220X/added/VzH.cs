@@ -228,12 +228,15 @@ namespace reo220X {
 			if (!plus) {
 				throw new tVB("IMAP: the server does not take UID EXPUNGE (UIDPLUS), which removes one message alone; EXPUNGE would remove every message flagged \\Deleted.");
 			}
-			string uid = Id();
+			string uid = Uid ? Id() : null;
 			if (!Uid) {
-				Command("FETCH " + uid + " (UID)", (line, literals) => {
+				Command("FETCH " + Id() + " (UID)", (line, literals) => {
 					Match m = Regex.Match(line, "^\\* " + Id() + " FETCH \\(.*\\bUID (\\d+)");
 					uid = m.Success ? m.Groups[1].Value : uid;
 				});
+			}
+			if (uid == null) {
+				throw new tVB("IMAP: the server gave no UID for message " + Id() + ", so it can not be removed alone.");
 			}
 			return "UID EXPUNGE " + uid;
 		}

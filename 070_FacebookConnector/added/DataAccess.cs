@@ -145,7 +145,8 @@ namespace FacebookConnector {
         + key.Replace("'", "''") + "'").GetSelect().GetCriteria(), SqlLogicalOperator.And, query.GetStatement().GetCriteria())); return new SQLQuery(part, 0); }).ToArray());
       List<string> periods = Array.Exists(columns, column => StringHelper.ch(column.GetColumnName(), "Period")) ? Keys(query.GetStatement().GetCriteria(), "Period") : null;
       parts = periods == null || periods.Count == 0 ? parts : parts.SelectMany(part => periods.Select(period => {
-        SqlParser one = (SqlParser)part.GetQuery().Clone(); new FacebookTargetCriteriaModifier("Period", period).Modify(one); return new SQLQuery(one, 0); })).ToArray();
+        SqlParser one = (SqlParser)part.GetQuery().Clone(); one.GetStatement().SetCriteria(new SqlCondition(SqlParser.Parse("SELECT * FROM t WHERE [Period] = '"
+        + period.Replace("'", "''") + "'").GetSelect().GetCriteria(), SqlLogicalOperator.And, one.GetStatement().GetCriteria())); return new SQLQuery(one, 0); })).ToArray();
       foreach (SQLQuery part in parts) {
         DataRow input = new DataRow();
         foreach (KeyValuePair<string, string> value in given) {

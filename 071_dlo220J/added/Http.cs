@@ -378,7 +378,7 @@ namespace dlo220J {
 				}
 				target = child;
 			}
-			target[steps[steps.Length - 1]] = value == null || kind.ValueType == typeof(string) ? new JValue(value) : kind.ValueType == typeof(string[]) ? (JToken)new JArray(Array.ConvertAll(value.Split(','), id => id.Trim())) : new JValue(Convert.ChangeType(value, kind.ValueType, CultureInfo.InvariantCulture));
+			target[steps[steps.Length - 1]] = value == null || kind.ValueType == typeof(string) ? new JValue(value) : kind.ValueType == typeof(string[]) ? (JToken)new JArray(Array.ConvertAll(value.Split(','), id => id.Trim())) : new JValue(RowFilter.Typed(value, (int)(kind.ValueType == typeof(bool) ? System.Data.DbType.Boolean : System.Data.DbType.Int64)));
 		}
 
 		public override string ToString() {

@@ -942,7 +942,7 @@ namespace dno220X {
                  else
                 {
                     SqlCondition condition = (SqlCondition)expression;
-                    if (condition.GetLogicOp() == SqlLogicalOperator.And && !negated)
+                    if (condition.GetLogicOp() == SqlLogicalOperator.And)
                     {
                         if (condition.GetLeft() != null) {
                             ParseCriteria(condition.GetLeft(), fields, customFields, columnMap, statement, negated);

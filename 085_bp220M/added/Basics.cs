@@ -125,12 +125,6 @@ namespace bp220M
             return Get(index);
         }
 
-        /// <summary>Adds all items of other.</summary>
-        public void i(vbm<T> other)
-        {
-            foreach (T item in other) Add(item);
-        }
-
         public msd<T> Y()
         {
             return new msd<T>(GetEnumerator());

@@ -167,9 +167,10 @@ namespace SuiteCrmConnector {
 					}
 					// A script's input (column = value through ANDs, an input the script names and its rows do not hold) was taken by the script.
 					SqlConditionNode where = select.GetCriteria();
+					List<string> inputs = scripted ? ScriptReader.InputsOf(ScriptLayer.Registry(connection).FindSchema(query.GetTableName() + ".rsd")) : null;
 					select.SetCriteria(where == null || !scripted ? where : RowFilter.Without(where, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && c.GetRight() is SqlValueExpression
 						&& !rows.GetMetadata().Any(m => StringUtil.lp(m.GetColumnName(), ((SqlColumn)c.GetLeft()).GetColumnName()))
-						&& ScriptReader.InputsOf(SchemaRegistry.ForCatalog(ConnectionHelper.Catalog(connection)).FindSchema(query.GetTableName() + ".rsd")).Any(i => StringUtil.lp(i, ((SqlColumn)c.GetLeft()).GetColumnName()))));
+						&& inputs.Any(i => StringUtil.lp(i, ((SqlColumn)c.GetLeft()).GetColumnName()))));
 					try {
 						return RowFilter.Apply(rows, select);
 					} finally {
@@ -219,7 +220,7 @@ namespace SuiteCrmConnector {
 			this.connection = connection;
 		}
 
-		private static SchemaRegistry Registry(IDataConnection connection) {
+		internal static SchemaRegistry Registry(IDataConnection connection) {
 			return SchemaRegistry.ForCatalog(ConnectionHelper.Catalog(connection));
 		}
 
