@@ -70,11 +70,18 @@ namespace App.Sorting {
 					false, true, false, true, true, false, false, null, null, new List<string> { "other:xpath", readColumns[i + 1] }));
 			}
 			foreach (string filter in FilterColumns) {
-				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, filter, (int)(filter == "TraditionalChineseSearch" || filter == "DuplicateFilter" ? DbType.Boolean : DbType.String), 2000, 0, 0,
+				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, filter, (int)(Switch(name, filter) ? DbType.Boolean : DbType.String), 2000, 0, 0,
 					false, true, false, true, true, false, false, null, null, new List<string> { "other:filteronly", "true" }));
 			}
 			TableInfo info = new TableInfo(Catalog, Schema, name, "TABLE", null, null, false, new List<string> { "other:xpath", "/json/items" });
 			return new bm(info, columns.ToArray());
+		}
+
+		/// <summary>Whether the search attribute map makes the filter a switch sent as 1 or 0 (other:integerboolean).</summary>
+		private static bool Switch(string table, string filter) {
+			SearchAttributeMap.Initialize();
+			StringMap<string, string> attributes = SearchAttributeMap.TableAttributeMap.F(table.ToLower()).F(filter);
+			return attributes != null && attributes.F("other:integerboolean") == "true";
 		}
 	}
 

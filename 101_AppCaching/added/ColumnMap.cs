@@ -59,6 +59,13 @@ namespace App.Caching
 			return index < 0 ? -1 : q(index);
 		}
 
+		/// <summary>The named column's name as the view holds it; null when it has no such column.</summary>
+		public string Name(string name)
+		{
+			int index = IndexOf(name);
+			return index < 0 ? null : T(index);
+		}
+
 		private int IndexOf(string name)
 		{
 			for (int i = 0; i < columns.Length; i++)

@@ -146,7 +146,7 @@ namespace App.Caching
 		private static string FieldPath(ColumnMap columns, string name, IRequestMessage request)
 		{
 			string repeat = request.BF("RepeatElement") + "/", sub = request.BF("SubRepeatElement");
-			string path = StringHelper.hv(columns.IF(name, "other:xPath"), Enumerable.Range(0, columns.A()).Select(columns.T).First(n => StringHelper.hs(n, name)));
+			string path = StringHelper.hv(columns.IF(name, "other:xPath"), columns.Name(name));
 			path = path.StartsWith("/") ? path : repeat + path;
 			if (!path.StartsWith(repeat) || (!StringHelper.yu(sub) && path.StartsWith(sub + "/")) || StringHelper.hN(columns.IF(name, "other:isarray"), false)
 				|| path.IndexOfAny(new[] { '@', '[', '(' }) >= 0)
