@@ -14,6 +14,7 @@ namespace reo220X {
 		private bool gmail;
 		private bool outlook;
 		private bool listed = true;
+		private bool missing;
 
 		public VzH(VMk info) : base(info) {
 		}
@@ -185,7 +186,9 @@ namespace reo220X {
 		/// <summary>imapMoveEmails: copies the message to destination and removes it from the mailbox.</summary>
 		public void Oe() {
 			Change(() => {
-				Select(false);
+				if (!Holds()) {
+					return;
+				}
 				string expunge = Expunge();
 				Command(Prefix + "COPY " + Id() + " " + Quote(info.qv("destination")), null);
 				Command(Prefix + "STORE " + Id() + " +FLAGS.SILENT (\\Deleted)", null);
@@ -196,7 +199,9 @@ namespace reo220X {
 		/// <summary>imapDelete: removes the message.</summary>
 		public void Oy() {
 			Change(() => {
-				Select(false);
+				if (!Holds()) {
+					return;
+				}
 				string expunge = Expunge();
 				Command(Prefix + "STORE " + Id() + " +FLAGS.SILENT (\\Deleted)", null);
 				Command(expunge, null);
@@ -243,18 +248,37 @@ namespace reo220X {
 
 		private void Store(string item, string values) {
 			Change(() => {
-				Select(false);
+				if (!Holds()) {
+					return;
+				}
 				Command(Prefix + "STORE " + Id() + " " + item + ".SILENT (" + values + ")", null);
 			});
 		}
 
 		/// <summary>
-		/// A change: its row says it succeeded.
+		/// A change: its row says it succeeded; a change of a message the mailbox does not hold writes no row.
 		/// </summary>
 		private void Change(Action work) {
+			missing = false;
 			Run(work);
-			info.jY("success", "true");
-			info.qX();
+			if (!missing) {
+				info.jY("success", "true");
+				info.qX();
+			}
+		}
+
+		/// <summary>
+		/// Selects the mailbox and tells whether it holds the message (id): a number up to its count, a UID the server
+		/// names when asked for it.
+		/// </summary>
+		private bool Holds() {
+			int count = Select(false);
+			int number;
+			missing = Uid || int.TryParse(Id(), out number) && number > count;
+			if (Uid) {
+				Command("UID FETCH " + Id() + " (UID)", (line, literals) => missing &= !Regex.IsMatch(line, "^\\* \\d+ FETCH"));
+			}
+			return !missing;
 		}
 
 		private string Id() {

@@ -226,16 +226,18 @@ namespace bz220n
 
 		/// <summary>
 		/// The URL of names whose {parameters} the values all fill (the one with most of them), filled (encoded); an
-		/// error naming a parameter no value fills when none is.
+		/// error naming a parameter no value fills when none is. The values that fill it are added to used, where given.
 		/// </summary>
-		public static string j(afe<po> values, string[] urls, bool encode) {
+		public static string j(afe<po> values, string[] urls, bool encode, List<po> used = null) {
 			string best = null;
 			int bestCount = -1;
 			string missing = null;
+			List<po> bestUsed = null;
 			foreach (string url in urls) {
 				string filled = url;
 				int count = 0;
 				int open;
+				List<po> taken = new List<po>();
 				while ((open = filled.IndexOf('{')) >= 0) {
 					int close = filled.IndexOf('}', open);
 					string name = filled.Substring(open + 1, close - open - 1);
@@ -245,17 +247,20 @@ namespace bz220n
 						filled = null;
 						break;
 					}
+					taken.Add(value);
 					filled = filled.Substring(0, open) + (encode ? Uri.EscapeDataString(value.O ?? "") : value.O) + filled.Substring(close + 1);
 					count++;
 				}
 				if (filled != null && count > bestCount) {
 					best = filled;
 					bestCount = count;
+					bestUsed = taken;
 				}
 			}
 			if (best == null) {
 				throw CXN.i("500", "Column {0} is required", new object[] { pq.Lx(missing) });
 			}
+			used?.AddRange(bestUsed);
 			return best;
 		}
 

@@ -93,7 +93,7 @@ namespace bz220n
 			{
 				throw CXN.i("500", "This table does not support {0} statement", new object[]{"UPDATE"});
 			}
-			RequireKeyOnly ("UPDATE");
+			RequireKeyOnly ("UPDATE", urlNames);
 			string result = eN.j (urlParams, urlNames, true);
 			return result;
 		}
@@ -141,15 +141,18 @@ namespace bz220n
 
 		/// <summary>
 		/// An UPDATE or DELETE addresses one record by its keys: a WHERE with anything but AND-joined equalities on key or
-		/// path columns that agree (which would not be checked on the record) is refused.
+		/// path columns that agree (which would not be checked on the record) is refused, as is an equality that fills no
+		/// part of the address unless it repeats a value that does (a key and the path input of one record under two names).
 		/// </summary>
-		private void RequireKeyOnly(string kind)
+		private void RequireKeyOnly(string kind, string[] urlNames)
 		{
 			EvdeFen.Sql.SqlConditionNode rest = EvdeFen.Sql.RowFilter.Without (statement.GetCriteria (), crit => {
 				EvdeFen.Sql.ColumnInfo col = crit.GetLeft () is EvdeFen.Sql.SqlColumn ? columnResolver.q (((EvdeFen.Sql.SqlColumn)crit.GetLeft ()).GetColumnName ()) : null;
 				return col != null && crit.GetOperator () == EvdeFen.Sql.ComparisonType.EQUAL && (col.GetIsKey () || pq.NA (col.GetExtraInfo ("OTHER:PATHPARAMETER"), false));
 			});
-			if (rest != null || urlParams.AF () == 0 || System.Linq.Enumerable.Any (urlParams, a => System.Linq.Enumerable.Any (urlParams, b => pq.Np (a.E, b.E) && a.O != b.O))) {
+			List<po> used = new List<po> ();
+			if (rest != null || urlParams.AF () == 0 || System.Linq.Enumerable.Any (urlParams, a => System.Linq.Enumerable.Any (urlParams, b => pq.Np (a.E, b.E) && a.O != b.O))
+			    || eN.j (urlParams, urlNames, false, used) != null && System.Linq.Enumerable.Any (urlParams, a => !used.Exists (b => b.O == a.O))) {
 				throw CXN.i ("500", "{0} takes only equalities on the key columns (joined by AND) in its WHERE.", new object[]{ kind });
 			}
 		}
@@ -182,7 +185,7 @@ namespace bz220n
 			}
 			if (t==EvdeFen.Sql.StatementType.DELETE) {
 				// DELETE reads the first URL parameter, which RequireKeyOnly leaves to be a key.
-				RequireKeyOnly ("DELETE");
+				RequireKeyOnly ("DELETE", urlNames);
 				deleteId = ((po)urlParams.Cg (0)).O;
 			}
 			string thisPath = eN.Rc(urlParams, urlNames);

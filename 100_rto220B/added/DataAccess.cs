@@ -78,15 +78,15 @@ namespace rto220B {
 			List<dSB> rows = new List<dSB>();
 			ColumnInfo key = Array.Find(Scripts.Columns(table, false), c => c.GetIsKey());
 			List<string> keys = null;
-			string column = null;
 			SqlConditionNode where = query.GetStatement().GetCriteria();
 			if(type == StatementType.DELETE && where != null) {
 				// The rows a WHERE on another user's list names (Following_Screen_Name) are not the account's to delete.
 				RowFilter.Matches(where, name => Array.Exists(Scripts.Columns(table, true), c => GO.vs(c.GetColumnName(), name) && GO.vx(c.GetExtraInfo("other:reflectvalue"), false) && !GO.lk(c.GetReference()))
 					? throw new TB("500", "A DELETE changes only the authenticated account's own rows; the column [" + name + "] names another user's.") : (object)null);
 			}
-			if(type == StatementType.DELETE && where != null && key != null && (!Equalities(where, keys = new List<string>(), ref column) || !GO.vs(column, key.GetColumnName()))) {
-				keys.Clear();
+			if(type == StatementType.DELETE && where != null && key != null) {
+				// The keys are those of the rows the WHERE reads, so a key the account does not hold is not run nor counted.
+				keys = new List<string>();
 				SqlParser read = SqlParser.Parse("SELECT * FROM " + table);
 				read.GetSelect().SetCriteria(where);
 				IResultSet found = ExecuteQuery(new DataStatement(connection, new SQLQuery(read, 0)), null, behavior);

@@ -151,6 +151,19 @@ namespace BackEnd.Tests.Provider067 {
 			}
 		}
 
+		[Fact]
+		public void AWriteOnAMessageTheMailboxDoesNotHoldChangesNothingAndCountsNoRow() {
+			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
+				Assert.Equal(0, server.Open("").ExecuteQuery("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 99", null, 0).GetRowsAffected());
+				Assert.Equal(0, server.Open("").ExecuteQuery("DELETE FROM INBOX WHERE Id = 99", null, 0).GetRowsAffected());
+				server.UidMode = "true";
+				Assert.Equal(0, server.Open("").ExecuteQuery("DELETE FROM INBOX WHERE Id = 199", null, 0).GetRowsAffected());
+				Assert.DoesNotContain(server.Commands, c => c.Contains("STORE") || c.Contains("EXPUNGE"));
+				Assert.Equal(1, server.Open("").ExecuteQuery("DELETE FROM INBOX WHERE Id = 101", null, 0).GetRowsAffected());
+				Assert.Contains("UID STORE 101 +FLAGS.SILENT (\\Deleted)", server.Commands);
+			}
+		}
+
 		private static List<string> Read(IResultSet rows) {
 			List<string> read = new List<string>();
 			while (rows.Next()) {
@@ -213,7 +226,7 @@ namespace BackEnd.Tests.Provider067 {
 
 		/// <summary>
 		/// An IMAP server on a free localhost port with one mailbox (INBOX, and Archive listed) holding the messages given
-		/// (UIDs from 101); it refuses a message number beyond them and 8-bit search text as IMAP servers do.
+		/// (UIDs from 101, a UID FETCH naming only those it holds); it refuses a message number beyond them and 8-bit search text as IMAP servers do.
 		/// </summary>
 		private sealed class ImapListener : IDisposable {
 			private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -222,6 +235,7 @@ namespace BackEnd.Tests.Provider067 {
 			public string[] More = new string[0];
 			public bool Pop;
 			public bool UidPlus = true;
+			public string UidMode = "";
 
 			public ImapListener(params string[] messages) {
 				this.messages = messages;
@@ -241,6 +255,7 @@ namespace BackEnd.Tests.Provider067 {
 				properties.Put("password", "p");
 				properties.Put("readonly", readOnly);
 				properties.Put("protocol", protocol);
+				properties.Put("uidmode", UidMode);
 				sU connection = new sU(tVp.m);
 				connection.y(properties);
 				connection.Open();
@@ -297,6 +312,11 @@ namespace BackEnd.Tests.Provider067 {
 										}
 									}
 									send("* SEARCH " + string.Join(" ", found) + "\r\n");
+								} else if (command.StartsWith("UID FETCH")) {
+									int uid = int.Parse(command.Split(' ')[2]);
+									if (uid > 100 && uid <= 100 + messages.Length) {
+										send("* " + (uid - 100) + " FETCH (UID " + uid + ")\r\n");
+									}
 								} else if (command.StartsWith("FETCH")) {
 									if (Array.Exists(command.Split(' ')[1].Split(',', ':'), id => int.Parse(id) < 1 || int.Parse(id) > messages.Length)) {
 										send(tag + " BAD Invalid messageset\r\n");

@@ -226,6 +226,22 @@ namespace BackEnd.Tests.Provider080
         }
 
         [Fact]
+        public void AKeyAndThePathInputOfOneRecordWithTwoValuesAreRefusedBeforeAnyChange()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products, new Dictionary<string, string> { ["33"] = "{'class_id':33,'class_name':'Retail','class_type':'CUSTOMER'}" })))
+            {
+                Gf connection = Connect(server);
+
+                Assert.ThrowsAny<mo>(() => Execute(connection, "UPDATE TaxClass SET ClassName = 'Lux' WHERE ClassId = 33 AND taxClassId = '34'"));
+                Assert.ThrowsAny<mo>(() => Execute(connection, "DELETE FROM ProductMedia WHERE sku = 'MB-01' AND entryId = '13' AND Id = 11"));
+                Assert.DoesNotContain(server.Requests, request => request.Method == "DELETE" || request.Method == "PUT");
+
+                Assert.Equal(1, Execute(connection, "DELETE FROM ProductMedia WHERE sku = 'MB-01' AND entryId = '13' AND Id = 13").GetRowsAffected());
+                Assert.StartsWith("/rest/default/V1/products/MB-01/media/13?", server.Requests.Single(request => request.Method == "DELETE").PathAndQuery);
+            }
+        }
+
+        [Fact]
         public void AMissingProductIsReportedWithTheStoresMessage()
         {
             using (LocalHttpServer server = new LocalHttpServer(MagentoService.Store(Products)))

@@ -11,13 +11,13 @@ namespace BackEnd.Tests.Provider080
     /// Answers the provider's requests as a Magento 2 store would, from the test's products: the admin token, the
     /// store's API description (one table, Products), the product attributes, the product search (the page that
     /// searchCriteria[currentPage] and [pageSize] name, a first filter on name, eq or neq, applied) and the requests on
-    /// one product by its SKU; the tax classes (TaxClass) alike, by search or by id; the sales rules (SalesRule), kept as the
+    /// one product by its SKU (a product's media entry deleted); the tax classes (TaxClass) alike, by search or by id; the sales rules (SalesRule), kept as the
     /// store keeps them (see Rules).
     /// </summary>
     internal static class MagentoService
     {
         public const string Schema = @"{'swagger':'2.0','info':{'version':'2.4','title':'Magento Community'},'basePath':'/rest/default','schemes':['http'],
- 'tags':[{'name':'catalogProductRepositoryV1'},{'name':'taxTaxClassRepositoryV1'},{'name':'salesRuleRuleRepositoryV1'}],
+ 'tags':[{'name':'catalogProductRepositoryV1'},{'name':'catalogProductAttributeMediaGalleryManagementV1'},{'name':'taxTaxClassRepositoryV1'},{'name':'salesRuleRuleRepositoryV1'}],
  'paths':{
   '/V1/products':{
    'get':{'tags':['catalogProductRepositoryV1'],'parameters':[{'name':'searchCriteria[pageSize]','in':'query','type':'integer'}],
@@ -37,6 +37,15 @@ namespace BackEnd.Tests.Provider080
     'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/tax-data-tax-class-search-results-interface'}}}}},
   '/V1/taxClasses/{taxClassId}':{'get':{'tags':['taxTaxClassRepositoryV1'],'parameters':[{'name':'taxClassId','in':'path','type':'integer','required':true}],
     'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/tax-data-tax-class-interface'}}}}},
+  '/V1/taxClasses/{classId}':{'put':{'tags':['taxTaxClassRepositoryV1'],'parameters':[{'name':'classId','in':'path','type':'string','required':true},{'name':'$body','in':'body','required':true,
+     'schema':{'required':['taxClass'],'type':'object','properties':{'taxClass':{'$ref':'#/definitions/tax-data-tax-class-interface'}}}}],'responses':{'200':{'description':'200 Success.','schema':{'type':'string'}}}}},
+  '/V1/products/{sku}/media':{'get':{'tags':['catalogProductAttributeMediaGalleryManagementV1'],'parameters':[{'name':'sku','in':'path','type':'string','required':true}],
+    'responses':{'200':{'description':'200 Success.','schema':{'type':'array','items':{'$ref':'#/definitions/catalog-data-product-attribute-media-gallery-entry-interface'}}}}}},
+  '/V1/products/{sku}/media/{entryId}':{
+   'get':{'tags':['catalogProductAttributeMediaGalleryManagementV1'],'parameters':[{'name':'sku','in':'path','type':'string','required':true},{'name':'entryId','in':'path','type':'integer','required':true}],
+    'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/catalog-data-product-attribute-media-gallery-entry-interface'}}}},
+   'delete':{'tags':['catalogProductAttributeMediaGalleryManagementV1'],'parameters':[{'name':'sku','in':'path','type':'string','required':true},{'name':'entryId','in':'path','type':'integer','required':true}],
+    'responses':{'200':{'description':'200 Success.','schema':{'type':'boolean'}}}}},
   '/V1/salesRules':{'post':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'$body','in':'body','required':true,'schema':{'required':['rule'],'type':'object',
      'properties':{'rule':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}}],'responses':{'200':{'description':'200 Success.','schema':{'$ref':'#/definitions/sales-rule-data-rule-interface'}}}}},
   '/V1/salesRules/search':{'get':{'tags':['salesRuleRuleRepositoryV1'],'parameters':[{'name':'searchCriteria[pageSize]','in':'query','type':'integer'}],
@@ -56,6 +65,7 @@ namespace BackEnd.Tests.Provider080
    'from_date':{'type':'string'},'uses_per_customer':{'type':'integer'},'is_active':{'type':'boolean'},'discount_amount':{'type':'number'}}},
   'tax-data-tax-class-search-results-interface':{'type':'object','properties':{'items':{'type':'array','items':{'$ref':'#/definitions/tax-data-tax-class-interface'}},
    'search_criteria':{'$ref':'#/definitions/framework-search-criteria-interface'},'total_count':{'type':'integer'}}},
+  'catalog-data-product-attribute-media-gallery-entry-interface':{'type':'object','properties':{'id':{'type':'integer'},'label':{'type':'string'},'file':{'type':'string'}}},
   'tax-data-tax-class-interface':{'type':'object','properties':{'class_id':{'type':'integer'},'class_name':{'type':'string'},'class_type':{'type':'string'}}},
   'catalog-data-product-search-results-interface':{'type':'object','properties':{'items':{'type':'array','items':{'$ref':'#/definitions/catalog-data-product-interface'}},
    'search_criteria':{'$ref':'#/definitions/framework-search-criteria-interface'},'total_count':{'type':'integer'}}},
@@ -105,6 +115,8 @@ namespace BackEnd.Tests.Provider080
                 if (path == "/rest/default/V1/products" && request.Method == "POST")
                     return Json(Product(9, "NEW-1", "New", "1.5", "7"));
                 string sku = path.StartsWith("/rest/default/V1/products/") ? path.Substring("/rest/default/V1/products/".Length) : null;
+                if (sku != null && request.Method == "DELETE" && sku.Contains("/media/"))
+                    return Json("true");
                 if (sku != null && !products.ContainsKey(sku))
                     return Json("{'message':'The product that was requested does not exist. Verify the product and try again.'}", 404);
                 if (sku != null && request.Method == "DELETE")

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using BackEnd.Tests.Providers;
 using EvdeFen.Sql;
@@ -142,14 +143,15 @@ namespace BackEnd.Tests.Provider100
         {
             Answer("POST " + Api + "statuses/update.json", "{\"id\":55,\"id_str\":\"55\",\"full_text\":\"Hello, world!\"}");
             Answer("POST " + Api + "statuses/destroy/55.json", "{\"id\":55,\"id_str\":\"55\"}");
+            Answer("GET " + Api + "statuses/show/55.json?trim_user=false&include_entities=false&tweet_mode=extended", Tweet(55, "Hello, world!", "Fri Jun 05 10:00:00 +0000 2020", 0));
 
             Assert.Equal(1, Execute(Credentials + "t3", "INSERT INTO Tweets (Text) VALUES ('Hello, world!')").GetRowsAffected());
             Assert.Equal(1, Execute(Credentials + "t3", "DELETE FROM Tweets WHERE ID = '55'").GetRowsAffected());
 
-            Assert.Equal(new[] { "POST " + Api + "statuses/update.json", "POST " + Api + "statuses/destroy/55.json" }, Requests());
+            Assert.Equal(new[] { "POST " + Api + "statuses/update.json", "GET " + Api + "statuses/show/55.json?trim_user=false&include_entities=false&tweet_mode=extended", "POST " + Api + "statuses/destroy/55.json" }, Requests());
             Assert.Equal("status=Hello%2C%20world%21", server.Requests[0].Body);
             Assert.Equal("application/x-www-form-urlencoded", server.Requests[0].ContentType);
-            Assert.Equal("id=55", server.Requests[1].Body);
+            Assert.Equal("id=55", server.Requests[2].Body);
         }
 
         [Fact]
@@ -306,9 +308,9 @@ namespace BackEnd.Tests.Provider100
         public void ADeleteRemovesOnlyTheTweetsItsWholeWhereNames()
         {
             AnswerHomeTimeline();
-            Answer("GET " + Api + "statuses/show/7703.json?trim_user=false&include_entities=false&tweet_mode=extended", Tweet(7703, "three", "Fri Jun 05 10:00:00 +0000 2020", 2));
             foreach (int id in new[] { 7703, 7706, 7707 })
             {
+                Answer("GET " + Api + "statuses/show/" + id + ".json?trim_user=false&include_entities=false&tweet_mode=extended", Tweet(id, "three", "Fri Jun 05 10:00:00 +0000 2020", 2));
                 Answer("POST " + Api + "statuses/destroy/" + id + ".json", Tweet(id, "gone", "Fri Jun 05 10:00:00 +0000 2020", 0));
             }
             const string Credential = Credentials + "t9";
@@ -319,6 +321,20 @@ namespace BackEnd.Tests.Provider100
 
             Assert.Equal(new[] { "POST " + Api + "statuses/destroy/7706.json", "POST " + Api + "statuses/destroy/7707.json", "POST " + Api + "statuses/destroy/7703.json" },
                 Requests().FindAll(r => r.StartsWith("POST")));
+        }
+
+        [Fact]
+        public void AFollowingDeleteUnfollowsAndCountsOnlyTheUsersTheAccountFollows()
+        {
+            Answer("GET " + Api + "friends/ids.json?count=5000&cursor=-1", "{\"ids\":[9001,9002],\"next_cursor\":0}");
+            Answer("GET " + Api + "users/lookup.json?user_id=9001,9002", "[{\"id\":9001,\"id_str\":\"9001\",\"screen_name\":\"mkeel\"},{\"id\":9002,\"id_str\":\"9002\",\"screen_name\":\"quayside_ops\"}]");
+            Answer("POST " + Api + "friendships/destroy.json", "{\"id\":9001,\"screen_name\":\"mkeel\"}");
+            const string Credential = Credentials + "t15";
+
+            Assert.Equal(0, Execute(Credential, "DELETE FROM Following WHERE ID = '9005'").GetRowsAffected());
+            Assert.Equal(1, Execute(Credential, "DELETE FROM Following WHERE ID = '9005' OR ID = '9001'").GetRowsAffected());
+
+            Assert.Equal("user_id=9001", server.Requests.FindAll(r => r.Method == "POST").Single().Body);
         }
 
         [Fact]
