@@ -226,7 +226,8 @@ namespace BackEnd.Tests.Provider067 {
 
 		/// <summary>
 		/// An IMAP server on a free localhost port with one mailbox (INBOX, and Archive listed) holding the messages given
-		/// (UIDs from 101, a UID FETCH naming only those it holds); it refuses a message number beyond them and 8-bit search text as IMAP servers do.
+		/// (UIDs from 101, a UID FETCH naming only those it holds); it refuses a message number beyond them and 8-bit
+		/// search text as IMAP servers do.
 		/// </summary>
 		private sealed class ImapListener : IDisposable {
 			private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);

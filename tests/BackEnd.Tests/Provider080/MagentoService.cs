@@ -11,8 +11,8 @@ namespace BackEnd.Tests.Provider080
     /// Answers the provider's requests as a Magento 2 store would, from the test's products: the admin token, the
     /// store's API description (one table, Products), the product attributes, the product search (the page that
     /// searchCriteria[currentPage] and [pageSize] name, a first filter on name, eq or neq, applied) and the requests on
-    /// one product by its SKU (a product's media entry deleted); the tax classes (TaxClass) alike, by search or by id; the sales rules (SalesRule), kept as the
-    /// store keeps them (see Rules).
+    /// one product by its SKU (a product's media entry deleted); the tax classes (TaxClass) alike, by search or by id;
+    /// the sales rules (SalesRule), kept as the store keeps them (see Rules).
     /// </summary>
     internal static class MagentoService
     {
