@@ -48,7 +48,7 @@ namespace Syrilix.Exchange
 		{
 			get
 			{
-				return _service.Url;
+				return _service.Url.ToString();
 			}
 		}
 
