@@ -13,7 +13,7 @@ namespace Syrilix.Exchange
   internal abstract class ExchangePropertyDefinition : IExchangePropertyDefinition
   {
     /// <summary>
-    /// Keyed by item reference; holds the first value set for each item until its next save.
+    /// Keyed by item reference; holds the latest value set for each item until its next save.
     /// </summary>
     private readonly IDictionary<ExchangeItem, object> _dirtyItems = new Dictionary<ExchangeItem, object>();
 
@@ -32,9 +32,12 @@ namespace Syrilix.Exchange
       SetValueInternal(item, value);
 
       if (IsDirty(item))
+      {
+        _dirtyItems[item] = value;
         return;
+      }
 
-      // Only the first set per item is stored and subscribed, so the handler runs once per save
+      // Only the first set per item subscribes, so the handler runs once per save
       // however many times the value changes.
       _dirtyItems.Add(item, value);
 
