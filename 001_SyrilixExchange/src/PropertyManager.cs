@@ -127,7 +127,7 @@ namespace Syrilix.Exchange
     private IEnumerable<ExchangePropertyDefinition> CreateReflectionProperties(IEnumerable<IProperty> properties)
     {
       var definitions = new List<ExchangePropertyDefinition>();
-      var factory = new SubstitutionPropertyFactory(_version);
+      var factory = new SubstitutionPropertyFactory(_version, typeof(T));
 
       foreach (var property in properties)
       {

@@ -30,11 +30,11 @@ namespace Syrilix.Exchange
             return item.GetValue(_substitutedProperty);
         }
 
-        public bool IsSubstituteFor(IProperty property)
+        public bool IsSubstituteFor(IProperty property, Type itemType)
         {
             // Names match ignoring case. Every field to load must exist in the configured server
             // version, so a newer server field is never requested from an older server.
-            return GetItemType().IsAssignableFrom(GetItemType()) && Name.Equals(property.Name, StringComparison.InvariantCultureIgnoreCase) && PropertiesToLoad.All(x => x.Version <= _version);
+            return GetItemType().IsAssignableFrom(itemType) && Name.Equals(property.Name, StringComparison.InvariantCultureIgnoreCase) && PropertiesToLoad.All(x => x.Version <= _version);
         }
 
         protected virtual Type GetItemType()

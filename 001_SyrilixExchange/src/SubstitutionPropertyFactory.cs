@@ -9,9 +9,11 @@ namespace Syrilix.Exchange
     internal class SubstitutionPropertyFactory
     {
         private readonly List<SubstitutionProperty> _substitutionProperties = new List<SubstitutionProperty>();
+        private readonly System.Type _itemType;
 
-        public SubstitutionPropertyFactory(ExchangeVersion version)
+        public SubstitutionPropertyFactory(ExchangeVersion version, System.Type itemType)
         {
+            _itemType = itemType;
             _substitutionProperties.Add(new IsRecurringProperty(version));
             _substitutionProperties.Add(new IsAllDayEventProperty(version));
             _substitutionProperties.Add(new DurationProperty(version));
@@ -20,13 +22,13 @@ namespace Syrilix.Exchange
 
         public bool HasSubstitute(IProperty property)
         {
-            return _substitutionProperties.Any(x => x.IsSubstituteFor(property));
+            return _substitutionProperties.Any(x => x.IsSubstituteFor(property, _itemType));
         }
 
         public ExchangePropertyDefinition GetSubstitute(IProperty property)
         {
             // This throws if nothing matches. Call HasSubstitute first.
-            return _substitutionProperties.First(x => x.IsSubstituteFor(property)).CreateInstance(property);
+            return _substitutionProperties.First(x => x.IsSubstituteFor(property, _itemType)).CreateInstance(property);
         }
     }
 }
