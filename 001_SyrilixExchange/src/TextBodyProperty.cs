@@ -35,9 +35,9 @@ namespace Syrilix.Exchange
 
         protected override void SetValueInternal(ExchangeItem item, object value)
         {
-            // If Body.Text was already changed in this session, that change wins and this value is
-            // dropped.
-            if (item.IsPropertyDirty("Body.Text"))
+            // If Body.Text was already changed in this session other than through this property, that
+            // change wins and this value is dropped.
+            if (item.IsPropertyDirty("Body.Text") && !item.IsPropertyDirty(Name))
             {
                 return;
             }
