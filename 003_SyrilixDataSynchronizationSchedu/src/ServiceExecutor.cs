@@ -115,7 +115,7 @@ namespace Syrilix.Data.Synchronization.Scheduler
                 catch (Exception exception)
                 {
                     Logger.LogException(new ApplicationException(string.Format(SYNCHRONIZATION_ABORTED_MESSAGE, exception.Message), exception));
-                    if (exception.IsMarkedToEscalate())
+                    if (exception.IsMarkedToEscalate() || _stopSynchronizationEvent.WaitOne(INTERVAL))
                     {
                         break;
                     }
