@@ -394,10 +394,11 @@ namespace Syrilix.Data.Sdr.Extensions
             value = record[sourceNode];
             record = value as Record;
             // Stops at the first value that is not a record and returns it even if path segments
-            // remain; otherwise descends with the first segment removed.
-            return record == null
+            // remain, or when no segments remain; otherwise descends with the first segment removed.
+            var remainingPath = pathUtility.RemoveFirstSegment(sourcePath);
+            return record == null || !pathUtility.GetPathSegments(remainingPath).Any()
                 ? true
-                : record.TrySelectValue(pathUtility.RemoveFirstSegment(sourcePath), out value);
+                : record.TrySelectValue(remainingPath, out value);
         }
 
         /// <summary>
