@@ -55,17 +55,25 @@ namespace Syrilix.Data.ProviderBase
 
         protected sealed override int Fill(DataSet dataSet, int startRecord, int maxRecords, string srcTable, IDbCommand command, CommandBehavior behavior)
         {
+            var table = GetFillTable(dataSet, srcTable);
             try
             {
                 // The record limit is tightened here before the base Fill sees it.
-                maxRecords = BeforeFillInternal(dataSet.Tables[0], maxRecords, command);
+                maxRecords = BeforeFillInternal(table, maxRecords, command);
                 return base.Fill(dataSet, startRecord, maxRecords, srcTable, command, behavior);
             }
             finally
             {
                 // Always unhooks the row listener and resets progress, even when Fill throws.
-                AfterFillInternal(dataSet.Tables[0]);
+                AfterFillInternal(table);
             }
+        }
+
+        private DataTable GetFillTable(DataSet dataSet, string srcTable)
+        {
+            var mapping = DataTableMappingCollection.GetTableMappingBySchemaAction(TableMappings, srcTable, srcTable, MissingMappingAction.Passthrough);
+            var name = mapping.DataSetTable;
+            return dataSet.Tables.Contains(name) ? dataSet.Tables[name] : dataSet.Tables.Add(name);
         }
 
         private int BeforeFillInternal(DataTable table, int recordLimit, IDbCommand command)
@@ -219,13 +227,14 @@ namespace Syrilix.Data.ProviderBase
             }
             catch (Exception ex)
             {
-                // With ContinueUpdateOnError off, the failure stops the update; otherwise clearing
-                // the command skips the row.
+                // With ContinueUpdateOnError off, the failure stops the update; otherwise the row
+                // is skipped.
                 if (!this.ContinueUpdateOnError)
                 {
                     throw;
                 }
                 value.Command = null;
+                value.Status = UpdateStatus.SkipCurrentRow;
                 HandleRowError(value.Row, ex);
             }
         }
