@@ -60,6 +60,23 @@ namespace Syrilix.Data.ProviderBase
         protected override void SetRowUpdatingHandler(DbDataAdapter adapter)
         {
             ErrorHandling.CheckForNull(nameof(adapter), adapter);
+            if (adapter == DataAdapter)
+            {
+                // The adapter is being released from this builder: take back the commands created here.
+                if (_createdResources.Contains(adapter.InsertCommand))
+                {
+                    adapter.InsertCommand = null;
+                }
+                if (_createdResources.Contains(adapter.UpdateCommand))
+                {
+                    adapter.UpdateCommand = null;
+                }
+                if (_createdResources.Contains(adapter.DeleteCommand))
+                {
+                    adapter.DeleteCommand = null;
+                }
+                return;
+            }
             var ourAdapter = adapter as BaseDataAdapter;
             if (ourAdapter == null)
             {
