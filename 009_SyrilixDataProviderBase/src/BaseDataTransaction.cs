@@ -10,7 +10,7 @@ namespace Syrilix.Data.ProviderBase
 	{
 		public override IsolationLevel IsolationLevel => IsolationLevel.ReadCommitted;
 
-		protected override DbConnection DbConnection => Connection;
+		protected override DbConnection DbConnection => null;
 
 		public override void Commit()
 		{
