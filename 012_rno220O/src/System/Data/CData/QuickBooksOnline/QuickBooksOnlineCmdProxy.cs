@@ -203,7 +203,7 @@ namespace System.Data.CData.QuickBooksOnline
                     }
 
                     // Send the last batch that has less than 10 batch item requests.
-                    if (batchNumberWithinBatch > 1 && batchNumberWithinBatch < 10)
+                    if (batchNumberWithinBatch > 1 && batchNumberWithinBatch <= 10)
                     {
                         // This passes the last row's text, but with the end flag set only the
                         // closing tag is added.
@@ -219,18 +219,19 @@ namespace System.Data.CData.QuickBooksOnline
                         Results.Sort(new RowBatchIDComparer());
                     }
 
+                    // This is called only after every batch has been sent, so the placeholder rows
+                    // are numbered after all failures are known.
+                    FillPlaceHolderRows(request, insertedTableName, selectTableName);
+
                     if (failedBatches != null)
                     {
                         failedBatches = null;
                     }
-
-                    // This is called only after every batch has been sent, so the placeholder rows
-                    // are numbered after all failures are known.
-                    FillPlaceHolderRows(request, insertedTableName, selectTableName);
                 }
                 catch (Exception ex)
                 {
                     Console.Out.WriteLine(Utils.GetMessage(ex));
+                    throw;
                 }
             }
             else
