@@ -128,9 +128,8 @@ namespace rno220O {
                     response = u(request, "GET", requestUrl, queryParams, this.C.jW("qbedition"), "", I);
                 }
             } catch (System.Exception ex) {
-                // A failed query is rethrown only in batch mode, where the query is never sent;
-                // outside batch mode the error is swallowed and an empty response is parsed.
-                if (isBatch) {
+                // A failed query is rethrown as GR; in batch mode the query is never sent.
+                if (!isBatch) {
                     throw new GR(dK.KZ(ex));
                 }
             }
@@ -144,9 +143,9 @@ namespace rno220O {
                 // Id of each incoming record; with no match, C keeps the record from the previous
                 // node or the one passed in.
                 foreach (VVG node in extractor.C()) {
-                    uaV<ulW> enumerator = records.D();
+                    uaV<ulW> enumerator = records != null ? records.D() : null;
                     try {
-                        while (enumerator.MoveNext()) {
+                        while (enumerator != null && enumerator.MoveNext()) {
                             ulW candidate = enumerator.Current;
                             if (dK.Tl(node.R.J(0).s, candidate.jW("Id"))) {
                                 this.C = candidate;
@@ -307,13 +306,13 @@ namespace rno220O {
             string multipartContentType = "multipart/form-data; boundary=" + boundary;
             uam body = new uam();
             string metadata = "\r\n--{0}\r\nContent-Disposition: form-data; name=\"{1}\"\r\nContent-Type: application/xml; charset=UTF-8\r\nContent-Transfer-Encoding: 8bit\r\n\r\n<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?><Attachable xmlns=\"http://schema.intuit.com/finance/v3\"><FileName>"
-                + fileName + "</FileName><Size>" + content.Length + "</Size><ContentType>" + contentType
-                + "</ContentType><Category>" + category + "</Category><Lat>" + latitude + "</Lat><Long>" + longitude
-                + "</Long> <PlaceName>" + placeName + "</PlaceName><Note>" + note + "</Note><Tag>" + tag + "</Tag>";
+                + System.Security.SecurityElement.Escape(fileName) + "</FileName><Size>" + content.Length + "</Size><ContentType>" + System.Security.SecurityElement.Escape(contentType)
+                + "</ContentType><Category>" + System.Security.SecurityElement.Escape(category) + "</Category><Lat>" + System.Security.SecurityElement.Escape(latitude) + "</Lat><Long>" + System.Security.SecurityElement.Escape(longitude)
+                + "</Long> <PlaceName>" + System.Security.SecurityElement.Escape(placeName) + "</PlaceName><Note>" + System.Security.SecurityElement.Escape(note) + "</Note><Tag>" + System.Security.SecurityElement.Escape(tag) + "</Tag>";
             // AttachableRef is written only when both the entity value and the entity type are
             // present.
             if (!dK.jV(entityRefValue) && !dK.jV(entityRefType)) {
-                metadata = metadata + "<AttachableRef><EntityRef type=\"" + entityRefType + "\">" + entityRefValue + "</EntityRef></AttachableRef>";
+                metadata = metadata + "<AttachableRef><EntityRef type=\"" + System.Security.SecurityElement.Escape(entityRefType) + "\">" + System.Security.SecurityElement.Escape(entityRefValue) + "</EntityRef></AttachableRef>";
             }
             metadata += "</Attachable>";
             string metadataPart = dK.gD(metadata, new string[] { boundary, "file_metadata_0" });
