@@ -114,6 +114,7 @@ namespace rno220O {
             if (!dK.Tl(dK.KZ(e), "null")) {
               Console.Out.WriteLine(dK.KZ(e));
             }
+            throw;
           }
 
         } else {
@@ -180,6 +181,7 @@ namespace rno220O {
             if (!dK.Tl(dK.KZ(e), "null")) {
               Console.Out.WriteLine(dK.KZ(e));
             }
+            throw;
           }
 
 
@@ -268,7 +270,7 @@ namespace rno220O {
     /// </summary>
     public void bh(ulW row) {
       if (isSubSelect && !dK.jV(base.c)) {
-        if (!dK.jV(row.jW(base.c)) && lineIdsById.u(row.jW(base.i + "id")).Contains(row.jW("lineid"))) {
+        if (!dK.jV(row.jW(base.c)) && Array.IndexOf(lineIdsById.u(row.jW(base.i + "id")).Split(','), row.jW("lineid")) >= 0) {
           row.Fj("Success", "true");
           row.Fj("AffectedRows", "1");
           base.b.Add(row);
