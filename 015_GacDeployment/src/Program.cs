@@ -37,8 +37,9 @@ namespace GacDeployment
             }
             catch (Exception e)
             {
-                // Only the message is written, with no newline, and the exit code stays unchanged.
+                // Only the message is written, with no newline, and the exit code is set to signal failure.
                 Console.Write(e.Message);
+                Environment.ExitCode = 1;
             }
         }
 
@@ -66,7 +67,7 @@ namespace GacDeployment
             
             if (dlls.Count() != 1)
             {
-                Console.WriteLine("No or more than one occurence of Assembly {0} was found.", assemblyName);
+                throw new InvalidOperationException(String.Format("No or more than one occurence of Assembly {0} was found.", assemblyName));
             }
 
             // GacRemove takes a file path, so the cached file is copied into the working folder
