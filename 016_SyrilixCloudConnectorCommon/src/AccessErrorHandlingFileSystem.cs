@@ -97,6 +97,10 @@ namespace Syrilix.CloudConnector.Common
 			{
 				return false;
 			}
+			catch (IOException)
+			{
+				return false;
+			}
 		}
 	}
 }
