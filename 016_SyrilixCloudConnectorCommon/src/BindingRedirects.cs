@@ -41,6 +41,7 @@ namespace Syrilix.CloudConnector.Common
                                                    .Element("configuration")
                                                    ?.Element("runtime")
                                                    ?.Descendants(ASSEMBLY_BINDING_NAMESPACE + "dependentAssembly")
+                                                   .Where(x => x.Element(ASSEMBLY_BINDING_NAMESPACE + "bindingRedirect") != null)
                                                    .Select(CreateBinding) ?? Array.Empty<AssemblyBinding>());
         }
 
