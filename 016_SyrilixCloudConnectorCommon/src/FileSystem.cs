@@ -54,7 +54,7 @@ namespace Syrilix.CloudConnector.Common
 		private void EnsureParentPath(string path)
 		{
 			string directoryName = Path.GetDirectoryName(path);
-			if (!this.Exists(directoryName))
+			if (!string.IsNullOrEmpty(directoryName) && !this.Exists(directoryName))
 			{
 				Directory.CreateDirectory(directoryName);
 			}
