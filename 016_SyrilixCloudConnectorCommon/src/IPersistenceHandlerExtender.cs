@@ -7,18 +7,16 @@ namespace Syrilix.CloudConnector.Common
     public static class IPersistenceHandlerExtender
     {
         /// <summary>
-        /// Only an UnauthorizedAccessException from the second load is caught and yields a new T.
-        /// The first Load call is outside the try and its result is discarded.
+        /// Only an UnauthorizedAccessException from the load is caught and yields the default value.
+        /// The Load call is inside the try and its result is returned.
         /// </summary>
         public static T LoadSafely<T>(this IPersistenceHandler persistenceHandler, T defaultValue) where T : new()
         {
-            persistenceHandler.Load(defaultValue);
-
-            var loadedValue = new T();
+            var loadedValue = defaultValue;
 
             try
             {
-                loadedValue = persistenceHandler.Load(new T());
+                loadedValue = persistenceHandler.Load(defaultValue);
             }
             catch (UnauthorizedAccessException ex)
             {
