@@ -38,9 +38,9 @@ namespace Syrilix.CloudConnector.Common
 				return;
 			}
 
-			// Not a background thread and the loop never ends, so this thread keeps the process
-			// alive.
+			// A background thread, so the endless loop does not keep the process alive.
 			this._watcherThread = new Thread(WatchMemory);
+			this._watcherThread.IsBackground = true;
 			this._watcherThread.Start();
 		}
 
