@@ -58,6 +58,11 @@ namespace Syrilix.CloudConnector.Common
 			bool deleted = false;
 			foreach (IFileSystem fileSystem in _fileSystems)
 			{
+				if (!fileSystem.Exists(path))
+				{
+					continue;
+				}
+
 				try
 				{
 					// Deletes from every file system that supports it, not only the first.
