@@ -109,9 +109,34 @@ namespace Syrilix.Common.Appointments
                 return;
             }
 
-            // Without an interval word every comma-separated entry must be a weekday name;
-            // Enum.Parse throws otherwise, and AddDay rejects duplicates.
+            // Without an interval word each comma-separated entry must be a weekday name, except
+            // a single day kind written alone; Enum.Parse throws otherwise, and AddDay rejects duplicates.
             var days = valueAsString.Split(',');
+            if (days.Length == 1)
+            {
+                var kindText = days[0].Trim().Replace("-", "").ToLower();
+                DayKind? singleKind = null;
+                if (kindText == "weekendday")
+                {
+                    singleKind = DayKind.WeekendDay;
+                }
+
+                if (kindText == "weekday")
+                {
+                    singleKind = DayKind.Weekday;
+                }
+
+                if (kindText == "day")
+                {
+                    singleKind = DayKind.Any;
+                }
+
+                if (singleKind != null)
+                {
+                    recurrenceInfo.AddDay(new RecurrenceDay(default(DayInterval), singleKind.Value));
+                    return;
+                }
+            }
             foreach (var day in days)
             {
                 var dayOfWeek = (System.DayOfWeek)System.Enum.Parse(typeof(System.DayOfWeek), day.Trim(), true);
