@@ -151,7 +151,7 @@ namespace Syrilix.Common.Appointments
         /// </summary>
         private static string GetParserKey(string name)
         {
-            var propertyName = name.ToLower();
+            var propertyName = name.ToLowerInvariant();
             if (!_parsers.ContainsKey(propertyName))
             {
                 throw ErrorHandling.CreateException<ArgumentException>("The specified field '{0}' is not a valid recurrence-info!", name);
