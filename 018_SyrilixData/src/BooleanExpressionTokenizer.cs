@@ -48,13 +48,22 @@ namespace Syrilix.Data
                 }
 
                 // After "IN", the bracket opens a value list, not a group, so everything up to the
-                // next keyword or end of text becomes part of one condition.
+                // list's closing bracket becomes part of the current condition.
                 if (token.Kind == TokenKind.Symbol && token.Data == "(" && textBuffer.Trim().ToUpper().EndsWith("IN"))
                 {
                     textBuffer += token;
-                    textBuffer += _tokenizer.MatchUntil(x => x.Kind == TokenKind.Keyword || x.Kind == TokenKind.EndOfText);
-                    textBuffer = AddExpressionIfApplicable(textBuffer);
                     token = _tokenizer.Next();
+                    while (token.Kind != TokenKind.EndOfText && !(token.Kind == TokenKind.Symbol && token.Data == ")"))
+                    {
+                        textBuffer += token;
+                        token = _tokenizer.Next();
+                    }
+                    if (token.Kind != TokenKind.EndOfText)
+                    {
+                        textBuffer += token;
+                        token = _tokenizer.Next();
+                    }
+                    continue;
                 }
 
                 // Text collected before a keyword or bracket is emitted first, keeping the token
