@@ -162,9 +162,9 @@ namespace Syrilix.Data
             _tokenizer.Next();
 
             double actualNumberValue;
-            if (!double.TryParse(numberValue, out actualNumberValue))
+            if (!double.TryParse(numberValue, NumberStyles.Float, CultureInfo.InvariantCulture, out actualNumberValue))
             {
-                _tokenizer.CreateParsingError(numberToken, "Could not parse the value '{0}' into a number.");
+                throw _tokenizer.CreateParsingError(numberToken, "Could not parse the value '{0}' into a number.");
             }
 
             int unitFactor = _units[unitName];
@@ -187,7 +187,7 @@ namespace Syrilix.Data
                 {
                     result += MatchSquareBrackets();
                 }
-                result += _tokenizer.Next().Data;
+                else result += _tokenizer.Next().Data;
             }
 
             result += _tokenizer.Match("]");
