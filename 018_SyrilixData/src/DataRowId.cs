@@ -166,7 +166,10 @@ namespace Syrilix.Data
             // Unlike _values, this reads the row's current values, not the ones captured when the
             // id was created.
             var columns = _row.Table.PrimaryKey;
-            result = columns.Aggregate(result, (current, dataColumn) => current + string.Format(KEY_STRING_FORMAT, dataColumn.ColumnName, _row[dataColumn]));
+            using (DataRowExtender.AccessDeleted(_row))
+            {
+                result = columns.Aggregate(result, (current, dataColumn) => current + string.Format(KEY_STRING_FORMAT, dataColumn.ColumnName, _row[dataColumn]));
+            }
 
             // The string still ends with ", ", so remove it
             return result.TrimEnd(',', ' ');
