@@ -63,8 +63,8 @@ namespace Syrilix.Data
 
         public static implicit operator SqlName(string name)
         {
-            // The result is a SqlIdentifier, so the exact type check applies.
-            return new SqlIdentifier(name);
+            // The result is a plain SqlName, so it matches a plain SqlName with the same text.
+            return new SqlName(name);
         }
     }
 }
