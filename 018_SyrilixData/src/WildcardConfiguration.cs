@@ -16,7 +16,7 @@ namespace Syrilix.Data
         /// <summary>
         /// A wildcard counts only when not directly preceded by the escape symbol.
         /// </summary>
-        private const string MATCH_UNESCAPED_WILDCARD = @"(?<!{0}])({1})";
+        private const string MATCH_UNESCAPED_WILDCARD = @"(?<!{0})({1})";
         private readonly Regex _anyWildcard;
         private readonly Regex _matchAllWildcard;
         private readonly Regex _matchOneWildcard;
@@ -65,7 +65,7 @@ namespace Syrilix.Data
         {
             // After replacing unescaped wildcards, escaped ones lose their escape prefix and
             // become literal symbols.
-            return regex.Replace(value, replacement).Replace(_escapeSymbolEscaped + wildcardSymbol.ToString(), wildcardSymbol.ToString());
+            return regex.Replace(value, replacement).Replace(Regex.Unescape(_escapeSymbolEscaped) + wildcardSymbol.ToString(), wildcardSymbol.ToString());
         }
 
         public string ReplaceMatchOneWildcard(string value, string replacement)
