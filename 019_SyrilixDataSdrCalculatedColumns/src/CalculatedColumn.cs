@@ -30,9 +30,9 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
                 if (_script == value)
                     return;
                 _script = value;
-                // The old compiled property is dropped without Dispose, so any application domain
-                // it claimed stays out of the pool.
-                _compiledProperty = null;
+                // The old compiled property is disposed, so any application domain it claimed
+                // is released.
+                Dispose();
                 _compiler = null;
             }
         }
@@ -45,7 +45,7 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
                 if (_schema == value)
                     return;
                 _schema = value;
-                _compiledProperty = null;
+                Dispose();
                 _compiler = null;
             }
         }
@@ -81,6 +81,7 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
 
         public void Compile()
         {
+            Dispose();
             _compiledProperty = Compiler.Compile();
         }
 
