@@ -221,10 +221,18 @@ namespace Syrilix.Data.Sdr.CalculatedColumns
 		}
 		private static MemberDeclarationSyntax CreateProperty(string name, Type type)
 		{
-			var typeName = type.Name;
+			var typeName = GetTypeName(type);
 
 			return SyntaxFactory.PropertyDeclaration(SyntaxFactory.ParseTypeName(typeName), name.Replace(" ", "_"))
 				.WithAccessorList(CreatePropertyAccessors(name, typeName));
+		}
+		private static string GetTypeName(Type type)
+		{
+			if (!type.IsGenericType)
+				return type.Name;
+			var tick = type.Name.IndexOf('`');
+			var name = tick < 0 ? type.Name : type.Name.Substring(0, tick);
+			return $"{name}<{string.Join(", ", type.GetGenericArguments().Select(GetTypeName))}>";
 		}
 		private static AccessorListSyntax CreatePropertyAccessors(string name, string type)
 		{
