@@ -23,6 +23,8 @@ namespace Syrilix.Data.Sdr.Operations.Ado
 		/// </summary>
 		readonly SingleItemCache<RecordDataReader> _cachedDataReader = new SingleItemCache<RecordDataReader>(TimeSpan.FromSeconds(10));
 
+		private string _cachedCommandText;
+
 		private RecordSet ReadRecords(int maxRecords)
 		{
 			var connection = (RecordDataConnection)Connection;
@@ -62,16 +64,18 @@ namespace Syrilix.Data.Sdr.Operations.Ado
 			if (behavior.Contains(CommandBehavior.SchemaOnly))
 				maxRecords = 1;
 
-			// Any single-record read, not only schema reads, is served from the cache and can
-			// return a reader that was already read.
-			if (maxRecords == 1)
+			// Only schema reads of the same command text are served from the cache.
+			if (maxRecords == 1 && behavior.Contains(CommandBehavior.SchemaOnly) && CommandText == _cachedCommandText)
 				if (!_cachedDataReader.IsExpired)
 					return _cachedDataReader.Get();
 
 			var dataReader = new RecordDataReader(ReadRecords(maxRecords));
 
-			if (maxRecords == 1)
+			if (maxRecords == 1 && behavior.Contains(CommandBehavior.SchemaOnly))
+			{
 				_cachedDataReader.Set(dataReader);
+				_cachedCommandText = CommandText;
+			}
 
 			return dataReader;
 		}
