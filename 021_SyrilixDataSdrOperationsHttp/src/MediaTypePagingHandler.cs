@@ -21,9 +21,9 @@ namespace Syrilix.Data.Sdr.Operations.Http
             if (response.Content == null)
                 return null;
 
-            var type = response.Content.Headers.ContentType.MediaType;
+            var type = response.Content.Headers.ContentType?.MediaType;
 
-            if (_pagingHandlers.ContainsKey(type))
+            if (type != null && _pagingHandlers.ContainsKey(type))
                 return await _pagingHandlers[type].GetNextRequest(response);
 
             return null;
