@@ -81,10 +81,9 @@ namespace Syrilix.Data.Synchronization.Api.Server
             try
             {
                 IConnectionDefinition connection = SynchronizationSystem.GetConnection(name);
-                // This is a direct comparison, not GetDataEntityIndex, so every value other than
-                // "left" (case-insensitive) selects index 1 and no invalid-side response is
-                // produced here.
-                int index = leftOrRight.ToLower().Equals("left") ? 0 : 1;
+                // GetDataEntityIndex rejects any value other than "left" or "right"; inside this
+                // try block that rejection is caught below and reported as BadRequest.
+                int index = GetDataEntityIndex(leftOrRight);
                 // CopyTo writes the request model onto the definition already held by the
                 // connection, so the change only lasts once UpdateConnection below stores the
                 // connection.
