@@ -36,6 +36,7 @@ namespace Syrilix.Data.Synchronization.Base
 			_baseTypeMappings.Add<IStreamSource, FileReference>();
 			_baseTypeMappings.Add<Syrilix.Common.Interfaces.IFileReference, FileReference>();
 
+			_filePath = filePath;
 			var directoryPath = PathUtility.FilePath.RemoveLastSegment(filePath);
 		    _fileName = PathUtility.FilePath.GetLeafName(filePath);
 			_fileSystem = new SubPathFileSystem(new SafeIOFileSystem(), directoryPath);
@@ -51,6 +52,7 @@ namespace Syrilix.Data.Synchronization.Base
 				throw new ArgumentOutOfRangeException("fileName", "File name can not be empty!");
 			}
 			_baseTypeMappings.Add<IStreamSource, FileReference>();
+			_baseTypeMappings.Add<Syrilix.Common.Interfaces.IFileReference, FileReference>();
 			_fileName = fileName;
 			_fileSystem = fileSystem;
 			Direction = direction;
@@ -111,7 +113,14 @@ namespace Syrilix.Data.Synchronization.Base
 				}
 				if (!string.IsNullOrEmpty(_filePath) && File.Exists(_filePath))
 				{
-					new FileInfo(_filePath).AllowFullAccessForAuthenticatedUsers();
+					try
+					{
+						new FileInfo(_filePath).AllowFullAccessForAuthenticatedUsers();
+					}
+					catch (PlatformNotSupportedException)
+					{
+						// Platforms without Windows access control lists keep the file's own permissions.
+					}
 				}
 			}
 			return new TableWriteStatistics(table.TableName, DateTime.Now);
