@@ -70,9 +70,10 @@ namespace Syrilix.Data.Synchronization.Base
             {
                 CalculatedColumn calculatedColumn = GetCalculatedColumn(dynamicColumn, table);
 
-                DataColumn newColumn = new DataColumn(dynamicColumn.Name, calculatedColumn.GetColumnType());
+                DataColumn newColumn = table.Columns.Contains(dynamicColumn.Name) ? table.Columns[dynamicColumn.Name] : new DataColumn(dynamicColumn.Name, calculatedColumn.GetColumnType());
                 if (!table.Columns.Contains(newColumn.ColumnName))
                     table.Columns.Add(newColumn);
+                newColumn.ReadOnly = false;
 
                 foreach (DataRow row in table.Rows)
                 {
@@ -184,12 +185,19 @@ namespace Syrilix.Data.Synchronization.Base
             var primaryKeyColumnsInDynamic = GetAndRemoveDynamicPrimaryKeyColumns(table);
             RemoveDynamicColumns(table);
 
+            var addedRowsWithErrors = rowsWithErrors.Where(row => row.RowState == DataRowState.Added).ToList();
             foreach (var row in rowsWithErrors)
-                row.RejectChanges();
+                if (row.RowState == DataRowState.Added)
+                    row.AcceptChanges();
+                else
+                    row.RejectChanges();
 
             var result = _innerDataEntity.Write(table);
 
             ReAddDynamicPrimaryKeyColumns(table, primaryKeyColumnsInDynamic);
+
+            foreach (var row in addedRowsWithErrors)
+                row.SetAdded();
 
             foreach (var row in rowsWithErrors)
                 row.RowError = "Error while calculating dynamic column";
