@@ -66,12 +66,13 @@ namespace Syrilix.Data.Synchronization.Base
         {
             Append(" WHERE ");
 
-            // The select filter is copied into the WHERE clause as it is, ahead of the key
+            // The select filter is copied into the WHERE clause in parentheses, ahead of the key
             // conditions.
             if (!string.IsNullOrEmpty(filter))
             {
+                Append("(");
                 Append(filter);
-                Append(" AND ");
+                Append(") AND ");
             }
 
             foreach (var primaryKey in primaryKeys)
