@@ -30,7 +30,7 @@ namespace Syrilix.Data.Synchronization.Base
 
         protected override TableRole ResolveDeleteChangeConflictInternal(SynchronizationRow row, TableRole existingTableRole, string existingTableName, TableRole missingTableRole, string missingTableName, Dictionary<TableRole, TableOperations> tableRoleOperations)
         {
-            if (_winningTableName == existingTableName)
+            if (string.Equals(_winningTableName, existingTableName, StringComparison.InvariantCultureIgnoreCase))
             {
                 var message = string.Format(Messages.ConflictWinnerLoserCreatingAddition, missingTableName, _winningTableName);
                 if (tableRoleOperations[missingTableRole].Contains(TableOperations.Insert))
