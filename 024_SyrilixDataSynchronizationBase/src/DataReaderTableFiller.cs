@@ -40,14 +40,12 @@ namespace Syrilix.Data.Synchronization.Base
 
         public void Fill(DataTable table, int count)
         {
-            // The counter starts at -1, so after n rows it is n-1; with count 5 the loop stops
-            // after 6 rows.
-            ElementsProcessed = -1;
-            while (Reader.Read())
+            // The counter starts at 0, so after n rows it is n; with count 5 the loop stops
+            // after 5 rows without reading a sixth.
+            ElementsProcessed = 0;
+            while (!(count > 0 && ElementsProcessed >= count) && Reader.Read())
             {
                 var values = new object[Reader.FieldCount];
-                if (count > 0 && ElementsProcessed == count)
-                    break;
                 Reader.GetValues(values);
                 table.Rows.Add(values);
                 ElementsProcessed++;
