@@ -138,7 +138,7 @@ namespace Syrilix.Data.Synchronization.Base {
                 var existingIds = (from DataRow x in table.Rows
                                    select x[column]).OfType<int>().ToList();
                 if (existingIds.Any()) {
-                    currentSeed = existingIds.Min() - 1;
+                    currentSeed = Math.Min(-1, existingIds.Min() - 1);
                 }
 
                 //workaround to guarantee the AutoIncrementSeed to take effect, turn off and on
