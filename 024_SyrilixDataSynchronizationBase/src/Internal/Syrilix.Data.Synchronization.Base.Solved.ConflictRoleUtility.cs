@@ -16,7 +16,7 @@ namespace Syrilix.Data.Synchronization.Base.Internal
       {
          var fieldName = row.Table.GetConflictRoleField();
          // Stores the role name in upper case, while IsConflictOriginal compares against the name
-         // as declared, case-sensitively.
+         // as declared, ignoring case.
          row[fieldName] = conflictRole.ToString().ToUpper();
       }
 
@@ -24,7 +24,7 @@ namespace Syrilix.Data.Synchronization.Base.Internal
       {
          string fieldName = row.Table.GetConflictRoleField();
          // Throws if the field holds DBNull, since the value is cast to string first.
-         return ((string)row[fieldName]).Equals(ConflictRole.Original.ToString());
+         return ((string)row[fieldName]).Equals(ConflictRole.Original.ToString(), StringComparison.OrdinalIgnoreCase);
       }
 
       public static void SetConflictRole(SynchronizationRow synchronizationRow, TableRole conflictedTableRole, ConflictRole conflictRole, bool acceptRowChange)
