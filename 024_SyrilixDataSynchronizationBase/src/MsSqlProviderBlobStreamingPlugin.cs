@@ -231,8 +231,13 @@ namespace Syrilix.Data.Synchronization.Base
 
 				do
 				{
-					readBytes = stream.Read(fileBytes, 0, CHUNK_SIZE);
-					// A short read is taken to mean end of stream. The buffer is trimmed so the
+					readBytes = 0;
+					int lastRead;
+					while (readBytes < CHUNK_SIZE && (lastRead = stream.Read(fileBytes, readBytes, CHUNK_SIZE - readBytes)) > 0)
+					{
+						readBytes += lastRead;
+					}
+					// A short chunk means end of stream. The buffer is trimmed so the
 					// last chunk sends no padding. After this the buffer stays short, but that is
 					// only reached on the final round.
 					if (readBytes != CHUNK_SIZE)
