@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Syrilix.Data.Synchronization.Base
 {
     internal class SharePointProviderPlugin : IAdoProviderPlugin
@@ -25,6 +27,8 @@ namespace Syrilix.Data.Synchronization.Base
             // example "1.5" turns it off and "1.4" leaves it on.
             if (double.TryParse(
                     pluginEvent.ConnectionFileVersion,
+                    NumberStyles.Float,
+                    CultureInfo.InvariantCulture,
                     out connectionFileVersion) &&
                 connectionFileVersion > 1.4)
                 autoRenaming = false;
