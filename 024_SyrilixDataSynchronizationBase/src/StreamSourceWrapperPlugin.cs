@@ -107,10 +107,10 @@ namespace Syrilix.Data.Synchronization.Base
                 if (row.RowState.IsIn(DataRowState.Deleted, DataRowState.Detached, DataRowState.Unchanged))
                     continue;
 
-                // The loop stops at the first row where this column did not change, not just that
-                // row, so rows after it are not converted.
+                // Rows where this column did not change are skipped, and the loop goes on with the
+                // rows after them.
                 if (!row.IsColumnChanged(sourceColumn.ColumnName))
-                    break;
+                    continue;
 
                 row[targetColumn] = ReadStreamSource(pluginEvent, row, sourceColumn);
             }
