@@ -24,7 +24,7 @@ namespace Syrilix.Data.Synchronization.Base
     private static string CleanString(object value, int length)
     {
       // Null becomes an empty string, so null and "" compare equal.
-      string retVal = (string)value ?? string.Empty;
+      string retVal = value == DBNull.Value ? string.Empty : (string)value ?? string.Empty;
       return retVal.SubstringOrAll(0, length);
     }
 
