@@ -16,8 +16,8 @@ namespace Syrilix.Data.Synchronization.Base
       if (value == null) return targetColumn.AllowDBNull ? null : (object)Guid.Empty;
       if (value == DBNull.Value) return targetColumn.AllowDBNull ? DBNull.Value : (object)Guid.Empty;
 
-      // When the target's MaxLength is -1, the value is returned unconverted.
-      if (targetColumn.MaxLength == -1) return value;
+      // When the target is not a Guid column and its MaxLength is -1, the value is returned unconverted.
+      if (targetColumn.DataType != typeof(Guid) && targetColumn.MaxLength == -1) return value;
 
       // To be compatible with any guid string of target system.
       if (Syrilix.Common.StringExtender.IsGuid(value.ToString()))
