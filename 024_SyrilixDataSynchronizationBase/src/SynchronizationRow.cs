@@ -227,13 +227,12 @@ namespace Syrilix.Data.Synchronization.Base
                 SetSilentOperation(GetRow(TableRole.Metabase), true);
             }
 
-            // Stops at the first unset role, so any row later in the dictionary is not committed
-            // either.
+            // Roles without a row are skipped; the remaining rows are still committed.
             foreach (var row in _rows.Values)
             {
                 if (row == null)
                 {
-                    return;
+                    continue;
                 }
 
                 // Only detached rows, that is rows made by Create, are added to their table; rows
