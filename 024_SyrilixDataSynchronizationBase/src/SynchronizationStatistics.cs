@@ -80,7 +80,8 @@ namespace Syrilix.Data.Synchronization.Base
 				SuccessfulCount = SuccessfulCount,
 				UnchangedCount = UnchangedCount,
 				WarningCount = WarningCount,
-				ProductVersion = ProductVersion
+				ProductVersion = ProductVersion,
+				IsAborted = IsAborted
 			};
 		}
 
