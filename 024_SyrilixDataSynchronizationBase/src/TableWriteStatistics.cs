@@ -24,7 +24,9 @@ namespace Syrilix.Data.Synchronization.Base
 			RecordsChanged = entityStatistics.RecordsChanged;
 			RecordsDeleted = entityStatistics.RecordsDeleted;
 			// The error list is copied; deletion protection is not copied and always starts as
-			// false. StartTime is not copied, so Duration is taken from the default start time.
+			// false. StartTime and EndTime are copied, so Duration is the original one.
+			StartTime = (entityStatistics as TableWriteStatistics)?.StartTime ?? default(DateTime);
+			EndTime = (entityStatistics as TableWriteStatistics)?.EndTime ?? default(DateTime);
 			_errors = new List<IRecordError>(entityStatistics.Errors);
 			DeletionProtectionThresholdExceeded = false;
 		}
