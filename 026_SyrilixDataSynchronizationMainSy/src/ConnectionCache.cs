@@ -75,7 +75,7 @@ namespace Syrilix.Data.Synchronization.MainSystem
 			// it, so concurrent callers don't add duplicates for the same name.
 			lock (_connections)
 			{
-				return _connections.FirstOrDefault((Connection x) => x.Name.Equals(name, StringComparison.CurrentCultureIgnoreCase)) ?? CreateConnection(connectionDefinition);
+				return _connections.FirstOrDefault((Connection x) => x.Name.Equals(connectionDefinition.Name, StringComparison.CurrentCultureIgnoreCase)) ?? CreateConnection(connectionDefinition);
 			}
 		}
 
@@ -91,11 +91,10 @@ namespace Syrilix.Data.Synchronization.MainSystem
 			lock (_connections)
 			{
 				// Connections whose definition was deleted from persistence stay in the list but
-				// are hidden here. The query is lazy, so it is filtered when iterated, outside the
-				// lock.
+				// are hidden here. The query is materialised while the lock is held.
 				return (from connectionDefinition in _connections
 					where Exists(connectionDefinition.Name)
-					select connectionDefinition).GetEnumerator();
+					select connectionDefinition).ToList().GetEnumerator();
 			}
 		}
 
