@@ -67,9 +67,14 @@ namespace Syrilix.Data.Synchronization.MainSystem
 			{
 				// Loads missing names, and every name when more entries are requested than ever
 				// loaded before.
-				if (!_cachedHistories.ContainsKey(connectionName) || GetValue(requestedCount) > _maximumEverLoadedCount)
+				if (GetValue(requestedCount) > _maximumEverLoadedCount)
 				{
 					LoadHistoryIntoCache(connectionName, requestedCount);
+				}
+				else if (!_cachedHistories.ContainsKey(connectionName))
+				{
+					// Missing names load as many entries as ever served, so later larger requests stay covered.
+					LoadHistoryIntoCache(connectionName, (MaximumNumber)_maximumEverLoadedCount);
 				}
 			}
 		}
