@@ -229,8 +229,9 @@ namespace Syrilix.Data.Synchronization.Persistence
                 zip.AddSanitizedFiles(nLogDir, connectionSensitiveData, logsSupportPackage.ToArray());
             }
 
-            // The stream is not rewound, so it is positioned at the end of the archive when
+            // The stream is rewound, so it is positioned at the start of the archive when
             // returned.
+            memoryStream.Position = 0;
             return memoryStream;
         }
 
