@@ -66,7 +66,12 @@ namespace Syrilix.Data.Synchronization.Persistence
 
             var plainTextBytes = new byte[cipherTextBytes.Length];
 
-            int byteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            int byteCount = 0;
+            int bytesRead;
+            while ((bytesRead = cryptoStream.Read(plainTextBytes, byteCount, plainTextBytes.Length - byteCount)) > 0)
+            {
+                byteCount += bytesRead;
+            }
 
             memoryStream.Close();
             cryptoStream.Close();
