@@ -41,8 +41,8 @@ namespace Syrilix.Data.Synchronization.Persistence
                 return false;
             }
 
-            // The regex only guards the format. The parse itself still uses the current culture.
-            if (DateTime.TryParse(dateTimeStr, out result))
+            // The regex only guards the format. The parse keeps the stored kind and offset.
+            if (DateTime.TryParse(dateTimeStr, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out result))
             {
                 return true;
             }
