@@ -70,7 +70,7 @@ namespace Syrilix.Data.Synchronization.Persistence
             {
             }
 
-            if (type == null)
+            if (type == null || !typeof(Exception).IsAssignableFrom(type))
             {
                 type = typeof(Exception);
             }
