@@ -69,6 +69,22 @@ namespace Syrilix.Data.Synchronization.Api.Server
 			{
 				var schema = new JObject { { "type", "string" } };
 				schema.Add("enum", new JArray(Enum.GetNames(column.DataType)));
+
+				if (column.ReadOnly)
+				{
+					schema.Add("readOnly", true);
+				}
+
+				if (!string.IsNullOrEmpty(column.Caption) && !column.Caption.EqualsIgnoreCase(column.ColumnName))
+				{
+					schema.Add("displayName", column.Caption);
+				}
+
+				if (column.ExtendedProperties.ContainsKey("excludeFromAutoMapping") && (bool)column.ExtendedProperties["excludeFromAutoMapping"])
+				{
+					schema.Add("excludeFromAutoMapping", true);
+				}
+
 				return schema;
 			}
 			else
