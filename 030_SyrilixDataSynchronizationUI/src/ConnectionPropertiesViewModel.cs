@@ -586,6 +586,8 @@ namespace Syrilix.Data.Synchronization.UI
 					}
 				}
 
+				_nullExecutionStateCount = 0;
+
 				// The result comes from the newest run by start time, even if it never ended, so a
 				// run that stopped without an end time is reported as failed. The summary below
 				// uses the newest run that did end instead.
@@ -611,7 +613,7 @@ namespace Syrilix.Data.Synchronization.UI
 			if (isRunning)
 			{
 				_nullExecutionStateCount = 0;
-				// Only a running state resets the null counter. After a run finishes the status
+				// A running state and a finished run reset the null counter. After a run finishes the status
 				// leaves InProgess, and later polls return at the first check without counting.
 				_logViewModel?.UpdateLog();
 
