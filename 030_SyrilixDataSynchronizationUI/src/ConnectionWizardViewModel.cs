@@ -91,8 +91,7 @@ namespace Syrilix.Data.Synchronization.UI
 
         private void CancelWizard()
         {
-            // After cancelling, Connection and the save in MoveToNextPage would dereference a null
-            // connection view model.
+            // After cancelling, Connection returns null and the save in MoveToNextPage is skipped.
             _connectionViewModel = null;
         }
 
@@ -115,7 +114,7 @@ namespace Syrilix.Data.Synchronization.UI
                 // again saves once more.
                 if (CurrentPage.PageViewModel != null && CurrentPage.PageViewModel.GetType().IsAssignableFrom(typeof(MappingViewModel)))
                 {
-                    _connectionViewModel.SaveChanges();
+                    _connectionViewModel?.SaveChanges();
                 }
             }
         }
@@ -153,7 +152,7 @@ namespace Syrilix.Data.Synchronization.UI
 
         public IConnectionDefinition Connection
         {
-            get { return _connectionViewModel.EditedConnection; }
+            get { return _connectionViewModel?.EditedConnection; }
         }
 
         public bool IsValid
