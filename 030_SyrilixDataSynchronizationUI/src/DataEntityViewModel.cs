@@ -650,9 +650,9 @@ namespace Syrilix.Data.Synchronization.UI
         return;
 
       // This handler is subscribed in CreateProperty, before PrimaryKeyChanged and
-      // DisabledOperationsChanged. The untrimmed split written here is therefore overwritten by
-      // the trimmed split from those later handlers. Keep that subscription order.
-      _currentDataEntity.PrimaryKey = PrimaryKey.Value?.Split(_separators) ?? new string[0];
+      // DisabledOperationsChanged. The split written here is trimmed the same way as in
+      // those later handlers. Keep that subscription order.
+      _currentDataEntity.PrimaryKey = (PrimaryKey.Value?.Split(_separators) ?? new string[0]).Select(x => x.Trim()).ToArray();
       _currentDataEntity.WriteOnly = SetWriteOnly.Value;
       _currentDataEntity.ReplicationKey = ReplicationKey.Value;
 
@@ -661,7 +661,7 @@ namespace Syrilix.Data.Synchronization.UI
       _currentDataEntity.ConnectionString = GetFullConnectionString();
       _currentDataEntity.ProviderInvariantName = DataProvider.Value.InvariantName;
       _currentDataEntity.Type = Type.Value;
-      _currentDataEntity.DisabledOperations = DisabledOperations.Value?.Split(_separators) ?? new string[0];
+      _currentDataEntity.DisabledOperations = (DisabledOperations.Value?.Split(_separators) ?? new string[0]).Select(x => x.Trim()).ToArray();
       _currentDataEntity.DeletionProtectionThreshold = DeletionProtectionThreshold.Value;
 
       SelectStatement.IsVisible = DataProvider.Value.IsSelectStatementSupported;
