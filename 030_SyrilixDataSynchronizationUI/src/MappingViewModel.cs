@@ -805,6 +805,7 @@ namespace Syrilix.Data.Synchronization.UI
                             throw new InvalidMappingException(Texts.InvalidMappingErrorMessage);
                         }
                     }
+                    throw;
                 }
 
                 Notification.Value = new NotificationMessageModel("Mapping verified.", MessageProgressStatus.Success);
