@@ -135,7 +135,7 @@ namespace Syrilix.Data.Synchronization.UI
       // and updates nothing.
       LoadConnections();
 
-      // Both pollers run for the life of the process on non-background threads; they have no stop
+      // Both pollers run on background threads and end with the process; they have no stop
       // signal.
       StartExecutionStateUpdaterThread();
       StartExpirationInfoUpdaterThread();
@@ -306,13 +306,13 @@ namespace Syrilix.Data.Synchronization.UI
 
     private void StartExecutionStateUpdaterThread()
     {
-      var updaterThread = new Thread(PollAndUpdateExecutionInformation) {Priority = ThreadPriority.Lowest};
+      var updaterThread = new Thread(PollAndUpdateExecutionInformation) {Priority = ThreadPriority.Lowest, IsBackground = true};
       updaterThread.Start();
     }
     
     private void StartExpirationInfoUpdaterThread()
     {
-      var updaterThread = new Thread(PollAndUpdateExpirationInformation) { Priority = ThreadPriority.Lowest };
+      var updaterThread = new Thread(PollAndUpdateExpirationInformation) { Priority = ThreadPriority.Lowest, IsBackground = true };
       updaterThread.Start();
     }
 
@@ -352,7 +352,7 @@ namespace Syrilix.Data.Synchronization.UI
           x =>
           {
             Thread.Sleep(delayBeforeRetry);
-            new Thread(() => TryExecutingActionInfinitely(action, delayAfterExecution, delayBeforeRetry, actionDescription)) { Priority = ThreadPriority.Lowest }.Start();
+            new Thread(() => TryExecutingActionInfinitely(action, delayAfterExecution, delayBeforeRetry, actionDescription)) { Priority = ThreadPriority.Lowest, IsBackground = true }.Start();
           });
       }
     }
@@ -682,6 +682,7 @@ namespace Syrilix.Data.Synchronization.UI
       LoadConnections();
       InvalidConnections = Model.Current.InvalidConnections;
       Connections.RaiseListChangedEvents = true;
+      Connections.ResetBindings();
     }
   }
 }
