@@ -106,7 +106,9 @@ namespace Syrilix.Data.Synchronization.UI
 			// back up from the new image.
 			if(backendServiceRunMode32 && ! imagePath.EndsWith(@".BackendService32.exe""")) {
 				Microsoft.Win32.Registry.SetValue(BACKEND_SERVICE_REGISTRY_PATH, BACKEND_SERVICE_REGISTRY_KEY, imagePath.Replace(".BackendService.exe", ".BackendService32.exe"));
-				StopService(serviceName, timeoutMilliseconds);
+				if(GetServiceState(serviceName) != ServiceControllerStatus.Stopped.ToString()) {
+					StopService(serviceName, timeoutMilliseconds);
+				}
 				StartService(serviceName, timeoutMilliseconds);
 			}
 
@@ -114,7 +116,9 @@ namespace Syrilix.Data.Synchronization.UI
 			// the 64-bit image; when the path already matches the requested mode, nothing is
 			// touched.
 			if(! backendServiceRunMode32 && imagePath.EndsWith(@".BackendService32.exe""")) {
-				StopService(serviceName, timeoutMilliseconds);
+				if(GetServiceState(serviceName) != ServiceControllerStatus.Stopped.ToString()) {
+					StopService(serviceName, timeoutMilliseconds);
+				}
 				Microsoft.Win32.Registry.SetValue(BACKEND_SERVICE_REGISTRY_PATH, BACKEND_SERVICE_REGISTRY_KEY, imagePath.Replace(".BackendService32.exe", ".BackendService.exe"));
 				StartService(serviceName, timeoutMilliseconds);
 			}
