@@ -244,11 +244,13 @@ namespace Syrilix.Data.Synchronization.UI.MMC
         private void ReloadConfigurationRequest(object sender, EventArgs e)
         {
             var unsavedConnections = new StringBuilder();
-            // Only the connection-level IsDirty is checked here, while DiscardUnsavedConnections
-            // also checks entities and mapping.
+            // The same checks as DiscardUnsavedConnections: connection, entities and mapping.
             foreach (var connection in _viewModel.Connections)
             {
-                if (connection.IsDirty)
+                if (connection.IsDirty || 
+                    connection.DataEntityViewModels[0].IsDirty || 
+                    connection.DataEntityViewModels[1].IsDirty ||
+                    connection.MappingViewModel.IsDirty)
                 {
                     unsavedConnections.AppendLine("\t" + connection.Name.Value + ",");
                 }
