@@ -34,7 +34,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             comboBox.DataBindings.Add(valueBind);
             // Each option holds the parsed enum value, so the SelectedValue binding compares
             // values of the same enum type.
-            comboBox.DataSource = Enum.GetNames(property.Value.GetType()).Select(item => new Option<Enum> { DisplayName = item, Value = (Enum)Enum.Parse(typeof(T), item) }).ToArray();
+            comboBox.DataSource = Enum.GetNames(property.Value.GetType()).Select(item => new Option<Enum> { DisplayName = item, Value = (Enum)Enum.Parse(property.Value.GetType(), item) }).ToArray();
             return comboBox;
         }
     }
