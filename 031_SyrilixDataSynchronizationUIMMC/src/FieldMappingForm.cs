@@ -19,12 +19,16 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 		}
 
 		/// <summary>
-		/// Called on each bind. The mapping table is added each time, but the command bindings are
+		/// Called on each bind. The mapping table is replaced each time, but the command bindings are
 		/// guarded so a second bind does not wire the links twice.
 		/// </summary>
 		protected override void BindInternal()
 		{
 			var viewTable = new MappingTableControl(Model) {AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Dock = DockStyle.Top};
+			while (this.pnlMapping.Controls.Count > 0)
+			{
+				this.pnlMapping.Controls[0].Dispose();
+			}
 			this.pnlMapping.Controls.Add(viewTable);
 
 			propertyEnableAutoMapping.Bind(Model.IsAutoMappingEnabled);
