@@ -100,11 +100,11 @@ namespace Syrilix.Data.Synchronization.UI.MMC
 
         private void LinkButtonChanged(object sender, EventArgs e)
         {
-            // Model events may be raised off the UI thread; the update is marshalled and the
-            // dynamic visibility step is skipped on that path.
+            // Model events may be raised off the UI thread; the whole handler is then marshalled
+            // to the UI thread.
             if (InvokeRequired)
             {
-                BeginInvoke(new Action(UpdateLabel));
+                BeginInvoke(new Action(() => LinkButtonChanged(sender, e)));
                 return;
             }
 
