@@ -50,7 +50,7 @@ namespace Syrilix.Data.Synchronization.UI.MMC
             Columns.Add(new MmcListViewColumn("Message", 400));
             // One-pixel trailing column takes no visible space.
             Columns.Add(new MmcListViewColumn(".", 1));
-            Mode = MmcListViewMode.Icon;
+            Mode = MmcListViewMode.Report;
 
             // Load the filter actions
             CreateFilterActions();
