@@ -87,7 +87,7 @@ namespace Syrilix.Diagnostics
             return new LogEntry(
                 GetLoggingLevel(logEvent.Level),
                 logEvent.TimeStamp,
-                logEvent.Message,
+                logEvent.FormattedMessage,
                 _processName,
                 Diagnostics.Logger.ThreadContextIdentifier);
         }
