@@ -27,6 +27,8 @@ namespace Syrilix.Diagnostics
         private readonly LogEntryTarget _target;
         private readonly LogListenerMetrics _metrics = new LogListenerMetrics();
         private readonly Timer _reattachTimer = new Timer();
+        private readonly EventHandler<LoggingConfigurationReloadedEventArgs> _reloadedHandler;
+        private readonly EventHandler<LoggingConfigurationChangedEventArgs> _changedHandler;
 
         public LogListener()
             : this(x => true)
@@ -58,16 +60,18 @@ namespace Syrilix.Diagnostics
             // Timer callbacks run on pool threads and can overlap configuration events;
             // RefreshConfiguration serializes them.
             _reattachTimer.Elapsed += (sender, args) => RefreshConfiguration();
-            LogManager.ConfigurationReloaded += (sender, args) =>
+            _reloadedHandler = (sender, args) =>
             {
                 Metrics.ConfigurationReloadedEvent++;
                 RefreshConfiguration();
             };
-            LogManager.ConfigurationChanged += (sender, args) =>
+            _changedHandler = (sender, args) =>
             {
                 Metrics.ConfigurationChangedEvent++;
                 RefreshConfiguration();
             };
+            LogManager.ConfigurationReloaded += _reloadedHandler;
+            LogManager.ConfigurationChanged += _changedHandler;
             // Attached before the timer starts so capture begins at construction.
             RefreshConfiguration();
             _reattachTimer.Start();
@@ -93,6 +97,8 @@ namespace Syrilix.Diagnostics
 
         public void Dispose()
         {
+            LogManager.ConfigurationReloaded -= _reloadedHandler;
+            LogManager.ConfigurationChanged -= _changedHandler;
             // The rule goes first so it never refers to a target already removed.
             if (RuleExists()) RemoveRule();
             if (TargetExists()) RemoveTarget();
