@@ -87,11 +87,18 @@ namespace Syrilix.FileSystem
 						var offset = (ulong) _chunkSize * (ulong) numChunks;
 						uploadSessionCursor = new UploadSessionCursor(sessionId, offset);
 
-						RefreshAccessTokenWrapper(async () => { await _client.Files.UploadSessionAppendV2Async(uploadSessionCursor, body: memStream); }).WaitFor();
+						RefreshAccessTokenWrapper(() => { _client.Files.UploadSessionAppendV2Async(uploadSessionCursor, body: memStream).WaitFor(); return true; });
 					}
 
 					numChunks++;
 				}
+			}
+
+			if (numChunks == 0)
+			{
+				var result = RefreshAccessTokenWrapper(() => _client.Files.UploadSessionStartAsync(body: new MemoryStream()).WaitFor());
+				sessionId = result.SessionId;
+				numChunks = 1;
 			}
 
 			// Total length is the full chunks plus the last read. Example: 25 MiB gives 2 *
@@ -128,10 +135,18 @@ namespace Syrilix.FileSystem
 		public IEnumerable<DropboxItem> GetChildren(string path)
 		{
 			var result = RefreshAccessTokenWrapper(() => _client.Files.ListFolderAsync(RemoveHost(path)).WaitFor());
+			var entries = new List<Metadata>(result.Entries);
+
+			while (result.HasMore)
+			{
+				var cursor = result.Cursor;
+				result = RefreshAccessTokenWrapper(() => _client.Files.ListFolderContinueAsync(cursor).WaitFor());
+				entries.AddRange(result.Entries);
+			}
 
 			// The folder's own entry is left out of the result. The comparison uses the path as
 			// passed in, host included, against PathLower.
-			return result.Entries
+			return entries
 			             .Where(child => !child.PathLower.Equals(path, StringComparison.CurrentCultureIgnoreCase))
 			             .Select(child => child.IsFolder ? new DropboxItem(child.AsFolder) : new DropboxItem(child.AsFile))
 			             .ToList();

@@ -56,6 +56,7 @@ namespace Dropbox.Api.Files
 
         public IList<Metadata> Entries { get; }
         public bool HasMore => false;
+        public string Cursor => null;
     }
 
     public class UploadSessionStartResult
@@ -215,6 +216,11 @@ namespace Dropbox.Api.Files
 
             Directory.CreateDirectory(local);
             return Task.FromResult(new CreateFolderResult(new FolderMetadata(ToDropbox(local))));
+        }
+
+        public Task<ListFolderResult> ListFolderContinueAsync(string cursor)
+        {
+            throw new InvalidOperationException("This stand-in lists a folder in one page; there is no page to continue.");
         }
 
         public Task<ListFolderResult> ListFolderAsync(string path, bool recursive = false)
