@@ -46,6 +46,7 @@ namespace Syrilix.FileSystem
             // overwritten.
             _client.TryLoad(_dropboxItem.Path, out _dropboxItem);
             UpdateItem(_dropboxItem);
+            SetExists(true);
         }
     }
 }
