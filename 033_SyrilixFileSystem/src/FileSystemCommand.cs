@@ -102,8 +102,8 @@ namespace Syrilix.FileSystem
 
         protected void UpdateFile()
         {
-            // Content is rewritten unless the row's content is a FileReference that points at this
-            // same absolute path, so a file is never read from itself while being written.
+            // Content is rewritten unless the row has no content or its content is a FileReference that
+            // points at this same absolute path, so a file is never read from itself while being written.
             if (FileContentChanged())
             {
                 using (var fileContentStream = CrudParameters.FileContent.Open())
@@ -140,12 +140,13 @@ namespace Syrilix.FileSystem
         protected void SkipBecauseFileWasDeletedExternally() => SkipFile("The file '{0}' has been deleted externally during the synchronization process!");
 
         /// <summary>
-        /// True also when FileContent is null, so UpdateFile opens it without a null check.
+        /// False when FileContent is null, so UpdateFile keeps the existing content.
         /// </summary>
         private bool FileContentChanged() 
         {
             var fileReference = CrudParameters.FileContent as FileReference;
-            return fileReference == null || fileReference.FileName != Element.AbsolutePath;
+            return CrudParameters.FileContent != null &&
+                   (fileReference == null || fileReference.FileName != Element.AbsolutePath);
         }
     }
 }
