@@ -142,7 +142,10 @@ namespace Syrilix.MicrosoftTeams
 				primaryKeyBuilder.Append(string.Format("{0}, ", row[key.ColumnName]));
 			}
 
-			primaryKeyBuilder.Remove(primaryKeyBuilder.Length - 2, 2);
+			if (primaryKeyBuilder.Length >= 2)
+			{
+				primaryKeyBuilder.Remove(primaryKeyBuilder.Length - 2, 2);
+			}
 
 			return primaryKeyBuilder.ToString();
 		}
