@@ -212,7 +212,12 @@ namespace Syrilix.OData
 
 			if (type.Type == typeof(TimeSpan))
 			{
-				return TimeSpan.Parse(value);
+				if (string.IsNullOrEmpty(value))
+				{
+					return null;
+				}
+
+				return XmlConvert.ToTimeSpan(value);
 			}
 
 			if (type.Type == typeof(byte[]))
