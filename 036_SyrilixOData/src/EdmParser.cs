@@ -160,6 +160,8 @@ namespace Syrilix.OData
 			try
 			{
 				AddBaseTypeProperties(innerResolve, baseTypeName, properties);
+				if (!keyFields.Any() && !string.IsNullOrWhiteSpace(baseTypeName))
+					keyFields = innerResolve(baseTypeName).KeyProperties;
 			}
 			catch (ArgumentOutOfRangeException)
 			{
@@ -217,6 +219,10 @@ namespace Syrilix.OData
             if (_collectionRegex.IsMatch(typeName))
             {
                 typeName = _collectionRegex.Replace(typeName, "$1");
+                type = typeof(IEnumerable<object>);
+            }
+            else if (propertyType.Attribute("Multiplicity")?.Value == "*")
+            {
                 type = typeof(IEnumerable<object>);
             }
 
@@ -291,7 +297,7 @@ namespace Syrilix.OData
         private ODataProperty CreateProperty(XElement propertyElement)
         {
             string name = propertyElement.Attribute("Name").Value;
-            string typeName = propertyElement.Attribute("Type").Value;
+            string typeName = ResolveAlias(propertyElement.Attribute("Type").Value);
 
             // Such properties are left out of the model; GetProperties filters the null result.
             if (typeName.EqualsIgnoreCase("Edm.Stream") || typeName.EqualsIgnoreCase("Edm.GeographyPoint"))
@@ -380,7 +386,7 @@ namespace Syrilix.OData
             // Sets of the default container, or outside any container, get no prefix; others are
             // prefixed with the container name.
             if (container != null &&
-                !container.ReadAttributeValue<bool>("isDefaultEntityContainer", false))
+                !container.ReadAttributeValue<bool>("{http://schemas.microsoft.com/ado/2007/08/dataservices/metadata}IsDefaultEntityContainer", false))
                 ns = container.Attribute("Name").Value;
 
             return _pathUtility.Combine(ns, name);
