@@ -342,7 +342,7 @@ namespace Syrilix.OData
                 _baseUrl = url;
             }
 
-            return response;
+            return response ?? string.Empty;
         }
 
         private static ODataModel ParseMetadata(string metadataUrl, string metadata)
@@ -367,15 +367,15 @@ namespace Syrilix.OData
             {
                 HandleContentError(url, ex);
 
-                // Errors are logged and rethrown, so a failed collection probe does not move on to
-                // the metadata fallback.
-                throw;
+                // Errors are logged and yield null, so a failed collection probe moves on to the
+                // metadata fallback.
+                return null;
             }
             catch (HttpException ex)
             {
                 HandleContentError(url, ex);
 
-                throw;
+                return null;
             }
         }
 
