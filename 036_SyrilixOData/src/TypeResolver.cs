@@ -42,7 +42,7 @@ namespace Syrilix.OData
 			}
 
 			// An entry not yet of the result type is still the source item, so it is resolved now.
-			if (_itemsResolving[id] as TResult == null)
+			if (_itemsResolving[id] != null && _itemsResolving[id] as TResult == null)
 			{
 				var item = _itemsResolving[id] as TSource;
 				_itemsResolving[id] = _resolve(id, item, ResolveInternal);
