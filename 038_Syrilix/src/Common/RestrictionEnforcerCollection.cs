@@ -47,10 +47,10 @@ namespace Syrilix.Common
 
 		protected override string GetUnescapedValue(string value)
 		{
-			// Unescaping runs in the same order as escaping, not reversed.
-			foreach (RestrictionEnforcer enforcer in _enforcers)
+			// Unescaping runs in the reverse order of escaping.
+			for (int i = _enforcers.Count - 1; i >= 0; i--)
 			{
-				value = enforcer.Unescape(value);
+				value = _enforcers[i].Unescape(value);
 			}
 			return value;
 		}
