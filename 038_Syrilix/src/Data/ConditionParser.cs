@@ -180,9 +180,9 @@ namespace Syrilix.Data
 			_tokenizer.Next();
 
 			double result;
-			if (!double.TryParse(value, out result))
+			if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
 			{
-				_tokenizer.CreateParsingError(numberToken, "Could not parse the value '{0}' into a number.");
+				throw _tokenizer.CreateParsingError(numberToken, "Could not parse the value '{0}' into a number.");
 			}
 
 			int multiplier = _units[maybeUnit];
@@ -204,7 +204,10 @@ namespace Syrilix.Data
 				{
 					currentOperand += MatchSquareBrackets();
 				}
-				currentOperand += _tokenizer.Next().Data;
+				else
+				{
+					currentOperand += _tokenizer.Next().Data;
+				}
 			}
 
 			currentOperand += _tokenizer.Match("]");
