@@ -140,8 +140,12 @@ namespace Syrilix.Data
             }
 
             var keyString = string.Empty;
-            // Composite keys are read from the live row, not from the captured values.
-            keyString = _row.Table.PrimaryKey.Aggregate(keyString, (current, dataColumn) => current + string.Format(KEY_STRING_FORMAT, dataColumn.ColumnName, _row[dataColumn]));
+            // Composite keys are read from the live row, not from the captured values; a deleted
+            // row is read through AccessDeleted.
+            using (_row.AccessDeleted())
+            {
+                keyString = _row.Table.PrimaryKey.Aggregate(keyString, (current, dataColumn) => current + string.Format(KEY_STRING_FORMAT, dataColumn.ColumnName, _row[dataColumn]));
+            }
             return keyString.TrimEnd(',', ' ');
         }
     }
