@@ -69,9 +69,9 @@ namespace Syrilix.Data
 			// errors.
 			var result = new Mapping<TAdditionalInfo> { AllowOneToMany = true };
 
-			foreach (DataColumn column in mapping1)
+			foreach (DataColumn column in mapping1.Distinct())
 			{
-				foreach (DataColumn mappedColumn in mapping1.GetMappedColumns(column))
+				foreach (DataColumn mappedColumn in mapping1._mappingsReverse[GetId(column)])
 				{
 					// Additional info is looked up per column, so a column with several mappings
 					// carries only the last info stored for it.
@@ -79,9 +79,9 @@ namespace Syrilix.Data
 				}
 			}
 
-			foreach (DataColumn column in mapping2)
+			foreach (DataColumn column in mapping2.Distinct())
 			{
-				foreach (DataColumn mappedColumn in mapping2.GetMappedColumns(column))
+				foreach (DataColumn mappedColumn in mapping2._mappingsReverse[GetId(column)])
 				{
 					result.AddMapping(column, mappedColumn, mapping2.GetAdditionalInfo(column));
 				}
