@@ -279,7 +279,7 @@ namespace Syrilix.Data.Sdr.Extensions
 
 			value = record[currentSegment];
 			record = value as Record;
-			if (record == null)
+			if (record == null || !pathUtility.GetPathSegments(sourcePath).Skip(1).Any())
 			{
 				return true;	
 			}
