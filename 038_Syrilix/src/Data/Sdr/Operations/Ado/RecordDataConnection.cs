@@ -164,7 +164,7 @@ namespace Syrilix.Data.Sdr.Operations.Ado
                     if (x.Success)
                     {
                         // Only added or modified rows take back the returned values; deleted rows
-                        // just count as processed.
+                        // are just accepted.
                         if (row.RowState == DataRowState.Modified || row.RowState == DataRowState.Added)
                         {
                             // Update the row's values
@@ -204,6 +204,10 @@ namespace Syrilix.Data.Sdr.Operations.Ado
                             {
                                 row.AcceptChanges();
                             }
+                        }
+                        else if (row.RowState == DataRowState.Deleted)
+                        {
+                            row.AcceptChanges();
                         }
                     }
                     else
