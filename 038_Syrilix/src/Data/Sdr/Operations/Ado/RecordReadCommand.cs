@@ -17,6 +17,8 @@ namespace Syrilix.Data.Sdr.Operations.Ado
         /// trigger a remote read.
         /// </summary>
         private SingleItemCache<RecordDataReader> _cachedDataReader = new SingleItemCache<RecordDataReader>(TimeSpan.FromSeconds(10));
+        private RecordSet _cachedRecordSet;
+        private string _cachedCommandText;
         public RecordReadCommand()
         {
             // The default is one record, which makes a plain reader call a cached schema-sized
@@ -67,17 +69,20 @@ namespace Syrilix.Data.Sdr.Operations.Ado
             {
                 maxRecords = 1;
             }
-            // A cached reader is reused only for one-record reads and only while it is under ten
-            // seconds old.
-            if (maxRecords == 1 && !_cachedDataReader.IsExpired)
+            // A cached read is reused only for one-record reads of the same command text and only
+            // while it is under ten seconds old.
+            if (maxRecords == 1 && !_cachedDataReader.IsExpired && _cachedCommandText == CommandText)
             {
-                return _cachedDataReader.Get();
+                return new RecordDataReader(_cachedRecordSet);
             }
 
-            RecordDataReader reader = new RecordDataReader(ReadRecords(maxRecords));
+            RecordSet set = ReadRecords(maxRecords);
+            RecordDataReader reader = new RecordDataReader(set);
             if (maxRecords == 1)
             {
                 _cachedDataReader.Set(reader);
+                _cachedRecordSet = set;
+                _cachedCommandText = CommandText;
             }
             return reader;
         }
