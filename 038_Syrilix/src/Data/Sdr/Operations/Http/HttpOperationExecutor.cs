@@ -99,12 +99,18 @@ namespace Syrilix.Data.Sdr.Operations.Http
             RecordOperation[] operationsArray = operations.ToArray();
             // An operation whose request can't be built is reported failed right away and gets no
             // request. This removes it from the list.
-            List<HttpRequestMessage> requests = await CreateRequests(url, schema, onOperationProcessed, operationsArray);
+            List<RecordOperation> failedOperations = new List<RecordOperation>();
+            List<HttpRequestMessage> requests = await CreateRequests(url, schema, op =>
+            {
+                failedOperations.Add(op);
+                onOperationProcessed(op);
+            }, operationsArray);
             cancellationToken.ThrowIfCancellationRequested();
 
             if (requests.Any())
             {
-                await ExecuteRequests(url, schema, onOperationProcessed, cancellationToken, requests, operationsArray);
+                RecordOperation[] sentOperations = operationsArray.Where(o => !failedOperations.Any(f => ReferenceEquals(f, o))).ToArray();
+                await ExecuteRequests(url, schema, onOperationProcessed, cancellationToken, requests, sentOperations);
             }
         }
 
