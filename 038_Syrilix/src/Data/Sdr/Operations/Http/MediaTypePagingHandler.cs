@@ -34,8 +34,8 @@ namespace Syrilix.Data.Sdr.Operations.Http
             }
 
             // ContentType can be null even when Content is present.
-            string mediaType = response.Content.Headers.ContentType.MediaType;
-            if (_pagingHandlers.ContainsKey(mediaType))
+            string mediaType = response.Content.Headers.ContentType?.MediaType;
+            if (mediaType != null && _pagingHandlers.ContainsKey(mediaType))
             {
                 return await _pagingHandlers[mediaType].GetNextRequest(response);
             }
