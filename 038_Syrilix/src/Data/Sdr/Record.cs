@@ -35,7 +35,7 @@ namespace Syrilix.Data.Sdr
 				}
 				// The inner call is repeated by the nested Record constructor, which converts the
 				// copy it makes.
-				CreateSubRecords(subRecord);
+				CreateSubRecords(new Dictionary<string, object>(subRecord, StringComparer.CurrentCultureIgnoreCase));
 				recordData[field.Key] = new Record(subRecord);
 			}
 		}
