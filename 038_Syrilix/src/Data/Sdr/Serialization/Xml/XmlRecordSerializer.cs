@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Syrilix.Common;
@@ -74,9 +75,11 @@ namespace Syrilix.Data.Sdr.Serialization.Xml
 		{
 			if (type == typeof(byte[]))
 				return Convert.FromBase64String(stringValue);
-			// Convert.ChangeType uses the current culture, so numbers and dates written on one
-			// culture may not parse on another.
-			return Convert.ChangeType(stringValue, type);
+			if (type == typeof(DateTime))
+				return DateTime.Parse(stringValue, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+			// Convert.ChangeType uses the invariant culture, matching the format written by
+			// ConvertToString.
+			return Convert.ChangeType(stringValue, type, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -133,8 +136,14 @@ namespace Syrilix.Data.Sdr.Serialization.Xml
 			var byteArrayValue = value as byte[];
 			if (byteArrayValue != null)
 				value = Convert.ToBase64String(byteArrayValue);
-			// Values are written with ToString in the current culture.
-			return value.ToString();
+			// Values are written in the invariant culture; dates and floating-point numbers use
+			// round-trip formats.
+			if (value is DateTime)
+				return ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
+			if (value is double || value is float)
+				return ((IFormattable)value).ToString("R", CultureInfo.InvariantCulture);
+			var formattable = value as IFormattable;
+			return formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
 		}
 	}
 }
