@@ -37,7 +37,9 @@ namespace Syrilix.Data.Sdr
 					   MaxLength = MaxLength,
 					   IsReadOnly = IsReadOnly,
 					   IsNullable = IsNullable,
-					   Culture = Culture
+					   Culture = Culture,
+					   Alias = Alias,
+					   _displayName = _displayName
 				   };
 		}
 
