@@ -51,10 +51,12 @@ namespace Syrilix.Data
             {
                 throw new InvalidSqlQueryException("The query cannot be empty!");
             }
-            // Fields and Tables are reset on each parse, but Top, Skip and Filter keep the values
-            // of an earlier parse when a later query omits them.
+            // Fields, Tables, Top, Skip and Filter are reset on each parse.
             Tables = new SqlElement[0];
             Fields = new SqlElement[0];
+            Top = 0;
+            Skip = 0;
+            Filter = null;
 
             _tokenizer = new StringTokenizer(query)
                          {
