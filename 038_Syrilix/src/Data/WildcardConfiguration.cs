@@ -14,7 +14,7 @@ namespace Syrilix.Data
 		/// Negative lookbehind: a wildcard preceded by the escape symbol is not treated as a
 		/// wildcard.
 		/// </summary>
-		private const string MATCH_UNESCAPED_WILDCARD = "(?<!{0}])({1})";
+		private const string MATCH_UNESCAPED_WILDCARD = "(?<!{0})({1})";
 
 		private readonly Regex _anyWildcard;
 
@@ -66,7 +66,7 @@ namespace Syrilix.Data
 		private string ReplaceWildcard(Regex regex, char wildcardSymbol, string value, string replacement)
 		{
 			return regex.Replace(value, replacement)
-				.Replace(_escapeSymbolEscaped + wildcardSymbol, wildcardSymbol.ToString());
+				.Replace(Regex.Unescape(_escapeSymbolEscaped) + wildcardSymbol, wildcardSymbol.ToString());
 		}
 
 		public string ReplaceMatchOneWildcard(string value, string replacement)
