@@ -18,6 +18,7 @@ namespace Syrilix.Exchange
         #region Fields
 
         private SqlParser _parser;
+        private string _parsedCommandText;
         private readonly TwoKeysDictionary<NamingScheme, ItemType, System.Collections.Generic.IDictionary<string, string>> _namingSchemes = new TwoKeysDictionary<NamingScheme, ItemType, System.Collections.Generic.IDictionary<string, string>>();
         private Aliaser _aliaser;
 
@@ -72,7 +73,7 @@ namespace Syrilix.Exchange
         {
             get
             {
-                if (_aliaser != null)
+                if (_aliaser != null && _parser != null && _parsedCommandText == CommandText)
                 {
                     return _aliaser;
                 }
@@ -90,13 +91,16 @@ namespace Syrilix.Exchange
         {
             get
             {
-                if (_parser != null)
+                if (_parser != null && _parsedCommandText == CommandText)
                 {
                     return _parser;
                 }
+                var commandText = CommandText;
                 var parser = new SqlParser();
-                parser.Parse(CommandText);
+                parser.Parse(commandText);
                 _parser = parser;
+                _parsedCommandText = commandText;
+                _aliaser = null;
                 return _parser;
             }
         }
