@@ -85,7 +85,7 @@ namespace Syrilix.FileSystem
         public DateTime GetOriginalLastChanged()
         {
             return _row.HasVersion(DataRowVersion.Original)
-                ? (DateTime)_row[_fieldNames.ColumnNameLastChanged, DataRowVersion.Original]
+                ? (_row[_fieldNames.ColumnNameLastChanged, DataRowVersion.Original] as DateTime?) ?? DateTime.MinValue
                 : DateTime.MinValue;
         }
 
