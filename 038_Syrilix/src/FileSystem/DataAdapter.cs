@@ -406,6 +406,10 @@ namespace Syrilix.FileSystem
             _elementsProcessed = 0;
 
             var selectStatement = SelectCommand.CommandText;
+            if (string.IsNullOrEmpty(selectStatement))
+            {
+                selectStatement = "SELECT *";
+            }
             var connection = (DataConnection)SelectCommand.Connection;
             connection.InitializeFileSystemAccess(selectStatement);
 
