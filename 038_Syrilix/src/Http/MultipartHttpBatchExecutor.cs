@@ -84,9 +84,8 @@ namespace Syrilix.Http
 			for (int i = 0; i < requestsArr.Count(); i++)
 			{
 				var request = requestsArr.ElementAt(i);
-				// The server sent fewer parts than there were requests; every missing one repeats
-				// the last parsed result, or an InvalidOperationException if no part was parsed at
-				// all.
+				// The server sent fewer parts than there were requests; every missing one gets an
+				// InvalidOperationException as its result.
 				if (responseContents.Count <= i)
 				{
 					// Becomes null when SP throws an exception on a request causing failure of the entire batch.
@@ -121,7 +120,7 @@ namespace Syrilix.Http
 					}
 
 					results.Add(result);
-					request = null;
+					result = null;
 				}
 			}
 
