@@ -83,6 +83,10 @@ namespace Syrilix.NamingEnforcing
         /// </summary>
         private string GetReplacedValue(StringBuilder stringBuilder, string fullValue, string remainingValue, IDictionary<string, string> replacementMap)
         {
+            if (remainingValue.Length == 0)
+            {
+                return stringBuilder.ToString();
+            }
             foreach (string token in replacementMap.Keys)
             {
                 if (remainingValue.Length >= token.Length && remainingValue.StartsWith(token, StringComparison.InvariantCultureIgnoreCase))
