@@ -184,7 +184,7 @@ namespace Syrilix.OData
 
 			// Enum values are returned as their text, not converted.
 			if (primitiveType == typeof(Enum)) return value;
-			if (primitiveType == typeof(TimeSpan)) return TimeSpan.Parse(value);
+			if (primitiveType == typeof(TimeSpan)) return string.IsNullOrEmpty(value) ? null : (object)XmlConvert.ToTimeSpan(value);
 			if (primitiveType == typeof(byte[])) return Convert.FromBase64String(value);
 			if (primitiveType == typeof(Guid))
 			{
