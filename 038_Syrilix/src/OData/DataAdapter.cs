@@ -90,7 +90,7 @@ namespace Syrilix.OData
                     keyValue = ((string)keyValue).Replace("'", "''");
                 }
 
-                conditions.Add(string.Format(
+                conditions.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture,
                     "{0} eq {1}{2}{3}", pkColumn.ColumnName, singleQuote, keyValue, singleQuote));
             }
 
