@@ -164,6 +164,7 @@ namespace Syrilix.OData
             try
             {
                 AddBaseTypeProperties(innerResolve, baseTypeName, properties);
+                if (!keys.Any() && !string.IsNullOrWhiteSpace(baseTypeName)) keys = innerResolve(baseTypeName).KeyProperties;
             }
             catch (ArgumentOutOfRangeException)
             {
@@ -217,6 +218,10 @@ namespace Syrilix.OData
                 newPropertyType = _collectionRegex.Replace(newPropertyType, "$1");
                 // Collection-valued navigation properties are typed as IEnumerable<object>;
                 // single-valued ones as object.
+                newPropertyTypeObject = typeof(IEnumerable<object>);
+            }
+            else if (toEnd.Attribute("Multiplicity")?.Value == "*")
+            {
                 newPropertyTypeObject = typeof(IEnumerable<object>);
             }
 
@@ -291,7 +296,7 @@ namespace Syrilix.OData
             if (propertyType.EqualsIgnoreCase("Edm.Stream") || 
                 propertyType.EqualsIgnoreCase("Edm.GeographyPoint")) return null;
 
-            ODataType type = _typeProvider.Get(propertyType);
+            ODataType type = _typeProvider.Get(ResolveAlias(propertyType));
             Type typeInfo = type.Type;
 
             bool nullable = propertyElement.ReadAttributeValue("Nullable", true);
@@ -329,9 +334,9 @@ namespace Syrilix.OData
         private ODataProperty CreateEntitySet(XElement entitySetElement, IEnumerable<ODataProperty> entityTypes)
         {
             string entitySetName = GetFullEntitySetName(entitySetElement);
-            string typeName = entitySetElement.Attribute("EntityType").Value;
+            string typeName = ResolveAlias(entitySetElement.Attribute("EntityType").Value);
 
-            // The entity set's type is matched by full name ignoring case. It is not passed
+            // The entity set's type is matched by full name ignoring case. It is passed
             // through ResolveAlias, and First throws if no type matches.
             ODataProperty type = entityTypes.First(x => x.TypeName.EqualsIgnoreCase(typeName));
             return new ODataProperty(entitySetName, type.TypeName, type.KeyProperties, false, type.SubProperties);
@@ -353,7 +358,7 @@ namespace Syrilix.OData
 
             // Sets in the default container, or outside any container, are named without a prefix;
             // others are prefixed with the container name.
-            if (container != null && !container.ReadAttributeValue("isDefaultEntityContainer", false))
+            if (container != null && !container.ReadAttributeValue("{http://schemas.microsoft.com/ado/2007/08/dataservices/metadata}IsDefaultEntityContainer", false))
                 @namespace = container.Attribute("Name").Value;
 
             return _pathUtility.Combine(@namespace, name);
