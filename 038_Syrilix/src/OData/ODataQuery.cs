@@ -171,7 +171,7 @@ namespace Syrilix.OData
             // Parameters from the second query overwrite those of the base query with the same
             // key. The result is then parsed again, so it goes through the same checks as parsed
             // text.
-            var baseValues = ToDictionary(baseQuery);
+            var baseValues = new Dictionary<string, string>(ToDictionary(baseQuery), StringComparer.CurrentCultureIgnoreCase);
             foreach (var extraValue in ToDictionary(secondQuery))
             {
                 baseValues[extraValue.Key] = extraValue.Value;
@@ -180,7 +180,8 @@ namespace Syrilix.OData
             var query = FromDictionary(baseValues);
 
             // Collection is not part of the dictionary, so it has to be carried over by hand. An
-            // empty value keeps the result's collection unset.
+            // empty value keeps the base query's collection.
+            query.Collection = baseQuery.Collection;
             if (!string.IsNullOrEmpty(secondQuery.Collection))
             {
                 query.Collection = secondQuery.Collection;
