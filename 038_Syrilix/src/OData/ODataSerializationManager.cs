@@ -93,7 +93,7 @@ namespace Syrilix.OData
         {
             // Replies are read with the serializer for the media type the server sent, not the
             // current content type.
-            var mediaType = response.Content.Headers.ContentType.MediaType;
+            var mediaType = response.Content.Headers.ContentType?.MediaType ?? _currentContentType;
             return Deserialize(mediaType, await response.Content.ReadAsStringCachedAsync());
         }
 
