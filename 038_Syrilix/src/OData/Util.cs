@@ -48,11 +48,11 @@ namespace Syrilix.OData
                 if (type == typeof(String))
                 {
                     // Strings are quoted; a string key "abc" gives 'abc'.
-                    value = $"'{value}'";
+                    value = $"'{value?.ToString().Replace("'", "''")}'";
                 }
-                else if (type == typeof(Guid) && version < ODataVersion.V3)
+                else if (type == typeof(Guid) && version < ODataVersion.V4)
                 {
-                    // Below V3 a Guid key is written as guid'...'; from V3 on it is written bare.
+                    // Below V4 a Guid key is written as guid'...'; from V4 on it is written bare.
                     value = "guid'" + value + "'";
                 }
                 // A single key gives only its value, such as 5 or 'abc', with no field name.
