@@ -98,7 +98,8 @@ namespace Syrilix.Reflection
             {
                 // The exception may come wrapped in a TargetInvocationException, so the inner one
                 // is checked.
-                if (UnwrapException(ex) is KeyNotFoundException)
+                var innerException = UnwrapException(ex);
+                if (innerException is KeyNotFoundException || innerException is UnknownPropertyException)
                     return false;
                 throw;
             }
