@@ -116,7 +116,7 @@ namespace Syrilix.Rss
         /// <returns></returns>
         public override string GetDataTypeName(int ordinal)
         {
-            return _list[this.CurrentPosition].GetType().Name;
+            return GetFieldType(ordinal).Name;
         }
 
         /// <summary>
@@ -167,11 +167,14 @@ namespace Syrilix.Rss
         /// </returns>
         public override int GetOrdinal(string name)
         {
-            // A name not present in the schema yields 0, the default of int.
-            return GetSchemaTable().AsEnumerable()
+            // A name not present in the schema throws IndexOutOfRangeException.
+            var ordinal = GetSchemaTable().AsEnumerable()
                 .Where(row => row.Field<string>("ColumnName") == name)
-                .Select(row => row.Field<int>("ColumnOrdinal"))
+                .Select(row => (int?)row.Field<int>("ColumnOrdinal"))
                 .FirstOrDefault();
+            if (ordinal == null)
+                throw new IndexOutOfRangeException(name);
+            return ordinal.Value;
         }
 
         /// <summary>
