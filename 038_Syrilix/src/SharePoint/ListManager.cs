@@ -66,11 +66,17 @@ namespace Syrilix.SharePoint
             // The key includes the web url because the same list name can stand for different
             // lists on different webs.
             var cacheKey = _context.Url + URL_KEY_SEPARATOR + listName;
-            if (_listIdCache.ContainsKey(cacheKey))
+            string cachedId;
+            bool found;
+            lock (_listIdCache)
+            {
+                found = _listIdCache.TryGetValue(cacheKey, out cachedId);
+            }
+            if (found)
             {
                 // A cached id that now fails to load, for example because the list was deleted,
                 // drops the entry and falls through to a full search.
-                var listId = new Guid(_listIdCache[cacheKey]);
+                var listId = new Guid(cachedId);
                 var cachedList = _context.Web.Lists.GetById(listId);
 
                 try
@@ -81,14 +87,20 @@ namespace Syrilix.SharePoint
                 }
                 catch (ServerException)
                 {
-                    _listIdCache.Remove(cacheKey);
+                    lock (_listIdCache)
+                    {
+                        _listIdCache.Remove(cacheKey);
+                    }
                 }
             }
             var list = FindList(listName);
             LoadAdditionalProperties(list);
             // The id is stored only after the search succeeds; failed searches throw and are never
             // cached.
-            _listIdCache[cacheKey] = list.Id.ToString();
+            lock (_listIdCache)
+            {
+                _listIdCache[cacheKey] = list.Id.ToString();
+            }
             return list;
         }
 
@@ -107,11 +119,12 @@ namespace Syrilix.SharePoint
             list.Context.Load(list.ParentWeb);
             list.Context.Load(list.ParentWeb, web => web.Language);
 
-            // Retrieve is also expected to run the queued loads above in the same request.
+            // Retrieve queues these properties; the query below runs them with the loads above in the same request.
             list.Retrieve(
                 "EffectiveBasePermissions",
                 "BaseTemplate",
                 "Title"); // BaseTemplate is necessary to recognize lookup lists
+            list.Context.ExecuteQuery();
         }
 
         /// <summary>
