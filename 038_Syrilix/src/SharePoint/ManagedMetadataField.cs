@@ -112,9 +112,10 @@ namespace Syrilix.SharePoint
         /// <param name="value">Is the value to set.</param>
         public override void SetValue(SharePointListItemChangeTracker listItem, object value)
         {
-            // A value equal to the schema default is not written, so neither the taxonomy field
-            // nor the hidden note field changes. The cast throws for non-string values.
-            if ((string)value == _defaultValue) return;
+            // A value equal to the schema default is not written when the item does not hold the
+            // field or already holds that value, so neither the taxonomy field nor the hidden note
+            // field changes. The cast throws for non-string values.
+            if ((string)value == _defaultValue && (!this.ContainsField(listItem) || Equals(GetValue(listItem), value))) return;
 
             // The taxonomy value is written first because GetValueForHiddenField reads it back
             // from the item to build the hidden text.
