@@ -36,7 +36,7 @@ namespace Syrilix.SharePoint
         {
             // Floor truncates, so 0.756 becomes 75 and not 76. The cast requires the stored value
             // to be a boxed double.
-            return (int)System.Math.Floor((double)value * 100);
+            return (int)System.Math.Floor((decimal)(double)value * 100m);
         }
         #endregion
     }
