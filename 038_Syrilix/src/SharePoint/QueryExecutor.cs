@@ -24,6 +24,7 @@ namespace Syrilix.SharePoint
 
         private readonly IList<ILoadable> _loadables = new List<ILoadable>();
         private readonly IList<IUpdateable> _updateables = new List<IUpdateable>();
+        private readonly HashSet<IUpdateable> _failedUpdateables = new HashSet<IUpdateable>();
 
         /// <summary>
         /// Starts unbounded and only ever shrinks after a request-size error, so later batches on
@@ -80,7 +81,7 @@ namespace Syrilix.SharePoint
                 var loadablesInUpdateables = batch.ItemsToUpdate.OfType<ILoadable>().ToArray();
                 if (loadablesInUpdateables.Any())
                     ExecuteQueryInternal(new ItemBatch(loadablesInUpdateables, new IUpdateable[0]));
-                foreach (var updateable in batch.ItemsToUpdate)
+                foreach (var updateable in batch.ItemsToUpdate.Where(x => !_failedUpdateables.Contains(x)))
                     updateable.OnUpdateCommitted();
             }
             finally
@@ -89,6 +90,7 @@ namespace Syrilix.SharePoint
                 // the next call.
                 _loadables.Clear();
                 _updateables.Clear();
+                _failedUpdateables.Clear();
             }
             // Skipped when the query throws, so before and after hooks are not always paired.
             _afterExecute();
@@ -187,9 +189,13 @@ namespace Syrilix.SharePoint
                 // they are failed and only the loads are retried.
                 Diagnostics.Logger.Write(Diagnostics.LoggingLevel.Info, String.Format("{0} items in the CSOM batch are write-operations and cannot be retried.", batch.ItemsToUpdate.Count()));
                 foreach (var updateable in batch.ItemsToUpdate)
+                {
+                    _failedUpdateables.Add(updateable);
                     updateable.OnUpdateFailed(ex);
+                }
                 batch = new ItemBatch(batch.ItemsToLoad, new IUpdateable[0]);
-                // A batch of writes only ends here without a retry and without rethrowing.
+                // A batch of writes only ends here without a retry and without rethrowing; its
+                // writes stay failed and are not reported as committed.
                 if (batch.Count > 0)
                 {
                     Diagnostics.Logger.Write(Diagnostics.LoggingLevel.Debug, String.Format("Retrying to send CSOM batch of {0} loadable items after error: {1}", batch.ItemsToLoad.Count(), ex.Message));
@@ -219,7 +225,7 @@ namespace Syrilix.SharePoint
 
             // Halves the failing batch, rounding to even: 7 items give a limit of 4, 5 give 2, 3
             // give 2, 2 give 1.
-            _maximumBatchSize = (int) Math.Round((double) batch.Count / 2);
+            _maximumBatchSize = Math.Max(1, (int) Math.Round((double) batch.Count / 2));
             Diagnostics.Logger.Write(Diagnostics.LoggingLevel.Warning, String.Format("The server indicated an exceedance of the request-size limit. Maximum batch size is reduced to {0}", _maximumBatchSize));
             // Recurses; the batch now exceeds the limit and is split.
             ExecuteBatch(context, batch);
