@@ -34,7 +34,7 @@ namespace Syrilix.SharePoint
                 // Empty parts are removed, so ";#desc" takes "desc" as the URL.
                 var splittedValue = valueAsString.Split(new[] { SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
 
-                urlValue.Url = splittedValue[0];
+                urlValue.Url = splittedValue.Length > 0 ? splittedValue[0] : string.Empty;
 
                 if (splittedValue.Length > 1)
                 {
@@ -51,7 +51,7 @@ namespace Syrilix.SharePoint
 
         private static void EnsureUrlProtocol(FieldUrlValue urlValue)
         {
-            if (urlValue.Url.StartsWith("http", StringComparison.InvariantCultureIgnoreCase)
+            if (urlValue.Url.Length == 0 || urlValue.Url.StartsWith("http", StringComparison.InvariantCultureIgnoreCase)
                 || urlValue.Url.StartsWith("mailto:", StringComparison.CurrentCultureIgnoreCase))
             {
                 return;
