@@ -31,7 +31,7 @@ namespace Syrilix.SharePoint
                 return value;
             }
 
-            var stringValue = value.ToString();
+            var stringValue = value?.ToString();
 
             if (string.IsNullOrEmpty(stringValue))
             {
