@@ -53,9 +53,8 @@ namespace Syrilix.Soap.SoapProxy
         }
 
         /// <summary>
-        /// This is a depth-first search for a dotted path. namePrefix keeps the original case of
-        /// the parent names while propName is lowercase, so a nested match only works when those
-        /// parent names are lowercase. The first non-null match wins.
+        /// This is a depth-first search for a dotted path. namePrefix holds the lowercased parent
+        /// names, matching the lowercase propName. The first non-null match wins.
         /// </summary>
         private object GetSubPropValueByReflection(object src, string namePrefix, string propName)
         {
@@ -75,7 +74,7 @@ namespace Syrilix.Soap.SoapProxy
                             continue;
                         }
 
-                        var _res = GetSubPropValueByReflection(_propInfo.GetValue(src), namePrefix + _propInfo.Name + ".", propName);
+                        var _res = GetSubPropValueByReflection(_propInfo.GetValue(src), namePrefix + _propInfo.Name.ToLower() + ".", propName);
                         // DBNull means nothing was found in this branch, so the search goes on
                         // with the next sibling property.
                         if (_res == DBNull.Value)
