@@ -107,13 +107,14 @@ namespace Syrilix.Soap.SoapProxy
 
     /// <summary>
     /// Fatal warnings throw; ignored optional extensions, bindings and operations are only logged.
-    /// Only the exact single values match, so a combination of flags falls to default and is logged
-    /// as success.
+    /// A combination of flags is handled by its lowest fatal flag, or else by its lowest flag.
     /// </summary>
     private void ValidateImporterResult(ServiceDescriptionImportWarnings warning)
     {
       string warningName = warning.ToString();
-      switch (warning)
+      var fatal = warning & (ServiceDescriptionImportWarnings.NoCodeGenerated | ServiceDescriptionImportWarnings.NoMethodsGenerated | ServiceDescriptionImportWarnings.RequiredExtensionsIgnored | ServiceDescriptionImportWarnings.WsiConformance | ServiceDescriptionImportWarnings.SchemaValidation);
+      int key = (int)(fatal != 0 ? fatal : warning);
+      switch ((ServiceDescriptionImportWarnings)(key & -key))
       {
         case ServiceDescriptionImportWarnings.NoCodeGenerated:
           throw Common.ErrorHandling.CreateException(string.Format(Syrilix_Soap_Provider_Texts.GeneralProxyGenerationError, warningName, Syrilix_Soap_Provider_Texts.NoCodeGenerated));
