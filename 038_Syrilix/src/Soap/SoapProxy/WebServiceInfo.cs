@@ -78,8 +78,8 @@ namespace Syrilix.Soap.SoapProxy
     }
 
     /// <summary>
-    /// Builds one method description from the input and output messages of an operation; both
-    /// messages must exist or this throws.
+    /// Builds one method description from the input and output messages of an operation; the input
+    /// message must exist or this throws, and a missing output message gives no output parameters.
     /// </summary>
     private WebMethodInfo WebMethodInfo(Operation operation)
     {
@@ -88,12 +88,12 @@ namespace Syrilix.Soap.SoapProxy
       OperationOutput operationOutput = operationMessageCollection.Output;
 
       string inputName = operationInput.Message.Name;
-      string outputName = operationOutput.Message.Name;
+      string outputName = operationOutput != null ? operationOutput.Message.Name : null;
 
       Message messageInput = _messageColl[inputName];
       WebMethodParameter[] inputParameters = GetParametersOfMessage(messageInput);
-      Message messageOutput = _messageColl[outputName];
-      WebMethodParameter[] outputParameters = GetParametersOfMessage(messageOutput);
+      Message messageOutput = operationOutput != null ? _messageColl[outputName] : null;
+      WebMethodParameter[] outputParameters = operationOutput != null ? GetParametersOfMessage(messageOutput) : new WebMethodParameter[0];
 
       //generate the WebMethodInfo object
       return new WebMethodInfo(operation.Name, inputParameters, outputParameters);
@@ -125,10 +125,9 @@ namespace Syrilix.Soap.SoapProxy
           if (xso is XmlSchemaSimpleType)
           {
             var simpleType = xso as XmlSchemaSimpleType;
-            // The cast runs before the name check, so every simple type in the schema must have
-            // restriction content or this throws.
-            var simpleRestricType = (XmlSchemaSimpleTypeRestriction)simpleType.Content;
-            if (simpleType.Name.Equals(elementName))
+            // Only a simple type with the looked-up name and restriction content yields a parameter.
+            var simpleRestricType = simpleType.Content as XmlSchemaSimpleTypeRestriction;
+            if (simpleType.Name.Equals(elementName) && simpleRestricType != null)
             {
               var parameter = new WebMethodParameter("base", simpleRestricType.BaseTypeName.Name, false, 1);
               parameters.Add(parameter);
@@ -139,8 +138,8 @@ namespace Syrilix.Soap.SoapProxy
             var complexType = xso as XmlSchemaComplexType;
             if (complexType.Name.Equals(elementName))
             {
-              // Only sequence particles are handled; a choice or all particle fails this cast.
-              var sequence = (XmlSchemaSequence)complexType.Particle;
+              // Sequence, choice and all particles are handled alike by listing their members.
+              var sequence = complexType.Particle as XmlSchemaGroupBase;
               if (sequence != null)
               {
                 foreach (XmlSchemaObject xsoSeq in sequence.Items)
@@ -217,9 +216,9 @@ namespace Syrilix.Soap.SoapProxy
                       var tmp = cxso as XmlSchemaElement;
                       var parameter = new WebMethodParameter(tmp.Name, tmp.SchemaTypeName.Name, tmp.MinOccurs > 0,
                         tmp.MaxOccurs);
-                      // This holds only when the names differ, which the check above excludes, so
-                      // children of inline complex types are not expanded further.
-                      if (element.Name != elementName)
+                      // Children are expanded unless their type has the name being analyzed, which
+                      // would lead back to this element.
+                      if (tmp.SchemaTypeName.Name != elementName)
                         parameter.Elements.AddRange(AnalyzeElement(tmp.SchemaTypeName.Name));
                       parameters.Add(parameter);
                     }
