@@ -166,6 +166,7 @@ namespace Syrilix.Web
             HttpWebResponse webResponse;
             if (!TryGetResponse(out webResponse) || Http.NeedsReAuthentication(_webRequest, webResponse))
             {
+                webResponse.Close();
                 ReAuthenticate();
                 webResponse = (HttpWebResponse)_webRequest.GetResponse();
             }
