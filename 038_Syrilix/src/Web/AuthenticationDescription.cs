@@ -119,9 +119,9 @@ namespace Syrilix.Web
 
         private static IDictionary<string, object> GetChildElementValues(XmlNode node)
         {
-            // Cast to XmlElement throws if the node holds text, comments or other non-element
-            // children alongside elements.
-            return node.ChildNodes.Cast<XmlElement>()
+            // Only element children are read; text, comments and other non-element children
+            // are skipped.
+            return node.ChildNodes.OfType<XmlElement>()
                 .ToDictionary(x => x.Name, GetNodeValue);
         }
 
