@@ -31,7 +31,7 @@ namespace Syrilix.Web
 
             Uri uri = new Uri(authenticationData.Url);
             string loginPageUrl =
-                $"{uri.Scheme}://{uri.Host}";
+                $"{uri.Scheme}://{uri.Authority}";
 
             CookieCollection cookies = _cookieProvider.Login(loginPageUrl);
             var stringBuilder = new StringBuilder();
