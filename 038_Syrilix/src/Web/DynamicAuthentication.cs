@@ -355,9 +355,8 @@ namespace Syrilix.Web
             // and then reused in later runs.
             if ( !settings.ContainsKey( "Timestamp" ) )
             {
-                // Milliseconds since 1970 from local time minus the epoch converted to UTC, so the
-                // offset from a true UTC count depends on the local time zone.
-                settings.Add("Timestamp", ((long)((DateTime.Now - (new DateTime(1970, 1, 1)).ToUniversalTime())).TotalMilliseconds).ToString());
+                // Milliseconds since 1970 measured from UTC.
+                settings.Add("Timestamp", ((long)(DateTime.UtcNow - (new DateTime(1970, 1, 1))).TotalMilliseconds).ToString());
             }
 
             if ( !settings.ContainsKey( "UtcSecondsTimestamp" ) )
