@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Security;
 using System.Text;
 using System.Web;
 using System.Xml;
@@ -166,8 +167,8 @@ namespace Syrilix.Web
 			// federation URN, SAML 1.0 assertion namespace.
 			string soapTemplate = string.Format(
 				AssemblyExtender.ReadEmbeddedStringResource(Assembly.GetExecutingAssembly(), "SoapRequestForSecurityTokenFromSts.xml"),
-				_userName,
-				_password,
+				SecurityElement.Escape(_userName),
+				SecurityElement.Escape(_password),
 				MICROSOFT_FEDERATION_URN,
 				SAML1_DEFINITION);
 
