@@ -24,6 +24,9 @@ namespace Syrilix.Web
         private static readonly Regex _passwordRegex = new Regex(@"passwd=(.*)\b", RegexOptions.Compiled);
         private const string PASSWORD_REGEX_REPLACEMENT = "xxxxxx";
 
+        [ThreadStatic]
+        private static int _redirectionDepth;
+
         public static HttpWebResponse ExecuteRequest(string url, string method)
         {
             return Http.ExecuteRequest(url, method, null, DEFAULT_HTTP_REQUEST_MIME_TYPE, null, null, false);
@@ -108,16 +111,32 @@ namespace Syrilix.Web
             }
 
             // Only 301 is followed here, and it is followed even when allowAutoRedirect is false.
-            // The new request reuses the method, body, cookies and headers, but it drops the
-            // credentials, which fall back to the default credentials from CreateRequest. There is
-            // no limit on how many hops are followed. The 301 response itself is never disposed.
+            // The new request reuses the method and body, and the cookies and headers only when the
+            // target is on the same host, but it drops the
+            // credentials, which fall back to the default credentials from CreateRequest. The number
+            // of hops is limited by MaximumAutomaticRedirections. The 301 response is closed first.
             if (response.StatusCode == HttpStatusCode.MovedPermanently)
             {
                 string redirectionUrl = response.Headers[REDIRECTION_LOCATION_HEADER];
+                response.Close();
                 Logger.Write(LoggingLevel.InputOutput, "Request to '{0}' has been forwarded to '{1}'", request.RequestUri, redirectionUrl);
-                // Relative Location values are not resolved against the request URL, so a relative
-                // redirect target fails in the Uri constructor.
-                return Http.ExecuteRequest(redirectionUrl, method, data, mimeType, cookies, headers, allowAutoRedirect);
+                // Relative Location values are resolved against the request URL.
+                Uri redirectionUri = new Uri(request.RequestUri, redirectionUrl);
+                bool sameHost = redirectionUri.Host.Equals(request.RequestUri.Host, StringComparison.OrdinalIgnoreCase);
+                if (_redirectionDepth >= request.MaximumAutomaticRedirections)
+                {
+                    throw new WebException(string.Format("Too many redirections for '{0}'", url));
+                }
+
+                _redirectionDepth++;
+                try
+                {
+                    return Http.ExecuteRequest(redirectionUri.AbsoluteUri, method, data, mimeType, sameHost ? cookies : null, sameHost ? headers : null, allowAutoRedirect);
+                }
+                finally
+                {
+                    _redirectionDepth--;
+                }
             }
 
             Logger.Write(LoggingLevel.InputOutput, "{0}-request on '{1}' returned {2}", method, url, response.StatusCode);
