@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Linq;
+using System.Globalization;
 using Syrilix.Common;
 
 namespace Syrilix.Web
@@ -52,8 +53,8 @@ namespace Syrilix.Web
                     continue;
                 }
 
-                // Content-Type and User-Agent are restricted headers, so they go through their
-                // properties instead of Headers.Add.
+                // Content-Type, User-Agent, Accept, Referer, Date, If-Modified-Since and Range are
+                // restricted headers, so they go through their properties or methods instead of Headers.Add.
                 if (key == "Content-Type")
                 {
                     request.ContentType = itemValue;
@@ -62,12 +63,54 @@ namespace Syrilix.Web
                 {
                     request.UserAgent = itemValue;
                 }
+                else if (key == "Accept")
+                {
+                    request.Accept = itemValue;
+                }
+                else if (key == "Referer")
+                {
+                    request.Referer = itemValue;
+                }
+                else if (key == "Date")
+                {
+                    request.Date = DateTime.Parse(itemValue, CultureInfo.InvariantCulture);
+                }
+                else if (key == "If-Modified-Since")
+                {
+                    request.IfModifiedSince = DateTime.Parse(itemValue, CultureInfo.InvariantCulture);
+                }
+                else if (key == "Range")
+                {
+                    AddRangeHeader(request, itemValue);
+                }
                 else
                 {
                     request.Headers.Add(key, itemValue);
                 }
             }
             return true;
+        }
+
+        private static void AddRangeHeader(HttpWebRequest request, string value)
+        {
+            int eq = value.IndexOf('=');
+            string unit = value.Substring(0, eq).Trim();
+            foreach (string part in value.Substring(eq + 1).Split(','))
+            {
+                string[] bounds = part.Trim().Split('-');
+                if (bounds[0].Length == 0)
+                {
+                    request.AddRange(unit, -long.Parse(bounds[1]));
+                }
+                else if (bounds[1].Length == 0)
+                {
+                    request.AddRange(unit, long.Parse(bounds[0]));
+                }
+                else
+                {
+                    request.AddRange(unit, long.Parse(bounds[0]), long.Parse(bounds[1]));
+                }
+            }
         }
     }
 }
