@@ -242,7 +242,7 @@ namespace Syrilix.Web
         {
             // A default is itself an expression, so it may contain nested placeholders and
             // escapes.
-            return ParseExpression( PLACEHOLDER_CLOSE );
+            return ParseExpression( PLACEHOLDER_CLOSE, TokenKind.Keyword );
         }
 
         private string ParseValueName()
