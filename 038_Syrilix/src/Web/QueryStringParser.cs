@@ -39,8 +39,8 @@ namespace Syrilix.Web
             {
                 var name = match.Groups["name"].Value;
                 var value = match.Groups["value"].Value;
-                // Add throws on a repeated name such as "a=1&a=2". Values are not URL-decoded.
-                dictionary.Add(name, value);
+                // A repeated name such as "a=1&a=2" keeps the last value. Values are not URL-decoded.
+                dictionary[name] = value;
             }
 
             return dictionary;
