@@ -72,7 +72,7 @@ namespace Syrilix.Reflection
         }
 
         /// <summary>
-        /// Returns false only for a KeyNotFoundException, and any other failure is rethrown.
+        /// Returns false only for a missing index, and any other failure is rethrown.
         /// </summary>
         public bool IsIndexAvailable(object instance, object index)
         {
@@ -85,7 +85,7 @@ namespace Syrilix.Reflection
                 // Reflection invocation wraps the real exception in TargetInvocationException, so
                 // it is unwrapped before the type check.
                 ex = UnwrapException(ex);
-                if (ex is System.Collections.Generic.KeyNotFoundException)
+                if (ex is System.Collections.Generic.KeyNotFoundException || ex is UnknownPropertyException)
                     return false;
 
                 throw;
