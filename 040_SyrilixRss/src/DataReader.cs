@@ -71,7 +71,7 @@ namespace Syrilix.Rss
 
     public override string GetDataTypeName(int ordinal)
     {
-      return _list[CurrentPosition].GetType().Name;
+      return GetFieldType(ordinal).Name;
     }
 
     public override IEnumerator GetEnumerator()
@@ -94,9 +94,12 @@ namespace Syrilix.Rss
 
     public override int GetOrdinal(string name)
     {
-      // Returns 0 for an unknown name, which cannot be told apart from the first column.
-      return GetSchemaTable().AsEnumerable().Where(row => row.Field<string>("ColumnName") == name).Select(
-        row => row.Field<int>("ColumnOrdinal")).FirstOrDefault();
+      // Throws IndexOutOfRangeException for an unknown name.
+      int? ordinal = GetSchemaTable().AsEnumerable().Where(row => row.Field<string>("ColumnName") == name).Select(
+        row => (int?)row.Field<int>("ColumnOrdinal")).FirstOrDefault();
+      if (ordinal == null)
+        throw new IndexOutOfRangeException(name);
+      return ordinal.Value;
     }
 
     public override object GetValue(int ordinal)
