@@ -79,6 +79,10 @@ namespace Syrilix.SharePoint
                 {
                     // The zip is uploaded before the rejection is recorded, so a failing zip
                     // upload propagates and leaves the extension unregistered.
+                    if (fileContents.CanSeek)
+                    {
+                        fileContents.Position = 0;
+                    }
                     string zippedFileName = UploadZip(filePath, fileContents);
 
                     _blockedFileExtensions.RegisterRejection(filePath);
