@@ -33,9 +33,9 @@ namespace Syrilix.SharePoint
 
             int idx = Array.IndexOf(_values, value as String);
 
-            // Values not found in the local option set fall back to the first server choice rather
-            // than failing.
-            if (idx == -1)
+            // Values not found in the local option set, or with no matching server choice, fall back
+            // to the first server choice rather than failing.
+            if (idx == -1 || idx >= field.Choices.Length)
             {
                 return field.Choices[0];
             }
@@ -56,7 +56,7 @@ namespace Syrilix.SharePoint
                 return choice;
 
             int idx = field.Choices.ToList().IndexOf(choice);
-            if (idx == -1)
+            if (idx == -1 || idx >= _values.Length)
                 return choice;
 
             return _values[idx];
