@@ -98,6 +98,8 @@ namespace Syrilix.SharePoint
 
             // The suffix goes on the file name part of the path object.
             filePath.FileName += extraStr;
+
+            _filePathField.SetValue(listItem, filePath.ToString());
         }
     }
 }
