@@ -42,9 +42,16 @@ namespace Syrilix.SharePoint
         {
             string key = _context.Url + URL_KEY_SEPARATOR + listName;
 
-            if (_listIdCache.ContainsKey(key))
+            string cachedId;
+            bool found;
+            lock (_listIdCache)
             {
-                var listId = new Guid(_listIdCache[key]);
+                found = _listIdCache.TryGetValue(key, out cachedId);
+            }
+
+            if (found)
+            {
+                var listId = new Guid(cachedId);
                 List cachedList = _context.Web.Lists.GetById(listId);
 
                 try
@@ -55,13 +62,19 @@ namespace Syrilix.SharePoint
                 }
                 catch (ServerException)
                 {
-                    _listIdCache.Remove(key);
+                    lock (_listIdCache)
+                    {
+                        _listIdCache.Remove(key);
+                    }
                 }
             }
 
             List result = FindList(listName);
             LoadAdditionalProperties(result);
-            _listIdCache[key] = result.Id.ToString();
+            lock (_listIdCache)
+            {
+                _listIdCache[key] = result.Id.ToString();
+            }
             return result;
         }
 
