@@ -202,14 +202,14 @@ namespace Syrilix.SharePoint
             // The session cache is refreshed so newly added terms are visible.
             taxonomySession.UpdateCache();
             TermStoreCollection termStores = taxonomySession.TermStores;
-            // The filtered LoadQuery result is discarded; FirstOrDefault then reads the fully
-            // loaded collection.
+            // The filtered LoadQuery result is not returned by the deferred load; FirstOrDefault
+            // picks the store named by the schema from the fully loaded collection.
             context.LoadQuery(termStores.Where(t => t.Id == new Guid(sspId)));
             context.Load(termStores);
             context.ExecuteQuery();
-            // Null when the server has no term stores, and SharePointTaxonomy then gets a null
+            // Null when no term store matches the id, and SharePointTaxonomy then gets a null
             // store.
-            TermStore termStore = termStores.FirstOrDefault();
+            TermStore termStore = termStores.FirstOrDefault(t => t.Id == new Guid(sspId));
             return new SharePointTaxonomy(termStore, context);
         }
     }
