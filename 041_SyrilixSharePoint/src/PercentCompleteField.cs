@@ -22,7 +22,7 @@ namespace Syrilix.SharePoint
         protected override int Convert(SharePointListItemChangeTracker listItem, object value)
         {
             // Floor truncates, so 0.755 becomes 75; any non-double value throws on the cast.
-            return (int)Math.Floor((double)value * 100.0);
+            return (int)Math.Floor((decimal)(double)value * 100m);
         }
     }
 }
