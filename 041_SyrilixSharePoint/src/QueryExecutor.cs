@@ -30,6 +30,7 @@ namespace Syrilix.SharePoint {
 
         private readonly IList<ILoadable> _loadables = new List<ILoadable>();
 		private readonly IList<IUpdateable> _updateables = new List<IUpdateable>();
+		private readonly HashSet<IUpdateable> _failedUpdateables = new HashSet<IUpdateable>();
 		/// <summary>
 		/// Starts unbounded and only ever shrinks, on request-size errors; the reduced size applies
 		/// to every later batch.
@@ -98,7 +99,7 @@ namespace Syrilix.SharePoint {
 		        if (loadablesToLoad.Any())
 		            ExecuteQueryInternal(new ItemBatch(loadablesToLoad, new IUpdateable[0]));
 
-		        foreach (var updateable in itemBatch.ItemsToUpdate)
+		        foreach (var updateable in itemBatch.ItemsToUpdate.Where(x => !_failedUpdateables.Contains(x)))
 		            updateable.OnUpdateCommitted();
             }
 		    finally
@@ -107,6 +108,7 @@ namespace Syrilix.SharePoint {
 		        // call.
 		        _loadables.Clear();
 		        _updateables.Clear();
+		        _failedUpdateables.Clear();
 		    }
 
 		    // Not reached when an exception is thrown.
@@ -206,7 +208,10 @@ namespace Syrilix.SharePoint {
 
 
                     foreach (var updateable in batch.ItemsToUpdate)
+                    {
+                        _failedUpdateables.Add(updateable);
                         updateable.OnUpdateFailed(ex);
+                    }
                     
 					batch = new ItemBatch(batch.ItemsToLoad, new IUpdateable[0]);
 				    // With no loads left the method returns without throwing, so callers learn of
@@ -234,7 +239,7 @@ namespace Syrilix.SharePoint {
 				throw ErrorHandling.CreateException(ex, "The server indicated an exceedance of the request-size limit. Maximum batch size has already been reduced to one. Original error: " + ex.Message);
 			// Halves the failing batch, rounding half away from zero: 5 items give 3, 3 give 2, 2
 			// give 1.
-			_maximumBatchSize = (Int32) Math.Round(batch.Count/2.0);
+			_maximumBatchSize = (Int32) Math.Round(batch.Count/2.0, MidpointRounding.AwayFromZero);
 			Logger.Write(LogSource.Information, string.Format("The server indicated an exceedance of the request-size limit. Maximum batch size is reduced to {0}", _maximumBatchSize));
 			ExecuteBatch(context, batch);
 		}
