@@ -134,9 +134,8 @@ namespace Syrilix.SharePoint
                 else
                 {
                     key = value.Substring(0, value.IndexOf(PIPE_SEPARATOR));
-                    // Replace removes every occurrence of the key, so a label containing the key
-                    // text loses it too.
-                    label = value.Replace(key, string.Empty).TrimStart(PIPE_SEPARATOR);
+                    // Only the leading key is removed, so a label containing the key text keeps it.
+                    label = value.Substring(key.Length).TrimStart(PIPE_SEPARATOR);
                 }
                 valuesForHiddenField += key + PIPE_SEPARATOR + label + ";";
             }
