@@ -150,6 +150,9 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.ApplicationPages
         {
             base.OnLoad(e);
 
+            // ViewState holds connection settings, so it is encrypted on every request.
+            RegisterRequiresViewStateEncryption();
+
             // Work is done only on the first request; later postbacks rely on the values kept in
             // ViewState.
             if (IsPostBack == false)
