@@ -798,9 +798,10 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
                                 changedPropertyValue = lfv.LookupId;
                                 Logger.LogMessage(LogCategory.WriteBack, string.Format("Logic.MapDataToDataRow: Lookup value adjusted in column {0} to lookuo ID <{1}> due to external column is integer.", internalMappingItem.DisplayName, changedPropertyValue), traceSeverity);
                             }
-                            // Convert.ToInt32 throws for values outside the int range, even when
-                            // the column is long, and that column is then skipped.
-                            changedPropertyValue = Convert.ToInt32(changedPropertyValue);
+                            // Long columns are converted to Int64, other integer columns to Int32,
+                            // which throws for values outside the int range, and that column is
+                            // then skipped.
+                            changedPropertyValue = column.Datatype == typeof(long) ? (object)Convert.ToInt64(changedPropertyValue) : Convert.ToInt32(changedPropertyValue);
                         }
                     }
 
@@ -1116,12 +1117,19 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
                     List<BdlcConfigurationListItem> configItemsList = configList.GetAllItems();
                     foreach (BdlcConfigurationListItem configItem in configItemsList)
                     {
-                        // A missing web or list throws, and the outer catch then stops the loop
-                        // for every remaining item.
-                        using (SPWeb web = site.OpenWeb(new Guid(configItem.WebId)))
+                        // A missing web or list throws; the error is logged and the next item is
+                        // handled.
+                        try
                         {
-                            SPList list = web.Lists.GetList(new Guid(configItem.ListId), true);
-                            EventBinding.HandleSyncEventReceivers(configItem.Sync, web, list);
+                            using (SPWeb web = site.OpenWeb(new Guid(configItem.WebId)))
+                            {
+                                SPList list = web.Lists.GetList(new Guid(configItem.ListId), true);
+                                EventBinding.HandleSyncEventReceivers(configItem.Sync, web, list);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.LogError(LogCategory.Internal, "EnsureWriteBackOnAllLists reports error: ", TraceSeverity.Medium, ex);
                         }
                     }
                 }
@@ -1567,15 +1575,14 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
                 }
                 catch (SPException ex)
                 {
-                    // LinkToList is read without a null check. If it is null, the exception
-                    // escapes this catch, the mail is not sent, and the finally block still runs.
-                    Logger.LogError(LogCategory.TimerJob, "Error during backgroundupdate on list <" + bdlcConfigurationListItem.LinkToList.Description + ">", TraceSeverity.Unexpected, ex);
+                    // When LinkToList is null, the list ID is logged instead.
+                    Logger.LogError(LogCategory.TimerJob, "Error during backgroundupdate on list <" + (bdlcConfigurationListItem.LinkToList != null ? bdlcConfigurationListItem.LinkToList.Description : bdlcConfigurationListItem.ListId) + ">", TraceSeverity.Unexpected, ex);
                     timerJobResult = new TimerJobResult(new BatchResult(ExceptionMessage.GetUserFriendly(ex)), 0);
                     sendMail = Helpers.SendEmail(rootWeb, bdlcConfigurationListItem, ExceptionMessage.GetUserFriendly(ex));
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(LogCategory.TimerJob, "Error during backgroundupdate on list <" + bdlcConfigurationListItem.LinkToList.Description + ">", TraceSeverity.Unexpected, ex);
+                    Logger.LogError(LogCategory.TimerJob, "Error during backgroundupdate on list <" + (bdlcConfigurationListItem.LinkToList != null ? bdlcConfigurationListItem.LinkToList.Description : bdlcConfigurationListItem.ListId) + ">", TraceSeverity.Unexpected, ex);
                     timerJobResult = new TimerJobResult(new BatchResult(ExceptionMessage.GetUserFriendly(ex)), 0);
                     sendMail = Helpers.SendEmail(rootWeb, bdlcConfigurationListItem, ExceptionMessage.GetUserFriendly(ex));
                 }
