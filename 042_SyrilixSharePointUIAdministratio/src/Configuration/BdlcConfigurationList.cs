@@ -1142,12 +1142,12 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Configuration
         #region IDisposable Members
 
         /// <summary>
-        /// Disposes the web held in _web, and the elevated site if one was opened. The instance
-        /// cannot be used after this.
+        /// Disposes the web held in _web and the elevated site, but only if an elevated site was
+        /// opened. The instance cannot be used after this.
         /// </summary>
         public void Dispose()
         {
-            if (_web != null)
+            if (_site != null && _web != null)
             {
                 _web.Dispose();
             }
