@@ -101,9 +101,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Controls
         private TableHeaderCell GetTableHeaderCell(string Heading)
         {
             TableHeaderCell headerCell = new TableHeaderCell();
-            // Column captions are written without encoding, so markup in a caption is rendered as
-            // HTML.
-            headerCell.Controls.Add(new LiteralControl(Heading));
+            // Column captions are HTML-encoded, so markup in a caption is rendered as text.
+            headerCell.Controls.Add(new LiteralControl(HttpUtility.HtmlEncode(Heading)));
 
             return headerCell;
         }
