@@ -33,11 +33,18 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 					{
 						// Text that is not in bracket form is parsed as the platform's "id;#name"
 						// user collection format.
-						_value = new SPFieldUserValueCollection(web, val);
+						try
+						{
+							_value = new SPFieldUserValueCollection(web, val);
+						}
+						catch (Exception)
+						{
+							_value = null;
+						}
 					}
 
 					//second try: try to get user by raw value (loginname or loginname with domain)
-					if (_value.Count == 0)
+					if (_value == null || _value.Count == 0)
 					{
 						var valueByRaw = GetSpFieldUserValue(web, allowGroups, val);
 						if (valueByRaw != null)
