@@ -32,8 +32,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
         private static SPFieldUserValue TryGetUserValue(object value, SPWeb web, bool allowGroups)
         {
             SPFieldUserValue userValue;
-            // An int is tried as a site user id first; on failure it falls through, but as a
-            // non-string it then resolves to null.
+            // An int is tried as a site user id first; on failure it falls through and is
+            // then handled in its string form.
             if (value is int)
             {
                 try
@@ -48,7 +48,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
                 }
             }
 
-            var nameValue = value as string;
+            var nameValue = value is int ? value.ToString() : value as string;
 
             try
             {
