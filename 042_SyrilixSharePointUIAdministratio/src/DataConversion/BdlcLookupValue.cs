@@ -14,14 +14,21 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
 
 		public BdlcLookupValue(string value)
 		{
-			// Empty entries are removed, so ";#Name" yields a single part, "Name", whose ID fails
-			// to parse and becomes -1.
+			// Empty entries are removed, so ";#Name" yields a single part, "Name", which is taken
+			// as the value while the ID becomes -1.
 			var parts = value.Split(new string[] {Separator}, StringSplitOptions.RemoveEmptyEntries);
 
 			if (parts.Length == 0)
 			{
 				LookupId = -1;
 				LookupValue = string.Empty;
+				return;
+			}
+
+			if (value.StartsWith(Separator, StringComparison.Ordinal))
+			{
+				LookupId = -1;
+				LookupValue = parts[0];
 				return;
 			}
 
