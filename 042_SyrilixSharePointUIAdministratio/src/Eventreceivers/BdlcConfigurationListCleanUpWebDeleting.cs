@@ -24,7 +24,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Eventreceivers
             }
             else
             {
-                using (SPSite site = web.Site)
+                using (SPSite site = new SPSite(web.Site.ID))
                 {
                     SPWeb rootWeb = site.RootWeb;
                     using (BdlcConfigurationList list = new BdlcConfigurationList(rootWeb))
