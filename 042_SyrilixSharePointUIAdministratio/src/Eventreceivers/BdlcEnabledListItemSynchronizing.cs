@@ -19,10 +19,12 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Eventreceivers
     {
         private HttpContext _currentContext;
         /// <summary>
-        /// Static fields are shared by every receiver instance in the process, so concurrent events
-        /// can overwrite each other's context and error.
+        /// These static fields are thread-static, so each request thread keeps its own context and
+        /// error.
         /// </summary>
+        [ThreadStatic]
         private static HttpContext _stCurrentContext;
+        [ThreadStatic]
         private static string _error;
 
         /// <summary>
@@ -198,18 +200,20 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Eventreceivers
             Logger.LogMessage(LogCategory.WriteBack, "Checking if a declarative workflow could be started...", TraceSeverity.Verbose);
             try
             {
-                SPSite site = properties.OpenSite();
-                // Workflows start only for changes made as the system account, which is the
-                // identity the write-back performs its changes under. Every other user's change is
-                // logged and skipped.
-                if (site.SystemAccount.ID != properties.CurrentUserId)
+                using (SPSite site = properties.OpenSite())
                 {
-                    Logger.LogMessage(LogCategory.WriteBack, "Workflow start aborted: Current user is not SystemAccount.", TraceSeverity.Verbose);
-                }
-                else
-                {
-                    SPListItem listItem = properties.ListItem;
-                    WorkflowActivation.StartDeclarativeWorkflows(properties.Web, listItem, synchronisationType);
+                    // Workflows start only for changes made as the system account, which is the
+                    // identity the write-back performs its changes under. Every other user's change is
+                    // logged and skipped.
+                    if (site.SystemAccount.ID != properties.CurrentUserId)
+                    {
+                        Logger.LogMessage(LogCategory.WriteBack, "Workflow start aborted: Current user is not SystemAccount.", TraceSeverity.Verbose);
+                    }
+                    else
+                    {
+                        SPListItem listItem = properties.ListItem;
+                        WorkflowActivation.StartDeclarativeWorkflows(properties.Web, listItem, synchronisationType);
+                    }
                 }
             }
             catch (Exception exception)
