@@ -230,14 +230,14 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Eventreceivers
                     {
                         flag = false;
                     }
-                    if (!addReceivers)
+                    if (!addReceivers && !list2.Contains(definition))
                     {
                         list2.Add(definition);
                     }
                 }
             }
-            // The same definition may have been added to list2 twice by the two checks above, so
-            // Delete can run on it twice.
+            // A definition matched by both checks above is collected only once, so Delete runs
+            // on it once.
             foreach (SPEventReceiverDefinition definition2 in list2)
             {
                 definition2.Delete();
