@@ -29,7 +29,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.FieldMapping
             if (string.IsNullOrEmpty(mappingXml) == false)
             {
                 lastHashedMappingXml = mappingXml.GetHashCode();
-                // The thread is created but not started here. The lambda captures mappingXml, so
+                // The thread is created and started here. The lambda captures mappingXml, so
                 // it compares the hash of the same string.
                 process = new Thread(() =>
                 {
@@ -39,13 +39,14 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.FieldMapping
                     {
                         OnMappingChanged(EventArgs.Empty);
                     }
-                    if (continuous)
+                    if (continuous && process != null)
                     {
                         // Continuous mode re-enters StartListener, which replaces the thread field
-                        // with a new thread.
+                        // with a new thread, until StopListener has cleared it.
                         StartListener(mappingXml, writeDelay, true);
                     }
                 });
+                process.Start();
             }
             else
             {
@@ -55,7 +56,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.FieldMapping
 
         public void StopListener()
         {
-            // Clearing the reference does not stop a thread that is already running.
+            // Clearing the reference does not stop a thread that is already running, but a
+            // continuous listener then starts no further one.
             process = null;
         }
 
