@@ -30,7 +30,7 @@ namespace Syrilix.SharePoint
             {
                 // Empty parts are removed, so ";#desc" puts desc into the URL.
                 var parts = valueAsString.Split(new[] { SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
-                urlValue.Url = parts[0];
+                urlValue.Url = parts.Length > 0 ? parts[0] : string.Empty;
                 if (parts.Length > 1)
                 {
                     urlValue.Description = parts[1];
@@ -46,7 +46,7 @@ namespace Syrilix.SharePoint
 
         private static void EnsureUrlProtocol(FieldUrlValue urlValue)
         {
-            if (urlValue.Url.StartsWith("http", StringComparison.InvariantCultureIgnoreCase)
+            if (urlValue.Url.Length == 0 || urlValue.Url.StartsWith("http", StringComparison.InvariantCultureIgnoreCase)
                 || urlValue.Url.StartsWith("mailto:", StringComparison.CurrentCultureIgnoreCase))
             {
                 return;

@@ -57,8 +57,11 @@ namespace Syrilix.SharePoint
                 // otherwise the error is rethrown.
                 if (IsPossiblyBlockedFileExtensionError(ex) && _blockedFileExtensions.IsBlockable(filePath))
                 {
-                    // Reuses the stream after a failed upload, so the stream may already be partly
-                    // read.
+                    // Rewinds the stream after the failed upload, so the zip holds the whole file.
+                    if (fileContents.CanSeek)
+                    {
+                        fileContents.Position = 0;
+                    }
                     var zippedFilePath = UploadZip(filePath, fileContents);
                     _blockedFileExtensions.RegisterRejection(filePath);
                     Diagnostics.Logger.Write(Diagnostics.LoggingLevel.Warning, string.Format(Texts.FileHasBeenZippedOnUpload, filePath, zippedFilePath, ex.Message));

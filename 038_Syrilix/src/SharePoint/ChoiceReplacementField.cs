@@ -56,7 +56,7 @@ namespace Syrilix.SharePoint
             // so Choices must not be empty.
             var valueIndex = Array.IndexOf(_values, value as string);
 
-            if (valueIndex == -1)
+            if (valueIndex == -1 || valueIndex >= fieldChoice.Choices.Length)
             {
                 return fieldChoice.Choices[0];
             }
@@ -83,13 +83,12 @@ namespace Syrilix.SharePoint
 
             var valueIndex = fieldChoice.Choices.ToList().IndexOf(choice);
             
-            // A stored choice with no match is returned as is rather than mapped.
-            if(valueIndex == -1)
+            // A stored choice with no match, or past the end of _values, is returned as is rather than mapped.
+            if(valueIndex == -1 || valueIndex >= _values.Length)
             {
                 return choice;
             }
 
-            // Throws if _values is shorter than Choices and the matched index lies past its end.
             return _values[valueIndex];
         }
         #endregion

@@ -146,10 +146,9 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.DataConversion
                 }
                 else
                 {
-                    // Without ";#" the input is "id|path". Replace removes every occurrence of the
-                    // id, not only the leading one.
+                    // Without ";#" the input is "id|path". Only the leading id is removed.
                     termId = value.Substring(0, value.IndexOf('|'));
-                    termLabelPath = value.Replace(termId, string.Empty).TrimStart('|');
+                    termLabelPath = value.Substring(termId.Length).TrimStart('|');
                 }
 
                 // Entries are joined with ';' as "id|path", which reverses the Label|TermGuid
