@@ -105,6 +105,7 @@ namespace BackEnd.Tests.SharePoint
         [InlineData("https://example.org", "https://example.org", null)]
         [InlineData("mailto:someone@example.org;#Mail", "mailto:someone@example.org", "Mail")]
         [InlineData(";#only", "http://only", null)]
+        [InlineData(";#", "", null)]
         public void UrlTextBecomesALinkWithAProtocol(string text, string url, string description)
         {
             var value = (FieldUrlValue)new UrlConverter().ConvertToSharePoint(null, text);
@@ -138,6 +139,30 @@ namespace BackEnd.Tests.SharePoint
             Assert.Equal(utc.ToLocalTime(), converter.ConvertFromSharePoint(due, "2024-01-02 03:04:05"));
             Assert.Equal(utc.ToLocalTime(), converter.ConvertFromSharePoint(due, utc));
             Assert.Null(converter.ConvertFromSharePoint(due, string.Empty));
+        }
+
+        [Fact]
+        public void PercentCompleteIsReadAsTheStoredPercent()
+        {
+            var tasks = _site.AddList("Tasks");
+            tasks.AddField("PercentComplete", FieldType.Number);
+            var task = tasks.Add(null, null, false, new System.Collections.Generic.Dictionary<string, object> { { "PercentComplete", 0.29 } });
+            var context = new ClientContext(_url);
+            var item = context.Web.Lists.GetByTitle("Tasks").GetItemById(task.Id);
+            context.Load(item);
+            context.ExecuteQuery();
+
+            Assert.Equal(29, new PercentCompleteField().GetValue(new SharePointListItemChangeTracker(item)));
+        }
+
+        [Fact]
+        public void AHiddenTaxonomyValueKeepsItsTermIdWhenTheLabelOccursInIt()
+        {
+            var utility = new TermSetUtility("<TermStore />", "Tags");
+
+            var hidden = utility.GetValueFormattedForHiddenField(new object[] { "1|a1b2c3d4-0000-0000-0000-000000000001" });
+
+            Assert.Equal("1|a1b2c3d4-0000-0000-0000-000000000001", hidden);
         }
 
         [Fact]
