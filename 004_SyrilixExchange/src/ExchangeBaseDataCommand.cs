@@ -23,6 +23,7 @@ namespace Syrilix.Exchange
         #region Attributes
 
         private SqlSelectStatement _selectStatement;
+        private string _parsedCommandText;
         private Aliaser _aliaser;
 
         /// <summary>
@@ -73,14 +74,14 @@ namespace Syrilix.Exchange
         }
 
         /// <summary>
-        /// Built once and cached, so it reflects the connection's naming scheme and select fields
-        /// at first use.
+        /// Built once per command text and cached, so it reflects the connection's naming scheme at
+        /// first use and the select fields of the current text.
         /// </summary>
         protected Aliaser Aliaser
         {
             get
             {
-                if (_aliaser != null)
+                if (_aliaser != null && _selectStatement != null && _parsedCommandText == CommandText)
                 {
                     return _aliaser;
                 }
@@ -94,20 +95,22 @@ namespace Syrilix.Exchange
         }
 
         /// <summary>
-        /// Parsed lazily and cached; changing CommandText after first access has no effect on this
-        /// command.
+        /// Parsed lazily and cached until CommandText changes.
         /// </summary>
         protected SqlSelectStatement SqlSelectStatement
         {
             get
             {
-                if (_selectStatement != null)
+                if (_selectStatement != null && _parsedCommandText == CommandText)
                 {
                     return _selectStatement;
                 }
 
-                var selectStatement = SqlSelectStatement.Parse(CommandText);
+                var commandText = CommandText;
+                var selectStatement = SqlSelectStatement.Parse(commandText);
                 _selectStatement = selectStatement;
+                _parsedCommandText = commandText;
+                _aliaser = null;
 
                 return _selectStatement;
             }

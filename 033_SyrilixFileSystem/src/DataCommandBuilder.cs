@@ -21,6 +21,11 @@ namespace Syrilix.FileSystem
 
         protected override void SetRowUpdatingHandler(System.Data.Common.DbDataAdapter adapter)
         {
+            if (adapter == DataAdapter)
+            {
+                // The adapter is being released from this builder: nothing to set up again.
+                return;
+            }
             var fileAdapter = adapter as DataAdapter;
             // Only this provider's DataAdapter is accepted.
             ErrorHandling.CheckForNull("fileAdapter", fileAdapter);

@@ -96,6 +96,10 @@ namespace Syrilix.Common
         private string GetReplacedValue(StringBuilder stringBuilder, string fullValue, string remainingValue,
             IDictionary<string, string> replacementMap)
         {
+            if (remainingValue.Length == 0)
+            {
+                return stringBuilder.ToString();
+            }
             foreach (var token in replacementMap.Keys)
             {
                 if (remainingValue.Length >= token.Length && remainingValue.StartsWith(token, StringComparison.InvariantCultureIgnoreCase))
@@ -119,8 +123,7 @@ namespace Syrilix.Common
         {
             stringBuilder.Append(appendage);
 
-            // Stops when the consumed part reaches the end; an empty remaining value would make
-            // Substring(0, 1) throw.
+            // Stops when the consumed part reaches the end.
             if (remainingValue.Length != tokenLength)
             {
                 // Recursion goes one level per step, so the depth grows with the length of the

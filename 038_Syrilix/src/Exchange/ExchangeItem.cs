@@ -158,9 +158,8 @@ namespace Syrilix.Exchange
         #region Public methods
 
         /// <summary>
-        /// Only the first value written before a save is stored and only one BeforeSave handler is
-        /// attached per item. Later writes reach the item through SetValueInternal but leave the
-        /// stored value unchanged.
+        /// The latest value written before a save is stored and only one BeforeSave handler is
+        /// attached per item.
         /// </summary>
         public void SetValue(ExchangeItem item, object value)
         {
@@ -170,6 +169,7 @@ namespace Syrilix.Exchange
             // ...set the dirty-flag for our item...
             if (IsDirty(item)) // don't save it twice if item already dirty!
             {
+                _dirtyItems[item] = value;
                 return;
             }
            
@@ -218,7 +218,7 @@ namespace Syrilix.Exchange
 
         public object GetValue(ExchangeItem item)
         {
-            // The stored first value is returned only for subclasses that set IsCached. Otherwise
+            // The stored latest value is returned only for subclasses that set IsCached. Otherwise
             // the item itself is always read.
             if (IsDirty(item) && IsCached)
             {

@@ -107,7 +107,7 @@ namespace Syrilix.Exchange
             IEnumerable<Reflection.IProperty> properties)
         {
             var definitions = new List<ExchangePropertyDefinition>();
-            var substitutionPropertyFactory = new SubstitutionPropertyFactory(_version);
+            var substitutionPropertyFactory = new SubstitutionPropertyFactory(_version, typeof(T));
 
             foreach (Reflection.IProperty property in properties)
             {

@@ -30,10 +30,10 @@ namespace Syrilix.Exchange
         /// Applies only when the names match ignoring case and every property it loads exists in
         /// the server version, so older servers fall back to the plain reflected property.
         /// </summary>
-        public bool IsSubstituteFor(Reflection.IProperty property)
+        public bool IsSubstituteFor(Reflection.IProperty property, Type itemType)
         {
             return
-                GetItemType().IsAssignableFrom(GetItemType()) &&
+                GetItemType().IsAssignableFrom(itemType) &&
                 Name.Equals(property.Name, StringComparison.InvariantCultureIgnoreCase) &&
                 PropertiesToLoad.All(x => x.Version <= _version);
         }

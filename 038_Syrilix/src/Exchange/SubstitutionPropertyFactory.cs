@@ -9,10 +9,12 @@ namespace Syrilix.Exchange
     internal class SubstitutionPropertyFactory
     {
         private readonly List<SubstitutionProperty> _substitutionProperties = new List<SubstitutionProperty>();
+        private readonly System.Type _itemType;
 
         public SubstitutionPropertyFactory(
-            Microsoft.Exchange.WebServices.Data.ExchangeVersion version)
+            Microsoft.Exchange.WebServices.Data.ExchangeVersion version, System.Type itemType)
         {
+            _itemType = itemType;
             _substitutionProperties.Add(new IsRecurringProperty(version));
             _substitutionProperties.Add(new IsAllDayEventProperty(version));
             _substitutionProperties.Add(new DurationProperty(version));
@@ -21,13 +23,13 @@ namespace Syrilix.Exchange
 
         public bool HasSubstitute(Reflection.IProperty property)
         {
-            return _substitutionProperties.Any(x => x.IsSubstituteFor(property));
+            return _substitutionProperties.Any(x => x.IsSubstituteFor(property, _itemType));
         }
 
         public ExchangePropertyDefinition GetSubstitute(Reflection.IProperty property)
         {
             // Call only after HasSubstitute returns true; First throws when nothing matches.
-            return _substitutionProperties.First(x => x.IsSubstituteFor(property)).CreateInstance(property);
+            return _substitutionProperties.First(x => x.IsSubstituteFor(property, _itemType)).CreateInstance(property);
         }
     }
 }

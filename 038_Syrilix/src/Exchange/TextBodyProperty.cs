@@ -36,12 +36,12 @@ namespace Syrilix.Exchange
         }
 
         /// <summary>
-        /// When Body.Text was already changed on this item, that change wins and this write is
-        /// ignored.
+        /// When Body.Text was already changed on this item other than through this property, that
+        /// change wins and this write is ignored.
         /// </summary>
         protected override void SetValueInternal(ExchangeItem item, object value)
         {
-            if (item.IsPropertyDirty("Body.Text"))
+            if (item.IsPropertyDirty("Body.Text") && !item.IsPropertyDirty(Name))
                 return;
 
             base.SetValueInternal(item, value);

@@ -15,6 +15,11 @@ namespace Syrilix.FileSystem
 
         protected override void SetRowUpdatingHandler(DbDataAdapter adapter)
         {
+            if (adapter == DataAdapter)
+            {
+                // The adapter is being released from this builder: nothing to set up again.
+                return;
+            }
             var fileAdapter = adapter as DataAdapter;
             ErrorHandling.CheckForNull("fileAdapter", fileAdapter);
 

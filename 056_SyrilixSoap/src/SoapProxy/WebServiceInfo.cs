@@ -92,8 +92,8 @@ namespace Syrilix.Soap.SoapProxy
         }
 
         /// <summary>
-        /// Both input and output messages are required; a one-way operation with no output throws a
-        /// null reference here.
+        /// The input message is required; a one-way operation with no output gets no output
+        /// parameters.
         /// </summary>
         private WebMethodInfo WebMethodInfo(Operation operation)
         {
@@ -102,13 +102,13 @@ namespace Syrilix.Soap.SoapProxy
             var opOut = operationMessageCollection.Output;
 
             string inMsgName = opIn.Message.Name;
-            string outMsgName = opOut.Message.Name;
+            string outMsgName = opOut != null ? opOut.Message.Name : null;
 
             var inputMessage = _messageColl[inMsgName];
             var argsForMethod = GetParametersOfMessage(inputMessage);
 
-            var outputMessage = _messageColl[outMsgName];
-            var argsForReturn = GetParametersOfMessage(outputMessage);
+            var outputMessage = opOut != null ? _messageColl[outMsgName] : null;
+            var argsForReturn = opOut != null ? GetParametersOfMessage(outputMessage) : new WebMethodParameter[0];
 
             return new WebMethodInfo(operation.Name, argsForMethod, argsForReturn);
         }
@@ -141,10 +141,10 @@ namespace Syrilix.Soap.SoapProxy
                         if (schemaObject is XmlSchemaSimpleType)
                         {
                             var simpleType = schemaObject as XmlSchemaSimpleType;
-                            // The cast assumes every simple type is a restriction; a list or union
-                            // simple type makes it throw.
-                            var content = (XmlSchemaSimpleTypeRestriction) simpleType.Content;
-                            if (simpleType.Name.Equals(elementName))
+                            // Only a simple type with the looked-up name and restriction content
+                            // yields a parameter.
+                            var content = simpleType.Content as XmlSchemaSimpleTypeRestriction;
+                            if (simpleType.Name.Equals(elementName) && content != null)
                             {
                                 // A simple type is reported as a single optional parameter named
                                 // "base" that carries only the base type name.
@@ -157,9 +157,9 @@ namespace Syrilix.Soap.SoapProxy
                             var complexType = schemaObject as XmlSchemaComplexType;
                             if (complexType.Name.Equals(elementName))
                             {
-                                // Only sequence particles are read; a choice or all particle makes
-                                // this cast throw.
-                                var content = (XmlSchemaSequence) complexType.Particle;
+                                // Sequence, choice and all particles are read alike by listing
+                                // their members.
+                                var content = complexType.Particle as XmlSchemaGroupBase;
                                 if (content != null)
                                 {
                                     foreach (XmlSchemaObject xmlSchemaObject in content.Items)
