@@ -86,6 +86,24 @@ namespace BackEnd.Tests.Data
         }
 
         [Fact]
+        public void AnEmptyDataSetIsFilledWithTheRows()
+        {
+            var provider = new ItemsProvider();
+            var connection = provider.CreateConnection();
+            connection.ConnectionString = ConnectionString;
+            var select = provider.CreateCommand();
+            select.Connection = connection;
+            select.CommandText = "SELECT Id, Name, Price FROM Items ORDER BY Id";
+            var adapter = provider.CreateDataAdapter();
+            adapter.SelectCommand = select;
+            var dataSet = new DataSet();
+
+            adapter.Fill(dataSet);
+
+            Assert.Equal(new[] { "tea", "coffee", "water" }, dataSet.Tables[0].Rows.Cast<DataRow>().Select(x => x["Name"]));
+        }
+
+        [Fact]
         public void ChangedRowsAreWrittenBackAsInsertUpdateAndDelete()
         {
             var provider = new ItemsProvider();

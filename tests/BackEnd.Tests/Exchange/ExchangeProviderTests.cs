@@ -99,6 +99,38 @@ namespace BackEnd.Tests.Exchange
         }
 
         [Fact]
+        public void CommandGivenANewTextReadsTheNewFolder()
+        {
+            new Contact(_service) { GivenName = "Ada" }.Save(WellKnownFolderName.Contacts);
+            AddAppointment("Review", new DateTime(2024, 3, 4, 9, 0, 0), TimeSpan.FromHours(1));
+
+            using (var connection = Open())
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT Subject FROM Calendar";
+                command.ExecuteReader().Dispose();
+                command.CommandText = "SELECT GivenName FROM Contacts";
+                using (var reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal("Ada", reader["GivenName"]);
+                }
+            }
+        }
+
+        [Fact]
+        public void DurationSetTwiceBeforeTheSaveKeepsTheLaterValue()
+        {
+            var duration = new DurationProperty(ExchangeVersion.Exchange2013_SP1);
+            var item = new ExchangeItem(new Appointment(_service), null, null);
+
+            duration.SetValue(item, TimeSpan.FromHours(1));
+            duration.SetValue(item, TimeSpan.FromHours(2));
+
+            Assert.Equal(TimeSpan.FromHours(2), duration.GetValue(item));
+        }
+
+        [Fact]
         public void AppointmentInsertedThroughTheProviderIsStoredWithEndAndRecurrence()
         {
             var table = new DataTable();
