@@ -148,7 +148,7 @@ namespace Syrilix.Data.Sdr.Operations.Ado
 					if (x.Success)
 					{
 						// Returned values are written back only for added or modified rows;
-						// deleted rows get no write-back.
+						// deleted rows get no write-back and are just accepted.
 						if (row.RowState == DataRowState.Modified || row.RowState == DataRowState.Added)
 						{
 							var record = x.Record.Flatten();
@@ -188,6 +188,10 @@ namespace Syrilix.Data.Sdr.Operations.Ado
 							{
 								row.AcceptChanges();
 							}
+						}
+						else if (row.RowState == DataRowState.Deleted)
+						{
+							row.AcceptChanges();
 						}
 					}
 					else

@@ -88,7 +88,8 @@ namespace Syrilix.Data.Sdr.Operations.Http
         {
             var operationsArray = operations.ToArray();
 
-            var requests = await CreateRequests(url, schema, onOperationProcessed, operationsArray);
+            var failedOperations = new List<RecordOperation>();
+            var requests = await CreateRequests(url, schema, x => { failedOperations.Add(x); onOperationProcessed(x); }, operationsArray);
             cancellationToken.ThrowIfCancellationRequested();
 
             // When there are no requests, for example because every request failed to build,
@@ -96,7 +97,7 @@ namespace Syrilix.Data.Sdr.Operations.Http
             if (!requests.Any())
                 return;
 
-            await ExecuteRequests(url, schema, onOperationProcessed, cancellationToken, requests, operationsArray);
+            await ExecuteRequests(url, schema, onOperationProcessed, cancellationToken, requests, operationsArray.Where(x => !failedOperations.Contains(x)).ToArray());
         }
 
         /// <summary>

@@ -60,11 +60,10 @@ namespace Syrilix.Common
 
         protected override string GetUnescapedValue(string value)
         {
-            foreach (RestrictionEnforcer enforcer in _enforcers)
+            // Unescapes in the reverse order of escaping.
+            for (int i = _enforcers.Count - 1; i >= 0; i--)
             {
-                // Unescapes in the same order as escaping instead of the reverse, so enforcers
-                // whose changes overlap may not undo cleanly.
-                value = enforcer.Unescape(value);
+                value = _enforcers[i].Unescape(value);
             }
             return value;
         }

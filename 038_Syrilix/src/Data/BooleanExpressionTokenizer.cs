@@ -51,13 +51,22 @@ namespace Syrilix.Data
 				}
 
 				// 'In' can contain keywords between brackets...
-				// '('
+				// '(' up to the list's closing ')' stays part of the current condition.
 				if (t.Kind == TokenKind.Symbol && t.Data == "(" && token.Trim().ToUpper().EndsWith("IN"))
 				{
 					token += t;
-					token += _tokenizer.ReadUntil(x => x.Kind == TokenKind.Keyword || x.Kind == TokenKind.Eof);
-					token = AddExpressionIfApplicable(token);
 					t = _tokenizer.Next();
+					while (t.Kind != TokenKind.Eof && !(t.Kind == TokenKind.Symbol && t.Data == ")"))
+					{
+						token += t;
+						t = _tokenizer.Next();
+					}
+					if (t.Kind != TokenKind.Eof)
+					{
+						token += t;
+						t = _tokenizer.Next();
+					}
+					continue;
 				}
 
 				token = AddExpressionIfApplicable(token);
