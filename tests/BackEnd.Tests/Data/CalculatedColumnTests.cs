@@ -50,6 +50,21 @@ namespace BackEnd.Tests.Data
             }
         }
 
+        [Fact]
+        public void FieldOfAGenericTypeCompiles()
+        {
+            var schema = CreateSchema();
+            schema.AddField(new Field("Discount", typeof(int?)));
+            using (var column = new CalculatedColumn { Schema = schema, Script = "Price - (Discount ?? 0)" })
+            {
+                var record = CreateRecord();
+                record["Discount"] = 1;
+
+                Assert.True(column.Validate().Success);
+                Assert.Equal(20, column.GetValue(record));
+            }
+        }
+
         [Theory]
         [InlineData("Price * ", 1)]
         [InlineData("Unknown + 1", 1)]

@@ -134,6 +134,52 @@ namespace BackEnd.Tests.Data
             Assert.Contains("{\"Name\":\"new\"}", _requests[0]);
         }
 
+        [Fact]
+        public async Task AnOperationWhoseRequestCannotBeBuiltLeavesTheOthersResultsInPlace()
+        {
+            var schema = new Schema();
+            schema.AddField(new Field("Id", typeof(long)));
+            schema.AddField(new Field("Name", typeof(string)));
+            var broken = new RecordOperation(Operation.Insert, new Record(new Dictionary<string, object> { { "Name", "broken" } }));
+            var insert = new RecordOperation(Operation.Insert, new Record(new Dictionary<string, object> { { "Name", "new" } }));
+            var processed = new List<RecordOperation>();
+
+            using (var client = new HttpClient())
+            {
+                var configurator = new HttpRequestConfiguratorCollection(new IHttpRequestRecordOperationConfigurator[]
+                {
+                    new FailingConfigurator("broken"),
+                    new RecordInBodyRequestConfigurator(Operation.Insert, HttpMethod.Post, _serializer)
+                });
+                var executor = new HttpOperationExecutor(client, new JsonSerializationManager(_serializer), new HeaderPagingHandler(),
+                    configurator, new OneByOneExecutor(client, new Type[0]), new SkippedRequestRetryCondition());
+                await executor.Execute(_baseUrl + "/", schema, new[] { broken, insert }, processed.Add, CancellationToken.None);
+            }
+
+            Assert.Equal(new[] { broken, insert }, processed);
+            Assert.False(broken.Success);
+            Assert.False(broken.Record.Contains("Id"));
+            Assert.True(insert.Success);
+            Assert.Equal(7L, insert.Record["Id"]);
+        }
+
+        private class FailingConfigurator : IHttpRequestRecordOperationConfigurator
+        {
+            private readonly string _name;
+
+            public FailingConfigurator(string name)
+            {
+                _name = name;
+            }
+
+            public Task Configure(HttpRequestMessage request, Schema schema, RecordOperation recordOperation)
+            {
+                if ((string)recordOperation.Record["Name"] == _name)
+                    throw new InvalidOperationException("The request cannot be built.");
+                return Task.FromResult(0);
+            }
+        }
+
         private class JsonSerializationManager : IHttpSerializationManager
         {
             private readonly JsonRecordSerializer _serializer;

@@ -123,6 +123,22 @@ namespace BackEnd.Tests.Data
             Assert.Equal(3L, added["Id"]);
         }
 
+        [Fact]
+        public void DeletedRowsAreAcceptedOnceWrittenBack()
+        {
+            var provider = new ItemsProvider();
+            var adapter = provider.CreateDataAdapter();
+            var table = Fill(provider, adapter, "SELECT Id, Name, Price FROM Items ORDER BY Id");
+            var builder = provider.CreateCommandBuilder();
+            builder.DataAdapter = adapter;
+
+            table.Rows[2].Delete();
+            adapter.Update(table);
+
+            Assert.Null(table.GetChanges());
+            Assert.Equal(new[] { "tea", "coffee" }, table.Rows.Cast<DataRow>().Select(x => x["Name"]));
+        }
+
         internal class ItemsProvider : RecordProvider<ItemsConnection>
         {
             protected override string Name => "Items";
