@@ -27,7 +27,7 @@ namespace Syrilix.Web
             }
 
             Uri uri = new Uri(authenticationData.Url);
-            string loginUrl = $"{uri.Scheme}://{uri.Host}";
+            string loginUrl = $"{uri.Scheme}://{uri.Authority}";
             CookieCollection authenticationCookies = _cookieProvider.Login(loginUrl);
 
             StringBuilder builder = new StringBuilder();

@@ -520,9 +520,9 @@ namespace Syrilix.Web
             {
                 // Added to the shared settings dictionary itself, so the first value stays for the
                 // life of this instance and of the caller's dictionary. This one is in
-                // milliseconds and measured from the local clock.
-                settings.Add("Timestamp", ((Int64) (DateTime.Now - new DateTime(1970, 1, 1)
-                    .ToUniversalTime()).TotalMilliseconds).ToString());
+                // milliseconds and measured from UTC.
+                settings.Add("Timestamp", ((Int64) (DateTime.UtcNow - new DateTime(1970, 1, 1))
+                    .TotalMilliseconds).ToString());
             }
 
             // Add server timestamp in seconds (UTC)

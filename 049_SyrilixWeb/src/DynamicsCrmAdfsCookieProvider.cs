@@ -139,7 +139,7 @@ namespace Syrilix.Web
       // The embedded SOAP template takes four positional arguments in this order: user name,
       // password, applies-to URN and token type. Changing the argument order breaks the token
       // request.
-      string text = string.Format(Assembly.GetExecutingAssembly().ReadEmbeddedStringResource("SoapRequestForSecurityTokenFromSts.xml"), this._userName, this._password, "urn:federation:MicrosoftOnline", "urn:oasis:names:tc:SAML:1.0:assertion");
+      string text = string.Format(Assembly.GetExecutingAssembly().ReadEmbeddedStringResource("SoapRequestForSecurityTokenFromSts.xml"), System.Security.SecurityElement.Escape(this._userName), System.Security.SecurityElement.Escape(this._password), "urn:federation:MicrosoftOnline", "urn:oasis:names:tc:SAML:1.0:assertion");
       string result;
       using (HttpWebResponse httpWebResponse = Http.ExecutePostRequest(this._adfsUrl.ToString(), text, "application/soap+xml; charset=utf-8"))
       {

@@ -38,6 +38,9 @@ namespace Syrilix.Web
         private static readonly Regex _passwordRegex = new Regex("passwd=(.*)\\b", RegexOptions.Compiled);
         private const string PASSWORD_REGEX_REPLACEMENT = "xxxxxx";
 
+        [ThreadStatic]
+        private static int _redirectionDepth;
+
         public static HttpWebResponse ExecuteRequest(string url, string method)
         {
             return ExecuteRequest(url, method, null, DEFAULT_HTTP_REQUEST_MIME_TYPE);
@@ -254,12 +257,31 @@ namespace Syrilix.Web
 
             // Only 301 is followed here, by re-running the whole request against the Location
             // header; other redirects are returned to the caller. The retry drops the credentials
-            // argument, so it runs with the default credentials.
+            // argument, so it runs with the default credentials, and it sends the cookies and
+            // headers only to the same host. The 301 response is closed first, and the number of
+            // hops is limited by MaximumAutomaticRedirections.
             if (response.StatusCode == HttpStatusCode.MovedPermanently)
             {
                 var forwardedUrl = response.Headers[REDIRECTION_LOCATION_HEADER];
+                response.Close();
                 Logger.Write(LoggingLevel.Verbose, "Request to '{0}' has been forwarded to '{1}'", request.RequestUri, forwardedUrl);
-                return ExecuteRequest(forwardedUrl, method, data, mimeType, cookies, headers, allowAutoRedirect);
+                // A relative Location is resolved against the request URL.
+                var forwardedUri = new Uri(request.RequestUri, forwardedUrl);
+                var sameHost = forwardedUri.Host.Equals(request.RequestUri.Host, StringComparison.OrdinalIgnoreCase);
+                if (_redirectionDepth >= request.MaximumAutomaticRedirections)
+                {
+                    throw new WebException(string.Format("Too many redirections for '{0}'", url));
+                }
+
+                _redirectionDepth++;
+                try
+                {
+                    return ExecuteRequest(forwardedUri.AbsoluteUri, method, data, mimeType, sameHost ? cookies : null, sameHost ? headers : null, allowAutoRedirect);
+                }
+                finally
+                {
+                    _redirectionDepth--;
+                }
             }
 
             Logger.Write(LoggingLevel.Verbose, "{0}-request on '{1}' returned {2}", method, url, response.StatusCode);

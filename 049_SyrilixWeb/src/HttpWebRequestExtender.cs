@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using Syrilix.Common;
@@ -35,7 +36,8 @@ namespace Syrilix.Web
 
         /// <summary>
         /// Returns false for a value that is not a header collection so the copier can treat it
-        /// otherwise; Content-Type and User-Agent must go through their properties.
+        /// otherwise; Content-Type, User-Agent, Accept, Referer, Date, If-Modified-Since and Range
+        /// must go through their properties or methods.
         /// </summary>
         private static bool HandleHeaders(object target, object value)
         {
@@ -67,11 +69,58 @@ namespace Syrilix.Web
                     request.UserAgent = headerValue;
                     continue;
                 }
+                if (header == "Accept")
+                {
+                    request.Accept = headerValue;
+                    continue;
+                }
+                if (header == "Referer")
+                {
+                    request.Referer = headerValue;
+                    continue;
+                }
+                if (header == "Date")
+                {
+                    request.Date = DateTime.Parse(headerValue, CultureInfo.InvariantCulture);
+                    continue;
+                }
+                if (header == "If-Modified-Since")
+                {
+                    request.IfModifiedSince = DateTime.Parse(headerValue, CultureInfo.InvariantCulture);
+                    continue;
+                }
+                if (header == "Range")
+                {
+                    AddRangeHeader(request, headerValue);
+                    continue;
+                }
 
                 request.Headers.Add(header, headerValue);
             }
 
             return true;
+        }
+
+        private static void AddRangeHeader(HttpWebRequest request, string value)
+        {
+            var eq = value.IndexOf('=');
+            var unit = value.Substring(0, eq).Trim();
+            foreach (var part in value.Substring(eq + 1).Split(','))
+            {
+                var bounds = part.Trim().Split('-');
+                if (bounds[0].Length == 0)
+                {
+                    request.AddRange(unit, -long.Parse(bounds[1]));
+                }
+                else if (bounds[1].Length == 0)
+                {
+                    request.AddRange(unit, long.Parse(bounds[0]));
+                }
+                else
+                {
+                    request.AddRange(unit, long.Parse(bounds[0]), long.Parse(bounds[1]));
+                }
+            }
         }
     }
 }

@@ -350,7 +350,7 @@ namespace Syrilix.Web
             _tokenizer.Next();
 
             // The default is always read and consumed, even when the value is not empty, so the
-            // tokenizer ends up at ']'.
+            // tokenizer ends up at ']' or at a transformation keyword.
             string defaultValue = ParseDefaultValue();
             // check for default
             if (string.IsNullOrEmpty(value))
@@ -369,7 +369,7 @@ namespace Syrilix.Web
         {
             // Defaults can themselves hold placeholders and escapes, since they are parsed as full
             // expressions.
-            return ParseExpression(PLACEHOLDER_CLOSE);
+            return ParseExpression(PLACEHOLDER_CLOSE, TokenKind.Keyword);
         }
 
         /// <summary>

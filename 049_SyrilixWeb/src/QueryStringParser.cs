@@ -15,7 +15,7 @@ namespace Syrilix.Web
         private static readonly Regex _queryRegex = new Regex("(?<name>[^=&]+)(=(?<value>[^&]*))?", RegexOptions.Compiled);
 
         /// <summary>
-        /// A repeated name throws from Dictionary.Add. Names without "=" map to an empty value,
+        /// A repeated name keeps the last value. Names without "=" map to an empty value,
         /// e.g. "a=1&amp;b" gives {a:"1", b:""}. Values are not URL-decoded.
         /// </summary>
         public static IDictionary<string, string> Parse(string queryOrUrl)
@@ -39,7 +39,7 @@ namespace Syrilix.Web
                 var name = queryMatch.Groups["name"].Value;
                 var value = queryMatch.Groups["value"].Value;
 
-                result.Add(name, value);
+                result[name] = value;
             }
 
             return result;
