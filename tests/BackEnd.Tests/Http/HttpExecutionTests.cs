@@ -106,6 +106,30 @@ namespace BackEnd.Tests.Http
         }
 
         [Fact]
+        public async Task ARequestWithoutABatchAnswerGetsItsOwnError()
+        {
+            const string boundary = "batchresponse_2";
+            var body = string.Join("\r\n", new[]
+            {
+                "--" + boundary, "Content-Type: application/http", "Content-Transfer-Encoding: binary", "",
+                "HTTP/1.1 200 OK", "Content-Type: text/plain", "", "first",
+                "--" + boundary + "--", ""
+            });
+            using (var server = new LocalHttpServer(r => new LocalHttpServer.Reply { ContentType = "multipart/mixed; boundary=" + boundary, Body = body }))
+            {
+                var executor = new MultipartHttpBatchExecutor(CreateClient(), server.BaseUrl + "$batch", new DelegatingHandler[0]);
+                var requests = new[] { new HttpRequestMessage(HttpMethod.Get, server.BaseUrl + "x"), new HttpRequestMessage(HttpMethod.Get, server.BaseUrl + "y") };
+                var results = new List<RequestExecutionResult>();
+
+                await executor.Send(requests, results.Add, CancellationToken.None);
+
+                Assert.Equal(2, results.Count);
+                Assert.Same(requests[1], results[1].Request);
+                Assert.IsType<InvalidOperationException>(results[1].Error);
+            }
+        }
+
+        [Fact]
         public async Task RejectedSignInIsRetriedOnceWithAFreshSignIn()
         {
             var authentication = new CountingTokenAuthentication();

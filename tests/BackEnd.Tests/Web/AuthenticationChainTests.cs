@@ -79,6 +79,17 @@ namespace BackEnd.Tests.Web
             Assert.Equal("user", ((NetworkCredential)request.Credentials).UserName);
         }
 
+        [Fact]
+        public void ARequestWithAnAcceptHeaderIsCopiedForASecondSignIn()
+        {
+            var request = WebRequest.CreateHttp("http://localhost:8080/items");
+            request.Accept = "application/atom+xml";
+
+            var copy = request.Copy();
+
+            Assert.Equal("application/atom+xml", copy.Accept);
+        }
+
         [Theory]
         [InlineData("settings.Password", "Password")]
         [InlineData("Persisted.Token", "failing on 'http://localhost:8080/items' failed")]

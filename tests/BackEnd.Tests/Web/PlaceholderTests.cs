@@ -24,6 +24,7 @@ namespace BackEnd.Tests.Web
         [InlineData("[Missing|[User]]", "Bob Smith")]
         [InlineData("[Blank|empty]", "empty")]
         [InlineData("[Padded;trim|was blank]", "was blank")]
+        [InlineData("[Missing|Bob Smith;urlEncode]", "Bob+Smith")]
         [InlineData("user=[User;urlEncode]", "user=Bob+Smith")]
         [InlineData("\\[User]", "[User]")]
         [InlineData("[output.scopeidentifier]", "tenant-7")]
