@@ -124,11 +124,29 @@ namespace Syrilix.Data.Synchronization.Api.Common
         {
             if (column.DataType.IsEnum)
             {
-                return new JObject
+                var enumSchema = new JObject
                 {
                     { "type", "string" },
                     { "enum", new JArray(Enum.GetNames(column.DataType)) }
                 };
+
+                if (column.ReadOnly)
+                {
+                    enumSchema.Add("readOnly", true);
+                }
+
+                if (!string.IsNullOrEmpty(column.Caption) && !column.Caption.EqualsIgnoreCase(column.ColumnName))
+                {
+                    enumSchema.Add("displayName", column.Caption);
+                }
+
+                if (column.ExtendedProperties.ContainsKey("excludeFromAutoMapping")
+                    && ((bool)column.ExtendedProperties["excludeFromAutoMapping"]))
+                {
+                    enumSchema.Add("excludeFromAutoMapping", true);
+                }
+
+                return enumSchema;
             }
 
             JsonSchemaTypeDescription typeDescription = JsonSchemaTypeDescription.Get(column.DataType);

@@ -135,7 +135,12 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Security
 				var plainTextBytes = new byte[cipherTextBytes.Length];
 				
 				// Start decrypting.
-				int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+				int decryptedByteCount = 0;
+				int bytesRead;
+				while ((bytesRead = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+				{
+					decryptedByteCount += bytesRead;
+				}
 
 				// Close both streams.
 				memoryStream.Close();
