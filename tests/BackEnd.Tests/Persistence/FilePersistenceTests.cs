@@ -119,6 +119,21 @@ namespace BackEnd.Tests.Persistence
         }
 
         [Fact]
+        public void HistoryTimeWrittenInUtcIsReadBackInUtc()
+        {
+            var start = new DateTime(2024, 5, 1, 8, 0, 0, DateTimeKind.Utc);
+            new FilePersistenceProvider(_dataDirectory).GetHistory("Orders").Add(new Syrilix.Data.Synchronization.Persistence.SynchronizationStatistics
+            {
+                StartTime = start,
+                EndTime = start.AddMinutes(2),
+            });
+
+            var entry = Assert.Single(new FilePersistenceProvider(_dataDirectory).GetHistory("Orders"));
+            Assert.Equal(DateTimeKind.Utc, entry.StartTime.Kind);
+            Assert.Equal(start, entry.StartTime);
+        }
+
+        [Fact]
         public void InvalidHistoryFileIsDroppedAndReadAsEmpty()
         {
             var file = Path.Combine(_dataDirectory, "History", "Orders.xml");

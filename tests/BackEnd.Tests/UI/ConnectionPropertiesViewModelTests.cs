@@ -114,6 +114,18 @@ namespace BackEnd.Tests.UI
         }
 
         [Fact]
+        public void A_primary_key_list_stays_trimmed_when_another_entity_property_changes_after_it()
+        {
+            var view = CreateConnectionView();
+            var left = view.DataEntityViewModels[(int)EntitySide.Left];
+
+            left.PrimaryKey.Value = "Id; Name";
+            left.DeletionProtectionThreshold.Value = 20;
+
+            Assert.Equal(new[] { "Id", "Name" }, left.DataEntity.PrimaryKey);
+        }
+
+        [Fact]
         public void Disabling_deletion_protection_saves_the_threshold_100_on_both_sides()
         {
             var view = CreateConnectionView();
