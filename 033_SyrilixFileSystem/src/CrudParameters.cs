@@ -97,9 +97,8 @@ namespace Syrilix.FileSystem
 
         public DateTime GetOriginalLastChanged()
         {
-            // Assumes the original LastChanged value is a DateTime; a DBNull there would make this
-            // cast throw.
-            return _row.HasVersion(DataRowVersion.Original) ? (DateTime)_row[_fieldNames.ColumnNameLastChanged, DataRowVersion.Original] : DateTime.MinValue;
+            // A DBNull original LastChanged counts as no original version.
+            return _row.HasVersion(DataRowVersion.Original) ? (_row[_fieldNames.ColumnNameLastChanged, DataRowVersion.Original] as DateTime?) ?? DateTime.MinValue : DateTime.MinValue;
         }
                 
         public DateTime? LastChanged

@@ -84,7 +84,7 @@ namespace Syrilix.OData
 					value = Convert.ToString(value).Replace("'", "''");
 				}
 
-				conditions.Add(string.Format("{0} eq {1}{2}{3}", column.ColumnName, quote, value, quote));
+				conditions.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} eq {1}{2}{3}", column.ColumnName, quote, value, quote));
 			}
 
 			query += string.Join(" and ", conditions.ToArray());

@@ -100,7 +100,7 @@ namespace Syrilix.OData
         {
             // Uses the type the server actually returned, which may differ from the current
             // request type.
-            var mediaType = response.Content.Headers.ContentType.MediaType;
+            var mediaType = response.Content.Headers.ContentType?.MediaType ?? _currentContentType;
             var content = await response.Content.ReadAsStringCachedAsync();
 
             return Deserialize(mediaType, content);

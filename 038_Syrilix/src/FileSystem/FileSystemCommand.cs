@@ -169,6 +169,13 @@ namespace Syrilix.FileSystem
         /// </summary>
         protected void UpdateFile()
         {
+            if (this.CrudParameters.FileContent == null)
+            {
+                // A row without content keeps the file's content; only its dates are updated.
+                this.UpdateElement(new File(this.FullPath));
+                return;
+            }
+
             using (var content = this.CrudParameters.FileContent.Open())
             {
                 var updateFile = FileSystemElement.UpdateFile(this.FullPath, content);

@@ -46,7 +46,7 @@ namespace Syrilix.OData
 			}
 
 			//check if item is still not resolved
-			if (_itemsResolving[id] as TResult == null)
+			if (_itemsResolving[id] != null && _itemsResolving[id] as TResult == null)
 			{
 				var itemToResolve = _itemsResolving[id] as TSource;
 				_itemsResolving[id] = _resolve(id, itemToResolve, ResolveInternal);
