@@ -151,5 +151,34 @@ namespace BackEnd.Tests.Providers
 
             Assert.Equal("why", File.ReadAllText(Path.Combine(account, "docs", "y.txt")));
         }
+
+        [Fact]
+        public void AnEmptyFileIsWrittenToDropbox()
+        {
+            var store = Path.Combine(_root, "store");
+            Directory.CreateDirectory(Path.Combine(store, "client1"));
+            Environment.SetEnvironmentVariable("DROPBOX_STORE", store);
+
+            var (table, adapter) = Fill("ClientId=client1;ClientSecret=s;AccessToken=a;RefreshToken=r", SystemType.Dropbox, "SELECT *");
+            var added = table.NewRow();
+            added["FilePath"] = "empty.txt";
+            added["IsFolder"] = false;
+            added["FileContent"] = new ByteArrayStreamSource(new byte[0]);
+            table.Rows.Add(added);
+            adapter.Update(table);
+
+            Assert.Equal(0, new FileInfo(Path.Combine(store, "client1", "empty.txt")).Length);
+        }
+
+        [Fact]
+        public void AnUpdateWithoutContentKeepsTheFile()
+        {
+            var (table, adapter) = Fill("Directory=" + _root, SystemType.FileSystem, "SELECT *");
+            var row = table.Rows.Cast<DataRow>().Single(x => (string)x["FilePath"] == "a.txt");
+            row["FileContent"] = DBNull.Value;
+            adapter.Update(table);
+
+            Assert.Equal("alpha", File.ReadAllText(Path.Combine(_root, "a.txt")));
+        }
     }
 }

@@ -204,6 +204,18 @@ namespace BackEnd.Tests.Providers
             Assert.Equal(40, entityType["name"].MaxLength);
         }
 
+        [Fact]
+        public void AnAtomTimeIsReadAsADuration()
+        {
+            const string entry = @"<entry xmlns=""http://www.w3.org/2005/Atom"" xmlns:d=""http://schemas.microsoft.com/ado/2007/08/dataservices"" xmlns:m=""http://schemas.microsoft.com/ado/2007/08/dataservices/metadata"">
+  <content type=""application/xml""><m:properties><d:Start m:type=""Edm.Time"">PT13H20M</d:Start></m:properties></content>
+</entry>";
+
+            var record = new AtomRecordSerializer().Deserialize(entry).Single();
+
+            Assert.Equal(new TimeSpan(13, 20, 0), record["Start"]);
+        }
+
         private sealed class AnsweringHandler : HttpMessageHandler
         {
             private readonly Func<HttpRequestMessage, HttpResponseMessage> _answer;
@@ -254,13 +266,14 @@ namespace BackEnd.Tests.Providers
 
         /// <summary>
         /// Entity ids: a single key is its bare value, strings are quoted, Guids get the guid
-        /// prefix before OData 3, and composite keys are name=value pairs.
+        /// prefix before OData 4, and composite keys are name=value pairs.
         /// </summary>
         [Theory]
         [InlineData(new[] { "Id" }, ODataVersion.V4, "5")]
         [InlineData(new[] { "Code" }, ODataVersion.V4, "'abc'")]
         [InlineData(new[] { "Key" }, ODataVersion.V2, "guid'00000000-0000-0000-0000-000000000001'")]
-        [InlineData(new[] { "Key" }, ODataVersion.V3, "00000000-0000-0000-0000-000000000001")]
+        [InlineData(new[] { "Key" }, ODataVersion.V3, "guid'00000000-0000-0000-0000-000000000001'")]
+        [InlineData(new[] { "Key" }, ODataVersion.V4, "00000000-0000-0000-0000-000000000001")]
         [InlineData(new[] { "Id", "Code" }, ODataVersion.V4, "Id=5,Code='abc'")]
         public void EntityIdsAreFormattedByKeyTypeAndVersion(string[] keys, ODataVersion version, string expected)
         {
