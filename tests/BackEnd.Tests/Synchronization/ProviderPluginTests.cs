@@ -90,5 +90,23 @@ namespace BackEnd.Tests.Synchronization
             var gmail = BeforeConnect("System.Data.CData.Gmail", "OAuthClientId=own");
             Assert.Equal(new[] { "oauthclientid" }, gmail.Keys.ToArray());
         }
+
+        [Fact]
+        public void AChangedBinaryFieldIsUnwrappedAfterARowWhoseBinaryFieldDidNotChange()
+        {
+            var table = new DataTable("Files");
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Content", typeof(byte[]));
+            table.Rows.Add("a", new byte[] { 1 });
+            table.Rows.Add("b", new byte[] { 2 });
+            var plugin = new ByteArrayFieldWrapperPlugin();
+            plugin.HandleEvent(new AdoPluginEvent { Type = AdoEventType.AfterRead, Table = table });
+
+            table.Rows[0]["Name"] = "a2";
+            table.Rows[1]["Content"] = new ByteArrayStreamSource(new byte[] { 3 });
+            plugin.HandleEvent(new AdoPluginEvent { Type = AdoEventType.BeforeWrite, Table = table });
+
+            Assert.Equal(new byte[] { 3 }, table.Rows[1]["Content"]);
+        }
     }
 }
