@@ -42,12 +42,13 @@ namespace Syrilix.Common
             var exeConfiguration = exeConfigFilePath.Then(XDocument.Load);
 
             // The query is lazy: the XML is walked again on every GetActualVersion call. A
-            // dependentAssembly without assemblyIdentity or bindingRedirect throws only at that
-            // point, not here.
+            // dependentAssembly without bindingRedirect is skipped; one without assemblyIdentity
+            // throws only at that point, not here.
             this._bindings = exeConfiguration
                .Element("configuration")
                .Element("runtime")
                .Descendants(ASSEMBLY_BINDING_NAMESPACE + "dependentAssembly")
+               .Where(x => x.Element(ASSEMBLY_BINDING_NAMESPACE + "bindingRedirect") != null)
                .Select(CreateBinding);
         }
 
