@@ -54,5 +54,33 @@ namespace BackEnd.Tests.Common
             Assert.Empty(sub.GetFilenames(Path.Combine("a", "f.txt")));
             Assert.Equal("hello", sub.ReadAsString(Path.Combine("a", "f.txt")));
         }
+
+        [Fact]
+        public void FileSystemCreatesAFileNamedWithoutAFolder()
+        {
+            string name = System.Guid.NewGuid().ToString("N") + ".txt";
+            try
+            {
+                new Syrilix.CloudConnector.Common.FileSystem().Create(name).Dispose();
+
+                Assert.True(File.Exists(name));
+            }
+            finally
+            {
+                File.Delete(name);
+            }
+        }
+
+        [Fact]
+        public void MergedFileSystemDeletesTheFileFromTheFileSystemThatHoldsIt()
+        {
+            var empty = new InMemoryFileSystem();
+            var holder = new InMemoryFileSystem();
+            holder.Add("f.txt", Encoding.UTF8.GetBytes("hello"));
+
+            new MergedFileSystem(empty, holder).Delete("f.txt");
+
+            Assert.False(holder.Exists("f.txt"));
+        }
     }
 }

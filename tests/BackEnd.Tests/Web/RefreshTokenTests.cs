@@ -46,6 +46,14 @@ namespace BackEnd.Tests.Web
             Assert.Contains("token revoked", error.Message);
         }
 
+        [Fact]
+        public void AStoreThatRefusesReadingLeavesThePrimaryToken()
+        {
+            var storage = new RefreshTokenStorage("bob", "primary", "", new DeniedFactory());
+
+            Assert.Equal(new[] { "primary" }, storage.GetTokens("https://tenant.example/sites/a"));
+        }
+
         private class FakeTokenService : IHttp
         {
             private readonly string _accepted;
@@ -71,6 +79,17 @@ namespace BackEnd.Tests.Web
                 _issued++;
                 return "{\"token_type\":\"Bearer\",\"access_token\":\"access-" + _issued + "\",\"refresh_token\":\"refresh-" + _issued + "\",\"expires_in\":3600}";
             }
+        }
+
+        private class DeniedFactory : IPersistenceHandlerFactory, IPersistenceHandler
+        {
+            public IPersistenceHandler Create(string name) => this;
+
+            public void Save(object value)
+            {
+            }
+
+            public T Load<T>(T defaultValue) => throw new UnauthorizedAccessException("denied");
         }
 
         private class MemoryFactory : IPersistenceHandlerFactory
