@@ -151,7 +151,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
                 }
 
                 // A single point with no comma is kept as a decimal point: "12.5" stays "12.5".
-                if (counter == 1)
+                if (counter == 1 && string.IsNullOrEmpty(output))
                 {
                     output = val;
                 }
@@ -1094,15 +1094,25 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
                             // The lookup list may live in another web of the same site collection;
                             // that web is opened by ID only when it differs from the item's web.
                             SPWeb lookupWeb = item.Web.ID.Equals(lookupFieldGuid) ? item.Web : item.Web.Site.OpenWeb(lookupFieldGuid);
-                            var lookUpList = lookupWeb.Lists[lookupListGuid];
-                            int itemId;
-                            // Only a numeric item ID is expanded to "ID;#value" from the lookup
-                            // list; text values are returned unchanged.
-                            if (int.TryParse(hashValue.ToString(), out itemId))
+                            try
                             {
-                                var lookUpValue = lookUpList.GetItemById(itemId)[lookupField].ToString();
-                                hashValue = new SPFieldLookupValue(itemId, lookUpValue).ToString();
-                            Logger.LogMessage(LogCategory.Debug, string.Format("Helpers.GetCommonLookupStringFromHashedId Parsed HashValue: <{0}>", hashValue), TraceSeverity.Verbose);
+                                var lookUpList = lookupWeb.Lists[lookupListGuid];
+                                int itemId;
+                                // Only a numeric item ID is expanded to "ID;#value" from the lookup
+                                // list; text values are returned unchanged.
+                                if (int.TryParse(hashValue.ToString(), out itemId))
+                                {
+                                    var lookUpValue = lookUpList.GetItemById(itemId)[lookupField].ToString();
+                                    hashValue = new SPFieldLookupValue(itemId, lookUpValue).ToString();
+                                Logger.LogMessage(LogCategory.Debug, string.Format("Helpers.GetCommonLookupStringFromHashedId Parsed HashValue: <{0}>", hashValue), TraceSeverity.Verbose);
+                                }
+                            }
+                            finally
+                            {
+                                if (!item.Web.ID.Equals(lookupFieldGuid))
+                                {
+                                    lookupWeb.Dispose();
+                                }
                             }
                         }
                     }
