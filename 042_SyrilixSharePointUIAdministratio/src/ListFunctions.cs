@@ -238,9 +238,9 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
         {
             var list = item.ParentList;
             var items = list.Items;
-            // This reads every item in the parent list, the checked item included, so the cost
+            // This reads every item in the parent list except the checked item itself, so the cost
             // grows with list size.
-            return items.Cast<SPListItem>().Select(listItem => listItem[internalName]).ToList();
+            return items.Cast<SPListItem>().Where(listItem => listItem.ID != item.ID).Select(listItem => listItem[internalName]).ToList();
         }
 
         /// <summary>
