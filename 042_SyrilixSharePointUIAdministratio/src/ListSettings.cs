@@ -205,8 +205,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists
             TimeOut = configItem.Timeout.ToString(CultureInfo.InvariantCulture);
             UseWriteBack = configItem.Sync;
             Locked = configItem.Locked;
-            // AllowManualUpdates is copied directly from RestrictManualUpdate, without inversion.
-            AllowManualUpdates = configItem.RestrictManualUpdate;
+            // AllowManualUpdates is the inverse of RestrictManualUpdate.
+            AllowManualUpdates = !configItem.RestrictManualUpdate;
             Interval = configItem.Interval != int.MinValue ? configItem.Interval.ToString(CultureInfo.InvariantCulture) : string.Empty;
             NextRun = configItem.NextRun;
             LastRun = configItem.LastRun;
