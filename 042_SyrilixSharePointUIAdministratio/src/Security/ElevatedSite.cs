@@ -33,8 +33,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.Security
 
 		public static SPWeb GetElevatedWeb(SPWeb web)
 		{
-			using (SPSite site = GetElevatedSite(web.Site))
-				return site.OpenWeb(web.ID);
+			SPSite site = GetElevatedSite(web.Site);
+			return site.OpenWeb(web.ID);
 		}
 
 		internal static SPUserToken GetSystemToken(SPSite site)
