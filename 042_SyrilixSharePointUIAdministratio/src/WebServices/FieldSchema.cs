@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using Microsoft.SharePoint;
@@ -121,8 +122,8 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.WebServices
             // With no ResultType attribute this stays Error, so a calculated field without one
             // ends up with no .NET type.
             ResultType = string.IsNullOrEmpty(ResultTypeAsString) ? SPFieldType.Error : ConvertToFieldType(ResultTypeAsString);
-            MaxValue = _node.Attributes["Max"] != null ? Convert.ToDouble(_node.Attributes["Max"].Value) : double.NaN;
-            MinValue = _node.Attributes["Min"] != null ? Convert.ToDouble(_node.Attributes["Min"].Value) : double.NaN;
+            MaxValue = _node.Attributes["Max"] != null ? Convert.ToDouble(_node.Attributes["Max"].Value, CultureInfo.InvariantCulture) : double.NaN;
+            MinValue = _node.Attributes["Min"] != null ? Convert.ToDouble(_node.Attributes["Min"].Value, CultureInfo.InvariantCulture) : double.NaN;
             Percentage = _node.Attributes["Percentage"] != null && Convert.ToBoolean(_node.Attributes["Percentage"].Value);
             NumberOfLines = _node.Attributes["NumLines"] != null ? Convert.ToInt32(_node.Attributes["NumLines"].Value) : 6;
             ReadOnly = _node.Attributes["ReadOnly"] != null && Convert.ToBoolean(_node.Attributes["ReadOnly"].Value);
