@@ -406,6 +406,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.WebServices
             try
             {
                 DataTable mergedTable = null;
+                string baseQueryOptions = queryOptions.InnerXml;
                 while (true)
                 {
                     var resultNode = ExecuteGetListItemsPaged(listName, viewName, xmlQuery, viewFields, rowLimit, queryOptions,
@@ -433,7 +434,7 @@ namespace Syrilix.SharePoint.UI.Administration.Lists.WebServices
                     // have more rows than the limit.
                     if (!string.IsNullOrEmpty(rowLimit) && int.Parse(rowLimit) <= mergedTable.Rows.Count) break;
 
-                    queryOptions.InnerXml = "<Paging ListItemCollectionPositionNext='" + nextPageNode.InnerXml + "' />";
+                    queryOptions.InnerXml = baseQueryOptions + "<Paging ListItemCollectionPositionNext='" + nextPageNode.InnerXml + "' />";
                 }
 
                 return mergedTable;
