@@ -43,9 +43,9 @@ namespace Syrilix.SharePoint.FastFileUpload
 					await UpdatePerformanceCounter(metric);
 				}
 
-				// Blocks the thread for the interval instead of awaiting, and cancellation is only
+				// Awaits the interval without blocking the thread; cancellation is only
 				// seen once per full pass.
-				Task.Delay(_interval).Wait();
+				await Task.Delay(_interval);
 			}
 		}
 
