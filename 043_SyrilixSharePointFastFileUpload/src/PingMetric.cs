@@ -19,9 +19,11 @@ namespace Syrilix.SharePoint.FastFileUpload
 		
 		public Task<long> GetValue()
 		{
+			// A failed send or a ping without reply gives -1 rather than a zero latency, and does not
+			// fault the counter update.
 			return _ping
 				.SendPingAsync(_host)
-				.ContinueWith(x => x.Result.RoundtripTime);
+				.ContinueWith(x => x.Status == TaskStatus.RanToCompletion && x.Result.Status == IPStatus.Success ? x.Result.RoundtripTime : -1L);
 		}
 	}
 }
