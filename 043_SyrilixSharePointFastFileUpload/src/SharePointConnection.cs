@@ -427,7 +427,7 @@ namespace Syrilix.SharePoint.FastFileUpload
                     });
                 }
 
-                if (itemsWithoutRetry.Any())
+                if (itemsWithoutRetry.Any() && _batch.Any())
                 {
                     CommitBatch(itemsWithoutRetry);
                 }
