@@ -64,6 +64,13 @@ namespace Syrilix.SharePoint.FastFileUpload
 
         public void Dispose()
         {
+            if (_task != null && !_task.IsCompleted)
+            {
+                // The connection is released once the background task ends.
+                _task.ContinueWith(t => _sharePointConnection?.Dispose(), TaskScheduler.Default);
+                return;
+            }
+
             _task?.Dispose();
             _sharePointConnection?.Dispose();
         }
