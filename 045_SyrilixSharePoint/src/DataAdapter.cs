@@ -111,12 +111,12 @@ namespace Syrilix.SharePoint
                     return returnValue;
                 }
 
+                RestoreFolders(dataTable);
                 // FilePath becomes the primary key of libraries, so two rows sharing one path are
                 // reported with their FileRef values before constraints are turned on again.
                 CheckRenamingIssues(dataTable);
 
                 FillFileReferences(dataTable);
-                RestoreFolders(dataTable);
 
                 dataSet.EnableConstraints();
                 return returnValue;
@@ -146,8 +146,11 @@ namespace Syrilix.SharePoint
                     row.Delete();
                 }
             }
-            // Leaves filtered-out rows marked Deleted for RestoreFolders.
-            dataTable.AcceptChanges();
+            // Libraries keep filtered-out rows marked Deleted for RestoreFolders.
+            if (List.ListType != ListType.Library)
+            {
+                dataTable.AcceptChanges();
+            }
         }
 
         private bool IsRowInFilter(DataRow row)
@@ -617,8 +620,9 @@ namespace Syrilix.SharePoint
 
         private static bool ParentIsDeleted(IEnumerable<DataRow> deletedFolders, DataRow row)
         {
-            // This is a prefix test on paths, so a deleted folder also matches itself here. A
-            // deleted folder inside another deleted folder also counts as redundant.
+            // This is a prefix test on paths; StartsWith needs a deeper path, so a deleted folder
+            // does not match itself. A deleted folder inside another deleted folder also counts as
+            // redundant.
             return deletedFolders.Any(x => _urlPathUtility.StartsWith(GetPath(row), GetPath(x)));
         }
 
