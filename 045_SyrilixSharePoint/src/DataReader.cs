@@ -141,14 +141,15 @@ namespace Syrilix.SharePoint
             if (item == null)
                 return 0;
 
-            // The whole caller array is filled, so an array longer than FieldCount makes ElementAt
-            // throw.
-            for (var i = 0; i < values.Length; i++)
+            // Only as many entries as there are fields are filled; any remaining array slots are
+            // left untouched.
+            var count = System.Math.Min(values.Length, FieldCount);
+            for (var i = 0; i < count; i++)
             {
                 values[i] = item.GetValue(_list.Fields.ElementAt(i));
             }
 
-            return values.Length;
+            return count;
         }
 
         /// <summary>
