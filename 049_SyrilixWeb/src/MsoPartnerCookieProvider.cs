@@ -135,8 +135,8 @@ namespace Syrilix.Web
       {
         var value = match.Groups[1].Value;
         var value2 = match.Groups[2].Value;
-        // Dictionary.Add throws when one response sets the same cookie name twice.
-        dictionary.Add(value, value2);
+        // When one response sets the same cookie name twice, the last value is kept.
+        dictionary[value] = value2;
       }
 
       return dictionary;
