@@ -28,6 +28,10 @@ namespace Syrilix.Web {
 		/// Stores the cookies that should be added to the request.
 		/// </summary>
 		private readonly IDictionary<string, string> _cookies = new Dictionary<string, string>();
+		/// <summary>
+		/// Stores the host of the first request of the current redirect chain.
+		/// </summary>
+		private string _requestHost;
 
 		#endregion
 
@@ -160,6 +164,7 @@ namespace Syrilix.Web {
 
 			// Redirects are followed here, not by the HTTP layer, since the request is always sent
 			// with redirects off so each hop's cookies and response are stored.
+			_requestHost = null;
 			HandleAutoRedirect(valueStore);
 		}
 
@@ -282,12 +287,25 @@ namespace Syrilix.Web {
 				return;
 			}
 
+			if (_requestHost == null) {
+				_requestHost = new Uri(valueStore.GetValue("LastResponse.Url").ToString()).Host;
+			}
+
 			string url = GetAutoRedirectUrl(valueStore, location);
 
-			// Each hop resends the original method, body, headers and credentials. The recursion
-			// ends only when a response has no Location header, so a redirect loop does not stop
-			// on its own.
-			Execute(valueStore, new RequestData(url, Method, Body, _headers, CombineExistingAndCustomCookies(valueStore, _cookies), GetCredentials(), false));
+			// Each hop resends the original method and body; headers, cookies and credentials are
+			// only resent to the host of the first request, and another host gets only its own
+			// stored cookies. The recursion ends only when a response has no Location header, so a
+			// redirect loop does not stop on its own.
+			Uri targetUri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out targetUri) || string.Equals(targetUri.Host, _requestHost, StringComparison.OrdinalIgnoreCase)) {
+				Execute(valueStore, new RequestData(url, Method, Body, _headers, CombineExistingAndCustomCookies(valueStore, _cookies), GetCredentials(), false));
+			} else {
+				string host = targetUri.Host;
+				List<Cookie> hostCookies = GetExistingCookies(valueStore).Where(x => string.Equals(host, x.Domain.TrimStart('.'), StringComparison.OrdinalIgnoreCase)
+					|| host.EndsWith("." + x.Domain.TrimStart('.'), StringComparison.OrdinalIgnoreCase)).ToList();
+				Execute(valueStore, new RequestData(url, Method, Body, new Dictionary<string, string>(), hostCookies, new CredentialCache(), false));
+			}
 
 			HandleAutoRedirect(valueStore);
 		}
