@@ -116,9 +116,9 @@ namespace Syrilix.Web
 
             if (_payload != null)
             {
-                // Counts characters, not UTF-8 bytes, so it matches only for ASCII payloads; the
+                // Counts UTF-8 bytes, matching how the request is encoded when sent; the
                 // trailing newline AppendLine adds after the body is not counted.
-                builder.AppendLine("Content-Length: " + _payload.Length);
+                builder.AppendLine("Content-Length: " + Encoding.UTF8.GetByteCount(_payload));
             }
 
             if (_cookies != null)
