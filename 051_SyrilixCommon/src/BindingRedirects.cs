@@ -46,7 +46,7 @@ namespace Syrilix.Common
             // throws only at that point, not here.
             this._bindings = exeConfiguration
                .Element("configuration")
-               .Element("runtime")
+               .Elements("runtime")
                .Descendants(ASSEMBLY_BINDING_NAMESPACE + "dependentAssembly")
                .Where(x => x.Element(ASSEMBLY_BINDING_NAMESPACE + "bindingRedirect") != null)
                .Select(CreateBinding);
