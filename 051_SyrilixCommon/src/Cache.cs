@@ -8,8 +8,8 @@ namespace Syrilix.Common
 {
     /// <summary>
     /// Keyed cache whose entries are created lazily through a retrieval callback, with a shared
-    /// expiry and an optional item limit. Map access goes through a lock on this instance only
-    /// inside EnsureItem.
+    /// expiry and an optional item limit. Lookups, inserts and evictions of the map take a lock
+    /// on this instance.
     /// </summary>
     public class Cache<TKey, TValue>
     {
@@ -70,10 +70,15 @@ namespace Syrilix.Common
 
         public TValue Get(TKey key)
         {
-            EnsureItem(key);
-            // EnsureItem guarantees the key exists here, so the indexer does not throw; a missing
-            // value is fetched by the entry's retrieval.
-            return _cachedItems[key].Get();
+            SingleItemCache<TValue> item;
+            lock (this)
+            {
+                EnsureItem(key);
+                // EnsureItem guarantees the key exists here, so the indexer does not throw; a missing
+                // value is fetched by the entry's retrieval.
+                item = _cachedItems[key];
+            }
+            return item.Get();
         }
 
         public TValue Get(TKey key, TValue defaultValue)
@@ -98,24 +103,40 @@ namespace Syrilix.Common
         public bool Contains(TKey key)
         {
             // A key that is present but expired counts as not contained.
-            return _cachedItems.ContainsKey(key) && !_cachedItems[key].IsExpired;
+            lock (this)
+            {
+                return _cachedItems.ContainsKey(key) && !_cachedItems[key].IsExpired;
+            }
         }
 
         public bool IsExpired(TKey key)
         {
-            return _cachedItems.ContainsKey(key) && _cachedItems[key].IsExpired;
+            lock (this)
+            {
+                return _cachedItems.ContainsKey(key) && _cachedItems[key].IsExpired;
+            }
         }
 
         public void Set(TKey key, TValue value)
         {
-            EnsureItem(key);
-            _cachedItems[key].Set(value);
+            SingleItemCache<TValue> item;
+            lock (this)
+            {
+                EnsureItem(key);
+                item = _cachedItems[key];
+            }
+            item.Set(value);
         }
 
         public void Set(TKey key, TValue value, TimeSpan expiration)
         {
-            EnsureItem(key);
-            _cachedItems[key].Set(value, expiration);
+            SingleItemCache<TValue> item;
+            lock (this)
+            {
+                EnsureItem(key);
+                item = _cachedItems[key];
+            }
+            item.Set(value, expiration);
         }
 
         private void RemoveExpiredItems()
