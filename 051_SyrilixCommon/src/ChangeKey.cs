@@ -29,9 +29,9 @@ namespace Syrilix.Common
 
         public override int GetHashCode()
         {
-            // Hashes with the case-sensitive hash, so keys that are equal ignoring case but differ
-            // in case can hash differently.
-            return ChangedFrom.GetHashCode() ^ ChangedTo.GetHashCode();
+            // Hashes with the comparison EqualsIgnoreCase uses, so keys that are equal ignoring case
+            // hash the same.
+            return System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(ChangedFrom) ^ System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(ChangedTo);
         }
 
         public override string ToString()
