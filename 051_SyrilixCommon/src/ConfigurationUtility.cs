@@ -46,6 +46,7 @@ namespace Syrilix.Common
         private static object GetRegKey(string inKeyName, RegistryAccess access, string inPropertyName)
         {
             var hKey = UIntPtr.Zero;
+            var data = IntPtr.Zero;
             try
             {
                 // The view flag selects the 32-bit or 64-bit registry, independent of the process
@@ -58,7 +59,7 @@ namespace Syrilix.Common
                 // determine the size of the value
                 if (RegQueryValueEx(hKey, inPropertyName, 0, ref regType, IntPtr.Zero, ref regSize) != 0) return null;
 
-                var data = Marshal.AllocHGlobal(regSize);
+                data = Marshal.AllocHGlobal(regSize);
                 // read the value
                 if (RegQueryValueEx(hKey, inPropertyName, 0, ref regType, data, ref regSize) != 0) return null;
 
@@ -75,6 +76,10 @@ namespace Syrilix.Common
             }
             finally
             {
+                if (data != IntPtr.Zero)
+                {
+                    Marshal.FreeHGlobal(data);
+                }
                 if (hKey != UIntPtr.Zero)
                 {
                     RegCloseKey(hKey);
