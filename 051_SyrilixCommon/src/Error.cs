@@ -62,9 +62,9 @@ namespace Syrilix.Common
             {
                 equalsInnerError = InnerError.Equals(otherError.InnerError);
             }
-            // Throws if Type, Message or Stack is null on this instance, although GetHashCode
+            // Tolerates null Type, Message or Stack, as GetHashCode
             // tolerates nulls.
-            return Type.Equals(otherError.Type) && Message.Equals(otherError.Message) && Stack.Equals(otherError.Stack) && equalsInnerError;
+            return string.Equals(Type, otherError.Type) && string.Equals(Message, otherError.Message) && string.Equals(Stack, otherError.Stack) && equalsInnerError;
         }
 
         public override int GetHashCode()
