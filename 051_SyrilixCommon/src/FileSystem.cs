@@ -74,12 +74,14 @@ namespace Syrilix.Common
 
             FileSystemInfo[] children;
 
-            if (!TryGetChildren(directoryInfo, out children))
+            var parentInfo = new DirectoryInfo(Path.GetDirectoryName(_pathUtility.Combine(_rootPath, path)));
+
+            if (!parentInfo.Exists || !TryGetChildren(parentInfo, out children))
             {
                 return false;
             }
 
-            // Matching ignores case, and only the root's direct children are compared.
+            // Matching ignores case, and the children of the path's own parent folder are compared.
             var fileInfo = children.FirstOrDefault(x => MakeRelative(x.FullName).EqualsIgnoreCase(path));
 
             if (fileInfo == null)
@@ -145,8 +147,8 @@ namespace Syrilix.Common
         }
 
         /// <summary>
-        /// Opens and closes the file at once just to prove read access; only access denial is
-        /// turned into false.
+        /// Opens and closes the file at once just to prove read access; access denial and I/O
+        /// failures are turned into false.
         /// </summary>
         private static bool TryOpenFile(string path)
         {
@@ -159,6 +161,10 @@ namespace Syrilix.Common
                 return true;
             }
             catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
+            catch (IOException)
             {
                 return false;
             }
