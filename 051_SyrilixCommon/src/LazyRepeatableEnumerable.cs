@@ -23,20 +23,30 @@ namespace Syrilix.Common
 
         public IEnumerator<T> GetEnumerator()
         {
-            foreach (var e in _innerList)
+            for (var index = 0; ; index++)
             {
-                yield return e;
-            }
+                if (index < _innerList.Count)
+                {
+                    yield return _innerList[index];
+                    continue;
+                }
 
-            // A null inner enumerator means the source has been fully read and disposed, so only
-            // the buffered items remain.
-            if (_innerEnumerator == null)
-            {
-                yield break;
-            }
+                // A null inner enumerator means the source has been fully read and disposed, so only
+                // the buffered items remain.
+                if (_innerEnumerator == null)
+                {
+                    yield break;
+                }
             
-            while (_innerEnumerator.MoveNext())
-            {
+                if (!_innerEnumerator.MoveNext())
+                {
+                    // The source is disposed only after a complete pass; a pass that stops early leaves it
+                    // open for the next one.
+                    _innerEnumerator.Dispose();
+                    _innerEnumerator = null;
+                    yield break;
+                }
+
                 var enumerableItem = _innerEnumerator.Current;
 
                 // Each item is buffered before it is yielded, so an enumeration stopped early
@@ -45,11 +55,6 @@ namespace Syrilix.Common
                 
                 yield return enumerableItem;
             }
-
-            // The source is disposed only after a complete pass; a pass that stops early leaves it
-            // open for the next one.
-            _innerEnumerator.Dispose();
-            _innerEnumerator = null;
         }
 
         #endregion
