@@ -49,7 +49,7 @@ namespace Syrilix.Common
         public static string ReplaceCaseInsensitive(this string value, string oldValue, string newValue)
         {
             // http://stackoverflow.com/questions/244531/how-can-i-replace-a-string-in-c-sharp-ignoring-case
-            return Regex.Unescape(Regex.Replace(value, Regex.Escape(oldValue), Regex.Escape(newValue), RegexOptions.IgnoreCase));
+            return Regex.Replace(value, Regex.Escape(oldValue), newValue.Replace("$", "$$"), RegexOptions.IgnoreCase);
         }
 
         public static string Concat(string delimiter, params string[] values)
