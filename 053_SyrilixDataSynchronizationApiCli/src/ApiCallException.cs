@@ -107,14 +107,14 @@ namespace Syrilix.Data.Synchronization.Api.Client
         }
 
         /// <summary>
-        /// Only JsonException counts as "not JSON". For example, a JSON array body reaches the
-        /// caller as a different exception.
+        /// Only JsonException counts as "not JSON". A JSON body that is not an object, such as an
+        /// array or null, is treated the same way.
         /// </summary>
         private static bool TryConvert(string content, out JObject jsonObject)
         {
             try
             {
-                jsonObject = JsonConvert.DeserializeObject<JObject>(content);
+                jsonObject = JsonConvert.DeserializeObject<JToken>(content) as JObject;
             }
             catch (JsonException)
             {
@@ -122,7 +122,7 @@ namespace Syrilix.Data.Synchronization.Api.Client
                 return false;
             }
 
-            return true;
+            return jsonObject != null;
         }
 
         /// <summary>
