@@ -31,9 +31,12 @@ namespace Syrilix.Data.Synchronization.Api.Client
                 return versionDefaultValue;
             }
 
-            // A missing key throws KeyNotFoundException. A negative value, such as -1 written for
-            // an unset part, makes the Version constructor throw ArgumentOutOfRangeException.
-            versionDefaultValue = new Version(value["_Major"], value["_Minor"], value["_Build"], value["_Revision"]);
+            // A missing key throws KeyNotFoundException. A negative Build or Revision, such as -1
+            // written for an unset part, leaves that part unset; a negative Major or Minor makes
+            // the Version constructor throw ArgumentOutOfRangeException.
+            versionDefaultValue = value["_Build"] < 0 ? new Version(value["_Major"], value["_Minor"])
+                : value["_Revision"] < 0 ? new Version(value["_Major"], value["_Minor"], value["_Build"])
+                : new Version(value["_Major"], value["_Minor"], value["_Build"], value["_Revision"]);
 
             return versionDefaultValue;
         }
