@@ -61,7 +61,7 @@ namespace Syrilix.Soap.SoapProxy
                         value = DBNull.Value;
                      row[aliaser.GetAlias(name)] = value;
                   }
-                  else
+                  else if (value != null)
                   {
                      AddColumnsToRow(row, value, aliaser, name);
                   }
