@@ -677,9 +677,9 @@ namespace ft220W {
             script.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">");
             script.Append("  <mirorel:info title=\"GroupNotes\" description=\"Query the Notes for a given Act! CRM Group.\">");
             script.Append("    <attr name=\"Id\"                         xs:type=\"string\"   key=\"true\"   other:fieldname=\"id\"                                                                                                    description=\"The unique identifier (id) for a given note.\"/>");
-            // other:isPseudo appears twice on this element. Duplicate attribute names are not
-            // allowed in well-formed XML, so a strict parser will reject this text.
-            script.Append("    <attr name=\"GroupId\"                    xs:type=\"string\"   key=\"true\"   other:isPseudo=\"true\"              references=\"Group.Id\"       other:isPseudo=\"true\" other:filterable=\"true\"            description=\"The unique identifier (id) for the group included in the note.\"/>");
+            // other:isPseudo appears once on this element. Duplicate attribute names are not
+            // allowed in well-formed XML, so each attribute is written only once.
+            script.Append("    <attr name=\"GroupId\"                    xs:type=\"string\"   key=\"true\"   other:isPseudo=\"true\"              references=\"Group.Id\"       other:filterable=\"true\"            description=\"The unique identifier (id) for the group included in the note.\"/>");
             script.Append("    <attr name=\"ManageUserID\"               xs:type=\"string\"                other:fieldname=\"manageUserID\"                other:isGuid=\"true\"                    other:filterable=\"true\"            description=\"The unique identifier (id) of the user managing the note.\"/>");
             script.Append("    <attr name=\"CreateUserID\"               xs:type=\"string\"                other:fieldname=\"createUserID\"                other:isGuid=\"true\"                    other:filterable=\"true\"            description=\"The unique identifier (id) of the user who created the note.\"/>");
             script.Append("    <attr name=\"IsPrivate\"                  xs:type=\"boolean\"               other:fieldname=\"isPrivate\"                                                          other:filterable=\"true\"            description=\"Indicator if the note is private.\"/>");
@@ -728,7 +728,7 @@ namespace ft220W {
             script.Append("    <attr name=\"Description\"            xs:type=\"string\"                readonly=\"false\"    other:fieldname=\"description\"           other:insertName=\"description\"                                            other:filterable=\"true\"     description=\"A brief written respresentation of a group.\"/>");
             script.Append("    <attr name=\"Edited\"                 xs:type=\"datetime\"              readonly=\"true\"     other:fieldname=\"edited\"                                                                                                                      description=\"Edited date of the group.\"/>");
             script.Append("    <attr name=\"EditedBy\"               xs:type=\"string\"                readonly=\"true\"     other:fieldname=\"editedBy\"                                                                                        other:filterable=\"true\"     description=\"User who edited the group.\"/>");
-            script.Append("    <attr name=\"HierarchyLevel\"         xs:type=\"int\"                   readonly=\"false\"    other:fieldname=\"heirarchyLevel\"        other:insertName=\"heirarchyLevel\"                                         other:filterable=\"true\"     description=\"The level this group appears in its hierarchy.\" />");
+            script.Append("    <attr name=\"HierarchyLevel\"         xs:type=\"int\"                   readonly=\"false\"    other:fieldname=\"hierarchyLevel\"        other:insertName=\"hierarchyLevel\"                                         other:filterable=\"true\"     description=\"The level this group appears in its hierarchy.\" />");
             script.Append("    <attr name=\"ParentID\"               xs:type=\"string\"                readonly=\"true\"     other:fieldname=\"parentID\"                                                    other:isGuid=\"true\"                 other:filterable=\"true\"     description=\"The group&apos;s parent entity.\" />");
             script.Append("    <attr name=\"HasSubgroups\"           xs:type=\"bool\"                  readonly=\"false\"  \tother:fieldname=\"hasSubgroups\"          other:insertName=\"hasSubgroups\"                                           other:filterable=\"true\"    ");
             script.Append(" description=\"An indicator if this group contains subgroups.\" />");
@@ -760,9 +760,9 @@ namespace ft220W {
             resources.R("GROUPSINTERNAL.RSD", script.ToString());
             script = new global::System.Text.StringBuilder();
             script.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">");
-            // There is no space between the description's closing quote and other:requiredcolumn.
-            // XML requires whitespace between attributes, so strict parsing of this element fails.
-            script.Append("  <mirorel:info title=\"Notes\" description=\"Create, update, delete and query the Notes in your Act! CRM database.\"other:requiredcolumn=\"Contacts\">");
+            // A space separates the description's closing quote and other:requiredcolumn.
+            // XML requires whitespace between attributes.
+            script.Append("  <mirorel:info title=\"Notes\" description=\"Create, update, delete and query the Notes in your Act! CRM database.\" other:requiredcolumn=\"Contacts\">");
             script.Append("    <attr name=\"Id\"                         xs:type=\"string\"   key=\"true\"  readonly=\"true\"      other:fieldname=\"id\"                                                                            other:supportedoperators=\"=,IN\"         other:filterable=\"true\"           description=\"The unique identifier (id) for a given note.\"/>");
             script.Append("    <attr name=\"ManageUserID\"               xs:type=\"string\"               readonly=\"true\"      other:fieldname=\"manageUserID\"                                                                                                                                            description=\"The unique identifier (id) of the user managing the note.\"/>");
             script.Append("    <attr name=\"CreateUserID\"               xs:type=\"string\"               readonly=\"true\"      other:fieldname=\"createUserID\"                                                                                                                                            description=\"The unique identifier (id) of the user who created the note.\"/>");
@@ -857,8 +857,8 @@ namespace ft220W {
             script.Append("    <attr name=\"StageProcessName\"           xs:type=\"string\"                readonly=\"false\"     other:fieldname=\"stage_process_name\"            other:insertName=\"stage/process/name\"          other:expandable=\"stage\"                                                                        description=\"The name of the stage process.\"/>");
             // For this column, other:fieldname and other:insertName both hold the literal text
             // shown, and that text is used as given.
-            script.Append("    <attr name=\"Status\"                     xs:type=\"int\"                   readonly=\"false\"     other:fieldname=\"string\"                  ");
-            script.Append("      other:insertName=\"string\"                                                                                                                      description=\"The status of the opportunity.\"/>");
+            script.Append("    <attr name=\"Status\"                     xs:type=\"int\"                   readonly=\"false\"     other:fieldname=\"status\"                  ");
+            script.Append("      other:insertName=\"status\"                                                                                                                      description=\"The status of the opportunity.\"/>");
             script.Append("    <attr name=\"TotalPerCompany\"            xs:type=\"decimal\"               readonly=\"false\"     other:fieldname=\"totalPerCompany\"               other:insertName=\"totalPerCompany\"                                                                                                             description=\"The average total per associated company.\"/>");
             script.Append("    <attr name=\"TotalPerContact\"            xs:type=\"decimal\"               readonly=\"false\"     other:fieldname=\"totalPerContact\"               other:insertName=\"totalPerContact\"                                                                                                             description=\"The average total per associated contact.\"/>");
             script.Append("    <attr name=\"TotalPerGroup\"              xs:type=\"decimal\"               readonly=\"false\"     other:fieldname=\"totalPerGroup\"                 other:insertName=\"totalPerGroup\"                                                                                                               description=\"The average total per associated group.\"/>");
@@ -1310,8 +1310,8 @@ namespace ft220W {
             resources.R("CLEARACTIVITYALARMS.MIROREL", "<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">  <mirorel:info title=\"ClearActivityAlarms\" " +
                     "\t\t\t\t\t\t\t\t\tdescription=\"Clears an activity alarms\">\t<input name=\"ActivityId\"  \t\txs:type=\"string\"   \trequired=\"true\"\t\td" +
                     "escription=\"The unique identifier (id) for a given activity\"  />\t\t<output name=\"Status\"       \txs:type=\"string\"\t\t\t\t\t\tdescript" +
-                    "ion=\"Stored Procedure Execution Status\"  />  </mirorel:info>    <mirorel:set attr=\"operationName\"           value=\"ClearActivityAlarms\" />  <r" +
-                    "sb:call op=\"actcrmadoExecuteOperation\" out=\"toout\">    <mirorel:push item=\"toout\"/>  </mirorel:call></mirorel:script>");
+                    "ion=\"Stored Procedure Execution Status\"  />  </mirorel:info>    <mirorel:set attr=\"operationName\"           value=\"ClearActivityAlarms\" />  <" +
+                    "mirorel:call op=\"actcrmadoExecuteOperation\" out=\"toout\">    <mirorel:push item=\"toout\"/>  </mirorel:call></mirorel:script>");
             resources.R("SUBSCRIBECONTACTTOHOTLEADS.MIROREL", "<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">  <mirorel:info title=\"SubscribeContactTo" +
                     "HotLeads\" \t\t\t\t\t\t\tdescription=\"Subscribes a contact to hot-leads\">\t<input name=\"ContactId\"  \t\txs:type=\"string\"  r" +
                     "equired=\"true\" \tdescription=\"The unique identifier (id) for a given contact\"  />\t<input name=\"Active\"\t\t\txs:type=\"boolean\"\t\t" +
