@@ -155,8 +155,9 @@ namespace ft220W {
 			return true;
 		}
 		public override bool UI(ComparisonType op, ogd left, ogd right, bool isNot, SqlExpression expression) {
-			bool supported = true;
-			if (!oCm.bH(left.F.GetExtraInfo("other:filterable"), false) || !IsOperatorSupported(op, left, left.F.GetExtraInfo("other:supportedoperators"))) {
+			// A negated condition is not sent: it is left for local evaluation.
+			bool supported = !isNot;
+			if (!supported || !oCm.bH(left.F.GetExtraInfo("other:filterable"), false) || !IsOperatorSupported(op, left, left.F.GetExtraInfo("other:supportedoperators"))) {
 				supported = false;
 			} else {
 				base.W.R(left.F.GetColumnName().ToLower(), new Eaz(left.h, right.h, op, left.F));
