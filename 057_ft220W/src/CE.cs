@@ -264,7 +264,7 @@ namespace ft220W {
                 ColumnInfo target = columns[columnMap[col]];
                 byte[] bytes = (byte[])value;
 
-                if (bytes.Length > target.GetColumnSize()) {
+                if (target.GetColumnSize() != -1 && bytes.Length > target.GetColumnSize()) {
                   if (I != null) {
                     if (warned == null) {
                       warned = new bool[columns.Length];
@@ -387,6 +387,10 @@ namespace ft220W {
           // The transaction is committed every transactionSize rows. L sets it to null, so the
           // next row opens a new one.
           if (options.V && transactionSize > 0 && rowCount % transactionSize == 0) {
+            if (options.S && table.Rows.Count > 0) {
+              result.W(this.Z(adapter, transaction, table));
+            }
+
             this.L(ref transaction);
 
             if (I != null && B >= Yd.aje) {
