@@ -66,9 +66,11 @@ class EaJ : EaI
 
 	public override void SN()
 	{
-			// N is read from s before the null check, so s must already be set at this point.
-			N = s.u();
 		if (this.s != null)
+		{
+			// N is read from s before A is called, and only when s has been set.
+			N = s.u();
 			this.s.A();
+		}
 	}
 }
