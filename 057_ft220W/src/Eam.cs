@@ -236,7 +236,7 @@ namespace ft220W
 			bool result = true;
 			// A filter is pushed down only if the column is filterable and lists this operator as
 			// supported.
-			if (!oCm.bH(column.F.GetExtraInfo("other:filterable"), false) || !oYo.kU(column.F.GetExtraInfo("other:supportedoperators"), comparison))
+			if (negated || !oCm.bH(column.F.GetExtraInfo("other:filterable"), false) || !oYo.kU(column.F.GetExtraInfo("other:supportedoperators"), comparison))
 			{
 				result = false;
 				return result;
