@@ -27,6 +27,7 @@ partial class Eml : EmJ, EXY, Esd, ft220W.okB, oBp, oBl, oBY
 	public Eml(ENQ context) : base()
 	{
 		this.d = context;
+		this.cmz = new EaT();
 		this.cna = Ma();
 		ResetDecoder();
 	}
