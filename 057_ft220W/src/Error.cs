@@ -11,7 +11,7 @@ namespace ft220W
             string location = "";
             // The location is added only when the element has a source file set; otherwise the
             // message gets no location.
-            if (element != null && element.T.ebf != null)
+            if (element != null && element.T != null && element.T.ebf != null)
             {
                 location = string.Concat(new object[] { 
                     "\n File: ", Tls.O(element.T.ebf), "\n Line: ", element.ebo - element.T.ebe
