@@ -573,10 +573,10 @@ internal partial class EzQ : ProxyIDataAccess
         {
             dEB sb = new dEB();
 
-            // Table and alias are put in brackets as they are; a "]" inside a name is not escaped.
+            // Table and alias are put in brackets, with any "]" inside a name doubled.
             string desTName = !oCm.Ah(alias)
-                                  ? "[" + tableName + "] AS [" + alias + "]"
-                                  : "[" + tableName + "]";
+                                  ? "[" + EscapeBrackets(tableName) + "] AS [" + EscapeBrackets(alias) + "]"
+                                  : "[" + EscapeBrackets(tableName) + "]";
             if(filterColumn.y == EzQ.BI.kSqlFiltering)
             {
                 // {4} takes the column's F clause, or nothing when F is null.
@@ -604,7 +604,7 @@ internal partial class EzQ : ProxyIDataAccess
             }
 
             // Slots: {0} alias, {1} L, {2} w, {3} r, {4} F or an empty string.
-            string subQuery = oCm.Iw(sb.ToString(), new string[]{alias, filterColumn.L, filterColumn.w, filterColumn.r, oCm.bj(filterColumn.F, "")});
+            string subQuery = oCm.Iw(sb.ToString(), new string[]{EscapeBrackets(alias), filterColumn.L, filterColumn.w, filterColumn.r, oCm.bj(filterColumn.F, "")});
             EvdeFen.Sql.SqlParser subParser = EvdeFen.Sql.SqlParser.Parse(subQuery);
             // Alias resolution lets "[alias].[column]" in the built text bind to the aliased
             // table.
@@ -612,6 +612,12 @@ internal partial class EzQ : ProxyIDataAccess
 
             // Only the WHERE condition of the parsed subquery is used.
             return subParser.GetSelect().GetCriteria();
+        }
+
+        private static string EscapeBrackets(string value)
+        {
+            // Doubles closing brackets so the name stays inside its bracketed identifier; null stays null.
+            return value == null ? null : value.Replace("]", "]]");
         }
 
         #endregion
