@@ -16,7 +16,7 @@ internal abstract class Ezo : TQE
     protected internal Eam Y;
     protected internal osa d;
     /// <summary>
-    /// Unlike EzE, dV never sets this field, so failures in dV are not rethrown.
+    /// dV sets this field when analysis fails, so failures in dV are rethrown.
     /// </summary>
     protected internal System.Exception cok = null;
 
@@ -66,8 +66,9 @@ internal abstract class Ezo : TQE
             Y.D(q.GetTableName());
             Y.t(q);
         } 
-        catch (System.Exception) 
+        catch (System.Exception ex) 
         {
+            cok = ex;
         }
         return base.dV(q);
     }
