@@ -449,24 +449,34 @@ namespace ft220W
         protected internal EvdeFen.Sql.IResultSet ExecuteWithResultInfo(EvdeFen.Sql.SqlParser parser, EvdeFen.Sql.QueryParameterCollection collection)
         {
             this.ResetLastResultInfo();
-            this.ExecuteStatement(parser, collection);
-            oYk cache = this.d.XN();
-            oYB reader = cache.P(oYk.Y);
+            EvdeFen.Sql.IResultSet executed = this.ExecuteStatement(parser, collection);
             int num = 0;
-            int ordinal = reader.MK("Success");
-            int ordinal2 = reader.MK("AffectedRows");
-            while (reader.qg())
+            try
             {
-
-                // A missing or unparsable AffectedRows counts as 1.
-                int num2 = oCm.bC(reader.SI(ordinal2), 1);
-
-                if (oCm.bH(reader.SI(ordinal), false))
+                oYk cache = this.d.XN();
+                oYB reader = cache.P(oYk.Y);
+                int ordinal = reader.MK("Success");
+                int ordinal2 = reader.MK("AffectedRows");
+                while (reader.qg())
                 {
-                    // A successful row reporting zero or fewer affected rows still counts as one.
-                    // For example, successes with 3, 0 and a missing count total 3 + 1 + 1 = 5.
-                    // Failed rows add nothing.
-                    num += ((num2 <= 0) ? 1 : num2);
+
+                    // A missing or unparsable AffectedRows counts as 1.
+                    int num2 = oCm.bC(reader.SI(ordinal2), 1);
+
+                    if (oCm.bH(reader.SI(ordinal), false))
+                    {
+                        // A successful row reporting zero or fewer affected rows still counts as one.
+                        // For example, successes with 3, 0 and a missing count total 3 + 1 + 1 = 5.
+                        // Failed rows add nothing.
+                        num += ((num2 <= 0) ? 1 : num2);
+                    }
+                }
+            }
+            finally
+            {
+                if (executed != null)
+                {
+                    executed.Close();
                 }
             }
             return new TIB(this.d, null).j(num).j();
