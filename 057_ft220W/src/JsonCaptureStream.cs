@@ -114,7 +114,7 @@ namespace ft220W
 					{
 						// Starts a capture unless one is already open around this path, so nested
 						// mapped paths stay inside their parent's text.
-						if (capture.i() || !capture.pi().StartsWith(text))
+						if (capture.i() || !text.StartsWith(capture.pi()))
 						{
 							capture.L(text);
 							pendingPaths = null;
