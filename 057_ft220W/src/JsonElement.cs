@@ -56,7 +56,7 @@ namespace ft220W
 		public void E(string elementName)
 		{
 			// Once children exist, the name cannot be cleared.
-			if (children != null && oCm.Ah(elementName))
+			if (children != null && children.B() > 0 && oCm.Ah(elementName))
 			{
 				throw new ENT("JsonElement Error", "You must specify an element name.");
 			}
