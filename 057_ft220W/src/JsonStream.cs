@@ -566,7 +566,7 @@ namespace ft220W
 					flag = true;
 				}
 				rowBuilder.Q(text + "[nameElement]", (string)nameElementPaths.Q(text), token);
-				if (columnPaths.ContainsKey(text))
+				if (hasColumnPaths && columnPaths.ContainsKey(text))
 				{
 					rowBuilder.Q(text, (string)columnPaths.Q(text), currentValue);
 				}
