@@ -44,7 +44,11 @@ namespace ft220W {
 				// Every item is followed by a comma, so the last comma is swapped for the closing
 				// bracket: "[a,b," becomes "[a,b]".
 				lastComma = builder.F(",");
-				builder.i(lastComma, lastComma + 1, "]");
+				if (lastComma < 0) {
+					builder.lT("]");
+				} else {
+					builder.i(lastComma, lastComma + 1, "]");
+				}
 				return builder.ToString();
 			} catch (Exception ex) {
 				throw new oCR(ex);
