@@ -45,7 +45,7 @@ namespace ft220W
 				}
 				// Waits for the file only as long as the caller's timeout, in the units of Tza.E,
 				// after the in-process reader lock is already held.
-				long deadline = Tza.E() + timeout;
+				long deadline = timeout == Timeout.Infinite ? long.MaxValue : Tza.E() + timeout;
 				while (deadline > Tza.E())
 				{
 					try
@@ -63,14 +63,15 @@ namespace ft220W
 						Tmm.A(syncRoot, 20);
 					}
 				}
-            }
-            // Reached when every open attempt failed before the deadline; the in-process reader
-            // lock acquired above is still held.
-            if (lockStream == null)
-            {
-            	throw new ENT("ProcessReaderWriterLock", "This operation returned because the timeout period expired.");
-            }
-			readerCount++;
+				// Reached when every open attempt failed before the deadline; the in-process reader
+				// lock acquired above is released before throwing.
+				if (lockStream == null)
+				{
+					threadLock.ReleaseReaderLock();
+					throw new ENT("ProcessReaderWriterLock", "This operation returned because the timeout period expired.");
+				}
+				readerCount++;
+			}
 		}
 
 		public void ReleaseReaderLock()
@@ -97,7 +98,7 @@ namespace ft220W
 		public void AcquireWriterLock(int timeout)
 		{
 			threadLock.AcquireWriterLock(timeout);
-			long deadline = Tza.E() + timeout;
+			long deadline = timeout == Timeout.Infinite ? long.MaxValue : Tza.E() + timeout;
 			while (deadline > Tza.E())
 			{
 				try
@@ -120,6 +121,7 @@ namespace ft220W
 			}
 			if (lockStream == null)
 			{
+				threadLock.ReleaseWriterLock();
 				throw new ENT("ProcessReaderWriterLock", "This operation returned because the timeout period expired.");
 			}
 		}
