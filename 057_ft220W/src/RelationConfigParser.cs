@@ -9,7 +9,7 @@ namespace ft220W {
 		}
 		public override dQC<EzQ.Bw> dr(string tableName) {
 			dQC<EzQ.Bw> relations = new dQC<EzQ.Bw>();
-			tableName = tableName.ToUpper();
+			tableName = tableName.ToUpperInvariant();
 			if (tableName.Equals("ACTIVITYCOMPANIES")) {
 				relations.Add(new EzQ.Bw("ActivityID", "Activities", "Id"));
 			} else if (tableName.Equals("COMPANYCONTACTS") || tableName.Equals("COMPANYNOTES")) {
