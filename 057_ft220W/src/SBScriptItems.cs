@@ -584,10 +584,10 @@ namespace ft220W
     TXl _node = (TXl)el.eZ();
     string name = _node.Q();
     string _string = _node.F();
-    if (dEU.R(name , "printtofeed") && _string.ToLower().Equals("true")) {
-     printToFeed = true;
-    } else if (dEU.R(name , "literal") && _string.ToLower().Equals("true")) {
-     literal = true;
+    if (dEU.R(name , "printtofeed")) {
+     printToFeed = _string.ToLower().Equals("true");
+    } else if (dEU.R(name , "literal")) {
+     literal = _string.ToLower().Equals("true");
     } else {
      throw new TXk(eg(), "Unknown attribute \"" + name + "\".", this.source);
     }
