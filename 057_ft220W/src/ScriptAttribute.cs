@@ -77,9 +77,8 @@ namespace ft220W
 
         public override int GetHashCode()
         {
-            // The hash is the default reference hash, inconsistent with the Equals overrides, so
-            // hashed collections treat equal attributes as distinct.
-            return base.GetHashCode();
+            // The hash uses namespace and name only, matching the attribute Equals override.
+            return ((this.Namespace ?? "").GetHashCode() * 31) ^ (this.Name ?? "").GetHashCode();
         }
 
         public override string ToString()
