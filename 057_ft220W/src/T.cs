@@ -19,8 +19,8 @@ namespace ft220W
     }
 
     /// <summary>
-    /// Runs a command or a named operation with retries; one instance keeps its retry count, delay
-    /// and last error across calls to qr.
+    /// Runs a command or a named operation with retries; one instance keeps its delay and last
+    /// error across calls to qr, and each call starts its retry count at zero.
     /// </summary>
     internal class TFB : TQC
     {
@@ -48,6 +48,7 @@ namespace ft220W
         {
             var succeeded = false;
             TRY.TD state = (TRY.TD)e.ol();
+            retryCount = 0;
             while (retryCount < maxRetries)
             {
                 oCF retryError = null;
@@ -79,6 +80,8 @@ namespace ft220W
                         }
                         this.Execute(state);
                         bulkRetryCount++;
+                        succeeded = true;
+                        break;
                     }
                     else
                     {
