@@ -204,6 +204,7 @@ namespace ft220W
     // pushed is set by XI; the context push made there is popped once the run ends.
     if (pushed) {
      this.executionContext.QJ();
+     pushed = false;
     }
     this.executionContext.edl.L.R();
     // In child mode the output and form id the child left behind are handed back to the caller
