@@ -25,7 +25,7 @@ namespace ft220W
 
 		public override void pd()
 		{ 
-            lock (Caches)
+            lock (CachesLock)
             {
                 if (Caches.ContainsKey(v))
                 {
@@ -36,7 +36,7 @@ namespace ft220W
 
 		public override void pM()
 		{
-            lock (Caches)
+            lock (CachesLock)
             {
                 if (Caches.ContainsKey(v))
                 {
@@ -61,7 +61,7 @@ namespace ft220W
 			// m must not be null here, and n must not be null when m names a table.
 			if (m.Equals("ROOT"))
 			{ 
-                lock (Caches)
+                lock (CachesLock)
                 {
                     if (Caches.ContainsKey(v))
                     {
@@ -113,7 +113,7 @@ namespace ft220W
 
 		public override void pS()
 		{ 
-            lock (Caches)
+            lock (CachesLock)
             {
                 // Replaces the whole dictionary and drops every connection's cache, not only this
                 // one's. Q reads Caches before locking, so a caller may still hold the old
@@ -522,7 +522,7 @@ namespace ft220W
             { 
                 return tTQ;
             }
-            lock (Caches)
+            lock (CachesLock)
             {
                 if (Caches.ContainsKey(f))
                 {
@@ -611,6 +611,10 @@ namespace ft220W
             int num2 = this.currentTableKey.Length - 1;
             while (num >= 0)
             {
+                if (num2 < 0)
+                {
+                    return true;
+                }
                 char ch = this.currentTableKey[num2];
                 if (ch == '\0')
                 {
@@ -678,8 +682,10 @@ namespace ft220W
 
         /// <summary>
         /// Static, so all instances share these caches across connections, keyed by cacheKey. Every
-        /// access that adds, removes or replaces is done under lock on this object.
+        /// access that adds, removes or replaces is done under lock on CachesLock.
         /// </summary>
         private static dQB<string, TTQ> Caches = new dQB<string, TTQ>();
+
+        private static readonly object CachesLock = new object();
 	}
 }
