@@ -69,9 +69,9 @@ namespace ft220W
 					}
 				}
 				// Holds the reader column position for each destination column name, found by Cv.Q
-				// with option.U. Only the first keyIndex.Length entries are filled.
+				// with option.U. Every destination column has an entry.
 				int[] array2 = new int[columns.Length - 1 + 1];
-				int num3 = keyIndex.Length - 1;
+				int num3 = columns.Length - 1;
 				for (int k = 0; k <= num3; k++)
 				{
 					array2[k] = Cv.Q(reader.GetMetadata(), columns[k].GetColumnName(), option.U);
@@ -113,7 +113,7 @@ namespace ft220W
 									value = reader.GetValue(num5);
 								}
 								queryParameter.SetValue(value);
-								queryParameter.SetDataType(columns[array[l]].GetDataType());
+								queryParameter.SetDataType(columns[keyIndex[array[l]]].GetDataType());
 								bool flag2 = I != null;
 								if (flag2)
 								{
