@@ -242,7 +242,7 @@ namespace ft220W
 				EvaluateParameters(context);
 				if (className != null)
 				{
-					className = className + "." + className;
+					className = className.Trim();
 				}
 				else
 				{
