@@ -995,8 +995,11 @@ namespace ft220W
 		  return;
 		AddCondition(columns, join.GetCondition());
 		AddTable(columns, join.GetTable());
-		foreach (SqlExpression expression in table.GetTableValueFunction().GetValues())
-		  AddExpression(columns, expression);
+		if (table.GetTableValueFunction() != null)
+		{
+		  foreach (SqlExpression expression in table.GetTableValueFunction().GetValues())
+			AddExpression(columns, expression);
+		}
 	  }
 
 	  private static void AddQuery(dQC<SqlColumn> columns, SqlQueryStatement query)
