@@ -75,6 +75,7 @@ internal class ovm : ovz, okh, Esg {
 			dbp.EF(("PreserveWhitespace=" + preserveWhitespace.ToString()));
 			if (paths.cw() == 0) {
 				this.d.Add("/");
+				dbm = true;
 			} else {
 				using (dQl<string> enumerator = paths.t()) {
 					while (enumerator.MoveNext()) {
