@@ -21,7 +21,7 @@ namespace ft220W
 			this.transformers.Add(second);
 		}
 
-		public void Sb(TransformEventArgs args)
+		public override void Sb(TransformEventArgs args)
 		{
 			if (this.transformers == null)
 			{
@@ -50,17 +50,19 @@ namespace ft220W
 			args.TransformedColumns = transformedColumns;
 		}
 
-		public void Sc(TransformEventArgs args)
+		public override void Sc(TransformEventArgs args)
 		{
 			if (this.transformers == null)
 			{
 				return;
 			}
-			// Row handling calls only the first transformer, and calls its Sb, the column method,
-			// not Sc.
-			if (this.transformers.cw() > 0)
+			// Row handling calls each transformer's Sc in turn, on the same args.
+			using (dQl<TEm> enumerator = this.transformers.t())
 			{
-				this.transformers.bw(0).Sb(args);
+				while (enumerator.MoveNext())
+				{
+					enumerator.Current.Sc(args);
+				}
 			}
 		}
 	}
