@@ -65,6 +65,7 @@ namespace ft220W
 				this.pendingRows = null;
 				this.pendingIndex = -1;
 			}
+			readNext:
 			if (this.source.Next())
 			{
 				if (this.eventArgs.Row == null)
@@ -85,9 +86,8 @@ namespace ft220W
 				}
 				if (this.eventArgs.TransformedRows.Length == 0)
 				{
-					// An empty array drops the source row; the recursion goes one level deeper for
-					// each dropped row in a row.
-					return this.Next();
+					// An empty array drops the source row; the next source row is read in its place.
+					goto readNext;
 				}
 				this.pendingRows = this.eventArgs.TransformedRows;
 				this.pendingIndex = 0;
