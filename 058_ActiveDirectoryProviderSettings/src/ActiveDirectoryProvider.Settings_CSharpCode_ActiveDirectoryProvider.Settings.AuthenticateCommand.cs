@@ -25,6 +25,11 @@ namespace ActiveDirectoryProvider.Settings
 
 			string authUID = StringUtilities.UH(context.rK("authuid"), "");
 
+			if (StringUtilities.og(context.rK("password")))
+			{
+				throw ErrorMessages2.CreateException("Authenticate Exception", "A password must be provided.");
+			}
+
 			if (!StringUtilities.og(authUID) || !StringUtilities.og(authDN) || !StringUtilities.og(context.rK("password")))
 			{
 
