@@ -54,7 +54,7 @@ namespace ActiveDirectoryProvider.Settings
 						int m = 0;
 						// Comparison is in upper case, so the operation is case-insensitive. ADD
 						// maps to 0, DELETE to 1 and REPLACE to 2; any other text stays 0.
-						string val = context.rK("attrModOp#" + i).ToUpper();
+						string val = (context.rK("attrModOp#" + i) ?? "ADD").ToUpper();
 						if (val.Equals("ADD"))
 						{
 							m = 0;
