@@ -188,6 +188,11 @@ namespace ActiveDirectoryProvider.Settings {
 
                               int pValueIndex = 0;
                               int keyValueIndex = 0;
+                              bool hasKeyValue = false;
+
+                              if (keyStrBuilder != null) {
+                                    keyStrBuilder.V(0);
+                              }
 
                               for (int i = 0; i < colMappings.Length; ++i) {
                                     if (colMappings[i] != -1) {
@@ -306,11 +311,15 @@ namespace ActiveDirectoryProvider.Settings {
 
                                           if (srcColumn.GetIsKey() && keyStrBuilder != null) {
                                                 if (value != null && value != DBNull.Value) {
+                                                      hasKeyValue = true;
+
                                                       if (value is DateTime) {
                                                             keyStrBuilder.nh(((DateTime)value).Ticks).nh('\0');
                                                       } else {
                                                             keyStrBuilder.nh("" + value).nh('\0');
                                                       }
+                                                } else {
+                                                      keyStrBuilder.nh('\u0001').nh('\0');
                                                 }
 
                                                 ++keyValueIndex;
@@ -333,11 +342,11 @@ namespace ActiveDirectoryProvider.Settings {
                               }
 
                               // Key values are joined with a '\0' after each one, so keys (1,"23")
-                              // and (12,"3") give different strings. Null key values are skipped
-                              // and add nothing, so keys (null,"a") and ("a",null) collide and the
-                              // second row counts as a duplicate. The builder is reset for each
-                              // row after its string is taken.
-                              if (keyStrBuilder != null && keyStrBuilder.e() > 0) {
+                              // and (12,"3") give different strings. A null key value adds a
+                              // marker in its place, so keys (null,"a") and ("a",null) differ; rows
+                              // whose key values are all null are not checked. The builder is reset
+                              // for each row.
+                              if (keyStrBuilder != null && hasKeyValue) {
                                     String keyStr = keyStrBuilder.ToString();
                                     keyStrBuilder.V(0);
 
