@@ -498,9 +498,9 @@ namespace ActiveDirectoryProvider.Settings
 				}
 
 				// cast to boolean if represented as string column
-				if (o != null && _metaDatas != null)
+				if (o != null && GetMetadata() != null)
 				{
-					ColumnInfo ci = _metaDatas[column];
+					ColumnInfo ci = GetMetadata()[column];
 					// For boolean columns (type 3) only "true", "1" and the true marker count as
 					// true; any other string, including "True", becomes false.
 					if (ci.GetDataType() == 3)
