@@ -78,7 +78,7 @@ namespace ActiveDirectoryProvider.Settings {
                   obj = source.GetValue(sourceIndex);
                 }
                 queryParameter.SetValue(obj);
-                queryParameter.SetDataType(columns[mapper[k]].GetDataType());
+                queryParameter.SetDataType(columns[columnMap[mapper[k]]].GetDataType());
 
                 if (Logger != null) {
                   if (parameterText == null) {
