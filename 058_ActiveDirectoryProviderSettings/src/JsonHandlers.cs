@@ -108,7 +108,7 @@ namespace ActiveDirectoryProvider.Settings
 						{
 							// A new capture starts when none is running, when the running one is
 							// not an ancestor of this path, or when under the row path.
-							if ((ElementCapture.IsIdle()) || (!ElementCapture.GetPath().StartsWith(capturePath)) | underRowPath)
+							if ((ElementCapture.IsIdle()) || (!capturePath.StartsWith(ElementCapture.GetPath())) | underRowPath)
 							{
 								if ((underRowPath && !ElementCapture.IsIdle()) && CurrentPath.IsUnder(ElementCapture.GetPath()))
 								{
@@ -451,7 +451,7 @@ namespace ActiveDirectoryProvider.Settings
 									Capture.Begin(objectPath);
 									if (TrackTypes)
 									{
-										TypeMap.Add(objectPath, "array");
+										TypeMap.Add(objectPath, "object");
 									}
 								}
 								else if (IsArray && HasIndexLimit())
