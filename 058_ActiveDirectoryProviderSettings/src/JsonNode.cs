@@ -91,7 +91,7 @@ internal class JsonNode : JsonNodeBase<JsonNode>
 		if (this.GetNodeType() == JsonNodeBase<JsonNode>.ArrayNodeType) {
 			_buf.nh("[");
 		}
-		else if (this.GetNodeType() == JsonNodeBase<JsonNode>.ObjectNodeType) {
+		else if ((this.GetNodeType() == JsonNodeBase<JsonNode>.ObjectNodeType) || ( !noChildren)) {
 			_buf.nh("{");
 		}
 		if ( !noChildren) {
