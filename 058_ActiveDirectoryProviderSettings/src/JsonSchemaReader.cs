@@ -106,6 +106,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 		this.currentCode = this.GetCode(_name);
 		this.UpdateDepth(this.currentCode);
 		if (this.inSchema == false) {
+			base.hx(_name);
 			return;
 		}
 		this.CloseElement(_name);
@@ -218,6 +219,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 			// and the reader returns to that frame's section.
 			if (this.currentCode == this.sectionCode) {
 				((SchemaFrame) this.frames.I()).SetDependentRequired(this.dependentRequired);
+				this.dependentRequired = new KeyValueMap<string, ItemList<string>>();
 				this.currentSection = ((SchemaFrame) this.frames.I()).GetKey();
 				this.sectionCode = this.GetCode(this.currentSection);
 				return;
