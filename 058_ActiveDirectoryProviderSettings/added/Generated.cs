@@ -188,6 +188,7 @@ namespace ActiveDirectoryProvider.Settings {
 
 
 	internal class JsonViewReader {
+		internal dynamic Close(params object[] args) { throw new NotSupportedException("JsonViewReader.Close is not written."); }
 		internal dynamic GetViewName(params object[] args) { throw new NotSupportedException("JsonViewReader.GetViewName is not written."); }
 		internal dynamic GetViewQuery(params object[] args) { throw new NotSupportedException("JsonViewReader.GetViewQuery is not written."); }
 		internal dynamic Next(params object[] args) { throw new NotSupportedException("JsonViewReader.Next is not written."); }

@@ -50,16 +50,23 @@ namespace ActiveDirectoryProvider.Settings
                 if (StringUtilities.HasValue(this.viewsFile))
                 {
                     JsonViewReader reader = new JsonViewReader(this.viewsFile, Context.GetLogger());
-                    reader.Open();
-                    ItemList<String> names = new ItemList<String>();
-                    ItemList<String> queries = new ItemList<String>();
-                    while (reader.Next())
+                    try
                     {
-                        names.Add(reader.GetViewName());
-                        queries.Add(reader.GetViewQuery());
+                        reader.Open();
+                        ItemList<String> names = new ItemList<String>();
+                        ItemList<String> queries = new ItemList<String>();
+                        while (reader.Next())
+                        {
+                            names.Add(reader.GetViewName());
+                            queries.Add(reader.GetViewQuery());
+                        }
+                        this.ColumnNames = (String[])names.ToArray(typeof(System.String));
+                        this.ViewQueries = (String[])queries.ToArray(typeof(System.String));
                     }
-                    this.ColumnNames = (String[])names.ToArray(typeof(System.String));
-                    this.ViewQueries = (String[])queries.ToArray(typeof(System.String));
+                    finally
+                    {
+                        reader.Close();
+                    }
                     return;
                 }
                 this.ColumnNames = new String[0];
