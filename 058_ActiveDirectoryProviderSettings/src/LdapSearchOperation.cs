@@ -29,7 +29,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			// Scope is matched in lower case. Anything other than singlelevel (1) or wholesubtree
 			// (2), including empty input, becomes base object (0).
-			string scope = StringUtilities.UH(context.rK("scope").ToLower(), "BASEOBJECT");
+			string scope = StringUtilities.UH(context.rK("scope"), "BASEOBJECT").ToLower();
 			if (scope.Equals("singlelevel"))
 			{
 				connection.XX(1);
