@@ -57,9 +57,8 @@ namespace ActiveDirectoryProvider.Settings
 					if (separatorIndex != -1)
 					{
 						path = context.rD(StringUtil2.P(rawPath, 0, separatorIndex));
-						// The mask takes the whole raw text, not only the part after the
-						// separator.
-						this.mask = StringUtil2.P(rawPath, 0, rawPath.Length);
+						// The mask takes only the part after the separator.
+						this.mask = StringUtil2.P(rawPath, separatorIndex + eff.P().Length, rawPath.Length);
 					}
 					else
 					{
