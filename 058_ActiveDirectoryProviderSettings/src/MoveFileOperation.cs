@@ -28,11 +28,14 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				throw new ConnectorException("file:move", FileUtilities.GetErrorMessage(ex));
 			}
-			// Only identical strings are caught here. A destination inside the source is not
-			// checked.
+			// Identical strings and a destination inside the source are caught here.
 			if (source.Equals(destination))
 			{
 				FileUtilities.ThrowError("The source path must be different from the destination.");
+			}
+			if (destination.StartsWith(source + eff.P()))
+			{
+				FileUtilities.ThrowError("The destination must not be inside the source path.");
 			}
 			fileService = (Bgi) context.rZ("file.service");
 			this.FileService = fileService;
