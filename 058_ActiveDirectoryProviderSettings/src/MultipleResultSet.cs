@@ -422,7 +422,7 @@ namespace ActiveDirectoryProvider.Settings
 				return new SpParameterInfo[0];
 			}
 
-			return (SpParameterInfo[]) vec.ToArray(typeof (ColumnInfo));
+			return (SpParameterInfo[]) vec.ToArray(typeof (SpParameterInfo));
 		}
 
 		#endregion
