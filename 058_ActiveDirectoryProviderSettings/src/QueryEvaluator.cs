@@ -160,9 +160,9 @@ namespace ActiveDirectoryProvider.Settings
             if (statement is SqlSelectStatement)
             {
                 SqlCollection<SqlTable> tables = ((SqlSelectStatement)statement).GetTables();
-                // More than one FROM table is marked None only when comma joins are flagged as
-                // supported; with the flag off this branch records nothing.
-                if (tables != null && tables.Size() > 1 && this.CommaJoinsSupported)
+                // More than one FROM table is marked None only when comma joins are not flagged as
+                // supported; with the flag on this branch records nothing.
+                if (tables != null && tables.Size() > 1 && !this.CommaJoinsSupported)
                 {
                     this.result.UpdateInfo(ResultInfo.None);
                     this.AddUnsupported(tables, OperationRank.Join);
@@ -722,14 +722,16 @@ namespace ActiveDirectoryProvider.Settings
         }
 
         /// <summary>
-        /// Resets the per-query state. The operations map is not cleared here, so entries from
-        /// earlier queries on this instance remain.
+        /// Resets the per-query state, including the operations map and execution tips, so
+        /// entries from earlier queries on this instance do not remain.
         /// </summary>
         private IQueryEvaluationResult Evaluate(SQLQuery query)
         {
             this.CurrentQuery = query;
             this.result = new QueryEvaluationResult(ResultInfo.Complete);
             this.unsupportedElements = null;
+            this.unsupportedOperations = new KeyValueMap<OperationRank, ItemList<object>>();
+            this.executionTips = null;
             // Only command type 1 is inspected. Any other command, or a statement that is not a
             // SELECT, reports Complete, while a missing statement reports None.
             if (query.GetCommandType() == 1)
