@@ -62,7 +62,7 @@ namespace ActiveDirectoryProvider.Settings
             if (f is SqlSelectStatement)
             {
                 SqlCollection<SqlTable> tables = ((SqlSelectStatement) f).GetTables();
-                if ((tables != null) && ((tables.Size() > 1) && this.AllowCommaJoins))
+                if ((tables != null) && ((tables.Size() > 1) && !this.AllowCommaJoins))
                 {
                     this.result.UpdateInfo(ResultInfo.Partial);
                 }
@@ -266,7 +266,7 @@ namespace ActiveDirectoryProvider.Settings
                 }
                 if (f is SqlConstantColumn)
                 {
-                    return ((CapabilityConnection) this.connection).tZ(DbOptions.SourceResolvesConstantColumns, false);
+                    return (this.connection is CapabilityConnection) && ((CapabilityConnection) this.connection).tZ(DbOptions.SourceResolvesConstantColumns, false);
                 }
                 return false;
             }
