@@ -656,7 +656,7 @@ namespace ActiveDirectoryProvider.Settings {
                     if(ContainsName(HashColumns, text2)) {
                         request.ww("pushDataFormat#", "HASH");
                         request.ww("pushDataFormatCol#", text2);
-                    } else {
+                    } else if(!flag) {
                         request.ww("pushDataFormat#", "DELIMITED");
                         request.ww("pushDataFormatCol#", text2);
                     }
@@ -679,7 +679,9 @@ namespace ActiveDirectoryProvider.Settings {
                 String text2 = columnInfo.GetColumnName();
                 String encodingFormat = StringUtilities.UH(columnInfo.GetExtraInfo("other:encoding"), "UTF8");
                 if(StringUtil2.d(text, "splitDataByRow")) {
-                    HashColumns.Add(text2);
+                    if(!ContainsName(HashColumns, text2)) {
+                        HashColumns.Add(text2);
+                    }
                     RegisterEncoding(encodingFormat, text2);
                 } else if(StringUtil2.d(text, "splitDataByCol")) {
                     // Split-by-column names are stored without their last "_n" suffix, so "mail_1"
@@ -715,7 +717,7 @@ namespace ActiveDirectoryProvider.Settings {
         }
         /// <summary>
         /// Returns the unescaped first RDN and the raw rest of the DN after the first unescaped
-        /// comma. A backslash skips the next character and drops both from the RDN. Without a comma
+        /// comma. A backslash is dropped and the next character is kept literally. Without a comma
         /// the rest is empty.
         /// </summary>
         String[] SplitRdn(String text) {
@@ -729,6 +731,9 @@ namespace ActiveDirectoryProvider.Settings {
 				}
 				if(cha == '\\') {
 					i++;
+					if(i < array.Length) {
+						builder.nh(array[i]);
+					}
 				} else {
 					builder.nh(cha);
 				}
