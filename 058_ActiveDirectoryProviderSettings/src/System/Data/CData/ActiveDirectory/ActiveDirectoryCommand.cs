@@ -66,9 +66,8 @@ namespace System.Data.CData.ActiveDirectory
 		/// <param name="connection">A <c>System.Data.CData.ActiveDirectory.ActiveDirectoryConnection</c> which represents the connection to the DBMS.</param>
 		/// <param name="transaction"> The <c>System.Data.CData.ActiveDirectory.ActiveDirectoryTransaction</c> in which the <c>System.Data.CData.ActiveDirectory.ActiveDirectoryCommand</c> executes.</param>
 		public ActiveDirectoryCommand(string commandText, ActiveDirectoryConnection connection, ActiveDirectoryTransaction transaction) {
-			// Parsers are cached per command text, and the lookup ignores case under the current
-			// culture.
-			this._sqlParsers = new Dictionary<String, global::EvdeFen.Sql.SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+			// Parsers are cached per command text, and the lookup compares the text exactly.
+			this._sqlParsers = new Dictionary<String, global::EvdeFen.Sql.SqlParser>(StringComparer.Ordinal);
 			Connection = connection;
 			CommandText = commandText;
 			Transaction = transaction;
@@ -501,8 +500,8 @@ namespace System.Data.CData.ActiveDirectory
 			string key = commandText;
 
 			global::EvdeFen.Sql.SqlParser sp;
-			// The first parse of a given text is reused. Because the key ignores case, texts that
-			// differ only in case share one parser.
+			// The first parse of a given text is reused. The key is case sensitive, so texts that
+			// differ only in case get separate parsers.
 			if (_sqlParsers.TryGetValue(key, out sp)) {
 				return sp;
 			}
