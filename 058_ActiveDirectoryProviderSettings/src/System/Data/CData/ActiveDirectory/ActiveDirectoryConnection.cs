@@ -678,10 +678,10 @@ public class ActiveDirectoryConnection: ProviderConnection2, IDbConnection, IDis
 	public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
 		// Passing null removes a schema definition set earlier.
 		if (schemaDefinition == null) {
-			dataConnection.SetSchemaProvider(null);
+			DataConnection.SetSchemaProvider(null);
 		}
 		else {
-			dataConnection.SetSchemaProvider(new SchemaProvider(schemaDefinition));
+			DataConnection.SetSchemaProvider(new SchemaProvider(schemaDefinition));
 		}
 	}
 
@@ -691,10 +691,10 @@ public class ActiveDirectoryConnection: ProviderConnection2, IDbConnection, IDis
 	public void SetSchemaDefinition(object schemaDefinition) {
 		// Passing null removes a schema definition set earlier, as in the typed overload.
 		if (schemaDefinition == null) {
-			dataConnection.SetSchemaProvider(null);
+			DataConnection.SetSchemaProvider(null);
 		}
 		else {
-			dataConnection.SetSchemaProvider(new ObjectSchemaDefinitionAdapter(schemaDefinition));
+			DataConnection.SetSchemaProvider(new ObjectSchemaDefinitionAdapter(schemaDefinition));
 		}
 	}
 	
