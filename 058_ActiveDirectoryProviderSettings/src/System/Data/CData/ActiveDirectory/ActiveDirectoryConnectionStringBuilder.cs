@@ -957,6 +957,7 @@ namespace System.Data.CData.ActiveDirectory
         /// </summary>
         public override void Clear()
         {
+            base.Clear();
             _AuthMechanism = "SIMPLE";
             _AutoCache = false;
             _BaseDN = "";
