@@ -91,7 +91,7 @@ namespace ActiveDirectoryProvider.Settings {
             }
             SqlTableHelper.K(Host, false, options.f, Logger);
           } catch (Exception) {
-            SqlTableHelper.A(Host, true, options.f, Logger);
+            SqlTableHelper.A(Host, false, options.f, Logger);
             throw;
           }
 
