@@ -110,7 +110,8 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				return value;
 			}
-			long residue = value * value % ValueList.Prime;
+			ulong magnitude = (ulong)(value < 0L ? -value : value);
+			long residue = (long)(magnitude * magnitude % (ulong)ValueList.Prime);
 			if (value > ValueList.Prime / 2L)
 			{
 				return ValueList.Prime - residue;
