@@ -58,6 +58,7 @@ namespace ActiveDirectoryProvider.Settings
                     if (index == parts.Length - 1 && parts[index].IndexOf('[') > 0)
                     {
                         int bracket = parts[index].IndexOf('[');
+                        colon = part.IndexOf(':', 0, bracket);
                         path = path + "/" + StringUtil2.P(part, colon + 1, bracket);
                         string filter = StringUtilities.fX(StringUtil2.V(part, bracket), "\\s+|&quot;", "");
                         path += filter;
