@@ -649,6 +649,8 @@ namespace ActiveDirectoryProvider.Settings
 
 		private HashSet<int> seenRowHashes;
 
+		private Dictionary<int, List<object[]>> seenRows = new Dictionary<int, List<object[]>>();
+
 		private ColumnInfo[] topColumns;
 
 		private ColumnInfo[] bottomColumns;
@@ -900,6 +902,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				seenRowHashes.Clear();
 			}
+			seenRows.Clear();
 		}
 
 		private IValueList ReadNextRow(IResultSet results, IValueList row)
@@ -952,8 +955,8 @@ namespace ActiveDirectoryProvider.Settings
 			IValueList next;
 			while (true)
 			{
-				// Loops past rows whose hash was already seen. Only the hash is compared, so two
-				// different rows with equal hashes count as duplicates.
+				// Loops past rows already seen. Rows with equal hashes are also compared by their
+				// values, so only rows with equal values count as duplicates.
 				row.Clear();
 				next = ReadNextRow(results, row);
 				if (next == null || seenRowHashes == null)
@@ -961,7 +964,7 @@ namespace ActiveDirectoryProvider.Settings
 					break;
 				}
 				int hash = GetRowHash(next);
-				if (!seenRowHashes.Contains(hash))
+				if (!IsRowSeen(hash, GetRowValues(next)))
 				{
 					seenRowHashes.Add(hash);
 					return next;
@@ -976,14 +979,54 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				return value;
 			}
-			// The value is converted to the bottom column's type and scale when the two halves'
+			// The value is converted to the top column's type and scale when the two halves'
 			// types differ.
-			return converter.q(converter.nX(value), bottomColumns[index].GetDataType(), bottomColumns[index].GetScale());
+			return converter.q(converter.nX(value), topColumns[index].GetDataType(), topColumns[index].GetScale());
 		}
 
 		private int GetRowHash(IValueList row)
 		{
-			return row.GetHashCode();
+			int hash = 17;
+			for (int i = 0; i < topColumns.Length; i++)
+			{
+				object value = row.oJ(i).tc();
+				hash = unchecked(hash * 31 + ((value == null) ? 0 : value.GetHashCode()));
+			}
+			return hash;
+		}
+
+		private object[] GetRowValues(IValueList row)
+		{
+			object[] values = new object[topColumns.Length];
+			for (int i = 0; i < values.Length; i++)
+			{
+				values[i] = row.oJ(i).tc();
+			}
+			return values;
+		}
+
+		private bool IsRowSeen(int hash, object[] values)
+		{
+			List<object[]> rows;
+			if (!seenRows.TryGetValue(hash, out rows))
+			{
+				rows = new List<object[]>();
+				seenRows[hash] = rows;
+			}
+			foreach (object[] seen in rows)
+			{
+				bool same = true;
+				for (int i = 0; i < values.Length && same; i++)
+				{
+					same = object.Equals(seen[i], values[i]);
+				}
+				if (same)
+				{
+					return true;
+				}
+			}
+			rows.Add(values);
+			return false;
 		}
 
 		public void SetRecursionLimiter(BZ limiter)
