@@ -933,9 +933,9 @@ namespace uj220e
 		public virtual bool ar(ComparisonType comparison, iK leftValue, iK rightValue, bool negated)
 		{
 			bool added = true;
-			// A filter is added only when the column is marked filterable and lists this operator
-			// as supported. Otherwise the caller records it as unhandled.
-			if (uQ.ux(leftValue.d.GetExtraInfo("other:filterable"), false) && av.YU(leftValue.d.GetExtraInfo("other:supportedoperators"), comparison))
+			// A filter is added only when the comparison is not negated, the column is marked
+			// filterable and lists this operator as supported. Otherwise the caller records it as unhandled.
+			if (!negated && uQ.ux(leftValue.d.GetExtraInfo("other:filterable"), false) && av.YU(leftValue.d.GetExtraInfo("other:supportedoperators"), comparison))
 			{
 				// Filters share the e map with column values, keyed by the lowercased column name.
 				e.c(((string) leftValue.d.GetColumnName().ToLower()), new Lbs((String)leftValue.Q, (String)rightValue.Q, comparison, leftValue.d));
@@ -968,7 +968,7 @@ namespace uj220e
 			av.H((SqlGeneralColumn)parameters.Get(0), leftValue, l, "other:filtername");
 			av.YG((SqlValueExpression)parameters.Get(1), rightValue);
 			// The right side of the comparison is read as a boolean and defaults to true. A false
-			// comparison, such as CONTAINS(...) = false, becomes a negated filter.
+			// comparison, such as CONTAINS(...) = false, is passed on as negated.
 			bool matches = (uQ.ux((String) ((SqlValueExpression) criteria.GetRight()).GetParameterValue(), true));
 			return s(ComparisonType.CONTAINS, leftValue, rightValue, !matches, criteria);
 		}
