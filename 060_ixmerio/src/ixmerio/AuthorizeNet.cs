@@ -63,7 +63,7 @@ namespace ixmerio
 				list.Add("=");
 				list.Add("<");
 				list.Add(">");
-				list.Add("<");
+				list.Add("!=");
 				list.Add(">=");
 				list.Add("<=");
 				supportedOperators = list.ToArray();
