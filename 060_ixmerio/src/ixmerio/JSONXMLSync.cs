@@ -69,6 +69,10 @@ namespace ixmerio {
                         index += 1;
                     }
                 }
+                if(dqs == null) {
+                    v.kY(new Ysh(), dqq, this);
+                    return;
+                }
                 if(dqs.IsStoredProcedure()) {
                     string scriptName;
                     if(dqs.GetExec() != null && dqs.GetExec().GetTable() != null) {
