@@ -35,17 +35,17 @@ namespace ixmerio {
       envelope.SY("\r\n    <a:ReplyTo>");
       envelope.SY("\r\n      <a:Address>http://www.w3.org/2005/08/addressing/anonymous</a:Address>");
       envelope.SY("\r\n    </a:ReplyTo>");
-      // The user, password, service URL and AppliesTo value are inserted as given, with no XML
-      // escaping.
-      envelope.SY("\r\n    <a:To s:mustUnderstand=\"1\">").SY(stsUrl).SY("</a:To>");
+      // The user, password, service URL and AppliesTo value are XML-escaped before they are
+      // inserted.
+      envelope.SY("\r\n    <a:To s:mustUnderstand=\"1\">").SY(System.Security.SecurityElement.Escape(stsUrl)).SY("</a:To>");
       envelope.SY("\r\n    <o:Security s:mustUnderstand=\"1\" xmlns:o=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd\">");
       envelope.SY("\r\n      <u:Timestamp Id=\"Timestamp\">");
       envelope.SY("\r\n        <u:Created>").SY(created).SY("</u:Created>");
       envelope.SY("\r\n        <u:Expires>").SY(expires).SY("</u:Expires>");
       envelope.SY("\r\n      </u:Timestamp>");
       envelope.SY("\r\n      <o:UsernameToken>");
-      envelope.SY("\r\n        <o:Username>").SY(user).SY("</o:Username>");
-      envelope.SY("\r\n        <o:Password>").SY(password).SY("</o:Password>");
+      envelope.SY("\r\n        <o:Username>").SY(System.Security.SecurityElement.Escape(user)).SY("</o:Username>");
+      envelope.SY("\r\n        <o:Password>").SY(System.Security.SecurityElement.Escape(password)).SY("</o:Password>");
       envelope.SY("\r\n      </o:UsernameToken>");
       envelope.SY("\r\n    </o:Security>");
       envelope.SY("\r\n  </s:Header>");
@@ -53,7 +53,7 @@ namespace ixmerio {
       envelope.SY("\r\n    <t:RequestSecurityToken xmlns:t=\"http://schemas.xmlsoap.org/ws/2005/02/trust\">");
       envelope.SY("\r\n      <wsp:AppliesTo xmlns:wsp=\"http://schemas.xmlsoap.org/ws/2004/09/policy\">");
       envelope.SY("\r\n        <a:EndpointReference>");
-      envelope.SY("\r\n          <a:Address>").SY(appliesTo).SY("</a:Address>");
+      envelope.SY("\r\n          <a:Address>").SY(System.Security.SecurityElement.Escape(appliesTo)).SY("</a:Address>");
       envelope.SY("\r\n        </a:EndpointReference>");
       envelope.SY("\r\n      </wsp:AppliesTo>");
       envelope.SY("\r\n      <t:KeyType>http://schemas.xmlsoap.org/ws/2005/05/identity/NoProofKey</t:KeyType>");
