@@ -48,9 +48,9 @@ namespace App.Cryptography
                 this.LoadStatement(context);
             }
             
-            // A plain INSERT with values sends one request; INSERT ... SELECT, or an absent insert
-            // node, goes through the batch path.
-            if ( InsertStatement != null && InsertStatement.GetSelect() == null ) {
+            // A plain INSERT with values, or an absent insert node, sends one request;
+            // INSERT ... SELECT goes through the batch path.
+            if ( InsertStatement == null || InsertStatement.GetSelect() == null ) {
                                 
                 this.u( context , ColumnsByName , new InsertRequestFactory() , this.EntityNamespace , this.EntityPath , "" , "insert" , null );
                 
