@@ -51,6 +51,7 @@ namespace App.Cryptography
             {
                 this.checkContinuation = true;
                 String url = this.tablesUrl + "?NextTableName=" + this.nextTableName;
+                this.nextTableName = null;
                 ((FeedQueryBase)this).a.FP("url", url);
                 this.Execute(this.csa);
             }
