@@ -758,9 +758,11 @@ namespace App.Cryptography
                     break;
                 }
 
+                // The last link of a chain clears the continuation but is still requested.
+                bool chained = !FeatureFlags.lp(continuationLink);
                 string url = SetDirectUrl(nextLink);
                 nextLink = "";
-                if (FeatureFlags.lp(continuationLink) || url.Contains("$expand"))
+                if ((!chained && FeatureFlags.lp(continuationLink)) || url.Contains("$expand"))
                 {
                     break;
                 }
@@ -792,6 +794,7 @@ namespace App.Cryptography
                 else
                 {
                     url = StringHelper.J(url, 11);
+                    continuationLink = "";
                 }
             }
 
