@@ -64,7 +64,7 @@ namespace System.Data.CData.AzureTables {
     public AzureTablesCommand(string commandText, AzureTablesConnection connection) : this(commandText, connection, null) { }
 
     public AzureTablesCommand(string commandText, AzureTablesConnection connection, AzureTablesTransaction transaction) {
-      _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+      _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.Ordinal);
       Connection = connection;
       CommandText = commandText;
       Transaction = transaction;
@@ -395,8 +395,8 @@ namespace System.Data.CData.AzureTables {
     }
 
     /// <summary>
-    /// Parsers are cached per command text, compared case-insensitively with the current culture,
-    /// so texts that differ only in letter case share one parser.
+    /// Parsers are cached per command text, compared ordinally,
+    /// so texts that differ only in letter case get separate parsers.
     /// </summary>
     internal override SqlParser GetSqlParser(string commandText) {
       string key = commandText;
@@ -493,7 +493,7 @@ namespace System.Data.CData.AzureTables {
           parametersIndices[i] = -1;
           for (int j = 0; j < Parameters.Count; j++) {
             AzureTablesParameter p = Parameters[j];
-            if (String.Equals(p.GetName(),pInfo.GetParameterName(), StringComparison.OrdinalIgnoreCase)) {
+            if (String.Equals(p.GetName().TrimStart('?'),pInfo.GetParameterName(), StringComparison.OrdinalIgnoreCase)) {
               parametersIndices[i] = j;
               break;
             }
