@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.ExceptionServices;
 
 namespace App.BingAdo
 {
@@ -124,6 +125,9 @@ internal class BingResponseHandler : IScriptOperation, IRowHandler, IHttpEventHa
 			session = new HttpSession(options);
 			session.SetListener(this);
 			session.Send(requestType);
+			if (error != null) {
+				ExceptionDispatchInfo.Capture(error).Throw();
+			}
 			aggregator.Finish();
 		}
 		finally {
