@@ -75,7 +75,7 @@ namespace App.BingAdo
 						value = value.ToLower();
 						// The check is case-insensitive and "notremoveable" is matched as spelled
 						// here.
-						if (!(value.Equals("low") || value.Equals("belownormal") || value.Equals("normal") || value.Equals("abovenormal") || value.Equals("high") || value.Equals("notremoveable")))
+						if (!(value.Equals("low") || value.Equals("belownormal") || value.Equals("normal") || value.Equals("abovenormal") || value.Equals("high") || value.Equals("notremoveable") || value.Equals("notremovable")))
 						{
 							throw new CacheException(name, "Cache priority must be one of the following: Low, BelowNormal, Normal, AboveNormal, High, NotRemovable.", node);
 						}
@@ -375,9 +375,14 @@ namespace App.BingAdo
 				var buffer = new byte[204800];
 				stream = (WrappedStream) fileService.RO(cacheFile, "r", false);
 				var count = 0;
+				var collected = new MemoryStream();
 				while ((count = stream.ReadBuffer(buffer)) != -1)
 				{
-					lineWriter.D(TextCodec.GetStringDefault(buffer, 0, count));
+					collected.Write(buffer, 0, count);
+				}
+				if (collected.Length > 0)
+				{
+					lineWriter.D(TextCodec.GetStringDefault(collected.GetBuffer(), 0, (int) collected.Length));
 				}
 				finished = true;
 			}
