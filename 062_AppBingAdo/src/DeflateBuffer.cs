@@ -13,10 +13,12 @@ namespace App.BingAdo {
 		}
 		
 		public void Push(byte[] buffer, int offset, int count) {
+			long readPosition = stream.Position;
+			stream.Seek(0, SeekOrigin.End);
 			stream.Write(buffer, offset, count);
-			// Rewind by count so the inflater's next Read starts at the bytes just written rather
-			// than at the end of the stream.
-			stream.Seek(-count, SeekOrigin.Current);
+			// Restore the read position so the inflater's next Read starts at the first unread bytes
+			// rather than at the end of the stream.
+			stream.Position = readPosition;
 			lastCount = count;
 		}
 		
