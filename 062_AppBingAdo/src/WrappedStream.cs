@@ -38,9 +38,8 @@ namespace App.BingAdo
 
 		public virtual int RemainingLength()
 		{
-			// The mask keeps only the low 28 bits, so a remainder of 268435456 bytes or more
-			// wraps; for example 268435457 bytes left reports 1.
-			int result = (int) (BaseStream.Length - BaseStream.Position & 268435455L);
+			// A remainder larger than int.MaxValue bytes is reported as int.MaxValue.
+			int result = (int) System.Math.Min(BaseStream.Length - BaseStream.Position, (long) int.MaxValue);
 			return result;
 		}
 
