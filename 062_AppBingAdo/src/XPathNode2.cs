@@ -88,7 +88,8 @@ namespace App.BingAdo {
 									cnr = cnr.next;
 								}
 								// Stores the predicate as written, not the shifted index.
-								cnr.position = ParseNumber(left);
+								if(cnr != null)
+									cnr.position = ParseNumber(left);
 							} else if(ldelLoc != 1) {
 								return null;
 							}
@@ -116,7 +117,8 @@ namespace App.BingAdo {
 							}
 							cnr = cnr.previous;
 						}
-						cnr.position = newpos;
+						if(cnr != null)
+							cnr.position = newpos;
 					} else { 
 						return null;
 					}
@@ -182,7 +184,8 @@ namespace App.BingAdo {
 
 								eqz = eqz.next;
 							}
-							eqz.position = ParseNumber(left);
+							if(eqz != null)
+								eqz.position = ParseNumber(left);
 						}
 					} else if(left.StartsWith("last()")) {
 						rdelLoc = 0;
@@ -206,7 +209,8 @@ namespace App.BingAdo {
 
 							eqz = eqz.previous;
 						}
-						eqz.position = newpos;
+						if(eqz != null)
+							eqz.position = newpos;
 					} else { 
 						return null;
 					}
