@@ -43,6 +43,7 @@ namespace ew220P
         if (listTables)
         {
           T.pR("url", ANr.r(ckw, new string[] { database }));
+          T.pR("repeatelementxpath", "/json");
           context.xp(new Afd(), T, new DatabaseTableWriter(ckx, n, V));
         }
 
