@@ -1,3 +1,4 @@
+using System;
 using EvdeFen.Sql;
 
 namespace ew220P
@@ -20,7 +21,7 @@ namespace ew220P
 				return;
 			}
 
-			T.pR("url", (ckw + "/" + this.e) + "/" + uh.C + "?rev=" + pn.C);
+			T.pR("url", (ckw + "/" + this.e) + "/" + Uri.EscapeDataString(uh.C) + "?rev=" + Uri.EscapeDataString(pn.C));
 			T.pR("requesttype", "delete");
 			T.pR("repeatelementxpath", "/json");
 			T.pR("FlattenObjects", "false");
@@ -33,7 +34,7 @@ namespace ew220P
 			vm.MH(T, r, false);
 			r.pR("FlattenObjects", "true");
 
-			r.pR("url", ckw + "/" + this.e + "/" + documentId);
+			r.pR("url", ckw + "/" + this.e + "/" + Uri.EscapeDataString(documentId));
 			r.pR("requesttype", "get");
 			r.pR("repeatelementxpath", "/json");
 			Nwf[] rows = metaData.hn((hN) new Afd(), r);
