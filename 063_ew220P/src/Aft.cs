@@ -132,6 +132,7 @@ namespace ew220P
 				if (column.l != null && column.l.GetDataType() == (int)global::System.Data.DbType.DateTime) {
 					this.dateValue = Um.r(value.l, false, true);
 					value.l = this.dateValue.BK(ANr.C);
+					column.C = value.l;
 				}
 
 				parsed.N(column.J.ToLower(), column);
@@ -227,6 +228,9 @@ namespace ew220P
 
 					// Branch entries are copied to result only when both sides converted. A
 					// partial conversion adds nothing.
+					if (right && !path.ToString().Contains("$or") && branch.ContainsKey("PartitionKey")) {
+						this.partitionKey = ((Afi) branch.Remove("PartitionKey")).C;
+					}
 					if (right && !branch.ContainsKey("PartitionKey")) {
 						Nmp keys = branch.r();
 						while (keys.yo()) {
@@ -256,6 +260,9 @@ namespace ew220P
 				GZ column = new GZ();
 				GZ value = new GZ();
 				ParseCriteria(sqlCriteria, column, value, metaData, type);
+				if (!(sqlCriteria.GetLeft() is SqlGeneralColumn) && sqlCriteria.GetRight() is SqlGeneralColumn && sqlCriteria.GetLeft() is SqlValueExpression) {
+					type = ep.TJ(type);
+				}
 
 				column.Fx(ANr.S(column.ui(), metaData));
 
