@@ -38,7 +38,7 @@ namespace ehp220I
                     if (FS.iS(paramName)) throw BBB.i("500", "Partition key value parameter is required in order to execute the operation.");
 					spRID = pInfo.GetExtraInfo("OTHER:SPRID");
 					spCol = pInfo.GetExtraInfo("OTHER:SPCOL");
-					crc.Uw("partitionkey", "[\"" + paramName + "\"]");
+					crc.Uw("partitionkey", "[\"" + paramName.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"]");
 					// A schema set on the connection takes priority; the parameter's own schema is
 					// used only when none is set.
 					if (FS.iS(schemaName)) schemaName = pInfo.GetSchemaName();
@@ -48,7 +48,7 @@ namespace ehp220I
 				// Other parameter values become a JSON array of strings in parameter order, for
 				// example ["a","b"].
 				if (postData.W() > 0) postData.pw(",");
-				postData.pw("\"").pw(paramName).pw("\"");
+				postData.pw("\"").pw(paramName?.Replace("\\", "\\\\").Replace("\"", "\\\"")).pw("\"");
 			}
 			base.ms(ctx);
 			// The database id is resolved before this class's ms replaces the operation settings.
