@@ -143,7 +143,7 @@ namespace ehp220I {
                 }
                 sp.Uw("param:redirect_uri", tenant.GetConnectionProperty("CallbackUrl") );
 
-                sp.Uw("param:grant_type", "authorization_code ");
+                sp.Uw("param:grant_type", "authorization_code");
             }
 
             string tenantId;
