@@ -209,6 +209,7 @@ namespace ehp220I {
 
 				} catch (Exception) {
 					tokenizer.Backtrack(changePoint);	
+					break;
 				}
 			}
 			selectStmt.c(joins);
@@ -243,7 +244,7 @@ namespace ehp220I {
 					case ScanState.Escaped: {
 						// The escaped character is skipped so that an escaped quote does not end
 						// the string.
-						state = previousState;
+						state = ScanState.InString;
 						break;
 					}
 					case ScanState.Quoted: {
