@@ -517,7 +517,23 @@ namespace ehp220I
 			}
 			if (expression is SqlConditionNot)
 			{
+				// The inner condition is walked for validation only; what it records is rolled back
+				// because it would apply without the negation.
+				int filterCount = filters.x();
+				string savedDocumentId = documentId;
+				GN savedPartitionKey = partitionKey;
+				bool savedMultiple = hasMultiplePartitionKeys;
+				AQc savedDeleteKeys = deleteKeys;
+				deleteKeys = new AQc();
 				T(((SqlConditionNot)expression).GetCondition(), previousOperator, nextOperator);
+				while (filters.x() > filterCount)
+				{
+					filters.x(filters.x() - 1);
+				}
+				documentId = savedDocumentId;
+				partitionKey = savedPartitionKey;
+				hasMultiplePartitionKeys = savedMultiple;
+				deleteKeys = savedDeleteKeys;
 			}
 			else
 			{
@@ -868,8 +884,8 @@ namespace ehp220I
 		}
 
 		/// <summary>
-		/// Clears per-statement state for reuse; several keys are assumed until a new parse finds a
-		/// single one.
+		/// Clears per-statement state for reuse; no partition keys are assumed until a new parse
+		/// finds them.
 		/// </summary>
 		public void bG()
 		{
@@ -879,7 +895,7 @@ namespace ehp220I
 			statement = null;
 			isQuery = false;
 			selectAll = false;
-			hasMultiplePartitionKeys = true;
+			hasMultiplePartitionKeys = false;
 			httpMethod = null;
 			limit = -1;
 			documentId = null;
