@@ -493,14 +493,15 @@ namespace ehp220I {
 
   class BAz : ByS, SF, wF {
     private string oTableName;
+    private string oSchemaName;
 
     public void kZ(ADw args) {
       L(args);
 
       string sName = crd.GetConnectionProperty("schema");
 
-      // Without a schema property, stored procedures of every database are gathered; the emitted
-      // rows then carry the last database's name.
+      // Without a schema property, stored procedures of every database are gathered; each emitted
+      // row carries its own database's name.
       if (FS.iS(sName)) {
         try {
           SchemaInfo[] tbs = crd.GetSchemas("");
@@ -522,7 +523,7 @@ namespace ehp220I {
         // collections stay distinct.
         args.am("ProcedureName", coll.wD("collName") + "_" + coll.wD("id"));
         args.am("Description", coll.wD("body"));
-        args.am("BaseSchemaName", sName);
+        args.am("BaseSchemaName", coll.wD("spSchemaName"));
         args.am("BaseCatalogName", crd.GetCatalogName());
         args.am("OTHER:SPRID", coll.wD("_rid"));
         args.am("OTHER:SPCOL", coll.wD("collid"));
@@ -535,6 +536,7 @@ namespace ehp220I {
       AxF[] sps = args.aF(new BBy(), sArgs);
       ms(args);
       string targetDBId = f(sName);
+      oSchemaName = sName;
 
       foreach (AxF sp in sps) {
         ms(args);
@@ -553,6 +555,7 @@ namespace ehp220I {
     public void rp(AxF r) {
       r.Uw("collid", crj);
       r.Uw("collName", oTableName);
+      r.Uw("spSchemaName", oSchemaName);
       colDesc.Add(r);
     }
 
