@@ -92,9 +92,8 @@ namespace ehp220I {
             EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("ACOS", SqlTypes.Float, 1, 1, false));
             EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("ASIN", SqlTypes.Float, 1, 1, false));
             EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("ATAN", SqlTypes.Float, 1, 1, false));
-            // ATN2 is registered with exactly one argument, so a call with two fails the
-            // argument-count check.
-            EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("ATN2", SqlTypes.Float, 1, 1, false));
+            // ATN2 is registered with exactly two arguments.
+            EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("ATN2", SqlTypes.Float, 2, 2, false));
             EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("COS", SqlTypes.Float, 1, 1, false));
             EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("COT", SqlTypes.Float, 1, 1, false));
             EvdeFen.Sql.Support.Expressions.FunctionInformation.H(new FunctionInformation("DEGREES", SqlTypes.Float, 1, 1, false));
