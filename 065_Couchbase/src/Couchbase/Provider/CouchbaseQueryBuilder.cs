@@ -560,7 +560,7 @@ namespace Couchbase.Provider {
                 }
                 SqlTable table = ResolveTable(column.GetTable());
                 string tableAlias = table == null ? null : table.GetAlias();
-                if (alias == null)
+                if (alias == null && !IsDocumentColumn(column))
                 {
                     selected.Add(column);
                     continue;
@@ -931,9 +931,9 @@ namespace Couchbase.Provider {
             }
             SqlColumn resolved = bqf.GetResolvedColumn(null, column.GetColumnName());
             bool bothHaveTables = resolved != null && resolved.GetTable() != null && column.GetTable() != null;
-            // Note that resolved.GetAlias() is dereferenced, so a resolved general column without
-            // an alias throws here unless HasAlias differs and short-circuits first.
-            bool isSame = resolved is SqlGeneralColumn && resolved.GetColumnName().Equals(column.GetColumnName()) && resolved.HasAlias() == column.HasAlias() && resolved.GetAlias().Equals(column.GetAlias()) && (!bothHaveTables || resolved.GetTable().GetAlias().Equals(column.GetTable().GetAlias()));
+            // Aliases are compared with string.Equals, so a resolved general column without an
+            // alias is compared like any other.
+            bool isSame = resolved is SqlGeneralColumn && resolved.GetColumnName().Equals(column.GetColumnName()) && resolved.HasAlias() == column.HasAlias() && string.Equals(resolved.GetAlias(), column.GetAlias()) && (!bothHaveTables || resolved.GetTable().GetAlias().Equals(column.GetTable().GetAlias()));
             if (resolved != null && isSame == false)
             {
                 return resolved;
