@@ -507,7 +507,7 @@ namespace Couchbase.Provider
 				}
 				// Rows are bound only when the source is a temp table. A lookup failure is
 				// ignored, leaving rowSource null, which disables binding.
-				flag3 = SqlUtilities.IsTempTable(sqlTable2.GetName());
+				flag3 = (sqlTable2 != null && SqlUtilities.IsTempTable(sqlTable2.GetName()));
 				if (flag3)
 				{
 					try
