@@ -329,7 +329,7 @@ namespace Couchbase.Provider {
 											}
 											else
 											{
-												flag = text.StartsWith("HTTP protocol error. 418");
+												flag = text.StartsWith("HTTP protocol error. 503");
 												result = ((!flag) ? false : true);
 											}
 										}
