@@ -575,17 +575,13 @@ namespace Couchbase.Provider {
         if (parameters.Size() != 2) {
           throw new CouchbaseException("Couchbase", "ENDSWITH function requires 2 parameters");
         }
-        // The suffix test compares the first match offset with the length difference. Example:
-        // 'hello' and 'lo' give POSITION 3, and 5 - 2 = 3, so the result is true.
-        sb.Append("(POSITION(");
+        // The suffix test reverses both arguments and checks that the reversed suffix is found at
+        // offset 0. Example: 'hello' and 'lo' give 'olleh' and 'ol', POSITION 0, so the result is true.
+        sb.Append("(POSITION(REVERSE(");
         AppendAsString(sb, parameters.Get(0));
-        sb.Append(",");
+        sb.Append("),REVERSE(");
         AppendAsString(sb, parameters.Get(1));
-        sb.Append(") = LENGTH(");
-        AppendAsString(sb, parameters.Get(0));
-        sb.Append(") - LENGTH(");
-        AppendAsString(sb, parameters.Get(1));
-        sb.Append("))");
+        sb.Append(")) = 0)");
       } else if (name.Equals("substring")) {
         // SQL SUBSTRING is 1-based, so 1 is subtracted from the start. A start past the string
         // length gives an empty string instead of calling SUBSTR. Example: SUBSTRING('hello', 2,
