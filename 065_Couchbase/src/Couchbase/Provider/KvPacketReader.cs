@@ -118,7 +118,7 @@ namespace Couchbase.Provider {
 					state = 2;
 					// Parses the body at once when it is empty or already fully buffered;
 					// otherwise waits for the next feed.
-					bool flag3 = bodyLength != 0 && !(buffer.uQ() == bodyLength);
+					bool flag3 = bodyLength != 0 && !(buffer.uQ() >= bodyLength);
 
 					if (!flag3)
 					{
