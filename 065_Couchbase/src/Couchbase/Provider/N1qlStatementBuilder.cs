@@ -1035,12 +1035,12 @@ internal sealed class N1qlStatementBuilder
             sql.Ml(" END");
         }
 
+        sql.Ml(GetExpirationClause());
+
         if (!StringUtils.Oj(whereClause))
         {
             sql.Ml(" WHERE ").Ml(whereClause);
         }
-
-        sql.Ml(GetExpirationClause());
     }
 
     /// <summary>
