@@ -230,8 +230,8 @@ this.hasTempTables = true;
 }
 }
 /// <summary>
-/// Each failed shape check only adds a message; the casts that follow still run, so a join that is
-/// not a column-to-column comparison throws an invalid cast instead of returning false.
+/// A failed join type or operator check only adds a message; a join that is not a column-to-column
+/// comparison adds a message and returns false before any cast.
 /// </summary>
 private bool ValidateJoin(SqlJoin join) {
 var check = (join.GetJoinType())==(JoinType.INNER);
@@ -241,6 +241,7 @@ this.AddMessage( "Non-INNER joins on child tables are not supported without enha
 check = join.GetCondition() is SqlCriteria;
 if (!check) {
 this.AddMessage( "Complex criteria on child table joins are not supported without enhanced SQL mode",join);
+return false;
 }
 var criteria = ((SqlCriteria)(join.GetCondition()));
 check = (criteria.GetOperator())==(ComparisonType.EQUAL);
@@ -250,11 +251,13 @@ this.AddMessage( "Non-equals comparisons in child table joins are not supported 
 check = criteria.GetLeft() is SqlGeneralColumn;
 if (!check) {
 this.AddMessage( "Complex criteria on child table joins are not supported without enhanced SQL mode",join);
+return false;
 }
 var left = ((SqlGeneralColumn)(criteria.GetLeft()));
 check = criteria.GetRight() is SqlGeneralColumn;
 if (!check) {
 this.AddMessage( "Complex criteria on child table joins are not supported without enhanced SQL mode",join);
+return false;
 }
 var right = ((SqlGeneralColumn)(criteria.GetRight()));
 bool result;
