@@ -595,7 +595,8 @@ namespace System.Data.CData.Couchbase
             // ordinal and applies to the normalized key.
             if (key.StartsWith("_persist_"))
             {
-                UndocumentedProperties.Add(key, Convert.ToString(value));
+                if (UndocumentedProperties.ContainsKey(key))
+                    value = UndocumentedProperties[key];
                 return true;
             }
 
