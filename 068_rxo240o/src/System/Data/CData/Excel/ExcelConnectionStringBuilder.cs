@@ -1954,10 +1954,11 @@ namespace System.Data.CData.Excel {
     /// <summary>
     /// Resets the manager's values and drops both lazy dictionaries, which are rebuilt empty on
     /// next use. The manager itself is kept, so the platform it was built with survives. The base
-    /// dictionary is not cleared here, and the cached keyword list is not reset.
+    /// dictionary is cleared as well, but the cached keyword list is not reset.
     /// </summary>
     public override void Clear()
     {
+      base.Clear();
       this.PropertyManagerInternal.MhW();
       this._undocumentedProperties = (Dictionary<string, string>) null;
       this._userInputProperties = (rxo240o.JZe) null;
@@ -1985,12 +1986,12 @@ namespace System.Data.CData.Excel {
     }
 
     /// <summary>
-    /// Returns true only when both stores remove the key. The base removal runs first, and because
-    /// &amp;&amp; short-circuits, the manager is not asked when the base had no such key.
+    /// Returns true only when both stores remove the key. The base removal runs first, and the
+    /// manager is always asked as well, even when the base had no such key.
     /// </summary>
     public override bool Remove(string key)
     {
-      if (base.Remove(key) && this.PropertyManagerInternal.MPf(key))
+      if (base.Remove(key) & this.PropertyManagerInternal.MPf(key))
         return true;
       else
         return false;
@@ -2093,10 +2094,9 @@ namespace System.Data.CData.Excel {
       // normalized and the raw spelling match the same prefix.
       if (!key.StartsWith("_persist_"))
         return false;
-      // Dictionary.Add throws when the key is already present, so a second lookup of the same
-      // "_persist_" key raises an ArgumentException from here. At this point value is always null,
-      // so what is stored is the result of converting null.
-      this.UndocumentedProperties.Add(key, Convert.ToString(value));
+      // A "_persist_" key already present returns its stored value; otherwise value stays null.
+      if (this.UndocumentedProperties.ContainsKey(key))
+        value = this.UndocumentedProperties[key];
       return true;
     }
 
