@@ -182,7 +182,7 @@ namespace rxo240o
 				{
 					throw NMl.m("ExcelException", "Sheet is invalid: {0}", new Object[] { address });
 				}
-				value = val;
+				value = val - 1;
 			}
 
 			return value;
