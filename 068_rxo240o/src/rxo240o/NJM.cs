@@ -106,6 +106,13 @@ namespace rxo240o
 			isEmpty = false;
 		}
 
+		public override void RY(string value)
+		{
+			base.RY(value);
+			inner.RY(value);
+			isEmpty = false;
+		}
+
 		public override void Yl(int pos, int len)
 		{
 			inner.Yl(pos, len);
