@@ -49,9 +49,8 @@ namespace rxo240o {
         }
         /// <summary>Saves the Excel document.</summary>
         public void UU(bool overwrite) {
-            // The exception is created but not thrown, so this call returns normally and saves
-            // nothing.
-            new hU("ExcelException", "The \"{0}\" method is not supported.", "ExcelDocReader.save");
+            // Saving is not supported by this reader, so this call throws and saves nothing.
+            throw new hU("ExcelException", "The \"{0}\" method is not supported.", "ExcelDocReader.save");
         }
         /// <summary>Creates a blank sheet in a workbook and writes it to a file.</summary>
         public void UR(string sheet) {
@@ -59,7 +58,7 @@ namespace rxo240o {
         }
         /// <summary>Deletes the sheet with the specified name in a workbook.</summary>
         public void UA(string sheet) {
-            new hU("ExcelException", "The \"{0}\" method is not supported.", "ExcelDocReader.delete");
+            throw new hU("ExcelException", "The \"{0}\" method is not supported.", "ExcelDocReader.delete");
         }
         /// <summary>Retrieves all the sheets in the workbook; not available for this reader.</summary>
         public NJv[] gx() {
@@ -211,7 +210,7 @@ namespace rxo240o {
         }
         /// <summary>Sets the value of the current cell.</summary>
         public void RQ(string value) {
-            new hU("ExcelException", "The \"{0}\" method is not supported.", "ExcelDocReader.setCellValue");
+            throw new hU("ExcelException", "The \"{0}\" method is not supported.", "ExcelDocReader.setCellValue");
         }
         /// <summary>Sets the type of the current cell as a string.</summary>
         public void RM(string type) {
