@@ -97,7 +97,7 @@ namespace rxo240o {
 				settings.R = true;
 			}
 
-			settings.x = ResolveCulture("Current", CultureInfo.InvariantCulture);
+			settings.x = ResolveCulture(context.vh("Culture"), CultureInfo.InvariantCulture);
 			settings.B = context.vh("Dimension");
 			settings.dsa = PY.Ja(context.vh("NullValues"), ',');
 
