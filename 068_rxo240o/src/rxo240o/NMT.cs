@@ -265,6 +265,10 @@ namespace rxo240o
 									firstRowNum += aggregateFilesToken;
 								}
 								requestInfo.Cx("rowid", "" + NMJ.H(firstRowNum));
+								if (aggregateFiles)
+								{
+									firstRowNum -= aggregateFilesToken;
+								}
 
 								// If includeResourceCols = true, add the file path as a column
 								if (includeResourceCols)
