@@ -156,7 +156,7 @@ namespace rxo240o
 
                     // Rows before the detected range start are skipped before the header check, so
                     // the header is taken from the first row inside the range.
-                    if (rowId < startRow)
+                    if ((int)values[0] < startRow)
                     {
                         continue;
                     }
