@@ -74,15 +74,22 @@ namespace rxo240o {
 				}
 				else
 				{
-					IEnumerator enumerator = rowIds.GetEnumerator();
+					ArrayList sortedRowIds = new ArrayList();
+					foreach (object id in rowIds)
+					{
+						sortedRowIds.Add(id);
+					}
+					sortedRowIds.Sort();
+					sortedRowIds.Reverse();
+					IEnumerator enumerator = sortedRowIds.GetEnumerator();
 					try
 					{
 						while (enumerator.MoveNext())
 						{
 							int rowId = (int)enumerator.Current;
 							// Row ids are 1-based and cell rows are 0-based, so id 5 deletes from
-							// row index 4. Deletions run in the given order, so earlier deletions
-							// shift the rows that later ids point to.
+							// row index 4. Deletions run from the largest id down, so earlier deletions
+							// do not shift the rows that later ids point to.
 							int rowIndex = F(rowId);
 							cells.YW(rowIndex, count);
 							context.Cx("RowId#", string.Concat(rowId));
