@@ -47,9 +47,9 @@ namespace rxo240o
                     context.Cx("ishidden", PY.Fb(ecxsheet.i));
                     context.Cx("TableType", "TABLE");
                     context.vU();
-
-                    // The defined names are read and emitted inside the sheet loop, so they appear
-                    // again after each sheet.
+                }
+                {
+                    // The defined names are read and emitted once, after the sheet loop.
                     Jfg<String, String> names = excelFile.s();
                     JZh it = names.p();
 
