@@ -721,7 +721,8 @@ namespace rxo240o
 								// With normalization on, a CR followed by LF flushes the text
 								// through the LF. The read past '\r' assumes that next character
 								// is already in the buffer.
-								if (normalizeNewlines && dty[position++] == '\n') {
+								if (normalizeNewlines && position < end && dty[position] == '\n') {
+									position++;
 									tokenEnd = position - 1;
 									textEnd = position;
 									FlushText(2);
@@ -928,6 +929,11 @@ namespace rxo240o
 					while (state == 7) {
 						bool closing = current == '>';
 						if (current == '&') {
+							if (!hasEntityValue) {
+								hasEntityValue = true;
+								entityValue.G(0);
+							}
+							valueEnd = position - 1;
 							state = 15;
 							entityStart = position;
 						} else if ((charClasses[current] & 1) != 0 || closing) {
@@ -1204,6 +1210,7 @@ namespace rxo240o
 							state = 0;
 							if (current != ';') {
 								position--;
+								textStart = position;
 							}
 						} else {
 							if (position == end) {
@@ -1230,6 +1237,7 @@ namespace rxo240o
 							state = 7;
 							if (current != ';') {
 								position--;
+								valueStart = position;
 							} else {
 								valueStart = position;
 							}
@@ -1254,6 +1262,7 @@ namespace rxo240o
 							state = 11;
 							if (current != ';') {
 								position--;
+								valueStart = position;
 							} else {
 								valueStart = position;
 							}
@@ -1278,6 +1287,7 @@ namespace rxo240o
 							state = 12;
 							if (current != ';') {
 								position--;
+								valueStart = position;
 							} else {
 								valueStart = position;
 							}
