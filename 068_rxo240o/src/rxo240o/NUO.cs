@@ -761,7 +761,10 @@ s("/EnumerationResults/Entries", index);
 // Any entry that is not "File" counts as a directory (kind 1).
 kind = ( y("File", n()) == 0 )?( (0) ):( (1) );
 fullPath.p(folder);
+if ( ! ( fullPath.Rd("/") ) )
+{
 fullPath.V('/');
+}
 F("/EnumerationResults/Entries", index, "/Name");
 fullPath.y(G());
 NUT info = new NUT();
