@@ -1411,6 +1411,7 @@ internal class NUU: NUD, iRQ, iPg, i {
 		SAS tempFile = new SAS();
 		bool tempCreated = false;
 		bool savedSendMetadata = sendMetadataOnPutBlockList;
+		bool savedEncodeBlockIds = encodeBlockIds;
 		try {
 			eov = true;
 			YG();
@@ -1432,10 +1433,12 @@ internal class NUU: NUD, iRQ, iPg, i {
 			// The commit uses the SendMetadata setting of the upload instead of
 			// SendMetadataOnPutBlockList; the original value is restored in the finally block.
 			sendMetadataOnPutBlockList = sendMetadata;
+			encodeBlockIds = true;
 			eB(blob, "");
 			eom = 0L;
 		} finally {
 			sendMetadataOnPutBlockList = savedSendMetadata;
+			encodeBlockIds = savedEncodeBlockIds;
 			eov = false;
 			uploadBlob.G();
 			if (tempCreated) {
