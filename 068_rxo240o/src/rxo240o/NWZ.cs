@@ -101,6 +101,9 @@ namespace rxo240o {
 							matched = true;
 							if (useInternalName) {
 								text = tableColumn.GetExtraInfo("internalcolumnname");
+								if (PY.FM(text)) {
+									text = tableColumn.GetColumnName();
+								}
 							}
 							// Read-only columns keep the default type 16 rather than their
 							// declared type.
@@ -132,7 +135,7 @@ namespace rxo240o {
 				// is, and the append refuses as an update does.
 				if (isInsert && !lastColumnSet && target.vA("cell") > 0) {
 					string lastColumnName = lastColumn.GetColumnName();
-					if (useInternalName) {
+					if (useInternalName && !PY.FM(lastColumn.GetExtraInfo("internalcolumnname"))) {
 						lastColumnName = lastColumn.GetExtraInfo("internalcolumnname");
 					}
 					int lastDataType = lastColumn.GetDataType();
