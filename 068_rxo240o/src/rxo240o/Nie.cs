@@ -145,6 +145,7 @@ namespace rxo240o
 			this.sheetReader.E(this.workbook.E());
 			this.sheetReader.s(this.options.j);
 			this.rowHandler = handler;
+			this.lastRow = 0;
 			flag = (this.range != null);
 			if (flag)
 			{
