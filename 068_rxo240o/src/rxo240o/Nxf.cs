@@ -179,6 +179,8 @@ namespace rxo240o
 			this.clientCreatedTime.G();
 			this.clientModifiedTime.G();
 			this.uploadExpDate.G();
+			this.userId.G();
+			this.specialFolder.G();
 			this.authorization.G();
 			this.oauth.j("https://login.microsoftonline.com/common/oauth2/v2.0/authorize", "https://login.microsoftonline.com/common/oauth2/v2.0/token", "");
 			return;
@@ -1126,6 +1128,7 @@ namespace rxo240o
 			SAS headers = new SAS();
 			SAS savedHeaders = new SAS();
 			SAS range = new SAS();
+			savedHeaders.p(base.xe());
 			try
 			{
 				this.BuildSelectedUrl("content", "", url);
@@ -1414,6 +1417,7 @@ namespace rxo240o
 				this.X(this.V("/json/@odata.deltaLink") ? this.d() : "");
 				break;
 			case 1:
+			case 3:
 				this.Rw(this.V("/json/@odata.nextLink") ? this.d() : "");
 				break;
 			case 2:
