@@ -36,7 +36,9 @@ namespace rxo240o
 		{
 			if (pkt != null)
 			{
-				pkt.q(buf);
+				byte[] slice = new byte[len];
+				System.Array.Copy(buf, ofs, slice, 0L, len);
+				pkt.q(slice);
 			}
 		}
 	}
