@@ -40,7 +40,7 @@ namespace rxo240o {
         }
 
         public override void Zf(SWP buffer) {
-            bool noFrameType = (g == 0);
+            bool noFrameType = (K != 0x1c);
             if (noFrameType) {
                 buffer.H(29);
                 buffer.E(j);
