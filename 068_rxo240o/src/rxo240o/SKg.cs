@@ -97,8 +97,8 @@ namespace rxo240o
                 // acknowledged.
                 if (congestionAvoidanceResidualBytes >= congestionWindow)
                 {
+                    congestionAvoidanceResidualBytes -= congestionWindow;
                     congestionWindow += maxDataSize;
-                    congestionAvoidanceResidualBytes -= maxDataSize;
                 }
             }
             a("On packet acked");
