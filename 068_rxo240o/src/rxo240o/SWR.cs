@@ -93,7 +93,7 @@ namespace rxo240o {
             D = buffer.H();
             l = F() ? buffer.H() : 0;
             H = L() ? (int) buffer.H() : -1;
-            bool hasLength = (H > 0);
+            bool hasLength = (H >= 0);
             if (hasLength) {
                 x = buffer.Su(H);
             } else {
