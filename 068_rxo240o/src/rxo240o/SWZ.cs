@@ -14,7 +14,7 @@ namespace rxo240o {
         }
 
         public override void Zf(SWP buffer) {
-            buffer.H(22);
+            if (K == 22) buffer.H(22); else buffer.H(23);
             buffer.E(x);
         }
 
