@@ -120,8 +120,22 @@ namespace rxo240o
         }
         public object Clone()
         {
-            object toObj = this.MemberwiseClone();
+            SgR toObj = (SgR)this.MemberwiseClone();
+            toObj.id = CopyOf(this.id);
+            toObj.etag = CopyOf(this.etag);
+            toObj.lastModified = CopyOf(this.lastModified);
+            toObj.name = CopyOf(this.name);
+            toObj.source = CopyOf(this.source);
+            toObj.serviceGeneration = CopyOf(this.serviceGeneration);
+            toObj.container = CopyOf(this.container);
+            toObj.delimiter = CopyOf(this.delimiter);
             return toObj;
+        }
+        private static SAS CopyOf(SAS s)
+        {
+            SAS c = new SAS();
+            c.p(s.m());
+            return c;
         }
     }
 }
