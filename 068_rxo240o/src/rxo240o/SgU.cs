@@ -33,7 +33,11 @@ namespace rxo240o
         }
         public object Clone()
         {
-            object toObj = this.MemberwiseClone();
+            SgU toObj = (SgU)this.MemberwiseClone();
+            toObj.url2 = new SAS();
+            toObj.url2.p(url2.m());
+            toObj.type = new SAS();
+            toObj.type.p(type.m());
             return toObj;
         }
     }
