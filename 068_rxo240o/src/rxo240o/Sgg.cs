@@ -52,8 +52,19 @@ namespace rxo240o
         }
         public object Clone()
         {
-            object toObj = this.MemberwiseClone();
+            Sgg toObj = (Sgg)this.MemberwiseClone();
+            toObj.type = CopyHolder(this.type);
+            toObj.blockBlobLength = CopyHolder(this.blockBlobLength);
+            toObj.md5Checksum = CopyHolder(this.md5Checksum);
+            toObj.md5ChecksumError = CopyHolder(this.md5ChecksumError);
+            toObj.md5ChecksumVerified = CopyHolder(this.md5ChecksumVerified);
             return toObj;
+        }
+        private static SAS CopyHolder(SAS s)
+        {
+            SAS c = new SAS();
+            c.p(s.m());
+            return c;
         }
     }
 }
