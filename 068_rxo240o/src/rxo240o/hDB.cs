@@ -267,7 +267,7 @@ namespace rxo240o
 		/// </summary>
 		public void d(ClassType target)
 		{
-			target.primaryKey = new hlv();
+			target.primaryKey = primaryKey.I() == 5 ? ((hlv)new hlK()) : ((hlv)new hlv());
 			target.primaryKey.Uf(((hDv)primaryKey).y(), primaryKey.MNU());
 			try
 			{
@@ -778,9 +778,8 @@ namespace rxo240o
 			}
 
 			hDA primary = null;
-			// The scan starts at index 1, so the first user id is never picked here when there are
-			// several.
-			int index = 1;
+			// The scan starts at index 0, so every user id takes part in the comparison.
+			int index = 0;
 			while (index < userIds.Count)
 			{
 				userId = (hDA)userIds[index];
