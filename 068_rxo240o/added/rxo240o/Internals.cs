@@ -2348,7 +2348,7 @@ namespace rxo240o {
 		public void VerifyWithHashes(hlU p0, object p1, object p2) { }
 		public void FR(object p0) { }
 		public void c(string p0, object p1) { }
-		public static System.IO.Stream I;
+		public static byte[] I;
 	}
 
 	internal class NUP : NUh {

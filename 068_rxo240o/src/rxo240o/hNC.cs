@@ -470,7 +470,7 @@ namespace rxo240o
 			oldHne.F();
 			// Only text/xml and application/xml content is canonicalized, using exclusive C14N.
 			// Any other type is returned as stored, after rewinding.
-			flag = !EO(contentType.m());
+			flag = EO(contentType.m());
 			if (flag)
 			{
 				hNY.E(sfz, hbz);
@@ -537,12 +537,13 @@ namespace rxo240o
 				{
 					SAS fullHeader = new SAS();
 					a(fullHeader);
-					hash1.ComputeHash(fullHeader.u());
-					hash1.ComputeHash(NUh.I);
+					byte[] headerBytes = fullHeader.u();
+					hash1.TransformBlock(headerBytes, 0, headerBytes.Length, null, 0);
+					hash1.TransformBlock(NUh.I, 0, NUh.I.Length, null, 0);
 					if (hash2 != null)
 					{
-						hash2.ComputeHash(fullHeader.u());
-						hash2.ComputeHash(NUh.I);
+						hash2.TransformBlock(headerBytes, 0, headerBytes.Length, null, 0);
+						hash2.TransformBlock(NUh.I, 0, NUh.I.Length, null, 0);
 					}
 				}
 			}
