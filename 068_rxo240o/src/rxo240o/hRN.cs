@@ -779,6 +779,10 @@ namespace rxo240o {
                 jpn = false;
             } catch (IOException ie) {
                 y(ie);
+            } finally {
+                if (((hDC)this).U != 1) {
+                    ((hDC)this).U = 0;
+                }
             }
         }
         /// <summary>
