@@ -138,7 +138,9 @@ namespace rxo240o {
     }
 
     public override object Clone() {
-      object copy = MemberwiseClone();
+      hYD copy = (hYD) MemberwiseClone();
+      copy.certificateSource = new SAS();
+      copy.certificateSource.p(this.certificateSource.m());
       return copy;
     }
 
