@@ -227,7 +227,11 @@ namespace Syrilix.Web
 
             Logger.Write(LoggingLevel.Verbose, "Sending {0} request to '{1}' (Mime-type:{2}, Data50:{3})", method, url, mimeType, data50Safe);
 
-            var request = CreateRequest(new Uri(url), method, mimeType, DEFAULT_USER_AGENT, headers, allowAutoRedirect);
+            var requestUrl = method.EqualsIgnoreCase(HTTP_GET_METHOD) && data.Length > 0
+                ? url + (url.Contains("?") ? "&" : "?") + data
+                : url;
+
+            var request = CreateRequest(new Uri(requestUrl), method, mimeType, DEFAULT_USER_AGENT, headers, allowAutoRedirect);
 
             if (credentials != null)
             {
@@ -237,8 +241,8 @@ namespace Syrilix.Web
             AddCookies(request, cookies);
 
             // A POST always writes a body, even an empty one, so Content-Length is sent; a GET
-            // with data also gets a body.
-            if (!string.IsNullOrEmpty(data) || method.EqualsIgnoreCase(HTTP_POST_METHOD))
+            // with data sends it in the query string instead.
+            if ((!string.IsNullOrEmpty(data) && !method.EqualsIgnoreCase(HTTP_GET_METHOD)) || method.EqualsIgnoreCase(HTTP_POST_METHOD))
             {
                 var binary = ConvertToBinary(data);
                 using (var stream = request.GetRequestStream())
