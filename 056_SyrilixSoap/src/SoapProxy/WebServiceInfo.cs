@@ -24,6 +24,7 @@ namespace Syrilix.Soap.SoapProxy
         private MessageCollection _messageColl;
         private Types _types;
         private XmlSchemas _schemas;
+        private readonly HashSet<string> _typesInProgress = new HashSet<string>();
 
         public WebMethodInfoCollection WebMethods => _webMethods;
 
@@ -35,7 +36,7 @@ namespace Syrilix.Soap.SoapProxy
         {
             _serviceDescription = serviceDescription;
             // Runs during construction, so a description with no services, a port whose binding or
-            // port type is missing, or an operation without both input and output throws here.
+            // port type is missing, or an operation without an input throws here.
             _webMethods = GetWebServiceMethodInfos();
         }
 
@@ -173,8 +174,13 @@ namespace Syrilix.Soap.SoapProxy
                                                 xmlSchemaElement.MinOccurs > 0,
                                                 xmlSchemaElement.MaxOccurs);
 
-                                            //try explode any elements
-                                            elementType.Elements.AddRange(AnalyzeElement(xmlSchemaElement.SchemaTypeName.Name));
+                                            //try explode any elements, once per type on the current path
+                                            var childTypeName = xmlSchemaElement.SchemaTypeName.Name;
+                                            if (_typesInProgress.Add(childTypeName))
+                                            {
+                                                elementType.Elements.AddRange(AnalyzeElement(childTypeName));
+                                                _typesInProgress.Remove(childTypeName);
+                                            }
 
                                             parameters.Add(elementType);
                                         }
@@ -194,11 +200,11 @@ namespace Syrilix.Soap.SoapProxy
                                     var contentModel = complexType.ContentModel;
                                     if (contentModel != null)
                                     {
-                                        // Simple content makes the cast result null, and reading
-                                        // Content on it throws.
+                                        // Simple content makes the cast result null, so no
+                                        // extension is read.
                                         var extension =
                                             (contentModel as XmlSchemaComplexContent)
-                                            .Content as XmlSchemaComplexContentExtension;
+                                            ?.Content as XmlSchemaComplexContentExtension;
                                         if (extension != null)
                                         {
                                             // The base type becomes a nested "base" parameter
@@ -210,7 +216,7 @@ namespace Syrilix.Soap.SoapProxy
                                             baseType.Elements.AddRange(AnalyzeElement(extension.BaseTypeName.Name));
                                             parameters.Add(baseType);
 
-                                            var extType = (XmlSchemaSequence) extension.Particle;
+                                            var extType = extension.Particle as XmlSchemaGroupBase;
                                             if (extType != null)
                                             {
                                                 foreach (XmlSchemaObject xmlSchemaObject in extType.Items)
@@ -224,8 +230,12 @@ namespace Syrilix.Soap.SoapProxy
                                                             xmlSchemaElement.MinOccurs > 0,
                                                             xmlSchemaElement.MaxOccurs);
 
-                                                        elementType.Elements.AddRange(
-                                                            AnalyzeElement(xmlSchemaElement.SchemaTypeName.Name));
+                                                        var childTypeName = xmlSchemaElement.SchemaTypeName.Name;
+                                                        if (_typesInProgress.Add(childTypeName))
+                                                        {
+                                                            elementType.Elements.AddRange(AnalyzeElement(childTypeName));
+                                                            _typesInProgress.Remove(childTypeName);
+                                                        }
 
                                                         parameters.Add(elementType);
                                                     }
@@ -249,7 +259,7 @@ namespace Syrilix.Soap.SoapProxy
                                 }
                                 else if (element.SchemaType is XmlSchemaComplexType)
                                 {
-                                    var content = (XmlSchemaSequence) ((XmlSchemaComplexType) element.SchemaType).Particle;
+                                    var content = ((XmlSchemaComplexType) element.SchemaType).Particle as XmlSchemaGroupBase;
                                     if (content != null)
                                     {
                                         foreach (XmlSchemaObject xmlSchemaObject in content.Items)
