@@ -62,8 +62,8 @@ namespace Syrilix.Exchange
         }
 
         /// <summary>
-        /// Fills as many values as the array holds, in property-definition order; the array must
-        /// not be longer than FieldCount.
+        /// Fills as many values as the array holds, in property-definition order, up to FieldCount;
+        /// any remaining array slots are left untouched.
         /// </summary>
         public override int GetValues(object[] values)
         {
@@ -77,13 +77,14 @@ namespace Syrilix.Exchange
                 return 0;
             }
 
-            for (var i = 0; i < values.Length; i++)
+            var count = System.Math.Min(values.Length, FieldCount);
+            for (var i = 0; i < count; i++)
             {
                 var propertyName = _propertyDefinitions.ElementAt(i).Name;
                 values[i] = exchangeItem.GetValue(propertyName);
             }
 
-            return values.Length;
+            return count;
         }
 
         #endregion

@@ -110,7 +110,7 @@ namespace Syrilix.NamingEnforcing
 
         public override int GetHashCode()
         {
-            return ChangedFrom.GetHashCode() ^ ChangedTo.GetHashCode();
+            return System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(ChangedFrom) ^ System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(ChangedTo);
         }
 
         public override string ToString()

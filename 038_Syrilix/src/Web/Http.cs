@@ -84,7 +84,10 @@ namespace Syrilix.Web
             // password. Example: "user=a&passwd=secret&x=1" logs as "user=a&passwd=xxxxxx".
             string transformedData50 = _passwordRegex.Replace(data50, match => data50.Replace(match.Groups[1].Value, PASSWORD_REGEX_REPLACEMENT));
             Logger.Write(LoggingLevel.InputOutput, "Sending {0} request to '{1}' (Mime-type:{2}, Data50:{3})", method, url, mimeType, transformedData50);
-            HttpWebRequest request = CreateRequest(new Uri(url), method, mimeType, DEFAULT_USER_AGENT, headers, allowAutoRedirect);
+            string requestUrl = method.EqualsIgnoreCase(HTTP_GET_METHOD) && data.Length > 0
+                ? url + (url.Contains("?") ? "&" : "?") + data
+                : url;
+            HttpWebRequest request = CreateRequest(new Uri(requestUrl), method, mimeType, DEFAULT_USER_AGENT, headers, allowAutoRedirect);
             if (credentials != null)
             {
                 request.Credentials = credentials;
@@ -93,9 +96,9 @@ namespace Syrilix.Web
             AddCookies(request, cookies);
 
             // A POST always opens a request stream, even with an empty body, so that a zero
-            // Content-Length is sent. A GET with no data never opens one, because writing a body
-            // on a GET makes GetRequestStream throw.
-            if (!string.IsNullOrEmpty(data) || method.EqualsIgnoreCase(HTTP_POST_METHOD))
+            // Content-Length is sent. A GET never opens one, because writing a body on a GET
+            // makes GetRequestStream throw; its data goes into the query string instead.
+            if ((!string.IsNullOrEmpty(data) && !method.EqualsIgnoreCase(HTTP_GET_METHOD)) || method.EqualsIgnoreCase(HTTP_POST_METHOD))
             {
                 byte[] binaryData = ConvertToBinary(data);
                 using (Stream requestStream = request.GetRequestStream())

@@ -24,6 +24,7 @@ namespace Syrilix.Soap.SoapProxy
     private MessageCollection _messageColl;
     private Types _types;
     private XmlSchemas _schemas;
+    private readonly HashSet<string> _typesInProgress = new HashSet<string>();
 
     public WebMethodInfoCollection WebMethods { get { return _webMethods; } }
     public string ServiceName { get { return _serviceName; } }
@@ -149,7 +150,12 @@ namespace Syrilix.Soap.SoapProxy
                     var element = xsoSeq as XmlSchemaElement;
                     var parameter = new WebMethodParameter(element.Name, element.SchemaTypeName.Name,
                       element.MinOccurs > 0, element.MaxOccurs);
-                    parameter.Elements.AddRange(AnalyzeElement(element.SchemaTypeName.Name));
+                    // A type is expanded only once on the current path, so a recursive type ends.
+                    if (_typesInProgress.Add(element.SchemaTypeName.Name))
+                    {
+                      parameter.Elements.AddRange(AnalyzeElement(element.SchemaTypeName.Name));
+                      _typesInProgress.Remove(element.SchemaTypeName.Name);
+                    }
                     parameters.Add(parameter) ;
                   }
                   else if (xsoSeq is XmlSchemaAny)
@@ -168,13 +174,13 @@ namespace Syrilix.Soap.SoapProxy
                 {
                   // A type with an extension gets a "base" parameter holding the base type's
                   // fields, followed by its own sequence elements.
-                  var xsce = (xscm as XmlSchemaComplexContent).Content as XmlSchemaComplexContentExtension;
+                  var xsce = (xscm as XmlSchemaComplexContent)?.Content as XmlSchemaComplexContentExtension;
                   if (xsce != null)
                   {
                     var parameter = new WebMethodParameter("base", xsce.BaseTypeName.Name, false, 1);
                     parameter.Elements.AddRange(AnalyzeElement(xsce.BaseTypeName.Name));
                     parameters.Add(parameter);
-                    var pSequence = (XmlSchemaSequence)xsce.Particle;
+                    var pSequence = xsce.Particle as XmlSchemaGroupBase;
                     if (pSequence != null)
                     {
                       foreach (XmlSchemaObject pXso in pSequence.Items)
@@ -183,7 +189,11 @@ namespace Syrilix.Soap.SoapProxy
                         {
                           var element = pXso as XmlSchemaElement;
                           var pParameter = new WebMethodParameter(element.Name, element.SchemaTypeName.Name, element.MinOccurs > 0, element.MaxOccurs);
-                          pParameter.Elements.AddRange(AnalyzeElement(element.SchemaTypeName.Name));
+                          if (_typesInProgress.Add(element.SchemaTypeName.Name))
+                          {
+                            pParameter.Elements.AddRange(AnalyzeElement(element.SchemaTypeName.Name));
+                            _typesInProgress.Remove(element.SchemaTypeName.Name);
+                          }
                           parameters.Add(pParameter);
                         }
                       }
@@ -206,7 +216,7 @@ namespace Syrilix.Soap.SoapProxy
               }
               else if (element.SchemaType is XmlSchemaComplexType)
               {
-                var sequence = (XmlSchemaSequence)((XmlSchemaComplexType)element.SchemaType).Particle;
+                var sequence = ((XmlSchemaComplexType)element.SchemaType).Particle as XmlSchemaGroupBase;
                 if (sequence != null)
                 {
                   foreach (XmlSchemaObject cxso in sequence.Items)
