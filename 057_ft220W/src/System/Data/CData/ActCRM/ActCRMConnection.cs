@@ -646,11 +646,11 @@ namespace System.Data.CData.ActCRM
     {
       if (schemaDefinition == null)
       {
-        ahb.k(null);
+        DataConnection.k(null);
       }
       else
       {
-        ahb.k(new ft220W.TzB(schemaDefinition));
+        DataConnection.k(new ft220W.TzB(schemaDefinition));
       }
     }
 
@@ -662,11 +662,11 @@ namespace System.Data.CData.ActCRM
     {
       if (schemaDefinition == null)
       {
-        ahb.k(null);
+        DataConnection.k(null);
       }
       else
       {
-        ahb.k(new ft220W.TFp(schemaDefinition));
+        DataConnection.k(new ft220W.TFp(schemaDefinition));
       }      
     }  
 

@@ -888,6 +888,7 @@ namespace System.Data.CData.ActCRM {
 		/// values that Remove restores. Otherwise a reset and a removed key would disagree.
 		/// </summary>
 		public override void Clear() {
+			base.Clear();
 			_ActCloudName = "";
 			_ActDatabase = "";
 			_AutoCache = false;

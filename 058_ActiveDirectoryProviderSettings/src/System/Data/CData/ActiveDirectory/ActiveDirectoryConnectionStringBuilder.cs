@@ -1836,7 +1836,8 @@ namespace System.Data.CData.ActiveDirectory
             }
             if (key.StartsWith("_persist_"))
             {
-                UndocumentedProperties.Add(key, Convert.ToString(value));
+                if (UndocumentedProperties.ContainsKey(key))
+                    value = UndocumentedProperties[key];
                 return true;
             }
             return false;

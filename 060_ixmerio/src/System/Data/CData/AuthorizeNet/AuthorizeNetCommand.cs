@@ -69,7 +69,7 @@ namespace System.Data.CData.AuthorizeNet {
     }
     public AuthorizeNetCommand(string commandText, AuthorizeNetConnection connection) : this(commandText, connection, (AuthorizeNetTransaction)null) { }
     public AuthorizeNetCommand(string commandText, AuthorizeNetConnection connection, AuthorizeNetTransaction transaction) {
-      _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+      _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.Ordinal);
 
       this.Connection = connection;
       this.CommandText = commandText;
@@ -413,8 +413,8 @@ namespace System.Data.CData.AuthorizeNet {
     }
 
     /// <summary>
-    /// Parsers are cached per command text, with case-insensitive comparison under the current
-    /// culture, so texts that differ only in letter case share one parser.
+    /// Parsers are cached per command text, compared exactly, so texts that differ only in
+    /// letter case get separate parsers.
     /// </summary>
     internal override SqlParser GetSqlParser(string commandText) {
       string key = commandText;

@@ -722,12 +722,12 @@ namespace System.Data.CData.AuthorizeNet {
     /// <param name="schemaDefinition">The schema definition to use.</param>
     public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
       if ((schemaDefinition == null)) {
-        // Passing null clears any schema definition. These methods need dataConnection to exist
-        // already, because they do not go through the lazy DataConnection property.
-        dataConnection.SetSchemaDefinition(null);
+        // Passing null clears any schema definition. These methods go through the lazy
+        // DataConnection property, so dataConnection need not exist yet.
+        DataConnection.SetSchemaDefinition(null);
       }
       else {
-        dataConnection.SetSchemaDefinition(new SchemaDefinitionAdapter(schemaDefinition));
+        DataConnection.SetSchemaDefinition(new SchemaDefinitionAdapter(schemaDefinition));
       }
     }
     
@@ -737,10 +737,10 @@ namespace System.Data.CData.AuthorizeNet {
     /// <param name="schemaDefinition">The schema definition (or reader) to use.</param>
     public void SetSchemaDefinition(object schemaDefinition) {
       if ((schemaDefinition == null)) {
-        dataConnection.SetSchemaDefinition(null);
+        DataConnection.SetSchemaDefinition(null);
       }
       else {
-        dataConnection.SetSchemaDefinition(new ReflectionSchemaProvider(schemaDefinition));
+        DataConnection.SetSchemaDefinition(new ReflectionSchemaProvider(schemaDefinition));
       }
     }
     

@@ -456,18 +456,18 @@ namespace System.Data.CData.AzureTables  {
   /// <include file='AzureTables.xml' path='docs/members[@name="connection"]/SetSchemaDefinition/*' />
     public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
       if (schemaDefinition == null) {
-        v.XN(null);
+        DataConnection.XN(null);
       } else {
-        v.XN(new SchemaDefinitionAdapter(schemaDefinition));
+        DataConnection.XN(new SchemaDefinitionAdapter(schemaDefinition));
       }
     }
 
     /// <include file='AzureTables.xml' path='docs/members[@name="connection"]/SetSchemaDefinition/*' />
     public void SetSchemaDefinition(object schemaDefinition) {
       if (schemaDefinition == null) {
-        v.XN(null);
+        DataConnection.XN(null);
       } else {
-        v.XN(new ObjectSchemaDefinition(schemaDefinition));
+        DataConnection.XN(new ObjectSchemaDefinition(schemaDefinition));
       }
     }
 

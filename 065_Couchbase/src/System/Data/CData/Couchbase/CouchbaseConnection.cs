@@ -534,18 +534,18 @@ namespace System.Data.CData.Couchbase {
     /// </summary>
     public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
       if (schemaDefinition == null)
-        nativeConnection.SetSchemaDefinition((Provider.SchemaDefinitionBase)null);
+        DataConnection.SetSchemaDefinition((Provider.SchemaDefinitionBase)null);
       else
-        nativeConnection.SetSchemaDefinition(new Provider.SchemaDefinitionAdapter(schemaDefinition));
+        DataConnection.SetSchemaDefinition(new Provider.SchemaDefinitionAdapter(schemaDefinition));
     }
     /// <summary>
     /// Implementation specific method to set the schema definition.
     /// </summary>
     public void SetSchemaDefinition(object schemaDefinition) {
       if (schemaDefinition == null)
-        nativeConnection.SetSchemaDefinition((Provider.SchemaDefinitionBase)null);
+        DataConnection.SetSchemaDefinition((Provider.SchemaDefinitionBase)null);
       else
-        nativeConnection.SetSchemaDefinition(new Provider.ObjectSchemaDefinitionAdapter(schemaDefinition));
+        DataConnection.SetSchemaDefinition(new Provider.ObjectSchemaDefinitionAdapter(schemaDefinition));
     }
     /// <summary>
     /// Sets a custom logger for the connection.

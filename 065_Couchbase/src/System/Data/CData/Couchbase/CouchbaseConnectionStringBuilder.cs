@@ -13,6 +13,7 @@ namespace System.Data.CData.Couchbase{
 		/// new one.
 		/// </summary>
 		public override void Clear() {
+			base.Clear();
 			_AllowJSONParameters = false;
 			_AnalyticsPort = "";
 			_AuthScheme = "Auto";

@@ -591,15 +591,15 @@ namespace System.Data.CData.ExcelOnline
     public void SetSchemaDefinition(ISchemaDefinition schemaDefinition)
     {
       // A null definition is passed on as null. Any other value is wrapped in the adapter that
-      // matches its static type, which decides the overload. Both overloads need an existing
-      // driver session.
+      // matches its static type, which decides the overload. Both overloads create the driver
+      // session if needed.
       if (schemaDefinition == null)
       {
-        _DataConnection.SetSchemaDefinition(null);
+        DataConnection.SetSchemaDefinition(null);
       }
       else
       {
-        _DataConnection.SetSchemaDefinition(new SchemaDefinitionWrapper(schemaDefinition));
+        DataConnection.SetSchemaDefinition(new SchemaDefinitionWrapper(schemaDefinition));
       }
     }
 
@@ -607,11 +607,11 @@ namespace System.Data.CData.ExcelOnline
     {
       if (schemaDefinition == null)
       {
-        _DataConnection.SetSchemaDefinition(null);
+        DataConnection.SetSchemaDefinition(null);
       }
       else
       {
-        _DataConnection.SetSchemaDefinition(new SchemaDefinitionWrapper2(schemaDefinition));
+        DataConnection.SetSchemaDefinition(new SchemaDefinitionWrapper2(schemaDefinition));
       }
     }
 

@@ -29,7 +29,7 @@ namespace System.Data.CData.GoogleAnalytics {
     /// Stores the CommandType as an int. 1 is CommandType.Text.
     /// </summary>
     private int _commandType = 1;
-    private Dictionary<string,SqlParser> _sqlParsers = new Dictionary<string,SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+    private Dictionary<string,SqlParser> _sqlParsers = new Dictionary<string,SqlParser>(StringComparer.Ordinal);
     private Object SyncObject = new Object();
     private bool _pendingAsyncRequest = false;
     private QueryParameterCollection _parameterCache = new QueryParameterCollection();
@@ -398,7 +398,7 @@ namespace System.Data.CData.GoogleAnalytics {
     }
 
     /// <summary>
-    /// Parsers are cached per command text, ignoring case under the current culture. They live
+    /// Parsers are cached per command text, compared exactly. They live
     /// until the command is disposed.
     /// </summary>
     internal override SqlParser GetSqlParser(string commandText) {

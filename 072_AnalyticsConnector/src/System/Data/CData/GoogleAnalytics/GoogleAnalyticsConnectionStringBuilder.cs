@@ -1515,6 +1515,7 @@ namespace System.Data.CData.GoogleAnalytics {
       /// disagree. Extra values are dropped, and the dictionary is recreated on next use.
       /// </summary>
       public override void Clear() {
+        base.Clear();
         _ApiVersion = "V4";
         _AuthScheme = "Auto";
         _AutoCache = false;
@@ -2256,7 +2257,7 @@ namespace System.Data.CData.GoogleAnalytics {
           if (UndocumentedProperties.ContainsKey(key)) value = UndocumentedProperties[key]; else value = null;
           return true;
         } else if (key.StartsWith("_persist_")) {
-          UndocumentedProperties.Add(key, Convert.ToString(value));
+          if (UndocumentedProperties.ContainsKey(key)) value = UndocumentedProperties[key];
           return true;
         } else {
           return false;

@@ -950,11 +950,10 @@ namespace System.Data.CData.GoogleSearch {
         public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
           // Passing null clears any schema definition set earlier.
           if (schemaDefinition == null) {
-            // This dereferences bak directly, so it requires that the descriptor already exists,
-            // for example after Open.
-            bak.rr(null);
+            // The lazy DataConnection property creates the descriptor when it does not exist yet.
+            DataConnection.rr(null);
           } else {
-            bak.rr(new SchemaProvider(schemaDefinition));
+            DataConnection.rr(new SchemaProvider(schemaDefinition));
           }        
         }
 
@@ -964,9 +963,9 @@ namespace System.Data.CData.GoogleSearch {
         /// <param name="schemaDefinition">The provider-compatible schema definition.</param>
         public void SetSchemaDefinition(object schemaDefinition) {
           if (schemaDefinition == null) {
-            bak.rr(null);
+            DataConnection.rr(null);
           } else {
-            bak.rr(new ObjectSchemaDefinitionAdapter(schemaDefinition));
+            DataConnection.rr(new ObjectSchemaDefinitionAdapter(schemaDefinition));
           }        
         }
         

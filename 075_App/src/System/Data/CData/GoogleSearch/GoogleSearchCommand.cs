@@ -33,7 +33,7 @@ public GoogleSearchCommand() : this(null, null) {}
 		public GoogleSearchCommand(string commandText, GoogleSearchConnection connection) : this(commandText, connection, null) {}
 
 		public GoogleSearchCommand(string commandText, GoogleSearchConnection connection, GoogleSearchTransaction transaction) {
-    _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+    _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.Ordinal);
 			Connection = connection;
 			CommandText = commandText;
 			Transaction = transaction;
@@ -371,8 +371,8 @@ public new GoogleSearchDataReader ExecuteReader() {
 		internal override SqlParser GetSqlParser(string commandText) {
 			string cacheKey = commandText;
 			SqlParser parser;
-			// Parsed statements are cached per command text, and keys compare by current culture
-			// ignoring case. The cache lives until Dispose sets it to null.
+			// Parsed statements are cached per command text, and keys compare exactly. The cache
+			// lives until Dispose sets it to null.
 			if(_sqlParsers.TryGetValue(cacheKey, out parser)) {
 				return parser;
 			}

@@ -992,6 +992,7 @@ namespace System.Data.CData.HubSpot {
         /// called, so entries stored in base through SetValue stay there.
         /// </summary>
         public override void Clear() {
+            base.Clear();
             PropertyManagerInternal.Clear();
             _undocumentedProperties = null;
             _userInputProperties = null;
@@ -1012,9 +1013,9 @@ namespace System.Data.CData.HubSpot {
         }
 
         public override bool Remove(string key) {
-            // Both stores must report a removal for this to return true. Because of short-circuit
-            // evaluation, the manager is not asked when base does not hold the key.
-            if (base.Remove(key) && PropertyManagerInternal.RemoveKeyword(key)) {
+            // Both stores must report a removal for this to return true. The manager is asked even
+            // when base does not hold the key.
+            if (base.Remove(key) & PropertyManagerInternal.RemoveKeyword(key)) {
                 return true;
             }
             return false;
@@ -1108,10 +1109,10 @@ namespace System.Data.CData.HubSpot {
                 return true;
             }
 
-            // Any key with this prefix is added to the hidden values with a null value.
-            // Dictionary.Add throws if the same key is looked up twice.
+            // Any key with this prefix is accepted; a stored hidden value is returned, else null.
             if (key.StartsWith("_persist_")) {
-                UndocumentedProperties.Add(key, Convert.ToString(value));
+                if (UndocumentedProperties.ContainsKey(key))
+                    value = UndocumentedProperties[key];
                 return true;
             }
 

@@ -2576,6 +2576,7 @@ namespace System.Data.CData.JSON {
         /// stores are rebuilt empty, through their lazy getters, on next access.
         /// </summary>
         public override void Clear() {
+            base.Clear();
             this.PropertyManagerInternal.lIs();
             _undocumentedProperties = null;
             _userInputProperties = null;
@@ -2596,11 +2597,11 @@ namespace System.Data.CData.JSON {
         }
 
         /// <summary>
-        /// &amp;&amp; short-circuits, so the property manager is asked to remove the key only after
-        /// the base dictionary has removed it. Returns true only when both removals report success.
+        /// The property manager is asked to remove the key even when the base dictionary has not
+        /// removed it. Returns true only when both removals report success.
         /// </summary>
         public override bool Remove(string key) {
-            if ((base.Remove(key) && this.PropertyManagerInternal.EWo(key))) {
+            if ((base.Remove(key) & this.PropertyManagerInternal.EWo(key))) {
                 return true;
             }
             return false;
@@ -2703,12 +2704,12 @@ namespace System.Data.CData.JSON {
                 // has been set for them yet.
                 return true;
             }
-            // Keys with this prefix are accepted even though they are on neither list. They are
-            // recorded in the undocumented dictionary with the current value, which is null at
-            // this point.
+            // Keys with this prefix are accepted even though they are on neither list. A value
+            // stored in the undocumented dictionary is returned; otherwise the value stays null.
             if (key.StartsWith("_persist_"))
             {
-                this.UndocumentedProperties.Add(key, Convert.ToString(value));
+                if (this.UndocumentedProperties.ContainsKey(key))
+                    value = this.UndocumentedProperties[key];
                 return true;
             }
             return false;

@@ -1406,6 +1406,7 @@ namespace System.Data.CData.Magento {
 		/// </summary>
 		public override void Clear()
 		{
+			base.Clear();
 			// These defaults must match each property's DefaultValue attribute and the resets in
 			// Remove. Otherwise the designer shows a property as changed even though it is not.
 			_AccessToken = "";
@@ -2188,8 +2189,9 @@ namespace System.Data.CData.Magento {
 				return true;
 			}
 			else if (key.StartsWith("_persist_")) {
-				// Keys with the _persist_ prefix are accepted and stored with an empty value.
-				UndocumentedProperties.Add(key, Convert.ToString(value));
+				// Keys with the _persist_ prefix are accepted; a stored value is returned, else null.
+				if (UndocumentedProperties.ContainsKey(key))
+					value = UndocumentedProperties[key];
 				return true;
 			}
 

@@ -1983,9 +1983,10 @@ namespace System.Data.CData.MariaDB
 		/// </summary>
 		public override void Clear()
 		{
-			// Resets the property manager and drops the hidden and user-input maps, which are
-			// recreated empty on next use. The base dictionary is not cleared here, and the cached
-			// keyword list in _validKeyWords is kept.
+			// Clears the base dictionary, resets the property manager and drops the hidden and
+			// user-input maps, which are recreated empty on next use. The cached keyword list in
+			// _validKeyWords is kept.
+			base.Clear();
 			PropertyManagerInternal.Reset();
 			_undocumentedProperties = null;
 			_userInputProperties = null;
@@ -2000,10 +2001,9 @@ namespace System.Data.CData.MariaDB
 		public override bool Remove(string key)
 		{
 		        bool flag;
-			// The && short-circuits, so the property manager is asked to remove the key only after
-			// the base class found and removed it. The result is true only when both removed it. A
-			// key held by the manager but absent from the base dictionary stays in the manager.
-			bool flag2 = base.Remove(key) && PropertyManagerInternal.Remove(key);
+			// The property manager is asked to remove the key even when the base class did not hold
+			// it. The result is true only when both removed it.
+			bool flag2 = base.Remove(key) & PropertyManagerInternal.Remove(key);
 			if (flag2) {
 				flag = true;
 			} else {
@@ -2163,13 +2163,12 @@ namespace System.Data.CData.MariaDB
 					}
 					flag = true;
 				} else {
-					// Any key starting with "_persist_" is accepted. On lookup it is also recorded
-					// in UndocumentedProperties, using the current value, which here is always
-					// null and is converted to a string. A get on such a key thus changes the
-					// stored hidden properties.
+					// Any key starting with "_persist_" is accepted. A value stored for it in
+					// UndocumentedProperties is returned; otherwise the value stays null.
 					flag2 = key.StartsWith("_persist_");
 					if (flag2) {
-						UndocumentedProperties.Add(key, Convert.ToString(value));
+						if (UndocumentedProperties.ContainsKey(key))
+							value = UndocumentedProperties[key];
 						flag = true;
 					} else {
 						// Returning false here makes the indexer getter throw InvalidKeyword

@@ -1525,6 +1525,7 @@ namespace System.Data.CData.MongoDB {
     /// next use. The base dictionary and the cached keyword list are left as they are.
     /// </summary>
     public override void Clear() {
+      base.Clear();
       this.PropertyManagerInternal.Reset();
       _undocumentedProperties = null;
       _userInputProperties = null;
@@ -1541,11 +1542,11 @@ namespace System.Data.CData.MongoDB {
     }
 
     /// <summary>
-    /// Returns true only when the base dictionary removes the key and the manager then removes it
-    /// too. The &amp;&amp; skips the manager when the base has no such key.
+    /// Returns true only when the base dictionary removes the key and the manager removes it too.
+    /// The manager is asked even when the base has no such key.
     /// </summary>
     public override bool Remove(string key) {
-      if (base.Remove(key) && this.PropertyManagerInternal.RemoveKeyShell(key)){
+      if (base.Remove(key) & this.PropertyManagerInternal.RemoveKeyShell(key)){
         return true;
       }
       return false;

@@ -499,16 +499,16 @@ public class NetSuiteConnection : global::EvdeFen.Sql.CDataConnection, IDbConnec
   /// </summary>
   public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
     if (schemaDefinition == null) {
-      provider.SetSchemaSource(null);
+      DataConnection.SetSchemaSource(null);
     } else {
-      provider.SetSchemaSource(new SchemaSource(schemaDefinition));
+      DataConnection.SetSchemaSource(new SchemaSource(schemaDefinition));
     }
   }
   public void SetSchemaDefinition(Object schemaDefinition) {
     if (schemaDefinition == null) {
-      provider.SetSchemaSource(null);
+      DataConnection.SetSchemaSource(null);
     } else {
-      provider.SetSchemaSource(new ObjectSchemaSource(schemaDefinition));
+      DataConnection.SetSchemaSource(new ObjectSchemaSource(schemaDefinition));
     }
   }
   public void SetCustomLogger(object customLogger) {

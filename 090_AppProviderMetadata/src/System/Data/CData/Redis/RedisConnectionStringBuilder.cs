@@ -1284,6 +1284,7 @@ namespace System.Data.CData.Redis {
 
 		/// <summary>Clears the contents .</summary>
 		public override void Clear() {
+			base.Clear();
 			// These defaults must match each property's DefaultValue attribute and the resets in
 			// Remove. Otherwise property editors mark values as changed when they are not, and a
 			// removed keyword comes back with a different value.
@@ -2237,7 +2238,9 @@ namespace System.Data.CData.Redis {
 					}
 					return true;
 				} else if (key.StartsWith("_persist_")) {
-					UndocumentedProperties.Add(key, Convert.ToString(value));
+					if (UndocumentedProperties.ContainsKey(key)) {
+						value = (string) UndocumentedProperties[key];
+					}
 					return true;
 				} else {
 					return false;

@@ -240,6 +240,7 @@ namespace System.Data.CData.REST {
     /// disagree about what the reset value is.
     /// </summary>
     public override void Clear() {
+      base.Clear();
       _AccessKey = "";
       _ApiKey = "";
       _AuthKey = "";

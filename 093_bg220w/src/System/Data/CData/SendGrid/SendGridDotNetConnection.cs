@@ -695,10 +695,10 @@ namespace System.Data.CData.SendGrid {
     /// </summary>
     public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
       if (schemaDefinition == null) {
-        // Passing null removes any schema override. The data connection must already exist here.
-        dataConnection.SetSchemaOverride(null);
+        // Passing null removes any schema override. The data connection is created if needed.
+        DataConnection.SetSchemaOverride(null);
       } else {
-        dataConnection.SetSchemaOverride(new global::bg220w.SchemaDefinitionAdapter(schemaDefinition));
+        DataConnection.SetSchemaOverride(new global::bg220w.SchemaDefinitionAdapter(schemaDefinition));
       }
     }
 
@@ -707,9 +707,9 @@ namespace System.Data.CData.SendGrid {
     /// </summary>
     public void SetSchemaDefinition(object schemaDefinition) {
       if (schemaDefinition == null) {
-        dataConnection.SetSchemaOverride(null);
+        DataConnection.SetSchemaOverride(null);
       } else {
-        dataConnection.SetSchemaOverride(new SqlCore.UntypedSchemaDefinitionAdapter(schemaDefinition));
+        DataConnection.SetSchemaOverride(new SqlCore.UntypedSchemaDefinitionAdapter(schemaDefinition));
       }
     }
     

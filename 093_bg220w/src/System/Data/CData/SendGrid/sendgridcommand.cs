@@ -83,7 +83,7 @@ namespace System.Data.CData.SendGrid {
     {
       // The dictionary is created before the properties are set, so GetSqlParser can be used as
       // soon as construction finishes.
-      _sqlParsers = new Dictionary<string, global::EvdeFen.Sql.SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+      _sqlParsers = new Dictionary<string, global::EvdeFen.Sql.SqlParser>(StringComparer.Ordinal);
 
       Connection = connection;
       CommandText = commandText;
@@ -556,8 +556,8 @@ namespace System.Data.CData.SendGrid {
     {
         string key = commandText;
         global::EvdeFen.Sql.SqlParser sqlParser = null;
-        // Parsers are cached per command text, with case-insensitive keys using the current
-        // culture, so texts that differ only in case share one parser.
+        // Parsers are cached per command text, with case-sensitive keys, so texts that differ
+        // only in case get separate parsers.
         if (_sqlParsers.TryGetValue(key, out sqlParser))
         {
             return sqlParser;

@@ -1342,6 +1342,7 @@ namespace System.Data.CData.ServiceNow {
         /// not cleared here, and the cached keyword list is kept.
         /// </summary>
         public override void Clear() {
+            base.Clear();
             this.PropertyManagerInternal.WAq();
             this._undocumentedProperties = (Dictionary<string, string>) null;
             this._userInputProperties = (UserInputCollection) null;
@@ -1367,10 +1368,10 @@ namespace System.Data.CData.ServiceNow {
         
         /// <summary>
         /// Returns true only when both the base dictionary and the property manager remove the key.
-        /// Because of short-circuiting, the manager is not asked when the base has no such entry.
+        /// The manager is asked even when the base has no such entry.
         /// </summary>
         public override bool Remove(string key) {
-            if (base.Remove(key) && this.PropertyManagerInternal.WsC(key))
+            if (base.Remove(key) & this.PropertyManagerInternal.WsC(key))
               return true;
             else
               return false;
@@ -1464,12 +1465,11 @@ namespace System.Data.CData.ServiceNow {
               value = !this.UndocumentedProperties.ContainsKey(key) ? (object) null : (object) this.UndocumentedProperties[key];
               return true;
             }
-            // Reading a "_persist_" key stores it with the value null converted to a string. Add
-            // throws if the key is already stored, so reading the same "_persist_" key twice fails
-            // on the second read.
+            // Reading a "_persist_" key returns its stored value, or null when none is stored.
             if (key.StartsWith("_persist_"))
             {
-              this.UndocumentedProperties.Add(key, Convert.ToString(value));
+              if (this.UndocumentedProperties.ContainsKey(key))
+                value = (object) this.UndocumentedProperties[key];
               return true;
             }
             else

@@ -1352,6 +1352,7 @@ if (UndocumentedProperties.ContainsKey(keywordLower))
 	/// </summary>
 	public override void Clear()
 	{
+		     base.Clear();
 		     _AccessToken=@"";
 		     _AuthScheme=@"OAuth";
 		     _AutoCache=false;
@@ -2376,7 +2377,8 @@ if (UndocumentedProperties.ContainsKey(keywordLower))
 			}
 			else if (key.StartsWith("_persist_"))
 			{
-				UndocumentedProperties.Add(key, Convert.ToString(value));
+				if (UndocumentedProperties.ContainsKey(key))
+					value = UndocumentedProperties[key];
 				return true;
 			}
 			return false;

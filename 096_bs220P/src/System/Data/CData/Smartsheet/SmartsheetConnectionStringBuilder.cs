@@ -1603,6 +1603,7 @@ namespace System.Data.CData.Smartsheet {
     /// option will disagree with what the property editor shows as its default.
     /// </summary>
     public override void Clear() {
+      base.Clear();
       _AuthScheme = @"PersonalAccessToken";
       _AutoCache = false;
       _BrowsableSchemas = @"";
@@ -2513,7 +2514,8 @@ namespace System.Data.CData.Smartsheet {
       // found. At this point value is still null, so Convert.ToString stores an empty string, and
       // the caller receives null.
       if(key.StartsWith(@"_persist_")) {
-        UndocumentedProperties.Add(key, Convert.ToString(value));
+        if (UndocumentedProperties.ContainsKey(key))
+          value = UndocumentedProperties[key];
         return true;
       }
       return false;

@@ -23,7 +23,7 @@ using System;
     private NonQueryEventHandler _nonQueryEvent;
     private ReaderQueryEventHandler _readerQueryEvent;
     
-    private Dictionary<string, SqlParser> _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.CurrentCultureIgnoreCase);
+    private Dictionary<string, SqlParser> _sqlParsers = new Dictionary<string, SqlParser>(StringComparer.Ordinal);
     #endregion Fields
         #region Properties
     
@@ -419,8 +419,8 @@ using System;
     internal override SqlParser GetSqlParser(string commandText) {
       string key = commandText;        
       SqlParser sqlParser;
-      // Parsed SQL is cached per command text, compared case-insensitively under the current
-      // culture, so repeated texts are parsed once.
+      // Parsed SQL is cached per command text, compared exactly, so repeated texts are parsed
+      // once.
       if (_sqlParsers.TryGetValue(key, out sqlParser)) {
         return sqlParser;
       }

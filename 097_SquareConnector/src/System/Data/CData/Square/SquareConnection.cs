@@ -575,19 +575,19 @@ public class SquareConnection : global::SquareConnector.ConnectionBase, IDbConne
 
     public void SetSchemaDefinition(ISchemaDefinition schemaDefinition) {
         if(schemaDefinition == null) {
-            // Passing null removes any schema definition. Because base.o is used directly, the
-            // connection must already be initialized.
-            base.o.uu(null);
+            // Passing null removes any schema definition. The connection is initialized if
+            // needed.
+            DataConnection.uu(null);
         } else {
-            base.o.uu(new SquareConnector.SchemaDefinitionWrapper(schemaDefinition));
+            DataConnection.uu(new SquareConnector.SchemaDefinitionWrapper(schemaDefinition));
         }
     }
 
     public void SetSchemaDefinition(object schemaDefinition) {
         if(schemaDefinition == null) {
-            base.o.uu(null);
+            DataConnection.uu(null);
         } else {
-            base.o.uu(new SquareConnector.SchemaDefinitionObjectAdapter(schemaDefinition));
+            DataConnection.uu(new SquareConnector.SchemaDefinitionObjectAdapter(schemaDefinition));
         }
     }
 

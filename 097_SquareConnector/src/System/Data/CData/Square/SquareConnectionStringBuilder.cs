@@ -1288,8 +1288,9 @@ namespace System.Data.CData.Square
 
     public override void Clear()
     {
-      // Clear resets the manager and discards undocumented values. The cached keyword list and the
-      // provider list are kept.
+      // Clear empties the base dictionary, resets the manager and discards undocumented values. The
+      // cached keyword list and the provider list are kept.
+      base.Clear();
       PropertyManagerInternal.Open();
       _undocumentedProperties = null;
     }
@@ -1414,7 +1415,8 @@ namespace System.Data.CData.Square
       }
       else if (key.StartsWith("_persist_"))
       {
-        UndocumentedProperties.Add(key, Convert.ToString(value));
+        if (UndocumentedProperties.ContainsKey(key))
+          value = UndocumentedProperties[key];
         return true;
       }
       return false;
