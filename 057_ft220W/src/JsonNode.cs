@@ -85,7 +85,7 @@ namespace ft220W
 			{
 				output.lT("[");
 			}
-			else if (u() == JsonNodeBase<JsonNode>.e)
+			else if (u() == JsonNodeBase<JsonNode>.e || flag)
 			{
 				output.lT("{");
 			}

@@ -31,7 +31,7 @@ namespace ft220W {
 		/// </summary>
 		private static Table GetTable(string tableName) {
 			Table table = Table.Activities;
-			tableName = tableName.ToUpper();
+			tableName = tableName.ToUpperInvariant();
 			if (tableName.Equals("ACTIVITIES")) {
 				table = Table.Activities;
 			} else if (tableName.Equals("ACTIVITYCOMPANIES")) {

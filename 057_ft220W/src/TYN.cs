@@ -61,9 +61,9 @@ namespace ft220W {
                     }
                     else if (name.Equals("priority")) {
                         value = value.ToLower();
-                        // The value is lowercased first, so the comparison ignores case; the
-                        // accepted spelling here is "notremoveable".
-                        if (!(value.Equals("low")) && !(value.Equals("belownormal")) && !(value.Equals("normal")) && !(value.Equals("abovenormal")) && !(value.Equals("high")) && !(value.Equals("notremoveable"))) {
+                        // The value is lowercased first, so the comparison ignores case;
+                        // "notremoveable" is accepted as well as "notremovable".
+                        if (!(value.Equals("low")) && !(value.Equals("belownormal")) && !(value.Equals("normal")) && !(value.Equals("abovenormal")) && !(value.Equals("high")) && !(value.Equals("notremoveable")) && !(value.Equals("notremovable"))) {
                             throw new TXk(this.keywordName, "Cache priority must be one of the following: Low, BelowNormal, Normal, AboveNormal, High, NotRemovable.", this.element);
                         }
                         this.priority = value;
@@ -289,10 +289,12 @@ namespace ft220W {
                 byte[] buffer = new byte[204800];
                 stream = (dEv) fileService.bo(this.cacheFilePath, "r", false);
                 int count = 0;
+                System.IO.MemoryStream collected = new System.IO.MemoryStream();
                 while ((count = stream.v(buffer)) != -1) {
-                    // Each chunk is decoded separately, so a multi-byte character split across the
-                    // 200 KB boundary would be decoded in two pieces.
-                    output.A(Tso.H(buffer, 0, count));
+                    collected.Write(buffer, 0, count);
+                }
+                if (collected.Length > 0) {
+                    output.A(Tso.H(collected.GetBuffer(), 0, (int) collected.Length));
                 }
                 this.servedFromCache = true;
             }

@@ -1322,12 +1322,16 @@ namespace ft220W {
         /// </summary>
         private bool IsOtherTable(string catName, string schName, string tblName)
         {
-            // The loop indexes lastTableKey with num2 and never checks it against zero, so the key
-            // is assumed to be at least as long as the name parts compared plus their separators.
+            // A table name longer than the key is another table; the schema and catalog loops still
+            // assume the key is at least as long as the name parts compared plus their separators.
             int num = tblName.Length - 1;
             int num2 = this.lastTableKey.Length - 1;
             while (num >= 0)
             {
+                if (num2 < 0)
+                {
+                    return true;
+                }
                 char c = this.lastTableKey[num2];
                 if (c == '\0')
                 {

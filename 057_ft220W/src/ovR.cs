@@ -242,7 +242,7 @@ namespace ft220W
 							W.L(cachedObjectPath);
 							if (this.f)
 							{
-								b.R(cachedObjectPath, "array");
+								b.R(cachedObjectPath, "object");
 							}
 							}
 							else if (K && IsAggregate())

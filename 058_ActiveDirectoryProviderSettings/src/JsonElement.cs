@@ -44,8 +44,8 @@ internal class JsonElement
 	public	void SetName  (string _newTag)
 	{
 		// children is still null while Init runs, so this check only applies to renames after
-		// construction.
-		if (this.children != ((ScratchBuffer) null)) {
+		// construction, and only once children exist.
+		if (this.children != ((ScratchBuffer) null) && this.children.e() > 0) {
 			if (StringUtil3.og(_newTag)) {
 				throw new ConnectorException("JsonElement Error","You must specify an element name.");
 			}

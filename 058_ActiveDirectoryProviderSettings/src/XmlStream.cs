@@ -82,6 +82,7 @@ namespace ActiveDirectoryProvider.Settings
             if (paths.pE() == 0)
             {
                 ElementPaths.Add("/");
+                HasRootPath = true;
             }
             else
             {

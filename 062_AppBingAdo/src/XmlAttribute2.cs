@@ -47,7 +47,7 @@ namespace App.BingAdo {
     }
 
     public override int GetHashCode() {
-      return base.GetHashCode();
+      return ((NamespaceUri ?? "").GetHashCode() * 31) ^ (LocalName ?? "").GetHashCode();
     }
     public override String ToString() {
       TextBuilder sb = new TextBuilder();

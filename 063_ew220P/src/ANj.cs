@@ -22,7 +22,7 @@ namespace ew220P
       }
 
       T.pR("repeatelementxpath", "/json");
-      T.pR("url", ckw + "/" + e + "/" + id);
+      T.pR("url", ckw + "/" + e + "/" + vm.ew(id));
       T.pR("requesttype", "put");
       // The body is built from a GET of the same URL, so the update costs two requests; a
       // stored document that does not meet the whole WHERE is left as it is.

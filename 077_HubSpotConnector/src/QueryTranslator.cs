@@ -239,8 +239,8 @@ namespace HubSpotConnector {
             }
 
             if (expression is EvdeFen.Sql.SqlConditionNot) {
-                // NOT only sets the negated flag; TryAddFilter takes the flag but does not apply
-                // it, so negated comparisons are added as written.
+                // NOT only sets the negated flag; TryAddFilter adds no filter for a negated
+                // comparison, so it is evaluated locally.
                 return TranslateCriteria(((EvdeFen.Sql.SqlConditionNot) expression).GetCondition(), filters, true);
             }
 
@@ -324,7 +324,7 @@ namespace HubSpotConnector {
             // A filter is added only when the column metadata marks it filterable and lists this
             // operator among the supported ones. A second filter on the same column replaces the
             // first.
-            if (!StringHelper.ob(left.t.GetExtraInfo("other:filterable"), false) || !ColumnLookup.rt(left.t.GetExtraInfo("other:supportedoperators"), comparison)) {
+            if (negated || !StringHelper.ob(left.t.GetExtraInfo("other:filterable"), false) || !ColumnLookup.rt(left.t.GetExtraInfo("other:supportedoperators"), comparison)) {
                 added = false;
             }
             else {

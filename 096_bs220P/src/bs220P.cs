@@ -25,9 +25,8 @@ namespace bs220P
 
 		public virtual int j()
 		{
-			// Masking with 0x0FFFFFFF keeps the cast result non-negative, but a remainder of 256
-			// MB or more wraps and reports a smaller count.
-			int remaining = (int)((C.Length - C.Position) & 0x0FFFFFFF);
+			// A remainder larger than int.MaxValue bytes is reported as int.MaxValue.
+			int remaining = (int)Math.Min(C.Length - C.Position, (long)int.MaxValue);
 			return(remaining);
 		}
 
@@ -388,8 +387,8 @@ namespace bs220P
 				{
 					attrValue = attrValue.ToLower();
 					// The value was lowercased, so the check is case-insensitive; the spelling
-					// accepted here is "notremoveable".
-					if (!attrValue.Equals("low") && !attrValue.Equals("belownormal") && !attrValue.Equals("normal") && !attrValue.Equals("abovenormal") && !attrValue.Equals("high") && !attrValue.Equals("notremoveable"))
+					// "notremoveable" is accepted as well as "notremovable".
+					if (!attrValue.Equals("low") && !attrValue.Equals("belownormal") && !attrValue.Equals("normal") && !attrValue.Equals("abovenormal") && !attrValue.Equals("high") && !attrValue.Equals("notremoveable") && !attrValue.Equals("notremovable"))
 					{
 						throw new Cts(name, "Cache priority must be one of the following: Low, BelowNormal, Normal, AboveNormal, High, NotRemovable.", element);
 					}
@@ -689,9 +688,14 @@ namespace bs220P
 				byte[] buffer = new byte[4096 * 50];
 				input = (Ctx)service.yZ(cacheFile, "r", false);
 				int read;
+				MemoryStream collected = new MemoryStream();
 				while ((read = input.I(buffer)) != -1)
 				{
-					output.x(CfK.O(buffer, 0, read));
+					collected.Write(buffer, 0, read);
+				}
+				if (collected.Length > 0)
+				{
+					output.x(CfK.O(collected.GetBuffer(), 0, (int)collected.Length));
 				}
 				served = true;
 			}

@@ -53,12 +53,13 @@ namespace fm220u {
 		}
 
 		/// <summary>
-		/// Outside a schema the base end handling is skipped, so no paths are popped for that part
-		/// of the document.
+		/// Outside a schema only the base end handling runs, so paths are still popped for that
+		/// part of the document.
 		/// </summary>
 		public override void n ( string name ) {
 			currentPath = ael.ToString ();
 			if (inSchema == false) {
+				base.n ( name );
 			}
 			else {
 				// Schema end handling runs before the base pops the path, so it still sees the
@@ -127,6 +128,7 @@ namespace fm220u {
 				if (IsDependentRequired ( currentKeyword )) { // new
 					if (name.Equals ( currentKeyword )) {
 						schemaStack.G ().k ( dependentRequired );
+						dependentRequired = new URb<string, Uoz<string>> ();
 						currentKeyword = schemaStack.G ().T (); // use previous
 					}
 					else if (currentPath.EndsWith ( currentKeyword + "/" + name )) {

@@ -55,15 +55,15 @@ namespace djo250e
             reqData.mE("\r\n    <a:ReplyTo>");
             reqData.mE("\r\n      <a:Address>http://www.w3.org/2005/08/addressing/anonymous</a:Address>");
             reqData.mE("\r\n    </a:ReplyTo>");
-            reqData.mE("\r\n    <a:To s:mustUnderstand=\"1\">" + hostname + "</a:To>");
+            reqData.mE("\r\n    <a:To s:mustUnderstand=\"1\">" + SecurityElement.Escape(hostname) + "</a:To>");
             reqData.mE("\r\n    <o:Security s:mustUnderstand=\"1\" xmlns:o=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd\">");
             reqData.mE("\r\n      <u:Timestamp Id=\"Timestamp\">");
             reqData.mE("\r\n        <u:Created>" + created + "</u:Created>");
             reqData.mE("\r\n        <u:Expires>" + expires + "</u:Expires>");
             reqData.mE("\r\n      </u:Timestamp>");
             reqData.mE("\r\n      <o:UsernameToken>");
-            // Credentials are XML-escaped so characters like < or & keep the envelope well formed;
-            // the endpoint addresses are inserted as given.
+            // Credentials and endpoint addresses are XML-escaped so characters like < or & keep the
+            // envelope well formed.
             reqData.mE("\r\n        <o:Username>" + SecurityElement.Escape(username) + "</o:Username>");
             reqData.mE("\r\n        <o:Password>" + SecurityElement.Escape(password) + "</o:Password>");
             reqData.mE("\r\n      </o:UsernameToken>");
@@ -73,7 +73,7 @@ namespace djo250e
             reqData.mE("\r\n    <t:RequestSecurityToken xmlns:t=\"http://schemas.xmlsoap.org/ws/2005/02/trust\">");
             reqData.mE("\r\n      <wsp:AppliesTo xmlns:wsp=\"http://schemas.xmlsoap.org/ws/2004/09/policy\">");
             reqData.mE("\r\n        <a:EndpointReference>");
-            reqData.mE("\r\n          <a:Address>" + url + "</a:Address>");
+            reqData.mE("\r\n          <a:Address>" + SecurityElement.Escape(url) + "</a:Address>");
             reqData.mE("\r\n        </a:EndpointReference>");
             reqData.mE("\r\n      </wsp:AppliesTo>");
             reqData.mE("\r\n      <t:KeyType>http://schemas.xmlsoap.org/ws/2005/05/identity/NoProofKey</t:KeyType>");

@@ -473,7 +473,7 @@ namespace App.Cryptography {
                         throw new MirorelException("300", "When connecting with Azure AD Certificate Authentication and CODE grant type, the Callback Url must be specified!");
                     }
                     parameters.Set("param:redirect_uri", connection.GetConnectionProperty("CallbackUrl"));
-                    parameters.Set("param:grant_type", "authorization_code ");
+                    parameters.Set("param:grant_type", "authorization_code");
                 }
             }
             string tenant = connection.GetConnectionProperty(ConnectionPropertyNames.AzureTenant);
