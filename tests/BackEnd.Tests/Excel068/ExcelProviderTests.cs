@@ -219,6 +219,29 @@ namespace BackEnd.Tests.Excel068 {
 		}
 
 		[Fact]
+		public void WithOleDbCompatibilityACellEndingInACarriageReturnIsReadWhole() {
+			// OLE DB compatibility (X) normalizes line ends; a carriage return not followed by a line feed stays in the text.
+			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Ann</t></is></c></row>" +
+				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Top floor\r</t></is></c><c r=\"B2\"><v>7</v></c></row>");
+			NiO options = new NiO();
+			options.X = true;
+			NiT rows = new Nig(file).YB("Data", options);
+			try {
+				rows.Ug();
+				Assert.True(rows.UU());
+				Assert.Equal(new object[] { 1, "Ann" }, rows.UK());
+				Assert.True(rows.UU());
+				object[] values = rows.UK();
+				Assert.Equal("Top floor\r", values[1]);
+				Assert.Equal(7.0, values[2]);
+				Assert.False(rows.UU());
+			}
+			finally {
+				rows.UR();
+			}
+		}
+
+		[Fact]
 		public void WritesAreReadBackBeforeAndAfterTheWorkbookIsSaved() {
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Born</t></is></c></row>" +
 				"<row r=\"2\"><c r=\"A2\" t=\"s\"><v>1</v></c><c r=\"B2\" s=\"1\"><v>36526</v></c></row>" +

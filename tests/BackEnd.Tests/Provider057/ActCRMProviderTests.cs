@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Diagnostics;
 using EvdeFen.Sql;
 using ActCRMConnection = System.Data.CData.ActCRM.ActCRMConnection;
 using Xunit;
@@ -8,7 +9,8 @@ namespace BackEnd.Tests.Provider057
 {
     /// <summary>
     /// The Act! CRM provider's parts that run on their own: its licence checks (no runtime key or OEM key passes,
-    /// and no licence is installed), its metadata layer over the layer below, and its error messages.
+    /// and no licence is installed), its metadata layer over the layer below, its error messages, the columns it
+    /// gathers from a condition and its row transforms.
     /// </summary>
     public class ActCRMProviderTests
     {
@@ -69,6 +71,92 @@ namespace BackEnd.Tests.Provider057
         {
             DbException error = ft220W.Tzh.Q(201, "SELECT * FROM Contacts");
             Assert.Equal("Cannot execute a command on a closed connection.--SELECT * FROM Contacts", error.Message);
+        }
+
+        [Fact]
+        public void TheColumnsOfAConditionAreGatheredFromASubqueryThatJoinsTables()
+        {
+            SqlSelectStatement select = (SqlSelectStatement)SqlParser.Parse("SELECT * FROM Contacts WHERE Id IN (SELECT ContactId FROM ContactNotes JOIN Notes ON ContactNotes.NoteId = Notes.Id)").GetStatement();
+            string[] names = Array.ConvertAll(ft220W.TId.E(select.GetCriteria()).x(), c => c.GetColumnName());
+            Assert.Contains("ContactId", names);
+            Assert.Contains("NoteId", names);
+        }
+
+        /// <summary>A result of n rows whose one column holds 0, 1, 2 and so on.</summary>
+        private sealed class Numbers : IResultSet
+        {
+            private readonly int count;
+            private int row = -1;
+
+            public Numbers(int count) { this.count = count; }
+            public bool Next() { return ++row < count; }
+            public bool Previous() { return false; }
+            public bool Absolute(int index) { return false; }
+            public void Close() { }
+            public ColumnInfo[] GetMetadata() { return new[] { new ColumnInfo("N", 4, 10) }; }
+            public object GetValue(int index) { return row; }
+            public object GetValue(int index, int dataType) { return row; }
+            public int GetColumnCount() { return 1; }
+            public int GetRowsAffected() { return 0; }
+            public void AddNextPageWatcher(INextPageWatcher watcher) { }
+        }
+
+        /// <summary>
+        /// A row transform that drops every row but the last of count, and notes the stack depth at the first and last
+        /// row.
+        /// </summary>
+        private sealed class KeepLast : ft220W.TEm
+        {
+            private readonly int count;
+            public int FirstDepth;
+            public int LastDepth;
+
+            public KeepLast(int count) { this.count = count; }
+
+            public override void Sc(TransformEventArgs args)
+            {
+                int row = (int)args.Row.Values[0];
+                LastDepth = new StackTrace().FrameCount;
+                if (row == 0)
+                {
+                    FirstDepth = LastDepth;
+                }
+                args.TransformedRows = row == count - 1 ? null : new TransformRow[0];
+            }
+        }
+
+        /// <summary>A row transform that adds a number to the row's value.</summary>
+        private sealed class Add : ft220W.TEm
+        {
+            private readonly int amount;
+
+            public Add(int amount) { this.amount = amount; }
+
+            public override void Sc(TransformEventArgs args)
+            {
+                args.Row.Values[0] = (int)args.Row.Values[0] + amount;
+            }
+        }
+
+        [Fact]
+        public void RowsThatATransformDropsAreSkippedWithoutTheStackGrowingForEach()
+        {
+            KeepLast transform = new KeepLast(100);
+            ft220W.oYz rows = new ft220W.oYz(transform, null, new Numbers(100));
+            Assert.True(rows.Next());
+            Assert.Equal(99, rows.GetValue(0));
+            Assert.False(rows.Next());
+            Assert.Equal(transform.FirstDepth, transform.LastDepth);
+        }
+
+        [Fact]
+        public void EveryTransformOfAChainChangesTheRows()
+        {
+            ft220W.oYz rows = new ft220W.oYz(new ft220W.oXQ(new Add(1), new Add(10)), null, new Numbers(2));
+            Assert.True(rows.Next());
+            Assert.Equal(11, rows.GetValue(0));
+            Assert.True(rows.Next());
+            Assert.Equal(12, rows.GetValue(0));
         }
     }
 }

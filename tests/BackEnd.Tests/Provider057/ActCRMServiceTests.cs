@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.IO;
+using System.Xml;
 using EvdeFen.Sql;
 using BackEnd.Tests.Providers;
 using Xunit;
@@ -128,6 +130,21 @@ namespace BackEnd.Tests.Provider057
         }
 
         [Fact]
+        public void TheStatusOfAnOpportunityAndTheHierarchyLevelOfAGroupAreReadFromTheirFields()
+        {
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+                request.PathAndQuery == "/act.web.api/api/opportunities?$top=5000&$skip=0" ? new LocalHttpServer.Reply { ContentType = "application/json", Body = "[{\"id\":\"o1\",\"status\":2}]" }
+                : request.PathAndQuery == "/act.web.api/api/groups?$top=5000&$skip=0" ? new LocalHttpServer.Reply { ContentType = "application/json", Body = "[{\"id\":\"g1\",\"hierarchyLevel\":1}]" }
+                : Answer(request)))
+            {
+                ft220W.olw connection = Connection(server.BaseUrl);
+
+                Assert.Equal(new[] { "o1|2" }, Read(connection.Execute("SELECT Id, Status FROM Opportunities", new QueryParameterCollection())));
+                Assert.Equal(new[] { "g1|1" }, Read(connection.Execute("SELECT Id, HierarchyLevel FROM Groups", new QueryParameterCollection())));
+            }
+        }
+
+        [Fact]
         public void APageRefusedWithAnEmptyUnauthorizedAnswerSignsInAgainAndIsAskedAgain()
         {
             using (LocalHttpServer server = new LocalHttpServer(request => request.Headers["Authorization"] == "Bearer ended" ? new LocalHttpServer.Reply { Status = 401 } : Answer(request)))
@@ -179,6 +196,29 @@ namespace BackEnd.Tests.Provider057
             ColumnInfo id = connection.GetColumns(null, null, "Activities")[0];
             Assert.Equal("Id", id.GetColumnName());
             Assert.True(id.GetIsKey());
+        }
+
+        [Fact]
+        public void EveryScriptOfTheProviderIsWellFormedXml()
+        {
+            List<string> malformed = new List<string>();
+            foreach (KeyValuePair<string, string> script in ft220W.Tzm.G.A("ACTCRM"))
+            {
+                try
+                {
+                    using (XmlTextReader reader = new XmlTextReader(new StringReader(script.Value)) { Namespaces = false })
+                    {
+                        while (reader.Read())
+                        {
+                        }
+                    }
+                }
+                catch (XmlException)
+                {
+                    malformed.Add(script.Key);
+                }
+            }
+            Assert.Empty(malformed);
         }
 
         /// <summary>The layer below the metadata layer: one table, counting how often it is asked.</summary>

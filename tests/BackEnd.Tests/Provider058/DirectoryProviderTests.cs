@@ -6,7 +6,10 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider058
 {
+    using AuthenticateCommand = ActiveDirectoryProvider.Settings.AuthenticateCommand;
     using CapabilityConnection = ActiveDirectoryProvider.Settings.CapabilityConnection;
+    using CommandContext = ActiveDirectoryProvider.Settings.CommandContext;
+    using PropertyBag = ActiveDirectoryProvider.Settings.PropertyBag;
 
     /// <summary>Starts the directory once for the tests of this class.</summary>
     public sealed class DirectoryFixture : IDisposable
@@ -154,6 +157,34 @@ namespace BackEnd.Tests.Provider058
             Assert.Contains("Id of the entry", error.Message);
             IResultSet result = connection.LL().pw(connection, 1, "SELECT cn FROM person WHERE sn = 'Jones'").Mf(new QueryParameterCollection());
             Assert.Equal(new object[] { "Bob Jones" }, Assert.Single(Rows(result)));
+        }
+
+        [Fact]
+        public void AnAuthenticationWithoutCredentialsIsRefused()
+        {
+            CapabilityConnection connection = Open(true);
+            KeyValueMap<string, object> objects = new KeyValueMap<string, object>();
+            objects.Put("connection", connection);
+            PropertyBag input = new PropertyBag();
+            input.ww("server", "localhost");
+            input.ww("port", "" + server.Port);
+            CommandContext context = new CommandContext(objects, input, row => { });
+
+            Exception error = Assert.ThrowsAny<Exception>(() => context.QZ(new AuthenticateCommand(), input));
+
+            Assert.Contains("A password must be provided.", error.Message);
+        }
+
+        [Fact]
+        public void AssigningANewConnectionStringDropsTheKeysOfTheOldOne()
+        {
+            ActiveDirectoryConnectionStringBuilder builder = new ActiveDirectoryConnectionStringBuilder("Server=localhost;Port=" + server.Port);
+
+            builder.ConnectionString = "User=" + DirectoryServer.Admin;
+
+            Assert.DoesNotContain("server", builder.ConnectionString.ToLowerInvariant());
+            Assert.DoesNotContain("port", builder.ConnectionString.ToLowerInvariant());
+            Assert.Contains("user", builder.ConnectionString.ToLowerInvariant());
         }
 
         [Fact]

@@ -42,6 +42,14 @@ namespace BackEnd.Tests.Provider063 {
 		}
 
 		[Fact]
+		public void ALiteralOnTheLeftSendsTheComparisonTurnedToItsColumn() {
+			server.Answers["POST /items/_find"] = "{\"docs\":[" + Doc + "],\"bookmark\":\"b1\"}";
+			server.Answers["POST /items/_find bookmark"] = "{\"docs\":[],\"bookmark\":\"b1\"}";
+			Assert.Equal(new[] { "Apple 3" }, Read(Query("SELECT name, qty FROM items WHERE 2 < qty")));
+			Assert.Contains(server.Bodies, b => b.Contains("\"selector\":{\"$and\":[{\"qty\":{\"$gt\":2}}]}"));
+		}
+
+		[Fact]
 		public void TheSchemaReadersListTheDatabasesAndTheFieldsOfTheirDocuments() {
 			server.Answers["GET /items/_all_docs?include_docs=true&limit=50"] = "{\"rows\":[{\"id\":\"_design/i\",\"doc\":{\"_id\":\"_design/i\",\"language\":\"query\"}},{\"id\":\"a1\",\"doc\":" + Doc + "}]}";
 			IDataAccess access = Access();
@@ -126,6 +134,16 @@ namespace BackEnd.Tests.Provider063 {
 			Assert.Contains(server.Bodies, b => b.Contains("\"qty\":4") && b.Contains("\"name\":\"Apple\""));
 			Assert.Equal(1, Query("DELETE FROM items WHERE _id = 'a1' AND qty = 3").GetRowsAffected());
 			Assert.Contains("DELETE /items/a1?rev=1-x", server.Requests);
+		}
+
+		[Fact]
+		public void APartitionKeyEqualityAfterAnotherConditionStillQueriesItsPartition() {
+			string doc = Doc.Replace("\"a1\"", "\"p1:a1\"");
+			server.Answers["POST /items/_partition/p1/_find"] = "{\"docs\":[" + doc + "],\"bookmark\":\"b1\"}";
+			server.Answers["POST /items/_partition/p1/_find bookmark"] = "{\"docs\":[],\"bookmark\":\"b1\"}";
+			Read(Query("SELECT name FROM items WHERE qty > 2 AND PartitionKey = 'p1'"));
+			Assert.Contains("POST /items/_partition/p1/_find", server.Requests);
+			Assert.Contains(server.Bodies, b => b.Contains("\"selector\":{\"$and\":[{\"qty\":{\"$gt\":2}}]}"));
 		}
 
 		[Fact]

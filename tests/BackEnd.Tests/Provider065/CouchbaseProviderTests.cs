@@ -102,6 +102,14 @@ namespace BackEnd.Tests.Provider065 {
 		}
 
 		[Fact]
+		public void AnInsertOfSelectedValuesWithoutATableIsSent() {
+			server.Results["INSERT INTO"] = "[{\"Document.Id\":\"k7\"}]";
+			IResultSet result = Query("INSERT INTO items (`Document.Id`, name) SELECT 'k7', 'Fig'");
+			Assert.Equal(1, result.GetRowsAffected());
+			Assert.Contains("INSERT INTO `items`(KEY `$insertKey`, VALUE `$insertDocument`) SELECT \"k7\" AS `$insertKey`, {\"name\":\"Fig\"} AS `$insertDocument` RETURNING META().id AS `Document.Id`", server.Statements);
+		}
+
+		[Fact]
 		public void AKeyFilterReadsTheDocumentsByTheirKeys() {
 			server.Results["USE KEYS"] = "[{\"name\":\"Apple\"}]";
 			Assert.Equal(new[] { "Apple" }, Read(Query("SELECT name FROM items WHERE `Document.Id` = 'a1'")));
@@ -113,6 +121,28 @@ namespace BackEnd.Tests.Provider065 {
 			server.Results["SELECT `items`.`qty`"] = "{\"errors\":[{\"code\":3000,\"msg\":\"syntax error - at qty\"}],\"status\":\"fatal\"}";
 			Exception error = Assert.ThrowsAny<Exception>(() => Query("SELECT qty FROM items"));
 			Assert.Contains("Received error from server: syntax error - at qty", error.Message);
+		}
+
+		[Fact]
+		public void AKeyValueResponseWhoseBodyArrivesWithMoreBytesInOneFeedIsComplete() {
+			// A response header (magic, opcode, key length, extras length, data type, status, body length 2, opaque, CAS),
+			// its body "OK" and the first bytes of the next packet.
+			ByteBuffer bytes = new ByteBuffer();
+			bytes.MC(0x81);
+			bytes.MC(0);
+			bytes.uK(0);
+			bytes.MC(0);
+			bytes.MC(0);
+			bytes.uK(0);
+			bytes.uR(2);
+			bytes.uR(1);
+			bytes.uP(0L);
+			bytes.uj(new byte[] { 79, 75, 0x81, 0 });
+			byte[] feed = bytes.uM();
+			KvPacketReader packet = new KvPacketReader(new ByteBuffer());
+			packet.Feed(feed, 0, feed.Length);
+			Assert.True(packet.IsComplete());
+			Assert.Equal("OK", Encoding.ASCII.GetString(packet.GetValue()));
 		}
 
 		[Fact]

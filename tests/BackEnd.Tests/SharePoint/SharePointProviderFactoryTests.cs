@@ -74,5 +74,28 @@ namespace BackEnd.Tests.SharePoint
             using (var stream = file.Open()) stream.CopyTo(content);
             Assert.Equal(new byte[] { 1, 2 }, content.ToArray());
         }
+
+        [Fact]
+        public void AFolderDroppedByTheFilterComesBackWhenItHoldsKeptFiles()
+        {
+            var docs = _site.AddList("Docs", documentLibrary: true);
+            docs.Add(docs.RootFolderUrl, "Sub", true);
+            docs.WriteFile(docs.RootFolderUrl + "/Sub/a.txt", new byte[] { 1 }, false);
+            docs.Add(docs.RootFolderUrl, "Empty", true);
+            var factory = Sp.Provider.Instance;
+            var connection = factory.CreateConnection();
+            connection.ConnectionString = "Url=" + _url + ";List=Docs;Authentication=Anonymous";
+            connection.Open();
+            var command = factory.CreateCommand();
+            command.Connection = connection;
+            command.CommandText = "SELECT * WHERE IsFolder = 0";
+            var adapter = factory.CreateDataAdapter();
+            adapter.SelectCommand = command;
+            var table = new DataTable();
+
+            adapter.Fill(table);
+
+            Assert.Equal(new[] { "Sub", "Sub/a.txt" }, table.Rows.Cast<DataRow>().Select(x => (string)x["FilePath"]).OrderBy(x => x));
+        }
     }
 }

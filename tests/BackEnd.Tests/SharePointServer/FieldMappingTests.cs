@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Syrilix.SharePoint.UI.Administration.Lists;
 using Syrilix.SharePoint.UI.Administration.Lists.DataConversion;
 using Syrilix.SharePoint.UI.Administration.Lists.Exceptions;
 using Syrilix.SharePoint.UI.Administration.Lists.FieldMapping;
@@ -89,6 +90,12 @@ namespace BackEnd.Tests.SharePointServer
             Assert.Equal("<SetVar Name=\"urn:schemas-microsoft-com:office:office#Flag\"></SetVar>",
                 new BDLCBoolean(DBNull.Value).GetBatchSetVarNode("Flag"));
             Assert.Throws<FormatException>(() => new BDLCBoolean("yes"));
+        }
+
+        [Fact]
+        public void ANumberWithAGroupPointAndADecimalCommaIsRead()
+        {
+            Assert.Equal(1234.5, Helpers.FormatNumber("1.234,5"));
         }
 
         [Theory]

@@ -6,6 +6,7 @@ using Microsoft.SharePoint.Administration;
 using Syrilix.SharePoint.Base.License;
 using Syrilix.SharePoint.UI.Administration.Lists;
 using Syrilix.SharePoint.UI.Administration.Lists.Configuration;
+using Syrilix.SharePoint.UI.Administration.Lists.FieldMapping;
 using Syrilix.SharePoint.UI.Administration.Lists.License;
 using Xunit;
 using Example = SharePointAdministration.Example.Program;
@@ -100,6 +101,23 @@ namespace BackEnd.Tests.SharePointServer
             }
             Assert.Equal(0, list.ItemCount);
             site.Features.Remove(Example.TimerJobFeatureId);
+        }
+
+        [Fact]
+        public void AnItemKeepingItsOwnValueInAUniqueFieldIsNotItsOwnDuplicate()
+        {
+            var list = NewList(NewSite());
+            var code = list.Fields[list.Fields.Add("Code", SPFieldType.Text, false)];
+            code.EnforceUniqueValues = true;
+            var item = list.AddItem();
+            item["Code"] = "A1";
+            item.SystemUpdate();
+            var other = list.AddItem();
+            other["Code"] = "B2";
+            other.SystemUpdate();
+
+            Assert.False(ListFunctions.CheckForUnique(new MappingItem(code), "A1", item));
+            Assert.True(ListFunctions.CheckForUnique(new MappingItem(code), "B2", item));
         }
 
         [Fact]

@@ -29,5 +29,21 @@ namespace BackEnd.Tests.Soap
             Assert.Equal(new[] { "Id", "Address" }, order.Elements.Select(x => x.Name));
             Assert.Equal("City", Assert.Single(order.Elements[1].Elements).Name);
         }
+
+        [Fact]
+        public void ATypeHoldingItselfIsExpandedOnlyOnce()
+        {
+            var wsdl = OrderServiceWsdl.Create("http://localhost/orders.asmx").Replace(
+                @"name=""City"" type=""s:string"" />",
+                @"name=""City"" type=""s:string"" /><s:element minOccurs=""0"" maxOccurs=""1"" name=""Previous"" type=""tns:Address"" />");
+            var description = ServiceDescription.Read(new MemoryStream(Encoding.UTF8.GetBytes(wsdl)));
+
+            var info = new WebServiceInfo(description);
+
+            var order = Assert.Single(Assert.Single(info.WebMethods["GetOrders"].OutputParameters).Elements);
+            var address = order.Elements[1];
+            Assert.Equal(new[] { "City", "Previous" }, address.Elements.Select(x => x.Name));
+            Assert.Empty(address.Elements[1].Elements);
+        }
     }
 }
