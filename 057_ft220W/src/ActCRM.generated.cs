@@ -677,8 +677,6 @@ namespace ft220W {
             script.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">");
             script.Append("  <mirorel:info title=\"GroupNotes\" description=\"Query the Notes for a given Act! CRM Group.\">");
             script.Append("    <attr name=\"Id\"                         xs:type=\"string\"   key=\"true\"   other:fieldname=\"id\"                                                                                                    description=\"The unique identifier (id) for a given note.\"/>");
-            // other:isPseudo appears once on this element. Duplicate attribute names are not
-            // allowed in well-formed XML, so each attribute is written only once.
             script.Append("    <attr name=\"GroupId\"                    xs:type=\"string\"   key=\"true\"   other:isPseudo=\"true\"              references=\"Group.Id\"       other:filterable=\"true\"            description=\"The unique identifier (id) for the group included in the note.\"/>");
             script.Append("    <attr name=\"ManageUserID\"               xs:type=\"string\"                other:fieldname=\"manageUserID\"                other:isGuid=\"true\"                    other:filterable=\"true\"            description=\"The unique identifier (id) of the user managing the note.\"/>");
             script.Append("    <attr name=\"CreateUserID\"               xs:type=\"string\"                other:fieldname=\"createUserID\"                other:isGuid=\"true\"                    other:filterable=\"true\"            description=\"The unique identifier (id) of the user who created the note.\"/>");
@@ -760,8 +758,6 @@ namespace ft220W {
             resources.R("GROUPSINTERNAL.RSD", script.ToString());
             script = new global::System.Text.StringBuilder();
             script.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbscript/2\">");
-            // A space separates the description's closing quote and other:requiredcolumn.
-            // XML requires whitespace between attributes.
             script.Append("  <mirorel:info title=\"Notes\" description=\"Create, update, delete and query the Notes in your Act! CRM database.\" other:requiredcolumn=\"Contacts\">");
             script.Append("    <attr name=\"Id\"                         xs:type=\"string\"   key=\"true\"  readonly=\"true\"      other:fieldname=\"id\"                                                                            other:supportedoperators=\"=,IN\"         other:filterable=\"true\"           description=\"The unique identifier (id) for a given note.\"/>");
             script.Append("    <attr name=\"ManageUserID\"               xs:type=\"string\"               readonly=\"true\"      other:fieldname=\"manageUserID\"                                                                                                                                            description=\"The unique identifier (id) of the user managing the note.\"/>");

@@ -1,4 +1,3 @@
-using System;
 using EvdeFen.Sql;
 
 namespace ew220P
@@ -21,7 +20,7 @@ namespace ew220P
 				return;
 			}
 
-			T.pR("url", (ckw + "/" + this.e) + "/" + Uri.EscapeDataString(uh.C) + "?rev=" + Uri.EscapeDataString(pn.C));
+			T.pR("url", (ckw + "/" + this.e) + "/" + vm.ew(uh.C) + "?rev=" + vm.ew(pn.C));
 			T.pR("requesttype", "delete");
 			T.pR("repeatelementxpath", "/json");
 			T.pR("FlattenObjects", "false");
@@ -34,7 +33,7 @@ namespace ew220P
 			vm.MH(T, r, false);
 			r.pR("FlattenObjects", "true");
 
-			r.pR("url", ckw + "/" + this.e + "/" + Uri.EscapeDataString(documentId));
+			r.pR("url", ckw + "/" + this.e + "/" + vm.ew(documentId));
 			r.pR("requesttype", "get");
 			r.pR("repeatelementxpath", "/json");
 			Nwf[] rows = metaData.hn((hN) new Afd(), r);

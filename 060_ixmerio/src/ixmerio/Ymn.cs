@@ -167,7 +167,7 @@ namespace ixmerio {
         builder.E(" ");
         builder.E(name);
         builder.E("='");
-        builder.E(value.Replace("&", "&amp;").Replace("<", "&lt;").Replace("\"", "&quot;").Replace("'", "&apos;"));
+        builder.E(System.Security.SecurityElement.Escape(value));
         builder.E("'");
       }
     }

@@ -121,21 +121,15 @@ namespace rxo240o
         public object Clone()
         {
             SgR toObj = (SgR)this.MemberwiseClone();
-            toObj.id = CopyOf(this.id);
-            toObj.etag = CopyOf(this.etag);
-            toObj.lastModified = CopyOf(this.lastModified);
-            toObj.name = CopyOf(this.name);
-            toObj.source = CopyOf(this.source);
-            toObj.serviceGeneration = CopyOf(this.serviceGeneration);
-            toObj.container = CopyOf(this.container);
-            toObj.delimiter = CopyOf(this.delimiter);
+            toObj.id = new SAS(this.id.m());
+            toObj.etag = new SAS(this.etag.m());
+            toObj.lastModified = new SAS(this.lastModified.m());
+            toObj.name = new SAS(this.name.m());
+            toObj.source = new SAS(this.source.m());
+            toObj.serviceGeneration = new SAS(this.serviceGeneration.m());
+            toObj.container = new SAS(this.container.m());
+            toObj.delimiter = new SAS(this.delimiter.m());
             return toObj;
-        }
-        private static SAS CopyOf(SAS s)
-        {
-            SAS c = new SAS();
-            c.p(s.m());
-            return c;
         }
     }
 }

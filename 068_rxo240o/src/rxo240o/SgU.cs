@@ -34,10 +34,8 @@ namespace rxo240o
         public object Clone()
         {
             SgU toObj = (SgU)this.MemberwiseClone();
-            toObj.url2 = new SAS();
-            toObj.url2.p(url2.m());
-            toObj.type = new SAS();
-            toObj.type.p(type.m());
+            toObj.url2 = new SAS(url2.m());
+            toObj.type = new SAS(type.m());
             return toObj;
         }
     }

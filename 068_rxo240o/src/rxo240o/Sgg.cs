@@ -53,18 +53,12 @@ namespace rxo240o
         public object Clone()
         {
             Sgg toObj = (Sgg)this.MemberwiseClone();
-            toObj.type = CopyHolder(this.type);
-            toObj.blockBlobLength = CopyHolder(this.blockBlobLength);
-            toObj.md5Checksum = CopyHolder(this.md5Checksum);
-            toObj.md5ChecksumError = CopyHolder(this.md5ChecksumError);
-            toObj.md5ChecksumVerified = CopyHolder(this.md5ChecksumVerified);
+            toObj.type = new SAS(this.type.m());
+            toObj.blockBlobLength = new SAS(this.blockBlobLength.m());
+            toObj.md5Checksum = new SAS(this.md5Checksum.m());
+            toObj.md5ChecksumError = new SAS(this.md5ChecksumError.m());
+            toObj.md5ChecksumVerified = new SAS(this.md5ChecksumVerified.m());
             return toObj;
-        }
-        private static SAS CopyHolder(SAS s)
-        {
-            SAS c = new SAS();
-            c.p(s.m());
-            return c;
         }
     }
 }

@@ -139,8 +139,7 @@ namespace rxo240o {
 
     public override object Clone() {
       hYD copy = (hYD) MemberwiseClone();
-      copy.certificateSource = new SAS();
-      copy.certificateSource.p(this.certificateSource.m());
+      copy.certificateSource = new SAS(this.certificateSource.m());
       return copy;
     }
 
