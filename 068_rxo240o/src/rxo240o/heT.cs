@@ -166,6 +166,7 @@ namespace rxo240o
                 line.p(hBA.lf(content, start, end));
                 hvx.jy(line);
                 decoded.G();
+                bool inBody = state == 3;
                 ParseLine(line, decoded);
                 switch (state)
                 {
@@ -192,6 +193,16 @@ namespace rxo240o
                             if (!ok)
                             {
                                 throw new SZS(103, hvx.jS(103));
+                            }
+
+                            break;
+                        }
+
+                    case 5:
+                        {
+                            if (inBody)
+                            {
+                                body.Km();
                             }
 
                             break;
@@ -326,7 +337,11 @@ namespace rxo240o
                 ok = count >= 1 && hvx.lX((byte)(first[0] & 255));
                 if (!ok)
                 {
-                    dataBuffer[dataLength++] = (byte)(first[0] & 255);
+                    if (count >= 1)
+                    {
+                        dataBuffer[dataLength++] = (byte)(first[0] & 255);
+                    }
+
                     armorType = 99;
                     return;
                 }
@@ -955,13 +970,18 @@ namespace rxo240o
                 case 3:
                     {
                         // A line that is "=" plus four characters is taken as the checksum and
-                        // ends the body. Any other line, including one starting with "=", is body
-                        // data.
+                        // ends the body. An END line ends the body with no checksum. Any other
+                        // line, including one starting with "=", is body data.
                         ok = !line.RH("=") || !(line.d() == 5);
                         if (!ok)
                         {
                             decoded.E(line.qd(1), 4);
                             state = 4;
+                        }
+                        else if (line.RH("-----END "))
+                        {
+                            state = 4;
+                            goto case 4;
                         }
                         else
                         {
