@@ -185,7 +185,10 @@ namespace rxo240o
 				{
 					ephemeralKey.X(this.w());
 				}
-				hll.F(sessionData, false, this.b(), ownKey, ephemeralKey, fingerprint, kdfParameters);
+				// field2 starts with its one-byte length, which is not part of the wrapped key.
+				SAS wrappedKey = new SAS();
+				wrappedKey.H(this.field2.qd(1), this.field2.d() - 1);
+				hll.F(sessionData, false, wrappedKey.u(), ownKey, ephemeralKey, fingerprint, kdfParameters);
 			}
 			else
 			{
@@ -353,8 +356,11 @@ namespace rxo240o
             if (this.publicKeyAlgorithm == 18)
             {
                 V(this.field1);
-                // The ECDH wrapped key is read using the one-byte length that precedes it.
-                UD(this.field2, a(1));
+                // The ECDH wrapped key is read using the one-byte length that precedes it, and the
+                // length byte is kept at the start of field2.
+                int wrappedLength = a(1);
+                hDv.a(this.field2, wrappedLength, 1);
+                UD(this.field2, wrappedLength);
             }
         }
         public override string ToString()
