@@ -365,10 +365,11 @@ namespace rxo240o
 			{
 				NBJ ecKey = (NBJ)key;
 				// Keys for which z() or E() is true are stored in the fin form and marked 18 if
-				// E(), otherwise 22; other keys keep their curve and are stored as an uncompressed
-				// point under 19.
+				// E(), otherwise 22; other keys are stored as an uncompressed point under 19. Both
+				// keep their curve.
 				if (ecKey.z() || ecKey.E())
 				{
+					this.L(ecKey.x);
 					byte[] point = hvx.ly(ecKey.fin);
 					this.m(point, point.Length);					
 					this.F((!ecKey.E()) ? ((byte)22) : ((byte)18));
@@ -477,7 +478,7 @@ namespace rxo240o
 			b(this.version);
 			hDv.a(output, this.version, 1);
 			hDv.UP(output, this.createdTime);
-			if (this.version == 3)
+			if (this.version == 2 || this.version == 3)
 			{
 				hDv.a(output, this.expireDays, 2);
 			}
