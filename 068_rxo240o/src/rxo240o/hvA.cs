@@ -34,6 +34,7 @@ namespace rxo240o
 
         public byte L()
         {
+            this.b();
             byte result = this.algorithm;
             return result;
         }
