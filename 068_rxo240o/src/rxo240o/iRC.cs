@@ -96,7 +96,7 @@ namespace rxo240o
           targetPath += '/';
         targetPath += source.k();
 
-        storage.PK(source, new ixZ(ixB.AzureBlobStorage, targetPath, source.k(), target.y()));
+        storage.PK(source, new ixZ(ixB.AzureBlobStorage, targetPath, source.k(), source.y()));
       }
     }
 
