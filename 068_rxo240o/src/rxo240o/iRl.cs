@@ -62,26 +62,27 @@ namespace rxo240o
         if (path.EndsWith("/"))
           path = JZA.X(path, 0, path.Length - 1);
 
-        string continuation;
+        string continuation = null;
         do {
-          continuation = null;
-
           string FILESYSTEM = iRW.L(settings.s("ADLGen2FileSystem"), path, false);
           string URL = settings.s("ADLGen2Domain") + FILESYSTEM + "?recursive=true";
           if (!PY.FM(settings.a("Timeout"))) {
             URL += "&timeout=" + settings.a("Timeout");
           }
 
-          // Reads the continuation header of the previous DELETE; on the first pass this comes
-          // from whatever request this requester sent last.
-          JZe httpResInfo = requester.y();
-
-          if (httpResInfo != null && httpResInfo.ContainsKey("x-ms-continuation")) {
-            continuation = (string)httpResInfo.a("x-ms-continuation");
+          if (continuation != null) {
             URL += "&continuation=" + continuation;
           }
 
           requester.v(settings.a(), settings.d(), URL, settings.s("ADLGen2Account"), "DELETE", null);
+
+          // Reads the continuation header of the DELETE just sent.
+          JZe httpResInfo = requester.y();
+
+          continuation = null;
+          if (httpResInfo != null && httpResInfo.ContainsKey("x-ms-continuation")) {
+            continuation = (string)httpResInfo.a("x-ms-continuation");
+          }
         } while (continuation != null);
       } catch (Exception e) {
         iON.F(settings.cx(), e);
