@@ -146,7 +146,7 @@ namespace rxo240o
 			string typeDetectionScheme = connection.GetConnectionProperty("TypeDetectionScheme");
 			if (!PY.FM(typeDetectionScheme)) target.fU("TypeDetectionScheme", typeDetectionScheme);
 			string rowScanDepth = connection.GetConnectionProperty("RowScanDepth");
-			if (PY.FM(rowScanDepth)) target.fU("RowScanDepth", rowScanDepth);
+			if (!PY.FM(rowScanDepth)) target.fU("RowScanDepth", rowScanDepth);
 			string header = connection.GetConnectionProperty("Header");
 			if (PY.FM(header)) header = "false";
 			string orientation = connection.GetConnectionProperty("Orientation");
