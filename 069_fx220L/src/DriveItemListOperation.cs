@@ -160,6 +160,8 @@ namespace fx220L {
           }
 
           ckh.Bj("BaseSchemaName", uniqueName);
+        } else {
+          schemaNameCounts.p(schemaName, 0);
         }
       }
 
