@@ -279,6 +279,7 @@ namespace fx220L {
 
     private pET<pRp> FetchWorkbooks(bool sharedWithMe) {
       string workbookFilter = this.N.GetConnectionProperty("Workbook");
+      workbookRows = new pET<pRp>();
       ((pDk)(object)ckh).mT((km)new Xpq(), ckg, (lm)this);
       // Following stops when no link arrives or when the same link comes back, which prevents an
       // endless loop.
@@ -333,6 +334,8 @@ namespace fx220L {
             if (bh.GF(definedTable.Name, sheet.WorkbookName + "_" + sheet.SheetName) || bh.GF(definedTable.Name, sheet.WorkbookId + "_" + sheet.SheetName)) {
               found = true;
               SheetTableListOperation.SheetEntry userDefined = new SheetTableListOperation.SheetEntry(tableName, sheet.WorkbookId, sheet.WorkbookName, sheet.SheetName, sheet.SheetId, definedTable.Range, true);
+              userDefined.DriveId = sheet.DriveId;
+              userDefined.TenantId = sheet.TenantId;
               ReportTable(useSimpleNames, userDefined);
               break;
             }
