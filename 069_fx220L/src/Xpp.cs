@@ -130,6 +130,7 @@ namespace fx220L
 					{
 						this.ParseExpression(((SqlCondition)expression).GetRight(), pes);
 						this.ParseExpression(((SqlCondition)expression).GetLeft(), pes);
+						return;
 					}
                     if (!this.allowClientFilter)
                     {
