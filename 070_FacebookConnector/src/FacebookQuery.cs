@@ -207,7 +207,7 @@ internal class FacebookQuery : ConnectorBase, IQueryRequest, IResultPager
 				StringList<string> values = context.PQ(columnRef);
 				// Several context values each produce an indexed SubRepeatPath entry, 0 to n-1, so
 				// one request repeats per value.
-				if (values.Vl() > 0)
+				if (values != null && values.Vl() > 0)
 				{
                     for (int i = 0; i < values.Vl(); ++i)
                     {
