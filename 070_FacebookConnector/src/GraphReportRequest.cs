@@ -63,7 +63,7 @@ namespace FacebookConnector
             flag = url.IndexOf("access_token=") >= 0 || StringHelper.qP(accessToken);
             if (!flag)
             {
-                url = url + "&access_token=" + StringHelper.qc(accessToken);
+                url = url + (url.IndexOf('?') >= 0 ? "&" : "?") + "access_token=" + StringHelper.qc(accessToken);
             }
             flag = StringHelper.qP(accessToken) || StringHelper.qP(clientSecret) || !StringHelper.hk(request.fJ("UseAppsecretProof"), true);
             if (!flag)
