@@ -66,6 +66,7 @@ namespace FacebookConnector
                 throw new QueryException(errorMessage);
             }
             int expiresIn = 0;
+            bool exchanged = false;
             flag = !auth.ek().ContainsKey("expires");
             if (!flag)
             {
@@ -104,6 +105,7 @@ namespace FacebookConnector
                     asyncRequest.j(response, new NameValueCollection(), "/json", true);
                     // A long-lived token is recorded as lasting 30 days, which is 2592000 seconds.
                     Context.Bl("ExpiresIn", string.Concat(2592000));
+                    exchanged = true;
                 }
             }
             NameValueCollection parameters = auth.ek();
@@ -114,7 +116,7 @@ namespace FacebookConnector
                 while (keys.Rs())
                 {
                     string key = (string)keys.Rt();
-                    flag = !key.Equals("expires");
+                    flag = exchanged || !key.Equals("expires");
                     if (!flag)
                     {
                         request.Bl("ExpiresIn", (string)parameters.v(key));
