@@ -76,16 +76,16 @@ namespace dlo220J {
 			this.isCountQuery = (!OD.jB(countFunction));
 
 			// Order matters here. Paging and options go into the input before the Prepare methods
-			// read it, and the mailbox names are resolved before the operation is picked.
+			// read it, and the mailbox names are resolved after the operation sets its destination.
 			this.SetPaging();
 			this.SetOptions();
-			this.ResolveMailboxNames();
 			if (this.B) {
 				PrepareImap(this.d);
 			}
 			else {
 				PreparePop(this.d);
 			}
+			this.ResolveMailboxNames();
 
 			// Splits the joined part columns into item lists before the operation runs, so the
 			// values match the item form.
@@ -168,9 +168,9 @@ namespace dlo220J {
 				// Outside Gmail and Outlook, the label, thread and message-id columns are off by
 				// default. An explicit input value still wins below, because the default is only
 				// applied when the value is empty.
-				this.d.Uc("ShowLabels", "FALSE");
-				this.d.Uc("ShowThreadId", "FALSE");
-				this.d.Uc("ShowMsgID", "FALSE");
+				this.SetDefault("ShowLabels", "FALSE");
+				this.SetDefault("ShowThreadId", "FALSE");
+				this.SetDefault("ShowMsgID", "FALSE");
 			}
 
 			// The table name is the short name. ResolveMailboxNames later stores the full name
@@ -548,9 +548,11 @@ namespace dlo220J {
 
 			string destination = d.hv("destination");
 			if (!OD.jB(destination)) {
-				EvdeFen.Sql.TableInfo destinationInfo = AQ.k(a, destination, true);
-				string destinationName = destinationInfo.GetExtraInfo("other:FullTableName");
-				d.Uc("destination", destinationName);
+				// A destination given by its full server name is no table name and is kept as given.
+				EvdeFen.Sql.TableInfo destinationInfo = AQ.k(a, destination, false);
+				if (destinationInfo != null) {
+					d.Uc("destination", destinationInfo.GetExtraInfo("other:FullTableName"));
+				}
 			}
 		}
 	}
