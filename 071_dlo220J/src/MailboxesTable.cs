@@ -39,7 +39,7 @@ namespace dlo220J {
 			else if (this.isSelect) {
 				a.FS("Id", "Inbox");
 				a.FS("Mailbox", "Inbox");
-				a.FS("MessageCount", "0");
+				a.FS("MessagesCount", "0");
 				a.FS("RecentMessagesCount", "0");
 				a.BX();
 			}
