@@ -35,9 +35,9 @@ namespace dlo220J
 				byte[] _HMAC_ = System.Text.UTF8Encoding.UTF8.GetBytes(value);
 				HMACSHA512 mac = new HMACSHA512(data);
 				byte[] result = mac.ComputeHash(_HMAC_);
-				// The output is hex unless a second parameter parses as false, which switches it
-				// to the Base64 path.
-				if (parms.Length > 1 && !Utility.ToBoolean(parms[1], true))
+				// The output is Base64 unless a second parameter parses as false, which switches it
+				// to the hex path.
+				if (parms.Length < 2 || Utility.ToBoolean(parms[1], true))
 					return Utility.ToBase64(Utility.ToHexString(result, true));
 				else
 					return Utility.ToHexString(result);
