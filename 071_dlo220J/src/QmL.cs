@@ -771,7 +771,7 @@ namespace dlo220J
 			/// </summary>
 			public override object Subtract(Qme left, Qme right, PPL context)
 			{
-				object result = this.CompareDates((System.DateTime)left.Uc(), (System.DateTime)right.Uc());
+				object result = this.Compare(left, right, context);
 				return result;
 			}
 
@@ -1610,11 +1610,11 @@ namespace dlo220J
 
 			
 			/// <summary>
-			/// For int, Subtract gives a -1, 0 or 1 sign and not the numeric difference.
+			/// For int, Subtract gives the negated numeric difference of the swapped operands.
 			/// </summary>
 			public override object Subtract(Qme left, Qme right, PPL context)
 			{
-				object result = -base.Compare(right, left, context);
+				object result = -(int)base.Subtract(right, left, context);
 				return result;
 			}
 
