@@ -1136,10 +1136,10 @@ namespace dlo220J
 			THB candidates = new THB();
 
 			int certificateGroup = -1;
-			if (certificate.QB() == 3) {
+			if (certificate != null && certificate.QB() == 3) {
 				certificateGroup = TLB.P(((TDZ)THw.I(certificate)).cor);
 			}
-			else if (certificate.QB() == 4) {
+			else if (certificate != null && certificate.QB() == 4) {
 				certificateGroup = TLB.P(((TDZ)THw.G(certificate)).cor);
 			}
 
