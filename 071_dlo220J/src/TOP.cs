@@ -141,12 +141,15 @@ namespace dlo220J {
 		private void collectParts(PXG arg_parsingHandler, PvQ arg_acc_content, PvQ arg_acc_attachmentIds, string arg_prefix) {
 			for (int i = 0; !OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".mimeType")); ++i) {
 				string data = OD.jz(arg_parsingHandler.hv(arg_prefix + i + ".body.data"));
+				string partAttachmentId = null;
 				for (int j = 0; !OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name")); ++j) {
 					arg_parsingHandler.Uc(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name"), arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".value"));
+					if (string.Equals(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name"), "X-Attachment-Id", StringComparison.OrdinalIgnoreCase)) {
+						partAttachmentId = arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".value");
+					}
 				}
-				// Reads the header copied from the current part, so a value left over from an
-				// earlier part can carry over when the current part lacks that header.
-				string attachmentId = OD.Lc(arg_parsingHandler.hv("X-Attachment-Id"), arg_parsingHandler.hv("partid"));
+				// Reads the attachment header from the current part's own headers only.
+				string attachmentId = OD.Lc(partAttachmentId, arg_parsingHandler.hv("partid"));
 				arg_acc_content.hy(data);
 				if (!OD.jB(attachmentId)) {
 					arg_acc_attachmentIds.hy((arg_acc_attachmentIds.Y() == 0 ? "" : ",")).hy(attachmentId);
