@@ -30,7 +30,7 @@ namespace dlo220J {
 			if (OD.Lr(arg_tableName, "Attachments") && OD.Lr(arg_columnName, "MessageId")) {
 				return new PSC(PSC.mT.ServerGenerated, -1);
 			}
-			else if (OD.Lr(this.f.GetExtraInfo("other:hasEmails"), "true") && OD.Lr(arg_columnName, "Id")) {
+			else if (this.f != null && OD.Lr(this.f.GetExtraInfo("other:hasEmails"), "true") && OD.Lr(arg_columnName, "Id")) {
 				return new PSC(PSC.mT.ServerGenerated, -1);
 			}
 			else {
