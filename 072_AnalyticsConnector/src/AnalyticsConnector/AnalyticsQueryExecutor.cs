@@ -797,6 +797,11 @@ namespace AnalyticsConnector
 					}
 				}
 				flag = ConnectionStringParser2.yi(this.tableName, "Global_Access_Object");
+				if (flag)
+				{
+					this.useDefaultMetrics = false;
+					this.useDefaultDimensions = false;
+				}
 				if (!flag)
 				{
 					flag = ConnectionStringParser2.fS((string)this.connection.GetConnectionProperty("usedefaultmetrics"));
@@ -1075,9 +1080,9 @@ namespace AnalyticsConnector
 					if (flag)
 					{
 						// Each response value is indexed by the position of a selected column. If
-						// the response holds fewer values than there are selected columns, the
-						// indexing runs past the end of the array.
-						for (int i = 0; i < array.Length; i = checked(i + 1))
+						// the response holds fewer values than there are selected columns, only
+						// the values present are copied.
+						for (int i = 0; i < array.Length && i < array2.Length; i = checked(i + 1))
 						{
 							record.Em(array[i], (string)array2[i]);
 						}
@@ -1087,7 +1092,7 @@ namespace AnalyticsConnector
 					flag = array2 != null;
 					if (flag)
 					{
-						for (int j = 0; j < array.Length; j = checked(j + 1))
+						for (int j = 0; j < array.Length && j < array2.Length; j = checked(j + 1))
 						{
 							record.Em(array[j], (string)array2[j]);
 						}
