@@ -34,17 +34,23 @@ namespace AnalyticsConnector
                 // Mappings are applied to a clone, so the query being split is not modified by
                 // them.
                 ApplyColumnMappings((SqlParser)parser.Clone());
-                ConfigureTables();
-                SplitByCriteria(query);
-                if (splitQueries.Ex() > 0)
+                try
                 {
-                    result = splitQueries.n(typeof(SQLQuery));
+                    ConfigureTables();
+                    SplitByCriteria(query);
+                    if (splitQueries.Ex() > 0)
+                    {
+                        result = splitQueries.n(typeof(SQLQuery));
+                    }
+                }
+                finally
+                {
                     // The lists are cleared after every call because this instance keeps state
                     // between rewrites.
                     splitQueries.Clear();
+                    TableColumns.Clear();
+                    ColumnMappings.Clear();
                 }
-                TableColumns.Clear();
-                ColumnMappings.Clear();
             }
             return result;
         }
