@@ -178,9 +178,9 @@ namespace AnalyticsConnector {
 
           if(!ConnectionStringParser2.fS(context.mI("nextPageToken")))
           {
-            // "&" is added only when something precedes the token, so a token without a page size
-            // still follows the path directly.
-            if (!(query.B() <= 0)) query.sY("&");
+            // The token is joined with "&" after a page size, or introduced with "?" when it
+            // follows the path directly.
+            if (!(query.B() <= 0)) query.sY(ConnectionStringParser2.fS(context.mI("maxresults")) ? "?" : "&");
             query.sY("pageToken=" + ConnectionStringParser2.fQ(context.mI("nextPageToken")));
           }
       }
