@@ -24,6 +24,8 @@ namespace eg220J
 		public void Fu(Lus context)
 		{
 			this.decoder = new IW("UTF8", this);
+			this.responseBuffer = new DG();
+			this.nextPageToken = "";
 			string accessToken = context.KF("oauthaccesstoken");
 			if (IC.Ui(accessToken))
 			{
