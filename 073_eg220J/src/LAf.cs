@@ -102,7 +102,7 @@ namespace eg220J
 			// overrides any earlier choice of path.
 			if (IC.b(this.V.GetConnectionProperty("SingleEvents"), false) && this.cfl.GetStatement().GetTableName().Equals("EventInstances"))
 			{
-				repeatXPath = "json/";
+				repeatXPath = "/json";
 			}
 			this.v.gd("repeatElementXPath", repeatXPath);
 			ColumnInfo[] columns = base.T.P();
