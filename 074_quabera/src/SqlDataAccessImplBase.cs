@@ -143,7 +143,7 @@ namespace quabera {
 							QFu l = enumerator.Current;
 							string p = l.Mp("info:type");
 							// Only metadata entries of type data or input become columns; any
-							// failure leaves the list partly filled with no error.
+							// failure is raised to the caller.
 							if(p != null && (QKV.o(p, "data") || QKV.o(p, "input"))) {
 	                            QZT.qc r = new QZT.qc()
 									.j(l.Mp("info:name"))
@@ -199,7 +199,8 @@ namespace quabera {
 						((IDisposable)enumerator).Dispose();
 					}
 
-				} catch (Exception) {
+				} catch (Exception ex) {
+					throw new SV(ex);
 				}
 			}
 		}
