@@ -48,11 +48,12 @@ namespace quabera {
 				request.W(a);
 			} catch (Exception e) {
 				HandleResult(e);
+				return;
 			} finally {
 				request.o();
 			}
-			// Called after finally even when the catch already ran, so the response event can fire
-			// twice on a failed request.
+			// Reached after finally only when the request did not throw, so the response event fires
+			// once.
 			HandleResult(error);
 		}
 
