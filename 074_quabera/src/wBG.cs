@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Linq;
 using EvdeFen.Sql;
 using EvdeFen.Utilities;
 using EvdeFen.Json;
@@ -87,7 +88,7 @@ namespace quabera {
 				if (this.sourceConnection != null) {
                     // The id is the second segment of the resource name, e.g. "people/c123" gives
                     // "c123".
-                    string id = CT.pm(batchItem.Mp("person.resourcename"), "/")[1];
+                    string id = CT.pm(batchItem.Mp("person.resourcename"), "/").ElementAtOrDefault(1) ?? "";
                     // Only HTTP 200 counts as success.
                     bool success = CT.Og(batchItem.Mp("httpStatusCode"), "200");
                     QFu row = rowOp.Ms();
