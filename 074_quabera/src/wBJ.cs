@@ -190,7 +190,8 @@ namespace quabera {
         /// <summary>
         /// Writes the deferred custom values. Each array starts at the index left in rowCount for
         /// its internal name. For example, a rowCount of 2 and the value "a;b" fill [2] and [3].
-        /// The local count is not stored back into rowCount.
+        /// The local count is not stored back into rowCount, so a types column and its values column
+        /// (CustomUrlTypes and CustomUrls) fill the same elements.
         /// </summary>
         public static void f(GO resolver, wV jsonObject, string context, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
 			
@@ -339,11 +340,12 @@ namespace quabera {
                 // The API expects day, month and year as separate values.
                 string dtStr = FormatDate(colValue);
                 // FormatDate returns yyyy-MM-dd, e.g. "1990-04-23" splits into year 1990, month 04
-                // and day 23.
+                // and day 23; a year-less "--04-23" gives month and day only.
                 var parts = CT.pY(dtStr, '-');
-                node.S("/json/" + propPath + "/day", parts[2], Qu<QY>.Y);
-                node.S("/json/" + propPath + "/month", parts[1], Qu<QY>.Y);
-                node.S("/json/" + propPath + "/year", parts[0], Qu<QY>.Y);
+                node.S("/json/" + propPath + "/day", parts[parts.Length - 1], Qu<QY>.Y);
+                node.S("/json/" + propPath + "/month", parts[parts.Length - 2], Qu<QY>.Y);
+                if (!dtStr.StartsWith("--"))
+                    node.S("/json/" + propPath + "/year", parts[0], Qu<QY>.Y);
 
                 // Birthdays also get the formatted text on the parent entry, one level above
                 // "/date".
@@ -392,7 +394,7 @@ namespace quabera {
 						// Empty cells are skipped, so no empty keys are sent.
 						if (!(CT.jF(values.Mp(col.GetColumnName())))) {
 							if (CT.Og(col.GetColumnName(), "StartDate") || CT.Og(col.GetColumnName(), "EndDate")) {
-								SetDateValue(insertPath + pathName, values.Mp(col.GetColumnName()), jsonNode);
+								SetDateValue(pathName, values.Mp(col.GetColumnName()), jsonNode);
 							} else {
 								jsonNode.S("/json/" + pathName, values.Mp(col.GetColumnName()), Ae.Rv(col.GetDataType(), Qu<QY>.Y));
 							}
