@@ -158,7 +158,7 @@ namespace quabera
       {
         QFu data = xCu.H();
         // Takes the part after "people/", so each item must contain a slash.
-        data.Vh("id", CT.pm(item, "/")[1]);
+        data.Vh("id", CT.pm(item, "/")[1].TrimEnd('"'));
         data.Vh("Success", ("" + CT.jF(err)));
         if (!CT.jF(err))
         {
