@@ -61,7 +61,7 @@ if (!FeatureChecker.gS(units, "METRICS") && !FeatureChecker.gS(units, "IMPERIAL"
 throw new GoogleApiException("Units should be set to one of these values: METRICS, IMPERIAL");
 }
 url.bb("&units=");
-url.bb(FeatureChecker.tq(context.ES("units").ToLower()));
+url.bb(FeatureChecker.gS(units, "METRICS") ? "metric" : FeatureChecker.tq(context.ES("units").ToLower()));
 }
 if (!FeatureChecker.tG(context.ES("region"))) {
 //Set the region (optional)
