@@ -47,17 +47,17 @@ if (!FeatureChecker.gS(avoid, "TOLLS") && !FeatureChecker.gS(avoid, "HIGHWAYS"))
 throw new GoogleApiException("Avoid should be set to one of these values: TOLLS, HIGHWAYS");
 }
 url.bb("&avoid=");
-// Unlike the directions tool, avoid and units are sent without lowercasing.
+// Unlike the directions tool, avoid is sent without lowercasing.
 url.bb(FeatureChecker.tq(avoid));
 }
 //Set units (optional)
 string units = context.ES("units");
 if (!FeatureChecker.tG(units)) {
-if (!FeatureChecker.gS(units, "METRICS") && !FeatureChecker.gS(units, "IMPERIAL")) {
+if (!FeatureChecker.gS(units, "METRICS") && !FeatureChecker.gS(units, "METRIC") && !FeatureChecker.gS(units, "IMPERIAL")) {
 throw new GoogleApiException("Units should be set to one of these values: METRICS, IMPERIAL");
 }
 url.bb("&units=");
-url.bb(FeatureChecker.tq(units));
+url.bb(FeatureChecker.gS(units, "IMPERIAL") ? "imperial" : "metric");
 }
 // Set Language (optional)
 if (!FeatureChecker.tG(context.ES("language"))) {
