@@ -17,7 +17,7 @@ if (FeatureChecker.tG(id)) {
 throw ErrorFactory.h("DocsACLListException", "The Id must be specified.", new object[]{});
 }
 // Keeps the id from its last "/" onward, so "a/b/doc:123" requests "…/full/doc:123/acl".
-string resourcePath = StringHelper.D(id, id.LastIndexOf("/"));
+string resourcePath = id.LastIndexOf("/") >= 0 ? StringHelper.D(id, id.LastIndexOf("/")) : "/" + id;
 url = url + resourcePath + "/acl";
 string response = "";
 try {
