@@ -51,7 +51,7 @@ namespace App.Sorting
 				if ( ! check )
 				{
 					check = ! folderId.Contains("/");
-					if ( ! check ) folderId = StringHelper.D(folderId, folderId.LastIndexOf("/"));
+					if ( ! check ) folderId = StringHelper.D(folderId, folderId.LastIndexOf("/") + 1);
 					url = url + "/" + folderId + "/contents";
 				}
 				else
