@@ -304,6 +304,16 @@ namespace App.Sorting {
         }
 
       }
+      // Points each condition at its filter's new position, or -1 when the filter was replaced.
+      for (int c = 0; c < conditions.P(); c++) {
+        string[] cond = conditions.bW(c);
+        SearchFilter original = items.bW(int.Parse(cond[0]));
+        int newIndex = -1;
+        for (int k = 0; k < toReturn.P(); k++) {
+          if (toReturn.bW(k) == original) newIndex = k;
+        }
+        cond[0] = newIndex + "";
+      }
       return toReturn;
     }
 
@@ -412,6 +422,10 @@ namespace App.Sorting {
       while (counter < conditions.P()) {
         int indexArgNumb = int.Parse(conditions.bW(counter)[0]);
         string indexArgName = conditions.bW(counter)[1];
+        if (indexArgNumb < 0) {
+          counter++;
+          continue;
+        }
         int index = 1;
         while (!FeatureChecker.tG(GetAttribute("relatedattrswithconditionals" + index))) {
           string relatedAttr = GetAttribute("relatedattrswithconditionals" + index);
