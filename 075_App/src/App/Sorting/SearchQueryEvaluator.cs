@@ -15,6 +15,7 @@ namespace App.Sorting {
         queryBuilder = new SearchQueryBuilder((SqlStatement)root, table);
         queryBuilder.BuildSelectClause();
       } catch (Exception) {
+        throw;
       }
       return base.EvaluateQuery(root);
     }
