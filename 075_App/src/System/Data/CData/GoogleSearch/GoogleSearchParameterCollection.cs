@@ -263,8 +263,12 @@ namespace System.Data.CData.GoogleSearch
             if (index >= 0)
             {
                 _parameters.RemoveAt(index);
+                Insert(index, value);
             }
-            Insert(index, value);
+            else
+            {
+                Add(value);
+            }
         }
 
         protected override void SetParameter(int index, DbParameter value)
