@@ -146,7 +146,7 @@ namespace rlo220g
 			string[] list;
 			list = xa.wk(this.results);
 			int rowId;
-			rowId = int.Parse(((jrS<jcx>)this.results.E(list[0])).S(0).yG("Id"));
+			rowId = (list.Length == 0 ? 0 : int.Parse(((jrS<jcx>)this.results.E(list[0])).S(0).yG("Id")));
 			jrS<jcx> data;
 			data = new jrS<jcx>();
 			foreach(string id in list)
@@ -267,15 +267,15 @@ namespace rlo220g
 			}
 			catch(System.Exception e)
 			{
-				// A failed batch yields one failure result per row, each with Id 1; the exception
-				// is cast to Tn for its status code.
+				// A failed batch yields one failure result per row, each with Id 1; a Tn exception
+				// supplies its status code, any other gives 500.
 				for(int j = 0; j < this.g(); j++ )
 				{
 					jcx dev;
 					dev = PIx.R();
 					dev.tO(true);
 					dev.qK("Success", "false");
-					dev.qK("ErrorStatusCode", ((Tn)e).k());
+					dev.qK("ErrorStatusCode", (e is Tn ? ((Tn)e).k() : "500"));
 					dev.qK("ErrorMessage", e.Message);
 					dev.qK("ErrorDescription", e.Message);
 					dev.qK("AffectedRows", "1");
