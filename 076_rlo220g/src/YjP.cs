@@ -63,7 +63,7 @@ namespace rlo220g {
             // With an API key the drive file search is not used, so every Spreadsheet entry must
             // already be an id.
             if (!xa.hw(N.yG("APIKey"))) {
-                if (xa.hw(spreadsheetValue)) {
+                if (xa.hw(spreadsheetValue) && spreadsheetIds.qK() <= 0) {
                     throw YjV.k("500", "You must specify at least one Spreadsheet Id while using the APIKey authentication.", new object[0]);
                 }
                 if (!allIds) {
@@ -208,9 +208,9 @@ namespace rlo220g {
                     int queryLength = GetQueryLength(xa.hh(parentBuilder.ToString() + parentCondition).Length);
                     if (index == folderIds.qK() - 1 || queryLength > queryMaxLength - 1) {
                         fileQuery = queryStart + parentBuilder.ToString() + "('" + folderIds.nV(index) + "' in parents))";
-                        // When folders are recursed, only the last built query is kept, and it is
-                        // searched once in the try block below.
-                        if (!recurseFolders) {
+                        // The query of the last chunk is kept, and it is searched once in the try
+                        // block below.
+                        if (index < folderIds.qK() - 1) {
                             N.qK("query", fileQuery);
                             SearchFiles();
                             parentBuilder = new jVY();
@@ -226,7 +226,7 @@ namespace rlo220g {
                 recurseFolders = false;
             }
             try {
-                if (!recurseFolders) {
+                if (!recurseFolders || hasFolderCriteria) {
                     N.qK("query", fileQuery);
                     SearchFiles();
                 }
@@ -442,7 +442,7 @@ namespace rlo220g {
                     foreach (SheetInfo sheet in sheets) {
                         // A definition matches the first sheet whose "spreadsheetTitle_sheetTitle"
                         // or "spreadsheetId_sheetTitle" equals its SheetName.
-                        if (xa.wp(expectedTable.SheetName, sheet.SpreadSheetTitle + "_" + sheet.SheetTitle) || xa.wp(expectedTable.SheetName, sheet.SpreadSheetId + "_" + sheet.SheetTitle)) {
+                        if (expectedTable != null && (xa.wp(expectedTable.SheetName, sheet.SpreadSheetTitle + "_" + sheet.SheetTitle) || xa.wp(expectedTable.SheetName, sheet.SpreadSheetId + "_" + sheet.SheetTitle))) {
                             couldMatchKey = true;
                             sheet.TableName = key;
                             sheet.IsUserDefine = true;
