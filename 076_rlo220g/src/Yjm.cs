@@ -61,6 +61,10 @@ namespace rlo220g
 					((jDY)this).N.qK("query", query);
 					this.LoadSpreadsheetIds();
 				} 
+				else
+				{
+					this.LoadSpreadsheetIds();
+				}
 				this.LoadSheets(this.spreadsheetIds);
 			}
 			else
