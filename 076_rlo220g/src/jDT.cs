@@ -371,8 +371,9 @@ namespace rlo220g
 				{
 					// Grows to the larger of the current size and the needed position, never
 					// shrinking the sheet.
-					int first = System.Math.Max(ordinal, cuq);
-					int second = System.Math.Max(index, cus);
+					bool columns = xa.wp(orientation, "COLUMNS");
+					int first = columns ? System.Math.Max(index, cuq) : System.Math.Max(ordinal + 1, cuq);
+					int second = columns ? System.Math.Max(ordinal + 1, cus) : System.Math.Max(index, cus);
 					YjE.T(base.F, base.N, F(), v(), "" + first, "" + second);
 				}
 			}
@@ -474,7 +475,7 @@ namespace rlo220g
 				}
 
 				// A narrowed range is built only when the key column is among the filters.
-				if(nameRange.ContainsKey(cup) == true)
+				if(nameRange.ContainsKey(cup) == true && maxRow != -1)
 				{
 					string column = nameRange.S(cup).m();
 
