@@ -99,9 +99,9 @@ namespace rlo220g
 				
 					QT v3 = new QT();
 
-					// Stops at the first column without a value expression, so later columns are
-					// skipped too.
-					if (pair.GetValueExpr() == null) {return;}
+					// Skips a column without a value expression; later columns are still
+					// processed.
+					if (pair.GetValueExpr() == null) {continue;}
 
 					OE.S(((SqlValueExpression) pair.GetValueExpr()), v3);
 				
