@@ -157,15 +157,15 @@ namespace HubSpotConnector {
           // 1-based suffixes, so three values of "tags" become "tags#1", "tags#2" and "tags#3".
           for (int index = 0; index < row.OJ(name); ++index) {
             if (row.OJ(name) == 1) {
-              if (shortName != null && !names.Contains(shortName)) {
-                // Hashtable.Add throws on a duplicate key. If two known-prefix columns share a
-                // short name that no column has as its full name, the second Add fails.
+              if (shortName != null && !names.Contains(shortName) && !values.ContainsKey(shortName)) {
+                // If two known-prefix columns share a short name that no column has as its full
+                // name, the first one keeps the short key.
                 values.Add(shortName, row.KR(name, index));
               }
               values.Add(name, row.KR(name, index));
             }
             else {
-              if (shortName != null && !names.Contains(shortName)) {
+              if (shortName != null && !names.Contains(shortName) && !values.ContainsKey(shortName + "#" + (index + 1))) {
                 values.Add(shortName + "#" + (index + 1), row.KR(name, index));
               }
               values.Add(name + "#" + (index + 1), row.KR(name, index));
@@ -652,7 +652,7 @@ namespace HubSpotConnector {
               string rowSchema = ((string)(result.GetValue(schemaIndex, 
                                               16)));
               string parameterName = ((string)(result.GetValue(parameterIndex, 
-                                              16))).ToUpperInvariant();
+                                              16)));
               string procedureName = ((string)(result.GetValue(nameIndex, 
                                               16))).ToUpperInvariant();
               string mode = ((string)(result.GetValue(modeIndex, 
@@ -661,6 +661,7 @@ namespace HubSpotConnector {
               if (StringHelper.oE(mode, "RETURN")) {
                 continue;
               }
+              parameterName = parameterName.ToUpperInvariant();
               // Procedure and parameter names are upper-cased, so they merge across case, for
               // example "Id" and "ID". Catalog and schema keep their case.
               string key = rowCatalog + "," + rowSchema + "," + procedureName + "," + parameterName;
@@ -1072,7 +1073,7 @@ namespace HubSpotConnector {
         schema = restrictions[1];
         table = restrictions[2];
       }
-      else if ((restrictions.Length == 4)) {
+      else if ((restrictions.Length >= 4)) {
         catalog = restrictions[0];
         schema = restrictions[1];
         table = restrictions[2];
