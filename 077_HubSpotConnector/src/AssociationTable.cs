@@ -348,7 +348,7 @@ namespace HubSpotConnector {
             if (!y) {
                 b.Add(c);
             } else {
-                y = !d.isAssociation || c.isAssociation;
+                y = d.isAssociation || !c.isAssociation;
 
                 if (!y) {
                     b.Y(e, c);
