@@ -8,8 +8,8 @@ namespace HubSpotConnector {
 	sealed internal class ConnectionCredentials : ICloneable
 	{
 		/// <summary>
-		/// Clears the buffers in place rather than replacing them, so any clone that shares these
-		/// buffers is cleared too.
+		/// Clears the buffers in place rather than replacing them; a clone has its own buffers
+		/// and is not affected.
 		/// </summary>
 		public void Reset() {
 			username.Clear();
@@ -102,12 +102,26 @@ namespace HubSpotConnector {
 			clientId.SetValue(r);
 		}
 		/// <summary>
-		/// MemberwiseClone copies only the field references, so the clone shares each DataBuffer
-		/// with this instance; a Set or Reset on either one changes both.
+		/// The clone gets its own copy of each DataBuffer, so a Set or Reset on either instance
+		/// does not change the other.
 		/// </summary>
 		public object Clone() {
-			object r = MemberwiseClone();
+			ConnectionCredentials r = (ConnectionCredentials)MemberwiseClone();
+			r.username = CopyBuffer(username);
+			r.password = CopyBuffer(password);
+			r.domain = CopyBuffer(domain);
+			r.host = CopyBuffer(host);
+			r.database = CopyBuffer(database);
+			r.realm = CopyBuffer(realm);
+			r.serviceName = CopyBuffer(serviceName);
+			r.token = CopyBuffer(token);
+			r.clientId = CopyBuffer(clientId);
 			return r;
+		}
+		private static DataBuffer CopyBuffer(DataBuffer b) {
+			DataBuffer c = new DataBuffer();
+			c.SetValue(b.GetValue());
+			return c;
 		}
 		DataBuffer username = new DataBuffer();
 		DataBuffer password = new DataBuffer();
