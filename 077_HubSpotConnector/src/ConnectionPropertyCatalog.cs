@@ -28,7 +28,7 @@ namespace HubSpotConnector
             // This check and assignment take no lock. Threads that make their first calls at the
             // same moment may each build a separate array, and the last one stored wins. Every
             // caller still gets a fully populated table of the same content.
-            if (this.properties == null)
+            if (metadata == null)
             {
                 // Slot layout within each group of 19, taking "Archived" at offsets 0 to 18 and
                 // "AuthScheme" starting at 19 as examples. The slots are: name; display label;
