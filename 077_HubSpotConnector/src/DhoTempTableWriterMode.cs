@@ -172,7 +172,7 @@ namespace HubSpotConnector {
         // Cleanup runs whether the transfer succeeded or threw, as long as a temporary table
         // object was built. Drop failures are only logged so they never hide the original
         // exception.
-        if (t != null) {
+        if (t != null) lock(J.A()) {
           try {
             try {
               SqlOperationHelper.L(J, true, cfg.n, w);
