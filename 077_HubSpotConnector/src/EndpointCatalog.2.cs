@@ -26,8 +26,8 @@ namespace HubSpotConnector
             string key = name.ToUpperInvariant();
             // The key is checked before it is read, so a missing setting returns null and does not
             // throw. Settings are null on a catalog that Load built for an unknown name, and
-            // calling this method on such a catalog throws.
-            if (settings.ContainsKey(key))
+            // calling this method on such a catalog also returns null.
+            if (settings != null && settings.ContainsKey(key))
                 value = settings.C(key);
             return value;
         }
