@@ -409,11 +409,10 @@ namespace HubSpotConnector
             COLUMN[IsReadOnlyColumn] = BuildBool( IsReadOnlyColumn, "IsReadOnly" );
             COLUMN[IsKeyColumn] = BuildBool( IsKeyColumn, "IsKey" );
             COLUMN[NumericPrecisionColumn] = BuildInt( NumericPrecisionColumn, "NumericPrecision" );
-            // The position argument is IsKeyColumn rather than IsHiddenColumn, while the array
-            // slot is IsHiddenColumn; a change to either index shifts only one of the two.
-            COLUMN[IsHiddenColumn] = BuildBool( IsKeyColumn, "IsHidden" );
-            // Same as above: slot IsArrayColumn, position argument IsKeyColumn.
-            COLUMN[IsArrayColumn] = BuildBool( IsKeyColumn, "IsArray" );
+            // The position argument and the array slot are both IsHiddenColumn.
+            COLUMN[IsHiddenColumn] = BuildBool( IsHiddenColumn, "IsHidden" );
+            // Same as above: slot and position argument are both IsArrayColumn.
+            COLUMN[IsArrayColumn] = BuildBool( IsArrayColumn, "IsArray" );
             COLUMN[IsPseudoColumnColumn] = BuildBool( IsPseudoColumnColumn, "IsPseudoColumn", true );
             COLUMN[ColumnDefaultColumn] = BuildString( ColumnDefaultColumn, "ColumnDefault", 1024 );
             COLUMN[IsOdbcTypeCodeColumn] = BuildBool( IsOdbcTypeCodeColumn, "IsOdbcTypeCode", true );
