@@ -119,8 +119,11 @@ namespace HubSpotConnector
             options.C(true);
             options.F("/json/access", context.Dl("access"));
             // The overwrite value is lower-cased to match JSON boolean text. A missing overwrite
-            // value fails here.
-            options.F("/json/overwrite", context.Dl("overwrite").ToLower());
+            // value is not sent.
+            if (!StringHelper.Qj(context.Dl("overwrite")))
+            {
+                options.F("/json/overwrite", context.Dl("overwrite").ToLower());
+            }
             string json;
             if (!StringHelper.Qj(context.Dl("timetolive")))
             {
