@@ -313,10 +313,10 @@ namespace HubSpotConnector
 				((HubSpotQueryBuilder) base.t).SetAssociationCache(ParseMap(e.Oc("customAssociationNameMaps")));
 				((HubSpotQueryBuilder) base.t).SetColumnMap(ParseMap(e.Oc("customAssociationMaps")));
 
-				// For association tables, id and associationid are read from the to and from sides
+				// For association tables, id and associationid are read from the from and to sides
 				// of the results, in that order.
-				base.F.L("id", "/json/results/to/id");
-				base.F.L("associationid", "/json/results/from/id");
+				base.F.L("id", "/json/results/from/id");
+				base.F.L("associationid", "/json/results/to/id");
 			}
 		}
 
@@ -830,7 +830,7 @@ namespace HubSpotConnector
 			for (System.Int32 i=0; i < table.r(); i++) 
 			{
 				EvdeFen.Sql.ColumnInfo column = table.C(i);
-				if (column.GetIsKey())
+				if (!column.GetIsKey())
 				{
 					selected.Add(column);
 				}
@@ -846,10 +846,10 @@ namespace HubSpotConnector
 			System.String objectFullyQualifiedName = context.Dl("ObjectFullyQualifiedName");
 			System.String tableName = context.Dl("TableName");
 			System.String name = "";
-			// Both qualified names have to be present to be used. Otherwise the internal name of
+			// Either qualified name is used when present. Otherwise the internal name of
 			// TableName is preferred, then TableName itself, and the result is empty when neither
 			// is given.
-			if (!StringHelper.Qj(fullyQualifiedName) && !StringHelper.Qj(objectFullyQualifiedName))
+			if (!StringHelper.Qj(fullyQualifiedName) || !StringHelper.Qj(objectFullyQualifiedName))
 			{
 				name = StringHelper.ov(fullyQualifiedName, objectFullyQualifiedName);
 			}
