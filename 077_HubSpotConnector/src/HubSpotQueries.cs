@@ -569,13 +569,12 @@ namespace HubSpotConnector {
 			for (int index = 0; index < mapper.r(); index++) {
 				EvdeFen.Sql.ColumnInfo column = mapper.X(index);
 				if (!StringHelper.Qj(tableAlias)) {
-					// With an alias given, a column is skipped when its own alias differs. It is
-					// also skipped when its table name differs, so the alias must match the table
-					// name as well.
+					// With an alias given, a column is skipped when its own alias differs. A
+					// column without an alias is skipped when its table name differs.
 					if (!StringHelper.Qj(column.GetTableAlias()) && !TextHelper.r(tableAlias, column.GetTableAlias())) {
 						continue;
 					}
-					if (!TextHelper.r(tableAlias, column.GetTableName())) {
+					if (StringHelper.Qj(column.GetTableAlias()) && !TextHelper.r(tableAlias, column.GetTableName())) {
 						continue;
 					}
 				}
