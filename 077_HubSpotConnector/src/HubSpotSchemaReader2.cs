@@ -235,7 +235,7 @@ namespace HubSpotConnector
                         string associationTableName = StringHelper.Replace(table.DisplayName, "__c", "") + "To" + StringHelper.Replace(associatedTable.DisplayName, "__c", "") + "Associations";
                         // Custom associations use the service's own association name; standard
                         // pairs use the generated pair name.
-                        string internalName = customAssociationNameMap.ContainsKey(pairNames[0]) ? (string)customAssociationNameMap.Get(pairNames[0]) : pairNames[0];
+                        string internalName = FindCustomAssociationName(pairNames[0]) ?? pairNames[0];
                         SetAssociationProperties(context, association);
                         this.ExecuteTable(context, associationTableName, "/json/", "/json, /json/results, /json/results/associations", false, false, "",
                             "Retrieve the IDs of all the " + associatedTable.DisplayName + " objects associated to specific " + table.DisplayName + " objects in HubSpot.",
@@ -434,6 +434,17 @@ namespace HubSpotConnector
                 {
                     ObjectDescriptor[] array = { table1, table2 };
                     return array;
+                }
+            }
+            return null;
+        }
+        private string FindCustomAssociationName(string pairName)
+        {
+            foreach (string key in StringHelper.GetKeys(customAssociationNameMap, true))
+            {
+                if (key.StartsWith(pairName + "_"))
+                {
+                    return (string)customAssociationNameMap.Get(key);
                 }
             }
             return null;
