@@ -33,7 +33,7 @@ protected internal override bool EvaluateWhere(SqlExpression d,IFunctionResolver
 	if (!af) {return false;}
 	// More than one primary expression is only accepted when neither id nor vid is among them;
 	// otherwise every primary expression is handed back for local WHERE evaluation.
-	i=((CrmRequestBuilder)this.Translator).GetPrimaryExpressions();o=((CrmRequestBuilder)this.Translator).GetSecondaryExpressions();q=this.Translator.GetCriteria();z=this.Translator.GetAlias();af=i.j()<=1||i.t("id")==null&&i.t("vid")==null;
+	i=((CrmRequestBuilder)this.Translator).GetPrimaryExpressions();o=((CrmRequestBuilder)this.Translator).GetSecondaryExpressions();q=this.Translator.GetCriteria();z=this.Translator.GetAlias();af=i.j()<=1||!i.ContainsKey("id")&&!i.ContainsKey("vid");
 	if (!af) {ab=i.C();while (ab.SU()) {g(i.C((string)ab.Sf()),OperationRank.Where);}return false;}
 	af=o.j()<=0;
 	// A createdat filter on the secondary side only counts when it is an equality.
