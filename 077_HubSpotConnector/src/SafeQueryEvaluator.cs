@@ -34,6 +34,8 @@ namespace HubSpotConnector {
         }
 
         protected internal override EvdeFen.Sql.IQueryEvaluationResult EvaluateQuery(EvdeFen.Sql.SqlQueryStatement query) {
+            Translator = null;
+
             try {
                 EvdeFen.Sql.SqlTable table = query.GetTable();
 
