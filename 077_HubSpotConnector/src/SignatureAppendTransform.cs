@@ -146,9 +146,11 @@ namespace HubSpotConnector {
 						// we have constructed
 						B(mu("Signature element: {0}", signatureElement.Y.Y()));
 
-						// At the root match the raw signature text is written before the root
-						// element is passed through below, so it lands ahead of that element.
+						// At the root match the root element is passed through first and the raw
+						// signature text is written after it, so it lands inside that element.
+						base.OnStartElement(mode, localName, namespaceURI, qName, raw);
 						WriteRaw(0, signatureElement.Y.Y());
+						return;
 					}
 				}
 					
