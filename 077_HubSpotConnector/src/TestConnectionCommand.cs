@@ -16,20 +16,20 @@ namespace HubSpotConnector {
 
 		if (testEndpoint.Equals("contacts")) {
 			EndpointPath = HubSpotEndpoints.GetEndpointUrl(HubSpotEndpoints.EndpointKind.TestConnectionContacts) + "?";
-			Request.Add("repeateelement", HubSpotEndpoints.GetJsonRootPath(HubSpotEndpoints.EndpointKind.TestConnectionContacts));
+			Request.Add("repeatelement", HubSpotEndpoints.GetJsonRootPath(HubSpotEndpoints.EndpointKind.TestConnectionContacts));
 			// A single record is enough to prove the credentials work.
 			Request.Add("paramnames#", "count");
 			Request.Add("paramvalues#", "1");
 		}
 		else if (testEndpoint.Equals("events")) {
 			EndpointPath = HubSpotEndpoints.GetEndpointUrl(HubSpotEndpoints.EndpointKind.TestConnectionEvents) + "?";
-			Request.Add("repeateelement", HubSpotEndpoints.GetJsonRootPath(HubSpotEndpoints.EndpointKind.TestConnectionEvents));
+			Request.Add("repeatelement", HubSpotEndpoints.GetJsonRootPath(HubSpotEndpoints.EndpointKind.TestConnectionEvents));
 			Request.Add("paramnames#", "limit");
 			Request.Add("paramvalues#", "1");
 		}
 		else if (testEndpoint.Equals("settings")) {
 			EndpointPath = HubSpotEndpoints.GetEndpointUrl(HubSpotEndpoints.EndpointKind.TestConnectionSettings) + "?";
-			Request.Add("repeateelement", HubSpotEndpoints.GetJsonRootPath(HubSpotEndpoints.EndpointKind.TestConnectionSettings));
+			Request.Add("repeatelement", HubSpotEndpoints.GetJsonRootPath(HubSpotEndpoints.EndpointKind.TestConnectionSettings));
 		}
 
 		// An unrecognized service leaves EndpointPath unset, so this check is what rejects it;
@@ -41,7 +41,6 @@ namespace HubSpotConnector {
 
 		Request.Add("requesttype", "GET");
 		Request.Add("url", EndpointPath);
-		Request.Add("repeatelement", "GET");
 		context.RunRequest(new PagedQueryExecutor(), Request);
 		}
 
