@@ -71,6 +71,7 @@ namespace HubSpotConnector {
 			ids = StringHelper.RequireValue(((QueryTranslator)RequestBuilder).GetCriteria().Get("name").GetValue(), "Name should be specified for this operation!");
 			EndpointPath = HubSpotEndpoints.GetEndpointUrl(endpointProperty) + "/" + StringHelper.EscapeDataString(ids);
 			postData = BuildPostData();
+			RequestType = "PUT";
 		}
 		else if (TextHelper.EqualsIgnoreCase(TableName, "TicketPropertyGroups")) {
 			endpointProperty = HubSpotEndpoints.EndpointKind.TicketPropertyGroups;
