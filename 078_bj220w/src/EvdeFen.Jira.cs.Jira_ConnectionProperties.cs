@@ -298,10 +298,9 @@ namespace bj220w {
 	                e = true;
 	            }
 	            try {
-	                // A throwing GetNext leaves x unchanged, so the loop repeats on the same link
-	                // instead of ending.
+	                // A throwing GetNext ends the walk at the current link.
 	                x = x.GetNext();
-	            } catch(Exception) {}
+	            } catch(Exception) { x = null; }
 	        }
 	        return e;
 	    }
