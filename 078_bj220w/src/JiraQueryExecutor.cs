@@ -44,13 +44,18 @@ namespace bj220w
             {
                 criteria = query.GetQuery().GetSelect().GetCriteria();
                 filter = ParseUpdatedDateFilter(criteria);
-                // Without a matching filter the fields keep any value from an earlier query on
-                // this executor.
+                // Without a matching filter the fields are cleared so no value from an earlier
+                // query on this executor is reused.
                 skip = filter == null;
                 if (!(skip))
                 {
                     filterOperator = filter[0];
                     filterValue = filter[1];
+                }
+                else
+                {
+                    filterOperator = null;
+                    filterValue = null;
                 }
             }
             result = base.ExecuteQuery(statement, parameters, rowLimit);
