@@ -115,7 +115,10 @@ namespace bj220w
                 {
                     // Namespace removal applies to the target chosen above and does not stop the
                     // attribute or item removal below.
-                    obj.cq(objD.P, objD.t);
+                    if (obj != null)
+                    {
+                        obj.cq(objD.P, objD.t);
+                    }
                 }
                 else
                 {
