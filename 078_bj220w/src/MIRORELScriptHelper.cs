@@ -21,6 +21,10 @@ namespace bj220w
         /// Thread control variable.
         /// </summary>
         public bool Stopped = false;
+        /// <summary>
+        /// Set under the queue lock once the worker has decided to quit when idle.
+        /// </summary>
+        public bool Exited = false;
 
         /**
          * Constructor.
@@ -74,6 +78,17 @@ namespace bj220w
                     {
                         num++;
                         NID.b(events, 100);
+                        if (num >= 20)
+                        {
+                            if (events.cR() > 0)
+                            {
+                                num = 0;
+                            }
+                            else
+                            {
+                                Exited = true;
+                            }
+                        }
                     }
                     NID.F(events);
                 }
@@ -291,10 +306,11 @@ namespace bj220w
                     {
                         Monitor.Enter(events);
                         events.Add(eevent);
-                        // A worker thread is started only when none is alive; because the worker
-                        // quits when idle, the next event starts a new one.
-                        if (eventThread == null || !eventThread.IsAlive)
+                        // A worker thread is started only when none is alive or the current one has
+                        // decided to quit; because the worker quits when idle, the next event starts a new one.
+                        if (eventThread == null || !eventThread.IsAlive || handler.Exited)
                         {
+                            handler.Exited = false;
                             eventThread = new Thread(new ThreadStart(handler.Run));
                             // Background, so a pending worker never keeps the process from
                             // exiting.
