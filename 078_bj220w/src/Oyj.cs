@@ -151,8 +151,9 @@ namespace bj220w {
             }
             else {
                 if ((expression is SqlConditionNot)) {
-                    // The condition under NOT is walked like a plain condition.
-                    bool result = this.O(((SqlConditionNot)(expression)).GetCondition(), alias);
+                    // Nothing under NOT is recorded, because a negated condition does not limit
+                    // the column to the compared value.
+                    bool result = false;
                     return result;
                 }
                 else {
@@ -433,7 +434,7 @@ namespace bj220w {
             
             private SqlConditionNode BuildCondition() {
                 NEu builder = new NEu();
-                // Placeholders: {0} is the alias, {1} is link.l, {2} is link.k, {3} is link.c, {4}
+                // Placeholders: {0} is the alias or else the table name, {1} is link.l, {2} is link.k, {3} is link.c, {4}
                 // is link.H or an empty string.
                 string source = (gp.Va(Q) ? ((("[" + T)) + "]") : (((((("[" + T)) + "] AS [") + Q)) + "]"));
                 if ((cpt.s == Lr.NON_QUERY_TABLE)) {
@@ -464,7 +465,7 @@ namespace bj220w {
                 }
 
                 string template = builder.ToString();
-                string sql = gp.im(template, Q, cpt.l, cpt.k, cpt.c, gp.vf(cpt.H, ""));
+                string sql = gp.im(template, (gp.Va(Q) ? T : Q), cpt.l, cpt.k, cpt.c, gp.vf(cpt.H, ""));
                 SqlParser parser = SqlParser.Parse(sql);
                 // Table aliases are resolved against the connection before the WHERE clause is
                 // taken out of the parsed SELECT.
