@@ -58,9 +58,12 @@ namespace bj220w {
                     }
                 }
             } else {
-                // This throws on a catalog that was never cached, because xT returns null for
-                // unknown keys.
-                xT(catalog).J(kind, schema, name);
+                // A catalog that was never cached has nothing to invalidate, because xT returns
+                // null for unknown keys.
+                VVT entry = xT(catalog);
+                if (entry != null) {
+                    entry.J(kind, schema, name);
+                }
             }
         }
 
@@ -83,8 +86,8 @@ namespace bj220w {
 
         public VBA<VVT> X() {
             VBA<VVT> list = new VBA<VVT>();
-            // Locks the same OrderedDictionary object? No: it locks the VVs wrapper, while VVs
-            // methods lock the inner dictionary, so this lock and those do not exclude each other.
+            // Locks the VVs wrapper, which is the same object the VVs methods lock, so this lock
+            // and those exclude each other.
             lock (catalogs) {
                 System.Collections.IDictionaryEnumerator entries = catalogs.J();
                 while (entries.MoveNext()) {
@@ -239,8 +242,12 @@ namespace bj220w {
                     }
                 }
             } else {
-                // This throws on a schema that was never cached, because a(schema) returns null.
-                a(schema).K(kind, name);
+                // A schema that was never cached has nothing to invalidate, because a(schema)
+                // returns null.
+                VVF entry = a(schema);
+                if (entry != null) {
+                    entry.K(kind, name);
+                }
             }
         }
 
@@ -493,7 +500,7 @@ namespace bj220w {
                 string type = ((TableInfo) info).GetTableType();
                 if (null == type) {
                     // A table with no type goes to the "TABLE" bucket. If the upper-cased type has
-                    // no bucket, entry stays null and the next call throws.
+                    // no bucket, entry stays null and the table is not cached.
                     type = "TABLE";
                 } else {
                     type = type.ToUpper();
@@ -501,7 +508,9 @@ namespace bj220w {
                 if (tableTypes.J(type)) {
                     entry = (VVp) tableTypes.h(type);
                 }
-                entry.L(name, info);
+                if (entry != null) {
+                    entry.L(name, info);
+                }
             } else if (VVE.TABLEMATCHPROPERTY == kind) {
                 string key = VVm.t((string) name);
                 if (matches.J(key)) {
@@ -667,7 +676,7 @@ namespace bj220w {
 
     /// <summary>
     /// Thin wrapper over OrderedDictionary: insertion order is kept, and single operations lock the
-    /// inner dictionary.
+    /// wrapper.
     /// </summary>
     internal sealed class VVs {
         private System.Collections.Specialized.OrderedDictionary entries;
@@ -681,25 +690,25 @@ namespace bj220w {
         }
 
         public bool J(object key) {
-            lock (entries) {
+            lock (this) {
                 return entries.Contains(key);
             }
         }
 
         public object h(string key) {
-            lock (entries) {
+            lock (this) {
                 return entries[(object) key];
             }
         }
 
         public void V(object key, object value) {
-            lock (entries) {
+            lock (this) {
                 entries.Add(key, value);
             }
         }
 
         public void U(object key) {
-            lock (entries) {
+            lock (this) {
                 entries.Remove(key);
             }
         }
@@ -712,16 +721,18 @@ namespace bj220w {
         }
 
         /// <summary>
-        /// The copy is taken without a lock and keeps insertion order; the new wrapper owns its own
-        /// dictionary.
+        /// The copy is taken under the wrapper lock and keeps insertion order; the new wrapper owns
+        /// its own dictionary.
         /// </summary>
         public VVs h() {
-            System.Collections.Specialized.OrderedDictionary copy = new System.Collections.Specialized.OrderedDictionary(entries.Count);
-            System.Collections.IDictionaryEnumerator items = this.entries.GetEnumerator();
-            while (items.MoveNext()) {
-                copy.Add(items.Key, items.Value);
+            lock (this) {
+                System.Collections.Specialized.OrderedDictionary copy = new System.Collections.Specialized.OrderedDictionary(entries.Count);
+                System.Collections.IDictionaryEnumerator items = this.entries.GetEnumerator();
+                while (items.MoveNext()) {
+                    copy.Add(items.Key, items.Value);
+                }
+                return new VVs(copy);
             }
-            return new VVs(copy);
         }
     }
 
