@@ -115,7 +115,7 @@ namespace bj220w
         nLength--;
       }
 
-      long integer_part = (long)System.Math.Floor(n_Number);
+      long integer_part = (long)(decimal_part <= 0 ? System.Math.Round(n_Number, MidpointRounding.AwayFromZero) : System.Math.Floor(n_Number));
 
       string strResult = "";
       // An integer part wider than the remaining length fills the whole remaining length with
@@ -159,7 +159,7 @@ namespace bj220w
       // Adding 1 keeps leading zeros of the fraction, and Substring(1) removes that 1 again: 0.05
       // with two digits gives 105, then "05". When rounding carries the fraction up to 1.0, the
       // product becomes 200 and the result shows ".00" without raising the integer part.
-      return output_so_far + strResult + ((long)((fraction_part + 1) * System.Math.Pow(10, minValue)) + "").Substring(1);
+      return output_so_far + strResult + ((long)System.Math.Round((fraction_part + 1) * System.Math.Pow(10, minValue)) + "").Substring(1);
       
     }
   }
