@@ -42,8 +42,14 @@ namespace bj220w
         return retVal;
       }
 
+      // An empty input has no first character, so it gives null.
+      if (args[0].Length == 0)
+      {
+        return null;
+      }
+
       // Only the first UTF-16 code unit is read, so a surrogate pair yields the high surrogate's
-      // value. An empty string throws IndexOutOfRangeException here.
+      // value.
       retVal = (int)args[0][0] + "";
 
       return retVal;
