@@ -35,7 +35,8 @@ namespace bj220w
 			args[0] = args[0].ToUpper();
 			
 			string soundex = "" + args[0][0];
-			for(int i = 1; i < args[0].Length; i++)
+			string last = "";
+			for(int i = 0; i < args[0].Length; i++)
 			{
 				if(soundex.Length >= 4)
 				{
@@ -44,6 +45,7 @@ namespace bj220w
 				}
 
 				char c = args[0][i];
+				int before = soundex.Length;
 				switch(c)
 				{
 					case 'B':
@@ -76,6 +78,15 @@ namespace bj220w
 					case 'R':
 						soundex+= "6";
 						break;
+				}
+				string code = soundex.Substring(before);
+				if(i == 0 || code == last)
+				{
+					soundex = soundex.Substring(0, before);
+				}
+				if(code.Length > 0 || (c != 'H' && c != 'W'))
+				{
+					last = code;
 				}
 			}
 
