@@ -242,11 +242,12 @@ namespace bj220w {
 			return result;
 		}
 		/// <summary>
-		/// Unlike uo, decryption does not reapply the key and IV to the cipher, so it relies on the
-		/// key state set by an earlier call.
+		/// Like uo, decryption applies the key and IV to the cipher on each call.
 		/// </summary>
 		public override string uv(string value) {
 			byte[] encrypted = gp.Bn(value);
+			this.cipher.y(this.key);
+			this.cipher.J(this.iv);
 			this.cipher.X(encrypted);
 			this.cipher.p();
 			byte[] plain = this.cipher.K();
@@ -435,7 +436,7 @@ namespace bj220w {
 			Monitor.Enter(slot);
 			try {
 				// The 20 ms timed wait re-checks the condition even if a pulse is missed. An
-				// interrupted wait is swallowed and the loop simply retries.
+				// interrupted wait is passed on and ends the loop.
 				while (round != slot.L || slot.e.y() != 0) {
 					this.WaitOn(slot, 20);
 				}
@@ -452,13 +453,14 @@ namespace bj220w {
 			}
 		}
 		/// <summary>
-		/// ThreadInterruptedException is absorbed here, so an interrupted writer keeps waiting
-		/// instead of leaving the push loop.
+		/// ThreadInterruptedException is passed on, so an interrupted writer leaves the push
+		/// loop.
 		/// </summary>
 		private void WaitOn(object target, int timeout) {
 			try {
 				Monitor.Wait(target, timeout);
 			} catch (ThreadInterruptedException) {
+				throw;
 			}
 		}
 		private void Notify(object target) {
@@ -767,7 +769,7 @@ namespace bj220w {
 						names.Add(name);
 					}
 				}
-			} else {
+			} else if (rows != null) {
 				NDF<NLB> enumerator = rows.X();
 				try {
 					while (enumerator.MoveNext()) {
