@@ -111,6 +111,7 @@ namespace bj220w
         private NLg iterator;
         private String queryId;
         private int pageNumber;
+        private System.Threading.Semaphore pageSemaphore;
 
         /// <summary>
         /// {@inheritDoc}
@@ -138,7 +139,7 @@ namespace bj220w
             // The page slot is taken before the iterator is built, and is freed only in xl's
             // finally block, so xl must be called once for every xP or the slot and its semaphore
             // permit stay held.
-            pageNumber = AcquirePage(S, queryId);
+            pageNumber = AcquirePage(S, queryId, out pageSemaphore);
             FK definition = null;
             NDK parameters = null;
             if (bkj is String)
@@ -204,7 +205,7 @@ namespace bj220w
             {
                 // Runs even when reading fails, so the permit and the page slot are returned on
                 // every path.
-                ReleasePage(S, queryId, pageNumber);
+                ReleasePage(S, queryId, pageNumber, pageSemaphore);
             }
             return rows;
         }
@@ -267,7 +268,7 @@ namespace bj220w
         /// @param queryKey The key for this query
         /// @return The page number
         /// </summary>
-        private static int AcquirePage(EvdeFen.Sql.IDataConnection connection, String queryKey)
+        private static int AcquirePage(EvdeFen.Sql.IDataConnection connection, String queryKey, out System.Threading.Semaphore acquired)
         {
             int page = 0;
             System.Threading.Semaphore semaphore = null;
@@ -327,6 +328,7 @@ namespace bj220w
                 throw pj.T("mirorel:iterator", "Failed to acquire iterator semaphore.", ex);
             }
 
+            acquired = semaphore;
             page = holder.F();
             int result = page;
             return result;
@@ -338,15 +340,15 @@ namespace bj220w
         /// @param queryKey The key for this query
         /// @param page The page number to free
         /// </summary>
-        private static void ReleasePage(EvdeFen.Sql.IDataConnection connection, String queryKey, int page)
+        private static void ReleasePage(EvdeFen.Sql.IDataConnection connection, String queryKey, int page, System.Threading.Semaphore acquired)
         {
-            System.Threading.Semaphore semaphore = null;
+            System.Threading.Semaphore semaphore = acquired;
             String userConnection = connection.GetConnectionProperty("_userconnection");
             String key = string.Concat(userConnection, ":", queryKey);
             {
                 lock (semaphores)
                 {
-                    if (semaphores.ContainsKey(key))
+                    if (semaphore == null && semaphores.ContainsKey(key))
                     {
                         semaphore = semaphores.F(key);
                     }
@@ -362,8 +364,8 @@ namespace bj220w
                     }
                 }
             }
-            // If the semaphore entry has already been removed by Bl or O, no permit is released
-            // and only the page slot is freed.
+            // The permit goes back to the semaphore it was taken from; without one, the entry is
+            // looked up, and if Bl or O has removed it, only the page slot is freed.
             if (semaphore != null)
             {
                 semaphore.Release(1);
