@@ -231,7 +231,7 @@ namespace Connection.Validation
 		{
 			HttpRequestBuilder builder = new HttpRequestBuilder(settings.vY(), (ILogger)settings.vp());
 			builder.Rj(url);
-			builder.VR("Bearer " + settings.vY().po("token"));
+			builder.VR("Bearer " + settings.H("token"));
 			builder.Vn("application/json");
 			builder.Vs("application/json");
 			HttpCall call = new HttpCall(builder);
