@@ -744,7 +744,7 @@ namespace StorageProviders {
 			// from the address.
 			account = "onelake";
 			fileSystem = parts[0];
-			path = Utils.Join("/", parts, 2, parts.Length, false);
+			path = Utils.Join("/", parts, 1, parts.Length, false);
 			// A trailing slash in the address is kept so that the path still refers to a folder,
 			// but only when there is a path at all.
 			if (!Utils.IsNullOrEmpty(path) && Utils.EndsWith(uri, "/", false))
