@@ -95,7 +95,7 @@ namespace djo250e
 			}
 			catch (System.Exception)
 			{
-				return null;
+				throw;
 			}
 		}
 
@@ -144,6 +144,7 @@ namespace djo250e
 					request.pf("*");
 
 					wI.HB(djt, request, false);
+					this.ResolveAction(request, handler, action);
 				}
 			}
 
