@@ -14,6 +14,7 @@ public GGE(QOP options) : base(options) {}
 public override void YG(jjh <string> paths) {
 base.YG(paths);
 x.Clear();
+lastPath = "";
 // Options are rebuilt on each read, so settings from a previous read are dropped.
 rowOptions = new QzL();
 rowOptions.e("repeatelement", 0);
