@@ -37,6 +37,7 @@ if (n) {
  atRoot = true;
 }
 idColumns.Clear();
+idColumnList = new jjh<string>();
 // Parent-table naming is kept only in flattened-documents mode; any other mode resets it to
 // path-based naming.
 n = ((documentMode == 1));
