@@ -109,11 +109,19 @@ namespace djo250e {
         }
         
         /// <summary>
-        /// MemberwiseClone is shallow, so the copy refers to the same nine KBT instances as the
-        /// original. Only the int method is copied by value.
+        /// Each of the nine KBT instances is copied into a new holder, so the copy does not share
+        /// them with the original. The int method is copied by value.
         /// </summary>
         public object Clone() {
-            object result=MemberwiseClone(); return result;
+            GPx copy=(GPx)MemberwiseClone();
+            copy.firstSetting=CopySetting(firstSetting); copy.secondSetting=CopySetting(secondSetting); copy.thirdSetting=CopySetting(thirdSetting);
+            copy.fourthSetting=CopySetting(fourthSetting); copy.fifthSetting=CopySetting(fifthSetting); copy.sixthSetting=CopySetting(sixthSetting);
+            copy.seventhSetting=CopySetting(seventhSetting); copy.eighthSetting=CopySetting(eighthSetting); copy.ninthSetting=CopySetting(ninthSetting);
+            object result=copy; return result;
+        }
+        
+        private static KBT CopySetting(KBT source) {
+            KBT copy=new KBT(); copy.RR(source.M()); return copy;
         }
         
         private KBT firstSetting=new KBT(), secondSetting=new KBT(), thirdSetting=new KBT(), fourthSetting=new KBT(), fifthSetting=new KBT(), sixthSetting=new KBT(), seventhSetting=new KBT(), eighthSetting=new KBT(), ninthSetting=new KBT();
