@@ -113,11 +113,10 @@ namespace djo250e {
               apiName = columnName;
             }
 
-            // Repeats are found with wI.Es on the joined text, so a name contained in an earlier
-            // one may be left out.
+            // Repeats are found with wI.Es on the comma-delimited joined text, matching whole names.
             if (wI.jY(selected)) {
               selected = selected + apiName;
-            } else if (!wI.Es(selected, apiName, false)) {
+            } else if (!wI.Es("," + selected + ",", "," + apiName + ",", false)) {
               selected = selected + "," + apiName;
             }
           }
