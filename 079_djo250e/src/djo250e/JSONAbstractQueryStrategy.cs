@@ -144,18 +144,18 @@ namespace djo250e
         for (int i = 0; i < len; i++)
         {
           // An entry holding ';' past its first character is treated as a list of paths. That list
-          // is split from the first "repeatelement" value (po), not from entry i.
+          // is split from entry i.
           if (wI.aT(properties.sT(@"repeatelement", i), @"").IndexOf(@";") > 0)
           {
-            string[] repeats = wI.Ea(properties.po(@"repeatelement"), true, (@";"));
+            string[] repeats = wI.Ea(properties.sT(@"repeatelement", i), true, (@";"));
             for (int j = 0; j < repeats.Length; j++)
             {
               string s = repeats[j];
               if (hasOtherXPath)
               {
-                // This root test compares against "$.s", while the single-entry and self-path
-                // branches compare against "$.".
-                if (s.EndsWith(@"." + elementPath) || s.EndsWith(@"/" + elementPath) || (isRoot && s.Equals(@"$.s")))
+                // This root test compares against "$.", as the single-entry and self-path
+                // branches do.
+                if (s.EndsWith(@"." + elementPath) || s.EndsWith(@"/" + elementPath) || (isRoot && s.Equals(@"$.")))
                 {
                   repeatableFullPath = s;
                   // The vertical-table path is appended with a '.' unless the repeat path already
