@@ -69,7 +69,7 @@ namespace djo250e {
 						// A semicolon at position 0 does not count as a list separator, because
 						// the test is > 0 rather than >= 0.
 						if (wI.aT(dve.sT("repeatelement", index), "").IndexOf(Convert.ToChar(";")) > 0) {
-							String[] parts = wI.Ea(dve.po("repeatelement"), true, ";");
+							String[] parts = wI.Ea(dve.sT("repeatelement", index), true, ";");
 							foreach (String part in parts) {
 								repeatElements.Add(part);
 							}
