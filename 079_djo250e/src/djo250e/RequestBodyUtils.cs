@@ -109,7 +109,7 @@ namespace djo250e {
       bool hasTarget = false;
 
       foreach (string target in targets) {
-        if (target.StartsWith(path)) {
+        if (target.Equals(path) || target.StartsWith(path + "/")) {
           hasTarget = true;
           break;
         }
@@ -163,7 +163,7 @@ namespace djo250e {
     private static void CollectPathsExcept(jy evaluator, string path, QMz<string> paths, QMz<string> values, QMz<int> types, string target) {
       evaluator.Eb(path);
       int nodeType = evaluator.f();
-      if (target.StartsWith(path)) {
+      if (target.Equals(path) || target.StartsWith(path + "/")) {
         string format;
         int count;
         if (nodeType == 1) {
