@@ -248,6 +248,17 @@ namespace djo250e
 		        {
 			        wI.rt(ex);
 		        }
+		        finally
+		        {
+			        try
+			        {
+						uploader.Dispose();
+			        }
+			        catch (Lny ex)
+			        {
+				        wI.rt(ex);
+			        }
+		        }
 		        return;
 	        }
 
