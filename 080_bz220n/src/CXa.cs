@@ -100,7 +100,7 @@ internal class CXa : Caq, TC, UC {
 
   // A single INSERTREQUIRED wrapper, e.g. "product", nests the body under /json/product; a value
   // with ";" disables the prefix.
-  string prefix = required != null && required.Contains(";") ? "" : (this.cta).GetExtraInfo("OTHER:INSERTREQUIRED") + "/";
+  string prefix = pq.Lb(required) || required.Contains(";") ? "" : (this.cta).GetExtraInfo("OTHER:INSERTREQUIRED") + "/";
 
   if (!pq.Lb(prefix)) {
   this.PrefixPaths(tree, prefix);
