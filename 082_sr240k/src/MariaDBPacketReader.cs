@@ -25,7 +25,7 @@ namespace sr240k {
             Byte[] packet;
             MariaDBPacketReader next;
             // A stored connection error is raised before any queued packet is returned.
-            if(connection.f()!=null) throw connection.f();
+            if(connection!=null && connection.f()!=null) throw connection.f();
             if(packets.Count>0) {
                 packet=packets.First.Value;
                 // Peek leaves the packet at the head, so the next read returns it again.
