@@ -108,10 +108,10 @@ namespace sr240k {
                 if(unit is SqlLiteralExpression) {
                     unitName=((SqlLiteralExpression)unit).GetLiteralValue();
                     interval=null;
-                    // Milliseconds are mapped to a MICROSECOND interval with the amount unchanged,
-                    // so an amount of 5 adds 5 microseconds.
+                    // Milliseconds are mapped to a MICROSECOND interval with the amount scaled by
+                    // 1000, so an amount of 5 adds 5000 microseconds.
                     if("minute".Equals(unitName)) interval=new SqlIntervalExpression(true, amount, new SqlIntervalField(SqlIntervalFieldTypes.MINUTE, new SqlValue[0]), null);
-                    else if("millisecond".Equals(unitName)) interval=new SqlIntervalExpression(true, amount, new SqlIntervalField(SqlIntervalFieldTypes.MICROSECOND, new SqlValue[0]), null);
+                    else if("millisecond".Equals(unitName)) interval=new SqlIntervalExpression(true, new SqlOperationExpression(SqlOperationType.MULTIPLY, amount, new SqlValueExpression(SqlValueType.NUMBER, "1000")), new SqlIntervalField(SqlIntervalFieldTypes.MICROSECOND, new SqlValue[0]), null);
                     else if("day".Equals(unitName)) interval=new SqlIntervalExpression(true, amount, new SqlIntervalField(SqlIntervalFieldTypes.DAY, new SqlValue[0]), null);
                     if(interval!=null) column=CreateDateAdd(formula, interval);
                 }
@@ -141,13 +141,13 @@ namespace sr240k {
             return new SqlFormulaColumn(name, column.GetAlias(), parameters, ((SqlFormulaColumn)column).GetOverClause());
         }
         /// <summary>
-        /// Drops the unit argument and keeps (start, end) in order. The alias is kept when there is
-        /// one.
+        /// Drops the unit argument and passes (end, start), since the server subtracts the second
+        /// argument from the first. The alias is kept when there is one.
         /// </summary>
         private static SqlFormulaColumn CreateDayDiff(SqlFormulaColumn formula) {
             SqlCollection<SqlExpression> parameters=new SqlCollection<SqlExpression>();
-            parameters.Add(formula.GetParameters().Get(1));
             parameters.Add(formula.GetParameters().Get(2));
+            parameters.Add(formula.GetParameters().Get(1));
             if(formula.HasAlias()) return new SqlFormulaColumn("DATEDIFF", formula.GetAlias(), parameters);
             return new SqlFormulaColumn("DATEDIFF", parameters);
         }
@@ -183,8 +183,8 @@ namespace sr240k {
             parameters=(SqlCollection<SqlExpression>)(parameters.Clone());
             interval=((SqlLiteralExpression)parameters.Get(0)).GetLiteralValue();
             unit="";
-            // FRAC_SECOND maps to MILLISECOND.
-            if(Wr.Ol(interval, "SQL_TSI_FRAC_SECOND")) unit="MILLISECOND";
+            // FRAC_SECOND maps to MICROSECOND.
+            if(Wr.Ol(interval, "SQL_TSI_FRAC_SECOND")) unit="MICROSECOND";
             else if(Wr.Ol(interval, "SQL_TSI_SECOND")) unit="SECOND";
             else if(Wr.Ol(interval, "SQL_TSI_MINUTE")) unit="MINUTE";
             else if(Wr.Ol(interval, "SQL_TSI_HOUR")) unit="HOUR";
