@@ -95,7 +95,13 @@ namespace sr240k
         private YH ParseDate(byte[] data, int start, Encoding textEncoding)
         {
             int year, month, day;
-            if (this.isBinary)
+            if (this.isBinary && this.length == 0)
+            {
+                year = 0;
+                month = 0;
+                day = 0;
+            }
+            else if (this.isBinary)
             {
                 year = VSb.S(data, start);
                 month = VSb.M(data, start + 2);
