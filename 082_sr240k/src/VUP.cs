@@ -81,8 +81,13 @@ namespace sr240k
 			}
 			else
 			{
-				// With no parameters, the value of base.C.v() is appended to the open statement as
-				// it stands.
+				// With no parameters, any pending statement is moved into the list first, and the
+				// value of base.C.v() starts a statement of its own.
+				if (this.statement.d() > 0)
+				{
+					this.statements.Add(this.statement.ToString());
+					this.statement.S(0);
+				}
 				this.statement.Xc(base.C.v());
 				return;
 			}
