@@ -33,9 +33,8 @@ namespace sr240k
 			this.dff = false;
 			this.dateMode = false;
 			this.dateStrict = false;
-			// A is dereferenced here with no null check, so a null command fails here despite the
-			// branch above.
-			if (this.A.FJ() is rr)
+			// A null command gets the default type info and no timezone property.
+			if (this.A != null && this.A.FJ() is rr)
 			{
 				this.typeInfo = ((rr)this.A.FJ()).OE();
 			}
@@ -43,9 +42,9 @@ namespace sr240k
 			{
 				this.typeInfo = new MG(null);
 			}
-			string connectionProperty = this.A.FJ().GetConnectionProperty("ServerTimezone");
+			string connectionProperty = (this.A != null) ? this.A.FJ().GetConnectionProperty("ServerTimezone") : null;
 			// The ServerTimezone value LOCAL enables local-time handling in the datetime readers.
-			if (Wr.Ol(connectionProperty, "LOCAL"))
+			if (connectionProperty != null && Wr.Ol(connectionProperty, "LOCAL"))
 			{
 				this.localTimezone = true;
 			}
@@ -744,13 +743,16 @@ namespace sr240k
 				case 0:
 				case 246:
 					// One is subtracted for the sign when the column is signed, and one more
-					// unconditionally, from the reported length.
+					// for the decimal point when the scale is above zero, from the reported length.
 					virtualPrecision = num2;
 					if (!column.P())
 					{
 						virtualPrecision--;
 					}
-					virtualPrecision--;
+					if (column.dja > 0)
+					{
+						virtualPrecision--;
+					}
 					decimalPrecision = column.dja;
 					num2 = this.typeInfo.O(num);
 					break;
