@@ -582,6 +582,7 @@ internal sealed class XcG : XJI {
                             try {
                                 count = item.B.FA(buffer, 0, buffer.Length);
                             } catch (Exception) {
+                                throw;
                             }
                             if (count >= 0) {
                                 v(buffer, 0, count);
