@@ -56,10 +56,16 @@ namespace MongoSqlBridge
             {
                 lock (C)
                 {
-                    // Waits under the lock until a writer has added the next chunk.
-                    if (readIndex + 1 >= chunkCount)
+                    // Waits under the lock until a writer has added the next chunk; past the
+                    // timeout (A, no limit when 0) it fails as the buffered stream does.
+                    long deadline = ArrayUtil.r() + ReplyStream.A;
+                    while (readIndex + 1 >= chunkCount)
                     {
-                        ReplyStream.U(C, ReplyStream.A);
+                        if (0 != ReplyStream.A && ArrayUtil.r() > deadline)
+                        {
+                            throw new System.Exception(ExceptionFactory.y("Receiving response packet has timed out.", new object[] { }));
+                        }
+                        ReplyStream.U(C, 0x64);
                     }
                 }
 
