@@ -97,10 +97,19 @@ namespace MongoSqlBridge {
 					}
 				} else if (state == stateValue) {
 					// Only the first digit of a value is looked at; a value beginning with 0
-					// excludes the field, and any other digit keeps it included.
+					// excludes the field, and any other digit keeps it included. A word value
+					// such as false excludes the field, and true keeps it included.
 					if (char.IsDigit(ch)) {
 						if ('0' == ch) {
 							field.IsIncluded = false;
+						}
+						state = stateNext;
+					} else if (char.IsLetter(ch)) {
+						if ('f' == ch) {
+							field.IsIncluded = false;
+						}
+						while (index + 0x01 <= last && char.IsLetter(projection[index + 0x01])) {
+							index++;
 						}
 						state = stateNext;
 					}
