@@ -610,9 +610,9 @@ namespace MongoSqlBridge
                 }
                 else
                 {
-                    // changeTracker is set only for ExtendedConnection; otherwise this line
-                    // throws.
-                    hasScript = changeTracker.G(scriptName) != null;
+                    // changeTracker is set only for ExtendedConnection; otherwise no script is
+                    // found.
+                    hasScript = changeTracker != null && changeTracker.G(scriptName) != null;
                     scriptExists.r(scriptName, hasScript);
                 }
 
