@@ -655,12 +655,20 @@ namespace MongoSqlBridge
                         SqlTable joinTable = table . GetJoin ( ) . GetTable ( ) ;
                         
                         // Projected or non-source tables on either side keep the criterion on the
-                        // client; here OFFSET and LIMIT are not handed over, unlike the other
+                        // client; OFFSET and LIMIT are handed over too, as in the other
                         // rejection branches.
                         if ( ProjectionSpec . r ( joinTable , bsn ) != null || ProjectionSpec . r ( columnTable , bsn ) != null || ! joinTable . IsSourceTable ( ) || ! columnTable . IsSourceTable ( ) )
                         {
                             y ( ResultInfo . Partial ) ;
                             this.S(criteria);
+                            if ( offsetExpr != null )
+                            {
+                                this . S ( offsetExpr ) ;
+                            }
+                            if ( limitExpr != null )
+                            {
+                                this . S ( limitExpr ) ;
+                            }
                             
                             return false;
                         }
