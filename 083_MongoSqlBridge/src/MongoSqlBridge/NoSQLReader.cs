@@ -61,7 +61,7 @@ namespace MongoSqlBridge
 
 			while (true) {
 				// A missing or unparsable cursor id reads as 0, which ends paging.
-				long cid = StringHelper.lb(cidNodes.v+"", 0);
+				long cid = cidNodes == null ? 0 : StringHelper.lb(cidNodes.v+"", 0);
 				if(cid == 0) break;
 
 				causeTree = new CommandFactory(this.context).SendCursorCommand(collectionName, tableName, cid);
