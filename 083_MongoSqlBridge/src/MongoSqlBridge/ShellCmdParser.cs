@@ -53,6 +53,9 @@ namespace MongoSqlBridge {
 					}
 				} else if (0x00 < find.v()) {
 					find.gZ(".").gZ(token);
+					if (token.EndsWith(")")) {
+						break;
+					}
 				} else {
 					segments.Add(token);
 				}
