@@ -22,9 +22,14 @@ namespace MongoSqlBridge
         public StreamBridge(IStreamListener listener, object context)
         {
             _listener = listener;
-            // The presets run in this order. A CoreException is swallowed, leaving _core null or
-            // only partly preset.
-            try { _core = new StreamCore(this, context == null ? this : context); _core.d(0); _core.c(""); _core.y(0); _core.h(""); } catch (CoreException) { }
+            // The presets run in this order. A CoreException releases any created core and is
+            // rethrown wrapped in BridgeException.
+            try { _core = new StreamCore(this, context == null ? this : context); _core.d(0); _core.c(""); _core.y(0); _core.h(""); }
+            catch (CoreException ex)
+            {
+                if (_core != null) { _core.Dispose(); _core = null; }
+                throw new BridgeException(ex);
+            }
         }
 
         /// <summary>
