@@ -23,8 +23,13 @@ namespace MongoSqlBridge
         public TextBridge(ITextListener listener, object context)
         {
             _listener = listener;
-            // A CoreException during setup is swallowed, so _core may stay null.
-            try { _core = new TextCore(this, context == null ? this : context); _core.k(0); _core.b(""); _core.y(0); } catch (CoreException) { }
+            // A CoreException during setup is wrapped in BridgeException and thrown.
+            try { _core = new TextCore(this, context == null ? this : context); _core.k(0); _core.b(""); _core.y(0); }
+            catch (CoreException ex)
+            {
+                if (_core != null) { _core.Dispose(); _core = null; }
+                throw new BridgeException(ex);
+            }
         }
 
         /// <summary>
