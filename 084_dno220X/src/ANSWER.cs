@@ -201,7 +201,7 @@ namespace dno220X
             // forwards each row the endpoint returns.
             qGG script = new qGG();
             script.su("<api:script xmlns:api=\"http://apiscript.com/ns?v1\">\r\n\r\n");
-            script.su("  <api:info title=\"").su(tableName).su("\" other:version=\"").su("20").su("\" description=\"").su(description).su("\">\r\n\r\n");
+            script.su("  <api:info title=\"").su(tableName).su("\" other:version=\"").su("20").su("\" description=\"").su(System.Security.SecurityElement.Escape(description)).su("\">\r\n\r\n");
             script.su(this.attributes);
             script.su("  </api:info>\r\n\r\n");
             script.su("  <api:set attr=\"searchid\" value=\"").su(xG.ub(xG.ub(searchId))).su("\"/>\r\n");
