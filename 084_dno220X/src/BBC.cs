@@ -760,7 +760,7 @@ namespace dno220X
 
 			// When the response has an error code, its cookies value is returned if present,
 			// otherwise an empty string.
-			check = !xG.AI(response.sY("errorcode"));
+			check = xG.AI(response.sY("errorcode"));
 			if (!check)
 			{
 				check = xG.AI(response.sY("cookies"));
@@ -800,12 +800,12 @@ namespace dno220X
 			{
 				this.sessionDatabase.F();
 			}
-			check = !found;
+			check = found && xG.AI(sessionId);
 			if (!check)
 			{
-				return sessionId;
+				return cookies;
 			}
-			// When the returned session is already in the pool, the code waits 5 seconds, logs
+			// When the returned session is already in the pool and in use, the code waits 5 seconds, logs
 			// that session out and logs in again without the cookies. The second result is used
 			// only if it has cookies and no error code.
 			try
