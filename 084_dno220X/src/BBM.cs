@@ -177,6 +177,8 @@ namespace dno220X
 					this.joinTables = this.selectItem.m;
 					this.customFieldsByTable = this.selectItem.d;
 					this.columnsByTable = this.selectItem.O;
+					this.joinSpecs = selectInfo.r();
+					base.o.HD("isjoin", "true");
 				}
 				else
 				{
