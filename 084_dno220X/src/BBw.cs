@@ -166,9 +166,12 @@ namespace dno220X
 								csx.Clear();
 								this.S(new Bnq(), context, o, this);
 								// Only the first remaining table receives the script id.
-								qKl row = csx.K(0);
-								BBT table = tables.K(0);
-								table.k = row.sY("scriptid");
+								if (csx.M() > 0)
+								{
+									qKl row = csx.K(0);
+									BBT table = tables.K(0);
+									table.k = row.sY("scriptid");
+								}
 							}
 						}
 					}
