@@ -74,7 +74,7 @@ namespace dno220X
 				check = found;
 				if (check)
 				{
-					check = allowDuplicates;
+					check = !allowDuplicates;
 					if (check)
 					{
 						BBz.ResolveDuplicate(columns, column, low, ignoreCase);
@@ -101,7 +101,15 @@ namespace dno220X
 						}
 						else
 						{
-							columns.y(low + 1, column);
+							check = !allowDuplicates && ((ignoreCase) ? qGJ.HI(name, columns.Xa(low).GV()) : name.CompareTo(columns.Xa(low).GV())) == 0;
+							if (check)
+							{
+								BBz.ResolveDuplicate(columns, column, low, ignoreCase);
+							}
+							else
+							{
+								columns.y(low + 1, column);
+							}
 						}
 					}
 				}
@@ -117,40 +125,24 @@ namespace dno220X
 		/// <param name="ignoreCase">If the names are compared without regard to case.</param>
 		static private void ResolveDuplicate(fiB<Bqn> columns, Bqn column, int index, bool ignoreCase)
 		{
-			// The suffix starts at 2 and grows by one for each position scanned before the
-			// matching name is found; name + suffix becomes the new column name.
+			// The suffix starts at 2 and grows by one for each renamed copy (name + suffix) found
+			// after the match; name + suffix becomes the new column name.
 			int suffix = 2;
 			string name = column.GV();
-			while (index < columns.Ha())
+			int scan = index + 1;
+			while (scan < columns.Ha())
 			{
-				if (ignoreCase ? qGJ.Hu(name, columns.Xa(index).GV()) : name.Equals(columns.Xa(index).GV()))
+				if (ignoreCase ? qGJ.Hu(name + suffix, columns.Xa(scan).GV()) : (name + suffix).Equals(columns.Xa(scan).GV()))
 				{
-					break;
+					suffix = suffix + 1;
+					index = scan;
 				}
-				suffix = suffix + 1;
-				index = index + 1;
+				scan = scan + 1;
 			}
 			column.GR(name + suffix);
 			
-			// When no match is found before the end, the renamed column is appended. Otherwise it
-			// goes right after the match, or at the front when the match is at index 0.
-			bool check = (index < columns.Ha());
-			if (!check)
-			{
-				columns.Add(column);
-			}
-			else
-			{
-				check = (index == 0);
-				if (!check)
-				{
-					columns.y(index + 1, column);
-				}
-				else
-				{
-					columns.y(0, column);
-				}
-			}
+			// The renamed column goes right after the match or its last renamed copy.
+			columns.y(index + 1, column);
 		}
 	}
 }
