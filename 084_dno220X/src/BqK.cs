@@ -275,7 +275,7 @@ namespace dno220X {
 				schema.su("    <attr name=\"" + xG.Xu(column.Name, false, true) + "\" xs:type=\"" + fqT.e(type) + "\" " + uA.q(type, f[0], f[1], f[2])
 					+ " description=\"" + column.Description + "\" other:iscustom=\"" + column.IsCustom + "\" other:savedsearchcolumnname=\"" + column.Name + "\" readonly=\"true\"/>\r\n");
 			}
-			// Custom columns skip the double override and keep type -1.
+			// Custom columns use the same type mapping, including the double override.
 			for (int i = 0; i < CustomSchemaColumnsSorted.M(); i++) {
 				type = -1;
 				isInternalIDColumn = false;
@@ -286,6 +286,9 @@ namespace dno220X {
 					isInternalIDColumn = true;
 					column.TypeDetector.l("string");
 				}
+				if (tryType && column.TypeDetector.U().Equals("double"))
+					type = 7;
+				else type = fqT.U(column.TypeDetector.U());
 				int[] f = fqT.j(this.csz, type, null, null, null, false);
 				if (isInternalIDColumn)
 					f[0] = 32;
