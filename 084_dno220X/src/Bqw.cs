@@ -239,7 +239,7 @@ namespace dno220X {
 						int length = xG.AS(id);
 						for (int j = 0; j < foundColumns.Length; j++)
 							if (attributes.Contains(foundColumns[j].ToLower()))
-								row.YD(foundColumns[j], null, length - i - 1);
+								row.YD(foundColumns[j], null, length - 1);
 					}
 				}
 			}
