@@ -189,6 +189,8 @@ namespace dno220X
       {
         // fill in column index for output fields
         qGf inputElements = (qGf)req.sc();
+        percentColumns = new fiB<int>();
+        dateColumns = new fiB<int>();
         int idx = -1;
         for (int i = 0; i < columns.U(); ++i)
         {
