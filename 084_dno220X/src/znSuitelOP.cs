@@ -400,18 +400,18 @@ namespace dno220X
 							pageObject.l = record.sY("searchid");
 							pageObject.o = totalPages;
 							stateStore.Yk("pageobj", pageObject);
-							flag = (pageIndex == 0);
-							if (flag)
-							{
-								pageIndex++;
-							}
-							// For example, 3 total pages on page 1 queue page 2; on page 3 nothing
-							// is queued and paging ends.
-							flag = (totalPages > pageIndex);
-							if (flag)
-							{
-								pageProvider.tP(string.Concat(pageIndex + 1));
-							}
+						}
+						flag = (pageIndex == 0);
+						if (flag)
+						{
+							pageIndex++;
+						}
+						// For example, 3 total pages on page 1 queue page 2; on page 3 nothing
+						// is queued and paging ends.
+						flag = (pageObject.o > pageIndex);
+						if (flag)
+						{
+							pageProvider.tP(string.Concat(pageIndex + 1));
 						}
 					}
 				}
