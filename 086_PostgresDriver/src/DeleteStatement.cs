@@ -58,7 +58,7 @@ namespace PostgresDriver
 
 				// Truncating drops the overflowing tuple; the closing bracket is appended after
 				// the loop.
-				if (sb.r() > len) // if we exceed the current max length of the buffer limit flush it before reaching the data source
+				if (sb.r() > len && saveLimitIndex > 0) // if we exceed the current max length of the buffer limit flush it before reaching the data source
 				{
 					// truncate last value set and leave it for subsequential calls
 					sb.a(saveLimitIndex);
