@@ -32,8 +32,8 @@ namespace PostgresDriver
 			int idx = 0; // index of values entry in the query
 			BatchSplitter bi = new BatchSplitter(len, conn.GetEncoding());
 
-			// The first tuple is always written, and if it alone passes the limit it is cut,
-			// leaving an insert with no values and nothing consumed.
+			// The first tuple is always written, and if it alone passes the limit it is kept
+			// whole, so every command carries at least one tuple.
 			while (values.Ge() > 0)
 			{
 				len = bi.AdjustLimit(sb, idx++);
@@ -54,7 +54,7 @@ namespace PostgresDriver
 
 				isFirst = true;
 
-				if (sb.r() > len) // if we exceed the current max length of the buffer limit flush it before reaching the data source
+				if (sb.r() > len && saveLimitIndex > 0) // if we exceed the current max length of the buffer limit flush it before reaching the data source
 				{
 					// truncate last insert statement and leave it for subsequential calls
 					sb.a(saveLimitIndex);
