@@ -329,7 +329,7 @@ namespace PostgresDriver {
         /// is a time whose three fields use the hour, minute and second factors in turn, starting
         /// at index 3.
         /// </summary>
-        private static int ParseIntervalPart(int part, string value) {
+        private static long ParseIntervalPart(int part, string value) {
             System.Text.RegularExpressions.Match m = part < 4 ? unitPattern.Match(value) : timePattern.Match(value);
             int index = part - 1;
 
@@ -339,14 +339,14 @@ namespace PostgresDriver {
 
             if (part < 4) {
                 string num = m.Groups[1].Value;
-                return int.Parse(num) * unitSeconds[index];
+                return (long)int.Parse(num) * unitSeconds[index];
             }
             else {
-                int result = 0;
+                long result = 0;
 
                 for (int i = 1; i < m.Groups.Count; i++) {
                     string num = m.Groups[i].Value;
-                    result += int.Parse(num) * unitSeconds[index++];
+                    result += (long)int.Parse(num) * unitSeconds[index++];
                 }
 
                 return result;
