@@ -59,14 +59,14 @@ namespace PostgresDriver {
 
                 string[] browsableSchemas = connection.GetBrowsableSchemas();
                 if (browsableSchemas != null) {
-                    m(sql.CM("WHERE "), "n.", browsableSchemas, false);
+                    m(sql.CM(hasSchemaFilter ? " AND " : "WHERE "), "n.", browsableSchemas, false);
                     hasSchemaFilter = true;
                 }
             }
 
             if (!StringChecks.JY(procedureName)) {
-                // The filters start with WHERE and then use AND. If the ignored and browsable
-                // lists are both present, however, each of them opens with "WHERE ".
+                // The filters start with WHERE and then use AND. This holds as well when the
+                // ignored and browsable lists are both present.
                 c(sql.CM(hasSchemaFilter ? " AND " : "WHERE "), "proname", procedureName, "p.");
                 hasNameFilter = true;
             }
