@@ -45,7 +45,7 @@ namespace PostgresDriver
 				if (typeReplacements.ContainsKey(u))
 				{
 					column.DataType = typeReplacements.a(u);
-					u = column.DataType;
+					u = column.DataType.Trim();
 				}
 				// Checked against the replaced name, so a type mapped to BOOLEAN also loses its
 				// size.
