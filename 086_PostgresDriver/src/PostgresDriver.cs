@@ -285,6 +285,7 @@ namespace PostgresDriver
 					while (enumerator2.MoveNext())
 					{
 						EvdeFen.Sql.SqlColumn current2 = enumerator2.Current;
+						obj = null;
 						flag = (current2 == null);
 						if (flag)
 						{
@@ -336,8 +337,8 @@ namespace PostgresDriver
 							EvdeFen.Sql.SqlValue op = (current2.GetValueExpr() != null) ? current2.GetValueExpr().Evaluate() : null;
 							obj = DbCommandBase.ToValue(op);
 						}
-						// obj is not reset for each column, so a placeholder with no same-named
-						// query parameter reuses the previous value, or null for the first column.
+						// obj is reset for each column, so a placeholder with no same-named
+						// query parameter gives null.
 						values.Add(obj);
 					}
 				}
@@ -440,7 +441,7 @@ namespace PostgresDriver
 				{
 					EvdeFen.Sql.QueryParameter current = enumerator.Current;
 					string text = current.GetName();
-					flag = text.StartsWith("@");
+					flag = (text != null && text.StartsWith("@"));
 					if (flag)
 					{
 						text = StringHelper.Substring(text, 1);
@@ -523,7 +524,7 @@ namespace PostgresDriver
 								{
 									EvdeFen.Sql.QueryParameter current2 = enumerator2.Current;
 									string text = current2.GetName();
-									flag = (text.StartsWith("@") || text.StartsWith("$"));
+									flag = (text != null && (text.StartsWith("@") || text.StartsWith("$")));
 									if (flag)
 									{
 										text = StringHelper.Substring(text, 1);
