@@ -179,6 +179,7 @@ namespace PostgresDriver {
     /// </summary>
     private void ThrowIfCanceled() {
       if (cancelRequested) {
+        cancelRequested = false;
         throw new Exception("canceling statement due to user request");
       }
       cancelRequested = false;
@@ -522,8 +523,7 @@ namespace PostgresDriver {
       bool s = false;
       try {
         try {
-          // Forced cancel applies only to stored-procedure result sets, which the log line's cast
-          // relies on.
+          // Forced cancel applies only to stored-procedure result sets.
           b = b && this is StoredProcResultSet;
           if (!(b || FetchRow())) {
             return;
@@ -538,7 +538,7 @@ namespace PostgresDriver {
           }
           p = true;
           if (b || connection.ShouldCancelPending()) {
-            TraceLog.WriteFormatted(2, connection, "Canceling query: {0}", new object[] { ((StoredProcResultSet)this).GetCommandText() });
+            TraceLog.WriteFormatted(2, connection, "Canceling query: {0}", new object[] { this is StoredProcResultSet ? ((StoredProcResultSet)this).GetCommandText() : GetSqlText() });
             lock (rows) {
               if (!queryDone) {
                 connection.CloneForStatement(activeStatement.DJ());
