@@ -124,7 +124,7 @@ namespace PostgresDriver
 				// Each mapped name carries its own leading space because it is appended directly
 				// after " AS".
 				typeNames.Ak("DOUBLE", " DOUBLE PRECISION");
-				typeNames.Ak("TINYINT", " BIT");
+				typeNames.Ak("TINYINT", " SMALLINT");
 				typeNames.Ak("FLOAT", " REAL");
 				typeNames.Ak("DATETIME", " TIMESTAMP");
 				typeNames.Ak("STRING", " VARCHAR");
@@ -1361,10 +1361,10 @@ namespace PostgresDriver
 		/// <returns>Query buffer</returns>
 		private static SqlBuilder2 DiffMilliseconds(SqlBuilder2 query, string start, string end)
 		{
-			// Millisecond difference = total seconds*1000 plus the millisecond field of the
-			// interval. The caller casts this to int8 because the value outgrows int4 after
-			// roughly 24 days (2^31 ms).
-			DiffSeconds(query.CM("("), start, end).CM("*1000+");
+			// Millisecond difference = total minutes*60000 plus the millisecond field of the
+			// interval, which already includes the seconds. The caller casts this to int8 because
+			// the value outgrows int4 after roughly 24 days (2^31 ms).
+			DiffMinutes(query.CM("("), start, end).CM("*60000+");
 			query.CM(ExtractField(new SqlBuilder2(), "millisecond", new SqlBuilder2(end).CM("-").CM(start).ToString()));
 			SqlBuilder2 result = query.CM(")");
 			return result;
