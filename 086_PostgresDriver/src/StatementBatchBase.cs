@@ -200,7 +200,7 @@ namespace PostgresDriver
         KeyValueMap<string, object> d = new KeyValueMap<string, object>();
         int t = 0;
 
-        foreach (SqlColumn c in columns)
+        foreach (SqlColumn c in b.GetColumns())
         {
           string r = c.GetColumnName().ToLower();
           if (columnNames.Contains(r) && !d.Contains(r))
