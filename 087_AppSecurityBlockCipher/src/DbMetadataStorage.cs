@@ -66,7 +66,7 @@ namespace App.Security.BlockCipher {
 				InitializeMetadata();
 			CatalogTableDefinition table = new CatalogTableDefinition();
 			SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
-			columns.Add(new SqlGeneralColumn(StatusTableDefinition.ObjectType.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, "Procedure"))));
+			columns.Add(new SqlGeneralColumn(StatusTableDefinition.ObjectType.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, "Catalog"))));
 			columns.Add(new SqlGeneralColumn(StatusTableDefinition.Status.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, "F"))));
 			SqlInsertStatement stmt = new SqlInsertStatement();
 			stmt.SetTable(new EvdeFen.Sql.SqlTable(StatusTableName));
@@ -152,7 +152,7 @@ namespace App.Security.BlockCipher {
 				writeConnection.BeginTransaction();
 				SqlCollection<SqlColumn> columns = new SqlCollection<SqlColumn>();
 				columns.Add(new SqlGeneralColumn(StatusTableDefinition.Catalog.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, catalog))));
-				columns.Add(new SqlGeneralColumn(StatusTableDefinition.ObjectType.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, "Procedure"))));
+				columns.Add(new SqlGeneralColumn(StatusTableDefinition.ObjectType.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, "Schema"))));
 				columns.Add(new SqlGeneralColumn(StatusTableDefinition.Status.Name, new SqlValueExpression(new SqlValue(SqlValueType.STRING, "F"))));
 				SqlInsertStatement stmt = new SqlInsertStatement();
 				stmt.SetTable(new EvdeFen.Sql.SqlTable(StatusTableName));
