@@ -1022,6 +1022,8 @@ namespace App.Security.BlockCipher
                 {
                     break;
                 }
+                hashAllowed = false;
+                keyAllowed = false;
             }
             index++;
         }
