@@ -82,9 +82,9 @@ namespace App.Security.BlockCipher
 
         public bool Matches(string value)
         {
-            // The first two checks pass the entry's own value first, but the last passes the full
-            // location second, so the argument order of UrlMatcher.IsMatch differs for that check.
-            bool b = UrlMatcher.IsMatch(Alias, value) || UrlMatcher.IsMatch(Path, value) || UrlMatcher.IsMatch(value, GetFullUrl());
+            // All three checks pass the entry's own value first and the requested location second,
+            // so the argument order of UrlMatcher.IsMatch is the same for each check.
+            bool b = UrlMatcher.IsMatch(Alias, value) || UrlMatcher.IsMatch(Path, value) || UrlMatcher.IsMatch(GetFullUrl(), value);
             return b;
         }
 
