@@ -18,14 +18,15 @@ public int Compare(Item left, Item right)
 {
 int result;
 // An item counts as flagged when kA() returns true on it as a Node.
-bool neitherFlagged = !((Node)left).kA() && !((Node)right).kA();
-if (!neitherFlagged)
+bool leftFlagged = ((Node)left).kA();
+bool rightFlagged = ((Node)right).kA();
+if (leftFlagged != rightFlagged)
 {
-result = -1;
+result = leftFlagged ? -1 : 1;
 }
 else
 {
-// Reached only when neither item is flagged, so ik() orders them and alias breaks ties.
+// Reached when both or neither item is flagged, so ik() orders them and alias breaks ties.
 result = ComparisonHelper.D(left.ik(), right.ik());
 bool keysEqual = result == 0;
 if (keysEqual)
