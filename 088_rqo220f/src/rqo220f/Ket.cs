@@ -353,8 +353,16 @@ namespace rqo220f {
         userName = user.L();
       }
       else {
+        string previousClients = v();
+        bool allowed;
         D("localhost");
-        if (!v(((nKS)(i()[connectionId])).Sc())) {
+        try {
+          allowed = v(((nKS)(i()[connectionId])).Sc());
+        }
+        finally {
+          D(previousClients);
+        }
+        if (!allowed) {
           reply = "HTTP/1.0 403 Forbidden\r\n";
           reply = (reply + "Connection: close\r\n");
           reply = (reply + "\r\n\r\n");
