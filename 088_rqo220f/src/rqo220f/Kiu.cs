@@ -26,7 +26,7 @@ namespace rqo220f {
 			base.P[this.a++] = this.l;
 			// The whole barcode element needs protocol 12.0 or higher.
 			this.b("12.0");
-			this.c();
+			base.c();
 		}
 
 		/// <summary>
