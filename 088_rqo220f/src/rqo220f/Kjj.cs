@@ -693,11 +693,11 @@ namespace rqo220f
                             {
                                 numAdded = (numAdded + 1);
                                 int index;
-                                // numAdded is incremented before use, so the first added note
-                                // lands at existing+1. For example, with 2 existing notes the
-                                // first ADD writes slot and NoteID 3 and sets the count to 4. Slot
-                                // 2 is not written by this method.
-                                index = (numExistingNotes + numAdded);
+                                // numAdded is incremented before use, so one is subtracted and the
+                                // first added note lands at existing. For example, with 2 existing
+                                // notes the first ADD writes slot and NoteID 2 and sets the count
+                                // to 3.
+                                index = (numExistingNotes + (numAdded - 1));
                                 request.Rj(("AdditionalNotesCount=" + (index + 1)));
                                 request.Rj("AdditionalNotesAggregate[" + (index + ("]=<NoteID>" + (index + ("</NoteID><Note>" + (ft.EE(parameters.qI("note",
                                                                                                                                                           loc)) + "</Note>"))))));
@@ -1063,8 +1063,8 @@ namespace rqo220f
                                         int j;
                                         j = 0;
                                         // This loop blanks slots in the request's current
-                                        // aggregates, not in newAggregates. The loop below
-                                        // rewrites slots 0..count-1 from newAggregates afterward.
+                                        // aggregates. The address is then also removed from
+                                        // newAggregates, which the loop below writes back.
                                         for (; (j < int.Parse(request.Rj("ShipToAddressCount"))); j = (j + 1))
                                         {
                                             string nameHit;
@@ -1079,6 +1079,9 @@ namespace rqo220f
                                                 break;
                                             }
                                         }
+
+                                        newAggregates.S(i);
+                                        i = (i - 1);
                                     }
                                 }
                             }
@@ -1507,7 +1510,7 @@ namespace rqo220f
                                                    colsUsed);
                             }
 
-                            hasMore = (colsUsed.c() != 0) && !colsUsed.Contains("Contact");
+                            hasMore = (colsUsed.c() != 0) && !colsUsed.Contains("ContactsRet");
                             if (!hasMore)
                             {
                                 this.WriteContactRows(request,
