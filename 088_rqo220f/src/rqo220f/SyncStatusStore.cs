@@ -69,7 +69,7 @@ namespace rqo220f
 			Pv cacheProvider = connection.CK(false);
 			if (ft.oC(options.K) && ft.oC(options.bnj))
 			{
-				if (SyncStatusStore.CanWriteStatus(cacheProvider))
+				if (cacheProvider != null && SyncStatusStore.CanWriteStatus(cacheProvider))
 				{
 					store.sharedDataAccess = cacheProvider;
 				}
