@@ -501,8 +501,8 @@ namespace System.Data.CData.Reckon
 				value = Math.Abs(value);
 				len--;
 			}
-			// Get the long value of the whole part of this number.
-			long longValue = DoubleToLong(Math.Floor(value));
+			// Get the long value of the whole part of this number, rounded when no decimals are shown.
+			long longValue = DoubleToLong(decimalLen <= 0 ? Math.Round(value, MidpointRounding.AwayFromZero) : Math.Floor(value));
 
 			string leftValue = "";
 			// If the len is smaller than the length of the long value, return only '*'
@@ -543,9 +543,12 @@ namespace System.Data.CData.Reckon
 
 			// Adding 1 before scaling keeps leading zeros of the fraction, and Substring(1) drops
 			// that 1 again. Example: 0.05 with two decimals gives (1.05 * 100) = 105, then "05".
-			// If rounding has carried the fraction up to 1.0, the leading digit becomes 2 and is
-			// dropped.
-			return prefix + leftValue + LongToString(DoubleToLong((doubleValue + 1) * Math.Pow(10, maxLen))).Substring(1);
+			// If rounding has carried the fraction up to 1.0, the leading digit becomes 2, and the
+			// carry is added to the whole part.
+			long fractionValue = DoubleToLong(Math.Round((doubleValue + 1) * Math.Pow(10, maxLen), MidpointRounding.AwayFromZero));
+			if (LongToString(fractionValue)[0] == '2')
+				leftValue = LongToString(longValue + 1) + ".";
+			return prefix + leftValue + LongToString(fractionValue).Substring(1);
 		}
 
 		#region Conversion helpers
@@ -1238,6 +1241,9 @@ namespace System.Data.CData.Reckon
 
 			if (IsNull(parameters[0]))
 				return 0;
+			// An empty text has no first character, so it gives null, as SQL Server's UNICODE does.
+			else if (ValueConverter.GetValueAsString(parameters[0], "").Length == 0)
+				return null;
 			else
 				return (int)ValueConverter.GetValueAsString(parameters[0], null)[0];
 		}
