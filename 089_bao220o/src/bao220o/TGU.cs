@@ -37,7 +37,7 @@ internal class TGU : TGI, rS
 
 		D(request, "ItemAdd", (string)null);
 
-		if (!SM.oG(request.Oz("writetofile")))
+		if (SM.oG(request.Oz("writetofile")))
 		{
 			try
 			{
