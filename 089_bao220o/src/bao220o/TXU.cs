@@ -443,8 +443,16 @@ namespace bao220o
             }
             else
             {
+                string savedAllowedClients = this.U();
                 this.f("localhost");
-                flag2 = !this.CY(((ETK)base.K()[connectionId]).ln());
+                try
+                {
+                    flag2 = !this.CY(((ETK)base.K()[connectionId]).ln());
+                }
+                finally
+                {
+                    this.f(savedAllowedClients);
+                }
                 if (flag2)
                 {
                     reply = "HTTP/1.0 403 Forbidden\r\n";
