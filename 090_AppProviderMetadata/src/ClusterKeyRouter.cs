@@ -70,6 +70,8 @@ namespace App.ProviderMetadata
         /// </summary>
         private ItemList<string> RouteAcrossCluster(ItemList<string> keys)
         {
+            redirectedKeys = null;
+            redirectedCommands = null;
             GroupMap<string, ItemList<string>> keysByNode = new GroupMap<string, ItemList<string>>();
             GroupMap<string, ItemList<int>> positionsByNode = new GroupMap<string, ItemList<int>>();
             int index = 0;
@@ -256,8 +258,8 @@ namespace App.ProviderMetadata
             while (runner.Matches(context))
             {
                 string[] names = runner.GetNames(context);
-                // Unlike the cluster path, an empty names array here is not guarded against.
-                values.Add(names[0]);
+                // As on the cluster path, an empty or null reply reads as null.
+                values.Add(names == null || names.Length == 0 ? null : names[0]);
             }
 
             ItemList<string> result = values;
