@@ -11,6 +11,7 @@ namespace App.ProviderMetadata
         protected internal int batchSize;
         public KeyCursor(string[] args) : base(args)
         {
+            batchSize = -1;
         }
         public KeyCursor(string pattern, string cursor) : this(pattern, cursor, 10000)
         {
