@@ -91,9 +91,8 @@ namespace ft220W
 				ogd parsed = new ogd();
 				if (column.GetValueExpr() == null)
 				{
-					// Stops at the first column without a value expression; later columns are not
-					// read.
-					break;
+					// Skips a column without a value expression; later columns are still read.
+					continue;
 				}
 				oYo.kk((SqlValueExpression)column.GetValueExpr(), parsed);
 				// Null values are left out of the body, so SET col = NULL sends nothing for col.

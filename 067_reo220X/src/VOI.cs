@@ -120,9 +120,9 @@ namespace reo220X {
 					this.Y.LA("ShowLabels", "FALSE");
 					this.Y.LA("ShowThreadId", "FALSE");
 				} else {
-					this.Y.LA("ShowLabels", "FALSE");
-					this.Y.LA("ShowThreadId", "FALSE");
-					this.Y.LA("ShowMsgID", "FALSE");
+					this.SetDefault("ShowLabels", "FALSE");
+					this.SetDefault("ShowThreadId", "FALSE");
+					this.SetDefault("ShowMsgID", "FALSE");
 				}
 			}
 			this.Y.LA("Mailbox", this.S);

@@ -25,7 +25,7 @@ namespace reo220X {
 				if (!flag) {
 					this.cjz.jY("Id", "Inbox");
 					this.cjz.jY("Mailbox", "Inbox");
-					this.cjz.jY("MessageCount", "0");
+					this.cjz.jY("MessagesCount", "0");
 					this.cjz.jY("RecentMessagesCount", "0");
 					this.cjz.qX();
 				} else {

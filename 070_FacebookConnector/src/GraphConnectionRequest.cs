@@ -90,10 +90,9 @@ namespace FacebookConnector
             flag = url.IndexOf("access_token=") >= 0 || StringHelper.qP(accessToken);
             if (!flag)
             {
-                // The URL built here always ends in "?" and then options, so "&" is appended
-                // directly. A caller-supplied URL without "?" would get "&" here with no "?"
-                // before it.
-                url = url + "&access_token=" + StringHelper.qc(accessToken);
+                // The URL built here always ends in "?" and then options, so "&" is appended;
+                // a caller-supplied URL without "?" gets "?" instead.
+                url = url + (url.IndexOf('?') >= 0 ? "&" : "?") + "access_token=" + StringHelper.qc(accessToken);
             }
             flag = StringHelper.qP(accessToken) || StringHelper.qP(clientSecret) || !StringHelper.hk(request.fJ("UseAppsecretProof"), true);
             if (!flag)

@@ -38,10 +38,9 @@ namespace dlo220J
 				byte[] _HMAC_ = System.Text.UTF8Encoding.UTF8.GetBytes(value);
 				HMACMD5 mac = new HMACMD5(data);
 				byte[] result = mac.ComputeHash(_HMAC_);
-				// The result is a plain hex string unless a second parameter parses as false. In
-				// that case the hex string is produced with the extra true argument and then
-				// Base64-encoded.
-				if (parms.Length > 1 && !Utility.ToBoolean(parms[1], true))
+				// The result is Base64-encoded unless a second parameter parses as false, which
+				// gives the plain hex string.
+				if (parms.Length < 2 || Utility.ToBoolean(parms[1], true))
 					return (Utility.ToBase64(Utility.ToHexString(result, true)));
 				else
 					return (Utility.ToHexString(result));

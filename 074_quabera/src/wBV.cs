@@ -258,10 +258,10 @@ namespace quabera
       {
         uJ VA = new uJ();
 
-        // Stops at the first column with no value expression, so later columns are not collected.
+        // Skips a column with no value expression; later columns are still collected.
         if (sc.GetValueExpr() == null)
         {
-          return;
+          continue;
         }
 
         Ae.Q(sc.GetValueExpr(), VA);

@@ -923,10 +923,10 @@ namespace HubSpotConnector
 		
 		public override bool TryAddFilter(ComparisonType c, ColumnReference d, ColumnReference e, bool f) {
 			ColumnInfo ci = d.t;
-			// In a SELECT, a column whose metadata is not filterable, or whose allowed operators
-			// exclude this one, is not pushed to the API. Returning false makes the caller filter
-			// those rows itself.
-			if (this.StatementKind == StatementType.SELECT && (!StringHelper.ob(ci.GetExtraInfo("other:filterable"), false) || !ColumnLookup.rt(ci.GetExtraInfo("other:supportedoperators"), c))) {
+			// A negated comparison, or in a SELECT a column whose metadata is not filterable or
+			// whose allowed operators exclude this one, is not pushed to the API. Returning false
+			// makes the caller filter those rows itself.
+			if (f || this.StatementKind == StatementType.SELECT && (!StringHelper.ob(ci.GetExtraInfo("other:filterable"), false) || !ColumnLookup.rt(ci.GetExtraInfo("other:supportedoperators"), c))) {
 				return false;
 			}
 			else

@@ -94,10 +94,10 @@ namespace HubSpotConnector {
 
                     ColumnReference reference = new ColumnReference();
 
-                    // Stops at the first column without a value expression; columns after it are
-                    // not collected.
+                    // Skips a column without a value expression; columns after it are still
+                    // collected.
                     if (column.GetValueExpr() == null) {
-                        return;
+                        continue;
                     }
 
                     ColumnLookup.L((EvdeFen.Sql.SqlValueExpression) column.GetValueExpr(), reference);
@@ -230,7 +230,7 @@ namespace HubSpotConnector {
                     rightHandled = TranslateCriteria(condition.GetRight(), filters, negated);
                 }
                 else {
-                    CollectUnsupportedTerms((EvdeFen.Sql.SqlCondition) expression);
+                    UnsupportedItems.Add(new UnsupportedCondition(expression, EvdeFen.Sql.OperationRank.Where));
                 }
 
                 // Both sides are evaluated before combining, so a false left side does not skip
@@ -239,9 +239,11 @@ namespace HubSpotConnector {
             }
 
             if (expression is EvdeFen.Sql.SqlConditionNot) {
-                // NOT only sets the negated flag; TryAddFilter adds no filter for a negated
-                // comparison, so it is evaluated locally.
-                return TranslateCriteria(((EvdeFen.Sql.SqlConditionNot) expression).GetCondition(), filters, true);
+                // A NOT expression is reported whole for local evaluation, so its negation is
+                // kept.
+                UnsupportedItems.Add(new UnsupportedCondition(expression, EvdeFen.Sql.OperationRank.Where));
+
+                return false;
             }
 
             if (expression is EvdeFen.Sql.SqlConditionInSelect) {
@@ -321,10 +323,10 @@ namespace HubSpotConnector {
         public virtual bool TryAddFilter(EvdeFen.Sql.ComparisonType comparison, ColumnReference left, ColumnReference right, bool negated) {
             bool added = true;
 
-            // A filter is added only when the column metadata marks it filterable and lists this
-            // operator among the supported ones. A second filter on the same column replaces the
-            // first.
-            if (negated || !StringHelper.ob(left.t.GetExtraInfo("other:filterable"), false) || !ColumnLookup.rt(left.t.GetExtraInfo("other:supportedoperators"), comparison)) {
+            // A filter is added only when it is not negated and the column metadata marks it
+            // filterable and lists this operator among the supported ones. A second filter on the
+            // same column is not added and is left for local evaluation.
+            if (negated || !StringHelper.ob(left.t.GetExtraInfo("other:filterable"), false) || !ColumnLookup.rt(left.t.GetExtraInfo("other:supportedoperators"), comparison) || Criteria.ContainsKey(left.t.GetColumnName().ToLower())) {
                 added = false;
             }
             else {

@@ -158,8 +158,13 @@ namespace bj220w
       int minValue = System.Math.Min(nLength, decimal_part);
       // Adding 1 keeps leading zeros of the fraction, and Substring(1) removes that 1 again: 0.05
       // with two digits gives 105, then "05". When rounding carries the fraction up to 1.0, the
-      // product becomes 200 and the result shows ".00" without raising the integer part.
-      return output_so_far + strResult + ((long)System.Math.Round((fraction_part + 1) * System.Math.Pow(10, minValue)) + "").Substring(1);
+      // product becomes 200 and the carry raises the integer part by one.
+      string fraction_digits = (long)System.Math.Round((fraction_part + 1) * System.Math.Pow(10, minValue)) + "";
+      if (fraction_digits[0] == '2')
+      {
+        strResult = (integer_part + 1) + ".";
+      }
+      return output_so_far + strResult + fraction_digits.Substring(1);
       
     }
   }

@@ -249,7 +249,7 @@ namespace dno220X {
 			// create the schema and write the columns
 			qGG schema = new qGG();
 			schema.su("<api:script xmlns:api=\"http://apiscript.example/ns?v1\">\r\n\r\n");
-			schema.su("  <api:info title=\"" + name + "\" description=\"" + savedSearchDesc + "\" other:version=\"20\">\r\n\r\n");
+			schema.su("  <api:info title=\"" + name + "\" description=\"" + System.Security.SecurityElement.Escape(savedSearchDesc) + "\" other:version=\"20\">\r\n\r\n");
 			bool isInternalIDColumn = false;
 			int type = -1;
 			for (int i = 0; i < PrimarySchemaColumnsSorted.M(); i++) {

@@ -212,7 +212,7 @@ namespace PostgresDriver
 				int retry;
 				try
 				{
-					// Waiting happens only when the queue is empty, in 1 ms waits, at most once
+					// Waiting happens only when the queue is empty, in waits of one second, at most once
 					// per timeout second.
 					retry = packets.Count;
 					if (retry < 1)

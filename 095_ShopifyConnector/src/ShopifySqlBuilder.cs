@@ -353,7 +353,7 @@ namespace ShopifyConnector
                                 
                 FilterParameters parameter = new FilterParameters();
                 
-                if(column.GetValueExpr() == null) return;
+                if(column.GetValueExpr() == null) continue;
                 
                 ColumnInfoHelper.ReadValueExpression((SqlValueExpression) column.GetValueExpr(), parameter);
                 

@@ -770,10 +770,9 @@ namespace uj220e
 				iK value = new iK();
 				if ((column.GetValueExpr() == null))
 				{
-					// This is return, not continue. The first column without a value expression
-					// ends the scan, and columns after it are dropped, while cells already added
-					// remain.
-					return;
+					// A column without a value expression is skipped; columns after it are still
+					// read.
+					continue;
 				}
 				av.YG((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
 				// Null values are skipped unless includeNullValues is set (it is, so a column set to

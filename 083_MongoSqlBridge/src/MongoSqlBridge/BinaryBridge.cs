@@ -23,8 +23,9 @@ namespace MongoSqlBridge
         public BinaryBridge(IBinaryListener listener, object context)
         {
             _listener = listener;
-            // A CoreException during construction or presets is swallowed, so _core may stay null.
-            try { _core = new BinaryCore(this, context == null ? this : context); _core.k(0); _core.b(""); _core.y(0); } catch (CoreException) { }
+            // A CoreException during construction or presets releases any created core and comes
+            // out as BridgeException.
+            try { _core = new BinaryCore(this, context == null ? this : context); _core.k(0); _core.b(""); _core.y(0); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace MongoSqlBridge
             _listener = listener;
             // kG, kp and kI start as true and the title starts as empty. These are the same
             // setters reached through SetPrimaryOption, SetSecondaryOption and SetTitle. A
-            // CoreException is swallowed, leaving _core null or only partly preset.
-            try { _core = new CollectionCore(this, context == null ? this : context); _core.kG((true)); _core.kp((true)); _core.kI((true)); _core.ko(""); } catch (CoreException) { }
+            // CoreException releases any partly preset core and comes out as BridgeException.
+            try { _core = new CollectionCore(this, context == null ? this : context); _core.kG((true)); _core.kp((true)); _core.kI((true)); _core.ko(""); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -24,9 +24,9 @@ namespace MongoSqlBridge
         {
             _listener = listener;
             // The presets run in this order, and MY and MK start as true and empty, the same
-            // setters SetOption and SetText call later. A CoreException is swallowed, leaving
-            // _core null or only partly preset.
-            try { _core = new ContainerCore(this, context == null ? this : context); _core.MY((true)); _core.MK(""); _core.MJ(""); _core.MQ(""); _core.Mf(""); _core.Mg((false)); _core.ML((true)); _core.Mu(""); _core.Ms(""); _core.MV(""); _core.MH(""); _core.MT(""); } catch (CoreException) { }
+            // setters SetOption and SetText call later. A CoreException releases any partly
+            // preset core and comes out as BridgeException.
+            try { _core = new ContainerCore(this, context == null ? this : context); _core.MY((true)); _core.MK(""); _core.MJ(""); _core.MQ(""); _core.Mf(""); _core.Mg((false)); _core.ML((true)); _core.Mu(""); _core.Ms(""); _core.MV(""); _core.MH(""); _core.MT(""); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -24,9 +24,9 @@ namespace MongoSqlBridge
         public EventBridge(IEventListener listener, object context)
         {
             _listener = listener;
-            // The core is preset in this order. A CoreException at any step is swallowed, leaving
-            // _core null or only partly preset.
-            try { _core = new EventCore(this, context == null ? this : context); _core.d(0); _core.c(""); _core.y(0); _core.h(""); } catch (CoreException) { }
+            // The core is preset in this order. A CoreException at any step releases any partly
+            // preset core and comes out as BridgeException.
+            try { _core = new EventCore(this, context == null ? this : context); _core.d(0); _core.c(""); _core.y(0); _core.h(""); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -28,9 +28,9 @@ namespace MongoSqlBridge
         public FieldBridge(IFieldListener listener, object context)
         {
             _listener = listener;
-            // A CoreException while building or presetting the core is swallowed, so _core may
-            // remain null or only partly preset.
-            try { _core = new FieldCore(this, context == null ? this : context); _core.l((false)); _core.y(0); _core.G((false)); } catch (CoreException) { }
+            // A CoreException while building or presetting the core releases any partly preset
+            // core and comes out as BridgeException.
+            try { _core = new FieldCore(this, context == null ? this : context); _core.l((false)); _core.y(0); _core.G((false)); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

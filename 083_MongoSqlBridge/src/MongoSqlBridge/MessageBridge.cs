@@ -23,10 +23,9 @@ namespace MongoSqlBridge
         public MessageBridge(IMessageListener listener, object context)
         {
             this._listener = listener;
-            // The core gets a long list of presets in this order. A CoreException at any point is
-            // swallowed, which leaves _core null or with only the presets that ran before the
-            // failure.
-            try { _core = new MessageCore(this, context == null ? this : context); _core.vZ(""); _core.ss(""); _core.vx(0); _core.S(0); _core.pI(0); _core.sA(""); _core.y(""); _core.x(""); _core.G(0); _core.q(""); _core.d("write"); _core.sT(""); _core.iY(0); _core.TA(60); _core.ph(0L); _core.sV(""); } catch (CoreException) { }
+            // The core gets a long list of presets in this order. A CoreException at any point
+            // releases any partly preset core and comes out as BridgeException.
+            try { _core = new MessageCore(this, context == null ? this : context); _core.vZ(""); _core.ss(""); _core.vx(0); _core.S(0); _core.pI(0); _core.sA(""); _core.y(""); _core.x(""); _core.G(0); _core.q(""); _core.d("write"); _core.sT(""); _core.iY(0); _core.TA(60); _core.ph(0L); _core.sV(""); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -23,10 +23,9 @@ namespace MongoSqlBridge
         public ReportBridge(IReportListener listener, object context)
         {
             _listener = listener;
-            // A CoreException thrown while building or presetting the core is swallowed here.
-            // _core then stays null if construction failed, or keeps whatever presets ran before
-            // the throw.
-            try { _core = new ReportCore(this, context == null ? this : context); _core.l(0); _core.t(0); _core.c(""); _core.m(new byte[0]); _core.O(new byte[0]); _core.I(new byte[0]); _core.OI(""); _core.U(""); _core.OJ((false)); _core.d(0); _core.z((false)); } catch (CoreException) { }
+            // A CoreException thrown while building or presetting the core releases any partly
+            // preset core and comes out as BridgeException.
+            try { _core = new ReportCore(this, context == null ? this : context); _core.l(0); _core.t(0); _core.c(""); _core.m(new byte[0]); _core.O(new byte[0]); _core.I(new byte[0]); _core.OI(""); _core.U(""); _core.OJ((false)); _core.d(0); _core.z((false)); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

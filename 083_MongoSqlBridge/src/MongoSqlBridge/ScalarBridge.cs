@@ -22,9 +22,9 @@ namespace MongoSqlBridge
         public ScalarBridge(IScalarListener listener, object context)
         {
             _listener = listener;
-            // A CoreException during construction or the single preset is swallowed, so _core may
-            // stay null.
-            try { _core = new ScalarCore(this, context == null ? this : context); _core.h((false)); } catch (CoreException) { }
+            // A CoreException during construction or the single preset releases any created core
+            // and comes out as BridgeException.
+            try { _core = new ScalarCore(this, context == null ? this : context); _core.h((false)); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -22,9 +22,9 @@ namespace MongoSqlBridge
         public SchemaBridge(IBinaryListener2 listener, object context)
         {
             _listener = listener;
-            // The presets run in this order. A CoreException is swallowed, which may leave _core
-            // null or only partly preset.
-            try { _core = new TrN(this, context == null ? this : context); _core.l((false)); _core.y(0); _core.G((false)); } catch (CoreException) { }
+            // The presets run in this order. A CoreException releases any partly preset core and
+            // comes out as BridgeException.
+            try { _core = new TrN(this, context == null ? this : context); _core.l((false)); _core.y(0); _core.G((false)); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -23,9 +23,9 @@ namespace MongoSqlBridge
         public TraceBridge(ITraceListener listener, object context)
         {
             _listener = listener;
-            // The presets run in this order. A CoreException is swallowed, leaving _core null or
-            // only partly preset.
-            try { _core = new TraceCore(this, context == null ? this : context); _core.d(0); _core.c(""); _core.y(0); _core.h(""); } catch (CoreException) { }
+            // The presets run in this order. A CoreException releases any partly preset core and
+            // comes out as BridgeException.
+            try { _core = new TraceCore(this, context == null ? this : context); _core.d(0); _core.c(""); _core.y(0); _core.h(""); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

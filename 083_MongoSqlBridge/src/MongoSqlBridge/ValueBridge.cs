@@ -22,9 +22,9 @@ namespace MongoSqlBridge
         public ValueBridge(ShP listener, object context)
         {
             _listener = listener;
-            // A CoreException while building or presetting the core is swallowed, so _core may
-            // remain null.
-            try { _core = new Tre(this, context == null ? this : context); _core.k(0); _core.b(""); _core.y(0); } catch (CoreException) { }
+            // A CoreException while building or presetting the core releases any created core and
+            // comes out as BridgeException.
+            try { _core = new Tre(this, context == null ? this : context); _core.k(0); _core.b(""); _core.y(0); } catch (CoreException ex) { Dispose(); throw new BridgeException(ex); }
         }
 
         /// <summary>

@@ -84,8 +84,8 @@ namespace dwo220E
 			this.X[IsReadOnlyIndex] = this.D(IsReadOnlyIndex, "IsReadOnly");
 			this.X[IsKeyIndex] = this.D(IsKeyIndex, "IsKey");
 			this.X[NumericPrecisionIndex] = this.F(NumericPrecisionIndex, "NumericPrecision");
-			this.X[IsHiddenIndex] = this.D(IsKeyIndex, "IsHidden");
-			this.X[IsArrayIndex] = this.D(IsKeyIndex, "IsArray");
+			this.X[IsHiddenIndex] = this.D(IsHiddenIndex, "IsHidden");
+			this.X[IsArrayIndex] = this.D(IsArrayIndex, "IsArray");
 			this.X[IsPseudoColumnIndex] = this.m(IsPseudoColumnIndex, "IsPseudoColumn", true);
 			this.X[IsOdbcTypeCodeIndex] = this.m(IsOdbcTypeCodeIndex, "IsOdbcTypeCode", true);
 			// The base call comes last, after every slot of X has been filled.

@@ -32,7 +32,7 @@ throw ErrorFactory.h("DocsACLAddException", "The Id and scope must be specified.
 string body = BuildAclEntryXml(role.ToLower(), scope, type.ToLower());
 // Keeps the id from its last "/" onward, e.g. "a/b/doc:123" gives "/doc:123", which is appended to
 // the feed url before "/acl".
-string resourcePath = StringHelper.D(id, id.LastIndexOf("/"));
+string resourcePath = id.LastIndexOf("/") >= 0 ? StringHelper.D(id, id.LastIndexOf("/")) : "/" + id;
 url = url + resourcePath + "/acl";
 if (!sendEmails) {
 // Notification emails are on by default; only an explicit false adds this query flag.

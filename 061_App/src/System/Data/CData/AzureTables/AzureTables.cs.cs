@@ -402,7 +402,7 @@ namespace System.Data.CData.AzureTables {
       {
         _parameters.RemoveAt(index);
       }
-      Insert(index, value);
+      Insert(index >= 0 ? index : Count, value);
     }
     protected override void SetParameter(int index, DbParameter value) {
       // KeyedCollection updates its name key when an item is replaced by index.

@@ -130,8 +130,8 @@ namespace System.Data.CData.HubSpot {
                         connBuilder.Add(pair.Key, pair.Value);
                     }
 
-                    // Only base is updated here. The typed properties read from the manager, which
-                    // this branch creates fresh and does not fill from the pairs.
+                    // The base setter re-parses this string and assigns each pair through the
+                    // overridden indexer, which fills the manager the typed properties read.
                     base.ConnectionString = connBuilder.GetConnectionString();
                 }
             }

@@ -1522,7 +1522,7 @@ namespace System.Data.CData.MongoDB {
 
     /// <summary>
     /// Resets the manager and drops both lazily created maps; their getters recreate empty maps on
-    /// next use. The base dictionary and the cached keyword list are left as they are.
+    /// next use. The base dictionary is cleared too; the cached keyword list is left as it is.
     /// </summary>
     public override void Clear() {
       base.Clear();

@@ -108,7 +108,7 @@ namespace System.Data.CData.SendGrid {
     protected override void SetParameter(string parameterName, DbParameter value) {
       int index = IndexOf(parameterName);
       if (0 <= index) { _parameters.RemoveAt(index); }
-      Insert(index, value);
+      Insert(0 <= index ? index : Count, value);
     }
     protected override void SetParameter(int index, DbParameter value) { _parameters[index] = (SendGridParameter) value; }
   }
