@@ -92,7 +92,21 @@ namespace BackEnd.Tests.MariaDb
 
             string sql = SqlBuilder.CreateBuilder("MySQL").Build(statement);
             Assert.Contains("DATE_ADD(`created`, INTERVAL 3 DAY) AS `due`", sql);
-            Assert.Contains("1440 * DATEDIFF(`created`, `shipped`) AS `waited`", sql);
+            Assert.Contains("1440 * DATEDIFF(`shipped`, `created`) AS `waited`", sql);
+        }
+
+        [Fact]
+        public void MillisecondsAreRewrittenAsMicrosecondsOfTheSameLength()
+        {
+            AwsConnection connection = new AwsConnection();
+            SqlStatement statement = new DefaultStatementSource(connection).UB().Parse(
+                "SELECT DATEADD(millisecond, 5, created) AS due, {fn TIMESTAMPADD(SQL_TSI_FRAC_SECOND, 7, created)} AS later FROM orders");
+
+            new MariaDBSqlRewriter().Rewrite(connection, statement);
+
+            string sql = SqlBuilder.CreateBuilder("MySQL").Build(statement);
+            Assert.Contains("DATE_ADD(`created`, INTERVAL (5 * 1000) MICROSECOND) AS `due`", sql);
+            Assert.Contains("TIMESTAMPADD(MICROSECOND, 7, `created`)", sql);
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
+using EvdeFen.Sql;
 using sr240k;
 using Xunit;
 
@@ -35,6 +37,18 @@ namespace BackEnd.Tests.MariaDb
             Assert.Equal(2, packets.Count);
             Assert.Equal(first, packets[0]);
             Assert.Equal(second, packets[1]);
+        }
+
+        [Fact]
+        public void AnEmptyBinaryDateIsTheZeroDate()
+        {
+            // Binary protocol: a date of length 0 is 0000-00-00; the bytes after it (here 2024-05-01) belong to the next value.
+            byte[] row = { 0, 0xE8, 0x07, 5, 1 };
+            VPq value = new VPq(Encoding.UTF8, new ColumnInfo("d", 9, 10), null, true, false);
+            value.x(true);
+            value.jN(row, 1, 0);
+
+            Assert.Null(value.IZ(5));
         }
 
         [Theory]

@@ -82,6 +82,16 @@ namespace BackEnd.Tests.PostgresDriver
         }
 
         [Fact]
+        public void AnIntervalOfEightyYearsIsCountedInSecondsWithoutWrapping()
+        {
+            MethodInfo parse = typeof(PostgresTypeMapper).GetMethod("ParseIntervalSeconds", BindingFlags.NonPublic | BindingFlags.Static);
+
+            // 80 years of 360 days: 80 * 31104000 = 2488320000, past int.MaxValue.
+            Assert.Equal(2488320000L, parse.Invoke(null, new object[] { "80 years" }));
+            Assert.Equal(2488320000L + 86400 + 3723, parse.Invoke(null, new object[] { "80 years 1 day 01:02:03" }));
+        }
+
+        [Fact]
         public void TheCatalogGivesAPropertysDefinitionInItsNineteenSlotRecord()
         {
             string[] table = new ConnectionPropertyCatalog().GetPropertyTable();

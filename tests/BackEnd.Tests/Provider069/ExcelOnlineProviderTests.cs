@@ -83,6 +83,18 @@ namespace BackEnd.Tests.Provider069 {
 		}
 
 		[Fact]
+		public void TwoDrivesOfOneNameAreListedAsTwoSchemas() {
+			answers["GET /v1.0/sites/contoso.sharepoint.com/drives"] = "{\"value\":[{\"id\":\"d1\",\"name\":\"Documents\"},{\"id\":\"d2\",\"name\":\"Documents\"}]}";
+			MConnection connection = Open();
+			connection.SetConnectionProperty("SharepointURL", "https://contoso.sharepoint.com");
+			List<string> names = new List<string>();
+			foreach (SchemaInfo schema in connection.GetSchemas(null)) {
+				names.Add(schema.GetSchemaName());
+			}
+			Assert.Equal(new[] { "Documents", "Documents_1", "ExcelOnline" }, names);
+		}
+
+		[Fact]
 		public void AnUnknownTableIsAnError() {
 			Exception error = Assert.ThrowsAny<Exception>(() => Open().ExecuteQuery("SELECT * FROM Book_Pears", null, 0));
 			Assert.Contains("Book_Pears", error.Message);

@@ -146,6 +146,17 @@ namespace BackEnd.Tests.Provider071
         }
 
         [Fact]
+        public void AMessagesAttachmentIdsAreThoseItsPartsName()
+        {
+            Answer(200, Labels).Answer(200, "{\"id\":\"m4\",\"labelIds\":[\"INBOX\"],\"payload\":{\"mimeType\":\"multipart/mixed\",\"headers\":[],\"parts\":["
+                + "{\"mimeType\":\"application/pdf\",\"headers\":[{\"name\":\"X-Attachment-Id\",\"value\":\"f_a\"}],\"body\":{\"size\":2048}},"
+                + "{\"mimeType\":\"text/plain\",\"headers\":[],\"body\":{\"size\":4,\"data\":\"Ym9keQ\"}}]}}");
+            int affected;
+
+            Assert.Equal(new[] { "m4|f_a" }, Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id, AttachmentIds FROM Messages WHERE Id = 'm4'", out affected));
+        }
+
+        [Fact]
         public void AnInputGoesOutAsTheApisParameterWithItsBooleanLiteral()
         {
             Answer(200, Labels).Answer(200, "{\"messages\":[]}");

@@ -217,5 +217,22 @@ namespace BackEnd.Tests.Provider071
                 Assert.Contains(server.Lines, line => line.EndsWith(" UID MOVE 7 \"[Gmail]/Sent Mail\"", StringComparison.Ordinal));
             }
         }
+
+        [Fact]
+        public void AMoveTakesTheTableNamesOfItsSourceAndDestinationAsTheirFullMailboxNames()
+        {
+            using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS MOVE] ready", AnswerWithOneMessage))
+            {
+                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+
+                IResultSet moved = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = 'Gmail/Sent Mail' WHERE Id = 1"), 0)), null, 0);
+                IResultSet back = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE [Gmail/Sent Mail] SET Mailbox = 'INBOX' WHERE Id = 1"), 0)), null, 0);
+
+                Assert.Equal(1, moved.GetRowsAffected());
+                Assert.Equal(1, back.GetRowsAffected());
+                Assert.Contains(server.Lines, line => line.EndsWith(" UID MOVE 7 \"[Gmail]/Sent Mail\"", StringComparison.Ordinal));
+                Assert.Contains(server.Lines, line => line.EndsWith(" SELECT \"[Gmail]/Sent Mail\"", StringComparison.Ordinal));
+            }
+        }
     }
 }

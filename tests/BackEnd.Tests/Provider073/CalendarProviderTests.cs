@@ -124,6 +124,21 @@ namespace BackEnd.Tests.Provider073
         }
 
         [Fact]
+        public void EmptyPagesAreFollowedByEachOnesOwnToken()
+        {
+            using (CalendarService service = new CalendarService())
+            {
+                service.Answer(200, "{\"nextPageToken\":\"p2\",\"items\":[]}").Answer(200, "{\"nextPageToken\":\"p3\",\"items\":[]}").Answer(200, "{\"items\":[{\"id\":\"a\"}]}");
+                int affected;
+                List<object[]> rows = Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Calendars", out affected);
+
+                Assert.Equal(new[] { "a" }, rows.ConvertAll(row => (string)row[0]));
+                Assert.Equal(3, service.Requests.Count);
+                Assert.Contains("pageToken=p3", service.Requests[2]);
+            }
+        }
+
+        [Fact]
         public void ColorsAreSplitIntoOneRowPerColourId()
         {
             using (CalendarService service = new CalendarService())

@@ -207,6 +207,27 @@ namespace BackEnd.Tests.Provider074
         }
 
         [Fact]
+        public void ABatchItemThatFailedWithoutAPersonGivesAFailureRowAndTheOthersTheirIds()
+        {
+            answers["POST /v1/people:batchCreateContacts"] = "{\"createdPeople\":[{\"httpStatusCode\":400},{\"httpStatusCode\":200,\"person\":{\"resourceName\":\"people/c2\"}}]}";
+            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+
+            Run(chain, "INSERT INTO [Friends#TEMP] (GivenName) VALUES ('Bob')");
+            Run(chain, "INSERT INTO [Friends#TEMP] (GivenName) VALUES ('Cy')");
+            Assert.Equal(new[] { "|False", "c2|True" }, Run(chain, "INSERT INTO Friends (GivenName) SELECT GivenName FROM [Friends#TEMP]"));
+        }
+
+        [Fact]
+        public void AnEventWithoutAYearSendsItsMonthAndDayOnly()
+        {
+            answers["POST /v1/people:createContact"] = "{\"resourceName\":\"people/c9\",\"etag\":\"e9\"}";
+
+            Run(new Km("OAuthAccessToken=t").Nd(), "INSERT INTO Friends (GivenName, CustomEvents, CustomEventTypes) VALUES ('Ann', '23-04', 'party')");
+            // The event's type goes to the same element as its date.
+            Assert.EndsWith("\"events\":[{\"date\":{\"day\":\"23\",\"month\":\"04\"},\"type\":\"party\"}]}", LastRequest());
+        }
+
+        [Fact]
         public void StatementsWithoutTokenOrGroupIdOrIntoASystemGroupOrOnAnUnknownTableAreRefused()
         {
             Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<Tw>(() => Run(new Km("").Nd(), "SELECT * FROM ContactGroups")).Message);

@@ -284,6 +284,18 @@ namespace BackEnd.Tests.Provider076
         }
 
         [Fact]
+        public void AnApiKeyListsTheSheetsOfTheSpreadsheetIdsGiven()
+        {
+            using (SheetsService service = new SheetsService())
+            {
+                service.Answer(200, Listing);
+
+                Assert.Contains(Chain("SpreadsheetId=" + Id + ";APIKey=k").GetTables(null, null, null, null), table => table.GetTableName() == "Budget_Sheet1");
+                Assert.StartsWith(Spreadsheet + "?includeGridData=false&key=k", Assert.Single(service.Requests));
+            }
+        }
+
+        [Fact]
         public void StatementsTheProviderRefusesFailBeforeTheirRequest()
         {
             using (SheetsService service = new SheetsService())

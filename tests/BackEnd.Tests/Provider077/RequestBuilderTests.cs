@@ -38,5 +38,12 @@ namespace BackEnd.Tests.Provider077 {
 			Exception error = Assert.ThrowsAny<Exception>(() => HubSpotQueries.BuildSelectUrl(null, Table("AssociationsTypes"), filters, false, false, 100, null, false, null, null, false));
 			Assert.Contains("FromObjectType and ToObjectType", error.Message);
 		}
+
+		[Fact]
+		public void ObjectFullyQualifiedNameAloneNamesTheObject() {
+			ResultRow input = new ResultRow();
+			input.KK("ObjectFullyQualifiedName", "p123_cars");
+			Assert.Equal("p123_cars", HubSpotBatchConnector.GetFullyQualifiedName(new ActionContext(null, input, null)));
+		}
 	}
 }

@@ -12,6 +12,9 @@ namespace BackEnd.Tests.Provider078
     using JiraService = bj220w.JiraService;
     using VAg = bj220w.VAg;
     using uT = bj220w.uT;
+    using VcO = bj220w.VcO;
+    using VcX = bj220w.VcX;
+    using Vsc = bj220w.Vsc;
 
     public class JiraProviderTests
     {
@@ -310,6 +313,27 @@ namespace BackEnd.Tests.Provider078
             uT error = Assert.ThrowsAny<uT>(() => new VAg().cM(new[] { "2024-01-15", "x" }));
 
             Assert.Equal("The value for month_to_add must be an integer.", error.Message);
+        }
+
+        [Fact]
+        public void Str_RoundsToTheDecimalsItShows()
+        {
+            Assert.Equal("124", new VcO().cM(new[] { "123.6" }));
+            Assert.Equal("0.15", new VcO().cM(new[] { "0.15", "10", "2" }));
+            Assert.Equal("1.00", new VcO().cM(new[] { "0.999", "5", "2" }));
+        }
+
+        [Fact]
+        public void Soundex_CollapsesAdjacentCodesOfOneGroup_AlsoWithTheFirstLetter()
+        {
+            Assert.Equal("A261", new Vsc().cM(new[] { "Ashcraft" }));
+            Assert.Equal("P236", new Vsc().cM(new[] { "Pfister" }));
+        }
+
+        [Fact]
+        public void Unicode_OfAnEmptyString_IsNull()
+        {
+            Assert.Null(new VcX().cM(new[] { "" }));
         }
     }
 }

@@ -335,5 +335,19 @@ namespace BackEnd.Tests.Provider083 {
 				}
 			}
 		}
+
+		[Fact]
+		public void AProjectionWithTrueAndFalseKeepsEveryField() {
+			FindCommand find = new FindCommand(new ItemList<string>(), "{}", "{name: true, age: false, _id: 1}");
+
+			ItemList<ProjectionField> fields = find.ParseProjection();
+
+			Assert.Equal(3, fields.Size());
+			Assert.Equal("name", fields.Get(0).FieldName);
+			Assert.True(fields.Get(0).IsIncluded);
+			Assert.Equal("age", fields.Get(1).FieldName);
+			Assert.False(fields.Get(1).IsIncluded);
+			Assert.Equal("_id", fields.Get(2).FieldName);
+		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using BackEnd.Tests.Providers;
 using Xunit;
 
@@ -300,6 +301,41 @@ namespace BackEnd.Tests.Provider084
             negated.GetSelect().GetTable().SetAlias("Customer");
             search.g(negated.GetSelect());
             Assert.Equal("", search.A());
+        }
+
+        [Fact]
+        public void DeletingTwoListEntriesOfARecordClearsBothOfThem()
+        {
+            var row = new qKl();
+            foreach (string value in new[] { "first", "second", "third" })
+                row.Hs("addressbook", value);
+            var rows = new fzv<string, qKl>();
+            rows.d("7", row);
+            var ids = new fzv<string, qTd<string>>();
+            ids.d("7", new qTd<string>(new[] { "1", "2" }));
+            var attributes = new qTd<string>(new[] { "addressbook" });
+
+            typeof(Bqw).GetMethod("ClearRemovedValues", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new Bqw(), new object[] { rows, ids, attributes, false });
+
+            Assert.Equal(new[] { null, null, "third" }, new[] { row.HR("addressbook", 0), row.HR("addressbook", 1), row.HR("addressbook", 2) });
+        }
+
+        [Fact]
+        public void ASearchReadPastItsSecondPageQueuesTheThirdOfThree()
+        {
+            var state = new fix();
+            state.Yk("pageobj", new Bnr { l = "search-1", o = 3 });
+            var pages = new zy();
+            var search = new Bqz();
+            typeof(Bqz).GetField("item", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(search, new qAx(new qKl(), new Dictionary<string, object> { { "statestore", state }, { "pageprovider", pages } }, null));
+            var record = new qKl();
+            record.HD("searchid", "search-1");
+            record.HD("totalpages", "3");
+            search.csx.Add(record);
+
+            typeof(Bqz).GetMethod("ReadRows", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(search, new object[] { null, "2" });
+
+            Assert.Equal("3", pages.Next());
         }
 
         private static string[] Read(IDataAccess access, string sql)

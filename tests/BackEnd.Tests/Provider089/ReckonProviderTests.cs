@@ -279,5 +279,16 @@ namespace BackEnd.Tests.Provider089 {
 		public void SplitCountsANegativeIndexFromTheEnd() {
 			Assert.Equal("c", new System.Data.CData.Reckon.FunctionSPLIT().Evaluate(null, new object[] { "a,b,c", ",", -1 }));
 		}
+
+		[Fact]
+		public void StrRoundsItsLastDecimalAndCarriesAFractionRoundedUpToOneIntoTheWholePart() {
+			Assert.Equal("2.15", new System.Data.CData.Reckon.FunctionSTR().Evaluate(null, new object[] { 2.15, 5, 2 }));
+			Assert.Equal("1.00", new System.Data.CData.Reckon.FunctionSTR().Evaluate(null, new object[] { 0.999, 5, 2 }));
+		}
+
+		[Fact]
+		public void UnicodeOfAnEmptyTextIsNull() {
+			Assert.Null(new System.Data.CData.Reckon.FunctionUNICODE().Evaluate(null, new object[] { "" }));
+		}
 	}
 }
