@@ -42,8 +42,8 @@ namespace App.ProviderMetadata
              * Something went wrong during the background processing.
              */
             this.RecordException( vrr );   // hold onto it till the client comes back for the results
-            // This marks a row scan done although the failed item was a key scan.
-            job.MarkRowScanDone();
+            // The failed item was a key scan, so it is counted as a finished key scan.
+            job.MarkKeyScanDone();
             }
         }
 }
