@@ -48,6 +48,7 @@ namespace App.ProviderMetadata
             }
 
         public void Execute( IJobRequest grp ) {
+            keys = new ItemList<string>();
             QueryRunner runner = new QueryRunner( deadline , (RedisConnection)grp.jT() );
             runner.AddChild( command );
             ReadBuffer buffer = runner.CreateQueryContext();
