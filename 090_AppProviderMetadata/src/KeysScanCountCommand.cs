@@ -3,7 +3,7 @@ namespace App.ProviderMetadata
 {
     /// <summary>
     /// A scan over the members of one key. The key comes before the cursor in the arguments, so
-    /// every index is shifted by one.
+    /// the key is at index 0 and the cursor is shifted by one.
     /// </summary>
     internal sealed class KeysScanCountCommand : KeyCursor
     {
@@ -20,8 +20,8 @@ namespace App.ProviderMetadata
         }
         public override string GetCurrentKey()
         {
-            // Returns index 3, which is the pattern when a pattern is given.
-            return arguments.Get(0)[3];
+            // Returns index 0, which is the key.
+            return arguments.Get(0)[0];
         }
         internal override void SetCursor(string cursor)
         {
