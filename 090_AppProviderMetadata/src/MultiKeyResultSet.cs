@@ -116,7 +116,7 @@ namespace App.ProviderMetadata
 
                     string value = this.zNodeNames[index];
 
-                    result = ResultSetBase.ConvertValue(this.MetaInfos[columnIndex].GetDataType(), value);
+                    result = ResultSetBase.ConvertValue(aiDataType, value);
                 }
                 else
                 {
