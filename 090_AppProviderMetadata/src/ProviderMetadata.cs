@@ -563,9 +563,9 @@ internal partial class RedisDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IB
             // It is shared by every command in this call.
             deadline = Clock.l() + redisSession.GetSettings().QueryTimeout;
         }
-        // Any text that contains FLUSHDB goes only to FlushAll, even in a multi-command string,
-        // and returns an empty list.
-        if (command.Contains("FLUSHDB")) {
+        // A single FLUSHDB command, in any case, goes only to FlushAll and returns an empty list.
+        string single = command.Trim().TrimEnd(';').Trim();
+        if (single.IndexOf(';') < 0 && single.StartsWith("FLUSHDB", StringComparison.OrdinalIgnoreCase)) {
             this.FlushAll(command, redisSession);
             return new ItemList<object>();
         }
@@ -596,8 +596,7 @@ internal partial class RedisDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IB
     /// <summary>
     /// Reads up to batchSize commands from one column of the reader. It returns false only when the
     /// reader had no rows. A command error gives a null result and its message at the same index.
-    /// Redirected commands are appended to results after all the others, and no error slot is added
-    /// for them, so results and errors can drift out of alignment.
+    /// Redirected commands are run on the named node at once, so results and errors stay aligned.
     /// </summary>
     public bool ExecuteQueryBatch(ResultReader reader, int column, int batchSize, ItemList<ItemList<object>> results, ItemList<string> errors) {
         RedisClusterSession redisSession = this.GetSession();
@@ -631,7 +630,9 @@ internal partial class RedisDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IB
                 errors.Add(null);
             } catch (RedirectionException redirection) {
                 RedisConnection node = redisSession.FindNode(redirection.ParseRedirection());
-                redirected.Add(new QueryRunner(new ProtocolCommand(deadline, commands.jj(index), redisSession.GetSettings()), node));
+                QueryRunner redirect = new QueryRunner(new ProtocolCommand(deadline, commands.jj(index), redisSession.GetSettings()), node);
+                results.Add(redirect.ParseCommands(redirect.CreateQueryContext()));
+                errors.Add(null);
             } catch (RedisCommandException error) {
                 results.Add(null);
                 errors.Add(ConnectionStringParser.Rb(error));
