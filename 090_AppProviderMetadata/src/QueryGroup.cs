@@ -214,11 +214,11 @@ namespace App.ProviderMetadata
 
 		internal override int ReadCount(ReadBuffer buffer)
 		{
-			// This adds the current child's count once per child, not each child's own count.
+			// This adds each child's own count.
 			int count = 0;
 			for (int i = 0; i < children.kC(); i++)
 			{
-				count += children.jj(this.readIndex).ReadCount(buffer);
+				count += children.jj(i).ReadCount(buffer);
 			}
 			return count;
 		}
