@@ -149,9 +149,9 @@ namespace App.ProviderMetadata
 						throw new RedisCommandException("CoreException", "The non-value expression is not supported for the Where clause.");
 					}
 				}
+				throw new RedisCommandException("CoreException", "The non-value expression is not supported for the Where clause.");
 			}
-			// Comparisons whose left side is not a column yield no filter and are dropped without
-			// an error.
+			// Other condition nodes yield no filter.
 			return null;
 		}
 
