@@ -191,7 +191,7 @@ internal sealed class  RedisClusterSession: RedisDataSourceBase, IRedisDataSourc
 
         // Tables neither defined nor discovered get the fixed five-column default schema instead
         // of sampling.
-        if (!(settings.DefinedTables.ContainsKey(tableKey) || settings.TableCache.ContainsKey(tableKey))) {
+        if (!(settings.DefinedTables.ContainsKey(tableKey) || (settings.TableCache != null && settings.TableCache.ContainsKey(tableKey)))) {
             return this.GetDefaultColumns("EvdeFen", "Redis", table, client);
         }
 
@@ -263,6 +263,7 @@ internal sealed class  RedisClusterSession: RedisDataSourceBase, IRedisDataSourc
         while (keys.Or()) {
             RedisConnection connection = (RedisConnection)connections.J((string)keys.Ow());
             string[] found = this.ScanTables(depth, connection);
+            tables = new ItemList<string>();
             for (int i2=0; i2<found.Length; i2++) {
                 tables.Add(found[i2]);
             }
@@ -504,7 +505,7 @@ internal sealed class  RedisClusterSession: RedisDataSourceBase, IRedisDataSourc
             // A pattern must end in '*'; when the character before it is ':' both are dropped from
             // the prefix, so "user:*" gives prefix "user" and "user*" gives prefix "user".
             if (c[tableName.Length-1] == '*') {
-                keyPrefix = c[tableName.Length-2] == ':' ? StringHelper.o(tableName, 0, tableName.Length-2) : StringHelper.o(tableName, 0, tableName.Length-1);
+                keyPrefix = tableName.Length > 1 && c[tableName.Length-2] == ':' ? StringHelper.o(tableName, 0, tableName.Length-2) : StringHelper.o(tableName, 0, tableName.Length-1);
             } else {
                 throw new RedisCommandException("CoreException", "The 'TablePattern' is nonstandard. 'TablePattern' is need '*' at end. ");
             }
