@@ -191,13 +191,12 @@ namespace App.ProviderMetadata
 		}
 
 		/// <summary>
-		/// Clears the counters but keeps the arguments list. If the batch is later grown with
-		/// AddArguments, the new entries go after the old ones while entryCount counts from 1
-		/// again.
+		/// Clears the counters and keeps the arguments list; entryCount counts every argument set
+		/// again, so the whole batch is written again and AddArguments appends after it.
 		/// </summary>
 		protected internal virtual void Reset()
 		{
-			entryCount = 1;
+			entryCount = arguments.kC();
 			cursor = 0;
 			completedCount = 0;
 		}
