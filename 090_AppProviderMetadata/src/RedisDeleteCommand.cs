@@ -125,9 +125,14 @@ internal sealed class RedisDeleteCommand:TableKeyTranslator {
         throw new RedisCommandException("CoreException",ConnectionStringParser.Format("The operation is not supported for type '{0}'.",new string[]{QueryUtil.ToRedisTypeName(statementType)}));
       }
       for(int i=0;i<Values.Count();i++) {
-        // The "0" is passed before each value. For LREM it is the count, which removes every
+        // For LREM a "0" count is passed before each value, which removes every
         // occurrence.
-        query.AddCommand(typefunction,endpoint,"0",Values.Get(i));
+        if(typefunction==RedisCommand.CommandKind.LRem) {
+          query.AddCommand(typefunction,endpoint,"0",Values.Get(i));
+        }
+        else {
+          query.AddCommand(typefunction,endpoint,Values.Get(i));
+        }
       }
     }
     else {
