@@ -92,7 +92,7 @@ internal sealed class RedisSelectCommand:RedisStatementBase {
   /// <returns>The limit of the SELECT statement.</returns>
   internal override int GetLimit() {
     // This is the only translator whose limit comes from the statement. The others return 0.
-    int limit=statement.GetLimit();
+    int limit=statement==null?0:statement.GetLimit();
     return limit;
   }
   /// <summary>
