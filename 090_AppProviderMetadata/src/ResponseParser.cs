@@ -67,11 +67,12 @@ namespace App.ProviderMetadata
             else {
                 data = a;
                 i = d;
+                e = d + e;
                 }   // end of if ( m_state != null )
             for ( ; i < e ; ) {
                 ch = data[i];
-                // A byte that is not a known reply marker gets kind 0 and is never consumed. The
-                // loop only moves past it when one of the readers advances "i".
+                // A byte that is not a known reply marker gets kind 0 and cannot be parsed, so it
+                // is reported as invalid data.
                 kind = Classify( ch );
                 if ( kind == 1 || kind == 2 ) {
                     i = ReadSimpleLine( data , i , e );
@@ -94,6 +95,9 @@ namespace App.ProviderMetadata
                     if ( i < 0 ) {
                         break;
                         }
+                    }
+                else {
+                    throw new System.IO.InvalidDataException( "Invalid reply in server data." );
                     }
                 }
             // Feed always returns true; a reply that ends mid-line is held back in m_state rather
@@ -130,9 +134,9 @@ namespace App.ProviderMetadata
                     }
                 else {
                     // Steps past both the '\r' and the '\n' that should follow it; the line counts
-                    // only when both bytes fall inside the array.
+                    // only when both bytes fall inside the valid data.
                     d += 2;
-                    if ( d > a.Length ) {
+                    if ( d > e ) {
                         break;
                         }
                     found = true;
@@ -324,6 +328,9 @@ namespace App.ProviderMetadata
                             break;
                             }
                         itemCount++;
+                        }
+                    else {
+                        throw new System.IO.InvalidDataException( "Invalid reply in server data." );
                         }
                     }   // end of for ( ; d < e && itemCount < count ; )
                 // This case arises only when "start" was not reset to a negative value by a failed
