@@ -81,7 +81,7 @@ namespace App.ProviderMetadata
                 else
                 {
                     tableNames = translator.GetTableNames(Parameters);
-                    job = new ScanJob(queryTimeout, tableNames, null, null, Parameters, session);
+                    job = new ScanJob(queryTimeout, tableNames, null, translator, Parameters, session);
                 }
 
                 ItemList<ScanJob> jobs = new ItemList<ScanJob>();
