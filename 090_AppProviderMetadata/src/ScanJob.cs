@@ -60,10 +60,7 @@ internal sealed class ScanJob
                     b;
             seenKeys = new HashSet<string> ();
             this.typeHandler = new TypeScanHandler( this );
-            AddTypeScan( pattern );
-            // AddTypeScan already counts this scan, so after this line queuedTypeScans is one
-            // higher than the number of scans actually queued.
-            System.Threading.Interlocked.Increment(ref queuedTypeScans);
+            AddTypeScan( pattern );   // AddTypeScan counts this scan itself
             }
 
         public void Stop( ) {
