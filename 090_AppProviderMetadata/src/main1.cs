@@ -190,9 +190,12 @@ namespace App.ProviderMetadata {
 
 					// Cleared after each batch so that the next batch's indexes start at 0 again.
 					results.Clear();
+					errors.Clear();
 				}
 
-				store.fS(table);
+				if (!StringHelper2.yt(commandFile)) {
+					store.fS(table);
+				}
 			}
 			catch (Exception ex) {
 				throw new RedisException("CoreException", StringHelper2.Rb(ex));
