@@ -229,8 +229,8 @@ namespace App.ProviderMetadata
                     continue;
                 }
                 SqlValueExpression valueExpr = (SqlValueExpression)column.GetValueExpr();
-                // A literal RedisKey value is not read here. In that case the key comes from the
-                // filter instead.
+                // A literal RedisKey value is read as it stands. The filter is used only when no
+                // key results.
                 if (valueExpr.IsParameter())
                 {
                     string parameterName = valueExpr.GetParameterName();
@@ -241,6 +241,10 @@ namespace App.ProviderMetadata
                         parameterName = StringHelper.Substring(parameterName, 1, parameterName.Length);
                     }
                     key = ConnectionParams.FindParameter(parameters, parameterName).GetValueAsString();
+                }
+                else
+                {
+                    key = QueryUtil.GetColumnValue(column, null);
                 }
             }
             //no redisKey column found, use where clause element
