@@ -73,13 +73,12 @@ namespace dwo220E
 			query.Add(new Vw("resource", "filesystem"));
 			query.Add(new Vw("timeout", "901"));
 			
-			// With a continuation the directory is sent as given; on the first page trailing
-			// slashes are removed.
+			// On every page trailing slashes are removed from the directory.
 			if(!Vn.cm(directory) && !Vn.cm(continuation))
 			{
 				this.stripDirectory = true;
 				query.Add(new Vw("continuation", continuation));
-				query.Add(new Vw("directory", directory));
+				query.Add(new Vw("directory", FTB.o(directory)));
 			}
 			else if(!Vn.cm(directory))
 			{
