@@ -104,8 +104,7 @@ namespace dwo220E
 
 		private void Write(FPx wr, String value)
 		{
-			// IO errors are swallowed, so a failed write leaves the row short without any error
-			// being reported.
+			// IO errors are passed on to the caller, so a failed write is reported.
 			try
 			{				
 				wr.qj(this.encoding.S(value));
@@ -113,6 +112,7 @@ namespace dwo220E
 			}
 			catch(IOException)
 			{
+				throw;
 			}
 		}
 
@@ -125,6 +125,7 @@ namespace dwo220E
 			}
 			catch(IOException)
 			{	
+				throw;
 			}
 		}
 	}
