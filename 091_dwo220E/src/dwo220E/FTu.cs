@@ -36,6 +36,7 @@ namespace dwo220E
 		private int resourceUriIndex = -1;
 		private int headerColumnCount = -1;
 		private int cellsInRow = 0;
+		private bool firstChunk = true;
 
 		public void Exec(MelmeTro.MIRORELContext context)
 		{
@@ -247,12 +248,18 @@ namespace dwo220E
 				dbl = ex;
 				return;
 			}
-			rowCount++;
 			// skipNextRow drops the header line of a file whose columns come from input names or
 			// the table.
-			if (skipNextRow || x.V != -1 && rowCount > x.V)
+			if (skipNextRow)
 			{
 				skipNextRow = false;
+				row = new Ecx(columnIndexes.Q());
+				row.D(columnIndexes.Q());
+				return;
+			}
+			rowCount++;
+			if (x.V != -1 && rowCount > x.V)
+			{
 				return;
 			}
 			pushedCount++;
@@ -296,7 +303,7 @@ namespace dwo220E
 				N();
 				Initialize();
 			}
-			atHeader = FeedBytes(data, atHeader, data.Length);
+			firstChunk = FeedBytes(data, firstChunk, data.Length);
 		}
 
 		public void u(char[] buffer, int offset, int count)
@@ -361,6 +368,7 @@ namespace dwo220E
 			columnIndexes = new EnO();
 			row = new Ecx();
 			atHeader = true;
+			firstChunk = true;
 			rowHasValues = false;
 			int count = dbk.GetInputCount("colname");
 			inputColumnNames = new string[count];
@@ -472,6 +480,10 @@ namespace dwo220E
 				return false;
 			}
 			atHeader = false;
+			if (x.f)
+			{
+				headerColumnCount = row.C();
+			}
 			if (x.e != null && x.e.b().xt() > 0)
 			{
 				if (LoadSchemaColumns())
