@@ -218,7 +218,7 @@ namespace dwo220E
                     string target = (string)targetEnum.Current;
                     // A node that is a prefix of any target path is split into its children; any
                     // other node is copied whole as a single value.
-                    if (target.StartsWith(xpath))
+                    if (IsPathPrefix(target, xpath))
                     {
                         isParent = true;
                         break;
@@ -291,11 +291,16 @@ namespace dwo220E
             }
         }
 
+        private static bool IsPathPrefix(string target, string xpath)
+        {
+            return target.StartsWith(xpath) && (target.Length == xpath.Length || target[xpath.Length] == '/' || target[xpath.Length] == '[');
+        }
+
         private static void CollectSiblingValues(T json, string xpath, EcB<string> xpaths, EcB<string> values, EcB<int> types, string target)
         {
             json.B(xpath);
             int nodeType = json.R();
-            if (target.StartsWith(xpath))
+            if (IsPathPrefix(target, xpath))
             {
                 if (nodeType == 1)
                 {
@@ -433,12 +438,8 @@ namespace dwo220E
                             }
                             path = Enw.F(path, 0, path.LastIndexOf("/"));
                         }
-                        // Stops at the first path that has an existing ancestor; one match is
-                        // enough to rebuild the body from all the paths.
-                        if (found)
-                        {
-                            break;
-                        }
+                        // One match is enough to rebuild the body from all the paths; the loop
+                        // still runs on so every path gets the "/json" prefix.
                     }
                     if (found)
                     {
