@@ -822,9 +822,9 @@ namespace dwo220E
                 {
                     Sz rule = new Sz("");
                     rule.G(retryPaths[i]);
-                    // retryValues is indexed without a check, so a missing "errorretryvalue" key
-                    // or a shorter array throws once paths exist.
-                    rule.v(retryValues[i]);
+                    // A missing "errorretryvalue" key or a shorter array gives the path a null
+                    // value, as the item overload does past the end of its list.
+                    rule.v(((retryValues != null) && (retryValues.Length > i)) ? retryValues[i] : null);
                     if ((maxRetries != null) && (maxRetries.Length > i))
                     {
                         rule.h(Vn.OJ(maxRetries[i], -1));
