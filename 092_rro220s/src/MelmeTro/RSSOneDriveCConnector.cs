@@ -97,13 +97,14 @@ namespace MelmeTro
       {
         Type type = m_assembly.GetType(name);
 
-        // Only services 1 to 4 are checked here; service 5 or any other number always yields a
-        // null result, which is then cached.
+        // Only services 1 to 5 are checked here; any other number always yields a null result,
+        // which is then cached.
         if (type != null &&
           ((service == 1 && type.GetInterface(typeof(RSSStreamable).FullName) != null) ||
           (service == 2 && type.GetInterface(typeof(RSSCommandable).FullName) != null) ||
           (service == 3 && type.GetInterface(typeof(RSSConfigurable).FullName) != null) ||
-          (service == 4 && type.GetInterface(typeof(RSSControllable).FullName) != null)))
+          (service == 4 && type.GetInterface(typeof(RSSControllable).FullName) != null) ||
+          (service == 5 && type.GetInterface(typeof(RSSMonitorable).FullName) != null)))
         {
           ci = new RSSTypeInfo();
           ci.Type = type;
@@ -228,10 +229,9 @@ namespace MelmeTro
           return rssConnectorFinder;
 
         rssConnectorFinder = new RSSOneDriveCConnector(asm);
-        // The finder is published before its types are scanned and outside the lock, so a
-        // concurrent caller can get it while its service list is still empty or being filled.
+        // The finder is published before its types are scanned, but the scan stays inside the
+        // lock, so a concurrent caller waits until its service list is filled.
         this.m_assemblyConnectorFinders[asm.FullName.ToLowerInvariant()] = rssConnectorFinder;
-      }
       Type type1 = typeof(RSSStreamable);
       Type type2 = typeof(RSSCommandable);
       Type type3 = typeof(RSSConfigurable);
@@ -282,6 +282,7 @@ namespace MelmeTro
             rssConnectorFinder.RegisterService(type6, 5);
           }
         }
+      }
       }
       return rssConnectorFinder;
     }
