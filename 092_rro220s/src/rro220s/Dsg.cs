@@ -37,7 +37,10 @@ namespace rro220s {
         /// payload is one shared marker object.
         /// </summary>
         public void Q(hbt value) {
-            bool contains = this.lu(value);
+            if (((this.dataType == 16) && (value.tz() == false))) {
+                value = new hbr(this.context.rb(false).wb(value.tb()));
+            }
+            bool contains = this.ContainsKey(value);
             if ((contains == false)) {
                 this.sz(value, Marker);
             }
