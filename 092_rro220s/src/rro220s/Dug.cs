@@ -529,6 +529,7 @@ namespace rro220s {
         protected internal void prepare(DNl rx) {
             // State from a previous run is reset, because the same step object can run many times.
             firstcalled=false;
+            lastPushed=false;
             rowsPushed=false;
             rowCounter=0;
             outputready=false;
