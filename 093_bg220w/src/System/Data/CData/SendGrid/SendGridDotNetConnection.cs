@@ -888,10 +888,12 @@ namespace System.Data.CData.SendGrid {
       if (!connectionProperties.ContainsKey(SqlCore.Tools.NormalizeKey("Views"))) {
         connectionProperties.Add(SqlCore.Tools.NormalizeKey("Views"), settings.Views.ToString());     
       }
-      // Extra properties from the connection string are added unconditionally. A name that is
-      // already present makes Add throw.
+      // Extra properties from the connection string are added only if the name is not already
+      // present.
       foreach (KeyValuePair<string, string> prop in settings.UndocumentedProperties) {
-        connectionProperties.Add(SqlCore.Tools.NormalizeKey(prop.Key), prop.Value);
+        if (!connectionProperties.ContainsKey(SqlCore.Tools.NormalizeKey(prop.Key))) {
+          connectionProperties.Add(SqlCore.Tools.NormalizeKey(prop.Key), prop.Value);
+        }
       }
     }
   }
