@@ -540,7 +540,9 @@ namespace bg220w {
 				pageProvider.FV(null);
 				int before = rows.Count;
 				create().jF(new WlH(pageInput, objects, rows.Add));
-				next = pageProvider.NextPage ?? (rows.Count > before ? rows[rows.Count - 1].Tl("rows@next") : null);
+				// a row that only carries its page's own "rows@next" (copied from the input) names no next page
+				string carried = rows.Count > before ? rows[rows.Count - 1].Tl("rows@next") : null;
+				next = pageProvider.NextPage ?? (carried != pageInput.Tl("rows@next") ? carried : null);
 			} while (pages && !OD.oW(next) && (limit < 0 || rows.Count < limit));
 			if (rows.Count > 0) {
 				Hashtable last = new Hashtable(StringComparer.OrdinalIgnoreCase);

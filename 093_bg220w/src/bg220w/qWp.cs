@@ -140,9 +140,10 @@ namespace bg220w {
 			}
 
 			pKY<string> remainingUrls = OD.Td(urls);
-			OpenFile(remainingUrls.BT(0));
-			remainingUrls.Remove(remainingUrls.BT(0));
+			string firstUrl = remainingUrls.BT(0);
+			remainingUrls.Remove(firstUrl);
 			Wzj.L(Wzj.C(cvo), FileUrlsKey, remainingUrls);
+			OpenFile(firstUrl);
 		}
 
 		private void ReadRows() {
