@@ -19,10 +19,9 @@ namespace App.Data {
 				regsiteredChoiceValuesForColumns = new LookupTable<string, LookupTable<string, UserInputCollection>>();
 			} else {
 				regsiteredChoiceValuesForColumns = (LookupTable<string, LookupTable<string, UserInputCollection>>) tableDictionary;
-				// The cache is read here with the table name as given but written in Load with the
-				// lowercased name, so a mixed-case name is found only by Load's check.
-				if (regsiteredChoiceValuesForColumns.ContainsKey(tableName)) {
-					choiceValuesForColumns = regsiteredChoiceValuesForColumns.h(tableName);
+				// The cache is read here and written in Load with the lowercased table name.
+				if (regsiteredChoiceValuesForColumns.ContainsKey(lowercaseTableName)) {
+					choiceValuesForColumns = regsiteredChoiceValuesForColumns.h(lowercaseTableName);
 				}
 			}
 		}
