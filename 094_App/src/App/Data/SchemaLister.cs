@@ -448,10 +448,10 @@ namespace App.Data {
 		/// <param name="prefix">The column prefix for the view</param>
 		/// <param name="sourceViewTable">The internal name of the view, used to look up labels.</param>
 		private void WriteViewColumn(ColumnDefinition column, string tableName, string prefix, string sourceViewTable) {
-			// The prefix goes on ColumnName, ProjectionName and a non-empty DisplayValuePath
+			// The prefix goes on ColumnName and on a non-empty ProjectionName and DisplayValuePath
 			// alike, so all three keep naming the same prefixed view field.
 			column.ColumnName = prefix + column.ColumnName;
-			column.ProjectionName = prefix + column.ProjectionName;
+			column.ProjectionName = !KeywordValidator.GC(column.ProjectionName) ? prefix + column.ProjectionName : column.ProjectionName;
 			column.DisplayValuePath = !KeywordValidator.GC(column.DisplayValuePath) ? prefix + column.DisplayValuePath : column.DisplayValuePath;
 			// View columns are never reported as keys, even when the source column is sys_id.
 			column.IsKey = false;
