@@ -205,6 +205,9 @@ namespace System.Data.CData.ServiceNow{
       VerifyConnectionPresentAndOpen();
 
       InitializeBatch();
+      if(_batchGroups == null) {
+        _batchGroups = new BatchGroups(_batchSize);
+      }
 
       int[] batchResults = null;
       // Size comes from GetTotalCount, which assumes every group except the last is full.
