@@ -330,7 +330,7 @@ namespace ShopifyConnector {
 				{
 					endpoints.Add("fulfillment_services.json");
 					endpoints.Add("fulfillment_services/{id}.json");
-					parameters["fields"] = new QueryField("scope", "all", EvdeFen.Sql.ComparisonType.EQUAL);
+					parameters["scope"] = new QueryField("scope", "all", EvdeFen.Sql.ComparisonType.EQUAL);
 				}
 			}
 			else if (StringUtil.EqualsIgnoreCase(table, "inventoryitems"))
