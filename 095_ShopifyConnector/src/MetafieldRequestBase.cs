@@ -500,10 +500,10 @@ namespace ShopifyConnector
 
 						if (!found)
 						{
-							// This assumes the ColumnSet defines the column. For a name it does
-							// not know, f's result is dereferenced on the next line.
+							// For a name the ColumnSet does not define, the value type and
+							// namespace are left null.
 							ColumnInfo columnInfo = this.ColumnSet.f(current.GetColumnName());
-							newMetafields.Add(new MetafieldEntry(current, columnInfo.GetExtraInfo("value_type"), columnInfo.GetExtraInfo("namespace")));
+							newMetafields.Add(new MetafieldEntry(current, columnInfo != null ? columnInfo.GetExtraInfo("value_type") : null, columnInfo != null ? columnInfo.GetExtraInfo("namespace") : null));
 						}
 
 					}
