@@ -14,6 +14,7 @@ namespace ShopifyConnector {
         public PaginationTracker(IRequestContext context, ItemList<string> paths, string repeatPath) : base(context) {
             this.paginatedPaths = paths;
             repeatElementPath = repeatPath;
+            trackDepth = paths != null;
         }
         /** 
          * <p>Event fired when a child element is read. Tracks the paginated child paths and the repeat element.</p>
