@@ -181,7 +181,7 @@ namespace ShopifyConnector {
 				/* It is important that we do not URLDecode the result of this as we will be adding our limit to the query string and it is already arranged in the correct format (e.g. since_id=34234234&...). */
 				string[] sections=StringUtil.Px(link, ';');
 				string uri = StringUtil.Lo(sections[0], ">", "");
-				uri = StringUtil.Lo(uri, "<", "");
+				uri = StringUtil.Lo(uri, "<", "").Trim();
 				return uri;
 			}
 			return null;
