@@ -374,7 +374,10 @@ namespace bs220P
                                     KCe.Yx parameter = new KCe.Yx();
                                     parameter.I = valueResult.u;
                                     parameter.H = columnResult.n;
-                                    this.requestData.Add(parameter);
+                                    if (this.requestData != null)
+                                    {
+                                        this.requestData.Add(parameter);
+                                    }
                                     this.parameterizedColumns.Add(parameter);
                                 }
                                 else
