@@ -128,9 +128,9 @@ namespace bs220P {
                     requestBody.Y("/json/primary", "true", KK.q);
                 }
 
-                // The path key "index " keeps its trailing space as written.
+                // The path key "index" carries the column position.
                 if (index != -1) {
-                    requestBody.Y("/json/index ", index.ToString(), KK.M);
+                    requestBody.Y("/json/index", index.ToString(), KK.M);
                 }
             }
         }
