@@ -67,9 +67,8 @@ namespace bs220P
         public static void q(Css c, KRD o2)
         {
             c.Xh("OAuthAccessToken", o2.a());
-            // A response without a refresh_token throws here because ToString is called on the
-            // value.
-            c.Xh("OAuthRefreshToken", o2.Eg().B("refresh_token").ToString());
+            // A response without a refresh_token stores an empty string for the refresh token.
+            c.Xh("OAuthRefreshToken", "" + o2.Eg().B("refresh_token"));
             // Concatenation turns a missing expires_in into a string rather than failing.
             c.Xh("ExpiresIn", "" + o2.Eg().B("expires_in"));
             c.PK();
