@@ -49,7 +49,7 @@ namespace bs220P
         public virtual bool hc() { bool canReuseT = dee; return canReuseT; }
         public virtual bool ho() { bool canTransformMultipleBlocksT = V; return canTransformMultipleBlocksT; }
         public virtual int hb() { int inputBlockSizeT = def; return inputBlockSizeT; }
-        public virtual int hL() { int outputBlockSizeT = deg; return outputBlockSizeT; }
+        public virtual int hL() { int outputBlockSizeT = def; return outputBlockSizeT; }
 
 
         public virtual bool CanReuseTransform { get { return hc(); } }
