@@ -37,6 +37,7 @@ namespace bs220P {
 
         private EvdeFen.Sql.TableInfo tableInfo = null;
         private bs220P.CxL columns = new CxL();
+        private bs220P.CxL columnsById = new CxL();
         private RtV<Caz> rsdFields = new RtV<Caz>();
         private KCB.YN objectType = YN.Template;
         private bool useSimpleNames = false;
@@ -249,6 +250,7 @@ namespace bs220P {
                 dcu.n(eN1, text);
                 dcv.n(eN1, text1);
 
+                columnsById.B(eN1, lesfColumn);
                 String lowerCase = lesfColumn.Name.ToLower();
                 if (columns.ContainsKey(lowerCase)) {
                     // Keys are lower-cased, so "Name" clashes with an existing "name" and becomes
@@ -289,10 +291,10 @@ namespace bs220P {
                 firstRow = false;
             }
             // In header mode the first row's raw values replace the column names, so those cells
-            // give names and not sample data. The lookup uses the lower-cased name, so a column
-            // renamed with a suffix like "_1" is found under that suffixed key.
+            // give names and not sample data. The lookup uses the column id, so a column
+            // renamed with a suffix like "_1" is still found.
             if (header && firstRow) {
-                ((ColumnInfo)columns.B(columnName.ToLower())).Name = useSimpleNames ? WK.Fn(a.Pi("value")) : a.Pi("value");
+                ((ColumnInfo)columnsById.B(columnIdName)).Name = useSimpleNames ? WK.Fn(a.Pi("value")) : a.Pi("value");
             }
             if (!WK.hq(columnName)) {
                 dcz.q(columnName, text);
