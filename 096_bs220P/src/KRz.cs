@@ -56,6 +56,7 @@ namespace bs220P
 					this.g.Seek(offset, System.IO.SeekOrigin.End);
 					break;
 				}
+				this.E = this.g.Position;
 			}
 			else
 			{
