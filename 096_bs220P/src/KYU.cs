@@ -60,7 +60,7 @@ namespace bs220P
 		}
 
 		/// <summary>
-		/// Also keyed by path here, although the connection-string load below keys by name.
+		/// Also keyed by path here, as is the connection-string load below.
 		/// </summary>
 		public void f(string name, string path)
         {
@@ -155,8 +155,8 @@ namespace bs220P
 			}
 			if (delimitedPaths.j() == 0) {
 				for (int w = 0; w < k.PQ("delimitedpath"); w++) {
-					// Unlike the maps above, this one is keyed by name and holds the path.
-					delimitedPaths.n(k.tL("delimitedname", w), k.tL("delimitedpath", w));
+					// Like the maps above, this one is keyed by path and holds the name.
+					delimitedPaths.n(k.tL("delimitedpath", w), k.tL("delimitedname", w));
 				}
 			}
 		}
