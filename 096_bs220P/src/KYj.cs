@@ -22,6 +22,7 @@ namespace bs220P
 			xO connection = (xO)reader.PJ("connection");
 			this.tableName = ((sqlParser == null) ? reader.Pt("TableName") : sqlParser.GetStatement().GetTableName());
 			this.schemaWritten = false;
+			this.rowCount = 0;
 			this.output = reader;
 			this.buffer = new RtV<CUO>();
 			this.pageSize = connection.Fd("PageSize", 100);
