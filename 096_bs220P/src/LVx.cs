@@ -414,7 +414,7 @@ namespace bs220P {
       // A null or empty name returns null before ToUpper is called, so no exception escapes for
       // it.
       if (!string.IsNullOrEmpty(name)) {
-        string key = name.ToUpper();
+        string key = name.ToUpperInvariant();
         // The key is checked before it is read, so a missing name yields null rather than whatever
         // the table does on a missing key.
         if (this.entries.ContainsKey((object)key)) {
