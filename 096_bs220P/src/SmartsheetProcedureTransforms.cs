@@ -276,11 +276,12 @@ namespace bs220P
 
 	internal class KRK : KRY
     {
-		private RtV<string> currencyColumns;
+		private RtV<string> currencyColumns = new RtV<string>();
 		private string tableName;
 
 		public override void uN(Css reader)
         {
+			this.tableName = reader.Pt("tablename");
 			EvdeFen.Sql.ColumnInfo[] array = IM.V(reader, this.tableName);
 			for (int i = 0; i < array.Length; i++)
             {
