@@ -12,7 +12,7 @@ namespace SquareConnector
 	{
 		
 		/// <summary>
-		/// Sends a body-less PUT to items/{itemId}/fees/{feeId}. Result is set to "true" once the
+		/// Sends a body-less DELETE to items/{itemId}/fees/{feeId}. Result is set to "true" once the
 		/// send returns.
 		/// </summary>
 		public void Execute(RequestContext context)
@@ -22,7 +22,7 @@ namespace SquareConnector
 			// Empty ids are not checked here and produce a malformed path.
 			string url = context.Hv("BASE_API_URL")+"items/"+itemId+"/fees/"+feeId;
 
-			new ApiRequestRunner().SendRequest(context,"PUT",url,null,null);
+			new ApiRequestRunner().SendRequest(context,"DELETE",url,null,null);
 
 			context.Hm().Bm("Result", "true");
             
