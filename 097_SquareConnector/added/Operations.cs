@@ -331,14 +331,11 @@ namespace SquareConnector {
 			return found.HX("object");
 		}
 
-		/// <summary>A modifier option's price: its amount (mode 1) or its currency (mode 2).</summary>
-		protected string BuildPayload(int mode, string amount, string currency) {
+		/// <summary>A modifier option's price: its amount and its currency.</summary>
+		protected string BuildPayload(string amount, string currency) {
 			JsonBuilder body = new JsonBuilder();
-			if (mode == 1) {
-				body.i("/json/price_money/amount", amount, FieldTypes<FieldType>.K);
-			} else {
-				body.i("/json/price_money/currency_code", currency, FieldTypes<FieldType>.A);
-			}
+			body.i("/json/price_money/amount", amount, FieldTypes<FieldType>.K);
+			body.i("/json/price_money/currency_code", currency, FieldTypes<FieldType>.A);
 			return body.ToString();
 		}
 

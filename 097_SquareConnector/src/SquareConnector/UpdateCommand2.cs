@@ -30,11 +30,11 @@ namespace SquareConnector
 				string id=KeywordRegistry.vC(TypeMapper.oq(this.SqlQuery.GetStatement().GetCriteria(),"Id"),null);
 				this.ReadPriceColumns();
 				// These flags are true when exactly one of Amount and CurrencyCode was set. The
-				// GET that fills the other one runs only when both or neither were set, and that
-				// same condition makes both flags false, so the rebuilt payloads below never run.
+				// GET that fills the other one runs only in that case, and the payload is then
+				// rebuilt below.
 				bool isMofierIdField=!KeywordRegistry.mK(this.priceAmount) && KeywordRegistry.mK(this.currencyCode);
 				bool isMofierPriceAmountField=KeywordRegistry.mK(this.priceAmount) && !KeywordRegistry.mK(this.currencyCode);
-				if(!isMofierIdField && !isMofierPriceAmountField)
+				if(isMofierIdField || isMofierPriceAmountField)
 				{
 					modifierListUrl=this.BaseUrlV1+this.LocationIdValue+"/modifier-lists/"+KeywordRegistry.vC(TypeMapper.oq(this.SqlQuery.GetStatement().GetCriteria(),"ModifierListId"),null);
 					this.RequestSettings.Bm("url", modifierListUrl);
@@ -43,23 +43,16 @@ namespace SquareConnector
 	 				ResultRow[] modifierOption=this.RequestContext.BQ(new ApiRequestRunner(),this.RequestSettings);
 					foreach (ResultRow it in modifierOption) 
 					{	
-						// Matches on Id and stops at the first match. If none matches, the price
-						// values given in the statement are kept.
+						// Matches on Id and stops at the first match, filling only the field the
+						// statement left empty. If none matches, the statement's values are kept.
 						if(KeywordRegistry.vX(it.HX("Id"),id))
 						{
-							this.priceAmount=it.HX("price_money_amount");  
-							this.currencyCode=it.HX("price_money_currency_code"); 
+							if(isMofierPriceAmountField) this.priceAmount=it.HX("price_money_amount");  
+							if(isMofierIdField) this.currencyCode=it.HX("price_money_currency_code"); 
 							break;
 						}
 					}
-					if(isMofierPriceAmountField)
-					{
-						body=this.BuildPayload(1,this.priceAmount,"");
-					}
-					if(isMofierIdField)
-					{
-						body=this.BuildPayload(2,"",this.currencyCode);
-					}
+					body=this.BuildPayload(this.priceAmount,this.currencyCode);
 				}
 				this.RequestSettings.Bm("xPath","/json");
 			}	
