@@ -152,7 +152,7 @@ attrList.Add( foo );
 if( dataType == 3 )
 colSize = 1;
 ColumnInfo columnInfo = new ColumnInfo( reader.U( "ORDINAL_POSITION" ), catalogName, schemaName, tableName, colName, dataType, 0, colSize,
-reader.J( "NUMERIC_PRECISION", 0 ), reader.J( "NUMERIC_SCALE", 0 ), false, true, false, reader.U( "IS_NULLABLE" ) != 1,
+reader.J( "NUMERIC_PRECISION", 0 ), reader.J( "NUMERIC_SCALE", 0 ), false, true, false, reader.U( "COLUMN_NULLABLE" ) != 1,
 reader.U( "IS_READONLY" ) == 1, pkList.Contains( colName ), isAutoInc, StringUtil.on( reader.C( "DESCRIPTION" ) ), null, attrList );
 return columnInfo;
 }
