@@ -88,7 +88,7 @@ namespace fm220u {
 			}
 			string pagination = noPagination ? "" : GetPaginationParameters(url);
 			// Single-record and question requests get neither paging nor query parameters.
-			return url + (hasIdCriteria || Uzo.P(tableName, "_questions") ? "" : pagination + BuildQueryString(false, queryParameters));
+			return url + (hasIdCriteria || Uzo.P(tableName, "_questions") ? "" : pagination + BuildQueryString(noPagination && !url.Contains("?"), queryParameters));
 		}
 		/// <summary>
 		/// Only AND-joined criteria are walked; an OR condition adds nothing.
