@@ -34,6 +34,8 @@ namespace fm220u {
 							base.m.OR("subrepeatelements#" + (i + 1), subRepeatElements[i]);
 						}
 					}
+				} else {
+					url = string.Concat(cnb, this.W.nj());
 				}
 			} else {
 				// Set before the URL is built, because the builder uses this flag to decide
