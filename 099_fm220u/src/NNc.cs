@@ -57,8 +57,9 @@ namespace fm220u
 					this.RequestQuestions();
 				}
 				// If the response did not contain this question, the cache lookup returns null and
-				// the cast result fails.
-				result = ((QuestionCache) this.cache.Ib(id)).Items;
+				// the result is an empty list.
+				QuestionCache found = (QuestionCache) this.cache.Ib(id);
+				result = (found == null) ? new kaf<NNQ>() : found.Items;
 			}
 			return result;
 		}
