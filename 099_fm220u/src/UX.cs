@@ -450,7 +450,7 @@ namespace fm220u {
 					pushed = true;
 				}
 				t.W (val + "[nameElement]", (string) N.f (val), value);
-				if (aec.ContainsKey (val)) {
+				if (aec != null && aec.ContainsKey (val)) {
 					t.W (val, (string) aec.f (val), s);
 				}
 				if (pushed) {
