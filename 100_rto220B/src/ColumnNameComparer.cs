@@ -25,9 +25,9 @@ namespace rto220B
 					{
 						string value = left.WA(array[i]);
 						string value2 = right.WA(array[i]);
-						// CompareTo uses the current culture, and any non-null string sorts after
-						// null, so ties fall through.
-						num = value.CompareTo(value2);
+						// string.Compare uses the current culture, and null sorts before any
+						// non-null string, so ties fall through.
+						num = string.Compare(value, value2);
 						if (num != 0)
 						{
 							break;
