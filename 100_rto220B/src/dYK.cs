@@ -65,8 +65,8 @@ namespace rto220B {
       }
 
       /// <summary>
-      /// Builds the JSON event body. Values are inserted inside quotes without escaping, so a quote
-      /// inside the text ends up in the JSON unchanged.
+      /// Builds the JSON event body. Values are escaped and inserted inside quotes, so a quote
+      /// inside the text stays part of the string value.
       /// </summary>
       private string BuildMessageBody(dcZ cu) {
             string basePath = "/json/event";
@@ -76,18 +76,30 @@ namespace rto220B {
 
             basePath = basePath + "/message_create";
                 
-            root.R(basePath + "/target/recipient_id", "\"" + cu.j("recipient_id") + "\"");
-            root.R(basePath + "/message_data/text", "\"" + cu.j("text") + "\"");
+            root.R(basePath + "/target/recipient_id", "\"" + JsonText(cu.j("recipient_id")) + "\"");
+            root.R(basePath + "/message_data/text", "\"" + JsonText(cu.j("text")) + "\"");
              
             if(!GO.lk((string)cu.j("mediaid"))) {
                 
                 basePath = basePath + "/message_data/attachment";
                 root.R(basePath + "/type", "\"media\"");
-                root.R(basePath + "/media/id", "\"" + cu.j("mediaid") + "\"");
+                root.R(basePath + "/media/id", "\"" + JsonText(cu.j("mediaid")) + "\"");
             }
                 
             string sBody = root.ToString();
             return sBody;
+      }
+
+      private static string JsonText(object value) {
+            string s = Convert.ToString(value);
+            if (s == null) return "";
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+            foreach (char c in s) {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else sb.Append(c);
+            }
+            return sb.ToString();
       }
 
       public string tp() {
