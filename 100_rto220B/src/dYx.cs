@@ -203,7 +203,8 @@ namespace rto220B {
         ZV statestore = (ZV)t.WJ("statestore");
         statestore.qF("iterator");
         if (GO.JA(ex).ToLower().Contains("timeout")) {
-          this.c.Ih();
+          if (this.c != null)
+            this.c.Ih();
           this.c = null;
         }
         else {
