@@ -828,7 +828,7 @@ namespace App.Caching
 			  cmd.QB("xmlRequestAggregateValue", innerContents.ToString());
 			  cmd.QB("xmlRequestAggregatePath", "/Contacts");
 			  cmd.QB("Operation", "INSERT");
-			  cmd.QB("Resource", "ContactGroup#Contacts");
+			  cmd.QB("Resource", "ContactGroups#Contacts");
 			  cmd.QB("ResourceId", contactGroupId);
 		  }
 	  }
