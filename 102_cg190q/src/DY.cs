@@ -61,6 +61,22 @@ namespace cg190q
 		{
 			this.metadata = a;
 		}
+		private static int CountCoveredKeys(SqlCollection<SqlColumn> columns, ASI<ColumnInfo> keys)
+		{
+			int count = 0;
+			foreach (ColumnInfo key in keys)
+			{
+				foreach (SqlColumn column in columns)
+				{
+					if (mg.ED(column.GetColumnName(), key.GetColumnName()))
+					{
+						count++;
+						break;
+					}
+				}
+			}
+			return count;
+		}
 		/// <summary>
 		/// Nested queries are visited with a fresh visitor, and failures there are swallowed so the
 		/// outer query is still processed.
@@ -137,9 +153,8 @@ namespace cg190q
 			DY.KeyColumnComparer<SqlColumn> comparer = new DY.KeyColumnComparer<SqlColumn>(aSI);
 			SqlCollection<SqlColumn> sqlCollection = new SqlCollection<SqlColumn>();
 			SqlUtilities.FetchElement<SqlColumn>(a.GetColumns(), sqlCollection, comparer);
-			// Counts matching select columns against the key count, so selecting one key twice
-			// could also reach the total.
-			if (sqlCollection.Size() == aSI.q() && aSI.q() > 0)
+			// Counts key columns covered by the select columns against the key count.
+			if (DY.CountCoveredKeys(sqlCollection, aSI) == aSI.q() && aSI.q() > 0)
 			{
 				sqlSelectStatement.SetDistinct(false);
 			}
