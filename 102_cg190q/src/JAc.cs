@@ -30,10 +30,11 @@ namespace cg190q {
                 string parameter = "&" + urlParameter + "=";
                 int index = url.IndexOf(parameter);
                 string nextUrl;
-                // An existing "&UrlParam=" keeps the URL up to its "=" and takes the new key.
+                // An existing "&UrlParam=" has its value replaced by the new key.
                 // Otherwise the pair is appended.
                 if (index > 0) {
-                    nextUrl = ADw.R(url, 0, index + parameter.Length) + lastKey;
+                    int valueEnd = url.IndexOf('&', index + parameter.Length);
+                    nextUrl = ADw.R(url, 0, index + parameter.Length) + lastKey + (valueEnd < 0 ? "" : url.Substring(valueEnd));
                 } else {
                     nextUrl = url + parameter + lastKey;
                 }
