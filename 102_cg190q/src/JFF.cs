@@ -54,6 +54,11 @@ namespace cg190q
         {
             tableName = statement.GetTableName().ToLower();
             V = new ASI<JFF.iX>();
+            dlc = new AVV();
+            singleFilterCount = 0;
+            conditionalFilterCount = 0;
+            hasSearchFilter = false;
+            maxPageSize = -1;
             bool noCriteria = statement.GetCriteria() == null;
             if (!noCriteria)
             {
