@@ -69,6 +69,9 @@ namespace cg190q {
             if (nameCounts.ContainsKey(name.ToLower())) {
                 int count = (int)nameCounts.v(name.ToLower());
                 string uniqueName = MakeUniqueName(name, count);
+                while (nameCounts.ContainsKey(uniqueName.ToLower())) {
+                    uniqueName = MakeUniqueName(name, ++count);
+                }
                 columnMap.u(uniqueName, position);
                 nameCounts.u(name.ToLower(), count + 1);
                 nameCounts.u(uniqueName.ToLower(), count + 1);
