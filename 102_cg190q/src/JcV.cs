@@ -15,7 +15,7 @@ namespace cg190q {
                     // out of the JSON held in column snippet.
                     string[] parts = mg.jj(column.GetExtraInfo("other:isInsideAggregate"), "_");
                     string aggregateName = parts[0];
-                    string fieldName = parts[1];
+                    string fieldName = column.GetExtraInfo("other:isInsideAggregate").Substring(aggregateName.Length + 1);
                     string[] mapping = new string[3];
                     mapping[0] = column.GetColumnName();
                     mapping[1] = aggregateName;
