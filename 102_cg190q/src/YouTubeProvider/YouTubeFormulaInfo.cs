@@ -317,12 +317,15 @@ namespace YouTubeProvider
 				if (right is SqlColumn || right is SqlOperationExpression)
 				{
 					object value = GetParameterValue(fi.parameters[1], result, rsmd);
-					// The right operand is always wrapped as a string, whatever its runtime type,
-					// unlike the left one.
+					// The right operand is wrapped by its runtime type, like the left one.
 					if (value == null)
 						right = new SqlValueExpression(SqlValue.GetNullValueInstance());
-					else
+					else if (value is string)
 						right = new SqlValueExpression(SqlValueType.STRING, value.ToString());
+					else if (value is bool)
+						right = new SqlValueExpression(SqlValueType.BOOLEAN, value.ToString());
+					else
+						right = new SqlValueExpression(SqlValueType.NUMBER, value.ToString());
 				}
 				try
 				{
