@@ -144,14 +144,14 @@ namespace YouTubeProvider
 							{
 								formula = new SqlFormulaColumn("EXPR", columnList);
 							}
-							// Only the top-level EXPR wrapper is registered, and its operand
-							// expression is not added as a parameter here.
-							formulaColumns.Put(formula.GetAlias().ToUpper(), (IFormula)YouTubeFormulaInfo.Create(this.conn,
+							// The EXPR wrapper is registered under its alias and its operand
+							// expression is added as a parameter.
+							AddColumn(YouTubeFormulaInfo.Create(this.conn,
 																					  statement,
 																					  formula,
 																					  tableName,
 																					  rsmd,
-																					  tempConditional));
+																					  tempConditional), formula, formulaColumns);
 						}
 						else
 							throw ExceptionFactory.Create("Invalid column name '{0}'.", si.GetColumnName(), new object[0]);
