@@ -197,7 +197,7 @@ namespace cg190q {
             }
             if (delimited.x() == 0) {
                 for (int index = 0; index < settings.OJ("delimitedpath"); index++) {
-                    delimited.k(settings.mB("delimitedname", index), settings.mB("delimitedpath", index));
+                    delimited.k(settings.mB("delimitedpath", index), settings.mB("delimitedname", index));
                 }
             }
         }
