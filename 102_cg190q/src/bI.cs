@@ -1717,6 +1717,7 @@ namespace cg190q {
         try {
           access = access.GetNext();
         } catch (Exception) {
+          break;
         }
 
       }
