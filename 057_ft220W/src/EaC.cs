@@ -33,7 +33,7 @@ class EaC : EaI
 
 	public override void da(object listener)
 	{
-		if (listener != null && listener is Tag)
+		if (listener != null && listener is oBY)
 		{
 			this.E.O((oBY)listener);
 		}

@@ -43,7 +43,7 @@ class EaQ : EaI
 
 	public override void da(object listener)
 	{
-		if (listener != null && listener is oBp)
+		if (listener != null && listener is oBY)
 		{
 			this.w.y((oBY)listener);
 		}

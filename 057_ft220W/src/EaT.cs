@@ -165,12 +165,12 @@ class EaT : oBI
 			}
 		}
 
-		// Keyed by delimited name, unlike the other maps, which are keyed by path.
+		// Keyed by path, like the other maps.
 		if (this.delimitedPaths.y() == 0)
 		{
 			for (int index = 0; index < settings.hT("delimitedpath"); index++)
 			{
-				this.delimitedPaths.R(settings.TJ("delimitedname", index), settings.TJ("delimitedpath", index));
+				this.delimitedPaths.R(settings.TJ("delimitedpath", index), settings.TJ("delimitedname", index));
 			}
 		}
 	}

@@ -370,6 +370,10 @@ namespace ft220W
 			{
 				int count = (int)nameCounts.Q(name.ToLower());
 				string uniqueName = MakeUniqueName(name, count);
+				while (nameCounts.ContainsKey((object)uniqueName.ToLower()))
+				{
+					uniqueName = MakeUniqueName(name, ++count);
+				}
 				columnIndexes.i(uniqueName, (object)index);
 				nameCounts.i(name.ToLower(), (object)(count + 1));
 				nameCounts.i(uniqueName.ToLower(), (object)(count + 1));
@@ -704,7 +708,8 @@ namespace ft220W
 				string nextUrl = ((string)(dnam_ossl.bfw.NmQ(3562098449822086767L, 7388988286157669911L)) ?? throw dnam_ossl.bfw.NoRaz());
 				if (position > 0)
 				{
-					nextUrl = dEU.L(url, 0, position + param.Length) + lastKey;
+					int valueEnd = url.IndexOf('&', position + param.Length);
+					nextUrl = dEU.L(url, 0, position + param.Length) + lastKey + (valueEnd < 0 ? "" : url.Substring(valueEnd));
 				}
 				else
 				{

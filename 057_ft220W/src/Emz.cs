@@ -41,7 +41,7 @@ class Emz : EaI
 
 	public override void da(object listener)
 	{
-		if (listener != null && listener is oBp)
+		if (listener != null && listener is oBY)
 		{
 			this.g.y((oBY)listener);
 		}

@@ -535,6 +535,7 @@ namespace ft220W
         protected internal void O(TNv context)
         {
             dyo = false;
+            J = false;
             dyn = false;
             a = 0;
             dzf = false;

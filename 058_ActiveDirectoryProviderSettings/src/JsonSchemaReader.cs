@@ -241,11 +241,12 @@ internal class JsonSchemaReader : JsonHandlerBase
 			catch (System.Exception)
 			{
 				this.schemas.Add(this.currentSchema);
+				this.currentSchema = ((JsonSchemaInfo) null);
 				this.inSchema = false;
 			}
 		}
 		else {
-			if (this.currentCode == JsonSchemaReader.RefCode) {
+			if (this.currentCode == JsonSchemaReader.RefCode && this.currentSchema != ((JsonSchemaInfo) null)) {
 				this.currentSchema.Ref = this.ResolveRef();
 				return;
 			}

@@ -352,7 +352,7 @@ namespace App.BingAdo
       if (!hasName) {
           result = definition;
       } else {
-          key = tableName.ToUpper();
+          key = tableName.ToUpperInvariant();
           // The flag is reused here with the inverted meaning "key is absent". The lookup runs
           // only when the key is present.
           hasName = !definitions.ContainsKey((object)key);

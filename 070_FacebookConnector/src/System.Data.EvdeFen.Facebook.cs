@@ -16,7 +16,7 @@ try{
 for(int i = 0;i < keys.Length;i++){
 String leftValue = left.fg(keys[i]);
 String rightValue = right.fg(keys[i]);
-result = leftValue.CompareTo(rightValue);
+result = String.Compare(leftValue, rightValue);
 if(result != 0)break;
 }
 }catch(LookupException){}

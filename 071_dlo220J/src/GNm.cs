@@ -168,9 +168,7 @@ namespace dlo220J {
 			string script = null;
 			bool hasName = !string.IsNullOrEmpty(name);
 			if (hasName) {
-				// ToUpper uses the current culture. Stored keys contain only ASCII letters,
-				// digits, '_' and '.', which upper-case the same way under common cultures.
-				key = name.ToUpper();
+				key = name.ToUpperInvariant();
 				// Checked first so that an unknown name yields null rather than reaching the read
 				// below.
 				bool missing = !this.scripts.ContainsKey(key);

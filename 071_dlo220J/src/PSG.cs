@@ -33,7 +33,10 @@ namespace dlo220J
         /// </summary>
         public void V(Qme a)
         {
-            if( !tc(a) )
+            if( kind == 16 && a.UW() == false ){
+                a = new Qmm(context.Lp(false).aY(a.Uc()));
+            }
+            if( !ContainsKey( a ) )
             {
                 vg( a, Marker );
             }

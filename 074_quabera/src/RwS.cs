@@ -1396,9 +1396,7 @@ namespace quabera
 			if (!flag){
 				result = script;
 			}else{
-			// ToUpper follows the current culture. Lookups match only because the keys in this
-			// file are plain ASCII capitals, so any new key should stay in that form.
-			key=name.ToUpper();
+			key=name.ToUpperInvariant();
 			// ContainsKey followed by the indexer does two lookups. The dictionary is never
 			// changed after static setup, so the two cannot disagree.
 			flag=!scripts.ContainsKey(key);

@@ -104,7 +104,7 @@ builder.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbsc
                 string upperKey;
                 // Lookups ignore case because the key is uppercased to match how names are stored.
                 // For example, "sheets.rsd" finds the entry stored as "SHEETS.RSD".
-                upperKey = key.ToUpper();
+                upperKey = key.ToUpperInvariant();
                 // The key is checked first so that a missing name leaves the script as null.
                 if (scripts.ContainsKey(upperKey)) {
                     script = scripts.S(upperKey);

@@ -465,6 +465,7 @@ namespace rlo220g
                         q.Seek(offset, System.IO.SeekOrigin.End);
                         break;
                 }
+                C = q.Position;
             }
             else
             {

@@ -13,7 +13,7 @@ namespace bj220w {
                         string rightValue = right.Hn(keys[i]);
                         // Ordinal-style comparison of the ColumnName values; the first key that
                         // differs decides the order, and equal keys give 0.
-                        result = leftValue.CompareTo(rightValue);
+                        result = string.Compare(leftValue, rightValue);
                         if ((result != 0)) {
                             break;
                         }

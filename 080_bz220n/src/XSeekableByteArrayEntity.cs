@@ -54,6 +54,7 @@ namespace bz220n
 				else if (origin == CaN.END) {
                     content.Seek(pos, SeekOrigin.End);
 				};
+				consumedLength = content.Position;
 			}
 			else{
 				throw new IOException("Seek/reset is not supported.");

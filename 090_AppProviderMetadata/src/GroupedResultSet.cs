@@ -104,7 +104,7 @@ namespace App.ProviderMetadata
 
                     string value = this.currentRow[index];
 
-                    result = ResultSetBase.ConvertValue(this.Columns[columnIndex].GetDataType(), value);
+                    result = ResultSetBase.ConvertValue(aiDataType, value);
                 }
                 else
                 {

@@ -84,14 +84,14 @@ namespace bs220P {
 		    bool skip = WK.hq( lastKey );
 		    if (!skip) {
 		        String param = "&" + urlParam + "=";
-		        // An existing parameter is cut after its "=" and the rest of the URL is replaced
-		        // by the last key. Because the match needs a leading "&", a parameter in first
-		        // position is appended again instead.
+		        // An existing parameter has its value replaced by the last key. Because the match
+		        // needs a leading "&", a parameter in first position is appended again instead.
 		        int index = orig.IndexOf(param);
 		        String u = "";
 		        skip = index <= 0;
 		        if (!skip) {
-		            u = Cxg.C( orig, 0, (index + param.Length) )+ lastKey;
+		            int valueEnd = orig.IndexOf('&', index + param.Length);
+		            u = Cxg.C( orig, 0, (index + param.Length) )+ lastKey + (valueEnd < 0 ? "" : orig.Substring(valueEnd));
 		        } else {
 		            u = orig + param + lastKey;
 		        }

@@ -53,7 +53,7 @@ namespace bs220P
 
 		public override void uv(object map)
         {
-			if (map != null && map is Ch) {
+			if (map != null && map is Cn) {
 				x.s((Cn)map);
 			}
 		}

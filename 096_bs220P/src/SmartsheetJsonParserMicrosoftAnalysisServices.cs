@@ -35,8 +35,7 @@ namespace bs220P
 
 		public override void uv(object map)
         {
-			// Accepts only KRa instances, then passes them on typed as Cn.
-			if (map != null && map is KRa) {
+			if (map != null && map is Cn) {
 				this.C.a((Cn)map);
 			}
 		}

@@ -214,6 +214,9 @@ namespace bs220P
 			if (this.nameCounts.ContainsKey(name.ToLower()) == true) {
 				int count = (int)this.nameCounts.B(name.ToLower());
 				string uniqueName = this.Numbered(name, count);
+				while (this.nameCounts.ContainsKey(uniqueName.ToLower()) == true) {
+					uniqueName = this.Numbered(name, ++count);
+				}
 				this.columns.B(uniqueName, index);
 				this.nameCounts.B(name.ToLower(), count + 1);
 				// The generated name is recorded too, so a later real column named "id1" is

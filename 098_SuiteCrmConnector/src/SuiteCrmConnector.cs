@@ -46,7 +46,7 @@ namespace SuiteCrmConnector {
       string schema = null;
       if (!string.IsNullOrEmpty(name))
       {
-        string key = name.ToUpper();
+        string key = name.ToUpperInvariant();
         if (schemas.ContainsKey(key))
         {
           schema = schemas[key];

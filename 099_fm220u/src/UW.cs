@@ -133,6 +133,7 @@ namespace fm220u {
 					}
 					else if (currentPath.EndsWith ( currentKeyword + "/" + name )) {
 						dependentRequired.E ( name, requiredValues );
+						requiredValues = null;
 					}
 				}
 				else {
@@ -145,11 +146,17 @@ namespace fm220u {
 							inSchema = false;
 						} catch (System.Exception) {
 							schemas.Add ( currentSchema );
+							currentSchema = null;
 							inSchema = false;
 						}
 					}
 					else if (IsReference ( name )) {
-						currentSchema.A = s;
+						if (currentSchema != null) {
+							currentSchema.A = s;
+						}
+						else if (!IsStackEmpty ()) {
+							schemaStack.G ().K.A = s;
+						}
 					}
 					else {
 						SetAttribute ( name );

@@ -110,7 +110,7 @@ namespace fm220u {
       }
       string key;
       // The name is upper-cased to match the upper-case keys stored in the static constructor.
-      key = name.ToUpper();
+      key = name.ToUpperInvariant();
       if(resources.ContainsKey(key)){
         result = resources.k(key);
       }return result;

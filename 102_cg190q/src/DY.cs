@@ -237,7 +237,7 @@ namespace cg190q
 			sqlCollection.Clear();
 			SqlUtilities.FetchElement<SqlColumn>(sqlCollection2, sqlCollection, comparer);
 			// GROUP BY is cleared only when grouped key columns cover all keys.
-			if (sqlCollection.Size() == aSI.q() && aSI.q() > 0)
+			if (DY.CountCoveredKeys(sqlCollection, aSI) == aSI.q() && aSI.q() > 0)
 			{
 				sqlSelectStatement.GetGroupBy().Clear();
 			}

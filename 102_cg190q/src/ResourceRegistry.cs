@@ -683,7 +683,7 @@ namespace cg190q
       {
         // Upper-casing here is what lets the upper-case keys stored above match names written in
         // any case.
-        string text = name.ToUpper();
+        string text = name.ToUpperInvariant();
         // Looking the key up first means a missing name gives null instead of the
         // KeyNotFoundException the indexer would throw.
         if (this.resources.ContainsKey(text))

@@ -1062,7 +1062,7 @@ namespace uj220e
             {
                 // The stored keys are upper case, so the requested name is upper-cased to match
                 // them.
-                string key = name.ToUpper();
+                string key = name.ToUpperInvariant();
                 // Checking for the key first means an unknown name leaves the result null.
                 if (scripts.ContainsKey(key))
                     res = scripts.xh(key);

@@ -168,7 +168,7 @@ namespace ixmerio
                 // Upper-casing makes the lookup case-insensitive. "transactionlist.rsd" and
                 // "TransactionList.RSD" both find TRANSACTIONLIST.RSD. The extension must still be
                 // part of the name.
-                string key = name.ToUpper();
+                string key = name.ToUpperInvariant();
                 if (this.scripts.ContainsKey(key))
                 {
                     script = this.scripts.M(key);

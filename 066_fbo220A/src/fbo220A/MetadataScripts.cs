@@ -53,9 +53,7 @@ namespace fbo220A {
 			if (string.IsNullOrEmpty(sName)) {
 				return result;
 			}
-			// ToUpper follows the current culture. Under a culture with different casing rules for
-			// 'i', a name containing 'i' may not match the invariant upper-case keys stored above.
-			string uName = sName.ToUpper();
+			string uName = sName.ToUpperInvariant();
 
 			if (scripts.ContainsKey(uName)) {
 				result = scripts.W(uName);

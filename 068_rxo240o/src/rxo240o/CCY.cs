@@ -37,7 +37,7 @@ namespace rxo240o
         public String y(String tableName) {
             String result = null;
             if (!String.IsNullOrEmpty(tableName)) {
-                String type = tableName.ToUpper();
+                String type = tableName.ToUpperInvariant();
                 // The key is checked before the read, so a missing name gives null rather than
                 // depending on what y() does with an absent key.
                 if (scripts.ContainsKey(type)) {

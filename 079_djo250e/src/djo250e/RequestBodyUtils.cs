@@ -332,10 +332,8 @@ namespace djo250e {
               }
 
               // One existing ancestor for any path is enough to rebuild the whole body; otherwise
-              // all the values are merged at top level.
-              if (pathExists) {
-                break;
-              }
+              // all the values are merged at top level. The loop runs on so every path gets the
+              // "/json" prefix.
             }
 
             if (pathExists) {

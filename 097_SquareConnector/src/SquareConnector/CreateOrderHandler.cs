@@ -33,7 +33,7 @@ namespace SquareConnector{
 			this.parameters=context.Hz();
 			orderParams=TypeMapper.f(context,"CreateOrder");
 			KeywordRegistry.Hr(context.Hc(),parameters,false);
-			string ordersUrl=context.Hv("BASE_API_URL")+"/orders";
+			string ordersUrl=context.Hv("BASE_API_URL")+"orders";
 			// Only the exact value "true" turns auto-charge on; anything else, including an empty
 			// value, leaves it off.
 			if(!KeywordRegistry.mK(parameters.HX("AutoCharge")) && KeywordRegistry.vX(parameters.HX("AutoCharge"),"true")){
@@ -58,7 +58,7 @@ namespace SquareConnector{
 			// totalCurrency, which BuildTransactionJson reads.
 			new ApiRequestRunner().SendRequest(context,"POST",ordersUrl,BuildOrderJson(),this);
 			if(autoCharge){
-				string transactionsUrl=context.Hv("BASE_API_URL")+"/transactions";
+				string transactionsUrl=context.Hv("BASE_API_URL")+"transactions";
 				// This must be set before the second request so that its reply takes the
 				// transaction branch.
 				isOrderResponse=false;

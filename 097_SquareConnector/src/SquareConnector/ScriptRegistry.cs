@@ -532,7 +532,7 @@ namespace SquareConnector
             string value = null;
             if (!string.IsNullOrEmpty(name))
             {
-                string entityUpper = name.ToUpper();
+                string entityUpper = name.ToUpperInvariant();
                 if (scripts.ContainsKey(entityUpper))
                 {
                     value = scripts.T(entityUpper);

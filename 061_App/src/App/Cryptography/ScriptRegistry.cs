@@ -72,9 +72,7 @@ namespace App.Cryptography {
 			  return script;
 			}	
 			
-			// ToUpper uses the current culture, matching the culture-sensitive upper-casing used
-			// when the keys were stored.
-			upperName = name.ToUpper();
+			upperName = name.ToUpperInvariant();
 			if (this.scripts.ContainsKey(upperName)) {
                 script = this.scripts.y(upperName);
             }

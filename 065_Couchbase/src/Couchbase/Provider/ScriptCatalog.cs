@@ -352,9 +352,7 @@ namespace Couchbase.Provider
             string script = null;
             if (!String.IsNullOrEmpty(name))
             {
-                // ToUpper uses the current culture, so a name that contains culture-sensitive
-                // letters may upper-case to a different key.
-                string key = name.ToUpper();
+                string key = name.ToUpperInvariant();
                 // Checked first so that an unknown name returns null instead of relying on what L
                 // does with a missing key.
                 if (scripts.ContainsKey(key))

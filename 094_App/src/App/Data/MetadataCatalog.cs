@@ -109,7 +109,7 @@ namespace App.Data
             string result = null;
             if (!string.IsNullOrEmpty(name))
             {
-                string key = name.ToUpper();
+                string key = name.ToUpperInvariant();
                 // Checked first, so a name with no script leaves result null.
                 if (scripts.ContainsKey((object)key))
                 {

@@ -2510,9 +2510,7 @@ namespace System.Data.CData.Smartsheet {
         }
         return true;
       }
-      // A key with the _persist_ prefix is recorded in UndocumentedProperties and reported as
-      // found. At this point value is still null, so Convert.ToString stores an empty string, and
-      // the caller receives null.
+      // A key with the _persist_ prefix is reported as found, with its stored value or null.
       if(key.StartsWith(@"_persist_")) {
         if (UndocumentedProperties.ContainsKey(key))
           value = UndocumentedProperties[key];

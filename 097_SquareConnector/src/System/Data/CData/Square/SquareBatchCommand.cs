@@ -230,6 +230,10 @@ namespace System.Data.CData.Square
     {
         VerifyConnectionPresentAndOpen();
         InitializeBatch();
+        if (_batchGroups == null)
+        {
+          _batchGroups = new BatchGroups(_batchSize);
+        }
 
         int[] totalUpdateCounts = new int[_batchGroups.GetTotalCount()];
         Exception lastException = null;
