@@ -183,5 +183,91 @@ namespace BackEnd.Tests.Provider090
 
             Assert.Contains("WRONGPASS", error.Message);
         }
+
+        [Fact]
+        public void TheSchemaIsReadWithoutATablePatternAndWithAPatternOfOnlyAStar()
+        {
+            var plain = new DataConnection("Server=localhost;Port=" + server.Port + ";");
+
+            Assert.Equal(new[] { "RedisKey", "ValueIndex", "Value", "RedisType", "ValueScore" },
+                Array.ConvertAll(plain.GetColumns(null, null, "customer"), c => c.GetColumnName()));
+            Assert.Equal(new[] { "Keys", "customer" }, Array.ConvertAll(Connect("TablePattern=*").GetTables(null, null, null), t => t.GetTableName()));
+        }
+
+        [Fact]
+        public void AWriteCountsTheReplyOfEveryCommandAndAWhereItCannotReadIsRefused()
+        {
+            Func<string[], string> answer = command =>
+            {
+                switch (command[0].ToUpperInvariant())
+                {
+                    case "PING": return "+PONG\r\n";
+                    case "SELECT": return "+OK\r\n";
+                    case "SCAN": return LocalRespServer.Array("0", LocalRespServer.Array("box:1", "box:2"));
+                    case "TYPE": return command[1].StartsWith("list:") ? "+list\r\n" : "+hash\r\n";
+                    case "HGETALL": return LocalRespServer.Array("size", "L");
+                    case "HMSET": case "LSET": return "+OK\r\n";
+                    case "DEL": return ":" + (command.Length - 1) + "\r\n";
+                    default: return null;
+                }
+            };
+            using (var redis = new LocalRespServer(answer))
+            {
+                var connection = new DataConnection("Server=localhost;Port=" + redis.Port + ";TablePattern=*:*;");
+
+                // One HMSET and two LSETs: three replies, each an OK.
+                Assert.Equal(3, connection.Query("UPDATE Keys SET Value = 'X' WHERE (RedisKey = 'box:1' OR RedisKey = 'list:1' OR RedisKey = 'list:2') AND ValueIndex = '1'", null).GetRowsAffected());
+                Assert.Contains("non-value expression", Assert.Throws<RedisCommandException>(() => connection.Query("DELETE FROM box WHERE RedisKey = LOWER('BOX:1')", null)).Message);
+                Assert.DoesNotContain(redis.Commands, c => c.StartsWith("DEL"));
+            }
+        }
+
+        [Fact]
+        public void ACommandThatOnlyHasFlushdbAsAValueIsSentAndAnswered()
+        {
+            Func<string[], string> answer = command =>
+            {
+                switch (command[0].ToUpperInvariant())
+                {
+                    case "PING": return "+PONG\r\n";
+                    case "SELECT": return "+OK\r\n";
+                    case "SET": return "+OK\r\n";
+                    default: return null;
+                }
+            };
+            using (var redis = new LocalRespServer(answer))
+            {
+                var access = new RedisDataAccess(new DataConnection("Server=localhost;Port=" + redis.Port + ";"));
+
+                ItemList<object> result = access.ExecuteCommand("SET note FLUSHDB;");
+
+                Assert.Equal(new List<object> { "OK" }, new List<object>(result));
+            }
+        }
+
+        [Fact]
+        public void AParallelQueryOfKeysEndsWhenItsKeyScanFails()
+        {
+            Func<string[], string> answer = command =>
+            {
+                switch (command[0].ToUpperInvariant())
+                {
+                    case "PING": return "+PONG\r\n";
+                    case "SELECT": return "+OK\r\n";
+                    // The table scan asks for 10000 keys and is answered; the key scan of the query asks for 1000 and fails.
+                    case "SCAN": return command[5] == "1000" ? "-ERR scan refused\r\n" : LocalRespServer.Array("0", LocalRespServer.Array("box:1"));
+                    case "TYPE": return "+hash\r\n";
+                    default: return null;
+                }
+            };
+            using (var redis = new LocalRespServer(answer))
+            {
+                var connection = new DataConnection("Server=localhost;Port=" + redis.Port + ";TablePattern=*:*;ParallelMode=true;");
+
+                var query = System.Threading.Tasks.Task.Run(() => Read(connection.Query("SELECT * FROM Keys", null)));
+
+                Assert.True(query.Wait(10000), "the query never ended");
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using BackEnd.Tests.Providers;
@@ -128,6 +129,60 @@ namespace BackEnd.Tests.Provider091
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void AHeaderIsReadWhateverTheChunkItEndsInAndCountedWithASchema()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "t091_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // a zip entry whose header line runs past the first chunk the archive reader hands over
+                string header = "id,total";
+                for (int i = 0; i < 1500; i++) header += ",extra" + i;
+                byte[] csv = System.Text.Encoding.UTF8.GetBytes(header + "\n7,12.5\n8,3\n");
+                string zip = Path.Combine(folder, "orders.zip");
+                using (ZipArchive archive = new ZipArchive(File.Create(zip), ZipArchiveMode.Create))
+                using (Stream entry = archive.CreateEntry("orders.csv").Open()) entry.Write(csv, 0, csv.Length);
+                List<MIRORELItem> rows = Read(Input(zip, null));
+                Assert.Equal(2, rows.Count);
+                Assert.Equal("7", rows[0].GetAttr("id"));
+                Assert.Equal("3", rows[1].GetAttr("total"));
+
+                // HDR and IgnoreIncompleteRows with the columns from schema.ini: only the short row is left out
+                File.WriteAllText(Path.Combine(folder, "schema.ini"), "[people.csv]\r\nFormat=CSVDelimited\r\nColNameHeader=True\r\nCol1=Name Text\r\nCol2=City Text\r\n");
+                File.WriteAllText(Path.Combine(folder, "people.csv"), "Name,City\r\nAnn,Oslo\r\nBob\r\nCy,Rome\r\n");
+                MIRORELItem input = Input(Path.Combine(folder, "people.csv"), null);
+                input.SetAttr("IgnoreIncompleteRows", "true");
+                rows = Read(input);
+                Assert.Equal(new[] { "Ann|Oslo", "Cy|Rome" }, rows.ConvertAll(row => row.GetAttr("Name") + "|" + row.GetAttr("City")).ToArray());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void AValueSetInAJsonBodyKeepsTheSiblingsWhoseNamesItBeginsWith()
+        {
+            MIRORELItem item = new MIRORELItem();
+            item.SetAttr("ContentType", "application/json");
+            item.SetAttr("data", "{\"o\":{\"a\":1}}");
+            FnI.W(item, "/o/ab", "2", En.P);
+            Assert.Equal("{\"o\":{\"a\":1,\"ab\":2}}", item.GetAttr("data"));
+
+            // every path is taken under /json, not only those up to the first with a parent in the body
+            item.SetAttr("data", "{\"o\":{\"a\":1},\"q\":{\"b\":2}}");
+            EcB<string> paths = new EcB<string>();
+            EcB<string> values = new EcB<string>();
+            EcB<int> types = new EcB<int>();
+            paths.Add("/o/x"); values.Add("3"); types.Add(En.P);
+            paths.Add("/q/z"); values.Add("4"); types.Add(En.P);
+            FnI.b(item, paths, values, types);
+            Newtonsoft.Json.Linq.JObject body = Newtonsoft.Json.Linq.JObject.Parse(item.GetAttr("data"));
+            Assert.Equal(new[] { "a=1", "b=2", "x=3", "z=4" }, new[] { "o.a", "q.b", "o.x", "q.z" }.Select(name => name.Substring(2) + "=" + body.SelectToken(name)).ToArray());
         }
 
         [Fact]

@@ -380,6 +380,43 @@ namespace BackEnd.Tests.Provider093
             }
         }
 
+        [Fact]
+        public void EveryFileOfAContactsExportIsRead()
+        {
+            // the export's status gives its file URLs as one comma-separated value, the form the reader splits
+            string files = null;
+            using (LocalHttpServer server = new LocalHttpServer(request =>
+            {
+                string path = request.PathAndQuery;
+                string body = path.EndsWith("field_definitions") ? "{\"custom_fields\":[],\"reserved_fields\":[]}"
+                    : path.EndsWith("/exports") ? "{\"id\":\"j1\"}"
+                    : path.EndsWith("/exports/j1") ? "{\"status\":\"ready\",\"urls\":\"" + files + "f1.csv," + files + "f2.csv\"}"
+                    : path.EndsWith("f1.csv") ? "email,first_name\na@example.com,Ann\n"
+                    : "email,first_name\nb@example.com,Bob\n";
+                return new LocalHttpServer.Reply { ContentType = "application/json", Body = body };
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                files = server.BaseUrl;
+                List<string> rows = Rows(Run(Connect("k3y"), "SELECT Email, FirstName FROM NMCContacts"));
+
+                Assert.Equal(new[] { "a@example.com|Ann", "b@example.com|Bob" }, rows);
+                Assert.Equal(new[] { "/f1.csv", "/f2.csv" }, server.Requests.ConvertAll(request => request.PathAndQuery).FindAll(path => path.EndsWith(".csv")));
+            }
+        }
+
+        [Fact]
+        public void AnUndocumentedPropertyDoesNotStopAnOpenAfterTheDatabaseWasRead()
+        {
+            SendGridConnection connection = (SendGridConnection)SendGridProviderFactory.Instance.CreateConnection();
+            connection.ConnectionString = "APIKey=k3y;Colour=red";
+            Assert.NotNull(connection.Database);
+
+            // the open gets as far as the licence check (which the public connection fails)
+            Exception error = Assert.ThrowsAny<Exception>(() => connection.Open());
+            Assert.IsType<LicenseException>(error.InnerException);
+        }
+
         private sealed class ToLocalServer : IWebRequestCreate
         {
             public WebRequest Create(Uri uri)

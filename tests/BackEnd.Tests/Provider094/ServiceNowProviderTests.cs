@@ -184,6 +184,18 @@ namespace BackEnd.Tests.Provider094
             }
         }
 
+        /// <summary>Listed with every table, a view's plain columns read their own prefixed fields.</summary>
+        [Fact]
+        public void ViewColumnsListedWithAllTablesReadTheirPrefixedFields()
+        {
+            using (var server = new LocalHttpServer(IncidentView))
+            {
+                var columns = Connect(server.BaseUrl, true).GetColumns(null, null, null).Where(c => c.GetColumnName().StartsWith("inc_"));
+                Assert.Equal(new[] { "inc_sys_id=inc_sys_id", "inc_priority=inc_priority", "inc_short_description=inc_short_description" },
+                    columns.Select(c => c.GetColumnName() + "=" + c.GetExtraInfo("other:projection")).ToArray());
+            }
+        }
+
         /// <summary>With active a boolean: 0 goes out as false; a date-time goes out as given (UTC, as the rows read), whatever the machine's zone.</summary>
         [Fact]
         public void ConditionValuesGoOutInTheServicesForm()

@@ -319,6 +319,15 @@ namespace BackEnd.Tests.Provider095
         }
 
         [Fact]
+        public void FulfillmentServicesAreAskedForEveryScope()
+        {
+            Table("FulfillmentServices", "<attr name=\"Id\" xs:type=\"string\" key=\"true\" other:internalName=\"id\"/><attr name=\"Name\" xs:type=\"string\" other:internalName=\"name\"/>", "/json/fulfillment_services");
+            Answer("GET /admin/api/2021-10/fulfillment_services.json?scope=all&limit=250&since_id=0", 200, "{\"fulfillment_services\":[{\"id\":61,\"name\":\"Mars\"}]}");
+
+            Assert.Equal(new[] { "Id=61,Name=Mars" }, Read(Connect(), "SELECT Id, Name FROM FulfillmentServices"));
+        }
+
+        [Fact]
         public void MissingShopUrlOrUnknownTableIsAnError()
         {
             Assert.Contains("'ShopUrl' is required", Assert.ThrowsAny<Exception>(() => Read(new ConnectionInfo("AccessToken=x"), "SELECT Id FROM Customers")).Message);

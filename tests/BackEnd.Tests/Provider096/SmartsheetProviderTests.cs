@@ -31,6 +31,33 @@ namespace BackEnd.Tests.Provider096
         }
 
         [Fact]
+        public void AMoveAfterASeekStartsFromTheSoughtPlace()
+        {
+            KRz reader = new KRz();
+            reader.g = new System.IO.MemoryStream(new byte[10]);
+            reader.td(4, KCR.Begin);
+            reader.uZ(2);
+
+            Assert.Equal(6, reader.g.Position);
+            Assert.Equal(4, reader.he());
+        }
+
+        [Fact]
+        public void ScriptNamesAreFoundUnderATurkishCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+            try
+            {
+                Assert.NotNull(LVx.O().C("info_folders.rsd"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void UnknownConnectionPropertyIsRefused()
         {
             Assert.Throws<ArgumentException>(() => new SmartsheetConnectionStringBuilder("Auth Scheme=OAuth;NoSuchProperty=1"));

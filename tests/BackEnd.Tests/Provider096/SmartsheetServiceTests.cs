@@ -349,6 +349,35 @@ namespace BackEnd.Tests.Provider096
             }
         }
 
+        [Fact]
+        public void ARefreshAnswerWithoutARefreshTokenStillGivesTheAccessToken()
+        {
+            using (Server(200, "{\"access_token\":\"a3\",\"token_type\":\"bearer\",\"expires_in\":604799}"))
+            {
+                List<string> rows = Select(new xO("OAuthClientId=id1;OAuthClientSecret=s3cret"), "EXEC RefreshOAuthAccessToken @OAuthRefreshToken = 'r1'");
+
+                Assert.Equal("a3", Assert.Single(rows).Split('|')[0]);
+            }
+        }
+
+        [Fact]
+        public void InHeaderModeEachColumnIsNamedByItsOwnHeaderCell()
+        {
+            const string twins = "{\"id\":111,\"columns\":[{\"id\":501,\"index\":0,\"title\":\"Item\",\"type\":\"TEXT_NUMBER\"},{\"id\":502,\"index\":1,\"title\":\"Item\",\"type\":\"TEXT_NUMBER\"}],"
+                + "\"rows\":[{\"id\":9001,\"cells\":[{\"columnId\":501,\"value\":\"Code\"},{\"columnId\":502,\"value\":\"Label\"}]},{\"id\":9002,\"cells\":[{\"columnId\":501,\"value\":\"A1\"},{\"columnId\":502,\"value\":\"Pens\"}]}]}";
+            using (LocalHttpServer server = new LocalHttpServer(request => new LocalHttpServer.Reply
+            {
+                ContentType = "application/json",
+                Body = request.PathAndQuery == "/2.0/home" ? Home : twins
+            }))
+            {
+                serverUrl = server.BaseUrl;
+                xO connection = new xO("PersonalAccessToken=t;Header=true;TypeDetectionScheme=RowScan");
+
+                Assert.Equal(new[] { "RowId", "Code", "Label", "ToTop" }, Array.ConvertAll(connection.GetColumns(null, null, "Sheet_Budget"), column => column.GetColumnName()));
+            }
+        }
+
         private sealed class ToLocalServer : IWebRequestCreate
         {
             public WebRequest Create(Uri uri)

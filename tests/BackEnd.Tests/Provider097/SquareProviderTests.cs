@@ -263,6 +263,28 @@ namespace BackEnd.Tests.Provider097
         }
 
         [Fact]
+        public void ChargeAndCreateOrderPostUnderTheLocationsAddress()
+        {
+            Answer("POST /v2/locations/L1/transactions", "{\"transaction\":{\"id\":\"T7\"}}")
+                .Answer("POST /v2/locations/L1/orders", "{\"order\":{\"id\":\"O7\"}}");
+            DataConnectionImpl connection = Connection("OAuthAccessToken", "tok1", "LocationId", "L1");
+
+            Assert.Single(Rows(Execute(connection, "EXEC Charge @AmountMoney = '100', @AmountMoneyCurrency = 'USD', @CardNonce = 'n1'")));
+            Assert.Single(Rows(Execute(connection, "EXEC CreateOrder @ReferenceId = 'ref1'")));
+            Assert.Equal(new[] { "POST /v2/locations/L1/transactions", "POST /v2/locations/L1/orders" }, server.Requests.Select(r => r.Method + " " + r.PathAndQuery).ToArray());
+        }
+
+        [Fact]
+        public void RemoveFeeFromItemSendsADelete()
+        {
+            Answer("DELETE /v1/L1/items/I1/fees/F1", "{}");
+
+            Execute(Connection("OAuthAccessToken", "tok1", "LocationId", "L1", "Schema", "v1"), "EXEC RemoveFeeFromItem @ItemId = 'I1', @FeeId = 'F1'");
+
+            Assert.Equal("DELETE /v1/L1/items/I1/fees/F1", server.Requests.Single().Method + " " + server.Requests.Single().PathAndQuery);
+        }
+
+        [Fact]
         public void ThePublicConnectionDoesNotOpenWithoutALicence()
         {
             using (SquareConnection connection = new SquareConnection("OAuthAccessToken=tok1;Schema=v2;RTK=ABC"))

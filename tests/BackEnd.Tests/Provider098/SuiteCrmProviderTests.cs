@@ -326,6 +326,37 @@ namespace BackEnd.Tests.Provider098
         }
 
         [Fact]
+        public void TheFirebirdSchemaReaderReportsANotNullColumnAsNotNullable()
+        {
+            using (DbConnection cache = Cache())
+            {
+                foreach (string sql in new[]
+                {
+                    "CREATE TABLE rdb$relation_fields (rdb$relation_name, rdb$field_name, rdb$field_source, rdb$field_position, rdb$default_source, rdb$null_flag, rdb$description, rdb$identity_type)",
+                    "CREATE TABLE rdb$fields (rdb$field_name, rdb$field_type, rdb$field_sub_type, rdb$field_length, rdb$field_precision, rdb$field_scale, rdb$character_length, rdb$computed_source, rdb$dimensions, rdb$null_flag, rdb$character_set_id, rdb$collation_id)",
+                    "CREATE TABLE rdb$character_sets (rdb$character_set_id, rdb$character_set_name)",
+                    "CREATE TABLE rdb$collations (rdb$collation_id, rdb$character_set_id, rdb$collation_name)",
+                    "CREATE TABLE rdb$types (rdb$type, rdb$field_name)",
+                    "CREATE TABLE rdb$indices (rdb$index_name)",
+                    "CREATE TABLE rdb$index_segments (rdb$index_name, rdb$field_name)",
+                    "CREATE TABLE rdb$relation_constraints (rdb$index_name, rdb$constraint_type, rdb$relation_name)",
+                    "INSERT INTO rdb$relation_fields VALUES ('T', 'CODE', 'D1', 0, null, 1, null, null), ('T', 'NOTE', 'D1', 1, null, null, null, null)",
+                    "INSERT INTO rdb$fields VALUES ('D1', 37, 0, 80, null, null, 80, null, null, null, null, null)",
+                    "INSERT INTO rdb$types VALUES (37, 'RDB$FIELD_TYPE                 ')"
+                })
+                {
+                    DbCommand command = cache.CreateCommand();
+                    command.CommandText = sql;
+                    command.ExecuteNonQuery();
+                }
+            }
+
+            EvdeFen.Sql.ColumnInfo[] columns = new FirebirdSchemaProvider(new SuiteCrmDataConnection("CacheProvider=Mono.Data.Sqlite;CacheConnection=\"Data Source=" + cacheFile + "\"")).GetColumns(null, null, "T");
+
+            Assert.Equal(new[] { "CODE|False", "NOTE|True" }, columns.Select(c => c.GetColumnName() + "|" + c.GetIsNullable()));
+        }
+
+        [Fact]
         public void TheManagedAesCipherEncryptsAsAesInCbcAndDecryptsItsText()
         {
             byte[] key = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();

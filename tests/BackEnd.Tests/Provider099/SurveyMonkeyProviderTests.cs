@@ -34,6 +34,7 @@ namespace BackEnd.Tests.Provider099
         private volatile bool matrixDetails;
         private volatile bool pagedSurveys;
         private volatile bool includedSurveys;
+        private volatile bool removedQuestion;
 
         public SurveyMonkeyProviderTests()
         {
@@ -81,7 +82,7 @@ namespace BackEnd.Tests.Provider099
                         : Json(200, "{\"data\":[{\"id\":\"s1\",\"title\":\"Pruning Poll\",\"question_count\":12},{\"id\":\"s2\",\"title\":\"Customer Feedback\",\"question_count\":5}],"
                             + "\"per_page\":2,\"page\":1,\"total\":3,\"links\":{\"next\":\"" + server.BaseUrl + "v3/surveys?page=2&per_page=2\"}}");
                 case "/v3/surveys/s1/responses/bulk":
-                    return Json(200, includedSurveys ? TimedResponses : Responses);
+                    return Json(200, includedSurveys ? TimedResponses : removedQuestion ? Responses.Replace("\"q2\"", "\"q9\"") : Responses);
                 case "/v3/surveys/s1/responses/r1/details":
                     return Json(200, Responses.Substring(9, Responses.IndexOf("],\"per_page") - 9));
                 case "/v3/surveys/s1/details":
@@ -184,6 +185,14 @@ namespace BackEnd.Tests.Provider099
             // An inclusive bound is moved by a second, since the service's bound leaves the value out.
             Assert.Contains(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/responses/bulk?page=1&per_page=50&start_modified_at=2023-12-31T23:59:59Z&question_ids=q1,q2");
             Assert.Single(server.Requests, r => r.PathAndQuery == "/v3/surveys/s1/details");
+        }
+
+        [Fact]
+        public void AnAnswerToAQuestionTheSurveyNoLongerHasGivesNoRow()
+        {
+            removedQuestion = true;
+
+            Assert.Equal(new[] { "RespondentId=r1,QuestionId=q1,ChoiceText=Happy" }, Query(Connect(), "SELECT RespondentId, QuestionId, ChoiceText FROM CustomerFeedback_Responses"));
         }
 
         [Fact]

@@ -387,6 +387,22 @@ namespace BackEnd.Tests.Provider100
             Assert.DoesNotContain(Requests(), r => r.Contains("screen_name=twitter") || r.Contains("home_timeline"));
         }
 
+        [Fact]
+        public void ADirectMessageKeepsItsQuotesAndFollowingIsReadOnEveryPage()
+        {
+            Answer("POST " + Api + "direct_messages/events/new.json", "{\"event\":{\"id\":\"d1\",\"message_create\":{\"target\":{\"recipient_id\":\"42\"},\"message_data\":{\"text\":\"x\"}}}}");
+            Answer("GET " + Api + "friends/ids.json?count=5000&cursor=-1", "{\"ids\":[11],\"next_cursor\":77}");
+            Answer("GET " + Api + "friends/ids.json?count=5000&cursor=77", "{\"ids\":[12],\"next_cursor\":0}");
+            Answer("GET " + Api + "users/lookup.json?user_id=11", "[{\"id\":11,\"id_str\":\"11\",\"name\":\"A\"}]");
+            Answer("GET " + Api + "users/lookup.json?user_id=12", "[{\"id\":12,\"id_str\":\"12\",\"name\":\"B\"}]");
+            const string Credential = Credentials + "t16";
+
+            Execute(Credential, "INSERT INTO DirectMessages (Recipient_ID, Text) VALUES ('42', 'Say \"hi\" \\o/')");
+            Assert.Equal("Say \"hi\" \\o/", (string)Newtonsoft.Json.Linq.JObject.Parse(server.Requests.Single().Body)["event"]["message_create"]["message_data"]["text"]);
+
+            Assert.Equal(new[] { "11|A", "12|B" }, Run(Credential, "SELECT ID, Name FROM Following"));
+        }
+
         private sealed class ToLocalServer : IWebRequestCreate
         {
             public WebRequest Create(Uri uri)

@@ -358,6 +358,26 @@ namespace BackEnd.Tests.Provider101
 		}
 
 		[Fact]
+		public void ContactsAreAddedToTheirGroupUnderTheGroupsResource()
+		{
+			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(200, "<Response><Contacts><Contact><ContactID>c-1</ContactID></Contact></Contacts></Response>")))
+			{
+				KeyValueMap<string, string> groups = new KeyValueMap<string, string>();
+				groups.Put("Resource", "ContactGroups");
+				groups.Put("RepeatElement", "/Response/ContactGroups/ContactGroup");
+				XeroConnection connection = new XeroConnection(new[] { new XeroView("ContactGroups", RequestBase.Oy.Accounting, groups, new[] {
+					Column("ContactGroupID", true, "other:xeroId", "true"), Column("Name", false), Column("Contact_ContactId", false, "other:xPath", "Contacts/Contact/ContactID") }) });
+				connection.SetConnectionProperty("URL", service.Url);
+				int affected;
+
+				Run(connection, "INSERT INTO ContactGroups (ContactGroupID, Contact_ContactId) VALUES ('g-1', 'c-1')", out affected);
+
+				Assert.Equal(new[] { "PUT", "/api.xro/2.0/ContactGroups/g-1/Contacts" }, service.Requests.Single().Take(2));
+				Assert.EndsWith("<Contacts><Contact><ContactID>c-1</ContactID></Contact></Contacts>", service.Requests.Single()[3]);
+			}
+		}
+
+		[Fact]
 		public void AnErrorAnswerOfTheServiceIsReported()
 		{
 			using (LocalXeroService service = new LocalXeroService((method, target) => Tuple.Create(401, "<ApiException><Message>token expired</Message></ApiException>")))

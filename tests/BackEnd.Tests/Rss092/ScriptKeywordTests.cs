@@ -22,6 +22,11 @@ namespace BackEnd.Tests.Rss092
         }
     }
 
+    /// <summary>A monitorable service of the tests (service 5).</summary>
+    public sealed class MonitorService : RSSMonitorable
+    {
+    }
+
     /// <summary>
     /// The RSS part's script keywords (1.cs: print, push, render; Dug.cs: call) run in scripts on its script runtime
     /// (added/rro220s); sIj.cs's frame push runs on the rest of its class.
@@ -134,6 +139,16 @@ namespace BackEnd.Tests.Rss092
             Assert.Equal(new[] { "B" }, results.Items.ConvertAll(item => item.wz("title", true)).ToArray());
             Assert.Equal("none", Drb.G(output.M()));
             Sf(() => Script("<api:call op=\"NoSuchOperation\"/>").Fl(paged), "Unable to load the operation NoSuchOperation.The operation 'NoSuchOperation' could not be found.");
+        }
+
+        [Fact]
+        public void AnAssemblysFinderFindsAMonitorableTypeAsTheMachineRegistersIt()
+        {
+            RSSOneDriveCMachine machine = new RSSOneDriveCMachine(null);
+            RSSOneDriveCConnector finder = machine.EnssureConnectorFinder(typeof(MonitorService).Assembly);
+            Assert.Contains(finder.GetServices(5), service => service.Type == typeof(MonitorService));
+            Assert.Equal(typeof(MonitorService), machine.GetTypeInfo(typeof(MonitorService).FullName, 5).Type);
+            Assert.Equal(typeof(MonitorService), finder.GetTypeInfo(typeof(MonitorService).FullName, 5).Type);
         }
 
         private static void Sf(Action action, string message)
