@@ -75,7 +75,7 @@ namespace App.Security.BlockCipher
     }
 
     /// <summary>Byte and text helpers of the certificate code.</summary>
-    internal static class BmC
+    internal static class ByteTextHelper
     {
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
@@ -336,7 +336,7 @@ namespace App.Security.BlockCipher
         /// <summary>Whether one of the alternative DNS names (comma-separated) matches the server name.</summary>
         public static bool B(string altNames, string serverName)
         {
-            foreach (string name in BmC.O(altNames, ",", true, true))
+            foreach (string name in ByteTextHelper.O(altNames, ",", true, true))
             {
                 if (Matches(name, serverName))
                 {

@@ -71,11 +71,11 @@ namespace App.Security.BlockCipher
                 return body;
             }
             SymmetricAlgorithm cipher;
-            if (BmC.gT(cipherName, "DES-EDE3-CBC"))
+            if (ByteTextHelper.gT(cipherName, "DES-EDE3-CBC"))
             {
                 cipher = TripleDES.Create();
             }
-            else if (BmC.gT(cipherName, "DES-CBC"))
+            else if (ByteTextHelper.gT(cipherName, "DES-CBC"))
             {
                 cipher = DES.Create();
             }

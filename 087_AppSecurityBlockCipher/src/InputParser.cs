@@ -21,7 +21,7 @@ namespace App.Security.BlockCipher
         }
         if (data.Length < 1024)
         {
-            string path = BmC.Vk(data);
+            string path = ByteTextHelper.Vk(data);
             if (new FileFormatReader(path).M())
             {
                 if (logger != null)
@@ -36,7 +36,7 @@ namespace App.Security.BlockCipher
                 inlineData = false;
             }
         }
-        string text = BmC.VU(data);
+        string text = ByteTextHelper.VU(data);
         ItemList xmlCertificates = new ItemList();
         ItemList xmlKeys = new ItemList();
         ItemList pemTags = new ItemList();
@@ -85,7 +85,7 @@ namespace App.Security.BlockCipher
                         }
                         ParseResult certificateResult = new ParseResult();
                         certificateResult.x = certificate;
-                        certificateResult.P = BmC.h(body, "CERTIFICATE");
+                        certificateResult.P = ByteTextHelper.h(body, "CERTIFICATE");
                         sink.M(certificateResult);
                         lastCertificate = certificate;
                     }
@@ -98,7 +98,7 @@ namespace App.Security.BlockCipher
                         }
                         ParseResult result = new ParseResult();
                         result.F = key;
-                        result.P = BmC.VC(uQ(key));
+                        result.P = ByteTextHelper.VC(uQ(key));
                         sink.M(result);
                     }
                     else if (tag.Equals("SSH2 PUBLIC KEY"))
@@ -110,7 +110,7 @@ namespace App.Security.BlockCipher
                         }
                         ParseResult result = new ParseResult();
                         result.F = key;
-                        result.P = BmC.VC(uQ(key));
+                        result.P = ByteTextHelper.VC(uQ(key));
                         sink.M(result);
                     }
                     else if (tag.Equals("OPENSSH PRIVATE KEY"))
@@ -122,7 +122,7 @@ namespace App.Security.BlockCipher
                         }
                         ParseResult result = new ParseResult();
                         result.F = key;
-                        result.P = BmC.VC(uQ(key));
+                        result.P = ByteTextHelper.VC(uQ(key));
                         sink.M(result);
                     }
                     else if (tag.Equals("ENCRYPTED PRIVATE KEY") || tag.Equals("PRIVATE KEY"))
@@ -134,20 +134,20 @@ namespace App.Security.BlockCipher
                         }
                         ParseResult result = new ParseResult();
                         result.F = key;
-                        result.P = BmC.VC(uQ(key));
+                        result.P = ByteTextHelper.VC(uQ(key));
                         sink.M(result);
                         privateKey = key;
                     }
                     else if (tag.Equals("PUBLIC KEY"))
                     {
-                        aQ(key, BmC.VU(BmC.h(body, "PUBLIC KEY")));
+                        aQ(key, ByteTextHelper.VU(ByteTextHelper.h(body, "PUBLIC KEY")));
                         if (formatCode != null)
                         {
                             formatCode[0] = inlineData ? 7 : 6;
                         }
                         ParseResult result = new ParseResult();
                         result.F = key;
-                        result.P = BmC.VC(uQ(key));
+                        result.P = ByteTextHelper.VC(uQ(key));
                         sink.M(result);
                     }
                     else
@@ -156,9 +156,9 @@ namespace App.Security.BlockCipher
                         byte[] iv = null;
                         if (headers != null && HeaderLookup.K(headers, "DEK-Info") != null)
                         {
-                            string[] dekInfo = BmC.c((string)HeaderLookup.K(headers, "DEK-Info"), ",", true);
+                            string[] dekInfo = ByteTextHelper.c((string)HeaderLookup.K(headers, "DEK-Info"), ",", true);
                             cipherName = dekInfo[0];
-                            iv = BmC.n(8, BmC.Vl(dekInfo[1]));
+                            iv = ByteTextHelper.n(8, ByteTextHelper.Vl(dekInfo[1]));
                         }
                         if (tag.Equals("RSA PRIVATE KEY"))
                         {
@@ -170,7 +170,7 @@ namespace App.Security.BlockCipher
                             }
                             ParseResult result = new ParseResult();
                             result.F = key;
-                            result.P = BmC.VC(uQ(key));
+                            result.P = ByteTextHelper.VC(uQ(key));
                             sink.M(result);
                             privateKey = key;
                         }
@@ -184,7 +184,7 @@ namespace App.Security.BlockCipher
                             }
                             ParseResult result = new ParseResult();
                             result.F = key;
-                            result.P = BmC.VC(uQ(key));
+                            result.P = ByteTextHelper.VC(uQ(key));
                             sink.M(result);
                             privateKey = key;
                         }
@@ -198,44 +198,44 @@ namespace App.Security.BlockCipher
                             }
                             ParseResult result = new ParseResult();
                             result.F = key;
-                            result.P = BmC.VC(uQ(key));
+                            result.P = ByteTextHelper.VC(uQ(key));
                             sink.M(result);
                             privateKey = key;
                         }
                         else if (tag.Equals("RSA PUBLIC KEY"))
                         {
-                            aQ(key, BmC.VU(BmC.h(body, "RSA PUBLIC KEY")));
+                            aQ(key, ByteTextHelper.VU(ByteTextHelper.h(body, "RSA PUBLIC KEY")));
                             if (formatCode != null)
                             {
                                 formatCode[0] = inlineData ? 7 : 6;
                             }
                             ParseResult result = new ParseResult();
                             result.F = key;
-                            result.P = BmC.VC(uQ(key));
+                            result.P = ByteTextHelper.VC(uQ(key));
                             sink.M(result);
                         }
                         else if (tag.Equals("DSA PUBLIC KEY"))
                         {
-                            aQ(key, BmC.VU(BmC.h(body, "DSA PUBLIC KEY")));
+                            aQ(key, ByteTextHelper.VU(ByteTextHelper.h(body, "DSA PUBLIC KEY")));
                             if (formatCode != null)
                             {
                                 formatCode[0] = inlineData ? 7 : 6;
                             }
                             ParseResult result = new ParseResult();
                             result.F = key;
-                            result.P = BmC.VC(uQ(key));
+                            result.P = ByteTextHelper.VC(uQ(key));
                             sink.M(result);
                         }
                         else if (tag.Equals("EC PUBLIC KEY"))
                         {
-                            aQ(key, BmC.VU(BmC.h(body, "EC PUBLIC KEY")));
+                            aQ(key, ByteTextHelper.VU(ByteTextHelper.h(body, "EC PUBLIC KEY")));
                             if (formatCode != null)
                             {
                                 formatCode[0] = inlineData ? 7 : 6;
                             }
                             ParseResult result = new ParseResult();
                             result.F = key;
-                            result.P = BmC.VC(uQ(key));
+                            result.P = ByteTextHelper.VC(uQ(key));
                             sink.M(result);
                         }
                         else if (tag.Equals("SECURITY KEY"))
@@ -273,7 +273,7 @@ namespace App.Security.BlockCipher
         {
             if (IsBase64String(text))
             {
-                data = BmC.l(text);
+                data = ByteTextHelper.l(text);
             }
             if (PfxValidator.Xl(data, true))
             {
@@ -319,7 +319,7 @@ namespace App.Security.BlockCipher
                     }
                     ParseResult result = new ParseResult();
                     result.x = certificate;
-                    result.P = BmC.h(data, "CERTIFICATE");
+                    result.P = ByteTextHelper.h(data, "CERTIFICATE");
                     sink.M(result);
                     if (logger != null)
                     {
@@ -372,7 +372,7 @@ namespace App.Security.BlockCipher
                 {
                     ParseResult result = new ParseResult();
                     result.x = (X509CertificateData)xmlCertificates.R(index);
-                    result.P = BmC.h(result.x.p(), "CERTIFICATE");
+                    result.P = ByteTextHelper.h(result.x.p(), "CERTIFICATE");
                     sink.M(result);
                     index++;
                 }
@@ -381,7 +381,7 @@ namespace App.Security.BlockCipher
                 {
                     ParseResult result = new ParseResult();
                     result.F = (KeyContainer)xmlKeys.R(index);
-                    result.P = BmC.VC(uQ(result.F));
+                    result.P = ByteTextHelper.VC(uQ(result.F));
                     sink.M(result);
                     index++;
                 }
@@ -408,7 +408,7 @@ namespace App.Security.BlockCipher
                 }
                 ParseResult result = new ParseResult();
                 result.F = key;
-                result.P = BmC.VC(uQ(key));
+                result.P = ByteTextHelper.VC(uQ(key));
                 sink.M(result);
                 if (logger != null)
                 {
@@ -441,7 +441,7 @@ namespace App.Security.BlockCipher
                 }
                 ParseResult result = new ParseResult();
                 result.F = key;
-                result.P = BmC.VC(uQ(key));
+                result.P = ByteTextHelper.VC(uQ(key));
                 sink.M(result);
                 if (logger != null)
                 {
@@ -466,7 +466,7 @@ namespace App.Security.BlockCipher
                 }
                 ParseResult result = new ParseResult();
                 result.F = key;
-                result.P = BmC.VC(uQ(key));
+                result.P = ByteTextHelper.VC(uQ(key));
                 sink.M(result);
                 if (logger != null)
                 {
@@ -491,7 +491,7 @@ namespace App.Security.BlockCipher
                 }
                 ParseResult result = new ParseResult();
                 result.F = key;
-                result.P = BmC.VC(uQ(key));
+                result.P = ByteTextHelper.VC(uQ(key));
                 sink.M(result);
                 if (logger != null)
                 {
@@ -650,14 +650,14 @@ namespace App.Security.BlockCipher
             position = text.IndexOf("-----BEGIN CERTIFICATE-----", position);
             if (position > start)
             {
-                blocks.h(BmC.W(text, start, position));
+                blocks.h(ByteTextHelper.W(text, start, position));
                 start = position;
             }
             else if (position < 0)
             {
                 if (start >= 0)
                 {
-                    blocks.h(BmC.gh(text, start));
+                    blocks.h(ByteTextHelper.gh(text, start));
                 }
                 break;
             }
@@ -741,7 +741,7 @@ namespace App.Security.BlockCipher
             }
             if (result == VerifyStatus.f)
             {
-                if (!BmC.VN(trustedCertificates))
+                if (!ByteTextHelper.VN(trustedCertificates))
                 {
                     string[] trustedList = SplitCertificates(trustedCertificates);
                     ItemList trustedNodes = new ItemList();
@@ -771,7 +771,7 @@ namespace App.Security.BlockCipher
                             CheckRevocation(chainEntry, index, chainNode, chain, trustedCertificates);
                             index++;
                         }
-                        if (!BmC.VN(trustedCertificates))
+                        if (!ByteTextHelper.VN(trustedCertificates))
                         {
                             string[] trustedList = SplitCertificates(trustedCertificates);
                             index = 1;
@@ -800,72 +800,72 @@ namespace App.Security.BlockCipher
                 status[0] = errors[0];
             }
         }
-        if (result == VerifyStatus.f && !BmC.VN(serverName) && !VerifyStatus.R(certificate.CB(), serverName) && !VerifyStatus.B(certificate.D(), serverName))
+        if (result == VerifyStatus.f && !ByteTextHelper.VN(serverName) && !VerifyStatus.R(certificate.CB(), serverName) && !VerifyStatus.B(certificate.D(), serverName))
         {
             result = 275u;
             status[0] = "Server name does not match server certificate";
         }
-        if (!BmC.VN(allowedAlgorithms) && certificate != null && certificate.CG() != null)
+        if (!ByteTextHelper.VN(allowedAlgorithms) && certificate != null && certificate.CG() != null)
         {
             string signatureAlgorithm = certificate.CG().Trim();
             bool allowed = true;
-            if (BmC.gT(signatureAlgorithm, "sha1RSA"))
+            if (ByteTextHelper.gT(signatureAlgorithm, "sha1RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha1", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "DATA_STRUCTURE"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "DATA_STRUCTURE"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha1", "dsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "dsa-with-sha256"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "dsa-with-sha256"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha256", "dsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_MD5"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_MD5"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "md5", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_MD5RSA"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_MD5RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "md5", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_SHA1RSA"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_SHA1RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha1", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_SHA256RSA"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_SHA256RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha256", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_SHA384RSA"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_SHA384RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha384", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_SHA512RSA"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_SHA512RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha512", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "RSA_SHA224RSA"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "RSA_SHA224RSA"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha224", "rsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "ECDSA_SHA1"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "ECDSA_SHA1"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha1", "ecdsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "ECDSA_SHA224"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "ECDSA_SHA224"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha224", "ecdsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "ECDSA_SHA256"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "ECDSA_SHA256"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha256", "ecdsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "ECDSA_SHA384"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "ECDSA_SHA384"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha384", "ecdsa");
             }
-            else if (BmC.gT(signatureAlgorithm, "ECDSA_SHA512"))
+            else if (ByteTextHelper.gT(signatureAlgorithm, "ECDSA_SHA512"))
             {
                 allowed = IsAlgorithmAllowed(allowedAlgorithms, "sha512", "ecdsa");
             }
@@ -910,7 +910,7 @@ namespace App.Security.BlockCipher
                         nodeIndex++;
                     }
                 }
-                if (issuer == null && !BmC.VN(trustedCertificates))
+                if (issuer == null && !ByteTextHelper.VN(trustedCertificates))
                 {
                     string[] trustedList = SplitCertificates(trustedCertificates);
                     int nodeIndex = 0;
@@ -932,7 +932,7 @@ namespace App.Security.BlockCipher
                 }
                 if (crl.e.I() != 0)
                 {
-                    byte[] serialNumber = BmC.VQ(certificate.Cq());
+                    byte[] serialNumber = ByteTextHelper.VQ(certificate.Cq());
                     int revokedIndex = 0;
                     while (revokedIndex < crl.e.I())
                     {
@@ -949,13 +949,13 @@ namespace App.Security.BlockCipher
     }
     private static bool IsAlgorithmAllowed(string allowedAlgorithms, string hashName, string keyType)
     {
-        string[] entries = BmC.O(allowedAlgorithms, ",", true, true);
+        string[] entries = ByteTextHelper.O(allowedAlgorithms, ",", true, true);
         bool hashAllowed = false;
         bool keyAllowed = false;
         int index = 0;
         while (index < entries.Length)
         {
-            string[] parts = BmC.O(entries[index], "-", true, true);
+            string[] parts = ByteTextHelper.O(entries[index], "-", true, true);
             if (parts.Length == 2)
             {
                 string hashPart = parts[0].Trim().ToLower();
