@@ -1368,7 +1368,7 @@ namespace rqo220f {
 		public virtual void pR(XQh context,Xlj dr) { }
 		public static dynamic q;
 		public dynamic qq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
-		protected internal virtual void qw(XQh context,nQ warning) { }
+		protected internal virtual void qw(XQh context,ScriptException warning) { }
 		public static dynamic s;
 		public static dynamic t;
 		public static dynamic u;
@@ -1662,8 +1662,8 @@ namespace rqo220f {
 		public dynamic c(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic k(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal interface YA {
-		void pz(XhK request);
+	internal interface IQbOperation {
+		void pz(OperationItem request);
 		string uB();
 	}
 	internal partial class bug {

@@ -75,7 +75,7 @@ namespace rqo220f {
 		}
 
 		public static bool Y(string value) {
-			return ft.Ku(value, false);
+			return StringUtil.Ku(value, false);
 		}
 	}
 

@@ -25,23 +25,23 @@ namespace rqo220f {
 	}
 
 	/// <summary>An operation's error: the failure of a step (its message), or a message.</summary>
-	internal class uO : Exception {
-		public uO(Exception inner) : base(inner.Message, inner) {
+	internal class OperationException : Exception {
+		public OperationException(Exception inner) : base(inner.Message, inner) {
 		}
 
-		public uO(string message) : base(message) {
+		public OperationException(string message) : base(message) {
 		}
 	}
 
 	/// <summary>An error a formatter or script raises, with the code (or source) it names.</summary>
-	internal class nQ : Exception {
+	internal class ScriptException : Exception {
 		private readonly string code;
 
-		public nQ(string code, string message) : base(message) {
+		public ScriptException(string code, string message) : base(message) {
 			this.code = code;
 		}
 
-		public nQ(string code, string message, string location) : base(location == null ? message : message + " " + location) {
+		public ScriptException(string code, string message, string location) : base(location == null ? message : message + " " + location) {
 			this.code = code;
 		}
 
@@ -55,9 +55,9 @@ namespace rqo220f {
 	}
 
 	/// <summary>The errors an operation raises: k gives one with its code and formatted message.</summary>
-	internal static class KfP {
-		public static nQ k(string code, string message, params object[] args) {
-			return new nQ(code, args == null || args.Length == 0 ? message : string.Format(message, args));
+	internal static class OperationErrors {
+		public static ScriptException k(string code, string message, params object[] args) {
+			return new ScriptException(code, args == null || args.Length == 0 ? message : string.Format(message, args));
 		}
 	}
 
@@ -69,7 +69,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>The string, number and byte helpers the part's files call.</summary>
-	internal static class ft {
+	internal static class StringUtil {
 		/// <summary>Null or empty.</summary>
 		public static bool oC(string value) {
 			return string.IsNullOrEmpty(value);
@@ -214,12 +214,12 @@ namespace rqo220f {
 	/// their count with Ey) and the rows it gives back (qR sets an attribute of the row being written, hn pushes it,
 	/// hA starts a new one).
 	/// </summary>
-	internal class XhK {
+	internal class OperationItem {
 		private readonly Dictionary<string, List<string>> inputs = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private Dictionary<string, string> row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
 
-		public XhK() {
+		public OperationItem() {
 		}
 
 		/// <summary>Adds a value of an input attribute.</summary>
@@ -288,12 +288,12 @@ namespace rqo220f {
 		private string objectType = "";
 		private string lastRequest = "";
 		private string lastResponse = "";
-		private readonly XhK request;
+		private readonly OperationItem request;
 
-		public Kff(XhK request) {
+		public Kff(OperationItem request) {
 			this.request = request;
 			string conn = request.Ez("conn");
-			if (!ft.oC(conn)) Rl(conn);
+			if (!StringUtil.oC(conn)) Rl(conn);
 			H(request.Ez("objectname") ?? "");
 			Y(request.Ez("objecttype") ?? "");
 		}
@@ -376,10 +376,10 @@ namespace rqo220f {
 		internal void Get(string id) {
 			StringBuilder body = new StringBuilder();
 			body.Append("<").Append(objectName).Append("QueryRq>");
-			body.Append("<").Append(objectType).Append("ID>").Append(ft.x(id)).Append("</").Append(objectType).Append("ID>");
+			body.Append("<").Append(objectType).Append("ID>").Append(StringUtil.x(id)).Append("</").Append(objectType).Append("ID>");
 			string include = Rj("IncludeRetElements");
-			foreach (string element in ft.gb(include, true)) {
-				if (element.Length > 0) body.Append("<IncludeRetElement>").Append(ft.x(element)).Append("</IncludeRetElement>");
+			foreach (string element in StringUtil.gb(include, true)) {
+				if (element.Length > 0) body.Append("<IncludeRetElement>").Append(StringUtil.x(element)).Append("</IncludeRetElement>");
 			}
 			body.Append("</").Append(objectName).Append("QueryRq>");
 			Send(body.ToString());
@@ -390,8 +390,8 @@ namespace rqo220f {
 			string id = i(objectType + "ID");
 			StringBuilder body = new StringBuilder();
 			body.Append("<").Append(objectType).Append("DelRq>");
-			body.Append("<").Append(objectType).Append("DelType>").Append(ft.x(objectName)).Append("</").Append(objectType).Append("DelType>");
-			body.Append("<").Append(objectType).Append("ID>").Append(ft.x(id)).Append("</").Append(objectType).Append("ID>");
+			body.Append("<").Append(objectType).Append("DelType>").Append(StringUtil.x(objectName)).Append("</").Append(objectType).Append("DelType>");
+			body.Append("<").Append(objectType).Append("ID>").Append(StringUtil.x(id)).Append("</").Append(objectType).Append("ID>");
 			body.Append("</").Append(objectType).Append("DelRq>");
 			Send(body.ToString());
 		}
@@ -401,7 +401,7 @@ namespace rqo220f {
 			StringBuilder body = new StringBuilder();
 			body.Append("<").Append(objectName).Append("ModRq><").Append(objectName).Append("Mod>");
 			foreach (KeyValuePair<string, string> field in Fields()) {
-				body.Append("<").Append(field.Key).Append(">").Append(ft.x(field.Value)).Append("</").Append(field.Key).Append(">");
+				body.Append("<").Append(field.Key).Append(">").Append(StringUtil.x(field.Value)).Append("</").Append(field.Key).Append(">");
 			}
 			body.Append("</").Append(objectName).Append("Mod></").Append(objectName).Append("ModRq>");
 			Send(body.ToString());
@@ -444,7 +444,7 @@ namespace rqo220f {
 		}
 
 		/// <summary>Prepares the item for a run (nothing to keep between runs).</summary>
-		public void P(XhK request) {
+		public void P(OperationItem request) {
 		}
 
 		/// <summary>Whether the request was answered otherwise (as a request written to a file); here it never is.</summary>
@@ -453,21 +453,21 @@ namespace rqo220f {
 		}
 
 		/// <summary>Logs a request step: its name before it is sent, its text after.</summary>
-		public void Z(XhK request, string step, string requestText) {
+		public void Z(OperationItem request, string step, string requestText) {
 			System.Diagnostics.Trace.WriteLine(step != null ? "QuickBooks request: " + step : requestText, "rqo220f");
 		}
 
 		/// <summary>Logs a response step.</summary>
-		public void Kh(XhK request, string step, string responseText) {
+		public void Kh(OperationItem request, string step, string responseText) {
 			System.Diagnostics.Trace.WriteLine(step + (responseText == null ? "" : ": " + responseText), "rqo220f");
 		}
 
-		public void S(XhK request, Kff item, string id) {
+		public void S(OperationItem request, Kff item, string id) {
 			item.Get(id);
 		}
 
 		/// <summary>Writes the object's fields as a row of the item.</summary>
-		public void ly(XhK request, Kff item, bool all, string step) {
+		public void ly(OperationItem request, Kff item, bool all, string step) {
 			bool any = false;
 			foreach (KeyValuePair<string, string> field in item.Fields()) {
 				request.qR(field.Key, field.Value);
@@ -476,7 +476,7 @@ namespace rqo220f {
 			if (any) request.hn();
 		}
 
-		public void H(XhK request, Kff item) {
+		public void H(OperationItem request, Kff item) {
 			item.Delete();
 		}
 
@@ -485,7 +485,7 @@ namespace rqo220f {
 			item.Given();
 		}
 
-		public void N(XhK request, Kff item) {
+		public void N(OperationItem request, Kff item) {
 			item.Update();
 		}
 	}

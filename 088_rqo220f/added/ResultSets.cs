@@ -199,8 +199,8 @@ namespace rqo220f {
 
 namespace rqo220f {
 	internal static class LineFields {
-		/// <summary>The line's LinkToTxn value (Kin sets it with L(string); KuP reads it with L()).</summary>
-		public static string L(this Kin line) {
+		/// <summary>The line's LinkToTxn value (InvoiceLine sets it with L(string); KuP reads it with L()).</summary>
+		public static string L(this InvoiceLine line) {
 			return ((KGn)line).FieldValue("LinkToTxn");
 		}
 	}

@@ -51,14 +51,14 @@ namespace rqo220f {
 
 		/// <summary>The names of a comma-separated list, put in the list.</summary>
 		public static void Wq(string elements, Xtw<string> list) {
-			foreach (string element in ft.gb(elements, true)) {
+			foreach (string element in StringUtil.gb(elements, true)) {
 				if (element.Length > 0) list.Add(element);
 			}
 		}
 
 		/// <summary>A date as qbXML writes it (yyyy-MM-dd); none stays none.</summary>
 		public static string Y(string value) {
-			if (ft.oC(value)) return value;
+			if (StringUtil.oC(value)) return value;
 			return DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 		}
 
@@ -90,7 +90,7 @@ namespace rqo220f {
 		private bool lineItems = true;
 		private bool transactions;
 
-		public KuR(XhK input) {
+		public KuR(OperationItem input) {
 			connection = input.Ez("conn") ?? "";
 			entity = input.Ez("entityname") ?? "";
 		}
@@ -151,8 +151,8 @@ namespace rqo220f {
 			foreach (string filter in filters) body.Append(filter);
 			if (lineItems && transactions) body.Append("<IncludeLineItems>true</IncludeLineItems>");
 			if (paidStatus > 0) body.Append("<PaidStatus>").Append(new[] { "", "All", "PaidOnly", "NotPaidOnly" }[paidStatus]).Append("</PaidStatus>");
-			foreach (string element in ft.gb(Rj("IncludeRetElements"), true)) {
-				if (element.Length > 0) body.Append("<IncludeRetElement>").Append(ft.x(element)).Append("</IncludeRetElement>");
+			foreach (string element in StringUtil.gb(Rj("IncludeRetElements"), true)) {
+				if (element.Length > 0) body.Append("<IncludeRetElement>").Append(StringUtil.x(element)).Append("</IncludeRetElement>");
 			}
 			body.Append("</").Append(entity).Append("QueryRq>");
 			Read(QbXml.Send(connection, Rj("QBXMLVersion"), body.ToString()));
@@ -160,7 +160,7 @@ namespace rqo220f {
 
 		/// <summary>Asks for the next page of the search.</summary>
 		internal void Next() {
-			string body = "<" + entity + "QueryRq iterator=\"Continue\" iteratorID=\"" + ft.x(iteratorId) + "\"><MaxReturned>" + pageSize + "</MaxReturned></" + entity + "QueryRq>";
+			string body = "<" + entity + "QueryRq iterator=\"Continue\" iteratorID=\"" + StringUtil.x(iteratorId) + "\"><MaxReturned>" + pageSize + "</MaxReturned></" + entity + "QueryRq>";
 			Read(QbXml.Send(connection, Rj("QBXMLVersion"), body));
 		}
 
@@ -169,7 +169,7 @@ namespace rqo220f {
 			foreach (XmlNode node in answer.ChildNodes) {
 				if (node is XmlElement && node.Name.EndsWith("Ret", StringComparison.Ordinal)) results.Add(node.OuterXml);
 			}
-			remaining = ft.KS(answer.GetAttribute("iteratorRemainingCount"), 0);
+			remaining = StringUtil.KS(answer.GetAttribute("iteratorRemainingCount"), 0);
 			iteratorId = answer.GetAttribute("iteratorID");
 		}
 	}
@@ -187,7 +187,7 @@ namespace rqo220f {
 		}
 
 		/// <summary>A record of the item's operation (its connection kept for the requests of that operation).</summary>
-		protected QbRecord(XhK input) {
+		protected QbRecord(OperationItem input) {
 			connection = input.Ez("conn");
 		}
 
@@ -234,7 +234,7 @@ namespace rqo220f {
 		public Kfv() {
 		}
 
-		public Kfv(XhK input) : base(input) {
+		public Kfv(OperationItem input) : base(input) {
 		}
 
 		public int D() {
@@ -251,7 +251,7 @@ namespace rqo220f {
 		public Kuc() {
 		}
 
-		public Kuc(XhK input) : base(input) {
+		public Kuc(OperationItem input) : base(input) {
 		}
 
 		public int T() {
@@ -272,7 +272,7 @@ namespace rqo220f {
 		public Kfl() {
 		}
 
-		public Kfl(XhK input) : base(input) {
+		public Kfl(OperationItem input) : base(input) {
 		}
 
 		public int P() {
@@ -285,7 +285,7 @@ namespace rqo220f {
 		public Kuw() {
 		}
 
-		public Kuw(XhK input) : base(input) {
+		public Kuw(OperationItem input) : base(input) {
 		}
 
 		public int a() {
@@ -298,7 +298,7 @@ namespace rqo220f {
 		public Khi() {
 		}
 
-		public Khi(XhK input) : base(input) {
+		public Khi(OperationItem input) : base(input) {
 		}
 
 		public int Kl() {
@@ -311,7 +311,7 @@ namespace rqo220f {
 		public KDQ() {
 		}
 
-		public KDQ(XhK input) : base(input) {
+		public KDQ(OperationItem input) : base(input) {
 		}
 
 		public int sL() {
@@ -328,7 +328,7 @@ namespace rqo220f {
 		public KDc() {
 		}
 
-		public KDc(XhK input) : base(input) {
+		public KDc(OperationItem input) : base(input) {
 		}
 
 		public int Ib() {
@@ -341,7 +341,7 @@ namespace rqo220f {
 		public Kue() {
 		}
 
-		public Kue(XhK input) : base(input) {
+		public Kue(OperationItem input) : base(input) {
 		}
 	}
 
@@ -352,12 +352,12 @@ namespace rqo220f {
 	internal static class SearchSteps {
 		/// <summary>The qbXML version the item asks for, as a number (0 when none is given).</summary>
 		public static double Version(string version) {
-			return ft.b(version, 0d, CultureInfo.InvariantCulture);
+			return StringUtil.b(version, 0d, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>A modified date as qbXML writes it (date and time).</summary>
 		public static string DateTimeText(string value) {
-			if (ft.oC(value)) return value;
+			if (StringUtil.oC(value)) return value;
 			return DateTime.Parse(value, CultureInfo.InvariantCulture).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 		}
 
@@ -365,38 +365,38 @@ namespace rqo220f {
 		public static void Filters(KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			query.Transactions();
-			if (!ft.oC(refNumber)) query.Filter("<RefNumber>" + ft.x(refNumber) + "</RefNumber>");
-			if (!ft.oC(maxResults) && query.X() == 0) query.Filter("<MaxReturned>" + ft.x(maxResults) + "</MaxReturned>");
-			if (!ft.oC(startModified) || !ft.oC(endModified)) {
+			if (!StringUtil.oC(refNumber)) query.Filter("<RefNumber>" + StringUtil.x(refNumber) + "</RefNumber>");
+			if (!StringUtil.oC(maxResults) && query.X() == 0) query.Filter("<MaxReturned>" + StringUtil.x(maxResults) + "</MaxReturned>");
+			if (!StringUtil.oC(startModified) || !StringUtil.oC(endModified)) {
 				query.Filter("<ModifiedDateRangeFilter>" + Element("FromModifiedDate", startModified) + Element("ToModifiedDate", endModified) + "</ModifiedDateRangeFilter>");
 			}
-			if (!ft.oC(startDate) || !ft.oC(endDate)) {
+			if (!StringUtil.oC(startDate) || !StringUtil.oC(endDate)) {
 				query.Filter("<TxnDateRangeFilter>" + Element("FromTxnDate", startDate) + Element("ToTxnDate", endDate) + "</TxnDateRangeFilter>");
 			}
-			if (!ft.oC(entityId)) query.Filter("<EntityFilter><ListID>" + ft.x(entityId) + "</ListID></EntityFilter>");
-			else if (!ft.oC(entityName)) query.Filter("<EntityFilter><FullName>" + ft.x(entityName) + "</FullName></EntityFilter>");
-			if (!ft.oC(accountId)) query.Filter("<AccountFilter><ListID>" + ft.x(accountId) + "</ListID></AccountFilter>");
-			else if (!ft.oC(accountName)) query.Filter("<AccountFilter><FullName>" + ft.x(accountName) + "</FullName></AccountFilter>");
+			if (!StringUtil.oC(entityId)) query.Filter("<EntityFilter><ListID>" + StringUtil.x(entityId) + "</ListID></EntityFilter>");
+			else if (!StringUtil.oC(entityName)) query.Filter("<EntityFilter><FullName>" + StringUtil.x(entityName) + "</FullName></EntityFilter>");
+			if (!StringUtil.oC(accountId)) query.Filter("<AccountFilter><ListID>" + StringUtil.x(accountId) + "</ListID></AccountFilter>");
+			else if (!StringUtil.oC(accountName)) query.Filter("<AccountFilter><FullName>" + StringUtil.x(accountName) + "</FullName></AccountFilter>");
 		}
 
 		/// <summary>The filters of a list search: modified dates and the most to return.</summary>
 		public static void ListFilters(KuR query, string startModified, string endModified, string maxResults) {
-			if (!ft.oC(maxResults) && query.X() == 0) query.Filter("<MaxReturned>" + ft.x(maxResults) + "</MaxReturned>");
-			if (!ft.oC(startModified) || !ft.oC(endModified)) {
+			if (!StringUtil.oC(maxResults) && query.X() == 0) query.Filter("<MaxReturned>" + StringUtil.x(maxResults) + "</MaxReturned>");
+			if (!StringUtil.oC(startModified) || !StringUtil.oC(endModified)) {
 				query.Filter(Element("FromModifiedDate", startModified) + Element("ToModifiedDate", endModified));
 			}
 		}
 
 		private static string Element(string name, string value) {
-			return ft.oC(value) ? "" : "<" + name + ">" + ft.x(value) + "</" + name + ">";
+			return StringUtil.oC(value) ? "" : "<" + name + ">" + StringUtil.x(value) + "</" + name + ">";
 		}
 
 		/// <summary>
 		/// Writes the record as a row: only the fields asked for when some are (retElements), with rows@next (the count
 		/// written so far) when more rows follow.
 		/// </summary>
-		public static void Row(XhK input, QbRecord record, string rowNumber, Xtw<string> retElements) {
-			if (!ft.oC(rowNumber)) input.qR("rows@next", rowNumber);
+		public static void Row(OperationItem input, QbRecord record, string rowNumber, Xtw<string> retElements) {
+			if (!StringUtil.oC(rowNumber)) input.qR("rows@next", rowNumber);
 			foreach (KeyValuePair<string, string> field in record.Fields()) {
 				if (retElements == null || retElements.Size() == 0 || retElements.Contains(field.Key.Split('_')[0])) input.qR(field.Key, field.Value);
 			}
@@ -405,135 +405,135 @@ namespace rqo220f {
 
 		/// <summary>Ends the search: it is no longer kept for a next page.</summary>
 		public static void End(string connectionGuid) {
-			if (!ft.oC(connectionGuid)) XzD.ckc.Remove(connectionGuid);
+			if (!StringUtil.oC(connectionGuid)) XzD.ckc.Remove(connectionGuid);
 		}
 	}
 
 	/// <summary>The purchase order search's steps.</summary>
 	internal partial class KjR : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void W(XhK input, Kfv transaction) { SearchSteps.Row(input, transaction, null, null); }
-		public void Q(XhK input, Kfv transaction, string rowNumber, Xtw<string> columns) { SearchSteps.Row(input, transaction, rowNumber, null); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void W(OperationItem input, Kfv transaction) { SearchSteps.Row(input, transaction, null, null); }
+		public void Q(OperationItem input, Kfv transaction, string rowNumber, Xtw<string> columns) { SearchSteps.Row(input, transaction, rowNumber, null); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The step all searches share: Kh takes the answer to the named request, for a log of the exchange; the part keeps none.</summary>
 	internal abstract class SearchLog {
-		public void Kh(XhK input, string request, string answer) { }
+		public void Kh(OperationItem input, string request, string answer) { }
 	}
 
 	/// <summary>The item receipt search's steps.</summary>
 	internal partial class Kjc : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void D(XhK input, Kuc receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void D(OperationItem input, Kuc receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The received payment search's steps.</summary>
 	internal partial class KjO : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void y(XhK input, Kfl payment, string name, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, payment, rowNumber, retElements); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void y(OperationItem input, Kfl payment, string name, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, payment, rowNumber, retElements); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The journal entry search's steps.</summary>
 	internal partial class KjS : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void H(XhK input, Kuw entry, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, entry, rowNumber, retElements); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void H(OperationItem input, Kuw entry, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, entry, rowNumber, retElements); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The price level search's steps.</summary>
 	internal partial class KjY : SearchLog {
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void a(XhK input, KuR query, string startModified, string endModified, string maxResults) { SearchSteps.ListFilters(query, startModified, endModified, maxResults); }
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void W(XhK input, Kue priceLevel, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, priceLevel, null, retElements); }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void a(OperationItem input, KuR query, string startModified, string endModified, string maxResults) { SearchSteps.ListFilters(query, startModified, endModified, maxResults); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void W(OperationItem input, Kue priceLevel, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, priceLevel, null, retElements); }
 	}
 
 	/// <summary>The statement charge search's steps.</summary>
 	internal partial class KvX {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void G(XhK input, Khi charge, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, charge, rowNumber, retElements); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void G(OperationItem input, Khi charge, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, charge, rowNumber, retElements); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The sales order search's steps.</summary>
 	internal partial class Kje {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void r(XhK input, KDQ order, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, order, rowNumber, retElements); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void r(OperationItem input, KDQ order, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, order, rowNumber, retElements); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The sales receipt search's steps.</summary>
 	internal partial class Kvj {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(XhK input, KuR query) { }
-		public void Wm(XhK input, KuR query) { }
-		public string WO(XhK input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(XhK input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void Wj(OperationItem input, KuR query) { }
+		public void Wm(OperationItem input, KuR query) { }
+		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
+		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(XhK input, KuR query) { query.Search(); }
-		public void WD(KuR query, XhK input) { query.Next(); }
-		public void b(XhK input, KDc receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
-		public void KK(XhK input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, KuR query) { query.Search(); }
+		public void WD(KuR query, OperationItem input) { query.Next(); }
+		public void b(OperationItem input, KDc receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
+		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The qbXML transport: a request posted to the Remote Connector that the connection string names.</summary>
@@ -551,16 +551,16 @@ namespace rqo220f {
 			settings.TryGetValue("URL", out url);
 			settings.TryGetValue("User", out user);
 			settings.TryGetValue("Password", out password);
-			if (url == null || ft.oC(url.ToString())) {
+			if (url == null || StringUtil.oC(url.ToString())) {
 				throw new KiO(104, "No URL of a Remote Connector is given: QuickBooks on this machine is reached through the QuickBooks SDK (QBXMLRP2), which is not available here.");
 			}
-			if (ft.oC(version)) version = "6.0";
+			if (StringUtil.oC(version)) version = "6.0";
 			string request = "<?xml version=\"1.0\"?><?qbxml version=\"" + version + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + body + "</QBXMLMsgsRq></QBXML>";
 			System.Net.HttpWebRequest http = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url.ToString());
 			http.Method = "POST";
 			http.ContentType = "application/xml";
 			http.Headers["X-QBXMLVersion"] = version;
-			if (user != null && !ft.oC(user.ToString())) {
+			if (user != null && !StringUtil.oC(user.ToString())) {
 				http.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
 			}
 			byte[] data = Encoding.UTF8.GetBytes(request);
@@ -595,7 +595,7 @@ namespace rqo220f {
 			}
 			if (answer == null) throw new KiO(600, "The answer holds no qbXML response.");
 			if (answer.GetAttribute("statusSeverity") == "Error") {
-				throw new KiO(ft.KS(answer.GetAttribute("statusCode"), 500), answer.GetAttribute("statusMessage"));
+				throw new KiO(StringUtil.KS(answer.GetAttribute("statusCode"), 500), answer.GetAttribute("statusMessage"));
 			}
 			return answer;
 		}

@@ -9,9 +9,9 @@ namespace rqo220f
 	/// Adds a credit card credit entry: unless "writetofile" is set, the request is sent and the
 	/// reply processed; otherwise it is only marked complete and written out.
 	/// </summary>
-	internal class CreditCardCreditAddOperation : XzO, YA
+	internal class CreditCardCreditAddOperation : XzO, IQbOperation
 	{
-		public void pz(XhK context)
+		public void pz(OperationItem context)
 		{
 			KXP builder = new KXP(context);
 			try
@@ -20,8 +20,8 @@ namespace rqo220f
 			}
 			catch (Exception ex)
 			{
-				// Any failure surfaces to callers wrapped in uO.
-				throw new uO(ex);
+				// Any failure surfaces to callers wrapped in OperationException.
+				throw new OperationException(ex);
 			}
 		}
 
@@ -31,11 +31,11 @@ namespace rqo220f
 			return result;
 		}
 
-		private void Execute(XhK context, KXP builder)
+		private void Execute(OperationItem context, KXP builder)
 		{
 			P(context, builder);
 			Z(context, "CreditCardCreditAdd", null);
-			bool writeToFile = !ft.oC(context.Ez("writetofile"));
+			bool writeToFile = !StringUtil.oC(context.Ez("writetofile"));
 			if (!writeToFile)
 			{
 				try
@@ -46,7 +46,7 @@ namespace rqo220f
 					}
 					catch (Exception ex)
 					{
-						throw new uO(ex);
+						throw new OperationException(ex);
 					}
 				}
 				finally

@@ -9,12 +9,12 @@ namespace rqo220f
 		}
 
 		/// <summary>
-		/// Every value added to a sales-order line collection becomes a KOw line. The list y is
+		/// Every value added to a sales-order line collection becomes a SalesOrderLine line. The list y is
 		/// assumed to exist already, whereas KOY creates it when null.
 		/// </summary>
 		public override void nu(string value)
 		{
-			this.y.Add(new KOw(value));
+			this.y.Add(new SalesOrderLine(value));
 		}
 	}
 }

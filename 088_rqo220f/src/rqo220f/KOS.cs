@@ -226,11 +226,11 @@ namespace rqo220f
 				flag = !property.f();
 				if (flag)
 				{
-					result = ((KOw)this.djz.S().r(index)).r();
+					result = ((SalesOrderLine)this.djz.S().r(index)).r();
 				}
 				else
 				{
-					((KOw)this.djz.S().r(index)).c(property.G());
+					((SalesOrderLine)this.djz.S().r(index)).c(property.G());
 					result = "";
 				}
 			}
@@ -243,11 +243,11 @@ namespace rqo220f
 					flag = !property.f();
 					if (flag)
 					{
-						result = ((KOw)this.djz.S().r(index)).k();
+						result = ((SalesOrderLine)this.djz.S().r(index)).k();
 					}
 					else
 					{
-						((KOw)this.djz.S().r(index)).U(property.G());
+						((SalesOrderLine)this.djz.S().r(index)).U(property.G());
 						result = "";
 					}
 				}
@@ -260,11 +260,11 @@ namespace rqo220f
 						flag = !property.f();
 						if (flag)
 						{
-							result = ((KOw)this.djz.S().r(index)).Sh();
+							result = ((SalesOrderLine)this.djz.S().r(index)).Sh();
 						}
 						else
 						{
-							((KOw)this.djz.S().r(index)).vh(property.G());
+							((SalesOrderLine)this.djz.S().r(index)).vh(property.G());
 							result = "";
 						}
 					}
@@ -277,11 +277,11 @@ namespace rqo220f
 							flag = !property.f();
 							if (flag)
 							{
-								result = ((KOw)this.djz.S().r(index)).Si();
+								result = ((SalesOrderLine)this.djz.S().r(index)).Si();
 							}
 							else
 							{
-								((KOw)this.djz.S().r(index)).vl(property.G());
+								((SalesOrderLine)this.djz.S().r(index)).vl(property.G());
 								result = "";
 							}
 						}
@@ -294,11 +294,11 @@ namespace rqo220f
 								flag = !property.f();
 								if (flag)
 								{
-									result = ((KOw)this.djz.S().r(index)).f();
+									result = ((SalesOrderLine)this.djz.S().r(index)).f();
 								}
 								else
 								{
-									((KOw)this.djz.S().r(index)).i(property.G());
+									((SalesOrderLine)this.djz.S().r(index)).i(property.G());
 									result = "";
 								}
 							}
@@ -311,11 +311,11 @@ namespace rqo220f
 									flag = !property.f();
 									if (flag)
 									{
-										result = ((KOw)this.djz.S().r(index)).v();
+										result = ((SalesOrderLine)this.djz.S().r(index)).v();
 									}
 									else
 									{
-										((KOw)this.djz.S().r(index)).f(property.G());
+										((SalesOrderLine)this.djz.S().r(index)).f(property.G());
 										result = "";
 									}
 								}
@@ -326,7 +326,7 @@ namespace rqo220f
 									flag = (property.L("LineItems.ResetRate") && property.f());
 									if (flag)
 									{
-										((KOw)this.djz.S().r(property.Q())).W();
+										((SalesOrderLine)this.djz.S().r(property.Q())).W();
 										result = "";
 									}
 									else
@@ -334,7 +334,7 @@ namespace rqo220f
 										flag = (property.L("LineItems.ResetRatePercent") && property.f());
 										if (flag)
 										{
-											((KOw)this.djz.S().r(property.Q())).b();
+											((SalesOrderLine)this.djz.S().r(property.Q())).b();
 											result = "";
 										}
 										else
@@ -346,11 +346,11 @@ namespace rqo220f
 												flag = !property.f();
 												if (flag)
 												{
-													result = ((KOw)this.djz.S().r(index)).J();
+													result = ((SalesOrderLine)this.djz.S().r(index)).J();
 												}
 												else
 												{
-													((KOw)this.djz.S().r(index)).nA(property.G());
+													((SalesOrderLine)this.djz.S().r(index)).nA(property.G());
 													result = "";
 												}
 											}
@@ -363,11 +363,11 @@ namespace rqo220f
 													flag = !property.f();
 													if (flag)
 													{
-														result = ((KOw)this.djz.S().r(index)).c();
+														result = ((SalesOrderLine)this.djz.S().r(index)).c();
 													}
 													else
 													{
-														((KOw)this.djz.S().r(index)).nl(property.G());
+														((SalesOrderLine)this.djz.S().r(index)).nl(property.G());
 														result = "";
 													}
 												}

@@ -4,18 +4,18 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class KXc : Xzl, YA {
+	internal class KXc : Xzl, IQbOperation {
 		/// <summary>
 		/// P runs before the results object is built from the element.
 		/// </summary>
-		public void pz(XhK elem) {
+		public void pz(OperationItem elem) {
 			P(elem);
 			Kff ds = new Kff(elem);
 			try {
 				// Delete runs only when b returns false for the results.
 				if (!b(ds)) Delete(elem, ds);
 			} catch (System.Exception ex) { 
-				throw new uO(ex);
+				throw new OperationException(ex);
 			}
 		}
 
@@ -24,13 +24,13 @@ namespace rqo220f
 			return NAME;
 		}
 
-		private void Delete(XhK elem, Kff results) {
+		private void Delete(OperationItem elem, Kff results) {
 			System.Exception ex;
 
 			string elemValue = elem.Ez("id");
 			// The id is checked before any request is sent, so a missing id never reaches a query.
-			if (ft.oC(elemValue)) {
-				throw KfP.k("500", "The id must be specified.");
+			if (StringUtil.oC(elemValue)) {
+				throw OperationErrors.k("500", "The id must be specified.");
 			}
 
 			// Both request names come from the results object; the second step begins only after
@@ -40,7 +40,7 @@ namespace rqo220f
 				S(elem, results, elemValue);
 			} catch (System.Exception _oEx_) {
 				ex = _oEx_;
-				throw new uO(ex);
+				throw new OperationException(ex);
 			} finally {
 				Z(elem, (string) null, results.Rq());
 			}
@@ -51,7 +51,7 @@ namespace rqo220f
 				H(elem, results);
 			} catch (System.Exception _oEx_) {
 				ex = _oEx_;
-				throw new uO(ex);
+				throw new OperationException(ex);
 			} finally {
 				Z(elem, (string) null, results.Rq());
 			}

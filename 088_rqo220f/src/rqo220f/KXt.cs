@@ -10,7 +10,7 @@ namespace rqo220f
 
 		/// <summary>Constructor.</summary>
 		/// <param name="elem">The element to construct this object from.</param>
-		public KXt(XhK elem) {
+		public KXt(OperationItem elem) {
 			// Fills this object's fields from the element.
 			XzD.Wi(elem, this);
 		}

@@ -2,9 +2,9 @@ using System;
 using System.Data.Common;
 namespace rqo220f
 {
-internal class KhA : Kvn, YA
+internal class KhA : Kvn, IQbOperation
 	{
-		public void pz(XhK context)
+		public void pz(OperationItem context)
 		{
 			Int32 rowCount = 0;
 			String nextRows = context.Ez("rows@next");
@@ -22,7 +22,7 @@ internal class KhA : Kvn, YA
 				String version = context.Ez("");
 				String maxResultsText = context.Ez("maxresults");
 				String pageSizeText = context.Ez("pagesize");
-				if (!ft.oC(pageSizeText))
+				if (!StringUtil.oC(pageSizeText))
 				{
 					try
 					{
@@ -30,7 +30,7 @@ internal class KhA : Kvn, YA
 					}
 					catch (Exception)
 					{
-						throw KfP.k("500", "A non-integral value was specified for {0}, which must be an integer.", new Object[] { "PageSize" });
+						throw OperationErrors.k("500", "A non-integral value was specified for {0}, which must be an integer.", new Object[] { "PageSize" });
 					}
 				}
 				Double versionNumber = M(version);
@@ -40,7 +40,7 @@ internal class KhA : Kvn, YA
 				}
 				if (pageSize > 0)
 				{
-					if (!ft.oC(maxResultsText))
+					if (!StringUtil.oC(maxResultsText))
 					{
 						maxResults = (Int32)nOK.e(maxResultsText);
 					}
@@ -50,19 +50,19 @@ internal class KhA : Kvn, YA
 					}
 				}
 				Boolean isFirstPage = true;
-				if (!ft.oC(nextRows) && !ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+				if (!StringUtil.oC(nextRows) && !StringUtil.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
 				{
 					isFirstPage = false;
 				}
 				else
 				{
-					if (!ft.oC(nextRows))
+					if (!StringUtil.oC(nextRows))
 					{
-						throw KfP.k("500", "Unable to retrieve next page of results from a closed connection.", new Object[0]);
+						throw OperationErrors.k("500", "Unable to retrieve next page of results from a closed connection.", new Object[0]);
 					}
-					if (!ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+					if (!StringUtil.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
 					{
-						throw KfP.k("500", "Attempted to retrieve next page of results without a starting point.", new Object[0]);
+						throw OperationErrors.k("500", "Attempted to retrieve next page of results without a starting point.", new Object[0]);
 					}
 				}
 				if (isFirstPage)
@@ -75,22 +75,22 @@ internal class KhA : Kvn, YA
 					String employeeId = context.Ez("employeeid");
 					String startDate = XzD.Y(context.Ez("startdate"));
 					String endDate = XzD.Y(context.Ez("enddate"));
-					if (!ft.oC(context.Ez("")))
+					if (!StringUtil.oC(context.Ez("")))
 					{
 						startDate = XzD.Y(context.Ez(""));
 					}
-					if (!ft.oC(context.Ez("")))
+					if (!StringUtil.oC(context.Ez("")))
 					{
 						endDate = XzD.Y(context.Ez(""));
 					}
-					if (!ft.oC(context.Ez("date")) && ft.oC(startDate) && ft.oC(endDate))
+					if (!StringUtil.oC(context.Ez("date")) && StringUtil.oC(startDate) && StringUtil.oC(endDate))
 					{
 						startDate = XzD.Y(context.Ez("date"));
 						endDate = XzD.Y(context.Ez("date"));
 					}
 					String startModifiedDate = WO(context, context.Ez("startmodifieddate"));
 					String endModifiedDate = WO(context, context.Ez("endmodifieddate"));
-					if (!ft.oC(includeRetElements))
+					if (!StringUtil.oC(includeRetElements))
 					{
 						request.Rj("IncludeRetElements=" + includeRetElements);
 					}
@@ -180,7 +180,7 @@ internal class KhA : Kvn, YA
 				if (error != null)
 				{
 					this.KK(context, request, connectionGuid);
-					throw new uO(ft.RT(error));
+					throw new OperationException(StringUtil.RT(error));
 				}
 			}
 		}

@@ -2,16 +2,16 @@ using System;
 using System.Data.Common;
 namespace rqo220f
 {
-internal class Khc : KvX, YA
+internal class Khc : KvX, IQbOperation
 	{
 		private static String CommandName = "searchstatementcharge";
 
-		public void pz(XhK context)
+		public void pz(OperationItem context)
 		{
 			Int32 rowCount = 0;
 			String nextRows = context.Ez("rows@next");
 			String connectionGuid = context.Ez("connectionguid");
-			String outputItem = ft.Kl(context.Ez("outputitem"), "transaction");
+			String outputItem = StringUtil.Kl(context.Ez("outputitem"), "transaction");
 			Exception error = null;
 			KuR request = new KuR(context);
 			request.Rj("WarningCodes=500");
@@ -25,7 +25,7 @@ internal class Khc : KvX, YA
 				String version = context.Ez("");
 				String maxResultsText = context.Ez("maxresults");
 				String pageSizeText = context.Ez("pagesize");
-				if (!ft.oC(pageSizeText))
+				if (!StringUtil.oC(pageSizeText))
 				{
 					try
 					{
@@ -33,7 +33,7 @@ internal class Khc : KvX, YA
 					}
 					catch (Exception)
 					{
-						throw KfP.k("500", "A non-integral value was specified for {0}, which must be an integer.", new Object[] { "PageSize" });
+						throw OperationErrors.k("500", "A non-integral value was specified for {0}, which must be an integer.", new Object[] { "PageSize" });
 					}
 				}
 				Double versionNumber = this.M(version);
@@ -43,7 +43,7 @@ internal class Khc : KvX, YA
 				}
 				if (pageSize > 0)
 				{
-					if (!ft.oC(maxResultsText))
+					if (!StringUtil.oC(maxResultsText))
 					{
 						maxResults = (Int32)nOK.e(maxResultsText);
 					}
@@ -53,19 +53,19 @@ internal class Khc : KvX, YA
 					}
 				}
 				Boolean isFirstPage = true;
-				if (!ft.oC(nextRows) && !ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+				if (!StringUtil.oC(nextRows) && !StringUtil.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
 				{
 					isFirstPage = false;
 				}
 				else
 				{
-					if (!ft.oC(nextRows))
+					if (!StringUtil.oC(nextRows))
 					{
-						throw KfP.k("500", "Unable to retrieve next page of results from a closed connection.", new Object[0]);
+						throw OperationErrors.k("500", "Unable to retrieve next page of results from a closed connection.", new Object[0]);
 					}
-					if (!ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+					if (!StringUtil.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
 					{
-						throw KfP.k("500", "Attempted to retrieve next page of results without a starting point.", new Object[0]);
+						throw OperationErrors.k("500", "Attempted to retrieve next page of results without a starting point.", new Object[0]);
 					}
 				}
 				if (isFirstPage)
@@ -80,22 +80,22 @@ internal class Khc : KvX, YA
 					String customerId = context.Ez("customerid");
 					String startDate = XzD.Y(context.Ez("startdate"));
 					String endDate = XzD.Y(context.Ez("enddate"));
-					if (!ft.oC(context.Ez("")))
+					if (!StringUtil.oC(context.Ez("")))
 					{
 						startDate = XzD.Y(context.Ez(""));
 					}
-					if (!ft.oC(context.Ez("")))
+					if (!StringUtil.oC(context.Ez("")))
 					{
 						endDate = XzD.Y(context.Ez(""));
 					}
-					if (!ft.oC(context.Ez("date")) && ft.oC(startDate) && ft.oC(endDate))
+					if (!StringUtil.oC(context.Ez("date")) && StringUtil.oC(startDate) && StringUtil.oC(endDate))
 					{
 						startDate = XzD.Y(context.Ez("date"));
 						endDate = XzD.Y(context.Ez("date"));
 					}
 					String startModifiedDate = WO(context, context.Ez("startmodifieddate"));
 					String endModifiedDate = WO(context, context.Ez("endmodifieddate"));
-					if (!ft.oC(includeRetElements))
+					if (!StringUtil.oC(includeRetElements))
 					{
 						request.Rj("IncludeRetElements=" + includeRetElements);
 					}
@@ -117,7 +117,7 @@ internal class Khc : KvX, YA
 					{
 						request.vf(0);
 					}
-					if (!ft.oC(context.Ez("ispaid")))
+					if (!StringUtil.oC(context.Ez("ispaid")))
 					{
 						String isPaid = context.Ez("ispaid");
 						if (isPaid.Equals("true") || isPaid.Equals("t") || isPaid.Equals("1"))
@@ -236,7 +236,7 @@ internal class Khc : KvX, YA
 				if (error != null)
 				{
 					this.KK(context, request, connectionGuid);
-					throw new uO(ft.RT(error));
+					throw new OperationException(StringUtil.RT(error));
 				}
 			}
 		}

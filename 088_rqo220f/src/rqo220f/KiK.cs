@@ -213,78 +213,78 @@ protected internal override string sq(nSO property) {
 	if (property.L("LineItems.InventorySiteId")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).r();
+			return ((InvoiceLine)p.S().r(index)).r();
 		}
-		((Kin)p.S().r(index)).c(property.G());
+		((InvoiceLine)p.S().r(index)).c(property.G());
 	}
 	else if (property.L("LineItems.InventorySiteName")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).k();
+			return ((InvoiceLine)p.S().r(index)).k();
 		}
-		((Kin)p.S().r(index)).U(property.G());
+		((InvoiceLine)p.S().r(index)).U(property.G());
 	}
 	else if (property.L("LineItems.InventorySiteLocationId")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).i();
+			return ((InvoiceLine)p.S().r(index)).i();
 		}
-		((Kin)p.S().r(index)).Q(property.G());
+		((InvoiceLine)p.S().r(index)).Q(property.G());
 	}
 	else if (property.L("LineItems.InventorySiteLocationName")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((KGP)(Kin)p.S().r(index)).O();
+			return ((KGP)(InvoiceLine)p.S().r(index)).O();
 		}
-		((Kin)p.S().r(index)).D(property.G());
+		((InvoiceLine)p.S().r(index)).D(property.G());
 	}
 	else if (property.L("LineItems.SerialNumber")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).Sh();
+			return ((InvoiceLine)p.S().r(index)).Sh();
 		}
-		((Kin)p.S().r(index)).vh(property.G());
+		((InvoiceLine)p.S().r(index)).vh(property.G());
 	}
 	else if (property.L("LineItems.LotNumber")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).Si();
+			return ((InvoiceLine)p.S().r(index)).Si();
 		}
-		((Kin)p.S().r(index)).vl(property.G());
+		((InvoiceLine)p.S().r(index)).vl(property.G());
 	}
 	else if (property.L("LineItems.OverrideUOMSetName")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).f();
+			return ((InvoiceLine)p.S().r(index)).f();
 		}
-		((Kin)p.S().r(index)).i(property.G());
+		((InvoiceLine)p.S().r(index)).i(property.G());
 	}
 	else if (property.L("LineItems.OverrideUOMSetId")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).v();
+			return ((InvoiceLine)p.S().r(index)).v();
 		}
-		((Kin)p.S().r(index)).f(property.G());
+		((InvoiceLine)p.S().r(index)).f(property.G());
 	}
 	else if (property.L("LineItems.ResetRate") && property.f()) {
-		((Kin)p.S().r(property.Q())).W();
+		((InvoiceLine)p.S().r(property.Q())).W();
 	}
 	else if (property.L("LineItems.ResetRatePercent") && property.f()) {
-		((Kin)p.S().r(property.Q())).b();
+		((InvoiceLine)p.S().r(property.Q())).b();
 	}
 	else if (property.L("LineItems.Rate")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).J();
+			return ((InvoiceLine)p.S().r(index)).J();
 		}
-		((Kin)p.S().r(index)).nA(property.G());
+		((InvoiceLine)p.S().r(index)).nA(property.G());
 	}
 	else if (property.L("LineItems.RatePercent")) {
 		index = property.Q();
 		if (property.f()) {
-			return ((Kin)p.S().r(index)).c();
+			return ((InvoiceLine)p.S().r(index)).c();
 		}
-		((Kin)p.S().r(index)).nl(property.G());
+		((InvoiceLine)p.S().r(index)).nl(property.G());
 	}
 	else if (property.L("Other")) {
 		if (property.f()) {

@@ -14,7 +14,7 @@ namespace rqo220f
             return inputSchema;
         }
 
-        protected internal void v(XhK parameters,
+        protected internal void v(OperationItem parameters,
                                   KXt request)
         {
             try
@@ -23,10 +23,10 @@ namespace rqo220f
                 aggregateSimplification = true;
                 string type;
                 bool archive;
-                archive = ft.oC(parameters.Ez("simplifyaggregates"));
+                archive = StringUtil.oC(parameters.Ez("simplifyaggregates"));
                 if (!archive)
                 {
-                    aggregateSimplification = ft.Ku(parameters.Ez("simplifyaggregates"),
+                    aggregateSimplification = StringUtil.Ku(parameters.Ez("simplifyaggregates"),
                                                     false);
                 }
 
@@ -249,7 +249,7 @@ namespace rqo220f
 
                 this.c(parameters,
                        request);
-                archive = ft.oC(parameters.Ez("isactive"));
+                archive = StringUtil.oC(parameters.Ez("isactive"));
                 if (!archive)
                 {
                     request.lO(nOK.Y(parameters.Ez("isactive")));
@@ -261,13 +261,13 @@ namespace rqo220f
                     request.f(parameters.Ez("creditcardaddress"));
                 }
 
-                archive = ft.oC(parameters.Ez("creditcardexpmonth"));
+                archive = StringUtil.oC(parameters.Ez("creditcardexpmonth"));
                 if (!archive)
                 {
                     request.a(nOK.S(parameters.Ez("creditcardexpmonth")));
                 }
 
-                archive = ft.oC(parameters.Ez("creditcardexpyear"));
+                archive = StringUtil.oC(parameters.Ez("creditcardexpyear"));
                 if (!archive)
                 {
                     request.O(nOK.S(parameters.Ez("creditcardexpyear")));
@@ -341,7 +341,7 @@ namespace rqo220f
                     // invariant culture, is below 12. In every other case the method throws. This
                     // includes simplifyaggregates=false on an older version, even though the
                     // message mentions only the version.
-                    archive = !aggregateSimplification || !(ft.b(request.Bt(),
+                    archive = !aggregateSimplification || !(StringUtil.b(request.Bt(),
                                                                  8,
                                                                  System.Globalization.CultureInfo.InvariantCulture) < 12);
                     if (!archive)
@@ -350,7 +350,7 @@ namespace rqo220f
                     }
                     else
                     {
-                        throw KfP.k("500",
+                        throw OperationErrors.k("500",
                                     "This Notes field may not be updated in QBXMLVersion 12.0 or higher. Please use th" +
                                     "e NotesAggregate field instead.",
                                     new object[0]);
@@ -399,11 +399,11 @@ namespace rqo220f
             }
             catch (System.Exception e)
             {
-                throw new uO(e);
+                throw new OperationException(e);
             }
         }
 
-        protected internal void X(XhK parameters,
+        protected internal void X(OperationItem parameters,
                                   KXt request)
         {
             try
@@ -430,11 +430,11 @@ namespace rqo220f
                         // The flag is true when contactid is empty. So an add throws as soon as
                         // any contact row carries an id, because new contacts get their ids from
                         // QuickBooks.
-                        hasContactID = ft.oC(parameters.qI("contactid",
+                        hasContactID = StringUtil.oC(parameters.qI("contactid",
                                                            location));
                         if (!hasContactID)
                         {
-                            throw KfP.k("500", "Cannot specify the ContactId when inserting a new Contact", new object[0]);
+                            throw OperationErrors.k("500", "Cannot specify the ContactId when inserting a new Contact", new object[0]);
                         }
 
                         string contactAggregate;
@@ -452,7 +452,7 @@ namespace rqo220f
                         // Existing contacts come from the request, as filled from the earlier
                         // query. A missing or unparsable count is treated as 0, so every behavior
                         // line can only ADD.
-                        curIndex = ft.KS(request.Rj("ContactsRetCount"),
+                        curIndex = StringUtil.KS(request.Rj("ContactsRetCount"),
                                          0);
                         int insDelUpdLines;
                         insDelUpdLines = parameters.Ey("contactbehavior");
@@ -484,7 +484,7 @@ namespace rqo220f
                         // The absent-line purge runs only when deleteabsentlines is set and
                         // contains "customercontacts", compared case-insensitively. Other tokens
                         // in that parameter are ignored here.
-                        hasBehavior = ft.oC(deleteAbsent) || !deleteAbsent.ToLower().Contains("customercontacts");
+                        hasBehavior = StringUtil.oC(deleteAbsent) || !deleteAbsent.ToLower().Contains("customercontacts");
                         if (!hasBehavior)
                         {
                             int numHits;
@@ -497,7 +497,7 @@ namespace rqo220f
                                                       i);
                                 // Each contactid given in the input marks that existing contact as
                                 // kept. Empty ids and ids not on the record are ignored.
-                                hasBehavior = ft.oC(idHit) || !existingIds.Contains(idHit);
+                                hasBehavior = StringUtil.oC(idHit) || !existingIds.Contains(idHit);
                                 if (!hasBehavior)
                                 {
                                     existingIds.Remove(idHit);
@@ -552,7 +552,7 @@ namespace rqo220f
                                                           i);
                                 // An UPDATE whose contactid is empty or unknown is skipped without
                                 // error, unlike DELETE, which throws.
-                                hasBehavior = ft.oC(contactId) || !idToIndex.ContainsKey(contactId);
+                                hasBehavior = StringUtil.oC(contactId) || !idToIndex.ContainsKey(contactId);
                                 if (!hasBehavior)
                                 {
                                     int index;
@@ -586,10 +586,10 @@ namespace rqo220f
                                     // Apply copies contactid when one is given, so a non-empty
                                     // ListId here means the caller tried to pick the id of a new
                                     // contact.
-                                    hasBehavior = ft.oC(contact.ListId);
+                                    hasBehavior = StringUtil.oC(contact.ListId);
                                     if (!hasBehavior)
                                     {
-                                        throw KfP.k("500",
+                                        throw OperationErrors.k("500",
                                                     "Cannot specify the ContactId when inserting a new Contact",
                                                     new object[0]);
                                     }
@@ -605,7 +605,7 @@ namespace rqo220f
                                         string contactId;
                                         contactId = parameters.qI("contactid",
                                                                   i);
-                                        hasBehavior = ft.oC(contactId) || !idToIndex.ContainsKey(contactId);
+                                        hasBehavior = StringUtil.oC(contactId) || !idToIndex.ContainsKey(contactId);
                                         if (!hasBehavior)
                                         {
                                             int index;
@@ -622,7 +622,7 @@ namespace rqo220f
                                         }
                                         else
                                         {
-                                            throw KfP.k("500",
+                                            throw OperationErrors.k("500",
                                                         "The Contact with ID {0} could not be found.",
                                                         new object[] {
                                                             contactId});
@@ -636,11 +636,11 @@ namespace rqo220f
             }
             catch (System.Exception e)
             {
-                throw new uO(e);
+                throw new OperationException(e);
             }
         }
 
-        protected internal void f(XhK parameters,
+        protected internal void f(OperationItem parameters,
                                   KXt request)
         {
             try
@@ -650,7 +650,7 @@ namespace rqo220f
                 int numIncomingAdditionalNotes;
                 numIncomingAdditionalNotes = parameters.Ey("note");
                 int numExistingNotes;
-                numExistingNotes = ft.KS(request.Rj("AdditionalNotesCount"),
+                numExistingNotes = StringUtil.KS(request.Rj("AdditionalNotesCount"),
                                          0);
                 int numAdded;
                 numAdded = 0;
@@ -665,7 +665,7 @@ namespace rqo220f
                         // In add mode the notes are numbered 0..n-1 and the count is rewritten on
                         // each pass, so it ends equal to the number of notes.
                         request.Rj(("AdditionalNotesCount=" + (loc + 1)));
-                        request.Rj(("AdditionalNotesAggregate[" + (loc + ("]=<Note>" + (ft.EE(parameters.qI("note",
+                        request.Rj(("AdditionalNotesAggregate[" + (loc + ("]=<Note>" + (StringUtil.EE(parameters.qI("note",
                                                                                                             loc)) + "</Note>")))));
                     }
                     else
@@ -682,7 +682,7 @@ namespace rqo220f
                             // A noteid that is missing, unparsable or outside 0..existing-1 turns
                             // the line into an ADD whatever its behavior says. For example, with 2
                             // existing notes only ids 0 and 1 can be updated.
-                            hasBehavior = ft.KS(noteID, -1) >= 0 && !(ft.KS(noteID, -1) > (numExistingNotes - 1));
+                            hasBehavior = StringUtil.KS(noteID, -1) >= 0 && !(StringUtil.KS(noteID, -1) > (numExistingNotes - 1));
                             if (!hasBehavior)
                             {
                                 behaviorChoice = "ADD";
@@ -699,7 +699,7 @@ namespace rqo220f
                                 // to 3.
                                 index = (numExistingNotes + (numAdded - 1));
                                 request.Rj(("AdditionalNotesCount=" + (index + 1)));
-                                request.Rj("AdditionalNotesAggregate[" + (index + ("]=<NoteID>" + (index + ("</NoteID><Note>" + (ft.EE(parameters.qI("note",
+                                request.Rj("AdditionalNotesAggregate[" + (index + ("]=<NoteID>" + (index + ("</NoteID><Note>" + (StringUtil.EE(parameters.qI("note",
                                                                                                                                                           loc)) + "</Note>"))))));
                             }
                             else
@@ -714,7 +714,7 @@ namespace rqo220f
                                     request.Rj(("AdditionalNotesAggregate["
                                                     + (noteID + ("]=<NoteID>"
                                                                 + (noteID + ("</NoteID><Note>"
-                                                                            + (ft.EE(parameters.qI("note",
+                                                                            + (StringUtil.EE(parameters.qI("note",
                                                                                                    loc)) + "</Note>")))))));
                                 }
                             }
@@ -724,11 +724,11 @@ namespace rqo220f
             }
             catch (System.Exception e)
             {
-                throw new uO(e);
+                throw new OperationException(e);
             }
         }
 
-        protected internal void P(XhK parameters,
+        protected internal void P(OperationItem parameters,
                                   KXt request)
         {
             try
@@ -764,7 +764,7 @@ namespace rqo220f
                         int curIndex;
                         // The existing ship-to aggregates are loaded into newAggregates, which
                         // becomes the full list written back at the end.
-                        curIndex = ft.oS(request.Rj("ShipToAddressCount"));
+                        curIndex = StringUtil.oS(request.Rj("ShipToAddressCount"));
                         XtS newAggregates;
                         newAggregates = new XtS();
                         int i;
@@ -789,61 +789,61 @@ namespace rqo220f
                         {
                             nYf shipAddr;
                             shipAddr = ((nYf)(newAggregates.N(0)));
-                            hasBehavior = ft.oC(parameters.Ez("shippingline1"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingline1"));
                             if (!hasBehavior)
                             {
                                 shipAddr.e(parameters.Ez("shippingline1"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingline2"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingline2"));
                             if (!hasBehavior)
                             {
                                 shipAddr.W(parameters.Ez("shippingline2"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingline3"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingline3"));
                             if (!hasBehavior)
                             {
                                 shipAddr.O(parameters.Ez("shippingline3"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingline4"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingline4"));
                             if (!hasBehavior)
                             {
                                 shipAddr.v(parameters.Ez("shippingline4"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingline5"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingline5"));
                             if (!hasBehavior)
                             {
                                 shipAddr.M(parameters.Ez("shippingline5"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingcity"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingcity"));
                             if (!hasBehavior)
                             {
                                 shipAddr.c(parameters.Ez("shippingcity"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingstate"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingstate"));
                             if (!hasBehavior)
                             {
                                 shipAddr.f(parameters.Ez("shippingstate"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingpostalcode"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingpostalcode"));
                             if (!hasBehavior)
                             {
                                 shipAddr.r(parameters.Ez("shippingpostalcode"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingcountry"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingcountry"));
                             if (!hasBehavior)
                             {
                                 shipAddr.S(parameters.Ez("shippingcountry"));
                             }
 
-                            hasBehavior = ft.oC(parameters.Ez("shippingnote"));
+                            hasBehavior = StringUtil.oC(parameters.Ez("shippingnote"));
                             if (!hasBehavior)
                             {
                                 shipAddr.J(parameters.Ez("shippingnote"));
@@ -910,7 +910,7 @@ namespace rqo220f
                                                                            "Name"));
                                         if (!hasBehavior)
                                         {
-                                            hasBehavior = ft.oC(parameters.qI("shiptoaddr1",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptoaddr1",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -918,7 +918,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptoaddr2",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptoaddr2",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -926,7 +926,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptoaddr3",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptoaddr3",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -934,7 +934,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptoaddr4",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptoaddr4",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -942,7 +942,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptoaddr5",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptoaddr5",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -950,7 +950,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptocity",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptocity",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -958,7 +958,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptostate",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptostate",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -966,7 +966,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptocountry",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptocountry",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -974,7 +974,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptopostalcode",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptopostalcode",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -982,7 +982,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptonote",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptonote",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -990,7 +990,7 @@ namespace rqo220f
                                                                          i));
                                             }
 
-                                            hasBehavior = ft.oC(parameters.qI("shiptodefaultshipto",
+                                            hasBehavior = StringUtil.oC(parameters.qI("shiptodefaultshipto",
                                                                               i));
                                             if (!hasBehavior)
                                             {
@@ -1039,7 +1039,7 @@ namespace rqo220f
 
                         // The purge runs only in modify mode when deleteabsentlines contains
                         // "customershippingaddresses", compared case-insensitively.
-                        hasBehavior = (this.Rt() == 1) && !ft.oC(parameters.Ez("deleteabsentlines"));
+                        hasBehavior = (this.Rt() == 1) && !StringUtil.oC(parameters.Ez("deleteabsentlines"));
                         if (hasBehavior)
                         {
                             string deleteAbsent;
@@ -1102,116 +1102,116 @@ namespace rqo220f
             }
             catch (System.Exception e)
             {
-                throw new uO(e);
+                throw new OperationException(e);
             }
         }
 
         /// <summary>
         /// Builds the inner XML of one ship-to address from row "location" of the shipto* columns.
-        /// Empty values are omitted, values are escaped with ft.EE, and elements follow a fixed
+        /// Empty values are omitted, values are escaped with StringUtil.EE, and elements follow a fixed
         /// order: Name, Addr1-5, City, State, PostalCode, Country, Note, DefaultShipTo.
         /// </summary>
-        protected internal string D(XhK parameters,
+        protected internal string D(OperationItem parameters,
                                     int location)
         {
             string aggregate;
             aggregate = "";
             bool hasMore;
-            hasMore = ft.oC(parameters.qI("shiptoname",
+            hasMore = StringUtil.oC(parameters.qI("shiptoname",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Name>" + (ft.EE(parameters.qI("shiptoname",
+                aggregate = (aggregate + ("<Name>" + (StringUtil.EE(parameters.qI("shiptoname",
                                                                           location)) + "</Name>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptoaddr1",
+            hasMore = StringUtil.oC(parameters.qI("shiptoaddr1",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Addr1>" + (ft.EE(parameters.qI("shiptoaddr1",
+                aggregate = (aggregate + ("<Addr1>" + (StringUtil.EE(parameters.qI("shiptoaddr1",
                                                                            location)) + "</Addr1>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptoaddr2",
+            hasMore = StringUtil.oC(parameters.qI("shiptoaddr2",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Addr2>" + (ft.EE(parameters.qI("shiptoaddr2",
+                aggregate = (aggregate + ("<Addr2>" + (StringUtil.EE(parameters.qI("shiptoaddr2",
                                                                            location)) + "</Addr2>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptoaddr3",
+            hasMore = StringUtil.oC(parameters.qI("shiptoaddr3",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Addr3>" + (ft.EE(parameters.qI("shiptoaddr3",
+                aggregate = (aggregate + ("<Addr3>" + (StringUtil.EE(parameters.qI("shiptoaddr3",
                                                                            location)) + "</Addr3>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptoaddr4",
+            hasMore = StringUtil.oC(parameters.qI("shiptoaddr4",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Addr4>" + (ft.EE(parameters.qI("shiptoaddr4",
+                aggregate = (aggregate + ("<Addr4>" + (StringUtil.EE(parameters.qI("shiptoaddr4",
                                                                            location)) + "</Addr4>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptoaddr5",
+            hasMore = StringUtil.oC(parameters.qI("shiptoaddr5",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Addr5>" + (ft.EE(parameters.qI("shiptoaddr5",
+                aggregate = (aggregate + ("<Addr5>" + (StringUtil.EE(parameters.qI("shiptoaddr5",
                                                                            location)) + "</Addr5>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptocity",
+            hasMore = StringUtil.oC(parameters.qI("shiptocity",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<City>" + (ft.EE(parameters.qI("shiptocity",
+                aggregate = (aggregate + ("<City>" + (StringUtil.EE(parameters.qI("shiptocity",
                                                                           location)) + "</City>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptostate",
+            hasMore = StringUtil.oC(parameters.qI("shiptostate",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<State>" + (ft.EE(parameters.qI("shiptostate",
+                aggregate = (aggregate + ("<State>" + (StringUtil.EE(parameters.qI("shiptostate",
                                                                            location)) + "</State>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptopostalcode",
+            hasMore = StringUtil.oC(parameters.qI("shiptopostalcode",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<PostalCode>" + (ft.EE(parameters.qI("shiptopostalcode",
+                aggregate = (aggregate + ("<PostalCode>" + (StringUtil.EE(parameters.qI("shiptopostalcode",
                                                                                 location)) + "</PostalCode>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptocountry",
+            hasMore = StringUtil.oC(parameters.qI("shiptocountry",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Country>" + (ft.EE(parameters.qI("shiptocountry",
+                aggregate = (aggregate + ("<Country>" + (StringUtil.EE(parameters.qI("shiptocountry",
                                                                              location)) + "</Country>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptonote",
+            hasMore = StringUtil.oC(parameters.qI("shiptonote",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Note>" + (ft.EE(parameters.qI("shiptonote",
+                aggregate = (aggregate + ("<Note>" + (StringUtil.EE(parameters.qI("shiptonote",
                                                                           location)) + "</Note>")));
             }
 
-            hasMore = ft.oC(parameters.qI("shiptodefaultshipto",
+            hasMore = StringUtil.oC(parameters.qI("shiptodefaultshipto",
                                           location));
             if (!hasMore)
             {
                 // DefaultShipTo is emitted only when a value is given, and it is normalized to
                 // true or false. Text that cannot be parsed as a boolean becomes false.
-                hasMore = !ft.Ku(parameters.qI("shiptodefaultshipto",
+                hasMore = !StringUtil.Ku(parameters.qI("shiptodefaultshipto",
                                                location),
                                  false);
                 if (!hasMore)
@@ -1231,86 +1231,86 @@ namespace rqo220f
 
         /// <summary>
         /// Builds the inner XML of one contact from row "location" of the contact* columns. Values
-        /// are escaped through ft.x, while contactmethods is appended as given because it already
+        /// are escaped through StringUtil.x, while contactmethods is appended as given because it already
         /// holds AdditionalContactRef XML.
         /// </summary>
-        protected internal string Q(XhK parameters,
+        protected internal string Q(OperationItem parameters,
                                     int location)
         {
             string aggregate;
             aggregate = "";
             bool hasMore;
-            hasMore = ft.oC(parameters.qI("contactid",
+            hasMore = StringUtil.oC(parameters.qI("contactid",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<ListID>" + (ft.x(parameters.qI("contactid",
+                aggregate = (aggregate + ("<ListID>" + (StringUtil.x(parameters.qI("contactid",
                                                                            location),
                                                              false,
                                                              true) + "</ListID>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contacteditsequence",
+            hasMore = StringUtil.oC(parameters.qI("contacteditsequence",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<EditSequence>" + (ft.x(parameters.qI("contacteditsequence",
+                aggregate = (aggregate + ("<EditSequence>" + (StringUtil.x(parameters.qI("contacteditsequence",
                                                                                  location),
                                                                    false,
                                                                    true) + "</EditSequence>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contactsalutation",
+            hasMore = StringUtil.oC(parameters.qI("contactsalutation",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<Salutation>" + (ft.x(parameters.qI("contactsalutation",
+                aggregate = (aggregate + ("<Salutation>" + (StringUtil.x(parameters.qI("contactsalutation",
                                                                                location),
                                                                  false,
                                                                  true) + "</Salutation>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contactfirstname",
+            hasMore = StringUtil.oC(parameters.qI("contactfirstname",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<FirstName>" + (ft.x(parameters.qI("contactfirstname",
+                aggregate = (aggregate + ("<FirstName>" + (StringUtil.x(parameters.qI("contactfirstname",
                                                                               location),
                                                                 false,
                                                                 true) + "</FirstName>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contactmiddlename",
+            hasMore = StringUtil.oC(parameters.qI("contactmiddlename",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<MiddleName>" + (ft.x(parameters.qI("contactmiddlename",
+                aggregate = (aggregate + ("<MiddleName>" + (StringUtil.x(parameters.qI("contactmiddlename",
                                                                                location),
                                                                  false,
                                                                  true) + "</MiddleName>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contactlastname",
+            hasMore = StringUtil.oC(parameters.qI("contactlastname",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<LastName>" + (ft.x(parameters.qI("contactlastname",
+                aggregate = (aggregate + ("<LastName>" + (StringUtil.x(parameters.qI("contactlastname",
                                                                              location),
                                                                false,
                                                                true) + "</LastName>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contactjobtitle",
+            hasMore = StringUtil.oC(parameters.qI("contactjobtitle",
                                           location));
             if (!hasMore)
             {
-                aggregate = (aggregate + ("<JobTitle>" + (ft.x(parameters.qI("contactjobtitle",
+                aggregate = (aggregate + ("<JobTitle>" + (StringUtil.x(parameters.qI("contactjobtitle",
                                                                              location),
                                                                false,
                                                                true) + "</JobTitle>")));
             }
 
-            hasMore = ft.oC(parameters.qI("contactmethods",
+            hasMore = StringUtil.oC(parameters.qI("contactmethods",
                                           location));
             if (!hasMore)
             {
@@ -1323,7 +1323,7 @@ namespace rqo220f
             return result;
         }
 
-        protected internal void M(XhK parameters,
+        protected internal void M(OperationItem parameters,
                                    KXt request)
         {
             int customFieldTotal;
@@ -1353,7 +1353,7 @@ namespace rqo220f
                 curCustomName = parameters.qI("customfield_name",
                                                i);
                 bool hasMore;
-                hasMore = ft.oC(curCustomName);
+                hasMore = StringUtil.oC(curCustomName);
                 if (!hasMore)
                 {
                     string curCustomValue;
@@ -1380,7 +1380,7 @@ namespace rqo220f
         /// Copies the contactinfo_name and contactinfo_value pairs. More than 8 pairs throws before
         /// anything is written to the request.
         /// </summary>
-        protected internal void c(XhK parameters,
+        protected internal void c(OperationItem parameters,
                                    KXt request)
         {
             int contactInfoTotal;
@@ -1389,7 +1389,7 @@ namespace rqo220f
             hasMore = (contactInfoTotal > 8);
             if (hasMore)
             {
-                throw KfP.k("500", "Too much additional contact information specified. QuickBooks limits this information to no more than 8 entries.", new object[0]);
+                throw OperationErrors.k("500", "Too much additional contact information specified. QuickBooks limits this information to no more than 8 entries.", new object[0]);
             }
 
             hasMore = (contactInfoTotal > 0);
@@ -1410,7 +1410,7 @@ namespace rqo220f
                 string curValue;
                 curValue = parameters.qI("contactinfo_value",
                                           i);
-                hasMore = ft.oC(curName);
+                hasMore = StringUtil.oC(curName);
                 if (!hasMore)
                 {
                     curValue = (curValue != null) ? curValue : "";
@@ -1426,7 +1426,7 @@ namespace rqo220f
         /// The query path with no extra columns and an empty column list, which means every column
         /// is written.
         /// </summary>
-        protected internal void S(XhK request,
+        protected internal void S(OperationItem request,
                                    KXt response)
         {
             this.S(request,
@@ -1435,7 +1435,7 @@ namespace rqo220f
                    new Xtw<string>());
         }
 
-        protected internal void S(XhK request,
+        protected internal void S(OperationItem request,
                                    KXt response,
                                    string addlCols,
                                    Xtw<string> colsUsed)
@@ -1451,7 +1451,7 @@ namespace rqo220f
                 // outputitem picks a child table: shipto, note or contact each produce one row per
                 // child entry, with the parent columns repeated. Any other value, or none,
                 // produces one customer row with the children as indexed columns.
-                hasMore = ft.oC(outputItem) || !outputItem.Equals("shipto");
+                hasMore = StringUtil.oC(outputItem) || !outputItem.Equals("shipto");
                 if (!hasMore)
                 {
                     this.WriteShipToRows(request,
@@ -1462,7 +1462,7 @@ namespace rqo220f
                 }
                 else
                 {
-                    hasMore = ft.oC(outputItem) || !outputItem.Equals("note");
+                    hasMore = StringUtil.oC(outputItem) || !outputItem.Equals("note");
                     if (!hasMore)
                     {
                         this.WriteNoteRows(request,
@@ -1473,7 +1473,7 @@ namespace rqo220f
                     }
                     else
                     {
-                        hasMore = ft.oC(outputItem) || !outputItem.Equals("contact");
+                        hasMore = StringUtil.oC(outputItem) || !outputItem.Equals("contact");
                         if (!hasMore)
                         {
                             this.WriteContactRows(request,
@@ -1535,7 +1535,7 @@ namespace rqo220f
             }
             catch (System.Exception e)
             {
-                throw new uO(e);
+                throw new OperationException(e);
             }
         }
 
@@ -1543,7 +1543,7 @@ namespace rqo220f
         /// With addlOutput each address becomes its own row, with index 0, the parent columns and a
         /// flush. Without it the addresses go into one row as indexes 0, 1, 2 and so on.
         /// </summary>
-        private void WriteShipToRows(XhK request,
+        private void WriteShipToRows(OperationItem request,
                                      KXt response,
                                      bool addlOutput,
                                      string addlCols,
@@ -1552,7 +1552,7 @@ namespace rqo220f
             int numIncomingCols;
             numIncomingCols = colsUsed.c();
             int totalShipTos;
-            totalShipTos = ft.oS(response.Rj("ShipToAddressCount"));
+            totalShipTos = StringUtil.oS(response.Rj("ShipToAddressCount"));
             int outputCounter;
             outputCounter = -1;
             int i;
@@ -1640,7 +1640,7 @@ namespace rqo220f
             }
         }
 
-        private void WriteContactRows(XhK request,
+        private void WriteContactRows(OperationItem request,
                                       KXt response,
                                       bool addlOutput,
                                       string addlCols,
@@ -1649,7 +1649,7 @@ namespace rqo220f
             int numIncomingCols;
             numIncomingCols = colsUsed.c();
             int totalContacts;
-            totalContacts = ft.oS(response.Rj("ContactsRetCount"));
+            totalContacts = StringUtil.oS(response.Rj("ContactsRetCount"));
             int outputCounter;
             outputCounter = -1;
             int i;
@@ -1729,7 +1729,7 @@ namespace rqo220f
             }
         }
 
-        private void WriteNoteRows(XhK request,
+        private void WriteNoteRows(OperationItem request,
                                    KXt response,
                                    bool addlOutput,
                                    string addlCols,
@@ -1740,21 +1740,21 @@ namespace rqo220f
             bool aggregateSimplification;
             aggregateSimplification = true;
             bool hasMore;
-            hasMore = ft.oC(request.Ez("simplifyaggregates"));
+            hasMore = StringUtil.oC(request.Ez("simplifyaggregates"));
             if (!hasMore)
             {
-                aggregateSimplification = ft.Ku(request.Ez("simplifyaggregates"),
+                aggregateSimplification = StringUtil.Ku(request.Ez("simplifyaggregates"),
                                                  false);
             }
 
             double ver;
-            ver = ft.b(response.Bt(),
+            ver = StringUtil.b(response.Bt(),
                         8,
                         System.Globalization.CultureInfo.InvariantCulture);
             XcQ notes;
             notes = new XcQ();
             int totalNotes;
-            totalNotes = ft.oS(response.Rj("AdditionalNotesCount"));
+            totalNotes = StringUtil.oS(response.Rj("AdditionalNotesCount"));
             int outputCounter;
             outputCounter = -1;
             int i;
@@ -1825,7 +1825,7 @@ namespace rqo220f
             }
         }
 
-        private void WriteAdditionalContactInfo(XhK request,
+        private void WriteAdditionalContactInfo(OperationItem request,
                                                 KXt response,
                                                 string addlCols,
                                                 Xtw<string> colsUsed)
@@ -1833,17 +1833,17 @@ namespace rqo220f
             bool aggregateSimplification;
             aggregateSimplification = false;
             bool hasMore;
-            hasMore = ft.oC(request.Ez("simplifyaggregates"));
+            hasMore = StringUtil.oC(request.Ez("simplifyaggregates"));
             if (!hasMore)
             {
-                aggregateSimplification = ft.Ku(request.Ez("simplifyaggregates"),
+                aggregateSimplification = StringUtil.Ku(request.Ez("simplifyaggregates"),
                                                  false);
             }
 
             XcQ additionalInfo;
             additionalInfo = new XcQ();
             int infoCounter;
-            infoCounter = ft.oS(response.Rj("AdditionalContactRefCount"));
+            infoCounter = StringUtil.oS(response.Rj("AdditionalContactRefCount"));
             int i;
             i = 0;
             for (; (i < infoCounter); i = (i + 1))
@@ -1872,7 +1872,7 @@ namespace rqo220f
                 {
                     additionalInfo.Iu(string.Format("<ContactInfo><Name>{0}</Name><Value>{1}</Value></ContactInfo>",
                                                     contactName,
-                                                    (ft.oC(contactValue) ? "" : ft.EE(contactValue))));
+                                                    (StringUtil.oC(contactValue) ? "" : StringUtil.EE(contactValue))));
                 }
             }
 
@@ -1902,7 +1902,7 @@ namespace rqo220f
                                stopSearch);
             }
 
-            result = ft.ER(result);
+            result = StringUtil.ER(result);
             string complete;
             complete = result;
             return complete;
@@ -1912,7 +1912,7 @@ namespace rqo220f
         /// Writes the customer columns to the current row. Each column is written when colsUsed is
         /// empty or holds the matching response element name.
         /// </summary>
-        protected internal void a(XhK request,
+        protected internal void a(OperationItem request,
                                    KXt response,
                                    Xtw<string> colsUsed)
         {
@@ -2042,7 +2042,7 @@ namespace rqo220f
             // Balance, CustomerBalance and CreditLimit are written even when empty if no column
             // list is given. With a column list they are written only when selected and non-empty.
             hasMore = (numIncomingCols != 0) && (!colsUsed.Contains("TotalBalance")
-                            || ft.oC(response.e()));
+                            || StringUtil.oC(response.e()));
             if (!hasMore)
             {
                 request.qR("balance",
@@ -2050,7 +2050,7 @@ namespace rqo220f
             }
 
             hasMore = (numIncomingCols != 0) && (!colsUsed.Contains("Balance")
-                            || ft.oC(response.Rj("NonInclusiveBalance")));
+                            || StringUtil.oC(response.Rj("NonInclusiveBalance")));
             if (!hasMore)
             {
                 request.qR("customerbalance",
@@ -2100,21 +2100,21 @@ namespace rqo220f
             // TimeCreated, TimeModified and the job dates are never written when empty, even with
             // no column list.
             hasMore = ((numIncomingCols != 0) && !colsUsed.Contains("TimeCreated"))
-                            || ft.oC(response.Rj("TimeCreated"));
+                            || StringUtil.oC(response.Rj("TimeCreated"));
             if (!hasMore)
             {
                 request.qR("timecreated", response.Rj("TimeCreated"));
             }
 
             hasMore = ((numIncomingCols != 0) && !colsUsed.Contains("TimeModified"))
-                            || ft.oC(response.Rj("TimeModified"));
+                            || StringUtil.oC(response.Rj("TimeModified"));
             if (!hasMore)
             {
                 request.qR("timemodified", response.Rj("TimeModified"));
             }
 
             hasMore = (numIncomingCols != 0) && (!colsUsed.Contains("CreditLimit")
-                            || ft.oC(response.r()));
+                            || StringUtil.oC(response.r()));
             if (!hasMore)
             {
                 request.qR("creditlimit", response.r());
@@ -2191,7 +2191,7 @@ namespace rqo220f
             hasMore = (numIncomingCols != 0) && !colsUsed.Contains("IsActive");
             if (!hasMore)
             {
-                request.qR("isactive", ft.oL(response.Bx()));
+                request.qR("isactive", StringUtil.oL(response.Bx()));
             }
 
             hasMore = (numIncomingCols != 0) && !colsUsed.Contains("CreditCardInfo");
@@ -2208,7 +2208,7 @@ namespace rqo220f
             string includeJobs;
             includeJobs = request.Ez("includejobs");
             // Job columns are written only when includejobs is set and parses as true.
-            hasMore = ft.oC(includeJobs) || !nOK.Y(includeJobs);
+            hasMore = StringUtil.oC(includeJobs) || !nOK.Y(includeJobs);
             if (!hasMore)
             {
                 hasMore = (numIncomingCols != 0) && !colsUsed.Contains("JobStatus");
@@ -2218,21 +2218,21 @@ namespace rqo220f
                 }
 
                 hasMore = ((numIncomingCols != 0) && !colsUsed.Contains("JobStartDate"))
-                                || ft.oC(response.Rj("JobStartDate"));
+                                || StringUtil.oC(response.Rj("JobStartDate"));
                 if (!hasMore)
                 {
                     request.qR("jobstartdate", response.Rj("JobStartDate"));
                 }
 
                 hasMore = ((numIncomingCols != 0) && !colsUsed.Contains("JobProjectedEndDate"))
-                                || ft.oC(response.Rj("JobProjectedEndDate"));
+                                || StringUtil.oC(response.Rj("JobProjectedEndDate"));
                 if (!hasMore)
                 {
                     request.qR("jobprojectedenddate", response.Rj("JobProjectedEndDate"));
                 }
 
                 hasMore = ((numIncomingCols != 0) && !colsUsed.Contains("JobEndDate"))
-                                || ft.oC(response.Rj("JobEndDate"));
+                                || StringUtil.oC(response.Rj("JobEndDate"));
                 if (!hasMore)
                 {
                     request.qR("jobenddate", response.Rj("JobEndDate"));
@@ -2266,7 +2266,7 @@ namespace rqo220f
             }
         }
 
-        protected internal void G(XhK request,
+        protected internal void G(OperationItem request,
                                    KXt response)
         {
             response.Ba();
@@ -2275,7 +2275,7 @@ namespace rqo220f
                    null);
         }
 
-        protected internal void i(XhK request,
+        protected internal void i(OperationItem request,
                                    KXt response)
         {
             response.Br();
@@ -2284,7 +2284,7 @@ namespace rqo220f
                    null);
         }
 
-        protected internal void O(XhK request,
+        protected internal void O(OperationItem request,
                                    KXt response)
         {
             response.Bu();
@@ -2311,7 +2311,7 @@ namespace rqo220f
             public void Parse(string aggregate)
             {
                 bool hasMore;
-                hasMore = ft.oC(aggregate);
+                hasMore = StringUtil.oC(aggregate);
                 if (!hasMore)
                 {
                     hasMore = aggregate.IndexOf("<ListID>") <= -1;
@@ -2386,7 +2386,7 @@ namespace rqo220f
                 }
             }
 
-            public void Apply(XhK parameters,
+            public void Apply(OperationItem parameters,
                               int index)
             {
                 bool hasRep;
@@ -2448,7 +2448,7 @@ namespace rqo220f
                 hasRep = this.ListId != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<ListID>" + (ft.x(this.ListId,
+                    aggregate = (aggregate + ("<ListID>" + (StringUtil.x(this.ListId,
                                                                  false,
                                                                  true) + "</ListID>")));
                 }
@@ -2456,7 +2456,7 @@ namespace rqo220f
                 hasRep = EditSequence != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<EditSequence>" + (ft.x(EditSequence,
+                    aggregate = (aggregate + ("<EditSequence>" + (StringUtil.x(EditSequence,
                                                                        false,
                                                                        true) + "</EditSequence>")));
                 }
@@ -2464,7 +2464,7 @@ namespace rqo220f
                 hasRep = Salutation != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<Salutation>" + (ft.x(Salutation,
+                    aggregate = (aggregate + ("<Salutation>" + (StringUtil.x(Salutation,
                                                                      false,
                                                                      true) + "</Salutation>")));
                 }
@@ -2472,7 +2472,7 @@ namespace rqo220f
                 hasRep = this.FirstName != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<FirstName>" + (ft.x(this.FirstName,
+                    aggregate = (aggregate + ("<FirstName>" + (StringUtil.x(this.FirstName,
                                                                     false,
                                                                     true) + "</FirstName>")));
                 }
@@ -2480,7 +2480,7 @@ namespace rqo220f
                 hasRep = MiddleName != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<MiddleName>" + (ft.x(MiddleName,
+                    aggregate = (aggregate + ("<MiddleName>" + (StringUtil.x(MiddleName,
                                                                      false,
                                                                      true) + "</MiddleName>")));
                 }
@@ -2488,7 +2488,7 @@ namespace rqo220f
                 hasRep = LastName != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<LastName>" + (ft.x(LastName,
+                    aggregate = (aggregate + ("<LastName>" + (StringUtil.x(LastName,
                                                                    false,
                                                                    true) + "</LastName>")));
                 }
@@ -2496,7 +2496,7 @@ namespace rqo220f
                 hasRep = JobTitle != null;
                 if (hasRep)
                 {
-                    aggregate = (aggregate + ("<JobTitle>" + (ft.x(JobTitle,
+                    aggregate = (aggregate + ("<JobTitle>" + (StringUtil.x(JobTitle,
                                                                    false,
                                                                    true) + "</JobTitle>")));
                 }

@@ -228,11 +228,11 @@ namespace rqo220f {
             this.inner.xA().Clear();
         }
         /// <summary>
-        /// Appends a new, empty Kin entry. Fill it afterwards through the indexed setters, using
+        /// Appends a new, empty InvoiceLine entry. Fill it afterwards through the indexed setters, using
         /// index qM() - 1.
         /// </summary>
         public void qU() {
-            this.inner.xA().Add(new Kin());
+            this.inner.xA().Add(new InvoiceLine());
         }
         public int qM() {
             int result = this.inner.xA().Count;
@@ -240,10 +240,10 @@ namespace rqo220f {
         }
         /// <summary>
         /// The indexed getters cast the entry to one of several interfaces. Every entry must be a
-        /// Kin that implements them, or the cast throws.
+        /// InvoiceLine that implements them, or the cast throws.
         /// </summary>
         public string i(int index) {
-            string result = ((KGu)(Kin)this.inner.xA()[index]).S();
+            string result = ((KGu)(InvoiceLine)this.inner.xA()[index]).S();
             return result;
         }
         /// <summary>
@@ -251,255 +251,255 @@ namespace rqo220f {
         /// </summary>
         public void U(int index, string value) {
             try {
-                ((KGu)(Kin)this.inner.xA()[index]).b(value);
+                ((KGu)(InvoiceLine)this.inner.xA()[index]).b(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UA(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).f();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).f();
             return result;
         }
         public void b(int index, string value) {
             try {
-                ((KGP)(Kin)this.inner.xA()[index]).i(value);
+                ((KGP)(InvoiceLine)this.inner.xA()[index]).i(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UU(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).J();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).J();
             return result;
         }
         public void Q(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).G(value);
+                ((InvoiceLine)this.inner.xA()[index]).G(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UR(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).T();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).T();
             return result;
         }
         public void M(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).Y(value);
+                ((InvoiceLine)this.inner.xA()[index]).Y(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Ub(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).b();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).b();
             return result;
         }
         public void S(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).M(value);
+                ((InvoiceLine)this.inner.xA()[index]).M(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Ut(int index) {
-            string result = ((Kin)this.inner.xA()[index]).Sp();
+            string result = ((InvoiceLine)this.inner.xA()[index]).Sp();
             return result;
         }
         public void Y(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).vX(value);
+                ((InvoiceLine)this.inner.xA()[index]).vX(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UQ(int index) {
-            string result = ((Kin)this.inner.xA()[index]).Se();
+            string result = ((InvoiceLine)this.inner.xA()[index]).Se();
             return result;
         }
         public void G(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).vv(value);
+                ((InvoiceLine)this.inner.xA()[index]).vv(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UM(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).e();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).e();
             return result;
         }
         public void N(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).X(value);
+                ((InvoiceLine)this.inner.xA()[index]).X(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string US(int index) {
-            string result = ((Kin)this.inner.xA()[index]).S();
+            string result = ((InvoiceLine)this.inner.xA()[index]).S();
             return result;
         }
         public void v(int index, string value) {
             try {
-                ((KGP)(Kin)this.inner.xA()[index]).v(value);
+                ((KGP)(InvoiceLine)this.inner.xA()[index]).v(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Uj(int index) {
-            string result = ((Kin)this.inner.xA()[index]).G();
+            string result = ((InvoiceLine)this.inner.xA()[index]).G();
             return result;
         }
         public void c(int index, string value) {
             try {
-                ((KGf)(Kin)this.inner.xA()[index]).Y(value);
+                ((KGf)(InvoiceLine)this.inner.xA()[index]).Y(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UY(int index) {
-            string result = ((Kin)this.inner.xA()[index]).T();
+            string result = ((InvoiceLine)this.inner.xA()[index]).T();
             return result;
         }
         public void P(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).L(value);
+                ((InvoiceLine)this.inner.xA()[index]).L(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UG(int index) {
-            string result = ((Kin)this.inner.xA()[index]).e();
+            string result = ((InvoiceLine)this.inner.xA()[index]).e();
             return result;
         }
         public void e(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).r(value);
+                ((InvoiceLine)this.inner.xA()[index]).r(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UF(int index) {
-            string result = ((Kin)this.inner.xA()[index]).X();
+            string result = ((InvoiceLine)this.inner.xA()[index]).X();
             return result;
         }
         public void X(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).J(value);
+                ((InvoiceLine)this.inner.xA()[index]).J(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UN(int index) {
-            string result = ((Kin)this.inner.xA()[index]).Q();
+            string result = ((InvoiceLine)this.inner.xA()[index]).Q();
             return result;
         }
         public void i(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).P(value);
+                ((InvoiceLine)this.inner.xA()[index]).P(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public void UA(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).vj(value);
+                ((InvoiceLine)this.inner.xA()[index]).vj(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public void UU(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).e(value);
+                ((InvoiceLine)this.inner.xA()[index]).e(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public void UR(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).np(value);
+                ((InvoiceLine)this.inner.xA()[index]).np(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public void Ub(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).nC(value);
+                ((InvoiceLine)this.inner.xA()[index]).nC(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Uh(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).W();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).W();
             return result;
         }
         public void Ut(int index, string value) {
             try {
-                ((KGP)(Kin)this.inner.xA()[index]).c(value);
+                ((KGP)(InvoiceLine)this.inner.xA()[index]).c(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UK(int index) {
-            string result = ((Kin)this.inner.xA()[index]).J();
+            string result = ((InvoiceLine)this.inner.xA()[index]).J();
             return result;
         }
         public void UQ(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).nA(value);
+                ((InvoiceLine)this.inner.xA()[index]).nA(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Uv(int index) {
-            string result = ((Kin)this.inner.xA()[index]).c();
+            string result = ((InvoiceLine)this.inner.xA()[index]).c();
             return result;
         }
         public void UM(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).nl(value);
+                ((InvoiceLine)this.inner.xA()[index]).nl(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Uc(int index) {
-            string result = ((Kin)this.inner.xA()[index]).O();
+            string result = ((InvoiceLine)this.inner.xA()[index]).O();
             return result;
         }
         public void US(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).v(value);
+                ((InvoiceLine)this.inner.xA()[index]).v(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string UP(int index) {
-            string result = ((Kin)this.inner.xA()[index]).Z();
+            string result = ((InvoiceLine)this.inner.xA()[index]).Z();
             return result;
         }
         public void Uj(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).b(value);
+                ((InvoiceLine)this.inner.xA()[index]).b(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Ue(int index) {
-            string result = ((KGP)(Kin)this.inner.xA()[index]).Q();
+            string result = ((KGP)(InvoiceLine)this.inner.xA()[index]).Q();
             return result;
         }
         public void UY(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).O(value);
+                ((InvoiceLine)this.inner.xA()[index]).O(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }
         }
         public string Uw(int index) {
-            string result = ((Kin)this.inner.xA()[index]).L();
+            string result = ((InvoiceLine)this.inner.xA()[index]).L();
             return result;
         }
         public void UG(int index, string value) {
             try {
-                ((Kin)this.inner.xA()[index]).S(value);
+                ((InvoiceLine)this.inner.xA()[index]).S(value);
             } catch (KiO ex) {
                 throw new nYv(ex);
             }

@@ -20,13 +20,13 @@ namespace rqo220f
 			try
 			{
 				nRR cipher = new nRR();
-				byte[] key = ft.gI(password, "utf-8");
+				byte[] key = StringUtil.gI(password, "utf-8");
 				cipher.c(key, 0, key.Length);
 				cipher.W(1);
 				cipher.f(0);
 				cipher.G(data);
 				cipher.J();
-				result = ft.Ey(cipher.O());
+				result = StringUtil.Ey(cipher.O());
 			}
 			catch (Exception ex)
 			{
@@ -52,7 +52,7 @@ namespace rqo220f
 				cipher.W(1);
 				cipher.f(0);
 				cipher.O(password);
-				cipher.G(ft.Eu(value));
+				cipher.G(StringUtil.Eu(value));
 				cipher.e();
 				result = cipher.O();
 			}

@@ -1,21 +1,21 @@
 using System;
 namespace rqo220f
 {
-	internal class KKn : Kjc, YA
+	internal class ItemReceiptDeleteOperation : Kjc, IQbOperation
 	{
-		public void pz(XhK h)
+		public void pz(OperationItem h)
 		{
 			Kuc l = new Kuc(h);
 			try
 			{
-				// Everything thrown by the delete sequence, including an uO already raised inside
-				// T and the KfP.k error for a missing ID, is wrapped once more in uO here, so
-				// callers see uO as the outer exception.
+				// Everything thrown by the delete sequence, including an OperationException already raised inside
+				// T and the OperationErrors.k error for a missing ID, is wrapped once more in OperationException here, so
+				// callers see OperationException as the outer exception.
 				T(h, l);
 			}
 			catch (Exception m)
 			{
-				throw new uO(m);
+				throw new OperationException(m);
 			}
 		}
 		public string uB()
@@ -24,16 +24,16 @@ namespace rqo220f
 			h = "";
 			return h;
 		}
-		private void T(XhK h, Kuc l)
+		private void T(OperationItem h, Kuc l)
 		{
 			string m;
 			m = h.Ez("id");
 			Exception s;
 			bool u;
-			// An ID that fails ft.oC stops the delete before any query is issued; the entity name
+			// An ID that fails StringUtil.oC stops the delete before any query is issued; the entity name
 			// in w fills the {0} slot of the message, giving "Please enter the ID of the
 			// ItemReceipt you want to delete."
-			u = !ft.oC(m);
+			u = !StringUtil.oC(m);
 			if (!u)
 			{
 				string x;
@@ -43,14 +43,14 @@ namespace rqo220f
 				y = "Please enter the ID of the {0} you want to delete.";
 				w = new object[1];
 				w[0] = "ItemReceipt";
-				throw KfP.k(x, y, w);
+				throw OperationErrors.k(x, y, w);
 			}
 			// Z opens a named step with a null second argument; the matching finally call passes
 			// null as the name and the response from l.Rq() to close it. Each open must be paired
 			// with that close.
 			Z(h, "ItemReceiptQuery", null);
 			// The finally below always runs Z(h, null, l.Rq()), so the lookup's step is closed
-			// even when the lookup throws; only the uO wrapper escapes.
+			// even when the lookup throws; only the OperationException wrapper escapes.
 			try
 			{
 				try
@@ -60,7 +60,7 @@ namespace rqo220f
 				catch (Exception z)
 				{
 					s = z;
-					throw new uO(s);
+					throw new OperationException(s);
 				}
 			}
 			finally
@@ -83,7 +83,7 @@ namespace rqo220f
 				catch (Exception aa)
 				{
 					s = aa;
-					throw new uO(s);
+					throw new OperationException(s);
 				}
 			}
 			finally
@@ -99,7 +99,7 @@ namespace rqo220f
 			// already been written.
 			h.hn();
 		}
-		public KKn()
+		public ItemReceiptDeleteOperation()
 			:
 			base ()
 		{
@@ -109,9 +109,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKu : KjS, YA
+	internal class JournalEntryDeleteOperation : KjS, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			Kuw g = new Kuw(e);
 			try
@@ -120,7 +120,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -133,13 +133,13 @@ namespace rqo220f
 		/// Same two-step order as the other deletes: check the ID, look up the journal entry, then
 		/// remove it with "TxnDel".
 		/// </summary>
-		private void T(XhK e, Kuw g)
+		private void T(OperationItem e, Kuw g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -149,7 +149,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "JournalEntry";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "JournalEntryQuery", null);
 			try
@@ -161,7 +161,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -179,7 +179,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -191,7 +191,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKu()
+		public JournalEntryDeleteOperation()
 			:
 			base ()
 		{
@@ -201,9 +201,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKf : KjY, YA
+	internal class PriceLevelDeleteOperation : KjY, IQbOperation
 	{
-		public void pz(XhK g)
+		public void pz(OperationItem g)
 		{
 			Kue h = new Kue(g);
 			try
@@ -212,7 +212,7 @@ namespace rqo220f
 			}
 			catch (Exception l)
 			{
-				throw new uO(l);
+				throw new OperationException(l);
 			}
 		}
 		public string uB()
@@ -225,13 +225,13 @@ namespace rqo220f
 		/// Price levels are list records, so the removal step is named "ListDel" rather than
 		/// "TxnDel".
 		/// </summary>
-		private void L(XhK g, Kue h)
+		private void L(OperationItem g, Kue h)
 		{
 			string l;
 			l = g.Ez("id");
 			Exception m;
 			bool s;
-			s = !ft.oC(l);
+			s = !StringUtil.oC(l);
 			if (!s)
 			{
 				string w;
@@ -241,7 +241,7 @@ namespace rqo220f
 				x = "Please enter the ID of the {0} you want to delete.";
 				u = new object[1];
 				u[0] = "PriceLevel";
-				throw KfP.k(w, x, u);
+				throw OperationErrors.k(w, x, u);
 			}
 			Z(g, "PriceLevelQuery", null);
 			try
@@ -253,7 +253,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					m = y;
-					throw new uO(m);
+					throw new OperationException(m);
 				}
 			}
 			finally
@@ -271,7 +271,7 @@ namespace rqo220f
 				catch (Exception z)
 				{
 					m = z;
-					throw new uO(m);
+					throw new OperationException(m);
 				}
 			}
 			finally
@@ -283,7 +283,7 @@ namespace rqo220f
 			g.qR("success", "true");
 			g.hn();
 		}
-		public KKf()
+		public PriceLevelDeleteOperation()
 			:
 			base ()
 		{
@@ -293,9 +293,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKP : KjR, YA
+	internal class PurchaseOrderDeleteOperation : KjR, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			Kfv g = new Kfv(e);
 			try
@@ -304,7 +304,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -316,13 +316,13 @@ namespace rqo220f
 		/// <summary>
 		/// Purchase order delete: ID check, "PurchaseOrderQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void v(XhK e, Kfv g)
+		private void v(OperationItem e, Kfv g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -332,7 +332,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "PurchaseOrder";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "PurchaseOrderQuery", null);
 			try
@@ -344,7 +344,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -362,7 +362,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -374,7 +374,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKP()
+		public PurchaseOrderDeleteOperation()
 			:
 			base ()
 		{
@@ -384,9 +384,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKD : KjO, YA
+	internal class ReceivePaymentDeleteOperation : KjO, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			Kfl g = new Kfl(e);
 			try
@@ -395,7 +395,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -407,13 +407,13 @@ namespace rqo220f
 		/// <summary>
 		/// Received payment delete: ID check, "ReceivePaymentQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void a(XhK e, Kfl g)
+		private void a(OperationItem e, Kfl g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -423,7 +423,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "ReceivePayment";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "ReceivePaymentQuery", null);
 			try
@@ -435,7 +435,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -453,7 +453,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -465,7 +465,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKD()
+		public ReceivePaymentDeleteOperation()
 			:
 			base ()
 		{
@@ -475,9 +475,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKh : Kje, YA
+	internal class SalesOrderDeleteOperation : Kje, IQbOperation
 	{
-		public void pz(XhK g)
+		public void pz(OperationItem g)
 		{
 			KDQ l = new KDQ(g);
 			try
@@ -486,7 +486,7 @@ namespace rqo220f
 			}
 			catch (Exception m)
 			{
-				throw new uO(m);
+				throw new OperationException(m);
 			}
 		}
 		public string uB()
@@ -498,13 +498,13 @@ namespace rqo220f
 		/// <summary>
 		/// Sales order delete: ID check, "SalesOrderQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void c(XhK g, KDQ l)
+		private void c(OperationItem g, KDQ l)
 		{
 			string m;
 			m = g.Ez("id");
 			Exception s;
 			bool u;
-			u = !ft.oC(m);
+			u = !StringUtil.oC(m);
 			if (!u)
 			{
 				string x;
@@ -514,7 +514,7 @@ namespace rqo220f
 				z = "Please enter the ID of the {0} you want to delete.";
 				w = new object[1];
 				w[0] = "SalesOrder";
-				throw KfP.k(x, z, w);
+				throw OperationErrors.k(x, z, w);
 			}
 			Z(g, "SalesOrderQuery", null);
 			try
@@ -526,7 +526,7 @@ namespace rqo220f
 				catch (Exception aa)
 				{
 					s = aa;
-					throw new uO(s);
+					throw new OperationException(s);
 				}
 			}
 			finally
@@ -544,7 +544,7 @@ namespace rqo220f
 				catch (Exception ad)
 				{
 					s = ad;
-					throw new uO(s);
+					throw new OperationException(s);
 				}
 			}
 			finally
@@ -556,7 +556,7 @@ namespace rqo220f
 			g.qR("success", "true");
 			g.hn();
 		}
-		public KKh()
+		public SalesOrderDeleteOperation()
 			:
 			base ()
 		{
@@ -566,9 +566,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKl : Kvj, YA
+	internal class SalesReceiptDeleteOperation : Kvj, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			KDc g = new KDc(e);
 			try
@@ -577,7 +577,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -589,13 +589,13 @@ namespace rqo220f
 		/// <summary>
 		/// Sales receipt delete: ID check, "SalesReceiptQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void Q(XhK e, KDc g)
+		private void Q(OperationItem e, KDc g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -605,7 +605,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "SalesReceipt";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "SalesReceiptQuery", null);
 			try
@@ -617,7 +617,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -635,7 +635,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -647,7 +647,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKl()
+		public SalesReceiptDeleteOperation()
 			:
 			base ()
 		{
@@ -657,9 +657,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKQ : KvX, YA
+	internal class ChargeDeleteOperation : KvX, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			Khi g = new Khi(e);
 			try
@@ -668,7 +668,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -681,13 +681,13 @@ namespace rqo220f
 		/// The ID error names "StatementCharge", but the lookup step is named "ChargeQuery"; the
 		/// two strings are independent and must be edited separately.
 		/// </summary>
-		private void H(XhK e, Khi g)
+		private void H(OperationItem e, Khi g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -697,7 +697,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "StatementCharge";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "ChargeQuery", null);
 			try
@@ -709,7 +709,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -727,7 +727,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -739,7 +739,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKQ()
+		public ChargeDeleteOperation()
 			:
 			base ()
 		{
@@ -749,9 +749,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKM : Kvn, YA
+	internal class TimeTrackingDeleteOperation : Kvn, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			Khz g = new Khz(e);
 			try
@@ -760,7 +760,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -769,13 +769,13 @@ namespace rqo220f
 			e = "";
 			return e;
 		}
-		private void J(XhK e, Khz g)
+		private void J(OperationItem e, Khz g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -785,7 +785,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "TimeTracking";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "TimeTrackingQuery", null);
 			try
@@ -797,7 +797,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -815,7 +815,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -827,7 +827,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKM()
+		public TimeTrackingDeleteOperation()
 			:
 			base ()
 		{
@@ -837,9 +837,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKt : Kvf, YA
+	internal class VendorDeleteOperation : Kvf, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			KQK g = new KQK(e);
 			try
@@ -848,7 +848,7 @@ namespace rqo220f
 			}
 			catch (Exception h)
 			{
-				throw new uO(h);
+				throw new OperationException(h);
 			}
 		}
 		public string uB()
@@ -860,13 +860,13 @@ namespace rqo220f
 		/// <summary>
 		/// Vendors are list records: "VendorQuery" lookup, then a "ListDel" removal.
 		/// </summary>
-		private void H(XhK e, KQK g)
+		private void H(OperationItem e, KQK g)
 		{
 			string h;
 			h = e.Ez("id");
 			Exception l;
 			bool m;
-			m = !ft.oC(h);
+			m = !StringUtil.oC(h);
 			if (!m)
 			{
 				string u;
@@ -876,7 +876,7 @@ namespace rqo220f
 				w = "Please enter the ID of the {0} you want to delete.";
 				s = new object[1];
 				s[0] = "Vendor";
-				throw KfP.k(u, w, s);
+				throw OperationErrors.k(u, w, s);
 			}
 			Z(e, "VendorQuery", null);
 			try
@@ -888,7 +888,7 @@ namespace rqo220f
 				catch (Exception x)
 				{
 					l = x;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -906,7 +906,7 @@ namespace rqo220f
 				catch (Exception y)
 				{
 					l = y;
-					throw new uO(l);
+					throw new OperationException(l);
 				}
 			}
 			finally
@@ -918,7 +918,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKt()
+		public VendorDeleteOperation()
 			:
 			base ()
 		{
@@ -928,9 +928,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKc : KvD, YA
+	internal class VendorCreditDeleteOperation : KvD, IQbOperation
 	{
-		public void pz(XhK e)
+		public void pz(OperationItem e)
 		{
 			KQf g = new KQf(e);
 			try
@@ -939,7 +939,7 @@ namespace rqo220f
 			}
 			catch (Exception l)
 			{
-				throw new uO(l);
+				throw new OperationException(l);
 			}
 		}
 		public string uB()
@@ -951,13 +951,13 @@ namespace rqo220f
 		/// <summary>
 		/// Vendor credit delete: ID check, "VendorCreditQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void S(XhK e, KQf g)
+		private void S(OperationItem e, KQf g)
 		{
 			string l;
 			l = e.Ez("id");
 			Exception s;
 			bool x;
-			x = !ft.oC(l);
+			x = !StringUtil.oC(l);
 			if (!x)
 			{
 				string z;
@@ -967,7 +967,7 @@ namespace rqo220f
 				aa = "Please enter the ID of the {0} you want to delete.";
 				y = new object[1];
 				y[0] = "VendorCredit";
-				throw KfP.k(z, aa, y);
+				throw OperationErrors.k(z, aa, y);
 			}
 			Z(e, "VendorCreditQuery", null);
 			try
@@ -979,7 +979,7 @@ namespace rqo220f
 				catch (Exception ad)
 				{
 					s = ad;
-					throw new uO(s);
+					throw new OperationException(s);
 				}
 			}
 			finally
@@ -997,7 +997,7 @@ namespace rqo220f
 				catch (Exception af)
 				{
 					s = af;
-					throw new uO(s);
+					throw new OperationException(s);
 				}
 			}
 			finally
@@ -1009,7 +1009,7 @@ namespace rqo220f
 			e.qR("success", "true");
 			e.hn();
 		}
-		public KKc()
+		public VendorCreditDeleteOperation()
 			:
 			base ()
 		{
@@ -1696,7 +1696,7 @@ namespace rqo220f
 		/// Built with the parameterless base constructor, so no listener is set; XzD.Wi then
 		/// receives this fully constructed instance together with b.
 		/// </summary>
-		public KKw(XhK b)
+		public KKw(OperationItem b)
 			:
 			base ()
 		{

@@ -4,14 +4,14 @@ using System;
 
 namespace rqo220f
 {
-	internal class SearchJournalEntries : KjS, YA
+	internal class SearchJournalEntries : KjS, IQbOperation
 	{
-		public void pz(XhK input)
+		public void pz(OperationItem input)
 		{
 			int rowCount = 0;
 			string nextRows = input.Ez("rows@next");
 			string connectionGuid = input.Ez("connectionguid");
-			string outputItem = ft.Kl(input.Ez("outputitem"), "transaction");
+			string outputItem = StringUtil.Kl(input.Ez("outputitem"), "transaction");
 			Exception error = null;
 			KuR query = new KuR(input);
 			query.Rj("WarningCodes=500");
@@ -25,7 +25,7 @@ namespace rqo220f
 				string sdkVersion = input.Ez("");
 				string maxResultsText = input.Ez("maxresults");
 				string pageSizeText = input.Ez("pagesize");
-				if (!ft.oC(pageSizeText))
+				if (!StringUtil.oC(pageSizeText))
 				{
 					try
 					{
@@ -33,7 +33,7 @@ namespace rqo220f
 					}
 					catch (Exception)
 					{
-						throw KfP.k("500", "A non-integral value was specified for {0}, which must be an integer.", new object[]
+						throw OperationErrors.k("500", "A non-integral value was specified for {0}, which must be an integer.", new object[]
 						{
 							"PageSize"
 						});
@@ -46,7 +46,7 @@ namespace rqo220f
 				}
 				if (pageSize > 0)
 				{
-					if (!ft.oC(maxResultsText))
+					if (!StringUtil.oC(maxResultsText))
 					{
 						maxResults = (int)nOK.e(maxResultsText);
 					}
@@ -56,19 +56,19 @@ namespace rqo220f
 					}
 				}
 				bool isNewQuery = true;
-				if (!ft.oC(nextRows) && !ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+				if (!StringUtil.oC(nextRows) && !StringUtil.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
 				{
 					isNewQuery = false;
 				}
 				else
 				{
-					if (!ft.oC(nextRows))
+					if (!StringUtil.oC(nextRows))
 					{
-						throw KfP.k("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+						throw OperationErrors.k("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 					}
-					if (!ft.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
+					if (!StringUtil.oC(connectionGuid) && XzD.ckc.ContainsKey(connectionGuid))
 					{
-						throw KfP.k("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+						throw OperationErrors.k("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 					}
 				}
 				if (isNewQuery)
@@ -83,22 +83,22 @@ namespace rqo220f
 					string lineAccountId = input.Ez("lineaccountid");
 					string startDate = XzD.Y(input.Ez("startdate"));
 					string endDate = XzD.Y(input.Ez("enddate"));
-					if (!ft.oC(input.Ez("")))
+					if (!StringUtil.oC(input.Ez("")))
 					{
 						startDate = XzD.Y(input.Ez(""));
 					}
-					if (!ft.oC(input.Ez("")))
+					if (!StringUtil.oC(input.Ez("")))
 					{
 						endDate = XzD.Y(input.Ez(""));
 					}
-					if (!ft.oC(input.Ez("date")) && ft.oC(startDate) && ft.oC(endDate))
+					if (!StringUtil.oC(input.Ez("date")) && StringUtil.oC(startDate) && StringUtil.oC(endDate))
 					{
 						startDate = XzD.Y(input.Ez("date"));
 						endDate = XzD.Y(input.Ez("date"));
 					}
 					string startModifiedDate = WO(input, input.Ez("startmodifieddate"));
 					string endModifiedDate = WO(input, input.Ez("endmodifieddate"));
-					if (!ft.oC(includeRetElements))
+					if (!StringUtil.oC(includeRetElements))
 					{
 						query.Rj("IncludeRetElements=" + includeRetElements);
 					}
@@ -210,7 +210,7 @@ namespace rqo220f
 				if (error != null)
 				{
 					this.KK(input, query, connectionGuid);
-					throw new uO(ft.RT(error));
+					throw new OperationException(StringUtil.RT(error));
 				}
 			}
 		}

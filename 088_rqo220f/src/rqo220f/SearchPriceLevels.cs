@@ -4,13 +4,13 @@ using System;
 
 namespace rqo220f
 {
-	internal class SearchPriceLevels : KjY, YA
+	internal class SearchPriceLevels : KjY, IQbOperation
 	{
-		public void pz(XhK input)
+		public void pz(OperationItem input)
 		{
 			KuR query = new KuR(input);
 			query.Rj("WarningCodes=500");
-			string matchType = ft.Kl(input.Ez("namematchtype"), "");
+			string matchType = StringUtil.Kl(input.Ez("namematchtype"), "");
 			Kue priceLevel = new Kue(input);
 			string includeRetElements = input.Ez("includeretelements");
 			Xtw<string> retElements = new Xtw<string>();
@@ -18,9 +18,9 @@ namespace rqo220f
 			if (matchType.Equals("EXACT"))
 			{
 				string name = input.Ez("name");
-				if (ft.oC(name))
+				if (StringUtil.oC(name))
 				{
-					throw KfP.k("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[]
+					throw OperationErrors.k("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[]
 					{
 						"PriceLevel"
 					});
@@ -40,15 +40,15 @@ namespace rqo220f
 				query.D(22);
 				string startDate = WO(input, input.Ez("startdate"));
 				string endDate = WO(input, input.Ez("enddate"));
-				if (!ft.oC(input.Ez("startmodifieddate")))
+				if (!StringUtil.oC(input.Ez("startmodifieddate")))
 				{
 					startDate = WO(input, input.Ez("startmodifieddate"));
 				}
-				if (!ft.oC(input.Ez("endmodifieddate")))
+				if (!StringUtil.oC(input.Ez("endmodifieddate")))
 				{
 					endDate = WO(input, input.Ez("endmodifieddate"));
 				}
-				if (!ft.oC(includeRetElements))
+				if (!StringUtil.oC(includeRetElements))
 				{
 					query.Rj("IncludeRetElements=" + includeRetElements);
 				}
@@ -56,7 +56,7 @@ namespace rqo220f
 				this.a(input, query, startDate, endDate, maxResultsText);
 				int maxResults = 0;
 				int rowCount = 0;
-				if (!ft.oC(maxResultsText))
+				if (!StringUtil.oC(maxResultsText))
 				{
 					maxResults = (int)nOK.e(maxResultsText);
 				}

@@ -67,7 +67,7 @@ namespace rqo220f
 			SyncStatusStore store = new SyncStatusStore();
 			store.connection = connection;
 			Pv cacheProvider = connection.CK(false);
-			if (ft.oC(options.K) && ft.oC(options.bnj))
+			if (StringUtil.oC(options.K) && StringUtil.oC(options.bnj))
 			{
 				if (cacheProvider != null && SyncStatusStore.CanWriteStatus(cacheProvider))
 				{
@@ -79,7 +79,7 @@ namespace rqo220f
 					store.connectionString = SyncStatusStore.BuildDefaultConnectionString(connection);
 				}
 			}
-			else if (ft.Kr(options.K, options.bni) && ft.Kr(options.bnj, options.x))
+			else if (StringUtil.Kr(options.K, options.bni) && StringUtil.Kr(options.bnj, options.x))
 			{
 				if (cacheProvider.lu().L)
 				{
@@ -93,7 +93,7 @@ namespace rqo220f
 			}
 			else
 			{
-				if (ft.oC(options.K))
+				if (StringUtil.oC(options.K))
 				{
 					store.providerName = options.bni;
 				}
@@ -101,7 +101,7 @@ namespace rqo220f
 				{
 					store.providerName = options.K;
 				}
-				if (ft.oC(options.bnj))
+				if (StringUtil.oC(options.bnj))
 				{
 					store.connectionString = options.x;
 				}
@@ -154,7 +154,7 @@ namespace rqo220f
 						{
 							replicateId = SyncStatusStore.ComputeReplicateId(statement);
 							id = SyncStatusStore.ComputeId(statement, replicateId, this.sourceKey, this.destinationKey);
-							if (ft.Kr(this.lookupKey, "ReplicateId"))
+							if (StringUtil.Kr(this.lookupKey, "ReplicateId"))
 							{
 								iresultSet = this.SelectById(dataAccess, replicateId);
 							}
@@ -250,7 +250,7 @@ namespace rqo220f
 						this.connection.GetLogger().Log(2, "[" + this.connection.D() + "|Q-Id]\t[{2}|{3}]", " Loading Sync status DataContext for '{0}' query has failed. Error:{1}", new string[]
 						{
 							SyncStatusStore.BuildQueryText(statement),
-							ft.RT(ex),
+							StringUtil.RT(ex),
 							"SQL ",
 							"Transc"
 						}, "SQL ", "Transc");
@@ -380,7 +380,7 @@ namespace rqo220f
 					}
 					// This value must be computed the same way Load and SelectById compute it, or
 					// an upsert would insert a duplicate row instead of updating the existing one.
-					string lookupValue = ft.Kr(this.lookupKey, "ReplicateId") ? replicateId : id;
+					string lookupValue = StringUtil.Kr(this.lookupKey, "ReplicateId") ? replicateId : id;
 					// The existence check and the write are separate statements. The static lock
 					// keeps them together only within this process.
 					if (this.RowExists(dataAccess, lookupValue))
@@ -409,7 +409,7 @@ namespace rqo220f
 						SyncStatusStore.AddColumnParameter(sqlCollection, queryParameterCollection, "Destination", 16, this.destinationKey);
 						// The lookup column goes into WHERE, and the other key column is refreshed
 						// in SET, so both ids stay current.
-						if (ft.Kr(this.lookupKey, "ReplicateId"))
+						if (StringUtil.Kr(this.lookupKey, "ReplicateId"))
 						{
 							SyncStatusStore.AddColumnParameter(sqlCollection, queryParameterCollection, "_id", 16, id);
 							sqlConditionNode = SyncStatusStore.AddCondition(sqlConditionNode, queryParameterCollection, "ReplicateId", 16, lookupValue);
@@ -473,7 +473,7 @@ namespace rqo220f
 						this.connection.GetLogger().Log(2, "[" + this.connection.D() + "|Q-Id]\t[{2}|{3}]", " Upserting Sync status DataContext for '{0}' query has failed. Error:{1}", new string[]
 						{
 							SyncStatusStore.BuildQueryText(statement),
-							ft.RT(ex),
+							StringUtil.RT(ex),
 							"SQL ",
 							"Transc"
 						}, "SQL ", "Transc");
@@ -532,7 +532,7 @@ namespace rqo220f
 					{
 						this.connection.GetLogger().Log(2, "[" + this.connection.D() + "|Q-Id]\t[{1}|{2}]", " Closing Sync status DataContext has failed. Error: {0}", new string[]
 						{
-							ft.RT(ex),
+							StringUtil.RT(ex),
 							"SQL ",
 							"Transc"
 						}, "SQL ", "Transc");
@@ -574,7 +574,7 @@ namespace rqo220f
 					{
 						this.connection.GetLogger().Log(2, "[" + this.connection.D() + "|Q-Id]\t[{1}|{2}]", "Reading from EVDEFEN_STATUS_TABLE failed. Error:{0}", new string[]
 						{
-							ft.RT(ex),
+							StringUtil.RT(ex),
 							"SQL ",
 							"Transc"
 						}, "SQL ", "Transc");
@@ -621,7 +621,7 @@ namespace rqo220f
 						{
 							this.connection.GetLogger().Log(2, "[" + this.connection.D() + "|Q-Id]\t[{1}|{2}]", " Creating EVDEFEN_STATUS_TABLE failed. Error:{0}", new string[]
 							{
-								ft.RT(ex2),
+								StringUtil.RT(ex2),
 								"SQL ",
 								"Transc"
 							}, "SQL ", "Transc");
@@ -685,14 +685,14 @@ namespace rqo220f
 			sqlSelectStatement.SetColumns(sqlCollection);
 			// An empty key adds no WHERE clause, so every row is selected. A lookupKey other than
 			// "_id" or "ReplicateId" also sets a null criteria.
-			if (!ft.oC(key))
+			if (!StringUtil.oC(key))
 			{
 				SqlConditionNode sqlConditionNode = null;
-				if (ft.Kr(this.lookupKey, "_id"))
+				if (StringUtil.Kr(this.lookupKey, "_id"))
 				{
 					sqlConditionNode = SyncStatusStore.AddCondition(null, queryParameterCollection, "_id", 16, key);
 				}
-				else if (ft.Kr(this.lookupKey, "ReplicateId"))
+				else if (StringUtil.Kr(this.lookupKey, "ReplicateId"))
 				{
 					sqlConditionNode = SyncStatusStore.AddCondition(null, queryParameterCollection, "ReplicateId", 16, key);
 				}
@@ -712,12 +712,12 @@ namespace rqo220f
 			SqlSelectStatement sqlSelectStatement = new SqlSelectStatement(null);
 			sqlSelectStatement.SetTable(this.statusTable);
 			sqlSelectStatement.SetColumns(sqlCollection);
-			if (!ft.oC(source))
+			if (!StringUtil.oC(source))
 			{
 				SqlConditionNode sourceCondition = SyncStatusStore.AddCondition(null, queryParameterCollection, "Source", 16, source);
 				sqlSelectStatement.AddCondition(sourceCondition);
 			}
-			if (!ft.oC(destination))
+			if (!StringUtil.oC(destination))
 			{
 				SqlConditionNode destinationCondition = SyncStatusStore.AddCondition(null, queryParameterCollection, "Destination", 16, destination);
 				sqlSelectStatement.AddCondition(destinationCondition);
@@ -751,7 +751,7 @@ namespace rqo220f
 			{
 				foreach (SqlCacheOption current in options)
 				{
-					if (ft.Kr(current.GetOpName(), "_id"))
+					if (StringUtil.Kr(current.GetOpName(), "_id"))
 					{
 						result = current.GetOpValue().Evaluate().GetValueAsString(null);
 						return result;
@@ -775,8 +775,8 @@ namespace rqo220f
 
 		public static string HashKey(string replicateId, string source, string destination)
 		{
-			string text = ft.RR(replicateId + ((source == null) ? "" : source) + ((destination == null) ? "" : destination));
-			return ft.Ey(Ac.IH(text));
+			string text = StringUtil.RR(replicateId + ((source == null) ? "" : source) + ((destination == null) ? "" : destination));
+			return StringUtil.Ey(Ac.IH(text));
 		}
 
 		public static string FindReplicateIdOption(SqlCollection<SqlCacheOption> options)
@@ -786,7 +786,7 @@ namespace rqo220f
 			{
 				foreach (SqlCacheOption current in options)
 				{
-					if (ft.Kr(current.GetOpName(), "ReplicateId"))
+					if (StringUtil.Kr(current.GetOpName(), "ReplicateId"))
 					{
 						result = current.GetOpValue().Evaluate().GetValueAsString(null);
 						return result;
@@ -818,7 +818,7 @@ namespace rqo220f
 					sqlReplicateStatement.SetOptions(new SqlCollection<SqlCacheOption>());
 					SqlBuilder sqlBuilder = SqlBuilder.CreateBuilder();
 					sqlBuilder.SetBuildOptions(RebuildOptions.SQLite);
-					result = ft.Ey(Ac.IH(ft.RR(sqlBuilder.Build(sqlReplicateStatement))));
+					result = StringUtil.Ey(Ac.IH(StringUtil.RR(sqlBuilder.Build(sqlReplicateStatement))));
 				}
 				else
 				{
@@ -835,9 +835,9 @@ namespace rqo220f
 		public static string ShortenQuery(string query)
 		{
 			string result;
-			if (!ft.oC(query) && query.Length > 4000)
+			if (!StringUtil.oC(query) && query.Length > 4000)
 			{
-				result = "MD5:" + ft.Ey(Ac.IH(ft.RR(query)));
+				result = "MD5:" + StringUtil.Ey(Ac.IH(StringUtil.RR(query)));
 			}
 			else
 			{
@@ -860,7 +860,7 @@ namespace rqo220f
 				for (int i = 0; i < array.Length; i++)
 				{
 					string property = array[i];
-					values.J(property.ToLower(), ft.Kl(connection.GetConnectionProperty(property), ""));
+					values.J(property.ToLower(), StringUtil.Kl(connection.GetConnectionProperty(property), ""));
 				}
 			}
 			return SyncStatusStore.JoinKeyProperties(keyProperties, values);
@@ -895,7 +895,7 @@ namespace rqo220f
 			string joined;
 			if (keys != null && keys.Length != 0)
 			{
-				keys = ft.RE(keys);
+				keys = StringUtil.RE(keys);
 				GA builder = new GA();
 				string[] array = keys;
 				for (int i = 0; i < array.Length; i++)
@@ -947,8 +947,8 @@ namespace rqo220f
 		private static bool CanWriteStatus(Pv cacheProvider)
 		{
 			li cacheInfo = cacheProvider.lu();
-			bool canModify = cacheInfo.J == null || (ft.KY(cacheInfo.J, "INSERT") > -1 && ft.KY(cacheInfo.J, "UPDATE") > -1 && ft.KY(cacheInfo.J, "DELETE") > -1);
-			return canModify && (cacheInfo.J == null || ft.KY(cacheInfo.J, "CREATE") > -1);
+			bool canModify = cacheInfo.J == null || (StringUtil.KY(cacheInfo.J, "INSERT") > -1 && StringUtil.KY(cacheInfo.J, "UPDATE") > -1 && StringUtil.KY(cacheInfo.J, "DELETE") > -1);
+			return canModify && (cacheInfo.J == null || StringUtil.KY(cacheInfo.J, "CREATE") > -1);
 		}
 
 		private static void AddColumnParameter(SqlCollection<SqlColumn> columns, QueryParameterCollection parameters, string column, int dataType, object value)

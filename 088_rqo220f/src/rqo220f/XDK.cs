@@ -3,7 +3,7 @@ using rqo220f;
 namespace rqo220f
 {
   // Script error that records the file and line of the failing element.
-  internal class XDK : nQ
+  internal class XDK : ScriptException
   {
     internal XhY V;
     internal string I = "";

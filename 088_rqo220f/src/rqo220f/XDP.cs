@@ -49,7 +49,7 @@ namespace rqo220f
       } // local files.
       else
       {
-        throw new nQ("mirorel:saved_feed", "The URL specified '" + this.url + "', is not a valid MelmeTro saved feed URL.");
+        throw new ScriptException("mirorel:saved_feed", "The URL specified '" + this.url + "', is not a valid MelmeTro saved feed URL.");
       }
       
       if (items != null)
@@ -71,13 +71,13 @@ namespace rqo220f
       }
       else
       {
-        throw new nQ("mirorel:saved_feed", "The feed '" + this.url + "' is not one of the saved feeds.");
+        throw new ScriptException("mirorel:saved_feed", "The feed '" + this.url + "' is not one of the saved feeds.");
       } // not in there.
     }
      
     public XQf Ed(XQh context)
     {
-      throw new nQ("info_not_available", "Info is not available for cached calls.");
+      throw new ScriptException("info_not_available", "Info is not available for cached calls.");
     }
   }
 }

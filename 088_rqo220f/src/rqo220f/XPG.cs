@@ -56,7 +56,7 @@ namespace rqo220f
 		return result;
 	  }
 
-	  protected internal override void qw(XQh context, nQ error)
+	  protected internal override void qw(XQh context, ScriptException error)
 	  {
 		base.qw(context, error);
 		hadError = true;
@@ -79,26 +79,26 @@ namespace rqo220f
 			{
 			  bug.Iu("{\"odata.metadata\":\"");
 		    };
-			bug.Iu(bul).Iu("$metadata#").Iu(ft.oQ(bum)).Iu("\",");
+			bug.Iu(bul).Iu("$metadata#").Iu(StringUtil.oQ(bum)).Iu("\",");
 
 			string countText = "";
 			string returnCount = A.wA("odata:return_count", true);
 			if (this.K < XPS.buc)
 			{
 			  string inlineCount = A.wA("odata:inlinecount", true);
-			  if (ft.KV(inlineCount, "allpages"))
+			  if (StringUtil.KV(inlineCount, "allpages"))
 			  {
 				countText = "\"odata.count\":" + (null == returnCount? "0": returnCount) + ",";
 			  }
 			}
 			else
 			{
-			  if (ft.Ku(A.wA("odata:count", true), false) || !ft.oC(A.wA("odata:return_count", false)))
+			  if (StringUtil.Ku(A.wA("odata:count", true), false) || !StringUtil.oC(A.wA("odata:return_count", false)))
 			  {
 				countText = "\"@odata.count\":" + (null == returnCount? "0": returnCount) + ",";
 			  };
 			};
-			if (!(ft.oC(countText)))
+			if (!(StringUtil.oC(countText)))
 			{
 			  bug.Iu(countText);
 			}
@@ -144,11 +144,11 @@ namespace rqo220f
 		  {
 			if(this.K >= XPS.buc)
 			{
-			  bug.Iu("\"@odata.context\":\"").Iu(bul).Iu("$metadata#").Iu(ft.oQ(bum)).Iu("/$entity\"");
+			  bug.Iu("\"@odata.context\":\"").Iu(bul).Iu("$metadata#").Iu(StringUtil.oQ(bum)).Iu("/$entity\"");
 			}
 			else
 			{
-			  bug.Iu("\"odata.metadata\":\"").Iu(bul).Iu("$metadata#").Iu(ft.oQ(bum)).Iu("/@Element\"");
+			  bug.Iu("\"odata.metadata\":\"").Iu(bul).Iu("$metadata#").Iu(StringUtil.oQ(bum)).Iu("/@Element\"");
 			};
 			Y();
 		}
@@ -166,7 +166,7 @@ namespace rqo220f
 	  for (int relationIndex = 1; relationIndex <= row.S("relationship:name"); relationIndex++)
 	  {
 		string relationName = row.G("relationship:name", relationIndex);
-		string relationKey = ft.oM(relationName);
+		string relationKey = StringUtil.oM(relationName);
 		string relationTable = row.G("relationship:table", relationIndex);
 		string relationType = row.G("relationship:type", relationIndex);
 		XtS relationAttributes = input.Y(relationKey + ":*");
@@ -175,8 +175,8 @@ namespace rqo220f
 		  continue;
 		}
 		Xtw<string> selectedColumns = (Xtw<string>) (bup.T(relationKey));
-		int relatedCount = ft.KS(row.O(relationKey + "_count"), 0);
-		if (ft.oS(relationType) == 1)
+		int relatedCount = StringUtil.KS(row.O(relationKey + "_count"), 0);
+		if (StringUtil.oS(relationType) == 1)
 		{
 		  relatedCount = 1;
 		}
@@ -212,9 +212,9 @@ namespace rqo220f
 			if(this.K < XPS.m)
 			{
 			  string key = row.G(relationKey + "_key", relatedIndex + 1);
-			  if (!(ft.oC(key)))
+			  if (!(StringUtil.oC(key)))
 			  {
-				if (ft.Kr(row.G(relationKey + "_key_type", relatedIndex + 1), "string"))
+				if (StringUtil.Kr(row.G(relationKey + "_key_type", relatedIndex + 1), "string"))
 				{
 				  key = "'" + key + "'";
 				}
@@ -231,7 +231,7 @@ namespace rqo220f
 			  continue;
 			}
 			string value = row.O(columnNames[column] + "_" + relatedIndex);
-			if (allEmpty && ! (ft.oC(value)))
+			if (allEmpty && ! (StringUtil.oC(value)))
 			{
 			  allEmpty = false;
 			}
@@ -250,7 +250,7 @@ namespace rqo220f
 		};
 		if(allEmpty)
 		{
-		  if(ft.oS(relationType) == 0)
+		  if(StringUtil.oS(relationType) == 0)
 		  {
 			bug.Iu("[]");
 		  }
@@ -261,7 +261,7 @@ namespace rqo220f
 		}
 		else
 		{
-		  if(ft.oS(relationType) == 0)
+		  if(StringUtil.oS(relationType) == 0)
 		  {
 			bug.Iu("[").Iu(relatedJson).Iu("]");
 		  }
@@ -290,7 +290,7 @@ namespace rqo220f
 	  {
 		string attributeName = (string)attributeEnumerator.IV();
 		XPY.ColumnInfo columnInfo = N(attributeName);
-		string attribute = ft.oM(columnInfo.Name);
+		string attribute = StringUtil.oM(columnInfo.Name);
 		if (g.b() > 0 && !g.ContainsKey("*") && !g.ContainsKey(attribute))
 		{
 		  continue;
@@ -413,7 +413,7 @@ namespace rqo220f
 	  target.Iu("\r\n\"").Iu(w).Iu("\": {\r\n");
 	  if(uri != null)
 	  {
-		if(ft.oC(key))
+		if(StringUtil.oC(key))
 		{
 		  key = j.ToString();
 		};
@@ -432,7 +432,7 @@ namespace rqo220f
 
 	private void TrimTrailingSeparator(XcQ text)
 	{
-		if (ft.KV(", ", XcP.X(text, text.c() - ", ".Length)))
+		if (StringUtil.KV(", ", XcP.X(text, text.c() - ", ".Length)))
 		{
 			text.P(text.c() - ", ".Length, text.c());
 		}

@@ -43,7 +43,7 @@ namespace rqo220f
 	  {
 		S(context);
 	  };
-	  if(! (item == null || ft.oC(item.O("odata:name")) || XfQ.f(item.O("odata:kind"), "FunctionImport")))
+	  if(! (item == null || StringUtil.oC(item.O("odata:name")) || XfQ.f(item.O("odata:kind"), "FunctionImport")))
 	  {
 		if(entryCount > 0)
 		{
@@ -51,17 +51,17 @@ namespace rqo220f
 		};
 		if(this.K > XPS.m)
 		{
-		   bug.Iu("{\"name\":\"" + XPe.P(item.O("odata:name")) + "\",\"kind\":\"" + XPe.P(item.O("odata:kind")) + "\",\"url\":\"" + XPe.P(ft.oQ(item.O("odata:name"))) + "\"}");
+		   bug.Iu("{\"name\":\"" + XPe.P(item.O("odata:name")) + "\",\"kind\":\"" + XPe.P(item.O("odata:kind")) + "\",\"url\":\"" + XPe.P(StringUtil.oQ(item.O("odata:name"))) + "\"}");
 		}
 		else
 		{
 		  if(this.K > XPS.bub)
 		  {
-			 bug.Iu("{\"name\":\"" + XPe.P(item.O("odata:name")) + "\",\"url\":\"" + XPe.P(ft.oQ(item.O("odata:name"))) + "\"}");
+			 bug.Iu("{\"name\":\"" + XPe.P(item.O("odata:name")) + "\",\"url\":\"" + XPe.P(StringUtil.oQ(item.O("odata:name"))) + "\"}");
 		  }
 		  else
 		  {
-			bug.Iu("\"" + XPe.P(ft.oQ(item.O("odata:name"))) + "\"");			
+			bug.Iu("\"" + XPe.P(StringUtil.oQ(item.O("odata:name"))) + "\"");			
 		  }
 		};
 		entryCount++;

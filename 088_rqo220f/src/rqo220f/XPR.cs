@@ -49,7 +49,7 @@ internal sealed class XPR : XPG
 		XfK field = (XfK)buj.m.N(i);
 		string name = field.U;
 		string label = field.o;
-		if(ft.oC(label))
+		if(StringUtil.oC(label))
 		{
 		  label = field.U;
 		};

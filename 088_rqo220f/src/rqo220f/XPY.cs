@@ -64,7 +64,7 @@ namespace rqo220f {
 
 				string catalog = XMG.Iu(Xtl.Y());
 
-				if (!ft.oC(catalog))
+				if (!StringUtil.oC(catalog))
 				{
 					baseUrl += "@" + catalog + "/";
 				}
@@ -83,7 +83,7 @@ namespace rqo220f {
 
 			if (!XfQ.D(select))
 			{
-				string[] selectTokens = ft.gb(select,true);
+				string[] selectTokens = StringUtil.gb(select,true);
 
 				for (int i=0;i<selectTokens.Length;i++)
 				{
@@ -100,7 +100,7 @@ namespace rqo220f {
 
 			if (!XfQ.D(select))
 			{
-				string[] selectTokens = ft.gb(select,true);
+				string[] selectTokens = StringUtil.gb(select,true);
 
 				for (int i=0;i<selectTokens.Length;i++)
 				{
@@ -127,7 +127,7 @@ namespace rqo220f {
 					string uri = column.U;
 					string name = column.o;
 
-					if (ft.oC(name))
+					if (StringUtil.oC(name))
 					{
 						name = uri;
 					}
@@ -164,7 +164,7 @@ namespace rqo220f {
 
 			}
 
-			topRows = ft.KS(inputItem.O("odata:top"),-1);
+			topRows = StringUtil.KS(inputItem.O("odata:top"),-1);
 
 		}
 		
@@ -416,7 +416,7 @@ namespace rqo220f {
 			{
 				if (!isError)
 				{
-					if (ft.KV(httpMethod,"put") || ft.KV(httpMethod,"patch") || ft.KV(httpMethod,"merge"))
+					if (StringUtil.KV(httpMethod,"put") || StringUtil.KV(httpMethod,"patch") || StringUtil.KV(httpMethod,"merge"))
 					{
 						if (context.T("") != null && (base.K == XPS.buc))
 						{
@@ -430,7 +430,7 @@ namespace rqo220f {
 							}
 						}
 					}
-					else if (ft.KV(httpMethod,"delete"))
+					else if (StringUtil.KV(httpMethod,"delete"))
 					{
 						if (context.T("") != null)
 						{
@@ -449,7 +449,7 @@ namespace rqo220f {
 			}
 		}
 
-		protected internal override void qw(XQh context,nQ warning)
+		protected internal override void qw(XQh context,ScriptException warning)
 		{
 			try
 			{
@@ -495,7 +495,7 @@ namespace rqo220f {
 			}
 			bug.Iu("</updated>\n");
 
-			bool disableInfo = ft.KN(inputItem.wA("odata:atomdisablersbinfo",true),false); 
+			bool disableInfo = StringUtil.KN(inputItem.wA("odata:atomdisablersbinfo",true),false); 
 			if (!disableInfo && buj != null)
 			{
 				bug.Iu(XPS.x).Iu(buj.M()).Iu("\n");
@@ -510,20 +510,20 @@ namespace rqo220f {
 			if (base.K < XPS.buc)
 			{
 				string odataCount = inputItem.wA("odata:inlinecount",true);
-				if (ft.KV(odataCount,"allpages"))
+				if (StringUtil.KV(odataCount,"allpages"))
 				{
 					countNode = "<m:count>" + (countString == null ? "0" : countString) + "</m:count>"; 
 				}
 			}
 			else
 			{
-				if (ft.Ku(inputItem.wA("odata:count",true),false) || !ft.oC(inputItem.wA("odata:return_count",false)))
+				if (StringUtil.Ku(inputItem.wA("odata:count",true),false) || !StringUtil.oC(inputItem.wA("odata:return_count",false)))
 				{
 					countNode = "<m:count>" + (countString == null ? "0" : countString)  + "</m:count>";
 				}
 			}
 
-			if (!ft.oC(countNode))
+			if (!StringUtil.oC(countNode))
 			{
 				bug.Iu(XPS.x + countNode);
 			}
@@ -544,7 +544,7 @@ namespace rqo220f {
 				else
 				{
 					buh = true;
-					throw new nQ("mirorel:dataservices","Multiple entries found for key-based query.");
+					throw new ScriptException("mirorel:dataservices","Multiple entries found for key-based query.");
 				}
 
 			} else
@@ -585,11 +585,11 @@ namespace rqo220f {
 		
 		protected internal string W(XQh context)
 		{
-			if (ft.Ku(context.O().wA("prov:usepagingtoken",true),false))
+			if (StringUtil.Ku(context.O().wA("prov:usepagingtoken",true),false))
 			{
 				string skipToken = context.O().wA("prov:skiptoken",true);
 				
-				if (ft.oC(skipToken))
+				if (StringUtil.oC(skipToken))
 				{
 					return null;
 				} else
@@ -599,12 +599,12 @@ namespace rqo220f {
 				
 			} else
 			{
-				int pageSize = ft.KS(context.O().wA("odata:serverpagingsize",true),0);
+				int pageSize = StringUtil.KS(context.O().wA("odata:serverpagingsize",true),0);
 				if (pageSize > 0)
 				{
 					
-					int skip = ft.KS(context.O().wA("odata:skip",true),0);
-					int count = ft.KS(context.O().wA("prov:count",true),0);
+					int skip = StringUtil.KS(context.O().wA("odata:skip",true),0);
+					int count = StringUtil.KS(context.O().wA("prov:count",true),0);
 					
 					if (count >= pageSize)
 					{
@@ -658,7 +658,7 @@ namespace rqo220f {
 			try {
 				qV(context,dr);
 			} 
-			catch (nQ warning)
+			catch (ScriptException warning)
 			{
 				qq(context, warning);
 			}
@@ -711,7 +711,7 @@ namespace rqo220f {
 				entryOut.Iu(XPS.x + "<entry>\n");
 			}
 
-			entryOut.Iu(XPS.d + "<title>").Iu(ft.EE(keyStr)).Iu("</title>\n");
+			entryOut.Iu(XPS.d + "<title>").Iu(StringUtil.EE(keyStr)).Iu("</title>\n");
 
 			entryOut.Iu(XPS.d + "<id>").Iu(XfQ.T(baseUrl) + XfQ.T(feedTitle) + keyPredicate.ToString()).Iu("</id>\n");
 
@@ -737,7 +737,7 @@ namespace rqo220f {
 			while (anIndex <= dr.S("relationship:name"))
 			{
 				string an = dr.G("relationship:name",anIndex);
-				string anl = ft.oM(an);
+				string anl = StringUtil.oM(an);
 				string ao = dr.G("relationship:table",anIndex);
 				string ant = dr.G("relationship:type",anIndex);
 
@@ -768,8 +768,8 @@ namespace rqo220f {
 				XtS t = inputs.Y(anl+":*");
 				if (t.a() > 0)
 				{
-					int noExpandRows = ft.KS(dr.O(anl+"_count"),0);
-					if (ft.oS(ant) == 1)
+					int noExpandRows = StringUtil.KS(dr.O(anl+"_count"),0);
+					if (StringUtil.oS(ant) == 1)
 					{
 						noExpandRows = 1;
 					}
@@ -778,10 +778,10 @@ namespace rqo220f {
 					{
 						string expandKey = dr.G(anl+"_key",xAn+1);
 						string expandID = "";
-						if (!ft.oC(expandKey))
+						if (!StringUtil.oC(expandKey))
 						{
 							expandID = expandKey;
-							if (ft.Kr(dr.G(anl+"_key_type",xAn+1),"string"))
+							if (StringUtil.Kr(dr.G(anl+"_key_type",xAn+1),"string"))
 							{
 								expandID = "'" + expandID + "'";
 							}
@@ -809,7 +809,7 @@ namespace rqo220f {
 							string expR = dr.G("relationship:name",xAn2);
 							string expRTable = dr.G("relationship:table",xAn2);
 
-							if (!ft.Kr(expR,anl))
+							if (!StringUtil.Kr(expR,anl))
 							{
 								innerexpandout.Iu(XPS.B + XPS.x + "<link rel=\"http://schemas.microsoft.com/ado/2007/08/dataservices/related/").Iu(XmlEscape(expRTable)).Iu("\" type=\"application/atom+xml;type=entry\" ");
 								innerexpandout.Iu("title=\"").Iu(XmlEscape(feedTitle)).Iu("\" href=\"").Iu(XmlEscape(ao + expandID)).Iu("/").Iu(XmlEscape(expRTable)).Iu("\"/>\n");
@@ -883,7 +883,7 @@ namespace rqo220f {
 			
 				if (expandEmpty)
 				{
-					if (ft.oS(ant) == 1)
+					if (StringUtil.oS(ant) == 1)
 					{
 						entryOut.Iu(XPS.bue).Iu("<inline/>\n");
 					}
@@ -1007,7 +1007,7 @@ namespace rqo220f {
 			}
 			else if (type.Equals(version < XPS.buc ? XPS.p : XPS.h))
 			{
-				value = ft.Ku(value,false) ? "true" : "false";
+				value = StringUtil.Ku(value,false) ? "true" : "false";
 			}
 
 			string rStr = value;

@@ -55,13 +55,13 @@ namespace rqo220f
 		  {
 			S(context);
 		  };
-		  if(! (item == null || ft.oC(item.O("odata:kind")) || ft.oC(item.O("odata:name")) || !item.O("odata:kind").ToLower().Equals("entityset")))
+		  if(! (item == null || StringUtil.oC(item.O("odata:kind")) || StringUtil.oC(item.O("odata:name")) || !item.O("odata:kind").ToLower().Equals("entityset")))
 		  {
 			c(item.O("odata:name"));
 		  }
 		  else
 		  {
-			  if(! (item == null || ft.oC(item.O("odata:kind")) || ft.oC(item.O("odata:name")) || !item.O("odata:kind").ToLower().Equals("singleton") || this.K < XPS.buc))
+			  if(! (item == null || StringUtil.oC(item.O("odata:kind")) || StringUtil.oC(item.O("odata:name")) || !item.O("odata:kind").ToLower().Equals("singleton") || this.K < XPS.buc))
 			  {
 				U("metadata:singleton", item.O("odata:name"));
 			  }
@@ -130,7 +130,7 @@ namespace rqo220f
 			  j = XcP.T(j, 0, index + 4) + "/";
 			}
 			string suffix = XMG.Iu(Xtl.Y());
-			if(!(ft.oC(suffix)))
+			if(!(StringUtil.oC(suffix)))
 			{
 			  j = j + "@" + suffix + "/";
 			}

@@ -27,7 +27,7 @@ namespace rqo220f
         WriteHeader(context);
       }
 
-      if (!ft.oC(associations)) {
+      if (!StringUtil.oC(associations)) {
         bug.Iu(bue + associations);
       }
 
@@ -71,7 +71,7 @@ namespace rqo220f
       } // table.
     } 
 
-    protected internal override void qw(XQh context, nQ error)
+    protected internal override void qw(XQh context, ScriptException error)
     {
       Xli response = Xtl.Y();
       response.w().K();
@@ -107,7 +107,7 @@ namespace rqo220f
                  "        <Schema Namespace=\"" + bui + "\" xmlns:d=\"http://schemas.microsoft.com/ado/2007/08/dataservices\" xmlns:m=\"http://schemas.microsoft.com/ado/2007/08/dataservices/metadata\" xmlns=\"http://schemas.microsoft.com/ado/2007/05/edm\">\r\n");
         }
       }
-      catch (nQ error) {
+      catch (ScriptException error) {
         qq(context, error);
       }
     }
@@ -221,7 +221,7 @@ namespace rqo220f
 
         properties += this.BuildProperty(column, dataType, size, isKey, isNullable);
 
-        if (!ft.oC(relationships))
+        if (!StringUtil.oC(relationships))
         {
           relations = Xfn.L(relationships);
           if (relations != null)

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider088 {
 	/// <summary>
-	/// The QuickBooks provider piece (088): its script operations (KXc deletes an object after reading it by id, Klj
+	/// The QuickBooks provider piece (088): its script operations (KXc deletes an object after reading it by id, ObjectModOperation
 	/// changes one with the fields the item gives, the Search* operations search) send qbXML to a local listener that answers as the Remote Connector
 	/// does (the connection string's URL points there) and write the answer back as rows of their item.
 	/// </summary>
@@ -30,8 +30,8 @@ namespace BackEnd.Tests.Provider088 {
 			server.Dispose();
 		}
 
-		private XhK Item(string id) {
-			XhK item = new XhK();
+		private OperationItem Item(string id) {
+			OperationItem item = new OperationItem();
 			if (id != null) item.Set("id", id);
 			item.Set("objectname", "Customer");
 			item.Set("objecttype", "List");
@@ -42,7 +42,7 @@ namespace BackEnd.Tests.Provider088 {
 		[Fact]
 		public void DeleteReadsTheObjectWritesItsRowAndDeletesIt() {
 			answer = body => body.Contains("<CustomerQueryRq>") ? CustomerRs : DelRs;
-			XhK item = Item("80000001-1");
+			OperationItem item = Item("80000001-1");
 
 			new KXc().pz(item);
 
@@ -81,12 +81,12 @@ namespace BackEnd.Tests.Provider088 {
 		public void ModifySendsTheGivenFieldsWithTheEditSequenceThatTheServiceGaveForTheObject() {
 			answer = body => body.Contains("<CustomerQueryRq>") ? CustomerRs : CustomerRs.Replace("CustomerQueryRs", "CustomerModRs")
 				.Replace("<EditSequence>17</EditSequence><Name>Ann &amp; Co</Name>", "<EditSequence>18</EditSequence><Name>Ann Ltd</Name>");
-			XhK item = Item("80000001-1");
+			OperationItem item = Item("80000001-1");
 			item.Set("includeretelements", "ListID,EditSequence");
 			item.Set("Name", "Ann Ltd");
 			item.Set("Phone", "555-0100");
 
-			new Klj().pz(item);
+			new ObjectModOperation().pz(item);
 
 			Assert.Equal(2, server.Requests.Count);
 			Assert.Contains("<ListID>80000001-1</ListID><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>EditSequence</IncludeRetElement>", server.Requests[0].Body);
@@ -101,7 +101,7 @@ namespace BackEnd.Tests.Provider088 {
 		public void ATypedChangeOrDeleteThatCannotRunIsRefusedClearly() {
 			answer = body => CustomerRs;
 
-			foreach (YA operation in new YA[] { new Klh(), new KXb() }) {
+			foreach (IQbOperation operation in new IQbOperation[] { new CustomerModOperation(), new CustomerDeleteOperation() }) {
 				Exception error = Assert.ThrowsAny<Exception>(() => operation.pz(Item("80000001-1")));
 				Assert.EndsWith("component library that this operation needs is not part of this build.", error.Message);
 			}
@@ -118,8 +118,8 @@ namespace BackEnd.Tests.Provider088 {
 				"iteratorRemainingCount=\"" + remaining + "\" iteratorID=\"{it-1}\">" + rets + "</PurchaseOrderQueryRs></QBXMLMsgsRs></QBXML>";
 		}
 
-		private XhK Search(string nextRows) {
-			XhK input = new XhK();
+		private OperationItem Search(string nextRows) {
+			OperationItem input = new OperationItem();
 			input.Set("entityname", "PurchaseOrder");
 			input.Set("connectionguid", "c-" + server.BaseUrl);
 			input.Set("vendorname", "Acme");
@@ -132,7 +132,7 @@ namespace BackEnd.Tests.Provider088 {
 		[Fact]
 		public void SearchSendsItsFiltersAndWritesARowPerTransaction() {
 			answer = body => PurchaseOrders("0", "100", "101");
-			XhK input = Search(null);
+			OperationItem input = Search(null);
 
 			new SearchPurchaseOrders().pz(input);
 
@@ -152,12 +152,12 @@ namespace BackEnd.Tests.Provider088 {
 					"<" + entity + "Ret><" + key + ">" + entity + "-1</" + key + "></" + entity + "Ret><" + entity + "Ret><" + key + ">" + entity + "-2</" + key + "></" + entity + "Ret>" +
 					"</" + entity + "QueryRs></QBXMLMsgsRs></QBXML>";
 			};
-			Dictionary<string, YA> searches = new Dictionary<string, YA> {
+			Dictionary<string, IQbOperation> searches = new Dictionary<string, IQbOperation> {
 				{ "ReceivePayment", new SearchReceivePayments() }, { "ItemReceipt", new SearchItemReceipt() }, { "JournalEntry", new SearchJournalEntries() }, { "PriceLevel", new SearchPriceLevels() }
 			};
 
-			foreach (KeyValuePair<string, YA> search in searches) {
-				XhK input = new XhK();
+			foreach (KeyValuePair<string, IQbOperation> search in searches) {
+				OperationItem input = new OperationItem();
 				input.Set("entityname", search.Key);
 				input.Set("connectionguid", "c-" + search.Key);
 				input.Set("conn", "URL=" + server.BaseUrl);

@@ -7,7 +7,7 @@ namespace System.Data.CData.QuickBooks.Internal {
     public KQK() {
     }
 
-    public KQK(XhK request) {
+    public KQK(OperationItem request) {
       XzD.Wi(request, this);
     }
 

@@ -2,9 +2,9 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class KlG : KjR, YA
+	internal class KlG : KjR, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			Kfv proxy = new Kfv(request);
 			try
@@ -13,7 +13,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -23,21 +23,21 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdatePurchaseOrder(XhK request, Kfv proxy)
+		private void UpdatePurchaseOrder(OperationItem request, Kfv proxy)
 		{
 			KQK vendorProxy = new KQK(request);
 			string act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
 
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "PurchaseOrder" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "PurchaseOrderQuery", null);
 			try
@@ -46,7 +46,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -67,13 +67,13 @@ namespace System.Data.CData.QuickBooks.Internal
 
 			var vendorId = request.Ez("vendorid");
 			var vendorName = request.Ez("vendorname");
-			if (ft.oC(vendorName) == false || ft.oC(vendorId) == false)
+			if (StringUtil.oC(vendorName) == false || StringUtil.oC(vendorId) == false)
 			{
 				/*Always query the vendor when one is specified*/
 				Z(request, "VendorQuery", null);
 				try
 				{
-					if (!ft.oC(vendorName))
+					if (!StringUtil.oC(vendorName))
 					{
 						KC(request, vendorProxy, vendorName);
 						proxy.Rw(vendorName);
@@ -86,7 +86,7 @@ namespace System.Data.CData.QuickBooks.Internal
 				}
 				catch (System.Exception e)
 				{
-					throw new uO(e);
+					throw new OperationException(e);
 				}
 				finally
 				{
@@ -107,7 +107,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

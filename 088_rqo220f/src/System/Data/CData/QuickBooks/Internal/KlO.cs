@@ -2,15 +2,15 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class KlO : Kvj, YA
+	internal class KlO : Kvj, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			KDc proxy = new KDc(request);
 			try
 			{
 				var old = request.Ez("id");
-				if (!ft.oC(old))
+				if (!StringUtil.oC(old))
 				{
 					UpdateSalesReceipt(request, proxy);
 				}
@@ -18,12 +18,12 @@ namespace System.Data.CData.QuickBooks.Internal
 				{
 					string message = "Please enter the ID of the {0} you want to update.";
 					object[] parameters = { "SalesReceipt" };
-					throw KfP.k("500", message, parameters);
+					throw OperationErrors.k("500", message, parameters);
 				}
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -33,21 +33,21 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdateSalesReceipt(XhK request, KDc proxy)
+		private void UpdateSalesReceipt(OperationItem request, KDc proxy)
 		{
 			var customerProxy = new KXt(request);
 			string act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
 
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "SalesReceipt" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "SalesReceiptQuery", null);
 			try
@@ -56,7 +56,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -68,18 +68,18 @@ namespace System.Data.CData.QuickBooks.Internal
 
 			var customerName = request.Ez("customername");
 			var customerId = request.Ez("customerid");
-			if (ft.oC(customerName) == false || ft.oC(customerId) == false)
+			if (StringUtil.oC(customerName) == false || StringUtil.oC(customerId) == false)
 			{
 				/*Always query the customer when one is specified*/
 				Z(request, "CustomerQuery", null);
 				try
 				{
-					if (!ft.oC(customerName))
+					if (!StringUtil.oC(customerName))
 					{
 						KS(request, customerProxy, customerName);
 						proxy.i(customerName);
 					}
-					else if (ft.oC(customerId) == false)
+					else if (StringUtil.oC(customerId) == false)
 					{
 						Kb(request, customerProxy, customerId);
 						proxy.Y(customerId);
@@ -87,7 +87,7 @@ namespace System.Data.CData.QuickBooks.Internal
 				}
 				catch (System.Exception e)
 				{
-					throw new uO(e);
+					throw new OperationException(e);
 				}
 				finally
 				{
@@ -117,7 +117,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

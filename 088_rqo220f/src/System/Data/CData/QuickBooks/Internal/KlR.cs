@@ -2,7 +2,7 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class KlR : KjO, YA
+	internal class KlR : KjO, IQbOperation
 	{
 		public string uB()
 		{
@@ -10,7 +10,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			Kfl proxy = new Kfl(request);
 			try
@@ -21,7 +21,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -31,20 +31,20 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdateReceivePayment(XhK request, Kfl proxy)
+		private void UpdateReceivePayment(OperationItem request, Kfl proxy)
 		{
 			string act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
 
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "ReceivePayment" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "ReceivePaymentQuery", XzD.ckd);
 			try
@@ -53,7 +53,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -70,7 +70,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

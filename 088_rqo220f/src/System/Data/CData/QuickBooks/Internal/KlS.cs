@@ -2,9 +2,9 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class KlS : Kjc, YA
+	internal class KlS : Kjc, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			Kuc proxy = new Kuc(request);
 			try
@@ -13,7 +13,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -29,19 +29,19 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdateItemReceipt(XhK request, Kuc proxy)
+		private void UpdateItemReceipt(OperationItem request, Kuc proxy)
 		{
 			string act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "ItemReceipt" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "ItemReceiptQuery", null);
 			try
@@ -50,7 +50,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -66,7 +66,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

@@ -2,9 +2,9 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class KlY : KjY, YA
+	internal class KlY : KjY, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			Kue proxy = new Kue(request);
 			try
@@ -15,7 +15,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -31,20 +31,20 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdatePriceLevel(XhK request, Kue proxy)
+		private void UpdatePriceLevel(OperationItem request, Kue proxy)
 		{
 			string act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
 
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "PriceLevel" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "PriceLevelQuery", null);
 			try
@@ -53,7 +53,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -69,7 +69,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

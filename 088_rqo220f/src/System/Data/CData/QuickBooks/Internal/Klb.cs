@@ -2,9 +2,9 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class Klb : KvX, YA
+	internal class Klb : KvX, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			Khi proxy = new Khi(request);
 			try
@@ -13,7 +13,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -23,19 +23,19 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdateStatementCharge(XhK request, Khi proxy)
+		private void UpdateStatementCharge(OperationItem request, Khi proxy)
 		{
 			var id = request.Ez("id");
 			var act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "StatementCharge" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "ChargeQuery", null);
 			try
@@ -44,7 +44,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -60,7 +60,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

@@ -2,9 +2,9 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class Kli : Kje, YA
+	internal class Kli : Kje, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			KDQ proxy = new KDQ(request);
 			try
@@ -13,7 +13,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -23,21 +23,21 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdateSalesOrder(XhK request, KDQ proxy)
+		private void UpdateSalesOrder(OperationItem request, KDQ proxy)
 		{
 			var customerProxy = new KXt(request);
 			var act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
 			}
 
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "SalesOrder" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "SalesOrderQuery", null);
 			try
@@ -46,7 +46,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -57,13 +57,13 @@ namespace System.Data.CData.QuickBooks.Internal
             string billing, shipping;
 			var customerName = request.Ez("customername");
 			var customerId = request.Ez("customerid");
-			if (ft.oC(customerName) == false || ft.oC(customerId) == false)
+			if (StringUtil.oC(customerName) == false || StringUtil.oC(customerId) == false)
 			{
 				/*Always query the customer when one is specified*/
 				Z(request, "CustomerQuery", null);
 				try
 				{
-					if (!ft.oC(customerName))
+					if (!StringUtil.oC(customerName))
 					{
 						KS(request, customerProxy, customerName);
 						proxy.X(customerName);
@@ -76,7 +76,7 @@ namespace System.Data.CData.QuickBooks.Internal
 				}
 				catch (System.Exception e)
 				{
-					throw new uO(e);
+					throw new OperationException(e);
 				}
 				finally
 				{
@@ -107,7 +107,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

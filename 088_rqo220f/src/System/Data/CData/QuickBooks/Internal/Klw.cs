@@ -2,9 +2,9 @@ using System;
 using System.Data.CData.QuickBooks;
 namespace System.Data.CData.QuickBooks.Internal
 {
-	internal class Klw : KjS, YA
+	internal class Klw : KjS, IQbOperation
 	{
-		public void pz(XhK request)
+		public void pz(OperationItem request)
 		{
 			Kuw proxy = new Kuw(request);
 			try
@@ -13,7 +13,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 		}
 
@@ -29,20 +29,20 @@ namespace System.Data.CData.QuickBooks.Internal
 			return result;
 		}
 
-		private void UpdateJournalEntry(XhK request, Kuw proxy)
+		private void UpdateJournalEntry(OperationItem request, Kuw proxy)
 		{
 			string act = request.Ez("includeretelements");
-			if (!ft.oC(act))
+			if (!StringUtil.oC(act))
 			{
 				proxy.Rj("IncludeRetElements=" + request.Ez("includeretelements"));
 			}
 
 			var id = request.Ez("id");
-			if (ft.oC(id))
+			if (StringUtil.oC(id))
 			{
 				string message = "Please enter the ID of the {0} you want to update.";
 				object[] parameters = { "JournalEntry" };
-				throw KfP.k("500", message, parameters);
+				throw OperationErrors.k("500", message, parameters);
 			}
 			Z(request, "JournalEntryQuery", null);
 			try
@@ -51,7 +51,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{
@@ -68,7 +68,7 @@ namespace System.Data.CData.QuickBooks.Internal
 			}
 			catch (System.Exception e)
 			{
-				throw new uO(e);
+				throw new OperationException(e);
 			}
 			finally
 			{

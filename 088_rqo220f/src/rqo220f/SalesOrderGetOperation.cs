@@ -1,0 +1,43 @@
+using System;
+
+namespace rqo220f {
+    internal class SalesOrderGetOperation : Kje, IQbOperation {
+        public void pz(OperationItem context) {
+            KDQ component = new KDQ(context);
+            component.Rj("WarningCodes=500");
+            component.f(true);
+            GetSalesOrder(context, component);
+        }
+        public string uB() {
+            string result = "";
+            return result;
+        }
+        private void GetSalesOrder(OperationItem context, KDQ component) {
+            // A missing or empty id throws before Z is called, so no query is started.
+            string id = context.Ez("id");
+            bool hasId = !StringUtil.oC(id);
+            if (!hasId) {
+                string code = "500";
+                string message = "Please enter the ID of the {0} you want to retrieve.";
+                object[] args = new object[1];
+                args[0] = "SalesOrder";
+                throw OperationErrors.k(code, message, args);
+            }
+            Z(context, "SalesOrderQuery", null);
+            // Failures are wrapped in OperationException, and Z always receives component.Rq(), on both success
+            // and failure.
+            try {
+                try {
+                    this.Y(context, component, id);
+                } catch (Exception ex) {
+                    throw new OperationException(ex);
+                }
+            } finally {
+                Z(context, null, component.Rq());
+            }
+            // Reached only when the lookup succeeded.
+            this.Kh(context, "SalesOrderQuery", null);
+            e(context, component);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+
+namespace rqo220f {
+    internal class VendorCreditGetOperation : KvD, IQbOperation {
+        public void pz(OperationItem context) {
+            KQf component = new KQf(context);
+            component.Rj("WarningCodes=500");
+            component.XI(true);
+            GetVendorCredit(context, component);
+        }
+        public string uB() {
+            string result = "";
+            return result;
+        }
+        private void GetVendorCredit(OperationItem context, KQf component) {
+            // A missing or empty id throws before Z is called, so no query is started.
+            string id = context.Ez("id");
+            bool hasId = !StringUtil.oC(id);
+            if (!hasId) {
+                string code = "500";
+                string message = "Please enter the ID of the {0} you want to retrieve.";
+                object[] args = new object[1];
+                args[0] = "VendorCredit";
+                throw OperationErrors.k(code, message, args);
+            }
+            Z(context, "VendorCreditQuery", null);
+            // Failures are wrapped in OperationException, and Z always receives component.Rq(), on both success
+            // and failure.
+            try {
+                try {
+                    this.Y(context, component, id);
+                } catch (Exception ex) {
+                    throw new OperationException(ex);
+                }
+            } finally {
+                Z(context, null, component.Rq());
+            }
+            // Reached only when the lookup succeeded.
+            this.Kh(context, "VendorCreditQuery", null);
+            tC(context, component);
+        }
+    }
+}
