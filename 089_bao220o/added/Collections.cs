@@ -23,14 +23,14 @@ namespace bao220o {
 	}
 
 	/// <summary>
-	/// A typed list with its enumerator (n) as aXW walks it.
+	/// A typed list with its enumerator (n) as QbRequestBuilder walks it.
 	/// </summary>
 	internal class JMl<T> : ItemList<T> {
 		public aUo<T> n() { return new aUo<T>(GetEnumerator()); }
 	}
 
 	/// <summary>
-	/// An enumerator with the accessor names aXW calls.
+	/// An enumerator with the accessor names QbRequestBuilder calls.
 	/// </summary>
 	internal class aUo<T> : IDisposable {
 		private readonly IEnumerator<T> inner;

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace bao220o {
 	/// <summary>
-	/// The base of the part's components (the Remote Connector server TXU and its connector, the request cores, the
+	/// The base of the part's components (the Remote Connector server RemoteConnectorServer and its connector, the request cores, the
 	/// hash engine EIb, ...). A component is built for a host under a runtime licence; no licence key is made or
 	/// accepted here, so every component refuses to be built.
 	/// </summary>

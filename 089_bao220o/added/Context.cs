@@ -7,7 +7,7 @@ namespace bao220o {
 	/// A set of named values (an operation's inputs or one output row); a name may hold several values, counted from 0
 	/// (rk, ew) and written "name#" to append. Names ignore case; a missing value reads as "".
 	/// </summary>
-	internal class aDY {
+	internal class NamedValues {
 		private readonly KeyValueMap<string, List<string>> values = new KeyValueMap<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> order = new List<string>();
 
@@ -82,7 +82,7 @@ namespace bao220o {
 	/// <summary>
 	/// A name-value set that is also read as a response's columns (c).
 	/// </summary>
-	internal class aDS : aDY {
+	internal class aDS : NamedValues {
 		public aqo c() { return new aqo(this); }
 	}
 
@@ -114,18 +114,18 @@ namespace bao220o {
 	/// <summary>
 	/// The state of one operation run: its inputs (dd, Oz), the objects it is given (dB: connection, query, queryid), and
 	/// the rows it writes (Ny sets a value of the current row, dx ends the row). kI, Hu and Ng run another operation (an
-	/// rS or the name of one, aXv) on given inputs: its rows go to a callback (py) or, for Ng, to this run's rows.
+	/// IQbOperation or the name of one, aXv) on given inputs: its rows go to a callback (py) or, for Ng, to this run's rows.
 	/// </summary>
-	internal class aCF {
+	internal class OperationContext {
 		private readonly KeyValueMap<string, object> objects = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
-		private readonly aDY inputs;
+		private readonly NamedValues inputs;
 		private readonly List<aDS> rows = new List<aDS>();
 		private aDS current = new aDS();
-		private readonly bS sink;
+		private readonly IRowReceiver sink;
 
-		public aCF(aDY inputs) : this(inputs, null) { }
+		public OperationContext(NamedValues inputs) : this(inputs, null) { }
 
-		private aCF(aDY inputs, bS sink) {
+		private OperationContext(NamedValues inputs, IRowReceiver sink) {
 			this.inputs = inputs ?? new aDS();
 			this.sink = sink;
 		}
@@ -134,11 +134,11 @@ namespace bao220o {
 		public List<aDS> Rows { get { return rows; } }
 
 		public object dB(string name) { return objects.Get(name); }
-		public aDY dd() { return inputs; }
-		public aDY dg() { return new aDS(); }
+		public NamedValues dd() { return inputs; }
+		public NamedValues dg() { return new aDS(); }
 		public string Oz(string name) { return inputs.dd(name); }
 		public void Ny(string name, string value) { current.eV(name, value); }
-		public aDY dy() { return current; }
+		public NamedValues dy() { return current; }
 
 		public void dx() {
 			if(sink != null) {
@@ -149,48 +149,48 @@ namespace bao220o {
 			current = new aDS();
 		}
 
-		public void kI(object operation, aDY operationInputs, bS callback) {
+		public void kI(object operation, NamedValues operationInputs, IRowReceiver callback) {
 			Run(operation, operationInputs, callback);
 		}
 
-		public void Hu(object operation, aDY operationInputs, bS callback, aDY output) {
+		public void Hu(object operation, NamedValues operationInputs, IRowReceiver callback, NamedValues output) {
 			Run(operation, operationInputs, callback);
 		}
 
-		public void Ng(object operation, aDY operationInputs) {
+		public void Ng(object operation, NamedValues operationInputs) {
 			Run(operation, operationInputs, new RowSink(this));
 		}
 
-		private void Run(object operation, aDY operationInputs, bS callback) {
-			rS op = operation as rS ?? aXv.Find(operation as string);
-			aCF child = new aCF(operationInputs, callback);
+		private void Run(object operation, NamedValues operationInputs, IRowReceiver callback) {
+			IQbOperation op = operation as IQbOperation ?? aXv.Find(operation as string);
+			OperationContext child = new OperationContext(operationInputs, callback);
 			foreach(KeyValuePair<string, object> entry in objects) {
 				child.objects.Put(entry.Key, entry.Value);
 			}
 			op.rz(child);
 		}
 
-		private class RowSink : bS {
-			private readonly aCF owner;
+		private class RowSink : IRowReceiver {
+			private readonly OperationContext owner;
 
-			public RowSink(aCF owner) { this.owner = owner; }
+			public RowSink(OperationContext owner) { this.owner = owner; }
 
-			public void py(aDY row) { owner.rows.Add((aDS)row); }
+			public void py(NamedValues row) { owner.rows.Add((aDS)row); }
 		}
 	}
 
 	/// <summary>
 	/// An operation of the part: rz runs it on a run's state; pu names its schema (none).
 	/// </summary>
-	internal interface rS {
-		void rz(aCF context);
+	internal interface IQbOperation {
+		void rz(OperationContext context);
 		string pu();
 	}
 
 	/// <summary>
 	/// Takes the rows another operation writes.
 	/// </summary>
-	internal interface bS {
-		void py(aDY row);
+	internal interface IRowReceiver {
+		void py(NamedValues row);
 	}
 }

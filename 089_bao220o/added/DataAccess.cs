@@ -25,12 +25,12 @@ namespace bao220o {
 	/// The provider's connection: its properties (URL, User, Password, CompanyFile, ApplicationName, QBXMLVersion,
 	/// ...; names ignore case) and its tables.
 	/// </summary>
-	internal class vq : IDataConnection {
+	internal class QbConnection : IDataConnection {
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly KeyValueMap<string, ReckonTable> tables = new KeyValueMap<string, ReckonTable>(StringComparer.OrdinalIgnoreCase);
 		private readonly string id = Guid.NewGuid().ToString();
 
-		public vq(IDictionary<string, string> values, IEnumerable<ReckonTable> definitions) {
+		public QbConnection(IDictionary<string, string> values, IEnumerable<ReckonTable> definitions) {
 			foreach(KeyValuePair<string, string> value in values) {
 				properties.Put(value.Key, value.Value);
 			}
@@ -42,7 +42,7 @@ namespace bao220o {
 		public ReckonTable Table(string name) {
 			ReckonTable table = tables.Get(name);
 			if(table == null) {
-				throw TSM.n("500", "The table {0} does not exist.", new object[] { name });
+				throw QbErrors.n("500", "The table {0} does not exist.", new object[] { name });
 			}
 			return table;
 		}
@@ -77,13 +77,13 @@ namespace bao220o {
 		/// The store of the connection's temporary tables (#TEMP), which no part holds.
 		/// </summary>
 		public WZ rC() {
-			throw TSM.n("500", "Temporary tables are not available on this connection.", new object[0]);
+			throw QbErrors.n("500", "Temporary tables are not available on this connection.", new object[0]);
 		}
 
 		/// <summary>
 		/// The holder of the culture its caller sets (Sl); the connection formats no values by it, so it is not kept.
 		/// </summary>
-		public vq rr() { return this; }
+		public QbConnection rr() { return this; }
 		public void Sl(System.Globalization.CultureInfo value) { }
 
 		public string GetCatalogName() { return "Reckon"; }
@@ -114,7 +114,7 @@ namespace bao220o {
 	}
 
 	/// <summary>
-	/// A table's columns as aXW reads them: by name (n, h, S: the qbXML element, OB: the data type) or position (l, f).
+	/// A table's columns as QbRequestBuilder reads them: by name (n, h, S: the qbXML element, OB: the data type) or position (l, f).
 	/// </summary>
 	internal class rb {
 		private readonly ColumnInfo[] columns;
@@ -128,7 +128,7 @@ namespace bao220o {
 		public ColumnInfo n(string name) {
 			ColumnInfo column = Find(name);
 			if(column == null) {
-				throw TSM.n("500", "The column {0} does not exist.", new object[] { name });
+				throw QbErrors.n("500", "The column {0} does not exist.", new object[] { name });
 			}
 			return column;
 		}
@@ -145,8 +145,8 @@ namespace bao220o {
 	/// Schema and statement helpers of the operations.
 	/// </summary>
 	internal static class Wn {
-		public static ColumnInfo[] W(aCF c, string table) { return ((vq)c.dB("connection")).Table(table).Columns; }
-		public static rb l(aCF c, string table) { return new rb(W(c, table)); }
+		public static ColumnInfo[] W(OperationContext c, string table) { return ((QbConnection)c.dB("connection")).Table(table).Columns; }
+		public static rb l(OperationContext c, string table) { return new rb(W(c, table)); }
 		public static ColumnInfo S(string name, rb schema) { return schema.n(name); }
 
 		/// <summary>
@@ -174,7 +174,7 @@ namespace bao220o {
 			return names;
 		}
 
-		public static void t(JMl<string> names, string value, aDY row) {
+		public static void t(JMl<string> names, string value, NamedValues row) {
 			foreach(string name in names) {
 				row.eV(name, value);
 			}
@@ -185,7 +185,7 @@ namespace bao220o {
 		/// of the Id that agree, else whether a SELECT * of the whole WHERE reads the record. A condition on what the
 		/// table's rows do not hold (an input such as ActiveStatus) is refused before any request.
 		/// </summary>
-		public static bool Names(aCF c, SqlStatement statement, string id) {
+		public static bool Names(OperationContext c, SqlStatement statement, string id) {
 			SqlConditionNode rest = RowFilter.Without(statement.GetCriteria(), k => k.GetOperator() == ComparisonType.EQUAL && IsId(k.GetLeft(), k.GetRight(), id) || k.GetOperator() == ComparisonType.EQUAL && IsId(k.GetRight(), k.GetLeft(), id));
 			if(rest == null) {
 				return true;
@@ -193,13 +193,13 @@ namespace bao220o {
 			rb schema = l(c, statement.GetTableName());
 			RowFilter.Matches(rest, name => {
 				if(!schema.h(name)) {
-					throw TSM.n("500", "The condition on {0} can not be checked on the record before a write; only the table's columns can be.", new object[] { name });
+					throw QbErrors.n("500", "The condition on {0} can not be checked on the record before a write; only the table's columns can be.", new object[] { name });
 				}
 				return null;
 			});
 			SqlParser select = SqlParser.Parse("SELECT * FROM [" + statement.GetTableName() + "]");
 			((SqlQueryStatement)select.GetStatement()).SetCriteria(statement.GetCriteria());
-			IDataAccess access = new JMT((vq)c.dB("connection"), null);
+			IDataAccess access = new JMT((QbConnection)c.dB("connection"), null);
 			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(select, 1)), null, 0).Next();
 		}
 
@@ -209,9 +209,9 @@ namespace bao220o {
 		}
 
 		/// <summary>
-		/// The connection settings aXT writes are all the Remote Connector takes; nothing more is added.
+		/// The connection settings RemoteConnectorSettings writes are all the Remote Connector takes; nothing more is added.
 		/// </summary>
-		public static void o(aDY request, vq connection) { }
+		public static void o(NamedValues request, QbConnection connection) { }
 	}
 
 	// The layers of the data-access chain (aZa.U): each passes every call on to the layer below; the bottom one (JMT)
@@ -231,14 +231,14 @@ namespace bao220o {
 	/// <summary>
 	/// The bottom layer: tables and columns from the connection's definitions; SELECT, INSERT, UPDATE, DELETE,
 	/// GETDELETED and the connection test through the Desktop operations that aZa registers. What a SELECT's request
-	/// does not take (the conditions aXW leaves, ORDER BY, OFFSET/LIMIT, the select list, COUNT) is applied to the rows
+	/// does not take (the conditions QbRequestBuilder leaves, ORDER BY, OFFSET/LIMIT, the select list, COUNT) is applied to the rows
 	/// that come back by the engine's RowFilter; a write reports the rows its operation changed (@affectedrows).
 	/// </summary>
 	internal class JMT : ProxyIDataAccess {
-		private readonly vq connection;
+		private readonly QbConnection connection;
 
 		public JMT(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (vq)connection;
+			this.connection = (QbConnection)connection;
 		}
 
 		public override CatalogInfo[] GetCatalogs() { return new CatalogInfo[] { new CatalogInfo(connection.GetCatalogName(), null) }; }
@@ -271,13 +271,13 @@ namespace bao220o {
 				case StatementType.DELETE: name = "MELMETRO.RECKONADOOPS.DESKTOPDELETE"; break;
 				case StatementType.INSERT: name = "MELMETRO.RECKONADOOPS.DESKTOPADD"; break;
 				case StatementType.GETDELETED: name = "MELMETRO.RECKONADOOPS.DESKTOPGETDELETED"; break;
-				default: throw TSM.n("500", "The statement {0} is not supported by Reckon.", new object[] { query.GetStatementType() });
+				default: throw QbErrors.n("500", "The statement {0} is not supported by Reckon.", new object[] { query.GetStatementType() });
 			}
-			aCF context = Run(name, table, query, statement.GetQuery().GetQueryId());
+			OperationContext context = Run(name, table, query, statement.GetQuery().GetQueryId());
 			if(query.GetStatementType() != StatementType.SELECT) {
 				return RowsResultSet.Of(context.Rows, null, null);
 			}
-			aXW request = (aXW)context.dB("request");
+			QbRequestBuilder request = (QbRequestBuilder)context.dB("request");
 			if(request.Fr() == "CountOnly") {
 				return RowsResultSet.Of(context.Rows, table, query.GetStatement());
 			}
@@ -297,18 +297,18 @@ namespace bao220o {
 
 		public override void TestConnection() { Run("MELMETRO.RECKONADOOPS.DESKTOPTESTCONNECTION", null, null, null); }
 
-		private aCF Run(string operation, ReckonTable table, SqlParser query, string queryId) {
+		private OperationContext Run(string operation, ReckonTable table, SqlParser query, string queryId) {
 			aDS inputs = new aDS();
 			if(table != null) {
 				foreach(KeyValuePair<string, string> setting in table.Settings) {
 					inputs.eV(setting.Key, setting.Value);
 				}
 			}
-			aCF context = new aCF(inputs);
+			OperationContext context = new OperationContext(inputs);
 			context.SetObject("connection", connection);
 			context.SetObject("query", query);
 			context.SetObject("queryid", queryId ?? Guid.NewGuid().ToString());
-			((rS)Activator.CreateInstance(aZa.u.c(operation))).rz(context);
+			((IQbOperation)Activator.CreateInstance(aZa.u.c(operation))).rz(context);
 			return context;
 		}
 

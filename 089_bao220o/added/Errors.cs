@@ -7,7 +7,7 @@ namespace EvdeFen.Reckon {
 	/// </summary>
 	internal static class ErrorUtil {
 		public static Exception CreateException(string code, string format, object[] args) {
-			return new bao220o.ES(code, string.Format(CultureInfo.InvariantCulture, format, args));
+			return new bao220o.QbException(code, string.Format(CultureInfo.InvariantCulture, format, args));
 		}
 	}
 }
@@ -18,11 +18,11 @@ namespace EvdeFen.Interop.Reckon {
 	/// </summary>
 	internal static class ProviderErrors {
 		public static Exception Create(string code, string message) {
-			return new bao220o.ES(code, message);
+			return new bao220o.QbException(code, message);
 		}
 
 		public static Exception Create(string code, string format, string value) {
-			return new bao220o.ES(code, string.Format(CultureInfo.InvariantCulture, format, value));
+			return new bao220o.QbException(code, string.Format(CultureInfo.InvariantCulture, format, value));
 		}
 	}
 }

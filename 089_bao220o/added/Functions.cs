@@ -106,16 +106,16 @@ namespace System.Data.CData.Reckon {
 	/// The errors of the functions: a source and a message (a format with its values).
 	/// </summary>
 	internal static class ExceptionHelper {
-		public static Exception Create(string source, string message) { return new ES(source, message); }
+		public static Exception Create(string source, string message) { return new QbException(source, message); }
 
 		public static Exception Create(string source, string format, object[] args) {
-			return new ES(source, string.Format(CultureInfo.InvariantCulture, format, args));
+			return new QbException(source, string.Format(CultureInfo.InvariantCulture, format, args));
 		}
 
 		public static string GetSentence(string text) { return text; }
 
-		private class ES : bao220o.ES {
-			public ES(string source, string message) : base("500", source + ": " + message) { }
+		private class QbException : bao220o.QbException {
+			public QbException(string source, string message) : base("500", source + ": " + message) { }
 		}
 	}
 

@@ -9,9 +9,9 @@ namespace bao220o {
 	/// </summary>
 	internal class apZ : QbOperationBase {
 		protected internal SqlParser cor { get { return parser; } set { parser = value; } }
-		protected internal aCF r { get { return context; } set { context = value; } }
-		protected internal aDY N { get { return inputs; } set { inputs = value; } }
-		protected internal vq p { get { return connection; } set { connection = value; } }
+		protected internal OperationContext r { get { return context; } set { context = value; } }
+		protected internal NamedValues N { get { return inputs; } set { inputs = value; } }
+		protected internal QbConnection p { get { return connection; } set { connection = value; } }
 		protected internal string n { get { return entityName; } set { entityName = value; } }
 		protected internal string coo { get { return objectType; } set { objectType = value; } }
 		protected internal string cop { get { return lineId; } set { lineId = value; } }
@@ -21,17 +21,17 @@ namespace bao220o {
 		protected internal static aUW com { get { return connectionGuids; } }
 		protected internal static aXv u { get { return functionMap; } }
 
-		public void W(aCF c) { InitRequest(c); }
-		public void Q(aCF c) { ReadObjectInfo(c); }
-		public void b(aCF c) { SetQbXmlVersion(c); }
-		public aXW G(aCF c) { return CreateInsertInfo(c); }
-		public void j(ES e) { RethrowError(e); }
+		public void W(OperationContext c) { InitRequest(c); }
+		public void Q(OperationContext c) { ReadObjectInfo(c); }
+		public void b(OperationContext c) { SetQbXmlVersion(c); }
+		public QbRequestBuilder G(OperationContext c) { return CreateInsertInfo(c); }
+		public void j(QbException e) { RethrowError(e); }
 		public void S() { WriteCollectionOutputs(); }
 		public void i() { WriteOutputs(); }
 		public string j(string lineItemId, bool returnLineCustomers) { return WriteLineItemOutputs(lineItemId, returnLineCustomers); }
 		public void D(string outputColumns) { WriteOtherCollectionOutputs(outputColumns); }
 		public void Y(string lineItemId) { SetUpdateIds(lineItemId); }
-		public void W(aDY input, string behavior) { SetLineBehavior(input, behavior); }
+		public void W(NamedValues input, string behavior) { SetLineBehavior(input, behavior); }
 		public void v(int affectedRows) { SetAffectedRows(affectedRows); }
 
 		public static string K(string entityName) { return GetShortName(entityName); }
@@ -42,7 +42,7 @@ namespace bao220o {
 	}
 
 	/// <summary>
-	/// An aggregate (a child collection) of a request: the part's QbCollectionInfo under the names aXW sets.
+	/// An aggregate (a child collection) of a request: the part's QbCollectionInfo under the names QbRequestBuilder sets.
 	/// </summary>
 	internal class aXJ : QbCollectionInfo {
 		public string F { get { return CollectionName; } set { CollectionName = value; } }
@@ -55,48 +55,48 @@ namespace bao220o {
 	// the step names the Desktop operation calls.
 
 	internal class aXD : SelectOperation {
-		public void D(aCF c) { Select(c); }
+		public void D(OperationContext c) { Select(c); }
 	}
 
 	internal class aXU : UpdateOperation {
-		public void t(aCF c) { Update(c); }
+		public void t(OperationContext c) { Update(c); }
 	}
 
 	internal class aXS : DeleteOperation {
-		public void j(aCF c) { Delete(c); }
+		public void j(OperationContext c) { Delete(c); }
 	}
 
 	internal class aXn : GetDeletedOperation {
-		public new void W(aCF c) { GetDeleted(c); }
+		public new void W(OperationContext c) { GetDeleted(c); }
 	}
 
 	internal class aXC : ReportOperation {
-		public void n(aCF c) { ExecuteReport(c); }
+		public void n(OperationContext c) { ExecuteReport(c); }
 	}
 
 	internal class aXq : PassthroughOperation {
-		public new void W(aCF c) { ExecuteOperation(c); }
+		public new void W(OperationContext c) { ExecuteOperation(c); }
 	}
 
 	internal class aXG : apZ {
 		/// <summary>
 		/// The insert: the part's QbInsertOperation on the same run.
 		/// </summary>
-		public void v(aCF c) { new QbInsertOperation().rz(c); }
+		public void v(OperationContext c) { new QbInsertOperation().rz(c); }
 	}
 
 	internal class aXa {
 		/// <summary>
 		/// Closing the connection: the part's QbReleaseConnectionOperation.
 		/// </summary>
-		public void t(aCF c) { new QbReleaseConnectionOperation().rz(c); }
+		public void t(OperationContext c) { new QbReleaseConnectionOperation().rz(c); }
 	}
 
 	internal class aXE : apZ {
 		/// <summary>
 		/// A report's schema is the table's own (the connection's table definitions); there is nothing to write.
 		/// </summary>
-		public void o(aCF c) { }
+		public void o(OperationContext c) { }
 
 		public string pu() { return ""; }
 	}
@@ -105,14 +105,14 @@ namespace bao220o {
 		/// <summary>
 		/// The connection test: the host query, which reaches the service.
 		/// </summary>
-		public void U(aCF c) { new aXM().P(c, N); }
+		public void U(OperationContext c) { new aXM().P(c, N); }
 	}
 
 	/// <summary>
 	/// The supported qbXML version from the host query: the part's HostVersionReader.
 	/// </summary>
 	internal class aXM : HostVersionReader {
-		public string P(aCF c, aDY d) { return GetSupportedVersion(c, d); }
+		public string P(OperationContext c, NamedValues d) { return GetSupportedVersion(c, d); }
 	}
 
 	/// <summary>
@@ -120,9 +120,9 @@ namespace bao220o {
 	/// add and update of a known entity, qbAdd&lt;Entity&gt; and qbUpdate&lt;Entity&gt;).
 	/// </summary>
 	internal class aXv {
-		public rS c(string name) { return Find(name); }
+		public IQbOperation c(string name) { return Find(name); }
 
-		public static rS Find(string name) {
+		public static IQbOperation Find(string name) {
 			if(name != null && (name.StartsWith("qbSearch") || name.StartsWith("qbGet"))) {
 				return new QbQueryOperation(name);
 			}
@@ -132,7 +132,7 @@ namespace bao220o {
 			if(name != null && name.StartsWith("qbDelete")) {
 				return new QbDeleteOperation(name);
 			}
-			throw TSM.n("500", "The operation {0} is not available.", new object[] { name });
+			throw QbErrors.n("500", "The operation {0} is not available.", new object[] { name });
 		}
 	}
 

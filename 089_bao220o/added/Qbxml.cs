@@ -11,15 +11,15 @@ using EvdeFen.Sql;
 namespace bao220o {
 	/// <summary>
 	/// Sends a qbXML request to the Reckon Remote Connector at the "url" of the request's connection settings ("conn",
-	/// written by aXT), as an HTTP POST with the headers the part's connector server (TXU) reads, and reads the answer
+	/// written by RemoteConnectorSettings), as an HTTP POST with the headers the part's connector server (RemoteConnectorServer) reads, and reads the answer
 	/// into rows. Without a URL the local company file would be opened through the Reckon SDK, which is not here.
 	/// </summary>
 	internal static class QbXmlChannel {
-		public static string Send(aDY inputs, string qbxml) {
+		public static string Send(NamedValues inputs, string qbxml) {
 			Dictionary<string, string> settings = ReadSettings(inputs.dd("conn"));
 			string url;
 			if(!settings.TryGetValue("url", out url) || SM.oG(url)) {
-				throw TSM.n("500", "A local company file is opened through the Reckon SDK, which is not available; set the URL of a Remote Connector.", new object[0]);
+				throw QbErrors.n("500", "A local company file is opened through the Reckon SDK, which is not available; set the URL of a Remote Connector.", new object[0]);
 			}
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.Method = "POST";
@@ -36,8 +36,8 @@ namespace bao220o {
 				request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
 			}
 			AddHeader(request, "X-QBXMLVersion", inputs.dd("qbxmlversion"));
-			AddHeader(request, "X-AcctSyncApplicationName", Setting(settings, aXT.F));
-			AddHeader(request, "X-AcctSyncCompanyFile", Setting(settings, aXT.d));
+			AddHeader(request, "X-AcctSyncApplicationName", Setting(settings, RemoteConnectorSettings.F));
+			AddHeader(request, "X-AcctSyncCompanyFile", Setting(settings, RemoteConnectorSettings.d));
 			byte[] body = Encoding.UTF8.GetBytes(qbxml);
 			request.ContentLength = body.Length;
 			using(Stream stream = request.GetRequestStream()) {
@@ -51,10 +51,10 @@ namespace bao220o {
 			} catch(WebException e) {
 				HttpWebResponse response = e.Response as HttpWebResponse;
 				if(response == null) {
-					throw new ES("500", e.Message, e);
+					throw new QbException("500", e.Message, e);
 				}
 				using(StreamReader reader = new StreamReader(response.GetResponseStream())) {
-					throw new ES(((int)response.StatusCode).ToString(), response.StatusDescription + " " + reader.ReadToEnd());
+					throw new QbException(((int)response.StatusCode).ToString(), response.StatusDescription + " " + reader.ReadToEnd());
 				}
 			}
 		}
@@ -71,7 +71,7 @@ namespace bao220o {
 		}
 
 		/// <summary>
-		/// The name="value" pairs aXT writes into "conn".
+		/// The name="value" pairs RemoteConnectorSettings writes into "conn".
 		/// </summary>
 		private static Dictionary<string, string> ReadSettings(string conn) {
 			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -95,7 +95,7 @@ namespace bao220o {
 			document.LoadXml(response);
 			foreach(XmlElement rs in document.SelectNodes("/QBXML/QBXMLMsgsRs/*")) {
 				if(rs.GetAttribute("statusSeverity") == "Error") {
-					throw new ES(rs.GetAttribute("statusCode"), rs.GetAttribute("statusMessage"));
+					throw new QbException(rs.GetAttribute("statusCode"), rs.GetAttribute("statusMessage"));
 				}
 				if(rs.HasAttribute("retCount") && rs.SelectNodes("*").Count == 0) {
 					aDS count = new aDS();
@@ -168,7 +168,7 @@ namespace bao220o {
 		/// <summary>
 		/// Sends a request and writes each row of the answer as a row of the run.
 		/// </summary>
-		public static void Run(aCF c, string qbxml, string lineElement = null) {
+		public static void Run(OperationContext c, string qbxml, string lineElement = null) {
 			foreach(aDS row in Read(Send(c.dd(), qbxml), lineElement)) {
 				foreach(string name in row.du()) {
 					for(int i = 0; i < row.dy(name); i++) {
@@ -183,8 +183,8 @@ namespace bao220o {
 	/// <summary>
 	/// Sends the request's own qbXML ("rawxml") and writes the rows of the answer.
 	/// </summary>
-	internal class TTX : rS {
-		public virtual void rz(aCF c) {
+	internal class TTX : IQbOperation {
+		public virtual void rz(OperationContext c) {
 			QbXmlChannel.Run(c, c.Oz("rawxml"));
 		}
 
@@ -201,8 +201,8 @@ namespace bao220o {
 	/// Releases the connection ids of a closed connection: the Remote Connector keeps no session over HTTP, so there
 	/// is nothing to send.
 	/// </summary>
-	internal class TaG : rS {
-		public void rz(aCF c) { }
+	internal class TaG : IQbOperation {
+		public void rz(OperationContext c) { }
 		public string pu() { return ""; }
 	}
 
@@ -210,7 +210,7 @@ namespace bao220o {
 	/// qbSearch&lt;Entity&gt;, qbGet&lt;Entity&gt;, qbSearchEntities, qbGet and qbGetCount: an &lt;Entity&gt;QueryRq
 	/// (the entity from the name, else "objectname") by ListID or TxnID ("id") or FullName (an exact "name"), else with
 	/// MaxReturned ("maxresults"), ActiveStatus, a NameFilter ("name", "namematchtype"; an exact one a NameRangeFilter
-	/// of the one name) and PaidStatus (aXW's
+	/// of the one name) and PaidStatus (QbRequestBuilder's
 	/// ACTIVE/INACTIVE/ALL (ALL on a list only) and PAID/UNPAID as their qbXML values), and on a TransactionQueryRq the
 	/// TransactionDetailLevelFilter, TransactionPostingStatusFilter and TransactionPaidStatusFilter ("detaillevel",
 	/// "postingstatus" other than Either, a "PaidStatus" as the statement gives it, other than ALL and Either) instead;
@@ -220,13 +220,13 @@ namespace bao220o {
 	/// are a ListDeletedQueryRq or TxnDeletedQueryRq of the type "deltype", in the range of "startmodifieddate" and
 	/// "endmodifieddate".
 	/// </summary>
-	internal class QbQueryOperation : rS {
+	internal class QbQueryOperation : IQbOperation {
 		private readonly string name;
 
 		public QbQueryOperation(string name) { this.name = name; }
 
-		public void rz(aCF c) {
-			aDY inputs = c.dd();
+		public void rz(OperationContext c) {
+			NamedValues inputs = c.dd();
 			if(!SM.oG(inputs.dd("rawxml"))) {
 				QbXmlChannel.Run(c, inputs.dd("rawxml"));
 				return;
@@ -256,7 +256,7 @@ namespace bao220o {
 			string line = inputs.dd("objecttype") == "LineItem" && lineKey.IndexOf('_') > 0 ? lineKey.Substring(0, lineKey.IndexOf('_')) : null;
 			if(!SM.oG(inputs.dd("id"))) {
 				if(Narrowed(inputs)) {
-					throw TSM.n("500", "An active, paid or posting status or a detail level can not be asked for with the Id of a record.", new object[0]);
+					throw QbErrors.n("500", "An active, paid or posting status or a detail level can not be asked for with the Id of a record.", new object[0]);
 				}
 				body.Append(QbXmlChannel.Element(IsTransaction(inputs) ? "TxnID" : "ListID", inputs.dd("id")));
 			} else if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT" && !Narrowed(inputs)) {
@@ -296,7 +296,7 @@ namespace bao220o {
 		}
 
 		/// <summary>
-		/// The qbXML name of aXW's match type (STARTSWITH, CONTAINS, ENDSWITH).
+		/// The qbXML name of QbRequestBuilder's match type (STARTSWITH, CONTAINS, ENDSWITH).
 		/// </summary>
 		private static string MatchCriterion(string matchType) {
 			switch(matchType) {
@@ -310,7 +310,7 @@ namespace bao220o {
 		/// Whether the request asks for active or inactive records only, or paid or unpaid ones, or a transaction query's
 		/// detail level, posting or paid status (which a query by ListID, TxnID or FullName does not take).
 		/// </summary>
-		private static bool Narrowed(aDY inputs) {
+		private static bool Narrowed(NamedValues inputs) {
 			return inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID"
 				|| TransactionQuery(inputs) && (!SM.oG(inputs.dd("detaillevel")) || !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either"
 				|| !SM.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either");
@@ -319,11 +319,11 @@ namespace bao220o {
 		/// <summary>
 		/// Whether the request is a TransactionQueryRq (a table of the object type Transaction: "Txn" in a search).
 		/// </summary>
-		private static bool TransactionQuery(aDY inputs) {
+		private static bool TransactionQuery(NamedValues inputs) {
 			return inputs.dd("objecttype") == "Txn" || inputs.dd("objecttype") == "Transaction";
 		}
 
-		internal static bool IsTransaction(aDY inputs) {
+		internal static bool IsTransaction(NamedValues inputs) {
 			return inputs.dd("objecttype").IndexOf("Transaction", StringComparison.OrdinalIgnoreCase) >= 0 || inputs.dd("objecttype") == "Txn"
 				|| inputs.dd("objecttype") == "LineItem" && inputs.dd("linekey").EndsWith("TxnLineID", StringComparison.OrdinalIgnoreCase);
 		}
@@ -334,13 +334,13 @@ namespace bao220o {
 	/// <summary>
 	/// qbDelete&lt;Entity&gt; and qbDelete: a ListDelRq or TxnDelRq of the entity by "id".
 	/// </summary>
-	internal class QbDeleteOperation : rS {
+	internal class QbDeleteOperation : IQbOperation {
 		private readonly string name;
 
 		public QbDeleteOperation(string name) { this.name = name; }
 
-		public void rz(aCF c) {
-			aDY inputs = c.dd();
+		public void rz(OperationContext c) {
+			NamedValues inputs = c.dd();
 			string entity = name.Equals("qbDelete") ? inputs.dd("objectname") : name.Substring("qbDelete".Length);
 			string kind = QbQueryOperation.IsTransaction(inputs) ? "Txn" : "List";
 			string body = "<" + kind + "DelRq>" + QbXmlChannel.Element(kind + "DelType", entity) + QbXmlChannel.Element(kind + "ID", inputs.dd("id")) + "</" + kind + "DelRq>";
@@ -360,13 +360,13 @@ namespace bao220o {
 	/// its id, since qbXML deletes the lines a Mod leaves out (a deleted line is left out; the only line is not deleted).
 	/// Custom fields are not sent (qbXML sets them by DataExt requests).
 	/// </summary>
-	internal class QbSaveOperation : rS {
+	internal class QbSaveOperation : IQbOperation {
 		private readonly string name;
 
 		public QbSaveOperation(string name) { this.name = name; }
 
-		public void rz(aCF c) {
-			aDY inputs = c.dd();
+		public void rz(OperationContext c) {
+			NamedValues inputs = c.dd();
 			bool add = name.StartsWith("qbAdd");
 			string entity = name.Substring(add ? "qbAdd".Length : "qbUpdate".Length);
 			string idElement = QbQueryOperation.IsTransaction(inputs) ? "TxnID" : "ListID";
@@ -382,7 +382,7 @@ namespace bao220o {
 				string query = QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), "<" + entity + "QueryRq>" + QbXmlChannel.Element(idElement, inputs.dd("id")) + (line != null ? QbXmlChannel.Element("IncludeLineItems", "true") : "") + "</" + entity + "QueryRq>");
 				List<aDS> found = QbXmlChannel.Read(QbXmlChannel.Send(inputs, query));
 				if(found.Count == 0) {
-					throw TSM.n("500", "The {0} {1} does not exist.", new object[] { entity, inputs.dd("id") });
+					throw QbErrors.n("500", "The {0} {1} does not exist.", new object[] { entity, inputs.dd("id") });
 				}
 				Child(record, idElement).InnerText = inputs.dd("id");
 				Child(record, "EditSequence").InnerText = found[0].dd("editsequence");
@@ -392,12 +392,12 @@ namespace bao220o {
 				if(changed != null) {
 					string lineId = parser.GetStatementType() == StatementType.INSERT ? "-1" : inputs.dd(lineKey);
 					if(lineId != "-1" && !lines.Contains(lineId) || parser.GetStatementType() == StatementType.DELETE && lines.Count == 1) {
-						throw TSM.n("500", lines.Contains(lineId) ? "The only line of the {0} {1} can not be deleted; delete the {0}." : "The {0} line {1}|{2} does not exist.", new object[] { entity, inputs.dd("id"), lineId });
+						throw QbErrors.n("500", lines.Contains(lineId) ? "The only line of the {0} {1} can not be deleted; delete the {0}." : "The {0} line {1}|{2} does not exist.", new object[] { entity, inputs.dd("id"), lineId });
 					}
 					Child(changed, lineKey.Substring(lineKey.IndexOf('_') + 1)).InnerText = lineId;
 				}
 			}
-			foreach(ColumnInfo column in ((vq)c.dB("connection")).Table(parser.GetStatement().GetTableName()).Columns) {
+			foreach(ColumnInfo column in ((QbConnection)c.dB("connection")).Table(parser.GetStatement().GetTableName()).Columns) {
 				string columnName = column.GetColumnName();
 				if(inputs.dy(columnName) == 0 || Skipped(columnName, idElement) || Skipped(column.GetExtraInfo("other:selectcolumnname") ?? "", idElement)) {
 					continue;
@@ -424,7 +424,7 @@ namespace bao220o {
 
 		/// <summary>
 		/// The id and EditSequence (written first for a Mod; also a column of their element, such as Id) and the custom
-		/// fields and contact information, which aXW gives as name/value pairs (customfield_name, contactinfo_name) that an Add or Mod request does not carry.
+		/// fields and contact information, which QbRequestBuilder gives as name/value pairs (customfield_name, contactinfo_name) that an Add or Mod request does not carry.
 		/// </summary>
 		private static bool Skipped(string columnName, string idElement) {
 			foreach(string name in new[] { idElement, "EditSequence", "CustomFields", "AdditionalContactInfo" }) {

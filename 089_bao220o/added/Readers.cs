@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace bao220o {
 	/// <summary>
-	/// The XML reader aXW reads custom fields and aggregate rows with: NM loads a document, NP moves to a path ("/" is the
+	/// The XML reader QbRequestBuilder reads custom fields and aggregate rows with: NM loads a document, NP moves to a path ("/" is the
 	/// document element, "[j]" alone the j-th child), f counts the current element's children, G and Vo are its name and
 	/// text, Nh says whether a path exists; NQ("PreserveWhitespace=true") keeps white space.
 	/// </summary>
@@ -29,7 +29,7 @@ namespace bao220o {
 		public void NP(string path) {
 			XmlElement element = Find(path);
 			if(element == null) {
-				throw TSM.n("500", "The XML has no element {0}.", new object[] { path });
+				throw QbErrors.n("500", "The XML has no element {0}.", new object[] { path });
 			}
 			current = element;
 		}
@@ -49,7 +49,7 @@ namespace bao220o {
 	}
 
 	/// <summary>
-	/// The JSON reader aXW reads custom fields with: d loads the text, s moves to a path ("/json/" is the root, "/json/[i]"
+	/// The JSON reader QbRequestBuilder reads custom fields with: d loads the text, s moves to a path ("/json/" is the root, "/json/[i]"
 	/// its i-th member), U counts the current value's members, S is the current member's name and j its value as JSON text.
 	/// </summary>
 	internal class l {

@@ -4,9 +4,9 @@ using EvdeFen.Sql;
 
 namespace bao220o {
 	/// <summary>
-	/// The base of the request builder aXW.
+	/// The base of the request builder QbRequestBuilder.
 	/// </summary>
-	internal class WW {
+	internal class QbRequestBuilderBase {
 		/// <summary>
 		/// The columns an UPDATE sets to NULL, comma-separated (their values are cleared in the request).
 		/// </summary>
@@ -26,7 +26,7 @@ namespace bao220o {
 		}
 	}
 
-	internal partial class aXW {
+	internal partial class QbRequestBuilder {
 		internal enum Xr { F, J, JB }
 
 		/// <summary>
@@ -62,7 +62,7 @@ namespace bao220o {
 		/// A push past the 100th entry.
 		/// </summary>
 		internal static void kb(aq stack, zx owner) {
-			throw TSM.n("500", "The nesting is deeper than 100 levels.", new object[0]);
+			throw QbErrors.n("500", "The nesting is deeper than 100 levels.", new object[0]);
 		}
 	}
 }

@@ -7,9 +7,9 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class DeleteOperation : apZ, rS, bS
+  internal class DeleteOperation : apZ, IQbOperation, IRowReceiver
   {
-    public virtual void rz(aCF c)
+    public virtual void rz(OperationContext c)
     {
       W(c);
       Q(c);
@@ -18,21 +18,21 @@ namespace bao220o
       {
         Delete(c);
       }
-      catch (ES e)
+      catch (QbException e)
       {
         j(e);
       }
     }
 
-    public void Delete(aCF c)
+    public void Delete(OperationContext c)
     {
       string query = "";
-      aXW context = G(c);
+      QbRequestBuilder context = G(c);
       context.v(cor.GetDelete());
       string id = context.b();
       if (SM.oG(id))
       {
-        throw TSM.n("500", "The Id must be specified to perform a delete.", new object[]{});
+        throw QbErrors.n("500", "The Id must be specified to perform a delete.", new object[]{});
       }
       if (!Wn.Names(c, cor.GetStatement(), id))
       {
@@ -69,7 +69,7 @@ namespace bao220o
 
       if (SM.oG(query))
       {
-        throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
+        throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
       }
       con.Clear();
       c.kI(u.c(query), N, this);
@@ -85,7 +85,7 @@ namespace bao220o
       return bgE; 
     }
 
-    public void py(aDY d)
+    public void py(NamedValues d)
     {
       aqo reader = ((aDS)d).c();
       con.Add(reader);

@@ -4,18 +4,18 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class DirectOperation : apZ, rS
+  internal class DirectOperation : apZ, IQbOperation
   {
-    public void rz(aCF c)
+    public void rz(OperationContext c)
     {
       W(c);
       b(c);
       Execute(c);
     }
 
-    public void Execute(aCF c)
+    public void Execute(OperationContext c)
     {
-      c.Ng((rS)new TqH(), N);
+      c.Ng((IQbOperation)new TqH(), N);
     }
 
     public string pu()

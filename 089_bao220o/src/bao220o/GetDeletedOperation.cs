@@ -6,9 +6,9 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class GetDeletedOperation : apZ, rS, bS
+  internal class GetDeletedOperation : apZ, IQbOperation, IRowReceiver
   {
-    public virtual void rz(aCF c)
+    public virtual void rz(OperationContext c)
     {
       W(c);
       Q(c);
@@ -17,15 +17,15 @@ namespace bao220o
       {
         GetDeleted(c);
       }
-      catch (ES e)
+      catch (QbException e)
       {
         j(e);
       }
     }
 
-    public void GetDeleted(aCF c)
+    public void GetDeleted(OperationContext c)
     {
-      aXW context = G(c);
+      QbRequestBuilder context = G(c);
       context.Y(cor.GetGetDeleted());
       string query = "";
       string matchCriteria = "";
@@ -61,14 +61,14 @@ namespace bao220o
       }
       if (SM.oG(query))
       {
-        throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
+        throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
       }
       N.eV("deltype", n);
       con.Clear();
       c.kI(u.c(query), N, this);
       for (int index = 0; index < con.h(); index++)
       {
-        aDY row = (aDY)con.i(index);
+        NamedValues row = (NamedValues)con.i(index);
         string deletedId = "";
         if (query.Equals("qbSearchDeletedEntities"))
         {
@@ -99,9 +99,9 @@ namespace bao220o
       }
     }
 
-    private void GetDeletedLineItems(aCF c, string objectType)
+    private void GetDeletedLineItems(OperationContext c, string objectType)
     {
-      aDY parameters = c.dg();
+      NamedValues parameters = c.dg();
       SM.tF(c.dd(), parameters, false);
       parameters.eV("objecttype", objectType);
       parameters.dg("outputitem");
@@ -110,7 +110,7 @@ namespace bao220o
       c.kI(operation, parameters, this);
       for (int index = 0; index < con.h(); index++)
       {
-        aDY row = (aDY)con.i(index);
+        NamedValues row = (NamedValues)con.i(index);
         string parentKey = apZ.K(n);
         c.Ny("deleteby", parentKey + "Id");
         c.Ny(parentKey + "Id", row.dd("id"));
@@ -128,7 +128,7 @@ namespace bao220o
       return bgE; 
     }
 
-    public void py(aDY d)
+    public void py(NamedValues d)
     {
       con.Add(d);
     }

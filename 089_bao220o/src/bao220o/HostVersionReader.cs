@@ -6,7 +6,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class HostVersionReader : bS
+  internal class HostVersionReader : IRowReceiver
   {
     private aUM results = new aUM();
 
@@ -14,7 +14,7 @@ namespace bao220o
     {
     }
 
-    public string GetSupportedVersion(aCF c, aDY d)
+    public string GetSupportedVersion(OperationContext c, NamedValues d)
     {
       string maxResults = d.dd("maxresults");
       d.eV("maxresults", "");
@@ -24,7 +24,7 @@ namespace bao220o
       d.eV("rawxml", "<?xml version=\"1.0\" ?><?qbxml version=\"6.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><HostQueryRq/></QBXMLMsgsRq></QBXML>");
       d.eV("objecttype", "List");
       d.eV("objectname", "Host");
-      rS operation = new TTX();
+      IQbOperation operation = new TTX();
       c.kI(operation, d, this);
       d.eV("rawxml", rawXml);
       d.eV("objecttype", objectType);
@@ -33,7 +33,7 @@ namespace bao220o
       string result;
       if (this.results.h() > 0)
       {
-        aDY hostRow = (aDY)this.results.i(0);
+        NamedValues hostRow = (NamedValues)this.results.i(0);
         int versionCount = hostRow.dy("");
         if (versionCount > -1)
         {
@@ -45,7 +45,7 @@ namespace bao220o
       return result;
     }
 
-    public void py(aDY d)
+    public void py(NamedValues d)
     {
       this.results.Add(d);
     }

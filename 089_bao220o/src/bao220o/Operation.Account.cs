@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Account : aZn, rS
+    class Operation_Account : aZn, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             c(d);
             TSS gg = new TSS(d);
@@ -27,13 +27,13 @@ namespace bao220o
             return d;
         }
 
-        protected internal void U(aCF d, TSS e)
+        protected internal void U(OperationContext d, TSS e)
         {
             string j = d.Oz("id");
             bool r = j == null || j.Equals("");
             if (r)
             {
-                throw TSM.n("500", "The id must be specified.", new object[0]);
+                throw QbErrors.n("500", "The id must be specified.", new object[0]);
             }
             D(d, e.Q() + "Query", (string)null);
             r = SM.oG(d.Oz("includeretelements"));

@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Bill : aZU, rS
+    class Operation_Bill : aZU, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TJK w = new TJK(d);
             try
@@ -29,7 +29,7 @@ namespace bao220o
             return d;
         }
 
-        private void Y(aCF d, TJK e)
+        private void Y(OperationContext d, TJK e)
         {
             string j = d.Oz("id");
             bool r = !SM.oG(j);
@@ -39,7 +39,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Bill";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

@@ -1,6 +1,6 @@
 namespace bao220o
 {
-    class Operation_BillPaymentMod : aZW, rS
+    class Operation_BillPaymentMod : aZW, IQbOperation
     {
         public string pu()
         {
@@ -8,7 +8,7 @@ namespace bao220o
             return str;
         }
 
-        public void rz(aCF xParams)
+        public void rz(OperationContext xParams)
         {
             TJl billPCheckMod = new TJl(xParams);
             try
@@ -30,7 +30,7 @@ namespace bao220o
             return num;
         }
 
-        private void U(aCF xParams, TJl billPCheckMod)
+        private void U(OperationContext xParams, TJl billPCheckMod)
         {
             string c = xParams.Oz("");
             Xd(c, 6d);
@@ -38,7 +38,7 @@ namespace bao220o
             string str3 = xParams.Oz("id");
             if (SM.oG(str3))
             {
-                throw TSM.n("500", "Please enter the ID of the {0} you want to update.", new object[] { "BillPayment" });
+                throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", new object[] { "BillPayment" });
             }
             this.D(xParams, "BillPaymentCheckQuery", (string)null);
             if (!SM.oG(xParams.Oz("includeretelements")))

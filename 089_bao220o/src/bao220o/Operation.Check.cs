@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Check : aZr, rS
+    class Operation_Check : aZr, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TJZ w = new TJZ(d);
             try
@@ -24,7 +24,7 @@ namespace bao220o
             return d;
         }
 
-        private void Y(aCF d, TJZ e)
+        private void Y(OperationContext d, TJZ e)
         {
             string j = d.Oz("id");
             System.Exception m;
@@ -35,7 +35,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Check";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

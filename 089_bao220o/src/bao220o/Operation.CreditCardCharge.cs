@@ -3,12 +3,12 @@ using bao220o;
 
 namespace bao220o
 {
-    class Operation_CreditCardCharge : aZF,rS
+    class Operation_CreditCardCharge : aZF,IQbOperation
     {
         //----------------------------------------------------------------------
         // Operation_CreditCardCharge::rz
         //----------------------------------------------------------------------
-        public void rz(aCF pE) {
+        public void rz(OperationContext pE) {
             TJH cE = new TJH(pE);
             try {
                 K(pE, cE);
@@ -38,10 +38,10 @@ namespace bao220o
         //----------------------------------------------------------------------
         // Operation_CreditCardCharge::K
         //----------------------------------------------------------------------
-        private void K(aCF pE, TJH cE)  {
+        private void K(OperationContext pE, TJH cE)  {
             string pU = pE.Oz("id");
             if (SM.oG(pU)) {
-                throw TSM.n("500", "Please enter the ID of the {0} you want to update.", new object[] { "CreditCardCharge" });
+                throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", new object[] { "CreditCardCharge" });
             }
             if (!SM.oG(pE.Oz("includeretelements"))) {
                 cE.CB("IncludeRetElements=" + pE.Oz("includeretelements"));

@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_CreditCardCreditMod : aZH, rS
+    class Operation_CreditCardCreditMod : aZH, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TaM e = new TaM(d);
             try
@@ -26,7 +26,7 @@ namespace bao220o
             int d = 1;
             return d;
         }
-        private void G(aCF d, TaM e)
+        private void G(OperationContext d, TaM e)
         {
             string j = d.Oz("id");
             System.Exception m;
@@ -37,7 +37,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "CreditCardCredit";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

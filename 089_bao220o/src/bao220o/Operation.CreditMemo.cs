@@ -3,9 +3,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_CreditMemo : aZX, rS
+    class Operation_CreditMemo : aZX, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             Tan w = new Tan(d);
             try
@@ -24,7 +24,7 @@ namespace bao220o
             return str;
         }
 
-        private void Y(aCF d, Tan e)
+        private void Y(OperationContext d, Tan e)
         {
 
 
@@ -37,7 +37,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "CreditMemo";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

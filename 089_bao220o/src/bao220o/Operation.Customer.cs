@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Customer : TGG, rS
+    class Operation_Customer : TGG, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TaU customer = new TaU(d);
             try
@@ -23,7 +23,7 @@ namespace bao220o
         }
 
 
-        private void c(aCF d, TaU customer)
+        private void c(OperationContext d, TaU customer)
         {
             string j;
             j = d.Oz("id");
@@ -34,7 +34,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Customer";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

@@ -3,9 +3,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Deposit : TGa, rS
+    class Operation_Deposit : TGa, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             try
             {
@@ -26,7 +26,7 @@ namespace bao220o
         }
 
 
-        private void D(aCF d, TTo e)
+        private void D(OperationContext d, TTo e)
         {
             string j = d.Oz("id");
             System.Exception m;
@@ -37,7 +37,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Deposit";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

@@ -3,9 +3,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Employee : TGE, rS
+    class Operation_Employee : TGE, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TTF e = new TTF(d);
             try
@@ -24,7 +24,7 @@ namespace bao220o
         }
 
 
-        private void h(aCF d, TTF e)
+        private void h(OperationContext d, TTF e)
         {
             string j;
             j = d.Oz("id");
@@ -36,7 +36,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Employee";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             r = SM.oG(d.Oz("includeretelements"));
             if (!r)

@@ -3,9 +3,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Estimate : TGS, rS
+    class Operation_Estimate : TGS, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TTp n = new TTp(d);
             try
@@ -24,7 +24,7 @@ namespace bao220o
         }
 
 
-        private void G(aCF d, TTp n)
+        private void G(OperationContext d, TTp n)
         {
             TaU customer = new TaU(d);
             string j = d.Oz("id");
@@ -42,7 +42,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Estimate";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             D(d, "EstimateQuery", (string)null);
             try

@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class Operation_InventoryAdjustment : TGC, rS
+    class Operation_InventoryAdjustment : TGC, IQbOperation
     {
-        public void rz(aCF d)
+        public void rz(OperationContext d)
         {
             TJI inventoryAdjustment = new TJI(d);
             try
@@ -22,7 +22,7 @@ namespace bao220o
             return d;
         }
 
-        private void D(aCF d, TJI inventoryAdjustment)
+        private void D(OperationContext d, TJI inventoryAdjustment)
         {
             string j = d.Oz("id");
             bool r = SM.oG(d.Oz("includeretelements"));
@@ -38,7 +38,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "InventoryAdjustment";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             D(d, "InventoryAdjustmentQuery", (string)null);
             try

@@ -3,9 +3,9 @@ using System.Globalization;
 
 namespace bao220o
 {
-    class Operation_Invoice : TGn, rS
+    class Operation_Invoice : TGn, IQbOperation
     {
-        public void rz(aCF e)
+        public void rz(OperationContext e)
         {
             TYC a = new TYC(e);
             try
@@ -30,7 +30,7 @@ namespace bao220o
             return d;
         }
 
-        private void K(aCF d, TYC e)
+        private void K(OperationContext d, TYC e)
         {
             TaU customer = new TaU(d);
             string j = d.Oz("id");
@@ -46,7 +46,7 @@ namespace bao220o
                 string w = "Please enter the ID of the {0} you want to update.";
                 object[] s = new object[1];
                 s[0] = "Invoice";
-                throw TSM.n(u, w, s);
+                throw QbErrors.n(u, w, s);
             }
             D(d, "InvoiceQuery", (string)null);
             try

@@ -5,9 +5,9 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class PassthroughOperation : apZ, rS
+  internal class PassthroughOperation : apZ, IQbOperation
   {
-    public virtual void rz(aCF c)
+    public virtual void rz(OperationContext c)
     {
       W(c);
       b(c);
@@ -15,13 +15,13 @@ namespace bao220o
       {
         ExecuteOperation(c);
       }
-      catch (ES e)
+      catch (QbException e)
       {
         j(e);
       }
     }
 
-    public void ExecuteOperation(aCF c)
+    public void ExecuteOperation(OperationContext c)
     {
       string operationName = c.Oz("operationname");
       p.W(ln.bhd, operationName);

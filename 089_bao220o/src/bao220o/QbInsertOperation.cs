@@ -4,8 +4,8 @@ using EvdeFen.Sql;
 using System.Data.SqlTypes;
 
 namespace bao220o {
-    class QbInsertOperation: QbOperationBase, rS, bS {
-        public virtual void rz(aCF c) {
+    class QbInsertOperation: QbOperationBase, IQbOperation, IRowReceiver {
+        public virtual void rz(OperationContext c) {
             this.context = c;
             
             this.InitRequest(c);//connection, query
@@ -15,18 +15,18 @@ namespace bao220o {
             try {
                 this.Insert(c);
             }
-            catch (ES e) {
+            catch (QbException e) {
                 RethrowError(e);
             }
         }
 
-        public void Insert(aCF c) {
+        public void Insert(OperationContext c) {
             string s = "";
             Boolean bIntegerObj = false;//set for an insert from a select
             int i = 1;//numbers the line inputs of a bulk insert
 
             WZ vt = null;
-            aXW info = this.CreateInsertInfo(c); info.U("selectindividualcolumns");
+            QbRequestBuilder info = this.CreateInsertInfo(c); info.U("selectindividualcolumns");
 
             if (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction")) {
                 s = "qbAdd" + this.entityName;
@@ -59,7 +59,7 @@ namespace bao220o {
             }
 
             if (SM.oG(s))
-                throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
+                throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
 
             this.responses.Clear();
 
@@ -97,7 +97,7 @@ namespace bao220o {
                                 if (!SM.dm((String)column.GetExtraInfo("other:isArray"), false)) {
                                     if (hashtable.ContainsKey(sColumnname)) {
                                         if (!((string)hashtable.c(sColumnname)).Equals(sValue))
-                                            throw TSM.n("500", "Multiple values found for the {0} column. Please specify only a single value.", new object[] { sColumnname });
+                                            throw QbErrors.n("500", "Multiple values found for the {0} column. Please specify only a single value.", new object[] { sColumnname });
                                     }
                                     else {
                                         this.inputs.eV(sColumnname, sValue);
@@ -151,7 +151,7 @@ namespace bao220o {
             }
         }
 
-        private void SendInsert(Boolean bIntegerObj, aXW info, SqlInsertStatement insert, string sQBFunction, WZ resultSet) {
+        private void SendInsert(Boolean bIntegerObj, QbRequestBuilder info, SqlInsertStatement insert, string sQBFunction, WZ resultSet) {
             info.cpa = this.connection;
             info.Q(insert, this.inputs);//also populates the request inputs
 
@@ -197,7 +197,7 @@ namespace bao220o {
                         sReturnID = ((aqo)this.responses.i(i - 1)).K("id");
                     }
 
-                    aDY viewSet = this.context.dg();
+                    NamedValues viewSet = this.context.dg();
                     viewSet.dF(true);
 
                     aUM viewRow = new aUM();
@@ -215,7 +215,7 @@ namespace bao220o {
                         resultSet.v("LastResultInfo", viewSet);
                     }
                     catch (System.Exception exc) {
-                        throw new ES("", avp.f(exc));
+                        throw new QbException("", avp.f(exc));
                     }
                 }
             }
@@ -245,7 +245,7 @@ namespace bao220o {
             return sResult;
         }
 
-        public void py(aDY response) {
+        public void py(NamedValues response) {
             aqo s = ((aDS)(object)response).c();
             this.responses.Add(s);
         }

@@ -8,10 +8,10 @@ namespace bao220o {
     class QbOperationBase {
         protected internal EvdeFen.Sql.SqlParser parser;
 
-        protected internal void InitRequest(aCF c) {
+        protected internal void InitRequest(OperationContext c) {
             this.context = c;
             
-            this.connection = (vq)c.dB("connection");
+            this.connection = (QbConnection)c.dB("connection");
             this.parser = (SqlParser)c.dB("query");
 
             this.inputs = c.dg();            
@@ -20,37 +20,37 @@ namespace bao220o {
             aZa.v(c, inputs);
         }
         
-        public void ReadObjectInfo(aCF c) {
+        public void ReadObjectInfo(OperationContext c) {
             this.entityName = c.Oz("entityname");
             if (SM.oG(this.entityName))
-                throw TSM.n("500", "The name of the entity must be specified.", new object[0]);
+                throw QbErrors.n("500", "The name of the entity must be specified.", new object[0]);
 
             this.objectType = c.Oz("objecttype");
 
             this.lineKey = c.Oz("linekey");
             if (SM.oG(this.lineKey) && this.objectType.Equals("LineItem"))
-                throw TSM.n("500", "The line key must be specified if the object type is LineItem.", new object[0]);
+                throw QbErrors.n("500", "The line key must be specified if the object type is LineItem.", new object[0]);
         }
 
-        public aXW CreateInsertInfo(aCF c) {
-            aXW info = new aXW();
+        public QbRequestBuilder CreateInsertInfo(OperationContext c) {
+            QbRequestBuilder info = new QbRequestBuilder();
             info.R(Wn.l(c, this.parser.GetStatement().GetTableName()));
             info.E(ParseVersion(this.connection.GetConnectionProperty("_temp_qbxmlversion")));
-            info.Q(this.connection.GetConnectionProperty(aXT.v));
+            info.Q(this.connection.GetConnectionProperty(RemoteConnectorSettings.v));
 
             info.K(c.Oz("aggregatecolumns"));
             info.o(c.Oz("childtables"));
             info.Z(c.Oz("childlinekeys"));
 
-            info.YI(this.connection.Ha(aXT.A, false));
+            info.YI(this.connection.Ha(RemoteConnectorSettings.A, false));
             info.YY(c.Oz("qbcollections"));
             return info;
         }
 
-        public void SetQbXmlVersion(aCF c) {
+        public void SetQbXmlVersion(OperationContext c) {
             //if we don't have any inputs, we didn't get sent the ver info yet.
             if (SM.oG(this.inputs.dd(""))) {
-                string s = this.connection.GetConnectionProperty(aXT.g);
+                string s = this.connection.GetConnectionProperty(RemoteConnectorSettings.g);
 
                 if (SM.oG(s) || SM.dV(s,"QBDEFAULT")) {
                     if (SM.oG(this.connection.GetConnectionProperty("_temp_qbxmlversion")))
@@ -59,8 +59,8 @@ namespace bao220o {
                     this.inputs.eV("qbxmlversion", this.connection.GetConnectionProperty("_temp_qbxmlversion"));
                 }
                 else {
-                    this.connection.SetConnectionProperty("_temp_qbxmlversion", this.connection.GetConnectionProperty(aXT.g));
-                    this.inputs.eV("qbxmlversion", this.connection.GetConnectionProperty(aXT.g));
+                    this.connection.SetConnectionProperty("_temp_qbxmlversion", this.connection.GetConnectionProperty(RemoteConnectorSettings.g));
+                    this.inputs.eV("qbxmlversion", this.connection.GetConnectionProperty(RemoteConnectorSettings.g));
                 }
             }
         }
@@ -85,7 +85,7 @@ namespace bao220o {
             return dValue;
         }
 
-        protected internal void SetLineBehavior(aDY i, String s2) {
+        protected internal void SetLineBehavior(NamedValues i, String s2) {
             string[] _arr = i.du();
 
             int iCount=0;
@@ -149,16 +149,16 @@ namespace bao220o {
             if (!SM.oG(this.context.Oz("renameoutputs")))
                 sTableEntity = SM.NN(this.context.Oz("renameoutputs"), ',');
 
-            string sRenameTo = this.connection.GetConnectionProperty(aXT.v);
+            string sRenameTo = this.connection.GetConnectionProperty(RemoteConnectorSettings.v);
 
             if (SM.oG(sRenameTo))
-                sRenameTo = aXT.c;
+                sRenameTo = RemoteConnectorSettings.c;
 
             for (int i=0; i< responses.h(); i++) {
                 aqo h = (aqo)responses.i(i);//response
 
                     //outputs
-                    aDY view = this.context.dy();
+                    NamedValues view = this.context.dy();
 
                     aqo view2 = ((aDS)(Object)view).c();
                     view2.Ot(h.G());
@@ -202,9 +202,9 @@ namespace bao220o {
             for (int i = 0; i < this.responses.h(); i++) {
                 aqo i2 = (aqo)this.responses.i(i);
 
-                    string sRenameTo = this.connection.GetConnectionProperty(aXT.v);
+                    string sRenameTo = this.connection.GetConnectionProperty(RemoteConnectorSettings.v);
                     if (SM.oG(sRenameTo))
-                        sRenameTo = aXT.c;
+                        sRenameTo = RemoteConnectorSettings.c;
 
                     aUM i26 = i2.OD("*");
 
@@ -293,10 +293,10 @@ namespace bao220o {
         
         
         public String WriteLineItemOutputs(String sLineItemID, Boolean bReturnLineCustomers) {
-            string sRenameTo = this.connection.GetConnectionProperty(aXT.v);
+            string sRenameTo = this.connection.GetConnectionProperty(RemoteConnectorSettings.v);
 
             if (SM.oG(sRenameTo))
-                sRenameTo = aXT.c;
+                sRenameTo = RemoteConnectorSettings.c;
             
             string sResponseID = "";
 
@@ -441,7 +441,7 @@ namespace bao220o {
             return EC.G(dt, false, true).Hy("");
         }
 
-        protected internal static void RethrowError(ES e) {
+        protected internal static void RethrowError(QbException e) {
             string s = SM.iL(e);
             if (SM.P(s, "Authorization has been denied for this request", true))
                 throw new En("401",s);
@@ -452,9 +452,9 @@ namespace bao220o {
         protected internal aUM responses = new aUM();
         protected internal aUM collections = new aUM();
 
-        protected internal aCF context = null;
-        protected internal aDY inputs = null;
-        protected internal vq connection = null;
+        protected internal OperationContext context = null;
+        protected internal NamedValues inputs = null;
+        protected internal QbConnection connection = null;
 
         protected internal String entityName = "";
         protected internal String objectType = "";

@@ -4,19 +4,19 @@ using EvdeFen.Sql;
 using System.Data.SqlTypes;
 
 namespace bao220o {
-    class QbReleaseConnectionOperation:QbOperationBase, rS {
-        public void rz(aCF c) {
+    class QbReleaseConnectionOperation:QbOperationBase, IQbOperation {
+        public void rz(OperationContext c) {
             this.Release(c);
         }
 
-        public void Release(aCF c) {
+        public void Release(OperationContext c) {
             this.context = c;
 
-            this.connection = (vq)c.dB("connection");
+            this.connection = (QbConnection)c.dB("connection");
 
             this.inputs = c.dg();
             SM.tF(c.dd(), inputs, false);
-            aXT.Y(c, inputs);
+            RemoteConnectorSettings.Y(c, inputs);
 
             string sConnID = this.connection.ki();
             int iCounter = 0;

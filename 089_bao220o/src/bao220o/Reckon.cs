@@ -12,7 +12,7 @@ namespace bao220o
 
         private static string DatabaseName = "reckonadoops";
 
-        public static void Y(vq connection, aDY output)
+        public static void Y(QbConnection connection, NamedValues output)
         {
             connection.SetConnectionProperty("_temp_qbxmlversion", QbXmlVersion);
             output.eV("", QbXmlVersion);
@@ -20,9 +20,9 @@ namespace bao220o
         }
 
     }
-    internal class DesktopAddOperation : aXG, rS
+    internal class DesktopAddOperation : aXG, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
 
@@ -38,9 +38,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopCloseConnectionOperation : aXa, rS
+    internal class DesktopCloseConnectionOperation : aXa, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             t(context);
         }
@@ -50,9 +50,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopCreateReportSchemaOperation : aXE, rS
+    internal class DesktopCreateReportSchemaOperation : aXE, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
          
@@ -63,9 +63,9 @@ namespace bao220o
             o(context);
         }
     }
-    internal class DesktopDeleteOperation : aXS, rS
+    internal class DesktopDeleteOperation : aXS, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
 
@@ -81,9 +81,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopExecuteReportOperation : aXC, rS
+    internal class DesktopExecuteReportOperation : aXC, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
             ReckonOperationHelper.Y(p, N);
@@ -95,9 +95,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopExecuteStoredProcedureOperation : aXq, rS
+    internal class DesktopExecuteStoredProcedureOperation : aXq, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             ((apZ)this).W(context);
 
@@ -112,9 +112,9 @@ namespace bao220o
         }
 
     }
-    internal class DesktopGetDeletedOperation : aXn, rS
+    internal class DesktopGetDeletedOperation : aXn, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             ((apZ)this).W(context);
          
@@ -130,9 +130,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopSearchOperation : aXD, rS
+    internal class DesktopSearchOperation : aXD, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
             
@@ -148,9 +148,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopTestConnectionOperation : aXI, rS
+    internal class DesktopTestConnectionOperation : aXI, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
             
@@ -164,9 +164,9 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopUpdateOperation : aXU, rS
+    internal class DesktopUpdateOperation : aXU, IQbOperation
     {
-        public void rz(aCF context)
+        public void rz(OperationContext context)
         {
             W(context);
          
@@ -183,7 +183,7 @@ namespace bao220o
         }
     }
 
-    internal class aZJ : aXW
+    internal class aZJ : QbRequestBuilder
     {
     }
 
@@ -191,12 +191,12 @@ namespace bao220o
     {
         public static JZM<String, System.Type> u = new JZM<String, System.Type>();
         public static JZM<String, System.Type> V = null;
-        public static void v(aCF context, aDY output)
+        public static void v(OperationContext context, NamedValues output)
         {
-            aXT.Y(context, output);
+            RemoteConnectorSettings.Y(context, output);
         }
 
-        public static void h(aZS component, aCF context, string name)
+        public static void h(aZS component, OperationContext context, string name)
         {
             aZC.l(component, name, context);
         }
@@ -630,7 +630,7 @@ u.b("MELMETRO.RECKONADOOPS.DESKTOPUPDATE", typeof (DesktopUpdateOperation));
         {
         }
 
-        public aZM(aCF context)
+        public aZM(OperationContext context)
             : base()
         {
             aZC.XB(context, this);

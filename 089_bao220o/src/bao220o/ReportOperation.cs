@@ -5,9 +5,9 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class ReportOperation : apZ, rS, bS
+  internal class ReportOperation : apZ, IQbOperation, IRowReceiver
   {
-    public virtual void rz(aCF c)
+    public virtual void rz(OperationContext c)
     {
       W(c);
       b(c);
@@ -15,16 +15,16 @@ namespace bao220o
       {
         ExecuteReport(c);
       }
-      catch (ES e)
+      catch (QbException e)
       {
         j(e);
       }
     }
 
-    public void ExecuteReport(aCF c)
+    public void ExecuteReport(OperationContext c)
     {
       string operationName = c.Oz("operationname");
-      aXW context = G(c);
+      QbRequestBuilder context = G(c);
       context.E(cor.GetStatement(), N);
       con.Clear();
       c.kI(u.c(operationName), N, this);
@@ -60,7 +60,7 @@ namespace bao220o
       return bgE; 
     }
 
-    public void py(aDY d)
+    public void py(NamedValues d)
     {
       aqo reader = ((aDS)d).c();
       con.Add(reader);

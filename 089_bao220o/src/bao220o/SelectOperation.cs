@@ -7,9 +7,9 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class SelectOperation : apZ, rS, bS
+  internal class SelectOperation : apZ, IQbOperation, IRowReceiver
   {
-    public virtual void rz(aCF c)
+    public virtual void rz(OperationContext c)
     {
       W(c);
       Q(c);
@@ -18,15 +18,15 @@ namespace bao220o
       {
         Select(c);
       }
-      catch (ES e)
+      catch (QbException e)
       {
         j(e);
       }
     }
-    public void Select(aCF c)
+    public void Select(OperationContext c)
     {
       string query = "";
-      aXW context = G(c);
+      QbRequestBuilder context = G(c);
       context.t(apZ.K(n));
       context.G(cor.GetStatement(), N);
       c.SetObject("request", context);
@@ -99,7 +99,7 @@ namespace bao220o
         N.eV("objectname", n);
         if (SM.oG(r.Oz("querytype")))
         {
-          throw TSM.n("500", "A querytype must be specified if the object type is {0}.", new object[]{coo});
+          throw QbErrors.n("500", "A querytype must be specified if the object type is {0}.", new object[]{coo});
         }
         else
         {
@@ -131,7 +131,7 @@ namespace bao220o
         N.eV("objectname", n);
         if (SM.oG(r.Oz("querytype")))
         {
-          throw TSM.n("500", "A querytype must be specified if the object type is {0}.", new object[]{coo});
+          throw QbErrors.n("500", "A querytype must be specified if the object type is {0}.", new object[]{coo});
         }
         else
         {
@@ -171,7 +171,7 @@ namespace bao220o
         N.eV("maxresults", string.Concat(cor.GetSelect().GetLimit()));
       }
       N.eV("includeretelements", includeRetElements);
-      N.eV("customFieldMode", p.GetConnectionProperty(aXT.v));
+      N.eV("customFieldMode", p.GetConnectionProperty(RemoteConnectorSettings.v));
       string startModifiedDate = context.G();
       string endModifiedDate = context.W();
       string startTxnDate = context.t();
@@ -300,7 +300,7 @@ namespace bao220o
       }
       if (SM.oG(query))
       {
-        throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction"});
+        throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction"});
       }
       string sessionTicket = (String)c.dB("queryid");
       if (!com.ContainsKey(sessionTicket))
@@ -359,7 +359,7 @@ namespace bao220o
       return bgE; 
     }
 
-    public void py(aDY d)
+    public void py(NamedValues d)
     {
       aqo reader = ((aDS)d).c();
       con.Add(reader);

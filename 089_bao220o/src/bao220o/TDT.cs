@@ -6,7 +6,7 @@ namespace bao220o
         {
         }
 
-        public TDT(aCF context)
+        public TDT(OperationContext context)
         {
             aZC.XB(context, this);
         }

@@ -18,7 +18,7 @@ namespace bao220o
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CustomerQuery"/> class.
 		/// </summary>
-		public TaU(aCF rr) : base() 
+		public TaU(OperationContext rr) : base() 
 		{
 			// Only this overload applies the request to the new instance. The parameterless
 			// constructor leaves the base defaults as they are.

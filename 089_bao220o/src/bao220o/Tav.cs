@@ -6,10 +6,10 @@ namespace bao220o{
 	/// </summary>
 	/// <include file="include.xml" path='docs/class[@name="Customer"]/remarks/remark[@target="doc"]/*' />
 	internal class Tav : 
-		aZn, rS
+		aZn, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
-		public void rz(aCF request) 
+		public void rz(OperationContext request) 
 		{
 			base.c(request); 
 			TSS xqbfc = new TSS(request); 
@@ -37,12 +37,12 @@ namespace bao220o{
 			return destTypes;
 		}
 
-		private void RunDelete(aCF request, TSS xqbfc)
+		private void RunDelete(OperationContext request, TSS xqbfc)
 		{
 			string idVal = request.Oz("id");
 			if (SM.oG(idVal)) 
 			{
-				throw TSM.n("500", "The id must be specified."); 
+				throw QbErrors.n("500", "The id must be specified."); 
 			}
 			// The stage names are built from the request object: Q() followed by "Query", and
 			// later i() followed by "Del".

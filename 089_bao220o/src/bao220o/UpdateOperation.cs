@@ -7,9 +7,9 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class UpdateOperation : apZ, rS, bS
+  internal class UpdateOperation : apZ, IQbOperation, IRowReceiver
   {
-    public virtual void rz(aCF c)
+    public virtual void rz(OperationContext c)
     {
       W(c);
       Q(c);
@@ -18,16 +18,16 @@ namespace bao220o
       {
         Update(c);
       }
-      catch (ES e)
+      catch (QbException e)
       {
         j(e);
       }
     }
 
-    public void Update(aCF c)
+    public void Update(OperationContext c)
     {
       string query = "";
-      aXW context = G(c);
+      QbRequestBuilder context = G(c);
       context.U("selectindividualcolumns");
       if (coo.Equals("KnownList") || coo.Equals("KnownTransaction") || coo.Equals("LineItem"))
       {
@@ -54,13 +54,13 @@ namespace bao220o
 
       if (SM.oG(query))
       {
-        throw TSM.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
+        throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
       }
       context.Y(cor.GetUpdate(), N);
       string includeRetElements = context.Y();
       if (cor.GetUpdate() != null && cor.GetUpdate().GetSelect() != null)
       {
-        throw TSM.n("500", "Bulk updates are not allowed at this time.", new object[]{});
+        throw QbErrors.n("500", "Bulk updates are not allowed at this time.", new object[]{});
       }
       string[] clearedColumns = SM.tt(context.K(cor.GetStatement()), true, ",");
       string[] columns = clearedColumns;
@@ -72,7 +72,7 @@ namespace bao220o
       string id = context.b();
       if (SM.oG(id))
       {
-        throw TSM.n("500", "The Id must be specified to perform an update.", new object[]{});
+        throw QbErrors.n("500", "The Id must be specified to perform an update.", new object[]{});
       }
       if (!Wn.Names(c, cor.GetStatement(), id))
       {
@@ -130,7 +130,7 @@ namespace bao220o
       return bgE; 
     }
 
-    public void py(aDY d)
+    public void py(NamedValues d)
     {
       aqo reader = ((aDS)d).c();
       con.Add(reader);

@@ -42,7 +42,7 @@ namespace BackEnd.Tests.Provider089 {
 			ReckonTable customers = new ReckonTable("Customers",
 				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
 				new[] { Column("ListId", "ListID"), Column("Name", "Name"), Column("BillAddress_City", "BillAddress"), Column("Phone", "Phone") });
-			return aZa.U(new vq(properties, new[] { customers }), DataAccessOptions.None);
+			return aZa.U(new QbConnection(properties, new[] { customers }), DataAccessOptions.None);
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace BackEnd.Tests.Provider089 {
 			ReckonTable customers = new ReckonTable("Customers",
 				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
 				new[] { Column("Id", "ListID"), Column("Name", "Name"), Column("IsActive", "IsActive", System.Data.DbType.Boolean), Column("Phone", "Phone") });
-			return aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { customers }), DataAccessOptions.None);
+			return aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { customers }), DataAccessOptions.None);
 		}
 
 		private static List<string> Rows(IResultSet result) {
@@ -127,7 +127,7 @@ namespace BackEnd.Tests.Provider089 {
 				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "KnownTransaction" }, { "renameoutputs", "entityref_fullname,Entity,txntype,Type" } },
 				new[] { Column("TxnId", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("Balance", "Balance", System.Data.DbType.Decimal),
 					Column("TimeModified", "TimeModified", System.Data.DbType.DateTime), Column("RefNumber", "RefNumber"), Column("Entity", "EntityRef"), Column("Type", "TxnType") });
-			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { invoices }), DataAccessOptions.None);
+			IDataAccess access = aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { invoices }), DataAccessOptions.None);
 
 			Assert.Equal(new[] { "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Balance > 5 AND Balance < 10")));
 			Assert.Equal(new[] { "TxnId=2", "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TxnDate <> '2024-01-02'")));
@@ -154,7 +154,7 @@ namespace BackEnd.Tests.Provider089 {
 				new[] { Column("Id", "TxnID"), Column("InvoiceLineRet_Desc", "InvoiceLineRet"), Column("InvoiceLineRet_Amount", "InvoiceLineRet", System.Data.DbType.Decimal) });
 			ReckonTable transactions = new ReckonTable("Transactions",
 				new Dictionary<string, string> { { "entityname", "Transaction" }, { "objecttype", "Transaction" }, { "querytype", "Transaction" } }, new[] { Column("Id", "TxnID") });
-			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines, transactions }), DataAccessOptions.None);
+			IDataAccess access = aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines, transactions }), DataAccessOptions.None);
 
 			Assert.Equal(new[] { "Id=1|L1 InvoiceLineRet_Desc=Nuts", "Id=1|L2 InvoiceLineRet_Desc=" }, Rows(Run(access, "SELECT Id, InvoiceLineRet_Desc FROM InvoiceLineItems LIMIT 2")));
 			Assert.Contains("<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>", server.Requests[0].Body);
@@ -177,7 +177,7 @@ namespace BackEnd.Tests.Provider089 {
 			ReckonTable lines = new ReckonTable("InvoiceLineItems",
 				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "LineItem" }, { "linekey", "InvoiceLineRet_TxnLineID" } },
 				new[] { Column("Id", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("InvoiceLineRet_Desc", "InvoiceLineRet") });
-			IDataAccess access = aZa.U(new vq(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines }), DataAccessOptions.None);
+			IDataAccess access = aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines }), DataAccessOptions.None);
 			QueryParameterCollection parameters = new QueryParameterCollection();
 			parameters.Add(new QueryParameter("@d", new DateTime(2024, 5, 6)));
 
@@ -190,7 +190,7 @@ namespace BackEnd.Tests.Provider089 {
 
 		[Fact]
 		public void AUrlAndACompanyFileTogetherAreRefusedBeforeAnyRequest() {
-			ES error = Assert.Throws<ES>(() => Run(Access("CompanyFile", "company.qbw"), "SELECT Name FROM Customers"));
+			QbException error = Assert.Throws<QbException>(() => Run(Access("CompanyFile", "company.qbw"), "SELECT Name FROM Customers"));
 
 			Assert.StartsWith("You may specify only a URL or a company file.", error.Message);
 			Assert.Empty(server.Requests);
@@ -204,7 +204,7 @@ namespace BackEnd.Tests.Provider089 {
 
 			Assert.Equal(new[] { "Name=Ann" }, rows);
 			Assert.Contains("<CustomerQueryRq><ListID>80000001</ListID><IncludeRetElement>Name</IncludeRetElement></CustomerQueryRq>", server.Requests[0].Body);
-			Assert.Throws<ES>(() => Run(Access(), "SELECT Name FROM Customers WHERE Id = '80000001' AND ActiveStatus = 'true'"));
+			Assert.Throws<QbException>(() => Run(Access(), "SELECT Name FROM Customers WHERE Id = '80000001' AND ActiveStatus = 'true'"));
 			Assert.Single(server.Requests);
 		}
 
@@ -225,7 +225,7 @@ namespace BackEnd.Tests.Provider089 {
 
 		[Fact]
 		public void ConnectDirectlyNeedsAnExplicitQbXmlVersion() {
-			ES error = Assert.Throws<ES>(() => Run(Access("ConnectDirectly", "true", "QBXMLVersion", "QBDEFAULT"), "SELECT Name FROM Customers"));
+			QbException error = Assert.Throws<QbException>(() => Run(Access("ConnectDirectly", "true", "QBXMLVersion", "QBDEFAULT"), "SELECT Name FROM Customers"));
 
 			Assert.StartsWith("QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT)", error.Message);
 			Assert.Empty(server.Requests);
@@ -233,7 +233,7 @@ namespace BackEnd.Tests.Provider089 {
 
 		[Fact]
 		public void AnUpdateNeedsTheIdOfItsRecord() {
-			ES error = Assert.Throws<ES>(() => Run(Access(), "UPDATE Customers SET Name = 'Zed' WHERE Name = 'Ann'"));
+			QbException error = Assert.Throws<QbException>(() => Run(Access(), "UPDATE Customers SET Name = 'Zed' WHERE Name = 'Ann'"));
 
 			Assert.Equal("The Id must be specified to perform an update.", error.Message);
 			Assert.Empty(server.Requests);
@@ -247,7 +247,7 @@ namespace BackEnd.Tests.Provider089 {
 
 			Assert.Equal(0, Run(access, "UPDATE Customers SET Phone = '555-9' WHERE Id = '1' AND Name = 'Nobody'").GetRowsAffected());
 			Assert.Equal(0, Run(access, "DELETE FROM Customers WHERE Id = '1' AND IsActive = false").GetRowsAffected());
-			Assert.Equal("The Id must be specified to perform a delete.", Assert.Throws<ES>(() => Run(access, "DELETE FROM Customers WHERE Id <> '1'")).Message);
+			Assert.Equal("The Id must be specified to perform a delete.", Assert.Throws<QbException>(() => Run(access, "DELETE FROM Customers WHERE Id <> '1'")).Message);
 			Assert.Equal(2, server.Requests.Count);
 			Assert.All(server.Requests, r => Assert.Contains("<CustomerQueryRq><ListID>1</ListID></CustomerQueryRq>", r.Body));
 

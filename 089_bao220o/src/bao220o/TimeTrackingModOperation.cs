@@ -1,0 +1,86 @@
+using System;
+
+namespace bao220o
+{
+    class TimeTrackingModOperation:TJE,IQbOperation
+    {
+        public void rz(OperationContext context)
+        {
+            TqZ timeTracking = new TqZ(context);
+
+            try
+            {
+                this.UpdateTimeTracking(context, timeTracking);
+            }
+            catch (Exception ex)
+            {
+                throw new YK(ex);
+            }
+        }
+
+        public string pu()
+        {
+            string result = "";
+
+            return result;
+        }
+
+        protected internal override int Cm()
+        {
+            int result = 1;
+
+            return result;
+        }
+
+        private void UpdateTimeTracking(OperationContext context, TqZ timeTracking)
+        {
+            string id = context.Oz("id");
+            if (!SM.oG(context.Oz("includeretelements")))
+            {
+                timeTracking.CB("IncludeRetElements=" + context.Oz("includeretelements"));
+            }
+
+            if (SM.oG(id))
+                throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "TimeTracking");
+
+            this.D(context, "TimeTrackingQuery", null);
+
+            try
+            {
+                this.j(context, timeTracking, id);
+            }
+            catch (Exception ex)
+            {
+                throw new YK(ex);
+            }
+            finally
+            {
+                this.D(context, null, timeTracking.CN());
+            }
+
+            this.Y(context, "TimeTrackingQuery", timeTracking.Ce());
+
+            this.M(context, timeTracking);
+
+            this.D(context, "TimeTrackingMod", null);
+
+            try
+            {
+                this.c(context, timeTracking);
+            }
+            catch (Exception ex)
+            {
+                throw new YK(ex);
+            }
+            finally
+            {
+                this.D(context, null, timeTracking.CN());
+            }
+
+            this.Y(context, "TimeTrackingMod", null);
+
+            this.G(context, timeTracking);
+            this.A(context, timeTracking);
+        }
+    }
+}
