@@ -8,7 +8,7 @@ namespace App.ProviderMetadata
 	internal interface IRedisConnection
 	{
 		void W(string module, string operation);
-		fx iX();
+		TempTableStore iX();
 		void Lg(string message, int level);
 		KeyedMap<string, ColumnSet> FZ(SqlQueryStatement statement);
 		RedisClient G();
@@ -22,7 +22,7 @@ namespace App.ProviderMetadata
 	{
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly ItemList<IFunction> functions = new ItemList<IFunction>();
-		private readonly fx store = new fx();
+		private readonly TempTableStore store = new TempTableStore();
 		private IDataAccess dataAccess;
 
 		public DataConnection(string connectionString) {
@@ -69,7 +69,7 @@ namespace App.ProviderMetadata
 		public ILogger GetLogger() { return null; }
 
 		public void W(string module, string operation) { }
-		public fx iX() { return store; }
+		public TempTableStore iX() { return store; }
 		public void Lg(string message, int level) { }
 		public KeyedMap<string, ColumnSet> FZ(SqlQueryStatement statement) {
 			KeyedMap<string, ColumnSet> sets = new KeyedMap<string, ColumnSet>();

@@ -19,9 +19,9 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>An error of a connection that is not ready.</summary>
-	internal sealed class DZ : RedisCommandException
+	internal sealed class ConnectionNotReadyException : RedisCommandException
 	{
-		public DZ(string code, string message) : base(code, message) { }
+		public ConnectionNotReadyException(string code, string message) : base(code, message) { }
 	}
 
 	/// <summary>Told of an error, and asked whether a retry may follow.</summary>
@@ -132,11 +132,11 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>A query group's logging position: the child (y) and that child's own position (v).</summary>
-	internal sealed class vhf
+	internal sealed class GroupLogPosition
 	{
 		public int y;
 		public object v;
-		public vhf(int child, object state) { y = child; v = state; }
+		public GroupLogPosition(int child, object state) { y = child; v = state; }
 	}
 
 	/// <summary>The result of a statement that gives no rows, only a count of rows affected.</summary>

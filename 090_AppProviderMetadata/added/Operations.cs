@@ -7,50 +7,50 @@ using EvdeFen.Sql;
 namespace App.ProviderMetadata
 {
 	/// <summary>A stored operation (RunCommand, RunBatchCommand, CreateSchema).</summary>
-	internal interface oY
+	internal interface IRedisOperation
 	{
 		string GetSyntax();
-		void Execute(jwo context);
+		void Execute(OperationContext context);
 	}
 
 	/// <summary>An operation's context: its inputs and objects (Mk, ML) and the rows it writes (jO, MO, Md).</summary>
-	internal class jwo
+	internal class OperationContext
 	{
 		private readonly KeyValueMap<string, object> inputs = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
-		private jev current = new jev();
-		public readonly ItemList<jev> Rows = new ItemList<jev>();
+		private OutputRow current = new OutputRow();
+		public readonly ItemList<OutputRow> Rows = new ItemList<OutputRow>();
 		public void Set(string name, object value) { inputs.Put(name, value); }
 		public object Mk(string name) { return inputs.Get(name); }
 		public string ML(string name) { object value = Mk(name); return value == null ? null : value.ToString(); }
 		public void jO(string column, string value) { current.kr(column, value); }
-		public jev MO() { return current; }
-		public void Md() { Rows.Add(current); current = new jev(); }
+		public OutputRow MO() { return current; }
+		public void Md() { Rows.Add(current); current = new OutputRow(); }
 	}
 
 	/// <summary>An output row: named values, or (Mh) a row of values by column position (Mg, Ma).</summary>
-	internal class jev
+	internal class OutputRow
 	{
 		public readonly KeyValueMap<string, string> Values = new KeyValueMap<string, string>();
 		public bool Positional;
 		public KeyedMap<string, int> Columns;
-		public jKD Cells;
+		public RowCells Cells;
 		public void kr(string column, string value) { Values.Put(column, value); }
 		public void Mh(bool positional) { Positional = positional; }
 		public void Mg(KeyedMap<string, int> columns) { Columns = columns; }
-		public void Ma(jKD cells) { Cells = cells; }
+		public void Ma(RowCells cells) { Cells = cells; }
 	}
 
-	internal class jKD : ItemList<object> { }
+	internal class RowCells : ItemList<object> { }
 
 	/// <summary>The connection's store of temporary tables (for RunBatchCommand's CommandFile).</summary>
-	internal class fx
+	internal class TempTableStore
 	{
-		private readonly KeyValueMap<string, ItemList<jKD>> tables = new KeyValueMap<string, ItemList<jKD>>(StringComparer.OrdinalIgnoreCase);
+		private readonly KeyValueMap<string, ItemList<RowCells>> tables = new KeyValueMap<string, ItemList<RowCells>>(StringComparer.OrdinalIgnoreCase);
 		private readonly KeyValueMap<string, ColumnInfo[]> columns = new KeyValueMap<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 		public bool l(SqlTable table) { return tables.Contains(table.GetName()); }
 		public void fS(SqlTable table) { tables.Remove(table.GetName()); columns.Remove(table.GetName()); }
-		public void G(SqlTable table, ColumnInfo[] definition) { tables.Put(table.GetName(), new ItemList<jKD>()); columns.Put(table.GetName(), definition); }
-		public void u(SqlTable table, jKD row) { tables.Get(table.GetName()).Add(row); }
+		public void G(SqlTable table, ColumnInfo[] definition) { tables.Put(table.GetName(), new ItemList<RowCells>()); columns.Put(table.GetName(), definition); }
+		public void u(SqlTable table, RowCells row) { tables.Get(table.GetName()).Add(row); }
 		public ResultReader G(SqlTable table) {
 			if (!l(table)) throw new RedisException("CoreException", "The table '" + table.GetName() + "' does not exist.");
 			return new ResultReader(columns.Get(table.GetName()), tables.Get(table.GetName()));
@@ -61,9 +61,9 @@ namespace App.ProviderMetadata
 	internal class ResultReader
 	{
 		private readonly ColumnInfo[] columns;
-		private readonly ItemList<jKD> rows;
+		private readonly ItemList<RowCells> rows;
 		private int position = -1;
-		public ResultReader(ColumnInfo[] columns, ItemList<jKD> rows) { this.columns = columns; this.rows = rows; }
+		public ResultReader(ColumnInfo[] columns, ItemList<RowCells> rows) { this.columns = columns; this.rows = rows; }
 		public bool UN() { position++; return position < rows.Count(); }
 		public int iM(string column) {
 			for (int i = 0; i < columns.Length; i++) if (ConnectionStringParser.Yr(columns[i].GetColumnName(), column)) return i;
@@ -73,13 +73,13 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>A rewrite of a function call (jh: does it apply; jS: the rewritten call).</summary>
-	internal interface YAv
+	internal interface IFunctionRewrite
 	{
 		SqlExpression jS(SqlColumn column);
 		bool jh(SqlColumn column);
 	}
 
-	internal class YAj
+	internal class FunctionRewriteBase
 	{
 		/// <summary>Whether the column is a call of the named function without arguments.</summary>
 		public static bool e(string name, SqlColumn column) {
@@ -89,13 +89,13 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>The function rewrites the provider registers.</summary>
-	internal static class Ych
+	internal static class FunctionRewrites
 	{
-		public static readonly ItemList<YAv> b = new ItemList<YAv>();
+		public static readonly ItemList<IFunctionRewrite> b = new ItemList<IFunctionRewrite>();
 	}
 
 	/// <summary>Rewrites SUBSTR to SUBSTRING.</summary>
-	internal sealed class YAS : YAv
+	internal sealed class SubstrFunction : IFunctionRewrite
 	{
 		public SqlExpression jS(SqlColumn column) {
 			SqlFormulaColumn formula = (SqlFormulaColumn)column;
@@ -105,19 +105,19 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>The core EXECOPERATION operation: runs the operation named by its Operation input.</summary>
-	internal sealed class UI : oY
+	internal sealed class ExecOperationCommand : IRedisOperation
 	{
 		public string GetSyntax() { return null; }
-		public void Execute(jwo context) {
+		public void Execute(OperationContext context) {
 			string name = context.ML("Operation");
 			Type type = name == null ? null : DataAccessRegistry.commandTypes.J("MELMETRO.REDISADOOPS." + name.ToUpperInvariant());
 			if (type == null) throw new RedisException("CoreException", "Unknown operation '" + name + "'.");
-			((oY)Activator.CreateInstance(type)).Execute(context);
+			((IRedisOperation)Activator.CreateInstance(type)).Execute(context);
 		}
 	}
 
 	/// <summary>The logging module names.</summary>
-	internal static class Br
+	internal static class LogModuleNames
 	{
 		public const string R = "Redis";
 	}
@@ -126,7 +126,7 @@ namespace App.ProviderMetadata
 	/// The query evaluation: a query runs complete at the source when its WHERE clause can be pushed down
 	/// (CanPushDown); the parts that cannot are listed (XN) to be evaluated after the rows come back.
 	/// </summary>
-	internal abstract class TI : IQueryEvaluation
+	internal abstract class QueryEvaluationBase : IQueryEvaluation
 	{
 		protected internal IDataConnection bfe;
 		private readonly ItemList<object> unsupported = new ItemList<object>();
@@ -183,9 +183,9 @@ namespace App.ProviderMetadata
 	/// RedisKey equalities (IN) every row must meet leave (the store chooses keys by RedisKey only), without a limit,
 	/// and its WHERE, ORDER BY, OFFSET/LIMIT, COUNT and select list are applied to those rows by the engine's row filter.
 	/// </summary>
-	internal sealed class YrK : ProxyIDataAccess
+	internal sealed class RedisKeyFilterAccess : ProxyIDataAccess
 	{
-		public YrK(IDataConnection connection, IDataAccess next) : base(connection, next) { }
+		public RedisKeyFilterAccess(IDataConnection connection, IDataAccess next) : base(connection, next) { }
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
@@ -246,10 +246,10 @@ namespace App.ProviderMetadata
 	}
 
 	/// <summary>Reads and writes the files of operations (command files, schema files).</summary>
-	internal static class GS
+	internal static class OperationFiles
 	{
-		public static string u(jwo context, string file, int mode) { return File.ReadAllText(file); }
-		public static void P(jwo context, string text, string file, int mode, bool append) {
+		public static string u(OperationContext context, string file, int mode) { return File.ReadAllText(file); }
+		public static void P(OperationContext context, string text, string file, int mode, bool append) {
 			if (append) File.AppendAllText(file, text); else File.WriteAllText(file, text);
 		}
 	}

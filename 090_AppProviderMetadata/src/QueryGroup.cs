@@ -130,7 +130,7 @@ namespace App.ProviderMetadata
 		{
 			// The state carries the child index and that child's own resume state, so long batches
 			// can be logged across several calls.
-			vhf position = state == null ? new vhf(0, null) : (vhf)state;
+			GroupLogPosition position = state == null ? new GroupLogPosition(0, null) : (GroupLogPosition)state;
 			// Logging stops once the logger holds more than 2000 characters; the returned position
 			// lets a later call continue.
 			bool full = logger.J() > 2000;

@@ -170,7 +170,7 @@ namespace App.ProviderMetadata
 					// fails the rest of it.
 					if (connection == null || !connection.IsReady())
 					{
-						throw new DZ("Connection", "The connection is not opened.");
+						throw new ConnectionNotReadyException("Connection", "The connection is not opened.");
 					}
 					PacketWriter writer = new RespBuffer();
 					more = group.WriteTo(writer);

@@ -103,12 +103,12 @@ namespace BackEnd.Tests.Provider090
 
                 var table = new SqlTable("Commands#TEMP");
                 connection.iX().G(table, new[] { new ColumnInfo("CommandLine", 16, 2000) });
-                var line = new jKD();
+                var line = new RowCells();
                 line.Add("PING");
                 connection.iX().u(table, line);
                 for (int run = 0; run < 2; run++)
                 {
-                    var context = new jwo();
+                    var context = new OperationContext();
                     context.Set("DATAACCESS", connection.DataAccess());
                     context.Set("connection", connection);
                     context.Set("CommandTable", "Commands#TEMP");

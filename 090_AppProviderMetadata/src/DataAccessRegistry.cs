@@ -4,15 +4,15 @@ namespace App.ProviderMetadata {
 	/// Writes a view schema file named after the table. The first column is always RedisKey,
 	/// followed by the listed columns, all with the same type code and size.
 	/// </summary>
-	internal class CreateSchemaCommand : oY {
+	internal class CreateSchemaCommand : IRedisOperation {
 		public string GetSyntax() {
 			string syntax = null;
 			return syntax;
 		}
 
-		public void Execute(jwo context) {
+		public void Execute(OperationContext context) {
 			IRedisConnection connection = (IRedisConnection)context.Mk("connection");
-			connection.W(Br.R, "CreateSchema");
+			connection.W(LogModuleNames.R, "CreateSchema");
 			string outputFolder = context.ML("outputfolder");
 			// With no outputfolder given, the Location property of the store access is used
 			// instead.
@@ -55,7 +55,7 @@ namespace App.ProviderMetadata {
 			EvdeFen.Sql.ColumnInfo[] columnArray = columns.R();
 			string schema = ConnectionParams.x(tableInfo, columnArray, null, null, null, null, null, null, false);
 			try {
-				GS.P(context, schema, schemaFile, 2, false);
+				OperationFiles.P(context, schema, schemaFile, 2, false);
 			}
 			catch (Exception ex) {
 				// Success is reported as false and the row is emitted before throwing, so the
@@ -71,7 +71,7 @@ namespace App.ProviderMetadata {
 		}
 	}
 
-	internal class RunBatchCommandOperation : oY {
+	internal class RunBatchCommandOperation : IRedisOperation {
 		private static readonly string TempTableName = "FileCommands#TEMP";
 		private static readonly string CommandIndexColumn = "commandindex";
 		private static readonly string ErrorColumn = "error";
@@ -86,7 +86,7 @@ namespace App.ProviderMetadata {
 		/// Builds a one-column temp table of command lines from the file. Blank lines, and lines
 		/// that are empty after trimming, are skipped.
 		/// </summary>
-		private EvdeFen.Sql.SqlTable CreateCommandTable(fx store, string fileName, jwo context) {
+		private EvdeFen.Sql.SqlTable CreateCommandTable(TempTableStore store, string fileName, OperationContext context) {
 			EvdeFen.Sql.SqlTable table = new EvdeFen.Sql.SqlTable(TempTableName);
 			// An earlier run may have left the temp table behind, so it is dropped before being
 			// created again.
@@ -95,12 +95,12 @@ namespace App.ProviderMetadata {
 			}
 
 			store.G(table, new EvdeFen.Sql.ColumnInfo[] { new EvdeFen.Sql.ColumnInfo("CommandLine", 16, 2000) });
-			string content = GS.u(context, fileName, 2);
+			string content = OperationFiles.u(context, fileName, 2);
 			string[] lines = StringHelper2.Bd(content, true, StringHelper2.aqi);
 			for (int index = 0; index < lines.Length; index++) {
 				string line = lines[index].Trim();
 				if (!StringHelper2.yt(line)) {
-					jKD row = new jKD();
+					RowCells row = new RowCells();
 					row.Add(line);
 					store.u(table, row);
 				}
@@ -110,12 +110,12 @@ namespace App.ProviderMetadata {
 			return result;
 		}
 
-		public void Execute(jwo context) {
+		public void Execute(OperationContext context) {
 			try {
 				EvdeFen.Sql.IDataAccess dataAccess = (EvdeFen.Sql.IDataAccess)context.Mk("DATAACCESS");
 				RedisDataAccess redisAccess = RunCommandOperation.ResolveDataAccess(dataAccess);
 				IRedisConnection connection = (IRedisConnection)context.Mk("connection");
-				fx store = connection.iX();
+				TempTableStore store = connection.iX();
 				string commandTable = context.ML("CommandTable");
 				string commandFile = context.ML("CommandFile");
 				// At least one source is needed. When both are given, the file wins.
@@ -160,12 +160,12 @@ namespace App.ProviderMetadata {
 						// holds only the error column, because the hash columns depend on the
 						// reply.
 						if (result == null && errors.jj(index) != null) {
-							jev row = context.MO();
+							OutputRow row = context.MO();
 							if (isHash) {
 								row.kr(ErrorColumn, errors.jj(index));
 							}
 							else {
-								jKD values = new jKD();
+								RowCells values = new RowCells();
 								values.Add(commandIndex.ToString() + string.Empty);
 								values.Add(null);
 								values.Add(errors.jj(index));
@@ -207,7 +207,7 @@ namespace App.ProviderMetadata {
 		/// skipped. With 5 items the pairs are (1,2) and (3,4). A reply of 0 or 1 items writes no
 		/// rows.
 		/// </summary>
-		private void WriteHashRows(jwo context, int commandIndex, ItemList<object> result) {
+		private void WriteHashRows(OperationContext context, int commandIndex, ItemList<object> result) {
 			if (result.kC() > 1) {
 				// An even count of more than 1 would leave the last key without a value, so it is
 				// rejected.
@@ -251,7 +251,7 @@ namespace App.ProviderMetadata {
 			}
 		}
 
-		private void WriteValueRows(jwo context, int commandIndex, ItemList<object> result) {
+		private void WriteValueRows(OperationContext context, int commandIndex, ItemList<object> result) {
 			// Column order is commandindex, value, error. Values are added in that same order
 			// below.
 			KeyedMap<string, int> columns = new KeyedMap<string, int>();
@@ -259,12 +259,12 @@ namespace App.ProviderMetadata {
 			columns.x(ValueColumn, 1);
 			columns.x(ErrorColumn, 2);
 			for (int index = 0; index < result.kC(); index++) {
-				jKD values = new jKD();
+				RowCells values = new RowCells();
 				string value = RunCommandOperation.SerializeValue(result.jj(index));
 				values.Add(commandIndex + string.Empty);
 				values.Add(value);
 				values.Add(null);
-				jev row = context.MO();
+				OutputRow row = context.MO();
 				row.Mh(true);
 				row.Mg(columns);
 				row.Ma(values);
@@ -273,7 +273,7 @@ namespace App.ProviderMetadata {
 		}
 	}
 
-	internal class RunCommandOperation : oY {
+	internal class RunCommandOperation : IRedisOperation {
 		private static readonly string KeyColumn = "key";
 		private static readonly string ValueColumn = "value";
 		public string GetSyntax() {
@@ -285,7 +285,7 @@ namespace App.ProviderMetadata {
 		/// KeyType HASH writes one row per hash. Any other value, including a missing one (treated
 		/// as AUTO), writes one value row per reply item.
 		/// </summary>
-		public void Execute(jwo context) {
+		public void Execute(OperationContext context) {
 			try {
 				EvdeFen.Sql.IDataAccess dataAccess = (EvdeFen.Sql.IDataAccess)context.Mk("DATAACCESS");
 				RedisDataAccess redisAccess = ResolveDataAccess(dataAccess);
@@ -315,7 +315,7 @@ namespace App.ProviderMetadata {
 		/// <summary>
 		/// Same pair layout as the batch version, but with no command index column.
 		/// </summary>
-		private void WriteHashRows(jwo context, ItemList<object> result) {
+		private void WriteHashRows(OperationContext context, ItemList<object> result) {
 			if (result.kC() > 1) {
 				if (result.kC() % 2 == 0) {
 					throw new RedisException("CoreException", "The RunCommand could not be converted to the Hash table. The result size is different with returned total count.");
@@ -352,14 +352,14 @@ namespace App.ProviderMetadata {
 			}
 		}
 
-		private void WriteValueRows(jwo context, ItemList<object> result) {
+		private void WriteValueRows(OperationContext context, ItemList<object> result) {
 			KeyedMap<string, int> columns = new KeyedMap<string, int>();
 			columns.x(ValueColumn, 0);
 			for (int index = 0; index < result.kC(); index++) {
-				jKD values = new jKD();
+				RowCells values = new RowCells();
 				string value = SerializeValue(result.jj(index));
 				values.Add(value);
-				jev row = context.MO();
+				OutputRow row = context.MO();
 				row.Mh(true);
 				row.Mg(columns);
 				row.Ma(values);
@@ -445,7 +445,7 @@ namespace App.ProviderMetadata {
 			EvdeFen.Sql.IDataAccess redisAccess;
 			if (options == EvdeFen.Sql.DataAccessOptions.EnhancedQuery) {
 				redisAccess = new RedisDataAccess(connection);
-				EvdeFen.Sql.IDataAccess first = new YrK(connection, redisAccess);
+				EvdeFen.Sql.IDataAccess first = new RedisKeyFilterAccess(connection, redisAccess);
 				EvdeFen.Sql.IDataAccess second = new YrG(connection, first);
 				EvdeFen.Sql.IDataAccess third = new jhZ(connection, second);
 				EvdeFen.Sql.IDataAccess outer = new Tc(connection, third);
@@ -454,7 +454,7 @@ namespace App.ProviderMetadata {
 			}
 			else {
 				redisAccess = new RedisDataAccess(connection);
-				EvdeFen.Sql.IDataAccess first = new YrK(connection, redisAccess);
+				EvdeFen.Sql.IDataAccess first = new RedisKeyFilterAccess(connection, redisAccess);
 				EvdeFen.Sql.IDataAccess second = new YrG(connection, first);
 				EvdeFen.Sql.IDataAccess outer = new Tc(connection, second);
 				EvdeFen.Sql.IDataAccess result = outer;
@@ -467,14 +467,14 @@ namespace App.ProviderMetadata {
 		/// the registry maps.
 		/// </summary>
 		static DataAccessRegistry() {
-			Ych.b.Add(new LowerFunction());
-			Ych.b.Add(new UpperFunction());
-			Ych.b.Add(new LengthFunction());
-			Ych.b.Add(new YAS());
-			Ych.b.Add(new CurrentDateFunction());
-			Ych.b.Add(new CurrentTimeFunction());
-			Ych.b.Add(new CurrentTimestampFunction());
-			Ych.b.Add(new CharLengthFunction());
+			FunctionRewrites.b.Add(new LowerFunction());
+			FunctionRewrites.b.Add(new UpperFunction());
+			FunctionRewrites.b.Add(new LengthFunction());
+			FunctionRewrites.b.Add(new SubstrFunction());
+			FunctionRewrites.b.Add(new CurrentDateFunction());
+			FunctionRewrites.b.Add(new CurrentTimeFunction());
+			FunctionRewrites.b.Add(new CurrentTimestampFunction());
+			FunctionRewrites.b.Add(new CharLengthFunction());
 			optionBuilder.Config(EvdeFen.Sql.DbOptions.JdbcDbUrlPattern, "${Server}:${Port}/${LogicalDatabase}");
 			optionBuilder.Config(EvdeFen.Sql.DbOptions.SupportsAccessMultipleIdSelect, true);
 			optionBuilder.Config(EvdeFen.Sql.DbOptions.SourceResolvesAliases, false);
@@ -499,11 +499,11 @@ namespace App.ProviderMetadata {
 			commandTypes.x("MELMETRO.REDISADOOPS.RUNCOMMAND", typeof(RunCommandOperation));
 			commandTypes.x("MELMETRO.REDISADOOPS.RUNBATCHCOMMAND", typeof(RunBatchCommandOperation));
 			commandTypes.x("MELMETRO.REDISADOOPS.CREATESCHEMA", typeof(CreateSchemaCommand));
-			commandTypes.x("MELMETRO.COREOPS.EXECOPERATION", typeof(UI));
+			commandTypes.x("MELMETRO.COREOPS.EXECOPERATION", typeof(ExecOperationCommand));
 		}
 	}
 
-	internal sealed class LowerFunction : YAv {
+	internal sealed class LowerFunction : IFunctionRewrite {
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
 			EvdeFen.Sql.SqlExpression result;
@@ -534,7 +534,7 @@ namespace App.ProviderMetadata {
 		}
 	}
 
-	internal sealed class UpperFunction : YAv {
+	internal sealed class UpperFunction : IFunctionRewrite {
 		private static string FunctionName = "UCASE";
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
@@ -567,7 +567,7 @@ namespace App.ProviderMetadata {
 		}
 	}
 
-	internal sealed class LengthFunction : YAv {
+	internal sealed class LengthFunction : IFunctionRewrite {
 		private static string FunctionName = "LENGTH";
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
@@ -600,7 +600,7 @@ namespace App.ProviderMetadata {
 		}
 	}
 
-	internal sealed class CurrentDateFunction : YAj, YAv {
+	internal sealed class CurrentDateFunction : FunctionRewriteBase, IFunctionRewrite {
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
 			EvdeFen.Sql.SqlExpression result;
@@ -615,12 +615,12 @@ namespace App.ProviderMetadata {
 		}
 
 		public bool jh(EvdeFen.Sql.SqlColumn column) {
-			bool matches = YAj.e("CURDATE", column);
+			bool matches = FunctionRewriteBase.e("CURDATE", column);
 			return matches;
 		}
 	}
 
-	internal sealed class CurrentTimeFunction : YAj, YAv {
+	internal sealed class CurrentTimeFunction : FunctionRewriteBase, IFunctionRewrite {
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
 			EvdeFen.Sql.SqlExpression result;
@@ -635,12 +635,12 @@ namespace App.ProviderMetadata {
 		}
 
 		public bool jh(EvdeFen.Sql.SqlColumn column) {
-			bool matches = YAj.e("CURTIME", column);
+			bool matches = FunctionRewriteBase.e("CURTIME", column);
 			return matches;
 		}
 	}
 
-	internal sealed class CurrentTimestampFunction : YAj, YAv {
+	internal sealed class CurrentTimestampFunction : FunctionRewriteBase, IFunctionRewrite {
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
 			EvdeFen.Sql.SqlExpression result;
@@ -655,12 +655,12 @@ namespace App.ProviderMetadata {
 		}
 
 		public bool jh(EvdeFen.Sql.SqlColumn column) {
-			bool matches = YAj.e("NOW", column);
+			bool matches = FunctionRewriteBase.e("NOW", column);
 			return matches;
 		}
 	}
 
-	internal sealed class CharLengthFunction : YAj, YAv {
+	internal sealed class CharLengthFunction : FunctionRewriteBase, IFunctionRewrite {
 		public EvdeFen.Sql.SqlExpression jS(EvdeFen.Sql.SqlColumn column) {
 			EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)column;
 			EvdeFen.Sql.SqlExpression result;
@@ -675,12 +675,12 @@ namespace App.ProviderMetadata {
 		}
 
 		public bool jh(EvdeFen.Sql.SqlColumn column) {
-			bool matches = YAj.e("CHARACTER_LENGTH", column);
+			bool matches = FunctionRewriteBase.e("CHARACTER_LENGTH", column);
 			return matches;
 		}
 	}
 
-	internal sealed class QueryEvaluator : TI {
+	internal sealed class QueryEvaluator : QueryEvaluationBase {
 		private EvdeFen.Sql.SqlQueryStatement statement = null;
 		private KeyedMap<string, ColumnSet> columnSets = null;
 		protected internal override EvdeFen.Sql.IQueryEvaluationResult Evaluate(EvdeFen.Sql.SqlQueryStatement query) {
