@@ -86,7 +86,7 @@ namespace dwo220E {
 		}
 
 		/// <summary>Keeps the affected rows as the results table (their attributes and the extra columns).</summary>
-		public static void y(ColumnInfo[] extraColumns, ah store, EcB<MIRORELItem> rows) {
+		public static void y(ColumnInfo[] extraColumns, ResultTables store, EcB<MIRORELItem> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			List<string> names = new List<string>();
 			foreach(MIRORELItem row in rows) {

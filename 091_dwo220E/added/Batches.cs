@@ -22,7 +22,7 @@ namespace dwo220E {
 			public string D;
 			public string X;
 			public string Q;
-			public FTw cyz = new FTw();
+			public InsertRowWriter cyz = new InsertRowWriter();
 			public Pn d = Pn.O();
 			public int o = 1;
 		}
@@ -54,7 +54,7 @@ namespace dwo220E {
 	/// item's Delimiter, or cut to the widths L gives (fixed width). A header line is written to a new file when
 	/// HDR is on; F(true) makes the next row start a new file.
 	/// </summary>
-	internal sealed class FTw : MIRORELOperation {
+	internal sealed class InsertRowWriter : MIRORELOperation {
 		private int[] widths;
 		private bool newFile;
 

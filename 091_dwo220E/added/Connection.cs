@@ -12,7 +12,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>
-	/// The provider's connection: its properties (the connection string's), the tables its table discovery (Frm)
+	/// The provider's connection: its properties (the connection string's), the tables its table discovery (DiscoverTablesOperation)
 	/// found (kept until MV clears them), the in-memory result tables of a run (Md) and the state store of its
 	/// operations (rn); it has no logger. G(feature, operation) is the licence check an operation runs first.
 	/// </summary>
@@ -20,7 +20,7 @@ namespace dwo220E {
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, TableInfo> tables = new Dictionary<string, TableInfo>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, ColumnInfo[]> columns = new Dictionary<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
-		private readonly ah results = new ah();
+		private readonly ResultTables results = new ResultTables();
 		private readonly zF stateStore = new zF();
 		private readonly xx culture = new xx();
 		private readonly string id = Guid.NewGuid().ToString("N");
@@ -64,7 +64,7 @@ namespace dwo220E {
 		/// <summary>The connection's id (for per-connection cache keys).</summary>
 		public string S() { return id; }
 
-		public ah Md() { return results; }
+		public ResultTables Md() { return results; }
 		public zF rn() { return stateStore; }
 		public xx Mf() { return culture; }
 		public nJ L() { return new nJ(); }
@@ -84,13 +84,13 @@ namespace dwo220E {
 			columns[table.GetTableName()] = tableColumns;
 		}
 
-		/// <summary>Runs the table discovery (Frm) on the connection's properties; each table it gives is kept, its other:* outputs as extra info.</summary>
+		/// <summary>Runs the table discovery (DiscoverTablesOperation) on the connection's properties; each table it gives is kept, its other:* outputs as extra info.</summary>
 		private void Discover() {
 			MIRORELItem input = new MIRORELItem();
 			foreach(KeyValuePair<string, string> property in properties) input.SetAttr(property.Key, property.Value);
 			MIRORELContext context = new MIRORELContext(input);
 			context.SetObject("connection", this);
-			new Frm().Exec(context);
+			new DiscoverTablesOperation().Exec(context);
 			foreach(MIRORELItem item in context.Rows) {
 				List<string> extra = new List<string>();
 				foreach(string name in item.ListAttrs("other:*")) extra.AddRange(new[] { name, item.GetAttr(name) });
@@ -122,7 +122,7 @@ namespace dwo220E {
 		public void RegisterFunction(IFunction function) { }
 		public IFunctionResolver GetFunctionResolver(SqlStatement statement) { return null; }
 
-		/// <summary>The tables (all, or the one named); while none is known, the table discovery (Frm) looks for them first.</summary>
+		/// <summary>The tables (all, or the one named); while none is known, the table discovery (DiscoverTablesOperation) looks for them first.</summary>
 		public Ogx E(string catalog, string schema, string table) {
 			if(tables.Count == 0) {
 				Discover();

@@ -24,7 +24,7 @@ namespace dwo220E {
 	/// appends a row, C(key, values) deletes the rows with those key values, C(key, values, rows) updates them,
 	/// E writes and closes, P() drops what was not written.
 	/// </summary>
-	internal sealed class FTc {
+	internal sealed class DelimitedFileWriter {
 		private int[] fieldIndexes;
 		private MIRORELItem settings;
 		private string outputPath;
@@ -55,7 +55,7 @@ namespace dwo220E {
 			rows = new List<string[]>();
 			if(source != null && File.Exists(source)) {
 				RowReader reader = new RowReader(delimiter);
-				Vm parser = new Vm(reader, delimiter, false, null);
+				DelimitedTextParser parser = new DelimitedTextParser(reader, delimiter, false, null);
 				char[] text = File.ReadAllText(source, encoding).ToCharArray();
 				parser.t(text, 0, text.Length);
 				parser.g();

@@ -63,7 +63,7 @@ namespace dwo220E {
 	/// Finds the repeated elements of the document at the input's URI: JSON arrays of objects (as /json/...)
 	/// or XML elements that repeat under one parent; pushes one item per path with repeatelement.
 	/// </summary>
-	internal sealed class FLm : MIRORELOperation {
+	internal sealed class RepeatedElementFinder : MIRORELOperation {
 		public void Exec(MIRORELContext context) {
 			MIRORELItem input = context.GetInputItem();
 			FuE request = new FuE(context, input, input.GetAttr("uri", 0) ?? input.GetAttr("uri"));

@@ -97,7 +97,7 @@ namespace dwo220E {
 	/// them (a doubled quote when none); D skips lines starting with '#'; b cuts cells to a length; cells are
 	/// trimmed when asked.
 	/// </summary>
-	internal sealed class Vm : Ew {
+	internal sealed class DelimitedTextParser : Ew {
 		private readonly Vx owner;
 		private readonly string delimiter;
 		private readonly bool trim;
@@ -116,7 +116,7 @@ namespace dwo220E {
 		private bool inComment;
 		private bool rowHasCells;
 
-		public Vm(Vx owner, string delimiter, bool trim, string rowDelimiter) {
+		public DelimitedTextParser(Vx owner, string delimiter, bool trim, string rowDelimiter) {
 			this.owner = owner;
 			this.delimiter = Vn.cm(delimiter) ? "," : delimiter;
 			this.trim = trim;

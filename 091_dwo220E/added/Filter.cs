@@ -8,13 +8,13 @@ namespace dwo220E {
 	/// (offset), G the values its WHERE gives ("=") to the table's columns that name a request filter in their
 	/// other:filter information. Q ends the filter.
 	/// </summary>
-	internal sealed class FnL {
+	internal sealed class SelectFilter {
 		private readonly SqlSelectStatement select;
 		private readonly TQ table;
 		private readonly StatementType type;
 		private readonly MIRORELItem item;
 
-		public FnL(SqlSelectStatement select, TQ table, StatementType type, MIRORELItem item) {
+		public SelectFilter(SqlSelectStatement select, TQ table, StatementType type, MIRORELItem item) {
 			this.select = select;
 			this.table = table;
 			this.type = type;

@@ -16,14 +16,14 @@ namespace dwo220E {
 	/// seconds, RR its Authorization header, m another header. The item's proxy settings (ProxyServer, ProxyPort)
 	/// are read when RU gets null.
 	/// </summary>
-	internal sealed class Oh {
+	internal sealed class HttpRequestSettings {
 		internal readonly MIRORELItem Item;
 		internal string Url;
 		internal IWebProxy Proxy;
 		internal int TimeoutSeconds = 60;
 		internal readonly List<KeyValuePair<string, string>> Headers = new List<KeyValuePair<string, string>>();
 
-		public Oh(MIRORELItem item) { Item = item; }
+		public HttpRequestSettings(MIRORELItem item) { Item = item; }
 
 		public void Op(string url) { Url = url; }
 
@@ -45,14 +45,14 @@ namespace dwo220E {
 	/// streams the answer to the taker, Send sends it and gives the answer's text; D gives the answer's headers,
 	/// L ends the exchange. An answer with an error status raises the status and its text.
 	/// </summary>
-	internal sealed class OV {
-		private readonly Oh options;
+	internal sealed class HttpExchange {
+		private readonly HttpRequestSettings options;
 		private byte[] body;
 		private y handler;
 		private EnO responseHeaders;
 		private HttpWebResponse response;
 
-		public OV(Oh options) { this.options = options; }
+		public HttpExchange(HttpRequestSettings options) { this.options = options; }
 
 		public void i(byte[] data) { body = data; }
 		public void E(y value) { handler = value; }
@@ -114,7 +114,7 @@ namespace dwo220E {
 
 	/// <summary>Sends an exchange's request and reads its answer as text.</summary>
 	internal sealed class Od {
-		public string R(OV connection, string method) { return connection.Send(method); }
+		public string R(HttpExchange connection, string method) { return connection.Send(method); }
 	}
 
 	/// <summary>

@@ -93,14 +93,14 @@ namespace dwo220E {
 	/// Builds a JSON document from paths and values ("/json/a/b", "/json/items[0]/name"; indexes from 0), each
 	/// value of a kind of En; ToString gives its text.
 	/// </summary>
-	internal sealed class Ez {
+	internal sealed class JsonBuilder {
 		private readonly JToken root = new JObject();
 
-		public Ez(string xpath, string value, int type, bool indent) {
+		public JsonBuilder(string xpath, string value, int type, bool indent) {
 			Set(xpath, value, type);
 		}
 
-		public Ez(EcB<string> xpaths, EcB<string> values, EcB<int> types, bool indent) {
+		public JsonBuilder(EcB<string> xpaths, EcB<string> values, EcB<int> types, bool indent) {
 			for(int i = 0; i < xpaths.D(); i++) Set(xpaths.E(i), values.E(i), types.Get(i));
 		}
 

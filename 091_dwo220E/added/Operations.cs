@@ -58,11 +58,11 @@ namespace dwo220E {
 	/// Reads a JSON text: for each object under the path ("/json/paths/": the items of the array "paths"), its
 	/// properties become the attributes of the context's output item and W's taker is called.
 	/// </summary>
-	internal sealed class Ex {
+	internal sealed class JsonObjectReader {
 		private readonly MIRORELContext context;
 		private Eg taker;
 
-		public Ex(MIRORELContext context) { this.context = context; }
+		public JsonObjectReader(MIRORELContext context) { this.context = context; }
 
 		public void W(Eg value) { taker = value; }
 
@@ -134,8 +134,8 @@ namespace dwo220E {
 		}
 	}
 
-	/// <summary>Updates and deletes rows of a delimited file (the row command Fnu).</summary>
-	internal class Far : Fnu {
+	/// <summary>Updates and deletes rows of a delimited file (the row command CsvTableModifyCommand).</summary>
+	internal class Far : CsvTableModifyCommand {
 	}
 
 	/// <summary>The files of a table: L deletes them (DROP), W renames them (ALTER TABLE ... RENAME TO).</summary>

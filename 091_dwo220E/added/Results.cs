@@ -9,7 +9,7 @@ namespace dwo220E {
 	/// columns, J adds an item as a row, T says whether a table is there, k drops it; U opens a table to read
 	/// (aB), after which T() gives its columns and b() a writer on it (za).
 	/// </summary>
-	internal sealed class ah {
+	internal sealed class ResultTables {
 		private readonly Dictionary<string, ResultTable> tables = new Dictionary<string, ResultTable>(StringComparer.OrdinalIgnoreCase);
 		private ResultTable current;
 
@@ -57,10 +57,10 @@ namespace dwo220E {
 
 	/// <summary>A reader over a result table: cg counts, cK moves to the next row, MO finds a column, cw reads a cell.</summary>
 	internal sealed class aB {
-		private readonly ah.ResultTable table;
+		private readonly ResultTables.ResultTable table;
 		private int position = -1;
 
-		public aB(ah.ResultTable table) { this.table = table; }
+		public aB(ResultTables.ResultTable table) { this.table = table; }
 
 		public int cg() { return table.Rows.Count; }
 		public bool cK() { return ++position < table.Rows.Count; }
@@ -71,9 +71,9 @@ namespace dwo220E {
 
 	/// <summary>A writer on a result table: k removes its first row, b adds a row of values.</summary>
 	internal sealed class za {
-		private readonly ah.ResultTable table;
+		private readonly ResultTables.ResultTable table;
 
-		public za(ah.ResultTable table) { this.table = table; }
+		public za(ResultTables.ResultTable table) { this.table = table; }
 
 		public void k() { if(table.Rows.Count > 0) table.Rows.RemoveAt(0); }
 

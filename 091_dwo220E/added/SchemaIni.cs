@@ -10,14 +10,14 @@ namespace dwo220E {
 	/// CharacterSet (h set, F its value) and the columns ColN=Name Type [Width n] (b, items with ColumnName,
 	/// DataTypeName and columnsize). m reads it; E says whether the section names a format.
 	/// </summary>
-	internal sealed class FTJ {
+	internal sealed class SchemaIniFile {
 		private readonly string location;
 		private readonly string schemaIniLocation;
 		private readonly string tableName;
 		private readonly zF source;
 		private Dictionary<string, string> section;
 
-		public FTJ(string location, string schemaIniLocation, string tableName, zF source, rg connection, bool aggregate, string includeFiles) {
+		public SchemaIniFile(string location, string schemaIniLocation, string tableName, zF source, rg connection, bool aggregate, string includeFiles) {
 			this.location = location;
 			this.schemaIniLocation = schemaIniLocation;
 			this.tableName = tableName;

@@ -18,11 +18,11 @@ namespace dwo220E {
 	/// owner thread) raises the queued ones, W tells whether none is left.
 	/// </summary>
 	internal sealed class PVF {
-		private readonly PVE client;
+		private readonly FtpClient client;
 		private readonly object lockObject;
 		private readonly Queue<Action> events = new Queue<Action>();
 
-		public PVF(PVE client, object lockObject) {
+		public PVF(FtpClient client, object lockObject) {
 			this.client = client;
 			this.lockObject = lockObject;
 		}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 
 namespace dwo220E {
-	// The TCP/SSL layer the embedded FTP client (PVE) stands on. Settings are kept; nothing here opens a
+	// The TCP/SSL layer the embedded FTP client (FtpClient) stands on. Settings are kept; nothing here opens a
 	// network connection: connecting, listening, sending and reading refuse with Pru 151.
 
 	/// <summary>The error of the TCP/SSL layer: F gives its code, o the message of any exception.</summary>

@@ -19,7 +19,7 @@ namespace dwo220E
 		public bool x;
 		public int V;
 		public bool dbb;
-		public FTJ e;
+		public SchemaIniFile e;
 		public bool U;
 		public string R;
 		public bool b;
@@ -131,7 +131,7 @@ namespace dwo220E
 					// from the connection instead of the URI.
 					location = FuS.X((IDataConnection)connection, item);
 				}
-				FTJ schema = new FTJ(location, schemaIniLocation, tableName, source, connection, settings.r, settings.S);
+				SchemaIniFile schema = new SchemaIniFile(location, schemaIniLocation, tableName, source, connection, settings.r, settings.S);
 				// Fixed-width mode and the schema object are only adopted when both checks pass.
 				// The overrides for scan depth, header and charset below apply on their own.
 				if (schema.m(context, item) && schema.E())

@@ -358,11 +358,11 @@ namespace dwo220E
 			}
 			else
 			{
-				s = new Vm((Vx)this, x.W, x.O, x.m);
-				((Vm)s).k(x.Q);
-				((Vm)s).Q(x.dbd);
-				((Vm)s).D(x.x);
-				((Vm)s).b(x.dbj);
+				s = new DelimitedTextParser((Vx)this, x.W, x.O, x.m);
+				((DelimitedTextParser)s).k(x.Q);
+				((DelimitedTextParser)s).Q(x.dbd);
+				((DelimitedTextParser)s).D(x.x);
+				((DelimitedTextParser)s).b(x.dbj);
 			}
 			loggedBytes = 0;
 			columnIndexes = new EnO();

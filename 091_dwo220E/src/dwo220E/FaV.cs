@@ -9,7 +9,7 @@ namespace dwo220E
         /// </summary>
         protected internal override MIRORELOperation el()
         {
-            MIRORELOperation operation = new FaK();
+            MIRORELOperation operation = new LocalFileInsertOperation();
             return operation;
         }
         protected internal override MIRORELOperation eO()
@@ -32,7 +32,7 @@ namespace dwo220E
         }
         protected internal override string jY(MIRORELContext context)
         {
-            string result = FaK.E(context);
+            string result = LocalFileInsertOperation.E(context);
             return result;
         }
     }

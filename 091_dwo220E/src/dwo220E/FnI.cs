@@ -19,7 +19,7 @@ namespace dwo220E
                 if (!Vn.Oc(item.GetAttr("SuppressFilter"), false))
                 {
                     EvdeFen.Sql.SqlSelectStatement select = (EvdeFen.Sql.SqlSelectStatement)parser.GetSelect();
-                    FnL filter = new FnL(select, table, EvdeFen.Sql.StatementType.SELECT, item);
+                    SelectFilter filter = new SelectFilter(select, table, EvdeFen.Sql.StatementType.SELECT, item);
                     filter.L(item);
                     filter.v(item);
                     filter.G(item, table);
@@ -28,7 +28,7 @@ namespace dwo220E
                 else
                 {
                     EvdeFen.Sql.SqlSelectStatement select = (EvdeFen.Sql.SqlSelectStatement)parser.GetSelect();
-                    FnL filter = new FnL(select, table, EvdeFen.Sql.StatementType.SELECT, item);
+                    SelectFilter filter = new SelectFilter(select, table, EvdeFen.Sql.StatementType.SELECT, item);
                     filter.G(item, table);
                     filter.Q();
                 }
@@ -69,7 +69,7 @@ namespace dwo220E
             {
                 if (body.Equals(""))
                 {
-                    Ez builder = new Ez(xpath, value, type, false);
+                    JsonBuilder builder = new JsonBuilder(xpath, value, type, false);
                     body = builder.ToString();
                 }
                 else
@@ -105,7 +105,7 @@ namespace dwo220E
                     }
                     else
                     {
-                        Ez builder = new Ez(xpath, value, type, false);
+                        JsonBuilder builder = new JsonBuilder(xpath, value, type, false);
                         body = MergeJson(body, builder.ToString());
                     }
                 }
@@ -356,7 +356,7 @@ namespace dwo220E
         {
             EcB<string> targets = (EcB<string>)xpaths.Clone();
             CollectValues(json, "/json", xpaths, values, types, targets);
-            Ez builder = new Ez(xpaths, values, types, false);
+            JsonBuilder builder = new JsonBuilder(xpaths, values, types, false);
             string result = builder.ToString();
             return result;
         }
@@ -372,7 +372,7 @@ namespace dwo220E
             xpaths.Add(xpath);
             values.Add(value);
             types.Add(type);
-            Ez builder = new Ez(xpaths, values, types, false);
+            JsonBuilder builder = new JsonBuilder(xpaths, values, types, false);
             string result = builder.ToString();
             return result;
         }
@@ -402,7 +402,7 @@ namespace dwo220E
             {
                 if (body.Equals(""))
                 {
-                    Ez builder = new Ez(xpaths, values, types, false);
+                    JsonBuilder builder = new JsonBuilder(xpaths, values, types, false);
                     body = builder.ToString();
                 }
                 else
@@ -447,7 +447,7 @@ namespace dwo220E
                     }
                     else
                     {
-                        Ez builder = new Ez(xpaths, values, types, false);
+                        JsonBuilder builder = new JsonBuilder(xpaths, values, types, false);
                         body = MergeJson(body, builder.ToString());
                     }
                 }

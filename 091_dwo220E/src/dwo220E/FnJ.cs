@@ -186,7 +186,7 @@ namespace dwo220E
         {
             try
             {
-                ah results = ((rg)context.GetObject("connection")).Md();
+                ResultTables results = ((rg)context.GetObject("connection")).Md();
                 EvdeFen.Sql.SqlParser parser = (EvdeFen.Sql.SqlParser)context.GetObject("query");
                 // Uses the result table name when there is one, and otherwise the statement's
                 // table name.

@@ -4,7 +4,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider091
 {
     /// <summary>
-    /// The REST provider's embedded FTP client (PVE): its settings are kept, but it reaches no server: a download
+    /// The REST provider's embedded FTP client (FtpClient): its settings are kept, but it reaches no server: a download
     /// from an FTP URL is refused with a clear error.
     /// </summary>
     public class FtpClientTests
@@ -12,7 +12,7 @@ namespace BackEnd.Tests.Provider091
         [Fact]
         public void AnFtpDownloadIsRefused()
         {
-            PVE client = new PVE(null, null);
+            FtpClient client = new FtpClient(null, null);
             client.dM("ftp://ann:secret@localhost:2121/reports/orders.csv");
             Assert.Equal(2121, client.CE());
             Assert.Equal("True", client.h("UseEPSV=True") + client.h("UseEPSV"));

@@ -199,7 +199,7 @@ namespace BackEnd.Tests.Provider091
             input.SetAttr("query", "INSERT INTO people (Name) VALUES ('Cy')");
             MIRORELContext context = new MIRORELContext(input);
             context.SetObject("connection", new rg("Location=" + Path.GetTempPath(), null));
-            MIRORELException error = Assert.Throws<MIRORELException>(() => new Fnu().Exec(context));
+            MIRORELException error = Assert.Throws<MIRORELException>(() => new CsvTableModifyCommand().Exec(context));
             Assert.Contains("not licensed", error.Message);
         }
     }

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace dwo220E
 {
-    internal sealed class PVE : POE
+    internal sealed class FtpClient : POE
     {
         private bool useClearCommandChannel = false;
 
@@ -139,7 +139,7 @@ namespace dwo220E
 
         public byte[] edf = PKy.o;
 
-        public PVE(object ab, object ae)
+        public FtpClient(object ab, object ae)
             : base(ab, ae)
         {
             dw(ab);

@@ -4,7 +4,7 @@ using MelmeTro;
 
 namespace dwo220E {
   /// <summary>Aggregate selects across multiple files.</summary>
-  internal class FaO : Frz, MIRORELOperation {
+  internal class AggregateSelectOperation : Frz, MIRORELOperation {
     public sealed class nU : aJ {
       public MIRORELIterator Q;
       public String[] N;
@@ -70,7 +70,7 @@ namespace dwo220E {
         if (state.o > 100) {
           state.o = 0;
         } else {
-          context.Call(new FaO(), cyy);
+          context.Call(new AggregateSelectOperation(), cyy);
         }
       }
       state.J = 0;
@@ -110,7 +110,7 @@ namespace dwo220E {
       state.k++;
       if (state.k < state.N.Length) {
         OpenIterator(state);
-        cyx.Call(new FaO(), cyy);
+        cyx.Call(new AggregateSelectOperation(), cyy);
       }
     }
     private MIRORELIterator OpenIterator(nU state) {

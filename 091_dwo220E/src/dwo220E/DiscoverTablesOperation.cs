@@ -4,7 +4,7 @@ using MelmeTro;
 
 namespace dwo220E {
   /// <summary>Discover tables.</summary>
-  internal class Frm : FrL, MIRORELOperation {
+  internal class DiscoverTablesOperation : FrL, MIRORELOperation {
     internal string u;
     internal string d;
     internal bool c = false;
@@ -88,7 +88,7 @@ namespace dwo220E {
         Ena sw = new Ena();
         Ogr<String> xpaths;
         if (!Vn.cm(this.cys.GetConnectionProperty("XPath"))) {
-          MIRORELItem[] items = this.s.GetFeed(new FLm(), this.cyr, null);
+          MIRORELItem[] items = this.s.GetFeed(new RepeatedElementFinder(), this.cyr, null);
           xpaths = new Ogr<String>();
           for (var j = 0; j < items.Length; j++) {
             String repeatElement = items[j].GetAttr("repeatelement");
@@ -299,7 +299,7 @@ namespace dwo220E {
   }
 
   /// <summary>Test connection.</summary>
-  internal class Frh : FrL, MIRORELOperation {
+  internal class TestConnectionOperation : FrL, MIRORELOperation {
 	public String Info() {
       String info = "";
       return info;

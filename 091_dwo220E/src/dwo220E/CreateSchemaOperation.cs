@@ -7,7 +7,7 @@ namespace dwo220E
     /// <summary>
     /// Writes an .rsd schema file for one table, built from the columns found for it.
     /// </summary>
-    class FaF : Frz, MIRORELOperation, MIRORELCallback
+    class CreateSchemaOperation : Frz, MIRORELOperation, MIRORELCallback
     {
         internal static char[] tW;
         public void Exec(MIRORELContext context)

@@ -8,7 +8,7 @@ namespace dwo220E
     /// Lists the files, skipping entries whose S() is true, with their name and time stamps. The
     /// file system is always released.
     /// </summary>
-    class FaI : Frz, MIRORELOperation
+    class ListFilesOperation : Frz, MIRORELOperation
     {
         private FuE source;
         public void Exec(MIRORELContext context)

@@ -5,10 +5,10 @@ using MelmeTro;
 namespace dwo220E
 {
 	/// ADLSGen2 Get Operation
-	internal class FTL : MIRORELOperation
+	internal class AdlsGen2GetOperation : MIRORELOperation
 	{
 		private y handler;
-		private FTx client;
+		private AdlsGen2Client client;
 
 		public void Exec(MIRORELContext context)
 		{
@@ -16,24 +16,24 @@ namespace dwo220E
 			Vn.Cn(context.GetInputItem(), input, true); 
 
 			string uri = input.GetAttr ("uri");
-			FTB.Hw pathInfo = FTB.Hw.J (uri);
+			AdlsGen2Helper.Hw pathInfo = AdlsGen2Helper.Hw.J (uri);
 			string account = Vn.Or (pathInfo.V, input.GetAttr("account"));
-			string baseUrl = FTB.N(uri, account);            
+			string baseUrl = AdlsGen2Helper.N(uri, account);            
 			
 			//Setting token.
 			string accessKey = input.GetAttr("accesskey");           
 			
 			// No check for an empty file path here, unlike delete and rename.
-			string relativePath = FTB.P(pathInfo.F, pathInfo.dcq, false);
+			string relativePath = AdlsGen2Helper.P(pathInfo.F, pathInfo.dcq, false);
 			
-			EnO h = FTB.E();
+			EnO h = AdlsGen2Helper.E();
 			
 			string url = baseUrl + relativePath;			
 			
-			string token = FTB.g(accessKey, account, url, "GET", "", "", h);
+			string token = AdlsGen2Helper.g(accessKey, account, url, "GET", "", "", h);
 			input.SetAttr("token", token);
 
-			client = new FTx(this.handler);
+			client = new AdlsGen2Client(this.handler);
 			// Streams the body to the handler instead of returning it as a string.
 			client.X(input, url, "GET", h);			
 		}

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace dwo220E {
   /// <summary>Insert rows into a local file.</summary>
-  internal class FaK : Frz, MIRORELOperation {
+  internal class LocalFileInsertOperation : Frz, MIRORELOperation {
 	public void Exec(MIRORELContext context) {
       base.a(context);
       FTV format = FTV.E(context, this.cyy, this.cyy.GetAttr("table"), this.g.rn());

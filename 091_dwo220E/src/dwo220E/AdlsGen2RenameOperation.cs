@@ -6,7 +6,7 @@ using MelmeTro;
 namespace dwo220E
 {
 	/// ADLSGen2 Rename Operation
-	internal class FTT : MIRORELOperation
+	internal class AdlsGen2RenameOperation : MIRORELOperation
 	{
 		/// <summary>
 		/// Swaps the last path part for the new name: "dir/old.txt" with "new.txt" gives
@@ -30,32 +30,32 @@ namespace dwo220E
 			Vn.Cn(context.GetInputItem(), input, true); 
 			
 			string uri = input.GetAttr ("uri");
-			FTB.Hw pathInfo = FTB.Hw.J (uri);
+			AdlsGen2Helper.Hw pathInfo = AdlsGen2Helper.Hw.J (uri);
 			 
 			string account = Vn.Or (pathInfo.V, input.GetAttr("account"));
-			string baseUrl = FTB.N(uri, account);           
+			string baseUrl = AdlsGen2Helper.N(uri, account);           
 			
 			//Setting token.
 			string accessKey = input.GetAttr("accesskey");           
 			
-			string newFileName = FTB.Hw.y (input.GetAttr("renameto"));
+			string newFileName = AdlsGen2Helper.Hw.y (input.GetAttr("renameto"));
 
 			// The PUT target is the new path; the old path goes in the rename-source header.
-			string relativePath = FTB.P(pathInfo.F, FTT.k(pathInfo.dcq, newFileName), false);
+			string relativePath = AdlsGen2Helper.P(pathInfo.F, AdlsGen2RenameOperation.k(pathInfo.dcq, newFileName), false);
 			
 			Vn.Fm (newFileName, "Please specify the new name of the file");
 			Vn.Fm (pathInfo.dcq, "URI cannot be null. Please specify a valid file.");
 			
-			EnO h = FTB.E();
+			EnO h = AdlsGen2Helper.E();
 			// The source path needs a leading slash, so leadingSlash is true here.
-			h.h ("x-ms-rename-source", FTB.P (pathInfo.F, pathInfo.dcq, true));
+			h.h ("x-ms-rename-source", AdlsGen2Helper.P (pathInfo.F, pathInfo.dcq, true));
 
 			string url = baseUrl + relativePath;			
 			
-			string token = FTB.g (accessKey, account, url, "PUT", "", "", h);
+			string token = AdlsGen2Helper.g (accessKey, account, url, "PUT", "", "", h);
 			input.SetAttr ("token", token);
 
-			FTx t = new FTx ();
+			AdlsGen2Client t = new AdlsGen2Client ();
 			t.D (input, url, "PUT", h);
 		}	
 

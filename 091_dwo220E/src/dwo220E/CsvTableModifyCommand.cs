@@ -6,10 +6,10 @@ using System.IO;
 namespace dwo220E
 {
     /// Command that inserts, updates, or deletes rows of a CSV table.
-    internal class Fnu : MIRORELOperation
+    internal class CsvTableModifyCommand : MIRORELOperation
     {
         protected internal SqlParser cya = null;
-        private FTc csvWriter = null;
+        private DelimitedFileWriter csvWriter = null;
         private rg connection = null;
 
         // An array which has the rows to be affected by the current command.
@@ -48,7 +48,7 @@ namespace dwo220E
             // type was stored under "connection".
             connection = (rg)context.GetObject("connection");
             connection.G(xV.bdc, "CSVWrite");
-            csvWriter = new FTc();
+            csvWriter = new DelimitedFileWriter();
             csvWriter.i(fieldIndexes);
 
             // Get control flow arguments and then the inputs
@@ -130,7 +130,7 @@ namespace dwo220E
                 // Runs even on failure: the writer is closed and the result rows are recorded,
                 // which m skips when the table name is empty.
                 csvWriter.E();
-                Fnu.m(resultTable, connection, rows, context);
+                CsvTableModifyCommand.m(resultTable, connection, rows, context);
             }
         }
 
@@ -179,7 +179,7 @@ namespace dwo220E
         {
             // Rows already stored in the result table take priority; the branch below builds a row
             // only when that table is empty.
-            rows = Fnu.h(context, connection, cya, new TQ(columns), resultTable);
+            rows = CsvTableModifyCommand.h(context, connection, cya, new TQ(columns), resultTable);
             if (rows.Length > 0)
             {
                 // Inserts need no key because rows are appended rather than matched.

@@ -7,7 +7,7 @@ namespace dwo220E
     /// <summary>
     /// Deletes, copies or moves one file and reports Success instead of throwing.
     /// </summary>
-    class Fau : Frz, MIRORELOperation
+    class FileActionOperation : Frz, MIRORELOperation
     {
         private FuE source;
         public void Exec(MIRORELContext context)

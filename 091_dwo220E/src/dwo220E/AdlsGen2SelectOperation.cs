@@ -6,7 +6,7 @@ using MelmeTro;
 namespace dwo220E
 {
 	/// ADLSGen2 Select Operation
-	internal class FTQ : MIRORELOperation, Eg
+	internal class AdlsGen2SelectOperation : MIRORELOperation, Eg
 	{
 		private readonly string uri;
 		
@@ -17,21 +17,21 @@ namespace dwo220E
 			MIRORELItem input = OgK.a();
 			Vn.Cn(context.GetInputItem(), input, true); 
 			
-			FTB.Hw pathInfo = FTB.Hw.J (this.uri);
+			AdlsGen2Helper.Hw pathInfo = AdlsGen2Helper.Hw.J (this.uri);
 
 			string account = Vn.Or (pathInfo.V, input.GetAttr ("account"));
-			string baseUrl = FTB.N (this.uri, account);
+			string baseUrl = AdlsGen2Helper.N (this.uri, account);
 			string accessKey = input.GetAttr ("accesskey");
 			 
 			string continuation = null;
 			// The directory goes into the query string rather than the path, so the path is just
 			// the filesystem.
-			string relativePath = FTB.P (pathInfo.F, "", false);
+			string relativePath = AdlsGen2Helper.P (pathInfo.F, "", false);
 			
 			do 
 			{ 
 				// New headers on each page give every request a fresh x-ms-date before signing.
-				EnO h = FTB.E ();
+				EnO h = AdlsGen2Helper.E ();
 				
 				string url = baseUrl + relativePath + this.BuildQuery (pathInfo.dcq, continuation);              			
 				
@@ -39,10 +39,10 @@ namespace dwo220E
 				// header.
 				continuation = null;
 				
-				string token = FTB.g (accessKey, account, url, "GET", "", "", h);
+				string token = AdlsGen2Helper.g (accessKey, account, url, "GET", "", "", h);
 				input.SetAttr ("token", token);
 				
-				FTx t = new FTx ();
+				AdlsGen2Client t = new AdlsGen2Client ();
 				string response = t.D (input, url, "GET", h);
 				
 				//Set next page properties for this iteration.
@@ -52,7 +52,7 @@ namespace dwo220E
 					continuation = (String)headers.E("x-ms-continuation");				
 				}
 
-				Ex r = new Ex(context);
+				JsonObjectReader r = new JsonObjectReader(context);
 				r.W(this);
 				// Each page's entries are passed to Iw through this object as they are parsed.
 				r.D (response, "/json/paths/");
@@ -78,12 +78,12 @@ namespace dwo220E
 			{
 				this.stripDirectory = true;
 				query.Add(new Vw("continuation", continuation));
-				query.Add(new Vw("directory", FTB.o(directory)));
+				query.Add(new Vw("directory", AdlsGen2Helper.o(directory)));
 			}
 			else if(!Vn.cm(directory))
 			{
 				this.stripDirectory = true;
-				query.Add(new Vw("directory", FTB.o(directory)));
+				query.Add(new Vw("directory", AdlsGen2Helper.o(directory)));
 			}
 			else if(!Vn.cm(continuation))
 			{

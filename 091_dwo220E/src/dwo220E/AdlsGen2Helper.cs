@@ -7,9 +7,9 @@ using MelmeTro;
 
 namespace dwo220E
 {
-	internal class FTB
+	internal class AdlsGen2Helper
 	{
-		public FTB()
+		public AdlsGen2Helper()
 		{
 		}
 

@@ -5,16 +5,16 @@ using MelmeTro;
 
 namespace dwo220E
 {
-	internal class FTx
+	internal class AdlsGen2Client
 	{
-		private OV connection;
+		private HttpExchange connection;
 		private y handler;
 
-		public FTx()
+		public AdlsGen2Client()
 		{
 		}
 
-		public FTx(y handler)
+		public AdlsGen2Client(y handler)
 		{
 			this.handler = handler;
 		}
@@ -29,11 +29,11 @@ namespace dwo220E
 		{
 			// Each call opens a new connection and stores it, so m() gives headers only from the
 			// latest request.
-			Oh options = new Oh(a); 
+			HttpRequestSettings options = new HttpRequestSettings(a); 
 			options.Op(url);
 			options.RU(null);			
 			
-			connection = new OV(options);
+			connection = new HttpExchange(options);
 			
 			Od t = new Od();		
 
@@ -58,13 +58,13 @@ namespace dwo220E
 
 		public void X(MIRORELItem a, string url, string method, EnO headers)
 		{
-			Oh p = new Oh(a);
+			HttpRequestSettings p = new HttpRequestSettings(a);
 			p.Op(url);
 			p.RU(null);           
 			// Only the streaming path sets this option to 1000.
 			p.Ow(1000);            
 			
-			connection = new OV(p);			
+			connection = new HttpExchange(p);			
 
 			connection.E(this.handler);        	
 
@@ -80,7 +80,7 @@ namespace dwo220E
 			}
 		}
 
-		private void SetHeaders(MIRORELItem a, EnO extraHeaders, Oh headers)
+		private void SetHeaders(MIRORELItem a, EnO extraHeaders, HttpRequestSettings headers)
 		{
 			string token = a.GetAttr("token");           
 			string url = a.GetAttr("uri");

@@ -11,7 +11,7 @@ namespace dwo220E
 	/// Writes rows as fixed-width text: each value is cut or padded with spaces to its column
 	/// length and each row ends with CRLF.
 	/// </summary>
-	internal class FTr : FTI
+	internal class FixedWidthWriter : FTI
 	{
 		private readonly int[] columnLengths;
 		private int columnIndex = 0;
@@ -20,7 +20,7 @@ namespace dwo220E
 		private byte[] newLine;
 		private bool startWithNewLine;
 
-		public FTr(FPx writer, MIRORELItem c, int[] lengths)
+		public FixedWidthWriter(FPx writer, MIRORELItem c, int[] lengths)
 		{
 			this.encoding = new Px(Vn.Or(c.GetAttr("Encoding"), "UTF-8"));	
 			// When set, a single CRLF is written before the first row and never again.

@@ -6,7 +6,7 @@ namespace dwo220E
     /// <summary>
     /// Routes an operation either to the aggregate handler or to the named provider operation.
     /// </summary>
-    class FaP : Frz, MIRORELOperation
+    class OperationRouter : Frz, MIRORELOperation
     {
         public void Exec(MIRORELContext context)
         {
@@ -19,7 +19,7 @@ namespace dwo220E
                 {
                     throw FQz.E("500", "Invalid Query type with AggregateFile mode, only SELECT queries are supported.");
                 }
-                context.Call(new FaO(), cyy);
+                context.Call(new AggregateSelectOperation(), cyy);
             }
             else
             {
