@@ -136,8 +136,8 @@ namespace rro220s
         }
     }
 
-    /// <summary>A file store reached by URI (Del: Azure storage; the rro220s side of MelmeTro.RSSLocation).</summary>
-    internal interface Dwb
+    /// <summary>A file store reached by URI (AzureStorageLocation: Azure storage; the rro220s side of MelmeTro.RSSLocation).</summary>
+    internal interface IFileLocation
     {
     }
 }

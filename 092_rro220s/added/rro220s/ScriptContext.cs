@@ -7,34 +7,34 @@ namespace rro220s
     /// <summary>Receives the items pushed to it (a feed, a call taking its operation's rows, a render).</summary>
     internal interface hYo
     {
-        void Yo(DNl context, Dlh item);
+        void Yo(ScriptContext context, ScriptItem item);
     }
 
     /// <summary>Writes a script's response: Nl before the script runs, Nr after it, wm on an error of the script.</summary>
     internal interface Dtx
     {
-        void Nl(DNl context);
+        void Nl(ScriptContext context);
 
-        void Nr(DNl context);
+        void Nr(ScriptContext context);
 
-        void wm(DNl context, sF exception);
+        void wm(ScriptContext context, sF exception);
     }
 
     /// <summary>An operation that the call keyword runs; it hands each row it makes to context.Ca.</summary>
     internal interface Dut
     {
         /// <summary>Runs the operation on the context's current input item (forQuery: the call serves a query).</summary>
-        void wl(DNl context, bool forQuery);
+        void wl(ScriptContext context, bool forQuery);
     }
 
     /// <summary>Collects copies of the items pushed to it (the feed of a script run without a response writer).</summary>
     internal sealed class ScriptResults : hYo
     {
-        public readonly List<Dlh> Items = new List<Dlh>();
+        public readonly List<ScriptItem> Items = new List<ScriptItem>();
 
-        public void Yo(DNl context, Dlh item)
+        public void Yo(ScriptContext context, ScriptItem item)
         {
-            this.Items.Add(Dlh.W(item, true));
+            this.Items.Add(ScriptItem.W(item, true));
         }
     }
 
@@ -210,28 +210,28 @@ namespace rro220s
     /// The context a script runs in: its items by name, the stacks of the current input, output and meta items, of the
     /// calls taking rows and of their HTTP settings, the keywords running, its output and the feed it pushes to.
     /// </summary>
-    internal sealed partial class DNl
+    internal sealed partial class ScriptContext
     {
         private ScriptTypes types;
         private hYo receiver;
         private Dur output;
-        private List<Dlh> inputs = new List<Dlh>();
-        private List<Dlh> outputs = new List<Dlh>();
-        private List<Dlh> metas = new List<Dlh>();
+        private List<ScriptItem> inputs = new List<ScriptItem>();
+        private List<ScriptItem> outputs = new List<ScriptItem>();
+        private List<ScriptItem> metas = new List<ScriptItem>();
         private List<hYo> calls = new List<hYo>();
         private List<DtY> http = new List<DtY>();
-        private List<Duh> keywords = new List<Duh>();
+        private List<IScriptKeyword> keywords = new List<IScriptKeyword>();
         private int line;
         private int keys;
 
-        public DNl(ScriptTypes types, ScriptGroup group)
+        public ScriptContext(ScriptTypes types, ScriptGroup group)
         {
             this.types = types;
             this.m = group;
         }
 
         /// <summary>A context whose pushed items go to receiver and whose output is output.</summary>
-        public DNl(ScriptTypes types, ScriptGroup group, hYo receiver, Dur output) : this(types, group)
+        public ScriptContext(ScriptTypes types, ScriptGroup group, hYo receiver, Dur output) : this(types, group)
         {
             this.receiver = receiver;
             this.output = output;
@@ -273,25 +273,25 @@ namespace rro220s
         }
 
         /// <summary>The item named name; null when none.</summary>
-        public Dlh J(string name)
+        public ScriptItem J(string name)
         {
-            return name == null ? null : this.r.p(name) as Dlh;
+            return name == null ? null : this.r.p(name) as ScriptItem;
         }
 
         /// <summary>The item named name, made when there is none.</summary>
-        public Dlh d(string name)
+        public ScriptItem d(string name)
         {
-            Dlh item = this.J(name);
+            ScriptItem item = this.J(name);
             if (item == null)
             {
-                item = new Dlh(name);
+                item = new ScriptItem(name);
                 this.r.G(name, item);
             }
             return item;
         }
 
         /// <summary>The output item named name, made when there is none.</summary>
-        public Dlh O(string name)
+        public ScriptItem O(string name)
         {
             return this.d(name);
         }
@@ -308,30 +308,30 @@ namespace rro220s
             return key;
         }
 
-        private static Dlh Top(List<Dlh> stack)
+        private static ScriptItem Top(List<ScriptItem> stack)
         {
             return stack.Count == 0 ? null : stack[stack.Count - 1];
         }
 
         /// <summary>The current input item (the item "_input" when none was pushed).</summary>
-        public Dlh M()
+        public ScriptItem M()
         {
             return Top(this.inputs) ?? this.d("_input");
         }
 
         /// <summary>The current output item (the item "_out" when none was pushed).</summary>
-        public Dlh E()
+        public ScriptItem E()
         {
             return Top(this.outputs) ?? this.d("_out");
         }
 
         /// <summary>The current meta item (the item "_meta" when none was pushed).</summary>
-        public Dlh J()
+        public ScriptItem J()
         {
             return Top(this.metas) ?? this.d("_meta");
         }
 
-        public void Cy(Dlh item)
+        public void Cy(ScriptItem item)
         {
             this.inputs.Add(item);
         }
@@ -341,7 +341,7 @@ namespace rro220s
             this.inputs.RemoveAt(this.inputs.Count - 1);
         }
 
-        public void CK(Dlh item)
+        public void CK(ScriptItem item)
         {
             this.outputs.Add(item);
         }
@@ -351,7 +351,7 @@ namespace rro220s
             this.outputs.RemoveAt(this.outputs.Count - 1);
         }
 
-        public void Cr(Dlh item)
+        public void Cr(ScriptItem item)
         {
             this.metas.Add(item);
         }
@@ -373,7 +373,7 @@ namespace rro220s
         }
 
         /// <summary>Hands a row that an operation made to the innermost call (to the feed when no call runs).</summary>
-        public void Ca(Dlh item)
+        public void Ca(ScriptItem item)
         {
             if (this.calls.Count > 0)
                 this.calls[this.calls.Count - 1].Yo(this, item);
@@ -382,7 +382,7 @@ namespace rro220s
         }
 
         /// <summary>Pushes an item into the context's feed (to its receiver; dropped when it has none).</summary>
-        public void CL(Dlh item)
+        public void CL(ScriptItem item)
         {
             if (this.receiver != null)
                 this.receiver.Yo(this, item);
@@ -432,9 +432,9 @@ namespace rro220s
         }
 
         /// <summary>A context for a script run from this one (render): its pushed items go to receiver, its output to output.</summary>
-        public DNl T(hYo receiver, Dur feed, Dur output)
+        public ScriptContext T(hYo receiver, Dur feed, Dur output)
         {
-            DNl child = new DNl(this.types, this.m, receiver, output);
+            ScriptContext child = new ScriptContext(this.types, this.m, receiver, output);
             child.g = feed;
             child.crm = this.crm;
             return child;
@@ -447,12 +447,12 @@ namespace rro220s
         }
 
         /// <summary>The keyword running now.</summary>
-        public void U(Duh keyword)
+        public void U(IScriptKeyword keyword)
         {
             this.keywords.Add(keyword);
         }
 
-        public void X(Duh keyword)
+        public void X(IScriptKeyword keyword)
         {
             int index = this.keywords.LastIndexOf(keyword);
             if (index >= 0)
@@ -460,7 +460,7 @@ namespace rro220s
         }
 
         /// <summary>A keyword reports an error on its way out; the first keyword to report an error (the innermost) is kept.</summary>
-        public void S(Duh keyword, sF exception)
+        public void S(IScriptKeyword keyword, sF exception)
         {
             if (object.ReferenceEquals(this.Error, exception))
                 return;

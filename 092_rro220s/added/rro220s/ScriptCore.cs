@@ -31,7 +31,7 @@ namespace rro220s
         object Fj();
 
         /// <summary>Runs the script in context.</summary>
-        void Fl(DNl context);
+        void Fl(ScriptContext context);
     }
 
     /// <summary>A schema that a script group shares by its name sh().</summary>

@@ -31,11 +31,11 @@ namespace rro220s
     }
 
     /// <summary>An element of a script: its name, attributes (j), text (coh), line (A), script (coo), children and keyword (con).</summary>
-    internal sealed class Dra
+    internal sealed class ScriptElement
     {
         private DPk children = new DPk();
 
-        public Dra(string name, int line, Dlc script)
+        public ScriptElement(string name, int line, ScriptDocument script)
         {
             this.Name = name;
             this.A = line;
@@ -55,37 +55,37 @@ namespace rro220s
         public int A;
 
         /// <summary>The script the element is in.</summary>
-        public Dlc coo;
+        public ScriptDocument coo;
 
         /// <summary>The keyword made from the element; null for an element that is no keyword.</summary>
-        public Duh con;
+        public IScriptKeyword con;
 
-        /// <summary>The children (Dra) that run as the element's body.</summary>
+        /// <summary>The children (ScriptElement) that run as the element's body.</summary>
         public DPk R()
         {
             return this.children;
         }
 
         /// <summary>Takes child out of the body (a section its keyword keeps apart).</summary>
-        public void O(Dra child)
+        public void O(ScriptElement child)
         {
             this.children.Remove(child);
         }
     }
 
     /// <summary>Text of a script outside keywords (and the text of an element that is no keyword): written to the output with its references filled in.</summary>
-    internal sealed class ScriptText : Duh
+    internal sealed class ScriptText : IScriptKeyword
     {
-        private Dra element;
-        private Dll text;
+        private ScriptElement element;
+        private ScriptExpression text;
 
-        public ScriptText(Dra element)
+        public ScriptText(ScriptElement element)
         {
             this.element = element;
-            this.text = new Dll(element.coh, element, false);
+            this.text = new ScriptExpression(element.coh, element, false);
         }
 
-        public void Ng(DNl context)
+        public void Ng(ScriptContext context)
         {
             string value = this.text.M(context);
             Dur output = context.W();
@@ -108,19 +108,19 @@ namespace rro220s
     /// An expression of a script: text in which "[name]" stands for the first value of attribute name of the current
     /// input item and "[item.name]" for that of the item named item ("\[" is a plain "[").
     /// </summary>
-    internal sealed class Dll
+    internal sealed class ScriptExpression
     {
         private string text;
-        private Dra element;
+        private ScriptElement element;
         private bool attribute;
         private List<KeyValuePair<bool, string>> parts;
 
-        public Dll(string text, Dra element) : this(text, element, true)
+        public ScriptExpression(string text, ScriptElement element) : this(text, element, true)
         {
         }
 
         /// <summary>An expression; attribute: it is an attribute's value (trimmed of surrounding white space) rather than body text.</summary>
-        public Dll(string text, Dra element, bool attribute)
+        public ScriptExpression(string text, ScriptElement element, bool attribute)
         {
             this.text = text ?? "";
             this.element = element;
@@ -173,7 +173,7 @@ namespace rro220s
         }
 
         /// <summary>The value in context (references give "" without a context or when the attribute has no value).</summary>
-        public string M(DNl context)
+        public string M(ScriptContext context)
         {
             StringBuilder value = new StringBuilder();
             foreach (KeyValuePair<bool, string> part in this.parts)
@@ -181,14 +181,14 @@ namespace rro220s
             return value.ToString();
         }
 
-        private static string Reference(DNl context, string name)
+        private static string Reference(ScriptContext context, string name)
         {
             if (context == null)
                 return "";
             int dot = name.IndexOf('.');
             if (dot > 0)
             {
-                Dlh item = context.J(name.Substring(0, dot));
+                ScriptItem item = context.J(name.Substring(0, dot));
                 if (item != null)
                     return item.wz(name.Substring(dot + 1), false);
             }
@@ -196,7 +196,7 @@ namespace rro220s
         }
 
         /// <summary>text with each "[name]" replaced by the first value of name in item.</summary>
-        public static string Fill(string text, Dlh item)
+        public static string Fill(string text, ScriptItem item)
         {
             StringBuilder value = new StringBuilder();
             foreach (KeyValuePair<bool, string> part in Parse(text))
@@ -215,12 +215,12 @@ namespace rro220s
     /// keywords (white space alone excepted) and elements that are no keywords are written out as they stand, with their
     /// references filled in.
     /// </summary>
-    internal sealed class Dlc : Dlk
+    internal sealed class ScriptDocument : Dlk
     {
         private static readonly string[] Prefixes = { "mirorel", "api", "arc" };
-        private static Dictionary<string, KeyValuePair<DateTime, Dlc>> cache = new Dictionary<string, KeyValuePair<DateTime, Dlc>>(StringComparer.OrdinalIgnoreCase);
+        private static Dictionary<string, KeyValuePair<DateTime, ScriptDocument>> cache = new Dictionary<string, KeyValuePair<DateTime, ScriptDocument>>(StringComparer.OrdinalIgnoreCase);
 
-        private List<Dra> body;
+        private List<ScriptElement> body;
 
         /// <summary>The script's directory (its relative paths and operations are found from it).</summary>
         public string coc;
@@ -228,13 +228,13 @@ namespace rro220s
         /// <summary>The script's path (null for an inline script).</summary>
         public string cob;
 
-        public Dlc(string path)
+        public ScriptDocument(string path)
         {
             this.cob = path;
             this.coc = path == null ? null : Path.GetDirectoryName(Path.GetFullPath(path));
         }
 
-        public Dlc(string path, string directory)
+        public ScriptDocument(string path, string directory)
         {
             this.cob = path;
             this.coc = directory ?? (path == null ? null : Path.GetDirectoryName(Path.GetFullPath(path)));
@@ -251,7 +251,7 @@ namespace rro220s
             if (cacheKey != null)
             {
                 lock (cache)
-                    cache[cacheKey] = new KeyValuePair<DateTime, Dlc>(DateTime.MinValue, this);
+                    cache[cacheKey] = new KeyValuePair<DateTime, ScriptDocument>(DateTime.MinValue, this);
             }
         }
 
@@ -270,13 +270,13 @@ namespace rro220s
             DateTime written = File.GetLastWriteTimeUtc(this.cob);
             this.body = this.Parse(File.ReadAllText(this.cob));
             lock (cache)
-                cache[Path.GetFullPath(this.cob)] = new KeyValuePair<DateTime, Dlc>(written, this);
+                cache[Path.GetFullPath(this.cob)] = new KeyValuePair<DateTime, ScriptDocument>(written, this);
         }
 
         /// <summary>The script kept under key (a file's full path, or an inline script's key) while its file is unchanged; null when none.</summary>
-        internal static Dlc Cached(string key)
+        internal static ScriptDocument Cached(string key)
         {
-            KeyValuePair<DateTime, Dlc> entry;
+            KeyValuePair<DateTime, ScriptDocument> entry;
             lock (cache)
             {
                 if (key == null || !cache.TryGetValue(key, out entry))
@@ -293,7 +293,7 @@ namespace rro220s
         }
 
         /// <summary>Runs the script's body; a response writer that receives the context's items (Dtx) is told of its start, end and error.</summary>
-        public void Fl(DNl context)
+        public void Fl(ScriptContext context)
         {
             if (this.body == null)
                 throw new sF("mirorel:parse", "The script '" + this.Fj() + "' was not loaded.");
@@ -302,7 +302,7 @@ namespace rro220s
                 writer.Nl(context);
             try
             {
-                foreach (Dra element in this.body)
+                foreach (ScriptElement element in this.body)
                 {
                     if (element.con != null)
                         element.con.Ng(context);
@@ -319,20 +319,20 @@ namespace rro220s
         }
 
         /// <summary>The keywords the elements may name.</summary>
-        private static readonly KeyValuePair<DNj, Func<Dra, Duh>>[] Keywords =
+        private static readonly KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>[] Keywords =
         {
-            new KeyValuePair<DNj, Func<Dra, Duh>>(PrintKeyword.Descriptor, e => new PrintKeyword(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(PushKeyword.Descriptor, e => new PushKeyword(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(RenderKeyword.Descriptor, e => new RenderKeyword(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(Dug.Tags, e => new Dug(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(Duk.Descriptor, e => new Duk(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(Dla.Descriptor, e => new Dla(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(DlI.Descriptor, e => new DlI(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(DNe.Descriptor, e => new DNe(e)),
-            new KeyValuePair<DNj, Func<Dra, Duh>>(Dlu.Descriptor, e => new Dlu(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(PrintKeyword.Descriptor, e => new PrintKeyword(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(PushKeyword.Descriptor, e => new PushKeyword(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(RenderKeyword.Descriptor, e => new RenderKeyword(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(CallKeyword.Tags, e => new CallKeyword(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(CatchSection.Descriptor, e => new CatchSection(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(FinallySection.Descriptor, e => new FinallySection(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(FirstSection.Descriptor, e => new FirstSection(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(LastSection.Descriptor, e => new LastSection(e)),
+            new KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>>(ElseSection.Descriptor, e => new ElseSection(e)),
         };
 
-        private List<Dra> Parse(string data)
+        private List<ScriptElement> Parse(string data)
         {
             data = data ?? "";
             if (data.TrimStart().StartsWith("<?xml"))
@@ -347,10 +347,10 @@ namespace rro220s
             {
                 throw new sF("mirorel:parse", "The script '" + this.Fj() + "' is not well formed: " + ex.Message);
             }
-            List<Dra> body = new List<Dra>();
+            List<ScriptElement> body = new List<ScriptElement>();
             foreach (XNode node in root.Nodes())
             {
-                Dra element = this.Build(node);
+                ScriptElement element = this.Build(node);
                 if (element != null)
                     body.Add(element);
             }
@@ -382,16 +382,16 @@ namespace rro220s
             return text.ToString();
         }
 
-        private Dra Text(string text, int line)
+        private ScriptElement Text(string text, int line)
         {
-            Dra element = new Dra("#text", line, this);
+            ScriptElement element = new ScriptElement("#text", line, this);
             element.coh = text;
             element.con = new ScriptText(element);
             return element;
         }
 
         /// <summary>The element for node (null for white space, comments and processing instructions).</summary>
-        private Dra Build(XNode node)
+        private ScriptElement Build(XNode node)
         {
             XText text = node as XText;
             if (text != null)
@@ -403,15 +403,15 @@ namespace rro220s
             int colon = name.IndexOf(':');
             if (colon < 0 || !IsKeywordPrefix(name.Substring(0, colon)))
                 return this.Text(source.ToString(SaveOptions.DisableFormatting), LineOf(source));
-            Func<Dra, Duh> make = null;
-            foreach (KeyValuePair<DNj, Func<Dra, Duh>> keyword in Keywords)
+            Func<ScriptElement, IScriptKeyword> make = null;
+            foreach (KeyValuePair<KeywordDescriptor, Func<ScriptElement, IScriptKeyword>> keyword in Keywords)
             {
                 if (keyword.Key.Matches(name))
                     make = keyword.Value;
             }
-            Dra element = new Dra(name, LineOf(source), this);
+            ScriptElement element = new ScriptElement(name, LineOf(source), this);
             if (make == null)
-                throw new Dus(name, "Unknown keyword " + name + ".", element);
+                throw new KeywordException(name, "Unknown keyword " + name + ".", element);
             foreach (XAttribute attribute in source.Attributes())
             {
                 if (!attribute.IsNamespaceDeclaration)
@@ -428,18 +428,18 @@ namespace rro220s
                 {
                     if (child is XText)
                         own.Append(((XText)child).Value);
-                    Dra built = this.Build(child);
+                    ScriptElement built = this.Build(child);
                     if (built != null)
                         element.R().Add(built);
                 }
                 element.coh = own.ToString();
             }
             element.con = make(element);
-            Duo parent = element.con as Duo;
+            ISectionedKeyword parent = element.con as ISectionedKeyword;
             if (parent != null)
             {
                 foreach (object child in element.R().ToArray())
-                    parent.NI((Dra)child);
+                    parent.NI((ScriptElement)child);
             }
             return element;
         }
@@ -497,7 +497,7 @@ namespace rro220s
             return this.path;
         }
 
-        public void Fl(DNl context)
+        public void Fl(ScriptContext context)
         {
             throw new sF("mirorel:render", "The document template '" + this.path + "' can't be rendered: workbook templates (.xlsx, .xltx) are not supported.");
         }

@@ -80,7 +80,7 @@ namespace rro220s
 
         private string script;
         private string operation;
-        private List<Dlh> rows = new List<Dlh>();
+        private List<ScriptItem> rows = new List<ScriptItem>();
 
         public Dlg(string script, string operation)
         {
@@ -98,7 +98,7 @@ namespace rro220s
         public bool U;
 
         /// <summary>Reads the rows.</summary>
-        public void B(DNl context)
+        public void B(ScriptContext context)
         {
             this.rows.Clear();
             if (!File.Exists(this.F))
@@ -114,7 +114,7 @@ namespace rro220s
                 if (child.Name.LocalName == "channel")
                     channel = child;
             }
-            Dlh feed = new Dlh(this.operation);
+            ScriptItem feed = new ScriptItem(this.operation);
             List<XElement> items = new List<XElement>();
             foreach (XElement child in channel.Elements())
             {
@@ -129,7 +129,7 @@ namespace rro220s
             this.rows.Add(feed);
             foreach (XElement element in items)
             {
-                Dlh row = new Dlh(this.operation);
+                ScriptItem row = new ScriptItem(this.operation);
                 foreach (XAttribute attribute in element.Attributes())
                 {
                     if (!attribute.IsNamespaceDeclaration)
@@ -148,7 +148,7 @@ namespace rro220s
         }
 
         /// <summary>The row at index.</summary>
-        public Dlh p(int index)
+        public ScriptItem p(int index)
         {
             return this.rows[index];
         }
@@ -173,7 +173,7 @@ namespace rro220s
         /// The operation named name for a script in directory: a type of the add-in assemblies (DeP.S: "MelmeTro.name",
         /// "name", its full name).
         /// </summary>
-        public static Dut G(DNl context, string directory, string name)
+        public static Dut G(ScriptContext context, string directory, string name)
         {
             if (context.d() == null)
                 throw new sF("mirorel:load_operation", "The operation '" + name + "' could not be found.");
@@ -234,7 +234,7 @@ namespace rro220s
         }
 
         /// <summary>The attributes of item as a query ("a=1&amp;b=2"), those whose names begin with "_" left out.</summary>
-        public static string J(Dlh item)
+        public static string J(ScriptItem item)
         {
             StringBuilder query = new StringBuilder();
             foreach (object name in item.FV())
@@ -279,7 +279,7 @@ namespace rro220s
         }
 
         /// <summary>path found from directory (an absolute path or URL as it is).</summary>
-        public static string X(DNl context, string directory, string path)
+        public static string X(ScriptContext context, string directory, string path)
         {
             if (path == null || IsAbsolute(path) || directory == null)
                 return path;
@@ -287,13 +287,13 @@ namespace rro220s
         }
 
         /// <summary>path with each "[name]" filled from item.</summary>
-        public static string X(string path, Dlh item)
+        public static string X(string path, ScriptItem item)
         {
-            return path == null ? null : Dll.Fill(path, item);
+            return path == null ? null : ScriptExpression.Fill(path, item);
         }
 
         /// <summary>path with "~" standing for the application's directory.</summary>
-        public static string jB(DNl context, string path)
+        public static string jB(ScriptContext context, string path)
         {
             if (path == null || path.IndexOf('~') < 0)
                 return path;
@@ -308,7 +308,7 @@ namespace rro220s
         }
 
         /// <summary>The compiled script (a type of service 5) named as the script of path; null when none.</summary>
-        public static Dlk d(DNl context, string path, string directory)
+        public static Dlk d(ScriptContext context, string path, string directory)
         {
             if (context == null || context.d() == null)
                 return null;
@@ -319,12 +319,12 @@ namespace rro220s
         }
 
         /// <summary>The script already read under key (a file's path while the file is unchanged, or an inline script's key); null when none.</summary>
-        public static Dlk d(DNl context, string path, string directory, string key)
+        public static Dlk d(ScriptContext context, string path, string directory, string key)
         {
             string full = key;
             if (key != null && !IsAbsolute(key))
                 full = Path.GetFullPath(X(context, directory, key));
-            return Dlc.Cached(full) ?? Dlc.Cached(key);
+            return ScriptDocument.Cached(full) ?? ScriptDocument.Cached(key);
         }
 
         /// <summary>The parts of text between separators (null: ","), trimmed; empty parts left out.</summary>

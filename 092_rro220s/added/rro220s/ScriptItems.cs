@@ -183,7 +183,7 @@ namespace rro220s
     /// An item of a script: named attributes (names compare ignoring letter case), each with a list of text values.
     /// "name#" in tY adds a value instead of replacing them; names may end in "*" where a pattern is allowed.
     /// </summary>
-    internal class Dlh
+    internal class ScriptItem
     {
         /// <summary>The item's name.</summary>
         public string coz;
@@ -192,16 +192,16 @@ namespace rro220s
         private bool sorted;
         private DPk ignoredPrefixes;
 
-        public Dlh() : this(null)
+        public ScriptItem() : this(null)
         {
         }
 
-        public Dlh(string name) : this(name, false, false)
+        public ScriptItem(string name) : this(name, false, false)
         {
         }
 
         /// <summary>An item; caseSensitive: names compare with their letter case; sorted: FV and th list names alphabetically.</summary>
-        public Dlh(string name, bool caseSensitive, bool sorted)
+        public ScriptItem(string name, bool caseSensitive, bool sorted)
         {
             this.coz = name;
             this.attributes = new Doq(caseSensitive);
@@ -209,9 +209,9 @@ namespace rro220s
         }
 
         /// <summary>A copy of item (named as it); deep: its value lists are copied, else shared.</summary>
-        public static Dlh W(Dlh item, bool deep)
+        public static ScriptItem W(ScriptItem item, bool deep)
         {
-            Dlh copy = new Dlh(item.coz);
+            ScriptItem copy = new ScriptItem(item.coz);
             copy.sorted = item.sorted;
             Doq source = item.FI();
             foreach (string name in source.Names)
@@ -229,7 +229,7 @@ namespace rro220s
         }
 
         /// <summary>The item itself when share is true, else a copy of its attributes as they are now.</summary>
-        public static Dlh d(Dlh item, bool share)
+        public static ScriptItem d(ScriptItem item, bool share)
         {
             return share ? item : W(item, true);
         }
@@ -368,7 +368,7 @@ namespace rro220s
         }
 
         /// <summary>Takes each attribute of other that this item has no value for.</summary>
-        public virtual void Fw(Dlh other)
+        public virtual void Fw(ScriptItem other)
         {
             Doq source = other.FI();
             foreach (string name in source.Names)
@@ -379,7 +379,7 @@ namespace rro220s
         }
 
         /// <summary>Copies every attribute of other onto this item: its values replace this item's, or are added to them when append is true.</summary>
-        public virtual void wj(Dlh other, bool append)
+        public virtual void wj(ScriptItem other, bool append)
         {
             Doq source = other.FI();
             foreach (string name in source.Names)
@@ -397,9 +397,9 @@ namespace rro220s
         }
 
         /// <summary>A new item holding the attributes named "name:..." (prefix cut unless keepPrefix).</summary>
-        public virtual Dlh wI(string name, bool keepPrefix)
+        public virtual ScriptItem wI(string name, bool keepPrefix)
         {
-            Dlh part = new Dlh(name);
+            ScriptItem part = new ScriptItem(name);
             string prefix = name + ":";
             foreach (string attribute in this.attributes.Names)
             {
@@ -511,10 +511,10 @@ namespace rro220s
     /// <summary>An item as a formatter sees it: its attributes, the ones whose names begin with "_" only when shown.</summary>
     internal sealed class DNx
     {
-        private Dlh item;
+        private ScriptItem item;
         private bool showHidden = true;
 
-        public DNx(Dlh item)
+        public DNx(ScriptItem item)
         {
             this.item = item;
         }
@@ -526,7 +526,7 @@ namespace rro220s
         }
 
         /// <summary>The item.</summary>
-        public Dlh Item
+        public ScriptItem Item
         {
             get { return this.item; }
         }

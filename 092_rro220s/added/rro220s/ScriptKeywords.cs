@@ -4,9 +4,9 @@ using System.Collections.Generic;
 namespace rro220s
 {
     /// <summary>A keyword of a script, made from its element: Ng runs it, Nx writes it as code.</summary>
-    internal interface Duh
+    internal interface IScriptKeyword
     {
-        void Ng(DNl context);
+        void Ng(ScriptContext context);
 
         string FN();
 
@@ -14,18 +14,18 @@ namespace rro220s
     }
 
     /// <summary>A keyword that takes sections of its own among its children (catch, finally, first, last, else).</summary>
-    internal interface Duo
+    internal interface ISectionedKeyword
     {
         /// <summary>Offered each child once the keyword is made.</summary>
-        void NI(Dra child);
+        void NI(ScriptElement child);
     }
 
     /// <summary>An error a keyword raises about its element (its code is the keyword's name).</summary>
-    internal class Dus : sF
+    internal class KeywordException : sF
     {
         private int line;
 
-        public Dus(string keyword, string message, Dra element) : base(keyword, message)
+        public KeywordException(string keyword, string message, ScriptElement element) : base(keyword, message)
         {
             this.line = element == null ? 0 : element.A;
         }
@@ -38,28 +38,28 @@ namespace rro220s
     }
 
     /// <summary>Ends a call: the rows left are not taken, and no error is reported.</summary>
-    internal class Dum : Exception
+    internal class EndCallException : Exception
     {
-        public Dum() : base("The call was ended.")
+        public EndCallException() : base("The call was ended.")
         {
         }
     }
 
     /// <summary>Skips the rest of the current row of a call.</summary>
-    internal class Drw : Exception
+    internal class SkipRowException : Exception
     {
-        public Drw() : base("The row was skipped.")
+        public SkipRowException() : base("The row was skipped.")
         {
         }
     }
 
     /// <summary>The names of a keyword: its plain name and the names its element may have ("mirorel:print", ...).</summary>
-    internal sealed class DNj
+    internal sealed class KeywordDescriptor
     {
         private string name;
         private List<string> names = new List<string>();
 
-        public DNj(string name, string name1, string name2, string name3, string[] more)
+        public KeywordDescriptor(string name, string name1, string name2, string name3, string[] more)
         {
             this.name = name;
             this.names.Add(name1);
@@ -86,7 +86,7 @@ namespace rro220s
         }
 
         /// <summary>The name the keyword has in element (as written there).</summary>
-        public string A(Dra element)
+        public string A(ScriptElement element)
         {
             return element.Name;
         }
@@ -100,18 +100,18 @@ namespace rro220s
     }
 
     /// <summary>A section of a keyword (catch, finally, first, last, else): runs its children in order.</summary>
-    internal abstract class ScriptSection : Duh
+    internal abstract class ScriptSection : IScriptKeyword
     {
-        protected Dra element;
+        protected ScriptElement element;
         private string keywordName;
 
-        protected ScriptSection(Dra element, DNj names)
+        protected ScriptSection(ScriptElement element, KeywordDescriptor names)
         {
             this.element = element;
             this.keywordName = names.A(element);
         }
 
-        public virtual void Ng(DNl context)
+        public virtual void Ng(ScriptContext context)
         {
             context.Cq(this.element.A);
             context.U(this);
@@ -119,7 +119,7 @@ namespace rro220s
             {
                 foreach (object child in this.element.R())
                 {
-                    Duh keyword = ((Dra)child).con;
+                    IScriptKeyword keyword = ((ScriptElement)child).con;
                     if (keyword != null)
                         keyword.Ng(context);
                 }
@@ -145,7 +145,7 @@ namespace rro220s
         {
             foreach (object child in this.element.R())
             {
-                Duh keyword = ((Dra)child).con;
+                IScriptKeyword keyword = ((ScriptElement)child).con;
                 if (keyword != null)
                     keyword.Nx(target);
             }
@@ -153,41 +153,41 @@ namespace rro220s
     }
 
     /// <summary>finally: runs after each row of a call (or after a render), whatever happened.</summary>
-    internal sealed class Dla : ScriptSection
+    internal sealed class FinallySection : ScriptSection
     {
-        internal static DNj Descriptor = new DNj("finally", "mirorel:finally", "api:finally", "arc:finally", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("finally", "mirorel:finally", "api:finally", "arc:finally", new string[0]);
 
-        public Dla(Dra element) : base(element, Descriptor)
+        public FinallySection(ScriptElement element) : base(element, Descriptor)
         {
         }
     }
 
     /// <summary>first: runs before the first row of a call.</summary>
-    internal sealed class DlI : ScriptSection
+    internal sealed class FirstSection : ScriptSection
     {
-        internal static DNj Descriptor = new DNj("first", "mirorel:first", "api:first", "arc:first", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("first", "mirorel:first", "api:first", "arc:first", new string[0]);
 
-        public DlI(Dra element) : base(element, Descriptor)
+        public FirstSection(ScriptElement element) : base(element, Descriptor)
         {
         }
     }
 
     /// <summary>last: runs after the last row of a call that made rows.</summary>
-    internal sealed class DNe : ScriptSection
+    internal sealed class LastSection : ScriptSection
     {
-        internal static DNj Descriptor = new DNj("last", "mirorel:last", "api:last", "arc:last", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("last", "mirorel:last", "api:last", "arc:last", new string[0]);
 
-        public DNe(Dra element) : base(element, Descriptor)
+        public LastSection(ScriptElement element) : base(element, Descriptor)
         {
         }
     }
 
     /// <summary>else: runs when a call made no row.</summary>
-    internal sealed class Dlu : ScriptSection
+    internal sealed class ElseSection : ScriptSection
     {
-        internal static DNj Descriptor = new DNj("else", "mirorel:else", "api:else", "arc:else", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("else", "mirorel:else", "api:else", "arc:else", new string[0]);
 
-        public Dlu(Dra element) : base(element, Descriptor)
+        public ElseSection(ScriptElement element) : base(element, Descriptor)
         {
         }
     }
@@ -196,15 +196,15 @@ namespace rro220s
     /// catch: catches an error whose code its attribute "code" names ("*", the default, any; "x:*" codes beginning
     /// "x:"); its children run with the error's code and text in the item "_error".
     /// </summary>
-    internal sealed class Duk : ScriptSection
+    internal sealed class CatchSection : ScriptSection
     {
-        internal static DNj Descriptor = new DNj("catch", "mirorel:catch", "api:catch", "arc:catch", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("catch", "mirorel:catch", "api:catch", "arc:catch", new string[0]);
 
         private string code = "*";
         private sF exception;
         private bool caught;
 
-        public Duk(Dra element) : base(element, Descriptor)
+        public CatchSection(ScriptElement element) : base(element, Descriptor)
         {
             DPV attributes = element.j.Po();
             while (attributes.PF())
@@ -213,7 +213,7 @@ namespace rro220s
                 if (Dou.J(attribute.E(), "code"))
                     this.code = attribute.J();
                 else
-                    throw new Dus(this.FN(), "Unknown attribute " + attribute.E() + ".", element);
+                    throw new KeywordException(this.FN(), "Unknown attribute " + attribute.E() + ".", element);
             }
         }
 
@@ -238,12 +238,12 @@ namespace rro220s
             return Dou.J(this.code, errorCode);
         }
 
-        public override void Ng(DNl context)
+        public override void Ng(ScriptContext context)
         {
             this.caught = this.exception != null && this.Catches(this.exception.Code);
             if (!this.caught)
                 return;
-            Dlh error = context.d("_error");
+            ScriptItem error = context.d("_error");
             error.ts("code", this.exception.Code);
             error.ts("message", this.exception.Message);
             base.Ng(context);

@@ -91,7 +91,7 @@ namespace rro220s
         }
 
         /// <summary>Writes a comment naming element and its line.</summary>
-        public Dwt f(Dra element)
+        public Dwt f(ScriptElement element)
         {
             return this.J("// " + element.Name + " (line " + element.A + ")");
         }
@@ -175,7 +175,7 @@ namespace rro220s
                 return value.ToString();
             if (value is Dwg)
                 return ((Dwg)value).B;
-            Dll expression = value as Dll;
+            ScriptExpression expression = value as ScriptExpression;
             if (expression != null)
                 return expression.n() ? this.L() + ".Eval(" + Literal(expression.ToString()) + ")" : Literal(expression.ToString());
             string text = value.ToString();

@@ -15,7 +15,7 @@ using System.Text;
 using System.Security.Principal;
 using System.Transactions;
 
-sealed class Del : Dwb {
+sealed class AzureStorageLocation : IFileLocation {
 
     internal sealed class AzureUri
     {
@@ -662,7 +662,7 @@ internal sealed class DeP
     {
     }
 
-    public cw S(string name, DNl ctx)
+    public cw S(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 1, ctx);
         if (t == null) {
@@ -673,7 +673,7 @@ internal sealed class DeP
         return res;
     }
 
-    public hIo E(string name, DNl ctx)
+    public hIo E(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 2, ctx);
         if (t == null) {
@@ -684,7 +684,7 @@ internal sealed class DeP
         return res;
     }
 
-    public Dtt W(string name, DNl ctx)
+    public Dtt W(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 3, ctx);
         if (t == null) {
@@ -695,7 +695,7 @@ internal sealed class DeP
         return res;
     }
 
-    public Dts O(string name, DNl ctx)
+    public Dts O(string name, ScriptContext ctx)
     {
         var t = Resolve(name, 4, ctx);
         if (t == null) {
@@ -706,7 +706,7 @@ internal sealed class DeP
         return res;
     }
 
-    public Dlk p(string name, DNl ctx)
+    public Dlk p(string name, ScriptContext ctx)
     {
         var t = ctx.d().tP(name, 5);
         if (t == null || t.N == null) {
@@ -717,7 +717,7 @@ internal sealed class DeP
         return res;
     }
 
-    private object Resolve(string name, int iType, DNl ctx)
+    private object Resolve(string name, int iType, ScriptContext ctx)
     {
         DFl pType = null;
         var res = default(object);
@@ -836,7 +836,7 @@ internal sealed class DeP
         return res;
     }
 
-    public MethodInfo d(string ns, string name, string[] args, DNl ctx)
+    public MethodInfo d(string ns, string name, string[] args, ScriptContext ctx)
     {
         // The cache key holds only namespace, name and argument count, e.g. "ns.f:2", so overloads
         // with the same count share one entry.
@@ -958,7 +958,7 @@ internal abstract class DeN : IDisposable
         }
     }
 
-    internal static void W(DNl groupCtx, oP[] schemas)
+    internal static void W(ScriptContext groupCtx, oP[] schemas)
     {
         foreach (oP e in schemas) {
             // A schema name that is already present in cht makes Add throw, depending on that

@@ -102,7 +102,7 @@ namespace BackEnd.Tests.Rss092
             using (LocalHttpServer server = ServeFolder(folder, SignedWith(key)))
             {
                 string url = server.BaseUrl.Replace("http://", "mscs://") + "acct/feeds/news.xml?SharedKey=" + key;
-                using (Stream stream = new Del().Db(url, "r", false))
+                using (Stream stream = new AzureStorageLocation().Db(url, "r", false))
                 {
                     Assert.Equal(new[] { "First", "Second" }, ItemTitles(stream));
                 }
@@ -144,7 +144,7 @@ namespace BackEnd.Tests.Rss092
                 // HEAD's connection by itself, so there the copy completes either way).
                 ServicePointManager.FindServicePoint(new Uri(server.BaseUrl)).ConnectionLimit = 2;
                 string root = server.BaseUrl.Replace("http://", "mscs://") + "acct/feeds/";
-                Del location = new Del();
+                AzureStorageLocation location = new AzureStorageLocation();
                 Assert.Equal(DPg.d(new DateTime(2021, 3, 2, 10, 0, 0, DateTimeKind.Utc).ToLocalTime().Ticks), location.NY(root + "news.xml?SharedKey=AQID"));
                 Task copy = Task.Run(() => location.mj(root + "news.xml?SharedKey=AQID", root + "copy.xml?SharedKey=AQID"));
                 Assert.True(copy.Wait(TimeSpan.FromSeconds(30)), "The copy did not complete.");
@@ -165,7 +165,7 @@ namespace BackEnd.Tests.Rss092
             using (LocalHttpServer server = ServeFolder(folder, SignedWith("AQID")))
             {
                 string url = server.BaseUrl.Replace("http://", "mscs://") + path;
-                sF error = Assert.Throws<sF>(() => new Del().Db(url, "r", false).Dispose());
+                sF error = Assert.Throws<sF>(() => new AzureStorageLocation().Db(url, "r", false).Dispose());
                 Assert.Equal(message, error.Message);
             }
         }

@@ -11,11 +11,11 @@ namespace BackEnd.Tests.Rss092
     /// <summary>An operation of the tests: one row per title of its input's "titles" attribute (comma-separated).</summary>
     public sealed class TitlesOperation : RSSStreamable, cw
     {
-        void Dut.wl(DNl context, bool forQuery)
+        void Dut.wl(ScriptContext context, bool forQuery)
         {
             foreach (string title in context.M().wz("titles", false).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                Dlh row = new Dlh("row");
+                ScriptItem row = new ScriptItem("row");
                 row.ts("title", title);
                 context.Ca(row);
             }
@@ -28,7 +28,7 @@ namespace BackEnd.Tests.Rss092
     }
 
     /// <summary>
-    /// The RSS part's script keywords (1.cs: print, push, render; Dug.cs: call) run in scripts on its script runtime
+    /// The RSS part's script keywords (1.cs: print, push, render; CallKeyword.cs: call) run in scripts on its script runtime
     /// (added/rro220s); sIj.cs's frame push runs on the rest of its class.
     /// </summary>
     public class ScriptKeywordTests
@@ -52,9 +52,9 @@ namespace BackEnd.Tests.Rss092
             }
         }
 
-        private static Dlc Script(string text)
+        private static ScriptDocument Script(string text)
         {
-            Dlc script = new Dlc((string)null);
+            ScriptDocument script = new ScriptDocument((string)null);
             script.p(System.IO.Path.GetTempPath(), null, text, null, null);
             return script;
         }
@@ -71,7 +71,7 @@ namespace BackEnd.Tests.Rss092
         {
             DoP output = new DoP();
             DoP feed = new DoP();
-            DNl context = new DNl(null, new ScriptGroup(), new ScriptResults(), output);
+            ScriptContext context = new ScriptContext(null, new ScriptGroup(), new ScriptResults(), output);
             context.g = feed;
             context.d("_input").ts("name", "World");
             context.d("site").ts("title", "News");
@@ -81,22 +81,22 @@ namespace BackEnd.Tests.Rss092
             Assert.Equal("Hello World from News![raw]", Drb.G(output.M()));
             Assert.Equal("[raw]", Drb.G(feed.M()));
             // 1.cs's CurrentItemProxy follows the current input item as it changes
-            Dlh current = new CurrentItemProxy(context);
-            Dlh row = new Dlh("row");
+            ScriptItem current = new CurrentItemProxy(context);
+            ScriptItem row = new ScriptItem("row");
             row.ts("name", "Row");
             context.Cy(row);
             Assert.Equal("Row", current.wz("name", true));
             context.i();
             Assert.Equal("World", current.wz("name", true));
-            Assert.Throws<Dus>(() => Script("<api:print colour=\"red\">x</api:print>"));
+            Assert.Throws<KeywordException>(() => Script("<api:print colour=\"red\">x</api:print>"));
         }
 
         [Fact]
         public void Push_PushesTheNamedItemIntoTheFeed()
         {
             ScriptResults results = new ScriptResults();
-            DNl context = new DNl(null, new ScriptGroup(), results, new DoP());
-            Dlh story = context.d("story");
+            ScriptContext context = new ScriptContext(null, new ScriptGroup(), results, new DoP());
+            ScriptItem story = context.d("story");
             story.ts("title", "First");
             story.tw("category", "a");
             story.tw("category", "b");
@@ -108,7 +108,7 @@ namespace BackEnd.Tests.Rss092
             Assert.Equal("a,b", results.Items[0].we("category", true));
             Assert.Equal("true", results.Items[0].wz("_evdefen_description", true));
             Assert.Null(results.Items[1].wz("title", true));
-            sF error = Assert.Throws<Dus>(() => Script("<api:push item=\"nothing\"/>").Fl(new DNl(null, new ScriptGroup(), results, null)));
+            sF error = Assert.Throws<KeywordException>(() => Script("<api:push item=\"nothing\"/>").Fl(new ScriptContext(null, new ScriptGroup(), results, null)));
             Assert.Equal("No such item nothing", error.Message);
         }
 
@@ -116,7 +116,7 @@ namespace BackEnd.Tests.Rss092
         public void Call_RunsItsOperationAndPushesEachRowToTheFeedWriter()
         {
             DoP feed = new DoP();
-            DNl context = new DNl(TestTypes(), new ScriptGroup(), new FeedResponseWriter(new RssFormatter()), new DoP());
+            ScriptContext context = new ScriptContext(TestTypes(), new ScriptGroup(), new FeedResponseWriter(new RssFormatter()), new DoP());
             context.g = feed;
             context.d("_meta").ts("title", "Local");
             context.d("query").ts("titles", "First,Second");
@@ -130,7 +130,7 @@ namespace BackEnd.Tests.Rss092
             // found is an error naming it
             ScriptResults results = new ScriptResults();
             DoP output = new DoP();
-            DNl paged = new DNl(TestTypes(), new ScriptGroup(), results, output);
+            ScriptContext paged = new ScriptContext(TestTypes(), new ScriptGroup(), results, output);
             paged.d("query").ts("titles", "A,B,C");
             paged.d("none").ts("titles", "");
             Script("<api:call op=\"BackEnd.Tests.Rss092.TitlesOperation\" in=\"query\" page=\"2\" pagesize=\"1\"><api:push/></api:call>" +
@@ -153,7 +153,7 @@ namespace BackEnd.Tests.Rss092
 
         private static void Sf(Action action, string message)
         {
-            sF error = Assert.Throws<Dus>(action);
+            sF error = Assert.Throws<KeywordException>(action);
             Assert.Equal(message, error.Message);
         }
 
@@ -161,7 +161,7 @@ namespace BackEnd.Tests.Rss092
         public void Render_RendersATemplateIntoAnItemAttribute()
         {
             ScriptResults results = new ScriptResults();
-            DNl context = new DNl(null, new ScriptGroup(), results, new DoP());
+            ScriptContext context = new ScriptContext(null, new ScriptGroup(), results, new DoP());
             context.d("story").ts("title", "First");
 
             Script("<api:render templatedata=\"Title: \\[title\\]\" in=\"story\" to=\"page.body\"/>").Fl(context);
@@ -174,8 +174,8 @@ namespace BackEnd.Tests.Rss092
         public void Print_CompilesToAnExecCall()
         {
             Dwu writer = new Dwu();
-            Dlc script = Script("<api:print>Hi [name]</api:print>");
-            Dra element = new Dra("api:print", 1, script);
+            ScriptDocument script = Script("<api:print>Hi [name]</api:print>");
+            ScriptElement element = new ScriptElement("api:print", 1, script);
             element.coh = "Hi [name]";
             new PrintKeyword(element).Nx(writer);
 

@@ -2,51 +2,51 @@ using System;
 using System.IO;
 #pragma warning disable 0219
 namespace rro220s {
-    internal sealed class Dug: Duh, Duo, hYo {
+    internal sealed class CallKeyword: IScriptKeyword, ISectionedKeyword, hYo {
         protected internal DPk _handlers;
-        protected internal Dll returnAttr;
-        protected internal Dll page;
-        protected internal Dll pagesize;
+        protected internal ScriptExpression returnAttr;
+        protected internal ScriptExpression page;
+        protected internal ScriptExpression pagesize;
         protected internal bool rowsPushed;
-        protected internal Dlh item_in_reference;
-        protected internal Dll @in;
-        protected internal Dlh item_meta;
-        protected internal Dll meta;
-        protected internal Dll _authmethod;
-        protected internal Dra node;
-        protected internal Dlh prev_meta;
-        protected internal Dlh prev_out;
-        protected internal Dlh item_out;
-        protected internal Dll @out;
-        public Dll ckp;
-        protected internal Dll http_headers;
-        protected internal Dll password;
+        protected internal ScriptItem item_in_reference;
+        protected internal ScriptExpression @in;
+        protected internal ScriptItem item_meta;
+        protected internal ScriptExpression meta;
+        protected internal ScriptExpression _authmethod;
+        protected internal ScriptElement node;
+        protected internal ScriptItem prev_meta;
+        protected internal ScriptItem prev_out;
+        protected internal ScriptItem item_out;
+        protected internal ScriptExpression @out;
+        public ScriptExpression ckp;
+        protected internal ScriptExpression http_headers;
+        protected internal ScriptExpression password;
         protected internal bool pushedparent;
         protected internal bool inputready;
         protected internal bool metaready;
         protected internal bool outputready;
-        protected internal Dll user;
-        protected internal Dll authtoken;
+        protected internal ScriptExpression user;
+        protected internal ScriptExpression authtoken;
         private string ignoreprefix;
         private string Name=null;
         protected internal string _meta_key=null;
         protected internal string _out_key=null;
-        protected internal Dll _authType=null;
-        protected internal Dla _script_finally=null;
+        protected internal ScriptExpression _authType=null;
+        protected internal FinallySection _script_finally=null;
         private bool _forQuery=false;
         public string u=null;
         protected internal bool lastPushed=false;
-        protected internal Duh _script_else=null;
+        protected internal IScriptKeyword _script_else=null;
         protected internal bool firstcalled=false;
         protected internal string Feed=null;
-        protected internal DlI _script_first=null;
+        protected internal FirstSection _script_first=null;
         protected internal Dts _asset_feed_formatter=null;
-        protected internal Dll asset_feed_format=null;
+        protected internal ScriptExpression asset_feed_format=null;
         protected internal bool _firstPassCompleted=false;
         protected internal int rowCounter=0;
-        protected internal DNe _script_last=null;
+        protected internal LastSection _script_last=null;
         protected internal int lineno=1;
-        protected internal Dlh _attrs=new Dlh("mirorel:call magicattrs", false, false);
+        protected internal ScriptItem _attrs=new ScriptItem("mirorel:call magicattrs", false, false);
         public string cki="_meta";
         public Dut ckn=null;
         public string ckq="_out";
@@ -58,19 +58,19 @@ namespace rro220s {
         protected internal string feedUrl=null;
         private string _org_workingDir=null;
         private DtY _http=new DtY();
-        private Dll sep=null;
+        private ScriptExpression sep=null;
         private string tagCategory=null;
         private string tagElem=null;
-        private Dll proxyhost=null;
-        private Dll proxyport=null;
-        private Dll proxyuser=null;
-        private Dll proxypassword=null;
-        private Dll proxyauthtype=null;
-        private Dll proxySSLType=null;
-        private Dll sslEnabledProtocols=null;
-        internal static DNj Tags = new DNj("call", "mirorel:call", "api:call", "arc:call", new string[0]);
+        private ScriptExpression proxyhost=null;
+        private ScriptExpression proxyport=null;
+        private ScriptExpression proxyuser=null;
+        private ScriptExpression proxypassword=null;
+        private ScriptExpression proxyauthtype=null;
+        private ScriptExpression proxySSLType=null;
+        private ScriptExpression sslEnabledProtocols=null;
+        internal static KeywordDescriptor Tags = new KeywordDescriptor("call", "mirorel:call", "api:call", "arc:call", new string[0]);
 
-        public Dug(Dra lst) {
+        public CallKeyword(ScriptElement lst) {
             rowsPushed=false;
             node=lst;
             Name = Tags.A(lst);
@@ -82,7 +82,7 @@ namespace rro220s {
             Dwo dw;
             Drx f;
             _handlers = new DPk();
-            meta = new Dll("_meta", lst);
+            meta = new ScriptExpression("_meta", lst);
             DPV dpv = lst.j.Po();
             while (dpv.PF()) {
                 f = (Drx)dpv.PN();
@@ -92,38 +92,38 @@ namespace rro220s {
                 // given.
                 if (DwF.A(k)) continue;
                 if (DwF.G(r).StartsWith("op")) {
-                    ckp = new Dll(k, lst);
+                    ckp = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "in") || Dou.J(r, "input")) {
-                    @in = new Dll(k, lst);
+                    @in = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "out") || Dou.J(r, "output")) {
-                    @out = new Dll(k, lst);
+                    @out = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "meta")) {
-                    meta = new Dll(k, lst);
+                    meta = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "return") || Dou.J(r, "diff")) {
-                    returnAttr = new Dll(k, lst);
+                    returnAttr = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "format")) {
-                    asset_feed_format = new Dll(k, lst);
+                    asset_feed_format = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "cache") || Dou.J(r, "save")) {
                     dw = DwF.wR(k);
                     if(dw==null||dw.Y||dw.Q)
-                        throw new Dus(FN(),String.Concat("Invalid attribute name in feed parameter of " , FN() , " Name used :", k), lst);
+                        throw new KeywordException(FN(),String.Concat("Invalid attribute name in feed parameter of " , FN() , " Name used :", k), lst);
                     Feed=dw.p;
                     continue;
                 }
                 if (Dou.J(r, "page")) {
-                    page = new Dll(k, lst);
+                    page = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "ignoreprefix")) {
@@ -131,73 +131,73 @@ namespace rro220s {
                     continue;
                 }
                 if (Dou.J(r, "user")) {
-                    user = new Dll(k, lst);
+                    user = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "authtoken")) {
-                    authtoken = new Dll(k, lst);
+                    authtoken = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "httpMethod")) {
-                    _authmethod = new Dll(k, lst);
+                    _authmethod = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "password")) {
-                    password = new Dll(k, lst);
+                    password = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (r.StartsWith("sep")) {
-                    sep=new Dll(k,lst);
+                    sep=new ScriptExpression(k,lst);
                     continue;
                 }
                 if (Dou.J(r, "http_headers")) {
-                    http_headers = new Dll(k, lst);
+                    http_headers = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "authtype")) {
-                    _authType = new Dll(k, lst);
+                    _authType = new ScriptExpression(k, lst);
                     // At parse time the scheme is checked only when the value is a literal. Values
                     // that are evaluated later are checked again in prepare.
                     if(_authType.n()||Dou.J(k,"basic")||Dou.J(k,"digest"))
                         continue;
-                    throw new Dus("http:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",lst);
+                    throw new KeywordException("http:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",lst);
                 }
                 if(Dou.J(r, "pagesize")) {
-                    pagesize = new Dll(k, lst);
+                    pagesize = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "item")) {
                     // This check sees only in/out parameters that come before item.
                     if(this.@in!=null||this.@out!=null)
-                        throw new Dus(FN(),"Either parameters in & out or parameter item can be specified, not both.",lst);
-                    @in = new Dll(k, lst);
-                    @out = new Dll(k, lst);
+                        throw new KeywordException(FN(),"Either parameters in & out or parameter item can be specified, not both.",lst);
+                    @in = new ScriptExpression(k, lst);
+                    @out = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "proxyHost")) {
-                    proxyhost = new Dll(k, lst);
+                    proxyhost = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "proxyPort")) {
-                    proxyport = new Dll(k, lst);
+                    proxyport = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "proxyuser")) {
-                    proxyuser = new Dll(k, lst);
+                    proxyuser = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "proxyPassword")) {
-                    proxypassword = new Dll(k, lst);
+                    proxypassword = new ScriptExpression(k, lst);
                     continue;
                 }
                 if (Dou.J(r, "proxyAuthType")) {
-                    proxyauthtype = new Dll(k, lst);
+                    proxyauthtype = new ScriptExpression(k, lst);
                     if(proxyauthtype.n()||Dou.J(k,"basic")||Dou.J(k,"digest"))
                         continue;
-                    throw new Dus("proxy:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",lst);
+                    throw new KeywordException("proxy:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",lst);
                 }
                 if (Dou.J(r, "proxySSLType")) {
-                    proxySSLType = new Dll(k, lst);
+                    proxySSLType = new ScriptExpression(k, lst);
                     // Matching is by prefix, so 'automatic' and 'auto' are both accepted. The same
                     // prefixes are mapped to numbers in prepare.
                     k = DwF.G(k);
@@ -207,35 +207,35 @@ namespace rro220s {
                         k.StartsWith("never") ||
                         k.StartsWith("tunnel"))
                         continue;
-                    throw new Dus("proxy:ssl","Only 'automatic', 'always', 'never' and 'tunnel' proxy types are supported in this version.",lst);
+                    throw new KeywordException("proxy:ssl","Only 'automatic', 'always', 'never' and 'tunnel' proxy types are supported in this version.",lst);
                 }
                 if (Dou.J(r, "sslEnabledProtocols")) {
-                    sslEnabledProtocols = new Dll(k, lst);
+                    sslEnabledProtocols = new ScriptExpression(k, lst);
                     continue;
                 }
                 // not found....
-                throw new Dus(FN(), String.Concat("Unknown keyword parameter " , r , "."), lst);
+                throw new KeywordException(FN(), String.Concat("Unknown keyword parameter " , r , "."), lst);
             }
             // ckn is always null at this point, so the op parameter is required.
             if (ckn == null && ckp == null) {
-                throw new Dus(FN(), "The parameter op must be specified.", lst);
+                throw new KeywordException(FN(), "The parameter op must be specified.", lst);
             }
             if(_authmethod!=null && @in==null)
-                throw new Dus("http:method","Input item (parameter in) must be specified when HttpMethod parameter is used. ",lst);
+                throw new KeywordException("http:method","Input item (parameter in) must be specified when HttpMethod parameter is used. ",lst);
             // HTTP credentials are all-or-nothing: user, password and authtype must be given
             // together or not at all. The proxy credentials below follow the same rule.
             if (!((user == null && password == null && _authType == null)
                     || (user != null && password != null && _authType != null))) {
-                throw new Dus("http:auth","All the parameters 'user', 'password' and 'auth' are required for http authentication.",lst);
+                throw new KeywordException("http:auth","All the parameters 'user', 'password' and 'auth' are required for http authentication.",lst);
             }
             if (!((proxyuser == null && proxypassword == null && proxyauthtype == null)
                     || (proxyuser != null && proxypassword != null && proxyauthtype != null))) {
-                throw new Dus("proxy:auth","All the parameters 'proxyuser', 'password' and 'proxyauth' are required for proxy authentication.",lst);
+                throw new KeywordException("proxy:auth","All the parameters 'proxyuser', 'password' and 'proxyauth' are required for proxy authentication.",lst);
             }
         }
 
-        protected internal void storeFeedItem(DNl rx) {
-            Dlh t;
+        protected internal void storeFeedItem(ScriptContext rx) {
+            ScriptItem t;
             // Stores only when lastPushed is false and either a feed name is set or a paged call
             // is on its first pass. pushFeed in d is guarded by the same test, so the two must
             // change together.
@@ -246,12 +246,12 @@ namespace rro220s {
                 // later entry is one stored row, so readers of the cached feed expect the first
                 // element to be that copy.
                 if(_feedIdColl.PN()==0) {
-                    t = new Dlh(FN()+" saved feed - meta");
+                    t = new ScriptItem(FN()+" saved feed - meta");
                     t.wj(rx.J(), false);
                     _feedIdColl.C(0,t);
                 }
                 try {
-                    t = new Dlh(FN()+" saved_feed");
+                    t = new ScriptItem(FN()+" saved_feed");
                     t.wj(rx.E(), false);
                     _feedIdColl.Add(t);
                 } catch (Exception) {
@@ -263,8 +263,8 @@ namespace rro220s {
             this._forQuery = enable;
         }
 
-        protected internal void callAccpetFormatter(DNl rx) {
-            Dlh f;
+        protected internal void callAccpetFormatter(ScriptContext rx) {
+            ScriptItem f;
             String ob;
             if(_asset_feed_formatter!=null && _asset_feed_formatter_writer!=null) {
                 f = rx.J();
@@ -297,19 +297,19 @@ namespace rro220s {
                 }
             }
         }
-        public void Ng(DNl rx) {
+        public void Ng(ScriptContext rx) {
             rx.Cq(lineno);
             rx.U(this);
             try {
                 d(this, rx);
             } catch (sF ex) {
-                rx.S((Duh)this, ex);
+                rx.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
-                rx.X((Duh)this);
+                rx.X((IScriptKeyword)this);
             }
         }
-        public static void d(Dug o, DNl rx) {
+        public static void d(CallKeyword o, ScriptContext rx) {
             // err decides whether the last/else scripts run and whether the feed is published. It
             // is true only when no handler caught the exception.
             bool err = false;
@@ -327,7 +327,7 @@ namespace rro220s {
                             o.ckn.wl(rx,false);
                         }
                     }
-                } catch (Dum) {
+                } catch (EndCallException) {
                 } catch(sF ex) {
                     // A one-element array acts as an out parameter: recoverCore puts a handler's
                     // own exception there. That exception is rethrown in place of the original; if
@@ -345,7 +345,7 @@ namespace rro220s {
                         s="";
                     else
                         s+=" ";
-                    throw new Dus(o.FN(),"Operation "+s+"failed with the error: "+DrP.B(t), o.node);
+                    throw new KeywordException(o.FN(),"Operation "+s+"failed with the error: "+DrP.B(t), o.node);
                 } finally {
                     o.callAccpetFormatter();
                     try {
@@ -406,28 +406,28 @@ namespace rro220s {
                 }
             }
         }
-        protected internal void execFirst(DNl rx) {
+        protected internal void execFirst(ScriptContext rx) {
             if(this._script_first!=null)
                 this._script_first.Ng(rx);
         }
-        protected internal void execLast(DNl rx) {
+        protected internal void execLast(ScriptContext rx) {
             if(this._script_last!=null)
                 this._script_last.Ng(rx);
         }
-        protected internal void execElse(DNl rx) {
+        protected internal void execElse(ScriptContext rx) {
             if(this._script_else!=null)
                 this._script_else.Ng(rx);
         }
-        protected internal void execChildren(DNl rx) {
+        protected internal void execChildren(ScriptContext rx) {
             DPk e;
             int cur;
-            Dra lst;
-            Duh obj;
+            ScriptElement lst;
+            IScriptKeyword obj;
             if (node != null) {
                 e = node.R();
                 for (cur = 0; cur < e.PN(); cur++) {
-                    lst = (Dra)e.f(cur);
-                    obj = (Duh)lst.con;
+                    lst = (ScriptElement)e.f(cur);
+                    obj = (IScriptKeyword)lst.con;
                     if (obj != null)
                         obj.Ng(rx);
                 }
@@ -437,7 +437,7 @@ namespace rro220s {
                 rx.CL(rx.E());
             }
         }
-        public void Yo(DNl rx, Dlh row) {
+        public void Yo(ScriptContext rx, ScriptItem row) {
             rowCounter++;
             rowsPushed=true;
             // Paging window: a row passes only if its 1-based counter is in ((pageno-1)*batchsize,
@@ -454,7 +454,7 @@ namespace rro220s {
                     this.storeFeedItem(rx);
             }
         }
-        protected internal void pushItem(DNl rx, Dlh row) {
+        protected internal void pushItem(ScriptContext rx, ScriptItem row) {
             if(Dwc.K(10))
                 _attrs.tY("_index", rowCounter.ToString());
             try {
@@ -467,7 +467,7 @@ namespace rro220s {
                 if(_asset_feed_formatter!=null && _asset_feed_formatter_writer!=null)
                     this.formatItem(row);
                 this.storeFeedItem(rx);
-            } catch (Drw) {
+            } catch (SkipRowException) {
             } catch (sF ex) {
                 sF[] t2=new sF[] {null};
                 if(!recoverCore(ex,rx,t2)) {
@@ -491,11 +491,11 @@ namespace rro220s {
                 }
             }
         }
-        protected internal void formatItem(Dlh row) {
+        protected internal void formatItem(ScriptItem row) {
             String ob;
             if(_asset_feed_formatter!=null && _asset_feed_formatter_writer!=null) {
                 try {
-                    ob = _asset_feed_formatter.Nm(new DNx(Dlh.d(row, false)));
+                    ob = _asset_feed_formatter.Nm(new DNx(ScriptItem.d(row, false)));
                     if(!DwF.A(ob)) {
                         _asset_feed_formatter_writer.Na(Drb.H(ob));
                     }
@@ -505,13 +505,13 @@ namespace rro220s {
                 }
             }
         }
-        private bool recoverCore(sF ex, DNl rx, sF[] thrown) {
+        private bool recoverCore(sF ex, ScriptContext rx, sF[] thrown) {
             bool caught=false;
             int cur;
-            Duk obj;
+            CatchSection obj;
             try {
                 for (cur = 0; cur < _handlers.PN(); cur++) {
-                    obj = (Duk)_handlers.T(cur);
+                    obj = (CatchSection)_handlers.T(cur);
                     obj.NV(ex);
                     obj.Ng(rx);
                     // Handlers run in declaration order. The first one that reports the exception
@@ -526,7 +526,7 @@ namespace rro220s {
             }
             return caught;
         }
-        protected internal void prepare(DNl rx) {
+        protected internal void prepare(ScriptContext rx) {
             // State from a previous run is reset, because the same step object can run many times.
             firstcalled=false;
             lastPushed=false;
@@ -541,7 +541,7 @@ namespace rro220s {
                 _attrs.ts("_op", s);
                 ckn = DwF.G(rx, tagCategory, s);
             } catch (sF e) {
-                throw new Dus(FN(), "Unable to load the operation "+s+"."+e.O(), node);
+                throw new KeywordException(FN(), "Unable to load the operation "+s+"."+e.O(), node);
             }
             // Pushing with u needs a feed name, so "feed" is used when none was given.
             if (u != null && this.Feed == null)
@@ -567,7 +567,7 @@ namespace rro220s {
                 else if (Dou.J(t, "digest"))
                     _http.L = 1;
                 else
-                    throw new Dus("http:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",node);
+                    throw new KeywordException("http:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",node);
             }
             if(http_headers!=null)
                 _http.o = http_headers.M(rx);
@@ -586,7 +586,7 @@ namespace rro220s {
                 else if (Dou.J(t, "digest"))
                     _http.I = 1;
                 else
-                    throw new Dus("proxy:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",node);
+                    throw new KeywordException("proxy:auth","Only 'basic' and 'digest' authentication schemes are supported in this version.",node);
             }
             if(proxySSLType!=null) {
                 String t=proxySSLType.M(rx);
@@ -600,7 +600,7 @@ namespace rro220s {
                 else if(t.StartsWith("tunnel"))
                     _http.cii=3;
                 else
-                    throw new Dus("proxy:ssl","Only 'automatic', 'always', 'never' and 'tunnel' proxy types are supported in this version.",node);
+                    throw new KeywordException("proxy:ssl","Only 'automatic', 'always', 'never' and 'tunnel' proxy types are supported in this version.",node);
             }
             // The context's protocol setting is the default. An explicit sslEnabledProtocols value
             // overrides it.
@@ -668,13 +668,13 @@ namespace rro220s {
             item_meta=rx.d(_meta_key);
             if(@in!=null) {
                 DPk e=DwF.jh(@in.M(rx), null);
-                item_in_reference = new Dlh(FN()+" input_reference");
+                item_in_reference = new ScriptItem(FN()+" input_reference");
                 for(int i=e.PN()-1; i>=0; i--) {
-                    Dlh idit=rx.J((String)e.T(i));
+                    ScriptItem idit=rx.J((String)e.T(i));
                     // Every name listed in the in parameter must exist. One unknown name fails the
                     // whole call.
                     if(idit==null)
-                        throw new Dus(FN(), "Item " + @in.M(rx) + " used as an input item does not exist.", node);
+                        throw new KeywordException(FN(), "Item " + @in.M(rx) + " used as an input item does not exist.", node);
                     DPk j=idit.th("*", true);
                     int t0;
                     for(t0 = 0; t0 < j.PN(); t0++) {
@@ -727,7 +727,7 @@ namespace rro220s {
             }
             item_out.Fw(rx.M());
         }
-        protected internal void pushReturn(DNl rx) {
+        protected internal void pushReturn(ScriptContext rx) {
             Dlg lg = new Dlg(DwF.v(tagElem), ckp.M(rx));
             lg.l = Dlg.A;
             lg.cpw = Dlg.h;
@@ -742,38 +742,38 @@ namespace rro220s {
                 item_out.Ft("*");
             }
         }
-        public void NI(Dra f) {
-            if(f.con is Duk) {
+        public void NI(ScriptElement f) {
+            if(f.con is CatchSection) {
                 node.O(f);
                 _handlers.B(f.con);
             }
-            else if(f.con is Dlu) {
+            else if(f.con is ElseSection) {
                 node.O(f);
-                _script_else=(Dlu)f.con;
-            } else if(f.con is DlI) {
+                _script_else=(ElseSection)f.con;
+            } else if(f.con is FirstSection) {
                 node.O(f);
-                _script_first=(DlI)f.con;
+                _script_first=(FirstSection)f.con;
             }
-            else if(f.con is DNe) {
+            else if(f.con is LastSection) {
                 node.O(f);
-                _script_last=(DNe)f.con;
-            } else if(f.con is Dla) {
+                _script_last=(LastSection)f.con;
+            } else if(f.con is FinallySection) {
                 // Only one finally section is allowed per call. A second one raises an error
                 // instead of replacing the first.
                 if(_script_finally==null)
-                    _script_finally=(Dla)f.con;
+                    _script_finally=(FinallySection)f.con;
                 else
-                    throw new Dus(DNj.B(FN(), "script"), 
-                        DNj.B(FN(), "finally") + 
+                    throw new KeywordException(KeywordDescriptor.B(FN(), "script"), 
+                        KeywordDescriptor.B(FN(), "finally") + 
                                         " can not be repeated within a "+ 
-                                        DNj.B(FN(), "script") + " section.", 
+                                        KeywordDescriptor.B(FN(), "script") + " section.", 
                         node);
                 node.O(f);
             }
         }
-        protected internal void pushFeed(DNl rx) {
+        protected internal void pushFeed(ScriptContext rx) {
             Dwo t;
-            Dlh t1;
+            ScriptItem t1;
             if(Feed!=null) {
                 t = DwF.wR(Feed);
                 t1=rx.d("_feeds");
@@ -821,10 +821,10 @@ namespace rro220s {
                 if (children.PN() > 0) {
                     e.J("/*@*/protected void execChildren/*@*//*#, delegate#*/(MIRORELIntContext ").J(e.f()).J(") throws MIRORELException {").E().i();
                     DPV dpv = children.Po();
-                    Dra f;
+                    ScriptElement f;
                     while (dpv.PF()) {
-                        f = (Dra)dpv.PN();
-                        Duh obj = (Duh)f.con;
+                        f = (ScriptElement)dpv.PN();
+                        IScriptKeyword obj = (IScriptKeyword)f.con;
                         if(obj!=null)
                             obj.Nx(e);
                     }
@@ -851,9 +851,9 @@ namespace rro220s {
                     e.J("boolean ").J(e.C("caughtEx")).J(" = false").T();
                     e.J("/*##if !OFFICE365#*/").E();
                     int cur;
-                    Duk handler;
+                    CatchSection handler;
                     for (cur = 0; cur < _handlers.PN(); cur++) {
-                        handler = (Duk)_handlers.T(cur);
+                        handler = (CatchSection)_handlers.T(cur);
                         handler.Nx(e);
                     }
                     e.J("/*##endif#*/").E();

@@ -3,9 +3,9 @@ namespace rro220s {
     /// Forwards every member to whatever context.M() returns at the moment of the call, so it
     /// follows the current item as it changes instead of holding one fixed item.
     /// </summary>
-    internal sealed class CurrentItemProxy : Dlh {
-        private DNl context = null;
-        public CurrentItemProxy(DNl context) {
+    internal sealed class CurrentItemProxy : ScriptItem {
+        private ScriptContext context = null;
+        public CurrentItemProxy(ScriptContext context) {
             this.context = context;
         }
         public override void tm(string name, string value) {
@@ -13,7 +13,7 @@ namespace rro220s {
             // items if the current item changes in between.
             this.context.M().tm(name, value);
         }
-        public override void Fw(Dlh other) {
+        public override void Fw(ScriptItem other) {
             this.context.M().Fw(other);
         }
         public override void wV(string name, string value) {
@@ -25,10 +25,10 @@ namespace rro220s {
         public override void Fa() {
             this.context.M().Fa();
         }
-        public override Dlh wI(string name, bool flag) {
+        public override ScriptItem wI(string name, bool flag) {
             return this.context.M().wI(name, flag);
         }
-        public override void wj(Dlh other, bool flag) {
+        public override void wj(ScriptItem other, bool flag) {
             this.context.M().wj(other, flag);
         }
         public override string we(string name, bool flag) {
@@ -81,19 +81,19 @@ namespace rro220s {
     /// Prints its body text, which is evaluated as an expression unless literal is true. Output
     /// goes to the context output, and also to the feed stream when printtofeed is true.
     /// </summary>
-    internal sealed class PrintKeyword : Duh {
+    internal sealed class PrintKeyword : IScriptKeyword {
         /// <summary>
         /// Compiled output embeds the content as one string literal only up to this many
         /// characters. Longer content is split into pieces of this size.
         /// </summary>
         private const int ChunkSize = 32768;
-        private Dll compiledContent;
-        private Dra element;
+        private ScriptExpression compiledContent;
+        private ScriptElement element;
         private string keywordName = null;
         private DoF content = new DoF();
         internal bool literal = false;
         internal bool printToFeed = false;
-        public PrintKeyword(Dra element) {
+        public PrintKeyword(ScriptElement element) {
             this.element = element;
             this.keywordName = Descriptor.A(element);
             // The element's text is taken first, and AppendContent can add more text before the
@@ -105,7 +105,7 @@ namespace rro220s {
                 string name = attribute.E();
                 string value = attribute.J();
                 // Only "printtofeed" and "literal" are accepted. Any other attribute name fails
-                // construction with a Dus.
+                // construction with a KeywordException.
                 if (Dou.J(name, "printtofeed")) {
                     // Only the text "true", in any letter case, turns this on. "1", "yes" and
                     // other values leave it false.
@@ -113,14 +113,14 @@ namespace rro220s {
                 } else if (Dou.J(name, "literal")) {
                     literal = value.ToLower().Equals("true");
                 } else {
-                    throw new Dus(this.FN(), "Unknown attribute \"" + name + "\".", element);
+                    throw new KeywordException(this.FN(), "Unknown attribute \"" + name + "\".", element);
                 }
             }
         }
         internal void AppendContent(string text) {
             content.Ps(text);
         }
-        public void Ng(DNl context) {
+        public void Ng(ScriptContext context) {
             // Registers this keyword with the context before running and always removes it in the
             // finally block. Only sF failures go to context.S before being rethrown.
             context.Cq(element.A);
@@ -128,17 +128,17 @@ namespace rro220s {
             try {
                 U(this, context);
             } catch (sF ex) {
-                context.S((Duh)this, ex);
+                context.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
-                context.X((Duh)this);
+                context.X((IScriptKeyword)this);
             }
         }
         /// <summary>
         /// A null result from evaluation prints nothing. Every exception in this method, including
-        /// one from the writes, is wrapped in a Dus that names this keyword and its element.
+        /// one from the writes, is wrapped in a KeywordException that names this keyword and its element.
         /// </summary>
-        public static void U(PrintKeyword keyword, DNl context) {
+        public static void U(PrintKeyword keyword, ScriptContext context) {
             try {
                 byte[] bytes = GetBytes(keyword, context, DeN.n);
                 if (bytes == null) {
@@ -154,10 +154,10 @@ namespace rro220s {
                     context.g.Na(bytes);
                 }
             } catch (System.Exception ex) {
-                throw new Dus(keyword.FN(), DrP.B(ex), keyword.element);
+                throw new KeywordException(keyword.FN(), DrP.B(ex), keyword.element);
             }
         }
-        internal static byte[] GetBytes(PrintKeyword keyword, DNl context, bool flag) {
+        internal static byte[] GetBytes(PrintKeyword keyword, ScriptContext context, bool flag) {
             string text = Evaluate(keyword, context);
             if (text == null) {
                 return null;
@@ -166,14 +166,14 @@ namespace rro220s {
             // passes DeN.n.
             return flag ? Drb.H(text) : Drb.M(text);
         }
-        internal static string Evaluate(PrintKeyword keyword, DNl context) {
+        internal static string Evaluate(PrintKeyword keyword, ScriptContext context) {
             if (keyword.literal) {
                 return keyword.content.ToString();
             }
             // The expression is compiled once, on first use, and reused after that. Content added
             // through AppendContent after this point is not seen by the cached expression.
             if (keyword.compiledContent == null) {
-                keyword.compiledContent = new Dll(keyword.content.ToString(), keyword.element, false);
+                keyword.compiledContent = new ScriptExpression(keyword.content.ToString(), keyword.element, false);
             }
             return keyword.compiledContent.M(context);
         }
@@ -196,7 +196,7 @@ namespace rro220s {
             if (!isLiteral) {
                 // When the expression has no dynamic part, it is evaluated once now with a null
                 // context and emitted as literal text, so no expression work is left for run time.
-                Dll expression = new Dll(text.ToString(), element, false);
+                ScriptExpression expression = new ScriptExpression(text.ToString(), element, false);
                 if (!expression.n()) {
                     writer.p("No Dynamic content, the compiled code is optimized.").E();
                     isLiteral = true;
@@ -225,7 +225,7 @@ namespace rro220s {
                 writer.R().J(")").T();
             }
         }
-        internal static DNj Descriptor = new DNj("print", "mirorel:print", "api:print", "arc:print", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("print", "mirorel:print", "api:print", "arc:print", new string[0]);
     }
     /// <summary>
     /// Formats each item as it arrives and writes the text straight to the response stream
@@ -237,7 +237,7 @@ namespace rro220s {
         public FeedResponseWriter(Dts formatter) {
             this.formatter = formatter;
         }
-        public void Yo(DNl context, Dlh item) {
+        public void Yo(ScriptContext context, ScriptItem item) {
             DNx wrapper = new DNx(item);
             // The wrapper gets FV(false) before formatting. Nl wraps its item without this call.
             wrapper.FV(false);
@@ -248,7 +248,7 @@ namespace rro220s {
                 Flush(context);
             }
         }
-        public void Nr(DNl context) {
+        public void Nr(ScriptContext context) {
             string text = this.formatter.Fw();
             if (!string.IsNullOrEmpty(text)) {
                 buffer.Ps(text);
@@ -259,7 +259,7 @@ namespace rro220s {
         /// Encodes the buffer with Drb.M. When context.g is null the text is discarded, but the
         /// buffer is still reset.
         /// </summary>
-        private void Flush(DNl context) {
+        private void Flush(ScriptContext context) {
             try {
                 byte[] bytes = Drb.M(buffer.ToString());
                 if (context.g != null) {
@@ -274,11 +274,11 @@ namespace rro220s {
                 throw new sF("mirorel:repsonse", "Unable to write to the response.The write failed because of the following error." + DrP.B(ex));
             }
         }
-        public void wm(DNl context, sF exception) {
+        public void wm(ScriptContext context, sF exception) {
             // Errors are rethrown unchanged and are not written into the response.
             throw exception;
         }
-        public void Nl(DNl context) {
+        public void Nl(ScriptContext context) {
             string text = this.formatter.wh(new DNx(context.J()), null);
             if (!string.IsNullOrEmpty(text)) {
                 buffer.Ps(text);
@@ -290,16 +290,16 @@ namespace rro220s {
     /// Pushes an item into the result feed. The item is either the named item or, when "item" is
     /// absent, the current item from context.E().
     /// </summary>
-    internal sealed class PushKeyword : Duh {
-        private Dll encoding;
-        private Dll description;
-        private Dll item;
-        private Dll meta;
-        private Dll title;
-        private Dlh pushedItem;
-        private Dra element;
+    internal sealed class PushKeyword : IScriptKeyword {
+        private ScriptExpression encoding;
+        private ScriptExpression description;
+        private ScriptExpression item;
+        private ScriptExpression meta;
+        private ScriptExpression title;
+        private ScriptItem pushedItem;
+        private ScriptElement element;
         private string keywordName = null;
-        public PushKeyword(Dra element) {
+        public PushKeyword(ScriptElement element) {
             this.element = element;
             keywordName = Descriptor.A(element);
             DPV attributes = this.element.j.Po();
@@ -308,33 +308,33 @@ namespace rro220s {
                 string name = attribute.E();
                 string value = attribute.J();
                 if (Dou.J(name, "item")) {
-                    this.item = new Dll(value, this.element);
+                    this.item = new ScriptExpression(value, this.element);
                 } else if (Dou.J(name, "title")) {
-                    title = new Dll(value, this.element);
+                    title = new ScriptExpression(value, this.element);
                 } else if (name.ToLower().StartsWith("desc")) {
-                    description = new Dll(value, this.element);
+                    description = new ScriptExpression(value, this.element);
                 } else if (name.ToLower().StartsWith("meta")) {
-                    meta = new Dll(value, this.element);
+                    meta = new ScriptExpression(value, this.element);
                 } else if (name.ToLower().StartsWith("encod")) {
-                    encoding = new Dll(value, this.element);
+                    encoding = new ScriptExpression(value, this.element);
                 } else {
-                    throw new Dus(this.FN(), "Unknown attribute " + name + ".", this.element);
+                    throw new KeywordException(this.FN(), "Unknown attribute " + name + ".", this.element);
                 }
             }
         }
-        public void Ng(DNl context) {
+        public void Ng(ScriptContext context) {
             context.Cq(this.element.A);
             context.U(this);
             try {
                 G(this, context);
             } catch (sF ex) {
-                context.S((Duh)this, ex);
+                context.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
-                context.X((Duh)this);
+                context.X((IScriptKeyword)this);
             }
         }
-        public static void G(PushKeyword keyword, DNl context) {
+        public static void G(PushKeyword keyword, ScriptContext context) {
             // The encoding attribute is evaluated and compared to "evdefen" ignoring case. When
             // it matches, a marker attribute is set on the pushed item.
             bool useEvdeFen = keyword.encoding != null && keyword.encoding.M(context).ToLower().Equals("evdefen");
@@ -343,13 +343,13 @@ namespace rro220s {
                 // to build the message.
                 keyword.pushedItem = context.J(keyword.item.M(context));
                 if (keyword.pushedItem == null) {
-                    throw new Dus(keyword.FN(), "No such item " + keyword.item.M(context), keyword.element);
+                    throw new KeywordException(keyword.FN(), "No such item " + keyword.item.M(context), keyword.element);
                 }
                 // When context.m.chy is set and neither Dwc flag 40 nor 41 is on, a copy is pushed
                 // and the original is cleared with Ft("*"). This keeps one item from being pushed
                 // and then changed under the feed.
                 if (context.m.chy && !Dwc.K(40) && !Dwc.K(41)) {
-                    Dlh copy = Dlh.W(keyword.pushedItem, true);
+                    ScriptItem copy = ScriptItem.W(keyword.pushedItem, true);
                     keyword.pushedItem.Ft("*");
                     keyword.pushedItem = copy;
                 }
@@ -361,7 +361,7 @@ namespace rro220s {
                 // when no "item" attribute was given.
                 keyword.pushedItem.ts("_evdefen_description", "true");
             }
-            Dlh metaItem = null;
+            ScriptItem metaItem = null;
             if (keyword.meta != null) {
                 metaItem = context.J(keyword.meta.M(context));
             }
@@ -407,8 +407,8 @@ namespace rro220s {
                 writer.J("/*@*/protected void execChildren/*@*//*#, delegate#*/(MIRORELIntContext ").J(writer.f()).J(") throws MIRORELException {").E().i();
                 DPV iterator = children.Po();
                 while (iterator.PF()) {
-                    Dra child = (Dra)iterator.PN();
-                    Duh keyword = (Duh)child.con;
+                    ScriptElement child = (ScriptElement)iterator.PN();
+                    IScriptKeyword keyword = (IScriptKeyword)child.con;
                     if (keyword != null) {
                         keyword.Nx(writer);
                     }
@@ -422,31 +422,31 @@ namespace rro220s {
             writer.J(", ");
             writer.R().J(")").T();
         }
-        internal static DNj Descriptor = new DNj("push", "mirorel:push", "api:push", "arc:push", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("push", "mirorel:push", "api:push", "arc:push", new string[0]);
     }
     /// <summary>
     /// Renders a template into the output, a file, a string held in an item attribute, or a
     /// discarded buffer. Input and output items are passed through, and nested catch and finally
     /// blocks are supported.
     /// </summary>
-    internal sealed class RenderKeyword : Duh, Duo, hYo {
-        private Dra element;
-        private Dll input;
-        private Dll output;
-        private Dll target;
+    internal sealed class RenderKeyword : IScriptKeyword, ISectionedKeyword, hYo {
+        private ScriptElement element;
+        private ScriptExpression input;
+        private ScriptExpression output;
+        private ScriptExpression target;
         private string keywordName = null;
-        private Dll templatePath = null;
-        private Dll templateData = null;
-        private Dll saveAs = null;
-        internal Dla finallyBlock = null;
+        private ScriptExpression templatePath = null;
+        private ScriptExpression templateData = null;
+        private ScriptExpression saveAs = null;
+        internal FinallySection finallyBlock = null;
         private DPk catchBlocks = new DPk();
         private string errorMessage = null;
         private sF pendingException = null;
-        private Dlh inputItem = new Dlh("mirorel:render input item");
+        private ScriptItem inputItem = new ScriptItem("mirorel:render input item");
         private string onError = null;
         private string workingDirectory = null;
         private bool runLocal = true;
-        public RenderKeyword(Dra element) {
+        public RenderKeyword(ScriptElement element) {
             this.element = element;
             keywordName = Descriptor.A(element);
             // Template paths and saveas paths are resolved against the directory of the script
@@ -459,55 +459,55 @@ namespace rro220s {
                 string name = attribute.E();
                 string value = attribute.J();
                 if (Dou.J(name, "templatedata")) {
-                    templateData = new Dll(value, this.element);
+                    templateData = new ScriptExpression(value, this.element);
                 } else if (Dou.J(name, "in") || Dou.J(name, "input")) {
-                    this.input = new Dll(value, this.element);
+                    this.input = new ScriptExpression(value, this.element);
                 } else if (Dou.J(name, "out") || Dou.J(name, "output")) {
-                    output = new Dll(value, this.element);
+                    output = new ScriptExpression(value, this.element);
                 } else if (Dou.J(name, "to")) {
-                    target = new Dll(value, this.element);
+                    target = new ScriptExpression(value, this.element);
                 } else if (Dou.J(name, "saveas")) {
-                    saveAs = new Dll(value, this.element);
+                    saveAs = new ScriptExpression(value, this.element);
                 } else if (name.StartsWith("runlocal")) {
                     runLocal = value.ToLower().Equals("true") || value.ToLower().Equals("1");
                 } else if (Dou.J(name, "onerror")) {
                     onError = value;
                 } else if (name.ToLower().StartsWith("template")) {
-                    templatePath = new Dll(value, this.element);
+                    templatePath = new ScriptExpression(value, this.element);
                 } else {
-                    throw new Dus(this.FN(), "Unknown keyword parameter " + name + ".", this.element);
+                    throw new KeywordException(this.FN(), "Unknown keyword parameter " + name + ".", this.element);
                 }
             }
             if (templatePath == null && templateData == null) {
-                throw new Dus(this.FN(), "The parameter template must be specified.", this.element);
+                throw new KeywordException(this.FN(), "The parameter template must be specified.", this.element);
             }
             // errorMessage can only be set by NI, when a child is not a catch or finally block, so
             // this check covers children added before this point.
             if (errorMessage != null) {
-                throw new Dus(this.FN(), errorMessage, this.element);
+                throw new KeywordException(this.FN(), errorMessage, this.element);
             }
         }
-        public void Ng(DNl context) {
+        public void Ng(ScriptContext context) {
             context.Cq(this.element.A);
             context.U(this);
             try {
                 B(this, context);
             } catch (sF ex) {
-                context.S((Duh)this, ex);
+                context.S((IScriptKeyword)this, ex);
                 throw;
             } finally {
-                context.X((Duh)this);
+                context.X((IScriptKeyword)this);
             }
         }
-        public static void B(RenderKeyword keyword, DNl context) {
-            DNl renderContext = null;
+        public static void B(RenderKeyword keyword, ScriptContext context) {
+            ScriptContext renderContext = null;
             Dur stream = null;
             try {
                 Dlk template = keyword.LoadTemplate(context);
                 // Renders nested more than 200 deep are treated as a circular reference. The depth
                 // comes from the stack that is pushed before each render and popped after it.
                 if (context.m.p.K() > 200) {
-                    throw new Dus(keyword.FN(), "Unable to render template because scripts circular references.", keyword.element);
+                    throw new KeywordException(keyword.FN(), "Unable to render template because scripts circular references.", keyword.element);
                 }
                 if (keyword.saveAs != null) {
                     string directory = keyword.workingDirectory;
@@ -517,7 +517,7 @@ namespace rro220s {
                         // FileNotFoundException and is reported with this keyword's name.
                         stream = new Dox(path);
                     } catch (System.IO.FileNotFoundException ex) {
-                        throw new Dus(keyword.FN(), "Unable to render template because: " + ex.Message + ".", keyword.element);
+                        throw new KeywordException(keyword.FN(), "Unable to render template because: " + ex.Message + ".", keyword.element);
                     }
                     renderContext = context.T((hYo)keyword, (Dur)null, stream);
                 } else if (keyword.target != null || (keyword.onError != null && wo.ap(keyword.onError, "clear"))) {
@@ -536,16 +536,16 @@ namespace rro220s {
                         renderContext.r.G(name, context.r.p(name));
                     }
                 }
-                Dlh inputs = renderContext.d("_input");
+                ScriptItem inputs = renderContext.d("_input");
                 // The keyword's own input item is always first in _input. Named input items follow
                 // in the order they were listed, and a name that does not exist is an error.
                 inputs.Fw(keyword.inputItem);
                 if (keyword.input != null) {
                     DPk names = DwF.jh(wo.ni(keyword.input.M(context)), null);
                     for (int index = 0; index < names.PN(); index++) {
-                        Dlh source = context.J((string)names.T(index));
+                        ScriptItem source = context.J((string)names.T(index));
                         if (source == null) {
-                            throw new Dus(keyword.FN(), "Item " + (string)names.T(index) + " used as an input item does not exist.", keyword.element);
+                            throw new KeywordException(keyword.FN(), "Item " + (string)names.T(index) + " used as an input item does not exist.", keyword.element);
                         }
                         inputs.Fw(source);
                     }
@@ -553,7 +553,7 @@ namespace rro220s {
                 if (keyword.output != null) {
                     DPk names = DwF.jh(wo.ni(keyword.output.M(context)), null);
                     for (int index = 0; index < names.PN(); index++) {
-                        Dlh result = context.O((string)names.T(index));
+                        ScriptItem result = context.O((string)names.T(index));
                         // Output items are registered in the child by the name held in coz, so the
                         // template writes into the caller's items.
                         renderContext.r.G(result.coz, result);
@@ -578,7 +578,7 @@ namespace rro220s {
                                         // dot, or one starting with a dot, writes to the current
                                         // item.
                                         int dot = targetName.IndexOf('.');
-                                        Dlh targetItem = null;
+                                        ScriptItem targetItem = null;
                                         if (dot > 0) {
                                             targetItem = context.O(Dou.L(targetName, 0, dot));
                                             targetName = Dou.H(targetName, dot + 1);
@@ -589,10 +589,10 @@ namespace rro220s {
                                     }
                                 }
                             } catch (System.Exception ex) {
-                                throw new Dus(keyword.FN(), DrP.B(ex), keyword.element);
+                                throw new KeywordException(keyword.FN(), DrP.B(ex), keyword.element);
                             }
                         }
-                    } catch (Dum) {
+                    } catch (EndCallException) {
                     } catch (sF ex) {
                         bool handled = false;
                         try {
@@ -632,14 +632,14 @@ namespace rro220s {
                 }
             }
         }
-        protected internal void RunFinally(DNl context) {
+        protected internal void RunFinally(ScriptContext context) {
             if (finallyBlock != null) {
                 finallyBlock.Ng(context);
             }
         }
-        protected internal bool RunCatches(sF exception, DNl context) {
+        protected internal bool RunCatches(sF exception, ScriptContext context) {
             for (int index = 0; index < catchBlocks.PN(); index++) {
-                Duk block = (Duk)catchBlocks.T(index);
+                CatchSection block = (CatchSection)catchBlocks.T(index);
                 // Catch blocks run in order, and each receives the exception before it runs. The
                 // first one reporting H() stops the search, and later blocks do not run.
                 block.NV(exception);
@@ -650,11 +650,11 @@ namespace rro220s {
             }
             return false;
         }
-        private Dlk LoadTemplate(DNl context) {
+        private Dlk LoadTemplate(ScriptContext context) {
             Dlk template = null;
             if (templateData != null) {
                 string data = templateData.M(context);
-                Dlc inline = new Dlc((string)null);
+                ScriptDocument inline = new ScriptDocument((string)null);
                 inline.p(workingDirectory, (string)null, data, (string)null, (string)null);
                 template = inline;
             } else {
@@ -711,7 +711,7 @@ namespace rro220s {
                         template = DwF.d(context, path, directory);
                     }
                     if (template == null) {
-                        Dlc file = new Dlc(path, directory);
+                        ScriptDocument file = new ScriptDocument(path, directory);
                         if (!file.W()) {
                             throw new sF("mirorel:parse", "The file '" + originalPath + "' does not exist.");
                         }
@@ -722,26 +722,26 @@ namespace rro220s {
             }
             return template;
         }
-        public void NI(Dra child) {
+        public void NI(ScriptElement child) {
             // Catch blocks are kept in the order they appear. Only one finally block is allowed,
             // and any other child is reported by the constructor check and not here.
-            if (child.con is Duk) {
+            if (child.con is CatchSection) {
                 this.element.O(child);
                 catchBlocks.B(child.con);
-            } else if (child.con is Dla) {
+            } else if (child.con is FinallySection) {
                 if (finallyBlock != null) {
-                    throw new Dus(DNj.B(this.FN(), "script"), DNj.B(this.FN(), "finally") + " can not be repeated within a " + DNj.B(this.FN(), "script") + " section.", this.element);
+                    throw new KeywordException(KeywordDescriptor.B(this.FN(), "script"), KeywordDescriptor.B(this.FN(), "finally") + " can not be repeated within a " + KeywordDescriptor.B(this.FN(), "script") + " section.", this.element);
                 }
-                finallyBlock = (Dla)child.con;
+                finallyBlock = (FinallySection)child.con;
                 this.element.O(child);
             } else {
-                errorMessage = "Only " + DNj.B(this.FN(), "catch") + " or " + DNj.B(this.FN(), "finally") + " may be used within " + this.FN() + ".";
+                errorMessage = "Only " + KeywordDescriptor.B(this.FN(), "catch") + " or " + KeywordDescriptor.B(this.FN(), "finally") + " may be used within " + this.FN() + ".";
             }
         }
         /// <summary>
         /// Items produced by the render are not collected here; this is an empty sink.
         /// </summary>
-        public void Yo(DNl context, Dlh item) {
+        public void Yo(ScriptContext context, ScriptItem item) {
         }
         public string FN() {
             return keywordName;
@@ -768,7 +768,7 @@ namespace rro220s {
                     writer.J("/*@*/protected boolean execCatches/*@*//*#, delegate#*/(MIRORELException " + writer.C("exr") + ", MIRORELIntContext ").J(writer.f()).J(") throws MIRORELException {").E().i();
                     writer.J("boolean ").J(writer.C("caughtEx")).J(" = false").T();
                     for (int index = 0; index < catchBlocks.PN(); index++) {
-                        Duk block = (Duk)catchBlocks.T(index);
+                        CatchSection block = (CatchSection)catchBlocks.T(index);
                         block.Nx(writer);
                     }
                     writer.J("return ").J(writer.T("caughtEx")).T();
@@ -794,6 +794,6 @@ namespace rro220s {
             writer.J(", ");
             writer.R().J(")").T();
         }
-        internal static DNj Descriptor = new DNj("render", "mirorel:render", "api:render", "arc:render", new string[0]);
+        internal static KeywordDescriptor Descriptor = new KeywordDescriptor("render", "mirorel:render", "api:render", "arc:render", new string[0]);
     }
 }

@@ -2,8 +2,8 @@ using System;
 using System.Net.Sockets;
 using nsoftware.Sys.Internal.Public;
 namespace rro220s {
-    internal sealed class slD {
-        public slD() { }
+    internal sealed class QosHelper {
+        public QosHelper() { }
         public static void k(Socket s, Socket peerSocket, ref IntPtr rsp, short eXO, ref int scB, int perHopFlowMax) {
             // QoS is applied only when a priority or per-hop flow value is nonzero; with both zero
             // the socket keeps its default handling and rsp is untouched.
