@@ -66,7 +66,7 @@ namespace bg220w {
 					case "mirorel:info":
 						table.Title = attributes.Get("title");
 						table.Description = attributes.Get("description");
-						table.Hidden = OD.CA(attributes.Get("other:ishidden"), false) || OD.CA(attributes.Get("other:isinternal"), false);
+						table.Hidden = TextHelpers.CA(attributes.Get("other:ishidden"), false) || TextHelpers.CA(attributes.Get("other:isinternal"), false);
 						break;
 					case "attr":
 						table.Columns.Add(Column(attributes, otherAttributes, table.Columns.Count + 1, catalog, schema, table.Title));
@@ -84,7 +84,7 @@ namespace bg220w {
 					case "mirorel:push":
 						string op = attributes.Get("op");
 						string method = methods.Count > 0 ? methods.Peek() : "";
-						if (!OD.oW(op) && !table.Operations.ContainsKey(method)) {
+						if (!TextHelpers.oW(op) && !table.Operations.ContainsKey(method)) {
 							table.Operations.Put(method, op);
 						}
 						break;
@@ -118,16 +118,16 @@ namespace bg220w {
 		}
 
 		private static ColumnInfo Column(KeyValueMap<string, string> attributes, List<string> other, int ordinal, string catalog, string schema, string table) {
-			string type = OD.CO(attributes.Get("xs:type"), "string");
-			return new ColumnInfo(ordinal, catalog, schema, table, attributes.Get("name"), DataType(type), OD.CS(attributes.Get("columnsize"), type == "string" ? 2000 : 0), 0, 0,
-				false, false, false, OD.CA(attributes.Get("IsNullable"), true), OD.CA(attributes.Get("readonly"), false), OD.CA(attributes.Get("key"), false), false,
-				OD.CO(attributes.Get("desc"), attributes.Get("description")), null, ExtraInfo(attributes, other, type));
+			string type = TextHelpers.CO(attributes.Get("xs:type"), "string");
+			return new ColumnInfo(ordinal, catalog, schema, table, attributes.Get("name"), DataType(type), TextHelpers.CS(attributes.Get("columnsize"), type == "string" ? 2000 : 0), 0, 0,
+				false, false, false, TextHelpers.CA(attributes.Get("IsNullable"), true), TextHelpers.CA(attributes.Get("readonly"), false), TextHelpers.CA(attributes.Get("key"), false), false,
+				TextHelpers.CO(attributes.Get("desc"), attributes.Get("description")), null, ExtraInfo(attributes, other, type));
 		}
 
 		private static SpParameterInfo Parameter(KeyValueMap<string, string> attributes, List<string> other, int ordinal, string catalog, string schema, string procedure) {
-			string type = OD.CO(attributes.Get("xs:type"), "string");
+			string type = TextHelpers.CO(attributes.Get("xs:type"), "string");
 			return new SpParameterInfo(ordinal, procedure, catalog, schema, procedure, attributes.Get("name"), (int)ParameterDirection.Input, DataType(type), 0, 0, 0, true,
-				OD.CA(attributes.Get("required"), false), type, OD.CO(attributes.Get("desc"), attributes.Get("description")), ExtraInfo(attributes, other, type));
+				TextHelpers.CA(attributes.Get("required"), false), type, TextHelpers.CO(attributes.Get("desc"), attributes.Get("description")), ExtraInfo(attributes, other, type));
 		}
 
 		/// <summary>The element's other:* attributes (and the script type as DataTypeName), as name/value pairs.</summary>
@@ -203,18 +203,18 @@ namespace bg220w {
 	/// rows come back as a result set over the table's columns (read by their other:outputname).
 	/// </summary>
 	internal sealed class SendGridDataAccess : ProxyIDataAccess {
-		private static readonly Dictionary<string, Func<Dl>> Registered = new Dictionary<string, Func<Dl>>(StringComparer.OrdinalIgnoreCase) {
-			{ "sendgridadoSelect", () => new qWR() },
+		private static readonly Dictionary<string, Func<ISendGridOperation>> Registered = new Dictionary<string, Func<ISendGridOperation>>(StringComparer.OrdinalIgnoreCase) {
+			{ "sendgridadoSelect", () => new SendGridSelectObject() },
 			{ "sendgridadoInsert", () => new SendGridInsertObject() },
-			{ "sendgridadoUpdate", () => new qWK() },
+			{ "sendgridadoUpdate", () => new SendGridUpdateObject() },
 			{ "sendgridadoDelete", () => new SendGridDeleteObject() },
-			{ "sendgridadoTestConnection", () => new qWO() },
+			{ "sendgridadoTestConnection", () => new SendGridTestConnectionObject() },
 			{ "sendgridadoExecuteOperation", () => new SendGridExecuteObject() },
 			{ "sendgridadoListTables", () => new ListTablesObject() },
 			{ "sendgridadoListColumns", () => new ListColumnsObject() }
 		};
 
-		private static readonly qWX Keys = new qWX();
+		private static readonly TableKeyColumns Keys = new TableKeyColumns();
 
 		private readonly ji connection;
 		private readonly KeyValueMap<string, ColumnInfo[]> columnCache = new KeyValueMap<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
@@ -225,7 +225,7 @@ namespace bg220w {
 
 		/// <summary>The chain of a data connection: relations, parameters, scripts.</summary>
 		internal static IDataAccess CreateChain(ji connection) {
-			return new qWq(connection, new ParameterLayer(connection, new SendGridDataAccess(connection, null)));
+			return new TableForeignKeys(connection, new ParameterLayer(connection, new SendGridDataAccess(connection, null)));
 		}
 
 		public override IDataAccess GetNext() {
@@ -265,7 +265,7 @@ namespace bg220w {
 			if (script != null) {
 				return script;
 			}
-			foreach (WVK row in ListedTables(name)) {
+			foreach (NamedValueItem row in ListedTables(name)) {
 				TableScript listed = new TableScript { Title = row.Tl("TableName") };
 				listed.Sets.Add(new KeyValuePair<string, string>("XPathByID", row.Tl("XPathById")));
 				listed.Sets.Add(new KeyValuePair<string, string>("XPath", row.Tl("XPath")));
@@ -276,11 +276,11 @@ namespace bg220w {
 				listed.Operations.Put("DELETE", "sendgridadoDelete");
 				return listed;
 			}
-			throw new Xs("500", "The table {0} does not exist.", name);
+			throw new OperationException("500", "The table {0} does not exist.", name);
 		}
 
-		private List<WVK> ListedTables(string name) {
-			WVK input = new WVK();
+		private List<NamedValueItem> ListedTables(string name) {
+			NamedValueItem input = new NamedValueItem();
 			input.nT("tablename", name);
 			return Run("sendgridadoListTables", input, null, false, -1);
 		}
@@ -290,12 +290,12 @@ namespace bg220w {
 			foreach (KeyValuePair<string, string> script in Scripts()) {
 				if (script.Key.EndsWith(".RSD", StringComparison.OrdinalIgnoreCase) && !script.Key.StartsWith("SYS_", StringComparison.OrdinalIgnoreCase)) {
 					TableScript parsed = TableScript.Parse(script.Value, Catalog, Schema);
-					if (table == null || OD.CB(table, parsed.Title)) {
+					if (table == null || TextHelpers.CB(table, parsed.Title)) {
 						tables.Add(new TableInfo(Catalog, Schema, parsed.Title, "TABLE", null, parsed.Description, false, null));
 					}
 				}
 			}
-			foreach (WVK row in ListedTables(table)) {
+			foreach (NamedValueItem row in ListedTables(table)) {
 				tables.Add(new TableInfo(Catalog, Schema, row.Tl("TableName"), row.Tl("TableType"), null, null, false, null));
 			}
 			return tables.ToArray();
@@ -308,15 +308,15 @@ namespace bg220w {
 				columns = script.Columns.Count > 0 ? script.Columns.ToArray() : ListedColumns(script.Title);
 				columnCache.Put(table, columns);
 			}
-			return column == null ? columns : Array.FindAll(columns, info => OD.CB(info.GetColumnName(), column));
+			return column == null ? columns : Array.FindAll(columns, info => TextHelpers.CB(info.GetColumnName(), column));
 		}
 
 		/// <summary>The columns the ListColumns operation gives for a table.</summary>
 		private ColumnInfo[] ListedColumns(string table) {
-			WVK input = new WVK();
+			NamedValueItem input = new NamedValueItem();
 			input.nT("tablename", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (WVK row in Run("sendgridadoListColumns", input, null, false, -1)) {
+			foreach (NamedValueItem row in Run("sendgridadoListColumns", input, null, false, -1)) {
 				List<string> extra = new List<string> { "DataTypeName", row.Tl("DataTypeName") };
 				foreach (string name in row.Td()) {
 					if (name.StartsWith("other:", StringComparison.OrdinalIgnoreCase)) {
@@ -325,7 +325,7 @@ namespace bg220w {
 					}
 				}
 				columns.Add(new ColumnInfo(columns.Count + 1, Catalog, Schema, table, row.Tl("ColumnName"), TableScript.DataType(row.Tl("DataTypeName")), 0, 0, 0,
-					false, false, OD.CA(row.Tl("IsPseudoColumn"), false), true, false, OD.CA(row.Tl("IsKey"), false), false, null, null, extra));
+					false, false, TextHelpers.CA(row.Tl("IsPseudoColumn"), false), true, false, TextHelpers.CA(row.Tl("IsKey"), false), false, null, null, extra));
 			}
 			return columns.ToArray();
 		}
@@ -335,7 +335,7 @@ namespace bg220w {
 			foreach (KeyValuePair<string, string> script in Scripts()) {
 				if (script.Key.EndsWith(".MIROREL", StringComparison.OrdinalIgnoreCase)) {
 					TableScript parsed = TableScript.Parse(script.Value, Catalog, Schema);
-					if (!parsed.Hidden && (procedure == null || OD.CB(procedure, parsed.Title))) {
+					if (!parsed.Hidden && (procedure == null || TextHelpers.CB(procedure, parsed.Title))) {
 						procedures.Add(new SpInfo(Catalog, Schema, parsed.Title, "PROCEDURE", parsed.Description, null));
 					}
 				}
@@ -352,7 +352,7 @@ namespace bg220w {
 			List<PrimaryKeyInfo> keys = new List<PrimaryKeyInfo>();
 			string[] declared = Keys.Keys(table);
 			foreach (ColumnInfo column in GetColumns(catalog, schema, table, null)) {
-				if (declared == null ? column.GetIsKey() : Array.Exists(declared, key => OD.CB(key, column.GetColumnName()))) {
+				if (declared == null ? column.GetIsKey() : Array.Exists(declared, key => TextHelpers.CB(key, column.GetColumnName()))) {
 					keys.Add(new PrimaryKeyInfo(keys.Count + 1, "PK_" + table, Catalog, Schema, table, column.GetColumnName(), null));
 				}
 			}
@@ -380,51 +380,51 @@ namespace bg220w {
 				case EvdeFen.Sql.StatementType.INSERT: method = "POST"; break;
 				case EvdeFen.Sql.StatementType.UPDATE: method = "MERGE"; break;
 				case EvdeFen.Sql.StatementType.DELETE: method = "DELETE"; break;
-				default: throw new Xs("500", "'{0}' statements are not supported.", type);
+				default: throw new OperationException("500", "'{0}' statements are not supported.", type);
 			}
 			string tableName = parser.GetStatement().GetTableName();
 			TableScript table = Table(tableName);
 			string operation = table.Operation(method);
 			if (operation == null) {
-				throw new Xs("500", "The table {0} does not support {1} statements.", tableName, type);
+				throw new OperationException("500", "The table {0} does not support {1} statements.", tableName, type);
 			}
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
 				connection.L(type.ToString().ToLowerInvariant(), tableName);
 				// An UPDATE or DELETE goes to one address: its WHERE may hold only agreeing = on the key (or a column of the address) joined by AND.
-				pzA<string, string> paths = qWe.y.ag(tableName.ToLowerInvariant());
+				pzA<string, string> paths = TableSettingsMap.y.ag(tableName.ToLowerInvariant());
 				string path = (paths == null ? null : paths.ag("TablePath" + (type == EvdeFen.Sql.StatementType.UPDATE ? "Update" : "Delete"))) ?? "";
 				Du keys = new Du(tableName, GetColumns(Catalog, Schema, tableName, null));
 				Dictionary<string, string> named = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 				if (RowFilter.Without(parser.GetStatement().GetCriteria(), test => {
 					ColumnInfo column = test.GetLeft() is SqlColumn ? keys.Find(((SqlColumn)test.GetLeft()).GetColumnName()) : null;
-					bool key = test.GetOperator() == ComparisonType.EQUAL && column != null && (column.GetIsKey() || path.IndexOf("{" + OD.CO(column.GetExtraInfo("other:urlname"), column.GetColumnName()) + "}", StringComparison.OrdinalIgnoreCase) >= 0) && test.GetRight().IsEvaluatable();
+					bool key = test.GetOperator() == ComparisonType.EQUAL && column != null && (column.GetIsKey() || path.IndexOf("{" + TextHelpers.CO(column.GetExtraInfo("other:urlname"), column.GetColumnName()) + "}", StringComparison.OrdinalIgnoreCase) >= 0) && test.GetRight().IsEvaluatable();
 					string value = key ? test.GetRight().Evaluate().GetValueAsString(null) : null, other;
 					if (key && named.TryGetValue(column.GetColumnName(), out other) && other != value) {
-						throw new Xs("500", "An UPDATE or DELETE of {0} names no row: its WHERE gives {1} two values.", tableName, column.GetColumnName());
+						throw new OperationException("500", "An UPDATE or DELETE of {0} names no row: its WHERE gives {1} two values.", tableName, column.GetColumnName());
 					}
 					if (key) {
 						named[column.GetColumnName()] = value;
 					}
 					return key;
 				}) != null) {
-					throw new Xs("500", "An UPDATE or DELETE of {0} takes only = on its key joined by AND.", tableName);
+					throw new OperationException("500", "An UPDATE or DELETE of {0} takes only = on its key joined by AND.", tableName);
 				}
 			}
-			WVK input = new WVK();
+			NamedValueItem input = new NamedValueItem();
 			foreach (KeyValuePair<string, string> set in table.Sets) {
 				input.nT(set.Key, set.Value);
 			}
 			int limit = type == EvdeFen.Sql.StatementType.SELECT ? Limit(parser) : -1;
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
 			SqlConditionNode criteria = select == null ? null : RowCriteria(select.GetCriteria(), new Du(tableName, GetColumns(Catalog, Schema, tableName, null)));
-			List<WVK> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, FirstRows(select, criteria) && limit >= 0 ? limit + Math.Max(0, select.GetOffset()) : -1);
+			List<NamedValueItem> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, FirstRows(select, criteria) && limit >= 0 ? limit + Math.Max(0, select.GetOffset()) : -1);
 			ColumnInfo[] columns = GetColumns(Catalog, Schema, tableName, null);
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
 				int affected = 0;
-				List<WVK> keys = new List<WVK>();
-				foreach (WVK row in rows) {
+				List<NamedValueItem> keys = new List<NamedValueItem>();
+				foreach (NamedValueItem row in rows) {
 					if (row.Td("@affectedrows") > 0) {
-						affected += OD.CS(row.Tl("@affectedrows"), 0);
+						affected += TextHelpers.CS(row.Tl("@affectedrows"), 0);
 					} else {
 						keys.Add(row);
 					}
@@ -448,24 +448,24 @@ namespace bg220w {
 		/// AND-joined = or range on the date of a table that reads a default date range without one.
 		/// </summary>
 		private static SqlConditionNode RowCriteria(SqlConditionNode node, Du table) {
-			pzA<string, string> info = qWe.y.ag(table.Name.ToLowerInvariant());
+			pzA<string, string> info = TableSettingsMap.y.ag(table.Name.ToLowerInvariant());
 			bool defaults = info != null && (info.ag("StartEndDateDefaults") != null || info.ag("StartEndTimeDefaults") != null);
 			Predicate<string> pseudo = name => table.Find(name) != null && table.Find(name).GetIsHidden();
-			Predicate<string> ranged = name => defaults && table.Find(name) != null && !OD.oW(table.Find(name).GetExtraInfo("other:lturlname"));
+			Predicate<string> ranged = name => defaults && table.Find(name) != null && !TextHelpers.oW(table.Find(name).GetExtraInfo("other:lturlname"));
 			// A column of the address that the rows do not carry (a Recipients list id, put into the rows from its =).
-			Predicate<string> mirrored = name => table.Find(name) != null && !table.Find(name).GetIsKey() && OD.CA(table.Find(name).GetExtraInfo("other:mirrortooutput"), false)
-				&& (info == null ? "" : info.ag("TablePathSelect") ?? "").IndexOf("{" + OD.CO(table.Find(name).GetExtraInfo("other:urlname"), name) + "}", StringComparison.OrdinalIgnoreCase) >= 0;
+			Predicate<string> mirrored = name => table.Find(name) != null && !table.Find(name).GetIsKey() && TextHelpers.CA(table.Find(name).GetExtraInfo("other:mirrortooutput"), false)
+				&& (info == null ? "" : info.ag("TablePathSelect") ?? "").IndexOf("{" + TextHelpers.CO(table.Find(name).GetExtraInfo("other:urlname"), name) + "}", StringComparison.OrdinalIgnoreCase) >= 0;
 			int inputs = 0;
 			SqlConditionNode rest = RowFilter.Without(node, test => test.GetLeft() is SqlColumn && pseudo(((SqlColumn)test.GetLeft()).GetColumnName())
 				&& (test.GetOperator() == ComparisonType.EQUAL || test.GetOperator() == ComparisonType.IN) && ++inputs > 0);
 			if (inputs > 1) {
-				throw new Xs("500", "The inputs of {0} are taken from one = or IN only.", table.Name);
+				throw new OperationException("500", "The inputs of {0} are taken from one = or IN only.", table.Name);
 			}
 			SqlConditionNode untaken = RowFilter.Without(rest, test => test.GetLeft() is SqlColumn && (ranged(((SqlColumn)test.GetLeft()).GetColumnName())
 				&& (test.GetOperator() == ComparisonType.EQUAL || TV.fm(test.GetOperator()) && test.GetOperator() != ComparisonType.IN) || mirrored(((SqlColumn)test.GetLeft()).GetColumnName()) && test.GetOperator() == ComparisonType.EQUAL));
 			if (untaken != null) {
-				RowFilter.Matches(untaken, name => { if (pseudo(name) || ranged(name)) throw new Xs("500", "The input {0} is taken only from = or IN (a date from = or a range) joined by AND.", name); return null; });
-				RowFilter.Matches(untaken, name => { if (mirrored(name)) throw new Xs("500", "The input {0} is taken only from = joined by AND.", name); return null; });
+				RowFilter.Matches(untaken, name => { if (pseudo(name) || ranged(name)) throw new OperationException("500", "The input {0} is taken only from = or IN (a date from = or a range) joined by AND.", name); return null; });
+				RowFilter.Matches(untaken, name => { if (mirrored(name)) throw new OperationException("500", "The input {0} is taken only from = joined by AND.", name); return null; });
 			}
 			return rest;
 		}
@@ -478,15 +478,15 @@ namespace bg220w {
 			string name = parser.GetStatement().GetTableName();
 			TableScript script = Script(name + ".MIROREL");
 			if (script == null) {
-				throw new Xs("500", "The procedure {0} does not exist.", name);
+				throw new OperationException("500", "The procedure {0} does not exist.", name);
 			}
-			WVK input = new WVK();
+			NamedValueItem input = new NamedValueItem();
 			foreach (KeyValuePair<string, string> set in script.Sets) {
 				input.nT(set.Key, set.Value);
 			}
 			int position = 0;
 			foreach (SqlColumn argument in parser.GetStatement().GetColumns()) {
-				string argumentName = OD.oW(argument.GetColumnName()) && position < script.Inputs.Count ? script.Inputs[position].GetParameterName() : argument.GetColumnName().TrimStart('@');
+				string argumentName = TextHelpers.oW(argument.GetColumnName()) && position < script.Inputs.Count ? script.Inputs[position].GetParameterName() : argument.GetColumnName().TrimStart('@');
 				input.nT(argumentName, argument.GetValueExpr().Evaluate().GetValueAsString(null));
 				position++;
 			}
@@ -498,11 +498,11 @@ namespace bg220w {
 					}
 				}
 			}
-			List<WVK> rows = Run(script.Operation(""), input, parser, false, -1);
+			List<NamedValueItem> rows = Run(script.Operation(""), input, parser, false, -1);
 			List<string> names = new List<string>(script.Outputs);
-			foreach (WVK row in script.Outputs.Count == 0 ? rows : new List<WVK>()) {
+			foreach (NamedValueItem row in script.Outputs.Count == 0 ? rows : new List<NamedValueItem>()) {
 				foreach (string column in row.Td()) {
-					if (!names.Exists(known => OD.CB(known, column))) {
+					if (!names.Exists(known => TextHelpers.CB(known, column))) {
 						names.Add(column);
 					}
 				}
@@ -518,10 +518,10 @@ namespace bg220w {
 		/// Runs an operation on an input (with the connection, the query, the page and state objects in its
 		/// context); when asked, again for each next page until the rows reach the limit.
 		/// </summary>
-		private List<WVK> Run(string operation, WVK input, SqlParser query, bool pages, int limit) {
-			Func<Dl> create;
+		private List<NamedValueItem> Run(string operation, NamedValueItem input, SqlParser query, bool pages, int limit) {
+			Func<ISendGridOperation> create;
 			if (operation == null || !Registered.TryGetValue(operation, out create)) {
-				throw new Xs("500", "The operation {0} is not available.", operation);
+				throw new OperationException("500", "The operation {0} is not available.", operation);
 			}
 			KeyValueMap<string, object> objects = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
 			zp pageProvider = new zp();
@@ -529,21 +529,21 @@ namespace bg220w {
 			objects.Put("query", query);
 			objects.Put("pageprovider", pageProvider);
 			objects.Put("statestore", new pKm());
-			List<WVK> rows = new List<WVK>();
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			string next = null;
 			do {
-				WVK pageInput = new WVK();
-				OD.aZ(input, pageInput, true);
+				NamedValueItem pageInput = new NamedValueItem();
+				TextHelpers.aZ(input, pageInput, true);
 				if (next != null) {
 					pageInput.nT("rows@next", next);
 				}
 				pageProvider.FV(null);
 				int before = rows.Count;
-				create().jF(new WlH(pageInput, objects, rows.Add));
+				create().jF(new OperationContext(pageInput, objects, rows.Add));
 				// a row that only carries its page's own "rows@next" (copied from the input) names no next page
 				string carried = rows.Count > before ? rows[rows.Count - 1].Tl("rows@next") : null;
 				next = pageProvider.NextPage ?? (carried != pageInput.Tl("rows@next") ? carried : null);
-			} while (pages && !OD.oW(next) && (limit < 0 || rows.Count < limit));
+			} while (pages && !TextHelpers.oW(next) && (limit < 0 || rows.Count < limit));
 			if (rows.Count > 0) {
 				Hashtable last = new Hashtable(StringComparer.OrdinalIgnoreCase);
 				foreach (string name in rows[rows.Count - 1].Td()) {
@@ -569,7 +569,7 @@ namespace bg220w {
 
 		public override void TestConnection() {
 			TableScript script = Script("SYS_CONNECT.RSD");
-			Run(script.Operation(""), new WVK(), null, false, -1);
+			Run(script.Operation(""), new NamedValueItem(), null, false, -1);
 		}
 
 		public override void Connect() {
@@ -641,11 +641,11 @@ namespace bg220w {
 	internal sealed class RowResultSet : IResultSet {
 		private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		private readonly ColumnInfo[] columns;
-		private readonly List<WVK> rows;
+		private readonly List<NamedValueItem> rows;
 		private readonly int affected;
 		private int position = -1;
 
-		public RowResultSet(ColumnInfo[] columns, List<WVK> rows, int limit, int affected) {
+		public RowResultSet(ColumnInfo[] columns, List<NamedValueItem> rows, int limit, int affected) {
 			this.columns = columns;
 			this.rows = limit >= 0 && rows.Count > limit ? rows.GetRange(0, limit) : rows;
 			this.affected = affected;
@@ -666,8 +666,8 @@ namespace bg220w {
 
 		public object GetValue(int colIndex) {
 			ColumnInfo column = columns[colIndex];
-			string name = OD.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
-			WVK row = rows[position];
+			string name = TextHelpers.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
+			NamedValueItem row = rows[position];
 			object value = row.Raw(name) ?? row.Raw(name.Replace('/', '_'));
 			WGA values = value as WGA;
 			string text = values == null ? (string)value : string.Join(",", Array.ConvertAll(values.ToArray(typeof(object)), item => Convert.ToString(item, CultureInfo.InvariantCulture)));

@@ -78,7 +78,7 @@ namespace EvdeFen.Sql {
 			connection.Log(_logEventHandler);
 			X();
 			connection.Open();
-			if (OD.CA(connection.GetConnectionProperty("UseConnectionPooling"), false)) {
+			if (TextHelpers.CA(connection.GetConnectionProperty("UseConnectionPooling"), false)) {
 				ConnectionPool.GetDefaultPool().Add(connectionSettings, ConnString);
 			}
 		}

@@ -12,7 +12,7 @@ namespace bg220w {
 	/// it up first.
 	/// </summary>
 	internal abstract class Wzi : pX {
-		protected internal WVK ctb;
+		protected internal NamedValueItem ctb;
 		protected internal StreamSettings cte = new StreamSettings();
 		protected internal Exception ctf;
 		private WzK reader;
@@ -32,7 +32,7 @@ namespace bg220w {
 		}
 
 		/// <summary>Reads the file at the input's url; the rows its reader gave.</summary>
-		internal List<WVK> Read(WVK input) {
+		internal List<NamedValueItem> Read(NamedValueItem input) {
 			ctb = input;
 			xl();
 			reader = xw();
@@ -42,7 +42,7 @@ namespace bg220w {
 			client.G(this);
 			client.J();
 			if (ctf != null) {
-				throw new Xs("500", ctf.Message);
+				throw new OperationException("500", ctf.Message);
 			}
 			return reader.Rows();
 		}
@@ -65,7 +65,7 @@ namespace bg220w {
 	internal abstract class WzK {
 		internal abstract void Add(byte[] data);
 
-		internal abstract List<WVK> Rows();
+		internal abstract List<NamedValueItem> Rows();
 	}
 
 	/// <summary>
@@ -113,7 +113,7 @@ namespace bg220w {
 		public readonly ReaderSettings G = new ReaderSettings();
 		public readonly WGf Y = new WGf();
 
-		public WzB(WVK input, bool strict) {
+		public WzB(NamedValueItem input, bool strict) {
 		}
 
 		public void xH() {
@@ -125,21 +125,21 @@ namespace bg220w {
 			text.Append(chars, 0, decoder.GetChars(data, 0, data.Length, chars, 0));
 		}
 
-		internal override List<WVK> Rows() {
-			List<WVK> rows = new List<WVK>();
+		internal override List<NamedValueItem> Rows() {
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			WGf index = new WGf();
 			foreach (string line in text.ToString().Split('\n')) {
 				if (line.Trim().Length == 0) {
 					continue;
 				}
-				WVK row = new WVK(index);
+				NamedValueItem row = new NamedValueItem(index);
 				Add(row, JToken.Parse(line), "", "/json");
 				rows.Add(row);
 			}
 			return rows;
 		}
 
-		private void Add(WVK row, JToken token, string name, string path) {
+		private void Add(NamedValueItem row, JToken token, string name, string path) {
 			JObject obj = token as JObject;
 			if (obj != null) {
 				foreach (JProperty property in obj.Properties()) {

@@ -48,10 +48,10 @@ namespace bg220w {
 		internal readonly int ProxyPort;
 		private string transportError = "";
 
-		public WW(WVK properties) {
-			Timeout = OD.CS(properties.Tl("Timeout"), 60);
+		public WW(NamedValueItem properties) {
+			Timeout = TextHelpers.CS(properties.Tl("Timeout"), 60);
 			ProxyServer = properties.Tl("ProxyServer");
-			ProxyPort = OD.CS(properties.Tl("ProxyPort"), 80);
+			ProxyPort = TextHelpers.CS(properties.Tl("ProxyPort"), 80);
 		}
 
 		public void GH(string url) {
@@ -91,7 +91,7 @@ namespace bg220w {
 
 	/// <summary>
 	/// Sends a request (r: by method; J: GET; P: POST) with its body (m) and gives the answer to the receiver (G):
-	/// headers, status and body. An answer with a status of 400 or more is an Xs error (after its body was given);
+	/// headers, status and body. An answer with a status of 400 or more is an OperationException error (after its body was given);
 	/// no answer at all is an OX error. B gives the status, Y the headers.
 	/// </summary>
 	internal sealed class pC {
@@ -143,7 +143,7 @@ namespace bg220w {
 			if (request.Timeout > 0) {
 				http.Timeout = request.Timeout * 1000;
 			}
-			if (!OD.oW(request.ProxyServer)) {
+			if (!TextHelpers.oW(request.ProxyServer)) {
 				http.Proxy = new WebProxy(request.ProxyServer, request.ProxyPort);
 			}
 			if (request.Accept != null) {
@@ -153,13 +153,13 @@ namespace bg220w {
 				http.Headers[HttpRequestHeader.Authorization] = request.Authorization;
 			}
 			foreach (KeyValuePair<string, string> header in request.Headers) {
-				if (OD.CB(header.Key, "Content-Type")) {
+				if (TextHelpers.CB(header.Key, "Content-Type")) {
 					http.ContentType = header.Value;
-				} else if (!OD.oW(header.Key)) {
+				} else if (!TextHelpers.oW(header.Key)) {
 					http.Headers[header.Key] = header.Value;
 				}
 			}
-			if (OD.CB(request.Settings.Get("AllowHTTPCompression"), "True")) {
+			if (TextHelpers.CB(request.Settings.Get("AllowHTTPCompression"), "True")) {
 				http.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 			}
 			request.SetTransportError("");
@@ -191,7 +191,7 @@ namespace bg220w {
 				Read(response);
 			}
 			if (status >= 400) {
-				throw new Xs(status.ToString(CultureInfo.InvariantCulture), "The request to " + request.Url + " was answered " + status + " " + description + ".");
+				throw new OperationException(status.ToString(CultureInfo.InvariantCulture), "The request to " + request.Url + " was answered " + status + " " + description + ".");
 			}
 		}
 
@@ -225,7 +225,7 @@ namespace bg220w {
 	}
 
 	/// <summary>
-	/// The JSON body writer of SendTestCampaign (qWj), as qX.
+	/// The JSON body writer of SendTestCampaign (SendTestCampaignObject), as qX.
 	/// </summary>
 	internal sealed class qq : qX {
 	}
@@ -278,7 +278,7 @@ namespace bg220w {
 		private readonly eA receiver;
 
 		public Oj(string encoding, eA receiver) {
-			decoder = (OD.CB(encoding, "UTF8") ? Encoding.UTF8 : Encoding.GetEncoding(encoding)).GetDecoder();
+			decoder = (TextHelpers.CB(encoding, "UTF8") ? Encoding.UTF8 : Encoding.GetEncoding(encoding)).GetDecoder();
 			this.receiver = receiver;
 		}
 
@@ -290,7 +290,7 @@ namespace bg220w {
 	}
 
 	/// <summary>
-	/// Reads a JSON answer into rows for a receiver (m; Wi.u for each row as the context's current row, then g with
+	/// Reads a JSON answer into rows for a receiver (m; IResponseRowReceiver.u for each row as the context's current row, then g with
 	/// all of them): the rows are the elements at the repeat path (l; "/json" is the document; an array's items, or
 	/// the element itself when v(0)), or the items at the sub-repeat path (K) of each, with their parent's values.
 	/// A row's values are named by their path under the row joined with '_' (an array's items add values to the same
@@ -301,22 +301,22 @@ namespace bg220w {
 	internal sealed class Wf {
 		public const int M = 1;
 
-		private readonly WlH context;
+		private readonly OperationContext context;
 		private readonly StringBuilder text = new StringBuilder();
 		private readonly List<KeyValuePair<string, string>> mappings = new List<KeyValuePair<string, string>>();
 		private readonly List<KeyValuePair<string, string>> documentValues = new List<KeyValuePair<string, string>>();
-		private Wi receiver;
+		private IResponseRowReceiver receiver;
 		private string repeatPath = "/json";
 		private string subRepeatPath;
 		private int repeatMode = 1;
 		private string contentType = "application/json";
-		private pKY<WVK> rows = new pKY<WVK>();
+		private pKY<NamedValueItem> rows = new pKY<NamedValueItem>();
 
-		public Wf(WlH context) {
+		public Wf(OperationContext context) {
 			this.context = context;
 		}
 
-		public void m(Wi rowReceiver) {
+		public void m(IResponseRowReceiver rowReceiver) {
 			receiver = rowReceiver;
 		}
 
@@ -394,21 +394,21 @@ namespace bg220w {
 		}
 
 		/// <summary>The rows read so far.</summary>
-		public pKY<WVK> x() {
+		public pKY<NamedValueItem> x() {
 			return rows;
 		}
 
 		private void Read(string answer) {
-			rows = new pKY<WVK>();
+			rows = new pKY<NamedValueItem>();
 			JToken document;
 			try {
-				document = OD.oW(answer) ? null : JToken.Parse(answer);
+				document = TextHelpers.oW(answer) ? null : JToken.Parse(answer);
 			} catch (JsonException) {
-				throw new Xs("500", "The answer is not JSON ({0}): {1}", contentType, answer.Length > 200 ? answer.Substring(0, 200) : answer);
+				throw new OperationException("500", "The answer is not JSON ({0}): {1}", contentType, answer.Length > 200 ? answer.Substring(0, 200) : answer);
 			}
 			WGf index = new WGf();
 			foreach (JToken element in Elements(document, repeatPath, repeatMode == 0)) {
-				if (OD.oW(subRepeatPath)) {
+				if (TextHelpers.oW(subRepeatPath)) {
 					rows.Add(Row(index, document, element, null, null));
 				} else {
 					string relative = Relative(subRepeatPath, repeatPath);
@@ -417,15 +417,15 @@ namespace bg220w {
 					}
 				}
 			}
-			foreach (WVK row in rows) {
+			foreach (NamedValueItem row in rows) {
 				context.Current(row);
 				receiver.u(context);
 			}
 			receiver.g(rows);
 		}
 
-		private WVK Row(WGf index, JToken document, JToken element, JToken item, string itemPath) {
-			WVK row = new WVK(index);
+		private NamedValueItem Row(WGf index, JToken document, JToken element, JToken item, string itemPath) {
+			NamedValueItem row = new NamedValueItem(index);
 			Flatten(row, element, "", "", null, itemPath);
 			if (item != null) {
 				Flatten(row, item, itemPath.Replace('/', '_'), itemPath, null, null);
@@ -452,12 +452,12 @@ namespace bg220w {
 		/// with '/', element the name of the element the token is the value of; the sub-repeat path (skipPath) is left
 		/// out.
 		/// </summary>
-		private static void Flatten(WVK row, JToken token, string name, string path, string element, string skipPath) {
+		private static void Flatten(NamedValueItem row, JToken token, string name, string path, string element, string skipPath) {
 			switch (token.Type) {
 				case JTokenType.Object:
 					foreach (JProperty property in ((JObject)token).Properties()) {
 						string childPath = path.Length == 0 ? property.Name : path + "/" + property.Name;
-						if (skipPath == null || !OD.CB(childPath, skipPath)) {
+						if (skipPath == null || !TextHelpers.CB(childPath, skipPath)) {
 							Flatten(row, property.Value, name.Length == 0 ? property.Name : name + "_" + property.Name, childPath, property.Name, skipPath);
 						}
 					}
@@ -525,10 +525,10 @@ namespace bg220w {
 		private static string Relative(string path, string basePath) {
 			string full = "/" + (path ?? "").Trim('/');
 			string root = "/" + (basePath ?? "").Trim('/');
-			if (full.StartsWith(root + "/", StringComparison.OrdinalIgnoreCase) || OD.CB(full, root)) {
+			if (full.StartsWith(root + "/", StringComparison.OrdinalIgnoreCase) || TextHelpers.CB(full, root)) {
 				return full.Substring(root.Length).Trim('/');
 			}
-			return full.StartsWith("/json/", StringComparison.OrdinalIgnoreCase) || OD.CB(full, "/json") ? full.Substring(5).Trim('/') : full.Trim('/');
+			return full.StartsWith("/json/", StringComparison.OrdinalIgnoreCase) || TextHelpers.CB(full, "/json") ? full.Substring(5).Trim('/') : full.Trim('/');
 		}
 
 		private static void AddMappings(List<KeyValuePair<string, string>> target, WGf paths) {

@@ -9,8 +9,8 @@ namespace bg220w {
 	/// <summary>
 	/// An operation of the part: jF runs it in a context (its input, its output rows); jd names its next step (none).
 	/// </summary>
-	internal interface Dl {
-		void jF(WlH context);
+	internal interface ISendGridOperation {
+		void jF(OperationContext context);
 
 		string jd();
 	}
@@ -18,17 +18,17 @@ namespace bg220w {
 	/// <summary>
 	/// The receiver of a response reader's rows: u takes the context's current row (the reader's), g all of them.
 	/// </summary>
-	internal interface Wi {
-		void u(WlH context);
+	internal interface IResponseRowReceiver {
+		void u(OperationContext context);
 
-		void g(pKY<WVK> rows);
+		void g(pKY<NamedValueItem> rows);
 	}
 
 	/// <summary>
-	/// The receiver of the rows an operation run by WlH.Mn gives, one by one.
+	/// The receiver of the rows an operation run by OperationContext.Mn gives, one by one.
 	/// </summary>
-	internal interface Yl {
-		void jH(WVK row);
+	internal interface IRowReceiver {
+		void jH(NamedValueItem row);
 	}
 
 	/// <summary>
@@ -36,14 +36,14 @@ namespace bg220w {
 	/// values (Tu: name to position, Tg: the values; the rows of one response share one index); a value that has
 	/// several is a WGA. A name set with a trailing '#' adds a value to that name.
 	/// </summary>
-	internal class WVK {
+	internal class NamedValueItem {
 		private WGf index;
 		private WGA values = new WGA();
 
-		public WVK() : this(new WGf()) {
+		public NamedValueItem() : this(new WGf()) {
 		}
 
-		internal WVK(WGf sharedIndex) {
+		internal NamedValueItem(WGf sharedIndex) {
 			index = sharedIndex;
 		}
 
@@ -100,8 +100,8 @@ namespace bg220w {
 		}
 
 		/// <summary>Takes the values of another item.</summary>
-		public void Tg(WVK source) {
-			OD.aZ(source, this, true);
+		public void Tg(NamedValueItem source) {
+			TextHelpers.aZ(source, this, true);
 		}
 
 		public WGf Tu() {
@@ -165,31 +165,31 @@ namespace bg220w {
 	/// "statestore"), and the runs of other operations (Mn: each row to a receiver; BV: the rows to this context's
 	/// output; Bw: the rows back; Bd: a file reader's rows).
 	/// </summary>
-	internal class WlH {
-		private readonly WVK input;
+	internal class OperationContext {
+		private readonly NamedValueItem input;
 		private readonly KeyValueMap<string, object> objects;
-		private readonly Action<WVK> output;
-		private WVK current;
+		private readonly Action<NamedValueItem> output;
+		private NamedValueItem current;
 
-		public WlH(WVK input, KeyValueMap<string, object> objects, Action<WVK> output) {
+		public OperationContext(NamedValueItem input, KeyValueMap<string, object> objects, Action<NamedValueItem> output) {
 			this.input = input;
 			this.objects = objects;
 			this.output = output;
 			current = Fresh();
 		}
 
-		private WVK Fresh() {
-			WVK row = new WVK();
-			OD.aZ(input, row, true);
+		private NamedValueItem Fresh() {
+			NamedValueItem row = new NamedValueItem();
+			TextHelpers.aZ(input, row, true);
 			return row;
 		}
 
-		public WVK Tq() {
+		public NamedValueItem Tq() {
 			return current;
 		}
 
 		/// <summary>Makes a row the current output row.</summary>
-		internal void Current(WVK row) {
+		internal void Current(NamedValueItem row) {
 			current = row;
 		}
 
@@ -197,12 +197,12 @@ namespace bg220w {
 			return objects.Get(name);
 		}
 
-		public WVK TT() {
+		public NamedValueItem TT() {
 			return input;
 		}
 
-		public WVK TH() {
-			return new WVK();
+		public NamedValueItem TH() {
+			return new NamedValueItem();
 		}
 
 		public string Tn(string name) {
@@ -223,36 +223,36 @@ namespace bg220w {
 
 		/// <summary>Gives the current row on as an output row; the next one starts as a copy of the input.</summary>
 		public void Ts() {
-			WVK row = current;
+			NamedValueItem row = current;
 			current = Fresh();
 			output(row);
 		}
 
-		public void Mn(Dl operation, WVK operationInput, Yl receiver) {
+		public void Mn(ISendGridOperation operation, NamedValueItem operationInput, IRowReceiver receiver) {
 			Run(operation, operationInput, row => {
 				current = row;
 				receiver.jH(row);
 			});
 		}
 
-		public void BV(Dl operation, WVK operationInput) {
+		public void BV(ISendGridOperation operation, NamedValueItem operationInput) {
 			Run(operation, operationInput, output);
 		}
 
 		/// <summary>The rows of an operation; null when it gave none.</summary>
-		public WVK[] Bw(Dl operation, WVK operationInput) {
-			List<WVK> rows = new List<WVK>();
+		public NamedValueItem[] Bw(ISendGridOperation operation, NamedValueItem operationInput) {
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			Run(operation, operationInput, rows.Add);
 			return rows.Count == 0 ? null : rows.ToArray();
 		}
 
 		/// <summary>Reads the file at the input's url with the reader; the rows it gives are walked by the cursor.</summary>
-		public RowCursor Bd(Wzi reader, WVK readerInput) {
+		public RowCursor Bd(Wzi reader, NamedValueItem readerInput) {
 			return new RowCursor(reader.Read(readerInput));
 		}
 
-		private void Run(Dl operation, WVK operationInput, Action<WVK> rows) {
-			operation.jF(new WlH(operationInput, objects, rows));
+		private void Run(ISendGridOperation operation, NamedValueItem operationInput, Action<NamedValueItem> rows) {
+			operation.jF(new OperationContext(operationInput, objects, rows));
 		}
 	}
 
@@ -260,10 +260,10 @@ namespace bg220w {
 	/// Walks the rows a file reader gave: TZ whether one is left, qF takes it, qj gives it to a context's output.
 	/// </summary>
 	internal sealed class RowCursor {
-		private readonly List<WVK> rows;
+		private readonly List<NamedValueItem> rows;
 		private int position = -1;
 
-		public RowCursor(List<WVK> rows) {
+		public RowCursor(List<NamedValueItem> rows) {
 			this.rows = rows;
 		}
 
@@ -275,11 +275,11 @@ namespace bg220w {
 			return position + 1 < rows.Count;
 		}
 
-		public WVK qF() {
+		public NamedValueItem qF() {
 			return rows[++position];
 		}
 
-		public void qj(WlH context) {
+		public void qj(OperationContext context) {
 			context.Current(rows[position]);
 			context.Ts();
 		}
@@ -304,7 +304,7 @@ namespace bg220w {
 	/// The statement state of a context (C) and its values (L sets, X reads).
 	/// </summary>
 	internal static class Wzj {
-		public static pKm C(WlH context) {
+		public static pKm C(OperationContext context) {
 			return (pKm)context.Tq("statestore");
 		}
 
@@ -332,7 +332,7 @@ namespace bg220w {
 	/// The file reader of an export kept over pages (j walks its rows).
 	/// </summary>
 	internal sealed class pKq {
-		internal RowCursor j = new RowCursor(new List<WVK>());
+		internal RowCursor j = new RowCursor(new List<NamedValueItem>());
 	}
 
 	/// <summary>
@@ -340,11 +340,11 @@ namespace bg220w {
 	/// table operations' base, SendGridCloudObjectBase.
 	/// </summary>
 	internal class qpD : SendGridCloudObjectBase {
-		protected internal void D(WlH context) {
+		protected internal void D(OperationContext context) {
 			Initialize(context);
 		}
 
-		protected internal WVK s {
+		protected internal NamedValueItem s {
 			get { return Reader; }
 		}
 
@@ -352,7 +352,7 @@ namespace bg220w {
 			get { return TableName; }
 		}
 
-		protected internal qWW cvr {
+		protected internal SendGridUrlBuilder cvr {
 			get { return UrlBuilder; }
 		}
 
@@ -360,7 +360,7 @@ namespace bg220w {
 			get { return Table; }
 		}
 
-		protected internal WlH cvo {
+		protected internal OperationContext cvo {
 			get { return Region; }
 		}
 
@@ -380,12 +380,12 @@ namespace bg220w {
 	/// <summary>
 	/// The base of a procedure's operation: its context (k), the connection (p) and the procedure's name (W).
 	/// </summary>
-	internal abstract class WmX {
-		protected internal WlH k;
+	internal abstract class ProcedureOperationBase {
+		protected internal OperationContext k;
 		protected internal ji p;
 		protected internal string W;
 
-		protected internal void xa(WlH context) {
+		protected internal void xa(OperationContext context) {
 			k = context;
 			p = (ji)context.Tq("connection");
 			W = context.Tn("operationName");
@@ -395,7 +395,7 @@ namespace bg220w {
 	/// <summary>
 	/// The key columns of tables that xY declares (k: lower-case table name to its key columns).
 	/// </summary>
-	internal abstract class WmT {
+	internal abstract class KeyColumnsBase {
 		protected internal pzA<string, string[]> k;
 
 		public abstract void xY();
@@ -413,8 +413,8 @@ namespace bg220w {
 	/// <summary>
 	/// The layer of the data-access chain that gives a table's foreign keys from the relations xq declares.
 	/// </summary>
-	internal abstract class WmC : ProxyIDataAccess {
-		protected WmC(IDataConnection connection, IDataAccess next) : base(connection, next) {
+	internal abstract class ForeignKeyAccessBase : ProxyIDataAccess {
+		protected ForeignKeyAccessBase(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 
 		public abstract pKY<YI> xq(string tableName);
@@ -452,12 +452,12 @@ namespace bg220w {
 		}
 
 		/// <summary>The rows of a table of the connection.</summary>
-		internal WVK[] Rows(string table) {
+		internal NamedValueItem[] Rows(string table) {
 			IResultSet result = connection.IZ().Fw(connection, (int)System.Data.CommandType.Text, "SELECT * FROM [" + table + "]").Mw(new QueryParameterCollection());
 			ColumnInfo[] columns = result.GetMetadata();
-			List<WVK> rows = new List<WVK>();
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			while (result.Next()) {
-				WVK row = new WVK();
+				NamedValueItem row = new NamedValueItem();
 				for (int i = 0; i < columns.Length; i++) {
 					object value = result.GetValue(i);
 					if (value != null) {
@@ -479,15 +479,15 @@ namespace bg220w {
 			return new Tu(a(connection, source, name, filter, required, aggregate));
 		}
 
-		public static WVK[] a(sW connection, string source, string name, string filter, bool required, bool aggregate) {
+		public static NamedValueItem[] a(sW connection, string source, string name, string filter, bool required, bool aggregate) {
 			string text = (source ?? "").Trim();
 			if (!text.StartsWith("{", StringComparison.Ordinal) && !text.StartsWith("[", StringComparison.Ordinal)) {
 				return connection.Rows(text);
 			}
 			Newtonsoft.Json.Linq.JToken json = Newtonsoft.Json.Linq.JToken.Parse(text);
-			List<WVK> rows = new List<WVK>();
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			foreach (Newtonsoft.Json.Linq.JToken item in json is Newtonsoft.Json.Linq.JArray ? (IEnumerable<Newtonsoft.Json.Linq.JToken>)json : new[] { json }) {
-				WVK row = new WVK();
+				NamedValueItem row = new NamedValueItem();
 				foreach (Newtonsoft.Json.Linq.JProperty property in ((Newtonsoft.Json.Linq.JObject)item).Properties()) {
 					row.nT(property.Name, property.Value.Type == Newtonsoft.Json.Linq.JTokenType.String ? (string)property.Value : property.Value.ToString(Newtonsoft.Json.Formatting.None));
 				}
@@ -501,13 +501,13 @@ namespace bg220w {
 	/// Walks rows by column: jo moves on, Ms gives a column's position (-1 when no row has it), Mc the value there.
 	/// </summary>
 	internal sealed class Tu {
-		private readonly WVK[] rows;
+		private readonly NamedValueItem[] rows;
 		private readonly List<string> columns = new List<string>();
 		private int position = -1;
 
-		public Tu(WVK[] rows) {
+		public Tu(NamedValueItem[] rows) {
 			this.rows = rows;
-			foreach (WVK row in rows) {
+			foreach (NamedValueItem row in rows) {
 				foreach (string name in row.Td()) {
 					if (Ms(name) < 0) {
 						columns.Add(name);
@@ -533,11 +533,11 @@ namespace bg220w {
 	/// Local files of the procedures: Ip reads one, FH writes one.
 	/// </summary>
 	internal static class Hi {
-		public static byte[] Ip(WlH context, string path, int mode) {
+		public static byte[] Ip(OperationContext context, string path, int mode) {
 			return File.ReadAllBytes(path);
 		}
 
-		public static void FH(WlH context, byte[] data, string path, int mode) {
+		public static void FH(OperationContext context, byte[] data, string path, int mode) {
 			File.WriteAllBytes(path, data);
 		}
 	}
@@ -545,21 +545,21 @@ namespace bg220w {
 	/// <summary>
 	/// An error of the operations, with its code.
 	/// </summary>
-	internal class Xs : Exception {
+	internal class OperationException : Exception {
 		internal readonly string Code;
 
-		public Xs(string code, string message) : base(message) {
+		public OperationException(string code, string message) : base(message) {
 			Code = code;
 		}
 
-		public Xs(string code, string message, params object[] args) : this(code, string.Format(CultureInfo.InvariantCulture, message, args)) {
+		public OperationException(string code, string message, params object[] args) : this(code, string.Format(CultureInfo.InvariantCulture, message, args)) {
 		}
 	}
 
 	/// <summary>
 	/// A request that got no answer (the service could not be reached).
 	/// </summary>
-	internal class OX : Xs {
+	internal class OX : OperationException {
 		public OX(string message, Exception inner) : base("500", message) {
 			Inner = inner;
 		}
@@ -595,10 +595,10 @@ namespace bg220w {
 	internal static class em {
 		public const string F = "message";
 
-		public static Xs B(pG source, string code, string message, object[] args) {
-			qWC messages = source as qWC;
+		public static OperationException B(pG source, string code, string message, object[] args) {
+			ErrorMessages messages = source as ErrorMessages;
 			string text = messages == null ? message : messages.e(F, message);
-			return new Xs(code, text, args);
+			return new OperationException(code, text, args);
 		}
 	}
 
@@ -606,7 +606,7 @@ namespace bg220w {
 	/// Puts the connection's properties into an operation's input (those it does not hold yet).
 	/// </summary>
 	internal static class qpf {
-		public static void C(WlH region, WVK reader) {
+		public static void C(OperationContext region, NamedValueItem reader) {
 			ji connection = region.Tq("connection") as ji;
 			if (connection == null) {
 				return;
@@ -634,7 +634,7 @@ namespace bg220w {
 		public ColumnInfo v(string name) {
 			ColumnInfo column = Find(name);
 			if (column == null) {
-				throw new Xs("500", "The column {0} does not exist in the table {1}.", name, Name);
+				throw new OperationException("500", "The column {0} does not exist in the table {1}.", name, Name);
 			}
 			return column;
 		}

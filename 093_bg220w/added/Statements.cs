@@ -69,8 +69,8 @@ namespace bg220w {
 
 		/// <summary>Refuses a change (constraint type insert, update or delete) on a Readonly connection.</summary>
 		internal void L(string constraintType, string operationName) {
-			if (!string.IsNullOrEmpty(constraintType) && OD.CA(GetConnectionProperty("Readonly"), false)) {
-				throw new Xs("500", "The connection is read-only: {0} ({1}) is not allowed.", operationName, constraintType);
+			if (!string.IsNullOrEmpty(constraintType) && TextHelpers.CA(GetConnectionProperty("Readonly"), false)) {
+				throw new OperationException("500", "The connection is read-only: {0} ({1}) is not allowed.", operationName, constraintType);
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace bg220w {
 		}
 
 		internal int GetConnectionPropertyInt(string name, int defaultValue) {
-			return OD.CS(GetConnectionProperty(name), defaultValue);
+			return TextHelpers.CS(GetConnectionProperty(name), defaultValue);
 		}
 
 		internal void WriteLog(string message) {
@@ -119,7 +119,7 @@ namespace bg220w {
 
 		/// <summary>The schema: the Schema property, NMC when it is not set.</summary>
 		public string GetSchemaName() {
-			return OD.CO(GetConnectionProperty("Schema"), "NMC");
+			return TextHelpers.CO(GetConnectionProperty("Schema"), "NMC");
 		}
 
 		public ItemList<string> ListConnectionPropertyNames() {
@@ -454,13 +454,13 @@ namespace bg220w {
 		}
 
 		/// <summary>A table's columns, from the context's connection.</summary>
-		public static Du G(WlH context, string tableName) {
+		public static Du G(OperationContext context, string tableName) {
 			ji connection = (ji)context.Tq("connection");
 			return new Du(tableName, connection.GetColumns(null, null, tableName));
 		}
 
 		/// <summary>Whether the context has a connection to read the schema through.</summary>
-		public static bool fA(WlH context) {
+		public static bool fA(OperationContext context) {
 			return context.Tq("connection") != null;
 		}
 
@@ -500,7 +500,7 @@ namespace bg220w {
 		/// <summary>The value a statement gives a column (null when it names no such column).</summary>
 		public static string JT(SqlCollection<SqlColumn> columns, string name) {
 			foreach (SqlColumn column in columns) {
-				if (OD.CB(column.GetColumnName(), name)) {
+				if (TextHelpers.CB(column.GetColumnName(), name)) {
 					return column.GetValueExpr() == null ? null : column.GetValueExpr().Evaluate().GetValueAsString(null);
 				}
 			}
@@ -533,8 +533,8 @@ namespace bg220w {
 			bool upper = comparison == ComparisonType.SMALLER || comparison == ComparisonType.SMALLER_EQUAL;
 			// Only an equality, an IN on the contacts' export (read as its list) and a range on the service's own
 			// bounds (other:lturlname/sturlname) go into the address; the rest is applied to the rows.
-			if (column == null || right == null || (comparison == ComparisonType.IN ? !OD.CB(table.Name, "nmccontacts")
-				: comparison != ComparisonType.EQUAL && (!fm(comparison) || OD.oW(column.GetExtraInfo(upper ? "other:sturlname" : "other:lturlname"))))) {
+			if (column == null || right == null || (comparison == ComparisonType.IN ? !TextHelpers.CB(table.Name, "nmccontacts")
+				: comparison != ComparisonType.EQUAL && (!fm(comparison) || TextHelpers.oW(column.GetExtraInfo(upper ? "other:sturlname" : "other:lturlname"))))) {
 				return false;
 			}
 			if (comparison == ComparisonType.IN || comparison == ComparisonType.NOT_IN) {
@@ -579,7 +579,7 @@ namespace bg220w {
 				foreach (Match placeholder in Regex.Matches(path, "\\{([^}]*)\\}")) {
 					Os parameter = null;
 					foreach (Os candidate in parameters) {
-						if (OD.CB(candidate.t, placeholder.Groups[1].Value)) {
+						if (TextHelpers.CB(candidate.t, placeholder.Groups[1].Value)) {
 							parameter = candidate;
 							break;
 						}
@@ -603,11 +603,11 @@ namespace bg220w {
 		/// The table's aggregate columns (aggregateAttribute: the path of the JSON kept whole): into the map (path to
 		/// the column's output name) and into the reader (pathsAttribute, namesAttribute).
 		/// </summary>
-		public static void j(Du table, WVK reader, WGf aggregates, string outputAttribute, string aggregateAttribute, string pathsAttribute, string namesAttribute) {
+		public static void j(Du table, NamedValueItem reader, WGf aggregates, string outputAttribute, string aggregateAttribute, string pathsAttribute, string namesAttribute) {
 			foreach (ColumnInfo column in table.ju()) {
 				string path = column.GetExtraInfo(aggregateAttribute);
-				if (!OD.oW(path)) {
-					string name = OD.CO(column.GetExtraInfo(outputAttribute), column.GetColumnName());
+				if (!TextHelpers.oW(path)) {
+					string name = TextHelpers.CO(column.GetExtraInfo(outputAttribute), column.GetColumnName());
 					aggregates.y(path, name);
 					reader.nT(pathsAttribute, path);
 					reader.nT(namesAttribute, name);
@@ -621,14 +621,14 @@ namespace bg220w {
 		/// </summary>
 		public static void N(WGf rowIndex, Du table, SqlStatement statement, WGf mirror, string attribute) {
 			foreach (ColumnInfo column in table.ju()) {
-				if (!OD.CA(column.GetExtraInfo(attribute), false)) {
+				if (!TextHelpers.CA(column.GetExtraInfo(attribute), false)) {
 					continue;
 				}
 				string value = CriteriaValue(statement.GetCriteria(), column.GetColumnName());
 				if (value == null) {
 					continue;
 				}
-				string name = OD.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
+				string name = TextHelpers.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
 				mirror.y(name, value);
 				if (!rowIndex.ContainsKey(name)) {
 					int last = -1;
@@ -662,7 +662,7 @@ namespace bg220w {
 				return condition.GetLogicOp() == SqlLogicalOperator.And ? CriteriaValue(condition.GetLeft(), column) ?? CriteriaValue(condition.GetRight(), column) : null;
 			}
 			SqlCriteria comparison = criteria as SqlCriteria;
-			if (comparison != null && comparison.GetOperator() == ComparisonType.EQUAL && OD.CB(comparison.GetResolvedLeftName(), column) && comparison.GetRight() != null && comparison.GetRight().IsEvaluatable()) {
+			if (comparison != null && comparison.GetOperator() == ComparisonType.EQUAL && TextHelpers.CB(comparison.GetResolvedLeftName(), column) && comparison.GetRight() != null && comparison.GetRight().IsEvaluatable()) {
 				return comparison.GetRight().Evaluate().GetValueAsString(null);
 			}
 			return null;

@@ -8,7 +8,7 @@ namespace bg220w {
 	/// <summary>
 	/// Text and item helpers of the operations.
 	/// </summary>
-	internal static class OD {
+	internal static class TextHelpers {
 		/// <summary>Whether two texts are equal ignoring case.</summary>
 		public static bool CB(string a, string b) {
 			return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
@@ -117,7 +117,7 @@ namespace bg220w {
 		}
 
 		/// <summary>Copies the values of one item into another (replacing the values it holds when asked).</summary>
-		public static void aZ(WVK source, WVK target, bool replace) {
+		public static void aZ(NamedValueItem source, NamedValueItem target, bool replace) {
 			foreach (string name in source.Td()) {
 				if (replace || target.Td(name) == 0) {
 					object value = source.Raw(name);
@@ -138,7 +138,7 @@ namespace bg220w {
 		/// Puts into an item how the response reader recognizes an error answer: the paths of its error and message,
 		/// the messages that ask for a retry, how they are matched and the answer's format.
 		/// </summary>
-		public static void a(WVK item, string[] errorPaths, string[] errorCodes, string[] messagePaths, string[] retryMessages, string match, string retryCount, string retryDelay, string format) {
+		public static void a(NamedValueItem item, string[] errorPaths, string[] errorCodes, string[] messagePaths, string[] retryMessages, string match, string retryCount, string retryDelay, string format) {
 			foreach (string path in errorPaths) {
 				item.nT("errorpath#", path);
 			}
@@ -175,7 +175,7 @@ namespace bg220w {
 		public static XD J(string text, bool local, bool strict) {
 			DateTime parsed;
 			if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out parsed)) {
-				throw new Xs("500", "Unable to parse the date value '{0}'.", text);
+				throw new OperationException("500", "Unable to parse the date value '{0}'.", text);
 			}
 			return new XD(parsed);
 		}

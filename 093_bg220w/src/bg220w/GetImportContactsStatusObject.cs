@@ -47,7 +47,7 @@ namespace bg220w
 	/// <summary>
 	/// Import status CloudObject.
 	/// </summary>
-	internal class GetImportContactsStatusObject : Dl
+	internal class GetImportContactsStatusObject : ISendGridOperation
 	{
 
 		public string jd()
@@ -56,17 +56,17 @@ namespace bg220w
 			return result;
 		}
 
-		public void jF(WlH region)	
+		public void jF(OperationContext region)	
 		{
-			WVK reader = region.TH();
-			OD.aZ(region.TT(), reader, false);
+			NamedValueItem reader = region.TH();
+			TextHelpers.aZ(region.TT(), reader, false);
 
 			reader.nT("url", "https://api.sendgrid.com/v3/marketing/contacts/imports/" +region.Tn("JobId"));
 			reader.nT("requesttype", "GET");
 			// Write the repeating element path as a query parameter.
 			reader.nT("repeatelementxpath", "/json");
 
-			WVK[] result = region.Bw(new qWi(), reader);
+			NamedValueItem[] result = region.Bw(new qWi(), reader);
 		
 			if (result != null && result.Length > 0) {
 				region.BH("Success", result[0].Tl("status"));

@@ -48,18 +48,18 @@ namespace bg220w
 	/// <summary>
 	/// Contact import CloudObject.
 	/// </summary>
-	internal class ImportMarketingContactsObject : Dl
+	internal class ImportMarketingContactsObject : ISendGridOperation
 	{
-		public void jF(WlH a)
+		public void jF(OperationContext a)
 		{
-			WVK reader = a.TH();
+			NamedValueItem reader = a.TH();
 			string strJson = BuildRequestJson(a);
-			OD.aZ(a.TT(), reader, false);
+			TextHelpers.aZ(a.TT(), reader, false);
 			reader.nT("url", "https://api.sendgrid.com/v3/marketing/contacts/imports");
 			reader.nT("requesttype", "PUT");
 			reader.nT("postdata", strJson);
 			reader.nT("repeatelementxpath", "/json");
-			WVK[] result = a.Bw(new qWi(), reader);
+			NamedValueItem[] result = a.Bw(new qWi(), reader);
 
 			if(result !=null && result.Length > 0)
 			{
@@ -82,18 +82,18 @@ namespace bg220w
 					a.BH("Success", "FALSE");
 				a.Ts();
 			} else
-				throw new Xs("400", "Invalid input, Field Mappings not set properly");
+				throw new OperationException("400", "Invalid input, Field Mappings not set properly");
 		}
 
-		public string BuildRequestJson(WlH region)
+		public string BuildRequestJson(OperationContext region)
 		{
 			var jo = new qX();
 			jo.X("json/file_type", region.Tn("FileType"), WN<WH>.o);
-			if(!OD.oW(region.Tn("FieldMappings"))) {
+			if(!TextHelpers.oW(region.Tn("FieldMappings"))) {
 				var fieldMappings = ToJsonArray(region, "FieldMappings") ;
 				jo.X("/json/field_mappings", fieldMappings, WN<WH>.I);
 			}
-			if(!OD.oW(region.Tn("ListIds"))) {
+			if(!TextHelpers.oW(region.Tn("ListIds"))) {
 				var listIds = ToJsonArray(region, "ListIds");
 				jo.X("/json/list_ids", listIds, WN<WH>.I);
 			}
@@ -102,12 +102,12 @@ namespace bg220w
 			return strJson;
 		}
 
-		public string ToJsonArray(WlH region, string strIn){
+		public string ToJsonArray(OperationContext region, string strIn){
 			var builder = new WjX("[");
-			foreach(string item in OD.rS(region.Tn(strIn), ","))
+			foreach(string item in TextHelpers.rS(region.Tn(strIn), ","))
 			{
-				if(!OD.oW(item)) {
-					builder.qT(OD.CB(item, "null") ? item + "," : "\"" + item + "\"," );
+				if(!TextHelpers.oW(item)) {
+					builder.qT(TextHelpers.CB(item, "null") ? item + "," : "\"" + item + "\"," );
 				}
 			}
 			int last = builder.L(",");

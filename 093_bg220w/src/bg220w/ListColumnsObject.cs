@@ -49,7 +49,7 @@ namespace bg220w {
 /// <summary>
 /// List columns CloudObject.
 /// </summary>
-internal class ListColumnsObject:SendGridCloudObjectBase, Dl,Yl {
+internal class ListColumnsObject:SendGridCloudObjectBase, ISendGridOperation,IRowReceiver {
 private string catalogName = null;
 private string schemaName = null;
 private bool isRecipients = false;
@@ -79,7 +79,7 @@ private int customFieldCount = 0;
 	}
 }
 
-private void WriteColumn(WlH a, string columnName, bool isKey, string dataType)
+private void WriteColumn(OperationContext a, string columnName, bool isKey, string dataType)
 {
 	a.BH("ColumnName", columnName);
 	if (isKey)
@@ -94,9 +94,9 @@ private void WriteColumn(WlH a, string columnName, bool isKey, string dataType)
 	a.BH("BaseCatalogName", catalogName);
 	a.BH("BaseSchemaName", schemaName);
 	
-	if((OD.CB(columnName,"ListId") 
-	    || OD.CB(columnName,"SegmentId") 
-	    || OD.CB(columnName,"Id")) && isMarketingContacts) {
+	if((TextHelpers.CB(columnName,"ListId") 
+	    || TextHelpers.CB(columnName,"SegmentId") 
+	    || TextHelpers.CB(columnName,"Id")) && isMarketingContacts) {
 		a.BH("other:supportedoperators", "EQUAL,IN");
 		if(!isKey) {
 			a.BH("IsPseudoColumn", "true");
@@ -106,11 +106,11 @@ private void WriteColumn(WlH a, string columnName, bool isKey, string dataType)
 	a.Ts();
 }
 
-public void jF(WlH a1)
+public void jF(OperationContext a1)
 {
 	string tableName = a1.Tn("tablename");
-	isRecipients = OD.CB(tableName,"recipients");
-	isMarketingContacts = OD.CB(tableName,"nmccontacts");
+	isRecipients = TextHelpers.CB(tableName,"recipients");
+	isMarketingContacts = TextHelpers.CB(tableName,"nmccontacts");
 
 	if(isRecipients || isMarketingContacts) {
 		
@@ -165,7 +165,7 @@ public void jF(WlH a1)
 			WriteColumn(Region, column.Name, column.IsKey, column.DataType);
 		}
 		
-		if(OD.CA(this.Reader.Tl("IncludeCustomFields"), false))
+		if(TextHelpers.CA(this.Reader.Tl("IncludeCustomFields"), false))
 		{
 			string url;
 			if(isRecipients) {
@@ -182,7 +182,7 @@ public void jF(WlH a1)
 	}
 }
 
-public void jH(WVK a) {
+public void jH(NamedValueItem a) {
 	string name = a.Tl("name");
 	string dataType = null;
 	if(isRecipients) {

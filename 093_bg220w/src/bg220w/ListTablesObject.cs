@@ -47,14 +47,14 @@ namespace bg220w {
 /// <summary>
 /// List tables CloudObject.
 /// </summary>
-internal class ListTablesObject:SendGridCloudObjectBase, Dl {
+internal class ListTablesObject:SendGridCloudObjectBase, ISendGridOperation {
 	
 	private WGi<string[]> legacyTables = new WGi<string[]>();
 	private WGi<string[]> marketingTables = new WGi<string[]>();
 	private string schemaName = null;
 	private string catalogName = null;
 
-	public void jF(WlH A_1) {
+	public void jF(OperationContext A_1) {
 		this.Initialize(A_1);
 		if(!TV.fA(A_1) )
 		{
@@ -81,7 +81,7 @@ internal class ListTablesObject:SendGridCloudObjectBase, Dl {
 		schemaName = (this.Connection.GetSchemaName());
 		catalogName = (this.Connection.GetCatalogName());
 
-		if(OD.CB("Legacy",schemaName)) {
+		if(TextHelpers.CB("Legacy",schemaName)) {
 			WriteTables(legacyTables, A_1);
 		} else {
 			WriteTables(marketingTables, A_1);
@@ -89,12 +89,12 @@ internal class ListTablesObject:SendGridCloudObjectBase, Dl {
 
 	}
 
-	private void WriteTables(WGi<string[]> tables, WlH A_1) {
+	private void WriteTables(WGi<string[]> tables, OperationContext A_1) {
 
 		for(int i = 0; i < tables.qp(); i++) 
 		{
 		var table = tables.qH(i);
-		if(!(OD.oW(A_1.TT().Tl("tablename")) || OD.CB(table[0], A_1.TT().Tl("tablename"))))
+		if(!(TextHelpers.oW(A_1.TT().Tl("tablename")) || TextHelpers.CB(table[0], A_1.TT().Tl("tablename"))))
 		   continue;
 		A_1.Tq().nT("TableName", table[0]);
 		A_1.Tq().nT("XPathById", table[1]);
@@ -106,7 +106,7 @@ internal class ListTablesObject:SendGridCloudObjectBase, Dl {
 	
 		
 			for(int o = 4; o < table.Length; o++) {
-				if(!OD.oW(table[o]))
+				if(!TextHelpers.oW(table[o]))
 					A_1.Tq().nT("QIUrl" + (o-3), table[o]);
 			}
 		

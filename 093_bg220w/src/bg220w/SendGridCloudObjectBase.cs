@@ -59,15 +59,15 @@ private const int DateDataType = 5;
 private const int TimestampDataType = 6;
 
 // private variables;
-protected internal WlH Region = null; // Please note that this variable was inserted by the resolution of the __EvdeFenRegion method
-protected internal WVK Reader = null; // Please note that this variable was inserted by the resolution of the __EvdeFenConnection method
+protected internal OperationContext Region = null; // Please note that this variable was inserted by the resolution of the __EvdeFenRegion method
+protected internal NamedValueItem Reader = null; // Please note that this variable was inserted by the resolution of the __EvdeFenConnection method
 protected internal SqlParser Query = null; // Please note that this variable was inserted by the resolution of the __EvdeFenQuery method
 
 // internal variables;
 protected internal string TableName = null;
 protected internal IDataConnection Connection = null;
 protected internal Du Table = null;
-protected internal qWW UrlBuilder = null;
+protected internal SendGridUrlBuilder UrlBuilder = null;
 
 // Statement Variables
 private StatementType statementType;
@@ -76,7 +76,7 @@ private StatementType statementType;
 public SendGridCloudObjectBase() {} 
 
 // internal methods - accessible to other classes in Data.SendGrid.
-protected internal void Initialize(WlH region) {
+protected internal void Initialize(OperationContext region) {
 
 // Assign the local __Event to the __EvdeFenRegion.;
 this.Region = region;
@@ -97,7 +97,7 @@ this.Reader.Tg(region.TT());
 qpf.C(region, this.Reader);
 
 // Tell the reader how to recognize error responses.;
-OD.a(this.Reader, ErrorPaths, new string[] { "" }, ErrorMessagePaths, RetryMessages, "CONTAINS", null, null, "json");
+TextHelpers.a(this.Reader, ErrorPaths, new string[] { "" }, ErrorMessagePaths, RetryMessages, "CONTAINS", null, null, "json");
 
 // If we have a valid query, convert it into a select statement so we can parse it.;
 this.ParseStatement();
@@ -115,11 +115,11 @@ if (this.statementType == StatementType.SELECT || this.statementType == Statemen
 // Determine what table we are.;
 Table = TV.G(this.Region, this.TableName);
 
-this.UrlBuilder = new qWW(this.Query.GetStatement(), this.Table, this.statementType);
+this.UrlBuilder = new SendGridUrlBuilder(this.Query.GetStatement(), this.Table, this.statementType);
 }
 else
 {
-throw new Xs("Invalid Statement", "'{0}' statement is not supported.", this.statementType.ToString());
+throw new OperationException("Invalid Statement", "'{0}' statement is not supported.", this.statementType.ToString());
 }
 }
 }
@@ -131,17 +131,17 @@ throw new Xs("Invalid Statement", "'{0}' statement is not supported.", this.stat
 public string GetRepeatElementPath(bool isInsert) {
 
 // For inserts, if we pulled back just a single row, we need to look at the _xmlid attribute.;
-if (!OD.oW(Reader.Tl("xpathbyid")) && isInsert)
+if (!TextHelpers.oW(Reader.Tl("xpathbyid")) && isInsert)
 {
 return Reader.Tl("xpathbyid");
 }
-else if (!OD.oW(Reader.Tl("xpath")) && !isInsert)
+else if (!TextHelpers.oW(Reader.Tl("xpath")) && !isInsert)
 {
 return Reader.Tl("xpath");
 }
 else
 {
-return (OD.CB("recipients", this.TableName)) ? (isInsert ? "/json" : "/json/recipients") : (isInsert ? "/json" : "/json/result");
+return (TextHelpers.CB("recipients", this.TableName)) ? (isInsert ? "/json" : "/json/recipients") : (isInsert ? "/json" : "/json/result");
 }
 }
 
@@ -159,14 +159,14 @@ ColumnInfo info = Table.v(column.GetColumnName());
 string value = column.GetValueExpr().Evaluate().GetValueAsString("");
 
 //To pass the proper time to sendat
-if (OD.CB(tableName, "Schedules") && OD.CB(info.GetColumnName().ToLower(), "sendat") && OD.oW(value))
+if (TextHelpers.CB(tableName, "Schedules") && TextHelpers.CB(info.GetColumnName().ToLower(), "sendat") && TextHelpers.oW(value))
 {
 	XD now = XD.E();
 	value = now.ToString();
 	Reader.nT("sendat", value);								
 }
 
-if (!info.GetIsReadonly() && !OD.oW(value))
+if (!info.GetIsReadonly() && !TextHelpers.oW(value))
 {
 
 // get the column path.;
@@ -177,7 +177,7 @@ using (WGB<string> passed = passedColumns.S())
 while (passed.MoveNext())
 {
 // Check to see if this guy was passed; skip it if so.;
-if (OD.CB(path, passed.Current))
+if (TextHelpers.CB(path, passed.Current))
 {
 skip = true;
 break;
@@ -185,7 +185,7 @@ break;
 }
 }
 
-if (OD.CB(TV.fO(this.statementType), "UPDATE") && OD.CB(tableName, "cancelscheduledsends") && OD.CB(info.GetColumnName(), "batchid"))
+if (TextHelpers.CB(TV.fO(this.statementType), "UPDATE") && TextHelpers.CB(tableName, "cancelscheduledsends") && TextHelpers.CB(info.GetColumnName(), "batchid"))
 {
 skip = true;
 }
@@ -197,16 +197,16 @@ if (!skip)
 // Jump over to MetaLayer to figure out the base ADO type we are expecting.;
 string dataType = pWl.Q(info.GetDataType());
 
-if (! OD.oW(info.GetExtraInfo("other:aggregate")) && !OD.CB(OD.rg(path), "categories"))
+if (! TextHelpers.oW(info.GetExtraInfo("other:aggregate")) && !TextHelpers.CB(TextHelpers.rg(path), "categories"))
 {
 dataType = "aggregate"; // loads as string in list and csv files
 }
 
-if(! OD.oW(info.GetExtraInfo("other:xpath"))) 
+if(! TextHelpers.oW(info.GetExtraInfo("other:xpath"))) 
 {
 path = info.GetExtraInfo("other:xpath");
 }
-else if(! OD.oW(info.GetExtraInfo("other:outputname")))
+else if(! TextHelpers.oW(info.GetExtraInfo("other:outputname")))
 {
 path = info.GetExtraInfo("other:outputname");
 }
@@ -221,19 +221,19 @@ if ((info.GetDataType() == DateDataType || info.GetDataType() == TimestampDataTy
 
 try
 {
-value = XD.J(value, false, true).FH(OD.CB(tableName, "Recipients") ? "MM/dd/yyyy" : "yyyy-MM-dd'T'HH:mm:ssZ");
+value = XD.J(value, false, true).FH(TextHelpers.CB(tableName, "Recipients") ? "MM/dd/yyyy" : "yyyy-MM-dd'T'HH:mm:ssZ");
 }
 catch(Exception) {}
 }
 
 
-if(OD.CB(tableName, "apikeys") || OD.CB(tableName, "teammates"))
+if(TextHelpers.CB(tableName, "apikeys") || TextHelpers.CB(tableName, "teammates"))
 {
-if(!OD.CB(info.GetColumnName(), "apikeyid"))
+if(!TextHelpers.CB(info.GetColumnName(), "apikeyid"))
 {
-if (OD.CB(info.GetColumnName(), "scopes"))
+if (TextHelpers.CB(info.GetColumnName(), "scopes"))
 {
-string[] scopes = OD.rS(value, ",");
+string[] scopes = TextHelpers.rS(value, ",");
 for (int i = 0; i < scopes.Length; i++) {
 json.X("/json/" + (path).ToLower() + "[" + i + "]", scopes[i], variantType);
 }
@@ -242,7 +242,7 @@ else
 json.X("/json/" + (path).ToLower(), (value), variantType);
 }
 }
-else if (OD.CB(tableName, "globalunsubscribes") && OD.CB(path, "recipient_emails"))
+else if (TextHelpers.CB(tableName, "globalunsubscribes") && TextHelpers.CB(path, "recipient_emails"))
 	{
 		json.X("/json/" + (path).ToLower() +"[" +0+ "]", (value), variantType);
 	}
@@ -256,11 +256,11 @@ json.X("/json/"+(path).ToLower(), (value), variantType);
 else
 {
 
-if (!OD.oW(info.GetExtraInfo("other:required")) && OD.oW(value) && OD.CB(TV.fO(this.statementType), "INSERT"))
+if (!TextHelpers.oW(info.GetExtraInfo("other:required")) && TextHelpers.oW(value) && TextHelpers.CB(TV.fO(this.statementType), "INSERT"))
 {
 missingColumns.Add(info.GetColumnName());
 }
-else if (!OD.oW(info.GetExtraInfo("other:requiredUpdate")) && OD.oW(value) && OD.CB(TV.fO(this.statementType), "UPDATE"))
+else if (!TextHelpers.oW(info.GetExtraInfo("other:requiredUpdate")) && TextHelpers.oW(value) && TextHelpers.CB(TV.fO(this.statementType), "UPDATE"))
 {
 missingColumns.Add(info.GetColumnName());
 }
@@ -281,20 +281,20 @@ count++;
 }
 
 string verb = (missingColumns.nH() > 1) ? "are" : "is";
-throw new Xs("SendgridException", names + " " + verb + " required to " + TV.fO(this.statementType) + " into " + tableName + ".");
+throw new OperationException("SendgridException", names + " " + verb + " required to " + TV.fO(this.statementType) + " into " + tableName + ".");
 }
 
 var postData = json.ToString();
 	
-if (OD.CB(tableName, "Recipients"))
+if (TextHelpers.CB(tableName, "Recipients"))
 {
 	postData = "[" + postData + "]";
 }
-else if(OD.rg(postData).Contains("condition"))
+else if(TextHelpers.rg(postData).Contains("condition"))
 {
 	postData = BuildConditions(postData);
 }
-else if(OD.CB("MarketingCampaigns",tableName))
+else if(TextHelpers.CB("MarketingCampaigns",tableName))
 {
 	postData = FormatCampaignJson(postData);
 }
@@ -316,8 +316,8 @@ return postData;
 		var conditionIndexes = new WGi<string>();
 		var conditions = new WGi<Condition>();
 		json = json.Substring(1);
-		json = OD.ac(json, "\r\n", "");
-		json = OD.ac(json, " ", "");
+		json = TextHelpers.ac(json, "\r\n", "");
+		json = TextHelpers.ac(json, " ", "");
 		
 		var pairs = WjR.nc(json, ",");
 
@@ -329,59 +329,59 @@ return postData;
 
 			if (pair.Contains("conditions")) 
 			{
-				key = OD.ac(key, "\"", "");
-				key = OD.ac(key, "{", "");
-				key = OD.ac(key, "}", "");
-				value = OD.ac(value, "\"", "");
-				value = OD.ac(value, "{", "");
-				value = OD.ac(value, "}", "");
+				key = TextHelpers.ac(key, "\"", "");
+				key = TextHelpers.ac(key, "{", "");
+				key = TextHelpers.ac(key, "}", "");
+				value = TextHelpers.ac(value, "\"", "");
+				value = TextHelpers.ac(value, "{", "");
+				value = TextHelpers.ac(value, "}", "");
 
-				key = OD.ac(key, "conditions_", "");
+				key = TextHelpers.ac(key, "conditions_", "");
 				var index = WjR.Ms(key, key.Length -1, key.Length);
 
 				if(!conditionIndexes.Contains(index)) 
 				{
 					conditionIndexes.Add(index);
 					conditions.Add(new Condition());
-					json = OD.ac(json,pair+",", "|conditionsPlaceHolder"+ int.Parse(index) +"|");
+					json = TextHelpers.ac(json,pair+",", "|conditionsPlaceHolder"+ int.Parse(index) +"|");
 				} 
 				else 
 				{
-					json = OD.ac(json,pair+",", "");
-					json = OD.ac(json,pair, "");
+					json = TextHelpers.ac(json,pair+",", "");
+					json = TextHelpers.ac(json,pair, "");
 				}
 
-				key = OD.ac(key, "_"+index, "");
+				key = TextHelpers.ac(key, "_"+index, "");
 				
-				if(OD.CB("field", key)) 
+				if(TextHelpers.CB("field", key)) 
 				{
 					conditions.qR().Field = value;
 				}
-				if(OD.CB("value", key)) 
+				if(TextHelpers.CB("value", key)) 
 				{
 					conditions.qR().Value = value;
 				}
-				if(OD.CB("operator", key)) 
+				if(TextHelpers.CB("operator", key)) 
 				{
-				if(OD.CB("!=", value))
+				if(TextHelpers.CB("!=", value))
 				{
 					value="ne";
 				}
-				if(OD.CB("=",value))
+				if(TextHelpers.CB("=",value))
 				{					
 					value ="eq";
 				}
-				if(OD.CB(">=", value) || OD.CB(">", value))
+				if(TextHelpers.CB(">=", value) || TextHelpers.CB(">", value))
 				{
 					value = "gt";
 				}
-				if(OD.CB("<", value) || OD.CB("<=", value))
+				if(TextHelpers.CB("<", value) || TextHelpers.CB("<=", value))
 				{
 					value = "lt";
 				}
 					conditions.qR().Operator = value;				
 				}
-				if(OD.CB("and_or", key)) 
+				if(TextHelpers.CB("and_or", key)) 
 				{
 					conditions.qR().AndOr = value;
 				}
@@ -409,13 +409,13 @@ return postData;
 				entry += "\r\n]";
 			}
 
-			if(OD.oW(condition.Field) || OD.oW(condition.Value)
-			   || OD.oW(condition.Operator)) 
+			if(TextHelpers.oW(condition.Field) || TextHelpers.oW(condition.Value)
+			   || TextHelpers.oW(condition.Operator)) 
 			{
-				throw new Xs("500", "Conditions where not generated properly.");
+				throw new OperationException("500", "Conditions where not generated properly.");
 			}
 
-			json = OD.ac(json, "|conditionsPlaceHolder"+ conditionIndexes.qH(position++) +"|", entry);
+			json = TextHelpers.ac(json, "|conditionsPlaceHolder"+ conditionIndexes.qH(position++) +"|", entry);
 		}
 
 		string result = "{"+ json + "}";
@@ -462,19 +462,19 @@ return postData;
 
 		var formatted = "";
 		var items = WjR.nc(rawValue, ",");
-		rawValue = OD.ac(rawValue, " ", "");
+		rawValue = TextHelpers.ac(rawValue, " ", "");
 
-		if (OD.CB(items[0], "suppression_group_id")) {
-			formatted = OD.CB(type, "integer") ? rawValue : "\"" + rawValue + "\"";
+		if (TextHelpers.CB(items[0], "suppression_group_id")) {
+			formatted = TextHelpers.CB(type, "integer") ? rawValue : "\"" + rawValue + "\"";
 		} else {
 			if (items.Length == 1){
-				formatted = "[ " + (OD.CB(type, "integer")? rawValue : "\"" + rawValue + "\"") + " ]";
+				formatted = "[ " + (TextHelpers.CB(type, "integer")? rawValue : "\"" + rawValue + "\"") + " ]";
 			} else {
 				formatted = "[";
 				foreach (string item in items)
 				{
-					var trimmed = OD.ac(item, " ", "");
-					formatted += OD.CB(type, "integer") ? trimmed + "," : "\"" + trimmed + "\",";
+					var trimmed = TextHelpers.ac(item, " ", "");
+					formatted += TextHelpers.CB(type, "integer") ? trimmed + "," : "\"" + trimmed + "\",";
 
 				}
 				formatted = WjR.Ms(formatted, 0, formatted.Length - 1);
@@ -482,7 +482,7 @@ return postData;
 			}
 		}
 
-		return OD.ac(json , WjR.Ms(json,valueStart,valueEnd+1), formatted);
+		return TextHelpers.ac(json , WjR.Ms(json,valueStart,valueEnd+1), formatted);
 	}
 
 	private string FormatCampaignJson(string json) {

@@ -46,10 +46,10 @@ namespace bg220w {
 /// <summary>
 /// Delete CloudObject.
 /// </summary>
-internal class SendGridDeleteObject:SendGridCloudObjectBase,Dl,Yl {
+internal class SendGridDeleteObject:SendGridCloudObjectBase,ISendGridOperation,IRowReceiver {
 	private string deletedId = null;
 
-	public void jF(WlH a1)
+	public void jF(OperationContext a1)
 	{
 		this.Initialize(a1);
 
@@ -63,7 +63,7 @@ internal class SendGridDeleteObject:SendGridCloudObjectBase,Dl,Yl {
 		this.Region.Ts();
 		}
 
-		if(!OD.oW(deletedId)) {
+		if(!TextHelpers.oW(deletedId)) {
 			this.Region.BH("id",deletedId);
 			this.Region.Ts();
 		}
@@ -74,7 +74,7 @@ internal class SendGridDeleteObject:SendGridCloudObjectBase,Dl,Yl {
 	return result;
 }
 	
-	public void jH(WVK a) {
+	public void jH(NamedValueItem a) {
 		deletedId = a.Tl("id");
 	}
 }

@@ -46,8 +46,8 @@ namespace bg220w {
 /// <summary>
 /// Execute CloudObject.
 /// </summary>
-internal class SendGridExecuteObject:SendGridCloudObjectBase,Dl {
-	public void jF(WlH a)
+internal class SendGridExecuteObject:SendGridCloudObjectBase,ISendGridOperation {
+	public void jF(OperationContext a)
 	{	
 		Initialize(a);
 
@@ -55,42 +55,42 @@ internal class SendGridExecuteObject:SendGridCloudObjectBase,Dl {
 		ji connection = (ji) (a.Tq("connection"));
 		connection.L(a.Tn("constraintType"), operationName);
 
-		if(OD.CB(operationName,"SendTestCampaign")) 
+		if(TextHelpers.CB(operationName,"SendTestCampaign")) 
 		{
-			a.BV(new qWj(), Reader);
+			a.BV(new SendTestCampaignObject(), Reader);
 		}
 		
-		if(OD.CB(operationName,"SendMail")) 
+		if(TextHelpers.CB(operationName,"SendMail")) 
 		{
-			a.BV(new qWG(), Reader);
+			a.BV(new SendMailObject(), Reader);
 		}
 
-		if(OD.CB(operationName,"DownloadCampaignAutomationStats")) 
+		if(TextHelpers.CB(operationName,"DownloadCampaignAutomationStats")) 
 		{
-			a.BV(new qWA(), Reader);
+			a.BV(new DownloadCampaignAutomationStatsObject(), Reader);
 		}	
 
-		if(OD.CB(operationName,"AddRecipientToList")) 
+		if(TextHelpers.CB(operationName,"AddRecipientToList")) 
 		{
-			a.BV(new qWl(), Reader);
+			a.BV(new AddRecipientToListObject(), Reader);
 		}
 
-		if(OD.CB(operationName, "ImportMarketingContacts"))
+		if(TextHelpers.CB(operationName, "ImportMarketingContacts"))
 		{
 			a.BV(new ImportMarketingContactsObject(), Reader);
 		}
 
-		if(OD.CB(operationName, "GetImportContactsStatus"))
+		if(TextHelpers.CB(operationName, "GetImportContactsStatus"))
 		{
 			a.BV(new GetImportContactsStatusObject(), Reader);
 		}
 
-		if(OD.CB(operationName,"ListTables")) 
+		if(TextHelpers.CB(operationName,"ListTables")) 
 		{
 			a.BV(new ListTablesObject(), Reader);
 		}
 
-		if(OD.CB(operationName,"ListColumns")) 
+		if(TextHelpers.CB(operationName,"ListColumns")) 
 		{
 			a.BV(new ListColumnsObject(), Reader);
 		}	

@@ -46,12 +46,12 @@ namespace bg220w {
 /// <summary>
 /// Insert CloudObject.
 /// </summary>
-internal class SendGridInsertObject:SendGridCloudObjectBase,Dl,Yl {
+internal class SendGridInsertObject:SendGridCloudObjectBase,ISendGridOperation,IRowReceiver {
 	private string createdId = null;
 	private string apiKeyId = null;
 	private bool hasResult = false;
 
-	public void jF(WlH a)
+	public void jF(OperationContext a)
 	{
 		this.Initialize(a);
 
@@ -60,11 +60,11 @@ internal class SendGridInsertObject:SendGridCloudObjectBase,Dl,Yl {
 		passedColumns.Add("list_id");
 		string postData = BuildPostData(TableName, passedColumns);
 
-		if(OD.CB("schedules", TableName)) {
+		if(TextHelpers.CB("schedules", TableName)) {
 			string campaignId = TV.JT(Query.GetStatement().GetColumns(), "marketingcampaignid");
 			string sendAt = TV.JT(Query.GetStatement().GetColumns(), "sendat");
-			url = OD.ac(url, "{campaign_id}", campaignId);
-			if(OD.CB(sendAt, "now")) {
+			url = TextHelpers.ac(url, "{campaign_id}", campaignId);
+			if(TextHelpers.CB(sendAt, "now")) {
 				url += "/now";
 				postData = "";
 			} else {
@@ -82,8 +82,8 @@ internal class SendGridInsertObject:SendGridCloudObjectBase,Dl,Yl {
 			this.Region.Ts();
 		}
 
-		if(!OD.oW(createdId)) {
-			if(!OD.oW(apiKeyId)) {
+		if(!TextHelpers.oW(createdId)) {
+			if(!TextHelpers.oW(apiKeyId)) {
 				this.Region.BH("apikeyid", apiKeyId);
 			}
 			this.Region.BH("id", createdId);
@@ -96,7 +96,7 @@ internal class SendGridInsertObject:SendGridCloudObjectBase,Dl,Yl {
 	return result;
 }
 
-	public void jH(WVK a) {
+	public void jH(NamedValueItem a) {
 		hasResult = true;
 		createdId = a.Tl("id");
 		apiKeyId = a.Tl("api_key_id");

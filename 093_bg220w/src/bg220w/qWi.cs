@@ -3,18 +3,18 @@ using System.Text;
 using System.Net;
 using bg220w;
 namespace bg220w {
-internal class qWi:Dl,Wi,pX,pq,eA
+internal class qWi:ISendGridOperation,IResponseRowReceiver,pX,pq,eA
 {
-public void jF(WlH context)
+public void jF(OperationContext context)
 {
 decoder=new Oj("UTF8",this);;
 bool send=false;;
 string errorResponse="";;
-string repeatPath=OD.CO(context.Tn("repeatElementXpath"),"/json");;
+string repeatPath=TextHelpers.CO(context.Tn("repeatElementXpath"),"/json");;
 string postData=context.Tn("postdata");;
 string requestType=context.Tn("requesttype");;
-limit=OD.CS(context.Tn("limit"),0);;
-pageSize=OD.CS(context.Tn("pagesize"),0);;
+limit=TextHelpers.CS(context.Tn("limit"),0);;
+pageSize=TextHelpers.CS(context.Tn("pagesize"),0);;
 url=context.Tn("url");;
 WW request=new WW(context.TT());;
 httpClient=new pC(request);;
@@ -25,12 +25,12 @@ request.GH(url);;
 y(context,request);;
 request.QG("AllowHTTPCompression=False");;
 request.v("Accept-Encoding","URL");;
-if(!OD.oW(context.Tn("tablename")))
+if(!TextHelpers.oW(context.Tn("tablename")))
 {
 tableName=context.Tn("tablename").ToLower();;
 }
 isRecipients=tableName.Equals("recipients");;
-isNewMarketingCampaigns=OD.CA(context.Tn("isNMC"),false);;
+isNewMarketingCampaigns=TextHelpers.CA(context.Tn("isNMC"),false);;
 isStatsTable=WjR.nd(tableName,"subuserstats")||WjR.nd(tableName,"categorystats")||tableName.StartsWith("statsby");;
 WGf columns=null;;
 if(columnMap!=null)
@@ -61,13 +61,13 @@ responseParser.LW(false);;
 responseParser.f(Wf.M);;
 responseParser.m(this);;
 responseParser.E(false);;
-if (OD.CB(tableName,"groupsuppressions"))
+if (TextHelpers.CB(tableName,"groupsuppressions"))
 {
 responseParser.v(0);;
 }
 responseParser.Lb(true);;
 responseParser.Lo(false);;
-if(OD.CA(context.Tn("nextTokenUrl"),false))
+if(TextHelpers.CA(context.Tn("nextTokenUrl"),false))
 {
 WGf nextMap=new WGf();;
 nextMap.y( "json/_metadata/next","rows@next");;
@@ -76,7 +76,7 @@ responseParser.P( nextMap );;
 if (context.TB("recipientupdate")>0)
 {
 string id=context.Tn("recipientid");;
-if (!OD.oW(id))
+if (!TextHelpers.oW(id))
 {
 request.GH(context.Tn("setupurl")+"/"+id);;
 }
@@ -99,12 +99,12 @@ context.BH("postdata",postData);;
 }
 if(requestType.Equals("GET"))
 {
-if (!OD.oW(context.Tn("resultsSoFar")))
+if (!TextHelpers.oW(context.Tn("resultsSoFar")))
 {
 resultsSoFar=int.Parse(context.Tn("resultsSoFar"));;
 }
 WGf aggregates=new WGf();;
-if(!OD.oW(context.Tn("repeatElementXpath")))
+if(!TextHelpers.oW(context.Tn("repeatElementXpath")))
 repeatPath=context.Tn("repeatElementXpath");;
 for(int i=0;i<context.TB("aggregatexpaths");i++)
 {
@@ -112,7 +112,7 @@ aggregates.y(repeatPath+"/"+context.Bx("aggregatexpaths",i).ToLower(),context.Bx
 }
 responseParser.LL( "json" );;
 responseParser.Q(aggregates);;
-if(!OD.oW(context.Tn("subrepeatElementXPath")))
+if(!TextHelpers.oW(context.Tn("subrepeatElementXPath")))
 responseParser.K(context.Tn("subrepeatElementXPath"));;
 send=true;;
 }
@@ -151,7 +151,7 @@ responseParser.l(columns,repeatPath,true);;
 httpClient.r(requestType);;
 responseParser.a();;
 }
-catch(Xs ex)
+catch(OperationException ex)
 {
 string response=responseBody.u();;
 bool parseError=true;;
@@ -161,20 +161,20 @@ parseError=false;;
 canContinue=false;;
 }
 else
-if(OD.oW(errorResponse)&&httpClient.B()==500&&response.Contains("Sorry, some unexpected error occurred."))
+if(TextHelpers.oW(errorResponse)&&httpClient.B()==500&&response.Contains("Sorry, some unexpected error occurred."))
 {
 parseError=false;;
 canContinue=false;;
 }
 else
-if(OD.oW(errorResponse)&&(httpClient.B()>=500&&httpClient.B()<=599))
+if(TextHelpers.oW(errorResponse)&&(httpClient.B()>=500&&httpClient.B()<=599))
 {
-throw new Xs(""+httpClient.B(),"There seems to be an internal server issue with SendGrid. Please make sure their service is running and try again later. If still having troubles please contact SendGrid support.");;
+throw new OperationException(""+httpClient.B(),"There seems to be an internal server issue with SendGrid. Please make sure their service is running and try again later. If still having troubles please contact SendGrid support.");;
 }
 else
 if(httpClient.B()==403&&isNewMarketingCampaigns)
 {
-throw new Xs(""+httpClient.B(),"This table is only available for Legacy Marketing Campaigns. If your account only has access to New Marketing Campaigns, you will not be able to access this table.");;
+throw new OperationException(""+httpClient.B(),"This table is only available for Legacy Marketing Campaigns. If your account only has access to New Marketing Campaigns, you will not be able to access this table.");;
 }
 else
 if(ex is OX)
@@ -182,7 +182,7 @@ if(ex is OX)
 throw ex;;
 }
 else
-if(!OD.oW(request.rr()))
+if(!TextHelpers.oW(request.rr()))
 {
 s=ex;;
 }
@@ -205,26 +205,26 @@ httpClient.s();;
 }
 if(s!=null)
 {
-throw new Xs("SendgridException",OD.Tl(s));;
+throw new OperationException("SendgridException",TextHelpers.Tl(s));;
 }
 }
 private string GetJsonValue(string json,string name)
 {
 json=WjR.Ms(json,2,json.Length-2);;
-json=OD.ac(json,"\r\n","");;
+json=TextHelpers.ac(json,"\r\n","");;
 string[] pairs=WjR.nc(json,",");;
 pzA<string,string> values=new pzA<string,string>();;
 foreach(string pair in pairs)
 {
 string[] parts=WjR.nc(pair,":");;
-string key=OD.ac(OD.ac(parts[0],"\"","")," ","");;
-string value=OD.ac(OD.ac(parts[1],"\"","")," ","");;
+string key=TextHelpers.ac(TextHelpers.ac(parts[0],"\"","")," ","");;
+string value=TextHelpers.ac(TextHelpers.ac(parts[1],"\"","")," ","");;
 values.jZ(key,value);;
 }
 string result=values.ag(name);;
 return result;
 }
-private void MapConditions(WlH context)
+private void MapConditions(OperationContext context)
 {
 if(context.Tq().Td("conditions_field")!=0)
 {
@@ -236,13 +236,13 @@ string field=context.Tq().nY("conditions_field",i);;
 string value=context.Tq().nY("conditions_value",i);;
 string op=context.Tq().nY("conditions_operator",i);;
 string andOr=context.Tq().nY("conditions_and_or",i);;
-if(OD.CB(op,"eq"))
+if(TextHelpers.CB(op,"eq"))
 op="=";;
-if(OD.CB(op,"gt"))
+if(TextHelpers.CB(op,"gt"))
 op=">";;
-if(OD.CB(op,"st"))
+if(TextHelpers.CB(op,"st"))
 op="<";;
-if(OD.CB(op,"ne"))
+if(TextHelpers.CB(op,"ne"))
 op="!=";;
 context.Tq().nT("Conditions_Field_"+(i+1),field);;
 context.Tq().nT("Conditions_Value_"+(i+1),value);;
@@ -252,21 +252,21 @@ context.Tq().nT("Conditions_And_Or_"+(i+1),andOr);;
 }
 }
 }
-public static void y(WlH context,WW request)
+public static void y(OperationContext context,WW request)
 {
-if(!OD.oW(context.Tn("apikey")))
+if(!TextHelpers.oW(context.Tn("apikey")))
 {
 request.Z("Bearer "+context.Tn("apikey"));;
 }
 else
 {
-throw new Xs("500","Authorization properties not set up properly.");;
+throw new OperationException("500","Authorization properties not set up properly.");;
 }
 }
-public void u(WlH context)
+public void u(OperationContext context)
 {
-WVK row=context.Tq();;
-if(hasError||(!OD.oW(row.Tl("error_count"))&&int.Parse(row.Tl("error_count"))>=1))
+NamedValueItem row=context.Tq();;
+if(hasError||(!TextHelpers.oW(row.Tl("error_count"))&&int.Parse(row.Tl("error_count"))>=1))
 hasError=true;
 else
 hasError=httpClient.B()>=500&&httpClient.B()<=599;;
@@ -294,17 +294,17 @@ message=message + (string)item + "\r\n";;
 else
 message=(string)error;;
 }
-throw new Xs(""+httpClient.B(),message);;
+throw new OperationException(""+httpClient.B(),message);;
 }
 ProcessRow(context);;
 }
-public void g(pKY<WVK> rows)
+public void g(pKY<NamedValueItem> rows)
 {
 }
-private void ProcessRow(WlH context)
+private void ProcessRow(OperationContext context)
 {
 rowCount++;;
-WVK row=context.Tq();;
+NamedValueItem row=context.Tq();;
 row.TZ(true);;
 if (row.Td("persisted_recipients") > 0)
 {
@@ -318,7 +318,7 @@ if (responseParser.x().nH() == rowCount)
 {
 if (isRecipients)
 {
-int recipientCount=OD.CS(row.Tl("recipient_count"),-1);;
+int recipientCount=TextHelpers.CS(row.Tl("recipient_count"),-1);;
 if (rowCount + resultsSoFar < recipientCount)
 {
 url=b(url,"page",1,2,true);;
@@ -326,7 +326,7 @@ nextPageUrl=url + "|" + (rowCount + resultsSoFar);;
 }
 }
 else
-if (OD.CB(tableName,"MarketingCampaigns") || pageSize > 0)
+if (TextHelpers.CB(tableName,"MarketingCampaigns") || pageSize > 0)
 {
 if ((resultsSoFar + rowCount) % (pageSize > 0 ? pageSize : 10) == 0)
 {
@@ -335,7 +335,7 @@ nextPageUrl=url + "|" + (rowCount + resultsSoFar);;
 }
 }
 else
-if ((OD.CB(tableName,"Messages") || OD.CB(tableName,"MessageEvents")) && rowCount >= 1000)
+if ((TextHelpers.CB(tableName,"Messages") || TextHelpers.CB(tableName,"MessageEvents")) && rowCount >= 1000)
 {
 url=b(url , "offset",1000 + resultsSoFar,1000 + resultsSoFar,false);;
 nextPageUrl=url + "|" +	(1000 + resultsSoFar);;
@@ -343,7 +343,7 @@ nextPageUrl=url + "|" +	(1000 + resultsSoFar);;
 }
 if( isRecipients )
 this.ApplyCustomFields( row );;
-if (!OD.oW(nextPageUrl))
+if (!TextHelpers.oW(nextPageUrl))
 {
 if (maxColumnIndex == 0)
 {
@@ -365,7 +365,7 @@ context.Ts();;
 }
 }
 }
-private void ApplyCustomFields(WVK row)
+private void ApplyCustomFields(NamedValueItem row)
 {
 WGf indexes=(WGf)(object)row.Tu();;
 if(!maxIndexComputed)
@@ -408,14 +408,14 @@ values.i(maxColumnIndex + (int)customFieldIndexes.qT(name) + 1, fieldValue);;
 }
 }
 }
-private void ExpandRows(WlH context, WVK row)
+private void ExpandRows(OperationContext context, NamedValueItem row)
 {
-pKY<WVK> rows=new pKY<WVK>();;
+pKY<NamedValueItem> rows=new pKY<NamedValueItem>();;
 for (int i=0;i<row.Td("type");i++)
 {
 rows.Add(context.TH());;
 rows.BT(i).TZ(true);;
-OD.aZ(row,rows.BT(i),false);;
+TextHelpers.aZ(row,rows.BT(i),false);;
 foreach( string name in row.Td())
 {
 if (row.Td(name)>1)
@@ -424,13 +424,13 @@ rows.BT(i).nT(name,row.nY(name,i));;
 }
 }
 }
-using(WGB<WVK> enumerator=rows.S())
+using(WGB<NamedValueItem> enumerator=rows.S())
 {
 while(enumerator.MoveNext())
 {
-WVK item=enumerator.Current;;
+NamedValueItem item=enumerator.Current;;
 context.Tq().Tu((string)null);;
-OD.aZ(item,context.Tq(),false);;
+TextHelpers.aZ(item,context.Tq(),false);;
 context.Ts();;
 }
 }
@@ -438,17 +438,17 @@ context.Ts();;
 public static string b(string url, string name, int value, int defaultValue, bool increment)
 {
 WjX builder=null;;
-string[] parts=OD.rS(url,"?");;
+string[] parts=TextHelpers.rS(url,"?");;
 string query="";;
 if(parts.Length>1)
 query=parts[1];;
-string[] parameters = OD.oW(query) ? new string[0] : OD.rS(query , "&");;
+string[] parameters = TextHelpers.oW(query) ? new string[0] : TextHelpers.rS(query , "&");;
 string lowerName=name.ToLower();;
 int index=0;;
 bool found=false;;
 foreach (string parameter in parameters)
 {
-string[] pair=OD.rS(parameter,"=");;
+string[] pair=TextHelpers.rS(parameter,"=");;
 if (pair[0].ToLower().Equals(lowerName))
 {
 parameters[index]=name + "=" + (increment ? int.Parse(pair[1])+value : value);;
@@ -500,7 +500,7 @@ public void q(int code,string text)
 }
 public void x(string name,string value)
 {
-if(OD.CB(name,"content-type"))
+if(TextHelpers.CB(name,"content-type"))
 responseParser.b(value);;
 }
 public void R(int code,string name,string value)

@@ -677,7 +677,7 @@ namespace System.Data.CData.SendGrid {
           {
             SendGridParameter sgParam = Parameters[j];
 
-            if (OD.B(sgParam.jk(), 1, spinfo.GetParameterName(), 0))
+            if (TextHelpers.B(sgParam.jk(), 1, spinfo.GetParameterName(), 0))
             {
               mapping[i] = j;
               break;

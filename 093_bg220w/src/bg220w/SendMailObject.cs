@@ -2,19 +2,19 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 namespace bg220w
 {
-internal class qWG:WmX,Dl,Wi
+internal class SendMailObject:ProcedureOperationBase,ISendGridOperation,IResponseRowReceiver
 {
-public void jF(WlH context)
+public void jF(OperationContext context)
 {
 xa(context);;
 Wf parser=new Wf(context);;
 parser.m(this);;
 string body;;
-if(OD.oW(context.Tn("apikey")))
+if(TextHelpers.oW(context.Tn("apikey")))
 {
-if(!OD.oW(context.Tn("")))
+if(!TextHelpers.oW(context.Tn("")))
 {
-throw new Xs("500","Stored Procedure requires API Key for authentication");;
+throw new OperationException("500","Stored Procedure requires API Key for authentication");;
 }
 }
 connection=base.p.Mx();;
@@ -29,12 +29,12 @@ client.P();;
 context.BH("Success",failed?"False":"True");;
 context.Ts();;
 }
-private string BuildBody(WlH context)
+private string BuildBody(OperationContext context)
 {
 string[] recipientFields;;
 string field;;
 int lastComma;;
-WVK row;;
+NamedValueItem row;;
 string[] paths;;
 int i;;
 string path;;
@@ -48,15 +48,15 @@ this.requestJson=new qX();;
 while(this.personalizationRows.jo())
 {
 this.personalizationJson=new qX();;
-if(!OD.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("Subject"))))
+if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("Subject"))))
 {
 this.personalizationJson.X("/json/subject", this.personalizationRows.Mc(this.personalizationRows.Ms("Subject")), WN<WH>.o);;
 }
-if(!OD.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))))
+if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))))
 {
-this.personalizationJson.X("/json/send_at", OD.rQ(XD.Q(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))).rb()), WN<WH>.B);;
+this.personalizationJson.X("/json/send_at", TextHelpers.rQ(XD.Q(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))).rb()), WN<WH>.B);;
 }
-if(!OD.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("DynamicTemplateData"))))
+if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("DynamicTemplateData"))))
 {
 this.personalizationJson.L("/json/dynamic_template_data", this.personalizationRows.Mc(this.personalizationRows.Ms("DynamicTemplateData")));;
 }
@@ -64,14 +64,14 @@ recipientFields =new string[6] { "ToEmail", "ToCCEmail", "ToBCCEmail", "To", "To
 for (i=0;i<recipientFields.Length;i++)
 {
 field=recipientFields[i];;
-if(!OD.oW(this.personalizationRows.Mc(this.personalizationRows.Ms(field))))
+if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms(field))))
 {
 AddParameters(this.personalizationRows.Mc(this.personalizationRows.Ms(field)));;
 }
 }
 this.personalizationList.qT(this.personalizationJson.ToString()).qT(",");;
 }
-if(!OD.CB(this.personalizationList.ToString(),@"["))
+if(!TextHelpers.CB(this.personalizationList.ToString(),@"["))
 {
 lastComma=this.personalizationList.L(",");;
 this.personalizationList.S(lastComma, lastComma + (1), @"]");;
@@ -79,52 +79,52 @@ this.requestJson.L("/json/personalizations", this.personalizationList.ToString()
 }
 else
 {
-throw new Xs("500","The personalizations field is required and must have at least one personalization. ");;
+throw new OperationException("500","The personalizations field is required and must have at least one personalization. ");;
 }
 row=context.Tq();;
-if(!OD.oW(row.Tl("FromEmail")))
+if(!TextHelpers.oW(row.Tl("FromEmail")))
 {
 this.requestJson.X("/json/from/email", row.Tl("fromemail"), WN<WH>.o);;
 }
-if(!OD.oW(row.Tl("FromName")))
+if(!TextHelpers.oW(row.Tl("FromName")))
 {
 this.requestJson.X("/json/from/name", row.Tl("fromname"), WN<WH>.o);;
 }
-if(!OD.oW(row.Tl("ReplyToEmail")))
+if(!TextHelpers.oW(row.Tl("ReplyToEmail")))
 {
 this.requestJson.X("/json/reply_to/email", row.Tl("ReplyToEmail"), WN<WH>.o);;
 }
-if(!OD.oW(row.Tl("ReplyToName")))
+if(!TextHelpers.oW(row.Tl("ReplyToName")))
 {
 this.requestJson.X("/json/reply_to/name", row.Tl("ReplyToName"), WN<WH>.o);;
 }
-if(!OD.oW(row.Tl("Subject")))
+if(!TextHelpers.oW(row.Tl("Subject")))
 {
 this.requestJson.X("/json/subject", row.Tl("subject"), WN<WH>.o);;
 }
-if(!OD.oW(row.Tl("TemplateId")))
+if(!TextHelpers.oW(row.Tl("TemplateId")))
 {
 this.requestJson.X("/json/template_id", row.Tl("TemplateId"), WN<WH>.o);;
 }
-if(!OD.oW(row.Tl("SendAt")))
+if(!TextHelpers.oW(row.Tl("SendAt")))
 {
-this.requestJson.X("/json/send_at", OD.rQ(XD.Q(row.Tl("sendat")).rb()), WN<WH>.B);;
+this.requestJson.X("/json/send_at", TextHelpers.rQ(XD.Q(row.Tl("sendat")).rb()), WN<WH>.B);;
 }
 AddParameters(row.Tl("content"));;
-if(!OD.oW(row.Tl("attachmentpaths")))
+if(!TextHelpers.oW(row.Tl("attachmentpaths")))
 {
-paths=OD.rS(row.Tl("attachmentpaths"), @",");;
+paths=TextHelpers.rS(row.Tl("attachmentpaths"), @",");;
 for(i=0;i<=(paths).Length-1;i++)
 {
 path=paths[i];;
-content=OD.ok(Hi.Ip(context,path,2));;
+content=TextHelpers.ok(Hi.Ip(context,path,2));;
 try
 {                    
-fileName=OD.W(path);;
+fileName=TextHelpers.W(path);;
 }
 catch(Exception)
 {
-throw qWC.G("500","Could not get file name");;
+throw ErrorMessages.G("500","Could not get file name");;
 }
 this.requestJson.X("/json/attachments["+i+"]/filename", fileName, WN<WH>.o);;
 this.requestJson.X("/json/attachments["+i+"]/content", content, WN<WH>.o);;
@@ -142,25 +142,25 @@ private void AddParameters(string source)
 {
 try
 {
-WVK[] rows=pRV.a(connection, source, source, "", true, true);;
+NamedValueItem[] rows=pRV.a(connection, source, source, "", true, true);;
 for (int i=0; i<rows.Length; i++)
 {
-WVK row=rows[i];;
+NamedValueItem row=rows[i];;
 pKj procedure=TV.P(base.p, this.W);;
 EvdeFen.Sql.SpParameterInfo parameter;;
 EvdeFen.Sql.SpParameterInfo[] parameters =procedure.t();;
 for ( int j=0; j < parameters.Length; j++) 
 {
 parameter = parameters[j];;
-if(!OD.oW(row.Tl(parameter.GetParameterName())))
+if(!TextHelpers.oW(row.Tl(parameter.GetParameterName())))
 {
-if (!OD.aj(parameter.GetParameterName(), "Content", true))
+if (!TextHelpers.aj(parameter.GetParameterName(), "Content", true))
 {
-this.personalizationJson.X("/json/"+OD.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), WN<WH>.o));;
+this.personalizationJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), WN<WH>.o));;
 }
 else
 {
-this.requestJson.X("/json/"+OD.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), WN<WH>.o));;
+this.requestJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), WN<WH>.o));;
 }
 }
 }
@@ -171,14 +171,14 @@ catch(Exception e)
 throw new OR(e);;
 }
 }
-public void u(WlH context)
+public void u(OperationContext context)
 {
 if(failed)
 {
-throw new Xs("500",context.Tq().Tl("message"));;
+throw new OperationException("500",context.Tq().Tl("message"));;
 }
 }
-public void g(pKY<WVK> rows)
+public void g(pKY<NamedValueItem> rows)
 {
 }
 public string jd()

@@ -1,5 +1,5 @@
 namespace bg220w {
-	internal class qWX : WmT {
+	internal class TableKeyColumns : KeyColumnsBase {
 		/// <summary>
 		/// Declares key columns per table; lower-case names match table lookups here.
 		/// </summary>

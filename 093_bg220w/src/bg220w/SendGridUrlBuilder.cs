@@ -2,12 +2,12 @@ using System;
 using System.Globalization;
 
 namespace bg220w {
-	internal class qWW {
+	internal class SendGridUrlBuilder {
 		public bool HB() {
 			return this.hasKeyCriteria;
 		}
 
-		public qWW(EvdeFen.Sql.SqlStatement sqlStatement, Du cursorInfo, EvdeFen.Sql.StatementType type) {
+		public SendGridUrlBuilder(EvdeFen.Sql.SqlStatement sqlStatement, Du cursorInfo, EvdeFen.Sql.StatementType type) {
 			statement = sqlStatement;
 			cursor = cursorInfo;
 			statementType = type;
@@ -15,17 +15,17 @@ namespace bg220w {
 
 		private void Initialize() {
 			tableName = statement.GetTableName().ToLower();
-			tableInfo = qWe.y.ag(tableName);
+			tableInfo = TableSettingsMap.y.ag(tableName);
 			parameters = new pKY<Os>();
-			isContacts = OD.CB(tableName, "nmccontacts");
+			isContacts = TextHelpers.CB(tableName, "nmccontacts");
 		}
 
 		public string Ha() {
 			Initialize();
 			string result;
 
-			if (statementType != EvdeFen.Sql.StatementType.SELECT && OD.CB(tableName, "nmccontacts")) {
-				throw qWC.G("500", "Write operations for Contacts are not supported in the New Campagins API. Contact support@vendor.example for more info.");
+			if (statementType != EvdeFen.Sql.StatementType.SELECT && TextHelpers.CB(tableName, "nmccontacts")) {
+				throw ErrorMessages.G("500", "Write operations for Contacts are not supported in the New Campagins API. Contact support@vendor.example for more info.");
 			}
 
 			if (statementType == EvdeFen.Sql.StatementType.SELECT || statementType == EvdeFen.Sql.StatementType.UPDATE
@@ -35,7 +35,7 @@ namespace bg220w {
 			} else if (statementType == EvdeFen.Sql.StatementType.INSERT) {
 				result = this.BuildInsertUrl();
 			} else {
-				throw qWC.G("500", "'{0}' statement is not supported.", statementType.ToString());
+				throw ErrorMessages.G("500", "'{0}' statement is not supported.", statementType.ToString());
 			}
 
 			return result;
@@ -56,16 +56,16 @@ namespace bg220w {
 				EvdeFen.Sql.ColumnInfo columnInfo = null;
 
 				foreach (EvdeFen.Sql.ColumnInfo candidate in cursor.ju()) {
-					if (OD.CB(candidate.GetColumnName(), column.GetColumnName())) {
+					if (TextHelpers.CB(candidate.GetColumnName(), column.GetColumnName())) {
 						columnInfo = candidate;
 						break;
 					}
 				}
 
-				if (columnInfo != null && !OD.oW(columnInfo.GetExtraInfo("other:inserturlparam")) 
-					&& OD.CB(columnInfo.GetExtraInfo("other:inserturlparam"), "true")) {
+				if (columnInfo != null && !TextHelpers.oW(columnInfo.GetExtraInfo("other:inserturlparam")) 
+					&& TextHelpers.CB(columnInfo.GetExtraInfo("other:inserturlparam"), "true")) {
 
-					string urlName = OD.oW(columnInfo.GetExtraInfo("other:urlname"))
+					string urlName = TextHelpers.oW(columnInfo.GetExtraInfo("other:urlname"))
 						? column.GetColumnName() : columnInfo.GetExtraInfo("other:urlname");
 
 					try {
@@ -97,7 +97,7 @@ namespace bg220w {
 
 				// Unsupported comparisons are skipped, except on messages and nmccontacts, which
 				// try to translate every operator.
-				if (TV.fm(comparison) == false && !OD.CB(tableName, "messages") && !OD.CB(tableName, "nmccontacts")) {
+				if (TV.fm(comparison) == false && !TextHelpers.CB(tableName, "messages") && !TextHelpers.CB(tableName, "nmccontacts")) {
 					// Do not translate.
 				} else {
 					Ne valueNode = new Ne();
@@ -121,44 +121,44 @@ namespace bg220w {
 						if (columnInfo.GetDataType() == 5 || columnInfo.GetDataType() == 6) {
 							// The literal "now" becomes the current unix time before parsing;
 							// values that fail normal date parsing are then parsed as unix time.
-							value = OD.CB(value, "now") ? XD.E().rb().ToString() : value;
+							value = TextHelpers.CB(value, "now") ? XD.E().rb().ToString() : value;
 
 							try {
 								date = XD.J(value, false, true);
-							} catch (Xs) {
+							} catch (OperationException) {
 								date = XD.s(value, "UNIX", false, true, CultureInfo.CurrentCulture);
 							} catch (Exception) {
-								throw qWC.G("500", "Unable to parse the data value '{0}'.", value);
+								throw ErrorMessages.G("500", "Unable to parse the data value '{0}'.", value);
 							}
 							
 							// Dates go out as unix seconds when other:unixdate is "true",
 							// otherwise as yyyy-MM-dd.
-							value = OD.CB(columnInfo.GetExtraInfo("other:unixdate"), "true")
+							value = TextHelpers.CB(columnInfo.GetExtraInfo("other:unixdate"), "true")
 								? date.rb().ToString() : date.FH("yyyy-MM-dd");
 						}
 
-						if ((OD.CB(op, "<") || OD.CB(op, "<=")) && !OD.oW(columnInfo.GetExtraInfo("other:sturlname"))) {
+						if ((TextHelpers.CB(op, "<") || TextHelpers.CB(op, "<=")) && !TextHelpers.oW(columnInfo.GetExtraInfo("other:sturlname"))) {
 							urlName = columnInfo.GetExtraInfo("other:sturlname");
 						}
 
-						if ((OD.CB(op, ">") || OD.CB(op, ">=")) && !OD.oW(columnInfo.GetExtraInfo("other:lturlname"))) {
+						if ((TextHelpers.CB(op, ">") || TextHelpers.CB(op, ">=")) && !TextHelpers.oW(columnInfo.GetExtraInfo("other:lturlname"))) {
 							urlName = columnInfo.GetExtraInfo("other:lturlname");
 						}
 
 						// other:urlname overrides the range-specific names set just above.
-						if (!OD.oW(columnInfo.GetExtraInfo("other:urlname"))) {
+						if (!TextHelpers.oW(columnInfo.GetExtraInfo("other:urlname"))) {
 							urlName = columnInfo.GetExtraInfo("other:urlname");
 						}
 
 						// An equality on a ranged column becomes a one-step range: the lower bound
 						// is the value minus one (a day for dates, one for integers, e.g. 42 gives
 						// 41) and the upper bound is the value itself.
-						if (OD.CB(op, "=") && !OD.oW(columnInfo.GetExtraInfo("other:sturlname"))) {
+						if (TextHelpers.CB(op, "=") && !TextHelpers.oW(columnInfo.GetExtraInfo("other:sturlname"))) {
 							string previousValue;
 
 							if (date != null) {
 								date.f(-1);
-								previousValue = OD.CB(columnInfo.GetExtraInfo("other:unixdate"), "true")
+								previousValue = TextHelpers.CB(columnInfo.GetExtraInfo("other:unixdate"), "true")
 									? date.rb().ToString() : date.FH("yyyy-MM-dd");
 							} else {
 								try {
@@ -191,7 +191,7 @@ namespace bg220w {
 
 			// With no start_time, the default start is 120 units before end_time if given, else
 			// before now.
-			if (HasParameter("start_time", "key") == false && !OD.oW(tableInfo.ag("StartEndTimeDefaults"))) {
+			if (HasParameter("start_time", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndTimeDefaults"))) {
 				if (HasParameter("end_time", "key") == true) {
 					for (int index = 0; index < this.parameters.nH(); index++) {
 						Os parameter = this.parameters.BT(index);
@@ -207,13 +207,13 @@ namespace bg220w {
 				this.parameters.Add(new Os("start_time", startTime.rb().ToString(), "starttime", "="));
 			}
 
-			if (HasParameter("end_time", "key") == false && !OD.oW(tableInfo.ag("StartEndTimeDefaults"))) {
+			if (HasParameter("end_time", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndTimeDefaults"))) {
 				this.parameters.Add(new Os("end_time", XD.E().rb().ToString(), "endtime", "="));
 			}
 
 			// With no start_date, the default is one day before end_date if given, else before
 			// today.
-			if (HasParameter("start_date", "key") == false && !OD.oW(tableInfo.ag("StartEndDateDefaults"))) {
+			if (HasParameter("start_date", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndDateDefaults"))) {
 				XD startDate = XD.E();
 
 				if (HasParameter("end_date", "key") == true) {
@@ -231,13 +231,13 @@ namespace bg220w {
 				this.parameters.Add(new Os("start_date", startDate.FH("yyyy-MM-dd"), "startdate", "="));
 			}
 
-			if (HasParameter("end_date", "key") == false && !OD.oW(tableInfo.ag("StartEndDateDefaults"))) {
+			if (HasParameter("end_date", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndDateDefaults"))) {
 				XD endDate = XD.E();
 				this.parameters.Add(new Os("end_date", endDate.FH("yyyy-MM-dd") ?? "", "enddate", "="));
 			}
 
 			// Handle StatType default for Stats endpoint.
-			if (HasParameter("stat_type", "key") == false && !OD.oW(tableInfo.ag("StatTypeDefaults"))) {
+			if (HasParameter("stat_type", "key") == false && !TextHelpers.oW(tableInfo.ag("StatTypeDefaults"))) {
 				this.parameters.Add(new Os("stat_type", "geo", "stattype", "="));
 			}
 
@@ -248,7 +248,7 @@ namespace bg220w {
 		private string BuildUrl(pKY<Os> urlParameters, string baseUrl) {
 			string path = "";
 			string tablePath = tableInfo.ag(this.GetTablePathKey());
-			string[] pathParts = OD.rS(tablePath, ";");
+			string[] pathParts = TextHelpers.rS(tablePath, ";");
 
 			path = TV.t(urlParameters, pathParts, false);
 			string url = baseUrl + path;
@@ -279,7 +279,7 @@ namespace bg220w {
 
 			// Message filters are joined with " AND " into one query parameter; last_event_time
 			// needs both bounds and becomes a BETWEEN clause.
-			if (OD.CB(tableName, "messages") && this.parameters.nH() > 0) {
+			if (TextHelpers.CB(tableName, "messages") && this.parameters.nH() > 0) {
 				// Transform the LastEventTime filters into a format supported by SendGrid.
 				// Ex. "?query=last_event_time BETWEEN TIMESTAMP \"2020-07-01T00:00:00.000Z\" AND TIMESTAMP \"2020-07-01T02:30:00.000Z\""
 				string from = null;
@@ -287,50 +287,50 @@ namespace bg220w {
 				WjX query = new WjX();
 
 				foreach (Os parameter in this.parameters) {
-					if (OD.CB("last_event_time", parameter.t)) {
-						if (OD.CB(parameter.u, "=")) {
-							XD day = OD.Ce(parameter.Y, null);
+					if (TextHelpers.CB("last_event_time", parameter.t)) {
+						if (TextHelpers.CB(parameter.u, "=")) {
+							XD day = TextHelpers.Ce(parameter.Y, null);
 							from = day.FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
 							day.f(1);
 							to = day.FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
-						} else if (OD.CB(parameter.u, ">=") || OD.CB(parameter.u, ">")) {
-							from = OD.Ce(parameter.Y, null).FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
-						} else if (OD.CB(parameter.u, "<=") || OD.CB(parameter.u, "<")) {
-							to = OD.Ce(parameter.Y, null).FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
+						} else if (TextHelpers.CB(parameter.u, ">=") || TextHelpers.CB(parameter.u, ">")) {
+							from = TextHelpers.Ce(parameter.Y, null).FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
+						} else if (TextHelpers.CB(parameter.u, "<=") || TextHelpers.CB(parameter.u, "<")) {
+							to = TextHelpers.Ce(parameter.Y, null).FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
 						}
 					} else {
 						query.qT(parameter.t).qT(" ").qT(parameter.u).qT(" ").qT("\"" + parameter.Y + "\"").qT(" AND ");
 					}
 				}
 				
-				if (OD.oW(from) == false && OD.oW(to) == false) {
+				if (TextHelpers.oW(from) == false && TextHelpers.oW(to) == false) {
 					query.qT("last_event_time").qT(" BETWEEN TIMESTAMP \"" + from + "\" AND TIMESTAMP \"" + to + "\"");
-				} else if (OD.oW(from) == false || OD.oW(to) == false) {
-					throw qWC.G("500", "LastEventTime should be a time range.");
+				} else if (TextHelpers.oW(from) == false || TextHelpers.oW(to) == false) {
+					throw ErrorMessages.G("500", "LastEventTime should be a time range.");
 				} else {
 					// With no time range, the trailing " AND " (5 characters) is cut off.
 					query = new WjX(WjR.MH(query, 0, query.qY() - 5));
 				}
 
-				url += "?query=" + OD.oT(query.ToString());
+				url += "?query=" + TextHelpers.oT(query.ToString());
 				result = url;
-			} else if (OD.oW(url) == false && OD.CB(url, "https://api.sendgrid.com/v3/") == false && url.IndexOf("{") < 0) {
+			} else if (TextHelpers.oW(url) == false && TextHelpers.CB(url, "https://api.sendgrid.com/v3/") == false && url.IndexOf("{") < 0) {
 				result = url;
 			} else {
-				if (OD.oW(tableInfo.ag("SearchTable")) == false && statementType == EvdeFen.Sql.StatementType.SELECT) {
+				if (TextHelpers.oW(tableInfo.ag("SearchTable")) == false && statementType == EvdeFen.Sql.StatementType.SELECT) {
 					string searchUrl = tableInfo.ag("SearchTable");
 
 					for (int index = 0; index < this.parameters.nH(); index++) {
 						Os parameter = this.parameters.BT(index);
 						searchUrl = searchUrl + parameter.t.ToLower() + "=" + parameter.Y + (index == this.parameters.nH() - 1 ? "" : "&");
-						searchUrl = OD.or(searchUrl);
+						searchUrl = TextHelpers.or(searchUrl);
 					}
 
 					result = searchUrl;
 				} else {
 					// Tables with neither a usable path nor a search URL report their configured
 					// message and get an empty URL.
-					qWC.HI(tableInfo.ag("TableExceptionMessage"));
+					ErrorMessages.HI(tableInfo.ag("TableExceptionMessage"));
 					result = "";
 				}
 			}
@@ -343,11 +343,11 @@ namespace bg220w {
 
 			// Only "key" (parameter name) or "value" can be matched; any other field never
 			// matches.
-			if (OD.CB(field, "key") == false && OD.CB(field, "value") == false) {
+			if (TextHelpers.CB(field, "key") == false && TextHelpers.CB(field, "value") == false) {
 				found = false;
 			} else {
 				foreach (Os parameter in this.parameters) {
-					found = OD.CB(name, OD.CB(field, "key") ? parameter.t : parameter.Y);
+					found = TextHelpers.CB(name, TextHelpers.CB(field, "key") ? parameter.t : parameter.Y);
 
 					if (found == true) {
 						break;
@@ -370,12 +370,12 @@ namespace bg220w {
 			json.X("/json/file_type", "csv", WN<WH>.o);
 
 			foreach (Os parameter in this.parameters) {
-				if (OD.CB(parameter.t, "list_id") == true) {
+				if (TextHelpers.CB(parameter.t, "list_id") == true) {
 					json.X("/json/list_ids[" + listIndex + "]",
 						"\"" + parameter.Y + "\"", WN<WH>.I);
 
 					listIndex++;
-				} else if (OD.CB(parameter.t, "segment_id") == true) {
+				} else if (TextHelpers.CB(parameter.t, "segment_id") == true) {
 					json.X("/json/segment_ids[" + segmentIndex + "]",
 						"\"" + parameter.Y + "\"", WN<WH>.I);
 

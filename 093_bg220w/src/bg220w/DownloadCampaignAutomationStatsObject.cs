@@ -14,16 +14,16 @@ namespace bg220w
 	/// Downloads an automation statistics export into the DownloadTo folder. The file name is taken
 	/// from the response's content-disposition header.
 	/// </summary>
-	internal class qWA : Dl, Wi
+	internal class DownloadCampaignAutomationStatsObject : ISendGridOperation, IResponseRowReceiver
 	{
-		public void jF(WlH context)
+		public void jF(OperationContext context)
 		{
 			string fileName = "";
 			Wf errorHandler = new Wf(context);
 			errorHandler.m(this);
 			string campaignId = context.Tn("CampaignID");
 			// Uses "UTC" when the Timezone input is empty.
-			string timezone = OD.oW(context.Tn("Timezone")) ? "UTC" : context.Tn("Timezone");
+			string timezone = TextHelpers.oW(context.Tn("Timezone")) ? "UTC" : context.Tn("Timezone");
 			WW request = new WW(context.TT());
 			qWi.y(context, request);
 			request.GH(string.Concat(new string[]
@@ -37,16 +37,16 @@ namespace bg220w
 			pm response = new pm();
 			client.G(response);
 			client.J();
-			string disposition = OD.rV(client.Y().qT("content-disposition"));
+			string disposition = TextHelpers.rV(client.Y().qT("content-disposition"));
 			// A name is taken only from an attachment disposition, for example `attachment;
 			// filename="stats.csv"` gives stats.csv.
-			if (!OD.oW(disposition) && OD.ai(disposition, "attachment", true))
+			if (!TextHelpers.oW(disposition) && TextHelpers.ai(disposition, "attachment", true))
 			{
-				string[] parts = OD.rS(disposition, "=");
+				string[] parts = TextHelpers.rS(disposition, "=");
 				if (parts.Length > 1)
 				{
-					string[] nameParts = OD.rS(OD.ac(parts[1], "\"", ""), ";");
-					fileName = qWA.LastSegment(nameParts[0]);
+					string[] nameParts = TextHelpers.rS(TextHelpers.ac(parts[1], "\"", ""), ";");
+					fileName = DownloadCampaignAutomationStatsObject.LastSegment(nameParts[0]);
 				}
 			}
 			string downloadTo = context.Tn("DownloadTo");
@@ -62,16 +62,16 @@ namespace bg220w
 			context.Ts();
 		}
 
-		public void u(WlH context)
+		public void u(OperationContext context)
 		{
 			bool flag = this.failed;
 			if (flag)
 			{
-				throw new Xs("500", context.Tq().Tl("message"));
+				throw new OperationException("500", context.Tq().Tl("message"));
 			}
 		}
 
-		public void g(pKY<WVK> rows)
+		public void g(pKY<NamedValueItem> rows)
 		{
 		}
 

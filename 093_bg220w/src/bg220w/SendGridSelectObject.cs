@@ -1,13 +1,13 @@
 namespace bg220w {
-	internal class qWR : qpD, Dl, Yl {
+	internal class SendGridSelectObject : qpD, ISendGridOperation, IRowReceiver {
 		private bool isSchedules;
 
-		public void jF(WlH context) {
+		public void jF(OperationContext context) {
 			D(context);
 
 			// Contacts go through the export job reader instead of a paged listing.
-			if (OD.CB(cvp, "nmccontacts")) {
-				context.BV((Dl) new qWp(), s);
+			if (TextHelpers.CB(cvp, "nmccontacts")) {
+				context.BV((ISendGridOperation) new ContactsExportObject(), s);
 				return;
 			}
 
@@ -18,28 +18,28 @@ namespace bg220w {
 
 			// A continuation token in rows@next is either a full URL or "url|count"; the count
 			// becomes resultsSoFar for the next page.
-			if (OD.oW(cvo.Tn("rows@next")) == false) {
-				if (OD.CA(cvo.Tn("nextTokenUrl"), false)) {
+			if (TextHelpers.oW(cvo.Tn("rows@next")) == false) {
+				if (TextHelpers.CA(cvo.Tn("nextTokenUrl"), false)) {
 					url = cvo.Tn("rows@next");
 				} else {
-					string[] parts = OD.rS(cvo.Tn("rows@next"), "|");
+					string[] parts = TextHelpers.rS(cvo.Tn("rows@next"), "|");
 					resultsSoFar = parts[1];
 					url = parts[0];
 				}
 			}
 
-			isSchedules = OD.CB(cvp, "schedules");
+			isSchedules = TextHelpers.CB(cvp, "schedules");
 			TV.j(cvq, s, aggregates, "other:outputname", "other:aggregate", "aggregatexpaths#", "aggregatenames#");
 
 			// Message listings get an explicit page size when the URL has none: no limit (-1) or
 			// any limit of 1000 or more becomes 1000, while a smaller limit is kept as is.
-			if (OD.CB(cvp, "messages") || OD.CB(cvp, "messageevents")) {
-				if (OD.ai(url, "limit", true) == false) {
+			if (TextHelpers.CB(cvp, "messages") || TextHelpers.CB(cvp, "messageevents")) {
+				if (TextHelpers.ai(url, "limit", true) == false) {
 					if (limit == -1 || limit >= 1000) {
 						limit = 1000;
 					}
 
-					if (OD.ai(url, "?", true) == false) {
+					if (TextHelpers.ai(url, "?", true) == false) {
 						url += "?";
 					} else {
 						url += "&";
@@ -50,8 +50,8 @@ namespace bg220w {
 			}
 
 			// Tables the service pages by limit and offset ask every page with both; the next offset follows in qWi.
-			string pageSize = qWe.y.ag(OD.rg(cvp)).ag("PageSize");
-			if (!OD.oW(pageSize) && OD.oW(cvo.Tn("rows@next"))) {
+			string pageSize = TableSettingsMap.y.ag(TextHelpers.rg(cvp)).ag("PageSize");
+			if (!TextHelpers.oW(pageSize) && TextHelpers.oW(cvo.Tn("rows@next"))) {
 				url = qWi.b(qWi.b(url, "limit", int.Parse(pageSize), int.Parse(pageSize), false), "offset", 0, 0, false);
 			}
 
@@ -60,7 +60,7 @@ namespace bg220w {
 			s.nT("query:table", cvp);
 			s.nT("url", url);
 			s.nT("resultsSoFar", resultsSoFar);
-			s.nT("limit", OD.rm(limit));
+			s.nT("limit", TextHelpers.rm(limit));
 
 			qWi provider = new qWi();
 			s.nT("repeatElementXpath", v(cvr.HB()));
@@ -74,8 +74,8 @@ namespace bg220w {
 			return result;
 		}
 
-		public void jH(WVK row) {
-			WVK current = cvo.Tq();
+		public void jH(NamedValueItem row) {
+			NamedValueItem current = cvo.Tq();
 
 			if (rowTemplate == null) {
 				rowTemplate = (WGf) row.Tu();
@@ -85,7 +85,7 @@ namespace bg220w {
 			TV.KM(rowTemplate, (WGA) row.Tg(), mirrorColumns);
 
 			// Schedule rows whose sendat is "0" are not emitted.
-			if (!(isSchedules && OD.CB(current.Tl("sendat"), "0"))) {
+			if (!(isSchedules && TextHelpers.CB(current.Tl("sendat"), "0"))) {
 				cvo.Ts();
 			}
 		}

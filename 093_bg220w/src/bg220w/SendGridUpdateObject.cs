@@ -14,9 +14,9 @@ namespace bg220w
 	/// Update command. It sends a PATCH (PUT for apikeys, POST for a schedule's "now") and returns one row of affected-row
 	/// count, plus the id when the response gave one.
 	/// </summary>
-	internal class qWK : qpD, Dl, Yl
+	internal class SendGridUpdateObject : qpD, ISendGridOperation, IRowReceiver
 	{
-		public void jF(WlH context)
+		public void jF(OperationContext context)
 		{
 			base.D(context);
 			pKY<string> list = new pKY<string>();
@@ -26,16 +26,16 @@ namespace bg220w
 			string url = this.cvr.Ha();
 			// For schedules, the JSON body is replaced with just the send_at value taken from the
 			// SendAt column.
-			if (OD.CB("schedules", this.cvp))
+			if (TextHelpers.CB("schedules", this.cvp))
 			{
 				string sendAt = TV.JT(this.B.GetStatement().GetColumns(), "sendat");
-				if (OD.oW(sendAt))
+				if (TextHelpers.oW(sendAt))
 				{
-					throw qWC.G("500", "Column {0} is required", "SendAt");
+					throw ErrorMessages.G("500", "Column {0} is required", "SendAt");
 				}
 				// The value "now" posts an empty body to ".../schedules/now" so the campaign is
 				// sent immediately.
-				if (OD.CB(sendAt, "now"))
+				if (TextHelpers.CB(sendAt, "now"))
 				{
 					url += "/now";
 					postData = "";
@@ -45,12 +45,12 @@ namespace bg220w
 					postData = "{ \"send_at\": " + XD.J(sendAt, false, true).rb() + " }";
 				}
 			}
-			if (OD.CB("Recipients", this.cvp))
+			if (TextHelpers.CB("Recipients", this.cvp))
 			{
 				string id = TV.CriteriaValue(this.B.GetStatement().GetCriteria(), "Id");
-				if (OD.oW(id))
+				if (TextHelpers.oW(id))
 				{
-					throw qWC.G("500", "An UPDATE of Recipients takes its Id from the WHERE.");
+					throw ErrorMessages.G("500", "An UPDATE of Recipients takes its Id from the WHERE.");
 				}
 				this.s.nT("recipientid", id);
 				this.s.nT("recipientupdate", "true");
@@ -59,14 +59,14 @@ namespace bg220w
 			this.s.nT("url", url);
 			this.s.nT("postdata", postData);
 			this.s.nT("requesttype", url.EndsWith("/schedules/now") ? "POST" : "PATCH");
-			if (OD.CB(this.cvp, "apikeys"))
+			if (TextHelpers.CB(this.cvp, "apikeys"))
 			{
 				this.s.nT("requesttype", "PUT");
 			}
 			this.cvo.Mn(new qWi(), this.s, this);
 			// With no "id" in the response, the update reports 0 affected rows and returns no id
 			// row.
-			if (OD.oW(this.recordId))
+			if (TextHelpers.oW(this.recordId))
 			{
 				this.cvo.BH("@affectedrows", "0");
 				this.cvo.Ts();
@@ -87,7 +87,7 @@ namespace bg220w
 		/// <summary>
 		/// Stores the "id" from the response. It is read after the request call above completes.
 		/// </summary>
-		public void jH(WVK value)
+		public void jH(NamedValueItem value)
 		{
 			this.recordId = value.Tl("id");
 		}

@@ -14,9 +14,9 @@ namespace bg220w
 	/// Checks the login by calling the current user's e-mail endpoint. Any failure there is
 	/// reported as bad credentials.
 	/// </summary>
-	internal class qWO : qpD, Dl
+	internal class SendGridTestConnectionObject : qpD, ISendGridOperation
 	{
-		public void jF(WlH context)
+		public void jF(OperationContext context)
 		{
 			base.D(context);
 			this.s.nT("requesttype", "GET");
@@ -25,11 +25,11 @@ namespace bg220w
 			{
 				context.Bw(new qWi(), this.s);
 			}
-			catch (Xs)
+			catch (OperationException)
 			{
 				// Reported under a fixed code "500" with a credentials message, whatever the API's
 				// own error was.
-				throw qWC.G("500", "Authorization failed please make sure you have entered the credentials correctly.");
+				throw ErrorMessages.G("500", "Authorization failed please make sure you have entered the credentials correctly.");
 			}
 		}
 

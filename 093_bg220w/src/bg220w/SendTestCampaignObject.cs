@@ -2,9 +2,9 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 namespace bg220w
 {
-internal class qWj:Dl,Wi
+internal class SendTestCampaignObject:ISendGridOperation,IResponseRowReceiver
 {
-public void jF(WlH context)
+public void jF(OperationContext context)
 {
 string to=context.Tq().Tl("To");;
 string campaignId=context.Tq().Tl("Campaign_ID");;
@@ -36,14 +36,14 @@ parser.Z(executor.Q(),@"/json/errors/");;
 context.BH("Success",failed?"False":"True");;
 context.Ts();;
 }
-public void u(WlH context)
+public void u(OperationContext context)
 {
 if(failed)
 {
-throw new Xs("500",context.Tq().Tl("message"));;
+throw new OperationException("500",context.Tq().Tl("message"));;
 }
 }
-public void g(pKY<WVK> rows)
+public void g(pKY<NamedValueItem> rows)
 {
 }
 public string jd()

@@ -15,12 +15,12 @@ namespace bg220w
 	/// Removes one recipient from one contact list. Both ids come from the input, and the result is
 	/// a single Success row.
 	/// </summary>
-	internal class qWl : Dl, Wi
+	internal class AddRecipientToListObject : ISendGridOperation, IResponseRowReceiver
 	{
-		public void jF(WlH context)
+		public void jF(OperationContext context)
 		{
-			WVK properties = context.TH();
-			OD.aZ(context.TT(), properties, false);
+			NamedValueItem properties = context.TH();
+			TextHelpers.aZ(context.TT(), properties, false);
 			string listId = context.Tq().Tl("listId");
 			string recipientId = context.Tq().Tl("recipientId");
 			pm response = new pm();
@@ -49,18 +49,18 @@ namespace bg220w
 			context.Ts();
 		}
 
-		public void u(WlH context)
+		public void u(OperationContext context)
 		{
 			// Runs after the call. When the earlier request failed, the error message is raised as
 			// an exception.
 			bool flag = this.failed;
 			if (flag)
 			{
-				throw new Xs("500", context.Tq().Tl("message"));
+				throw new OperationException("500", context.Tq().Tl("message"));
 			}
 		}
 
-		public void g(pKY<WVK> rows)
+		public void g(pKY<NamedValueItem> rows)
 		{
 		}
 

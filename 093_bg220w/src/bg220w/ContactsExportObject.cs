@@ -1,6 +1,6 @@
 namespace bg220w {
-	internal class qWp : qpD, Dl, Yl {
-		public void jF(WlH context) {
+	internal class ContactsExportObject : qpD, ISendGridOperation, IRowReceiver {
+		public void jF(OperationContext context) {
 			D(context);
 			string nextPage = context.Tn("rows@next");
 			pageProvider = (zp) context.Tq("pageprovider");
@@ -8,7 +8,7 @@ namespace bg220w {
 
 			// An iterator kept from an earlier page with no continuation token means the data is
 			// exhausted, so nothing is read.
-			if (iterator != null && OD.oW(nextPage)) {
+			if (iterator != null && TextHelpers.oW(nextPage)) {
 				// Do nothing.
 			} else if (iterator != null) {
 				OpenFile(nextPage);
@@ -23,7 +23,7 @@ namespace bg220w {
 
 				if (cvr.HB() == true) {
 					s.nT("requesttype", "GET");
-					context.BV((Dl) provider, s);
+					context.BV((ISendGridOperation) provider, s);
 				} else {
 					s.nT("requesttype", "POST");
 					s.nT("postdata", cvr.Hx());
@@ -31,29 +31,29 @@ namespace bg220w {
 					BuildColumnMap();
 
 					bool found = false;
-					WVK[] exportRows = context.Bw((Dl) provider, s);
+					NamedValueItem[] exportRows = context.Bw((ISendGridOperation) provider, s);
 
 					// When the export POST returns no job id, the job status listing is read
 					// instead and the first ready job with a .json URL is used; if none exists the
 					// query fails.
-					if (exportRows == null || exportRows[0] == null || OD.oW(exportRows[0].Tl("id"))) {
+					if (exportRows == null || exportRows[0] == null || TextHelpers.oW(exportRows[0].Tl("id"))) {
 						// Options to get the list of contacts are limited. Try to fetch the url from throttled job status calls.
 						s.nT("requesttype", "GET");
 						s.nT("postdata", "");
-						WVK[] jobs = context.Bw((Dl) provider, s);
+						NamedValueItem[] jobs = context.Bw((ISendGridOperation) provider, s);
 
-						foreach (WVK job in jobs) {
-							if (job != null && OD.CB(job.Tl("status"), "ready") && IsJsonFile(job.Tl("urls"))) {
+						foreach (NamedValueItem job in jobs) {
+							if (job != null && TextHelpers.CB(job.Tl("status"), "ready") && IsJsonFile(job.Tl("urls"))) {
 								found = true;
 
-								string[] urls = OD.rS(job.Tl("urls"), ",");
+								string[] urls = TextHelpers.rS(job.Tl("urls"), ",");
 								OpenFiles(urls);
 								break;
 							}
 						}
 
 						if (found == false) {
-							throw new Xs("500", "Could not retrieve Contacts.");
+							throw new OperationException("500", "Could not retrieve Contacts.");
 						}
 					} else {
 						string jobId = exportRows[0].Tl("id");
@@ -61,12 +61,12 @@ namespace bg220w {
 						s.nT("url", url);
 						s.nT("requesttype", "GET");
 						s.nT("postdata", "");
-						WVK[] statusRows = context.Bw((Dl) provider, s);
+						NamedValueItem[] statusRows = context.Bw((ISendGridOperation) provider, s);
 
 						// A missing status means the job cannot be followed, so the query fails
 						// before polling.
-						if (statusRows[0] == null || OD.oW(statusRows[0].Tl("status"))) {
-							throw new Xs("500", "Problem retrieving job status.");
+						if (statusRows[0] == null || TextHelpers.oW(statusRows[0].Tl("status"))) {
+							throw new OperationException("500", "Problem retrieving job status.");
 						}
 						
 						// Poll while the export job is pending.
@@ -74,18 +74,18 @@ namespace bg220w {
 						// Polls with the same status URL until the job leaves "pending"; there is
 						// no delay and no retry cap, so a job stuck in pending keeps this loop
 						// running.
-						while (OD.CB(status, "pending")) {
-							statusRows = context.Bw((Dl) provider, s);
+						while (TextHelpers.CB(status, "pending")) {
+							statusRows = context.Bw((ISendGridOperation) provider, s);
 							status = statusRows[0].Tl("status");
 						}
 
 						// Any final status other than "ready" is treated as a failed export.
-						if (OD.CB(statusRows[0].Tl("status"), "ready")) {
+						if (TextHelpers.CB(statusRows[0].Tl("status"), "ready")) {
 							string fileUrls = statusRows[0].Tl("urls");
-							string[] urls = OD.rS(fileUrls, ",");
+							string[] urls = TextHelpers.rS(fileUrls, ",");
 							OpenFiles(urls);
 						} else {
-							throw new Xs("500", "Problem exporting contacts.");
+							throw new OperationException("500", "Problem exporting contacts.");
 						}
 					}
 				}
@@ -101,13 +101,13 @@ namespace bg220w {
 		}
 
 		private bool IsJsonFile(string url) {
-			return OD.ai(url, ".json", true);
+			return TextHelpers.ai(url, ".json", true);
 		}
 
 		private void OpenFile(string url) {
 			// Only an http(s) URL opens a new reader; otherwise reading continues on the current
 			// iterator.
-			if (OD.aj(url, "http", true) == true) {
+			if (TextHelpers.aj(url, "http", true) == true) {
 				s.nT("url", url);
 
 				if (columnMap == null) {
@@ -139,7 +139,7 @@ namespace bg220w {
 				throw new zB("No records in this table");
 			}
 
-			pKY<string> remainingUrls = OD.Td(urls);
+			pKY<string> remainingUrls = TextHelpers.Td(urls);
 			string firstUrl = remainingUrls.BT(0);
 			remainingUrls.Remove(firstUrl);
 			Wzj.L(Wzj.C(cvo), FileUrlsKey, remainingUrls);
@@ -151,18 +151,18 @@ namespace bg220w {
 
 			try {
 				while (iterator.j.TZ() && count < PageSize) {
-					WVK row = iterator.j.qF();
+					NamedValueItem row = iterator.j.qF();
 					count++;
 
 					// The row that fills a page gets a continuation token so the caller asks for
 					// another page.
 					if (count == PageSize) {
-						row.nT("rows@next", OD.O());
+						row.nT("rows@next", TextHelpers.O());
 					}
 
 					iterator.j.qj(cvo);
 				}
-			} catch (Xs) {
+			} catch (OperationException) {
 				// On failure the stored iterator is replaced with an empty one so the next call
 				// does not resume a broken reader.
 				pKm stateStore = (pKm) cvo.Tq("statestore");
@@ -183,7 +183,7 @@ namespace bg220w {
 			cvo.Tq().TZ(true);
 			WGf firstRow = null;
 
-			Xp parser = new Xp(OD.Tu(fileReader.HB()), ",", "\n", true);
+			Xp parser = new Xp(TextHelpers.Tu(fileReader.HB()), ",", "\n", true);
 			WGA lines = parser.Fo(0, -1);
 
 			if (lines != null && lines.y() >= parser.w()) {
@@ -196,16 +196,16 @@ namespace bg220w {
 						string value = fields.qs(fieldIndex).ToString();
 
 						// A "--" value is read as empty and then skipped.
-						if (OD.CB(value, "--")) {
+						if (TextHelpers.CB(value, "--")) {
 							value = "";
 						}
 
 						string header = headers.qs(fieldIndex).ToString().ToLower();
 
-						if ((OD.oW(value) || OD.oW(header)) == false) {
+						if ((TextHelpers.oW(value) || TextHelpers.oW(header)) == false) {
 							// Header names are lower-cased with spaces removed, so "First Name"
 							// becomes the key "firstname".
-							cvo.BH(OD.ac(header, " ", ""), value);
+							cvo.BH(TextHelpers.ac(header, " ", ""), value);
 						}
 					}
 
@@ -220,7 +220,7 @@ namespace bg220w {
 			// Copy values stored under output names to their column names.
 			if (firstRow != null && firstRow.qY() > 0) {
 				foreach (EvdeFen.Sql.ColumnInfo column in cvq.ju()) {
-					string outputName = OD.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
+					string outputName = TextHelpers.CO(column.GetExtraInfo("other:outputname"), column.GetColumnName());
 
 					if (firstRow.ContainsKey(outputName) == true) {
 						firstRow.y(column.GetColumnName().ToLower(), firstRow.qT(outputName));
@@ -229,7 +229,7 @@ namespace bg220w {
 			}
 		}
 
-		public void jH(WVK row) {
+		public void jH(NamedValueItem row) {
 		}
 
 		public string jd() {
