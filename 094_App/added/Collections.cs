@@ -209,7 +209,7 @@ namespace App.Data {
 	}
 
 	/// <summary>A list of texts (the page tokens of a query kept in the connection's cache): L adds.</summary>
-	internal class URO : List<string> {
+	internal class PageTokenList : List<string> {
 		public void L(string value) {
 			Add(value);
 		}

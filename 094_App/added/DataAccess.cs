@@ -38,7 +38,7 @@ namespace App.Data {
 			objects["statementstore"] = store;
 			List<ConnectionInfo> rows = new List<ConnectionInfo>();
 			RunOnce(type, objects, input, rows);
-			URO tokens = store.OB("tokenlist") as URO;
+			PageTokenList tokens = store.OB("tokenlist") as PageTokenList;
 			if (tokens != null) {
 				foreach (string token in tokens) {
 					ConnectionInfo page = new ConnectionInfo();

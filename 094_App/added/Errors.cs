@@ -34,14 +34,14 @@ namespace App.Data {
 	}
 
 	/// <summary>A 401 answer the connection can recover from by refreshing its OAuth token.</summary>
-	internal class RM : MissingColumnException {
-		public RM(string code, string message) : base(code, message) {
+	internal class UnauthorizedException : MissingColumnException {
+		public UnauthorizedException(string code, string message) : base(code, message) {
 		}
 	}
 
 	/// <summary>The service found no record for the request (404).</summary>
-	internal class Uib : MissingColumnException {
-		public Uib(string message) : base("404", message) {
+	internal class RecordNotFoundException : MissingColumnException {
+		public RecordNotFoundException(string message) : base("404", message) {
 		}
 	}
 
@@ -52,14 +52,14 @@ namespace App.Data {
 	}
 
 	/// <summary>Makes the errors of the SSO flow.</summary>
-	internal static class iKd {
+	internal static class SsoErrors {
 		public static MissingColumnException Q(string code, string message) {
 			return new MissingColumnException(code, message);
 		}
 	}
 
 	/// <summary>Makes the errors of the request's authentication.</summary>
-	internal static class iAK {
+	internal static class AuthErrors {
 		public static MissingColumnException e(string code, string message) {
 			return new MissingColumnException(code, message);
 		}

@@ -285,14 +285,14 @@ namespace App.Data {
 		/// <summary>The JSON reader's options: e whether values are flattened, g the request, U the aggregate paths and names.</summary>
 		internal class JsonOptions {
 			internal bool Flatten = true;
-			internal iAA Request;
+			internal JsonRequestBase Request;
 			internal UserInputCollection Aggregates = new UserInputCollection();
 
 			public void e(bool value) {
 				Flatten = value;
 			}
 
-			public void g(iAA request) {
+			public void g(JsonRequestBase request) {
 				Request = request;
 			}
 
@@ -322,17 +322,17 @@ namespace App.Data {
 	/// is written as a row of the context. pB sets the authentication, pV the reading settings, Z takes each answer
 	/// header, pA an error.
 	/// </summary>
-	internal abstract class iAA : IRecordSink {
+	internal abstract class JsonRequestBase : IRecordSink {
 		protected internal IListingContext x;
 		protected internal hG n;
 		protected internal Ud y;
 		protected internal hF dce = new hF();
 		private readonly iAh settings;
 
-		protected iAA() {
+		protected JsonRequestBase() {
 		}
 
-		protected iAA(IListingContext context, iAh settings) {
+		protected JsonRequestBase(IListingContext context, iAh settings) {
 			x = context;
 			this.settings = settings;
 		}

@@ -18,7 +18,7 @@ namespace App.Data {
 	/// connection, bqh the query being checked; a part is supported when the Is...Supported method of it says so,
 	/// else r records it as unsupported.
 	/// </summary>
-	internal abstract class UUJ : IQueryEvaluation {
+	internal abstract class QueryEvaluationBase : IQueryEvaluation {
 		protected internal IDataConnection bqg;
 		protected internal SQLQuery bqh;
 		private Result current;
@@ -137,7 +137,7 @@ namespace App.Data {
 	/// the option sets by the setting's values (x), GetColumnsMetadataValue names the set in force, GetConfig reads
 	/// an option from it.
 	/// </summary>
-	internal abstract class ULA : IProviderOptionsExtension {
+	internal abstract class ProviderOptionsExtensionBase : IProviderOptionsExtension {
 		internal IDataConnection Connection;
 		private readonly Dictionary<string, DbOptionBuilder> sets = new Dictionary<string, DbOptionBuilder>(StringComparer.OrdinalIgnoreCase);
 
@@ -168,7 +168,7 @@ namespace App.Data {
 	/// What a single sign-on service needs from the connection: whether a multi-factor pass code is given, and the
 	/// operations that keep the session token an SSO answer carries (CreateSessionCapture) or not.
 	/// </summary>
-	internal abstract class UUV {
+	internal abstract class SsoServiceBase {
 		public IRecordSink CreateNoSessionCapture() {
 			return null;
 		}
@@ -182,7 +182,7 @@ namespace App.Data {
 	/// The shared CREATESCHEMA operation (COREOPS.CREATESCHEMA): writes a table's schema file (g: the table as the
 	/// file describes it). No part holds the schema script writer, so it refuses.
 	/// </summary>
-	internal class Cs : IRecordSink {
+	internal class CreateSchemaOperation : IRecordSink {
 		public virtual void AK(IListingContext context) {
 			throw new MissingColumnException("500", "CreateSchema needs the schema script writer, which this build does not hold.");
 		}

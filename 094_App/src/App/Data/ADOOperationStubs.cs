@@ -66,7 +66,7 @@ namespace App.Data {
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.LISTCOLUMNS", typeof(SchemaLister));
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.LISTTABLES", typeof(TableMetadataReader));
             operationTypes.sK("MELMETRO.SERVICENOWADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
-            operationTypes.sK("COREOPS.CREATESCHEMA", typeof(Cs));
+            operationTypes.sK("COREOPS.CREATESCHEMA", typeof(CreateSchemaOperation));
         }
         public static EvdeFen.Sql.IDataAccess CreateDataAccess(EvdeFen.Sql.IDataConnection conn, DataAccessOptions eOptions)
         {
@@ -113,7 +113,7 @@ namespace App.Data {
         }
     }
     
-    internal sealed class ProviderOptionsExtension : ULA {
+    internal sealed class ProviderOptionsExtension : ProviderOptionsExtensionBase {
         public override void Initialize()
         {
             EvdeFen.Sql.DbOptionBuilder serverWithFeatures = new EvdeFen.Sql.DbOptionBuilder();

@@ -3,7 +3,7 @@ namespace App.Data {
     using System.IO;
     using EvdeFen.Sql;
 
-    internal class FileImportOperation : Cs, IRecordSink {
+    internal class FileImportOperation : CreateSchemaOperation, IRecordSink {
         public void AK(IListingContext r)
         {
             string createSchemaStatement = GenerateCreateSchemaString(r);

@@ -2,7 +2,7 @@ namespace App.Data {
     using System;
     using EvdeFen.Sql;
 
-    internal class OktaAuthProvider : UUV {
+    internal class OktaAuthProvider : SsoServiceBase {
         public bool HasMfaPassCode(EvdeFen.Sql.IDataConnection conn)
         {
             if (KeywordValidator.Oi(conn.GetConnectionProperty("authscheme"), "okta"))

@@ -3,7 +3,7 @@ namespace App.Data {
     using System.Threading;
     using EvdeFen.Sql;
 
-    internal class PushdownEvaluator : UUJ {
+    internal class PushdownEvaluator : QueryEvaluationBase {
         private QueryTranslator translator;
         protected internal Exception pendingException = null;
 

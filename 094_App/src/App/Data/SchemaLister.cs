@@ -653,7 +653,7 @@ namespace App.Data {
 				request = new ServiceNowRequest(ResultSink);
 				try {
 					ResultSink.HC(request, RequestParams, this);
-				} catch (Uib e) {
+				} catch (RecordNotFoundException e) {
 					if (ConnectionInfo2.GetLogger() != null) {
 						ConnectionInfo2.GetLogger().Log(1, LogResources.x, e);
 					}

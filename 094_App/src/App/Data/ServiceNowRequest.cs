@@ -2,7 +2,7 @@ namespace App.Data {
     using System;
     using EvdeFen.Sql;
 
-    internal class ServiceNowRequest : iAA {
+    internal class ServiceNowRequest : JsonRequestBase {
         private EvdeFen.Sql.ILogger logger;
         private int totalCount = 0;
 
@@ -29,7 +29,7 @@ namespace App.Data {
             {
                 if (y.o() == 404 || (response != null && response.Contains("No Record found")))
                 {
-                    throw new Uib("No Record found");
+                    throw new RecordNotFoundException("No Record found");
                 }
                 if (y.o() == 401)
                 {
@@ -38,7 +38,7 @@ namespace App.Data {
                                     ((NativeDataConnection)this.x.EZ("connection")).GetConnectionProperty("initiateOauth"), true);
                     if (canRefresh)
                     {
-                        throw new RM("401", KeywordValidator.ra(error));
+                        throw new UnauthorizedException("401", KeywordValidator.ra(error));
                     }
                     throw new MissingColumnException("401", KeywordValidator.ra(error));
                 }
@@ -73,7 +73,7 @@ namespace App.Data {
             }
             else
             {
-                throw iAK.e("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
+                throw AuthErrors.e("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
             }
         }
 

@@ -225,7 +225,7 @@ namespace App.Data
             string resp = new hF().t(navResp);
             if (!resp.Contains("var g_ck = '"))
             {
-                throw iKd.Q("SSO", "Couldn't retrieve X-UserToken from ServiceNow!");
+                throw SsoErrors.Q("SSO", "Couldn't retrieve X-UserToken from ServiceNow!");
             }
             string uToken = resp.Substring(resp.IndexOf("var g_ck = '") + "var g_ck = '".Length);
             uToken = uToken.Substring(0, uToken.IndexOf("'"));
@@ -312,7 +312,7 @@ namespace App.Data
         protected internal void CacheTokenList(SqlStatement stmt, int count)
         {
             Uhy cacheMisc = TypeMapper.Kx(ResultSink);
-            URO cachedTokenList = (URO)cacheMisc.OB("tokenlist");
+            PageTokenList cachedTokenList = (PageTokenList)cacheMisc.OB("tokenlist");
             if (cachedTokenList != null)
             {
                 return;
@@ -322,7 +322,7 @@ namespace App.Data
             {
                 count = Math.Min(limit, count);
             }
-            URO tokenList = new URO();
+            PageTokenList tokenList = new PageTokenList();
             for (int i = pageSize; i < count; i += pageSize)
             {
                 tokenList.L("" + i);
