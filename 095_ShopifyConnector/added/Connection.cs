@@ -133,7 +133,7 @@ namespace ShopifyConnector {
 		public object GetDbOption(DbOptions option) {
 			Type type = DataAccessFactory.OptionBuilder.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass) as Type;
 			if (type != null) {
-				mhZ extension = (mhZ)Activator.CreateInstance(type);
+				SchemaOptionsExtensionBase extension = (SchemaOptionsExtensionBase)Activator.CreateInstance(type);
 				extension.SetDataConnection(this);
 				extension.Initialize();
 				object value = extension.GetConfig(option);
@@ -207,17 +207,17 @@ namespace ShopifyConnector {
 			rows.Add(row);
 		}
 
-		public uN n(SqlTable table) {
+		public TempTableRows n(SqlTable table) {
 			List<DataRecord> rows;
-			return new uN(tables.TryGetValue(table.GetName(), out rows) ? rows.ToArray() : new DataRecord[0]);
+			return new TempTableRows(tables.TryGetValue(table.GetName(), out rows) ? rows.ToArray() : new DataRecord[0]);
 		}
 	}
 
 	/// <summary>The rows of a temporary table.</summary>
-	internal class uN {
+	internal class TempTableRows {
 		public readonly DataRecord[] Rows;
 
-		public uN(DataRecord[] rows) {
+		public TempTableRows(DataRecord[] rows) {
 			Rows = rows;
 		}
 	}

@@ -12,10 +12,10 @@ namespace ShopifyConnector {
 	/// page while its operation gives a next page (the input "rows@next" is the page), keeping its state store.
 	/// INSERT into a temporary table (#TEMP) keeps its rows on the connection.
 	/// </summary>
-	internal class mLL : ProxyIDataAccess {
+	internal class OperationDataAccess : ProxyIDataAccess {
 		private readonly ConnectionInfo connection;
 
-		public mLL(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public OperationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 			this.connection = (ConnectionInfo)connection;
 		}
 
@@ -239,7 +239,7 @@ namespace ShopifyConnector {
 			}
 			ColumnInfo[] columns;
 			if (parser.GetStatementType() == StatementType.SELECT) {
-				// The rows in their columns' types; the statement's WHERE, ORDER BY (unless the service sorted them, imW),
+				// The rows in their columns' types; the statement's WHERE, ORDER BY (unless the service sorted them, QueryEvaluationDataAccess),
 				// OFFSET/LIMIT and select list are applied to them, or not where the relation provider applies it to the
 				// rows of all parents (parentRows).
 				if (statement.GetContextVariableValue("parentRows") != null) {
@@ -272,14 +272,14 @@ namespace ShopifyConnector {
 	}
 
 	/// <summary>The layers of the provider's data access that pass every call on.</summary>
-	internal class Ag : ProxyIDataAccess {
-		public Ag(IDataConnection connection, IDataAccess next) : base(connection, next) {
+	internal class PassThroughDataAccess : ProxyIDataAccess {
+		public PassThroughDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
 	/// <summary>The layer that gives a statement's parameters the values of the command.</summary>
-	internal class Jv : ProxyIDataAccess {
-		public Jv(IDataConnection connection, IDataAccess next) : base(connection, next) {
+	internal class ParameterDataAccess : ProxyIDataAccess {
+		public ParameterDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
@@ -295,12 +295,12 @@ namespace ShopifyConnector {
 
 	/// <summary>
 	/// The layer that evaluates a query (the connection's DbOptions.QueryEvaluation): the parts the service does not take
-	/// are applied to the rows by mLL; a query whose ORDER BY the service takes whole is marked orderedByService.
+	/// are applied to the rows by OperationDataAccess; a query whose ORDER BY the service takes whole is marked orderedByService.
 	/// </summary>
-	internal class imW : ProxyIDataAccess {
+	internal class QueryEvaluationDataAccess : ProxyIDataAccess {
 		private readonly IDataConnection connection;
 
-		public imW(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public QueryEvaluationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 		}
 
@@ -319,10 +319,10 @@ namespace ShopifyConnector {
 	}
 
 	/// <summary>The layer that gives a "*" its table's columns where the options ask for it (DbOptions.ExpandAsteriskColumn).</summary>
-	internal class mLh : ProxyIDataAccess {
+	internal class AsteriskExpansionDataAccess : ProxyIDataAccess {
 		private readonly IDataConnection connection;
 
-		public mLh(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public AsteriskExpansionDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 		}
 

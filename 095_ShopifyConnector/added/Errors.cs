@@ -56,23 +56,23 @@ namespace ShopifyConnector {
 	}
 
 	/// <summary>What a statement asked for is not there.</summary>
-	internal class ZJ : ApiException {
-		public ZJ(string message) : base("404", message) {
+	internal class NotFoundException : ApiException {
+		public NotFoundException(string message) : base("404", message) {
 		}
 	}
 
 	/// <summary>The base of the part's message tables (ShopifyExceptionFactory, ConnectorErrorHelper).</summary>
-	internal abstract class mb {
+	internal abstract class MessageTableBase {
 	}
 
 	/// <summary>
 	/// Makes the provider's errors (s): the code and the message formatted with its arguments. The part's message
 	/// tables map no message to another text, so the message stays as it is. arv is the kind of text they map.
 	/// </summary>
-	internal static class We {
+	internal static class ErrorFactory {
 		public const string arv = "Message";
 
-		public static ApiException s(mb messages, string code, string message, object[] args) {
+		public static ApiException s(MessageTableBase messages, string code, string message, object[] args) {
 			return new ApiException(code, message, args);
 		}
 	}

@@ -695,8 +695,8 @@ namespace ShopifyConnector {
 	}
 
 	/// <summary>The base of a GraphQL answer's reader that follows the pagination of its elements.</summary>
-	internal class iP : JsonlRequestBuilder {
-		public iP(IRequestContext context) : base(context) {
+	internal class PagedGraphQlReaderBase : JsonlRequestBuilder {
+		public PagedGraphQlReaderBase(IRequestContext context) : base(context) {
 		}
 	}
 

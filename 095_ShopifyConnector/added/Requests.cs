@@ -501,7 +501,7 @@ namespace ShopifyConnector {
 	/// The base of the provider's options by schema (DbOptions.ProviderOptionsExtensionClass): Initialize registers an
 	/// option set per schema name (V); GetConfig reads the set ResolveSchema names.
 	/// </summary>
-	internal abstract class mhZ : IProviderOptionsExtension {
+	internal abstract class SchemaOptionsExtensionBase : IProviderOptionsExtension {
 		private readonly KeyValueMap<string, DbOptionBuilder> sets = new KeyValueMap<string, DbOptionBuilder>(StringComparer.OrdinalIgnoreCase);
 		private IDataConnection connection;
 

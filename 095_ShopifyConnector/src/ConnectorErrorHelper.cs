@@ -1,5 +1,5 @@
 namespace ShopifyConnector {
-    internal class ConnectorErrorHelper : mb {
+    internal class ConnectorErrorHelper : MessageTableBase {
         private Dictionary2<string, string> messages = null;
         protected internal ConnectorErrorHelper() {
             messages = new Dictionary2<string, string>();
@@ -16,13 +16,13 @@ namespace ShopifyConnector {
         public static ApiException CreateErrorWithArgs(string key, string message, object[] args) {
             // Builds the message through the shared Instance, so LookupMessage is used to resolve
             // it.
-            return We.s(Instance, key, message, args);
+            return ErrorFactory.s(Instance, key, message, args);
         }
         public string LookupMessage(string category, string key) {
             // Falls back to the key when the category does not match or no message is stored under
             // the key.
             string message = key;
-            if (category.Equals(We.arv)) {
+            if (category.Equals(ErrorFactory.arv)) {
                 string found = messages.I(key);
                 if (!StringUtil.wy(found)) {
                     message = found;

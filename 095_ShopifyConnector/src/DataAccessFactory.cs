@@ -38,14 +38,14 @@ namespace ShopifyConnector {
          */
         public static EvdeFen.Sql.IDataAccess CreateDataAccess(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options) {
             EvdeFen.Sql.IDataAccess baseAccess, layered, dataAccess;
-            // The enhanced chain adds an extra imW layer and, for schemas other than GRAPHQL, an
+            // The enhanced chain adds an extra QueryEvaluationDataAccess layer and, for schemas other than GRAPHQL, an
             // outer relation provider.
             if (options == EvdeFen.Sql.DataAccessOptions.EnhancedQuery) {
-                baseAccess = new mLL(connection, null);
-                layered = new mLh(connection, baseAccess);
-                layered = new imW(connection, layered);
-                layered = new Ag(connection, layered);
-                layered = new Jv(connection, layered);
+                baseAccess = new OperationDataAccess(connection, null);
+                layered = new AsteriskExpansionDataAccess(connection, baseAccess);
+                layered = new QueryEvaluationDataAccess(connection, layered);
+                layered = new PassThroughDataAccess(connection, layered);
+                layered = new ParameterDataAccess(connection, layered);
                 // The schema name is matched against GRAPHQL, so the REST relation provider wraps
                 // only the other schemas.
                 if (StringUtil.xy(connection.GetConnectionProperty("schema"), "GRAPHQL")) {
@@ -54,10 +54,10 @@ namespace ShopifyConnector {
                     dataAccess = new ShopifyRelationProvider(connection, layered);
                 }
             } else {
-                baseAccess = new mLL(connection, null);
-                layered = new mLh(connection, baseAccess);
-                layered = new Ag(connection, layered);
-                dataAccess = new Jv(connection, layered);
+                baseAccess = new OperationDataAccess(connection, null);
+                layered = new AsteriskExpansionDataAccess(connection, baseAccess);
+                layered = new PassThroughDataAccess(connection, layered);
+                dataAccess = new ParameterDataAccess(connection, layered);
             }
             return dataAccess;
         }

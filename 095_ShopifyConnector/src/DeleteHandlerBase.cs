@@ -37,7 +37,7 @@ namespace ShopifyConnector
 			{
 				this.DeleteTableName = ckk.GetDelete().GetSelect().GetTableName();
 				this.DeleteBatch = this.n.kO();
-				uN selection;
+				TempTableRows selection;
 				try
 				{
 					selection = (StringUtil.wy(this.DeleteTableName) ? null : this.DeleteBatch.n(new EvdeFen.Sql.SqlTable(this.DeleteTableName)));
@@ -82,7 +82,7 @@ namespace ShopifyConnector
 
 		}
 
-		public virtual void ExecuteDelete(uN selection)
+		public virtual void ExecuteDelete(TempTableRows selection)
 		{
 			throw new ApiException("Generic Delete", "You must override this method.");
 		}

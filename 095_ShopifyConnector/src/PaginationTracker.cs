@@ -3,7 +3,7 @@ namespace ShopifyConnector {
     /// Marks each element on a paginated child path with how deep pagination reached, and marks
     /// each repeat element with whether it held any content.
     /// </summary>
-    internal class PaginationTracker : iP {
+    internal class PaginationTracker : PagedGraphQlReaderBase {
         private readonly string repeatElementPath;
         private readonly ItemList<string> paginatedPaths;
         private bool inRepeatElement = false;

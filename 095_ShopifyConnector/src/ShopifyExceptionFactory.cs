@@ -3,7 +3,7 @@ using System;
 namespace ShopifyConnector
 {
 	internal class ShopifyExceptionFactory: 
-		mb
+		MessageTableBase
 	{
         private Dictionary2<string, string> _valuesMsgs = null;
         
@@ -18,7 +18,7 @@ namespace ShopifyConnector
 
         public static ApiException Create(string dataState, string message, params object[] textParam)
         {
-            ApiException ex = We.s(Instance, dataState, message, textParam);
+            ApiException ex = ErrorFactory.s(Instance, dataState, message, textParam);
             return ex;
         }
 
@@ -26,9 +26,9 @@ namespace ShopifyConnector
         {
             string returnValue = ValueFromDbS;
 			
-            // Only messages of the We.arv kind are looked up; a missing or empty entry keeps the
+            // Only messages of the ErrorFactory.arv kind are looked up; a missing or empty entry keeps the
             // original text.
-            if (ConstantS.Equals(We.arv))
+            if (ConstantS.Equals(ErrorFactory.arv))
             {
                 string lookupResultS = _valuesMsgs.I(ValueFromDbS);
                 if (!StringUtil.wy(lookupResultS))

@@ -3,7 +3,7 @@ namespace ShopifyConnector {
     /// Registers separate option sets for the rest and graphql schemas; ResolveSchema returns the
     /// schema property, which is used to choose between them.
     /// </summary>
-    internal class ShopifyProviderOptions : mhZ {
+    internal class ShopifyProviderOptions : SchemaOptionsExtensionBase {
         public override void Initialize() {
             // OPTIONS FOR BOTH REST AND GRAPH API  
             EvdeFen.Sql.DbOptionBuilder restOptions = new EvdeFen.Sql.DbOptionBuilder();

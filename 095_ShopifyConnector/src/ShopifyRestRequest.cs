@@ -13,7 +13,7 @@ namespace ShopifyConnector {
 		private TextEncoder encoder;
 		private int callLimit;
 		private System.Exception lastError = null;
-		private WD bodyPreview = new WD();
+		private ResponseBytes bodyPreview = new ResponseBytes();
 		public int resultCount = 0;
 		public int requestCount = 0;
 
@@ -147,7 +147,7 @@ namespace ShopifyConnector {
                 }
                 else if (StringUtil.xy(requestType, "DELETE") && session.v() == 404)
                 {
-                    throw new ZJ("The resource you tried to delete was not found");
+                    throw new NotFoundException("The resource you tried to delete was not found");
                 }
                 throw ex;
 			}

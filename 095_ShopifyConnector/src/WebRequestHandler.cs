@@ -10,7 +10,7 @@ namespace ShopifyConnector {
         protected internal xiF errorHandler;
         private TextEncoder textDecoder;
         protected internal System.Exception lastException = null;
-        protected internal WD responseBuffer = new WD();
+        protected internal ResponseBytes responseBuffer = new ResponseBytes();
         /// <summary>
         /// Once the buffer reaches this size no more chunks are kept, but the last chunk added can
         /// push it past the limit.
