@@ -1,6 +1,6 @@
-// ALTER TABLE for the part's DDL operation (KCW): the engine's parser keeps an ALTER statement as a pass-through, so
+// ALTER TABLE for the part's DDL operation (AlterTableOperation): the engine's parser keeps an ALTER statement as a pass-through, so
 // GetAlterTable reads the statement's text (ADD [COLUMN], ALTER COLUMN, DROP COLUMN, RENAME COLUMN ... TO) into the
-// action KCW runs; and the target of a DROP statement (the engine's DROP is DROP TABLE).
+// action AlterTableOperation runs; and the target of a DROP statement (the engine's DROP is DROP TABLE).
 using System;
 using System.Text.RegularExpressions;
 

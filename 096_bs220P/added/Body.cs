@@ -1,4 +1,4 @@
-// The JSON bodies the part sends (KI, written by paths) and reads back (RL), and the row bodies of KCB's INSERT and
+// The JSON bodies the part sends (KI, written by paths) and reads back (RL), and the row bodies of SmartsheetOperationBase's INSERT and
 // UPDATE.
 using System;
 using System.Globalization;
@@ -107,15 +107,15 @@ namespace bs220P {
 		public int L() { return node is JArray ? ((JArray)node).Count : 0; }
 	}
 
-	internal partial class KCB {
+	internal partial class SmartsheetOperationBase {
 		/// <summary>
 		/// The row body of an INSERT/UPDATE from the statement's values: RowId as the row's id, ToTop as its place, the
 		/// other columns as cells by their column ids.
 		/// </summary>
-		protected internal KI C(string action, RtV<KCe.Yx> values) {
+		protected internal KI C(string action, RtV<RestRequest.Yx> values) {
 			KI body = new KI();
 			int cell = 0;
-			foreach (KCe.Yx item in values) {
+			foreach (RestRequest.Yx item in values) {
 				cell = Cell(body, "/json", item.H, item.I, cell);
 			}
 			return body;

@@ -6,16 +6,16 @@ using EvdeFen.Sql;
 namespace bs220P {
 	/// <summary>
 	/// The provider's connection: its properties (from a connection string over the builder's defaults, names ignoring
-	/// case and spaces) and the runner of the operations KCV.L registers. Tables and columns come from the schema
+	/// case and spaces) and the runner of the operations ProviderRegistry.L registers. Tables and columns come from the schema
 	/// operations (LISTTABLES, LISTCOLUMNS), read once per connection.
 	/// </summary>
-	internal partial class xO : IDataConnection {
+	internal partial class SmartsheetDataConnection : IDataConnection {
 		private const string OperationPrefix = "MELMETRO.SMARTSHEETADOOPS.";
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly KeyValueMap<string, ColumnInfo[]> columns = new KeyValueMap<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 		private TableInfo[] tables;
 
-		public xO(string connectionString) {
+		public SmartsheetDataConnection(string connectionString) {
 			// The builder's documented defaults first (its connection string leaves them out), each under its name without spaces.
 			System.Data.CData.Smartsheet.SmartsheetConnectionStringBuilder defaults = new System.Data.CData.Smartsheet.SmartsheetConnectionStringBuilder();
 			foreach (string name in defaults.Keys) {
@@ -30,7 +30,7 @@ namespace bs220P {
 
 		/// <summary>Runs a registered operation on the input values; the rows it hands on come back.</summary>
 		internal RtV<CUO> Run(string operation, SqlParser query, CUO inputs) {
-			Type type = KCV.L.U(OperationPrefix + operation);
+			Type type = ProviderRegistry.L.U(OperationPrefix + operation);
 			if (type == null) {
 				throw KKf.g("500", "The operation {0} is not supported.", operation);
 			}
@@ -105,7 +105,7 @@ namespace bs220P {
 
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
 		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
-		public object GetDbOption(DbOptions option) { return KCV.dcr.GetConfigAsObject(option); }
+		public object GetDbOption(DbOptions option) { return ProviderRegistry.dcr.GetConfigAsObject(option); }
 		public void RegisterFunction(IFunction function) { throw new NotSupportedException("The provider has no functions of its own."); }
 		public IFunctionResolver GetFunctionResolver(SqlStatement statement) { return null; }
 		public ILogger GetLogger() { return null; }
@@ -127,7 +127,7 @@ namespace bs220P {
 		public void Gh(CUO row) { Rows.Add(row); }
 	}
 
-	/// <summary>A list of tables (xO.a).</summary>
+	/// <summary>A list of tables (SmartsheetDataConnection.a).</summary>
 	internal sealed class CxT {
 		private readonly TableInfo[] tables;
 		public CxT(TableInfo[] tables) { this.tables = tables; }

@@ -5,14 +5,14 @@ using EvdeFen.Sql;
 
 namespace CData {
 	/// <summary>
-	/// The bottom layer of the data-access chain (KCV.x): runs a statement through the operation KCV.L registers for its
-	/// kind (on the connection, xO.Run) and answers the schema calls through the connection's schema operations.
+	/// The bottom layer of the data-access chain (ProviderRegistry.x): runs a statement through the operation ProviderRegistry.L registers for its
+	/// kind (on the connection, SmartsheetDataConnection.Run) and answers the schema calls through the connection's schema operations.
 	/// </summary>
-	internal partial class RWI : ProxyIDataAccess {
-		private readonly xO connection;
+	internal partial class OperationDataAccess : ProxyIDataAccess {
+		private readonly SmartsheetDataConnection connection;
 
-		public RWI(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (xO)connection;
+		public OperationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (SmartsheetDataConnection)connection;
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
@@ -86,9 +86,9 @@ namespace CData {
 			return RowFilter.Apply(new RWR(selected.ToArray(), rows, -1), select);
 		}
 
-		// Whether the row an UPDATE or DELETE names by its RowId (an equality every row must meet, KCe) meets the rest of
+		// Whether the row an UPDATE or DELETE names by its RowId (an equality every row must meet, RestRequest) meets the rest of
 		// its WHERE: where there is more than that one equality, the row is read first by a SELECT with the whole WHERE
-		// (without a RowId, KCe refuses the statement).
+		// (without a RowId, RestRequest refuses the statement).
 		private bool Meets(SqlParser query) {
 			SqlConditionNode criteria = query.GetStatement().GetCriteria();
 			SqlConditionNode rest = criteria == null ? null : RowFilter.Without(criteria, c => c.GetOperator() == ComparisonType.EQUAL && c.GetLeft() is SqlColumn && WK.hf(((SqlColumn)c.GetLeft()).GetColumnName(), "RowId"));
@@ -140,7 +140,7 @@ namespace CData {
 			return names.ConvertAll(name => new ColumnInfo(name, (int)System.Data.DbType.String, 2000)).ToArray();
 		}
 
-		// The name KCV.L registers the statement's operation under.
+		// The name ProviderRegistry.L registers the statement's operation under.
 		private static string Operation(StatementType type) {
 			switch (type) {
 				case StatementType.CREATE: return "CREATETABLE";

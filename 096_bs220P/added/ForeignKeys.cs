@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 namespace bs220P {
 	/// <summary>A layer of the chain whose foreign keys are the ones uJ lists for a table (none by default).</summary>
 	internal class CzR : ProxyIDataAccess {
-		protected internal xO czg;
+		protected internal SmartsheetDataConnection czg;
 
 		public CzR(IDataConnection connection, IDataAccess next) : base(connection, next) { }
 

@@ -12,7 +12,7 @@ namespace bs220P {
 		internal enum IW { NULL, VALUE }
 
 		/// <summary>Copies the connection's properties into the request settings (an operation's input of that name comes first).</summary>
-		public static void n(CUO settings, xO connection) {
+		public static void n(CUO settings, SmartsheetDataConnection connection) {
 			foreach (string name in connection.ListConnectionPropertyNames()) {
 				if (WK.hq(settings.Pi(name))) {
 					settings.tP(name, connection.GetConnectionProperty(name));
@@ -27,7 +27,7 @@ namespace bs220P {
 
 		/// <summary>The table of that name, through the context's connection; a missing one is an error.</summary>
 		public static TableInfo D(Css context, string table, bool refresh) {
-			TableInfo[] tables = ((xO)context.PJ("connection")).GetTables(null, null, table);
+			TableInfo[] tables = ((SmartsheetDataConnection)context.PJ("connection")).GetTables(null, null, table);
 			if (tables.Length == 0) {
 				throw new VR("500", "A table could not be found that matches [" + table + "].");
 			}

@@ -197,7 +197,7 @@ namespace bs220P {
 		}
 	}
 
-	/// <summary>The query slicer's settings (KCD): Y names, per table, the columns a query is sliced by.</summary>
+	/// <summary>The query slicer's settings (SmartsheetQuerySlicer): Y names, per table, the columns a query is sliced by.</summary>
 	internal class CzL {
 		public readonly Rzh<string, string[]> Y = new Rzh<string, string[]>();
 		public virtual void uL() { }

@@ -142,7 +142,7 @@ namespace bs220P {
 		public string GQ() { return null; }
 	}
 
-	internal partial class xO : Remoting.UI.Metadata.Classes.IRemoteConnection {
+	internal partial class SmartsheetDataConnection : Remoting.UI.Metadata.Classes.IRemoteConnection {
 		/// <summary>The action a request runs on the connection (the schema generator names its own): nothing to prepare.</summary>
 		public void PerformAction(string action, string name) { }
 	}

@@ -1,11 +1,11 @@
-// The part's table definitions (.rsd scripts, held by LVx): OY reads a definition's attributes and inputs into items,
-// Caz is one field of it as KCx lists it.
+// The part's table definitions (.rsd scripts, held by ScriptCatalog): OY reads a definition's attributes and inputs into items,
+// Caz is one field of it as ListColumnsOperation lists it.
 using System;
 using System.Text.RegularExpressions;
 
 namespace bs220P {
 	/// <summary>
-	/// Reads a table definition: x gives the script of a name (LVx), O its fields as items: "info:type" ("data" for an
+	/// Reads a table definition: x gives the script of a name (ScriptCatalog), O its fields as items: "info:type" ("data" for an
 	/// attr, "input" for an input), "info:name", the field's settings as "info:..." (key as iskey, xs:type as datatype,
 	/// desc as description, readonly as isreadonly) and its "other:..." settings as they stand.
 	/// </summary>
@@ -13,9 +13,9 @@ namespace bs220P {
 		private static readonly Regex Field = new Regex(@"<(attr|input)\s((?:[^>""]|""[^""]*"")*?)/?>", RegexOptions.Singleline);
 		private static readonly Regex Setting = new Regex(@"([\w:.-]+)\s*=\s*""([^""]*)""");
 
-		public OY(xO connection, object options) { }
+		public OY(SmartsheetDataConnection connection, object options) { }
 
-		public string x(string name) { return LVx.O().C(name); }
+		public string x(string name) { return ScriptCatalog.O().C(name); }
 
 		public RtV<CUO> O(string script) {
 			RtV<CUO> items = new RtV<CUO>();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using EvdeFen.Sql;
 
 namespace bs220P {
-	internal partial class xO {
+	internal partial class SmartsheetDataConnection {
 		private readonly KeyValueMap<string, RtV<CUO>> temporaryTables = new KeyValueMap<string, RtV<CUO>>(StringComparer.OrdinalIgnoreCase);
 		private string constraintType;
 		private string operation;
@@ -21,10 +21,10 @@ namespace bs220P {
 
 	/// <summary>The connection's temporary tables: l empties one, x sets the columns of the last emptied, a adds a row.</summary>
 	internal partial class jQ {
-		private readonly xO connection;
+		private readonly SmartsheetDataConnection connection;
 		private ColumnInfo[] columns;
 
-		public jQ(xO connection) { this.connection = connection; }
+		public jQ(SmartsheetDataConnection connection) { this.connection = connection; }
 
 		public void l(string table) { connection.TemporaryTables.Put(table, new RtV<CUO>()); }
 		public void x(ColumnInfo[] columns) { this.columns = columns; }

@@ -40,7 +40,7 @@ namespace bs220P {
 	/// <summary>The base of the script runtime's streams.</summary>
 	internal class KRa {
 	}
-	/// <summary>The base of the schema lists (LVY).</summary>
+	/// <summary>The base of the schema lists (SchemaDefinitionAdapter).</summary>
 	internal class zO {
 	}
 	/// <summary>The base of the script keywords (CtP).</summary>
@@ -50,8 +50,8 @@ namespace bs220P {
 	public class LLn : System.Drawing.Design.UITypeEditor {
 		protected object O(int selector, System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value) { return value; }
 	}
-	internal partial class KCB {
-		// The kind of object a table reads: B none (a table of paths), P sheet rows, Q report rows; the kinds KCx lists.
+	internal partial class SmartsheetOperationBase {
+		// The kind of object a table reads: B none (a table of paths), P sheet rows, Q report rows; the kinds ListColumnsOperation lists.
 		internal enum YN { B, P, Q, Sheet, Report, Template }
 	}
 	internal partial class KYg {
@@ -71,13 +71,13 @@ namespace bs220P {
 namespace EvdeFen.Data { }
 namespace bs220P.a.b { }
 namespace System.Data.CData.Smartsheet {
-	/// <summary>The schemas a connection defines (LVY reads them).</summary>
+	/// <summary>The schemas a connection defines (SchemaDefinitionAdapter reads them).</summary>
 	public interface ISchemaDefinition {
 		object ListSchemas();
 		string GetSchema(string name);
 	}
 }
-// The layers of the data-access chain over RWI (KCV.x): they pass every call on.
+// The layers of the data-access chain over OperationDataAccess (ProviderRegistry.x): they pass every call on.
 namespace CData {
 	internal partial class RWQ : ProxyIDataAccess {
 		public RWQ(IDataConnection connection, IDataAccess next) : base(connection, next) { }

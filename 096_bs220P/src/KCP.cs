@@ -10,7 +10,7 @@ namespace bs220P
 
         public KCP(IDataConnection connection, IDataAccess dataAccess) : base(connection, dataAccess)
         {
-            this.czg = ((xO)(connection));
+            this.czg = ((SmartsheetDataConnection)(connection));
         }
 
         public override RtV<ks> uJ(string tableName)

@@ -6,7 +6,7 @@ namespace bs220P {
         /// Copies connection properties into request settings: token, OAuth endpoints, naming,
         /// scanning and paging options.
         /// </summary>
-        public static void n(Css context, CUO settings, xO connection) {
+        public static void n(Css context, CUO settings, SmartsheetDataConnection connection) {
             IM.n(settings, connection);
             int pageSize;
             bool condition;

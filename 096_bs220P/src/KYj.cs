@@ -19,7 +19,7 @@ namespace bs220P
 			// The table name comes from the parsed query when there is one, otherwise from the
 			// "TableName" option.
 			EvdeFen.Sql.SqlParser sqlParser = (EvdeFen.Sql.SqlParser)reader.PJ("query");
-			xO connection = (xO)reader.PJ("connection");
+			SmartsheetDataConnection connection = (SmartsheetDataConnection)reader.PJ("connection");
 			this.tableName = ((sqlParser == null) ? reader.Pt("TableName") : sqlParser.GetStatement().GetTableName());
 			this.schemaWritten = false;
 			this.rowCount = 0;

@@ -9,7 +9,7 @@ namespace bs220P
     /// <summary>
     /// Returns all sheets (spreadsheets) the authenticated user can access.
     /// </summary>
-    class KCO : KCB, eD
+    class TestConnectionOperation : SmartsheetOperationBase, eD
     {
         public void GF(Css httpRequest)
         {
@@ -35,7 +35,7 @@ namespace bs220P
     /// returns metadata about the affected rows.
     /// </summary>
 
-    class KCh : KCB, eD, hD
+    class UpdateOperation : SmartsheetOperationBase, eD, hD
     {
         internal bool u = false;
         internal Cgn<CUO> W = new Cgn<CUO>();
@@ -99,7 +99,7 @@ namespace bs220P
 
     #region Copy Row
 
-    class KCM : eD
+    class CopyRowsToAnotherSheetOperation : eD
     {
 
         public void GF(Css httpRequest)
@@ -231,7 +231,7 @@ namespace bs220P
 
     #region Copy Sheet
 
-    class KCn : eD, hD
+    class CopySheetOperation : eD, hD
     {
         private Css request;
 
@@ -301,7 +301,7 @@ namespace bs220P
 
     #region Create Sheet (from JSON)
 
-    class KCa : eD, hD
+    class CreateSheetOperation : eD, hD
     {
         private KI body;
         private Css request;
@@ -369,7 +369,7 @@ namespace bs220P
     #endregion
 
     #region Delete Attachment
-    class KCz : eD, hD
+    class DeleteAttachmentOperation : eD, hD
     {
         private Css request;
 
@@ -416,7 +416,7 @@ namespace bs220P
     #endregion
 
     #region Delete Sheet
-    class KKY : eD, hD
+    class DeleteSheetOperation : eD, hD
     {
         private Css request;
 
@@ -462,7 +462,7 @@ namespace bs220P
     /// downloaded, the request is sent for the AttachmentUrl which is a temporary URL for downloading the full
     /// file contents.
     /// </summary>
-    class KKR : eD
+    class DownloadAttachmentOperation : eD
     {
         public void GF(Css httpRequest)
         {

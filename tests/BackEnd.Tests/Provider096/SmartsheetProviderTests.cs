@@ -7,18 +7,18 @@ namespace BackEnd.Tests.Provider096
 {
     /// <summary>
     /// The Smartsheet provider's own rules that run without the service: the column-type mapping of its request
-    /// builder (KCB.E), the end-of-stream value of its stream reader (Ctx) and the connection string check.
+    /// builder (SmartsheetOperationBase.E), the end-of-stream value of its stream reader (Ctx) and the connection string check.
     /// </summary>
     public class SmartsheetProviderTests
     {
         [Fact]
         public void ServiceColumnTypesMapToDriverTypes()
         {
-            Assert.Equal("date", KCB.E("DATE"));
-            Assert.Equal("datetime", KCB.E("ABSTRACT_DATETIME"));
-            Assert.Equal("boolean", KCB.E("checkbox"));
-            Assert.Equal("", KCB.E("TEXT_NUMBER"));
-            Assert.Equal("string", KCB.E("PICKLIST"));
+            Assert.Equal("date", SmartsheetOperationBase.E("DATE"));
+            Assert.Equal("datetime", SmartsheetOperationBase.E("ABSTRACT_DATETIME"));
+            Assert.Equal("boolean", SmartsheetOperationBase.E("checkbox"));
+            Assert.Equal("", SmartsheetOperationBase.E("TEXT_NUMBER"));
+            Assert.Equal("string", SmartsheetOperationBase.E("PICKLIST"));
         }
 
         [Fact]
@@ -49,7 +49,7 @@ namespace BackEnd.Tests.Provider096
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
             try
             {
-                Assert.NotNull(LVx.O().C("info_folders.rsd"));
+                Assert.NotNull(ScriptCatalog.O().C("info_folders.rsd"));
             }
             finally
             {

@@ -10,7 +10,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider096
 {
     /// <summary>
-    /// The Smartsheet provider's statements through its data-access chain (KCV.x) against a local HTTP server: the
+    /// The Smartsheet provider's statements through its data-access chain (ProviderRegistry.x) against a local HTTP server: the
     /// service's address (fixed in the provider) is sent there through a WebRequest prefix. The tests share that
     /// prefix, so they stay in one class (run one after another).
     /// </summary>
@@ -44,13 +44,13 @@ namespace BackEnd.Tests.Provider096
             return server;
         }
 
-        private static IResultSet Run(xO connection, string sql)
+        private static IResultSet Run(SmartsheetDataConnection connection, string sql)
         {
-            IDataAccess chain = KCV.x(connection, DataAccessOptions.None);
+            IDataAccess chain = ProviderRegistry.x(connection, DataAccessOptions.None);
             return chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
         }
 
-        private static List<string> Select(xO connection, string sql)
+        private static List<string> Select(SmartsheetDataConnection connection, string sql)
         {
             IResultSet result = Run(connection, sql);
             List<string> rows = new List<string>();
@@ -71,7 +71,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Server())
             {
-                xO connection = new xO("AuthScheme=PersonalAccessToken;PersonalAccessToken=t0k");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("AuthScheme=PersonalAccessToken;PersonalAccessToken=t0k");
 
                 List<string> rows = Select(connection, "SELECT RowId, Item, Done FROM Sheet_Budget");
 
@@ -104,8 +104,8 @@ namespace BackEnd.Tests.Provider096
             }))
             {
                 serverUrl = server.BaseUrl;
-                xO connection = new xO("PersonalAccessToken=t");
-                IDataAccess chain = KCV.x(connection, DataAccessOptions.None);
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t");
+                IDataAccess chain = ProviderRegistry.x(connection, DataAccessOptions.None);
                 QueryParameterCollection parameters = new QueryParameterCollection();
                 parameters.Add(new QueryParameter("@lager", "Halle B"));
                 IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT Item, Lager FROM Sheet_Budget WHERE Lager = @lager ORDER BY Item"), 0)), parameters, 0);
@@ -152,7 +152,7 @@ namespace BackEnd.Tests.Provider096
             }))
             {
                 serverUrl = server.BaseUrl;
-                xO connection = new xO("PersonalAccessToken=t;PageSize=2");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t;PageSize=2");
 
                 Assert.Equal(new[] { "9001|Pens", "9002|Tape", "9003|Ink", "9004|Glue", "9005|Clips" }, Select(connection, "SELECT RowId, Item FROM Sheet_Budget"));
                 Assert.Equal(new[] { "/2.0/sheets/111?pageSize=2&page=1", "/2.0/sheets/111?pageSize=2&page=2", "/2.0/sheets/111?pageSize=2&page=3" },
@@ -196,7 +196,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Stock())
             {
-                IResultSet result = Run(new xO("PersonalAccessToken=t;PageSize=2;TypeDetectionScheme=RowScan;RowScanDepth=10"), "SELECT RowId, Menge, Datum, Done FROM Sheet_Budget WHERE Datum > '2023-06-01' ORDER BY Menge DESC");
+                IResultSet result = Run(new SmartsheetDataConnection("PersonalAccessToken=t;PageSize=2;TypeDetectionScheme=RowScan;RowScanDepth=10"), "SELECT RowId, Menge, Datum, Done FROM Sheet_Budget WHERE Datum > '2023-06-01' ORDER BY Menge DESC");
 
                 List<object[]> rows = new List<object[]>();
                 while (result.Next())
@@ -207,7 +207,7 @@ namespace BackEnd.Tests.Provider096
                     new object[] { "7702", 3m, new DateTime(2024, 1, 15), false } }, rows);
                 Assert.Contains(server.Requests, request => request.PathAndQuery == "/2.0/sheets/111?pageSize=2&page=2");
                 // Without TypeDetectionScheme in the string its documented default, RowScan, types the columns.
-                IResultSet plain = Run(new xO("PersonalAccessToken=t;PageSize=2"), "SELECT Menge, Datum, Done FROM Sheet_Budget ORDER BY Menge");
+                IResultSet plain = Run(new SmartsheetDataConnection("PersonalAccessToken=t;PageSize=2"), "SELECT Menge, Datum, Done FROM Sheet_Budget ORDER BY Menge");
                 Assert.Equal(new object[] { 3m, new DateTime(2024, 1, 15), false, 12.5m, new DateTime(2024, 3, 1), true, 40m, new DateTime(2023, 12, 31), true },
                     Enumerable.Range(0, 9).Select(i => i % 3 != 0 || plain.Next() ? plain.GetValue(i % 3) : null).ToArray());
             }
@@ -218,7 +218,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Stock())
             {
-                xO connection = new xO("PersonalAccessToken=t;PageSize=2");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t;PageSize=2");
 
                 Assert.Equal(0, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7701' AND Lager = 'Halle B'").GetRowsAffected());
                 Assert.Equal(0, Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' AND Lager = 'Halle B'").GetRowsAffected());
@@ -236,7 +236,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Stock())
             {
-                xO connection = new xO("PersonalAccessToken=t;PageSize=2");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t;PageSize=2");
 
                 Assert.Equal(0, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7701' AND RowId = '7702'").GetRowsAffected());
                 Assert.DoesNotContain(server.Requests, request => request.Method != "GET");
@@ -248,7 +248,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (Server())
             {
-                VR error = Assert.Throws<VR>(() => Select(new xO("PersonalAccessToken=t"), "SELECT * FROM Sheet_Nothing"));
+                VR error = Assert.Throws<VR>(() => Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT * FROM Sheet_Nothing"));
 
                 Assert.Equal("A table could not be found that matches [Sheet_Nothing].", error.Message);
             }
@@ -259,7 +259,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Server(200, "{\"message\":\"SUCCESS\",\"result\":{\"id\":9003}}"))
             {
-                xO connection = new xO("PersonalAccessToken=t");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t");
                 Assert.Equal("The column [Nope] does not exist.", Assert.Throws<VR>(() => Run(connection, "INSERT INTO Sheet_Budget (Item, Nope) VALUES ('Ink', 'x')")).Message);
                 Assert.Equal("The column [Nope] does not exist.", Assert.Throws<VR>(() => Run(connection, "UPDATE Sheet_Budget SET Nope = 'x' WHERE RowId = '9001'")).Message);
                 IResultSet result = Run(connection, "INSERT INTO Sheet_Budget (Item, Done) VALUES ('Ink', 'true')");
@@ -276,14 +276,14 @@ namespace BackEnd.Tests.Provider096
         {
             using (Server(403, "{\"errorCode\":1004,\"message\":\"You are not authorized to perform this action.\"}"))
             {
-                VR error = Assert.Throws<VR>(() => Select(new xO("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
+                VR error = Assert.Throws<VR>(() => Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
 
                 Assert.Equal("403", error.Code);
                 Assert.Equal("You are not authorized to perform this action.", error.Message);
             }
             using (Server(404, "{\"errorCode\":1006,\"message\":\"Not Found\"}"))
             {
-                Assert.Empty(Select(new xO("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
+                Assert.Empty(Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
             }
         }
 
@@ -292,7 +292,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Server(200, "{\"message\":\"SUCCESS\",\"result\":{\"id\":333,\"name\":\"Budget 2\"}}"))
             {
-                xO connection = new xO("PersonalAccessToken=t");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t");
 
                 Assert.Equal(new[] { "True" }, Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @DestinationId = '7', @NewName = 'Budget 2', @Include = 'data', @Exclude = 'sheetHyperlinks'"));
                 Assert.Equal(new[] { "True" }, Select(connection, "EXEC MoveSheet @SheetId = '111', @DestinationType = 'workspace', @DestinationId = '55'"));
@@ -307,7 +307,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (Server())
             {
-                xO connection = new xO("PersonalAccessToken=t");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t");
                 string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Budget096.rsd");
 
                 Assert.Equal(new[] { "success" }, Select(connection, "EXEC CreateSchema @TableName = 'Sheet_Budget', @FileName = '" + file + "'"));
@@ -322,7 +322,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Server(200, "{\"access_token\":\"a2\",\"token_type\":\"bearer\",\"refresh_token\":\"r2\",\"expires_in\":604799}"))
             {
-                xO connection = new xO("OAuthClientId=id1;OAuthClientSecret=s3cret");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("OAuthClientId=id1;OAuthClientSecret=s3cret");
 
                 Assert.Equal(new[] { "a2|r2|604799" }, Select(connection, "EXEC RefreshOAuthAccessToken @OAuthRefreshToken = 'r1'"));
                 Assert.StartsWith("grant_type=refresh_token&refresh_token=r1&client_id=id1&", Assert.Single(server.Requests).Body);
@@ -334,7 +334,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (LocalHttpServer server = Server(200, "{\"access_token\":\"a1\",\"token_type\":\"bearer\",\"refresh_token\":\"r1\",\"expires_in\":604799}"))
             {
-                List<string> rows = Select(new xO("OAuthClientId=id1;OAuthClientSecret=s3cret"), "EXEC GetOAuthAccessToken @Verifier = 'c0de'");
+                List<string> rows = Select(new SmartsheetDataConnection("OAuthClientId=id1;OAuthClientSecret=s3cret"), "EXEC GetOAuthAccessToken @Verifier = 'c0de'");
 
                 string hash;
                 using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
@@ -354,7 +354,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (Server(200, "{\"access_token\":\"a3\",\"token_type\":\"bearer\",\"expires_in\":604799}"))
             {
-                List<string> rows = Select(new xO("OAuthClientId=id1;OAuthClientSecret=s3cret"), "EXEC RefreshOAuthAccessToken @OAuthRefreshToken = 'r1'");
+                List<string> rows = Select(new SmartsheetDataConnection("OAuthClientId=id1;OAuthClientSecret=s3cret"), "EXEC RefreshOAuthAccessToken @OAuthRefreshToken = 'r1'");
 
                 Assert.Equal("a3", Assert.Single(rows).Split('|')[0]);
             }
@@ -372,7 +372,7 @@ namespace BackEnd.Tests.Provider096
             }))
             {
                 serverUrl = server.BaseUrl;
-                xO connection = new xO("PersonalAccessToken=t;Header=true;TypeDetectionScheme=RowScan");
+                SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t;Header=true;TypeDetectionScheme=RowScan");
 
                 Assert.Equal(new[] { "RowId", "Code", "Label", "ToTop" }, Array.ConvertAll(connection.GetColumns(null, null, "Sheet_Budget"), column => column.GetColumnName()));
             }

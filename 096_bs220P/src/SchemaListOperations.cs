@@ -10,7 +10,7 @@ using System.Data.CData.Smartsheet;
 
 namespace bs220P {
     //projection
-    internal class KCx : KCB, eD, hD {
+    internal class ListColumnsOperation : SmartsheetOperationBase, eD, hD {
         private sealed class ColumnInfo {
             public string Name;
             public string DataType;
@@ -39,7 +39,7 @@ namespace bs220P {
         private bs220P.CxL columns = new CxL();
         private bs220P.CxL columnsById = new CxL();
         private RtV<Caz> rsdFields = new RtV<Caz>();
-        private KCB.YN objectType = YN.Template;
+        private SmartsheetOperationBase.YN objectType = YN.Template;
         private bool useSimpleNames = false;
         private bool rowScan = false;
         private bool sheetEmpty = true;
@@ -232,7 +232,7 @@ namespace bs220P {
                 string text = useSimpleNames ? WK.Fn(cUO.Pi("title")) : cUO.Pi("title");
                 string text1 = cUO.Pi("type");
                 lesfColumn.Name = text;
-                lesfColumn.DataType = KCB.E(text1);
+                lesfColumn.DataType = SmartsheetOperationBase.E(text1);
                 if (WK.hf(text1, "MULTI_PICKLIST") || WK.hf(text1, "MULTI_CONTACT_LIST")) {
                     // Multi-value columns are flagged with their kind, so the type alone is not
                     // the only signal that a value holds a list.
@@ -272,7 +272,7 @@ namespace bs220P {
             }
         }
 
-        private void AddCellValue(CUO a, KCB.YN b) {
+        private void AddCellValue(CUO a, SmartsheetOperationBase.YN b) {
             string columnIdName = (b == YN.Sheet) ? a.Pi("columnId") : a.Pi("virtualColumnId");
             // With hideformattingcharacters set the raw value is used; otherwise the display
             // value, falling back to the raw value when the display value is empty.
@@ -281,7 +281,7 @@ namespace bs220P {
                 text = a.Pi("value");
             }
             String columnName = dcu.U(columnIdName);
-            String columnType = KCB.E(dcv.U(columnIdName));
+            String columnType = SmartsheetOperationBase.E(dcv.U(columnIdName));
             // The first cell seen sets firstColumnId; when that column id comes round again, the
             // first row has ended. Header mode relies on cells arriving row by row in the same
             // column order.
@@ -380,7 +380,7 @@ namespace bs220P {
     }
 
     //Info tables
-    internal class KCI : KCB, eD, hD {
+    internal class ListTablesOperation : SmartsheetOperationBase, eD, hD {
 
         private String catalogName;
         private String schemaName;
@@ -418,7 +418,7 @@ namespace bs220P {
             dcx.Xh("TableName", "Info_Folders");
             dcx.Xh("Description", "Query Smartsheet Folders in the Sheets Folder for the User, in another Folder, or in a Workspace.");
             dcx.Xh("TableType", "VIEW");
-            dcx.Xh("other:foldersandworkspaces", KCB.Y(foldersAndWorkspaces));
+            dcx.Xh("other:foldersandworkspaces", SmartsheetOperationBase.Y(foldersAndWorkspaces));
             dcx.PK();
         }
 
@@ -431,7 +431,7 @@ namespace bs220P {
             dcx.Xh("TableName", "Info_Templates");
             dcx.Xh("Description", "Query Smartsheet Templates.");
             dcx.Xh("TableType", "VIEW");
-            dcx.Xh("other:templatelocations", KCB.U(templates));
+            dcx.Xh("other:templatelocations", SmartsheetOperationBase.U(templates));
             dcx.PK();
         }
 
@@ -480,7 +480,7 @@ namespace bs220P {
             dcx.Xh("BaseSchemaName", schemaName);
             dcx.Xh("Description", str);
             dcx.Xh("OTHER:VIEWID", objectId);
-            // Gives the plural object type, such as "sheets" or "reports". KCx joins it into the
+            // Gives the plural object type, such as "sheets" or "reports". ListColumnsOperation joins it into the
             // request url and tests it against "reports".
             dcx.Xh("OTHER:OBJECTTYPE", WK.hB(dataType) + "s");
             dcx.Xh("TableType", tableType);

@@ -4,9 +4,9 @@ using EvdeFen.Sql;
 
 namespace bs220P
 {
-    #region KCj Class
+    #region SelectOperation Class
     
-	internal class KCj : KCB , eD, hD
+	internal class SelectOperation : SmartsheetOperationBase , eD, hD
     {
         #region Structures
         
@@ -53,7 +53,7 @@ namespace bs220P
         private bool hasHeader;
         #endregion
 
-        #region KCj Methods
+        #region SelectOperation Methods
 
         public void GF(Css statement)
         {
@@ -176,7 +176,7 @@ namespace bs220P
                 // With no folder-workspace data the reader falls back to the home parser.
                 if (!(this.useHome = (this.dcy.E() == 0)))
                 {
-                    this.folderWorkspaces = KCB.B(foldersAndWorkspaces);
+                    this.folderWorkspaces = SmartsheetOperationBase.B(foldersAndWorkspaces);
                 }
             }
             if (this.isTemplates)
@@ -184,7 +184,7 @@ namespace bs220P
                 string templateLocationList = this.m.Pi("other:templatelocations");
                 if (!WK.hq(templateLocationList))
                 {
-                    this.templateLocations = KCB.H(templateLocationList);
+                    this.templateLocations = SmartsheetOperationBase.H(templateLocationList);
                 }
             }
             if (this.useHome)

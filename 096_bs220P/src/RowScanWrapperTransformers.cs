@@ -159,7 +159,7 @@ namespace bs220P {
 		
 		    public override void uN( Css cfg ) {
 		        this.O = cfg.Pt("transform:tableName");
-		        this.s = IM.B( (EvdeFen.Sql.IDataConnection) (xO) cfg.PJ( "connection" ), this.O );
+		        this.s = IM.B( (EvdeFen.Sql.IDataConnection) (SmartsheetDataConnection) cfg.PJ( "connection" ), this.O );
 		    }
 
 		    public override void uQ( CUO row ) {

@@ -7,7 +7,7 @@ namespace bs220P
     /// <summary>
     /// This class is used for Oauth authorization.
     /// </summary>
-    internal class KKK : eD
+    internal class GetOAuthAccessTokenOperation : eD
     {
         /// <summary>
         /// Parse and do the Oath authorization for once.

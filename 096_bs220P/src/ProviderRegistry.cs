@@ -8,7 +8,7 @@ namespace bs220P
 	/// Holds the query-engine settings and the table that maps operation names to their
 	/// implementing types.
 	/// </summary>
-	internal class KCV
+	internal class ProviderRegistry
 	{
 		public static Rzh<string, System.Type> L;
 
@@ -24,11 +24,11 @@ namespace bs220P
 			EvdeFen.Sql.IDataAccess innerAccess;
 			EvdeFen.Sql.IDataAccess outerAccess;
 			EvdeFen.Sql.IDataAccess access;
-			// EnhancedQuery adds the CRj layer and the KCP outer wrapper around the standard RWI,
+			// EnhancedQuery adds the CRj layer and the KCP outer wrapper around the standard OperationDataAccess,
 			// RWQ, aK, hM chain. Each layer wraps the one built just before it.
 			if (object.ReferenceEquals(options, EvdeFen.Sql.DataAccessOptions.EnhancedQuery))
 			{
-				baseAccess = new RWI(connection, null);
+				baseAccess = new OperationDataAccess(connection, null);
 				queryAccess = new RWQ(connection, baseAccess);
 				enhancedAccess = new CRj(connection, queryAccess);
 				innerAccess = new aK(connection, enhancedAccess);
@@ -37,7 +37,7 @@ namespace bs220P
 			}
 			else
 			{
-				baseAccess = new RWI(connection, null);
+				baseAccess = new OperationDataAccess(connection, null);
 				queryAccess = new RWQ(connection, baseAccess);
 				innerAccess = new aK(connection, queryAccess);
 				outerAccess = new hM(connection, innerAccess);
@@ -46,7 +46,7 @@ namespace bs220P
 			return access;
 		}
 
-		static KCV()
+		static ProviderRegistry()
 		{
 			L = new Rzh<string, System.Type>();
 			q = null;
@@ -64,22 +64,22 @@ namespace bs220P
 			dcr.Config(EvdeFen.Sql.DbOptions.RetryWaitTime, 4000);
 			dcr.Config(EvdeFen.Sql.DbOptions.UseOAuth, "*");
 			dcr.Config(EvdeFen.Sql.DbOptions.AllowListExtraColumns, true);
-			dcr.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(KCD));
+			dcr.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(SmartsheetQuerySlicer));
 			dcr.Config((EvdeFen.Sql.DbOptions) 39, new string[]{"CreateSchema.MIROREL"});
 
 			// The keys are upper-case fully qualified operation names, and lookups must use
 			// exactly the same text.
-			L.n("MELMETRO.SMARTSHEETADOOPS.CREATETABLE", typeof(KCs));
-			L.n("MELMETRO.SMARTSHEETADOOPS.ALTERTABLE", typeof(KCW));
-			L.n("MELMETRO.SMARTSHEETADOOPS.DROPTABLE", typeof(KCU));
-			L.n("MELMETRO.SMARTSHEETADOOPS.SELECT", typeof(KCj));
-			L.n("MELMETRO.SMARTSHEETADOOPS.INSERT", typeof(KCg));
-			L.n("MELMETRO.SMARTSHEETADOOPS.DELETE", typeof(KCf));
-			L.n("MELMETRO.SMARTSHEETADOOPS.UPDATE", typeof(KCh));
-			L.n("MELMETRO.SMARTSHEETADOOPS.EXECUTEOPERATION", typeof(KCQ));
-			L.n("MELMETRO.SMARTSHEETADOOPS.TESTCONNECTION", typeof(KCO));
-			L.n("MELMETRO.SMARTSHEETADOOPS.LISTCOLUMNS", typeof(KCx));
-			L.n("MELMETRO.SMARTSHEETADOOPS.LISTTABLES", typeof(KCI));
+			L.n("MELMETRO.SMARTSHEETADOOPS.CREATETABLE", typeof(CreateTableOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.ALTERTABLE", typeof(AlterTableOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.DROPTABLE", typeof(DropTableOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.SELECT", typeof(SelectOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.INSERT", typeof(InsertOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.DELETE", typeof(DeleteOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.UPDATE", typeof(UpdateOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.EXECUTEOPERATION", typeof(ExecuteOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.LISTCOLUMNS", typeof(ListColumnsOperation));
+			L.n("MELMETRO.SMARTSHEETADOOPS.LISTTABLES", typeof(ListTablesOperation));
 			L.n("COREOPS.CREATESCHEMA", typeof(OU));
 		}
 	}

@@ -4,7 +4,7 @@ using System.Net.Mail;
 
 namespace bs220P
 {
-    internal class KKs : eD, Ch
+    internal class RefreshOAuthAccessTokenOperation : eD, Ch
     {
         public void GF(Css c)
         {
@@ -18,7 +18,7 @@ namespace bs220P
                 // server message.
                 KRx.R(ret, c, true, 0);
 
-                KKK.q(c, ret);
+                GetOAuthAccessTokenOperation.q(c, ret);
             }
             catch (VR e)
             {

@@ -6,7 +6,7 @@ namespace bs220P {
     /// Handles ALTER TABLE by turning one add, alter, drop or rename column action into REST calls
     /// against the sheet named by the table's "other:viewid".
     /// </summary>
-    internal class KCW : KCB, eD {
+    internal class AlterTableOperation : SmartsheetOperationBase, eD {
         private KI requestBody = new KI();
 
         public void GF(Css context) {

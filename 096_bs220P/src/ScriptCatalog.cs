@@ -7,7 +7,7 @@ namespace bs220P {
   /// private, so instances come only from O or Y, and each one exposes the script table of a single
   /// provider.
   /// </summary>
-  internal class LVx {
+  internal class ScriptCatalog {
     /// <summary>
     /// Maps an upper-case provider name to that provider's script table. It is filled once by the
     /// static constructor and shared by every instance.
@@ -18,13 +18,13 @@ namespace bs220P {
     /// with nothing instead of failing. Y replaces it when the provider is known.
     /// </summary>
     private Rzh<string, string> entries = new Rzh<string, string>();
-    private LVx() {}
+    private ScriptCatalog() {}
     /// <summary>
     /// Runs once, before the first use of the type, so every instance sees the complete catalogue.
     /// Each key here is stored upper-case because C upper-cases the requested name before looking
     /// it up. A mixed-case key added here could never be found.
     /// </summary>
-    static LVx() {
+    static ScriptCatalog() {
       providers = new Rzh<string, Rzh<string, string>>();
       Rzh<string, string> scripts = new Rzh<string, string>();
       // The provider key is upper-cased in the same way Y upper-cases its argument, so
@@ -450,17 +450,17 @@ namespace bs220P {
     /// <summary>
     /// Shortcut for the only provider registered here. The same as Y("Smartsheet").
     /// </summary>
-    public static LVx O() {
-      LVx instance = Y("Smartsheet");
+    public static ScriptCatalog O() {
+      ScriptCatalog instance = Y("Smartsheet");
       return instance;
     }
     /// <summary>
     /// Creates a new instance on every call. A known provider's instance shares that provider's
     /// table rather than a copy. A null provider throws at ToUpper.
     /// </summary>
-    public static LVx Y(string provider) {
+    public static ScriptCatalog Y(string provider) {
       string key = provider.ToUpper();
-      LVx instance = new LVx();
+      ScriptCatalog instance = new ScriptCatalog();
       if (providers.ContainsKey((object)key)) {
         instance.entries = providers.U(key);
       }

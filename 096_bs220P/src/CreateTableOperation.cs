@@ -5,7 +5,7 @@ namespace bs220P {
     /// <summary>
     /// Handles CREATE TABLE by posting a new sheet with its columns.
     /// </summary>
-    internal class KCs : KCB, eD {
+    internal class CreateTableOperation : SmartsheetOperationBase, eD {
         private KI requestBody;
         public void GF(Css context) {
             I(context);

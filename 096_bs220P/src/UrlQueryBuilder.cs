@@ -6,7 +6,7 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYD
+	internal class UrlQueryBuilder
 	{
 		private readonly string baseUrl;
 

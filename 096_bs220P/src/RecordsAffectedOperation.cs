@@ -5,7 +5,7 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYx : eD, hD
+	internal class RecordsAffectedOperation : eD, hD
     {
 		private readonly bool countSingle;
 		private eD inner;

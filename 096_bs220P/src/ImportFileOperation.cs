@@ -3,7 +3,7 @@ using EvdeFen.Data;
 
 namespace bs220P
 {
-    internal class KKB : eD
+    internal class ImportFileOperation : eD
     {
         public void GF(Css c)
         {

@@ -8,7 +8,7 @@ namespace bs220P
     /// <summary>
     /// Represents an HTTP Request.
     /// </summary>
-    internal class KCe
+    internal class RestRequest
     {
         #region Execution Property Accessors
 
@@ -41,9 +41,9 @@ namespace bs220P
         }
 
         // The statement's columns and key criteria transformed into request data
-        public RtV<KCe.Yx> j()
+        public RtV<RestRequest.Yx> j()
         {
-          RtV<KCe.Yx> result = this.requestData;
+          RtV<RestRequest.Yx> result = this.requestData;
           return result;
         }
 
@@ -193,15 +193,15 @@ namespace bs220P
         /// <summary>
         /// Translate the columns and values in the INSERT/UPDATE query into request data.
         /// </summary>
-        private RtV<KCe.Yx> GetRequestData(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns)
+        private RtV<RestRequest.Yx> GetRequestData(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns)
         {
-            RtV<KCe.Yx> returnList = new RtV<KCe.Yx>();
+            RtV<RestRequest.Yx> returnList = new RtV<RestRequest.Yx>();
 
             foreach (EvdeFen.Sql.SqlColumn column in columns)
             {
                 Oj valueResult = (Oj)IM.E((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), new Oj());
 
-                KCe.Yx pair = new KCe.Yx();
+                RestRequest.Yx pair = new RestRequest.Yx();
                 pair.H = columnMetadata.q(column.GetColumnName());
                 if (pair.H == null)
                 {
@@ -237,7 +237,7 @@ namespace bs220P
         {
             RtV<WR> requestParams = new RtV<WR>();
 
-            // Set the limit if specified, unless a condition, order, offset, DISTINCT or COUNT is applied to the rows that come back (RWI)
+            // Set the limit if specified, unless a condition, order, offset, DISTINCT or COUNT is applied to the rows that come back (OperationDataAccess)
             if (statement.GetLimit() != -1 && statement.GetCriteria() == null && statement.GetOrderBy().Count == 0 && statement.GetOffset() <= 0 && !statement.IsDistinct() && !statement.GetColumns().Any(c => c is EvdeFen.Sql.SqlFormulaColumn))
             {
                 requestParams.Add(new WR("pageSize", WK.hM(statement.GetLimit())));
@@ -371,7 +371,7 @@ namespace bs220P
 
                                     // Add the key column to both the request data
                                     // and the parameterized columns
-                                    KCe.Yx parameter = new KCe.Yx();
+                                    RestRequest.Yx parameter = new RestRequest.Yx();
                                     parameter.I = valueResult.u;
                                     parameter.H = columnResult.n;
                                     if (this.requestData != null)
@@ -385,7 +385,7 @@ namespace bs220P
                                     if (pathParameter)
                                     {
                                         // Add the parameter to the parameterized columns
-                                        KCe.Yx parameter = new KCe.Yx();
+                                        RestRequest.Yx parameter = new RestRequest.Yx();
                                         parameter.I = valueResult.u;
                                         parameter.H = columnResult.n;
                                         this.parameterizedColumns.Add(parameter);
@@ -444,7 +444,7 @@ namespace bs220P
         {
             string path = "";
 
-            KCe.YC[] path_map = this.GetPathMap(tableName, statementType);
+            RestRequest.YC[] path_map = this.GetPathMap(tableName, statementType);
 
             if (path_map == null)
             {
@@ -452,18 +452,18 @@ namespace bs220P
             }
             else
             {
-                foreach (KCe.YC match in path_map)
+                foreach (RestRequest.YC match in path_map)
                 {
                     path = match.B;
 
                     if (statementType == EvdeFen.Sql.StatementType.SELECT)
                     {
                         // Loop through the where columns
-                        using (CxB<KCe.Yx> parameters = parameterizedColumns.f())
+                        using (CxB<RestRequest.Yx> parameters = parameterizedColumns.f())
                         {
                             while (parameters.MoveNext())
                             {
-                                KCe.Yx parameter = parameters.Current;
+                                RestRequest.Yx parameter = parameters.Current;
                                 // Replace any placeholders with the column value
                                 path = path.Replace("{" + parameter.H.GetColumnName().ToLower() + "}", parameter.I);
                             }
@@ -472,11 +472,11 @@ namespace bs220P
                     else if (statementType == EvdeFen.Sql.StatementType.INSERT)
                     {
                         // Loop through the inserted columns
-                        using (CxB<KCe.Yx> parameters = requestData.f())
+                        using (CxB<RestRequest.Yx> parameters = requestData.f())
                         {
                             while (parameters.MoveNext())
                             {
-                                KCe.Yx parameter = parameters.Current;
+                                RestRequest.Yx parameter = parameters.Current;
                                 // Replace any placeholders with the column value
                                 path = path.Replace("{" + parameter.H.GetColumnName().ToLower() + "}", parameter.I);
                             }
@@ -512,147 +512,147 @@ namespace bs220P
         // Return an array of objects that contain metadata about the URL
         // for the given tableName. Each entry holds the path format, the optional
         // name of the object in the result and the optional primary key name.
-        private KCe.YC[] GetPathMap(string tableName, EvdeFen.Sql.StatementType type)
+        private RestRequest.YC[] GetPathMap(string tableName, EvdeFen.Sql.StatementType type)
         {
-            KCe.YC[] returnArray;
+            RestRequest.YC[] returnArray;
 
             if (WK.hf(tableName, "info_cellhistory"))
             {
-                returnArray = new KCe.YC[1];
-                returnArray[0] = new KCe.YC("sheets/{sheetid}/rows/{rowid}/columns/{columnid}/history");
+                returnArray = new RestRequest.YC[1];
+                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/columns/{columnid}/history");
             }
             else if (WK.hf(tableName, "info_comments"))
             {
                 if (type == EvdeFen.Sql.StatementType.INSERT)
                 {
-                    returnArray = new KCe.YC[1];
-                    returnArray[0] = new KCe.YC("sheets/{sheetid}/discussions/{discussionid}/comments");
+                    returnArray = new RestRequest.YC[1];
+                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/discussions/{discussionid}/comments");
                 }
                 else
                 {
-                    returnArray = new KCe.YC[1];
-                    returnArray[0] = new KCe.YC("sheets/{sheetid}/discussions", "data", "data/comments");
+                    returnArray = new RestRequest.YC[1];
+                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/discussions", "data", "data/comments");
                 }
             }
             else if (WK.hf(tableName, "info_attachments"))
             {
                 if (type == EvdeFen.Sql.StatementType.INSERT)
                 {
-                    returnArray = new KCe.YC[1];
-                    returnArray[0] = new KCe.YC("sheets/{sheetid}/rows/{rowid}/attachments");
+                    returnArray = new RestRequest.YC[1];
+                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/attachments");
                 }
                 else
                 {
-                    returnArray = new KCe.YC[5];
-                    returnArray[0] = new KCe.YC("sheets/{sheetid}/attachments/{id}");
-                    returnArray[1] = new KCe.YC("sheets/{sheetid}/discussions/{discussionid}/attachments");
-                    returnArray[2] = new KCe.YC("sheets/{sheetid}/rows/{rowid}/attachments");
-                    returnArray[3] = new KCe.YC("sheets/{sheetid}/comments/{commentid}", "attachments");
-                    returnArray[4] = new KCe.YC("sheets/{sheetid}/attachments");
+                    returnArray = new RestRequest.YC[5];
+                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/attachments/{id}");
+                    returnArray[1] = new RestRequest.YC("sheets/{sheetid}/discussions/{discussionid}/attachments");
+                    returnArray[2] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/attachments");
+                    returnArray[3] = new RestRequest.YC("sheets/{sheetid}/comments/{commentid}", "attachments");
+                    returnArray[4] = new RestRequest.YC("sheets/{sheetid}/attachments");
                 }
             }
             else if (WK.hf(tableName, "info_cells"))
             {
-                returnArray = new KCe.YC[1];
-                returnArray[0] = new KCe.YC("sheets/{sheetid}/rows/{rowid}");
+                returnArray = new RestRequest.YC[1];
+                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}");
             }
             else if (WK.hf(tableName, "info_columns"))
             {
-                returnArray = new KCe.YC[2];
-                returnArray[0] = new KCe.YC("sheets/{sheetid}/columns/{id}");
-                returnArray[1] = new KCe.YC("sheets/{sheetid}/columns");
+                returnArray = new RestRequest.YC[2];
+                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/columns/{id}");
+                returnArray[1] = new RestRequest.YC("sheets/{sheetid}/columns");
             }
             else if (WK.hf(tableName, "info_discussions"))
             {
-                returnArray = new KCe.YC[3];
-                returnArray[0] = new KCe.YC("sheets/{sheetid}/discussions/{id}");
-                returnArray[1] = new KCe.YC("sheets/{sheetid}/rows/{rowid}/discussions");
-                returnArray[2] = new KCe.YC("sheets/{sheetid}/discussions");
+                returnArray = new RestRequest.YC[3];
+                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/discussions/{id}");
+                returnArray[1] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/discussions");
+                returnArray[2] = new RestRequest.YC("sheets/{sheetid}/discussions");
             }
             else if (WK.hf(tableName, "info_rows"))
             {
-                returnArray = new KCe.YC[2];
-                returnArray[0] = new KCe.YC("sheets/{sheetid}/rows/{id}");
-                returnArray[1] = new KCe.YC("sheets/{sheetid}", "rows");
+                returnArray = new RestRequest.YC[2];
+                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{id}");
+                returnArray[1] = new RestRequest.YC("sheets/{sheetid}", "rows");
             }
             else if (WK.hf(tableName, "info_sheets"))
             {
-                returnArray = new KCe.YC[4];
-                returnArray[0] = new KCe.YC("sheets/{id}");
-                returnArray[1] = new KCe.YC("folders/{folderid}", "sheets");
-                returnArray[2] = new KCe.YC("workspaces/{workspaceid}");
-                returnArray[3] = new KCe.YC("sheets", "data");
+                returnArray = new RestRequest.YC[4];
+                returnArray[0] = new RestRequest.YC("sheets/{id}");
+                returnArray[1] = new RestRequest.YC("folders/{folderid}", "sheets");
+                returnArray[2] = new RestRequest.YC("workspaces/{workspaceid}");
+                returnArray[3] = new RestRequest.YC("sheets", "data");
             }
             else if (WK.hf(tableName, "info_contacts"))
             {
-                returnArray = new KCe.YC[2];
-                returnArray[0] = new KCe.YC("contacts/{id}");
-                returnArray[1] = new KCe.YC("contacts");
+                returnArray = new RestRequest.YC[2];
+                returnArray[0] = new RestRequest.YC("contacts/{id}");
+                returnArray[1] = new RestRequest.YC("contacts");
             }
             else if (WK.hf(tableName, "info_favorites"))
             {
-                returnArray = new KCe.YC[1];
-                returnArray[0] = new KCe.YC("favorites");
+                returnArray = new RestRequest.YC[1];
+                returnArray[0] = new RestRequest.YC("favorites");
             }
             else if (WK.hf(tableName, "info_users"))
             {
-                returnArray = new KCe.YC[3];
-                returnArray[0] = new KCe.YC("users/{id}");
-                returnArray[1] = new KCe.YC("groups/{groupid}", "members");
-                returnArray[2] = new KCe.YC("users");
+                returnArray = new RestRequest.YC[3];
+                returnArray[0] = new RestRequest.YC("users/{id}");
+                returnArray[1] = new RestRequest.YC("groups/{groupid}", "members");
+                returnArray[2] = new RestRequest.YC("users");
             }
             else if (WK.hf(tableName, "info_folders"))
             {
-                returnArray = new KCe.YC[3];
-                returnArray[0] = new KCe.YC("folders/{id}");
-                returnArray[1] = new KCe.YC("workspaces/{workspaceid}");
-                returnArray[2] = new KCe.YC("home");
+                returnArray = new RestRequest.YC[3];
+                returnArray[0] = new RestRequest.YC("folders/{id}");
+                returnArray[1] = new RestRequest.YC("workspaces/{workspaceid}");
+                returnArray[2] = new RestRequest.YC("home");
             }
             else if (WK.hf(tableName, "info_groups"))
             {
-                returnArray = new KCe.YC[2];
-                returnArray[0] = new KCe.YC("groups/{id}");
-                returnArray[1] = new KCe.YC("groups");
+                returnArray = new RestRequest.YC[2];
+                returnArray[0] = new RestRequest.YC("groups/{id}");
+                returnArray[1] = new RestRequest.YC("groups");
             }
             else if (WK.hf(tableName, "info_reports"))
             {
-                returnArray = new KCe.YC[4];
-                returnArray[0] = new KCe.YC("reports/{id}");
-                returnArray[1] = new KCe.YC("workspaces/{workspaceid}");
-                returnArray[2] = new KCe.YC("folders/{folderid}", "reports");
-                returnArray[3] = new KCe.YC("reports", "data");
+                returnArray = new RestRequest.YC[4];
+                returnArray[0] = new RestRequest.YC("reports/{id}");
+                returnArray[1] = new RestRequest.YC("workspaces/{workspaceid}");
+                returnArray[2] = new RestRequest.YC("folders/{folderid}", "reports");
+                returnArray[3] = new RestRequest.YC("reports", "data");
             }
             else if (WK.hf(tableName, "info_workspaces"))
             {
-                returnArray = new KCe.YC[2];
-                returnArray[0] = new KCe.YC("workspaces/{id}");
-                returnArray[1] = new KCe.YC("workspaces");
+                returnArray = new RestRequest.YC[2];
+                returnArray[0] = new RestRequest.YC("workspaces/{id}");
+                returnArray[1] = new RestRequest.YC("workspaces");
             }
             else if (WK.hf(tableName, "info_templates"))
             {
-                returnArray = new KCe.YC[4];
-                returnArray[0] = new KCe.YC("workspaces/{workspaceid}", "templates");
-                returnArray[1] = new KCe.YC("folders/{folderid}", "templates");
-                returnArray[2] = new KCe.YC("templates/{templatetype}", "data");
-                returnArray[3] = new KCe.YC("templates", "data");
+                returnArray = new RestRequest.YC[4];
+                returnArray[0] = new RestRequest.YC("workspaces/{workspaceid}", "templates");
+                returnArray[1] = new RestRequest.YC("folders/{folderid}", "templates");
+                returnArray[2] = new RestRequest.YC("templates/{templatetype}", "data");
+                returnArray[3] = new RestRequest.YC("templates", "data");
             }
             else if (WK.hf(tableName, "info_serverinformation"))
             {
-                returnArray = new KCe.YC[1];
-                returnArray[0] = new KCe.YC("serverinfo");
+                returnArray = new RestRequest.YC[1];
+                returnArray[0] = new RestRequest.YC("serverinfo");
             }
             else if (WK.hf(tableName, "info_home"))
             {
-                returnArray = new KCe.YC[1];
-                returnArray[0] = new KCe.YC("home");
+                returnArray = new RestRequest.YC[1];
+                returnArray[0] = new RestRequest.YC("home");
             }
             else if (WK.hf(tableName, "info_shares"))
             {
-                returnArray = new KCe.YC[4];
-                returnArray[0] = new KCe.YC("sheets/{sheetid}/shares/{shareid}");
-                returnArray[1] = new KCe.YC("workspaces/{workspaceid}/shares/{shareid}");
-                returnArray[2] = new KCe.YC("sheets/{sheetid}/shares");
-                returnArray[3] = new KCe.YC("workspaces/{workspaceid}/shares");
+                returnArray = new RestRequest.YC[4];
+                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/shares/{shareid}");
+                returnArray[1] = new RestRequest.YC("workspaces/{workspaceid}/shares/{shareid}");
+                returnArray[2] = new RestRequest.YC("sheets/{sheetid}/shares");
+                returnArray[3] = new RestRequest.YC("workspaces/{workspaceid}/shares");
             }
             else
             {
@@ -674,10 +674,10 @@ namespace bs220P
         private string query = "";
 
         // Collection of parameterized columns
-        private RtV<KCe.Yx> parameterizedColumns = new RtV<KCe.Yx>();
+        private RtV<RestRequest.Yx> parameterizedColumns = new RtV<RestRequest.Yx>();
 
         // Collection of columns with values sent as request data
-        private RtV<KCe.Yx> requestData = new RtV<KCe.Yx>();
+        private RtV<RestRequest.Yx> requestData = new RtV<RestRequest.Yx>();
 
         // The table schema instance that defines this table
         private EvdeFen.Sql.TableInfo tableInfo = null;
@@ -757,7 +757,7 @@ namespace bs220P
 
 
     #region Aggregation
-    class KCD : CzL
+    class SmartsheetQuerySlicer : CzL
     {
         #region Aggregation 
 

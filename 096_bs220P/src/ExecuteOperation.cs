@@ -6,41 +6,41 @@ namespace bs220P {
     /// Runs stored procedures by handing the named operation to its handler; an unknown name does
     /// nothing.
     /// </summary>
-    internal class KCQ : KCB, eD {
+    internal class ExecuteOperation : SmartsheetOperationBase, eD {
         public void GF(Css context) {
             I(context);
             string operation = context.Pt("operationName");
-            xO connection = (xO) context.PJ("connection");
+            SmartsheetDataConnection connection = (SmartsheetDataConnection) context.PJ("connection");
             // The connection gets the constraint type and operation before dispatch.
             connection.q(context.Pt("constraintType"), operation);
             if (WK.hf(operation, "GetOAuthAccessToken")) {
-                context.Xv(new KKK(), m);
+                context.Xv(new GetOAuthAccessTokenOperation(), m);
             } else if (WK.hf(operation, "GetOAuthAuthorizationURL")) {
-                context.Xv(new KKL(), m);
+                context.Xv(new GetOAuthAuthorizationUrlOperation(), m);
             } else if (WK.hf(operation, "RefreshOAuthAccessToken")) {
-                context.Xv(new KKs(), m);
+                context.Xv(new RefreshOAuthAccessTokenOperation(), m);
             } else if (WK.hf(operation, "CopyRowsToAnotherSheet")) {
-                context.Xv(new KCM(), m);
+                context.Xv(new CopyRowsToAnotherSheetOperation(), m);
             } else if (WK.hf(operation, "CopySheet")) {
-                context.Xv(new KCn(), m);
+                context.Xv(new CopySheetOperation(), m);
             } else if (WK.hf(operation, "MoveRowsToAnotherSheet")) {
-                context.Xv(new KKW(), m);
+                context.Xv(new MoveRowsToAnotherSheetOperation(), m);
             } else if (WK.hf(operation, "ImportFile")) {
-                context.Xv(new KKB(), m);
+                context.Xv(new ImportFileOperation(), m);
             } else if (WK.hf(operation, "DownloadAttachment")) {
-                context.Xv(new KKR(), m);
+                context.Xv(new DownloadAttachmentOperation(), m);
             } else if (WK.hf(operation, "DeleteAttachment")) {
-                context.Xv(new KCz(), m);
+                context.Xv(new DeleteAttachmentOperation(), m);
             } else if (WK.hf(operation, "CreateSheet")) {
-                context.Xv(new KCa(), m);
+                context.Xv(new CreateSheetOperation(), m);
             } else if (WK.hf(operation, "MoveSheet")) {
-                context.Xv(new KKt(), m);
+                context.Xv(new MoveSheetOperation(), m);
             } else if (WK.hf(operation, "DeleteSheet")) {
                 string sheetId = Y();
                 m.tP("sheetId", sheetId);
-                context.Xv(new KKY(), m);
+                context.Xv(new DeleteSheetOperation(), m);
             } else if (WK.hf(operation, "CreateSchema")) {
-                context.Xv((eD)Activator.CreateInstance(KCV.L.U("COREOPS.CREATESCHEMA")), m);
+                context.Xv((eD)Activator.CreateInstance(ProviderRegistry.L.U("COREOPS.CREATESCHEMA")), m);
             }
         }
 

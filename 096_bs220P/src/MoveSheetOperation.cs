@@ -1,10 +1,10 @@
 namespace bs220P
 {
-    internal class KKt : eD
+    internal class MoveSheetOperation : eD
     {
         public void GF(Css c)
         {
-            new KCn().Post(c, "move", "SheetId", "DestinationType");
+            new CopySheetOperation().Post(c, "move", "SheetId", "DestinationType");
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 
 namespace bs220P
 {
-	internal partial class KCB
+	internal partial class SmartsheetOperationBase
 	{
 		/// <summary>
 		/// Error detection reads the message and error code from the JSON body, with 4003 as the
@@ -28,11 +28,11 @@ namespace bs220P
 
 		protected internal CUO m = null;
 
-		protected internal xO dcw = null;
+		protected internal SmartsheetDataConnection dcw = null;
 
 		protected internal Css dcx = null;
 
-		protected internal KCe dcy = null;
+		protected internal RestRequest dcy = null;
 
 		protected internal EvdeFen.Sql.SqlParser dda = null;
 
@@ -100,10 +100,10 @@ namespace bs220P
 			// Context properties are applied to the connection settings before the base URL and
 			// the error rules are read from them.
 			WK.yw(context.PP(), this.m, false);
-			this.dcw = (xO) context.PJ("connection");
+			this.dcw = (SmartsheetDataConnection) context.PJ("connection");
 			KCt.n(context, this.m, this.dcw);
 			this.ddb = this.m.Pi("baseurl");
-			WK.L(this.m, KCB.L, KCB.q, KCB.u, KCB.o, "EQUALS", KCB.dcs, KCB.dct, "json");
+			WK.L(this.m, SmartsheetOperationBase.L, SmartsheetOperationBase.q, SmartsheetOperationBase.u, SmartsheetOperationBase.o, "EQUALS", SmartsheetOperationBase.dcs, SmartsheetOperationBase.dct, "json");
 			BL options = new BL();
 			if (!WK.hq(this.m.Pi("PreferredDateFormats")))
 			{
@@ -117,7 +117,7 @@ namespace bs220P
 		{
 			this.n(context);
 			this.ddd = this.dda.GetStatement().GetTableName();
-			this.dcy = new KCe();
+			this.dcy = new RestRequest();
 			Dt definition = IM.B((EvdeFen.Sql.IDataConnection) this.dcw, this.ddd);
 			// Only the first definition entry's isSheetEmpty flag is read; a null first entry
 			// counts as a sheet that is not empty.
@@ -232,13 +232,13 @@ namespace bs220P
 			}
 		}
 
-		public KI j(RtV<KCe.Yx> values)
+		public KI j(RtV<RestRequest.Yx> values)
 		{
 			KI body = new KI();
 			int index = 0;
 			while (index < values.th())
 			{
-				KCe.Yx item = values.XP(index);
+				RestRequest.Yx item = values.XP(index);
 				string value = this.s(item.I, item.H.GetDataType());
 				string path = item.H.GetExtraInfo("OTHER:INSERTXPATH");
 				if (!WK.hq(path))

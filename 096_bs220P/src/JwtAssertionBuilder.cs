@@ -6,18 +6,18 @@ namespace bs220P
 	/// Builds a signed JWT assertion from the KRD settings: base64 header, base64 claims and an
 	/// RS256 signature, joined with dots.
 	/// </summary>
-	internal class KRh
+	internal class JwtAssertionBuilder
 	{
 		private KRD settings;
 
-		private KRh(KRD settings)
+		private JwtAssertionBuilder(KRD settings)
 		{
 			this.settings = settings;
 		}
 
 		public static string I(KRD settings)
 		{
-			KRh builder = new KRh(settings);
+			JwtAssertionBuilder builder = new JwtAssertionBuilder(settings);
 			string token = builder.BuildToken();
 			return token;
 		}

@@ -6,7 +6,7 @@ namespace bs220P
     /// <summary>
     /// This class is used to Initialize the Oauth authorization process.
     /// </summary>
-    internal class KKL : eD
+    internal class GetOAuthAuthorizationUrlOperation : eD
     {
         /// <summary>
         /// Getter for NextState property. Only used for XPops.

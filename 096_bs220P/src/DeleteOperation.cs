@@ -6,7 +6,7 @@ namespace bs220P {
     /// Deletes rows either by a single id in the path or, for a DELETE with a select, in batches of
     /// ids, recording per-row success in LastResultInfo.
     /// </summary>
-    internal class KCf : KCB, eD, hD {
+    internal class DeleteOperation : SmartsheetOperationBase, eD, hD {
         internal CxL rowResults = new CxL();
         public void GF(Css context) {
             I(context);

@@ -1,10 +1,10 @@
 namespace bs220P
 {
-	internal class LVY: zO
+	internal class SchemaDefinitionAdapter: zO
 	{
 		private System.Data.CData.Smartsheet.ISchemaDefinition schemaDefinition;
 
-		public LVY(System.Data.CData.Smartsheet.ISchemaDefinition definition) {
+		public SchemaDefinitionAdapter(System.Data.CData.Smartsheet.ISchemaDefinition definition) {
 			schemaDefinition = definition;
 		}
 

@@ -5,7 +5,7 @@ namespace bs220P {
     /// <summary>
     /// Handles DROP TABLE by deleting the sheet behind the table.
     /// </summary>
-    internal class KCU : KCB, eD {
+    internal class DropTableOperation : SmartsheetOperationBase, eD {
         public void GF(Css context) {
             I(context);
             n(context);

@@ -5,7 +5,7 @@ namespace bs220P {
     /// Handles INSERT, sending an upload for Info_Attachments and a POST of rows for other tables;
     /// for INSERT ... SELECT the returned rows are kept as results.
     /// </summary>
-    internal class KCg : KCB, eD, hD {
+    internal class InsertOperation : SmartsheetOperationBase, eD, hD {
         internal bool isInsertSelect = false;
         internal string tableName = "";
         internal Cgn<CUO> insertedRows = new Cgn<CUO>();

@@ -3,7 +3,7 @@ using EvdeFen.Data;
 
 namespace bs220P
 {
-    internal class KKW : eD
+    internal class MoveRowsToAnotherSheetOperation : eD
     {
         /// <summary>
         /// Execute a query that moves the specified rows from the specified sheet to the destination sheet.
