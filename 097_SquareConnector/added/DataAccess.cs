@@ -18,10 +18,10 @@ namespace SquareConnector {
 	/// WHERE names in the rows read first, by its keys; a stored procedure (EXEC) runs with its parameters as the input
 	/// ("optype" sp: the answer's values stay in the operation's row, which the procedure's handler gives).
 	/// </summary>
-	internal class oqW : ProxyIDataAccess {
+	internal class ScriptOperationDataAccess : ProxyIDataAccess {
 		private readonly ConnectionWrapper connection;
 
-		public oqW(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		public ScriptOperationDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 			connection = (ConnectionWrapper)conn;
 		}
 
@@ -271,10 +271,10 @@ namespace SquareConnector {
 	/// The layer of the connection's temporary tables: an INSERT into "name#TEMP" keeps its rows (the operations read
 	/// them as aggregate values, ocP); other statements pass on.
 	/// </summary>
-	internal class oqL : ProxyIDataAccess {
+	internal class TempTableDataAccess : ProxyIDataAccess {
 		private readonly ConnectionWrapper connection;
 
-		public oqL(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		public TempTableDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 			connection = (ConnectionWrapper)conn;
 		}
 
@@ -302,8 +302,8 @@ namespace SquareConnector {
 	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation) which of the query's
 	/// criteria the service takes (exactly); Rest gives the others, which the top of the chain applies to the rows.
 	/// </summary>
-	internal class cYY : ProxyIDataAccess {
-		public cYY(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class EnhancedQueryDataAccess : ProxyIDataAccess {
+		public EnhancedQueryDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		/// <summary>The SELECT with only the criteria the service does not take (its parameters bound).</summary>
@@ -355,8 +355,8 @@ namespace SquareConnector {
 	/// The query slicer (DbOptions.QuerySlicer): a SELECT whose criteria give a column the service takes one value
 	/// per request (ColumnRulesBase) an IN list runs once per value (H values at a time), its rows one after another.
 	/// </summary>
-	internal class ono : ProxyIDataAccess {
-		public ono(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class QuerySlicerDataAccess : ProxyIDataAccess {
+		public QuerySlicerDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -417,8 +417,8 @@ namespace SquareConnector {
 	/// The top layer of the chain (under the location joins): puts the command's parameter values into the statement's
 	/// parameters (@name) before it runs, and hands errors from below to the caller as the provider's DbException.
 	/// </summary>
-	internal class iE : ProxyIDataAccess {
-		public iE(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class ParameterDataAccess : ProxyIDataAccess {
+		public ParameterDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -483,7 +483,7 @@ namespace SquareConnector {
 			}
 			try {
 				IResultSet rows = Joined(statement, commandParameters, behavior);
-				return RowFilter.Apply(rows, cYY.Rest(g, statement.GetQuery()));
+				return RowFilter.Apply(rows, EnhancedQueryDataAccess.Rest(g, statement.GetQuery()));
 			} catch (Exception ex) {
 				throw ExceptionFactory.V(ex);
 			}

@@ -244,20 +244,20 @@ namespace SquareConnector
 		{
 			if (options == DataAccessOptions.EnhancedQuery)
 			{
-				IDataAccess baseAccess = new oqW(connection, null);
-				IDataAccess secondAccess = new oqL(connection, baseAccess);
-				IDataAccess thirdAccess = new cYY(connection, secondAccess);
-				IDataAccess fourthAccess = new ono(connection, thirdAccess);
-				IDataAccess fifthAccess = new iE(connection, fourthAccess);
+				IDataAccess baseAccess = new ScriptOperationDataAccess(connection, null);
+				IDataAccess secondAccess = new TempTableDataAccess(connection, baseAccess);
+				IDataAccess thirdAccess = new EnhancedQueryDataAccess(connection, secondAccess);
+				IDataAccess fourthAccess = new QuerySlicerDataAccess(connection, thirdAccess);
+				IDataAccess fifthAccess = new ParameterDataAccess(connection, fourthAccess);
 				IDataAccess joinAccess = new LocationJoinResolver(connection, fifthAccess);
 				return (IDataAccess)joinAccess;
 			}
 			else
 			{
-				IDataAccess baseAccess = new oqW(connection, null);
-				IDataAccess secondAccess = new oqL(connection, baseAccess);
-				IDataAccess thirdAccess = new ono(connection, secondAccess);
-				IDataAccess fourthAccess = new iE(connection, thirdAccess);
+				IDataAccess baseAccess = new ScriptOperationDataAccess(connection, null);
+				IDataAccess secondAccess = new TempTableDataAccess(connection, baseAccess);
+				IDataAccess thirdAccess = new QuerySlicerDataAccess(connection, secondAccess);
+				IDataAccess fourthAccess = new ParameterDataAccess(connection, thirdAccess);
 				return (IDataAccess)fourthAccess;
 			}
 		}
