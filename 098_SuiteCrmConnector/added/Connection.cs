@@ -105,10 +105,10 @@ namespace SuiteCrmConnector {
 			return null;
 		}
 
-		/// <summary>Runs a statement on the connection's chain; a REPLICATE statement (the provider's dialect, fP) runs as a ReplicateCommand.</summary>
+		/// <summary>Runs a statement on the connection's chain; a REPLICATE statement (the provider's dialect, ProviderDialect) runs as a ReplicateCommand.</summary>
 		internal IResultSet Execute(SqlParser parser, QueryParameterCollection parameters) {
 			if(parser.GetStatement() is SqlPassThroughStatement) {
-				parser = fP.Read(parser.GetOriginal());
+				parser = ProviderDialect.Read(parser.GetOriginal());
 			}
 			if(parser.GetReplicate() != null) {
 				ReplicateCommand command = new ReplicateCommand();

@@ -41,8 +41,8 @@ namespace SuiteCrmConnector {
 	}
 
 	/// <summary>The error of a cache table that another run holds locked.</summary>
-	internal sealed class CGW : Exception {
-		public CGW(string message) : base(message) {
+	internal sealed class TableLockedException : Exception {
+		public TableLockedException(string message) : base(message) {
 		}
 	}
 }

@@ -126,7 +126,7 @@ namespace SuiteCrmConnector {
 	/// The provider's dialect: the statements of its own the engine does not read, "REPLICATE table [statement]",
 	/// "CACHE table statement" and "GETDELETED FROM table [WHERE ...]" (Parse; null for any other).
 	/// </summary>
-	internal sealed class fP : Dialect {
+	internal sealed class ProviderDialect : Dialect {
 		public override SqlStatement Parse(SqlTokenizer tokenizer) {
 			SqlToken first = tokenizer.LookaheadToken2();
 			if(first == null) {
@@ -157,7 +157,7 @@ namespace SuiteCrmConnector {
 		internal static SqlParser Read(string text) {
 			SqlStatement own = null;
 			try {
-				own = new fP().Parse(new SqlTokenizer(text));
+				own = new ProviderDialect().Parse(new SqlTokenizer(text));
 			} catch(SqlParseException) {
 			}
 			return own == null ? SqlParser.Parse(text) : new SqlParser(text, own, own.GetStatementType());
@@ -169,7 +169,7 @@ namespace SuiteCrmConnector {
 	/// connection (c, set by r): Validate, Prepare, LogQuery, then ExecuteReplicate (d is when it started), whose result
 	/// LogCompletion gives back. H: whether it checks that the provider allows it.
 	/// </summary>
-	internal abstract class oE {
+	internal abstract class ProviderCommandBase {
 		protected internal bool H;
 		protected internal SuiteCrmDataConnection c;
 		protected internal long d;
@@ -215,7 +215,7 @@ namespace SuiteCrmConnector {
 	}
 
 	/// <summary>A query command: its statement run on the data connection (r: how its rows are read, 1 at once).</summary>
-	internal class CND : oE {
+	internal class QueryCommand : ProviderCommandBase {
 		protected int fetch;
 
 		public void r(int mode) {
@@ -228,7 +228,7 @@ namespace SuiteCrmConnector {
 	}
 
 	/// <summary>A query of the REPLICATE command (the earliest date of a table).</summary>
-	internal sealed class CNN : CND {
+	internal sealed class ReplicateEarliestDateQuery : QueryCommand {
 	}
 
 	/// <summary>
@@ -238,23 +238,23 @@ namespace SuiteCrmConnector {
 	/// when l asks (R or k odd), each row replacing the row of the same key (or, in delete mode j 4, only deleted).
 	/// Its result: LAST_RECORD_MAX_TIME (the latest value of the time column l.D), AFFECTED_ROWS, LAST_ERROR_MESSAGE.
 	/// </summary>
-	internal sealed class oo : oE {
-		public ChT l = new ChT();
-		private rN cache;
+	internal sealed class CacheCommand : ProviderCommandBase {
+		public CacheCommandOptions l = new CacheCommandOptions();
+		private CacheDatabaseConnection cache;
 		private int timeout;
 		private SqlCollection<SqlColumnDefinition> definitions = new SqlCollection<SqlColumnDefinition>();
 
-		public oo(bool checkOperation) {
+		public CacheCommand(bool checkOperation) {
 			H = checkOperation;
 		}
 
-		public void J(rN connection) { cache = connection; }
+		public void J(CacheDatabaseConnection connection) { cache = connection; }
 		public void o(int seconds) { timeout = seconds; }
 		public void M(SqlCollection<SqlColumnDefinition> columnDefinitions) { definitions = columnDefinitions ?? definitions; }
 
 		protected internal override IResultSet ExecuteReplicate() {
-			SqlCacheStatement statement = bdu.GetCache() ?? fP.Read(bdu.GetOriginal()).GetCache();
-			string table = rN.Quote(statement.GetTable().GetName());
+			SqlCacheStatement statement = bdu.GetCache() ?? ProviderDialect.Read(bdu.GetOriginal()).GetCache();
+			string table = CacheDatabaseConnection.Quote(statement.GetTable().GetName());
 			IResultSet rows = c.Execute(new SqlParser(statement.GetCacheStatement()), L());
 			ColumnInfo[] columns = rows.GetMetadata();
 			cache.EnsureTable(table, columns, definitions, timeout);
@@ -268,10 +268,10 @@ namespace SuiteCrmConnector {
 			while(rows.Next()) {
 				object[] values = Enumerable.Range(0, columns.Length).Select(i => rows.GetValue(i)).ToArray();
 				if(keys.Length > 0) {
-					cache.Run("DELETE FROM " + table + " WHERE " + string.Join(" AND ", keys.Select(i => rN.Quote(columns[i].GetColumnName()) + " = @p" + i)), keys.ToDictionary(i => "@p" + i, i => values[i]), timeout);
+					cache.Run("DELETE FROM " + table + " WHERE " + string.Join(" AND ", keys.Select(i => CacheDatabaseConnection.Quote(columns[i].GetColumnName()) + " = @p" + i)), keys.ToDictionary(i => "@p" + i, i => values[i]), timeout);
 				}
 				if(l.j != 4) {
-					cache.Run("INSERT INTO " + table + " (" + string.Join(", ", columns.Select(col => rN.Quote(col.GetColumnName()))) + ") VALUES ("
+					cache.Run("INSERT INTO " + table + " (" + string.Join(", ", columns.Select(col => CacheDatabaseConnection.Quote(col.GetColumnName()))) + ") VALUES ("
 						+ string.Join(", ", columns.Select((col, i) => "@p" + i)) + ")", Enumerable.Range(0, columns.Length).ToDictionary(i => "@p" + i, i => values[i]), timeout);
 				}
 				affected++;
@@ -322,12 +322,12 @@ namespace SuiteCrmConnector {
 	/// property. Statements of the engine run on it as their SQL text (ExecuteQuery); Run and Read take SQL with
 	/// parameters.
 	/// </summary>
-	internal sealed class rN : ProxyIDataAccess {
+	internal sealed class CacheDatabaseConnection : ProxyIDataAccess {
 		private readonly IDataConnection source;
 		private readonly CacheConnectionOptions options = new CacheConnectionOptions();
 		private DbConnection connection;
 
-		public rN(IDataConnection source, bool keepOpen) : base(source, null) {
+		public CacheDatabaseConnection(IDataConnection source, bool keepOpen) : base(source, null) {
 			this.source = source;
 			options.x = keepOpen;
 		}
@@ -519,7 +519,7 @@ namespace SuiteCrmConnector {
 	/// LowerCaseIdentifiers (h); w is the provider's MergeAlways. The other fields are handed to the cache command
 	/// as they are.
 	/// </summary>
-	internal sealed class Chr {
+	internal sealed class ReplicationSettings {
 		public string e;
 		public bool w;
 		public bool bsu;
@@ -570,8 +570,8 @@ namespace SuiteCrmConnector {
 		}
 
 		/// <summary>The settings of a text of options and a map of options, over the settings given (when any).</summary>
-		public static Chr q(string text, LookupTable<string, string> options, Chr settings) {
-			Chr result = settings == null ? new Chr() : (Chr)settings.MemberwiseClone();
+		public static ReplicationSettings q(string text, LookupTable<string, string> options, ReplicationSettings settings) {
+			ReplicationSettings result = settings == null ? new ReplicationSettings() : (ReplicationSettings)settings.MemberwiseClone();
 			LookupTable<string, string> all = new LookupTable<string, string>();
 			if(!StringUtil.sk(text)) {
 				r(text, all);
@@ -615,7 +615,7 @@ namespace SuiteCrmConnector {
 	/// first), D the time column, P the run's scope, i whether the window has an end, the others as the settings give
 	/// them.
 	/// </summary>
-	internal sealed class ChT {
+	internal sealed class CacheCommandOptions {
 		public int j;
 		public int R;
 		public int k;
@@ -650,26 +650,26 @@ namespace SuiteCrmConnector {
 	/// (and the table), V(statement) reads a table's status (C: one was found), V(statement, ...) writes it; P is the
 	/// status table's name, F and M the times a status-only run records (now).
 	/// </summary>
-	internal sealed class CTq {
+	internal sealed class ReplicationStatusTracker {
 		internal const string Table = "evdefen_sync_status";
-		private readonly rN cache;
+		private readonly CacheDatabaseConnection cache;
 		private bool found;
 		private DateTimeParser lastModified;
 		private DateTimeParser lastRecord;
 
-		private CTq(rN cache) {
+		private ReplicationStatusTracker(CacheDatabaseConnection cache) {
 			this.cache = cache;
 		}
 
-		public static CTq H(SuiteCrmDataConnection connection, Chr settings) {
-			CTq tracker = new CTq(connection.Oz(false));
-			tracker.cache.EnsureTable(rN.Quote(Table), new[] { new ColumnInfo("TableName", 16, 255), new ColumnInfo("LastModifiedTime", 6, 0), new ColumnInfo("LastRecordTime", 6, 0),
+		public static ReplicationStatusTracker H(SuiteCrmDataConnection connection, ReplicationSettings settings) {
+			ReplicationStatusTracker tracker = new ReplicationStatusTracker(connection.Oz(false));
+			tracker.cache.EnsureTable(CacheDatabaseConnection.Quote(Table), new[] { new ColumnInfo("TableName", 16, 255), new ColumnInfo("LastModifiedTime", 6, 0), new ColumnInfo("LastRecordTime", 6, 0),
 				new ColumnInfo("Status", 16, 10), new ColumnInfo("Message", 16, 2000), new ColumnInfo("TotalRows", 11, 0) }, new SqlCollection<SqlColumnDefinition>(), 0);
 			return tracker;
 		}
 
 		public void V(SqlStatement statement) {
-			List<object[]> rows = cache.Read("SELECT \"LastModifiedTime\", \"LastRecordTime\" FROM " + rN.Quote(Table) + " WHERE \"TableName\" = @t", new Dictionary<string, object> { { "@t", statement.GetTableName() } }, 0);
+			List<object[]> rows = cache.Read("SELECT \"LastModifiedTime\", \"LastRecordTime\" FROM " + CacheDatabaseConnection.Quote(Table) + " WHERE \"TableName\" = @t", new Dictionary<string, object> { { "@t", statement.GetTableName() } }, 0);
 			found = rows.Count > 0;
 			lastModified = found ? Time(rows[0][0]) : null;
 			lastRecord = found ? Time(rows[0][1]) : null;
@@ -687,8 +687,8 @@ namespace SuiteCrmConnector {
 		public DateTimeParser M() { return DateTimeParser.U(); }
 
 		public void V(SqlStatement statement, DateTimeParser syncTime, DateTimeParser runTime, string status, string message, int totalRows, string extra) {
-			cache.Run("DELETE FROM " + rN.Quote(Table) + " WHERE \"TableName\" = @t", new Dictionary<string, object> { { "@t", statement.GetTableName() } }, 0);
-			cache.Run("INSERT INTO " + rN.Quote(Table) + " (\"TableName\", \"LastModifiedTime\", \"LastRecordTime\", \"Status\", \"Message\", \"TotalRows\") VALUES (@t, @m, @r, @s, @x, @n)",
+			cache.Run("DELETE FROM " + CacheDatabaseConnection.Quote(Table) + " WHERE \"TableName\" = @t", new Dictionary<string, object> { { "@t", statement.GetTableName() } }, 0);
+			cache.Run("INSERT INTO " + CacheDatabaseConnection.Quote(Table) + " (\"TableName\", \"LastModifiedTime\", \"LastRecordTime\", \"Status\", \"Message\", \"TotalRows\") VALUES (@t, @m, @r, @s, @x, @n)",
 				new Dictionary<string, object> { { "@t", statement.GetTableName() }, { "@m", runTime }, { "@r", syncTime }, { "@s", status }, { "@x", message }, { "@n", totalRows } }, 0);
 		}
 	}
@@ -698,11 +698,11 @@ namespace SuiteCrmConnector {
 	/// the rows it changed; C says whether the table is of an older layout (the tracker writes one layout only, so
 	/// it is not).
 	/// </summary>
-	internal sealed class CGl {
+	internal sealed class StatusOnlyTable {
 		private readonly SuiteCrmDataConnection connection;
 		private readonly string table;
 
-		public CGl(SuiteCrmDataConnection connection, string table, Chr settings) {
+		public StatusOnlyTable(SuiteCrmDataConnection connection, string table, ReplicationSettings settings) {
 			this.connection = connection;
 			this.table = table;
 		}
@@ -712,7 +712,7 @@ namespace SuiteCrmConnector {
 		}
 
 		public int M(SqlReplicateStatement statement, DateTimeParser syncTime, DateTimeParser runTime) {
-			return connection.Oz(false).Run("UPDATE " + rN.Quote(table) + " SET \"LastRecordTime\" = @r, \"LastModifiedTime\" = @m WHERE \"TableName\" = @t",
+			return connection.Oz(false).Run("UPDATE " + CacheDatabaseConnection.Quote(table) + " SET \"LastRecordTime\" = @r, \"LastModifiedTime\" = @m WHERE \"TableName\" = @t",
 				new Dictionary<string, object> { { "@r", syncTime }, { "@m", runTime }, { "@t", statement.GetTableName() } }, 0);
 		}
 	}
@@ -763,33 +763,33 @@ namespace SuiteCrmConnector {
 
 	/// <summary>
 	/// The lock of a cache table in this process (o gives the lock of a name): di takes it, waiting at most that many
-	/// milliseconds (else CGW: the table is locked), dQ gives it back.
+	/// milliseconds (else TableLockedException: the table is locked), dQ gives it back.
 	/// </summary>
-	internal sealed class CGo {
+	internal sealed class CacheTableLock {
 		private static readonly Dictionary<string, SemaphoreSlim> locks = new Dictionary<string, SemaphoreSlim>(StringComparer.OrdinalIgnoreCase);
 		private readonly string name;
 		private readonly SemaphoreSlim semaphore;
 		private bool held;
 
-		private CGo(string name, SemaphoreSlim semaphore) {
+		private CacheTableLock(string name, SemaphoreSlim semaphore) {
 			this.name = name;
 			this.semaphore = semaphore;
 		}
 
-		public static CGo o(string name, int state) {
+		public static CacheTableLock o(string name, int state) {
 			lock(locks) {
 				SemaphoreSlim semaphore;
 				if(!locks.TryGetValue(name, out semaphore)) {
 					semaphore = new SemaphoreSlim(1, 1);
 					locks[name] = semaphore;
 				}
-				return new CGo(name, semaphore);
+				return new CacheTableLock(name, semaphore);
 			}
 		}
 
 		public void di(int wait) {
 			if(!semaphore.Wait(wait)) {
-				throw new CGW("The cache table [" + name + "] is locked.");
+				throw new TableLockedException("The cache table [" + name + "] is locked.");
 			}
 			held = true;
 		}
@@ -825,8 +825,8 @@ namespace SuiteCrmConnector {
 		}
 
 		/// <summary>A connection to the cache database (kept open by the command when keepOpen).</summary>
-		internal rN Oz(bool keepOpen) {
-			return new rN(this, keepOpen);
+		internal CacheDatabaseConnection Oz(bool keepOpen) {
+			return new CacheDatabaseConnection(this, keepOpen);
 		}
 
 		internal CrM I(string catalog, string schema, string table) {

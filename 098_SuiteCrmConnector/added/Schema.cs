@@ -12,11 +12,11 @@ namespace SuiteCrmConnector {
 	/// </summary>
 	internal abstract class SchemaProviderBase {
 		private readonly IDataConnection connection;
-		private readonly rN cache;
+		private readonly CacheDatabaseConnection cache;
 
 		protected SchemaProviderBase(IDataConnection connection) {
 			this.connection = connection;
-			cache = new rN(connection, true);
+			cache = new CacheDatabaseConnection(connection, true);
 		}
 
 		public abstract ColumnInfo[] GetColumns(string catalog, string schema, string tableName);

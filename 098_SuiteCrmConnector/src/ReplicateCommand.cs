@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace SuiteCrmConnector
 {
-	internal sealed class ReplicateCommand : oE
+	internal sealed class ReplicateCommand : ProviderCommandBase
 	{
 		private EvdeFen.Sql.ILogger logger;
 		private ReplicateTarget[] targets;
@@ -13,12 +13,12 @@ namespace SuiteCrmConnector
 		private DateTimeParser endDate;
 		private int rowsWritten;
 		private int rowsDeleted;
-		private CTq statusTracker;
-		private rN connection;
+		private ReplicationStatusTracker statusTracker;
+		private CacheDatabaseConnection connection;
 		private LookupTable<string, string> sqlInfo;
 		private Exception initError;
-		private CGl statusDb;
-		public Chr Settings;
+		private StatusOnlyTable statusDb;
+		public ReplicationSettings Settings;
 		public int SyncMarker;
 		public ReplicateCommand()
 			: this(true)
@@ -33,12 +33,12 @@ namespace SuiteCrmConnector
 			base.Initialize();
 			try
 			{
-				rN connection = GetConnection();
-				Chr providerSettings = BuildProviderSettings(GetSqlInfo(connection));
+				CacheDatabaseConnection connection = GetConnection();
+				ReplicationSettings providerSettings = BuildProviderSettings(GetSqlInfo(connection));
 				LookupTable<string, string> preferredCacheOptions = GetCacheOptions(bdu.GetReplicate().GetOptions());
 				// Settings are merged from the statement's options, the preferred cache options
 				// and the provider settings.
-				this.Settings = Chr.q(base.c.Ta(), preferredCacheOptions, providerSettings);
+				this.Settings = ReplicationSettings.q(base.c.Ta(), preferredCacheOptions, providerSettings);
 				if (StringUtil.sk(this.Settings.e))
 				{
 					// Setting a default temp table name here.
@@ -78,7 +78,7 @@ namespace SuiteCrmConnector
 			{
 				if (!this.Settings.X)
 				{
-					this.statusTracker = CTq.H(base.c, this.Settings);
+					this.statusTracker = ReplicationStatusTracker.H(base.c, this.Settings);
 				}
 			}
 			else
@@ -134,8 +134,8 @@ namespace SuiteCrmConnector
 				// When X is set, no status tracker is created, so no status is read or recorded.
 				if (!this.Settings.X)
 				{
-					this.statusTracker = CTq.H(base.c, this.Settings);
-					CGl statusDatabase = GetStatusDb();
+					this.statusTracker = ReplicationStatusTracker.H(base.c, this.Settings);
+					StatusOnlyTable statusDatabase = GetStatusDb();
 					// Check whether the status table still has the old structure
 					if (statusDatabase.C())
 					{
@@ -178,15 +178,15 @@ namespace SuiteCrmConnector
 				CNf.t(scope, true);
 				foreach (ReplicateTarget target in this.targets)
 				{
-					CGo tableLock = null;
+					CacheTableLock tableLock = null;
 					try
 					{
-						// A lock held on another run's table throws CGW. That table is skipped
+						// A lock held on another run's table throws TableLockedException. That table is skipped
 						// with a warning, and the rows it wrote are not counted.
 						tableLock = AcquireLock(target.GetTargetTable());
 						target.Replicate(scope, L());
 					}
-					catch (CGW)
+					catch (TableLockedException)
 					{
 						if (this.logger != null)
 						{
@@ -257,11 +257,11 @@ namespace SuiteCrmConnector
 			}
 			base.Release();
 		}
-		public rN GetConnection()
+		public CacheDatabaseConnection GetConnection()
 		{
 			if (this.connection == null)
 			{
-				rN conn = base.c.Oz(true);
+				CacheDatabaseConnection conn = base.c.Oz(true);
 				// When Yl().x holds, the connection is opened here and kept; Release disconnects
 				// it only in that same case.
 				if (conn.Yl().x)
@@ -276,7 +276,7 @@ namespace SuiteCrmConnector
 			}
 			return this.connection;
 		}
-		protected internal EvdeFen.Sql.IResultSet ExecuteCommand(oo command, QueryParameterCollection parameters)
+		protected internal EvdeFen.Sql.IResultSet ExecuteCommand(CacheCommand command, QueryParameterCollection parameters)
 		{
 			return command.Tu(parameters);
 		}
@@ -560,7 +560,7 @@ namespace SuiteCrmConnector
 		/// </summary>
 		private ReplicateTarget CreatePrefixedTarget(SqlTable table, string prefix)
 		{
-			SqlQueryStatement sqlQueryStatement = new SqlSelectStatement(new fP());
+			SqlQueryStatement sqlQueryStatement = new SqlSelectStatement(new ProviderDialect());
 			SqlCollection<SqlColumn> sqlCollection = new SqlCollection<SqlColumn>();
 			sqlCollection.Add(new SqlWildcardColumn());
 			sqlQueryStatement.SetTable(table);
@@ -623,7 +623,7 @@ namespace SuiteCrmConnector
 			{
 				return null;
 			}
-			CNN command = null;
+			ReplicateEarliestDateQuery command = null;
 			EvdeFen.Sql.IResultSet resultSet = null;
 			DateTimeParser result = null;
 			try
@@ -637,7 +637,7 @@ namespace SuiteCrmConnector
 				sqlSelectStatement.SetColumns(columns);
 				SqlBuilder sqlBuilder = SqlBuilder.CreateBuilder();
 				sqlBuilder.SetStatement(sqlSelectStatement);
-				command = new CNN();
+				command = new ReplicateEarliestDateQuery();
 				command.r(base.c);
 				command.TW(SqlParser.Parse(sqlBuilder.Build()));
 				command.M(1);
@@ -687,7 +687,7 @@ namespace SuiteCrmConnector
 			{
 				return null;
 			}
-			CNN command = null;
+			ReplicateEarliestDateQuery command = null;
 			EvdeFen.Sql.IResultSet resultSet = null;
 			DateTimeParser result = null;
 			try
@@ -702,7 +702,7 @@ namespace SuiteCrmConnector
 				values.b("time_check_column", sqlBuilder.BuildColumns(sqlCollection));
 				configAsString = StringUtil.Mb(configAsString, values);
 				SqlParser parser = SqlParser.Parse(configAsString);
-				command = new CNN();
+				command = new ReplicateEarliestDateQuery();
 				command.r(base.c);
 				command.TW(parser);
 				command.M(1);
@@ -816,20 +816,20 @@ namespace SuiteCrmConnector
 			}
 			return null;
 		}
-		private CGl GetStatusDb()
+		private StatusOnlyTable GetStatusDb()
 		{
 			if (statusDb == null)
 			{
-				statusDb = new CGl(base.c, statusTracker.P(), Settings);
+				statusDb = new StatusOnlyTable(base.c, statusTracker.P(), Settings);
 			}
 			return statusDb;
 		}
 		private EvdeFen.Sql.IResultSet ExecuteStatusReplicate(SqlReplicateStatement statement)
 		{
-			CGl cGl = GetStatusDb();
+			StatusOnlyTable cGl = GetStatusDb();
 			return new CTu(base.c, null).M(cGl.M(statement, statusTracker.F(), statusTracker.M())).P();
 		}
-		private EvdeFen.Sql.IResultSet ExecuteCacheQuery(oE query)
+		private EvdeFen.Sql.IResultSet ExecuteCacheQuery(ProviderCommandBase query)
 		{
 			try
 			{
@@ -840,9 +840,9 @@ namespace SuiteCrmConnector
 					logger.Log(1, "[" + base.c.rv() + "|Q-Id]\t[META|Cache ] ", GA.M("Executing cache query: [{0}]", args), "META", "Cache ");
 				}
 				long num = qvu.I();
-				if (query is CND)
+				if (query is QueryCommand)
 				{
-					((CND)query).r(1);
+					((QueryCommand)query).r(1);
 				}
 				EvdeFen.Sql.IResultSet result = query.Tu(new QueryParameterCollection());
 				if (logger != null)
@@ -864,7 +864,7 @@ namespace SuiteCrmConnector
 				throw;
 			}
 		}
-		private int RunQuery(oo command, ReplicateQuery query)
+		private int RunQuery(CacheCommand command, ReplicateQuery query)
 		{
 			EvdeFen.Sql.IResultSet resultSet = null;
 			try
@@ -899,32 +899,32 @@ namespace SuiteCrmConnector
 			}
 			return query.AffectedRows;
 		}
-		private CGo AcquireLock(SqlTable table)
+		private CacheTableLock AcquireLock(SqlTable table)
 		{
 			string text = table.GetFullName();
-			CGo cGo = CGo.o(text, 0);
+			CacheTableLock cGo = CacheTableLock.o(text, 0);
 			// The wait defaults to 1200000 when ReplicateWaitTime is not set.
 			int num = StringUtil.lJ(base.c.GetConnectionProperty("ReplicateWaitTime"), 1200000);
 			cGo.di(num);
 			return cGo;
 		}
-		private void ReleaseLock(CGo tableLock)
+		private void ReleaseLock(CacheTableLock tableLock)
 		{
 			if (tableLock != null)
 			{
 				tableLock.dQ();
 			}
 		}
-		private oo CreateCommand()
+		private CacheCommand CreateCommand()
 		{
-			oo command = new oo(false);
+			CacheCommand command = new CacheCommand(false);
 			if (connection != null)
 			{
 				command.J(connection);
 			}
 			return command;
 		}
-		private LookupTable<string, string> GetSqlInfo(rN conn)
+		private LookupTable<string, string> GetSqlInfo(CacheDatabaseConnection conn)
 		{
 			if (sqlInfo == null)
 			{
@@ -980,22 +980,22 @@ namespace SuiteCrmConnector
 			}
 			return sqlInfo;
 		}
-		private static Chr BuildProviderSettings(LookupTable<string, string> info)
+		private static ReplicationSettings BuildProviderSettings(LookupTable<string, string> info)
 		{
-			Chr providerSettings;
+			ReplicationSettings providerSettings;
 			if (info.ContainsKey("PREFERRED_CACHE_OPTIONS"))
 			{
 				LookupTable<string, string> options = new LookupTable<string, string>();
 				string text = info.J("PREFERRED_CACHE_OPTIONS");
 				if (!StringUtil.sk(text))
 				{
-					Chr.r(text, options);
+					ReplicationSettings.r(text, options);
 				}
-				providerSettings = Chr.q("", options, null);
+				providerSettings = ReplicationSettings.q("", options, null);
 			}
 			else
 			{
-				providerSettings = new Chr();
+				providerSettings = new ReplicationSettings();
 			}
 			if (info.ContainsKey("SQL_CAP"))
 			{
@@ -1079,7 +1079,7 @@ namespace SuiteCrmConnector
 			protected SqlCollection<SqlColumn> Columns;
 			protected ReplicateCommand Owner;
 			protected EvdeFen.Sql.ILogger logger;
-			protected Chr settings;
+			protected ReplicationSettings settings;
 			protected int rowsWritten;
 			protected int rowsDeleted;
 			protected SqlColumn keyColumn;
@@ -1147,7 +1147,7 @@ namespace SuiteCrmConnector
 				}
 				bool isFollowUp = false;
 				ReplicateWindow window = new ReplicateWindow(this, lastRecordTime);
-				oo command = this.Owner.CreateCommand();
+				CacheCommand command = this.Owner.CreateCommand();
 				ReplicateQuery query = BuildCacheQuery(window, parameters);
 				ReplicateQuery deleteQuery = null;
 				// Deleted rows are fetched only when a status row exists. A first run has no
@@ -1182,7 +1182,7 @@ namespace SuiteCrmConnector
 						}
 						PrepareCacheCommand(command, scope, query);
 						// Windows after the first clear the low bit of the j, R and k flags and
-						// set n. What those bits mean is defined by ChT; they are only cleared
+						// set n. What those bits mean is defined by CacheCommandOptions; they are only cleared
 						// here, never set back.
 						if (isFollowUp)
 						{
@@ -1448,17 +1448,17 @@ namespace SuiteCrmConnector
 				SqlParser sqlParser = SqlParser.Parse(SqlBuilder.CreateBuilder().Build(sqlCacheStatement));
 				return new ReplicateQuery(sqlParser, window.startValue, window.endValue, null);
 			}
-			private void PrepareCacheCommand(oo command, string scope, ReplicateQuery query)
+			private void PrepareCacheCommand(CacheCommand command, string scope, ReplicateQuery query)
 			{
 				if (query != null)
 				{
-					((oE)command).r(this.Owner.c);
+					((ProviderCommandBase)command).r(this.Owner.c);
 					command.TW(query.command);
 					command.M(Statement.GetColumnDefinitions());
 					command.M(1);
 					command.o(this.Owner.c.rJ());
 					command.J(this.Owner.connection);
-					ChT chT = new ChT();
+					CacheCommandOptions chT = new CacheCommandOptions();
 					ApplyOptions(chT);
 					if (settings.bsl || settings.c)
 					{
@@ -1470,16 +1470,16 @@ namespace SuiteCrmConnector
 					command.Initialize();
 				}
 			}
-			private void PrepareDeleteCommand(oo command, string scope, ReplicateQuery query)
+			private void PrepareDeleteCommand(CacheCommand command, string scope, ReplicateQuery query)
 			{
 				if (query != null)
 				{
-					((oE)command).r(this.Owner.c);
+					((ProviderCommandBase)command).r(this.Owner.c);
 					command.TW(query.command);
 					command.M(1);
 					command.o(this.Owner.c.rJ());
 					command.J(this.Owner.connection);
-					ChT chT = new ChT();
+					CacheCommandOptions chT = new CacheCommandOptions();
 					ApplyOptions(chT);
 					// j = 4 sets the delete mode, overriding the 3 that ApplyOptions sets. i is
 					// always true here, but the cache command sets it only when the window has an
@@ -1525,9 +1525,9 @@ namespace SuiteCrmConnector
 					throw Gy.P(category, format, args);
 				}
 			}
-			private void ApplyOptions(ChT t)
+			private void ApplyOptions(CacheCommandOptions t)
 			{
-				Chr chr = settings;
+				ReplicationSettings chr = settings;
 				t.j = 3;
 				// R is 59 whenever bsl is set, 58 when only D is set, and otherwise 0.
 				if (chr.D && chr.bsl)
