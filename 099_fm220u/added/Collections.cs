@@ -21,7 +21,7 @@ namespace fm220u {
 			return new ULa<T>(GetEnumerator());
 		}
 
-		// The list as a plain list (NNj fills one through IList.Add).
+		// The list as a plain list (ColumnMetadataWriter fills one through IList.Add).
 
 		int IList.Add(object value) {
 			Add((T)value);

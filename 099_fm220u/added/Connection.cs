@@ -18,11 +18,11 @@ namespace fm220u {
 		internal const string ListColumnsOperation = "surveymonkeyadoListColumns";
 
 		private static readonly KeyValueMap<string, Func<jD>> operations = new KeyValueMap<string, Func<jD>>(StringComparer.OrdinalIgnoreCase) {
-			{ SelectOperation, () => new NNM() },
-			{ TestConnectionOperation, () => new NNE() },
+			{ SelectOperation, () => new SurveySelectOperation() },
+			{ TestConnectionOperation, () => new UsersOperation() },
 			{ ListViewsOperation, () => new ListViews() },
 			{ ListColumnsOperation, () => new ListColumns() },
-			{ "GetOAuthAuthorizationURL", () => new NNG() },
+			{ "GetOAuthAuthorizationURL", () => new GetOAuthAuthorizationUrlOperation() },
 		};
 
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -84,7 +84,7 @@ namespace fm220u {
 		/// </summary>
 		internal kaf<UhW> Select(SqlParser query, bool allPages = false) {
 			UhW input = new UhT();
-			string script = YMk.V().B(query.GetStatement().GetTableName() + ".rsd");
+			string script = ScriptCatalog.V().B(query.GetStatement().GetTableName() + ".rsd");
 			if(script != null) {
 				foreach(KeyValuePair<string, string> setting in fo.Settings(script)) {
 					input.OR(setting.Key, setting.Value);
@@ -225,7 +225,7 @@ namespace fm220u {
 	/// </summary>
 	internal sealed class ListViews : jD {
 		public void DU(UVi context) {
-			YMk scripts = YMk.V();
+			ScriptCatalog scripts = ScriptCatalog.V();
 			foreach(string name in scripts.s()) {
 				if(!name.EndsWith(".RSD") || name.StartsWith("SYS_")) {
 					continue;
@@ -274,7 +274,7 @@ namespace fm220u {
 	}
 
 	/// <summary>
-	/// ListColumns: a row per column (NNj.V) of the table named by the input TableName, from its script: a
+	/// ListColumns: a row per column (ColumnMetadataWriter.V) of the table named by the input TableName, from its script: a
 	/// responses or questions table's from the ResponsesInternal or QuestionsInternal script, Contacts' from
 	/// ContactsInternal, another table's from its own.
 	/// </summary>
@@ -290,9 +290,9 @@ namespace fm220u {
 				schema = "ContactsInternal";
 			}
 			kaf<NNX> columns = new kaf<NNX>();
-			NNj.k(table, schema, columns, (Li)context.jn("connection"));
+			ColumnMetadataWriter.k(table, schema, columns, (Li)context.jn("connection"));
 			foreach(NNX column in columns) {
-				NNj.V(column, context);
+				ColumnMetadataWriter.V(column, context);
 			}
 		}
 

@@ -115,7 +115,7 @@ namespace fm220u {
 				return;
 			}
 			// A read by Id has had the detail already.
-			NND request = new NND(statement, table, StatementType.SELECT, Uzo.PageSize);
+			RequestUrlBuilder request = new RequestUrlBuilder(statement, table, StatementType.SELECT, Uzo.PageSize);
 			request.nj();
 			if(request.nR()) {
 				return;

@@ -10,7 +10,7 @@ namespace fm220u {
 		}
 	}
 
-	/// <summary>A message table (NNP): e gives the text to show for a message of a kind.</summary>
+	/// <summary>A message table (LocalizedMessages): e gives the text to show for a message of a kind.</summary>
 	internal interface kE {
 		string e(string kind, string message);
 	}

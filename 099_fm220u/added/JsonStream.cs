@@ -5,7 +5,7 @@ using System.IO;
 using Newtonsoft.Json;
 
 namespace fm220u {
-	/// <summary>The JSON stream's interface (UX); no file calls it through this type.</summary>
+	/// <summary>The JSON stream's interface (JsonStream); no file calls it through this type.</summary>
 	internal interface Uh {
 	}
 
@@ -420,7 +420,7 @@ namespace fm220u {
 	}
 
 	/// <summary>
-	/// A JSON schema node as UW collects it: I its path, Y its name, A its reference, F its type, k its title, m its
+	/// A JSON schema node as JsonSchemaReader collects it: I its path, Y its name, A its reference, F its type, k its title, m its
 	/// description, r its id, D its $schema, ady its required names, S its validation keywords and M its other
 	/// values; its children: J properties, X items, h definitions, P dependent schemas, e allOf, u anyOf, v oneOf,
 	/// g children, n contains, and w its dependent required names.

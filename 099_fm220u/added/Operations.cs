@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 
 namespace fm220u {
 	/// <summary>
-	/// The base of the operations that call the service (NNE, NNM). Rp takes the run's context (B), a copy of its
+	/// The base of the operations that call the service (UsersOperation, SurveySelectOperation). Rp takes the run's context (B), a copy of its
 	/// input as the request settings (m) and, for a query, its statement (cmu), table (M), the table's columns (cmw)
 	/// and the request builder (W); cnb is the service's address, under the connection's AccessURL when it has one.
 	/// </summary>
@@ -22,7 +22,7 @@ namespace fm220u {
 		protected internal string cnb;
 		protected internal SqlParser cmu;
 		protected internal jW cmw;
-		protected internal NND W;
+		protected internal RequestUrlBuilder W;
 
 		protected internal void Rp(UVi context) {
 			B = context;
@@ -34,7 +34,7 @@ namespace fm220u {
 				SqlStatement statement = cmu.GetStatement();
 				M = statement.GetTableName();
 				cmw = Qi.h((IDataConnection)context.jn("connection"), M);
-				W = new NND(statement, cmw, cmu.GetStatementType(), PageSize);
+				W = new RequestUrlBuilder(statement, cmw, cmu.GetStatementType(), PageSize);
 			}
 		}
 
@@ -50,7 +50,7 @@ namespace fm220u {
 		}
 	}
 
-	/// <summary>The base of the provider's request builders (NND builds a request's address from a statement).</summary>
+	/// <summary>The base of the provider's request builders (RequestUrlBuilder builds a request's address from a statement).</summary>
 	internal abstract class QP {
 	}
 
@@ -155,7 +155,7 @@ namespace fm220u {
 			TableInfo[] tables = ((Li)context.jn("connection")).GetTables(null, null, table);
 			if(tables.Length == 0) {
 				if(required) {
-					throw NNP.LC("500", "A table could not be found that matches {0}.", new object[] { table });
+					throw LocalizedMessages.LC("500", "A table could not be found that matches {0}.", new object[] { table });
 				}
 				return null;
 			}
@@ -222,7 +222,7 @@ namespace fm220u {
 				Mirrored(node is SqlConditionNot ? ((SqlConditionNot)node).GetCondition() : ((SqlCondition)node).GetLeft(), where, columns);
 				Mirrored(node is SqlConditionNot ? null : ((SqlCondition)node).GetRight(), where, columns);
 			} else if(column != null && !column.GetIsKey() && (MP.BD(column.GetExtraInfo("other:mirrorToOutput"), false) || column.GetIsHidden()) && Qn(where, column.GetColumnName()) == null) {
-				throw NNP.LC("500", "The input {0} is taken only from an equality (=) that every row must meet.", new object[] { column.GetColumnName() });
+				throw LocalizedMessages.LC("500", "The input {0} is taken only from an equality (=) that every row must meet.", new object[] { column.GetColumnName() });
 			}
 		}
 
@@ -260,7 +260,7 @@ namespace fm220u {
 				}
 			}
 			if(best == null) {
-				throw NNP.LC("500", "The input {0} is required: give it by an equality (=) that every row must meet.", new object[] { string.Join(" or ", missing.ToArray()) });
+				throw LocalizedMessages.LC("500", "The input {0} is required: give it by an equality (=) that every row must meet.", new object[] { string.Join(" or ", missing.ToArray()) });
 			}
 			return best;
 		}

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace fm220u {
 	/// <summary>
-	/// Reads the table scripts the part embeds (YMk): N gives a table's script by its name (null when there is none),
+	/// Reads the table scripts the part embeds (ScriptCatalog): N gives a table's script by its name (null when there is none),
 	/// A the script's columns as records: "info:type" (data for an attr, input for an input), "info:name",
 	/// "info:datatype", "info:iskey", "info:description", "info:columnsize", "info:isreadonly", "info:required",
 	/// "info:references", "info:values", "info:default" and the "other:" attributes as they are written.
@@ -15,7 +15,7 @@ namespace fm220u {
 		}
 
 		public string N(string name) {
-			return YMk.V().B(name + ".rsd");
+			return ScriptCatalog.V().B(name + ".rsd");
 		}
 
 		public kaf<UhW> A(string script) {
@@ -72,7 +72,7 @@ namespace fm220u {
 	}
 
 	/// <summary>
-	/// A column's description as the schema operations write it (NNj.V): its table, catalog, schema, name, data type,
+	/// A column's description as the schema operations write it (ColumnMetadataWriter.V): its table, catalog, schema, name, data type,
 	/// key, read-only, required and hidden flags, internal, filter and aggregate names, description, values, default,
 	/// references, precision, scale, size (-1 when none) and its other extra info (ac). LX builds one.
 	/// </summary>

@@ -2,7 +2,7 @@ namespace fm220u {
 	/// <summary>
 	/// Sends one authorized GET request and streams the JSON reply into the row parser.
 	/// </summary>
-	internal class NNi: jD, WD, kk, kR, Sa {
+	internal class JsonGetRequest: jD, WD, kk, kR, Sa {
 		private UG parser;
 		private MG decoder = null;
 		public static ka W(UVi c, kk d) {
@@ -16,12 +16,12 @@ namespace fm220u {
 				token = c.je("token");
 				if (MP.bU(token)) {
 					// OAuth mode needs a token that has already been fetched.
-					throw NNP.LC("500", "You must set InitiateOAuth to GETANDREFRESH to get one.", new object[0]);
+					throw LocalizedMessages.LC("500", "You must set InitiateOAuth to GETANDREFRESH to get one.", new object[0]);
 				}
 			} else {
 				token = c.je("accesstoken");
 				if (MP.bU(token)) {
-					throw NNP.LC("500", "You must provide the AccessToken for AuthScheme = AccessToken.", new object[0]);
+					throw LocalizedMessages.LC("500", "You must provide the AccessToken for AuthScheme = AccessToken.", new object[0]);
 				}
 			}
 			request.P("Bearer " + token);
@@ -51,12 +51,12 @@ namespace fm220u {
 			if (MP.Bg(c.ja("AuthScheme"), "OAuth")) {
 				token = c.ja("token");
 				if (MP.bU(token)) {
-					throw NNP.LC("500", "You must set InitiateOAuth to GETANDREFRESH to get one.", new object[0]);
+					throw LocalizedMessages.LC("500", "You must set InitiateOAuth to GETANDREFRESH to get one.", new object[0]);
 				}
 			} else {
 				token = c.ja("accesstoken");
 				if (MP.bU(token)) {
-					throw NNP.LC("500", "You must provide the AccessToken for AuthScheme = AccessToken.", new object[0]);
+					throw LocalizedMessages.LC("500", "You must provide the AccessToken for AuthScheme = AccessToken.", new object[0]);
 				}
 			}
 			request.P("Bearer " + token);

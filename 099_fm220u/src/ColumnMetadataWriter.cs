@@ -3,7 +3,7 @@ namespace fm220u
 	/// <summary>
 	/// Builds column descriptions from a schema's entries and writes column metadata records.
 	/// </summary>
-	internal class NNj
+	internal class ColumnMetadataWriter
 	{
 		/// <summary>
 		/// Adds plain column values rather than full descriptions.

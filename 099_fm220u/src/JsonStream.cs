@@ -7,13 +7,13 @@ namespace fm220u {
 	/// marker are treated as repeating elements, and all other paths are treated as plain record
 	/// paths.
 	/// </summary>
-	internal class UX:Uf, Uh, kS {
+	internal class JsonStream:Uf, Uh, kS {
 
 		/// <summary>
 		/// The context is required because records are created through it and handed back to it
 		/// when a row completes.
 		/// </summary>
-		public UX ( UVi context ) {
+		public JsonStream ( UVi context ) {
 			if (context == null) {
 				throw new YL ("JsonStream", "The context must be specified for JsonStream to create items.");
 			}

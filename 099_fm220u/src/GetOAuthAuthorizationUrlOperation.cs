@@ -1,5 +1,5 @@
 namespace fm220u {
-	internal class NNG: jD {
+	internal class GetOAuthAuthorizationUrlOperation: jD {
 		public string Dz() {
 			string c = "";
 			return c;

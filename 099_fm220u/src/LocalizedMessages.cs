@@ -4,10 +4,10 @@ namespace fm220u
 	/// Message lookup for this driver: a message is replaced only when its kind matches ST.b and a
 	/// non-empty replacement is registered.
 	/// </summary>
-	internal class NNP: kE
+	internal class LocalizedMessages: kE
 	{
 		private URb<string, string> messages = null;
-		protected internal NNP(): base()
+		protected internal LocalizedMessages(): base()
 		{
 			this.messages = new URb<string, string>();
 			// These entries map to empty strings, so e keeps the original message for them.
@@ -34,6 +34,6 @@ namespace fm220u
 			return result;
 		}
 
-		public static NNP W = new NNP();
+		public static LocalizedMessages W = new LocalizedMessages();
 	}
 }

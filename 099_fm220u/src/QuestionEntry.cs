@@ -4,7 +4,7 @@ namespace fm220u
 	/// One question or answer entry. The field r holds the answer kind from B, and -1 marks an
 	/// empty placeholder.
 	/// </summary>
-	internal class NNQ
+	internal class QuestionEntry
 	{
 
 		public string Q;

@@ -2,8 +2,8 @@ namespace fm220u {
 	/// <summary>
 	/// Builds the request URL for a SELECT from its table and WHERE criteria.
 	/// </summary>
-	internal class NND: QP {
-		public NND(EvdeFen.Sql.SqlStatement c, jW d, EvdeFen.Sql.StatementType e, int g) {
+	internal class RequestUrlBuilder: QP {
+		public RequestUrlBuilder(EvdeFen.Sql.SqlStatement c, jW d, EvdeFen.Sql.StatementType e, int g) {
 			statement = c;
 			columns = d;
 			statementType = e;
@@ -55,13 +55,13 @@ namespace fm220u {
 				return new string[] { "surveys?include=category,date_created,date_modified,folder_id,is_owner,language,question_count,response_count", "surveys/{id}" };
 			}
 			// Tables not listed here cannot be queried.
-			throw NNP.LC("500", "A table could not be found that matches {0}.", new object[] { table });
+			throw LocalizedMessages.LC("500", "A table could not be found that matches {0}.", new object[] { table });
 		}
 		public string nj() {
 			tableName = statement.GetTableName().ToLower();
 			// Any statement other than SELECT is rejected before a URL is built.
 			if (statementType != EvdeFen.Sql.StatementType.SELECT) {
-				throw NNP.LC("500", "The SQL statement '{0}' is not supported.", new object[] { statementType.ToString() });
+				throw LocalizedMessages.LC("500", "The SQL statement '{0}' is not supported.", new object[] { statementType.ToString() });
 			}
 			return BuildUrl();
 		}

@@ -6,9 +6,9 @@ namespace fm220u
 	/// Turns one page of survey summary data into rows, one per choice, "other" answer or
 	/// open-ended question, all with the survey id and with stats where the question has them.
 	/// </summary>
-	internal class NNo: jD, UM
+	internal class SurveyRollupReader: jD, UM
 	{
-		public NNo(): base()
+		public SurveyRollupReader(): base()
 		{
 		}
 
@@ -28,7 +28,7 @@ namespace fm220u
 			// The survey id comes only from the query criteria; there is no fallback to a
 			// connection setting here.
 			this.surveyId = Qi.Qn(parser.GetStatement().GetCriteria(), "surveyId");
-			ka options = NNi.W(context, null);
+			ka options = JsonGetRequest.W(context, null);
 			UG request = new UG(context);
 			// Common settings
 			request.i(true);
@@ -43,7 +43,7 @@ namespace fm220u
 			// Request
 			request.l(new ULM(), "/json/data/", false);
 			try {
-				request.l(NNi.nL(options));
+				request.l(JsonGetRequest.nL(options));
 			}
 			finally {
 				options.k();

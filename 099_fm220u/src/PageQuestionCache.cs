@@ -4,15 +4,15 @@ namespace fm220u
 	/// Loads questions for one page into a shared cache keyed by question id, and fetches them only
 	/// when the requested id is not already cached.
 	/// </summary>
-	internal class NNc: NNV, UM
+	internal class PageQuestionCache: NNV, UM
 	{
 		private sealed class QuestionCache: Qh
 		{
-			public kaf<NNQ> Items;
+			public kaf<QuestionEntry> Items;
 
 			public QuestionCache()
 			{
-				this.Items = new kaf<NNQ>();
+				this.Items = new kaf<QuestionEntry>();
 			}
 
 			public void DF()
@@ -21,7 +21,7 @@ namespace fm220u
 			}
 		}
 		
-		public NNc(UVi context, UhW parameters): base()
+		public PageQuestionCache(UVi context, UhW parameters): base()
 		{
 			this.context = context;
 			this.cache = Qi.uA(context);
@@ -37,10 +37,10 @@ namespace fm220u
 		private int headingIndex = -1;
 		private int subtypeIndex = -1;
 
-		public kaf<NNQ> r()
+		public kaf<QuestionEntry> r()
 		{
 			string id;
-			kaf<NNQ> result;
+			kaf<QuestionEntry> result;
 			// A page id is required even when the result is then served from the cache.
 			if (this.parameters.je("pageId") == null) {
 				throw new YL("SurveyQuestionsDetails", "PageId is required to execute SurveyQuestionsDetails.");
@@ -48,7 +48,7 @@ namespace fm220u
 			id = this.parameters.je("questionId");
 			// Without a question id the result is an empty list and no request is made.
 			if (id == null) {
-				result = new kaf<NNQ>();
+				result = new kaf<QuestionEntry>();
 			} else {
 				if (this.cache.Ib(id) == null) {
 					// A fresh context is built for the nested request so its output does not mix
@@ -59,7 +59,7 @@ namespace fm220u
 				// If the response did not contain this question, the cache lookup returns null and
 				// the result is an empty list.
 				QuestionCache found = (QuestionCache) this.cache.Ib(id);
-				result = (found == null) ? new kaf<NNQ>() : found.Items;
+				result = (found == null) ? new kaf<QuestionEntry>() : found.Items;
 			}
 			return result;
 		}
@@ -90,7 +90,7 @@ namespace fm220u
 		private void RequestQuestions()
 		{
 			UG request = new UG(this.context);
-			ka options = NNi.u(this.parameters, null);
+			ka options = JsonGetRequest.u(this.parameters, null);
 			request.i(true);
 			request.yO(-1);
 			request.yC('.');
@@ -101,7 +101,7 @@ namespace fm220u
 			request.yF(true);
 			request.l(new ULM(), "/json/pages/questions", false);
 			try {
-				request.l(NNi.nL(options));
+				request.l(JsonGetRequest.nL(options));
 			} finally {
 				options.k();
 			}
@@ -143,7 +143,7 @@ namespace fm220u
 			// question always has at least one entry.
 			if (cached == null || cached.Items == null || cached.Items.OX() == countBefore) {
 				// Didn't add any answer options, so just add an empty row
-				NNQ empty = new NNQ();
+				QuestionEntry empty = new QuestionEntry();
 				empty.S = this.questionId;
 				empty.r = -1;
 				empty.W = data.je(this.headingIndex);
@@ -159,14 +159,14 @@ namespace fm220u
 
 		private bool TryAddAnswer(UhW data, string pathFormat, int col, int row)
 		{
-			NNQ answer = new NNQ();
+			QuestionEntry answer = new QuestionEntry();
 			string path;
 			int textIndex;
 			string subtype;
 			path = MP.DV(pathFormat, col.ToString(), row.ToString());
 			textIndex = data.vD(path);
 			if (textIndex != -1) {
-				answer.r = NNQ.B(path);
+				answer.r = QuestionEntry.B(path);
 				string idPath;
 				idPath = ULL.k(path, 0, path.LastIndexOf(".")) + ".id";
 				answer.Q = data.je(idPath);
@@ -190,7 +190,7 @@ namespace fm220u
 		/// Creates the cache entry for the current question on first use and appends to it
 		/// afterwards.
 		/// </summary>
-		private void AddToCache(NNQ answer)
+		private void AddToCache(QuestionEntry answer)
 		{
 			QuestionCache cached;
 			if ((cached = (QuestionCache) this.cache.Ib(this.questionId)) == null) {

@@ -6,13 +6,13 @@ namespace fm220u
 	/// Reads the pages/questions structure and writes one row per answer choice or column, plus
 	/// matrix rows expanded under their question.
 	/// </summary>
-	internal class NNL: NNV, jD, UM
+	internal class QuestionChoicesReader: NNV, jD, UM
 	{
-		public NNL(): base()
+		public QuestionChoicesReader(): base()
 		{
 		}
 		
-		private kaf<NNQ> questions = new kaf<NNQ>();
+		private kaf<QuestionEntry> questions = new kaf<QuestionEntry>();
 		private URb<string, kaf<MatrixRow>> matrixRows = new URb<string, kaf<MatrixRow>>();
 		private kaf<string> answerPaths = new kaf<string>();
 		private string surveyId = null;
@@ -31,7 +31,7 @@ namespace fm220u
 			if (MP.bU(this.surveyId) == true) {
 				this.surveyId = Qi.Qn(parser.GetStatement().GetCriteria(), "surveyId");
 			}
-			ka options = NNi.W(context, null);
+			ka options = JsonGetRequest.W(context, null);
 			UG request = new UG(context);
 			// Common settings
 			request.i(true);
@@ -46,7 +46,7 @@ namespace fm220u
 			// Request
 			request.l(new ULM(), "/json/pages/questions", false);
 			try {
-				request.l(NNi.nL(options));
+				request.l(JsonGetRequest.nL(options));
 			}
 			finally {
 				options.k();
@@ -102,8 +102,8 @@ namespace fm220u
 			context.jS().vg(true);
 			context.jS().vU(columns);
 			{
-				NNQ question;
-				ULa<NNQ> questionEnum = this.questions.Q();
+				QuestionEntry question;
+				ULa<QuestionEntry> questionEnum = this.questions.Q();
 				try {
 					while (questionEnum.MoveNext()) {
 						question = questionEnum.get_Current();
@@ -155,15 +155,15 @@ namespace fm220u
 		/// Copies question fields through the indexes cached by ParseQuestion, so it must run after
 		/// they are set; textIndex -1 leaves the choice fields empty.
 		/// </summary>
-		private NNQ CreateQuestion(UhW data, string path, int textIndex, string pageId, string pageTitle)
+		private QuestionEntry CreateQuestion(UhW data, string path, int textIndex, string pageId, string pageTitle)
 		{
-			NNQ question = new NNQ();
+			QuestionEntry question = new QuestionEntry();
 			question.S = data.je(this.idIndex);
 			question.W = data.je(this.headingIndex);
 			question.crt = data.je(this.familyIndex);
 			question.n = data.je(this.subtypeIndex);
 			question.L = data.je(this.positionIndex);
-			question.r = NNQ.B(path);
+			question.r = QuestionEntry.B(path);
 			if (textIndex != -1) {
 				// The answer's id and score sit beside its text node, so the path is cut back to
 				// its parent.
@@ -215,7 +215,7 @@ namespace fm220u
 			}
 			if (this.questions.OX() == countBefore) {
 				// Didn't add any answer options, so just add an empty row
-				NNQ empty = this.CreateQuestion(data, "", -1, pageId, pageTitle);
+				QuestionEntry empty = this.CreateQuestion(data, "", -1, pageId, pageTitle);
 				this.questions.Add(empty);
 			}
 		}
@@ -231,7 +231,7 @@ namespace fm220u
 			string path = MP.DV(pathFormat, col.ToString(), row.ToString());
 			int textIndex = data.vD(path);
 			if (textIndex != -1) {
-				NNQ question = this.CreateQuestion(data, path, textIndex, pageId, pageTitle);
+				QuestionEntry question = this.CreateQuestion(data, path, textIndex, pageId, pageTitle);
 				// Only rating and ranking choices take a weight, read by the column index from the
 				// plain choices list.
 				if (question.r == 0 && (MP.Bg(question.n, "rating") == true || MP.Bg(question.n, "ranking") == true)) {

@@ -3,7 +3,7 @@ namespace fm220u {
 	/// Reads survey data for one query, and for response tables adds question text and answer text
 	/// and weight to each row before it is passed on.
 	/// </summary>
-	internal class NNM: Uzo, jD, WD {
+	internal class SurveySelectOperation: Uzo, jD, WD {
 		private string lastPageId;
 		private string lastQuestionId;
 		public void DU(UVi d) {
@@ -62,12 +62,12 @@ namespace fm220u {
 			// The rollup, question and plain readers are exclusive; only the plain reader calls
 			// back into Db on this object for each row.
 			if (MP.Bg(base.M, "rollupquestions")) {
-				base.B.FX(new NNo(), base.m);
+				base.B.FX(new SurveyRollupReader(), base.m);
 			} else if (isQuestions) {
 				base.m.OR("surveyid", surveyId);
-				base.B.FX(new NNL(), base.m);
+				base.B.FX(new QuestionChoicesReader(), base.m);
 			} else {
-				base.B.LH(new NNi(), base.m, this);
+				base.B.LH(new JsonGetRequest(), base.m, this);
 			}
 			// Rows were only held back by Db; they are completed and emitted here, after the whole
 			// page has been read.
@@ -100,16 +100,16 @@ namespace fm220u {
 						// question and page.
 						detailsConfig.OR("QuestionId", lastQuestionId);
 						detailsConfig.OR("PageId", lastPageId);
-						kaf<NNQ> answers = new NNc(base.B, detailsConfig).r();
+						kaf<QuestionEntry> answers = new PageQuestionCache(base.B, detailsConfig).r();
 						// Rows with no answer details are dropped rather than emitted.
 						if (answers.OX() == 0) {
 							continue;
 						}
 						string questionText = "";
-						ULa<NNQ> answerItems = answers.Q();
+						ULa<QuestionEntry> answerItems = answers.Q();
 						try {
 							while (answerItems.MoveNext()) {
-								NNQ answer = answerItems.get_Current();
+								QuestionEntry answer = answerItems.get_Current();
 								// Only the first non-empty question text is used for the row.
 								if (MP.bU(questionText) && !MP.bU(answer.W)) {
 									questionText = answer.W;
@@ -233,7 +233,7 @@ namespace fm220u {
 		private int questionTextIndex = -1;
 		private readonly AnswerColumn[] answerColumns = new AnswerColumn[] {new AnswerColumn(-1, -1, -1, "choice"), new AnswerColumn(-1, -1, -1, "row"), new AnswerColumn(-1, -1, -1, "col"), new AnswerColumn(-1, -1, -1, "other")};
 		private string nextPageUrl = null;
-		public NNM() {
+		public SurveySelectOperation() {
 		}
 		/// <summary>
 		/// Column indexes of one answer group; -1 means the column is absent.

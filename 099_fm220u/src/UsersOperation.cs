@@ -2,7 +2,7 @@ namespace fm220u {
 	/// <summary>
 /// This class is responsible for the retrieval of data from the 'Users' table.
 /// </summary>
-internal class NNE: Uzo, jD {
+internal class UsersOperation: Uzo, jD {
 		/// <summary>
 		/// Reads the profile of the account that owns the token.
 		/// </summary>
@@ -11,7 +11,7 @@ internal class NNE: Uzo, jD {
 			string url = cnb + "users/me";
 			m.OR("repeatElementXpath", "/json/data/");
 			m.OR("url", url);
-			c.FS(new NNi(), m);
+			c.FS(new JsonGetRequest(), m);
 		}
 		public string Dz() {
 			string c = null;

@@ -5,8 +5,8 @@ namespace fm220u {
 	/// Collects JSON Schema definitions into a tree instead of emitting rows. For this reason the
 	/// record flush is overridden to do nothing.
 	/// </summary>
-	internal class UW:UX {
-		public UW () : base (new UbG ().V ()) {
+	internal class JsonSchemaReader:JsonStream {
+		public JsonSchemaReader () : base (new UbG ().V ()) {
 
 		}
 

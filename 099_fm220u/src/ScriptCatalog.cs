@@ -5,13 +5,13 @@ using System.ComponentModel;
 using System.IO;
 
 namespace fm220u {
-  class YMk {
+  class ScriptCatalog {
     /// <summary>
     /// Fills the registry once per process, before any member of the class is first used. Every
     /// script is filed under the upper-cased service name, so a set asked for under any other name
     /// gets none of them.
     /// </summary>
-    static YMk(){
+    static ScriptCatalog(){
       // Created here rather than at its declaration, because the lines below add to it straight
       // away.
       resourceSets = new URb<string, URb<string, string>>();
@@ -96,7 +96,7 @@ namespace fm220u {
     /// <summary>
     /// The constructor is private, so instances come only from V or u.
     /// </summary>
-    private YMk(){
+    private ScriptCatalog(){
     }
     /// <summary>
     /// Returns the script text for a file name, ignoring case, for example "collectors.rsd" or
@@ -144,8 +144,8 @@ namespace fm220u {
     /// <summary>
     /// Shortcut for the set registered under the service's own name.
     /// </summary>
-    public static YMk V(){
-      YMk set = u("SurveyMonkey");
+    public static ScriptCatalog V(){
+      ScriptCatalog set = u("SurveyMonkey");
       return set;
     }
     
@@ -153,12 +153,12 @@ namespace fm220u {
     /// Looks up a set by service name, ignoring case. The name must not be null, because ToUpper is
     /// called on it directly and would throw NullReferenceException.
     /// </summary>
-    public static YMk u(string name){
+    public static ScriptCatalog u(string name){
       string key = name.ToUpper();
       // A new instance is made on every call. When the name is not registered, its resources stay
       // as the empty map created at declaration, so B returns null and N returns false for every
       // name.
-      YMk set = new YMk();
+      ScriptCatalog set = new ScriptCatalog();
       if(resourceSets.ContainsKey(key)){
         set.resources = resourceSets.k(key);
       }return set;
