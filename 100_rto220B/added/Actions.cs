@@ -3,11 +3,11 @@ using rto220B;
 
 namespace EvdeFen.ADO.NET.Sync.Actions {
 	/// <summary>
-	/// The base of the user actions (Actions.cs) under the names they call: an operation of the provider (dYO) whose
+	/// The base of the user actions (Actions.cs) under the names they call: an operation of the provider (OperationBase) whose
 	/// run (tD) hands its context to the action's Execute as a Procedure, and whose rows (k, s) go to the action's
 	/// ProcessCursor and ProcessParse.
 	/// </summary>
-	internal class ProcedureActionBase : dYO {
+	internal class ProcedureActionBase : OperationBase {
 		protected internal Procedure procedure;
 
 		public void tD(dFT context) {
@@ -30,7 +30,7 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 			((ICursorAction)this).ProcessParse(result);
 		}
 
-		/// <summary>Reads the settings and checks the credentials (dYO.n) for the procedure's context.</summary>
+		/// <summary>Reads the settings and checks the credentials (OperationBase.n) for the procedure's context.</summary>
 		protected internal void Initialize() {
 			l = procedure.Context;
 			n();
@@ -57,7 +57,7 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 		}
 
 		/// <summary>
-		/// After a response: its headers (the rate limits) are kept by the request client (dZZ), so nothing more is read
+		/// After a response: its headers (the rate limits) are kept by the request client (TwitterRequestClient), so nothing more is read
 		/// into the procedure's settings here.
 		/// </summary>
 		protected internal void GetResponseHeaders(Response settings) {
@@ -131,13 +131,13 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 	internal sealed class ParseResult<T> : paJ<T> {
 	}
 
-	/// <summary>The error an action ends with (HZ); Create builds one from the message table (dZR.b).</summary>
+	/// <summary>The error an action ends with (HZ); Create builds one from the message table (ErrorMessages.b).</summary>
 	internal sealed class TwitterException : HZ {
 		public TwitterException(string message) : base(message) {
 		}
 
 		public static TB Create(string code, string message) {
-			return dZR.b(code, message);
+			return ErrorMessages.b(code, message);
 		}
 	}
 
@@ -189,22 +189,22 @@ namespace EvdeFen.ADO.NET.Sync.Mgmt {
 
 namespace rto220B {
 	/// <summary>twitterUserFollowing: the user action UserFollowing.</summary>
-	internal sealed class JlJ : EvdeFen.ADO.NET.Sync.Actions.UserFollowing {
+	internal sealed class UserFollowingOperation : EvdeFen.ADO.NET.Sync.Actions.UserFollowing {
 	}
 
 	/// <summary>twitterUserLookup: the user action UserLookup.</summary>
-	internal sealed class JlT : EvdeFen.ADO.NET.Sync.Actions.UserLookup {
+	internal sealed class UserLookupOperation : EvdeFen.ADO.NET.Sync.Actions.UserLookup {
 	}
 
 	/// <summary>twitterUserSearch: the user action UserSearch.</summary>
-	internal sealed class JlH : EvdeFen.ADO.NET.Sync.Actions.UserSearch {
+	internal sealed class UserSearchOperation : EvdeFen.ADO.NET.Sync.Actions.UserSearch {
 	}
 
 	/// <summary>twitterUserShow: the user action UserGet.</summary>
-	internal sealed class JlG : EvdeFen.ADO.NET.Sync.Actions.UserGet {
+	internal sealed class UserShowOperation : EvdeFen.ADO.NET.Sync.Actions.UserGet {
 	}
 
 	/// <summary>twitterUserUnfollow: the user action UserUnfollow.</summary>
-	internal sealed class JlI : EvdeFen.ADO.NET.Sync.Actions.UserUnfollow {
+	internal sealed class UserUnfollowOperation : EvdeFen.ADO.NET.Sync.Actions.UserUnfollow {
 	}
 }

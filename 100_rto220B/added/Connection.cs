@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 namespace rto220B {
 	/// <summary>
-	/// The provider's connection: its properties (from a connection string; names ignore case), its options (dYB.Y),
+	/// The provider's connection: its properties (from a connection string; names ignore case), its options (ProviderRegistry.Y),
 	/// its tables (the table scripts, TableScripts: a script with a POST, MERGE or DELETE part is a table, else a view)
 	/// and their columns (the scripts' attr elements), its procedures (the .MIROREL scripts) and their parameters
 	/// (their input and output elements).
@@ -107,7 +107,7 @@ namespace rto220B {
 		}
 
 		public object GetDbOption(DbOptions option) {
-			return dYB.Y.GetConfigAsObject(option);
+			return ProviderRegistry.Y.GetConfigAsObject(option);
 		}
 
 		public void RegisterFunction(IFunction function) {

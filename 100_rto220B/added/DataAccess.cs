@@ -6,9 +6,9 @@ using EvdeFen.Sql;
 
 namespace rto220B {
 	/// <summary>
-	/// The bottom layer of the provider's data-access chain (dYB.H): a statement runs through the part of its table's
+	/// The bottom layer of the provider's data-access chain (ProviderRegistry.H): a statement runs through the part of its table's
 	/// script for its method (SELECT: GET, INSERT: POST, UPDATE: MERGE, DELETE: DELETE; EXEC: the procedure's script),
-	/// which runs the provider's operations (dYB.l). A SELECT reads page after page while its rows name a next page
+	/// which runs the provider's operations (ProviderRegistry.l). A SELECT reads page after page while its rows name a next page
 	/// ("rows@next"; a cursor of 0 is the last page), once for each value of an OR or IN over a key, input or filterable column (or
 	/// over several such columns: each side's rows once), and its rows pass the engine's row filter (without the AND-joined =/IN on inputs, which were sent). A DELETE whose
 	/// WHERE is more than its key's values deletes the keys of the rows that SELECT gives. Tables, columns and
@@ -38,7 +38,7 @@ namespace rto220B {
 		}
 
 		public override DbOption GetDbOption() {
-			return new DbOption(dYB.Y);
+			return new DbOption(ProviderRegistry.Y);
 		}
 
 		public override IDataStatement CreateStatement(SQLQuery query) {
@@ -333,7 +333,7 @@ namespace rto220B {
 	/// <summary>
 	/// Runs a part of a table script (mirorel:script of a method, or the whole script when it has no such parts): set
 	/// (a value of the settings, or of an item "item.name"; a value "[item.name | def('x')]" reads an item's value),
-	/// call (runs an operation, dYB.l, with the settings; each row it commits is the item its output names while the
+	/// call (runs an operation, ProviderRegistry.l, with the settings; each row it commits is the item its output names while the
 	/// steps inside run), push (gives an item as a row: the one named, else the call's row), throw (an error with the
 	/// code and text given). Operations no part holds (core*) are refused.
 	/// </summary>
@@ -419,12 +419,12 @@ namespace rto220B {
 			target.Jo(attribute.Substring(dot + 1), value);
 		}
 
-		/// <summary>The operation a script names ("twitteradoOperation": dYB.l's MELMETRO.TWITTERADOOPS.OPERATION).</summary>
+		/// <summary>The operation a script names ("twitteradoOperation": ProviderRegistry.l's MELMETRO.TWITTERADOOPS.OPERATION).</summary>
 		private static Um Operation(string name) {
 			const string Prefix = "twitterado";
 			Type type = null;
 			if(name != null && name.StartsWith(Prefix, StringComparison.OrdinalIgnoreCase)) {
-				type = dYB.l.R("MELMETRO." + Prefix.ToUpperInvariant() + "OPS." + name.Substring(Prefix.Length).ToUpperInvariant());
+				type = ProviderRegistry.l.R("MELMETRO." + Prefix.ToUpperInvariant() + "OPS." + name.Substring(Prefix.Length).ToUpperInvariant());
 			}
 			if(type == null) {
 				throw new TB("500", "The operation [" + name + "] is not supported.");

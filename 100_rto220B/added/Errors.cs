@@ -42,7 +42,7 @@ namespace rto220B {
 
 		public static TB c(px table, string code, string message, object[] args) {
 			string text = message;
-			dZR messages = table as dZR;
+			ErrorMessages messages = table as ErrorMessages;
 			if(messages != null) {
 				text = messages.E(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName, message);
 			}

@@ -15,14 +15,14 @@ namespace rto220B {
 	/// request keeps its answer and content type in the OAuth settings (uS, ug) and is an error.
 	/// </summary>
 	internal static class Jlx {
-		public static string L(dZY oauth, string method, string url) {
+		public static string L(OAuthClient oauth, string method, string url) {
 			if(oauth.P() == "2.0") {
 				return "Bearer " + oauth.uI();
 			}
 			return Header(oauth, method, url, null);
 		}
 
-		public static string f(dZZ oauth, dFT context, bool unused) {
+		public static string f(TwitterRequestClient oauth, dFT context, bool unused) {
 			Dictionary<string, string> extra = new Dictionary<string, string>();
 			extra["oauth_callback"] = oauth.ur();
 			oauth.y("");
@@ -37,7 +37,7 @@ namespace rto220B {
 			return url.ToString();
 		}
 
-		public static void L(dZY oauth, dFT context, bool unused, int mode) {
+		public static void L(OAuthClient oauth, dFT context, bool unused, int mode) {
 			if(mode == 1) {
 				throw new NotSupportedException("The OAuth sign-in in a browser is not available here: give the access token and its secret (OAuthAccessToken, OAuthAccessTokenSecret), or the AuthToken, AuthKey and Verifier of the web sign-in.");
 			}
@@ -62,11 +62,11 @@ namespace rto220B {
 			oauth.R(Value(tokens, "oauth_token_secret"));
 		}
 
-		private static string Request(dZY oauth, string url, Dictionary<string, string> extra) {
+		private static string Request(OAuthClient oauth, string url, Dictionary<string, string> extra) {
 			return Send(oauth, url, Header(oauth, "POST", url, extra), "");
 		}
 
-		private static string Send(dZY oauth, string url, string authorization, string body) {
+		private static string Send(OAuthClient oauth, string url, string authorization, string body) {
 			dp settings = oauth.FO() ?? new dp(null);
 			dp request = new dp(settings.Settings);
 			request.Be(url);
@@ -82,7 +82,7 @@ namespace rto220B {
 			}
 		}
 
-		private static string Header(dZY oauth, string method, string url, Dictionary<string, string> extra) {
+		private static string Header(OAuthClient oauth, string method, string url, Dictionary<string, string> extra) {
 			SortedDictionary<string, string> values = new SortedDictionary<string, string>(StringComparer.Ordinal);
 			values["oauth_consumer_key"] = oauth.z();
 			values["oauth_nonce"] = Guid.NewGuid().ToString("N");

@@ -10,7 +10,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider100
 {
     /// <summary>
-    /// The Twitter provider (100) through its data connection's data-access chain (dYB.H) against a local HTTP server
+    /// The Twitter provider (100) through its data connection's data-access chain (ProviderRegistry.H) against a local HTTP server
     /// that answers as the Twitter API would, from the data below: the API's addresses (fixed in the operations) are
     /// sent there (under /host/...) through WebRequest prefixes. The tests share those prefixes, so they stay in one
     /// class. Each test signs with its own access token, since the provider keeps the rate limits per token.
@@ -67,7 +67,7 @@ namespace BackEnd.Tests.Provider100
 
         private static IDataAccess Chain(string connection)
         {
-            return dYB.H(new qe(connection), DataAccessOptions.EnhancedQuery);
+            return ProviderRegistry.H(new qe(connection), DataAccessOptions.EnhancedQuery);
         }
 
         private static IResultSet Execute(string connection, string sql)

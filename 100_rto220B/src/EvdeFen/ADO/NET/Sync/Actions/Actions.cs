@@ -64,7 +64,7 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 
 			// The ids' users are looked up (as the followers' are), each a row through ProcessCursor.
 			CURRENT_OP = FILE_OFFSET;
-			rto220B.Jld.LookUp(this, this, userIds, response.Item);
+			rto220B.UserFollowersOperation.LookUp(this, this, userIds, response.Item);
 		}
 
 		public

@@ -1,0 +1,75 @@
+namespace rto220B
+{
+    using System;
+
+    internal class GeoReverseGeocodeOperation : rto220B.OperationBase, rto220B.Um, rto220B.dF
+	{
+        private string latitude;
+        private string longitude;
+        public void tD(rto220B.dFT context)
+        {
+            this.l = context;
+            try
+            {
+                this.reverseGeocode(this.l.WW());
+            }
+            catch (System.Exception ex)
+            {
+                throw new rto220B.HZ(GO.JA(ex));
+            }
+        }
+        private void reverseGeocode(rto220B.dSB settings)
+        {
+            this.n();
+            this.V("Latitude");
+            this.V("Longitude");
+            this.latitude = this.l.WD("Latitude");
+            this.longitude = this.l.WD("Longitude");
+            string granularity = this.l.WD("granularity");
+            string accuracy = this.l.WD("accuracy");
+            string maxResults = this.l.WD("MaxResults");
+            string url = "https://api.twitter.com/1.1/geo/reverse_geocode.json";
+            rto220B.dcZ parameters = new rto220B.dcZ();
+            if (!GO.lk(this.latitude))
+            {
+                parameters.P("lat", this.latitude);
+            }
+            if (!GO.lk(this.longitude))
+            {
+                parameters.P("long", this.longitude);
+            }
+            if (!GO.lk(granularity))
+            {
+                parameters.P("granularity", granularity);
+            }
+            if (!GO.lk(accuracy))
+            {
+                parameters.P("accuracy", accuracy);
+            }
+            if (!GO.lk(maxResults))
+            {
+                parameters.P("max_results", maxResults);
+            }
+            rto220B.dp connection = new rto220B.dp(settings);
+            rto220B.pS client = new rto220B.pS(connection);
+            string response = this.n(client, connection, settings, "GET", url, parameters, null);
+            this.H(response, "/json/result/places", "json", this);
+        }
+        public string tp()
+        {
+            string result = "";
+            return result;
+        }
+        public void k(rto220B.dFT context)
+        {
+            rto220B.dSB row = context.WI();
+            row.Jo("CountryCode", row.WA("country_code"));
+            row.Jo("FullName", row.WA("full_name"));
+            row.Jo("PlaceType", row.WA("place_type"));
+            context.Wx();
+        }
+        public void s(rto220B.paJ<rto220B.dSB> rows)
+        {
+        }
+    }
+}
