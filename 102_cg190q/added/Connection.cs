@@ -14,8 +14,8 @@ namespace cg190q {
 
 	/// <summary>
 	/// The YouTube data connection: the connection string's properties, the tables, views and procedures of the part's
-	/// scripts (ResourceRegistry; a table with only a GET method is a view, the system tables are bI's), the
-	/// provider's options (JFR.f) and its data-access chain (VC, JFR.v; enhanced unless SupportEnhancedSQL is false).
+	/// scripts (ResourceRegistry; a table with only a GET method is a view, the system tables are SystemTableDataAccess's), the
+	/// provider's options (ProviderRegistry.f) and its data-access chain (VC, ProviderRegistry.v; enhanced unless SupportEnhancedSQL is false).
 	/// </summary>
 	internal class ID : IY {
 		public const string Catalog = "EvdeFen";
@@ -59,7 +59,7 @@ namespace cg190q {
 
 		public IDataAccess VC() {
 			if(chain == null) {
-				chain = JFR.v(this, mg.Ey(GetConnectionProperty("SupportEnhancedSQL"), true) ? DataAccessOptions.EnhancedQuery : DataAccessOptions.None);
+				chain = ProviderRegistry.v(this, mg.Ey(GetConnectionProperty("SupportEnhancedSQL"), true) ? DataAccessOptions.EnhancedQuery : DataAccessOptions.None);
 			}
 			return chain;
 		}
@@ -128,10 +128,10 @@ namespace cg190q {
 		public Vm k(string catalog, string schema, string view) { return B(catalog, schema, view, new string[] { "VIEW" }, null); }
 		public Vm W(string catalog, string schema, string table, bool hidden) { return B(catalog, schema, table, null, null); }
 
-		/// <summary>A table's columns (its inputs are pseudo columns); a system table's are bI's. An unknown table has none.</summary>
+		/// <summary>A table's columns (its inputs are pseudo columns); a system table's are SystemTableDataAccess's. An unknown table has none.</summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
 			if(table != null && table.StartsWith("sys_", StringComparison.OrdinalIgnoreCase)) {
-				return new bI(this).GetColumns(catalog, schema, table);
+				return new SystemTableDataAccess(this).GetColumns(catalog, schema, table);
 			}
 			Script script = Script(table);
 			return script == null ? new ColumnInfo[0] : script.Columns.ToArray();
@@ -191,16 +191,16 @@ namespace cg190q {
 			return keys.ToArray();
 		}
 
-		public object GetDbOption(DbOptions option) { return JFR.f.GetConfigAsObject(option); }
-		public DbOption SM() { return new DbOption(JFR.f); }
-		public bool AT(DbOptions option, bool defaultValue) { return JFR.f.GetConfigAsBoolean(option, defaultValue); }
-		public string AI(DbOptions option, string defaultValue) { return JFR.f.GetConfigAsString(option, defaultValue); }
-		public string c(DbOptions option) { return JFR.f.GetConfigAsString(option, ""); }
-		public object nn(DbOptions option) { return JFR.f.GetConfigAsObject(option); }
+		public object GetDbOption(DbOptions option) { return ProviderRegistry.f.GetConfigAsObject(option); }
+		public DbOption SM() { return new DbOption(ProviderRegistry.f); }
+		public bool AT(DbOptions option, bool defaultValue) { return ProviderRegistry.f.GetConfigAsBoolean(option, defaultValue); }
+		public string AI(DbOptions option, string defaultValue) { return ProviderRegistry.f.GetConfigAsString(option, defaultValue); }
+		public string c(DbOptions option) { return ProviderRegistry.f.GetConfigAsString(option, ""); }
+		public object nn(DbOptions option) { return ProviderRegistry.f.GetConfigAsObject(option); }
 
 		/// <summary>Whether the provider has a SQL capability (none are set).</summary>
 		public bool nI(string capability) {
-			return Array.Exists(JFR.f.GetConfigAsStringArray(DbOptions.CustomizedCapabilities), c => mg.ED(c, capability));
+			return Array.Exists(ProviderRegistry.f.GetConfigAsStringArray(DbOptions.CustomizedCapabilities), c => mg.ED(c, capability));
 		}
 
 		/// <summary>The source's own data types (none beyond the engine's).</summary>

@@ -6,9 +6,9 @@ using EvdeFen.Sql;
 
 namespace cg190q {
 	/// <summary>
-	/// The bottom layer of the data-access chain (JFR.v): answers the schema calls from the connection, and runs a
+	/// The bottom layer of the data-access chain (ProviderRegistry.v): answers the schema calls from the connection, and runs a
 	/// statement through the operation its table's script names for the statement's method (GET for SELECT), found in
-	/// the operations JFR registers ("youtubeadoSelect": MELMETRO.YOUTUBEADOOPS.SELECT). The operation runs in a context
+	/// the operations ProviderRegistry registers ("youtubeadoSelect": MELMETRO.YOUTUBEADOOPS.SELECT). The operation runs in a context
 	/// whose input is the connection's properties, the table's name and the values its script sets, with the query
 	/// and the connection as its objects. Its rows are read by column (other:xpath, else the column's name; a column
 	/// the script mirrors to the output gives the value the WHERE compares it with by =), and what the request did
@@ -231,7 +231,7 @@ namespace cg190q {
 		}
 
 		private void Run(string name, Age context) {
-			Type type = JFR.g.k(name);
+			Type type = ProviderRegistry.g.k(name);
 			if(type == null) {
 				throw new RQ("", nT.o("The operation {0} does not exist.", new object[] { name }));
 			}
@@ -262,7 +262,7 @@ namespace cg190q {
 		public AxK(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
-	/// <summary>The metadata layer: a statement on a system table (sys_...) is answered by bI, the others are passed on.</summary>
+	/// <summary>The metadata layer: a statement on a system table (sys_...) is answered by SystemTableDataAccess, the others are passed on.</summary>
 	internal class lD : ProxyIDataAccess {
 		private readonly IDataConnection connection;
 
@@ -273,7 +273,7 @@ namespace cg190q {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			string table = statement.GetQuery().GetQuery().GetStatement().GetTableName();
 			if(table != null && table.StartsWith("sys_", StringComparison.OrdinalIgnoreCase)) {
-				return new bI(connection).ExecuteQuery(statement.GetQuery(), commandParameters ?? statement.GetQueryParameters(), behavior);
+				return new SystemTableDataAccess(connection).ExecuteQuery(statement.GetQuery(), commandParameters ?? statement.GetQueryParameters(), behavior);
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);
 		}

@@ -31,14 +31,14 @@ namespace cg190q {
 	}
 
 	/// <summary>
-	/// The SELECT operation (youtubeadoSelect): builds the request of the statement with JFF (the endpoint, its parts
+	/// The SELECT operation (youtubeadoSelect): builds the request of the statement with YouTubeRequestBuilder (the endpoint, its parts
 	/// and filters) and the aggregates its columns read (other:aggregate: a node kept as its JSON text), adds the ids
-	/// JFF kept for videos (an Id list, or the videos a search of a ChannelId finds on all its pages) 50 to a request
-	/// (the most one takes), runs them through the JSON request JFm page by page (pageToken: the answer's
+	/// YouTubeRequestBuilder kept for videos (an Id list, or the videos a search of a ChannelId finds on all its pages) 50 to a request
+	/// (the most one takes), runs them through the JSON request JsonRequest page by page (pageToken: the answer's
 	/// nextPageToken) until the rows the data-access layer asks for ("limit"; else the statement's LIMIT) are read or
 	/// no page follows, and writes the rows. A search's item gives its id (id_videoId, ...) as the row's id.
 	/// </summary>
-	internal class JAz : JAV, Ae, oU {
+	internal class SelectOperation : JAV, Ae, oU {
 		private ASI<AUn> page;
 
 		public void I(Age context) {
@@ -46,7 +46,7 @@ namespace cg190q {
 			SqlParser parser = (SqlParser)context.Oe("query");
 			SqlStatement statement = parser.GetStatement();
 			string table = statement.GetTableName();
-			JFF builder = new JFF();
+			YouTubeRequestBuilder builder = new YouTubeRequestBuilder();
 			nm columns = pc.W(context, table);
 			builder.M(columns);
 			builder.W(ExclusiveParameters(columns));
@@ -113,7 +113,7 @@ namespace cg190q {
 				T.mK("requesttype", "GET");
 				T.mK("url", token == null ? url : url + "&pageToken=" + mg.tl(token));
 				page = new ASI<AUn>();
-				context.Cm(new JFm(), T, this);
+				context.Cm(new JsonRequest(), T, this);
 				token = null;
 				foreach(AUn row in page) {
 					token = row.OT("__nextPageToken__");
@@ -125,7 +125,7 @@ namespace cg190q {
 			return rows;
 		}
 
-		/// <summary>The API names of the table's filters of which one is needed (other:filter="single"), for JFF's message.</summary>
+		/// <summary>The API names of the table's filters of which one is needed (other:filter="single"), for YouTubeRequestBuilder's message.</summary>
 		private static string ExclusiveParameters(nm columns) {
 			ADp names = new ADp();
 			foreach(ColumnInfo column in columns.v()) {
@@ -148,8 +148,8 @@ namespace cg190q {
 		}
 	}
 
-	/// <summary>The OAuth operation (youtubeadoOAuth): the token refresh of Jcw.</summary>
-	internal class JAD : Jcw {
+	/// <summary>The OAuth operation (youtubeadoOAuth): the token refresh of TokenRefreshOperation.</summary>
+	internal class OAuthOperation : TokenRefreshOperation {
 	}
 
 	/// <summary>
@@ -183,7 +183,7 @@ namespace cg190q {
 		}
 	}
 
-	/// <summary>A row preprocessor of a request's rows (Jcb is its base).</summary>
+	/// <summary>A row preprocessor of a request's rows (RowPreprocessor is its base).</summary>
 	internal interface Jch {
 		void Xr(AUn row);
 		void Xe(Age context);
@@ -195,7 +195,7 @@ namespace cg190q {
 	}
 
 	/// <summary>The query slicer's base: XS names the columns (v) a table's queries are split by.</summary>
-	internal abstract class FDY {
+	internal abstract class QuerySlicerBase {
 		protected internal ApJ<string, string[]> v = new ApJ<string, string[]>();
 
 		public abstract void XS();

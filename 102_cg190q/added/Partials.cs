@@ -3,8 +3,8 @@ using System.Collections;
 using EvdeFen.Sql;
 
 namespace cg190q {
-	/// <summary>The tables of the connection properties of each edition (JDb.cs fills them) and the name of the current row.</summary>
-	internal partial class JDb {
+	/// <summary>The tables of the connection properties of each edition (ConnectionPropertyTable.cs fills them) and the name of the current row.</summary>
+	internal partial class ConnectionPropertyTable {
 		private readonly string[] ezg;
 		private readonly string[] ezh;
 		private readonly string[] Q;
@@ -19,7 +19,7 @@ namespace cg190q {
 	}
 
 	/// <summary>The kinds of a filter: how its column's other:filter says it is sent.</summary>
-	internal partial class JFF {
+	internal partial class YouTubeRequestBuilder {
 		public enum iu {
 			Optional,
 			Single,
@@ -52,10 +52,10 @@ namespace cg190q {
 	}
 
 	/// <summary>A common table expression's query is visited with a visitor of its own, as a nested query is.</summary>
-	internal sealed partial class DY {
+	internal sealed partial class RedundantDistinctRemover {
 		public void Visit(SqlCommonTableExpression a) {
 			try {
-				a.GetQuery().Accept(new DY(this.metadata));
+				a.GetQuery().Accept(new RedundantDistinctRemover(this.metadata));
 			} catch(Exception) {
 			}
 		}

@@ -208,7 +208,7 @@ namespace cg190q {
 
 	/// <summary>
 	/// The provider's facts (b: Product, Version, Datasource, NodeId, License, Location, Environment, ...), its
-	/// connection properties (f: the "ado" edition's table of JDb), the comparisons its requests take (M) and its SQL
+	/// connection properties (f: the "ado" edition's table of ConnectionPropertyTable), the comparisons its requests take (M) and its SQL
 	/// capabilities (o: none are set).
 	/// </summary>
 	internal static class JDh {
@@ -227,9 +227,9 @@ namespace cg190q {
 
 		public static nx f() {
 			nx properties = new nx();
-			JDb table = new JDb("ado", false);
+			ConnectionPropertyTable table = new ConnectionPropertyTable("ado", false);
 			while(table.MoveNext()) {
-				properties.a(new string[] { table.Name(), table.R(), table.o(), table.q(), table.x(), table.j(), table.a(), null, "false", table.i(), table.Name() }, nx.y);
+				properties.a(new string[] { table.Name(), table.Description(), table.DataType(), table.AllowedValues(), table.DefaultValue(), table.Category(), table.a(), null, "false", table.i(), table.Name() }, nx.y);
 			}
 			return properties;
 		}
@@ -239,7 +239,7 @@ namespace cg190q {
 		}
 
 		public static string o() {
-			return string.Join(",", JFR.f.GetConfigAsStringArray(DbOptions.CustomizedCapabilities));
+			return string.Join(",", ProviderRegistry.f.GetConfigAsStringArray(DbOptions.CustomizedCapabilities));
 		}
 	}
 }

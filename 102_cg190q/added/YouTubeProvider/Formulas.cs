@@ -101,12 +101,12 @@ namespace YouTubeProvider {
 		public static bool EqualsIgnoreCase(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
 	}
 
-	/// <summary>The provider's options as the formula classes read them (cg190q.JFR.f).</summary>
+	/// <summary>The provider's options as the formula classes read them (cg190q.ProviderRegistry.f).</summary>
 	internal sealed class YTFactory {
 		public static readonly YTFactory Instance = new YTFactory();
 
-		public bool GetConfigAsBoolean(DbOptions option) { return cg190q.JFR.f.GetConfigAsBoolean(option); }
-		public bool GetConfigAsBoolean(DbOptions option, bool defaultValue) { return cg190q.JFR.f.GetConfigAsBoolean(option, defaultValue); }
+		public bool GetConfigAsBoolean(DbOptions option) { return cg190q.ProviderRegistry.f.GetConfigAsBoolean(option); }
+		public bool GetConfigAsBoolean(DbOptions option, bool defaultValue) { return cg190q.ProviderRegistry.f.GetConfigAsBoolean(option, defaultValue); }
 	}
 
 	/// <summary>An id of a table or result set of a connection.</summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider102
 {
     /// <summary>
-    /// The YouTube provider (102) through its data connection's data-access chain (ID.VC, built by JFR.v) against a
+    /// The YouTube provider (102) through its data connection's data-access chain (ID.VC, built by ProviderRegistry.v) against a
     /// local HTTP server that answers as the YouTube Data API would, from the data below: the API's address (fixed in
     /// JAV.i) is sent there through a WebRequest prefix. The tests share that prefix, so they stay in one class.
     /// </summary>

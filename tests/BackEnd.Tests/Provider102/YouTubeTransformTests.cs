@@ -12,7 +12,7 @@ namespace BackEnd.Tests.Provider102
         [Fact]
         public void ARepeatedHeaderNameTakesANumberNoOtherColumnHas()
         {
-            JcT header = new JcT();
+            HeaderRowPreprocessor header = new HeaderRowPreprocessor();
             header.Xg(new Age(new AUn()));
             AUn row = new AUn();
             row.pV(new AVo { "id1", "id", "id" });
@@ -31,7 +31,7 @@ namespace BackEnd.Tests.Provider102
             Age context = new Age(settings);
             List<string> next = new List<string>();
             context.Put("pageprovider", new Pages(next));
-            JAc paging = new JAc();
+            KeyPagingPreprocessor paging = new KeyPagingPreprocessor();
             paging.Xg(context);
             AUn row = new AUn();
             row.mK("Id", "p2");
@@ -48,8 +48,8 @@ namespace BackEnd.Tests.Provider102
             SqlSelectStatement distinct = (SqlSelectStatement)SqlParser.Parse("SELECT DISTINCT A, A FROM T").GetStatement();
             SqlSelectStatement grouped = (SqlSelectStatement)SqlParser.Parse("SELECT A FROM T GROUP BY A, A").GetStatement();
 
-            new DY(new Keys()).Visit(distinct);
-            new DY(new Keys()).Visit(grouped);
+            new RedundantDistinctRemover(new Keys()).Visit(distinct);
+            new RedundantDistinctRemover(new Keys()).Visit(grouped);
 
             Assert.True(distinct.IsDistinct());
             Assert.Equal(2, grouped.GetGroupBy().Size());

@@ -71,7 +71,7 @@ namespace System.Data.CData.YouTube {
 
 		/// <summary>A provider option as text (its default when not set).</summary>
 		public string GetProp(DbOptions option, string defaultValue) {
-			return JFR.f.GetConfigAsString(option, defaultValue);
+			return ProviderRegistry.f.GetConfigAsString(option, defaultValue);
 		}
 
 		internal ResourceId GetTableId() { return tableId; }

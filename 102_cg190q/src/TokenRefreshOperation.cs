@@ -1,5 +1,5 @@
 namespace cg190q {
-    internal class Jcw : Ae {
+    internal class TokenRefreshOperation : Ae {
         public string C() {
             string result = null;
             return result;

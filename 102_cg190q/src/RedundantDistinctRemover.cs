@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 namespace cg190q
 {
-	internal sealed partial class DY : ISqlQueryVisitor
+	internal sealed partial class RedundantDistinctRemover : ISqlQueryVisitor
 	{
 		/// <summary>
 		/// Matches a column when its name is one of the key columns. 0 means match and -1 means no
@@ -57,7 +57,7 @@ namespace cg190q
 			}
 		}
 		private IDataMetadata metadata;
-		public DY(IDataMetadata a)
+		public RedundantDistinctRemover(IDataMetadata a)
 		{
 			this.metadata = a;
 		}
@@ -88,7 +88,7 @@ namespace cg190q
 				SqlQueryStatement query = a.GetQuery();
 				try
 				{
-					query.Accept(new DY(this.metadata));
+					query.Accept(new RedundantDistinctRemover(this.metadata));
 				}
 				catch (Exception)
 				{
@@ -150,11 +150,11 @@ namespace cg190q
 					aSI.Add(columnInfo);
 				}
 			}
-			DY.KeyColumnComparer<SqlColumn> comparer = new DY.KeyColumnComparer<SqlColumn>(aSI);
+			RedundantDistinctRemover.KeyColumnComparer<SqlColumn> comparer = new RedundantDistinctRemover.KeyColumnComparer<SqlColumn>(aSI);
 			SqlCollection<SqlColumn> sqlCollection = new SqlCollection<SqlColumn>();
 			SqlUtilities.FetchElement<SqlColumn>(a.GetColumns(), sqlCollection, comparer);
 			// Counts key columns covered by the select columns against the key count.
-			if (DY.CountCoveredKeys(sqlCollection, aSI) == aSI.q() && aSI.q() > 0)
+			if (RedundantDistinctRemover.CountCoveredKeys(sqlCollection, aSI) == aSI.q() && aSI.q() > 0)
 			{
 				sqlSelectStatement.SetDistinct(false);
 			}
@@ -237,7 +237,7 @@ namespace cg190q
 			sqlCollection.Clear();
 			SqlUtilities.FetchElement<SqlColumn>(sqlCollection2, sqlCollection, comparer);
 			// GROUP BY is cleared only when grouped key columns cover all keys.
-			if (DY.CountCoveredKeys(sqlCollection, aSI) == aSI.q() && aSI.q() > 0)
+			if (RedundantDistinctRemover.CountCoveredKeys(sqlCollection, aSI) == aSI.q() && aSI.q() > 0)
 			{
 				sqlSelectStatement.GetGroupBy().Clear();
 			}
@@ -268,7 +268,7 @@ namespace cg190q
 			}
 			try
 			{
-				sqlQueryStatement.Accept(new DY(this.metadata));
+				sqlQueryStatement.Accept(new RedundantDistinctRemover(this.metadata));
 			}
 			catch (Exception)
 			{

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace cg190q
 {
-    internal class JFc
+    internal class FilterParameterNames
     {
         private ApJ<string, string> parameterNames = null;
 
@@ -11,7 +11,7 @@ namespace cg190q
         /// renamed outright, so country becomes gl, language becomes hl, region becomes regionCode
         /// and searchterms becomes q.
         /// </summary>
-        private JFc()
+        private FilterParameterNames()
         {
             parameterNames = new ApJ<string, string>();
             parameterNames.k("allthreadsrelatedtochannelid", "allThreadsRelatedToChannelId");

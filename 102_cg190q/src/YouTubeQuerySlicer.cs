@@ -1,6 +1,6 @@
 namespace cg190q
 {
-    internal class JFJ : FDY
+    internal class YouTubeQuerySlicer : QuerySlicerBase
     {
         /// <summary>
         /// comments is split by ParentId and Id.

@@ -8,7 +8,7 @@ namespace cg190q
     /// Runs one HTTP request with a JSON body. The reply is streamed into the parser, which maps
     /// items and the paging fields to rows.
     /// </summary>
-    internal class JFm : Ae, AA, Ac
+    internal class JsonRequest : Ae, AA, Ac
     {
         public static string v = "application/json";
         private Fp jsonParser = null;
@@ -28,7 +28,7 @@ namespace cg190q
             bool K = !mg.tk(accessToken);
             if (!K)
             {
-                throw JFQ.b("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
+                throw ErrorMessages.b("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
             }
             requestSettings.sf("Bearer " + accessToken);
             this.jsonParser = new Fp(context);
@@ -61,7 +61,7 @@ namespace cg190q
                 K = !(callbackError is RQ);
                 if (K)
                 {
-                    throw JFQ.b("ExecRequest", mg.ga(callbackError));
+                    throw ErrorMessages.b("ExecRequest", mg.ga(callbackError));
                 }
                 else
                 {

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JcU : Jcb {
+    internal class CurrencyPreprocessor : RowPreprocessor {
         public override void Xg(Age context) {
             // Currency columns are those whose metadata sets "iscurrency", and only they are
             // converted in Xr.

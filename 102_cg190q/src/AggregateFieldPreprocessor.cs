@@ -1,7 +1,7 @@
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JcV : Jcb {
+    internal class AggregateFieldPreprocessor : RowPreprocessor {
         internal Fp w;
         public override void Xg(Age context) {
             FVT reader = new FVT();

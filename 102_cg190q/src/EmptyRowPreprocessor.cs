@@ -1,10 +1,10 @@
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class Jcz : Jcb {
+    internal class EmptyRowPreprocessor : RowPreprocessor {
         protected internal bool N;
         protected internal bool j;
-        public Jcz() : base(true, true) {
+        public EmptyRowPreprocessor() : base(true, true) {
         }
         public override void Xg(Age context) {
             j = mg.Ey(context.ON("showemptyrows"), false);

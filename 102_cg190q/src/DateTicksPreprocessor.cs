@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JAA : Jcb {
+    internal class DateTicksPreprocessor : RowPreprocessor {
         public override void Xg(Age context) {
             EvdeFen.Sql.ColumnInfo[] columns = pc.W(context, context.ON("query:table")).v();
             for (int index = 0; index < columns.Length; index++) {

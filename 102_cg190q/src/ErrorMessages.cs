@@ -3,12 +3,12 @@ using EvdeFen.Sql;
 
 namespace cg190q
 {
-    internal class JFQ : Ax
+    internal class ErrorMessages : Ax
     {
-        public static JFQ v = new JFQ();
+        public static ErrorMessages v = new ErrorMessages();
         private ApJ<string, string> localizedMessages = null;
 
-        protected internal JFQ()
+        protected internal ErrorMessages()
         {
             localizedMessages = new ApJ<string, string>();
             localizedMessages.k("Column {0} is required", "");

@@ -1,7 +1,7 @@
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JcD : Jcb {
+    internal class TypeDetectionPreprocessor : RowPreprocessor {
         private bool useOrdinalOrder;
         private mA typeDetector;
         private ApJ<int, string> namesByOrdinal;
@@ -12,7 +12,7 @@ namespace cg190q {
         private bool useSimpleNames;
         private string typeDetectionScheme;
         private ApJ<string, int> ordinalsByName;
-        public JcD() : base(false, true) {
+        public TypeDetectionPreprocessor() : base(false, true) {
         }
         public override void Xg(Age context) {
             this.typeDetector = new mA();

@@ -5,13 +5,13 @@ namespace cg190q {
     /// Row preprocessor base. The two flags, both false by default, are reported by Xy() and Xr(),
     /// and Xg() returns true unless overridden.
     /// </summary>
-    internal abstract class Jcb : Jch {
+    internal abstract class RowPreprocessor : Jch {
         private bool inspectsRows;
         private bool transformsRows;
         public abstract void Xr(AUn row);
-        public Jcb() : this(false, false) {
+        public RowPreprocessor() : this(false, false) {
         }
-        public Jcb(bool inspectsRows, bool transformsRows) {
+        public RowPreprocessor(bool inspectsRows, bool transformsRows) {
             this.inspectsRows = inspectsRows;
             this.transformsRows = transformsRows;
         }

@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace cg190q
 {
-	internal partial class JDb : IEnumerator
+	internal partial class ConnectionPropertyTable : IEnumerator
 	{
 		private int index;
 		private int increment;
@@ -33,49 +33,38 @@ namespace cg190q
 			// This is minus one row width, so the next search starts at position 0.
 			index = -12;
 		}
-		public string d () {
-			string text = CurrentModel [index + 1];
-			return text;
+		public string DisplayName () {
+			return CurrentModel [index + 1];
 		}
-		public string x () {
-			string text = CurrentModel [index + 2];
-			return text;
+		public string DefaultValue () {
+			return CurrentModel [index + 2];
 		}
-		public string q () {
-			string text = CurrentModel [index + 3];
-			return text;
+		public string AllowedValues () {
+			return CurrentModel [index + 3];
 		}
-		public string R () {
-			string text = CurrentModel [index + 4];
-			return text;
+		public string Description () {
+			return CurrentModel [index + 4];
 		}
 		public string a () {
-			string str = CurrentModel [index + 5];
-			return str;
+			return CurrentModel [index + 5];
 		}
-		public string j () {
-			string str = CurrentModel [index + 6];
-			return str;
+		public string Category () {
+			return CurrentModel [index + 6];
 		}
-		public string o () {
-			string str = CurrentModel [index + 7];
-			return str;
+		public string DataType () {
+			return CurrentModel [index + 7];
 		}
 		public string f () {
-			string str = CurrentModel [index + 8];
-			return str;
+			return CurrentModel [index + 8];
 		}
 		public string v () {
-			string str = CurrentModel [index + 9];
-			return str;
+			return CurrentModel [index + 9];
 		}
 		public string i () {
-			string str = CurrentModel [index + 10];
-			return str;
+			return CurrentModel [index + 10];
 		}
-		public string z () {
-			string str = CurrentModel [index + 11];
-			return str;
+		public string Options () {
+			return CurrentModel [index + 11];
 		}
 		private bool FindNextRow () {
 			bool result = false;

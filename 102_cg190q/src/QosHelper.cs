@@ -4,7 +4,7 @@ using nsoftware;
 using nsoftware.Sys.Internal.Public;
 
 namespace cg190q {
-    internal sealed class JYp {
+    internal sealed class QosHelper {
         /// <summary>
         /// Updates the QOS of the socket
         /// </summary>

@@ -3,7 +3,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JcQ : Ae, oU {
+    internal class RecordsAffectedOperation : Ae, oU {
         private readonly bool reportOneWhenEmpty;
         private Ae inner;
         private ASI<AUn> rows;

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JAc : Jcb {
+    internal class KeyPagingPreprocessor : RowPreprocessor {
         private string lastKey;
         private string keyAttribute;
         private string urlParameter;

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-  internal class bI: EvdeFen.Sql.ProxyIDataAccess, EvdeFen.Sql.IQueryEvaluation {
+  internal class SystemTableDataAccess: EvdeFen.Sql.ProxyIDataAccess, EvdeFen.Sql.IQueryEvaluation {
 
     /// <summary>
     /// Name is the output column shown to callers, and Key is the extra-info key that its value is
@@ -19,7 +19,7 @@ namespace cg190q {
         this.Key = key;
       }
 
-      public bool NameEquals(bI.CustomColumn other)
+      public bool NameEquals(SystemTableDataAccess.CustomColumn other)
       {
         return mg.ED(this.Name, other.Name);
       }
@@ -56,13 +56,13 @@ namespace cg190q {
     /// These lists are filled on first use from the configuration. Once filled they stay set, so
     /// later configuration changes are not picked up.
     /// </summary>
-    private static ASI<bI.CustomColumn> customTableColumns;
-    private static ASI<bI.CustomColumn> customViewColumns;
+    private static ASI<SystemTableDataAccess.CustomColumn> customTableColumns;
+    private static ASI<SystemTableDataAccess.CustomColumn> customViewColumns;
 
-    private static ASI<bI.CustomColumn> customTables;
-    private static ASI<bI.CustomColumn> customViews;
-    private static ASI<bI.CustomColumn> customTablesViews;
-    private static ASI<bI.CustomColumn> customCatalogs;
+    private static ASI<SystemTableDataAccess.CustomColumn> customTables;
+    private static ASI<SystemTableDataAccess.CustomColumn> customViews;
+    private static ASI<SystemTableDataAccess.CustomColumn> customTablesViews;
+    private static ASI<SystemTableDataAccess.CustomColumn> customCatalogs;
 
     private static string foreignKeyNameFormat = "FK_{0}_{1}_REF_{2}_{3}";
     private string schemaPattern;
@@ -82,7 +82,7 @@ namespace cg190q {
     /// <summary>
     /// A connection that is not an ID leaves connection and dataTypeExtension null.
     /// </summary>
-    public bI (IDataConnection dataConnection): base(dataConnection, null) {
+    public SystemTableDataAccess (IDataConnection dataConnection): base(dataConnection, null) {
       if (dataConnection is ID) {
         connection = (ID)dataConnection;
         dataTypeExtension = connection.ML();
@@ -355,7 +355,7 @@ namespace cg190q {
       UR result = new UR(rows == null ? new ASI<AUn>() : rows, (SqlStatement)statement, (IY)connection, (ph)null);
       return result;
     }
-    private ASI<AUn> ListCatalogs (ASI<bI.CustomColumn> customColumns) {
+    private ASI<AUn> ListCatalogs (ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       CatalogInfo[] catalogs = null;
       try {
         catalogs = connection.i();
@@ -368,9 +368,9 @@ namespace cg190q {
           AUn row = Yg.M();
           row.mK("CatalogName", catalog.GetCatalogName());
           if (customColumns != null) {
-            using (AVz<bI.CustomColumn> enumerator = customColumns.P()) {
+            using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
               while (enumerator.MoveNext()) {
-                bI.CustomColumn custom = enumerator.get_Current();
+                SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
                 row.mK(custom.Name, catalog.GetExtraInfo(custom.Key));
               }
             }
@@ -401,16 +401,16 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListTables (string catalog, string schema, string table, string[] tableTypes, ASI<bI.CustomColumn> customColumns) {
+    private ASI<AUn> ListTables (string catalog, string schema, string table, string[] tableTypes, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       xn options = new xn();
       // Sorting follows the global SortTables configuration and defaults to on.
       options.o = connection.AT(DbOptions.ExpandCatalogSchemas, true);
       options.T = false;
-      options.M = JFR.f.GetConfigAsBoolean(DbOptions.SortTables, true);
+      options.M = ProviderRegistry.f.GetConfigAsBoolean(DbOptions.SortTables, true);
       Vm tables;
       try {
         // The fetch method depends on whether a customized table type extension is configured.
-        if (JFR.f.GetConfigAsObject(DbOptions.CustomizedTableTypeExtension, (object)null) == null) {
+        if (ProviderRegistry.f.GetConfigAsObject(DbOptions.CustomizedTableTypeExtension, (object)null) == null) {
           tables = connection.B(catalog, schema, table, tableTypes, options);
         } else {
           tables = connection.a(catalog, schema, table, tableTypes, options);
@@ -439,9 +439,9 @@ namespace cg190q {
         row.mK("TableType", info.GetTableType());
         row.mK("Description", info.GetRemark());
         if (customColumns != null) {
-          using (AVz<bI.CustomColumn> enumerator = customColumns.P()) {
+          using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
             while (enumerator.MoveNext()) {
-              bI.CustomColumn custom = enumerator.get_Current();
+              SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
               row.mK(custom.Name, info.GetExtraInfo(custom.Key));
             }
           }
@@ -577,7 +577,7 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListViews (string catalog, string schema, string table, ASI<bI.CustomColumn> customColumns) {
+    private ASI<AUn> ListViews (string catalog, string schema, string table, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       Vm views = connection.k(catalog, schema, table);
       if (mg.ss(schemaPattern, null) && schemaPattern != null) {
         views.k(5, schemaPattern, "SchemaName");
@@ -598,9 +598,9 @@ namespace cg190q {
         row.mK("Description", info.GetRemark());
         row.mK("IsUpdateable", IsUpdateable(info, "VIEW"));
         if (customColumns != null) {
-          using (AVz<bI.CustomColumn> enumerator = customColumns.P()) {
+          using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
             while (enumerator.MoveNext()) {
-              bI.CustomColumn custom = enumerator.get_Current();
+              SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
               row.mK(custom.Name, info.GetExtraInfo(custom.Key));
             }
           }
@@ -647,9 +647,9 @@ namespace cg190q {
         // table fills its table slots and leaves the view slots null, and anything that is not a
         // TABLE does the reverse.
         if (customTables != null) {
-          using (AVz<bI.CustomColumn> enumerator = customTables.P()) {
+          using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customTables.P()) {
             while (enumerator.MoveNext()) {
-              bI.CustomColumn custom = enumerator.get_Current();
+              SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
               if (isTable) {
                 values.Add((object)info.GetExtraInfo(custom.Key));
               } else {
@@ -660,9 +660,9 @@ namespace cg190q {
         }
 
         if (customViews != null) {
-          using (AVz<bI.CustomColumn> enumerator = customViews.P()) {
+          using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customViews.P()) {
             while (enumerator.MoveNext()) {
-              bI.CustomColumn custom = enumerator.get_Current();
+              SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
               if (isTable) {
                 values.Add((object)null);
               } else {
@@ -678,7 +678,7 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListColumns (string catalog, string schema, string table, string columnName, int keyMode, bool pseudoColumnsOnly, ASI<bI.CustomColumn> customColumns) {
+    private ASI<AUn> ListColumns (string catalog, string schema, string table, string columnName, int keyMode, bool pseudoColumnsOnly, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       nm columns = new nm();
       // keyMode 2 and above read columns through connection.R. Otherwise the options object is
       // used. If a fetch fails, the error goes to connection.AJ and listing continues with the
@@ -787,9 +787,9 @@ namespace cg190q {
         }
 
         if (customColumns != null) {
-          using (AVz<bI.CustomColumn> enumerator = customColumns.P()) {
+          using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
             while (enumerator.MoveNext()) {
-              bI.CustomColumn custom = enumerator.get_Current();
+              SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
               row.mK(custom.Name, column.GetExtraInfo(custom.Key));
             }
           }
@@ -808,7 +808,7 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListKeyColumns (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<bI.CustomColumn> customColumns) {
+    private ASI<AUn> ListKeyColumns (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       ASI<AUn> rows;
       // keyMode 4 lists imported foreign keys only and 3 lists primary keys only. Any other value
       // returns primary keys followed by imported foreign keys in one list.
@@ -834,7 +834,7 @@ namespace cg190q {
 
       return PrimaryKeyRows(keys.v());
     }
-    private ASI<AUn> ListForeignKeys (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<bI.CustomColumn> customColumns) {
+    private ASI<AUn> ListForeignKeys (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       // If the fetch fails, the error is reported to connection.AJ and an empty key list produces
       // no rows.
       ForeignKeyInfo[] keys = new ForeignKeyInfo[0];
@@ -1002,9 +1002,9 @@ namespace cg190q {
           catalogColumns.Add(bx.y("EvdeFen", "YouTube", "sys_catalogs", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
           EnsureCustomCatalogs();
           if (customCatalogs != null) {
-            using (AVz<bI.CustomColumn> enumerator = customCatalogs.P()) {
+            using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customCatalogs.P()) {
               while (enumerator.MoveNext()) {
-                bI.CustomColumn custom = enumerator.get_Current();
+                SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
                 catalogColumns.Add(bx.y("EvdeFen", "YouTube", "sys_catalogs", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
@@ -1041,9 +1041,9 @@ namespace cg190q {
           tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "IsUpdateable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
           customTablesViews = MergeCustomTablesViews();
           if (customTablesViews != null) {
-            using (AVz<bI.CustomColumn> enumerator = customTablesViews.P()) {
+            using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customTablesViews.P()) {
               while (enumerator.MoveNext()) {
-                bI.CustomColumn custom = enumerator.get_Current();
+                SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
                 tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
@@ -1073,9 +1073,9 @@ namespace cg190q {
           tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", "Description", "512", ordinal++, "string", false, true, "true", "", "", "", false, null, false));
           EnsureCustomTables();
           if (customTables != null) {
-            using (AVz<bI.CustomColumn> enumerator = customTables.P()) {
+            using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customTables.P()) {
               while (enumerator.MoveNext()) {
-                bI.CustomColumn custom = enumerator.get_Current();
+                SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
                 tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
@@ -1099,9 +1099,9 @@ namespace cg190q {
           viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "IsUpdateable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
           EnsureCustomViews();
           if (customViews != null) {
-            using (AVz<bI.CustomColumn> enumerator = customViews.P()) {
+            using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customViews.P()) {
               while (enumerator.MoveNext()) {
-                bI.CustomColumn custom = enumerator.get_Current();
+                SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
                 viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
@@ -1154,7 +1154,7 @@ namespace cg190q {
       }
       return new nm(viewColumnColumns.E(typeof(ColumnInfo)));
     }
-    private static void AddColumnInfoColumns (ASI<ColumnInfo> columns, string catalog, string schema, string table, ASI<bI.CustomColumn> customColumns) {
+    private static void AddColumnInfoColumns (ASI<ColumnInfo> columns, string catalog, string schema, string table, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       int ordinal = 0;
       columns.Add(bx.y(catalog, schema, table, "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
       columns.Add(bx.y(catalog, schema, table, "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
@@ -1182,9 +1182,9 @@ namespace cg190q {
       // Custom columns always come after the fixed ones, and their ordinals continue from the
       // fixed count.
       if (customColumns != null) {
-        using (AVz<bI.CustomColumn> enumerator = customColumns.P()) {
+        using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
           while (enumerator.MoveNext()) {
-            bI.CustomColumn custom = enumerator.get_Current();
+            SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
             columns.Add(bx.y(catalog, schema, table, custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
           }
         }
@@ -1420,13 +1420,13 @@ namespace cg190q {
     /// entry whose name or key is empty is skipped. A missing setting gives an empty list rather
     /// than null, so the Ensure methods parse it only once.
     /// </summary>
-    private static ASI<bI.CustomColumn> ParseCustomColumns (DbOptions option) {
-      string[] values = JFR.f.GetConfigAsStringArray(option);
-      ASI<bI.CustomColumn> result;
+    private static ASI<SystemTableDataAccess.CustomColumn> ParseCustomColumns (DbOptions option) {
+      string[] values = ProviderRegistry.f.GetConfigAsStringArray(option);
+      ASI<SystemTableDataAccess.CustomColumn> result;
       if (values == null) {
-        result = new ASI<bI.CustomColumn>();
+        result = new ASI<SystemTableDataAccess.CustomColumn>();
       } else {
-        result = new ASI<bI.CustomColumn>();
+        result = new ASI<SystemTableDataAccess.CustomColumn>();
         foreach (string value in values) {
           SqlTokenizer tokenizer = new SqlTokenizer(value);
           try {
@@ -1438,7 +1438,7 @@ namespace cg190q {
             }
 
             if (!mg.tk(name) && !mg.tk(key)) {
-              result.Add(new bI.CustomColumn(name, key));
+              result.Add(new SystemTableDataAccess.CustomColumn(name, key));
             }
 
           } catch (Exception ex) {
@@ -1667,7 +1667,7 @@ namespace cg190q {
       rows.Add(NameValueRow("SUPPORTS_BATCH_OPERATIONS", connection.nI("bulkinsert") || connection.nI("bulkupdate") || connection.nI("bulkdelete") ? "YES" : "NO"));
       rows.Add(NameValueRow("SQL_CAP", GetSqlCapabilities()));
       rows.Add(NameValueRow("PREFERRED_CACHE_OPTIONS", (string)this.connection.GetDbOption(DbOptions.PreferredCacheOptions)));
-      rows.Add(NameValueRow("ENABLE_EF_ADVANCED_QUERY", JFR.f.GetConfigAsBoolean(DbOptions.EnableEFAdvancedQuery, false) ? "YES" : "NO"));
+      rows.Add(NameValueRow("ENABLE_EF_ADVANCED_QUERY", ProviderRegistry.f.GetConfigAsBoolean(DbOptions.EnableEFAdvancedQuery, false) ? "YES" : "NO"));
       return rows;
     }
     private static ASI<AUn> BuildOptions () {
@@ -1675,7 +1675,7 @@ namespace cg190q {
       Array options = Enum.GetValues(typeof(DbOptions));
       if (options != null) {
         foreach (DbOptions option in options) {
-          object value = JFR.f.GetConfigAsObject(option);
+          object value = ProviderRegistry.f.GetConfigAsObject(option);
           if (value != null) {
             // Only string, bool, int and string[] values are listed, and any other value type is
             // skipped. Booleans appear as "True" or "False", and arrays are joined with "," and no
@@ -1835,17 +1835,17 @@ namespace cg190q {
     /// Table columns go first, then view columns. ListTablesViews appends values in that same
     /// order, so changing it here shifts every custom value into the wrong column.
     /// </summary>
-    private static ASI<bI.CustomColumn> MergeCustomTablesViews () {
+    private static ASI<SystemTableDataAccess.CustomColumn> MergeCustomTablesViews () {
       EnsureCustomTables();
       EnsureCustomViews();
-      ASI<bI.CustomColumn> merged = new ASI<bI.CustomColumn>();
-      using (AVz<bI.CustomColumn> enumerator = customTables.P()) {
+      ASI<SystemTableDataAccess.CustomColumn> merged = new ASI<SystemTableDataAccess.CustomColumn>();
+      using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customTables.P()) {
         while (enumerator.MoveNext()) {
           merged.Add(enumerator.get_Current());
         }
       }
 
-      using (AVz<bI.CustomColumn> enumerator = customViews.P()) {
+      using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customViews.P()) {
         while (enumerator.MoveNext()) {
           merged.Add(enumerator.get_Current());
         }

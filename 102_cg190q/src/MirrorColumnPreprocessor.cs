@@ -1,7 +1,7 @@
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class Jcg : Jcb {
+    internal class MirrorColumnPreprocessor : RowPreprocessor {
         private AVV mirrorMap;
         private Age context;
         private bool initialized;

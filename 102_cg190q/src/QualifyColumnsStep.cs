@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 using System.Collections.Generic;
 namespace cg190q
 {
-	internal sealed class DU : DJ
+	internal sealed class QualifyColumnsStep : DJ
 	{
 		internal sealed class ColumnQualifier : Dm
 		{
@@ -133,7 +133,7 @@ namespace cg190q
 					SqlCollection<SqlTable> sqlCollection = null;
 					try
 					{
-						sqlCollection = SqlUtilities.GetTables(sqlSelectStatement, DU.TableOptions);
+						sqlCollection = SqlUtilities.GetTables(sqlSelectStatement, QualifyColumnsStep.TableOptions);
 					}
 					catch (Exception ex)
 					{
@@ -173,7 +173,7 @@ namespace cg190q
 			}
 		}
 		private static readonly Dg TableOptions = new Dg(true);
-		public DU(DJ a, IList<Exception> c) : base(a, c)
+		public QualifyColumnsStep(DJ a, IList<Exception> c) : base(a, c)
 		{
 		}
 		/// <summary>
@@ -224,11 +224,11 @@ namespace cg190q
 				{
 					Dl dl = new Dl(this, this.o, c);
 					a.Accept(dl);
-					SqlCollection<SqlTable> tables = SqlUtilities.GetTables(a, DU.TableOptions);
+					SqlCollection<SqlTable> tables = SqlUtilities.GetTables(a, QualifyColumnsStep.TableOptions);
 					SqlSelectStatement sqlSelectStatement = (SqlSelectStatement)a;
 					SqlCollection<SqlColumn> columns = sqlSelectStatement.GetColumns();
 					SqlCollection<SqlColumn> sqlCollection = new SqlCollection<SqlColumn>();
-					DU.ColumnQualifier qualifier = new DU.ColumnQualifier();
+					QualifyColumnsStep.ColumnQualifier qualifier = new QualifyColumnsStep.ColumnQualifier();
 					qualifier.SetClause(CLAUSE_TYPE.COLUMNS);
 					qualifier.SetMetadata(c);
 					qualifier.SetTables(tables);

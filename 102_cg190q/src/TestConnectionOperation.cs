@@ -6,7 +6,7 @@ namespace cg190q
     /// Test-connection operation: it fetches the language list through the same JSON request path
     /// that queries use.
     /// </summary>
-    internal class JFA : JAV, Ae
+    internal class TestConnectionOperation : JAV, Ae
     {
         public void I(Age context)
         {
@@ -18,7 +18,7 @@ namespace cg190q
             T.mK("relativexPath", "items");
             T.mK("requesttype", "GET");
             T.mK("url", url);
-            context.Se(new JFm(), T);
+            context.Se(new JsonRequest(), T);
         }
         public string C()
         {

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JcY : Jcb {
+    internal class PercentPreprocessor : RowPreprocessor {
         public override void Xg(Age context) {
             EvdeFen.Sql.ColumnInfo[] columns = pc.E(context, context.ON("tablename"));
             for (int index = 0; index < columns.Length; index++) {

@@ -3,9 +3,9 @@ using EvdeFen.Sql;
 
 namespace cg190q
 {
-    internal partial class JFF
+    internal partial class YouTubeRequestBuilder
     {
-        public ASI<JFF.iX> V = new ASI<JFF.iX>();
+        public ASI<YouTubeRequestBuilder.iX> V = new ASI<YouTubeRequestBuilder.iX>();
         public AVV dlc = new AVV();
         private EvdeFen.Sql.SqlStatement statement = null;
         private nm tableMetadata = null;
@@ -53,7 +53,7 @@ namespace cg190q
         private string BuildRequestPath()
         {
             tableName = statement.GetTableName().ToLower();
-            V = new ASI<JFF.iX>();
+            V = new ASI<YouTubeRequestBuilder.iX>();
             dlc = new AVV();
             singleFilterCount = 0;
             conditionalFilterCount = 0;
@@ -67,7 +67,7 @@ namespace cg190q
             this.ValidateFilters();
             // a() also rewrites tableName to its camel-case endpoint name, for example
             // commentthreads becomes commentThreads, and that is the name used in the path.
-            V.Add(new JFF.iX("part", (ColumnInfo)null, a(tableName), JFF.iu.Optional));
+            V.Add(new YouTubeRequestBuilder.iX("part", (ColumnInfo)null, a(tableName), YouTubeRequestBuilder.iu.Optional));
 
             ASI<mh> parameters = new ASI<mh>();
             // maxPageSize stays at -1 for tables that a() gives no page size, and then no
@@ -87,12 +87,12 @@ namespace cg190q
             {
                 parameters.Add(new mh("order", order));
             }
-            AVz<JFF.iX> filters = V.P();
+            AVz<YouTubeRequestBuilder.iX> filters = V.P();
             try
             {
                 while (filters.MoveNext())
                 {
-                    JFF.iX filter = filters.get_Current();
+                    YouTubeRequestBuilder.iX filter = filters.get_Current();
                     parameters.Add(new mh(filter.S, filter.H));
                 }
             }
@@ -117,32 +117,32 @@ namespace cg190q
         /// </summary>
         private void ValidateFilters()
         {
-            AVz<JFF.iX> filters = V.P();
+            AVz<YouTubeRequestBuilder.iX> filters = V.P();
             try
             {
                 while (filters.MoveNext())
                 {
-                    JFF.iX filter = filters.get_Current();
+                    YouTubeRequestBuilder.iX filter = filters.get_Current();
                     bool K = filter.G == null;
                     // Filters added without column information, such as the default ones below,
                     // are not counted and are not recorded in dlc.
                     if (!K)
                     {
-                        K = filter.w == JFF.iu.Single;
+                        K = filter.w == YouTubeRequestBuilder.iu.Single;
                         if (K)
                         {
                             singleFilterCount++;
                         }
                         else
                         {
-                            K = filter.w == JFF.iu.SearchSpecific;
+                            K = filter.w == YouTubeRequestBuilder.iu.SearchSpecific;
                             if (K)
                             {
                                 hasSearchFilter = true;
                             }
                             else
                             {
-                                K = filter.w == JFF.iu.Conditional;
+                                K = filter.w == YouTubeRequestBuilder.iu.Conditional;
                                 if (K)
                                 {
                                     conditionalFilterCount++;
@@ -166,7 +166,7 @@ namespace cg190q
             bool R = this.singleFilterCount <= 1 && (this.singleFilterCount != 1 || conditionalFilterCount <= 0);
             if (!R)
             {
-                throw JFQ.b("500", "An invalid filters combination is specified in query. Please check "
+                throw ErrorMessages.b("500", "An invalid filters combination is specified in query. Please check "
                     + "the documentation for more detailed information.",
                     new object[0]);
             }
@@ -188,7 +188,7 @@ namespace cg190q
                             R = dlc.ContainsKey("managedByMe") && dlc.ContainsKey("onBehalfOfContentOwner");
                             if (!R)
                             {
-                                throw JFQ.b("500", "An invalid filters combination is specified in query. Please check "
+                                throw ErrorMessages.b("500", "An invalid filters combination is specified in query. Please check "
                                     + "the documentation for more detailed information.",
                                     new object[0]);
                             }
@@ -201,7 +201,7 @@ namespace cg190q
                     if (!R)
                     {
                         // Category lists get a default regionCode of US when nothing narrows them.
-                        V.Add(new JFF.iX("regionCode", null, "US", JFF.iu.Optional));
+                        V.Add(new YouTubeRequestBuilder.iX("regionCode", null, "US", YouTubeRequestBuilder.iu.Optional));
                     }
                     else
                     {
@@ -212,7 +212,7 @@ namespace cg190q
                         {
                             // Personal tables default to mine=true, so a query with no filter
                             // returns the caller's own items.
-                            V.Add(new JFF.iX("mine", null, "true", JFF.iu.Optional));
+                            V.Add(new YouTubeRequestBuilder.iX("mine", null, "true", YouTubeRequestBuilder.iu.Optional));
                         }
                         else
                         {
@@ -222,7 +222,7 @@ namespace cg190q
                             R = !mg.tk(exclusiveParameters) && !(tableName.Equals("videos") && (dlc.ContainsKey("id") || dlc.ContainsKey("channelid")));
                             if (R)
                             {
-                                throw JFQ.b("500", "Only one of those parameters '{0}' must be specified.", exclusiveParameters);
+                                throw ErrorMessages.b("500", "Only one of those parameters '{0}' must be specified.", exclusiveParameters);
                             }
                         }
                     }
@@ -237,12 +237,12 @@ namespace cg190q
                 if (!R)
                 {
                     hasSearchFilter = false;
-                    foreach (JFF.iX filter in V.u())
+                    foreach (YouTubeRequestBuilder.iX filter in V.u())
                     {
-                        R = filter.w != JFF.iu.SearchSpecific || ((System.Collections.Generic.IList<JFF.iX>)V).Remove(filter) && mg.ED(filter.G.GetColumnName(), "PublishedAt");
+                        R = filter.w != YouTubeRequestBuilder.iu.SearchSpecific || ((System.Collections.Generic.IList<YouTubeRequestBuilder.iX>)V).Remove(filter) && mg.ED(filter.G.GetColumnName(), "PublishedAt");
                         if (!R)
                         {
-                            throw JFQ.b("500", "The search filter {0} can't be used with Id or ChannelId on Videos.", filter.G.GetColumnName());
+                            throw ErrorMessages.b("500", "The search filter {0} can't be used with Id or ChannelId on Videos.", filter.G.GetColumnName());
                         }
                     }
                 }
@@ -250,7 +250,7 @@ namespace cg190q
                 {
                     // Search needs a type; it is the table name without its last character, so
                     // videos gives video.
-                    V.Add(new JFF.iX("type", null, ADw.R(tableName, 0, tableName.Length - 1), JFF.iu.Optional));
+                    V.Add(new YouTubeRequestBuilder.iX("type", null, ADw.R(tableName, 0, tableName.Length - 1), YouTubeRequestBuilder.iu.Optional));
                     tableName = "search";
                 }
             }
@@ -281,14 +281,14 @@ namespace cg190q
             K = !tableName.Equals("commentThreads") && !tableName.Equals("search") && !tableName.Equals("subscriptions");
             if (K)
             {
-                throw JFQ.b("500", "{0} table does not support ordering or ordering is not "
+                throw ErrorMessages.b("500", "{0} table does not support ordering or ordering is not "
                     + "supported for use in conjunction with the filter parameters.",
                     tableName.ToUpper());
             }
             K = query.GetOrderBy().Size() <= 1;
             if (!K)
             {
-                throw JFQ.b("500", "You can order only using one column");
+                throw ErrorMessages.b("500", "You can order only using one column");
             }
             bool supported = false;
             K = !tableName.Equals("commentThreads");
@@ -353,7 +353,7 @@ namespace cg190q
             }
             else
             {
-                throw JFQ.b("500", "Column {0} is not supported in ORDER BY clause", column);
+                throw ErrorMessages.b("500", "Column {0} is not supported in ORDER BY clause", column);
             }
             return column;
         }
@@ -397,8 +397,8 @@ namespace cg190q
                         // The filter kind comes from the column's extra info in the table
                         // metadata; columns that carry no known kind are dropped, and so is
                         // PublishedAt where it is a Single filter (playlists take no date bound).
-                        JFF.iu kind = GetFilterKind(column.w.GetExtraInfo(JAV.p));
-                        K = kind == JFF.iu.Ignored || kind == JFF.iu.Single && mg.ED(column.Sm(), "PublishedAt");
+                        YouTubeRequestBuilder.iu kind = GetFilterKind(column.w.GetExtraInfo(JAV.p));
+                        K = kind == YouTubeRequestBuilder.iu.Ignored || kind == YouTubeRequestBuilder.iu.Single && mg.ED(column.Sm(), "PublishedAt");
                         if (K)
                         {
                             return;
@@ -439,7 +439,7 @@ namespace cg190q
                                             ((System.IDisposable)items).Dispose();
                                         }
                                     }
-                                    V.Add(new JFF.iX(column.a, column.w, values.ToString(), kind));
+                                    V.Add(new YouTubeRequestBuilder.iX(column.a, column.w, values.ToString(), kind));
                                 }
                             }
                         }
@@ -457,13 +457,13 @@ namespace cg190q
                                 if (!K)
                                 {
                                     this.publishedDate.a(-1);
-                                    V.Add(new JFF.iX("publishedAfter", column.w,
+                                    V.Add(new YouTubeRequestBuilder.iX("publishedAfter", column.w,
                                     this.publishedDate.CI(JAV.E), kind));
                                     // The date is parsed again because a(-1) changed the object
                                     // that was used for the lower bound.
                                     this.publishedDate = Re.l(value.Sm(), false, true);
                                     this.publishedDate.a(1);
-                                    V.Add(new JFF.iX("publishedBefore", column.w,
+                                    V.Add(new YouTubeRequestBuilder.iX("publishedBefore", column.w,
                                     this.publishedDate.CI(JAV.E), kind));
                                 }
                                 else
@@ -472,7 +472,7 @@ namespace cg190q
                                     if (!K)
                                     {
                                         this.publishedDate.a(-1);
-                                        V.Add(new JFF.iX("publishedBefore", column.w,
+                                        V.Add(new YouTubeRequestBuilder.iX("publishedBefore", column.w,
                                         this.publishedDate.CI(JAV.E), kind));
                                     }
                                     else
@@ -480,7 +480,7 @@ namespace cg190q
                                         K = !comparison.Equals(EvdeFen.Sql.ComparisonType.SMALLER_EQUAL);
                                         if (!K)
                                         {
-                                            V.Add(new JFF.iX("publishedBefore", column.w,
+                                            V.Add(new YouTubeRequestBuilder.iX("publishedBefore", column.w,
                                             this.publishedDate.CI(JAV.E), kind));
                                         }
                                         else
@@ -489,7 +489,7 @@ namespace cg190q
                                             if (!K)
                                             {
                                                 this.publishedDate.a(1);
-                                                V.Add(new JFF.iX("publishedAfter", column.w,
+                                                V.Add(new YouTubeRequestBuilder.iX("publishedAfter", column.w,
                                                 this.publishedDate.CI(JAV.E), kind));
                                             }
                                             else
@@ -497,7 +497,7 @@ namespace cg190q
                                                 K = !comparison.Equals(EvdeFen.Sql.ComparisonType.BIGGER_EQUAL);
                                                 if (!K)
                                                 {
-                                                    V.Add(new JFF.iX("publishedAfter", column.w,
+                                                    V.Add(new YouTubeRequestBuilder.iX("publishedAfter", column.w,
                                                     this.publishedDate.CI(JAV.E), kind));
                                                 }
                                             }
@@ -524,7 +524,7 @@ namespace cg190q
                                     }
                                     else
                                     {
-                                        V.Add(new JFF.iX(column.Sm(), column.w,
+                                        V.Add(new YouTubeRequestBuilder.iX(column.Sm(), column.w,
                                         mg.tl(value.Sm()), kind));
                                     }
                                 }
@@ -538,29 +538,29 @@ namespace cg190q
         /// The match on the info text is made through mg.ED; anything that is not recognised is
         /// Ignored.
         /// </summary>
-        private JFF.iu GetFilterKind(string info)
+        private YouTubeRequestBuilder.iu GetFilterKind(string info)
         {
             bool K = !mg.ED(info, "searchspecific");
             if (!K)
             {
-                return JFF.iu.SearchSpecific;
+                return YouTubeRequestBuilder.iu.SearchSpecific;
             }
             K = !mg.ED(info, "single");
             if (!K)
             {
-                return JFF.iu.Single;
+                return YouTubeRequestBuilder.iu.Single;
             }
             K = !mg.ED(info, "optional");
             if (!K)
             {
-                return JFF.iu.Optional;
+                return YouTubeRequestBuilder.iu.Optional;
             }
             K = !mg.ED(info, "conditional");
             if (!K)
             {
-                return JFF.iu.Conditional;
+                return YouTubeRequestBuilder.iu.Conditional;
             }
-            return JFF.iu.Ignored;
+            return YouTubeRequestBuilder.iu.Ignored;
         }
 
         /// <summary>
@@ -727,8 +727,8 @@ namespace cg190q
             public string S;
             public EvdeFen.Sql.ColumnInfo G;
             public string H;
-            public JFF.iu w;
-            public iX(string name, EvdeFen.Sql.ColumnInfo column, string value, JFF.iu kind)
+            public YouTubeRequestBuilder.iu w;
+            public iX(string name, EvdeFen.Sql.ColumnInfo column, string value, YouTubeRequestBuilder.iu kind)
             {
                 S = name;
                 G = column;

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace cg190q
 {
-	internal partial class JDb : System.Collections.IEnumerator
+	internal partial class ConnectionPropertyTable : System.Collections.IEnumerator
 	{
 		/// <summary>
 		/// Builds one settings table per edition and keeps the one whose name matches the edition
@@ -15,7 +15,7 @@ namespace cg190q
 		/// ezg is row 2, so its name is at 24 and its default at 26. Adding or dropping a single
 		/// field in any row shifts every later row and silently mislabels its values.
 		/// </summary>
-		public JDb(string edition, bool option)
+		public ConnectionPropertyTable(string edition, bool option)
 		{
 			// rows: name, display name, default, allowed values, description, flag, category, type, flag, flag, flag, options
 			string[] hidden = new string[]

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class JcT : Jcb {
+    internal class HeaderRowPreprocessor : RowPreprocessor {
         protected internal bool e;
         private bool hasHeader;
         private bool pushDummy;

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 namespace cg190q
 {
-    internal class JFR
+    internal class ProviderRegistry
     {
         public static ApJ<string, System.Type> g = new ApJ<string, System.Type>();
         public static ApJ<string, System.Type> L = null;
@@ -40,7 +40,7 @@ namespace cg190q
         /// refresh token. They register the comments slicer, and bind the operation names to their
         /// handler types.
         /// </summary>
-        static JFR()
+        static ProviderRegistry()
         {
             f.Config(EvdeFen.Sql.DbOptions.UseOAuth, "*");
             f.Config(EvdeFen.Sql.DbOptions.NormalizationOptions,
@@ -50,10 +50,10 @@ namespace cg190q
             {
             "ContentOwnerId"
             });
-            f.Config(EvdeFen.Sql.DbOptions.QuerySlicer, new JFJ());
-            g.k("MELMETRO.YOUTUBEADOOPS.SELECT", typeof(JAz));
-            g.k("MELMETRO.YOUTUBEADOOPS.OAUTH", typeof(JAD));
-            g.k("MELMETRO.YOUTUBEADOOPS.TESTCONNECTION", typeof(JFA));
+            f.Config(EvdeFen.Sql.DbOptions.QuerySlicer, new YouTubeQuerySlicer());
+            g.k("MELMETRO.YOUTUBEADOOPS.SELECT", typeof(SelectOperation));
+            g.k("MELMETRO.YOUTUBEADOOPS.OAUTH", typeof(OAuthOperation));
+            g.k("MELMETRO.YOUTUBEADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
         }
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class Jcp {
+    internal class UrlQueryBuilder {
         private readonly string url;
         private bool encodeValues;
         private ApJ<string, string> parameters;
