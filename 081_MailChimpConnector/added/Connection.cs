@@ -94,12 +94,12 @@ namespace MailChimpConnector {
 
     /// <summary>The static definition of a table: the columns its schema file (table.rsd in Location) gives.</summary>
     public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
-      sv reader = new sv(this, null);
+      SchemaFileReader reader = new SchemaFileReader(this, null);
       UniqueList<RequestParameters> rows = reader.b(reader.S(table + ".rsd"));
       List<ColumnInfo> columns = new List<ColumnInfo>();
       for (int i = 1; i < rows.oM(); i++) {
         RequestParameters row = rows.nT(i);
-        columns.Add(cqm.Column(columns.Count, table, row.gg("info:name"), row.gg("info:datatype"), row.gg("info:iskey"), row.gg("info:isreadonly"),
+        columns.Add(MailChimpDataAccess.Column(columns.Count, table, row.gg("info:name"), row.gg("info:datatype"), row.gg("info:iskey"), row.gg("info:isreadonly"),
           row.gg("info:isnullable"), row.gg("info:description"), row.gg("info:columnsize"), row));
       }
       return columns.ToArray();
@@ -136,10 +136,10 @@ namespace MailChimpConnector {
   /// (info:type "input"); an attribute x of an element is read as info:x, one in the "other" namespace as other:x,
   /// and a child element as one more value of its name.
   /// </summary>
-  internal class sv {
+  internal class SchemaFileReader {
     private readonly string folder;
 
-    public sv(MailChimpConnection connection, string folder) {
+    public SchemaFileReader(MailChimpConnection connection, string folder) {
       this.folder = folder ?? connection.GetConnectionProperty("Location");
     }
 
@@ -254,7 +254,7 @@ namespace MailChimpConnector {
     public int GetColumnCount() { return columns.Length; }
     public int GetRowsAffected() { return affected; }
 
-    /// <summary>The rows of every page are read before they are given (cqm.ExecuteQuery): no next page follows.</summary>
+    /// <summary>The rows of every page are read before they are given (MailChimpDataAccess.ExecuteQuery): no next page follows.</summary>
     public void AddNextPageWatcher(INextPageWatcher watcher) {
     }
   }

@@ -8,12 +8,12 @@ namespace MailChimpConnector {
   /// operations ConnectorBootstrap registers (LISTTABLES and LISTVIEWS, LISTTABLECOLUMNS, TESTCONNECTION, and
   /// EXECUTEOPERATION with the statement's table, its resource and its operation) on the connection.
   /// </summary>
-  internal class cqm : ProxyIDataAccess {
+  internal class MailChimpDataAccess : ProxyIDataAccess {
     private const string Prefix = "MELMETRO.MAILCHIMPADOOPS.";
     private readonly MailChimpConnection connection;
     private bool updating; // an UPDATE runs: its lookup of the current row reads the values in the service's text
 
-    public cqm(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    public MailChimpDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
       this.connection = (MailChimpConnection)connection;
     }
 
@@ -168,7 +168,7 @@ namespace MailChimpConnector {
     }
   }
 
-  /// <summary>The layers of the provider's data access above cqm (ConnectorBootstrap.CreateDataAccess): each passes every call on.</summary>
+  /// <summary>The layers of the provider's data access above MailChimpDataAccess (ConnectorBootstrap.CreateDataAccess): each passes every call on.</summary>
   internal class cqi : ProxyIDataAccess {
     public cqi(IDataConnection connection, IDataAccess next) : base(connection, next) {
     }

@@ -6,14 +6,14 @@ namespace MailChimpConnector {
   }
 
   /// <summary>A request the service did not answer in time.</summary>
-  internal class md : MailChimpException {
-    public md(string message) : base("Timeout", message) {
+  internal class ServiceTimeoutException : MailChimpException {
+    public ServiceTimeoutException(string message) : base("Timeout", message) {
     }
   }
 
   /// <summary>The service does not hold what the request names (HTTP 404).</summary>
-  internal class zb : MailChimpException {
-    public zb(string detail) : base("404", "404 Not Found" + (StringUtil.oN(detail) ? "" : ": " + detail)) {
+  internal class NotFoundException : MailChimpException {
+    public NotFoundException(string detail) : base("404", "404 Not Found" + (StringUtil.oN(detail) ? "" : ": " + detail)) {
     }
   }
 }

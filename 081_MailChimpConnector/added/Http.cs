@@ -10,12 +10,12 @@ namespace MailChimpConnector {
   /// authentication), "timeout" (seconds, 0 for none), "proxy_server" and "proxy_port", "errormessagepath" (where an
   /// error answer carries its message); Wd sets the address, k the Authorization header.
   /// </summary>
-  internal class cp {
+  internal class HttpRequestSettings {
     internal readonly RequestParameters Parameters;
     internal string Url;
     internal string Authorization;
 
-    public cp(RequestParameters parameters) {
+    public HttpRequestSettings(RequestParameters parameters) {
       Parameters = parameters;
     }
 
@@ -29,12 +29,12 @@ namespace MailChimpConnector {
   }
 
   /// <summary>One HTTP request and its answer: x sets the body; a() is the answer's content type, L() its status.</summary>
-  internal class cq {
-    internal readonly cp Settings;
+  internal class HttpExchange {
+    internal readonly HttpRequestSettings Settings;
     internal string Body;
     internal HttpWebResponse Response;
 
-    public cq(cp settings) {
+    public HttpExchange(HttpRequestSettings settings) {
       Settings = settings;
     }
 
@@ -61,10 +61,10 @@ namespace MailChimpConnector {
   /// Sends requests (a with a method, b as GET) and returns the answer's text. An error status throws a
   /// MailChimpException whose message is the status and the service's message; h() is then the error answer.
   /// </summary>
-  internal class cs {
+  internal class HttpRequestSender {
     private string errorText;
 
-    public string b(cq request) {
+    public string b(HttpExchange request) {
       return a(request, "GET");
     }
 
@@ -72,8 +72,8 @@ namespace MailChimpConnector {
       return errorText;
     }
 
-    public string a(cq request, string method) {
-      cp settings = request.Settings;
+    public string a(HttpExchange request, string method) {
+      HttpRequestSettings settings = request.Settings;
       RequestParameters parameters = settings.Parameters;
       HttpWebRequest web = (HttpWebRequest)WebRequest.Create(settings.Url);
       web.Method = method;
@@ -100,7 +100,7 @@ namespace MailChimpConnector {
         request.Response = (HttpWebResponse)web.GetResponse();
         return ReadText(request.Response);
       } catch (WebException ex) when (ex.Status == WebExceptionStatus.Timeout) {
-        throw new md("The request to [" + settings.Url + "] timed out.");
+        throw new ServiceTimeoutException("The request to [" + settings.Url + "] timed out.");
       } catch (WebException ex) when (ex.Response is HttpWebResponse) {
         request.Response = (HttpWebResponse)ex.Response;
         errorText = ReadText(request.Response);

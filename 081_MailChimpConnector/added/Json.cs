@@ -188,7 +188,7 @@ namespace MailChimpConnector {
   /// item gives a row per item of that array. The rows are pushed through the context (t(false)) or kept for u().
   /// h fetches the rows from an address, posting the body I.
   /// </summary>
-  internal class hU {
+  internal class JsonRowReader {
     private readonly ExecutionContext context;
     private string body;
     private bool keep = true;
@@ -196,7 +196,7 @@ namespace MailChimpConnector {
     private UniqueList<string> subRepeats = new UniqueList<string>();
     private readonly UniqueList<RequestParameters> rows = new UniqueList<RequestParameters>();
 
-    public hU(ExecutionContext context) {
+    public JsonRowReader(ExecutionContext context) {
       this.context = context;
     }
 
@@ -303,11 +303,11 @@ namespace MailChimpConnector {
 
     /// <summary>Posts the body to url and reads every value of each item at the repeating path, the answer of an error status too.</summary>
     public void h(string url, string repeat) {
-      cp settings = new cp(context.gg());
+      HttpRequestSettings settings = new HttpRequestSettings(context.gg());
       settings.Wd(url);
-      cq request = new cq(settings);
+      HttpExchange request = new HttpExchange(settings);
       request.x(body);
-      cs client = new cs();
+      HttpRequestSender client = new HttpRequestSender();
       string text;
       try {
         text = client.a(request, "POST");

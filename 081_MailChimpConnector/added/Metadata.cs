@@ -87,10 +87,10 @@ namespace MailChimpConnector {
   /// The base of a query slicer (DbOptions.QuerySlicer): the key columns of each table (T, by table name in lower
   /// case), which the subclass registers when it is made.
   /// </summary>
-  internal abstract class haJ {
+  internal abstract class QuerySlicerBase {
     protected FilterDictionary<string, string[]> T = new FilterDictionary<string, string[]>();
 
-    protected haJ() {
+    protected QuerySlicerBase() {
       RegisterKeyColumns();
     }
 

@@ -8,7 +8,7 @@ namespace MailChimpConnector {
   /// the authorization and token addresses, the callback, the code (t) or refresh token (Qm) to exchange, extra
   /// authorization parameters (YB), and, after the exchange, the access token (YU) with the token request (Yj, YF).
   /// </summary>
-  internal class hzL {
+  internal class OAuthSettings {
     internal string ClientId;
     internal string ClientSecret;
     internal string Version;
@@ -24,8 +24,8 @@ namespace MailChimpConnector {
     internal string TokenParameters;
     private readonly ColumnValueMap extra = new ColumnValueMap();
 
-    public static hzL Uf(ExecutionContext context) {
-      return new hzL { ClientId = context.HZ("client_id"), ClientSecret = context.HZ("client_secret") };
+    public static OAuthSettings Uf(ExecutionContext context) {
+      return new OAuthSettings { ClientId = context.HZ("client_id"), ClientSecret = context.HZ("client_secret") };
     }
 
     public void S(string version) { Version = version; }
@@ -44,9 +44,9 @@ namespace MailChimpConnector {
   }
 
   /// <summary>The OAuth 2.0 steps: the authorization address, and the exchange of a code for a token.</summary>
-  internal static class hzx {
+  internal static class OAuth2Flow {
     /// <summary>The address the user signs in at: the authorization address with the client, callback and extra parameters.</summary>
-    public static string S(hzL oauth, ExecutionContext context, bool escape) {
+    public static string S(OAuthSettings oauth, ExecutionContext context, bool escape) {
       StringBuilder url = new StringBuilder(oauth.AuthorizationUrl);
       url.Append("?response_type=").Append(Value(oauth.ResponseType, escape));
       url.Append("&client_id=").Append(Value(oauth.ClientId, escape));
@@ -61,7 +61,7 @@ namespace MailChimpConnector {
     /// Gets the access token. mode 0: exchanges the code (or the refresh token) at the token address. mode 1 would
     /// open a browser and wait for the callback on this machine, which a provider here cannot: it is refused.
     /// </summary>
-    public static void S(hzL oauth, ExecutionContext context, bool escape, int mode) {
+    public static void S(OAuthSettings oauth, ExecutionContext context, bool escape, int mode) {
       if (mode == 1) {
         throw new MailChimpException("OAuth", "Getting the code through a browser (AuthMode APP) is not supported: get the code at the authorization address and pass it as the verifier (AuthMode WEB).");
       }
@@ -70,13 +70,13 @@ namespace MailChimpConnector {
         : "grant_type=authorization_code&code=" + Uri.EscapeDataString(oauth.Verifier ?? "");
       oauth.TokenParameters = grant + "&client_id=" + Value(oauth.ClientId, true) + "&client_secret=" + Value(oauth.ClientSecret, true)
         + "&redirect_uri=" + Value(oauth.Callback, true);
-      cp settings = new cp(context.gg());
+      HttpRequestSettings settings = new HttpRequestSettings(context.gg());
       settings.Wd(oauth.TokenUrl);
-      cq request = new cq(settings);
+      HttpExchange request = new HttpExchange(settings);
       request.x(oauth.TokenParameters);
       try {
         p reader = new p();
-        reader.h(new cs().a(request, "POST"));
+        reader.h(new HttpRequestSender().a(request, "POST"));
         if (!reader.e("/json/access_token")) {
           throw new MailChimpException("OAuth", oauth.FailureText);
         }

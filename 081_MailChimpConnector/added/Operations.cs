@@ -205,15 +205,15 @@ namespace MailChimpConnector {
   }
 
   /// <summary>Writes messages to a log file (the LogFile connection property).</summary>
-  internal class kx {
+  internal class LogFileWriter {
     private readonly string path;
 
-    private kx(string path) {
+    private LogFileWriter(string path) {
       this.path = path;
     }
 
-    public static kx N(string path) {
-      return new kx(path);
+    public static LogFileWriter N(string path) {
+      return new LogFileWriter(path);
     }
 
     public void m(int level, string message) {

@@ -108,7 +108,7 @@ namespace MailChimpConnector {
   }
 
   /// <summary>The names of the data type codes (the System.Data.DbType numbers the engine uses).</summary>
-  internal static class chN {
+  internal static class DbTypeNames {
     public static string j(int dataType) {
       return Enum.IsDefined(typeof(System.Data.DbType), dataType) ? ((System.Data.DbType)dataType).ToString() : null;
     }

@@ -18,7 +18,7 @@ namespace MailChimpConnector
       IDataAccess dataAccess;
       if (options == DataAccessOptions.EnhancedQuery)
       {
-        IDataAccess access = new cqm(connection, null);
+        IDataAccess access = new MailChimpDataAccess(connection, null);
         access = new cqi(connection, access);
         access = new hck(connection, access);
         access = new pw(connection, access);
@@ -27,7 +27,7 @@ namespace MailChimpConnector
       }
       else
       {
-        IDataAccess access = new cqm(connection, null);
+        IDataAccess access = new MailChimpDataAccess(connection, null);
         access = new cqi(connection, access);
         access = new pw(connection, access);
         dataAccess = new bU(connection, access);

@@ -37,16 +37,16 @@ namespace MailChimpConnector
         parameters.og("password", apikey);
       }
 
-      cp settings = new cp(parameters);
+      HttpRequestSettings settings = new HttpRequestSettings(parameters);
 
       settings.Wd(resource);
 
       if (!StringUtil.oN(sAccessToken))
         settings.k("OAuth " + sAccessToken);
 
-      cq httpRequest = new cq(settings);
+      HttpExchange httpRequest = new HttpExchange(settings);
 
-      cs httpClient = new cs();
+      HttpRequestSender httpClient = new HttpRequestSender();
 
       if (!StringUtil.oN(postData))
       {
@@ -65,7 +65,7 @@ namespace MailChimpConnector
       }
       catch (MailChimpException ex)
       {
-        if (ex is md)
+        if (ex is ServiceTimeoutException)
           throw ex;
         try
         {
@@ -79,7 +79,7 @@ namespace MailChimpConnector
           throw new MailChimpException("MailChimp Error", ex.Message + " " + ex2.Message);
         }
         if (httpRequest.L() == 404 || StringUtil.G(StringUtil.RS(ex), "[error] No message exists with the id", true))
-          throw new zb("");
+          throw new NotFoundException("");
         throw new MailChimpException("MailChimp Error", ex.Message);
       }
       finally
@@ -99,7 +99,7 @@ namespace MailChimpConnector
 
       string xpath = StringUtil.YY(context.HZ("multiitemresponse"), false) ? context.HZ("xpath").ToLower() : "";
 
-      hU parser = new hU(context);
+      JsonRowReader parser = new JsonRowReader(context);
       parser.I("application/json");
 
       UniqueList<string> repeatingElements = new UniqueList<string>();
@@ -134,7 +134,7 @@ namespace MailChimpConnector
       parser.d(response, columnMap, repeatingElements, false);
     }
 
-    private void ApplySubRepeatElementXPaths(hU parser, ExecutionContext context)
+    private void ApplySubRepeatElementXPaths(JsonRowReader parser, ExecutionContext context)
     {
       string s = context.HZ("subRepeatElementXPaths");
       if (!StringUtil.oN(s))
@@ -153,7 +153,7 @@ namespace MailChimpConnector
       if (StringUtil.oN(sLogFile))
         return;
 
-      kx.N(sLogFile).m(MessageLevel, MessageText);
+      LogFileWriter.N(sLogFile).m(MessageLevel, MessageText);
     }
 
     public static string GetDataCenter(ExecutionContext context, string sAccessToken)
@@ -164,15 +164,15 @@ namespace MailChimpConnector
       MailChimpConnection connection = (MailChimpConnection)context.gK("connection");
       parameters.og("connectionpoolkey", connection.Hq());
 
-      cp settings = new cp(parameters);
+      HttpRequestSettings settings = new HttpRequestSettings(parameters);
 
       settings.Wd("https://login.mailchimp.com/oauth2/metadata");
 
       if (!StringUtil.oN(sAccessToken))
         settings.k("OAuth " + sAccessToken);
 
-      cq httpRequest = new cq(settings);
-      cs httpClient = new cs();
+      HttpExchange httpRequest = new HttpExchange(settings);
+      HttpRequestSender httpClient = new HttpRequestSender();
       p jsonReader;
       try
       {

@@ -201,7 +201,7 @@ namespace MailChimpConnector
         // caller gets an empty string, not an exception.
         if (!StringUtil.oN(logName))
         {
-          kx logger = kx.N(logName);
+          LogFileWriter logger = LogFileWriter.N(logName);
           int level = 3;
           string[] strArray = new string[7]{ "No records found for path: [", path, "].  The ", inputName, " input must be set to retrieve data from [", tableName, "]." };
           string message = string.Concat(strArray);
@@ -264,7 +264,7 @@ namespace MailChimpConnector
               this.context.nM("ColumnName", columnName);
               this.context.nM("IsKey", isListId ? "false" : Convert.ToString(column.GetIsKey()));
               this.context.nM("IsReadOnly", Convert.ToString(column.GetIsReadonly()));
-              this.context.nM("DataTypeName", chN.j(column.GetDataType()) ?? "");
+              this.context.nM("DataTypeName", DbTypeNames.j(column.GetDataType()) ?? "");
               this.context.nM("IsDbGenerated", Convert.ToString(column.GetIsDbGenerated()));
               this.context.nM("IsNullable", Convert.ToString(column.GetIsNullable()));
               this.context.nM("Description", column.GetDescription() ?? "");
@@ -272,14 +272,14 @@ namespace MailChimpConnector
               this.context.nM("other:aggregate", column.GetExtraInfo("other:aggregate"));
               this.context.nM("other:jsonpath", column.GetExtraInfo("other:jsonpath"));
               // Key string columns and ListId get a size of 255 so clients have a bounded length.
-              if (isListId || column.GetIsKey() && StringUtil.Yb(chN.j(column.GetDataType()), "string"))
+              if (isListId || column.GetIsKey() && StringUtil.Yb(DbTypeNames.j(column.GetDataType()), "string"))
                 this.context.nM("columnsize", "255");
               this.context.gu();
             }
           }
           else if (StringUtil.Yb(tableName, "listmembers"))
           {
-            sv scriptReader = new sv(connection, null);
+            SchemaFileReader scriptReader = new SchemaFileReader(connection, null);
             UniqueList<RequestParameters> rows = scriptReader.b(scriptReader.S(tableName + ".rsd"));
             // Starts at index 1, so the first row of the script file is skipped and only the rows
             // after it become columns.
@@ -473,14 +473,14 @@ namespace MailChimpConnector
         this.context.nM("ColumnName", columnName);
         this.context.nM("IsKey", isListId ? "false" : Convert.ToString(column.GetIsKey()));
         this.context.nM("IsReadOnly", Convert.ToString(column.GetIsReadonly()));
-        this.context.nM("DataTypeName", chN.j(column.GetDataType()) ?? "");
+        this.context.nM("DataTypeName", DbTypeNames.j(column.GetDataType()) ?? "");
         this.context.nM("IsDbGenerated", Convert.ToString(column.GetIsDbGenerated()));
         this.context.nM("IsNullable", Convert.ToString(column.GetIsNullable()));
         this.context.nM("Description", column.GetDescription() ?? "");
         this.context.nM("other:internalname", column.GetExtraInfo("other:internalname") ?? "");
         this.context.nM("other:aggregate", column.GetExtraInfo("other:aggregate"));
         this.context.nM("other:jsonpath", column.GetExtraInfo("other:jsonpath"));
-        if (isListId || column.GetIsKey() && StringUtil.Yb(chN.j(column.GetDataType()), "string"))
+        if (isListId || column.GetIsKey() && StringUtil.Yb(DbTypeNames.j(column.GetDataType()), "string"))
           this.context.nM("columnsize", "255");
         // Static names are seeded with count 1 so a merge field with the same name is numbered
         // from 1.
@@ -575,7 +575,7 @@ namespace MailChimpConnector
         return;
       try
       {
-        sv scriptReader = new sv(connection, null);
+        SchemaFileReader scriptReader = new SchemaFileReader(connection, null);
         UniqueList<RequestParameters> rows = scriptReader.b(scriptReader.S(tableName.ToLower() + "internal.rsd"));
         StringEnumerator<RequestParameters> enumerator = rows.j();
         try

@@ -12,7 +12,7 @@ namespace MailChimpConnector
     {
       this.ValidateInputs(context);
 
-      hzL oauth = hzL.Uf(context);
+      OAuthSettings oauth = OAuthSettings.Uf(context);
       oauth.S("2.0");
       oauth.QS("MailChimp Authorization Successful!");
       oauth.Qo("MailChimp Authorization Failed!");
@@ -29,14 +29,14 @@ namespace MailChimpConnector
             oauth.P(context.HZ("callbackurl"));
           else
             oauth.P("");
-          hzx.S(oauth, context, true, 1);
+          OAuth2Flow.S(oauth, context, true, 1);
         }
         else
         {
           oauth.t(context.HZ("verifier"));
           oauth.Qm(context.HZ("refreshToken"));
           oauth.P(context.HZ("callbackurl"));
-          hzx.S(oauth, context, true, 0);
+          OAuth2Flow.S(oauth, context, true, 0);
         }
       }
       catch (MailChimpException ex)
@@ -70,7 +70,7 @@ namespace MailChimpConnector
     private static void CheckTokenError(ExecutionContext context, string sUrl, string sParams)
     {
       UniqueList<RequestParameters> results = null;
-      hU parser = new hU(context);
+      JsonRowReader parser = new JsonRowReader(context);
       parser.I(sParams);
       parser.h(sUrl, "/json");
       results = parser.u();

@@ -8,7 +8,7 @@ namespace MailChimpConnector
 {
   internal class OAuthAuthorizationBuilder
   {
-    public static string BuildAuthorizationUrl(hzL oauth, ExecutionContext context)
+    public static string BuildAuthorizationUrl(OAuthSettings oauth, ExecutionContext context)
     {
       oauth.S("2.0");
       oauth.f("https://login.mailchimp.com/oauth2/authorize");
@@ -28,7 +28,7 @@ namespace MailChimpConnector
       if (!StringUtil.oN(sState))
         oauth.YB().e("state", sState);
 
-      return hzx.S(oauth, context, true);
+      return OAuth2Flow.S(oauth, context, true);
     }
   }
 }

@@ -17,7 +17,7 @@ namespace MailChimpConnector
     {
       this.ValidateInputs(context);
 
-      hzL oauth = hzL.Uf(context);
+      OAuthSettings oauth = OAuthSettings.Uf(context);
       context.nM("url", OAuthAuthorizationBuilder.BuildAuthorizationUrl(oauth, context));
       context.gu();
     }

@@ -420,7 +420,7 @@ namespace MailChimpConnector {
 								String affectedRows = "1"; // Assume success
 								try {
 									executionContext.ni((IRequest)new DeleteRecordOperation(), (RequestParameters)base.request);
-								} catch (zb) {
+								} catch (NotFoundException) {
 									// Rely on exception here to indicate failed delete
 									// Don't want to propagate error, just want to report as 0
 									affectedRows = "0";

@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Security.Policy;
 
 namespace MailChimpConnector {
-  internal class TableKeyColumns : haJ {
+  internal class TableKeyColumns : QuerySlicerBase {
     public override void RegisterKeyColumns() {
       this.T.G("authorizedapps", new string[] { "Id" });
       this.T.G("automationemailqueues", new string[] { "WorkflowId", "EmailId", "ListId", "Id" });

@@ -77,12 +77,12 @@ namespace BackEnd.Tests.Provider081
         }
 
         /// <summary>The layer of the connection's data access that runs the provider's operations.</summary>
-        private static cqm Bottom(MailChimpConnection connection)
+        private static MailChimpDataAccess Bottom(MailChimpConnection connection)
         {
             IDataAccess access = connection.DataAccess();
             while (access.GetNext() != null)
                 access = access.GetNext();
-            return (cqm)access;
+            return (MailChimpDataAccess)access;
         }
 
         private static List<string> Read(IResultSet rows)
