@@ -135,7 +135,7 @@ namespace sr240k {
 
   /// <summary>Vbq.R: a date-time value as the literal text the server reads.</summary>
   internal static class Vbq {
-    public static string R(YH value, VUM connection) {
+    public static string R(YH value, MariaDBProtocolConnection connection) {
       return value.DB("yyyy-MM-dd HH:mm:ss.FFFFFFF").TrimEnd('.');
     }
   }

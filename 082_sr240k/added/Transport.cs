@@ -2,12 +2,12 @@ using EvdeFen.Sql;
 
 namespace sr240k {
   /// <summary>Takes the bytes that arrive on a connection; true when they were taken.</summary>
-  internal interface VbU {
+  internal interface IDataReceiver {
     bool jg(byte[] data, int offset, int length);
   }
 
   /// <summary>Logs the bytes that go out (jk) and come in (jh) under the connection's name.</summary>
-  internal interface VtS {
+  internal interface ITrafficLogger {
     void jh(byte[] data, int offset, int length);
     void jk(byte[] data, int offset, int length);
     void sW(ILogger logger);
@@ -15,12 +15,12 @@ namespace sr240k {
   }
 
   /// <summary>Takes each chunk a connection receives, before any receiver.</summary>
-  internal interface VtA {
+  internal interface IChunkListener {
     void C(byte[] data);
   }
 
   /// <summary>
-  /// The events of a socket (OD): connected, certificate offered, data in, status, disconnected,
+  /// The events of a socket (TcpClientSocket): connected, certificate offered, data in, status, disconnected,
   /// error, ready to send, TLS status.
   /// </summary>
   internal interface OM {
@@ -39,7 +39,7 @@ namespace sr240k {
   /// client and server certificates, connect (sp) and close (pT), start TLS (pj), open the
   /// forwarding channel (pF), send (sg), and the receiver of what arrives (sA).
   /// </summary>
-  internal interface VtV {
+  internal interface IByteTransport {
     string sT(string setting);
     void sB(qZ validator);
     void sl(string host);
@@ -49,7 +49,7 @@ namespace sr240k {
     void sm(string certificate);
     void sj(ILogger logger);
     void sE(string connectionId);
-    void sA(VbU receiver);
+    void sA(IDataReceiver receiver);
     void sg(byte[] data);
     void sN(string startMode);
     void sh(string store);

@@ -19,24 +19,24 @@ namespace sr240k {
     }
 
     private MariaDBPacketReader Send(byte command, bool expectReply) {
-      VtO packet = new VtO();
+      PacketWriter packet = new PacketWriter();
       packet.b(command);
       packet.C(session.ql().GetBytes((command == 3 ? Bound() : sql) ?? ""));
       if (log != null) log.H(3, "Statement", sql);
       return session.J().Y(packet.H(0), expectReply);
     }
 
-    public virtual void O(VUt reader) {
+    public virtual void O(MariaDBResultSet reader) {
       MariaDBPacketReader replies = Send(3, true);
       reader.gg(session, replies);
       reader.sX();
     }
 
-    public void f(VUt reader, bool flag) {
+    public void f(MariaDBResultSet reader, bool flag) {
       O(reader);
     }
 
-    public void gN(VUt reader, bool flag) {
+    public void gN(MariaDBResultSet reader, bool flag) {
       if (reader != null) {
         O(reader);
         return;
@@ -72,7 +72,7 @@ namespace sr240k {
       }
     }
 
-    public void i(VUt reader) {
+    public void i(MariaDBResultSet reader) {
       MariaDBPacketReader replies = Send(22, true);
       byte[] packet = replies.Y(true);
       if (VUn.G(packet, -1) == 255) {
@@ -88,7 +88,7 @@ namespace sr240k {
     }
 
     public void n(int statementId) {
-      VtO packet = new VtO();
+      PacketWriter packet = new PacketWriter();
       packet.b(25);
       packet.u(statementId);
       session.J().Y(packet.H(0), false);

@@ -8,7 +8,7 @@ namespace sr240k {
   /// parameter or user variable as @name.
   /// </summary>
   internal sealed class VUF : VUE {
-    public override void O(VUt reader) {
+    public override void O(MariaDBResultSet reader) {
       string procedure = sql;
       StringBuilder call = new StringBuilder("CALL ").Append(procedure).Append("(");
       bool first = true;

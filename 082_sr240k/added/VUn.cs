@@ -74,7 +74,7 @@ namespace sr240k {
     }
 
     /// <summary>The request to switch to TLS, sent before the handshake response.</summary>
-    public static void t(int clientCapabilities, int maxPacketSize, VtO packet) {
+    public static void t(int clientCapabilities, int maxPacketSize, PacketWriter packet) {
       packet.u(clientCapabilities);
       packet.u(maxPacketSize);
       packet.b(255);
@@ -86,7 +86,7 @@ namespace sr240k {
     /// the challenge for the proposed plugin, database, plugin name and connection attributes
     /// (name, value pairs).
     /// </summary>
-    public static void C(string plugin, byte[] scramble, int scrambleLength, int serverCapabilities, int clientCapabilities, int maxPacketSize, string user, string password, string database, int collation, VPP charset, OtW<string> attributes, VtO packet) {
+    public static void C(string plugin, byte[] scramble, int scrambleLength, int serverCapabilities, int clientCapabilities, int maxPacketSize, string user, string password, string database, int collation, VPP charset, OtW<string> attributes, PacketWriter packet) {
       int caps = clientCapabilities;
       if (Wr.ri(database)) caps &= ~ConnectWithDb;
       if (attributes != null && (serverCapabilities & ConnectAttrs) != 0) caps |= ConnectAttrs;
@@ -106,7 +106,7 @@ namespace sr240k {
       if ((caps & ConnectWithDb) != 0) packet.K(database, charset);
       if ((caps & PluginAuth) != 0) packet.K(plugin ?? "mysql_native_password", null);
       if ((caps & ConnectAttrs) != 0) {
-        VtO pairs = new VtO();
+        PacketWriter pairs = new PacketWriter();
         for (int k = 0; k + 1 < attributes.AI(); k += 2) {
           pairs.i(attributes.EF(k), charset);
           pairs.i(attributes.EF(k + 1), charset);
@@ -118,7 +118,7 @@ namespace sr240k {
     }
 
     /// <summary>COM_QUIT.</summary>
-    public static void C(VtO packet) {
+    public static void C(PacketWriter packet) {
       packet.b(1);
     }
 

@@ -22,11 +22,11 @@ namespace sr240k {
 
     public void J() {
       if (watcher != null && watcher.Finished) return;
-      VUM killer = null;
+      MariaDBProtocolConnection killer = null;
       try {
-        killer = VUZ.GetConnection(dataConnection, true);
+        killer = MariaDBDataAccess.GetConnection(dataConnection, true);
         killer.Y();
-        new VUJ("KILL QUERY " + threadId, 1, killer).L();
+        new MariaDBStatement("KILL QUERY " + threadId, 1, killer).L();
         if (watcher != null) watcher.TimedOut = true;
       } catch (System.Exception e) {
         ILogger logger = dataConnection.GetLogger();

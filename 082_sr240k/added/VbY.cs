@@ -151,7 +151,7 @@ namespace sr240k {
     }
 
     /// <summary>The server zone a name gives: an id this machine knows, or the local zone.</summary>
-    public static TimeZoneInfo e(string zone, VUM connection) {
+    public static TimeZoneInfo e(string zone, MariaDBProtocolConnection connection) {
       if (!Wr.ri(zone)) {
         try {
           return TimeZoneInfo.FindSystemTimeZoneById(zone);

@@ -130,7 +130,7 @@ namespace sr240k {
     }
 
     /// <summary>The server certificate a socket was told to trust.</summary>
-    public static string GB(OD socket) {
+    public static string GB(TcpClientSocket socket) {
       return socket == null ? null : socket.ServerCert;
     }
 

@@ -34,15 +34,15 @@ namespace sr240k {
     }
   }
 
-  /// <summary>Marks the part's result sets (VUt).</summary>
+  /// <summary>Marks the part's result sets (MariaDBResultSet).</summary>
   internal interface ZJ {
   }
 
-  /// <summary>Marks the part's result sets (VUt).</summary>
+  /// <summary>Marks the part's result sets (MariaDBResultSet).</summary>
   internal interface OAS {
   }
 
-  /// <summary>Marks the part's data access (VUZ).</summary>
+  /// <summary>Marks the part's data access (MariaDBDataAccess).</summary>
   internal interface OAW {
   }
 }

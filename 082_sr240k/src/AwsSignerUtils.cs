@@ -12,54 +12,54 @@ namespace sr240k
 		/// <summary>
 		/// The default region, US East (N. Virginia).
 		/// </summary>
-		public static VtL DefaultRegion;
+		public static AwsRegion DefaultRegion;
 
 		/// <summary>
 		/// Known AWS regions, each with its id, location, domain and top level domain.
 		/// </summary>
-		public static OtW<VtL> Regions;
+		public static OtW<AwsRegion> Regions;
 
 		static AwsSignerUtils()
 		{
-		DefaultRegion = new VtL("us-east-1", "NORTHERNVIRGINIA", "amazonaws", "com");
-		Regions = new OtW<VtL>();
-		Regions.Add(new VtL("us-east-2", "OHIO", "amazonaws", "com"));
+		DefaultRegion = new AwsRegion("us-east-1", "NORTHERNVIRGINIA", "amazonaws", "com");
+		Regions = new OtW<AwsRegion>();
+		Regions.Add(new AwsRegion("us-east-2", "OHIO", "amazonaws", "com"));
 		Regions.Add(DefaultRegion);
-		Regions.Add(new VtL("external-1", "NORTHERNVIRGINIA", "amazonaws", "com"));
-		Regions.Add(new VtL("us-west-2", "OREGON", "amazonaws", "com"));
-		Regions.Add(new VtL("af-south-1", "CAPETOWN", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-east-1", "HONGKONG", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-south-2", "HYDERABAD", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-southeast-3", "JAKARTA", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-southeast-4", "MELBOURNE", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-south-1", "MUMBAI", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-northeast-3", "OSAKA-LOCAL", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-northeast-3", "OSAKA", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-northeast-2", "SEOUL", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-southeast-1", "SINGAPORE", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-southeast-2", "SYDNEY", "amazonaws", "com"));
-		Regions.Add(new VtL("ap-northeast-1", "TOKYO", "amazonaws", "com"));
-		Regions.Add(new VtL("ca-central-1", "CENTRAL", "amazonaws", "com"));
-		Regions.Add(new VtL("ca-west-1", "CALGARY", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-central-1", "FRANKFURT", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-west-1", "IRELAND", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-west-2", "LONDON", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-south-1", "MILAN", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-west-3", "PARIS", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-south-2", "SPAIN", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-north-1", "STOCKHOLM", "amazonaws", "com"));
-		Regions.Add(new VtL("eu-central-2", "ZURICH", "amazonaws", "com"));
-		Regions.Add(new VtL("il-central-1", "TELAVIV", "amazonaws", "com"));
-		Regions.Add(new VtL("me-south-1", "BAHRAIN", "amazonaws", "com"));
-		Regions.Add(new VtL("me-central-1", "UAE", "amazonaws", "com"));
-		Regions.Add(new VtL("sa-east-1", "SAOPAULO", "amazonaws", "com"));
-		Regions.Add(new VtL("us-gov-east-1", "GOVCLOUDEAST", "amazonaws", "com"));
-		Regions.Add(new VtL("us-gov-west-1", "GOVCLOUDWEST", "amazonaws", "com"));
-		Regions.Add(new VtL("cn-north-1", "BEIJING", "amazonaws", "com.cn"));
-		Regions.Add(new VtL("cn-northwest-1", "NINGXIA", "amazonaws", "com.cn"));
-		Regions.Add(new VtL("us-iso-east-1", "ISOLATEDUSEAST", "c2s", "ic.gov"));
-		Regions.Add(new VtL("us-isob-east-1", "ISOLATEDUSEASTB", "sc2s", "sgov.gov"));
-		Regions.Add(new VtL("us-iso-west-1", "ISOLATEDUSWEST", "c2s", "ic.gov"));
+		Regions.Add(new AwsRegion("external-1", "NORTHERNVIRGINIA", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("us-west-2", "OREGON", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("af-south-1", "CAPETOWN", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-east-1", "HONGKONG", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-south-2", "HYDERABAD", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-southeast-3", "JAKARTA", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-southeast-4", "MELBOURNE", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-south-1", "MUMBAI", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-northeast-3", "OSAKA-LOCAL", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-northeast-3", "OSAKA", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-northeast-2", "SEOUL", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-southeast-1", "SINGAPORE", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-southeast-2", "SYDNEY", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ap-northeast-1", "TOKYO", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ca-central-1", "CENTRAL", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("ca-west-1", "CALGARY", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-central-1", "FRANKFURT", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-west-1", "IRELAND", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-west-2", "LONDON", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-south-1", "MILAN", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-west-3", "PARIS", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-south-2", "SPAIN", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-north-1", "STOCKHOLM", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("eu-central-2", "ZURICH", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("il-central-1", "TELAVIV", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("me-south-1", "BAHRAIN", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("me-central-1", "UAE", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("sa-east-1", "SAOPAULO", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("us-gov-east-1", "GOVCLOUDEAST", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("us-gov-west-1", "GOVCLOUDWEST", "amazonaws", "com"));
+		Regions.Add(new AwsRegion("cn-north-1", "BEIJING", "amazonaws", "com.cn"));
+		Regions.Add(new AwsRegion("cn-northwest-1", "NINGXIA", "amazonaws", "com.cn"));
+		Regions.Add(new AwsRegion("us-iso-east-1", "ISOLATEDUSEAST", "c2s", "ic.gov"));
+		Regions.Add(new AwsRegion("us-isob-east-1", "ISOLATEDUSEASTB", "sc2s", "sgov.gov"));
+		Regions.Add(new AwsRegion("us-iso-west-1", "ISOLATEDUSWEST", "c2s", "ic.gov"));
 		}
 
 		private AwsSignerUtils()
@@ -391,12 +391,12 @@ namespace sr240k
 		/// <param name="throwExceptionOrNot"> throw exception if region not found. </param>
 		public static string ParseRegion(string region, bool throwExceptionOrNot)
 		{
-			qIP<VtL> items = Regions.O();
+			qIP<AwsRegion> items = Regions.O();
 			try
 			{
 				while (items.MoveNext())
 				{
-					VtL item = items.Current;
+					AwsRegion item = items.Current;
 					if (Wr.Ol(item.x(), region))
 					{
 						return item.e();
@@ -413,7 +413,7 @@ namespace sr240k
 			if (throwExceptionOrNot)
 			{
 				string template = "Unknown region [{0}], please select one of the following: [{1}].";
-				throw Vtr.M("", Vtr.d(template, new object[] { Wr.Ot(region, ""), SupportedRegions() }), new object[0]);
+				throw JapaneseMessageCatalog.M("", JapaneseMessageCatalog.d(template, new object[] { Wr.Ot(region, ""), SupportedRegions() }), new object[0]);
 			}
 
 			return null;
@@ -430,12 +430,12 @@ namespace sr240k
 			{
 				return DefaultRegion.x();
 			}
-			qIP<VtL> items = Regions.O();
+			qIP<AwsRegion> items = Regions.O();
 			try
 			{
 				while (items.MoveNext())
 				{
-					VtL item = items.Current;
+					AwsRegion item = items.Current;
 					if (Wr.Ol(item.e(), region))
 					{
 						return item.x();
@@ -460,12 +460,12 @@ namespace sr240k
 		{
 			if (!Wr.ri(endpoint))
 			{
-				qIP<VtL> items = Regions.O();
+				qIP<AwsRegion> items = Regions.O();
 				try
 				{
 					while (items.MoveNext())
 					{
-						VtL item = items.Current;
+						AwsRegion item = items.Current;
 						if (Wr.rU(endpoint, item.e(), true) && Wr.rU(endpoint, item.P() + "." + item.R(), true))
 						{
 							return item.e();
@@ -495,12 +495,12 @@ namespace sr240k
 			{
 				return DefaultRegion.J();
 			}
-			qIP<VtL> items = Regions.O();
+			qIP<AwsRegion> items = Regions.O();
 			try
 			{
 				while (items.MoveNext())
 				{
-					VtL item = items.Current;
+					AwsRegion item = items.Current;
 					if (Wr.Ol(item.e(), region) || Wr.Ol(item.x(), region))
 					{
 						return item.J();
@@ -515,7 +515,7 @@ namespace sr240k
 				}
 			}
 			string template = "Unknown region [{0}], please select one of the following: [{1}].";
-			throw Vtr.M("", Vtr.d(template, new object[] { region, SupportedRegions() }), new object[0]);
+			throw JapaneseMessageCatalog.M("", JapaneseMessageCatalog.d(template, new object[] { region, SupportedRegions() }), new object[0]);
 		}
 
 		/// <summary>
@@ -524,12 +524,12 @@ namespace sr240k
 		private static string SupportedRegions()
 		{
 			StringBuilder regions = new StringBuilder();
-			qIP<VtL> items = Regions.O();
+			qIP<AwsRegion> items = Regions.O();
 			try
 			{
 				while (items.MoveNext())
 				{
-					VtL item = items.Current;
+					AwsRegion item = items.Current;
 					if (regions.Length > 0)
 					{
 						regions.Append(", ");

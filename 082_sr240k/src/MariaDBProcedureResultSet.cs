@@ -3,11 +3,11 @@ using System;
 using EvdeFen.Sql;
 
 namespace sr240k {
-    class MariaDBProcedureResultSet:VUt, ISPResultSet {
+    class MariaDBProcedureResultSet:MariaDBResultSet, ISPResultSet {
         OtD outputParameters;
         IResultSet outputValues;
         QueryParameterCollection parameters;
-        public MariaDBProcedureResultSet(VUJ statement, VUM connection):base(statement, connection) {}
+        public MariaDBProcedureResultSet(MariaDBStatement statement, MariaDBProtocolConnection connection):base(statement, connection) {}
         public override Boolean IsSPResult() {
             Boolean c=true;
             return c;
@@ -21,7 +21,7 @@ namespace sr240k {
             qII query;
             VUr log;
             VbY context;
-            VUt resultSet;
+            MariaDBResultSet resultSet;
             VUE executor;
             if(value!=null) {
                 first=true;
@@ -47,7 +47,7 @@ namespace sr240k {
                     log=this.A.Fu();
                     context=y;
                     if(log!=null) log.H(2, "MySQLQuerySPResult", "Retrieve Stored Procedure Out Parameters");
-                    resultSet=new VUt(null, this.A);
+                    resultSet=new MariaDBResultSet(null, this.A);
                     executor=new VUE();
                     executor.S(context, query.ToString(), log);
                     executor.O(resultSet);

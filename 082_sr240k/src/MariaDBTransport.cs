@@ -3,13 +3,13 @@ using System;
 using EvdeFen.Sql;
 
 namespace sr240k {
-    sealed class MariaDBTransport:VbU {
+    sealed class MariaDBTransport:IDataReceiver {
         MariaDBPacketBuffer writeBuffer;
         MariaDBPacketReader readBuffer;
-        Vtq socket;
+        ServerSocket socket;
         Boolean enabled;
         public MariaDBTransport(String host, Int32 port) {
-            socket=new Vtq(host, port);
+            socket=new ServerSocket(host, port);
             socket.e("ReduceMemoryAllocation=true");
             socket.Ym(this);
             writeBuffer=new MariaDBPacketBuffer();

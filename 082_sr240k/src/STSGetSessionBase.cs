@@ -117,7 +117,7 @@ namespace sr240k
 				{
 					string code = readValue(json, path + "Code", null);
 					string message = readValue(json, path + "Message", null);
-					throw Vtr.M(code, message, new object[0]);
+					throw JapaneseMessageCatalog.M(code, message, new object[0]);
 				}
 				accessKeyId = readValue(json, path + "AccessKeyId", "Unable to retrieve the AccessKeyID.");
 				secretAccessKey = readValue(json, path + "SecretAccessKey", "Unable to retrieve the SecretAccessKey.");

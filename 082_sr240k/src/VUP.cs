@@ -4,10 +4,10 @@ using EvdeFen.Sql;
 namespace sr240k
 {
 	// Token: 0x02000065 RID: 101
-	internal sealed partial class VUP : VUH
+	internal sealed partial class VUP : BatchExecutor
 	{
 		// Token: 0x060010B3 RID: 4275 RVA: 0x00060008 File Offset: 0x0005E208
-		public VUP(VUJ helper, SqlParser sqlParser) : base(helper, sqlParser)
+		public VUP(MariaDBStatement helper, SqlParser sqlParser) : base(helper, sqlParser)
 		{
 			
 		}

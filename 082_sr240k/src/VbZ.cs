@@ -4,9 +4,9 @@ using System.Text;
 namespace sr240k
 {
     /// <summary>
-    /// Same as Vbn, except that generic requests map to type 15 and binary data comes from VSb.w.
+    /// Same as StringColumnValue, except that generic requests map to type 15 and binary data comes from VSb.w.
     /// </summary>
-    internal sealed class VbZ : Vbr
+    internal sealed class VbZ : IColumnValue
     {
         private readonly nI converter;
 

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace sr240k {
   /// <summary>
-  /// A scheme of signing in (VtJ, VtM): Fr tells whether a connection uses it, Bs gives the
+  /// A scheme of signing in (CognitoTokenProviderFactory, TemporaryCredentialProvider): Fr tells whether a connection uses it, Bs gives the
   /// provider that gets its tokens, BI the one that renews them (null where they are got again).
   /// </summary>
   internal interface OVb {
@@ -50,7 +50,7 @@ namespace sr240k {
     }
   }
 
-  /// <summary>A catalogue of a language's messages (Vtr): VE gives a message in a language.</summary>
+  /// <summary>A catalogue of a language's messages (JapaneseMessageCatalog): VE gives a message in a language.</summary>
   internal interface qD {
     string VE(string language, string message);
   }
@@ -140,8 +140,8 @@ namespace sr240k {
       prepare(connection, configuration);
       string accessKey = configuration.Xm("AccessKey");
       string secretKey = configuration.Xm("SecretKey");
-      if (Wr.ri(accessKey)) throw new YS("", Vtr.d("An Access Key must be specified."));
-      if (Wr.ri(secretKey)) throw new YS("", Vtr.d("A Secret Key must be specified."));
+      if (Wr.ri(accessKey)) throw new YS("", JapaneseMessageCatalog.d("An Access Key must be specified."));
+      if (Wr.ri(secretKey)) throw new YS("", JapaneseMessageCatalog.d("A Secret Key must be specified."));
       string url = StsEndpoint(configuration, region);
       string body = form.ToString();
       qIU headers = new qIU();

@@ -16,7 +16,7 @@ namespace BackEnd.Tests.MariaDb
         private sealed class Settings : IDataConnection
         {
             private readonly Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            public VUZ Access;
+            public MariaDBDataAccess Access;
 
             public Settings()
             {
@@ -52,7 +52,7 @@ namespace BackEnd.Tests.MariaDb
             return string.IsNullOrEmpty(v) ? fallback : v;
         }
 
-        private static IResultSet Run(VUZ access, string sql, QueryParameterCollection parameters = null)
+        private static IResultSet Run(MariaDBDataAccess access, string sql, QueryParameterCollection parameters = null)
         {
             IDataStatement statement = access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1));
             return access.ExecuteQuery(statement, parameters, 0);
@@ -72,7 +72,7 @@ namespace BackEnd.Tests.MariaDb
         public void SelectInsertUpdateDeleteOnATable()
         {
             Settings settings = new Settings();
-            VUZ access = settings.Access = new VUZ(settings);
+            MariaDBDataAccess access = settings.Access = new MariaDBDataAccess(settings);
             access.Connect();
             string table = "m082_items_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -113,7 +113,7 @@ namespace BackEnd.Tests.MariaDb
         public void APreparedStatementRunsWithItsValuesSentApart()
         {
             Settings settings = new Settings();
-            VUZ access = settings.Access = new VUZ(settings);
+            MariaDBDataAccess access = settings.Access = new MariaDBDataAccess(settings);
             access.Connect();
             string table = "m082_prep_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -151,7 +151,7 @@ namespace BackEnd.Tests.MariaDb
         public void APreparedStatementMadeWhileAReaderIsOpenRunsOnItsOwnConnection()
         {
             Settings settings = new Settings();
-            VUZ access = settings.Access = new VUZ(settings);
+            MariaDBDataAccess access = settings.Access = new MariaDBDataAccess(settings);
             access.Connect();
             string table = "m082_open_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try
@@ -192,7 +192,7 @@ namespace BackEnd.Tests.MariaDb
         public void BatchedInsertsAreMergedAndCountedPerRow()
         {
             Settings settings = new Settings();
-            VUZ access = settings.Access = new VUZ(settings);
+            MariaDBDataAccess access = settings.Access = new MariaDBDataAccess(settings);
             access.Connect();
             string table = "m082_batch_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             try

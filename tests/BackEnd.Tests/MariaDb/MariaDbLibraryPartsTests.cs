@@ -113,7 +113,7 @@ namespace BackEnd.Tests.MariaDb
         public void CognitoSignInIsRefusedWithItsError()
         {
             AwsConnection connection = new AwsConnection("AuthScheme", "AwsCognitoSrp", "User", "u", "Password", "p");
-            VtJ scheme = new VtJ();
+            CognitoTokenProviderFactory scheme = new CognitoTokenProviderFactory();
             Assert.True(scheme.Fr(connection));
 
             InvalidOperationException refused = Assert.Throws<InvalidOperationException>(() => scheme.Bs().jW(new qrJ(connection, null)));
@@ -147,7 +147,7 @@ namespace BackEnd.Tests.MariaDb
                 AwsConnection connection = new AwsConnection("AuthScheme", "AwsIAMRoles", "AccessKey", "AKIDEXAMPLE",
                     "SecretKey", "long-term-secret", "RoleARN", "arn:aws:iam::123456789012:role/reader",
                     "Region", "eu-west-1", "STSEndpointOverride", sts.BaseUrl);
-                VtM scheme = new VtM();
+                TemporaryCredentialProvider scheme = new TemporaryCredentialProvider();
                 Assert.True(scheme.Fr(connection));
                 qrJ context = new qrJ(connection, null);
 

@@ -44,7 +44,7 @@ namespace BackEnd.Tests.MariaDb
         {
             // Binary protocol: a date of length 0 is 0000-00-00; the bytes after it (here 2024-05-01) belong to the next value.
             byte[] row = { 0, 0xE8, 0x07, 5, 1 };
-            VPq value = new VPq(Encoding.UTF8, new ColumnInfo("d", 9, 10), null, true, false);
+            DateColumnValue value = new DateColumnValue(Encoding.UTF8, new ColumnInfo("d", 9, 10), null, true, false);
             value.x(true);
             value.jN(row, 1, 0);
 
@@ -57,7 +57,7 @@ namespace BackEnd.Tests.MariaDb
         [InlineData("my`table\\x", "`", "`my``table\\x`")]
         public void LiteralsAreTrimmedAndTheirQuotesDoubled(string value, string quote, string expected)
         {
-            Assert.Equal(expected, VUZ.SqlQuote(value, quote));
+            Assert.Equal(expected, MariaDBDataAccess.SqlQuote(value, quote));
         }
     }
 }

@@ -4,11 +4,11 @@ namespace sr240k
   /// Temporary-credential provider; it gives no refresh provider, so credentials are fetched again
   /// through Bs.
   /// </summary>
-  internal class VtM : OVb 
+  internal class TemporaryCredentialProvider : OVb 
   { 
     public IV Bs() 
     { 
-      IV provider = new VtM.Ei(); 
+      IV provider = new TemporaryCredentialProvider.Ei(); 
       return provider; 
     } 
 

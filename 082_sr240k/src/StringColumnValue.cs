@@ -7,7 +7,7 @@ namespace sr240k
     /// Column value stored as a string. The binary form is converted with binaryConverter, the text
     /// form with converter.
     /// </summary>
-    internal sealed class Vbn : Vbr
+    internal sealed class StringColumnValue : IColumnValue
     {
         private readonly nI converter;
 
@@ -23,7 +23,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public Vbn(Encoding encoding, ColumnInfo columninfo, nI converter, nI binaryConverter)
+        public StringColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter, nI binaryConverter)
         {
             this.encoding = encoding;
 

@@ -1,14 +1,14 @@
-// Stand-in for the SSH client and TLS-over-channel engine that the provider's SSH tunnel (Vtb) drives; the SSH library is not part of this build.
+// Stand-in for the SSH client and TLS-over-channel engine that the provider's SSH tunnel (SshTunnel) drives; the SSH library is not part of this build.
 using System;
 using System.Collections.Generic;
 
 namespace sr240k {
-  /// <summary>What the SSH client reports to (the tunnel, Vtb).</summary>
-  internal interface VtU {
+  /// <summary>What the SSH client reports to (the tunnel, SshTunnel).</summary>
+  internal interface ISshClientEvents {
   }
 
   /// <summary>What the TLS engine over a channel reports to (the tunnel's TLS part).</summary>
-  internal interface VtP {
+  internal interface ITlsEngineEvents {
   }
 
   /// <summary>An SSH error (the server's host key does not match, ...).</summary>
@@ -22,13 +22,13 @@ namespace sr240k {
   /// password, client key, firewall, timeout, "Name=Value" settings) and refuses to connect,
   /// since no SSH implementation comes with this build; nothing is sent anywhere.
   /// </summary>
-  internal sealed class YAb : IDisposable {
+  internal sealed class SshClient : IDisposable {
     private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     private string host;
     private int port = 22;
     private int timeout = 60;
 
-    public YAb(VtU events) {
+    public SshClient(ISshClientEvents events) {
     }
 
     public void J(string value) { host = value; }
@@ -46,7 +46,7 @@ namespace sr240k {
     public int J() { return timeout; }
 
     public string DS(string setting) {
-      return OD.Setting(settings, setting);
+      return TcpClientSocket.Setting(settings, setting);
     }
 
     /// <summary>Connecting is refused: there is no SSH implementation in this build.</summary>
@@ -78,8 +78,8 @@ namespace sr240k {
   /// Stands in for the TLS engine run over an SSH channel: it takes its settings and refuses to
   /// start, as the channel it would run over cannot be opened in this build.
   /// </summary>
-  internal sealed class YAc {
-    public YAc(VtP events, object owner) {
+  internal sealed class ChannelTlsEngine {
+    public ChannelTlsEngine(ITlsEngineEvents events, object owner) {
     }
 
     public void G(bool asClient) { }

@@ -7,7 +7,7 @@ namespace sr240k
     /// Date column value, with a special case for columns whose provider type is 13, which are
     /// handled as year only.
     /// </summary>
-    internal sealed class VPq : Vbr
+    internal sealed class DateColumnValue : IColumnValue
     {
         private readonly nI converter;
 
@@ -29,7 +29,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public VPq(Encoding encoding, ColumnInfo columninfo, nI converter, bool zeroDateAsNull, bool invalidDateAsNull)
+        public DateColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter, bool zeroDateAsNull, bool invalidDateAsNull)
         {
             this.encoding = encoding;
 

@@ -7,7 +7,7 @@ namespace sr240k
     /// Column value that decodes its text with the column encoding. A byte length below zero marks
     /// the value as SQL NULL.
     /// </summary>
-    internal sealed class VbL : Vbr
+    internal sealed class EncodedTextColumnValue : IColumnValue
     {
         private readonly nI converter;
 
@@ -19,7 +19,7 @@ namespace sr240k
 
         private bool isNull;
 
-        public VbL(Encoding encoding, ColumnInfo columninfo, nI converter)
+        public EncodedTextColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter)
         {
             this.encoding = encoding;
             this.column = columninfo;

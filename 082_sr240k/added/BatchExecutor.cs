@@ -7,15 +7,15 @@ namespace sr240k {
   /// the parsed statement (l, M), the statement it runs on (C, O) and whether databases are
   /// schemas (w, set by f). VUE.e runs it through Texts and keeps each row's count (d) and error (u).
   /// </summary>
-  internal abstract class VUH {
+  internal abstract class BatchExecutor {
     protected internal int c;
     protected internal SqlParser l;
-    protected internal VUJ C;
+    protected internal MariaDBStatement C;
     protected internal bool w;
     private int[] counts = new int[0];
     private Exception[] errors = new Exception[0];
 
-    protected VUH(VUJ helper, SqlParser sqlParser) {
+    protected BatchExecutor(MariaDBStatement helper, SqlParser sqlParser) {
       C = helper;
       l = sqlParser;
     }
@@ -82,11 +82,11 @@ namespace sr240k {
   /// The executor when batched statements are not rewritten: each row is the statement with that
   /// row's values bound, sent on its own.
   /// </summary>
-  internal sealed class VUU : VUH {
+  internal sealed class VUU : BatchExecutor {
     private readonly OtW<string> texts = new OtW<string>();
     private SqlBuilder builder;
 
-    public VUU(VUJ helper, SqlParser sqlParser) : base(helper, sqlParser) {
+    public VUU(MariaDBStatement helper, SqlParser sqlParser) : base(helper, sqlParser) {
     }
 
     public override void IW(QueryParameterCollection parameters) {
@@ -130,7 +130,7 @@ namespace sr240k {
     /// Runs a batch executor's texts one after another for their effect, keeping each row's count;
     /// the first error is kept for its rows and thrown.
     /// </summary>
-    public void e(VUH batch) {
+    public void e(BatchExecutor batch) {
       OtW<string> texts = batch.Texts();
       bool single = batch.OneRowPerText(texts.AI());
       string own = sql;

@@ -3,9 +3,9 @@ using EvdeFen.Sql;
 namespace sr240k
 {
     /// <summary>
-    /// Column value held in a long, read from text or from binary values of 1, 2, 4 or 8 bytes.
+    /// Column value held in an int, read from text or from binary values of 1, 2 or 4 bytes.
     /// </summary>
-    internal sealed class VbI : Vbr, VY
+    internal sealed class Int32ColumnValue : IColumnValue, VY
     {
         private readonly nI converter;
 
@@ -13,7 +13,7 @@ namespace sr240k
 
         private readonly WK parser;
 
-        private long value;
+        private int value;
 
         private bool isNull;
 
@@ -21,7 +21,7 @@ namespace sr240k
 
         private bool isUnsigned;
 
-        public VbI(string charset, ColumnInfo columninfo, nI converter, bool unsigned)
+        public Int32ColumnValue(string charset, ColumnInfo columninfo, nI converter, bool unsigned)
         {
             this.parser = new WK(charset, this);
 
@@ -40,20 +40,20 @@ namespace sr240k
             }
             switch (type)
             {
-                // Types 12, 13 and 0xFFFFFF9D return the long directly. Other types are converted
+                // Types 11, 13 and 0xFFFFFF9D return the int directly. Other types are converted
                 // from its text.
-                case 12:
+                case 11:
                 case 13:
                 case unchecked((int)0xFFFFFF9D):
                     return this.value;
             }
-            string str = Wr.rj(this.value);
+            string str = Wr.rQ(this.value);
             return this.converter.ConvertToObject(str, type, this.column.GetScale());
         }
 
         public void sq()
         {
-            this.value = 0L;
+            this.value = 0;
 
             this.isNull = false;
         }
@@ -68,10 +68,12 @@ namespace sr240k
             {
                 if (!this.isBinary)
                 {
+                    // Text protocol: WK calls VT with the decoded characters.
                     parser.M(buffer, offset, length);
 
                     return;
                 }
+                // Binary lengths other than 0, 1, 2 and 4 leave the value unchanged.
                 switch (length)
                 {
                     case 0:
@@ -84,29 +86,25 @@ namespace sr240k
                         this.value = VSb.S(buffer, offset);
                         return;
                     case 4:
-                        // Four-byte binary values are read unsigned, so 0xFFFFFFFF gives
-                        // 4294967295 rather than -1.
-                        this.value = ReadUInt32(buffer, offset);
-                        return;
-                    case 8:
-                        this.value = VSb.O(buffer, offset);
+                        this.value = VSb.x(buffer, offset);
                         break;
                 }
             }
         }
 
-        public void t(bool binary)
+        public void C(bool binary)
         {
             this.isBinary = binary;
         }
 
         /// <summary>
-        /// Same sign-and-digit accumulation as the other readers, here into a long.
+        /// Parses an optional sign and then decimal digits into value, which starts from 0 after
+        /// sq. Characters that are not digits are not rejected. Overflow wraps if the project
+        /// compiles unchecked and throws if it compiles checked.
         /// </summary>
         public void VT(char[] chars, int offset, int length)
         {
             int sign = 1, j = 0;
-
             while (j < length)
             {
                 char c = chars[offset + j];
@@ -116,19 +114,11 @@ namespace sr240k
                 }
                 else if (j != 0 || c != '+')
                 {
-                    this.value = this.value * 10L + (c - 48);
+                    this.value = this.value * 10 + (c - 48);
                 }
                 j++;
             }
             this.value *= sign;
-        }
-
-        private long ReadUInt32(byte[] buffer, int offset)
-        {
-            // Little-endian. The top byte is masked after the shift so that sign extension from
-            // the int cast cannot set bits 32 to 63.
-            long l = (0xFF000000 & (long)(buffer[3 + offset] << 24)) | (0xFF0000 & buffer[2 + offset] << 16) | (0xFF00 & buffer[1 + offset] << 8) | (0xFF & buffer[offset]);
-            return l;
         }
     }
 }

@@ -5,7 +5,7 @@ namespace sr240k {
   /// Reads one column value out of a row: sq clears it, jN takes the value's bytes (a negative
   /// length is SQL NULL), IZ gives it as the engine data type asked for.
   /// </summary>
-  internal interface Vbr {
+  internal interface IColumnValue {
     object IZ(int type);
     void sq();
     void jN(byte[] buffer, int offset, int length);

@@ -15,7 +15,7 @@ namespace sr240k {
   /// and the server certificate goes to OM.F, whose accept flag decides. Settings are
   /// "Name=Value" texts (f).
   /// </summary>
-  internal sealed class OD : IDisposable {
+  internal sealed class TcpClientSocket : IDisposable {
     private readonly OM owner;
     private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
     private readonly object sync = new object();
@@ -42,7 +42,7 @@ namespace sr240k {
     private Thread reader;
     private int lastLength;
 
-    public OD(OM owner) {
+    public TcpClientSocket(OM owner) {
       this.owner = owner;
     }
 

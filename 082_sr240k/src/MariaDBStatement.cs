@@ -3,17 +3,17 @@ using System;
 
 namespace sr240k
 	{
-	internal class VUJ : IDataStatement
+	internal class MariaDBStatement : IDataStatement
 	{
 		private SQLQuery query;
                /// <summary>
-               /// 4 selects the procedure batch and the MariaDBProcedureResultSet reader, 18 selects the VUK reader, and
+               /// 4 selects the procedure batch and the MariaDBProcedureResultSet reader, 18 selects the BinlogDownloadStatement reader, and
                /// any other value selects the text batch.
                /// </summary>
                private int commandType;
-		private VUM connection;
+		private MariaDBProtocolConnection connection;
 		private VUr connectionSettings;
-		private VUt reader;
+		private MariaDBResultSet reader;
 		private VUE batch;
 		private VUE textBatch;
 		private VUF procedureBatch;
@@ -25,9 +25,9 @@ namespace sr240k
 		private qSD<string, object> stateStore = new qSD<string, object>();
 
 		/// <summary>
-		/// Initializes a new instance of the VUJ type.
+		/// Initializes a new instance of the MariaDBStatement type.
 		/// </summary>
-		public VUJ(string sql, int commandType, VUM connection)
+		public MariaDBStatement(string sql, int commandType, MariaDBProtocolConnection connection)
 		{
 		    this.sqlText.d(sql);
                this.commandType = commandType;
@@ -38,9 +38,9 @@ namespace sr240k
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the VUJ type.
+		/// Initializes a new instance of the MariaDBStatement type.
 		/// </summary>
-		public VUJ(VUM connection, SQLQuery query)
+		public MariaDBStatement(MariaDBProtocolConnection connection, SQLQuery query)
 		{
 			this.query = query;
 			this.connection = connection;
@@ -154,23 +154,23 @@ namespace sr240k
 		/// <summary>
 		/// Returns the current connection.
 		/// </summary>
-		public VUM n()
+		public MariaDBProtocolConnection n()
 		{
-		    VUM result = this.connection;
+		    MariaDBProtocolConnection result = this.connection;
 		    return result;
 		}
 
 		/// <summary>
 		/// Returns a DataReader to read the data of the query execution result.
 		/// </summary>
-		public VUt R()
+		public MariaDBResultSet R()
 			{
 			return this.M(false);
 		}
 		/// <summary>
 		/// Returns a DataReader to read the data of the query execution result.
 		/// </summary>
-		public VUt M(bool flag)
+		public MariaDBResultSet M(bool flag)
 		{
 			// The reader type depends on commandType and must be chosen before the reader settings
 			// are applied.
@@ -182,11 +182,11 @@ namespace sr240k
 				{
 				// This reads the parameters from the current batch, so a batch must already exist
 				// when commandType is 18.
-				this.reader = new VUK(null, this.connection, this.batch.dhd);
+				this.reader = new BinlogDownloadStatement(null, this.connection, this.batch.dhd);
 				}
 			else
 				{
-				this.reader = new VUt(null, this.connection);
+				this.reader = new MariaDBResultSet(null, this.connection);
 				}
 
 			// The reader takes its settings from the connection before execution, so they are in
@@ -195,7 +195,7 @@ namespace sr240k
 			this.reader.b(this.n().Q());
 			this.reader.M(this.n().Fi());
 			this.ExecuteBatch(false, flag);
-			VUt result = this.reader;
+			MariaDBResultSet result = this.reader;
 			return result;
 		}
 
@@ -203,7 +203,7 @@ namespace sr240k
 		/// Adds a parameter to the current batch.
 		/// </summary>
 		/// <param name="batchArgs"></param>
-		public void x(VUH batchArgs)
+		public void x(BatchExecutor batchArgs)
 			{
 			EnsureBatch();
 			this.batch.e(batchArgs);
@@ -215,7 +215,7 @@ namespace sr240k
 		public PreparedResult S()
 			{
 			// Unlike M, this reader is created with this statement as its owner.
-			this.reader = new VUt(this, this.connection);
+			this.reader = new MariaDBResultSet(this, this.connection);
 			this.reader.e(this.n().u());
 			this.reader.b(this.n().Q());
 			this.reader.M(this.n().Fi());
@@ -231,7 +231,7 @@ namespace sr240k
 		/// </summary>
 		public int L()
 			{
-			VUt result = this.R();
+			MariaDBResultSet result = this.R();
 			// When K is false the row count is 0, not the reader's value.
 			if (result.K())
 				return result.GetRowsAffected();

@@ -5,7 +5,7 @@ namespace sr240k
     /// <summary>
     /// Column value held in a signed byte, read from text digits or from one binary byte.
     /// </summary>
-    internal sealed class VbG : Vbr, VY
+    internal sealed class SByteColumnValue : IColumnValue, VY
     {
         private readonly nI converter;
 
@@ -19,7 +19,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public VbG(string charset, ColumnInfo columninfo, nI converter)
+        public SByteColumnValue(string charset, ColumnInfo columninfo, nI converter)
         {
             this.parser = new WK(charset, this);
 

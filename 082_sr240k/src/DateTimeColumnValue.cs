@@ -8,7 +8,7 @@ namespace sr240k
     /// Date-time column value. It keeps a reference to the raw bytes and parses them only when the
     /// value is requested, so the buffer must still be valid when IZ runs.
     /// </summary>
-    internal sealed class VPO : Vbr
+    internal sealed class DateTimeColumnValue : IColumnValue
     {
         private readonly nI converter;
 
@@ -36,7 +36,7 @@ namespace sr240k
 
         private bool keepUnconverted;
 
-        public VPO(Encoding encoding, ColumnInfo columninfo, nI converter, bool convertToUtc, bool zeroDateAsNull, bool keepUnconverted, bool extraOption, TimeZoneInfo timeZone)
+        public DateTimeColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter, bool convertToUtc, bool zeroDateAsNull, bool keepUnconverted, bool extraOption, TimeZoneInfo timeZone)
         {
             this.column = columninfo;
 
@@ -112,7 +112,7 @@ namespace sr240k
             string str1 = textEncoding.GetString(data, start, count);
             // A zero date returns null only when zeroDateAsNull is set. Otherwise ParseExact
             // throws on it.
-            if (this.zeroDateAsNull && VbL.G(str1, Wr.OP(this.column.GetExtraInfo("MySQLProviderType"), -1)))
+            if (this.zeroDateAsNull && EncodedTextColumnValue.G(str1, Wr.OP(this.column.GetExtraInfo("MySQLProviderType"), -1)))
             {
                 return null;
             }

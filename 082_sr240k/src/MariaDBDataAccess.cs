@@ -4,17 +4,17 @@ using EvdeFen.Sql;
 
 namespace sr240k
 {
-    internal class VUZ : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IBatchOperationMgr, EvdeFen.Sql.IRelationalDataAccess, OAW
+    internal class MariaDBDataAccess : EvdeFen.Sql.IDataAccess, EvdeFen.Sql.IBatchOperationMgr, EvdeFen.Sql.IRelationalDataAccess, OAW
     {
-        protected internal VUM connection;
+        protected internal MariaDBProtocolConnection connection;
         private EvdeFen.Sql.IDataConnection dataConnection;
-        private OtW<VUH> nExecuter;
+        private OtW<BatchExecutor> nExecuter;
         private string sqlForeignKeysQuery_double_evaluation;
         private string sqlForeignKeysQuery_single_evaluation;
         private int nBatchCount = 0;
         private int nDbmsVersion = 0;
 
-        public VUZ(EvdeFen.Sql.IDataConnection connection)
+        public MariaDBDataAccess(EvdeFen.Sql.IDataConnection connection)
         {
             this.dataConnection = connection;
             InitSqlStatements();
@@ -68,12 +68,12 @@ namespace sr240k
 
             checkConnection(connection);
 
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
             bool commit;
 
             try
             {
-                VUJ cmd = new VUJ("SELECT @@session.autocommit", 1, this.connection);
+                MariaDBStatement cmd = new MariaDBStatement("SELECT @@session.autocommit", 1, this.connection);
                 dataReader = cmd.R();
 
                 // With no row, the result is false. Otherwise the first column is read as type 11
@@ -102,7 +102,7 @@ namespace sr240k
 
             try
             {
-                VUJ cmd = new VUJ("SET autocommit=" + (bValue ? "1" : "0"), 1, this.connection);
+                MariaDBStatement cmd = new MariaDBStatement("SET autocommit=" + (bValue ? "1" : "0"), 1, this.connection);
                 cmd.L();
             }
             catch (YS e)
@@ -120,7 +120,7 @@ namespace sr240k
 
             try
             {
-                VUJ cmd = new VUJ("BEGIN", 1, this.connection);
+                MariaDBStatement cmd = new MariaDBStatement("BEGIN", 1, this.connection);
                 cmd.L();
             }
             catch (YS e)
@@ -138,7 +138,7 @@ namespace sr240k
 
             try
             {
-                VUJ cmd = new VUJ("COMMIT", 1, this.connection);
+                MariaDBStatement cmd = new MariaDBStatement("COMMIT", 1, this.connection);
                 cmd.L();
             }
             catch (YS e)
@@ -156,7 +156,7 @@ namespace sr240k
 
             try
             {
-                VUJ cmd = new VUJ("ROLLBACK", 1, this.connection);
+                MariaDBStatement cmd = new MariaDBStatement("ROLLBACK", 1, this.connection);
                 cmd.L();
             }
             catch (YS e)
@@ -213,7 +213,7 @@ namespace sr240k
 
             try
             {
-                VUJ cmd = new VUJ("SET SESSION TRANSACTION ISOLATION LEVEL " + strIsolation, 1, this.connection);
+                MariaDBStatement cmd = new MariaDBStatement("SET SESSION TRANSACTION ISOLATION LEVEL " + strIsolation, 1, this.connection);
                 cmd.L();
             }
             catch (YS e)
@@ -349,7 +349,7 @@ namespace sr240k
                 query.Xc(" WHERE ").Xc(sqlFilter);
             if (!Wr.ri(database))
                 query.Xc(" AND TABLE_SCHEMA = ").Xc(SqlQuote(database, "'") + " ");
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
 
             string catalog;
             string schema;
@@ -359,7 +359,7 @@ namespace sr240k
 
             EvdeFen.Sql.TableInfo[] result;
 
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dataReader = stmt.R();
@@ -420,7 +420,7 @@ namespace sr240k
             if (!Wr.ri(database))
                 query.Xc(" WHERE TABLE_SCHEMA = ").Xc(SqlQuote(database, "'") + " ");
 
-            VUt dbmetaSet1 = null;
+            MariaDBResultSet dbmetaSet1 = null;
 
             string catalog;
             string schema;
@@ -429,7 +429,7 @@ namespace sr240k
 
             TableInfo[] ret;
 
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dbmetaSet1 = stmt.R();
@@ -497,7 +497,7 @@ namespace sr240k
                 query.Xc("AND c.TABLE_SCHEMA = " + SqlQuote(database, "'") + " ");
             query.Xc(" ORDER BY c.ORDINAL_POSITION");
 
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
 
             // These indexes follow the SELECT list above, from 0 (TABLE_SCHEMA) to 12
             // (INDEX_NAME).
@@ -525,7 +525,7 @@ namespace sr240k
                 typeMap = new MG(null);
             }
 
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dataReader = stmt.R();
@@ -838,7 +838,7 @@ namespace sr240k
                 query.Xc("AND `TABLE_SCHEMA` = " + SqlQuote(database, "'") + " ");
             query.Xc("ORDER BY `NON_UNIQUE`, `INDEX_NAME`, `SEQ_IN_INDEX`");
 
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
 
             int nCatalog = 0, nSchema = 1, nTable = 2, nNonUnique = 3, nIndexQualifier = 4, nIndexName = 5,
                 nIndexType = 6, nOrdinalPos = 7, nColumnName = 8, nAscDesc = 9, nCardinality = 10, nPages = 11, nFilter = 12;
@@ -849,7 +849,7 @@ namespace sr240k
 
             OtW<EvdeFen.Sql.IndexInfo> backingArray = new OtW<EvdeFen.Sql.IndexInfo>();
 
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dataReader = stmt.R();
@@ -949,7 +949,7 @@ namespace sr240k
             if (!Wr.ri(database))
                 query.Xc(" AND routine_schema = " + SqlQuote(database, "'") + " ");
 
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
 
             int nProcedureName = 0, nProcedureSchem = 1, nProcedureType = 2;
 
@@ -960,7 +960,7 @@ namespace sr240k
 
             EvdeFen.Sql.SpInfo[] result;
 
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dataReader = stmt.R();
@@ -1040,7 +1040,7 @@ namespace sr240k
                 throw new YS("DataContext", "The connection is not open.");
             }
 
-            VUM conn = null;
+            MariaDBProtocolConnection conn = null;
 
             // When FK() is true, and for a stored-procedure call (command type 4) whose text
             // contains SYS_COM_BINLOG_DUMP, the statement gets its own newly opened connection.
@@ -1062,7 +1062,7 @@ namespace sr240k
 
             checkConnection(conn);
 
-            IDataStatement stmt = new VUJ(conn, query);
+            IDataStatement stmt = new MariaDBStatement(conn, query);
 
             return stmt;
         }
@@ -1081,7 +1081,7 @@ namespace sr240k
 
             try
             {
-                VUJ cmd = (VUJ)stmt;
+                MariaDBStatement cmd = (MariaDBStatement)stmt;
                 cmd.O(query.GetQuery().GetOriginal(), 1);
                 result = cmd.S();
             }
@@ -1103,7 +1103,7 @@ namespace sr240k
                 throw new WO("[RETRY]", "The connection is not open.");
         }
 
-        private StatementType getStatementType(VUJ stmt)
+        private StatementType getStatementType(MariaDBStatement stmt)
         {
             SQLQuery query = stmt.GetQuery();
             VbD resultMeta = (VbD)stmt.w();
@@ -1124,7 +1124,7 @@ namespace sr240k
         /// Timeout.Infinite, so the timer never repeats. A timeout of zero or less installs
         /// nothing.
         /// </summary>
-        private void QueryTimeout(VUJ stmt, VUM conn)
+        private void QueryTimeout(MariaDBStatement stmt, MariaDBProtocolConnection conn)
         {
             int nTimeout = stmt.GetTimeout();
             if (nTimeout <= 0)
@@ -1162,8 +1162,8 @@ namespace sr240k
             // FROM NativeQuery(...), and everything below works on the replaced query.
             checkEvalSelect(query);
 
-            VUJ stmt = (VUJ)pStmt;
-            VUM conn = stmt.n();
+            MariaDBStatement stmt = (MariaDBStatement)pStmt;
+            MariaDBProtocolConnection conn = stmt.n();
 
             checkConnection(conn);
 
@@ -1249,7 +1249,7 @@ namespace sr240k
 
                 try
                 {
-                    VUJ cmd = stmt;
+                    MariaDBStatement cmd = stmt;
 
                     if (!query.GetQuery().IsStoredProcedure())
                     {
@@ -1264,7 +1264,7 @@ namespace sr240k
                         // even when the result is returned.
                         if (commandType == EvdeFen.Sql.StatementType.INSERT)
                         {
-                            VUt dataReader = cmd.R();
+                            MariaDBResultSet dataReader = cmd.R();
                             try
                             {
                                 int rowsAffected = dataReader.GetRowsAffected();
@@ -1347,7 +1347,7 @@ namespace sr240k
                         // type 18, not as a type 4 call.
                         if (table.GetName().Equals("SYS_COM_BINLOG_DUMP"))
                         {
-                            VUJ cs = new VUJ("SET @master_binlog_checksum = 'NONE', @source_binlog_checksum = 'NONE'", 1, cmd.n());
+                            MariaDBStatement cs = new MariaDBStatement("SET @master_binlog_checksum = 'NONE', @source_binlog_checksum = 'NONE'", 1, cmd.n());
                             cs.L();
 
                             cmd.O("SYS_COM_BINLOG_DUMP", 18);
@@ -1358,7 +1358,7 @@ namespace sr240k
                         }
 
                         SetParameters(cmd, spParameterInfoArray, parameters2);
-                        VUt resultset = cmd.R();
+                        MariaDBResultSet resultset = cmd.R();
                         // When the result is a MariaDBProcedureResultSet, it is given the caller's parameter collection.
                         if (resultset is MariaDBProcedureResultSet)
                         {
@@ -1536,7 +1536,7 @@ namespace sr240k
         /// Parameters with direction 1 are registered by name only, with no value. A VbO goes
         /// through cmd.v as a user variable.
         /// </summary>
-        private void SetParameters(VUJ cmd, EvdeFen.Sql.QueryParameterCollection parameters)
+        private void SetParameters(MariaDBStatement cmd, EvdeFen.Sql.QueryParameterCollection parameters)
         {
             if (parameters != null)
             {
@@ -1640,7 +1640,7 @@ namespace sr240k
         /// name is not found, the value at the same position is used, so params2 must hold at least
         /// as many entries as there are declared parameters.
         /// </summary>
-        private void SetParameters(VUJ cmd, EvdeFen.Sql.SpParameterInfo[] parameters, EvdeFen.Sql.QueryParameterCollection params2)
+        private void SetParameters(MariaDBStatement cmd, EvdeFen.Sql.SpParameterInfo[] parameters, EvdeFen.Sql.QueryParameterCollection params2)
         {
             if (params2 != null)
             {
@@ -1756,11 +1756,11 @@ namespace sr240k
 
             checkConnection(connection);
 
-            // SYS_COM_BINLOG_DUMP is a pseudo-procedure with a fixed parameter list from VUK.t().
+            // SYS_COM_BINLOG_DUMP is a pseudo-procedure with a fixed parameter list from BinlogDownloadStatement.t().
             // It is never looked up on the server.
             if (strSpec.Equals("SYS_COM_BINLOG_DUMP"))
             {
-                return VUK.t();
+                return BinlogDownloadStatement.t();
             }
 
             // When the version check M(5, 5, 3) is false, parameters come from
@@ -1827,11 +1827,11 @@ namespace sr240k
             int type;
             OtW<EvdeFen.Sql.SpParameterInfo> lstSpInfo = new OtW<EvdeFen.Sql.SpParameterInfo>();
 
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
             int parType;
             EvdeFen.Sql.SpParameterInfo result;
 
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dataReader = stmt.R();
@@ -2144,15 +2144,15 @@ namespace sr240k
         /// Runs "select version()" as a round-trip check. Any failure, including an empty result,
         /// becomes a "[RETRY]" WO, so Bm treats a failed test as reconnectable.
         /// </summary>
-        private void VerifyConnection(VUM conn)
+        private void VerifyConnection(MariaDBProtocolConnection conn)
         {
-            VUJ stmt = null;
-            VUt resultSet = null;
+            MariaDBStatement stmt = null;
+            MariaDBResultSet resultSet = null;
             string strVersion;
 
             try
             {
-                stmt = new VUJ("select version()", 1, conn);
+                stmt = new MariaDBStatement("select version()", 1, conn);
                 resultSet = stmt.R();
                 if (!resultSet.Next())
                     throw new Exception("Check version failed.");
@@ -2180,7 +2180,7 @@ namespace sr240k
         /// Reads the digits between the parentheses of COLUMN_TYPE: "datetime(6)" gives 6. A type
         /// with no parenthesis gives 0, and unparsable digits give -1.
         /// </summary>
-        private int GetFractionalDigits(VUt dataReader, int col)
+        private int GetFractionalDigits(MariaDBResultSet dataReader, int col)
         {
             string scale = (string)dataReader.GetValue(col, 16);
 
@@ -2205,8 +2205,8 @@ namespace sr240k
             if (this.connection == null)
                 throw new YS("DataContext", "The connection is not open.");
 
-            VUJ stmt = new VUJ("SHOW DATABASES", 1, this.connection);
-            VUt dataReader = null;
+            MariaDBStatement stmt = new MariaDBStatement("SHOW DATABASES", 1, this.connection);
+            MariaDBResultSet dataReader = null;
             EvdeFen.Sql.CatalogInfo[] result;
 
             try
@@ -2239,7 +2239,7 @@ namespace sr240k
         /// error. It runs on the statement's connection, the one it was prepared on, and the reader
         /// takes its settings from there.
         /// </summary>
-        private EvdeFen.Sql.IResultSet GetSelectResult(VUM conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.ColumnInfo[] columns)
+        private EvdeFen.Sql.IResultSet GetSelectResult(MariaDBProtocolConnection conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.ColumnInfo[] columns)
         {
             VbY protocol = conn.i();
             MariaDBTransport channel = protocol.J();
@@ -2254,7 +2254,7 @@ namespace sr240k
                 if (response == null)
                     throw new YS("Statement", "No expected response packet from server.");
 
-                VUt resultSet = new VUt(null, conn);
+                MariaDBResultSet resultSet = new MariaDBResultSet(null, conn);
                 resultSet.gg(conn.i(), response);
                 resultSet.sX();
                 resultSet.w(true);
@@ -2275,7 +2275,7 @@ namespace sr240k
         /// The response header 0 is an OK packet, and 255 is an error packet. Error 1053 is raised
         /// as OPb and every other error as YS. Any other header falls through and returns null.
         /// </summary>
-        private EvdeFen.Sql.IResultSet ExecuteDML(VUM conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.SqlTable table, EvdeFen.Sql.ColumnInfo[] columns)
+        private EvdeFen.Sql.IResultSet ExecuteDML(MariaDBProtocolConnection conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.SqlTable table, EvdeFen.Sql.ColumnInfo[] columns)
         {
             VbY protocol = conn.i();
             MariaDBTransport channel = protocol.J();
@@ -2348,7 +2348,7 @@ namespace sr240k
         /// Builds a new, unopened connection from the connection properties. The server falls back
         /// from "server" to "host" to 127.0.0.1. The port defaults to 3306 and the SSH port to 22.
         /// </summary>
-        internal static VUM GetConnection(EvdeFen.Sql.IDataConnection dataConnection, bool bNew)
+        internal static MariaDBProtocolConnection GetConnection(EvdeFen.Sql.IDataConnection dataConnection, bool bNew)
         {
             string server = dataConnection.GetConnectionProperty("server");
             if (Wr.ri(server))
@@ -2367,7 +2367,7 @@ namespace sr240k
             string sshPassword = dataConnection.GetConnectionProperty("SSHPassword");
             string sshFingerPrint = dataConnection.GetConnectionProperty("SSHServerFingerPrint");
 
-            VUM conn = new VUM(dataConnection, server, port, database, user, password, useSsh, sshServer, sshPort, sshUser, sshPassword, sshFingerPrint, bNew);
+            MariaDBProtocolConnection conn = new MariaDBProtocolConnection(dataConnection, server, port, database, user, password, useSsh, sshServer, sshPort, sshUser, sshPassword, sshFingerPrint, bNew);
 
             // Every connection property is passed through to the connection under its own name, in
             // the enumeration order.
@@ -2418,7 +2418,7 @@ namespace sr240k
             }
             else
             {
-                VUM conn = null;
+                MariaDBProtocolConnection conn = null;
                 try
                 {
                     conn = GetConnection(this.dataConnection, false);
@@ -2569,14 +2569,14 @@ namespace sr240k
             checkConnection(connection);
 
             if (this.nExecuter == null)
-                this.nExecuter = new OtW<VUH>();
+                this.nExecuter = new OtW<BatchExecutor>();
 
-            VUH current = nExecuter.AI() > 0 ? this.nExecuter.EF(nExecuter.AI() - 1) : null;
+            BatchExecutor current = nExecuter.AI() > 0 ? this.nExecuter.EF(nExecuter.AI() - 1) : null;
             SqlParser currPreparedStmt = current == null ? null : current.M();
 
             if (currPreparedStmt == null || !Wr.Ol(currPreparedStmt.GetOriginal(), sqlQuery.GetOriginal()))
             {
-                VUJ prepStmt = null;
+                MariaDBStatement prepStmt = null;
                 if (sqlQuery.GetStatement() != null)
                 {
                     SqlBuilder builder = SqlBuilder.CreateBuilder("MySQL");
@@ -2584,11 +2584,11 @@ namespace sr240k
                     // Parameters are rebuilt as "?" placeholders for the prepared batch statement.
                     rebuildOptions.SetParaNamePattern("?");
                     builder.SetBuildOptions(rebuildOptions);
-                    prepStmt = new VUJ(builder.Build(sqlQuery.GetStatement()), 1, this.connection);
+                    prepStmt = new MariaDBStatement(builder.Build(sqlQuery.GetStatement()), 1, this.connection);
                 }
                 else
                 {
-                    prepStmt = new VUJ(sqlQuery.GetOriginal(), 1, this.connection);
+                    prepStmt = new MariaDBStatement(sqlQuery.GetOriginal(), 1, this.connection);
                 }
 
                 // The executor kind, VUP or VUU, depends on the protocol flag v().
@@ -2637,9 +2637,9 @@ namespace sr240k
 
                 try
                 {
-                    foreach (VUH preparedBatch in nExecuter)
+                    foreach (BatchExecutor preparedBatch in nExecuter)
                     {
-                        VUJ stmt = (VUJ)preparedBatch.O();
+                        MariaDBStatement stmt = (MariaDBStatement)preparedBatch.O();
                         stmt.f();
 
                         stmt.x(preparedBatch);
@@ -2655,7 +2655,7 @@ namespace sr240k
 
                 for (int i = 0; i < nExecuter.AI(); i++)
                 {
-                    VUH current = nExecuter.EF(i);
+                    BatchExecutor current = nExecuter.EF(i);
 
                     for (int j = 0; j < current.Y(); j++)
                     {
@@ -2768,8 +2768,8 @@ namespace sr240k
             if (Wr.ri(catalog))
                 throw new Exception("No database selected");
 
-            VUJ stmt = new VUJ("USE `" + catalog.Replace("`", "``") + "`", 1, this.connection);
-            VUt rset = null;
+            MariaDBStatement stmt = new MariaDBStatement("USE `" + catalog.Replace("`", "``") + "`", 1, this.connection);
+            MariaDBResultSet rset = null;
             try
             {
                 rset = stmt.R();
@@ -2813,14 +2813,14 @@ namespace sr240k
 
             int nTableCat = 0, nTableName = 1, nColumnName = 2, nKeySeq = 3, nKeyName = 4;
 
-            VUt dataReader = null;
+            MariaDBResultSet dataReader = null;
             string keyName;
             string tableName;
             string columnName;
             short ksq;
             string catName;
             string scName;
-            VUJ stmt = new VUJ(query.ToString(), 1, this.connection);
+            MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
             try
             {
                 dataReader = stmt.R();
@@ -2883,7 +2883,7 @@ namespace sr240k
                     ? this.sqlForeignKeysQuery_double_evaluation
                     : this.sqlForeignKeysQuery_single_evaluation;
 
-            VUJ pStmt = null;
+            MariaDBStatement pStmt = null;
 
             // Type 2 filters on the referenced (parent) side of each key. Any other type filters
             // on the referencing (child) side.
@@ -2893,7 +2893,7 @@ namespace sr240k
                         (Wr.ri(strSchema) ? "1" : ("A.REFERENCED_TABLE_SCHEMA = " + SqlQuote(strSchema, "'"))) :
                         (Wr.ri(strCatalog) ? "1" : ("A.REFERENCED_TABLE_SCHEMA = " + SqlQuote(strCatalog, "'")));
 
-                pStmt = new VUJ(Wr.UU(sqlForeignKeysQuery,
+                pStmt = new MariaDBStatement(Wr.UU(sqlForeignKeysQuery,
                     whereClause,
                             Wr.ri(table) ? "1" : ("A.REFERENCED_TABLE_NAME = " + SqlQuote(table, "'"))
                     ), 1, this.connection);
@@ -2904,13 +2904,13 @@ namespace sr240k
                         (Wr.ri(strSchema) ? "1" : ("A.TABLE_SCHEMA = " + SqlQuote(strSchema, "'"))) :
                         (Wr.ri(strCatalog) ? "1" : ("A.TABLE_SCHEMA = " + SqlQuote(strCatalog, "'")));
 
-                pStmt = new VUJ(Wr.UU(sqlForeignKeysQuery,
+                pStmt = new MariaDBStatement(Wr.UU(sqlForeignKeysQuery,
                     whereClause,
                     Wr.ri(table) ? "1" : ("A.TABLE_NAME = " + SqlQuote(table, "'"))
                         ), 1, this.connection);
             }
 
-            VUt dataReader = pStmt.R();
+            MariaDBResultSet dataReader = pStmt.R();
 
             try
             {

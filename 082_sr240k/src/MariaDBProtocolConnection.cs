@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace sr240k
 {
-	internal class VUM : VUc
+	internal class MariaDBProtocolConnection : VUc
 	{
 		private EvdeFen.Sql.IDataConnection connection;
 		private VbY session;
@@ -58,7 +58,7 @@ namespace sr240k
 		/// <summary>
 		///		A connection class using mysql database.
 		/// </summary>
-		public VUM(EvdeFen.Sql.IDataConnection connection, string host, int port, string databaseName, string userName, string userPassword, bool useSshTunnel, string sshHost, int sshPort, string sshUser, string sshPassword, string sshOption)
+		public MariaDBProtocolConnection(EvdeFen.Sql.IDataConnection connection, string host, int port, string databaseName, string userName, string userPassword, bool useSshTunnel, string sshHost, int sshPort, string sshUser, string sshPassword, string sshOption)
         {
 			string transportOption = "0";
 			this.connection = connection;
@@ -86,7 +86,7 @@ namespace sr240k
 			this.C(host, port, databaseName, userName, userPassword, useSshTunnel, sshHost, sshPort, sshUser, sshPassword, sshOption, transportOption);
 		}
 
-		public VUM(EvdeFen.Sql.IDataConnection connection, string host, int port, string databaseName, string userName, string userPassword, bool useSshTunnel, string sshHost, int sshPort, string sshUser, string sshPassword, string sshOption, bool extraOption) : this(connection, host, port, databaseName, userName, userPassword, useSshTunnel, sshHost, sshPort, sshUser, sshPassword, sshOption)
+		public MariaDBProtocolConnection(EvdeFen.Sql.IDataConnection connection, string host, int port, string databaseName, string userName, string userPassword, bool useSshTunnel, string sshHost, int sshPort, string sshUser, string sshPassword, string sshOption, bool extraOption) : this(connection, host, port, databaseName, userName, userPassword, useSshTunnel, sshHost, sshPort, sshUser, sshPassword, sshOption)
         {
 			this.extraOption = extraOption;
 		}
@@ -450,9 +450,9 @@ namespace sr240k
 			{
 				try
 				{
-					VtO quitPacket = new VtO();
+					PacketWriter quitPacket = new PacketWriter();
 					VUn.C(quitPacket);
-					VUM.SendPacket(activeTransport, quitPacket, 0, false);
+					MariaDBProtocolConnection.SendPacket(activeTransport, quitPacket, 0, false);
 				}
 				catch (System.Exception ex)
 				{
@@ -465,7 +465,7 @@ namespace sr240k
 			this.logger.t();
 		}
 
-		private static void SendPacket(MariaDBTransport target, VtO packet, byte sequence, bool flush)
+		private static void SendPacket(MariaDBTransport target, PacketWriter packet, byte sequence, bool flush)
         {
 			byte[] data = packet.H(sequence);
 			target.Y(data, flush);
@@ -481,7 +481,7 @@ namespace sr240k
 			parameters.Clear();
 			VUE command = new VUE();
 			command.S(this.session, sql.C(), this.GetActiveLogger());
-			VUt reader = new VUt(null, this);
+			MariaDBResultSet reader = new MariaDBResultSet(null, this);
 			try
             {
 				reader.e(this.zeroDatesToNull);
@@ -776,10 +776,10 @@ namespace sr240k
 					this.serverCharsetId = greeting.x();
 					if (ssl)
 					{
-						VtO sslRequest = new VtO();
+						PacketWriter sslRequest = new PacketWriter();
 						VUn.t(this.session.P(), this.maxPacketSize, sslRequest);
 						this.logger.H(3, "Handshake", "SSL request packet is sending.");
-						VUM.SendPacket(this.transport, sslRequest, sequence++, false);
+						MariaDBProtocolConnection.SendPacket(this.transport, sslRequest, sequence++, false);
 						this.logger.H(3, "Handshake", "Switching SSL mode.");
 						this.transport.L();
 						this.logger.H(3, "Handshake", "SSL Mode ready.");
@@ -788,7 +788,7 @@ namespace sr240k
 					byte[] scramble = greeting.u();
 					int serverCapabilities = this.session.R();
 					int clientCapabilities = this.session.P();
-					VtO response = new VtO();
+					PacketWriter response = new PacketWriter();
 					string authScheme = this.connection.GetConnectionProperty("authscheme");
 					if (Wr.Ol(authScheme, "AzureAD") || Wr.Ol(authScheme, "AzurePassword") || Wr.Ol(authScheme, "AzureMSI"))
 					{
@@ -821,7 +821,7 @@ namespace sr240k
 					OtW<string> attributeList = this.ParseConnectionAttributes(attributes);
 					VUn.C(pluginName, scramble, scramble.Length, serverCapabilities, clientCapabilities, this.maxPacketSize, this.user.C(), this.password.C(), this.database.C(), 255, this.session.v(255), attributeList, response);
 					this.logger.H(3, "Handshake", "Handshake response packet is sending.");
-					VUM.SendPacket(this.transport, response, sequence, true);
+					MariaDBProtocolConnection.SendPacket(this.transport, response, sequence, true);
 					byte[] reply = this.transport.R().Y(true);
 					sequence = (byte)(VUI.Y(reply) + 1);
 					int replyType = VUI.S(reply);
@@ -947,9 +947,9 @@ namespace sr240k
 			{
 				VbJ.q
 			}, negotiate).sU();
-			VtO packet = new VtO();
+			PacketWriter packet = new PacketWriter();
 			packet.C(negotiatePacket);
-			VUM.SendPacket(this.transport, packet, sequence, true);
+			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 			byte[] reply = this.transport.R().Y(true);
 			if (VUI.S(reply) == 1)
 			{
@@ -965,9 +965,9 @@ namespace sr240k
 				ntlm.Q();
 				byte[] authenticate = Wr.pn(ntlm.G());
 				byte[] authenticatePacket = new VbM(1, authenticate).sU();
-				packet = new VtO();
+				packet = new PacketWriter();
 				packet.C(authenticatePacket);
-				VUM.SendPacket(this.transport, packet, sequence, true);
+				MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 				byte[] result = this.transport.R().Y(true);
 				if (VUI.S(result) != 1)
 				{
@@ -996,9 +996,9 @@ namespace sr240k
 				this.logger.O(0, "Error", "The authPluginData length should be 20, but found: ", scramble.Length);
 				throw VPM.x("native_password_authentication", "Invalid authentication switch request packet");
 			}
-			VtO packet = new VtO();
+			PacketWriter packet = new PacketWriter();
 			packet.C(VUn.x(scramble, secret));
-			VUM.SendPacket(this.transport, packet, sequence++, true);
+			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 			return this.transport.R().Y(true);
 		}
 
@@ -1015,9 +1015,9 @@ namespace sr240k
 				qFZ.u(scramble, 0, shortScramble, 0, 8);
 				scramble = shortScramble;
 			}
-			VtO packet = new VtO();
+			PacketWriter packet = new PacketWriter();
 			packet.C(VUn.M(scramble, secret));
-			VUM.SendPacket(this.transport, packet, sequence++, true);
+			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 			return this.transport.R().Y(true);
 		}
 
@@ -1034,43 +1034,43 @@ namespace sr240k
 				qFZ.u(scramble, 0, shortScramble, 0, 8);
 				scramble = shortScramble;
 			}
-			VtO packet = new VtO();
+			PacketWriter packet = new PacketWriter();
 			packet.C(VUn.M(scramble, secret));
 			packet.b(0);
-			VUM.SendPacket(this.transport, packet, sequence++, true);
+			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 			return this.transport.R().Y(true);
 		}
 
 		private byte[] AuthenticateSha256(string secret, byte[] scramble, byte sequence, bool secure)
 		{
 			byte[] publicKey = null;
-			VtO packet = new VtO();
+			PacketWriter packet = new PacketWriter();
 			byte[] reply;
 			if (Wr.ri(secret))
 			{
 				packet.b(0);
-				VUM.SendPacket(this.transport, packet, sequence, true);
+				MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 				reply = this.transport.R().Y(true);
 			}
 			else if (secure)
 			{
 				packet.C(Wr.Uq(secret, "ASCII"));
 				packet.b(0);
-				VUM.SendPacket(this.transport, packet, sequence, true);
+				MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 				reply = this.transport.R().Y(true);
 			}
 			else
 			{
-				VtO keyRequest = new VtO();
+				PacketWriter keyRequest = new PacketWriter();
 				keyRequest.b(1);
-				VUM.SendPacket(this.transport, keyRequest, sequence, true);
+				MariaDBProtocolConnection.SendPacket(this.transport, keyRequest, sequence, true);
 				byte[] keyReply = this.transport.R().Y(true);
 				publicKey = new byte[keyReply.Length - 4];
 				qFZ.u(keyReply, 4, publicKey, 0, publicKey.Length);
 				sequence = (byte)(VUI.Y(keyReply) + 1);
 				byte[] encrypted = VUn.w(Wr.Uq(secret, "ASCII"), scramble, publicKey);
 				packet.C(encrypted);
-				VUM.SendPacket(this.transport, packet, sequence, true);
+				MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 				reply = this.transport.R().Y(true);
 			}
 			return reply;
@@ -1096,9 +1096,9 @@ namespace sr240k
 						this.logger.O(0, "Error", "The authPluginData length should be 20, but found: ", scramble.Length);
 						throw VPM.x("caching_sha2_password_authentication", "Invalid authentication switch request packet");
 					}
-					VtO packet = new VtO();
+					PacketWriter packet = new PacketWriter();
 					packet.C(VUn.t(scramble, secret));
-					VUM.SendPacket(this.transport, packet, sequence, true);
+					MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 					reply = this.transport.R().Y(true);
 					sequence = (byte)(VUI.Y(reply) + 1);
 					int replyType = VUI.S(reply);
@@ -1145,7 +1145,7 @@ namespace sr240k
 					if (state == 4)
 					{
 						byte[] bytes = Wr.Uq(secret, "ASCII");
-						VtO packet = new VtO();
+						PacketWriter packet = new PacketWriter();
 						if (secure)
 						{
 							packet.C(bytes);
@@ -1161,15 +1161,15 @@ namespace sr240k
 							byte[] encrypted = VUn.w(bytes, scramble, publicKey);
 							packet.C(encrypted);
 						}
-						VUM.SendPacket(this.transport, packet, sequence++, true);
+						MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 						state = 102;
 						continue;
 					}
 					if (state == 103)
 					{
-						VtO packet = new VtO();
+						PacketWriter packet = new PacketWriter();
 						packet.b(2);
-						VUM.SendPacket(this.transport, packet, sequence, true);
+						MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 						reply = this.transport.R().Y(true);
 						VSP keyReader = new VSP(reply);
 						keyReader.Is(4);
@@ -1196,13 +1196,13 @@ namespace sr240k
 
 		private byte[] AuthenticateClearText(string secret, byte sequence)
         {
-			VtO packet = new VtO();
+			PacketWriter packet = new PacketWriter();
 			if (!Wr.ri(secret))
 			{
 				packet.C(Wr.Uq(secret, "ASCII"));
 			}
 			packet.b(0);
-			VUM.SendPacket(this.transport, packet, sequence, true);
+			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 			return this.transport.R().Y(true);
 		}
 
@@ -1240,7 +1240,7 @@ namespace sr240k
         {
 			this.logger.H(2, "Connection", "Loading variables.");
 			string sql = "SELECT @@character_set_system AS character_set_system, @@max_allowed_packet AS max_allowed_packet, @@sql_mode AS sql_mode, @@system_time_zone AS system_time_zone, @@time_zone AS time_zone;";
-			VUt reader = new VUt(null, this);
+			MariaDBResultSet reader = new MariaDBResultSet(null, this);
 			try
             {
                 VUE command = new VUE();

@@ -9,11 +9,11 @@ namespace sr240k
 	/// Passes received data to a logger first, then forwards it to the wrapped receiver and returns
 	/// that receiver's result.
 	/// </summary>
-	internal sealed class VtX : VbU
+	internal sealed class LoggingDataReceiver : IDataReceiver
 	{
-		private VbU inner;
-		private VtS logger;
-		public VtX(VbU receiver, VtS log)
+		private IDataReceiver inner;
+		private ITrafficLogger logger;
+		public LoggingDataReceiver(IDataReceiver receiver, ITrafficLogger log)
 		{
 			inner = receiver;
 			logger = log;
@@ -65,7 +65,7 @@ namespace sr240k
 		}
 	}
 	// logs the data that is sent and received
-	internal sealed class VtW : VtS
+	internal sealed class TrafficLogger : ITrafficLogger
 	{
 		/// <summary>
 		/// Logs the whole buffer from index 0 and ignores offset, unlike jk.
@@ -97,24 +97,24 @@ namespace sr240k
 		private EvdeFen.Sql.ILogger logger = null;
 		private string LOGMODULE = null;
 	}
-	internal sealed class VtH : OM, VtV
+	internal sealed class SocketTransport : OM, IByteTransport
 	{
 		private string sslServerCert;
 		private string serverName;
 		private int bufferSize;
 		private int mode;
-		private VtA dataListener;
-		private VbU dataReceiver;
+		private IChunkListener dataListener;
+		private IDataReceiver dataReceiver;
 		private string logPrefix;
 		private string connectionId;
 		private OM disconnectHandler;
-		private readonly OD socket;
+		private readonly TcpClientSocket socket;
 		private YS lastError;
 		private EvdeFen.Sql.ILogger logger = null;
 		private qZ certValidator = sr240k.VD.acg;
-		public VtH(string host, int port)
+		public SocketTransport(string host, int port)
 		{
-			socket = new OD(this);
+			socket = new TcpClientSocket(this);
 
 			socket.f("MaxLineLength=65536");
 			socket.f("InBufferSize=0x40000");
@@ -266,11 +266,11 @@ namespace sr240k
 				logPrefix = "[Connection: " + value + "]";
 			}
 		}
-		public void sA(VtA listener)
+		public void sA(IChunkListener listener)
 		{
 			dataListener = listener;
 		}
-		public void sA(VbU receiver)
+		public void sA(IDataReceiver receiver)
 		{
 			dataReceiver = receiver;
 		}

@@ -8,11 +8,11 @@ namespace sr240k
 	using IOException = System.IO.IOException;
 	using Trace = System.Diagnostics.Trace;
 	// writes scalars and strings to an in-memory buffer, least significant byte first
-	internal class VtO
+	internal class PacketWriter
 	{
 		private qIn m_out;
 		private byte[] b8 = new byte[8];
-		public VtO()
+		public PacketWriter()
 		{
 			m_out = new qIn();
 		}

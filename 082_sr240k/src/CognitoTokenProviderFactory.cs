@@ -3,17 +3,17 @@ namespace sr240k
   /// <summary>
   /// Gives Cognito token providers for the AwsCognitoBasic and AwsCognitoSrp auth schemes.
   /// </summary>
-  internal class VtJ : OVb 
+  internal class CognitoTokenProviderFactory : OVb 
   { 
     public IV Bs() 
     { 
-      IV provider = new VtJ.CognitoTokenProvider(); 
+      IV provider = new CognitoTokenProviderFactory.CognitoTokenProvider(); 
       return provider; 
     } 
 
     public IV BI() 
     { 
-      IV provider = new VtJ.CognitoTokenProvider(true); 
+      IV provider = new CognitoTokenProviderFactory.CognitoTokenProvider(true); 
       return provider; 
     } 
 

@@ -9,10 +9,10 @@ using EvdeFen.Sql;
 namespace sr240k
 {
 	// Token: 0x02000063 RID: 99
-	internal class VUt : IResultSet, IMultipleResultSet, ZJ, OAS
+	internal class MariaDBResultSet : IResultSet, IMultipleResultSet, ZJ, OAS
 	{
 		// Token: 0x0600104E RID: 4174 RVA: 0x0005E6A5 File Offset: 0x0005C8A5
-		public VUt(VUJ helper, VUM command)
+		public MariaDBResultSet(MariaDBStatement helper, MariaDBProtocolConnection command)
 		{
 			// Protocol state is reset before any field is used. The connection and packet handler
 			// stay null until gg is called again with real ones.
@@ -229,7 +229,7 @@ namespace sr240k
 				if (columnCount > 0)
 				{
 					this.metadata = new MetaInfo[columnCount];
-					this.readers = new Vbr[columnCount];
+					this.readers = new IColumnValue[columnCount];
 					qIU qIU = new qIU();
 					for (int i = 0; i < columnCount; i++)
 					{
@@ -245,47 +245,47 @@ namespace sr240k
 		}
 
 		// Token: 0x06001059 RID: 4185 RVA: 0x0005E960 File Offset: 0x0005CB60
-		private Vbr CreateReader(MetaInfo metaInfo, VPP connectedCharset)
+		private IColumnValue CreateReader(MetaInfo metaInfo, VPP connectedCharset)
 		{
 			bool isUnsigned = Wr.Ol("true", metaInfo.GetExtraInfo("IsUnsigned"));
 			int dataType = metaInfo.GetDataType();
-			Vbr result;
+			IColumnValue result;
 			if (dataType == 14)
 			{
-				Vbr reader = new VbG(connectedCharset.i(), metaInfo, this.valueConverter);
-				((VbG)reader).S(this.binaryRows);
+				IColumnValue reader = new SByteColumnValue(connectedCharset.i(), metaInfo, this.valueConverter);
+				((SByteColumnValue)reader).S(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 18)
 			{
-				Vbr reader = new VbF(connectedCharset.i(), metaInfo, this.valueConverter);
-				((VbF)reader).e(this.binaryRows);
+				IColumnValue reader = new Int16ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter);
+				((Int16ColumnValue)reader).e(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 19)
 			{
-				Vbr reader = new VbE(connectedCharset.i(), metaInfo, this.valueConverter, isUnsigned);
-				((VbE)reader).C(this.binaryRows);
+				IColumnValue reader = new Int32ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, isUnsigned);
+				((Int32ColumnValue)reader).C(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 20)
 			{
-				Vbr reader = new VbI(connectedCharset.i(), metaInfo, this.valueConverter, isUnsigned);
-				((VbI)reader).t(this.binaryRows);
+				IColumnValue reader = new Int64ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, isUnsigned);
+				((Int64ColumnValue)reader).t(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 2)
 			{
 				if (isUnsigned)
 				{
-					Vbr reader = new VbE(connectedCharset.i(), metaInfo, this.valueConverter, true);
-					((VbE)reader).C(this.binaryRows);
+					IColumnValue reader = new Int32ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, true);
+					((Int32ColumnValue)reader).C(this.binaryRows);
 					result = reader;
 				}
 				else
 				{
-					Vbr reader = new VbG(connectedCharset.i(), metaInfo, this.valueConverter);
-					((VbG)reader).S(this.binaryRows);
+					IColumnValue reader = new SByteColumnValue(connectedCharset.i(), metaInfo, this.valueConverter);
+					((SByteColumnValue)reader).S(this.binaryRows);
 					result = reader;
 				}
 			}
@@ -293,14 +293,14 @@ namespace sr240k
 			{
 				if (isUnsigned)
 				{
-					Vbr reader = new VbE(connectedCharset.i(), metaInfo, this.valueConverter, true);
-					((VbE)reader).C(this.binaryRows);
+					IColumnValue reader = new Int32ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, true);
+					((Int32ColumnValue)reader).C(this.binaryRows);
 					result = reader;
 				}
 				else
 				{
-					Vbr reader = new VbF(connectedCharset.i(), metaInfo, this.valueConverter);
-					((VbF)reader).e(this.binaryRows);
+					IColumnValue reader = new Int16ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter);
+					((Int16ColumnValue)reader).e(this.binaryRows);
 					result = reader;
 				}
 			}
@@ -308,14 +308,14 @@ namespace sr240k
 			{
 				if (isUnsigned)
 				{
-					Vbr reader = new VbI(connectedCharset.i(), metaInfo, this.valueConverter, true);
-					((VbI)reader).t(this.binaryRows);
+					IColumnValue reader = new Int64ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, true);
+					((Int64ColumnValue)reader).t(this.binaryRows);
 					result = reader;
 				}
 				else
 				{
-					Vbr reader = new VbE(connectedCharset.i(), metaInfo, this.valueConverter, false);
-					((VbE)reader).C(this.binaryRows);
+					IColumnValue reader = new Int32ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, false);
+					((Int32ColumnValue)reader).C(this.binaryRows);
 					result = reader;
 				}
 			}
@@ -329,46 +329,46 @@ namespace sr240k
 				}
 				else if (isUnsigned)
 				{
-					result = new VPD(connectedCharset.C(), metaInfo, this.valueConverter);
+					result = new TextColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
 				}
 				else
 				{
-					Vbr reader = new VbI(connectedCharset.i(), metaInfo, this.valueConverter, false);
-					((VbI)reader).t(this.binaryRows);
+					IColumnValue reader = new Int64ColumnValue(connectedCharset.i(), metaInfo, this.valueConverter, false);
+					((Int64ColumnValue)reader).t(this.binaryRows);
 					result = reader;
 				}
 			}
 			else if (dataType == 7)
 			{
-				result = new VPD(connectedCharset.C(), metaInfo, this.valueConverter);
+				result = new TextColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
 			}
 			else if (dataType == 8)
 			{
-				Vbr reader = new Vbn(connectedCharset.C(), metaInfo, this.valueConverter, this.textConverter);
-				((Vbn)reader).x(this.binaryRows);
+				IColumnValue reader = new StringColumnValue(connectedCharset.C(), metaInfo, this.valueConverter, this.textConverter);
+				((StringColumnValue)reader).x(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 15)
 			{
-				Vbr reader = new VbZ(connectedCharset.C(), metaInfo, this.valueConverter, this.textConverter);
+				IColumnValue reader = new VbZ(connectedCharset.C(), metaInfo, this.valueConverter, this.textConverter);
 				((VbZ)reader).H(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 5)
 			{
-				Vbr reader = new VPq(connectedCharset.C(), metaInfo, this.valueConverter, this.dateMode, this.dateStrict);
-				((VPq)reader).x(this.binaryRows);
+				IColumnValue reader = new DateColumnValue(connectedCharset.C(), metaInfo, this.valueConverter, this.dateMode, this.dateStrict);
+				((DateColumnValue)reader).x(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 6)
 			{
-				Vbr reader = new VPO(connectedCharset.C(), metaInfo, this.valueConverter, this.dateTimeMode, this.dateMode, this.localTimezone, this.dateStrict, this.y.t());
-				((VPO)reader).i(this.binaryRows);
+				IColumnValue reader = new DateTimeColumnValue(connectedCharset.C(), metaInfo, this.valueConverter, this.dateTimeMode, this.dateMode, this.localTimezone, this.dateStrict, this.y.t());
+				((DateTimeColumnValue)reader).i(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 17)
 			{
-				Vbr reader = new VPV(connectedCharset.C(), metaInfo, this.valueConverter);
+				IColumnValue reader = new VPV(connectedCharset.C(), metaInfo, this.valueConverter);
 				((VPV)reader).x(this.binaryRows);
 				result = reader;
 			}
@@ -382,7 +382,7 @@ namespace sr240k
 			}
 			else
 			{
-				Vbr reader = new VbL(connectedCharset.C(), metaInfo, this.valueConverter);
+				IColumnValue reader = new EncodedTextColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
 				result = reader;
 			}
 			return result;
@@ -884,7 +884,7 @@ namespace sr240k
 		protected internal object C(VPZ rowPacket, int i, int type, bool unsigned)
 		{
 			VPY header = rowPacket.g[i];
-			Vbr reader = this.readers[i];
+			IColumnValue reader = this.readers[i];
 			// For type 1, a length below zero returns null without touching the reader.
 			if (type == 1 && header.n < 0)
 			{
@@ -1081,13 +1081,13 @@ namespace sr240k
 		private ColumnInfo[] metadata;
 
 		// Token: 0x04000BB7 RID: 3015
-		private Vbr[] readers;
+		private IColumnValue[] readers;
 
 		// Token: 0x04000BB8 RID: 3016
 		private bool resultStarted = false;
 
 		// Token: 0x04000BB9 RID: 3017
-		private VUJ helper;
+		private MariaDBStatement helper;
 
 		// Token: 0x04000BBA RID: 3018
 		private bool followsOkPacket;
@@ -1108,7 +1108,7 @@ namespace sr240k
 		private int pageSize = -1;
 
 		// Token: 0x04000BC0 RID: 3024
-		protected internal VUM A;
+		protected internal MariaDBProtocolConnection A;
 
 		// Token: 0x04000BC1 RID: 3025
 		private bool binaryRows;

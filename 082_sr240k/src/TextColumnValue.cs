@@ -6,7 +6,7 @@ namespace sr240k
     /// <summary>
     /// Text-only column value. Generic requests are converted as type 7.
     /// </summary>
-    internal sealed class VPD : Vbr
+    internal sealed class TextColumnValue : IColumnValue
     {
         private readonly nI converter;
 
@@ -18,7 +18,7 @@ namespace sr240k
 
         private bool isNull;
 
-        public VPD(Encoding encoding, ColumnInfo columninfo, nI converter)
+        public TextColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter)
         {
             this.encoding = encoding;
 

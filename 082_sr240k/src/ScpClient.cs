@@ -5,7 +5,7 @@ namespace sr240k {
 /// <summary>
 /// This class represents the scp client and is a command class for the scp.
 /// </summary>
-internal sealed class XcG : XJI {
+internal sealed class ScpClient : XJI {
     private bool overwrite = false; //true if always overwrite if a local file exists
     private bool recursive = false; //true if copy all files in subdirectories recursively
     private bool throwErrors = true; //true if throw exception when encountering an error for this command alone
@@ -35,7 +35,7 @@ internal sealed class XcG : XJI {
     //list of XcL objects, order significant, each representing a file or dir to be copied
     private ASr uploadQueue = null;
 
-    public XcG(string name) : base(name) {}
+    public ScpClient(string name) : base(name) {}
 
     public void x(bool value) {
         recursive = value;
@@ -143,21 +143,21 @@ internal sealed class XcG : XJI {
         dirStack = new ASr();
     }
     public override void yX(XJI other) {
-        //copy all the locally defined variables from another XcG
-        overwrite = ((XcG)other).overwrite;
-        recursive = ((XcG)other).recursive;
-        throwErrors = ((XcG)other).throwErrors;
-        preserveTime = ((XcG)other).preserveTime;
-        readWindowSize = ((XcG)other).readWindowSize;
-        commandLine = ((XcG)other).commandLine;
-        remoteDirPath = ((XcG)other).remoteDirPath;
-        remoteFilePattern = ((XcG)other).remoteFilePattern;
-        localFilePattern = ((XcG)other).localFilePattern;
-        dirPermissions = ((XcG)other).dirPermissions;
-        filePermissions = ((XcG)other).filePermissions;
-        downloadStream = ((XcG)other).downloadStream;
-        uploadStream = ((XcG)other).uploadStream; //do not close
-        outputStream = ((XcG)other).outputStream;
+        //copy all the locally defined variables from another ScpClient
+        overwrite = ((ScpClient)other).overwrite;
+        recursive = ((ScpClient)other).recursive;
+        throwErrors = ((ScpClient)other).throwErrors;
+        preserveTime = ((ScpClient)other).preserveTime;
+        readWindowSize = ((ScpClient)other).readWindowSize;
+        commandLine = ((ScpClient)other).commandLine;
+        remoteDirPath = ((ScpClient)other).remoteDirPath;
+        remoteFilePattern = ((ScpClient)other).remoteFilePattern;
+        localFilePattern = ((ScpClient)other).localFilePattern;
+        dirPermissions = ((ScpClient)other).dirPermissions;
+        filePermissions = ((ScpClient)other).filePermissions;
+        downloadStream = ((ScpClient)other).downloadStream;
+        uploadStream = ((ScpClient)other).uploadStream; //do not close
+        outputStream = ((ScpClient)other).outputStream;
     }
     public override void Vmh() {
         bool busy = base.C;

@@ -8,18 +8,18 @@ namespace sr240k
 	using IDataConnection = EvdeFen.Sql.IDataConnection;
 	using ILogger = EvdeFen.Sql.ILogger;
 	using ILogModule = EvdeFen.Sql.ILogModule;
-	internal class Vtq
+	internal class ServerSocket
 	{
-		private VtV transport;
+		private IByteTransport transport;
 		private string host;
 		private int port;
-		private VtS logger;
-		public Vtq(string host, int port)
+		private ITrafficLogger logger;
+		public ServerSocket(string host, int port)
 		{
 			this.host = host;
 			this.port = port;
-			transport = new VtH(host, port);
-			logger = new VtW();
+			transport = new SocketTransport(host, port);
+			logger = new TrafficLogger();
 		}
 		/// <summary>
 		/// Only KC connections supply certificates. Other connections leave the transport
@@ -48,48 +48,48 @@ namespace sr240k
 			if (useSsl)
 			{
 				// replace tcp with ssl client
-				transport = new Vtb();
+				transport = new SshTunnel();
 				transport.sl(host);
 				transport.sy(port);
 			}
 		}
 		/// <summary>
-		/// This and the following Vtb-only setters do nothing unless n(true) has replaced the
+		/// This and the following SshTunnel-only setters do nothing unless n(true) has replaced the
 		/// transport.
 		/// </summary>
 		public void f(string value)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).S(value);
+				((SshTunnel) transport).S(value);
 			}
 		}
 		public void S(int value)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).O(value);
+				((SshTunnel) transport).O(value);
 			}
 		}
 		public void H(string value)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).f(value);
+				((SshTunnel) transport).f(value);
 			}
 		}
 		public void t(string value)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).R(value);
+				((SshTunnel) transport).R(value);
 			}
 		}
 		public void C(string value)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).C(value);
+				((SshTunnel) transport).C(value);
 			}
 		}
 		public string e(string setting)
@@ -107,16 +107,16 @@ namespace sr240k
 		}
 		public void x(int storeType, string store, string password, string subject)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).e(storeType, store, password, subject);
+				((SshTunnel) transport).e(storeType, store, password, subject);
 			}
 		}
 		public void i(string value)
 		{
-			if (transport is Vtb)
+			if (transport is SshTunnel)
 			{
-				((Vtb) transport).H(value);
+				((SshTunnel) transport).H(value);
 			}
 		}
 		public void b(string certificate)
@@ -148,18 +148,18 @@ namespace sr240k
 			}
 		}
 		/// <summary>
-		/// A receiver that is itself a VtS becomes the logger and gets data directly. Any other
+		/// A receiver that is itself a ITrafficLogger becomes the logger and gets data directly. Any other
 		/// receiver is wrapped so that incoming data is logged before it is delivered.
 		/// </summary>
-		public void Ym(VbU receiver)
+		public void Ym(IDataReceiver receiver)
 		{
-			if (receiver is VtS)
+			if (receiver is ITrafficLogger)
 			{
-				logger = (VtS) receiver;
+				logger = (ITrafficLogger) receiver;
 				transport.sA(receiver);
 				return;
 			}
-			transport.sA(new VtX(receiver, logger));
+			transport.sA(new LoggingDataReceiver(receiver, logger));
 		}
 		/// <summary>
 		/// Outgoing data is logged before it is sent. A null array skips logging but is still
@@ -251,13 +251,13 @@ namespace sr240k
 			transport.pF();
 		}
 		/// <summary>
-		/// Disconnect handlers can be attached only to the plain VtH transport.
+		/// Disconnect handlers can be attached only to the plain SocketTransport transport.
 		/// </summary>
 		public void Yr(OM handler)
 		{
-			if (transport is VtH)
+			if (transport is SocketTransport)
 			{
-				((VtH) transport).C(handler);
+				((SocketTransport) transport).C(handler);
 			}
 		}
 		public YS P()

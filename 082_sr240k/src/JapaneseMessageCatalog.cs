@@ -4,10 +4,10 @@ namespace sr240k
   /// Message catalogue that maps English messages to Japanese; keys must match the English text
   /// exactly, including placeholders such as {0}.
   /// </summary>
-  internal class Vtr : qD 
+  internal class JapaneseMessageCatalog : qD 
   { 
     private qSD<string, string> translations; 
-    protected internal Vtr() 
+    protected internal JapaneseMessageCatalog() 
     { 
       this.translations = new qSD<string, string>(); 
       this.translations.w("SELECT statement was not specified.", "SELECTステートメントが指定されていません。"); 
@@ -61,19 +61,19 @@ namespace sr240k
 
     public static string d(string a, params object[] c) 
     { 
-      string result = SE.f(Vtr.I, a, c); 
+      string result = SE.f(JapaneseMessageCatalog.I, a, c); 
       return result; 
     } 
 
     public static YS M(string a, string c, params object[] e) 
     { 
-      YS error = SE.y(Vtr.I, a, c, e); 
+      YS error = SE.y(JapaneseMessageCatalog.I, a, c, e); 
       return error; 
     } 
 
     /// <summary>
     /// Declared after the methods but is a static field, so it is set before d or M can run.
     /// </summary>
-    public static Vtr I = new Vtr(); 
+    public static JapaneseMessageCatalog I = new JapaneseMessageCatalog(); 
   } 
 } 

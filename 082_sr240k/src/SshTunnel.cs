@@ -6,11 +6,11 @@ namespace sr240k
   /// Relays a database connection over an SSH channel, optionally wrapping it in TLS; forwards
   /// channel events to logging and to whichever receiver is attached.
   /// </summary>
-  internal sealed class Vtb : VtU, VtV 
+  internal sealed class SshTunnel : ISshClientEvents, IByteTransport 
   { 
-    private readonly YAb client; 
-    private VtA channelReceiver; 
-    private VbU dataReceiver; 
+    private readonly SshClient client; 
+    private IChunkListener channelReceiver; 
+    private IDataReceiver dataReceiver; 
     private EvdeFen.Sql.ILogger logger; 
     private string channelId; 
     private string logModuleName; 
@@ -24,16 +24,16 @@ namespace sr240k
     private string firewallPassword; 
     private string sslServerCert; 
     private bool logSslPackets; 
-    private Vtb.SslTunnel sslTunnel; 
+    private SshTunnel.SslTunnel sslTunnel; 
     private qZ certValidator = VD.acg; 
     /// <summary>
     /// Starting set of TLS protocol flags; "SSLEnabledProtocols=" passed to sT replaces it, and it
     /// is read when the TLS tunnel is built, so later changes do not reach an existing tunnel.
     /// </summary>
     private int sslEnabledProtocols = 4032; 
-    public Vtb() 
+    public SshTunnel() 
     { 
-      this.client = new YAb((VtU) this); 
+      this.client = new SshClient(this); 
     } 
 
     public void S(string value) 
@@ -113,12 +113,12 @@ namespace sr240k
       this.client.w(value); 
     } 
 
-    public void sA(VtA receiver) 
+    public void sA(IChunkListener receiver) 
     { 
       this.channelReceiver = receiver; 
     } 
 
-    public void sA(VbU receiver) 
+    public void sA(IDataReceiver receiver) 
     { 
       this.dataReceiver = receiver; 
     } 
@@ -173,7 +173,7 @@ namespace sr240k
       bool hasTunnel = !(this.sslTunnel == null); 
       if (!hasTunnel) 
       { 
-        this.sslTunnel = new Vtb.SslTunnel(this); 
+        this.sslTunnel = new SshTunnel.SslTunnel(this); 
       } 
       this.sslTunnel.Y(); 
     } 
@@ -516,14 +516,14 @@ namespace sr240k
     /// Runs TLS over the SSH channel: encrypted output goes to the channel, and channel input is
     /// decrypted and passed to the owner's data receiver.
     /// </summary>
-    private sealed class SslTunnel : VtP 
+    private sealed class SslTunnel : ITlsEngineEvents 
     { 
-      private readonly YAc tls; 
-      private Vtb owner; 
-      public SslTunnel(Vtb owner) 
+      private readonly ChannelTlsEngine tls; 
+      private SshTunnel owner; 
+      public SslTunnel(SshTunnel owner) 
       { 
         this.owner = owner; 
-        this.tls = new YAc((VtP) this, (object) this); 
+        this.tls = new ChannelTlsEngine(this, this); 
         this.tls.G(true); 
         this.tls.i(owner.sslEnabledProtocols); 
         // Accepts any certificate at this level; the real check happens in VT against the
@@ -571,7 +571,7 @@ namespace sr240k
           this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "SSHChannelData:[" + this.owner.channelId + "]", new object[0]); 
           this.owner.logger.Log(5, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), data, offset, length); 
         } 
-        // The receiver is not checked for null, so without sA(VbU) each chunk raises an exception
+        // The receiver is not checked for null, so without sA(IDataReceiver) each chunk raises an exception
         // that is only logged.
         try 
         { 

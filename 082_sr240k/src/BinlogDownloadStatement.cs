@@ -9,7 +9,7 @@ namespace sr240k
 	/// <summary>
 	/// Represents a statement that downloads a Binlog file from the server.
 	/// </summary>	
-	internal class VUK : VUt
+	internal class BinlogDownloadStatement : MariaDBResultSet
 	{
 		static EvdeFen.Sql.SpParameterInfo[] parameterInfos;
 
@@ -39,9 +39,9 @@ namespace sr240k
 		private bool downloaded;
 
 		/// <summary>
-		/// Initializes a new instance of the VUK type.
+		/// Initializes a new instance of the BinlogDownloadStatement type.
 		/// </summary>
-		public VUK(VUJ statement, VUM connection, OtW<VUL> parameters)
+		public BinlogDownloadStatement(MariaDBStatement statement, MariaDBProtocolConnection connection, OtW<VUL> parameters)
 			: base(statement, connection)
 		{
 	

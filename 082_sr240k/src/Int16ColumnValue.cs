@@ -5,7 +5,7 @@ namespace sr240k
     /// <summary>
     /// Column value held in a short, read from text or from binary values of 1 or 2 bytes.
     /// </summary>
-    internal sealed class VbF : Vbr, VY
+    internal sealed class Int16ColumnValue : IColumnValue, VY
     {
         private readonly nI converter;
 
@@ -19,7 +19,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public VbF(string charset, ColumnInfo columninfo, nI converter)
+        public Int16ColumnValue(string charset, ColumnInfo columninfo, nI converter)
         {
             this.parser = new WK(charset, this);
 
