@@ -423,10 +423,6 @@ namespace MongoSqlBridge {
 		}
 	}
 
-	/// <summary>The same collector, as BsonDataAccess names it.</summary>
-	internal sealed class cFh : MetadataCollector {
-	}
-
 	/// <summary>Schemas collected one by one.</summary>
 	internal sealed class SchemaListBuilder {
 		private readonly List<SchemaInfo> schemas = new List<SchemaInfo>();

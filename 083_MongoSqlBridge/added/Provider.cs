@@ -106,12 +106,6 @@ namespace MongoSqlBridge {
 		}
 	}
 
-	/// <summary>The same statement, as BsonDataAccess names it.</summary>
-	internal sealed class Le : MongoStatement {
-		public Le(IDataConnection connection, SQLQuery query) : base(connection, query) {
-		}
-	}
-
 	/// <summary>The rows last written to each table, kept by name.</summary>
 	internal sealed class ResultInfoStore {
 		private readonly Dictionary<string, Document[]> rows = new Dictionary<string, Document[]>();

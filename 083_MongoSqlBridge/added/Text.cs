@@ -301,8 +301,8 @@ namespace MongoSqlBridge {
 	}
 
 	/// <summary>The log module of the SSL configuration messages.</summary>
-	internal sealed class Sj : ILogModule {
-		public static readonly Sj O = new Sj();
+	internal sealed class SslLogModule : ILogModule {
+		public static readonly SslLogModule O = new SslLogModule();
 
 		public string Name() {
 			return "SSL";

@@ -359,7 +359,7 @@ namespace MongoSqlBridge {
 	}
 
 	/// <summary>A registered connection: its data connection, settings and open server connection.</summary>
-	internal sealed class rUj {
+	internal sealed class PooledConnection {
 		internal IDataConnection DataConnection;
 		internal MongoConnection Connection;
 		/// <summary>The settings read from the data connection.</summary>
@@ -371,14 +371,14 @@ namespace MongoSqlBridge {
 	/// "_userconnection" property): opened on first use, closed when the key is removed.
 	/// </summary>
 	internal class ConnectionPool {
-		private static readonly Dictionary<string, rUj> entries = new Dictionary<string, rUj>();
+		private static readonly Dictionary<string, PooledConnection> entries = new Dictionary<string, PooledConnection>();
 
 		/// <summary>Registers the data connection under the key.</summary>
 		public void G(string key, IDataConnection dataConnection) {
 			lock (entries) {
-				rUj entry;
+				PooledConnection entry;
 				if (!entries.TryGetValue(key ?? "", out entry)) {
-					entry = new rUj();
+					entry = new PooledConnection();
 					entries[key ?? ""] = entry;
 				}
 				entry.DataConnection = dataConnection;
@@ -391,7 +391,7 @@ namespace MongoSqlBridge {
 		}
 
 		public MongoConnection G(string key, ConnectionMode mode, ILogger logger) {
-			rUj entry = I(key);
+			PooledConnection entry = I(key);
 			if (entry == null) {
 				throw new NotFoundException("getConnection", "The connection is not registered.");
 			}
@@ -409,16 +409,16 @@ namespace MongoSqlBridge {
 			}
 		}
 
-		public rUj I(string key) {
+		public PooledConnection I(string key) {
 			lock (entries) {
-				rUj entry;
+				PooledConnection entry;
 				return entries.TryGetValue(key ?? "", out entry) ? entry : null;
 			}
 		}
 
 		/// <summary>Closes the key's server connection and forgets the key.</summary>
 		public void c(string key) {
-			rUj entry;
+			PooledConnection entry;
 			lock (entries) {
 				if (!entries.TryGetValue(key ?? "", out entry)) {
 					return;
@@ -429,10 +429,6 @@ namespace MongoSqlBridge {
 				entry.Connection.Close();
 			}
 		}
-	}
-
-	/// <summary>The same registry, as BsonDataAccess names it.</summary>
-	internal sealed class rUd : ConnectionPool {
 	}
 
 	/// <summary>A server version, compared part by part.</summary>

@@ -12,7 +12,7 @@ namespace MongoSqlBridge
         private IDataConnection dataConnection;
         private CommandContext context;
         private String connectionKey;
-        private readonly rUd connections = new rUd();
+        private readonly ConnectionPool connections = new ConnectionPool();
 
         public static RebuildOptions IdentifierOptions = new RebuildOptions("\"{0}\"", "@{0}", true, false, false, false, false);
 
@@ -26,7 +26,7 @@ namespace MongoSqlBridge
 
             connections.G(connectionKey, connection);
 
-            rUj entry = connections.I(connectionKey);
+            PooledConnection entry = connections.I(connectionKey);
 
             // The context comes from an existing registry entry if any; otherwise it stays null
             // until Connect runs, and methods reading context.S would fail before then.
@@ -84,7 +84,7 @@ namespace MongoSqlBridge
                 types = new[] { "TABLE", "VIEW" };
             }
 
-            cFh collector = new cFh();
+            MetadataCollector collector = new MetadataCollector();
 
             foreach (var type in types)
             {
@@ -103,7 +103,7 @@ namespace MongoSqlBridge
             return tables;
         }
 
-        private void GetBaseTables(String catalog, String schema, cFh collector)
+        private void GetBaseTables(String catalog, String schema, MetadataCollector collector)
         {
             if (catalog == null)
             {
@@ -142,7 +142,7 @@ namespace MongoSqlBridge
             }
         }
 
-        static void GetBaseTables(Connection connection, String schema, ColumnInfoProviderBase provider, cFh collector)
+        static void GetBaseTables(Connection connection, String schema, ColumnInfoProviderBase provider, MetadataCollector collector)
         {
             // The connection is switched to the database before its collections are read.
             connection.a(schema);
@@ -151,7 +151,7 @@ namespace MongoSqlBridge
 
         }
 
-        private void GetViews(String catalog, String schema, cFh collector)
+        private void GetViews(String catalog, String schema, MetadataCollector collector)
         {
             if (catalog == null)
             {
@@ -190,7 +190,7 @@ namespace MongoSqlBridge
             }
         }
 
-        static void AddViews(String schema, Connection connection, ColumnInfoProviderBase provider, cFh collector)
+        static void AddViews(String schema, Connection connection, ColumnInfoProviderBase provider, MetadataCollector collector)
         {
             connection.a(schema);
 
@@ -274,7 +274,7 @@ namespace MongoSqlBridge
 
         public IDataStatement CreateStatement(SQLQuery query)
         {
-            IDataStatement result = new Le(dataConnection, query);
+            IDataStatement result = new MongoStatement(dataConnection, query);
             return result;
         }
 

@@ -406,10 +406,10 @@ namespace MongoSqlBridge {
 					SetSslOption(obj, str);
 					applied = true;
 				} catch (Exception e) {
-					// Log level 4 and Sj.O are used for all three steps; only the message prefix
+					// Log level 4 and SslLogModule.O are used for all three steps; only the message prefix
 					// tells them apart.
 					if (logger != null)
-						logger.Log(4, Sj.O, "SSLServerCert File: {0}", new object[] { StringHelper.cj(e) });
+						logger.Log(4, SslLogModule.O, "SSLServerCert File: {0}", new object[] { StringHelper.cj(e) });
 				}
 			}
 			// Runs when the first attempt was skipped or threw.
@@ -420,7 +420,7 @@ namespace MongoSqlBridge {
 					ApplyServerCertificate(obj, 9, StringHelper.y(str, false), "", "*");
 				} catch (Exception e) {
 					if (logger != null)
-						logger.Log(4, Sj.O, "SSLServerCert Encoded: {0}", new object[] { StringHelper.cj(e) });
+						logger.Log(4, SslLogModule.O, "SSLServerCert Encoded: {0}", new object[] { StringHelper.cj(e) });
 				}
 			}
 		}
@@ -432,7 +432,7 @@ namespace MongoSqlBridge {
 			GetSslOption(obj, "SSLServerCACerts=" + StringHelper.y(str, false));
 		} catch (Exception e) {
 			if (logger != null)
-				logger.Log(4, Sj.O, "SSLServerCACert: {0}", new object[] { StringHelper.cj(e) });
+				logger.Log(4, SslLogModule.O, "SSLServerCACert: {0}", new object[] { StringHelper.cj(e) });
 		}
 	}
 	/// <summary>
