@@ -5,8 +5,8 @@ using EvdeFen.Sql;
 namespace dno220X
 {
     /// <summary>
-    /// The bottom layer of the provider's data access (Bxl.M): it answers the catalog and runs statements by running
-    /// the operations Bxl registers (LISTTABLES, LISTCOLUMNS, SELECT, INSERT, UPDATE, DELETE, GETDELETED,
+    /// The bottom layer of the provider's data access (ProviderCommon.M): it answers the catalog and runs statements by running
+    /// the operations ProviderCommon registers (LISTTABLES, LISTCOLUMNS, SELECT, INSERT, UPDATE, DELETE, GETDELETED,
     /// TESTCONNECTION) on the connection, with the statement as "query".
     /// </summary>
     internal class fyJ : ProxyIDataAccess
@@ -22,7 +22,7 @@ namespace dno220X
         /// <summary>Runs a registered operation over the input (with the statement as "query"); returns the rows it sends (of every page of a search).</summary>
         internal static List<qKl> Run(GA connection, string operation, qKl input, SqlParser query)
         {
-            Type type = Bxl.U.p(operation);
+            Type type = ProviderCommon.U.p(operation);
             if (type == null)
             {
                 throw BnT.O("500", "Unsupported operation: {0}.", operation);
@@ -36,7 +36,7 @@ namespace dno220X
             var rows = new Rows();
             var context = new qAx(input ?? new qKl(), items, rows);
             ((vi)Activator.CreateInstance(type)).ft(context);
-            // A search notes the service's next page (BBM, Bnd); each is read in turn until none is left.
+            // A search notes the service's next page (SelectProcedure, Bnd); each is read in turn until none is left.
             for (string next = pages.Next(); next != null && operation == Prefix + "SELECT"; next = pages.Next())
             {
                 pages.tP(null);
@@ -203,7 +203,7 @@ namespace dno220X
         }
     }
 
-    /// <summary>The layers of the provider's data access above fyJ (Bxl.M): each passes every call on.</summary>
+    /// <summary>The layers of the provider's data access above fyJ (ProviderCommon.M): each passes every call on.</summary>
     internal class fyy : ProxyIDataAccess
     {
         public fyy(IDataConnection connection, IDataAccess next) : base(connection, next) { }

@@ -102,7 +102,7 @@ namespace dno220X
 
         public TableInfo[] GetViews(string catalogName, string schemaName, string view) { return new TableInfo[0]; }
 
-        public ColumnInfo[] GetColumns(string catalogName, string schemaName, string tableName) { return catalog.Q(tableName) ? catalog.Columns(tableName) : BBA.Columns(this, tableName); }
+        public ColumnInfo[] GetColumns(string catalogName, string schemaName, string tableName) { return catalog.Q(tableName) ? catalog.Columns(tableName) : ListColumnsProcedure.Columns(this, tableName); }
 
         public SpInfo[] GetProcedures(string catalogName, string schemaName, string procedure) { return new SpInfo[0]; }
 

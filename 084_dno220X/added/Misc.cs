@@ -58,31 +58,31 @@ namespace dno220X
     /// <summary>
     /// The record models of the API versions, read from the service's XML schemas (*.xsd) that ship beside the
     /// assembly (NetSuiteMetadata: the simple types a SELECT reads) and those of the metadata folder (which add or replace):
-    /// each complex type is a Bxd (S: its base type, A: its elements, M: its attributes; each element with M/D its
-    /// type's name, H its type's prefix and S its type's model), each simple type with values a BxH (M: the values);
+    /// each complex type is a ComplexTypeModel (S: its base type, A: its elements, M: its attributes; each element with M/D its
+    /// type's name, H its type's prefix and S its type's model), each simple type with values a SimpleTypeModel (M: the values);
     /// a type's A is its namespace and v the schema's prefix of it. e applies the connection's settings to a call.
     /// </summary>
-    internal class Bnu
+    internal class RecordModelCatalog
     {
         private const string Xs = "http://www.w3.org/2001/XMLSchema";
-        private static readonly Dictionary<string, fzv<string, BxM>> models = new Dictionary<string, fzv<string, BxM>>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, fzv<string, TypeModel>> models = new Dictionary<string, fzv<string, TypeModel>>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>The models of the version (null until they are read).</summary>
-        public static fzv<string, BxM> M(string version)
+        public static fzv<string, TypeModel> M(string version)
         {
             lock (models)
             {
-                fzv<string, BxM> found;
+                fzv<string, TypeModel> found;
                 return models.TryGetValue(version ?? "", out found) ? found : null;
             }
         }
 
         /// <summary>Reads the models of the version from the shipped schemas, then from those of the folder.</summary>
-        public static fzv<string, BxM> Load(string version, string folder)
+        public static fzv<string, TypeModel> Load(string version, string folder)
         {
-            var found = new fzv<string, BxM>();
+            var found = new fzv<string, TypeModel>();
             var types = new Dictionary<string, string>();
-            foreach (string place in Array.FindAll(new[] { Path.Combine(Path.GetDirectoryName(new Uri(typeof(Bnu).Assembly.CodeBase).LocalPath), "NetSuiteMetadata"), folder }, p => !string.IsNullOrEmpty(p) && Directory.Exists(p)))
+            foreach (string place in Array.FindAll(new[] { Path.Combine(Path.GetDirectoryName(new Uri(typeof(RecordModelCatalog).Assembly.CodeBase).LocalPath), "NetSuiteMetadata"), folder }, p => !string.IsNullOrEmpty(p) && Directory.Exists(p)))
             {
                 foreach (string file in Directory.GetFiles(place, "*.xsd"))
                 {
@@ -92,12 +92,12 @@ namespace dno220X
                     {
                         var type = node as System.Xml.XmlElement;
                         if (type == null || type.NamespaceURI != Xs || type.GetAttribute("name").Length == 0) continue;
-                        BxM model = type.LocalName == "simpleType" ? Simple(type) : type.LocalName == "complexType" ? Complex(type, types) : null;
+                        TypeModel model = type.LocalName == "simpleType" ? Simple(type) : type.LocalName == "complexType" ? Complex(type, types) : null;
                         if (model == null) continue;
                         model.A = model.cxu = document.DocumentElement.GetAttribute("targetNamespace");
                         model.v = document.DocumentElement.GetPrefixOfNamespace(model.A);
                         // The elements of a record are in its namespace.
-                        for (int i = 0; model is Bxd && i < ((Bxd)model).A.M(); i++) { ((Bxd)model).A.K(i).v = model.v; ((Bxd)model).A.K(i).cxu = model.cxu; }
+                        for (int i = 0; model is ComplexTypeModel && i < ((ComplexTypeModel)model).A.M(); i++) { ((ComplexTypeModel)model).A.K(i).v = model.v; ((ComplexTypeModel)model).A.K(i).cxu = model.cxu; }
                         found.d(model.e, model);
                     }
                 }
@@ -106,12 +106,12 @@ namespace dno220X
             qTC keys = found.K();
             while (keys.sG())
             {
-                var record = found.p((string)keys.sN()) as Bxd;
+                var record = found.p((string)keys.sN()) as ComplexTypeModel;
                 if (record == null) continue;
                 if (record.S != null && found.ContainsKey((object)record.S.e)) record.S = found.p(record.S.e);
                 for (int i = 0; i < record.A.M(); i++)
                 {
-                    BxM field = record.A.K(i);
+                    TypeModel field = record.A.K(i);
                     if (!xG.AI(field.M) && found.ContainsKey((object)field.M)) field.S = found.p(field.M);
                 }
             }
@@ -124,28 +124,28 @@ namespace dno220X
 
         private static string Local(string name) { return name.Substring(name.IndexOf(':') + 1); }
 
-        private static BxM Simple(System.Xml.XmlElement type)
+        private static TypeModel Simple(System.Xml.XmlElement type)
         {
-            var values = new BxH { e = type.GetAttribute("name") };
+            var values = new SimpleTypeModel { e = type.GetAttribute("name") };
             foreach (System.Xml.XmlElement value in type.GetElementsByTagName("enumeration", Xs)) values.M.Add(value.GetAttribute("value"));
             return values;
         }
 
-        private static BxM Complex(System.Xml.XmlElement type, Dictionary<string, string> types)
+        private static TypeModel Complex(System.Xml.XmlElement type, Dictionary<string, string> types)
         {
-            var record = new Bxd { e = type.GetAttribute("name") };
+            var record = new ComplexTypeModel { e = type.GetAttribute("name") };
             foreach (System.Xml.XmlElement extension in type.GetElementsByTagName("extension", Xs))
             {
-                record.S = new BxM { e = Local(extension.GetAttribute("base")) };
+                record.S = new TypeModel { e = Local(extension.GetAttribute("base")) };
             }
             foreach (System.Xml.XmlElement element in type.GetElementsByTagName("element", Xs))
             {
                 string fieldType = element.GetAttribute("type");
-                record.A.Add(new BxM { e = element.GetAttribute("name"), M = Local(fieldType), D = Local(fieldType), H = fieldType.IndexOf(':') > 0 ? fieldType.Substring(0, fieldType.IndexOf(':')) : "" });
+                record.A.Add(new TypeModel { e = element.GetAttribute("name"), M = Local(fieldType), D = Local(fieldType), H = fieldType.IndexOf(':') > 0 ? fieldType.Substring(0, fieldType.IndexOf(':')) : "" });
             }
             foreach (System.Xml.XmlElement attribute in type.GetElementsByTagName("attribute", Xs))
             {
-                record.M.Add(new BxM { e = attribute.GetAttribute("name"), M = Local(attribute.GetAttribute("type")) });
+                record.M.Add(new TypeModel { e = attribute.GetAttribute("name"), M = Local(attribute.GetAttribute("type")) });
             }
             return record;
         }

@@ -115,7 +115,7 @@ namespace dno220X
     }
 
     /// <summary>LISTCOLUMNS: a row per column of the table "tablename".</summary>
-    internal class BBA : vi
+    internal class ListColumnsProcedure : vi
     {
         private static readonly Dictionary<string, ColumnInfo[]> cache = new Dictionary<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 
@@ -182,13 +182,13 @@ namespace dno220X
         public void ft(qAx context)
         {
             GA connection = (GA)context.DI("connection");
-            fzv<string, BxM> models = Bnu.M(BqE.aR(connection)) ?? Bnu.Load(BqE.aR(connection), context.Do("netsuitemetadatafolder"));
-            BxH values = null;
+            fzv<string, TypeModel> models = RecordModelCatalog.M(OperationBase.aR(connection)) ?? RecordModelCatalog.Load(OperationBase.aR(connection), context.Do("netsuitemetadatafolder"));
+            SimpleTypeModel values = null;
             qTC keys = models.K();
             while (keys.sG())
             {
-                BxM model = models.p((string)keys.sN());
-                if (model is BxH && xG.RA(model.e, context.Do("type"))) values = (BxH)model;
+                TypeModel model = models.p((string)keys.sN());
+                if (model is SimpleTypeModel && xG.RA(model.e, context.Do("type"))) values = (SimpleTypeModel)model;
             }
             if (values == null) return;
             for (int i = 0; i < values.M.M(); i++)

@@ -42,7 +42,7 @@ namespace dno220X
     internal abstract class MT { }
 
     /// <summary>Writes and reads a number into bytes.</summary>
-    internal abstract class BMx
+    internal abstract class Int64Codec
     {
         public abstract void cc(long value, byte[] buffer, int offset, int length);
         public abstract long ff(byte[] buffer, int offset, int length);
@@ -193,7 +193,7 @@ namespace dno220X
         public bool F;
 
         /// <summary>Finds the first part of a comma-separated path that repeats in the record model.</summary>
-        public void n(string internalName, BxM table)
+        public void n(string internalName, TypeModel table)
         {
             M = internalName;
             A = "";
@@ -204,7 +204,7 @@ namespace dno220X
             {
                 if (path.Length > 0) path += ",";
                 path += part;
-                if (BqE.i(path, table))
+                if (OperationBase.i(path, table))
                 {
                     F = true;
                     M = path;

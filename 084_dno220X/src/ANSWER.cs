@@ -54,7 +54,7 @@ namespace dno220X
         /// Remainder holds what follows it. With no match, Name stays the whole value, Remainder
         /// stays empty and Found stays false.
         /// </summary>
-        public void Parse(string value, BxM context)
+        public void Parse(string value, TypeModel context)
         {
             if (!xG.AI(value))
             {
@@ -72,7 +72,7 @@ namespace dno220X
                     }
 
                     candidate += parts[i];
-                    if (BqE.i(candidate, context))
+                    if (OperationBase.i(candidate, context))
                     {
                         this.Found = true;
                         this.Name = candidate;
@@ -118,7 +118,7 @@ namespace dno220X
         public ColumnInfo[] ExtraColumns = null;
     }
 
-    internal class RestletSchemaCreator : BqE, vi, HT
+    internal class RestletSchemaCreator : OperationBase, vi, HT
     {
         public void ft(qAx statement)
         {
@@ -150,7 +150,7 @@ namespace dno220X
                 throw BnT.O("CreateSavedSearchSchema", "The Location connection string property must be set. The Location is the folder where schema files are created and it must be specified to define new schemas.", new object[0]);
             }
 
-            BqE.r(statement, o, 0);
+            OperationBase.r(statement, o, 0);
             // Makes sure the folder ends with a separator before "SuiteTalk" and the file name are
             // appended.
             if (!location.EndsWith(qTv.A()))
@@ -164,7 +164,7 @@ namespace dno220X
             // Statement options fall back to the current defaults when they are not given.
             this.useLabels = xG.Rt(statement.Do("uselabels"), this.useLabels);
             this.flattenSelects = xG.Rt(statement.Do("flattenSelects"), this.flattenSelects);
-            BqE.ll(csz, o);
+            OperationBase.ll(csz, o);
             try
             {
                 this.C(new BnE(), statement, o, this);

@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-	internal class BBi: BqE, HT {
+	internal class BBi: OperationBase, HT {
 
 		
 

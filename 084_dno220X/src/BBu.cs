@@ -2500,9 +2500,9 @@ namespace dno220X {
         }
         private void LoadPredefinedDateValues() {
             if (predefinedDateValues == null) {
-                BxM values = BqE.x("SearchDate", this.apiVersion, false);
-                if (values is BxH) {
-                    this.predefinedDateValues = (qTd<string>)((BxH)values).M.Clone();
+                TypeModel values = OperationBase.x("SearchDate", this.apiVersion, false);
+                if (values is SimpleTypeModel) {
+                    this.predefinedDateValues = (qTd<string>)((SimpleTypeModel)values).M.Clone();
                 }
 
             }

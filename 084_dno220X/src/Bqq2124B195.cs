@@ -162,7 +162,7 @@ namespace dno220X
 			}
 			// Read after "nsversion" is written, so it always sees a value, the default "2021_2"
 			// included.
-			double num = BqE.aH(settings);
+			double num = OperationBase.aH(settings);
 			flag = xG.AI(connection.GetConnectionProperty(Bnw.m));
 			if (!flag)
 			{
@@ -349,11 +349,11 @@ namespace dno220X
 				flag2 = (settings != null);
 				if (flag2)
 				{
-					num = BqE.aH(settings);
+					num = OperationBase.aH(settings);
 				}
 				else
 				{
-					num = BqE.Z(BqE.aR(connection));
+					num = OperationBase.Z(OperationBase.aR(connection));
 				}
 				flag2 = !(num >= 2020.0);
 				if (!flag2)
@@ -376,7 +376,7 @@ namespace dno220X
 				flag = (!xG.AI(connection.GetConnectionProperty("password")) && xG.AI(connection.GetConnectionProperty("oauthaccesstoken")));
 				if (!flag)
 				{
-					double num2 = BqE.aH(settings);
+					double num2 = OperationBase.aH(settings);
 					flag = (num2 >= 2020.0);
 					if (flag)
 					{
@@ -420,7 +420,7 @@ namespace dno220X
 
 		public static void n(GA connection)
 		{
-			double num = BqE.Z(BqE.aR(connection));
+			double num = OperationBase.Z(OperationBase.aR(connection));
 			// Throws only for version 2020.2 or later when there is no token but there is a
 			// password.
 			bool flag2 = !(num >= 2020.2) || !xG.AI(connection.GetConnectionProperty("oauthaccesstoken")) || xG.AI(connection.GetConnectionProperty("password"));

@@ -70,7 +70,7 @@ Bfu oauth;qGf unused;string realm;bool missing =  xG.AI (props.Do ("client_id"))
 // rule as NormalizeAccountId.
 if (!missing) {oauth = Bfu.wZ (props.DP ());oauth.qm (props);unused =  new qGf ();realm = props.Do ("accountid");missing =  !realm.Contains ("-") &&  !realm.Contains ("_");
 if (!missing) {realm = realm.ToUpper ().Replace ('-', '_');}request.tV (BfJ.e (oauth, "GET", props.Do ("url")) +  ",realm=\"" + realm +  "\"");}}protected internal void ApplyConnectionSettings (qAx props) {
-Bnu settings =  new Bnu ();settings.e (props);}protected internal bool GetWarningAsError (qAx props) {
+RecordModelCatalog settings =  new RecordModelCatalog ();settings.e (props);}protected internal bool GetWarningAsError (qAx props) {
 bool result;bool missing =  xG.AI (props.Do ("warningAsError"));
 // Off unless set, and an unparsable value reads as false.
 if (!missing) {result = xG.Rt (props.Do ("warningAsError"), false);} else {result = false;}return result;}protected internal bool GetDisableMandatoryCustomFieldValidation (qAx props) {

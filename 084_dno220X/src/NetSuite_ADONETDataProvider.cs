@@ -121,7 +121,7 @@ namespace dno220X {
   internal class BBl : vi {
     private vi target = null;
     private HT settings = null;
-    private BBC handler = null;
+    private SessionPool handler = null;
     private string connectionId = "";
     private int level = 5;
     private fiB<xb> tokens = new fiB<xb>();
@@ -139,7 +139,7 @@ namespace dno220X {
         parent.Hs(token.Name, token.Value);
       }
       parent.HD("connectionid", connectionId);
-      BqE.s(target, encoder, parent, settings, 0, false, handler, this.level, (GA)encoder.DI("connection"));
+      OperationBase.s(target, encoder, parent, settings, 0, false, handler, this.level, (GA)encoder.DI("connection"));
     }
 
     public void T(string value) {
@@ -154,7 +154,7 @@ namespace dno220X {
       settings = value;
     }
 
-    public void i(BBC value) {
+    public void i(SessionPool value) {
       handler = value;
     }
 

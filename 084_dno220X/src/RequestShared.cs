@@ -5,7 +5,7 @@ using dno220X;
 
 namespace dno220X
 {
-  internal class Bqu : BqE, vi, HT
+  internal class ExecuteOperationProcedure : OperationBase, vi, HT
   {
     public void ft(qAx req)
     {
@@ -22,7 +22,7 @@ namespace dno220X
         if (xG.RA("1.0", oauthVersion))
         {
           string authrealm = csz.GetConnectionProperty(Bnw.c);
-          authrealm = BqE.F(authrealm);
+          authrealm = OperationBase.F(authrealm);
           o.HD("param:realm", authrealm);
         }
 
@@ -112,7 +112,7 @@ namespace dno220X
     }
   }
 
-  internal class Bqr : BqE, vi, HT
+  internal class ExecuteRestletProcedure : OperationBase, vi, HT
   {
     private int nextPage = 0;
     private int elementCount = -1;
@@ -137,7 +137,7 @@ namespace dno220X
 
       // The page number is sent before it is incremented, so the next page number written back in
       // fG is one past the page just requested.
-      BqE.r(req, o, nextPage);
+      OperationBase.r(req, o, nextPage);
       ++nextPage;
 
       for (int i = 0; i < columns.U(); ++i)
@@ -153,7 +153,7 @@ namespace dno220X
         }
       }
 
-      BqE.ll(csz, o);
+      OperationBase.ll(csz, o);
 
       try
       {
@@ -273,7 +273,7 @@ namespace dno220X
     }
   }
 
-  internal class Bql : BqE, vi, HT
+  internal class ExecuteSavedSearchProcedure : OperationBase, vi, HT
   {
     string searchType = "";
     string endpointVersion = "";
@@ -291,7 +291,7 @@ namespace dno220X
     {
       searchRequest = req;
       j(req);
-      endpointVersion = BqE.aR(csz);
+      endpointVersion = OperationBase.aR(csz);
       searchType = req.Do("searchtype");
 
       string savedSearchId = req.Do("savedsearchid");
@@ -538,7 +538,7 @@ namespace dno220X
     }
   }
 
-  internal class Bqv : BqE, HT
+  internal class Bqv : OperationBase, HT
   {
     public string e = "";
     public string f = "";
@@ -555,7 +555,7 @@ namespace dno220X
     }
   }
 
-  internal class BqM : BqE, vi, HT
+  internal class GetBudgetExchangeRateProcedure : OperationBase, vi, HT
   {
     public void ft(qAx req)
     {
@@ -625,7 +625,7 @@ namespace dno220X
     }
   }
 
-  internal class Bqd : BqE, vi, HT
+  internal class GetConsolidatedExchangeRateProcedure : OperationBase, vi, HT
   {
     public string fI()
     {
@@ -666,7 +666,7 @@ namespace dno220X
       // periods; any other criterion is copied into the filter as it stands.
       if (xG.AI(cltr) || qGJ.x(cltr, 0, 10).Equals("periodname"))
       {// period given by name or not given
-        string uri = BqE.aR(csz);
+        string uri = OperationBase.aR(csz);
         string searchrecord = @"<search xmlns=""urn:messages_{0}.platform.webservices.netsuite.com"">
   <searchRecord xmlns:platformSearch=""urn:accounting_{1}.lists.webservices.netsuite.com"" xsi:type=""platformSearch:{2}"">
   </searchRecord>

@@ -80,7 +80,7 @@ namespace BackEnd.Tests.Provider084
 
         private IDataAccess Connect()
         {
-            return Bxl.M(Connection(), DataAccessOptions.None);
+            return ProviderCommon.M(Connection(), DataAccessOptions.None);
         }
 
         private GA Connection()
@@ -98,7 +98,7 @@ namespace BackEnd.Tests.Provider084
             return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), new QueryParameterCollection(), 0);
         }
 
-        /// <summary>The settings the provider's layers put into a call (Bqq.S), with the search element BBM builds.</summary>
+        /// <summary>The settings the provider's layers put into a call (Bqq.S), with the search element SelectProcedure builds.</summary>
         private static qKl Search(string webServicesUrl)
         {
             var settings = new qKl();
@@ -156,8 +156,8 @@ namespace BackEnd.Tests.Provider084
 
             Assert.StartsWith("Specify the user, password, and account Id", error.Message);
             Assert.Empty(server.Requests);
-            Assert.Contains("today", (IEnumerable<string>)((BxH)BqE.x("SearchDate", "2021_2", false)).M);
-            Assert.Contains("customer", (IEnumerable<string>)((BxH)BqE.x("RecordType", "2021_2", false)).M);
+            Assert.Contains("today", (IEnumerable<string>)((SimpleTypeModel)OperationBase.x("SearchDate", "2021_2", false)).M);
+            Assert.Contains("customer", (IEnumerable<string>)((SimpleTypeModel)OperationBase.x("RecordType", "2021_2", false)).M);
         }
 
         [Fact]
@@ -227,8 +227,8 @@ namespace BackEnd.Tests.Provider084
         {
             File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema);
             answer = Customers;
-            Type select = Bxl.U.p("MELMETRO.NETSUITEADOOPS.SELECT");
-            Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SearchRows));
+            Type select = ProviderCommon.U.p("MELMETRO.NETSUITEADOOPS.SELECT");
+            ProviderCommon.U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SearchRows));
             try
             {
                 IDataAccess access = Connect();
@@ -245,7 +245,7 @@ namespace BackEnd.Tests.Provider084
             }
             finally
             {
-                Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
+                ProviderCommon.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
             }
         }
 
@@ -254,8 +254,8 @@ namespace BackEnd.Tests.Provider084
         {
             File.WriteAllText(Path.Combine(folder, "Customer.rsd"), CustomerSchema);
             answer = Customers;
-            Type select = Bxl.U.p("MELMETRO.NETSUITEADOOPS.SELECT");
-            Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SearchRows));
+            Type select = ProviderCommon.U.p("MELMETRO.NETSUITEADOOPS.SELECT");
+            ProviderCommon.U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SearchRows));
             try
             {
                 IDataAccess access = Connect();
@@ -270,7 +270,7 @@ namespace BackEnd.Tests.Provider084
             }
             finally
             {
-                Bxl.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
+                ProviderCommon.U.d("MELMETRO.NETSUITEADOOPS.SELECT", select);
             }
         }
 
@@ -284,7 +284,7 @@ namespace BackEnd.Tests.Provider084
             GA connection = Connection();
             SqlParser query = SqlParser.Parse("SELECT * FROM Customer WHERE DateCreated > '2021-03-02' AND IsInactive = false AND EntityId LIKE 'CUST-_W%' AND NOT InternalId IN ('8', '9')");
             query.GetSelect().GetTable().SetAlias("Customer");
-            Bnu.Load("2021_2", null);
+            RecordModelCatalog.Load("2021_2", null);
             var search = new BBu();
             search.A("Customer", uA.M(connection, "Customer", true));
             search.W("Customer", uA.U(connection, "Customer"));
@@ -315,7 +315,7 @@ namespace BackEnd.Tests.Provider084
             ids.d("7", new qTd<string>(new[] { "1", "2" }));
             var attributes = new qTd<string>(new[] { "addressbook" });
 
-            typeof(Bqw).GetMethod("ClearRemovedValues", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new Bqw(), new object[] { rows, ids, attributes, false });
+            typeof(DeleteProcedure).GetMethod("ClearRemovedValues", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new DeleteProcedure(), new object[] { rows, ids, attributes, false });
 
             Assert.Equal(new[] { null, null, "third" }, new[] { row.HR("addressbook", 0), row.HR("addressbook", 1), row.HR("addressbook", 2) });
         }
@@ -326,14 +326,14 @@ namespace BackEnd.Tests.Provider084
             var state = new fix();
             state.Yk("pageobj", new Bnr { l = "search-1", o = 3 });
             var pages = new zy();
-            var search = new Bqz();
-            typeof(Bqz).GetField("item", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(search, new qAx(new qKl(), new Dictionary<string, object> { { "statestore", state }, { "pageprovider", pages } }, null));
+            var search = new GetDeletedProcedure();
+            typeof(GetDeletedProcedure).GetField("item", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(search, new qAx(new qKl(), new Dictionary<string, object> { { "statestore", state }, { "pageprovider", pages } }, null));
             var record = new qKl();
             record.HD("searchid", "search-1");
             record.HD("totalpages", "3");
             search.csx.Add(record);
 
-            typeof(Bqz).GetMethod("ReadRows", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(search, new object[] { null, "2" });
+            typeof(GetDeletedProcedure).GetMethod("ReadRows", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(search, new object[] { null, "2" });
 
             Assert.Equal("3", pages.Next());
         }

@@ -97,7 +97,7 @@ namespace System.Data.CData.NetSuite
         /// <summary>The Tables (restriction: the table name) and Columns (restriction: the table name) of the provider's data access.</summary>
         public virtual DataTable GetSchema(string collection, string[] restrictions)
         {
-            IDataAccess access = dno220X.Bxl.M(new dno220X.GA(settings, null, logger), DataAccessOptions.None);
+            IDataAccess access = dno220X.ProviderCommon.M(new dno220X.GA(settings, null, logger), DataAccessOptions.None);
             string table = restrictions != null && restrictions.Length > 0 ? restrictions[restrictions.Length - 1] : null;
             var result = new DataTable(collection);
             if (string.Equals(collection, "Tables", StringComparison.OrdinalIgnoreCase))
@@ -135,7 +135,7 @@ namespace System.Data.CData.NetSuite
         public DataTable Execute(string sql, NetSuiteParameterCollection parameters)
         {
             var connection = new dno220X.GA(settings, null, logger);
-            IDataAccess access = dno220X.Bxl.M(connection, DataAccessOptions.EnhancedQuery);
+            IDataAccess access = dno220X.ProviderCommon.M(connection, DataAccessOptions.EnhancedQuery);
             var values = new QueryParameterCollection();
             foreach (NetSuiteParameter parameter in parameters)
             {

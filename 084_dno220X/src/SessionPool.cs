@@ -14,7 +14,7 @@ namespace dno220X
 	/// <summary>
 	/// Contains the logic for connecting to NetSuite.
 	/// </summary>
-	internal class BBC
+	internal class SessionPool
 	{
 		
 		/// <summary>
@@ -28,10 +28,10 @@ namespace dno220X
 		private string connectionMode = "live";
 		
 		/// <summary>
-		/// Creates an instance of the BBC class.
+		/// Creates an instance of the SessionPool class.
 		/// </summary>
 		/// <param name="connection">A <see cref="GA" />.</param>
-		public BBC(GA connection)
+		public SessionPool(GA connection)
 		{
 			// The session store is keyed by the connection identity; with no identity there is no
 			// pool and the field stays null.
@@ -372,7 +372,7 @@ namespace dno220X
 				{
 					timeout = xG.AS(connection.GetConnectionProperty("Timeout"));
 				}
-				session = BBC.FindSession(command, connectionId, timeout, connectionCount, this.sessionDatabase, userPassMode, percentTimeOut, percentTimeOutToStart);
+				session = SessionPool.FindSession(command, connectionId, timeout, connectionCount, this.sessionDatabase, userPassMode, percentTimeOut, percentTimeOutToStart);
 				failed = false;
 				locked = false;
 				
@@ -419,7 +419,7 @@ namespace dno220X
 						}
 						// The new session's expiry is set percentTimeOut minutes from now. For
 						// example, with the default of 10 that is now + 10 × 600,000,000 ticks.
-						session.F = BBC.g(percentTimeOut);
+						session.F = SessionPool.g(percentTimeOut);
 						
 						try
 						{
@@ -430,7 +430,7 @@ namespace dno220X
 							sessions.HD("inuse" + session.D, "true");
 							sessions.HD("sessionid" + session.D, session.Y);
 							sessions.HD("sessiontimeoutinminutes" + session.D, "" + session.F);
-							sessions.HD("sessionlastmodified" + session.D, "" + BBC.g(0));
+							sessions.HD("sessionlastmodified" + session.D, "" + SessionPool.g(0));
 							this.sessionDatabase.O(connectionId, sessions);
 						}
 						finally
@@ -554,7 +554,7 @@ namespace dno220X
 					// The lock is taken for each attempt and released before the 500 ms sleep, so
 					// other connections can free slots while this one waits.
 					db.x();
-					session = BBC.ReserveSession(connectionId, command, connectionCount, db, userPassMode, percentTimeOut, percentTimeOutToStart);
+					session = SessionPool.ReserveSession(connectionId, command, connectionCount, db, userPassMode, percentTimeOut, percentTimeOutToStart);
 					check = session != null;
 					if (check)
 					{
@@ -609,8 +609,8 @@ namespace dno220X
 			session = null;
 			// Reading the properties may create and persist a fresh entry when none exists or
 			// sessioncount is "-1".
-			sessions = BBC.GetSessionProperties(command, connectionId, count, db);
-			index = BBC.FindSessionIndex(command, connectionId, count, sessions, userPassMode, percentTimeOut, percentTimeOutToStart);
+			sessions = SessionPool.GetSessionProperties(command, connectionId, count, db);
+			index = SessionPool.FindSessionIndex(command, connectionId, count, sessions, userPassMode, percentTimeOut, percentTimeOutToStart);
 			// FindSessionIndex returns slot 0 when nothing is free, so the inuse check here
 			// decides whether a slot was really reserved. A null return makes FindSession retry.
 			check = !"false".Equals(sessions.sY("inuse" + index));
@@ -619,7 +619,7 @@ namespace dno220X
 				// Missing expiry and last-modified values parse as 0.
 				session = new BBp(sessions.sY("sessionid" + index), xG.RP(sessions.sY("sessiontimeoutinminutes" + index), (long)0), xG.RP(sessions.sY("sessionlastmodified" + index), (long)0), true, index);
 				sessions.HD("inuse" + index, "true");
-				session.U = BBC.g(0);
+				session.U = SessionPool.g(0);
 				// A slot with no stored id gets the connection id in user/password mode, otherwise
 				// a sessionlock placeholder, so U knows to start a new login for it.
 				check = (session.Y == null);
@@ -678,10 +678,10 @@ namespace dno220X
 					// percentTimeOutToStart minutes old. A slot with no stored time (0) is never
 					// reclaimed.
 					lastModified = xG.RP(connectionProperties.sY("sessionlastmodified" + index), (long)0);
-					check = (lastModified == 0) || !(lastModified + BBC.j(percentTimeOutToStart) < BBC.g(0));
+					check = (lastModified == 0) || !(lastModified + SessionPool.j(percentTimeOutToStart) < SessionPool.g(0));
 					if (!check)
 					{
-						connectionProperties.HD("sessionlastmodified" + index, "" + BBC.g(0));
+						connectionProperties.HD("sessionlastmodified" + index, "" + SessionPool.g(0));
 						connectionProperties.HD("inuse" + index, "false");
 						available = true;
 					}
@@ -699,9 +699,9 @@ namespace dno220X
 				{
 					result = index;
 					connectionProperties.HD("sessionid" + index, (userPassMode) ? connectionId : "sessionlock" + index);
-					connectionProperties.HD("sessiontimeoutinminutes" + index, "" + BBC.g(percentTimeOut));
+					connectionProperties.HD("sessiontimeoutinminutes" + index, "" + SessionPool.g(percentTimeOut));
 					connectionProperties.HD("inuse" + index, "false");
-					connectionProperties.HD("sessionlastmodified" + index, "" + BBC.g(0));
+					connectionProperties.HD("sessionlastmodified" + index, "" + SessionPool.g(0));
 					break;
 				}
 				index++;
@@ -775,7 +775,7 @@ namespace dno220X
 			try
 			{
 				this.sessionDatabase.x();
-				sessions = BBC.GetSessionProperties(command, connectionId, connectionCount, this.sessionDatabase);
+				sessions = SessionPool.GetSessionProperties(command, connectionId, connectionCount, this.sessionDatabase);
 				// The service may hand back a session this pool already holds. If that session is
 				// free it is taken and marked in use; if it is busy the result stays empty.
 				for (index = 0; index < connectionCount; index++)
@@ -874,7 +874,7 @@ namespace dno220X
 			}
 			else
 			{
-				ticks = System.DateTime.Now.Ticks + BBC.j(percentTimeOutToStart);
+				ticks = System.DateTime.Now.Ticks + SessionPool.j(percentTimeOutToStart);
 			}
 			result = ticks;
 			return result;

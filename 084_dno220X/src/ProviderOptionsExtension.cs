@@ -6,10 +6,10 @@ namespace dno220X {
   /// <summary>
   /// The extended options used by the connector.
   /// </summary>
-  internal class Bxr : fnq  {
+  internal class ProviderOptionsExtension : fnq  {
     public override void Initialize() {
       DbOptionBuilder builder = new DbOptionBuilder();
-      Bxl.n(builder);
+      ProviderCommon.n(builder);
       // Only the parallel set configures a paging mode; the serial set is otherwise the same
       // shared options.
       builder.Config(DbOptions.PagingMode, fBl.M);
@@ -17,7 +17,7 @@ namespace dno220X {
       e("parallelpaging", builder);
 
       DbOptionBuilder suiteQLBuilder2 = new DbOptionBuilder();
-      Bxl.n(suiteQLBuilder2);
+      ProviderCommon.n(suiteQLBuilder2);
       suiteQLBuilder2.Config(DbOptions.QueryEvaluation, typeof(BBr));
       e("serialpaging", suiteQLBuilder2);
 
@@ -40,7 +40,7 @@ namespace dno220X {
       suiteQLBuilder1.Config(DbOptions.SupportServerFuncWithSeparateParams, true);
       // Shared options are applied last here, so any option both set keeps the shared value,
       // unlike the other two sets.
-      Bxl.n(suiteQLBuilder1);
+      ProviderCommon.n(suiteQLBuilder1);
       e("suiteqloptions", suiteQLBuilder1);
     }
 

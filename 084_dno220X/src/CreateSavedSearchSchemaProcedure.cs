@@ -6,7 +6,7 @@ namespace dno220X {
 	/// <summary>
 	/// Creates a schema file based on the results of a saved search.
 	/// </summary>
-	internal class BqK : BqE, vi, HT  {
+	internal class CreateSavedSearchSchemaProcedure : OperationBase, vi, HT  {
 
         public string fI() {
 			String returnValue = "";
@@ -35,7 +35,7 @@ namespace dno220X {
 
 			// The first four characters of the API string are read as a year-like version, e.g.
 			// "2014_1" gives 2014; shorter strings keep the default of 2013.
-			String api = BqE.aR(this.csz);
+			String api = OperationBase.aR(this.csz);
 			int apiVersion = 2013;
 			if (api.Length >= 4) {
 				apiVersion = xG.AS(qGJ.x(api, 0, 4));
@@ -93,9 +93,9 @@ namespace dno220X {
 			this.S(new Bnv(), this.csy, this.o, this);
 
 			// populate a list of columns based on the saved search results
-			fzv<String, BqK.SavedSearchColumn> firstColumns = new fzv<String, BqK.SavedSearchColumn>();
+			fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn> firstColumns = new fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn>();
 			qTd<String> columnsAdded = new qTd<String>();
-			fzv<String, BqK.SavedSearchColumn> customFieldColumns = new fzv<String, BqK.SavedSearchColumn>();
+			fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn> customFieldColumns = new fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn>();
 			for (int i = 0; i < this.csx.M(); i++) {
 				qTd<String> extraRecordAttributes = new qTd<String>();
 				qKl row = this.csx.K(i);
@@ -114,7 +114,7 @@ namespace dno220X {
 						customFields.Add(attributes[j]);
 
 				for (int j = 0; j < extraRecordAttributes.M(); j++) {
-					BqK.SavedSearchColumn emptyTextColumn = new BqK.SavedSearchColumn();
+					CreateSavedSearchSchemaProcedure.SavedSearchColumn emptyTextColumn = new CreateSavedSearchSchemaProcedure.SavedSearchColumn();
 					emptyTextColumn.Name = extraRecordAttributes.K(j);
 					// Attributes that repeat within a row are skipped, so only single-valued
 					// columns become primary columns.
@@ -156,7 +156,7 @@ namespace dno220X {
 					for (int j = 0; j < row.sf(customFieldIDAttribute2); j++) {
 						String customFieldID = row.HR(customFieldIDAttribute2, j);
 
-						BqK.SavedSearchColumn emptyTextColumn = new BqK.SavedSearchColumn();
+						CreateSavedSearchSchemaProcedure.SavedSearchColumn emptyTextColumn = new CreateSavedSearchSchemaProcedure.SavedSearchColumn();
 						if (columnsAdded.Contains(customFieldPrefix2 + customFieldID) == false) {
 							columnsAdded.Add(customFieldPrefix2 + customFieldID);
 
@@ -189,7 +189,7 @@ namespace dno220X {
 						if (row.sf(customFieldPrefix + "searchvalue_internalid") > j && xG.AI(row.HR(customFieldPrefix + "searchvalue_internalid", j)) == false) {
 							if (!emptyTextColumn.Name.EndsWith("_internalId")) {
 
-								emptyTextColumn = new BqK.SavedSearchColumn();
+								emptyTextColumn = new CreateSavedSearchSchemaProcedure.SavedSearchColumn();
 								emptyTextColumn.IsCustom = true;
 								emptyTextColumn.Name = customFieldPrefix2 + customFieldID + "_internalId";
 								nu ndr = new nu();
@@ -205,7 +205,7 @@ namespace dno220X {
 
 							searchValue = row.HR(customFieldPrefix + "searchvalue_internalid", j);
 							if (row.sf(customFieldPrefix + "customlabel") > j && xG.AI(row.HR(customFieldPrefix + "customlabel", j)) == false) {
-								BqK.SavedSearchColumn labelColumn = this.CreateLabelColumn(emptyTextColumn, "customlabel");
+								CreateSavedSearchSchemaProcedure.SavedSearchColumn labelColumn = this.CreateLabelColumn(emptyTextColumn, "customlabel");
 								customFieldColumns.d(labelColumn.Name, labelColumn);
 							}
 
@@ -227,8 +227,8 @@ namespace dno220X {
 			}
 
 			// Columns are ordered by name so the schema lists them the same way on every run.
-			qTd<BqK.SavedSearchColumn> PrimarySchemaColumnsSorted = this.SortColumns(firstColumns);
-			qTd<BqK.SavedSearchColumn> CustomSchemaColumnsSorted = this.SortColumns(customFieldColumns);
+			qTd<CreateSavedSearchSchemaProcedure.SavedSearchColumn> PrimarySchemaColumnsSorted = this.SortColumns(firstColumns);
+			qTd<CreateSavedSearchSchemaProcedure.SavedSearchColumn> CustomSchemaColumnsSorted = this.SortColumns(customFieldColumns);
 
 			String savedSearchRowId = EscapeName(this.csy.Do("SavedSearch"));
 			String savedSearchDesc = EscapeName(this.csy.Do("SavedSearchDescription"));
@@ -255,7 +255,7 @@ namespace dno220X {
 			for (int i = 0; i < PrimarySchemaColumnsSorted.M(); i++) {
 				type = -1;
 				isInternalIDColumn = false;
-				BqK.SavedSearchColumn column = PrimarySchemaColumnsSorted.K(i);
+				CreateSavedSearchSchemaProcedure.SavedSearchColumn column = PrimarySchemaColumnsSorted.K(i);
 				// Columns whose type was never detected, because every sample was empty, are
 				// written as strings.
 				if (column.TypeDetector.U().Equals("unknown"))
@@ -279,7 +279,7 @@ namespace dno220X {
 			for (int i = 0; i < CustomSchemaColumnsSorted.M(); i++) {
 				type = -1;
 				isInternalIDColumn = false;
-				BqK.SavedSearchColumn column = CustomSchemaColumnsSorted.K(i);
+				CreateSavedSearchSchemaProcedure.SavedSearchColumn column = CustomSchemaColumnsSorted.K(i);
 				if (column.TypeDetector.U().Equals("unknown"))
 					column.TypeDetector.l("string");
 				else if (xG.RA(column.Name, "internalid") || column.Name.ToLower().EndsWith("_internalid")) {
@@ -322,8 +322,8 @@ namespace dno220X {
 		/// Insertion sort by ordinal key comparison; keys equal to an existing name are placed
 		/// after it.
 		/// </summary>
-		private qTd<BqK.SavedSearchColumn> SortColumns(fzv<String, BqK.SavedSearchColumn> columns) {
-			qTd<BqK.SavedSearchColumn> sorted = new qTd<BqK.SavedSearchColumn>();
+		private qTd<CreateSavedSearchSchemaProcedure.SavedSearchColumn> SortColumns(fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn> columns) {
+			qTd<CreateSavedSearchSchemaProcedure.SavedSearchColumn> sorted = new qTd<CreateSavedSearchSchemaProcedure.SavedSearchColumn>();
 			qTC keys = columns.K();
 			while (keys.sG()) {
 				String key = (String)keys.sN();
@@ -372,8 +372,8 @@ namespace dno220X {
 		/// after the last underscore with the suffix, e.g. "x_internalId" and "customlabel" give
 		/// "x_customlabel".
 		/// </summary>
-		private BqK.SavedSearchColumn CreateLabelColumn(BqK.SavedSearchColumn column, String suffix) {
-			BqK.SavedSearchColumn labelColumn = new BqK.SavedSearchColumn();
+		private CreateSavedSearchSchemaProcedure.SavedSearchColumn CreateLabelColumn(CreateSavedSearchSchemaProcedure.SavedSearchColumn column, String suffix) {
+			CreateSavedSearchSchemaProcedure.SavedSearchColumn labelColumn = new CreateSavedSearchSchemaProcedure.SavedSearchColumn();
 			String name = column.Name;
 			labelColumn.IsCustom = column.IsCustom;
 			labelColumn.IsMarked = column.IsMarked;

@@ -5,28 +5,28 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-  internal class BxM {
+  internal class TypeModel {
     /// <summary>
     /// Copy this instance's values into the target
     /// </summary>
     /// <param name="target">Instance receiving the values</param>
-    public void C(BxM target) {
+    public void C(TypeModel target) {
       // A missing child is created with the source child's runtime type so the recursive copy
       // below fills fields of the same kind.
       if (target.S == null && S != null) {
-        if (S is Bxd) {
-          target.S = new Bxd();
-        } else if (S is BxH) {
-          target.S = new BxH();
+        if (S is ComplexTypeModel) {
+          target.S = new ComplexTypeModel();
+        } else if (S is SimpleTypeModel) {
+          target.S = new SimpleTypeModel();
         } else {
-          target.S = new BxM();
+          target.S = new TypeModel();
         }
       }
       if (target.S != null && S != null) {
         S.C(target.S);
       }
 
-      // Field c is not copied, and the derived fields of Bxd and BxH are not copied either.
+      // Field c is not copied, and the derived fields of ComplexTypeModel and SimpleTypeModel are not copied either.
       target.M = M;
       target.A = A;
       target.R = R;
@@ -42,7 +42,7 @@ namespace dno220X {
       target.Y = Y;
     }
 
-    public BxM S = null;
+    public TypeModel S = null;
     public String M = "";
     public String A = "";
     public String R = "";
@@ -58,11 +58,11 @@ namespace dno220X {
     public String N = "";
     public bool Y = false;
   }
-  internal class Bxd : BxM {
-    public qTd<BxM> M = new qTd<BxM>();
-    public qTd<BxM> A = new qTd<BxM>();
+  internal class ComplexTypeModel : TypeModel {
+    public qTd<TypeModel> M = new qTd<TypeModel>();
+    public qTd<TypeModel> A = new qTd<TypeModel>();
   }
-  internal class BxH : BxM {
+  internal class SimpleTypeModel : TypeModel {
     public qTd<string> M = new qTd<string>();
     public fzv<string, string> cxv = null;
   }

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 namespace dno220X
 {
-	internal class BBM : BqE, vi, HT
+	internal class SelectProcedure : OperationBase, vi, HT
 	{
 		public string fI()
 		{
@@ -11,7 +11,7 @@ namespace dno220X
 		}
 		public void ft(qAx request)
 		{
-			BqE.Q(request);
+			OperationBase.Q(request);
 			SqlParser parser = (SqlParser)request.DI("query");
 			if (parser.GetStatementType() != StatementType.SELECT)
 			{
@@ -108,7 +108,7 @@ namespace dno220X
 			this.includeAllColumns = selectInfo.M();
 			this.resultMode = mode;
 			string searchXml = "";
-			this.apiVersion = BqE.aR(this.csz);
+			this.apiVersion = OperationBase.aR(this.csz);
 			// The first four characters of the API version are taken as a year, for example
 			// "2019_1" gives 2019. Shorter versions leave the default of 2013.
 			if (this.apiVersion.Length >= 4)
@@ -259,7 +259,7 @@ namespace dno220X
 			string aggregateNames = "";
 			if (listAndRetrieve)
 			{
-				aggregateNames = BBM.BuildAggregateListNames(this.listName, filterListAggregates, columns);
+				aggregateNames = SelectProcedure.BuildAggregateListNames(this.listName, filterListAggregates, columns);
 			}
 			base.o.HD("listnames", aggregateNames);
 			this.countMode = selectInfo.h();
@@ -333,7 +333,7 @@ namespace dno220X
 					}
 					else
 					{
-						this.dateColumns = BBM.GetDateColumns(columns);
+						this.dateColumns = SelectProcedure.GetDateColumns(columns);
 						if (this.selectItem != null)
 						{
 							this.selectItem.D = this.dateColumns;
@@ -362,7 +362,7 @@ namespace dno220X
 					}
 					else
 					{
-						BxM recordTypes = BqE.x("RecordType", this.apiVersion, false);
+						TypeModel recordTypes = OperationBase.x("RecordType", this.apiVersion, false);
 						string baseTable = this.tableInfo.GetTableName();
 						if (!xG.AI(this.listName))
 						{
@@ -370,9 +370,9 @@ namespace dno220X
 							// underscore, for example "a_itemList" gives "a".
 							baseTable = qGJ.x(baseTable, 0, baseTable.IndexOf('_'));
 						}
-						if (recordTypes != null && recordTypes is BxH)
+						if (recordTypes != null && recordTypes is SimpleTypeModel)
 						{
-							BxH recordTypeList = (BxH)recordTypes;
+							SimpleTypeModel recordTypeList = (SimpleTypeModel)recordTypes;
 							// The first record type that matches the base table name by xG.RA is
 							// used.
 							foreach (string candidate in recordTypeList.M)
@@ -469,14 +469,14 @@ namespace dno220X
 			string result = "item";
 			if (listName.Equals("itemList") || listName.Equals("expenseList") || listName.Equals("lineList"))
 			{
-				BxM recordType = this.n(qGJ.x(this.tableName, 0, this.tableName.IndexOf('_')));
-				Bxd recordFields = (Bxd)recordType;
+				TypeModel recordType = this.n(qGJ.x(this.tableName, 0, this.tableName.IndexOf('_')));
+				ComplexTypeModel recordFields = (ComplexTypeModel)recordType;
 				for (int i = 0; i < recordFields.A.M(); i++)
 				{
-					BxM field = recordFields.A.K(i);
+					TypeModel field = recordFields.A.K(i);
 					if (listName.Equals(field.e) && field.S != null)
 					{
-						Bxd listFields = (Bxd)field.S;
+						ComplexTypeModel listFields = (ComplexTypeModel)field.S;
 						if (listFields.A.M() > 0)
 						{
 							result = listFields.A.K(0).e;
@@ -555,7 +555,7 @@ namespace dno220X
 						}
 					}
 				}
-				string recordId = BBM.GetInternalId(this.currentRow, response);
+				string recordId = SelectProcedure.GetInternalId(this.currentRow, response);
 				// listid numbers the lines of one record starting at 1, and restarts when the
 				// internal id changes. This assumes that lines of a record arrive one after
 				// another.
@@ -787,11 +787,11 @@ namespace dno220X
 					int dataType = column.M;
 					if (dataType == 5 && !xG.AI(value))
 					{
-						value = BqE.S(this.dateTimeSetting, value);
+						value = OperationBase.S(this.dateTimeSetting, value);
 					}
 					if (dataType == 17 && !xG.AI(value))
 					{
-						value = BqE.y(this.dateTimeSetting, value);
+						value = OperationBase.y(this.dateTimeSetting, value);
 					}
 					this.SetColumnValue(tablePrefix, alias, column.S, prefix + key, value, hasJoinType, false);
 				}
@@ -867,10 +867,10 @@ namespace dno220X
 				// once, preferring searchvalue, then value_name, then the raw value.
 				if (field.C.Equals("_multipleSelect"))
 				{
-					BBM.AppendCsvValue(names, response.HR(prefix + "customfieldlist_customfield_value_name", i), true);
-					BBM.AppendCsvValue(internalIds, response.HR(prefix + "customfieldlist_customfield_value_internalid", i), false);
-					BBM.AppendCsvValue(externalIds, response.HR(prefix + "customfieldlist_customfield_value_externalid", i), false);
-					BBM.AppendCsvValue(typeIds, response.HR(prefix + "customfieldlist_customfield_value_typeid", i), false);
+					SelectProcedure.AppendCsvValue(names, response.HR(prefix + "customfieldlist_customfield_value_name", i), true);
+					SelectProcedure.AppendCsvValue(internalIds, response.HR(prefix + "customfieldlist_customfield_value_internalid", i), false);
+					SelectProcedure.AppendCsvValue(externalIds, response.HR(prefix + "customfieldlist_customfield_value_externalid", i), false);
+					SelectProcedure.AppendCsvValue(typeIds, response.HR(prefix + "customfieldlist_customfield_value_typeid", i), false);
 				}
 				else if (valueField != null)
 				{
@@ -885,11 +885,11 @@ namespace dno220X
 					}
 					if (valueField.C.Equals("_date") && !xG.AI(value))
 					{
-						value = BqE.S(this.dateTimeSetting, value);
+						value = OperationBase.S(this.dateTimeSetting, value);
 					}
 					else if (valueField.C.Equals("_timeOfDay") && !xG.AI(value))
 					{
-						value = BqE.y(this.dateTimeSetting, value);
+						value = OperationBase.y(this.dateTimeSetting, value);
 					}
 					this.SetColumnValue(tablePrefix, alias, columnName, null, value, false, true);
 					// A trailing underscore is removed before suffixes are added, for example
@@ -927,10 +927,10 @@ namespace dno220X
 					int valueCount = response.sf(prefix + "customfieldlist_customfield_value_internalid");
 					for (int i = fieldCount; i < valueCount; i++)
 					{
-						BBM.AppendCsvValue(names, response.HR(prefix + "customfieldlist_customfield_value_name", i), true);
-						BBM.AppendCsvValue(internalIds, response.HR(prefix + "customfieldlist_customfield_value_internalid", i), false);
-						BBM.AppendCsvValue(externalIds, response.HR(prefix + "customfieldlist_customfield_value_externalid", i), false);
-						BBM.AppendCsvValue(typeIds, response.HR(prefix + "customfieldlist_customfield_value_typeid", i), false);
+						SelectProcedure.AppendCsvValue(names, response.HR(prefix + "customfieldlist_customfield_value_name", i), true);
+						SelectProcedure.AppendCsvValue(internalIds, response.HR(prefix + "customfieldlist_customfield_value_internalid", i), false);
+						SelectProcedure.AppendCsvValue(externalIds, response.HR(prefix + "customfieldlist_customfield_value_externalid", i), false);
+						SelectProcedure.AppendCsvValue(typeIds, response.HR(prefix + "customfieldlist_customfield_value_typeid", i), false);
 					}
 				}
 				this.WriteMultiSelect(tablePrefix, field, internalIds, externalIds, typeIds, names, alias);

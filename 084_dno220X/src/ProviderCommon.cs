@@ -6,47 +6,47 @@ namespace dno220X {
   /// <summary>
   /// Code common to the provider
   /// </summary>
-  internal class Bxl{
+  internal class ProviderCommon{
     public static fzv<String, Type> U = new fzv<String, Type>();
 
     public static EvdeFen.Sql.DbOptionBuilder C = new EvdeFen.Sql.DbOptionBuilder();
     public static fzv<String, Type> D = null;
 
-    static Bxl() {
+    static ProviderCommon() {
       // The shared defaults are applied before the routine table is filled, so C is ready as soon
       // as the class is first used.
       n(C);
       // Keys are upper-case full routine names; each maps to the type that runs it.
-      U.d("MELMETRO.NETSUITEADOOPS.GETCONSOLIDATEDEXCHANGERATE", typeof(Bqd));
-      U.d("MELMETRO.NETSUITEADOOPS.CREATERESTLETSCHEMA", typeof(BqJ));
-      U.d("MELMETRO.NETSUITEADOOPS.CREATESAVEDSEARCHSCHEMA", typeof(BqK));
-      U.d("MELMETRO.NETSUITEADOOPS.DELETE", typeof(Bqw));
-      U.d("MELMETRO.NETSUITEADOOPS.ENUMERATIONVALUES", typeof(BqT));
-      U.d("MELMETRO.NETSUITEADOOPS.EXECUTELOGOUT", typeof(BqG));
-      U.d("MELMETRO.NETSUITEADOOPS.EXECUTEOPERATION", typeof(Bqu));
-      U.d("MELMETRO.NETSUITEADOOPS.EXECUTERESTLET", typeof(Bqr));
-      U.d("MELMETRO.NETSUITEADOOPS.EXECUTESAVEDSEARCH", typeof(Bql));
-      U.d("MELMETRO.NETSUITEADOOPS.GETBUDGETEXCHANGERATE", typeof(BqM));
-      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMFIELDINFORMATION", typeof(BqH));
-      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMRECORDINFORMATION", typeof(Bqs));
-      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMSEGMENTINFORMATION", typeof(BqC));
-      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMTRANSACTIONINFORMATION", typeof(Bqp));
-      U.d("MELMETRO.NETSUITEADOOPS.GETDELETED", typeof(Bqz));
-      U.d("MELMETRO.NETSUITEADOOPS.GETEXTRATABLEINFO", typeof(BBf));
-      U.d("MELMETRO.NETSUITEADOOPS.GETEXTRACOLUMNINFO", typeof(BBo));
-      U.d("MELMETRO.NETSUITEADOOPS.GETPOSTINGTRANSACTIONSUMMARY", typeof(BBE));
-      U.d("MELMETRO.NETSUITEADOOPS.GETSAVEDSEARCHES", typeof(BBn));
-      U.d("MELMETRO.NETSUITEADOOPS.GETTRANSACTIONS", typeof(BBx));
-      U.d("MELMETRO.NETSUITEADOOPS.INSERT", typeof(BBy));
-      U.d("MELMETRO.NETSUITEADOOPS.LISTCOLUMNS", typeof(BBA));
-      U.d("MELMETRO.NETSUITEADOOPS.LISTTABLES", typeof(BBw));
-      U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(BBM));
-      U.d("MELMETRO.NETSUITEADOOPS.UPDATE", typeof(BEo));
-      U.d("MELMETRO.NETSUITEADOOPS.SUITEQLQUERY", typeof(Bxn));
-      U.d("MELMETRO.NETSUITERESTOPS.LISTCUSTOMFIELDS", typeof(Bxi));
-      U.d("MELMETRO.NETSUITERESTOPS.LISTCUSTOMTABLES", typeof(BxA));
-      U.d("MELMETRO.NETSUITERESTOPS.TESTCONNECTION", typeof(Bxu));
-      U.d("COREOPS.CREATESCHEMA", typeof(dn));
+      U.d("MELMETRO.NETSUITEADOOPS.GETCONSOLIDATEDEXCHANGERATE", typeof(GetConsolidatedExchangeRateProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.CREATERESTLETSCHEMA", typeof(CreateRestletSchemaProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.CREATESAVEDSEARCHSCHEMA", typeof(CreateSavedSearchSchemaProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.DELETE", typeof(DeleteProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.ENUMERATIONVALUES", typeof(EnumerationValuesProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.EXECUTELOGOUT", typeof(ExecuteLogoutProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.EXECUTEOPERATION", typeof(ExecuteOperationProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.EXECUTERESTLET", typeof(ExecuteRestletProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.EXECUTESAVEDSEARCH", typeof(ExecuteSavedSearchProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETBUDGETEXCHANGERATE", typeof(GetBudgetExchangeRateProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMFIELDINFORMATION", typeof(GetCustomFieldInformationProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMRECORDINFORMATION", typeof(GetCustomRecordInformationProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMSEGMENTINFORMATION", typeof(GetCustomSegmentInformationProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETCUSTOMTRANSACTIONINFORMATION", typeof(GetCustomTransactionInformationProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETDELETED", typeof(GetDeletedProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETEXTRATABLEINFO", typeof(GetExtraTableInfoProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETEXTRACOLUMNINFO", typeof(GetExtraColumnInfoProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETPOSTINGTRANSACTIONSUMMARY", typeof(GetPostingTransactionSummaryProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETSAVEDSEARCHES", typeof(GetSavedSearchesProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.GETTRANSACTIONS", typeof(GetTransactionsProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.INSERT", typeof(InsertProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.LISTCOLUMNS", typeof(ListColumnsProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.LISTTABLES", typeof(ListTablesProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.SELECT", typeof(SelectProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.UPDATE", typeof(UpdateProcedure));
+      U.d("MELMETRO.NETSUITEADOOPS.SUITEQLQUERY", typeof(SuiteQlQueryProcedure));
+      U.d("MELMETRO.NETSUITERESTOPS.LISTCUSTOMFIELDS", typeof(ListCustomFieldsProcedure));
+      U.d("MELMETRO.NETSUITERESTOPS.LISTCUSTOMTABLES", typeof(ListCustomTablesProcedure));
+      U.d("MELMETRO.NETSUITERESTOPS.TESTCONNECTION", typeof(TestConnectionProcedure));
+      U.d("COREOPS.CREATESCHEMA", typeof(CreateSchemaProcedure));
     }
 
     /// <summary>
@@ -59,10 +59,10 @@ namespace dno220X {
       if (options == DataAccessOptions.EnhancedQuery) {
         // Enhanced query adds one more layer to the chain; the outer wrappers and the innermost
         // layer are the same in both chains.
-        return (new BBG(connection, (new Hr(connection, (new CC(connection, (new qfw(connection, (new fyy(connection, (new fyJ(connection, null))))))))))));
+        return (new DeletedRecordsDateBound(connection, (new Hr(connection, (new CC(connection, (new qfw(connection, (new fyy(connection, (new fyJ(connection, null))))))))))));
       }
 
-      return (new BBG(connection, (new Hr(connection, (new CC(connection, (new fyy(connection, (new fyJ(connection, null)))))))))); 
+      return (new DeletedRecordsDateBound(connection, (new Hr(connection, (new CC(connection, (new fyy(connection, (new fyJ(connection, null)))))))))); 
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ namespace dno220X {
       builder.Config(DbOptions.AllowMultipleSchemas, true);
       builder.Config(DbOptions.VerifyQueryTableQualifier, new String[0]);
 
-      builder.Config(DbOptions.ProviderOptionsExtensionClass, typeof(Bxr));
+      builder.Config(DbOptions.ProviderOptionsExtensionClass, typeof(ProviderOptionsExtension));
     }
   }
 

@@ -1,6 +1,6 @@
 namespace dno220X
 {
-	internal class Bqz : BqE, vi, HT
+	internal class GetDeletedProcedure : OperationBase, vi, HT
 	{
 		private qAx item;
 
@@ -15,7 +15,7 @@ namespace dno220X
 			this.item = k;
 			this.j(k);
 			this.y();
-			double version = BqE.aH(this.o);
+			double version = OperationBase.aH(this.o);
 			EvdeFen.Sql.TableInfo table = uA.e((EvdeFen.Sql.IDataConnection)k.DI("connection"), null, null, this.cta.GetGetDeleted().GetTableName(), true, true);
 			// Tables not flagged as supporting GetDeleted produce no rows; the only effect is a
 			// log line when a log file is set and verbosity exceeds 1.
@@ -160,7 +160,7 @@ namespace dno220X
 				{
 					dateOperator = "within";
 				}
-				filter.su(string.Format("        <deletedDate operator=\"{0}\" xmlns=\"urn:core_{1}.platform.webservices.netsuite.com\">\r\n", dateOperator, BqE.aR(this.csz)));
+				filter.su(string.Format("        <deletedDate operator=\"{0}\" xmlns=\"urn:core_{1}.platform.webservices.netsuite.com\">\r\n", dateOperator, OperationBase.aR(this.csz)));
 				filter.su(string.Format("          <searchValue>{0}</searchValue>\r\n", startDate));
 				flag = !xG.AI(endDate);
 				if (flag)
@@ -175,7 +175,7 @@ namespace dno220X
 				if (flag)
 				{
 					string dateOperator = "onOrBefore";
-					filter.su(string.Format("        <deletedDate platformCore:operator=\"{0}\" xmlns=\"urn:core_{1}.platform.webservices.netsuite.com\">\r\n", dateOperator, BqE.aR(this.csz)));
+					filter.su(string.Format("        <deletedDate platformCore:operator=\"{0}\" xmlns=\"urn:core_{1}.platform.webservices.netsuite.com\">\r\n", dateOperator, OperationBase.aR(this.csz)));
 					filter.su(string.Format("          <searchValue>{0}</searchValue>\r\n", endDate));
 					filter.su("        </deletedDate>\r\n");
 				}
@@ -183,13 +183,13 @@ namespace dno220X
 			flag = isCustomTable;
 			if (flag)
 			{
-				filter.su(string.Format("        <type platformCore:operator=\"anyOf\" xmlns=\"urn:core_{0}.platform.webservices.netsuite.com\">\r\n           <searchValue>customRecord</searchValue>\r\n        </type>\r\n", BqE.aR(this.csz)));
+				filter.su(string.Format("        <type platformCore:operator=\"anyOf\" xmlns=\"urn:core_{0}.platform.webservices.netsuite.com\">\r\n           <searchValue>customRecord</searchValue>\r\n        </type>\r\n", OperationBase.aR(this.csz)));
 				// The scriptId criterion is only added for versions 2015 and later and only when
 				// the table carries a script id.
 				flag = (t >= 2015d && !xG.AI(z.GetExtraInfo("other:scriptid")));
 				if (flag)
 				{
-					filter.su(string.Format("        <scriptId platformCore:operator=\"is\" xmlns=\"urn:core_{0}.platform.webservices.netsuite.com\">{1}</scriptId>\r\n", BqE.aR(this.csz), z.GetExtraInfo("other:scriptid")));
+					filter.su(string.Format("        <scriptId platformCore:operator=\"is\" xmlns=\"urn:core_{0}.platform.webservices.netsuite.com\">{1}</scriptId>\r\n", OperationBase.aR(this.csz), z.GetExtraInfo("other:scriptid")));
 				}
 			}
 			else
@@ -203,7 +203,7 @@ namespace dno220X
 					recordType = qGJ.x(recordType, 0, recordType.IndexOf("_" + ac));
 				}
 				recordType = qGJ.x(recordType, 0, 1).ToLower() + qGJ.Ha(recordType, 1);
-				filter.su(string.Format("        <type operator=\"anyOf\" xmlns=\"urn:core_{0}.platform.webservices.netsuite.com\">\r\n          <searchValue>{1}</searchValue>\r\n        </type>\r\n", BqE.aR(this.csz), recordType));
+				filter.su(string.Format("        <type operator=\"anyOf\" xmlns=\"urn:core_{0}.platform.webservices.netsuite.com\">\r\n          <searchValue>{1}</searchValue>\r\n        </type>\r\n", OperationBase.aR(this.csz), recordType));
 			}
 			filter.su("      </getDeletedFilter>\r\n");
 			this.o.HD("filter", filter.ToString());
@@ -259,7 +259,7 @@ namespace dno220X
 				string namespaceUri = xG.Ro(t.GetExtraInfo("other:namespaceuri"), "");
 				k.g(this.cta.GetStatement());
 				string request = "";
-				string version = BqE.aR(this.csz);
+				string version = OperationBase.aR(this.csz);
 				string searchName = xG.Ro(t.GetExtraInfo("other:searchname"), "");
 				string criteria = k.Q();
 				// Only internal ids are requested, since the rows are used to mark records for
@@ -429,7 +429,7 @@ namespace dno220X
 
 		private string operation = "";
 	}
-	internal class BBo : BqE, vi
+	internal class GetExtraColumnInfoProcedure : OperationBase, vi
 	{
 		public string fI()
 		{
@@ -507,7 +507,7 @@ namespace dno220X
 			}
 		}
 	}
-	internal class BBf : BqE, vi
+	internal class GetExtraTableInfoProcedure : OperationBase, vi
 	{
 		public string fI()
 		{
@@ -594,7 +594,7 @@ namespace dno220X
 				flag = !xG.AI(text2);
 				if (flag)
 				{
-					text2 = BqE.F(a.Do("accountid"));
+					text2 = OperationBase.F(a.Do("accountid"));
 					b.GI().O("realm", text2);
 				}
 				else
@@ -735,7 +735,7 @@ namespace dno220X
 				flag = !xG.AI(text2);
 				if (flag)
 				{
-					text2 = BqE.F(a.Do("accountid"));
+					text2 = OperationBase.F(a.Do("accountid"));
 					b.GI().O("realm", text2);
 				}
 				else

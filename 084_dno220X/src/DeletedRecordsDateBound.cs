@@ -7,9 +7,9 @@ namespace dno220X
 	/// Before running a deleted-records query, adds an upper bound on the creation date that
 	/// matches the lower bound set on the modification date.
 	/// </summary>
-	internal class BBG : ProxyIDataAccess
+	internal class DeletedRecordsDateBound : ProxyIDataAccess
 	{
-		public BBG(IDataConnection connection, IDataAccess dataAccess) : base(connection, dataAccess)
+		public DeletedRecordsDateBound(IDataConnection connection, IDataAccess dataAccess) : base(connection, dataAccess)
 		{
 		}
 

@@ -6,7 +6,7 @@ namespace dno220X {
 	/// <summary>
 	/// Deletes NetSuite data based on a delete statement.
 	/// </summary>
-	internal class Bqw : BqE, vi, HT {
+	internal class DeleteProcedure : OperationBase, vi, HT {
 		public String fI() {
 			String returnValue = "";
 			return returnValue;
@@ -146,7 +146,7 @@ namespace dno220X {
 						multipleListNamespaceName = tableName.Substring(0, tableName.IndexOf('_'));
 				}
 
-				BxM otherAPIOperation = null;
+				TypeModel otherAPIOperation = null;
 				if (isCustomTable)
 					otherAPIOperation = this.n("customList");
 				else

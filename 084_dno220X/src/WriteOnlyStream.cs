@@ -6,7 +6,7 @@ namespace dno220X
 	/// Write-only wrapper over a stream: reads, seeks and length report nothing, and only writes,
 	/// flush and close reach the stream.
 	/// </summary>
-	internal class Bfs : Bfd, uJ
+	internal class WriteOnlyStream : Bfd, uJ
 	{
 		public bool GJ()
 		{

@@ -6,7 +6,7 @@ namespace dno220X {
     /// <summary>
     /// Returns enumeration values for use in NetSuite fields.
     /// </summary>
-    internal class BqT : BqE, vi, HT {
+    internal class EnumerationValuesProcedure : OperationBase, vi, HT {
 		public void ft(qAx k) {
             this.j(k);
 			// Without a tablename criterion no rows are returned.

@@ -9,7 +9,7 @@ namespace dno220X
     /// <summary>
     /// Executes UPDATE statements against NetSuite records and their lists.
     /// </summary>
-    class BEo : BqE, vi, HT
+    class UpdateProcedure : OperationBase, vi, HT
     {
         private qAx currentCommand;
 
@@ -51,7 +51,7 @@ namespace dno220X
             string selectTableName;
             BBu query;
             string recordType;
-            BxM recordSchema;
+            TypeModel recordSchema;
             fzv<string, qKl> groupedRecords;
             qTd<qKl> recordList;
             qTd<string> listColumns, internalIds;
@@ -240,7 +240,7 @@ namespace dno220X
         /// Folds each flat row into its grouped parent record: mapped columns become XML list
         /// entries, and other list columns go to the list position.
         /// </summary>
-        private void MergeListRecords(fzv<string, qKl> recordsById, qKl[] records, qTd<string> listColumns, fzv<string, string> columnPaths, BxM schema, bool isCustomList)
+        private void MergeListRecords(fzv<string, qKl> recordsById, qKl[] records, qTd<string> listColumns, fzv<string, string> columnPaths, TypeModel schema, bool isCustomList)
         {
             for (int recordIndex = 0; recordIndex < records.Length; recordIndex++)
             {
@@ -260,7 +260,7 @@ namespace dno220X
                         if (columnPaths.ContainsKey(fieldNames[fieldIndex].ToLower()))
                         {
                             string path = columnPaths.p(fieldNames[fieldIndex].ToLower());
-                            BxM node = schema;
+                            TypeModel node = schema;
                             // The path is split at underscores, and each segment moves one level
                             // down the schema. For example, "a_b_c" visits a, then b, then c.
                             while (path.Length > 0)
@@ -275,7 +275,7 @@ namespace dno220X
                                     segment = path;
                                 }
 
-                                node = BqE.v(node, segment);
+                                node = OperationBase.v(node, segment);
                                 if (path.IndexOf('_') > 0)
                                 {
                                     path = qGJ.Ha(path, segment.Length + 1);
@@ -288,12 +288,12 @@ namespace dno220X
                             }
                             EiT document = new EiT();
                             document.Mk("ResolveXPathOnSet=false");
-                            document.MA(BqE.M(record, fieldNames[fieldIndex], 0));
+                            document.MA(OperationBase.M(record, fieldNames[fieldIndex], 0));
 
                             fzv<string, string> namespaces = new fzv<string, string>();
-                            namespaces.d("platformMsgs", string.Format("urn:messages_{0}.platform.webservices.netsuite.com", BqE.aR(this.csz)));
-                            namespaces.d("platformCore", string.Format("urn:core_{0}.platform.webservices.netsuite.com", BqE.aR(this.csz)));
-                            namespaces.d("platformCommon", string.Format("urn:common_{0}.platform.webservices.netsuite.com", BqE.aR(this.csz)));
+                            namespaces.d("platformMsgs", string.Format("urn:messages_{0}.platform.webservices.netsuite.com", OperationBase.aR(this.csz)));
+                            namespaces.d("platformCore", string.Format("urn:core_{0}.platform.webservices.netsuite.com", OperationBase.aR(this.csz)));
+                            namespaces.d("platformCommon", string.Format("urn:common_{0}.platform.webservices.netsuite.com", OperationBase.aR(this.csz)));
 
                             document.MM("/[1]");
 
@@ -305,7 +305,7 @@ namespace dno220X
                         else if (listColumns.Contains(fieldNames[fieldIndex].ToLower()) && !xG.AI(listId))
                         {
                             int listIndex = xG.AS(listId);
-                            target.YD(fieldNames[fieldIndex], BqE.M(record, fieldNames[fieldIndex], 0), listIndex - 1);
+                            target.YD(fieldNames[fieldIndex], OperationBase.M(record, fieldNames[fieldIndex], 0), listIndex - 1);
                         }
                         else if (listColumns.Contains(fieldNames[fieldIndex].ToLower()) && !xG.AI(valueId))
                         {
@@ -313,7 +313,7 @@ namespace dno220X
                             // the row's later value-keyed fields.
                             if (valueIndex > -1)
                             {
-                                target.YD(fieldNames[fieldIndex], BqE.M(record, fieldNames[fieldIndex], 0), valueIndex);
+                                target.YD(fieldNames[fieldIndex], OperationBase.M(record, fieldNames[fieldIndex], 0), valueIndex);
                             }
                             else
                             {
@@ -322,14 +322,14 @@ namespace dno220X
                                     if (valueId.Equals(target.HR("valueid", candidate)))
                                     {
                                         valueIndex = candidate;
-                                        target.YD(fieldNames[fieldIndex], BqE.M(record, fieldNames[fieldIndex], 0), valueIndex);
+                                        target.YD(fieldNames[fieldIndex], OperationBase.M(record, fieldNames[fieldIndex], 0), valueIndex);
                                     }
                                 }
                             }
                         }
                         else
                         {
-                            target.HD(fieldNames[fieldIndex], BqE.M(record, fieldNames[fieldIndex], 0));
+                            target.HD(fieldNames[fieldIndex], OperationBase.M(record, fieldNames[fieldIndex], 0));
                         }
                     }
                 }

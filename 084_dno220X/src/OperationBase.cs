@@ -16,7 +16,7 @@ using System.Runtime.InteropServices;
 
 namespace dno220X
 {
-    internal class BqE
+    internal class OperationBase
     {
         protected internal void j(qAx context)
         {
@@ -31,7 +31,7 @@ namespace dno220X
             xG.k(o, Bnw.U, Bnw.l, Bnw.s, Bnw.k, "CONTAINS");
             csz = (GA)context.DI("connection");
             if (useSessionPool)
-            { E = new BBC(csz); }
+            { E = new SessionPool(csz); }
             cta = (EvdeFen.Sql.SqlParser)context.DI("query");
             Bqq.S(context, o, csz);
             o.HD("sensitiveurlparams", "platformCore:password,platformCore:consumerKey,platformCore:token");
@@ -59,7 +59,7 @@ namespace dno220X
         protected internal static void Q(qAx context)
         {
             GA connection = (GA)context.DI("connection");
-            if (Bnu.M(aR(connection)) == null)
+            if (RecordModelCatalog.M(aR(connection)) == null)
             {
                 qKl request = context.Da();
                 xG.XJ(request, Bnw.U, Bnw.l);
@@ -92,7 +92,7 @@ namespace dno220X
         private void ExecuteWithRetry(vi operation, qAx context, qKl request, HT handler, int attempt, bool useCookieHeader)
         { s(operation, context, request, handler, attempt, useCookieHeader, E, ctb, csz); }
 
-        public static void s(vi operation, qAx context, qKl request, HT handler, int attempt, bool useCookieHeader, BBC sessionPool, int maxRetries, GA connection)
+        public static void s(vi operation, qAx context, qKl request, HT handler, int attempt, bool useCookieHeader, SessionPool sessionPool, int maxRetries, GA connection)
         {
             Bqq.n(connection);
             string session = "";
@@ -177,23 +177,23 @@ namespace dno220X
             { request.sX("cookies"); }
         }
 
-        protected internal BxM n(string tableName)
+        protected internal TypeModel n(string tableName)
         {
             return x(tableName, aR(csz), true);
         }
 
-        public static BxM x(string tableName, string version, bool recordsOnly)
+        public static TypeModel x(string tableName, string version, bool recordsOnly)
         {
-            fzv<string, BxM> models = Bnu.M(version);
-            BxM found = null;
+            fzv<string, TypeModel> models = RecordModelCatalog.M(version);
+            TypeModel found = null;
             qTC keys = models.K();
             while (keys.sG())
             {
                 string key = (string)keys.sN();
-                BxM model = models.p(key);
+                TypeModel model = models.p(key);
                 if (recordsOnly && model.S != null && model.S.e.Equals("Record"))
                 {
-                    if (model is Bxd && qGJ.Hu(tableName, model.e))
+                    if (model is ComplexTypeModel && qGJ.Hu(tableName, model.e))
                     {
                         found = model;
                         break;
@@ -210,9 +210,9 @@ namespace dno220X
             return found;
         }
 
-        private BxM BuildRecordModel(qKl row, fzv<string, EvdeFen.Sql.ColumnInfo> columns, BxM table, string[] names, int[] positions, EvdeFen.Sql.ColumnInfo[] infos, Bqi[] paths)
+        private TypeModel BuildRecordModel(qKl row, fzv<string, EvdeFen.Sql.ColumnInfo> columns, TypeModel table, string[] names, int[] positions, EvdeFen.Sql.ColumnInfo[] infos, Bqi[] paths)
         {
-            BxM record = new Bxd();
+            TypeModel record = new ComplexTypeModel();
             table.C(record);
             fiB<Bqn> sortedNames = null;
             if (names == null)
@@ -220,7 +220,7 @@ namespace dno220X
                 names = row.sJ();
                 sortedNames = new fiB<Bqn>();
                 foreach (string name in names)
-                { BBz.O(sortedNames, new BqE.ColumnKey(name), false, false); }
+                { TableColumnSorter.O(sortedNames, new OperationBase.ColumnKey(name), false, false); }
             }
             for (int index = 0; index < names.Length; index++)
             {
@@ -279,11 +279,11 @@ namespace dno220X
             return record;
         }
 
-        protected internal void X(qTd<EvdeFen.Sql.ColumnInfo> columns, BxM table, qTd<qKl> rows, string recordNamespace, string internalId, string placeholderField, vi operation, string tempTable, HT handler, bool sendNullFields, string columnFilter, fzv<int, int> rowCounts, bool largeBatch, bool useBatches, int batchIndex)
+        protected internal void X(qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel table, qTd<qKl> rows, string recordNamespace, string internalId, string placeholderField, vi operation, string tempTable, HT handler, bool sendNullFields, string columnFilter, fzv<int, int> rowCounts, bool largeBatch, bool useBatches, int batchIndex)
         {
             int batchSize = this.M(largeBatch);
             qTd<string> records = new qTd<string>();
-            qTd<BxM> models = new qTd<BxM>();
+            qTd<TypeModel> models = new qTd<TypeModel>();
             qTd<string> customFieldLists = new qTd<string>();
             qTd<qTd<string>> nullFieldLists = new qTd<qTd<string>>();
             qGf schema = null;
@@ -302,7 +302,7 @@ namespace dno220X
                 this.n(row, fieldLists, layout.p);
                 if (schema != null && schemaSize < schema.T())
                 { ClassifyColumns(schema, table, columns, rows, columnFilter, layout); }
-                BxM model = BuildRecordModel(row, layout.O, table, layout.J, layout.Y, layout.X, layout.E);
+                TypeModel model = BuildRecordModel(row, layout.O, table, layout.J, layout.Y, layout.X, layout.E);
                 qTd<string> nullFields = new qTd<string>();
                 nullFieldLists.Add((object)nullFields);
                 string customFields = g(row, layout.m, model.v, nullFields);
@@ -331,17 +331,17 @@ namespace dno220X
                 }
                 fields.A(0);
                 recordXml.A(0);
-                BxM model = models.K(index);
+                TypeModel model = models.K(index);
                 string customFields = customFieldLists.K(index);
                 attributes.A(0);
-                if (model is Bxd)
+                if (model is ComplexTypeModel)
                 {
-                    Bxd complex = (Bxd)(object)model;
+                    ComplexTypeModel complex = (ComplexTypeModel)(object)model;
                     for (int child = 0; child < complex.A.M(); child++)
                     { fields.su(SerializeField(complex.A.K(child), "        ", namespaces, true, nullFieldLists.Q(index), scratch)); }
                     for (int attr = 0; attr < complex.M.M(); attr++)
                     {
-                        BxM attribute = complex.M.K(attr);
+                        TypeModel attribute = complex.M.K(attr);
                         if (!xG.AI(attribute.U))
                         { attributes.su(" platformCore:").su(attribute.e).su("=\"").su(xG.ub(attribute.U)).su("\""); }
                     }
@@ -378,7 +378,7 @@ namespace dno220X
             }
         }
 
-        private void ClassifyColumns(qGf schema, BxM table, qTd<EvdeFen.Sql.ColumnInfo> columns, qTd<qKl> rows, string columnFilter, BqA layout)
+        private void ClassifyColumns(qGf schema, TypeModel table, qTd<EvdeFen.Sql.ColumnInfo> columns, qTd<qKl> rows, string columnFilter, BqA layout)
         {
             qTd<EvdeFen.Sql.ColumnInfo> customColumns = new qTd<EvdeFen.Sql.ColumnInfo>();
             qTd<EvdeFen.Sql.ColumnInfo> listColumns = new qTd<EvdeFen.Sql.ColumnInfo>();
@@ -425,11 +425,11 @@ namespace dno220X
                 foreach (string name in names)
                 {
                     if (layout.O.ContainsKey((object)name))
-                    { BBz.O(standardNames, new BqE.ColumnKey(name), false, false); }
+                    { TableColumnSorter.O(standardNames, new OperationBase.ColumnKey(name), false, false); }
                     else if (customByName.ContainsKey((object)name))
-                    { BBz.O(customNames, new BqE.ColumnKey(name), false, false); }
+                    { TableColumnSorter.O(customNames, new OperationBase.ColumnKey(name), false, false); }
                     else if (listByName.ContainsKey((object)name))
-                    { BBz.O(listNames, new BqE.ColumnKey(name), false, false); }
+                    { TableColumnSorter.O(listNames, new OperationBase.ColumnKey(name), false, false); }
                 }
                 layout.J = new string[standardNames.Ha()];
                 layout.Y = new int[standardNames.Ha()];
@@ -755,7 +755,7 @@ namespace dno220X
             return element;
         }
 
-        private string SerializeField(BxM field, string indent, fzv<string, string> namespaces, bool writeElement, qTd<string> nullFields, qGG xml)
+        private string SerializeField(TypeModel field, string indent, fzv<string, string> namespaces, bool writeElement, qTd<string> nullFields, qGG xml)
         {
             qTd<string> declared = new qTd<string>();
             xml.A(0);
@@ -794,9 +794,9 @@ namespace dno220X
             {
                 qGG childXml = new qGG();
                 bool hasContent = false;
-                if (field is Bxd)
+                if (field is ComplexTypeModel)
                 {
-                    Bxd complex = (Bxd)(object)field;
+                    ComplexTypeModel complex = (ComplexTypeModel)(object)field;
                     for (int index = 0; index < complex.A.M(); index++)
                     {
                         if (index == 0)
@@ -805,9 +805,9 @@ namespace dno220X
                         hasContent = true;
                     }
                 }
-                if (field.S != null && field.S is Bxd)
+                if (field.S != null && field.S is ComplexTypeModel)
                 {
-                    Bxd baseType = (Bxd)(object)field.S;
+                    ComplexTypeModel baseType = (ComplexTypeModel)(object)field.S;
                     qGG inherited = new qGG();
                     for (int index = 0; index < baseType.A.M(); index++)
                     {
@@ -844,16 +844,16 @@ namespace dno220X
             return false;
         }
 
-        private void AppendAttributes(BxM field, fzv<string, string> namespaces, qTd<string> declared, qGG xml)
+        private void AppendAttributes(TypeModel field, fzv<string, string> namespaces, qTd<string> declared, qGG xml)
         {
             if (field.S != null)
             { AppendAttributes(field.S, namespaces, declared, xml); }
-            if (field is Bxd)
+            if (field is ComplexTypeModel)
             {
-                Bxd complex = (Bxd)(object)field;
+                ComplexTypeModel complex = (ComplexTypeModel)(object)field;
                 for (int index = 0; index < complex.M.M(); index++)
                 {
-                    BxM attribute = complex.M.K(index);
+                    TypeModel attribute = complex.M.K(index);
                     if (!xG.AI(attribute.U))
                     {
                         if (namespaces.ContainsKey((object)field.v))
@@ -867,7 +867,7 @@ namespace dno220X
             }
         }
 
-        private string NamespaceDeclaration(BxM field, fzv<string, string> namespaces)
+        private string NamespaceDeclaration(TypeModel field, fzv<string, string> namespaces)
         {
             string uri = field.cxu;
             string prefix = field.v;
@@ -880,16 +880,16 @@ namespace dno220X
             return declaration;
         }
 
-        protected internal void O(BxM field)
+        protected internal void O(TypeModel field)
         {
             if (field.e.IndexOf('#') > 0)
             {
                 string name = field.e;
                 field.e = qGJ.x(name, 0, name.IndexOf('#'));
             }
-            if (field is Bxd)
+            if (field is ComplexTypeModel)
             {
-                Bxd complex = (Bxd)(object)field;
+                ComplexTypeModel complex = (ComplexTypeModel)(object)field;
                 for (int index = 0; index < complex.M.M(); index++)
                 { O(complex.M.K(index)); }
                 for (int index = 0; index < complex.A.M(); index++)
@@ -1141,14 +1141,14 @@ namespace dno220X
             }
         }
 
-        protected internal void l(BxM record, BxM model, string[] path, string value, string internalType)
+        protected internal void l(TypeModel record, TypeModel model, string[] path, string value, string internalType)
         {
-            BxM field = new BxM();
+            TypeModel field = new TypeModel();
             bool isAttribute = false;
             if (path[0].ToLower().Equals("internalid") || path[0].ToLower().Equals("externalid"))
             { isAttribute = true; }
-            BxM rootRecord = record;
-            BxM rootModel = model;
+            TypeModel rootRecord = record;
+            TypeModel rootModel = model;
             for (int index = 0; index < path.Length; index++)
             {
                 AddDefaultDurationUnit(record, model);
@@ -1156,12 +1156,12 @@ namespace dno220X
                 if (name.IndexOf('#') > 0)
                 { name = qGJ.x(name, 0, name.IndexOf('#')); }
                 bool found = false;
-                if (model is Bxd && isAttribute)
+                if (model is ComplexTypeModel && isAttribute)
                 {
-                    Bxd complex = (Bxd)(object)model;
+                    ComplexTypeModel complex = (ComplexTypeModel)(object)model;
                     for (int attr = 0; attr < complex.M.M(); attr++)
                     {
-                        BxM attribute = complex.M.K(attr);
+                        TypeModel attribute = complex.M.K(attr);
                         if (attribute.e.Equals(name))
                         {
                             model = attribute;
@@ -1169,14 +1169,14 @@ namespace dno220X
                             break;
                         }
                     }
-                    if (!found && complex.S != null && complex.S is Bxd)
+                    if (!found && complex.S != null && complex.S is ComplexTypeModel)
                     {
                         model = complex.S;
                         if (record.S != null)
                         { record = record.S; }
                         else
                         {
-                            record.S = new Bxd();
+                            record.S = new ComplexTypeModel();
                             complex.S.C(record.S);
                             record = record.S;
                         }
@@ -1190,14 +1190,14 @@ namespace dno220X
                     record = rootRecord;
                     model = rootModel;
                 }
-                if (model is Bxd && !found)
+                if (model is ComplexTypeModel && !found)
                 {
                     if (name.IndexOf('.') > 0)
                     { name = qGJ.x(name, 0, name.IndexOf('.')); }
-                    Bxd complex = (Bxd)(object)model;
+                    ComplexTypeModel complex = (ComplexTypeModel)(object)model;
                     for (int child = 0; child < complex.A.M(); child++)
                     {
-                        BxM element = complex.A.K(child);
+                        TypeModel element = complex.A.K(child);
                         if (element.e.Equals(name))
                         {
                             model = element;
@@ -1207,14 +1207,14 @@ namespace dno220X
                     }
                     if (!found)
                     {
-                        if (complex.S != null && complex.S is Bxd)
+                        if (complex.S != null && complex.S is ComplexTypeModel)
                         {
                             model = complex.S;
                             if (record.S != null)
                             { record = record.S; }
                             else
                             {
-                                record.S = new Bxd();
+                                record.S = new ComplexTypeModel();
                                 complex.S.C(record.S);
                                 record = record.S;
                             }
@@ -1224,14 +1224,14 @@ namespace dno220X
                         throw BnT.O("500", "Error when reading the table metadata.", new object[0]);
                     }
                 }
-                Bxd container = null;
-                if (record is Bxd)
-                { container = (Bxd)(object)record; }
-                else if (record.S != null && record.S is Bxd)
-                { container = (Bxd)(object)record.S; }
+                ComplexTypeModel container = null;
+                if (record is ComplexTypeModel)
+                { container = (ComplexTypeModel)(object)record; }
+                else if (record.S != null && record.S is ComplexTypeModel)
+                { container = (ComplexTypeModel)(object)record.S; }
                 if (container != null)
                 {
-                    field = new BxM();
+                    field = new TypeModel();
                     string childName = path[index];
                     if (childName.IndexOf('.') > 0)
                     {
@@ -1249,12 +1249,12 @@ namespace dno220X
                     }
                     if (xG.AI(field.e))
                     {
-                        if (model is Bxd)
-                        { field = new Bxd(); }
-                        else if (model is BxH)
-                        { field = new BxH(); }
+                        if (model is ComplexTypeModel)
+                        { field = new ComplexTypeModel(); }
+                        else if (model is SimpleTypeModel)
+                        { field = new SimpleTypeModel(); }
                         else
-                        { field = new BxM(); }
+                        { field = new TypeModel(); }
                         model.C(field);
                         if (path[index].IndexOf('.') == -1)
                         { field.e = path[index]; }
@@ -1266,7 +1266,7 @@ namespace dno220X
                         { container.A.Add((object)field); }
                     }
                 }
-                if (!(field is Bxd) && field.S != null && field.S is Bxd)
+                if (!(field is ComplexTypeModel) && field.S != null && field.S is ComplexTypeModel)
                 {
                     model = model.S;
                     record = field.S;
@@ -1286,24 +1286,24 @@ namespace dno220X
             field.U = value;
         }
 
-        private void AddDefaultDurationUnit(BxM record, BxM model)
+        private void AddDefaultDurationUnit(TypeModel record, TypeModel model)
         {
-            if ("Duration".Equals(record.e) && ((Bxd)(object)record).A.M() == 0)
+            if ("Duration".Equals(record.e) && ((ComplexTypeModel)(object)record).A.M() == 0)
             {
-                foreach (BxM child in ((Bxd)(object)model).A)
+                foreach (TypeModel child in ((ComplexTypeModel)(object)model).A)
                 {
                     if ("DurationUnit".Equals(child.M))
                     {
-                        Bxd unit = new Bxd();
+                        ComplexTypeModel unit = new ComplexTypeModel();
                         child.C(unit);
                         unit.U = "hour";
-                        ((Bxd)(object)record).A.Add((object)unit);
+                        ((ComplexTypeModel)(object)record).A.Add((object)unit);
                     }
                 }
             }
         }
 
-        protected internal static bool i(string path, BxM model)
+        protected internal static bool i(string path, TypeModel model)
         {
             string[] parts = qGJ.HB(path, ",");
             bool repeated = false;
@@ -1312,21 +1312,21 @@ namespace dno220X
                 repeated = false;
                 string part = parts[index];
                 bool hasProperty = parts[index].IndexOf('.') > 0;
-                if (model is Bxd)
+                if (model is ComplexTypeModel)
                 {
-                    Bxd complex = (Bxd)(object)model;
+                    ComplexTypeModel complex = (ComplexTypeModel)(object)model;
                     if (!hasProperty)
                     {
                         for (int child = 0; child < complex.A.M(); child++)
                         {
-                            BxM element = complex.A.K(child);
+                            TypeModel element = complex.A.K(child);
                             if (element.e.Equals(part))
                             {
                                 if (!xG.AI(element.k) && !element.k.Equals("1"))
                                 { repeated = true; }
-                                if (element is Bxd)
+                                if (element is ComplexTypeModel)
                                 { model = element; }
-                                else if (element.S != null && element.S is Bxd)
+                                else if (element.S != null && element.S is ComplexTypeModel)
                                 { model = element.S; }
                                 else
                                 { model = element; }
@@ -1341,14 +1341,14 @@ namespace dno220X
                         {
                             for (int child = 0; child < complex.A.M(); child++)
                             {
-                                BxM element = complex.A.K(child);
+                                TypeModel element = complex.A.K(child);
                                 if (element.e.Equals(parent))
                                 {
                                     model = element;
-                                    if (model is Bxd)
-                                    { complex = (Bxd)(object)model; }
-                                    else if (model.S != null && model.S is Bxd)
-                                    { complex = (Bxd)(object)model.S; }
+                                    if (model is ComplexTypeModel)
+                                    { complex = (ComplexTypeModel)(object)model; }
+                                    else if (model.S != null && model.S is ComplexTypeModel)
+                                    { complex = (ComplexTypeModel)(object)model.S; }
                                     if (!xG.AI(element.k) && !element.k.Equals("1"))
                                     { repeated = true; }
                                 }
@@ -1357,7 +1357,7 @@ namespace dno220X
                         string property = qGJ.x(part, part.IndexOf('.') + 1, part.Length);
                         for (int attr = 0; attr < complex.M.M(); attr++)
                         {
-                            BxM attribute = complex.M.K(attr);
+                            TypeModel attribute = complex.M.K(attr);
                             if (attribute.e.Equals(property))
                             {
                                 model = attribute;
@@ -1374,7 +1374,7 @@ namespace dno220X
             return repeated;
         }
 
-        protected internal bool h(EvdeFen.Sql.ColumnInfo column, BxM model)
+        protected internal bool h(EvdeFen.Sql.ColumnInfo column, TypeModel model)
         {
             bool repeated = false;
             bool isCustom = xG.Rt(column.GetExtraInfo("other:iscustom"), false);
@@ -1388,14 +1388,14 @@ namespace dno220X
             {
                 string part = parts[index];
                 bool hasProperty = parts[index].IndexOf('.') > 0;
-                if (model is Bxd)
+                if (model is ComplexTypeModel)
                 {
-                    Bxd complex = (Bxd)(object)model;
+                    ComplexTypeModel complex = (ComplexTypeModel)(object)model;
                     if (!hasProperty)
                     {
                         for (int child = 0; child < complex.A.M() && !repeated; child++)
                         {
-                            BxM element = complex.A.K(child);
+                            TypeModel element = complex.A.K(child);
                             if (element.e.Equals(part))
                             {
                                 if (!xG.AI(element.k) && !element.k.Equals("1"))
@@ -1403,9 +1403,9 @@ namespace dno220X
                                     repeated = true;
                                     break;
                                 }
-                                if (element is Bxd)
+                                if (element is ComplexTypeModel)
                                 { model = element; }
-                                else if (element.S != null && element.S is Bxd)
+                                else if (element.S != null && element.S is ComplexTypeModel)
                                 { model = element.S; }
                                 else
                                 { model = element; }
@@ -1418,7 +1418,7 @@ namespace dno220X
                         part = qGJ.x(part, part.IndexOf('.'), part.Length);
                         for (int attr = 0; attr < complex.M.M(); attr++)
                         {
-                            BxM attribute = complex.M.K(attr);
+                            TypeModel attribute = complex.M.K(attr);
                             if (attribute.e.Equals(part))
                             {
                                 model = attribute;
@@ -1435,7 +1435,7 @@ namespace dno220X
             return repeated;
         }
 
-        protected internal qTd<qKl> i(fzv<string, string> aggregates, qKl[] rows, BxM model, string listPrefix)
+        protected internal qTd<qKl> i(fzv<string, string> aggregates, qKl[] rows, TypeModel model, string listPrefix)
         {
             qTd<qKl> result = new qTd<qKl>(rows.Length);
             fzv<string, string> namespaces = new fzv<string, string>();
@@ -1553,7 +1553,7 @@ namespace dno220X
                                 reader.MA(xml);
                                 reader.MM("/[1]");
                                 string remaining = aggregates.p(name);
-                                BxM target = model;
+                                TypeModel target = model;
                                 while (remaining.IndexOf('_') > -1)
                                 {
                                     string segment = qGJ.x(remaining, 0, remaining.IndexOf('_'));
@@ -1584,13 +1584,13 @@ namespace dno220X
                                 { aggregateName = reader.n().Substring(reader.n().IndexOf('_') + 1); }
                                 else
                                 { aggregateName = reader.n(); }
-                                BxM target = v(model, aggregateName);
+                                TypeModel target = v(model, aggregateName);
                                 if (reader.v() > 0 && target != null && xG.RA("row", reader.l(0)))
                                 {
-                                    if (target is Bxd && ((Bxd)(object)target).A.M() == 1)
-                                    { target = ((Bxd)(object)target).A.K(0); }
-                                    else if (target.S != null && target.S is Bxd && ((Bxd)(object)target.S).A.M() == 1)
-                                    { target = ((Bxd)(object)target.S).A.K(0); }
+                                    if (target is ComplexTypeModel && ((ComplexTypeModel)(object)target).A.M() == 1)
+                                    { target = ((ComplexTypeModel)(object)target).A.K(0); }
+                                    else if (target.S != null && target.S is ComplexTypeModel && ((ComplexTypeModel)(object)target.S).A.M() == 1)
+                                    { target = ((ComplexTypeModel)(object)target.S).A.K(0); }
                                     for (int rowNumber = 0; rowNumber < reader.v(); rowNumber++)
                                     {
                                         xpath.A(0);
@@ -1665,7 +1665,7 @@ namespace dno220X
             return result;
         }
 
-        private void ExpandTempTable(string tableName, qKl row, BxM model, fzv<string, string> namespaces, string columnName)
+        private void ExpandTempTable(string tableName, qKl row, TypeModel model, fzv<string, string> namespaces, string columnName)
         {
             ro store = csz.YN();
             uC reader = null;
@@ -1708,7 +1708,7 @@ namespace dno220X
             }
         }
 
-        protected internal string w(BxM field, string indent, EiT reader, bool writeElement, fzv<string, string> namespaces, bool escapeValues)
+        protected internal string w(TypeModel field, string indent, EiT reader, bool writeElement, fzv<string, string> namespaces, bool escapeValues)
         {
             qGG xml = new qGG();
             qTd<string> declared = new qTd<string>();
@@ -1730,14 +1730,14 @@ namespace dno220X
                 xml.su(indent).su("<").su(field.v).su(":").su(field.e).su(typeAttribute.ToString());
                 AppendXmlAttributes(field, reader, xml, namespaces, declared);
             }
-            if (field is Bxd)
+            if (field is ComplexTypeModel)
             {
                 if (writeElement)
                 { xml.su(">\r\n"); }
                 for (int index = 0; index < reader.v(); index++)
                 {
                     hasChildren = true;
-                    BxM child = v(field, reader.l(index));
+                    TypeModel child = v(field, reader.l(index));
                     string current = reader.M();
                     if (child != null)
                     {
@@ -1801,13 +1801,13 @@ namespace dno220X
             return xml.ToString();
         }
 
-        private void AppendXmlAttributes(BxM field, EiT reader, qGG xml, fzv<string, string> namespaces, qTd<string> declared)
+        private void AppendXmlAttributes(TypeModel field, EiT reader, qGG xml, fzv<string, string> namespaces, qTd<string> declared)
         {
-            if (field is Bxd)
+            if (field is ComplexTypeModel)
             {
                 for (int index = 0; index < reader.h(); index++)
                 {
-                    BxM attribute = v(field, reader.p(index));
+                    TypeModel attribute = v(field, reader.p(index));
                     if (attribute != null)
                     {
                         xml.su(" " + attribute.v + ":" + attribute.e + "=\"" + reader.W(index) + "\"");
@@ -1886,7 +1886,7 @@ namespace dno220X
             }
         }
 
-        protected internal void g(bool customList, fiB<string> selected, qTd<string> columnNames, qTd<EvdeFen.Sql.ColumnInfo> columns, BxM model, string listPrefix)
+        protected internal void g(bool customList, fiB<string> selected, qTd<string> columnNames, qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel model, string listPrefix)
         {
             if (customList)
             {
@@ -1922,7 +1922,7 @@ namespace dno220X
             }
         }
 
-        protected internal fzv<string, qKl> c(qTd<EvdeFen.Sql.ColumnInfo> columns, BxM model, EvdeFen.Sql.TableInfo table, qTd<string> ids, qTd<string> columnNames, HT handler, string listPrefix, bool customList)
+        protected internal fzv<string, qKl> c(qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel model, EvdeFen.Sql.TableInfo table, qTd<string> ids, qTd<string> columnNames, HT handler, string listPrefix, bool customList)
         {
             fiB<string> selected = new fiB<string>();
             fzv<string, qKl> result = new fzv<string, qKl>();
@@ -1957,7 +1957,7 @@ namespace dno220X
                 criteria.su("      </platformSearch:basic>\r\n");
                 criteria.su("    </platformSearch:criteria>\r\n");
             }
-            BBM search = new BBM();
+            SelectProcedure search = new SelectProcedure();
             BBu options = new BBu();
             options.Q(criteria.ToString());
             options.O(true);
@@ -2350,17 +2350,17 @@ namespace dno220X
             }
         }
 
-        public static BxM v(BxM model, string name)
+        public static TypeModel v(TypeModel model, string name)
         {
-            BxM found = null;
+            TypeModel found = null;
             if (model.S != null)
             { found = v(model.S, name); }
-            if (found == null && model is Bxd)
+            if (found == null && model is ComplexTypeModel)
             {
-                Bxd complex = (Bxd)(object)model;
+                ComplexTypeModel complex = (ComplexTypeModel)(object)model;
                 for (int index = 0; index < complex.M.M(); index++)
                 {
-                    BxM attribute = complex.M.K(index);
+                    TypeModel attribute = complex.M.K(index);
                     if (qGJ.Hu(name, attribute.e))
                     {
                         found = attribute;
@@ -2371,7 +2371,7 @@ namespace dno220X
                 {
                     for (int index = 0; index < complex.A.M(); index++)
                     {
-                        BxM child = complex.A.K(index);
+                        TypeModel child = complex.A.K(index);
                         if (qGJ.Hu(name, child.e))
                         {
                             found = child;
@@ -2525,7 +2525,7 @@ namespace dno220X
             while (keys.sG())
             {
                 string key = (string)keys.sN();
-                BBz.O(sorted, new Bqy(key, rows.p(key)), true, false);
+                TableColumnSorter.O(sorted, new Bqy(key, rows.p(key)), true, false);
             }
             qTd<qKl> result = new qTd<qKl>();
             qGB<Bqn> iterator = sorted.j();
@@ -2625,7 +2625,7 @@ namespace dno220X
             return values;
         }
 
-        protected internal BBC E;
+        protected internal SessionPool E;
 
         protected internal qTd<qKl> csx = new qTd<qKl>();
 

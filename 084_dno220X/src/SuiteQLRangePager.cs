@@ -18,7 +18,7 @@ namespace dno220X {
 		{
 			request.Hs("header:name", "prefer");
 			request.Hs("header:value", "transient");
-			xG.XJ(request, Bxn.I, Bxn.s);
+			xG.XJ(request, SuiteQlQueryProcedure.I, SuiteQlQueryProcedure.s);
 			request.HD("repeatpath", "/json/items");
 			request.HD("postdata", postData);
 			request.HD("httpmethod", "POST");
@@ -37,7 +37,7 @@ namespace dno220X {
 				Bfu oauth = Bfu.wZ(request);
 				oauth.qm(context);
 				oauth.yq("HMAC-SHA256");
-				string realm = BqE.F(context.Do("accountid"));
+				string realm = OperationBase.F(context.Do("accountid"));
 				authorization = BfJ.e(oauth, httpMethod, context.Do("url")) + ",realm=\"" + realm + "\"";
 			}
 			else
@@ -76,7 +76,7 @@ namespace dno220X {
 			EvdeFen.Sql.SqlParser newParser = EvdeFen.Sql.SqlParser.Parse(stmt);
 			if (sqlParser.GetGetDeleted() != null)
 			{
-				string[] bounds = BBG.Q(sqlParser.GetGetDeleted().GetCriteria(), "lastmodifieddate");
+				string[] bounds = DeletedRecordsDateBound.Q(sqlParser.GetGetDeleted().GetCriteria(), "lastmodifieddate");
 				string tableName = EscapeLiteral(sqlParser.GetGetDeleted().GetTable().GetName().ToLower());
 				if (bounds == null)
 				{
@@ -462,7 +462,7 @@ namespace dno220X {
 			return formula;
 		}
 
-		public sealed class QueryClient : BqE
+		public sealed class QueryClient : OperationBase
 		{
 			private readonly qAx context;
 

@@ -5,7 +5,7 @@ namespace dno220X {
   /// <summary>
   /// SqlModifier for NetSuite
   /// </summary>
-  internal class BxG : SqlModifier  {
+  internal class NetSuiteSqlModifier : SqlModifier  {
     /// <summary>
     /// Maps source type ids to .NET timestamp format strings where needed
     /// </summary>
@@ -46,7 +46,7 @@ namespace dno220X {
     /// </summary>
     private EvdeFen.Sql.SqlColumn replacementColumn;
 
-    static BxG() {
+    static NetSuiteSqlModifier() {
       // 5: date, 6: timestamp
       dotNetFormats.O(5, "yyyy-MM-dd");
       dotNetFormats.O(6, "yyyy-MM-dd HH:mm:ss zzz");
@@ -113,7 +113,7 @@ namespace dno220X {
     /// <param name="columns">Column catalog</param>
     /// <param name="resolveStoredNames">True to use stored table and column names</param>
     /// <param name="timeFormats">Configured SuiteQL date and time formats</param>
-    public BxG(fii catalog, MB columns, bool resolveStoredNames, fzv<string, string> timeFormats)
+    public NetSuiteSqlModifier(fii catalog, MB columns, bool resolveStoredNames, fzv<string, string> timeFormats)
       : base() {
       this.catalog = catalog;
       this.columns = columns;
@@ -156,7 +156,7 @@ namespace dno220X {
         int nested;
         if (column is SqlFormulaColumn) {
           // Ensure that the formula is supported
-          if (column is SqlFormulaColumn && !xG.Xw(Bxr.d, column.GetColumnName(), true)) {
+          if (column is SqlFormulaColumn && !xG.Xw(ProviderOptionsExtension.d, column.GetColumnName(), true)) {
             throw new Ew("FormulaException", "Unsupported formula [" + column.GetColumnName() + "].");
           }
 
@@ -205,7 +205,7 @@ namespace dno220X {
         if (resolveStoredNames) {
           // With stored names enabled, the stored name from the column's extra info replaces the
           // surfaced name; the second argument is used when that info is absent.
-          colName_entry = xG.Ro(ci_entry.GetExtraInfo(Bxi.J), column.GetColumnName());
+          colName_entry = xG.Ro(ci_entry.GetExtraInfo(ListCustomFieldsProcedure.J), column.GetColumnName());
         }
 
         var genCol_entry = column;
@@ -299,7 +299,7 @@ namespace dno220X {
       // name.
       if (resolveStoredNames && !table.IsNestedQueryTable() && this.catalog.Q(table.GetName())) {
         EvdeFen.Sql.TableInfo ti = this.catalog.d(table.GetName());
-        var storedName = ti.GetExtraInfo(BxA.l);
+        var storedName = ti.GetExtraInfo(ListCustomTablesProcedure.l);
 
         // Only rename the table if an alias was provided
         if (!xG.AI(storedName)) {

@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-	internal class BBx: BqE, vi, HT {
+	internal class GetTransactionsProcedure: OperationBase, vi, HT {
 
 		
 
@@ -27,7 +27,7 @@ namespace dno220X {
 
 			string searchXml = "";
 
-			version = BqE.aR(csz);
+			version = OperationBase.aR(csz);
 
 			BBu builder = new BBu();
 

@@ -7,7 +7,7 @@ namespace dno220X
 	/// Builds the table list from standard tables, custom record types and custom lists, then
 	/// writes one metadata row per table.
 	/// </summary>
-	internal class BBw : BqE, vi, HT
+	internal class ListTablesProcedure : OperationBase, vi, HT
 	{
 		public string fI()
 		{
@@ -72,19 +72,19 @@ namespace dno220X
 					flag = !csz.tI(Bnw.W, true);
 					if (!flag)
 					{
-						Bxd customRecordSearch = null;
-						object obj = BqE.x("CustomRecordSearch", BqE.aR(csz), false);
-						flag = !(obj is Bxd);
+						ComplexTypeModel customRecordSearch = null;
+						object obj = OperationBase.x("CustomRecordSearch", OperationBase.aR(csz), false);
+						flag = !(obj is ComplexTypeModel);
 						if (!flag)
 						{
-							customRecordSearch = (Bxd)obj;
+							customRecordSearch = (ComplexTypeModel)obj;
 						}
 						else
 						{
-							customRecordSearch = (Bxd)((BxM)obj).S;
+							customRecordSearch = (ComplexTypeModel)((TypeModel)obj).S;
 						}
-						object obj2 = BqE.x("CustomRecordSearchRow", BqE.aR(csz), false);
-						Bxd customRecordSearchRow = (Bxd)obj2;
+						object obj2 = OperationBase.x("CustomRecordSearchRow", OperationBase.aR(csz), false);
+						ComplexTypeModel customRecordSearchRow = (ComplexTypeModel)obj2;
 						o.HD("customizationtype", "customRecordType");
 						o.HD("includeinactives", "false");
 						csx.Clear();
@@ -319,7 +319,7 @@ namespace dno220X
 		/// Builds comma-separated join column and criteria lists, leaving out "basic". Returns true
 		/// when any table was renamed to its script id.
 		/// </summary>
-		private bool AddCustomRecordTypes(Bxd searchData, Bxd rowData, bool useScriptId)
+		private bool AddCustomRecordTypes(ComplexTypeModel searchData, ComplexTypeModel rowData, bool useScriptId)
 		{
 			bool flag = false;
 			flag = csz.tI(Bnw.LE, flag);
@@ -332,7 +332,7 @@ namespace dno220X
 			{
 				for (int i = 0; i < rowData.A.M(); i++)
 				{
-					BxM column = rowData.A.K(i);
+					TypeModel column = rowData.A.K(i);
 					flag2 = column.e.Equals("basic");
 					if (!flag2)
 					{
@@ -352,7 +352,7 @@ namespace dno220X
 			{
 				for (int i = 0; i < searchData.A.M(); i++)
 				{
-					BxM column = searchData.A.K(i);
+					TypeModel column = searchData.A.K(i);
 					flag2 = column.e.Equals("basic");
 					if (!flag2)
 					{

@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-	internal class BBy: BqE, vi, HT {
+	internal class InsertProcedure: OperationBase, vi, HT {
 
 		
 
@@ -219,7 +219,7 @@ namespace dno220X {
 
 				}
 
-				BxM record = null;
+				TypeModel record = null;
 
 				if (isCustomTable) {
 

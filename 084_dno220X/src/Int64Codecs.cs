@@ -1,9 +1,9 @@
 namespace dno220X {
 	/// <summary>
-	/// Delegates to ExM.l and ExM.fn; swapping with BMi changes only which pair of ExM helpers
+	/// Delegates to ExM.l and ExM.fn; swapping with LittleEndianInt64Codec changes only which pair of ExM helpers
 	/// handles the bytes.
 	/// </summary>
-	internal sealed class BMy : BMx {
+	internal sealed class BigEndianInt64Codec : Int64Codec {
 		public override void cc(long value, byte[] buffer, int offset, int length) {
 			ExM.l(value, buffer, offset, length);
 		}
@@ -13,9 +13,9 @@ namespace dno220X {
 		}
 	}
 	/// <summary>
-	/// Same contract as BMy, routed through ExM.O and ExM.fx instead.
+	/// Same contract as BigEndianInt64Codec, routed through ExM.O and ExM.fx instead.
 	/// </summary>
-	internal sealed class BMi : BMx {
+	internal sealed class LittleEndianInt64Codec : Int64Codec {
 		public override void cc(long value, byte[] buffer, int offset, int length) {
 			ExM.O(value, buffer, offset, length);
 		}

@@ -5,7 +5,7 @@ namespace dno220X {
   /// <summary>
   /// Runs a web-service search and emits each record, tagged with the requested search type.
   /// </summary>
-  internal class BBn : BqE, vi, HT {
+  internal class GetSavedSearchesProcedure : OperationBase, vi, HT {
 
     internal string searchType = null;
 

@@ -5,7 +5,7 @@ namespace dno220X {
   /// <summary>
   /// Verify connectivity by running a SuiteQL query
   /// </summary>
-  internal class Bxu : BqE, vi {
+  internal class TestConnectionProcedure : OperationBase, vi {
     /// <summary>
     /// Routine text, empty for this routine
     /// </summary>

@@ -6,7 +6,7 @@ namespace dno220X
 	/// Write-only sink that gathers bytes into an in-memory output; ToString returns what was
 	/// collected.
 	/// </summary>
-	internal class Bqo : Bfd, uJ
+	internal class MemoryOutputSink : Bfd, uJ
 	{
 		public bool GJ()
 		{

@@ -11,7 +11,7 @@ namespace dno220X
 	/// <summary>
 	/// A utility class for general table/column sorting.
 	/// </summary>
-	internal class BBz
+	internal class TableColumnSorter
 	{
 		
 		/// <summary>
@@ -77,7 +77,7 @@ namespace dno220X
 					check = !allowDuplicates;
 					if (check)
 					{
-						BBz.ResolveDuplicate(columns, column, low, ignoreCase);
+						TableColumnSorter.ResolveDuplicate(columns, column, low, ignoreCase);
 					}
 					else
 					{
@@ -104,7 +104,7 @@ namespace dno220X
 							check = !allowDuplicates && ((ignoreCase) ? qGJ.HI(name, columns.Xa(low).GV()) : name.CompareTo(columns.Xa(low).GV())) == 0;
 							if (check)
 							{
-								BBz.ResolveDuplicate(columns, column, low, ignoreCase);
+								TableColumnSorter.ResolveDuplicate(columns, column, low, ignoreCase);
 							}
 							else
 							{

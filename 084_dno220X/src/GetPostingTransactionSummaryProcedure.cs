@@ -5,7 +5,7 @@ using System.Threading;
 using System.Runtime.InteropServices;
 
 namespace dno220X {
-  internal class BBE : BqE, vi, HT {
+  internal class GetPostingTransactionSummaryProcedure : OperationBase, vi, HT {
 
     private int rowLimit = 0;
     private int rowIndex = 0;
@@ -44,8 +44,8 @@ namespace dno220X {
     public void ft(qAx p) {
       j(p);
       userKey = csz.GetConnectionProperty("user") + "_" + csz.GetConnectionProperty(Bnw.c);
-      version = BqE.aR(csz);
-      apiVersion = BqE.Z(version);
+      version = OperationBase.aR(csz);
+      apiVersion = OperationBase.Z(version);
       // Versions older than 2017.2 are raised to 2017_2 before any request is built.
       if (apiVersion < 2017.2) {
         version = "2017_2";
