@@ -264,7 +264,7 @@ namespace bp220M
     }
 
     /// <summary>Writes an Int64 into count bytes of a buffer and reads it back.</summary>
-    internal abstract class IsT
+    internal abstract class Int64Codec
     {
         public abstract void ll(Int64 value, byte[] buffer, Int32 offset, Int32 count);
 
@@ -336,7 +336,7 @@ namespace bp220M
             DateTimeOffset parsed;
             DateTimeStyles styles = assumeUtc ? DateTimeStyles.AssumeUniversal : DateTimeStyles.AssumeLocal;
             if (!DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, styles, out parsed))
-                throw Imx.K("500", "The value '{0}' is not a valid date.", text);
+                throw ErrorMessageCatalog.K("500", "The value '{0}' is not a valid date.", text);
             return new ep(parsed.ToUniversalTime());
         }
 
@@ -389,7 +389,7 @@ namespace bp220M
         }
     }
 
-    /// <summary>A catalogue of localized messages (Imx).</summary>
+    /// <summary>A catalogue of localized messages (ErrorMessageCatalog).</summary>
     internal interface vx
     {
         string C(string language, string message);

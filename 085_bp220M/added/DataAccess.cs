@@ -8,7 +8,7 @@ namespace bp220M
 {
     /// <summary>
     /// The provider's connection: its properties (names ignore case; Schema picks the script set, REST by default),
-    /// its options (ImH.E, with those of the options extension for its schema) and its data-access chain (ImH.v).
+    /// its options (ProviderRegistry.E, with those of the options extension for its schema) and its data-access chain (ProviderRegistry.v).
     /// </summary>
     internal class sT : IDataConnection
     {
@@ -25,7 +25,7 @@ namespace bp220M
         /// <summary>The data-access chain over this connection.</summary>
         internal IDataAccess Access()
         {
-            if (access == null) access = ImH.v(this, DataAccessOptions.None);
+            if (access == null) access = ProviderRegistry.v(this, DataAccessOptions.None);
             return access;
         }
 
@@ -94,10 +94,10 @@ namespace bp220M
             return Access().GetProcedureParameters(catalog, schema, procedure);
         }
 
-        /// <summary>The option from the options extension of the connection's schema, else from ImH.E.</summary>
+        /// <summary>The option from the options extension of the connection's schema, else from ProviderRegistry.E.</summary>
         public object GetDbOption(DbOptions option)
         {
-            Type extensionType = (Type)ImH.E.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass);
+            Type extensionType = (Type)ProviderRegistry.E.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass);
             if (extensionType != null)
             {
                 vKe extension = (vKe)Activator.CreateInstance(extensionType);
@@ -106,7 +106,7 @@ namespace bp220M
                 object value = extension.GetConfig(option);
                 if (value != null) return value;
             }
-            return ImH.E.GetConfigAsObject(option);
+            return ProviderRegistry.E.GetConfigAsObject(option);
         }
 
         public void RegisterFunction(IFunction function)
@@ -194,7 +194,7 @@ namespace bp220M
 
     /// <summary>
     /// The bottom layer of the chain: lists the tables and columns from the scripts of the connection's schema
-    /// (ScriptResources) and runs a query through its table's script, whose operation (ImH.G) sends the request.
+    /// (ScriptResources) and runs a query through its table's script, whose operation (ProviderRegistry.G) sends the request.
     /// </summary>
     internal class vAg : ProxyIDataAccess
     {
@@ -208,7 +208,7 @@ namespace bp220M
         private ScriptMap<string, string> Scripts()
         {
             ScriptMap<string, string> scripts = ScriptResources.Scripts.Get(connection.GetSchemaName());
-            if (scripts == null) throw Imx.K("500", "The schema '{0}' does not exist.", connection.GetSchemaName());
+            if (scripts == null) throw ErrorMessageCatalog.K("500", "The schema '{0}' does not exist.", connection.GetSchemaName());
             return scripts;
         }
 
@@ -216,7 +216,7 @@ namespace bp220M
         private XmlElement Script(string table)
         {
             string text = Scripts().Get(table + ".RSD");
-            if (text == null) throw Imx.K("500", "The table '{0}' does not exist.", table);
+            if (text == null) throw ErrorMessageCatalog.K("500", "The table '{0}' does not exist.", table);
             return Read(text);
         }
 
@@ -323,7 +323,7 @@ namespace bp220M
             SqlParser query = statement.GetQuery().GetQuery();
             SqlStatement sql = query.GetStatement();
             if (query.GetStatementType() != StatementType.SELECT)
-                throw Imx.K("500", "The SQL statement '{0}' is not supported.", query.GetOriginal());
+                throw ErrorMessageCatalog.K("500", "The SQL statement '{0}' is not supported.", query.GetOriginal());
             jI columns = new jI(Columns(sql.GetTableName(), null, true));
             List<ColumnInfo> selected = new List<ColumnInfo>(columns.qB()).FindAll(column => !column.GetIsHidden());
             Predicate<SqlExpression> input = side => side is SqlColumn && columns.N(((SqlColumn)side).GetColumnName()).GetIsHidden();
@@ -331,7 +331,7 @@ namespace bp220M
             applied.SetCriteria(RowFilter.Without(applied.GetCriteria(), test => test.GetOperator() == ComparisonType.EQUAL
                 && (input(test.GetLeft()) && test.GetRight() is SqlValueExpression || input(test.GetRight()) && test.GetLeft() is SqlValueExpression)));
             if (applied.GetCriteria() != null)
-                RowFilter.Matches(applied.GetCriteria(), name => { if (columns.N(name).GetIsHidden()) throw Imx.K("500", "The input '{0}' is taken only from = joined by AND.", name); return null; });
+                RowFilter.Matches(applied.GetCriteria(), name => { if (columns.N(name).GetIsHidden()) throw ErrorMessageCatalog.K("500", "The input '{0}' is taken only from = joined by AND.", name); return null; });
             List<object[]> rows = new List<object[]>();
             foreach (mws item in Run(query, columns))
             {
@@ -382,8 +382,8 @@ namespace bp220M
         private static Ts Operation(string name)
         {
             const string prefix = "paypalado";
-            Type type = name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? ImH.G.i("MELMETRO.PAYPALADOOPS." + name.Substring(prefix.Length).ToUpperInvariant()) : null;
-            if (type == null) throw Imx.K("500", "The operation '{0}' is not supported.", name);
+            Type type = name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? ProviderRegistry.G.i("MELMETRO.PAYPALADOOPS." + name.Substring(prefix.Length).ToUpperInvariant()) : null;
+            if (type == null) throw ErrorMessageCatalog.K("500", "The operation '{0}' is not supported.", name);
             return (Ts)Activator.CreateInstance(type);
         }
     }

@@ -14,12 +14,12 @@ namespace bp220M
         void T(int kind, long position, int length, byte[] data);
     }
 
-    /// <summary>Hears a response's status (ImA).</summary>
+    /// <summary>Hears a response's status (ApiRequestRunner).</summary>
     internal interface vv
     {
     }
 
-    /// <summary>Hears a response's parts (ImA).</summary>
+    /// <summary>Hears a response's parts (ApiRequestRunner).</summary>
     internal interface vd
     {
     }
@@ -137,7 +137,7 @@ namespace bp220M
         private void Send(string method)
         {
             if (Ad.dw(settings.Url))
-                throw Imx.K("500", "Those columns are required : {0}", "URL");
+                throw ErrorMessageCatalog.K("500", "Those columns are required : {0}", "URL");
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(settings.Url);
             request.Method = method;
             if (settings.Accept != null) request.Accept = settings.Accept;

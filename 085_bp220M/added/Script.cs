@@ -211,7 +211,7 @@ namespace bp220M
             {
                 if (Ad.su(column.GetColumnName(), name)) return column;
             }
-            throw Imx.K("500", "The column '{0}' does not exist.", name);
+            throw ErrorMessageCatalog.K("500", "The column '{0}' does not exist.", name);
         }
 
         public EvdeFen.Sql.ColumnInfo[] qB()
@@ -355,7 +355,7 @@ namespace bp220M
                 }
             }
             if (best != null) return best;
-            throw Imx.K("500", "Those columns are required : {0}", missing);
+            throw ErrorMessageCatalog.K("500", "Those columns are required : {0}", missing);
         }
 
         /// <summary>Adds the column's info path (as a response path) and its response key to the item.</summary>
@@ -383,7 +383,7 @@ namespace bp220M
         protected internal sT Q;
         protected internal string j;
         protected internal EvdeFen.Sql.SqlParser y;
-        protected internal Imm V;
+        protected internal RequestUrlBuilder V;
         protected internal mws a;
         protected internal mxI cpy;
 
@@ -392,7 +392,7 @@ namespace bp220M
         {
             L(context);
             y = context.Query;
-            V = new Imm();
+            V = new RequestUrlBuilder();
             V.i(context.Columns);
             V.R(y.GetStatement());
         }
@@ -417,12 +417,12 @@ namespace bp220M
                 return;
             }
             if (Ad.dw(a.HF("oauthclientid")) || Ad.dw(a.HF("oauthclientsecret")))
-                throw Imx.K("500", "Those columns are required : {0}", "OAuthAccessToken or OAuthClientId and OAuthClientSecret");
+                throw ErrorMessageCatalog.K("500", "Those columns are required : {0}", "OAuthAccessToken or OAuthClientId and OAuthClientSecret");
             a.mH("client_id", a.HF("oauthclientid"));
             a.mH("client_secret", a.HF("oauthclientsecret"));
             a.mH("access_token_url", j + "v1/oauth2/token");
             TokenSink token = new TokenSink();
-            context.Em(new Imc(), a, token);
+            context.Em(new GetOAuthAccessTokenOperation(), a, token);
             a.mH("accesstoken", token.Value);
         }
 
@@ -431,7 +431,7 @@ namespace bp220M
         /// with the credentials (User, Password, Signature) and the parameters as elements; GetBalance for Balance,
         /// which takes no parameters and asks for every currency's balance.
         /// </summary>
-        protected string w(mxI context, vbm<Imm.oB> parameters, string table)
+        protected string w(mxI context, vbm<RequestUrlBuilder.UrlQueryParameter> parameters, string table)
         {
             string method = Ad.su(table, "TransactionDetails") || Ad.su(table, "TransactionItems") ? "GetTransactionDetails" : Ad.su(table, "Balance") ? "GetBalance" : "TransactionSearch";
             StringBuilder body = new StringBuilder();
@@ -443,7 +443,7 @@ namespace bp220M
             body.Append("</ebl:Credentials></urn:RequesterCredentials></soapenv:Header><soapenv:Body>");
             body.Append("<urn:").Append(method).Append("Req><urn:").Append(method).Append("Request><ebl:Version>124.0</ebl:Version>");
             if (method == "GetBalance") body.Append("<urn:ReturnAllCurrencies>1</urn:ReturnAllCurrencies>");
-            else foreach (Imm.oB parameter in parameters)
+            else foreach (RequestUrlBuilder.UrlQueryParameter parameter in parameters)
                 body.Append("<urn:").Append(parameter.G).Append('>').Append(SecurityElement.Escape(parameter.T)).Append("</urn:").Append(parameter.G).Append('>');
             body.Append("</urn:").Append(method).Append("Request></urn:").Append(method).Append("Req></soapenv:Body></soapenv:Envelope>");
             return body.ToString();
@@ -460,7 +460,7 @@ namespace bp220M
             return select.GetCriteria() == null && select.GetOrderBy().Count == 0 && select.GetOffset() <= 0 && !select.IsDistinct() && !counted ? select.GetLimit() : -1;
         }
 
-        /// <summary>Keeps the access token Imc pushes.</summary>
+        /// <summary>Keeps the access token GetOAuthAccessTokenOperation pushes.</summary>
         private sealed class TokenSink : Os
         {
             public string Value;
@@ -473,20 +473,20 @@ namespace bp220M
     }
 
     /// <summary>
-    /// Runs a stored procedure (the script's operationName): CreatePayouts (Iml), SendInvoice (Imw), GetOAuthAccessToken
-    /// and RefreshOAuthAccessToken (Imc, a client-credentials token).
+    /// Runs a stored procedure (the script's operationName): CreatePayouts (CreatePayoutsOperation), SendInvoice (SendInvoiceOperation), GetOAuthAccessToken
+    /// and RefreshOAuthAccessToken (GetOAuthAccessTokenOperation, a client-credentials token).
     /// </summary>
-    internal class Imd : IvN, Ts
+    internal class ExecuteOperationProcedure : IvN, Ts
     {
         public void qT(mxI context)
         {
             L(context);
             string operation = a.HF("operationName");
             Ts target;
-            if (Ad.su(operation, "CreatePayouts")) target = new Iml();
-            else if (Ad.su(operation, "SendInvoice")) target = new Imw();
-            else if (Ad.su(operation, "GetOAuthAccessToken") || Ad.su(operation, "RefreshOAuthAccessToken")) target = new Imc();
-            else throw Imx.K("500", "The operation '{0}' is not supported.", operation);
+            if (Ad.su(operation, "CreatePayouts")) target = new CreatePayoutsOperation();
+            else if (Ad.su(operation, "SendInvoice")) target = new SendInvoiceOperation();
+            else if (Ad.su(operation, "GetOAuthAccessToken") || Ad.su(operation, "RefreshOAuthAccessToken")) target = new GetOAuthAccessTokenOperation();
+            else throw ErrorMessageCatalog.K("500", "The operation '{0}' is not supported.", operation);
             context.sr(target, a);
         }
 

@@ -16,10 +16,10 @@ namespace BackEnd.Tests.Provider085
             return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
         }
 
-        /// <summary>Runs sql through the provider's data-access chain (ImH.v) and reads the rows' values.</summary>
+        /// <summary>Runs sql through the provider's data-access chain (ProviderRegistry.v) and reads the rows' values.</summary>
         private static List<object[]> Values(sT connection, string sql, QueryParameterCollection parameters = null)
         {
-            IDataAccess access = ImH.v(connection, DataAccessOptions.None);
+            IDataAccess access = ProviderRegistry.v(connection, DataAccessOptions.None);
             IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), parameters, 0);
             List<object[]> rows = new List<object[]>();
             while (result.Next())

@@ -6,7 +6,7 @@ namespace bp220M
     /// Runs one request against either the REST (JSON) or the classic (XML) interface, receives
     /// each parsed row or error element through B, and records where the next page starts.
     /// </summary>
-    internal class ImA : Ts, ml, mA, vv, vd
+    internal class ApiRequestRunner : Ts, ml, mA, vv, vd
     {
         private el classicParser = null;
         private mH jsonParser = null;
@@ -289,7 +289,7 @@ namespace bp220M
                     // Parsing the JSON error body feeds B with isRestError set, which fills
                     // errorMessage before the throw below.
                     jsonParser.Q(responseText, "/json");
-                    throw Imx.K("500", errorMessage.ToString(), new object[0]);
+                    throw ErrorMessageCatalog.K("500", errorMessage.ToString(), new object[0]);
                 }
             }
             finally
@@ -341,7 +341,7 @@ namespace bp220M
                 {
                     if (!errorMessage.ToString().Contains("The transaction id is not valid"))
                     {
-                        throw Imx.K("500", errorMessage.ToString(), new object[0]);
+                        throw ErrorMessageCatalog.K("500", errorMessage.ToString(), new object[0]);
                     }
                 }
             }

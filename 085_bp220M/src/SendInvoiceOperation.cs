@@ -5,9 +5,9 @@ namespace bp220M
 {
     /// <summary>
     /// Sends an invoice by rewriting the inputs into a POST to invoicing/invoices/{id}/send and
-    /// running it through ImA.
+    /// running it through ApiRequestRunner.
     /// </summary>
-    internal class Imw : Ts
+    internal class SendInvoiceOperation : Ts
     {
         public void qT(mxI context)
         {
@@ -20,7 +20,7 @@ namespace bp220M
             input.mH("requesttype", "POST");
             input.mH("repeatElementXpath", "/json");
 
-            context.sr(new ImA(), input);
+            context.sr(new ApiRequestRunner(), input);
         }
 
         public string qX()

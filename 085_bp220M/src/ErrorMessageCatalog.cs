@@ -5,11 +5,11 @@ namespace bp220M
     /// <summary>
     /// Holds the provider's error messages and builds eH exceptions from them.
     /// </summary>
-    internal class Imx : vx
+    internal class ErrorMessageCatalog : vx
     {
         private vzr<string, string> messages = null;
 
-        protected internal Imx()
+        protected internal ErrorMessageCatalog()
         {
             messages = new vzr<string, string>();
             messages.R("Those columns are required : {0}", "");
@@ -38,6 +38,6 @@ namespace bp220M
             return error;
         }
 
-        public static Imx F = new Imx();
+        public static ErrorMessageCatalog F = new ErrorMessageCatalog();
     }
 }

@@ -9,9 +9,9 @@ namespace bp220M {
 	using bp220M;
 	/// <summary>
 	/// Writes an Int64 into buffer at offset over count bytes and reads it back; interchangeable
-	/// with IsF through IsT, but each delegates to different emK routines.
+	/// with LittleEndianInt64Codec through Int64Codec, but each delegates to different emK routines.
 	/// </summary>
-	internal sealed class Isj : IsT
+	internal sealed class BigEndianInt64Codec : Int64Codec
  {
 		public override void ll(Int64 value, byte[] buffer, Int32 offset, Int32 count)
 		{

@@ -6,25 +6,25 @@ namespace bp220M
     /// Static registry of operations and default options, plus the factory for the data-access
     /// chain.
     /// </summary>
-    internal class ImH
+    internal class ProviderRegistry
     {
         public static vzr<string, Type> G = new vzr<string, Type>();
         public static vzr<string, Type> K = null;
         public static EvdeFen.Sql.DbOptionBuilder E = new EvdeFen.Sql.DbOptionBuilder();
 
-        static ImH()
+        static ProviderRegistry()
         {
             E.Config(EvdeFen.Sql.DbOptions.NormalizationOptions, EvdeFen.Sql.NormalizationOption.AddToDefaultNormalizations(""));
             E.Config(EvdeFen.Sql.DbOptions.SupportedDateTimeFormats, new[] { "yyyy-MM-dd'T'HH:mm:ss zzzz", IvN.b, "yyyy-MM-dd HH:mm:ss 'PST'", "yyyy-MM-dd HH:mm:ss 'PDT'" });
             E.Config(EvdeFen.Sql.DbOptions.ADOOpsTableAliasAsPrefix, false);
-            E.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(ImI));
+            E.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(ProviderQuerySlicer));
             E.Config(EvdeFen.Sql.DbOptions.XAuthProperties, "Username,Password");
             E.Config(EvdeFen.Sql.DbOptions.Exclusive, new[] { "UserName", "Schema" });
             E.Config(EvdeFen.Sql.DbOptions.AllowMultipleSchemas, true);
-            E.Config(EvdeFen.Sql.DbOptions.ProviderOptionsExtensionClass, typeof(Img));
-            G.R("MELMETRO.PAYPALADOOPS.SELECT", typeof(Ime));
-            G.R("MELMETRO.PAYPALADOOPS.EXECUTEOPERATION", typeof(Imd));
-            G.R("MELMETRO.PAYPALADOOPS.TESTCONNECTION", typeof(ImK));
+            E.Config(EvdeFen.Sql.DbOptions.ProviderOptionsExtensionClass, typeof(RestOptionsExtension));
+            G.R("MELMETRO.PAYPALADOOPS.SELECT", typeof(SelectOperation));
+            G.R("MELMETRO.PAYPALADOOPS.EXECUTEOPERATION", typeof(ExecuteOperationProcedure));
+            G.R("MELMETRO.PAYPALADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
         }
 
         public static EvdeFen.Sql.IDataAccess v(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options)

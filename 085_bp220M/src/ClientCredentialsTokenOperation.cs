@@ -5,7 +5,7 @@ namespace bp220M
     /// <summary>
     /// Gets an OAuth access token with the client-credentials grant and emits it as a single row.
     /// </summary>
-    internal class Imb : Ts, ml
+    internal class ClientCredentialsTokenOperation : Ts, ml
     {
 
 

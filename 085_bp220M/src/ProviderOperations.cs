@@ -17,7 +17,7 @@ namespace bp220M {
         // Orders documentation: https://developer.paypal.com/docs/api/orders/v2/#orders
         // Payments documentation: https://developer.paypal.com/docs/api/payments/v1/#payment
         // Payouts documentation: https://developer.paypal.com/api/payments.payouts-batch/v1/
-		internal class Imm {
+		internal class RequestUrlBuilder {
 			public void i(jI columnStore) {
 				columns = columnStore;
 			}
@@ -32,7 +32,7 @@ namespace bp220M {
 				mHF keys = queryParameters.c();
 
 				while (keys.Do()) {
-					Imm.oB parameter = (Imm.oB)queryParameters.S(keys.DI());
+					RequestUrlBuilder.UrlQueryParameter parameter = (RequestUrlBuilder.UrlQueryParameter)queryParameters.S(keys.DI());
 					string pair = parameter.G + "=" + Uri.EscapeDataString(parameter.T);
 					builder.DH((builder.w() == 0 ? pair : "&" + pair));
 				}
@@ -47,19 +47,19 @@ namespace bp220M {
 				return parameters;
 			}
 
-			public vbm<Imm.oB> t(vbm<string[]> extraParameters) {
-				vbm<Imm.oB> collected = new vbm<Imm.oB>();
+			public vbm<RequestUrlBuilder.UrlQueryParameter> t(vbm<string[]> extraParameters) {
+				vbm<RequestUrlBuilder.UrlQueryParameter> collected = new vbm<RequestUrlBuilder.UrlQueryParameter>();
 				mHF keys = queryParameters.c();
 
 				while (keys.Do()) {
-					collected.Add((Imm.oB)queryParameters.S(keys.DI()));
+					collected.Add((RequestUrlBuilder.UrlQueryParameter)queryParameters.S(keys.DI()));
 				}
 
 				for (int index = 0; (index < extraParameters.mP()); index++) {
-					collected.Add(new Imm.oB(extraParameters.sH(index)[0], ((EvdeFen.Sql.ColumnInfo)null), extraParameters.sH(index)[1]));
+					collected.Add(new RequestUrlBuilder.UrlQueryParameter(extraParameters.sH(index)[0], ((EvdeFen.Sql.ColumnInfo)null), extraParameters.sH(index)[1]));
 				}
 
-				vbm<Imm.oB> result;
+				vbm<RequestUrlBuilder.UrlQueryParameter> result;
 				result = collected;
 				return result;
 			}
@@ -67,7 +67,7 @@ namespace bp220M {
 			public void K() {
 				if (queryParameters.ContainsKey("StartDate").Equals(false)) {
 					dateValue = ep.j("");
-					queryParameters.b("StartDate", new Imm.oB("StartDate", ((EvdeFen.Sql.ColumnInfo)null), dateValue.Tn(IvN.b)));
+					queryParameters.b("StartDate", new RequestUrlBuilder.UrlQueryParameter("StartDate", ((EvdeFen.Sql.ColumnInfo)null), dateValue.Tn(IvN.b)));
 				}
 			}
 
@@ -76,11 +76,11 @@ namespace bp220M {
 				string endTime = startTime.Tn(IvN.b);
 				startTime.ns(-1);
 				if (queryParameters.ContainsKey("start_time").Equals(false)) {
-					queryParameters.b("start_time", new Imm.oB("start_time", ((EvdeFen.Sql.ColumnInfo)null), startTime.Tn(IvN.b)));
+					queryParameters.b("start_time", new RequestUrlBuilder.UrlQueryParameter("start_time", ((EvdeFen.Sql.ColumnInfo)null), startTime.Tn(IvN.b)));
 				}
 
 				if (queryParameters.ContainsKey("end_time").Equals(false)) {
-					queryParameters.b("end_time", new Imm.oB("end_time", ((EvdeFen.Sql.ColumnInfo)null), endTime));
+					queryParameters.b("end_time", new RequestUrlBuilder.UrlQueryParameter("end_time", ((EvdeFen.Sql.ColumnInfo)null), endTime));
 				}
 			}
 
@@ -113,7 +113,7 @@ namespace bp220M {
                 } else if ((statement is EvdeFen.Sql.SqlDeleteStatement)) {
 					AddCriteria(statement.GetCriteria(), new msw());
                 } else {
-					throw Imx.K("500", "The SQL statement '{0}' is not supported.");
+					throw ErrorMessageCatalog.K("500", "The SQL statement '{0}' is not supported.");
 				}
 
 				urlPath = BuildUrlPath(statement.GetTableName());
@@ -129,7 +129,7 @@ namespace bp220M {
 						Fw value = new Fw();
 						pj.t((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), value);
 						if (Ad.dw(value.a).Equals(false)) {
-							Imm.oB parameter = new Imm.oB();
+							RequestUrlBuilder.UrlQueryParameter parameter = new RequestUrlBuilder.UrlQueryParameter();
 							parameter.L = columns.N(column.GetColumnName());
 							parameter.G = h(parameter.L);
 							if ((parameter.L.GetDataType() == 5 || parameter.L.GetDataType() == 6)) {
@@ -153,9 +153,9 @@ namespace bp220M {
                 // Invoices and disputes take the limit as page_size, all other REST tables as count, where the service's rows are the statement's rows
                 if (IvN.Limit(statement) > 0) {
 					if ((Ad.su(table, "invoices") || Ad.su(table, "disputes"))) {
-						queryParameters.b("page_size", new Imm.oB("page_size", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
+						queryParameters.b("page_size", new RequestUrlBuilder.UrlQueryParameter("page_size", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
 					} else if (!Ad.su(columns.qB()[0].GetSchemaName(), "SOAP")) {
-						queryParameters.b("count", new Imm.oB("count", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
+						queryParameters.b("count", new RequestUrlBuilder.UrlQueryParameter("count", ((EvdeFen.Sql.ColumnInfo)null), (statement.GetLimit() + "")));
 					}
 				}
 
@@ -187,7 +187,7 @@ namespace bp220M {
 						if ((left.uT() != pj.fL.Unknown && right.uT() != pj.fL.Unknown && (comparison == EvdeFen.Sql.ComparisonType.EQUAL || (criteria.GetLeft() is EvdeFen.Sql.SqlColumn && left.d.GetExtraInfo("other:endfield") != null && (left.d.GetDataType() == 5 || left.d.GetDataType() == 6))))) {
 							if (Ad.dw(right.a).Equals(false)) {
 								if ((left.d != null)) {
-									Imm.oB parameter = new Imm.oB();
+									RequestUrlBuilder.UrlQueryParameter parameter = new RequestUrlBuilder.UrlQueryParameter();
 									parameter.G = left.uG();
                                     parameter.L = left.ul();
                                     parameter.T = right.uG();
@@ -241,7 +241,7 @@ namespace bp220M {
 													parameter.G = endField;
 												} else if ((comparison == EvdeFen.Sql.ComparisonType.EQUAL)) {
 													string startValue = dateValue.Tn(IvN.b);
-													queryParameters.b(startField, new Imm.oB(startField, ((EvdeFen.Sql.ColumnInfo)null), startValue));
+													queryParameters.b(startField, new RequestUrlBuilder.UrlQueryParameter(startField, ((EvdeFen.Sql.ColumnInfo)null), startValue));
 													parameter.G = endField;
 													parameter.L = null;
 												}
@@ -413,15 +413,15 @@ namespace bp220M {
 			private string urlPath = "";
 			private bool hasKey = false;
 			private string tableName = "";
-			public sealed class oB {
+			public sealed class UrlQueryParameter {
 				public string G = "";
 				public EvdeFen.Sql.ColumnInfo L = null;
 				public string T = "";
 
-				public oB() {
+				public UrlQueryParameter() {
 				}
 
-				public oB(string a, EvdeFen.Sql.ColumnInfo e, string k) {
+				public UrlQueryParameter(string a, EvdeFen.Sql.ColumnInfo e, string k) {
 					G = a;
 					L = e;
 					T = k;
@@ -433,7 +433,7 @@ namespace bp220M {
     
     #region QueryCoalesce Class
     
-    internal class ImI : zH {
+    internal class ProviderQuerySlicer : zH {
 		public EvdeFen.Sql.SQLQuery[] Ey(sT connection, EvdeFen.Sql.SQLQuery query) {
 			EvdeFen.Sql.SQLQuery[] result;
 			if ((query.GetQuery().GetStatementType() == EvdeFen.Sql.StatementType.SELECT)) {
@@ -531,8 +531,8 @@ namespace bp220M {
     
     #region ImE Class
     
-    internal class Ime : IvN, Ts, Os {
-        private ImA responseHandler;
+    internal class SelectOperation : IvN, Ts, Os {
+        private ApiRequestRunner responseHandler;
 
 		public void qT(mxI context) {
 			p(context);
@@ -596,11 +596,11 @@ namespace bp220M {
 				string name = column.GetColumnName();
 				string responsePath = column.GetExtraInfo("other:responsepath");
 				if ((Ad.dw(responsePath).Equals(false))) {
-					responseColumns.Add(new Ime.ResponseColumn(name, responsePath.ToLower().Replace("/", "_")));
+					responseColumns.Add(new SelectOperation.ResponseColumn(name, responsePath.ToLower().Replace("/", "_")));
 				} else if ((Ad.dw(xpath).Equals(false))) {
-					responseColumns.Add(new Ime.ResponseColumn(name, xpath.ToLower().Replace("/", "_")));
+					responseColumns.Add(new SelectOperation.ResponseColumn(name, xpath.ToLower().Replace("/", "_")));
 				} else {
-					responseColumns.Add(new Ime.ResponseColumn(name, name.ToLower()));
+					responseColumns.Add(new SelectOperation.ResponseColumn(name, name.ToLower()));
 				}
 
 				if ((Ad.dw(column.GetExtraInfo("other:aggregate")).Equals(false))) {
@@ -617,16 +617,16 @@ namespace bp220M {
 			a.mH("url", url);
 			a.mH("limit", (Limit(y.GetSelect()) + ""));
 			a.mH("requesttype", requestType);
-			responseHandler = new ImA();
+			responseHandler = new ApiRequestRunner();
 			cpy.Em(responseHandler, a, this);
 		}
         
 		public void qn(mws row) {
 			if ((responseHandler.M()).Equals(false)) {
-				msd<Ime.ResponseColumn> enumerator = responseColumns.Y();
+				msd<SelectOperation.ResponseColumn> enumerator = responseColumns.Y();
 			    try {
 				    while (enumerator.MoveNext()) {
-					    Ime.ResponseColumn column = enumerator.Current;
+					    SelectOperation.ResponseColumn column = enumerator.Current;
 					    string value = row.HF(column.Key);
 					    if ((Ad.dw(value).Equals(false))) {
 						    cpy.sn(column.ColumnName, value);
@@ -661,7 +661,7 @@ namespace bp220M {
         //
         // Member Variable Declarations
         //
-        private vbm<Ime.ResponseColumn> responseColumns = new vbm<Ime.ResponseColumn>();
+        private vbm<SelectOperation.ResponseColumn> responseColumns = new vbm<SelectOperation.ResponseColumn>();
         
 		private bool isQuerySliced = false;
 
@@ -679,9 +679,9 @@ namespace bp220M {
     }
     #endregion
     
-    #region ImK Class
+    #region TestConnectionOperation Class
     
-    internal class ImK : IvN, Ts {
+    internal class TestConnectionOperation : IvN, Ts {
 		// Requests for the user info go to the transactions endpoint for SOAP and to the identity endpoint otherwise
 		public void qT(mxI context) {
 			L(context);
@@ -702,7 +702,7 @@ namespace bp220M {
 			a.mH("url", url);
 			a.mH("repeatElementXpath", "");
 			a.mH("limit", "1");
-			context.sr(new ImA(), a);
+			context.sr(new ApiRequestRunner(), a);
 		}
 
 		public string qX() {
@@ -714,7 +714,7 @@ namespace bp220M {
     
     #region ImL Class
     
-    internal class Iml : Ts, ml {
+    internal class CreatePayoutsOperation : Ts, ml {
         private mws row;
         public void qT(mxI context) {
 			row = context.HD();

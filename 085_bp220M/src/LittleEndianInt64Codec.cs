@@ -8,10 +8,10 @@ using System.Security.Cryptography;
 namespace bp220M {
 	using bp220M;
 	/// <summary>
-	/// Same IsT contract as Isj, using emK.N and emK.Sy; a value written by one codec should be
+	/// Same Int64Codec contract as BigEndianInt64Codec, using emK.N and emK.Sy; a value written by one codec should be
 	/// read back by the same codec.
 	/// </summary>
-	internal sealed class IsF : IsT
+	internal sealed class LittleEndianInt64Codec : Int64Codec
  {
 		public override void ll(Int64 value, byte[] buffer, Int32 offset, Int32 count)
 		{

@@ -3,7 +3,7 @@ namespace bp220M
     /// <summary>
     /// Registers the provider options under the "rest" name.
     /// </summary>
-    internal class Img : vKe
+    internal class RestOptionsExtension : vKe
     {
         public override void Initialize()
         {
@@ -12,9 +12,9 @@ namespace bp220M
             // Both PST and PDT text suffixes are accepted alongside the ISO-style offset format.
             options.Config(EvdeFen.Sql.DbOptions.SupportedDateTimeFormats, new[] { "yyyy-MM-dd'T'HH:mm:ss zzzz", IvN.b, "yyyy-MM-dd HH:mm:ss 'PST'", "yyyy-MM-dd HH:mm:ss 'PDT'" });
             options.Config(EvdeFen.Sql.DbOptions.ADOOpsTableAliasAsPrefix, false);
-            // ImI splits queries into slices. ImA reads "_querysliced" to decide when an error can
+            // ProviderQuerySlicer splits queries into slices. ApiRequestRunner reads "_querysliced" to decide when an error can
             // be ignored.
-            options.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(ImI));
+            options.Config(EvdeFen.Sql.DbOptions.QuerySlicer, typeof(ProviderQuerySlicer));
             options.Config(EvdeFen.Sql.DbOptions.UseOAuth, "*");
             options.Config(EvdeFen.Sql.DbOptions.Exclusive, new[] { "User", "Schema" });
             options.Config(EvdeFen.Sql.DbOptions.AllowMultipleSchemas, true);

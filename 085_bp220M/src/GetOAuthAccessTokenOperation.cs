@@ -3,13 +3,13 @@ namespace bp220M
 
 
     /// <summary>
-    /// Hands the request to Imb to fetch a token.
+    /// Hands the request to ClientCredentialsTokenOperation to fetch a token.
     /// </summary>
-    internal class Imc : Ts
+    internal class GetOAuthAccessTokenOperation : Ts
     {
         public void qT(mxI context)
         {
-            context.sr(new Imb(), context.HD());
+            context.sr(new ClientCredentialsTokenOperation(), context.HD());
         }
 
         public string qX()
