@@ -7,7 +7,7 @@ namespace PostgresDriver {
   /// Design-time information of the driver: its connection properties as one flat table
   /// (ConnectionPropertyCatalog).
   /// </summary>
-  internal interface uj {
+  internal interface IDesignTimeInfo {
     string[] GetPropertyTable();
   }
 
@@ -15,7 +15,7 @@ namespace PostgresDriver {
   /// A byte stream as the driver reads it (StreamAdapter): flush, shut down, time-out, the bytes
   /// available, skipping and reading.
   /// </summary>
-  internal abstract class DqZ {
+  internal abstract class DriverStream {
     public abstract void Flush();
 
     public abstract void Shutdown();
@@ -35,10 +35,10 @@ namespace PostgresDriver {
   /// A stream's calls under the short names StreamAdapter forwards to: t flush, O shut down,
   /// A time-out, C the bytes left, D read exactly n bytes, u read.
   /// </summary>
-  internal sealed class clx {
+  internal sealed class StreamCalls {
     private readonly Stream stream;
 
-    public clx(Stream stream) {
+    public StreamCalls(Stream stream) {
       this.stream = stream;
     }
 
@@ -117,8 +117,8 @@ namespace PostgresDriver {
   /// GetAdminConsentURL) for the Azure sign-in schemes. No Azure AD client is here (the driver's
   /// authenticator refuses those schemes too), so they are refused.
   /// </summary>
-  internal sealed class mlr : ProxyIDataAccess {
-    public mlr(IDataConnection connection, IDataAccess next) : base(connection, next) {
+  internal sealed class OAuthDataAccess : ProxyIDataAccess {
+    public OAuthDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
     }
 
     private static Exception Refused() {
@@ -141,7 +141,7 @@ namespace PostgresDriver {
   /// <summary>
   /// The dummy result of the testmode_dummyresult connection property: no columns and no rows.
   /// </summary>
-  internal static class DVB {
+  internal static class DummyResult {
     public static IResultSet T() {
       return new EmptyResult();
     }

@@ -331,10 +331,10 @@ namespace PostgresDriver {
   /// <summary>
   /// A file a COPY FROM reads its data from.
   /// </summary>
-  internal sealed class DPG {
+  internal sealed class CopyFromFile {
     private readonly string path;
 
-    public DPG(string path) {
+    public CopyFromFile(string path) {
       this.path = path;
     }
 
@@ -359,7 +359,7 @@ namespace PostgresDriver {
   internal sealed class CommandSource {
     private readonly System.IO.Stream stream;
 
-    public CommandSource(DPG file) {
+    public CommandSource(CopyFromFile file) {
       stream = System.IO.File.OpenRead(file.GetPath());
     }
 

@@ -6,7 +6,7 @@ namespace PostgresDriver {
   /// A statement's execution as the engine hands it over: the connection, the query and its
   /// parameter values.
   /// </summary>
-  internal class ua : IDataStatement {
+  internal class DataStatement : IDataStatement {
     private readonly IDataConnection connection;
     private SQLQuery query;
     private QueryParameterCollection parameters;
@@ -15,7 +15,7 @@ namespace PostgresDriver {
     private readonly string id = Guid.NewGuid().ToString("N");
     private readonly System.Collections.Generic.Dictionary<string, string> variables = new System.Collections.Generic.Dictionary<string, string>();
 
-    public ua(IDataConnection connection, SQLQuery query) {
+    public DataStatement(IDataConnection connection, SQLQuery query) {
       this.connection = connection;
       this.query = query;
     }
@@ -83,7 +83,7 @@ namespace PostgresDriver {
   /// The data type extension of a provider: the platform it reports for (a()), the native type
   /// name of a column and no conversions of its own.
   /// </summary>
-  internal abstract class Nr : IDataTypeExtension {
+  internal abstract class DataTypeExtensionBase : IDataTypeExtension {
     private string platform;
 
     public void SetPlatform(string value) {
@@ -117,7 +117,7 @@ namespace PostgresDriver {
   /// <summary>
   /// Expression checks of the parameterizer.
   /// </summary>
-  internal static class mjS {
+  internal static class ParameterizerChecks {
     /// <summary>The expression is a named parameter reference.</summary>
     public static bool X(EvdeFen.Sql.SqlExpression a) {
       return a is EvdeFen.Sql.SqlValueExpression && ((EvdeFen.Sql.SqlValueExpression)a).IsParameter();

@@ -24,14 +24,14 @@ namespace PostgresDriver {
   /// <summary>
   /// Takes in the bytes the socket receives, whole.
   /// </summary>
-  internal interface clO {
+  internal interface ISocketDataReceiver {
     void e(byte[] data);
   }
 
   /// <summary>
   /// A client socket as the connection's transport (ProtocolTraceWrapper) drives it.
   /// </summary>
-  internal interface clH {
+  internal interface IClientSocket {
     string GetProperty(string setting);
     void SetHostName(string host);
     void SetTimeoutMillis(int port);
@@ -433,7 +433,7 @@ namespace PostgresDriver {
   /// The client socket that reaches the server through an SSH tunnel. No SSH client is available
   /// here: its settings are kept, and connecting fails.
   /// </summary>
-  internal sealed class clP : clH {
+  internal sealed class SshTunnelSocket : IClientSocket {
     private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
     private string Put(string name, string value) {

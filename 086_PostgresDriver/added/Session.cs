@@ -338,7 +338,7 @@ namespace PostgresDriver {
   /// <summary>
   /// A host connection that is told when its server connection was closed by force.
   /// </summary>
-  internal interface Bx {
+  internal interface IForcedCloseListener {
     void tz();
   }
 
@@ -346,7 +346,7 @@ namespace PostgresDriver {
   /// The server certificate check: "*" accepts any certificate, a given certificate (Base64 or
   /// PEM text) must equal the server's, else the platform's verdict stands.
   /// </summary>
-  internal static class mZ {
+  internal static class ServerCertificateCheck {
     public static bool D(string connectionId, string serverCert, string serverName, byte[] cert, bool accepted) {
       if (serverCert == "*") {
         return true;

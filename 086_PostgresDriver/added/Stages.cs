@@ -2,16 +2,16 @@ namespace PostgresDriver {
   /// <summary>
   /// A work item of the NOTICE kind: no command makes one, so its stage has no phase.
   /// </summary>
-  internal abstract class cIF : ExecutionBase {
-    protected cIF(PostgresConnection connection) : base(StatementKind.NOTICE, false, true, connection, null) {
+  internal abstract class NoticeWorkItem : ExecutionBase {
+    protected NoticeWorkItem(PostgresConnection connection) : base(StatementKind.NOTICE, false, true, connection, null) {
     }
   }
 
-  internal sealed class cIW : ChainStage<cIF> {
-    public cIW(cIF task) : base(task) {
+  internal sealed class NoticeStage : ChainStage<NoticeWorkItem> {
+    public NoticeStage(NoticeWorkItem task) : base(task) {
     }
 
-    protected internal override ProtocolPhase<cIF> CreateHandler(ProtocolPhase<cIF> stt) {
+    protected internal override ProtocolPhase<NoticeWorkItem> CreateHandler(ProtocolPhase<NoticeWorkItem> stt) {
       return null;
     }
   }
@@ -19,16 +19,16 @@ namespace PostgresDriver {
   /// <summary>
   /// A work item of the EXECUTE kind: no command makes one, so its stage has no phase.
   /// </summary>
-  internal abstract class clm : ExecutionBase {
-    protected clm(PostgresConnection connection) : base(StatementKind.EXECUTE, false, true, connection, null) {
+  internal abstract class ExecuteWorkItem : ExecutionBase {
+    protected ExecuteWorkItem(PostgresConnection connection) : base(StatementKind.EXECUTE, false, true, connection, null) {
     }
   }
 
-  internal sealed class cIO : ChainStage<clm> {
-    public cIO(clm task) : base(task) {
+  internal sealed class ExecuteStage : ChainStage<ExecuteWorkItem> {
+    public ExecuteStage(ExecuteWorkItem task) : base(task) {
     }
 
-    protected internal override ProtocolPhase<clm> CreateHandler(ProtocolPhase<clm> stt) {
+    protected internal override ProtocolPhase<ExecuteWorkItem> CreateHandler(ProtocolPhase<ExecuteWorkItem> stt) {
       return null;
     }
   }

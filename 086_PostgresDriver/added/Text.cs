@@ -260,7 +260,7 @@ namespace PostgresDriver {
   /// <summary>
   /// Exception text for the logs.
   /// </summary>
-  internal static class DNe {
+  internal static class ExceptionText {
     public static string r(Exception a) {
       return a == null ? "" : a.ToString();
     }

@@ -2,7 +2,7 @@ namespace PostgresDriver {
   /// <summary>
   /// A unit of protocol work as TraceLog sees it: its kind picks the stage that runs it.
   /// </summary>
-  internal interface ccl {
+  internal interface IWorkItem {
     StatementKind ht();
 
     void ResetState();
@@ -13,22 +13,22 @@ namespace PostgresDriver {
   }
 
   /// <summary>
-  /// Base of the work items (ExecutionBase); the same thing as ccl under its other name.
+  /// Base of the work items (ExecutionBase); the same thing as IWorkItem under its other name.
   /// </summary>
-  internal abstract class WorkItem : ccl {
+  internal abstract class WorkItem : IWorkItem {
     public StatementKind ht() {
       return ((ExecutionBase)this).GetMode();
     }
 
-    void ccl.ResetState() {
+    void IWorkItem.ResetState() {
       ((ExecutionBase)this).ResetState();
     }
 
-    WorkItem ccl.GetParentCommand() {
+    WorkItem IWorkItem.GetParentCommand() {
       return ((ExecutionBase)this).GetParentCommand();
     }
 
-    string ccl.GetScopeName() {
+    string IWorkItem.GetScopeName() {
       return ((ExecutionBase)this).GetScopeName();
     }
   }

@@ -4,7 +4,7 @@ namespace PostgresDriver {
     /// <summary>
     /// Designtime information
     /// </summary>
-    internal sealed class ConnectionPropertyCatalog : uj {
+    internal sealed class ConnectionPropertyCatalog : IDesignTimeInfo {
         /// <summary>
         /// Returns the whole property catalog as one flat string array. Each property takes 19
         /// consecutive slots, so record k starts at index 19 * k and a reader must step through the

@@ -141,11 +141,11 @@ namespace PostgresDriver {
 
         public SpParameterInfo[] GetProcedureParameters(string aO, string aP, string aQ) {
             SpParameterInfo[] aR;
-            // Procedure-parameter lookup for the OAuth procedures goes to mlr, not to the wrapped
+            // Procedure-parameter lookup for the OAuth procedures goes to OAuthDataAccess, not to the wrapped
             // chain.
             if (IsOAuthProcedure(aQ))
             {
-                aR = new mlr(connection, next).GetProcedureParameters(aO, aP, aQ);
+                aR = new OAuthDataAccess(connection, next).GetProcedureParameters(aO, aP, aQ);
             }
             else
             {
@@ -157,9 +157,9 @@ namespace PostgresDriver {
 
         public IDataStatement CreateStatement(SQLQuery aO) {
             IDataStatement aN;
-            // When next has no inner layer, a local ua statement is created instead of delegating.
+            // When next has no inner layer, a local DataStatement statement is created instead of delegating.
             if (next.GetNext() == null) {
-                aN = new ua(connection, aO);
+                aN = new DataStatement(connection, aO);
             }
             else {
                 aN = next.CreateStatement(aO);
@@ -171,7 +171,7 @@ namespace PostgresDriver {
         public PreparedResult PrepareQuery(IDataStatement aO) {
             PreparedResult aN;
             if (IsOAuthCall(aO)) {
-                aN = new mlr(connection, next).PrepareQuery(aO);
+                aN = new OAuthDataAccess(connection, next).PrepareQuery(aO);
             }
             else {
                 aN = next.PrepareQuery(aO);
@@ -183,12 +183,12 @@ namespace PostgresDriver {
         public IResultSet ExecuteQuery(IDataStatement aO, QueryParameterCollection aP, int aQ) {
             IResultSet aR;
             if (IsOAuthCall(aO)) {
-                aR = new mlr(connection, next).ExecuteQuery(aO, aP, aQ);
+                aR = new OAuthDataAccess(connection, next).ExecuteQuery(aO, aP, aQ);
             }
             else {
-                // Dummy results apply only to non-OAuth queries; OAuth calls still reach mlr.
+                // Dummy results apply only to non-OAuth queries; OAuth calls still reach OAuthDataAccess.
                 if (useDummyResult) {
-                    aR = DVB.T();
+                    aR = DummyResult.T();
                 }
                 else {
                     aR = next.ExecuteQuery(aO, aP, aQ);

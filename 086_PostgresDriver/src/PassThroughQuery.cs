@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace PostgresDriver {
 
-    internal class PassThroughQuery : ua {
+    internal class PassThroughQuery : DataStatement {
         public PassThroughQuery(IDataConnection conn, SQLQuery query) : base(conn, query) {
             // A pass-through query is already raw, so only a parsed query can need the NativeQuery
             // rewrite.
@@ -174,7 +174,7 @@ namespace PostgresDriver {
         private int parameterHash = 0;
     }
 
-    internal class PostgresTypeMapper : Nr {
+    internal class PostgresTypeMapper : DataTypeExtensionBase {
 
         public static int TypeMapSize = 2200;
         public static int TypeMapOffset = 100;
@@ -529,7 +529,7 @@ namespace PostgresDriver {
         protected override SqlColumn Visit(SqlColumn typed) {
             if (typed is SqlConstantColumn) {
                 SqlExpression expr = ((SqlConstantColumn)typed).GetExpr();
-                if (mjS.X(expr)) {
+                if (ParameterizerChecks.X(expr)) {
                     bool forceOptional = false;
 
                     // Only constants collected from the select list are marked with forceOptional.
@@ -550,7 +550,7 @@ namespace PostgresDriver {
         }
 
         protected override SqlExpression Visit(SqlExpression expr) {
-            return !mjS.X(expr) ? base.Visit(expr) : this.CreateParameterReference(expr, false);
+            return !ParameterizerChecks.X(expr) ? base.Visit(expr) : this.CreateParameterReference(expr, false);
         }
 
         /// <summary>

@@ -1071,10 +1071,10 @@ namespace PostgresDriver
                     throw new RetryableException(true);
                 }
                 EnsurePacketStream();
-                ccl scope = c.hf().GetParentCommand();
+                IWorkItem scope = c.hf().GetParentCommand();
                 if (scope != null)
                 {
-                    ccl activeScope = null;
+                    IWorkItem activeScope = null;
                     if (activeStatement != null)
                     {
                         activeScope = ((activeStatement.hf().GetParentCommand() != null) ? activeStatement.hf().GetParentCommand() : activeStatement.hf());
@@ -1521,7 +1521,7 @@ namespace PostgresDriver
         {
             SqlParser sqlParser = s.GetParser();
             SqlCopyFromStatement sqlCopyFromStatement = (SqlCopyFromStatement)sqlParser.GetStatement();
-            DPG o3 = new DPG(sqlCopyFromStatement.GetPath());
+            CopyFromFile o3 = new CopyFromFile(sqlCopyFromStatement.GetPath());
             if (!o3.B() || !o3.cs())
             {
                 throw new Exception("File not found, path: " + sqlCopyFromStatement.GetPath());
@@ -1912,9 +1912,9 @@ namespace PostgresDriver
                 {
                     closeReason = "Connection was forcibly closed";
                 }
-                if (dataConnection is Bx)
+                if (dataConnection is IForcedCloseListener)
                 {
-                    ((Bx)dataConnection).tz();
+                    ((IForcedCloseListener)dataConnection).tz();
                 }
             }
             catch (Exception)

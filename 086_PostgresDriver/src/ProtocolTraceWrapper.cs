@@ -2,11 +2,11 @@ using EvdeFen.Sql;
 
 namespace PostgresDriver {
     /// <summary>
-    /// Facade over a clH socket. Several member names here do not match the calls they forward to,
+    /// Facade over a IClientSocket socket. Several member names here do not match the calls they forward to,
     /// so read each body before using one.
     /// </summary>
     internal class ProtocolTraceWrapper {
-        private clH socket;
+        private IClientSocket socket;
 
         private string host;
 
@@ -39,45 +39,45 @@ namespace PostgresDriver {
         }
 
         public void EnableFileLogging(bool aP) {
-            // Replaces the SecureSocket with a clP and copies host and port onto it; the old
+            // Replaces the SecureSocket with a SshTunnelSocket and copies host and port onto it; the old
             // socket is dropped without being closed.
             if (aP) {
                 // Because the socket is replaced, settings applied to the previous socket are not
                 // carried over, so call this first.
-                this.socket = new clP();
+                this.socket = new SshTunnelSocket();
                 this.socket.SetHostName(host);
                 this.socket.SetTimeoutMillis(port);
             }
         }
 
         public void SetPath(string aP) {
-            // The clP-only setters silently do nothing while the socket is a SecureSocket.
-            if (this.socket is clP) {
-                ((clP)this.socket).i(aP);
+            // The SshTunnelSocket-only setters silently do nothing while the socket is a SecureSocket.
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).i(aP);
             }
         }
 
         public void SetMaxSize(int aP) {
-            if (this.socket is clP) {
-                ((clP)this.socket).S(aP);
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).S(aP);
             }
         }
 
         public void SetPrefix(string aP) {
-            if (this.socket is clP) {
-                ((clP)this.socket).n(aP);
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).n(aP);
             }
         }
 
         public void SetFormat(string aP) {
-            if (this.socket is clP) {
-                ((clP)this.socket).y(aP);
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).y(aP);
             }
         }
 
         public void SetLevel(string aP) {
-            if (this.socket is clP) {
-                ((clP)this.socket).o(aP);
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).o(aP);
             }
         }
 
@@ -96,14 +96,14 @@ namespace PostgresDriver {
         }
 
         public void ConfigureProxy(int aP, string aQ, string aR, string aS) {
-            if (this.socket is clP) {
-                ((clP)this.socket).i(aP, aQ, aR, aS);
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).i(aP, aQ, aR, aS);
             }
         }
 
         public void SetTag(string aP) {
-            if (this.socket is clP) {
-                ((clP)this.socket).B(aP);
+            if (this.socket is SshTunnelSocket) {
+                ((SshTunnelSocket)this.socket).B(aP);
             }
         }
 

@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace PostgresDriver {
     // The TCP/SSL client socket holder.
-    internal sealed class SecureSocket : ConnectionBase, clH {
+    internal sealed class SecureSocket : ConnectionBase, IClientSocket {
         private PgsqlException lastError;
         private string serverCert;
 
@@ -14,7 +14,7 @@ namespace PostgresDriver {
 
         private int reserved;
 
-        private clO dataHandler;
+        private ISocketDataReceiver dataHandler;
 
         private PacketStreamBase eventHandler;
 
@@ -165,7 +165,7 @@ namespace PostgresDriver {
             }
         }
 
-        public void SetDataHandler(clO aN) {
+        public void SetDataHandler(ISocketDataReceiver aN) {
             dataHandler = aN;
         }
 
@@ -287,11 +287,11 @@ namespace PostgresDriver {
         }
 
         public void ValidateServerCert(byte[] aN, string aO, string aP, string aQ, bool[] aR) {
-            // The certificate is checked by mZ.D only when not already accepted; an exception
+            // The certificate is checked by ServerCertificateCheck.D only when not already accepted; an exception
             // leaves aR[0] false and is only logged.
             if (aR[0] == false) {
                 try {
-                    aR[0] = mZ.D(connectionId, StringChecks.rx(serverCert), serverName, aN, aR[0]);
+                    aR[0] = ServerCertificateCheck.D(connectionId, StringChecks.rx(serverCert), serverName, aN, aR[0]);
                 }
                 catch (Exception aS) {
                     if (logger != null) {
@@ -336,7 +336,7 @@ namespace PostgresDriver {
                 }
                 catch (Exception aQ) {
                     if (logger != null) {
-                        logger.Log(0, logPrefix, DNe.r(aQ), "TCP", "RECEIVE");
+                        logger.Log(0, logPrefix, ExceptionText.r(aQ), "TCP", "RECEIVE");
                     }
 
                     // Handler errors are stored in lastError instead of being thrown; each one
@@ -356,7 +356,7 @@ namespace PostgresDriver {
                     }
                     catch (Exception aR) {
                         if (logger != null) {
-                            logger.Log(0, logPrefix, DNe.r(aR), "TCP", "RECEIVE");
+                            logger.Log(0, logPrefix, ExceptionText.r(aR), "TCP", "RECEIVE");
                         }
 
                         if (aR is PgsqlException) {
@@ -386,7 +386,7 @@ namespace PostgresDriver {
             }
             catch (Exception aP) {
                 if (logger != null) {
-                    logger.Log(0, logPrefix, DNe.r(aP), "TCP", "");
+                    logger.Log(0, logPrefix, ExceptionText.r(aP), "TCP", "");
                 }
             }
 

@@ -2,10 +2,10 @@ using EvdeFen.Sql;
 
 namespace PostgresDriver {
     /// <summary>
-    /// Adapts clx to DqZ by forwarding each call.
+    /// Adapts StreamCalls to DriverStream by forwarding each call.
     /// </summary>
-    internal class StreamAdapter : DqZ {
-        private clx inner;
+    internal class StreamAdapter : DriverStream {
+        private StreamCalls inner;
 
         public override void Flush() {
             inner.t();

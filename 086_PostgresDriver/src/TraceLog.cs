@@ -38,17 +38,17 @@ namespace PostgresDriver {
         }
 
         // Create message handler from protocol.
-        public static ActiveStatement Create(ccl a) {
+        public static ActiveStatement Create(IWorkItem a) {
             ActiveStatement b = new TraceLog(a);
             return b;
         }
 
         // Create message handler from protocol.
-        private TraceLog(ccl a) {
+        private TraceLog(IWorkItem a) {
             handler = CreateHandler(a);
         }
 
-        private Statement CreateHandler(ccl a) {
+        private Statement CreateHandler(IWorkItem a) {
             Statement b;
             // Each cast must match the kind reported by ht(); a mismatched object throws
             // InvalidCastException here.
@@ -64,7 +64,7 @@ namespace PostgresDriver {
                 }
 
                 case StatementKind.NOTICE: {
-                    b = new cIW((cIF)a);
+                    b = new NoticeStage((NoticeWorkItem)a);
                     break;
                 }
 
@@ -96,7 +96,7 @@ namespace PostgresDriver {
                 }
 
                 case StatementKind.EXECUTE: {
-                    b = new cIO((clm)a);
+                    b = new ExecuteStage((ExecuteWorkItem)a);
                     break;
                 }
 
