@@ -154,10 +154,10 @@ namespace rno220O {
 	/// <summary>
 	/// A local file: a its name, o its length.
 	/// </summary>
-	internal class uqB {
+	internal class LocalFile {
 		private readonly FileInfo file;
 
-		public uqB(string path) {
+		public LocalFile(string path) {
 			file = new FileInfo(path);
 		}
 
@@ -175,12 +175,12 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// Reads a local file (uqB); u fills the buffer from the start of the file.
+	/// Reads a local file (LocalFile); u fills the buffer from the start of the file.
 	/// </summary>
-	internal class uaW {
+	internal class LocalFileReader {
 		private readonly string path;
 
-		public uaW(uqB file) {
+		public LocalFileReader(LocalFile file) {
 			if(!File.Exists(file.FullName)) {
 				throw new FileNotFoundException("File not found.", file.FullName);
 			}

@@ -95,37 +95,37 @@ namespace rno220O {
 	/// <summary>
 	/// An operation that runs on a request context (br executes it).
 	/// </summary>
-	internal interface BG {
-		void br(uCd context);
+	internal interface IRequestHandler {
+		void br(OperationContext context);
 		string bt();
 	}
 
 	/// <summary>
-	/// Takes the rows an operation run through uCd.MF reports.
+	/// Takes the rows an operation run through OperationContext.MF reports.
 	/// </summary>
-	internal interface NB {
+	internal interface IRowReceiver {
 		void bh(ulW row);
 	}
 
 	/// <summary>
-	/// Callbacks of the response parser um: e for each row (in the context's current row), g for a page of rows.
+	/// Callbacks of the response parser ResponseRowReader: e for each row (in the context's current row), g for a page of rows.
 	/// </summary>
-	internal interface uh {
-		void e(uCd context);
+	internal interface IResponseRowHandler {
+		void e(OperationContext context);
 		void g(XhG<ulW> rows);
 	}
 
 	/// <summary>
 	/// Runs an operation as its record counter: the operation sees FROMRECORDCOUNTER set and does its work.
 	/// </summary>
-	internal class VVK : BG {
-		private readonly BG inner;
+	internal class RecordCounterOperation : IRequestHandler {
+		private readonly IRequestHandler inner;
 
-		public VVK(BG inner) {
+		public RecordCounterOperation(IRequestHandler inner) {
 			this.inner = inner;
 		}
 
-		public void br(uCd context) {
+		public void br(OperationContext context) {
 			context.jj().Fj("FROMRECORDCOUNTER", "true");
 			inner.br(context);
 		}
@@ -137,20 +137,20 @@ namespace rno220O {
 
 	/// <summary>
 	/// The context an operation runs in: its inputs, the objects it shares (the connection), the output row it
-	/// fills (qh) and commits (jP), and the rows committed so far (or the NB they are handed to).
+	/// fills (qh) and commits (jP), and the rows committed so far (or the IRowReceiver they are handed to).
 	/// </summary>
-	internal class uCd {
+	internal class OperationContext {
 		private ulW inputs;
 		private readonly Dictionary<string, object> objects;
-		private readonly NB sink;
-		private readonly uCd parent;
+		private readonly IRowReceiver sink;
+		private readonly OperationContext parent;
 		private ulW current = new ulW();
 		public readonly XhG<ulW> Rows = new XhG<ulW>();
 
-		public uCd(ulW inputs) : this(inputs, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), null, null) {
+		public OperationContext(ulW inputs) : this(inputs, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), null, null) {
 		}
 
-		protected uCd(ulW inputs, Dictionary<string, object> objects, NB sink, uCd parent) {
+		protected OperationContext(ulW inputs, Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) {
 			this.inputs = inputs;
 			this.objects = objects;
 			this.sink = sink;
@@ -174,13 +174,13 @@ namespace rno220O {
 		}
 
 		/// <summary>
-		/// Runs an operation through its record counter (VVK) on the current inputs.
+		/// Runs an operation through its record counter (RecordCounterOperation) on the current inputs.
 		/// </summary>
-		public void jj(BG counter) {
+		public void jj(IRequestHandler counter) {
 			qO(counter, inputs);
 		}
 
-		public void qO(BG operation, ulW values) {
+		public void qO(IRequestHandler operation, ulW values) {
 			inputs = values;
 			operation.br(this);
 		}
@@ -229,7 +229,7 @@ namespace rno220O {
 		/// Runs another operation on the given inputs in a context of its own that shares the objects; its rows go
 		/// to rowSink (or, without one, to this context's rows).
 		/// </summary>
-		public void MF(BG operation, ulW values, NB rowSink) {
+		public void MF(IRequestHandler operation, ulW values, IRowReceiver rowSink) {
 			ulW copy = values.jg();
 			operation.br(new uCJ(copy, objects, rowSink, this));
 		}
@@ -239,7 +239,7 @@ namespace rno220O {
 		public uCJ(ulW inputs) : base(inputs) {
 		}
 
-		public uCJ(ulW inputs, Dictionary<string, object> objects, NB sink, uCd parent) : base(inputs, objects, sink, parent) {
+		public uCJ(ulW inputs, Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
 		}
 	}
 }
@@ -265,13 +265,13 @@ namespace System.Data.CData.QuickBooksOnline {
 	}
 
 	/// <summary>
-	/// The request context (uCd) under the names QuickBooksOnlineCmdProxy calls.
+	/// The request context (OperationContext) under the names QuickBooksOnlineCmdProxy calls.
 	/// </summary>
-	internal class RequestCommand : uCd {
+	internal class RequestCommand : OperationContext {
 		public RequestCommand(ulW inputs) : base(inputs) {
 		}
 
-		protected RequestCommand(ulW inputs, Collections.Generic.Dictionary<string, object> objects, NB sink, uCd parent) : base(inputs, objects, sink, parent) {
+		protected RequestCommand(ulW inputs, Collections.Generic.Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
 		}
 
 		public object GetObject(string name) {
@@ -300,7 +300,7 @@ namespace System.Data.CData.QuickBooksOnline {
 			jP();
 		}
 
-		public void Execute(BG operation, NameValues values, NB rowSink) {
+		public void Execute(IRequestHandler operation, NameValues values, IRowReceiver rowSink) {
 			MF(operation, values, rowSink);
 		}
 	}
@@ -309,10 +309,10 @@ namespace System.Data.CData.QuickBooksOnline {
 		public RequestExecutor(ulW inputs) : base(inputs) {
 		}
 
-		protected RequestExecutor(ulW inputs, Collections.Generic.Dictionary<string, object> objects, NB sink, uCd parent) : base(inputs, objects, sink, parent) {
+		protected RequestExecutor(ulW inputs, Collections.Generic.Dictionary<string, object> objects, IRowReceiver sink, OperationContext parent) : base(inputs, objects, sink, parent) {
 		}
 
-		public void Execute(BG operation, NameValues values) {
+		public void Execute(IRequestHandler operation, NameValues values) {
 			MF(operation, values, null);
 		}
 	}

@@ -5,7 +5,7 @@ namespace rno220O {
 	/// <summary>
 	/// Random bytes from the system's cryptographic generator.
 	/// </summary>
-	internal class VGX {
+	internal class RandomBytes {
 		public static byte[] m(int count) {
 			byte[] bytes = new byte[count];
 			using(RandomNumberGenerator random = RandomNumberGenerator.Create()) {
@@ -16,10 +16,10 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The mode routines of VVZ over the AES block function: ECB, CBC, OFB and CFB (full block or 8-bit), counter
+	/// The mode routines of BlockCipherTransform over the AES block function: ECB, CBC, OFB and CFB (full block or 8-bit), counter
 	/// mode, and ciphertext stealing of whole blocks; the final block is padded (encrypting) or unpadded.
 	/// </summary>
-	internal abstract class AesModeTransform : VVZ {
+	internal abstract class AesModeTransform : BlockCipherTransform {
 		private readonly bool encrypting;
 		private readonly ICryptoTransform blockEncryptor;
 		private readonly ICryptoTransform blockDecryptor;
@@ -151,7 +151,7 @@ namespace rno220O {
 			}
 			// The padding unit is the block (as the framework's ciphers pad); unpadded CFB, OFB and counter mode take
 			// any length.
-			bool stream = cuz == CipherMode.CFB || cuz == CipherMode.OFB || cuz == VVY.CounterMode;
+			bool stream = cuz == CipherMode.CFB || cuz == CipherMode.OFB || cuz == ExtendedModeSymmetricAlgorithm.CounterMode;
 			int unit = stream && cva == PaddingMode.None ? 1 : 16;
 			if(encrypting) {
 				int pad = cva == PaddingMode.None || cva == PaddingMode.Zeros && count % unit == 0 ? 0 : unit - count % unit;
@@ -185,24 +185,24 @@ namespace rno220O {
 		}
 	}
 
-	internal class VfX : AesModeTransform {
-		public VfX(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, true) {
+	internal class AesEncryptTransform : AesModeTransform {
+		public AesEncryptTransform(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, true) {
 		}
 	}
 
-	internal class VfV : AesModeTransform {
-		public VfV(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, false) {
+	internal class AesDecryptTransform : AesModeTransform {
+		public AesDecryptTransform(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, false) {
 		}
 	}
 
 	/// <summary>
 	/// AES key wrap (RFC 3394, default IV A6A6A6A6A6A6A6A6): wraps or unwraps the whole input in the final block.
 	/// </summary>
-	internal class Vfl : ICryptoTransform {
+	internal class AesKeyWrapTransform : ICryptoTransform {
 		private readonly byte[] key;
 		private readonly bool wrapping;
 
-		public Vfl(byte[] key, bool wrapping) {
+		public AesKeyWrapTransform(byte[] key, bool wrapping) {
 			this.key = (byte[])key.Clone();
 			this.wrapping = wrapping;
 		}

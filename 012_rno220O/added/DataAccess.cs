@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 namespace rno220O {
 	/// <summary>
 	/// The provider's connection: its properties (CompanyId, OAuthAccessToken, UseSandbox, CustomBaseURL, ...; names
-	/// ignore case), the cache of tables read and the options (VuS) the engine reads.
+	/// ignore case), the cache of tables read and the options (ProviderRegistry) the engine reads.
 	/// </summary>
 	internal class aC : IDataConnection {
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -45,17 +45,17 @@ namespace rno220O {
 			return dK.To(GetConnectionProperty(name), defaultValue);
 		}
 
-		public CatalogInfo[] GetCatalogs() { return VuS.V(this, DataAccessOptions.None).GetCatalogs(); }
-		public SchemaInfo[] GetSchemas(string catalog) { return VuS.V(this, DataAccessOptions.None).GetSchemas(catalog); }
-		public TableInfo[] GetTables(string catalog, string schema, string table) { return VuS.V(this, DataAccessOptions.None).GetTables(catalog, schema, table, null); }
+		public CatalogInfo[] GetCatalogs() { return ProviderRegistry.V(this, DataAccessOptions.None).GetCatalogs(); }
+		public SchemaInfo[] GetSchemas(string catalog) { return ProviderRegistry.V(this, DataAccessOptions.None).GetSchemas(catalog); }
+		public TableInfo[] GetTables(string catalog, string schema, string table) { return ProviderRegistry.V(this, DataAccessOptions.None).GetTables(catalog, schema, table, null); }
 		public TableInfo[] GetViews(string catalog, string schema, string view) { return new TableInfo[0]; }
-		public ColumnInfo[] GetColumns(string catalog, string schema, string table) { return VuS.V(this, DataAccessOptions.None).GetColumns(catalog, schema, table, null); }
+		public ColumnInfo[] GetColumns(string catalog, string schema, string table) { return ProviderRegistry.V(this, DataAccessOptions.None).GetColumns(catalog, schema, table, null); }
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
 		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
 
 		public object GetDbOption(DbOptions option) {
-			string[] values = VuS.ctj.GetConfigAsStringArray(option, null);
-			return values != null ? (object)values : VuS.ctj.GetConfigAsString(option, null);
+			string[] values = ProviderRegistry.ctj.GetConfigAsStringArray(option, null);
+			return values != null ? (object)values : ProviderRegistry.ctj.GetConfigAsString(option, null);
 		}
 
 		public void RegisterFunction(IFunction function) {
@@ -66,8 +66,8 @@ namespace rno220O {
 		public ILogger GetLogger() { return null; }
 	}
 
-	// The layers of the data-access chain (VuS.V): each passes every call on to the layer below; the bottom one
-	// (XJm) runs them against the service.
+	// The layers of the data-access chain (ProviderRegistry.V): each passes every call on to the layer below; the bottom one
+	// (TableDataAccess) runs them against the service.
 	internal class Ru : ProxyIDataAccess {
 		public Ru(IDataConnection connection, IDataAccess next) : base(connection, next) { }
 	}
@@ -85,13 +85,13 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The bottom layer: tables (VuG) and columns (Vuf), SELECT through the search operation (VuW), UPDATE and
-	/// DELETE through the table operations (Vue, DeleteOperation), and the connection test (Vut).
+	/// The bottom layer: tables (TableLister) and columns (ColumnLister), SELECT through the search operation (SearchOperation), UPDATE and
+	/// DELETE through the table operations (BatchUpdateHandler, DeleteOperation), and the connection test (TestConnectionHandler).
 	/// </summary>
-	internal class XJm : ProxyIDataAccess {
+	internal class TableDataAccess : ProxyIDataAccess {
 		private readonly aC connection;
 
-		public XJm(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public TableDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 			this.connection = (aC)connection;
 		}
 
@@ -99,11 +99,11 @@ namespace rno220O {
 		public override SchemaInfo[] GetSchemas(string catalog) { return new SchemaInfo[] { new SchemaInfo(connection.GetCatalogName(), connection.GetSchemaName(), null) }; }
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
-			return new VuG(connection).W(table);
+			return new TableLister(connection).W(table);
 		}
 
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
-			return new Vuf(connection).W(table, column);
+			return new ColumnLister(connection).W(table, column);
 		}
 
 		public override IDataStatement CreateStatement(SQLQuery query) {
@@ -117,12 +117,12 @@ namespace rno220O {
 			context.SetObject("query", query);
 			switch(query.GetStatementType()) {
 				case StatementType.SELECT:
-					return new VuW().Run(context);
+					return new SearchOperation().Run(context);
 				case StatementType.UPDATE:
 					if(!Meets(query)) {
 						return RowsResultSet.Of(new[] { Affected() }, null);
 					}
-					new Vue().br(context);
+					new BatchUpdateHandler().br(context);
 					return RowsResultSet.Of(context.Rows, null);
 				case StatementType.DELETE:
 					if(!Meets(query)) {
@@ -143,7 +143,7 @@ namespace rno220O {
 		/// </summary>
 		private bool Meets(SqlParser query) {
 			SqlConditionNode criteria = query.GetStatement().GetCriteria();
-			QboTableInfo table = new VuG(connection).Find(query.GetStatement().GetTableName());
+			QboTableInfo table = new TableLister(connection).Find(query.GetStatement().GetTableName());
 			string entity = table.GetExtraInfo("other:entityname");
 			if(criteria != null && !dK.jV(table.GetExtraInfo("other:linekey")) && (Metadata.GetCriteriaValue(criteria, entity + "Id") == null || Metadata.GetCriteriaValue(criteria, "LineId") == null)) {
 				throw new fa("500", "A line is changed or deleted by its " + entity + "Id and LineId, each given by an equality that every row must meet.");
@@ -157,7 +157,7 @@ namespace rno220O {
 			uCJ context = new uCJ(new NameValues());
 			context.SetObject("connection", connection);
 			context.SetObject("query", select);
-			return new VuW().Run(context).Next();
+			return new SearchOperation().Run(context).Next();
 		}
 
 		private static ulW Affected() {
@@ -169,7 +169,7 @@ namespace rno220O {
 		public override void TestConnection() {
 			uCJ context = new uCJ(new NameValues());
 			context.SetObject("connection", connection);
-			new Vut().br(context);
+			new TestConnectionHandler().br(context);
 		}
 
 		public override void Connect() { }
@@ -223,7 +223,7 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// Rows read from the service as a result set (values typed by their column, Vuf.TypeOf; the columns given, or
+	/// Rows read from the service as a result set (values typed by their column, ColumnLister.TypeOf; the columns given, or
 	/// those of the rows).
 	/// </summary>
 	internal class RowsResultSet : IResultSet {
@@ -250,7 +250,7 @@ namespace rno220O {
 					}
 				}
 			}
-			return new RowsResultSet(columns.ConvertAll(c => new ColumnInfo(c, c, Vuf.TypeOf(c), 0)).ToArray(), rows);
+			return new RowsResultSet(columns.ConvertAll(c => new ColumnInfo(c, c, ColumnLister.TypeOf(c), 0)).ToArray(), rows);
 		}
 
 		public bool Previous() { return --position >= 0; }

@@ -10,7 +10,7 @@ namespace rno220O {
 	/// extracted nodes.
 	/// </summary>
 	internal abstract class VuR {
-		protected internal uCd U;
+		protected internal OperationContext U;
 		protected internal ulW C;
 		protected internal OAuthSettings S;
 		protected internal bool I;
@@ -63,7 +63,7 @@ namespace rno220O {
 			request.p.Lr(full.ToString());
 			request.p.p(accept);
 			if(sign) {
-				request.p.T("Authorization", VXC.H(S, method, full.ToString()));
+				request.p.T("Authorization", OAuthAuthorizer.H(S, method, full.ToString()));
 			}
 			if(timeout > 0) {
 				request.p.Timeout = timeout;
@@ -84,13 +84,13 @@ namespace rno220O {
 		/// an element whose key (Line_Amount, DisplayName) the inputs name takes the input's value, or is left out where
 		/// that value is NULL. With skipFirst the list is a node's children, written as they are.
 		/// </summary>
-		protected string R(VVS extractor, uqe<VVG> nodes, bool fromNode) {
-			uqe<VVG> list = nodes ?? extractor.C();
+		protected string R(XmlNodeExtractor extractor, uqe<XmlTreeNode> nodes, bool fromNode) {
+			uqe<XmlTreeNode> list = nodes ?? extractor.C();
 			if(!fromNode && extractor != null && list.S() == 1) {
 				list = list.H().R;
 			}
 			StringBuilder xml = new StringBuilder();
-			foreach(VVG node in list) {
+			foreach(XmlTreeNode node in list) {
 				Write(xml, node, null);
 			}
 			// A column the statement sets (other than to NULL) that is no element here would be dropped: refused instead.
@@ -105,13 +105,13 @@ namespace rno220O {
 		/// <summary>
 		/// As R, leaving out the line (an element named lineKey, "Line" by default) whose Id is lineId.
 		/// </summary>
-		protected string Q(VVS extractor, string lineId, string lineKey) {
-			uqe<VVG> list = extractor.C();
+		protected string Q(XmlNodeExtractor extractor, string lineId, string lineKey) {
+			uqe<XmlTreeNode> list = extractor.C();
 			if(list.S() == 1) {
 				list = list.H().R;
 			}
 			StringBuilder xml = new StringBuilder();
-			foreach(VVG node in list) {
+			foreach(XmlTreeNode node in list) {
 				Write(xml, node, new string[] { dK.TB(lineKey, "Line"), lineId });
 			}
 			return xml.ToString();
@@ -146,7 +146,7 @@ namespace rno220O {
 			return dK.Tl(elementName, dK.TB(lineKey, "Line"));
 		}
 
-		private void Write(StringBuilder xml, VVG node, string[] skipLine, bool asIs = false) {
+		private void Write(StringBuilder xml, XmlTreeNode node, string[] skipLine, bool asIs = false) {
 			if(skipLine != null && dK.Tl(node.T, skipLine[0]) && node.R.S() > 0 && dK.Tl(node.R.J(0).s, skipLine[1])) {
 				return;
 			}
@@ -156,12 +156,12 @@ namespace rno220O {
 				return;
 			}
 			xml.Append('<').Append(node.T);
-			foreach(VVG attribute in node.B) {
+			foreach(XmlTreeNode attribute in node.B) {
 				xml.Append(' ').Append(attribute.T).Append("=\"").Append(dK.jp(attribute.s)).Append('"');
 			}
 			xml.Append('>');
 			if(node.R.S() > 0) {
-				foreach(VVG child in node.R) {
+				foreach(XmlTreeNode child in node.R) {
 					Write(xml, child, skipLine, asIs);
 				}
 			} else {
@@ -310,7 +310,7 @@ namespace rno220O {
 	/// OAuth: H gives a request's Authorization header (the bearer access token); C runs the authorization of a
 	/// new token, which needs Intuit's OAuth server and a browser.
 	/// </summary>
-	internal class VXC {
+	internal class OAuthAuthorizer {
 		public static string H(VuR.OAuthSettings settings, string method, string url) {
 			if(settings == null || dK.jV(settings.AccessToken)) {
 				throw new fa("401", "OAuthAccessToken must be set to sign requests to QuickBooks Online.");
@@ -318,22 +318,22 @@ namespace rno220O {
 			return "Bearer " + settings.AccessToken;
 		}
 
-		public static void C(VVq helper, uCd context, bool refresh, int mode) {
+		public static void C(OAuthAuthorizationState helper, OperationContext context, bool refresh, int mode) {
 			throw new fa("OAuth", "The OAuth authorization needs Intuit's OAuth server, which cannot be reached from here; set OAuthAccessToken instead.");
 		}
 	}
 
 	/// <summary>
-	/// The state of an OAuth authorization (VXC.C): its messages, the token and the values returned.
+	/// The state of an OAuth authorization (OAuthAuthorizer.C): its messages, the token and the values returned.
 	/// </summary>
-	internal class VVq {
-		private readonly uCd context;
+	internal class OAuthAuthorizationState {
+		private readonly OperationContext context;
 		private string successMessage;
 		private string failureMessage;
 		private readonly uaX returned = new uaX();
 		private readonly uaX callback = new uaX();
 
-		public VVq(uCd context) {
+		public OAuthAuthorizationState(OperationContext context) {
 			this.context = context;
 		}
 
@@ -350,8 +350,8 @@ namespace rno220O {
 	/// <summary>
 	/// Writes downloaded bytes to a local file.
 	/// </summary>
-	internal class Se {
-		public static void w(uCd context, byte[] data, string path, int mode) {
+	internal class FileDownloadWriter {
+		public static void w(OperationContext context, byte[] data, string path, int mode) {
 			File.WriteAllBytes(path, data ?? new byte[0]);
 		}
 	}

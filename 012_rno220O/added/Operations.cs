@@ -67,10 +67,10 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The registry of the service operations (VuN) under the name OperationBase calls.
+	/// The registry of the service operations (HandlerResolver) under the name OperationBase calls.
 	/// </summary>
-	internal class OperationHandlers : VuN {
-		public BG Get(string operationName) {
+	internal class OperationHandlers : HandlerResolver {
+		public IRequestHandler Get(string operationName) {
 			return B(operationName);
 		}
 	}
@@ -80,7 +80,7 @@ namespace rno220O {
 	/// connection's settings and the table's schema; the query (W), the table's object type (n: IPPEntity,
 	/// IPPTransaction, IPPLineItem), entity name (i), line key (c) and line id column (u); the result rows (b).
 	/// </summary>
-	internal class VuX : NB {
+	internal class VuX : IRowReceiver {
 		public static readonly OperationHandlers csi = new OperationHandlers();
 		protected internal ulW F;
 		protected internal XhG<ulW> b = new XhG<ulW>();
@@ -95,12 +95,12 @@ namespace rno220O {
 		protected internal SqlCollection<SqlColumn> d;
 		protected internal bool csn;
 		protected internal TableCache cso;
-		protected internal uCd Z;
+		protected internal OperationContext Z;
 
 		/// <summary>
 		/// Reads the request: its inputs, the connection and its settings, the query and the table's schema.
 		/// </summary>
-		protected void w(uCd context) {
+		protected void w(OperationContext context) {
 			Z = context;
 			F = new NameValues();
 			Utils.ApplyDefaults(F, DefaultSettings.Names, DefaultSettings.Values);
@@ -132,7 +132,7 @@ namespace rno220O {
 		/// The rows of a sub-select grouped by their parent (the column named by keyColumn, "&lt;entity&gt;id"): one row
 		/// per parent, holding every line's values.
 		/// </summary>
-		protected ulW[] C(TableInfo table, mS rows, string keyColumn, Vui mapping) {
+		protected ulW[] C(TableInfo table, mS rows, string keyColumn, SubSelectColumnMap mapping) {
 			Dictionary<string, ulW> byParent = new Dictionary<string, ulW>();
 			List<ulW> order = new List<ulW>();
 			string key = dK.TB(keyColumn, i + "id");
@@ -165,7 +165,7 @@ namespace rno220O {
 		/// <summary>
 		/// Commits the result rows of a sub-select operation as the request's output.
 		/// </summary>
-		protected void a(uCd context, string tableName, string sourceTableName) {
+		protected void a(OperationContext context, string tableName, string sourceTableName) {
 			o(true);
 		}
 
@@ -190,16 +190,16 @@ namespace rno220O {
 	/// <summary>
 	/// Puts the values an UPDATE sets (or the key columns given with D) into the parameters, their names as setcolumns.
 	/// </summary>
-	internal class Vua {
+	internal class UpdateParameterWriter {
 		private readonly SqlCollection<SqlColumn> columns;
 		private string[] keys = new string[0];
 		private TableInfo table;
 		private string countryCode;
 
-		public Vua() {
+		public UpdateParameterWriter() {
 		}
 
-		public Vua(SqlCollection<SqlColumn> columns, bool fromRow) {
+		public UpdateParameterWriter(SqlCollection<SqlColumn> columns, bool fromRow) {
 			this.columns = columns;
 		}
 
@@ -224,7 +224,7 @@ namespace rno220O {
 					continue;
 				}
 				SqlValue value = column.GetValueExpr() == null ? null : column.GetValueExpr().Evaluate();
-				parameters.Fj(column.GetColumnName(), value == null ? null : Vuf.TypeOf(column.GetColumnName()) == (int)System.Data.DbType.Boolean ? value.GetValueAsString(null)?.ToLowerInvariant() : value.GetValueAsString(null));
+				parameters.Fj(column.GetColumnName(), value == null ? null : ColumnLister.TypeOf(column.GetColumnName()) == (int)System.Data.DbType.Boolean ? value.GetValueAsString(null)?.ToLowerInvariant() : value.GetValueAsString(null));
 				parameters.Add("setcolumns", column.GetColumnName());
 			}
 		}
@@ -234,12 +234,12 @@ namespace rno220O {
 	/// How the columns of a sub-select map onto the columns an UPDATE sets: T the pairs, u the target columns, d
 	/// the source column of each.
 	/// </summary>
-	internal class Vui {
+	internal class SubSelectColumnMap {
 		public readonly SqlColumn[] T;
 		public readonly ColumnInfo[] u;
 		public readonly string[] d;
 
-		public Vui(mS source, SqlCollection<SqlColumn> sourceColumns, SqlCollection<SqlColumn> targetColumns, SqlTable table, aC connection) {
+		public SubSelectColumnMap(mS source, SqlCollection<SqlColumn> sourceColumns, SqlCollection<SqlColumn> targetColumns, SqlTable table, aC connection) {
 			List<SqlColumn> pairs = new List<SqlColumn>();
 			foreach(SqlColumn column in targetColumns) {
 				pairs.Add(column);
@@ -379,11 +379,11 @@ namespace System.Data.CData.QuickBooksOnline {
 	/// </summary>
 	internal class Metadata {
 		/// <summary>
-		/// The table's schema entry (its columns are read from the service only when listed, by Vuf).
+		/// The table's schema entry (its columns are read from the service only when listed, by ColumnLister).
 		/// </summary>
-		public static TableInfo GetSchema(uCd request, string tableName, bool withColumns) {
+		public static TableInfo GetSchema(OperationContext request, string tableName, bool withColumns) {
 			aC connection = (aC)request.jh("connection");
-			return new VuG(connection).Find(tableName);
+			return new TableLister(connection).Find(tableName);
 		}
 
 		/// <summary>
@@ -447,9 +447,9 @@ namespace System.Data.CData.QuickBooksOnline {
 	}
 
 	/// <summary>
-	/// The delete operation (VVX) as the batch-delete handler: BuildItemRequest gives one item's request body.
+	/// The delete operation (DeleteObjectHandler) as the batch-delete handler: BuildItemRequest gives one item's request body.
 	/// </summary>
-	internal class BatchDeleteHandler : VVX {
+	internal class BatchDeleteHandler : DeleteObjectHandler {
 		public string BuildItemRequest(RequestCommand request, NameValues values) {
 			return T(request, values);
 		}
@@ -459,8 +459,8 @@ namespace System.Data.CData.QuickBooksOnline {
 	/// Runs a report: GET /v3/company/{realmId}/reports/{reporttype} with the report's filters, its rows pushed
 	/// from the ReportResponse Rows.
 	/// </summary>
-	internal class ReportHandler : VuR, BG {
-		public void br(uCd context) {
+	internal class ReportHandler : VuR, IRequestHandler {
+		public void br(OperationContext context) {
 			U = context;
 			H(true);
 			string baseUrl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");

@@ -20,7 +20,7 @@ namespace rno220O {
 	/// Lists the tables: the QuickBooks Online entities the provider's operations name (the line items of a
 	/// transaction as IPPLineItem tables keyed by Line).
 	/// </summary>
-	internal class VuG {
+	internal class TableLister {
 		private static readonly string[][] Tables = {
 			new[] { "Accounts", "Account", "IPPEntity", "" },
 			new[] { "Bills", "Bill", "IPPTransaction", "" },
@@ -39,7 +39,7 @@ namespace rno220O {
 
 		private readonly aC connection;
 
-		public VuG(aC connection) {
+		public TableLister(aC connection) {
 			this.connection = connection;
 		}
 
@@ -67,16 +67,16 @@ namespace rno220O {
 	/// Lists a table's columns as the service gives them: the leaves (Id, DisplayName, PrimaryEmailAddr_Address...)
 	/// of the entities of a query's first page, typed by TypeOf.
 	/// </summary>
-	internal class Vuf {
+	internal class ColumnLister {
 		private readonly aC connection;
 
-		public Vuf(aC connection) {
+		public ColumnLister(aC connection) {
 			this.connection = connection;
 		}
 
 		public ColumnInfo[] W(string table, string column) {
-			QboTableInfo info = new VuG(connection).Find(table);
-			uCJ context = VuW.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1000");
+			QboTableInfo info = new TableLister(connection).Find(table);
+			uCJ context = SearchOperation.Context(connection, info, "SELECT * FROM " + info.GetExtraInfo("other:entityname") + " MAXRESULTS 1000");
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			if(context.Rows.Fh() > 0) {
 				foreach(string name in Array.ConvertAll(RowsResultSet.Of(context.Rows, null).GetMetadata(), c => c.GetColumnName())) {
@@ -110,12 +110,12 @@ namespace rno220O {
 	/// the table, and the whole statement (its WHERE again, ORDER BY, the select list with its aliases and COUNT, and
 	/// OFFSET/LIMIT where the query could not take them) is applied to them, typed, by the engine's RowFilter.
 	/// </summary>
-	internal class VuW {
+	internal class SearchOperation {
 		public IResultSet Run(uCJ request) {
 			aC connection = (aC)request.jh("connection");
 			SqlParser query = (SqlParser)request.jh("query");
 			SqlStatement select = query.GetStatement();
-			QboTableInfo table = new VuG(connection).Find(select.GetTableName());
+			QboTableInfo table = new TableLister(connection).Find(select.GetTableName());
 			StringBuilder text = new StringBuilder("SELECT * FROM ").Append(table.GetExtraInfo("other:entityname"));
 			StringBuilder where = new StringBuilder();
 			if(select.GetCriteria() != null) {
@@ -170,7 +170,7 @@ namespace rno220O {
 			connection.My().Put(select.GetTableName(), cachedColumns.ToArray(), rows);
 			// The rows hold the columns the service gave them and, as null, those the statement (its select list, and the
 			// WHERE and ORDER BY of the rows read) names that none holds (a field left out where empty) but the table's
-			// columns (Vuf) list, or all it names where the table has no entity; another is refused by RowFilter.
+			// columns (ColumnLister) list, or all it names where the table has no entity; another is refused by RowFilter.
 			List<string> columns = new List<string>(Array.ConvertAll(RowsResultSet.Of(rows, null).GetMetadata(), c => c.GetColumnName()));
 			ColumnInfo[] known = null;
 			List<string> named = new List<SqlColumn>(select.GetColumns()).FindAll(c => c.GetExpr() == c && !(c is SqlFormulaColumn) && !(c is SqlWildcardColumn)).ConvertAll(c => c.GetColumnName());
@@ -182,7 +182,7 @@ namespace rno220O {
 				RowFilter.Evaluate(spec.GetExpr(), name);
 			}
 			foreach(string column in named) {
-				if(!columns.Exists(c => dK.Tl(c, column)) && ((known = known ?? new Vuf(connection).W(table.GetTableName(), null)).Length == 0 || Array.Exists(known, c => dK.Tl(c.GetColumnName(), column)))) {
+				if(!columns.Exists(c => dK.Tl(c, column)) && ((known = known ?? new ColumnLister(connection).W(table.GetTableName(), null)).Length == 0 || Array.Exists(known, c => dK.Tl(c.GetColumnName(), column)))) {
 					columns.Add(column);
 				}
 			}
@@ -203,7 +203,7 @@ namespace rno220O {
 			}
 			uCJ context = new uCJ(inputs);
 			context.SetObject("connection", connection);
-			new VVJ().br(context);
+			new GetObjectHandler().br(context);
 			return context;
 		}
 
@@ -230,13 +230,13 @@ namespace rno220O {
 			StringValue name = new StringValue();
 			StringValue value = new StringValue();
 			Metadata.ParseCriteria(leaf, name, value, null, leaf.GetOperator(), null);
-			if(name.Value == null || value.Value == null || name.Value.Contains("_") || leaf.GetOperator() == ComparisonType.LIKE && (value.Value.Contains("_") || leaf.GetEscape() != null || Vuf.TypeOf(name.Value) != (int)System.Data.DbType.String)
-				|| Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Boolean && (leaf.GetOperator() != ComparisonType.EQUAL || !Regex.IsMatch(value.Value, "^(true|false)$", RegexOptions.IgnoreCase))
-				|| Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Date && !Regex.IsMatch(value.Value, "^\\d{4}-\\d{2}-\\d{2}$")) {
+			if(name.Value == null || value.Value == null || name.Value.Contains("_") || leaf.GetOperator() == ComparisonType.LIKE && (value.Value.Contains("_") || leaf.GetEscape() != null || ColumnLister.TypeOf(name.Value) != (int)System.Data.DbType.String)
+				|| ColumnLister.TypeOf(name.Value) == (int)System.Data.DbType.Boolean && (leaf.GetOperator() != ComparisonType.EQUAL || !Regex.IsMatch(value.Value, "^(true|false)$", RegexOptions.IgnoreCase))
+				|| ColumnLister.TypeOf(name.Value) == (int)System.Data.DbType.Date && !Regex.IsMatch(value.Value, "^\\d{4}-\\d{2}-\\d{2}$")) {
 				return;
 			}
 			text.Append(text.Length > 0 ? " AND " : "").Append(name.Value).Append(' ').Append(SqlCriteria.GetOperatorAsString(leaf.GetOperator())).Append(' ')
-				.Append(Vuf.TypeOf(name.Value) == (int)System.Data.DbType.Boolean ? value.Value.ToLowerInvariant() : Quote(value.Value));
+				.Append(ColumnLister.TypeOf(name.Value) == (int)System.Data.DbType.Boolean ? value.Value.ToLowerInvariant() : Quote(value.Value));
 		}
 
 		/// <summary>A text value as a quoted literal of the service's query, its backslashes and quotes escaped.</summary>
@@ -248,13 +248,13 @@ namespace rno220O {
 	/// <summary>
 	/// The connection test: a query of the company's information, which fails without a working company and token.
 	/// </summary>
-	internal class Vut : BG {
-		public void br(uCd context) {
+	internal class TestConnectionHandler : IRequestHandler {
+		public void br(OperationContext context) {
 			aC connection = (aC)context.jh("connection");
 			if(dK.jV(connection.GetConnectionProperty("CompanyId"))) {
 				throw new fa("500", "The CompanyID must be specified in order to communicate with QuickBooks Online.");
 			}
-			VuW.Context(connection, new VuG(connection).Find("CompanyInfo"), "SELECT * FROM CompanyInfo");
+			SearchOperation.Context(connection, new TableLister(connection).Find("CompanyInfo"), "SELECT * FROM CompanyInfo");
 		}
 
 		public string bt() {
@@ -265,8 +265,8 @@ namespace rno220O {
 	/// <summary>
 	/// The authorization URL a user opens to grant the app access (no request is sent).
 	/// </summary>
-	internal class VVp : BG {
-		public void br(uCd context) {
+	internal class AuthorizationUrlHandler : IRequestHandler {
+		public void br(OperationContext context) {
 			string clientId = dK.xl(context.jd("client_id"), "OAuth Client ID must be specified.");
 			string url = "https://appcenter.intuit.com/connect/oauth2?client_id=" + dK.jd(clientId) + "&scope=" + dK.jd(dK.TB(context.jd("scope"), "com.intuit.quickbooks.accounting")) + "&redirect_uri=" + dK.jd(context.jd("callbackurl")) + "&response_type=code&state=" + dK.jd(context.jd("state"));
 			context.qh("URL", url);
@@ -281,8 +281,8 @@ namespace rno220O {
 	/// <summary>
 	/// Sends an invoice by e-mail: POST /v3/company/{realmId}/invoice/{id}/send (sendTo when given).
 	/// </summary>
-	internal class VVB : VuR, BG {
-		public void br(uCd context) {
+	internal class SendInvoiceHandler : VuR, IRequestHandler {
+		public void br(OperationContext context) {
 			U = context;
 			H(true);
 			string baseUrl = dK.jV(U.jd("CustomBaseURL")) ? "https://quickbooks.api.intuit.com" : U.jd("CustomBaseURL");
@@ -295,7 +295,7 @@ namespace rno220O {
 			VuR.rE request = new VuR.rE(U.jj());
 			request.p.hF("application/octet-stream");
 			string response = u(request, "POST", baseUrl + "/v3/company/" + dK.jd(U.jd("realmid")) + "/invoice/" + dK.jd(id) + "/send", parameters, U.jd("qbedition"), "", I);
-			new VVm(U).J("/IntuitResponse", "Invoice", response);
+			new ChangeResponseReader(U).J("/IntuitResponse", "Invoice", response);
 		}
 
 		public string bt() {
@@ -304,13 +304,13 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The capabilities a table reports (VuY).
+	/// The capabilities a table reports (TableCapabilities).
 	/// </summary>
-	internal interface Nh {
+	internal interface ITableCapabilities {
 		string[] rW(string catalog, string schema, string tableName);
 	}
 
-	// The operation types VuS registers by name and nothing here looks up again: where a named operation of the
+	// The operation types ProviderRegistry registers by name and nothing here looks up again: where a named operation of the
 	// same role exists they are that one.
 	internal class VuC : DeleteOperation { }
 	internal class Vuo : ReportOperation { }

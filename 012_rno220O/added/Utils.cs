@@ -192,7 +192,7 @@ namespace rno220O {
 		/// Whether the inputs of a call are traced (no tracing is set up in this build).
 		/// </summary>
 		public static bool x() { return false; }
-		public static void xK(uCd context, string prefix) { }
+		public static void xK(OperationContext context, string prefix) { }
 	}
 
 	/// <summary>

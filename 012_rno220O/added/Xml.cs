@@ -126,9 +126,9 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The events of the XML parser fGh (start and end of an element, text, and events nothing here needs).
+	/// The events of the XML parser XmlEventParser (start and end of an element, text, and events nothing here needs).
 	/// </summary>
-	internal interface VJ {
+	internal interface IXmlEventHandler {
 		void rb(string text);
 		void rN(string value);
 		void rq(string value);
@@ -144,16 +144,16 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// An XML parser: ts reads a document, handing its elements and text to the VJ set with tM (the attributes of
+	/// An XML parser: ts reads a document, handing its elements and text to the IXmlEventHandler set with tM (the attributes of
 	/// the element being started through tO, B, tA and tI); tP selects a path whose value a returns.
 	/// </summary>
-	internal class fGh {
-		private VJ handler;
+	internal class XmlEventParser {
+		private IXmlEventHandler handler;
 		private XElement document;
 		private string selected;
 		private readonly List<KeyValuePair<string, string>> attributes = new List<KeyValuePair<string, string>>();
 
-		public void tM(VJ handler) {
+		public void tM(IXmlEventHandler handler) {
 			this.handler = handler;
 		}
 
@@ -241,7 +241,7 @@ namespace rno220O {
 	/// Line), each is a row of its entity holding only that line (Line_Amount, ...), keyed by &lt;entity&gt;Id and LineId.
 	/// </summary>
 	internal class VVl {
-		private readonly uCd context;
+		private readonly OperationContext context;
 		private readonly string xpath;
 		private readonly string nodeName;
 		private readonly string entityName;
@@ -251,7 +251,7 @@ namespace rno220O {
 		private readonly string format;
 		private XElement root;
 
-		public VVl(uCd context, string xpath, string nodeName, string entityName, VuR.rE response, uaX xpaths, uaX agpaths, bool pushRows, string format) {
+		public VVl(OperationContext context, string xpath, string nodeName, string entityName, VuR.rE response, uaX xpaths, uaX agpaths, bool pushRows, string format) {
 			this.context = context;
 			this.xpath = xpath;
 			this.nodeName = nodeName;
@@ -307,12 +307,12 @@ namespace rno220O {
 	/// Pushes the entities of a create, update or delete response as rows (a BatchItemResponse's fault as a failed
 	/// row); with a line key, one row per line, with the entity's Id as the parent key.
 	/// </summary>
-	internal class VVm {
-		private readonly uCd context;
+	internal class ChangeResponseReader {
+		private readonly OperationContext context;
 		private string lineKey;
 		private bool aggregate;
 
-		public VVm(uCd context) {
+		public ChangeResponseReader(OperationContext context) {
 			this.context = context;
 		}
 
@@ -383,22 +383,22 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// Reads a JSON (by) or XML response into rows at a path: each row is handed to the uh set with C (e, in the
+	/// Reads a JSON (by) or XML response into rows at a path: each row is handed to the IResponseRowHandler set with C (e, in the
 	/// context's current row), or with paging (R) the rows go to g in pages of Z; without a handler w returns them.
 	/// </summary>
-	internal class um {
-		private readonly uCd context;
-		private uh handler;
+	internal class ResponseRowReader {
+		private readonly OperationContext context;
+		private IResponseRowHandler handler;
 		private bool paged;
 		private int pageSize = 1000;
 		private string format = "xml";
 		private readonly XhG<ulW> rows = new XhG<ulW>();
 
-		public um(uCd context) {
+		public ResponseRowReader(OperationContext context) {
 			this.context = context;
 		}
 
-		public void C(uh handler) { this.handler = handler; }
+		public void C(IResponseRowHandler handler) { this.handler = handler; }
 		public void R(bool paged) { this.paged = paged; }
 		public void Z(int pageSize) { this.pageSize = pageSize; }
 		public void by(string format) { this.format = format; }
@@ -445,9 +445,9 @@ namespace rno220O {
 	}
 
 	/// <summary>
-	/// The kind of a value written by the JSON builder Vu (aim: a string).
+	/// The kind of a value written by the JSON builder JsonPathBuilder (aim: a string).
 	/// </summary>
-	internal enum ue {
+	internal enum JsonBuilderValueKind {
 		String
 	}
 
@@ -458,10 +458,10 @@ namespace rno220O {
 	/// <summary>
 	/// Builds a JSON object from paths ("JSON/SyncToken"; the first step is the root).
 	/// </summary>
-	internal class Vu {
+	internal class JsonPathBuilder {
 		private readonly List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 
-		public void u(string path, string value, ue kind) {
+		public void u(string path, string value, JsonBuilderValueKind kind) {
 			values.Add(new KeyValuePair<string, string>(path.Substring(path.IndexOf('/') + 1), value));
 		}
 

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider012 {
 	/// <summary>
-	/// The QuickBooks Online provider piece (012) through its data-access chain (VuS.V), against a local listener that
+	/// The QuickBooks Online provider piece (012) through its data-access chain (ProviderRegistry.V), against a local listener that
 	/// answers as the REST API does, from the entities each test gives it (CustomBaseURL points the provider there).
 	/// </summary>
 	public class QuickBooksOnlineTests : IDisposable {
@@ -68,7 +68,7 @@ namespace BackEnd.Tests.Provider012 {
 			if(companyId != null) {
 				properties["CompanyId"] = companyId;
 			}
-			return VuS.V(new ProviderConnection(properties), DataAccessOptions.None);
+			return ProviderRegistry.V(new ProviderConnection(properties), DataAccessOptions.None);
 		}
 
 		private static List<string> Rows(IResultSet result) {

@@ -5,10 +5,10 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VVd : VuR, BG, uh
+	internal class ChangeDataCaptureHandler : VuR, IRequestHandler, IResponseRowHandler
 	{
 
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
 			string entityName = U.jd("EntityName");
@@ -25,7 +25,7 @@ namespace rno220O
 			VuR.rE response = new VuR.rE(rSet.jj());
 			try {
 				string nextr = l(response, "GET", uriPath, null, null, null, this.I, "application/json");
-				um processor = new um(rSet);
+				ResponseRowReader processor = new ResponseRowReader(rSet);
 				processor.R(true);
 				processor.bg(false);
 				processor.f(false);
@@ -77,13 +77,12 @@ namespace rno220O
 			}
 		}
 		
-		public void e(uCd irRs){}
+		public void e(OperationContext irRs){}
 
 		public string bt()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 		
-	} // VVd
+	} // ChangeDataCaptureHandler
 } // rno220O

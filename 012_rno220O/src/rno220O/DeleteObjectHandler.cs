@@ -3,17 +3,17 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VVX : VuR, BG
+	internal class DeleteObjectHandler : VuR, IRequestHandler
 	{
 
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			VuR.rE response;
 			bool hasrowcount = dK.To(rSet.jd("FROMRECORDCOUNTER"), false);
 
 			if (!hasrowcount)
 			{
-				rSet.jj(new VVK(this));
+				rSet.jj(new RecordCounterOperation(this));
 			}
 			else
 			{
@@ -34,7 +34,7 @@ namespace rno220O
 			}
 		}
 
-		public string B(VuR.rE response, uCd subrSet, ulW subrecreq, bool limitQueryResults)
+		public string B(VuR.rE response, OperationContext subrSet, ulW subrecreq, bool limitQueryResults)
 		{
 			U = subrSet;
 			this.C = subrecreq;
@@ -73,7 +73,7 @@ namespace rno220O
 						this.C.jW("qbedition"), postbody, I);
 
 					/// This query will construct the XML message we will push to the Delete API-Call
-					VVS queryProcessor = new VVS(U);
+					XmlNodeExtractor queryProcessor = new XmlNodeExtractor(U);
 					queryProcessor.o("/IntuitResponse", idField, nextr);
 					if (queryProcessor.C().S() < 1)
 					{
@@ -130,7 +130,7 @@ namespace rno220O
 			nextr = u(response, "POST", uriPath, varriables,
 				this.C.jW("qbedition"), postbody, I);
 
-			VVm processor = new VVm(U);
+			ChangeResponseReader processor = new ChangeResponseReader(U);
 			if (this.isBatch)
 			{
 				processor.J("/IntuitResponse/BatchItemResponse", idField, nextr);
@@ -143,18 +143,16 @@ namespace rno220O
 			return "";
 		}
 
-		public string T(uCd rSet, ulW subrecreq)
+		public string T(OperationContext rSet, ulW subrecreq)
 		{
-			string result = this.B(new VuR.rE(subrecreq), rSet, subrecreq, true);
-			return result;
+			return this.B(new VuR.rE(subrecreq), rSet, subrecreq, true);
 		}
 		
 		private bool isBatch = false;
 		
 		public string bt()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 		
 		protected internal override int hb()

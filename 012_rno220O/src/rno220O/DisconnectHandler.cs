@@ -3,10 +3,10 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VVu : VuR, BG
+	internal class DisconnectHandler : VuR, IRequestHandler
 	{
 
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
 			VuR.rE response = new VuR.rE(U.jj());
@@ -47,7 +47,7 @@ namespace rno220O
 				nextr = u(response, "GET", connectionUri, headers,
 					U.jd("qbedition"), "", retry);
 
-				fGh p = new fGh();
+				XmlEventParser p = new XmlEventParser();
 				try
 				{
 					p.ts(nextr);
@@ -81,9 +81,8 @@ namespace rno220O
 
 		public string bt()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
-	} // VVu
+	} // DisconnectHandler
 } // rno220O

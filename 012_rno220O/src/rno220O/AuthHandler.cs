@@ -3,16 +3,15 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VVi : BG
+	internal class AuthHandler : IRequestHandler
 	{
 
 		public string bt()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 		
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			if (dK.x())
 			{
@@ -25,7 +24,7 @@ namespace rno220O
 			}
 
 			
-			VVq helper = new VVq(rSet);
+			OAuthAuthorizationState helper = new OAuthAuthorizationState(rSet);
 			
 			string authMode = dK.TB(rSet.jd("authmode"), "Web").ToUpper();
 			
@@ -36,11 +35,11 @@ namespace rno220O
 			{
 				if (authMode.Equals("APP"))
 				{
-					VXC.C(helper, rSet, true, 1); // Application
+					OAuthAuthorizer.C(helper, rSet, true, 1); // Application
 				}
 				else
 				{
-					VXC.C(helper, rSet, true, 0); // Web/browser
+					OAuthAuthorizer.C(helper, rSet, true, 0); // Web/browser
 				}
 			}
 			catch(fa gdEx)
@@ -83,14 +82,14 @@ namespace rno220O
 			rSet.jP();
 		} // br
 		
-		private static void ThrowResponseError(uCd rSet, string status, string traceResponseBody)
+		private static void ThrowResponseError(OperationContext rSet, string status, string traceResponseBody)
 		{
 			bool tryParse = true;
 			XhG<ulW> obj = null;
 
 			if (traceResponseBody.Contains("application/json"))
 			{
-				um instream = new um(rSet);
+				ResponseRowReader instream = new ResponseRowReader(rSet);
 				instream.T(status, "/json");
 				obj = instream.w();
 			}
@@ -121,5 +120,5 @@ namespace rno220O
 				}
 			}
 		}
-	} // VVi
+	} // AuthHandler
 } // rno220O

@@ -7,10 +7,10 @@ using System.IO.Compression;
 
 namespace rno220O
 {
-	internal class VVV : VuR, BG, uh
+	internal class DownloadAttachmentHandler : VuR, IRequestHandler, IResponseRowHandler
 	{
 
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			
 			U = rSet;
@@ -36,14 +36,14 @@ namespace rno220O
 			string uriPath = baseurl + "/query?query=" + urispec;
 			if (tryRest)
 			{
-				string oauth = VXC.H(S, "GET", uriPath);
+				string oauth = OAuthAuthorizer.H(S, "GET", uriPath);
 				response.p.T("Authorization", oauth);
 			}
 			response.p.p("application/json");
 			response.p.Lr(uriPath);
 			
-			um processor = new um(rSet);
-			processor.C((uh)this);
+			ResponseRowReader processor = new ResponseRowReader(rSet);
+			processor.C(this);
 			processor.f(false);
 			processor.u(response.E.H());
 			processor.by("json");
@@ -55,7 +55,7 @@ namespace rno220O
 			response.p.Lr(downloadUri);
 			response.E.T();
 			string localName = System.IO.Path.GetFileName(fileName ?? "");
-			Se.w(U, response.x(), folder + localName, 2);
+			FileDownloadWriter.w(U, response.x(), folder + localName, 2);
 			
 			U.qh("Base64EncodedData", dK.Kb(response.x()));
 			U.qh("FileName", fileName);
@@ -66,11 +66,10 @@ namespace rno220O
 		
 		public string bt()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 		
-		public void e(uCd irRs) // parseOutputData
+		public void e(OperationContext irRs) // parseOutputData
 		{
 			ulW qfRq = irRs.jU();
 			fileName = qfRq.jW("FileName");
@@ -83,5 +82,5 @@ namespace rno220O
 		private string fileName = "";
 		private string downloadUri = "";
 
-	} // VVV
+	} // DownloadAttachmentHandler
 } // rno220O

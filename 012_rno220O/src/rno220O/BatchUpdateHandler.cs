@@ -8,10 +8,10 @@ namespace rno220O {
   /// Update handler that sends changes as batch requests of up to ten rows, either from a single
   /// WHERE-filtered update or from each row of a sub-select.
   /// </summary>
-  internal class Vue : VuX, BG, NB {
+  internal class BatchUpdateHandler : VuX, IRequestHandler, IRowReceiver {
     private XZt<int, bool> rowStates = null;
 
-    public void br(uCd context) {
+    public void br(OperationContext context) {
       w(context);
       // The company id is checked before any statement parsing, so a missing value fails before
       // any request is built.
@@ -45,7 +45,7 @@ namespace rno220O {
           String attributeValue = "";
           try {
             mS subSelectTable = cso.H(new SqlTable(subSelectTableName));
-            Vui vui = new Vui(subSelectTable, W.GetUpdate().GetSelect().GetColumns(), W.GetUpdate().GetColumns(), new SqlTable(W.GetUpdate().GetTableName()), R);
+            SubSelectColumnMap vui = new SubSelectColumnMap(subSelectTable, W.GetUpdate().GetSelect().GetColumns(), W.GetUpdate().GetColumns(), new SqlTable(W.GetUpdate().GetTableName()), R);
 
             for (int i = 0; i < vui.T.Length; i++) {
               ColumnInfo col = vui.u[i];
@@ -79,7 +79,7 @@ namespace rno220O {
               idList += ",'" + EscapeQueryValue(base.F.jW("id")) + "'";
               count++;
 
-              updateBuilder = new Vua(d, true);
+              updateBuilder = new UpdateParameterWriter(d, true);
               T();
               String idLines = "";
               // Line ids for this object are joined with commas, and the leading comma is then cut
@@ -159,7 +159,7 @@ namespace rno220O {
                 throw VVa.T("500", "Id must be specified to execute an update.");
               }
 
-              updateBuilder = new Vua();
+              updateBuilder = new UpdateParameterWriter();
               updateBuilder.D(csk);
               T();
 
@@ -201,7 +201,7 @@ namespace rno220O {
 
           base.F.Fj("id", id);
 
-          updateBuilder = new Vua();
+          updateBuilder = new UpdateParameterWriter();
           updateBuilder.D(csk);
           T();
         }
@@ -288,12 +288,12 @@ namespace rno220O {
     /// Sends the prepared batch body to the given batch URL. The isBatchOperation field tells the
     /// operation to post the body rather than run a single update.
     /// </summary>
-    private void PostBatch(string url, uCd context) {
+    private void PostBatch(string url, OperationContext context) {
       String rows = batchPostData;
       base.F.Fj("postDataBatch", rows);
       base.F.Fj("batchUrl", url);
       base.F.Fj("isBatchOperation", "true");
-      context.MF(new VVt(), base.F, this);
+      context.MF(new UpdateObjectHandler(), base.F, this);
 
     }
 
@@ -320,7 +320,7 @@ namespace rno220O {
       return operation;
     }
 
-    private void SendBatch(uCd context, bool isLast) {
+    private void SendBatch(OperationContext context, bool isLast) {
       // Drops the leading comma before closing the IN list.
       idList = uap.G(idList, 1, idList.Length);
       idQuery = idQuery + idList + ")";
@@ -339,7 +339,7 @@ namespace rno220O {
       }
 
     
-      batchPostData = new VVt().k(context, pendingRows, base.F);
+      batchPostData = new UpdateObjectHandler().k(context, pendingRows, base.F);
       
       // An empty body means nothing is posted and no results are collected for this batch.
       if (!dK.jV(batchPostData)) {
@@ -362,7 +362,7 @@ namespace rno220O {
     }
 
     private string operationName = "";
-    private Vua updateBuilder = null;
+    private UpdateParameterWriter updateBuilder = null;
     private string tableName = "";
     private bool isSubSelect = false;
     private XhG<string> lineKeys = new XhG<string>();
@@ -383,39 +383,39 @@ namespace rno220O {
     private XZt<string, string> lineIdsById = new XZt<string, string>();
   }
 
-  internal class VuN {
+  internal class HandlerResolver {
     /// <summary>
     /// Returns a new handler for each call. Any name without a match, including one outside the
     /// qbipp set, throws.
     /// </summary>
-    public BG B(string operationName) {
-      BG detailResolver = null;
+    public IRequestHandler B(string operationName) {
+      IRequestHandler detailResolver = null;
 
       if (operationName.StartsWith("qbipp")) {
         if (operationName.Equals("qbippAddObject")) {
-          detailResolver = new VuZ();
+          detailResolver = new AddObjectHandler();
         } else if (operationName.Equals("qbippAuth")) {
-          detailResolver = new VVi();
+          detailResolver = new AuthHandler();
         } else if (operationName.Equals("qbippDeleteObject")) {
-          detailResolver = new VVX();
+          detailResolver = new DeleteObjectHandler();
         } else if (operationName.Equals("qbippDisconnect")) {
-          detailResolver = new VVu();
+          detailResolver = new DisconnectHandler();
         } else if (operationName.Equals("qbippGetObject")) {
-          detailResolver = new VVJ();
+          detailResolver = new GetObjectHandler();
         } else if (operationName.Equals("qbippGetUserAuthorizationURL")) {
-          detailResolver = new VVp();
+          detailResolver = new AuthorizationUrlHandler();
         } else if (operationName.Equals("qbippUpdateObject")) {
-          detailResolver = new VVt();
+          detailResolver = new UpdateObjectHandler();
         } else if (operationName.Equals("qbippUploadAttachment")) {
-          detailResolver = new VVe();
+          detailResolver = new UploadAttachmentHandler();
         } else if (operationName.Equals("qbippDownloadAttachment")) {
-          detailResolver = new VVV();
+          detailResolver = new DownloadAttachmentHandler();
         } else if (operationName.Equals("qbippDownloadPDF")) {
-          detailResolver = new VVf();
+          detailResolver = new DownloadPdfHandler();
         } else if (operationName.Equals("qbippVoidInvoice")) {
-          detailResolver = new VVN();
+          detailResolver = new VoidInvoiceHandler();
         } else if (operationName.Equals("qbippSendInvoice")) {
-          detailResolver = new VVB();
+          detailResolver = new SendInvoiceHandler();
         } 
       } 
       if (detailResolver == null)
@@ -424,7 +424,7 @@ namespace rno220O {
     }
   }
 
-  internal class VuS {
+  internal class ProviderRegistry {
     public static XZt<string, Type> f = new XZt<string, Type>();
 
     public static XZt<string, Type> I = null;
@@ -435,7 +435,7 @@ namespace rno220O {
     /// Static options shared by every connection: date formats, OAuth, bulk and replication
     /// settings, and the report scripts that are listed.
     /// </summary>
-    static VuS() {
+    static ProviderRegistry() {
 
       ctj.Config(DbOptions.DATE_TIME_PARSER_FORMAT,
         "yyyy-MM-dd'T'HH:mm:sszzz",
@@ -490,7 +490,7 @@ namespace rno220O {
       ctj.Config(DbOptions.ClientPagingMode, true);
       ctj.Config(DbOptions.RequiredConnectionProperties, "CompanyId");
       ctj.Config(DbOptions.TransactionSupport, "SupportGetDeleted=SupportGetDeleted");
-      ctj.Config(DbOptions.CustomizedCapabilities, typeof(VuY));
+      ctj.Config(DbOptions.CustomizedCapabilities, typeof(TableCapabilities));
 
       // Maps fully qualified operation names to the types that implement them.
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEADD", typeof(Vud));
@@ -498,16 +498,16 @@ namespace rno220O {
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEDELETE", typeof(VuC));
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.GETDELETED", typeof(Vuu));
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEEXECUTEREPORT", typeof(Vuo));
-      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINESEARCH", typeof(VuW));
-      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINETESTCONNECTION", typeof(Vut));
-      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEUPDATE", typeof(Vue));
+      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINESEARCH", typeof(SearchOperation));
+      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINETESTCONNECTION", typeof(TestConnectionHandler));
+      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEUPDATE", typeof(BatchUpdateHandler));
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEEXECUTESTOREDPROCEDURE", typeof(Vuq));
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.ONLINEEXECUTEOAUTHOP", typeof(Vul));
 
       f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.GETDELETEDASVIEW", typeof(VuV));
 
-      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.LISTTABLES", typeof(VuG));
-      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.LISTCOLUMNS", typeof(Vuf));
+      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.LISTTABLES", typeof(TableLister));
+      f.J("MELMETRO.QUICKBOOKSONLINEADOOPS.LISTCOLUMNS", typeof(ColumnLister));
     }
 
     /// <summary>
@@ -516,22 +516,21 @@ namespace rno220O {
     /// </summary>
     public static IDataAccess V(IDataConnection connection, DataAccessOptions options) {
       if (options == DataAccessOptions.EnhancedQuery) {
-        return new Ru(connection, new uXq(connection, new NN(connection, new XJo(connection, new XJm(connection, null)))));
+        return new Ru(connection, new uXq(connection, new NN(connection, new XJo(connection, new TableDataAccess(connection, null)))));
       } else {
-        return new Ru(connection, new NN(connection, new XJo(connection, new XJm(connection, null))));
+        return new Ru(connection, new NN(connection, new XJo(connection, new TableDataAccess(connection, null))));
       }
     }
   }
 
-  internal class VuY : Nh {
+  internal class TableCapabilities : ITableCapabilities {
 
     /// <summary>
     /// Bulk insert, delete and update are reported for every table, whatever catalog, schema or
     /// table name is passed.
     /// </summary>
     public string[] rW(string catalog, string schema, string tableName) {
-      string[] capabilities = new String[] { "BULK_INSERT", "BULK_DELETE", "BULK_UPDATE" };
-      return capabilities;
+      return new String[] { "BULK_INSERT", "BULK_DELETE", "BULK_UPDATE" };
     }
 
 	}

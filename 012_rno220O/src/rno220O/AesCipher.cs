@@ -2,7 +2,7 @@ namespace rno220O {
     /// <summary>
     /// Symmetric algorithm base that accepts the extended cipher modes.
     /// </summary>
-    internal abstract class VVY : System.Security.Cryptography.SymmetricAlgorithm {
+    internal abstract class ExtendedModeSymmetricAlgorithm : System.Security.Cryptography.SymmetricAlgorithm {
         /// <summary>
         /// Values beyond the built-in CipherMode members stand for the counter and key-wrap modes
         /// handled by this provider.
@@ -11,8 +11,7 @@ namespace rno220O {
         internal const System.Security.Cryptography.CipherMode KeyWrapMode = (System.Security.Cryptography.CipherMode)7;
 
         public virtual int T() {
-            int size = KeySize;
-            return size;
+            return KeySize;
         }
 
         public virtual void i(int size) {
@@ -20,8 +19,7 @@ namespace rno220O {
         }
 
         public virtual int m() {
-            int size = BlockSize;
-            return size;
+            return BlockSize;
         }
 
         public virtual void n(int size) {
@@ -29,8 +27,7 @@ namespace rno220O {
         }
 
         public virtual int D() {
-            int size = FeedbackSize;
-            return size;
+            return FeedbackSize;
         }
 
         public virtual void u(int size) {
@@ -38,8 +35,7 @@ namespace rno220O {
         }
 
         public virtual byte[] hN() {
-            byte[] iv = IV;
-            return iv;
+            return IV;
         }
 
         public virtual void hM(byte[] iv) {
@@ -49,8 +45,7 @@ namespace rno220O {
         }
 
         public virtual byte[] R() {
-            byte[] key = Key;
-            return key;
+            return Key;
         }
 
         public virtual void hb(byte[] key) {
@@ -59,8 +54,7 @@ namespace rno220O {
 
         public override System.Security.Cryptography.CipherMode Mode {
             get {
-                System.Security.Cryptography.CipherMode mode = base.Mode;
-                return mode;
+                return base.Mode;
             }
             set {
                 // The base setter rejects CTS and the custom values, so supported modes skip it
@@ -77,8 +71,8 @@ namespace rno220O {
     /// <summary>
     /// Block cipher provider with 128-bit blocks and 128 to 256-bit keys.
     /// </summary>
-    internal class VVR : VVY {
-        public VVR() {
+    internal class AesCipher : ExtendedModeSymmetricAlgorithm {
+        public AesCipher() {
             // Keys of 128, 192 or 256 bits, in 64-bit steps; the block size is fixed at 128 bits.
             LegalKeySizesValue = new System.Security.Cryptography.KeySizes[] { new System.Security.Cryptography.KeySizes(128, 256, 64) };
             LegalBlockSizesValue = new System.Security.Cryptography.KeySizes[] { new System.Security.Cryptography.KeySizes(128, 128, 0) };
@@ -94,33 +88,33 @@ namespace rno220O {
         public override void GenerateKey() {
             // Sizes are given in bits and converted to bytes, for example a 256-bit key gives 32
             // random bytes.
-            hb(VGX.m(KeySizeValue / 8));
+            hb(RandomBytes.m(KeySizeValue / 8));
         }
 
         public override void GenerateIV() {
-            hM(VGX.m(BlockSizeValue / 8));
+            hM(RandomBytes.m(BlockSizeValue / 8));
         }
 
         public override System.Security.Cryptography.ICryptoTransform CreateDecryptor(byte[] key, byte[] iv) {
             // Key wrap uses its own transform and ignores the IV.
             if (ModeValue == KeyWrapMode) {
-                return new Vfl(key, false);
+                return new AesKeyWrapTransform(key, false);
             }
-            return new VfV(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
+            return new AesDecryptTransform(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
         }
 
         public override System.Security.Cryptography.ICryptoTransform CreateEncryptor(byte[] key, byte[] iv) {
             if (ModeValue == KeyWrapMode) {
-                return new Vfl(key, true);
+                return new AesKeyWrapTransform(key, true);
             }
-            return new VfX(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
+            return new AesEncryptTransform(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
         }
     }
 
     /// <summary>
     /// Base transform that dispatches blocks to the selected cipher mode.
     /// </summary>
-    internal abstract class VVZ : System.Security.Cryptography.ICryptoTransform, System.IDisposable {
+    internal abstract class BlockCipherTransform : System.Security.Cryptography.ICryptoTransform, System.IDisposable {
         public abstract byte[] TransformFinalBlock(byte[] p0, int p1, int p2);
         protected abstract void K(byte[] p0, int p1, int p2, byte[] p3, int p4);
         protected abstract void X(byte[] p0, int p1, int p2, byte[] p3, int p4);
@@ -146,7 +140,7 @@ namespace rno220O {
         protected int N = 0;
         private bool disposed = false;
 
-        protected VVZ(byte[] key, int inputBlockSize, int outputBlockSize, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding, int feedbackSize) {
+        protected BlockCipherTransform(byte[] key, int inputBlockSize, int outputBlockSize, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding, int feedbackSize) {
             cuw = inputBlockSize;
             cux = outputBlockSize;
             cuy = feedbackSize;
@@ -161,13 +155,11 @@ namespace rno220O {
         }
 
         public virtual bool L() {
-            bool result = cuv;
-            return result;
+            return cuv;
         }
 
         public virtual bool f() {
-            bool result = this.V;
-            return result;
+            return this.V;
         }
 
         public virtual int k() {
@@ -182,15 +174,13 @@ namespace rno220O {
 
         public virtual bool CanReuseTransform {
             get {
-                bool result = L();
-                return result;
+                return L();
             }
         }
 
         public virtual bool CanTransformMultipleBlocks {
             get {
-                bool result = f();
-                return result;
+                return f();
             }
         }
 
@@ -215,7 +205,7 @@ namespace rno220O {
             disposed = true;
         }
 
-        ~VVZ() {
+        ~BlockCipherTransform() {
             Q(false);
         }
 
@@ -244,7 +234,7 @@ namespace rno220O {
                 // In CFB, OFB and padless counter mode any byte count is processed; in the other
                 // modes the count is cut down to whole blocks, for example 40 bytes with 16-byte
                 // blocks gives 32.
-                bool streamLike = cuz == System.Security.Cryptography.CipherMode.CFB || cuz == System.Security.Cryptography.CipherMode.OFB || cuz == VVY.CounterMode && cva == System.Security.Cryptography.PaddingMode.None;
+                bool streamLike = cuz == System.Security.Cryptography.CipherMode.CFB || cuz == System.Security.Cryptography.CipherMode.OFB || cuz == ExtendedModeSymmetricAlgorithm.CounterMode && cva == System.Security.Cryptography.PaddingMode.None;
                 if (!streamLike) {
                     count = count / cuw * cuw;
                 }
@@ -279,7 +269,7 @@ namespace rno220O {
             } else if (cuz == System.Security.Cryptography.CipherMode.CTS) {
                 // CTS can report fewer bytes than it received, because it holds back the tail.
                 return x(input, inputOffset, count, output, outputOffset);
-            } else if (cuz == VVY.CounterMode) {
+            } else if (cuz == ExtendedModeSymmetricAlgorithm.CounterMode) {
                 z(input, inputOffset, count, output, outputOffset);
             }
             return count;

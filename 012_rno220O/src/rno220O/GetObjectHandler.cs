@@ -3,13 +3,13 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VVJ : VuR, BG
+	internal class GetObjectHandler : VuR, IRequestHandler
 	{
 
 		/// <summary>
 		/// Execute the query operation.
 		/// </summary>
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
 			VuR.rE response = new VuR.rE(U.jj());
@@ -137,9 +137,8 @@ namespace rno220O
 
 		public string bt()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 		
-	} // VVJ
+	} // GetObjectHandler
 } // rno220O

@@ -2,16 +2,16 @@ namespace rno220O {
     /// <summary>
     /// URL:  /v3/company/{realmId}/{entity}/{entityId}
     /// </summary>
-    internal class VVt : VuR, BG {
+    internal class UpdateObjectHandler : VuR, IRequestHandler {
         /// <summary>
         /// Runs only when the caller flags the call as coming from the record counter; otherwise it
-        /// hands itself, wrapped in VVK, back to the context and returns without sending anything.
+        /// hands itself, wrapped in RecordCounterOperation, back to the context and returns without sending anything.
         /// </summary>
-        public void br(uCd context) {
+        public void br(OperationContext context) {
             VuR.rE request;
             bool fromRecordCounter = dK.To(context.jd("FROMRECORDCOUNTER"), false);
             if (!fromRecordCounter) {
-                context.qO((BG)new VVK(this), context.jj());
+                context.qO(new RecordCounterOperation(this), context.jj());
             } else {
                 U = context;
                 request = new VuR.rE(context.jj());
@@ -65,7 +65,7 @@ namespace rno220O {
                 // exception.
                 throw new GR(dK.KZ(ex));
             }
-            VVS extractor = new VVS(U);
+            XmlNodeExtractor extractor = new XmlNodeExtractor(U);
             extractor.o("/IntuitResponse", entityName, response);
             // Zero extracted nodes means the Id matched nothing, and this stops before any POST is
             // made.
@@ -78,7 +78,7 @@ namespace rno220O {
             // When deleteelement or lineid is empty the body is built by R from the whole
             // extracted record; otherwise Q builds it around the given line id and line key.
             if (dK.jV(U.jd("deleteelement")) || dK.jV(U.jd("lineid"))) {
-                postData = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + R(extractor, (uqe<VVG>)null, false) + "</" + entityName + ">\r\n";
+                postData = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + R(extractor, (uqe<XmlTreeNode>)null, false) + "</" + entityName + ">\r\n";
                 request.p.hF("application/xml");
                 S.mS("application/xml");
             } else {
@@ -89,7 +89,7 @@ namespace rno220O {
             // Called after the content type is set and before the POST is sent.
             request.a();
             response = u(request, "POST", url, queryParams, U.jd("qbedition"), postData, I);
-            VVm pusher = new VVm(U);
+            ChangeResponseReader pusher = new ChangeResponseReader(U);
             // pushonaggregate and linekey are passed to the pusher only when set, so empty values
             // keep its own defaults.
             if (!dK.jV(U.jd("pushonaggregate"))) {
@@ -106,7 +106,7 @@ namespace rno220O {
         /// BatchItemRequest, and returns the finished batch XML once the last match is added. In
         /// batch mode it POSTs the prebuilt batchUrl and postDataBatch instead.
         /// </summary>
-        public string E(VuR.rE request, uCd context, XhG<ulW> records, ulW record) {
+        public string E(VuR.rE request, OperationContext context, XhG<ulW> records, ulW record) {
             U = context;
             this.C = record;
             string response = "";
@@ -134,7 +134,7 @@ namespace rno220O {
                 }
             }
             if (!isBatch) {
-                VVS extractor = new VVS(context);
+                XmlNodeExtractor extractor = new XmlNodeExtractor(context);
                 extractor.o("/IntuitResponse", "QueryResponse", response);
                 requestUrl = baseUrl + "/v3/company/" + dK.jd(this.C.jW("realmid")) + "/" + entityName.ToLower();
                 itemXml = "";
@@ -142,7 +142,7 @@ namespace rno220O {
                 // Each node's first child value is taken as the record Id and matched against the
                 // Id of each incoming record; with no match, C keeps the record from the previous
                 // node or the one passed in.
-                foreach (VVG node in extractor.C()) {
+                foreach (XmlTreeNode node in extractor.C()) {
                     uaV<ulW> enumerator = records != null ? records.D() : null;
                     try {
                         while (enumerator != null && enumerator.MoveNext()) {
@@ -158,7 +158,7 @@ namespace rno220O {
                         }
                     }
                     if (dK.jV(this.C.jW("deleteelement")) || dK.jV(this.C.jW("lineid"))) {
-                        itemXml = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + R((VVS)null, node.R, true) + "</" + entityName + ">\r\n";
+                        itemXml = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + R((XmlNodeExtractor)null, node.R, true) + "</" + entityName + ">\r\n";
                     } else {
                         itemXml = "<" + entityName + " xmlns=\"http://schema.intuit.com/finance/v3\">\r\n" + Q(extractor, this.C.jW("lineid"), this.C.jW("linekey")) + "</" + entityName + ">\r\n";
                     }
@@ -184,7 +184,7 @@ namespace rno220O {
             S.mS("application/xml");
             request.a();
             response = u(request, "POST", requestUrl, queryParams, this.C.jW("qbedition"), itemXml, I);
-            VVm pusher = new VVm(context);
+            ChangeResponseReader pusher = new ChangeResponseReader(context);
             if (!dK.jV(this.C.jW("pushonaggregate"))) {
                 pusher.H(this.C.jW("pushonaggregate"));
             }
@@ -198,8 +198,7 @@ namespace rno220O {
         }
 
         public string bt() {
-            string result = "";
-            return result;
+            return "";
         }
 
         protected internal override int hb() {
@@ -207,9 +206,8 @@ namespace rno220O {
             return result;
         }
 
-        public string k(uCd context, XhG<ulW> records, ulW record) {
-            string result = E(new VuR.rE(record), context, records, record);
-            return result;
+        public string k(OperationContext context, XhG<ulW> records, ulW record) {
+            return E(new VuR.rE(record), context, records, record);
         }
 
         /// <summary>
@@ -241,12 +239,12 @@ namespace rno220O {
     /// <summary>
     /// URL:  /v3/company/{realmId}/upload
     /// </summary>
-    internal class VVe : VuR, BG, uh {
+    internal class UploadAttachmentHandler : VuR, IRequestHandler, IResponseRowHandler {
         /// <summary>
         /// Uploads one file with its Attachable metadata as multipart/form-data, then copies the
         /// parsed response fields back into the context.
         /// </summary>
-        public void br(uCd context) {
+        public void br(OperationContext context) {
             U = context;
             aC connection = (aC)context.jh("connection");
             connection.R(U.jd("constraintTypes"), U.jd("operationname"));
@@ -283,13 +281,13 @@ namespace rno220O {
             if (fromData) {
                 content = dK.Kc(source);
             } else {
-                uqB file = new uqB(source);
+                LocalFile file = new LocalFile(source);
                 // A path-based upload always replaces any given FileName with the name taken from
                 // the file.
                 fileName = file.a();
-                uaW reader = null;
+                LocalFileReader reader = null;
                 try {
-                    reader = new uaW(file);
+                    reader = new LocalFileReader(file);
                 } catch (System.IO.FileNotFoundException) {
                 }
                 // The buffer is sized from the file length cast to int, so the file must fit in an
@@ -333,15 +331,15 @@ namespace rno220O {
             request.p.hF(multipartContentType);
             request.E.S(payload);
             if (I) {
-                string authorization = VXC.H(S, "POST", url);
+                string authorization = OAuthAuthorizer.H(S, "POST", url);
                 request.p.T("Authorization", authorization);
             }
             // Asks for a JSON response, which is parsed under the /json root.
             request.p.p("application/json");
             request.E.m();
             string responseText = request.w();
-            um responseParser = new um(context);
-            responseParser.C((uh)this);
+            ResponseRowReader responseParser = new ResponseRowReader(context);
+            responseParser.C(this);
             responseParser.f(false);
             responseParser.by("json");
             responseParser.T(responseText, "/json");
@@ -355,15 +353,14 @@ namespace rno220O {
         }
 
         public string bt() {
-            string result = null;
-            return result;
+            return null;
         }
 
         /// <summary>
         /// Parser callback: fills responseValues from the columns prefixed
         /// attachableresponse_attachable_.
         /// </summary>
-        public void e(uCd context) {
+        public void e(OperationContext context) {
             ulW row = context.jU();
             for (int index = 0; index < ResponseFields.Length; index++) {
                 responseValues[index] = row.jW("attachableresponse_attachable_" + ResponseFields[index]);
@@ -380,11 +377,11 @@ namespace rno220O {
     /// <summary>
     /// URL:  /v3/company/{realmId}/invoice?operation=void
     /// </summary>
-    internal class VVN : VuR, BG {
+    internal class VoidInvoiceHandler : VuR, IRequestHandler {
         /// <summary>
         /// Voids an invoice. SyncToken and InvoiceId are always sent, and BillEmail only when set.
         /// </summary>
-        public void br(uCd context) {
+        public void br(OperationContext context) {
             U = context;
             VuR.rE request = new VuR.rE(U.jj());
             try {
@@ -395,12 +392,12 @@ namespace rno220O {
                 url = url + "/v3/company/" + U.jd("realmid") + "/invoice?operation=void";
                 request.p.hF("application/json");
                 H(true);
-                Vu json = new Vu();
-                json.u("JSON/SyncToken", U.jd("SyncToken"), uB<ue>.aim);
-                json.u("JSON/Id", U.jd("InvoiceId"), uB<ue>.aim);
+                JsonPathBuilder json = new JsonPathBuilder();
+                json.u("JSON/SyncToken", U.jd("SyncToken"), uB<JsonBuilderValueKind>.aim);
+                json.u("JSON/Id", U.jd("InvoiceId"), uB<JsonBuilderValueKind>.aim);
                 bool noEmail = dK.jV(U.jd("BillEmail"));
                 if (!noEmail) {
-                    json.u("JSON/BillEmail", U.jd("BillEmail"), uB<ue>.aim);
+                    json.u("JSON/BillEmail", U.jd("BillEmail"), uB<JsonBuilderValueKind>.aim);
                 }
                 l(request, "POST", url, new uaX(), U.jd("qbedition"), json.ToString(), true, "application/json");
                 U.qh("status", "Success");
@@ -411,17 +408,16 @@ namespace rno220O {
         }
 
         public string bt() {
-            string result = "";
-            return result;
+            return "";
         }
     }
 
     /// <summary>
     /// Extracts the elements of an XML response into a tree of nodes.
     /// </summary>
-    internal class VVS : VuR, VJ {
-        private fGh parser = new fGh();
-        private uqe<VVG> nodes = new uqe<VVG>();
+    internal class XmlNodeExtractor : VuR, IXmlEventHandler {
+        private XmlEventParser parser = new XmlEventParser();
+        private uqe<XmlTreeNode> nodes = new uqe<XmlTreeNode>();
         private string rootPath = "";
         private string elementName = "";
         private string currentElement = "";
@@ -429,7 +425,7 @@ namespace rno220O {
         private string text = "";
         private System.Exception error = null;
 
-        public VVS(uCd context) {
+        public XmlNodeExtractor(OperationContext context) {
             U = context;
         }
 
@@ -501,14 +497,14 @@ namespace rno220O {
             string refType = parser.tO("refType");
             currentElement = name;
             if (currentPath.StartsWith(rootPath + "/" + elementName + "/")) {
-                VVG node = new VVG(currentElement, "", refName, refType);
+                XmlTreeNode node = new XmlTreeNode(currentElement, "", refName, refType);
                 node.D = x(currentElement);
                 // The node key is the path below the element with slashes turned into underscores,
                 // for example /IntuitResponse/Invoice/Line/Amount gives Line_Amount.
                 int prefixLength = (rootPath + "/" + elementName + "/").Length;
                 node.u = dK.XK(uap.Y(currentPath, prefixLength), "/", "_");
                 for (int index = 0; index < parser.B(); index++) {
-                    VVG attribute = new VVG();
+                    XmlTreeNode attribute = new XmlTreeNode();
                     attribute.T = parser.tA(index);
                     attribute.s = parser.tI(index);
                     node.B.Add(attribute);
@@ -536,9 +532,9 @@ namespace rno220O {
         /// Adds the node as a sibling when it is at the same depth as the last entry, descends into
         /// the last entry while the path continues through it, and otherwise appends it.
         /// </summary>
-        private void AddChild(uqe<VVG> list, string path, VVG node) {
+        private void AddChild(uqe<XmlTreeNode> list, string path, XmlTreeNode node) {
             if (list.S() > 0) {
-                VVG last = list.H();
+                XmlTreeNode last = list.H();
                 if (currentPath.LastIndexOf("/") == (path + "/" + last.T).LastIndexOf("/")) {
                     list.Add(node);
                 } else if (currentPath.StartsWith(path + "/" + last.T)) {
@@ -555,8 +551,8 @@ namespace rno220O {
         /// Follows the last entry at each level until its path equals the current path; this
         /// assumes each list on the way is non-empty.
         /// </summary>
-        private void SetText(uqe<VVG> list, string path, string value) {
-            VVG last = list.H();
+        private void SetText(uqe<XmlTreeNode> list, string path, string value) {
+            XmlTreeNode last = list.H();
             path = path + "/" + last.T;
             if (currentPath.Equals(path)) {
                 last.s = value;
@@ -572,9 +568,8 @@ namespace rno220O {
             return name;
         }
 
-        public uqe<VVG> C() {
-            uqe<VVG> result = nodes;
-            return result;
+        public uqe<XmlTreeNode> C() {
+            return nodes;
         }
     }
 }

@@ -3,10 +3,10 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VVf : VuR, BG
+	internal class DownloadPdfHandler : VuR, IRequestHandler
 	{
 
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
 			
@@ -42,14 +42,14 @@ namespace rno220O
 			string uriPath = baseurl + txntype + "/" + txnid + "/pdf";
 			if (tryRest)
 			{
-				string oauth = VXC.H(S, "GET", uriPath);
+				string oauth = OAuthAuthorizer.H(S, "GET", uriPath);
 				response.p.T("Authorization", oauth);
 			}
 			response.p.p("application/pdf");
 			response.p.Lr(uriPath);
 			response.E.T();
 			
-			Se.w(U, response.x(), pdffile, 2);
+			FileDownloadWriter.w(U, response.x(), pdffile, 2);
 			U.qh("result", "Success");
 			U.qh("Base64EncodedData", dK.Kb(response.x()));
 			U.qh("pdffile", pdffile);
@@ -58,9 +58,8 @@ namespace rno220O
 
 		public string bt()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
-	} // VVf
+	} // DownloadPdfHandler
 } // rno220O

@@ -1,8 +1,8 @@
 namespace rno220O {
-		internal class VVG
+		internal class XmlTreeNode
 		{
-			public uqe<VVG> R = new uqe<VVG>();
-			public uqe<VVG> B = new uqe<VVG>();
+			public uqe<XmlTreeNode> R = new uqe<XmlTreeNode>();
+			public uqe<XmlTreeNode> B = new uqe<XmlTreeNode>();
 			
 			public string T = "";
 			public string s = "";
@@ -12,19 +12,19 @@ namespace rno220O {
 			public string N = "";
 			public bool D = false;
 			
-			public VVG()
+			public XmlTreeNode()
 			{}
 			
-			public VVG(string tns)
+			public XmlTreeNode(string tns)
 			{
 				T = tns;
 			}
 
-			public VVG(string tns, string sf, string ep, string s) {
+			public XmlTreeNode(string tns, string sf, string ep, string s) {
 				T = tns;
 				this.s = sf;
 				P = ep;
 				A = s;
 			}
-		} // VVG
+		} // XmlTreeNode
 }

@@ -3,17 +3,17 @@ using System.Data.CData.QuickBooksOnline;
 
 namespace rno220O
 {
-	internal class VuZ : VuR, BG
+	internal class AddObjectHandler : VuR, IRequestHandler
 	{
 
-		public void br(uCd rSet) // execute
+		public void br(OperationContext rSet) // execute
 		{
 			U = rSet;
 			VuR.rE response;
 			bool hasrowcount = dK.To(U.jd("FROMRECORDCOUNTER"), false);
 			if (!hasrowcount)
 			{
-				U.qO(new VVK(this), U.jj());
+				U.qO(new RecordCounterOperation(this), U.jj());
 				return;
 			}
 			this.C = rSet.jh();
@@ -32,17 +32,15 @@ namespace rno220O
 		
 		private string PostRequest(VuR.rE response)
 		{
-			string result = BuildAndPost(response, false, U, this.C);
-			return result;
+			return BuildAndPost(response, false, U, this.C);
 		}
 		
-		public string o(VuR.rE response, bool limitQueryResults, uCd subrSet, ulW subcreq)
+		public string o(VuR.rE response, bool limitQueryResults, OperationContext subrSet, ulW subcreq)
 		{
-			string result = BuildAndPost(response, limitQueryResults, subrSet, subcreq);
-			return result;
+			return BuildAndPost(response, limitQueryResults, subrSet, subcreq);
 		}
 
-		private string BuildAndPost(VuR.rE response, bool limitQueryResults, uCd subrSet, ulW subcreq)
+		private string BuildAndPost(VuR.rE response, bool limitQueryResults, OperationContext subrSet, ulW subcreq)
 		{
 			U = subrSet;
 			this.C = subcreq;
@@ -82,7 +80,7 @@ namespace rno220O
 		private void Process(VuR.rE response)
 		{
 			string retr = PostRequest(response);
-			VVm processor = new VVm(U);
+			ChangeResponseReader processor = new ChangeResponseReader(U);
 			if (!dK.jV(this.C.jW("pushonaggregate")))
 			{
 				processor.H(this.C.jW("pushonaggregate"));
@@ -105,8 +103,7 @@ namespace rno220O
 
 		public string bt()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 		
 		protected internal override int hb()
@@ -114,5 +111,5 @@ namespace rno220O
 			int result = 0;
 			return result;
 		}
-	} // VuZ
+	} // AddObjectHandler
 } // rno220O
