@@ -91,7 +91,7 @@ namespace ft220W {
 		}
 
 		/// <summary>Sets the properties that a configuration statement ("name=value;...") names on the data connection.</summary>
-		internal string u(TmY statement) {
+		internal string u(ConfigStatement statement) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = statement.Text };
 			foreach (string key in builder.Keys) {
 				DataConnection.SetConnectionProperty(key, Convert.ToString(builder[key]));
@@ -121,7 +121,7 @@ namespace ft220W {
 	}
 
 	/// <summary>
-	/// The data connection as the layers of the data-access chain see it (TQY): its catalog and schema names, its
+	/// The data connection as the layers of the data-access chain see it (MetadataProviderBase): its catalog and schema names, its
 	/// options, its logger and its extensions by type.
 	/// </summary>
 	internal interface TQw : IDataConnection {
@@ -168,11 +168,11 @@ namespace ft220W {
 
 		/// <summary>
 		/// The data-access chain that runs statements and answers the schema calls: by default the metadata layer
-		/// (TQm) over the layer that runs the part's registered operations (ActDataAccess).
+		/// (MetadataLayer) over the layer that runs the part's registered operations (ActDataAccess).
 		/// </summary>
 		internal virtual IDataAccess Access() {
 			if (access == null) {
-				access = new TQm(this, new ActDataAccess(this));
+				access = new MetadataLayer(this, new ActDataAccess(this));
 			}
 			return access;
 		}
@@ -373,16 +373,16 @@ namespace ft220W {
 
 namespace ft220W {
 	/// <summary>The Act! CRM data connection (ActCRMConnection.Initialize makes it with the provider's name).</summary>
-	internal class olw : oXN {
-		public olw(string providerName) : base(providerName) {
+	internal class ActCRMDataConnection : oXN {
+		public ActCRMDataConnection(string providerName) : base(providerName) {
 		}
 	}
 }
 
 namespace ft220W {
 	/// <summary>A configuration statement (ActCRMConnection.Config): its text, "name=value;...".</summary>
-	internal class TmY {
-		public TmY(string text) {
+	internal class ConfigStatement {
+		public ConfigStatement(string text) {
 			Text = text;
 		}
 

@@ -119,10 +119,10 @@ namespace ft220W {
 			}
 			Match get = Regex.Match(script, "<mirorel:script method=\"GET\">\\s*<mirorel:(?:call|push) op=\"(\\w+)\"");
 			if (!get.Success || get.Groups[1].Value != "actcrmadoSelect") {
-				throw ENX.E("", "SQL Operation not supported", new object[] { sql.GetStatementType().ToString() });
+				throw ScriptErrors.E("", "SQL Operation not supported", new object[] { sql.GetStatementType().ToString() });
 			}
 			if (script.Contains("references=\"")) {
-				// A table of a parent's children (ContactActivities, ...) is read through its parent (EzQ's relations).
+				// A table of a parent's children (ContactActivities, ...) is read through its parent (RestrictionDataAccess's relations).
 				throw new NotSupportedException("The rows of " + table + " are read through its parent table's relation, which is not part of this build.");
 			}
 			ColumnInfo[] all = GetColumns(null, null, table, null);
@@ -185,7 +185,7 @@ namespace ft220W {
 		private string Required(string name) {
 			string value = connection.GetConnectionProperty(name);
 			if (oCm.Ah(value)) {
-				throw ENX.E("500", "The connection property {0} is required", new object[] { name });
+				throw ScriptErrors.E("500", "The connection property {0} is required", new object[] { name });
 			}
 			return value;
 		}
@@ -235,10 +235,10 @@ namespace ft220W {
 			try {
 				token = Answer(authorize);
 				if (token == null) {
-					throw ENX.E("500", "Please check your credentials again.", new object[0]);
+					throw ScriptErrors.E("500", "Please check your credentials again.", new object[0]);
 				}
 			} catch (Exception ex) {
-				throw ENX.E("401", ex.Message, new object[0]);
+				throw ScriptErrors.E("401", ex.Message, new object[0]);
 			}
 			connection.SetConnectionProperty("_session", token);
 			return token;
@@ -282,7 +282,7 @@ namespace ft220W {
 				return text;
 			}
 			if (status == 302) {
-				throw ENX.E("500", "Please check your credentials again.", new object[0]);
+				throw ScriptErrors.E("500", "Please check your credentials again.", new object[0]);
 			}
 			if ((status == 500 && oCm.RR(text, "ID must be", true)) || (status == 400 && oCm.RR(text, "not valid for Guid", true))) {
 				throw new ToR("Please specify a valid ID");

@@ -78,7 +78,7 @@ namespace ft220W {
 	}
 
 	/// <summary>The script engine's errors with a code.</summary>
-	internal static class ENX {
+	internal static class ScriptErrors {
 		public static Exception E(string code, string message, object[] values) {
 			return new ENT(code, oNa.A(message, values));
 		}
@@ -88,7 +88,7 @@ namespace ft220W {
 namespace ft220W {
 	/// <summary>
 	/// The language of the messages: E sets the connection's language; ddk is the language whose texts the message
-	/// tables (Tzh, EmX) hold (none yet: their texts are "TBD"), so m and k give a message as its caller wrote it.
+	/// tables (Tzh, ErrorFactory) hold (none yet: their texts are "TBD"), so m and k give a message as its caller wrote it.
 	/// </summary>
 	internal partial class oCT {
 		public static readonly string ddk = null;
@@ -104,7 +104,7 @@ namespace ft220W {
 		}
 
 		/// <summary>An error of a script or an operation with its code.</summary>
-		public static ENT k(EmX messages, string code, string message, object[] args) {
+		public static ENT k(ErrorFactory messages, string code, string message, object[] args) {
 			return new ENT(code, oNa.A(messages.N(language, message), args));
 		}
 	}

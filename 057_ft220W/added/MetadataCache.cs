@@ -4,19 +4,19 @@ using EvdeFen.Sql;
 
 namespace ft220W {
 	/// <summary>
-	/// The metadata cache that the metadata layer (TQm) shares between connections with the same settings: the
+	/// The metadata cache that the metadata layer (MetadataLayer) shares between connections with the same settings: the
 	/// catalogs, schemas, tables, columns, procedures, procedure parameters and indexes the layer below gave, by the
 	/// catalog, schema and name they were asked for, and whether a listing is whole (Toz.qQ) or partial (Toz.qw).
 	/// Everything it holds is dropped once it is older than its duration (seconds).
 	/// </summary>
-	internal partial class TTQ {
+	internal partial class MetadataCache {
 		private readonly int duration;
 		private readonly Dictionary<string, object> locks = new Dictionary<string, object>();
 		private readonly Dictionary<string, Array> lists = new Dictionary<string, Array>();
 		private readonly Dictionary<string, Toz> states = new Dictionary<string, Toz>();
 		private DateTime loaded = DateTime.UtcNow;
 
-		public TTQ(oXN connection, int duration) {
+		public MetadataCache(oXN connection, int duration) {
 			this.duration = duration;
 		}
 

@@ -4,7 +4,7 @@ namespace b8nHLC { }
 namespace cCOljd { }
 namespace CI1FWh { }
 namespace CSJ2RH { }
-namespace dEl { }
+namespace CharsetTextWriter { }
 namespace dlQ { }
 namespace DrZsqU { }
 namespace DvpVHS { }

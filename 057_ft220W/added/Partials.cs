@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace ft220W {
-	internal partial class EzQ {
+	internal partial class RestrictionDataAccess {
 		/// <summary>How a column's filter goes into the request (GetFilteringType).</summary>
 		internal enum BI {
 			kNoFiltering,
@@ -13,17 +13,17 @@ namespace ft220W {
 		}
 	}
 
-	internal partial class Eml {
-		/// <summary>The error that ends reading early without failing the operation (Eml forgets it).</summary>
+	internal partial class HttpOperation {
+		/// <summary>The error that ends reading early without failing the operation (HttpOperation forgets it).</summary>
 		internal sealed class BN : Exception {
 		}
 	}
 
 	/// <summary>
-	/// The members of the engine's data-access interface that the metadata cache (TQm) passes on unchanged: columns by
+	/// The members of the engine's data-access interface that the metadata cache (MetadataLayer) passes on unchanged: columns by
 	/// name, and functions, which the provider has none of.
 	/// </summary>
-	internal partial class TQm {
+	internal partial class MetadataLayer {
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
 			ColumnInfo[] columns = GetColumns(catalog, schema, table);
 			if (column == null) {
@@ -60,7 +60,7 @@ namespace System.Data.CData.ActCRM {
 
 namespace ft220W {
 	/// <summary>The provider's stream: v reads into a buffer (0 at the end), oa writes, eJ closes.</summary>
-	internal interface dEv {
+	internal interface IProviderStream {
 		/// <summary>Reads into the buffer: the count read, -1 at the end.</summary>
 		int v(byte[] buffer);
 
@@ -73,7 +73,7 @@ namespace ft220W {
 	}
 
 	/// <summary>A stream over bytes in memory; j gives what was written.</summary>
-	internal class dEJ : dEv {
+	internal class MemoryProviderStream : IProviderStream {
 		private readonly System.IO.MemoryStream bytes = new System.IO.MemoryStream();
 
 		/// <summary>Reads into the buffer; -1 at the end.</summary>
@@ -100,14 +100,14 @@ namespace ft220W {
 		}
 	}
 
-	/// <summary>A stream over a file (dEp(path)); made without a path it reads and writes nothing.</summary>
-	internal class dEp : dEv {
+	/// <summary>A stream over a file (FileProviderStream(path)); made without a path it reads and writes nothing.</summary>
+	internal class FileProviderStream : IProviderStream {
 		private readonly System.IO.FileStream file;
 
-		public dEp() {
+		public FileProviderStream() {
 		}
 
-		public dEp(string path) {
+		public FileProviderStream(string path) {
 			file = new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate);
 		}
 
@@ -138,11 +138,11 @@ namespace ft220W {
 	}
 
 	/// <summary>A text writer over a provider stream in a charset: G writes bytes, m flushes.</summary>
-	internal class dEl {
-		private readonly dEv stream;
+	internal class CharsetTextWriter {
+		private readonly IProviderStream stream;
 		private readonly System.Text.Encoding encoding;
 
-		public dEl(dEv stream, string charset) {
+		public CharsetTextWriter(IProviderStream stream, string charset) {
 			this.stream = stream;
 			encoding = System.Text.Encoding.GetEncoding(charset);
 		}

@@ -3,10 +3,10 @@ using EvdeFen.Sql;
 
 namespace ft220W {
 	/// <summary>
-	/// A transform of a result's schema and rows (oYa chains them with oXQ): Sb may give other columns, Sc other rows.
+	/// A transform of a result's schema and rows (oYa chains them with ChainedTransform): Sb may give other columns, Sc other rows.
 	/// This one leaves both as they are.
 	/// </summary>
-	internal class TEm {
+	internal class RowTransform {
 		public virtual void Sb(TransformEventArgs args) {
 		}
 
@@ -18,7 +18,7 @@ namespace ft220W {
 	/// The built-in transform of column names: names longer than the longest name allowed (B) are cut, upper-cased
 	/// when asked (H), and characters outside the identifier pattern (A) become underscores.
 	/// </summary>
-	internal sealed class oXE : TEm {
+	internal sealed class oXE : RowTransform {
 		private int maxLength;
 		private bool upperCase;
 		private Regex identifier;
@@ -67,9 +67,9 @@ namespace ft220W {
 }
 
 namespace ft220W {
-	/// <summary>A list of tables (as TQg is of indexes), in catalog, schema and table-name order; Sr names a table.</summary>
-	internal class ThR : TEs<TableInfo> {
-		public ThR(TableInfo[] tables) : base(tables) {
+	/// <summary>A list of tables (as IndexInfoComparer is of indexes), in catalog, schema and table-name order; Sr names a table.</summary>
+	internal class TableInfoComparer : TEs<TableInfo> {
+		public TableInfoComparer(TableInfo[] tables) : base(tables) {
 		}
 
 		public override int TZ(TableInfo a, TableInfo b) {

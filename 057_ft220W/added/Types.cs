@@ -687,7 +687,7 @@ namespace ft220W {
 	}
 	internal partial class oCX {
 		public oCX() { }
-		public oCX(string p0, global::ft220W.Eml p1) { }
+		public oCX(string p0, global::ft220W.HttpOperation p1) { }
 		public virtual void n(byte[] p0, int p1, int p2) { throw new global::System.NotSupportedException("oCX.n is not part of this build."); }
 	}
 	internal partial class oCY {
@@ -716,7 +716,7 @@ namespace ft220W {
 		public virtual void s(string p0) { throw new global::System.NotSupportedException("ohs.s is not part of this build."); }
 		public virtual void u(byte[] p0) { throw new global::System.NotSupportedException("ohs.u is not part of this build."); }
 		public virtual dynamic v() { throw new global::System.NotSupportedException("ohs.v is not part of this build."); }
-		public virtual void y(global::ft220W.Eml p0) { throw new global::System.NotSupportedException("ohs.y is not part of this build."); }
+		public virtual void y(global::ft220W.HttpOperation p0) { throw new global::System.NotSupportedException("ohs.y is not part of this build."); }
 	}
 	internal partial class oJd {
 		public oJd() { }
@@ -742,7 +742,7 @@ namespace ft220W {
 		public static string x(string p0, object p1) { throw new global::System.NotSupportedException("oJd.x is not part of this build."); }
 		public static string y(string p0, object p1) { throw new global::System.NotSupportedException("oJd.y is not part of this build."); }
 	}
-	internal partial class oJE : global::ft220W.ovm {
+	internal partial class oJE : global::ft220W.XmlRowReader {
 		public oJE(global::ft220W.ENQ p0) : base(p0) { }
 		public virtual void A(string p0) { throw new global::System.NotSupportedException("oJE.A is not part of this build."); }
 		public dynamic dbg;
@@ -779,7 +779,7 @@ namespace ft220W {
 	}
 	internal partial class oJm {
 	}
-	internal partial class oJQ : global::ft220W.ovm {
+	internal partial class oJQ : global::ft220W.XmlRowReader {
 		public oJQ(global::ft220W.ENQ p0) : base(p0) { }
 	}
 	internal partial class oka {
@@ -1491,7 +1491,7 @@ namespace ft220W {
 		public static dynamic y;
 	}
 	internal partial class TgE {
-		public virtual global::ft220W.TgY eh() { throw new global::System.NotSupportedException("TgE.eh is not part of this build."); }
+		public virtual global::ft220W.ScriptKeyword eh() { throw new global::System.NotSupportedException("TgE.eh is not part of this build."); }
 		public virtual void oo(global::ft220W.TNv p0) { throw new global::System.NotSupportedException("TgE.oo is not part of this build."); }
 	}
 	internal partial class TgU {
@@ -1736,7 +1736,7 @@ namespace ft220W {
 		public TmU() { }
 		public TmU(string p0, object p1) { }
 		public virtual void i() { throw new global::System.NotSupportedException("TmU.i is not part of this build."); }
-		public virtual void P(global::ft220W.dEv p0) { throw new global::System.NotSupportedException("TmU.P is not part of this build."); }
+		public virtual void P(global::ft220W.IProviderStream p0) { throw new global::System.NotSupportedException("TmU.P is not part of this build."); }
 	}
 	internal partial class Tmw {
 		public virtual string A(global::ft220W.TNh p0, object p1) { throw new global::System.NotSupportedException("Tmw.A is not part of this build."); }
@@ -1856,7 +1856,7 @@ namespace ft220W {
 		public virtual void D(object p0) { throw new global::System.NotSupportedException("TNv.D is not part of this build."); }
 		public dynamic edl;
 		public dynamic edq;
-		public global::ft220W.dEv edr;
+		public global::ft220W.IProviderStream edr;
 		public dynamic eds;
 		public virtual dynamic F() { throw new global::System.NotSupportedException("TNv.F is not part of this build."); }
 		public dynamic g;
@@ -1866,7 +1866,7 @@ namespace ft220W {
 		public virtual void GD(object p0) { throw new global::System.NotSupportedException("TNv.GD is not part of this build."); }
 		public virtual void Gf(object p0) { throw new global::System.NotSupportedException("TNv.Gf is not part of this build."); }
 		public virtual void Gh(global::ft220W.TNC p0) { throw new global::System.NotSupportedException("TNv.Gh is not part of this build."); }
-		public virtual void Gk(global::ft220W.TYm p0) { throw new global::System.NotSupportedException("TNv.Gk is not part of this build."); }
+		public virtual void Gk(global::ft220W.CallKeyword p0) { throw new global::System.NotSupportedException("TNv.Gk is not part of this build."); }
 		public virtual string GM(string p0) { throw new global::System.NotSupportedException("TNv.GM is not part of this build."); }
 		public virtual void GN(object p0) { throw new global::System.NotSupportedException("TNv.GN is not part of this build."); }
 		public virtual void GR(global::ft220W.TNC p0) { throw new global::System.NotSupportedException("TNv.GR is not part of this build."); }
@@ -1876,7 +1876,7 @@ namespace ft220W {
 		public virtual dynamic GW(string p0) { throw new global::System.NotSupportedException("TNv.GW is not part of this build."); }
 		public virtual global::ft220W.TgE GY(string p0) { throw new global::System.NotSupportedException("TNv.GY is not part of this build."); }
 		public virtual global::ft220W.dQo H(global::ft220W.TsX p0, global::ft220W.TNC p1, global::ft220W.TNC p2, global::ft220W.TNC p3) { throw new global::System.NotSupportedException("TNv.H is not part of this build."); }
-		public virtual global::ft220W.dEv i() { throw new global::System.NotSupportedException("TNv.i is not part of this build."); }
+		public virtual global::ft220W.IProviderStream i() { throw new global::System.NotSupportedException("TNv.i is not part of this build."); }
 		public virtual dynamic i(string p0) { throw new global::System.NotSupportedException("TNv.i is not part of this build."); }
 		public virtual dynamic k(string p0) { throw new global::System.NotSupportedException("TNv.k is not part of this build."); }
 		public virtual global::ft220W.TXw L() { throw new global::System.NotSupportedException("TNv.L is not part of this build."); }
@@ -1888,7 +1888,7 @@ namespace ft220W {
 		public virtual dynamic Qe() { throw new global::System.NotSupportedException("TNv.Qe is not part of this build."); }
 		public virtual void QJ() { throw new global::System.NotSupportedException("TNv.QJ is not part of this build."); }
 		public virtual void QK() { throw new global::System.NotSupportedException("TNv.QK is not part of this build."); }
-		public virtual global::ft220W.dEv Qo() { throw new global::System.NotSupportedException("TNv.Qo is not part of this build."); }
+		public virtual global::ft220W.IProviderStream Qo() { throw new global::System.NotSupportedException("TNv.Qo is not part of this build."); }
 		public virtual void QQ() { throw new global::System.NotSupportedException("TNv.QQ is not part of this build."); }
 		public virtual void QR() { throw new global::System.NotSupportedException("TNv.QR is not part of this build."); }
 		public virtual global::ft220W.dQo QS() { throw new global::System.NotSupportedException("TNv.QS is not part of this build."); }
@@ -2083,8 +2083,8 @@ namespace ft220W {
 	internal partial class TTp {
 		public static dynamic f;
 	}
-	internal partial class TTQ {
-		public TTQ() { }
+	internal partial class MetadataCache {
+		public MetadataCache() { }
 		public virtual void B(global::ft220W.Toa p0, global::ft220W.Toz p1) { throw new global::System.NotSupportedException("TTQ.B is not part of this build."); }
 		public virtual global::EvdeFen.Sql.ForeignKeyInfo[] G(string p0, string p1, string p2, global::ft220W.Toa p3) { throw new global::System.NotSupportedException("TTQ.G is not part of this build."); }
 		public virtual bool L(global::ft220W.Toa p0, string p1, string p2, string p3) { throw new global::System.NotSupportedException("TTQ.L is not part of this build."); }
@@ -2109,7 +2109,7 @@ namespace ft220W {
 		public global::ft220W.dQB<string, global::ft220W.osa> H;
 		public virtual global::EvdeFen.Sql.IResultSet i(global::EvdeFen.Sql.SqlParser p0, object p1) { throw new global::System.NotSupportedException("TUC.i is not part of this build."); }
 		protected internal virtual bool lT() { throw new global::System.NotSupportedException("TUC.lT is not part of this build."); }
-		protected internal virtual global::EvdeFen.Sql.SqlTable lw() { throw new global::System.NotSupportedException("TUC.lw is not part of this build."); }
+		protected internal virtual global::EvdeFen.Sql.SqlTable RotateEvent() { throw new global::System.NotSupportedException("TUC.lw is not part of this build."); }
 		protected internal virtual bool lX() { throw new global::System.NotSupportedException("TUC.lX is not part of this build."); }
 		protected internal virtual int lY() { throw new global::System.NotSupportedException("TUC.lY is not part of this build."); }
 		public virtual global::EvdeFen.Sql.IResultSet m(global::EvdeFen.Sql.SqlParser p0, object p1) { throw new global::System.NotSupportedException("TUC.m is not part of this build."); }

@@ -27,7 +27,7 @@ namespace ft220W {
 			this.dT(context);
 			sqlParser = (SqlParser)context.aK("query");
 			if (sqlParser == null) {
-				throw ENX.E("500", "The SQL statement must not be empty.", new object[0]);
+				throw ScriptErrors.E("500", "The SQL statement must not be empty.", new object[0]);
 			}
 			StatementType statementType = sqlParser.GetStatementType();
 			switch (statementType) {
@@ -45,7 +45,7 @@ namespace ft220W {
 				this.parser.D(tableName);
 				break;
 			default:
-				throw ENX.E("", "SQL Operation not supported", new object[]{oYo.Ed(statementType)});
+				throw ScriptErrors.E("", "SQL Operation not supported", new object[]{oYo.Ed(statementType)});
 			}
 		}
 		/// <summary>
@@ -58,11 +58,11 @@ namespace ft220W {
 			if (b != null) {
 				requiredColumn = b.GetExtraInfo("requiredcolumn");
 			}
-			dQB<string, Eaz> items = (dQB<string, Eaz>)values;
+			dQB<string, ColumnValue> items = (dQB<string, ColumnValue>)values;
 			// With no required column set the check passes at once.
 			bool hasRequired = oCm.Ah(requiredColumn);
 			foreach (string key in GetSortedKeys(items)) {
-				Eaz item = items.A(key);
+				ColumnValue item = items.A(key);
 				if (oCm.VU(item.k().GetColumnName(), requiredColumn)) {
 					hasRequired = true;
 				}
@@ -88,7 +88,7 @@ namespace ft220W {
 				}
 			}
 			if (!hasRequired) {
-				throw ENX.E("", "Column {0} is required", new object[]{requiredColumn});
+				throw ScriptErrors.E("", "Column {0} is required", new object[]{requiredColumn});
 			}
 			return json.ToString();
 		}
@@ -107,7 +107,7 @@ namespace ft220W {
 			builder.i(lastComma, lastComma + 1, "]");
 			return builder.ToString();
 		}
-		private string[] GetSortedKeys(dQB<string, Eaz> items) {
+		private string[] GetSortedKeys(dQB<string, ColumnValue> items) {
 			string[] keys = new string[items.y()];
 			dQw enumerator = items.B();
 			int index = 0;

@@ -2,7 +2,7 @@ namespace ft220W {
 	/// <summary>
 	/// Makes queries for this provider use ActQueryParser.
 	/// </summary>
-	internal class ActQueryInfo : Ezo {
+	internal class ActQueryInfo : JoinQueryEvaluationBase {
 		public override void MM() {
 			Y = new ActQueryParser();
 		}

@@ -30,7 +30,7 @@ namespace ft220W {
 			bool hasFilter = (((cnr.GetCriteria() != null) && bZ(cnr.GetCriteria(), null, false)));
 			string[] paths = oCm.VE(QueryRouter.GetRoutes(cnt).Operations.A(oYo.Ed(cns)), ";");
 			if (paths == null) {
-				throw ENX.E("", "SQL Operation not supported", new object[]{oYo.Ed(cns)});
+				throw ScriptErrors.E("", "SQL Operation not supported", new object[]{oYo.Ed(cns)});
 			}
 			// The path always ends in "?", so each option checks for that trailing "?" to decide
 			// whether to add "&" first.
@@ -87,10 +87,10 @@ namespace ft220W {
 		/// Writes the WHERE tree into the filter as "(left)+and+(right)"; a NOT reaches the leaves
 		/// only as the isNot flag.
 		/// </summary>
-		public override bool bZ(SqlExpression expression, dQC<Eaz> items, bool isNot) {
+		public override bool bZ(SqlExpression expression, dQC<ColumnValue> items, bool isNot) {
 			if (expression is SqlCondition) {
 				SqlCondition condition = (SqlCondition)expression;
-				dQC<Eaz> leftItems = new dQC<Eaz>();
+				dQC<ColumnValue> leftItems = new dQC<ColumnValue>();
 				filter.lT("(");
 				bool leftHandled = bZ(condition.GetLeft(), leftItems, isNot);
 				filter.lT(")+" + ((SqlCondition)expression).GetLogicOp().ToString().ToLower() + "+(");
@@ -128,7 +128,7 @@ namespace ft220W {
 			base.g.Add(new EzC(expression, OperationRank.Where));
 			return false;
 		}
-		public override void dc(Eaz item) {
+		public override void dc(ColumnValue item) {
 			base.dc(item);
 			string insertName = item.k().GetExtraInfo("other:insertName");
 			if (!oCm.Ah(insertName)) {
@@ -160,7 +160,7 @@ namespace ft220W {
 			if (!supported || !oCm.bH(left.F.GetExtraInfo("other:filterable"), false) || !IsOperatorSupported(op, left, left.F.GetExtraInfo("other:supportedoperators"))) {
 				supported = false;
 			} else {
-				base.W.R(left.F.GetColumnName().ToLower(), new Eaz(left.h, right.h, op, left.F));
+				base.W.R(left.F.GetColumnName().ToLower(), new ColumnValue(left.h, right.h, op, left.F));
 			}
 			if (!supported) {
 				base.g.Add(new EzC(expression, OperationRank.Where));

@@ -3,7 +3,7 @@ namespace ft220W {
 	/// Registers the key column of each table: parent tables use Id, child tables use the parent's
 	/// id.
 	/// </summary>
-	internal class ActRelationInfo : EzT {
+	internal class ActRelationInfo : KeyColumnQuerySplitter {
 		public override void MS() {
 			Y.R("activities", new string[]{"Id"});
 			Y.R("activitycompanies", new string[]{"ActivityId"});

@@ -5,7 +5,7 @@ namespace ft220W {
 	/// </summary>
 	internal class AuthorizationConfig : ENJ {
 		public void hV(ENQ context) {
-			EaT request = new EaT();
+			OperationSettings request = new OperationSettings();
 			string user = context.aq("user");
 			string password = context.aq("password");
 			string baseUrl = context.aq("base_url");

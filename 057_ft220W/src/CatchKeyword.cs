@@ -30,7 +30,7 @@ namespace ft220W
             TNg.Q(this.element.n());
             // The parent element must be one of four accepted keyword kinds, checked here so a
             // misplaced catch fails at parse time rather than at run time.
-            if (!TYm.E.P(this.element.n().W()) && !Tga.y.P(this.element.n().W()) && !TgC.I.P(this.element.n().W()) && !TgY.efi.P(this.element.n().W()))
+            if (!CallKeyword.E.P(this.element.n().W()) && !Tga.y.P(this.element.n().W()) && !RenderKeyword.I.P(this.element.n().W()) && !ScriptKeyword.efi.P(this.element.n().W()))
             {
                 throw new ScriptException(this.eg(), this.eg() + " is not allowed as a child of " + this.element.n().k() + ".", this.element);
             }

@@ -17,12 +17,12 @@ namespace ft220W {
 			if (!oCm.Ah(connection.GetConnectionProperty("user"))) {
 				settings.Tf("User", connection.GetConnectionProperty("user"));
 			} else {
-				throw ENX.E("500", "The connection property {0} is required", new object[]{"User"});
+				throw ScriptErrors.E("500", "The connection property {0} is required", new object[]{"User"});
 			}
 			if (!oCm.Ah(connection.GetConnectionProperty("password"))) {
 				settings.Tf("Password", connection.GetConnectionProperty("password"));
 			} else {
-				throw ENX.E("500", "The connection property {0} is required", new object[]{"Password"});
+				throw ScriptErrors.E("500", "The connection property {0} is required", new object[]{"Password"});
 			}
 			if (!oCm.Ah(connection.GetConnectionProperty("PageSize"))) {
 				settings.Tf("PageSize", connection.GetConnectionProperty("PageSize"));
@@ -36,12 +36,12 @@ namespace ft220W {
 					url = dEU.L(url, 0, url.Length - 1);
 				}
 			} else {
-				throw ENX.E("500", "The connection property {0} is required", new object[]{"Url"});
+				throw ScriptErrors.E("500", "The connection property {0} is required", new object[]{"Url"});
 			}
 			if (!oCm.Ah(connection.GetConnectionProperty("ActDatabase"))) {
 				settings.Tf("Db", connection.GetConnectionProperty("ActDatabase"));
 			} else {
-				throw ENX.E("500", "The connection property {0} is required", new object[]{"ActDatabase"});
+				throw ScriptErrors.E("500", "The connection property {0} is required", new object[]{"ActDatabase"});
 			}
 			if (!oCm.Ah(connection.GetConnectionProperty("ActCloudName"))) {
 				string cloudName = connection.GetConnectionProperty("ActCloudName");
@@ -60,7 +60,7 @@ namespace ft220W {
 					connection.SetConnectionProperty("_session", token);
 					settings.Tf("token", token);
 				} catch (Exception ex) {
-					throw ENX.E("401", ex.Message, new object[0]);
+					throw ScriptErrors.E("401", ex.Message, new object[0]);
 				}
 			} else {
 				settings.Tf("token", connection.GetConnectionProperty("_session"));

@@ -5,7 +5,7 @@ namespace ft220W {
 	/// Runs one web request for a command and maps the service's error responses to messages a SQL
 	/// user can act on.
 	/// </summary>
-	internal class ConnectionAction : Eml {
+	internal class ConnectionAction : HttpOperation {
 		public ConnectionAction() {
 		}
 		public ConnectionAction(ENQ context) : base(context) {
@@ -14,11 +14,11 @@ namespace ft220W {
 		/// An authorization request gets a plain response reader; any other request reads the JSON
 		/// reply as CSV-shaped rows.
 		/// </summary>
-		public override EaI Ma() {
+		public override ResponseSinkBase Ma() {
 			if (!oCm.Ah(this.d.aq("isAuthorization"))) {
 				return new EaR(this.d);
 			}
-			Ema reader = new Ema(this.d);
+			RawOutputSink reader = new RawOutputSink(this.d);
 			reader.n.H(oBg.csv);
 			reader.n.wF(true);
 			return reader;
@@ -37,7 +37,7 @@ namespace ft220W {
 			string responseBody = x.E();
 			int statusCode = cmy.Q();
 			if (statusCode == 302) {
-				throw ENX.E("500", "Please check your credentials again.", new object[0]);
+				throw ScriptErrors.E("500", "Please check your credentials again.", new object[0]);
 			}
 			if (((statusCode == 500)) && oCm.RR(responseBody, "ID must be", true)) {
 				throw new ToR("Please specify a valid ID");
@@ -51,7 +51,7 @@ namespace ft220W {
 				// With no stored session the very first sign-in failed, so retrying would only
 				// fail again.
 				if (oCm.Ah(connection.GetConnectionProperty("_session"))) {
-					throw ENX.E("500", "Please check your credentials again.", new object[0]);
+					throw ScriptErrors.E("500", "Please check your credentials again.", new object[0]);
 				}
 				string token = CommonUtils.RequestToken(this.d, this.d.dh());
 				connection.SetConnectionProperty("_session", token);

@@ -87,7 +87,7 @@ abstract class EaF : ENJ, Esa
 					// The paging marker is excluded from the inferred schema.
 					if (!oCm.VU(name, "rows@next"))
 					{
-						EmN.v(context, new EvdeFen.Sql.ColumnInfo(ordinal++, tableName, tableName, name, name, Tds.qV(columns.P(name)), columns.Q(name)));
+						SchemaRowHelpers.v(context, new EvdeFen.Sql.ColumnInfo(ordinal++, tableName, tableName, name, name, Tds.qV(columns.P(name)), columns.Q(name)));
 					}
 				}
 			}

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ft220W
 {
-	internal class Eal : EaC
+	internal class Eal : XmlSinkBase
 	{
 		/// <summary>
 		/// The oJE is created lazily, once, so base.df can rely on E being set.

@@ -1,6 +1,6 @@
 namespace ft220W;
 
-partial class EaR : EaI
+partial class EaR : ResponseSinkBase
 {
 	/// <summary>
 	/// Raw sink. It collects the whole body and emits it as one attribute, named "response" by

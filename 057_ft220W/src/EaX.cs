@@ -146,7 +146,7 @@ namespace ft220W
 					string value = "500";
 					string message = "{0} connection property is required.";
 					object[] args = new string[1] { name };
-					throw EmX.A(value, message, args);
+					throw ErrorFactory.A(value, message, args);
 				}
 				if (!oCm.Ah(defaultValue))
 				{
@@ -195,7 +195,7 @@ namespace ft220W
 					string code = "500";
 					string message = "The specified value: [{0}] is not valid for property: [{1}].";
 					object[] args = new string[2] { value, name };
-					throw EmX.A(code, message, args);
+					throw ErrorFactory.A(code, message, args);
 				}
 			}
 		}

@@ -18,7 +18,7 @@ namespace ft220W
 
 		protected internal string cnu;
 
-		protected internal dQB<string, Eaz> W = new dQB<string, Eaz>();
+		protected internal dQB<string, ColumnValue> W = new dQB<string, ColumnValue>();
 
 		protected internal dQC<EzC> g = new dQC<EzC>();
 
@@ -56,7 +56,7 @@ namespace ft220W
 		{
 			if (cnr.GetCriteria() != null)
 			{
-				dQC<Eaz> matched = new dQC<Eaz>();
+				dQC<ColumnValue> matched = new dQC<ColumnValue>();
 				bZ(cnr.GetCriteria(), matched, false);
 			}
 			cnu = Md();
@@ -66,7 +66,7 @@ namespace ft220W
 		{
 			if (cnr.GetCriteria() != null)
 			{
-				dQC<Eaz> matched = new dQC<Eaz>();
+				dQC<ColumnValue> matched = new dQC<ColumnValue>();
 				bZ(cnr.GetCriteria(), matched, false);
 			}
 			this.i();
@@ -84,7 +84,7 @@ namespace ft220W
 			this.k(W);
 		}
 
-		public virtual void k(dQB<string, Eaz> values)
+		public virtual void k(dQB<string, ColumnValue> values)
 		{
 			foreach (SqlColumn column in cnr.GetColumns())
 			{
@@ -100,7 +100,7 @@ namespace ft220W
 				{
 					continue;
 				}
-				Eaz item = new Eaz();
+				ColumnValue item = new ColumnValue();
 				ColumnInfo columnInfo = S.x(column.GetColumnName());
 				item.i(columnInfo.GetColumnName());
 				item.k(columnInfo);
@@ -111,7 +111,7 @@ namespace ft220W
 			}
 		}
 
-		public virtual void dc(Eaz item)
+		public virtual void dc(ColumnValue item)
 		{
 			string text = item.y();
 			int dataType = item.k().GetDataType();
@@ -129,7 +129,7 @@ namespace ft220W
 			A(statement.GetColumns());
 			if (statement.GetCriteria() != null)
 			{
-				dQC<Eaz> matched = new dQC<Eaz>();
+				dQC<ColumnValue> matched = new dQC<ColumnValue>();
 				bZ(statement.GetCriteria(), matched, false);
 			}
 			if (((SqlQueryStatement)statement).GetLimitExpr() != null)
@@ -168,13 +168,13 @@ namespace ft220W
 			return true;
 		}
 
-		public virtual bool bZ(SqlExpression expression, dQC<Eaz> matched, bool negated)
+		public virtual bool bZ(SqlExpression expression, dQC<ColumnValue> matched, bool negated)
 		{
 			if (expression is SqlCondition)
 			{
 				SqlCondition sqlCondition = (SqlCondition)expression;
 				SqlLogicalOperator logicOp = sqlCondition.GetLogicOp();
-				dQC<Eaz> leftMatched = new dQC<Eaz>();
+				dQC<ColumnValue> leftMatched = new dQC<ColumnValue>();
 				bool leftResult = false;
 				bool rightResult = false;
 				// Only AND trees are walked here; OR goes to G and the call reports false.
@@ -240,7 +240,7 @@ namespace ft220W
 				result = false;
 				return result;
 			}
-			W.R(column.F.GetColumnName().ToLower(), new Eaz(column.h, value.h, comparison, column.F));
+			W.R(column.F.GetColumnName().ToLower(), new ColumnValue(column.h, value.h, comparison, column.F));
 			return result;
 		}
 
@@ -326,7 +326,7 @@ namespace ft220W
 			return cnu;
 		}
 
-		public dQB<string, Eaz> n()
+		public dQB<string, ColumnValue> n()
 		{
 			return W;
 		}
@@ -336,22 +336,22 @@ namespace ft220W
 			return g;
 		}
 
-		public static string i(dQB<string, Eaz> values, string[] fields, bool option)
+		public static string i(dQB<string, ColumnValue> values, string[] fields, bool option)
 		{
 			return x(values, fields, option, false, false);
 		}
 
-		public static string x(dQB<string, Eaz> values, string[] fields, bool option, bool useInternalNames, bool appendKeys)
+		public static string x(dQB<string, ColumnValue> values, string[] fields, bool option, bool useInternalNames, bool appendKeys)
 		{
 			return p(values, fields, option, useInternalNames, appendKeys, false);
 		}
 
-		public static string p(dQB<string, Eaz> values, string[] fields, bool option, bool useInternalNames, bool appendKeys, bool removeUnmatched)
+		public static string p(dQB<string, ColumnValue> values, string[] fields, bool option, bool useInternalNames, bool appendKeys, bool removeUnmatched)
 		{
 			return V(values, fields, option, useInternalNames, appendKeys, removeUnmatched, false);
 		}
 
-		public static string V(dQB<string, Eaz> values, string[] fields, bool option, bool useInternalNames, bool appendKeys, bool removeUnmatched, bool sorted)
+		public static string V(dQB<string, ColumnValue> values, string[] fields, bool option, bool useInternalNames, bool appendKeys, bool removeUnmatched, bool sorted)
 		{
 			dQC<oCN> entries = new dQC<oCN>();
 			string result;
@@ -377,7 +377,7 @@ namespace ft220W
 				dQw keyEnumerator = values.B();
 				while (keyEnumerator.VI())
 				{
-					Eaz item = values.A((string)keyEnumerator.eZ());
+					ColumnValue item = values.A((string)keyEnumerator.eZ());
 					P(entries, useInternalNames, item);
 				}
 			}
@@ -421,7 +421,7 @@ namespace ft220W
 			return result;
 		}
 
-		private static void P(dQC<oCN> entries, bool useInternalNames, Eaz item)
+		private static void P(dQC<oCN> entries, bool useInternalNames, ColumnValue item)
 		{
 			// Items without column metadata keep their own name as both the field and column name.
 			if (item.k() == null)
@@ -441,7 +441,7 @@ namespace ft220W
 			entries.Add(new oCN(name, item.y(), item.k().GetColumnName(), ""));
 		}
 
-		public virtual string pe(dQC<Eaz> items)
+		public virtual string pe(dQC<ColumnValue> items)
 		{
 			dEB builder = new dEB();
 			int count = items.cw();

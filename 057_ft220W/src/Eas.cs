@@ -32,7 +32,7 @@ namespace ft220W
 
 		public ENI P;
 
-		public EaT a;
+		public OperationSettings a;
 
 		public string cno;
 
@@ -50,7 +50,7 @@ namespace ft220W
 
 		public EaX U;
 
-		public Eml cnq;
+		public HttpOperation cnq;
 
 		public ILogger k;
 
@@ -72,7 +72,7 @@ namespace ft220W
 			A();
 			if (a == null)
 			{
-				a = new EaT();
+				a = new OperationSettings();
 			}
 			// Auth setup runs only after Sw and A have had their chance to set U and cnq.
 			U?.cN(M, i, P);
@@ -89,7 +89,7 @@ namespace ft220W
 					string value = "Generic Core";
 					string message = "The SQL statement '{0}' is not supported.";
 					object[] args = new string[1] { oYo.Ed(g.GetStatementType()) };
-					throw EmX.A(value, message, args);
+					throw ErrorFactory.A(value, message, args);
 				}
 			}
 			P.Tf("_op", M.dd().hr("_op"));
@@ -115,10 +115,10 @@ namespace ft220W
 			ovF jsonBuilder = new ovF();
 			// Any format other than "xml" produces JSON.
 			bool isXml = oCm.VU("xml", format);
-			dQw keys = ((dQB<string, Eaz>)values).B();
+			dQw keys = ((dQB<string, ColumnValue>)values).B();
 			while (keys.VI())
 			{
-				Eaz item = ((dQB<string, Eaz>)values).A((string)keys.eZ());
+				ColumnValue item = ((dQB<string, ColumnValue>)values).A((string)keys.eZ());
 				if (isXml)
 				{
 					xmlBuilder.B(item.n(), item.y());
@@ -151,7 +151,7 @@ namespace ft220W
 			};
 		}
 
-		public void E(ENJ operation, ENI settings, Esa handler, EaT opSettings)
+		public void E(ENJ operation, ENI settings, Esa handler, OperationSettings opSettings)
 		{
 			// OpSettings must be in the context before the operation runs, since the operation
 			// reads it from there.
@@ -166,7 +166,7 @@ namespace ft220W
 			}
 		}
 
-		public ENI[] x(ENJ operation, ENI settings, EaT opSettings)
+		public ENI[] x(ENJ operation, ENI settings, OperationSettings opSettings)
 		{
 			M.Tr("OpSettings", opSettings);
 			return M.Tc(operation, settings);

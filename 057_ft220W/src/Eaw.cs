@@ -41,7 +41,7 @@ class Eaw : ENJ, Esa
 		{
 			while (enumerator.MoveNext())
 			{
-				EmN.y(enumerator.get_Current(), context.dd());
+				SchemaRowHelpers.y(enumerator.get_Current(), context.dd());
 					context.dq();
 			}
 		}

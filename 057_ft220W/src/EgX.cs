@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 using System;
 namespace ft220W
 {
-	internal class EgX : Ezl
+	internal class EgX : GetTablesCommandBase
 	{
 		private int pageNumber = 1;
 

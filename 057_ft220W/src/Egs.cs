@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ft220W
 {
-    internal class Egs : EzY
+    internal class Egs : GetDatabasesCommandBase
     {
         public override void Ml()
         {
@@ -22,7 +22,7 @@ namespace ft220W
 
         private void AddTable(string name, string description, dQh parm)
         {
-            EzR t = new EzR(name);
+            RequestSettings t = new RequestSettings(name);
             t.y(parm);
             t.u(description);
             w.Add(t);

@@ -806,7 +806,7 @@ namespace ft220W
 		{
 			if (nextOperation == null)
 			{
-				throw EmX.G("You must override this method.");
+				throw ErrorFactory.G("You must override this method.");
 			}
 			this.currentRequest.bS(nextOperation, this.currentRequest.dh(), (Esa)this);
 		}
@@ -838,7 +838,7 @@ namespace ft220W
 			{
 				if (copyItemToOutput)
 				{
-					EmN.y(row, this.currentRequest.dd());
+					SchemaRowHelpers.y(row, this.currentRequest.dd());
 				}
 				this.currentRequest.dq();
 			}
@@ -871,9 +871,9 @@ namespace ft220W
 				if (transformOperations.A(id).Equals(operation) && AppliesTo(operation))
 				{
 					object[] existing = transforms.x();
-					if (!EmN.W(existing, transformTypes.A(id)))
+					if (!SchemaRowHelpers.W(existing, transformTypes.A(id)))
 					{
-						transforms.Add((Emw)EmN.E(transformTypes.A(id)));
+						transforms.Add((Emw)SchemaRowHelpers.E(transformTypes.A(id)));
 					}
 				}
 			}
@@ -976,7 +976,7 @@ namespace ft220W
 		private bool alwaysMap;
 		protected internal string tableName;
 	}
-	internal class DelimitedTextParser: EaI
+	internal class DelimitedTextParser: ResponseSinkBase
 	{
 		private opR parser;
 

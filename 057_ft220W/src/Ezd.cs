@@ -11,9 +11,9 @@ internal sealed class Ezd : SqlModifier
     /// <summary>
     /// When set, Visit only records conditions and changes nothing in the tree.
     /// </summary>
-    private dQB<string, Eaz> conditions; //If it has a column filter and no query statement is generated, only the column is found, which is the filter condition.
+    private dQB<string, ColumnValue> conditions; //If it has a column filter and no query statement is generated, only the column is found, which is the filter condition.
 
-    public Ezd(dQB<string, Eaz> conditions) {
+    public Ezd(dQB<string, ColumnValue> conditions) {
         this.conditions = conditions;
     }
 
@@ -58,7 +58,7 @@ internal sealed class Ezd : SqlModifier
             {
                 if (column != null)
                 {
-                    Eaz condition = new Eaz();
+                    ColumnValue condition = new ColumnValue();
                     condition.i(column);
                     condition.n(value);
                     condition.y(operatorEnum);

@@ -7,7 +7,7 @@ namespace ft220W
     /// <summary>
     /// Copies a file or directory to the path specified.
     /// </summary>
-    internal class Ezg : ENJ
+    internal class CopyFileOp : ENJ
     {
         internal string G;
 
@@ -45,19 +45,19 @@ namespace ft220W
             TNk aRA;
             try
             {
-                source = Ezm.x(route.ao(route.aq("source")), "utf-8");
-                destination = Ezm.x(route.ao(route.aq("destination")), "utf-8");
+                source = FileOpUtils.x(route.ao(route.aq("source")), "utf-8");
+                destination = FileOpUtils.x(route.ao(route.aq("destination")), "utf-8");
             }
             catch (System.Exception exception)
             {
-                throw new ENT("file:copy", Ezm.R(exception));
+                throw new ENT("file:copy", FileOpUtils.R(exception));
             }
             j = route.aq("mask");
             aRA = (TYT)route.aV("file.service");
             Y = aRA;
             if (source.Equals(destination))
             {
-                Ezm.v("The source path must be different from the destination.");
+                FileOpUtils.v("The source path must be different from the destination.");
             }
             if (source.IndexOf('*') != -1 || source.IndexOf('?') != -1)
             {
@@ -80,7 +80,7 @@ namespace ft220W
                 }
                 else
                 {
-                    Ezm.v("Mask cannot be repeated both as part of the source path and as an input attribute.");
+                    FileOpUtils.v("Mask cannot be repeated both as part of the source path and as an input attribute.");
                 }
             }
             else
@@ -102,7 +102,7 @@ namespace ft220W
                 }
                 catch (System.IO.IOException)
                 {
-                    Ezm.v("The source \"" + G + "\" specified in file copy does not exist.");
+                    FileOpUtils.v("The source \"" + G + "\" specified in file copy does not exist.");
                 }
             }
             if (k)
@@ -123,7 +123,7 @@ namespace ft220W
                         }
                         else
                         {
-                            Ezm.v("The destination directory \"" + destinationParentFolder + "\" does not exist.");
+                            FileOpUtils.v("The destination directory \"" + destinationParentFolder + "\" does not exist.");
                         }
                     }
                     CopyFile(G, destination);
@@ -131,8 +131,8 @@ namespace ft220W
                 }
                 catch (System.IO.IOException exx)
                 {
-                    Ezm.E(exx, "Unable to copy file \"" + G + "\" to \"" + destination
-                    + "\". Error: " + Ezm.R(exx) + ".");
+                    FileOpUtils.E(exx, "Unable to copy file \"" + G + "\" to \"" + destination
+                    + "\". Error: " + FileOpUtils.R(exx) + ".");
                     return;
                 }
             }
@@ -140,7 +140,7 @@ namespace ft220W
             {
                 if (aRA.XV(destination, "").Equals("file") && aRA.Xe(destination, ""))
                 {
-                    Ezm.v("The source specfied can be one or more files which cannot be copied to a single file.");
+                    FileOpUtils.v("The source specfied can be one or more files which cannot be copied to a single file.");
                 }
                 if (!aRA.Xe(destination, ""))
                 {
@@ -150,15 +150,15 @@ namespace ft220W
                     }
                     else
                     {
-                        Ezm.v("The destination directory \"" + destination + "\" does not exist.");
+                        FileOpUtils.v("The destination directory \"" + destination + "\" does not exist.");
                     }
                 }
                 CopyDirectory(G, destination);
             }
             catch (System.IO.IOException exx)
             {
-                Ezm.E(exx, "Unable to copy directory \"" + G + "\" to \"" + destination
-                + "\". Error: " + Ezm.R(exx) + ".");
+                FileOpUtils.E(exx, "Unable to copy directory \"" + G + "\" to \"" + destination
+                + "\". Error: " + FileOpUtils.R(exx) + ".");
                 return;
             }
         }
@@ -172,7 +172,7 @@ namespace ft220W
             Y.cK(sourceFile, destinationFile, "f");
             this.d.TI("source", sourceFile);
             this.d.TI("destination", destinationFile);
-            this.d.TU(sourceFile, "File \"" + sourceFile + "\" was copied to \"" + destinationFile + "\" on " + Ezm.O() + ".");
+            this.d.TU(sourceFile, "File \"" + sourceFile + "\" was copied to \"" + destinationFile + "\" on " + FileOpUtils.O() + ".");
         }
 
         private void CopyDirectory(string sourcePath, string destinationPath)
@@ -188,7 +188,7 @@ namespace ft220W
                         Y.Xl(newDestinationPath, "f");
                         this.d.TI("source", f.f);
                         this.d.TI("destination", newDestinationPath);
-                        this.d.TU(f.f, "Directory \"" + f.f + "\" was copied to \"" + newDestinationPath + "\" on " + Ezm.O() + ".");
+                        this.d.TU(f.f, "Directory \"" + f.f + "\" was copied to \"" + newDestinationPath + "\" on " + FileOpUtils.O() + ".");
                     }
                     if (y)
                     {
@@ -206,7 +206,7 @@ namespace ft220W
     /// <summary>
     /// Utility class with common file and util reused methods.
     /// </summary>
-    internal sealed class Ezm
+    internal sealed class FileOpUtils
     {
         /// <summary>
         /// Returns the string message of the exception passed.
@@ -273,7 +273,7 @@ namespace ft220W
     /// <summary>
     /// Creates a text file, and optionally writes to it.
     /// </summary>
-    internal class Eza : ENJ
+    internal class CreateFileOp : ENJ
     {
         private bool force;
 
@@ -295,11 +295,11 @@ namespace ft220W
             ENR file;
             try
             {
-                filename = Ezm.x(route.ao(route.aq("file")), "utf-8");
+                filename = FileOpUtils.x(route.ao(route.aq("file")), "utf-8");
             }
             catch (System.Exception exception)
             {
-                throw new ENT("file:create", Ezm.R(exception));
+                throw new ENT("file:create", FileOpUtils.R(exception));
             }
             file = (TYT)route.aV("file.service");
             string fileName;
@@ -309,12 +309,12 @@ namespace ft220W
             }
             catch (System.IO.IOException exx)
             {
-                throw new ENT("file:create", Ezm.R(exx));
+                throw new ENT("file:create", FileOpUtils.R(exx));
             }
             force = ENk.Q(route.aq("force"));
             if (fileName == null || fileName.Equals("") || fileName.Equals("."))
             {
-                Ezm.v("The file name specified \"" + fileName + "\" is not a valid file name.");
+                FileOpUtils.v("The file name specified \"" + fileName + "\" is not a valid file name.");
             }
             string data = route.aq("data");
             string mode = route.aq("mode");
@@ -341,18 +341,18 @@ namespace ft220W
             try
             {
                 byte[] extBytes = System.Text.Encoding.GetEncoding(encoding).GetBytes(data);
-                dEv fileOutputStream = (dEv)file.bl(filename, mode2, flag);
+                IProviderStream fileOutputStream = (IProviderStream)file.bl(filename, mode2, flag);
                 fileOutputStream.oa(extBytes);
                 fileOutputStream.eJ();
             }
             catch (System.IO.IOException exx)
             {
-                string message = Ezm.R(exx);
-                Ezm.v("Unable to write data to \"" + filename + "\". Error: " + message + ".");
+                string message = FileOpUtils.R(exx);
+                FileOpUtils.v("Unable to write data to \"" + filename + "\". Error: " + message + ".");
             }
             route.TI("file", filename);
-            route.TI("cdate", Ezm.O());
-            route.TU("File creation.", "File \"" + filename + "\" was created on " + Ezm.O() + ".");
+            route.TI("cdate", FileOpUtils.O());
+            route.TU("File creation.", "File \"" + filename + "\" was created on " + FileOpUtils.O() + ".");
         }
     }
 }

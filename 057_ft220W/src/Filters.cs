@@ -565,8 +565,7 @@ namespace ft220W
 
         private static string ParseDateAsString(string value, int type, bool next, bool less)
         {
-            string result = (type == 6) ? ParseDateAsString(value, next, less) : value;
-            return result;
+            return (type == 6) ? ParseDateAsString(value, next, less) : value;
         }
 
         private static string ParseDateAsString(string value, bool next, bool less)

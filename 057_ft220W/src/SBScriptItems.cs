@@ -8,16 +8,16 @@ namespace ft220W
  ///	<summary>
  ///	This class represents a compiled mirorel script.
  ///	</summary>
- internal sealed class TgT : TgE
+ internal sealed class CompiledScript : TgE
  {
   private string adress;
   private string name;
   private string id;
   private TgE target;
-  public TgT(string item, string id) {
+  public CompiledScript(string item, string id) {
    this.name = item;
    this.id = id;
-   // The lookup address is built the same way as the check in Tgo, so a name that passed there
+   // The lookup address is built the same way as the check in LocationScriptItem, so a name that passed there
    // resolves here.
    this.adress = TlC.s(item) + "." + TlC.v(item);
   }
@@ -28,7 +28,7 @@ namespace ft220W
    this.target = context.GY(adress);
    Q(context, target, id, name);
   }
-  public TgY eh() {
+  public ScriptKeyword eh() {
    return target.eh();
   }
   public void oo(TNv context) {
@@ -131,7 +131,7 @@ namespace ft220W
 	 ///	 <summary>
  ///	 This class implements the 'mirorel:map' HTML-keyword.
  ///	 </summary>
- internal sealed class TgR : TNN
+ internal sealed class MapKeyword : TNN
  {
   private string desc;
   private Tsk from;
@@ -140,7 +140,7 @@ namespace ft220W
   internal dQh mapping;
   internal string cachedMap;
   private TXs source;
-  public TgR(TXs source) {
+  public MapKeyword(TXs source) {
    this.source = source;
    this.desc = o.A (source);
    dQw el = this.source.ebl.A();
@@ -187,7 +187,7 @@ namespace ft220W
     runningContext.C(this);
    }
   }
-  public static void P(TgR item, TNv runningContext) {
+  public static void P(MapKeyword item, TNv runningContext) {
    TNC dataToMap = runningContext.A(item.from.G(runningContext));
    if (dataToMap == null) {
     throw new TXk(item.eg() , "The input item " + item.from.G(runningContext) + " could not be found." , item.source);
@@ -296,7 +296,7 @@ namespace ft220W
  ///	 <summary>
  ///	 This class implements the HTML keyword mirorel:match
  ///	 </summary>
- internal sealed class Tgw : TNN, TXU
+ internal sealed class MatchKeyword : TNN, TXU
  {
   private string desc;
   private int matchType;
@@ -305,7 +305,7 @@ namespace ft220W
   private TXs source;
   private TNN elseChildItem;
   private System.Text.RegularExpressions.Regex compiledPattern;
-  public Tgw(TXs source) {
+  public MatchKeyword(TXs source) {
    this.source = source;
    this.desc = E.A(source);
    this.elseChildItem = null;
@@ -365,7 +365,7 @@ namespace ft220W
     runningContext.C(this);
    }
   }
-  public static bool Q(Tgw item, TNv runningContext) {
+  public static bool Q(MatchKeyword item, TNv runningContext) {
    bool match = false;
    string value = item.value.G(runningContext);
    string pattern = item.pattern.G(runningContext);
@@ -567,7 +567,7 @@ namespace ft220W
 	 ///	 <summary>
  ///	 This class implements the 'mirorel:print' HTML keyword.
  ///	 </summary>
- internal sealed class TgJ : TNN
+ internal sealed class PrintKeyword : TNN
  {
   private string desc;
   private Tsk expression;
@@ -575,7 +575,7 @@ namespace ft220W
   internal bool printToFeed;
   internal bool literal;
   private TXs source;
-  public TgJ(TXs source) {
+  public PrintKeyword(TXs source) {
    this.source = source;
    desc = N.A(source);
    content.lT(this.source.K);
@@ -608,12 +608,12 @@ namespace ft220W
     runningContext.C(this);
    }
   }
-  public static void A(TgJ item, TNv runningContext) {
+  public static void A(PrintKeyword item, TNv runningContext) {
    try {
     byte[] byteData = k(item, runningContext, Tal.a);
     if (byteData == null) return;
     
-    dEv target = runningContext.i();
+    IProviderStream target = runningContext.i();
     if (target != null) {
      target.oa(byteData);
     }
@@ -628,7 +628,7 @@ namespace ft220W
     throw new TXk(item.eg(), TXp.P(e), item.source);
    }
   }
-  internal static byte[] k(TgJ item, TNv runningContext, bool replace) {
+  internal static byte[] k(PrintKeyword item, TNv runningContext, bool replace) {
    byte[] data = null;
    string stringToPrint = k(item, runningContext);
    if (stringToPrint!=null)
@@ -642,7 +642,7 @@ namespace ft220W
    }
    return data;
   }
-  internal static string k(TgJ item, TNv runningContext) {
+  internal static string k(PrintKeyword item, TNv runningContext) {
    string result = string.Empty;
    if (item.literal) {
     result = item.content.ToString();
@@ -701,7 +701,7 @@ namespace ft220W
  ///	  is available in the HTML-pipeline. It pushes a query to be
  ///	  matched against mirorel scripts.
  ///	  </summary>
- internal sealed class Tgk : TNN
+ internal sealed class PushKeyword : TNN
  {
   private string desc;
   private Tsk encodingExpression;
@@ -717,7 +717,7 @@ namespace ft220W
   ///	  <param name="source">
   ///	  The XML element to read the setting from.
   ///	  </param>
-  public Tgk(TXs source) {
+  public PushKeyword(TXs source) {
    this.source = source;
    desc = R.A(source);
    dQw el = this.source.ebl.A();
@@ -758,7 +758,7 @@ namespace ft220W
     runningContext.C(this);
    }
   }
-  public static void k(Tgk item, TNv runningContext) {
+  public static void k(PushKeyword item, TNv runningContext) {
    bool cdata = false;
    if (item.encodingExpression != null && item.encodingExpression.G(runningContext).ToLower().Equals("cdata")) {
     cdata = true;

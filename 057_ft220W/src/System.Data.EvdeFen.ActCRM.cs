@@ -1054,7 +1054,7 @@ namespace ft220W
 					for (int j = 0; j < ecs.B(); j++) {
 						Tlk input = (Tlk)ecs.A(j);
 						if (oCm.x(input.u, 0, name, 7, input.u.Length)) {
-							if (input.s || !(request.GC(name) is dEv)) {
+							if (input.s || !(request.GC(name) is IProviderStream)) {
 								break;
 							}
 							throw Tap.W(keywordPrefix, "Invalid input for attribute {0} to operation {1}, stream value is not allowed.", new object[2]

@@ -22,7 +22,7 @@ namespace ft220W
     /// Runs a command or a named operation with retries; one instance keeps its delay and last
     /// error across calls to qr, and each call starts its retry count at zero.
     /// </summary>
-    internal class TFB : TQC
+    internal class RetryingCommandRunner : TQC
     {
         private int retryCount;
         private int retryDelay;
@@ -34,7 +34,7 @@ namespace ft220W
 
         protected internal oXN a;
 
-        public TFB(string text, ENI connection)
+        public RetryingCommandRunner(string text, ENI connection)
         {
             this.innerConnection = connection;
             commandText = text;

@@ -524,14 +524,14 @@ namespace ft220W
 		/// </summary>
 		private TableInfo GetTableInfo(SqlTable table)
 		{
-			ThR dmd = this.d.n(table.GetCatalog(), table.GetSchema(), table.GetName());
+			TableInfoComparer dmd = this.d.n(table.GetCatalog(), table.GetSchema(), table.GetName());
 
 			if (dmd != null && dmd.v() > 0)
 			{
 				return ((TEs<TableInfo>)dmd).x(0);
 			}
 
-			ThR vtables = this.d.y(table.GetCatalog(), table.GetSchema(), table.GetName());
+			TableInfoComparer vtables = this.d.y(table.GetCatalog(), table.GetSchema(), table.GetName());
 			if (vtables != null && vtables.v() > 0)
 			{
 				return ((TEs<TableInfo>)vtables).x(0);

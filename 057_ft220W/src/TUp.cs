@@ -110,7 +110,7 @@ namespace ft220W
 			return c.GetUpdate().GetSelect() != null;
 		}
 
-		protected internal override SqlTable lw()
+		protected internal override SqlTable RotateEvent()
 		{
 			if (c == null || c.GetUpdate() == null || c.GetUpdate().GetSelect() == null)
 			{

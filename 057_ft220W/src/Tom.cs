@@ -4,7 +4,7 @@ namespace ft220W
 
     using EvdeFen.Sql;
 
-    internal sealed class Tom : TQY, TQs, TQl
+    internal sealed class Tom : MetadataProviderBase, TQs, TQl
 	{
 		private int cacheDuration;
 
@@ -57,7 +57,7 @@ namespace ft220W
 		/// </summary>
 		public override void UN(string f, string j, string l, string m, string n)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			// m must not be null here, and n must not be null when m names a table.
 			if (m.Equals("ROOT"))
 			{ 
@@ -118,14 +118,14 @@ namespace ft220W
                 // Replaces the whole dictionary and drops every connection's cache, not only this
                 // one's. Q reads Caches before locking, so a caller may still hold the old
                 // instance for a moment.
-                Caches = new dQB<string, TTQ>();
+                Caches = new dQB<string, MetadataCache>();
             }
 
         }
 
 		public override CatalogInfo[] pq()
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			// Catalogs, schemas, tables and procedures all check expiry on the catalog entry (Toa
 			// 0), so once the catalog list expires, all four read as expired. Callers catch TTl to
 			// decide when to reload.
@@ -138,14 +138,14 @@ namespace ft220W
 
 		public override void qI(CatalogInfo[] f)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			tTQ.j(f);
 			tTQ.F((Toa)(0), (string)(null), (string)(null), (string[])(null), (Toz)(2));
 		}
 
 		public override SchemaInfo[] SZ(string f)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(0), (string)(null), (string)(null), (string)(null)))
 			{
 				throw new TTl("Expired", "Schemas");
@@ -155,7 +155,7 @@ namespace ft220W
 
 		public override void wf(string f, SchemaInfo[] j)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (j.Length != 0)
 			{
 				bool supportsCatalogs = c.Np(DbOptions.SupportsMultipleCatalogs, false);
@@ -170,7 +170,7 @@ namespace ft220W
 
 		public override TableInfo[] NN(string f, string j, string l, string[] m)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(0), (string)(null), (string)(null), (string)(null)))
 			{
 				throw new TTl("Expired", "Tables");
@@ -180,7 +180,7 @@ namespace ft220W
 
 		public override void Ub(string f, string j, string l, string[] m, TableInfo[] n)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (n.Length != 0)
 			{
 				tTQ.L(f, j, n);
@@ -219,7 +219,7 @@ namespace ft220W
 
 		public override void qU(TableInfo f)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			string text = f.GetCatalogName();
 			string text2 = f.GetSchemaName();
 			tTQ.L(text, text2, new TableInfo[1]
@@ -234,7 +234,7 @@ namespace ft220W
 
 		public override SpInfo[] ch(string f, string j, string l)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(0), (string)(null), (string)(null), (string)(null)))
 			{
 				throw new TTl("Expired", "Procedures");
@@ -244,14 +244,14 @@ namespace ft220W
 
 		public override void Nc(string f, string j, string l, SpInfo[] m)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			tTQ.F(f, j, m);
 			tTQ.F((Toa)(4), f, j, (string[])null, (Toz)((l != null) ? 1 : 2));
 		}
 
 		public override ColumnInfo[] cd(string f, string j, string l)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(5), f, j, l))
 			{
 				throw new TTl("Expired", "Columns");
@@ -261,7 +261,7 @@ namespace ft220W
 
 		public override void Nr(string f, string j, string l, ColumnInfo[] m)
 		{
-            TTQ tTQ = Q();
+            MetadataCache tTQ = Q();
 			bool flag;
             // With full column metadata or extra column listing, the rows may span several tables,
             // so they are split per table before caching.
@@ -285,7 +285,7 @@ namespace ft220W
 
 		public override void wa(SqlTable f, ColumnInfo[] j)
 		{
-			TTQ l = Q();
+			MetadataCache l = Q();
 			bool m;
             if (oCm.VC((string[])c.GetDbOption(DbOptions.QueryFullMetadata), "Columns") > -1)
 			{
@@ -310,7 +310,7 @@ namespace ft220W
 
 		public override SpParameterInfo[] cM(string f, string j, string l)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(7), f, j, l))
 			{
 				throw new TTl("Expired", "Procedures");
@@ -325,7 +325,7 @@ namespace ft220W
 
 		public override IndexInfo[] cS(string f, string j, string l)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(6), f, j, l))
 			{
 				throw new TTl("Expired", "Indexes");
@@ -335,7 +335,7 @@ namespace ft220W
 
 		public override PrimaryKeyInfo[] cq(string f, string j, string l)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if (tTQ.L((Toa)(8), f, j, l))
 			{
 				throw new TTl("Expired", "PrimaryKeys");
@@ -350,7 +350,7 @@ namespace ft220W
 
 		public override ForeignKeyInfo[] Nb(string f, string j, string l, int m)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			// m == 1 means imported keys (Toa 9); any other value means exported keys (Toa 10).
 			Toa toa = (Toa)((m == 1) ? 9 : 10);
 			if (tTQ.L(toa, f, j, l))
@@ -376,7 +376,7 @@ namespace ft220W
 		/// </summary>
 		public override object NY(string f, string j, string l, string m)
 		{
-			TTQ tTQ = Q();
+			MetadataCache tTQ = Q();
 			if ("ROOT".Equals(f))
 			{
 				return tTQ.i((Toa)(11), j, l, m);
@@ -433,7 +433,7 @@ namespace ft220W
 		/// </summary>
 		public override object Ng(string f, string j, string l, string m)
 		{
-			TTQ t2 = Q();
+			MetadataCache t2 = Q();
 			if ("CATALOG".Equals(f))
 			{
 				return t2.B((Toa)(0), j, l, m);
@@ -510,14 +510,14 @@ namespace ft220W
 
 		/// <summary>
 		/// Lock-free read first, then a re-check under the lock. Two callers racing on a new key
-		/// end up sharing one TTQ instead of each adding their own.
+		/// end up sharing one MetadataCache instead of each adding their own.
 		/// </summary>
-		internal TTQ Q()
+		internal MetadataCache Q()
 		{
 			string f = GetCacheKey();
 			// The key is the upper-cased value of c.Vj(), so connections whose values differ only
 			// in case share one cache.
-			TTQ tTQ = Caches.A(f);
+			MetadataCache tTQ = Caches.A(f);
             if (tTQ != null)
             { 
                 return tTQ;
@@ -528,7 +528,7 @@ namespace ft220W
                 {
                     return Caches.A(f);
                 }
-                tTQ = new TTQ(this.c, cacheDuration);
+                tTQ = new MetadataCache(this.c, cacheDuration);
                 Caches.R(f, tTQ);
                 
                 return tTQ;
@@ -540,7 +540,7 @@ namespace ft220W
         /// request was for one table. Only groups matching catalog, schema and table, where empty
         /// parts match anything, go into the returned array.
         /// </summary>
-        private ColumnInfo[] CacheColumnsPerTable(ColumnInfo[] columns, TTQ cache, string catalog, string schema, string table)
+        private ColumnInfo[] CacheColumnsPerTable(ColumnInfo[] columns, MetadataCache cache, string catalog, string schema, string table)
         {
             dQC<ColumnInfo> result = new dQC<ColumnInfo>();
             dEo<string, dQC<ColumnInfo>> columnLists = this.GroupByTable(columns);
@@ -579,11 +579,11 @@ namespace ft220W
                 // call and only rebuilds the key when IsOtherTable says it differs.
                 if (this.currentTableKey == null)
                 {
-                    this.currentTableKey = TTQ.i(column.GetCatalogName(), column.GetSchemaName(), column.GetTableName());
+                    this.currentTableKey = MetadataCache.i(column.GetCatalogName(), column.GetSchemaName(), column.GetTableName());
                 }
                 else if (this.IsOtherTable(column.GetCatalogName(), column.GetSchemaName(), column.GetTableName()))
                 {
-                    this.currentTableKey = TTQ.i(column.GetCatalogName(), column.GetSchemaName(), column.GetTableName());
+                    this.currentTableKey = MetadataCache.i(column.GetCatalogName(), column.GetSchemaName(), column.GetTableName());
                 }
                 if (groups.ContainsKey(this.currentTableKey))
                 {
@@ -602,7 +602,7 @@ namespace ft220W
         /// <summary>
         /// Walks the cached key backward from its last character, skipping '\0' separators and
         /// comparing each name character upper-cased. The key's characters are never upper-cased
-        /// here, so this relies on TTQ.i producing an upper-case key. Order is table, then schema,
+        /// here, so this relies on MetadataCache.i producing an upper-case key. Order is table, then schema,
         /// then catalog, matching the key read from the end.
         /// </summary>
         private bool IsOtherTable(string catalog, string schema, string table)
@@ -684,7 +684,7 @@ namespace ft220W
         /// Static, so all instances share these caches across connections, keyed by cacheKey. Every
         /// access that adds, removes or replaces is done under lock on CachesLock.
         /// </summary>
-        private static dQB<string, TTQ> Caches = new dQB<string, TTQ>();
+        private static dQB<string, MetadataCache> Caches = new dQB<string, MetadataCache>();
 
         private static readonly object CachesLock = new object();
 	}

@@ -371,7 +371,7 @@ namespace ft220W {
 				return new TzX();
 			}
 			if ("rssis".Equals(name, StringComparison.CurrentCultureIgnoreCase)) {
-				return new Tzs();
+				return new ConnectionSettingsCatalog();
 			}
 			if ("bt".Equals(name, StringComparison.CurrentCultureIgnoreCase)) {
 				return new TzN();

@@ -782,7 +782,7 @@ namespace ft220W
 		}
 	}
 
-	internal sealed class Tsp : TNN, TXU
+	internal sealed class EnumKeyword : TNN, TXU
 	{
 
 		internal static TNm Y = new TNm("enum", "mirorel:enum", "api:enum", "arc:enum", System.Array.Empty<string>());
@@ -804,7 +804,7 @@ namespace ft220W
 		private TXh childrenHandler;
 		private TXh firstHandler;
 		private TXh lastHandler;
-		public Tsp(TXs node)
+		public EnumKeyword(TXs node)
 		{
 			this.node = node;
 			keywordName = Y.A(node);
@@ -875,7 +875,7 @@ namespace ft220W
 			}
 		}
 
-		private static void ExecuteIteration(Tsp keyword, TNv context)
+		private static void ExecuteIteration(EnumKeyword keyword, TNv context)
 		{
 			try
 			{
@@ -902,7 +902,7 @@ namespace ft220W
 			}
 		}
 
-		private static void EnumerateList(Tsp keyword, TNv context)
+		private static void EnumerateList(EnumKeyword keyword, TNv context)
 		{
 			string listText = keyword.list.G(context);
 			string sep = "\n";
@@ -924,7 +924,7 @@ namespace ft220W
 			}
 		}
 
-		private static void EnumerateRange(Tsp keyword, TNv context)
+		private static void EnumerateRange(EnumKeyword keyword, TNv context)
 		{
 			string rangeText = keyword.range.G(context);
 			int dotPos = -1;
@@ -1009,7 +1009,7 @@ namespace ft220W
 				context.C(this);
 			}
 		}
-		public static void H(Tsp keyword, TNv context)
+		public static void H(EnumKeyword keyword, TNv context)
 		{
 			keyword.started = false;
 			string attrName = "*";

@@ -6,7 +6,7 @@ namespace ft220W {
 /// Streaming XML-to-rows reader. Element paths listed in d or matching wildcard patterns in U start
 /// rows, and child text and attributes become columns of the current row.
 /// </summary>
-internal class ovm : ovz, okh, Esg {
+internal class XmlRowReader : ovz, okh, Esg {
 		protected internal dQh W;
 		protected internal dQk d = new dQk();
 		protected internal dQk U = new dQk();
@@ -43,7 +43,7 @@ internal class ovm : ovz, okh, Esg {
 		protected internal string h;
 		protected internal string dbr;
 		protected internal string g;
-		public ovm(ENQ context) {
+		public XmlRowReader(ENQ context) {
 			if (context == null) {
 				throw new ENT("XmlStream", "The context must be specified for XmlStream to create items.");
 			}
@@ -516,7 +516,7 @@ namespace ft220W {
 /// Adds aggregation, in which repeated child values under a configured column path are concatenated
 /// into one column value instead of producing extra rows.
 /// </summary>
-internal class ova : oJE {
+internal class AggregatingXmlRowReader : oJE {
 		private bool aggregateEnabled;
 		private bool hasAggregates;
 		private dQh aggregateColumns;
@@ -532,7 +532,7 @@ internal class ova : oJE {
 		private dQT<string> attributeValues = new dQT<string>();
 		private bool hasPendingPaths;
 		private ovX currentAggregate;
-		public ova(ENQ context) : base(context) {
+		public AggregatingXmlRowReader(ENQ context) : base(context) {
 		}
 		public override void MJ(dQC<string> paths) {
 			base.MJ(paths);
@@ -802,7 +802,7 @@ internal class ova : oJE {
 			if (hasPendingPaths) {
 				bool matched = false;
 				if (y.Length > base.q.P().Length) {
-					if (((ovm)this).p.ContainsKey(y)) {
+					if (((XmlRowReader)this).p.ContainsKey(y)) {
 						if (base.W.ContainsKey(y)) {
 							if (aggregator.x() || !aggregator.D(y)) {
 								aggregator.O(y);
@@ -869,7 +869,7 @@ internal class ova : oJE {
 					if (Y.ContainsKey(parentPath)) {
 						parentPath = Y.A(parentPath);
 					}
-					if (base.W.ContainsKey(parentPath) && !((ovm)this).p.ContainsKey(dbi.ToString())) {
+					if (base.W.ContainsKey(parentPath) && !((XmlRowReader)this).p.ContainsKey(dbi.ToString())) {
 						// A parent that repeats (sibling index above zero) becomes an aggregate
 						// path. It is tied to the current row path, and the value held so far by
 						// the previous aggregate is seeded into the buffer.

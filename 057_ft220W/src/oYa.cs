@@ -30,7 +30,7 @@ namespace ft220W
 
 		private TpN bulkTransfer;
 
-		private TEm transformer;
+		private RowTransform transformer;
 
 		private SqlCollection<SqlColumnDefinition> columnDefinitions;
 
@@ -54,7 +54,7 @@ namespace ft220W
 			this.transactionAccess = dataAccess;
 		}
 
-		public void D(TEm rowTransformer)
+		public void D(RowTransform rowTransformer)
 		{
 			this.transformer = rowTransformer;
 		}
@@ -676,11 +676,11 @@ namespace ft220W
 				}
 				resultSet = new oXT(resultSet, osa2, this.columnDefinitions, this.I, flag2);
 			}
-			TEm tEm = this.BuildTransformer(dataContext);
+			RowTransform tEm = this.BuildTransformer(dataContext);
 			if (tEm != null)
 			{
 				SqlParser queryParser = new SqlParser(text, cacheStatement, EvdeFen.Sql.StatementType.SELECT);
-				resultSet = new oYz(tEm, queryParser, resultSet);
+				resultSet = new TransformingResultSet(tEm, queryParser, resultSet);
 			}
 			if (this.I.m)
 			{
@@ -894,9 +894,9 @@ namespace ft220W
 			return null;
 		}
 
-		private TEm BuildTransformer(TpN dataContext)
+		private RowTransform BuildTransformer(TpN dataContext)
 		{
-			TEm tEm = this.transformer;
+			RowTransform tEm = this.transformer;
 			// A built-in transformer is added when name limits apply or the target is a CN; any
 			// user transformer runs first in the chain.
 			bool flag = this.I.H > 0 || this.I.dut;
@@ -968,7 +968,7 @@ namespace ft220W
 				}
 				if (tEm != null)
 				{
-					tEm = new oXQ(tEm, oXE);
+					tEm = new ChainedTransform(tEm, oXE);
 				}
 				else
 				{

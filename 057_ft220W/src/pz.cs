@@ -22,9 +22,9 @@ namespace ft220W
         private int eventType;
         private int serverId;
         private int eventSize;
-        private lR formatDescription;
+        private FormatDescriptionEvent formatDescription;
         private lI tableMap;
-        private lF rowsEvent;
+        private RowsEvent rowsEvent;
         private bool deferRows;
         private int nextPosition;
         private int flags;
@@ -679,7 +679,7 @@ namespace ft220W
                                                                             if (eventType == 15)
                                                                             {
                                                                                 result = ReadFormatDescriptionEvent();
-                                                                                formatDescription = (lR)result;
+                                                                                formatDescription = (FormatDescriptionEvent)result;
                                                                                 // The start offset replaces the logical file offset
                                                                                 // only after the format description event has been
                                                                                 // read. Later skips and remaining-byte counts are
@@ -875,7 +875,7 @@ namespace ft220W
         }
         private lT ReadRotateEvent()
         {
-            lw rotate = new lw();
+            RotateEvent rotate = new RotateEvent();
             if (binlogVersion > 1)
             {
                 rotate.Y = ReadInt64();
@@ -899,7 +899,7 @@ namespace ft220W
         }
         private lT ReadStartEvent()
         {
-            ld start = new ld();
+            StartEvent start = new StartEvent();
             start.S = this.ReadUInt16();
             start.N = ReadString(50);
             start.q = ReadInt32();
@@ -911,7 +911,7 @@ namespace ft220W
         }
         private lT ReadFormatDescriptionEvent()
         {
-            lR description = new lR();
+            FormatDescriptionEvent description = new FormatDescriptionEvent();
             description.k = this.ReadUInt16();
             description.aij = ReadString(50);
             // Parses the server version string such as 5.6.4. Versions from 5.6.4 upward set aih,
@@ -1043,7 +1043,7 @@ namespace ft220W
         }
         private lT ReadRowsEvent()
         {
-            rowsEvent = new lF(eventType);
+            rowsEvent = new RowsEvent(eventType);
             if (!deferRows)
             {
                 this.fj();
@@ -1056,7 +1056,7 @@ namespace ft220W
         /// </summary>
         public void fj()
         {
-            lF rows = rowsEvent;
+            RowsEvent rows = rowsEvent;
             rows.T = new dQC<object[]>();
             rows.h = new dQC<object[]>();
             rows.m = this.ReadTableId();
@@ -1333,7 +1333,7 @@ namespace ft220W
                         }
                         int seconds = ((bytes[0] & 255) << 24) + ((bytes[1] & 255) << 16) + ((bytes[2] & 255) << 8) + (bytes[3] & 255);
                         int fraction = this.ReadFractionalSeconds(metadata[index]);
-                        return new lo(seconds, fraction);
+                        return new FractionalTimestamp(seconds, fraction);
                     }
                 case 11:
                     {

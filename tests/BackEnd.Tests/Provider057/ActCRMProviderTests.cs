@@ -50,10 +50,10 @@ namespace BackEnd.Tests.Provider057
         [Fact]
         public void TheMetadataLayerListsTablesAndColumnsFromTheLayerBelowWhenItsCacheIsOff()
         {
-            ft220W.olw connection = new ft220W.olw("ActCRM");
+            ft220W.ActCRMDataConnection connection = new ft220W.ActCRMDataConnection("ActCRM");
             connection.SetConnectionProperty("CacheMetadataTables", "false");
             connection.SetConnectionProperty("CacheMetadataTableColumns", "false");
-            ft220W.TQm layer = new ft220W.TQm(connection, new OneTable());
+            ft220W.MetadataLayer layer = new ft220W.MetadataLayer(connection, new OneTable());
 
             Assert.Equal("Contacts", Assert.Single(layer.GetTables(null, null, null, null)).GetTableName());
             Assert.Equal(new[] { "Id", "FullName" }, Array.ConvertAll(layer.GetColumns(null, null, "Contacts"), c => c.GetColumnName()));
@@ -105,7 +105,7 @@ namespace BackEnd.Tests.Provider057
         /// A row transform that drops every row but the last of count, and notes the stack depth at the first and last
         /// row.
         /// </summary>
-        private sealed class KeepLast : ft220W.TEm
+        private sealed class KeepLast : ft220W.RowTransform
         {
             private readonly int count;
             public int FirstDepth;
@@ -126,7 +126,7 @@ namespace BackEnd.Tests.Provider057
         }
 
         /// <summary>A row transform that adds a number to the row's value.</summary>
-        private sealed class Add : ft220W.TEm
+        private sealed class Add : ft220W.RowTransform
         {
             private readonly int amount;
 
@@ -142,7 +142,7 @@ namespace BackEnd.Tests.Provider057
         public void RowsThatATransformDropsAreSkippedWithoutTheStackGrowingForEach()
         {
             KeepLast transform = new KeepLast(100);
-            ft220W.oYz rows = new ft220W.oYz(transform, null, new Numbers(100));
+            ft220W.TransformingResultSet rows = new ft220W.TransformingResultSet(transform, null, new Numbers(100));
             Assert.True(rows.Next());
             Assert.Equal(99, rows.GetValue(0));
             Assert.False(rows.Next());
@@ -152,7 +152,7 @@ namespace BackEnd.Tests.Provider057
         [Fact]
         public void EveryTransformOfAChainChangesTheRows()
         {
-            ft220W.oYz rows = new ft220W.oYz(new ft220W.oXQ(new Add(1), new Add(10)), null, new Numbers(2));
+            ft220W.TransformingResultSet rows = new ft220W.TransformingResultSet(new ft220W.ChainedTransform(new Add(1), new Add(10)), null, new Numbers(2));
             Assert.True(rows.Next());
             Assert.Equal(11, rows.GetValue(0));
             Assert.True(rows.Next());

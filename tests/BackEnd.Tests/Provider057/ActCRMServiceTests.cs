@@ -18,9 +18,9 @@ namespace BackEnd.Tests.Provider057
     /// </summary>
     public class ActCRMServiceTests
     {
-        private static ft220W.olw Connection(string url)
+        private static ft220W.ActCRMDataConnection Connection(string url)
         {
-            ft220W.olw connection = new ft220W.olw("ActCRM");
+            ft220W.ActCRMDataConnection connection = new ft220W.ActCRMDataConnection("ActCRM");
             connection.SetConnectionProperty("Url", url);
             connection.SetConnectionProperty("User", "u");
             connection.SetConnectionProperty("Password", "p");
@@ -113,7 +113,7 @@ namespace BackEnd.Tests.Provider057
         {
             using (LocalHttpServer server = new LocalHttpServer(Paged))
             {
-                ft220W.olw connection = Connection(server.BaseUrl);
+                ft220W.ActCRMDataConnection connection = Connection(server.BaseUrl);
                 connection.SetConnectionProperty("PageSize", "2");
                 QueryParameterCollection parameters = new QueryParameterCollection();
                 parameters.Add(new QueryParameter("@cleared", false));
@@ -137,7 +137,7 @@ namespace BackEnd.Tests.Provider057
                 : request.PathAndQuery == "/act.web.api/api/groups?$top=5000&$skip=0" ? new LocalHttpServer.Reply { ContentType = "application/json", Body = "[{\"id\":\"g1\",\"hierarchyLevel\":1}]" }
                 : Answer(request)))
             {
-                ft220W.olw connection = Connection(server.BaseUrl);
+                ft220W.ActCRMDataConnection connection = Connection(server.BaseUrl);
 
                 Assert.Equal(new[] { "o1|2" }, Read(connection.Execute("SELECT Id, Status FROM Opportunities", new QueryParameterCollection())));
                 Assert.Equal(new[] { "g1|1" }, Read(connection.Execute("SELECT Id, HierarchyLevel FROM Groups", new QueryParameterCollection())));
@@ -149,7 +149,7 @@ namespace BackEnd.Tests.Provider057
         {
             using (LocalHttpServer server = new LocalHttpServer(request => request.Headers["Authorization"] == "Bearer ended" ? new LocalHttpServer.Reply { Status = 401 } : Answer(request)))
             {
-                ft220W.olw connection = Connection(server.BaseUrl);
+                ft220W.ActCRMDataConnection connection = Connection(server.BaseUrl);
                 connection.SetConnectionProperty("_session", "ended");
 
                 IResultSet rows = connection.Execute("SELECT Id FROM Activities", new QueryParameterCollection());
@@ -165,7 +165,7 @@ namespace BackEnd.Tests.Provider057
         {
             using (LocalHttpServer server = new LocalHttpServer(Answer))
             {
-                ft220W.olw connection = Connection(server.BaseUrl);
+                ft220W.ActCRMDataConnection connection = Connection(server.BaseUrl);
                 connection.SetConnectionProperty("ActDatabase", "");
 
                 Exception error = Assert.ThrowsAny<Exception>(() => connection.Execute("SELECT * FROM Activities", new QueryParameterCollection()));
@@ -188,7 +188,7 @@ namespace BackEnd.Tests.Provider057
         [Fact]
         public void TheSchemaReadersListTheTablesOfTheScriptsAndTheColumnsOfTheirAttrs()
         {
-            ft220W.olw connection = Connection("http://localhost:1/");
+            ft220W.ActCRMDataConnection connection = Connection("http://localhost:1/");
 
             TableInfo[] tables = connection.GetTables(null, null, null);
             Assert.Contains(tables, t => t.GetTableName() == "Activities");
@@ -240,10 +240,10 @@ namespace BackEnd.Tests.Provider057
         [Fact]
         public void TheMetadataLayerAsksForTheTablesOnceAndThenAnswersFromItsCache()
         {
-            ft220W.olw connection = new ft220W.olw("ActCRM");
+            ft220W.ActCRMDataConnection connection = new ft220W.ActCRMDataConnection("ActCRM");
             connection.SetConnectionProperty("Other", Guid.NewGuid().ToString());
             CountingTables below = new CountingTables();
-            ft220W.TQm layer = new ft220W.TQm(connection, below);
+            ft220W.MetadataLayer layer = new ft220W.MetadataLayer(connection, below);
 
             layer.GetTables(null, null, null, null);
             Assert.Equal("Contacts", Assert.Single(layer.GetTables(null, null, null, null)).GetTableName());

@@ -477,7 +477,7 @@ namespace System.Data.CData.ActCRM
     internal override void Initialize()
     {
       InitializeProperties();
-      ahb = new ft220W.olw(ft220W.Tzv.S);
+      ahb = new ft220W.ActCRMDataConnection(ft220W.Tzv.S);
       ahb.m(ahd);
     }
 
@@ -608,7 +608,7 @@ namespace System.Data.CData.ActCRM
 
     public string Config(string config)
     {
-      ft220W.TmY configStatement = new ft220W.TmY(config);
+      ft220W.ConfigStatement configStatement = new ft220W.ConfigStatement(config);
       return u(configStatement);
     }
 

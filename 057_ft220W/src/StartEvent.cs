@@ -1,0 +1,15 @@
+namespace ft220W
+{
+	/// <summary>
+	/// Start event: version, server version string, creation time.
+	/// </summary>
+	internal class StartEvent : lT
+	{
+		public int S;
+		public string N;
+		public int q;
+		public StartEvent() : base(1)
+		{
+		}
+	}
+}
