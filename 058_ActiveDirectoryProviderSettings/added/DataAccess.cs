@@ -159,7 +159,7 @@ namespace ActiveDirectoryProvider.Settings {
 			DirectorySchema.ObjectClass objectClass = directory.Find(table);
 			if (objectClass == null) {
 				if (table != null) {
-					throw ErrorMessages2.CreateException("", "Unrecognized table [{0}].", table);
+					throw LdapErrorMessages.CreateException("", "Unrecognized table [{0}].", table);
 				}
 				return new ColumnInfo[0];
 			}
@@ -213,7 +213,7 @@ namespace ActiveDirectoryProvider.Settings {
 					}
 				}
 				if (columns.Count == found && selected is SqlGeneralColumn && type == StatementType.SELECT) {
-					throw ErrorMessages2.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", name, parser.GetStatement().GetTableName());
+					throw LdapErrorMessages.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", name, parser.GetStatement().GetTableName());
 				}
 			}
 			// An UPDATE or DELETE by Id changes the entry only where it meets the statement's whole WHERE (read first).

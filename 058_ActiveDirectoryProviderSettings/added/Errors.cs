@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 
 namespace ActiveDirectoryProvider.Settings {
-	/// <summary>The base of the part's message tables (ProviderErrors, ErrorMessages2).</summary>
+	/// <summary>The base of the part's message tables (ProviderErrors, LdapErrorMessages).</summary>
 	internal abstract class ErrorResourceBase {
 	}
 
@@ -23,8 +23,8 @@ namespace ActiveDirectoryProvider.Settings {
 			string text = message;
 			if (resources is ProviderErrors) {
 				text = ((ProviderErrors)resources).Localize(language, message);
-			} else if (resources is ErrorMessages2) {
-				text = ((ErrorMessages2)resources).Localize(language, message);
+			} else if (resources is LdapErrorMessages) {
+				text = ((LdapErrorMessages)resources).Localize(language, message);
 			}
 			return ErrorMessages.Format(text, args);
 		}

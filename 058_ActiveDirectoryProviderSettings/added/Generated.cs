@@ -449,7 +449,7 @@ namespace EvdeFen.Sql {
 
 namespace ActiveDirectoryProvider.Settings {
 	/// <summary>The separator of local paths.</summary>
-	internal static class eff {
+	internal static class PathSeparator {
 		internal static string P() {
 			return System.IO.Path.DirectorySeparatorChar.ToString();
 		}

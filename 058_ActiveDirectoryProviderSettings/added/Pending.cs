@@ -76,7 +76,7 @@ namespace ActiveDirectoryProvider.Settings {
 
 	}
 
-	internal abstract class Bkv : IFileSystemProvider {
+	internal abstract class FileSystemProviderBase : IFileSystemProvider {
 		public virtual string GetFileName(string path) {
 			return System.IO.Path.GetFileName(path);
 		}
@@ -619,10 +619,10 @@ namespace ActiveDirectoryProvider.Settings {
 
 	internal abstract class Pi {
 		/// <summary>A star column over one table (SELECT t.*): its index, its text and its table.</summary>
-		internal sealed class yZ : ComputedValueColumn, IStarExpression {
+		internal sealed class StarColumn : ComputedValueColumn, IStarExpression {
 			private readonly SqlTable table;
 
-			public yZ(int index, string text, SqlTable table) : base(text, null) {
+			public StarColumn(int index, string text, SqlTable table) : base(text, null) {
 				this.table = table;
 			}
 

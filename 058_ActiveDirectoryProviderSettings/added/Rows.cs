@@ -30,8 +30,8 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The row a row source gives when it has none left (every value null).</summary>
-	internal sealed class ft : eL {
-		public ft(string source, IRowContext context) : base(source, context) {
+	internal sealed class NullRow : eL {
+		public NullRow(string source, IRowContext context) : base(source, context) {
 		}
 	}
 
@@ -43,11 +43,11 @@ namespace ActiveDirectoryProvider.Settings {
 
 	/// <summary>The union of a recursive common table expression: the union with the CTE's name (j) and whether it
 	/// recurses (U).</summary>
-	internal sealed class Pa : SqlSelectUnionStatement {
+	internal sealed class RecursiveCteUnion : SqlSelectUnionStatement {
 		private readonly string cteName;
 		private readonly bool recursive;
 
-		public Pa(SqlSelectUnionStatement union, string cteName, bool recursive) : base(union.GetLeft(), union.GetRight(), union.GetUnionType(), union.GetDialectProcessor()) {
+		public RecursiveCteUnion(SqlSelectUnionStatement union, string cteName, bool recursive) : base(union.GetLeft(), union.GetRight(), union.GetUnionType(), union.GetDialectProcessor()) {
 			this.cteName = cteName;
 			this.recursive = recursive;
 			SetOrderBy(union.GetOrderBy());
@@ -65,14 +65,14 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The rows of an UNPIVOT: for each source row, one row per unpivoted column (its name and its value).</summary>
-	internal sealed class Um : IResultSet {
+	internal sealed class UnpivotResultSet : IResultSet {
 		private readonly ItemList<string> sourceColumns;
 		private readonly fX source;
 		private readonly ColumnInfo[] columns;
 		private readonly List<object[]> rows = new List<object[]>();
 		private int position = -1;
 
-		public Um(ItemList<string> sourceColumns, fX source, ColumnInfo[] columns) {
+		public UnpivotResultSet(ItemList<string> sourceColumns, fX source, ColumnInfo[] columns) {
 			this.sourceColumns = sourceColumns;
 			this.source = source;
 			this.columns = columns;

@@ -311,7 +311,7 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>Substrings and case-insensitive compares.</summary>
-	internal static class StringUtil2 {
+	internal static class SubstringUtil {
 		public static bool d(string first, string second) {
 			return StringUtilities.UX(first, second);
 		}
@@ -353,7 +353,7 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The string helpers of the JSON writer.</summary>
-	internal static class StringUtil3 {
+	internal static class JsonStringUtil {
 		public static bool og(string value) {
 			return string.IsNullOrEmpty(value);
 		}

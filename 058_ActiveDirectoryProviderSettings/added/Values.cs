@@ -104,7 +104,7 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The local file system as the file operations use it.</summary>
-	internal sealed class Bgi : Bkv {
+	internal sealed class LocalFileSystem : FileSystemProviderBase {
 	}
 
 	/// <summary>A column computed from one expression (COUNT(*) counts the constant 1 under the star's alias).</summary>
@@ -201,7 +201,7 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The counts of each sibling name under an XML element.</summary>
-	internal sealed class efC : System.Collections.Generic.List<dynamic> {
+	internal sealed class SiblingNameCounts : System.Collections.Generic.List<dynamic> {
 		internal dynamic H(params object[] args) { throw new NotSupportedException("efC.H is not written."); }
 
 		internal int I() {
@@ -239,7 +239,7 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The part's error for a stream that is not what it should be.</summary>
-	internal static class onR {
+	internal static class StreamErrors {
 		internal static Exception d(string code, string message, object[] args) {
 			return new ConnectorException(code, ErrorMessages.Format(message, args));
 		}
@@ -253,7 +253,7 @@ namespace ActiveDirectoryProvider.Settings {
 	}
 
 	/// <summary>The progress a bulk operation reports: k tells whether it goes on, T adds rows done.</summary>
-	internal static class BXU {
+	internal static class BulkProgress {
 		internal static bool k(object progress) {
 			return true;
 		}

@@ -74,7 +74,7 @@ namespace ActiveDirectoryProvider.Settings
       }
       else if ("odatah".Equals(internalName, StringComparison.CurrentCultureIgnoreCase))
       {
-        return new ConnectionPropertyCatalog2();
+        return new ApiServerPropertyCatalog();
       }
       else if ("synch".Equals(internalName, StringComparison.CurrentCultureIgnoreCase))
       {

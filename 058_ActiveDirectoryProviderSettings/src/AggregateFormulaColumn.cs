@@ -80,8 +80,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				return mainArgument.Evaluate(scope);
 			}
-			IValue result = NullValue.Instance;
-			return result;
+			return NullValue.Instance;
 		}
 
 		protected virtual int GetDefaultOffset()

@@ -160,7 +160,7 @@ namespace ActiveDirectoryProvider.Settings {
 
                               // The interruption check runs on rows 1, 101, 201 and so on, so an
                               // abort is noticed up to 99 rows late.
-                              if (options.Q != null && (count - 1) % 100 == 0 && !BXU.k(options.Q)) {
+                              if (options.Q != null && (count - 1) % 100 == 0 && !BulkProgress.k(options.Q)) {
                                     // job aborted by user
                                     throw new Exception("Operation interrupted.");
                               }
@@ -244,7 +244,7 @@ namespace ActiveDirectoryProvider.Settings {
                                                                   bool truncated = false;
 
                                                                   if (options.k(2)) {
-                                                                        value = StringUtil2.P(strVal, 0, destColumn.GetColumnSize() / options.e);
+                                                                        value = SubstringUtil.P(strVal, 0, destColumn.GetColumnSize() / options.e);
                                                                         truncated = true;
                                                                   }
 
@@ -381,7 +381,7 @@ namespace ActiveDirectoryProvider.Settings {
                               }
 
                               if (options.Q != null) {
-                                    BXU.T(options.Q, 1L);
+                                    BulkProgress.T(options.Q, 1L);
                               }
 
                               if (this.Logger != null && this.LogLevel >= SqlExecutionContext.air) {

@@ -184,7 +184,7 @@ namespace ActiveDirectoryProvider.Settings
 		/// </summary>
 		public bool IsSameAs(IColumn other, IRowContext context)
 		{
-			if (!StringUtil3.EqualsIgnoreCase(GetName(), other.GetName()))
+			if (!JsonStringUtil.EqualsIgnoreCase(GetName(), other.GetName()))
 			{
 				return false;
 			}

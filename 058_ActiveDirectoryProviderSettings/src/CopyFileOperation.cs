@@ -19,7 +19,7 @@ namespace ActiveDirectoryProvider.Settings
 			Recurse = ValueParser.ParseBool(context.rK("recurse"));
 			string source;
 			string destination;
-			Bkv fileService;
+			FileSystemProviderBase fileService;
 			try
 			{
 				// Paths are resolved and then round-tripped through UTF-8 before any check.
@@ -32,7 +32,7 @@ namespace ActiveDirectoryProvider.Settings
 				throw new ConnectorException("file:copy", FileUtilities.GetErrorMessage(ex));
 			}
 			Mask = context.rK("mask");
-			fileService = (Bgi) context.rZ("file.service");
+			fileService = (LocalFileSystem) context.rZ("file.service");
 			this.FileService = fileService;
 			// Equal source and destination are compared as plain strings, so two different
 			// spellings of the same path pass this check.
@@ -48,10 +48,10 @@ namespace ActiveDirectoryProvider.Settings
 				{
 					this.SourcePath = source;
 					string path = this.SourcePath;
-					int separatorIndex = path.LastIndexOf(eff.P());
+					int separatorIndex = path.LastIndexOf(PathSeparator.P());
 					if (separatorIndex != -1)
 					{
-						this.SourcePath = StringUtil2.P(path, 0, separatorIndex);
+						this.SourcePath = SubstringUtil.P(path, 0, separatorIndex);
 					}
 					try
 					{
@@ -96,10 +96,10 @@ namespace ActiveDirectoryProvider.Settings
 				// For a single file only the parent of the destination must exist. It is created
 				// only under force.
 				string directory = destination;
-				int separatorIndex = directory.LastIndexOf(eff.P());
+				int separatorIndex = directory.LastIndexOf(PathSeparator.P());
 				if (separatorIndex != -1)
 				{
-					directory = StringUtil2.P(directory, 0, separatorIndex);
+					directory = SubstringUtil.P(directory, 0, separatorIndex);
 				}
 				try
 				{
@@ -208,6 +208,6 @@ namespace ActiveDirectoryProvider.Settings
 		internal bool Force;
 		internal bool Recurse;
 		internal ICommandContext Context;
-		internal Bkv FileService;
+		internal FileSystemProviderBase FileService;
 	}
 }

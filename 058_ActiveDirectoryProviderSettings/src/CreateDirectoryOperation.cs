@@ -12,7 +12,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		public void Execute(ICommandContext context)
 		{
-			Bkv fileService = (Bgi) context.rZ("file.service");
+			FileSystemProviderBase fileService = (LocalFileSystem) context.rZ("file.service");
 			string path;
 			string options;
 			try

@@ -30,7 +30,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				throw new ConnectorException("file:create", FileUtilities.GetErrorMessage(ex));
 			}
-			fileService = (Bgi) context.rZ("file.service");
+			fileService = (LocalFileSystem) context.rZ("file.service");
 			try
 			{
 				// The last path segment must be a real name. Empty or "." is rejected before

@@ -15,7 +15,7 @@ namespace ActiveDirectoryProvider.Settings
 		public void Execute(ICommandContext context)
 		{
 			this.Context = context;
-			Bkv fileService = (Bgi) context.rZ("file.service");
+			FileSystemProviderBase fileService = (LocalFileSystem) context.rZ("file.service");
 			string path;
 			string type;
 			try
@@ -77,7 +77,7 @@ namespace ActiveDirectoryProvider.Settings
 		/// </summary>
 		private void DeleteContents(string path)
 		{
-			Bkv fileService = (Bgi) this.Context.rZ("file.service");
+			FileSystemProviderBase fileService = (LocalFileSystem) this.Context.rZ("file.service");
 			try
 			{
 				this.DeleteEntries(fileService.py(path, "*", "file"));
@@ -97,7 +97,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		private void DeleteEntries(BgQ[] entries)
 		{
-			Bkv fileService = (Bgi) this.Context.rZ("file.service");
+			FileSystemProviderBase fileService = (LocalFileSystem) this.Context.rZ("file.service");
 			for (int i = 0; i < entries.Length; i++)
 			{
 				BgQ entry = entries[i];

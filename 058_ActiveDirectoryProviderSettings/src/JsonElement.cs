@@ -30,7 +30,7 @@ internal class JsonElement
 		else {
 			// A nameless element cannot carry children, because the writer needs a key under which
 			// to nest them.
-			if (StringUtil3.og(_tag) && _children.e() > 0) {
+			if (JsonStringUtil.og(_tag) && _children.e() > 0) {
 				throw new ConnectorException("JsonElement Error","You must specify an element name.");
 			}
 			this.children = _children;
@@ -46,11 +46,11 @@ internal class JsonElement
 		// children is still null while Init runs, so this check only applies to renames after
 		// construction, and only once children exist.
 		if (this.children != ((ScratchBuffer) null) && this.children.e() > 0) {
-			if (StringUtil3.og(_newTag)) {
+			if (JsonStringUtil.og(_newTag)) {
 				throw new ConnectorException("JsonElement Error","You must specify an element name.");
 			}
 		}
-		if (StringUtil3.og(_newTag)) {
+		if (JsonStringUtil.og(_newTag)) {
 			this.name = "";
 		}
 		else {
@@ -68,8 +68,8 @@ internal class JsonElement
 	/// </summary>
 	public	string GetFormattedValue  ()
 	{
-		if ((this.elementType == JsonElement.StringType) && ( !StringUtil3.og(this.value))) {
-			return StringUtil3.Be(this.value);
+		if ((this.elementType == JsonElement.StringType) && ( !JsonStringUtil.og(this.value))) {
+			return JsonStringUtil.Be(this.value);
 		}
 		if ((this.elementType == JsonElement.StringType || this.elementType == JsonElement.RowType) && ("".Equals(this.value))) {
 			return "\"\"";
@@ -123,7 +123,7 @@ internal class JsonElement
 		if (_buf.e() > 0) {
 			_buf.nh(firstChar);
 		}
-		if (( !noChildren) || ( !StringUtil3.og(this.GetName()))) {
+		if (( !noChildren) || ( !JsonStringUtil.og(this.GetName()))) {
 			if (this.GetName().Equals("Row")) {
 				// A Row whose first child is also a Row is treated as an array of rows. Otherwise
 				// a Row object opens a brace.
@@ -138,7 +138,7 @@ internal class JsonElement
 						// A pretty non-object Row adds no bracket of its own. It shortens the
 						// prefix by two and trims the last two buffered characters, so its
 						// children line up with the parent.
-						_prefix = StringUtil2.V(_prefix,2);
+						_prefix = SubstringUtil.V(_prefix,2);
 						_buf.V(_buf.e() - 2);
 					}
 				}
@@ -159,10 +159,10 @@ internal class JsonElement
 				}
 				// The rules here must match the closing rules further down: an array with no value
 				// text, or a non-object whose first child is a Row, is bracketed.
-				if (((this.GetElementType() == JsonElement.ArrayType && StringUtil3.og(this.value))) || ((this.GetElementType() != JsonElement.ObjectType && noChildren == false && this.GetChild(0).GetName().Equals("Row")))) {
+				if (((this.GetElementType() == JsonElement.ArrayType && JsonStringUtil.og(this.value))) || ((this.GetElementType() != JsonElement.ObjectType && noChildren == false && this.GetChild(0).GetName().Equals("Row")))) {
 					_buf.nh("[");
 				}
-				else if ((this.GetElementType() == JsonElement.ObjectType && (StringUtil3.og(this.GetValue()) || this.GetValue().IndexOf('{') != 0)) || (noChildren == false)) {
+				else if ((this.GetElementType() == JsonElement.ObjectType && (JsonStringUtil.og(this.GetValue()) || this.GetValue().IndexOf('{') != 0)) || (noChildren == false)) {
 					_buf.nh("{");
 				}
 			}
@@ -170,10 +170,10 @@ internal class JsonElement
 				if (this.value != ((string) null)) {
 					_buf.nh(this.GetFormattedValue());
 				}
-				if ((this.GetElementType() == JsonElement.ArrayType && StringUtil3.og(this.value))) {
+				if ((this.GetElementType() == JsonElement.ArrayType && JsonStringUtil.og(this.value))) {
 					_buf.nh("]");
 				}
-				else if ((this.GetElementType() == JsonElement.ObjectType && (StringUtil3.og(this.GetValue()) || this.GetValue().LastIndexOf('}') != this.GetValue().Length - 1))) {
+				else if ((this.GetElementType() == JsonElement.ObjectType && (JsonStringUtil.og(this.GetValue()) || this.GetValue().LastIndexOf('}') != this.GetValue().Length - 1))) {
 					_buf.nh("}");
 				}
 			}
@@ -201,7 +201,7 @@ internal class JsonElement
 					}
 				}
 				else {
-					if (((this.GetElementType() == JsonElement.ArrayType && StringUtil3.og(this.value))) || ((this.GetElementType() != JsonElement.ObjectType && noChildren == false && this.GetChild(0).GetName().Equals("Row")))) {
+					if (((this.GetElementType() == JsonElement.ArrayType && JsonStringUtil.og(this.value))) || ((this.GetElementType() != JsonElement.ObjectType && noChildren == false && this.GetChild(0).GetName().Equals("Row")))) {
 						_buf.nh(firstChar).nh(_prefix).nh("]");
 					}
 					else if ((this.GetElementType() == JsonElement.ObjectType) || (noChildren == false)) {

@@ -66,7 +66,7 @@ internal class JsonNode : JsonNodeBase<JsonNode>
 		}
 		// A nameless Row node is a bare value, such as an array element, so only the value is
 		// written.
-		if (this.GetNodeType() == JsonNodeBase<JsonNode>.RowNodeType && StringUtil3.og(this.GetName())) {
+		if (this.GetNodeType() == JsonNodeBase<JsonNode>.RowNodeType && JsonStringUtil.og(this.GetName())) {
 			_buf.nh(_prefix);
 			this.WriteValue(_buf);
 			return;
@@ -120,10 +120,10 @@ internal class JsonNode : JsonNodeBase<JsonNode>
 			if ((this.GetNodeType() == JsonNodeBase<JsonNode>.RowNodeType || this.GetValue() != ((string) null))) {
 				this.WriteValue(_buf);
 			}
-			if ((this.GetNodeType() == JsonNodeBase<JsonNode>.ArrayNodeType && StringUtil3.og(this.GetValue()))) {
+			if ((this.GetNodeType() == JsonNodeBase<JsonNode>.ArrayNodeType && JsonStringUtil.og(this.GetValue()))) {
 				_buf.nh("]");
 			}
-			else if ((this.GetNodeType() == JsonNodeBase<JsonNode>.ObjectNodeType && (StringUtil3.og(this.GetValue()) || this.GetValue().LastIndexOf('}') != this.GetValue().Length - 1))) {
+			else if ((this.GetNodeType() == JsonNodeBase<JsonNode>.ObjectNodeType && (JsonStringUtil.og(this.GetValue()) || this.GetValue().LastIndexOf('}') != this.GetValue().Length - 1))) {
 				_buf.nh("}");
 			}
 		}

@@ -115,7 +115,7 @@ internal abstract class JsonNodeBase<TNode>
 	/// </summary>
 	public	void SetName  (string _newName)
 	{
-		if (StringUtil3.og(_newName)) {
+		if (JsonStringUtil.og(_newName)) {
 			this.name = "";
 		}
 		else {
@@ -136,9 +136,9 @@ internal abstract class JsonNodeBase<TNode>
 		if (this.valueType == JsonNodeBase<TNode>.NullValueType || this.value == ((string) null)) {
 			_buf.nh("null");
 		}
-		else if ((this.valueType == JsonNodeBase<TNode>.StringValueType && StringUtil3.og(this.value) == false)) {
+		else if ((this.valueType == JsonNodeBase<TNode>.StringValueType && JsonStringUtil.og(this.value) == false)) {
 			_buf.nh(this.QuoteChar);
-			StringUtil3.fU(this.value,false,_buf);
+			JsonStringUtil.fU(this.value,false,_buf);
 			_buf.nh(this.QuoteChar);
 		}
 		else if ((this.valueType == JsonNodeBase<TNode>.StringValueType || this.nodeType == JsonNodeBase<TNode>.RowNodeType) && ("".Equals(this.value))) {

@@ -146,10 +146,10 @@ internal class JsonSchemaReader : JsonHandlerBase
 		}
 		// A direct child key of the current section starts a new schema. A constraint keyword's
 		// source path is trimmed back to its owner's path.
-		if (this.currentPath.EndsWith(this.currentSection + "/" + (StringUtil3.og(_name) ? "~empty~" : _name)) && ( !this.IsRecordedLevel(this.depth - 1))) {
+		if (this.currentPath.EndsWith(this.currentSection + "/" + (JsonStringUtil.og(_name) ? "~empty~" : _name)) && ( !this.IsRecordedLevel(this.depth - 1))) {
 			if (this.currentSchema == ((JsonSchemaInfo) null)) {
 				this.currentSchema = new JsonSchemaInfo();
-				this.currentSchema.SourcePath = this.constraintKeywords.Contains(_name) ? StringUtil2.P(this.currentPath,0,this.currentPath.IndexOf("/" + _name)) : this.currentPath;
+				this.currentSchema.SourcePath = this.constraintKeywords.Contains(_name) ? SubstringUtil.P(this.currentPath,0,this.currentPath.IndexOf("/" + _name)) : this.currentPath;
 				// Reserved keywords do not become schema names unless they appear as property
 				// names.
 				if (( !this.reservedKeywords.Contains(_name)) || this.nestedProperties) {
@@ -186,7 +186,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 			else {
 				// Here a property's schema has ended, so it is attached to its frame. For a
 				// constraint keyword this happens only once a "}" has closed its object.
-				if ((this.currentPath.EndsWith(this.currentSection + "/" + (StringUtil3.og(_name) ? "~empty~" : _name)) && ( !this.IsSchemaContainer(this.currentCode)) && ((( !this.IsConstraintKeyword(_name)) || (this.IsConstraintKeyword(_name) && this.IsCloseBrace(this.lastName))))) || this.nestedProperties) {
+				if ((this.currentPath.EndsWith(this.currentSection + "/" + (JsonStringUtil.og(_name) ? "~empty~" : _name)) && ( !this.IsSchemaContainer(this.currentCode)) && ((( !this.IsConstraintKeyword(_name)) || (this.IsConstraintKeyword(_name) && this.IsCloseBrace(this.lastName))))) || this.nestedProperties) {
 					if (this.currentCode == JsonSchemaReader.RefCode) {
 						this.currentSchema.Ref = this.ResolveRef();
 					}
@@ -342,7 +342,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 			if (this.currentCode == JsonSchemaReader.TypesCode) {
 				// Empty scalar text means the type came as an array, so the collected members
 				// replace Types. An empty array leaves Types null.
-				if (StringUtil3.og(this.E)) {
+				if (JsonStringUtil.og(this.E)) {
 					this.currentSchema.Types = ((this.arrayValues != ((ItemList<string>) null) && this.arrayValues.k() > 0) ? this.arrayValues : ((ItemList<string>) null));
 					this.arrayValues = ((ItemList<string>) null);
 					return;
@@ -390,7 +390,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 		}
 		else if (this.frames.d() != 0) {
 			if (this.currentCode == JsonSchemaReader.TypesCode) {
-				if (StringUtil3.og(this.E)) {
+				if (JsonStringUtil.og(this.E)) {
 					((JsonSchemaInfo) ((SchemaFrame) this.frames.I()).Schema).Types = (((this.arrayValues != ((ItemList<string>) null)) && this.arrayValues.k() > 0) ? this.arrayValues : ((ItemList<string>) null));
 					this.arrayValues = ((ItemList<string>) null);
 					return;
@@ -502,7 +502,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 		KeyEnumerator e = this.levelPaths.O();
 		while (e.DB()) {
 			string path = (string) e.Di();
-			if (StringUtil3.fv(this.currentPath,path,true)) {
+			if (JsonStringUtil.fv(this.currentPath,path,true)) {
 				return _level == this.levelPaths.I(path);
 			}
 		}
@@ -528,7 +528,7 @@ internal class JsonSchemaReader : JsonHandlerBase
 	}
 	private string GetCurrentValue  ()
 	{
-		if ( !StringUtil3.og(this.E)) {
+		if ( !JsonStringUtil.og(this.E)) {
 			return this.E;
 		}
 		if (this.arrayValues != ((ItemList<string>) null) && this.arrayValues.k() > 0) {

@@ -104,7 +104,7 @@ namespace ActiveDirectoryProvider.Settings {
         FilterOperand operand = CreateValueOperand((SqlValueExpression)column.GetValueExpr());
         operand.Column = tableMetadata.H(column.GetColumnName());
         if (!StringUtilities.og(operand.Column.GetExtraInfo("other:Encoding")) && !StringUtilities.UH(operand.Column.GetExtraInfo("other:Encoding"), "").ToUpper().Equals("UTF8")) {
-          throw ErrorMessages2.CreateException("ProviderADQueryValidation", "Only UTF8 encoded columns can be inserted or updated.", new object[0]);
+          throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "Only UTF8 encoded columns can be inserted or updated.", new object[0]);
         }
 
         operands.Add(operand);
@@ -129,7 +129,7 @@ namespace ActiveDirectoryProvider.Settings {
         operand.Column = tableMetadata.H(column.GetColumnName());
         if (!StringUtilities.og(operand.Text) && operand.Kind != OperandKind.NULL_VALUE) {
           if (!StringUtilities.og(operand.Column.GetExtraInfo("other:Encoding")) && !StringUtilities.UH(operand.Column.GetExtraInfo("other:Encoding"), "").ToUpper().Equals("UTF8")) {
-            throw ErrorMessages2.CreateException("ProviderADQueryValidation", "Only UTF8 encoded columns can be inserted or updated.", new object[0]);
+            throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "Only UTF8 encoded columns can be inserted or updated.", new object[0]);
           }
 
           operands.Add(operand);
@@ -149,7 +149,7 @@ namespace ActiveDirectoryProvider.Settings {
       }
 
       if (StringUtilities.og(rdn)) {
-        throw ErrorMessages2.CreateException("Query Validation Error", "When performing an INSERT, a relative distinguished name (RDN) must be specified.", new object[0]);
+        throw LdapErrorMessages.CreateException("Query Validation Error", "When performing an INSERT, a relative distinguished name (RDN) must be specified.", new object[0]);
       }
       // Without a BaseDN, the dn is built as rdn + "," + the attributes' existing "DN" value. For
       // example, "cn=x" plus "dc=a" gives "cn=x,dc=a".
@@ -184,11 +184,11 @@ namespace ActiveDirectoryProvider.Settings {
 
           if (columnInfo != null) {
             String attributeName = columnInfo.GetColumnName();
-            if (StringUtil2.d(attributeName, "id")) {
+            if (SubstringUtil.d(attributeName, "id")) {
               attributeName = "dn";
             }
 
-            if (StringUtil2.d(attributeName, "rdn")) {
+            if (SubstringUtil.d(attributeName, "rdn")) {
               attributeName = "dn";
             }
 
@@ -265,7 +265,7 @@ namespace ActiveDirectoryProvider.Settings {
           return innerSkipped;
         }
         else {
-          throw ErrorMessages2.CreateException("ProviderADQueryValidation", "The NOT operator is not supported when SupportEnhancedSql=false.", new object[0]);
+          throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "The NOT operator is not supported when SupportEnhancedSql=false.", new object[0]);
         }
       }
       else if (expression is SqlCriteria) {
@@ -291,7 +291,7 @@ namespace ActiveDirectoryProvider.Settings {
             skipped = true;
           }
           else {
-            throw ErrorMessages2.CreateException("ProviderADQueryValidation", "You cannot use complex filters when SupportEnhancedSql=false", new object[0]);
+            throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "You cannot use complex filters when SupportEnhancedSql=false", new object[0]);
           }
         }
         catch (ConnectorException ex) {
@@ -305,7 +305,7 @@ namespace ActiveDirectoryProvider.Settings {
             skipped = true;
           }
           else {
-            throw ErrorMessages2.CreateException("ProviderADQueryValidation", "You can only use =, !=, >=, <= and LIKE when SupportEnhancedSql=false", new object[0]);
+            throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "You can only use =, !=, >=, <= and LIKE when SupportEnhancedSql=false", new object[0]);
           }
         }
 
@@ -324,23 +324,23 @@ namespace ActiveDirectoryProvider.Settings {
               skipped = true;
             }
             else {
-              throw ErrorMessages2.CreateException("ProviderADQueryValidation", "You cannot filter by constructed or binary attributes when SupportEnhancedSql=false", new object[0]);
+              throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "You cannot filter by constructed or binary attributes when SupportEnhancedSql=false", new object[0]);
             }
           }
 
           // Id and Dn can only be matched with = on the server. Using != marks the filter as
           // incomplete, and any other operator is skipped. With enhanced SQL every Id and Dn term is
           // checked on the rows (a directory without a distinguishedName attribute, as OpenLDAP, matches none).
-          if (StringUtil2.d(columnName, "id") || StringUtil2.d(columnName, "dn")) {
+          if (SubstringUtil.d(columnName, "id") || SubstringUtil.d(columnName, "dn")) {
             skipped = enhancedSql;
-            if (!StringUtil2.d(op, "=")) {
+            if (!SubstringUtil.d(op, "=")) {
               filterComplete = false;
-              if (!StringUtil2.d(op, "<>") && !StringUtil2.d(op, "!=")) {
+              if (!SubstringUtil.d(op, "<>") && !SubstringUtil.d(op, "!=")) {
                 if (enhancedSql) {
                   skipped = true;
                 }
                 else {
-                  throw ErrorMessages2.CreateException("ProviderADQueryValidation", "Only = and != are allowed against Id and Dn when SupportEnhancedSQL=false", new object[0]);
+                  throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "Only = and != are allowed against Id and Dn when SupportEnhancedSQL=false", new object[0]);
                 }
               }
             }
@@ -363,32 +363,32 @@ namespace ActiveDirectoryProvider.Settings {
             if (IsKnownColumn(attributeName)) {
               attributeName = StripIndexSuffix(attributeName);
 
-              if (StringUtil2.d(attributeName, "dn")) {
+              if (SubstringUtil.d(attributeName, "dn")) {
                 attributeName = "distinguishedName";
               }
-              else if (StringUtil2.d(attributeName, "id")) {
+              else if (SubstringUtil.d(attributeName, "id")) {
                 // For Id, only the text after the first '|' is compared against distinguishedName.
                 // For example, "5|cn=x,dc=a" becomes "cn=x,dc=a".
                 if (value.IndexOf('|') != -1) {
-                  value = StringUtil2.V(value, value.IndexOf('|') + 1);
+                  value = SubstringUtil.V(value, value.IndexOf('|') + 1);
                 }
 
                 attributeName = "distinguishedName";
               }
-              else if (StringUtil2.d(attributeName, "rdn")) {
+              else if (SubstringUtil.d(attributeName, "rdn")) {
                 if (enhancedSql) {
                   skipped = true;
                 }
                 else {
-                  throw ErrorMessages2.CreateException("ProviderADQueryValidation", "You cannot filter against BaseDN or RDN when SupportEnhancedSQL=false", new object[0]);
+                  throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "You cannot filter against BaseDN or RDN when SupportEnhancedSQL=false", new object[0]);
                 }
               }
-              else if (StringUtil2.d(attributeName, "basedn")) {
+              else if (SubstringUtil.d(attributeName, "basedn")) {
                 if (enhancedSql) {
                   skipped = true;
                 }
                 else {
-                  throw ErrorMessages2.CreateException("ProviderADQueryValidation", "You cannot filter against BaseDN or RDN when SupportEnhancedSQL=false", new object[0]);
+                  throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "You cannot filter against BaseDN or RDN when SupportEnhancedSQL=false", new object[0]);
                 }
               }
 
@@ -425,7 +425,7 @@ namespace ActiveDirectoryProvider.Settings {
                 else if (op.Equals("LIKE")) {
                   // A LIKE value with a '*' between its first and last characters, or with a '_'
                   // (which LDAP has no wildcard for), is reported as skipped, so it is filtered client-side.
-                  if (value.Length >= 3 && StringUtil2.P(value, 1, value.Length - 2).Contains("*") || value.Contains("_")) {
+                  if (value.Length >= 3 && SubstringUtil.P(value, 1, value.Length - 2).Contains("*") || value.Contains("_")) {
                     return true;
                   }
                 }
@@ -444,7 +444,7 @@ namespace ActiveDirectoryProvider.Settings {
               skipped = true;
             }
             else {
-              throw ErrorMessages2.CreateException("ProviderADQueryValidation", "You cannot use blank or non-constant filters when SupportEnhancedSQL=false", new object[0]);
+              throw LdapErrorMessages.CreateException("ProviderADQueryValidation", "You cannot use blank or non-constant filters when SupportEnhancedSQL=false", new object[0]);
             }
           }
         }
@@ -465,24 +465,24 @@ namespace ActiveDirectoryProvider.Settings {
           return false;
         }
         else {
-          throw ErrorMessages2.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
+          throw LdapErrorMessages.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
         }
       }
 
       builder.nh("(");
-      if (StringUtil2.d(op, "=")) {
+      if (SubstringUtil.d(op, "=")) {
         builder.nh(attribute);
         builder.nh("=");
         builder.nh(value);
       }
-      else if (StringUtil2.d(op, "<>") || StringUtil2.d(op, "!=")) {
+      else if (SubstringUtil.d(op, "<>") || SubstringUtil.d(op, "!=")) {
         builder.nh("!(");
         builder.nh(attribute);
         builder.nh("=");
         builder.nh(value);
         builder.nh(")");
       }
-      else if (StringUtil2.d(op, "<=")) {
+      else if (SubstringUtil.d(op, "<=")) {
         if (normalizedType.Equals("") || normalizedType.Equals("boolean") || normalizedType.Equals("enumeration") || normalizedType.Equals("integer") || normalizedType.Equals("ia5string") || normalizedType.Equals("printablestring") || normalizedType.Equals("directorystring") || normalizedType.Equals("utctime") || normalizedType.Equals("generalizedtime")) {
           builder.nh(attribute);
           builder.nh("<=");
@@ -493,11 +493,11 @@ namespace ActiveDirectoryProvider.Settings {
             return false;
           }
           else {
-            throw ErrorMessages2.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
+            throw LdapErrorMessages.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
           }
         }
       }
-      else if (StringUtil2.d(op, ">=")) {
+      else if (SubstringUtil.d(op, ">=")) {
         if (normalizedType.Equals("") || normalizedType.Equals("boolean") || normalizedType.Equals("enumeration") || normalizedType.Equals("integer") || normalizedType.Equals("ia5string") || normalizedType.Equals("printablestring") || normalizedType.Equals("directorystring") || normalizedType.Equals("utctime") || normalizedType.Equals("generalizedtime")) {
           builder.nh(attribute);
           builder.nh(">=");
@@ -508,11 +508,11 @@ namespace ActiveDirectoryProvider.Settings {
             return false;
           }
           else {
-            throw ErrorMessages2.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
+            throw LdapErrorMessages.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
           }
         }
       }
-      else if (StringUtil2.d(op, "LIKE")) {
+      else if (SubstringUtil.d(op, "LIKE")) {
         if (normalizedType.Equals("") || normalizedType.Equals("ia5string") || normalizedType.Equals("printablestring") || normalizedType.Equals("directorystring")) {
           builder.nh(attribute);
           builder.nh("=");
@@ -523,7 +523,7 @@ namespace ActiveDirectoryProvider.Settings {
             return false;
           }
           else {
-            throw ErrorMessages2.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
+            throw LdapErrorMessages.CreateException("Query Validation", StringUtilities.NQ("The operator {0} is not supported for the attribute {1} (type: [{2}]) when SupportEnhancedSQL is False.", new String[] { op, attribute, ldapType }), new object[0]);
           }
         }
       }
@@ -549,7 +549,7 @@ namespace ActiveDirectoryProvider.Settings {
     }
     private bool IsKnownColumn(String columnName) {
       for (int i = 0; i < tableMetadata.j(); i++) {
-        if (StringUtil2.d(tableMetadata.b(i), columnName)) {
+        if (SubstringUtil.d(tableMetadata.b(i), columnName)) {
           return true;
         }
       }
@@ -562,8 +562,8 @@ namespace ActiveDirectoryProvider.Settings {
     /// </summary>
     private static String StripIndexSuffix(String columnName) {
       if (columnName.Contains("_")) {
-        if (StringUtilities.fj(StringUtil2.V(columnName, columnName.LastIndexOf("_") + 1))) {
-          return StringUtil2.P(columnName, 0, columnName.LastIndexOf("_"));
+        if (StringUtilities.fj(SubstringUtil.V(columnName, columnName.LastIndexOf("_") + 1))) {
+          return SubstringUtil.P(columnName, 0, columnName.LastIndexOf("_"));
         }
       }
 
@@ -674,7 +674,7 @@ namespace ActiveDirectoryProvider.Settings {
         }
       }
       catch (System.Exception) {
-        throw ErrorMessages2.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", columnName, tableMetadata.P(0));
+        throw LdapErrorMessages.CreateException("", "Unrecognized column [{0}] in query for table [{1}].", columnName, tableMetadata.P(0));
       }
 
       return columnInfo;

@@ -52,7 +52,7 @@ namespace ActiveDirectoryProvider.Settings
 				// any mapping is built.
 				if (context.rB("pushDataFormat") != context.rB("pushDataFormatCol"))
 				{
-					throw ErrorMessages2.CreateException("LDAP Search Entries Exception", "pushDataFormat and pushDataFormatCol must be the same length.", System.Array.Empty<object>());
+					throw LdapErrorMessages.CreateException("LDAP Search Entries Exception", "pushDataFormat and pushDataFormatCol must be the same length.", System.Array.Empty<object>());
 				}
 				pushFormats = new JsonObject();
 				for (int i = 0; i < context.rB("pushDataFormat"); i++)
@@ -66,7 +66,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				if (context.rB("encodingType") != context.rB("encodingCol"))
 				{
-					throw ErrorMessages2.CreateException("LDAP Search Entries Exception", "encodingType and encodingCol must be the same length.", System.Array.Empty<object>());
+					throw LdapErrorMessages.CreateException("LDAP Search Entries Exception", "encodingType and encodingCol must be the same length.", System.Array.Empty<object>());
 				}
 				base64Attributes = new JsonObject();
 				for (int i = 0; i < context.rB("encodingType"); i++)

@@ -14,7 +14,7 @@ namespace ActiveDirectoryProvider.Settings
 		public void Execute(ICommandContext context)
 		{
 			this.context = context;
-			Bkv fileService = (Bgi) context.rZ("file.service");
+			FileSystemProviderBase fileService = (LocalFileSystem) context.rZ("file.service");
 			string path;
 			string fileOrDir;
 			try
@@ -49,16 +49,16 @@ namespace ActiveDirectoryProvider.Settings
 					// The raw, unresolved input is split here. One trailing separator is dropped
 					// first, so dir/ becomes dir before the parent is found.
 					string rawPath = context.rK("path");
-					if (rawPath.EndsWith(eff.P()))
+					if (rawPath.EndsWith(PathSeparator.P()))
 					{
-						rawPath = StringUtil2.P(rawPath, 0, rawPath.Length - 1);
+						rawPath = SubstringUtil.P(rawPath, 0, rawPath.Length - 1);
 					}
-					int separatorIndex = rawPath.LastIndexOf(eff.P());
+					int separatorIndex = rawPath.LastIndexOf(PathSeparator.P());
 					if (separatorIndex != -1)
 					{
-						path = context.rD(StringUtil2.P(rawPath, 0, separatorIndex));
+						path = context.rD(SubstringUtil.P(rawPath, 0, separatorIndex));
 						// The mask takes only the part after the separator.
-						this.mask = StringUtil2.P(rawPath, separatorIndex + eff.P().Length, rawPath.Length);
+						this.mask = SubstringUtil.P(rawPath, separatorIndex + PathSeparator.P().Length, rawPath.Length);
 					}
 					else
 					{
@@ -98,7 +98,7 @@ namespace ActiveDirectoryProvider.Settings
 		/// Files come before directories at each level. Recursion uses "*", so subdirectories are
 		/// walked even when they do not match the mask.
 		/// </summary>
-		private void ListEntries(string path, Bkv fileService)
+		private void ListEntries(string path, FileSystemProviderBase fileService)
 		{
 			if (this.listFiles)
 			{
@@ -138,7 +138,7 @@ namespace ActiveDirectoryProvider.Settings
 				int dotIndex = entries[i].v.LastIndexOf('.');
 				if (dotIndex >= 0)
 				{
-					extension = StringUtil2.V(entries[i].v, dotIndex);
+					extension = SubstringUtil.V(entries[i].v, dotIndex);
 				}
 				this.context.Qn("extension", extension);
 				this.context.Qn("ctime", entries[i].m);

@@ -18,7 +18,7 @@ namespace ActiveDirectoryProvider.Settings
 			this.Force = ValueParser.ParseBool(context.rK("force"));
 			string source;
 			string destination;
-			Bkv fileService;
+			FileSystemProviderBase fileService;
 			try
 			{
 				source = FileUtilities.Transcode(context.rD(context.rK("source")), "utf-8");
@@ -33,11 +33,11 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				FileUtilities.ThrowError("The source path must be different from the destination.");
 			}
-			if (destination.StartsWith(source + eff.P()))
+			if (destination.StartsWith(source + PathSeparator.P()))
 			{
 				FileUtilities.ThrowError("The destination must not be inside the source path.");
 			}
-			fileService = (Bgi) context.rZ("file.service");
+			fileService = (LocalFileSystem) context.rZ("file.service");
 			this.FileService = fileService;
 			this.SourcePath = source;
 			try
@@ -63,10 +63,10 @@ namespace ActiveDirectoryProvider.Settings
 			if (this.IsFile)
 			{
 				string directory = destination;
-				int separatorIndex = directory.LastIndexOf(eff.P());
+				int separatorIndex = directory.LastIndexOf(PathSeparator.P());
 				if (separatorIndex != -1)
 				{
-					directory = StringUtil2.P(directory, 0, separatorIndex);
+					directory = SubstringUtil.P(directory, 0, separatorIndex);
 				}
 				try
 				{
@@ -139,7 +139,7 @@ namespace ActiveDirectoryProvider.Settings
 				BgQ entry = entries[i];
 				// The target is joined with a plain separator, while the copy command uses BgP.Iy
 				// for this.
-				string target = destination + eff.P() + entry.v;
+				string target = destination + PathSeparator.P() + entry.v;
 				bool isDirectory = (entry.B.Equals("dir") ? 1 : 0) != 0;
 				if (isDirectory)
 				{
@@ -160,6 +160,6 @@ namespace ActiveDirectoryProvider.Settings
 		internal bool IsFile;
 		internal bool Force;
 		internal ICommandContext Context;
-		internal Bkv FileService;
+		internal FileSystemProviderBase FileService;
 	}
 }

@@ -12,7 +12,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		public void Execute(ICommandContext context)
 		{
-			IFileSystemProvider fileService = (Bgi) context.rZ("file.service");
+			IFileSystemProvider fileService = (LocalFileSystem) context.rZ("file.service");
 			string path;
 			string fileName;
 			try

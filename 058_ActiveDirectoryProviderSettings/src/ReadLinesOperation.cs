@@ -12,7 +12,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		public void Execute(ICommandContext context)
 		{
-			Bkv fileService = (Bgi) context.rZ("file.service");
+			FileSystemProviderBase fileService = (LocalFileSystem) context.rZ("file.service");
 			string path;
 			string fileName;
 			StreamValue stream;
@@ -58,7 +58,7 @@ namespace ActiveDirectoryProvider.Settings
 						int start = 0;
 						while ((index = buffer.A(separator, index)) >= 0)
 						{
-							ReadLinesOperation.PushLine(context, StringUtil2.F(buffer, start, index), lineNumber, fileName);
+							ReadLinesOperation.PushLine(context, SubstringUtil.F(buffer, start, index), lineNumber, fileName);
 							index += separator.Length;
 							start = index;
 							lineNumber++;
@@ -67,7 +67,7 @@ namespace ActiveDirectoryProvider.Settings
 						// grows to hold the whole file.
 						if (start > 0)
 						{
-							buffer = new TextBuilder(StringUtil2.U(buffer, start));
+							buffer = new TextBuilder(SubstringUtil.U(buffer, start));
 						}
 					}
 					// The remainder is always pushed, so an empty file or a trailing separator

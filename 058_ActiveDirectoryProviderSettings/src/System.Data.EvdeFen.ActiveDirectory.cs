@@ -1490,7 +1490,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			else if (!useDefaultDc)
 			{
-				throw ErrorMessages2.CreateException("500", "Property ' {0} ' must be specified in connection string.", new object[]{"server"});
+				throw LdapErrorMessages.CreateException("500", "Property ' {0} ' must be specified in connection string.", new object[]{"server"});
 			}
 			if (!StringUtilities.og(connection.GetConnectionProperty("port")))
 			{

@@ -43,7 +43,7 @@ namespace ActiveDirectoryProvider.Settings {
 				if(StatementKind.Equals(EvdeFen.Sql.StatementType.INSERT) || StatementKind.Equals(EvdeFen.Sql.StatementType.UPDATE) || StatementKind.Equals(EvdeFen.Sql.StatementType.SELECT) || StatementKind.Equals(EvdeFen.Sql.StatementType.DELETE)) {
 					Translator = new LdapQueryBuilder(QueryParser.GetStatement(), new TableMetadata(GetColumnInfo()), StatementKind, delimiter);
 				} else {
-					throw ErrorMessages2.CreateException("InvalidStatement", "Only get, post, merge, and delete are valid actions.");
+					throw LdapErrorMessages.CreateException("InvalidStatement", "Only get, post, merge, and delete are valid actions.");
 				}
 			}
         }
@@ -87,9 +87,9 @@ namespace ActiveDirectoryProvider.Settings {
                 } else if(nextUrl.Contains("ldaps://")) {
 					hostStart = nextUrl.IndexOf("ldaps://") + 8;
                 } else {
-                    throw ErrorMessages2.CreateException("ADO Exception", "The LDAP referral could not be followed.");
+                    throw LdapErrorMessages.CreateException("ADO Exception", "The LDAP referral could not be followed.");
                 }
-				nextUrl = StringUtil2.V(nextUrl, hostStart);
+				nextUrl = SubstringUtil.V(nextUrl, hostStart);
 				int colon = nextUrl.IndexOf(":");
 				int slash = nextUrl.IndexOf("/");
 				int space = nextUrl.IndexOf(" ");
@@ -105,23 +105,23 @@ namespace ActiveDirectoryProvider.Settings {
                 } else {
 					hostEnd = nextUrl.Length;
                 }
-				request.ww("server", StringUtil2.P(nextUrl, 0, hostEnd).Trim());
+				request.ww("server", SubstringUtil.P(nextUrl, 0, hostEnd).Trim());
 				// The port runs from after the colon to the slash or space, so a referral without
 				// a port keeps the port already in the request.
 				if(colon >= 0) {
 					if(slash >= 0) {
-						request.ww("port", StringUtil2.P(nextUrl, colon + 1, slash).Trim());
+						request.ww("port", SubstringUtil.P(nextUrl, colon + 1, slash).Trim());
                     } else if(space >= 0) {
-						request.ww("port", StringUtil2.P(nextUrl, colon + 1, space).Trim());
+						request.ww("port", SubstringUtil.P(nextUrl, colon + 1, space).Trim());
                     } else {
-						request.ww("port", StringUtil2.V(nextUrl, colon + 1).Trim());
+						request.ww("port", SubstringUtil.V(nextUrl, colon + 1).Trim());
                     }
 				}
 				if(slash >= 0) {
 					if(space >= 0) {
-						request.ww("basedn", StringUtil2.P(nextUrl, slash + 1, space).Trim());
+						request.ww("basedn", SubstringUtil.P(nextUrl, slash + 1, space).Trim());
                     } else {
-						request.ww("basedn", StringUtil2.V(nextUrl, slash + 1).Trim());
+						request.ww("basedn", SubstringUtil.V(nextUrl, slash + 1).Trim());
                     }
 				}
 			}
@@ -134,7 +134,7 @@ namespace ActiveDirectoryProvider.Settings {
 					char ch = server[i];
 					if(!StringUtilities.fm(ch)) {
 						if(!StringUtilities.fj(ch + "") && ch != '.' && ch != '-' && ch != ':' && ch != '[' && ch != ']') {
-							throw ErrorMessages2.CreateException("ADO Exception", "Server name or IP invalid: {0}. You can also use the Port and BaseDN connection properties to specify the LDAP directory.", server);
+							throw LdapErrorMessages.CreateException("ADO Exception", "Server name or IP invalid: {0}. You can also use the Port and BaseDN connection properties to specify the LDAP directory.", server);
 						}
 					}
 				}
@@ -147,7 +147,7 @@ namespace ActiveDirectoryProvider.Settings {
                 // Ids are written as "n|dn" (see OnResult), so only the text after the first '|'
                 // is used as the DN.
                 if(id != null && id.IndexOf("|") != -1) {
-                    id = StringUtil2.V(id, id.IndexOf("|") + 1);
+                    id = SubstringUtil.V(id, id.IndexOf("|") + 1);
                 }
                 request.ww("dn", id);
             } else if(StringUtilities.og(ConnectionHelper.z(QueryParser.GetStatement().GetCriteria(), "DN"))) {
@@ -179,7 +179,7 @@ namespace ActiveDirectoryProvider.Settings {
 					String columnName = columns.Get(i).GetColumnName().Trim();
 					// "*" hands the whole column list to AddAllColumnAttributes and stops, so
 					// explicit columns listed after it are not added here.
-					if(StringUtil2.d(columnName, "*")) {
+					if(SubstringUtil.d(columnName, "*")) {
                         AddAllColumnAttributes(request);
 						break;
 					} else {
@@ -218,7 +218,7 @@ namespace ActiveDirectoryProvider.Settings {
 					// with other attribute changes. The new RDN is the first insert operand.
 					if(updateColumns != null && StringUtilities.fB(updateColumns.ToArray(typeof(string[])), "rdn", true)) {
 						if(updateColumns.Count > 1) {
-                            throw ErrorMessages2.CreateException("ADO Exception", "When modifying the RDN, other attributes cannot be updated.");
+                            throw LdapErrorMessages.CreateException("ADO Exception", "When modifying the RDN, other attributes cannot be updated.");
 						}
 						String newRdn = StringUtilities.UH(operands.oJ(0).Text, null);
                         request.ww("newrdn", newRdn);
@@ -228,16 +228,16 @@ namespace ActiveDirectoryProvider.Settings {
                         handler = new ModifyEntryCommand();
                     }
                 } else {
-                    throw ErrorMessages2.CreateException("ADO Exception", "You must specify the Id of the item you wish to modify.");
+                    throw LdapErrorMessages.CreateException("ADO Exception", "You must specify the Id of the item you wish to modify.");
                 }
             } else if(action.Equals("Delete")) {
                 if(!StringUtilities.og(ConnectionHelper.z(QueryParser.GetStatement().GetCriteria(), "ID"))) {
                     handler = new DeleteEntryCommand();
                 } else {
-                    throw ErrorMessages2.CreateException("ADO Exception", "You must specify the Id of the entry you wish to delete.");
+                    throw LdapErrorMessages.CreateException("ADO Exception", "You must specify the Id of the entry you wish to delete.");
                 }
             } else {
-                throw ErrorMessages2.CreateException("ADO Exception", "Only get, post, merge, and delete are valid actions.");
+                throw LdapErrorMessages.CreateException("ADO Exception", "Only get, post, merge, and delete are valid actions.");
             }
             // On the first pass only, the starting server and base DN are recorded as an
             // already-followed referral, so a referral back to them is not chased. Port 636 or
@@ -515,12 +515,12 @@ namespace ActiveDirectoryProvider.Settings {
 						existing = LookupEntry(ConnectionHelper.z(this.QueryParser.GetStatement().GetCriteria(), "ID"));
 					}
 				}
-                if(!StringUtil2.d(text2, "ID") && !StringUtil2.d(text2, "RDN") && !StringUtil2.d(text2, "BaseDN")) {
+                if(!SubstringUtil.d(text2, "ID") && !SubstringUtil.d(text2, "RDN") && !SubstringUtil.d(text2, "BaseDN")) {
 					// Split-by-column attributes are gathered by index, so "mail_2" fills slot 1.
 					// On REPLACE the existing values are loaded first, so columns left out of the
 					// SET keep their values and are not wiped by the replace.
 					if(this.ContainsName(ByColumnNames, text2)) {
-						if(pending.EL(text2) <= 0 && StringUtil2.d(ItemType, "REPLACE")) {
+						if(pending.EL(text2) <= 0 && SubstringUtil.d(ItemType, "REPLACE")) {
 							if(existing == null) {
 								existing = this.LookupEntry(ConnectionHelper.z(this.QueryParser.GetStatement().GetCriteria(), "ID"));
 							}
@@ -535,7 +535,7 @@ namespace ActiveDirectoryProvider.Settings {
 						String[] array = StringUtilities.NN(text, this.Delimiter);
 						bool flag = true;
 						foreach (string value in array) {
-							if(StringUtil2.d(ItemType, "REPLACE")) {
+							if(SubstringUtil.d(ItemType, "REPLACE")) {
 								if(StringUtilities.og(text)) {
 									if(existing == null || StringUtilities.og(existing.Ew(columnName))) {
 										continue;
@@ -601,7 +601,7 @@ namespace ActiveDirectoryProvider.Settings {
         /// </summary>
         PropertyBag LookupEntry(String text) {
             if (text != null && text.IndexOf("|") != -1) {
-                text= StringUtil2.V(text, text.IndexOf("|") + 1);
+                text= SubstringUtil.V(text, text.IndexOf("|") + 1);
             }
 			PropertyBag search = Context.xr();
 			LdapOptionsMapper.MapConnectionProperties(Context, search);
@@ -611,7 +611,7 @@ namespace ActiveDirectoryProvider.Settings {
 			if(array.Length >= 1) {
 				return array[0];
 			}
-			throw ErrorMessages2.CreateException("LDAP ADO Exception", "The distinguished name {0} does not exist on the LDAP server.", search.Ew("dn"));
+			throw LdapErrorMessages.CreateException("LDAP ADO Exception", "The distinguished name {0} does not exist on the LDAP server.", search.Ew("dn"));
         }
         void AddAllColumnAttributes(PropertyBag request) {
             PropertyBag tableRequest = Context.xr();
@@ -625,7 +625,7 @@ namespace ActiveDirectoryProvider.Settings {
                 foreach (EvdeFen.Sql.ColumnInfo columnInfo in columnInfos) {
                     var columnName = columnInfo.GetColumnName();
                     if(!StringUtilities.Uo(columnInfo.GetExtraInfo("IsPseudoColumn"), false)) {
-                        if(StringUtil2.d(text, "*") || StringUtil2.d(text, columnName)) {
+                        if(SubstringUtil.d(text, "*") || SubstringUtil.d(text, columnName)) {
                             list.Add(columnName);
                         }
                     }
@@ -678,16 +678,16 @@ namespace ActiveDirectoryProvider.Settings {
                 String text = StringUtilities.UH(columnInfo.GetExtraInfo("other:dataFormat"), "delimitedData");
                 String text2 = columnInfo.GetColumnName();
                 String encodingFormat = StringUtilities.UH(columnInfo.GetExtraInfo("other:encoding"), "UTF8");
-                if(StringUtil2.d(text, "splitDataByRow")) {
+                if(SubstringUtil.d(text, "splitDataByRow")) {
                     if(!ContainsName(HashColumns, text2)) {
                         HashColumns.Add(text2);
                     }
                     RegisterEncoding(encodingFormat, text2);
-                } else if(StringUtil2.d(text, "splitDataByCol")) {
+                } else if(SubstringUtil.d(text, "splitDataByCol")) {
                     // Split-by-column names are stored without their last "_n" suffix, so "mail_1"
                     // and "mail_2" both register "mail". Encoding keys are lower-cased.
-                    ByColumnNames.Add(StringUtil2.P(text2, 0, text2.LastIndexOf("_")));
-                    RegisterEncoding(encodingFormat, StringUtil2.P(text2, 0, text2.LastIndexOf("_")));
+                    ByColumnNames.Add(SubstringUtil.P(text2, 0, text2.LastIndexOf("_")));
+                    RegisterEncoding(encodingFormat, SubstringUtil.P(text2, 0, text2.LastIndexOf("_")));
                 } else {
                     DelimitedColumns.Add(text2);
                     RegisterEncoding(encodingFormat, text2);
@@ -699,17 +699,17 @@ namespace ActiveDirectoryProvider.Settings {
         /// column formats are loaded.
         /// </summary>
         private void RegisterEncoding(String encodingFormat, String colName) {
-            if(StringUtil2.d(encodingFormat, "utf8")) {
+            if(SubstringUtil.d(encodingFormat, "utf8")) {
                 this.EncodingTable.P(colName.ToLower(), "UTF8");
-            } else if(StringUtil2.d(encodingFormat, "base64")) {
+            } else if(SubstringUtil.d(encodingFormat, "base64")) {
                 this.EncodingTable.P(colName.ToLower(), "BASE64");
             } else {
-                throw ErrorMessages2.CreateException("Invalid Encoding", "Invalid encoding ' {0} ' specified for column ' {1} '.", encodingFormat, colName);
+                throw LdapErrorMessages.CreateException("Invalid Encoding", "Invalid encoding ' {0} ' specified for column ' {1} '.", encodingFormat, colName);
             }
         }
         bool ContainsName(ItemList<string> list, string itemCommonName) {
             for (Int32 i = 0; i < list.pE(); i++) {
-                if(StringUtil2.d(list.oJ(i), itemCommonName)) {
+                if(SubstringUtil.d(list.oJ(i), itemCommonName)) {
                     return true;
                 }
             }
@@ -740,7 +740,7 @@ namespace ActiveDirectoryProvider.Settings {
 			}
 			return new String[] {
 				builder.ToString(),
-				StringUtil2.V(text, Math.Min(i + 1, array.Length))
+				SubstringUtil.V(text, Math.Min(i + 1, array.Length))
 			};
         }
     }
@@ -787,11 +787,11 @@ namespace ActiveDirectoryProvider.Settings {
             string text2 = text;
             string text3 = "LDAP://";
             if (text.StartsWith(text3)) {
-                text2 = StringUtil2.P(text, text3.Length, text.Length);
+                text2 = SubstringUtil.P(text, text3.Length, text.Length);
                 if (text2.StartsWith(server)) {
-                    text2 = StringUtil2.P(text, text3.Length + server.Length + 1, text.Length);
+                    text2 = SubstringUtil.P(text, text3.Length + server.Length + 1, text.Length);
                 } else {
-                    throw ErrorMessages2.CreateException("LDAP Utilities", "The server specified in the DN does not match the server specified in the connection string.");
+                    throw LdapErrorMessages.CreateException("LDAP Utilities", "The server specified in the DN does not match the server specified in the connection string.");
                 }
             }
             return text2;
@@ -801,7 +801,7 @@ namespace ActiveDirectoryProvider.Settings {
         /// </summary>
         public static Int32 ParseIndexSuffix(string text) {
             if (text.IndexOf("_") >= 0) {
-                string text2 = StringUtil2.V(text, text.LastIndexOf("_") + 1);
+                string text2 = SubstringUtil.V(text, text.LastIndexOf("_") + 1);
                 if (StringUtilities.fj(text2)) {
                     return StringUtilities.UN(text2, -1);
                 }
@@ -809,8 +809,8 @@ namespace ActiveDirectoryProvider.Settings {
             return -1;
         }
         public static string StripIndexSuffix(string text) {
-            if (text.IndexOf("_") >= 0 && StringUtilities.fj(StringUtil2.V(text, text.LastIndexOf("_") + 1))) {
-                return StringUtil2.P(text, 0, text.LastIndexOf("_"));
+            if (text.IndexOf("_") >= 0 && StringUtilities.fj(SubstringUtil.V(text, text.LastIndexOf("_") + 1))) {
+                return SubstringUtil.P(text, 0, text.LastIndexOf("_"));
             }
             return text;
         }
@@ -829,20 +829,20 @@ namespace ActiveDirectoryProvider.Settings {
 			PropertyBag request = context.xr();
 			request.Ef(context.xf());
 			Operation = context.rK("Operation");
-			if(StringUtil2.d(Operation, "ldapAuthenticate")) {
+			if(SubstringUtil.d(Operation, "ldapAuthenticate")) {
 				Handler = new AuthenticateCommand();
-            } else if (StringUtil2.d(Operation, "ldapChangePassword")) {
+            } else if (SubstringUtil.d(Operation, "ldapChangePassword")) {
                 Handler = new ChangePasswordCommand();
-            } else if (StringUtil2.d(Operation, "ldapSearchEntries")) {
+            } else if (SubstringUtil.d(Operation, "ldapSearchEntries")) {
                 Handler = new LdapSearchOperation();
-            } else if (StringUtil2.d(Operation, "ldapResetPassword")) {
+            } else if (SubstringUtil.d(Operation, "ldapResetPassword")) {
                 Handler = new ResetPasswordOperation();
-            } else if (StringUtil2.d(Operation, "ldapMove")) {
+            } else if (SubstringUtil.d(Operation, "ldapMove")) {
                 Handler = new MoveEntryCommand();
-            } else if (StringUtil2.d(Operation, "ldapAddMembersToGroup")) {
+            } else if (SubstringUtil.d(Operation, "ldapAddMembersToGroup")) {
                 Handler = new LdapAddMembersToGroup();
             } else {
-				throw ErrorMessages2.CreateException("LDAP ADO StoredProcedures", "The operation {0} has not been mapped.", Operation);
+				throw LdapErrorMessages.CreateException("LDAP ADO StoredProcedures", "The operation {0} has not been mapped.", Operation);
             }
             // ChangePassword and ResetPassword need flag E. MoveToDN also needs flag w; without it
             // the operation is refused before any connection is made.
@@ -959,10 +959,10 @@ namespace ActiveDirectoryProvider.Settings {
             czh = context;
             CapabilityConnection provider = (CapabilityConnection)context.Ea("connection");
             if(StringUtilities.og(context.rK("GroupId"))) {
-                throw ErrorMessages2.CreateException("AddMembersToGroup Exception", "Property ' {0} ' must be specified in the input.", "GroupId");
+                throw LdapErrorMessages.CreateException("AddMembersToGroup Exception", "Property ' {0} ' must be specified in the input.", "GroupId");
             }
             if(StringUtilities.og(context.rK("UserDNs"))) {
-                throw ErrorMessages2.CreateException("AddMembersToGroup Exception", "Property ' {0} ' must be specified in the input.", "UserDNs");
+                throw LdapErrorMessages.CreateException("AddMembersToGroup Exception", "Property ' {0} ' must be specified in the input.", "UserDNs");
             }
             PropertyBag[] array;
             try {

@@ -12,7 +12,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		public void Execute(ICommandContext context)
 		{
-			IFileSystemProvider fileService = (Bgi) context.rZ("file.service");
+			IFileSystemProvider fileService = (LocalFileSystem) context.rZ("file.service");
 			string path;
 			string fileName;
 			string mode;
@@ -78,7 +78,7 @@ namespace ActiveDirectoryProvider.Settings
 					// and 41 give the same bytes.
 					if (data.StartsWith("0x") || data.StartsWith("0X"))
 					{
-						bytes = StringUtilities.BX(StringUtilities.NY(StringUtil2.V(data, 2), "US-ASCII"));
+						bytes = StringUtilities.BX(StringUtilities.NY(SubstringUtil.V(data, 2), "US-ASCII"));
 					}
 					else
 					{

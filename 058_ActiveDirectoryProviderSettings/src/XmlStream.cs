@@ -10,9 +10,9 @@ namespace ActiveDirectoryProvider.Settings
     internal class XmlStream : XmlStreamBase, oiR, IArchiveListener
     {
         protected internal bool StoreValues;
-        protected internal efC ElementPaths;
-        protected internal efC WildcardPaths;
-        protected internal efC MarkerPaths;
+        protected internal SiblingNameCounts ElementPaths;
+        protected internal SiblingNameCounts WildcardPaths;
+        protected internal SiblingNameCounts MarkerPaths;
         protected internal bool AttributeRepeat;
 
         private bool preserveWhitespace;
@@ -142,7 +142,7 @@ namespace ActiveDirectoryProvider.Settings
                 // containing "Invalid XML" get an extra hint that the response was not XML.
                 if (StringUtilities.eL(ex).Contains("Invalid XML"))
                 {
-                    throw onR.d("500", "{0} Expected xml, but could not parse the response.", new object[]
+                    throw StreamErrors.d("500", "{0} Expected xml, but could not parse the response.", new object[]
                     {
             StringUtilities.eL(ex),
                     });
@@ -209,7 +209,7 @@ namespace ActiveDirectoryProvider.Settings
                         int slash = key.LastIndexOf('/');
                         // The filter must follow at least one character of the last segment. A
                         // "[@" directly after the slash (filter == 0) is ignored.
-                        int filter = StringUtil2.V(key, slash).IndexOf("[@");
+                        int filter = SubstringUtil.V(key, slash).IndexOf("[@");
                         if (filter > 0)
                         {
                             HasAttributePaths = true;
@@ -217,7 +217,7 @@ namespace ActiveDirectoryProvider.Settings
                             {
                                 AttributePaths = (new JsonObject());
                             }
-                            AttributePaths.P(StringUtil2.P(key, 0, slash + filter), "");
+                            AttributePaths.P(SubstringUtil.P(key, 0, slash + filter), "");
                         }
                     }
                 }
@@ -278,7 +278,7 @@ namespace ActiveDirectoryProvider.Settings
                 int colon = name.IndexOf(':');
                 if (colon > 0)
                 {
-                    ElementName = StringUtil2.V(name, colon + 1);
+                    ElementName = SubstringUtil.V(name, colon + 1);
                 }
                 else
                 {
@@ -299,7 +299,7 @@ namespace ActiveDirectoryProvider.Settings
                     // path of the previous matching element is recorded as emitted too.
                     if (HasWildcards && PathUtil.C(Writer.A(), CurrentPath) && PathUtil.V(CurrentPath, false))
                     {
-                        path = StringUtil2.P(CurrentPath, 0, CurrentPath.Length - 1) + LastElementName;
+                        path = SubstringUtil.P(CurrentPath, 0, CurrentPath.Length - 1) + LastElementName;
                         EmittedPaths.P(path, "");
                     }
                 }
@@ -392,7 +392,7 @@ namespace ActiveDirectoryProvider.Settings
             }
             if (name.IndexOf(':') > 0)
             {
-                ElementName = StringUtil2.V(name, name.IndexOf(':') + 1);
+                ElementName = SubstringUtil.V(name, name.IndexOf(':') + 1);
             }
             else
             {

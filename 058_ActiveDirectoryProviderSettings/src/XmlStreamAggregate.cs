@@ -103,8 +103,8 @@ namespace ActiveDirectoryProvider.Settings
                     int at = path.IndexOf('@');
                     if (at > 0)
                     {
-                        attribute = StringUtil2.V(path, at);
-                        path = StringUtil2.P(path, 0, at);
+                        attribute = SubstringUtil.V(path, at);
+                        path = SubstringUtil.P(path, 0, at);
                     }
                     if (!hasTrailingIndex && path.EndsWith("]"))
                     {
@@ -123,7 +123,7 @@ namespace ActiveDirectoryProvider.Settings
                             // For example, "/a[0]/b[0]" maps "/a/b" to "/a[0]/b".
                             if (path.EndsWith("[0]"))
                             {
-                                path = StringUtil2.P(path, 0, path.Length - 3);
+                                path = SubstringUtil.P(path, 0, path.Length - 3);
                             }
                             djd.A(plainPath + attribute, path + attribute);
                         }
@@ -462,7 +462,7 @@ namespace ActiveDirectoryProvider.Settings
                                 aggregator.g(dje);
                                 // Each new entry is seeded with the last segment of the path and
                                 // the attributes of the element that was saved before.
-                                aggregator.W(StringUtil2.V(dje, dje.LastIndexOf('/') + 1), aggregator.A() - 1);
+                                aggregator.W(SubstringUtil.V(dje, dje.LastIndexOf('/') + 1), aggregator.A() - 1);
                                 if (attributeNames.k() > 0)
                                 {
                                     for (int index = 0; index < attributeNames.k(); index++)
@@ -486,7 +486,7 @@ namespace ActiveDirectoryProvider.Settings
                                 if (aggregator.Y() || !aggregator.T(parentPath))
                                 {
                                     aggregator.g(parentPath);
-                                    aggregator.W(StringUtil2.V(dje, dje.LastIndexOf('/') + 1), aggregator.A() - 1);
+                                    aggregator.W(SubstringUtil.V(dje, dje.LastIndexOf('/') + 1), aggregator.A() - 1);
                                     if (attributeNames.k() > 0)
                                     {
                                         for (int index = 0; index < attributeNames.k(); index++)
@@ -506,7 +506,7 @@ namespace ActiveDirectoryProvider.Settings
                                     if (aggregator.Y() || !aggregator.T(countedPath))
                                     {
                                         aggregator.g(countedPath);
-                                        aggregator.W(StringUtil2.V(dje, dje.LastIndexOf('/') + 1), aggregator.A() - 1);
+                                        aggregator.W(SubstringUtil.V(dje, dje.LastIndexOf('/') + 1), aggregator.A() - 1);
                                         if (attributeNames.k() > 0)
                                         {
                                             for (int index = 0; index < attributeNames.k(); index++)

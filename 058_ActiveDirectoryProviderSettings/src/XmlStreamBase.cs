@@ -38,7 +38,7 @@ namespace ActiveDirectoryProvider.Settings
                 {
                     return path;
                 }
-                path = StringUtil2.P(path, 0, path.Length - 1);
+                path = SubstringUtil.P(path, 0, path.Length - 1);
             }
             if (removeZeroIndex)
             {
@@ -59,13 +59,13 @@ namespace ActiveDirectoryProvider.Settings
                     {
                         int bracket = parts[index].IndexOf('[');
                         colon = part.IndexOf(':', 0, bracket);
-                        path = path + "/" + StringUtil2.P(part, colon + 1, bracket);
-                        string filter = StringUtilities.fX(StringUtil2.V(part, bracket), "\\s+|&quot;", "");
+                        path = path + "/" + SubstringUtil.P(part, colon + 1, bracket);
+                        string filter = StringUtilities.fX(SubstringUtil.V(part, bracket), "\\s+|&quot;", "");
                         path += filter;
                     }
                     else
                     {
-                        path = path + "/" + StringUtil2.P(part, colon + 1, part.Length);
+                        path = path + "/" + SubstringUtil.P(part, colon + 1, part.Length);
                     }
                 }
             }
@@ -117,7 +117,7 @@ namespace ActiveDirectoryProvider.Settings
             // check.
             if (Markup != null && !Markup.Contains(StringUtilities.UH(NamespacePrefix, "xml")))
             {
-                throw onR.d("500", "Invalid XML markup. Expected xml, but instead found [{0}].", new object[]
+                throw StreamErrors.d("500", "Invalid XML markup. Expected xml, but instead found [{0}].", new object[]
                 {
                     Markup
                 });
@@ -152,17 +152,17 @@ namespace ActiveDirectoryProvider.Settings
                     var newCounts = new int[capacity];
                     ArrayCopier.R(counts, 0, newCounts, 0, depth);
                     counts = newCounts;
-                    var newSiblingNames = new efC[capacity];
+                    var newSiblingNames = new SiblingNameCounts[capacity];
                     ArrayCopier.R(siblingNames, 0, newSiblingNames, 0, depth);
                     siblingNames = newSiblingNames;
-                    var newSiblingCounts = new efC[capacity];
+                    var newSiblingCounts = new SiblingNameCounts[capacity];
                     ArrayCopier.R(siblingCounts, 0, newSiblingCounts, 0, depth);
                     siblingCounts = newSiblingCounts;
                 }
                 if (siblingNames[depth] == null)
                 {
-                    siblingNames[depth] = new efC();
-                    siblingCounts[depth] = new efC();
+                    siblingNames[depth] = new SiblingNameCounts();
+                    siblingCounts[depth] = new SiblingNameCounts();
                 }
                 count = 0;
                 index = siblingNames[depth].IndexOf(name);
@@ -226,8 +226,8 @@ namespace ActiveDirectoryProvider.Settings
 
             private string[] names = new String[16];
             private int[] counts = new int[16];
-            private efC[] siblingNames = new efC[16];
-            private efC[] siblingCounts = new efC[16];
+            private SiblingNameCounts[] siblingNames = new SiblingNameCounts[16];
+            private SiblingNameCounts[] siblingCounts = new SiblingNameCounts[16];
             private int capacity = 16;
         }
 

@@ -66,17 +66,17 @@ namespace ActiveDirectoryProvider.Settings
 			// The mechanism defaults to SIMPLE. Any name other than SIMPLE, DIGESTMD5 or NEGOTIATE
 			// throws before anything connects.
 			string authMechanism = StringUtilities.UH(czh.rK("authmechanism"), "SIMPLE");
-			if (StringUtil2.d(authMechanism, "SIMPLE"))
+			if (SubstringUtil.d(authMechanism, "SIMPLE"))
 			{
 				connection.U(0);
 			}
 			else
 			{
-				if (StringUtil2.d(authMechanism, "DIGESTMD5"))
+				if (SubstringUtil.d(authMechanism, "DIGESTMD5"))
 				{
 					connection.U(1);
 				}
-				else if (StringUtil2.d(authMechanism, "NEGOTIATE"))
+				else if (SubstringUtil.d(authMechanism, "NEGOTIATE"))
 				{
 					connection.U(2);
 				}
@@ -246,7 +246,7 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				if (connection.q() != 9 && connection.q() != 10)
 				{
-					lastError = ErrorMessages2.CreateException("LDAP Core Exception", "Status of last server result: {0}. Last result description: {1}", new object[]
+					lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "Status of last server result: {0}. Last result description: {1}", new object[]
 					{
 						connection.q(), connection.R()
 					});
@@ -323,7 +323,7 @@ namespace ActiveDirectoryProvider.Settings
 						format = (string)pushFormats.O(attributeName.ToLower());
 					}
 
-					if (StringUtil2.d(format, "delimited"))
+					if (SubstringUtil.d(format, "delimited"))
 					{
 						TextBuilder builder = new TextBuilder();
 
@@ -339,7 +339,7 @@ namespace ActiveDirectoryProvider.Settings
 						continue;
 					}
 
-					if (StringUtil2.d(format, "BYCOLUMN"))
+					if (SubstringUtil.d(format, "BYCOLUMN"))
 					{
 						for (int j = 0; j < values.pE(); j++)
 						{
@@ -393,7 +393,7 @@ namespace ActiveDirectoryProvider.Settings
 				}
 				else
 				{
-					lastError = ErrorMessages2.CreateException("LDAP Core Exception", "Error pushing LDAP search result: {0}", new object[]{
+					lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "Error pushing LDAP search result: {0}", new object[]{
 						StringUtilities.eL(ex)
 					});
 				}
@@ -425,7 +425,7 @@ namespace ActiveDirectoryProvider.Settings
 							}
 							else
 							{
-								lastError = ErrorMessages2.CreateException("LDAP Core Exception", "Error pushing LDAP search result: {0}", new object[]
+								lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "Error pushing LDAP search result: {0}", new object[]
 								{
 									StringUtilities.eL(ex)
 								});
@@ -459,7 +459,7 @@ namespace ActiveDirectoryProvider.Settings
 			// Covers codes 16 to 21.
 			if (15 < resultCode && resultCode < 22)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to an attribute problem: {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to an attribute problem: {1}", new object[]
 				{
 					resultCode,
 					description
@@ -469,7 +469,7 @@ namespace ActiveDirectoryProvider.Settings
 			// Covers codes 34 and 36 only.
 			if ((33 < resultCode && resultCode < 35) || resultCode == 36)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to a naming problem with the DN: {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to a naming problem with the DN: {1}", new object[]
 				{
 					resultCode,
 					description
@@ -479,7 +479,7 @@ namespace ActiveDirectoryProvider.Settings
 			// Checked before the 48–50 range, so code 49 gets its own authentication message.
 			if (resultCode == 49)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error authenticating user {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error authenticating user {1}", new object[]
 				{
 					resultCode,
 					description
@@ -488,7 +488,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			if (47 < resultCode && resultCode < 51)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to a security problem: {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to a security problem: {1}", new object[]
 				{
 					resultCode,
 					description
@@ -497,7 +497,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			if (50 < resultCode && resultCode < 55)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to a service problem: {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to a service problem: {1}", new object[]
 				{
 					resultCode,
 					description
@@ -507,7 +507,7 @@ namespace ActiveDirectoryProvider.Settings
 			// Covers codes 64 to 69, plus 71.
 			if ((63 < resultCode && resultCode < 70) || resultCode == 71)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to an update problem: {1}.", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Error due to an update problem: {1}.", new object[]
 				{
 					resultCode,
 					description
@@ -527,7 +527,7 @@ namespace ActiveDirectoryProvider.Settings
 			}), 3, true, false, true);
 			if (statusCode != 0)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Connection error: {1}. ", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Connection error: {1}. ", new object[]
 				{
 					statusCode,
 					description
@@ -539,7 +539,7 @@ namespace ActiveDirectoryProvider.Settings
 		{
 			if (statusCode != 0)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Connection status error: {2}. Connection event: {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Connection status error: {2}. Connection event: {1}", new object[]
 				{
 					connectionEvent,
 					statusCode,
@@ -553,7 +553,7 @@ namespace ActiveDirectoryProvider.Settings
 			Log("LDAP Disconnected: Status='" + StringUtilities.os(statusCode) + "' Description='" + description + "'", 3, true, false, true);
 			if (statusCode != 0)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "LDAP Code: {0}. Disconnection error: {1}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "LDAP Code: {0}. Disconnection error: {1}", new object[]
 				{
 					statusCode,
 					description
@@ -600,13 +600,13 @@ namespace ActiveDirectoryProvider.Settings
 				PushPendingResult();
 				currentResult = new KeyValueMap<string, ItemList<string>>();
 			}
-			if (StringUtil2.d(operationName, "authenticate"))
+			if (SubstringUtil.d(operationName, "authenticate"))
 			{
 				foundUserDn = dn;
 				return;
 			}
 
-			if (StringUtil2.d(operationName, "search"))
+			if (SubstringUtil.d(operationName, "search"))
 			{
 				if (entryCount >= sizeLimit && sizeLimit != 0)
 				{
@@ -641,8 +641,8 @@ namespace ActiveDirectoryProvider.Settings
 						{
 							int separatorIndex = key.IndexOf(';');
 							int dashIndex = key.IndexOf('-', separatorIndex);
-							string attributeName = StringUtil2.P(key, 0, separatorIndex);
-							string rangeEnd = StringUtil2.V(key, dashIndex + 1);
+							string attributeName = SubstringUtil.P(key, 0, separatorIndex);
+							string rangeEnd = SubstringUtil.V(key, dashIndex + 1);
 							int rangeSize = 1 + StringUtilities.UN(rangeEnd, 1499);
 							RangeFetchState item = new RangeFetchState(pendingResults.pE(), dn, attributeName, rangeSize);
 							rangeStates.Add(item);
@@ -736,7 +736,7 @@ namespace ActiveDirectoryProvider.Settings
 			}
 			catch (Exception ex2)
 			{
-				lastError = ErrorMessages2.CreateException("LDAP Core Exception", "Error parsing LDAP search result: {0}", new object[]
+				lastError = LdapErrorMessages.CreateException("LDAP Core Exception", "Error parsing LDAP search result: {0}", new object[]
 				{
 					StringUtilities.eL(ex2)
 				});

@@ -5,13 +5,13 @@ namespace ActiveDirectoryProvider.Settings
 	/// if it matches a key character for character, including spacing and trailing punctuation;
 	/// otherwise it stays in English.
 	/// </summary>
-	internal class ErrorMessages2 : ErrorResourceBase
+	internal class LdapErrorMessages : ErrorResourceBase
 	{
-		public static ErrorMessages2 Instance = new ErrorMessages2();
+		public static LdapErrorMessages Instance = new LdapErrorMessages();
 
 		private KeyValueMap<string, string> translations;
 
-		protected internal ErrorMessages2()
+		protected internal LdapErrorMessages()
 		{
 			this.translations = new KeyValueMap<string, string>();
 			this.translations.A("Either AuthUID or AuthDN must be specified.", "AuthUIDまたはAuthDNのいずれかを指定する必要があります。");

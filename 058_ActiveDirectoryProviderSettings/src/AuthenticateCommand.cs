@@ -27,7 +27,7 @@ namespace ActiveDirectoryProvider.Settings
 
 			if (StringUtilities.og(context.rK("password")))
 			{
-				throw ErrorMessages2.CreateException("Authenticate Exception", "A password must be provided.");
+				throw LdapErrorMessages.CreateException("Authenticate Exception", "A password must be provided.");
 			}
 
 			if (!StringUtilities.og(authUID) || !StringUtilities.og(authDN) || !StringUtilities.og(context.rK("password")))
@@ -35,17 +35,17 @@ namespace ActiveDirectoryProvider.Settings
 
 				if (StringUtilities.og(authUID) && StringUtilities.og(authDN))
 				{
-					throw ErrorMessages2.CreateException("Authenticate Exception", "Either AuthUID or AuthDN must be specified.");
+					throw LdapErrorMessages.CreateException("Authenticate Exception", "Either AuthUID or AuthDN must be specified.");
 				}
 
 				if (!StringUtilities.og(authUID) && !StringUtilities.og(authDN))
 				{
-					throw ErrorMessages2.CreateException("Authenticate Exception", "Either AuthUID or AuthDN must be specified.");
+					throw LdapErrorMessages.CreateException("Authenticate Exception", "Either AuthUID or AuthDN must be specified.");
 				}
 
 				if (!StringUtilities.og(authUID) && StringUtilities.og(context.rK("userbasedn")))
 				{
-					throw ErrorMessages2.CreateException("Authenticate Exception", "You must provide UserBaseDN when providing AuthUID.");
+					throw LdapErrorMessages.CreateException("Authenticate Exception", "You must provide UserBaseDN when providing AuthUID.");
 				}
 
 				if (!StringUtilities.og(authUID) && StringUtilities.og(authDN))
@@ -87,7 +87,7 @@ namespace ActiveDirectoryProvider.Settings
 
 			if (StringUtilities.og(foundUserDn))
 			{
-				throw ErrorMessages2.CreateException("Authenticate Exception", "Could not find user {0}.", new object[]
+				throw LdapErrorMessages.CreateException("Authenticate Exception", "Could not find user {0}.", new object[]
 				{
 					userID
 				});

@@ -230,9 +230,9 @@ namespace ActiveDirectoryProvider.Settings
 				{
 					throw new Exception("Aggregate functions, GROUP BY or HAVING are not allowed in the recursive part of a recursive CTE '" + cteName + "'.");
 				}
-				// Pa wraps the expanded union with the CTE name and the recursion flag so
+				// RecursiveCteUnion wraps the expanded union with the CTE name and the recursion flag so
 				// UnionSource can pick up cteName and recursiveCte.
-				SqlQueryStatement recursiveQuery = new Pa((SqlSelectUnionStatement)query, cteName, isRecursive);
+				SqlQueryStatement recursiveQuery = new RecursiveCteUnion((SqlSelectUnionStatement)query, cteName, isRecursive);
 				// The recursion marker must follow the query object onto the wrapper, since the
 				// map is keyed by statement identity.
 				TransferSelfReference(query, recursiveQuery);
@@ -450,7 +450,7 @@ namespace ActiveDirectoryProvider.Settings
 			// fetch after the end.
 			if (emptyRow == null)
 			{
-				emptyRow = new ft(cr(), rowContext);
+				emptyRow = new NullRow(cr(), rowContext);
 				for (int i = 0; i < columnInfos.Length; i++)
 				{
 					emptyRow.cG(NullValue.X);
@@ -688,10 +688,10 @@ namespace ActiveDirectoryProvider.Settings
 			{
 				seenRowHashes = new HashSet<int>();
 			}
-			if (statement is Pa)
+			if (statement is RecursiveCteUnion)
 			{
-				cteName = ((Pa)statement).j();
-				recursiveCte = ((Pa)statement).U();
+				cteName = ((RecursiveCteUnion)statement).j();
+				recursiveCte = ((RecursiveCteUnion)statement).U();
 			}
 			topQuery = statement.GetLeft();
 			bottomQuery = statement.GetRight();
@@ -1246,7 +1246,7 @@ namespace ActiveDirectoryProvider.Settings
 			wildcardColumn = sqlColumn;
 			// The union is exposed as one wildcard over the first table, expanded into star
 			// expressions.
-			IExpression starSource = new Pi.yZ(0, sqlColumn.GetColumnName(), table);
+			IExpression starSource = new Pi.StarColumn(0, sqlColumn.GetColumnName(), table);
 			using (ItemEnumerator<IStarExpression> enumerator = A((IColumn)starSource, (SqlCollection<SqlColumn>)null, (SqlJoin)null, false, tables).P())
 			{
 				while (enumerator.MoveNext())
@@ -1419,7 +1419,7 @@ namespace ActiveDirectoryProvider.Settings
 
 		protected override IResultSet OpenResultSet(IValueList parameters)
 		{
-			return new Um(sourceColumnNames, FetchChild(parameters), GetColumnInfos());
+			return new UnpivotResultSet(sourceColumnNames, FetchChild(parameters), GetColumnInfos());
 		}
 
 		protected override IValue ReadColumnValue(IResultSet results, int index)

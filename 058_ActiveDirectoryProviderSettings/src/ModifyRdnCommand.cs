@@ -13,14 +13,14 @@ namespace ActiveDirectoryProvider.Settings
 
 			if (StringUtilities.og(context.rK("DN")))
 			{
-				throw ErrorMessages2.CreateException("Modify DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
+				throw LdapErrorMessages.CreateException("Modify DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
 				{
 					"DN"
 				});
 			}
 			if (StringUtilities.og(context.rK("NewRDN")))
 			{
-				throw ErrorMessages2.CreateException("Modify DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
+				throw LdapErrorMessages.CreateException("Modify DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
 				{
 					"NewRDN"
 				});

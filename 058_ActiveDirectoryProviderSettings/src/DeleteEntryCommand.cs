@@ -13,7 +13,7 @@ namespace ActiveDirectoryProvider.Settings
 
 			if (StringUtilities.og(context.rK("dn")))
 			{
-				throw ErrorMessages2.CreateException("Delete Entry Exception", "Property ' {0} ' must be specified in the input.", new object[]
+				throw LdapErrorMessages.CreateException("Delete Entry Exception", "Property ' {0} ' must be specified in the input.", new object[]
 				{
 					"DN"
 				});

@@ -6,7 +6,7 @@ namespace ActiveDirectoryProvider.Settings
 	/// <summary>
 	/// Provides schema of the Active Directory provider connection properties.
 	/// </summary>
-	internal sealed class ConnectionPropertyCatalog2 : CatalogBase
+	internal sealed class ApiServerPropertyCatalog : CatalogBase
 	{
 		/// <summary>
 		/// Gets the descriptor fields of every connection property, nineteen entries per property.

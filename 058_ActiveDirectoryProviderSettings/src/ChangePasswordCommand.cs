@@ -19,7 +19,7 @@ namespace ActiveDirectoryProvider.Settings
 
 			if (StringUtilities.og(context.rK("newpassword")))
 			{
-				throw ErrorMessages2.CreateException("Change Password Exception", "Property ' {0} ' must be specified in the input.", new object[]
+				throw LdapErrorMessages.CreateException("Change Password Exception", "Property ' {0} ' must be specified in the input.", new object[]
 				{
 					"NewPassword"
 				});
@@ -45,7 +45,7 @@ namespace ActiveDirectoryProvider.Settings
 
 			// For unicodePwd, Active Directory expects the password wrapped in double quotes and
 			// encoded as UTF-16LE bytes.
-			if (StringUtil2.d(passwordAttribute, "unicodePwd"))
+			if (SubstringUtil.d(passwordAttribute, "unicodePwd"))
 			{
 				newPassword = "\"" + context.rK("newpassword") + "\"";
 				oldPassword = "\"" + context.rK("password") + "\"";
@@ -57,7 +57,7 @@ namespace ActiveDirectoryProvider.Settings
 				}
 				catch (Exception)
 				{
-					throw ErrorMessages2.CreateException("Change Password Exception", "The password text can't be encoded to UTF-16LE bytes.");
+					throw LdapErrorMessages.CreateException("Change Password Exception", "The password text can't be encoded to UTF-16LE bytes.");
 				}
 			}
 			else

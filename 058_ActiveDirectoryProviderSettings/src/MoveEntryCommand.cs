@@ -15,14 +15,14 @@ namespace ActiveDirectoryProvider.Settings
 
 			if (StringUtilities.og(context.rK("DN")))
 			{
-				throw ErrorMessages2.CreateException("Move DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
+				throw LdapErrorMessages.CreateException("Move DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
 				{
 					"DN"
 				});
 			}
 			if (StringUtilities.og(context.rK("NewParentDN")))
 			{
-				throw ErrorMessages2.CreateException("Move DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
+				throw LdapErrorMessages.CreateException("Move DN Exception", "Property ' {0} ' must be specified in the input.", new object[]
 				{
 					"NewParentDN"
 				});
