@@ -6,7 +6,7 @@ namespace uj220e {
 	/// The block routine of the 128-bit cipher (AES, 10/12/14 rounds by key size): J keeps the key in the round-key
 	/// array and gives the round count, K encrypts one block in place, D decrypts one.
 	/// </summary>
-	internal static class KLf {
+	internal static class AesBlock {
 		public static int J(byte[] key, int offset, int length, uint[] roundKeys, uint[] work) {
 			for(int i = 0; i < length / 4; i++) {
 				roundKeys[i] = (uint)(key[offset + 4 * i] << 24 | key[offset + 4 * i + 1] << 16 | key[offset + 4 * i + 2] << 8 | key[offset + 4 * i + 3]);
@@ -38,12 +38,12 @@ namespace uj220e {
 	}
 
 	/// <summary>The decryptor of the 128-bit cipher: the framework's AES decryptor in the chosen mode and padding.</summary>
-	internal sealed class KLp : ICryptoTransform {
+	internal sealed class AesDecryptor : ICryptoTransform {
 		private readonly ICryptoTransform transform;
 
-		internal KLp(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) {
-			if(mode == KLn.CounterMode || mode == CipherMode.CTS || mode == CipherMode.OFB) {
-				throw new Kyb(701, "The cipher mode " + mode + " does not decrypt with this transform.");
+		internal AesDecryptor(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) {
+			if(mode == ExtendedModeSymmetricAlgorithm.CounterMode || mode == CipherMode.CTS || mode == CipherMode.OFB) {
+				throw new CipherException(701, "The cipher mode " + mode + " does not decrypt with this transform.");
 			}
 			using(Aes aes = Aes.Create()) {
 				aes.Mode = mode;
@@ -72,12 +72,12 @@ namespace uj220e {
 	}
 
 	/// <summary>AES key wrap (RFC 3394) with the default IV: wraps (true) or unwraps a key given in one final block.</summary>
-	internal sealed class KKX : ICryptoTransform {
+	internal sealed class AesKeyWrapTransform : ICryptoTransform {
 		private static readonly byte[] DefaultIv = { 0xA6, 0xA6, 0xA6, 0xA6, 0xA6, 0xA6, 0xA6, 0xA6 };
 		private readonly byte[] key;
 		private readonly bool wrap;
 
-		public KKX(byte[] key, bool wrap) {
+		public AesKeyWrapTransform(byte[] key, bool wrap) {
 			this.key = (byte[])key.Clone();
 			this.wrap = wrap;
 		}
@@ -88,7 +88,7 @@ namespace uj220e {
 		public int OutputBlockSize { get { return 8; } }
 
 		public int TransformBlock(byte[] input, int inputOffset, int inputCount, byte[] output, int outputOffset) {
-			throw new Kyb(703, "Key wrap takes the whole key in the final block.");
+			throw new CipherException(703, "Key wrap takes the whole key in the final block.");
 		}
 
 		public byte[] TransformFinalBlock(byte[] input, int inputOffset, int inputCount) {
@@ -147,7 +147,7 @@ namespace uj220e {
 	}
 
 	/// <summary>Random bytes (xH) for keys and IVs.</summary>
-	internal static class KKQ {
+	internal static class RandomBytes {
 		public static byte[] xH(int count) {
 			byte[] bytes = new byte[count];
 			using(RandomNumberGenerator random = RandomNumberGenerator.Create()) {
@@ -158,7 +158,7 @@ namespace uj220e {
 	}
 
 	/// <summary>The cipher's settings: w lets the deprecated ISO 10126 padding be used (off).</summary>
-	internal static class KOR {
+	internal static class CipherSettings {
 		public static bool w = false;
 	}
 }

@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 namespace uj220e {
 	/// <summary>
 	/// The provider's connection: its properties (from a connection string, names ignoring case) and the runner of the
-	/// operations KLs registers. Tables and columns come from the schema operations (LISTTABLES, LISTCOLUMNS).
+	/// operations OperationRegistry registers. Tables and columns come from the schema operations (LISTTABLES, LISTCOLUMNS).
 	/// </summary>
 	internal class jW : IDataConnection {
 		private const string OperationPrefix = "MELMETRO.ASANAADOOPS.";
@@ -22,9 +22,9 @@ namespace uj220e {
 
 		/// <summary>Runs a registered operation on the connection's properties and the input values; its rows are in the item.</summary>
 		internal LWT Run(string operation, SqlParser query, LsM values) {
-			Type type = KLs.h.xh(OperationPrefix + operation);
+			Type type = OperationRegistry.h.xh(OperationPrefix + operation);
 			if(type == null) {
-				throw new hj("500", "The operation " + operation + " is not supported.");
+				throw new ProviderException("500", "The operation " + operation + " is not supported.");
 			}
 			LsM input = new LsM();
 			foreach(KeyValuePair<string, string> property in properties) {
@@ -36,7 +36,7 @@ namespace uj220e {
 			LWT item = new LWT(input);
 			item.Vi("connection", this);
 			item.Vi("query", query);
-			((ph)Activator.CreateInstance(type)).Da(item);
+			((IPipelineOperation)Activator.CreateInstance(type)).Da(item);
 			return item;
 		}
 
@@ -44,7 +44,7 @@ namespace uj220e {
 		internal TableInfo Table(string name, bool required) {
 			TableInfo[] tables = GetTables(null, null, name);
 			if(tables.Length == 0 && required) {
-				throw new hj("404", "Unknown table: " + name + ".");
+				throw new ProviderException("404", "Unknown table: " + name + ".");
 			}
 			return tables.Length == 0 ? null : tables[0];
 		}
@@ -123,7 +123,7 @@ namespace uj220e {
 		}
 
 		public object GetDbOption(DbOptions option) {
-			return KLs.d.GetConfigAsObject(option);
+			return OperationRegistry.d.GetConfigAsObject(option);
 		}
 
 		public void RegisterFunction(IFunction function) {

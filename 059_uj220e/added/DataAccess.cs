@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace uj220e {
 	/// <summary>
-	/// The bottom layer of the data-access chain (KLs.N): runs a statement through the operation KLs registers for its
+	/// The bottom layer of the data-access chain (OperationRegistry.N): runs a statement through the operation OperationRegistry registers for its
 	/// kind and answers the schema calls and the connection test through the connection's operations.
 	/// </summary>
 	internal class KRD : ProxyIDataAccess {
@@ -41,7 +41,7 @@ namespace uj220e {
 			bool parent = false, write = type == StatementType.UPDATE || type == StatementType.DELETE;
 			EvdeFen.Sql.QueryFormatter.Walk(rest, column => parent |= Parent(table.R(column.GetColumnName() ?? "")));
 			if(rest != null && parent || write && RowFilter.Without(query.GetStatement().GetCriteria(), criteria => Taken(criteria, table) && table.R(((SqlColumn)criteria.GetLeft()).GetColumnName()).GetIsKey()) == query.GetStatement().GetCriteria()) {
-				throw new hj("400", "Asana takes " + (write ? "the row of an UPDATE or DELETE only from key = value conditions joined by AND; " + (query.GetStatement().GetCriteria() ?? (object)"a statement without them") : "a parent id only from column = value conditions joined by AND; " + rest) + " can not be sent.");
+				throw new ProviderException("400", "Asana takes " + (write ? "the row of an UPDATE or DELETE only from key = value conditions joined by AND; " + (query.GetStatement().GetCriteria() ?? (object)"a statement without them") : "a parent id only from column = value conditions joined by AND; " + rest) + " can not be sent.");
 			}
 			// The mirrors (a parent id a path takes from an equality every row meets, each row's value): one parent a query.
 			List<KeyValuePair<string, string>> mirrors = new List<KeyValuePair<string, string>>();
@@ -55,14 +55,14 @@ namespace uj220e {
 				return false;
 			});
 			if(mirrors.Exists(mirror => !uQ.uA(mirror.Key, mirrors[0].Key))) {
-				throw new hj("400", "Asana takes one parent id a query; " + mirrors[0].Key + " and " + mirrors.Find(mirror => !uQ.uA(mirror.Key, mirrors[0].Key)).Key + " can not both be sent.");
+				throw new ProviderException("400", "Asana takes one parent id a query; " + mirrors[0].Key + " and " + mirrors.Find(mirror => !uQ.uA(mirror.Key, mirrors[0].Key)).Key + " can not both be sent.");
 			}
 			// The rest of an UPDATE's or DELETE's WHERE (and the table's own view) is checked on the rows read first.
 			if(write) {
 				SqlParser read = SqlParser.Parse("SELECT * FROM " + query.GetStatement().GetTableName());
 				read.GetStatement().SetCriteria(query.GetStatement().GetCriteria());
 				if(!ExecuteQuery(CreateStatement(new SQLQuery(read, 0)), null, behavior).Next()) {
-					return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, new RMp<LsM>(), 0);
+					return new RowsResultSet(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, new RMp<LsM>(), 0);
 				}
 			}
 			// A read with a parent id goes by the parent's path (a key's own path would not hold the parent); the key is
@@ -78,7 +78,7 @@ namespace uj220e {
 				query.GetStatement().SetCriteria(where);
 			}
 			if(type != StatementType.SELECT) {
-				return new KRs(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
+				return new RowsResultSet(type == StatementType.DELETE ? new ColumnInfo[0] : table.Columns, item.Rows, item.AffectedRows >= 0 ? item.AffectedRows : item.Rows.CL());
 			}
 			// The rows hold the table's columns (a mirror is each row's value); the engine's row filter applies the whole
 			// statement to them.
@@ -87,7 +87,7 @@ namespace uj220e {
 					row.Cj(mirror.Key, mirror.Value);
 				}
 			}
-			return RowFilter.Apply(new KRs(table.Columns, item.Rows, -1), (SqlQueryStatement)query.GetStatement());
+			return RowFilter.Apply(new RowsResultSet(table.Columns, item.Rows, -1), (SqlQueryStatement)query.GetStatement());
 		}
 
 		/// <summary>Whether the column is a parent id a path or parameter takes (filterable, a mirror or a reference).</summary>
@@ -126,7 +126,7 @@ namespace uj220e {
 		}
 	}
 
-	/// <summary>The layer of the chain over KRD (LZj.R); it passes every call on.</summary>
+	/// <summary>The layer of the chain over KRD (DataAccessChain.R); it passes every call on.</summary>
 	internal class KRA : ProxyIDataAccess {
 		public KRA(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
@@ -164,13 +164,13 @@ namespace uj220e {
 	}
 
 	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, typed as the column.</summary>
-	internal sealed class KRs : IResultSet {
+	internal sealed class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
 		private readonly RMp<LsM> rows;
 		private readonly int rowsAffected;
 		private int position = -1;
 
-		public KRs(ColumnInfo[] columns, RMp<LsM> rows, int rowsAffected) {
+		public RowsResultSet(ColumnInfo[] columns, RMp<LsM> rows, int rowsAffected) {
 			this.columns = columns;
 			this.rows = rows;
 			this.rowsAffected = rowsAffected;

@@ -5,10 +5,10 @@ using EvdeFen.Sql;
 
 namespace uj220e {
 	/// <summary>An error of the provider with its code.</summary>
-	internal class hj : Exception {
+	internal class ProviderException : Exception {
 		public readonly string Code;
 
-		public hj(string code, string message) : base(message) {
+		public ProviderException(string code, string message) : base(message) {
 			Code = code;
 		}
 	}
@@ -23,10 +23,10 @@ namespace uj220e {
 	}
 
 	/// <summary>An error of the cipher with its number.</summary>
-	internal sealed class Kyb : Exception {
+	internal sealed class CipherException : Exception {
 		public readonly int Number;
 
-		public Kyb(int number, string message) : base(message) {
+		public CipherException(int number, string message) : base(message) {
 			Number = number;
 		}
 	}
@@ -34,13 +34,13 @@ namespace uj220e {
 	/// <summary>The errors of the generic handlers (b) and of the Asana handlers (A): a code and a formatted message.</summary>
 	internal static class LZn {
 		public static Exception b(string code, string message, object[] args) {
-			return new hj(code, string.Format(message, args));
+			return new ProviderException(code, string.Format(message, args));
 		}
 	}
 
 	internal static class KRi {
 		public static Exception A(string code, string message, object[] args) {
-			return new hj(code, string.Format(message, args));
+			return new ProviderException(code, string.Format(message, args));
 		}
 	}
 
@@ -77,7 +77,7 @@ namespace uj220e {
 	}
 
 	/// <summary>The data-access chain over the bottom layer (R) and a setting saved on the connection (W).</summary>
-	internal static class LZj {
+	internal static class DataAccessChain {
 		public static IDataAccess R(IDataConnection connection, DataAccessOptions options, IDataAccess bottom) {
 			return new KRA(connection, bottom);
 		}

@@ -35,7 +35,7 @@ namespace uj220e {
 	}
 
 	/// <summary>The content type of a file by its extension (empty when the part knows none).</summary>
-	internal static class KRf {
+	internal static class ContentTypes {
 		public static string X(string fileName) {
 			switch(Path.GetExtension(fileName ?? "").ToLowerInvariant()) {
 				case ".txt": return "text/plain";
@@ -127,7 +127,7 @@ namespace uj220e {
 			} catch(WebException error) {
 				response = error.Response as HttpWebResponse;
 				if(response == null) {
-					throw new hj("500", error.Message);
+					throw new ProviderException("500", error.Message);
 				}
 			}
 			using(response) {

@@ -7,15 +7,15 @@ using Newtonsoft.Json.Linq;
 
 namespace uj220e {
 	/// <summary>
-	/// The service request of the handlers (LbC.OC): sends the settings' request (address from the request settings
+	/// The service request of the handlers (QueryHandler.OC): sends the settings' request (address from the request settings
 	/// "OpSettings", method from "requestType" or the operation, body from "body", the OAuth token as a bearer) and hands
-	/// the answer to its steps (KXi: errors, KXn: rows), and of a GET each next page the answer names.
+	/// the answer to its steps (ErrorAnswerReader: errors, AnswerRowReader: rows), and of a GET each next page the answer names.
 	/// </summary>
 	internal sealed class KLL : LZO {
 		internal const string BaseUrl = "https://app.asana.com/api/1.0/";
 
 		public override void Da(LWT item) {
-			LZy operation = (LZy)item.jG("OpSettings");
+			RequestSettings operation = (RequestSettings)item.jG("OpSettings");
 			LsM settings = item.jj();
 			string method = (settings.ji("requestType") ?? operation.Operation ?? "GET").ToUpperInvariant();
 			LX request = new LX(settings);
@@ -32,7 +32,7 @@ namespace uj220e {
 					exchange.E(uQ.Cr(settings.ji("body")));
 				}
 				string answer = new Ry().J(exchange, method);
-				foreach(LZv step in steps) {
+				foreach(AnswerReaderBase step in steps) {
 					step.Run(item, settings, exchange.g(), answer);
 				}
 				JObject page = method == "GET" && answer.TrimStart().StartsWith("{") ? JObject.Parse(answer) : null;
@@ -42,7 +42,7 @@ namespace uj220e {
 	}
 
 	/// <summary>An error answer (status 400 and above) is thrown with the message at the first error path that has one.</summary>
-	internal sealed class KXi : LZv {
+	internal sealed class ErrorAnswerReader : AnswerReaderBase {
 		public override void Run(LWT item, LsM settings, int status, string body) {
 			if(status < 400) {
 				return;
@@ -65,12 +65,12 @@ namespace uj220e {
 				}
 			} catch(Newtonsoft.Json.JsonException) {
 			}
-			throw new hj(status.ToString(), message ?? body);
+			throw new ProviderException(status.ToString(), message ?? body);
 		}
 	}
 
 	/// <summary>The rows of an answer: each element at the settings' "repeatElementXPath", read by its paths (Ly).</summary>
-	internal sealed class KXn : LZv {
+	internal sealed class AnswerRowReader : AnswerReaderBase {
 		public override void Run(LWT item, LsM settings, int status, string body) {
 			string path = settings.ji("repeatElementXPath");
 			if(uQ.Qk(path) || uQ.Qk(body)) {
@@ -84,9 +84,9 @@ namespace uj220e {
 	}
 
 	/// <summary>The Asana sign-in settings: OAuth 2 with the connection's token.</summary>
-	internal sealed class KRb : LbL {
-		public KRb() {
-			cmo = Xv.OAuth;
+	internal sealed class AsanaOAuthSettings : OAuthConnectionBase {
+		public AsanaOAuthSettings() {
+			cmo = OAuthSignInKind.OAuth;
 		}
 	}
 
@@ -144,7 +144,7 @@ namespace uj220e {
 	}
 
 	/// <summary>SELECT: a GET of the statement's resource path; each element of /json/data is a row.</summary>
-	internal sealed class KLu : LbC, ph, Tu {
+	internal sealed class SelectHandler : QueryHandler, IPipelineOperation, IRowReceiver {
 		public void Da(LWT config) {
 			Ox(config);
 			cmv.K();
@@ -164,15 +164,15 @@ namespace uj220e {
 		}
 	}
 
-	/// <summary>INSERT (POST) and UPDATE (PUT): the statement's values as the JSON body (LbC.A); the answer's row comes back.</summary>
-	internal abstract class KRw : LbW {
+	/// <summary>INSERT (POST) and UPDATE (PUT): the statement's values as the JSON body (QueryHandler.A); the answer's row comes back.</summary>
+	internal abstract class UpsertHandler : UpsertHandlerBase {
 		protected abstract string Operation { get; }
 
 		protected abstract string Method { get; }
 
 		public override void OC() {
 			a = new KLL();
-			cmw = new KRb();
+			cmw = new AsanaOAuthSettings();
 			cmv = new KRp();
 		}
 
@@ -190,27 +190,27 @@ namespace uj220e {
 		}
 	}
 
-	internal sealed class KLK : KRw {
+	internal sealed class KLK : UpsertHandler {
 		protected override string Operation { get { return "insert"; } }
 
 		protected override string Method { get { return "POST"; } }
 	}
 
-	internal sealed class KLv : KRw {
+	internal sealed class KLv : UpsertHandler {
 		protected override string Operation { get { return "update"; } }
 
 		protected override string Method { get { return "PUT"; } }
 	}
 
 	/// <summary>DELETE: a DELETE of the statement's resource path; a member or item goes by a POST of the remove action.</summary>
-	internal sealed class KRZ : LbM {
+	internal sealed class DeleteHandler : DeleteHandlerBase {
 		public override void Ok() {
 			cmv.K();
-			((Lbh)this).x = KLL.BaseUrl + cmv.d();
+			((PushHandlerBase)this).x = KLL.BaseUrl + cmv.d();
 			W = true;
-			KL body = new KL();
+			JsonPathBuilder body = new JsonPathBuilder();
 			// The remove action takes the member from the WHERE's equalities, under the column's insert name.
-			RowFilter.Without(((Lbh)this).x.Contains("/remove") ? cmv.c.GetCriteria() : null, criteria => {
+			RowFilter.Without(((PushHandlerBase)this).x.Contains("/remove") ? cmv.c.GetCriteria() : null, criteria => {
 				ColumnInfo column = criteria.GetOperator() == ComparisonType.EQUAL && criteria.GetLeft() is SqlColumn && criteria.GetRight() is SqlValueExpression ? cmv.l.R(((SqlColumn)criteria.GetLeft()).GetColumnName()) : null;
 				iK value = new iK();
 				if(column != null && !uQ.ux(column.GetExtraInfo("other:urlparam"), false) && !uQ.Qk(column.GetExtraInfo("other:insert"))) {
@@ -221,14 +221,14 @@ namespace uj220e {
 				}
 				return false;
 			});
-			if(((Lbh)this).x.Contains("/remove") && I.ji("body") == null) {
-				throw new hj("400", "Asana removes a member or item only by its column = value condition joined by AND; " + cmv.c.GetCriteria() + " gives none.");
+			if(((PushHandlerBase)this).x.Contains("/remove") && I.ji("body") == null) {
+				throw new ProviderException("400", "Asana removes a member or item only by its column = value condition joined by AND; " + cmv.c.GetCriteria() + " gives none.");
 			}
 		}
 	}
 
-	/// <summary>The table definitions (ScriptCatalog's .RSD scripts): tables by title, internal ones under the name LbC.R gives.</summary>
-	internal static class KRc {
+	/// <summary>The table definitions (ScriptCatalog's .RSD scripts): tables by title, internal ones under the name QueryHandler.R gives.</summary>
+	internal static class TableDefinitions {
 		/// <summary>The attributes of the script's info element (the first of a repeated name counts).</summary>
 		internal static KeyValueMap<string, string> Info(string script) {
 			return Attributes(System.Text.RegularExpressions.Regex.Match(script, "<mirorel:info\\b[^>]*>").Value);
@@ -254,10 +254,10 @@ namespace uj220e {
 			return attributes;
 		}
 
-		/// <summary>The script of a table (its internal definition for the tables LbC.R names), null when unknown.</summary>
+		/// <summary>The script of a table (its internal definition for the tables QueryHandler.R names), null when unknown.</summary>
 		internal static string Script(string table) {
 			ScriptCatalog catalog = ScriptCatalog.GetDefault();
-			return new LbC().R.Contains((table ?? "").ToLowerInvariant()) ? catalog.GetScript(table + "Internal.rsd") : catalog.GetScript(table + ".rsd");
+			return new QueryHandler().R.Contains((table ?? "").ToLowerInvariant()) ? catalog.GetScript(table + "Internal.rsd") : catalog.GetScript(table + ".rsd");
 		}
 
 		internal static int DataType(string type) {
@@ -273,14 +273,14 @@ namespace uj220e {
 	}
 
 	/// <summary>LISTTABLES: a row (TableName, Description) per table definition.</summary>
-	internal sealed class KLC : ph {
+	internal sealed class ListTablesHandler : IPipelineOperation {
 		public void Da(LWT item) {
-			RMp<string> internalTables = new LbC().R;
+			RMp<string> internalTables = new QueryHandler().R;
 			foreach(string name in ScriptCatalog.GetDefault().GetNames()) {
 				if(!name.EndsWith(".RSD")) {
 					continue;
 				}
-				KeyValueMap<string, string> info = KRc.Info(ScriptCatalog.GetDefault().GetScript(name));
+				KeyValueMap<string, string> info = TableDefinitions.Info(ScriptCatalog.GetDefault().GetScript(name));
 				string title = info.Get("title");
 				if(uQ.ux(info.Get("other:isinternal"), false)) {
 					title = title.EndsWith("Internal") ? title.Substring(0, title.Length - "Internal".Length) : null;
@@ -300,14 +300,14 @@ namespace uj220e {
 	}
 
 	/// <summary>LISTCOLUMNS: a row per attr of the table's definition (other: attributes as its extra info).</summary>
-	internal sealed class KLh : ph {
+	internal sealed class ListColumnsHandler : IPipelineOperation {
 		public void Da(LWT item) {
 			string table = item.jC("TableName");
-			string script = KRc.Script(table);
+			string script = TableDefinitions.Script(table);
 			if(script == null) {
 				return;
 			}
-			foreach(KeyValueMap<string, string> attr in KRc.Columns(script)) {
+			foreach(KeyValueMap<string, string> attr in TableDefinitions.Columns(script)) {
 				List<string> extraInfo = new List<string>();
 				foreach(KeyValuePair<string, string> attribute in attr) {
 					if(attribute.Key.StartsWith("other:")) {
@@ -317,7 +317,7 @@ namespace uj220e {
 				}
 				item.VL("TableName", table);
 				item.VL("ColumnName", attr.Get("name"));
-				item.VL("DataType", KRc.DataType(attr.Get("xs:type")).ToString());
+				item.VL("DataType", TableDefinitions.DataType(attr.Get("xs:type")).ToString());
 				item.VL("IsKey", attr.Get("key"));
 				item.VL("IsReadOnly", attr.Get("readonly"));
 				item.VL("Description", attr.Get("desc"));
@@ -333,11 +333,11 @@ namespace uj220e {
 	}
 
 	/// <summary>TESTCONNECTION: a GET of the signed-in user (users/me); an error answer is thrown.</summary>
-	internal sealed class KLW : ph {
+	internal sealed class TestConnectionHandler : IPipelineOperation {
 		public void Da(LWT item) {
 			KLL request = new KLL();
-			request.b(typeof(KXi), (LZv.nd)1);
-			LZy operation = new LZy();
+			request.b(typeof(ErrorAnswerReader), (AnswerReaderBase.nd)1);
+			RequestSettings operation = new RequestSettings();
 			operation.jy(KLL.BaseUrl + "users/me");
 			operation.R("GET");
 			item.Vi("OpSettings", operation);
@@ -351,13 +351,13 @@ namespace uj220e {
 		}
 	}
 
-	/// <summary>EXECUTEOPERATION: the stored procedure the item names (operationName); UploadAttachment runs KLO, others are refused.</summary>
-	internal sealed class KLR : ph {
+	/// <summary>EXECUTEOPERATION: the stored procedure the item names (operationName); UploadAttachment runs AttachmentUploadOperation, others are refused.</summary>
+	internal sealed class ExecuteOperationHandler : IPipelineOperation {
 		public void Da(LWT item) {
 			if(!uQ.uA(item.jC("operationName"), "UploadAttachment")) {
-				throw new hj("500", "The stored procedure " + item.jC("operationName") + " is not supported.");
+				throw new ProviderException("500", "The stored procedure " + item.jC("operationName") + " is not supported.");
 			}
-			new KLO().Da(item);
+			new AttachmentUploadOperation().Da(item);
 		}
 
 		public string De() {

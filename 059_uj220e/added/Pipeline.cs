@@ -4,14 +4,14 @@ using EvdeFen.Sql;
 
 namespace uj220e {
 	/// <summary>An operation or request the pipeline runs on an item (Da); De is its name.</summary>
-	internal interface ph {
+	internal interface IPipelineOperation {
 		void Da(LWT item);
 
 		string De();
 	}
 
 	/// <summary>Takes each row a request answers (DL).</summary>
-	internal interface Tu {
+	internal interface IRowReceiver {
 		void DL(LsM result);
 	}
 
@@ -20,20 +20,20 @@ namespace uj220e {
 		void r(LWT item);
 	}
 
-	/// <summary>The delete handlers' kind (LbM).</summary>
+	/// <summary>The delete handlers' kind (DeleteHandlerBase).</summary>
 	internal interface Lbu {
 	}
 
-	/// <summary>The base of the OAuth settings (LbL).</summary>
+	/// <summary>The base of the OAuth settings (OAuthConnectionBase).</summary>
 	internal abstract class LbR {
 	}
 
-	/// <summary>The base of the push handlers (Lbh).</summary>
+	/// <summary>The base of the push handlers (PushHandlerBase).</summary>
 	internal abstract class LbK {
 	}
 
-	/// <summary>The sign-in kinds of LbL.</summary>
-	internal enum Xv {
+	/// <summary>The sign-in kinds of OAuthConnectionBase.</summary>
+	internal enum OAuthSignInKind {
 		OAuth,
 		OAuthClient,
 		SSO
@@ -92,20 +92,20 @@ namespace uj220e {
 		}
 
 		/// <summary>Runs the request; its rows become this item's rows.</summary>
-		public void VQ(ph request, LsM settings) {
+		public void VQ(IPipelineOperation request, LsM settings) {
 			foreach(LsM row in Vn(request, settings)) {
 				Rows.Add(row);
 			}
 		}
 
 		/// <summary>Runs the request; each row it answers goes to the handler.</summary>
-		public void YC(ph request, LsM settings, Tu handler) {
+		public void YC(IPipelineOperation request, LsM settings, IRowReceiver handler) {
 			foreach(LsM row in Vn(request, settings)) {
 				handler.DL(row);
 			}
 		}
 
-		public LsM[] Vn(ph request, LsM settings) {
+		public LsM[] Vn(IPipelineOperation request, LsM settings) {
 			LWT child = new LWT(settings, objects);
 			request.Da(child);
 			return child.Rows.ToArray(typeof(LsM));
@@ -113,7 +113,7 @@ namespace uj220e {
 	}
 
 	/// <summary>The settings of a request: its address (jy), path separator (b) and operation (R).</summary>
-	internal sealed class LZy {
+	internal sealed class RequestSettings {
 		public string Url;
 		public string Separator;
 		public string Operation;
@@ -132,7 +132,7 @@ namespace uj220e {
 	}
 
 	/// <summary>A step that reads a request's answer (registered on the request with b).</summary>
-	internal abstract class LZv {
+	internal abstract class AnswerReaderBase {
 		internal enum nd {
 			Request,
 			Response
@@ -142,11 +142,11 @@ namespace uj220e {
 	}
 
 	/// <summary>A request with the steps that read its answer, in the order they were registered.</summary>
-	internal abstract class LZO : ph {
-		protected readonly List<LZv> steps = new List<LZv>();
+	internal abstract class LZO : IPipelineOperation {
+		protected readonly List<AnswerReaderBase> steps = new List<AnswerReaderBase>();
 
-		public void b(Type step, LZv.nd stage) {
-			steps.Add((LZv)Activator.CreateInstance(step));
+		public void b(Type step, AnswerReaderBase.nd stage) {
+			steps.Add((AnswerReaderBase)Activator.CreateInstance(step));
 		}
 
 		public abstract void Da(LWT item);
@@ -256,7 +256,7 @@ namespace uj220e {
 		}
 	}
 
-	/// <summary>The JSON kinds of a value the JSON builder (KL) writes: aft raw, afu text, afs an array.</summary>
+	/// <summary>The JSON kinds of a value the JSON builder (JsonPathBuilder) writes: aft raw, afu text, afs an array.</summary>
 	internal sealed class Li {
 	}
 
@@ -267,7 +267,7 @@ namespace uj220e {
 	}
 
 	/// <summary>A JSON document built from "/"-separated paths (a leading "json" names the root).</summary>
-	internal sealed class KL {
+	internal sealed class JsonPathBuilder {
 		private readonly Newtonsoft.Json.Linq.JObject root = new Newtonsoft.Json.Linq.JObject();
 
 		public void t(string path, string value, int type) {

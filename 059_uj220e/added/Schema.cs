@@ -240,10 +240,10 @@ namespace EvdeFen.Sql {
 		}
 	}
 
-	/// <summary>The tables read under a workspace or a project: the lists of the part's query handler (LbC).</summary>
+	/// <summary>The tables read under a workspace or a project: the lists of the part's query handler (QueryHandler).</summary>
 	internal static class ParentTables {
-		public static readonly string[] WorkspaceTables = uj220e.LbC.T;
-		public static readonly string[] ProjectTables = uj220e.LbC.J;
+		public static readonly string[] WorkspaceTables = uj220e.QueryHandler.T;
+		public static readonly string[] ProjectTables = uj220e.QueryHandler.J;
 	}
 
 	/// <summary>An error with its code; NewException lets the given formatter (FormatMessage) word the message.</summary>

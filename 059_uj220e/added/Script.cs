@@ -5,7 +5,7 @@ using System.Text;
 using System.Xml;
 
 namespace uj220e {
-	/// <summary>A node of a script (the include directive LOb): its name (jT) and how it prints (Bh).</summary>
+	/// <summary>A node of a script (the include directive IncludeDirective): its name (jT) and how it prints (Bh).</summary>
 	internal abstract class LMp {
 		public abstract string jT();
 
@@ -139,7 +139,7 @@ namespace uj220e {
 		public readonly LsK n = new LsK();
 		public int Line;
 		public readonly List<LMp> Running = new List<LMp>();
-		public hj Failure;
+		public ProviderException Failure;
 
 		public void Jv(int line) {
 			Line = line;
@@ -149,7 +149,7 @@ namespace uj220e {
 			Running.Add(node);
 		}
 
-		public void t(LMp node, hj failure) {
+		public void t(LMp node, ProviderException failure) {
 			Failure = failure;
 		}
 
@@ -181,19 +181,19 @@ namespace uj220e {
 	}
 
 	/// <summary>A script document that runs (jS) in a context; ji is its address.</summary>
-	internal abstract class LOW {
+	internal abstract class ScriptDocument {
 		public abstract string ji();
 
 		public abstract void jS(LsL context);
 	}
 
 	/// <summary>A script document read from a file (M loads it into c); running it runs its include directives.</summary>
-	internal sealed class LOv : LOW {
+	internal sealed class ScriptFileDocument : ScriptDocument {
 		private readonly string source;
 		private readonly string uri;
 		public LvO c;
 
-		public LOv(string source, string uri) {
+		public ScriptFileDocument(string source, string uri) {
 			this.source = source;
 			this.uri = uri;
 		}
@@ -215,8 +215,8 @@ namespace uj220e {
 		}
 
 		private static void Run(LvO element, LsL context) {
-			if(LOb.e.Contains(element.Name)) {
-				new LOb(element).Br(context);
+			if(IncludeDirective.e.Contains(element.Name)) {
+				new IncludeDirective(element).Br(context);
 				return;
 			}
 			foreach(LvO child in element.Children) {
@@ -235,9 +235,9 @@ namespace uj220e {
 			try {
 				return File.ReadAllText(path);
 			} catch(IOException error) {
-				throw new hj("500", error.Message);
+				throw new ProviderException("500", error.Message);
 			} catch(UnauthorizedAccessException error) {
-				throw new hj("500", error.Message);
+				throw new ProviderException("500", error.Message);
 			}
 		}
 
@@ -249,11 +249,11 @@ namespace uj220e {
 			return new Uri(Path.GetFullPath(resource)).AbsoluteUri;
 		}
 
-		public static LOW u(LsL context, string source, string uri) {
+		public static ScriptDocument u(LsL context, string source, string uri) {
 			return null;
 		}
 
-		public static LOW y(LsL context, string resource, string directory, string original) {
+		public static ScriptDocument y(LsL context, string resource, string directory, string original) {
 			return null;
 		}
 	}
@@ -266,11 +266,11 @@ namespace uj220e {
 	}
 
 	/// <summary>An error of a script directive: the directive's name, the message and its element.</summary>
-	internal sealed class LMT : hj {
+	internal sealed class DirectiveException : ProviderException {
 		public readonly string Directive;
 		public readonly LvO Element;
 
-		public LMT(string directive, string message, LvO element) : base("500", message) {
+		public DirectiveException(string directive, string message, LvO element) : base("500", message) {
 			Directive = directive;
 			Element = element;
 		}

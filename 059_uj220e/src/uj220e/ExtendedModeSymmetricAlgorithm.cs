@@ -6,7 +6,7 @@ namespace uj220e
 	/// Base for the custom cipher; adds counter and key-wrap modes outside the framework's
 	/// CipherMode enum.
 	/// </summary>
-	internal abstract class KLn : SymmetricAlgorithm
+	internal abstract class ExtendedModeSymmetricAlgorithm : SymmetricAlgorithm
 	{
 		/// <summary>
 		/// Values 6 and 7 are not defined by CipherMode, so these modes exist only inside this

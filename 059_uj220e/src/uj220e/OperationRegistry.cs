@@ -9,14 +9,14 @@ namespace uj220e
 	/// Registry of the driver's operation names and the connection options applied to every
 	/// connection.
 	/// </summary>
-	internal class KLs
+	internal class OperationRegistry
 	{
 		public static RZW<string, System.Type> h = new RZW<string, System.Type>();
 		public static RZW<string, System.Type> V = null;
 
 		public static EvdeFen.Sql.DbOptionBuilder d = new EvdeFen.Sql.DbOptionBuilder();
 
-		static KLs()
+		static OperationRegistry()
 		{
 			// Dates are parsed with millisecond UTC timestamps first, falling back to date-only
 			// values.
@@ -33,19 +33,19 @@ namespace uj220e
 
 			// Keys are upper-case fully qualified operation names, each mapped to the type that
 			// runs it.
-			h.c("MELMETRO.ASANAADOOPS.EXECUTEOPERATION", typeof(KLR));
-			h.c("MELMETRO.ASANAADOOPS.SELECT", typeof(KLu));
+			h.c("MELMETRO.ASANAADOOPS.EXECUTEOPERATION", typeof(ExecuteOperationHandler));
+			h.c("MELMETRO.ASANAADOOPS.SELECT", typeof(SelectHandler));
 			h.c("MELMETRO.ASANAADOOPS.INSERT", typeof(KLK));
 			h.c("MELMETRO.ASANAADOOPS.UPDATE", typeof(KLv));
-			h.c("MELMETRO.ASANAADOOPS.DELETE", typeof(KRZ));
-			h.c("MELMETRO.ASANAADOOPS.LISTCOLUMNS", typeof(KLh));
-			h.c("MELMETRO.ASANAADOOPS.LISTTABLES", typeof(KLC));
-			h.c("MELMETRO.ASANAADOOPS.TESTCONNECTION", typeof(KLW));
+			h.c("MELMETRO.ASANAADOOPS.DELETE", typeof(DeleteHandler));
+			h.c("MELMETRO.ASANAADOOPS.LISTCOLUMNS", typeof(ListColumnsHandler));
+			h.c("MELMETRO.ASANAADOOPS.LISTTABLES", typeof(ListTablesHandler));
+			h.c("MELMETRO.ASANAADOOPS.TESTCONNECTION", typeof(TestConnectionHandler));
 		}
 
 		public static EvdeFen.Sql.IDataAccess N(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options)
 		{
-			return LZj.R(connection, options, new KRD(connection, null));
+			return DataAccessChain.R(connection, options, new KRD(connection, null));
 		}
 	}
 }

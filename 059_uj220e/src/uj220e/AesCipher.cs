@@ -9,9 +9,9 @@ namespace uj220e
 	/// 128-bit block cipher with 128, 192 or 256-bit keys; defaults to a 256-bit key, CBC and no
 	/// padding.
 	/// </summary>
-	internal class KLe : KLn
+	internal class AesCipher : ExtendedModeSymmetricAlgorithm
 	{
-		public KLe()
+		public AesCipher()
 		{
 			LegalKeySizesValue = new KeySizes[]
 			{
@@ -31,12 +31,12 @@ namespace uj220e
 		public override void GenerateKey()
 		{
 			// Key and IV lengths are in bytes: 256 / 8 = 32 key bytes, 128 / 8 = 16 IV bytes.
-			LV(KKQ.xH(KeySizeValue / 8));
+			LV(RandomBytes.xH(KeySizeValue / 8));
 		}
 
 		public override void GenerateIV()
 		{
-			LP(KKQ.xH(BlockSizeValue / 8));
+			LP(RandomBytes.xH(BlockSizeValue / 8));
 		}
 
 		public override System.Security.Cryptography.ICryptoTransform CreateDecryptor(byte[] key, byte[] iv)
@@ -44,18 +44,18 @@ namespace uj220e
 			// Key wrap ignores the IV and uses its own transform.
 			if (ModeValue == KeyWrapMode)
 			{
-				return new KKX(key, false);
+				return new AesKeyWrapTransform(key, false);
 			}
-			return new KLp(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
+			return new AesDecryptor(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
 		}
 
 		public override System.Security.Cryptography.ICryptoTransform CreateEncryptor(byte[] key, byte[] iv)
 		{
 			if (ModeValue == KeyWrapMode)
 			{
-				return new KKX(key, true);
+				return new AesKeyWrapTransform(key, true);
 			}
-			return new KLQ(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
+			return new AesEncryptor(key, iv, ModeValue, PaddingValue, FeedbackSizeValue);
 		}
 	}
 }

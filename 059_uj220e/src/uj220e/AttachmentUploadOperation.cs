@@ -6,7 +6,7 @@ namespace uj220e {
 	/// Uploads one file as an attachment to a task and, on HTTP 200, hands the JSON under
 	/// /json/data to a row builder that calls back into this class.
 	/// </summary>
-	internal class KLO : ph, LO
+	internal class AttachmentUploadOperation : IPipelineOperation, LO
 	{
 		public void Da(LWT item)
 		{
@@ -51,7 +51,7 @@ namespace uj220e {
 
             // The content type is derived from the resolved name; an empty result rejects the
             // upload instead of sending an untyped part.
-            filename = KRf.X(content);
+            filename = ContentTypes.X(content);
 			if (uQ.Qk(filename))
 				throw KRi.A("500", "File format not supported", new string[0]);
 

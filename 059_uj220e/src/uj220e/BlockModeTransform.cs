@@ -6,11 +6,11 @@ namespace uj220e
 	/// <summary>
 	/// Mode implementations built on the single-block routine LT, which transforms cqe in place.
 	/// </summary>
-	internal abstract class KLa : KLj
+	internal abstract class BlockModeTransform : BlockCipherTransform
 	{
 		protected abstract void LT();
 
-		protected KLa(byte[] iv, int inputBlockSize, int outputBlockSize, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding, int feedbackSize)
+		protected BlockModeTransform(byte[] iv, int inputBlockSize, int outputBlockSize, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding, int feedbackSize)
 		: base(iv, inputBlockSize, outputBlockSize, mode, padding, feedbackSize)
 		{
 		}
@@ -219,7 +219,7 @@ namespace uj220e
 			int num = inputCount % cqc;
 			if (cqg != System.Security.Cryptography.CipherMode.OFB)
 			{
-				if (0 < num && cqh == System.Security.Cryptography.PaddingMode.None && cqg != System.Security.Cryptography.CipherMode.CFB && cqg != KLn.CounterMode)
+				if (0 < num && cqh == System.Security.Cryptography.PaddingMode.None && cqg != System.Security.Cryptography.CipherMode.CFB && cqg != ExtendedModeSymmetricAlgorithm.CounterMode)
 				{
 					throw new System.Exception("Length is not a multiple of InputBlockSize and Padding is set to None.");
 				}
@@ -247,11 +247,11 @@ namespace uj220e
 						byte[] array3 = null;
 						if (cqh == System.Security.Cryptography.PaddingMode.ISO10126)
 						{
-							if (!KOR.w)
+							if (!CipherSettings.w)
 							{
-								throw new Kyb(702, "ISO10126 is deprecated.");
+								throw new CipherException(702, "ISO10126 is deprecated.");
 							}
-							array3 = KKQ.xH(cqc);
+							array3 = RandomBytes.xH(cqc);
 						}
 						for (int i = inputCount; i < inputCount + num2; i++)
 						{

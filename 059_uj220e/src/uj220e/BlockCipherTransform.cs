@@ -10,9 +10,9 @@ namespace uj220e
 	/// Shared ICryptoTransform that dispatches to per-mode routines; subclasses supply the block
 	/// operation.
 	/// </summary>
-	internal abstract class KLj : ICryptoTransform, IDisposable
+	internal abstract class BlockCipherTransform : ICryptoTransform, IDisposable
 	{
-		protected KLj(byte[] iv, int inputBlockSize, int outputBlockSize, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding, int feedbackSize)
+		protected BlockCipherTransform(byte[] iv, int inputBlockSize, int outputBlockSize, System.Security.Cryptography.CipherMode mode, System.Security.Cryptography.PaddingMode padding, int feedbackSize)
 		{
 			cqc = inputBlockSize;
 			cqd = outputBlockSize;
@@ -92,7 +92,7 @@ namespace uj220e
 			}
 		}
 
-		~KLj()
+		~BlockCipherTransform()
 		{
 			l(false);
 		}
@@ -121,7 +121,7 @@ namespace uj220e
 			}
 			// Block modes only process whole blocks; stream-like modes (CFB, OFB, unpadded
 			// counter) accept any length. With 16-byte blocks, 40 input bytes become 32.
-			if (cqg != System.Security.Cryptography.CipherMode.CFB && cqg != System.Security.Cryptography.CipherMode.OFB && (cqg != KLn.CounterMode || cqh != System.Security.Cryptography.PaddingMode.None))
+			if (cqg != System.Security.Cryptography.CipherMode.CFB && cqg != System.Security.Cryptography.CipherMode.OFB && (cqg != ExtendedModeSymmetricAlgorithm.CounterMode || cqh != System.Security.Cryptography.PaddingMode.None))
 			{
 				inputCount = inputCount / cqc * cqc;
 			}
@@ -162,7 +162,7 @@ namespace uj220e
 			}
 			else if (cqg != System.Security.Cryptography.CipherMode.CTS)
 			{
-				if (cqg == KLn.CounterMode)
+				if (cqg == ExtendedModeSymmetricAlgorithm.CounterMode)
 				{
 					z(input, inputOffset, inputCount, output, outputOffset);
 				}

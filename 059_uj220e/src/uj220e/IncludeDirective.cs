@@ -3,7 +3,7 @@ namespace uj220e {
     //
     //include directive class represents an include directive found within the source code
     //
-    internal sealed class LOb : LMp
+    internal sealed class IncludeDirective : LMp
     {
         private LvO element;
         private LOR file;
@@ -15,7 +15,7 @@ namespace uj220e {
         //
         //Creates a new include directive
         //
-        public LOb(LvO styles) : base()
+        public IncludeDirective(LvO styles) : base()
         {  
             element = styles;
             name = e.b(styles);
@@ -48,19 +48,19 @@ namespace uj220e {
                     language = attrValue;
                 } else {
                     // An unrecognised attribute fails construction rather than being ignored.
-                    throw new LMT(jT(), "Unknown attribute " + attrName + ".", element); 
+                    throw new DirectiveException(jT(), "Unknown attribute " + attrName + ".", element); 
                 }
             }
             // A language requires a non-empty file, because that file is what gets checked.
             if (language != null && (file == null || file.ToString().Equals("")))
             {
-                throw new LMT(jT(), "The file to be included must be specified when language is set.", element);
+                throw new DirectiveException(jT(), "The file to be included must be specified when language is set.", element);
             }
             // Local resolution happens once, at construction, with no context, and only when no
             // language is set.
             if (resolveLocal && language == null && file != null)
             {
-              LOW cached = LoadDocument(null, file.ToString(), true);
+              ScriptDocument cached = LoadDocument(null, file.ToString(), true);
               if (cached != null)
               {
                 element.M().cck = cached.ji();
@@ -88,7 +88,7 @@ namespace uj220e {
             try {
               y(this, context);  
             }
-            catch (hj sue)
+            catch (ProviderException sue)
             {
                 context.t(this,sue);
                 throw;
@@ -102,7 +102,7 @@ namespace uj220e {
         //Executes an include directive within the script engine.
         //
                 
-        public static void y(LOb node, LsL context)
+        public static void y(IncludeDirective node, LsL context)
         {
             if (node.language != null)
             {
@@ -110,14 +110,14 @@ namespace uj220e {
                 return;
             }
             // LoadDocument returns null for an empty resource, and then nothing runs.
-            LOW stylesLexDoc = node.LoadDocument(context, node.file.v(context), false);
+            ScriptDocument stylesLexDoc = node.LoadDocument(context, node.file.v(context), false);
             if (stylesLexDoc != null)
             {
                 // Nesting limit: once the stack holds more than 200 entries, a further include
                 // fails, so circular includes stop here and do not overflow.
                 if (context.n.bvy.o() > 200)
                 {
-                    throw new LMT(node.jT(), "Unable to include file because scripts circular references.", node.element);
+                    throw new DirectiveException(node.jT(), "Unable to include file because scripts circular references.", node.element);
                 }
                 // The push here and the pop in the finally block keep the stack balanced even when
                 // the included script throws.
@@ -136,8 +136,7 @@ namespace uj220e {
         //
         public string N()
         {
-            string result = language;
-            return result;
+            return language;
         }
         
         //
@@ -155,8 +154,8 @@ namespace uj220e {
             string str = null;
             try {
                 str = LuK.W(null, result);
-            } catch (hj ioe) {
-                throw new LMT(jT(), "Unable to read the file specified in include." + Lvh.N(ioe), element);
+            } catch (ProviderException ioe) {
+                throw new DirectiveException(jT(), "Unable to read the file specified in include." + Lvh.N(ioe), element);
             }
             cache.X(result, str);
             return str;
@@ -167,7 +166,7 @@ namespace uj220e {
         //	
         //Return null if unable to load the script document, otherwise the loaded document.
         //
-        private LOW LoadDocument(LsL context, string resource, bool scriptOnly)
+        private ScriptDocument LoadDocument(LsL context, string resource, bool scriptOnly)
         {
             try {
                 string s = resource;
@@ -177,7 +176,7 @@ namespace uj220e {
                 {
                     // A repeated resource returns the first result without resolving again, so
                     // each resource loads once per directive.
-                    return ((LOW)cache.J(resource2));
+                    return ((ScriptDocument)cache.J(resource2));
                 }
                 // An empty or null resource yields null and is never cached.
                 if (resource != null && !resource.Equals(""))
@@ -214,9 +213,9 @@ namespace uj220e {
                     {
                         uri = cachedDir;
                     }
-                    LOW built1 = null;
+                    ScriptDocument built1 = null;
                     // Lookup order: u (skipped when Luv.M(1) holds), then y, then u again, and
-                    // finally a newly built LOv.
+                    // finally a newly built ScriptFileDocument.
                     if (!Luv.M(1))
                     {
                         built1 = LuK.u(context, source, uri);
@@ -231,16 +230,16 @@ namespace uj220e {
                     }
                     if (built1 == null)
                     {
-                        LOv cacheFactory = new LOv(source, uri);
+                        ScriptFileDocument cacheFactory = new ScriptFileDocument(source, uri);
                         cacheFactory.M();  
                         built1 = cacheFactory;
                     }
-                    if (built1 is LOv)
+                    if (built1 is ScriptFileDocument)
                     {
                         // A freshly built document and this element are linked in both directions.
                         if (element != null)
                         {
-                            LvO cachedDocument = ((LOv) built1).c;
+                            LvO cachedDocument = ((ScriptFileDocument) built1).c;
                             element.t(cachedDocument);
                             cachedDocument.J(element);
                         }
@@ -259,7 +258,7 @@ namespace uj220e {
             {
                 // Any failure, including a null file, is wrapped with the resource text as it was
                 // at that point.
-                throw new LMT(jT(), "Could not include file " + resource + ". " + Lvh.N(exc), element);
+                throw new DirectiveException(jT(), "Could not include file " + resource + ". " + Lvh.N(exc), element);
 
             }
         }
@@ -269,8 +268,7 @@ namespace uj220e {
         //
         public override string jT()
         {
-            string result = name;
-            return result;
+            return name;
         }
         
         //

@@ -6,7 +6,7 @@ namespace uj220e
 	/// <summary>
 	/// Generic OAuth connections.
 	/// </summary>
-	internal abstract partial class LbL : LbR
+	internal abstract partial class OAuthConnectionBase : LbR
 	{
 		protected internal string H = null;
 		protected internal string cmn = null;
@@ -16,7 +16,7 @@ namespace uj220e
 		/// <summary>
 		/// The method type to use when making an OAuth request.
 		/// </summary>
-		protected internal Xv cmo = Xv.OAuth;
+		protected internal OAuthSignInKind cmo = OAuthSignInKind.OAuth;
 		protected internal string L = null;
 		protected internal string cmp = null;
 		/// <summary>
@@ -40,7 +40,7 @@ namespace uj220e
 			R();
 			// SSO properties are copied into the cache only in SSO mode, and only after R() has
 			// stored the callback flag.
-			if ((Xv.SSO == cmo))
+			if ((OAuthSignInKind.SSO == cmo))
 			{
 				y();
 			}
@@ -57,13 +57,13 @@ namespace uj220e
 		public virtual void R()
 		{
 			B.Cj("useEvdeFenCallback", uQ.QF(this.cmq));
-			if ((cmo == Xv.OAuth))
+			if ((cmo == OAuthSignInKind.OAuth))
 			{
 				uj220e.LZC.u(this.d, this.B, this.L, this.cmp, this.C);
 				B.Cj("access_token_url", j);
 				B.Cj("authorize_url", this.H); 
 			}
-			else if (cmo == Xv.OAuthClient)
+			else if (cmo == OAuthSignInKind.OAuthClient)
 			{
 				uj220e.LZC.c(this.d, this.B, this.L, this.cmp, this.C);
 				B.Cj("authorize_url", this.H);
@@ -139,7 +139,7 @@ namespace uj220e
 				// Trimming runs before validation, so allowedValues is checked against the trimmed
 				// value.
 				value = I(value, trimTrailingSlash);
-				LbL.l(propertyName, value, allowedValues);
+				OAuthConnectionBase.l(propertyName, value, allowedValues);
 				B.Cj(M(propertyName), value);
 			}
 			else if (required && uQ.Qk(defaultValue))
@@ -210,7 +210,7 @@ namespace uj220e
 	/// <summary>
 	/// Generic implementation of Push class.
 	/// </summary>
-	internal abstract class Lbh : LbK
+	internal abstract class PushHandlerBase : LbK
 	{
 		protected internal static string[] h = { "/json/error/message" };
 		protected internal static string[] V = { "/json/error/code" };
@@ -225,14 +225,14 @@ namespace uj220e
 		public jW T;
 		public EvdeFen.Sql.SqlParser w;
 		public LsM I;
-		public LZy L;
+		public RequestSettings L;
 		public string cmr;
 		public EvdeFen.Sql.TableInfo m;
 		public string x = null;
 		public string cmt;
 		public string cmu;
 		public Lbv cmv;
-		public LbL cmw = null;
+		public OAuthConnectionBase cmw = null;
 		public LZO a;
 		public pD r = new pD();
 		public string cms = "";
@@ -263,7 +263,7 @@ namespace uj220e
 			// OC did not set it.
 			if ((this.L == null))
 			{
-				this.L = new LZy();
+				this.L = new RequestSettings();
 			}
 
 			if ((cmw != null))
@@ -312,7 +312,7 @@ namespace uj220e
 		{
 			RZW<string, Lbs> rows = ((RZW<string, Lbs>)row);
 			KO xml = new KO();
-			KL json = new KL();
+			JsonPathBuilder json = new JsonPathBuilder();
 			bool isXml = uQ.uA("xml", format);
 			
 			Lee keys = rows.q();
@@ -363,7 +363,7 @@ namespace uj220e
 			result.Cj("elementpath#", elementPath);
 		}
 
-		public void u(ph request, LsM settings, Tu handler, LZy opSettings)
+		public void u(IPipelineOperation request, LsM settings, IRowReceiver handler, RequestSettings opSettings)
 		{
 			N.Vi("OpSettings", opSettings);
 			if ((handler == null))
@@ -376,7 +376,7 @@ namespace uj220e
 			}
 		}
 
-		public LsM[] R(ph request, LsM settings, LZy opSettings)
+		public LsM[] R(IPipelineOperation request, LsM settings, RequestSettings opSettings)
 		{
 			N.Vi("OpSettings", opSettings);
 			LsM[] ret = N.Vn(request, settings);
@@ -387,8 +387,8 @@ namespace uj220e
 		{
 			if (!(this.a == null))
 			{
-				this.a.b(typeof(KXi), (LZv.nd) 1);
-				this.a.b(typeof(KXn), (LZv.nd) 1);
+				this.a.b(typeof(ErrorAnswerReader), (AnswerReaderBase.nd) 1);
+				this.a.b(typeof(AnswerRowReader), (AnswerReaderBase.nd) 1);
 			}
 		}
 
@@ -402,7 +402,7 @@ namespace uj220e
 	/// <summary>
 	/// Core QueryHandler class.
 	/// </summary>
-	internal class LbC : Lbh
+	internal class QueryHandler : PushHandlerBase
 	{
 		public static string[] T = {"teams", "tags", "projects", "users", "workspacemembership", "projectfollowers", "usertasklist", "projecttemplates"};
 
@@ -414,7 +414,7 @@ namespace uj220e
 		{
 			// This overwrites a static field shared by all instances. It must happen before
 			// base.Ox, because base.Ox passes these error paths to uQ.Q.
-			Lbh.h = new string[] {"/JSON/errors/[1]/message", "/JSON/errors/[1]/help", "/JSON/error_description"};
+			PushHandlerBase.h = new string[] {"/JSON/errors/[1]/message", "/JSON/errors/[1]/help", "/JSON/error_description"};
 			base.Ox(config);
 
 			if (w != null) {
@@ -431,7 +431,7 @@ namespace uj220e
 			// OC is called from base.Ox before y() and before cmw.YQ. Both of those depend on a
 			// and cmw being set here.
 			this.a = new KLL();
-			cmw = new KRb();
+			cmw = new AsanaOAuthSettings();
 			cmv = new KRp();
 		}
 
@@ -446,7 +446,7 @@ namespace uj220e
 			{
 				// results[0] is read without a check, so a lookup that returns no rows throws. The
 				// value is returned whether or not it was saved.
-				LZj.W(N, settingName, (object)results[0].ji(valueColumn));
+				DataAccessChain.W(N, settingName, (object)results[0].ji(valueColumn));
 			}
 			value = results[0].ji(valueColumn);
 			return value;
@@ -465,7 +465,7 @@ namespace uj220e
 		public string A(string operation)
 		{
 			RZW<string, Lbs> cells = cmv.N();
-			KL json = new KL();
+			JsonPathBuilder json = new JsonPathBuilder();
 			Lee keys = cells.q();
 			while(keys.Gk())
 			{
@@ -524,7 +524,7 @@ namespace uj220e
 	/// <summary>
 	/// Base for all Asana.Delete classes
 	/// </summary>
-	internal abstract class LbM : LbC, Lbu, Tu, ph
+	internal abstract class DeleteHandlerBase : QueryHandler, Lbu, IRowReceiver, IPipelineOperation
 	{
 		protected internal ab p = null;
 		protected internal LeO<LsM> K = new LeO<LsM>();
@@ -554,7 +554,7 @@ namespace uj220e
 				// For DELETE ... SELECT forms, the source table is resolved through the
 				// connection. Any resolve error is rethrown as Cb.
 				x = w.GetDelete().GetSelect().GetTableName();
-				p = ((Lbh)(this)).T.YO();
+				p = ((PushHandlerBase)(this)).T.YO();
 				aT table;
 				try
 				{
@@ -606,12 +606,12 @@ namespace uj220e
 
 		public virtual void Ok(aT table)
 		{
-			throw new hj("Generic Delete", "You must override this method.");
+			throw new ProviderException("Generic Delete", "You must override this method.");
 		}
 
 		public virtual void OB(LsM result)
 		{
-			throw new hj("Generic Delete", "You must override this method.");
+			throw new ProviderException("Generic Delete", "You must override this method.");
 		}
 
 		/// <summary>
@@ -643,7 +643,7 @@ namespace uj220e
 	/// <summary>
 	/// Handler to process Upsert queries.
 	/// </summary>
-	internal abstract class LbW : LbC, ph
+	internal abstract class UpsertHandlerBase : QueryHandler, IPipelineOperation
 	{
 		public virtual void Da(LWT config)
 		{
@@ -839,7 +839,7 @@ namespace uj220e
 
 		public virtual string OB()
 		{
-			throw new hj("Generic Core", "You must override this method.");
+			throw new ProviderException("Generic Core", "You must override this method.");
 		}
 
 		public virtual void R(SqlCollection<SqlColumn> columns)
@@ -1026,8 +1026,7 @@ namespace uj220e
 
 		public string d()
 		{
-			string result = this.cmz;
-			return result;
+			return this.cmz;
 		}
 
 		public RZW<string, Lbs> N()
@@ -1044,20 +1043,17 @@ namespace uj220e
 
 		public static string t(RZW<string, Lbs> cells, string[] paths, bool escape, bool appendParameters)
 		{
-			string result = u(cells, paths, escape, false, appendParameters);
-			return result;
+			return u(cells, paths, escape, false, appendParameters);
 		}
 
 		public static string u(RZW<string, Lbs> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters)
 		{
-			string result = u(cells, paths, escape, useInternalNames, appendParameters, false);
-			return result;
+			return u(cells, paths, escape, useInternalNames, appendParameters, false);
 		}
 
 		public static string u(RZW<string, Lbs> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters, bool removeUnmatched)
 		{
-			string result = d(cells, paths, escape, useInternalNames, appendParameters, removeUnmatched, false);
-			return result;
+			return d(cells, paths, escape, useInternalNames, appendParameters, removeUnmatched, false);
 		}
 
 		public static string d(RZW<string, Lbs> cells, string[] paths, bool escape, bool useInternalNames, bool appendParameters, bool removeUnmatched, bool sorted)
