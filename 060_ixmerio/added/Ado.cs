@@ -109,7 +109,7 @@ namespace ixmerio {
 		internal void K(object value) {
 			O = value;
 			if (!bbu) {
-				e = value == null || value == DBNull.Value ? DbType.Object : CData.Core.PVT.GetDbType(value.GetType());
+				e = value == null || value == DBNull.Value ? DbType.Object : CData.Core.TypeCodes.GetDbType(value.GetType());
 			}
 		}
 
@@ -261,7 +261,7 @@ namespace ixmerio {
 		}
 
 		public override Type GetFieldType(int ordinal) {
-			return CData.Core.PVT.GetType((DbType)columns[ordinal].GetDataType());
+			return CData.Core.TypeCodes.GetType((DbType)columns[ordinal].GetDataType());
 		}
 
 		public override string GetDataTypeName(int ordinal) {

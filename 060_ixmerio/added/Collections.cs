@@ -129,11 +129,11 @@ namespace ixmerio {
 	/// <summary>
 	/// Splits a text at a separator: c tells whether a token is left, R gives it.
 	/// </summary>
-	internal sealed class rmY {
+	internal sealed class TextSplitter {
 		private readonly string[] tokens;
 		private int index;
 
-		public rmY(string text, string separator) {
+		public TextSplitter(string text, string separator) {
 			tokens = string.IsNullOrEmpty(text) ? new string[0] : text.Split(new[] { separator }, StringSplitOptions.None);
 		}
 

@@ -260,7 +260,7 @@ namespace CData.Core {
 	/// <summary>
 	/// Type codes of the provider: the command behavior as a number, a .NET type's DbType and back.
 	/// </summary>
-	internal static class PVT {
+	internal static class TypeCodes {
 		public static int GetCommandBehavior(CommandBehavior behavior) {
 			return (int)behavior;
 		}
@@ -325,7 +325,7 @@ namespace CData.Core {
 	/// The provider's errors: a code's error (with a message and the error it comes from), or an error wrapped as
 	/// the provider's.
 	/// </summary>
-	internal sealed class ErrorFactory : ixmerio.wfm {
+	internal sealed class ErrorFactory : ixmerio.ProviderMessages {
 		public static DbException Create(int code) {
 			return F(code);
 		}

@@ -11,14 +11,14 @@ namespace ixmerio {
 	/// <summary>
 	/// The provider's data connection: its properties (names in lower case), its table and procedure definition
 	/// scripts (a schema definition given to it, then the Location folder, then the embedded ones), and the
-	/// data-access chain statements run through (the parameter layer, the key-split layer with YmB, the script
+	/// data-access chain statements run through (the parameter layer, the key-split layer with QuerySplitter, the script
 	/// layer at the bottom).
 	/// </summary>
 	internal abstract class mI : CData.Core.DatabaseConnection, IDataConnection {
 		internal const string Catalog = "CData";
 		internal const string Schema = "AuthorizeNet";
 		protected KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
-		protected ZX schemaDefinition;
+		protected ITableDefinitionSource schemaDefinition;
 		private IDataAccess access;
 		private readonly EmbeddedScripts embedded = EmbeddedScripts.CreateDefault();
 
@@ -37,13 +37,13 @@ namespace ixmerio {
 			return LE.rW(location) ? null : Environment.ExpandEnvironmentVariables(location);
 		}
 
-		/// <summary>The connection properties of a profile (null: the provider's own catalog, wfq).</summary>
-		public static EY[] L(string profile) {
+		/// <summary>The connection properties of a profile (null: the provider's own catalog, ConnectorPropertyCatalog).</summary>
+		public static CatalogProperty[] L(string profile) {
 			tP found = profile == null ? null : ProductInfo.GetProfile(profile);
-			string[] records = (found == null ? new wfq() : found.Catalog).HQ();
-			List<EY> result = new List<EY>();
+			string[] records = (found == null ? new ConnectorPropertyCatalog() : found.Catalog).HQ();
+			List<CatalogProperty> result = new List<CatalogProperty>();
 			for (int i = 0; i + 18 < records.Length; i += 19) {
-				result.Add(new EY(records[i]));
+				result.Add(new CatalogProperty(records[i]));
 			}
 			return result.ToArray();
 		}
@@ -51,7 +51,7 @@ namespace ixmerio {
 		internal IDataAccess Access {
 			get {
 				if (access == null) {
-					access = new ParameterLayer(this, new SplitLayer(this, new YmB(), new ScriptLayer(this)));
+					access = new ParameterLayer(this, new SplitLayer(this, new QuerySplitter(), new ScriptLayer(this)));
 				}
 				return access;
 			}
@@ -177,10 +177,10 @@ namespace ixmerio {
 	/// <summary>
 	/// A connection property of a catalog (b: its name).
 	/// </summary>
-	internal sealed class EY {
+	internal sealed class CatalogProperty {
 		public readonly string b;
 
-		public EY(string name) {
+		public CatalogProperty(string name) {
 			b = name;
 		}
 	}
@@ -188,7 +188,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Where a data connection reads table definitions given to it: their names (Yf) and texts (OX).
 	/// </summary>
-	internal interface ZX {
+	internal interface ITableDefinitionSource {
 		nBB<string> Yf();
 
 		string OX(string name);
@@ -197,7 +197,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Splits a query into queries that the source can answer one by one (null: it stays as it is).
 	/// </summary>
-	internal interface Zt {
+	internal interface IQuerySplitter {
 		SQLQuery[] ka(mI context, SQLQuery query);
 	}
 
@@ -270,14 +270,14 @@ namespace ixmerio {
 	}
 
 	/// <summary>
-	/// The layer that asks the connection's splitter (YmB) for queries the source answers one by one (one per
+	/// The layer that asks the connection's splitter (QuerySplitter) for queries the source answers one by one (one per
 	/// key value), runs each through the next layer, and gives their rows as one result of the original query.
 	/// </summary>
 	internal sealed class SplitLayer : ProxyIDataAccess {
 		private readonly mI connection;
-		private readonly Zt splitter;
+		private readonly IQuerySplitter splitter;
 
-		public SplitLayer(mI connection, Zt splitter, IDataAccess next) : base(connection, next) {
+		public SplitLayer(mI connection, IQuerySplitter splitter, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 			this.splitter = splitter;
 		}

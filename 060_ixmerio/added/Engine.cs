@@ -56,7 +56,7 @@ namespace ProviderEngine {
 		/// <summary>Refuses a change while the connection is open.</summary>
 		internal void EnsureClosed() {
 			if (State == ConnectionState.Open) {
-				throw ixmerio.wfm.F(200);
+				throw ixmerio.ProviderMessages.F(200);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace ProviderEngine {
 
 		internal void TestConnect() {
 			if (State != ConnectionState.Open) {
-				throw ixmerio.wfm.c(500, "A connection must be opened before it can be tested.");
+				throw ixmerio.ProviderMessages.c(500, "A connection must be opened before it can be tested.");
 			}
 			dataConnection.TestConnection();
 		}
@@ -154,10 +154,10 @@ namespace ProviderEngine {
 				result.Columns.Add("PROVIDER_TYPE", typeof(Type));
 				result.Columns.Add("PARAMETER_MODE");
 				foreach (SpParameterInfo parameter in dataConnection.GetProcedureParameters(null, null, name)) {
-					result.Rows.Add(parameter.GetProcedureName(), parameter.GetParameterName(), CData.Core.PVT.GetType((DbType)parameter.GetDataType()), "IN");
+					result.Rows.Add(parameter.GetProcedureName(), parameter.GetParameterName(), CData.Core.TypeCodes.GetType((DbType)parameter.GetDataType()), "IN");
 				}
 			} else {
-				throw ixmerio.wfm.c(500, ixmerio.fD.q("The requested collection ({0}) is not defined.", new object[] { collection }));
+				throw ixmerio.ProviderMessages.c(500, ixmerio.fD.q("The requested collection ({0}) is not defined.", new object[] { collection }));
 			}
 			return result;
 		}
@@ -247,7 +247,7 @@ namespace ProviderEngine {
 		internal void SetLogListener(object listener) {
 		}
 
-		internal void SetSchemaDefinition(ixmerio.ZX definition) {
+		internal void SetSchemaDefinition(ixmerio.ITableDefinitionSource definition) {
 			schemaDefinition = definition;
 		}
 	}
@@ -426,7 +426,7 @@ namespace ProviderEngine {
 	/// <summary>
 	/// Wraps an error as the provider's (AuthorizeNetException, code 500).
 	/// </summary>
-	internal sealed class ExceptionHelper : ixmerio.wfm {
+	internal sealed class ExceptionHelper : ixmerio.ProviderMessages {
 		public static Exception Wrap(Exception error) {
 			return T(error);
 		}
@@ -479,7 +479,7 @@ namespace ProviderEngine {
 	/// <summary>
 	/// A schema definition given to the connection, as the data connection reads table definitions.
 	/// </summary>
-	internal sealed class SchemaDefinitionAdapter : ixmerio.wfK {
+	internal sealed class SchemaDefinitionAdapter : ixmerio.SchemaDefinitionWrapper {
 		public SchemaDefinitionAdapter(ISchemaDefinition definition) : base(definition) {
 		}
 	}
@@ -487,7 +487,7 @@ namespace ProviderEngine {
 	/// <summary>
 	/// Any object with ListSchemas() and GetSchema(string) as a schema definition of the connection.
 	/// </summary>
-	internal sealed class ReflectionSchemaProvider : ixmerio.ZX {
+	internal sealed class ReflectionSchemaProvider : ixmerio.ITableDefinitionSource {
 		private readonly object source;
 
 		public ReflectionSchemaProvider(object source) {
@@ -545,9 +545,9 @@ namespace System.Data.CData.AuthorizeNet {
 	public delegate void RowUpdatedEventHandler(object sender, RowUpdatedEventArgs e);
 
 	/// <summary>
-	/// Formats the provider's messages (through its message table, wfm).
+	/// Formats the provider's messages (through its message table, ProviderMessages).
 	/// </summary>
-	internal sealed class SR : ixmerio.wfm {
+	internal sealed class SR : ixmerio.ProviderMessages {
 		public static string Format(string format, params object[] args) {
 			return y(format, args);
 		}

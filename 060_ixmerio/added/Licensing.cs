@@ -102,29 +102,29 @@ namespace ixmerio {
 
 	/// <summary>
 	/// The profiles whose catalogs the part does not hold (ado, cloudhub, apiserver, xls, rssis, bt) give the
-	/// provider's own catalog (wfq); the part holds only that one and the sync profile's (wfV).
+	/// provider's own catalog (ConnectorPropertyCatalog); the part holds only that one and the sync profile's (SyncPropertyCatalog).
 	/// </summary>
 	internal sealed class wff : tE {
-		public string[] HQ() { return new wfq().HQ(); }
+		public string[] HQ() { return new ConnectorPropertyCatalog().HQ(); }
 	}
 
 	internal sealed class wfI : tE {
-		public string[] HQ() { return new wfq().HQ(); }
+		public string[] HQ() { return new ConnectorPropertyCatalog().HQ(); }
 	}
 
 	internal sealed class wfX : tE {
-		public string[] HQ() { return new wfq().HQ(); }
+		public string[] HQ() { return new ConnectorPropertyCatalog().HQ(); }
 	}
 
 	internal sealed class wfZ : tE {
-		public string[] HQ() { return new wfq().HQ(); }
+		public string[] HQ() { return new ConnectorPropertyCatalog().HQ(); }
 	}
 
 	internal sealed class wIO : tE {
-		public string[] HQ() { return new wfq().HQ(); }
+		public string[] HQ() { return new ConnectorPropertyCatalog().HQ(); }
 	}
 
 	internal sealed class wIn : tE {
-		public string[] HQ() { return new wfq().HQ(); }
+		public string[] HQ() { return new ConnectorPropertyCatalog().HQ(); }
 	}
 }

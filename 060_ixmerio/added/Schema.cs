@@ -47,9 +47,9 @@ namespace ixmerio {
 	/// One side of a comparison: what it is (Oi: a column, a value or nothing).
 	/// </summary>
 	internal class fs {
-		internal sX.RL Kind = sX.RL.None;
+		internal StatementHelpers.RL Kind = StatementHelpers.RL.None;
 
-		public sX.RL Oi() {
+		public StatementHelpers.RL Oi() {
 			return Kind;
 		}
 	}
@@ -68,7 +68,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Helpers over the statement and the connection that the operations call.
 	/// </summary>
-	internal static class sX {
+	internal static class StatementHelpers {
 		/// <summary>What a side of a comparison is: A a column, B a value.</summary>
 		public enum RL {
 			None,

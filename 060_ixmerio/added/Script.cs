@@ -139,7 +139,7 @@ namespace ixmerio {
 	/// <summary>
 	/// An operation that a script calls by name (Hr: its name, Hk: runs it in its context).
 	/// </summary>
-	internal interface EE {
+	internal interface IScriptOperation {
 		string Hr();
 
 		void Hk(rDD context);
@@ -148,7 +148,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Takes the rows a request's answer gives, one by one.
 	/// </summary>
-	internal interface II {
+	internal interface IRowReceiver {
 		void Hf(rhf row);
 	}
 
@@ -209,7 +209,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Runs another operation on an input; its rows go where this context's go.</summary>
-		public void Yd(EE operation, rhf operationInput) {
+		public void Yd(IScriptOperation operation, rhf operationInput) {
 			operation.Hk(new rDD(run, operationInput, output));
 		}
 
@@ -219,7 +219,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Gives the rows of a result to a row handler.</summary>
-		public void kY(Ysh result, rhf settings, II handler) {
+		public void kY(PushedRows result, rhf settings, IRowReceiver handler) {
 			foreach (rhf row in result.Rows) {
 				current = row.Copy();
 				handler.Hf(current);
@@ -230,19 +230,19 @@ namespace ixmerio {
 	/// <summary>
 	/// A state that a run keeps between calls under a handle.
 	/// </summary>
-	internal class sV {
+	internal class HandleState {
 	}
 
 	/// <summary>
 	/// The states kept under handles (Ol reads one).
 	/// </summary>
-	internal sealed class nBh {
-		internal static readonly nBh Shared = new nBh();
-		private readonly Dictionary<string, sV> states = new Dictionary<string, sV>();
+	internal sealed class HandleStateStore {
+		internal static readonly HandleStateStore Shared = new HandleStateStore();
+		private readonly Dictionary<string, HandleState> states = new Dictionary<string, HandleState>();
 
-		public sV Ol(string handle) {
+		public HandleState Ol(string handle) {
 			lock (states) {
-				sV state;
+				HandleState state;
 				return handle != null && states.TryGetValue(handle, out state) ? state : null;
 			}
 		}
@@ -257,20 +257,20 @@ namespace ixmerio {
 	/// <summary>
 	/// Closes the state kept under a handle.
 	/// </summary>
-	internal static class YsP {
+	internal static class HandleStateCloser {
 		public static void F(string handle) {
-			Ysr state = nBh.Shared.Ol(handle) as Ysr;
+			XmlIteratorState state = HandleStateStore.Shared.Ol(handle) as XmlIteratorState;
 			if (state != null && state.G != null) {
 				state.HH();
 			}
-			nBh.Shared.Remove(handle);
+			HandleStateStore.Shared.Remove(handle);
 		}
 	}
 
 	/// <summary>
 	/// Rows kept from an earlier read: Si tells whether all were read, SH ends the reading.
 	/// </summary>
-	internal sealed class rhX {
+	internal sealed class CachedRows {
 		internal readonly List<rhf> Rows = new List<rhf>();
 		internal bool Complete;
 
@@ -287,7 +287,7 @@ namespace ixmerio {
 	/// <summary>
 	/// A result's rows (pushed as they are).
 	/// </summary>
-	internal sealed class Ysh {
+	internal sealed class PushedRows {
 		internal readonly List<rhf> Rows = new List<rhf>();
 	}
 
@@ -295,14 +295,14 @@ namespace ixmerio {
 	/// The operations the scripts call by name (op="..."): the part's Authorize.Net operations.
 	/// </summary>
 	internal static class ScriptOperations {
-		private static readonly Dictionary<string, Func<EE>> operations = new Dictionary<string, Func<EE>>(StringComparer.OrdinalIgnoreCase) {
+		private static readonly Dictionary<string, Func<IScriptOperation>> operations = new Dictionary<string, Func<IScriptOperation>>(StringComparer.OrdinalIgnoreCase) {
 			{ "authorizedotnetadoReceiveData", () => new ReportingOperation() },
 			{ "authorizedotnetadoSendData", () => new PaymentTransactionOperation() },
 			{ "authorizedotnetadoTestConnection", () => new UnsettledTransactionListOperation() },
 		};
 
-		public static EE Create(string name) {
-			Func<EE> create;
+		public static IScriptOperation Create(string name) {
+			Func<IScriptOperation> create;
 			if (name == null || !operations.TryGetValue(name, out create)) {
 				throw new ws("500", "The operation {0} is not supported.", name);
 			}
@@ -395,13 +395,13 @@ namespace ixmerio {
 	internal sealed class ScriptRun {
 		private readonly Func<string, ScriptDefinition> definitions;
 		private readonly Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-		private readonly Dictionary<string, EE> operations = new Dictionary<string, EE>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, IScriptOperation> operations = new Dictionary<string, IScriptOperation>(StringComparer.OrdinalIgnoreCase);
 
 		public ScriptRun(Func<string, ScriptDefinition> definitions, object connection, object query) {
 			this.definitions = definitions;
 			objects["connection"] = connection;
 			objects["query"] = query;
-			objects["statestore"] = nBh.Shared;
+			objects["statestore"] = HandleStateStore.Shared;
 		}
 
 		internal object Object(string name) {
@@ -458,7 +458,7 @@ namespace ixmerio {
 		/// call's output name (a push op pushes the rows itself).
 		/// </summary>
 		private void Call(XmlElement element, string name, string method, rhf item, Dictionary<string, rhf> bound, List<rhf> rows) {
-			EE operation;
+			IScriptOperation operation;
 			if (!operations.TryGetValue(name, out operation)) {
 				operation = ScriptOperations.Create(name);
 				operations[name] = operation;

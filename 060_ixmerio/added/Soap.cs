@@ -144,7 +144,7 @@ namespace ixmerio {
 		/// <summary>Sends the request's body as a call of the method to the client's URL; keeps the answer.</summary>
 		protected void E(string body) {
 			if (LE.rW(url)) {
-				throw new YCr(900, "URL not specified.");
+				throw new WebServiceException(900, "URL not specified.");
 			}
 			string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method + " xmlns=\"" + Namespace + "\">" + body + "</" + method + "></soap:Body></soap:Envelope>";
 			byte[] data = Encoding.UTF8.GetBytes(envelope);
@@ -162,13 +162,13 @@ namespace ixmerio {
 				}
 			} catch (WebException e) {
 				if (e.Response == null) {
-					throw new YCr(500, e.Message);
+					throw new WebServiceException(500, e.Message);
 				}
 				using (StreamReader reader = new StreamReader(e.Response.GetResponseStream(), Encoding.UTF8)) {
 					Yst fault = new Yst();
 					fault.GV(reader.ReadToEnd());
 					fault.eY("/Envelope/Body/Fault/faultstring");
-					throw new YCr(500, fault.jf() ?? e.Message);
+					throw new WebServiceException(500, fault.jf() ?? e.Message);
 				}
 			}
 		}

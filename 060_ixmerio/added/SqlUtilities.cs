@@ -10,7 +10,7 @@ namespace EvdeFen.Sql {
 		public static void CollectParameters(SqlStatement statement, List<QueryParameter> parameters) {
 			foreach (SqlValueExpression parameter in statement.GetParameterList()) {
 				object value = parameter.IsEvaluatable() ? parameter.GetParameterValue() : null;
-				parameters.Add(new QueryParameter(parameter.GetParameterName(), (int)CData.Core.PVT.GetDbType(value == null ? null : value.GetType()), value));
+				parameters.Add(new QueryParameter(parameter.GetParameterName(), (int)CData.Core.TypeCodes.GetDbType(value == null ? null : value.GetType()), value));
 			}
 		}
 	}

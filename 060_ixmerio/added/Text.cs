@@ -87,7 +87,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Text equality for names: equal letter case ignored, null equal to nothing.
 	/// </summary>
-	internal static class rmC {
+	internal static class NameComparer {
 		public static bool E(string a, string b) {
 			return a != null && b != null && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 		}
@@ -96,7 +96,7 @@ namespace ixmerio {
 	/// <summary>
 	/// A message table that gives a message's text in a language.
 	/// </summary>
-	internal interface nh {
+	internal interface IMessageTable {
 		string v(string language, string message);
 	}
 
@@ -108,7 +108,7 @@ namespace ixmerio {
 		public static readonly string p = "xx";
 		internal static string language = "en";
 
-		public static string C(nh table, string format, params object[] args) {
+		public static string C(IMessageTable table, string format, params object[] args) {
 			string text = table == null ? format : table.v(language, format);
 			return args == null || args.Length == 0 ? text : string.Format(CultureInfo.InvariantCulture, text, args);
 		}
@@ -126,11 +126,11 @@ namespace ixmerio {
 	/// <summary>
 	/// An error that carries its kind (G) and SQL state (V).
 	/// </summary>
-	internal class nqn : Exception {
+	internal class SqlStateException : Exception {
 		private readonly int kind;
 		private readonly string sqlState;
 
-		public nqn(string message, Exception inner, int kind, string sqlState) : base(message, inner) {
+		public SqlStateException(string message, Exception inner, int kind, string sqlState) : base(message, inner) {
 			this.kind = kind;
 			this.sqlState = sqlState;
 		}
@@ -147,7 +147,7 @@ namespace ixmerio {
 	/// <summary>
 	/// An error of the part's operations: its code (w) and message (formatted with its arguments).
 	/// </summary>
-	internal class ws : nqn {
+	internal class ws : SqlStateException {
 		private readonly string code;
 
 		public ws(string code, string message) : this(code, message, null, new object[0]) {
@@ -168,7 +168,7 @@ namespace ixmerio {
 	/// <summary>
 	/// Makes the part's errors from a code, a message and its arguments.
 	/// </summary>
-	internal static class YmX {
+	internal static class OperationErrors {
 		public static ws c(string code, string message, object[] args) {
 			return new ws(code, message, args);
 		}
@@ -177,18 +177,18 @@ namespace ixmerio {
 	/// <summary>
 	/// An error that wraps another one (its message is the other's).
 	/// </summary>
-	internal class LO : ws {
-		public LO(Exception inner) : base("500", inner.Message, inner) {
+	internal class WrappedException : ws {
+		public WrappedException(Exception inner) : base("500", inner.Message, inner) {
 		}
 	}
 
 	/// <summary>
 	/// An error of a web service request (its number and message).
 	/// </summary>
-	internal class YCr : Exception {
+	internal class WebServiceException : Exception {
 		public readonly int Code;
 
-		public YCr(int code, string message) : base(message) {
+		public WebServiceException(int code, string message) : base(message) {
 			Code = code;
 		}
 	}

@@ -224,7 +224,7 @@ namespace ixmerio {
 		protected IDataConnection dqr;
 		protected bool dqu;
 		protected PageMark dqv;
-		protected rhX d;
+		protected CachedRows d;
 		protected object l;
 		protected object S;
 
@@ -243,7 +243,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Gives kept rows again.</summary>
-		public static void q(rDD context, rhf settings, rhX rows) {
+		public static void q(rDD context, rhf settings, CachedRows rows) {
 			foreach (rhf row in rows.Rows) {
 				context.lW("*");
 				row.CopyTo(context.lj(), false);
@@ -269,20 +269,20 @@ namespace ixmerio {
 		}
 
 		/// <summary>Gives the rows of a pending result on.</summary>
-		protected void c(Ysh pending) {
-			v.kY(pending, dqq, (II)this);
+		protected void c(PushedRows pending) {
+			v.kY(pending, dqq, (IRowReceiver)this);
 		}
 
-		public void G(rDD context, ta columns, rhf settings, II handler) {
+		public void G(rDD context, ta columns, rhf settings, IRowReceiver handler) {
 			Read(context, columns, settings, handler, new nV().c(Post(settings), LE.ax(settings.lt("method"), "POST")));
 		}
 
-		protected void o(rDD context, ta columns, rhf settings, II handler, bool pushRowsNext) {
+		protected void o(rDD context, ta columns, rhf settings, IRowReceiver handler, bool pushRowsNext) {
 			G(context, columns, settings, handler);
 		}
 
 		/// <summary>Reads with the script's output items as the columns (their "columnname" or "info:name").</summary>
-		protected void o(rDD context, rhf[] outputs, rhf settings, II handler, bool pushRowsNext) {
+		protected void o(rDD context, rhf[] outputs, rhf settings, IRowReceiver handler, bool pushRowsNext) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			foreach (rhf output in outputs) {
 				string xpath = output.lt("other:xPath");
@@ -292,7 +292,7 @@ namespace ixmerio {
 		}
 
 		/// <summary>Reads with the dotted columns ("a.b") as columns at their element paths ("a/b").</summary>
-		protected void J(rDD context, rCV<string> dotted, ta columns, rhf settings, II handler, bool pushRowsNext) {
+		protected void J(rDD context, rCV<string> dotted, ta columns, rhf settings, IRowReceiver handler, bool pushRowsNext) {
 			List<ColumnInfo> all = new List<ColumnInfo>(columns.Columns);
 			foreach (string name in dotted) {
 				all.Add(new ColumnInfo(0, null, null, null, null, name, null, (int)System.Data.DbType.String, 0, 0, 0, 0, false, false, false, true, false, false, false, null, null, new List<string> { "other:xPath", name.Replace('.', '/') }));
@@ -309,7 +309,7 @@ namespace ixmerio {
 			return post;
 		}
 
-		internal static void Read(rDD context, ta columns, rhf settings, II handler, string answer) {
+		internal static void Read(rDD context, ta columns, rhf settings, IRowReceiver handler, string answer) {
 			XmlDocument document = Yst.Load(answer);
 			string error = null;
 			foreach (string errorPath in LE.ax(settings.lt("errormsgxpath"), "").Split('|')) {
@@ -363,7 +363,7 @@ namespace ixmerio {
 			return row;
 		}
 
-		private static void Give(rDD context, ta columns, II handler, rhf row) {
+		private static void Give(rDD context, ta columns, IRowReceiver handler, rhf row) {
 			for (int i = 0; i < columns.q(); i++) {
 				string value = row.lt(Key(LE.ax(columns.Wj(i, "other:xPath"), columns.h(i))));
 				if (value != null) {
@@ -423,7 +423,7 @@ namespace ixmerio {
 		/// <summary>A table's own address (its info "uri"), or null.</summary>
 		public static string F(rDD context, string table) {
 			try {
-				return sX.h(context, table, true).GetExtraInfo("uri");
+				return StatementHelpers.h(context, table, true).GetExtraInfo("uri");
 			} catch (ws) {
 				return null;
 			}
@@ -431,7 +431,7 @@ namespace ixmerio {
 
 		/// <summary>The connection's settings for the read's requests: its Timeout.</summary>
 		public static void F(rDD context, rhf settings, IDataConnection connection) {
-			sX.q(settings, connection);
+			StatementHelpers.q(settings, connection);
 		}
 
 		/// <summary>Whether errors go into the result as rows: the "pusherrorsinresultset" setting.</summary>

@@ -250,11 +250,11 @@ namespace ixmerio
 			}
 			if ("synch".Equals(name, StringComparison.CurrentCultureIgnoreCase))
 			{
-				return new wfV();
+				return new SyncPropertyCatalog();
 			}
 			if ("connector".Equals(name, StringComparison.CurrentCultureIgnoreCase))
 			{
-				return new wfq();
+				return new ConnectorPropertyCatalog();
 			}
 			if ("xls".Equals(name, StringComparison.CurrentCultureIgnoreCase))
 			{

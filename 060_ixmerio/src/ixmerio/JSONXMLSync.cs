@@ -1,14 +1,13 @@
 using System;
 
 namespace ixmerio {
-    internal class Ysn : YsO, EE, II {
+    internal class Ysn : YsO, IScriptOperation, IRowReceiver {
         private ta columnTable;
         private bool affectedRowsReported = false;
         internal rhf[] d = null;
 
         public string Hr() {
-            string result = "";
-            return result;
+            return "";
         }
 
         public void Hk(rDD context) {
@@ -25,17 +24,17 @@ namespace ixmerio {
         }
 
         public void F(rDD context) {
-            string iteratorId = "XML-" + sX.Xk(context, dqq);
+            string iteratorId = "XML-" + StatementHelpers.Xk(context, dqq);
             dqq.ul("iteratorid", iteratorId);
             // Paging is on by default only for statements that are neither SELECT, SELECT INTO nor
             // a stored procedure. An explicit "enablepaging" input overrides this default either
             // way.
             bool defaultPaging = dqs != null && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECT && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO && !dqs.IsStoredProcedure();
             dqu = LE.ak(dqq.lt("enablepaging"), defaultPaging);
-            nBh stateStore = (nBh)context.lu("statestore");
+            HandleStateStore stateStore = (HandleStateStore)context.lu("statestore");
             // The iterator id is built from the context and the inputs, so repeated calls with the
             // same inputs find the same cached state.
-            Ysr state = (Ysr)stateStore.Ol(iteratorId);
+            XmlIteratorState state = (XmlIteratorState)stateStore.Ol(iteratorId);
             if(state != null) {
                 base.d = state.G;
             } else {
@@ -70,7 +69,7 @@ namespace ixmerio {
                     }
                 }
                 if(dqs == null) {
-                    v.kY(new Ysh(), dqq, this);
+                    v.kY(new PushedRows(), dqq, this);
                     return;
                 }
                 if(dqs.IsStoredProcedure()) {
@@ -128,7 +127,7 @@ namespace ixmerio {
                         }
                     }
 
-                    columns = sX.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
+                    columns = StatementHelpers.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
                     columnTable = new ta(columns);
                     // Aggregate columns are registered only after columnTable is built. Otherwise
                     // the method would read d instead.
@@ -204,12 +203,12 @@ namespace ixmerio {
         /// table name, and resumes a pending cached result.
         /// </summary>
         public void c(rDD context) {
-            string iteratorId = "XML-" + sX.Xk(context, dqq);
+            string iteratorId = "XML-" + StatementHelpers.Xk(context, dqq);
             dqq.ul("iteratorid", iteratorId);
             bool defaultPaging = dqs != null && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECT && dqs.GetStatementType() != EvdeFen.Sql.StatementType.SELECTINTO && !dqs.IsStoredProcedure();
             dqu = LE.ak(dqq.lt("enablepaging"), defaultPaging);
-            nBh stateStore = (nBh)context.lu("statestore");
-            Ysr state = (Ysr)stateStore.Ol(iteratorId);
+            HandleStateStore stateStore = (HandleStateStore)context.lu("statestore");
+            XmlIteratorState state = (XmlIteratorState)stateStore.Ol(iteratorId);
             if(state != null) {
                 base.d = state.G;
             } else {
@@ -222,7 +221,7 @@ namespace ixmerio {
                     base.d.SH();
                     // A pending result saved with the cached state is handed back to the base so
                     // that unread rows continue.
-                    Ysh pendingResult = state.Q;
+                    PushedRows pendingResult = state.Q;
                     if(pendingResult != null) {
                         base.c(pendingResult);
                     }
@@ -241,7 +240,7 @@ namespace ixmerio {
                 }
                 // With no parsed statement, an empty result is pushed and nothing else runs.
                 if(dqs == null) {
-                    v.kY(new Ysh(), dqq, this);
+                    v.kY(new PushedRows(), dqq, this);
                     return;
                 }
                 if(dqs.IsStoredProcedure()) {
@@ -302,16 +301,16 @@ namespace ixmerio {
                     EvdeFen.Sql.SqlTable table = statement.GetTable();
                     dqq.ul("query:table", table.GetName());
                     // The XMLTABLE format wins over the data model and uses the table info
-                    // directly. Errors other than ws are wrapped in LO; ws passes through
+                    // directly. Errors other than ws are wrapped in WrappedException; ws passes through
                     // unchanged.
                     if(LE.ax(dqq.lt("xmlformat"), "XML").ToUpper().Equals("XMLTABLE")) {
                         EvdeFen.Sql.TableInfo tableInfo;
                         try {
-                            tableInfo = sX.h(context, table.GetName(), true);
+                            tableInfo = StatementHelpers.h(context, table.GetName(), true);
                         } catch(ws) {
                             throw;
                         } catch(Exception ex) {
-                            throw new LO(ex);
+                            throw new WrappedException(ex);
                         }
 
                         YsO.n(dqq, tableInfo);
@@ -340,7 +339,7 @@ namespace ixmerio {
                         try {
                             // A lookup failure is ignored here, so an unknown table falls through
                             // to the XPath fallbacks below.
-                            EvdeFen.Sql.TableInfo tableInfo = sX.h(context, !LE.rW(leafName) ? leafName : table.GetName(), true);
+                            EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, !LE.rW(leafName) ? leafName : table.GetName(), true);
                             tableXPath = tableInfo.GetExtraInfo("xpath");
                             parentTablePath = tableInfo.GetExtraInfo("parenttablepath");
                             // When the table's own XPath already ends with the leaf, the name is
@@ -357,7 +356,7 @@ namespace ixmerio {
                         // then the "xpath" input, then an error.
                         if(!LE.rW(parentName) && LE.rW(tableXPath)) {
                             try {
-                                EvdeFen.Sql.TableInfo tableInfo = sX.h(context, parentName, false);
+                                EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, parentName, false);
                                 tableXPath = tableInfo.GetExtraInfo("xpath");
                             } catch(Exception) {
                             }
@@ -400,7 +399,7 @@ namespace ixmerio {
                         bool foundTable = false;
                         string tableXPath = null;
                         try {
-                            EvdeFen.Sql.TableInfo tableInfo = sX.h(context, !LE.rW(leafName) ? leafName : table.GetName(), false);
+                            EvdeFen.Sql.TableInfo tableInfo = StatementHelpers.h(context, !LE.rW(leafName) ? leafName : table.GetName(), false);
                             tableXPath = tableInfo.GetExtraInfo("xpath");
                             foundTable = true;
                         } catch(Exception) {
@@ -438,7 +437,7 @@ namespace ixmerio {
                         }
                     }
 
-                    EvdeFen.Sql.ColumnInfo[] columns = sX.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
+                    EvdeFen.Sql.ColumnInfo[] columns = StatementHelpers.s((EvdeFen.Sql.IDataConnection)dqr, table.GetCatalog(), table.GetSchema(), table.GetName());
                     columnTable = new ta(columns);
                     bool isWrite = dqs.GetStatementType() == EvdeFen.Sql.StatementType.INSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPDATE || dqs.GetStatementType() == EvdeFen.Sql.StatementType.UPSERT || dqs.GetStatementType() == EvdeFen.Sql.StatementType.DELETE;
                     affectedRowsReported = !isWrite;
@@ -494,7 +493,7 @@ namespace ixmerio {
         }
     }
 
-    internal class Ysr : sV {
+    internal class XmlIteratorState : HandleState {
         /// <summary>
         /// G is finished before being dropped, so HH requires G to be non-null. Q is discarded
         /// together with it.
@@ -505,8 +504,8 @@ namespace ixmerio {
             Q = null;
         }
 
-        public rhX G = null;
-        public Ysh Q = null;
+        public CachedRows G = null;
+        public PushedRows Q = null;
     }
 
     internal class YsY {
@@ -516,7 +515,7 @@ namespace ixmerio {
         /// </summary>
         public static void q(rDD context, rhf item) {
             EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)context.lu("connection");
-            sX.q(item, connection);
+            StatementHelpers.q(item, connection);
             if(!LE.rW(connection.GetConnectionProperty("_userconnection"))) {
                 item.ul("connectionid", connection.GetConnectionProperty("_userconnection"));
             }
@@ -715,20 +714,19 @@ namespace ixmerio {
         }
     }
 
-    internal class Ysw : EE {
+    internal class CloseHandleOperation : IScriptOperation {
         public string Hr() {
-            string result = "";
-            return result;
+            return "";
         }
 
         public void Hk(rDD context) {
-            // An empty or missing handle is rejected before YsP.F is reached.
+            // An empty or missing handle is rejected before HandleStateCloser.F is reached.
             string handle = context.li("handle");
             if(LE.rW(handle)) {
                 throw new ws("Close", "Handle required by Close operation");
             }
 
-            YsP.F(handle);
+            HandleStateCloser.F(handle);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace ixmerio
 
 		public bool Matches(string value)
 		{
-			return rmC.E(Alias, value) || rmC.E(Name, value) || rmC.E(value, GetFullPath());
+			return NameComparer.E(Alias, value) || NameComparer.E(Name, value) || NameComparer.E(value, GetFullPath());
 		}
 	}
 }

@@ -319,7 +319,7 @@ namespace System.Data.CData.AuthorizeNet {
             // The name list is built once and cached in a static field; concurrent first calls may
             // each build it, which gives the same result.
             if (PROPERTIES == null) {
-                global::ixmerio.EY[] a = mI.L(null);
+                global::ixmerio.CatalogProperty[] a = mI.L(null);
                 string[] b = new string[a.Length];
                 for (int c = 0; c < b.Length; c++) {
                     b[c] = a[c].b;
@@ -603,7 +603,7 @@ namespace System.Data.CData.AuthorizeNet {
             }
         }
         protected override DbException CreateDbException(string message, System.Exception innerException) {
-            return ixmerio.wfm.q(500, message, innerException);
+            return ixmerio.ProviderMessages.q(500, message, innerException);
         }
         protected override ixmerio.CJ GetConnection() {
             // The connection is taken from the first command that has one, in the order select,

@@ -1,10 +1,10 @@
 namespace ixmerio
 {
-   internal class ReportingOperation : EE, II
+   internal class ReportingOperation : IScriptOperation, IRowReceiver
    {
       private rDD context;
 
-      private YmL query;
+      private SettlementFilterReader query;
 
       private nZX<string,string> extraValues;
 
@@ -23,7 +23,7 @@ namespace ixmerio
          context=input;
          settings=context.lf();
          LE.JT(input.lt(),settings,false);
-         Yma.q(context,settings);
+         EndpointSettings.q(context,settings);
          ParseQuery(input);
          limit=-1; // WHERE, ORDER BY, OFFSET and LIMIT go to the row filter: every row is read
          tableName=query.dpv.GetTableName().ToLower();
@@ -116,16 +116,16 @@ namespace ixmerio
             string table=input.li("test");
             if(LE.rW(table))
             {
-               throw YmX.c("500","The SQL statement must not be empty.",new object[0]);
+               throw OperationErrors.c("500","The SQL statement must not be empty.",new object[0]);
             }
             parser=EvdeFen.Sql.SqlParser.Parse("Select * from "+table);
          }
          if(parser.GetStatement()!=null&&parser.GetStatementType()!=EvdeFen.Sql.StatementType.SELECT)
          {
-            throw YmX.c("500","The SQL statement '{0}' is not supported.",new object[]{parser.GetOriginal()});
+            throw OperationErrors.c("500","The SQL statement '{0}' is not supported.",new object[]{parser.GetOriginal()});
          }
-         query=new YmL();
-         query.T(sX.A(input,parser.GetStatement().GetTableName()));
+         query=new SettlementFilterReader();
+         query.T(StatementHelpers.A(input,parser.GetStatement().GetTableName()));
          query.V(parser.GetSelect());
       }
 
@@ -397,7 +397,7 @@ namespace ixmerio
          {
             if(start.d().tt(now)>=0)
             {
-               throw YmX.c("DateTime","Start date cannot be higher than current date",new object[0]);
+               throw OperationErrors.c("DateTime","Start date cannot be higher than current date",new object[0]);
             }
             if(start.d().tt(earliest)<0)
             {
@@ -413,7 +413,7 @@ namespace ixmerio
          {
             if(end.d().tt(earliest)<0)
             {
-               throw YmX.c("DateTime","End date cannot be older than the year of "+earliest.D(),new object[0]);
+               throw OperationErrors.c("DateTime","End date cannot be older than the year of "+earliest.D(),new object[0]);
             }
             end=AdjustDate(end,endOperator);
             if(end.tt(now)>0)
@@ -428,11 +428,11 @@ namespace ixmerio
             {
                if(end.tt(start)<0)
                {
-                  throw YmX.c("DateTime","First date cannot be greater than last date",new object[0]);
+                  throw OperationErrors.c("DateTime","First date cannot be greater than last date",new object[0]);
                }
                if(start.d().tt(earliest)<0)
                {
-                  throw YmX.c("DateTime","Start date cannot be older than the year of "+earliest.D(),new object[0]);
+                  throw OperationErrors.c("DateTime","Start date cannot be older than the year of "+earliest.D(),new object[0]);
                }
             }
             start=AdjustDate(start,startOperator);
@@ -586,7 +586,7 @@ namespace ixmerio
       }
    }
 
-   internal class PaymentTransactionOperation : EE, II
+   internal class PaymentTransactionOperation : IScriptOperation, IRowReceiver
    {
       private rDD context;
 
@@ -601,7 +601,7 @@ namespace ixmerio
          context=input;
          rhf settings=context.lf();
          LE.JT(input.lt(),settings,false);
-         Yma.q(context,settings);
+         EndpointSettings.q(context,settings);
          string request=null;
          string operation=settings.lt("operation");
          if(LE.ai(operation,"chargecreditcard"))
@@ -870,7 +870,7 @@ namespace ixmerio
       }
    }
 
-   internal class UnsettledTransactionListOperation : EE
+   internal class UnsettledTransactionListOperation : IScriptOperation
    {
       public void Hk(rDD input) 
       {

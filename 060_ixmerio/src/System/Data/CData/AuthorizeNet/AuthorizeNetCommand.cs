@@ -216,7 +216,7 @@ namespace System.Data.CData.AuthorizeNet {
         // both the statement and the connection when the reader closes.
         EventHandler closedHandler = (behavior & CommandBehavior.CloseConnection) != 0 ? new EventHandler(OnDataReaderClosed) : null;
 
-        _adoStatement.SetOutputBehavior(PVT.GetCommandBehavior(behavior));
+        _adoStatement.SetOutputBehavior(TypeCodes.GetCommandBehavior(behavior));
 
         string alias = SqlCloner.EMPTY_STRING;
         if (_adoStatement.GetSqlInfo() != null) {
@@ -226,7 +226,7 @@ namespace System.Data.CData.AuthorizeNet {
         reader = new AuthorizeNetDataReader(
           _adoStatement.ExecuteDataAccess(this.DeriveParameters()),
           alias,
-          PVT.GetCommandBehavior(behavior)
+          TypeCodes.GetCommandBehavior(behavior)
         );
 
         // Statements that need a cursor switch the reader to result-set type 1.
@@ -251,7 +251,7 @@ namespace System.Data.CData.AuthorizeNet {
       IResultSet rs = null;
 
       try {
-        _adoStatement.SetOutputBehavior(PVT.GetCommandBehavior(behavior));
+        _adoStatement.SetOutputBehavior(TypeCodes.GetCommandBehavior(behavior));
 
         rs = _adoStatement.ExecuteDataAccess(this.DeriveParameters());
         if (rs != null) {
@@ -442,7 +442,7 @@ namespace System.Data.CData.AuthorizeNet {
           var dataTable = this.Connection.GetSchema(SchemaNames.ProcedureParameters, new String[] { commandText });
           foreach (DataRow row in dataTable.Rows) {
             var parameterName = row["PARAMETER_NAME"] as string;
-            var parameterDataType = PVT.GetDbType(row["PROVIDER_TYPE"] as Type);
+            var parameterDataType = TypeCodes.GetDbType(row["PROVIDER_TYPE"] as Type);
             var newParameter = new AuthorizeNetParameter(parameterName, parameterDataType);
             var parameterMode = row["PARAMETER_MODE"] as string;
             var parameterDirection = ParameterDirection.Input;
@@ -470,7 +470,7 @@ namespace System.Data.CData.AuthorizeNet {
             global::EvdeFen.Sql.SqlUtilities.CollectParameters(statement, list);
             foreach (var qp in list) {
               if (!parameters.Contains(qp.GetName())) {
-                var newParameter = new AuthorizeNetParameter(qp.GetName(), qp.GetOriginalValue(), PVT.GetDbType(qp.GetDataType()));
+                var newParameter = new AuthorizeNetParameter(qp.GetName(), qp.GetOriginalValue(), TypeCodes.GetDbType(qp.GetDataType()));
                 parameters.Add(newParameter);
               }
             }
@@ -588,7 +588,7 @@ namespace System.Data.CData.AuthorizeNet {
         int dt = (int)DbType.Object;
         if (value != null) {
           dt = (DbType.Object == current.DbType)
-            ? (int)PVT.GetDbType(value.GetType())
+            ? (int)TypeCodes.GetDbType(value.GetType())
             : (int)current.DbType;
         }
 
@@ -743,7 +743,7 @@ namespace System.Data.CData.AuthorizeNet {
             param.Value = rs.GetOutputValue(param.GetName(), (int)param.DbType);
             //there might be an ResultSet in Output parameter.
             if (param.Value is IResultSet) {
-              AuthorizeNetDataReader reader = new AuthorizeNetDataReader(((IResultSet)param.Value), param.GetName(), PVT.GetCommandBehavior(CommandBehavior.Default));
+              AuthorizeNetDataReader reader = new AuthorizeNetDataReader(((IResultSet)param.Value), param.GetName(), TypeCodes.GetCommandBehavior(CommandBehavior.Default));
               reader.InitializeAllRows();
               param.Value = reader;
             }

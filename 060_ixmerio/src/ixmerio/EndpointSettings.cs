@@ -1,12 +1,12 @@
 namespace ixmerio {
-  internal class Yma {
+  internal class EndpointSettings {
     /// <summary>
     /// Picks the live or sandbox endpoint and requires LoginId and TransactionKey. The endpoint is
     /// live unless usesandbox reads true.
     /// </summary>
     public static void q(ixmerio.rDD context, ixmerio.rhf settings) {
       EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)(context.lu("connection"));
-      ixmerio.sX.q(settings, connection);
+      ixmerio.StatementHelpers.q(settings, connection);
       bool isLive = !ixmerio.LE.ak(connection.GetConnectionProperty("usesandbox"), false);
       if (isLive) {
         settings.ul("uri", "https://api.authorize.net/xml/v1/request.api");
@@ -26,7 +26,7 @@ namespace ixmerio {
         string message = "Connection property {0} is required";
         args = new object[1];
         args[0] = "LoginId";
-        throw ixmerio.YmX.c(code, message, args);
+        throw ixmerio.OperationErrors.c(code, message, args);
       }
 
       missing = ixmerio.LE.rW(connection.GetConnectionProperty("transactionkey"));
@@ -38,7 +38,7 @@ namespace ixmerio {
         string message = "Connection property {0} is required";
         args = new object[1];
         args[0] = "TransactionKey";
-        throw ixmerio.YmX.c(code, message, args);
+        throw ixmerio.OperationErrors.c(code, message, args);
       }
 
       settings.ul("encodingsensitivepostdata", "true");

@@ -11,22 +11,22 @@ using System.Xml.Schema;
 using cdata.util;
 using System.Data.CData.AuthorizeNet;
 using ixmerio;
-using nqn = ixmerio.nqn;
+using SqlStateException = ixmerio.SqlStateException;
 
 namespace ixmerio {
-	internal class wfm : nh {
+	internal class ProviderMessages : IMessageTable {
 
-		private static wfm instance;
+		private static ProviderMessages instance;
 		/// <summary>
 		/// A single shared instance is built once and passed to uq.C by y for formatting.
 		/// </summary>
-		static wfm() {
-			instance = new wfm();
+		static ProviderMessages() {
+			instance = new ProviderMessages();
 		}
 
 		private nZX<string, string> messages = null;
 
-		public wfm() {
+		public ProviderMessages() {
 			messages = new nZX<string, string>();
 			
 			
@@ -119,11 +119,11 @@ namespace ixmerio {
 				if (current == null)
 					break;
 
-                // Only the first nqn found walking inward supplies the kind and SQL state; deeper
+                // Only the first SqlStateException found walking inward supplies the kind and SQL state; deeper
                 // ones are ignored, and with none the kind stays 0 and the state empty.
-                if (current is nqn) {
-                    errorCode = ((nqn)current).G();
-                    sqlState = ((nqn)current).V();
+                if (current is SqlStateException) {
+                    errorCode = ((SqlStateException)current).G();
+                    sqlState = ((SqlStateException)current).V();
                     break;
                 }
 
@@ -181,9 +181,9 @@ namespace ixmerio {
 				if (current == null)
 					break;
 
-				if (current is nqn) {
-					errorCode = ((nqn)current).G();
-					state = ((nqn)current).V();
+				if (current is SqlStateException) {
+					errorCode = ((SqlStateException)current).G();
+					state = ((SqlStateException)current).V();
 					break;
 				}
 

@@ -3,10 +3,10 @@ using ixmerio;
 
 namespace ixmerio
 {
-	internal class wfK : ixmerio.ZX
+	internal class SchemaDefinitionWrapper : ixmerio.ITableDefinitionSource
 	{
 		private System.Data.CData.AuthorizeNet.ISchemaDefinition _def;
-		public wfK(System.Data.CData.AuthorizeNet.ISchemaDefinition _def)
+		public SchemaDefinitionWrapper(System.Data.CData.AuthorizeNet.ISchemaDefinition _def)
 		{
 			this._def = _def;
 		}

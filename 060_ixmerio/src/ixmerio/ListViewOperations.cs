@@ -6,10 +6,10 @@ namespace ixmerio {
   /// Manages list views through the AddView, DeleteView, GetView, GetViewCollection and UpdateView
   /// operations, chosen by the action code that each public entry method sets.
   /// </summary>
-  internal class Ymn : ixmerio.YCG {
-    public Ymn() : this(null, null) {
+  internal class ListViewOperations : ixmerio.YCG {
+    public ListViewOperations() : this(null, null) {
     }
-    public Ymn(object source) : this(source, null) {
+    public ListViewOperations(object source) : this(source, null) {
     }
     private bool isDefaultView = false;
     private ixmerio.YCu listName = new ixmerio.YCu();
@@ -36,7 +36,7 @@ namespace ixmerio {
     /// The source is kept as owner only when it is a YGJ; any other object is ignored. jj runs last
     /// so every field starts from its reset state.
     /// </summary>
-    public Ymn(object source, object settings) : base(settings) {
+    public ListViewOperations(object source, object settings) : base(settings) {
       bool isOwner = source is ixmerio.YGJ;
       if (isOwner) {
         this.owner = (ixmerio.YGJ)(source);
@@ -44,28 +44,22 @@ namespace ixmerio {
       this.jj();
     }
     public string R() {
-      string result = this.listName.M();
-      return result;
+      return this.listName.M();
     }
     public string U() {
-      string result = this.query.M();
-      return result;
+      return this.query.M();
     }
     public string T() {
-      string result = this.viewName.M();
-      return result;
+      return this.viewName.M();
     }
     public string L() {
-      string result = this.viewId.M();
-      return result;
+      return this.viewId.M();
     }
     public string n() {
-      string result = this.viewType.M();
-      return result;
+      return this.viewType.M();
     }
     public string V() {
-      string result = this.viewFields.M();
-      return result;
+      return this.viewFields.M();
     }
     public void P(string value) {
       this.listName.y(value);
@@ -86,41 +80,40 @@ namespace ixmerio {
       this.viewFields.y(value);
     }
     public bool I() {
-      bool result = this.isDefaultView;
-      return result;
+      return this.isDefaultView;
     }
     public void B(bool value) {
       this.isDefaultView = value;
     }
     /// <summary>
-    /// Each check below throws YCr with its own code (901 to 906) when the field is empty, before
+    /// Each check below throws WebServiceException with its own code (901 to 906) when the field is empty, before
     /// any request is built.
     /// </summary>
     private void CheckList() {
       bool isEmpty = this.listName.K() == 0;
       if (isEmpty) {
-        throw new ixmerio.YCr(903, "List not specified.");
+        throw new ixmerio.WebServiceException(903, "List not specified.");
       }
     }
 
     private void CheckViewName() {
       bool isEmpty = this.viewName.K() == 0;
       if (isEmpty) {
-        throw new ixmerio.YCr(901, "ViewName not specified.");
+        throw new ixmerio.WebServiceException(901, "ViewName not specified.");
       }
     }
 
     private void CheckViewId() {
       bool isEmpty = this.viewId.K() == 0;
       if (isEmpty) {
-        throw new ixmerio.YCr(902, "ViewId not specified.");
+        throw new ixmerio.WebServiceException(902, "ViewId not specified.");
       }
     }
 
     private void CheckViewFields() {
       bool isEmpty = this.viewFields.K() == 0;
       if (isEmpty) {
-        throw new ixmerio.YCr(904, "ViewFields not specified.");
+        throw new ixmerio.WebServiceException(904, "ViewFields not specified.");
       }
     }
 
@@ -130,7 +123,7 @@ namespace ixmerio {
     private void CheckViewType() {
       bool isValid = this.viewType.x("Calendar") || this.viewType.x("Grid") || this.viewType.x("Html");
       if (!isValid) {
-        throw new ixmerio.YCr(906, "Invalid ViewType. ViewType must be one of the values \"Calendar\", \"Grid\" or \"Html\".");
+        throw new ixmerio.WebServiceException(906, "Invalid ViewType. ViewType must be one of the values \"Calendar\", \"Grid\" or \"Html\".");
       }
     }
 
@@ -139,7 +132,7 @@ namespace ixmerio {
     /// gives two FieldRef elements inside ViewFields.
     /// </summary>
     private void BuildViewFields(ixmerio.YCu builder) {
-      ixmerio.rmY fields = new ixmerio.rmY(this.viewFields.M(), ",");
+      ixmerio.TextSplitter fields = new ixmerio.TextSplitter(this.viewFields.M(), ",");
       builder.y("<ViewFields>");
       while (fields.c()) {
         builder.E("<FieldRef Name=\"");

@@ -3,24 +3,23 @@ using System.Data;
 using EvdeFen.Sql;
 
 namespace ixmerio {
-  internal class YmB : Zt {
+  internal class QuerySplitter : IQuerySplitter {
     /// <summary>
     /// Maps each table to the key columns that can split a query on it. A table that is not listed
     /// is never split.
     /// </summary>
     private static nZX<string, string[]> tableKeys = new nZX<string, string[]>();
-    static YmB() {
-      ixmerio.YmB.tableKeys.HC("TransactionList", new string[]{"BatchId"});
-      ixmerio.YmB.tableKeys.HC("BatchStatistics", new string[]{"BatchId"});
-      ixmerio.YmB.tableKeys.HC("TransactionDetailItems", new string[]{"TransId"});
-      ixmerio.YmB.tableKeys.HC("TransactionDetails", new string[]{"TransId"});
-      ixmerio.YmB.tableKeys.HC("CustomerProfileDetails", new string[]{"CustomerProfileId"});
-      ixmerio.YmB.tableKeys.HC("CustomerProfileTransactionList", new string[]{"CustomerProfileId"});
+    static QuerySplitter() {
+      ixmerio.QuerySplitter.tableKeys.HC("TransactionList", new string[]{"BatchId"});
+      ixmerio.QuerySplitter.tableKeys.HC("BatchStatistics", new string[]{"BatchId"});
+      ixmerio.QuerySplitter.tableKeys.HC("TransactionDetailItems", new string[]{"TransId"});
+      ixmerio.QuerySplitter.tableKeys.HC("TransactionDetails", new string[]{"TransId"});
+      ixmerio.QuerySplitter.tableKeys.HC("CustomerProfileDetails", new string[]{"CustomerProfileId"});
+      ixmerio.QuerySplitter.tableKeys.HC("CustomerProfileTransactionList", new string[]{"CustomerProfileId"});
     }
 
     public EvdeFen.Sql.SQLQuery[] ka(ixmerio.mI context, EvdeFen.Sql.SQLQuery query) {
-      EvdeFen.Sql.SQLQuery[] result = this.Split(query);
-      return result;
+      return this.Split(query);
     }
 
     /// <summary>
@@ -39,8 +38,7 @@ namespace ixmerio {
         }
       }
 
-      EvdeFen.Sql.SQLQuery[] result = queries;
-      return result;
+      return queries;
     }
 
     /// <summary>
@@ -52,9 +50,9 @@ namespace ixmerio {
       bool noCriteria = select.GetCriteria() == null;
       if (!noCriteria) {
         ixmerio.nBB<string> values = new ixmerio.nBB<string>();
-        string[] keys = ixmerio.YmB.tableKeys.M(table);
+        string[] keys = ixmerio.QuerySplitter.tableKeys.M(table);
         for (int keyIndex = 0; keyIndex < keys.Length; keyIndex++) {
-          ixmerio.sX.G((EvdeFen.Sql.SqlExpression)(select.GetCriteria()), values, keys[keyIndex]);
+          ixmerio.StatementHelpers.G((EvdeFen.Sql.SqlExpression)(select.GetCriteria()), values, keys[keyIndex]);
           for (int valueIndex = values.uf() - 1; valueIndex > 0; valueIndex--) if (values.IndexOf(values.Yg(valueIndex)) < valueIndex) values.RemoveAt(valueIndex); // a value named twice is read once
           bool found = values.uf() > 0;
           if (found) {
@@ -73,7 +71,7 @@ namespace ixmerio {
     }
 
     private bool IsSupportedTable(string table) {
-      bool supported = ixmerio.YmB.tableKeys.ContainsKey(table);
+      bool supported = ixmerio.QuerySplitter.tableKeys.ContainsKey(table);
       return supported;
     }
   }

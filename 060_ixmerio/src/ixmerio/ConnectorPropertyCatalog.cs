@@ -9,7 +9,7 @@ namespace ixmerio {
     /// Holds the fixed catalogue of connection settings for the driver as one flat string array.
     /// Nothing here parses or checks the values; the caller reads the array by position.
     /// </summary>
-    internal sealed class wfq : tE {
+    internal sealed class ConnectorPropertyCatalog : tE {
         /// <summary>
         /// Returns 149 records of 19 strings each (149 × 19 = 2831), laid out one after another.
         /// Record n starts at index n × 19, so the key of the tenth record (index 9) is at 171.

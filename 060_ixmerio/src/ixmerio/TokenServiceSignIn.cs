@@ -1,5 +1,5 @@
 namespace ixmerio {
-  internal class Ymr {
+  internal class TokenServiceSignIn {
     /// <summary>
     /// Signs in through a token service and returns two values: the cookie string and the token
     /// expiry.
@@ -11,11 +11,10 @@ namespace ixmerio {
       string host = ixmerio.LE.nW(siteUrl);
       siteUrl = "https://" + host;
       request.fD(siteUrl);
-      string response = ixmerio.Ymr.RequestSecurityToken(request, stsUrl, appliesTo, user, password);
+      string response = ixmerio.TokenServiceSignIn.RequestSecurityToken(request, stsUrl, appliesTo, user, password);
       // SignIn throws when the response has no token, so its result always holds both entries.
-      string[] signIn = ixmerio.Ymr.SignIn(request, siteUrl, response);
-      string[] result = new string[]{signIn[0], signIn[1]};
-      return result;
+      string[] signIn = ixmerio.TokenServiceSignIn.SignIn(request, siteUrl, response);
+      return new string[]{signIn[0], signIn[1]};
     }
 
     private static string RequestSecurityToken(ixmerio.rn request, string stsUrl, string appliesTo, string user, string password) {
@@ -138,8 +137,7 @@ namespace ixmerio {
         cookies = cookies.SY(name).SY("=").SY(value);
         count++;
       }
-      string[] result = new string[]{cookies.ToString(), expires};
-      return result;
+      return new string[]{cookies.ToString(), expires};
     }
   }
 }

@@ -40,8 +40,7 @@ namespace System.Data.CData.AuthorizeNet
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 
@@ -50,8 +49,7 @@ namespace System.Data.CData.AuthorizeNet
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 
@@ -60,8 +58,7 @@ namespace System.Data.CData.AuthorizeNet
 		{
 			get
 			{
-				bool result = false;
-				return result;
+				return false;
 			}
 		}
 

@@ -6,22 +6,19 @@ namespace ixmerio {
   /// Reads settlement time range, key-id filters and the includestatistics flag from the WHERE
   /// clause of a query.
   /// </summary>
-  internal class YmL {
+  internal class SettlementFilterReader {
     public EvdeFen.Sql.SqlQueryStatement dpv;
     public rmw q() {
-      rmw result = this.filters;
-      return result;
+      return this.filters;
     }
     public void T(ixmerio.ta value) {
       this.dpu = value;
     }
-    public YmL.LL R() {
-      YmL.LL result = this.settlementFrom;
-      return result;
+    public SettlementFilterReader.LL R() {
+      return this.settlementFrom;
     }
-    public YmL.LL c() {
-      YmL.LL result = this.settlementTo;
-      return result;
+    public SettlementFilterReader.LL c() {
+      return this.settlementTo;
     }
     /// <summary>
     /// With no WHERE clause nothing is read, and the defaults stay: empty ranges, no filters and
@@ -62,22 +59,22 @@ namespace ixmerio {
             try {
               matches = criteria.GetLeft() is EvdeFen.Sql.SqlGeneralColumn;
               if (matches) {
-                left = (ixmerio.fK)(ixmerio.sX.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetLeft()), left, this.dpu, (string)(null)));
+                left = (ixmerio.fK)(ixmerio.StatementHelpers.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetLeft()), left, this.dpu, (string)(null)));
               }
               else {
                 matches = criteria.GetLeft() is EvdeFen.Sql.SqlValueExpression;
                 if (matches) {
-                  left = (ixmerio.fK)(ixmerio.sX.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetLeft()), left));
+                  left = (ixmerio.fK)(ixmerio.StatementHelpers.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetLeft()), left));
                 }
               }
               matches = criteria.GetRight() is EvdeFen.Sql.SqlGeneralColumn;
               if (matches) {
-                right = (ixmerio.fK)(ixmerio.sX.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetRight()), right, this.dpu, (string)(null)));
+                right = (ixmerio.fK)(ixmerio.StatementHelpers.y((EvdeFen.Sql.SqlGeneralColumn)(criteria.GetRight()), right, this.dpu, (string)(null)));
               }
               else {
                 matches = criteria.GetRight() is EvdeFen.Sql.SqlValueExpression;
                 if (matches) {
-                  right = (ixmerio.fK)(ixmerio.sX.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetRight()), right));
+                  right = (ixmerio.fK)(ixmerio.StatementHelpers.Xd((EvdeFen.Sql.SqlValueExpression)(criteria.GetRight()), right));
                 }
               }
             }
@@ -89,9 +86,9 @@ namespace ixmerio {
             ixmerio.fK value = new ixmerio.fK();
             // Exactly one side must be a column. Column-to-column and value-to-value terms are
             // ignored.
-            matches = left.Oi() == ixmerio.sX.RL.A;
+            matches = left.Oi() == ixmerio.StatementHelpers.RL.A;
             if (matches) {
-              matches = right.Oi() == ixmerio.sX.RL.A;
+              matches = right.Oi() == ixmerio.StatementHelpers.RL.A;
               if (matches) {
                 return;
               }
@@ -99,7 +96,7 @@ namespace ixmerio {
               value = right;
             }
             else {
-              matches = right.Oi() == ixmerio.sX.RL.A;
+              matches = right.Oi() == ixmerio.StatementHelpers.RL.A;
               if (!matches) {
                 return;
               }
@@ -132,13 +129,13 @@ namespace ixmerio {
                 string opText = this.OperatorText(this.NormalizeOperator(left, op));
                 matches = opText.Equals(">=") || opText.Equals(">");
                 if (matches) {
-                  this.settlementFrom = new YmL.LL(time, opText);
+                  this.settlementFrom = new SettlementFilterReader.LL(time, opText);
                 }
                 else {
                   // An equality on settlementtime sets neither bound.
                   matches = opText.Equals("<=") || opText.Equals("<");
                   if (matches) {
-                    this.settlementTo = new YmL.LL(time, opText);
+                    this.settlementTo = new SettlementFilterReader.LL(time, opText);
                   }
                 }
               }
@@ -153,7 +150,7 @@ namespace ixmerio {
     /// </summary>
     private EvdeFen.Sql.ComparisonType NormalizeOperator(ixmerio.fs operand, EvdeFen.Sql.ComparisonType op) {
       EvdeFen.Sql.ComparisonType result;
-      bool isColumn = operand.Oi() == ixmerio.sX.RL.A;
+      bool isColumn = operand.Oi() == ixmerio.StatementHelpers.RL.A;
       if (isColumn) {
         result = op;
       }
@@ -244,12 +241,11 @@ namespace ixmerio {
       return result;
     }
     public string D() {
-      string result = this.includeStatistics;
-      return result;
+      return this.includeStatistics;
     }
     public ixmerio.ta dpu = new ixmerio.ta();
-    private YmL.LL settlementFrom = new YmL.LL();
-    private YmL.LL settlementTo = new YmL.LL();
+    private SettlementFilterReader.LL settlementFrom = new SettlementFilterReader.LL();
+    private SettlementFilterReader.LL settlementTo = new SettlementFilterReader.LL();
     private ixmerio.rmw filters = new ixmerio.rmw();
     private string includeStatistics = "false";
     /// <summary>

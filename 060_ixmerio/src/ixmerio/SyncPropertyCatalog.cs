@@ -1,6 +1,6 @@
 namespace ixmerio
 {
-    internal sealed class wfV : tE
+    internal sealed class SyncPropertyCatalog : tE
     {
         public string[] HQ()
         {

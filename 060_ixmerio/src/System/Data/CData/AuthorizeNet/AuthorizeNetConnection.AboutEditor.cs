@@ -38,8 +38,7 @@ namespace System.Data.CData.AuthorizeNet
 		/// <exclude/>
 		public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
-			object result = E(0, context, provider, value);
-			return result;
+			return E(0, context, provider, value);
 		}
 	}
 
