@@ -150,7 +150,7 @@ namespace App.Cryptography {
 		internal ResultSet s(SqlTable table) { return SelectTable(table); }
 
 		/// <summary>
-		/// Whether the connection allows what a permission (lI) guards: not on a Readonly connection.
+		/// Whether the connection allows what a permission (ConnectionPermissions) guards: not on a Readonly connection.
 		/// </summary>
 		internal bool Xg(int permission) { return !Nz("Readonly", false); }
 

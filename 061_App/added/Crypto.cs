@@ -23,7 +23,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The HMAC-SHA256 of a message with a key (D): the Shared Key signature of the Table service's requests.
 	/// </summary>
-	internal static class jk {
+	internal static class SharedKeySigner {
 		internal static byte[] D(byte[] message, byte[] key) {
 			using (HMACSHA256 hmac = new HMACSHA256(key)) {
 				return hmac.ComputeHash(message);
@@ -34,7 +34,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// Random bytes for keys and IVs (Z: count bytes).
 	/// </summary>
-	internal static class qIu {
+	internal static class RandomBytes {
 		internal static byte[] Z(int count) {
 			byte[] bytes = new byte[count];
 			using (RandomNumberGenerator random = RandomNumberGenerator.Create()) {
@@ -46,15 +46,15 @@ namespace App.Cryptography {
 
 	/// <summary>
 	/// The AES transforms of AesCipher: the framework's AES with the key, IV, mode, padding and feedback size given
-	/// (qku encrypts, qIN decrypts).
+	/// (AesEncryptTransform encrypts, AesDecryptTransform decrypts).
 	/// </summary>
-	internal sealed class qku : AesTransform {
-		public qku(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, true) {
+	internal sealed class AesEncryptTransform : AesTransform {
+		public AesEncryptTransform(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, true) {
 		}
 	}
 
-	internal sealed class qIN : AesTransform {
-		public qIN(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, false) {
+	internal sealed class AesDecryptTransform : AesTransform {
+		public AesDecryptTransform(byte[] key, byte[] iv, CipherMode mode, PaddingMode padding, int feedbackSize) : base(key, iv, mode, padding, feedbackSize, false) {
 		}
 	}
 
@@ -91,8 +91,8 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The key-only transform of AesCipher's mode 7: that mode is not built here, so making one refuses.
 	/// </summary>
-	internal sealed class qIC : ICryptoTransform {
-		public qIC(byte[] key, bool encrypt) {
+	internal sealed class KeyWrapTransform : ICryptoTransform {
+		public KeyWrapTransform(byte[] key, bool encrypt) {
 			throw new CryptographicException("The AES cipher mode 7 is not supported.");
 		}
 

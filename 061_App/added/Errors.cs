@@ -52,25 +52,25 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The error of an operation (its message formatted with the arguments).
 	/// </summary>
-	internal static class qkq {
+	internal static class OperationError {
 		internal static MirorelException A(string operation, string format, object[] arguments) {
 			return new MirorelException(operation, string.Format(CultureInfo.InvariantCulture, format, arguments));
 		}
 	}
 
-	internal static class ErrorFactory2 {
+	internal static class OperationErrorFactory {
 		internal static MirorelException Create(string operation, string format, object[] arguments) {
-			return qkq.A(operation, format, arguments);
+			return OperationError.A(operation, format, arguments);
 		}
 
 		internal static MirorelException u(string operation, string format, params object[] arguments) {
-			return qkq.A(operation, format, arguments);
+			return OperationError.A(operation, format, arguments);
 		}
 	}
 
 	internal static class ExceptionFactory {
 		internal static MirorelException n(string source, string format, object[] arguments) {
-			return qkq.A(source, format, arguments);
+			return OperationError.A(source, format, arguments);
 		}
 	}
 
@@ -93,7 +93,7 @@ namespace App.Cryptography {
 		}
 
 		internal static MirorelException H(string operation, string format, object[] arguments) {
-			return qkq.A(operation, format, arguments);
+			return OperationError.A(operation, format, arguments);
 		}
 	}
 

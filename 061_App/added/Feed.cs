@@ -629,7 +629,7 @@ namespace App.Cryptography {
 	/// The base of the column readers: the column map of the rows (ctr: jB fills it) and b, which gives a column as
 	/// an output row.
 	/// </summary>
-	internal class qNw : FeedQueryBase {
+	internal class ColumnReaderBase : FeedQueryBase {
 		protected internal bool ctt;
 		protected internal ColumnIndexMap ctr = new ColumnIndexMap();
 

@@ -195,7 +195,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The request settings that come from the connection: every connection property the request does not set.
 	/// </summary>
-	internal static class qkw {
+	internal static class ConnectionRequestSettings {
 		internal static void u(IRequestContext context, ResponseParameters request) {
 			ColumnInfoReader.D(request, (IDataConnection)context.Qe("connection"));
 		}
@@ -298,7 +298,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The permissions a connection checks (r: run an operation that changes the service).
 	/// </summary>
-	internal static class lI {
+	internal static class ConnectionPermissions {
 		internal const int r = 4;
 	}
 
@@ -338,7 +338,7 @@ namespace App.Cryptography {
 	/// Which value types a type detector looks for (T integer, e long, D double, W boolean, q datetime, U uuid);
 	/// R clears them.
 	/// </summary>
-	internal class Im {
+	internal class TypeDetectionFlags {
 		internal bool T;
 		internal bool e;
 		internal bool D;
@@ -355,12 +355,12 @@ namespace App.Cryptography {
 	/// Guesses the type of each column from its values (I): the narrowest type that all its values fit; C gives the
 	/// types found.
 	/// </summary>
-	internal class IG {
+	internal class ColumnTypeDetector {
 		private static readonly string[] Order = { "boolean", "integer", "long", "double", "datetime", "uuid", "string" };
-		private readonly Im options;
-		private readonly NamedDictionary<string, Il> types = new NamedDictionary<string, Il>();
+		private readonly TypeDetectionFlags options;
+		private readonly NamedDictionary<string, DetectedColumnType> types = new NamedDictionary<string, DetectedColumnType>();
 
-		public IG(Im options) {
+		public ColumnTypeDetector(TypeDetectionFlags options) {
 			this.options = options;
 		}
 
@@ -369,15 +369,15 @@ namespace App.Cryptography {
 				return;
 			}
 			string type = TypeOf(value);
-			Il known = types.y(column);
+			DetectedColumnType known = types.y(column);
 			if (known == null) {
-				types.R(column, new Il(type));
+				types.R(column, new DetectedColumnType(type));
 			} else if (known.X() != type) {
 				known.Type = Wider(known.X(), type);
 			}
 		}
 
-		internal NamedDictionary<string, Il> C() {
+		internal NamedDictionary<string, DetectedColumnType> C() {
 			return types;
 		}
 
@@ -422,10 +422,10 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The type a detector found for a column (X).
 	/// </summary>
-	internal class Il {
+	internal class DetectedColumnType {
 		internal string Type;
 
-		public Il(string type) {
+		public DetectedColumnType(string type) {
 			Type = type;
 		}
 

@@ -372,7 +372,7 @@ namespace App.Cryptography {
 	/// Reads rows of a table for its columns: GET url with $top as the "rowscandepth" parameter; the rows come in the
 	/// layout of the "version" parameter.
 	/// </summary>
-	internal class qke : RequestCommand {
+	internal class ColumnSampleRequest : RequestCommand {
 		public override void Execute(IRequestContext context) {
 			ResponseParameters request = context.Qh();
 			string url = request.Get("url");
@@ -466,7 +466,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// Creates the table of the "table" (or "tableName") input: POST {"TableName": ..} to url.
 	/// </summary>
-	internal class qkk : RequestCommand {
+	internal class CreateTableRequest : RequestCommand {
 		public override void Execute(IRequestContext context) {
 			ResponseParameters request = context.Qh();
 			JObject body = new JObject();
@@ -481,7 +481,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// Drops a table: DELETE url (Tables('name')).
 	/// </summary>
-	internal class qkI : RequestCommand {
+	internal class DropTableRequest : RequestCommand {
 		public override void Execute(IRequestContext context) {
 			Send(context.Qh(), null, "DELETE");
 			context.Me("success", "true");
@@ -493,7 +493,7 @@ namespace App.Cryptography {
 	/// Creates an entity with typed properties: POST to url the PartitionKey, RowKey and the "propertyname",
 	/// "propertytype" (Edm types) and "propertyvalue" lists.
 	/// </summary>
-	internal class qkj : RequestCommand {
+	internal class CreateEntityRequest : RequestCommand {
 		public override void Execute(IRequestContext context) {
 			ResponseParameters request = context.Qh();
 			JObject body = new JObject();

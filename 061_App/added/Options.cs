@@ -270,7 +270,7 @@ namespace App.Cryptography {
 	/// <summary>
 	/// The query options of the Table service: it takes no $orderby.
 	/// </summary>
-	internal class qkT : QueryOptionsBuilder {
+	internal class TableQueryOptionsBuilder : QueryOptionsBuilder {
 		internal override string n() {
 			return "";
 		}

@@ -26,13 +26,13 @@ namespace App.Cryptography
 
         public override void GenerateKey()
         {
-            this.SetKey(qIu.Z(KeySizeValue / 8));
+            this.SetKey(RandomBytes.Z(KeySizeValue / 8));
         }
 
         public override void GenerateIV()
         {
             // The IV should always be 128 bits
-            this.SetIV(qIu.Z(BlockSizeValue / 8));
+            this.SetIV(RandomBytes.Z(BlockSizeValue / 8));
         }
 
         public override ICryptoTransform CreateDecryptor(byte[] Key, byte[] IV)
@@ -41,11 +41,11 @@ namespace App.Cryptography
             // Mode 7 uses a key-only transform and ignores the IV.
             if (ModeValue == (CipherMode)7)
             {
-                objReturn = new qIC(Key, false);
+                objReturn = new KeyWrapTransform(Key, false);
             }
             else
             {
-                objReturn = new qIN(Key, IV, ModeValue, PaddingValue, FeedbackSizeValue);
+                objReturn = new AesDecryptTransform(Key, IV, ModeValue, PaddingValue, FeedbackSizeValue);
             }
 
             return objReturn;
@@ -56,11 +56,11 @@ namespace App.Cryptography
             ICryptoTransform objReturn = null;
             if (ModeValue == (CipherMode)7)
             {
-                objReturn = new qIC(Key, true);
+                objReturn = new KeyWrapTransform(Key, true);
             }
             else
             {
-                objReturn = new qku(Key, IV, ModeValue, PaddingValue, FeedbackSizeValue);
+                objReturn = new AesEncryptTransform(Key, IV, ModeValue, PaddingValue, FeedbackSizeValue);
             }
 
             return objReturn;

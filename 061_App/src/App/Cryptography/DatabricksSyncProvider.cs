@@ -18,8 +18,7 @@ namespace App.Cryptography {
         public override ProviderOptions CreateSyncSettings() {
             this.axl = base.CreateSyncSettings();
             this.axl.y = true;
-            ProviderOptions result = this.axl;
-            return result;
+            return this.axl;
         }
 
         public override string RewriteStatement(SqlStatement statement) {

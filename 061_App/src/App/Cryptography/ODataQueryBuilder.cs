@@ -1236,7 +1236,7 @@ namespace App.Cryptography
                 }
                 else if (sqlCondition.GetLogicOp() == SqlLogicalOperator.Or)
                 {
-                    throw ErrorFactory2.u("", "The 'OR' logical operator is not allowed in queries from stored procedures listed as views.");
+                    throw OperationErrorFactory.u("", "The 'OR' logical operator is not allowed in queries from stored procedures listed as views.");
                 }
             }
             else if (expression is SqlCriteria)
@@ -1247,7 +1247,7 @@ namespace App.Cryptography
                     ComparisonType @operator = sqlCriteria.GetOperator();
                     if (@operator != ComparisonType.EQUAL)
                     {
-                        throw ErrorFactory2.u("", "The '{0}' operator is not supported. Only the '=' operator is supported for the view columns which are inputs of a stored procedure.", SqlCriteria.GetOperatorAsString(@operator));
+                        throw OperationErrorFactory.u("", "The '{0}' operator is not supported. Only the '=' operator is supported for the view columns which are inputs of a stored procedure.", SqlCriteria.GetOperatorAsString(@operator));
                     }
 
                     // The literal may be on either side of the "=".

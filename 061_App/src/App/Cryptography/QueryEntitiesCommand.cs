@@ -57,7 +57,7 @@ namespace App.Cryptography
             this.a.FP("responseheader:name#", "NextRowKey");
             this.a.FP("responseheader:value#", "x-ms-continuation-nextrowkey");
 
-            this.Options = new qkT();
+            this.Options = new TableQueryOptionsBuilder();
 
             BuildFeedRequest(context);
             

@@ -41,8 +41,7 @@ namespace App.Cryptography
 
         public virtual byte[] GetIV()
         {
-            byte[] result = base.IV;
-            return result;
+            return base.IV;
         }
 
         public virtual void SetIV(byte[] value)
@@ -54,8 +53,7 @@ namespace App.Cryptography
 
         public virtual byte[] GetKey()
         {
-            byte[] result = base.Key;
-            return result;
+            return base.Key;
         }
 
         public virtual void SetKey(byte[] value)
@@ -67,8 +65,7 @@ namespace App.Cryptography
         {
             get
             {
-                CipherMode result = base.Mode;
-                return result;
+                return base.Mode;
             }
             set
             {

@@ -38,8 +38,7 @@ namespace App.Cryptography {
         }
 
         public string GetName() {
-            string result = null;
-            return result;
+            return null;
         }
 
         private static void ReadPage(ResultIterator iterator, IRequestContext context, int pageSize)
@@ -88,8 +87,7 @@ namespace App.Cryptography {
     {
         public string GetName2()
         {
-            string result = "";
-            return result;
+            return "";
         }
         public void Execute(IRequestContext context)
         {
@@ -496,8 +494,7 @@ namespace App.Cryptography {
         }
         public string GetName()
         {
-            string result = "";
-            return result;
+            return "";
         }
     }
     internal class AccessTokenAuthHandler : AuthorizationHandlerBase, ICommand
@@ -542,8 +539,7 @@ namespace App.Cryptography {
         }
         public string GetName()
         {
-            string result = "";
-            return result;
+            return "";
         }
     }
     internal class AuthUrlHandler : AuthUrlHandlerBase, ICommand
@@ -628,13 +624,13 @@ namespace App.Cryptography {
                 flag = !this.OAuthVersion.Equals("1.0") || !FeatureFlags.IsNullOrEmpty(this.RequestTokenUrl);
                 if (!flag)
                 {
-                    throw ErrorFactory2.Create("GetOAuthAccessToken", "The OAuthRequestTokenURL must be specified when using OAuth version 1.0.", new object[0]);
+                    throw OperationErrorFactory.Create("GetOAuthAccessToken", "The OAuthRequestTokenURL must be specified when using OAuth version 1.0.", new object[0]);
                 }
             }
             flag = !FeatureFlags.IsNullOrEmpty(this.AccessTokenUrl);
             if (!flag)
             {
-                throw ErrorFactory2.Create("GetOAuthAccessToken", "The OAuthAccessTokenURL must be specified.", new object[0]);
+                throw OperationErrorFactory.Create("GetOAuthAccessToken", "The OAuthAccessTokenURL must be specified.", new object[0]);
             }
             flag = !"REFRESH".Equals(this.GrantType) || FeatureFlags.IsNullOrEmpty(this.RefreshTokenUrl);
             if (!flag)
@@ -644,7 +640,7 @@ namespace App.Cryptography {
             flag = FeatureFlags.EqualsIgnoreCase(this.GrantType, "PASSWORD") || (!FeatureFlags.IsNullOrEmpty(this.ClientId) && !FeatureFlags.IsNullOrEmpty(this.ClientSecret));
             if (!flag)
             {
-                throw ErrorFactory2.Create("GetOAuthAccessToken", "The OAuthClientId and OAuthClientSecret values must be specified.", new object[0]);
+                throw OperationErrorFactory.Create("GetOAuthAccessToken", "The OAuthClientId and OAuthClientSecret values must be specified.", new object[0]);
             }
             flag = FeatureFlags.IsNullOrEmpty(context.GetInput("authmode"));
             if (!flag)
@@ -695,8 +691,7 @@ namespace App.Cryptography {
     {
         public string GetName()
         {
-            string result = "";
-            return result;
+            return "";
         }
         public void Execute(IRequestContext context)
         {
@@ -720,8 +715,7 @@ namespace App.Cryptography {
     {
         public string GetName()
         {
-            string result = "";
-            return result;
+            return "";
         }
         public void Execute(IRequestContext context)
         {
@@ -744,8 +738,7 @@ namespace App.Cryptography {
     {
         public string GetName()
         {
-            string result = "";
-            return result;
+            return "";
         }
         public void Execute(IRequestContext context)
         {
@@ -831,8 +824,7 @@ namespace App.Cryptography {
     {
         public string GetName()
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         public void Execute(IRequestContext context)
@@ -878,8 +870,7 @@ namespace App.Cryptography {
 
         public string BuildEntityUrl(string keyType, string keyValue, double version, string prefix, bool convertToGmt, string dateTimeFormat, string dateFormat, string timeFormat, string suffix, bool quoteStrings)
         {
-            string result = KeyFormatter.Format(keyType, keyValue, version, prefix, convertToGmt, dateTimeFormat, dateFormat, timeFormat, suffix, quoteStrings);
-            return result;
+            return KeyFormatter.Format(keyType, keyValue, version, prefix, convertToGmt, dateTimeFormat, dateFormat, timeFormat, suffix, quoteStrings);
         }
         public void OnComplete(ResponseParameters response)
         {

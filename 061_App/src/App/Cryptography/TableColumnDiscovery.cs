@@ -7,7 +7,7 @@ namespace App.Cryptography
     /// <summary>
     /// Lists the columns of a specific table, which can be refined by using a where clause.
     /// </summary>
-    internal class TableColumnDiscovery : qNw, ICommand, IColumnSink
+    internal class TableColumnDiscovery : ColumnReaderBase, ICommand, IColumnSink
     {
         /// <summary>
         /// Builds the column list from the fixed key columns plus columns found by scanning up to
@@ -28,8 +28,8 @@ namespace App.Cryptography
                 this.backend = "Storage";
             }
 
-            Im imodel;
-            imodel = new Im();
+            TypeDetectionFlags imodel;
+            imodel = new TypeDetectionFlags();
             imodel.R();
             imodel.T = true;
             imodel.e = true;
@@ -37,7 +37,7 @@ namespace App.Cryptography
             imodel.W = true;
             imodel.q = true;
             imodel.U = true;
-            this.typeDetector = new IG(imodel);
+            this.typeDetector = new ColumnTypeDetector(imodel);
 
             this.tableName = context.QG("tablename");
             this.a.FP("backend", this.backend);
@@ -58,13 +58,13 @@ namespace App.Cryptography
             int rowScanDepth = base.e.GetConnectionProperty("rowscandepth").vd(50);
             if (rowScanDepth < 1)
             {
-                throw qkq.A("List Table Columns", "RowScanDepth must be greater than 0", new object[0]);
+                throw OperationError.A("List Table Columns", "RowScanDepth must be greater than 0", new object[0]);
             }
 
             this.a.FP("table", this.tableName);
             this.a.FP("rowscandepth", Convert.ToString(rowScanDepth));
 
-            qke query = new qke();
+            ColumnSampleRequest query = new ColumnSampleRequest();
 
             this.jB();
 
@@ -160,14 +160,14 @@ namespace App.Cryptography
             }
             if (this.typeDetector != null)
             {
-                NamedDictionary<string, Il> imap = this.typeDetector.C();
+                NamedDictionary<string, DetectedColumnType> imap = this.typeDetector.C();
                 var iter = imap.A();
                 while (iter.Pe())
                 {
                     string key = (string)iter.PB();
                     if (!this.columnTypes.ContainsKey(key))
                     {
-                        Il val = imap.y(key);
+                        DetectedColumnType val = imap.y(key);
                         this.AddColumn(key, EdmTypeMapper.ConvertTypeName(val.X()), account);
 
                     }
@@ -300,7 +300,7 @@ namespace App.Cryptography
 
         private ItemList<string> columnNames = new ItemList<string>();
 
-        private IG typeDetector = null;
+        private ColumnTypeDetector typeDetector = null;
 
         /// <summary>
         /// Name of the table.

@@ -19,10 +19,10 @@ namespace App.Cryptography
             var request = responseObj.Qv();
             responseObj.Qh().Nv(request, false);
 
-            qkw.u(responseObj, request);
+            ConnectionRequestSettings.u(responseObj, request);
 
             DataConnection connection = (DataConnection)responseObj.Qe("connection");
-            bool isExecuteEnabled = connection.Xg(lI.r);
+            bool isExecuteEnabled = connection.Xg(ConnectionPermissions.r);
 
             ICommand subProcess;
 
@@ -31,7 +31,7 @@ namespace App.Cryptography
             string tableName = responseObj.QG("table").lp() ? responseObj.QG("tableName") : responseObj.QG("table");
             if (operation.lp())
             {
-                throw qkq.A("Execute Operation", "An operation was not specified", new object[0]);
+                throw OperationError.A("Execute Operation", "An operation was not specified", new object[0]);
             }
             else if (tableName.lp())
             {
@@ -60,12 +60,12 @@ namespace App.Cryptography
             if (operation.Equals("azureCreateTable"))
             {
                 TableRequestHelper.PrepareRequest(responseObj, request, "Tables", "POST", version);
-                subProcess = new qkk();
+                subProcess = new CreateTableRequest();
             }
             else if (operation.Equals("azureDropTable"))
             {
                 TableRequestHelper.PrepareRequest(responseObj, request, "Tables(\'" + tableName + "\')", "DELETE", version);
-                subProcess = new qkI();
+                subProcess = new DropTableRequest();
             }
             else if (operation.Equals("azureCreateEntity"))
             {
@@ -74,7 +74,7 @@ namespace App.Cryptography
                 try
                 {
                     TableRequestHelper.PrepareRequest(responseObj, request, "Tables", "POST", version);
-                    responseObj.Mo(new qkk(), request);
+                    responseObj.Mo(new CreateTableRequest(), request);
                 }
                 catch (Exception)
                 {
@@ -90,7 +90,7 @@ namespace App.Cryptography
                 // Property names, types and values are parallel lists and must be the same length.
                 if (!(propCount == propTypeCount && propCount == propValueCount && propTypeCount == propValueCount))
                 {
-                    throw qkq.A("Table Insert", "The property count doesn't match.", new object[0]);
+                    throw OperationError.A("Table Insert", "The property count doesn't match.", new object[0]);
                 }
 
                 for (int i = 0; i < propCount; i++)
@@ -98,11 +98,11 @@ namespace App.Cryptography
                     request.kP("propertytype", EdmTypeMapper.ConvertTypeName(responseObj.MB("propertytype", i)), i);
                 }
 
-                subProcess = new qkj();
+                subProcess = new CreateEntityRequest();
             }
             else
             {
-                throw qkq.A("Execute Operation", "Unsupported operation: {0}.", new object[] { operation });
+                throw OperationError.A("Execute Operation", "Unsupported operation: {0}.", new object[] { operation });
             }
             responseObj.Mh(subProcess, request);
         }

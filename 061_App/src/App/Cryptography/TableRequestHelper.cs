@@ -22,7 +22,7 @@ namespace App.Cryptography
 
             // Runs before the backend and account are read, so anything it sets on the request is
             // visible to the steps below.
-            qkw.u(responseObj, request);
+            ConnectionRequestSettings.u(responseObj, request);
             DataConnection connection = (DataConnection)responseObj.Qe("connection");
             string backend = connection.GetConnectionProperty("backend");
 
@@ -89,7 +89,7 @@ namespace App.Cryptography
                     rk = SqlHelper.rB(statement.GetUpdate().GetCriteria(), "RowKey");
                     if (pk.lp() || rk.lp())
                     {
-                        throw qkq.A("Execute Operation", "Both a PartitionKey and RowKey must be set to update a new record into the table.", new object[0]);
+                        throw OperationError.A("Execute Operation", "Both a PartitionKey and RowKey must be set to update a new record into the table.", new object[0]);
                     }
 
                     // The update is sent as POST with a MERGE method override, and the entity
@@ -106,7 +106,7 @@ namespace App.Cryptography
                     rk = SqlHelper.rB(statement.GetDelete().GetCriteria(), "RowKey");
                     if (pk.lp() || rk.lp())
                     {
-                        throw qkq.A("Execute Operation", "Both a PartitionKey and RowKey must be set to insert a new record into the table.", new object[0]);
+                        throw OperationError.A("Execute Operation", "Both a PartitionKey and RowKey must be set to insert a new record into the table.", new object[0]);
                     }
 
                     request.FP("httpmethod", "DELETE");
@@ -123,7 +123,7 @@ namespace App.Cryptography
                     {
                         // INSERT takes its keys from the column list, not from criteria, and needs
                         // both.
-                        throw qkq.A("Execute Operation", "Both a PartitionKey and RowKey must be set to delete a new record into the table.", new object[0]);
+                        throw OperationError.A("Execute Operation", "Both a PartitionKey and RowKey must be set to delete a new record into the table.", new object[0]);
                     }
 
                     method = "POST";
@@ -196,7 +196,7 @@ namespace App.Cryptography
             stringToSign.PB("/").PB(account).PB("/").PB(resource);
             try
             {
-                string encodedMessage = jk.D(stringToSign.ToString().YF(), request.QS("AccessKey").mj()).mo();
+                string encodedMessage = SharedKeySigner.D(stringToSign.ToString().YF(), request.QS("AccessKey").mj()).mo();
                 request.FP("header:name#", "Authorization");
                 request.FP("header:value#", ("SharedKey " + account + ":" + encodedMessage));
             }

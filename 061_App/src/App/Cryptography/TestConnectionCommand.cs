@@ -17,7 +17,7 @@ namespace App.Cryptography
         public void Execute(IRequestContext responseObj)
         {
             var request = responseObj.Qv();
-            qkw.u(responseObj, request);
+            ConnectionRequestSettings.u(responseObj, request);
 
             try
             {

@@ -242,8 +242,7 @@ namespace App.Cryptography {
 					FeatureFlags.YH(ex)
 				});
 			}
-			EvdeFen.Sql.SqlTable result = tempTable;
-			return result;
+			return tempTable;
 		}
 		
 		/// <summary>
