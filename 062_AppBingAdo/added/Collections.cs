@@ -90,9 +90,9 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>A map shared between threads (the engine's KeyValueMap): its keys are walked over a copy (Clone).</summary>
-	internal sealed class ePx : KeyValueMap<object, object>, ICloneable {
+	internal sealed class SharedKeyValueMap : KeyValueMap<object, object>, ICloneable {
 		public object Clone() {
-			ePx copy = new ePx();
+			SharedKeyValueMap copy = new SharedKeyValueMap();
 			foreach (KeyValuePair<object, object> entry in this) {
 				copy.Put(entry.Key, entry.Value);
 			}

@@ -72,8 +72,8 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The steps of a path for XPathNode.Select: r the current step, Q moves to the next.</summary>
-	internal sealed class CUO : PathStep {
-		public CUO(string path) : base(path) {
+	internal sealed class PathSteps : PathStep {
+		public PathSteps(string path) : base(path) {
 		}
 
 		public string r() {

@@ -8,12 +8,12 @@ namespace App.BingAdo {
 	using EvdeFen.Sql;
 
 	/// <summary>The base of the XML engine's nodes and declarations (XPathNode, XmlAttribute, ...): a copyable object, as CloneableBase.</summary>
-	internal abstract class CxU : CloneableBase {
+	internal abstract class XmlNodeBase : CloneableBase {
 	}
 
 	/// <summary>A growing text of the XML engine (xR appends, F gives it): the part's TextBuilder.</summary>
-	internal sealed class CUn : TextBuilder {
-		public CUn xR(string value) {
+	internal sealed class XmlTextBuilder : TextBuilder {
+		public XmlTextBuilder xR(string value) {
 			jH(value);
 			return this;
 		}
@@ -28,11 +28,11 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>A list of the XML engine (V counts, P and h read): the engine's ItemList.</summary>
-	internal sealed class Clv : ItemList<object> {
-		public Clv() {
+	internal sealed class XmlItemList : ItemList<object> {
+		public XmlItemList() {
 		}
 
-		public Clv(int capacity) : base(capacity) {
+		public XmlItemList(int capacity) : base(capacity) {
 		}
 
 		public int V() {
@@ -49,7 +49,7 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The XML engine's text helpers (fb a range, BC the rest, Bd equal in any case, EG empty): the part's StringUtil.</summary>
-	internal sealed class CsW : StringUtil {
+	internal sealed class XmlStringUtil : StringUtil {
 		public static string fb(string value, int start, int end) {
 			return K(value, start, end);
 		}
@@ -68,8 +68,8 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>A setting line of the XML engine ("Name=value"; L the name is, N no value given, J a flag, P the text, c a number): the part's ConfigLine.</summary>
-	internal sealed class Csn : ConfigLine {
-		public Csn(string setting) : base(setting) {
+	internal sealed class XmlConfigLine : ConfigLine {
+		public XmlConfigLine(string setting) : base(setting) {
 		}
 
 		public bool L(string name) {
@@ -94,8 +94,8 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>A stream of the XML engine (TO closes it): the part's WrappedStream.</summary>
-	internal class ClY : WrappedStream {
-		internal ClY(Stream stream) : base(stream) {
+	internal class XmlStream : WrappedStream {
+		internal XmlStream(Stream stream) : base(stream) {
 		}
 
 		public void TO() {
@@ -104,20 +104,20 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>A file opened to read.</summary>
-	internal sealed class CUb : ClY {
-		public CUb(string path) : base(File.OpenRead(path)) {
+	internal sealed class FileReadStream : XmlStream {
+		public FileReadStream(string path) : base(File.OpenRead(path)) {
 		}
 	}
 
 	/// <summary>A reader of a stream's text in an encoding (E).</summary>
-	internal static class Csb {
-		public static TextReader E(ClY stream, Encoding encoding) {
+	internal static class StreamTextReader {
+		public static TextReader E(XmlStream stream, Encoding encoding) {
 			return new StreamReader((Stream)stream, encoding);
 		}
 	}
 
 	/// <summary>The XML engine's text encoding (u: UTF-8).</summary>
-	internal static class ctn {
+	internal static class XmlEncoding {
 		public static Encoding u() {
 			return Encoding.UTF8;
 		}
@@ -128,17 +128,17 @@ namespace App.BingAdo {
 	/// settings base; lf sets the flag the component shares with its parts; Hf raises an error event (none here); i
 	/// gives a text's length (0 for none).
 	/// </summary>
-	internal abstract class CtW : SettingsBase {
+	internal abstract class XmlComponentBase : SettingsBase {
 		protected internal bool Flag;
 
-		protected CtW(object owner) : base(owner) {
+		protected XmlComponentBase(object owner) : base(owner) {
 		}
 
 		public virtual void lf(bool value) {
 			Flag = value;
 		}
 
-		protected internal virtual string Op(Csn setting) {
+		protected internal virtual string Op(XmlConfigLine setting) {
 			return ReadOption(setting);
 		}
 
@@ -151,7 +151,7 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The events the XML parser raises on its owner: an element's start and end, a comment, a processing instruction and the document's end.</summary>
-	internal interface Cqm {
+	internal interface IXmlParserEvents {
 		void NotifyNodeStart(string tag);
 
 		void NotifyNodeClose(string tag, string content, string tagPath, bool subMatch);
@@ -164,12 +164,12 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The error event the XML parser raises on its owner.</summary>
-	internal interface CPi {
+	internal interface IXmlParserErrors {
 		void Hf(int code, string text);
 	}
 
 	/// <summary>The listener of a DocumentWriter's events.</summary>
-	internal interface CDD {
+	internal interface IDocumentWriterListener {
 		void IO(string prefix);
 
 		void Wm(string name, string value);
@@ -199,13 +199,13 @@ namespace App.BingAdo {
 
 	/// <summary>
 	/// The XML parser of a DocumentWriter (over System.Xml): vY takes text, which is parsed once it is a whole document
-	/// (an element's start and end, comments and processing instructions are raised on the owner, Cqm); vc selects the
+	/// (an element's start and end, comments and processing instructions are raised on the owner, IXmlParserEvents); vc selects the
 	/// current node by an XPath (cr its local name, cg its name, ce its attributes, cq its contents), cW gives the
 	/// namespaces in scope there, ci and cU the declaration's version and encoding, cj the current node's depth, cO the
 	/// characters read, X the text read; vj says whether an XPath selects a node, vP whether the node it selects has
 	/// text. The other members keep the parser's settings.
 	/// </summary>
-	internal sealed class CPK {
+	internal sealed class XmlParser {
 		private readonly object owner;
 		private readonly StringBuilder text = new StringBuilder();
 		private readonly Dictionary<string, string> options = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -216,7 +216,7 @@ namespace App.BingAdo {
 		private string customNamespace, extraSpaceChars = "", extraNameChars = "";
 		private int stringProcessingOptions;
 
-		public CPK(object owner, object context) {
+		public XmlParser(object owner, object context) {
 			this.owner = owner;
 		}
 
@@ -252,7 +252,7 @@ namespace App.BingAdo {
 		public void r(int value) { stringProcessingOptions = value; }
 
 		/// <summary>The settings read or set by name (HTMLComments, ErrorOnEmptyAttr, ...).</summary>
-		public string Op(Csn setting) {
+		public string Op(XmlConfigLine setting) {
 			if (setting.N()) {
 				string value;
 				return options.TryGetValue(setting.GetName(), out value) ? value : "";
@@ -280,13 +280,13 @@ namespace App.BingAdo {
 			document = parsed;
 			current = document.DocumentElement;
 			Raise(document.DocumentElement, "");
-			if (owner is Cqm) {
-				((Cqm)owner).NotifyDocumentEnd(text.ToString());
+			if (owner is IXmlParserEvents) {
+				((IXmlParserEvents)owner).NotifyDocumentEnd(text.ToString());
 			}
 		}
 
 		private void Raise(XmlNode node, string path) {
-			Cqm events = owner as Cqm;
+			IXmlParserEvents events = owner as IXmlParserEvents;
 			if (events == null) {
 				return;
 			}
@@ -330,8 +330,8 @@ namespace App.BingAdo {
 			return depth;
 		}
 
-		public Clv cW() {
-			Clv namespaces = new Clv();
+		public XmlItemList cW() {
+			XmlItemList namespaces = new XmlItemList();
 			for (XmlNode node = current; node is XmlElement; node = node.ParentNode) {
 				foreach (System.Xml.XmlAttribute attribute in node.Attributes) {
 					if (attribute.Name == "xmlns" || attribute.Prefix == "xmlns") {
@@ -364,8 +364,8 @@ namespace App.BingAdo {
 			return current == null ? "" : current.Name;
 		}
 
-		public Clv ce() {
-			Clv attributes = new Clv();
+		public XmlItemList ce() {
+			XmlItemList attributes = new XmlItemList();
 			if (current is XmlElement) {
 				foreach (System.Xml.XmlAttribute attribute in current.Attributes) {
 					attributes.Add(new XmlAttribute(attribute.LocalName, attribute.Value, attribute.Prefix, attribute.NamespaceURI));
@@ -388,13 +388,13 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The output settings of a DocumentWriter: the quote character (M, b), the end of line (t, F), the indent (P, t), a reset (a).</summary>
-	internal sealed class CDY {
+	internal sealed class DocumentWriterSettings {
 		private bool flag;
 		private char quote = '"';
 		private string endOfLine = "\r\n";
 		private string indent = "";
 
-		public CDY(object owner, object context) {
+		public DocumentWriterSettings(object owner, object context) {
 		}
 
 		public void lf(bool value) { flag = value; }
@@ -413,13 +413,13 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The name a PathNode matches (b: a name or path, as a QualifiedName matches it).</summary>
-	internal sealed class eDZ {
+	internal sealed class PathNodeName {
 		private readonly QualifiedName name;
 
-		public eDZ() : this(new QualifiedName()) {
+		public PathNodeName() : this(new QualifiedName()) {
 		}
 
-		public eDZ(QualifiedName name) {
+		public PathNodeName(QualifiedName name) {
 			this.name = name;
 		}
 
@@ -429,6 +429,6 @@ namespace App.BingAdo {
 	}
 
 	/// <summary>The document a PathNode was read from.</summary>
-	internal sealed class eDU {
+	internal sealed class PathNodeDocument {
 	}
 }

@@ -21,8 +21,8 @@ namespace App.BingAdo {
     }
 
     public static IEnumerator GetKeyEnumerator(IDictionary dict) {
-      if (dict is ePx) {
-        dict = (IDictionary) ((ePx) dict).Clone();
+      if (dict is SharedKeyValueMap) {
+        dict = (IDictionary) ((SharedKeyValueMap) dict).Clone();
       }
       return GetCollectionEnumerator(dict.Keys);
     }

@@ -2,11 +2,11 @@ namespace App.BingAdo {
     using System;
     using System.IO;
     /// <remarks>This class implements the XML engine.</remarks>
-    internal sealed class DocumentWriter : CtW, Cqm, CPi {
+    internal sealed class DocumentWriter : XmlComponentBase, IXmlParserEvents, IXmlParserErrors {
         /// <summary>This is the XML parser reference.</summary>
-        private CPK parser;
+        private XmlParser parser;
         /// <summary>This is the output helper reference.</summary>
-        private CDY formatter;
+        private DocumentWriterSettings formatter;
         /// <summary>This is the active flag.</summary>
         private bool active;
         /// <summary>This is the current XML declaration.</summary>
@@ -23,9 +23,9 @@ namespace App.BingAdo {
         /// by this driver.</summary>
         private bool ownsInput = false;
         /// <summary>This is the currently opened input stream.</summary>
-        private ClY input = null;
+        private XmlStream input = null;
         /// <summary>This is the current output stream.</summary>
-        private ClY output = null;
+        private XmlStream output = null;
         /// <summary>This is the close input stream after process flag.</summary>
         private bool closeInputStream = true;
         /// <summary>This is the close output stream after process flag.</summary>
@@ -34,14 +34,14 @@ namespace App.BingAdo {
         /// <summary>This is the include XML declaration flag.</summary>
         private bool includeXmlDeclaration = true;
         /// <summary>This is the listener that receives the parser events.</summary>
-        private CDD listener = null;
+        private IDocumentWriterListener listener = null;
         public DocumentWriter(Object param, Object pgd) 
             : base(pgd) {
-            if (param is CDD) {
-                listener = (CDD) param;
+            if (param is IDocumentWriterListener) {
+                listener = (IDocumentWriterListener) param;
             }
-            parser = new CPK(this, pgd);
-            formatter = new CDY(this, pgd);
+            parser = new XmlParser(this, pgd);
+            formatter = new DocumentWriterSettings(this, pgd);
             try {
                 Reset();
             } catch (ConfigException) {
@@ -90,8 +90,8 @@ namespace App.BingAdo {
             return (i);
         }
 
-        public Clv GetNamespaces() {
-            Clv list = parser.cW();
+        public XmlItemList GetNamespaces() {
+            XmlItemList list = parser.cW();
             return (list);
         }
 
@@ -101,7 +101,7 @@ namespace App.BingAdo {
         }
 
         public void ValidateNameSetter(String val) {
-            if (CsW.EG(val) == false) {
+            if (XmlStringUtil.EG(val) == false) {
                 throw new ConfigException(702, "Not yet implemented.");
             }
         }
@@ -131,25 +131,25 @@ namespace App.BingAdo {
         }
 
         public void ValidatePrefix(String val) {
-            if (CsW.EG(val) == false) {
+            if (XmlStringUtil.EG(val) == false) {
                 throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
         public void ValidateNamespace(String val) {
-            if (CsW.EG(val) == false) {
+            if (XmlStringUtil.EG(val) == false) {
                 throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
         public void ValidateLocalName(String val) {
-            if (CsW.EG(val) == false) {
+            if (XmlStringUtil.EG(val) == false) {
                 throw new ConfigException(702, "Not yet implemented.");
             }
         }
 
-        public Clv GetAttributeList() {
-            Clv list = parser.ce();
+        public XmlItemList GetAttributeList() {
+            XmlItemList list = parser.ce();
             return (list);
         }
 
@@ -177,12 +177,12 @@ namespace App.BingAdo {
             try {
                 parser.cB();
                 if (i(filePath) > 0) {
-                    this.input = new CUb(filePath);
+                    this.input = new FileReadStream(filePath);
                     this.ownsInput = true;
                 } else {
                     this.ownsInput = this.closeInputStream;
                 }
-                reader = Csb.E(this.input, ctn.u());
+                reader = StreamTextReader.E(this.input, XmlEncoding.u());
                 char[] carray = new char[128 * 1024];
                 int nchars;
                 while ((nchars = reader.Read(carray, 0, carray.Length)) > 0) {
@@ -214,7 +214,7 @@ namespace App.BingAdo {
             return (doO);
         }
 
-        protected internal override String Op(Csn evtMask) {
+        protected internal override String Op(XmlConfigLine evtMask) {
             if (evtMask.L("HTMLComments") 
                         || evtMask.L("ErrorOnEmptyAttr") 
                         || evtMask.L("CheckPendingException")

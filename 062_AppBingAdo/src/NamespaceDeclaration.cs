@@ -4,7 +4,7 @@ namespace App.BingAdo {
     /// and the namespace value of a declaration.</remarks>
 
 
-    internal sealed class NamespaceDeclaration : CxU {
+    internal sealed class NamespaceDeclaration : XmlNodeBase {
         private String value;
         private String prefix;
 
@@ -50,7 +50,7 @@ namespace App.BingAdo {
         }
 
         public override String ToString() {
-            CUn sb = new CUn();
+            XmlTextBuilder sb = new XmlTextBuilder();
             sb.xR("");
             String ret;
             if (this.prefix.Equals("xmlns") == false) {

@@ -44,8 +44,8 @@ namespace App.BingAdo {
         /// <param name='name'> the name or a path to check.</param>
         /// <returns> true if valid, false if not.</returns>
         public bool Matches(String name) {
-            bool accept = CsW.Bd(Name, name) || CsW.Bd(this.LocalName, name)
-                        || CsW.Bd(name, GetPath());
+            bool accept = XmlStringUtil.Bd(Name, name) || XmlStringUtil.Bd(this.LocalName, name)
+                        || XmlStringUtil.Bd(name, GetPath());
             return (accept);
         }
     }

@@ -17,19 +17,19 @@ namespace App.BingAdo {
     internal ObjectList cachedChildren;
     internal TextBuilder buffer = new TextBuilder(16);
 
-    eDZ pattern;
+    PathNodeName pattern;
     internal Object userData = null;
-    internal eDU owner = null;
+    internal PathNodeDocument owner = null;
     private int conCount = 0;
     private bool _isDocument;
     public PathNode() {
       namespaces = new ObjectList();
       attributes = new ObjectList();
-      pattern = new eDZ();
+      pattern = new PathNodeName();
       _isDocument = true;
     }
 
-    internal PathNode(PathNode parent, eDZ xname, ObjectList attrlist, ObjectList nslist, int startln, int startpos, eDU mEvent, int startCol) {
+    internal PathNode(PathNode parent, PathNodeName xname, ObjectList attrlist, ObjectList nslist, int startln, int startpos, PathNodeDocument mEvent, int startCol) {
       this.parent = parent;
       this.pattern = xname;
       this._isDocument = false;

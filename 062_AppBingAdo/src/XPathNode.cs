@@ -2,7 +2,7 @@ namespace App.BingAdo {
     using System;
     /// <remarks>The XML Node class.</remarks>
 
-    internal sealed class XPathNode : CxU {
+    internal sealed class XPathNode : XmlNodeBase {
         /// <summary>Parent reference.</summary>
         private XPathNode parent;
         /// <summary>Prev XML node reference.</summary>
@@ -14,11 +14,11 @@ namespace App.BingAdo {
         /// <summary>Last XML child node reference.</summary>
         private XPathNode pdcLastChild;
         /// <summary>This is the namespace declaration list.</summary>
-        internal Clv Namespaces;
+        internal XmlItemList Namespaces;
         /// <summary>This is the attribute list.</summary>
-        internal Clv Attributes;
+        internal XmlItemList Attributes;
         /// <summary>This is the cached list of child nodes.</summary>
-        internal Clv ChildCache;
+        internal XmlItemList ChildCache;
         /// <summary>This is the node text.</summary>
         internal String TextBuffer;
         /// <summary>This is the node start position.</summary>
@@ -37,13 +37,13 @@ namespace App.BingAdo {
 
         /// <summary> Basic constructor.  This is an XML node.</summary>
         public XPathNode() {
-            Namespaces = new Clv();
-            Attributes = new Clv();
+            Namespaces = new XmlItemList();
+            Attributes = new XmlItemList();
             ns = new NodeName();
             rootNode = true;
             this.TextBuffer = "";
         }
-        internal XPathNode(XPathNode parent, NodeName ns, Clv attr, Clv data,
+        internal XPathNode(XPathNode parent, NodeName ns, XmlItemList attr, XmlItemList data,
                     int startPos, int endPos) {
             this.parent = parent;
             this.ns = ns;
@@ -103,11 +103,11 @@ namespace App.BingAdo {
 
         /// <summary> Returns a list of child nodes.</summary>
         /// <returns> the list of nodes.</returns>
-        public Clv GetChildren() {
+        public XmlItemList GetChildren() {
             XPathNode node;
-            Clv ret;
+            XmlItemList ret;
             if (ChildCache == null) {
-                ChildCache = new Clv(this.size);
+                ChildCache = new XmlItemList(this.size);
                 node = pdcChild;
                 while (node != null) {
                     ChildCache.Add(node);
@@ -138,7 +138,7 @@ namespace App.BingAdo {
         /// <param name='searchObj'> the non point based XPath entries.</param>
         /// <param name='useVnc'> true to match this node itself.</param>
         /// <returns> the matching node.</returns>
-        public XPathNode Select(CUO searchObj, bool useVnc) {
+        public XPathNode Select(PathSteps searchObj, bool useVnc) {
             XPathNode node = null;
             string ipxPath = searchObj.r();
             if (ipxPath.Equals(".")) {
@@ -152,20 +152,20 @@ namespace App.BingAdo {
                 String arg = "";
                 if ((pos = ipxPath.IndexOf("[", System.StringComparison.Ordinal)) > -1) {
                     pos2 = ipxPath.IndexOf("]", pos, System.StringComparison.Ordinal);
-                    arg = CsW.fb(ipxPath, pos + 1, pos2).Trim();
-                    ipxPath = CsW.fb(ipxPath, 0, pos).Trim();
+                    arg = XmlStringUtil.fb(ipxPath, pos + 1, pos2).Trim();
+                    ipxPath = XmlStringUtil.fb(ipxPath, 0, pos).Trim();
                 }
                 if ((pos = ipxPath.IndexOf(":", System.StringComparison.Ordinal)) != -1) {
                     // URL-based search...
                     String newPath = ResolvePrefix(
-                            CsW.fb(ipxPath, 0, pos).Trim());
+                            XmlStringUtil.fb(ipxPath, 0, pos).Trim());
                     if (newPath.Length == 0) {
                         return (null);
                     }
                     if (newPath.EndsWith("/", System.StringComparison.Ordinal) == false) {
                         newPath += "/";
                     }
-                    ipxPath = newPath + CsW.BC(ipxPath, pos + 1).Trim();
+                    ipxPath = newPath + XmlStringUtil.BC(ipxPath, pos + 1).Trim();
                 }
                 if (useVnc == true && ipxPath.Length > 0
                             && MatchesName(ipxPath) == false) {
@@ -207,7 +207,7 @@ namespace App.BingAdo {
                         String name = "";
                         String val = "";
                         if ((pos = arg.IndexOf("=", 1, System.StringComparison.Ordinal)) > 1) {
-                            name = CsW.fb(arg, 1, pos).Trim();
+                            name = XmlStringUtil.fb(arg, 1, pos).Trim();
                             ++pos;
                             pos2 = arg.Length - 1;
                             char completionOfQuote = arg[pos2];
@@ -222,9 +222,9 @@ namespace App.BingAdo {
                                     --pos2;
                                 }
                             }
-                            val = CsW.fb(arg, pos, pos2 + 1).Trim();
+                            val = XmlStringUtil.fb(arg, pos, pos2 + 1).Trim();
                         } else {
-                            name = CsW.BC(arg, 1).Trim();
+                            name = XmlStringUtil.BC(arg, 1).Trim();
                         }
                         if (useVnc == false) {
                             node = pdcChild;
@@ -241,7 +241,7 @@ namespace App.BingAdo {
                     } else if (arg.StartsWith("last()", System.StringComparison.Ordinal) == true) {
                         pos2 = 0;
                         if ((pos = arg.IndexOf("-", System.StringComparison.Ordinal)) > -1) {
-                            String argument = CsW.BC(arg, pos + 1).Trim();
+                            String argument = XmlStringUtil.BC(arg, pos + 1).Trim();
                             if (IsNumber(argument) == true) {
                                 pos2 = getInt(argument);
                             } else {
@@ -335,8 +335,8 @@ namespace App.BingAdo {
             int pos;
             int count;
             if ((pos = name.IndexOf(":", System.StringComparison.Ordinal)) >= 0) {
-                prefix = CsW.fb(name, 0, pos);
-                name = CsW.BC(name, pos + 1);
+                prefix = XmlStringUtil.fb(name, 0, pos);
+                name = XmlStringUtil.BC(name, pos + 1);
             }
             for (count = 0; count < Attributes.V(); ++count) {
                 XmlAttribute att = (XmlAttribute) Attributes.h(count);

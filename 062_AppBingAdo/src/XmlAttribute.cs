@@ -1,7 +1,7 @@
 namespace App.BingAdo {
     using System;
     /// <remarks>The XML attribute class.</remarks>
-    internal sealed class XmlAttribute : CxU {
+    internal sealed class XmlAttribute : XmlNodeBase {
         /// <summary>Attribute name.</summary>
         internal String Name;
         /// <summary>Attribute value.</summary>
@@ -102,7 +102,7 @@ namespace App.BingAdo {
         /// attribute.</summary>
         /// <returns> the string value.</returns>
         public override String ToString() {
-            CUn sb = new CUn();
+            XmlTextBuilder sb = new XmlTextBuilder();
             char quote;
             String ret;
             if (this.Prefix.Length > 0) {

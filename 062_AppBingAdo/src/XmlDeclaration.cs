@@ -2,7 +2,7 @@ namespace App.BingAdo {
     using System;
     /// <remarks> XML version descriptor.</remarks>
 
-    internal sealed class XmlDeclaration : CxU {
+    internal sealed class XmlDeclaration : XmlNodeBase {
         private String version = "1.0";
         private String encoding = "utf-8";
         private bool standalone = true;
