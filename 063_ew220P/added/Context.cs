@@ -4,18 +4,18 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	/// <summary>An operation the command map names (ANl.Q), or a request handler: FB runs it on a context.</summary>
-	internal interface hN
+	/// <summary>An operation the command map names (ProviderSetup.Q), or a request handler: FB runs it on a context.</summary>
+	internal interface IOperation
 	{
-		void FB(Nkl context);
+		void FB(OperationContext context);
 
 		string Fj();
 	}
 
 	/// <summary>Takes the rows a request hands back, one at a time.</summary>
-	internal interface tN
+	internal interface IRowHandler
 	{
-		void FK(Nwf row);
+		void FK(NamedValues row);
 	}
 
 	/// <summary>
@@ -23,18 +23,18 @@ namespace ew220P
 	/// the named objects (RL: "connection", "query", "StateStore"), the row being written (RL(), hK, RW) and the
 	/// requests it runs through a handler (xp, hW, hn, hj, Bj).
 	/// </summary>
-	internal class Nkl
+	internal class OperationContext
 	{
 		private readonly jv connection;
 		private readonly SqlParser query;
-		private readonly Nwf input;
+		private readonly NamedValues input;
 		private readonly fph state;
-		private readonly List<Nwf> output = new List<Nwf>();
-		private Nwf current = new Nwf();
-		private tN sink;
+		private readonly List<NamedValues> output = new List<NamedValues>();
+		private NamedValues current = new NamedValues();
+		private IRowHandler sink;
 		internal int RowsAffected = -1;
 
-		public Nkl(jv connection, SqlParser query, Nwf input, fph state) {
+		public OperationContext(jv connection, SqlParser query, NamedValues input, fph state) {
 			this.connection = connection;
 			this.query = query;
 			this.input = input;
@@ -42,15 +42,15 @@ namespace ew220P
 		}
 
 		/// <summary>The rows the operation wrote.</summary>
-		public List<Nwf> Output {
+		public List<NamedValues> Output {
 			get { return output; }
 		}
 
-		public Nwf RA() {
-			return new Nwf();
+		public NamedValues RA() {
+			return new NamedValues();
 		}
 
-		public Nwf Ry() {
+		public NamedValues Ry() {
 			return input;
 		}
 
@@ -72,7 +72,7 @@ namespace ew220P
 		}
 
 		/// <summary>The row being written.</summary>
-		public Nwf RL() {
+		public NamedValues RL() {
 			return current;
 		}
 
@@ -83,17 +83,17 @@ namespace ew220P
 		/// <summary>Writes the current row out and starts a new one.</summary>
 		public void RW() {
 			output.Add(current);
-			current = new Nwf();
+			current = new NamedValues();
 		}
 
 		/// <summary>Writes a row that a reader read.</summary>
-		internal void Write(Nwf row) {
+		internal void Write(NamedValues row) {
 			current = row;
 			RW();
 		}
 
 		/// <summary>Hands a row that a request read to the taker of the running request (or writes it out).</summary>
-		internal void Deliver(Nwf row) {
+		internal void Deliver(NamedValues row) {
 			current = row;
 			if (sink == null) {
 				RW();
@@ -103,12 +103,12 @@ namespace ew220P
 		}
 
 		/// <summary>Runs a request with the settings; rows go to rows.</summary>
-		public void xp(hN handler, Nwf settings, tN rows) {
+		public void xp(IOperation handler, NamedValues settings, IRowHandler rows) {
 			Run(handler, settings, rows);
 		}
 
 		/// <summary>Runs a request with the settings and an extra input row; rows go to rows.</summary>
-		public void Bj(hN handler, Nwf settings, tN rows, Nwf extra) {
+		public void Bj(IOperation handler, NamedValues settings, IRowHandler rows, NamedValues extra) {
 			if (extra != null) {
 				vm.MH(extra, settings, false);
 			}
@@ -116,42 +116,42 @@ namespace ew220P
 		}
 
 		/// <summary>Runs a request with the settings; its rows are written out.</summary>
-		public void hW(hN handler, Nwf settings) {
+		public void hW(IOperation handler, NamedValues settings) {
 			Run(handler, settings, null);
 		}
 
 		/// <summary>Runs a request with the settings and gives its rows back.</summary>
-		public Nwf[] hn(hN handler, Nwf settings) {
+		public NamedValues[] hn(IOperation handler, NamedValues settings) {
 			Collector rows = new Collector();
 			Run(handler, settings, rows);
 			return rows.Rows.ToArray();
 		}
 
 		/// <summary>Sends the request and gives the reader of its rows, to be read page by page.</summary>
-		public NZf hj(hN handler, Nwf settings) {
-			return ((NZU)handler).Open(this, settings);
+		public ResponseReader hj(IOperation handler, NamedValues settings) {
+			return ((RequestBuilderBase)handler).Open(this, settings);
 		}
 
-		private void Run(hN handler, Nwf settings, tN rows) {
-			NZU request = handler as NZU;
+		private void Run(IOperation handler, NamedValues settings, IRowHandler rows) {
+			RequestBuilderBase request = handler as RequestBuilderBase;
 			if (request != null) {
 				request.N = settings;
 			}
-			tN previous = sink;
+			IRowHandler previous = sink;
 			sink = rows;
 			try {
 				handler.FB(this);
 			} finally {
 				sink = previous;
-				current = new Nwf();
+				current = new NamedValues();
 			}
 		}
 
-		private sealed class Collector : tN
+		private sealed class Collector : IRowHandler
 		{
-			internal readonly List<Nwf> Rows = new List<Nwf>();
+			internal readonly List<NamedValues> Rows = new List<NamedValues>();
 
-			public void FK(Nwf row) {
+			public void FK(NamedValues row) {
 				Rows.Add(row);
 			}
 		}
@@ -160,7 +160,7 @@ namespace ew220P
 	/// <summary>Counts the rows an operation changed.</summary>
 	internal static class NZG
 	{
-		public static void d(Nkl context, int count) {
+		public static void d(OperationContext context, int count) {
 			context.RowsAffected = Math.Max(context.RowsAffected, 0) + count;
 		}
 	}
@@ -187,6 +187,6 @@ namespace ew220P
 	/// <summary>The reader of a query read page by page (all documents of a database).</summary>
 	internal sealed class fvd
 	{
-		public NZf D;
+		public ResponseReader D;
 	}
 }

@@ -10,7 +10,7 @@ namespace ew220P
 	}
 
 	/// <summary>A catalogue of messages: m gives the text to show for a message of a type.</summary>
-	internal interface fk
+	internal interface IMessageTextCatalog
 	{
 		string m(string type, string message);
 	}
@@ -21,7 +21,7 @@ namespace ew220P
 		/// <summary>The type of a message that the catalogue may put in other words.</summary>
 		public static readonly string anv = "message";
 
-		public static Uw X(fk catalogue, string code, string message, object[] args) {
+		public static Uw X(IMessageTextCatalog catalogue, string code, string message, object[] args) {
 			string text = catalogue.m(anv, message);
 			return new Uw(code, args == null || args.Length == 0 ? text : string.Format(text, args));
 		}

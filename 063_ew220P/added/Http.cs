@@ -12,7 +12,7 @@ namespace ew220P
 	/// <summary>A handler whose response is read by the reader LD makes.</summary>
 	internal interface fr
 	{
-		NZf LD();
+		ResponseReader LD();
 	}
 
 	/// <summary>Marks a handler that sends the request its settings describe (url, requesttype, postdata).</summary>
@@ -20,7 +20,7 @@ namespace ew220P
 	{
 	}
 
-	/// <summary>Marks a handler whose rows may be read page by page (Nkl.hj).</summary>
+	/// <summary>Marks a handler whose rows may be read page by page (OperationContext.hj).</summary>
 	internal interface OU
 	{
 	}
@@ -31,17 +31,17 @@ namespace ew220P
 	/// that its reader (LD) reads from the response to the context. With tokenxpath set, the last row carries the
 	/// response's token as rows@next. A failed request is an error with the text at errorxpath.
 	/// </summary>
-	internal abstract class NZU : hN, fr, d, OU
+	internal abstract class RequestBuilderBase : IOperation, fr, d, OU
 	{
-		public Nwf N;
+		public NamedValues N;
 
-		public abstract NZf LD();
+		public abstract ResponseReader LD();
 
-		public void FB(Nkl context) {
-			NZf reader = Open(context, N);
-			Nwf previous = null;
+		public void FB(OperationContext context) {
+			ResponseReader reader = Open(context, N);
+			NamedValues previous = null;
 			while (reader.yi()) {
-				Nwf row = reader.yc();
+				NamedValues row = reader.yc();
 				reader.yB();
 				if (previous != null) {
 					context.Deliver(previous);
@@ -61,10 +61,10 @@ namespace ew220P
 		}
 
 		/// <summary>Sends the request and gives the reader of its response.</summary>
-		internal NZf Open(Nkl context, Nwf settings) {
+		internal ResponseReader Open(OperationContext context, NamedValues settings) {
 			N = settings;
 			string body = Send();
-			NZf reader = LD();
+			ResponseReader reader = LD();
 			reader.Load(body);
 			return reader;
 		}
@@ -140,8 +140,8 @@ namespace ew220P
 		}
 	}
 
-	/// <summary>The handler of a free-form operation (EXECUTEOPERATION): it reads the response as Afd does.</summary>
-	internal class Afw : Afd
+	/// <summary>The handler of a free-form operation (EXECUTEOPERATION): it reads the response as RequestBuilder does.</summary>
+	internal class Afw : RequestBuilder
 	{
 	}
 
@@ -149,18 +149,18 @@ namespace ew220P
 	/// Reads the rows of a response, one at a time: yi tells whether a row is there (reading it), yc gives it, yB
 	/// passes it, yu writes it to a context; yp sets how many rows it reads at most.
 	/// </summary>
-	internal abstract class NZf
+	internal abstract class ResponseReader
 	{
-		protected readonly Nwf N;
-		private IEnumerator<Nwf> rows;
-		private Nwf pending;
+		protected readonly NamedValues N;
+		private IEnumerator<NamedValues> rows;
+		private NamedValues pending;
 		private int read;
 		private int max = int.MaxValue;
 
 		/// <summary>The next page's token the response gave (tokenxpath).</summary>
 		internal string Token;
 
-		protected NZf(Nwf settings) {
+		protected ResponseReader(NamedValues settings) {
 			N = settings;
 		}
 
@@ -168,7 +168,7 @@ namespace ew220P
 			rows = Read(vm.ec(body) ? JValue.CreateNull() : NG.Parse(body)).GetEnumerator();
 		}
 
-		protected abstract IEnumerable<Nwf> Read(JToken document);
+		protected abstract IEnumerable<NamedValues> Read(JToken document);
 
 		public bool yi() {
 			if (pending == null && read < max && rows.MoveNext()) {
@@ -178,7 +178,7 @@ namespace ew220P
 			return pending != null;
 		}
 
-		public Nwf yc() {
+		public NamedValues yc() {
 			return pending;
 		}
 
@@ -186,7 +186,7 @@ namespace ew220P
 			pending = null;
 		}
 
-		public void yu(Nkl context) {
+		public void yu(OperationContext context) {
 			context.Write(pending);
 			pending = null;
 		}
@@ -197,14 +197,14 @@ namespace ew220P
 	}
 
 	/// <summary>Reads a JSON response into rows as its parser (e) says.</summary>
-	internal sealed class NZj : NZf
+	internal sealed class JsonResponseReader : ResponseReader
 	{
 		public NS e;
 
-		public NZj(Nwf settings, bool unused) : base(settings) {
+		public JsonResponseReader(NamedValues settings, bool unused) : base(settings) {
 		}
 
-		protected override IEnumerable<Nwf> Read(JToken document) {
+		protected override IEnumerable<NamedValues> Read(JToken document) {
 			Token = e.Token(document);
 			return e.Rows(document);
 		}
@@ -214,14 +214,14 @@ namespace ew220P
 	/// Reads a response as it is: each element at aggregatepath is a row whose column aggregatename holds the element's
 	/// JSON text (i: I indents it, l keeps null elements).
 	/// </summary>
-	internal sealed class NZY : NZf
+	internal sealed class RawResponseReader : ResponseReader
 	{
 		public readonly Options i = new Options();
 
-		public NZY(Nwf settings, bool unused) : base(settings) {
+		public RawResponseReader(NamedValues settings, bool unused) : base(settings) {
 		}
 
-		protected override IEnumerable<Nwf> Read(JToken document) {
+		protected override IEnumerable<NamedValues> Read(JToken document) {
 			string path = vm.RT(N.RT("aggregatepath"), N.RT("repeatelementxpath"));
 			string name = vm.RT(N.RT("aggregatename"), "json");
 			foreach (JToken found in NG.Select(document, path)) {
@@ -229,7 +229,7 @@ namespace ew220P
 					if (element.Type == JTokenType.Null && !i.KeepNulls) {
 						continue;
 					}
-					Nwf row = new Nwf();
+					NamedValues row = new NamedValues();
 					row.pR(name, element.ToString(i.Indented ? Formatting.Indented : Formatting.None));
 					yield return row;
 				}
@@ -303,7 +303,7 @@ namespace ew220P
 		private string tokenPath;
 		private string repeatPath;
 
-		public NS(Nwf settings) {
+		public NS(NamedValues settings) {
 			pushEachEntry = vm.Ry(settings.RT("PushEachEntry"), false);
 		}
 
@@ -335,12 +335,12 @@ namespace ew220P
 			return found.Count == 0 ? null : Text(found[0]);
 		}
 
-		internal IEnumerable<Nwf> Rows(JToken document) {
+		internal IEnumerable<NamedValues> Rows(JToken document) {
 			string[] segments = (repeatPath ?? "").Trim('/').Split('/');
 			string name = vm.RT(segments[segments.Length - 1], "json");
 			foreach (JToken found in Select(document, repeatPath)) {
 				foreach (JToken element in found is JArray ? (IEnumerable<JToken>)found : new JToken[] { found }) {
-					Nwf row = new Nwf();
+					NamedValues row = new NamedValues();
 					if (element is JObject) {
 						Flatten(row, "", (JObject)element);
 					} else {
@@ -351,13 +351,13 @@ namespace ew220P
 			}
 		}
 
-		private void Flatten(Nwf row, string prefix, JObject value) {
+		private void Flatten(NamedValues row, string prefix, JObject value) {
 			foreach (JProperty member in value.Properties()) {
 				Put(row, prefix + member.Name, member.Value);
 			}
 		}
 
-		private void Put(Nwf row, string name, JToken value) {
+		private void Put(NamedValues row, string name, JToken value) {
 			name = lowerNames ? name.ToLowerInvariant() : name;
 			if (value is JObject && flattenObjects) {
 				Flatten(row, name + separator, (JObject)value);

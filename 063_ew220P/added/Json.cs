@@ -23,7 +23,7 @@ namespace ew220P
 	/// <summary>
 	/// Builds a JSON document from paths: "/json/selector/$and[0]/_id/$gte" sets that member, an index makes an array.
 	/// </summary>
-	internal sealed class NZ
+	internal sealed class JsonPathBuilder
 	{
 		private static readonly Regex Segment = new Regex(@"^(.*?)(?:\[(\d+)\])?$");
 		private readonly JObject root = new JObject();

@@ -30,7 +30,7 @@ namespace ew220P
 		}
 
 		/// <summary>The table (database or view) of that name; when required and there is none, an error.</summary>
-		public static TableInfo U(Nkl context, string table, bool required) {
+		public static TableInfo U(OperationContext context, string table, bool required) {
 			return Y((IDataConnection)context.RL("connection"), table, required);
 		}
 
@@ -46,7 +46,7 @@ namespace ew220P
 			return tables[0];
 		}
 
-		public static hq g(Nkl context, string table) {
+		public static hq g(OperationContext context, string table) {
 			return l((IDataConnection)context.RL("connection"), table);
 		}
 
@@ -55,13 +55,13 @@ namespace ew220P
 		}
 
 		/// <summary>Whether tables are asked for (the listing's TableType is empty or TABLE).</summary>
-		public static bool Ts(Nkl context) {
+		public static bool Ts(OperationContext context) {
 			string type = context.RT("TableType");
 			return vm.ec(type) || type.IndexOf("TABLE", StringComparison.OrdinalIgnoreCase) >= 0;
 		}
 
 		/// <summary>Whether views are asked for (the listing's TableType is empty or VIEW).</summary>
-		public static bool Tb(Nkl context) {
+		public static bool Tb(OperationContext context) {
 			string type = context.RT("TableType");
 			return vm.ec(type) || type.IndexOf("VIEW", StringComparison.OrdinalIgnoreCase) >= 0;
 		}
@@ -188,7 +188,7 @@ namespace ew220P
 		}
 
 		/// <summary>A row's values by column name, typed by these columns (an unknown column is an error).</summary>
-		public Func<string, object> Of(Nwf row) {
+		public Func<string, object> Of(NamedValues row) {
 			return name => RowFilter.Typed(row.Rj(vm.RT(Y(name).GetExtraInfo("other:internalname"), Y(name).GetColumnName())), Y(name).GetDataType());
 		}
 

@@ -14,7 +14,7 @@ namespace ew220P
 	/// one is set (trimmed; an error when required and not), f sets a default (an error when required and not set or
 	/// not among the allowed values), J marks API-key sign-in; cgw is the sign-in the settings give.
 	/// </summary>
-	internal abstract class NdS
+	internal abstract class ConnectionSettingsValidatorBase
 	{
 		internal enum WG
 		{
@@ -24,11 +24,11 @@ namespace ew220P
 		}
 
 		protected internal WG cgw = WG.None;
-		private Nwf properties;
+		private NamedValues properties;
 
-		public abstract void xW(Nkl metaData, IDataConnection connection, Nwf properties);
+		public abstract void xW(OperationContext metaData, IDataConnection connection, NamedValues properties);
 
-		protected void g(Nkl metaData, IDataConnection connection, Nwf properties) {
+		protected void g(OperationContext metaData, IDataConnection connection, NamedValues properties) {
 			this.properties = properties;
 		}
 
@@ -66,7 +66,7 @@ namespace ew220P
 	/// Options that depend on the connection's settings: Initialize registers named option sets (Q), pB names the set
 	/// in force for the connection (null: none), GetConfig reads an option from it.
 	/// </summary>
-	internal abstract class fUq : IProviderOptionsExtension
+	internal abstract class ProviderOptionsExtensionBase : IProviderOptionsExtension
 	{
 		internal IDataConnection Connection;
 		private readonly Dictionary<string, DbOptionBuilder> sets = new Dictionary<string, DbOptionBuilder>();
@@ -98,7 +98,7 @@ namespace ew220P
 	/// The query evaluation: a query runs complete when its WHERE (uB) and each ORDER BY item (uc) can be handed to
 	/// the source (the parts bcs names); bdd is the connection, Q the query being checked.
 	/// </summary>
-	internal abstract class dZ : IQueryEvaluation
+	internal abstract class QueryEvaluatorBase : IQueryEvaluation
 	{
 		public static readonly OperationRank[] bcs = new OperationRank[] { OperationRank.Where, OperationRank.OrderBy };
 
@@ -187,9 +187,9 @@ namespace ew220P
 	/// The shared CREATESCHEMA operation, which writes a table's schema by running the script the provider names
 	/// (DbOptions CreateSchemaCommandScriptFiles). No part holds the script runner, so it refuses.
 	/// </summary>
-	internal class GB : hN
+	internal class CreateSchemaOperation : IOperation
 	{
-		public void FB(Nkl context) {
+		public void FB(OperationContext context) {
 			throw AfS.b("500", "CREATESCHEMA needs the schema script runner, which this build does not hold.");
 		}
 

@@ -8,14 +8,14 @@ namespace ew220P
 {
 	/// <summary>
 	/// The data connection: its settings (the connection string's properties) and its catalogue, which it reads by
-	/// running the provider's listing operations (SYSTABLES, SYSTABLECOLUMNS) from the command map (ANl.Q).
+	/// running the provider's listing operations (SYSTABLES, SYSTABLECOLUMNS) from the command map (ProviderSetup.Q).
 	/// </summary>
 	internal class jv : IDataConnection
 	{
 		private const string Commands = "MELMETRO.CLOUDANTADOOPS.";
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly ItemList<string> names = new ItemList<string>();
-		private fUq extension;
+		private ProviderOptionsExtensionBase extension;
 
 		public jv(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
@@ -78,11 +78,11 @@ namespace ew220P
 
 		/// <summary>The databases (TABLE) or design-document views (VIEW) the SYSTABLES operation lists, of one name when name is given.</summary>
 		private TableInfo[] List(string tableType, string name) {
-			Nwf input = new Nwf();
+			NamedValues input = new NamedValues();
 			input.pR("TableType", tableType);
 			List<TableInfo> tables = new List<TableInfo>();
 			int affected;
-			foreach (Nwf row in Run(Commands + "SYSTABLES", null, input, out affected)) {
+			foreach (NamedValues row in Run(Commands + "SYSTABLES", null, input, out affected)) {
 				string tableName = row.Rj("TableName");
 				if (!vm.ec(name) && !vm.RP(name, tableName)) {
 					continue;
@@ -94,11 +94,11 @@ namespace ew220P
 
 		/// <summary>The columns the SYSTABLECOLUMNS operation finds in a table's documents.</summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
-			Nwf input = new Nwf();
+			NamedValues input = new NamedValues();
 			input.pR("tablename", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			int affected;
-			foreach (Nwf row in Run(Commands + "SYSTABLECOLUMNS", null, input, out affected)) {
+			foreach (NamedValues row in Run(Commands + "SYSTABLECOLUMNS", null, input, out affected)) {
 				int dataType = fNN.I(row.Rj("DataTypeName"));
 				columns.Add(new ColumnInfo(columns.Count, row.Rj("BaseCatalogName"), row.Rj("BaseSchemaName"), row.Rj("TableName"), row.Rj("ColumnName"),
 					dataType, dataType == (int)DbType.String ? 2000 : 0, 0, 0, false, false, false, true, false, vm.Ry(row.Rj("IsKey"), false), false,
@@ -115,14 +115,14 @@ namespace ew220P
 			return new SpParameterInfo[0];
 		}
 
-		/// <summary>The provider's option: from the options extension (ANe) first, else from the provider's options (ANl.U).</summary>
+		/// <summary>The provider's option: from the options extension (ProviderOptionsExtension) first, else from the provider's options (ProviderSetup.U).</summary>
 		public object GetDbOption(DbOptions option) {
 			if (extension == null) {
-				extension = (fUq)Activator.CreateInstance((Type)ANl.U.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
+				extension = (ProviderOptionsExtensionBase)Activator.CreateInstance((Type)ProviderSetup.U.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
 				extension.Connection = this;
 				extension.Initialize();
 			}
-			return extension.GetConfig(option) ?? ANl.U.GetConfigAsObject(option);
+			return extension.GetConfig(option) ?? ProviderSetup.U.GetConfigAsObject(option);
 		}
 
 		public void RegisterFunction(IFunction function) {
@@ -141,17 +141,17 @@ namespace ew220P
 		/// Runs the operation the command map gives for command, with the connection's settings and input, and gives the
 		/// rows it wrote. An operation that marks its last row with rows@next is run again with that mark, for the next page.
 		/// </summary>
-		internal List<Nwf> Run(string command, SqlParser query, Nwf input, out int affected) {
-			Type type = ANl.Q.k(command);
+		internal List<NamedValues> Run(string command, SqlParser query, NamedValues input, out int affected) {
+			Type type = ProviderSetup.Q.k(command);
 			if (type == null) {
 				throw AfS.b("500", "The command '{0}' is not supported.", command);
 			}
 			fph state = new fph();
-			List<Nwf> rows = new List<Nwf>();
+			List<NamedValues> rows = new List<NamedValues>();
 			string next = null;
 			affected = -1;
 			do {
-				Nwf settings = new Nwf();
+				NamedValues settings = new NamedValues();
 				foreach (string name in names) {
 					settings.pR(name, properties[name]);
 				}
@@ -159,8 +159,8 @@ namespace ew220P
 				if (next != null) {
 					settings.pR("rows@next", next);
 				}
-				Nkl context = new Nkl(this, query, settings, state);
-				((hN)Activator.CreateInstance(type, true)).FB(context);
+				OperationContext context = new OperationContext(this, query, settings, state);
+				((IOperation)Activator.CreateInstance(type, true)).FB(context);
 				affected = context.RowsAffected;
 				rows.AddRange(context.Output);
 				next = context.Output.Count == 0 ? null : context.Output[context.Output.Count - 1].Rj("rows@next");
@@ -172,7 +172,7 @@ namespace ew220P
 		}
 
 		/// <summary>The row's "other:" values, as the name/value pairs of extra info.</summary>
-		private static IList<string> ExtraInfo(Nwf row) {
+		private static IList<string> ExtraInfo(NamedValues row) {
 			List<string> pairs = new List<string>();
 			foreach (string name in row.Names()) {
 				if (name.StartsWith("other:", StringComparison.OrdinalIgnoreCase)) {

@@ -79,7 +79,7 @@ namespace ew220P
 		}
 
 		/// <summary>Copies every setting of source into target (replacing those it has only when overwrite is set).</summary>
-		public static void MH(Nwf source, Nwf target, bool overwrite) {
+		public static void MH(NamedValues source, NamedValues target, bool overwrite) {
 			if (source == null) {
 				return;
 			}
@@ -94,7 +94,7 @@ namespace ew220P
 		/// Sets how the request builder reports a failed request: errorPaths are the JSON paths whose text is the
 		/// message, codePaths those of the code, format the response format ("json").
 		/// </summary>
-		public static void s(Nwf settings, string[] errorPaths, string[] codePaths, string a, string b, string c, string d, string e, string format) {
+		public static void s(NamedValues settings, string[] errorPaths, string[] codePaths, string a, string b, string c, string d, string e, string format) {
 			settings.pR("errorxpath", string.Join(",", errorPaths));
 			settings.pR("errorcodexpath", string.Join(",", codePaths));
 			settings.pR("errorformat", format);

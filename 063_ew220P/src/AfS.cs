@@ -1,6 +1,6 @@
 namespace ew220P
 {
-	internal class AfS : fk
+	internal class AfS : IMessageTextCatalog
 	{
 		private fZA<string, string> messages = null;
 		public static AfS t = new AfS();

@@ -4,7 +4,7 @@ namespace ew220P
   /// The implementation of the SYSTABLES command. Databases are listed as tables and the
   /// views of their design documents as views.
   /// </summary>
-  internal class ANY : ANU, hN
+  internal class SysTablesOperation : OperationBase, IOperation
   {
     public bool viewsEnabled = false;
     protected internal bool listViews = false;
@@ -15,17 +15,17 @@ namespace ew220P
       return null;
     }
 
-    public void FB(Nkl context)
+    public void FB(OperationContext context)
     {
       E(context);
       listTables = ep.Ts(context);
       listViews = ep.Tb(context);
-      viewsEnabled = vm.Ry(T.Rj(ANA.K), false);
+      viewsEnabled = vm.Ry(T.Rj(ConnectionSettingsValidator.K), false);
       L = T.Rj("SeparatorCharacter")[0];
 
       var databases = new DatabaseCollector();
 
-      T.pR("url", ANr.r(ckw, new string[] { "_all_dbs" }));
+      T.pR("url", CloudantHelpers.r(ckw, new string[] { "_all_dbs" }));
       T.pR("requesttype", "get");
       T.pR("repeatelementxpath", "/json");
       T.pR("FlattenArrays", "0");
@@ -35,53 +35,53 @@ namespace ew220P
       // disabled.
       if (viewsEnabled || !listViews || listTables)
       {
-        context.xp(new Afd(), T, databases);
+        context.xp(new RequestBuilder(), T, databases);
       }
 
       foreach (string database in databases.GetDatabases())
       {
         if (listTables)
         {
-          T.pR("url", ANr.r(ckw, new string[] { database }));
+          T.pR("url", CloudantHelpers.r(ckw, new string[] { database }));
           T.pR("repeatelementxpath", "/json");
-          context.xp(new Afd(), T, new DatabaseTableWriter(ckx, n, V));
+          context.xp(new RequestBuilder(), T, new DatabaseTableWriter(ckx, n, V));
         }
 
         if (viewsEnabled && listViews)
         {
           var designDocs = new DesignDocCollector();
 
-          T.pR("url", ANr.r(ckw, new string[] { database, "_design_docs" }));
+          T.pR("url", CloudantHelpers.r(ckw, new string[] { database, "_design_docs" }));
           T.pR("repeatelementxpath", "/json/rows");
-          context.xp(new Afd(), T, designDocs);
+          context.xp(new RequestBuilder(), T, designDocs);
 
           foreach (string designDoc in designDocs.GetDesignDocs())
           {
-            T.pR("url", ANr.r(ckw, new string[] { database, "_design", designDoc }));
+            T.pR("url", CloudantHelpers.r(ckw, new string[] { database, "_design", designDoc }));
             T.pR("repeatelementxpath", "/json");
             T.pR("FlattenObjects", "true");
-            context.xp(new Afd(), T, new ViewCollector(database, designDoc, L, listViews, ckx, n, V));
+            context.xp(new RequestBuilder(), T, new ViewCollector(database, designDoc, L, listViews, ckx, n, V));
           }
         }
       }
     }
 
-    private static void AddTableRow(Nkl context, string catalog, string schema, string tableName, bool partitioned, string tableType, string viewPath)
+    private static void AddTableRow(OperationContext context, string catalog, string schema, string tableName, bool partitioned, string tableType, string viewPath)
     {
       context.hK("TableName", tableName);
       context.hK("BaseSchemaName", schema);
       context.hK("BaseCatalogName", catalog);
       context.hK("TableType", tableType);
-      context.hK(ANr.ckt, tableName);
+      context.hK(CloudantHelpers.ckt, tableName);
       context.hK("other:partitioned", partitioned.ToString());
-      context.hK(ANr.R, viewPath);
+      context.hK(CloudantHelpers.R, viewPath);
       context.RW();
     }
 
     /// <summary>
     /// Collects the database names returned by the data source.
     /// </summary>
-    internal sealed class DatabaseCollector : tN
+    internal sealed class DatabaseCollector : IRowHandler
     {
       private NmU<string> databases = new NmU<string>();
 
@@ -90,7 +90,7 @@ namespace ew220P
         return databases;
       }
 
-      public void FK(Nwf row)
+      public void FK(NamedValues row)
       {
         // The response is either one array of names or one name per row, and both forms are
         // handled.
@@ -113,20 +113,20 @@ namespace ew220P
     /// <summary>
     /// Writes a table row for each database returned.
     /// </summary>
-    internal sealed class DatabaseTableWriter : tN
+    internal sealed class DatabaseTableWriter : IRowHandler
     {
-      private readonly Nkl context;
+      private readonly OperationContext context;
       private readonly string catalog;
       private readonly string schema;
 
-      public DatabaseTableWriter(Nkl context, string catalog, string schema)
+      public DatabaseTableWriter(OperationContext context, string catalog, string schema)
       {
         this.context = context;
         this.catalog = catalog;
         this.schema = schema;
       }
 
-      public void FK(Nwf row)
+      public void FK(NamedValues row)
       {
         AddTableRow(context, catalog, schema, row.Rj("db_name"), vm.Ry(row.Rj("props.partitioned"), false), "TABLE", null);
       }
@@ -135,7 +135,7 @@ namespace ew220P
     /// <summary>
     /// Collects the names of the design documents of a database.
     /// </summary>
-    internal sealed class DesignDocCollector : tN
+    internal sealed class DesignDocCollector : IRowHandler
     {
       private NmU<string> designDocs = new NmU<string>();
 
@@ -144,7 +144,7 @@ namespace ew220P
         return designDocs;
       }
 
-      public void FK(Nwf row)
+      public void FK(NamedValues row)
       {
         // Design document ids are reduced to their bare names for the _design URL.
         designDocs.Add(row.Rj("id").Replace("_design/", ""));
@@ -154,17 +154,17 @@ namespace ew220P
     /// <summary>
     /// Writes a view row for each view of a design document that has no reduce function.
     /// </summary>
-    internal sealed class ViewCollector : tN
+    internal sealed class ViewCollector : IRowHandler
     {
       private readonly string database;
       private readonly string designDoc;
       private readonly char separator;
       private readonly bool listViews;
-      private readonly Nkl context;
+      private readonly OperationContext context;
       private readonly string catalog;
       private readonly string schema;
 
-      public ViewCollector(string database, string designDoc, char separator, bool listViews, Nkl context, string catalog, string schema)
+      public ViewCollector(string database, string designDoc, char separator, bool listViews, OperationContext context, string catalog, string schema)
       {
         this.database = database;
         this.designDoc = designDoc;
@@ -175,7 +175,7 @@ namespace ew220P
         this.schema = schema;
       }
 
-      public void FK(Nwf row)
+      public void FK(NamedValues row)
       {
         var mapViews = new NmU<string>();
         var reduceViews = new NmU<string>();
@@ -209,7 +209,7 @@ namespace ew220P
 
         foreach (string view in mapViews)
         {
-          string viewPath = ANr.r(vm.ew(database), new string[] { "_design", designDoc, "_view", view });
+          string viewPath = CloudantHelpers.r(vm.ew(database), new string[] { "_design", designDoc, "_view", view });
 
           if (listViews)
           {

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	internal class ANA : NdS
+	internal class ConnectionSettingsValidator : ConnectionSettingsValidatorBase
 	{
 		public static string O = "ApiKey";
 		public static string y = "FlexibleSchema";
@@ -14,7 +14,7 @@ namespace ew220P
 		/// When no URL is set, it is built from User, except under OAuth, which requires an
 		/// explicit URL. An API key takes precedence over User and Password.
 		/// </summary>
-		public override void xW(Nkl metaData, IDataConnection connection, Nwf properties) {
+		public override void xW(OperationContext metaData, IDataConnection connection, NamedValues properties) {
 			
 			g(metaData, connection, properties);
 			bool ct; 
@@ -37,10 +37,10 @@ namespace ew220P
 			}
 
 			if (g(O)) {
-				this.cgw = NdS.WG.ApiKey;
+				this.cgw = ConnectionSettingsValidatorBase.WG.ApiKey;
 				this.J();
 			} else if (ct && ap) {
-				this.cgw = NdS.WG.Basic;
+				this.cgw = ConnectionSettingsValidatorBase.WG.Basic;
 				properties.pR("authscheme", "basic");
 			} else {
 				// Only one of User and Password given gives the more specific error.

@@ -1,12 +1,12 @@
 namespace ew220P
 {
-	internal class ANk : ANU, hN
+	internal class ExecuteOperation : OperationBase, IOperation
 	{
 		public string Fj() {
 			return null;
 		}
 
-		public void FB(Nkl metaData) {
+		public void FB(OperationContext metaData) {
 			// Only sets up the connection, with no statement to parse.
 			E(metaData);
 			metaData.hW(new Afw(), T);

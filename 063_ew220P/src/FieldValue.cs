@@ -6,19 +6,19 @@ namespace ew220P
 	/// Field J is the name or selector key, l is the column metadata (it may be null), and C is the
 	/// value as text.
 	/// </summary>
-	internal class Afi	{
+	internal class FieldValue	{
 
 		public string J;
 		public ColumnInfo l;
 		public string C;
 
-		public Afi() {
+		public FieldValue() {
 			J = "";
 			l = null;
 			C = "";
 		}
 
-		public Afi(string name, ColumnInfo column, string value) {
+		public FieldValue(string name, ColumnInfo column, string value) {
 			J = name;
 			l = column;
 			C = value;

@@ -6,22 +6,22 @@ namespace ew220P
   /// The implementation of the SELECT command. Documents are read by id, through a find query
   /// or page by page from the list of all documents.
   /// </summary>
-  internal class ANc : ANU, hN, tN
+  internal class SelectOperation : OperationBase, IOperation, IRowHandler
   {
     private fvd pageIterator;
     private string nextPageToken;
     private bool collectRows = false;
     private Om collectedColumns = null;
-    private fpe<Nwf> bufferedRows = new fpe<Nwf>();
+    private fpe<NamedValues> bufferedRows = new fpe<NamedValues>();
     private Nmw rowColumns = null;
 
-    public void FB(Nkl context)
+    public void FB(OperationContext context)
     {
       t(context, StatementType.SELECT);
       nextPageToken = context.RT("rows@next");
-      // Rows are buffered only on the first page of a request whose ANA.y option is set, so later
+      // Rows are buffered only on the first page of a request whose ConnectionSettingsValidator.y option is set, so later
       // pages stream directly.
-      collectRows = vm.Ry(T.Rj(ANA.y), false) && vm.ec(nextPageToken);
+      collectRows = vm.Ry(T.Rj(ConnectionSettingsValidator.y), false) && vm.ec(nextPageToken);
 
       int arrayDepth = base.D.g();
       int flattenArrays = vm.RE(T.Rj("FlattenArrays"), 0);
@@ -34,7 +34,7 @@ namespace ew220P
         T.pR("FlattenObjects", "true");
       }
 
-      pageIterator = (fvd)NZk.X(context).uA("iterator");
+      pageIterator = (fvd)OperationDataAccess.X(context).uA("iterator");
 
       // When an iterator exists but no page token was given, the method returns without reading
       // any rows.
@@ -49,23 +49,23 @@ namespace ew220P
         return;
       }
 
-      bool isTable = vm.ec(A.GetExtraInfo(ANr.R));
+      bool isTable = vm.ec(A.GetExtraInfo(CloudantHelpers.R));
       string tableUrl;
 
       if (!isTable)
       {
-        tableUrl = ckw + "/" + A.GetExtraInfo(ANr.R);
+        tableUrl = ckw + "/" + A.GetExtraInfo(CloudantHelpers.R);
       }
       else
       {
-        tableUrl = ANr.r(ckw, new string[] { e });
+        tableUrl = CloudantHelpers.r(ckw, new string[] { e });
       }
 
       Nmw selectorValues = base.D.l();
       Nmw queryOptions = base.D.f();
       Nmw fieldValues = base.D.a();
       // The id is taken only from an _id equality that every row must meet.
-      Afi idValue = new Afi("_id", (ColumnInfo)null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
+      FieldValue idValue = new FieldValue("_id", (ColumnInfo)null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
 
       // An empty _id is treated as no id, so it cannot produce a lookup of an empty document path.
       if (idValue != null && vm.ec(idValue.C))
@@ -81,7 +81,7 @@ namespace ew220P
       }
       else
       {
-        allDocsUrl = ANr.f(tableUrl, new string[] { "_all_docs" }, "include_docs=true");
+        allDocsUrl = CloudantHelpers.f(tableUrl, new string[] { "_all_docs" }, "include_docs=true");
       }
 
       if (base.D.I())
@@ -92,7 +92,7 @@ namespace ew220P
         T.pR("requesttype", "get");
         T.pR("url", allDocsUrl);
 
-        var handler = new Afd();
+        var handler = new RequestBuilder();
         handler.H(true);
         context.xp(handler, T, this);
       }
@@ -101,16 +101,16 @@ namespace ew220P
         T.pR("tokenxpath", "/json/bookmark");
         // Every field is asked for: the rows must hold the columns that the WHERE and ORDER BY read after.
         BuildFindQuery(tableUrl, selectorValues, queryOptions, new Nmw());
-        context.xp(new Afd(), T, this);
+        context.xp(new RequestBuilder(), T, this);
       }
       else if (idValue != null && isTable)
       {
-        T.pR("url", ANr.r(tableUrl, new string[] { idValue.C }));
+        T.pR("url", CloudantHelpers.r(tableUrl, new string[] { idValue.C }));
         T.pR("requesttype", "get");
         T.pR("repeatelementxpath", "/json");
         try
         {
-          context.xp(new Afd(), T, this);
+          context.xp(new RequestBuilder(), T, this);
         }
         catch (Uw ex) when (ex.j() == "404")
         {
@@ -124,12 +124,12 @@ namespace ew220P
         T.pR("url", allDocsUrl);
 
         pageIterator = new fvd();
-        pageIterator.D = context.hj(new Afd(), T);
+        pageIterator.D = context.hj(new RequestBuilder(), T);
         // The reader reads every row of the response; ReadPage hands them on a page at a time.
         pageIterator.D.yp(int.MaxValue);
         // The iterator is kept in the connection state so that later calls with rows@next continue
         // from it.
-        NZk.X(context).xo("iterator", pageIterator);
+        OperationDataAccess.X(context).xo("iterator", pageIterator);
         ReadPage();
       }
 
@@ -143,21 +143,21 @@ namespace ew220P
           collectedColumns.P(column.GetColumnName(), ep.To(column.GetDataType()));
         }
 
-        using (Nmm<Nwf> rows = bufferedRows.k())
+        using (Nmm<NamedValues> rows = bufferedRows.k())
         {
           while (rows.MoveNext())
           {
-            ANr.r(rows.Current, collectedColumns, base.P);
+            CloudantHelpers.r(rows.Current, collectedColumns, base.P);
           }
         }
 
-        ANr.E(ckx, collectedColumns, A.GetTableName(), true);
+        CloudantHelpers.E(ckx, collectedColumns, A.GetTableName(), true);
 
         int rowIndex = 0;
 
         while (rowIndex < bufferedRows.pA())
         {
-          Nwf row = bufferedRows.hy(rowIndex);
+          NamedValues row = bufferedRows.hy(rowIndex);
           ckx.RL().yi(true);
           ckx.RL().yB(row.Rs());
           ckx.RL().yc(row.Rz());
@@ -198,7 +198,7 @@ namespace ew220P
       if (query.Q() == 0)
       {
         string key = "selector/$and[0]/_id/$gte";
-        query.N(key, new Afi(key, (ColumnInfo)null, ""));
+        query.N(key, new FieldValue(key, (ColumnInfo)null, ""));
       }
 
       if (options.Q() > 0)
@@ -209,7 +209,7 @@ namespace ew220P
         {
           string name = (string)optionNames.yG();
           string value = (string)options.l(name);
-          query.N(name, new Afi(name, (ColumnInfo)null, value));
+          query.N(name, new FieldValue(name, (ColumnInfo)null, value));
         }
       }
 
@@ -222,7 +222,7 @@ namespace ew220P
         {
           string field = (string)fieldNames.yG();
           string key = "fields[" + index + "]";
-          query.N(key, new Afi(key, (ColumnInfo)null, field));
+          query.N(key, new FieldValue(key, (ColumnInfo)null, field));
           index++;
         }
       }
@@ -230,22 +230,22 @@ namespace ew220P
       // The bookmark from the previous response continues the find query from where it stopped.
       if (!vm.ec(nextPageToken))
       {
-        query.N("bookmark", new Afi("bookmark", (ColumnInfo)null, nextPageToken));
+        query.N("bookmark", new FieldValue("bookmark", (ColumnInfo)null, nextPageToken));
       }
 
-      query.N("limit", new Afi("limit", (ColumnInfo)null, ANr.ckv.ToString()));
+      query.N("limit", new FieldValue("limit", (ColumnInfo)null, CloudantHelpers.ckv.ToString()));
 
-      T.pR("postdata", ANr.t(query));
+      T.pR("postdata", CloudantHelpers.t(query));
       T.pR("repeatelementxpath", "/json/docs");
       T.pR("requesttype", "post");
 
       if (!vm.ec(base.D.M()))
       {
-        url = ANr.r(url, new string[] { "_partition", base.D.M(), "_find" });
+        url = CloudantHelpers.r(url, new string[] { "_partition", base.D.M(), "_find" });
       }
       else
       {
-        url = ANr.r(url, new string[] { "_find" });
+        url = CloudantHelpers.r(url, new string[] { "_find" });
       }
 
       T.pR("url", url);
@@ -257,11 +257,11 @@ namespace ew220P
 
       try
       {
-        // A page holds at most ANr.cku rows; the row that reaches that count is marked with
+        // A page holds at most CloudantHelpers.cku rows; the row that reaches that count is marked with
         // rows@next.
-        while (pageIterator.D.yi() && count < ANr.cku)
+        while (pageIterator.D.yi() && count < CloudantHelpers.cku)
         {
-          Nwf row = pageIterator.D.yc();
+          NamedValues row = pageIterator.D.yc();
 
           // The index design documents that _all_docs lists are no rows.
           if ((row.Rj("_id") ?? "").StartsWith("_design/"))
@@ -279,7 +279,7 @@ namespace ew220P
 
           if (o)
           {
-            ANr.a(row);
+            CloudantHelpers.a(row);
           }
 
           if (collectRows)
@@ -289,7 +289,7 @@ namespace ew220P
           }
           else
           {
-            if (count == ANr.cku)
+            if (count == CloudantHelpers.cku)
             {
               row.pR("rows@next", vm.v());
             }
@@ -308,7 +308,7 @@ namespace ew220P
       }
     }
 
-    public void FK(Nwf row)
+    public void FK(NamedValues row)
     {
       if (rowColumns == null)
       {
@@ -317,7 +317,7 @@ namespace ew220P
 
       if (o)
       {
-        ANr.a(row);
+        CloudantHelpers.a(row);
       }
 
       if (collectRows)

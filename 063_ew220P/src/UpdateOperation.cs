@@ -6,9 +6,9 @@ namespace ew220P
   /// The implementation of the UPDATE command. The stored document is read, the values that the
   /// statement does not set are copied from it, and the whole document is written back by its id.
   /// </summary>
-  internal class ANj : ANU, hN
+  internal class UpdateOperation : OperationBase, IOperation
   {
-    public void FB(Nkl context)
+    public void FB(OperationContext context)
     {
       t(context, StatementType.UPDATE);
 
@@ -31,13 +31,13 @@ namespace ew220P
       {
         return;
       }
-      T.pR("postdata", ANr.t(merged));
+      T.pR("postdata", CloudantHelpers.t(merged));
       T.pR("FlattenObjects", "false");
 
-      context.xp(new Afd(), T, new ANf(context));
+      context.xp(new RequestBuilder(), T, new DocumentIdReporter(context));
     }
 
-    private Nmw MergeExistingValues(Nkl context)
+    private Nmw MergeExistingValues(OperationContext context)
     {
       var settings = context.RA();
 
@@ -49,7 +49,7 @@ namespace ew220P
       settings.pR("FlattenObjects", "true");
       settings.pR("PushEachEntry", "true");
 
-      var results = context.hn(new Afd(), settings);
+      var results = context.hn(new RequestBuilder(), settings);
 
       var values = D.l();
 
@@ -93,7 +93,7 @@ namespace ew220P
               // two items gives tags[0] and tags[1].
               foreach (var item in (NmA)value)
               {
-                var field = new Afi(name + "[" + index + "]", column, (string)item);
+                var field = new FieldValue(name + "[" + index + "]", column, (string)item);
 
                 values.N(field.J.ToLower(), field);
 
@@ -102,7 +102,7 @@ namespace ew220P
             }
             else
             {
-              var field = new Afi(name, column, (string)value);
+              var field = new FieldValue(name, column, (string)value);
 
               values.N(field.J.ToLower(), field);
             }

@@ -4,9 +4,9 @@ namespace ew220P
   /// The implementation of the TESTCONNECTION command. It requests the list of databases
   /// from the data source, so a failing connection surfaces as an exception.
   /// </summary>
-  internal class ANm : ANU, hN
+  internal class TestConnectionOperation : OperationBase, IOperation
   {
-    public void FB(Nkl context)
+    public void FB(OperationContext context)
     {
       E(context);
 
@@ -16,7 +16,7 @@ namespace ew220P
       T.pR("requesttype", "get");
       T.pR("repeatelementxpath", "/json");
 
-      context.hn(new Afd(), T);
+      context.hn(new RequestBuilder(), T);
     }
 
     public string Fj()

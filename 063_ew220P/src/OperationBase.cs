@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	internal class ANU	{
+	internal class OperationBase	{
 		protected internal string e;
 		protected internal TableInfo A;
 		protected internal string V;
@@ -12,7 +12,7 @@ namespace ew220P
 		/// Copies the connection properties and validates them before the url and separator are
 		/// read. SeparatorCharacter always has a default, so [0] is safe to read after validation.
 		/// </summary>
-		protected internal void E(Nkl metaData) {
+		protected internal void E(OperationContext metaData) {
 
 			ckx = metaData;
 			T = metaData.RA();
@@ -20,7 +20,7 @@ namespace ew220P
 
 			vm.MH(metaData.Ry(), T, false);
 
-			new ANA().xW(metaData, F, T);
+			new ConnectionSettingsValidator().xW(metaData, F, T);
 
 			ckw = T.Rj("url");
 
@@ -34,7 +34,7 @@ namespace ew220P
 			n = F.GetCatalogName();
 		}
 
-		protected internal void t(Nkl metaData, StatementType type) {
+		protected internal void t(OperationContext metaData, StatementType type) {
 			E(metaData);
 
 			H = (SqlParser)metaData.RL("query");
@@ -51,7 +51,7 @@ namespace ew220P
 			// resolved only for other statements.
 			if (!(type == StatementType.CREATE || type == StatementType.DROP)) {
 				A = ep.U(metaData, H.GetStatement().GetTableName(), true);
-				e = vm.RT(A.GetExtraInfo(ANr.ckt), A.GetTableName());
+				e = vm.RT(A.GetExtraInfo(CloudantHelpers.ckt), A.GetTableName());
 				v = ep.g(metaData, H.GetStatement().GetTableName().ToLower());
 				o = vm.Ry(A.GetExtraInfo("other:partitioned"), false);
 			}
@@ -64,9 +64,9 @@ namespace ew220P
 
 		protected internal string ckw = "";
 		protected internal jv F = null;
-		protected internal Nkl ckx = null;
-		protected internal Nwf T = null;
-		protected internal Aft D = new Aft();
+		protected internal OperationContext ckx = null;
+		protected internal NamedValues T = null;
+		protected internal StatementParser D = new StatementParser();
 		protected internal SqlParser H = null;
 		protected internal hq v = null;
 		protected internal char L = '.';

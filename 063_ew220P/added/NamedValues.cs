@@ -7,7 +7,7 @@ namespace ew220P
 	/// A row of named values, also used for a request's settings: Rs is the column map (name to index, without regard
 	/// to case), Rz the values. pR sets, Rj and RT read as text, Rq lists the names that match a pattern ("views*").
 	/// </summary>
-	internal class Nwf
+	internal class NamedValues
 	{
 		private Nmw columns = Nmw.CaseInsensitive();
 		private NmA values = new NmA();
@@ -99,8 +99,8 @@ namespace ew220P
 			values = new NmA((NmA)rowValues);
 		}
 
-		public Nwf Copy() {
-			Nwf copy = new Nwf();
+		public NamedValues Copy() {
+			NamedValues copy = new NamedValues();
 			copy.yB(columns);
 			copy.yc(values);
 			return copy;

@@ -8,13 +8,13 @@ namespace ew220P
 	/// the partition key. Build a fresh instance per statement, because several maps only ever
 	/// grow.
 	/// </summary>
-	internal class Aft	{
+	internal class StatementParser	{
 		private Um dateValue = new Um();
 		private hq metaData = null;
 		private Nmw columns = new Nmw();
 		private Nmw selectedColumns = new Nmw();
 		private Nmw sortMap = new Nmw();
-		private char separator = Aft.DefaultSeparator;
+		private char separator = StatementParser.DefaultSeparator;
 		private bool isSchema = false;
 		private SqlCollection<SqlColumnDefinition> columnDefinitions = new SqlCollection<SqlColumnDefinition>();
 		private bool hasFormula = false;
@@ -70,7 +70,7 @@ namespace ew220P
 
 		/// <summary>
 		/// Only SELECT's return value (the selector criteria) is stored in columns. DELETE ignores
-		/// the criteria map; it takes _id from an equality and checks its WHERE itself (ANv).
+		/// the criteria map; it takes _id from an equality and checks its WHERE itself (DeleteOperation).
 		/// </summary>
 		public void U(SqlStatement statement, StatementType type) {
 			if (type == StatementType.SELECT) {
@@ -115,7 +115,7 @@ namespace ew220P
 				GZ value = new GZ();
 				ep.t((SqlValueExpression)sqlColumn.GetValueExpr(), value);
 
-				Afi column = new Afi();
+				FieldValue column = new FieldValue();
 				column.J = sqlColumn.GetColumnName();
 				column.C = value.l;
 
@@ -128,10 +128,10 @@ namespace ew220P
 				} catch (Uw) {
 				}
 
-				// DateTime values are reparsed and reformatted with ANr.C before the write.
+				// DateTime values are reparsed and reformatted with CloudantHelpers.C before the write.
 				if (column.l != null && column.l.GetDataType() == (int)global::System.Data.DbType.DateTime) {
 					this.dateValue = Um.r(value.l, false, true);
-					value.l = this.dateValue.BK(ANr.C);
+					value.l = this.dateValue.BK(CloudantHelpers.C);
 					column.C = value.l;
 				}
 
@@ -153,12 +153,12 @@ namespace ew220P
 				if (sqlColumn is SqlWildcardColumn) {
 					isSchema = true;
 				} else if (!isSchema && sqlColumn is SqlGeneralColumn) {
-					String column = ANr.S(sqlColumn.GetColumnName(), metaData);
+					String column = CloudantHelpers.S(sqlColumn.GetColumnName(), metaData);
 					String[] cParts = vm.kR(column, separator);
 					if (levels < cParts.Length) {
 						levels = cParts.Length;
 					}
-					this.columns.N(column, new Afi());
+					this.columns.N(column, new FieldValue());
 				} else if (sqlColumn is SqlFormulaColumn && vm.RP(sqlColumn.GetColumnName(), "document")) {
 					hasFormula = true;
 				}
@@ -202,7 +202,7 @@ namespace ew220P
 
 				Nmi path = new Nmi();
 				if (!vm.ec(prefix)) {
-					path.yy(prefix).yy(Aft.PathSeparator);
+					path.yy(prefix).yy(StatementParser.PathSeparator);
 				}
 				// Nested paths grow as prefix/$and[0]/$or[1] and so on, one level for each AND/OR
 				// node.
@@ -219,7 +219,7 @@ namespace ew220P
 					// When the left branch was a PartitionKey test under ANDs only, it is lifted out of
 					// the selector and the right side takes index [0], so no gap is left.
 					if (!path.ToString().Contains("$or") && branch.ContainsKey("PartitionKey")) {
-						this.partitionKey = ((Afi) branch.Remove("PartitionKey")).C;
+						this.partitionKey = ((FieldValue) branch.Remove("PartitionKey")).C;
 						index = "[0]";
 					}
 
@@ -229,7 +229,7 @@ namespace ew220P
 					// Branch entries are copied to result only when both sides converted. A
 					// partial conversion adds nothing.
 					if (right && !path.ToString().Contains("$or") && branch.ContainsKey("PartitionKey")) {
-						this.partitionKey = ((Afi) branch.Remove("PartitionKey")).C;
+						this.partitionKey = ((FieldValue) branch.Remove("PartitionKey")).C;
 					}
 					if (right && !branch.ContainsKey("PartitionKey")) {
 						Nmp keys = branch.r();
@@ -264,7 +264,7 @@ namespace ew220P
 					type = ep.TJ(type);
 				}
 
-				column.Fx(ANr.S(column.ui(), metaData));
+				column.Fx(CloudantHelpers.S(column.ui(), metaData));
 
 				// Only what Cloudant compares as SQL does is sent: no dates, no LIKE with ESCAPE, and ranges on
 				// numbers only; the rest is left to the rows.
@@ -284,8 +284,8 @@ namespace ew220P
 
 				// A top-level criteria with no AND/OR is still placed under $and[0].
 				String docComparer = prefix == null ? "$and[0]" : prefix;
-				String field = vm.Mw(column.l, vm.eD(separator), vm.eD(Aft.DefaultSeparator));
-				String selector = vm.ka(Aft.SelectorFormat, new String[] { docComparer, field, ParseComparisonType(type, negated) });
+				String field = vm.Mw(column.l, vm.eD(separator), vm.eD(StatementParser.DefaultSeparator));
+				String selector = vm.ka(StatementParser.SelectorFormat, new String[] { docComparer, field, ParseComparisonType(type, negated) });
 
 				// The partition key is kept apart from the selector. IN lists are rejected for it,
 				// because only one key can be used.
@@ -296,7 +296,7 @@ namespace ew220P
 					if (prefix == null) {
 						this.partitionKey = value.l;
 					} else {
-						result.N("PartitionKey", new Afi("PartitionKey", column.y, value.l));
+						result.N("PartitionKey", new FieldValue("PartitionKey", column.y, value.l));
 					}						
 				} else {
 					// Each IN element gets its own indexed key, so "x IN (1,2)" gives ".../$in[0]"
@@ -306,13 +306,13 @@ namespace ew220P
 						fpe<string> values = value.C;
 						for (int i = 0; i < values.pA(); i++) {
 							String val = values.hy(i);
-							result.N(selector + "[" + i + "]", new Afi(selector + "[" + i + "]", column.y, val));
+							result.N(selector + "[" + i + "]", new FieldValue(selector + "[" + i + "]", column.y, val));
 							sb.yy(i == 0 ? val : "," + val);
 						}
-						this.columns.N(column.l, new Afi(column.l, column.y, sb.ToString()));
+						this.columns.N(column.l, new FieldValue(column.l, column.y, sb.ToString()));
 					} else {
-						result.N(selector, new Afi(selector, column.y, value.l));
-						this.columns.N(column.l, new Afi(column.l, column.y, value.l));
+						result.N(selector, new FieldValue(selector, column.y, value.l));
+						this.columns.N(column.l, new FieldValue(column.l, column.y, value.l));
 					}
 				}
 

@@ -1,17 +1,17 @@
 namespace ew220P
 {
-	internal sealed class ANf : tN
+	internal sealed class DocumentIdReporter : IRowHandler
 	{
-		internal Nkl d;
+		internal OperationContext d;
 
-		public ANf(Nkl metaData) {
+		public DocumentIdReporter(OperationContext metaData) {
 			d = metaData;
 		}
 		
 		/// <summary>
 		/// Reports the id from the response row as _id.
 		/// </summary>
-		public void FK(Nwf row) {
+		public void FK(NamedValues row) {
 			string docId = row.Rj("id");
 			NZG.d(d, 1);
 			d.hK("_id", docId);

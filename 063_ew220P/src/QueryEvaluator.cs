@@ -3,7 +3,7 @@ using System;
 
 namespace ew220P
 {
-	internal class AfZ : dZ
+	internal class QueryEvaluator : QueryEvaluatorBase
 	{
 		/// <summary>
 		/// Pushdown is offered only for tables without an internal view path. Any lookup or parse
@@ -14,9 +14,9 @@ namespace ew220P
 			try {
 				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
 				
-				if (vm.ec(table.GetExtraInfo(ANr.R)))
+				if (vm.ec(table.GetExtraInfo(CloudantHelpers.R)))
 				{
-					Aft parser = new Aft();
+					StatementParser parser = new StatementParser();
 					parser.w(ep.l(bdd, Q.GetQuery().GetStatement().GetTableName()));
 					parser.Q(bdd.GetConnectionProperty("SeparatorCharacter")[0]);
 					supported = parser.g(expression, new Nmw(), null, false);
@@ -35,7 +35,7 @@ namespace ew220P
 		protected internal override bool uc(SqlOrderSpec orderSpec) {
 			try {
 				TableInfo table = ep.Y(bdd, Q.GetQuery().GetStatement().GetTableName(), true);
-				if (!vm.ec(table.GetExtraInfo(ANr.R))) {
+				if (!vm.ec(table.GetExtraInfo(CloudantHelpers.R))) {
 					return false;
 				}
 			} catch (Exception) {

@@ -2,19 +2,19 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	internal class ANO : ANU, hN
+	internal class CreateTableOperation : OperationBase, IOperation
 	{
-		public void FB(Nkl metaData) {
+		public void FB(OperationContext metaData) {
 			t(metaData, StatementType.CREATE);
 
 			// First PUT creates the database, then a POST sends a body with one path for each
 			// defined column.
-			T.pR("url", ANr.r(ckw, new string[] { H.GetStatement().GetTableName() }));
+			T.pR("url", CloudantHelpers.r(ckw, new string[] { H.GetStatement().GetTableName() }));
 			T.pR("requesttype", "put");
 			T.pR("repeatelementxpath", "/json");
-			metaData.hW((hN) new Afd(), T);
+			metaData.hW((IOperation) new RequestBuilder(), T);
 
-			NZ json = new NZ();
+			JsonPathBuilder json = new JsonPathBuilder();
 			foreach (SqlColumnDefinition cd in D.O()) {
 				json.C("/json/" + vm.Mw(cd.ColumnName, string.Concat(L), "."));
 			}
@@ -22,7 +22,7 @@ namespace ew220P
 			T.pR("requesttype", "post");
 			T.pR("postdata", json.ToString());
 
-			metaData.hW((hN) new Afd(), T);
+			metaData.hW((IOperation) new RequestBuilder(), T);
 		}
 
 		public string Fj() {

@@ -4,20 +4,20 @@ namespace ew220P
   /// The implementation of the SYSTABLECOLUMNS command. The columns of a table are discovered
   /// by sampling its documents.
   /// </summary>
-  internal class ANw : ANU, hN, tN
+  internal class SysTableColumnsOperation : OperationBase, IOperation, IRowHandler
   {
     private Om columns = null;
 
-    public void FB(Nkl context)
+    public void FB(OperationContext context)
     {
       E(context);
       columns = new Om();
       e = context.RT("tablename").ToLower();
       A = ep.U(context, e, true);
 
-      int rowScanDepth = vm.RE(T.Rj("RowScanDepth"), ANr.Q);
-      bool isTable = vm.ec(A.GetExtraInfo(ANr.R));
-      string path = isTable ? vm.ew(e) + "/_all_docs" : A.GetExtraInfo(ANr.R);
+      int rowScanDepth = vm.RE(T.Rj("RowScanDepth"), CloudantHelpers.Q);
+      bool isTable = vm.ec(A.GetExtraInfo(CloudantHelpers.R));
+      string path = isTable ? vm.ew(e) + "/_all_docs" : A.GetExtraInfo(CloudantHelpers.R);
 
       // Only the first RowScanDepth documents are sampled, so fields found only in later documents
       // produce no columns.
@@ -25,7 +25,7 @@ namespace ew220P
       T.pR("requesttype", "get");
       T.pR("repeatelementxpath", "/json/rows/doc");
 
-      context.Bj(new Afd(), T, this, (Nwf)null);
+      context.Bj(new RequestBuilder(), T, this, (NamedValues)null);
 
       // When sampling finds no columns, _id and _rev are still reported, and PartitionKey is
       // always added.
@@ -36,14 +36,14 @@ namespace ew220P
       }
 
       columns.P("PartitionKey", "");
-      ANr.E(context, columns, e, false);
+      CloudantHelpers.E(context, columns, e, false);
     }
 
-    public void FK(Nwf row)
+    public void FK(NamedValues row)
     {
       // The fields of the index design documents that _all_docs lists are no columns.
       if (!(row.Rj("_id") ?? "").StartsWith("_design/"))
-      ANr.r(row, columns, base.P);
+      CloudantHelpers.r(row, columns, base.P);
     }
 
     public string Fj()

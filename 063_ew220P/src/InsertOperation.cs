@@ -2,9 +2,9 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	internal class ANx : ANU, hN
+	internal class InsertOperation : OperationBase, IOperation
 	{
-		public void FB(Nkl metaData) {
+		public void FB(OperationContext metaData) {
 			t(metaData, StatementType.INSERT);
 
 			T.pR("url", ckw + "/" + this.e);
@@ -13,10 +13,10 @@ namespace ew220P
 
 			// The body is built from the parsed INSERT columns, and the response rows report the
 			// new _id.
-			T.pR("postdata", ANr.t(D.l()));
+			T.pR("postdata", CloudantHelpers.t(D.l()));
 
 			T.pR("FlattenObjects", "FALSE");
-			metaData.xp((hN) new Afd(), T, (tN) new ANf(ckx));
+			metaData.xp((IOperation) new RequestBuilder(), T, (IRowHandler) new DocumentIdReporter(ckx));
 		}
 
 		public string Fj() {

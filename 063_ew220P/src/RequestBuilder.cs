@@ -1,6 +1,6 @@
 namespace ew220P
 {
-	internal class Afd : NZU, hN, fr, d, OU
+	internal class RequestBuilder : RequestBuilderBase, IOperation, fr, d, OU
 	{
 		private bool plainResponse = false;
 		
@@ -12,18 +12,18 @@ namespace ew220P
 		/// With a plain response, the raw reader is used. Otherwise a JSON reader is set up from
 		/// the connection options, and the separator defaults to '.' when it is empty.
 		/// </summary>
-		public override NZf LD()
+		public override ResponseReader LD()
 		{
 			if (this.plainResponse)
 			{
-				NZY reader = new NZY(this.N, true);
+				RawResponseReader reader = new RawResponseReader(this.N, true);
 				reader.i.I(false);
 				reader.i.l(false);
 
 				return reader;
 			}
 
-			NZj jsonReader = new NZj(this.N, false);
+			JsonResponseReader jsonReader = new JsonResponseReader(this.N, false);
 			jsonReader.e = new NS(this.N);
 
 			NS parser = new NS(this.N);

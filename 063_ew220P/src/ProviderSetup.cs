@@ -2,11 +2,11 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-  internal class ANl
+  internal class ProviderSetup
   {
     public static IDataAccess f(IDataConnection connection, DataAccessOptions options)
     {
-      var access = NZk.X(connection, options, (IDataAccess)null);
+      var access = OperationDataAccess.X(connection, options, (IDataAccess)null);
       return access;
     }
 
@@ -27,7 +27,7 @@ namespace ew220P
     /// <summary>
     /// Provider-wide options and the command map are built once, before first use of the class.
     /// </summary>
-    static ANl()
+    static ProviderSetup()
     {
       // Registers a DOCUMENT entry with the numbers 16, 1 and 1.
       dG.S(new jj("DOCUMENT", 16, 1, 1));
@@ -36,13 +36,13 @@ namespace ew220P
       U.Config(DbOptions.NormalizationOptions, NormalizationOption.DEFAULT_NORMALIZATIONS);
 
       // Specifies the default columns that comprise a table's supposed primary key in the absence of declared keys.
-      U.Config(DbOptions.PrimaryKeyColumnNames, new string[] { ANr.C });
+      U.Config(DbOptions.PrimaryKeyColumnNames, new string[] { CloudantHelpers.C });
 
       // Supplies a set of criteria used to evaluate the support for SQL features for the data source.
-      U.Config(DbOptions.SQLCapabilityCriteria, dZ.bcs);
+      U.Config(DbOptions.SQLCapabilityCriteria, QueryEvaluatorBase.bcs);
 
       // Specifies the type used to evaluate queries.
-      U.Config(DbOptions.QueryEvaluation, typeof(AfZ));
+      U.Config(DbOptions.QueryEvaluation, typeof(QueryEvaluator));
 
       // Specifies the metadata schema name for document tables.
       U.Config(DbOptions.DocumentTableSchemaName, new string[] { "DOCUMENT" });
@@ -66,7 +66,7 @@ namespace ew220P
       U.Config(DbOptions.UseOAuth, "*");
 
       // Specifies the class that maps the connection settings to additional database options.
-      U.Config(DbOptions.ProviderOptionsExtensionClass, typeof(ANe));
+      U.Config(DbOptions.ProviderOptionsExtensionClass, typeof(ProviderOptionsExtension));
 
       // Specifies the script file to use when running the Create Schema command.
       U.Config(DbOptions.CreateSchemaCommandScriptFiles, new string[] { "CreateSchema.MIROREL" });
@@ -74,18 +74,18 @@ namespace ew220P
       #region Initialize the Static Command Map
       // Each command text maps to the class that runs it; a text missing from this map has no
       // implementing class here.
-      Q.E("MELMETRO.CLOUDANTADOOPS.SELECT", typeof(ANc));
-      Q.E("MELMETRO.CLOUDANTADOOPS.INSERT", typeof(ANx));
-      Q.E("MELMETRO.CLOUDANTADOOPS.UPDATE", typeof(ANj));
-      Q.E("MELMETRO.CLOUDANTADOOPS.DELETE", typeof(ANv));
-      Q.E("MELMETRO.CLOUDANTADOOPS.TESTCONNECTION", typeof(ANm));
-      Q.E("MELMETRO.CLOUDANTADOOPS.SYSTABLES", typeof(ANY));
-      Q.E("MELMETRO.CLOUDANTADOOPS.SYSTABLECOLUMNS", typeof(ANw));
-      Q.E("MELMETRO.CLOUDANTADOOPS.CREATETABLE", typeof(ANO));
-      Q.E("MELMETRO.CLOUDANTADOOPS.DROPTABLE", typeof(ANp));
-      // CREATESCHEMA uses the shared GB implementation instead of a provider-specific class.
-      Q.E("COREOPS.CREATESCHEMA", typeof(GB));
-      Q.E("MELMETRO.CLOUDANTADOOPS.EXECUTEOPERATION", typeof(ANk));
+      Q.E("MELMETRO.CLOUDANTADOOPS.SELECT", typeof(SelectOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.INSERT", typeof(InsertOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.UPDATE", typeof(UpdateOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.DELETE", typeof(DeleteOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.SYSTABLES", typeof(SysTablesOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.SYSTABLECOLUMNS", typeof(SysTableColumnsOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.CREATETABLE", typeof(CreateTableOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.DROPTABLE", typeof(DropTableOperation));
+      // CREATESCHEMA uses the shared CreateSchemaOperation implementation instead of a provider-specific class.
+      Q.E("COREOPS.CREATESCHEMA", typeof(CreateSchemaOperation));
+      Q.E("MELMETRO.CLOUDANTADOOPS.EXECUTEOPERATION", typeof(ExecuteOperation));
       #endregion
     }
   }

@@ -2,20 +2,20 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	internal class ANv : ANU, hN
+	internal class DeleteOperation : OperationBase, IOperation
 	{
-		public void FB(Nkl metaData) {
+		public void FB(OperationContext metaData) {
 			t(metaData, StatementType.DELETE);
 
 			// DELETE needs an _id equality in WHERE that every row must meet. The document is read
 			// first: its _rev is taken, and the whole WHERE checked on it.
-			Afi uh = new Afi("_id", null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
+			FieldValue uh = new FieldValue("_id", null, ep.hC(H.GetStatement().GetCriteria(), "_id"));
 
 			if (uh.C == null) {
 				throw AfS.b("500", "Column '{0}' is required as an equality that every row meets", "_id");				
 			}
 
-			Afi pn = this.GetRevision(metaData, uh.C);
+			FieldValue pn = this.GetRevision(metaData, uh.C);
 			if (pn == null) {
 				return;
 			}
@@ -25,25 +25,25 @@ namespace ew220P
 			T.pR("repeatelementxpath", "/json");
 			T.pR("FlattenObjects", "false");
 
-			metaData.xp((hN) new Afd(), T, (tN) new ANf(metaData));
+			metaData.xp((IOperation) new RequestBuilder(), T, (IRowHandler) new DocumentIdReporter(metaData));
 		}
 
-		private Afi GetRevision(Nkl metaData, string documentId) {
-			Nwf r = metaData.RA();
+		private FieldValue GetRevision(OperationContext metaData, string documentId) {
+			NamedValues r = metaData.RA();
 			vm.MH(T, r, false);
 			r.pR("FlattenObjects", "true");
 
 			r.pR("url", ckw + "/" + this.e + "/" + vm.ew(documentId));
 			r.pR("requesttype", "get");
 			r.pR("repeatelementxpath", "/json");
-			Nwf[] rows = metaData.hn((hN) new Afd(), r);
+			NamedValues[] rows = metaData.hn((IOperation) new RequestBuilder(), r);
 			// Anything other than exactly one row means the document could not be identified.
 			if (rows.Length != 1) {
 				throw AfS.b("500", "Driver was not able to get revision of specified document.");
 			}
 			
 			// A document that does not meet the WHERE is left as it is.
-			Afi revision = RowFilter.Matches(H.GetStatement().GetCriteria(), v.Of(rows[0])) ? new Afi("_rev", null, rows[0].Rj("_rev")) : null;
+			FieldValue revision = RowFilter.Matches(H.GetStatement().GetCriteria(), v.Of(rows[0])) ? new FieldValue("_rev", null, rows[0].Rj("_rev")) : null;
 			return revision;
 		}
 

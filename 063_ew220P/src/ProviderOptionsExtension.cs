@@ -5,13 +5,13 @@ namespace ew220P
   /// <summary>
   /// Extends the provider's database options with options that depend on the connection settings.
   /// </summary>
-  internal class ANe : fUq
+  internal class ProviderOptionsExtension : ProviderOptionsExtensionBase
   {
     public override void Initialize()
     {
       // Create a dboption that sets the flexibleSchema connection string option and then adds it as a type of setting capability.
       var options = new DbOptionBuilder();
-      options.Copy(ANl.U);
+      options.Copy(ProviderSetup.U);
       options.Config(DbOptions.FlexibleSchema, true);
       Q("flexibleschema", options);
     }

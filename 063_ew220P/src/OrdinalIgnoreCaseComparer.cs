@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace ew220P
 {
-	internal sealed class ANN : IComparer
+	internal sealed class OrdinalIgnoreCaseComparer : IComparer
 	{
 		/// <summary>
 		/// Ordinal comparison without regard to case, which does not depend on culture.

@@ -6,26 +6,26 @@ using EvdeFen.Sql;
 namespace ew220P
 {
 	/// <summary>
-	/// The provider's data-access chain (ANl.f): the layer that runs a statement through the operation the command map
-	/// (ANl.Q) gives for its type and hands the rows it wrote back as a result set; a SELECT's rows, typed by their
+	/// The provider's data-access chain (ProviderSetup.f): the layer that runs a statement through the operation the command map
+	/// (ProviderSetup.Q) gives for its type and hands the rows it wrote back as a result set; a SELECT's rows, typed by their
 	/// columns, pass the engine's row filter for what Cloudant does not take.
 	/// </summary>
-	internal class NZk : ProxyIDataAccess
+	internal class OperationDataAccess : ProxyIDataAccess
 	{
 		private const string Commands = "MELMETRO.CLOUDANTADOOPS.";
 		private readonly jv connection;
 
-		public NZk(IDataConnection connection) : base(connection, null) {
+		public OperationDataAccess(IDataConnection connection) : base(connection, null) {
 			this.connection = (jv)connection;
 		}
 
 		/// <summary>The chain for a connection: next when given, else this layer.</summary>
 		public static IDataAccess X(IDataConnection connection, DataAccessOptions options, IDataAccess next) {
-			return next ?? new NZk(connection);
+			return next ?? new OperationDataAccess(connection);
 		}
 
 		/// <summary>The state kept between the pages of the context's query.</summary>
-		public static fph X(Nkl context) {
+		public static fph X(OperationContext context) {
 			return (fph)context.RL("StateStore");
 		}
 
@@ -87,16 +87,16 @@ namespace ew220P
 			SqlParser query = statement.GetQuery().GetQuery();
 			StatementType type = query.GetStatementType();
 			string command = type == StatementType.CREATE ? "CREATETABLE" : type == StatementType.DROP ? "DROPTABLE" : type.ToString();
-			if (ANl.Q.k(Commands + command) == null) {
+			if (ProviderSetup.Q.k(Commands + command) == null) {
 				throw AfS.b("500", "The SQL statement '{0}' is not supported.", query.GetOriginal());
 			}
 			int affected;
-			List<Nwf> rows = connection.Run(Commands + command, query, null, out affected);
+			List<NamedValues> rows = connection.Run(Commands + command, query, null, out affected);
 			if (type != StatementType.SELECT) {
 				return new Rows(Names(rows), rows, affected < 0 ? rows.Count : affected);
 			}
 			// Under FlexibleSchema the operation writes the columns it found in the rows first, marked @isschema.
-			List<Nwf> found = rows.FindAll(r => vm.Ry(r.Rj("@isschema"), false));
+			List<NamedValues> found = rows.FindAll(r => vm.Ry(r.Rj("@isschema"), false));
 			rows.RemoveAll(r => vm.Ry(r.Rj("@isschema"), false));
 			SqlQueryStatement select = (SqlQueryStatement)query.GetStatement();
 			foreach (SqlColumn column in select.GetColumns()) {
@@ -112,7 +112,7 @@ namespace ew220P
 			// The rows hold the table's columns; the row filter applies the WHERE, ORDER BY, OFFSET/LIMIT, select list
 			// and COUNT.
 			List<ColumnInfo> columns = new List<ColumnInfo>(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
-			foreach (Nwf schema in found) {
+			foreach (NamedValues schema in found) {
 				if (!vm.RP(schema.Rj("ColumnName"), "rows@next") && !columns.Exists(c => vm.RP(c.GetColumnName(), schema.Rj("ColumnName")))) {
 					columns.Add(new ColumnInfo(schema.Rj("ColumnName"), fNN.I(schema.Rj("DataTypeName")), 2000));
 				}
@@ -121,10 +121,10 @@ namespace ew220P
 		}
 
 		/// <summary>The columns of the rows an operation wrote (other than the page mark).</summary>
-		private static ColumnInfo[] Names(List<Nwf> rows) {
+		private static ColumnInfo[] Names(List<NamedValues> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			List<string> seen = new List<string>();
-			foreach (Nwf row in rows) {
+			foreach (NamedValues row in rows) {
 				foreach (string name in row.Names()) {
 					if (!vm.RP(name, "rows@next") && !seen.Exists(n => vm.RP(n, name))) {
 						seen.Add(name);
@@ -170,11 +170,11 @@ namespace ew220P
 		internal sealed class Rows : IResultSet
 		{
 			private readonly ColumnInfo[] columns;
-			private readonly List<Nwf> rows;
+			private readonly List<NamedValues> rows;
 			private readonly int affected;
 			private int position = -1;
 
-			public Rows(ColumnInfo[] columns, List<Nwf> rows, int affected) {
+			public Rows(ColumnInfo[] columns, List<NamedValues> rows, int affected) {
 				this.columns = columns;
 				this.rows = rows;
 				this.affected = affected;

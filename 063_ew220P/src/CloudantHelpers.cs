@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace ew220P
 {
-	internal class ANr	{
+	internal class CloudantHelpers	{
 		public static readonly string ckt = "other:inetrnaltablename";
 		public static readonly string R = "other:internalviewpath";
 
@@ -21,14 +21,14 @@ namespace ew220P
 		/// </summary>
 		public static string t(Nmw columns) {
 
-			NZ json = new NZ();
+			JsonPathBuilder json = new JsonPathBuilder();
 
 			G jsonBody = new G();
 
 			Nmp it = columns.r();
 			while (it.yo()) {
 
-				Afi val = (Afi) columns.l((string) it.yG());
+				FieldValue val = (FieldValue) columns.l((string) it.yG());
 				int dt;
 
 				if (val.C != null && (val.C.StartsWith("{") && val.C.EndsWith("}") ||
@@ -53,7 +53,7 @@ namespace ew220P
 			return w;	
 		}
 		
-		public static void r(Nwf row, Om resultSet, ep.Hu scheme) {
+		public static void r(NamedValues row, Om resultSet, ep.Hu scheme) {
 
 		    Nmp it = NOi.lT((Nmw) row.Rs());
 			while (it.yo()) {
@@ -66,7 +66,7 @@ namespace ew220P
 			}
 		}
 		
-		public static void E(Nkl mData, Om result,
+		public static void E(OperationContext mData, Om result,
 			String tableName, bool is_schema) {
 
 		    fZA<string, Oe> columns = result.k();
@@ -106,7 +106,7 @@ namespace ew220P
                 sorted.Add((string)keys.yG());
             }
 
-			sorted.Sort(new ANN());
+			sorted.Sort(new OrdinalIgnoreCaseComparer());
 			if (sorted.r("_id")) {
 				sorted.l(0, "_id");
 			}
@@ -117,7 +117,7 @@ namespace ew220P
 			return sorted;
 		}
 		
-		public static void a(Nwf row) {
+		public static void a(NamedValues row) {
 			String id = row.Rj("_id");
 			// An id such as "p1:doc" gets PartitionKey "p1", the text before the first colon.
 			if (!vm.ec(id) && id.IndexOf(":") > -1)
