@@ -19,21 +19,21 @@ namespace ehp220I
 		public static readonly string E = "AzureTenant";
 
 		private readonly string resource;
-		private readonly AxF settings;
+		private readonly NamedValues settings;
 		public string f;
 		public string ctd;
 
-		public BBw(string resource, AxF settings) {
+		public BBw(string resource, NamedValues settings) {
 			this.resource = resource;
 			this.settings = settings;
 		}
 
-		public void Y(ADw operation, AxF settings) {
+		public void Y(OperationContext operation, NamedValues settings) {
 			throw BBB.i("500", "Getting an OAuth access token signs in at Azure AD, which this build does not reach: set OAuthAccessToken.");
 		}
 
 		/// <summary>Writes the authorization URL (column URL) of the tenant's authorize endpoint, from the settings (the connection's and the operation's).</summary>
-		public void J(ADw operation, AxF settings) {
+		public void J(OperationContext operation, NamedValues settings) {
 			bool v2 = FS.SG(settings.wD("oauthendpointversion"), "2.0");
 			string url = "https://login.microsoftonline.com/" + FS.Sa(settings.wD(E), "common") + "/oauth2/" + (v2 ? "v2.0/" : "") + "authorize"
 				+ "?client_id=" + FS.iW(FS.Sa(settings.wD("oauthclientid"), f))
@@ -47,9 +47,9 @@ namespace ehp220I
 	}
 
 	/// <summary>The managed identity sign-in (AzureMSI) asks the Azure instance metadata service, which this build does not reach: it refuses.</summary>
-	internal sealed class BBt : SF
+	internal sealed class BBt : IOperation
 	{
-		public void kZ(ADw operation) {
+		public void kZ(OperationContext operation) {
 			throw BBB.i("500", "The AzureMSI sign-in asks the Azure instance metadata service, which this build does not reach: set OAuthAccessToken.");
 		}
 
@@ -64,11 +64,11 @@ namespace ehp220I
 	/// </summary>
 	internal static class BBO
 	{
-		public static bool G(AxF user, AxF saml, EvdeFen.Sql.IDataConnection connection) {
+		public static bool G(NamedValues user, NamedValues saml, EvdeFen.Sql.IDataConnection connection) {
 			throw BBB.i("500", "The AzurePassword sign-in asks Azure AD for the user's realm, which this build does not reach: set OAuthAccessToken.");
 		}
 
-		public static string R(AxF settings, AxF saml, EvdeFen.Sql.IDataConnection connection) {
+		public static string R(NamedValues settings, NamedValues saml, EvdeFen.Sql.IDataConnection connection) {
 			throw BBB.i("500", "The SAML_1 sign-in gets an assertion from the federation server, which this build does not reach: set OAuthAccessToken.");
 		}
 	}

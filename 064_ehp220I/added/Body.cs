@@ -11,7 +11,7 @@ namespace ehp220I
 	/// item or a member with spaces; "/json" the document itself) to a value of a kind: 0 an object and 1 an array
 	/// (the value is JSON text), 2 a string, 3 a number, 4 a boolean.
 	/// </summary>
-	internal sealed class BN
+	internal sealed class JsonPathBuilder
 	{
 		private static readonly Regex Step = new Regex(@"\[""([^""]*)""\]|\[(\d+)\]|([^\[\]]+)");
 		private JToken root = new JObject();
@@ -88,7 +88,7 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>One value of a JSON document: V its name, b its path (as BN takes it), H its text, ctb its kind (as BN's).</summary>
+	/// <summary>One value of a JSON document: V its name, b its path (as JsonPathBuilder takes it), H its text, ctb its kind (as JsonPathBuilder's).</summary>
 	internal sealed class BBR
 	{
 		public string V;
@@ -145,7 +145,7 @@ namespace ehp220I
 		}
 
 		public static string e(AQU<BBR> items, bool indent) {
-			BN document = new BN();
+			JsonPathBuilder document = new JsonPathBuilder();
 			foreach (BBR item in items) {
 				document.L(item.b, item.H, item.ctb);
 			}

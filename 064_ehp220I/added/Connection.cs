@@ -9,10 +9,10 @@ namespace ehp220I
 	/// <summary>
 	/// The data connection: its settings (the connection string's properties) and its catalogue, which it reads by
 	/// running the provider's listing operations (SYSSCHEMAS, SYSTABLES, SYSTABLECOLUMNS, SYSSPS, SYSSPPARAMS) from the
-	/// command map (Byc.h) and keeps. kl is the state of the statement that runs (its batch), nO reads a setting as a
+	/// command map (ProviderSetup.h) and keeps. kl is the state of the statement that runs (its batch), nO reads a setting as a
 	/// boolean.
 	/// </summary>
-	internal class GJ : IDataConnection
+	internal class ProviderDataConnection : IDataConnection
 	{
 		internal const string Commands = "MELMETRO.COSMOSDBADOOPS.";
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -20,7 +20,7 @@ namespace ehp220I
 		private readonly Dictionary<string, object> catalogue = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private yRn batch = new yRn();
 
-		public GJ(string connectionString) {
+		public ProviderDataConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach (string key in builder.Keys) {
@@ -79,7 +79,7 @@ namespace ehp220I
 		public SchemaInfo[] GetSchemas(string catalog) {
 			return Keep("schemas", () => {
 				List<SchemaInfo> schemas = new List<SchemaInfo>();
-				foreach (AxF row in Run(Commands + "SYSSCHEMAS", null, new AxF(), false)) {
+				foreach (NamedValues row in Run(Commands + "SYSSCHEMAS", null, new NamedValues(), false)) {
 					schemas.Add(new SchemaInfo(row.wD("BaseCatalogName"), row.wD("BaseSchemaName"), ExtraInfo(row)));
 				}
 				return schemas.ToArray();
@@ -99,11 +99,11 @@ namespace ehp220I
 			List<TableInfo> tables = new List<TableInfo>();
 			foreach (string name in schemas) {
 				TableInfo[] found = Keep("tables|" + name, () => {
-					AxF input = new AxF();
+					NamedValues input = new NamedValues();
 					input.Uw("schemaname", name);
 					input.Uw("TableType", "TABLE");
 					List<TableInfo> list = new List<TableInfo>();
-					foreach (AxF row in Run(Commands + "SYSTABLES", null, input, false)) {
+					foreach (NamedValues row in Run(Commands + "SYSTABLES", null, input, false)) {
 						list.Add(new TableInfo(row.wD("BaseCatalogName"), row.wD("BaseSchemaName"), row.wD("TableName"), row.wD("TableType"), null, null, false, ExtraInfo(row)));
 					}
 					return list.ToArray();
@@ -120,11 +120,11 @@ namespace ehp220I
 		/// <summary>The columns the SYSTABLECOLUMNS operation finds in a collection's documents.</summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
 			return Keep("columns|" + schema + "|" + table, () => {
-				AxF input = new AxF();
+				NamedValues input = new NamedValues();
 				input.Uw("tableName", table);
 				input.Uw("schemaname", schema);
 				List<ColumnInfo> columns = new List<ColumnInfo>();
-				foreach (AxF row in Run(Commands + "SYSTABLECOLUMNS", null, input, false)) {
+				foreach (NamedValues row in Run(Commands + "SYSTABLECOLUMNS", null, input, false)) {
 					int dataType = DataType(row.wD("DataTypeName"));
 					columns.Add(new ColumnInfo(columns.Count, row.wD("BaseCatalogName"), row.wD("BaseSchemaName"), row.wD("TableName"), row.wD("ColumnName"),
 						dataType, dataType == (int)DbType.String ? 2000 : 0, 0, 0, false, false, false, true, FS.Su(row.wD("IsReadOnly"), false), FS.Su(row.wD("IsKey"), false), false,
@@ -137,7 +137,7 @@ namespace ehp220I
 		/// <summary>The stored procedures (SYSSPS), of one name when procedure is given.</summary>
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) {
 			List<SpInfo> procedures = new List<SpInfo>();
-			foreach (AxF row in Run(Commands + "SYSSPS", null, new AxF(), false)) {
+			foreach (NamedValues row in Run(Commands + "SYSSPS", null, new NamedValues(), false)) {
 				if (FS.iS(procedure) || FS.SG(procedure, row.wD("ProcedureName"))) {
 					procedures.Add(new SpInfo(row.wD("BaseCatalogName"), row.wD("BaseSchemaName"), row.wD("ProcedureName"), "PROCEDURE", row.wD("Description"), ExtraInfo(row)));
 				}
@@ -147,10 +147,10 @@ namespace ehp220I
 
 		/// <summary>A stored procedure's parameters (SYSSPPARAMS).</summary>
 		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) {
-			AxF input = new AxF();
+			NamedValues input = new NamedValues();
 			input.Uw("ProcedureName", procedure);
 			List<SpParameterInfo> parameters = new List<SpParameterInfo>();
-			foreach (AxF row in Run(Commands + "SYSSPPARAMS", null, input, false)) {
+			foreach (NamedValues row in Run(Commands + "SYSSPPARAMS", null, input, false)) {
 				parameters.Add(new SpParameterInfo(parameters.Count, row.wD("ProcedureName"), row.wD("BaseCatalogName"), row.wD("BaseSchemaName"), row.wD("ProcedureName"),
 					row.wD("ParameterName"), 1, (int)DbType.String, 0, 0, 0, true, false, "string", null, ExtraInfo(row)));
 			}
@@ -158,7 +158,7 @@ namespace ehp220I
 		}
 
 		public object GetDbOption(DbOptions option) {
-			return Byc.A.GetConfigAsObject(option);
+			return ProviderSetup.A.GetConfigAsObject(option);
 		}
 
 		/// <summary>Registers the function with the provider's function resolver.</summary>
@@ -179,29 +179,29 @@ namespace ehp220I
 		/// rows it wrote. When pages is set, an operation whose last row carries rows@next is run again with that mark,
 		/// for the next page.
 		/// </summary>
-		internal List<AxF> Run(string command, SqlParser query, AxF input, bool pages) {
+		internal List<NamedValues> Run(string command, SqlParser query, NamedValues input, bool pages) {
 			int affected;
 			return Run(command, query, input, pages, out affected);
 		}
 
-		internal List<AxF> Run(string command, SqlParser query, AxF input, bool pages, out int affected) {
-			Type type = Byc.h.R(command);
+		internal List<NamedValues> Run(string command, SqlParser query, NamedValues input, bool pages, out int affected) {
+			Type type = ProviderSetup.h.R(command);
 			if (type == null) {
 				throw BBB.i("500", "The command '{0}' is not supported.", command);
 			}
 			yRm state = new yRm();
-			List<AxF> rows = new List<AxF>();
+			List<NamedValues> rows = new List<NamedValues>();
 			string next = null;
 			affected = -1;
 			do {
-				AxF settings = new AxF();
+				NamedValues settings = new NamedValues();
 				Px.S(settings, this);
 				FS.yt(input, settings, true);
 				if (next != null) {
 					settings.Uw("rows@next", next);
 				}
-				ADw context = new ADw(this, query, settings, state);
-				((SF)Activator.CreateInstance(type, true)).kZ(context);
+				OperationContext context = new OperationContext(this, query, settings, state);
+				((IOperation)Activator.CreateInstance(type, true)).kZ(context);
 				affected = context.RowsAffected;
 				rows.AddRange(context.Output);
 				next = pages && context.Output.Count > 0 ? context.Output[context.Output.Count - 1].wD("rows@next") : null;
@@ -232,7 +232,7 @@ namespace ehp220I
 		}
 
 		/// <summary>A row's values as extra info: each name with its value, and an "other:" name also without that prefix.</summary>
-		private static IList<string> ExtraInfo(AxF row) {
+		private static IList<string> ExtraInfo(NamedValues row) {
 			List<string> pairs = new List<string>();
 			foreach (string name in row.Names()) {
 				pairs.Add(name);
@@ -316,7 +316,7 @@ namespace ehp220I
 		public readonly string[] v;
 		public readonly ColumnInfo[] n;
 
-		public Pm(Pt rows, SqlParser statement, GJ connection, Sw schema, bool ignoreCase) {
+		public Pm(Pt rows, SqlParser statement, ProviderDataConnection connection, TableColumns schema, bool ignoreCase) {
 			v = rows.Names.ToArray();
 			n = new ColumnInfo[v.Length];
 			for (int i = 0; i < v.Length; i++) {

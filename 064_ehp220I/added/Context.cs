@@ -4,18 +4,18 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	/// <summary>An operation the provider runs (its command map, Byc.h), or a request handler: kZ runs it on a context.</summary>
-	internal interface SF
+	/// <summary>An operation the provider runs (its command map, ProviderSetup.h), or a request handler: kZ runs it on a context.</summary>
+	internal interface IOperation
 	{
-		void kZ(ADw context);
+		void kZ(OperationContext context);
 
 		string rX();
 	}
 
 	/// <summary>Takes the rows a request hands back, one at a time (the context's row being written is the row).</summary>
-	internal interface wF
+	internal interface IRowHandler
 	{
-		void rp(AxF row);
+		void rp(NamedValues row);
 	}
 
 	/// <summary>
@@ -24,7 +24,7 @@ namespace ehp220I
 	/// Ug, set by kw), wD reads one, wO lists the names that match a pattern ("rsdattr:*"), wZ empties the row. Rows a
 	/// reader reads share its header (ph) and each have their values (pn).
 	/// </summary>
-	internal class AxF
+	internal class NamedValues
 	{
 		private AQc header = new AQc();
 		private AQD values = new AQD();
@@ -107,7 +107,7 @@ namespace ehp220I
 		public void wv(string pattern) {
 			List<string> kept = Names();
 			kept.RemoveAll(n => Array.IndexOf(wO(pattern), n) >= 0);
-			AxF rest = new AxF();
+			NamedValues rest = new NamedValues();
 			foreach (string name in kept) {
 				rest.Set(name, Value(name));
 			}
@@ -120,7 +120,7 @@ namespace ehp220I
 		}
 
 		/// <summary>Takes every value (and list) of source.</summary>
-		public void wj(AxF source) {
+		public void wj(NamedValues source) {
 			source.CopyTo(this, true);
 		}
 
@@ -142,7 +142,7 @@ namespace ehp220I
 			return names;
 		}
 
-		internal void CopyTo(AxF target, bool overwrite) {
+		internal void CopyTo(NamedValues target, bool overwrite) {
 			foreach (string name in Names()) {
 				if (overwrite || target.header.N(name) == null) {
 					target.Set(name, Value(name));
@@ -162,19 +162,19 @@ namespace ehp220I
 	/// (wp(), am, wy) and the operations and requests it runs with other settings (aC writes their rows, aF gives them
 	/// back, kU hands them to a taker).
 	/// </summary>
-	internal class ADw
+	internal class OperationContext
 	{
-		private readonly GJ connection;
+		private readonly ProviderDataConnection connection;
 		private readonly SqlParser query;
 		private readonly yRm state;
 		private readonly Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-		private AxF input;
-		private List<AxF> output = new List<AxF>();
-		private AxF current = new AxF();
-		private wF taker;
+		private NamedValues input;
+		private List<NamedValues> output = new List<NamedValues>();
+		private NamedValues current = new NamedValues();
+		private IRowHandler taker;
 		internal int RowsAffected = -1;
 
-		public ADw(GJ connection, SqlParser query, AxF input, yRm state) {
+		public OperationContext(ProviderDataConnection connection, SqlParser query, NamedValues input, yRm state) {
 			this.connection = connection;
 			this.query = query;
 			this.input = input;
@@ -182,7 +182,7 @@ namespace ehp220I
 		}
 
 		/// <summary>The rows the operation wrote.</summary>
-		internal List<AxF> Output {
+		internal List<NamedValues> Output {
 			get { return output; }
 		}
 
@@ -205,15 +205,15 @@ namespace ehp220I
 		}
 
 		/// <summary>The row being written.</summary>
-		public AxF wp() {
+		public NamedValues wp() {
 			return current;
 		}
 
-		public AxF wm() {
-			return new AxF();
+		public NamedValues wm() {
+			return new NamedValues();
 		}
 
-		public AxF ww() {
+		public NamedValues ww() {
 			return input;
 		}
 
@@ -228,11 +228,11 @@ namespace ehp220I
 		/// <summary>Writes the current row out and starts a new one.</summary>
 		public void wy() {
 			output.Add(current);
-			current = new AxF();
+			current = new NamedValues();
 		}
 
 		/// <summary>Hands a row a request read to the taker of the running request (or writes it out).</summary>
-		internal void Deliver(AxF row) {
+		internal void Deliver(NamedValues row) {
 			current = row;
 			if (taker == null) {
 				wy();
@@ -240,31 +240,31 @@ namespace ehp220I
 			}
 			taker.rp(row);
 			if (current == row) {
-				current = new AxF();
+				current = new NamedValues();
 			}
 		}
 
 		/// <summary>Runs the operation with the settings as its input; the rows it writes are written out.</summary>
-		public void aC(SF operation, AxF settings) {
+		public void aC(IOperation operation, NamedValues settings) {
 			Run(operation, settings, null, output);
 		}
 
 		/// <summary>Runs the operation with the settings as its input and gives back the rows it writes.</summary>
-		public AxF[] aF(SF operation, AxF settings) {
-			List<AxF> rows = new List<AxF>();
+		public NamedValues[] aF(IOperation operation, NamedValues settings) {
+			List<NamedValues> rows = new List<NamedValues>();
 			Run(operation, settings, null, rows);
 			return rows.ToArray();
 		}
 
-		/// <summary>Runs the request with the settings as its input; its rows go to rows (wF.rp).</summary>
-		public void kU(SF operation, AxF settings, wF rows) {
+		/// <summary>Runs the request with the settings as its input; its rows go to rows (IRowHandler.rp).</summary>
+		public void kU(IOperation operation, NamedValues settings, IRowHandler rows) {
 			Run(operation, settings, rows, output);
 		}
 
-		private void Run(SF operation, AxF settings, wF rows, List<AxF> target) {
-			AxF previousInput = input;
-			wF previousTaker = taker;
-			List<AxF> previousOutput = output;
+		private void Run(IOperation operation, NamedValues settings, IRowHandler rows, List<NamedValues> target) {
+			NamedValues previousInput = input;
+			IRowHandler previousTaker = taker;
+			List<NamedValues> previousOutput = output;
 			input = settings;
 			taker = rows;
 			output = target;
@@ -274,7 +274,7 @@ namespace ehp220I
 				input = previousInput;
 				taker = previousTaker;
 				output = previousOutput;
-				current = new AxF();
+				current = new NamedValues();
 			}
 		}
 	}
@@ -282,7 +282,7 @@ namespace ehp220I
 	/// <summary>Counts the rows an operation changed.</summary>
 	internal static class Azz
 	{
-		public static void u(ADw context, int count) {
+		public static void u(OperationContext context, int count) {
 			context.RowsAffected = Math.Max(context.RowsAffected, 0) + count;
 		}
 	}
@@ -326,7 +326,7 @@ namespace ehp220I
 		public static string f = "result";
 	}
 
-	/// <summary>How the request builder (BBN) treats a request and its response.</summary>
+	/// <summary>How the request builder (RequestBuilder) treats a request and its response.</summary>
 	internal enum Azt
 	{
 		/// <summary>Rows at the repeat path, a failed request an error.</summary>
@@ -339,7 +339,7 @@ namespace ehp220I
 		Documents = 3,
 		/// <summary>A failed request is an error whose message the response gives.</summary>
 		errorHandling = 4,
-		/// <summary>A failed request gives no rows and no error (BBN.G tells).</summary>
+		/// <summary>A failed request gives no rows and no error (RequestBuilder.G tells).</summary>
 		ignoreErrors = 5,
 		/// <summary>The request keeps the connection's Timeout.</summary>
 		timeout = 6
@@ -352,7 +352,7 @@ namespace ehp220I
 		internal readonly Dictionary<string, string> RawColumns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		internal string ContentType;
 
-		public Azm(ADw context) {
+		public Azm(OperationContext context) {
 		}
 
 		public void f(Azt flag) {
@@ -382,13 +382,13 @@ namespace ehp220I
 	/// </summary>
 	internal interface BAK
 	{
-		SF mU();
+		IOperation mU();
 
 		bool mQ();
 
-		void kX(AxF request, AxF previousResult, int page);
+		void kX(NamedValues request, NamedValues previousResult, int page);
 
-		bool mt(AxF row);
+		bool mt(NamedValues row);
 	}
 
 	/// <summary>
@@ -397,22 +397,22 @@ namespace ehp220I
 	/// </summary>
 	internal sealed class BBc
 	{
-		public void H(ADw context, BAK operation) {
+		public void H(OperationContext context, BAK operation) {
 			if (!operation.mQ()) {
 				operation.mU().kZ(context);
 				return;
 			}
-			AxF previous = null;
+			NamedValues previous = null;
 			int page = 0;
 			while (true) {
-				AxF request = context.wm();
+				NamedValues request = context.wm();
 				FS.yt(context.ww(), request, true);
 				operation.kX(request, previous, page++);
 				if (FS.iS(request.wD("rows@next"))) {
 					return;
 				}
 				previous = null;
-				foreach (AxF row in context.aF(operation.mU(), request)) {
+				foreach (NamedValues row in context.aF(operation.mU(), request)) {
 					previous = row;
 					if (operation.mt(row)) {
 						return;
@@ -427,7 +427,7 @@ namespace ehp220I
 	{
 		public abstract void tB();
 
-		public abstract yRe<AxF> tF();
+		public abstract yRe<NamedValues> tF();
 	}
 
 	/// <summary>Runs a request runner (OD) on a connection, keeping the errors it raises (Y) beside its rows (tF).</summary>
@@ -436,7 +436,7 @@ namespace ehp220I
 		private readonly OD runner;
 		private readonly yRe<FN> errors = new yRe<FN>();
 
-		public yFc(GJ connection, OD runner) {
+		public yFc(ProviderDataConnection connection, OD runner) {
 			this.runner = runner;
 		}
 
@@ -452,7 +452,7 @@ namespace ehp220I
 			return errors;
 		}
 
-		public yRe<AxF> tF() {
+		public yRe<NamedValues> tF() {
 			return runner.tF();
 		}
 	}

@@ -6,18 +6,18 @@ using EvdeFen.Sql;
 namespace ehp220I
 {
 	/// <summary>
-	/// The bottom of the provider's data-access chain (Byc.L): lists the catalogue through the connection and runs a
-	/// statement through the operation the command map (Byc.h) gives for it (SELECT: MULTITHREADSELECT, page after page
+	/// The bottom of the provider's data-access chain (ProviderSetup.L): lists the catalogue through the connection and runs a
+	/// statement through the operation the command map (ProviderSetup.h) gives for it (SELECT: MULTITHREADSELECT, page after page
 	/// as the paging mode says; INSERT, UPDATE, DELETE: MULTITHREADCUD; EXEC: the operation a keyword names
 	/// (NonDefaultOWNERKeyWords, COSMOSDB + name), a stored procedure (COSMOSDBEXECUTESP) or the provider's operation of
 	/// that name (EXECOPERATION)), handing the rows it wrote back as a result set.
 	/// </summary>
-	internal sealed class yRB : ProxyIDataAccess
+	internal sealed class OperationDataAccess : ProxyIDataAccess
 	{
-		private readonly GJ connection;
+		private readonly ProviderDataConnection connection;
 
-		public yRB(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (GJ)connection;
+		public OperationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (ProviderDataConnection)connection;
 		}
 
 		public override IDataAccess GetNext() {
@@ -58,7 +58,7 @@ namespace ehp220I
 		}
 
 		public override void TestConnection() {
-			connection.Run(GJ.Commands + "TESTCONNECTION", null, new AxF(), false);
+			connection.Run(ProviderDataConnection.Commands + "TESTCONNECTION", null, new NamedValues(), false);
 		}
 
 		public override void Connect() {
@@ -80,11 +80,11 @@ namespace ehp220I
 			switch (query.GetStatementType()) {
 				case StatementType.SELECT:
 					bool pages = ((yBJ)connection.GetDbOption(DbOptions.PagingMode)).km(connection, statement.GetQuery()) != 0;
-					return Select(query, connection.Run(GJ.Commands + "MULTITHREADSELECT", query, new AxF(), pages));
+					return Select(query, connection.Run(ProviderDataConnection.Commands + "MULTITHREADSELECT", query, new NamedValues(), pages));
 				case StatementType.INSERT:
 				case StatementType.UPDATE:
 				case StatementType.DELETE:
-					List<AxF> changed = connection.Run(GJ.Commands + "MULTITHREADCUD", query, new AxF(), false, out affected);
+					List<NamedValues> changed = connection.Run(ProviderDataConnection.Commands + "MULTITHREADCUD", query, new NamedValues(), false, out affected);
 					if (Px.qd(query.GetStatement())) {
 						zw batch = connection.kl().G();
 						return new DataRows(batch.Columns, batch.Rows.ConvertAll(values => Row(batch.Columns, values)), batch.Rows.Count);
@@ -94,7 +94,7 @@ namespace ehp220I
 					if (!query.IsStoredProcedure()) {
 						throw BBB.i("500", "The statement '{0}' is not supported.", query.GetOriginal());
 					}
-					List<AxF> rows = connection.Run(Exec(query), query, Arguments(query), false, out affected);
+					List<NamedValues> rows = connection.Run(Exec(query), query, Arguments(query), false, out affected);
 					return new DataRows(Names(rows), rows, affected);
 			}
 		}
@@ -103,14 +103,14 @@ namespace ehp220I
 		private string Exec(SqlParser query) {
 			string name = query.GetStatement().GetTableName();
 			if (FS.SJ((string[])connection.GetDbOption(DbOptions.NonDefaultOWNERKeyWords), name)) {
-				return GJ.Commands + "COSMOSDB" + name.ToUpperInvariant();
+				return ProviderDataConnection.Commands + "COSMOSDB" + name.ToUpperInvariant();
 			}
-			return connection.GetProcedures(null, null, name).Length > 0 ? GJ.Commands + "COSMOSDBEXECUTESP" : "MELMETRO.COREOPS.EXECOPERATION";
+			return connection.GetProcedures(null, null, name).Length > 0 ? ProviderDataConnection.Commands + "COSMOSDBEXECUTESP" : "MELMETRO.COREOPS.EXECOPERATION";
 		}
 
 		/// <summary>An EXEC's named arguments as the operation's input (by name without @), with the operation's name.</summary>
-		private static AxF Arguments(SqlParser query) {
-			AxF input = new AxF();
+		private static NamedValues Arguments(SqlParser query) {
+			NamedValues input = new NamedValues();
 			input.Uw("operationName", query.GetStatement().GetTableName());
 			input.Uw("ProcedureName", query.GetStatement().GetTableName());
 			foreach (SqlColumn argument in query.GetStatement().GetColumns()) {
@@ -127,8 +127,8 @@ namespace ehp220I
 		/// rows, marked @isschema; a named column has the type of the table's column of that name, as a MAX, MIN or SUM of
 		/// one has, a COUNT Int32); a column's value is read by its alias.
 		/// </summary>
-		private IResultSet Select(SqlParser query, List<AxF> rows) {
-			List<AxF> found = rows.FindAll(r => FS.Su(r.wD("@isschema"), false));
+		private IResultSet Select(SqlParser query, List<NamedValues> rows) {
+			List<NamedValues> found = rows.FindAll(r => FS.Su(r.wD("@isschema"), false));
 			rows.RemoveAll(r => FS.Su(r.wD("@isschema"), false));
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			ColumnInfo[] table = null;
@@ -136,9 +136,9 @@ namespace ehp220I
 			foreach (SqlColumn column in statement.GetColumns()) {
 				if (column is SqlWildcardColumn) {
 					columns.AddRange(connection.GetColumns(null, statement.GetTable().GetSchema(), statement.GetTableName()));
-					foreach (AxF schema in found) {
+					foreach (NamedValues schema in found) {
 						if (!FS.SG(schema.wD("ColumnName"), "rows@next") && !columns.Exists(c => FS.SG(c.GetColumnName(), schema.wD("ColumnName")))) {
-							columns.Add(new ColumnInfo(schema.wD("ColumnName"), GJ.DataType(schema.wD("DataTypeName")), 2000));
+							columns.Add(new ColumnInfo(schema.wD("ColumnName"), ProviderDataConnection.DataType(schema.wD("DataTypeName")), 2000));
 						}
 					}
 				} else {
@@ -154,9 +154,9 @@ namespace ehp220I
 		}
 
 		/// <summary>The columns of the rows an operation wrote (other than the page mark).</summary>
-		private static ColumnInfo[] Names(List<AxF> rows) {
+		private static ColumnInfo[] Names(List<NamedValues> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (AxF row in rows) {
+			foreach (NamedValues row in rows) {
 				foreach (string name in row.Names()) {
 					if (!FS.SG(name, "rows@next") && !columns.Exists(c => FS.SG(c.GetColumnName(), name))) {
 						columns.Add(new ColumnInfo(name, (int)DbType.String, 2000));
@@ -166,8 +166,8 @@ namespace ehp220I
 			return columns.ToArray();
 		}
 
-		private static AxF Row(ColumnInfo[] columns, AQD values) {
-			AxF row = new AxF();
+		private static NamedValues Row(ColumnInfo[] columns, AQD values) {
+			NamedValues row = new NamedValues();
 			for (int i = 0; i < columns.Length; i++) {
 				row.Uw(columns[i].GetColumnName(), Convert.ToString(values.d(i)));
 			}
@@ -324,11 +324,11 @@ namespace ehp220I
 	internal sealed class DataRows : IResultSet
 	{
 		private readonly ColumnInfo[] columns;
-		private readonly List<AxF> rows;
+		private readonly List<NamedValues> rows;
 		private readonly int affected;
 		private int position = -1;
 
-		public DataRows(ColumnInfo[] columns, List<AxF> rows, int affected) {
+		public DataRows(ColumnInfo[] columns, List<NamedValues> rows, int affected) {
 			this.columns = columns ?? new ColumnInfo[0];
 			this.rows = rows;
 			this.affected = affected;
@@ -350,7 +350,7 @@ namespace ehp220I
 
 		public object GetValue(int colIndex) {
 			ColumnInfo column = columns[colIndex];
-			AxF row = rows[position];
+			NamedValues row = rows[position];
 			object value = row.Value(FS.Sa(column.GetColumnAlias(), column.GetColumnName())) ?? row.Value(column.GetColumnName());
 			return value is string ? RowFilter.Typed((string)value, column.GetDataType()) : value;
 		}
@@ -372,10 +372,10 @@ namespace EvdeFen.Sql.DataAccess
 	/// </summary>
 	internal sealed class DMLProcessor : ProxyIDataAccess
 	{
-		private readonly GJ connection;
+		private readonly ProviderDataConnection connection;
 
 		public DMLProcessor(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (GJ)connection;
+			this.connection = (ProviderDataConnection)connection;
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -396,7 +396,7 @@ namespace EvdeFen.Sql.DataAccess
 					}
 					rows.Rows.Add(row);
 				}
-				return new DataRows(new ColumnInfo[0], new List<AxF>(), insert.GetValues().Size());
+				return new DataRows(new ColumnInfo[0], new List<NamedValues>(), insert.GetValues().Size());
 			}
 			string temporary = Px.qA(parsed);
 			try {

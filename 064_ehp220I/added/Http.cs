@@ -20,7 +20,7 @@ namespace ehp220I
 	/// it held, cnx its headers; a failed request is an error with the text at the error paths (errorxpath), unless
 	/// the operation's settings ignore errors (G then tells).
 	/// </summary>
-	internal class BBN : SF
+	internal class RequestBuilder : IOperation
 	{
 		private static readonly string[][] Headers = new string[][] {
 			new string[] { "x-ms-date", "x-ms-date" },
@@ -34,21 +34,21 @@ namespace ehp220I
 			new string[] { "partitionid", "x-ms-documentdb-partitionkeyrangeid" }
 		};
 
-		private ADw context;
+		private OperationContext context;
 		private readonly AzR reader;
 		internal readonly Response cnx = new Response();
 		private bool failed;
 		private int count;
 
-		public BBN() {
+		public RequestBuilder() {
 		}
 
-		public BBN(ADw context, AzR reader) {
+		public RequestBuilder(OperationContext context, AzR reader) {
 			this.context = context;
 			this.reader = reader;
 		}
 
-		public void kZ(ADw context) {
+		public void kZ(OperationContext context) {
 			this.context = context;
 			V(context.ww());
 		}
@@ -78,7 +78,7 @@ namespace ehp220I
 		}
 
 		/// <summary>Sends the request the settings describe and reads its response.</summary>
-		public void V(AxF settings) {
+		public void V(NamedValues settings) {
 			Azm operation = context == null ? null : context.wp("opSettings") as Azm;
 			string body;
 			try {
@@ -102,13 +102,13 @@ namespace ehp220I
 			records.Load(body);
 			count = records.Count;
 			string pushed = settings.wD("pushedItems");
-			AxF previous = null;
+			NamedValues previous = null;
 			int given = 0;
 			while (records.X()) {
 				if (previous != null) {
 					context.Deliver(previous);
 				}
-				previous = new AxF();
+				previous = new NamedValues();
 				previous.ph(records.H());
 				previous.pn(records.C());
 				given++;
@@ -121,7 +121,7 @@ namespace ehp220I
 			}
 		}
 
-		private string Send(AxF settings, Azm operation) {
+		private string Send(NamedValues settings, Azm operation) {
 			string url = settings.wD("url");
 			if (FS.iS(url)) {
 				throw BBB.i("500", "The request has no URL.");
@@ -178,7 +178,7 @@ namespace ehp220I
 		}
 
 		/// <summary>The error of a failed response: its message and code at the error paths of its JSON body (else the body and the status).</summary>
-		internal static Nc Failure(AxF settings, string status, string body) {
+		internal static Nc Failure(NamedValues settings, string status, string body) {
 			string message = null;
 			string code = null;
 			try {
@@ -219,8 +219,8 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The request that adds a document (the AddDocument operation): sent as BBN sends any.</summary>
-	internal sealed class AzJ : BBN
+	/// <summary>The request that adds a document (the AddDocument operation): sent as RequestBuilder sends any.</summary>
+	internal sealed class AzJ : RequestBuilder
 	{
 	}
 }

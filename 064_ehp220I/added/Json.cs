@@ -33,7 +33,7 @@ namespace ehp220I
 		private AQD values;
 
 		/// <summary>Takes the reading settings of a request.</summary>
-		internal void Configure(AxF settings) {
+		internal void Configure(NamedValues settings) {
 			repeatPath = FS.Sa(settings.wD("repeatelementxpath"), repeatPath);
 			separator = FS.Sa(settings.wD("separatorcharacter"), FS.Sa(settings.wD("SeparatorCharacter"), "."))[0];
 			flattenObjects = FS.Su(settings.wD("FlattenObjects"), true);
@@ -208,18 +208,18 @@ namespace ehp220I
 	/// <summary>Default settings of a JSON reader (AK).</summary>
 	internal sealed class AtB
 	{
-		public AxF e() {
-			return new AxF();
+		public NamedValues e() {
+			return new NamedValues();
 		}
 	}
 
 	/// <summary>Reads the named elements (T: path to name) of a JSON text's records at a repeat path into rows (i).</summary>
 	internal sealed class AK
 	{
-		private readonly AxF settings;
-		private readonly yRe<AxF> rows = new yRe<AxF>();
+		private readonly NamedValues settings;
+		private readonly yRe<NamedValues> rows = new yRe<NamedValues>();
 
-		public AK(AxF settings) {
+		public AK(NamedValues settings) {
 			this.settings = settings;
 		}
 
@@ -230,29 +230,29 @@ namespace ehp220I
 			records.Elements(paths);
 			records.Load(json);
 			while (records.X()) {
-				AxF row = new AxF();
+				NamedValues row = new NamedValues();
 				row.ph(records.H());
 				row.pn(records.C());
 				rows.Add(row);
 			}
 		}
 
-		public yRe<AxF> i() {
+		public yRe<NamedValues> i() {
 			return rows;
 		}
 	}
 
 	/// <summary>
-	/// The base of a reader that a request (BBN) hands a response to: D reads its records (b sets the repeat path,
+	/// The base of a reader that a request (RequestBuilder) hands a response to: D reads its records (b sets the repeat path,
 	/// nn the named elements), I passes them on; z names the collector of the error a failed response gives.
 	/// </summary>
-	internal abstract class AO
+	internal abstract class ResponseReaderBase
 	{
 		protected internal readonly JsonRecords D = new JsonRecords();
-		protected internal readonly ADw aji;
+		protected internal readonly OperationContext aji;
 		internal AD Errors;
 
-		protected AO(ADw context) {
+		protected ResponseReaderBase(OperationContext context) {
 			aji = context;
 		}
 
@@ -275,7 +275,7 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>A reader a request (BBN) hands its response to: Read the body of a success, Fail that of a failure.</summary>
+	/// <summary>A reader a request (RequestBuilder) hands its response to: Read the body of a success, Fail that of a failure.</summary>
 	internal interface AzR
 	{
 		void Read(string body);
@@ -286,15 +286,15 @@ namespace ehp220I
 	/// <summary>Holds a reader (R, made by lm) and its listener (ly), and hands it a request's response.</summary>
 	internal abstract class Aze : AzR
 	{
-		public AO R;
+		public ResponseReaderBase R;
 
-		protected Aze(ADw context) {
+		protected Aze(OperationContext context) {
 			lm(context);
 		}
 
 		public abstract void ly(object listener);
 
-		public abstract void lm(ADw context);
+		public abstract void lm(OperationContext context);
 
 		public void Read(string body) {
 			R.D.Load(body);
@@ -311,15 +311,15 @@ namespace ehp220I
 	/// <summary>Collects the error a failed response gives (V: null when none), read at the request's error paths.</summary>
 	internal sealed class AD
 	{
-		private readonly AxF request;
+		private readonly NamedValues request;
 		private Nc error;
 
-		public AD(AxF request) {
+		public AD(NamedValues request) {
 			this.request = request;
 		}
 
 		internal void Take(string code, string body) {
-			error = BBN.Failure(request, code, body);
+			error = RequestBuilder.Failure(request, code, body);
 		}
 
 		public Nc V() {

@@ -10,20 +10,20 @@ namespace ehp220I
 	internal static class Px
 	{
 		/// <summary>Puts the connection's settings into the request settings.</summary>
-		public static void S(AxF settings, IDataConnection connection) {
+		public static void S(NamedValues settings, IDataConnection connection) {
 			foreach (string name in connection.ListConnectionPropertyNames()) {
 				settings.Uw(name, connection.GetConnectionProperty(name));
 			}
 		}
 
 		/// <summary>The columns of the context's table.</summary>
-		public static Sw S(ADw context, string catalog, string schema, string table) {
+		public static TableColumns S(OperationContext context, string catalog, string schema, string table) {
 			return N((IDataConnection)context.wp("connection"), catalog, schema, table);
 		}
 
 		/// <summary>The columns of the table.</summary>
-		public static Sw N(IDataConnection connection, string catalog, string schema, string table) {
-			return new Sw(connection.GetColumns(catalog, schema, table));
+		public static TableColumns N(IDataConnection connection, string catalog, string schema, string table) {
+			return new TableColumns(connection.GetColumns(catalog, schema, table));
 		}
 
 		public static ColumnInfo[] R(IDataConnection connection, string table) {
@@ -52,12 +52,12 @@ namespace ehp220I
 			return tables[0];
 		}
 
-		public static TableInfo Y(ADw context, string table, bool required) {
+		public static TableInfo Y(OperationContext context, string table, bool required) {
 			return i((IDataConnection)context.wp("connection"), table, required);
 		}
 
 		/// <summary>The schema of that name (with no extra info when the connection lists none of that name).</summary>
-		public static SchemaInfo T(ADw context, string catalog, string schema) {
+		public static SchemaInfo T(OperationContext context, string catalog, string schema) {
 			foreach (SchemaInfo info in ((IDataConnection)context.wp("connection")).GetSchemas(catalog)) {
 				if (FS.SG(info.GetSchemaName(), schema)) {
 					return info;
@@ -67,13 +67,13 @@ namespace ehp220I
 		}
 
 		/// <summary>Whether tables of the type are asked for (the listing's TableType is empty or names it).</summary>
-		public static bool QR(ADw context, string type) {
+		public static bool QR(OperationContext context, string type) {
 			string asked = context.wU("TableType");
 			return FS.iS(asked) || FS.yy(asked, type, true);
 		}
 
 		/// <summary>A key qualified by the context's query, so that each query keeps its own state under it.</summary>
-		public static string Qt(ADw context, string key) {
+		public static string Qt(OperationContext context, string key) {
 			SqlParser query = (SqlParser)context.wp("query");
 			return key + "|" + (query == null ? "" : query.GetOriginal());
 		}
@@ -83,7 +83,7 @@ namespace ehp220I
 		/// extra info named internalName; h its column), right the value (E) or an IN list's values (tk). False when the
 		/// left side is no column or the right no value; an error when the column is not in the table.
 		/// </summary>
-		public static bool J(SqlCriteria criteria, VB left, VB right, Sw schema, ComparisonType comparison, string internalName) {
+		public static bool J(SqlCriteria criteria, VB left, VB right, TableColumns schema, ComparisonType comparison, string internalName) {
 			SqlGeneralColumn column = criteria.GetLeft() as SqlGeneralColumn;
 			if (column == null || column is SqlWildcardColumn) {
 				return false;
@@ -156,7 +156,7 @@ namespace ehp220I
 		/// The schema text of a table: its columns (name, type, key, read-only, the provider's other: values, each
 		/// attribute of custom replacing the generated one) and the operations that select, insert, update and delete.
 		/// </summary>
-		public static string v(TableInfo table, ColumnInfo[] columns, AxF custom, string select, string insert, string update, string delete, string other, bool compact) {
+		public static string v(TableInfo table, ColumnInfo[] columns, NamedValues custom, string select, string insert, string update, string delete, string other, bool compact) {
 			XElement schema = new XElement("schema", new XAttribute("table", table.GetTableName()), new XAttribute("schemaName", table.GetSchemaName() ?? ""));
 			foreach (ColumnInfo column in columns) {
 				XElement attribute = new XElement("column",
@@ -191,11 +191,11 @@ namespace ehp220I
 	/// whether there is one, sp reads an extra info of one, P gives its path in the documents, aa its data type; H
 	/// lists them, i counts them, and b, Y and aD read them by index.
 	/// </summary>
-	internal sealed class Sw
+	internal sealed class TableColumns
 	{
 		private readonly ColumnInfo[] columns;
 
-		public Sw(ColumnInfo[] columns) {
+		public TableColumns(ColumnInfo[] columns) {
 			this.columns = columns;
 		}
 
@@ -222,7 +222,7 @@ namespace ehp220I
 		/// <summary>The column's path in the documents: its internal name when it has one, else its name.</summary>
 		public string P(string name) {
 			ColumnInfo column = J(name);
-			return FS.Sa(column.GetExtraInfo(ByS.p), column.GetColumnName());
+			return FS.Sa(column.GetExtraInfo(OperationBase.p), column.GetColumnName());
 		}
 
 		public int aa(string name) {
@@ -410,7 +410,7 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The kinds of operation a connection is told it runs (GJ.N): I, one that writes schema files.</summary>
+	/// <summary>The kinds of operation a connection is told it runs (ProviderDataConnection.N): I, one that writes schema files.</summary>
 	internal static class eJ
 	{
 		public static readonly string I = "schema";
@@ -419,7 +419,7 @@ namespace ehp220I
 	/// <summary>Writes an operation's text: to the file named (when one is), else into the row being written (FileData).</summary>
 	internal static class mD
 	{
-		public static void w(ADw context, string text, string fileName, int mode, bool append) {
+		public static void w(OperationContext context, string text, string fileName, int mode, bool append) {
 			if (FS.iS(fileName)) {
 				context.am("FileData", text);
 			} else if (append) {

@@ -1,10 +1,10 @@
-// The names the provider's definition (Byc) gives its dialect, operations and function resolver, for the classes of
+// The names the provider's definition (ProviderSetup) gives its dialect, operations and function resolver, for the classes of
 // the part that hold those roles.
 
 namespace com.evdefen.COSMOSDBADO
 {
-	/// <summary>The provider's SQL dialect (BAy).</summary>
-	internal sealed class COSMOSDBADODialect : ehp220I.BAy
+	/// <summary>The provider's SQL dialect (QueryDialect).</summary>
+	internal sealed class COSMOSDBADODialect : ehp220I.QueryDialect
 	{
 	}
 }
@@ -12,70 +12,70 @@ namespace com.evdefen.COSMOSDBADO
 namespace com.evdefen.COSMOSDBADO.operation
 {
 	/// <summary>EXEC of the provider's own operations (by operationName: AddDocument and the OAuth ones).</summary>
-	internal sealed class COSMOSDBADOExecOperation : ehp220I.BAR
+	internal sealed class COSMOSDBADOExecOperation : ehp220I.ExecOperation
 	{
 	}
 
 	/// <summary>The provider's operations by operationName (EXECUTEOPERATION).</summary>
-	internal sealed class COSMOSDBADOUnifyExecOperation : ehp220I.BAR
+	internal sealed class COSMOSDBADOUnifyExecOperation : ehp220I.ExecOperation
 	{
 	}
 
 	/// <summary>INSERT, UPDATE and DELETE, one request per statement.</summary>
-	internal sealed class COSMOSDBADOMultithreadCUDOper : ehp220I.BAc
+	internal sealed class COSMOSDBADOMultithreadCUDOper : ehp220I.MultithreadCudOperation
 	{
 	}
 
 	/// <summary>SELECT, by partition range when it aggregates or groups.</summary>
-	internal sealed class COSMOSDBADOMultithreadSelectOperation : ehp220I.BAS
+	internal sealed class COSMOSDBADOMultithreadSelectOperation : ehp220I.MultithreadSelectOperation
 	{
 	}
 
 	/// <summary>The collections of a database.</summary>
-	internal sealed class COSMOSDBADOSysTablesOperation : ehp220I.BBy
+	internal sealed class COSMOSDBADOSysTablesOperation : ehp220I.SysTablesOperation
 	{
 	}
 
 	/// <summary>The columns the documents of a collection hold.</summary>
-	internal sealed class COSMOSDBADOSysTableColumnsOperation : ehp220I.BBl
+	internal sealed class COSMOSDBADOSysTableColumnsOperation : ehp220I.SysTableColumnsOperation
 	{
 	}
 
 	/// <summary>The databases.</summary>
-	internal sealed class COSMOSDBADOSysSchemasOperation : ehp220I.BAt
+	internal sealed class COSMOSDBADOSysSchemasOperation : ehp220I.SysSchemasOperation
 	{
 	}
 
 	/// <summary>The stored procedures.</summary>
-	internal sealed class COSMOSDBADOSysProceduresOperation : ehp220I.BAz
+	internal sealed class COSMOSDBADOSysProceduresOperation : ehp220I.SysProceduresOperation
 	{
 	}
 
 	/// <summary>A stored procedure's parameters.</summary>
-	internal sealed class COSMOSDBADOSysProcedureParamsOperation : ehp220I.BAO
+	internal sealed class COSMOSDBADOSysProcedureParamsOperation : ehp220I.SysProcedureParamsOperation
 	{
 	}
 
 	/// <summary>A stored procedure's run.</summary>
-	internal sealed class COSMOSDBADOExcuteSPOperation : ehp220I.BAA
+	internal sealed class COSMOSDBADOExcuteSPOperation : ehp220I.ExecuteSpOperation
 	{
 	}
 
 	/// <summary>The connection test.</summary>
-	internal sealed class COSMOSDBADOTestConnectionOperation : ehp220I.BBA
+	internal sealed class COSMOSDBADOTestConnectionOperation : ehp220I.TestConnectionOperation
 	{
 	}
 
 	/// <summary>The CreateSchema procedure: a table's schema text.</summary>
-	internal sealed class COSMOSDBADOCreateSchemaOperation : ehp220I.BAl
+	internal sealed class COSMOSDBADOCreateSchemaOperation : ehp220I.CreateSchemaProcedure
 	{
 	}
 }
 
 namespace ext.com.evdefen.COSMOSDBADO
 {
-	/// <summary>The provider's function resolver (BAB: udf. functions run on the service).</summary>
-	internal sealed class COSMOSDBADOFunctionResolverExtension : ehp220I.BAB
+	/// <summary>The provider's function resolver (UdfFunctionResolver: udf. functions run on the service).</summary>
+	internal sealed class COSMOSDBADOFunctionResolverExtension : ehp220I.UdfFunctionResolver
 	{
 	}
 }

@@ -26,7 +26,7 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The parts of a query the provider's evaluation (BAi) tells about (DbOptions.SQLCapabilityCriteria): v.</summary>
+	/// <summary>The parts of a query the provider's evaluation (SelectCriteriaEvaluator) tells about (DbOptions.SQLCapabilityCriteria): v.</summary>
 	internal static class OB
 	{
 		public static readonly OperationRank[] v = new OperationRank[] { OperationRank.SelectListItem, OperationRank.Where, OperationRank.Grouping };
@@ -302,10 +302,10 @@ namespace EvdeFen.Sql.Support.Expressions
 namespace EvdeFen.Sql.Support.Evaluators
 {
 	/// <summary>
-	/// The query evaluation the provider names (DbOptions.QueryEvaluation): the provider's evaluation (BAi) of what
+	/// The query evaluation the provider names (DbOptions.QueryEvaluation): the provider's evaluation (SelectCriteriaEvaluator) of what
 	/// the service runs, the rest being what the client evaluates in memory.
 	/// </summary>
-	internal sealed class MemoryEvaluator : ehp220I.BAi
+	internal sealed class MemoryEvaluator : ehp220I.SelectCriteriaEvaluator
 	{
 	}
 }

@@ -14,19 +14,19 @@ namespace ehp220I
 	/// <summary>Takes the rows a reader (Byz) reads.</summary>
 	internal interface Bym
 	{
-		void mk(AxF row);
+		void mk(NamedValues row);
 	}
 
 	/// <summary>A task's result: tC sets its row, aC gives it.</summary>
 	internal sealed class zh
 	{
-		private AxF row;
+		private NamedValues row;
 
-		public void tC(AxF result) {
+		public void tC(NamedValues result) {
 			row = result;
 		}
 
-		public AxF aC() {
+		public NamedValues aC() {
 			return row;
 		}
 	}
@@ -58,7 +58,7 @@ namespace ehp220I
 				task.ta(output);
 			} catch (Exception ex) {
 				if (output.aC() == null) {
-					output.tC(new AxF());
+					output.tC(new NamedValues());
 				}
 				listener.sr(output, task, ex);
 				return;
@@ -70,8 +70,8 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The statements of a batch (BAc.ExpandBatch): one per row of the temporary table, its values given as parameters.</summary>
-	internal partial class BAc
+	/// <summary>The statements of a batch (MultithreadCudOperation.ExpandBatch): one per row of the temporary table, its values given as parameters.</summary>
+	internal partial class MultithreadCudOperation
 	{
 		/// <summary>INSERT INTO table (the temporary table's columns) VALUES (the row's values).</summary>
 		private SqlParser u(Pm columns, Pt rows, string table) {
@@ -119,7 +119,7 @@ namespace ehp220I
 	internal partial class Byw
 	{
 		/// <summary>
-		/// The kind the body writes a value as (BN: 0 object, 1 array, 2 string, 3 number, 4 boolean); for a column the
+		/// The kind the body writes a value as (JsonPathBuilder: 0 object, 1 array, 2 string, 3 number, 4 boolean); for a column the
 		/// table's sampled columns do not hold, a number or boolean literal keeps its kind.
 		/// </summary>
 		private int Y(ColumnInfo column, SqlValueExpression literal, string value) {

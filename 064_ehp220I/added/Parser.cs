@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	/// <summary>The tokenizer steps the dialect (BAy) takes, on the engine's tokenizer.</summary>
+	/// <summary>The tokenizer steps the dialect (QueryDialect) takes, on the engine's tokenizer.</summary>
 	internal static class TokenizerSteps
 	{
 		public static SqlParseException MalformedSql(this SqlTokenizer tokenizer, string message) {
@@ -32,13 +32,13 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The generic dialect a statement is read with when the provider's dialect leaves it (BAy: SCOPE_IDENTITY).</summary>
+	/// <summary>The generic dialect a statement is read with when the provider's dialect leaves it (QueryDialect: SCOPE_IDENTITY).</summary>
 	internal sealed class Oy : Dialect
 	{
 	}
 
 	/// <summary>
-	/// Reads the clauses of a SELECT for the dialect (BAy), from where the tokenizer stands: f the select list, d the
+	/// Reads the clauses of a SELECT for the dialect (QueryDialect), from where the tokenizer stands: f the select list, d the
 	/// WHERE, Nv the ORDER BY, A the HAVING condition, Np the LIMIT and OFFSET, N a whole statement. Each takes the
 	/// clause's text up to the next clause at the same depth of parentheses and reads it with the engine's parser, in
 	/// the statement's dialect for its terms.

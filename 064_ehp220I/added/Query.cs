@@ -2,8 +2,8 @@ using Newtonsoft.Json.Linq;
 
 namespace ehp220I
 {
-	/// <summary>The part of the query builder that BAF's file does not hold: the query body (S).</summary>
-	internal partial class BAF
+	/// <summary>The part of the query builder that QueryTranslator's file does not hold: the query body (S).</summary>
+	internal partial class QueryTranslator
 	{
 		/// <summary>
 		/// The body of the service's query request: {"query": "SELECT list FROM C [joins] [WHERE ...] [GROUP BY ...]",
@@ -16,7 +16,7 @@ namespace ehp220I
 			resultFlag = list == "*" && !query.bR();
 			AGB text = new AGB("SELECT ").pw(list).pw(" FROM ").pw(collectionAlias);
 			if (columnRefs != null) {
-				foreach (BAV join in columnRefs) {
+				foreach (GenericColumn join in columnRefs) {
 					text.pw(" ").pw(join.q());
 				}
 			}

@@ -11,7 +11,7 @@ namespace ehp220I
 		End
 	}
 
-	/// <summary>A stream of bytes (ByP, Byx); nothing calls one through this interface.</summary>
+	/// <summary>A stream of bytes (BufferOutputStream, StreamOutputAdapter); nothing calls one through this interface.</summary>
 	internal interface ByU
 	{
 	}

@@ -214,14 +214,14 @@ namespace ehp220I
 		}
 
 		/// <summary>Copies every setting of source into target (replacing those it has only when overwrite is set).</summary>
-		public static void yt(AxF source, AxF target, bool overwrite) {
+		public static void yt(NamedValues source, NamedValues target, bool overwrite) {
 			if (source != null) {
 				source.CopyTo(target, overwrite);
 			}
 		}
 
 		/// <summary>Sets the JSON paths whose text is the message and the code of a failed sign-in request.</summary>
-		public static void yG(AxF settings, string[] descriptionPaths, string[] codePaths) {
+		public static void yG(NamedValues settings, string[] descriptionPaths, string[] codePaths) {
 			settings.Uw("errorxpath", string.Join(",", descriptionPaths));
 			settings.Uw("errorcodexpath", string.Join(",", codePaths));
 		}
@@ -231,7 +231,7 @@ namespace ehp220I
 		/// message, codePaths those of the code. The codes after which the service asks for a request to be sent again
 		/// (retryCodes at retryCodePaths) are not kept: this build sends a request once.
 		/// </summary>
-		public static void V(AxF settings, string[] messagePaths, string[] codePaths, string[] retryCodePaths, string[] retryCodes, string match, string a, string b, string format) {
+		public static void V(NamedValues settings, string[] messagePaths, string[] codePaths, string[] retryCodePaths, string[] retryCodes, string match, string a, string b, string format) {
 			settings.Uw("errorxpath", string.Join(",", messagePaths));
 			settings.Uw("errorcodexpath", string.Join(",", codePaths));
 		}

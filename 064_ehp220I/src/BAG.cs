@@ -15,14 +15,14 @@ namespace ehp220I
 		}
 
 
-		public virtual AxF mr(ADw context)
+		public virtual NamedValues mr(OperationContext context)
 		{
-			AxF settings = context.wm();
+			NamedValues settings = context.wm();
 			FS.yt(context.ww(), settings, true);
 			return this.c(context, settings);
 		}
 
-		public virtual AxF c(ADw context, AxF settings)
+		public virtual NamedValues c(OperationContext context, NamedValues settings)
 		{
 			IDataConnection connection = (IDataConnection)context.wp("connection");
 			string environment = FS.Sa(connection.GetConnectionProperty("AzureEnvironment"), "GLOBAL");
@@ -58,13 +58,13 @@ namespace ehp220I
 			return result;
 		}
 
-		public void R(ADw context, AxF settings)
+		public void R(OperationContext context, NamedValues settings)
 		{
 			IDataConnection connection = (IDataConnection)context.wp("connection");
 			if (FS.SG(connection.GetConnectionProperty("authscheme"), "AzurePassword"))
 			{
-				AxF samlSettings = context.wm();
-				AxF userSettings = context.wm();
+				NamedValues samlSettings = context.wm();
+				NamedValues userSettings = context.wm();
 				Px.S(userSettings, connection);
 				userSettings.Uw("user", connection.GetConnectionProperty("user"));
 				if (BBO.G(userSettings, samlSettings, connection))
@@ -79,7 +79,7 @@ namespace ehp220I
 			}
 		}
 
-		public void G(IDataConnection iDataConnection, AxF settings)
+		public void G(IDataConnection iDataConnection, NamedValues settings)
 		{
 			if (FS.SG(FS.Sa(settings.wD(""), iDataConnection.GetConnectionProperty("authscheme")), "AzureADOpenID"))
 			{

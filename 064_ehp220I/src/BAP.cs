@@ -9,9 +9,9 @@ namespace ehp220I
 		private string accountEndpoint;
 
 
-		public override AxF mr(ADw context)
+		public override NamedValues mr(OperationContext context)
 		{
-			AxF settings = base.mr(context);
+			NamedValues settings = base.mr(context);
 			this.accountEndpoint = settings.wD("AccountEndpoint");
 			settings.Uw("oauthendpointversion", "2.0");
 			return settings;

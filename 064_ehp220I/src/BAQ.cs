@@ -4,14 +4,14 @@ namespace ehp220I {
   /// <summary>
   /// Runs one operation command with its settings, collecting each result row passed to rp.
   /// </summary>
-  class BAQ : OD, wF {
-      private readonly ADw operation;
-      private readonly SF command = null;
-      private readonly AxF settings = null;
+  class BAQ : OD, IRowHandler {
+      private readonly OperationContext operation;
+      private readonly IOperation command = null;
+      private readonly NamedValues settings = null;
       private Azm opSettings = null;
-      private readonly yRe<AxF> results = new yRe<AxF>();
+      private readonly yRe<NamedValues> results = new yRe<NamedValues>();
 
-      public BAQ(ADw operation, SF command, AxF settings, Azm opSettings) : base() {
+      public BAQ(OperationContext operation, IOperation command, NamedValues settings, Azm opSettings) : base() {
           this.operation = operation; this.command = command; this.settings = settings; this.opSettings = opSettings;
       }
 
@@ -21,13 +21,13 @@ namespace ehp220I {
           operation.kU(command, settings, this);
       }
 
-      public override yRe<AxF> tF() {
-          yRe<AxF> result;
+      public override yRe<NamedValues> tF() {
+          yRe<NamedValues> result;
           result = results;
           return result;
       }
 
-      public void rp(AxF sp) {
+      public void rp(NamedValues sp) {
           results.Add(sp);
       }
   }

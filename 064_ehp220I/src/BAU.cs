@@ -4,8 +4,8 @@ namespace ehp220I {
     /// <summary>
     /// Gets an access token with the BAP app.
     /// </summary>
-    class BAU : BAD {
-        public override void kZ(ADw operation) {
+    class BAU : AccessTokenHandler {
+        public override void kZ(OperationContext operation) {
             b(operation, new BAP());
         }
     }

@@ -2,9 +2,9 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class BAe : BAD
+	internal class BAe : AccessTokenHandler
 	{
-		public override void kZ(ADw context)
+		public override void kZ(OperationContext context)
 		{
 			b(context, new BAP());
 		}

@@ -6,15 +6,15 @@ namespace ehp220I
 	{
 
 
-		private SqlCollection<BAV> genericColumns = new SqlCollection<BAV>();
+		private SqlCollection<GenericColumn> genericColumns = new SqlCollection<GenericColumn>();
 
 
 		public BAw(SqlQueryStatement sqlQueryStatement, SqlCollection<SqlTable> tableList)
-			: base(sqlQueryStatement.GetColumns(), sqlQueryStatement.GetCriteria(), sqlQueryStatement.GetCriteria(), sqlQueryStatement.GetOrderBy(), sqlQueryStatement.GetGroupBy(), sqlQueryStatement.GetEachGroupBy(), tableList, sqlQueryStatement.GetParameterList(), sqlQueryStatement.GetFromLast(), sqlQueryStatement.GetLimitExpr(), sqlQueryStatement.GetOffsetExpr(), sqlQueryStatement.IsDistinct(), (Dialect)new BAy())
+			: base(sqlQueryStatement.GetColumns(), sqlQueryStatement.GetCriteria(), sqlQueryStatement.GetCriteria(), sqlQueryStatement.GetOrderBy(), sqlQueryStatement.GetGroupBy(), sqlQueryStatement.GetEachGroupBy(), tableList, sqlQueryStatement.GetParameterList(), sqlQueryStatement.GetFromLast(), sqlQueryStatement.GetLimitExpr(), sqlQueryStatement.GetOffsetExpr(), sqlQueryStatement.IsDistinct(), (Dialect)new QueryDialect())
 		{
 		}
 
-		public BAw(BAy dialect)
+		public BAw(QueryDialect dialect)
 			: base(dialect)
 		{
 		}
@@ -33,20 +33,20 @@ namespace ehp220I
 			return tables;
 		}
 
-		public SqlCollection<BAV> e()
+		public SqlCollection<GenericColumn> e()
 		{
-			SqlCollection<BAV> result = genericColumns;
+			SqlCollection<GenericColumn> result = genericColumns;
 			return result;
 		}
 
-		public void c(SqlCollection<BAV> genericColumnList)
+		public void c(SqlCollection<GenericColumn> genericColumnList)
 		{
 			genericColumns = genericColumnList;
 		}
 
 		public override object Clone()
 		{
-			BAw bAw = new BAw(new BAy());
+			BAw bAw = new BAw(new QueryDialect());
 			bAw.G(this);
 			object result = bAw;
 			return result;
@@ -56,7 +56,7 @@ namespace ehp220I
 		{
 			base.Copy(objFrom);
 			BAw bAw = (BAw)objFrom;
-			genericColumns = ((bAw.genericColumns != null) ? ((SqlCollection<BAV>)bAw.genericColumns.Clone()) : null);
+			genericColumns = ((bAw.genericColumns != null) ? ((SqlCollection<GenericColumn>)bAw.genericColumns.Clone()) : null);
 		}
 	}
 }

@@ -4,8 +4,8 @@ namespace ehp220I {
     /// <summary>
     /// Builds the authorization URL with the BAP app.
     /// </summary>
-    class BAx : BAJ {
-        public override void kZ(ADw operation) {
+    class BAx : AuthorizationUrlBuilder {
+        public override void kZ(OperationContext operation) {
             this.i(operation, new BAP());
         }
     }

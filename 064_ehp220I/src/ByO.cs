@@ -4,7 +4,7 @@ namespace ehp220I
 {
 	internal sealed class ByO : Aze
 	{
-		public ByO(ADw context)
+		public ByO(OperationContext context)
 			: base(context)
 		{
 		}
@@ -17,7 +17,7 @@ namespace ehp220I
 			((Byz)R).G((Bym)listener);
 		}
 
-		public override void lm(ADw context)
+		public override void lm(OperationContext context)
 		{
 			R = new Byz(context);
 		}

@@ -8,7 +8,7 @@ namespace ehp220I
 		/// Copies validated connection properties into the request settings; throws when
 		/// AccountEndpoint is empty, or when AccountKey is empty under the AccountKey auth scheme.
 		/// </summary>
-		public static void R(EvdeFen.Sql.IDataConnection connection, AxF settings)
+		public static void R(EvdeFen.Sql.IDataConnection connection, NamedValues settings)
 		{
 			Px.S(settings, connection);
 			if (!FS.iS(connection.GetConnectionProperty("AccountEndpoint")))

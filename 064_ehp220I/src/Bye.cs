@@ -10,9 +10,9 @@ namespace ehp220I
 	/// Builds a POST that inserts one document into the collection resolved from the item's
 	/// database and table, and reports success from the returned id.
 	/// </summary>
-	internal class Bye : ByS, SF, wF
+	internal class Bye : OperationBase, IOperation, IRowHandler
 	{
-		public void kZ(ADw item)
+		public void kZ(OperationContext item)
 		{
 			L(item);
 			TableInfo tableInfo = Px.K((IDataConnection)crd, "EVDEFEN", item.wU("database"), item.wU("table"), true, true);
@@ -27,7 +27,7 @@ namespace ehp220I
 			item.kU(new AzJ(), crc, this);
 		}
 
-		public void rp(AxF response)
+		public void rp(NamedValues response)
 		{
 			string success = "True";
 			// A response without an id counts as a failed insert.

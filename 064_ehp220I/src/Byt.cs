@@ -6,11 +6,11 @@ namespace ehp220I
 	{
 		private int index;
 
-		private ADw context;
+		private OperationContext context;
 
-		private AxF request;
+		private NamedValues request;
 
-		private AxF result;
+		private NamedValues result;
 
 		private readonly yRe<ColumnInfo> columns;
 
@@ -24,11 +24,11 @@ namespace ehp220I
 
 		private string resourceId;
 
-		private GJ connection;
+		private ProviderDataConnection connection;
 
 		private bool continueOnError;
 
-		public Byt(int index, ADw context, AxF request, StatementType statementType, string resourceId, AQc keys, string verb, bool continueOnError)
+		public Byt(int index, OperationContext context, NamedValues request, StatementType statementType, string resourceId, AQc keys, string verb, bool continueOnError)
 		{
 			this.context = context;
 			this.index = index;
@@ -38,7 +38,7 @@ namespace ehp220I
 			this.verb = verb;
 			this.resourceId = resourceId;
 			this.continueOnError = continueOnError;
-			connection = (GJ)context.wp("connection");
+			connection = (ProviderDataConnection)context.wp("connection");
 			columns = connection.kl().R();
 		}
 
@@ -65,10 +65,10 @@ namespace ehp220I
 			reader.R.z(errorCollector);
 			// A test file pins the signing date to 1970-01-01 so the signatures can be reproduced.
 			string date = FS.iS(connection.GetConnectionProperty("HTTPTestFile")) ? NS.o().A() : NS.e("1970-01-01T00:00:00", "yyyy-MM-dd'T'HH:mm:ss", true).A();
-			request.Uw("token", ByS.W(request, verb, resourceId, "docs", date));
+			request.Uw("token", OperationBase.W(request, verb, resourceId, "docs", date));
 			request.Uw("x-ms-date", date);
 			long timestamp = NS.L().gA();
-			BBN client = new BBN(context, (AzR)reader);
+			RequestBuilder client = new RequestBuilder(context, (AzR)reader);
 			Nc error = null;
 			try
 			{
@@ -89,7 +89,7 @@ namespace ehp220I
 				result.wZ(true);
 			}
 			// An error collected from the response body wins over the thrown exception.
-			ByS.M(result, (errorCollector.V() == null) ? error : errorCollector.V(), columns);
+			OperationBase.M(result, (errorCollector.V() == null) ? error : errorCollector.V(), columns);
 			result.Uw("RequestCharge", client.f());
 			result.Uw("ExecutedTimestamp", string.Empty + timestamp);
 			output.tC(result);
@@ -111,7 +111,7 @@ namespace ehp220I
 		/// <summary>
 		/// Only the first returned row is kept as the result.
 		/// </summary>
-		public void mk(AxF row)
+		public void mk(NamedValues row)
 		{
 			if (result == null)
 			{

@@ -72,7 +72,7 @@ namespace ehp220I
 
 		private StatementType statementType;
 
-		private Sw tableSchema;
+		private TableColumns tableSchema;
 
 		private string httpMethod;
 
@@ -115,7 +115,7 @@ namespace ehp220I
 		// How many ORs the condition being walked lies under, and the index of the filter whose value went as the partition key.
 		private int orDepth, keyFilter;
 
-		public Byw(SqlStatement statement, StatementType statementType, Sw tableSchema)
+		public Byw(SqlStatement statement, StatementType statementType, TableColumns tableSchema)
 		{
 			this.statement = statement;
 			this.statementType = statementType;
@@ -249,7 +249,7 @@ namespace ehp220I
 		/// </summary>
 		private void ParseInsert()
 		{
-			BN body = new BN();
+			JsonPathBuilder body = new JsonPathBuilder();
 			L(null, null, body);
 			ColumnInfo column;
 			if (!tableSchema.d(partitionKeyColumn))
@@ -264,7 +264,7 @@ namespace ehp220I
 			requestBody = body.ToString();
 			if (isRawJson && !FS.iS(partitionKeyColumn))
 			{
-				string value = ByS.A(partitionKeyColumn, tableSchema.sp("_rid", "OTHER:PARTITIONPATH"), requestBody);
+				string value = OperationBase.A(partitionKeyColumn, tableSchema.sp("_rid", "OTHER:PARTITIONPATH"), requestBody);
 				partitionKey = new GN(value, column);
 			}
 			else if (partitionKey == null && !FS.iS(partitionKeyColumn))
@@ -364,7 +364,7 @@ namespace ehp220I
 					while (enumerator.MoveNext())
 					{
 						string current = (string)enumerator.Current;
-						// A list of numbers or booleans goes out as it is written here (BAF), so no space follows the commas.
+						// A list of numbers or booleans goes out as it is written here (QueryTranslator), so no space follows the commas.
 						if (builder.W() != 0)
 						{
 							builder.pw(",");
@@ -381,7 +381,7 @@ namespace ehp220I
 		/// is null, or straight into the body. Only literal values are accepted, and read-only
 		/// columns throw.
 		/// </summary>
-		public void L(AQU<BBR> items, AQU<BBR> paths, BN body)
+		public void L(AQU<BBR> items, AQU<BBR> paths, JsonPathBuilder body)
 		{
 			using (SqlCollectionEnum<SqlColumn> enumerator = statement.GetColumns().GetEnumerator())
 			{
@@ -400,9 +400,9 @@ namespace ehp220I
 						throw BBB.i("500", "Column [{0}] could not be inserted/updated. This column is read-only.", args);
 					}
 					SqlExpression valueExpr = current.GetValueExpr();
-					if (targetName.Contains(string.Concat(ByS.h)))
+					if (targetName.Contains(string.Concat(OperationBase.h)))
 					{
-						targetName = ByS.u(targetName, "/");
+						targetName = OperationBase.u(targetName, "/");
 					}
 					// Raw JSON documents write at /json itself; other columns nest under
 					// /json/name.
@@ -417,7 +417,7 @@ namespace ehp220I
 						string value = (sqlValueExpression.Evaluate().GetValueType() == SqlValueType.NULL) ? null : sqlValueExpression.GetParameterValueAsString();
 						if (columnInfo != null && columnInfo.GetDataType() == 6)
 						{
-							value = NS.V(value).R(ByS.o(dateFormat), true);
+							value = NS.V(value).R(OperationBase.o(dateFormat), true);
 						}
 						// The first value for the partition column becomes the key; a second one
 						// marks several keys.
@@ -564,7 +564,7 @@ namespace ehp220I
 					VB right = new VB();
 					try
 					{
-						if (Px.J(sqlCriteria, left, right, tableSchema, comparison, ByS.p))
+						if (Px.J(sqlCriteria, left, right, tableSchema, comparison, OperationBase.p))
 						{
 							string value = right.E;
 							string keyName = useRid ? "_rid" : "id";
@@ -622,7 +622,7 @@ namespace ehp220I
 								filters.Add(new AOx(parameterStr, value, comparison, left.h, previousOperator, nextOperator));
 								return true;
 							}
-							if (ByS.i().ContainsKey(sqlFormulaColumn.GetColumnName().ToLower()))
+							if (OperationBase.i().ContainsKey(sqlFormulaColumn.GetColumnName().ToLower()))
 							{
 								string aliasName = "C";
 								SqlTable table = statement.GetTable();
@@ -630,7 +630,7 @@ namespace ehp220I
 								{
 									aliasName = table.GetAlias();
 								}
-								string expressionValue = "BUILTIN:" + BAF.X(sqlFormulaColumn, "", false, tableSchema, aliasName, true, new AQc(), new AQc());
+								string expressionValue = "BUILTIN:" + QueryTranslator.X(sqlFormulaColumn, "", false, tableSchema, aliasName, true, new AQc(), new AQc());
 								string value = (sqlCriteria.GetCustomOp() == null || !sqlCriteria.GetCustomOp().Equals("PREDICT TRUE")) ? ((SqlValueExpression)sqlCriteria.GetRight()).GetParameterValueAsString() : "";
 								filters.Add(new AOx(expressionValue, value, comparison, (ColumnInfo)null, previousOperator, nextOperator));
 								return true;
@@ -676,7 +676,7 @@ namespace ehp220I
 				bool supported = false;
 				string columnName = column.GetColumnName();
 				string alias = column.GetAlias();
-				if (ByS.i().ContainsKey(columnName.ToLower()))
+				if (OperationBase.i().ContainsKey(columnName.ToLower()))
 				{
 					columns.Add(new Gd(alias, column));
 					return true;

@@ -2,11 +2,11 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal sealed class Byz : AO
+	internal sealed class Byz : ResponseReaderBase
 	{
 		private Bym listener;
 
-		internal Byz(ADw context)
+		internal Byz(OperationContext context)
 			: base(context)
 		{
 		}
@@ -19,7 +19,7 @@ namespace ehp220I
 		{
 			while (D.X())
 			{
-				AxF row = aji.wm();
+				NamedValues row = aji.wm();
 				row.wZ(true);
 				row.pn(D.C());
 				row.ph(D.H());

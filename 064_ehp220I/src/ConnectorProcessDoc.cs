@@ -3,14 +3,14 @@ using EvdeFen.Sql;
 
 namespace ehp220I {
 
-  class BAm : ByS, SF, wF {
-    public BAF csp;
-    private BBN rh;
+  class BAm : OperationBase, IOperation, IRowHandler {
+    public QueryTranslator csp;
+    private RequestBuilder rh;
     private string continuation;
     private string docsUrl;
     private string typeS;
 
-    public void kZ(ADw dc) {
+    public void kZ(OperationContext dc) {
       L(dc);
 
       yRm st = (yRm) dc.wp("statestore");
@@ -20,7 +20,7 @@ namespace ehp220I {
 
       docsUrl = crk + "/dbs/" + databaseId + "/colls/" + collId;
 
-      string partitionPath = ByS.N(oColumn.GetExtraInfo("OTHER:PARTITIONPATH"));
+      string partitionPath = OperationBase.N(oColumn.GetExtraInfo("OTHER:PARTITIONPATH"));
       if (!FS.iS(partitionPath)) {
         cqt.N(partitionPath);
       }
@@ -74,7 +74,7 @@ namespace ehp220I {
       }
 
       if (issql) {
-        csp = new BAF(cqu, cqt, n, dateformat);
+        csp = new QueryTranslator(cqu, cqt, n, dateformat);
         firstSqlCols = csp.G();
         if (cre.GetStatement() is BAw)
           csp.c(((BAw) cre.GetStatement()).e());
@@ -98,7 +98,7 @@ namespace ehp220I {
       crc.Uw("x-ms-max-item-count", FS.Sa(crc.wD("pagesize"), "" + pushedRecords));
       crc.Uw("repeatelementxpath", resource);
       crc.Uw("requesttype", type);
-      crc.Uw("separatorcharacter", ByS.h + "");
+      crc.Uw("separatorcharacter", OperationBase.h + "");
       crc.Uw("pushedItems", FS.iL(pushedItems));
       crc.Uw("url", docsUrl);
 
@@ -120,7 +120,7 @@ namespace ehp220I {
       if (!(pushedRecords > 0 && pushedItems >= pushedRecords)) {
         if (!(cqt.b() || cqt.bf())) {
 
-          crb.kU(rh = new BBN(), crc, this);
+          crb.kU(rh = new RequestBuilder(), crc, this);
           // The session token from this response is kept in the shared state store so later
           // requests read their own writes; the lock keeps concurrent engines from overwriting
           // each other's token object.
@@ -141,7 +141,7 @@ namespace ehp220I {
                 if (csp.H()) {
                   G(n.GetName(), sName, true);
                   BAw join = (BAw) cre.GetStatement();
-                  foreach (BAV col in join.e()) {
+                  foreach (GenericColumn col in join.e()) {
                     crb.am("TableName", col.P());
                     crb.am("ColumnName", col.i());
                     crb.am("@isschema", "true");
@@ -177,9 +177,9 @@ namespace ehp220I {
               // Trims the last path segment ("/docs") so the ranges request targets the
               // collection's pkranges resource.
               string pkeyranges = AQz.W(docsUrl, 0, docsUrl.LastIndexOf('/')) + "/pkranges";
-              AxF[] pkranges = v(pkeyranges, collId.ToLower(), "pkranges", "/json/PartitionKeyRanges", true);
+              NamedValues[] pkranges = v(pkeyranges, collId.ToLower(), "pkranges", "/json/PartitionKeyRanges", true);
               AGB rangesbuilder = new AGB();
-              foreach (AxF pkrange in pkranges) {
+              foreach (NamedValues pkrange in pkranges) {
                 // Builds a comma list of range ids, e.g. "0,1,2", returned as one row so callers
                 // can start one thread per range.
                 rangesbuilder.pw(rangesbuilder.W() == 0 ? "" : ",").pw(pkrange.wD("id"));
@@ -202,13 +202,13 @@ namespace ehp220I {
                 else {
                   crc.Uw("partitionid", collId + "," + continuation);
                 }
-                rh = new BBN();
+                rh = new RequestBuilder();
                 do {
                   if (!FS.iS(rh.Y())) {
                     crc.Uw("x-ms-continuation", rh.Y());
                   }
                   crb.aD("opSettings", a);
-                  crb.kU(rh = new BBN(), crc, this);
+                  crb.kU(rh = new RequestBuilder(), crc, this);
                 } while (!FS.iS(rh.Y()) && rh.N() == 0);
               }
             }
@@ -218,7 +218,7 @@ namespace ehp220I {
             if (!FS.iS(nextTkStr)) {
               crc.Uw("x-ms-continuation", nextTkStr);
             }
-            crb.kU(rh = new BBN(), crc, this);
+            crb.kU(rh = new RequestBuilder(), crc, this);
             Gi soleList = pages.R(0);
             AQc resheader = soleList.Y();
             AQD soleadocs = soleList.d();
@@ -262,7 +262,7 @@ namespace ehp220I {
         SqlColumn icol = selccol.S();
         cqs.b(selccol.J(), "");
 
-        if (icol is SqlGeneralColumn && !(icol is SqlWildcardColumn || icol is BAh || cqw)) {
+        if (icol is SqlGeneralColumn && !(icol is SqlWildcardColumn || icol is LiteralColumn || cqw)) {
           try {
             ColumnInfo prty = cqu.J(selccol.J());
             matchcols.N(icol.GetAlias().ToLower(), prty);
@@ -272,7 +272,7 @@ namespace ehp220I {
       }
     }
 
-    public void rp(AxF row) {
+    public void rp(NamedValues row) {
       if (s == null) {
         s = (AQc) row.wv();
       }
@@ -340,8 +340,8 @@ namespace ehp220I {
     /// unchanged.
     /// </summary>
     private void mapAlias(string alias) {
-      if (alias.Contains(ByS.h + "") && !firstSqlCols.ContainsKey(alias)) {
-        string lastPart = AQz.M(alias, alias.LastIndexOf(ByS.h) + 1);
+      if (alias.Contains(OperationBase.h + "") && !firstSqlCols.ContainsKey(alias)) {
+        string lastPart = AQz.M(alias, alias.LastIndexOf(OperationBase.h) + 1);
         if (s.ContainsKey(lastPart)) {
           int index = (int) s.N(lastPart);
           s.N(alias, index);
@@ -401,8 +401,8 @@ namespace ehp220I {
     }
   }
 
-  class BAt : ByS, SF, wF {
-    public void kZ(ADw args) {
+  class SysSchemasOperation : OperationBase, IOperation, IRowHandler {
+    public void kZ(OperationContext args) {
       L(args);
 
       string token = o("GET", "", "dbs");
@@ -412,10 +412,10 @@ namespace ehp220I {
       crc.Uw("requesttype", "GET");
       crc.Uw("url", crk + "/dbs");
 
-      crb.kU(new BBN(), crc, this);
+      crb.kU(new RequestBuilder(), crc, this);
     }
 
-    public void rp(AxF r) {
+    public void rp(NamedValues r) {
       crb.am("BaseCatalogName", crd.GetCatalogName());
       crb.am("BaseSchemaName", r.wD("id"));
       crb.am("OTHER:SCHEMARID", r.wD("_rid"));
@@ -430,8 +430,8 @@ namespace ehp220I {
     }
   }
 
-  class BAO : ByS, SF {
-    public void kZ(ADw args) {
+  class SysProcedureParamsOperation : OperationBase, IOperation {
+    public void kZ(OperationContext args) {
       L(args);
 
       SpInfo[] sps;
@@ -491,11 +491,11 @@ namespace ehp220I {
     }
   }
 
-  class BAz : ByS, SF, wF {
+  class SysProceduresOperation : OperationBase, IOperation, IRowHandler {
     private string oTableName;
     private string oSchemaName;
 
-    public void kZ(ADw args) {
+    public void kZ(OperationContext args) {
       L(args);
 
       string sName = crd.GetConnectionProperty("schema");
@@ -518,7 +518,7 @@ namespace ehp220I {
         proceedWithSchema(args, sName);
       }
 
-      foreach (AxF coll in colDesc) {
+      foreach (NamedValues coll in colDesc) {
         // Procedure names are prefixed with their collection name so equal ids in different
         // collections stay distinct.
         args.am("ProcedureName", coll.wD("collName") + "_" + coll.wD("id"));
@@ -531,14 +531,14 @@ namespace ehp220I {
       }
     }
 
-    private void proceedWithSchema(ADw args, String sName) {
-      AxF sArgs = args.wm(); sArgs.Uw("schemaname", sName);
-      AxF[] sps = args.aF(new BBy(), sArgs);
+    private void proceedWithSchema(OperationContext args, String sName) {
+      NamedValues sArgs = args.wm(); sArgs.Uw("schemaname", sName);
+      NamedValues[] sps = args.aF(new SysTablesOperation(), sArgs);
       ms(args);
       string targetDBId = f(sName);
       oSchemaName = sName;
 
-      foreach (AxF sp in sps) {
+      foreach (NamedValues sp in sps) {
         ms(args);
         crj = sp.wD("id");
         oTableName = sp.wD("tablename");
@@ -548,11 +548,11 @@ namespace ehp220I {
         crc.Uw("requesttype", "GET");
         crc.Uw("url", crk + "/dbs/" + targetDBId + "/colls/" + crj + "/sprocs");
 
-        crb.kU(new BBN(), crc, this);
+        crb.kU(new RequestBuilder(), crc, this);
       }
     }
 
-    public void rp(AxF r) {
+    public void rp(NamedValues r) {
       r.Uw("collid", crj);
       r.Uw("collName", oTableName);
       r.Uw("spSchemaName", oSchemaName);
@@ -566,12 +566,12 @@ namespace ehp220I {
     }
 
     //object descriptions that correspond sprocs
-    private AQU<AxF> colDesc = new AQU<AxF>();
+    private AQU<NamedValues> colDesc = new AQU<NamedValues>();
   }
 
-  class BBl : ByS, SF {
+  class SysTableColumnsOperation : OperationBase, IOperation {
     int rowsInCurr = 0;
-    public void kZ(ADw dc) {
+    public void kZ(OperationContext dc) {
       L(dc);
 
       string tablename = dc.wU("tableName");
@@ -603,7 +603,7 @@ namespace ehp220I {
       else {
         string value = crj.ToLower();
         string authToken = o("GET", value, "docs");
-        BBN pageRate = new BBN();
+        RequestBuilder pageRate = new RequestBuilder();
         do {
           if (!FS.iS(pageRate.Y())) {
             crc.Uw("x-ms-continuation", pageRate.Y());
@@ -619,9 +619,9 @@ namespace ehp220I {
           crc.Uw("url", crk + "/dbs/" + C + "/colls/" + crj + "/docs");
           a.f((Azt) 3);
 
-          yRe<AxF> docs = miIgnore(dc, pageRate = new BBN(), crc, crd, a);
+          yRe<NamedValues> docs = miIgnore(dc, pageRate = new RequestBuilder(), crc, crd, a);
           rowsInCurr += docs.Um();
-          AQS<AxF> lite = docs.J();
+          AQS<NamedValues> lite = docs.J();
           try {
             while (lite.MoveNext()) {
               RecordOut(lite.get_Current());
@@ -635,11 +635,11 @@ namespace ehp220I {
       }
     }
 
-    private yRe<AxF> miIgnore(ADw dc, SF resp, AxF opt, GJ cs, Azm zip) {
+    private yRe<NamedValues> miIgnore(OperationContext dc, IOperation resp, NamedValues opt, ProviderDataConnection cs, Azm zip) {
       OD pr;
       yFc pi;
       yRe<FN> quiet;
-      yRe<AxF> myResult;
+      yRe<NamedValues> myResult;
       try {
         pr = new BAQ(dc, resp, opt, zip);
         pi = new yFc(cs, pr);
@@ -659,7 +659,7 @@ namespace ehp220I {
       return myResult;
     }
 
-    public void RecordOut(AxF row) {
+    public void RecordOut(NamedValues row) {
       // Each page's rows share that page's header, so a row's values are read by its own header
       // (fields in another order on a later page stay with their names).
       s = (AQc) row.wv();
@@ -673,9 +673,9 @@ namespace ehp220I {
     }
   }
 
-  class BBy : ByS, SF, wF {
+  class SysTablesOperation : OperationBase, IOperation, IRowHandler {
     private string schemaName;
-    public void kZ(ADw args) {
+    public void kZ(OperationContext args) {
       if (!Px.QR(args, "TABLE")) {
         return;
       }
@@ -704,11 +704,11 @@ namespace ehp220I {
       crc.Uw("requesttype", "GET");
       crc.Uw("url", crk + "/dbs/" + schemaRid + "/colls");
 
-      crb.kU(new BBN(), crc, this);
+      crb.kU(new RequestBuilder(), crc, this);
     }
 
     //come here on evaluating EACH JSON object containg collection metadata
-    public void rp(AxF r) {
+    public void rp(NamedValues r) {
       string rid = r.wD("_rid");
       string id = r.wD("id");
       string partitionPaths = r.wD("partitionKey.paths");
@@ -734,8 +734,8 @@ namespace ehp220I {
     }
   }
 
-  class BBA : ByS, SF {
-    public void kZ(ADw args) {
+  class TestConnectionOperation : OperationBase, IOperation {
+    public void kZ(OperationContext args) {
       L(args);
 
       string token = o("GET", "", "dbs");
@@ -747,7 +747,7 @@ namespace ehp220I {
       crc.Uw("requesttype", "GET");
       crc.Uw("url", crk + "/dbs");
 
-      crb.aC(new BBN(), crc);
+      crb.aC(new RequestBuilder(), crc);
     }
 
     public string rX() {

@@ -10,8 +10,8 @@ namespace BackEnd.Tests.Provider064
 	/// <summary>
 	/// The Cosmos DB provider (064) against a local server that answers as the Cosmos DB REST API would, from data the
 	/// tests give it, with the connection's AccountEndpoint pointed at it. The provider's licence check sits in its
-	/// public classes, which no part holds; the tests start behind it, on the internal data connection (GJ) and the
-	/// data-access chain of the provider's definition (Byc.L).
+	/// public classes, which no part holds; the tests start behind it, on the internal data connection (ProviderDataConnection) and the
+	/// data-access chain of the provider's definition (ProviderSetup.L).
 	/// </summary>
 	public class CosmosDbProviderTests : IDisposable
 	{
@@ -73,7 +73,7 @@ namespace BackEnd.Tests.Provider064
 		[Fact]
 		public void WithoutAnAccountEndpointNothingIsAsked()
 		{
-			Exception error = Assert.ThrowsAny<Exception>(() => new GJ("OAuthAccessToken=secret").GetSchemas(null));
+			Exception error = Assert.ThrowsAny<Exception>(() => new ProviderDataConnection("OAuthAccessToken=secret").GetSchemas(null));
 			Assert.Equal("The AccountEndpoint connection property is required.", error.Message);
 			Assert.Empty(server.Requests);
 		}
@@ -309,13 +309,13 @@ namespace BackEnd.Tests.Provider064
 
 		private IDataAccess Access(string properties = "")
 		{
-			return Byc.L(new GJ("AccountEndpoint=" + server.BaseUrl + ";OAuthAccessToken=secret" + properties), DataAccessOptions.None);
+			return ProviderSetup.L(new ProviderDataConnection("AccountEndpoint=" + server.BaseUrl + ";OAuthAccessToken=secret" + properties), DataAccessOptions.None);
 		}
 
 		private IResultSet Query(string sql, string properties = "")
 		{
 			IDataAccess access = Access(properties);
-			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql, new BAy()), 0)), null, 0);
+			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql, new QueryDialect()), 0)), null, 0);
 		}
 
 		private static List<string> Read(IResultSet rows)

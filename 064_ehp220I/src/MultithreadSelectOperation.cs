@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class BAS : ByS, SF, BAK
+	internal class MultithreadSelectOperation : OperationBase, IOperation, BAK
 	{
 		internal sealed class GG : Ph
 		{
@@ -47,17 +47,17 @@ namespace ehp220I
 
 		private bool multiThread;
 
-		private AQU<AxF> pendingRows = new AQU<AxF>();
+		private AQU<NamedValues> pendingRows = new AQU<NamedValues>();
 
 		private yzR<string, AQU<string>> ranges = new yzR<string, AQU<string>>();
 
 
-		public BAS()
+		public MultithreadSelectOperation()
 		{
 			multiThread = false;
 		}
 
-		public void kZ(ADw context)
+		public void kZ(OperationContext context)
 		{
 			L(context);
 			yRm statestore = (yRm)context.wp("statestore");
@@ -83,13 +83,13 @@ namespace ehp220I
 				if (pendingRows.x() > 0)
 				{
 					cqt.bh();
-					foreach (AxF item in pendingRows)
+					foreach (NamedValues item in pendingRows)
 					{
 						c(formulaColumns, item);
 					}
 					b(context, formulaColumns);
 				}
-				pendingRows = new AQU<AxF>();
+				pendingRows = new AQU<NamedValues>();
 			}
 			finally
 			{
@@ -117,7 +117,7 @@ namespace ehp220I
 					crc.Uw("onMultiThread", "true");
 					crc.Uw("listRangesCall", "true");
 					BAm rangeCall = new BAm();
-					AxF[] array = crb.aF(rangeCall, crc);
+					NamedValues[] array = crb.aF(rangeCall, crc);
 					H(rangeCall.csp.f());
 					if (array.Length == 1)
 					{
@@ -142,7 +142,7 @@ namespace ehp220I
 			if (cre != null)
 			{
 				SqlStatement statement = cre.GetStatement();
-				Sw statementWrapper = Px.N(crd, statement.GetTable().GetCatalog(), statement.GetTable().GetSchema(), G(statement.GetTableName()));
+				TableColumns statementWrapper = Px.N(crd, statement.GetTable().GetCatalog(), statement.GetTable().GetSchema(), G(statement.GetTableName()));
 				queryWrapper = new Byw(cre.GetStatement(), StatementType.SELECT, statementWrapper);
 				queryWrapper.bh();
 				return (queryWrapper.b() || queryWrapper.bf()) && !FS.iS(statementWrapper.sp("_rid", "OTHER:PARTITIONPATH"));
@@ -170,9 +170,9 @@ namespace ehp220I
 			return TableCatalogAndName;
 		}
 
-		public SF mU()
+		public IOperation mU()
 		{
-			SF result = new BAm();
+			IOperation result = new BAm();
 			return result;
 		}
 
@@ -188,7 +188,7 @@ namespace ehp220I
 			return result;
 		}
 
-		public void kX(AxF request, AxF previousResult, int page)
+		public void kX(NamedValues request, NamedValues previousResult, int page)
 		{
 			if (request != null)
 			{
@@ -197,12 +197,12 @@ namespace ehp220I
 			}
 		}
 
-		public void UZ(AxF request, int page)
+		public void UZ(NamedValues request, int page)
 		{
 			request.Uw("onMultiThread", "true");
 		}
 
-		public string Eh(AxF previousResult, int page)
+		public string Eh(NamedValues previousResult, int page)
 		{
 			string key = yRi.L();
 			bool lockTaken = false;
@@ -254,13 +254,13 @@ namespace ehp220I
 			return result;
 		}
 
-		public bool mt(AxF row)
+		public bool mt(NamedValues row)
 		{
 			bool lockTaken = false;
 			try
 			{
 				Monitor.Enter(syncRoot, ref lockTaken);
-				AxF item = crb.wm();
+				NamedValues item = crb.wm();
 				item.wZ(true);
 				FS.yt(row, item, true);
 				if (crl && !queryWrapper.bf())

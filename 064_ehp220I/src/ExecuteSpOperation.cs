@@ -5,8 +5,8 @@ using evdefen.util;
 namespace ehp220I
 {
     [Serializable]
-	internal class BAA : ByS, SF {
-		public void kZ(ADw ctx) {
+	internal class ExecuteSpOperation : OperationBase, IOperation {
+		public void kZ(OperationContext ctx) {
 			L(ctx);
 			// Only stored procedure calls are handled; any other statement is rejected.
 			if (!cre.IsStoredProcedure()) {
@@ -66,7 +66,7 @@ namespace ehp220I
 			crc.Uw("url", $"{crk}/dbs/{dbRid}/colls/{spCol}/sprocs/{spRID}");
 				
 
-            crb.aC(new BBN(), crc);
+            crb.aC(new RequestBuilder(), crc);
 		}
 
 		public string rX() {
@@ -74,7 +74,7 @@ namespace ehp220I
 			return ret;
 		}
 				
-        protected internal override void ms(ADw procedureContext) {
+        protected internal override void ms(OperationContext procedureContext) {
 			a = new Azm(procedureContext);
 			a.f(Azt.I);
 			crb.aD("opSettings", a);

@@ -6,7 +6,7 @@ namespace ehp220I {
   /// Translates parsed SQL for one table into the service's query text, always addressing documents
   /// through the collection alias "C".
   /// </summary>
-  partial class BAF
+  partial class QueryTranslator
   {
       public static class GP
       {
@@ -59,8 +59,8 @@ namespace ehp220I {
 
       private Byw query;
       private EvdeFen.Sql.SqlTable table;
-      private EvdeFen.Sql.SqlCollection<BAV> columnRefs;
-      private Sw schema;
+      private EvdeFen.Sql.SqlCollection<GenericColumn> columnRefs;
+      private TableColumns schema;
       private string tableName;
       private string timestampSetting;
       private bool resultFlag;
@@ -76,7 +76,7 @@ namespace ehp220I {
       private AQc columnPaths = new AQc();
       private AQc aliasMap = new AQc();
 
-      public BAF(Sw schema, Byw query, EvdeFen.Sql.SqlTable table, string timestampSetting)
+      public QueryTranslator(TableColumns schema, Byw query, EvdeFen.Sql.SqlTable table, string timestampSetting)
       {
           this.schema = schema;
           this.query = query;
@@ -88,7 +88,7 @@ namespace ehp220I {
       /// Renders a function call such as "UPPER(C.name) AS n". Nested calls and calls with
       /// skipAlias omit the " AS alias" suffix, so only the outermost call is aliased.
       /// </summary>
-      public static string X(EvdeFen.Sql.SqlFormulaColumn formula, string category, bool nested, Sw schema, string prefix, bool skipAlias, AQc aliasMap, AQc columnPaths)
+      public static string X(EvdeFen.Sql.SqlFormulaColumn formula, string category, bool nested, TableColumns schema, string prefix, bool skipAlias, AQc aliasMap, AQc columnPaths)
       {
           string functionName = formula.GetFullName();
           AGB builder = new AGB(functionName).pw("(");
@@ -276,7 +276,7 @@ namespace ehp220I {
                   string functionName;
                   functionName = formula.GetColumnName();
                   string category;
-                  category = ByS.i().R(functionName.ToLower());
+                  category = OperationBase.i().R(functionName.ToLower());
                   bool hasCategory;
                   hasCategory = !FS.iS(category);
                   // A "document" function returns "*" at once, dropping anything already built,
@@ -317,16 +317,16 @@ namespace ehp220I {
       }
 
       /// <summary>
-      /// Appends one plain column: a literal (BAh) as "value alias", a wildcard as "*" or as a
+      /// Appends one plain column: a literal (LiteralColumn) as "value alias", a wildcard as "*" or as a
       /// joined table's alias, or otherwise a document path.
       /// </summary>
       private void AppendGeneralColumn(AGB builder, EvdeFen.Sql.SqlColumn column, string columnName)
       {
           EvdeFen.Sql.SqlGeneralColumn general = (EvdeFen.Sql.SqlGeneralColumn) column;
-          if(general is BAh)
+          if(general is LiteralColumn)
           {
-              BAh literal;
-              literal = (BAh) general;
+              LiteralColumn literal;
+              literal = (LiteralColumn) general;
 
               if(builder.W() > 0)
                   builder.pw(", ");
@@ -359,7 +359,7 @@ namespace ehp220I {
               if(general.GetAlias() == null) general.SetAlias(general.GetColumnName());
               String aliasClause = !FS.SG(general.GetColumnName(), general.GetAlias()) ? " AS " + FS.ff(general.GetAlias()) : "";
               aliasMap.N(general.GetAlias().ToLower(), FS.ff(general.GetAlias()));
-              string separator = ByS.h.ToString();
+              string separator = OperationBase.h.ToString();
               // Aliases may not contain the path separator, since they would be read as nested
               // paths.
               if(!aliasClause.Contains(separator)) {
@@ -380,7 +380,7 @@ namespace ehp220I {
 
                       bool isReferenced = false;
                       if(columnRefs != null) {
-                          foreach(BAV reference in columnRefs) {
+                          foreach(GenericColumn reference in columnRefs) {
                               if(FS.SG(reference.i(), path)) {
                                   isReferenced = true;
                                   break;
@@ -466,7 +466,7 @@ namespace ehp220I {
       private string QuotePath(string path)
       {
           string[] parts;
-          parts = FS.Vo(path, ByS.h);
+          parts = FS.Vo(path, OperationBase.h);
           
           int count;
           count = 0;
@@ -479,7 +479,7 @@ namespace ehp220I {
               if(FS.rb(part)) {
                   break;
               }
-              joined.pw(count == 0 ? "" : ByS.h.ToString()).pw(part);
+              joined.pw(count == 0 ? "" : OperationBase.h.ToString()).pw(part);
               count++;
           }
           joinedPath = joined.ToString();
@@ -551,7 +551,7 @@ namespace ehp220I {
               columnName = condition.d();
               string value;
               value = this.FormatValue(condition);
-              string comparison = " " + BAF.GP.Y(condition.c()) + " ";
+              string comparison = " " + QueryTranslator.GP.Y(condition.c()) + " ";
               EvdeFen.Sql.SqlLogicalOperator logicalOperator = condition.L();
               string target;
               // A "BUILTIN:" prefix marks raw target text that is used after the colon without the
@@ -560,7 +560,7 @@ namespace ehp220I {
                   target = AQz.M(columnName, columnName.IndexOf(":") + 1);
               else
                   target = collectionAlias + QuotePath(columnName);
-              builder.pw(builder.W() == 0 ? " WHERE " : " " + BAF.GQ.A(logicalOperator) + " ").pw(new string('(', condition.Opened)).pw(target).pw(comparison).pw(value).pw(new string(')', condition.Closed));
+              builder.pw(builder.W() == 0 ? " WHERE " : " " + QueryTranslator.GQ.A(logicalOperator) + " ").pw(new string('(', condition.Opened)).pw(target).pw(comparison).pw(value).pw(new string(')', condition.Closed));
           }
           String result;
           result = builder.ToString();
@@ -601,11 +601,11 @@ namespace ehp220I {
                   if(comparison == EvdeFen.Sql.ComparisonType.IN) {
                       AGB dates = new AGB("(");
                       foreach(string item in condition.Items)
-                          dates.pw(dates.W() == 1 ? "" : ", ").pw(FS.fj(NS.V(item).R(ByS.o(timestampSetting), true)));
+                          dates.pw(dates.W() == 1 ? "" : ", ").pw(FS.fj(NS.V(item).R(OperationBase.o(timestampSetting), true)));
                       result = dates.pw(")").ToString();
                       break;
                   }
-                  result = FS.fj(NS.V(value).R(ByS.o(timestampSetting), true));
+                  result = FS.fj(NS.V(value).R(OperationBase.o(timestampSetting), true));
                   break;
               default:
                   // Other types in IN are wrapped in parentheses without quoting.
@@ -626,7 +626,7 @@ namespace ehp220I {
           return result;
       }
 
-      public void c(EvdeFen.Sql.SqlCollection<BAV> references) {
+      public void c(EvdeFen.Sql.SqlCollection<GenericColumn> references) {
           columnRefs = references;
       }
 

@@ -7,13 +7,13 @@ namespace ehp220I {
     /// Base handler for getting an Azure AD access token; subclasses choose the app and the
     /// resource.
     /// </summary>
-    class BAD : SF {
-        public virtual void kZ(ADw operation) {
+    class AccessTokenHandler : IOperation {
+        public virtual void kZ(OperationContext operation) {
 
         }
 
-        public void b(ADw operation, BAG app) {
-            AxF settings;
+        public void b(OperationContext operation, BAG app) {
+            NamedValues settings;
             settings = app.mr(operation);
             EvdeFen.Sql.IDataConnection tenant;
             tenant = (EvdeFen.Sql.IDataConnection) operation.wp("connection");
@@ -104,7 +104,7 @@ namespace ehp220I {
         /// Sets up an RS256 client-assertion JWT. The issuer is OAuthJWTIssuer, falling back to
         /// oauthclientid, and also serves as sub and client_id.
         /// </summary>
-        private static void processAzureADCertAuthSettings (EvdeFen.Sql.IDataConnection tenant, AxF sp) {
+        private static void processAzureADCertAuthSettings (EvdeFen.Sql.IDataConnection tenant, NamedValues sp) {
             string issuer;
             string authScheme;
             issuer = FS.Sa(tenant.GetConnectionProperty("OAuthJWTIssuer"), tenant.GetConnectionProperty("oauthclientid"));

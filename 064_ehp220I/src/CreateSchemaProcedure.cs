@@ -10,16 +10,16 @@ namespace ehp220I
 	/// create the schema for the specified table.
 	/// </summary>
 	[Serializable]
-	internal class BAl : SF {
-		public void kZ(ADw procedureContext) {
+	internal class CreateSchemaProcedure : IOperation {
+		public void kZ(OperationContext procedureContext) {
 			string fileContents = GetSchemaText(procedureContext);
 			mD.w(procedureContext, fileContents, procedureContext.wU("FileName"), 2, false);
 			procedureContext.am("result", "success"); 
 			procedureContext.wy();
 		}
 		
-		private string GetSchemaText(ADw procedureContext) {
-			GJ conn = (GJ) procedureContext.wp("connection");
+		private string GetSchemaText(OperationContext procedureContext) {
+			ProviderDataConnection conn = (ProviderDataConnection) procedureContext.wp("connection");
 			conn.N(eJ.I, "CreateSchema");
 			string tableName = procedureContext.wU("TableName");
             Exception propertyError;
@@ -36,7 +36,7 @@ namespace ehp220I
 			} catch (Exception ex) {propertyError = ex;}
 
 			// custom schema as overrider.
-			AxF customSchema = procedureContext.wm();
+			NamedValues customSchema = procedureContext.wm();
 			// Every "rsdattr:" property is copied onto the custom schema with the prefix removed,
 			// overriding the generated attributes.
 			string[] propertyNames = procedureContext.ww().wO("rsdattr:*");

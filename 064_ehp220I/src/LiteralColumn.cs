@@ -7,11 +7,11 @@ namespace ehp220I {
   /// <summary>
   /// Select item that is a literal value under a column name; the name doubles as the alias.
   /// </summary>
-  sealed class BAh : EvdeFen.Sql.SqlGeneralColumn {
+  sealed class LiteralColumn : EvdeFen.Sql.SqlGeneralColumn {
       private readonly SqlValueExpression valueExpression = null;
       private String valueText = null;
 
-      public BAh(string name, EvdeFen.Sql.SqlValueExpression value) : base(name, name) {
+      public LiteralColumn(string name, EvdeFen.Sql.SqlValueExpression value) : base(name, name) {
           // Throws if value is null, since the constructor reads it immediately.
           valueExpression = value; valueText = valueExpression.GetParameterValueAsString();
       }
@@ -44,10 +44,10 @@ namespace ehp220I {
       }
 
       public override object Clone() {
-          BAh copy;
+          LiteralColumn copy;
           // The current alias is used as the copy's name, and Copy then carries the other state
           // across.
-          copy = new BAh(GetAlias(), valueExpression);
+          copy = new LiteralColumn(GetAlias(), valueExpression);
           copy.Copy(this);
           System.Object result;
           result = copy;

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I {
 	[Serializable]
-	internal class BAy : Dialect {
+	internal class QueryDialect : Dialect {
 		public override SqlExpression ReadTerm(SqlTokenizer tokenizer) {
 			SqlToken token = tokenizer.LookaheadToken2();
 			SqlExpression ret;
@@ -47,7 +47,7 @@ namespace ehp220I {
 
 				string alias = tokenizer.NextToken().Value;					
 				
-				ret = new BAh(alias, new SqlValueExpression(SqlValueType.STRING, jsonSubObj.ToText()));
+				ret = new LiteralColumn(alias, new SqlValueExpression(SqlValueType.STRING, jsonSubObj.ToText()));
 			} else {
 				ret = base.ReadTerm(tokenizer);
 			}
@@ -66,7 +66,7 @@ namespace ehp220I {
 			
 		public override SqlStatement Parse(SqlTokenizer tokenizer) {
 			SqlStatement statement = null;
-			SqlSelectStatement selectStmt = new SqlSelectStatement(new BAy());
+			SqlSelectStatement selectStmt = new SqlSelectStatement(new QueryDialect());
 			int initialPosition = tokenizer.CurrentPosition();
 			SqlToken nextToken = tokenizer.LookaheadToken2();
 			if (nextToken.Equals("SELECT")) {
@@ -171,7 +171,7 @@ namespace ehp220I {
 			// Each loop reads "alias IN path", where the path may be dotted, such as
 			// "c.items.tags".
 			int changePoint = tokenizer.CurrentPosition();
-			SqlCollection<BAV> joins = new SqlCollection<BAV>(); 
+			SqlCollection<GenericColumn> joins = new SqlCollection<GenericColumn>(); 
 			while(!tokenizer.EOF()){
 				try{
 					SqlToken collection = tokenizer.LastToken();
@@ -191,7 +191,7 @@ namespace ehp220I {
 						.pw(" IN ")
 						.pw(tok);
 
-					BAV tc = new BAV(collection.Value, tok.ToString());
+					GenericColumn tc = new GenericColumn(collection.Value, tok.ToString());
 					selectStmt.AddTable(new SqlTable(tok.ToString(), collection.Value));
 					tc.L(sb.ToString());
 					joins.Add(tc);

@@ -7,9 +7,9 @@ namespace ehp220I {
 	/// Select criteria evaluation.
 	/// </summary>
 	[Serializable]
-	internal class BAi : ON {
+	internal class SelectCriteriaEvaluator : ON {
 		protected internal Byw K;
-		protected internal Sw f;
+		protected internal TableColumns f;
 
 		/// <summary> Given the select statement object, prepare for select query evaluation.</summary>
 		/// <param name="statment">  The SQL statement.
@@ -24,7 +24,7 @@ namespace ehp220I {
 				// Use the partition path of the _rid column as the partition key.
 				ColumnInfo ridColumn = f.J("_rid");
 				// The partition path of the _rid column is used as the partition key.
-				string partitionKey = ByS.N(ridColumn.GetExtraInfo("OTHER:PARTITIONPATH")); 
+				string partitionKey = OperationBase.N(ridColumn.GetExtraInfo("OTHER:PARTITIONPATH")); 
 				K.N(partitionKey);
 			} catch (Exception) { }
 			return base.th(statment);

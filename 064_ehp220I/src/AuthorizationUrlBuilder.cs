@@ -7,9 +7,9 @@ namespace ehp220I {
     /// Builds the authorization URL. The app's default credentials are used unless OAuthGrantType
     /// is CLIENT.
     /// </summary>
-    class BAJ : SF {
-        public void i(ADw operation, BAG app) {
-            AxF settings;
+    class AuthorizationUrlBuilder : IOperation {
+        public void i(OperationContext operation, BAG app) {
+            NamedValues settings;
             settings = app.mr(operation);
             EvdeFen.Sql.IDataConnection tenant;
             tenant = (EvdeFen.Sql.IDataConnection) operation.wp("connection");
@@ -43,7 +43,7 @@ namespace ehp220I {
             return resource;
         }
 
-        public virtual void kZ(ADw operation) {
+        public virtual void kZ(OperationContext operation) {
 
         }
 

@@ -6,7 +6,7 @@ namespace ehp220I {
     /// Write-only adapter that collects bytes in an in-memory buffer so the text can be taken back
     /// through ToString.
     /// </summary>
-    internal class ByP : ByU, Ph {
+    internal class BufferOutputStream : ByU, Ph {
         private iw buffer = new iw();
 
         public bool lj() {

@@ -17,11 +17,11 @@ using CData.Local;
 
 namespace ehp220I
 {
-	internal class ByS
+	internal class OperationBase
 	{
-		protected internal ADw crb;
-		protected internal AxF crc;
-		protected internal GJ crd;
+		protected internal OperationContext crb;
+		protected internal NamedValues crc;
+		protected internal ProviderDataConnection crd;
 		protected internal EvdeFen.Sql.SqlParser cre;
 		protected internal string crf;
 		protected internal string crg;
@@ -39,7 +39,7 @@ namespace ehp220I
 		protected internal string crn;
 		protected internal Byw cqt;
 		protected internal EvdeFen.Sql.StatementType cqv;
-		protected internal Sw cqu;
+		protected internal TableColumns cqu;
 		public static yzR<string, string> i()
 		{
 			yzR<string, string> dictionary = new yzR<string, string>();
@@ -135,10 +135,10 @@ namespace ehp220I
 			string result = FS.yK(format, "T", "'T'");
 			return result;
 		}
-		public void L(ADw context)
+		public void L(OperationContext context)
 		{
 			crb = context;
-			crd = (GJ)context.wp("connection");
+			crd = (ProviderDataConnection)context.wp("connection");
 			if (cre == null)
 			{
 				cre = (EvdeFen.Sql.SqlParser)context.wp("query");
@@ -201,20 +201,20 @@ namespace ehp220I
 		}
 		private string FindSchemaRid(string ns)
 		{
-			AxF options = crb.wm();
+			NamedValues options = crb.wm();
 			FS.yt(crc, options, false);
 			options.Uw("token", o("GET", "", "dbs"));
 			options.Uw("x-ms-date", t.ToString());
 			options.Uw("repeatelementxpath", "/json/Databases");
 			options.Uw("requesttype", "GET");
 			options.Uw("url", crk + "/dbs");
-			AxF[] array = crb.aF((SF)new BBN(), options);
+			NamedValues[] array = crb.aF((IOperation)new RequestBuilder(), options);
 			if (array.Length == 0)
 			{
 				throw BBB.i("500", "The requested document, does not exist.");
 			}
-			AxF[] array2 = array;
-			foreach (AxF database in array2)
+			NamedValues[] array2 = array;
+			foreach (NamedValues database in array2)
 			{
 				string value = database.wD("id");
 				if (FS.SG(value, ns))
@@ -253,7 +253,7 @@ namespace ehp220I
 			string result = W(crc, verb, resourceid, restype, t);
 			return result;
 		}
-		public static string W(AxF opset, string verb, string resourceLink, string resType, string xMsDate)
+		public static string W(NamedValues opset, string verb, string resourceLink, string resType, string xMsDate)
 		{
 			string result;
 			if (FS.SG(opset.wD(""), "AccountKey"))
@@ -297,7 +297,7 @@ namespace ehp220I
 			string text = FS.fd(hmac.N());
 			return FS.iW(FS.Vf("type={0}&ver={1}&sig={2}", new string[] { "master", "1.0", text }));
 		}
-		public void b(ADw crl, yzR<SqlFormulaColumn, string> result)
+		public void b(OperationContext crl, yzR<SqlFormulaColumn, string> result)
 		{
 			AQh keys = result.c();
 			while (keys.pQ())
@@ -323,7 +323,7 @@ namespace ehp220I
 				Accumulate(result, sqlColumn, text2, value);
 			}
 		}
-		public void c(yzR<SqlFormulaColumn, string> result, AxF elem)
+		public void c(yzR<SqlFormulaColumn, string> result, NamedValues elem)
 		{
 			AQU<Byw.Gd> aggregates = cqt.P();
 			for (int i = 0; i < aggregates.x(); i++)
@@ -442,7 +442,7 @@ namespace ehp220I
 		{
 			foreach (SqlColumn current in columns)
 			{
-				if (current is BAh || current.GetColumnName().Contains(","))
+				if (current is LiteralColumn || current.GetColumnName().Contains(","))
 				{
 					return true;
 				}
@@ -609,10 +609,10 @@ namespace ehp220I
 			}
 			return list;
 		}
-		public AxF[] v(string url, string resid, string restype, string selectPath, bool syncErrors)
+		public NamedValues[] v(string url, string resid, string restype, string selectPath, bool syncErrors)
 		{
 			ms(crb);
-			AxF options = crb.wm();
+			NamedValues options = crb.wm();
 			J(cqt.N(), crc);
 			FS.yt(crc, options, false);
 			options.Uw("token", o("GET", resid, restype));
@@ -624,15 +624,15 @@ namespace ehp220I
 				a.f(Azt.errorHandling);
 			}
 			options.Uw("url", url);
-			BBN charge = new BBN();
-			AxF[] array = crb.aF((SF)charge, options);
+			RequestBuilder charge = new RequestBuilder();
+			NamedValues[] array = crb.aF((IOperation)charge, options);
 			if (array.Length == 0)
 			{
 				throw BBB.i("500", "The requested document, does not exist.");
 			}
 			if (!syncErrors)
 			{
-				AxF first = crb.wm();
+				NamedValues first = crb.wm();
 				first.wZ(true);
 				first.wj(array[0]);
 				first.Uw("RequestCharge", charge.f());
@@ -640,10 +640,10 @@ namespace ehp220I
 			}
 			return array;
 		}
-		public AxF[] N(string url, string resid, string elementName, string selectPath)
+		public NamedValues[] N(string url, string resid, string elementName, string selectPath)
 		{
 			ms(crb);
-			AxF options = crb.wm();
+			NamedValues options = crb.wm();
 			FS.yt(crc, options, false);
 			options.Uw("repeatelementxpath", selectPath);
 			options.Uw("url", AQz.W(url, 0, url.LastIndexOf('/')));
@@ -676,23 +676,23 @@ namespace ehp220I
 				options.Uw("enablecrosspartition", "true");
 			}
 			J(partitionKey, options);
-			BAF query = new BAF(cqu, cqt, n, FS.Sa(crd.GetConnectionProperty("DateFormat"), "yyyy-MM-ddTHH:mm:ss.fff zzz"));
+			QueryTranslator query = new QueryTranslator(cqu, cqt, n, FS.Sa(crd.GetConnectionProperty("DateFormat"), "yyyy-MM-ddTHH:mm:ss.fff zzz"));
 			options.Uw("postdata", query.S());
-			BBN charge = new BBN();
-			AxF[] array = crb.aF((SF)charge, options);
+			RequestBuilder charge = new RequestBuilder();
+			NamedValues[] array = crb.aF((IOperation)charge, options);
 			ms(crb);
 			if (array.Length == 0)
 			{
 				throw BBB.i("500", "The requested document, does not exist.");
 			}
-			AxF first = crb.wm();
+			NamedValues first = crb.wm();
 			first.wZ(true);
 			first.wj(array[0]);
 			first.Uw("RequestCharge", charge.f());
 			array[0] = first;
 			return array;
 		}
-		protected internal void J(Byw.GN value, AxF opset)
+		protected internal void J(Byw.GN value, NamedValues opset)
 		{
 			if (value != null)
 			{
@@ -734,7 +734,7 @@ namespace ehp220I
 			crb.am("IsKey", FS.iM(value));
 			crb.am("BaseCatalogName", crd.GetCatalogName());
 			crb.am("BaseSchemaName", schemaName);
-			if (FS.Sy(ByS.readOnlyColumns, name) > -1)
+			if (FS.Sy(OperationBase.readOnlyColumns, name) > -1)
 			{
 				crb.am("IsReadOnly", "true");
 			}
@@ -753,7 +753,7 @@ namespace ehp220I
 			}
 			crb.wy();
 		}
-		public static void M(AxF Lop, Nc ex, yRe<EvdeFen.Sql.ColumnInfo> columns)
+		public static void M(NamedValues Lop, Nc ex, yRe<EvdeFen.Sql.ColumnInfo> columns)
 		{
 			bool hasError = ex != null;
 			bool succeeded = (!FS.iS(Lop.wD("_rid")) || !FS.iS(Lop.wD("id"))) && !hasError;
@@ -818,7 +818,7 @@ namespace ehp220I
 		{
 			keyColumn = schema;
 		}
-		protected internal virtual void ms(ADw context)
+		protected internal virtual void ms(OperationContext context)
 		{
 			this.a = new Azm(context);
 			this.a.f(Azt.standard);
@@ -911,7 +911,7 @@ namespace ehp220I
 		public static string p;
 		public static char h;
 
-		static ByS()
+		static OperationBase()
 		{
 			errorMessagePaths = new string[1] { "/json/message" };
 			errorCodePaths = new string[1] { "/json/code" };

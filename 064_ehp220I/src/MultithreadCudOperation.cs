@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal partial class BAc : ByS, SF, OG
+	internal partial class MultithreadCudOperation : OperationBase, IOperation, OG
 	{
 
 
@@ -35,12 +35,12 @@ namespace ehp220I
 		private float overBudgetCharge = 0f;
 
 
-		public BAc()
+		public MultithreadCudOperation()
 		{
 			lastException = null;
 		}
 
-		public void kZ(ADw context)
+		public void kZ(OperationContext context)
 		{
 			L(context);
 			int num = Math.Max(FS.SS(crc.wD("MaxThreads"), 100), 1);
@@ -48,14 +48,14 @@ namespace ehp220I
 			int num2 = FS.SS(crc.wD("BaseRUCostPerStatement"), 0);
 			statementType = cre.GetStatementType();
 			ColumnInfo columnInfo = cqu.J("_rid");
-			partitionKeyPath = ByS.N(columnInfo.GetExtraInfo("OTHER:PARTITIONPATH"));
+			partitionKeyPath = OperationBase.N(columnInfo.GetExtraInfo("OTHER:PARTITIONPATH"));
 			crj = columnInfo.GetExtraInfo("OTHER:COLLRID");
 			cri = columnInfo.GetExtraInfo("OTHER:COLLID");
 			base.C = columnInfo.GetExtraInfo("OTHER:DBRID");
 			crh = columnInfo.GetExtraInfo("OTHER:DBID");
 			crc.Uw("repeatelementxpath", "/json");
-			crc.Uw("separatorcharacter", $"{ByS.h}");
-			collectionLink = ByS.c(base.C, crj, (string)null);
+			crc.Uw("separatorcharacter", $"{OperationBase.h}");
+			collectionLink = OperationBase.c(base.C, crj, (string)null);
 			collectionUrl = $"{crk}/{collectionLink}";
 			string sa = FS.iS(crd.GetConnectionProperty("DateFormat")) ? "yyyy-MM-ddTHH:mm:ss.fff zzz" : crd.GetConnectionProperty("DateFormat");
 			if (!FS.iS(partitionKeyPath))
@@ -208,13 +208,13 @@ namespace ehp220I
 				text2 = FS.Sa(cqt.R(), "");
 				if (cqz)
 				{
-					sq = ByS.L(crk, base.C, crj, text2, false);
+					sq = OperationBase.L(crk, base.C, crj, text2, false);
 					text2 = FS.Sa(text2.ToLower(), crj.ToLower());
 				}
 				else
 				{
-					sq = ByS.L(crk, crh, cri, text2, true);
-					text2 = ByS.c(crh, cri, text2);
+					sq = OperationBase.L(crk, crh, cri, text2, true);
+					text2 = OperationBase.c(crh, cri, text2);
 				}
 				if (statementType == StatementType.INSERT)
 				{
@@ -225,19 +225,19 @@ namespace ehp220I
 					string sa = sq;
 					if (cqt.N() == null || cqt.Others())
 					{
-						sa = ByS.L(crk, base.C, crj, cqt.R(), false);
+						sa = OperationBase.L(crk, base.C, crj, cqt.R(), false);
 					}
 					text = BuildUpdateBody(partitionKeyPath, sa, text2);
 				}
 				else if ((!FS.iS(partitionKeyPath) && cqt.N() == null) || cqt.Others())
 				{
-					string sa2 = ByS.L(crk, base.C, crj, cqt.R(), false);
-					AxF[] array = N(sa2, "docs", partitionKeyPath, "/json/Documents");
+					string sa2 = OperationBase.L(crk, base.C, crj, cqt.R(), false);
+					NamedValues[] array = N(sa2, "docs", partitionKeyPath, "/json/Documents");
 					if (array != null)
 					{
 						if (!FS.iS(partitionKeyPath))
 						{
-							cqt.i(array[0].wD(ByS.u(partitionKeyPath, "_")), cqu.d(partitionKeyPath) ? cqu.J(partitionKeyPath) : new ColumnInfo(partitionKeyPath, partitionKeyPath));
+							cqt.i(array[0].wD(OperationBase.u(partitionKeyPath, "_")), cqu.d(partitionKeyPath) ? cqu.J(partitionKeyPath) : new ColumnInfo(partitionKeyPath, partitionKeyPath));
 						}
 						if (!FS.iS(array[0].wD("RequestCharge")))
 						{
@@ -245,7 +245,7 @@ namespace ehp220I
 						}
 					}
 				}
-				AxF request = BuildRequest(sq, text3, text, statementType);
+				NamedValues request = BuildRequest(sq, text3, text, statementType);
 				parallelTaskList.Add(new Byt(idx, crb, request, statementType, text2, cqt.bv(), text3, isBatch));
 			}
 			catch (Nc ex)
@@ -263,9 +263,9 @@ namespace ehp220I
 			}
 		}
 
-		private AxF BuildRequest(string url, string table, string body, StatementType statementType)
+		private NamedValues BuildRequest(string url, string table, string body, StatementType statementType)
 		{
-			AxF aXs = crb.wm();
+			NamedValues aXs = crb.wm();
 			aXs.wj(crc);
 			if (!FS.iS(body))
 			{
@@ -293,7 +293,7 @@ namespace ehp220I
 				{
 					collectionId = collectionId.ToLower();
 				}
-				AxF aXs = flag ? v(documentUrl, collectionId, "docs", "/json", false)[0] : N(documentUrl, "docs", partitionKeyName, "/json/Documents")[0];
+				NamedValues aXs = flag ? v(documentUrl, collectionId, "docs", "/json", false)[0] : N(documentUrl, "docs", partitionKeyName, "/json/Documents")[0];
 				string value = aXs.wD("result");
 				BBi parser = new BBi();
 				AQU<BBR> list = new AQU<BBR>();
@@ -306,16 +306,16 @@ namespace ehp220I
 				{
 					cqt.i(aXs.wD(partitionKeyName), columnInfo);
 				}
-				cqt.L(list, list2, (BN)null);
+				cqt.L(list, list2, (JsonPathBuilder)null);
 				BBD.M(list2, list, 1);
 				result = BBD.e(list2, false);
 			}
 			else
 			{
-				BN bN = new BN();
+				JsonPathBuilder bN = new JsonPathBuilder();
 				cqt.L((AQU<BBR>)null, (AQU<BBR>)null, bN);
 				string text = bN.ToString();
-				string value2 = ByS.A(partitionKeyName, cqu.sp("_rid", "OTHER:PARTITIONPATH"), text);
+				string value2 = OperationBase.A(partitionKeyName, cqu.sp("_rid", "OTHER:PARTITIONPATH"), text);
 				if (!FS.iS(partitionKeyName))
 				{
 					cqt.i(value2, columnInfo);
@@ -402,7 +402,7 @@ namespace ehp220I
 			return sqlParser;
 		}
 
-		private int CollectResults(ADw context, long startTime)
+		private int CollectResults(OperationContext context, long startTime)
 		{
 			int num = 0;
 			string[] array = FS.H(results, true);
@@ -410,7 +410,7 @@ namespace ehp220I
 			{
 				foreach (string key in array)
 				{
-					AxF request = (AxF)results.N(key);
+					NamedValues request = (NamedValues)results.N(key);
 					if (isBatch)
 					{
 						AQD row = new AQD();
@@ -464,11 +464,11 @@ namespace ehp220I
 			}
 		}
 
-		private AxF ErrorRow(Nc ex)
+		private NamedValues ErrorRow(Nc ex)
 		{
-			AxF aXs = crb.wm();
+			NamedValues aXs = crb.wm();
 			aXs.wZ(true);
-			ByS.M(aXs, ex, batchColumns);
+			OperationBase.M(aXs, ex, batchColumns);
 			return aXs;
 		}
 

@@ -16,12 +16,12 @@ namespace ehp220I {
     /// Static driver definition: option set, operation name table and function catalogue, all built
     /// once in the static constructor on first use of the class.
     /// </summary>
-    internal class Byc {
+    internal class ProviderSetup {
         public static yzR<string, Type> h = new yzR<string, Type>();
         public static yzR<string, Type> s = null;
         public static EvdeFen.Sql.DbOptionBuilder A = new DbOptionBuilder();
         
-        static Byc() {
+        static ProviderSetup() {
             // Two rules are removed from the default normalizations: implicit natural joins and
             // dropping DISTINCT when a column is unique.
             A.Config(DbOptions.NormalizationOptions, NormalizationOption.AddToDefaultNormalizations("-ImplicitNaturalJoin, -RemoveDistinctIfColumnUnique"));
@@ -137,7 +137,7 @@ namespace ehp220I {
         }
 
         /// <summary>
-        /// Builds the data-access chain from the bottom up, each layer wrapping the one below: yRB,
+        /// Builds the data-access chain from the bottom up, each layer wrapping the one below: OperationDataAccess,
         /// then yRl, then wU, with DML processing always outermost.
         /// </summary>
         public static EvdeFen.Sql.IDataAccess L(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.DataAccessOptions options) {
@@ -151,7 +151,7 @@ namespace ehp220I {
             // Only EnhancedQuery adds the DDL processor between wU and the DML layer; any other
             // option value gets the chain without DDL handling.
             if (enhanced) {
-                baseAccess = new yRB(connection, null);
+                baseAccess = new OperationDataAccess(connection, null);
                 middleAccess = new yRl(connection, baseAccess);
                 topAccess = new wU(connection, middleAccess);
 
@@ -160,7 +160,7 @@ namespace ehp220I {
                 EvdeFen.Sql.IDataAccess dml = new EvdeFen.Sql.DataAccess.DMLProcessor(connection, ddl);
                 result = dml;
             } else {
-                baseAccess = new yRB(connection, null);
+                baseAccess = new OperationDataAccess(connection, null);
                 middleAccess = new yRl(connection, baseAccess);
                 topAccess = new wU(connection, middleAccess);
                 

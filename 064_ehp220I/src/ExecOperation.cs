@@ -6,14 +6,14 @@ namespace ehp220I {
   /// Sends each named stored operation to its handler; unknown names do nothing after the
   /// connection call.
   /// </summary>
-  class BAR : ByS, SF {
-      public void kZ(ADw operation)
+  class ExecOperation : OperationBase, IOperation {
+      public void kZ(OperationContext operation)
       {
           L(operation); 
           string operationName;
           operationName = operation.wU("operationName");
-          GJ connection;
-          connection = (GJ)operation.wp("connection");
+          ProviderDataConnection connection;
+          connection = (ProviderDataConnection)operation.wp("connection");
           // Runs before dispatch for every operation, including unknown ones.
           connection.N(operation.wU("constraintType"), operationName);
           

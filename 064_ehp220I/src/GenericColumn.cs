@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class BAV : SqlGeneralColumn
+	internal class GenericColumn : SqlGeneralColumn
 	{
 
 
@@ -13,14 +13,14 @@ namespace ehp220I
 		private string sql;
 
 
-		public BAV(string columnAlias, string columnName)
+		public GenericColumn(string columnAlias, string columnName)
 			: base(columnName, columnAlias)
 		{
 			alias = columnAlias;
 			name = columnName;
 		}
 
-		public BAV(string columnAlias, string columnName, string newSql)
+		public GenericColumn(string columnAlias, string columnName, string newSql)
 			: base(columnName, columnAlias)
 		{
 			alias = columnAlias;
@@ -53,7 +53,7 @@ namespace ehp220I
 
 		public override object Clone()
 		{
-			BAV column = new BAV(GetColumnName(), GetAlias(), sql);
+			GenericColumn column = new GenericColumn(GetColumnName(), GetAlias(), sql);
 			column.Copy(this);
 			object result = column;
 			return result;

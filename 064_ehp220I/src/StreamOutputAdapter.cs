@@ -4,7 +4,7 @@ namespace ehp220I {
     /// Write-only adapter over a System.IO.Stream: every read call returns -1, the position query
     /// returns -1, and only the one capability flag mh reports true.
     /// </summary>
-    internal class Byx : ByU, Ph {
+    internal class StreamOutputAdapter : ByU, Ph {
         private System.IO.Stream stream;
 
         public bool lj() {

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I {
 	[Serializable]
-	internal class BAB : OA {
+	internal class UdfFunctionResolver : OA {
 		public override IFunction ResolveFunction(SqlFormulaColumn resolutionContext) {
 			return null;
 		}
@@ -12,7 +12,7 @@ namespace ehp220I {
 			// Only names starting with "udf." (ignoring case) resolve here, and they always run on
 			// the server.
 			if (FS.z(functionName, "udf.", true)) {
-				return new BAN(functionName);
+				return new UdfFunction(functionName);
 			}
 			return null;
 		}
@@ -27,10 +27,10 @@ namespace ehp220I {
 	}
 
 	[Serializable]
-	internal sealed class BAN : IFunction {
+	internal sealed class UdfFunction : IFunction {
 		private string T;
 		
-		public BAN(string name) {
+		public UdfFunction(string name) {
 			T = name;
 		}
 		
