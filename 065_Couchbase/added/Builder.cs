@@ -364,9 +364,9 @@ namespace Couchbase.Provider {
 		}
 	}
 
-	/// <summary>XQa.e: whether an expression is a parameter (written by the engine's rules).</summary>
-	internal static class XQa {
-		public static bool e(SqlExpression expression) {
+	/// <summary>ParameterExpressions.IsParameter: whether an expression is a parameter (written by the engine's rules).</summary>
+	internal static class ParameterExpressions {
+		public static bool IsParameter(SqlExpression expression) {
 			return expression is SqlValueExpression && ((SqlValueExpression)expression).IsParameter();
 		}
 	}

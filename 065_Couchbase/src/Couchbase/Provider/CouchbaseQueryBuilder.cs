@@ -892,7 +892,7 @@ namespace Couchbase.Provider {
         /// </summary>
         public override string GetConstantLiteral(SqlConstantColumn constant)
         {
-            if (XQa.e(constant.GetExpr()))
+            if (ParameterExpressions.IsParameter(constant.GetExpr()))
             {
                 return base.GetConstantLiteral(constant);
             }
