@@ -15,7 +15,7 @@ namespace fbo220A {
 	/// </summary>
 	internal abstract class CommandBase {
 		protected internal IDataContext commandContext;
-		protected internal cg dataConnection;
+		protected internal BusinessCentralDataConnection dataConnection;
 		protected internal ParameterSet parameters;
 		protected internal bool isGetOperation = true;
 		protected internal bool isUpdateDeleteOperation;
@@ -27,7 +27,7 @@ namespace fbo220A {
 
 		public virtual void Prepare(IDataContext context) {
 			commandContext = context;
-			dataConnection = (cg)context.GetContextData("connection");
+			dataConnection = (BusinessCentralDataConnection)context.GetContextData("connection");
 			parameters = new ParameterSet(((DataContext)context).Input);
 		}
 
@@ -384,14 +384,14 @@ namespace fbo220A {
 	}
 
 	/// <summary>The qualifier a generated query puts before a column: the alias, else the table.</summary>
-	internal class lzh {
+	internal class ColumnQualifier {
 		public virtual string GT(string typeSystemName, string tableName, string alias) {
 			return Utils.Coalesce(alias, tableName);
 		}
 	}
 
-	/// <summary>A condition the criteria layer (BMn) found: column (U/C), value (P), table (r) and comparison (l).</summary>
-	internal class BuQ {
+	/// <summary>A condition the criteria layer (CriteriaDataAccess) found: column (U/C), value (P), table (r) and comparison (l).</summary>
+	internal class CriteriaCondition {
 		private string column;
 		private string value;
 		private SqlTable table;
@@ -469,7 +469,7 @@ namespace fbo220A {
 
 		/// <summary>The table of that name (case ignored); unknown: an error when required, else null.</summary>
 		public static TableInfo GetTableInfo(IDataContext context, string name, bool required) {
-			foreach (TableInfo table in ((cg)context.GetContextData("connection")).GetTables(null, null, name)) {
+			foreach (TableInfo table in ((BusinessCentralDataConnection)context.GetContextData("connection")).GetTables(null, null, name)) {
 				if (Utils.EqualsIgnoreCase(table.GetTableName(), name)) {
 					return table;
 				}

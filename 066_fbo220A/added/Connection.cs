@@ -10,13 +10,13 @@ namespace fbo220A {
 	/// AccessKey, User, OAuthAccessToken, InitiateOAuth, EndpointType, UseSandbox, Timeout, ...), the data-access
 	/// chain the provider builds on it (ProviderOptions.CreateDataAccess), and its statements and schema.
 	/// </summary>
-	internal class cg : IDataConnection {
+	internal class BusinessCentralDataConnection : IDataConnection {
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> names = new List<string>();
 		private IDataAccess access;
 		private ProviderOptionsExtensionBase extension;
 
-		public cg(string connectionString) {
+		public BusinessCentralDataConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
 			foreach (string key in builder.Keys) {
 				SetConnectionProperty(key, Convert.ToString(builder[key]));
@@ -123,9 +123,9 @@ namespace fbo220A {
 
 	/// <summary>The metadata of a connection for the normalizations (PkS): its tables and columns.</summary>
 	internal class PkS : IDataMetadata {
-		private readonly cg connection;
+		private readonly BusinessCentralDataConnection connection;
 
-		public PkS(cg connection) {
+		public PkS(BusinessCentralDataConnection connection) {
 			this.connection = connection;
 		}
 
@@ -154,30 +154,30 @@ namespace fbo220A {
 		}
 	}
 
-	/// <summary>A source of schemas (Mfv reads it).</summary>
+	/// <summary>A source of schemas (SchemaDefinitionSource reads it).</summary>
 	internal interface ISchemaDefinition {
 		object ListSchemas();
 
 		string GetSchema(string schemaName);
 	}
 
-	/// <summary>The schemas of a definition: EV lists their names, nV gives one.</summary>
-	internal interface zE {
-		PgP<string> EV();
+	/// <summary>The schemas of a definition: ListSchemas lists their names, GetSchema gives one.</summary>
+	internal interface ISchemaSource {
+		PgP<string> ListSchemas();
 
-		string nV(string schemaName);
+		string GetSchema(string schemaName);
 	}
 
 	/// <summary>A statement on the connection.</summary>
 	internal class DataStatement : IDataStatement {
-		private readonly cg connection;
+		private readonly BusinessCentralDataConnection connection;
 		private SQLQuery query;
 		private QueryParameterCollection parameters = new QueryParameterCollection();
 		private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
 		private int timeout;
 		private bool passThrough;
 
-		public DataStatement(cg connection, SQLQuery query) {
+		public DataStatement(BusinessCentralDataConnection connection, SQLQuery query) {
 			this.connection = connection;
 			this.query = query;
 		}

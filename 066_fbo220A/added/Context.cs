@@ -38,14 +38,14 @@ namespace fbo220A {
 
 	/// <summary>The context of one run of an operation on a data connection.</summary>
 	internal class DataContext : lkl, IDataContext {
-		private readonly cg connection;
+		private readonly BusinessCentralDataConnection connection;
 		private readonly SqlParser query;
 		private readonly HttpConnection http;
 		private ParameterSet current = new ParameterSet();
 		internal readonly ParameterSet Input;
 		internal readonly List<ParameterSet> Rows = new List<ParameterSet>();
 
-		public DataContext(cg connection, ParameterSet input, SqlParser query) {
+		public DataContext(BusinessCentralDataConnection connection, ParameterSet input, SqlParser query) {
 			this.connection = connection;
 			this.query = query;
 			Input = input;

@@ -11,11 +11,11 @@ namespace fbo220A {
 	/// </summary>
 	internal class ApiCommandLoggingDataAccess : ProxyIDataAccess {
 		private const string Prefix = "MELMETRO.DYNAMICS365NAVADOOPS.";
-		private readonly cg connection;
+		private readonly BusinessCentralDataConnection connection;
 		private List<TableInfo> tables;
 
 		public ApiCommandLoggingDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (cg)connection;
+			this.connection = (BusinessCentralDataConnection)connection;
 		}
 
 		/// <summary>Runs the registered operation on input (with the statement as "query") and gives its rows.</summary>
@@ -148,10 +148,10 @@ namespace fbo220A {
 	}
 
 	/// <summary>
-	/// The layer of the API endpoints (/api/v1.0, /api/v2.0): the criteria layer BMi, which gives a query on a line
+	/// The layer of the API endpoints (/api/v1.0, /api/v2.0): the criteria layer LineTableCriteriaDataAccess, which gives a query on a line
 	/// table (SalesInvoiceLines, ...) the condition on its parent document.
 	/// </summary>
-	internal class ApiDataAccess : BMi {
+	internal class ApiDataAccess : LineTableCriteriaDataAccess {
 		public ApiDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}

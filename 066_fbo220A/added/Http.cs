@@ -16,10 +16,10 @@ namespace fbo220A {
 	/// settings say (authscheme BASIC: User and the access key; else the OAuth bearer token).
 	/// </summary>
 	internal class HttpConnection {
-		private readonly cg connection;
+		private readonly BusinessCentralDataConnection connection;
 		private readonly List<HeaderItem> headers = new List<HeaderItem>();
 
-		public HttpConnection(cg connection) {
+		public HttpConnection(BusinessCentralDataConnection connection) {
 			this.connection = connection;
 		}
 

@@ -100,8 +100,8 @@ namespace fbo220A {
 			}
 		}
 
-		/// <summary>Whether the criteria layer (BMn) may rewrite the statement: not a pass-through query.</summary>
-		public static bool YV(cg connection, IDataStatement statement) {
+		/// <summary>Whether the criteria layer (CriteriaDataAccess) may rewrite the statement: not a pass-through query.</summary>
+		public static bool YV(BusinessCentralDataConnection connection, IDataStatement statement) {
 			return !statement.GetQueryPassThrough();
 		}
 	}
@@ -120,16 +120,16 @@ namespace fbo220A {
 		}
 	}
 
-	/// <summary>Writes and reads a number in count bytes: t/CJ high byte first, v/CT low byte first.</summary>
-	internal static class Muh {
-		public static void t(long value, byte[] buffer, int offset, int count) {
+	/// <summary>Writes and reads a number in count bytes: WriteBigEndian/ReadBigEndian high byte first, WriteLittleEndian/ReadLittleEndian low byte first.</summary>
+	internal static class ByteOrder {
+		public static void WriteBigEndian(long value, byte[] buffer, int offset, int count) {
 			for (int i = count - 1; i >= 0; i--) {
 				buffer[offset + i] = (byte)value;
 				value >>= 8;
 			}
 		}
 
-		public static long CJ(byte[] buffer, int offset, int count) {
+		public static long ReadBigEndian(byte[] buffer, int offset, int count) {
 			long value = 0;
 			for (int i = 0; i < count; i++) {
 				value = (value << 8) | buffer[offset + i];
@@ -137,14 +137,14 @@ namespace fbo220A {
 			return value;
 		}
 
-		public static void v(long value, byte[] buffer, int offset, int count) {
+		public static void WriteLittleEndian(long value, byte[] buffer, int offset, int count) {
 			for (int i = 0; i < count; i++) {
 				buffer[offset + i] = (byte)value;
 				value >>= 8;
 			}
 		}
 
-		public static long CT(byte[] buffer, int offset, int count) {
+		public static long ReadLittleEndian(byte[] buffer, int offset, int count) {
 			long value = 0;
 			for (int i = count - 1; i >= 0; i--) {
 				value = (value << 8) | buffer[offset + i];
@@ -153,14 +153,14 @@ namespace fbo220A {
 		}
 	}
 
-	/// <summary>A number read from bytes with the codec its subclass gives (pG).</summary>
-	internal abstract class BQn {
+	/// <summary>A number read from bytes with the codec its subclass gives (GetCodec).</summary>
+	internal abstract class EncodedNumber {
 		public long Value;
 
-		protected internal abstract BQD pG();
+		protected internal abstract ByteOrderCodec GetCodec();
 
-		public void YY(byte[] buffer, int offset, int count) {
-			Value = pG().YY(buffer, offset, count);
+		public void Read(byte[] buffer, int offset, int count) {
+			Value = GetCodec().Read(buffer, offset, count);
 		}
 	}
 

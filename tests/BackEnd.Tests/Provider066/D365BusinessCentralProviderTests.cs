@@ -100,9 +100,9 @@ namespace BackEnd.Tests.Provider066
             return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
         }
 
-        private cg Connect()
+        private BusinessCentralDataConnection Connect()
         {
-            return new cg("OrganizationUrl=" + server.BaseUrl + "api/v2.0/;Company=CRONUS;OAuthAccessToken=token-1");
+            return new BusinessCentralDataConnection("OrganizationUrl=" + server.BaseUrl + "api/v2.0/;Company=CRONUS;OAuthAccessToken=token-1");
         }
 
         private static List<string> Read(IResultSet rows)
@@ -121,7 +121,7 @@ namespace BackEnd.Tests.Provider066
         [Fact]
         public void QueryReadsTheCompanysEntitiesPageByPage()
         {
-            cg connection = Connect();
+            BusinessCentralDataConnection connection = Connect();
 
             var rows = connection.Execute("SELECT id, displayName, blocked FROM customers WHERE displayName <> @name",
                 new QueryParameterCollection { new QueryParameter("@name", "O'Neil") });
@@ -139,7 +139,7 @@ namespace BackEnd.Tests.Provider066
         [Fact]
         public void QueryGivesTheAskedRowsOrderCountAndTypesOverAllPages()
         {
-            cg connection = Connect();
+            BusinessCentralDataConnection connection = Connect();
             Func<string, List<string>> rows = sql => Read(connection.Execute(sql, null));
 
             Assert.Equal(new[] { "number=1000" }, rows("SELECT number FROM items WHERE lastSaleDate = '2024-01-05'"));
@@ -181,7 +181,7 @@ namespace BackEnd.Tests.Provider066
         [Fact]
         public void ConnectionWithoutOrganizationUrlIsRefused()
         {
-            var error = Assert.Throws<MR>(() => new cg("Company=CRONUS;OAuthAccessToken=token-1").GetTables(null, null, null));
+            var error = Assert.Throws<MR>(() => new BusinessCentralDataConnection("Company=CRONUS;OAuthAccessToken=token-1").GetTables(null, null, null));
 
             Assert.Equal("The OrganizationUrl connection property is required.", error.Message);
             Assert.Empty(server.Requests);
@@ -190,7 +190,7 @@ namespace BackEnd.Tests.Provider066
         [Fact]
         public void UnknownEndpointTypeOfTheWebClientUrlIsRefused()
         {
-            var error = Assert.Throws<MR>(() => new cg("OrganizationUrl=https://businesscentral.dynamics.com/tenant/env;EndpointType=Other;OAuthAccessToken=t")
+            var error = Assert.Throws<MR>(() => new BusinessCentralDataConnection("OrganizationUrl=https://businesscentral.dynamics.com/tenant/env;EndpointType=Other;OAuthAccessToken=t")
                 .GetTables(null, null, null));
 
             Assert.Equal("Unrecognized EndpointType [Other]", error.Message);

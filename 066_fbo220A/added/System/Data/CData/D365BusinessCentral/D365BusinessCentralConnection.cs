@@ -5,12 +5,12 @@ namespace System.Data.CData.D365BusinessCentral {
 
 	/// <summary>
 	/// A connection to Dynamics 365 Business Central: Open runs the provider's licence check (MfT), then the
-	/// statements run through the data connection (fbo220A.cg) that the connection string describes.
+	/// statements run through the data connection (fbo220A.BusinessCentralDataConnection) that the connection string describes.
 	/// </summary>
 	public class D365BusinessCentralConnection : DbConnection {
 		private string connectionString = "";
 		private ConnectionState state = ConnectionState.Closed;
-		internal cg DataConnection;
+		internal BusinessCentralDataConnection DataConnection;
 
 		public D365BusinessCentralConnection() {
 		}
@@ -37,7 +37,7 @@ namespace System.Data.CData.D365BusinessCentral {
 			int licenseCode = 0;
 			string serialNumber = null;
 			MfT.M(0, new D365BusinessCentralConnectionStringBuilder { ConnectionString = connectionString }.RTK, ref licenseCode, ref serialNumber, true);
-			DataConnection = new cg(connectionString);
+			DataConnection = new BusinessCentralDataConnection(connectionString);
 			state = ConnectionState.Open;
 		}
 

@@ -2,16 +2,16 @@ using System.Data.CData.D365BusinessCentral;
 
 namespace fbo220A
 {
-  class Mfv : zE
+  class SchemaDefinitionSource : ISchemaSource
   {
     private ISchemaDefinition schemaDefinition;
 
-    public Mfv(ISchemaDefinition schemaDefinition)
+    public SchemaDefinitionSource(ISchemaDefinition schemaDefinition)
     {
       this.schemaDefinition = schemaDefinition;
     }
 
-    public PgP<string> EV()
+    public PgP<string> ListSchemas()
     {
       // Without a schema source, listing yields an empty list rather than null, so callers can
       // enumerate directly.
@@ -24,7 +24,7 @@ namespace fbo220A
       return (PgP<string>)schemaDefinition.ListSchemas();
     }
 
-    public string nV(string schemaName)
+    public string GetSchema(string schemaName)
     {
       // Without a schema source, every lookup yields null.
       if (schemaDefinition == null)

@@ -343,15 +343,15 @@ namespace fbo220A
 			return retval;
 		} 
 	}
-	internal class BMn : EvdeFen.Sql.ProxyIDataAccess
+	internal class CriteriaDataAccess : EvdeFen.Sql.ProxyIDataAccess
 	{
-		protected internal fbo220A.cg w;
-		protected internal fbo220A.PzE<string, fbo220A.BuQ> D = new fbo220A.PzE<string, fbo220A.BuQ>();
+		protected internal fbo220A.BusinessCentralDataConnection w;
+		protected internal fbo220A.PzE<string, fbo220A.CriteriaCondition> D = new fbo220A.PzE<string, fbo220A.CriteriaCondition>();
 		protected internal fbo220A.PzE<string, int> s = new fbo220A.PzE<string, int>();
 		public bool das = false;
-		public BMn(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.IDataAccess idataAccess) : base(connection, idataAccess)
+		public CriteriaDataAccess(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.IDataAccess idataAccess) : base(connection, idataAccess)
 		{
-			this.w = (fbo220A.cg)connection;
+			this.w = (fbo220A.BusinessCentralDataConnection)connection;
 		}
 		public override EvdeFen.Sql.IResultSet ExecuteQuery(EvdeFen.Sql.IDataStatement statement, EvdeFen.Sql.QueryParameterCollection queryParameters, int timeoutInSeconds)
 		{
@@ -367,14 +367,14 @@ namespace fbo220A
 		{
 			if (query.GetQuery().GetStatementType() == EvdeFen.Sql.StatementType.SELECT)
 			{
-				BMn.QueryCollector parser = new BMn.QueryCollector(query.GetQuery());
+				CriteriaDataAccess.QueryCollector parser = new CriteriaDataAccess.QueryCollector(query.GetQuery());
 				fbo220A.PgP<EvdeFen.Sql.SqlQueryStatement> queryStatements = parser.Collect();
 				foreach (EvdeFen.Sql.SqlQueryStatement queryStatement in queryStatements)
 				{
 					// D is reset for each statement so that equality conditions from one statement
 					// cannot satisfy generators in another. Both maps are cleared once all
 					// statements are done.
-					D = new fbo220A.PzE<string, fbo220A.BuQ>();
+					D = new fbo220A.PzE<string, fbo220A.CriteriaCondition>();
 					if (queryStatement.GetTable() != null)
 					{
 						// Tables that are nested queries are skipped. Their own statements are
@@ -392,7 +392,7 @@ namespace fbo220A
 						}
 					}
 				}
-				D = new fbo220A.PzE<string, fbo220A.BuQ>();
+				D = new fbo220A.PzE<string, fbo220A.CriteriaCondition>();
 				s = new fbo220A.PzE<string, int>();
 			}
 		}
@@ -406,22 +406,22 @@ namespace fbo220A
 				C(aStatement.GetCriteria(), aliasEntityName);
 			}
 
-			fbo220A.PgP<BMn.jh> lGeneratorElements = j(entityName, aliasEntityName);
+			fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElements = j(entityName, aliasEntityName);
 
 			if (lGeneratorElements != null && lGeneratorElements.LX() > 0)
 			{
 				lGeneratorElements = FilterGenerators(entityName, aliasEntityName, lGeneratorElements);
 
 				int offsetSum = 0;
-				fbo220A.PgP<BMn.jh> lGeneratorElementsRemove = new fbo220A.PgP<BMn.jh>();
-				foreach (BMn.jh e in lGeneratorElements)
+				fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElementsRemove = new fbo220A.PgP<CriteriaDataAccess.jh>();
+				foreach (CriteriaDataAccess.jh e in lGeneratorElements)
 				{
 					e.dat = ClassifyGenerator(e, w);
 
 					// Only the first CONSTANT_LIST or OFFSET generator is injected and later ones
 					// of those kinds are dropped. NULL generators are never injected. The other
 					// kinds are all injected.
-					if (e.dat == BMn.jF.CONSTANT_LIST || e.dat == BMn.jF.OFFSET)
+					if (e.dat == CriteriaDataAccess.jF.CONSTANT_LIST || e.dat == CriteriaDataAccess.jF.OFFSET)
 					{
 						if (offsetSum == 0)
 						{
@@ -429,13 +429,13 @@ namespace fbo220A
 						}
 						offsetSum++;
 					}
-					else if (e.dat != BMn.jF.NULL)
+					else if (e.dat != CriteriaDataAccess.jF.NULL)
 					{
 						lGeneratorElementsRemove.Add(e);
 					}
 				}
 
-				foreach (BMn.jh e in lGeneratorElementsRemove)
+				foreach (CriteriaDataAccess.jh e in lGeneratorElementsRemove)
 				{
 					// Y names the columns whose conditions are copied into the generated subquery
 					// as its WHERE clause. For example, with Y = {"DocumentId"} and criteria
@@ -450,7 +450,7 @@ namespace fbo220A
 						}
 					}
 
-					new BMn.CriteriaInjector(w, entityName, aliasEntityName, e).Apply(aStatement);
+					new CriteriaDataAccess.CriteriaInjector(w, entityName, aliasEntityName, e).Apply(aStatement);
 				}
 			}
 		}
@@ -561,7 +561,7 @@ namespace fbo220A
 					{
 						EvdeFen.Sql.SqlTable sqlTable = sqlGeneralColumn.GetTable();
 
-						fbo220A.BuQ canCond = new fbo220A.BuQ();
+						fbo220A.CriteriaCondition canCond = new fbo220A.CriteriaCondition();
 
 						canCond.U(sqlGeneralColumn.GetColumnName());
 						canCond.P(sqlExpression.Evaluate().GetValueAsString(null));
@@ -607,7 +607,7 @@ namespace fbo220A
 
 			// The qualified key is tried first, then the bare column name. A bare match counts
 			// only if the condition has no table or its alias equals entityName.
-			fbo220A.BuQ canCond = D.W(N(entityName, columnName));
+			fbo220A.CriteriaCondition canCond = D.W(N(entityName, columnName));
 
 			if (canCond == null)
 			{
@@ -624,44 +624,44 @@ namespace fbo220A
 			}
 		}
 
-		public virtual fbo220A.PgP<BMn.jh> j(string aTableName, string aTableA)
+		public virtual fbo220A.PgP<CriteriaDataAccess.jh> j(string aTableName, string aTableA)
 		{
-			fbo220A.PgP<BMn.jh> retval = SJ(aTableName);
+			fbo220A.PgP<CriteriaDataAccess.jh> retval = SJ(aTableName);
 			return retval;
 		}
 
-		public virtual fbo220A.PgP<BMn.jh> SJ(string aTableName)
+		public virtual fbo220A.PgP<CriteriaDataAccess.jh> SJ(string aTableName)
 		{
-			fbo220A.PgP<BMn.jh> lGeneratorElements = null;
+			fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElements = null;
 			return lGeneratorElements;
 		}
 
 		/// <summary>
 		/// Precedence is f, then a non-empty m property, then a non-empty w list, then g. A
 		/// generator with f set is always CONNECTION_PROPERTY, whatever its other fields, which
-		/// covers every generator BMi creates.
+		/// covers every generator LineTableCriteriaDataAccess creates.
 		/// </summary>
-		private static BMn.jF ClassifyGenerator(BMn.jh e, fbo220A.cg conn)
+		private static CriteriaDataAccess.jF ClassifyGenerator(CriteriaDataAccess.jh e, fbo220A.BusinessCentralDataConnection conn)
 		{ 
 			if (!fbo220A.OS.EY(e.f))
 			{
-				return BMn.jF.CONNECTION_PROPERTY;
+				return CriteriaDataAccess.jF.CONNECTION_PROPERTY;
 			}
 			else if ((e.m != null) && (!fbo220A.OS.EY(conn.GetConnectionProperty(e.m))))
 			{
-				return BMn.jF.DYNAMIC_PROPERTY;
+				return CriteriaDataAccess.jF.DYNAMIC_PROPERTY;
 			}
 			else if ((e.w != null) && (e.w.Length > 0))
 			{
-				return BMn.jF.CONSTANT_LIST;
+				return CriteriaDataAccess.jF.CONSTANT_LIST;
 			}
 			else if (!fbo220A.OS.EY(e.g))
 			{
-				return BMn.jF.OFFSET;
+				return CriteriaDataAccess.jF.OFFSET;
 			}
 			else
 			{
-				return BMn.jF.NULL;
+				return CriteriaDataAccess.jF.NULL;
 			}
 		}
 
@@ -670,13 +670,13 @@ namespace fbo220A
 		/// toward it. For example, with a maximum of 1 and one generator already constrained, no
 		/// generator is added. With none constrained, only the first unconstrained one is added.
 		/// </summary>
-		private fbo220A.PgP<BMn.jh> FilterGenerators(string entityName, string aAlias, fbo220A.PgP<BMn.jh> lGeneratorElements)
+		private fbo220A.PgP<CriteriaDataAccess.jh> FilterGenerators(string entityName, string aAlias, fbo220A.PgP<CriteriaDataAccess.jh> lGeneratorElements)
 		{
-			fbo220A.PgP<BMn.jh> filteredGenerators = new fbo220A.PgP<BMn.jh>();
+			fbo220A.PgP<CriteriaDataAccess.jh> filteredGenerators = new fbo220A.PgP<CriteriaDataAccess.jh>();
 			int remainingFilteredGenerators = 0;
 			int maximumOffsetLength = s.ContainsKey(entityName.ToLower()) ? s.W(entityName.ToLower()) : 1;
 			
-			foreach (BMn.jh generator in lGeneratorElements)
+			foreach (CriteriaDataAccess.jh generator in lGeneratorElements)
 			{
 				if (l(aAlias, generator.D))
 				{
@@ -684,7 +684,7 @@ namespace fbo220A
 				}
 			}
 
-			foreach (BMn.jh generator in lGeneratorElements)
+			foreach (CriteriaDataAccess.jh generator in lGeneratorElements)
 			{
 				if ((!l(aAlias, generator.D)) && (remainingFilteredGenerators < maximumOffsetLength))
 				{
@@ -699,13 +699,13 @@ namespace fbo220A
 		{
 			private bool applied;
 			private readonly string entityName;
-			private readonly fbo220A.cg connection;
+			private readonly fbo220A.BusinessCentralDataConnection connection;
 			private readonly string alias;
-			private readonly BMn.jh generator;
+			private readonly CriteriaDataAccess.jh generator;
 			private bool skipNext = false;
 			private fbo220A.PgP<EvdeFen.Sql.SqlTable> tables = new fbo220A.PgP<EvdeFen.Sql.SqlTable>();
 			private readonly fbo220A.PgP<EvdeFen.Sql.SqlStatement> injectedQueries = new fbo220A.PgP<EvdeFen.Sql.SqlStatement>();
-			public CriteriaInjector(fbo220A.cg conn, string entityName, string aliasEntityName, BMn.jh e)
+			public CriteriaInjector(fbo220A.BusinessCentralDataConnection conn, string entityName, string aliasEntityName, CriteriaDataAccess.jh e)
 			{
 				connection = conn;
 				this.entityName = entityName;
@@ -796,26 +796,26 @@ namespace fbo220A
 					entity = "[" + this.entityName + "] AS [" + alias + "]";
 				}
 
-				if (this.generator.dat == BMn.jF.CONNECTION_PROPERTY)
+				if (this.generator.dat == CriteriaDataAccess.jF.CONNECTION_PROPERTY)
 				{
 					gquery.qq("Select * From " + entity + " {4}");
 				}
-				else if (this.generator.dat == BMn.jF.DYNAMIC_PROPERTY)
+				else if (this.generator.dat == CriteriaDataAccess.jF.DYNAMIC_PROPERTY)
 				{
-					gquery.qq("Select * From " + entity + " WHERE [{0}].[{1}] = '" + BMn.EscapeLiteral(connection.GetConnectionProperty(this.generator.m)) + "'");
+					gquery.qq("Select * From " + entity + " WHERE [{0}].[{1}] = '" + CriteriaDataAccess.EscapeLiteral(connection.GetConnectionProperty(this.generator.m)) + "'");
 				}
-				else if (this.generator.dat == BMn.jF.CONSTANT_LIST)
+				else if (this.generator.dat == CriteriaDataAccess.jF.CONSTANT_LIST)
 				{
 					gquery.qq("Select * From " + entity + " WHERE [{0}].[{1}] IN (");
 
 					for (int i = 0; i < this.generator.w.Length; i++)
 					{
-						gquery.qq(i == 0 ? "" : ",").qq("'").qq(BMn.EscapeLiteral(this.generator.w[i])).qq("'");
+						gquery.qq(i == 0 ? "" : ",").qq("'").qq(CriteriaDataAccess.EscapeLiteral(this.generator.w[i])).qq("'");
 					}
 
 					gquery.qq(")");
 				}
-				else if (this.generator.dat == BMn.jF.OFFSET)
+				else if (this.generator.dat == CriteriaDataAccess.jF.OFFSET)
 				{
 					gquery.qq("Select * From " + entity + " WHERE [{0}].[{1}] IN (SELECT [{2}].[{3}] FROM [{2}] {4})");
 				}
@@ -845,7 +845,7 @@ namespace fbo220A
 			public string m;
 			public string P;
 			public string[] w;
-			public BMn.jF dat;
+			public CriteriaDataAccess.jF dat;
 
 			public jh(string a, string c, string d) : this(a, c, d, null, null)
 			{
@@ -895,43 +895,43 @@ namespace fbo220A
 			}
 		}
 	}
-	internal class BMi : fbo220A.BMn
+	internal class LineTableCriteriaDataAccess : fbo220A.CriteriaDataAccess
 	{
-		public BMi(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.IDataAccess idataAccess) : base(connection, idataAccess)
+		public LineTableCriteriaDataAccess(EvdeFen.Sql.IDataConnection connection, EvdeFen.Sql.IDataAccess idataAccess) : base(connection, idataAccess)
 		{
-			this.w = (fbo220A.cg)connection;
+			this.w = (fbo220A.BusinessCentralDataConnection)connection;
 		}
-		public override fbo220A.PgP<fbo220A.BMn.jh> SJ(string aTableName)
+		public override fbo220A.PgP<fbo220A.CriteriaDataAccess.jh> SJ(string aTableName)
 		{
-			fbo220A.PgP<fbo220A.BMn.jh> lGeneratorElements = new fbo220A.PgP<fbo220A.BMn.jh>();
+			fbo220A.PgP<fbo220A.CriteriaDataAccess.jh> lGeneratorElements = new fbo220A.PgP<fbo220A.CriteriaDataAccess.jh>();
 			// Each line table is narrowed through a single generator that points at its parent
 			// document table.
 			if (fbo220A.lcO.g(aTableName, "SalesInvoiceLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.BMn.jh("DocumentId", "SalesInvoices", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "SalesInvoices", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "salesQuoteLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.BMn.jh("DocumentId", "SalesQuotes", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "SalesQuotes", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "salesOrderLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.BMn.jh("DocumentId", "SalesOrders", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "SalesOrders", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "salesCreditMemoLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.BMn.jh("DocumentId", "salesCreditMemos", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "salesCreditMemos", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "purchaseInvoiceLines"))
 			{
-				lGeneratorElements.Add(new fbo220A.BMn.jh("DocumentId", "purchaseInvoices", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("DocumentId", "purchaseInvoices", "Id"));
 			}
 			else if (fbo220A.lcO.g(aTableName, "generalLedgerEntryAttachments"))
 			{
-				lGeneratorElements.Add(new fbo220A.BMn.jh("generalLedgerEntryNumber", "generalLedgerEntries", "Id"));
+				lGeneratorElements.Add(new fbo220A.CriteriaDataAccess.jh("generalLedgerEntryNumber", "generalLedgerEntries", "Id"));
 			}
 
-			fbo220A.PgP<fbo220A.BMn.jh> retval = lGeneratorElements;
+			fbo220A.PgP<fbo220A.CriteriaDataAccess.jh> retval = lGeneratorElements;
 			return retval;
 		}
 	}
@@ -941,7 +941,7 @@ namespace fbo220A
 		{
 		}
 	}
-	internal class BMY : fbo220A.lzh
+	internal class BMY : fbo220A.ColumnQualifier
 	{ 
 		public override string GT(string TypeSystemName, string tableName, string aAlias)
 		{ 
