@@ -16,7 +16,7 @@ namespace reo220X {
 		public delegate void XV(object sender, string message);
 
 		internal string D = "";
-		internal sq L;
+		internal DataConnectionBase L;
 		internal XV m;
 		internal System.Data.CData.Email.SyncTransformEventHandler avx;
 		internal System.Data.CData.Email.SyncTransformEventHandler avy;
@@ -25,7 +25,7 @@ namespace reo220X {
 
 		internal abstract DbConnectionStringBuilder ConnString { get; }
 
-		internal abstract sq DataConnection { get; }
+		internal abstract DataConnectionBase DataConnection { get; }
 
 		internal abstract void Initialize();
 
@@ -42,14 +42,14 @@ namespace reo220X {
 		/// Reads the properties, runs the connection's licence check, then connects to the mail server.
 		/// </summary>
 		public override void Open() {
-			sq connection = DataConnection;
+			DataConnectionBase connection = DataConnection;
 			System.Data.CData.Email.EmailConnection email = this as System.Data.CData.Email.EmailConnection;
 			if (email != null) {
 				email.ValidateLicense();
 			}
 			connection.Open();
 			if (pH.kk(connection.GetConnectionProperty("UseConnectionPooling"), false)) {
-				sO.l().Add(D, ConnString);
+				ConnectionPoolRegistry.l().Add(D, ConnString);
 			}
 		}
 
@@ -131,12 +131,12 @@ namespace reo220X {
 	/// The data connection: the connection properties (names in lower case), the data-access chain that the
 	/// provider's module builds, and the statement runs through it.
 	/// </summary>
-	internal abstract class sq : IDataConnection {
+	internal abstract class DataConnectionBase : IDataConnection {
 		private static En tokenStoreFactory;
 		private readonly Func<IDataConnection, DataAccessOptions, IDataAccess> module;
 		private KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
 		private IDataAccess access;
-		private zI schemaDefinition;
+		private ISchemaSource schemaDefinition;
 		private kU logger;
 		private int isolationLevel;
 
@@ -147,7 +147,7 @@ namespace reo220X {
 
 		internal Hashtable LastResult = new Hashtable();
 
-		protected sq(Func<IDataConnection, DataAccessOptions, IDataAccess> module) {
+		protected DataConnectionBase(Func<IDataConnection, DataAccessOptions, IDataAccess> module) {
 			this.module = module;
 		}
 
@@ -159,7 +159,7 @@ namespace reo220X {
 			properties = values;
 		}
 
-		internal void KP(zI definition) {
+		internal void KP(ISchemaSource definition) {
 			schemaDefinition = definition;
 		}
 
@@ -222,7 +222,7 @@ namespace reo220X {
 		private IDataAccess Access {
 			get {
 				if (access == null) {
-					throw new tVB("The connection is not open.");
+					throw new ProviderException("The connection is not open.");
 				}
 				return access;
 			}
@@ -234,7 +234,7 @@ namespace reo220X {
 		internal IResultSet ExecuteQuery(string sql, QueryParameterCollection parameters, int behavior) {
 			SqlParser parser = new SqlParser(sql);
 			if (parser.GetFailedParseException() != null) {
-				throw tVB.E(parser.GetFailedParseException());
+				throw ProviderException.E(parser.GetFailedParseException());
 			}
 			IDataStatement statement = Access.CreateStatement(new SQLQuery(parser, (int)CommandType.Text));
 			return Access.ExecuteQuery(statement, parameters, behavior);
@@ -309,8 +309,8 @@ namespace reo220X {
 	/// <summary>
 	/// The Email provider's data connection (its module: tVp.m).
 	/// </summary>
-	internal class sU : sq {
-		public sU(Func<IDataConnection, DataAccessOptions, IDataAccess> module) : base(module) {
+	internal class EmailDataConnection : DataConnectionBase {
+		public EmailDataConnection(Func<IDataConnection, DataAccessOptions, IDataAccess> module) : base(module) {
 		}
 	}
 
@@ -325,24 +325,24 @@ namespace reo220X {
 	/// <summary>
 	/// The connection pool registry: the connection strings opened with UseConnectionPooling, with their builders.
 	/// </summary>
-	internal class sO {
-		private static readonly sO instance = new sO();
-		private readonly Dictionary<string, qW> entries = new Dictionary<string, qW>();
+	internal class ConnectionPoolRegistry {
+		private static readonly ConnectionPoolRegistry instance = new ConnectionPoolRegistry();
+		private readonly Dictionary<string, PoolEntry> entries = new Dictionary<string, PoolEntry>();
 
-		public static sO l() {
+		public static ConnectionPoolRegistry l() {
 			return instance;
 		}
 
-		public qW x(string connectionString) {
+		public PoolEntry x(string connectionString) {
 			lock (entries) {
-				qW entry;
+				PoolEntry entry;
 				return connectionString != null && entries.TryGetValue(connectionString, out entry) ? entry : null;
 			}
 		}
 
 		internal void Add(string connectionString, DbConnectionStringBuilder builder) {
 			lock (entries) {
-				entries[connectionString] = new qW { d = builder };
+				entries[connectionString] = new PoolEntry { d = builder };
 			}
 		}
 
@@ -362,7 +362,7 @@ namespace reo220X {
 	/// <summary>
 	/// A pool entry: the builder of its connection string.
 	/// </summary>
-	internal class qW {
+	internal class PoolEntry {
 		public DbConnectionStringBuilder d;
 	}
 
@@ -396,11 +396,11 @@ namespace reo220X {
 	/// <summary>
 	/// The provider's error.
 	/// </summary>
-	internal class tVB : DbException {
-		public tVB(string message) : base(message) {
+	internal class ProviderException : DbException {
+		public ProviderException(string message) : base(message) {
 		}
 
-		public tVB(string message, Exception inner) : base(message, inner) {
+		public ProviderException(string message, Exception inner) : base(message, inner) {
 		}
 
 		/// <summary>
@@ -408,7 +408,7 @@ namespace reo220X {
 		/// </summary>
 		public static DbException E(Exception ex) {
 			DbException db = ex as DbException;
-			return db ?? new tVB(ex.Message, ex);
+			return db ?? new ProviderException(ex.Message, ex);
 		}
 	}
 
@@ -454,7 +454,7 @@ namespace reo220X {
 	/// <summary>
 	/// A schema definition: the schema names it lists and a schema's text.
 	/// </summary>
-	internal interface zI {
+	internal interface ISchemaSource {
 		HjB<string> jW();
 		string mP(string schema);
 	}
@@ -462,10 +462,10 @@ namespace reo220X {
 	/// <summary>
 	/// A schema definition object of the caller's, read through its ListSchemas and GetSchema methods.
 	/// </summary>
-	internal class Hpy : zI {
+	internal class SchemaDefinitionSource : ISchemaSource {
 		private readonly object definition;
 
-		public Hpy(object definition) {
+		public SchemaDefinitionSource(object definition) {
 			this.definition = definition;
 		}
 

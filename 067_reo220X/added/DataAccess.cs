@@ -11,12 +11,12 @@ namespace reo220X {
 	/// input item of the connection's properties, and gives its rows back as a result set. Tables and columns come
 	/// from the same operations.
 	/// </summary>
-	internal class Hpr : ProxyIDataAccess {
-		private readonly sq connection;
+	internal class EmailDataAccess : ProxyIDataAccess {
+		private readonly DataConnectionBase connection;
 		private TableInfo[] tables;
 
-		public Hpr(IDataConnection conn, IDataAccess next) : base(conn, next) {
-			connection = (sq)conn;
+		public EmailDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
+			connection = (DataConnectionBase)conn;
 		}
 
 		public override IDataAccess GetNext() {
@@ -26,7 +26,7 @@ namespace reo220X {
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
 			if (tables == null) {
 				List<TableInfo> found = new List<TableInfo>();
-				foreach (Vcn row in Run("SYSTABLES", null, null)) {
+				foreach (AttributeItem row in Run("SYSTABLES", null, null)) {
 					found.Add(new TableInfo("Email", "Email", row.qo("TableName"), row.qo("TableType"), null, null, false,
 						new List<string> { "other:FullTableName", row.qo("FullTableName") }));
 				}
@@ -42,10 +42,10 @@ namespace reo220X {
 		}
 
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
-			Vcn input = new Vcn();
+			AttributeItem input = new AttributeItem();
 			input.LA("table", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (Vcn row in Run("SYSTABLECOLUMNS", null, input)) {
+			foreach (AttributeItem row in Run("SYSTABLECOLUMNS", null, input)) {
 				if (column == null || pH.kd(column, row.qo("ColumnName"))) {
 					columns.Add(new ColumnInfo(columns.Count, "Email", "Email", table, row.qo("ColumnName"), int.Parse(row.qo("DataType")), 0, 0, 0,
 						false, false, false, true, false, pH.kk(row.qo("IsKey"), false), false, null, null, (IList<string>)null));
@@ -55,7 +55,7 @@ namespace reo220X {
 		}
 
 		public override IDataStatement CreateStatement(SQLQuery query) {
-			return new VHa(connection, query);
+			return new EmailStatement(connection, query);
 		}
 
 		public override PreparedResult PrepareQuery(IDataStatement statement) {
@@ -65,17 +65,17 @@ namespace reo220X {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
 			string table = parser.GetStatement().GetTableName();
-			Vcn input = new Vcn();
+			AttributeItem input = new AttributeItem();
 			string key = pH.kd(table, "sys_tables") ? "SYSTABLES" : pH.kd(table, "sys_tablecolumns") ? "SYSTABLECOLUMNS"
 				: pH.kd(table, "Mailboxes") ? "MAILBOXES" : "MAILMESSAGES";
 			foreach (SqlColumn column in parser.GetStatementType() == StatementType.SELECT ? new SqlCollection<SqlColumn>() : parser.GetStatement().GetColumns()) {
-				string value = new VOh().eg(parser.GetStatement().GetColumns(), column.GetColumnName());
+				string value = new StatementReader().eg(parser.GetStatement().GetColumns(), column.GetColumnName());
 				if (value != null) {
 					input.LA(column.GetColumnName(), value);
 				}
 			}
 			if (key == "SYSTABLECOLUMNS") {
-				input.LA("table", new VOh().ep(parser.GetStatement().GetCriteria(), "TableName"));
+				input.LA("table", new StatementReader().ep(parser.GetStatement().GetCriteria(), "TableName"));
 			}
 			if (key == "MAILMESSAGES") {
 				input.LA("Table", table);
@@ -91,7 +91,7 @@ namespace reo220X {
 				});
 			}
 			if (key == "MAILBOXES") {
-				input.LA(select != null ? "Mailbox" : "Id", new VOh().ep(parser.GetStatement().GetCriteria(), select != null ? "Mailbox" : "Id"));
+				input.LA(select != null ? "Mailbox" : "Id", new StatementReader().ep(parser.GetStatement().GetCriteria(), select != null ? "Mailbox" : "Id"));
 			}
 			// An UPDATE or DELETE takes its row only from Id equalities that agree: other conditions (OR, ranges, other columns, NULL) are refused.
 			List<object> ids = new List<object>();
@@ -102,9 +102,9 @@ namespace reo220X {
 				}
 				return id;
 			}) != null || ids.Exists(id => id == null || RowFilter.Compare(id, ids[0]) != 0))) {
-				throw new tVB("An UPDATE or DELETE of " + table + " takes only Id = value (one value) in its WHERE.");
+				throw new ProviderException("An UPDATE or DELETE of " + table + " takes only Id = value (one value) in its WHERE.");
 			}
-			List<Vcn> rows = new List<Vcn>();
+			List<AttributeItem> rows = new List<AttributeItem>();
 			// sys_tablecolumns without a TableName equality: the columns of every table.
 			foreach (TableInfo info in key == "SYSTABLECOLUMNS" && input.qo("table") == null ? GetTables(null, null, null, null) : new TableInfo[1]) {
 				if (info != null) {
@@ -112,7 +112,7 @@ namespace reo220X {
 				}
 				rows.AddRange(Run(key, parser, input));
 			}
-			VOW count = new VOW(false);
+			MailQueryReader count = new MailQueryReader(false);
 			count.I(parser);
 			string[] sys = key == "SYSTABLES" ? new[] { "TableName", "TableType", "FullTableName" } : key == "SYSTABLECOLUMNS" ? new[] { "TableName", "ColumnName", "DataType", "IsKey" } : null;
 			// Every table's rows (but a COUNT the IMAP server gave; POP lists the messages) are read as the table's columns
@@ -120,7 +120,7 @@ namespace reo220X {
 			if (select != null && (key != "MAILMESSAGES" || count.U() == "" || pH.kd(connection.GetConnectionProperty("Protocol"), "POP"))) {
 				SqlQueryStatement applied = (SqlQueryStatement)select.Clone();
 				applied.SetCriteria(WithoutInputs(select.GetCriteria()));
-				return RowFilter.Apply(new VHb(sys == null ? GetColumns(null, null, table, null) : Array.ConvertAll(sys, name => new ColumnInfo(name, (int)(name == "DataType" ? System.Data.DbType.Int32 : System.Data.DbType.String), 0)), rows, connection.D), applied);
+				return RowFilter.Apply(new OperationResultSet(sys == null ? GetColumns(null, null, table, null) : Array.ConvertAll(sys, name => new ColumnInfo(name, (int)(name == "DataType" ? System.Data.DbType.Int32 : System.Data.DbType.String), 0)), rows, connection.D), applied);
 			}
 			List<string> names = new List<string>();
 			if (select != null && !select.IsAsteriskQuery()) {
@@ -135,11 +135,11 @@ namespace reo220X {
 				}
 			}
 			// A COUNT the server gave is a number (Int32, as the engine's row filter types a COUNT).
-			return new VHb(names.ConvertAll(name => new ColumnInfo(name, (int)(count.U() != "" && name == count.s() ? System.Data.DbType.Int32 : System.Data.DbType.String), 0)).ToArray(), rows, connection.D);
+			return new OperationResultSet(names.ConvertAll(name => new ColumnInfo(name, (int)(count.U() != "" && name == count.s() ? System.Data.DbType.Int32 : System.Data.DbType.String), 0)).ToArray(), rows, connection.D);
 		}
 
 		/// <summary>
-		/// The inputs of the message operation that a WHERE sets (VOI reads them); the rows do not hold them.
+		/// The inputs of the message operation that a WHERE sets (MailMessagesOperation reads them); the rows do not hold them.
 		/// </summary>
 		private static readonly string[] Inputs = { "DownloadAttachments", "IncludeMessage", "ItemsPerPage" };
 
@@ -153,16 +153,16 @@ namespace reo220X {
 		/// <summary>
 		/// Runs the operation registered under key on the connection's properties (and the input's), and gives its rows.
 		/// </summary>
-		private List<Vcn> Run(string key, SqlParser statement, Vcn extra) {
-			Vcn input = new Vcn();
+		private List<AttributeItem> Run(string key, SqlParser statement, AttributeItem extra) {
+			AttributeItem input = new AttributeItem();
 			foreach (string name in connection.ListConnectionPropertyNames()) {
 				input.LA(name, connection.GetConnectionProperty(name));
 			}
 			if (extra != null) {
 				pH.Hd(extra, input, false);
 			}
-			Iy operation = (Iy)Activator.CreateInstance(EmailADOFactory.Operations.Get("MELMETRO.EMAILADOOPS." + key));
-			VMk run = new VMk(statement, connection, input);
+			IEmailOperation operation = (IEmailOperation)Activator.CreateInstance(EmailADOFactory.Operations.Get("MELMETRO.EMAILADOOPS." + key));
+			OperationRun run = new OperationRun(statement, connection, input);
 			operation.rL(run);
 			Hashtable last = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			if (run.Rows.Count > 0) {
@@ -256,8 +256,8 @@ namespace reo220X {
 	/// <summary>
 	/// The layer that puts the command's parameter values into the statement's parameters (@name) before it runs.
 	/// </summary>
-	internal class Hpg : ProxyIDataAccess {
-		public Hpg(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class ParameterDataAccess : ProxyIDataAccess {
+		public ParameterDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -265,7 +265,7 @@ namespace reo220X {
 				foreach (SqlValueExpression parameter in statement.GetQuery().GetQuery().GetStatement().GetParameterList()) {
 					QueryParameter value = commandParameters.Get(parameter.GetParameterName());
 					if (value == null) {
-						throw new tVB("No value was given for the parameter " + parameter.GetParameterName() + ".");
+						throw new ProviderException("No value was given for the parameter " + parameter.GetParameterName() + ".");
 					}
 					parameter.SetParameterValue(value.GetOriginalValue());
 				}
@@ -275,22 +275,22 @@ namespace reo220X {
 	}
 
 	/// <summary>
-	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation, VOs) whether the
+	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation, EmailQueryEvaluation) whether the
 	/// source can run the query, and refuses one it cannot.
 	/// </summary>
-	internal class VHW : ProxyIDataAccess {
+	internal class EnhancedQueryDataAccess : ProxyIDataAccess {
 		private readonly IDataConnection connection;
 
-		public VHW(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		public EnhancedQueryDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 			connection = conn;
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
-			IQueryEvaluation evaluation = new VOs();
+			IQueryEvaluation evaluation = new EmailQueryEvaluation();
 			evaluation.SetConnection(connection);
 			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
 			if (result.GetResultInfo() != ResultInfo.Complete) {
-				throw new tVB("The query is not supported: " + string.Join(", ", result.GetUnsupportedElements().ToArray(typeof(object))));
+				throw new ProviderException("The query is not supported: " + string.Join(", ", result.GetUnsupportedElements().ToArray(typeof(object))));
 			}
 			return base.ExecuteQuery(statement, commandParameters, behavior);
 		}
@@ -299,15 +299,15 @@ namespace reo220X {
 	/// <summary>
 	/// The top layer: an error from below reaches the caller as the provider's DbException.
 	/// </summary>
-	internal class OH : ProxyIDataAccess {
-		public OH(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class ExceptionWrappingDataAccess : ProxyIDataAccess {
+		public ExceptionWrappingDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			try {
 				return base.ExecuteQuery(statement, commandParameters, behavior);
 			} catch (Exception ex) {
-				throw tVB.E(ex);
+				throw ProviderException.E(ex);
 			}
 		}
 
@@ -315,7 +315,7 @@ namespace reo220X {
 			try {
 				base.TestConnection();
 			} catch (Exception ex) {
-				throw tVB.E(ex);
+				throw ProviderException.E(ex);
 			}
 		}
 	}
@@ -324,7 +324,7 @@ namespace reo220X {
 	/// The provider's query evaluation: a query on one table, without joins, grouping or unions, runs on the
 	/// source; anything else is not supported.
 	/// </summary>
-	internal class VOs : IQueryEvaluation {
+	internal class EmailQueryEvaluation : IQueryEvaluation {
 		private IDataConnection connection;
 
 		public IQueryEvaluationResult CanExecute(SQLQuery query) {
@@ -389,7 +389,7 @@ namespace reo220X {
 	/// <summary>
 	/// A statement of the provider: its query, parameters and context variables.
 	/// </summary>
-	internal class VHa : IDataStatement {
+	internal class EmailStatement : IDataStatement {
 		private readonly IDataConnection connection;
 		private readonly Dictionary<string, string> variables = new Dictionary<string, string>();
 		private SQLQuery query;
@@ -397,7 +397,7 @@ namespace reo220X {
 		private int timeout;
 		private bool passThrough;
 
-		public VHa(IDataConnection connection, SQLQuery query) {
+		public EmailStatement(IDataConnection connection, SQLQuery query) {
 			this.connection = connection;
 			this.query = query;
 		}
@@ -423,15 +423,15 @@ namespace reo220X {
 	/// rows); a value of an Int32 or DateTime column is given as one where its text reads as one (empty: NULL), else as text.
 	/// limit: the most rows given (-1: all).
 	/// </summary>
-	internal class VHb : IResultSet {
+	internal class OperationResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly List<Vcn> rows = new List<Vcn>();
+		private readonly List<AttributeItem> rows = new List<AttributeItem>();
 		private readonly int affected;
 		private int position = -1;
 
-		public VHb(ColumnInfo[] columns, List<Vcn> source, int limit) {
+		public OperationResultSet(ColumnInfo[] columns, List<AttributeItem> source, int limit) {
 			this.columns = columns;
-			foreach (Vcn row in source) {
+			foreach (AttributeItem row in source) {
 				if (row.qo("@affectedrows") != null) {
 					affected += int.Parse(row.qo("@affectedrows"));
 				} else if (limit < 0 || rows.Count < limit) {

@@ -65,7 +65,7 @@ namespace reo220X {
 		/// <summary>
 		/// Copies every attribute of one item onto another (clear: empties the target first).
 		/// </summary>
-		public static void Hd(Vcn source, Vcn target, bool clear) {
+		public static void Hd(AttributeItem source, AttributeItem target, bool clear) {
 			if (clear) {
 				target.cT(null);
 			}

@@ -14,11 +14,11 @@ namespace reo220X {
 	/// SSLServerCert ("*" accepts any certificate), User, Password, Timeout (seconds).
 	/// </summary>
 	internal abstract class MailSession {
-		protected readonly VMk info;
+		protected readonly OperationRun info;
 		private TcpClient client;
 		private Stream stream;
 
-		protected MailSession(VMk info) {
+		protected MailSession(OperationRun info) {
 			this.info = info;
 		}
 
@@ -33,7 +33,7 @@ namespace reo220X {
 		protected void Run(Action work) {
 			string server = info.qv("Server");
 			if (pH.Jn(server)) {
-				throw new tVB("The Server connection property must be set.");
+				throw new ProviderException("The Server connection property must be set.");
 			}
 			string mode = pH.kM(info.qv("SSLMode"), "NONE").ToUpperInvariant();
 			int port;
@@ -81,7 +81,7 @@ namespace reo220X {
 				line.WriteByte((byte)value);
 			}
 			if (value == -1 && line.Length == 0) {
-				throw new tVB("The mail server closed the connection.");
+				throw new ProviderException("The mail server closed the connection.");
 			}
 			return Encoding.UTF8.GetString(line.ToArray()).TrimEnd('\r');
 		}
@@ -92,7 +92,7 @@ namespace reo220X {
 			while (read < count) {
 				int n = stream.Read(data, read, count - read);
 				if (n <= 0) {
-					throw new tVB("The mail server closed the connection.");
+					throw new ProviderException("The mail server closed the connection.");
 				}
 				read += n;
 			}

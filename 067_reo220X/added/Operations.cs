@@ -9,7 +9,7 @@ namespace reo220X {
 	/// An item: named attributes (names in any case), each with one or more values. An operation's input and each
 	/// row it gives back are items.
 	/// </summary>
-	internal class Vcn {
+	internal class AttributeItem {
 		internal readonly Dictionary<string, List<string>> Attributes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private bool flag;
 
@@ -80,18 +80,18 @@ namespace reo220X {
 	/// An operation's run: its statement, connection and input item; the row it is writing (qc), which it hands on
 	/// with qX: to the calling operation's callback, or else into the rows of the result.
 	/// </summary>
-	internal class VMk {
+	internal class OperationRun {
 		internal readonly SqlParser Statement;
-		internal readonly sq Connection;
-		internal readonly List<Vcn> Rows;
-		private readonly Vcn input;
-		private readonly Vcn output;
-		private readonly Uy callback;
+		internal readonly DataConnectionBase Connection;
+		internal readonly List<AttributeItem> Rows;
+		private readonly AttributeItem input;
+		private readonly AttributeItem output;
+		private readonly IRowReceiver callback;
 
-		internal VMk(SqlParser statement, sq connection, Vcn input) : this(statement, connection, input, new Vcn(), null, new List<Vcn>()) {
+		internal OperationRun(SqlParser statement, DataConnectionBase connection, AttributeItem input) : this(statement, connection, input, new AttributeItem(), null, new List<AttributeItem>()) {
 		}
 
-		private VMk(SqlParser statement, sq connection, Vcn input, Vcn output, Uy callback, List<Vcn> rows) {
+		private OperationRun(SqlParser statement, DataConnectionBase connection, AttributeItem input, AttributeItem output, IRowReceiver callback, List<AttributeItem> rows) {
 			Statement = statement;
 			Connection = connection;
 			this.input = input;
@@ -100,7 +100,7 @@ namespace reo220X {
 			Rows = rows;
 		}
 
-		internal Vcn Input {
+		internal AttributeItem Input {
 			get { return input; }
 		}
 
@@ -112,19 +112,19 @@ namespace reo220X {
 			output.LA(name, value);
 		}
 
-		public Vcn qc() {
+		public AttributeItem qc() {
 			return output;
 		}
 
-		public Vcn qW() {
-			return new Vcn();
+		public AttributeItem qW() {
+			return new AttributeItem();
 		}
 
 		public void qX() {
 			if (callback != null) {
 				callback.rA(output);
 			} else {
-				Vcn row = new Vcn();
+				AttributeItem row = new AttributeItem();
 				pH.Hd(output, row, false);
 				Rows.Add(row);
 			}
@@ -136,55 +136,55 @@ namespace reo220X {
 		/// Runs another operation on the input given; its rows go to callback (when given) and are written into this
 		/// run's row.
 		/// </summary>
-		public void Gj(Iy operation, Vcn operationInput, Uy rowCallback) {
-			operation.rL(new VMk(Statement, Connection, operationInput, output, rowCallback, Rows));
+		public void Gj(IEmailOperation operation, AttributeItem operationInput, IRowReceiver rowCallback) {
+			operation.rL(new OperationRun(Statement, Connection, operationInput, output, rowCallback, Rows));
 		}
 	}
 
 	/// <summary>
 	/// An operation the provider runs (the ones EmailADOFactory.Operations registers).
 	/// </summary>
-	internal interface Iy {
+	internal interface IEmailOperation {
 		string rA();
-		void rL(VMk info);
+		void rL(OperationRun info);
 	}
 
 	/// <summary>
 	/// An operation that takes the rows of the operation it runs.
 	/// </summary>
-	internal interface Uy {
-		void rA(Vcn info);
+	internal interface IRowReceiver {
+		void rA(AttributeItem info);
 	}
 
 	/// <summary>
 	/// The base of the provider's operations: the run, its input item (Y), statement (e), connection (D), whether
 	/// the protocol is IMAP (c), the mail operation to run (f: IMAP or POP) and its name (t).
 	/// </summary>
-	internal class VOc {
-		protected internal VMk cjz;
-		protected internal Vcn Y;
+	internal class EmailOperationBase {
+		protected internal OperationRun cjz;
+		protected internal AttributeItem Y;
 		protected internal SqlParser e;
-		protected internal sq D;
+		protected internal DataConnectionBase D;
 		protected internal bool c;
-		protected internal Iy f;
+		protected internal IEmailOperation f;
 		protected internal string t = "";
 		protected internal bool W;
 		protected internal ColumnInfo[] w;
-		protected internal VOh ad = new VOh();
+		protected internal StatementReader ad = new StatementReader();
 
-		protected internal void J(VMk info) {
+		protected internal void J(OperationRun info) {
 			cjz = info;
 			Y = info.Input;
 			e = info.Statement;
 			D = info.Connection;
 			c = !pH.kd(Y.qo("Protocol"), "POP");
-			f = c ? (Iy)new VOa() : new VOn();
+			f = c ? (IEmailOperation)new ExecuteImapOperation() : new ExecutePopOperation();
 		}
 
 		/// <summary>
 		/// A fetched message part: its text becomes the row's AttachmentData.
 		/// </summary>
-		protected internal void E(Vcn info) {
+		protected internal void E(AttributeItem info) {
 			if (!pH.Jn(info.qo("partdata"))) {
 				info.LA("AttachmentData", info.qo("partdata"));
 			}
@@ -195,7 +195,7 @@ namespace reo220X {
 	/// Reads a statement's parts for the operations: a value a WHERE clause sets, a value an INSERT or UPDATE
 	/// gives a column, and the provider's tables and their columns.
 	/// </summary>
-	internal class VOh {
+	internal class StatementReader {
 		/// <summary>
 		/// The value of `name = value` in the criteria (under AND), or null.
 		/// </summary>
@@ -234,21 +234,21 @@ namespace reo220X {
 		/// <summary>
 		/// The columns of a table of the provider.
 		/// </summary>
-		public ColumnInfo[] w(VMk info, string table) {
+		public ColumnInfo[] w(OperationRun info, string table) {
 			return info.Connection.GetColumns(null, null, table);
 		}
 
 		/// <summary>
 		/// The table of the provider by its name (any case); mustExist: an unknown table is an error, else null.
 		/// </summary>
-		public TableInfo K(VMk info, string table, bool mustExist) {
+		public TableInfo K(OperationRun info, string table, bool mustExist) {
 			foreach (TableInfo known in info.Connection.GetTables(null, null, null)) {
 				if (pH.kd(known.GetTableName(), table)) {
 					return known;
 				}
 			}
 			if (mustExist) {
-				throw VOr.O(table, "The table {0} does not exist.", new object[] { table });
+				throw OperationErrors.O(table, "The table {0} does not exist.", new object[] { table });
 			}
 			return null;
 		}
@@ -257,18 +257,18 @@ namespace reo220X {
 	/// <summary>
 	/// The errors of the operations (their table or operation, a message and its arguments).
 	/// </summary>
-	internal static class VOr {
-		public static tVB O(string source, string format, object[] args) {
-			return new tVB(source + ": " + string.Format(format, args));
+	internal static class OperationErrors {
+		public static ProviderException O(string source, string format, object[] args) {
+			return new ProviderException(source + ": " + string.Format(format, args));
 		}
 	}
 
 	/// <summary>
 	/// The errors of the POP operations.
 	/// </summary>
-	internal static class Vza {
-		public static tVB x(string source, string format, object[] args) {
-			return VOr.O(source, format, args);
+	internal static class PopErrors {
+		public static ProviderException x(string source, string format, object[] args) {
+			return OperationErrors.O(source, format, args);
 		}
 	}
 
@@ -276,13 +276,13 @@ namespace reo220X {
 	/// An error with a code (as "403").
 	/// </summary>
 	internal static class dp {
-		public static tVB M(string code, string format, object[] args) {
-			return new tVB("[" + code + "] " + string.Format(format, args));
+		public static ProviderException M(string code, string format, object[] args) {
+			return new ProviderException("[" + code + "] " + string.Format(format, args));
 		}
 	}
 
 	/// <summary>
-	/// What an operation asks of the connection (sq.Kf): to change data (w) and to create (N).
+	/// What an operation asks of the connection (DataConnectionBase.Kf): to change data (w) and to create (N).
 	/// </summary>
 	internal static class qU {
 		public const uint w = 2;
@@ -292,6 +292,6 @@ namespace reo220X {
 	/// <summary>
 	/// The base that VOq derives from: a result item of the provider's own.
 	/// </summary>
-	internal class Va : Vcn {
+	internal class Va : AttributeItem {
 	}
 }

@@ -10,19 +10,19 @@ namespace reo220X {
 	/// The tables operation (sys_tables): Mailboxes and a table per mailbox (IMAP: the server's mailboxes; POP: INBOX),
 	/// whose "other:FullTableName" is the mailbox's name on the server.
 	/// </summary>
-	internal class VOF : VOc, Iy, Uy {
+	internal class TablesOperation : EmailOperationBase, IEmailOperation, IRowReceiver {
 		public string rA() {
 			return null;
 		}
 
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
 			Table("Mailboxes", "Mailboxes");
 			if (!c) {
 				Table("INBOX", "INBOX");
 				return;
 			}
-			Vcn input = new Vcn();
+			AttributeItem input = new AttributeItem();
 			pH.Hd(Y, input, false);
 			input.LA("operation", "imapListMailboxes");
 			input.LA("searchcriteria", "*");
@@ -30,7 +30,7 @@ namespace reo220X {
 			cjz.Gj(f, input, this);
 		}
 
-		public void rA(Vcn info) {
+		public void rA(AttributeItem info) {
 			string mailbox = info.qo("mailbox");
 			info.cT(null);
 			Table(mailbox, mailbox);
@@ -48,7 +48,7 @@ namespace reo220X {
 	/// The columns operation (sys_tablecolumns) of a table (input "table"): the Mailboxes columns, or the message
 	/// columns of a mailbox table.
 	/// </summary>
-	internal class VOE : VOc, Iy {
+	internal class TableColumnsOperation : EmailOperationBase, IEmailOperation {
 		internal static readonly string[] MailboxColumns = { "Id", "Mailbox", "MessagesCount", "RecentMessagesCount" };
 		internal static readonly string[] MessageColumns = {
 			"Id", "Mailbox", "Subject", "FullFrom", "From", "FullTo", "To", "CC", "BCC", "Date", "MessageId", "Size", "Flags", "Labels",
@@ -59,7 +59,7 @@ namespace reo220X {
 			return null;
 		}
 
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
 			string table = info.qv("table");
 			bool mailboxes = pH.kd(table, "Mailboxes");
@@ -77,12 +77,12 @@ namespace reo220X {
 	/// <summary>
 	/// The connection test: connects to the mail server and signs in.
 	/// </summary>
-	internal class VOO : VOc, Iy {
+	internal class TestConnectionOperation : EmailOperationBase, IEmailOperation {
 		public string rA() {
 			return null;
 		}
 
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
 			Y.LA("operation", "connect");
 			cjz.Gj(f, Y, null);
@@ -92,23 +92,23 @@ namespace reo220X {
 	/// <summary>
 	/// The base of the sending operations.
 	/// </summary>
-	internal abstract class VOd : VOc, Iy {
+	internal abstract class SendOperationBase : EmailOperationBase, IEmailOperation {
 		public string rA() {
 			return null;
 		}
 
-		public abstract void rL(VMk info);
+		public abstract void rL(OperationRun info);
 	}
 
 	/// <summary>
 	/// Sends a message through the SMTP server (SMTPServer, SMTPPort; from User) with System.Net.Mail.
 	/// </summary>
-	internal class VOU : VOd {
-		public override void rL(VMk info) {
+	internal class SmtpSendOperation : SendOperationBase {
+		public override void rL(OperationRun info) {
 			J(info);
 			string server = pH.kM(info.qv("SMTPServer"), info.qv("Server"));
 			if (pH.Jn(server)) {
-				throw VOr.O("MailMessages", "SMTPServer must be set to send a message.", new object[0]);
+				throw OperationErrors.O("MailMessages", "SMTPServer must be set to send a message.", new object[0]);
 			}
 			using (MailMessage message = new MailMessage()) {
 				message.From = new MailAddress(info.qv("User"));
@@ -143,12 +143,12 @@ namespace reo220X {
 	/// Reads a SELECT for the mail operations: the message ids its WHERE names (Id = n, Id IN (...)), the IMAP
 	/// search keys of its other criteria, its LIMIT and a COUNT it asks for.
 	/// </summary>
-	internal class VOW {
+	internal class MailQueryReader {
 		private readonly bool gmail;
 		private ColumnInfo[] columns;
 		private SqlParser statement;
 
-		public VOW(bool gmail) {
+		public MailQueryReader(bool gmail) {
 			this.gmail = gmail;
 		}
 

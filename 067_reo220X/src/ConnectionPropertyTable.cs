@@ -7,7 +7,7 @@ namespace reo220X
 	/// = 3173). The record for setting k starts at index 19 × k. For example, Password is setting
 	/// 23 and starts at 437, and Timeout is setting 43 and starts at 817.
 	/// </summary>
-	internal sealed class ConnectionPropertyTable : qn
+	internal sealed class ConnectionPropertyTable : IConnectionPropertyTable
 	{
 		/// <summary>
 		/// Returns a new array on every call, filled in the same fixed order each time. Any code

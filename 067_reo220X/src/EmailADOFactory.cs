@@ -17,7 +17,7 @@ namespace reo220X {
 		public static DbOptionBuilder OptionBuilder = new DbOptionBuilder().Config(DbOptions.DateTimeFormats, "EEE, dd MMM yyyy HH:mm:ss ZZZZ '('ZZZ')'", "EEE, dd MMM yyyy HH:mm:ss ZZZZ")
                                                                 .Config(DbOptions.NormalizationOptions, NormalizationOption.DEFAULT_NORMALIZATIONS)
                                                                 .Config(DbOptions.NormalizerConfigurations, "MaxItems", "ItemsPerPage", "SearchCriteria", "IsHTML", "Importance", "Priority", "Sensitivity", "DeliveryNotification", "ReadReceipt", "ShowLabels", "ShowThreadId", "ShowMsgId", "UIDMode", "HasAttachments", "DownloadAttachments", "AttachmentFolder", "EMLFolder", "Overwrite")
-                                                                .Config(DbOptions.QueryEvaluation, typeof(VOs))
+                                                                .Config(DbOptions.QueryEvaluation, typeof(EmailQueryEvaluation))
                                                                 .Config(DbOptions.AggregateEngine, "COUNT", "CONTAINS");
 
 		/// <summary>
@@ -25,29 +25,29 @@ namespace reo220X {
 		/// caller can look up Operations.
 		/// </summary>
 		static EmailADOFactory() {
-			Operations.s("MELMETRO.EMAILADOOPS.EXECUTEIMAP", typeof(VOa));
-			Operations.s("MELMETRO.EMAILADOOPS.EXECUTEPOP", typeof(VOn));
-			Operations.s("MELMETRO.EMAILADOOPS.MAILBOXES", typeof(VOy));
-			Operations.s("MELMETRO.EMAILADOOPS.MAILMESSAGES", typeof(VOI));
-			Operations.s("MELMETRO.EMAILADOOPS.SYSTABLECOLUMNS", typeof(VOE));
-			Operations.s("MELMETRO.EMAILADOOPS.SYSTABLES", typeof(VOF));
-			Operations.s("MELMETRO.EMAILADOOPS.TESTCONNECTION", typeof(VOO));
+			Operations.s("MELMETRO.EMAILADOOPS.EXECUTEIMAP", typeof(ExecuteImapOperation));
+			Operations.s("MELMETRO.EMAILADOOPS.EXECUTEPOP", typeof(ExecutePopOperation));
+			Operations.s("MELMETRO.EMAILADOOPS.MAILBOXES", typeof(MailboxesOperation));
+			Operations.s("MELMETRO.EMAILADOOPS.MAILMESSAGES", typeof(MailMessagesOperation));
+			Operations.s("MELMETRO.EMAILADOOPS.SYSTABLECOLUMNS", typeof(TableColumnsOperation));
+			Operations.s("MELMETRO.EMAILADOOPS.SYSTABLES", typeof(TablesOperation));
+			Operations.s("MELMETRO.EMAILADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
 		}
 
 		public static IDataAccess CreateDataAccess(IDataConnection conn, DataAccessOptions options) {
-			// Enhanced queries add one more layer, VHW, between OH and Hpg. Each layer wraps the
-			// one passed to it, and Hpr always sits at the bottom with no inner layer. Every other
+			// Enhanced queries add one more layer, EnhancedQueryDataAccess, between ExceptionWrappingDataAccess and ParameterDataAccess. Each layer wraps the
+			// one passed to it, and EmailDataAccess always sits at the bottom with no inner layer. Every other
 			// options value falls through to the shorter chain.
 			if (options == DataAccessOptions.EnhancedQuery) {
-				IDataAccess odc = new Hpr(conn, null);
-				IDataAccess pdc = new Hpg(conn, odc);
-				IDataAccess qdc = new VHW(conn, pdc);
-				return new OH(conn, qdc);
+				IDataAccess odc = new EmailDataAccess(conn, null);
+				IDataAccess pdc = new ParameterDataAccess(conn, odc);
+				IDataAccess qdc = new EnhancedQueryDataAccess(conn, pdc);
+				return new ExceptionWrappingDataAccess(conn, qdc);
 			}
 
-            IDataAccess hpr = new Hpr(conn, null);
-            IDataAccess hpg = new Hpg(conn, hpr);
-            return new OH(conn, hpg);
+            IDataAccess hpr = new EmailDataAccess(conn, null);
+            IDataAccess hpg = new ParameterDataAccess(conn, hpr);
+            return new ExceptionWrappingDataAccess(conn, hpg);
         }
 	}
 }

@@ -13,14 +13,14 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider067 {
 	/// <summary>
-	/// The Email provider (067) behind its licence check: its data connection (sU) and data-access chain against a
+	/// The Email provider (067) behind its licence check: its data connection (EmailDataConnection) and data-access chain against a
 	/// small IMAP listener on localhost that answers from the messages a test gives it.
 	/// </summary>
 	public class EmailProviderTests {
 		[Fact]
 		public void SelectListsTablesAndReadsTheMailboxsMessagesAsRows() {
 			using (ImapListener server = new ImapListener("From: Ann <ann@example.org>\r\nSubject: =?UTF-8?B?SGVsbG8=?=\r\n\r\nHi\r\n", "From: bob@example.org\r\nSubject: Two\r\n\r\nYo\r\n")) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				TableInfo[] tables = connection.GetTables(null, null, null);
 				Assert.Equal(new[] { "Mailboxes", "INBOX", "Archive" }, Array.ConvertAll(tables, t => t.GetTableName()));
 				Assert.Contains(connection.GetColumns(null, null, "INBOX"), c => c.GetColumnName() == "Subject");
@@ -38,7 +38,7 @@ namespace BackEnd.Tests.Provider067 {
 		public void TheMailboxesWhereKeepsOnlyTheMatchingMailboxes() {
 			using (ImapListener server = new ImapListener()) {
 				server.More = new[] { "Receipts", "Travel", "Rent" };
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				Assert.Equal(new[] { "Receipts|Receipts|8|0" }, Read(connection.ExecuteQuery("SELECT * FROM Mailboxes WHERE Mailbox='Receipts'", null, 0)));
 				Assert.Contains("STATUS \"Receipts\" (MESSAGES RECENT UNSEEN)", server.Commands);
 				QueryParameterCollection parameters = new QueryParameterCollection();
@@ -53,7 +53,7 @@ namespace BackEnd.Tests.Provider067 {
 				"Subject: Report\r\nDate: Tue, 02 Jan 2024 10:00:00 +0000\r\n\r\nx\r\n",
 				"Subject: Report and more\r\nDate: Wed, 27 Dec 2023 09:00:00 +0100 (CET)\r\n\r\nlonger text\r\n",
 				"Subject: Other\r\n\r\ny\r\n")) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				QueryParameterCollection parameters = new QueryParameterCollection();
 				parameters.Add(new QueryParameter("@subject", "Report"));
 				Assert.Equal(new[] { "1|Report" }, Read(connection.ExecuteQuery("SELECT Id, Subject FROM INBOX WHERE Subject = @subject AND ItemsPerPage = 5", parameters, 0)));
@@ -80,7 +80,7 @@ namespace BackEnd.Tests.Provider067 {
 		public void InnerWildcardsAndAPopCountGiveExactlyTheMatchingRows() {
 			string[] mails = { "Subject: Spare parts invoice\r\n\r\nx\r\n", "Subject: Spare wheel\r\n\r\ny\r\n", "Subject: Cider press manual\r\n\r\nz\r\n", "Subject: Ciderpress\r\n\r\nw\r\n" };
 			using (ImapListener server = new ImapListener(mails)) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				Assert.Equal(new[] { "1|Spare parts invoice" }, Read(connection.ExecuteQuery("SELECT Id, Subject FROM INBOX WHERE Subject LIKE 'Spare%invoice'", null, 0)));
 				Assert.Equal(new[] { "3" }, Read(connection.ExecuteQuery("SELECT Id FROM INBOX WHERE Subject LIKE 'Cider_press%'", null, 0)));
 				Assert.Contains("SEARCH SUBJECT \"Cider\"", server.Commands);
@@ -88,7 +88,7 @@ namespace BackEnd.Tests.Provider067 {
 				Assert.Equal(new[] { "Archive" }, Read(connection.ExecuteQuery("SELECT TableName FROM sys_tables WHERE TableName LIKE 'A%'", null, 0)));
 			}
 			using (ImapListener server = new ImapListener(mails) { Pop = true }) {
-				sU connection = server.Open("", "POP");
+				EmailDataConnection connection = server.Open("", "POP");
 				IResultSet rows = connection.ExecuteQuery("SELECT COUNT(*) FROM INBOX", null, 0);
 				Assert.True(rows.Next());
 				Assert.Equal(new object[] { (int)System.Data.DbType.Int32, 4 }, new[] { rows.GetMetadata()[0].GetDataType(), rows.GetValue(0) });
@@ -109,7 +109,7 @@ namespace BackEnd.Tests.Provider067 {
 		[Fact]
 		public void AWriteTakesItsRowOnlyFromAnIdEqualityAndCountsIt() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n", "Subject: Three\r\n\r\nz\r\n")) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				Exception error = Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Subject = 'One'", null, 0));
 				Assert.Contains("takes only Id = value", error.Message);
 				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen' WHERE Id = 1 OR Id = 3", null, 0));
@@ -122,7 +122,7 @@ namespace BackEnd.Tests.Provider067 {
 		[Fact]
 		public void IdEqualitiesThatDisagreeAreRefusedBeforeAnyChange() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n", "Subject: Three\r\n\r\nz\r\n")) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				Assert.Contains("one value", Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Answered' WHERE Id = 2 AND Id = 3", null, 0)).Message);
 				Assert.DoesNotContain(server.Commands, c => c.Contains("STORE") || c == "EXPUNGE");
 				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 2 AND Id = '2'", null, 0).GetRowsAffected());
@@ -141,7 +141,7 @@ namespace BackEnd.Tests.Provider067 {
 		[Fact]
 		public void ADeleteExpungesOnlyItsOwnMessageOrIsRefusedBeforeAnyChange() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n", "Subject: Two\r\n\r\ny\r\n")) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				Assert.Equal(1, connection.ExecuteQuery("DELETE FROM INBOX WHERE Id = 1", null, 0).GetRowsAffected());
 				Assert.Contains("UID EXPUNGE 101", server.Commands);
 				Assert.DoesNotContain("EXPUNGE", server.Commands);
@@ -187,7 +187,7 @@ namespace BackEnd.Tests.Provider067 {
 		[Fact]
 		public void UpdatingFlagsStoresThemAndCountsTheRow() {
 			using (ImapListener server = new ImapListener("Subject: One\r\n\r\nx\r\n")) {
-				sU connection = server.Open("");
+				EmailDataConnection connection = server.Open("");
 				Assert.ThrowsAny<Exception>(() => connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen', Mailbox = 'Archive' WHERE Id = 1", null, 0));
 				Assert.DoesNotContain(server.Commands, c => c.StartsWith("STORE") || c.StartsWith("COPY"));
 				IResultSet result = connection.ExecuteQuery("UPDATE INBOX SET Flags = 'Seen, Flagged' WHERE Id = 1", null, 0);
@@ -248,7 +248,7 @@ namespace BackEnd.Tests.Provider067 {
 				get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
 			}
 
-			public sU Open(string readOnly, string protocol = "") {
+			public EmailDataConnection Open(string readOnly, string protocol = "") {
 				KeyValueMap<string, object> properties = new KeyValueMap<string, object>();
 				properties.Put("server", "127.0.0.1");
 				properties.Put("port", Port.ToString());
@@ -257,7 +257,7 @@ namespace BackEnd.Tests.Provider067 {
 				properties.Put("readonly", readOnly);
 				properties.Put("protocol", protocol);
 				properties.Put("uidmode", UidMode);
-				sU connection = new sU(tVp.m);
+				EmailDataConnection connection = new EmailDataConnection(tVp.m);
 				connection.y(properties);
 				connection.Open();
 				return connection;

@@ -193,7 +193,7 @@ namespace System.Data.CData.Email {
     internal override DbConnectionStringBuilder ConnString {
       get {
         if (connString == null) {
-          qW match = sO.l().x(D);
+          PoolEntry match = ConnectionPoolRegistry.l().x(D);
           if (match != null && match.d != null) {
             // The pooled entry's builder is reused only when the pool lookup on D returns both a
             // match and its builder. Otherwise the builder is parsed from D.
@@ -226,7 +226,7 @@ namespace System.Data.CData.Email {
     /// The data connection is created lazily on first access, which also reads the connection
     /// settings into the property map.
     /// </summary>
-    internal override sq DataConnection {
+    internal override DataConnectionBase DataConnection {
       get {
         if (L == null) {
           Initialize();
@@ -300,7 +300,7 @@ namespace System.Data.CData.Email {
       }
       catch(Exception ex)
       {
-        throw tVB.E(ex);
+        throw ProviderException.E(ex);
       }
       return _transaction;
     }
@@ -332,7 +332,7 @@ namespace System.Data.CData.Email {
       }
       catch(Exception ex)
       {
-        throw tVB.E(ex);
+        throw ProviderException.E(ex);
       }
     }
 
@@ -356,7 +356,7 @@ namespace System.Data.CData.Email {
       } else {
         try
         {
-          qW match = sO.l().x(D);
+          PoolEntry match = ConnectionPoolRegistry.l().x(D);
           // Properties are loaded here only when the pool has no entry for this connection string.
           // A pooled connection keeps the settings already in the pool.
           if (match == null) {
@@ -375,7 +375,7 @@ namespace System.Data.CData.Email {
         }
         catch(Exception ex)
         {
-          throw tVB.E(ex);
+          throw ProviderException.E(ex);
         }
       }
     }
@@ -384,7 +384,7 @@ namespace System.Data.CData.Email {
 
       this.InitializeProperties();
 
-      L = new sU(tVp.m);
+      L = new EmailDataConnection(tVp.m);
       L.y(awa);
     }
 
@@ -474,7 +474,7 @@ namespace System.Data.CData.Email {
       } catch(DbException) {
         throw;
       } catch(Exception ex) {
-        throw tVB.E(ex);
+        throw ProviderException.E(ex);
       }
     }
 
@@ -492,12 +492,12 @@ namespace System.Data.CData.Email {
     public static void ClearPool(EmailConnection connection) {
       if (connection != null) {
         // Pools are keyed by the raw connection string D, so a null connection clears nothing.
-        sO.l().ClearPool(connection.D);
+        ConnectionPoolRegistry.l().ClearPool(connection.D);
       }
     }
 
     public static void ClearAllPools() {
-      sO.l().ClearAll();
+      ConnectionPoolRegistry.l().ClearAll();
     }
 
     public object Clone() {
@@ -521,7 +521,7 @@ namespace System.Data.CData.Email {
         L.KP(null);
       }
       else {
-        L.KP(new Hpy(schemaDefinition));
+        L.KP(new SchemaDefinitionSource(schemaDefinition));
       }
     }
 
@@ -546,7 +546,7 @@ namespace System.Data.CData.Email {
       if(factory == null) {
         throw new ArgumentNullException("Cannot assign null token store factory on connection");
       }
-      sq.K(new En(factory));
+      DataConnectionBase.K(new En(factory));
     }
     #endregion
     #region Private Methods
@@ -795,7 +795,7 @@ namespace System.Data.CData.Email {
 }
 
 namespace reo220X {
-  internal class SchemaDefinitionAdapter : zI {
+  internal class SchemaDefinitionAdapter : ISchemaSource {
     private System.Data.CData.Email.ISchemaDefinition delegate_;
     public SchemaDefinitionAdapter(System.Data.CData.Email.ISchemaDefinition schemaDefinition) {
       delegate_ = schemaDefinition;

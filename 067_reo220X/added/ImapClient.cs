@@ -5,18 +5,18 @@ namespace reo220X {
 	using System.Text.RegularExpressions;
 
 	/// <summary>
-	/// The IMAP client of the IMAP operations (VOa). Each call signs in, does its work on the input's mailbox,
+	/// The IMAP client of the IMAP operations (ExecuteImapOperation). Each call signs in, does its work on the input's mailbox,
 	/// ids ("id", "messagestolist"), flags, labels and search keys, writes its rows (qX) and signs out. uidmode: ids
 	/// are UIDs, else message sequence numbers.
 	/// </summary>
-	internal class VzH : MailSession {
+	internal class ImapClient : MailSession {
 		private int tag;
 		private bool gmail;
 		private bool outlook;
 		private bool listed = true;
 		private bool missing;
 
-		public VzH(VMk info) : base(info) {
+		public ImapClient(OperationRun info) : base(info) {
 		}
 
 		protected override int PlainPort { get { return 143; } }
@@ -100,7 +100,7 @@ namespace reo220X {
 		}
 
 		/// <summary>imapGetPart: the text of a message's part (partid, else the whole text) as partdata.</summary>
-		public void OH() {
+		public void ExceptionWrappingDataAccess() {
 			Run(() => {
 				Select(true);
 				Command(Prefix + "FETCH " + Id() + " BODY.PEEK[" + pH.kM(info.qv("partid"), "TEXT") + "]", (line, literals) => {
@@ -216,7 +216,7 @@ namespace reo220X {
 				Write(current + " APPEND " + Quote(info.qv("mailbox")) + " {" + message.Length + "}\r\n");
 				string line = ReadLine();
 				if (!line.StartsWith("+")) {
-					throw new tVB("IMAP: " + line);
+					throw new ProviderException("IMAP: " + line);
 				}
 				Write(Encoding.UTF8.GetString(message) + "\r\n");
 				Finish(current, null);
@@ -231,7 +231,7 @@ namespace reo220X {
 			bool plus = false;
 			Command("CAPABILITY", (line, literals) => plus |= Regex.IsMatch(line, "^\\* CAPABILITY .*\\b(UIDPLUS|IMAP4rev2)\\b", RegexOptions.IgnoreCase));
 			if (!plus) {
-				throw new tVB("IMAP: the server does not take UID EXPUNGE (UIDPLUS), which removes one message alone; EXPUNGE would remove every message flagged \\Deleted.");
+				throw new ProviderException("IMAP: the server does not take UID EXPUNGE (UIDPLUS), which removes one message alone; EXPUNGE would remove every message flagged \\Deleted.");
 			}
 			string uid = Uid ? Id() : null;
 			if (!Uid) {
@@ -241,7 +241,7 @@ namespace reo220X {
 				});
 			}
 			if (uid == null) {
-				throw new tVB("IMAP: the server gave no UID for message " + Id() + ", so it can not be removed alone.");
+				throw new ProviderException("IMAP: the server gave no UID for message " + Id() + ", so it can not be removed alone.");
 			}
 			return "UID EXPUNGE " + uid;
 		}
@@ -284,7 +284,7 @@ namespace reo220X {
 		private string Id() {
 			string id = pH.kM(info.qv("id"), info.qv("messagestolist"));
 			if (pH.Jn(id)) {
-				throw new tVB("IMAP: a message id is needed.");
+				throw new ProviderException("IMAP: a message id is needed.");
 			}
 			return id.Replace(" ", "");
 		}
@@ -371,7 +371,7 @@ namespace reo220X {
 				if (response.StartsWith(current + " ")) {
 					string status = response.Substring(current.Length + 1);
 					if (!status.StartsWith("OK")) {
-						throw new tVB("IMAP: " + status);
+						throw new ProviderException("IMAP: " + status);
 					}
 					return;
 				}

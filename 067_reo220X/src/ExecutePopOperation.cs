@@ -6,14 +6,14 @@ namespace reo220X {
 	using System.Security.Cryptography.X509Certificates;
 	using System.Windows.Forms;
 	
-	internal class VOn : VOc, Iy {
+	internal class ExecutePopOperation : EmailOperationBase, IEmailOperation {
 		public string rA() {
 			string output = null;
 			return output;
 		}
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
-			Vzs qg = new Vzs(info);
+			PopClient qg = new PopClient(info);
 			string str = this.Y.qo("Operation");
 			bool flag = !pH.kd(str, "popGetPart");
 			if (!flag) {

@@ -3,7 +3,7 @@ namespace reo220X {
 	/// A table of connection properties: 19 slots a property (name, display name, type, default, allowed values,
 	/// description, required, category, documented, ...), as ConnectionPropertyTable gives them.
 	/// </summary>
-	internal interface qn {
+	internal interface IConnectionPropertyTable {
 		string[] ro();
 	}
 }

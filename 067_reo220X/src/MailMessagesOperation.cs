@@ -9,7 +9,7 @@ namespace reo220X {
 	using System.Security.Cryptography.X509Certificates;
 	using System.Windows.Forms;
 	
-	internal class VOI : VOc, Iy, Uy {
+	internal class MailMessagesOperation : EmailOperationBase, IEmailOperation, IRowReceiver {
 		protected internal static string[] u;
 		protected internal static string[] ckj;
 		protected internal StatementType ckk;
@@ -17,13 +17,13 @@ namespace reo220X {
 			string output = null;
 			return output;
 		}
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
 			this.S = base.e.GetStatement().GetTableName();
 			this.ckl = !(base.e.GetStatementType() == StatementType.SELECT);
 			
 			bool flag = pH.kd(this.D.GetConnectionProperty("EmailService"), "Gmail");
-			this.k = new VOW(flag);
+			this.k = new MailQueryReader(flag);
 			base.w = this.ad.w(this.cjz, this.S);
 			this.k.O(base.w);
 			this.k.I(base.e);
@@ -59,20 +59,20 @@ namespace reo220X {
 			} else {
 				this.PreparePopOperation(this.Y);
 			}
-			this.I(this.Y, VOI.u, VOI.ckj);
+			this.I(this.Y, MailMessagesOperation.u, MailMessagesOperation.ckj);
 			this.uj();
 			this.Y.LA("operation", this.t);
 			this.W = pH.kd(this.t, "popGetPart");
-			flag2 = (base.f is VOd);
+			flag2 = (base.f is SendOperationBase);
 			if (flag2) {
 				this.ApplySendDefaults();
 			}
 			this.cjz.Gj(base.f, this.Y, this);
 		}
 		protected internal virtual void uj() {
-			bool flag = !(base.f is VOn) || !base.c;
+			bool flag = !(base.f is ExecutePopOperation) || !base.c;
 			if (!flag) {
-				base.f = new VOa();
+				base.f = new ExecuteImapOperation();
 			}
 		}
 		private void ApplySendDefaults() {
@@ -144,7 +144,7 @@ namespace reo220X {
 			string text2 = this.ad.ep(base.e.GetStatement().GetCriteria(), "id");
 			this.Y.LA("id", text2);
 		}
-		public void rA(Vcn info) {
+		public void rA(AttributeItem info) {
 			bool flag = !this.G;
 			if (!flag) {
 				info.LA(this.g, pH.kM(info.qo("messagecount"), info.qo("unreadmessagecount")));
@@ -179,7 +179,7 @@ namespace reo220X {
 							info.LA("rows@next", info.qo("nextpageindex"));
 						}
 					}
-					this.C(info, VOI.u, VOI.ckj);
+					this.C(info, MailMessagesOperation.u, MailMessagesOperation.ckj);
 					flag = !this.W;
 					if (!flag) {
 						base.E(info);
@@ -192,8 +192,8 @@ namespace reo220X {
 			}
 			this.cjz.qX();
 		}
-		private void AddAffectedRowsRow(Vcn info) {
-			Vcn savedRow = this.cjz.qW();
+		private void AddAffectedRowsRow(AttributeItem info) {
+			AttributeItem savedRow = this.cjz.qW();
 			bool flag = info.qh();
 			if (flag) {
 				savedRow.ck(true);
@@ -204,7 +204,7 @@ namespace reo220X {
 			this.cjz.qX();
 			pH.Hd(savedRow, this.cjz.qc(), false);
 		}
-		private void PrepareImapOperation(Vcn info) {
+		private void PrepareImapOperation(AttributeItem info) {
 			bool flag = !(this.ckk == StatementType.SELECT);
 			if (!flag) {
 				this.PrepareSelect(info);
@@ -221,7 +221,7 @@ namespace reo220X {
 						if (!flag) {
 							flag = !pH.Jn(this.ad.ep(base.e.GetStatement().GetCriteria(), "Id"));
 							if (!flag) {
-								throw VOr.O("MailMessages", "You must specify the Id of the mail item to delete.", new object[0]);
+								throw OperationErrors.O("MailMessages", "You must specify the Id of the mail item to delete.", new object[0]);
 							}
 							this.t = "imapDelete";
 						}
@@ -229,18 +229,18 @@ namespace reo220X {
 				}
 			}
 		}
-		private void PrepareUpdate(Vcn info) {
+		private void PrepareUpdate(AttributeItem info) {
 			string col = this.ad.eg(base.e.GetStatement().GetColumns(), "Labels");
 			string col2 = this.ad.eg(base.e.GetStatement().GetColumns(), "Flags");
 			bool flag = (pH.Jn(col) || pH.Jn(col2)) && (pH.Jn(this.cjz.qv("DestinationMailbox")) || pH.Jn(col)) && (pH.Jn(this.cjz.qv("DestinationMailbox")) || pH.Jn(col2)) && base.e.GetStatement().GetColumns().Count == 1;
 			if (!flag) {
-				throw VOr.O("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time, nor another column with them.", new object[0]);
+				throw OperationErrors.O("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time, nor another column with them.", new object[0]);
 			}
 			flag = pH.Jn(col);
 			if (!flag) {
 				flag = pH.kk(info.qo("isgmailspecial"), false);
 				if (!flag) {
-					throw VOr.O("MailMessages", "This feature is limited to use with Google only.", new object[0]);
+					throw OperationErrors.O("MailMessages", "This feature is limited to use with Google only.", new object[0]);
 				}
 				info.LA("operationType", "replace");
 				Vsr labelList = new Vsr();
@@ -271,10 +271,10 @@ namespace reo220X {
 						info.LA("Mailbox", info.qo("Table"));
 						flag = (!pH.Jn(info.qo("Mailbox")) && !pH.Jn(info.qo("Id")));
 						if (!flag) {
-							throw VOr.O("MailMessages", "You must specify both the the Message Id of the message you want to move.", new object[0]);
+							throw OperationErrors.O("MailMessages", "You must specify both the the Message Id of the message you want to move.", new object[0]);
 						}
 					} else {
-						throw VOr.O("MailMessages", "You cannot update this column.", new object[0]);
+						throw OperationErrors.O("MailMessages", "You cannot update this column.", new object[0]);
 					}
 				}
 			}
@@ -283,7 +283,7 @@ namespace reo220X {
 			string result = pH.kM(this.ad.eg(base.e.GetStatement().GetColumns(), name), this.Y.qo(name));
 			return result;
 		}
-		private void PrepareInsert(Vcn info) {
+		private void PrepareInsert(AttributeItem info) {
 			string text = this.GetValue("To");
 			string text2 = this.GetValue("cc");
 			string text3 = this.GetValue("bcc");
@@ -297,11 +297,11 @@ namespace reo220X {
 			bool flag3 = flag2 && (!pH.Jn(text4) || !pH.Jn(text5));
 
 			if (!flag3) {
-				throw VOr.O("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.", new object[0]);
+				throw OperationErrors.O("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.", new object[0]);
 			}
 			flag3 = !pH.Jn(text6);
 			if (!flag3) {
-				throw VOr.O("MailMessages", "You must specify a MessageBody.", new object[0]);
+				throw OperationErrors.O("MailMessages", "You must specify a MessageBody.", new object[0]);
 			}
 			info.LA("To", pH.Hs(text, ";", ","));
 			info.LA("cc", pH.Hs(text2, ";", ","));
@@ -310,7 +310,7 @@ namespace reo220X {
 			info.LA(fn, text6);
 			flag3 = ((!flag2 || pH.Jn(text4)) && base.c);
 			if (!flag3) {
-				base.f = new VOU();
+				base.f = new SmtpSendOperation();
 			} else {
 				flag3 = pH.Jn(text5);
 				if (!flag3) {
@@ -334,16 +334,16 @@ namespace reo220X {
 			});
 			flag3 = (info.qY("Attachment") == info.qY("AttachmentData") || !(info.qY("AttachmentData") > 0));
 			if (!flag3) {
-				throw VOr.O("MailMessages", "Attachments and AttachmentData must contain the same number of items when specifying attachment data.", new object[0]);
+				throw OperationErrors.O("MailMessages", "Attachments and AttachmentData must contain the same number of items when specifying attachment data.", new object[0]);
 			}
 		}
-		private void PrepareSelect(Vcn info) {
+		private void PrepareSelect(AttributeItem info) {
 			bool flag = !this.G;
 			if (!flag) {
 				info.LA("Id", this.S);
 				this.t = "emailadoMailboxes";
 				base.c = false;
-				base.f = new VOy();
+				base.f = new MailboxesOperation();
 			} else {
 				flag = (!pH.Jn(this.k.f()) || !pH.Jn(info.qo("SearchCriteria")));
 				if (!flag) {
@@ -360,7 +360,7 @@ namespace reo220X {
 				}
 			}
 		}
-		private void PreparePopOperation(Vcn info) {
+		private void PreparePopOperation(AttributeItem info) {
 			bool flag = !(this.ckk == StatementType.SELECT);
 			if (!flag) {
 				string text = this.k.f();
@@ -378,7 +378,7 @@ namespace reo220X {
 					string text2 = this.ad.ep(base.e.GetStatement().GetCriteria(), "Id");
 					flag = !pH.Jn(text2);
 					if (!flag) {
-						throw Vza.x("MailMessages", "You must specify the Id of the mail item to delete.", new object[0]);
+						throw PopErrors.x("MailMessages", "You must specify the Id of the mail item to delete.", new object[0]);
 					}
 					this.t = "popDelete";
 				} else {
@@ -386,12 +386,12 @@ namespace reo220X {
 					if (!flag) {
 						this.PrepareInsert(info);
 					} else {
-						throw Vza.x("MailMessages", "Action not supported. You must execute SELECT, INSERT, or DELETE.", new object[0]);
+						throw PopErrors.x("MailMessages", "Action not supported. You must execute SELECT, INSERT, or DELETE.", new object[0]);
 					}
 				}
 			}
 		}
-		protected internal void I(Vcn info, string[] itemNames, string[] columnNames) {
+		protected internal void I(AttributeItem info, string[] itemNames, string[] columnNames) {
 			int i = 0;
 			while (i < itemNames.Length) {
 				int num = info.qY(columnNames[i]);
@@ -417,7 +417,7 @@ namespace reo220X {
 				i++;
 			}
 		}
-		protected internal void C(Vcn info, string[] itemNames, string[] columnNames) {
+		protected internal void C(AttributeItem info, string[] itemNames, string[] columnNames) {
 			int i = 0;
 			while (i < itemNames.Length) {
 				int num = info.qY(itemNames[i]);
@@ -463,10 +463,10 @@ namespace reo220X {
 		protected internal string g = "";
 		protected internal bool T = false;
 		protected internal bool e = false;
-		protected internal VOW k = null;
+		protected internal MailQueryReader k = null;
 		protected internal bool ckl = false;
 		protected internal bool G = false;
-		static VOI() {
+		static MailMessagesOperation() {
 			string[] array = new string[8];
 			array[0] = "attachment";
 			array[1] = "AttachmentData";
@@ -476,7 +476,7 @@ namespace reo220X {
 			array[5] = "part:filename";
 			array[6] = "part:id";
 			array[7] = "part:size";
-			VOI.u = array;
+			MailMessagesOperation.u = array;
 			string[] array2 = new string[8];
 			array2[0] = "Attachments";
 			array2[1] = "AttachmentData";
@@ -486,7 +486,7 @@ namespace reo220X {
 			array2[5] = "PartFilenames";
 			array2[6] = "PartIds";
 			array2[7] = "PartSizes";
-			VOI.ckj = array2;
+			MailMessagesOperation.ckj = array2;
 		}
 	}
 }

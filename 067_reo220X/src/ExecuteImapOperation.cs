@@ -9,14 +9,14 @@ namespace reo220X {
 	using System.Security.Cryptography.X509Certificates;
 	using System.Windows.Forms;
 	
-	internal class VOa : VOc, Iy {
+	internal class ExecuteImapOperation : EmailOperationBase, IEmailOperation {
 		public string rA() {
 			string output = null;
 			return output;
 		}
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
-			VzH ic = new VzH(info);
+			ImapClient ic = new ImapClient(info);
 			bool flag = !pH.kk(info.qv("isgmailspecial"), false);
 			if (!flag) {
 				ic.E(true);
@@ -24,7 +24,7 @@ namespace reo220X {
 			string str = this.Y.qo("operation");
 			flag = !pH.kd(str, "imapGetPart");
 			if (!flag) {
-				ic.OH();
+				ic.ExceptionWrappingDataAccess();
 			} else {
 				flag = !pH.kd(str, "connect");
 				if (!flag) {
@@ -121,10 +121,10 @@ namespace reo220X {
 																		if (!flag) {
 																			flag = pH.Jn(info.qv("startid"));
 																			if (!flag) {
-																				throw VOr.O("List Messages", "'startid' is only valid when 'uidmode' is FALSE.", new object[0]);
+																				throw OperationErrors.O("List Messages", "'startid' is only valid when 'uidmode' is FALSE.", new object[0]);
 																			}
 																		}
-																		ic = new VzH(info);
+																		ic = new ImapClient(info);
 																		flag = !pH.kk(info.qv("isgmailspecial"), false);
 																		if (!flag) {
 																			ic.E(true);

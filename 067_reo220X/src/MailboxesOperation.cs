@@ -8,13 +8,13 @@ namespace reo220X {
 	using System.Security.Cryptography.X509Certificates;
 	using System.Windows.Forms;
 	
-	internal class VOy : VOc, Iy, Uy {
+	internal class MailboxesOperation : EmailOperationBase, IEmailOperation, IRowReceiver {
 		protected internal bool d;
 		public string rA() {
 			string text = "";
 			return text;
 		}
-		public void rL(VMk info) {
+		public void rL(OperationRun info) {
 			J(info);
 			this.d = (this.e == null || this.e.GetStatementType() == StatementType.SELECT);
 			bool flag = !this.c;
@@ -29,7 +29,7 @@ namespace reo220X {
 					this.cjz.jY("RecentMessagesCount", "0");
 					this.cjz.qX();
 				} else {
-					throw Vza.x("Mailboxes", "POP does not support mailboxes. Only INBOX is available.", new object[0]);
+					throw PopErrors.x("Mailboxes", "POP does not support mailboxes. Only INBOX is available.", new object[0]);
 				}
 			}
 			this.uj();
@@ -72,7 +72,7 @@ namespace reo220X {
 		private void PrepareRename() {
 			bool flag = !pH.Jn(this.cjz.qv("Mailbox"));
 			if (!flag) {
-				throw VOr.O("Mailboxes", "You must specify a new mailbox name.", new object[0]);
+				throw OperationErrors.O("Mailboxes", "You must specify a new mailbox name.", new object[0]);
 			}
 			this.t = "imapRenameMailbox";
 			this.Y.LA("newname", this.Y.qo("Mailbox"));
@@ -85,12 +85,12 @@ namespace reo220X {
 				this.Y.LA("mailbox", this.Y.qo("Id"));
 			}
 		}
-		public void rA(Vcn info) {
+		public void rA(AttributeItem info) {
 			bool flag = this.e == null || this.e.GetStatementType() != StatementType.INSERT || !pH.kk(info.qo("success"), false);
 			if (!flag) {
 				info.LA("Mailbox", this.cjz.qv("Mailbox"));
 			}
-			VOy.p(info, this.I, this.D);
+			MailboxesOperation.p(info, this.I, this.D);
 			if (!this.d && pH.kk(info.qo("success"), false)) {
 				info.LA("@affectedrows", "1");
 			}
@@ -103,10 +103,10 @@ namespace reo220X {
 		protected internal virtual void uj() {
 			bool flag = !this.c;
 			if (!flag) {
-				this.f = new VOa();
+				this.f = new ExecuteImapOperation();
 			}
 		}
-		protected internal static void p(Vcn info, string[] sourceNames, string[] targetNames) {
+		protected internal static void p(AttributeItem info, string[] sourceNames, string[] targetNames) {
 			int i = 0;
 			while (i < sourceNames.Length) {
 				bool flag = pH.Jn(info.qo(sourceNames[i]));

@@ -5,11 +5,11 @@ namespace reo220X {
 	using System.Text;
 
 	/// <summary>
-	/// The POP client of the POP operations (VOn). Each call signs in (USER/PASS), does its work and signs out
+	/// The POP client of the POP operations (ExecutePopOperation). Each call signs in (USER/PASS), does its work and signs out
 	/// (QUIT). Messages are numbered as the server numbers them (id).
 	/// </summary>
-	internal class Vzs : MailSession {
-		public Vzs(VMk info) : base(info) {
+	internal class PopClient : MailSession {
+		public PopClient(OperationRun info) : base(info) {
 		}
 
 		protected override int PlainPort { get { return 110; } }
@@ -101,7 +101,7 @@ namespace reo220X {
 		private string Id() {
 			string id = info.qv("id");
 			if (pH.Jn(id)) {
-				throw new tVB("POP: a message id is needed.");
+				throw new ProviderException("POP: a message id is needed.");
 			}
 			return id;
 		}
@@ -122,7 +122,7 @@ namespace reo220X {
 		private string Reply() {
 			string line = ReadLine();
 			if (!line.StartsWith("+OK")) {
-				throw new tVB("POP: " + line);
+				throw new ProviderException("POP: " + line);
 			}
 			return line;
 		}
