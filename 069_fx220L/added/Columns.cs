@@ -6,7 +6,7 @@ using fx220L;
 namespace EvdeFen.Internal
 {
 	/// <summary>The value types a column's type scan may find (k clears them): q integers, W decimals, n booleans, C date-times, apr dates, E times, U currencies.</summary>
-	internal sealed class TU
+	internal sealed class ScannedValueTypes
 	{
 		public bool q;
 		public bool W;
@@ -25,13 +25,13 @@ namespace EvdeFen.Internal
 	/// A column whose type a scan of its values finds: v its name, p its type ("unknown" until a value is read; a
 	/// value of another type widens it, to "string" at last), H sets it; b reads a value in a culture, d in the invariant one.
 	/// </summary>
-	internal sealed class TW
+	internal sealed class ScannedColumn
 	{
 		private readonly string name;
-		private readonly TU types;
+		private readonly ScannedValueTypes types;
 		private string type = "unknown";
 
-		public TW(string name, TU types) {
+		public ScannedColumn(string name, ScannedValueTypes types) {
 			this.name = name;
 			this.types = types;
 		}
@@ -86,7 +86,7 @@ namespace EvdeFen.Internal
 		}
 
 		public override bool Equals(object other) {
-			return other is TW && bh.GF(((TW)other).name, name);
+			return other is ScannedColumn && bh.GF(((ScannedColumn)other).name, name);
 		}
 
 		public override int GetHashCode() {

@@ -116,7 +116,7 @@ namespace EvdeFen.Sql
 	/// The driver session of a provider (its ident names it): configured from the connection's properties, it opens
 	/// the data-access chain (SheetDataAccess) and runs statements through it.
 	/// </summary>
-	internal class MConnection : ND
+	internal class MConnection : DataConnectionBase
 	{
 		internal static object TokenStoreFactory;
 		private readonly string provider;
@@ -246,7 +246,7 @@ namespace EvdeFen.Sql
 	internal static class ExceptionFactory
 	{
 		public static DbException CreateDataException(Exception ex) {
-			return ex as DbException ?? new mE("500", ex.Message, ex);
+			return ex as DbException ?? new ProviderException("500", ex.Message, ex);
 		}
 	}
 }

@@ -5,23 +5,23 @@ using EvdeFen.Sql;
 namespace fx220L
 {
 	/// <summary>An operation, or a request handler: aI runs it on a context.</summary>
-	internal interface km
+	internal interface IOperation
 	{
-		void aI(pDW context);
+		void aI(OperationContext context);
 
 		string au();
 	}
 
 	/// <summary>Takes the rows a request hands back, one at a time.</summary>
-	internal interface lm
+	internal interface IRowTaker
 	{
-		void aj(pRp row);
+		void aj(ValueRow row);
 	}
 
 	/// <summary>Runs a request whose rows go to a taker.</summary>
-	internal interface pDk
+	internal interface IRequestRunner
 	{
-		void mT(km handler, pRp settings, lm rows);
+		void mT(IOperation handler, ValueRow settings, IRowTaker rows);
 	}
 
 	/// <summary>
@@ -30,7 +30,7 @@ namespace fx220L
 	/// the one at an index, Tc adds one; Gu counts a name's values and TS reads one; GP lists the names that match
 	/// "prefix*"; Gk maps the names to their positions and Gz gives the first values, in the order the names came.
 	/// </summary>
-	internal sealed class pRp
+	internal sealed class ValueRow
 	{
 		private readonly List<string> names = new List<string>();
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
@@ -49,7 +49,7 @@ namespace fx220L
 			return list;
 		}
 
-		internal void Copy(pRp from, string name) {
+		internal void Copy(ValueRow from, string name) {
 			List<string> list = Values(name);
 			list.Clear();
 			list.AddRange(from.values[name]);
@@ -130,17 +130,17 @@ namespace fx220L
 	/// "PageProvider", "StateStore" and those BV sets), the row being written (Gh, Bj, Ge) and the requests and
 	/// operations it runs (Be writes their rows out, BD gives them back, mT hands them to a taker).
 	/// </summary>
-	internal sealed class pDW : pDk
+	internal sealed class OperationContext : IRequestRunner
 	{
 		private readonly Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-		private readonly List<pRp> output = new List<pRp>();
-		private pRp input;
-		private pRp current = new pRp();
-		private lm taker;
+		private readonly List<ValueRow> output = new List<ValueRow>();
+		private ValueRow input;
+		private ValueRow current = new ValueRow();
+		private IRowTaker taker;
 		internal pZi Batch;
 		internal int RowsAffected = -1;
 
-		public pDW(ND connection, SqlParser query, pRp input, Zi pages) {
+		public OperationContext(DataConnectionBase connection, SqlParser query, ValueRow input, QueryPageProvider pages) {
 			this.input = input;
 			objects["connection"] = connection;
 			objects["query"] = query;
@@ -149,15 +149,15 @@ namespace fx220L
 		}
 
 		/// <summary>The rows written out.</summary>
-		internal List<pRp> Output {
+		internal List<ValueRow> Output {
 			get { return output; }
 		}
 
-		public pRp GR() {
-			return new pRp();
+		public ValueRow GR() {
+			return new ValueRow();
 		}
 
-		public pRp Gc() {
+		public ValueRow Gc() {
 			return input;
 		}
 
@@ -178,7 +178,7 @@ namespace fx220L
 			Batch = batch;
 		}
 
-		public pRp Gh() {
+		public ValueRow Gh() {
 			return current;
 		}
 
@@ -189,11 +189,11 @@ namespace fx220L
 		/// <summary>Writes the current row out and starts a new one.</summary>
 		public void Ge() {
 			output.Add(current);
-			current = new pRp();
+			current = new ValueRow();
 		}
 
 		/// <summary>Hands a row a request read to the taker of the running request (or writes it out).</summary>
-		internal void Deliver(pRp row) {
+		internal void Deliver(ValueRow row) {
 			current = row;
 			if (taker == null) {
 				Ge();
@@ -202,23 +202,23 @@ namespace fx220L
 			}
 		}
 
-		public void Be(km handler, pRp settings) {
+		public void Be(IOperation handler, ValueRow settings) {
 			Run(handler, settings, null);
 		}
 
-		public void mT(km handler, pRp settings, lm rows) {
+		public void mT(IOperation handler, ValueRow settings, IRowTaker rows) {
 			Run(handler, settings, rows);
 		}
 
-		public pRp[] BD(km handler, pRp settings) {
+		public ValueRow[] BD(IOperation handler, ValueRow settings) {
 			Collector rows = new Collector();
 			Run(handler, settings, rows);
 			return rows.Rows.ToArray();
 		}
 
-		private void Run(km handler, pRp settings, lm rows) {
-			pRp previousInput = input;
-			lm previousTaker = taker;
+		private void Run(IOperation handler, ValueRow settings, IRowTaker rows) {
+			ValueRow previousInput = input;
+			IRowTaker previousTaker = taker;
 			input = settings;
 			taker = rows;
 			try {
@@ -226,22 +226,22 @@ namespace fx220L
 			} finally {
 				input = previousInput;
 				taker = previousTaker;
-				current = new pRp();
+				current = new ValueRow();
 			}
 		}
 
-		private sealed class Collector : lm
+		private sealed class Collector : IRowTaker
 		{
-			internal readonly List<pRp> Rows = new List<pRp>();
+			internal readonly List<ValueRow> Rows = new List<ValueRow>();
 
-			public void aj(pRp row) {
+			public void aj(ValueRow row) {
 				Rows.Add(row);
 			}
 		}
 	}
 
 	/// <summary>Takes the next page's token of a query (Ie).</summary>
-	internal interface Gq
+	internal interface IPageTokenSink
 	{
 		void Ie(string token);
 	}
@@ -251,7 +251,7 @@ namespace fx220L
 	/// "row:size" (a token that is no number stands for the first row) or as it is given (r(true): a service's links).
 	/// x reads the first row and the page size back from such a token.
 	/// </summary>
-	internal sealed class Zi : Gq
+	internal sealed class QueryPageProvider : IPageTokenSink
 	{
 		private int size;
 		private int offset;
@@ -292,7 +292,7 @@ namespace fx220L
 	}
 
 	/// <summary>The values a connection keeps between queries (tokens, tenant ids).</summary>
-	internal sealed class Zb
+	internal sealed class ConnectionValues
 	{
 		internal readonly Dictionary<string, object> Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 	}
@@ -303,17 +303,17 @@ namespace fx220L
 	/// </summary>
 	internal sealed class pZi
 	{
-		internal readonly km Operation;
+		internal readonly IOperation Operation;
 
-		public pZi(km operation) {
+		public pZi(IOperation operation) {
 			Operation = operation;
 		}
 
-		public static bool F(pRp input) {
+		public static bool F(ValueRow input) {
 			return !bh.GU(input.GV("batchmode"), false);
 		}
 
-		public static void o(pDW context, int count) {
+		public static void o(OperationContext context, int count) {
 			context.RowsAffected = Math.Max(context.RowsAffected, 0) + count;
 		}
 	}

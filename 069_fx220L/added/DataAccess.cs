@@ -9,11 +9,11 @@ namespace fx220L
 	/// between queries (State, FileState), its own tables (mh) and the data-access chain (Access) that lists schemas,
 	/// tables and columns. Its catalog is "EvdeFen"; its schema, the first the service lists.
 	/// </summary>
-	internal abstract class ND : IDataConnection
+	internal abstract class DataConnectionBase : IDataConnection
 	{
 		protected KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
-		internal readonly Zb State = new Zb();
-		internal readonly Zb FileState = new Zb();
+		internal readonly ConnectionValues State = new ConnectionValues();
+		internal readonly ConnectionValues FileState = new ConnectionValues();
 		private readonly hG tables = new hG();
 		protected IDataAccess access;
 		private string schema;
@@ -21,15 +21,15 @@ namespace fx220L
 		internal IDataAccess Access {
 			get {
 				if (access == null) {
-					throw new mE("500", "The connection is not open.");
+					throw new ProviderException("500", "The connection is not open.");
 				}
 				return access;
 			}
 		}
 
 		/// <summary>The connection properties as an operation's input.</summary>
-		internal pRp Settings() {
-			pRp settings = new pRp();
+		internal ValueRow Settings() {
+			ValueRow settings = new ValueRow();
 			foreach (KeyValuePair<string, string> property in properties) {
 				settings.TG(property.Key, property.Value);
 			}
@@ -120,30 +120,30 @@ namespace fx220L
 	/// <summary>
 	/// The bottom layer of the data-access chain: runs the part's operations page by page (each page a new run with
 	/// the page token as rows@next) and gives their rows back. Schemas are the drives (DriveItemListOperation), tables
-	/// the sheets of the workbooks (SheetTableListOperation), columns a sheet's (Xpf); SELECT, INSERT and DELETE run
-	/// XpD, XpY and XpA (a DELETE only after XpD finds a row its WHERE names), a stored procedure Xpb. An INSERT into a
+	/// the sheets of the workbooks (SheetTableListOperation), columns a sheet's (SheetColumnListOperation); SELECT, INSERT and DELETE run
+	/// SelectRowsOperation, InsertRowsOperation and DeleteRowsOperation (a DELETE only after SelectRowsOperation finds a row its WHERE names), a stored procedure ExecProcedureOperation. An INSERT into a
 	/// "#TEMP" table keeps its rows in the connection's own tables, for an INSERT or DELETE from that table.
 	/// </summary>
 	internal sealed class SheetDataAccess : ProxyIDataAccess
 	{
-		private readonly ND connection;
+		private readonly DataConnectionBase connection;
 
-		public SheetDataAccess(ND connection) : base(connection, null) {
+		public SheetDataAccess(DataConnectionBase connection) : base(connection, null) {
 			this.connection = connection;
 		}
 
-		internal List<pRp> Run(Func<km> operation, SqlParser query, pRp extra, out int affected) {
-			pRp input = connection.Settings();
+		internal List<ValueRow> Run(Func<IOperation> operation, SqlParser query, ValueRow extra, out int affected) {
+			ValueRow input = connection.Settings();
 			if (extra != null) {
 				bh.io(extra, input, true);
 			}
-			List<pRp> rows = new List<pRp>();
+			List<ValueRow> rows = new List<ValueRow>();
 			affected = -1;
 			string next = "";
 			while (true) {
 				input.TG("rows@next", next);
-				Zi pages = new Zi();
-				pDW context = new pDW(connection, query, input, pages);
+				QueryPageProvider pages = new QueryPageProvider();
+				OperationContext context = new OperationContext(connection, query, input, pages);
 				operation().aI(context);
 				rows.AddRange(context.Output);
 				if (context.RowsAffected >= 0) {
@@ -156,7 +156,7 @@ namespace fx220L
 			}
 		}
 
-		private List<pRp> Run(Func<km> operation, pRp extra) {
+		private List<ValueRow> Run(Func<IOperation> operation, ValueRow extra) {
 			int affected;
 			return Run(operation, null, extra, out affected);
 		}
@@ -175,18 +175,18 @@ namespace fx220L
 
 		public override SchemaInfo[] GetSchemas(string catalog) {
 			List<SchemaInfo> schemas = new List<SchemaInfo>();
-			foreach (pRp row in Run(() => new DriveItemListOperation(), null)) {
+			foreach (ValueRow row in Run(() => new DriveItemListOperation(), null)) {
 				schemas.Add(new SchemaInfo(row.GV("BaseCatalogName"), row.GV("BaseSchemaName"), Extra(row, "BaseCatalogName", "BaseSchemaName")));
 			}
 			return schemas.ToArray();
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
-			pRp input = new pRp();
+			ValueRow input = new ValueRow();
 			input.TG("schemaname", bh.GO(schema, connection.GetSchemaName()));
 			input.TG("TableType", types == null ? null : string.Join(",", types));
 			List<TableInfo> tables = new List<TableInfo>();
-			foreach (pRp row in Run(() => new SheetTableListOperation(), input)) {
+			foreach (ValueRow row in Run(() => new SheetTableListOperation(), input)) {
 				if (bh.GX(table) || bh.GF(table, row.GV("TableName"))) {
 					tables.Add(new TableInfo(row.GV("BaseCatalogName"), row.GV("BaseSchemaName"), row.GV("TableName"), row.GV("TableType"), null, null, false,
 						Extra(row, "BaseCatalogName", "BaseSchemaName", "TableName", "TableType")));
@@ -196,10 +196,10 @@ namespace fx220L
 		}
 
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
-			pRp input = new pRp();
+			ValueRow input = new ValueRow();
 			input.TG("TableName", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (pRp row in Run(() => new Xpf(), input)) {
+			foreach (ValueRow row in Run(() => new SheetColumnListOperation(), input)) {
 				if (bh.GX(column) || bh.GF(column, row.GV("ColumnName"))) {
 					columns.Add(new ColumnInfo(columns.Count, catalog, row.GV("BaseSchemaName"), row.GV("TableName"), row.GV("ColumnName"), TypeCode(row.GV("DataTypeName")),
 						2000, 0, 0, false, false, false, true, bh.GU(row.GV("IsReadOnly"), false), bh.GU(row.GV("IsKey"), false), false, row.GV("Description"), null,
@@ -246,7 +246,7 @@ namespace fx220L
 		/// <summary>Runs the statement (its @parameters given their values) through the operation of its kind.</summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
-			pRp input = new pRp();
+			ValueRow input = new ValueRow();
 			if (commandParameters != null) {
 				foreach (QueryParameter parameter in commandParameters) {
 					input.TG(parameter.GetName().TrimStart('@'), parameter.GetValueAsString(null));
@@ -258,47 +258,47 @@ namespace fx220L
 				}
 			}
 			int affected;
-			List<pRp> rows;
+			List<ValueRow> rows;
 			switch (query.GetStatementType()) {
 				case StatementType.SELECT:
-					rows = Run(() => new XpD(), query, input, out affected);
+					rows = Run(() => new SelectRowsOperation(), query, input, out affected);
 					return Select(query, rows);
 				case StatementType.INSERT:
 					if (query.GetStatement().GetTableName().EndsWith("#TEMP", StringComparison.OrdinalIgnoreCase)) {
 						return Keep(query);
 					}
-					rows = Run(() => new XpY(), query, input, out affected);
+					rows = Run(() => new InsertRowsOperation(), query, input, out affected);
 					return new Rows(new ColumnInfo[] { new ColumnInfo("Id", 11, 7) }, rows, affected < 0 ? rows.Count : affected);
 				case StatementType.DELETE:
 					if (query.GetDelete() != null && query.GetDelete().GetSelect() == null && query.GetStatement().GetCriteria() != null
-						&& !Meets(query, Run(() => new XpD(), query, input, out affected))) {
-						return new Rows(new ColumnInfo[0], new List<pRp>(), 0);
+						&& !Meets(query, Run(() => new SelectRowsOperation(), query, input, out affected))) {
+						return new Rows(new ColumnInfo[0], new List<ValueRow>(), 0);
 					}
-					rows = Run(() => new XpA(), query, input, out affected);
-					return new Rows(new ColumnInfo[0], new List<pRp>(), affected);
+					rows = Run(() => new DeleteRowsOperation(), query, input, out affected);
+					return new Rows(new ColumnInfo[0], new List<ValueRow>(), affected);
 				case StatementType.SP:
 				case StatementType.EXEC:
 				case StatementType.CALL:
 					input.TG("operationName", query.GetCallable() != null ? query.GetCallable().GetSPName() : query.GetStatement().GetTableName());
-					rows = Run(() => new Xpb(), query, input, out affected);
+					rows = Run(() => new ExecProcedureOperation(), query, input, out affected);
 					return new Rows(Names(rows), rows, affected);
 				default:
-					throw new mE("500", "The statement '" + query.GetOriginal() + "' is not supported.");
+					throw new ProviderException("500", "The statement '" + query.GetOriginal() + "' is not supported.");
 			}
 		}
 
 		/// <summary>The rows of an INSERT into a "#TEMP" table, kept in the connection's own tables.</summary>
 		private IResultSet Keep(SqlParser query) {
-			pRp row = new pRp();
+			ValueRow row = new ValueRow();
 			foreach (SqlColumn column in query.GetInsert().GetColumns()) {
 				row.TG(column.GetColumnName(), column.EvaluateValue().GetValueAsString(null));
 			}
 			connection.mh().r(query.GetStatement().GetTableName(), row);
-			return new Rows(new ColumnInfo[0], new List<pRp>(), 1);
+			return new Rows(new ColumnInfo[0], new List<ValueRow>(), 1);
 		}
 
 		/// <summary>A SELECT's rows, typed by the table's columns, through the engine's row filter (WHERE, ORDER BY, OFFSET/LIMIT, the select list, COUNT).</summary>
-		private IResultSet Select(SqlParser query, List<pRp> rows) {
+		private IResultSet Select(SqlParser query, List<ValueRow> rows) {
 			SqlStatement select = query.GetStatement();
 			ColumnInfo[] table = connection.GetColumns(null, null, select.GetTableName());
 			return RowFilter.Apply(table, rows.ConvertAll(r => Array.ConvertAll(table, c => RowFilter.Typed(r.GV(c.GetColumnName()), c.GetDataType()))), (SqlQueryStatement)select, -1);
@@ -308,12 +308,12 @@ namespace fx220L
 		/// Whether a row of the table (read first, typed by its columns) meets the whole WHERE of a DELETE: one whose Id
 		/// names the header, an empty row or a row past the last changes nothing and sends no request.
 		/// </summary>
-		private bool Meets(SqlParser query, List<pRp> rows) {
+		private bool Meets(SqlParser query, List<ValueRow> rows) {
 			ColumnInfo[] table = connection.GetColumns(null, null, query.GetStatement().GetTableName());
 			return rows.Exists(r => RowFilter.Matches(query.GetStatement().GetCriteria(), name => {
 				ColumnInfo column = Array.Find(table, c => bh.GF(c.GetColumnName(), name));
 				if (column == null) {
-					throw new mE("500", "The column [" + name + "] does not exist.");
+					throw new ProviderException("500", "The column [" + name + "] does not exist.");
 				}
 				return RowFilter.Typed(r.GV(column.GetColumnName()), column.GetDataType());
 			}));
@@ -334,7 +334,7 @@ namespace fx220L
 		}
 
 		/// <summary>A row's other values as an extra-info list (name, value, ...).</summary>
-		private static IList<string> Extra(pRp row, params string[] leave) {
+		private static IList<string> Extra(ValueRow row, params string[] leave) {
 			List<string> extra = new List<string>();
 			foreach (string name in row.Names()) {
 				if (Array.FindIndex(leave, n => bh.GF(n, name)) < 0) {
@@ -345,9 +345,9 @@ namespace fx220L
 			return extra;
 		}
 
-		private static ColumnInfo[] Names(List<pRp> rows) {
+		private static ColumnInfo[] Names(List<ValueRow> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach (pRp row in rows) {
+			foreach (ValueRow row in rows) {
 				foreach (string name in row.Names()) {
 					if (!columns.Exists(c => bh.GF(c.GetColumnName(), name))) {
 						columns.Add(new ColumnInfo(name, 16, 2000));
@@ -392,11 +392,11 @@ namespace fx220L
 		internal sealed class Rows : IResultSet
 		{
 			private readonly ColumnInfo[] columns;
-			private readonly List<pRp> rows;
+			private readonly List<ValueRow> rows;
 			private readonly int affected;
 			private int position = -1;
 
-			public Rows(ColumnInfo[] columns, List<pRp> rows, int affected) {
+			public Rows(ColumnInfo[] columns, List<ValueRow> rows, int affected) {
 				this.columns = columns;
 				this.rows = rows;
 				this.affected = affected;

@@ -20,14 +20,14 @@ namespace fx220L
 	/// row's element, or from the whole answer) under a name; pushRepeatElementName adds "json:repeatElementName";
 	/// "@odata.nextLink" comes as nextLink. l is the last request (its status).
 	/// </summary>
-	internal class Xpq : km
+	internal class JsonRequest : IOperation
 	{
 		internal AD l;
 
-		public void aI(pDW context) {
-			pRp settings = context.Gc();
+		public void aI(OperationContext context) {
+			ValueRow settings = context.Gc();
 			string body = Send(context, settings);
-			foreach (pRp row in Rows(settings, bh.GX(body) ? JValue.CreateNull() : JsonParse(body))) {
+			foreach (ValueRow row in Rows(settings, bh.GX(body) ? JValue.CreateNull() : JsonParse(body))) {
 				context.Deliver(row);
 			}
 		}
@@ -37,16 +37,16 @@ namespace fx220L
 		}
 
 		/// <summary>The url the request goes to.</summary>
-		protected virtual string Url(pRp settings) {
+		protected virtual string Url(ValueRow settings) {
 			return settings.GV("url");
 		}
 
 		/// <summary>Changes a row before it is handed on.</summary>
-		protected virtual void Read(pRp row, pRp settings) {
+		protected virtual void Read(ValueRow row, ValueRow settings) {
 		}
 
-		private string Send(pDW context, pRp settings) {
-			AG request = hf.at((ND)context.Gc("connection"));
+		private string Send(OperationContext context, ValueRow settings) {
+			AG request = hf.at((DataConnectionBase)context.Gc("connection"));
 			request.Iq(Url(settings));
 			request.VY("application/json");
 			string token = bh.GO(settings.GV("externalToken"), settings.GV("token"));
@@ -70,7 +70,7 @@ namespace fx220L
 			}
 		}
 
-		private IEnumerable<pRp> Rows(pRp settings, JToken document) {
+		private IEnumerable<ValueRow> Rows(ValueRow settings, JToken document) {
 			string prefix = bh.GX(settings.GV("pushprefix")) ? "" : settings.GV("pushprefix") + ":";
 			bool pushName = bh.GU(settings.GV("pushRepeatElementName"), false);
 			List<string> paths = new List<string>(settings.All("repeatelementxpath"));
@@ -79,7 +79,7 @@ namespace fx220L
 			List<string> elementNames = settings.All("elementname");
 			JObject root = document as JObject;
 			string nextLink = root != null && root["@odata.nextLink"] != null ? (string)root["@odata.nextLink"] : null;
-			List<pRp> rows = new List<pRp>();
+			List<ValueRow> rows = new List<ValueRow>();
 			foreach (string path in paths) {
 				bool each = path.EndsWith("[i]");
 				string clean = each ? path.Substring(0, path.Length - 3) : path;
@@ -87,7 +87,7 @@ namespace fx220L
 				foreach (JToken found in Select(document, clean)) {
 					IEnumerable<JToken> items = (each || clean != "/json") && found is JArray ? (IEnumerable<JToken>)found : new JToken[] { found };
 					foreach (JToken item in items) {
-						pRp row = new pRp();
+						ValueRow row = new ValueRow();
 						if (item is JArray) {
 							foreach (JToken cell in (JArray)item) {
 								row.Tc(prefix + "_", Text(cell));
@@ -120,7 +120,7 @@ namespace fx220L
 			return rows;
 		}
 
-		private static void Flatten(pRp row, string prefix, JObject value) {
+		private static void Flatten(ValueRow row, string prefix, JObject value) {
 			foreach (JProperty member in value.Properties()) {
 				if (member.Value is JObject) {
 					Flatten(row, prefix + member.Name + "_", (JObject)member.Value);
@@ -168,9 +168,9 @@ namespace fx220L
 	/// lastColumn over maxrow rows of the sheet "sheetname"; each row also holds its cells under their column letters
 	/// ("excel:a", "excel:b", ...).
 	/// </summary>
-	internal sealed class XXm : Xpq
+	internal sealed class SheetCellsRequest : JsonRequest
 	{
-		protected override string Url(pRp settings) {
+		protected override string Url(ValueRow settings) {
 			string range = settings.GV("range");
 			if (bh.GX(range)) {
 				int first = bh.H(settings.GV("OTHER:STARTROWNUMBER"), 1);
@@ -180,10 +180,10 @@ namespace fx220L
 			return settings.GV("url") + settings.GV("sheetname") + "/Range(address='" + range + "')";
 		}
 
-		protected override void Read(pRp row, pRp settings) {
+		protected override void Read(ValueRow row, ValueRow settings) {
 			int count = row.Gu("excel:_");
 			for (int i = 0; i < count; i++) {
-				row.TG("excel:" + XXA.l(i + 1).ToLowerInvariant(), row.TS("excel:_", i));
+				row.TG("excel:" + CellRange.l(i + 1).ToLowerInvariant(), row.TS("excel:_", i));
 			}
 		}
 	}
@@ -200,10 +200,10 @@ namespace fx220L
 		/// The OAuthAccessToken the connection gives: every request carries it. The sign-in that would get one (a
 		/// browser and Microsoft's sign-in service) cannot run here, so without one the request is refused.
 		/// </summary>
-		public static void M(pDW context, pRp settings) {
-			string token = ((ND)context.Gc("connection")).GetConnectionProperty("OAuthAccessToken");
+		public static void M(OperationContext context, ValueRow settings) {
+			string token = ((DataConnectionBase)context.Gc("connection")).GetConnectionProperty("OAuthAccessToken");
 			if (bh.GX(token)) {
-				throw new mE("OAuthAccessToken", "No OAuthAccessToken was given: this build cannot run the OAuth sign-in (it needs a browser and Microsoft's sign-in service).");
+				throw new ProviderException("OAuthAccessToken", "No OAuthAccessToken was given: this build cannot run the OAuth sign-in (it needs a browser and Microsoft's sign-in service).");
 			}
 			settings.TG("token", token);
 		}
@@ -313,7 +313,7 @@ namespace fx220L
 					throw new bA("The request to " + settings.Url + " got no answer within the Timeout.");
 				}
 				if (ex.Response == null) {
-					throw new mE("500", "The request to " + settings.Url + " failed: " + ex.Message);
+					throw new ProviderException("500", "The request to " + settings.Url + " failed: " + ex.Message);
 				}
 				using (HttpWebResponse response = (HttpWebResponse)ex.Response) {
 					request.Status = (int)response.StatusCode;
@@ -321,7 +321,7 @@ namespace fx220L
 					if (request.Status == 401) {
 						throw new Zh("401", message);
 					}
-					throw new mE(request.Status.ToString(CultureInfo.InvariantCulture), message);
+					throw new ProviderException(request.Status.ToString(CultureInfo.InvariantCulture), message);
 				}
 			}
 		}
@@ -334,12 +334,12 @@ namespace fx220L
 
 		private static string Message(string body, List<string> paths) {
 			try {
-				JToken document = Xpq.JsonParse(body);
+				JToken document = JsonRequest.JsonParse(body);
 				foreach (string list in paths) {
 					foreach (string path in list.Split(',')) {
-						List<JToken> found = Xpq.Select(document, path);
+						List<JToken> found = JsonRequest.Select(document, path);
 						if (found.Count > 0) {
-							return Xpq.Text(found[0]);
+							return JsonRequest.Text(found[0]);
 						}
 					}
 				}
@@ -359,16 +359,16 @@ namespace fx220L
 		}
 
 		public void w(string text) {
-			document = Xpq.JsonParse(text);
+			document = JsonRequest.JsonParse(text);
 		}
 
 		public void v(string path) {
-			List<JToken> found = Xpq.Select(document, path);
+			List<JToken> found = JsonRequest.Select(document, path);
 			selected = found.Count > 0 ? found[0] : null;
 		}
 
 		public string e() {
-			return selected == null ? null : Xpq.Text(selected);
+			return selected == null ? null : JsonRequest.Text(selected);
 		}
 	}
 
@@ -416,8 +416,8 @@ namespace fx220L
 	/// </summary>
 	internal static class XAs
 	{
-		public static string s(ND connection) {
-			throw new mE("OAuthJWTCert", "Sign-in with a JWT certificate (OAuthJWTCert) is not supported by this build.");
+		public static string s(DataConnectionBase connection) {
+			throw new ProviderException("OAuthJWTCert", "Sign-in with a JWT certificate (OAuthJWTCert) is not supported by this build.");
 		}
 	}
 
@@ -439,7 +439,7 @@ namespace fx220L
 		}
 
 		public void p(int storeType, string store, string password, string subject) {
-			throw new mE("OAuthJWTCert", "Sign-in with a JWT certificate (OAuthJWTCert) is not supported by this build.");
+			throw new ProviderException("OAuthJWTCert", "Sign-in with a JWT certificate (OAuthJWTCert) is not supported by this build.");
 		}
 
 		public void K(byte[] data) {
@@ -456,7 +456,7 @@ namespace fx220L
 	/// <summary>The OAuth settings: puts the connection's client id and secret (client_id, client_secret) and the callback address into the row.</summary>
 	internal static class pZC
 	{
-		public static void D(ND connection, pRp settings, string scope, string app, string callbackUrl) {
+		public static void D(DataConnectionBase connection, ValueRow settings, string scope, string app, string callbackUrl) {
 			if (bh.GX(settings.GV("client_id"))) {
 				settings.TG("client_id", connection.GetConnectionProperty("OAuthClientId"));
 			}

@@ -8,28 +8,28 @@ namespace fx220L
 	/// <summary>The operations' look-ups of schemas, tables, columns and criteria values, and the connection's kept values.</summary>
 	internal static class hf
 	{
-		private static ND Connection(pDW context) {
-			return (ND)context.Gc("connection");
+		private static DataConnectionBase Connection(OperationContext context) {
+			return (DataConnectionBase)context.Gc("connection");
 		}
 
 		/// <summary>The columns of the table.</summary>
-		public static kv A(pDW context, string catalog, string schema, string table) {
-			return new kv(Connection(context).GetColumns(catalog, schema, table));
+		public static TableColumns A(OperationContext context, string catalog, string schema, string table) {
+			return new TableColumns(Connection(context).GetColumns(catalog, schema, table));
 		}
 
 		/// <summary>The table of that name; when required and there is none, an error.</summary>
-		public static TableInfo E(pDW context, string table, bool required) {
+		public static TableInfo E(OperationContext context, string table, bool required) {
 			foreach (TableInfo info in Connection(context).GetTables(null, null, table)) {
 				return info;
 			}
 			if (required) {
-				throw new mE("500", "The table '" + table + "' does not exist.");
+				throw new ProviderException("500", "The table '" + table + "' does not exist.");
 			}
 			return null;
 		}
 
 		/// <summary>The schema of that name (null when there is none).</summary>
-		public static SchemaInfo l(pDW context, string catalog, string schema) {
+		public static SchemaInfo l(OperationContext context, string catalog, string schema) {
 			foreach (SchemaInfo info in Connection(context).GetSchemas(catalog)) {
 				if (bh.GF(info.GetSchemaName(), schema)) {
 					return info;
@@ -38,7 +38,7 @@ namespace fx220L
 			return null;
 		}
 
-		public static ColumnInfo Z(string column, kv columns) {
+		public static ColumnInfo Z(string column, TableColumns columns) {
 			foreach (ColumnInfo info in columns.o()) {
 				if (bh.GF(info.GetColumnName(), column)) {
 					return info;
@@ -51,7 +51,7 @@ namespace fx220L
 		/// Reads a criteria whose one side is a column of the table and the other a value or a list of values (IN):
 		/// the column goes to column, the values to value; false when it is not of that form.
 		/// </summary>
-		public static bool N(SqlCriteria criteria, iC column, iC value, kv columns, ComparisonType op, object unused) {
+		public static bool N(SqlCriteria criteria, iC column, iC value, TableColumns columns, ComparisonType op, object unused) {
 			SqlColumn name = criteria.GetLeft() as SqlColumn;
 			SqlExpression other = criteria.GetRight();
 			if (name == null) {
@@ -78,32 +78,32 @@ namespace fx220L
 		}
 
 		/// <summary>Whether tables are asked for (the listing's TableType is empty or holds TABLE).</summary>
-		public static bool aQ(pDW context) {
+		public static bool aQ(OperationContext context) {
 			string type = context.GT("TableType");
 			return bh.GX(type) || type.IndexOf("TABLE", StringComparison.OrdinalIgnoreCase) >= 0;
 		}
 
-		public static object XL(Zb store, string name) {
+		public static object XL(ConnectionValues store, string name) {
 			object value;
 			return store.Values.TryGetValue(name, out value) ? value : null;
 		}
 
-		public static void FP(Zb store, string name, object value) {
+		public static void FP(ConnectionValues store, string name, object value) {
 			store.Values[name] = value;
 		}
 
 		/// <summary>The values the connection keeps for the files of other tenants.</summary>
-		public static Zb aN(pDW context) {
+		public static ConnectionValues aN(OperationContext context) {
 			return Connection(context).FileState;
 		}
 
 		/// <summary>The values the connection keeps.</summary>
-		public static Zb ax(pDW context) {
+		public static ConnectionValues ax(OperationContext context) {
 			return Connection(context).State;
 		}
 
 		/// <summary>A request's settings with the connection's Timeout and proxy (ProxyServer, ProxyPort, ProxyUser, ProxyPassword).</summary>
-		public static AG at(ND connection) {
+		public static AG at(DataConnectionBase connection) {
 			AG settings = new AG();
 			settings.Timeout = connection.Ik("Timeout", 60);
 			string proxy = connection.GetConnectionProperty("ProxyServer");
@@ -118,14 +118,14 @@ namespace fx220L
 		}
 
 		/// <summary>The connection's OAuth values (refresh_token, client_id, client_secret) in a row.</summary>
-		public static void H(pRp settings, IDataConnection connection) {
+		public static void H(ValueRow settings, IDataConnection connection) {
 			settings.TG("refresh_token", connection.GetConnectionProperty("OAuthRefreshToken"));
 			settings.TG("client_id", connection.GetConnectionProperty("OAuthClientId"));
 			settings.TG("client_secret", connection.GetConnectionProperty("OAuthClientSecret"));
 		}
 
 		/// <summary>Maps each column of the table to the position of its value in the rows (by name).</summary>
-		public static void w(pEs rowColumns, kv columns, SqlStatement statement, pEs columnMap, string mirrorInfo) {
+		public static void w(pEs rowColumns, TableColumns columns, SqlStatement statement, pEs columnMap, string mirrorInfo) {
 			foreach (ColumnInfo column in columns.o()) {
 				if (rowColumns.ContainsKey(column.GetColumnName())) {
 					columnMap.y(column.GetColumnName(), rowColumns.cG(column.GetColumnName()));
@@ -142,11 +142,11 @@ namespace fx220L
 	}
 
 	/// <summary>The columns of a table: W one by index, o all, J their count, Oh an extra info of a column named.</summary>
-	internal sealed class kv
+	internal sealed class TableColumns
 	{
 		private readonly ColumnInfo[] columns;
 
-		public kv(ColumnInfo[] columns) {
+		public TableColumns(ColumnInfo[] columns) {
 			this.columns = columns;
 		}
 
@@ -197,7 +197,7 @@ namespace fx220L
 	}
 
 	/// <summary>The base of the class that adds columns to tables of the metadata (n.p: the table and its columns).</summary>
-	internal abstract class pGO
+	internal abstract class MetadataAdjusterBase
 	{
 		protected internal readonly AZm<string, string[]> n = new AZm<string, string[]>();
 
@@ -205,26 +205,26 @@ namespace fx220L
 	}
 
 	/// <summary>The base of the class that gives the tables a table refers to (hc), with the connection (q) and data access.</summary>
-	internal abstract class pGY
+	internal abstract class ParentReferenceProviderBase
 	{
 		protected internal readonly IDataConnection q;
 		protected internal readonly IDataAccess dataAccess;
 
-		protected pGY(IDataConnection connection, IDataAccess dataAccess) {
+		protected ParentReferenceProviderBase(IDataConnection connection, IDataAccess dataAccess) {
 			q = connection;
 			this.dataAccess = dataAccess;
 		}
 
-		public abstract AYU<pGY.wm> hc(string tableName);
+		public abstract AYU<ParentReferenceProviderBase.TableReference> hc(string tableName);
 
 		/// <summary>A reference: the column, the table it refers to and that table's column.</summary>
-		public sealed class wm
+		public sealed class TableReference
 		{
 			public readonly string Column;
 			public readonly string Table;
 			public readonly string TableColumn;
 
-			public wm(string column, string table, string tableColumn) {
+			public TableReference(string column, string table, string tableColumn) {
 				Column = column;
 				Table = table;
 				TableColumn = tableColumn;
@@ -233,7 +233,7 @@ namespace fx220L
 	}
 
 	/// <summary>Reads a table name ([catalog].[schema].table, a range after its "!" or "#" kept on the name) from a tokenizer.</summary>
-	internal static class AOm
+	internal static class TableNameReader
 	{
 		public static SqlTable v(SqlTokenizer tokenizer) {
 			string text = tokenizer.GetText();
@@ -268,7 +268,7 @@ namespace fx220L
 			tables[current].Columns = columns;
 		}
 
-		public void r(string name, pRp row) {
+		public void r(string name, ValueRow row) {
 			Table table;
 			if (!tables.TryGetValue(name, out table)) {
 				table = new Table();
@@ -285,18 +285,18 @@ namespace fx220L
 		private sealed class Table
 		{
 			internal ColumnInfo[] Columns = new ColumnInfo[0];
-			internal readonly List<pRp> Rows = new List<pRp>();
+			internal readonly List<ValueRow> Rows = new List<ValueRow>();
 		}
 	}
 
 	/// <summary>A cursor over a table's rows: aT counts them, aq moves to the next, mR gives a column's position in the row, mw a value by position.</summary>
 	internal sealed class hl
 	{
-		private readonly List<pRp> rows;
+		private readonly List<ValueRow> rows;
 		private int position = -1;
 		private List<string> names = new List<string>();
 
-		public hl(List<pRp> rows) {
+		public hl(List<ValueRow> rows) {
 			this.rows = rows;
 		}
 
@@ -323,11 +323,11 @@ namespace fx220L
 	}
 
 	/// <summary>The header of an INSERT from a query: W the names of the inserted columns, in the order of the query's.</summary>
-	internal sealed class hi
+	internal sealed class InsertHeader
 	{
 		public readonly string[] W;
 
-		public hi(hl rows, SqlCollection<SqlColumn> selected, SqlCollection<SqlColumn> inserted, SqlTable table, ND connection) {
+		public InsertHeader(hl rows, SqlCollection<SqlColumn> selected, SqlCollection<SqlColumn> inserted, SqlTable table, DataConnectionBase connection) {
 			List<string> names = new List<string>();
 			foreach (SqlColumn column in inserted) {
 				names.Add(column.GetColumnName().ToUpperInvariant());

@@ -6,10 +6,10 @@ namespace fx220L
 	/// The base of the OAuth stored procedures: they get and refresh tokens through a browser and Microsoft's
 	/// sign-in service, which this build cannot reach: refused (an OAuthAccessToken is given instead).
 	/// </summary>
-	internal abstract class OAuthOperation : XpC, km
+	internal abstract class OAuthOperation : WorksheetOperationBase, IOperation
 	{
-		public void aI(pDW context) {
-			throw new mE("OAuth", "The OAuth sign-in (" + GetType().Name + ") needs Microsoft's sign-in service, which this build cannot reach: give an OAuthAccessToken.");
+		public void aI(OperationContext context) {
+			throw new ProviderException("OAuth", "The OAuth sign-in (" + GetType().Name + ") needs Microsoft's sign-in service, which this build cannot reach: give an OAuthAccessToken.");
 		}
 
 		public string au() {
@@ -43,15 +43,15 @@ namespace fx220L
 	}
 
 	/// <summary>AddWorksheet: adds a sheet named Name to the workbook WorkbookId; its row gives the sheet's id and name.</summary>
-	internal sealed class Xpi : XpC, km
+	internal sealed class Xpi : WorksheetOperationBase, IOperation
 	{
-		public void aI(pDW context) {
+		public void aI(OperationContext context) {
 			x(context);
 			ckg.TG("url", C(null) + "/items/" + ckg.GV("WorkbookId") + "/workbook/worksheets/add");
 			ckg.TG("requesttype", "POST");
 			ckg.TG("postdata", "{" + bh.GH("name", true) + ":" + bh.GH(ckg.GV("Name"), true) + "}");
 			ckg.TG("repeatelementxpath", "/json");
-			context.Be(new Xpq(), ckg);
+			context.Be(new JsonRequest(), ckg);
 		}
 
 		public string au() {

@@ -53,7 +53,7 @@ namespace fx220L
 		public static int yk(string value) {
 			int result;
 			if (!int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result)) {
-				throw new mE("500", "'" + value + "' is not an integer.");
+				throw new ProviderException("500", "'" + value + "' is not an integer.");
 			}
 			return result;
 		}
@@ -192,7 +192,7 @@ namespace fx220L
 		}
 
 		/// <summary>Copies the values of one row into another (overwriting the ones there only when asked).</summary>
-		public static void io(pRp from, pRp to, bool overwrite) {
+		public static void io(ValueRow from, ValueRow to, bool overwrite) {
 			foreach (string name in from.Names()) {
 				if (overwrite || to.GV(name) == null) {
 					to.Copy(from, name);
@@ -201,7 +201,7 @@ namespace fx220L
 		}
 
 		/// <summary>Sets where a failed request's JSON body holds its message and code, and which codes are retried.</summary>
-		public static void L(pRp settings, string[] messagePaths, string[] codePaths, string[] retryCodePaths, string[] retryCodes, string match, string unused1, string unused2, string format) {
+		public static void L(ValueRow settings, string[] messagePaths, string[] codePaths, string[] retryCodePaths, string[] retryCodes, string match, string unused1, string unused2, string format) {
 			settings.TG("errorxpath", string.Join(",", messagePaths));
 			settings.TG("errorcodexpath", string.Join(",", codePaths));
 			settings.TG("retrycodes", string.Join(",", retryCodes));
@@ -245,7 +245,7 @@ namespace fx220L
 		public static mh J(string text, string format) {
 			DateTime result;
 			if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out result)) {
-				throw new mE("500", "'" + text + "' is not a date or time.");
+				throw new ProviderException("500", "'" + text + "' is not a date or time.");
 			}
 			return new mh(result);
 		}
@@ -273,11 +273,11 @@ namespace fx220L
 	}
 
 	/// <summary>A URL's parts: s the scheme, b the host, C the path.</summary>
-	internal sealed class bN
+	internal sealed class UrlParts
 	{
 		private readonly Uri uri;
 
-		public bN(string url) {
+		public UrlParts(string url) {
 			uri = new Uri(url);
 		}
 
@@ -297,10 +297,10 @@ namespace fx220L
 	/// <summary>
 	/// A cell range in A1 form ("A1:C10"): g and d the first and last row, p and r the first and last column (from 1),
 	/// U the last column's letters, K the range text, o the Graph range segment; C, A, K(n), n set them. l gives the
-	/// letters of a column (from 1), v the number of a column's letters (from 1). A range built by its setters (wV) takes
+	/// letters of a column (from 1), v the number of a column's letters (from 1). A range built by its setters (RowRange) takes
 	/// the rows' cell indices, which count from 0.
 	/// </summary>
-	internal sealed class XXA
+	internal sealed class CellRange
 	{
 		private int firstRow;
 		private int lastRow;
@@ -308,11 +308,11 @@ namespace fx220L
 		private int lastColumn;
 		private readonly int columnBase = 1;
 
-		public XXA() {
+		public CellRange() {
 			columnBase = 0;
 		}
 
-		public XXA(string range) {
+		public CellRange(string range) {
 			string[] cells = range.Split(':');
 			ReadCell(cells[0], out firstColumn, out firstRow);
 			if (cells.Length > 1) {
@@ -329,7 +329,7 @@ namespace fx220L
 				i++;
 			}
 			if (i == 0 && cell.Length == 0) {
-				throw new mE("500", "'" + cell + "' is not a cell address.");
+				throw new ProviderException("500", "'" + cell + "' is not a cell address.");
 			}
 			column = i == 0 ? 0 : v(cell.Substring(0, i));
 			row = i == cell.Length ? 0 : int.Parse(cell.Substring(i), CultureInfo.InvariantCulture);
@@ -378,7 +378,7 @@ namespace fx220L
 	}
 
 	/// <summary>The number formats of a sheet's cells: F gives the column type a format stands for, p reads a value by its kind.</summary>
-	internal static class XpT
+	internal static class CellNumberFormats
 	{
 		/// <summary>The kinds of values: d as it is, u date and time, c number.</summary>
 		internal static class wt

@@ -5,13 +5,13 @@ using EvdeFen.XPath;
 using EvdeFen;
 
 namespace fx220L {
-  internal class DriveItemListOperation : WorkbookListOperation, km, lm {
-    public void aI(pDW context) {
+  internal class DriveItemListOperation : WorkbookListOperation, IOperation, IRowTaker {
+    public void aI(OperationContext context) {
       x(context);
       string nextPage = ckg.GV("rows@next");
-      pageProvider = (Gq)context.Gc("PageProvider");
-      if ((object)pageProvider is Zi) {
-        ((Zi)(object)pageProvider).r(true);
+      pageProvider = (IPageTokenSink)context.Gc("PageProvider");
+      if ((object)pageProvider is QueryPageProvider) {
+        ((QueryPageProvider)(object)pageProvider).r(true);
       }
 
       if (cki != null) {
@@ -59,7 +59,7 @@ namespace fx220L {
         } else {
           // A worksheet listing must name one workbook, taken from the WHERE clause first and from
           // the connection's workbook property second.
-          throw Xpj.r("500", "[{0}] column is required in the WHERE clause in order to perform this operation", new object[] { "WorkbookId" });
+          throw OperationErrors.r("500", "[{0}] column is required in the WHERE clause in order to perform this operation", new object[] { "WorkbookId" });
         }
       }
 
@@ -92,9 +92,9 @@ namespace fx220L {
       // ExcelOnline gets a suffix in aj.
       schemaNameCounts.p("ExcelOnline", 0);
       try {
-        ckh.mT((km)new Xpq(), ckg, (lm)this);
+        ckh.mT((IOperation)new JsonRequest(), ckg, (IRowTaker)this);
       }
-      catch (mE ex) {
+      catch (ProviderException ex) {
         if ((object)ex is Zh || (object)ex is bA) {
           throw;
         }
@@ -103,7 +103,7 @@ namespace fx220L {
         // Access-denied errors are swallowed so that the rows collected so far still come back.
         // Any other error is rethrown with its message as a 500.
         if (!bh.z(message, "[accessDenied] Access denied", true)) {
-          throw new mE("500", bh.Wr(ex));
+          throw new ProviderException("500", bh.Wr(ex));
         }
       }
 
@@ -116,7 +116,7 @@ namespace fx220L {
       }
     }
 
-    public void aj(pRp row) {
+    public void aj(ValueRow row) {
       // Only the first row's nextLink is queued, so each page adds at most one follow-up page.
       if (firstPage && !bh.GX(row.GV("nextLink"))) {
         pageProvider.Ie(row.GV("nextLink"));
@@ -186,7 +186,7 @@ namespace fx220L {
     }
 
     private string GetRelativePath(string table, pEs criteria) {
-      pEs knownTables = XpC.s();
+      pEs knownTables = WorksheetOperationBase.s();
       if (!knownTables.ContainsKey((object)table)) {
         return GetDrivePath(ckx);
       }
@@ -234,7 +234,7 @@ namespace fx220L {
       }
 
       if (!bh.GX(ckg.GV("SharepointURL"))) {
-        AYU<string> siteParts = XpC.Q(ckg.GV("SharepointURL"));
+        AYU<string> siteParts = WorksheetOperationBase.Q(ckg.GV("SharepointURL"));
         // More than two parts also carry a site path and are joined with the host as
         // "sites/host:path:/drives".
         if (siteParts.TR() > 2) {
@@ -259,7 +259,7 @@ namespace fx220L {
     }
 
     private string tableName;
-    private Gq pageProvider;
+    private IPageTokenSink pageProvider;
     private string workbookId;
     private pEs columnMap = new pEs();
     private pEs rowColumns = null;

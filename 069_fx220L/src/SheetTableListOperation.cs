@@ -5,13 +5,13 @@ using EvdeFen.XPath;
 using EvdeFen;
 
 namespace fx220L {
-  internal class SheetTableListOperation : XpC, km, lm {
+  internal class SheetTableListOperation : WorksheetOperationBase, IOperation, IRowTaker {
     public string au() {
       string result = null;
       return result;
     }
 
-    public void aI(pDW context) {
+    public void aI(OperationContext context) {
       if (!hf.aQ(context)) {
         return;
       }
@@ -38,7 +38,7 @@ namespace fx220L {
         }
       }
       catch (System.Exception ex) {
-        throw new mE("ExcelOnlineTableMetadata", bh.Wr(ex), ex.InnerException);
+        throw new ProviderException("ExcelOnlineTableMetadata", bh.Wr(ex), ex.InnerException);
       }
 
       ckg.TG("requesttype", "GET");
@@ -48,7 +48,7 @@ namespace fx220L {
       ckg.TG("repeatElementXPath", "/json/value");
       bool useSimpleNames = bh.GU(this.N.GetConnectionProperty("UseSimpleNames"), false);
       AZm<string, SheetTableListOperation.DefinedTable> definedTables = this.ParseDefinedTables();
-      pET<pRp> workbooks = new pET<pRp>();
+      pET<ValueRow> workbooks = new pET<ValueRow>();
       // Schemas flagged OnlyListSharedDocs skip the normal drive search.
       if (tableSchema == null || !bh.GU(tableSchema.GetExtraInfo("OnlyListSharedDocs"), false)) {
         CollectWorkbooks(workbooks, false);
@@ -62,8 +62,8 @@ namespace fx220L {
       }
 
       pET<SheetTableListOperation.SheetEntry> sheets = new pET<SheetTableListOperation.SheetEntry>();
-      Xpq parser = new Xpq();
-      foreach (pRp workbook in workbooks) {
+      JsonRequest parser = new JsonRequest();
+      foreach (ValueRow workbook in workbooks) {
         ckg.TG("repeatElementXPath", "/json/value");
         string workbookDriveId = driveId;
         string tenantId = null;
@@ -83,13 +83,13 @@ namespace fx220L {
         }
 
         ckg.TG("url", C(workbookDriveId) + "/items/" + workbook.GV(idField) + "/workbook/worksheets");
-        pRp[] worksheets;
+        ValueRow[] worksheets;
         try {
-          worksheets = ckh.BD((km)parser, ckg);
+          worksheets = ckh.BD((IOperation)parser, ckg);
         }
         catch (System.Exception ex) {
           string message = bh.Wr(ex);
-          bool ignorable = parser.l != null && XpC.l(message, parser.l.x(), ckg, ignorableErrors);
+          bool ignorable = parser.l != null && WorksheetOperationBase.l(message, parser.l.x(), ckg, ignorableErrors);
           bool external = !bh.GX(tenantId);
           // Workbooks that return a known ignorable error, or that come from another tenant, are
           // skipped and do not stop the listing.
@@ -97,10 +97,10 @@ namespace fx220L {
             continue;
           }
 
-          throw new mE("500", message + " WorksheetId:" + workbook.GV("id"));
+          throw new ProviderException("500", message + " WorksheetId:" + workbook.GV("id"));
         }
 
-        foreach (pRp worksheet in worksheets) {
+        foreach (ValueRow worksheet in worksheets) {
           // Only the .xlsx and .xlsm suffixes are stripped, so "Q1.xlsx" becomes "Q1" and ".xls"
           // names stay unchanged.
           string workbookName = bh.ik(workbook.GV("name"), ".xlsx", "");
@@ -121,7 +121,7 @@ namespace fx220L {
       this.ReportTables(useSimpleNames, sheets, definedTables);
     }
 
-    private string ResolveExternalTenant(pRp workbook) {
+    private string ResolveExternalTenant(ValueRow workbook) {
       string siteUrl = workbook.GV("remoteItem_sharepointIds_siteUrl");
       string tenantDomain = GetTenantDomain(siteUrl);
       string tenantId = GetFileTenantId(tenantDomain);
@@ -140,19 +140,19 @@ namespace fx220L {
 
     private string GetUserTenantId() {
       // The user's tenant id is cached in the state store, so it is looked up once per store.
-      string tenantId = (string)hf.XL((Zb)ckh.Gc("StateStore"), "userTenantId");
+      string tenantId = (string)hf.XL((ConnectionValues)ckh.Gc("StateStore"), "userTenantId");
       if (bh.GX(tenantId)) {
         string rootSiteUrl = GetRootSiteUrl();
         string tenantDomain = GetTenantDomain(rootSiteUrl);
         tenantId = this.LookupTenantId(tenantDomain);
-        hf.FP((Zb)ckh.Gc("StateStore"), "userTenantId", tenantId);
+        hf.FP((ConnectionValues)ckh.Gc("StateStore"), "userTenantId", tenantId);
       }
 
       return tenantId;
     }
 
     private string GetFileTenantId(string tenantDomain) {
-      Zb stateStore = hf.aN(ckh);
+      ConnectionValues stateStore = hf.aN(ckh);
       // File tenant ids are cached per domain. A failed lookup is stored as null and is not tried
       // again.
       pEs tenants = (pEs)hf.XL(stateStore, "fileTenantData");
@@ -174,7 +174,7 @@ namespace fx220L {
     }
 
     private string GetRootSiteUrl() {
-      AG request = hf.at((ND)ckh.Gc("connection"));
+      AG request = hf.at((DataConnectionBase)ckh.Gc("connection"));
       request.Iq(XAZ.A + "sites/root");
       request.VY("application/json");
       request.Vf("Bearer " + ckg.GV("token"));
@@ -183,8 +183,8 @@ namespace fx220L {
       try {
         response = new Aj().P(client, "GET");
       }
-      catch (mE ex) {
-        throw new mE("500", bh.Wr(ex));
+      catch (ProviderException ex) {
+        throw new ProviderException("500", bh.Wr(ex));
       }
       finally {
         client.v();
@@ -226,7 +226,7 @@ namespace fx220L {
     }
 
     private string LookupTenantId(string tenantDomain) {
-      AG request = hf.at((ND)ckh.Gc("connection"));
+      AG request = hf.at((DataConnectionBase)ckh.Gc("connection"));
       request.Iq("https://login.microsoftonline.com/" + tenantDomain + "/.well-known/openid-configuration");
       request.VY("application/json");
       AD client = new AD(request);
@@ -258,43 +258,43 @@ namespace fx220L {
       return tenantId;
     }
 
-    private void CollectWorkbooks(pET<pRp> workbooks, bool sharedWithMe) {
+    private void CollectWorkbooks(pET<ValueRow> workbooks, bool sharedWithMe) {
       // Explicit WorkBookID values bypass the search, and each id is also used as that workbook's
       // name.
       if (!bh.GX(this.N.GetConnectionProperty("WorkBookID"))) {
         string[] workbookIds = bh.UT(this.N.GetConnectionProperty("WorkBookID"), ",");
         foreach (string workbookId in workbookIds) {
-          pRp workbook = ckh.GR();
+          ValueRow workbook = ckh.GR();
           workbook.TG("id", workbookId);
           workbook.TG("name", workbookId);
           workbooks.Add((object)workbook);
         }
       }
       else {
-        foreach (pRp workbook in FetchWorkbooks(sharedWithMe)) {
+        foreach (ValueRow workbook in FetchWorkbooks(sharedWithMe)) {
           workbooks.Add((object)workbook);
         }
       }
     }
 
-    private pET<pRp> FetchWorkbooks(bool sharedWithMe) {
+    private pET<ValueRow> FetchWorkbooks(bool sharedWithMe) {
       string workbookFilter = this.N.GetConnectionProperty("Workbook");
-      workbookRows = new pET<pRp>();
-      ((pDk)(object)ckh).mT((km)new Xpq(), ckg, (lm)this);
+      workbookRows = new pET<ValueRow>();
+      ((IRequestRunner)(object)ckh).mT((IOperation)new JsonRequest(), ckg, (IRowTaker)this);
       // Following stops when no link arrives or when the same link comes back, which prevents an
       // endless loop.
       while (this.nextLink != null && !bh.GF(lastRequestedLink, this.nextLink)) {
         ckg.TG("url", this.nextLink);
         lastRequestedLink = this.nextLink;
         firstPage = true;
-        ((pDk)(object)ckh).mT((km)new Xpq(), ckg, (lm)this);
+        ((IRequestRunner)(object)ckh).mT((IOperation)new JsonRequest(), ckg, (IRowTaker)this);
       }
 
-      pET<pRp> result = new pET<pRp>();
+      pET<ValueRow> result = new pET<ValueRow>();
       if (!bh.GX(workbookFilter)) {
         pEs matches = new pEs();
         string[] wantedWorkbooks = bh.UT(workbookFilter, ",");
-        foreach (pRp workbook in workbookRows) {
+        foreach (ValueRow workbook in workbookRows) {
           string name = workbook.GV("name");
           string id = workbook.GV(sharedWithMe ? "remoteItem_id" : "id");
           foreach (string wanted in wantedWorkbooks) {
@@ -308,7 +308,7 @@ namespace fx220L {
 
         pED keys = matches.n();
         while (keys.cS()) {
-          result.Add((object)(pRp)matches.cG(keys.cf()));
+          result.Add((object)(ValueRow)matches.cG(keys.cf()));
         }
       }
       else {
@@ -388,14 +388,14 @@ namespace fx220L {
 
         EvdeFen.Sql.SqlTable table;
         try {
-          table = AOm.v(new EvdeFen.Sql.SqlTokenizer(pair[1]));
+          table = TableNameReader.v(new EvdeFen.Sql.SqlTokenizer(pair[1]));
         }
         catch (System.Exception ex) {
-          throw new mE("DefineTables", bh.Wr(ex));
+          throw new ProviderException("DefineTables", bh.Wr(ex));
         }
 
         if (table == null) {
-          throw new mE("DefineTables", "Error while parsing specification for DefineTables");
+          throw new ProviderException("DefineTables", "Error while parsing specification for DefineTables");
         }
 
         // Entries whose catalog or schema names some other catalog or schema are skipped.
@@ -434,7 +434,7 @@ namespace fx220L {
       return definedTables;
     }
 
-    public void aj(pRp row) {
+    public void aj(ValueRow row) {
       if (firstPage && !bh.GX(row.GV("nextLink"))) {
         // The presence check reads "nextLink", but the value is read from "nextlink".
         this.nextLink = row.GV("nextlink");
@@ -448,7 +448,7 @@ namespace fx220L {
     private string catalogName;
     private string schemaName;
     private EvdeFen.Sql.SchemaInfo tableSchema;
-    private pET<pRp> workbookRows = new pET<pRp>();
+    private pET<ValueRow> workbookRows = new pET<ValueRow>();
     private pEs usedTableNames = new pEs();
     private string lastRequestedLink = "";
     private bool firstPage = true;

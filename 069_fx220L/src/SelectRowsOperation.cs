@@ -8,19 +8,19 @@ using EvdeFen.Internal;
 namespace fx220L {
     //Get Action
 
-  internal class XpD : XpC, km, lm {
+  internal class SelectRowsOperation : WorksheetOperationBase, IOperation, IRowTaker {
     
-    Gq psPageProvider;
+    IPageTokenSink psPageProvider;
     
     private int rows = 0;
     private int pageOffset = 0;
     private string nextLink;
     private int maxLetterRange;
     
-    public void aI(pDW batchRow) {
+    public void aI(OperationContext batchRow) {
       x(batchRow);
       EvdeFen.Sql.ColumnInfo rowidColumnInfo = ckj.W(0);
-      psPageProvider = (Gq) (ckh.Gc("PageProvider"));
+      psPageProvider = (IPageTokenSink) (ckh.Gc("PageProvider"));
       nextLink = ckg.GV("rows@next");
       ckt = N.Ik("PageSize", 20000);
       if (ckt == -1 || ckt > 20000) {
@@ -29,13 +29,13 @@ namespace fx220L {
       
       if (bh.GX(nextLink)) {
         pageOffset = ckp;
-        ((Zi)(object)psPageProvider).W(ckt);
-        ((Zi)(object)psPageProvider).l(pageOffset);
+        ((QueryPageProvider)(object)psPageProvider).W(ckt);
+        ((QueryPageProvider)(object)psPageProvider).l(pageOffset);
         this.p(ckg, q);
         psPageProvider.Ie("foo");
       }else {
         int[] pageSize = new int[1];
-        pageOffset = Zi.x(this.nextLink, pageSize);
+        pageOffset = QueryPageProvider.x(this.nextLink, pageSize);
         int minIndex = pageOffset;
         int maxIndex = pageOffset + ckt - 1;
         
@@ -63,12 +63,12 @@ namespace fx220L {
           ckg.TG("elementmap:path#", "json/rowIndex");
           ckg.TG("elementmap:name#", "__startrow");
           this.p(ckg, q);			
-          ckh.mT(new Xpq(), ckg, this);
+          ckh.mT(new JsonRequest(), ckg, this);
         }
       }
     }
     
-    public void aj(pRp forwardOnlyResultSet) {
+    public void aj(ValueRow forwardOnlyResultSet) {
       bool removeRow = g(forwardOnlyResultSet, this.rows + pageOffset - ckp, maxLetterRange, ckp);
       
       if (removeRow) {
@@ -87,7 +87,7 @@ namespace fx220L {
         string found;
         {
           object[] temporaryArray0 = new object[5];
-          temporaryArray0[0] = (a != null && a.p() > 0) ? XXA.l(a.p()) : "A";
+          temporaryArray0[0] = (a != null && a.p() > 0) ? CellRange.l(a.p()) : "A";
           temporaryArray0[1] = minIndex;
           temporaryArray0[2] = ":";
           temporaryArray0[3] = bh.GO(maxColumnLetter, "Z");

@@ -4,14 +4,14 @@ using System.Linq;
 namespace fx220L
 {
     /// Class that handles delete queries
-    internal class XpA : XpC , km
+    internal class DeleteRowsOperation : WorksheetOperationBase , IOperation
     {
         public string au()
         {
             string text = null;
 			return text;
         }
-		public void aI(pDW qd)
+		public void aI(OperationContext qd)
 		{
 			x(qd);
 			int num;
@@ -19,7 +19,7 @@ namespace fx220L
 			// Range-qualified DELETE is refused before any request is sent.
 			if (!(this.a == null))
 			{
-				throw Xpj.r("500", "[{0}] statement with range is not supported", new object[]
+				throw OperationErrors.r("500", "[{0}] statement with range is not supported", new object[]
 				{
 					"DELETE"
 				});
@@ -34,7 +34,7 @@ namespace fx220L
 				}
 				else
 				{
-					throw Xpj.r("500", "[{0}] column is required in the WHERE clause in order to perform this operation", new object[]
+					throw OperationErrors.r("500", "[{0}] column is required in the WHERE clause in order to perform this operation", new object[]
 					{
 						"id"
 					});
@@ -45,7 +45,7 @@ namespace fx220L
                 string str = this.C(null) + "/items/" + this.ckm + "/workbook/worksheets/" + this.ckl + "/Range(address='" + This + "')/delete?shift=up";
                 this.ckg.TG("requesttype", "POST");
 				this.ckg.TG("url", str);
-				this.ckh.Be(new Xpq(), this.ckg);
+				this.ckh.Be(new JsonRequest(), this.ckg);
 				pZi.o(qd, 1);
                 return;
 			}
@@ -55,7 +55,7 @@ namespace fx220L
 			}
 			catch (Exception ex)
 			{
-				throw new mE("500", bh.Un("Batch {0} failed.", new object[]
+				throw new ProviderException("500", bh.Un("Batch {0} failed.", new object[]
 				{
 					"Delete"
 				}) + " " + bh.Wr(ex));
@@ -94,11 +94,11 @@ namespace fx220L
 						int num3 = pET2.b(0);
 						// The range ends at the column derived from the first column's
 						// "other:columncount", so the whole row width is removed.
-						this.ckn = "range(address='A" + num2 + ":" + XXA.l(int.Parse(this.ckj.W(0).GetExtraInfo("other:columncount"))) + num3 + "')";
+						this.ckn = "range(address='A" + num2 + ":" + CellRange.l(int.Parse(this.ckj.W(0).GetExtraInfo("other:columncount"))) + num3 + "')";
 						string str = this.C(null) + "/items/" + this.ckm + "/workbook/worksheets/" + this.ckl + "/" + this.ckn + "/delete?shift=up";
 						this.ckg.TG("url", str);
                         this.ckg.TG("requesttype", "POST");
-						this.ckh.Be(new Xpq(), this.ckg);
+						this.ckh.Be(new JsonRequest(), this.ckg);
 						pET2.Clear();
 					}
 				}
@@ -119,16 +119,16 @@ namespace fx220L
 				}
 				for (int j = 0; j < pET.y(); j++)
 				{
-					pRp pRp = this.ckh.GR();
-					pRp.TG("Success", "True");
-					pRp.TG("Id", pET.b(j) + "");
+					ValueRow resultRow = this.ckh.GR();
+					resultRow.TG("Success", "True");
+					resultRow.TG("Id", pET.b(j) + "");
 					try
 					{
-						services.r("LastResultInfo", pRp);
+						services.r("LastResultInfo", resultRow);
 					}
 					catch (Exception ex2)
 					{
-						throw new mE("", pNi.b(ex2));
+						throw new ProviderException("", pNi.b(ex2));
 					}
 				}
 				try
@@ -139,7 +139,7 @@ namespace fx220L
 				}
 				catch (Exception ex3)
 				{
-					throw new mE("", pNi.b(ex3));
+					throw new ProviderException("", pNi.b(ex3));
 				}
 			}
 		}
@@ -150,14 +150,14 @@ namespace fx220L
 			// without one it is 1.
 			if (this.g() && nb < 2)
 			{
-				throw Xpj.r("500", "[Id] column must be an integer value greater than [{0}] when header connection property is set to true.", new object[]
+				throw OperationErrors.r("500", "[Id] column must be an integer value greater than [{0}] when header connection property is set to true.", new object[]
 				{
 					"2"
 				});
 			}
 			if (nb < 1)
 			{
-				throw Xpj.r("500", "[Id] column must be an integer value greater than [{0}] when header connection property is set to false.", new object[]
+				throw OperationErrors.r("500", "[Id] column must be an integer value greater than [{0}] when header connection property is set to false.", new object[]
 				{
 					"1"
 				});
@@ -168,7 +168,7 @@ namespace fx220L
 				"A",
 				nb,
 				":",
-				XXA.l(this.ckk.r()),
+				CellRange.l(this.ckk.r()),
 				nb
 			});
 			return txt;

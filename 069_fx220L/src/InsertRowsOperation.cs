@@ -6,19 +6,19 @@ using System.Net.Sockets;
 using EvdeFen.Internal;
 
 namespace fx220L {
-    internal class XpY : XpC, km, lm {
+    internal class InsertRowsOperation : WorksheetOperationBase, IOperation, IRowTaker {
         
         private bool isBatch = false;
         
-        private pET<pRp> statusRows = new pET<pRp>();
+        private pET<ValueRow> statusRows = new pET<ValueRow>();
         
         // the current ID (if we can't find the ID it will be 0 based)
         private int nextId = -1;
         
-        public void aI(pDW batchRow) {
+        public void aI(OperationContext batchRow) {
             x(batchRow);
             if (a != null) {
-                throw Xpj.r("500", "[{0}] statement with range is not supported", new object[] { "INSERT" });
+                throw OperationErrors.r("500", "[{0}] statement with range is not supported", new object[] { "INSERT" });
             }
             ckg.TG("repeatelementxpath", "/json/values[i]");
             ckg.TG("pushprefix", "excel");
@@ -44,7 +44,7 @@ namespace fx220L {
                     string reqUrl = C(null) + "/items/" + ckm + "/workbook/worksheets/" + ckl + "/" + ckn;
                     ckg.TG("url", reqUrl);
                     ckg.TG("postdata", cellRange);
-                    ckh.mT(new Xpq(), ckg, this);
+                    ckh.mT(new JsonRequest(), ckg, this);
                 }
             }else
             {
@@ -53,7 +53,7 @@ namespace fx220L {
                     InsertFromSelect();
                 }
                 catch (Exception e) {
-                    throw new mE("500", bh.Un("Batch {0} failed.", "Insert") + " " + bh.Wr(e));
+                    throw new ProviderException("500", bh.Un("Batch {0} failed.", "Insert") + " " + bh.Wr(e));
                 }
             }
             
@@ -67,20 +67,20 @@ namespace fx220L {
             // if there are rows, build the body and add it to our batch
             if (resultSet != null && resultSet.aT() > 0)
             {
-                AZf<int, XpC.wK> columns = new AZs<int, XpC.wK>();
-                hi iOperation =
-                  new hi(resultSet, 
+                AZf<int, WorksheetOperationBase.SheetRow> columns = new AZs<int, WorksheetOperationBase.SheetRow>();
+                InsertHeader iOperation =
+                  new InsertHeader(resultSet, 
                         cki.GetInsert().GetSelect().GetColumns(),
                         cki.GetInsert().GetColumns(), 
                         cki.GetInsert().GetTable(), 
                         N);
                 for (int i = 0; resultSet.aq() ; i ++) {
-                    XpC.wK column = t(iOperation, resultSet, -1);
+                    WorksheetOperationBase.SheetRow column = t(iOperation, resultSet, -1);
                     columns.qI(i, column);
                 }
                 String url = C(null) + "/items/" + ckm + "/workbook/worksheets/";
                 int rowIndex = d(ckh, ckg, url, ckl) + 1;
-                XpC.wV frw = new XpC.wV(columns);
+                WorksheetOperationBase.RowRange frw = new WorksheetOperationBase.RowRange(columns);
                 ckn = frw.U(rowIndex, resultSet.aT() - 1);
                 string arr = VP(frw);
                 requestbody.cG("{");
@@ -92,7 +92,7 @@ namespace fx220L {
             
             ckg.TG("url", reqUrl);
             ckg.TG("postdata", requestbody.ToString());
-            ckh.mT(new Xpq(), ckg, this);
+            ckh.mT(new JsonRequest(), ckg, this);
 
             //now that we have the request body, we build a table from the response (last operation)
             ColumnInfo[] values = new ColumnInfo[] {
@@ -104,12 +104,12 @@ namespace fx220L {
                 logicalConnection.M("LastResultInfo");
                 logicalConnection.J(values);
             } catch (Exception e) {
-                throw new mE("", pNi.b(e));
+                throw new ProviderException("", pNi.b(e));
             }
             // row must become the results
             for (int x2 = 0; x2 < statusRows.y(); x2++) {
-                pRp row = statusRows.b(x2);
-                pRp newRow = ckh.GR();
+                ValueRow row = statusRows.b(x2);
+                ValueRow newRow = ckh.GR();
 
                 string errorMessage = row.GV("message");
                 newRow.TG("ErrorMessage", errorMessage);
@@ -124,7 +124,7 @@ namespace fx220L {
                 try {
                     logicalConnection.r("LastResultInfo", newRow);
                 } catch (Exception e) {
-                    throw new mE("", pNi.b(e));
+                    throw new ProviderException("", pNi.b(e));
                 }
 
             }
@@ -133,11 +133,11 @@ namespace fx220L {
             try {
                 logicalConnection.M(tableName);
             } catch (Exception e) {
-                throw new mE("", pNi.b(e));
+                throw new ProviderException("", pNi.b(e));
             }
         }
         
-        public void aj(pRp row) {
+        public void aj(ValueRow row) {
             if (nextId < 0) {
                 nextId = bh.H(row.GV("rss:rowIndex"), 0) + 1;
             }
@@ -148,7 +148,7 @@ namespace fx220L {
             if(isBatch)
             {
                 // if we're doing a batch of inserts, keep the status rows.
-                pRp newRow = ckh.GR();
+                ValueRow newRow = ckh.GR();
                 newRow.Gz(true);
                 bh.io(ckh.Gh(), newRow, false);
                 statusRows.Add(newRow);

@@ -3,7 +3,7 @@ using System;
 namespace fx220L
 {
     /// Class that handles filterable columns
-    internal class Xpp
+    internal class FilterableColumns
     {
         public void g(bool allowClientFilter)
         {
@@ -18,7 +18,7 @@ namespace fx220L
         {
 			this.statementType = statementType;
 		}
-        public void l(kv metadata)
+        public void l(TableColumns metadata)
         {
 			this.metadata = metadata;
 		}
@@ -108,7 +108,7 @@ namespace fx220L
                                 {
                                     // Any failure while evaluating a value is rethrown as an error
                                     // with code "500".
-                                    throw new mE("500", bh.Wr(exception));
+                                    throw new ProviderException("500", bh.Wr(exception));
                                 }
                             }
                         }
@@ -134,7 +134,7 @@ namespace fx220L
 					}
                     if (!this.allowClientFilter)
                     {
-						throw new mE("500", sqlCondition.GetLogicOp().ToString() + " operator is not supported in the WHERE clause");
+						throw new ProviderException("500", sqlCondition.GetLogicOp().ToString() + " operator is not supported in the WHERE clause");
 					}
 				}
 				else if (expression is SqlCriteria)
@@ -192,14 +192,14 @@ namespace fx220L
 							// client filtering is allowed.
 							if (!this.statementType.Equals(StatementType.SELECT))
 							{
-								throw Xpj.r("500", "[{0}] statement supports only equal(=) operator.", new object[]
+								throw OperationErrors.r("500", "[{0}] statement supports only equal(=) operator.", new object[]
 								{
 									hf.b(this.statementType)
 								});
 							}
 							if (!this.allowClientFilter)
 							{
-								throw Xpj.r("500", "[{0}] statement supports only equal(=) operator.", new object[]
+								throw OperationErrors.r("500", "[{0}] statement supports only equal(=) operator.", new object[]
 								{
 									hf.b(this.statementType)
 								});
@@ -224,7 +224,7 @@ namespace fx220L
 		private bool allowClientFilter = true;
 		private StatementType statementType;
 		private AYU<string> selectedColumns = new AYU<string>();
-		private kv metadata;
+		private TableColumns metadata;
 		private bool collectColumns = false;
 		private SqlStatement statement;
 		private int columnCount;

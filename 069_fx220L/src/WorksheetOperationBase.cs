@@ -5,14 +5,14 @@ using EvdeFen;
 
 namespace fx220L
 {
-    internal class XpC
+    internal class WorksheetOperationBase
     {
-        protected internal pRp ckg = null;
-        protected internal pDW ckh = null;
+        protected internal ValueRow ckg = null;
+        protected internal OperationContext ckh = null;
         protected internal EvdeFen.Sql.SqlParser cki = null;
         protected internal EvdeFen.Sql.TableInfo q = null;
-        protected internal Xpp ckk = null;
-        protected internal kv ckj = null;
+        protected internal FilterableColumns ckk = null;
+        protected internal TableColumns ckj = null;
         protected internal string m = null;
         protected internal int ckq = 0;
         protected internal int ckr = 0;
@@ -21,9 +21,9 @@ namespace fx220L
         protected internal string cku = null;
         protected internal bool ckw = false;
         protected internal bool h = false;
-        protected internal ND N = null;
+        protected internal DataConnectionBase N = null;
         protected internal pEs w = new pEs();
-        protected internal XXA a = null;
+        protected internal CellRange a = null;
         protected internal string ckl = "";
         protected internal string ckm = null;
         protected internal string ckn = "";
@@ -40,19 +40,19 @@ namespace fx220L
         private static string[] retryCodePaths = { "/json/error/code" };
         private static string[] retryCodes = { "429" };
 
-        protected internal int d(pDW context, pRp settings, string baseUrl, string worksheetPath) {
-            pRp request = context.GR();
+        protected internal int d(OperationContext context, ValueRow settings, string baseUrl, string worksheetPath) {
+            ValueRow request = context.GR();
             bh.io(settings, request, false);
             request.TG("pushprefix", "excel");
             request.TG("url", baseUrl + worksheetPath + "/usedRange/address");
             request.mG("repeatelementxpath", "/json", 0);
             request.TG("requestType", "GET");
             this.p(request, q);
-            pRp[] results = context.BD((km) new Xpq(), request);
+            ValueRow[] results = context.BD((IOperation) new JsonRequest(), request);
             string address = results[0].GV("excel:value");
             string rangeText = bh.UT(address, "!")[1];
             int defaultLastRow = 100;
-            XXA usedRange = new XXA(rangeText);
+            CellRange usedRange = new CellRange(rangeText);
             int lastRow =
                 ((usedRange.d() <= 0)
                 ? (defaultLastRow)
@@ -91,13 +91,13 @@ namespace fx220L
             } else if (bh.GF(option, "Raw")) {
                 result = "RAW";
             } else {
-                throw Xpj.r("500", "Invalid [{0}] property value", new object[] { "ValueInputOption" });
+                throw OperationErrors.r("500", "Invalid [{0}] property value", new object[] { "ValueInputOption" });
             }
             return result;
         }
-        protected internal void x(pDW context) {
+        protected internal void x(OperationContext context) {
             ckh = context;
-            N = (ND) context.Gc("connection");
+            N = (DataConnectionBase) context.Gc("connection");
             cki = (EvdeFen.Sql.SqlParser) context.Gc("query");
             ckg = ckh.GR();
             bh.io(ckh.Gc(), ckg, false);
@@ -120,7 +120,7 @@ namespace fx220L
                                 || (statementType == EvdeFen.Sql.StatementType.UPDATE))
                                 || (statementType == EvdeFen.Sql.StatementType.DELETE))
                                 || (statementType == EvdeFen.Sql.StatementType.INSERT)))) {
-                    throw Xpj.r("Invalid Statement", "'{0}' statement is not supported.", new object[0]);
+                    throw OperationErrors.r("Invalid Statement", "'{0}' statement is not supported.", new object[0]);
                 }
                 ckj = hf.A(ckh, cki.GetStatement().GetTable().GetCatalog(), cki.GetStatement().GetTable().GetSchema(), cki.GetStatement().GetTableName());
                 if (!(s().ContainsKey(cki.GetStatement().GetTableName().ToLower()))) {
@@ -136,7 +136,7 @@ namespace fx220L
                         ckt = 1000;
                     }
                 }
-                ckk = new Xpp();
+                ckk = new FilterableColumns();
                 ckk.J(bh.GO(m, cki.GetStatement().GetTableName()));
                 ckk.l(ckj);
                 ckk.v(cki.GetStatement());
@@ -148,7 +148,7 @@ namespace fx220L
             } return result;
         }
 
-        public static string F(string driveId, ND connection, EvdeFen.Sql.TableInfo table) {
+        public static string F(string driveId, DataConnectionBase connection, EvdeFen.Sql.TableInfo table) {
             string path = XAZ.A;
             string user = connection.GetConnectionProperty("user");
             string drive = connection.GetConnectionProperty("drive");
@@ -180,19 +180,19 @@ namespace fx220L
 
         public static AYU<string> Q(string sharePointUrl) {
             AYU<string> parts = new AYU<string>();
-            bN url = null;
+            UrlParts url = null;
             try {
-                url = new bN(sharePointUrl);
+                url = new UrlParts(sharePointUrl);
             } catch (Exception ex) {
-                throw new mE("SharepointURL", ("Error parsing SharePoint URL: " + bh.Wr(ex)));
+                throw new ProviderException("SharepointURL", ("Error parsing SharePoint URL: " + bh.Wr(ex)));
             }if ((url == null)) {
-                throw new mE("SharepointURL", "Error parsing SharePoint URL.");
+                throw new ProviderException("SharepointURL", "Error parsing SharePoint URL.");
             }if (bh.GF(url.s(), "https")) {
                 parts.Add("https://");
             } else if (bh.GF(url.s(), "http")) {
                 parts.Add("http://");
             } else {
-                throw new mE("SharepointURL", "Error parsing SharePoint URL: invalid protocol prefix detected at beginning of SharePointURL property. Please specify 'http://' or 'https://'.");
+                throw new ProviderException("SharepointURL", "Error parsing SharePoint URL: invalid protocol prefix detected at beginning of SharePointURL property. Please specify 'http://' or 'https://'.");
             }parts.Add(url.b());
             if (!((bh.GX(url.C()) || bh.GF(url.C(), "/")))) {
                 string path = url.C();
@@ -208,9 +208,9 @@ namespace fx220L
                 ckv = true;
                 if ((bh.GX(table.GetExtraInfo("other:Range")) == false)) {
                     if (!(a == null)) {
-                        throw Xpj.r("500", "Range is not supported for defined tables with range. To use this range you should add another define table with proper range or add a new define table without range", new object[0]);
+                        throw OperationErrors.r("500", "Range is not supported for defined tables with range. To use this range you should add another define table with proper range or add a new define table without range", new object[0]);
                     }
-                    a = new XXA(table.GetExtraInfo("other:Range"));
+                    a = new CellRange(table.GetExtraInfo("other:Range"));
                 }
             }
         }
@@ -248,7 +248,7 @@ namespace fx220L
             }
             try {
                 string range = m.Substring(m.LastIndexOf(separator) + 1);
-                a = new XXA(range);
+                a = new CellRange(range);
                 m = m.Substring(0, m.LastIndexOf(separator));
                 ckv = true;
             } catch (Exception) {
@@ -257,16 +257,16 @@ namespace fx220L
         }
 
         protected internal string t(int rowId) {
-            XpC.wK row = VV(rowId);
+            WorksheetOperationBase.SheetRow row = VV(rowId);
             pEZ json = new pEZ();
             pEZ values = BuildRowJson(row);
-            AZf<int, XpC.wK> rows;
-            XpC.wV rowRange;
+            AZf<int, WorksheetOperationBase.SheetRow> rows;
+            WorksheetOperationBase.RowRange rowRange;
             if (((row.F() >= 0)
                         && (row.g() >= 0))) {
-                rows = new AZs<int, XpC.wK>();
+                rows = new AZs<int, WorksheetOperationBase.SheetRow>();
                 rows.qI(row.F(), row);
-                rowRange = new XpC.wV(rows);
+                rowRange = new WorksheetOperationBase.RowRange(rows);
                 string address = rowRange.p().o();
                 ckn =
                     ((bh.GX(address)
@@ -281,9 +281,9 @@ namespace fx220L
             return result;
         }
 
-        private pEZ BuildRowJson(XpC.wK row) {
+        private pEZ BuildRowJson(WorksheetOperationBase.SheetRow row) {
             pEZ json = new pEZ();
-            pET<XpC.wQ> cells = row.x();
+            pET<WorksheetOperationBase.SheetCell> cells = row.x();
             for (int i = 0; (i < cells.y()); i++) {
                 json.cG(
                     ((json.A() > 0)
@@ -307,7 +307,7 @@ namespace fx220L
             return result;
         }
 
-        private string FormatCell(XpC.wQ cell) {
+        private string FormatCell(WorksheetOperationBase.SheetCell cell) {
             string result = FormatValue(cell.O.GetDataType(), cell.j);
             return result;
         }
@@ -366,14 +366,14 @@ namespace fx220L
             return -1;
         }
 
-        protected internal XpC.wK VV(int rowId) {
-            XpC.wK row = t((hi) null, (hl) null, rowId);
+        protected internal WorksheetOperationBase.SheetRow VV(int rowId) {
+            WorksheetOperationBase.SheetRow row = t((InsertHeader) null, (hl) null, rowId);
             return row;
         }
 
-        protected internal XpC.wK t(hi header, hl row, int rowId) {
+        protected internal WorksheetOperationBase.SheetRow t(InsertHeader header, hl row, int rowId) {
             bool found = false;
-            pET<XpC.wQ> cells = new pET<XpC.wQ>();
+            pET<WorksheetOperationBase.SheetCell> cells = new pET<WorksheetOperationBase.SheetCell>();
             int id =
                 (((row != null)
                         && ((header != null)
@@ -400,7 +400,7 @@ namespace fx220L
                         columnIndex += (a.g() - 1);
                     }
                 } else {
-                    columnIndex = (XXA.v(columnName) - 1);
+                    columnIndex = (CellRange.v(columnName) - 1);
                 } if (values.ContainsKey(columnName)) {
                     value = ((((header != null)
                                 && ((row != null)
@@ -409,19 +409,19 @@ namespace fx220L
                     : (((string) values.cG(columnName)))));
                     values.Remove(columnName);
                     found = true;
-                }cells.Add(new XpC.wQ(columnIndex, value, column));
+                }cells.Add(new WorksheetOperationBase.SheetCell(columnIndex, value, column));
             }
             if ((values.r() > 0)) {
-                throw Xpj.r("500", "The column [{0}] does not exist.", new object[] { values.n().cf() });
+                throw OperationErrors.r("500", "The column [{0}] does not exist.", new object[] { values.n().cf() });
             }
 
-            XpC.wK result = ((row != null) && (header != null))
-                ? new XpC.wK(id, ((found) ? (cells) : (new pET<XpC.wQ>())))
-                : new XpC.wK(((id > 0) ? id : (ckp + 1)), cells);
+            WorksheetOperationBase.SheetRow result = ((row != null) && (header != null))
+                ? new WorksheetOperationBase.SheetRow(id, ((found) ? (cells) : (new pET<WorksheetOperationBase.SheetCell>())))
+                : new WorksheetOperationBase.SheetRow(((id > 0) ? id : (ckp + 1)), cells);
             return result;
         }
 
-        private int FindHeaderIndex(hi header, string columnName) {
+        private int FindHeaderIndex(InsertHeader header, string columnName) {
             int index = -1;
             if ((header == null)) {
                 return index;
@@ -436,28 +436,28 @@ namespace fx220L
 
         protected internal void VY(int id) {
             if ((id <= 0)) {
-                throw Xpj.r("500", "[{0}] parameter must be an integer greater than 0", new object[] { "ID" });
+                throw OperationErrors.r("500", "[{0}] parameter must be an integer greater than 0", new object[] { "ID" });
             }if ((a != null)) {
                 int first = a.p();
                 int last = a.r();
                 if (g()) {
                     first = (ckp + first);
                 }if ((id < first)) {
-                    throw Xpj.r("500", "ID out of range. ID must be an integer equal or greater than {0} and equal or lower than {1}", new object[] { first, last });
+                    throw OperationErrors.r("500", "ID out of range. ID must be an integer equal or greater than {0} and equal or lower than {1}", new object[] { first, last });
                 }
             } else if (g()) {
                 if ((id < ckp)) {
-                    throw Xpj.r("500", "ID out of range. ID must be an integer greater than {0}", new object[] { (ckp - 1) });
+                    throw OperationErrors.r("500", "ID out of range. ID must be an integer greater than {0}", new object[] { (ckp - 1) });
                 }
             }
         }
 
-        public static bool J(string message, int statusCode, pRp settings) {
+        public static bool J(string message, int statusCode, ValueRow settings) {
             bool result = l(message, statusCode, settings, null);
             return result;
         }
 
-        public static bool l(string message, int statusCode, pRp settings, string[] extraMessages) {
+        public static bool l(string message, int statusCode, ValueRow settings, string[] extraMessages) {
             bool retryEnabled = bh.GU(settings.GV(XAZ.T), true);
             bool retryable = (statusCode == 501)
                         || (statusCode == 403)
@@ -486,8 +486,8 @@ namespace fx220L
             return result;
         }
 
-        internal void x(pET<pRp> items, bool remote) {
-            pRp item;
+        internal void x(pET<ValueRow> items, bool remote) {
+            ValueRow item;
             for (int i = (items.y() - 1); (i >= 0); i--) {
                 item = items.b(i);
                 if ((t(item, remote) == false)) {
@@ -497,16 +497,16 @@ namespace fx220L
             }
         }
 
-        internal bool t(pRp item, bool remote) {
+        internal bool t(ValueRow item, bool remote) {
             string mimeTypeKey = (remote ? ("remoteItem_file_mimetype") : ("file_mimetype"));
             bool excluded = ((item.GV(mimeTypeKey) == null)
                         || !((item.GV("name").ToLower().EndsWith(".xlsx") || item.GV("name").ToLower().EndsWith(".xlsm"))));
             return excluded;
         }
 
-        protected internal string VP(XpC.wV rowRange) {
+        protected internal string VP(WorksheetOperationBase.RowRange rowRange) {
             pEZ json = new pEZ();
-            AZf<int, XpC.wK> rows = rowRange.y();
+            AZf<int, WorksheetOperationBase.SheetRow> rows = rowRange.y();
             for (int i = rowRange.p().g(); (i <= rowRange.p().d()); i++) {
                 if ((json.A() > 0)) {
                     json.cG(",");
@@ -521,7 +521,7 @@ namespace fx220L
             return result;
         }
 
-        protected internal bool Vo(pRp record) {
+        protected internal bool Vo(ValueRow record) {
             int count = record.Gu("excel:_");
             for (int i = 0; (i < count); i++) {
                 string value = record.TS("excel:_", i);
@@ -541,7 +541,7 @@ namespace fx220L
             ckg.TG("usevectoritem", "true");
         }
 
-        protected internal bool g(pRp record, int index, int rowId, int offset) {
+        protected internal bool g(ValueRow record, int index, int rowId, int offset) {
             bool empty = true;
             bool result = true;
             if (cko) {
@@ -598,17 +598,17 @@ namespace fx220L
         }
 
         private string FormatColumnValue(EvdeFen.Sql.ColumnInfo column, string value) {
-            string kind = XpT.wt.d;
+            string kind = CellNumberFormats.wt.d;
             if ((column.GetDataType() == 6)) {
-                kind = XpT.wt.u;
+                kind = CellNumberFormats.wt.u;
             } else if ((column.GetDataType() == 7)) {
-                kind = XpT.wt.c;
+                kind = CellNumberFormats.wt.c;
             }string result;
-            if ((bh.GF(kind, XpT.wt.d)
+            if ((bh.GF(kind, CellNumberFormats.wt.d)
                         && bh.GF(column.GetExtraInfo("OTHER:COLUMNFORMAT"), "General"))) {
                 result = value;
             } else {
-                result = XpT.p(kind, column.GetExtraInfo("OTHER:COLUMNFORMAT"), value, false);
+                result = CellNumberFormats.p(kind, column.GetExtraInfo("OTHER:COLUMNFORMAT"), value, false);
             }
             return result;
         }
@@ -645,13 +645,13 @@ namespace fx220L
                 mh.J(value, "");
                 mh.J(value, "");
                 return value;
-            } catch (mE) {
+            } catch (ProviderException) {
                 try {
                     days = bh.p(value, -1d);
                     if (days == -1d) {
                         return null;
                     }
-                } catch (mE) {
+                } catch (ProviderException) {
                     return null;
                 }
                 double millis = Math.Round(days * 86400000d);
@@ -683,7 +683,7 @@ namespace fx220L
                 if (bh.GX(endColumn) == false) {
                     url.cG("/Range(address='").cG("a").cG((object) rowId).cG(":").cG(endColumn).cG((object) rowId).cG("')");
                 } else {
-                    string lastColumn = XXA.l(bh.H(column.GetExtraInfo("other:columncount"), 0));
+                    string lastColumn = CellRange.l(bh.H(column.GetExtraInfo("other:columncount"), 0));
                     url.cG("/Range(address='").cG("a").cG((object) rowId).cG(":").cG(lastColumn).cG((object) rowId).cG("')");
                 }
             } else if (bh.GX(address) == false) {
@@ -701,7 +701,7 @@ namespace fx220L
             return range;
         }
 
-        protected internal void p(pRp request, EvdeFen.Sql.TableInfo table) {
+        protected internal void p(ValueRow request, EvdeFen.Sql.TableInfo table) {
             string tenantId = null;
             string token = null;
             if (table != null) {
@@ -724,7 +724,7 @@ namespace fx220L
             tenantId = bh.GO(tenantId, "common");
             scope = bh.GO(scope, "");
             string cacheKey = tenantId + ":" + scope;
-            Zb store = (useAlternateStore ? hf.aN(ckh) : hf.ax(ckh));
+            ConnectionValues store = (useAlternateStore ? hf.aN(ckh) : hf.ax(ckh));
             pEs tokens = ((pEs)(hf.XL(store, "externalIdToData")));
             if ((tokens == null)) {
                 tokens = new pEs();
@@ -761,7 +761,7 @@ namespace fx220L
             oauthSettings.Ip("access_token,refresh_token");
             oauthSettings.Vu(true);
             AD tokenRequest = new AD(oauthSettings);
-            pRp oauthProperties = ckh.GR();
+            ValueRow oauthProperties = ckh.GR();
             hf.H(oauthProperties, (EvdeFen.Sql.IDataConnection) N);
             if (bh.GU(oauthProperties.GV("IsEvdeFenApp"), false)) {
                 oauthProperties.TG("UseEvdeFenCallback", "true");
@@ -776,7 +776,7 @@ namespace fx220L
                 && (!bh.GX(clientSecret) || !bh.GX(jwtCert))
                 && (isClientCredentials || !bh.GX(refreshToken));
             if (!hasCredentials) {
-                throw Xpj.r("500", "The connection properties [{0}] are required to preform this operation.", new object[] { isClientCredentials ? "OAuthClientId, OAuthClientSecret" : "OAuthClientId, OAuthClientSecret, OAuthRefreshToken" });
+                throw OperationErrors.r("500", "The connection properties [{0}] are required to preform this operation.", new object[] { isClientCredentials ? "OAuthClientId, OAuthClientSecret" : "OAuthClientId, OAuthClientSecret, OAuthRefreshToken" });
             }
             tokenRequest.s("client_id", clientId);
             if (isClientCredentials) {
@@ -799,8 +799,8 @@ namespace fx220L
             try {
                 try {
                     response = new Aj().P(tokenRequest, "POST");
-                } catch (mE ex) {
-                    throw new mE("500", bh.Wr(ex));
+                } catch (ProviderException ex) {
+                    throw new ProviderException("500", bh.Wr(ex));
                 }
             } finally {
                 tokenRequest.v();
@@ -824,7 +824,7 @@ namespace fx220L
             string subject = ckg.GV("jwt_cert_subject");
             if (bh.GX(store) || bh.GX(subject) || storeType <= 0)
             {
-                throw XAC.b("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.", new object[0]);
+                throw SignInErrors.b("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.", new object[0]);
             }
             string header = bh.Gf(BuildJwtHeader());
             string claims = bh.Gf(BuildJwtClaims(clientId, tenantId));
@@ -867,17 +867,17 @@ namespace fx220L
             return signature;
         }
 
-        public sealed class wV {
-            private XXA range;
-            private AZf<int, XpC.wK> rows;
+        public sealed class RowRange {
+            private CellRange range;
+            private AZf<int, WorksheetOperationBase.SheetRow> rows;
 
-            public wV(AZf<int, XpC.wK> rows) {
+            public RowRange(AZf<int, WorksheetOperationBase.SheetRow> rows) {
                 this.rows = rows;
                 ComputeRange(rows);
             }
 
-            public XXA p() {
-                XXA result = range;
+            public CellRange p() {
+                CellRange result = range;
                 return result;
             }
 
@@ -890,17 +890,17 @@ namespace fx220L
                 return result;
             }
 
-            public AZf<int, XpC.wK> y() {
-                AZf<int, XpC.wK> result = this.rows;
+            public AZf<int, WorksheetOperationBase.SheetRow> y() {
+                AZf<int, WorksheetOperationBase.SheetRow> result = this.rows;
                 return result;
             }
 
-            private void ComputeRange(AZf<int, XpC.wK> rows) {
+            private void ComputeRange(AZf<int, WorksheetOperationBase.SheetRow> rows) {
                 int position = 0;
                 int count = rows.H();
-                range = new XXA();
+                range = new CellRange();
                 foreach (int rowId in rows.Keys) {
-                    XpC.wK row = rows.Xk(rowId);
+                    WorksheetOperationBase.SheetRow row = rows.Xk(rowId);
                     if (position == 0) {
                         range.C(rowId);
                         range.K(row.g());
@@ -920,13 +920,13 @@ namespace fx220L
             }
         }
 
-        public sealed class wK {
+        public sealed class SheetRow {
             private int id;
-            private pET<XpC.wQ> cells;
+            private pET<WorksheetOperationBase.SheetCell> cells;
             private int firstColumn = -1;
             private int lastColumn = -1;
 
-            public wK(int id, pET<XpC.wQ> cells) {
+            public SheetRow(int id, pET<WorksheetOperationBase.SheetCell> cells) {
                 this.id = id;
                 this.cells = cells;
                 SetColumnBounds(cells);
@@ -937,8 +937,8 @@ namespace fx220L
                 return result;
             }
 
-            public pET<XpC.wQ> x() {
-                pET<XpC.wQ> result = cells;
+            public pET<WorksheetOperationBase.SheetCell> x() {
+                pET<WorksheetOperationBase.SheetCell> result = cells;
                 return result;
             }
 
@@ -952,7 +952,7 @@ namespace fx220L
                 return result;
             }
 
-            private void SetColumnBounds(pET<XpC.wQ> cells) {
+            private void SetColumnBounds(pET<WorksheetOperationBase.SheetCell> cells) {
                 if (cells.y() > 0) {
                     firstColumn = cells.b(0).l;
                     lastColumn = cells.b(cells.y() - 1).l;
@@ -960,24 +960,24 @@ namespace fx220L
             }
         }
 
-        public sealed class wQ {
+        public sealed class SheetCell {
             public int l;
             public string j;
             public EvdeFen.Sql.ColumnInfo O;
 
-            public wQ(int columnIndex, string value, EvdeFen.Sql.ColumnInfo column) {
+            public SheetCell(int columnIndex, string value, EvdeFen.Sql.ColumnInfo column) {
                 l = columnIndex;
                 j = value;
                 this.O = column;
             }
         }
 
-        public sealed class wF {
+        public sealed class ColumnSpec {
             private string first;
             private string second;
             private string third;
 
-            public wF(string first, string second, string third) {
+            public ColumnSpec(string first, string second, string third) {
                 this.first = first;
                 this.second = second;
                 this.third = third;

@@ -1,7 +1,7 @@
 namespace fx220L
 {
 	/// Class that adjusts the MetadataProvider
-	internal class Xpm : pGO
+	internal class MetadataAdjuster : MetadataAdjusterBase
     {
         /// registers the SiteId column for the drives table.
         public override void hG()

@@ -3,9 +3,9 @@ using System.Data.Common;
 using System.Security.Cryptography;
 
 namespace fx220L {
-    internal class Xpb : XpC, km {
+    internal class ExecProcedureOperation : WorksheetOperationBase, IOperation {
         
-          public void aI(pDW batchRow) {
+          public void aI(OperationContext batchRow) {
             x(batchRow);
             string operationName = batchRow.GT("operationName");
             N.F(batchRow.GT("constraintType"), operationName);

@@ -8,7 +8,7 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 
 namespace fx220L {
-	internal class Xpf : XpC, km {
+	internal class SheetColumnListOperation : WorksheetOperationBase, IOperation {
 
 		private pEs nameRange = new pEs();
 
@@ -22,12 +22,12 @@ namespace fx220L {
 
 		private int firstColumn = 0;
 
-		public void aI(pDW batchRow) {
+		public void aI(OperationContext batchRow) {
 
 			x(batchRow);
 			W();
 			this.ckp = 0;
-			km requester;
+			IOperation requester;
 			pEm columnList = new pEm();
 			EvdeFen.Sql.TableInfo defineTable = hf.E(batchRow, m, true);
 			s(defineTable);
@@ -35,7 +35,7 @@ namespace fx220L {
 			string sheetId = defineTable.GetExtraInfo("other:SheetId");
 			string workbookId = defineTable.GetExtraInfo("other:WorkbookId");
 			if (bh.GX(workbookId)) {
-				throw Xpj.r("500", "A worksheet could not be found that matches the definition of the define table [{0}]", new object[] { m });
+				throw OperationErrors.r("500", "A worksheet could not be found that matches the definition of the define table [{0}]", new object[] { m });
 			}
 			string baseWorksheetUri = C(defineTable.GetExtraInfo("DriveId")) + "/items/" + workbookId + "/workbook/worksheets/";
 			bool isSimpleNames = bh.GU(N.GetConnectionProperty("UseSimpleNames"), false);
@@ -93,7 +93,7 @@ namespace fx220L {
 				}
 				string uri = baseWorksheetUri + sheetId + "/" + fullRange;
 				ckg.TG("url", uri);
-				requester = new Xpq();
+				requester = new JsonRequest();
 			} else {
 				if (a == null) {
 					ckg.TG("maxrow", bh.yP((depth)));
@@ -117,14 +117,14 @@ namespace fx220L {
 				ckg.TG("lastColumn", maxRange);
 				ckg.TG("isListColumns", "true");
 				ckg.TG("sheetname", sheetId);
-				requester = new XXm();
+				requester = new SheetCellsRequest();
 			}
-			pRp[] columns = ckh.BD(requester, ckg);
+			ValueRow[] columns = ckh.BD(requester, ckg);
 			if (bh.GF("ColumnFormat", k)) {
 				ReadColumnFormats(columns, columnList);
 			} else if (bh.GF("RowScan", k)) {
 				AZm<string, int> elementInfo = GetElementOffsets(columns);
-				int indexDelta = ((int)elementInfo.t("formulas")) - ((int)elementInfo.t(XpC.o(cku)));
+				int indexDelta = ((int)elementInfo.t("formulas")) - ((int)elementInfo.t(WorksheetOperationBase.o(cku)));
 				if (cko) {
 					ReadHeaderColumns(columns, columnList, elementInfo);
 				} else {
@@ -138,14 +138,14 @@ namespace fx220L {
 		}
 
 		private string GetUsedRange(string driveUrl, string sheetId) {
-			pRp reqProps = ckh.GR();
+			ValueRow reqProps = ckh.GR();
 			bh.io(ckg, reqProps, false);
 			reqProps.TG("url", driveUrl + sheetId + "/usedRange/address");
 			reqProps.mG("repeatelementxpath", "/json", 0);
-			pRp[] usedRange = ckh.BD(new Xpq(), reqProps);
+			ValueRow[] usedRange = ckh.BD(new JsonRequest(), reqProps);
 			string range = usedRange[0].GV("excel:value");
 			String ref0 = bh.UT(range, "!")[1];
-			XXA found0 = new XXA(ref0);
+			CellRange found0 = new CellRange(ref0);
 			if (found0.d() > 0) {
 				this.ckr = found0.d();
 			} else {
@@ -170,7 +170,7 @@ namespace fx220L {
 			return found;
 		}
 
-		private void ReadTextColumns(pRp[] columns, pEm table2Columns) {
+		private void ReadTextColumns(ValueRow[] columns, pEm table2Columns) {
 			this.ValidateColumns(columns);
 			if (cko) {
 				this.FindHeaderRow(columns, GetElementOffsets(columns));
@@ -180,22 +180,22 @@ namespace fx220L {
 					if (bh.GX(columnName)) {
 						columnName = GetColumnLetter(i);
 					}
-					table2Columns.Add(new XpC.wF(columnName, "string", "text"));
+					table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, "string", "text"));
 				}
 			} else {
 				String[] keyList = columns[0].GP("excel:*");
-				bh.UK(keyList, new XpO());
+				bh.UK(keyList, new LengthComparer());
 				for (int i = 0; i < keyList.Length; ++i) {
 					string columnName = keyList[i].ToUpper().Substring(6);
 					if ("_".Equals(columnName)) {
 						continue;
 					}
-					table2Columns.Add(new XpC.wF(columnName, "string", "text"));
+					table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, "string", "text"));
 				}
 			}
 		}
 
-		private void ReadColumnFormats(pRp[] columns, pEm table2Columns) {
+		private void ReadColumnFormats(ValueRow[] columns, pEm table2Columns) {
 			this.ValidateColumns(columns);
 			if (cko) {
 				AZm<string, int> elementInfo = GetElementOffsets(columns);
@@ -224,12 +224,12 @@ namespace fx220L {
 					string valueType = valueTypes[i];
 					string columnName = names[i];
 					if (i + (a != null ? a.p() - 1 : 0) < firstColumn - 1) {
-						table2Columns.Add(new XpC.wF(columnName, XpT.F("@"), "@"));
+						table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, CellNumberFormats.F("@"), "@"));
 						continue;
 					}
 					string dataType;
 					if (formulas[i].StartsWith("=") && base.I) {
-						dataType = XpT.F("@");
+						dataType = CellNumberFormats.F("@");
 					} else if (bh.GF(format, "General")) {
 						if (bh.GF(valueType, "Double")) {
 							dataType = "decimal";
@@ -239,9 +239,9 @@ namespace fx220L {
 							dataType = "string";
 						}
 					} else {
-						dataType = XpT.F(format);
+						dataType = CellNumberFormats.F(format);
 					}
-					table2Columns.Add(new XpC.wF(columnName, dataType, format));
+					table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, dataType, format));
 				}
 			} else {
 				AZm<string, int> elementInfo = GetElementOffsets(columns);
@@ -249,29 +249,29 @@ namespace fx220L {
 				int formatRow = elementInfo.t("numberFormat");
 				int typeRow = elementInfo.t("valueTypes");
 				String[] keyList = columns[formulaRow].GP("excel:*");
-				bh.UK(keyList, new XpO());
+				bh.UK(keyList, new LengthComparer());
 				for (int i = 0; i < keyList.Length; ++i) {
 					string columnName = keyList[i].ToUpper().Substring(6);
 					if ("_".Equals(columnName)) {
 						continue;
 					}
 					if (i < firstColumn - 1) {
-						table2Columns.Add(new XpC.wF(columnName, XpT.F("@"), "@"));
+						table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, CellNumberFormats.F("@"), "@"));
 						continue;
 					}
-					string cellKey = "excel:" + XXA.l(i).ToLower();
+					string cellKey = "excel:" + CellRange.l(i).ToLower();
 					string dataType;
 					if (bh.o(columns[formulaRow].GV(cellKey), "=", true) && base.I) {
 						dataType = "string";
 					} else {
-						dataType = bh.GF(columns[typeRow].GV(cellKey), "String") ? "@" : XpT.F(columns[formatRow].GV(cellKey));
+						dataType = bh.GF(columns[typeRow].GV(cellKey), "String") ? "@" : CellNumberFormats.F(columns[formatRow].GV(cellKey));
 					}
-					table2Columns.Add(new XpC.wF(columnName, dataType, columns[formatRow].GV(cellKey)));
+					table2Columns.Add(new WorksheetOperationBase.ColumnSpec(columnName, dataType, columns[formatRow].GV(cellKey)));
 				}
 			}
 		}
 
-		private AZm<string, int> GetElementOffsets(pRp[] columns) {
+		private AZm<string, int> GetElementOffsets(ValueRow[] columns) {
 			int firstIndex = 0;
 			int secondIndex = columns.Length / 4;
 			int thirdIndex = secondIndex * 2;
@@ -288,9 +288,9 @@ namespace fx220L {
 			return found0;
 		}
 
-		private void ReadHeaderColumns(pRp[] columns, pEm table2Columns, AZm<string, int> elementInfo) {
+		private void ReadHeaderColumns(ValueRow[] columns, pEm table2Columns, AZm<string, int> elementInfo) {
 			this.ValidateColumns(columns);
-			this.headerRow += elementInfo.t(XpC.o(cku));
+			this.headerRow += elementInfo.t(WorksheetOperationBase.o(cku));
 			while (this.headerRow < columns.Length - 1 && Vo(columns[this.headerRow])) {
 				++this.headerRow;
 			}
@@ -315,12 +315,12 @@ namespace fx220L {
 			}
 		}
 
-		private void ReadKeyColumns(pRp[] columns, pEm table2Columns, AZm<string, int> elementInfo) {
+		private void ReadKeyColumns(ValueRow[] columns, pEm table2Columns, AZm<string, int> elementInfo) {
 			this.ValidateColumns(columns);
-			this.headerRow += ((int)elementInfo.t(XpC.o(cku)));
+			this.headerRow += ((int)elementInfo.t(WorksheetOperationBase.o(cku)));
 			for (int ei = 0; ei < (columns.Length / 4); ++ei) {
 				String[] keyList = columns[ei].GP("excel:*");
-				bh.UK(keyList, new XpO());
+				bh.UK(keyList, new LengthComparer());
 				String key, columnName;
 				String[] temporaryArray0 = keyList;
 				for (int i1 = 0; i1 < temporaryArray0.Length; ++i1) {
@@ -331,7 +331,7 @@ namespace fx220L {
 			}
 		}
 
-		private void FindHeaderRow(pRp[] columns, AZm<string, int> elementInfo) {
+		private void FindHeaderRow(ValueRow[] columns, AZm<string, int> elementInfo) {
 			int statIndex = elementInfo.t("text");
 			this.headerRow = this.SkipEmptyRows(columns, statIndex, columns.Length);
 			if (cko && IsNextText(columns, this.headerRow, columns.Length)) {
@@ -340,7 +340,7 @@ namespace fx220L {
 			}
 		}
 
-		private int SkipEmptyRows(pRp[] columns, int index, int totalLength) {
+		private int SkipEmptyRows(ValueRow[] columns, int index, int totalLength) {
 			while (Vo((columns[index])) && IsNextText(columns, index, totalLength)) {
 				ckp++;
 				index++;
@@ -349,13 +349,13 @@ namespace fx220L {
 			return found0;
 		}
 
-		private bool IsNextText(pRp[] columns, int index, int totalLength) {
+		private bool IsNextText(ValueRow[] columns, int index, int totalLength) {
 			int next = index + 1;
 			bool found0 = next < totalLength && bh.GF(columns[next].GV("json:repeatelementname"), "text");
 			return found0;
 		}
 
-		private void ValidateColumns(pRp[] columns) {
+		private void ValidateColumns(ValueRow[] columns) {
 			if (columnCount < 0) {
 				columnCount = bh.yk(columns[0].GV("rss:colcount"));
 			}
@@ -368,12 +368,12 @@ namespace fx220L {
 				{
 					found0 = "No columns exist on this worksheet.";
 				}
-				throw Xpj.r("500", found0, new object[0]);
+				throw OperationErrors.r("500", found0, new object[0]);
 			}
 		}
 
 		private void AddColumn(pEm table2Columns, string columnName) {
-			TU parts = new TU();
+			ScannedValueTypes parts = new ScannedValueTypes();
 			parts.k();
 			parts.q = true;
 			parts.W = true;
@@ -382,7 +382,7 @@ namespace fx220L {
 			parts.apr = true;
 			parts.E = true;
 			parts.U = true;
-			TW newColumn = new TW(columnName, parts);
+			ScannedColumn newColumn = new ScannedColumn(columnName, parts);
 			if (!(table2Columns.Contains(newColumn) && !cko)) {
 				table2Columns.Add(newColumn);
 			}
@@ -395,12 +395,12 @@ namespace fx220L {
 			}
 			string found;
 			{
-				found = XXA.l((i + baseIndex + 1));
+				found = CellRange.l((i + baseIndex + 1));
 			}
 			return found;
 		}
 
-		private void ScanColumnTypes(string culture, string lengthInfo, int scanCount, pRp[] columns, pEm table2Columns, int indexDelta) {
+		private void ScanColumnTypes(string culture, string lengthInfo, int scanCount, ValueRow[] columns, pEm table2Columns, int indexDelta) {
 			if (scanCount > 0 && pEl.n(lengthInfo, "RowScan")) {
 				int startColumnName = cko ? this.headerRow + 1 : this.headerRow;
 				int endColumnName = startColumnName + (columns.Length / 4) - 1;
@@ -408,7 +408,7 @@ namespace fx220L {
 					endColumnName = columns.Length;
 				}
 				for (int j = 0; j < table2Columns.t(); ++j) {
-					TW col = (TW)table2Columns.K(j);
+					ScannedColumn col = (ScannedColumn)table2Columns.K(j);
 					if (!bh.GF(col.p(), "String")) {
 						for (int i = startColumnName; i < endColumnName; ++i) {
 							if (base.I && indexDelta > 0 && bh.o(columns[i + indexDelta].TS(cko ? "excel:_" : "excel:" + col.v().ToLower(), cko ? j : 0), "=", true)) {
@@ -457,13 +457,13 @@ namespace fx220L {
 				String columnName;
 				string dataType, columnNameProperty = "";
 				object nextColumn = columns.K(col);
-				if (nextColumn is TW) {
-					columnName = this.A(((TW)nextColumn).v(), nameRange, isSimpleNames);
-					dataType = ((TW)nextColumn).p();
+				if (nextColumn is ScannedColumn) {
+					columnName = this.A(((ScannedColumn)nextColumn).v(), nameRange, isSimpleNames);
+					dataType = ((ScannedColumn)nextColumn).p();
 				} else {
-					columnName = this.A(((XpC.wF)nextColumn).J(), nameRange, isSimpleNames);
-					dataType = ((XpC.wF)nextColumn).b();
-					columnNameProperty = ((XpC.wF)nextColumn).n();
+					columnName = this.A(((WorksheetOperationBase.ColumnSpec)nextColumn).J(), nameRange, isSimpleNames);
+					dataType = ((WorksheetOperationBase.ColumnSpec)nextColumn).b();
+					columnNameProperty = ((WorksheetOperationBase.ColumnSpec)nextColumn).n();
 				}
 				if (bh.GF(columnName, "_")) {
 					continue;
@@ -525,7 +525,7 @@ namespace fx220L {
 			return found;
 		}
 	}
-		internal sealed class XpO : IComparer {
+		internal sealed class LengthComparer : IComparer {
 
 			public int Compare(object a, object c) {
 				string left = (string)a;
