@@ -89,7 +89,7 @@ namespace FacebookConnector {
   }
 
   /// <summary>The rows an operation collects.</summary>
-  internal class KmE<T> : ItemList<T> {
+  internal class RowList<T> : ItemList<T> {
   }
 
   /// <summary>A list of objects: K() counts, C(i) and G(i) read.</summary>

@@ -187,7 +187,7 @@ namespace FacebookConnector {
             extraInfo.Add(value.Value);
           }
         }
-        int dataType = TKJ.DataType(Value(values, "xs:type"));
+        int dataType = ScriptDataTypes.DataType(Value(values, "xs:type"));
         list.Add(new ColumnInfo(list.Count, catalog, catalog, Title(table + ".RSD"), values["name"], dataType, dataType == 16 ? 2000 : 0, 0, 0,
           false, false, false, !Flag(values, "required"), Flag(values, "readonly"), Flag(values, "key"), false, Value(values, "desc"), null, extraInfo));
       }
@@ -281,7 +281,7 @@ namespace FacebookConnector {
   }
 
   /// <summary>The engine's data types of the scripts' types (v: the name the service takes for a data type).</summary>
-  internal static class TKJ {
+  internal static class ScriptDataTypes {
     internal static int DataType(string type) {
       switch (type) {
         case "datetime": return 6;

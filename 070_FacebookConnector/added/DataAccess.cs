@@ -16,10 +16,10 @@ namespace FacebookConnector {
   /// EXEC runs a procedure's script. The engine's row filter applies the SELECT to the rows once they are read. Tables
   /// and columns come from the connection.
   /// </summary>
-  internal class TJC : ProxyIDataAccess {
+  internal class FacebookDataAccess : ProxyIDataAccess {
     private readonly ApiConnection connection;
 
-    public TJC(IDataConnection connection, IDataAccess next) : base(connection, next) {
+    public FacebookDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
       this.connection = (ApiConnection)connection;
     }
 
@@ -230,7 +230,7 @@ namespace FacebookConnector {
     }
   }
 
-  /// <summary>The layers of the provider's data access above TJC (ConnectorSetup.CreateDataAccess): each passes every call on.</summary>
+  /// <summary>The layers of the provider's data access above FacebookDataAccess (ConnectorSetup.CreateDataAccess): each passes every call on.</summary>
   internal class TJT : ProxyIDataAccess {
     public TJT(IDataConnection connection, IDataAccess next) : base(connection, next) {
     }
@@ -246,17 +246,17 @@ namespace FacebookConnector {
     }
   }
 
-  /// <summary>The layer for enhanced queries, with its handler (KTJ).</summary>
-  internal class KTn : ProxyIDataAccess {
-    internal readonly KTJ Handler;
+  /// <summary>The layer for enhanced queries, with its handler (EnhancedQueryOptions).</summary>
+  internal class EnhancedQueryDataAccess : ProxyIDataAccess {
+    internal readonly EnhancedQueryOptions Handler;
 
-    public KTn(IDataConnection connection, IDataAccess next, KTJ handler) : base(connection, next) {
+    public EnhancedQueryDataAccess(IDataConnection connection, IDataAccess next, EnhancedQueryOptions handler) : base(connection, next) {
       Handler = handler;
     }
   }
 
   /// <summary>The options of the enhanced-query layer: r sets whether the engine may run what the service cannot.</summary>
-  internal class KTJ {
+  internal class EnhancedQueryOptions {
     internal bool Enabled;
 
     public void r(bool enabled) {
@@ -329,7 +329,7 @@ namespace FacebookConnector {
   /// The query evaluation (DbOptions.QueryEvaluation): a query runs complete when each condition of its WHERE is on a
   /// column whose supportedfilters name the operator; other conditions are left to the rows once they are read.
   /// </summary>
-  internal class KVr : IQueryEvaluation {
+  internal class FacebookQueryEvaluation : IQueryEvaluation {
     private IDataConnection connection;
 
     public IQueryEvaluationResult CanExecute(SQLQuery query) {
@@ -399,7 +399,7 @@ namespace FacebookConnector {
   }
 
   /// <summary>The DELETE operation: a like of a target (relation "likes") or an entity by its Id; the one it removed is counted.</summary>
-  internal class KVI : IQueryRequest {
+  internal class GraphDeleteRequest : IQueryRequest {
     public void Yh(SelectRequest request) {
       if (StringHelper.ch(request.fJ("RelationType"), "likes")) {
         new DeleteLikeOperation().Yh(request);
@@ -412,7 +412,7 @@ namespace FacebookConnector {
   }
 
   /// <summary>The update of an entity: a POST of the fields (FieldName, Fieldvalue) to the entity (ID).</summary>
-  internal class KZx : PostOperationBase, IQueryRequest {
+  internal class GraphUpdateRequest : PostOperationBase, IQueryRequest {
     public void Yh(SelectRequest request) {
       Context = request;
       string body = "";
@@ -488,7 +488,7 @@ namespace FacebookConnector {
   /// CreateInsightSchema: writes a table script for an insight (InsightName, Target, the date range) into the folder
   /// the Location connection property names; the table reads the insight through RetrieveInsights.
   /// </summary>
-  internal class KVC : IQueryRequest {
+  internal class CreateInsightSchemaRequest : IQueryRequest {
     private static readonly string[] Columns = { "Target", "InsightName", "Period", "EndTime", "Value", "FromDateTime", "ToDateTime" };
 
     public void Yh(SelectRequest request) {

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace FacebookConnector {
   /// <summary>A table of message translations (ErrorMessages, FacebookErrors).</summary>
-  internal interface TO {
+  internal interface IMessageTable {
     string Localize(string language, string message);
   }
 
@@ -11,15 +11,15 @@ namespace FacebookConnector {
   /// Message formatting through a translation table in the language of the current UI culture: U is the language the
   /// tables translate into (Japanese).
   /// </summary>
-  internal static class IZ {
+  internal static class MessageTranslator {
     public const string U = "ja";
 
-    public static string T(TO table, string format, object[] args) {
+    public static string T(IMessageTable table, string format, object[] args) {
       string text = table.Localize(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName, format);
       return args == null || args.Length == 0 ? text : string.Format(text, args);
     }
 
-    public static LookupException u(TO table, string code, string message, object[] args) {
+    public static LookupException u(IMessageTable table, string code, string message, object[] args) {
       return new LookupException(code, T(table, message, args));
     }
   }
@@ -47,11 +47,11 @@ namespace FacebookConnector {
   }
 
   /// <summary>An error that carries its kind and SQL state (FacebookErrors copies them into the provider's exception).</summary>
-  internal class TDG : Exception {
+  internal class CodedException : Exception {
     private readonly int kind;
     private readonly string sqlState;
 
-    public TDG(string message, int kind, string sqlState) : base(message) {
+    public CodedException(string message, int kind, string sqlState) : base(message) {
       this.kind = kind;
       this.sqlState = sqlState;
     }

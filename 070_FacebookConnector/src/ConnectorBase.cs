@@ -234,7 +234,7 @@ namespace FacebookConnector
                     String cVal = colm.GetValueExpr().Evaluate().GetValueAsString(null);
                      if (cVal != null)
                     {
-                        RequestParams.Vf("FieldType#", TKJ.v(ci.GetDataType()));
+                        RequestParams.Vf("FieldType#", ScriptDataTypes.v(ci.GetDataType()));
                         //if image and column picture... go to url -> PostPhoto
                         if (StringHelper.ch(Columns.x(0), "Posts"))
                         {                            

@@ -19,7 +19,7 @@ namespace FacebookConnector {
         "CreateAppInsightSchema.MIROREL"
       });
       OptionBuilder.Config(DbOptions.SupportsAccessMultipleIdSelect, true);
-      OptionBuilder.Config(DbOptions.QueryEvaluation, typeof (KVr));
+      OptionBuilder.Config(DbOptions.QueryEvaluation, typeof (FacebookQueryEvaluation));
       OptionBuilder.Config(DbOptions.QuerySlicer, typeof (FacebookPagesQueryRewriter));
       OptionBuilder.Config(DbOptions.DelayedOfflineFilters, new string[] {
         "AdEffectiveStatus"
@@ -38,12 +38,12 @@ namespace FacebookConnector {
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.SELECTOPERATION", typeof (FacebookQuery));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.RETRIEVEINSIGHTS", typeof (FacebookInsightsReader));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.INSERTOPERATION", typeof (FacebookInsertOperation));
-      OperationTypes.F("MELMETRO.FACEBOOKADOOPS.CREATEINSIGHTSCHEMA", typeof (KVC));
+      OperationTypes.F("MELMETRO.FACEBOOKADOOPS.CREATEINSIGHTSCHEMA", typeof (CreateInsightSchemaRequest));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.GETACCESSTOKEN", typeof (FacebookOAuth));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.REFRESHOAUTHACCESSTOKEN", typeof (FacebookTokenRefresher));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.GETUSERAUTHORIZATIONURL", typeof (FacebookAuthorizer));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.UPDATEOPERATION", typeof (UpdateOperation));
-      OperationTypes.F("MELMETRO.FACEBOOKADOOPS.DELETEOPERATION", typeof (KVI));
+      OperationTypes.F("MELMETRO.FACEBOOKADOOPS.DELETEOPERATION", typeof (GraphDeleteRequest));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.TESTCONNECTION", typeof (TestConnectionOperation));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.UPLOADPHOTO", typeof (UploadPhotoOperation));
       OperationTypes.F("MELMETRO.FACEBOOKADOOPS.UPLOADVIDEO", typeof (UploadVideoOperation));
@@ -55,21 +55,21 @@ namespace FacebookConnector {
       IDataAccess baseAccess;
       IDataAccess typedAccess;
       IDataAccess innerAccess;
-      KTJ handler;
+      EnhancedQueryOptions handler;
       IDataAccess enhancedAccess;
       IDataAccess outerAccess;
       IDataAccess result;
       if (options == DataAccessOptions.EnhancedQuery) {
-        baseAccess = new TJC(connection, null);
+        baseAccess = new FacebookDataAccess(connection, null);
         typedAccess = new TJT(connection, baseAccess);
         innerAccess = new bE(connection, typedAccess);
         handler = new OptionsHandler();
         handler.r(true);
-        enhancedAccess = new KTn(connection, innerAccess, handler);
+        enhancedAccess = new EnhancedQueryDataAccess(connection, innerAccess, handler);
         outerAccess = new Df(connection, enhancedAccess);
         result = outerAccess;
       } else {
-        baseAccess = new TJC(connection, null);
+        baseAccess = new FacebookDataAccess(connection, null);
         typedAccess = new TJT(connection, baseAccess);
         innerAccess = new bE(connection, typedAccess);
         outerAccess = new Df(connection, innerAccess);
@@ -78,7 +78,7 @@ namespace FacebookConnector {
       return result;
     }
 
-    public sealed class OptionsHandler : KTJ {
+    public sealed class OptionsHandler : EnhancedQueryOptions {
       public OptionsHandler() {
       }
     }

@@ -2,7 +2,7 @@ using System;
 
 namespace FacebookConnector {
   // <summary>Creates runtime exceptions whose messages are localized.</summary>
-  internal class ErrorMessages : TO {
+  internal class ErrorMessages : IMessageTable {
     private ParameterMap<string, string> translations = null;
 
     protected internal ErrorMessages() {
@@ -37,7 +37,7 @@ namespace FacebookConnector {
     public string Localize(string language, string message) {
       string result = message;
 
-      bool other = !language.Equals(IZ.U);
+      bool other = !language.Equals(MessageTranslator.U);
       if (!other) {
         string translated = translations.i(message);
         other = StringHelper.qP(translated);
@@ -53,7 +53,7 @@ namespace FacebookConnector {
     #region Utility Methods
 
     public static LookupException CreateException(string code, string message, params object[] args) {
-      LookupException exception = IZ.u(Instance, code, message, args);
+      LookupException exception = MessageTranslator.u(Instance, code, message, args);
       return exception;
     }
 

@@ -3,9 +3,9 @@ namespace FacebookConnector {
 /// <summary>
 /// Maps error codes to messages and builds provider exceptions.
 /// </summary>
-internal class FacebookErrors : TO {
+internal class FacebookErrors : IMessageTable {
     /// <summary>
-    /// The single shared instance is created by the static constructor. Format passes it to IZ.T.
+    /// The single shared instance is created by the static constructor. Format passes it to MessageTranslator.T.
     /// </summary>
     private static FacebookErrors instance;
 
@@ -17,7 +17,7 @@ internal class FacebookErrors : TO {
 
     /// <summary>
     /// Every known message maps to "TBD". The table is only consulted when Localize gets the
-    /// language IZ.U.
+    /// language MessageTranslator.U.
     /// </summary>
     public FacebookErrors () {
         translations = new ParameterMap<string,string>();
@@ -62,7 +62,7 @@ internal class FacebookErrors : TO {
     }
 
     /// <summary>
-    /// Searches the inner-exception chain for the first TDG and copies its kind and sql state. If
+    /// Searches the inner-exception chain for the first CodedException and copies its kind and sql state. If
     /// none is found, kind stays 0 and sqlState stays "". The code is always 500, and error must
     /// not be null.
     /// </summary>
@@ -71,8 +71,8 @@ internal class FacebookErrors : TO {
         string          sqlState            = ""                                        ;
         System.Exception current            = error                                     ;
         while (current != null) {
-            if (current is TDG) {
-                kind = ((TDG)current).y(); sqlState = ((TDG)current).N(); break;
+            if (current is CodedException) {
+                kind = ((CodedException)current).y(); sqlState = ((CodedException)current).N(); break;
             }
             current = current.InnerException;
         }
@@ -84,7 +84,7 @@ internal class FacebookErrors : TO {
         string localized                    = text                                      ;
         // If the language is null, Equals throws. Text with no entry in the table is returned
         // unchanged.
-        if (language.Equals(IZ.U)) {
+        if (language.Equals(MessageTranslator.U)) {
             string            translation   = translations.i(text)                      ;
             if (translation != null) {localized = translation;}
         }
@@ -93,7 +93,7 @@ internal class FacebookErrors : TO {
     }
 
     public static string Format (string format, params object[] args) {
-        string result = IZ.T(instance, format, args);
+        string result = MessageTranslator.T(instance, format, args);
         return result;
     }
 
@@ -118,15 +118,15 @@ internal class FacebookErrors : TO {
     }
 
     /// <summary>
-    /// Kind and sqlState come from the first TDG found in inner's chain. They default to 0 and "".
+    /// Kind and sqlState come from the first CodedException found in inner's chain. They default to 0 and "".
     /// </summary>
     public static System.Data.CData.Facebook.FacebookException BuildException (int code, string message, System.Exception inner) {
         int             kind                = 0                                         ;
         string          sqlState            = ""                                        ;
         System.Exception current            = inner                                     ;
         while (current != null) {
-            if (current is TDG) {
-                kind = ((TDG)current).y(); sqlState = ((TDG)current).N(); break;
+            if (current is CodedException) {
+                kind = ((CodedException)current).y(); sqlState = ((CodedException)current).N(); break;
             }
             current = current.InnerException;
         }

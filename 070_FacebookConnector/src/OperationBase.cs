@@ -37,7 +37,7 @@ namespace FacebookConnector {
       return value;
     }
 
-    private KmE<DataRow> rows = new KmE<DataRow>();
+    private RowList<DataRow> rows = new RowList<DataRow>();
 
     /// <summary>
     /// Collects the row of an operation result.

@@ -17,7 +17,7 @@ namespace FacebookConnector {
       LoadColumns();
       TryBuildFields();
       try {
-        SendRequest(new KZx(), RequestParams, this);
+        SendRequest(new GraphUpdateRequest(), RequestParams, this);
       } catch (QueryException ex) {
         throw new QueryException(ex);
       }
