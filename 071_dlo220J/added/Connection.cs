@@ -5,16 +5,16 @@ using EvdeFen.Sql;
 
 namespace dlo220J {
 	/// <summary>
-	/// The provider's connection: its properties (from a connection string, names ignoring case), its scripts (GNm:
+	/// The provider's connection: its properties (from a connection string, names ignoring case), its scripts (ScriptCatalog:
 	/// the set the Schema property names, "IMAP" by default, or "REST" for the Gmail API) and the tables and columns
 	/// its operations list (read once; GmailOperations). Oa gives a reader of its tables (AA).
 	/// </summary>
-	internal class vJ : IDataConnection {
+	internal class GmailConnection : IDataConnection {
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, ColumnInfo[]> columns = new Dictionary<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 		private TableInfo[] tables;
 
-		public vJ(string connectionString) {
+		public GmailConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -28,8 +28,8 @@ namespace dlo220J {
 		}
 
 		/// <summary>The scripts of the connection's schema.</summary>
-		internal GNm Scripts() {
-			return GNm.T(IsRest ? "REST" : "IMAP");
+		internal ScriptCatalog Scripts() {
+			return ScriptCatalog.T(IsRest ? "REST" : "IMAP");
 		}
 
 		/// <summary>A flag property ("true"/"false"), else the default.</summary>
@@ -137,10 +137,10 @@ namespace dlo220J {
 			return new SpParameterInfo[0];
 		}
 
-		/// <summary>The query evaluation: TYu for the Gmail API, TSL for IMAP and POP.</summary>
+		/// <summary>The query evaluation: GmailQueryFactory for the Gmail API, MailQueryEvaluation for IMAP and POP.</summary>
 		public object GetDbOption(DbOptions option) {
 			if(option == DbOptions.QueryEvaluation) {
-				return IsRest ? typeof(TYu) : typeof(TSL);
+				return IsRest ? typeof(GmailQueryFactory) : typeof(MailQueryEvaluation);
 			}
 			return null;
 		}
@@ -158,7 +158,7 @@ namespace dlo220J {
 		}
 	}
 
-	/// <summary>The operations a provider may allow (vJ.Bp): K creating a mailbox, J changing messages.</summary>
+	/// <summary>The operations a provider may allow (GmailConnection.Bp): K creating a mailbox, J changing messages.</summary>
 	internal static class iB {
 		public const uint K = 0x1;
 		public const uint J = 0x2;

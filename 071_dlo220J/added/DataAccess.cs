@@ -9,14 +9,14 @@ namespace dlo220J {
 	/// names, another statement's as its count of affected rows.
 	/// </summary>
 	internal class GmailDataAccess : ProxyIDataAccess {
-		private readonly vJ connection;
+		private readonly GmailConnection connection;
 
 		public GmailDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (vJ)connection;
+			this.connection = (GmailConnection)connection;
 		}
 
 		/// <summary>The chain of a connection: the evaluation layer over this one.</summary>
-		internal static IDataAccess Create(vJ connection) {
+		internal static IDataAccess Create(GmailConnection connection) {
 			return new GmailEvaluation(connection, new GmailDataAccess(connection, null));
 		}
 
@@ -71,7 +71,7 @@ namespace dlo220J {
 				read.SetTable(query.GetStatement().GetTable());
 				read.SetCriteria(criteria);
 				int number;
-				if(criteria != null && (!RowFilter.Matches(criteria, name => AQ.Il(criteria, name)) || !connection.IsRest && !int.TryParse(AQ.Il(criteria, "Id"), System.Globalization.NumberStyles.None, null, out number) || connection.IsRest && TYe.l(query.GetStatementType(), read.GetTableName()) != null
+				if(criteria != null && (!RowFilter.Matches(criteria, name => AQ.Il(criteria, name)) || !connection.IsRest && !int.TryParse(AQ.Il(criteria, "Id"), System.Globalization.NumberStyles.None, null, out number) || connection.IsRest && GmailEndpoints.l(query.GetStatementType(), read.GetTableName()) != null
 					&& !OD.jB(connection.Table(read.GetTableName(), true).GetExtraInfo("other:labelId")) && !ExecuteQuery(new GmailStatement(connection, new SQLQuery(new SqlParser(read), 0)), null, behavior).Next())) {
 					return new GmailRows(new ColumnInfo[0], new string[0], new QDH<PXG>(), 0);
 				}
@@ -79,9 +79,9 @@ namespace dlo220J {
 			// The service gets a LIMIT (with the OFFSET before it) only where it gives the rows in their order unfiltered.
 			int wanted = select == null || select.GetCriteria() != null || select.GetOrderBy().Count > 0 || select.GetLimit() < 0 ? -1 : select.GetLimit() + Math.Max(select.GetOffset(), 0);
 			QDH<PXG> rows = GmailOperations.Execute(connection, query, wanted);
-			// A mailbox's count that an IMAP server gives (COUNT without a WHERE: TSu) is its row; any other SELECT's rows
+			// A mailbox's count that an IMAP server gives (COUNT without a WHERE: MailSearchTranslator) is its row; any other SELECT's rows
 			// hold the table's columns and pass the engine's row filter, without the conditions on input columns.
-			TSu count = new TSu(false);
+			MailSearchTranslator count = new MailSearchTranslator(false);
 			if(select != null && !connection.IsRest && !OD.Lr(connection.GetConnectionProperty("Protocol"), "POP") && select.GetCriteria() == null) {
 				count.r(AQ.C(connection, select.GetTableName()));
 				count.A(query);
@@ -157,14 +157,14 @@ namespace dlo220J {
 
 	/// <summary>
 	/// The evaluation layer: the command's parameters take their values and each select-list item without an alias
-	/// takes its name as one. What of a SELECT the source does not take (the connection's query evaluation: TYu, TSL)
+	/// takes its name as one. What of a SELECT the source does not take (the connection's query evaluation: GmailQueryFactory, MailQueryEvaluation)
 	/// the layer below applies to the rows through the engine's row filter.
 	/// </summary>
 	internal sealed class GmailEvaluation : ProxyIDataAccess {
-		private readonly vJ connection;
+		private readonly GmailConnection connection;
 
 		public GmailEvaluation(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (vJ)connection;
+			this.connection = (GmailConnection)connection;
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {

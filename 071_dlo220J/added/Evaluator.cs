@@ -5,12 +5,12 @@ using EvdeFen.Sql;
 
 namespace dlo220J {
 	// The bases of the SQL evaluator (values, nodes, subqueries, statement trees and their visitors, the evaluation's
-	// context and state) that the part's evaluator files (QmL, PSG, PSY, PST, PSO) stand on. They name nothing of
+	// context and state) that the part's evaluator files (TypedValue, ValueSet, ScalarSubqueryValue, InTargetList, PSO) stand on. They name nothing of
 	// the provider (only the engine's statement classes), so other parts' copies of those files can stand on them.
 
 	/// <summary>
 	/// A value of the evaluator: Uc is the raw value (FQ replaces it; FX lets an operator hand a converted form
-	/// back), UW tells SQL null, SK orders it against another value in a context, UO is its kind (QmL.SQ), US its
+	/// back), UW tells SQL null, SK orders it against another value in a context, UO is its kind (TypedValue.ValueKind), US its
 	/// type code (the System.Data.DbType numbers).
 	/// </summary>
 	internal interface Qme {
@@ -30,7 +30,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>A plain value (of the type code given, else the code of its runtime type).</summary>
-	internal class Qmm : QmL {
+	internal class Qmm : TypedValue {
 		private readonly int dataType;
 
 		public Qmm(object value) : base(value, false) {
@@ -133,7 +133,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>
-	/// A sorted map (by the comparer given): vg puts, f is the count. The evaluator's value sets (PSG) are ones.
+	/// A sorted map (by the comparer given): vg puts, f is the count. The evaluator's value sets (ValueSet) are ones.
 	/// </summary>
 	internal class PJf<TKey, TValue> : SortedDictionary<TKey, TValue> {
 		public PJf(IComparer<TKey> comparer) : base(comparer) {
@@ -222,7 +222,7 @@ namespace dlo220J {
 		}
 	}
 
-	/// <summary>Groups of values of the sizes given (one group a target of an IN list: PST).</summary>
+	/// <summary>Groups of values of the sizes given (one group a target of an IN list: InTargetList).</summary>
 	internal sealed class QZu : QZK {
 		public QZu(int[] sizes) : base(sizes) {
 		}
@@ -238,7 +238,7 @@ namespace dlo220J {
 	/// A value that is a column of a table in the statement (dK the table, dz the column's expression); its value is
 	/// the row's, set with FQ.
 	/// </summary>
-	internal class PJP : QmL {
+	internal class PJP : TypedValue {
 		private readonly SqlTable table;
 		private readonly SqlExpression column;
 		private readonly int dataType;

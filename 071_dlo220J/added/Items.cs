@@ -136,7 +136,7 @@ namespace dlo220J {
 	/// to it; My tells whether it takes such data.
 	/// </summary>
 	internal interface PZN {
-		void SS(vJ connection, SqlParser parser, PZf query);
+		void SS(GmailConnection connection, SqlParser parser, PZf query);
 
 		void Uh(PXY data, PZf query);
 
@@ -192,7 +192,7 @@ namespace dlo220J {
 		public readonly QDH<PXG> Rows = new QDH<PXG>();
 		public string NextPage;
 
-		public PBr(PXG input, vJ connection, SqlParser statement) {
+		public PBr(PXG input, GmailConnection connection, SqlParser statement) {
 			this.input = input;
 			objects["connection"] = connection;
 			objects["statement"] = statement;
@@ -246,7 +246,7 @@ namespace dlo220J {
 		/// <summary>Runs an operation on an input item; each row it writes goes to the handler.</summary>
 		public void Oa(rS operation, PXG operationInput, eY rowHandler) {
 			if(operation == null) {
-				throw TSe.l("Operation", "The operation {0} has not been mapped.", operationInput.hv("Operation"));
+				throw MailErrors.l("Operation", "The operation {0} has not been mapped.", operationInput.hv("Operation"));
 			}
 			operation.Sh(new PBr(this, operationInput, rowHandler));
 		}

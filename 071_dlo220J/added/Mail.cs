@@ -16,11 +16,11 @@ namespace dlo220J {
 	/// <summary>
 	/// The base of the mail tables and their IMAP and POP components: the context (a), its input (d), the connection
 	/// (F) and statement (R) it runs for, whether the connection uses IMAP (B; the Protocol property, IMAP or POP),
-	/// the operation to run (o) with the component (m; the POP one, TSZ, unless a table picks another), whether rows
+	/// the operation to run (o) with the component (m; the POP one, PopComponent, unless a table picks another), whether rows
 	/// of a part go through Y (h), and the table's columns (cmj). l and u name a column's scope ("basic": POP too,
 	/// "imap"), M whether it holds addresses.
 	/// </summary>
-	internal abstract class TSi {
+	internal abstract class MailTableBase {
 		public static readonly string l = "other:scope";
 		public static readonly string u = l;
 		public static readonly string M = "other:isaddress";
@@ -42,11 +42,11 @@ namespace dlo220J {
 			R = context.Bi("statement") as SqlParser;
 			string protocol = OD.Lc(context.Ba("Protocol"), "IMAP");
 			if(!OD.Lr(protocol, "IMAP") && !OD.Lr(protocol, "POP")) {
-				throw TSe.l("Connection", "You must specify the protocol to be used, either IMAP or POP.");
+				throw MailErrors.l("Connection", "You must specify the protocol to be used, either IMAP or POP.");
 			}
 			B = OD.Lr(protocol, "IMAP");
 			o = context.Ba("Operation");
-			m = new TSZ();
+			m = new PopComponent();
 			h = false;
 		}
 
@@ -66,7 +66,7 @@ namespace dlo220J {
 	/// file names, with attachmentData: their base-64 data, else read from the files) and importance, priority and
 	/// sensitivity; writes the new message's id (messageid).
 	/// </summary>
-	internal abstract class TQB : TSi, rS {
+	internal abstract class TQB : MailTableBase, rS {
 		public abstract string Sz();
 
 		public void Sh(PBr context) {

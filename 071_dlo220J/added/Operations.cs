@@ -6,20 +6,20 @@ using EvdeFen.Sql;
 namespace dlo220J {
 	/// <summary>
 	/// Runs the part's operations for the data-access layer, in a context whose input holds the connection's
-	/// properties. With the Gmail API (vJ.IsRest): the tables of the REST scripts and the mail labels (TOJ), a
-	/// table's columns (its script, or the messages' one: TYZ), SELECT (TOP, page after page and the follow-up fetch
-	/// of each message), INSERT and DELETE (TYm) and the scripts' procedures (SendMailMessage: TOT, the OAuth ones:
-	/// TOQ). With IMAP or POP: the mailboxes (MailboxTablesList), the message columns (MessageColumnsTable) and every
+	/// properties. With the Gmail API (GmailConnection.IsRest): the tables of the REST scripts and the mail labels (LabelTablesList), a
+	/// table's columns (its script, or the messages' one: MessageColumnsList), SELECT (GmailSelectOperation, page after page and the follow-up fetch
+	/// of each message), INSERT and DELETE (GmailWriteOperation) and the scripts' procedures (SendMailMessage: GmailSendMailOperation, the OAuth ones:
+	/// GmailOAuthOperation). With IMAP or POP: the mailboxes (MailboxTablesList), the message columns (MessageColumnsTable) and every
 	/// statement on a mailbox (MailMessagesTable); the procedures of the scripts (EXEC) run what their scripts call.
 	/// </summary>
 	internal static class GmailOperations {
 		private static readonly string[] ColumnFields = { "TableName", "ColumnName", "DataTypeName", "IsReadOnly", "IsKey", "ColumnSize", "Description", "BaseSchemaName", "BaseCatalogName" };
 
-		internal static TableInfo[] ListTables(vJ connection) {
+		internal static TableInfo[] ListTables(GmailConnection connection) {
 			List<TableInfo> tables = new List<TableInfo>();
 			PBr context = Context(connection, null);
 			if(connection.IsRest) {
-				GNm scripts = connection.Scripts();
+				ScriptCatalog scripts = connection.Scripts();
 				iX reader = new iX(connection, null);
 				foreach(string name in scripts.C()) {
 					if(!name.EndsWith(".RSD", StringComparison.Ordinal) || name.StartsWith("SYS_", StringComparison.Ordinal)) {
@@ -30,7 +30,7 @@ namespace dlo220J {
 						tables.Add(TableOf(connection, info.hv("title"), "TABLE", info));
 					}
 				}
-				new TOJ().SS(connection, null, new PZf(context, null, new ZZ()));
+				new LabelTablesList().SS(connection, null, new PZf(context, null, new ZZ()));
 			} else {
 				new MailboxTablesList().Sh(context);
 			}
@@ -40,7 +40,7 @@ namespace dlo220J {
 			return tables.ToArray();
 		}
 
-		internal static ColumnInfo[] ListColumns(vJ connection, TableInfo table) {
+		internal static ColumnInfo[] ListColumns(GmailConnection connection, TableInfo table) {
 			PXG input = new PXG();
 			input.Uc("tablename", table.GetTableName());
 			PBr context = Context(connection, null, input);
@@ -50,7 +50,7 @@ namespace dlo220J {
 					context.Rows.Add(ScriptColumn(column));
 				}
 			} else if(connection.IsRest) {
-				new TYZ().SS(connection, null, new PZf(context, null, new ZZ()));
+				new MessageColumnsList().SS(connection, null, new PZf(context, null, new ZZ()));
 			} else {
 				new MessageColumnsTable().Sh(context);
 			}
@@ -65,7 +65,7 @@ namespace dlo220J {
 		/// Runs a statement and gives the rows it writes (at most limit rows of a SELECT, all for a limit below 0),
 		/// following the pages the service gives.
 		/// </summary>
-		internal static QDH<PXG> Execute(vJ connection, SqlParser query, int limit) {
+		internal static QDH<PXG> Execute(GmailConnection connection, SqlParser query, int limit) {
 			PXG values = StatementValues(query);
 			PBr context;
 			if(query.GetStatementType() == StatementType.EXEC) {
@@ -75,7 +75,7 @@ namespace dlo220J {
 			if(connection.IsRest) {
 				OD.Ky(ScriptInfo(connection, table), values, false);
 				context = Context(connection, query, values);
-				PZN operation = query.GetStatementType() == StatementType.SELECT ? (PZN)new TOP() : new TYm();
+				PZN operation = query.GetStatementType() == StatementType.SELECT ? (PZN)new GmailSelectOperation() : new GmailWriteOperation();
 				ZZ pending = new ZZ();
 				string token = null;
 				do {
@@ -106,10 +106,10 @@ namespace dlo220J {
 
 		/// <summary>
 		/// A procedure of the scripts (EXEC name ...): its script's values go into the input, and the operation its
-		/// script calls runs (the Gmail API's caller: SendMailMessage TOT, the OAuth ones TOQ; IMAP and POP: the
+		/// script calls runs (the Gmail API's caller: SendMailMessage GmailSendMailOperation, the OAuth ones GmailOAuthOperation; IMAP and POP: the
 		/// message table, the mailboxes table, the IMAP or POP component by the script's Operation).
 		/// </summary>
-		private static QDH<PXG> Procedure(vJ connection, SqlParser query, PXG values) {
+		private static QDH<PXG> Procedure(GmailConnection connection, SqlParser query, PXG values) {
 			string name = query.GetStatement().GetTableName();
 			string script = connection.Scripts().f(name + ".MIROREL");
 			if(script == null) {
@@ -122,13 +122,13 @@ namespace dlo220J {
 			string operation = values.hv("Operation");
 			object procedure = null;
 			if(caller == "gmailrestadoProviderOperationCaller") {
-				procedure = OD.Lr(values.hv("operationname"), "sendmailmessage") ? new TOT() : OD.JK(operation, "googleauth", true) ? (object)new TOQ() : null;
+				procedure = OD.Lr(values.hv("operationname"), "sendmailmessage") ? new GmailSendMailOperation() : OD.JK(operation, "googleauth", true) ? (object)new GmailOAuthOperation() : null;
 			} else if(caller == "gmailadoOAuth") {
-				procedure = new TOQ();
+				procedure = new GmailOAuthOperation();
 			} else if(caller == "gmailadoMailMessages") {
 				procedure = new MailMessagesTable();
 			} else if(caller == "gmailadoStoredProcedures") {
-				procedure = OD.Lr(operation, "gmailadoMailboxes") ? new MailboxesTable() : OD.JK(operation, "imap", true) ? new TSm() : OD.JK(operation, "pop", true) ? (object)new TSZ() : null;
+				procedure = OD.Lr(operation, "gmailadoMailboxes") ? new MailboxesTable() : OD.JK(operation, "imap", true) ? new ImapComponent() : OD.JK(operation, "pop", true) ? (object)new PopComponent() : null;
 			}
 			PBr context = Context(connection, query, values);
 			if(procedure is PZN) {
@@ -136,7 +136,7 @@ namespace dlo220J {
 			} else if(procedure is rS) {
 				((rS)procedure).Sh(context);
 			} else {
-				throw TSe.l(name, "The operation {0} has not been mapped.", OD.Lc(values.hv("operationname"), operation));
+				throw MailErrors.l(name, "The operation {0} has not been mapped.", OD.Lc(values.hv("operationname"), operation));
 			}
 			return context.Rows;
 		}
@@ -173,20 +173,20 @@ namespace dlo220J {
 		}
 
 		/// <summary>The values a table's script sets (its repeated element paths), from its own script or the messages' one.</summary>
-		private static PXG ScriptInfo(vJ connection, TableInfo table) {
-			GNm scripts = connection.Scripts();
+		private static PXG ScriptInfo(GmailConnection connection, TableInfo table) {
+			ScriptCatalog scripts = connection.Scripts();
 			string script = scripts.f(table.GetTableName() + ".RSD") ?? scripts.f("MessagesInternal.rsd");
 			PXG info = new iX(connection, null).Info(script);
 			info.Remove("title");
 			return info;
 		}
 
-		private static PBr Context(vJ connection, SqlParser query) {
+		private static PBr Context(GmailConnection connection, SqlParser query) {
 			return Context(connection, query, new PXG());
 		}
 
 		/// <summary>A context whose input is the connection's properties with the values given over them.</summary>
-		private static PBr Context(vJ connection, SqlParser query, PXG values) {
+		private static PBr Context(GmailConnection connection, SqlParser query, PXG values) {
 			PXG input = new PXG();
 			foreach(string name in connection.ListConnectionPropertyNames()) {
 				input.Uc(name, connection.GetConnectionProperty(name));
@@ -196,7 +196,7 @@ namespace dlo220J {
 		}
 
 		/// <summary>The context for the next page: a new one with the rows so far.</summary>
-		private static PBr Next(vJ connection, SqlParser query, PXG values, PBr previous) {
+		private static PBr Next(GmailConnection connection, SqlParser query, PXG values, PBr previous) {
 			PBr context = Context(connection, query, values);
 			foreach(PXG row in previous.Rows) {
 				context.Rows.Add(row);
@@ -204,7 +204,7 @@ namespace dlo220J {
 			return context;
 		}
 
-		private static TableInfo TableOf(vJ connection, string name, string type, PXG row) {
+		private static TableInfo TableOf(GmailConnection connection, string name, string type, PXG row) {
 			List<string> extra = new List<string>();
 			foreach(string field in row.hF("other:*")) {
 				extra.Add(field);
@@ -230,7 +230,7 @@ namespace dlo220J {
 		}
 
 		/// <summary>A row of the column listings as a column; its other values are the column's extra info.</summary>
-		private static ColumnInfo ColumnOf(vJ connection, string table, int ordinal, PXG row) {
+		private static ColumnInfo ColumnOf(GmailConnection connection, string table, int ordinal, PXG row) {
 			List<string> extra = new List<string>();
 			foreach(string name in row.Names()) {
 				if(Array.IndexOf(ColumnFields, name) < 0 && row.hv(name) != null) {

@@ -96,7 +96,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>
-	/// The base of a statement's analysis into a request of the service (TYi): N reads the selected columns (MX), the
+	/// The base of a statement's analysis into a request of the service (GmailQueryAnalyzer): N reads the selected columns (MX), the
 	/// values the statement sets (Q, by lower-case column name), the comparisons of the WHERE clause (SW, cz: into
 	/// the request parameters R, by lower-case name) and then builds the request (MB: its path che). d lists the
 	/// parts of the query the request carries. A (static) fills an endpoint's placeholders from the parameters.
@@ -243,7 +243,7 @@ namespace dlo220J {
 	internal class ZT : IQueryEvaluation {
 		public static readonly object i = "WHERE";
 
-		protected internal vJ beo;
+		protected internal GmailConnection beo;
 		protected internal SqlQueryStatement current;
 		private SQLQuery query;
 		private ItemList<object> unsupported;
@@ -270,7 +270,7 @@ namespace dlo220J {
 		}
 
 		public void SetConnection(IDataConnection connection) {
-			beo = (vJ)connection;
+			beo = (GmailConnection)connection;
 		}
 
 		protected internal virtual IQueryEvaluationResult vB(SqlQueryStatement select) {
@@ -357,7 +357,7 @@ namespace dlo220J {
 		}
 	}
 
-	/// <summary>The base of the translators of a query's criteria into a service's search (TSu); it adds nothing to them.</summary>
+	/// <summary>The base of the translators of a query's criteria into a service's search (MailSearchTranslator); it adds nothing to them.</summary>
 	internal abstract class AY {
 	}
 }

@@ -29,7 +29,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>
-	/// Reads the connection's scripts (GNm): P gives a script's text, r its columns (one item each "attr" or "input"
+	/// Reads the connection's scripts (ScriptCatalog): P gives a script's text, r its columns (one item each "attr" or "input"
 	/// element: info:name, info:type "data" or "input", info:datatype, info:iskey, info:isreadonly,
 	/// info:description, info:columnsize, info:filterable and the element's "other:" values), Info the script's
 	/// own values (title, its "other:" values and the values it sets with "api:set").
@@ -37,10 +37,10 @@ namespace dlo220J {
 	internal sealed class iX {
 		private static readonly Regex Element = new Regex("<(attr|input|mirorel:info|api:set)\\b((?:[^>\"']|\"[^\"]*\"|'[^']*')*)>", RegexOptions.Singleline);
 		private static readonly Regex Attribute = new Regex("([\\w:#@.-]+)\\s*=\\s*(?:\"([^\"]*)\"|'([^']*)')");
-		private readonly vJ connection;
+		private readonly GmailConnection connection;
 
 		/// <summary>A reader of the connection's scripts (location: a folder of script files; the scripts are the connection's own).</summary>
-		public iX(vJ connection, string location) {
+		public iX(GmailConnection connection, string location) {
 			this.connection = connection;
 		}
 
@@ -108,21 +108,21 @@ namespace dlo220J {
 	/// comparisons a column takes (Ij), and the sides of a comparison (X).
 	/// </summary>
 	internal static class AQ {
-		public static TableInfo A(vJ connection, string table, bool required) {
+		public static TableInfo A(GmailConnection connection, string table, bool required) {
 			return connection.Table(table, required);
 		}
 
-		public static ri C(vJ connection, string table) {
+		public static ri C(GmailConnection connection, string table) {
 			return new ri(table, connection.Columns(table));
 		}
 
 		public static TableInfo k(PBr context, string table, bool required) {
-			return A((vJ)context.Bi("connection"), table, required);
+			return A((GmailConnection)context.Bi("connection"), table, required);
 		}
 
 		/// <summary>The columns of a table; for a procedure (the context runs an EXEC), the inputs of its script.</summary>
 		public static ri k(PBr context, string table) {
-			vJ connection = (vJ)context.Bi("connection");
+			GmailConnection connection = (GmailConnection)context.Bi("connection");
 			SqlParser statement = context.Bi("statement") as SqlParser;
 			if(statement == null || !statement.IsStoredProcedure()) {
 				return C(connection, table);
@@ -137,7 +137,7 @@ namespace dlo220J {
 		}
 
 		/// <summary>A request with the connection's timeout (the Timeout property, in seconds; 60 by default).</summary>
-		public static PH gy(vJ connection) {
+		public static PH gy(GmailConnection connection) {
 			return new PH(1000 * OD.LA(connection.GetConnectionProperty("Timeout"), 60));
 		}
 

@@ -4,8 +4,8 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace dlo220J {
 	/// <summary>
-	/// The cipher and hash objects of the TLS cipher suites (TLS): the framework's own ones by name; AES-GCM,
-	/// ChaCha20-Poly1305 and RC4 have none here (s and Sb give null, and TLS.H refuses the suite).
+	/// The cipher and hash objects of the TLS cipher suites (TlsCipherSuite): the framework's own ones by name; AES-GCM,
+	/// ChaCha20-Poly1305 and RC4 have none here (s and Sb give null, and TlsCipherSuite.H refuses the suite).
 	/// </summary>
 	internal static class TDX {
 		public static void f(SymmetricAlgorithm cipher, CipherMode mode) {

@@ -8,13 +8,13 @@ namespace dlo220J {
 	/// Message table for one mailbox. It turns SELECT, INSERT, UPDATE and DELETE, and stored
 	/// procedure calls, into IMAP or POP operations, and it reshapes the rows that come back.
 	/// </summary>
-	internal class MailMessagesTable : TSi, rS, eY {
+	internal class MailMessagesTable : MailTableBase, rS, eY {
 		protected internal string tableName = "";
 		protected internal string countFunction = "";
 		protected internal string countColumn = "";
 		protected internal bool includeMessage = false;
 		protected internal bool downloadAttachments = false;
-		protected internal TSu criteria = null;
+		protected internal MailSearchTranslator criteria = null;
 		protected internal bool isModification = false;
 		protected internal bool isCountQuery = false;
 
@@ -38,7 +38,7 @@ namespace dlo220J {
 			this.isModification = (base.R.GetStatementType() != EvdeFen.Sql.StatementType.SELECT);
 
 			bool isGmail = OD.Lr(this.F.GetConnectionProperty("EmailService"), "Gmail");
-			criteria = new TSu(isGmail);
+			criteria = new MailSearchTranslator(isGmail);
 
 			cmj = AQ.k(this.a, this.tableName);
 			criteria.r(cmj);
@@ -107,8 +107,8 @@ namespace dlo220J {
 		}
 
 		protected internal virtual void ChooseComponent() {
-			if (this.m is TSZ && this.B) {
-				this.m = new TSm();
+			if (this.m is PopComponent && this.B) {
+				this.m = new ImapComponent();
 			}
 		}
 
@@ -287,7 +287,7 @@ namespace dlo220J {
 				// A DELETE with no Id in its criteria is refused rather than run against the whole
 				// mailbox.
 				if (OD.jB(AQ.Il(base.R.GetStatement().GetCriteria(), "Id"))) {
-					throw TSe.l("MailMessages", "You must specify the Id of the mail item to delete.");
+					throw MailErrors.l("MailMessages", "You must specify the Id of the mail item to delete.");
 				}
 				else {
 					o = "imapDelete";
@@ -304,14 +304,14 @@ namespace dlo220J {
 			if (!OD.jB(labels) || !OD.jB(flags)) {
 				if (!OD.jB(a.Ba("DestinationMailbox")) || !OD.jB(labels)) {
 					if (!OD.jB(a.Ba("DestinationMailbox")) || !OD.jB(flags)) {
-						throw TSe.l("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time.");
+						throw MailErrors.l("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time.");
 					}
 				}
 			}
 
 			if (!OD.jB(labels)) {
 				if (!OD.Lg(input.hv("isgmailspecial"), false)) {
-					throw TSe.l("MailMessages", "This feature is limited to use with Google only.");
+					throw MailErrors.l("MailMessages", "This feature is limited to use with Google only.");
 				}
 
 				input.Uc("operationType", "replace");
@@ -351,11 +351,11 @@ namespace dlo220J {
 					input.Uc("Mailbox", input.hv("Table"));
 
 					if (OD.jB(input.hv("Mailbox")) || OD.jB(input.hv("Id"))) {
-						throw TSe.l("MailMessages", "You must specify both the the Message Id of the message you want to move.");
+						throw MailErrors.l("MailMessages", "You must specify both the the Message Id of the message you want to move.");
 					}
 				}
 				else {
-					throw TSe.l("MailMessages", "You cannot update this column.");
+					throw MailErrors.l("MailMessages", "You cannot update this column.");
 				}
 			}
 		}
@@ -384,11 +384,11 @@ namespace dlo220J {
 			// Sending needs a recipient and a subject. The check also throws when there are no
 			// recipients at all, even if a mailbox is given.
 			if (!hasRecipients || (OD.jB(subject) && OD.jB(mailbox))) {
-				throw TSe.l("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.");
+				throw MailErrors.l("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.");
 			}
 
 			if (OD.jB(body)) {
-				throw TSe.l("MailMessages", "You must specify a MessageBody.");
+				throw MailErrors.l("MailMessages", "You must specify a MessageBody.");
 			}
 
 			// Recipient lists are sent with commas in place of semicolons.
@@ -416,7 +416,7 @@ namespace dlo220J {
 			// With attachment data present, each data item must match one attachment name at the
 			// same index.
 			if (input.hj("Attachment") != input.hj("AttachmentData") && input.hj("AttachmentData") > 0) {
-				throw TSe.l("MailMessages", "Attachments and AttachmentData must contain the same number of items when specifying attachment data.");
+				throw MailErrors.l("MailMessages", "Attachments and AttachmentData must contain the same number of items when specifying attachment data.");
 			}
 		}
 

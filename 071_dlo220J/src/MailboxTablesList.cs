@@ -6,7 +6,7 @@ namespace dlo220J {
 	/// Lists the mailboxes as tables. It returns the table names given in the input when there are
 	/// any, and otherwise asks MailboxesTable for them.
 	/// </summary>
-	internal class MailboxTablesList : TSi, rS, eY {
+	internal class MailboxTablesList : MailTableBase, rS, eY {
 		protected internal string schemaName;
         protected internal string catalogName;
 

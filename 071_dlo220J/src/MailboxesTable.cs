@@ -6,7 +6,7 @@ namespace dlo220J {
 	/// Table of mailboxes. Under IMAP it maps SELECT, INSERT or stored procedure, UPDATE and DELETE
 	/// to mailbox operations; under POP it only answers SELECT, with one fixed Inbox row.
 	/// </summary>
-	internal class MailboxesTable : TSi, rS, eY {
+	internal class MailboxesTable : MailTableBase, rS, eY {
 		protected internal bool isSelect = false;
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace dlo220J {
 
 		private void PrepareRename() {
 			if (OD.jB(a.Ba("Mailbox"))) {
-				throw TSe.l("Mailboxes", "You must specify a new mailbox name.");
+				throw MailErrors.l("Mailboxes", "You must specify a new mailbox name.");
 			}
 
 			o = "imapRenameMailbox";
@@ -122,7 +122,7 @@ namespace dlo220J {
 
 		protected internal virtual void ChooseComponent() {
 			if (this.B) {
-				m = new TSm();
+				m = new ImapComponent();
 			}
 		}
 

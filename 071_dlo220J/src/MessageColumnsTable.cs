@@ -4,7 +4,7 @@ namespace dlo220J {
 	/// <summary>
 	/// Writes the fixed column schema of a message table, one row per column.
 	/// </summary>
-	internal class MessageColumnsTable : TSi, rS {
+	internal class MessageColumnsTable : MailTableBase, rS {
 		public string catalogName;
 		public string schemaName;
 
@@ -52,8 +52,8 @@ namespace dlo220J {
 			this.a.FS("Values", column.Values);
 			// Scope "basic" marks columns available under POP as well, and "imap" marks columns
 			// needing IMAP.
-			this.a.FS(TSi.l, column.Scope);
-			this.a.FS(TSi.M, "" + column.IsAddress);
+			this.a.FS(MailTableBase.l, column.Scope);
+			this.a.FS(MailTableBase.M, "" + column.IsAddress);
 			this.a.FS("IsPseudoColumn", "" + column.IsPseudoColumn);
 			this.a.FS("BaseSchemaName", this.schemaName);
 			this.a.FS("BaseCatalogName", this.catalogName);

@@ -58,7 +58,7 @@ namespace BackEnd.Tests.Provider071
 
         private static IDataAccess Chain(string connectionString)
         {
-            return GmailDataAccess.Create(new vJ(connectionString));
+            return GmailDataAccess.Create(new GmailConnection(connectionString));
         }
 
         private static List<string> Run(IDataAccess chain, string sql, out int affected)

@@ -49,7 +49,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", Answer))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 Assert.Equal(new[] { "INBOX", "Gmail/Sent Mail" }, Array.ConvertAll(chain.GetTables(null, null, null, null), table => table.GetTableName()));
                 IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("SELECT Id, Subject FROM [Gmail/Sent Mail] WHERE Subject = 'Hi' AND Date >= '2024-01-05'"), 0)), null, 0);
@@ -117,7 +117,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", AnswerWithThreeMessages))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 Assert.Equal("2|Hazel", Rows(chain, "SELECT Id, Subject FROM INBOX WHERE Subject = 'Hazel'"));
                 Assert.Equal("2;3", Rows(chain, "SELECT Id FROM INBOX WHERE Date >= '2025-02-04T12:00:00'"));
@@ -167,7 +167,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS] ready", AnswerWithOneMessage))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 IResultSet missing = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("DELETE FROM INBOX WHERE Id = 5"), 0)), null, 0);
 
@@ -187,7 +187,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1] ready", AnswerWithThreeMessages))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 IResultSet updated = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Flags = 'Seen'"), 0)), null, 0);
 
@@ -202,7 +202,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS MOVE] ready", AnswerWithOneMessage))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 IResultSet missing = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 5"), 0)), null, 0);
                 IResultSet none = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = '[Gmail]/Sent Mail' WHERE Id = 1 AND Id = 5"), 0)), null, 0);
@@ -223,7 +223,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("* OK [CAPABILITY IMAP4rev1 UIDPLUS MOVE] ready", AnswerWithOneMessage))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 IResultSet moved = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE INBOX SET Mailbox = 'Gmail/Sent Mail' WHERE Id = 1"), 0)), null, 0);
                 IResultSet back = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse("UPDATE [Gmail/Sent Mail] SET Mailbox = 'INBOX' WHERE Id = 1"), 0)), null, 0);

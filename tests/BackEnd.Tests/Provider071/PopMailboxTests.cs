@@ -61,7 +61,7 @@ namespace BackEnd.Tests.Provider071
         {
             using (MailServer server = new MailServer("+OK ready", Answer))
             {
-                IDataAccess chain = GmailDataAccess.Create(new vJ("Protocol=POP;Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
+                IDataAccess chain = GmailDataAccess.Create(new GmailConnection("Protocol=POP;Server=localhost;SSLMode=NONE;User=bob;Password=pw;Port=" + server.Port));
 
                 Assert.Equal("Inbox", Assert.Single(chain.GetTables(null, null, null, null)).GetTableName());
                 List<string> rows = Select(chain, "SELECT Id, Subject, [From], FullFrom, [To], MessageBody FROM Inbox");
@@ -80,7 +80,7 @@ namespace BackEnd.Tests.Provider071
         public void AProtocolMustBeImapOrPop()
         {
             Assert.Equal("You must specify the protocol to be used, either IMAP or POP.",
-                Assert.Throws<SY>(() => GmailDataAccess.Create(new vJ("Protocol=SMTP")).GetTables(null, null, null, null)).Message);
+                Assert.Throws<SY>(() => GmailDataAccess.Create(new GmailConnection("Protocol=SMTP")).GetTables(null, null, null, null)).Message);
         }
     }
 }

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 
 namespace dlo220J
 {
-    internal class PSG : PJf<Qme, object>, Qme
+    internal class ValueSet : PJf<Qme, object>, Qme
     {
         private static object Marker = new object();
         private int kind;
         private PPL context;
 
-        public PSG(int a, PPL b) : base(new mU(b))
+        public ValueSet(int a, PPL b) : base(new ValueComparer(b))
         {
             this.kind = a;
             this.context = b;
@@ -72,7 +72,7 @@ namespace dlo220J
 
         public int UO()
         {
-            return QmL.SQ.P.k();
+            return TypedValue.ValueKind.P.k();
         }
 
         public int US()
@@ -80,11 +80,11 @@ namespace dlo220J
             return -99;
         }
 
-        public sealed class mU : IComparer<Qme>
+        public sealed class ValueComparer : IComparer<Qme>
         {
             private PPL context;
 
-            public mU(PPL a)
+            public ValueComparer(PPL a)
             {
                 context = a;
             }
@@ -101,9 +101,9 @@ namespace dlo220J
         }
     }
 
-    internal sealed class PSS : PSG
+    internal sealed class ExactValueSet : ValueSet
     {
-        public PSS(PPL a) : base(-99, a)
+        public ExactValueSet(PPL a) : base(-99, a)
         {
 
         }

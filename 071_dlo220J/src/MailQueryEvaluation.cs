@@ -6,9 +6,9 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class TSL : ZT
+	internal class MailQueryEvaluation : ZT
 	{
-		protected internal TSu F;
+		protected internal MailSearchTranslator F;
 
 		private bool criteriaSupported = true;
 
@@ -18,7 +18,7 @@ namespace dlo220J
 			{
 				ri tableInfo = AQ.C(beo, query.GetTableName());
 				bool isGmail = OD.Lr(beo.GetConnectionProperty("EmailService"), "Gmail");
-				F = new TSu(isGmail);
+				F = new MailSearchTranslator(isGmail);
 				F.r(tableInfo);
 			}
 			catch (Exception)

@@ -1,17 +1,17 @@
 namespace dlo220J
 {
-    internal class PSY : PPO
+    internal class ScalarSubqueryValue : PPO
     {
         private EvdeFen.Sql.ColumnInfo valueColumn = null;
 
-        internal PSY(EvdeFen.Sql.SqlSubQueryExpression a, string d, QZJ g, bool h, PQZ i, PPL n) : base(a, d, g, h, true, i, n)
+        internal ScalarSubqueryValue(EvdeFen.Sql.SqlSubQueryExpression a, string d, QZJ g, bool h, PQZ i, PPL n) : base(a, d, g, h, true, i, n)
         {
             
         }
 
         protected override PJT U(EvdeFen.Sql.SqlSubQueryExpression a, string d, QZJ g, bool h, PQZ i, PPL n)
         {
-            return new PSY(a, d, g, h, i, n);
+            return new ScalarSubqueryValue(a, d, g, h, i, n);
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class TSZ : TSi, rS
+	internal class PopComponent : MailTableBase, rS
 	{
 		public string Sz()
 		{

@@ -1,10 +1,10 @@
 namespace dlo220J
 {
-    internal sealed class PST : QZf
+    internal sealed class InTargetList : QZf
     {
         private int[] groupSizes;
 
-        public PST(QZJ c) : base("IN(targets)", c, true)
+        public InTargetList(QZJ c) : base("IN(targets)", c, true)
         {
 
         }

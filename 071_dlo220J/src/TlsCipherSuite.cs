@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 namespace dlo220J
 {
 	/// <summary>Encapsulation for a single TLS cipher suite.</summary>
-	internal sealed class TLS
+	internal sealed class TlsCipherSuite
 	{
 		private static Hashtable suitesByCode;
 		private static THB supportedSuites;
@@ -34,83 +34,83 @@ namespace dlo220J
 		public static byte[] dtq;
 		public static byte[] dtr;
 
-		internal static TLS dts;
-		internal static TLS dtt;
-		internal static TLS M;
-		internal static TLS dtu;
-		internal static TLS dtv;
-		internal static TLS B;
-		internal static TLS dtw;
-		internal static TLS dtx;
-		internal static TLS c;
-		internal static TLS h;
-		internal static TLS E;
-		internal static TLS dty;
-		internal static TLS u;
-		internal static TLS g;
-		internal static TLS n;
-		internal static TLS O;
-		internal static TLS dtz;
-		internal static TLS j;
-		internal static TLS A;
-		internal static TLS dua;
-		internal static TLS L;
-		internal static TLS v;
-		internal static TLS p;
-		internal static TLS F;
-		internal static TLS dub;
-		internal static TLS duc;
-		internal static TLS ry;
-		internal static TLS rr;
-		internal static TLS rM;
-		internal static TLS rT;
-		internal static TLS rD;
-		internal static TLS rB;
-		internal static TLS rI;
-		internal static TLS rx;
-		internal static TLS rc;
-		internal static TLS rh;
-		internal static TLS rE;
-		internal static TLS rk;
-		internal static TLS ru;
-		internal static TLS rg;
-		internal static TLS rn;
-		internal static TLS rO;
-		internal static TLS rs;
-		internal static TLS rj;
-		internal static TLS rA;
-		internal static TLS rq;
-		internal static TLS rL;
-		internal static TLS rv;
-		internal static TLS rp;
-		internal static TLS rF;
-		internal static TLS rw;
-		internal static TLS rZ;
-		internal static TLS My;
-		internal static TLS Mr;
-		internal static TLS MM;
-		internal static TLS MT;
-		internal static TLS MD;
-		internal static TLS MB;
-		internal static TLS MI;
-		internal static TLS Mx;
-		internal static TLS Mc;
-		internal static TLS Mh;
-		internal static TLS ME;
-		internal static TLS Mk;
-		internal static TLS Mu;
-		internal static TLS Mg;
-		internal static TLS Mn;
-		internal static TLS MO;
-		internal static TLS Ms;
-		internal static TLS Mj;
-		internal static TLS MA;
-		internal static TLS Mq;
-		internal static TLS ML;
-		internal static TLS Mv;
-		internal static TLS Mp;
-		internal static TLS MF;
-		internal static TLS Mw;
+		internal static TlsCipherSuite dts;
+		internal static TlsCipherSuite dtt;
+		internal static TlsCipherSuite M;
+		internal static TlsCipherSuite dtu;
+		internal static TlsCipherSuite dtv;
+		internal static TlsCipherSuite B;
+		internal static TlsCipherSuite dtw;
+		internal static TlsCipherSuite dtx;
+		internal static TlsCipherSuite c;
+		internal static TlsCipherSuite h;
+		internal static TlsCipherSuite E;
+		internal static TlsCipherSuite dty;
+		internal static TlsCipherSuite u;
+		internal static TlsCipherSuite g;
+		internal static TlsCipherSuite n;
+		internal static TlsCipherSuite O;
+		internal static TlsCipherSuite dtz;
+		internal static TlsCipherSuite j;
+		internal static TlsCipherSuite A;
+		internal static TlsCipherSuite dua;
+		internal static TlsCipherSuite L;
+		internal static TlsCipherSuite v;
+		internal static TlsCipherSuite p;
+		internal static TlsCipherSuite F;
+		internal static TlsCipherSuite dub;
+		internal static TlsCipherSuite duc;
+		internal static TlsCipherSuite ry;
+		internal static TlsCipherSuite rr;
+		internal static TlsCipherSuite rM;
+		internal static TlsCipherSuite rT;
+		internal static TlsCipherSuite rD;
+		internal static TlsCipherSuite rB;
+		internal static TlsCipherSuite rI;
+		internal static TlsCipherSuite rx;
+		internal static TlsCipherSuite rc;
+		internal static TlsCipherSuite rh;
+		internal static TlsCipherSuite rE;
+		internal static TlsCipherSuite rk;
+		internal static TlsCipherSuite ru;
+		internal static TlsCipherSuite rg;
+		internal static TlsCipherSuite rn;
+		internal static TlsCipherSuite rO;
+		internal static TlsCipherSuite rs;
+		internal static TlsCipherSuite rj;
+		internal static TlsCipherSuite rA;
+		internal static TlsCipherSuite rq;
+		internal static TlsCipherSuite rL;
+		internal static TlsCipherSuite rv;
+		internal static TlsCipherSuite rp;
+		internal static TlsCipherSuite rF;
+		internal static TlsCipherSuite rw;
+		internal static TlsCipherSuite rZ;
+		internal static TlsCipherSuite My;
+		internal static TlsCipherSuite Mr;
+		internal static TlsCipherSuite MM;
+		internal static TlsCipherSuite MT;
+		internal static TlsCipherSuite MD;
+		internal static TlsCipherSuite MB;
+		internal static TlsCipherSuite MI;
+		internal static TlsCipherSuite Mx;
+		internal static TlsCipherSuite Mc;
+		internal static TlsCipherSuite Mh;
+		internal static TlsCipherSuite ME;
+		internal static TlsCipherSuite Mk;
+		internal static TlsCipherSuite Mu;
+		internal static TlsCipherSuite Mg;
+		internal static TlsCipherSuite Mn;
+		internal static TlsCipherSuite MO;
+		internal static TlsCipherSuite Ms;
+		internal static TlsCipherSuite Mj;
+		internal static TlsCipherSuite MA;
+		internal static TlsCipherSuite Mq;
+		internal static TlsCipherSuite ML;
+		internal static TlsCipherSuite Mv;
+		internal static TlsCipherSuite Mp;
+		internal static TlsCipherSuite MF;
+		internal static TlsCipherSuite Mw;
 
 		/// <summary>Get the display name for a cipher suite hex code.</summary>
 		internal static string m(int suiteCode) {
@@ -496,7 +496,7 @@ namespace dlo220J
 			return table;
 		}
 
-		static TLS() {
+		static TlsCipherSuite() {
 			suitesByCode = new Hashtable();
 			supportedSuites = new THB();
 			suiteNames = e();
@@ -534,87 +534,87 @@ namespace dlo220J
 			};
 
 			// TLS 1.3 suites carry no key exchange of their own
-			dts = new TLS("TLS_AES_128_GCM_SHA256", 0x1301, 0, 3, "AES-GCM", 128, 1, 0, 772);
-			dtt = new TLS("TLS_AES_256_GCM_SHA384", 0x1302, 0, 4, "AES-GCM", 256, 2, 0, 772);
-			M = new TLS("TLS_CHACHA20_POLY1305_SHA256", 0x1303, 0, 3, "CHACHA20-POLY1305", 256, 1, 0, 772);
+			dts = new TlsCipherSuite("TLS_AES_128_GCM_SHA256", 0x1301, 0, 3, "AES-GCM", 128, 1, 0, 772);
+			dtt = new TlsCipherSuite("TLS_AES_256_GCM_SHA384", 0x1302, 0, 4, "AES-GCM", 256, 2, 0, 772);
+			M = new TlsCipherSuite("TLS_CHACHA20_POLY1305_SHA256", 0x1303, 0, 3, "CHACHA20-POLY1305", 256, 1, 0, 772);
 
-			dtu = new TLS("TLS_DHE_RSA_WITH_AES_256_CBC_SHA256", 0x006B, 7, 3, "AES", 256, 1, 12, 771);
-			dtv = new TLS("TLS_DHE_DSS_WITH_AES_256_CBC_SHA256", 0x006A, 5, 3, "AES", 256, 1, 12, 771);
-			B = new TLS("TLS_DHE_RSA_WITH_AES_256_CBC_SHA", 0x0039, 7, 2, "AES", 256, 1, 12);
-			dtw = new TLS("TLS_DHE_DSS_WITH_AES_256_CBC_SHA", 0x0038, 5, 2, "AES", 256, 1, 12);
-			dtx = new TLS("TLS_DHE_RSA_WITH_AES_128_CBC_SHA256", 0x0067, 7, 3, "AES", 128, 1, 12, 771);
-			c = new TLS("TLS_DHE_DSS_WITH_AES_128_CBC_SHA256", 0x0040, 5, 3, "AES", 128, 1, 12, 771);
-			h = new TLS("TLS_DHE_RSA_WITH_AES_128_CBC_SHA", 0x0033, 7, 2, "AES", 128, 1, 12);
-			E = new TLS("TLS_DHE_DSS_WITH_AES_128_CBC_SHA", 0x0032, 5, 2, "AES", 128, 1, 12);
-			dty = new TLS("TLS_DHE_RSA_WITH_3DES_EDE_CBC_SHA", 0x0016, 7, 2, "3DES", 192, 1, 12);
-			u = new TLS("TLS_DHE_DSS_WITH_3DES_EDE_CBC_SHA", 0x0013, 5, 2, "3DES", 192, 1, 12);
-			g = new TLS("TLS_DHE_RSA_WITH_DES_CBC_SHA", 0x0015, 7, 2, "DES", 64, 1, 12);
-			n = new TLS("TLS_DHE_DSS_WITH_DES_CBC_SHA", 0x0012, 5, 2, "DES", 64, 1, 12);
-			O = new TLS("TLS_DHE_DSS_EXPORT_WITH_DES40_CBC_SHA", 0x0011, 6, 2, "DES", 40, 1, 12);
-			dtz = new TLS("TLS_DHE_RSA_EXPORT_WITH_DES40_CBC_SHA", 0x0014, 8, 2, "DES", 40, 1, 12);
-			j = new TLS("TLS_RSA_WITH_AES_256_CBC_SHA256", 0x003D, 1, 3, "AES", 256, 1, 12, 771);
-			A = new TLS("TLS_DH_ANON_WITH_AES_256_CBC_SHA256", 0x006D, 9, 3, "AES", 256, 1, 12, 771);
-			dua = new TLS("TLS_RSA_WITH_AES_256_CBC_SHA", 0x0035, 1, 2, "AES", 256, 1, 12);
-			L = new TLS("TLS_DH_ANON_WITH_AES_256_CBC_SHA", 0x003A, 9, 2, "AES", 256, 1, 12);
-			v = new TLS("TLS_RSA_WITH_AES_128_CBC_SHA256", 0x003C, 1, 3, "AES", 128, 1, 12, 771);
-			p = new TLS("TLS_DH_ANON_WITH_AES_128_CBC_SHA256", 0x006C, 9, 3, "AES", 128, 1, 12, 771);
-			F = new TLS("TLS_RSA_WITH_AES_128_CBC_SHA", 0x002F, 1, 2, "AES", 128, 1, 12);
-			dub = new TLS("TLS_DH_ANON_WITH_AES_128_CBC_SHA", 0x0034, 9, 2, "AES", 128, 1, 12);
-			duc = new TLS("TLS_RSA_WITH_3DES_EDE_CBC_SHA", 0x000A, 1, 2, "3DES", 192, 1, 12);
-			ry = new TLS("TLS_DH_ANON_WITH_3DES_EDE_CBC_SHA", 0x001B, 9, 2, "3DES", 192, 1, 12);
-			rr = new TLS("TLS_RSA_WITH_DES_CBC_SHA", 0x0009, 1, 2, "DES", 64, 1, 12);
-			rM = new TLS("TLS_DH_ANON_WITH_DES_CBC_SHA", 0x001A, 9, 2, "DES", 64, 1, 12);
-			rT = new TLS("TLS_RSA_EXPORT_WITH_DES40_CBC_SHA", 0x0008, 2, 2, "DES", 40, 1, 12);
-			rD = new TLS("TLS_DH_anon_EXPORT_WITH_DES40_CBC_SHA", 0x0019, 10, 2, "DES", 40, 1, 12);
-			rB = new TLS("TLS_RSA_WITH_RC4_128_MD5", 0x0004, 1, 1, "RC4", 128, 1, 12);
-			rI = new TLS("TLS_RSA_WITH_RC4_128_SHA", 0x0005, 1, 2, "RC4", 128, 1, 12);
-			rx = new TLS("TLS_DH_anon_WITH_RC4_128_MD5", 0x0018, 9, 1, "RC4", 128, 1, 12);
-			rc = new TLS("TLS_RSA_WITH_AES_128_GCM_SHA256", 0x009C, 1, 3, "AES-GCM", 128, 1, 12, 771);
-			rh = new TLS("TLS_RSA_WITH_AES_256_GCM_SHA384", 0x009D, 1, 4, "AES-GCM", 256, 2, 12, 771);
-			rE = new TLS("TLS_DHE_RSA_WITH_AES_128_GCM_SHA256", 0x009E, 7, 3, "AES-GCM", 128, 1, 12, 771);
-			rk = new TLS("TLS_DHE_RSA_WITH_AES_256_GCM_SHA384", 0x009F, 7, 4, "AES-GCM", 256, 2, 12, 771);
-			ru = new TLS("TLS_DH_RSA_WITH_AES_128_GCM_SHA256", 0x00A0, 4, 3, "AES-GCM", 128, 1, 12, 771);
-			rg = new TLS("TLS_DH_RSA_WITH_AES_256_GCM_SHA384", 0x00A1, 4, 4, "AES-GCM", 256, 2, 12, 771);
-			rn = new TLS("TLS_DHE_DSS_WITH_AES_128_GCM_SHA256", 0x00A2, 5, 3, "AES-GCM", 128, 1, 12, 771);
-			rO = new TLS("TLS_DHE_DSS_WITH_AES_256_GCM_SHA384", 0x00A3, 5, 4, "AES-GCM", 256, 2, 12, 771);
-			rs = new TLS("TLS_DH_DSS_WITH_AES_128_GCM_SHA256", 0x00A4, 3, 3, "AES-GCM", 128, 1, 12, 771);
-			rj = new TLS("TLS_DH_DSS_WITH_AES_256_GCM_SHA384", 0x00A5, 3, 4, "AES-GCM", 256, 2, 12, 771);
-			rA = new TLS("TLS_DH_anon_WITH_AES_128_GCM_SHA256", 0x00A6, 9, 3, "AES-GCM", 128, 1, 12, 771);
-			rq = new TLS("TLS_DH_anon_WITH_AES_256_GCM_SHA384", 0x00A7, 9, 4, "AES-GCM", 256, 2, 12, 771);
-			rL = new TLS("TLS_ECDH_ECDSA_WITH_3DES_EDE_CBC_SHA", 0xC003, 13, 2, "3DES", 192, 1, 12, 769);
-			rv = new TLS("TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA", 0xC004, 13, 2, "AES", 128, 1, 12, 769);
-			rp = new TLS("TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA", 0xC005, 13, 2, "AES", 256, 1, 12, 769);
-			rF = new TLS("TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA", 0xC008, 11, 2, "3DES", 192, 1, 12, 769);
-			rw = new TLS("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA", 0xC009, 11, 2, "AES", 128, 1, 12, 769);
-			rZ = new TLS("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA", 0xC00A, 11, 2, "AES", 256, 1, 12, 769);
-			My = new TLS("TLS_ECDH_RSA_WITH_3DES_EDE_CBC_SHA", 0xC00D, 14, 2, "3DES", 192, 1, 12, 769);
-			Mr = new TLS("TLS_ECDH_RSA_WITH_AES_128_CBC_SHA", 0xC00E, 14, 2, "AES", 128, 1, 12, 769);
-			MM = new TLS("TLS_ECDH_RSA_WITH_AES_256_CBC_SHA", 0xC00F, 14, 2, "AES", 256, 1, 12, 769);
-			MT = new TLS("TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA", 0xC012, 12, 2, "3DES", 192, 1, 12, 769);
-			MD = new TLS("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA", 0xC013, 12, 2, "AES", 128, 1, 12, 769);
-			MB = new TLS("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA", 0xC014, 12, 2, "AES", 256, 1, 12, 769);
-			MI = new TLS("TLS_ECDH_ANON_WITH_3DES_EDE_CBC_SHA", 0xC017, 15, 2, "3DES", 192, 1, 12, 769);
-			Mx = new TLS("TLS_ECDH_ANON_WITH_AES_128_CBC_SHA", 0xC018, 15, 2, "AES", 128, 1, 12, 769);
-			Mc = new TLS("TLS_ECDH_ANON_WITH_AES_256_CBC_SHA", 0xC019, 15, 2, "AES", 256, 1, 12, 769);
-			Mh = new TLS("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256", 0xC023, 11, 3, "AES", 128, 1, 12, 771);
-			ME = new TLS("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384", 0xC024, 11, 4, "AES", 256, 2, 12, 771);
-			Mk = new TLS("TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA256", 0xC025, 13, 3, "AES", 128, 1, 12, 771);
-			Mu = new TLS("TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA384", 0xC026, 13, 4, "AES", 256, 2, 12, 771);
-			Mg = new TLS("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256", 0xC027, 12, 3, "AES", 128, 1, 12, 771);
-			Mn = new TLS("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA384", 0xC028, 12, 4, "AES", 256, 2, 12, 771);
-			MO = new TLS("TLS_ECDH_RSA_WITH_AES_128_CBC_SHA256", 0xC029, 14, 3, "AES", 128, 1, 12, 771);
-			Ms = new TLS("TLS_ECDH_RSA_WITH_AES_256_CBC_SHA384", 0xC02A, 14, 4, "AES", 256, 2, 12, 771);
-			Mj = new TLS("TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256", 0xC02B, 11, 3, "AES-GCM", 128, 1, 12, 771);
-			MA = new TLS("TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384", 0xC02C, 11, 4, "AES-GCM", 256, 2, 12, 771);
-			Mq = new TLS("TLS_ECDH_ECDSA_WITH_AES_128_GCM_SHA256", 0xC02D, 13, 3, "AES-GCM", 128, 1, 12, 771);
-			ML = new TLS("TLS_ECDH_ECDSA_WITH_AES_256_GCM_SHA384", 0xC02E, 13, 4, "AES-GCM", 256, 2, 12, 771);
-			Mv = new TLS("TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256", 0xC02F, 12, 3, "AES-GCM", 128, 1, 12, 771);
-			Mp = new TLS("TLS_ECDHE_RSA_WITH_AES_256_GCM_SHA384", 0xC030, 12, 4, "AES-GCM", 256, 2, 12, 771);
-			MF = new TLS("TLS_ECDH_RSA_WITH_AES_128_GCM_SHA256", 0xC031, 14, 3, "AES-GCM", 128, 1, 12, 771);
-			Mw = new TLS("TLS_ECDH_RSA_WITH_AES_256_GCM_SHA384", 0xC032, 14, 4, "AES-GCM", 256, 2, 12, 771);
+			dtu = new TlsCipherSuite("TLS_DHE_RSA_WITH_AES_256_CBC_SHA256", 0x006B, 7, 3, "AES", 256, 1, 12, 771);
+			dtv = new TlsCipherSuite("TLS_DHE_DSS_WITH_AES_256_CBC_SHA256", 0x006A, 5, 3, "AES", 256, 1, 12, 771);
+			B = new TlsCipherSuite("TLS_DHE_RSA_WITH_AES_256_CBC_SHA", 0x0039, 7, 2, "AES", 256, 1, 12);
+			dtw = new TlsCipherSuite("TLS_DHE_DSS_WITH_AES_256_CBC_SHA", 0x0038, 5, 2, "AES", 256, 1, 12);
+			dtx = new TlsCipherSuite("TLS_DHE_RSA_WITH_AES_128_CBC_SHA256", 0x0067, 7, 3, "AES", 128, 1, 12, 771);
+			c = new TlsCipherSuite("TLS_DHE_DSS_WITH_AES_128_CBC_SHA256", 0x0040, 5, 3, "AES", 128, 1, 12, 771);
+			h = new TlsCipherSuite("TLS_DHE_RSA_WITH_AES_128_CBC_SHA", 0x0033, 7, 2, "AES", 128, 1, 12);
+			E = new TlsCipherSuite("TLS_DHE_DSS_WITH_AES_128_CBC_SHA", 0x0032, 5, 2, "AES", 128, 1, 12);
+			dty = new TlsCipherSuite("TLS_DHE_RSA_WITH_3DES_EDE_CBC_SHA", 0x0016, 7, 2, "3DES", 192, 1, 12);
+			u = new TlsCipherSuite("TLS_DHE_DSS_WITH_3DES_EDE_CBC_SHA", 0x0013, 5, 2, "3DES", 192, 1, 12);
+			g = new TlsCipherSuite("TLS_DHE_RSA_WITH_DES_CBC_SHA", 0x0015, 7, 2, "DES", 64, 1, 12);
+			n = new TlsCipherSuite("TLS_DHE_DSS_WITH_DES_CBC_SHA", 0x0012, 5, 2, "DES", 64, 1, 12);
+			O = new TlsCipherSuite("TLS_DHE_DSS_EXPORT_WITH_DES40_CBC_SHA", 0x0011, 6, 2, "DES", 40, 1, 12);
+			dtz = new TlsCipherSuite("TLS_DHE_RSA_EXPORT_WITH_DES40_CBC_SHA", 0x0014, 8, 2, "DES", 40, 1, 12);
+			j = new TlsCipherSuite("TLS_RSA_WITH_AES_256_CBC_SHA256", 0x003D, 1, 3, "AES", 256, 1, 12, 771);
+			A = new TlsCipherSuite("TLS_DH_ANON_WITH_AES_256_CBC_SHA256", 0x006D, 9, 3, "AES", 256, 1, 12, 771);
+			dua = new TlsCipherSuite("TLS_RSA_WITH_AES_256_CBC_SHA", 0x0035, 1, 2, "AES", 256, 1, 12);
+			L = new TlsCipherSuite("TLS_DH_ANON_WITH_AES_256_CBC_SHA", 0x003A, 9, 2, "AES", 256, 1, 12);
+			v = new TlsCipherSuite("TLS_RSA_WITH_AES_128_CBC_SHA256", 0x003C, 1, 3, "AES", 128, 1, 12, 771);
+			p = new TlsCipherSuite("TLS_DH_ANON_WITH_AES_128_CBC_SHA256", 0x006C, 9, 3, "AES", 128, 1, 12, 771);
+			F = new TlsCipherSuite("TLS_RSA_WITH_AES_128_CBC_SHA", 0x002F, 1, 2, "AES", 128, 1, 12);
+			dub = new TlsCipherSuite("TLS_DH_ANON_WITH_AES_128_CBC_SHA", 0x0034, 9, 2, "AES", 128, 1, 12);
+			duc = new TlsCipherSuite("TLS_RSA_WITH_3DES_EDE_CBC_SHA", 0x000A, 1, 2, "3DES", 192, 1, 12);
+			ry = new TlsCipherSuite("TLS_DH_ANON_WITH_3DES_EDE_CBC_SHA", 0x001B, 9, 2, "3DES", 192, 1, 12);
+			rr = new TlsCipherSuite("TLS_RSA_WITH_DES_CBC_SHA", 0x0009, 1, 2, "DES", 64, 1, 12);
+			rM = new TlsCipherSuite("TLS_DH_ANON_WITH_DES_CBC_SHA", 0x001A, 9, 2, "DES", 64, 1, 12);
+			rT = new TlsCipherSuite("TLS_RSA_EXPORT_WITH_DES40_CBC_SHA", 0x0008, 2, 2, "DES", 40, 1, 12);
+			rD = new TlsCipherSuite("TLS_DH_anon_EXPORT_WITH_DES40_CBC_SHA", 0x0019, 10, 2, "DES", 40, 1, 12);
+			rB = new TlsCipherSuite("TLS_RSA_WITH_RC4_128_MD5", 0x0004, 1, 1, "RC4", 128, 1, 12);
+			rI = new TlsCipherSuite("TLS_RSA_WITH_RC4_128_SHA", 0x0005, 1, 2, "RC4", 128, 1, 12);
+			rx = new TlsCipherSuite("TLS_DH_anon_WITH_RC4_128_MD5", 0x0018, 9, 1, "RC4", 128, 1, 12);
+			rc = new TlsCipherSuite("TLS_RSA_WITH_AES_128_GCM_SHA256", 0x009C, 1, 3, "AES-GCM", 128, 1, 12, 771);
+			rh = new TlsCipherSuite("TLS_RSA_WITH_AES_256_GCM_SHA384", 0x009D, 1, 4, "AES-GCM", 256, 2, 12, 771);
+			rE = new TlsCipherSuite("TLS_DHE_RSA_WITH_AES_128_GCM_SHA256", 0x009E, 7, 3, "AES-GCM", 128, 1, 12, 771);
+			rk = new TlsCipherSuite("TLS_DHE_RSA_WITH_AES_256_GCM_SHA384", 0x009F, 7, 4, "AES-GCM", 256, 2, 12, 771);
+			ru = new TlsCipherSuite("TLS_DH_RSA_WITH_AES_128_GCM_SHA256", 0x00A0, 4, 3, "AES-GCM", 128, 1, 12, 771);
+			rg = new TlsCipherSuite("TLS_DH_RSA_WITH_AES_256_GCM_SHA384", 0x00A1, 4, 4, "AES-GCM", 256, 2, 12, 771);
+			rn = new TlsCipherSuite("TLS_DHE_DSS_WITH_AES_128_GCM_SHA256", 0x00A2, 5, 3, "AES-GCM", 128, 1, 12, 771);
+			rO = new TlsCipherSuite("TLS_DHE_DSS_WITH_AES_256_GCM_SHA384", 0x00A3, 5, 4, "AES-GCM", 256, 2, 12, 771);
+			rs = new TlsCipherSuite("TLS_DH_DSS_WITH_AES_128_GCM_SHA256", 0x00A4, 3, 3, "AES-GCM", 128, 1, 12, 771);
+			rj = new TlsCipherSuite("TLS_DH_DSS_WITH_AES_256_GCM_SHA384", 0x00A5, 3, 4, "AES-GCM", 256, 2, 12, 771);
+			rA = new TlsCipherSuite("TLS_DH_anon_WITH_AES_128_GCM_SHA256", 0x00A6, 9, 3, "AES-GCM", 128, 1, 12, 771);
+			rq = new TlsCipherSuite("TLS_DH_anon_WITH_AES_256_GCM_SHA384", 0x00A7, 9, 4, "AES-GCM", 256, 2, 12, 771);
+			rL = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_3DES_EDE_CBC_SHA", 0xC003, 13, 2, "3DES", 192, 1, 12, 769);
+			rv = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA", 0xC004, 13, 2, "AES", 128, 1, 12, 769);
+			rp = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA", 0xC005, 13, 2, "AES", 256, 1, 12, 769);
+			rF = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA", 0xC008, 11, 2, "3DES", 192, 1, 12, 769);
+			rw = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA", 0xC009, 11, 2, "AES", 128, 1, 12, 769);
+			rZ = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA", 0xC00A, 11, 2, "AES", 256, 1, 12, 769);
+			My = new TlsCipherSuite("TLS_ECDH_RSA_WITH_3DES_EDE_CBC_SHA", 0xC00D, 14, 2, "3DES", 192, 1, 12, 769);
+			Mr = new TlsCipherSuite("TLS_ECDH_RSA_WITH_AES_128_CBC_SHA", 0xC00E, 14, 2, "AES", 128, 1, 12, 769);
+			MM = new TlsCipherSuite("TLS_ECDH_RSA_WITH_AES_256_CBC_SHA", 0xC00F, 14, 2, "AES", 256, 1, 12, 769);
+			MT = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA", 0xC012, 12, 2, "3DES", 192, 1, 12, 769);
+			MD = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA", 0xC013, 12, 2, "AES", 128, 1, 12, 769);
+			MB = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA", 0xC014, 12, 2, "AES", 256, 1, 12, 769);
+			MI = new TlsCipherSuite("TLS_ECDH_ANON_WITH_3DES_EDE_CBC_SHA", 0xC017, 15, 2, "3DES", 192, 1, 12, 769);
+			Mx = new TlsCipherSuite("TLS_ECDH_ANON_WITH_AES_128_CBC_SHA", 0xC018, 15, 2, "AES", 128, 1, 12, 769);
+			Mc = new TlsCipherSuite("TLS_ECDH_ANON_WITH_AES_256_CBC_SHA", 0xC019, 15, 2, "AES", 256, 1, 12, 769);
+			Mh = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256", 0xC023, 11, 3, "AES", 128, 1, 12, 771);
+			ME = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384", 0xC024, 11, 4, "AES", 256, 2, 12, 771);
+			Mk = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA256", 0xC025, 13, 3, "AES", 128, 1, 12, 771);
+			Mu = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA384", 0xC026, 13, 4, "AES", 256, 2, 12, 771);
+			Mg = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256", 0xC027, 12, 3, "AES", 128, 1, 12, 771);
+			Mn = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA384", 0xC028, 12, 4, "AES", 256, 2, 12, 771);
+			MO = new TlsCipherSuite("TLS_ECDH_RSA_WITH_AES_128_CBC_SHA256", 0xC029, 14, 3, "AES", 128, 1, 12, 771);
+			Ms = new TlsCipherSuite("TLS_ECDH_RSA_WITH_AES_256_CBC_SHA384", 0xC02A, 14, 4, "AES", 256, 2, 12, 771);
+			Mj = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256", 0xC02B, 11, 3, "AES-GCM", 128, 1, 12, 771);
+			MA = new TlsCipherSuite("TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384", 0xC02C, 11, 4, "AES-GCM", 256, 2, 12, 771);
+			Mq = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_AES_128_GCM_SHA256", 0xC02D, 13, 3, "AES-GCM", 128, 1, 12, 771);
+			ML = new TlsCipherSuite("TLS_ECDH_ECDSA_WITH_AES_256_GCM_SHA384", 0xC02E, 13, 4, "AES-GCM", 256, 2, 12, 771);
+			Mv = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256", 0xC02F, 12, 3, "AES-GCM", 128, 1, 12, 771);
+			Mp = new TlsCipherSuite("TLS_ECDHE_RSA_WITH_AES_256_GCM_SHA384", 0xC030, 12, 4, "AES-GCM", 256, 2, 12, 771);
+			MF = new TlsCipherSuite("TLS_ECDH_RSA_WITH_AES_128_GCM_SHA256", 0xC031, 14, 3, "AES-GCM", 128, 1, 12, 771);
+			Mw = new TlsCipherSuite("TLS_ECDH_RSA_WITH_AES_256_GCM_SHA384", 0xC032, 14, 4, "AES-GCM", 256, 2, 12, 771);
 
 			// preference order
-			TLS[] suites = new TLS[] { 
+			TlsCipherSuite[] suites = new TlsCipherSuite[] { 
 				dtt, M, dts, MA, Mj, Mv, Mp, ML, rh, rc, 
 				Mq, rO, rk, Mw, MF, rE, rn, ru, rg, rs, 
 				rj, ME, Mh, Mu, dtv, j, Mn, Ms, dtu, dtx, 
@@ -634,11 +634,11 @@ namespace dlo220J
 			}
 		}
 
-		public TLS(string suiteName, int suiteCode, int keyExchangeType, int hashType, string cipherName, int keyBits, int prf, int verifyLength): this(suiteName, suiteCode, keyExchangeType, hashType, cipherName, keyBits, prf, verifyLength, 768)
+		public TlsCipherSuite(string suiteName, int suiteCode, int keyExchangeType, int hashType, string cipherName, int keyBits, int prf, int verifyLength): this(suiteName, suiteCode, keyExchangeType, hashType, cipherName, keyBits, prf, verifyLength, 768)
 		{
 		}
 
-		public TLS(string suiteName, int suiteCode, int keyExchangeType, int hashType, string cipherName, int keyBits, int prf, int verifyLength, int version)
+		public TlsCipherSuite(string suiteName, int suiteCode, int keyExchangeType, int hashType, string cipherName, int keyBits, int prf, int verifyLength, int version)
 		{
 			name = suiteName;
 			this.code = suiteCode;
@@ -1050,8 +1050,8 @@ namespace dlo220J
 			}
 
 			for (int index = 0; index < supportedSuites.l(); index++) {
-				if (GDB.Xf(((TLS)supportedSuites.P(index)).name, cipher)) {
-					return ((TLS)supportedSuites.P(index)).code;
+				if (GDB.Xf(((TlsCipherSuite)supportedSuites.P(index)).name, cipher)) {
+					return ((TlsCipherSuite)supportedSuites.P(index)).code;
 				}
 			}
 
@@ -1072,7 +1072,7 @@ namespace dlo220J
 				string[] names = GDB.b(cipherList, ";", true);
 				candidates = new THB();
 				for (int index = 0; index < names.Length; index++) {
-					TLS suite = HU(names[index]);
+					TlsCipherSuite suite = HU(names[index]);
 					if (suite != null) {
 						candidates.Add(suite);
 					}
@@ -1084,7 +1084,7 @@ namespace dlo220J
 				THB previous = candidates;
 				candidates = new THB();
 				for (int index = 0; index < previous.l(); index++) {
-					TLS suite = (TLS)previous.P(index);
+					TlsCipherSuite suite = (TlsCipherSuite)previous.P(index);
 					if (!suite.CK()) {
 						candidates.Add(suite);
 					}
@@ -1092,7 +1092,7 @@ namespace dlo220J
 			}
 
 			for (int index = candidates.l() - 1; index >= 0; index--) {
-				TLS suite = (TLS)candidates.P(index);
+				TlsCipherSuite suite = (TlsCipherSuite)candidates.P(index);
 
 				// always remove suites above the allowed version
 				if (suite.protocolVersion > maxVersion) {
@@ -1109,7 +1109,7 @@ namespace dlo220J
 			// keep only whitelisted suites
 			if (whitelistOnly) {
 				for (int index = candidates.l() - 1; index >= 0; index--) {
-					TLS suite = (TLS)candidates.P(index);
+					TlsCipherSuite suite = (TlsCipherSuite)candidates.P(index);
 					if (!whitelist.Contains(suite.name)) {
 						candidates.x(index);
 					}
@@ -1118,19 +1118,19 @@ namespace dlo220J
 
 			int[] codes = new int[candidates.l()];
 			for (int index = 0; index < codes.Length; index++) {
-				codes[index] = ((TLS)candidates.P(index)).code;
+				codes[index] = ((TlsCipherSuite)candidates.P(index)).code;
 			}
 
 			return codes;
 		}
 
-		public static TLS I(int suiteCode, bool preferPlatform)
+		public static TlsCipherSuite I(int suiteCode, bool preferPlatform)
 		{
-			TLS suite = (TLS)GDC.e(suitesByCode, suiteCode);
+			TlsCipherSuite suite = (TlsCipherSuite)GDC.e(suitesByCode, suiteCode);
 			return suite == null ? null : suite.Hm(preferPlatform);
 		}
 
-		public static TLS y(int[] offered, THA certificate, THB supportedGroups, string cipherList, bool certificateRequired, bool allowExport, bool allowTls13, int maxVersion)
+		public static TlsCipherSuite y(int[] offered, THA certificate, THB supportedGroups, string cipherList, bool certificateRequired, bool allowExport, bool allowTls13, int maxVersion)
 		{
 			bool anyCipher = cipherList.IndexOf("*", StringComparison.Ordinal) >= 0;
 			THB candidates = new THB();
@@ -1159,7 +1159,7 @@ namespace dlo220J
 			}
 
 			for (int index = 0; index < offered.Length; index++) {
-				TLS suite = (TLS)GDC.e(suitesByCode, offered[index]);
+				TlsCipherSuite suite = (TlsCipherSuite)GDC.e(suitesByCode, offered[index]);
 				if (suite == null) {
 					continue;
 				}
@@ -1201,7 +1201,7 @@ namespace dlo220J
 
 			// pick the first suite within the negotiated protocol version
 			for (int index = 0; index < candidates.l(); index++) {
-				TLS suite = (TLS)candidates.P(index);
+				TlsCipherSuite suite = (TlsCipherSuite)candidates.P(index);
 
 				if (suite.protocolVersion > maxVersion && !(suite.protocolVersion == 772 && allowTls13)) {
 					continue;
@@ -1221,10 +1221,10 @@ namespace dlo220J
 		/// <summary>Gets a supported TLS cipher suite by name</summary>
 		/// <param name="suiteName">Name of supported cipher suite</param>
 		/// <returns>TLS cipher suite, if supported otherwise null</returns>
-		private static TLS HU(string suiteName)
+		private static TlsCipherSuite HU(string suiteName)
 		{
 			for (int index = 0; index < supportedSuites.l(); index++) {
-				TLS suite = (TLS)supportedSuites.P(index);
+				TlsCipherSuite suite = (TlsCipherSuite)supportedSuites.P(index);
 				if (suiteName.Equals(suite.name)) {
 					return suite;
 				}
@@ -1233,9 +1233,9 @@ namespace dlo220J
 			return null;
 		}
 
-		public TLS Hm(bool preferPlatform)
+		public TlsCipherSuite Hm(bool preferPlatform)
 		{
-			TLS copy = new TLS(name, 
+			TlsCipherSuite copy = new TlsCipherSuite(name, 
 				this.code, 
 				keyExchange, 
 				hashAlgorithm, 

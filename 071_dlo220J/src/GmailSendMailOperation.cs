@@ -6,8 +6,8 @@ namespace dlo220J {
 	/// Sends a message. AttachmentPath may name a table whose first column lists file paths; if
 	/// that fails or yields no rows, it is treated as a single path.
 	/// </summary>
-	class TOT : PZN {
-		public void SS(vJ arg_conn, SqlParser arg_parser, PZf arg_query) {
+	class GmailSendMailOperation : PZN {
+		public void SS(GmailConnection arg_conn, SqlParser arg_parser, PZf arg_query) {
 			PBr parameters = arg_query.l();
 
 			string subject = parameters.Ba("Subject");
@@ -34,11 +34,11 @@ namespace dlo220J {
 				attachmentsList.Add(attachmentsPath);
 			}
 
-			string message = TYi.D(to, from, subject, contents, attachmentsList, cc, bcc);
+			string message = GmailQueryAnalyzer.D(to, from, subject, contents, attachmentsList, cc, bcc);
 
 			PH request = AQ.gy(arg_conn);
-			TYL.D(arg_conn, request);
-			request.WO(TYL.e());
+			GmailRequestSetup.Authorize(arg_conn, request);
+			request.WO(GmailRequestSetup.ErrorPaths());
 			request.SF("https://www.googleapis.com/gmail/v1/users/me/messages/send");
 			request.cz("application/json; charset=UTF-8");
 			request.ch("text/*, image/gif, image/jpeg, *; q=.2, */*; q=.2");
@@ -48,7 +48,7 @@ namespace dlo220J {
 
 			PZY executor = new PZY(request, responseReader);
 			// The message goes in the JSON "raw" field in the form the send endpoint expects.
-			executor.f(TYi.J(OD.jc(message)));
+			executor.f(GmailQueryAnalyzer.J(OD.jc(message)));
 			executor.I(new TYv());
 			executor.C();
 		}

@@ -5,10 +5,10 @@ namespace dlo220J {
 	/// <summary>
 	/// Runs OAuth stored procedures; any other operation name leaves the handler null.
 	/// </summary>
-	class TOQ : PZN, eY {
+	class GmailOAuthOperation : PZN, eY {
 		protected internal PBr J;
 
-		public void SS(vJ connection, SqlParser parser, PZf query) {
+		public void SS(GmailConnection connection, SqlParser parser, PZf query) {
 			J = query.l();
 			PXG inputs = J.BQ();
 			inputs.hd(J.Bp());

@@ -5,7 +5,7 @@ namespace dlo220J {
 	/// Query factory for the mail tables; it also marks which columns the server generates on
 	/// insert.
 	/// </summary>
-	class TYu : PZS {
+	class GmailQueryFactory : PZS {
 		internal TableInfo f;
 
 		override protected internal Pmm UB(ri arg_schema, SqlStatement arg_statement) {
@@ -15,7 +15,7 @@ namespace dlo220J {
 			}
 			catch (SY) {
 			}
-			TYi queryAnalyzer = new TYi(arg_statement, arg_schema);
+			GmailQueryAnalyzer queryAnalyzer = new GmailQueryAnalyzer(arg_statement, arg_schema);
 			queryAnalyzer.f(this.f);
 			return queryAnalyzer;
 		}

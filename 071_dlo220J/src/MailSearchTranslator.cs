@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class TSu : AY
+	internal class MailSearchTranslator : AY
 	{
 		public sealed class Yx
 		{
@@ -92,7 +92,7 @@ namespace dlo220J
 
 		private int orDepth = 0;
 
-		public TSu(bool isGmail)
+		public MailSearchTranslator(bool isGmail)
 		{
 			this.isGmail = isGmail;
 		}
@@ -294,9 +294,9 @@ namespace dlo220J
 				}
 				string search = "";
 				string operatorText = ((SqlCriteria)expression).GetOperatorAsString();
-				bool isImap = OD.Lr(criterion.G.GetExtraInfo(TSi.l), "imap");
-				bool isBasic = OD.Lr(criterion.G.GetExtraInfo(TSi.u), "basic");
-				bool hasSpecialHandling = OD.Lg(criterion.G.GetExtraInfo(TSi.u), false);
+				bool isImap = OD.Lr(criterion.G.GetExtraInfo(MailTableBase.l), "imap");
+				bool isBasic = OD.Lr(criterion.G.GetExtraInfo(MailTableBase.u), "basic");
+				bool hasSpecialHandling = OD.Lg(criterion.G.GetExtraInfo(MailTableBase.u), false);
 				if (isBasic || isImap)
 				{
 					if (isBasic && OD.LE(basicOperators, operatorText) && !hasSpecialHandling)
@@ -443,7 +443,7 @@ namespace dlo220J
 			{
 				text = text + criterion.E.ToUpper() + " ";
 			}
-			if (OD.Lg(criterion.G.GetExtraInfo(TSi.M), false))
+			if (OD.Lg(criterion.G.GetExtraInfo(MailTableBase.M), false))
 			{
 				criterion.g = JoinValues(criterion.g, text);
 			}

@@ -7,7 +7,7 @@ namespace dlo220J {
 	/// Query analyzer for the mail tables: turns WHERE conditions into API search terms ("q"),
 	/// label and page-token parameters, and builds the request body for send and insert.
 	/// </summary>
-	class TYi : PmZ {
+	class GmailQueryAnalyzer : PmZ {
 
 		/// <summary>
 		/// Multipart boundary for outgoing messages; it must never occur in a body or attachment,
@@ -32,7 +32,7 @@ namespace dlo220J {
 		private bool includeAttachmentData = true;
 
 
-		public TYi(SqlStatement arg_statement, ri arg_schema)
+		public GmailQueryAnalyzer(SqlStatement arg_statement, ri arg_schema)
 			: base(arg_statement, arg_schema) {
 
 		}
@@ -65,7 +65,7 @@ namespace dlo220J {
 			// Must run before the URL is built so that query-filter parameters are folded into "q"
 			// first.
 			buildSearchQuery();
-			che = PmZ.A(R, TYe.l(chf, this.u.GetTableName()), true, true);
+			che = PmZ.A(R, GmailEndpoints.l(chf, this.u.GetTableName()), true, true);
 		}
 
 		private void buildSearchQuery() {
@@ -252,7 +252,7 @@ namespace dlo220J {
 				// new RFC2822 message and encode it.
 				rawText = D(to, from, subject, content,
 							attachments, cc, bcc);
-				return TYi.J(OD.jc(rawText));
+				return GmailQueryAnalyzer.J(OD.jc(rawText));
 			}
 			else {
 				Ti tmpWriter = new Ti();

@@ -6,8 +6,8 @@ namespace dlo220J {
 	/// Lists the columns of one table from a shared message schema file, so every label view has
 	/// the same columns.
 	/// </summary>
-	class TYZ: PZN {
-		public void SS(vJ connection, SqlParser parser, PZf query) {
+	class MessageColumnsList: PZN {
+		public void SS(GmailConnection connection, SqlParser parser, PZf query) {
 			string tableName = query.l().Ba("tablename");
 			try {
 				iX schemaReader = new iX(connection, null);

@@ -5,7 +5,7 @@ namespace dlo220J {
 	/// Maps a table and statement type to API endpoint templates. Unknown tables fall back to the
 	/// message endpoints, so label views behave like messages.
 	/// </summary>
-	class TYe {
+	class GmailEndpoints {
 		public static string[] l(StatementType st, string tableName) {
 			string[] endpoints;
 			if (OD.Lr(tableName, "users")) {

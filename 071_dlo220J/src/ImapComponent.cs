@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class TSm : TSi, rS
+	internal class ImapComponent : MailTableBase, rS
 	{
 		public string Sz()
 		{
@@ -127,7 +127,7 @@ namespace dlo220J
 				bool uidMode = GCT.D(request.Ba("uidmode"));
 				if (uidMode && !OD.jB(request.Ba("startid")))
 				{
-					throw TSe.l("List Messages", "'startid' is only valid when 'uidmode' is FALSE.");
+					throw MailErrors.l("List Messages", "'startid' is only valid when 'uidmode' is FALSE.");
 				}
 				client = new PZr(request);
 				if (OD.Lg(request.Ba("isgmailspecial"), false))
@@ -144,7 +144,7 @@ namespace dlo220J
 
 		public void J(uint permission)
 		{
-			if (!((vJ)F).Bp(permission))
+			if (!((GmailConnection)F).Bp(permission))
 			{
 				throw iu.f("403", "The provider does not allow the \"{0}\" operation.", o);
 			}

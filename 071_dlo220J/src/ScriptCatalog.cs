@@ -6,7 +6,7 @@ namespace dlo220J {
 	/// (tables) or .MIROREL (procedures). Instances are created only through T or J, because the
 	/// constructor is private. Each instance serves one named set chosen when it is created.
 	/// </summary>
-	class GNm {
+	class ScriptCatalog {
 		
 		/// <summary>
 		/// Starts out as a fresh, empty instance. If T finds no set for the requested name, this
@@ -23,16 +23,16 @@ namespace dlo220J {
 		/// <summary>
 		/// Private so that callers must go through T or J, which attach a set to the new instance.
 		/// </summary>
-		private GNm () {
+		private ScriptCatalog () {
 		}
 		
 		/// <summary>
-		/// The runtime runs this once, before GNm is first used, so every set is complete before
+		/// The runtime runs this once, before ScriptCatalog is first used, so every set is complete before
 		/// any lookup. Script keys are written in upper case because f upper-cases the requested
 		/// name and does no other normalisation. A key added here in mixed case could never be
 		/// found.
 		/// </summary>
-		static GNm () {
+		static ScriptCatalog () {
 			scriptSets = new PJY<string, PJY<string, string>>();
 			PJY<string, string> set = new PJY<string, string>();
 			// The set is registered under "GMAIL" before it is filled. The same object keeps the
@@ -212,8 +212,8 @@ namespace dlo220J {
 		/// Shortcut for T("Gmail"), so it returns the set registered first in the static
 		/// constructor, the one holding only the four system scripts.
 		/// </summary>
-		public static GNm J() {
-			GNm catalog = T("Gmail");
+		public static ScriptCatalog J() {
+			ScriptCatalog catalog = T("Gmail");
 			return catalog;
 		}
 		
@@ -222,9 +222,9 @@ namespace dlo220J {
 		/// unknown name still returns an instance, one with an empty set, never null. A null name
 		/// throws on ToUpper, unlike f, which accepts null.
 		/// </summary>
-		public static GNm T(string name) {
+		public static ScriptCatalog T(string name) {
 			string key = name.ToUpper();
-			GNm catalog = new GNm();
+			ScriptCatalog catalog = new ScriptCatalog();
 			// An unknown set name leaves the instance with its own empty set from the field
 			// initializer.
 			bool missing = !scriptSets.ContainsKey(key);
@@ -233,7 +233,7 @@ namespace dlo220J {
 				// the shared table under that key.
 				catalog.scripts = scriptSets.e(key);
 			}
-			GNm result = catalog;
+			ScriptCatalog result = catalog;
 			return result;
 		}
 	}

@@ -5,20 +5,20 @@ namespace dlo220J {
 	/// Runs INSERT and DELETE through the generic analyzer and returns the affected row count and
 	/// the new id.
 	/// </summary>
-	class TYm : PZN, TP {
+	class GmailWriteOperation : PZN, TP {
 
-		public void SS(vJ connection, SqlParser parser, PZf query) {
+		public void SS(GmailConnection connection, SqlParser parser, PZf query) {
 			TableInfo tableInfo = AQ.A(connection, parser.GetStatement().GetTableName(), true);
 			ri schema = AQ.C(connection, parser.GetStatement().GetTableName());
 			bool hasEmails = !OD.jB(tableInfo.GetExtraInfo("other:hasEmails"));
 
-			TYi queryAnalyzer = new TYi(parser.GetStatement(), schema);
+			GmailQueryAnalyzer queryAnalyzer = new GmailQueryAnalyzer(parser.GetStatement(), schema);
 			queryAnalyzer.e(parser.GetStatementType());
 			queryAnalyzer.f(tableInfo);
 			queryAnalyzer.N();
 			PH request = AQ.gy(connection);
-			TYL.D(connection, request);
-			request.WO(TYL.e());
+			GmailRequestSetup.Authorize(connection, request);
+			request.WO(GmailRequestSetup.ErrorPaths());
 			request.SF("https://www.googleapis.com/gmail/v1/" + queryAnalyzer.w());
 			request.cz("application/json; charset=UTF-8");
 			request.ch("text/*, image/gif, image/jpeg, *; q=.2, */*; q=.2");

@@ -6,20 +6,20 @@ namespace dlo220J {
 	/// Runs SELECT against the list or get endpoints. When full details are needed, each listed id
 	/// is queued as a follow-up query instead of being returned.
 	/// </summary>
-	class TOP : PZN, TP {
+	class GmailSelectOperation : PZN, TP {
 		private ZZ pendingQueries;
 		private string rawNextToken;
 		private bool hasKey;
 		private string labelId;
 		private bool queryFullDetails;
 
-		public void SS(vJ arg_conn, SqlParser arg_parser, PZf arg_query) {
+		public void SS(GmailConnection arg_conn, SqlParser arg_parser, PZf arg_query) {
 			TableInfo tableInfo = AQ.A(arg_conn, arg_parser.GetStatement().GetTableName(), true);
 			ri schema = AQ.C(arg_conn, arg_parser.GetStatement().GetTableName());
 			pendingQueries = arg_query.o();
 			rawNextToken = arg_query.b();
 
-			TYi queryAnalyzer = new TYi(arg_parser.GetStatement(), schema);
+			GmailQueryAnalyzer queryAnalyzer = new GmailQueryAnalyzer(arg_parser.GetStatement(), schema);
 			queryAnalyzer.T(rawNextToken);
 			queryAnalyzer.f(tableInfo);
 			queryAnalyzer.e(arg_parser.GetStatementType());
@@ -38,8 +38,8 @@ namespace dlo220J {
 
 			mapColumns(schema, queryAnalyzer.G());
 			PH request = AQ.gy(arg_conn);
-			TYL.D(arg_conn, request);
-			request.WO(TYL.e());
+			GmailRequestSetup.Authorize(arg_conn, request);
+			request.WO(GmailRequestSetup.ErrorPaths());
 			request.SF("https://www.googleapis.com/gmail/v1/" + queryAnalyzer.w());
 
 			TA responseReader = new TA(arg_query.l());

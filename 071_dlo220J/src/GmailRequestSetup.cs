@@ -1,11 +1,11 @@
 using EvdeFen.Sql;
 
 namespace dlo220J {
-	class TYL {
+	class GmailRequestSetup {
 		/// <summary>
 		/// JSON paths where the API reports error text and error codes.
 		/// </summary>
-		public static PJY<string, string[]> e() {
+		public static PJY<string, string[]> ErrorPaths() {
 			PJY<string, string[]> paths = new PJY<string, string[]>();
 			paths.k("errormessagepath", new string[] { "/json/error/message" });
 			paths.k("errorcodepath", new string[] { "/json/error/code" });
@@ -16,7 +16,7 @@ namespace dlo220J {
 		/// Sets Bearer authorization from the OAuth access token and turns off other
 		/// authentication. Without a token it fails before any request is sent.
 		/// </summary>
-		public static void D(vJ connection, PH request) {
+		public static void Authorize(GmailConnection connection, PH request) {
 			string accessToken = connection.GetConnectionProperty("OAuthAccessToken");
 			if (!OD.jB(accessToken)) {
 				request.cg("NONE");

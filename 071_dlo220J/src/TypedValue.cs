@@ -8,24 +8,24 @@ namespace dlo220J
 {
 	/// <summary>
 	/// Base for single typed values in the SQL engine. Each instance keeps a raw value plus a kind
-	/// (SQ) picked from the value's runtime type, and all mixed-kind arithmetic, comparison and
+	/// (ValueKind) picked from the value's runtime type, and all mixed-kind arithmetic, comparison and
 	/// conversion is dispatched through the static operators table by the pair of kinds.
 	/// </summary>
-	abstract internal class QmL : Qme
+	abstract internal class TypedValue : Qme
 	{
 		// classification of types.
-		public sealed class SQ : IComparable<SQ>
+		public sealed class ValueKind : IComparable<ValueKind>
 		{
 			/// <summary>
 			/// The constructor is private, so the 13 static fields are the only kinds that can
 			/// exist.
 			/// </summary>
-			private SQ() { index = nextIndex++; }
+			private ValueKind() { index = nextIndex++; }
             /// <summary>
             /// Plain subtraction is used because indices stay between 0 and 12 and the difference
             /// cannot overflow.
             /// </summary>
-            public int CompareTo(SQ other) { return index - other.index; }
+            public int CompareTo(ValueKind other) { return index - other.index; }
             
             private int index = 0;
 			/// <summary>
@@ -33,19 +33,19 @@ namespace dlo220J
 			/// order and it is already 0 when F is built.
 			/// </summary>
 			private static int nextIndex = 0;
-			public static readonly SQ F = new SQ();
-			public static readonly QmL.SQ C = new QmL.SQ();
-			public static readonly QmL.SQ J = new QmL.SQ();
-			public static readonly QmL.SQ b = new QmL.SQ();
-			public static readonly QmL.SQ R = new QmL.SQ();
-			public static readonly QmL.SQ D = new QmL.SQ();
-			public static readonly QmL.SQ W = new QmL.SQ();
-			public static readonly QmL.SQ K = new QmL.SQ();
-			public static readonly QmL.SQ Q = new QmL.SQ();
-			public static readonly QmL.SQ O = new QmL.SQ();
-			public static readonly QmL.SQ Y = new QmL.SQ();
-			public static readonly QmL.SQ X = new QmL.SQ();
-			public static readonly QmL.SQ P = new QmL.SQ();
+			public static readonly ValueKind F = new ValueKind();
+			public static readonly TypedValue.ValueKind C = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind J = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind b = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind R = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind D = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind W = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind K = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind Q = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind O = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind Y = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind X = new TypedValue.ValueKind();
+			public static readonly TypedValue.ValueKind P = new TypedValue.ValueKind();
 			/// <summary>
 			/// Returns the index that is used as the row or column into the operators table.
 			/// </summary>
@@ -89,7 +89,7 @@ namespace dlo220J
 		/// storedType and storedValue are always set together in Assign, so the kind always matches
 		/// the runtime type of the value.
 		/// </summary>
-		private SQ storedType;
+		private ValueKind storedType;
 		private object storedValue = null;
 
 		public abstract int US();
@@ -146,9 +146,9 @@ namespace dlo220J
 			}
 			catch (System.Exception ex)
 			{
-				string thisType = QmL.DescribeType(this);
+				string thisType = TypedValue.DescribeType(this);
 				// The message names the other type first and then this type.
-				string otherType = QmL.DescribeType(other);
+				string otherType = TypedValue.DescribeType(other);
 				throw new System.Exception(new StringBuilder("Cannot compare data type of ").Append(otherType).Append(" to ").Append(thisType).Append(" [").Append(ex.Message).Append("]").ToString(), ex);
 			}
 		}
@@ -157,9 +157,9 @@ namespace dlo220J
 		/// Maps a runtime type to a kind. Boxed primitives match only their exact type, so an int
 		/// is never taken for a long. Any type not listed, and null, becomes P.
 		/// </summary>
-		private static QmL.SQ ClassifyType(object value)
+		private static TypedValue.ValueKind ClassifyType(object value)
 		{
-			return ((value != null) ? ((value is long) ? QmL.SQ.b : ((value is int) ? QmL.SQ.J : ((value is double) ? QmL.SQ.D : ((value is float) ? QmL.SQ.R : ((value is bool) ? QmL.SQ.K : ((value is string) ? QmL.SQ.W : ((value is System.DateTime) ? QmL.SQ.Q : ((value is short) ? QmL.SQ.C : ((value is byte) ? QmL.SQ.F : ((value is System.Decimal) ? QmL.SQ.O : ((value is byte[]) ? QmL.SQ.Y : ((value is Yu) ? QmL.SQ.X : QmL.SQ.P)))))))))))) : QmL.SQ.P);
+			return ((value != null) ? ((value is long) ? TypedValue.ValueKind.b : ((value is int) ? TypedValue.ValueKind.J : ((value is double) ? TypedValue.ValueKind.D : ((value is float) ? TypedValue.ValueKind.R : ((value is bool) ? TypedValue.ValueKind.K : ((value is string) ? TypedValue.ValueKind.W : ((value is System.DateTime) ? TypedValue.ValueKind.Q : ((value is short) ? TypedValue.ValueKind.C : ((value is byte) ? TypedValue.ValueKind.F : ((value is System.Decimal) ? TypedValue.ValueKind.O : ((value is byte[]) ? TypedValue.ValueKind.Y : ((value is Yu) ? TypedValue.ValueKind.X : TypedValue.ValueKind.P)))))))))))) : TypedValue.ValueKind.P);
 		}
 
 		/// <summary>
@@ -230,21 +230,21 @@ namespace dlo220J
 		/// </summary>
 		public static Qme q(int sqlType, PPL context)
 		{
-			return ((sqlType == 2 && context.tp()) ? QmL.DefaultValues.TimeValue
-				: ((sqlType == 2) ? QmL.DefaultValues.ByteValue
-				: ((sqlType == 16) ? QmL.DefaultValues.StringValue
-				: ((sqlType == 11) ? QmL.DefaultValues.IntValue
-				: ((sqlType == 12) ? QmL.DefaultValues.LongValue
-				: ((sqlType == 10) ? QmL.DefaultValues.ShortValue
-				: ((sqlType == 3) ? QmL.DefaultValues.BooleanValue
-				: ((sqlType == 15) ? QmL.DefaultValues.FloatValue
-				: ((sqlType == 8) ? QmL.DefaultValues.DoubleValue
-				: (((sqlType == 7) || (sqlType == 21)) ? QmL.DefaultValues.DecimalValue
-				: ((sqlType == 6) ? QmL.DefaultValues.DateValue
-				: ((sqlType == 5) ? QmL.DefaultValues.DateValue
-				: ((sqlType == 17) ? QmL.DefaultValues.DateValue
-				: ((sqlType == 1) ? QmL.DefaultValues.BinaryValue
-				: QmL.DefaultValues.NullValue))))))))))))));
+			return ((sqlType == 2 && context.tp()) ? TypedValue.DefaultValues.TimeValue
+				: ((sqlType == 2) ? TypedValue.DefaultValues.ByteValue
+				: ((sqlType == 16) ? TypedValue.DefaultValues.StringValue
+				: ((sqlType == 11) ? TypedValue.DefaultValues.IntValue
+				: ((sqlType == 12) ? TypedValue.DefaultValues.LongValue
+				: ((sqlType == 10) ? TypedValue.DefaultValues.ShortValue
+				: ((sqlType == 3) ? TypedValue.DefaultValues.BooleanValue
+				: ((sqlType == 15) ? TypedValue.DefaultValues.FloatValue
+				: ((sqlType == 8) ? TypedValue.DefaultValues.DoubleValue
+				: (((sqlType == 7) || (sqlType == 21)) ? TypedValue.DefaultValues.DecimalValue
+				: ((sqlType == 6) ? TypedValue.DefaultValues.DateValue
+				: ((sqlType == 5) ? TypedValue.DefaultValues.DateValue
+				: ((sqlType == 17) ? TypedValue.DefaultValues.DateValue
+				: ((sqlType == 1) ? TypedValue.DefaultValues.BinaryValue
+				: TypedValue.DefaultValues.NullValue))))))))))))));
 		}
 
 		/// <summary>
@@ -261,7 +261,7 @@ namespace dlo220J
 			}
 			catch (System.Exception ex)
 			{
-				string typeName = QmL.DescribeType(value);
+				string typeName = TypedValue.DescribeType(value);
 				throw new System.Exception(new StringBuilder("Cannot convert value of type ").Append(typeName).Append(" [").Append(ex.Message).Append("]").ToString(), ex);
 			}
 		}
@@ -283,7 +283,7 @@ namespace dlo220J
 		/// <summary>
 		/// SD values are normalized before classification, so no stored value is ever of type SD.
 		/// </summary>
-		protected QmL(object value, bool preferTime)
+		protected TypedValue(object value, bool preferTime)
 		{
 			value = NormalizeValue(value, preferTime);
 			this.Assign(value);
@@ -355,51 +355,51 @@ namespace dlo220J
 		{
 			int kind = value.UO();
 			string result;
-			if (kind == QmL.SQ.F.k())
+			if (kind == TypedValue.ValueKind.F.k())
 			{
 				result = "byte";
 			}
-			else if (kind == QmL.SQ.C.k())
+			else if (kind == TypedValue.ValueKind.C.k())
 			{
 				result = "short";
 			}
-			else if (kind == QmL.SQ.J.k())
+			else if (kind == TypedValue.ValueKind.J.k())
 			{
 				result = "integer";
 			}
-			else if (kind == QmL.SQ.b.k())
+			else if (kind == TypedValue.ValueKind.b.k())
 			{
 				result = "long";
 			}
-			else if (kind == QmL.SQ.R.k())
+			else if (kind == TypedValue.ValueKind.R.k())
 			{
 				result = "float";
 			}
-			else if (kind == QmL.SQ.D.k())
+			else if (kind == TypedValue.ValueKind.D.k())
 			{
 				result = "double";
 			}
-			else if (kind == QmL.SQ.W.k())
+			else if (kind == TypedValue.ValueKind.W.k())
 			{
 				result = "string";
 			}
-			else if (kind == QmL.SQ.K.k())
+			else if (kind == TypedValue.ValueKind.K.k())
 			{
 				result = "boolean";
 			}
-			else if (kind == QmL.SQ.Q.k())
+			else if (kind == TypedValue.ValueKind.Q.k())
 			{
 				result = "date";
 			}
-			else if (kind == QmL.SQ.O.k())
+			else if (kind == TypedValue.ValueKind.O.k())
 			{
 				result = "decimal";
 			}
-			else if (kind == QmL.SQ.Y.k())
+			else if (kind == TypedValue.ValueKind.Y.k())
 			{
 				result = "binary";
 			}
-			else if (kind == QmL.SQ.X.k())
+			else if (kind == TypedValue.ValueKind.X.k())
 			{
 				result = "time";
 			}
@@ -415,231 +415,231 @@ namespace dlo220J
 		/// Built once when the class is initialized. Every pair of kinds has an entry, so a lookup
 		/// never hits a missing slot.
 		/// </summary>
-		private static QmL.TypeOperator[][] operators = CreateOperators();
+		private static TypedValue.TypeOperator[][] operators = CreateOperators();
 
 		
 		/// <summary>
 		/// Builds a 13 by 13 table: the row is the left kind and the column is the right kind, in
-		/// SQ index order (byte, short, int, long, float, double, string, bool, date, decimal,
+		/// ValueKind index order (byte, short, int, long, float, double, string, bool, date, decimal,
 		/// binary, time, other).
 		/// </summary>
-		private static QmL.TypeOperator[][] CreateOperators()
+		private static TypedValue.TypeOperator[][] CreateOperators()
 		{
-			// The size 13 must equal the number of SQ fields, or indexing by UO will go out of
+			// The size 13 must equal the number of ValueKind fields, or indexing by UO will go out of
 			// range.
-			QmL.TypeOperator[][] array = new QmL.TypeOperator[13][];
-			array[0] = new QmL.TypeOperator[]
+			TypedValue.TypeOperator[][] array = new TypedValue.TypeOperator[13][];
+			array[0] = new TypedValue.TypeOperator[]
 			{
-				QmL.ByteByteOperator.Instance,
-				QmL.ByteShortOperator.Instance,
-				QmL.ByteIntOperator.Instance,
-				QmL.ByteLongOperator.Instance,
-				QmL.ByteFloatOperator.Instance,
-				QmL.ByteDoubleOperator.Instance,
-				QmL.ByteStringOperator.Instance,
-				QmL.ByteBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.ByteDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.ByteByteOperator.Instance,
+				TypedValue.ByteShortOperator.Instance,
+				TypedValue.ByteIntOperator.Instance,
+				TypedValue.ByteLongOperator.Instance,
+				TypedValue.ByteFloatOperator.Instance,
+				TypedValue.ByteDoubleOperator.Instance,
+				TypedValue.ByteStringOperator.Instance,
+				TypedValue.ByteBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.ByteDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[1] = new QmL.TypeOperator[]
+			array[1] = new TypedValue.TypeOperator[]
 			{
-				QmL.ShortByteOperator.Instance,
-				QmL.ShortShortOperator.Instance,
-				QmL.ShortIntOperator.Instance,
-				QmL.ShortLongOperator.Instance,
-				QmL.ShortFloatOperator.Instance,
-				QmL.ShortDoubleOperator.Instance,
-				QmL.ShortStringOperator.Instance,
-				QmL.ShortBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.ShortDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.ShortByteOperator.Instance,
+				TypedValue.ShortShortOperator.Instance,
+				TypedValue.ShortIntOperator.Instance,
+				TypedValue.ShortLongOperator.Instance,
+				TypedValue.ShortFloatOperator.Instance,
+				TypedValue.ShortDoubleOperator.Instance,
+				TypedValue.ShortStringOperator.Instance,
+				TypedValue.ShortBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.ShortDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[2] = new QmL.TypeOperator[]
+			array[2] = new TypedValue.TypeOperator[]
 			{
-				QmL.IntByteOperator.Instance,
-				QmL.IntShortOperator.Instance,
-				QmL.IntIntOperator.Instance,
-				QmL.IntLongOperator.Instance,
-				QmL.IntFloatOperator.Instance,
-				QmL.IntDoubleOperator.Instance,
-				QmL.IntStringOperator.Instance,
-				QmL.IntBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.IntDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.IntByteOperator.Instance,
+				TypedValue.IntShortOperator.Instance,
+				TypedValue.IntIntOperator.Instance,
+				TypedValue.IntLongOperator.Instance,
+				TypedValue.IntFloatOperator.Instance,
+				TypedValue.IntDoubleOperator.Instance,
+				TypedValue.IntStringOperator.Instance,
+				TypedValue.IntBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.IntDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[3] = new QmL.TypeOperator[]
+			array[3] = new TypedValue.TypeOperator[]
 			{
-				QmL.LongByteOperator.Instance,
-				QmL.LongShortOperator.Instance,
-				QmL.LongIntOperator.Instance,
-				QmL.LongLongOperator.Instance,
-				QmL.LongFloatOperator.Instance,
-				QmL.LongDoubleOperator.Instance,
-				QmL.LongStringOperator.Instance,
-				QmL.LongBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.LongDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.LongByteOperator.Instance,
+				TypedValue.LongShortOperator.Instance,
+				TypedValue.LongIntOperator.Instance,
+				TypedValue.LongLongOperator.Instance,
+				TypedValue.LongFloatOperator.Instance,
+				TypedValue.LongDoubleOperator.Instance,
+				TypedValue.LongStringOperator.Instance,
+				TypedValue.LongBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.LongDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[4] = new QmL.TypeOperator[]
+			array[4] = new TypedValue.TypeOperator[]
 			{
-				QmL.FloatByteOperator.Instance,
-				QmL.FloatShortOperator.Instance,
-				QmL.FloatIntOperator.Instance,
-				QmL.FloatLongOperator.Instance,
-				QmL.FloatFloatOperator.Instance,
-				QmL.FloatDoubleOperator.Instance,
-				QmL.FloatStringOperator.Instance,
-				QmL.FloatBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.FloatDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.FloatByteOperator.Instance,
+				TypedValue.FloatShortOperator.Instance,
+				TypedValue.FloatIntOperator.Instance,
+				TypedValue.FloatLongOperator.Instance,
+				TypedValue.FloatFloatOperator.Instance,
+				TypedValue.FloatDoubleOperator.Instance,
+				TypedValue.FloatStringOperator.Instance,
+				TypedValue.FloatBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.FloatDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[5] = new QmL.TypeOperator[]
+			array[5] = new TypedValue.TypeOperator[]
 			{
-				QmL.DoubleByteOperator.Instance,
-				QmL.DoubleShortOperator.Instance,
-				QmL.DoubleIntOperator.Instance,
-				QmL.DoubleLongOperator.Instance,
-				QmL.DoubleFloatOperator.Instance,
-				QmL.DoubleDoubleOperator.Instance,
-				QmL.DoubleStringOperator.Instance,
-				QmL.DoubleBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DoubleDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.DoubleByteOperator.Instance,
+				TypedValue.DoubleShortOperator.Instance,
+				TypedValue.DoubleIntOperator.Instance,
+				TypedValue.DoubleLongOperator.Instance,
+				TypedValue.DoubleFloatOperator.Instance,
+				TypedValue.DoubleDoubleOperator.Instance,
+				TypedValue.DoubleStringOperator.Instance,
+				TypedValue.DoubleBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DoubleDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[6] = new QmL.TypeOperator[]
+			array[6] = new TypedValue.TypeOperator[]
 			{
-				QmL.StringByteOperator.Instance,
-				QmL.StringShortOperator.Instance,
-				QmL.StringIntOperator.Instance,
-				QmL.StringLongOperator.Instance,
-				QmL.StringFloatOperator.Instance,
-				QmL.StringDoubleOperator.Instance,
-				QmL.StringStringOperator.Instance,
-				QmL.StringBoolOperator.Instance,
-				QmL.StringDateOperator.Instance,
-				QmL.StringDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.StringTimeOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.StringByteOperator.Instance,
+				TypedValue.StringShortOperator.Instance,
+				TypedValue.StringIntOperator.Instance,
+				TypedValue.StringLongOperator.Instance,
+				TypedValue.StringFloatOperator.Instance,
+				TypedValue.StringDoubleOperator.Instance,
+				TypedValue.StringStringOperator.Instance,
+				TypedValue.StringBoolOperator.Instance,
+				TypedValue.StringDateOperator.Instance,
+				TypedValue.StringDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.StringTimeOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[7] = new QmL.TypeOperator[]
+			array[7] = new TypedValue.TypeOperator[]
 			{
-				QmL.BoolByteOperator.Instance,
-				QmL.BoolShortOperator.Instance,
-				QmL.BoolIntOperator.Instance,
-				QmL.BoolLongOperator.Instance,
-				QmL.BoolFloatOperator.Instance,
-				QmL.BoolDoubleOperator.Instance,
-				QmL.BoolStringOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.BoolDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.BoolByteOperator.Instance,
+				TypedValue.BoolShortOperator.Instance,
+				TypedValue.BoolIntOperator.Instance,
+				TypedValue.BoolLongOperator.Instance,
+				TypedValue.BoolFloatOperator.Instance,
+				TypedValue.BoolDoubleOperator.Instance,
+				TypedValue.BoolStringOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.BoolDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
 			// Dates pair only with strings, other dates and times. Every other column falls to
 			// DefaultOperator.
-			array[8] = new QmL.TypeOperator[]
+			array[8] = new TypedValue.TypeOperator[]
 			{
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DateStringOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DateDateOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DateAndTimeOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DateStringOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DateDateOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DateAndTimeOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[9] = new QmL.TypeOperator[]
+			array[9] = new TypedValue.TypeOperator[]
 			{
-				QmL.DecimalByteOperator.Instance,
-				QmL.DecimalShortOperator.Instance,
-				QmL.DecimalIntOperator.Instance,
-				QmL.DecimalLongOperator.Instance,
-				QmL.DecimalFloatOperator.Instance,
-				QmL.DecimalDoubleOperator.Instance,
-				QmL.DecimalStringOperator.Instance,
-				QmL.DecimalBoolOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DecimalDecimalOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.DecimalByteOperator.Instance,
+				TypedValue.DecimalShortOperator.Instance,
+				TypedValue.DecimalIntOperator.Instance,
+				TypedValue.DecimalLongOperator.Instance,
+				TypedValue.DecimalFloatOperator.Instance,
+				TypedValue.DecimalDoubleOperator.Instance,
+				TypedValue.DecimalStringOperator.Instance,
+				TypedValue.DecimalBoolOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DecimalDecimalOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
 			// Binary values only pair with other binary values.
-			array[10] = new QmL.TypeOperator[]
+			array[10] = new TypedValue.TypeOperator[]
 			{
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.BinaryBinaryOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.BinaryBinaryOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
-			array[11] = new QmL.TypeOperator[]
+			array[11] = new TypedValue.TypeOperator[]
 			{
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.TimeStringOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.TimeDateOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.TimeTimeOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.TimeStringOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.TimeDateOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.TimeTimeOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
 			// Kind P has DefaultOperator in every column. It compares by runtime type and returns
 			// the value unchanged on conversion.
-			array[12] = new QmL.TypeOperator[]
+			array[12] = new TypedValue.TypeOperator[]
 			{
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance,
-				QmL.DefaultOperator.Instance
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance,
+				TypedValue.DefaultOperator.Instance
 			};
 			return array;
 		}
@@ -667,10 +667,10 @@ namespace dlo220J
 		/// Fallback for kind pairs without specific rules. Add returns null, Subtract returns the
 		/// comparison result, and ConvertValue returns the input unchanged.
 		/// </summary>
-		private class DefaultOperator : QmL.TypeOperator
+		private class DefaultOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.DefaultOperator Instance = new QmL.DefaultOperator();
+			public static readonly TypedValue.DefaultOperator Instance = new TypedValue.DefaultOperator();
 
 			
 			public override object Add(Qme left, Qme right, PPL context)
@@ -692,8 +692,8 @@ namespace dlo220J
 				// null. SK does this by handling nulls before lookup.
 				if (!(leftValue.GetType().IsAssignableFrom(rightValue.GetType()) || rightValue.GetType().IsAssignableFrom(leftValue.GetType())))
 				{
-					string leftType = QmL.DescribeType(left);
-					string rightType = QmL.DescribeType(right);
+					string leftType = TypedValue.DescribeType(left);
+					string rightType = TypedValue.DescribeType(right);
 					throw new System.Exception(string.Concat(new string[]
 					{
 						"Impossible to cast type of ",
@@ -750,10 +750,10 @@ namespace dlo220J
 		/// Dates are compared after both are converted to UTC, so local and UTC values for the same
 		/// instant compare equal.
 		/// </summary>
-		private class DateDateOperator : QmL.DefaultOperator
+		private class DateDateOperator : TypedValue.DefaultOperator
 		{
 			
-			public static readonly new QmL.DateDateOperator Instance = new QmL.DateDateOperator();
+			public static readonly new TypedValue.DateDateOperator Instance = new TypedValue.DateDateOperator();
 
 			
 			/// <summary>
@@ -808,10 +808,10 @@ namespace dlo220J
 		/// <summary>
 		/// String against date. The string is parsed using the date operand's US() code.
 		/// </summary>
-		private sealed class StringDateOperator : QmL.DateDateOperator
+		private sealed class StringDateOperator : TypedValue.DateDateOperator
 		{
 			
-			public static readonly new QmL.StringDateOperator Instance = new QmL.StringDateOperator();
+			public static readonly new TypedValue.StringDateOperator Instance = new TypedValue.StringDateOperator();
 
 			
 			public override int Compare(Qme left, Qme right, PPL context)
@@ -841,10 +841,10 @@ namespace dlo220J
 		/// Date against string. This is the mirror of StringDateOperator, with the string on the
 		/// right.
 		/// </summary>
-		private sealed class DateStringOperator : QmL.DateDateOperator
+		private sealed class DateStringOperator : TypedValue.DateDateOperator
 		{
 			
-			public static readonly new QmL.DateStringOperator Instance = new QmL.DateStringOperator();
+			public static readonly new TypedValue.DateStringOperator Instance = new TypedValue.DateStringOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -868,10 +868,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class StringStringOperator : QmL.DefaultOperator
+		private sealed class StringStringOperator : TypedValue.DefaultOperator
 		{
 			
-			public static readonly new QmL.StringStringOperator Instance = new QmL.StringStringOperator();
+			public static readonly new TypedValue.StringStringOperator Instance = new TypedValue.StringStringOperator();
 
 			
 			/// <summary>
@@ -911,10 +911,10 @@ namespace dlo220J
 		/// Numeric pairs mixing an integer kind with float. The integer is widened to float, so a
 		/// long or large int can lose low digits.
 		/// </summary>
-		private class ShortFloatOperator : QmL.TypeOperator
+		private class ShortFloatOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ShortFloatOperator Instance = new QmL.ShortFloatOperator();
+			public static readonly TypedValue.ShortFloatOperator Instance = new TypedValue.ShortFloatOperator();
 
 			private float Difference(Qme left, Qme right)
 			{
@@ -955,10 +955,10 @@ namespace dlo220J
 			}
 		}
 
-		private class IntFloatOperator : QmL.TypeOperator
+		private class IntFloatOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.IntFloatOperator Instance = new QmL.IntFloatOperator();
+			public static readonly TypedValue.IntFloatOperator Instance = new TypedValue.IntFloatOperator();
 
 
 			private float Difference(Qme left, Qme right)
@@ -1001,10 +1001,10 @@ namespace dlo220J
 		/// <summary>
 		/// Numeric pairs mixing an integer kind with double widen the integer to double.
 		/// </summary>
-		private class ShortDoubleOperator : QmL.TypeOperator
+		private class ShortDoubleOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ShortDoubleOperator Instance = new QmL.ShortDoubleOperator();
+			public static readonly TypedValue.ShortDoubleOperator Instance = new TypedValue.ShortDoubleOperator();
 
 
 			private double Difference(Qme left, Qme right)
@@ -1045,10 +1045,10 @@ namespace dlo220J
 		}
 
 		
-		private class IntDoubleOperator : QmL.TypeOperator
+		private class IntDoubleOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.IntDoubleOperator Instance = new QmL.IntDoubleOperator();
+			public static readonly TypedValue.IntDoubleOperator Instance = new TypedValue.IntDoubleOperator();
 
 			private double Difference(Qme left, Qme right)
 			{
@@ -1091,13 +1091,13 @@ namespace dlo220J
 		/// Base for pairs with booleans. Add and Subtract always throw, and only Compare and
 		/// ConvertValue have meaning.
 		/// </summary>
-		private abstract class IncompatibleOperator : QmL.TypeOperator
+		private abstract class IncompatibleOperator : TypedValue.TypeOperator
 		{
 
 			private void ThrowIncompatible(Qme left, Qme right)
 			{
-				string leftType = QmL.DescribeType(left);
-				string rightType = QmL.DescribeType(right);
+				string leftType = TypedValue.DescribeType(left);
+				string rightType = TypedValue.DescribeType(right);
 				throw new System.Exception(string.Concat(new string[]
 				{
 					"Cannot cast data type of ",
@@ -1126,10 +1126,10 @@ namespace dlo220J
 			}
 		}
 
-		private class ShortBoolOperator : QmL.IncompatibleOperator
+		private class ShortBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.ShortBoolOperator Instance = new QmL.ShortBoolOperator();
+			public static readonly TypedValue.ShortBoolOperator Instance = new TypedValue.ShortBoolOperator();
 
 
 			/// <summary>
@@ -1155,10 +1155,10 @@ namespace dlo220J
 		}
 
 		
-		private class IntBoolOperator : QmL.IncompatibleOperator
+		private class IntBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.IntBoolOperator Instance = new QmL.IntBoolOperator();
+			public static readonly TypedValue.IntBoolOperator Instance = new TypedValue.IntBoolOperator();
 
 
 			public override int Compare(Qme left, Qme right, PPL context)
@@ -1182,10 +1182,10 @@ namespace dlo220J
 		/// The reversed pairs swap the arguments, call the base operator and negate its result, so
 		/// bool against x always equals minus (x against bool).
 		/// </summary>
-		private sealed class BoolShortOperator : QmL.ShortBoolOperator
+		private sealed class BoolShortOperator : TypedValue.ShortBoolOperator
 		{
 			
-			public static readonly new QmL.BoolShortOperator Instance = new QmL.BoolShortOperator();
+			public static readonly new TypedValue.BoolShortOperator Instance = new TypedValue.BoolShortOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -1204,10 +1204,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class BoolIntOperator : QmL.IntBoolOperator
+		private sealed class BoolIntOperator : TypedValue.IntBoolOperator
 		{
 			
-			public static readonly new QmL.BoolIntOperator Instance = new QmL.BoolIntOperator();
+			public static readonly new TypedValue.BoolIntOperator Instance = new TypedValue.BoolIntOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -1223,10 +1223,10 @@ namespace dlo220J
 		}
 
 
-		private class LongBoolOperator : QmL.IncompatibleOperator
+		private class LongBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.LongBoolOperator Instance = new QmL.LongBoolOperator();
+			public static readonly TypedValue.LongBoolOperator Instance = new TypedValue.LongBoolOperator();
 
 
 			public override int Compare(Qme left, Qme right, PPL context)
@@ -1245,10 +1245,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class BoolLongOperator : QmL.LongBoolOperator
+		private sealed class BoolLongOperator : TypedValue.LongBoolOperator
 		{
 			
-			public static readonly new QmL.BoolLongOperator Instance = new QmL.BoolLongOperator();
+			public static readonly new TypedValue.BoolLongOperator Instance = new TypedValue.BoolLongOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -1264,10 +1264,10 @@ namespace dlo220J
 		}
 
 		
-		private class FloatBoolOperator : QmL.IncompatibleOperator
+		private class FloatBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.FloatBoolOperator Instance = new QmL.FloatBoolOperator();
+			public static readonly TypedValue.FloatBoolOperator Instance = new TypedValue.FloatBoolOperator();
 
 
 			public override int Compare(Qme left, Qme right, PPL context)
@@ -1287,10 +1287,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class BoolFloatOperator : QmL.FloatBoolOperator
+		private sealed class BoolFloatOperator : TypedValue.FloatBoolOperator
 		{
 			
-			public static readonly new QmL.BoolFloatOperator Instance = new QmL.BoolFloatOperator();
+			public static readonly new TypedValue.BoolFloatOperator Instance = new TypedValue.BoolFloatOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -1306,10 +1306,10 @@ namespace dlo220J
 		}
 
 		
-		private class DoubleBoolOperator : QmL.IncompatibleOperator
+		private class DoubleBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.DoubleBoolOperator Instance = new QmL.DoubleBoolOperator();
+			public static readonly TypedValue.DoubleBoolOperator Instance = new TypedValue.DoubleBoolOperator();
 
 
 			public override int Compare(Qme left, Qme right, PPL context)
@@ -1329,10 +1329,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class BoolDoubleOperator : QmL.DoubleBoolOperator
+		private sealed class BoolDoubleOperator : TypedValue.DoubleBoolOperator
 		{
 			
-			public static readonly new QmL.BoolDoubleOperator Instance = new QmL.BoolDoubleOperator();
+			public static readonly new TypedValue.BoolDoubleOperator Instance = new TypedValue.BoolDoubleOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -1348,10 +1348,10 @@ namespace dlo220J
 		}
 
 	
-		private class StringBoolOperator : QmL.IncompatibleOperator
+		private class StringBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.StringBoolOperator Instance = new QmL.StringBoolOperator();
+			public static readonly TypedValue.StringBoolOperator Instance = new TypedValue.StringBoolOperator();
 
 
 			/// <summary>
@@ -1398,10 +1398,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class BoolStringOperator : QmL.StringBoolOperator
+		private sealed class BoolStringOperator : TypedValue.StringBoolOperator
 		{
 			
-			public static readonly new QmL.BoolStringOperator Instance = new QmL.BoolStringOperator();
+			public static readonly new TypedValue.BoolStringOperator Instance = new TypedValue.BoolStringOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -1421,10 +1421,10 @@ namespace dlo220J
 		/// Integer kind against string. The string is parsed into the integer's own type before any
 		/// arithmetic.
 		/// </summary>
-		private class ShortStringOperator : QmL.TypeOperator
+		private class ShortStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ShortStringOperator Instance = new QmL.ShortStringOperator();
+			public static readonly TypedValue.ShortStringOperator Instance = new TypedValue.ShortStringOperator();
 
 
 			private int Difference(Qme left, Qme right)
@@ -1489,10 +1489,10 @@ namespace dlo220J
 			}
 		}
 
-		private class IntStringOperator : QmL.TypeOperator
+		private class IntStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.IntStringOperator Instance = new QmL.IntStringOperator();
+			public static readonly TypedValue.IntStringOperator Instance = new TypedValue.IntStringOperator();
 
 
 			private int Difference(Qme left, Qme right)
@@ -1558,10 +1558,10 @@ namespace dlo220J
 		/// The reversed string pairs swap the arguments and negate. For example, "5" against the
 		/// int 3 gives minus (3 against "5"), which is minus -1, so the result is 1.
 		/// </summary>
-		private sealed class StringShortOperator : QmL.ShortStringOperator
+		private sealed class StringShortOperator : TypedValue.ShortStringOperator
 		{
 			
-			public static readonly new QmL.StringShortOperator Instance = new QmL.StringShortOperator();
+			public static readonly new TypedValue.StringShortOperator Instance = new TypedValue.StringShortOperator();
 
 
 			public override object Add(Qme left, Qme right, PPL context)
@@ -1596,10 +1596,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class StringIntOperator : QmL.IntStringOperator
+		private sealed class StringIntOperator : TypedValue.IntStringOperator
 		{
 			
-			public static readonly new QmL.StringIntOperator Instance = new QmL.StringIntOperator();
+			public static readonly new TypedValue.StringIntOperator Instance = new TypedValue.StringIntOperator();
 
 
 			public override object Add(Qme left, Qme right, PPL context)
@@ -1634,10 +1634,10 @@ namespace dlo220J
 		}
 
 		
-		private class LongStringOperator : QmL.TypeOperator
+		private class LongStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.LongStringOperator Instance = new QmL.LongStringOperator();
+			public static readonly TypedValue.LongStringOperator Instance = new TypedValue.LongStringOperator();
 
 
 			private long Difference(Qme left, Qme right)
@@ -1700,10 +1700,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class StringLongOperator : QmL.LongStringOperator
+		private sealed class StringLongOperator : TypedValue.LongStringOperator
 		{
 			
-			public static readonly new QmL.StringLongOperator Instance = new QmL.StringLongOperator();
+			public static readonly new TypedValue.StringLongOperator Instance = new TypedValue.StringLongOperator();
 
 
 			public override object Add(Qme left, Qme right, PPL context)
@@ -1735,10 +1735,10 @@ namespace dlo220J
 		}
 
 		
-		private class FloatStringOperator : QmL.TypeOperator
+		private class FloatStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.FloatStringOperator Instance = new QmL.FloatStringOperator();
+			public static readonly TypedValue.FloatStringOperator Instance = new TypedValue.FloatStringOperator();
 
 			private float Difference(Qme left, Qme right)
 			{
@@ -1798,10 +1798,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class StringFloatOperator : QmL.FloatStringOperator
+		private sealed class StringFloatOperator : TypedValue.FloatStringOperator
 		{
 			
-			public static readonly new QmL.StringFloatOperator Instance = new QmL.StringFloatOperator();
+			public static readonly new TypedValue.StringFloatOperator Instance = new TypedValue.StringFloatOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -1830,10 +1830,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DoubleStringOperator : QmL.TypeOperator
+		private class DoubleStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.DoubleStringOperator Instance = new QmL.DoubleStringOperator();
+			public static readonly TypedValue.DoubleStringOperator Instance = new TypedValue.DoubleStringOperator();
 
 			private double Difference(Qme left, Qme right)
 			{
@@ -1892,10 +1892,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class StringDoubleOperator : QmL.DoubleStringOperator
+		private sealed class StringDoubleOperator : TypedValue.DoubleStringOperator
 		{
 			
-			public static readonly new QmL.StringDoubleOperator Instance = new QmL.StringDoubleOperator();
+			public static readonly new TypedValue.StringDoubleOperator Instance = new TypedValue.StringDoubleOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -1922,10 +1922,10 @@ namespace dlo220J
 			}
 		}
 		
-		private class LongFloatOperator : QmL.TypeOperator
+		private class LongFloatOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.LongFloatOperator Instance = new QmL.LongFloatOperator();
+			public static readonly TypedValue.LongFloatOperator Instance = new TypedValue.LongFloatOperator();
 
 			private float Difference(Qme left, Qme right)
 			{
@@ -1963,10 +1963,10 @@ namespace dlo220J
 		}
 
 		
-		private class LongDoubleOperator : QmL.TypeOperator
+		private class LongDoubleOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.LongDoubleOperator Instance = new QmL.LongDoubleOperator();
+			public static readonly TypedValue.LongDoubleOperator Instance = new TypedValue.LongDoubleOperator();
 
 			private double Difference(Qme left, Qme right)
 			{
@@ -2010,10 +2010,10 @@ namespace dlo220J
 		/// Here Compare returns the raw difference and not a sign. Because both values are shorts,
 		/// it always fits in an int.
 		/// </summary>
-		private sealed class ShortShortOperator : QmL.TypeOperator
+		private sealed class ShortShortOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ShortShortOperator Instance = new QmL.ShortShortOperator();
+			public static readonly TypedValue.ShortShortOperator Instance = new TypedValue.ShortShortOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2048,10 +2048,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class IntIntOperator : QmL.TypeOperator
+		private sealed class IntIntOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.IntIntOperator Instance = new QmL.IntIntOperator();
+			public static readonly TypedValue.IntIntOperator Instance = new TypedValue.IntIntOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2085,10 +2085,10 @@ namespace dlo220J
 			}
 		}
 
-		private class ShortIntOperator : QmL.TypeOperator
+		private class ShortIntOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ShortIntOperator Instance = new QmL.ShortIntOperator();
+			public static readonly TypedValue.ShortIntOperator Instance = new TypedValue.ShortIntOperator();
 			
 			private int Difference(Qme left, Qme right)
 			{
@@ -2122,10 +2122,10 @@ namespace dlo220J
 			}
 		}
 
-		private class ShortLongOperator : QmL.TypeOperator
+		private class ShortLongOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ShortLongOperator Instance = new QmL.ShortLongOperator();
+			public static readonly TypedValue.ShortLongOperator Instance = new TypedValue.ShortLongOperator();
 
 			private long Difference(Qme left, Qme right)
 			{
@@ -2160,10 +2160,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class IntShortOperator : QmL.ShortIntOperator
+		private sealed class IntShortOperator : TypedValue.ShortIntOperator
 		{
 			
-			public static readonly new QmL.IntShortOperator Instance = new QmL.IntShortOperator();
+			public static readonly new TypedValue.IntShortOperator Instance = new TypedValue.IntShortOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2195,10 +2195,10 @@ namespace dlo220J
 			}
 		}
 
-		private class IntLongOperator : QmL.TypeOperator
+		private class IntLongOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.IntLongOperator Instance = new QmL.IntLongOperator();
+			public static readonly TypedValue.IntLongOperator Instance = new TypedValue.IntLongOperator();
 
 
 			private long Difference(Qme left, Qme right)
@@ -2236,10 +2236,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class LongShortOperator : QmL.ShortLongOperator
+		private sealed class LongShortOperator : TypedValue.ShortLongOperator
 		{
 			
-			public static readonly new QmL.LongShortOperator Instance = new QmL.LongShortOperator();
+			public static readonly new TypedValue.LongShortOperator Instance = new TypedValue.LongShortOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2267,10 +2267,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class LongIntOperator : QmL.IntLongOperator
+		private sealed class LongIntOperator : TypedValue.IntLongOperator
 		{
 			
-			public static readonly new QmL.LongIntOperator Instance = new QmL.LongIntOperator();
+			public static readonly new TypedValue.LongIntOperator Instance = new TypedValue.LongIntOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2297,10 +2297,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class LongLongOperator : QmL.TypeOperator
+		private sealed class LongLongOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.LongLongOperator Instance = new QmL.LongLongOperator();
+			public static readonly TypedValue.LongLongOperator Instance = new TypedValue.LongLongOperator();
 
 
 			private long Difference(Qme left, Qme right)
@@ -2337,10 +2337,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class FloatShortOperator : QmL.ShortFloatOperator
+		private sealed class FloatShortOperator : TypedValue.ShortFloatOperator
 		{
 			
-			public static readonly new QmL.FloatShortOperator Instance = new QmL.FloatShortOperator();
+			public static readonly new TypedValue.FloatShortOperator Instance = new TypedValue.FloatShortOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2368,10 +2368,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class FloatIntOperator : QmL.IntFloatOperator
+		private sealed class FloatIntOperator : TypedValue.IntFloatOperator
 		{
 			
-			public static readonly new QmL.FloatIntOperator Instance = new QmL.FloatIntOperator();
+			public static readonly new TypedValue.FloatIntOperator Instance = new TypedValue.FloatIntOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2398,10 +2398,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class DoubleShortOperator : QmL.ShortDoubleOperator
+		private sealed class DoubleShortOperator : TypedValue.ShortDoubleOperator
 		{
 			
-			public static readonly new QmL.DoubleShortOperator Instance = new QmL.DoubleShortOperator();
+			public static readonly new TypedValue.DoubleShortOperator Instance = new TypedValue.DoubleShortOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2427,10 +2427,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class DoubleIntOperator : QmL.IntDoubleOperator
+		private sealed class DoubleIntOperator : TypedValue.IntDoubleOperator
 		{
 			
-			public static readonly new QmL.DoubleIntOperator Instance = new QmL.DoubleIntOperator();
+			public static readonly new TypedValue.DoubleIntOperator Instance = new TypedValue.DoubleIntOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2458,10 +2458,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class FloatLongOperator : QmL.LongFloatOperator
+		private sealed class FloatLongOperator : TypedValue.LongFloatOperator
 		{
 			
-			public static readonly new QmL.FloatLongOperator Instance = new QmL.FloatLongOperator();
+			public static readonly new TypedValue.FloatLongOperator Instance = new TypedValue.FloatLongOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2489,10 +2489,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class DoubleLongOperator : QmL.LongDoubleOperator
+		private sealed class DoubleLongOperator : TypedValue.LongDoubleOperator
 		{
 			
-			public static readonly new QmL.DoubleLongOperator Instance = new QmL.DoubleLongOperator();
+			public static readonly new TypedValue.DoubleLongOperator Instance = new TypedValue.DoubleLongOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2519,10 +2519,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class FloatFloatOperator : QmL.TypeOperator
+		private sealed class FloatFloatOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.FloatFloatOperator Instance = new QmL.FloatFloatOperator();
+			public static readonly TypedValue.FloatFloatOperator Instance = new TypedValue.FloatFloatOperator();
 
 			private float Difference(Qme left, Qme right)
 			{
@@ -2562,10 +2562,10 @@ namespace dlo220J
 		}
 
 		
-		private class DoubleFloatOperator : QmL.TypeOperator
+		private class DoubleFloatOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.DoubleFloatOperator Instance = new QmL.DoubleFloatOperator();
+			public static readonly TypedValue.DoubleFloatOperator Instance = new TypedValue.DoubleFloatOperator();
 
 
 			private double Difference(Qme left, Qme right)
@@ -2605,10 +2605,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class FloatDoubleOperator : QmL.DoubleFloatOperator
+		private sealed class FloatDoubleOperator : TypedValue.DoubleFloatOperator
 		{
 			
-			public static readonly new QmL.FloatDoubleOperator Instance = new QmL.FloatDoubleOperator();
+			public static readonly new TypedValue.FloatDoubleOperator Instance = new TypedValue.FloatDoubleOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2638,10 +2638,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class DoubleDoubleOperator : QmL.TypeOperator
+		private sealed class DoubleDoubleOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.DoubleDoubleOperator Instance = new QmL.DoubleDoubleOperator();
+			public static readonly TypedValue.DoubleDoubleOperator Instance = new TypedValue.DoubleDoubleOperator();
 
 			private double Difference(Qme left, Qme right)
 			{
@@ -2684,10 +2684,10 @@ namespace dlo220J
 		/// Decimal pairs use decimal arithmetic. Add and Subtract throw OverflowException when the
 		/// result is beyond the decimal range.
 		/// </summary>
-		private class DecimalDecimalOperator : QmL.TypeOperator
+		private class DecimalDecimalOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.DecimalDecimalOperator Instance = new QmL.DecimalDecimalOperator();
+			public static readonly TypedValue.DecimalDecimalOperator Instance = new TypedValue.DecimalDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2719,10 +2719,10 @@ namespace dlo220J
 		/// <summary>
 		/// The long is converted to decimal exactly, because every long fits in a decimal.
 		/// </summary>
-		private class DecimalLongOperator : QmL.DecimalDecimalOperator
+		private class DecimalLongOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalLongOperator Instance = new QmL.DecimalLongOperator();
+			public static readonly new TypedValue.DecimalLongOperator Instance = new TypedValue.DecimalLongOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2751,10 +2751,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class LongDecimalOperator : QmL.DecimalLongOperator
+		private sealed class LongDecimalOperator : TypedValue.DecimalLongOperator
 		{
 			
-			public static readonly new QmL.LongDecimalOperator Instance = new QmL.LongDecimalOperator();
+			public static readonly new TypedValue.LongDecimalOperator Instance = new TypedValue.LongDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2782,10 +2782,10 @@ namespace dlo220J
 		}
 
 		
-		private class DecimalShortOperator : QmL.DecimalDecimalOperator
+		private class DecimalShortOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalShortOperator Instance = new QmL.DecimalShortOperator();
+			public static readonly new TypedValue.DecimalShortOperator Instance = new TypedValue.DecimalShortOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2814,10 +2814,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DecimalIntOperator : QmL.DecimalDecimalOperator
+		private class DecimalIntOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalIntOperator Instance = new QmL.DecimalIntOperator();
+			public static readonly new TypedValue.DecimalIntOperator Instance = new TypedValue.DecimalIntOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2846,10 +2846,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class ShortDecimalOperator : QmL.DecimalShortOperator
+		private sealed class ShortDecimalOperator : TypedValue.DecimalShortOperator
 		{
 			
-			public static readonly new QmL.ShortDecimalOperator Instance = new QmL.ShortDecimalOperator();
+			public static readonly new TypedValue.ShortDecimalOperator Instance = new TypedValue.ShortDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2876,10 +2876,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class IntDecimalOperator : QmL.DecimalIntOperator
+		private sealed class IntDecimalOperator : TypedValue.DecimalIntOperator
 		{
 			
-			public static readonly new QmL.IntDecimalOperator Instance = new QmL.IntDecimalOperator();
+			public static readonly new TypedValue.IntDecimalOperator Instance = new TypedValue.IntDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2906,10 +2906,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DecimalFloatOperator : QmL.DecimalDecimalOperator
+		private class DecimalFloatOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalFloatOperator Instance = new QmL.DecimalFloatOperator();
+			public static readonly new TypedValue.DecimalFloatOperator Instance = new TypedValue.DecimalFloatOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2941,10 +2941,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class FloatDecimalOperator : QmL.DecimalFloatOperator
+		private sealed class FloatDecimalOperator : TypedValue.DecimalFloatOperator
 		{
 			
-			public static readonly new QmL.FloatDecimalOperator Instance = new QmL.FloatDecimalOperator();
+			public static readonly new TypedValue.FloatDecimalOperator Instance = new TypedValue.FloatDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -2971,10 +2971,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DecimalDoubleOperator : QmL.DecimalDecimalOperator
+		private class DecimalDoubleOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalDoubleOperator Instance = new QmL.DecimalDoubleOperator();
+			public static readonly new TypedValue.DecimalDoubleOperator Instance = new TypedValue.DecimalDoubleOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3003,10 +3003,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class DoubleDecimalOperator : QmL.DecimalDoubleOperator
+		private sealed class DoubleDecimalOperator : TypedValue.DecimalDoubleOperator
 		{
 			
-			public static readonly new QmL.DoubleDecimalOperator Instance = new QmL.DoubleDecimalOperator();
+			public static readonly new TypedValue.DoubleDecimalOperator Instance = new TypedValue.DoubleDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3033,10 +3033,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DecimalStringOperator : QmL.DecimalDecimalOperator
+		private class DecimalStringOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalStringOperator Instance = new QmL.DecimalStringOperator();
+			public static readonly new TypedValue.DecimalStringOperator Instance = new TypedValue.DecimalStringOperator();
 
 			/// <summary>
 			/// Decimal.Parse uses the current culture. Errors are rethrown with only the parser
@@ -3084,10 +3084,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class StringDecimalOperator : QmL.DecimalStringOperator
+		private sealed class StringDecimalOperator : TypedValue.DecimalStringOperator
 		{
 			
-			public static readonly new QmL.StringDecimalOperator Instance = new QmL.StringDecimalOperator();
+			public static readonly new TypedValue.StringDecimalOperator Instance = new TypedValue.StringDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3114,10 +3114,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DecimalBoolOperator : QmL.IncompatibleOperator
+		private class DecimalBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.DecimalBoolOperator Instance = new QmL.DecimalBoolOperator();
+			public static readonly TypedValue.DecimalBoolOperator Instance = new TypedValue.DecimalBoolOperator();
 
 
 			/// <summary>
@@ -3141,10 +3141,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class BoolDecimalOperator : QmL.DecimalBoolOperator
+		private sealed class BoolDecimalOperator : TypedValue.DecimalBoolOperator
 		{
 			
-			public static readonly new QmL.BoolDecimalOperator Instance = new QmL.BoolDecimalOperator();
+			public static readonly new TypedValue.BoolDecimalOperator Instance = new TypedValue.BoolDecimalOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -3160,10 +3160,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class ByteByteOperator : QmL.TypeOperator
+		private sealed class ByteByteOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteByteOperator Instance = new QmL.ByteByteOperator();
+			public static readonly TypedValue.ByteByteOperator Instance = new TypedValue.ByteByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3195,10 +3195,10 @@ namespace dlo220J
 			}
 		}
 
-		private class ByteShortOperator : QmL.TypeOperator
+		private class ByteShortOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteShortOperator Instance = new QmL.ByteShortOperator();
+			public static readonly TypedValue.ByteShortOperator Instance = new TypedValue.ByteShortOperator();
 
 			private int Difference(Qme left, Qme right)
 			{
@@ -3232,10 +3232,10 @@ namespace dlo220J
 		}
 
 		
-		private class ByteIntOperator : QmL.TypeOperator
+		private class ByteIntOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteIntOperator Instance = new QmL.ByteIntOperator();
+			public static readonly TypedValue.ByteIntOperator Instance = new TypedValue.ByteIntOperator();
 
 			private int Difference(Qme left, Qme right)
 			{
@@ -3271,10 +3271,10 @@ namespace dlo220J
 		}
 
 		
-		private class ByteLongOperator : QmL.TypeOperator
+		private class ByteLongOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteLongOperator Instance = new QmL.ByteLongOperator();
+			public static readonly TypedValue.ByteLongOperator Instance = new TypedValue.ByteLongOperator();
 
 			private long Difference(Qme left, Qme right)
 			{
@@ -3310,10 +3310,10 @@ namespace dlo220J
 		}
 
 		
-		private class ByteFloatOperator : QmL.TypeOperator
+		private class ByteFloatOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteFloatOperator Instance = new QmL.ByteFloatOperator();
+			public static readonly TypedValue.ByteFloatOperator Instance = new TypedValue.ByteFloatOperator();
 
 			private float Difference(Qme left, Qme right)
 			{
@@ -3348,10 +3348,10 @@ namespace dlo220J
 			}
 		}
 
-		private class ByteDoubleOperator : QmL.TypeOperator
+		private class ByteDoubleOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteDoubleOperator Instance = new QmL.ByteDoubleOperator();
+			public static readonly TypedValue.ByteDoubleOperator Instance = new TypedValue.ByteDoubleOperator();
 
 			private double Difference(Qme left, Qme right)
 			{
@@ -3386,10 +3386,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class ShortByteOperator : QmL.ByteShortOperator
+		private sealed class ShortByteOperator : TypedValue.ByteShortOperator
 		{
 			
-			public static readonly new QmL.ShortByteOperator Instance = new QmL.ShortByteOperator();
+			public static readonly new TypedValue.ShortByteOperator Instance = new TypedValue.ShortByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3414,10 +3414,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class IntByteOperator : QmL.ByteIntOperator
+		private sealed class IntByteOperator : TypedValue.ByteIntOperator
 		{
 			
-			public static readonly new QmL.IntByteOperator Instance = new QmL.IntByteOperator();
+			public static readonly new TypedValue.IntByteOperator Instance = new TypedValue.IntByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3444,10 +3444,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class LongByteOperator : QmL.ByteLongOperator
+		private sealed class LongByteOperator : TypedValue.ByteLongOperator
 		{
 			
-			public static readonly new QmL.LongByteOperator Instance = new QmL.LongByteOperator();
+			public static readonly new TypedValue.LongByteOperator Instance = new TypedValue.LongByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3474,10 +3474,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class FloatByteOperator : QmL.ByteFloatOperator
+		private sealed class FloatByteOperator : TypedValue.ByteFloatOperator
 		{
 			
-			public static readonly new QmL.FloatByteOperator Instance = new QmL.FloatByteOperator();
+			public static readonly new TypedValue.FloatByteOperator Instance = new TypedValue.FloatByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3505,10 +3505,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class DoubleByteOperator : QmL.ByteDoubleOperator
+		private sealed class DoubleByteOperator : TypedValue.ByteDoubleOperator
 		{
 			
-			public static readonly new QmL.DoubleByteOperator Instance = new QmL.DoubleByteOperator();
+			public static readonly new TypedValue.DoubleByteOperator Instance = new TypedValue.DoubleByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3535,10 +3535,10 @@ namespace dlo220J
 			}
 		}
 
-		private class DecimalByteOperator : QmL.DecimalDecimalOperator
+		private class DecimalByteOperator : TypedValue.DecimalDecimalOperator
 		{
 			
-			public static readonly new QmL.DecimalByteOperator Instance = new QmL.DecimalByteOperator();
+			public static readonly new TypedValue.DecimalByteOperator Instance = new TypedValue.DecimalByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3567,10 +3567,10 @@ namespace dlo220J
 			}
 		}
 
-		private sealed class ByteDecimalOperator : QmL.DecimalByteOperator
+		private sealed class ByteDecimalOperator : TypedValue.DecimalByteOperator
 		{
 			
-			public static readonly new QmL.ByteDecimalOperator Instance = new QmL.ByteDecimalOperator();
+			public static readonly new TypedValue.ByteDecimalOperator Instance = new TypedValue.ByteDecimalOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3599,10 +3599,10 @@ namespace dlo220J
 		}
 
 		
-		private class ByteStringOperator : QmL.TypeOperator
+		private class ByteStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.ByteStringOperator Instance = new QmL.ByteStringOperator();
+			public static readonly TypedValue.ByteStringOperator Instance = new TypedValue.ByteStringOperator();
 
 			private int Difference(Qme left, Qme right)
 			{
@@ -3649,10 +3649,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class StringByteOperator : QmL.ByteStringOperator
+		private sealed class StringByteOperator : TypedValue.ByteStringOperator
 		{
 			
-			public static readonly new QmL.StringByteOperator Instance = new QmL.StringByteOperator();
+			public static readonly new TypedValue.StringByteOperator Instance = new TypedValue.StringByteOperator();
 			
 			public override object Add(Qme left, Qme right, PPL context)
 			{
@@ -3679,10 +3679,10 @@ namespace dlo220J
 			}
 		}
 
-		private class ByteBoolOperator : QmL.IncompatibleOperator
+		private class ByteBoolOperator : TypedValue.IncompatibleOperator
 		{
 			
-			public static readonly QmL.ByteBoolOperator Instance = new QmL.ByteBoolOperator();
+			public static readonly TypedValue.ByteBoolOperator Instance = new TypedValue.ByteBoolOperator();
 
 
 			/// <summary>
@@ -3707,10 +3707,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class BoolByteOperator : QmL.ByteBoolOperator
+		private sealed class BoolByteOperator : TypedValue.ByteBoolOperator
 		{
 			
-			public static readonly new QmL.BoolByteOperator Instance = new QmL.BoolByteOperator();
+			public static readonly new TypedValue.BoolByteOperator Instance = new TypedValue.BoolByteOperator();
 			
 			public override int Compare(Qme left, Qme right, PPL context)
 			{
@@ -3730,10 +3730,10 @@ namespace dlo220J
 		/// Binary values are ordered first by length and then byte by byte. For example, {1,2,3} is
 		/// greater than {9,9}, because its length is 3 against 2.
 		/// </summary>
-		private sealed class BinaryBinaryOperator : QmL.DefaultOperator
+		private sealed class BinaryBinaryOperator : TypedValue.DefaultOperator
 		{
 			
-			public static readonly new QmL.BinaryBinaryOperator Instance = new QmL.BinaryBinaryOperator();
+			public static readonly new TypedValue.BinaryBinaryOperator Instance = new TypedValue.BinaryBinaryOperator();
 
 			public override object Subtract(Qme left, Qme right, PPL context)
 			{
@@ -3794,10 +3794,10 @@ namespace dlo220J
 		/// Time values are ordered by Yu.WS. Add gives null and Subtract returns the comparison
 		/// result.
 		/// </summary>
-		private sealed class TimeTimeOperator : QmL.TypeOperator
+		private sealed class TimeTimeOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.TimeTimeOperator Instance = new QmL.TimeTimeOperator();
+			public static readonly TypedValue.TimeTimeOperator Instance = new TypedValue.TimeTimeOperator();
 
 			private int CompareTimes(Yu left, Yu right)
 			{
@@ -3837,10 +3837,10 @@ namespace dlo220J
 		/// Time against string. The string is parsed with code 17 and converted to a time through
 		/// ToTime.
 		/// </summary>
-		private class TimeStringOperator : QmL.TypeOperator
+		private class TimeStringOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.TimeStringOperator Instance = new QmL.TimeStringOperator();
+			public static readonly TypedValue.TimeStringOperator Instance = new TypedValue.TimeStringOperator();
 
 			protected Yu ParseTime(Qme value, PPL context)
 			{
@@ -3885,10 +3885,10 @@ namespace dlo220J
 		}
 
 		
-		private sealed class StringTimeOperator : QmL.TimeStringOperator
+		private sealed class StringTimeOperator : TypedValue.TimeStringOperator
 		{
 			
-			public static readonly new QmL.StringTimeOperator Instance = new QmL.StringTimeOperator();
+			public static readonly new TypedValue.StringTimeOperator Instance = new TypedValue.StringTimeOperator();
 			
 			public override object Subtract(Qme left, Qme right, PPL context)
 			{
@@ -3927,10 +3927,10 @@ namespace dlo220J
 		/// Time against date. The date is reduced to its time parts through SD and ToTime, so the
 		/// calendar date is ignored.
 		/// </summary>
-		private class TimeDateOperator : QmL.TypeOperator
+		private class TimeDateOperator : TypedValue.TypeOperator
 		{
 			
-			public static readonly QmL.TimeDateOperator Instance = new QmL.TimeDateOperator();
+			public static readonly TypedValue.TimeDateOperator Instance = new TypedValue.TimeDateOperator();
 
 			protected Yu DateToTime(Qme value)
 			{
@@ -3972,10 +3972,10 @@ namespace dlo220J
 		/// <summary>
 		/// Mirror of TimeDateOperator with the date on the left.
 		/// </summary>
-		private sealed class DateAndTimeOperator : QmL.TimeDateOperator
+		private sealed class DateAndTimeOperator : TypedValue.TimeDateOperator
 		{
 			
-			public static readonly new QmL.DateAndTimeOperator Instance = new QmL.DateAndTimeOperator();
+			public static readonly new TypedValue.DateAndTimeOperator Instance = new TypedValue.DateAndTimeOperator();
 			
 			public override object Subtract(Qme left, Qme right, PPL context)
 			{

@@ -4,14 +4,14 @@ namespace dlo220J {
 	/// <summary>
 	/// Lists tables: one view per mail label, plus a Messages table that is always added.
 	/// </summary>
-	class TOJ : PZN, TP {
-		private vJ connection;
+	class LabelTablesList : PZN, TP {
+		private GmailConnection connection;
 
-		public void SS(vJ arg_conn, SqlParser parser, PZf query) {
+		public void SS(GmailConnection arg_conn, SqlParser parser, PZf query) {
 			connection = arg_conn;
 			PH request = AQ.gy(arg_conn);
-			TYL.D(arg_conn, request);
-			request.WO(TYL.e());
+			GmailRequestSetup.Authorize(arg_conn, request);
+			request.WO(GmailRequestSetup.ErrorPaths());
 			TA responseReader = new TA(query.l());
 			responseReader.e(Tf.ahu);
 			responseReader.I(this);

@@ -3,13 +3,13 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class TSe : PT
+	internal class MailErrors : PT
 	{
-		public static TSe u = new TSe();
+		public static MailErrors u = new MailErrors();
 
 		private PJY<string, string> messages = null;
 
-		protected internal TSe()
+		protected internal MailErrors()
 		{
 			messages = new PJY<string, string>();
 			messages.k("'startid' is only valid when 'uidmode' is FALSE.", "'startid' is only valid when 'uidmode' is FALSE.");
@@ -37,7 +37,7 @@ namespace dlo220J
 
 		public static SY l(string operation, string message, params object[] args)
 		{
-			return Yf.K(TSe.u, operation, message, args);
+			return Yf.K(MailErrors.u, operation, message, args);
 		}
 
 		public string ct(string locale, string key)
