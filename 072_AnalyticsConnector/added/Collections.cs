@@ -178,8 +178,8 @@ namespace AnalyticsConnector {
   }
 
   /// <summary>A record's values at one time (the engine's map): g counts a name's values, W reads its first.</summary>
-  internal class kWB : KeyValueMap<string, List<string>> {
-    public kWB() : base(StringComparer.OrdinalIgnoreCase) {
+  internal class RecordValues : KeyValueMap<string, List<string>> {
+    public RecordValues() : base(StringComparer.OrdinalIgnoreCase) {
     }
 
     public int g(string name) {
@@ -193,13 +193,13 @@ namespace AnalyticsConnector {
     }
   }
 
-  /// <summary>A list of record values (kWB): Q counts, K reads.</summary>
-  internal class DefaultOptions : ItemList<kWB> {
+  /// <summary>A list of record values (RecordValues): Q counts, K reads.</summary>
+  internal class DefaultOptions : ItemList<RecordValues> {
     public int Q() {
       return Count();
     }
 
-    public kWB K(int index) {
+    public RecordValues K(int index) {
       return this[index];
     }
   }

@@ -16,7 +16,7 @@ namespace AnalyticsConnector {
   internal class EvdeFenConnection : IDataConnection {
     protected readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>();
     protected IDataAccess access;
-    internal zT SchemaDefinition;
+    internal ISchemaSource SchemaDefinition;
     internal LogEventHandler Logger;
 
     /// <summary>The last row an operation gave.</summary>
@@ -156,7 +156,7 @@ namespace AnalyticsConnector {
       Logger = logger;
     }
 
-    internal void SetSchemaDefinition(zT definition) {
+    internal void SetSchemaDefinition(ISchemaSource definition) {
       SchemaDefinition = definition;
     }
 
@@ -750,14 +750,14 @@ namespace AnalyticsConnector {
   }
 
   /// <summary>A source of schema definitions (the texts of table scripts by name) that a caller gives the connection.</summary>
-  internal interface zT {
+  internal interface ISchemaSource {
     ObjectList<string> GetSchemaList();
 
     string GetSchemaByName(string name);
   }
 
   /// <summary>A schema definition object of the caller's, read through its ListSchemas and GetSchema methods.</summary>
-  internal class SchemaDefinitionObjectAdapter : zT {
+  internal class SchemaDefinitionObjectAdapter : ISchemaSource {
     private readonly object definition;
 
     public SchemaDefinitionObjectAdapter(object definition) {

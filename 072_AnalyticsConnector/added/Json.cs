@@ -12,12 +12,12 @@ namespace AnalyticsConnector {
   /// A record of named values (names in any case, kept in the order they were set; a name may hold several values);
   /// p gives its values at this time.
   /// </summary>
-  internal class kyD {
+  internal class NamedValueRecord {
     protected Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
     protected List<string> names = new List<string>();
 
-    public kWB p() {
-      kWB copy = new kWB();
+    public RecordValues p() {
+      RecordValues copy = new RecordValues();
       foreach (KeyValuePair<string, List<string>> pair in values) {
         copy.Put(pair.Key, new List<string>(pair.Value));
       }
@@ -30,7 +30,7 @@ namespace AnalyticsConnector {
   /// reads one, bm sets one, mG lists the names that match a pattern (* is any text), mR takes them out. A record
   /// read from a response also answers the names of the operation's inputs (its parent) that it does not hold.
   /// </summary>
-  internal class JsonRecord : kyD {
+  internal class JsonRecord : NamedValueRecord {
     private JsonRecord parent;
     private bool appendValues;
 
@@ -107,7 +107,7 @@ namespace AnalyticsConnector {
     public string[] mG(string pattern) {
       List<string> matched = new List<string>();
       foreach (string name in names) {
-        if (Ox.M(name, pattern)) {
+        if (WildcardMatcher.M(name, pattern)) {
           matched.Add(name);
         }
       }

@@ -380,7 +380,7 @@ namespace AnalyticsConnector {
   }
 
   /// <summary>Writes a file an operation makes (g).</summary>
-  internal static class CN {
+  internal static class OperationFileWriter {
     /// <summary>Writes text to file (mode 2: the file is replaced; append: added to its end); an error is an ApiException.</summary>
     public static void g(IExecutionContext context, string text, string file, int mode, bool append) {
       try {
@@ -400,7 +400,7 @@ namespace AnalyticsConnector {
   }
 
   /// <summary>The log module of the provider's metadata messages.</summary>
-  internal static class Ea {
+  internal static class MetadataLog {
     public const string V = "META";
   }
 }

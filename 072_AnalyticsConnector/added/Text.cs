@@ -311,7 +311,7 @@ namespace AnalyticsConnector {
   }
 
   /// <summary>Matches a text against a pattern where * is any text (in any case).</summary>
-  internal static class Ox {
+  internal static class WildcardMatcher {
     public static bool M(string value, string pattern) {
       return value != null && Regex.IsMatch(value, "^" + Regex.Escape(pattern).Replace("\\*", ".*") + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
     }

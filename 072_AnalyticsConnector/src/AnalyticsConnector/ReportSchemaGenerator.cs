@@ -29,7 +29,7 @@ namespace AnalyticsConnector
 		public void CreateSchema()
 		{
 			EvdeFenConnection oConnection = (EvdeFenConnection) B.mJ("connection");
-			oConnection.B(Ea.V, "CreateCustomSchema");
+			oConnection.B(MetadataLog.V, "CreateCustomSchema");
 			String schemaName = cis.mP("schema");
 			String outputFolder = ConnectionStringParser2.fS(B.mI("outputfolder")) ? oConnection.If() : B.mI("outputfolder");
 			// The folder is changed only when its lowercase form does not already contain the
@@ -170,7 +170,7 @@ namespace AnalyticsConnector
 				// Placeholders are {0} table name, {1} description, {2} dimension columns, {3}
 				// metric columns and {4} profile ID; SchemaTemplate has no {4}, so profileID only
 				// reaches the output through PropertyTemplate.
-				CN.g( B,
+				OperationFileWriter.g( B,
 					  String.Format(
 						  schemaHeader,
 						  EscapeValue(tableName, true),
@@ -571,12 +571,12 @@ namespace AnalyticsConnector
                      //must be website url pattern
                     for( int i=0; i < profiles.Q(); i++ )
                     {
-                        kWB nProfile = (kWB)profiles.K(i);
+                        RecordValues nProfile = (RecordValues)profiles.K(i);
                         String nProfileWebsite = nProfile.g("websiteurl") > 0 ? nProfile.W("websiteurl") : "";
                         
                         // Matches the profile text anywhere in the website URL; the first match
                         // wins and the loop stops.
-                        if(Ox.M(nProfileWebsite, "*"+profile+"*" ) )
+                        if(WildcardMatcher.M(nProfileWebsite, "*"+profile+"*" ) )
                         {
                             profileID = nProfile.W("id");
                             break;
@@ -593,7 +593,7 @@ namespace AnalyticsConnector
                         {
                             profileID += ",";
                         }
-                        profileID += ((kWB)profiles.K(i)).W("id");
+                        profileID += ((RecordValues)profiles.K(i)).W("id");
                     }
                 }
             }
@@ -621,7 +621,7 @@ namespace AnalyticsConnector
         public void HandleResponse(JsonRecord profileNode)
         {
             // Each callback record is converted and appended; duplicates are not filtered.
-            kWB newProfile = ((kyD)(object) profileNode).p();
+            RecordValues newProfile = ((NamedValueRecord)(object) profileNode).p();
             profiles.Add(newProfile);
         }
     }

@@ -11,7 +11,7 @@ namespace AnalyticsConnector
   /// Wraps an optional schema source so callers get an empty list or null instead of a
   /// null-reference failure when none is set.
   /// </summary>
-  internal class SchemaDefinitionWrapper : zT
+  internal class SchemaDefinitionWrapper : ISchemaSource
   {
     private System.Data.CData.GoogleAnalytics.ISchemaDefinition schemaDefinition;
     public SchemaDefinitionWrapper(System.Data.CData.GoogleAnalytics.ISchemaDefinition definition)
