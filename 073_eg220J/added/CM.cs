@@ -15,13 +15,13 @@ namespace eg220J {
 		/// when encode is set, names matched ignoring case when ignoreCase is set); when consume is set, a parameter
 		/// put into the path is left out of the query (l).
 		/// </summary>
-		public static string O(yfH<IX> parameters, string[] paths, bool encode, bool ignoreCase, bool consume) {
+		public static string O(yfH<RequestParameter> parameters, string[] paths, bool encode, bool ignoreCase, bool consume) {
 			string missing = null;
 			foreach(string path in paths) {
-				List<IX> found = new List<IX>();
+				List<RequestParameter> found = new List<RequestParameter>();
 				missing = null;
 				foreach(Match match in PathParameter.Matches(path)) {
-					IX parameter = Find(parameters, match.Groups[1].Value, ignoreCase);
+					RequestParameter parameter = Find(parameters, match.Groups[1].Value, ignoreCase);
 					if(parameter == null) {
 						missing = match.Groups[1].Value;
 						break;
@@ -32,19 +32,19 @@ namespace eg220J {
 					continue;
 				}
 				string result = path;
-				foreach(IX parameter in found) {
+				foreach(RequestParameter parameter in found) {
 					result = Regex.Replace(result, "\\{" + Regex.Escape(parameter.k) + "\\}", (encode ? IC.UZ(parameter.e) : parameter.e).Replace("$", "$$"), ignoreCase ? RegexOptions.IgnoreCase : RegexOptions.None);
 					parameter.used = consume;
 				}
 				return result;
 			}
-			throw new RX("500", "The " + missing + " must be specified.");
+			throw new ProviderException("500", "The " + missing + " must be specified.");
 		}
 
 		/// <summary>The query string of the parameters the path did not take ("" when none).</summary>
-		public static string l(yfH<IX> parameters, bool encode) {
+		public static string l(yfH<RequestParameter> parameters, bool encode) {
 			StringBuilder query = new StringBuilder();
-			foreach(IX parameter in parameters) {
+			foreach(RequestParameter parameter in parameters) {
 				if(!parameter.used) {
 					query.Append(query.Length == 0 ? "?" : "&").Append(encode ? IC.UZ(parameter.k) : parameter.k).Append('=').Append(encode ? IC.UZ(parameter.e) : parameter.e);
 				}
@@ -64,7 +64,7 @@ namespace eg220J {
 			}
 			try {
 				left.t = columns.v(column.GetColumnName());
-			} catch(RX) {
+			} catch(ProviderException) {
 				return false;
 			}
 			left.column = column;
@@ -123,8 +123,8 @@ namespace eg220J {
 			}
 		}
 
-		private static IX Find(yfH<IX> parameters, string name, bool ignoreCase) {
-			foreach(IX parameter in parameters) {
+		private static RequestParameter Find(yfH<RequestParameter> parameters, string name, bool ignoreCase) {
+			foreach(RequestParameter parameter in parameters) {
 				if(ignoreCase ? IC.dt(parameter.k, name) : parameter.k == name) {
 					return IC.Ui(parameter.e) ? null : parameter;
 				}

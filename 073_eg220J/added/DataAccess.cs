@@ -5,16 +5,16 @@ using EvdeFen.Sql;
 
 namespace eg220J {
 	/// <summary>
-	/// The bottom layer of the data-access chain (LAq.U): runs a statement through the operation registered for its
+	/// The bottom layer of the data-access chain (CalendarProviderSetup.U): runs a statement through the operation registered for its
 	/// kind (with the repeated element its table names), following the page continuation ("rows@next") the request
 	/// leaves on a page's last row, and answers the
 	/// schema calls and the connection test through the connection's operations.
 	/// </summary>
-	internal class yfK : ProxyIDataAccess {
-		private readonly ju connection;
+	internal class CalendarDataAccess : ProxyIDataAccess {
+		private readonly CalendarConnection connection;
 
-		public yfK(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (ju)connection;
+		public CalendarDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (CalendarConnection)connection;
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
@@ -40,18 +40,18 @@ namespace eg220J {
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			StatementType type = query.GetStatementType();
 			if(type != StatementType.SELECT && type != StatementType.INSERT && type != StatementType.UPDATE && type != StatementType.DELETE) {
-				throw new RX("500", "Only SELECT, INSERT, UPDATE and DELETE statements run on this provider.");
+				throw new ProviderException("500", "Only SELECT, INSERT, UPDATE and DELETE statements run on this provider.");
 			}
 			yfH<LWL> rows = new yfH<LWL>();
 			LWL input = new LWL();
 			string repeatXPath = connection.Table(query.GetStatement().GetTableName()).GetExtraInfo("other:repeatElementXPath");
-			yfH<LAj> criteriaNotSupported = null;
+			yfH<UnsupportedCriterion> criteriaNotSupported = null;
 			while(true) {
 				if(repeatXPath != null) {
 					input.gd("repeatElementXPath", repeatXPath);
 				}
-				Lus context = connection.Run(type.ToString(), query, input);
-				criteriaNotSupported = (yfH<LAj>)context.Ky("criteriaNotSupported");
+				OperationContext context = connection.Run(type.ToString(), query, input);
+				criteriaNotSupported = (yfH<UnsupportedCriterion>)context.Ky("criteriaNotSupported");
 				yfH<LWL> page = context.Rows;
 				foreach(LWL row in page) {
 					rows.Add(row);
@@ -70,7 +70,7 @@ namespace eg220J {
 			// to the rows that came back.
 			SqlQueryStatement filter = (SqlQueryStatement)query.GetStatement().Clone();
 			filter.SetCriteria(null);
-			foreach(LAj criteria in criteriaNotSupported) {
+			foreach(UnsupportedCriterion criteria in criteriaNotSupported) {
 				filter.SetCriteria(filter.GetCriteria() == null ? (SqlConditionNode)criteria.L : new SqlCondition(filter.GetCriteria(), SqlLogicalOperator.And, (SqlConditionNode)criteria.L));
 			}
 			return RowFilter.Apply(new RowsResultSet(connection.GetColumns(null, null, query.GetStatement().GetTableName()), rows, -1), filter);
@@ -99,7 +99,7 @@ namespace eg220J {
 		}
 	}
 
-	/// <summary>A layer of the chain over yfK (LAq.U); it passes every call on.</summary>
+	/// <summary>A layer of the chain over CalendarDataAccess (CalendarProviderSetup.U); it passes every call on.</summary>
 	internal class yIN : ProxyIDataAccess {
 		public yIN(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}

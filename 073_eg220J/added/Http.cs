@@ -6,25 +6,25 @@ using EvdeFen.Objects;
 
 namespace eg220J {
 	/// <summary>Takes what an HTTP request brings back: each response header (T) and each piece of the body (M, kind 1).</summary>
-	internal interface DI {
+	internal interface IHttpResponseListener {
 		void T(string name, string value);
 
 		void M(int kind, long position, int length, byte[] data);
 	}
 
-	/// <summary>Takes the text a decoder (IW) makes.</summary>
-	internal interface yy {
+	/// <summary>Takes the text a decoder (TextDecoder) makes.</summary>
+	internal interface ITextSink {
 		void h(char[] buffer, int offset, int count);
 	}
 
 	/// <summary>The settings of one request: the URL (the input item's "url"), authorization, content type, timeout.</summary>
-	internal sealed class yZ {
+	internal sealed class RequestSettings {
 		internal readonly string url;
 		internal string authorization;
 		internal string contentType;
 		internal int timeout;
 
-		public yZ(LWL input) {
+		public RequestSettings(LWL input) {
 			url = input.KJ("url");
 		}
 
@@ -44,16 +44,16 @@ namespace eg220J {
 
 	/// <summary>
 	/// One HTTP request (through System.Net's WebRequest): H sends it with a method and the body (e), hands the
-	/// response's headers and body to the listener (f), and throws RX with the status for a status of 400 or more.
+	/// response's headers and body to the listener (f), and throws ProviderException with the status for a status of 400 or more.
 	/// </summary>
-	internal sealed class yM {
-		private readonly yZ settings;
+	internal sealed class HttpRequestSender {
+		private readonly RequestSettings settings;
 		private string body;
-		private DI listener;
+		private IHttpResponseListener listener;
 		private WebResponse response;
 		private int status;
 
-		public yM(yZ settings) {
+		public HttpRequestSender(RequestSettings settings) {
 			this.settings = settings;
 		}
 
@@ -61,7 +61,7 @@ namespace eg220J {
 			this.body = body;
 		}
 
-		public void f(DI listener) {
+		public void f(IHttpResponseListener listener) {
 			this.listener = listener;
 		}
 
@@ -91,7 +91,7 @@ namespace eg220J {
 				response = request.GetResponse();
 			} catch(WebException ex) {
 				if(ex.Response == null) {
-					throw new RX("500", ex.Message);
+					throw new ProviderException("500", ex.Message);
 				}
 				response = ex.Response;
 			}
@@ -112,7 +112,7 @@ namespace eg220J {
 				}
 			}
 			if(status >= 400) {
-				throw new RX(status.ToString(), "HTTP " + status + (httpResponse == null ? "" : " " + httpResponse.StatusDescription));
+				throw new ProviderException(status.ToString(), "HTTP " + status + (httpResponse == null ? "" : " " + httpResponse.StatusDescription));
 			}
 		}
 
@@ -126,7 +126,7 @@ namespace eg220J {
 	}
 
 	/// <summary>Bytes kept from a response: D adds, O is the count, N the UTF-8 text.</summary>
-	internal sealed class DG {
+	internal sealed class ResponseBytes {
 		private readonly MemoryStream bytes = new MemoryStream();
 
 		public void D(byte[] data) {
@@ -143,11 +143,11 @@ namespace eg220J {
 	}
 
 	/// <summary>Decodes bytes in an encoding (a character split over two pieces is kept for the next) and hands the text on.</summary>
-	internal sealed class IW {
+	internal sealed class TextDecoder {
 		private readonly Decoder decoder;
-		private readonly yy sink;
+		private readonly ITextSink sink;
 
-		public IW(string encoding, yy sink) {
+		public TextDecoder(string encoding, ITextSink sink) {
 			this.decoder = (IC.dt(encoding, "UTF8") ? Encoding.UTF8 : Encoding.GetEncoding(encoding)).GetDecoder();
 			this.sink = sink;
 		}

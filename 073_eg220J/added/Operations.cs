@@ -2,12 +2,12 @@ using EvdeFen.Objects;
 
 namespace eg220J {
 	/// <summary>An operation of the provider (select, update, request, schema readers): Fu runs it in a context.</summary>
-	internal interface GR {
-		void Fu(Lus context);
+	internal interface ICalendarOperation {
+		void Fu(OperationContext context);
 	}
 
-	/// <summary>Takes the rows an operation that another one runs (Lus.Eg) writes.</summary>
-	internal interface eR {
+	/// <summary>Takes the rows an operation that another one runs (OperationContext.Eg) writes.</summary>
+	internal interface IRowHandler {
 		void Fp(LWL row);
 	}
 
@@ -17,21 +17,21 @@ namespace eg220J {
 	/// another one runs with a handler, the row is the caller's and goes to the handler; else it goes to the result
 	/// rows (dropped for Cp).
 	/// </summary>
-	internal class Lus {
-		private readonly Lus parent;
+	internal class OperationContext {
+		private readonly OperationContext parent;
 		private readonly LWL input;
-		private readonly eR handler;
+		private readonly IRowHandler handler;
 		private readonly bool keepRows;
 		private readonly KeyValueMap<string, object> objects = new KeyValueMap<string, object>(global::System.StringComparer.OrdinalIgnoreCase);
 		private LWL output = new LWL();
 		private readonly yfH<LWL> rows = new yfH<LWL>();
 
-		public Lus(LWL input) {
+		public OperationContext(LWL input) {
 			this.input = input;
 			this.keepRows = true;
 		}
 
-		private Lus(Lus parent, LWL input, eR handler) {
+		private OperationContext(OperationContext parent, LWL input, IRowHandler handler) {
 			this.parent = parent;
 			this.input = input;
 			this.handler = handler;
@@ -64,7 +64,7 @@ namespace eg220J {
 			return input.gy(name, index);
 		}
 
-		/// <summary>The input item, which the request settings read (yZ).</summary>
+		/// <summary>The input item, which the request settings read (RequestSettings).</summary>
 		public LWL KK() {
 			return input;
 		}
@@ -93,13 +93,13 @@ namespace eg220J {
 		}
 
 		/// <summary>Runs an operation on an input item; each row it writes goes to the handler.</summary>
-		public void Eg(GR operation, LWL input, eR handler) {
-			operation.Fu(new Lus(this, input, handler));
+		public void Eg(ICalendarOperation operation, LWL input, IRowHandler handler) {
+			operation.Fu(new OperationContext(this, input, handler));
 		}
 
 		/// <summary>Runs an operation for what it checks; the rows it writes are dropped.</summary>
-		public void Cp(GR operation, LWL input) {
-			operation.Fu(new Lus(this, input, null));
+		public void Cp(ICalendarOperation operation, LWL input) {
+			operation.Fu(new OperationContext(this, input, null));
 		}
 	}
 }

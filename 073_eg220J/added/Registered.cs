@@ -3,8 +3,8 @@ using EvdeFen.Sql;
 
 namespace eg220J {
 	/// <summary>INSERT: a POST of the values as JSON; the row the service returns is the second output.</summary>
-	internal class LAo : LNN, GR, eR {
-		public void Fu(Lus context) {
+	internal class CalendarInsertOperation : CalendarOperationBase, ICalendarOperation, IRowHandler {
+		public void Fu(OperationContext context) {
 			N(context, StatementType.INSERT);
 			SqlCollection<SqlColumn> columns = cfl.GetStatement().GetColumns();
 			G(columns);
@@ -12,7 +12,7 @@ namespace eg220J {
 			v.gd("url", "https://www.googleapis.com/calendar/v3" + X.t());
 			v.gd("requesttype", "POST");
 			v.gd("repeatElementXPath", "/json");
-			k.Eg(new LAW(), v, this);
+			k.Eg(new CalendarRequestRunner(), v, this);
 		}
 
 		public void Fp(LWL row) {
@@ -22,26 +22,26 @@ namespace eg220J {
 	}
 
 	/// <summary>DELETE of the row the WHERE clause's Id names.</summary>
-	internal class LNA : LNN, GR {
-		public void Fu(Lus context) {
+	internal class CalendarDeleteOperation : CalendarOperationBase, ICalendarOperation {
+		public void Fu(OperationContext context) {
 			N(context, StatementType.DELETE);
 			v.gd("url", "https://www.googleapis.com/calendar/v3" + X.t());
 			v.gd("requesttype", "DELETE");
-			k.Cp(new LAW(), v);
+			k.Cp(new CalendarRequestRunner(), v);
 			k.CT("@affectedrows", "1");
 			k.Kp();
 		}
 	}
 
 	/// <summary>OAUTH: the sign-in with Google's authorization server, which is out of reach here.</summary>
-	internal class LAI : GR {
-		public void Fu(Lus context) {
-			throw new RX("500", "OAuth sign-in is not available; give the OAuthAccessToken connection property.");
+	internal class CalendarOAuthOperation : ICalendarOperation {
+		public void Fu(OperationContext context) {
+			throw new ProviderException("500", "OAuth sign-in is not available; give the OAuthAccessToken connection property.");
 		}
 	}
 
-	/// <summary>Named by LAq as the provider's query evaluation (DbOptions.QueryEvaluation), which nothing reads here.</summary>
-	internal sealed class LAL {
+	/// <summary>Named by CalendarProviderSetup as the provider's query evaluation (DbOptions.QueryEvaluation), which nothing reads here.</summary>
+	internal sealed class CalendarQueryEvaluation {
 	}
 
 	/// <summary>The criteria the service's filters take (DbOptions.SQLCapabilityCriteria).</summary>

@@ -81,8 +81,8 @@ namespace eg220J {
 	}
 
 	/// <summary>LISTTABLES: one row per table (TableName, ExtraInfo).</summary>
-	internal class LAD : GR {
-		public void Fu(Lus context) {
+	internal class ListTablesOperation : ICalendarOperation {
+		public void Fu(OperationContext context) {
 			foreach(string[] table in Schema.Tables) {
 				context.CT("TableName", table[0]);
 				Schema.WriteExtraInfo(context.Ko(), table, 1);
@@ -92,8 +92,8 @@ namespace eg220J {
 	}
 
 	/// <summary>LISTTABLECOLUMNS: one row per column of the input's TableName (ColumnName, DataType, IsKey, IsReadOnly, ExtraInfo).</summary>
-	internal class LAR : GR {
-		public void Fu(Lus context) {
+	internal class ListTableColumnsOperation : ICalendarOperation {
+		public void Fu(OperationContext context) {
 			string tableName = context.KF("TableName");
 			for(int t = 0; t < Schema.Tables.Length; t++) {
 				if(!IC.dt(Schema.Tables[t][0], tableName)) {

@@ -4,8 +4,8 @@ using EvdeFen.Objects;
 
 namespace eg220J {
 	/// <summary>The provider's error: a code (the HTTP-like status the callers give) and its message.</summary>
-	internal class RX : Exception {
-		public RX(string code, string message) : base(message) {
+	internal class ProviderException : Exception {
+		public ProviderException(string code, string message) : base(message) {
 			Code = code;
 		}
 
@@ -13,40 +13,40 @@ namespace eg220J {
 	}
 
 	/// <summary>A row the statement names is not there (the service answered "not found").</summary>
-	internal class ZC : RX {
-		public ZC(string message) : base("404", message) {
+	internal class NotFoundException : ProviderException {
+		public NotFoundException(string message) : base("404", message) {
 		}
 	}
 
 	/// <summary>The service refused the credentials.</summary>
-	internal class Dp : RX {
-		public Dp(string code, string message) : base(code, message) {
+	internal class CredentialsException : ProviderException {
+		public CredentialsException(string code, string message) : base(code, message) {
 		}
 	}
 
 	/// <summary>A message catalogue: h gives a message in a language (the message itself when it has none).</summary>
-	internal interface yq {
+	internal interface ITranslationCatalog {
 		string h(string language, string message);
 	}
 
 	/// <summary>Makes errors from a catalogue's messages in the current UI language.</summary>
-	internal static class De {
+	internal static class MessageErrors {
 		public static readonly string E = "ja";
 
-		public static RX N(yq catalog, string code, string message, params object[] args) {
+		public static ProviderException N(ITranslationCatalog catalog, string code, string message, params object[] args) {
 			string text = catalog.h(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName, message);
-			return new RX(code, args != null && args.Length > 0 ? string.Format(text, args) : text);
+			return new ProviderException(code, args != null && args.Length > 0 ? string.Format(text, args) : text);
 		}
 	}
 
 	/// <summary>A name and value the request builder sends (a path part or a query parameter).</summary>
-	internal sealed class IX {
+	internal sealed class RequestParameter {
 		public string k;
 		public string e;
 		/// <summary>Set when the value went into the path, so the query leaves it out.</summary>
 		internal bool used;
 
-		public IX(string name, string value) {
+		public RequestParameter(string name, string value) {
 			k = name;
 			e = value;
 		}
@@ -83,7 +83,7 @@ namespace eg220J {
 					return column;
 				}
 			}
-			throw new RX("500", "Unknown column: " + name + ".");
+			throw new ProviderException("500", "Unknown column: " + name + ".");
 		}
 
 		public EvdeFen.Sql.ColumnInfo[] P() {
@@ -211,7 +211,7 @@ namespace eg220J {
 			DateTimeStyles styles = local ? DateTimeStyles.AssumeLocal : DateTimeStyles.AssumeUniversal;
 			if(!DateTimeOffset.TryParse(text, CultureInfo.InvariantCulture, styles, out parsed)) {
 				if(strict) {
-					throw new RX("500", "Invalid date value: " + text + ".");
+					throw new ProviderException("500", "Invalid date value: " + text + ".");
 				}
 				return null;
 			}

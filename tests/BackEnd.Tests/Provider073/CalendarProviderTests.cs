@@ -8,14 +8,14 @@ using Xunit;
 namespace BackEnd.Tests.Provider073
 {
     /// <summary>
-    /// The calendar provider's statements through its data-access chain (LAq.U) against a local stand-in of the
+    /// The calendar provider's statements through its data-access chain (CalendarProviderSetup.U) against a local stand-in of the
     /// service. The tests share the service's address, so they run one after another (one class).
     /// </summary>
     public class CalendarProviderTests
     {
         private static IDataAccess Chain(string connectionString)
         {
-            return LAq.U(new ju(connectionString), DataAccessOptions.None);
+            return CalendarProviderSetup.U(new CalendarConnection(connectionString), DataAccessOptions.None);
         }
 
         private static List<object[]> Run(IDataAccess chain, string sql, out int affected)
@@ -174,7 +174,7 @@ namespace BackEnd.Tests.Provider073
             {
                 service.Answer(404, "{\"error\":{\"code\":404,\"message\":\"Not Found\"}}");
                 int affected;
-                ZC error = Assert.Throws<ZC>(() => Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Events WHERE Id = 'gone'", out affected));
+                NotFoundException error = Assert.Throws<NotFoundException>(() => Run(Chain("OAuthAccessToken=t"), "SELECT Id FROM Events WHERE Id = 'gone'", out affected));
 
                 Assert.Equal("A row with that key was not found", error.Message);
                 Assert.EndsWith("/events/gone Bearer t", Assert.Single(service.Requests));
@@ -185,9 +185,9 @@ namespace BackEnd.Tests.Provider073
         public void StatementsWithoutTokenOrIdOrOnAnUnknownTableAreRefusedBeforeAnyRequest()
         {
             int affected;
-            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<RX>(() => Run(Chain(""), "SELECT Id FROM Calendars", out affected)).Message);
-            Assert.Equal("The Id must be specified.", Assert.Throws<RX>(() => Run(Chain("OAuthAccessToken=t"), "DELETE FROM Events WHERE Summary = 'x'", out affected)).Message);
-            Assert.Equal("Unknown table: Nope.", Assert.Throws<RX>(() => Run(Chain("OAuthAccessToken=t"), "SELECT * FROM Nope", out affected)).Message);
+            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<ProviderException>(() => Run(Chain(""), "SELECT Id FROM Calendars", out affected)).Message);
+            Assert.Equal("The Id must be specified.", Assert.Throws<ProviderException>(() => Run(Chain("OAuthAccessToken=t"), "DELETE FROM Events WHERE Summary = 'x'", out affected)).Message);
+            Assert.Equal("Unknown table: Nope.", Assert.Throws<ProviderException>(() => Run(Chain("OAuthAccessToken=t"), "SELECT * FROM Nope", out affected)).Message);
         }
     }
 }

@@ -13,9 +13,9 @@ namespace eg220J
 	/// Select operation for the calendar service: builds the request settings, runs it, then
 	/// follows page tokens until a page comes back empty or no further token is returned.
 	/// </summary>
-	internal class LAf : LNN, GR, eR
+	internal class CalendarSelectOperation : CalendarOperationBase, ICalendarOperation, IRowHandler
 	{
-		private LAW request;
+		private CalendarRequestRunner request;
 
 		/// <summary>
 		/// Gives every column flagged as a mirror value a slot after the existing indexes, taking
@@ -56,9 +56,9 @@ namespace eg220J
 		/// Entry point for a select. The settings have to be fully populated before the first
 		/// request is made, because the request reads them at that moment.
 		/// </summary>
-		public void Fu(Lus context)
+		public void Fu(OperationContext context)
 		{
-			ju connection = (ju)context.Ky("connection");
+			CalendarConnection connection = (CalendarConnection)context.Ky("connection");
 			this.N(context, StatementType.SELECT);
 			string calendarId = this.F.GetExtraInfo("calendarid");
 			if (calendarId != null)
@@ -73,7 +73,7 @@ namespace eg220J
 			{
 				string[] parts = IC.dU(nextRows, "|");
 				this.v.gd("resultsSoFar", parts[0]);
-				this.X.N(new IX("pageToken", parts[1]));
+				this.X.N(new RequestParameter("pageToken", parts[1]));
 			}
 			string tableName = this.F.GetTableName();
 			string absoluteUri = this.X.t();
@@ -131,12 +131,12 @@ namespace eg220J
 					this.dateColumns.Add(columnName);
 				}
 			}
-			this.request = new LAW();
+			this.request = new CalendarRequestRunner();
 			// The colors table uses its own row handler because that response is a single object
 			// that gets expanded into many rows.
 			if (IC.dt(this.cfl.GetStatement().GetTableName(), "colors"))
 			{
-				this.k.Eg(this.request, this.v, new LAf.ColorsRowHandler(context));
+				this.k.Eg(this.request, this.v, new CalendarSelectOperation.ColorsRowHandler(context));
 			}
 			else
 			{
@@ -293,13 +293,13 @@ namespace eg220J
 		/// <summary>
 		/// Turns the flat colors response into one row per calendar or event colour id.
 		/// </summary>
-		private sealed class ColorsRowHandler : eR
+		private sealed class ColorsRowHandler : IRowHandler
 		{
-			private Lus context;
+			private OperationContext context;
 
 			private LXp columnIndexes;
 
-			public ColorsRowHandler(Lus context)
+			public ColorsRowHandler(OperationContext context)
 			{
 				this.context = context;
 				this.columnIndexes = new LXp();

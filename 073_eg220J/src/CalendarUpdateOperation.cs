@@ -12,7 +12,7 @@ namespace eg220J
 	/// Update runs as a PATCH carrying only the changed columns. The reported affected-row count is
 	/// always 1.
 	/// </summary>
-	internal class LAM : LNN, GR, eR
+	internal class CalendarUpdateOperation : CalendarOperationBase, ICalendarOperation, IRowHandler
 	{
 		public string FV()
 		{
@@ -20,7 +20,7 @@ namespace eg220J
 			return a;
 		}
 
-		public void Fu(Lus context)
+		public void Fu(OperationContext context)
 		{
 			this.N(context, StatementType.UPDATE);
 			SqlCollection<SqlColumn> columns = this.cfl.GetStatement().GetColumns();
@@ -30,7 +30,7 @@ namespace eg220J
 			this.v.gd("alldayevent", this.X.A());
 			this.v.gd("requesttype", "PATCH");
 			this.v.gd("repeatElementXPath", "/json");
-			this.k.Eg(new LAW(), this.v, this);
+			this.k.Eg(new CalendarRequestRunner(), this.v, this);
 		}
 
 		public void Fp(LWL row)

@@ -7,14 +7,14 @@ using EvdeFen.Sql;
 namespace eg220J {
 	/// <summary>
 	/// The provider's connection: its properties (from a connection string, names ignoring case) and the runner of
-	/// the operations LAq registers. Tables and columns come from the schema operations (LISTTABLES,
+	/// the operations CalendarProviderSetup registers. Tables and columns come from the schema operations (LISTTABLES,
 	/// LISTTABLECOLUMNS).
 	/// </summary>
-	internal class ju : IDataConnection {
+	internal class CalendarConnection : IDataConnection {
 		private const string OperationPrefix = "MELMETRO.GOOGLECALENDARADOOPS.";
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 
-		public ju(string connectionString) {
+		public CalendarConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -26,10 +26,10 @@ namespace eg220J {
 		/// Runs a registered operation on the connection's properties and the input values; the rows it writes are
 		/// in the returned context.
 		/// </summary>
-		internal Lus Run(string operation, SqlParser query, LWL values) {
-			Type type = LAq.k.j(OperationPrefix + operation);
+		internal OperationContext Run(string operation, SqlParser query, LWL values) {
+			Type type = CalendarProviderSetup.k.j(OperationPrefix + operation);
 			if(type == null) {
-				throw new RX("500", "The operation " + operation + " is not supported.");
+				throw new ProviderException("500", "The operation " + operation + " is not supported.");
 			}
 			LWL input = new LWL();
 			foreach(KeyValuePair<string, string> property in properties) {
@@ -38,10 +38,10 @@ namespace eg220J {
 			if(values != null) {
 				IC.dM(values, input, false);
 			}
-			Lus context = new Lus(input);
+			OperationContext context = new OperationContext(input);
 			context.Put("connection", this);
 			context.Put("query", query);
-			((GR)Activator.CreateInstance(type)).Fu(context);
+			((ICalendarOperation)Activator.CreateInstance(type)).Fu(context);
 			return context;
 		}
 
@@ -49,7 +49,7 @@ namespace eg220J {
 		internal TableInfo Table(string name) {
 			TableInfo[] tables = GetTables(null, null, name);
 			if(tables.Length == 0) {
-				throw new RX("404", "Unknown table: " + name + ".");
+				throw new ProviderException("404", "Unknown table: " + name + ".");
 			}
 			return tables[0];
 		}
@@ -119,7 +119,7 @@ namespace eg220J {
 		}
 
 		public object GetDbOption(DbOptions option) {
-			return LAq.V.GetConfigAsObject(option);
+			return CalendarProviderSetup.V.GetConfigAsObject(option);
 		}
 
 		public void RegisterFunction(IFunction function) {

@@ -13,30 +13,30 @@ namespace eg220J
 	/// Performs one HTTP request and streams the JSON response into rows while applying the limit
 	/// and capturing the next-page token.
 	/// </summary>
-	internal class LAW : GR, Lf, yL, yy, DI
+	internal class CalendarRequestRunner : ICalendarOperation, Lf, yL, ITextSink, IHttpResponseListener
 	{
-		private IW decoder;
+		private TextDecoder decoder;
 
 		private bool emptyPage;
 
 		private string tableName;
 
-		public void Fu(Lus context)
+		public void Fu(OperationContext context)
 		{
-			this.decoder = new IW("UTF8", this);
-			this.responseBuffer = new DG();
+			this.decoder = new TextDecoder("UTF8", this);
+			this.responseBuffer = new ResponseBytes();
 			this.nextPageToken = "";
 			string accessToken = context.KF("oauthaccesstoken");
 			if (IC.Ui(accessToken))
 			{
 				// A missing token fails here, before any network call is made.
-				throw LAp.D("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
+				throw CalendarErrors.D("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
 			}
 			// A limit of -1 means there is no limit. resultssofar carries the count of rows
 			// already returned on earlier pages.
 			this.limit = IC.Ui(context.KF("limit")) ? -1 : IC.Ug(context.KF("limit"));
 			this.resultsSoFar = IC.Ui(context.KF("resultssofar")) ? 0 : IC.Ug(context.KF("resultssofar"));
-			yZ settings = new yZ(context.KK());
+			RequestSettings settings = new RequestSettings(context.KK());
 			settings.I("Bearer " + accessToken);
 			settings.ut("application/json");
 			this.tableName = context.KF("tableName");
@@ -45,20 +45,20 @@ namespace eg220J
 			{
 				settings.ag(10000);
 			}
-			this.httpClient = new yM(settings);
+			this.httpClient = new HttpRequestSender(settings);
 			this.httpClient.e(context.KF("postdata"));
 			this.httpClient.f(this);
-			this.jsonParser = new Lj(context);
+			this.jsonParser = new JsonRowReader(context);
 			this.jsonParser.Y(this);
 			this.jsonParser.f(true);
 			this.jsonParser.t("|");
-			this.jsonParser.H(Lj.adx);
+			this.jsonParser.H(JsonRowReader.adx);
 			this.ConfigureParser(context);
 			try
 			{
 				this.httpClient.H(context.KF("requesttype"));
 			}
-			catch (RX requestError)
+			catch (ProviderException requestError)
 			{
 				this.HandleRequestError(requestError);
 			}
@@ -95,7 +95,7 @@ namespace eg220J
 			}
 		}
 
-		private void HandleRequestError(RX error)
+		private void HandleRequestError(ProviderException error)
 		{
 			string response = this.responseBuffer.N();
 			int status = this.httpClient.C();
@@ -107,16 +107,16 @@ namespace eg220J
 			bool authenticationFailed = status == 401 && response != null && response.Contains("Request had invalid authentication credentials. Expected OAuth 2 access token, login cookie or other valid authentication credential");
 			if (rowNotFound)
 			{
-				throw new ZC("A row with that key was not found");
+				throw new NotFoundException("A row with that key was not found");
 			}
 			if (authenticationFailed)
 			{
-				throw new Dp("401", IC.ST(error));
+				throw new CredentialsException("401", IC.ST(error));
 			}
 			throw error;
 		}
 
-		private void ConfigureParser(Lus context)
+		private void ConfigureParser(OperationContext context)
 		{
 			LXp pageXPaths = new LXp();
 			LXp aggregateXPaths = new LXp();
@@ -142,7 +142,7 @@ namespace eg220J
 			this.jsonParser.k(pageXPaths, repeatXPaths, true);
 		}
 
-		public void q(Lus context)
+		public void q(OperationContext context)
 		{
 			this.rowCount++;
 			LWL row = context.Ko();
@@ -274,7 +274,7 @@ namespace eg220J
 			return result;
 		}
 
-		private Lj jsonParser = null;
+		private JsonRowReader jsonParser = null;
 
 		private global::System.Exception writeError = null;
 
@@ -286,11 +286,11 @@ namespace eg220J
 
 		private int resultsSoFar = 0;
 
-		private DG responseBuffer = new DG();
+		private ResponseBytes responseBuffer = new ResponseBytes();
 
 		private string nextPageToken = "";
 
-		private yM httpClient = null;
+		private HttpRequestSender httpClient = null;
 
 		private string contentType = "";
 	}

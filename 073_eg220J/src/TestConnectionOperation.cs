@@ -11,7 +11,7 @@ namespace eg220J
 	/// <summary>
 	/// Connection test: a GET on the colors endpoint, which succeeds only if the token is accepted.
 	/// </summary>
-	internal class LAu : LNN, GR
+	internal class TestConnectionOperation : CalendarOperationBase, ICalendarOperation
 	{
 		public string FV()
 		{
@@ -19,13 +19,13 @@ namespace eg220J
 			return a;
 		}
 
-		public void Fu(Lus context)
+		public void Fu(OperationContext context)
 		{
 			this.N(context);
 			this.v.gd("url", "https://www.googleapis.com/calendar/v3/colors");
 			this.v.gd("requestType", "GET");
 			this.v.gd("repeatElementXPath", "/json");
-			this.k.Cp(new LAW(), this.v);
+			this.k.Cp(new CalendarRequestRunner(), this.v);
 		}
 	}
 }

@@ -11,9 +11,9 @@ namespace eg220J
 	/// <summary>
 	/// Pairs a value with its operation rank.
 	/// </summary>
-	internal class LAj
+	internal class UnsupportedCriterion
 	{
-		public LAj(object value, OperationRank rank)
+		public UnsupportedCriterion(object value, OperationRank rank)
 		{
 			this.L = value;
 			this.X = rank;

@@ -12,11 +12,11 @@ namespace eg220J
 	/// <summary>
 	/// Error messages, with Japanese translations keyed on the exact English text.
 	/// </summary>
-	internal class LAp : yq
+	internal class CalendarErrors : ITranslationCatalog
 	{
 		private yZR<string, string> japaneseMessages = null;
 
-		protected internal LAp()
+		protected internal CalendarErrors()
 		{
 			this.japaneseMessages = new yZR<string, string>();
 			this.japaneseMessages.l("The Id and CalendarId must be specified.", "IdとCalendarIdを指定する必要があります。");
@@ -40,7 +40,7 @@ namespace eg220J
 		public string h(string language, string message)
 		{
 			string result = message;
-			if (language.Equals(De.E))
+			if (language.Equals(MessageErrors.E))
 			{
 				string translated = this.japaneseMessages.j(message);
 				if (!IC.Ui(translated))
@@ -51,12 +51,12 @@ namespace eg220J
 			return result;
 		}
 
-		public static RX D(string code, string message, params object[] args)
+		public static ProviderException D(string code, string message, params object[] args)
 		{
-			RX error = De.N(LAp.V, code, message, args);
+			ProviderException error = MessageErrors.N(CalendarErrors.V, code, message, args);
 			return error;
 		}
 
-		public static LAp V = new LAp();
+		public static CalendarErrors V = new CalendarErrors();
 	}
 }

@@ -11,7 +11,7 @@ namespace eg220J
 	/// <summary>
 	/// Holds a column filter: name, comparison, value and table. The comparison defaults to NONE.
 	/// </summary>
-	internal class LAX
+	internal class ColumnFilter
 	{
 		public string I()
 		{

@@ -8,32 +8,32 @@ namespace eg220J {
 	/// (cfl), its table (F) and columns (T), builds the request (X) from the statement and starts the request's
 	/// input item (v).
 	/// </summary>
-	internal abstract class LNN {
-		protected Lus k;
+	internal abstract class CalendarOperationBase {
+		protected OperationContext k;
 		protected LWL v;
-		protected ju V;
+		protected CalendarConnection V;
 		protected SqlParser cfl;
 		protected TableInfo F;
 		protected GV T;
-		protected LNZ X;
+		protected CalendarRequestBuilder X;
 
-		protected void N(Lus context) {
+		protected void N(OperationContext context) {
 			k = context;
-			V = (ju)context.Ky("connection");
+			V = (CalendarConnection)context.Ky("connection");
 			v = new LWL();
 		}
 
-		protected void N(Lus context, StatementType statementType) {
+		protected void N(OperationContext context, StatementType statementType) {
 			N(context);
 			cfl = (SqlParser)context.Ky("query");
 			string tableName = cfl.GetStatement().GetTableName();
 			F = V.Table(tableName);
 			T = new GV(V.GetColumns(null, null, F.GetTableName()));
-			X = new LNZ();
+			X = new CalendarRequestBuilder();
 			X.set_Table(F);
 			X.set_ColumnsInfo(T);
 			X.Build_SqlStatemet(cfl.GetStatement(), statementType);
-			// The conditions the service does not take, which the chain (yfK) applies to the rows that come back.
+			// The conditions the service does not take, which the chain (CalendarDataAccess) applies to the rows that come back.
 			context.Put("criteriaNotSupported", X.Get_CriteriaNotSupported());
 		}
 
@@ -42,7 +42,7 @@ namespace eg220J {
 			foreach(SqlColumn column in columns) {
 				ColumnInfo info = T.v(column.GetColumnName());
 				if(info.GetIsReadonly()) {
-					throw new RX("500", IC.Ce("The column {1} is read-only in the [{0}] table.", new string[] { F.GetTableName(), info.GetColumnName() }));
+					throw new ProviderException("500", IC.Ce("The column {1} is read-only in the [{0}] table.", new string[] { F.GetTableName(), info.GetColumnName() }));
 				}
 			}
 		}
@@ -51,9 +51,9 @@ namespace eg220J {
 		/// The JSON body of the values: each under its internal name, where '_' goes one object down
 		/// (start_dateTime gives {"start":{"dateTime":...}}); booleans and numbers as such.
 		/// </summary>
-		protected string f(yfH<LNZ.SqlParam> parameters) {
+		protected string f(yfH<CalendarRequestBuilder.SqlParam> parameters) {
 			JObject body = new JObject();
-			foreach(LNZ.SqlParam parameter in parameters) {
+			foreach(CalendarRequestBuilder.SqlParam parameter in parameters) {
 				string internalName = parameter.ColumnInfo.GetExtraInfo("other:internalcolumnname");
 				string[] path = (IC.Ui(internalName) ? parameter.ColumnName : internalName).Split('_');
 				JObject parent = body;
@@ -92,24 +92,24 @@ namespace eg220J {
 	}
 
 	/// <summary>The operations' names for the request builder's members.</summary>
-	internal static class LNZMembers {
-		public static void N(this LNZ request, IX parameter) {
+	internal static class CalendarRequestBuilderMembers {
+		public static void N(this CalendarRequestBuilder request, RequestParameter parameter) {
 			request.set_services(parameter);
 		}
 
-		public static string t(this LNZ request) {
+		public static string t(this CalendarRequestBuilder request) {
 			return request.get_ServiceRequest();
 		}
 
-		public static bool k(this LNZ request) {
+		public static bool k(this CalendarRequestBuilder request) {
 			return request.get_CollectionRequest();
 		}
 
-		public static string A(this LNZ request) {
+		public static string A(this CalendarRequestBuilder request) {
 			return request.Get_Allday();
 		}
 
-		public static yfH<LNZ.SqlParam> O(this LNZ request, SqlCollection<SqlColumn> columns) {
+		public static yfH<CalendarRequestBuilder.SqlParam> O(this CalendarRequestBuilder request, SqlCollection<SqlColumn> columns) {
 			return request.Get_SqlParams(columns);
 		}
 	}

@@ -9,10 +9,10 @@ using Newtonsoft.Json.Linq;
 namespace eg220J {
 	/// <summary>Takes each row the JSON reader makes, in the reader's context (the row is the context's Ko).</summary>
 	internal interface Lf {
-		void q(Lus context);
+		void q(OperationContext context);
 	}
 
-	/// <summary>Marks a request operation (LAW); nothing is called through it.</summary>
+	/// <summary>Marks a request operation (CalendarRequestRunner); nothing is called through it.</summary>
 	internal interface yL {
 	}
 
@@ -24,11 +24,11 @@ namespace eg220J {
 	/// comma-separated path (N) every value is one more value of the name. The text comes in pieces (r) and is read
 	/// at the end (P); rows go to the listener (Y), or are kept (x) when there is none.
 	/// </summary>
-	internal sealed class Lj {
+	internal sealed class JsonRowReader {
 		/// <summary>Name mode: a value is named by its path below the row, joined with '_' (else by its own name).</summary>
 		public const int adx = 1;
 
-		private readonly Lus context;
+		private readonly OperationContext context;
 		private Lf listener;
 		private bool arrayValues;
 		private string pathSeparator;
@@ -45,7 +45,7 @@ namespace eg220J {
 		private readonly yfH<LWL> kept = new yfH<LWL>();
 		private int count;
 
-		public Lj(Lus context) {
+		public JsonRowReader(OperationContext context) {
 			this.context = context;
 		}
 
@@ -115,7 +115,7 @@ namespace eg220J {
 				return;
 			}
 			if(contentType != null && !IC.U(contentType, "json", true)) {
-				throw new RX("500", "The service answered with " + contentType + ", not JSON.");
+				throw new ProviderException("500", "The service answered with " + contentType + ", not JSON.");
 			}
 			Read(body);
 		}
@@ -149,7 +149,7 @@ namespace eg220J {
 					root = JToken.ReadFrom(reader);
 				}
 			} catch(JsonException ex) {
-				throw new RX("500", "The response is not valid JSON: " + ex.Message);
+				throw new ProviderException("500", "The response is not valid JSON: " + ex.Message);
 			}
 			List<JObject> rows = new List<JObject>();
 			foreach(string repeatPath in repeatPaths) {

@@ -3,24 +3,24 @@ using EvdeFen.Sql;
 
 namespace eg220J
 {
-	internal class LNZ
+	internal class CalendarRequestBuilder
 	{
 		#region Private Members
-		private yfH<IX> serviceParams = new yfH<IX>();
-		private yfH<LNZ.SqlParam> sqlParams = new yfH<LNZ.SqlParam>();
+		private yfH<RequestParameter> serviceParams = new yfH<RequestParameter>();
+		private yfH<CalendarRequestBuilder.SqlParam> sqlParams = new yfH<CalendarRequestBuilder.SqlParam>();
 		private GV columnsInfo;
 		private bool idSpecified = false;
 		private EvdeFen.Sql.TableInfo table;
 		private EvdeFen.Sql.StatementType statementType = EvdeFen.Sql.StatementType.UNKNOWN;
-		private yfH<LAj> unsupportedCriteria = new yfH<LAj>();
-		private System.Collections.Generic.Dictionary<IX, EvdeFen.Sql.SqlExpression> criteriaParams = new System.Collections.Generic.Dictionary<IX, EvdeFen.Sql.SqlExpression>();
+		private yfH<UnsupportedCriterion> unsupportedCriteria = new yfH<UnsupportedCriterion>();
+		private System.Collections.Generic.Dictionary<RequestParameter, EvdeFen.Sql.SqlExpression> criteriaParams = new System.Collections.Generic.Dictionary<RequestParameter, EvdeFen.Sql.SqlExpression>();
 		private RC dateValue;
 		private EvdeFen.Sql.SqlStatement statement;
 		#endregion // Private Members
 
 		#region Public Members
 		#region set_services
-		public void set_services(IX serviceParam)
+		public void set_services(RequestParameter serviceParam)
 		{
 			this.serviceParams.Add(serviceParam);
 		}
@@ -45,11 +45,11 @@ namespace eg220J
 		{
 			string servicePath = CM.O(this.serviceParams, get_OperationPath(), true, true, true);
 			// A condition that the path does not take is applied to the rows that come back, not sent as an ignored parameter.
-			foreach (System.Collections.Generic.KeyValuePair<IX, EvdeFen.Sql.SqlExpression> criteriaParam in this.criteriaParams)
+			foreach (System.Collections.Generic.KeyValuePair<RequestParameter, EvdeFen.Sql.SqlExpression> criteriaParam in this.criteriaParams)
 			{
 				if (!criteriaParam.Key.used && this.serviceParams.Remove(criteriaParam.Key))
 				{
-					this.unsupportedCriteria.Add(new LAj(criteriaParam.Value, EvdeFen.Sql.OperationRank.Where));
+					this.unsupportedCriteria.Add(new UnsupportedCriterion(criteriaParam.Value, EvdeFen.Sql.OperationRank.Where));
 				}
 			}
 			string serviceRequest = servicePath + CM.l(this.serviceParams, true);
@@ -93,14 +93,14 @@ namespace eg220J
 				Build_SqlExpression(sqlStatement.GetCriteria());
 				if (!idSpecified)
 				{
-					throw LAp.D("500", "The Id must be specified.", new object[0]);
+					throw CalendarErrors.D("500", "The Id must be specified.", new object[0]);
 				}
 			}
 		}
 		#endregion // Build_SqlStatemet
 
 		#region Get_SqlParam
-		public LNZ.SqlParam Get_SqlParam(yfH<LNZ.SqlParam> sqlParams,string columnName)
+		public CalendarRequestBuilder.SqlParam Get_SqlParam(yfH<CalendarRequestBuilder.SqlParam> sqlParams,string columnName)
 		{
 			for (int i = 0;i <sqlParams.gX ();i ++)
 			{
@@ -114,7 +114,7 @@ namespace eg220J
 		#endregion // Get_SqlParam
 
 		#region Get_SqlParams
-		public yfH<LNZ.SqlParam> Get_SqlParams(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> sqlColumnCollection)
+		public yfH<CalendarRequestBuilder.SqlParam> Get_SqlParams(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> sqlColumnCollection)
 		{
 			bool isInsert = statementType == EvdeFen.Sql.StatementType.INSERT;
 			foreach(EvdeFen.Sql.SqlColumn sqlColumn in sqlColumnCollection)
@@ -133,7 +133,7 @@ namespace eg220J
 				}
 				catch(System.Exception exception)
 				{
-					throw new RX ("500",IC.ST(exception));
+					throw new ProviderException ("500",IC.ST(exception));
 				}
 				if((mtdColInfo != null) && (!isInsert || !IC.Ui(value)))
 				{
@@ -145,18 +145,18 @@ namespace eg220J
 						}
 						else
 						{
-							throw new RX("500", IC.Ce("The column {1} is read-only in the [{0}] table.", new string[] { this.table.GetTableName(), mtdColInfo.GetColumnName() }));
+							throw new ProviderException("500", IC.Ce("The column {1} is read-only in the [{0}] table.", new string[] { this.table.GetTableName(), mtdColInfo.GetColumnName() }));
 						}
 					}
 					if (IC.dt(this.table.GetTableName(), "AccessControlRules") && IC.dt(mtdColInfo.GetColumnName(), "CalendarId"))
 					{
 						if (isInsert)
 						{
-							serviceParams.Add(new IX(columnName, value));
+							serviceParams.Add(new RequestParameter(columnName, value));
 						}
 						else
 						{
-							throw new RX("500", IC.Ce("The column {1} is read-only in the [{0}] table.", new string[] { this.table.GetTableName(), mtdColInfo.GetColumnName() }));
+							throw new ProviderException("500", IC.Ce("The column {1} is read-only in the [{0}] table.", new string[] { this.table.GetTableName(), mtdColInfo.GetColumnName() }));
 						}
 					}
 					if ((mtdColInfo.GetDataType() == 5) ||  (mtdColInfo.GetDataType() == 17) || (mtdColInfo.GetDataType() == 6))
@@ -173,7 +173,7 @@ namespace eg220J
 					}
 					if((statementType == EvdeFen.Sql.StatementType.INSERT || statementType == EvdeFen.Sql.StatementType.UPDATE) && LXe.I (columnName, "sendNotification"))
 					{
-						serviceParams.Add(new IX(mtdColInfo.GetExtraInfo("other:internalcolumnname"), IC.Um(IC.Z(value, false).ToString())));
+						serviceParams.Add(new RequestParameter(mtdColInfo.GetExtraInfo("other:internalcolumnname"), IC.Um(IC.Z(value, false).ToString())));
 					}
 					else if((statementType == EvdeFen.Sql.StatementType.INSERT || statementType == EvdeFen.Sql.StatementType.UPDATE) && IC.Z(mtdColInfo.GetExtraInfo("other:isPathParameter"),false))
 					{
@@ -182,11 +182,11 @@ namespace eg220J
 						{
 							internalColumnName = columnName;
 						}
-						serviceParams.Add(new IX(internalColumnName, value));
+						serviceParams.Add(new RequestParameter(internalColumnName, value));
 					}
 					else
 					{
-						sqlParams.Add(new LNZ.SqlParam(columnName, value, mtdColInfo));
+						sqlParams.Add(new CalendarRequestBuilder.SqlParam(columnName, value, mtdColInfo));
 					}
 				}
 			}
@@ -197,11 +197,11 @@ namespace eg220J
 		#endregion // Get_SqlParams
 
 		#region AddConferenceDataVersion
-		private void AddConferenceDataVersion (EvdeFen.Sql.StatementType statementType, yfH<IX> serviceParams)
+		private void AddConferenceDataVersion (EvdeFen.Sql.StatementType statementType, yfH<RequestParameter> serviceParams)
 		{
 			if ((statementType == EvdeFen.Sql.StatementType.INSERT || statementType == EvdeFen.Sql.StatementType.UPDATE) && IC.Z(this.table.GetExtraInfo("other:isEventsTable"),false))
 			{
-				serviceParams.Add(new IX("conferenceDataVersion", "1"));
+				serviceParams.Add(new RequestParameter("conferenceDataVersion", "1"));
 			}
 		}
 		#endregion // AddConferenceDataVersion
@@ -215,7 +215,7 @@ namespace eg220J
 			}
 			if (sqlQuery.GetLimit() > -1)
 			{
-				serviceParams.Add(new IX("maxResults", sqlQuery.GetLimit().ToString()));
+				serviceParams.Add(new RequestParameter("maxResults", sqlQuery.GetLimit().ToString()));
 			}
 			GetOrderBy(sqlQuery);
 		}
@@ -235,7 +235,7 @@ namespace eg220J
 					{
 						columnInfo = columnsInfo.v(column.GetColumnName());
 					}
-					catch(RX)
+					catch(ProviderException)
 					{
 					}
 					if(columnInfo != null)
@@ -249,7 +249,7 @@ namespace eg220J
 							}
 							if(!IC.Ui(orderByValue))
 							{
-								serviceParams.Add(new IX("orderBy", orderByValue));
+								serviceParams.Add(new RequestParameter("orderBy", orderByValue));
 							}
 						}
 					}
@@ -299,7 +299,7 @@ namespace eg220J
 					string rightFilterColumnname = leftFilter.Su().GetColumnName();
 					if(LXe.I (rightFilterColumnname,"singleevents"))
 					{
-						this.serviceParams.Add(new IX("singleEvents", rightFilter.V));
+						this.serviceParams.Add(new RequestParameter("singleEvents", rightFilter.V));
 						return true;
 					}
 					else if((leftFilterdatatype == 6 || leftFilterdatatype == 5) )
@@ -311,7 +311,7 @@ namespace eg220J
 							{
 								dateValue.QG(-1);
 							}
-							this.serviceParams.Add(new IX("timeMax", dateValue.Mp("")));
+							this.serviceParams.Add(new RequestParameter("timeMax", dateValue.Mp("")));
 							return true;
 						}
 						else if(leftFilter.Si().Equals("end_dateTime") && (comparisonType == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL || comparisonType == EvdeFen.Sql.ComparisonType.BIGGER))
@@ -320,7 +320,7 @@ namespace eg220J
 							{
 								dateValue.QG(1);
 							}
-							this.serviceParams.Add(new IX("timeMin", dateValue.Mp("")));
+							this.serviceParams.Add(new RequestParameter("timeMin", dateValue.Mp("")));
 							return true;
 						}
 						else if(leftFilter.Si().Equals("Updated") && (comparisonType == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL || comparisonType == EvdeFen.Sql.ComparisonType.BIGGER))
@@ -329,7 +329,7 @@ namespace eg220J
 							{
 								dateValue.QG(1);
 							}
-							this.serviceParams.Add(new IX("updatedMin", dateValue.Mp("")));
+							this.serviceParams.Add(new RequestParameter("updatedMin", dateValue.Mp("")));
 							return true;
 						}
 					}
@@ -339,13 +339,13 @@ namespace eg220J
 						{
 							idSpecified= leftFilter.t.GetIsKey() && (!IC.dt(leftFilter.Su().GetColumnName(), "calendarid") || (!IC.dt(table.GetTableName(), "AllCalendars") && (!IC.dt(this.table.GetTableName(), "AccessControlRules"))));
 						}
-						this.serviceParams.Add(new IX(leftFilter.Si(), rightFilter.V));
+						this.serviceParams.Add(new RequestParameter(leftFilter.Si(), rightFilter.V));
 						this.criteriaParams.Add(this.serviceParams.CR(this.serviceParams.gX() - 1), sqlExpression);
 						return true;
 					}
 				}
 			}
-			this.unsupportedCriteria.Add(new LAj(sqlExpression, EvdeFen.Sql.OperationRank.Where));
+			this.unsupportedCriteria.Add(new UnsupportedCriterion(sqlExpression, EvdeFen.Sql.OperationRank.Where));
 			return false;
 		}
 		#endregion // Build_SqlExpression
@@ -397,11 +397,11 @@ namespace eg220J
 		{
 			if(this.serviceParams != null)
 			{
-				using (LXj<IX> enumerator = this.serviceParams.A())
+				using (LXj<RequestParameter> enumerator = this.serviceParams.A())
 				{
 				while(enumerator.MoveNext())
 				{
-					IX servicePar = enumerator.Current;
+					RequestParameter servicePar = enumerator.Current;
 					if(IC.dt(servicePar.k, "singleEvents"))
 					{
 						return IC.b(servicePar.e,true);
@@ -422,16 +422,16 @@ namespace eg220J
 				calendarIds = CM.Ij(statement.GetColumns(), "calendarId");
 				if(IC.Ui(calendarIds))
 				{
-					throw LAp.D("500", "The CalendarId must be specified.", new object[0]);
+					throw CalendarErrors.D("500", "The CalendarId must be specified.", new object[0]);
 				}
 			}
 			else
 			{
-				using (LXj<IX> enumerator = this.serviceParams.A())
+				using (LXj<RequestParameter> enumerator = this.serviceParams.A())
 				{
 				while(enumerator.MoveNext())
 				{
-					IX servicePar = enumerator.Current;
+					RequestParameter servicePar = enumerator.Current;
 					if(IC.dt(servicePar.k, "calendarId"))
 					{
 						calendarIds = servicePar.e;
@@ -467,9 +467,9 @@ namespace eg220J
 		#endregion // Get_Allday
 
 		#region Get_CriteriaNotSupported
-		public yfH<LAj> Get_CriteriaNotSupported()
+		public yfH<UnsupportedCriterion> Get_CriteriaNotSupported()
 		{
-			yfH<LAj> criteriaNotSupported = this.unsupportedCriteria;
+			yfH<UnsupportedCriterion> criteriaNotSupported = this.unsupportedCriteria;
 			return criteriaNotSupported;
 		}
 		#endregion // Get_CriteriaNotSupported
