@@ -1,7 +1,7 @@
 // The cycle the part's registered operations run in, written from their callers: the bottom layer of the data
 // access (CoreDataAccess) runs LISTTABLES, LISTCOLUMNS and SELECT of the connection's schema; an operation is
 // configured from its context (ConnectorBase), a table's columns are listed from its metadata request
-// (MetadataTableBase) and a SELECT is sent page by page (rNP). Requests go through the part's HTTP request operation
+// (MetadataTableBase) and a SELECT is sent page by page (PagedSelectBase). Requests go through the part's HTTP request operation
 // (PagedQueryExecutor, JSON rows) in Runtime.cs.
 using System;
 using System.Collections.Generic;
@@ -129,7 +129,7 @@ namespace HubSpotConnector {
 				throw new NotSupportedException("The " + parser.GetStatementType() + " operations of the HubSpot schemas are not in this part.");
 			}
 			ActionContext context = Context(new ResultRow(), parser);
-			rNP operation = (rNP)Written(Operation("SELECT"), typeof(rNP));
+			PagedSelectBase operation = (PagedSelectBase)Written(Operation("SELECT"), typeof(PagedSelectBase));
 			operation.Execute(context);
 			List<ColumnInfo> columns = new List<ColumnInfo>(((PropertyGroup)operation.b).j());
 			bool listed = StringHelper.oE((string)operation.K, "get") || StringHelper.oE((string)operation.K, "post");
@@ -771,7 +771,7 @@ namespace HubSpotConnector {
 	/// the number of rows of the page, Y the page size asked for and O a full page's size; L is the map of the
 	/// rows' names and o the columns found among them.
 	/// </summary>
-	public partial class rNP : ConnectorBase {
+	public partial class PagedSelectBase : ConnectorBase {
 		public string V = "0";
 		public bool W = true;
 		public new int F;
@@ -784,7 +784,7 @@ namespace HubSpotConnector {
 		public bool IsListMembershipTable;
 		public bool IsAssociationTable;
 
-		public rNP() {
+		public PagedSelectBase() {
 		}
 
 		public void Execute(ActionContext context) {

@@ -4,7 +4,7 @@
 // stands off the query path refuses (NotInPart); those of outside libraries (XML signature, certificate, codec and
 // cipher engines, Windows CNG) refuse as such. The query path's types are written out in Runtime.cs, Requests.cs,
 // Query.cs, HubSpotQueries.cs, Collections.cs, Records.cs, Json.cs, SqlUtilities.cs and Text.cs; the operations' cycle
-// (the bottom data-access layer, ConnectorBase's configuration, MetadataTableBase, rNP) and the members it calls in
+// (the bottom data-access layer, ConnectorBase's configuration, MetadataTableBase, PagedSelectBase) and the members it calls in
 // Cycle.cs.
 using System;
 using System.Collections.Generic;

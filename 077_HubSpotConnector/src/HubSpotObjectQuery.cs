@@ -13,7 +13,7 @@ namespace HubSpotConnector
     /// body, offset paging), URL-parameter filtering, or a plain GET, and between a single
     /// aggregate row or paged results.
     /// </summary>
-    internal class HubSpotObjectQuery : rNP
+    internal class HubSpotObjectQuery : PagedSelectBase
     {
         public HubSpotObjectQuery()
         {
