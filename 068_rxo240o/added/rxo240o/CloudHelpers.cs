@@ -37,7 +37,7 @@ namespace rxo240o {
 	/// the account, the method, the headers and the body length (-1 without a body).
 	/// </summary>
 	internal static class NMQ {
-		public static iN B(EvdeFen.Sql.IDataConnection connection, JOZ schema, string url, string account, string method, JZe headers, int length) {
+		public static iN B(EvdeFen.Sql.IDataConnection connection, OperationRecord schema, string url, string account, string method, JZe headers, int length) {
 			iN options = new iN();
 			options.Connection = connection;
 			options.Schema = schema;
@@ -53,7 +53,7 @@ namespace rxo240o {
 	/// <summary>The options NMQ.B gives a data-lake request (JQ).</summary>
 	internal partial class iN {
 		public EvdeFen.Sql.IDataConnection Connection;
-		public JOZ Schema;
+		public OperationRecord Schema;
 		public string Url;
 		public string Account;
 		public string Method;

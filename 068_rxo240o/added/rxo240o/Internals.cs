@@ -17,7 +17,7 @@ namespace rxo240o {
 		public string E(string p0) { throw Bundled.Missing(); }
 	}
 
-	internal partial class CCS {
+	internal partial class ConnectionSettings {
 		public object m() { throw Bundled.Missing(); }
 		public object wI() { throw Bundled.Missing(); }
 	}
@@ -1654,9 +1654,9 @@ namespace rxo240o {
 
 	internal partial class iOi {
 		public EvdeFen.Sql.IDataConnection a() { throw Bundled.Missing(); }
-		public JOZ d() { return settings; }
+		public OperationRecord d() { return settings; }
 		public string s(string p0) { return settings.vR(p0); }
-		public ixB n() { throw Bundled.Missing(); }
+		public StorageLocation n() { throw Bundled.Missing(); }
 		public object cx() { throw Bundled.Missing(); }
 		public object m() { throw Bundled.Missing(); }
 		public object j() { throw Bundled.Missing(); }
@@ -1807,8 +1807,8 @@ namespace rxo240o {
 		public ixZ(object p0, object p1, string p2, bool p3, long p4, long p5) { }
 		public ixZ(object p0, string p1, string p2, bool p3) { }
 		public bool V() { throw Bundled.Missing(); }
-		public ixZ(ixB p0, string p1, string p2, bool p3) { }
-		public ixZ(ixB p0, string p1, string p2, bool p3, long p4, long p5) { }
+		public ixZ(StorageLocation p0, string p1, string p2, bool p3) { }
+		public ixZ(StorageLocation p0, string p1, string p2, bool p3, long p4, long p5) { }
 	}
 
 	internal class iY {

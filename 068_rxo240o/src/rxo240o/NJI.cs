@@ -6,13 +6,13 @@ namespace rxo240o
 	/// Read-only view of a range's first row; writes and structure changes throw, except the call
 	/// forwarded in RP.
 	/// </summary>
-	internal class NJi : NJQ
+	internal class NJi : CellReaderBase
 	{
-		private NJQ inner;
+		private CellReaderBase inner;
 		private bool columnNames;
 		private bool useColumnLetterNames;
 
-		public NJi(NJQ reader, bool columnNames, bool useColumnLetterNames)
+		public NJi(CellReaderBase reader, bool columnNames, bool useColumnLetterNames)
 		{
 			inner = reader;
 			this.columnNames = columnNames;

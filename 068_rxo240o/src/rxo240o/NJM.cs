@@ -6,12 +6,12 @@ namespace rxo240o
 	/// View of a range without its first row; cursor moves are also applied to the wrapped reader,
 	/// so both point at the same cell.
 	/// </summary>
-	internal class NJM : NJQ
+	internal class NJM : CellReaderBase
 	{
-		private NJQ inner;
+		private CellReaderBase inner;
 		private bool isEmpty;
 
-		public NJM(NJQ reader)
+		public NJM(CellReaderBase reader)
 		{
 			inner = reader;
 			s = inner.s.V();

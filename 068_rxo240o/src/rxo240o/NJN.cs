@@ -6,11 +6,11 @@ namespace rxo240o
 	/// Cell reader over a bounded area that sends every cursor move and cell write on to
 	/// workReader.
 	/// </summary>
-	internal class NJN : NJQ
+	internal class NJN : CellReaderBase
 	{
 		private NMf workReader;
 
-		public NJN(NMf workReader, NMM workBounds)
+		public NJN(NMf workReader, CellArea workBounds)
 		{
 			this.workReader = workReader;
 			// The bounds object is used as given, so widening it on writes also changes it for

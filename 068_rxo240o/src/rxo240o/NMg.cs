@@ -211,7 +211,7 @@ namespace rxo240o {
             return DecodeEscapes(value);
         }
         /// <summary>Replaces unknown row/col numbers with the provided ones.</summary>
-        public static NMM H(NMM target, NMM defaults) {
+        public static CellArea H(CellArea target, CellArea defaults) {
             if (target.y()) {
                 target = defaults;
             }
@@ -299,19 +299,19 @@ namespace rxo240o {
             return builder.ToString();
         }
         /// <summary>Validates string connection properties.</summary>
-        public static void k(string name, JAv settings) {
+        public static void k(string name, OperationContext settings) {
             if (PY.FM(settings.vh(name))) {
                 throw new hU("CoreException", "A value must be specified for [" + name + "]");
             }
         }
         /// <summary>Validates table definition properties.</summary>
-        public static void w(string name, JOZ definition) {
+        public static void w(string name, OperationRecord definition) {
             if (PY.FM(definition.vR(name))) {
                 throw new hU("CoreException", "A value must be specified for [" + name + "]");
             }
         }
         /// <summary>Validates numeric table definition properties.</summary>
-        public static void p(string name, JOZ definition) {
+        public static void p(string name, OperationRecord definition) {
             // Zero counts as unset, so a definition cannot use 0 for a required numeric value.
             if (definition.vA(name) == 0) {
                 throw new hU("CoreException", "A value must be specified for [" + name + "]");

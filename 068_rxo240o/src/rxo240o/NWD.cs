@@ -14,7 +14,7 @@ namespace rxo240o
 		{
 		}
 
-		private NhS inner = null;
+		private InMemoryWorkbook inner = null;
 		private NMP handler = null;
 
 		public NWD(NMP listener, object context)
@@ -22,7 +22,7 @@ namespace rxo240o
 			handler = listener;
 			try
 			{
-				inner = new NhS(this, context == null ? this : context);
+				inner = new InMemoryWorkbook(this, context == null ? this : context);
 				inner.s(0);
 				inner.j("");
 			}

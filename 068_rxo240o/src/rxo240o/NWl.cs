@@ -14,7 +14,7 @@ namespace rxo240o
         {
         }
 
-		private NhC inner = null;
+		private ForwardOnlyWorkbookReader inner = null;
 		private NMe handler = null;
 
 		public NWl(NMe listener, object context)
@@ -22,7 +22,7 @@ namespace rxo240o
 			handler = listener;
 			try
 			{
-				inner = new NhC(this, context == null ? this : context);
+				inner = new ForwardOnlyWorkbookReader(this, context == null ? this : context);
 			}
 			catch (SZS)
 			{

@@ -7,7 +7,7 @@ namespace rxo240o
 	sealed class NhR : NhU
 	{
 		ff collector = new ff();
-		public NhR(iOD ctx)
+		public NhR(ArchiveExtractor ctx)
 			: base(ctx)
 		{
 		}

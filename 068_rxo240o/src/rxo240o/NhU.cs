@@ -2,11 +2,11 @@ namespace rxo240o
 {
 	abstract class NhU : NiN
 	{
-		protected iOD f;
+		protected ArchiveExtractor f;
 		protected string L;
 		protected NSh F;
 		protected byte[] N;
-		protected NhU(iOD ctx)
+		protected NhU(ArchiveExtractor ctx)
 		{
 			f = ctx;
 			f.V("WriteToProgressEvent=true");

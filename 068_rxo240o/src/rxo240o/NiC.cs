@@ -6,7 +6,7 @@ namespace rxo240o
     /// <summary>
     /// This class is for extracting streams that reads the streams from the Excel file.
     /// </summary>
-    internal sealed class NiC : NiS
+    internal sealed class NiC : StreamLeafHandler
     {
         /// <summary>
         /// The memoryStream of the request excel stream.
@@ -19,7 +19,7 @@ namespace rxo240o
         /// <param name="nydSharedException">Contains the graph of parameter;
         /// mustn't be null.</param>
         /// </summary>
-        public NiC(iOD nydSharedException) : base(nydSharedException)
+        public NiC(ArchiveExtractor nydSharedException) : base(nydSharedException)
         {
         }
 

@@ -3,14 +3,14 @@ namespace rxo240o
     /// <summary>
     /// This class is for extracting stream that reads the streams from the Excel file.
     /// </summary>
-    internal sealed class Nih : NiS
+    internal sealed class Nih : StreamLeafHandler
     {
         /// <summary>
         /// A Constructor.
         /// <param name="extractorHandler">Contains the graph of parameter;
         /// mustn't be null.</param>
         /// </summary>
-        public Nih(iOD extractorHandler) : base(extractorHandler)
+        public Nih(ArchiveExtractor extractorHandler) : base(extractorHandler)
         {
         }
 

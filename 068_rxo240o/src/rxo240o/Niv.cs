@@ -10,6 +10,6 @@ namespace rxo240o
 		internal NJO H;
 		internal NiQ t;
 		internal NJZ W;
-		internal Nii[] s;
+		internal SheetTablesReader[] s;
 	}
 }

@@ -386,8 +386,8 @@ namespace rxo240o
                 result = ((ChN)component).t(setting);
             } else if (component is Chh) {
                 result = ((Chh)component).s(setting);
-            } else if (component is ChC) {
-                result = ((ChC)component).z(setting);
+            } else if (component is PushXmlParser) {
+                result = ((PushXmlParser)component).z(setting);
             } else if (component is ChP) {
                 result = ((ChP)component).n(setting);
             } else if (component is Che) {
@@ -396,8 +396,8 @@ namespace rxo240o
                 result = ((MD)component).s(setting);
             } else if (component is Chl) {
                 result = ((Chl)component).MPf(setting);
-            } else if (component is iOD) {
-                result = ((iOD)component).V(setting);
+            } else if (component is ArchiveExtractor) {
+                result = ((ArchiveExtractor)component).V(setting);
             } else if (component is Chv) {
                 result = ((Chv)component).j(setting);
             } else {
@@ -412,7 +412,7 @@ namespace rxo240o
         /// <summary>
         /// Always returns il.y. The source argument is not read.
         /// </summary>
-        public static iD GetSslValidator(JOZ source) {
+        public static iD GetSslValidator(OperationRecord source) {
             iD validator = il.y;
                     return validator;
         }

@@ -81,7 +81,7 @@ namespace rxo240o
 
                 // Only file entries are copied; folders are recreated implicitly by the paths of
                 // their files.
-                storage.PK(entry, new ixZ(ixB.AzureBlobStorage, targetPath, entry.k(), entry.y()));
+                storage.PK(entry, new ixZ(StorageLocation.AzureBlobStorage, targetPath, entry.k(), entry.y()));
               }
             }
           } finally {
@@ -96,7 +96,7 @@ namespace rxo240o
           targetPath += '/';
         targetPath += source.k();
 
-        storage.PK(source, new ixZ(ixB.AzureBlobStorage, targetPath, source.k(), source.y()));
+        storage.PK(source, new ixZ(StorageLocation.AzureBlobStorage, targetPath, source.k(), source.y()));
       }
     }
 

@@ -122,14 +122,14 @@ namespace rxo240o
       client.Dispose();
     }
 
-    public static ixB[] L()
+    public static StorageLocation[] L()
     {
-      ixB[] types;
+      StorageLocation[] types;
 
       types =
-        new ixB[]
+        new StorageLocation[]
         {
-          ixB.AzureFileStorage
+          StorageLocation.AzureFileStorage
         };
 
       return types;

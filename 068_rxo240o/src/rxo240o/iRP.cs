@@ -9,7 +9,7 @@ namespace rxo240o
     /// <summary>
     /// Sends a request without a body.
     /// </summary>
-    public string v(IDataConnection connection, JOZ schema, string url, string account, string method, JZe headers)
+    public string v(IDataConnection connection, OperationRecord schema, string url, string account, string method, JZe headers)
     {
       string response = v(connection, schema, url, account, method, headers, null);
 
@@ -17,7 +17,7 @@ namespace rxo240o
     }
 
     public string v(IDataConnection connection
-      , JOZ schema, string url, string account, string method
+      , OperationRecord schema, string url, string account, string method
       , JZe headers, byte[] body)
     {
       // A length of -1 signals that there is no body.
@@ -44,7 +44,7 @@ namespace rxo240o
     /// Streams the response into the monitored stream instead of returning it as a string.
     /// </summary>
     public void D(IDataConnection connection
-      , JOZ schema, MW monitoredStream, string url, string account, string method, JZe headers)
+      , OperationRecord schema, MW monitoredStream, string url, string account, string method, JZe headers)
     {
       iN options = NMQ.B(connection, schema, url, account, method, headers, -1);
 

@@ -252,14 +252,14 @@ namespace rxo240o
       }
     }
 
-    public static ixB[] F()
+    public static StorageLocation[] F()
     {
-      ixB[] types;
+      StorageLocation[] types;
 
       types =
-        new ixB[]
+        new StorageLocation[]
         {
-          ixB.AzureBlobStorage
+          StorageLocation.AzureBlobStorage
         };
 
       return types;

@@ -119,16 +119,16 @@ namespace rxo240o
       requester.X();
     }
 
-    public static ixB[] F()
+    public static StorageLocation[] F()
     {
-      ixB[] types;
+      StorageLocation[] types;
 
       types =
-        new ixB[]
+        new StorageLocation[]
         {
-          ixB.ADLGen2,
-          ixB.AzureDataLakeStorage,
-          ixB.ADLGen2List
+          StorageLocation.ADLGen2,
+          StorageLocation.AzureDataLakeStorage,
+          StorageLocation.ADLGen2List
         };
 
       return types;
@@ -143,7 +143,7 @@ namespace rxo240o
       string location, stripped;
       string[] parts;
       string result;
-      if (config == null || config.n() != ixB.ADLGen2List) {
+      if (config == null || config.n() != StorageLocation.ADLGen2List) {
         result = "";
       } else {
         location = config.E();

@@ -91,9 +91,9 @@ namespace rxo240o
     /// Called by the parser for each path entry; names are made relative to the root, and folders
     /// get a trailing slash.
     /// </summary>
-    public void Ml(JAv item)
+    public void Ml(OperationContext item)
     {
-      JOZ entry = item.vW();
+      OperationRecord entry = item.vW();
 
       bool isDirectory = PY.Eb(entry.vR("isDirectory"), false);
       string name = entry.vR("name");
@@ -105,7 +105,7 @@ namespace rxo240o
       long modified = ParseTime(entry.vR("lastmodified"));
       long created = ParseTime(entry.vR("creationtime"));
 
-      nodes.Add(new ixZ(ixB.ADLGen2, name + (isDirectory ? "/" : ""), fileName, !isDirectory, modified, created));
+      nodes.Add(new ixZ(StorageLocation.ADLGen2, name + (isDirectory ? "/" : ""), fileName, !isDirectory, modified, created));
     }
 
     private long ParseTime(string value)

@@ -15,9 +15,9 @@ namespace BackEnd.Tests.Excel068 {
 	/// <summary>
 	/// The Excel provider (068) on workbooks the tests make. Its public factory (ExcelProviderFactory) hands out the
 	/// connection whose Open runs the licence check, which refuses; behind it, SELECT, INSERT, UPDATE, DELETE, CREATE
-	/// TABLE and DROP TABLE run through the provider's internal factory (CCg.y) and its public command and reader.
-	/// Reading (Nig/NiT on the first commit's Nie, NiM and part readers, under SELECT): a cell comes back with the value
-	/// kind its type and number format give, as Excel writes them. Writing (the first commit's NJg, NJK and NMY, called
+	/// TABLE and DROP TABLE run through the provider's internal factory (InternalProviderFactory.y) and its public command and reader.
+	/// Reading (Nig/NiT on the first commit's StreamingWorkbookReader, WorksheetXmlReader and part readers, under SELECT): a cell comes back with the value
+	/// kind its type and number format give, as Excel writes them. Writing (the first commit's NJg, NJK and WorkbookAdapter, called
 	/// here directly) changes the cells, and a read sees changes held in memory before they are saved.
 	/// </summary>
 	public class ExcelProviderTests : IDisposable {
@@ -37,7 +37,7 @@ namespace BackEnd.Tests.Excel068 {
 				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Cid</t></is></c><c r=\"B2\"><v>41</v></c></row>" +
 				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Ann</t></is></c><c r=\"B3\"><v>35</v></c></row>" +
 				"<row r=\"4\"><c r=\"A4\" t=\"inlineStr\"><is><t>Bob</t></is></c><c r=\"B4\"><v>20</v></c></row>");
-			DbProviderFactory factory = CCg.y;
+			DbProviderFactory factory = InternalProviderFactory.y;
 			using (DbConnection connection = factory.CreateConnection()) {
 				connection.ConnectionString = "Excel File=" + file;
 				connection.Open();
@@ -86,7 +86,7 @@ namespace BackEnd.Tests.Excel068 {
 		public void ThePublicCommandAndReaderRunOnTheInternalConnection() {
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Age</t></is></c></row>" +
 				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Ann</t></is></c><c r=\"B2\"><v>35</v></c></row>");
-			using (DbConnection connection = CCg.y.CreateConnection()) {
+			using (DbConnection connection = InternalProviderFactory.y.CreateConnection()) {
 				connection.ConnectionString = "Excel File=" + file;
 				connection.Open();
 				DbCommand insert = ExcelProviderFactory.Instance.CreateCommand();
@@ -117,13 +117,13 @@ namespace BackEnd.Tests.Excel068 {
 		[Fact]
 		public void StatementsTheCommandCannotRunAreRefusedWithAnError() {
 			Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Name</t></is></c></row>");
-			using (DbConnection connection = CCg.y.CreateConnection()) {
+			using (DbConnection connection = InternalProviderFactory.y.CreateConnection()) {
 				connection.ConnectionString = "URI=" + folder;
 				connection.Open();
 				Assert.IsType<hU>(Record.Exception(() => Execute(connection, "UPDATE Data SET Name = 'x' WHERE")));
 				Assert.Contains("not supported", Record.Exception(() => Execute(connection, "INSERT INTO Data VALUES ('Eve')")).Message);
 			}
-			using (DbConnection connection = CCg.y.CreateConnection()) {
+			using (DbConnection connection = InternalProviderFactory.y.CreateConnection()) {
 				connection.ConnectionString = "URI=" + folder + ";AggregateFiles=true";
 				connection.Open();
 				Exception error = Assert.ThrowsAny<Exception>(() => Execute(connection, "INSERT INTO Data (Name) VALUES ('Eve')"));
@@ -140,7 +140,7 @@ namespace BackEnd.Tests.Excel068 {
 				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Pear</t></is></c><c r=\"B3\"><v>301</v></c><c r=\"C3\" s=\"1\"><v>43832</v></c></row>" +
 				"<row r=\"4\"><c r=\"A4\" t=\"inlineStr\"><is><t>Plum</t></is></c><c r=\"B4\"><v>127.25</v></c><c r=\"C4\" s=\"1\"><v>43833</v></c></row>",
 				"<cols><col min=\"2\" max=\"2\" style=\"3\"/><col min=\"3\" max=\"3\" style=\"1\"/></cols>");
-			using (DbConnection connection = CCg.y.CreateConnection()) {
+			using (DbConnection connection = InternalProviderFactory.y.CreateConnection()) {
 				connection.ConnectionString = "Excel File=" + file;
 				connection.Open();
 				Assert.Equal(new[] { "Plum 127.25", "Pear 301" }, Select(connection, "SELECT Fruit, Kilos FROM Data WHERE Kilos > 100 ORDER BY Kilos"));
@@ -148,7 +148,7 @@ namespace BackEnd.Tests.Excel068 {
 				string refused = Assert.ThrowsAny<Exception>(() => Execute(connection, "UPDATE Data SET Colour = 'red' WHERE Fruit = 'Fig'")).Message;
 				Assert.Equal(refused, Assert.ThrowsAny<Exception>(() => Execute(connection, "INSERT INTO Data (Colour) VALUES ('red')")).Message);
 			}
-			NiT rows = new Nig(file).YB("Data", new NiO());
+			NiT rows = new Nig(file).YB("Data", new StreamingReaderOptions());
 			try {
 				rows.Ug();
 				for (int i = 0; i < 5; i++) {
@@ -197,7 +197,7 @@ namespace BackEnd.Tests.Excel068 {
 		public void ReadsACellWithTheKindOfItsTypeAndFormat(string attributes, string content, string expected, Type kind) {
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Ann</t></is></c></row>" +
 				"<row r=\"3\"><c r=\"B3\" " + attributes + ">" + content + "</c></row>");
-			NiT rows = new Nig(file).YB("Data", new NiO());
+			NiT rows = new Nig(file).YB("Data", new StreamingReaderOptions());
 			try {
 				rows.Ug();
 				Assert.True(rows.UU());
@@ -223,7 +223,7 @@ namespace BackEnd.Tests.Excel068 {
 			// OLE DB compatibility (X) normalizes line ends; a carriage return not followed by a line feed stays in the text.
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Ann</t></is></c></row>" +
 				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Top floor\r</t></is></c><c r=\"B2\"><v>7</v></c></row>");
-			NiO options = new NiO();
+			StreamingReaderOptions options = new StreamingReaderOptions();
 			options.X = true;
 			NiT rows = new Nig(file).YB("Data", options);
 			try {
@@ -254,7 +254,7 @@ namespace BackEnd.Tests.Excel068 {
 			options.N = new Jfg<string, string>();
 			NJg workbook = new NJg(options, false);
 			workbook.X();
-			NJQ cells = workbook.a("Data").a();
+			CellReaderBase cells = workbook.a("Data").a();
 			// Row 2 (0-based 1) gets a new name and a date given as text; row 3 is deleted; a row is added.
 			cells.Rh(1);
 			cells.RS(0);
@@ -279,7 +279,7 @@ namespace BackEnd.Tests.Excel068 {
 		/// <summary>The rows of sheet "Data" as "row value value ...", read as SELECT reads them.</summary>
 		private static List<string> Rows(string file) {
 			List<string> rows = new List<string>();
-			NiT reader = new Nig(file).YB("Data", new NiO());
+			NiT reader = new Nig(file).YB("Data", new StreamingReaderOptions());
 			try {
 				reader.Ug();
 				while (reader.UU()) {

@@ -5,7 +5,7 @@ using System.Data.Common;
 
 namespace rxo240o {
 	/// <summary>
-	/// The connection of the provider (CCg.CreateConnection): its connection string names the workbook ("Excel File"
+	/// The connection of the provider (InternalProviderFactory.CreateConnection): its connection string names the workbook ("Excel File"
 	/// or URI) and the read and write settings. Open makes the data connection (RA) the commands run on; the workbooks
 	/// it opens stay open (and are written back) until Close.
 	/// </summary>
@@ -94,7 +94,7 @@ namespace rxo240o {
 		}
 
 		protected override DbCommand CreateDbCommand() {
-			CCU command = new CCU();
+			InternalCommand command = new InternalCommand();
 			command.Connection = this;
 			return command;
 		}

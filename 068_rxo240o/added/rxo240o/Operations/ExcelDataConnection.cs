@@ -6,12 +6,12 @@ using EvdeFen.Sql;
 namespace rxo240o {
 	/// <summary>
 	/// The data connection the provider's connection (CCA) opens: its catalog is read by running the listing
-	/// operations on the connection's files (NKJ the schemas, NKi the tables, NKM the columns).
+	/// operations on the connection's files (ListSchemasOperation the schemas, ListTablesOperation the tables, ListColumnsOperation the columns).
 	/// </summary>
 	internal class ExcelDataConnection : RA {
 		public ExcelDataConnection(IEnumerable<KeyValuePair<string, string>> settings, ILogger logger) : base(settings, logger) {
-			// The commands evaluate WHERE and ORDER BY over the rows the sheet operations read (CCU), so the
-			// operations may be handed criteria (NMT refuses them unless enhanced SQL is on).
+			// The commands evaluate WHERE and ORDER BY over the rows the sheet operations read (InternalCommand), so the
+			// operations may be handed criteria (GetSheetOperation refuses them unless enhanced SQL is on).
 			if(GetConnectionProperty("SupportEnhancedSQL") == null) {
 				SetConnectionProperty("SupportEnhancedSQL", "true");
 			}
@@ -27,7 +27,7 @@ namespace rxo240o {
 
 		public override SchemaInfo[] GetSchemas(string catalog) {
 			List<SchemaInfo> schemas = new List<SchemaInfo>();
-			foreach(JOZ row in Run(new NKJ(), MRR.m(), null)) {
+			foreach(OperationRecord row in Run(new ListSchemasOperation(), MRR.m(), null)) {
 				schemas.Add(new SchemaInfo(row.vR("BaseCatalogName"), row.vR("BaseSchemaName"), null));
 			}
 			return schemas.ToArray();
@@ -35,10 +35,10 @@ namespace rxo240o {
 
 		/// <summary>The sheets, named ranges and defined tables of the files (of the schema's file when one is given).</summary>
 		public override TableInfo[] GetTables(string catalog, string schema, string table) {
-			JOZ input = MRR.m();
+			OperationRecord input = MRR.m();
 			input.fU("SchemaName", schema);
 			List<TableInfo> tables = new List<TableInfo>();
-			foreach(JOZ row in Run(new NKi(), input, null)) {
+			foreach(OperationRecord row in Run(new ListTablesOperation(), input, null)) {
 				string name = row.vR("TableName");
 				if(!PY.FM(table) && !PY.Er(table, name)) {
 					continue;
@@ -51,11 +51,11 @@ namespace rxo240o {
 
 		/// <summary>The columns of a sheet, as the column listing operation reads them from its header row and cells.</summary>
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table) {
-			JOZ input = MRR.m();
+			OperationRecord input = MRR.m();
 			input.fU("SchemaName", schema);
 			input.fU("Table", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach(JOZ row in Run(new NKM(), input, null)) {
+			foreach(OperationRecord row in Run(new ListColumnsOperation(), input, null)) {
 				string name = row.vR("ColumnName");
 				if(PY.FM(name)) {
 					continue;
@@ -69,7 +69,7 @@ namespace rxo240o {
 		}
 
 		/// <summary>The "other:name" values of a result, as the name/value pairs of extra info (internalcolumnname, sheet, ...).</summary>
-		private static IList<string> ExtraInfo(JOZ row) {
+		private static IList<string> ExtraInfo(OperationRecord row) {
 			List<string> pairs = new List<string>();
 			foreach(string name in row.vT()) {
 				if(name.StartsWith("other:", StringComparison.OrdinalIgnoreCase)) {

@@ -5,14 +5,14 @@ namespace rxo240o {
 	/// <summary>
 	/// A connection's store of temporary tables (RA.NM): q(table) gives the rows kept under a temporary table's name,
 	/// c(table) drops them (null: all tables), u(name, record) adds a record under a name (a batch keeps its result
-	/// records under "LastResultInfo"). Nothing in this build stages rows: the command runs no batch (CCU).
+	/// records under "LastResultInfo"). Nothing in this build stages rows: the command runs no batch (InternalCommand).
 	/// </summary>
 	internal class MNl {
-		private readonly Dictionary<string, List<JOZ>> tables = new Dictionary<string, List<JOZ>>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, List<OperationRecord>> tables = new Dictionary<string, List<OperationRecord>>(StringComparer.OrdinalIgnoreCase);
 
-		public JOZ[] q(string table) {
+		public OperationRecord[] q(string table) {
 			lock(tables) {
-				List<JOZ> rows;
+				List<OperationRecord> rows;
 				return table != null && tables.TryGetValue(table, out rows) ? rows.ToArray() : null;
 			}
 		}
@@ -27,11 +27,11 @@ namespace rxo240o {
 			}
 		}
 
-		public void u(string table, JOZ record) {
+		public void u(string table, OperationRecord record) {
 			lock(tables) {
-				List<JOZ> rows;
+				List<OperationRecord> rows;
 				if(!tables.TryGetValue(table, out rows)) {
-					tables[table] = rows = new List<JOZ>();
+					tables[table] = rows = new List<OperationRecord>();
 				}
 				rows.Add(record);
 			}

@@ -3,7 +3,7 @@ using System.Text;
 namespace rxo240o {
 	/// <summary>
 	/// The marker that a cell value in an operation's record is SQL NULL (ifR.y): a string instance of its own, told
-	/// apart from every other value by reference (NMJ.s), so no text a user writes can stand for it.
+	/// apart from every other value by reference (WorkbookOperationBase.s), so no text a user writes can stand for it.
 	/// </summary>
 	internal static class ifR {
 		public static readonly string y = new string(new char[] { 'n', 'u', 'l', 'l' });

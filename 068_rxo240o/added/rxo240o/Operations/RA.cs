@@ -137,9 +137,9 @@ namespace rxo240o {
 		}
 
 		/// <summary>Runs an operation on this connection (the parsed query, when given, beside it) and gives the records it emits.</summary>
-		internal List<JOZ> Run(xf operation, JOZ input, SqlParser query) {
-			List<JOZ> rows = new List<JOZ>();
-			JAv context = new JAv(input, rows.Add);
+		internal List<OperationRecord> Run(xf operation, OperationRecord input, SqlParser query) {
+			List<OperationRecord> rows = new List<OperationRecord>();
+			OperationContext context = new OperationContext(input, rows.Add);
 			context.fQ("connection", this);
 			context.fQ("query", query);
 			// The sheet readers keep their cursors under the id of the run that opened them.

@@ -1,15 +1,15 @@
 namespace rxo240o {
-	/// <summary>The cloud OAuth operation that NKh registers; nothing looks it up, and no cloud storage client is built in.</summary>
+	/// <summary>The cloud OAuth operation that ProviderSetup registers; nothing looks it up, and no cloud storage client is built in.</summary>
 	internal class iOR {
 	}
 
-	/// <summary>The engine's create-schema operation that NKh registers; nothing looks it up.</summary>
+	/// <summary>The engine's create-schema operation that ProviderSetup registers; nothing looks it up.</summary>
 	internal class xx {
 	}
 
 	/// <summary>
 	/// A function the provider's SQL knows, by its name, the type of its result and the least and most arguments it
-	/// takes (NKh makes the RTF one: the dialect reads "Column!RTF" as RTF(Column)).
+	/// takes (ProviderSetup makes the RTF one: the dialect reads "Column!RTF" as RTF(Column)).
 	/// </summary>
 	internal class MCC {
 		public MCC(string name, int resultType, int minArguments, int maxArguments) {
@@ -23,7 +23,7 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// iOf.MM(): the original name of a source that the connection test (NKS) checks without fetching it first. No
+	/// iOf.MM(): the original name of a source that the connection test (TestConnectionOperation) checks without fetching it first. No
 	/// source of this provider is such a one, so it names none and every file without a local path is fetched.
 	/// </summary>
 	internal static class iOf {

@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// The members of 068's list and map (JZJ, JZe) that the sheet reads call (NMU): F(size) sets the list's length
+	/// The members of 068's list and map (JZJ, JZe) that the sheet reads call (FastGetOperation): F(size) sets the list's length
 	/// (new slots null, so a row has a slot for every column), F(index, value) sets a slot, d() counts a map's entries.
 	/// </summary>
 	internal static class RowMembers {

@@ -4,15 +4,15 @@ namespace rxo240o {
 	/// context's inputs and emits its result records through the context.
 	/// </summary>
 	internal interface xf {
-		void Ng(JAv context);
+		void Ng(OperationContext context);
 	}
 
 	/// <summary>
-	/// The receiver of an inner operation's result records (JAv.iO): hC(record) is called once per record the inner
+	/// The receiver of an inner operation's result records (OperationContext.iO): hC(record) is called once per record the inner
 	/// operation emits.
 	/// </summary>
 	internal interface MJf {
-		void hC(JOZ result);
+		void hC(OperationRecord result);
 	}
 
 	/// <summary>

@@ -16,13 +16,13 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// The owner of the workbook engine NhS (NWD); NhS reports nothing to it.
+	/// The owner of the workbook engine InMemoryWorkbook (NWD); InMemoryWorkbook reports nothing to it.
 	/// </summary>
 	internal interface NSP {
 	}
 
 	/// <summary>
-	/// What the forward-only reader engine NhC reports to its owner (NWl): eN(code, text) an error.
+	/// What the forward-only reader engine ForwardOnlyWorkbookReader reports to its owner (NWl): eN(code, text) an error.
 	/// </summary>
 	internal interface Nhh {
 		void eN(int code, string text);

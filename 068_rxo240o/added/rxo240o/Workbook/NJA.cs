@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// The document reader that a stream leaf handler (NiS) feeds: NB(chars, offset, length) passes on
+	/// The document reader that a stream leaf handler (StreamLeafHandler) feeds: NB(chars, offset, length) passes on
 	/// the next decoded characters of the part.
 	/// </summary>
 	internal interface NJA {

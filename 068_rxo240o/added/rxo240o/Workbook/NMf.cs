@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// A workbook that the sheet readers work on (NMY read and write, NMD forward-only read):
+	/// A workbook that the sheet readers work on (WorkbookAdapter read and write, NMD forward-only read):
 	/// gR/gA open and close it, UU saves it, UR/UA add and drop a sheet, gx lists the sheets, gO the
 	/// named ranges, Ux one named range, gT the focused sheet's dimension, UO focuses a sheet; UB/UZ
 	/// set the current row and column, UT/UQ read the current cell (typed / raw),

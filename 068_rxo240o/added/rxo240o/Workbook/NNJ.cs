@@ -6,7 +6,7 @@ namespace rxo240o {
 	internal class NNJ {
 		private readonly Jfg<string, NiK> workbooks = new Jfg<string, NiK>();
 
-		public NiK m(string file, JAv context) {
+		public NiK m(string file, OperationContext context) {
 			if (PY.FM(file)) {
 				throw new hU("ExcelException", "No Excel file is set for the connection.");
 			}

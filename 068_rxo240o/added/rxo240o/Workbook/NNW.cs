@@ -3,7 +3,7 @@ using System.Text;
 
 namespace rxo240o {
 	/// <summary>
-	/// The name table of the XML tokenizer NNY: H(buffer, start, end) gives the text between start and end
+	/// The name table of the XML tokenizer XmlTokenizer: H(buffer, start, end) gives the text between start and end
 	/// as one shared string instance per distinct name.
 	/// </summary>
 	internal class NNW {

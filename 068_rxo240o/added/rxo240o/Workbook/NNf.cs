@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// The XML tokenizer NNY's current namespace context (NNY only clears it).
+	/// The XML tokenizer XmlTokenizer's current namespace context (XmlTokenizer only clears it).
 	/// </summary>
 	internal class NNf {
 	}

@@ -61,12 +61,12 @@ namespace rxo240o {
 		/// The area reference of a range (first column O, last column w, first row m, last row f); a last
 		/// row before the first (0 when not known) leaves the end open: "A2:C".
 		/// </summary>
-		public static string lj(NiP range) {
+		public static string lj(CellPosition range) {
 			return G(range.O) + range.m + ":" + G(range.w) + (range.f >= range.m ? range.f.ToString(System.Globalization.CultureInfo.InvariantCulture) : "");
 		}
 
 		/// <summary>Whether a range is present and names a real area.</summary>
-		public static bool z(NiP range) {
+		public static bool z(CellPosition range) {
 			return range != null && range.O >= 1 && range.w >= range.O && range.m >= 1;
 		}
 

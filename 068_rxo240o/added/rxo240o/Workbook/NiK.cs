@@ -7,9 +7,9 @@ namespace rxo240o {
 	/// </summary>
 	internal interface NiK {
 		string w(string sheet);
-		string YZ(string sheet, NiO options);
-		NiT b(string queryId, string sheet, NiO options);
-		NiT YB(string sheet, NiO options);
+		string YZ(string sheet, StreamingReaderOptions options);
+		NiT b(string queryId, string sheet, StreamingReaderOptions options);
+		NiT YB(string sheet, StreamingReaderOptions options);
 		void m(string sheet, string area);
 		void o();
 	}

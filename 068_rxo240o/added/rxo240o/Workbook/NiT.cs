@@ -2,14 +2,14 @@ using System.Collections.Generic;
 
 namespace rxo240o {
 	/// <summary>
-	/// The rows of one sheet, read forward through the streaming reader Nie: Ug() starts reading,
+	/// The rows of one sheet, read forward through the streaming reader StreamingWorkbookReader: Ug() starts reading,
 	/// UU() moves to the next row (false after the last), UK() gives its values (slot 0 the row
 	/// number, then one slot per column, column A at 1), UW() tells whether it is empty, Uv() the area
 	/// read (first column O, last column w, first row m, last row f; null while unknown), Ul() the
 	/// columns seen with their value kinds, UR() closes the reader.
 	/// A sheet given as "Sheet!A1:C9", or an area in the options' W, limits the rows and columns to that
 	/// area; every row is then as wide as the area. An open workbook of the same file with changes not yet
-	/// saved (NhS.Unsaved) is read instead of the file.
+	/// saved (InMemoryWorkbook.Unsaved) is read instead of the file.
 	/// </summary>
 	internal class NiT : NiU {
 		private sealed class Row {
@@ -20,11 +20,11 @@ namespace rxo240o {
 			public object[] Values;
 		}
 
-		private readonly Nie reader;
+		private readonly StreamingWorkbookReader reader;
 
 		private readonly string sheet;
 
-		private readonly NiP area;
+		private readonly CellPosition area;
 
 		private readonly Queue<Row> pending = new Queue<Row>();
 
@@ -34,11 +34,11 @@ namespace rxo240o {
 
 		private Row current;
 
-		private NiP range;
+		private CellPosition range;
 
 		private bool started;
 
-		public NiT(string path, string sheetReference, NiO options) {
+		public NiT(string path, string sheetReference, StreamingReaderOptions options) {
 			string sheetName = sheetReference;
 			string reference = options == null ? null : options.W;
 			int separator = sheetReference == null ? -1 : sheetReference.LastIndexOf('!');
@@ -47,11 +47,11 @@ namespace rxo240o {
 				reference = sheetReference.Substring(separator + 1).Replace("$", "");
 			}
 			sheet = sheetName;
-			NiO readOptions = options ?? new NiO();
+			StreamingReaderOptions readOptions = options ?? new StreamingReaderOptions();
 			if (!PY.FM(reference)) {
 				int[] bounds = NNi.X(reference);
 				if (bounds[0] > 0 && bounds[2] > 0) {
-					area = new NiP(bounds[0], bounds[1] > 0 ? bounds[1] : bounds[0], bounds[2], bounds[3] > 0 ? bounds[3] : int.MaxValue);
+					area = new CellPosition(bounds[0], bounds[1] > 0 ? bounds[1] : bounds[0], bounds[2], bounds[3] > 0 ? bounds[3] : int.MaxValue);
 					// The reader is told to take no dimension of its own, so every row comes whole and
 					// is cut to the area here.
 					readOptions = Copy(readOptions);
@@ -60,8 +60,8 @@ namespace rxo240o {
 				}
 			}
 			// Changes held in memory by an open workbook of the same file are read instead of the file.
-			byte[] unsaved = NhS.Unsaved(path);
-			reader = unsaved == null ? new Nie(path, readOptions) : new Nie(new JRR(new System.IO.MemoryStream(unsaved)), readOptions);
+			byte[] unsaved = InMemoryWorkbook.Unsaved(path);
+			reader = unsaved == null ? new StreamingWorkbookReader(path, readOptions) : new StreamingWorkbookReader(new JRR(new System.IO.MemoryStream(unsaved)), readOptions);
 		}
 
 		public void Ug() {
@@ -115,7 +115,7 @@ namespace rxo240o {
 			return true;
 		}
 
-		public NiP Uv() {
+		public CellPosition Uv() {
 			return range;
 		}
 
@@ -148,7 +148,7 @@ namespace rxo240o {
 
 		public void iQ(int firstColumn, int lastColumn, int firstRow, int lastRow) {
 			if (area == null) {
-				range = new NiP(firstColumn, lastColumn, firstRow, lastRow);
+				range = new CellPosition(firstColumn, lastColumn, firstRow, lastRow);
 			}
 		}
 
@@ -176,8 +176,8 @@ namespace rxo240o {
 			kinds[column] = kind;
 		}
 
-		private static NiO Copy(NiO options) {
-			NiO copy = new NiO();
+		private static StreamingReaderOptions Copy(StreamingReaderOptions options) {
+			StreamingReaderOptions copy = new StreamingReaderOptions();
 			copy.O = options.O;
 			copy.dtr = options.dtr;
 			copy.X = options.X;

@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// The receiver of the rows that the streaming reader Nie produces: RR(fixed) tells whether rows
+	/// The receiver of the rows that the streaming reader StreamingWorkbookReader produces: RR(fixed) tells whether rows
 	/// come as arrays of the range's width, iQ(first column, last column, first row, last row) the range
 	/// read, eQ(row, empty) a row (RU(values) follows with its values, slot 0 the row number, when it
 	/// is not empty), eM(column, kind) a column's value kind.

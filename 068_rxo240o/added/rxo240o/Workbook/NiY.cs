@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// What the worksheet parser NiM reports to its reader (Nie): JZ(first column, last column, first
+	/// What the worksheet parser WorksheetXmlReader reports to its reader (StreamingWorkbookReader): JZ(first column, last column, first
 	/// row, last row) the sheet's dimension, RK(row) a row starts, Rg(row) it ends, Mv(row, column,
 	/// value, style, type) a cell, YT(column, style) a column's style.
 	/// </summary>

@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// The workbook file at a path, read through the streaming reader Nie (NiK). The areas found for
+	/// The workbook file at a path, read through the streaming reader StreamingWorkbookReader (NiK). The areas found for
 	/// sheets that name none are kept for later calls of w.
 	/// </summary>
 	internal class Nig : NiK {
@@ -20,10 +20,10 @@ namespace rxo240o {
 			if (kept != null) {
 				return kept;
 			}
-			NiT rows = new NiT(path, sheet, new NiO());
+			NiT rows = new NiT(path, sheet, new StreamingReaderOptions());
 			try {
 				rows.Ug();
-				NiP range = rows.Uv();
+				CellPosition range = rows.Uv();
 				return NNi.z(range) ? NNi.lj(range) : null;
 			}
 			finally {
@@ -31,12 +31,12 @@ namespace rxo240o {
 			}
 		}
 
-		public string YZ(string sheet, NiO options) {
-			NiO workbookOnly = new NiO();
+		public string YZ(string sheet, StreamingReaderOptions options) {
+			StreamingReaderOptions workbookOnly = new StreamingReaderOptions();
 			workbookOnly.O = true;
 			workbookOnly.dtr = options != null && options.dtr;
-			byte[] unsaved = NhS.Unsaved(path);
-			Nie workbook = unsaved == null ? new Nie(path, workbookOnly) : new Nie(new JRR(new System.IO.MemoryStream(unsaved)), workbookOnly);
+			byte[] unsaved = InMemoryWorkbook.Unsaved(path);
+			StreamingWorkbookReader workbook = unsaved == null ? new StreamingWorkbookReader(path, workbookOnly) : new StreamingWorkbookReader(new JRR(new System.IO.MemoryStream(unsaved)), workbookOnly);
 			try {
 				return workbook.F(sheet);
 			}
@@ -45,11 +45,11 @@ namespace rxo240o {
 			}
 		}
 
-		public NiT b(string queryId, string sheet, NiO options) {
+		public NiT b(string queryId, string sheet, StreamingReaderOptions options) {
 			return YB(sheet, options);
 		}
 
-		public NiT YB(string sheet, NiO options) {
+		public NiT YB(string sheet, StreamingReaderOptions options) {
 			return new NiT(path, sheet, options);
 		}
 

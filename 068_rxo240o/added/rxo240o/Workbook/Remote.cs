@@ -6,11 +6,11 @@ namespace rxo240o {
 	/// t(output) names the stream a download goes to.
 	/// </summary>
 	internal partial class iOi {
-		private readonly JOZ settings;
+		private readonly OperationRecord settings;
 
 		private iUg output;
 
-		public iOi(JAv operationContext, JOZ remoteSettings) {
+		public iOi(OperationContext operationContext, OperationRecord remoteSettings) {
 			settings = remoteSettings;
 		}
 
@@ -33,7 +33,7 @@ namespace rxo240o {
 	/// remote settings.
 	/// </summary>
 	internal static partial class iOU {
-		public static void d(JAv context, JOZ settings, RA connection) {
+		public static void d(OperationContext context, OperationRecord settings, RA connection) {
 			string uri = connection.GetConnectionProperty("URI");
 			if (PY.FM(uri)) {
 				uri = connection.GetConnectionProperty("ExcelFile");
@@ -74,7 +74,7 @@ namespace rxo240o {
 	/// An entry of a storage: y() whether it is a file, k() its name, t() its path, u() its storage.
 	/// </summary>
 	internal partial class ixZ {
-		private readonly ixB storage;
+		private readonly StorageLocation storage;
 
 		private readonly string path;
 
@@ -82,10 +82,10 @@ namespace rxo240o {
 
 		private readonly bool file;
 
-		public ixZ(ixB storageType, string entryPath) : this(storageType, entryPath, false) {
+		public ixZ(StorageLocation storageType, string entryPath) : this(storageType, entryPath, false) {
 		}
 
-		public ixZ(ixB storageType, string entryPath, bool isFile) {
+		public ixZ(StorageLocation storageType, string entryPath, bool isFile) {
 			storage = storageType;
 			path = entryPath;
 			name = PY.FM(entryPath) ? entryPath : entryPath.TrimEnd('/', '\\').Substring(entryPath.TrimEnd('/', '\\').LastIndexOfAny(new char[] { '/', '\\' }) + 1);
@@ -104,7 +104,7 @@ namespace rxo240o {
 			return path;
 		}
 
-		public ixB u() {
+		public StorageLocation u() {
 			return storage;
 		}
 	}

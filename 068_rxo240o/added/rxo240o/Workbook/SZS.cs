@@ -2,7 +2,7 @@ using System;
 
 namespace rxo240o {
 	/// <summary>
-	/// The error of the workbook engines (NhS, NhC) and the network classes, with its code: t() the message, q() the
+	/// The error of the workbook engines (InMemoryWorkbook, ForwardOnlyWorkbookReader) and the network classes, with its code: t() the message, q() the
 	/// code (-1 when none is given); F(error) gives an error's message for another error's text.
 	/// </summary>
 	internal partial class SZS : Exception {

@@ -57,7 +57,7 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// An item of the shared-string table that NWf reads: its text (N, O as given), and the runs' formatting by name
+	/// An item of the shared-string table that SharedStringHelper reads: its text (N, O as given), and the runs' formatting by name
 	/// and run ("b_0", "t_1", "count"); codePage names the code page of non-Unicode strings.
 	/// </summary>
 	internal sealed class NWh {

@@ -5,7 +5,7 @@ using System.Xml;
 
 namespace rxo240o {
 	/// <summary>
-	/// The text helpers of the sheet and shared-string writers (NhO, Nhx, NWf): L fills a format's {n} slots, V writes
+	/// The text helpers of the sheet and shared-string writers (NhO, Nhx, SharedStringHelper): L fills a format's {n} slots, V writes
 	/// a number, Ja escapes text for XML content, Jw decodes the _xHHHH_ escapes of a cell's text.
 	/// </summary>
 	internal static class Nhf {

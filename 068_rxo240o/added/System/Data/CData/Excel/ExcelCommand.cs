@@ -144,7 +144,7 @@ namespace System.Data.CData.Excel {
 		}
 
 		/// <summary>Runs an operation on the connection for the statement's table, and gives the records it emits.</summary>
-		private List<JOZ> Run(xf operation, SqlParser query, JOZ input) {
+		private List<OperationRecord> Run(xf operation, SqlParser query, OperationRecord input) {
 			SqlTable table = query.GetStatement().GetTable();
 			if(table != null) {
 				input.fU("Table", table.GetName());
@@ -156,7 +156,7 @@ namespace System.Data.CData.Excel {
 		}
 
 		/// <summary>
-		/// A row operation (AppendRow, UpdateRow, DeleteRow) runs as NWZ's; it gives the number of rows it changed.
+		/// A row operation (AppendRow, UpdateRow, DeleteRow) runs as RowOperation's; it gives the number of rows it changed.
 		/// INSERT runs once per VALUES row, into the columns it names. UPDATE and DELETE with WHERE RowId = n name
 		/// their row; any other WHERE (or none) is read as a SELECT of the table's RowIds, and the statement runs once
 		/// per row found, its WHERE replaced by that RowId. A statement naming a temporary table (a batch of staged
@@ -200,10 +200,10 @@ namespace System.Data.CData.Excel {
 		}
 
 		private int Write(SqlParser query, string operation) {
-			JOZ input = MRR.m();
+			OperationRecord input = MRR.m();
 			input.fU("operation", operation);
 			int affected = 0;
-			foreach(JOZ result in Run(new NWZ(), query, input)) {
+			foreach(OperationRecord result in Run(new RowOperation(), query, input)) {
 				affected += PY.EO(result.vR("@affectedrows"), 0);
 			}
 			return affected;
@@ -230,7 +230,7 @@ namespace System.Data.CData.Excel {
 				read.GetSelect().SetLimitExpr(null);
 				read.GetSelect().SetOffsetExpr(null);
 			}
-			foreach(JOZ record in Run(new NKN(), read, MRR.m())) {
+			foreach(OperationRecord record in Run(new SelectOperation(), read, MRR.m())) {
 				DataRow row = table.NewRow();
 				foreach(ColumnInfo column in columns) {
 					string internalName = column.GetExtraInfo("internalcolumnname") ?? column.GetColumnName();

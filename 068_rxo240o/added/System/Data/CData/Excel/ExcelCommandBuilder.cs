@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace System.Data.CData.Excel {
 	/// <summary>
-	/// The command builder of the provider (ExcelProviderFactory.CreateCommandBuilder, CCg.CreateCommandBuilder): makes
+	/// The command builder of the provider (ExcelProviderFactory.CreateCommandBuilder, InternalProviderFactory.CreateCommandBuilder): makes
 	/// the INSERT, UPDATE and DELETE statements of an ExcelDataAdapter from its select command, with named parameters
 	/// (@p1, @p2, ...) and names quoted in brackets.
 	/// </summary>

@@ -7,7 +7,7 @@ using System.Windows.Forms.Design;
 namespace System.Data.CData.Excel {
 	/// <summary>
 	/// Lists the settings of ExcelConnectionStringBuilder in the property grid in the order of the provider's setting
-	/// names (the ADO.NET property manager's MhK), unless the grid sorts them alphabetically.
+	/// names (the ADO.NET property manager's GetSettingNames), unless the grid sorts them alphabetically.
 	/// </summary>
 	public class ExcelConnectionStringBuilderPropertySorter : ExpandableObjectConverter {
 		private static string[] properties;
@@ -28,7 +28,7 @@ namespace System.Data.CData.Excel {
 		private static string[] GetStoredProperties() {
 			if(properties == null) {
 				// The setting names are written with spaces ("Access Key"); the properties are named without them.
-				List<string> names = rxo240o.CCS.k(null).MhK();
+				List<string> names = rxo240o.ConnectionSettings.ForPlatform(null).GetSettingNames();
 				string[] array = new string[names.Count];
 				for(int i = 0; i < array.Length; i++) {
 					array[i] = names[i].Replace(" ", "");

@@ -3,7 +3,7 @@ using System.Data.Common;
 
 namespace System.Data.CData.Excel {
 	/// <summary>
-	/// The data adapter of the provider (ExcelProviderFactory.CreateDataAdapter, CCg.CreateDataAdapter): fills a
+	/// The data adapter of the provider (ExcelProviderFactory.CreateDataAdapter, InternalProviderFactory.CreateDataAdapter): fills a
 	/// DataSet through its select command and writes changed rows back through its insert, update and delete commands
 	/// (which ExcelCommandBuilder can make); RowUpdating reports each row before it is written (ExcelCommandBuilder
 	/// hooks it).

@@ -7,7 +7,7 @@ using System.Globalization;
 
 namespace System.Data.CData.Excel {
 	/// <summary>
-	/// A parameter of the provider's commands (ExcelProviderFactory.CreateParameter, CCg.CreateParameter): a name ("@name", the '@' optional) and a value
+	/// A parameter of the provider's commands (ExcelProviderFactory.CreateParameter, InternalProviderFactory.CreateParameter): a name ("@name", the '@' optional) and a value
 	/// that the command puts where the statement names it.
 	/// </summary>
 	public class ExcelParameter : DbParameter {

@@ -43,7 +43,7 @@ namespace System.Data.CData.Excel {
     /// Built lazily through PropertyManagerInternal. It is replaced as a whole whenever a non-empty
     /// connection string is assigned.
     /// </summary>
-    private rxo240o.CCS _platPropertyManager;
+    private rxo240o.ConnectionSettings _platPropertyManager;
     /// <summary>
     /// Values for the hidden options, keyed by lower-case names with no spaces, for example
     /// "enckey". The dictionary is created on first use and set back to null by Clear.
@@ -61,7 +61,7 @@ namespace System.Data.CData.Excel {
     private List<string> _providerUndocumentedPropertyList;
 
     [Browsable(false)]
-    internal rxo240o.CCS PropertyManagerInternal
+    internal rxo240o.ConnectionSettings PropertyManagerInternal
     {
       get
       {
@@ -69,7 +69,7 @@ namespace System.Data.CData.Excel {
         // After a non-empty ConnectionString assignment, it is created with the platform that
         // GetPlatform read from that string.
         if (this._platPropertyManager == null)
-          this._platPropertyManager = rxo240o.CCS.k((object) null);
+          this._platPropertyManager = rxo240o.ConnectionSettings.ForPlatform(null);
         return this._platPropertyManager;
       }
     }
@@ -130,7 +130,7 @@ namespace System.Data.CData.Excel {
           // A new manager is built for each non-empty assignment. Typed values set before this
           // call are therefore dropped, not merged. The platform is read from the raw text before
           // any parsing, because the manager has to exist before the pairs are handed on.
-          this._platPropertyManager = rxo240o.CCS.k(ExcelConnectionStringBuilder.GetPlatform(value));
+          this._platPropertyManager = rxo240o.ConnectionSettings.ForPlatform(ExcelConnectionStringBuilder.GetPlatform(value));
           rxo240o.MWU frJ = new rxo240o.MWU(value);
           rxo240o.MWg mwGcs = new rxo240o.MWg();
           rxo240o.MWv pair;
@@ -1959,7 +1959,7 @@ namespace System.Data.CData.Excel {
     public override void Clear()
     {
       base.Clear();
-      this.PropertyManagerInternal.MhW();
+      this.PropertyManagerInternal.ResetDefaults();
       this._undocumentedProperties = (Dictionary<string, string>) null;
       this._userInputProperties = (rxo240o.JZe) null;
     }
@@ -1976,10 +1976,10 @@ namespace System.Data.CData.Excel {
       {
         if (this._validKeyWords == null)
         {
-          List<string> mhK = this.PropertyManagerInternal.MhK();
+          List<string> settingNames = this.PropertyManagerInternal.GetSettingNames();
           // Copied into an array so that later changes to the manager's list cannot change the
           // collection already handed out.
-          this._validKeyWords = new ReadOnlyCollection<string>((IList<string>) mhK.ToArray());
+          this._validKeyWords = new ReadOnlyCollection<string>(settingNames.ToArray());
         }
         return (ICollection) this._validKeyWords;
       }
@@ -1991,7 +1991,7 @@ namespace System.Data.CData.Excel {
     /// </summary>
     public override bool Remove(string key)
     {
-      if (base.Remove(key) & this.PropertyManagerInternal.MPf(key))
+      if (base.Remove(key) & this.PropertyManagerInternal.ResetSetting(key))
         return true;
       else
         return false;
@@ -2003,7 +2003,7 @@ namespace System.Data.CData.Excel {
     /// </summary>
     public override bool ContainsKey(string keyword)
     {
-      if (this.PropertyManagerInternal.MPP(keyword))
+      if (this.PropertyManagerInternal.IsSetting(keyword))
         return true;
       return base.ContainsKey(keyword);
     }
@@ -2078,7 +2078,7 @@ namespace System.Data.CData.Excel {
       key = regex.Replace(key, string.Empty).ToLowerInvariant();
       // Reset before the manager is asked, so a false return always leaves value null.
       value = (object) null;
-      if (this.PropertyManagerInternal.RU(key, out value))
+      if (this.PropertyManagerInternal.TryGetSetting(key, out value))
         return true;
       if (this.ProviderUndocumentedPropertyList.Contains(key))
       {
@@ -2303,12 +2303,12 @@ namespace System.Data.CData.Excel {
       // Normalized the same way as TryGetValue, so "Auth Scheme" and "authscheme" reach the same
       // option.
       key = regex.Replace(key, string.Empty).ToLowerInvariant();
-      if (this.PropertyManagerInternal.RR(key, value))
+      if (this.PropertyManagerInternal.TrySetSetting(key, value))
       {
         // The base entry is written under the key the manager returns for the normalized name. It
         // is not written under the caller's spelling, which keeps one base entry per option
         // however the key was typed.
-        string key1 = this.PropertyManagerInternal.MPY(key);
+        string key1 = this.PropertyManagerInternal.GetDisplayName(key);
         // When this check passes, the method returns false even though the manager has already
         // taken the value, so the indexer throws and the base dictionary is not written.
         if (rxo240o.PY.FM(key1))

@@ -135,7 +135,7 @@ namespace System.Data.CData.Excel
 			{
 				// The key is the ToString() name of the option, and the value is the current
 				// configuration for preferred cache options.
-				Info.Add(((global::EvdeFen.Sql.DbOptions.PreferredCacheOptions).ToString()), NKh.D.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
+				Info.Add(((global::EvdeFen.Sql.DbOptions.PreferredCacheOptions).ToString()), ProviderSetup.D.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
 				Info.Add("DataSyncVersion", ChR.E("DataSyncVersion"));
 				Info.Add("DataSyncCategory", ChR.E("DataSyncCategory"));
 			}
