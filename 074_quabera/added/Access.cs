@@ -5,15 +5,15 @@ using EvdeFen.Sql;
 namespace quabera {
 	/// <summary>
 	/// The bottom layer of the data-access chain (SqlDataAccessImplBase.CreateDataAccess): runs a statement through
-	/// StatementExecutor (which takes the handler wBp picks), keeps the rows of an INSERT into a "#TEMP" table in the
+	/// StatementExecutor (which takes the handler OperationFactory picks), keeps the rows of an INSERT into a "#TEMP" table in the
 	/// connection's temporary tables (which INSERT ... SELECT reads), answers the schema calls from the connection, and
 	/// the connection test through testconnection.
 	/// </summary>
 	internal class xCJ : ProxyIDataAccess {
-		private readonly Km connection;
+		private readonly ContactsConnection connection;
 
 		public xCJ(IDataConnection a, IDataAccess b) : base(a, b) {
-			connection = (Km)a;
+			connection = (ContactsConnection)a;
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
@@ -44,11 +44,11 @@ namespace quabera {
 			}
 			context.Put("connection", connection);
 			context.Put("query", query);
-			// An Id IN list goes in pages of the size wBl.xl gives for the table (a batchGet takes about 200 names).
+			// An Id IN list goes in pages of the size RequestBuilderFactory.xl gives for the table (a batchGet takes about 200 names).
 			SqlCriteria ids = Ids(query);
 			SqlExpression list = ids == null ? null : ids.GetRight();
 			List<SqlExpression> values = ids == null ? null : new List<SqlExpression>(((SqlExpressionList)list).GetExprList());
-			int size = ids == null ? -1 : ((QTx)new wBl().xl(query.GetStatement().GetTableName(), "Id")).Size;
+			int size = ids == null ? -1 : ((QTx)new RequestBuilderFactory().xl(query.GetStatement().GetTableName(), "Id")).Size;
 			for(int start = 0; start == 0 || (size > 0 && start < values.Count); start += Math.Max(size, 1)) {
 				if(size > 0) {
 					ids.SetRight(new SqlExpressionList(values.GetRange(start, Math.Min(size, values.Count - start)).ToArray()));
@@ -140,8 +140,8 @@ namespace quabera {
 		}
 	}
 
-	/// <summary>The proxy layer over the bottom one: the part's table-to-source mapping (wBK), which fills a group table's ids.</summary>
-	internal class xCA : wBK {
+	/// <summary>The proxy layer over the bottom one: the part's table-to-source mapping (ResourceMapper), which fills a group table's ids.</summary>
+	internal class xCA : ResourceMapper {
 		public xCA(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
@@ -338,8 +338,8 @@ namespace quabera {
 
 	/// <summary>The connection's tables and columns as an alias-resolving normalization reads them (SqlDataAccessImpl).</summary>
 	internal sealed class xOm : IDataMetadata {
-		private readonly Km connection;
-		public xOm(Km a) { connection = a; }
+		private readonly ContactsConnection connection;
+		public xOm(ContactsConnection a) { connection = a; }
 
 		public ColumnInfo[] GetColumnMetadata(string catalog, string schema, string table) { return connection.GetColumns(catalog, schema, table); }
 		public TableInfo[] GetTableMetadata(string catalog, string schema, string table) { return connection.GetTables(catalog, schema, table); }

@@ -11,7 +11,7 @@ namespace quabera {
 	/// columns (from the table's script, or from listtablecolumnsop for the contact-group tables and the view), its
 	/// data-access chain (Nd, with the part's SqlDataAccessImpl on top) and its temporary tables (xi).
 	/// </summary>
-	internal class Km : Zm, IDataConnection {
+	internal class ContactsConnection : Zm, IDataConnection {
 		/// <summary>The tables whose columns their own script gives.</summary>
 		internal static readonly string[] ScriptTables = new string[] { "ContactGroups", "ContactOrganizations", "GroupMembers", "OtherContacts" };
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -19,7 +19,7 @@ namespace quabera {
 		private TableInfo[] tables;
 		private IDataAccess access;
 
-		public Km(string connectionString) {
+		public ContactsConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -39,7 +39,7 @@ namespace quabera {
 		}
 
 		/// <summary>Runs a statement handler with the connection's properties and the given values; its rows are in the returned context.</summary>
-		internal QOO Run(QZK handler, SqlParser query, QFu values) {
+		internal QOO Run(IStatementHandler handler, SqlParser query, QFu values) {
 			QFu input = new QFu();
 			foreach(KeyValuePair<string, string> p in properties) {
 				input.Vh(p.Key, p.Value);
@@ -63,7 +63,7 @@ namespace quabera {
 					return t;
 				}
 			}
-			throw wBA.j("404", "The table {0} does not exist.", name);
+			throw GoogleContactsErrorMgr.j("404", "The table {0} does not exist.", name);
 		}
 
 		public string GetCatalogName() { return "CData"; }
@@ -82,7 +82,7 @@ namespace quabera {
 					QFu info = reader.G(reader.C(name + ".rsd"))[0];
 					all.Add(Info(name, info.Mp("other:insert") != null ? "TABLE" : "VIEW", info.Mp("info:description"), info, "other:"));
 				}
-				foreach(QFu row in Run(new wBN(), null, null).Rows) {
+				foreach(QFu row in Run(new ListTablesOperation(), null, null).Rows) {
 					all.Add(Info(row.Mp("TableName"), row.Mp("TableType"), row.Mp("Description"), row, null));
 				}
 				tables = all.ToArray();
@@ -115,7 +115,7 @@ namespace quabera {
 			} else {
 				QFu values = new QFu();
 				values.Vh("tableName", name);
-				listed = Run(new wBu(), null, values);
+				listed = Run(new ListTableColumnsOperation(), null, values);
 			}
 			List<ColumnInfo> r = new List<ColumnInfo>();
 			if(listed == null) {
@@ -178,6 +178,6 @@ namespace quabera {
 	/// <summary>The provider's registrations: its statement router (C) and its engine options (dcx).</summary>
 	internal static class wxQ {
 		public static readonly DbOptionBuilder dcx = new DbOptionBuilder();
-		public static QZA C() { return new wBp(); }
+		public static IOperationFactory C() { return new OperationFactory(); }
 	}
 }

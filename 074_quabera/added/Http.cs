@@ -10,7 +10,7 @@ namespace quabera {
 	/// A request to the service: its URL (rO), the JSON paths of the error message and code (IE), content type (Ih),
 	/// authentication scheme (u), Authorization header (n) and the response's charset (p).
 	/// </summary>
-	internal sealed class QQ {
+	internal sealed class ServiceRequest {
 		public string Url;
 		public string ContentType;
 		public string AuthScheme;
@@ -58,12 +58,12 @@ namespace quabera {
 	/// at the request's error paths. K is the status.
 	/// </summary>
 	internal sealed class xi {
-		private readonly QQ request;
+		private readonly ServiceRequest request;
 		private object listener;
 		private string body;
 		private int status;
 
-		public xi(QQ a) { request = a; }
+		public xi(ServiceRequest a) { request = a; }
 		public void k(object a) { listener = a; }
 		public void v(string a) { body = a; }
 		public int K() { return status; }
@@ -180,14 +180,14 @@ namespace quabera {
 	/// Sends a request through WinHttpResponseEventListener and hands the response text to its parser: e sends a
 	/// GET, y a POST (of the body o sets, or a PATCH for an update), j() a DELETE; j(listener) sets what hears the end.
 	/// </summary>
-	internal sealed class QZH : Qp {
-		private readonly QQ request;
+	internal sealed class RequestSender : Qp {
+		private readonly ServiceRequest request;
 		private readonly wQ parser;
 		private readonly StringBuilder text = new StringBuilder();
 		private QZV listener;
 		private string body;
 
-		public QZH(QQ a, wQ b) {
+		public RequestSender(ServiceRequest a, wQ b) {
 			request = a;
 			parser = b;
 		}
@@ -225,13 +225,13 @@ namespace quabera {
 	/// </summary>
 	internal sealed class wQ {
 		private readonly QOO resultSet;
-		private Qi taker;
+		private IRowReceiver taker;
 		private int maxRows;
 		private xdd<string> paths = new xdd<string>();
 		private QKR columnMap;
 
 		public wQ(QOO a) { resultSet = a; }
-		public void j(Qi a) { taker = a; }
+		public void j(IRowReceiver a) { taker = a; }
 		public void y(int a) { maxRows = a; }
 		public void w(xdd<string> a) { paths = a; }
 		public void lN(QKR a) { columnMap = a; }

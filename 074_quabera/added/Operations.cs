@@ -5,35 +5,35 @@ using Newtonsoft.Json.Linq;
 
 namespace quabera {
 	/// <summary>
-	/// Runs SELECT on a table: the request builder (wBV) gives the endpoint and its parameters, each page is read
+	/// Runs SELECT on a table: the request builder (ContactsRequestBuilder) gives the endpoint and its parameters, each page is read
 	/// at the table's row paths (a single item's at its single path), following nextPageToken; each row's columns
 	/// are read at their internal names (a key or Id column without one takes the last part of resourceName; a list column
 	/// with other:rel_type or other:valueType its slice of the list).
 	/// </summary>
-	internal class wBe : QZK, Qi {
+	internal class SelectOperation : IStatementHandler, IRowReceiver {
 		private QOO resultSet;
 		private ColumnInfo[] columns;
 		private string pageToken;
 
-		public void xF(Km conn, SqlParser sqlParser, QZJ rsch) {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
 			resultSet = rsch.j();
 			string tableName = sqlParser.GetStatement().GetTableName();
 			TableInfo tableInfo = Ae.C(conn, tableName, true);
 			GO resolver = Ae.w(resultSet, tableName);
 			columns = resolver.j();
-			wBV req = new wBV(sqlParser.GetStatement(), resolver);
+			ContactsRequestBuilder req = new ContactsRequestBuilder(sqlParser.GetStatement(), resolver);
 			req.G(tableInfo);
 			req.L(StatementType.SELECT);
-			((QZw)req).T();
-			string endPoint = ((QZw)req).H();
-			string path = tableInfo.GetExtraInfo(((QZw)req).Single ? "other:singlerelativexpath" : "other:relativexpath");
+			((RequestBuilderBase)req).T();
+			string endPoint = ((RequestBuilderBase)req).H();
+			string path = tableInfo.GetExtraInfo(((RequestBuilderBase)req).Single ? "other:singlerelativexpath" : "other:relativexpath");
 			do {
 				string url = CT.jF(pageToken) ? endPoint : endPoint + (endPoint.Contains("?") ? "&" : "?") + "pageToken=" + Uri.EscapeDataString(pageToken);
 				pageToken = null;
 				QKR customMap = new QKR();
 				customMap.f("json/nextPageToken", "nextpagetoken");
-				QZH responder = new QZH(wBJ.P(conn, url), wBJ.C(resultSet, this, path, customMap));
-				responder.j(new wBH());
+				RequestSender responder = new RequestSender(ContactTableHelper.P(conn, url), ContactTableHelper.C(resultSet, this, path, customMap));
+				responder.j(new ResponseErrorListener());
 				responder.e();
 			} while(!CT.jF(pageToken) && Ae.XM(resultSet));
 		}
@@ -87,22 +87,22 @@ namespace quabera {
 	}
 
 	/// <summary>
-	/// Runs UPDATE of one row: the body wBJ.a builds (with the stored row's etag) goes to the endpoint the request
+	/// Runs UPDATE of one row: the body ContactTableHelper.a builds (with the stored row's etag) goes to the endpoint the request
 	/// builder gives, as a PUT for a contact group and a PATCH for a contact; one row is affected.
 	/// </summary>
-	internal class wxB : QZK, Qi {
-		public void xF(Km conn, SqlParser sqlParser, QZJ rsch) {
+	internal class UpdateOperation : IStatementHandler, IRowReceiver {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
 			QOO rSet = rsch.j();
 			string tableName = sqlParser.GetStatement().GetTableName();
 			TableInfo tableInfo = Ae.C(conn, tableName, true);
 			GO resolver = Ae.w(rSet, tableName);
-			wBV req = new wBV(sqlParser.GetStatement(), resolver);
+			ContactsRequestBuilder req = new ContactsRequestBuilder(sqlParser.GetStatement(), resolver);
 			req.G(tableInfo);
 			req.L(StatementType.UPDATE);
-			((QZw)req).T();
-			string body = wBJ.a(conn, rSet, sqlParser, req.u(), tableInfo, resolver);
-			QZH responder = new QZH(wBJ.P(conn, ((QZw)req).H()), null);
-			responder.j(new wBH());
+			((RequestBuilderBase)req).T();
+			string body = ContactTableHelper.a(conn, rSet, sqlParser, req.u(), tableInfo, resolver);
+			RequestSender responder = new RequestSender(ContactTableHelper.P(conn, ((RequestBuilderBase)req).H()), null);
+			responder.j(new ResponseErrorListener());
 			responder.o(body);
 			responder.S(CT.Og(tableName, "ContactGroups") ? "PUT" : "PATCH");
 			QZu.m(rSet, 1);
@@ -120,11 +120,11 @@ namespace quabera {
 		}
 	}
 
-	/// <summary>Tests the connection: one GET of the contact groups (as wBN lists them) with the access token.</summary>
-	internal class wBZ : QZK {
-		public void xF(Km conn, SqlParser sqlParser, QZJ rsch) {
-			QZH responder = new QZH(wBJ.P(conn, "contactGroups?pageSize=1000"), null);
-			responder.j(new wBH());
+	/// <summary>Tests the connection: one GET of the contact groups (as ListTablesOperation lists them) with the access token.</summary>
+	internal class TestConnectionOperation : IStatementHandler {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+			RequestSender responder = new RequestSender(ContactTableHelper.P(conn, "contactGroups?pageSize=1000"), null);
+			responder.j(new ResponseErrorListener());
 			responder.e();
 			rsch.j().ri("Success", "true");
 			rsch.j().MY();
@@ -139,9 +139,9 @@ namespace quabera {
 	}
 
 	/// <summary>The OAuth sign-in (GetOAuthAccessToken, GetOAuthAuthorizationURL): refused, a token is given as OAuthAccessToken.</summary>
-	internal class wBm : QZK {
-		public void xF(Km conn, SqlParser sqlParser, QZJ rsch) {
-			throw wBA.j("500", "The OAuth sign-in is not available here; give the access token in OAuthAccessToken.");
+	internal class OAuthTokenOperation : IStatementHandler {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+			throw GoogleContactsErrorMgr.j("500", "The OAuth sign-in is not available here; give the access token in OAuthAccessToken.");
 		}
 
 		public void Vc(QFY filterInfo, QZJ rsch) {
@@ -153,12 +153,12 @@ namespace quabera {
 	}
 
 	/// <summary>
-	/// ModifyContactGroupMembers and UpdateOrDeleteContactPhoto (wBp): the part's scripts name these procedures and
+	/// ModifyContactGroupMembers and UpdateOrDeleteContactPhoto (OperationFactory): the part's scripts name these procedures and
 	/// their inputs, but no file of the part names the requests they send, so they are refused.
 	/// </summary>
-	internal class wBY : QZK {
-		public void xF(Km conn, SqlParser sqlParser, QZJ rsch) {
-			throw wBA.j("500", "The procedure {0} is not available in this provider.", "ModifyContactGroupMembers");
+	internal class ModifyGroupMembersOperation : IStatementHandler {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+			throw GoogleContactsErrorMgr.j("500", "The procedure {0} is not available in this provider.", "ModifyContactGroupMembers");
 		}
 
 		public void Vc(QFY filterInfo, QZJ rsch) {
@@ -169,9 +169,9 @@ namespace quabera {
 		}
 	}
 
-	internal class wxx : QZK {
-		public void xF(Km conn, SqlParser sqlParser, QZJ rsch) {
-			throw wBA.j("500", "The procedure {0} is not available in this provider.", "UpdateOrDeleteContactPhoto");
+	internal class ContactPhotoOperation : IStatementHandler {
+		public void xF(ContactsConnection conn, SqlParser sqlParser, QZJ rsch) {
+			throw GoogleContactsErrorMgr.j("500", "The procedure {0} is not available in this provider.", "UpdateOrDeleteContactPhoto");
 		}
 
 		public void Vc(QFY filterInfo, QZJ rsch) {

@@ -4,11 +4,11 @@ using EvdeFen.Sql;
 
 namespace quabera {
 	/// <summary>
-	/// Builds a statement's request (wBV): T reads the statement's conditions into request filters (lc, daj), its
+	/// Builds a statement's request (ContactsRequestBuilder): T reads the statement's conditions into request filters (lc, daj), its
 	/// column values (iU, dak) and then the endpoint (iV, which picks from the table's ';' list with D). H gives the
 	/// endpoint with its {placeholders} filled from the filters and the other filters as query parameters.
 	/// </summary>
-	internal abstract class QZw : QZQ {
+	internal abstract class RequestBuilderBase : QZQ {
 		protected internal SqlStatement dam;
 		protected internal GO dao;
 		protected internal TableInfo dap;
@@ -21,7 +21,7 @@ namespace quabera {
 		public bool Single;
 		private readonly List<string> usedFilters = new List<string>();
 
-		protected QZw(SqlStatement a, GO b) {
+		protected RequestBuilderBase(SqlStatement a, GO b) {
 			dam = a;
 			dao = b;
 		}
@@ -89,7 +89,7 @@ namespace quabera {
 				}
 			}
 			if(endpoint == null) {
-				throw wBA.j("500", "The table {0} has no endpoint for this statement.", dap.GetTableName());
+				throw GoogleContactsErrorMgr.j("500", "The table {0} has no endpoint for this statement.", dap.GetTableName());
 			}
 			return success;
 		}
@@ -123,7 +123,7 @@ namespace quabera {
 		}
 	}
 
-	/// <summary>The paging of a lookup by Id (wBl.xl): a mode and a page size (-1: none).</summary>
+	/// <summary>The paging of a lookup by Id (RequestBuilderFactory.xl): a mode and a page size (-1: none).</summary>
 	internal sealed class QTx {
 		internal enum qf { f, F, o }
 		public readonly qf Mode;
@@ -132,23 +132,23 @@ namespace quabera {
 	}
 
 	/// <summary>Makes the request builder that evaluates a statement (Vd) and the paging of a lookup (xl) for the evaluation layer.</summary>
-	internal abstract class QZO {
+	internal abstract class RequestBuilderFactoryBase {
 		protected internal abstract QZQ Vd(GO a, SqlStatement b);
 		protected internal abstract object xl(string a, string b);
 	}
 
 	/// <summary>
-	/// The layer that maps a table to the source tables it is read from (wBK, iU); b is the connection, V the
+	/// The layer that maps a table to the source tables it is read from (ResourceMapper, iU); b is the connection, V the
 	/// statement's values set with "=". A SELECT on a mapped table reads the values of the linking column from the
 	/// source table (under its condition B) through the layers below, keeps those that meet the statement's AND-joined
 	/// comparisons of that column, and asks for them (column IN (...)) in place of those comparisons; a source that
 	/// gives none gives no row.
 	/// </summary>
-	internal abstract class QZC : ProxyIDataAccess {
+	internal abstract class ResourceMapperBase : ProxyIDataAccess {
 		protected internal object b;
 		protected internal KeyValueMap<string, string> V = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 
-		protected QZC(IDataConnection a, IDataAccess c) : base(a, c) {
+		protected ResourceMapperBase(IDataConnection a, IDataAccess c) : base(a, c) {
 			b = a;
 		}
 
@@ -197,7 +197,7 @@ namespace quabera {
 			xCJ.Bind(write, commandParameters ?? statement.GetQueryParameters());
 			SqlParser read = SqlParser.Parse("SELECT [Id] FROM [" + write.GetTableName().Replace("]", "]]") + "]");
 			read.GetSelect().SetCriteria(criteria);
-			IResultSet ids = ((Km)b).Nd().ExecuteQuery(new uB((Km)b, new SQLQuery(read, 0)), null, behavior);
+			IResultSet ids = ((ContactsConnection)b).Nd().ExecuteQuery(new uB((ContactsConnection)b, new SQLQuery(read, 0)), null, behavior);
 			int count = 0;
 			try {
 				while(ids.Next()) {
@@ -244,12 +244,12 @@ namespace quabera {
 
 	/// <summary>The part's helpers over the engine's statements, connection and columns.</summary>
 	internal static class Ae {
-		public static Zm Xe(QOO a) { return (Km)a.ME("connection"); }
-		public static TableInfo C(IDataConnection a, string table, bool required) { return ((Km)a).Table(table); }
-		public static GO w(QOO a, string table) { return D((Km)a.ME("connection"), table); }
-		public static GO D(Km a, string table) { return new GO(a.GetColumns(null, null, table)); }
-		public static GO H(IDataConnection a, SqlTable table) { return D((Km)a, table.GetName()); }
-		public static QQ Xc(Km a) { return new QQ(); }
+		public static Zm Xe(QOO a) { return (ContactsConnection)a.ME("connection"); }
+		public static TableInfo C(IDataConnection a, string table, bool required) { return ((ContactsConnection)a).Table(table); }
+		public static GO w(QOO a, string table) { return D((ContactsConnection)a.ME("connection"), table); }
+		public static GO D(ContactsConnection a, string table) { return new GO(a.GetColumns(null, null, table)); }
+		public static GO H(IDataConnection a, SqlTable table) { return D((ContactsConnection)a, table.GetName()); }
+		public static ServiceRequest Xc(ContactsConnection a) { return new ServiceRequest(); }
 		public static bool XM(QOO a) { return a.MaxRows < 0 || a.Rows.Vs() < a.MaxRows; }
 		public static string Q(StatementType a) { return a.ToString(); }
 
@@ -320,8 +320,8 @@ namespace quabera {
 
 	/// <summary>The column values of SELECT ... in SqlDataAccessImplBase: it points at the part's schema reader.</summary>
 	internal class QZi : SqlDataAccessImplBase {
-		public static QFu[] v(string a, Km b) { return QueryProperties(a, b); }
-		public static void A(string a, string b, xdd<QZT> c, Km d) { ListColumns(a, b, c, d); }
+		public static QFu[] v(string a, ContactsConnection b) { return QueryProperties(a, b); }
+		public static void A(string a, string b, xdd<QZT> c, ContactsConnection d) { ListColumns(a, b, c, d); }
 		public static void L(xdd<QZT> a, QOO b) { SetColumnProperties(a, b); }
 	}
 
@@ -336,7 +336,7 @@ namespace quabera {
 		public pH S(SqlTable a) {
 			xdd<QFu> rows = Tables.Get(a.GetName());
 			if(rows == null) {
-				throw wBA.j("404", "The temporary table {0} does not exist.", a.GetName());
+				throw GoogleContactsErrorMgr.j("404", "The temporary table {0} does not exist.", a.GetName());
 			}
 			return new pH(rows);
 		}
@@ -367,7 +367,7 @@ namespace quabera {
 		public readonly string[] W;
 		public readonly ColumnInfo[] bfn;
 
-		public pO(pH a, SqlParser b, GO c, Km d) {
+		public pO(pH a, SqlParser b, GO c, ContactsConnection d) {
 			SqlCollection<SqlColumn> columns = b.GetStatement().GetColumns();
 			W = new string[columns.Size()];
 			bfn = new ColumnInfo[columns.Size()];

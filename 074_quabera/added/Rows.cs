@@ -127,7 +127,7 @@ namespace quabera {
 	internal sealed class QZJ {
 		private readonly QOO properties;
 		public QZJ(QOO a) { properties = a; }
-		public Km H() { return (Km)properties.ME("connection"); }
+		public ContactsConnection H() { return (ContactsConnection)properties.ME("connection"); }
 		public SqlParser B() { return (SqlParser)properties.ME("query"); }
 		public QOO j() { return properties; }
 		public string u() { return properties.Mb("data"); }
@@ -139,20 +139,20 @@ namespace quabera {
 		void bt(QOO properties);
 	}
 
-	/// <summary>Picks the statement handler for a statement (wBp).</summary>
-	internal interface QZA {
-		QZK xK(Km conn, SqlParser stmt, QZJ flags);
+	/// <summary>Picks the statement handler for a statement (OperationFactory).</summary>
+	internal interface IOperationFactory {
+		IStatementHandler xK(ContactsConnection conn, SqlParser stmt, QZJ flags);
 	}
 
 	/// <summary>A statement handler: xF runs it, Vc passes data in turns, iE says whether it takes data in turns.</summary>
-	internal interface QZK {
-		void xF(Km connection, SqlParser parser, QZJ statement);
+	internal interface IStatementHandler {
+		void xF(ContactsConnection connection, SqlParser parser, QZJ statement);
 		void Vc(QFY a, QZJ b);
 		bool iE(QZJ a);
 	}
 
 	/// <summary>Takes each row that a response parser reads.</summary>
-	internal interface Qi {
+	internal interface IRowReceiver {
 		void Z(QOO rowOp);
 	}
 

@@ -16,7 +16,7 @@ namespace quabera {
 					return c;
 				}
 			}
-			throw wBA.j("500", "Unknown column: {0}.", a);
+			throw GoogleContactsErrorMgr.j("500", "Unknown column: {0}.", a);
 		}
 
 		public ColumnInfo[] j() { return columns; }
@@ -84,18 +84,18 @@ namespace quabera {
 	}
 
 	/// <summary>
-	/// Reads a table script of the part (RwS): C finds it by name, G lists its info (an entry of type "table" with the
+	/// Reads a table script of the part (ScriptStore): C finds it by name, G lists its info (an entry of type "table" with the
 	/// table's settings) and its attr and input entries (info:type "data"/"input"; info:name, info:datatype,
 	/// info:description, info:iskey, info:isreadonly, info:required, info:columnsize, info:values and the other:*
 	/// settings).
 	/// </summary>
 	internal sealed class ux {
-		public ux(Km a, object b) { }
+		public ux(ContactsConnection a, object b) { }
 
 		public string C(string a) {
-			string script = RwS.I().I(a);
+			string script = ScriptStore.I().I(a);
 			if(script == null) {
-				throw wBA.j("404", "The table script {0} does not exist.", a);
+				throw GoogleContactsErrorMgr.j("404", "The table script {0} does not exist.", a);
 			}
 			return script;
 		}

@@ -1,8 +1,8 @@
 using EvdeFen.Sql;
 
 namespace quabera {
-	internal abstract class DataStatementImpl : QZK {
-		public abstract void xF(Km connection, SqlParser parser, QZJ statement);
+	internal abstract class DataStatementImpl : IStatementHandler {
+		public abstract void xF(ContactsConnection connection, SqlParser parser, QZJ statement);
 
 		public void Vc(QFY a, QZJ b) {
 	
@@ -12,8 +12,7 @@ namespace quabera {
 		/// Always false here, so StatementExecutor calls xF directly and not the iterator path.
 		/// </summary>
 		public bool iE(QZJ a) {
-			bool r = false;
-			return r;
+			return false;
 		}
 	}
 }

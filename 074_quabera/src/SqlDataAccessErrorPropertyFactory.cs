@@ -8,8 +8,7 @@ namespace quabera
 		}
 
 		public static Tw New(string a, string b) {
-            Tw r = New(a, b, new object[]{});
-            return r;
+            return New(a, b, new object[]{});
         }
 
         public static Tw New(string c, string a, object[] b) {

@@ -7,7 +7,7 @@ namespace quabera {
 	/// the WHERE clause before the base access runs.
 	/// </summary>
 	internal class SqlDataAccessImpl : ProxyIDataAccess {
-		protected internal Km connection;
+		protected internal ContactsConnection connection;
 		/// <summary>
 		/// Keyed by "alias.column" in lower case, or just the column when the criterion names no
 		/// table; rebuilt for each statement while the column key map is made.
@@ -25,7 +25,7 @@ namespace quabera {
 		public bool AndOnly = false;
 
 		public SqlDataAccessImpl(IDataConnection a, IDataAccess c) : base(a, c) {
-			connection = (Km)a;
+			connection = (ContactsConnection)a;
 		}
 
 		/// <summary>
@@ -35,7 +35,7 @@ namespace quabera {
 		private sealed class CriteriaModifier : SqlModifier {
 			private bool modified;
 			private readonly string tableName;
-			private readonly Km connection;
+			private readonly ContactsConnection connection;
 			private readonly string alias;
 			private readonly ConditionTemplate template;
 			private xdd<SqlTable> tables = new xdd<SqlTable>();
@@ -44,7 +44,7 @@ namespace quabera {
 			/// injected again into its own IN (SELECT ...).
 			/// </summary>
 			private readonly xdd<SqlStatement> subQueries = new xdd<SqlStatement>();
-			public CriteriaModifier(Km a, string c, string d, ConditionTemplate e) {
+			public CriteriaModifier(ContactsConnection a, string c, string d, ConditionTemplate e) {
 				connection = a;
 				tableName = c;
 				alias = d;
@@ -378,15 +378,14 @@ namespace quabera {
 		/// 固定条件から該当テーブルを調べる
 		/// </summary>
 		public virtual xdd<ConditionTemplate> GetInstanceTemplate(string a) {
-			xdd<ConditionTemplate> r = null;
-			return r;
+			return null;
 		}
 
 		/// <summary>
 		/// Order matters: an empty link table means EXISTS even when a property or values are set;
 		/// a property counts only when its connection value is non-empty.
 		/// </summary>
-		private static StatementKind GetStatementType(ConditionTemplate a, Km c) {
+		private static StatementKind GetStatementType(ConditionTemplate a, ContactsConnection c) {
 			StatementKind tp;
 			if(CT.jF(a.LinkTable)) {
 				tp = StatementKind.EXISTS;

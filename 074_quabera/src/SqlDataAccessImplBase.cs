@@ -49,7 +49,7 @@ namespace quabera {
 		/// <summary>
 		/// SELECT文のMetadata取得用処理
 		/// </summary>
-		public static QFu[] QueryProperties(string a, Km b) {
+		public static QFu[] QueryProperties(string a, ContactsConnection b) {
 			IResultSet r;
 			try {
                 // Runs the SELECT and returns one property set per row with every column as a
@@ -77,7 +77,7 @@ namespace quabera {
 			}
 		}
 
-		public static void ListColumns(string a, string b, xdd<QZT> c, Km d) {
+		public static void ListColumns(string a, string b, xdd<QZT> c, ContactsConnection d) {
 			ListColumns(a, b, c, d, false);
 		}
 
@@ -94,7 +94,7 @@ namespace quabera {
 		}
 
 		public static void SetColumnProperties(QZT a, QOO b) {
-            Km conn = (Km)b.ME("connection");
+            ContactsConnection conn = (ContactsConnection)b.ME("connection");
 			b.ri("TableName", a.D());
 			b.ri("BaseCatalogName", CT.OH(a.B(), conn.GetCatalogName()));
 			b.ri("BaseSchemaName", CT.OH(a.T(), conn.GetSchemaName()));
@@ -131,7 +131,7 @@ namespace quabera {
 		/// <summary>
 		/// テーブル情報の取得
 		/// </summary>
-		private static void ListColumns(string a, string b, IList c, Km d, bool e) {
+		private static void ListColumns(string a, string b, IList c, ContactsConnection d, bool e) {
 			if(!CT.jF(b)) {
 				try {
 					ux o = new ux(d, null);

@@ -26,8 +26,7 @@ namespace quabera {
 		}
 
 		protected internal virtual QZQ CreateExpression(GO b, SqlStatement c) {
-			QZQ r = null;
-			return r;
+			return null;
 		}
 
 		protected internal override IQueryEvaluationResult bZ(SqlQueryStatement b) {

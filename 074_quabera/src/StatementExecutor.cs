@@ -3,14 +3,13 @@ using EvdeFen.Sql;
 namespace quabera {
 	internal class StatementExecutor : Ju {
 		public string bO() {
-			string name = null;
-			return name;
+			return null;
 		}
 
 		public void bt(QOO properties) {
             QZJ m = new QZJ(properties);
-			QZA sf = wxQ.C();
-			QZK dsi = sf.xK(m.H(), m.B(), m);
+			IOperationFactory sf = wxQ.C();
+			IStatementHandler dsi = sf.xK(m.H(), m.B(), m);
 			if(dsi.iE(m)) {
 				ExecuteIterator(m, dsi);
 			} else {
@@ -23,7 +22,7 @@ namespace quabera {
 		/// reuse it and pass data only when a.u() is non-empty. On Tw it is removed so the next
 		/// call builds a fresh one.
 		/// </summary>
-		private void ExecuteIterator(QZJ a, QZK b) {
+		private void ExecuteIterator(QZJ a, IStatementHandler b) {
 			Zm connection = Ae.Xe(a.j());
 			xCp ic = (xCp)connection.JM("iterator");
 			bool b1 = (ic == null);
@@ -49,15 +48,14 @@ namespace quabera {
 		}
 
 		public sealed class StatementCommand : Ju {
-			private QZK statement;
+			private IStatementHandler statement;
 
-			public StatementCommand(QZK a) {
+			public StatementCommand(IStatementHandler a) {
 				statement = a;
 			}
 
 			public string bO() {
-				string name = null;
-				return name;
+				return null;
 			}
 
 			public void bt(QOO properties) {

@@ -3,7 +3,7 @@ using System;
 namespace quabera {
 	internal class WinHttpResponseEventListener : xT, xR, TY {
 		protected internal xi request;
-		protected internal QQ connection;
+		protected internal ServiceRequest connection;
 		protected internal Qp handler;
 		protected internal QZV responseEvent;
 		private Cx decoder;
@@ -15,7 +15,7 @@ namespace quabera {
 		/// </summary>
 		private int maxBufferSize = 1024;
 
-		public WinHttpResponseEventListener(QQ a, Qp q) {
+		public WinHttpResponseEventListener(ServiceRequest a, Qp q) {
 			connection = a;
 			request = new xi(a);
 			request.k(this);

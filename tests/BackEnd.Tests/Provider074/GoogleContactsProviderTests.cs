@@ -9,8 +9,8 @@ using Xunit;
 namespace BackEnd.Tests.Provider074
 {
     /// <summary>
-    /// The Google Contacts provider (074) through its connection's data-access chain (Km.Nd) against a local HTTP
-    /// server that answers as the People API would, from the data below: the service's address (fixed in wBJ.P) is
+    /// The Google Contacts provider (074) through its connection's data-access chain (ContactsConnection.Nd) against a local HTTP
+    /// server that answers as the People API would, from the data below: the service's address (fixed in ContactTableHelper.P) is
     /// sent there through a WebRequest prefix. The tests share that prefix, so they stay in one class.
     /// </summary>
     public class GoogleContactsProviderTests : IDisposable
@@ -78,7 +78,7 @@ namespace BackEnd.Tests.Provider074
             answers["GET /v1/contactGroups?" + Fields] = "{\"contactGroups\":["
                 + "{\"resourceName\":\"contactGroups/g1\",\"etag\":\"e1\",\"name\":\"Friends\",\"formattedName\":\"Friends\",\"groupType\":\"USER_CONTACT_GROUP\",\"memberCount\":2,\"metadata\":{\"updateTime\":\"2024-01-02T03:04:05Z\"}},"
                 + "{\"resourceName\":\"contactGroups/starred\",\"name\":\"starred\",\"formattedName\":\"Starred\",\"groupType\":\"SYSTEM_CONTACT_GROUP\",\"memberResourceNames\":[\"people/c1\"]}]}";
-            IDataAccess chain = new Km("OAuthAccessToken=t0k").Nd();
+            IDataAccess chain = new ContactsConnection("OAuthAccessToken=t0k").Nd();
 
             TableInfo[] tables = chain.GetTables(null, null, null, null);
             Assert.Contains(tables, t => t.GetTableName() == "ContactGroups" && t.GetTableType() == "TABLE");
@@ -102,7 +102,7 @@ namespace BackEnd.Tests.Provider074
             answers["GET /v1/contactGroups:batchGet?resourceNames=contactGroups/a&resourceNames=contactGroups/b&" + Fields] =
                 "{\"responses\":[{\"contactGroup\":{\"resourceName\":\"contactGroups/a\",\"name\":\"A\"}},{\"contactGroup\":{\"resourceName\":\"contactGroups/b\",\"name\":\"B\"}}]}";
 
-            Assert.Equal(new[] { "a|A", "b|B" }, Run(new Km("OAuthAccessToken=t").Nd(), "SELECT Id, Name FROM ContactGroups WHERE Id IN ('a', 'b')"));
+            Assert.Equal(new[] { "a|A", "b|B" }, Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "SELECT Id, Name FROM ContactGroups WHERE Id IN ('a', 'b')"));
         }
 
         [Fact]
@@ -111,14 +111,14 @@ namespace BackEnd.Tests.Provider074
             answers["GET /v1/contactGroups?" + Fields] = "{\"nextPageToken\":\"p2\",\"contactGroups\":[{\"resourceName\":\"contactGroups/a\"},{\"resourceName\":\"contactGroups/b\"}]}";
             answers["GET /v1/contactGroups?" + Fields + "&pageToken=p2"] = "{\"nextPageToken\":\"p3\",\"contactGroups\":[{\"resourceName\":\"contactGroups/c\"},{\"resourceName\":\"contactGroups/d\"}]}";
 
-            Assert.Equal(new[] { "a", "b", "c" }, Run(new Km("OAuthAccessToken=t").Nd(), "SELECT Id FROM ContactGroups LIMIT 3"));
+            Assert.Equal(new[] { "a", "b", "c" }, Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "SELECT Id FROM ContactGroups LIMIT 3"));
             Assert.Equal(2, Requests().FindAll(r => r.StartsWith("GET /v1/contactGroups?" + Fields)).Count);
         }
 
         [Fact]
         public void AMissingGroupIsReportedAsNotFound()
         {
-            xBS error = Assert.Throws<xBS>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM ContactGroups WHERE Id = 'gone'"));
+            xBS error = Assert.Throws<xBS>(() => Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "SELECT * FROM ContactGroups WHERE Id = 'gone'"));
 
             Assert.Equal("Requested entity was not found.", error.Message);
             Assert.StartsWith("GET /v1/contactGroups/gone?groupFields=", LastRequest());
@@ -147,7 +147,7 @@ namespace BackEnd.Tests.Provider074
             answers["GET /v1/contactGroups/family?maxMembers=25000&groupFields=memberCount"] = "{\"resourceName\":\"contactGroups/family\",\"memberCount\":0}";
             answers["GET /v1/people:batchGet?resourceNames=people/c1&resourceNames=people/c2&resourceNames=people/c3&" + PersonFields] =
                 People(new[] { new[] { "c1", "Ann", "Lee" }, new[] { "c2", "Bob", "Ray" }, new[] { "c3", "Cy", "Lee" } });
-            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+            IDataAccess chain = new ContactsConnection("OAuthAccessToken=t").Nd();
 
             Assert.Equal(new[] { "c1|Ann|Lee", "c2|Bob|Ray", "c3|Cy|Lee" }, Run(chain, "SELECT Id, GivenName, FamilyName FROM Friends"));
             Assert.Contains("GET /v1/contactGroups/g1?maxMembers=25000&groupFields=memberCount Bearer t", Requests());
@@ -190,7 +190,7 @@ namespace BackEnd.Tests.Provider074
         {
             answers["POST /v1/people:createContact"] = "{\"resourceName\":\"people/c9\",\"etag\":\"e9\"}";
             answers["POST /v1/people:batchCreateContacts"] = "{\"createdPeople\":[{\"httpStatusCode\":200,\"person\":{\"resourceName\":\"people/c1\"}},{\"httpStatusCode\":400,\"person\":{\"resourceName\":\"people/c2\"}}]}";
-            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+            IDataAccess chain = new ContactsConnection("OAuthAccessToken=t").Nd();
 
             Assert.Equal(new[] { "people/c9|e9" }, Run(chain, "INSERT INTO Friends (GivenName, FamilyName) VALUES ('Ann', 'Lee')"));
             Assert.Equal("POST /v1/people:createContact Bearer t {\"memberships\":[{\"contactGroupMembership\":{\"contactGroupResourceName\":\"contactGroups/g1\"}}],"
@@ -210,7 +210,7 @@ namespace BackEnd.Tests.Provider074
         public void ABatchItemThatFailedWithoutAPersonGivesAFailureRowAndTheOthersTheirIds()
         {
             answers["POST /v1/people:batchCreateContacts"] = "{\"createdPeople\":[{\"httpStatusCode\":400},{\"httpStatusCode\":200,\"person\":{\"resourceName\":\"people/c2\"}}]}";
-            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+            IDataAccess chain = new ContactsConnection("OAuthAccessToken=t").Nd();
 
             Run(chain, "INSERT INTO [Friends#TEMP] (GivenName) VALUES ('Bob')");
             Run(chain, "INSERT INTO [Friends#TEMP] (GivenName) VALUES ('Cy')");
@@ -222,7 +222,7 @@ namespace BackEnd.Tests.Provider074
         {
             answers["POST /v1/people:createContact"] = "{\"resourceName\":\"people/c9\",\"etag\":\"e9\"}";
 
-            Run(new Km("OAuthAccessToken=t").Nd(), "INSERT INTO Friends (GivenName, CustomEvents, CustomEventTypes) VALUES ('Ann', '23-04', 'party')");
+            Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "INSERT INTO Friends (GivenName, CustomEvents, CustomEventTypes) VALUES ('Ann', '23-04', 'party')");
             // The event's type goes to the same element as its date.
             Assert.EndsWith("\"events\":[{\"date\":{\"day\":\"23\",\"month\":\"04\"},\"type\":\"party\"}]}", LastRequest());
         }
@@ -230,13 +230,13 @@ namespace BackEnd.Tests.Provider074
         [Fact]
         public void StatementsWithoutTokenOrGroupIdOrIntoASystemGroupOrOnAnUnknownTableAreRefused()
         {
-            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<Tw>(() => Run(new Km("").Nd(), "SELECT * FROM ContactGroups")).Message);
+            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<Tw>(() => Run(new ContactsConnection("").Nd(), "SELECT * FROM ContactGroups")).Message);
             Assert.Empty(server.Requests);
-            Assert.Equal("Column Id is required", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM GroupMembers")).Message);
+            Assert.Equal("Column Id is required", Assert.Throws<Tw>(() => Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "SELECT * FROM GroupMembers")).Message);
             // A system group other than My Contacts and Starred takes no new contact.
-            Assert.Equal("Contact cannot be inserted into Family Contact Group", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "INSERT INTO Family (GivenName) VALUES ('Ann')")).Message);
+            Assert.Equal("Contact cannot be inserted into Family Contact Group", Assert.Throws<Tw>(() => Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "INSERT INTO Family (GivenName) VALUES ('Ann')")).Message);
             Assert.DoesNotContain(Requests(), r => r.StartsWith("POST"));
-            Assert.Equal("The table Nope does not exist.", Assert.Throws<Tw>(() => Run(new Km("OAuthAccessToken=t").Nd(), "SELECT * FROM Nope")).Message);
+            Assert.Equal("The table Nope does not exist.", Assert.Throws<Tw>(() => Run(new ContactsConnection("OAuthAccessToken=t").Nd(), "SELECT * FROM Nope")).Message);
         }
 
         private static int Affected(IDataAccess chain, string sql)
@@ -259,7 +259,7 @@ namespace BackEnd.Tests.Provider074
                 answers["GET /v1/people:batchGet?resourceNames=people/p" + string.Join("&resourceNames=people/p", numbers) + "&" + PersonFields] =
                     "{\"responses\":[" + string.Join(",", numbers.ConvertAll(i => "{\"person\":" + people[int.Parse(i) - 1] + "}")) + "]}";
             }
-            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+            IDataAccess chain = new ContactsConnection("OAuthAccessToken=t").Nd();
 
             // p11 is no member of Choir: a condition on the key is met only by members, and = or IN ask for those alone.
             Assert.Empty(Run(chain, "SELECT Id, GivenName FROM Choir WHERE Id = 'p11'"));
@@ -285,7 +285,7 @@ namespace BackEnd.Tests.Provider074
             answers["PUT /v1/contactGroups/a"] = "{}";
             answers["DELETE /v1/contactGroups/a"] = "{}";
             answers["DELETE /v1/contactGroups/c"] = "{}";
-            IDataAccess chain = new Km("OAuthAccessToken=t").Nd();
+            IDataAccess chain = new ContactsConnection("OAuthAccessToken=t").Nd();
 
             Assert.Equal(new[] { "a", "b", "c" }, Run(chain, "SELECT Id FROM ContactGroups ORDER BY MemberCount DESC"));
             Assert.Equal(0, Affected(chain, "UPDATE ContactGroups SET Name = 'X' WHERE Id = 'a' AND Name = 'Zed'"));

@@ -3,13 +3,13 @@ using System;
 
 namespace quabera
 { 
-  internal class wBF : QZK
+  internal class CopyOtherContactsOperation : IStatementHandler
   {
     /// <summary>
     /// Runs the copy operation as a POST on otherContacts/{Id}, sending FieldsToCopy as copyMask
     /// and Sources as the first sources entry.
     /// </summary>
-    public void xF(Km conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
+    public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
     {
       QOO p = flags.j();
 
@@ -23,7 +23,7 @@ namespace quabera
       b.S("/json/copyMask", fieldsToCopy, Qu<QY>.Y);
       b.S("/json/sources[0]", sources, Qu<QY>.Y);
 
-      wBJ.d((Km)conn, p, path, "POST", b.ToString());
+      ContactTableHelper.d(conn, p, path, "POST", b.ToString());
     }
 
     public void Vc(QFY qFY, QZJ flags)

@@ -9,9 +9,9 @@ namespace quabera
   /// Mainly building the XPath and Json for Select, Insert, Update and Delete
   /// </summary>
   ///
-  internal class wBV : QZw
+  internal class ContactsRequestBuilder : RequestBuilderBase
   {
-    public wBV(EvdeFen.Sql.SqlStatement stmt, GO ctxt)
+    public ContactsRequestBuilder(EvdeFen.Sql.SqlStatement stmt, GO ctxt)
       : base(stmt, ctxt)
     {
 
@@ -38,7 +38,7 @@ namespace quabera
           // Filtering ContactGroups on MaxMembers needs an Id filter too.
           if (daj.ContainsKey("maxMembers") && !daj.ContainsKey("resourceName"))
           {
-            throw wBA.j("500",
+            throw GoogleContactsErrorMgr.j("500",
             "{0} Criteria can be used only With Column: {1}.", new object[] { "MaxMembers", "Id"});
           }
           else if (daj.ContainsKey("resourceNames_0"))
@@ -61,7 +61,7 @@ namespace quabera
         {
           if (!daj.ContainsKey("resourceName"))
           {
-            throw wBA.j("500",
+            throw GoogleContactsErrorMgr.j("500",
             "Column {0} is required", new object[] { "Id" });
           }
 
@@ -80,7 +80,7 @@ namespace quabera
         {
           // for update we will always .p the updatePersonFields with the columnList of given update
           // all the value that user would provide would be overriden by this mechanism
-          I("updatePersonFields", wBJ.G(dao, dam.GetColumns()), EvdeFen.Sql.ComparisonType.EQUAL);
+          I("updatePersonFields", ContactTableHelper.G(dao, dam.GetColumns()), EvdeFen.Sql.ComparisonType.EQUAL);
         }
       }
 

@@ -3,14 +3,14 @@ using System;
 
 namespace quabera
 { 
-  internal class wBi : QZK, Qi
+  internal class DeleteOperation : IStatementHandler, IRowReceiver
   {
     private QVm<QFu> j = new QVm<QFu>();
     private EvdeFen.Sql.SqlParser I = null;
-    private QZH T = null;
+    private RequestSender T = null;
     private pK m = null;
 
-    public void xF(Km conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
+    public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
     {
       QOO p = flags.j();
 
@@ -18,27 +18,27 @@ namespace quabera
       // The delete counts as bulk when it holds a nested select that supplies the ids.
       bool bulk = (I.GetDelete().GetSelect() != null);
       string tableName = stmt.GetStatement().GetTableName();
-      EvdeFen.Sql.TableInfo ti = Ae.C((EvdeFen.Sql.IDataConnection)conn, tableName, true);
+      EvdeFen.Sql.TableInfo ti = Ae.C(conn, tableName, true);
 
       GO context = Ae.w(p, tableName);
 
       // Bulk delete is refused unless the table metadata marks it as supported.
       if (bulk && !CT.Oa(ti.GetExtraInfo("other:supportsbulkdelete"), false))
       {
-        throw wBA.j("400", CT.pL("The table {0} does not support bulk {1}", new string[] { tableName, "Delete" }), new object[] { });
+        throw GoogleContactsErrorMgr.j("400", CT.pL("The table {0} does not support bulk {1}", new string[] { tableName, "Delete" }), new object[] { });
       }
 
-      wBV c = new wBV(stmt.GetStatement(), context);
+      ContactsRequestBuilder c = new ContactsRequestBuilder(stmt.GetStatement(), context);
       c.G(ti);
       c.L(stmt.GetStatementType());
       c.D(bulk);
-      ((QZw)c).T();
+      ((RequestBuilderBase)c).T();
 
       string xpath = c.H();
-      QQ request = wBJ.P((Km)conn, xpath);
+      ServiceRequest request = ContactTableHelper.P(conn, xpath);
 
-      this.T = new QZH(request, wBJ.C(p, this, ti.GetExtraInfo("other:relativexPath"), null));
-      this.T.j(new wBH());
+      this.T = new RequestSender(request, ContactTableHelper.C(p, this, ti.GetExtraInfo("other:relativexPath"), null));
+      this.T.j(new ResponseErrorListener());
 
       // Bulk deletes post the ids in batches and return a row per id; a single delete sends one
       // request and reports one affected row.

@@ -2,9 +2,9 @@ using EvdeFen.Sql;
 
 namespace quabera
 { 
-  internal class wBH : QZV
+  internal class ResponseErrorListener : QZV
   {
-    public wBH()
+    public ResponseErrorListener()
     {
     }
     /// <summary>

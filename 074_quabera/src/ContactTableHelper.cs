@@ -13,7 +13,7 @@ namespace quabera {
     	/// JSON bodies for inserts and updates. The string arrays list the fixed type values and
     	/// the names of the fixed tables.
     	/// </summary>
-    	internal class wBJ {
+    	internal class ContactTableHelper {
 
 		public static string[] D = new string[] { "home", "work", "other" };
 		public static string[] B = new string[] { "home", "freebusy", "work" };
@@ -29,10 +29,10 @@ namespace quabera {
 		/// <param name="conn">The Data Connection.</param>
 		/// <param name="url">URL.</param>
 		/// <returns>The request.</returns>		
-		protected internal static QQ P(Km conn, string url) {
+		protected internal static ServiceRequest P(ContactsConnection conn, string url) {
 		    // Authentication must be applied before the URL and error paths are set, because it
 		    // can throw when no token is configured.
-		    QQ request = Ae.Xc(conn);
+		    ServiceRequest request = Ae.Xc(conn);
             PrepareRequest(conn, request);
                 
             // Every url passed in is relative to the People API v1 root, e.g.
@@ -49,7 +49,7 @@ namespace quabera {
   		/// <summary>
 		/// Method to prepare for service call.
 		/// </summary>
-        private static void PrepareRequest(Km conn, QQ req) {
+        private static void PrepareRequest(ContactsConnection conn, ServiceRequest req) {
 			
 			// The only credential used is a ready-made OAuth access token taken from the
 			// connection properties. Nothing here obtains or refreshes it.
@@ -59,7 +59,7 @@ namespace quabera {
 			// call.
 			if (CT.jF(authToken))
 			{
-				throw wBA.j("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
+				throw GoogleContactsErrorMgr.j("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
 			}
 			
 		   req.u("None");
@@ -82,7 +82,7 @@ namespace quabera {
  		/// <summary>
 		/// Creates the parser for the response, limited to the given number of rows.
 		/// </summary>
-        protected internal static wQ q(QOO resultSet, Qi inst, string xPath, QKR columnMap, int maxRowCount) {
+        protected internal static wQ q(QOO resultSet, IRowReceiver inst, string xPath, QKR columnMap, int maxRowCount) {
 
             var parser = new wQ(resultSet);
 
@@ -105,7 +105,7 @@ namespace quabera {
 		/// <summary>
 		/// Sets request parameters for API calls with query, wherein all the items in json array must be returned.
 		/// </summary>
-		protected internal static wQ C(QOO resultSet, Qi inst, string xPath, QKR columnMap){
+		protected internal static wQ C(QOO resultSet, IRowReceiver inst, string xPath, QKR columnMap){
 
 			return q(resultSet, inst, xPath, columnMap, Qe.akc);
 		}
@@ -113,7 +113,7 @@ namespace quabera {
 		/// <summary>
 		/// Constructs the update request body.
 		/// </summary>
-		protected internal static string a(Km conn, QOO rSet, SqlParser sqlParser, QKR custom, TableInfo tableInfo, GO resolver) {
+		protected internal static string a(ContactsConnection conn, QOO rSet, SqlParser sqlParser, QKR custom, TableInfo tableInfo, GO resolver) {
 			
 			var extraInfo = new xZY<string, string>();	
 			var rowCount = new xZY<string, int>();
@@ -153,7 +153,7 @@ namespace quabera {
                         QZS sqlcol = (QZS)(custom.T(columnName));
 
                         if (column.GetIsReadonly()) {
-                            throw wBA.j("500", CT.pS("The column {0} is a read-only column", columnName));
+                            throw GoogleContactsErrorMgr.j("500", CT.pS("The column {0} is a read-only column", columnName));
                         }
                         sqlColValue = sqlcol.ih();
 						
@@ -182,7 +182,7 @@ namespace quabera {
 				f(resolver, jsonObject, "", extraInfo, rowCount);
 			} else {
                 // No stored row means there is no etag to send, so the update stops here.
-                throw wBA.j("500", "Contact ID {0} does not exist.", tgtId);
+                throw GoogleContactsErrorMgr.j("500", "Contact ID {0} does not exist.", tgtId);
 			}
 			return jsonObject.ToString();
 		}
@@ -288,7 +288,7 @@ namespace quabera {
 		/// <summary>
 		/// Constructs the insert request body.
 		/// </summary>
-		protected internal static string C(Km conn, QOO rSet, SqlParser sqlParser, QKR custom, TableInfo tableInfo, GO resolver) {
+		protected internal static string C(ContactsConnection conn, QOO rSet, SqlParser sqlParser, QKR custom, TableInfo tableInfo, GO resolver) {
 
             var extraInfo = new xZY<string, string>();	
 			var rowCount = new xZY<string, int>();
@@ -314,7 +314,7 @@ namespace quabera {
 				// A read-only column in the insert list fails the whole insert before any request
 				// is sent.
 				if (column.GetIsReadonly()) {
-					throw wBA.j("500", CT.pS("The column {0} is a read-only column", column.GetColumnName()));
+					throw GoogleContactsErrorMgr.j("500", CT.pS("The column {0} is a read-only column", column.GetColumnName()));
                 }
                 s(conn, rSet, sqlParser, column, colVal, jsonObject, tableName, "", "", false, extraInfo, rowCount);
 			}
@@ -360,7 +360,7 @@ namespace quabera {
 		/// <summary>
 		/// Constructs json for columns with relational values read from a temporary table.
 		/// </summary>		
-		private static void SetRelationalValues(Km conn, string subQuery, wV jsonNode, bool isbatch, string index, string tabNAme, EvdeFen.Sql.StatementType statementType) {
+		private static void SetRelationalValues(ContactsConnection conn, string subQuery, wV jsonNode, bool isbatch, string index, string tabNAme, EvdeFen.Sql.StatementType statementType) {
 			
 			try {
                 // colVal names a temporary table whose rows give the elements of one array field.
@@ -409,10 +409,10 @@ namespace quabera {
 		/// <summary>
 		/// Executes the request for commands other than SELECT.
 		/// </summary>
-        protected internal static void d(Km conn, QOO rSet, string url, string resPath, string requestBody) {
+        protected internal static void d(ContactsConnection conn, QOO rSet, string url, string resPath, string requestBody) {
 			
 			var success = "true";
-            QQ request = P(conn, url);
+            ServiceRequest request = P(conn, url);
 			request.Ih("application/json");
 			
 			try {                                
@@ -486,7 +486,7 @@ namespace quabera {
             return value;
 		}
 
-        public static void s(Km conn, QOO rSet, SqlParser sqlParser, EvdeFen.Sql.ColumnInfo column, string colVal, wV jsonObject, string tabNAme, string resPath, string modPath, bool isbatch, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
+        public static void s(ContactsConnection conn, QOO rSet, SqlParser sqlParser, EvdeFen.Sql.ColumnInfo column, string colVal, wV jsonObject, string tabNAme, string resPath, string modPath, bool isbatch, xZY<string, string> extraInfo, xZY<string, int> rowCount) {
             string columnName = column.GetColumnName();
 			int datatype = column.GetDataType();
 			

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 namespace quabera
 {
-	class RwS
+	class ScriptStore
 	{
 		/// <summary>
 		/// Maps an upper-cased set name to its scripts, which are keyed by upper-cased file name
@@ -24,7 +24,7 @@ namespace quabera
 		/// Private so instances come only from C or the parameterless static I, which always attach
 		/// the right script dictionary.
 		/// </summary>
-		private RwS()
+		private ScriptStore()
 		{
 		}
 
@@ -33,7 +33,7 @@ namespace quabera
 		/// run thread-safe. Every script is built here, so an exception here, such as a duplicate
 		/// key in an Add call, leaves the whole type unusable for the life of the AppDomain.
 		/// </summary>
-		static RwS()
+		static ScriptStore()
 		{
 			// Set names are stored upper-cased, and C upper-cases its argument, so a set is found
 			// whatever the case the caller uses.
@@ -1431,8 +1431,8 @@ namespace quabera
 		return names;
 		}
 
-		public static RwS I(){
-		RwS result = C("GoogleContacts");
+		public static ScriptStore I(){
+		ScriptStore result = C("GoogleContacts");
 		return result;
 		}
 
@@ -1442,11 +1442,11 @@ namespace quabera
 		/// not throw and instead returns a store with no scripts, so callers must check lookups for
 		/// null rather than expect an error.
 		/// </summary>
-		public static RwS C(String name)
+		public static ScriptStore C(String name)
 		{
 			string key = name.ToUpper();
-			RwS store = new RwS();
-			RwS result;
+			ScriptStore store = new ScriptStore();
+			ScriptStore result;
 			bool missing = !scriptSets.ContainsKey(key);
 			if (!missing)
 			{

@@ -10,9 +10,9 @@ namespace quabera {
     	/// Runs INSERT on a contact-group table, either one contact per request or from INSERT ...
     	/// SELECT in batches of 200.
     	/// </summary>
-    	class wBG : QZK, Qi {
+    	class InsertOperation : IStatementHandler, IRowReceiver {
 
-            public void xF(Km conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch) {
+            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch) {
 
                 this.resultSet = rsch.j();
                 string tableName = sqlParser.GetStatement().GetTableName();
@@ -22,23 +22,23 @@ namespace quabera {
                 bool isBatchOptimized = sqlParser.GetInsert().GetSelect() != null;
 
                 if (isBatchOptimized && !CT.Oa(tableInfo.GetExtraInfo("other:supportsbulkinsert"), false))
-                    throw wBA.j("400", CT.pL("The table {0} does not support bulk {1}", tableName, "Insert"));
+                    throw GoogleContactsErrorMgr.j("400", CT.pL("The table {0} does not support bulk {1}", tableName, "Insert"));
 
                 // System groups cannot take new members, except "My Contacts" and "Starred".
                 if (CT.Og(tableInfo.GetExtraInfo("groupType"), "SYSTEM_CONTACT_GROUP") && !CT.Og(tableName, "My Contacts") && !CT.Og(tableName, "Starred"))
-                    throw wBA.j("400", "Contact cannot be inserted into {0} Contact Group", tableName);
+                    throw GoogleContactsErrorMgr.j("400", "Contact cannot be inserted into {0} Contact Group", tableName);
 
-                var req = new wBV(sqlParser.GetStatement(), resolver);
+                var req = new ContactsRequestBuilder(sqlParser.GetStatement(), resolver);
                 req.G(tableInfo);
                 req.L(sqlParser.GetStatementType());
                 req.D(isBatchOptimized);
-                ((QZw)req).T();
+                ((RequestBuilderBase)req).T();
 
                 // A single insert uses the endpoint chosen by the request builder and parses the
                 // response root. A batch reads from createdPeople.
-                string endPoint = (isBatchOptimized ? "people:batchCreateContacts" : ((QZw)req).H());
+                string endPoint = (isBatchOptimized ? "people:batchCreateContacts" : ((RequestBuilderBase)req).H());
                 relativePath = isBatchOptimized ? "/json/createdPeople" : tableInfo.GetExtraInfo("other:singlerelativexPath");
-                request = wBJ.P(conn, endPoint);
+                request = ContactTableHelper.P(conn, endPoint);
 
                 if (isBatchOptimized)
                 {
@@ -49,7 +49,7 @@ namespace quabera {
                     ExecuteBatch(conn, this.resultSet, sqlParser, tableInfo, resolver);
 
 				} else {
-                    SendRequest(wBJ.C(conn, this.resultSet, sqlParser, req.u(), tableInfo, resolver));
+                    SendRequest(ContactTableHelper.C(conn, this.resultSet, sqlParser, req.u(), tableInfo, resolver));
                 }
 
 				// Batch results are written back through the source connection. Single inserts
@@ -74,8 +74,7 @@ namespace quabera {
 			/// </summary>
 			/// <returns>false</returns>
 			public bool iE(QZJ rsch) {
-				bool result = false;
-				return result;
+				return false;
 			}
 
 			/// <summary>
@@ -104,7 +103,7 @@ namespace quabera {
 			/// <summary>
 			/// Constructs and executes batch update and processes the responses. Optimized for multiple inserts converted from one insert.
 			/// </summary>
-			private void ExecuteBatch(Km conn, QOO rSet, SqlParser sqlParser, TableInfo tableInfo, GO resolver) {
+			private void ExecuteBatch(ContactsConnection conn, QOO rSet, SqlParser sqlParser, TableInfo tableInfo, GO resolver) {
 				
 				pK sourceConn = conn.xi();
 				string tableName = sqlParser.GetStatement().GetTableName();
@@ -148,15 +147,15 @@ namespace quabera {
 							// A read-only column fails the batch, even after earlier batches have
 							// been sent.
 							if (column.GetIsReadonly()) {
-                                throw wBA.j("500", CT.pS("The column {0} is a read-only column", column.GetColumnName()));
+                                throw GoogleContactsErrorMgr.j("500", CT.pS("The column {0} is a read-only column", column.GetColumnName()));
                             }
-							wBJ.s(conn, rSet, sqlParser, column, colVal, reqObj, tableName, "", modPath, true, extraInfo, rowCount);
+							ContactTableHelper.s(conn, rSet, sqlParser, column, colVal, reqObj, tableName, "", modPath, true, extraInfo, rowCount);
 
 						}
 					}
 					
 					// Custom fields for this contact are flushed into its own contacts[i] entry.
-					wBJ.f(resolver, reqObj, modPath, extraInfo, rowCount);
+					ContactTableHelper.f(resolver, reqObj, modPath, extraInfo, rowCount);
 					rowIndex++;
 										
 					// Each request holds at most 200 contacts. The body is sent and cleared so the
@@ -186,8 +185,8 @@ namespace quabera {
 			private void SendRequest(string reqBodyStr) {
                 // A new responder is made for each body, but the same request object and response
                 // path are reused.
-                this.responder = new QZH(this.request, wBJ.C(this.resultSet, this, this.relativePath, null));
-                this.responder.j(new wBH());
+                this.responder = new RequestSender(this.request, ContactTableHelper.C(this.resultSet, this, this.relativePath, null));
+                this.responder.j(new ResponseErrorListener());
                 this.responder.o(reqBodyStr);
                 this.responder.y();
 			}
@@ -195,8 +194,8 @@ namespace quabera {
             private xdd<QFu> items = new xdd<QFu>();
             private QVm<QFu> results = new QVm<QFu>();
             private pK sourceConnection = null;
-            private QZH responder = null;
-            private QQ request = null;
+            private RequestSender responder = null;
+            private ServiceRequest request = null;
             private string relativePath;
             private QOO resultSet = null;
 		
@@ -206,9 +205,9 @@ namespace quabera {
     	/// Lists the columns of a contact table: the fixed columns from the .rsd file plus one
     	/// column for each distinct user-defined key found across all connections.
     	/// </summary>
-    	class wBu : QZK, Qi {
+    	class ListTableColumnsOperation : IStatementHandler, IRowReceiver {
 			
-            public void xF(Km conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch) {
+            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch) {
                 QOO rSet = rsch.j();
 
                 string tableName = rSet.Mb("tableName");
@@ -236,12 +235,12 @@ namespace quabera {
                     QKR customMap = new QKR();
                     customMap.f("json/nextPageToken", "nextpagetoken");
                    
-                    var p = wBJ.C(rSet, this, "/json/connections", customMap);
-					QQ request = wBJ.P(conn, url);
+                    var p = ContactTableHelper.C(rSet, this, "/json/connections", customMap);
+					ServiceRequest request = ContactTableHelper.P(conn, url);
 					
-					QZH responder = new QZH(request, p);
+					RequestSender responder = new RequestSender(request, p);
 					
-					responder.j(new wBH());
+					responder.j(new ResponseErrorListener());
 					
 					responder.e();
 
@@ -281,8 +280,7 @@ namespace quabera {
 			/// </summary>
 			/// <returns>false</returns>
 			public bool iE(QZJ rsch) {
-				bool result = false;
-				return result;
+				return false;
 			}
 			
 			/// <summary>
@@ -381,13 +379,13 @@ namespace quabera {
         /// <summary>
         /// fetches all contacts group info
         /// </summary>
-        class wBN : QZK, Qi {
+        class ListTablesOperation : IStatementHandler, IRowReceiver {
 
             /// <summary>
             /// Emits a fixed PeopleConnections view first, then one table for each contact group
             /// across all pages.
             /// </summary>
-            public void xF(Km conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch)
+            public void xF(ContactsConnection conn, EvdeFen.Sql.SqlParser sqlParser, QZJ rsch)
             {
                 this.resultSet = rsch.j();
                 this.connection = conn;
@@ -413,12 +411,12 @@ namespace quabera {
                     var customMap = new QKR();
                     customMap.f("json/nextPageToken", "nextpagetoken");
 
-                    var p = wBJ.C(this.resultSet, this, "/json/contactGroups", customMap);
-                    var request = wBJ.P(conn, url);
+                    var p = ContactTableHelper.C(this.resultSet, this, "/json/contactGroups", customMap);
+                    var request = ContactTableHelper.P(conn, url);
 
-                    var responder = new QZH(request, p);
+                    var responder = new RequestSender(request, p);
 
-                    responder.j(new wBH());
+                    responder.j(new ResponseErrorListener());
 
                     responder.e();
 
@@ -435,8 +433,7 @@ namespace quabera {
 			/// </summary>
 			/// <returns>false</returns>
 			public bool iE(QZJ rsch) {
-				bool result = false;
-				return result;
+				return false;
 			}
 
             public void Z(QOO rowOp)
@@ -470,7 +467,7 @@ namespace quabera {
             }
 
             private QOO resultSet;
-            private Km connection;
+            private ContactsConnection connection;
             private string pageToken;
 		}
 }

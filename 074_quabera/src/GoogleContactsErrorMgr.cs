@@ -3,7 +3,7 @@ using System;
 
 namespace quabera
 { 
-  internal class wBA : xV
+  internal class GoogleContactsErrorMgr : xV
   {
     #region Message Dictionaries
     private xZY<string, string> D = null;
@@ -12,7 +12,7 @@ namespace quabera
 
     #region Constructor
 
-    protected internal wBA()
+    protected internal GoogleContactsErrorMgr()
     {
       D = new xZY<string, string>();
       D.T("Column {0} is required", "");
@@ -55,7 +55,7 @@ namespace quabera
 
     #endregion //Error Message Management
 
-    public static wBA dch = new wBA();
+    public static GoogleContactsErrorMgr dch = new GoogleContactsErrorMgr();
 
   } // GoogleContactsErrorMgr
 }

@@ -2,17 +2,17 @@ using EvdeFen.Sql;
 
 namespace quabera
 { 
-  internal class wBl : QZO
+  internal class RequestBuilderFactory : RequestBuilderFactoryBase
   {
     protected internal override QZQ Vd(GO a, EvdeFen.Sql.SqlStatement b)
     {
-      QZQ c = new wBV(b, a);
+      QZQ c = new ContactsRequestBuilder(b, a);
 
       return c;
     }
 
     /// <summary>
-    /// Sets paging for Id lookups on tables outside wBJ.k: GroupMembers uses mode F, the rest use
+    /// Sets paging for Id lookups on tables outside ContactTableHelper.k: GroupMembers uses mode F, the rest use
     /// mode o with 50 as the value.
     /// </summary>
     protected internal override object xl(string a, string b)
@@ -21,7 +21,7 @@ namespace quabera
       QTx.qf d = QTx.qf.f;
       object r;
 
-      if (!CT.Xt(wBJ.k, a, true) && CT.Og(b, "Id"))
+      if (!CT.Xt(ContactTableHelper.k, a, true) && CT.Og(b, "Id"))
       {
         if (CT.Og(a, "GroupMembers"))
         {

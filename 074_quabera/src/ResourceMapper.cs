@@ -12,9 +12,9 @@ namespace quabera
   ///for instance, GroupMemberships is mapped to Groups and Contacts 
   /// </summary>
   ///
-  internal class wBK : QZC
+  internal class ResourceMapper : ResourceMapperBase
   {
-    public wBK(EvdeFen.Sql.IDataConnection a, EvdeFen.Sql.IDataAccess b)
+    public ResourceMapper(EvdeFen.Sql.IDataConnection a, EvdeFen.Sql.IDataAccess b)
       : base(a, b)
     {
     }
@@ -23,20 +23,20 @@ namespace quabera
     /// </summary>
     public override xdd<qw> iU(string a)
     {
-      xdd<QZC.qw> r = new xdd<QZC.qw>();
+      xdd<ResourceMapperBase.qw> r = new xdd<ResourceMapperBase.qw>();
       EvdeFen.Sql.TableInfo ti = Ae.C((EvdeFen.Sql.IDataConnection)b, a, true);
 
       // += static resourceMapping for contactOrgs
       if (CT.Og(a, "ContactOrganizations"))
       {
-        QZC.qw entityMapping = new QZC.qw("Id", "PeopleConnections", "Id");
+        ResourceMapperBase.qw entityMapping = new ResourceMapperBase.qw("Id", "PeopleConnections", "Id");
         r.Add(entityMapping);
       }
 
       /// += Dynamic mapping for GroupMembers
       else if (CT.Og(ti.GetExtraInfo("other:entity"), "Contacts") && !V.ContainsKey("searchterms"))
       {
-        QZC.qw entityMapping = new QZC.qw("Id", "GroupMembers", "ContactId");
+        ResourceMapperBase.qw entityMapping = new ResourceMapperBase.qw("Id", "GroupMembers", "ContactId");
         // Single quotes are doubled so the group id stays inside the SQL literal.
         entityMapping.B = "WHERE GroupMembers.Id = '" + CT.OH(ti.GetExtraInfo("groupId"), "").Replace("'", "''") + "'";
 

@@ -4,15 +4,15 @@ using System.Data;
 
 namespace quabera
 { 
-  internal class wBp : QZA
+  internal class OperationFactory : IOperationFactory
   {
-    #region QZA Interface Members
+    #region IOperationFactory Interface Members
 
     /// <summary>
     /// Statements are sent by type; without a matching statement the "operationname" is matched
     /// case-insensitively.
     /// </summary>
-    public QZK xK(Km conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
+    public IStatementHandler xK(ContactsConnection conn, EvdeFen.Sql.SqlParser stmt, QZJ flags)
     {
       if (stmt != null)
       {
@@ -20,19 +20,19 @@ namespace quabera
 
         if (type == EvdeFen.Sql.StatementType.SELECT)
         {
-          return new wBe();
+          return new SelectOperation();
         }
         if (type == EvdeFen.Sql.StatementType.INSERT)
         {
-          return new wBG();
+          return new InsertOperation();
         }
         if (type == EvdeFen.Sql.StatementType.UPDATE)
         {
-          return new wxB();
+          return new UpdateOperation();
         }
         if (type == EvdeFen.Sql.StatementType.DELETE)
         {
-          return new wBi();
+          return new DeleteOperation();
         }
       }
 
@@ -42,37 +42,37 @@ namespace quabera
 
       if (opname.Equals("testconnection"))
       {
-        return new wBZ();
+        return new TestConnectionOperation();
       }
 
       if (opname.Equals("getoauthaccesstoken") || opname.Equals("getoauthauthorizationurl"))
       {
-        return new wBm();
+        return new OAuthTokenOperation();
       }
 
       if (opname.Equals("listtablesop"))
       {
-        return new wBN();
+        return new ListTablesOperation();
       }
 
       if (opname.Equals("listtablecolumnsop"))
       {
-        return new wBu();
+        return new ListTableColumnsOperation();
       }
 
       if (opname.Equals("modifycontactgroupmembers"))
       {
-        return new wBY();
+        return new ModifyGroupMembersOperation();
       }
 
       if (opname.Equals("copyothercontactstomycontacts"))
       {
-        return new wBF();
+        return new CopyOtherContactsOperation();
       }
 
       if (opname.Equals("updateordeletecontactphoto"))
       {
-        return new wxx();
+        return new ContactPhotoOperation();
       }
 
       // Also reached for a statement whose type is none of the four handled above.
