@@ -11,10 +11,10 @@ namespace App.Sorting {
 	/// for each next page ("rows@next") the operation's rows carry, and gives the rows back as a result set. Tables
 	/// and columns are the provider's (SearchTables).
 	/// </summary>
-	internal class VID : ProxyIDataAccess {
+	internal class OperationDataAccess : ProxyIDataAccess {
 		private readonly DataConnection connection;
 
-		public VID(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		public OperationDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 			connection = (DataConnection)conn;
 		}
 
@@ -24,7 +24,7 @@ namespace App.Sorting {
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
 			List<TableInfo> matched = new List<TableInfo>();
-			foreach (bm info in SearchTables.Tables) {
+			foreach (SearchTable info in SearchTables.Tables) {
 				if (table == null || FeatureChecker.gS(table, info.Info.GetTableName())) {
 					matched.Add(info.Info);
 				}
@@ -52,7 +52,7 @@ namespace App.Sorting {
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser parser = statement.GetQuery().GetQuery();
-			bm table = DataTypeMapper.L(connection, parser.GetStatement().GetTableName());
+			SearchTable table = DataTypeMapper.L(connection, parser.GetStatement().GetTableName());
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
 			SqlColumn total = select == null ? null : new List<SqlColumn>(select.GetColumns()).Find(c => c is SqlFormulaColumn && FeatureChecker.gS(c.GetColumnName(), "totalresults"));
 			// TotalResults is the service's estimate for the search: no result column or condition on one goes with it
@@ -100,7 +100,7 @@ namespace App.Sorting {
 		/// <summary>
 		/// Runs the operation registered under key on the connection's properties, once per page.
 		/// </summary>
-		private List<FeedEntry> Run(string key, SqlParser statement, bm table) {
+		private List<FeedEntry> Run(string key, SqlParser statement, SearchTable table) {
 			Type type = SearchProviderSetup.commandTypes.F("MELMETRO.GOOGLESEARCHADOOPS." + key);
 			if (type == null) {
 				throw new GoogleSheetsException("500", "The provider does not support " + key + " statements.");
@@ -205,8 +205,8 @@ namespace App.Sorting {
 	/// <summary>
 	/// The layer that puts the command's parameter values into the statement's parameters (@name) before it runs.
 	/// </summary>
-	internal class VIl : ProxyIDataAccess {
-		public VIl(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class ParameterDataAccess : ProxyIDataAccess {
+		public ParameterDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -225,12 +225,12 @@ namespace App.Sorting {
 	/// <summary>
 	/// The enhanced-query layer: asks the provider's query evaluation (DbOptions.QueryEvaluation) whether the service
 	/// runs the whole query, and refuses a function it does not take (the conditions it does not take are applied to
-	/// the rows below, in VID).
+	/// the rows below, in OperationDataAccess).
 	/// </summary>
-	internal class nVu : ProxyIDataAccess {
+	internal class QueryEvaluationDataAccess : ProxyIDataAccess {
 		private readonly IDataConnection connection;
 
-		public nVu(IDataConnection conn, IDataAccess next) : base(conn, next) {
+		public QueryEvaluationDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 			connection = conn;
 		}
 
@@ -252,8 +252,8 @@ namespace App.Sorting {
 	/// <summary>
 	/// The top layer: an error from below reaches the caller as the provider's DbException.
 	/// </summary>
-	internal class pe : ProxyIDataAccess {
-		public pe(IDataConnection conn, IDataAccess next) : base(conn, next) {
+	internal class ErrorDataAccess : ProxyIDataAccess {
+		public ErrorDataAccess(IDataConnection conn, IDataAccess next) : base(conn, next) {
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {

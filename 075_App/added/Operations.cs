@@ -76,7 +76,7 @@ namespace App.Sorting {
 	/// <summary>
 	/// Receives the items an operation run through RequestContext.fd gives, one at a time.
 	/// </summary>
-	internal interface wx {
+	internal interface IEntryReceiver {
 		void ProcessResponse(FeedEntry previousResults);
 	}
 
@@ -87,16 +87,16 @@ namespace App.Sorting {
 	internal class RequestContext {
 		private readonly FeedEntry input;
 		private FeedEntry current = new FeedEntry();
-		private wx receiver;
+		private IEntryReceiver receiver;
 		internal readonly List<FeedEntry> Rows = new List<FeedEntry>();
 		internal readonly IDataConnection Connection;
 		internal readonly SqlParser Statement;
-		internal readonly bm Table;
+		internal readonly SearchTable Table;
 
 		/// <summary>The fields (name, value) of the last item an operation run through fd gave.</summary>
 		internal readonly ItemList<string[]> LastFields = new ItemList<string[]>();
 
-		public RequestContext(IDataConnection connection, SqlParser statement, bm table, FeedEntry input) {
+		public RequestContext(IDataConnection connection, SqlParser statement, SearchTable table, FeedEntry input) {
 			Connection = connection;
 			Statement = statement;
 			Table = table;
@@ -165,17 +165,17 @@ namespace App.Sorting {
 		}
 
 		/// <summary>Runs an operation on input; each row it writes goes to receiver (its fields in LastFields).</summary>
-		public void fd(IRequestHandler handler, FeedEntry input, wx receiver) {
+		public void fd(IRequestHandler handler, FeedEntry input, IEntryReceiver receiver) {
 			RequestContext inner = new RequestContext(Connection, Statement, Table, input);
 			inner.receiver = new FieldsReceiver(this, receiver);
 			handler.Execute(inner);
 		}
 
-		private sealed class FieldsReceiver : wx {
+		private sealed class FieldsReceiver : IEntryReceiver {
 			private readonly RequestContext outer;
-			private readonly wx receiver;
+			private readonly IEntryReceiver receiver;
 
-			public FieldsReceiver(RequestContext outer, wx receiver) {
+			public FieldsReceiver(RequestContext outer, IEntryReceiver receiver) {
 				this.outer = outer;
 				this.receiver = receiver;
 			}
@@ -217,14 +217,14 @@ namespace App.Sorting {
 	/// The base of the search operations: k takes the context (the statement, its table, the query builder m, and
 	/// the input crw of the request, which starts with the connection's properties).
 	/// </summary>
-	internal class npu {
+	internal class SearchOperationBase {
 		protected internal RequestContext N;
 		protected internal FeedEntry crw;
 		protected internal SqlParser crx;
 		protected internal SearchQueryBuilder m;
 		protected internal IDataConnection o;
 		protected internal string G;
-		protected internal bm M;
+		protected internal SearchTable M;
 
 		/// <summary>The fields (name, value) of the item the request gave last.</summary>
 		protected internal ItemList<string[]> F {
@@ -273,7 +273,7 @@ namespace App.Sorting {
 	/// ("columnnames" / "other:xpath"), and "totalresults"; up to "limit" rows (with "resultsSoFar" already given).
 	/// The last row of a page carries "rows@next" ("url|count") when the service has a next page.
 	/// </summary>
-	internal class fVe : IRequestHandler {
+	internal class SearchRequestHandler : IRequestHandler {
 		public void Process(RequestContext context) {
 			Execute(context);
 		}
@@ -282,12 +282,12 @@ namespace App.Sorting {
 			string url = context.ES("url");
 			if (!FeatureChecker.gS(context.ES("authset"), "true")) {
 				if (FeatureChecker.tG(context.ES("ApiKey"))) {
-					throw fVm.h("500", "The connection property {0} must be set.", new object[] { "APIKey" });
+					throw SearchErrors.h("500", "The connection property {0} must be set.", new object[] { "APIKey" });
 				}
 				if (FeatureChecker.tG(context.ES("CustomSearchId"))) {
-					throw fVm.h("500", "The connection property {0} must be set.", new object[] { "CustomSearchId" });
+					throw SearchErrors.h("500", "The connection property {0} must be set.", new object[] { "CustomSearchId" });
 				}
-				url = npu.k(npu.k(url, "key", context.ES("ApiKey"), 0), "cx", context.ES("CustomSearchId"), 0);
+				url = SearchOperationBase.k(SearchOperationBase.k(url, "key", context.ES("ApiKey"), 0), "cx", context.ES("CustomSearchId"), 0);
 			}
 			int limit = FeatureChecker.L(context.ES("limit"), -1);
 			int soFar = FeatureChecker.L(context.ES("resultsSoFar"), 0);
@@ -348,7 +348,7 @@ namespace App.Sorting {
 				int end = url.IndexOf('&', at + 1);
 				url = url.Substring(0, at) + (end < 0 ? "" : url.Substring(end));
 			}
-			return npu.k(url, "start", start, 0);
+			return SearchOperationBase.k(url, "start", start, 0);
 		}
 
 		/// <summary>The text at a path ("a/b", or "/json/a/b" from the document's root).</summary>
@@ -392,7 +392,7 @@ namespace App.Sorting {
 	/// <summary>
 	/// The base of the query builder: e writes the statement's ORDER BY as "column direction" items, comma-separated.
 	/// </summary>
-	internal class CD {
+	internal class QueryBuilderBase {
 		protected internal string e(SqlStatement statement, bool withTable) {
 			SqlQueryStatement query = statement as SqlQueryStatement;
 			if (query == null) {
@@ -412,8 +412,8 @@ namespace App.Sorting {
 	/// A side of a comparison as the builder reads it: a column of the table (k = USER; E the column, d its name) or
 	/// a value (k = VALUE; d the value as text).
 	/// </summary>
-	internal class De {
-		public DataTypeMapper.ML k = DataTypeMapper.ML.NONE;
+	internal class ComparisonOperand {
+		public DataTypeMapper.OperandKind k = DataTypeMapper.OperandKind.NONE;
 		public ColumnInfo E;
 		public string d;
 	}
@@ -421,14 +421,14 @@ namespace App.Sorting {
 	/// <summary>
 	/// A registered function of the provider's SQL (name, return type, argument counts, aggregate).
 	/// </summary>
-	internal class KQ : IFunction {
+	internal class ProviderFunction : IFunction {
 		private readonly string name;
 		private readonly int returnType;
 		private readonly int minArgs;
 		private readonly int maxArgs;
 		private readonly bool aggregate;
 
-		public KQ(string name, int returnType, int minArgs, int maxArgs, bool aggregate) {
+		public ProviderFunction(string name, int returnType, int minArgs, int maxArgs, bool aggregate) {
 			this.name = name;
 			this.returnType = returnType;
 			this.minArgs = minArgs;
@@ -467,7 +467,7 @@ namespace App.Sorting {
 	/// <summary>
 	/// The provider's errors as GoogleSheetsException, with {n} filled from args.
 	/// </summary>
-	internal static class fVm {
+	internal static class SearchErrors {
 		public static GoogleSheetsException h(string code, string message, params object[] args) {
 			return new GoogleSheetsException(code, MessageFormatter.Format(message, args));
 		}

@@ -9,11 +9,11 @@ namespace App.Sorting {
 	/// A table of the provider: its information (with its extra information, such as the path of its rows in the
 	/// service's answer, "other:xpath") and its columns (I).
 	/// </summary>
-	internal class bm {
+	internal class SearchTable {
 		private readonly TableInfo info;
 		private readonly ColumnInfo[] columns;
 
-		public bm(TableInfo info, ColumnInfo[] columns) {
+		public SearchTable(TableInfo info, ColumnInfo[] columns) {
 			this.info = info;
 			this.columns = columns;
 		}
@@ -61,9 +61,9 @@ namespace App.Sorting {
 			"ThumbnailLink", "image/thumbnailLink"
 		};
 
-		internal static readonly bm[] Tables = { Build("WebSearch", WebColumns), Build("ImageSearch", ImageColumns) };
+		internal static readonly SearchTable[] Tables = { Build("WebSearch", WebColumns), Build("ImageSearch", ImageColumns) };
 
-		private static bm Build(string name, string[] readColumns) {
+		private static SearchTable Build(string name, string[] readColumns) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			for (int i = 0; i < readColumns.Length; i += 2) {
 				columns.Add(new ColumnInfo(columns.Count, Catalog, Schema, name, readColumns[i], (int)(Array.IndexOf(new[] { "Height", "Width", "ByteSize" }, readColumns[i]) >= 0 ? DbType.Int32 : DbType.String), 2000, 0, 0,
@@ -74,7 +74,7 @@ namespace App.Sorting {
 					false, true, false, true, true, false, false, null, null, new List<string> { "other:filteronly", "true" }));
 			}
 			TableInfo info = new TableInfo(Catalog, Schema, name, "TABLE", null, null, false, new List<string> { "other:xpath", "/json/items" });
-			return new bm(info, columns.ToArray());
+			return new SearchTable(info, columns.ToArray());
 		}
 
 		/// <summary>Whether the search attribute map makes the filter a switch sent as 1 or 0 (other:integerboolean).</summary>
@@ -90,14 +90,14 @@ namespace App.Sorting {
 	/// of a comparison, s puts a column's attribute into a request's input.
 	/// </summary>
 	internal static class DataTypeMapper {
-		internal enum ML {
+		internal enum OperandKind {
 			NONE,
 			USER,
 			VALUE
 		}
 
-		public static bm L(IDataConnection connection, string table) {
-			foreach (bm found in SearchTables.Tables) {
+		public static SearchTable L(IDataConnection connection, string table) {
+			foreach (SearchTable found in SearchTables.Tables) {
 				if (FeatureChecker.gS(found.Info.GetTableName(), table)) {
 					return found;
 				}
@@ -105,7 +105,7 @@ namespace App.Sorting {
 			throw new GoogleSheetsException("500", "The table " + table + " does not exist.");
 		}
 
-		public static ColumnInfo V(string column, bm table) {
+		public static ColumnInfo V(string column, SearchTable table) {
 			foreach (ColumnInfo found in table.I()) {
 				if (FeatureChecker.gS(found.GetColumnName(), column)) {
 					return found;
@@ -117,19 +117,19 @@ namespace App.Sorting {
 		/// <summary>
 		/// A column side: the table's column (its name as nameAttribute gives it, else its own name).
 		/// </summary>
-		public static De t(SqlGeneralColumn column, De side, bm table, string nameAttribute) {
+		public static ComparisonOperand t(SqlGeneralColumn column, ComparisonOperand side, SearchTable table, string nameAttribute) {
 			side.E = V(column.GetColumnName(), table);
 			side.d = FeatureChecker.gC(side.E.GetExtraInfo(nameAttribute), side.E.GetColumnName());
-			side.k = ML.USER;
+			side.k = OperandKind.USER;
 			return side;
 		}
 
 		/// <summary>
 		/// A value side: the value (a parameter's value) as text.
 		/// </summary>
-		public static De z(SqlValueExpression value, De side) {
+		public static ComparisonOperand z(SqlValueExpression value, ComparisonOperand side) {
 			side.d = value.IsParameter() ? value.GetParameterValueAsString() : value.GetValue().ToString();
-			side.k = ML.VALUE;
+			side.k = OperandKind.VALUE;
 			return side;
 		}
 
@@ -170,7 +170,7 @@ namespace App.Sorting {
 	/// columns the service takes (CanPushDownExpression, CanPushDownColumn) runs as a whole; otherwise the result is
 	/// partial, with the elements it cannot run.
 	/// </summary>
-	internal class pD : IQueryEvaluation {
+	internal class QueryEvaluationBase : IQueryEvaluation {
 		/// <summary>The criteria the service takes (DbOptions.SQLCapabilityCriteria): the comparisons of its filters.</summary>
 		public static readonly string[] d = { "=", "!=", "<>", ">", "<", ">=", "<=", "AND", "OR" };
 

@@ -145,8 +145,7 @@ if (status.Equals("REQUEST_DENIED")) throw ErrorFactory.h("DirectionsException",
 if (status.Equals("UNKNOWN_ERROR")) throw ErrorFactory.h("DirectionsException", "{0}: A directions request could not be processed due to a server error. The request may succeed if you try again.", new object[]{status});
 }
 public string GetHelpText() {
-string help = "";
-return help;
+return "";
 }
 internal RequestContext Context = null;
 public DirectionsTool(){

@@ -64,8 +64,7 @@ context.ua(scope + " added success", null);
 }
 }
 public string GetHelpText() {
-string help = "";
-return help;
+return "";
 }
 public DocsAclAddTool(){
 }

@@ -46,8 +46,7 @@ Uri feed = new Uri(DocsFeedUrl);
 return string.Equals(target.Scheme, feed.Scheme, StringComparison.OrdinalIgnoreCase) && string.Equals(target.Host, feed.Host, StringComparison.OrdinalIgnoreCase) && target.Port == feed.Port && string.IsNullOrEmpty(target.UserInfo);
 }
 public string GetHelpText() {
-string help = "";
-return help;
+return "";
 }
 public DocsAclDeleteTool(){
 }

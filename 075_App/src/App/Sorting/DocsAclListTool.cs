@@ -45,8 +45,7 @@ context.ua("Item #" + i, null);
 }
 }
 public string GetHelpText() {
-string help = "";
-return help;
+return "";
 }
 public DocsAclListTool(){
 }

@@ -11,8 +11,7 @@ namespace App.Sorting
 	{
 		public string GetEmptyText()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
 		public void Execute(RequestContext context)

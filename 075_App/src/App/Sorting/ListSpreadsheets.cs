@@ -47,8 +47,7 @@ namespace App.Sorting
 
         public  string GetDescription()
         {
-             string description = "";
-            return description;
+             return "";
         }
     }
 }

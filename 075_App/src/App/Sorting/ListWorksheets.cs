@@ -76,8 +76,7 @@ namespace App.Sorting
 
         public  string GetDescription()
         {
-             string description = "";
-            return description;
+             return "";
         }
     }
 }

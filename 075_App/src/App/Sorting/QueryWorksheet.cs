@@ -296,8 +296,7 @@ namespace App.Sorting
 
         public  string GetDescription()
         {
-             string description = "";
-            return description;
+             return "";
         }
 
         private  string ReadJsonValue(string path, string property)

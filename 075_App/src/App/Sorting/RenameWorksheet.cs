@@ -12,8 +12,7 @@ namespace App.Sorting
         // Methods
         public  string GetDescription()
         {
-             string description = "";
-            return description;
+             return "";
         }
 
         public  void Process(RequestContext context)

@@ -11,15 +11,15 @@ namespace App.Sorting {
     /// </summary>
     public static IDataAccess CreateDataAccess(IDataConnection conn, DataAccessOptions options) {
       if (options == DataAccessOptions.EnhancedQuery) {
-        IDataAccess jdbcAccess = new VID(conn, null);
-        IDataAccess neededDataOps = new VIl(conn, jdbcAccess);
-        IDataAccess xmlBuilder = new nVu(conn, neededDataOps);
-        IDataAccess xmldcDataOps = new pe(conn, xmlBuilder);
+        IDataAccess jdbcAccess = new OperationDataAccess(conn, null);
+        IDataAccess neededDataOps = new ParameterDataAccess(conn, jdbcAccess);
+        IDataAccess xmlBuilder = new QueryEvaluationDataAccess(conn, neededDataOps);
+        IDataAccess xmldcDataOps = new ErrorDataAccess(conn, xmlBuilder);
         return xmldcDataOps;
       }else {
-        IDataAccess jdbcAccess = new VID(conn, null);
-        IDataAccess neededDataOps = new VIl(conn, jdbcAccess);
-        IDataAccess xmldcDataOps = new pe(conn, neededDataOps);
+        IDataAccess jdbcAccess = new OperationDataAccess(conn, null);
+        IDataAccess neededDataOps = new ParameterDataAccess(conn, jdbcAccess);
+        IDataAccess xmldcDataOps = new ErrorDataAccess(conn, neededDataOps);
         return xmldcDataOps;
       }
     }
@@ -28,10 +28,10 @@ namespace App.Sorting {
     /// test-connection commands are looked up through these keys.
     /// </summary>
     static SearchProviderSetup() { 
-      FunctionRegistry.k(new KQ("TotalResults", 11, 0, 0, false));
+      FunctionRegistry.k(new ProviderFunction("TotalResults", 11, 0, 0, false));
       optionBuilder.Config(DbOptions.NormalizationOptions, NormalizationOption.DEFAULT_NORMALIZATIONS);
       optionBuilder.Config(DbOptions.ADOOpsTableAliasAsPrefix, false);
-      optionBuilder.Config(DbOptions.SQLCapabilityCriteria, pD.d);
+      optionBuilder.Config(DbOptions.SQLCapabilityCriteria, QueryEvaluationBase.d);
       optionBuilder.Config(DbOptions.QueryEvaluation, typeof(SearchQueryEvaluator));
       optionBuilder.Config(DbOptions.AuthenticatedDatasources, new String[] { "CustomSearchId" });
       

@@ -9,11 +9,11 @@ namespace App.Sorting {
   /// URL, plus flags the evaluator and select command read back: countOnly,
   /// hasCountColumn/countAlias, filterById and allColumnsSupported.
   /// </summary>
-  internal class SearchQueryBuilder : CD {
+  internal class SearchQueryBuilder : QueryBuilderBase {
     public bool hasCountColumn = false;
     public string countAlias;
     private SqlStatement statement = null;
-    private bm table = null;
+    private SearchTable table = null;
     private string logicOperator = "";
     private string tableName = "";
     private FeedEntry entry = null;
@@ -29,13 +29,13 @@ namespace App.Sorting {
       return filterById;
     }
 
-    public SearchQueryBuilder(SqlStatement stmt, bm tableInfo, FeedEntry feedEntry) {
+    public SearchQueryBuilder(SqlStatement stmt, SearchTable tableInfo, FeedEntry feedEntry) {
       table = tableInfo;
       statement = stmt;
       entry = feedEntry;
     }
 
-    public SearchQueryBuilder(SqlStatement stmt, bm tableInfo) {
+    public SearchQueryBuilder(SqlStatement stmt, SearchTable tableInfo) {
       table = tableInfo;
       statement = stmt;
     }
@@ -98,7 +98,7 @@ namespace App.Sorting {
       } else {
         // A query with no WHERE clause is refused, because the request cannot be built without
         // search terms.
-        throw fVm.h("500", "Column {0} is required", new object[] { "SearchTerms" });
+        throw SearchErrors.h("500", "Column {0} is required", new object[] { "SearchTerms" });
       }
 
       if(statement.GetTableName().ToLower().Equals("imagesearch")) {
@@ -139,32 +139,32 @@ namespace App.Sorting {
 
       } else if( o is SqlCriteria ) {
         string text = null; string value = null; 
-        ColumnInfo columnInfo = null; De gc1 = new De(); De gc2 = new De();
+        ColumnInfo columnInfo = null; ComparisonOperand gc1 = new ComparisonOperand(); ComparisonOperand gc2 = new ComparisonOperand();
         SqlCriteria criteria = (SqlCriteria)o; ComparisonType opType = criteria.GetOperator(); 
         try {
           if (criteria.GetLeft() is SqlGeneralColumn) {
-            gc1 = (De)DataTypeMapper.t((SqlGeneralColumn)criteria.GetLeft(), gc1, table, "other:internalcolumnname");
+            gc1 = (ComparisonOperand)DataTypeMapper.t((SqlGeneralColumn)criteria.GetLeft(), gc1, table, "other:internalcolumnname");
           } else if (criteria.GetLeft() is SqlValueExpression) {
-            gc1 = (De)DataTypeMapper.z((SqlValueExpression)criteria.GetLeft(), gc1);
+            gc1 = (ComparisonOperand)DataTypeMapper.z((SqlValueExpression)criteria.GetLeft(), gc1);
           }
           if (criteria.GetRight() is SqlGeneralColumn) {
-            gc2 = (De)DataTypeMapper.t((SqlGeneralColumn)criteria.GetRight(), gc2, table, "other:internalcolumnname");
+            gc2 = (ComparisonOperand)DataTypeMapper.t((SqlGeneralColumn)criteria.GetRight(), gc2, table, "other:internalcolumnname");
           } else if (criteria.GetRight() is SqlValueExpression) {
-            gc2 = (De)DataTypeMapper.z((SqlValueExpression)criteria.GetRight(), gc2);
+            gc2 = (ComparisonOperand)DataTypeMapper.z((SqlValueExpression)criteria.GetRight(), gc2);
           }
         } catch (GoogleSheetsException e) {
           throw e;
         }
         // Exactly one side has to be a column. Column-to-column and value-to-value comparisons
         // return false and add no filter.
-        if (gc1.k == DataTypeMapper.ML.USER) {
-          if(gc2.k == DataTypeMapper.ML.USER) {
+        if (gc1.k == DataTypeMapper.OperandKind.USER) {
+          if(gc2.k == DataTypeMapper.OperandKind.USER) {
             return false;
           }
           columnInfo = gc1.E;
           value = gc2.d;
           text = gc1.d;
-        } else if (gc2.k == DataTypeMapper.ML.USER) {
+        } else if (gc2.k == DataTypeMapper.OperandKind.USER) {
           columnInfo = gc2.E;
           text = gc2.d;
           value = gc1.d;
@@ -266,14 +266,14 @@ namespace App.Sorting {
       for (int i = 0; i < filters.P(); i++) {
         // Uses the quote flag from the attribute map, or 0 when none is set.
         int quotes = FeatureChecker.tG(GetAttribute2(filters.bW(i).f, "other:urlparamneedsquotes")) ? 0 : int.Parse(GetAttribute2(filters.bW(i).f, "other:urlparamneedsquotes"));
-        newURL = npu.k(newURL, filters.bW(i).f, filters.bW(i).M, quotes);
+        newURL = SearchOperationBase.k(newURL, filters.bW(i).f, filters.bW(i).M, quotes);
         if (FeatureChecker.gS(filters.bW(i).f, "q")) {
           q_provided = true;
         }
       }
       // The SearchTerms column maps to q. Without an equality on it, no request is made.
       if (!q_provided) {
-        throw fVm.h("500", "The criteria should include a '=' operator for the '{0}' column.", new object[] { "SearchTerms" });
+        throw SearchErrors.h("500", "The criteria should include a '=' operator for the '{0}' column.", new object[] { "SearchTerms" });
       }
       return newURL;
     }
@@ -351,8 +351,7 @@ namespace App.Sorting {
     }
 
     private static string ToOperator(string opp) {
-      string oper = GetOperAlias(opp, false);
-      return oper;
+      return GetOperAlias(opp, false);
     }
 
     /// <summary>
@@ -513,7 +512,7 @@ namespace App.Sorting {
         ColumnInfo column = Array.Find(table.I(), c => FeatureChecker.gS(c.GetColumnName(), orderParts[0]));
         if (column == null) continue; // an alias or position: ordered on the rows
         if (FeatureChecker.gS(orderParts[0], column.GetColumnName()) && !FeatureChecker.tG(GetColumnAttribute(column, "other:orderbysupported")) && FeatureChecker.gS(GetColumnAttribute(column, "other:orderbysupported"), "true")) {
-          url = npu.k(url, "sort", orderParts[0].ToLower() + "-s" + orderParts[0].ToLower() + ((orderParts[1] == SortOrder.Asc.ToString()) ? ":a" : ""), 0);
+          url = SearchOperationBase.k(url, "sort", orderParts[0].ToLower() + "-s" + orderParts[0].ToLower() + ((orderParts[1] == SortOrder.Asc.ToString()) ? ":a" : ""), 0);
         }
         if (FeatureChecker.gS(orderParts[0], column.GetColumnName()) && !FeatureChecker.tG(GetColumnAttribute(column, "other:orderbysupported")) && FeatureChecker.gS(GetColumnAttribute(column, "other:orderbysupported"), "false")) {
           throw new GoogleSheetsException("500", "The column {0} does not support ordering.", orderParts[0]);
@@ -585,18 +584,18 @@ namespace App.Sorting {
     /// The WHERE without the comparisons of a search filter with a value (sent to the service; the rows do not
     /// hold them); the rest is applied to the rows by the engine's row filter.
     /// </summary>
-    public static SqlConditionNode RowConditions(SqlStatement statement, bm table) {
+    public static SqlConditionNode RowConditions(SqlStatement statement, SearchTable table) {
       return RowFilter.Without(statement.GetCriteria(), c => IsFilter(c.GetLeft(), table) && c.GetRight() is SqlValueExpression || IsFilter(c.GetRight(), table) && c.GetLeft() is SqlValueExpression);
     }
 
-    public static bool IsFilter(SqlExpression side, bm table) {
+    public static bool IsFilter(SqlExpression side, SearchTable table) {
       return side is SqlColumn && FeatureChecker.gS(DataTypeMapper.V(((SqlColumn)side).GetColumnName(), table).GetExtraInfo("other:filteronly"), "true");
     }
 
     /// <summary>
     /// Puts the value of each AND-joined equality of a search filter into the rows; equalities that disagree keep no row.
     /// </summary>
-    public static void Inputs(SqlConditionNode node, bm table, System.Collections.Generic.List<FeedEntry> rows) {
+    public static void Inputs(SqlConditionNode node, SearchTable table, System.Collections.Generic.List<FeedEntry> rows) {
       SqlCondition and = node as SqlCondition;
       SqlCriteria c = node as SqlCriteria;
       if (and != null && and.GetLogicOp() == SqlLogicalOperator.And) {

@@ -5,9 +5,9 @@ namespace App.Sorting {
   /// <summary>
   /// Builds the query once per statement so pushdown decisions can be made.
   /// </summary>
-  internal class SearchQueryEvaluator : pD {
+  internal class SearchQueryEvaluator : QueryEvaluationBase {
     protected internal SearchQueryBuilder queryBuilder;
-    protected internal bm table;
+    protected internal SearchTable table;
 
     protected internal override IQueryEvaluationResult EvaluateQuery(SqlQueryStatement root) {
       try {

@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace App.Sorting {
-  internal class SearchSelectCommand : npu, IRequestHandler, wx {
+  internal class SearchSelectCommand : SearchOperationBase, IRequestHandler, IEntryReceiver {
 
     private Boolean countWritten = false;
     /// <summary>
@@ -39,7 +39,7 @@ namespace App.Sorting {
       crw.vJ("requesttype", "GET");
       B();
 
-      N.fd((IRequestHandler) new fVe(), crw, (wx) this);
+      N.fd((IRequestHandler) new SearchRequestHandler(), crw, (IEntryReceiver) this);
     }
 
     /// <summary>
@@ -66,8 +66,7 @@ namespace App.Sorting {
     }
 
     public string GetResumeToken() {
-      string getResource = "";
-      return getResource;
+      return "";
     }
   }
 }

@@ -94,8 +94,7 @@ namespace App.Sorting
 
         public  string GetDescription()
         {
-             string description = "";
-            return description;
+             return "";
         }
     }
 }

@@ -154,8 +154,7 @@ namespace App.Sorting
 
         public  string GetDescription()
         {
-             string description = "";
-            return description;
+             return "";
         }
     }
 }
