@@ -7,21 +7,21 @@ using EvdeFen.Sql;
 namespace rlo220g {
 	/// <summary>
 	/// The provider's connection: its properties (from a connection string; names ignore case), the runner of the
-	/// operations its scripts (Tgn) name, and its tables and columns: the scripts' tables (Folders, Sheets,
-	/// Spreadsheets, their columns from the scripts), and the sheets the table listing (YjP) finds, whose columns the
-	/// sheet's leading rows give (YPZ). pu gives the rows of other tables, wf reads a boolean property, k checks an
+	/// operations its scripts (ScriptStore) name, and its tables and columns: the scripts' tables (Folders, Sheets,
+	/// Spreadsheets, their columns from the scripts), and the sheets the table listing (ListSheetsOperation) finds, whose columns the
+	/// sheet's leading rows give (SheetColumnsOperation). pu gives the rows of other tables, wf reads a boolean property, k checks an
 	/// operation's kind.
 	/// </summary>
-	internal class Vc : IDataConnection {
+	internal class GoogleSheetsConnection : IDataConnection {
 		private const string Catalog = "GoogleSheets";
 		private static readonly Dictionary<string, Type> Operations = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase) {
-			{ "googlesheetsadoListTables", typeof(YjP) },
-			{ "googlesheetsadoListColumns", typeof(YPZ) },
-			{ "googlesheetsadoListSheets", typeof(Yjm) },
-			{ "googlesheetsadoSelect", typeof(YjT) },
-			{ "googlesheetsadoInsert", typeof(YPh) },
+			{ "googlesheetsadoListTables", typeof(ListSheetsOperation) },
+			{ "googlesheetsadoListColumns", typeof(SheetColumnsOperation) },
+			{ "googlesheetsadoListSheets", typeof(ListSpreadsheetsOperation) },
+			{ "googlesheetsadoSelect", typeof(SheetSelectOperation) },
+			{ "googlesheetsadoInsert", typeof(InsertOperation) },
 			{ "googlesheetsadoDelete", typeof(YPF) },
-			{ "googlesheetsadoTestConnection", typeof(YjW) },
+			{ "googlesheetsadoTestConnection", typeof(TestConnectionOperation) },
 			{ "googlesheetsadoExecuteOperation", typeof(Yjj) }
 		};
 
@@ -30,7 +30,7 @@ namespace rlo220g {
 		private readonly nP store;
 		private List<TableInfo> tables;
 
-		public Vc(string connectionString) {
+		public GoogleSheetsConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -125,7 +125,7 @@ namespace rlo220g {
 
 		/// <summary>
 		/// A table's columns: a script's from its attributes; a sheet's are Id (its row number, the key) and the
-		/// columns of the rows the definition operation (YPZ) gives.
+		/// columns of the rows the definition operation (SheetColumnsOperation) gives.
 		/// </summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
 			ColumnInfo[] known = columns.Get(table);
@@ -198,7 +198,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>The kinds of operations Vc.k checks: f, one that reads or writes a local file.</summary>
+	/// <summary>The kinds of operations GoogleSheetsConnection.k checks: f, one that reads or writes a local file.</summary>
 	internal static class kc {
 		public const string f = "file";
 	}
@@ -209,9 +209,9 @@ namespace rlo220g {
 	/// statement wrote from another table's rows (OE.l).
 	/// </summary>
 	internal sealed class nP {
-		private readonly Vc connection;
+		private readonly GoogleSheetsConnection connection;
 
-		public nP(Vc connection) {
+		public nP(GoogleSheetsConnection connection) {
 			this.connection = connection;
 		}
 
@@ -231,7 +231,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// Reads the scripts (Tgn): the tables (a .RSD that is no system table), the procedures (a .MIROREL), a table's
+	/// Reads the scripts (ScriptStore): the tables (a .RSD that is no system table), the procedures (a .MIROREL), a table's
 	/// columns (its attr elements: name, xs:type, key, readonly, desc and the other: values as extra info), and the
 	/// operation a script runs for a method with the values it sets (mirorel:set, and those of a mirorel:check whose
 	/// input is given).
@@ -241,7 +241,7 @@ namespace rlo220g {
 
 		public static List<string> Tables() {
 			List<string> names = new List<string>();
-			foreach(string key in Tgn.R().d()) {
+			foreach(string key in ScriptStore.R().d()) {
 				if(key.EndsWith(".RSD") && !key.StartsWith("SYS_")) {
 					names.Add(Title(key));
 				}
@@ -251,7 +251,7 @@ namespace rlo220g {
 
 		public static List<string> Procedures() {
 			List<string> names = new List<string>();
-			foreach(string key in Tgn.R().d()) {
+			foreach(string key in ScriptStore.R().d()) {
 				if(key.EndsWith(".MIROREL") && !key.StartsWith("SYS_")) {
 					names.Add(Title(key));
 				}
@@ -261,14 +261,14 @@ namespace rlo220g {
 
 		/// <summary>The title of a script (its info element's), or the key's name.</summary>
 		public static string Title(string key) {
-			string script = Tgn.R().Y(key.Contains(".") ? key : key + ".RSD");
+			string script = ScriptStore.R().Y(key.Contains(".") ? key : key + ".RSD");
 			Match info = script == null ? Match.Empty : Regex.Match(script, "<mirorel:info\\s+title=\"([^\"]*)\"");
 			return info.Success ? info.Groups[1].Value : key.Substring(0, key.IndexOf('.'));
 		}
 
 		public static ColumnInfo[] Columns(string catalog, string table) {
 			List<ColumnInfo> list = new List<ColumnInfo>();
-			foreach(Match attr in Regex.Matches(Tgn.R().Y(table + ".RSD"), "<attr\\s((?:[^>\"]|\"[^\"]*\")*?)/>")) {
+			foreach(Match attr in Regex.Matches(ScriptStore.R().Y(table + ".RSD"), "<attr\\s((?:[^>\"]|\"[^\"]*\")*?)/>")) {
 				Dictionary<string, string> values = Values(attr.Groups[1].Value);
 				List<string> extraInfo = new List<string>();
 				foreach(KeyValuePair<string, string> value in values) {
@@ -287,7 +287,7 @@ namespace rlo220g {
 
 		/// <summary>The operation a script runs for the method (GET, POST, MERGE, DELETE; the whole script when it has no part for methods), with the values it sets into the settings.</summary>
 		public static string Operation(string key, string method, jcx settings) {
-			string script = Tgn.R().Y(key);
+			string script = ScriptStore.R().Y(key);
 			if(script == null) {
 				return null;
 			}
@@ -326,7 +326,7 @@ namespace rlo220g {
 
 		/// <summary>The attributes of each of a script's inputs.</summary>
 		public static IEnumerable<Dictionary<string, string>> Inputs(string key) {
-			foreach(Match input in Regex.Matches(Tgn.R().Y(key) ?? "", "<input\\s([^>]*?)/>")) {
+			foreach(Match input in Regex.Matches(ScriptStore.R().Y(key) ?? "", "<input\\s([^>]*?)/>")) {
 				yield return Values(input.Groups[1].Value);
 			}
 		}

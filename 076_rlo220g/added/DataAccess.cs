@@ -8,17 +8,17 @@ using EvdeFen.Sql;
 namespace rlo220g {
 	/// <summary>
 	/// The provider's data-access layer over its connection (the bottom of the chain): a statement runs through the
-	/// operation its table's script names for it (a sheet's: SYS_DATA's), a SELECT on Sheets split by YjY first and a
+	/// operation its table's script names for it (a sheet's: SYS_DATA's), a SELECT on Sheets split by SpreadsheetQuerySplitter first and a
 	/// SELECT on a sheet read a page at a time (while its rows say "rows@next"); EXEC runs a procedure's script. The
 	/// rows read are typed by their columns and the engine's row filter applies the SELECT to them (WHERE, ORDER BY,
 	/// OFFSET/LIMIT, the select list, COUNT; not an equality on a script's input). A DELETE with a WHERE on a sheet
 	/// reads the rows first and deletes those that meet it, one by one. Tables and columns come from the connection.
 	/// </summary>
 	internal class GoogleSheetsDataAccess : ProxyIDataAccess {
-		private readonly Vc connection;
+		private readonly GoogleSheetsConnection connection;
 
 		public GoogleSheetsDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (Vc)connection;
+			this.connection = (GoogleSheetsConnection)connection;
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
@@ -73,10 +73,10 @@ namespace rlo220g {
 			return new RowsResultSet(Columns(rows), rows, affected);
 		}
 
-		/// <summary>The rows of a SELECT: each statement YjY splits it into (or itself) read page by page (the row filter applies the rest).</summary>
-		internal static jrS<jcx> Select(Vc connection, SqlParser query) {
+		/// <summary>The rows of a SELECT: each statement SpreadsheetQuerySplitter splits it into (or itself) read page by page (the row filter applies the rest).</summary>
+		internal static jrS<jcx> Select(GoogleSheetsConnection connection, SqlParser query) {
 			jrS<jcx> rows = new jrS<jcx>();
-			SQLQuery[] parts = new YjY().pL(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
+			SQLQuery[] parts = new SpreadsheetQuerySplitter().pL(connection, new SQLQuery(query, 0)) ?? new SQLQuery[] { new SQLQuery(query, 0) };
 			foreach(SQLQuery part in parts) {
 				Zg state = new Zg();
 				jcx input = new jcx();
@@ -137,7 +137,7 @@ namespace rlo220g {
 		}
 
 		/// <summary>Runs the operation the table's script names for the method.</summary>
-		private static jlb Run(Vc connection, SqlParser query, string method, jcx input, Zg state) {
+		private static jlb Run(GoogleSheetsConnection connection, SqlParser query, string method, jcx input, Zg state) {
 			string table = query.GetStatement().GetTableName();
 			bool script = Scripts.Tables().Exists(name => xa.wp(name, table));
 			jcx settings = new jcx();
@@ -154,7 +154,7 @@ namespace rlo220g {
 		/// <summary>EXEC: runs a procedure's script with the arguments (@name = value), its inputs' defaults, and the values it sets.</summary>
 		private IResultSet Exec(SqlParser query) {
 			string key = query.GetStatement().GetTableName() + ".MIROREL";
-			if(Tgn.R().Y(key) == null) {
+			if(ScriptStore.R().Y(key) == null) {
 				throw new Tn("500", "The procedure [" + query.GetStatement().GetTableName() + "] does not exist.");
 			}
 			jcx settings = new jcx();

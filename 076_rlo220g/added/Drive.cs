@@ -32,7 +32,7 @@ namespace rlo220g {
 			if(body != null) {
 				settings.qK("postdata", body);
 			}
-			xa.T(settings, jDT.r, jDT.G, jDT.j, jDT.D, "EQUALS", null, null, "json");
+			xa.T(settings, SheetRequestBase.r, SheetRequestBase.G, SheetRequestBase.j, SheetRequestBase.D, "EQUALS", null, null, "json");
 			return settings;
 		}
 

@@ -22,7 +22,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>The service's answer that it throttled the request (a code jDT.D names: 429).</summary>
+	/// <summary>The service's answer that it throttled the request (a code SheetRequestBase.D names: 429).</summary>
 	internal class xT : Tn {
 		public xT(string code, string message) : base(code, message) {
 		}

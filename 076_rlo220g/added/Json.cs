@@ -284,7 +284,7 @@ namespace rlo220g {
 			request.Method = xa.wO(settings.yG("requesttype"), "GET").ToUpperInvariant();
 			int timeout = xa.wS(settings.yG("Timeout"), 300);
 			request.Timeout = timeout > 0 ? timeout * 1000 : Timeout.Infinite;
-			Vc connection = context.yc("connection") as Vc;
+			GoogleSheetsConnection connection = context.yc("connection") as GoogleSheetsConnection;
 			string token = xa.wO(settings.yG("OAuthAccessToken"), xa.wO(settings.yG("authtoken"), connection == null ? null : connection.GetConnectionProperty("OAuthAccessToken")));
 			if(!xa.hw(token)) {
 				request.Headers["Authorization"] = "Bearer " + token;

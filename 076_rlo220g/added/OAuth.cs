@@ -48,7 +48,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// The settings of an OAuth JWT and of a PKCE sign-in (YPW, YPI): the signing algorithm (tS), extra header values
+	/// The settings of an OAuth JWT and of a PKCE sign-in (JwtBuilder, PkceBuilder): the signing algorithm (tS), extra header values
 	/// (jZ), lifetime in seconds (to), issuer (jG), scope (tm), audience (tj), subject (jD), extra claims (jA), the
 	/// context whose OAuthJWTIssuedAt/OAuthJWTExpiration replace the times (Kr), the certificate's store type, path,
 	/// password and subject (tY, tB, tF, tA), the code challenge method (jw, 1 for S256) and the code verifier (jo).

@@ -12,8 +12,8 @@ namespace rlo220g {
 		public jlb F;
 		public SqlParser m;
 		public au k;
-		public Vc g;
-		public jDl c;
+		public GoogleSheetsConnection g;
+		public StatementProcessor c;
 		public aI d;
 		public string t;
 		public RequestSettings y = new RequestSettings();
@@ -30,7 +30,7 @@ namespace rlo220g {
 		public virtual void Vi(jlb context) {
 			F = context;
 			N = context.yL();
-			g = (Vc)context.yc("connection");
+			g = (GoogleSheetsConnection)context.yc("connection");
 			m = (SqlParser)context.yc("query");
 			t = m != null ? m.GetStatement().GetTableName() : context.ya("TableName");
 			k = new au();
@@ -86,7 +86,7 @@ namespace rlo220g {
 	/// </summary>
 	internal class jDP {
 		protected internal jcx F;
-		protected internal Vc C;
+		protected internal GoogleSheetsConnection C;
 		protected internal string e;
 		protected internal string b;
 		protected internal bool cuf;
@@ -94,7 +94,7 @@ namespace rlo220g {
 
 		public virtual void pb(jlb context, IDataConnection connection, jcx properties) {
 			F = properties;
-			C = (Vc)connection;
+			C = (GoogleSheetsConnection)connection;
 		}
 
 		public virtual void Vi() {
@@ -113,11 +113,11 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// The base of a SELECT on a sheet (YjT): Vs builds the request, VL reads the rows; C writes the request into
-	/// the settings. N, m and d are the operation's settings, statement and row reader under the names YjT uses
-	/// (jDT has methods of those names).
+	/// The base of a SELECT on a sheet (SheetSelectOperation): Vs builds the request, VL reads the rows; C writes the request into
+	/// the settings. N, m and d are the operation's settings, statement and row reader under the names SheetSelectOperation uses
+	/// (SheetRequestBase has methods of those names).
 	/// </summary>
-	internal class jDQ : jDT, aI, bI {
+	internal class jDQ : SheetRequestBase, aI, bI {
 		protected internal new jcx N;
 		protected internal new SqlParser m;
 		protected internal new aI d;
@@ -153,8 +153,8 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>The base of an operation that reads a sheet's rows for its definition (YPZ): Vs builds the request, which then runs.</summary>
-	internal class jDZ : jDT, bI {
+	/// <summary>The base of an operation that reads a sheet's rows for its definition (SheetColumnsOperation): Vs builds the request, which then runs.</summary>
+	internal class jDZ : SheetRequestBase, bI {
 		public virtual void fp(jlb context) {
 			Vi(context);
 			Vs();
@@ -177,10 +177,10 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// The base of an INSERT (YPb): as jDx, with a POST, and the rows of another table when the INSERT has a SELECT
+	/// The base of an INSERT (AppendRowsOperation): as DeleteOperationBase, with a POST, and the rows of another table when the INSERT has a SELECT
 	/// (Vy), else its VALUES (VV).
 	/// </summary>
-	internal abstract class jDk : jDx {
+	internal abstract class jDk : DeleteOperationBase {
 		public override void VD(jlb props) {
 			Vi(props);
 			cui = "POST";
@@ -213,7 +213,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>The base of the table listing (YjP): VK and Vu list the tables; l builds a Drive query for names (as jDT.l).</summary>
+	/// <summary>The base of the table listing (ListSheetsOperation): VK and Vu list the tables; l builds a Drive query for names (as SheetRequestBase.l).</summary>
 	internal class jZm : jDY, bI {
 		public virtual void fp(jlb context) {
 			Vi(context);
@@ -232,11 +232,11 @@ namespace rlo220g {
 		}
 
 		public string l(PIQ<string> names, string query, bool folders) {
-			return new jDT().l(names, query, folders);
+			return new SheetRequestBase().l(names, query, folders);
 		}
 	}
 
-	/// <summary>The base of the connection test (YjW): Vr tests (by default a GET of the address Vb builds).</summary>
+	/// <summary>The base of the connection test (TestConnectionOperation): Vr tests (by default a GET of the address Vb builds).</summary>
 	internal class jZj : jDY {
 		public virtual void fp(jlb context) {
 			Vi(context);

@@ -138,7 +138,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// The rows of an operation, read a few at a time (YjT's pages): tp tells whether one is left, tn pushes the
+	/// The rows of an operation, read a few at a time (SheetSelectOperation's pages): tp tells whether one is left, tn pushes the
 	/// next one into a context (marked "rows@next" when more follow). ti, te and ta take the timeout, the read-ahead
 	/// and the number of readers; the rows are all read when the reader is made.
 	/// </summary>
@@ -172,7 +172,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>What YjT keeps between its pages: the reader (q).</summary>
+	/// <summary>What SheetSelectOperation keeps between its pages: the reader (q).</summary>
 	internal sealed class PIj {
 		public RowReader q;
 	}
@@ -195,7 +195,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>Makes a context with no settings (v), for the batches that YPh runs on other threads.</summary>
+	/// <summary>Makes a context with no settings (v), for the batches that InsertOperation runs on other threads.</summary>
 	internal sealed class jhj {
 		public object v() {
 			return new jlb(PIx.R());

@@ -96,16 +96,16 @@ namespace rlo220g {
 
 		/// <summary>The columns of a table (a copy for one statement).</summary>
 		public static au m(jlb context, string table) {
-			return Q((Vc)context.yc("connection"), table);
+			return Q((GoogleSheetsConnection)context.yc("connection"), table);
 		}
 
-		public static au Q(Vc connection, string table) {
+		public static au Q(GoogleSheetsConnection connection, string table) {
 			return new au(connection.GetColumns(null, null, table));
 		}
 
 		/// <summary>The metadata of a table; an unknown table is an error when it is required.</summary>
 		public static TableInfo T(jlb context, string table, bool required) {
-			TableInfo[] tables = ((Vc)context.yc("connection")).GetTables(null, null, table);
+			TableInfo[] tables = ((GoogleSheetsConnection)context.yc("connection")).GetTables(null, null, table);
 			if(tables.Length == 0 && required) {
 				throw new Tn("404", "The table [" + table + "] does not exist.");
 			}
@@ -140,7 +140,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>The result of one row of a statement (jDI).</summary>
+	/// <summary>The result of one row of a statement (UpdateOperationBase).</summary>
 	internal sealed class jcl {
 		public jcx Row;
 	}

@@ -72,7 +72,7 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>A condition left for the rows once they are read (jDl.W), with the stage it belongs to.</summary>
+	/// <summary>A condition left for the rows once they are read (StatementProcessor.W), with the stage it belongs to.</summary>
 	internal class jDD {
 		public readonly SqlExpression Condition;
 		public readonly OperationRank Rank;
@@ -83,19 +83,19 @@ namespace rlo220g {
 		}
 	}
 
-	/// <summary>A criteria the Drive query could not take (YIb.cV).</summary>
+	/// <summary>A criteria the Drive query could not take (DriveQueryBuilder.cV).</summary>
 	internal class YIV : jDD {
 		public YIV(SqlCriteria criteria, OperationRank rank) : base(criteria, rank) {
 		}
 	}
 
-	/// <summary>What a builder of a service query (YIb) tells: whether it takes a condition, an order or a column.</summary>
+	/// <summary>What a builder of a service query (DriveQueryBuilder) tells: whether it takes a condition, an order or a column.</summary>
 	internal interface YIO {
 	}
 
-	/// <summary>Splits a statement into several before it runs (YjY): pL gives the statements, or null for none.</summary>
+	/// <summary>Splits a statement into several before it runs (SpreadsheetQuerySplitter): pL gives the statements, or null for none.</summary>
 	internal interface Zx {
-		SQLQuery[] pL(Vc connection, SQLQuery query);
+		SQLQuery[] pL(GoogleSheetsConnection connection, SQLQuery query);
 	}
 
 	/// <summary>
@@ -103,11 +103,11 @@ namespace rlo220g {
 	/// connection when they are first asked for.
 	/// </summary>
 	internal class OD {
-		private readonly Vc connection;
+		private readonly GoogleSheetsConnection connection;
 		private readonly string table;
 		private jcx[] rows;
 
-		public OD(Vc connection, string table) {
+		public OD(GoogleSheetsConnection connection, string table) {
 			this.connection = connection;
 			this.table = table;
 		}
@@ -135,7 +135,7 @@ namespace rlo220g {
 			sources.Add(key);
 		}
 
-		public Oh(OD records, SqlParser query, Vc connection, au columns, bool insert) {
+		public Oh(OD records, SqlParser query, GoogleSheetsConnection connection, au columns, bool insert) {
 			SqlQueryStatement select = query.GetInsert().GetSelect();
 			SqlCollection<SqlColumn> written = query.GetInsert().GetColumns();
 			bool all = select.GetColumns().Size() == 1 && select.GetColumns().Get(0) is SqlWildcardColumn;

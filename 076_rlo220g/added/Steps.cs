@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 
 namespace rlo220g {
 	/// <summary>
-	/// The steps that name a sheet's cells (jDT.N): v turns a row of grid data (a "values" list of cells) into cells
+	/// The steps that name a sheet's cells (SheetRequestBase.N): v turns a row of grid data (a "values" list of cells) into cells
 	/// and their background colours, P names the cells (by the header row, or by the column letters), C gives the
 	/// colour of a column under the name the map gives it.
 	/// </summary>
@@ -142,7 +142,7 @@ namespace rlo220g {
 	}
 
 	/// <summary>
-	/// Reads a sheet's definition from its rows (YPZ): holds every row back and then pushes one row per column
+	/// Reads a sheet's definition from its rows (SheetColumnsOperation): holds every row back and then pushes one row per column
 	/// (ColumnName, DataType as a System.Data.DbType number): with detectTypes, and TypeDetectionScheme not None,
 	/// a column whose values are all whole numbers is 11 (Int32), all numbers 8 (Double), all true/false 3
 	/// (Boolean), all dates 6 (DateTime); else 16 (String).

@@ -121,7 +121,7 @@ namespace rlo220g {
 			return value.ToString(CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>The keys of a map, in the order of their numbers (the batch ids YPh gives).</summary>
+		/// <summary>The keys of a map, in the order of their numbers (the batch ids InsertOperation gives).</summary>
 		public static string[] wk(jrn map) {
 			List<string> keys = new List<string>(map.Keys);
 			keys.Sort((a, b) => wS(a, 0).CompareTo(wS(b, 0)));

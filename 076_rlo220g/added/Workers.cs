@@ -14,7 +14,7 @@ namespace rlo220g {
 		void he(Zr worker);
 	}
 
-	/// <summary>What a worker's listener (YPh) is told: ha it starts, hD it stops, pa a task starts, pi it is done, wq it failed.</summary>
+	/// <summary>What a worker's listener (InsertOperation) is told: ha it starts, hD it stops, pa a task starts, pi it is done, wq it failed.</summary>
 	internal interface DV {
 		void ha(Zr worker);
 

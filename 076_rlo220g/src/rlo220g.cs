@@ -84,16 +84,16 @@ namespace rlo220g
         }
     }
 
-    internal class YPW
+    internal class JwtBuilder
     {
-        private YPW(YPY settings)
+        private JwtBuilder(YPY settings)
         {
             this.settings = settings;
         }
 
         public static string x(YPY settings)
         {
-            YPW builder = new YPW(settings);
+            JwtBuilder builder = new JwtBuilder(settings);
             string token = builder.CreateToken();
             return token;
         }
@@ -343,7 +343,7 @@ namespace rlo220g
         }
     }
 
-    internal class YPI
+    internal class PkceBuilder
     {
         /// <summary>
         /// Joins five xa.S() results. A failed call is skipped, so the result can be shorter than
@@ -853,7 +853,7 @@ namespace rlo220g
         }
     }
 
-    internal class YPn : jDx, aI
+    internal class DeleteRowsOperation : DeleteOperationBase, aI
     {
         public override void VV()
         {
@@ -962,7 +962,7 @@ namespace rlo220g
 
         private int ReadIdFromCriteria()
         {
-            PZl<string, jDg> criteria = this.c.g();
+            PZl<string, ColumnCriterion> criteria = this.c.g();
             int id;
             // Criteria keys are stored in lower case, so the id column name is lowered before the
             // lookup.
@@ -986,7 +986,7 @@ namespace rlo220g
         {
             try
             {
-                context.yy(new YPn());
+                context.yy(new DeleteRowsOperation());
             }
             catch (Tn ex)
             {
@@ -1028,11 +1028,11 @@ namespace rlo220g
                     // first to keep the name whole.
                     insertQuery = EvdeFen.Sql.SqlParser.Parse("INSERT INTO [" + YPF.QuoteIdentifier(table) + "] ([" + YPF.QuoteIdentifier(column) + "]) VALUES('')");
                     context.qO("QUERY", insertQuery);
-                    context.nJ(new YPb(), properties);
+                    context.nJ(new AppendRowsOperation(), properties);
                     // The original query must be put back before the delete handler runs again, or
                     // the retry would act on the INSERT.
                     context.qO("QUERY", originalQuery);
-                    context.yy(new YPn());
+                    context.yy(new DeleteRowsOperation());
                 }
                 else
                 {
@@ -1053,7 +1053,7 @@ namespace rlo220g
         }
     }
 
-    internal class YPa : jDT, aI, bI
+    internal class YPa : SheetRequestBase, aI, bI
     {
         public string czp;
         private string nextPageToken;
@@ -1062,10 +1062,10 @@ namespace rlo220g
             this.Vi(context);
             aI handler = null;
             this.czp = xa.wO(((jDY)this).N.yG("Operation"), "");
-            Vc connection = (Vc)context.yc("connection");
+            GoogleSheetsConnection connection = (GoogleSheetsConnection)context.yc("connection");
             connection.k(context.ya("constraintType"), this.czp);
             string query, name, userQuery;
-            YIb folderQuery;
+            DriveQueryBuilder folderQuery;
             bool condition = !jrZ.T(this.czp, "googleSheetAddSheet");
             if (!condition)
             {
@@ -1192,7 +1192,7 @@ namespace rlo220g
                                                                 if (!condition)
                                                                 {
                                                                     userQuery = OE.dk(((jDY)this).m.GetSelect().GetCriteria(), "Query");
-                                                                    folderQuery = new YIb();
+                                                                    folderQuery = new DriveQueryBuilder();
                                                                     folderQuery.F(((jDY)this).k);
                                                                     folderQuery.m(((jDY)this).m.GetStatement());
                                                                     folderQuery.o("application/vnd.google-apps.folder");
@@ -1293,7 +1293,7 @@ namespace rlo220g
             return result;
         }
 
-        private static void CheckFileAccess(Vc connection, string operation)
+        private static void CheckFileAccess(GoogleSheetsConnection connection, string operation)
         {
             connection.k(kc.f, operation);
         }
@@ -1320,7 +1320,7 @@ namespace rlo220g
         }
     }
 
-    internal class YPk : jDl
+    internal class YPk : StatementProcessor
     {
         private string keyColumn;
         public override bool Oz(EvdeFen.Sql.ComparisonType comparison, QT column, QT value, bool flag)
@@ -1347,7 +1347,7 @@ namespace rlo220g
                     }
                     else
                     {
-                        this.L.j(column.q.GetColumnName().ToLower(), new jDg(column.c, value.c, EvdeFen.Sql.ComparisonType.EQUAL, column.q));
+                        this.L.j(column.q.GetColumnName().ToLower(), new ColumnCriterion(column.c, value.c, EvdeFen.Sql.ComparisonType.EQUAL, column.q));
                         handled = true;
                     }
                 }
@@ -1360,7 +1360,7 @@ namespace rlo220g
                     }
                     else
                     {
-                        this.L.j(column.q.GetColumnName().ToLower(), new jDg(column.c, xa.rM(value.T), EvdeFen.Sql.ComparisonType.EQUAL, column.q));
+                        this.L.j(column.q.GetColumnName().ToLower(), new ColumnCriterion(column.c, xa.rM(value.T), EvdeFen.Sql.ComparisonType.EQUAL, column.q));
                         handled = true;
                     }
                 }
@@ -1372,7 +1372,7 @@ namespace rlo220g
                 condition = !xa.wp(column.q.GetColumnName(), this.keyColumn) && !xa.wp(column.q.GetColumnName(), "spreadsheetid") && !xa.wp(column.q.GetColumnName(), "spreadsheetname");
                 if (!condition)
                 {
-                    this.L.j(column.q.GetColumnName().ToLower(), new jDg(column.c, value.c, comparison, column.q));
+                    this.L.j(column.q.GetColumnName().ToLower(), new ColumnCriterion(column.c, value.c, comparison, column.q));
                     handled = true;
                 }
                 else

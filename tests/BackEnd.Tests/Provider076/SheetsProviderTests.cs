@@ -8,7 +8,7 @@ namespace BackEnd.Tests.Provider076
 {
     /// <summary>
     /// The Google Sheets provider's statements through its data-access layer (GoogleSheetsDataAccess over its
-    /// connection Vc) against a local stand-in of the Sheets and Drive services. The tests share the services'
+    /// connection GoogleSheetsConnection) against a local stand-in of the Sheets and Drive services. The tests share the services'
     /// addresses, so they run one after another (one class).
     /// </summary>
     public class SheetsProviderTests
@@ -22,7 +22,7 @@ namespace BackEnd.Tests.Provider076
 
         private static IDataAccess Chain(string connectionString)
         {
-            return new GoogleSheetsDataAccess(new Vc(connectionString), null);
+            return new GoogleSheetsDataAccess(new GoogleSheetsConnection(connectionString), null);
         }
 
         private static List<string> Run(IDataAccess chain, string sql, out int affected)

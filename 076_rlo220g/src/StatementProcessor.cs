@@ -8,7 +8,7 @@ namespace rlo220g
 	/// <summary>
 	/// Determines the sql statement type and processes the query by per method call, so the same object instance can be reused
 	/// </summary>
-	internal class jDl
+	internal class StatementProcessor
 	{
 		protected internal au C;
 
@@ -21,7 +21,7 @@ namespace rlo220g
 		protected internal string i;
 		protected internal int cuy;
 
-		protected internal PZl<string, jDg> L = new PZl<string, jDg>();
+		protected internal PZl<string, ColumnCriterion> L = new PZl<string, ColumnCriterion>();
 
 		protected internal bool cuv = false;
 		private bool _hasSheetIdConditionExactMatch = false;
@@ -31,7 +31,7 @@ namespace rlo220g
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		public jDl()
+		public StatementProcessor()
 		{
 		}
 
@@ -50,7 +50,7 @@ namespace rlo220g
 		{
 			if ((u).GetCriteria() != null)
 			{
-				PIQ<jDg> IDs = new PIQ<jDg>();
+				PIQ<ColumnCriterion> IDs = new PIQ<ColumnCriterion>();
 
 				// DELETE FROM table WHERE 
 				j((EvdeFen.Sql.SqlExpression) (u).GetCriteria(), IDs, false);
@@ -65,7 +65,7 @@ namespace rlo220g
 
 			if ((u).GetCriteria() != null)
 			{
-				PIQ<jDg> IDs = new PIQ<jDg>(); 
+				PIQ<ColumnCriterion> IDs = new PIQ<ColumnCriterion>(); 
 
 				// UPDATE table SET columnname11=[columnname12], columnname21=[columnname22] WHERE columnname = 'value'
 				j((EvdeFen.Sql.SqlExpression) (u).GetCriteria(), IDs, false);
@@ -88,7 +88,7 @@ namespace rlo220g
 			Y(L);
 		}
 
-		public virtual void Y(PZl<string, jDg> update)
+		public virtual void Y(PZl<string, ColumnCriterion> update)
 		{
 			SqlCollectionEnum<EvdeFen.Sql.SqlColumn> iter= u.GetColumns().GetEnumerator();
 			try 
@@ -108,7 +108,7 @@ namespace rlo220g
 					// Null values are kept only when an exact sheet-id condition matched.
 					if (v3.c != null || _hasSheetIdConditionExactMatch)
 					{
-						jDg a_pair = new jDg();
+						ColumnCriterion a_pair = new ColumnCriterion();
 	
 						ColumnInfo columnInfo = C.d(pair.GetColumnName());
 	
@@ -127,7 +127,7 @@ namespace rlo220g
 			}
 		}
 		
-		public virtual void S(jDg column)
+		public virtual void S(ColumnCriterion column)
 		{
 			string value = column.m();
 
@@ -146,7 +146,7 @@ namespace rlo220g
 
 			if ((selectStatement).GetCriteria() != null)
 			{
-				PIQ<jDg> IDs = new PIQ<jDg>();
+				PIQ<ColumnCriterion> IDs = new PIQ<ColumnCriterion>();
 				j((EvdeFen.Sql.SqlExpression) (selectStatement).GetCriteria(), IDs, false);
 			}
 
@@ -209,14 +209,13 @@ namespace rlo220g
 
 		public virtual bool m(SqlColumn column)
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 		
 
 
 
-		public virtual bool j(EvdeFen.Sql.SqlExpression condition, PIQ<jDg> restOfFormula, bool isInNot)
+		public virtual bool j(EvdeFen.Sql.SqlExpression condition, PIQ<ColumnCriterion> restOfFormula, bool isInNot)
 		{
 
 
@@ -224,7 +223,7 @@ namespace rlo220g
 			{
 				SqlCondition cond = (SqlCondition) condition;
 				SqlLogicalOperator sqlLogicOp =  cond.GetLogicOp();
-				PIQ<jDg> leftFormula = new PIQ<jDg>();
+				PIQ<ColumnCriterion> leftFormula = new PIQ<ColumnCriterion>();
 				bool left = false, right = false;
 
 				// Only AND trees are pushed down; both sides must succeed for the whole condition
@@ -307,11 +306,10 @@ namespace rlo220g
 
 		public virtual bool Y(EvdeFen.Sql.SqlCriteria criteria, QT left_resolvedName, QT right_value, au table, EvdeFen.Sql.ComparisonType op, string infoName, string customOp)
 		{
-			bool res = false;
-			return res;
+			return false;
 		}
 
-		public virtual string uA(PIQ<jDg> outFilters)
+		public virtual string uA(PIQ<ColumnCriterion> outFilters)
 		{	
 			jVY sb = new jVY();
 
@@ -356,7 +354,7 @@ namespace rlo220g
 			{
 				// Keys are lower-cased column names; a second filter on the same column goes
 				// through the same map key.
-				L.j(left_resolvedName.q.GetColumnName().ToLower(), new jDg(left_resolvedName.c, right_value.c, op, left_resolvedName.q));
+				L.j(left_resolvedName.q.GetColumnName().ToLower(), new ColumnCriterion(left_resolvedName.c, right_value.c, op, left_resolvedName.q));
 			}
 
 			return appliedFilter;
@@ -364,8 +362,7 @@ namespace rlo220g
 
 		public virtual bool B(EvdeFen.Sql.SqlCriteria criteria)
 		{
-			bool res = false;
-			return res;
+			return false;
 		}
 
 		public virtual bool E(EvdeFen.Sql.SqlCriteria criteria)
@@ -390,20 +387,17 @@ namespace rlo220g
 
 		public virtual bool uY(EvdeFen.Sql.SqlOrderSpec orderby)
 		{
-			bool res = true;
-			return res;
+			return true;
 		}
 
 		public virtual bool uu(EvdeFen.Sql.SqlExpression limitClause)
 		{
-			bool res = true;
-			return res;
+			return true;
 		}
 
 		public virtual bool uw(EvdeFen.Sql.SqlExpression offsetClause)
 		{
-			bool res = true;
-			return res;
+			return true;
 		}
 
 		public void uJ(EvdeFen.Sql.SqlStatement statement)
@@ -441,9 +435,9 @@ namespace rlo220g
 			cuy = insertRowCount;
 		}
 
-		public PZl<string, jDg> g()
+		public PZl<string, ColumnCriterion> g()
 		{
-			PZl<string, jDg> @out = L;
+			PZl<string, ColumnCriterion> @out = L;
 			return @out;
 		}
 

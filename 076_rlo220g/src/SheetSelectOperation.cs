@@ -5,7 +5,7 @@ namespace rlo220g {
     /// <summary>
     ///  ResultSet implementation.
     /// </summary>
-    internal class YjT : jDQ {
+    internal class SheetSelectOperation : jDQ {
         protected internal aI U;
         protected internal PIj i;
         private int pageSize;
@@ -17,7 +17,7 @@ namespace rlo220g {
         public override void Vs() {
             cuh = "https://sheets.googleapis.com/v4/spreadsheets/" + F();
             CollectBackgroundColorColumns();
-            d = jDT.I(backgroundColorColumns, t);
+            d = SheetRequestBase.I(backgroundColorColumns, t);
             string parameters, fields;
             // Without background colour columns, the values endpoint is enough. Otherwise full
             // grid data is requested, trimmed by the fields mask to formatted values and
@@ -30,7 +30,7 @@ namespace rlo220g {
                 cuh += "?includeGridData=true&ranges=";
                 S = "/json/sheets/data/rowData";
             }
-            parameters = jDT.v(N);
+            parameters = SheetRequestBase.v(N);
             fields = xa.hh("sheets(data.rowData.values(formattedValue,effectiveFormat.backgroundColor))");
             // The sheet name is quoted and escaped before the "!range" part, and the url ends with
             // either the fields mask or the query parameters.

@@ -5,14 +5,13 @@ namespace rlo220g {
     /// <summary>
     ///  Splits a select on Sheets into one query per spreadsheet id.
     /// </summary>
-    internal class YjY : Zx {
+    internal class SpreadsheetQuerySplitter : Zx {
 
         /// <summary>
         ///  Intercepts select operation to split it into more queries.
         /// </summary>
-        public SQLQuery[] pL(Vc operation, SQLQuery query) {
-            SQLQuery[] queries = SplitBySpreadsheetId(query);
-            return queries;
+        public SQLQuery[] pL(GoogleSheetsConnection operation, SQLQuery query) {
+            return SplitBySpreadsheetId(query);
         }
 
         /// <summary>

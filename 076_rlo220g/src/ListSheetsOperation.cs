@@ -6,7 +6,7 @@ namespace rlo220g {
     /// <summary>
     ///  Lists the sheets of the selected spreadsheets as tables, including the tables set in the DefineTables connection property.
     /// </summary>
-    internal class YjP : jZm, aI, bI {
+    internal class ListSheetsOperation : jZm, aI, bI {
 
         public override void VK() {
         }

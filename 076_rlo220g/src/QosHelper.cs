@@ -5,7 +5,7 @@ namespace rlo220g
     using System.Net.Sockets;
     using System.Runtime.CompilerServices;
 
-    internal sealed class TjS
+    internal sealed class QosHelper
     {
         public static void W(Socket primarySocket, Socket secondarySocket, ref IntPtr qosHandle, short trafficType, ref int flowId, int qosFlags)
         {

@@ -7,7 +7,7 @@ namespace rlo220g
 	/// This class handles UPDATE.
 	/// This class is responsible for processing statements correctly and issuing HTTP requests
 	/// </summary>
-	internal abstract class jDI : jDT, aI
+	internal abstract class UpdateOperationBase : SheetRequestBase, aI
 	{
 		public virtual void fp(jlb props)
 		{

@@ -6,7 +6,7 @@ namespace rlo220g
 	/// <summary>
 	/// this class is responsible for processing DELETE statements correctly and issuing HTTP requests
 	/// </summary>
-	internal abstract class jDx : jDT, jDW, bI, aI
+	internal abstract class DeleteOperationBase : SheetRequestBase, jDW, bI, aI
 	{
 		protected internal new nP W;
 		protected internal jrS<jcx> C = new jrS<jcx>();

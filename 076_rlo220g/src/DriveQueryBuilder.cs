@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace rlo220g
 {
-	internal class YIb : YIO
+	internal class DriveQueryBuilder : YIO
 	{
 		private au columns;
 

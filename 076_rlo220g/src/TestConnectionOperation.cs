@@ -5,7 +5,7 @@ namespace rlo220g {
     /// <summary>
     ///  Connection service that tests the connection and builds the request url for API key authentication.
     /// </summary>
-    internal class YjW : jZj, aI {
+    internal class TestConnectionOperation : jZj, aI {
 
         /// <summary>
         ///  Virtual method that implements behavior to verify the connection.

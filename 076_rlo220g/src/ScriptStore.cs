@@ -6,7 +6,7 @@ namespace rlo220g {
     /// .RSD are table definitions and names ending in .MIROREL are procedures. Instances are only
     /// obtained through R or g, never built directly.
     /// </summary>
-    internal class Tgn {
+    internal class ScriptStore {
         /// <summary>
         /// Maps an uppercase set name to that set's name-to-script map. It is filled once by the
         /// static constructor and only read afterwards.
@@ -19,7 +19,7 @@ namespace rlo220g {
         /// The constructor is private so the only way to get a list is through g, which decides
         /// which script map the instance uses.
         /// </summary>
-        private Tgn() { }
+        private ScriptStore() { }
 
 
         #endregion
@@ -34,7 +34,7 @@ namespace rlo220g {
         /// and each script name are stored in uppercase, because g and Y uppercase their argument
         /// before looking it up. A name stored in lower or mixed case could never be found.
         /// </summary>
-        static Tgn() {
+        static ScriptStore() {
             scriptSets = new PZl<string,PZl<string, string>>();
             PZl<string,string> defaultScripts = new PZl<string,string>();
             // The set is registered before it is filled, so the scripts added below are reached
@@ -147,10 +147,10 @@ builder.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbsc
         /// Gets the default script list.
         /// </summary>
         /// <returns>The script list.</returns>
-        public static Tgn R() {
+        public static ScriptStore R() {
             // The mixed-case name works because g uppercases it to match the key registered in the
             // static constructor.
-            Tgn list = g("GoogleSheets");
+            ScriptStore list = g("GoogleSheets");
             return list;
         }
 
@@ -159,14 +159,14 @@ builder.Append("<mirorel:script xmlns:mirorel=\"http://www.melmetro.com/ns/rsbsc
         /// </summary>
         /// <param name="name">The name.</param>
         /// <returns>The script list.</returns>
-        public static Tgn g(string name) {
+        public static ScriptStore g(string name) {
             // The name must not be null, because ToUpper is called on it directly and a null name
             // throws. Case does not matter, so "googlesheets" and "GoogleSheets" select the same
             // set.
             string upperName = name.ToUpper();
             // A new list is returned on every call, even for an unknown name. In that case it
             // keeps its empty map instead of the method returning null.
-            Tgn list = new Tgn();
+            ScriptStore list = new ScriptStore();
             if (scriptSets.ContainsKey(upperName)) {
                 // For a known set, the list uses the map registered for that name instead of its
                 // own empty one.

@@ -5,7 +5,7 @@ namespace rlo220g
 	/// <summary>
 	/// Defines a table from a sheet's leading rows, which supply its column names and types.
 	/// </summary>
-	class YPZ : jDZ, aI
+	class SheetColumnsOperation : jDZ, aI
 	{
 		override public void Vs()
 		{
@@ -35,7 +35,7 @@ namespace rlo220g
 				range.m(rowScanDepth + range.d());
 			}
 			this.S = "/json/values";
-			this.cuh = this.B() + "?" + jDT.v(((jDY)this).N);
+			this.cuh = this.B() + "?" + SheetRequestBase.v(((jDY)this).N);
 			((jDY)this).N.qK("sheetname", sheetName);
 			((jDY)this).N.qK("range", range.H());
 			string pk;

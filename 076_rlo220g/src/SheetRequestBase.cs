@@ -7,7 +7,7 @@ namespace rlo220g
 	/// Request-side state for one sheet statement: sheet range, paging, header handling and the key
 	/// column used to locate rows.
 	/// </summary>
-	internal class jDT : jDY
+	internal class SheetRequestBase : jDY
 	{
 		public bool cun = false;
 		public bool cum = false;
@@ -430,19 +430,19 @@ namespace rlo220g
 		private void ProcessFilters()
 		{
 			EvdeFen.Sql.SqlParser _sqlParser = (base.m);
-			PZl<string, jDg> nameRange = null;
+			PZl<string, ColumnCriterion> nameRange = null;
 			
 			// Rows supplied for the resource take precedence over statement filters; every value
 			// becomes an equality filter.
 			if (base.g.pu().j(t))
 			{
-				nameRange = new PZl<string, jDg>();
+				nameRange = new PZl<string, ColumnCriterion>();
 
 				foreach(jcx con in base.g.pu().F(t))
 				{
 					foreach(string filter in con.yz())
 					{
-						nameRange.j(filter.ToLower(), new jDg(filter, con.yG(filter), EvdeFen.Sql.ComparisonType.EQUAL, base.k.d(filter)));
+						nameRange.j(filter.ToLower(), new ColumnCriterion(filter, con.yG(filter), EvdeFen.Sql.ComparisonType.EQUAL, base.k.d(filter)));
 					}
 				}
 			} 

@@ -4,7 +4,7 @@ using rlo220g;
 
 namespace rlo220g
 {
-	internal class Yjm : jDT, aI, bI
+	internal class ListSpreadsheetsOperation : SheetRequestBase, aI, bI
 	{
 		private jrS<jcx> files = new jrS<jcx>();
 
@@ -33,7 +33,7 @@ namespace rlo220g
 				OE.I("other:xpath", ((jDY)this).N, col, "");
 			}
 
-			PZl<string, jDg> filters;
+			PZl<string, ColumnCriterion> filters;
 			filters = this.c.g();
 			if(filters.F() > 0)
 			{
@@ -122,11 +122,11 @@ namespace rlo220g
 				}
 				catch(System.Exception ex)
 				{
-					// An xT failure is handed to YjP for the same properties and request; any
+					// An xT failure is handed to ListSheetsOperation for the same properties and request; any
 					// other error becomes a 500.
 					if(ex is xT)
 					{
-						new YjP().C(((jDY)this).N,((jDY)this).F);
+						new ListSheetsOperation().C(((jDY)this).N,((jDY)this).F);
 					}
 					else 
 					{

@@ -9,17 +9,17 @@ namespace rlo220g
 	/// Appends inserted rows to a sheet through one POST body and maps the returned range back to
 	/// per-row Ids; the COLUMNS orientation is rejected in Vt.
 	/// </summary>
-	class YPb : jDk, aI, bI, jE
+	class AppendRowsOperation : jDk, aI, bI, jE
 	{
 		private jrn[] values;
 
 		private YPu rangeHandler = new YPu();
 
-		public YPb() : base()
+		public AppendRowsOperation() : base()
 		{
 		}
 
-		public YPb(jrn[] values) : base()
+		public AppendRowsOperation(jrn[] values) : base()
 		{
 			this.values = values;
 		}
@@ -51,7 +51,7 @@ namespace rlo220g
 		{
 			// Create POST body
 			((jDY)this).d = new Yjc(); ((jZl)((jDY)this).d).C(rangeHandler); 
-			jDT.N(null, (Yjc)((jDY)this).d, ((jDY)this).t);
+			SheetRequestBase.N(null, (Yjc)((jDY)this).d, ((jDY)this).t);
 			YT body = new YT(); 
 			body.F("/json/range", "'" + this.Q() + "'!" + this.d().H(), jQ<ju>.ajv);
 			int row;
@@ -150,7 +150,7 @@ namespace rlo220g
 			}
 			// The append URL carries the connection's query string plus the InsertDataOption
 			// property as given.
-			this.cuh = (this.B() + ":append?" + jDT.Q(((jDY)this).N) + "&insertDataOption=" + ((jDY)this).N.yG("InsertDataOption"));
+			this.cuh = (this.B() + ":append?" + SheetRequestBase.Q(((jDY)this).N) + "&insertDataOption=" + ((jDY)this).N.yG("InsertDataOption"));
 			((jDY)this).N.qK("postdata", body.ToString());
 			// R() selects whether the response yields the written values or just the updated
 			// range; the range path feeds __responserange, which YPu parses for the first Id.

@@ -10,7 +10,7 @@ namespace rlo220g
 	/// Runs an INSERT; with a SELECT source it reads the source rows and inserts them in parallel
 	/// batches, otherwise it inserts the literal VALUES rows directly.
 	/// </summary>
-	class YPh : aI, DV
+	class InsertOperation : aI, DV
     {
 		private readonly jrn results = new jrn();
 
@@ -18,8 +18,8 @@ namespace rlo220g
 
         public void fp(jlb jConn)
         {
-			Vc conn;
-			conn = (Vc)jConn.yc("connection");
+			GoogleSheetsConnection conn;
+			conn = (GoogleSheetsConnection)jConn.yc("connection");
 			EvdeFen.Sql.SqlParser query;
 			query = (EvdeFen.Sql.SqlParser)jConn.yc("query");
 			EvdeFen.Sql.SqlStatement select;
@@ -136,11 +136,11 @@ namespace rlo220g
 				jcx output;
 				output = PIx.R();
 				output.tX(jConn.yL());
-				jConn.yy(new YPb(jZr.l(query,primaryKeyColumn,"id")));
+				jConn.yy(new AppendRowsOperation(jZr.l(query,primaryKeyColumn,"id")));
 			}
         }
 
-		private void ConvertResults(Vc conn)
+		private void ConvertResults(GoogleSheetsConnection conn)
 		{
 			// Convert the response to the required format.
 			string[] list;
@@ -259,7 +259,7 @@ namespace rlo220g
 				rl = PIx.R();
 				// Execute the insert.
 				jcx[] rs;
-				rs = this.connection.qX(new YPb(this.rows), rl);
+				rs = this.connection.qX(new AppendRowsOperation(this.rows), rl);
 				foreach(jcx item in rs)
 				{
 					this.results.Add(item);

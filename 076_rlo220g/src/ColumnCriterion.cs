@@ -3,12 +3,12 @@ using EvdeFen.Sql;
 
 namespace rlo220g
 {
-	internal class jDg
+	internal class ColumnCriterion
 	{
-		public jDg()
+		public ColumnCriterion()
 		{
 		}
-		public jDg(string key, string value, EvdeFen.Sql.ComparisonType op, EvdeFen.Sql.ColumnInfo columnRef)
+		public ColumnCriterion(string key, string value, EvdeFen.Sql.ComparisonType op, EvdeFen.Sql.ColumnInfo columnRef)
 		{
 			this.key = key;
 			this.op = op;
