@@ -12,7 +12,7 @@ namespace bj220w {
         internal readonly Dictionary<string, object> handlers = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         internal readonly List<object> executors = new List<object>();
         /// <summary>The runner that sends the requests of the context's operations.</summary>
-        internal Fm runner;
+        internal OperationRunner runner;
     }
 
     internal partial class NWc {
@@ -80,7 +80,7 @@ namespace bj220w {
         internal readonly Queue<NLB> queue = new Queue<NLB>();
     }
 
-    /// <summary>An executor is an operation the runner (Fm) runs, and the handler of its answer's rows.</summary>
+    /// <summary>An executor is an operation the runner (OperationRunner) runs, and the handler of its answer's rows.</summary>
     internal partial class NZu : TI, AI {
         internal NWs settings;
     }
@@ -182,7 +182,7 @@ namespace bj220w {
 }
 
 namespace bj220w {
-    internal partial class Fm {
+    internal partial class OperationRunner {
         internal ED connection;
         /// <summary>The service the requests go to.</summary>
         internal JiraService service;
@@ -282,7 +282,7 @@ namespace bj220w {
 }
 
 namespace bj220w {
-    /// <summary>The kinds of metadata the cache (VVK) keeps.</summary>
+    /// <summary>The kinds of metadata the cache (MetadataCache) keeps.</summary>
     internal enum VVE {
         CATALOGSPROPERTY,
         SCHEMASPROPERTY,

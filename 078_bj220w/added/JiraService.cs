@@ -99,8 +99,8 @@ namespace bj220w {
         }
 
         /// <summary>
-        /// An INSERT, UPDATE or DELETE: the part's executor of the statement (OyR inserts, Oyy updates and
-        /// deletes) writes its request with the request builder (OyW), and the part's runner (Fm) sends it here
+        /// An INSERT, UPDATE or DELETE: the part's executor of the statement (InsertExecutor inserts, UpdateDeleteExecutor updates and
+        /// deletes) writes its request with the request builder (JqlBuilder), and the part's runner (OperationRunner) sends it here
         /// and hands the answer's rows back (an insert's new id and key). The rows affected are the requests
         /// the service answered. An UPDATE or DELETE names its issue by one Key or Id equality, its whole WHERE.
         /// </summary>
@@ -109,13 +109,13 @@ namespace bj220w {
             if (sql.GetStatementType() != StatementType.INSERT && (key == null || key.GetOperator() != ComparisonType.EQUAL || !JiraTables.IsOneOf(key.GetResolvedLeftName(), "Key", "Id") || !(key.GetRight() is SqlValueExpression))) {
                 throw new uT("JiraService", "An UPDATE or DELETE of " + table.Name + " takes one row by its key: WHERE Key = value (or Id = value), and no other condition.");
             }
-            NZu executor = sql.GetStatementType() == StatementType.INSERT ? (NZu)new OyR() : new Oyy();
+            NZu executor = sql.GetStatementType() == StatementType.INSERT ? (NZu)new InsertExecutor() : new UpdateDeleteExecutor();
             executor.I = table.Name;
             executor.h = "rest/api/2/";
             executor.L = Builder(table, sql);
             executor.V = new NLB();
             executor.b = new VBA<NLB>();
-            Fm runner = new Fm();
+            OperationRunner runner = new OperationRunner();
             runner.connection = connection;
             runner.service = this;
             VgA task = new VgA(runner, new NWc(), executor, null);
@@ -208,12 +208,12 @@ namespace bj220w {
         }
 
         /// <summary>
-        /// The request of a page of a statement's rows, as the part's request builder (OyW) writes it: for issues the
+        /// The request of a page of a statement's rows, as the part's request builder (JqlBuilder) writes it: for issues the
         /// fields of the table's columns and the JQL of the WHERE and ORDER BY, for users the group of the WHERE
         /// (or the input column's value of this read).
         /// </summary>
         private string SearchRequest(JiraTables.Def table, SqlStatement sql, int pageSize, int startAt, string input, string value) {
-            OyW builder = Builder(table, sql);
+            JqlBuilder builder = Builder(table, sql);
             builder.Vm(table.Name == "Issues");
             builder.fW(sql);
             if (input != null) {
@@ -230,8 +230,8 @@ namespace bj220w {
         }
 
         /// <summary>The part's request builder for a statement on a table, with the table's columns.</summary>
-        private OyW Builder(JiraTables.Def table, SqlStatement sql) {
-            OyW builder = new OyW();
+        private JqlBuilder Builder(JiraTables.Def table, SqlStatement sql) {
+            JqlBuilder builder = new JqlBuilder();
             OyI columns = new OyI();
             foreach (ColumnInfo column in connection.GetColumns(null, null, table.Name)) {
                 columns.Add(column);

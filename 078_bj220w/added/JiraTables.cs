@@ -20,7 +20,7 @@ namespace bj220w {
             /// an insert path (other:insertXPath) can be written.
             /// </summary>
             public string[][] Extra;
-            /// <summary>Whether the part's builder (OyW) writes the request (the JQL search, a group's members), page by page.</summary>
+            /// <summary>Whether the part's builder (JqlBuilder) writes the request (the JQL search, a group's members), page by page.</summary>
             public bool Search;
         }
 

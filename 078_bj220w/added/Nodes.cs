@@ -174,7 +174,7 @@ namespace bj220w {
         private string tableAlias;
         private int ordinal = -1;
         private ColumnInfo columnInfo;
-        private Nuh.CM.CF field;
+        private SelectBinder.CM.CF field;
         private bool hidden;
         private NjR matched;
 
@@ -274,7 +274,7 @@ namespace bj220w {
         }
 
         /// <summary>A copy of this column bound to the field of a table at a position.</summary>
-        public NjR eT(int position, Nuh.CM.CF tableField) {
+        public NjR eT(int position, SelectBinder.CM.CF tableField) {
             NjR copy = qI();
             copy.ordinal = position;
             copy.field = tableField;
@@ -334,7 +334,7 @@ namespace bj220w {
             ordinal = position;
         }
 
-        public Nuh.CM.CF qZ() {
+        public SelectBinder.CM.CF qZ() {
             return field;
         }
     }

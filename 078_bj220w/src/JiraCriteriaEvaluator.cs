@@ -9,12 +9,12 @@ namespace bj220w
     {
         public override void fW()
         {
-            x = new OyW();
+            x = new JqlBuilder();
             EvdeFen.Sql.TableInfo tableInfo = qE.G(bfs, null, null, bft.GetQuery().GetStatement().GetTableName(), true, false);
             // Criteria handling is switched one way for tables whose metadata marks them as search
             // or issues tables.
             bool isSearch = gp.vb(tableInfo.GetExtraInfo("other:IsSearch"), false);
-            ((OyW)x).Vg(isSearch || gp.vb(tableInfo.GetExtraInfo("other:IsIssues"), false));
+            ((JqlBuilder)x).Vg(isSearch || gp.vb(tableInfo.GetExtraInfo("other:IsIssues"), false));
         }
         protected internal override bool xe(EvdeFen.Sql.SqlExpression expression)
         {

@@ -30,14 +30,12 @@ namespace bj220w
 
         private EvdeFen.Sql.SqlQueryStatement BuildQuery()
         {
-            EvdeFen.Sql.SqlQueryStatement a = this.DW(owner);
-            return a;
+            return this.DW(owner);
         }
 
         public virtual bool Ak()
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         // Creates the plan matching the lowest operation the data source cannot execute.
@@ -91,8 +89,7 @@ namespace bj220w
         // Returns the given prefix followed by a unique number.
         public static string N(string a)
         {
-            string result = string.Concat(a, NyI.nextId++);
-            return result;
+            return string.Concat(a, NyI.nextId++);
         }
 
         private static int nextId = 1000;

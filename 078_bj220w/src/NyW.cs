@@ -341,8 +341,7 @@ namespace bj220w {
 
         private NOX CreateExecutor(NuZ factory, NNO options)
         {
-            NOX executor = factory.b(options);
-            return executor;
+            return factory.b(options);
         }
 
         private void ReleaseExecutor(NOX executor)
@@ -386,8 +385,8 @@ namespace bj220w {
             if(node == expression)
             {
                 // A match on the whole expression counts as in-aggregate when the expression
-                // itself is a formula whose name Nuh.L accepts.
-                aggregate = expression is EvdeFen.Sql.SqlFormulaColumn && Nuh.L(((EvdeFen.Sql.SqlFormulaColumn)expression).GetColumnName());
+                // itself is a formula whose name SelectBinder.L accepts.
+                aggregate = expression is EvdeFen.Sql.SqlFormulaColumn && SelectBinder.L(((EvdeFen.Sql.SqlFormulaColumn)expression).GetColumnName());
                 return aggregate ? NyW.CJ.InAggregate : NyW.CJ.Found;
             }
             if(expression is EvdeFen.Sql.SqlCondition)
@@ -417,7 +416,7 @@ namespace bj220w {
             if(expression is EvdeFen.Sql.SqlFormulaColumn)
             {
                 EvdeFen.Sql.SqlFormulaColumn formula = (EvdeFen.Sql.SqlFormulaColumn)expression;
-                aggregate = Nuh.L(formula.GetColumnName());
+                aggregate = SelectBinder.L(formula.GetColumnName());
                 EvdeFen.Sql.SqlCollectionEnum<EvdeFen.Sql.SqlExpression> parameters = formula.GetParameters().GetEnumerator();
                 try
                 {
@@ -455,8 +454,7 @@ namespace bj220w {
         // Determines whether the data source reported unsupported operations.
         public bool X()
         {
-            bool v = hasUnsupported;
-            return v;
+            return hasUnsupported;
         }
 
         // Determines whether the limit is executed by the data source.
@@ -589,29 +587,25 @@ namespace bj220w {
         // Returns the unsupported nodes of an operation.
         public VBA<object> y(EvdeFen.Sql.OperationRank rank)
         {
-            VBA<object> c = unsupportedOperations.ContainsKey(rank) ? unsupportedOperations.F(rank) : null;
-            return c;
+            return unsupportedOperations.ContainsKey(rank) ? unsupportedOperations.F(rank) : null;
         }
 
         // Returns the result type.
         public EvdeFen.Sql.ResultInfo p()
         {
-            EvdeFen.Sql.ResultInfo v = resultInfo;
-            return v;
+            return resultInfo;
         }
 
         // Returns the statement being processed.
         public EvdeFen.Sql.SqlStatement K()
         {
-            EvdeFen.Sql.SqlStatement v = statement;
-            return v;
+            return statement;
         }
 
         // Returns the lowest operation the data source cannot execute.
         public EvdeFen.Sql.OperationRank h()
         {
-            EvdeFen.Sql.OperationRank v = minimumRank;
-            return v;
+            return minimumRank;
         }
 
         // Returns a result set for the specified statement.
@@ -703,21 +697,18 @@ namespace bj220w {
 
         public NOI y()
         {
-            NOI v = bsy;
-            return v;
+            return bsy;
         }
 
         public NNB d()
         {
-            NNB v = bsz;
-            return v;
+            return bsz;
         }
 
         // Returns the connection that configured the optimizer.
         public Xp U()
         {
-            Xp v = connection;
-            return v;
+            return connection;
         }
     }
 }

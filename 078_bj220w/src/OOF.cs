@@ -309,14 +309,14 @@ namespace bj220w
         }
     }
 
-    class Oyy : NZB
+    class UpdateDeleteExecutor : NZB
     {
         /// <inheritdoc />
         public override void fA()
         {
             ((NZu) this).L.t();
             this.cll = ((NZu) this).h + ((NZu) this).L.i();
-            this.V.cW("postdata", this.S(((OyW)(object)((NZu) this).L).j, this.I, false, false, this.n));
+            this.V.cW("postdata", this.S(((JqlBuilder)(object)((NZu) this).L).j, this.I, false, false, this.n));
             this.G = true;
         }
     }
@@ -404,12 +404,11 @@ namespace bj220w
         /// <inheritdoc />
         public string ek()
         {
-            string result = "";
-            return result;
+            return "";
         }
     }
 
-    class OyR : NZp
+    class InsertExecutor : NZp
     {
         /// <inheritdoc />
         public override void fA()
@@ -425,7 +424,7 @@ namespace bj220w
 
             ((NZu) this).L.t();
             this.cll = ((NZu) this).h + ((NZu) this).L.i();
-            this.V.cW("postdata", this.S(((OyW)(object)((NZu) this).L).j, this.I, false, false, this.n));
+            this.V.cW("postdata", this.S(((JqlBuilder)(object)((NZu) this).L).j, this.I, false, false, this.n));
             this.cmo = true;
         }
 
@@ -478,11 +477,11 @@ namespace bj220w
                         }
                     }
 
-                    ((OyW)(object)((NZu) this).L).VV(columns);
+                    ((JqlBuilder)(object)((NZu) this).L).VV(columns);
                     ((NZu) this).L.t();
                     this.V.cW("repeatelementxpath", this.X);
                     this.V.cW("url", ((NZu) this).h + ((NZu) this).L.i());
-                    this.V.cW("postdata", this.S(((OyW)(object)((NZu) this).L).j, this.I, false, false, this.n));
+                    this.V.cW("postdata", this.S(((JqlBuilder)(object)((NZu) this).L).j, this.I, false, false, this.n));
                     this.n.Bc((TI) this.C, this.V, (AI) this);
                 }
 
@@ -538,8 +537,7 @@ namespace bj220w
         /// <inheritdoc />
         public override bool Rx()
         {
-            bool skip = !this.isCustom;
-            return skip;
+            return !this.isCustom;
         }
 
         /// <inheritdoc />

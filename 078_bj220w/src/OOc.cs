@@ -6,8 +6,7 @@ namespace bj220w {
         /// Ignores every argument and returns the same shared array each time.
         /// </summary>
         public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
-            TableInfo[] result = j;
-            return result;
+            return j;
         }
         
         static OOc() {
@@ -15,8 +14,7 @@ namespace bj220w {
         }
         
         public override SchemaInfo[] GetSchemas(string catalog) {
-            SchemaInfo[] result = t;
-            return result;
+            return t;
         }
     }
 }

@@ -46,8 +46,7 @@ namespace bj220w {
         }
         
         public override SchemaInfo[] GetSchemas(string catalog) {
-            SchemaInfo[] result = w;
-            return result;
+            return w;
         }
     }
 }

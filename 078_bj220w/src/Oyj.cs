@@ -252,8 +252,7 @@ namespace bj220w {
         /// The base version has no links; returning null skips all filtering in N.
         /// </summary>
         public virtual VBA<Ln> V(string tableName) {
-            VBA<Ln> result = null;
-            return result;
+            return null;
         }
         
         /// <summary>

@@ -31,16 +31,14 @@ namespace bj220w
     /// </summary>
     public int Q()
     {
-      int retVal = this.F;
-      return retVal;
+      return this.F;
     }
 
     /// <summary>
     /// Retrieves the SQL State matching this error condition.
     /// </summary>
     public string K() { 
-      string retVal = this.I;
-      return retVal;
+      return this.I;
     }
 
     /// <summary>

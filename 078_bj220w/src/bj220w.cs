@@ -384,7 +384,7 @@ namespace bj220w
             return result;
         }
     }
-    internal class VAy : VpR, Vpg
+    internal class DayFunction : VpR, Vpg
     {
         public string ck()
         {
@@ -403,7 +403,7 @@ namespace bj220w
         }
         private static NmA DayFormatter = new NmA();
     }
-    internal class VAu : VpR, Vpg
+    internal class DegreesFunction : VpR, Vpg
     {
         public string ck()
         {
@@ -418,12 +418,12 @@ namespace bj220w
                 throw VAL.O("DEGREES", "You must set one parameter.", new object[0]);
             }
             double[] values = new double[1];
-            ok = VsR.J(args[0], values);
+            ok = NumberParser.J(args[0], values);
             if (!ok)
             {
-                VsR.L("DEGREES", args[0]);
+                NumberParser.L("DEGREES", args[0]);
             }
-            string result = Convert.ToString(VsR.G(values[0]));
+            string result = Convert.ToString(NumberParser.G(values[0]));
             return result;
         }
     }
@@ -511,7 +511,7 @@ namespace bj220w
             return result;
         }
     }
-    internal class VAB : VpR, Vpg
+    internal class ExpFunction : VpR, Vpg
     {
         public string ck()
         {
@@ -526,16 +526,16 @@ namespace bj220w
                 throw VAL.O("EXP", "You must set one parameter.", new object[0]);
             }
             float[] values = new float[1];
-            ok = VsR.h(args[0], values);
+            ok = NumberParser.h(args[0], values);
             if (!ok)
             {
-                VsR.i("EXP", args[0]);
+                NumberParser.i("EXP", args[0]);
             }
             string result = Convert.ToString(Math.Pow(2.718281828459045, (double)values[0]));
             return result;
         }
     }
-    internal class VAW : VpR, Vpg
+    internal class ExprFunction : VpR, Vpg
     {
         private NjI<string, RN> cache = new NjI<string, RN>();
         public string ck()
@@ -583,7 +583,7 @@ namespace bj220w
             return result;
         }
     }
-    internal class VAI : VpR, Vpg
+    internal class FloorFunction : VpR, Vpg
     {
         public string ck()
         {
@@ -598,12 +598,12 @@ namespace bj220w
                 throw VAL.O("FLOOR", "You must set one parameter.", new object[0]);
             }
             double[] values = new double[1];
-            ok = VsR.J(args[0], values);
+            ok = NumberParser.J(args[0], values);
             if (!ok)
             {
-                VsR.L("FLOOR", args[0]);
+                NumberParser.L("FLOOR", args[0]);
             }
-            string result = Convert.ToString(VsR.J(Math.Floor(values[0])));
+            string result = Convert.ToString(NumberParser.J(Math.Floor(values[0])));
             return result;
         }
     }
@@ -728,7 +728,7 @@ namespace bj220w
             return gV.K(y, function, message, args);
         }
     }
-    internal class VAh : VpR, Vpg
+    internal class FromUnixTimeFunction : VpR, Vpg
     {
         public string ck()
         {
@@ -788,7 +788,7 @@ namespace bj220w
             return result;
         }
     }
-    internal class VAD : VpA, Vpg
+    internal class GetDateFunction : VpA, Vpg
     {
         public override string ck()
         {

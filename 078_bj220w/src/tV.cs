@@ -15,7 +15,7 @@ namespace bj220w
 
         protected internal ED S;
 
-        protected internal Fm F;
+        protected internal OperationRunner F;
 
         protected internal NWs R;
 
@@ -32,7 +32,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        protected internal Vgp(Fm source, NWs context, Object query, NDK parameters)
+        protected internal Vgp(OperationRunner source, NWs context, Object query, NDK parameters)
         {
             this.R = context;
             this.bkj = query;
@@ -43,8 +43,7 @@ namespace bj220w
 
         public ED Q()
         {
-            ED options = S;
-            return options;
+            return S;
         }
     }
 
@@ -58,7 +57,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public VgA(Fm source, NWs context, Object query, NDK parameters) : base(source, context, query, parameters)
+        public VgA(OperationRunner source, NWs context, Object query, NDK parameters) : base(source, context, query, parameters)
         {
         }
 
@@ -116,7 +115,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public Vgs(Fm source, NWs context, Object query, NDK parameters, EvdeFen.Sql.SQLQuery sqlQuery, Vyg rowHandler) : base(source, context, query, parameters)
+        public Vgs(OperationRunner source, NWs context, Object query, NDK parameters, EvdeFen.Sql.SQLQuery sqlQuery, Vyg rowHandler) : base(source, context, query, parameters)
         {
             handler = rowHandler;
             if (sqlQuery != null)
@@ -600,7 +599,7 @@ namespace bj220w
         /// <summary>
         /// {@inheritDoc}
         /// </summary>
-        public VgZ(Fm source, NWs context, Object query, NDK parameters, Vyg rowHandler) : base(source, context, query, parameters)
+        public VgZ(OperationRunner source, NWs context, Object query, NDK parameters, Vyg rowHandler) : base(source, context, query, parameters)
         {
             handler = rowHandler;
         }
@@ -730,8 +729,7 @@ namespace bj220w
         /// </summary>
         protected internal override String eo(String key)
         {
-            String result = null;
-            return result;
+            return null;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace BackEnd.Tests.Provider078
     using JiraService = bj220w.JiraService;
     using VAg = bj220w.VAg;
     using uT = bj220w.uT;
-    using VcO = bj220w.VcO;
+    using StrFunction = bj220w.StrFunction;
     using VcX = bj220w.VcX;
     using Vsc = bj220w.Vsc;
 
@@ -318,9 +318,9 @@ namespace BackEnd.Tests.Provider078
         [Fact]
         public void Str_RoundsToTheDecimalsItShows()
         {
-            Assert.Equal("124", new VcO().cM(new[] { "123.6" }));
-            Assert.Equal("0.15", new VcO().cM(new[] { "0.15", "10", "2" }));
-            Assert.Equal("1.00", new VcO().cM(new[] { "0.999", "5", "2" }));
+            Assert.Equal("124", new StrFunction().cM(new[] { "123.6" }));
+            Assert.Equal("0.15", new StrFunction().cM(new[] { "0.15", "10", "2" }));
+            Assert.Equal("1.00", new StrFunction().cM(new[] { "0.999", "5", "2" }));
         }
 
         [Fact]

@@ -82,8 +82,7 @@ namespace EvdeFen.ADO.UsingJIRA {
 		}
 
 		public string GetKeyword() {
-			string strKeyword = null;
-			return strKeyword;
+			return null;
 		}
 	}
 
@@ -100,8 +99,7 @@ namespace EvdeFen.ADO.UsingJIRA {
 		public virtual void TableSpecificInfo() {}
 
 		public string GetKeyword() {
-			string strKeyword = "";
-			return strKeyword;
+			return "";
 		}
 	}
 }
