@@ -35,7 +35,7 @@ namespace djo250e {
 }
 
 namespace djo250e {
-	/// <summary>The stack operations that the parsers call on an engine list (GGn's N).</summary>
+	/// <summary>The stack operations that the parsers call on an engine list (TableNamingTracker's N).</summary>
 	internal static class ItemListStack {
 		/// <summary>True when the list is empty.</summary>
 		public static bool m<T>(this global::ItemList<T> list) {

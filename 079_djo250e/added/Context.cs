@@ -344,7 +344,7 @@ namespace djo250e {
 		public static TableInfo L(QOP context, string name, bool refresh) {
 			QnF inputs = new QnF();
 			wI.HB(context.QQ(), inputs, false);
-			foreach (QnF row in context.IA(new Gyz(), inputs, null)) {
+			foreach (QnF row in context.IA(new SystemTablesOperation(), inputs, null)) {
 				if (string.Equals(row.po("tablename"), name, StringComparison.OrdinalIgnoreCase)) {
 					List<string> extra = new List<string>();
 					foreach (string attribute in row.Names) {

@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace djo250e {
 	/// <summary>
-	/// The bottom layer of the provider's data access (GGQ.i): it runs the operations that GGQ registers
+	/// The bottom layer of the provider's data access (JsonProviderSetup.i): it runs the operations that JsonProviderSetup registers
 	/// (MELMETRO.JSONPROVIDEROPS.*) on the connection.
 	/// </summary>
 	internal class jDj : ProxyIDataAccess {
@@ -18,7 +18,7 @@ namespace djo250e {
 		/// <summary>The registered operation's type for a name (GET, SYSTABLES, SYSTABLECOLUMNS, ...).</summary>
 		internal static Type OperationType(string name) {
 			Type type;
-			if (!GGQ.S.TryGetValue(Prefix + name, out type)) {
+			if (!JsonProviderSetup.S.TryGetValue(Prefix + name, out type)) {
 				throw new InvalidOperationException("The operation " + name + " is not registered.");
 			}
 			return type;
@@ -65,7 +65,7 @@ namespace djo250e {
 		}
 
 		/// <summary>
-		/// Runs a statement through the GET operation (GyF) with the connection's properties and the statement's
+		/// Runs a statement through the GET operation (JsonGetOperation) with the connection's properties and the statement's
 		/// table as inputs; its rows come back with the columns they hold, typed as the table's columns are listed.
 		/// </summary>
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection parameters, int behavior) {
@@ -129,7 +129,7 @@ namespace djo250e {
 			}
 		}
 
-		/// <summary>A table's columns (GyV reads them for CREATESCHEMA).</summary>
+		/// <summary>A table's columns (SchemaScriptGenerator reads them for CREATESCHEMA).</summary>
 		internal ColumnInfo[] i(string table, object items, bool refresh) {
 			return GetColumns(null, null, table, null);
 		}
@@ -227,14 +227,14 @@ namespace djo250e {
 		}
 	}
 
-	/// <summary>The layers of the data access above jDj (GGQ.i): each passes every call on.</summary>
+	/// <summary>The layers of the data access above jDj (JsonProviderSetup.i): each passes every call on.</summary>
 	internal class jSE : ProxyIDataAccess {
 		public jSE(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
 	/// <summary>
-	/// The filtering layer of the data access (GGQ.i's filteredAccess): the rows of a SELECT come back from the
+	/// The filtering layer of the data access (JsonProviderSetup.i's filteredAccess): the rows of a SELECT come back from the
 	/// layers below it whole (the document reader takes none of the statement); the engine's RowFilter applies its
 	/// WHERE, ORDER BY, OFFSET/LIMIT and select list (columns, operations, COUNT) to them.
 	/// </summary>

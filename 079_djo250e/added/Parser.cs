@@ -210,7 +210,7 @@ namespace djo250e {
 	/// of an array's item is the array's), Tf with a value's text, TQ as a token ends (a value's text, "}" or "]")
 	/// and YQ as a named value ends. Through them ala holds the tokens it is in, aks the path of names ("/json/a/b";
 	/// array items add none), u the kind of the named value (V for a value), d and L whether it is an object or an
-	/// array, j its text. Its subclasses (KA, GGE, Kj) find rows and tables from them; an error one of them keeps
+	/// array, j its text. Its subclasses (KA, RowEmitRule, Kj) find rows and tables from them; an error one of them keeps
 	/// (a) ends the walk. X ends the reading. akz is the context rows are built in, alb the one that takes them.
 	/// </summary>
 	internal class GF : GO, GC {

@@ -531,14 +531,14 @@ namespace djo250e {
 		public dynamic P(object p0, object p1) { throw new NotSupportedException("jyL.P is not here."); }
 		public dynamic RA(object p0) { throw new NotSupportedException("jyL.RA is not here."); }
 	}
-	internal class yCT {
+	internal class GetAccessTokenOperation {
 	}
 	internal partial class ynE {
 		public static dynamic u(object p0) { throw new NotSupportedException("ynE.u is not here."); }
 		public static dynamic P(object p0, object p1, object p2) { throw new NotSupportedException("ynE.P is not here."); }
 		public static dynamic t(object p0, object p1) { throw new NotSupportedException("ynE.t is not here."); }
 	}
-	internal class yCP {
+	internal class GetUserAuthorizationUrlOperation {
 	}
 	internal class VS {
 		public static dynamic t { get { throw new NotSupportedException("VS.t is not here."); } }
@@ -589,16 +589,16 @@ namespace djo250e {
 	internal class ywF {
 	}
 	internal class QIM {
-		/// <summary>A setting of the runtime that GGQ makes as it starts (10, true); nothing here reads it.</summary>
+		/// <summary>A setting of the runtime that JsonProviderSetup makes as it starts (10, true); nothing here reads it.</summary>
 		public static void a(int value, bool flag) { }
 	}
-	internal class GyB {
+	internal class PushPageTokenOperation {
 	}
-	internal class Gyh {
+	internal class SleepOperation {
 	}
-	internal class GyS {
+	internal class RefreshOAuthOperation {
 	}
-	internal class GyD {
+	internal class ListFilesOperation {
 	}
 	internal interface Gz {
 		dynamic N(object p0);
@@ -1484,7 +1484,7 @@ namespace djo250e {
 	internal class yBu {
 		public dynamic k(object p0) { throw new NotSupportedException("yBu.k is not here."); }
 	}
-	/// <summary>An operation the provider registers (GGQ): it runs in a context (sC).</summary>
+	/// <summary>An operation the provider registers (JsonProviderSetup): it runs in a context (sC).</summary>
 	internal interface Vx {
 		void sC(QOP context);
 	}
@@ -1894,7 +1894,7 @@ namespace djo250e {
 		public dynamic v(params object[] args) { throw new NotSupportedException("xO.v is not here."); }
 	}
 	/// <summary>
-	/// The base of the column scanner (GGn): KA's row reader, with the settings GGM gives it (whether names are
+	/// The base of the column scanner (TableNamingTracker): KA's row reader, with the settings GGM gives it (whether names are
 	/// escaped: akn) and what it keeps of a table (N, r, F).
 	/// </summary>
 	internal class Kj : KA {

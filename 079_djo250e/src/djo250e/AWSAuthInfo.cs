@@ -96,7 +96,7 @@ public void TE(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs)
 public void Db(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA callback)
 {
 	
-	op.CG(new yCP(), inputs);
+	op.CG(new GetUserAuthorizationUrlOperation(), inputs);
 }
 
 public void Dp(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA callback)
@@ -106,7 +106,7 @@ public void Dp(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA c
 	{
 		inputs.sY("GrantType", "REFRESH");
 	}
-	op.CG(new yCT(), inputs);
+	op.CG(new GetAccessTokenOperation(), inputs);
 }
 
 public void Dm(EvdeFen.Sql.IDataConnection connection, QOP op, QnF inputs, jjA callback)

@@ -7,7 +7,7 @@ namespace djo250e {
   /// Stored procedure that copies one remote file to exactly one target: LocalPath if set, else
   /// OutputStream, else a buffer returned as BASE64 in FileData.
   /// </summary>
-  internal class DownloadFileProcedure : GQz {
+  internal class DownloadFileProcedure : ProcedureBase {
     private readonly SpParameterInfo pathParam;
     private readonly SpParameterInfo localPathParam;
     private readonly SpParameterInfo outputStreamParam;

@@ -44,8 +44,7 @@ namespace djo250e
 
         public QxM<string, string> g()
         {
-            QxM<string, string> result = headers;
-            return result;
+            return headers;
         }
     }
 }

@@ -80,7 +80,7 @@ namespace djo250e {
 				dvs.ge(wI.aS(context.bj("flattenrowlimit"), 0));
 				dvs.k();
 			} else {
-				dvr = new GGn(context);
+				dvr = new TableNamingTracker(context);
 				dvr.H((GT)this);
 				dvr.q(false);
 				dvr.c(this.pathDelimiter);
@@ -89,19 +89,19 @@ namespace djo250e {
 				dvr.O(wI.aS(context.bj("flattenrowlimit"), 0));
 				dvr.bR(wI.aW(context.bj("pushrowsfornullrepeat"), true));
 				dvr.Yf(escapeXPathCharacters);
-				((GGn)dvr).a(false);
-				((GGn)dvr).J(dataModelName);
-				((GGn)dvr).H(wI.aW(context.bj("pushkeycolumn"), true));
-				((GGn)dvr).t(keyColumnName);
-				((GGn)dvr).w(wI.aT(context.bj("prefixcolumns"), "NONE"));
-				((GGn)dvr).g(this.columnPrefixDelimiter);
-				((GGn)dvr).c(parentTableName);
-				((GGn)dvr).y(wI.aT(context.bj("parenttablepath"), ""));
-				((GGn)dvr).M(wI.aS(context.bj("FlattenArrays"), 0));
-				((GGn)dvr).L(wI.aW(context.bj("FlattenObjects"), true));
-				((GGn)dvr).v(wI.aT(context.bj("tableidentificationoptions"), GGD.ss));
-				((GGn)dvr).a(wI.aT(context.bj("roottablename"), "json"));
-				((GGn)dvr).N(wI.aT(context.bj("acceptcontenttype"), ""));
+				((TableNamingTracker)dvr).a(false);
+				((TableNamingTracker)dvr).J(dataModelName);
+				((TableNamingTracker)dvr).H(wI.aW(context.bj("pushkeycolumn"), true));
+				((TableNamingTracker)dvr).t(keyColumnName);
+				((TableNamingTracker)dvr).w(wI.aT(context.bj("prefixcolumns"), "NONE"));
+				((TableNamingTracker)dvr).g(this.columnPrefixDelimiter);
+				((TableNamingTracker)dvr).c(parentTableName);
+				((TableNamingTracker)dvr).y(wI.aT(context.bj("parenttablepath"), ""));
+				((TableNamingTracker)dvr).M(wI.aS(context.bj("FlattenArrays"), 0));
+				((TableNamingTracker)dvr).L(wI.aW(context.bj("FlattenObjects"), true));
+				((TableNamingTracker)dvr).v(wI.aT(context.bj("tableidentificationoptions"), GGD.ss));
+				((TableNamingTracker)dvr).a(wI.aT(context.bj("roottablename"), "json"));
+				((TableNamingTracker)dvr).N(wI.aT(context.bj("acceptcontenttype"), ""));
 				if (jsonFormat == 2) {
 					dvr.bA("LDJSON");
 				}
@@ -314,8 +314,8 @@ namespace djo250e {
 				bool sortByOrdinal = wI.aW(context.bj("sorttablecolumnsordinal"), false);
 				columnNames = wI.bl(columnNames, sortByOrdinal);
 			}
-			bool hasPrefixRenames = dvr != null && ((GGn)dvr).J().k() > 0;
-			bool hasKeyColumnRenames = dvr != null && ((GGn)dvr).i().k() > 0;
+			bool hasPrefixRenames = dvr != null && ((TableNamingTracker)dvr).J().k() > 0;
+			bool hasKeyColumnRenames = dvr != null && ((TableNamingTracker)dvr).i().k() > 0;
 			context.QU().QZ().Clear();
 			context.QU().UA().Clear();
 			System.Collections.Generic.HashSet<string> usedNames = new System.Collections.Generic.HashSet<string>();
@@ -356,8 +356,8 @@ namespace djo250e {
 					if (hasPrefixRenames) {
 						int prefixLength = columnName.LastIndexOf(this.columnPrefixDelimiter) + 1;
 						string prefix = QzS.v(columnName, 0, prefixLength);
-						if (((GGn)dvr).J().ContainsKey(prefix)) {
-							prefix = ((GGn)dvr).J().N(prefix);
+						if (((TableNamingTracker)dvr).J().ContainsKey(prefix)) {
+							prefix = ((TableNamingTracker)dvr).J().N(prefix);
 							columnName = prefix + QzS.i(columnName, prefixLength);
 						}
 					}
@@ -368,17 +368,17 @@ namespace djo250e {
 					} else {
 						xPath = ToXPath(dvr.p().N(columnNames[index]));
 					}
-					if (((GGn)dvr).c().Contains(columnNames[index])) {
+					if (((TableNamingTracker)dvr).c().Contains(columnNames[index])) {
 						context.Cs("IsKey", "true");
 						isKeyOrReference = true;
-					} else if (hasKeyColumnRenames && ((GGn)dvr).i().ContainsKey(columnNames[index])) {
-						columnName = ((GGn)dvr).i().N(columnNames[index]);
+					} else if (hasKeyColumnRenames && ((TableNamingTracker)dvr).i().ContainsKey(columnNames[index])) {
+						columnName = ((TableNamingTracker)dvr).i().N(columnNames[index]);
 						context.Cs("IsKey", "true");
 						isKeyOrReference = true;
 					} else {
 						context.Cs("IsKey", "false");
 					}
-					if (((GGn)dvr).H().Contains(columnNames[index])) {
+					if (((TableNamingTracker)dvr).H().Contains(columnNames[index])) {
 						if (!wI.jY(parentTableName)) {
 							context.Cs("References", FormatReference(parentTableName, keyColumnName));
 						} else {
@@ -391,7 +391,7 @@ namespace djo250e {
 				}
 				bool isParentElement = dvr != null && parentPaths.ContainsKey(xPath);
 				context.Cs("other:xPath", xPath);
-				if (!escapeXPathCharacters && dvr != null && ((GGn)dvr).x()) {
+				if (!escapeXPathCharacters && dvr != null && ((TableNamingTracker)dvr).x()) {
 					if (columnName.IndexOf("~bs~") >= 0) {
 						columnName = wI.Ez(columnName, "~bs~", string.Concat(this.pathDelimiter));
 					}
@@ -411,7 +411,7 @@ namespace djo250e {
 				}
 				context.Cs("DataTypeName", dataType);
 				if (supportNativeDataType && dvr != null) {
-					string nativeType = ((Kj)(GGn)dvr).e(xPath);
+					string nativeType = ((Kj)(TableNamingTracker)dvr).e(xPath);
 					if ("array".Equals(nativeType)) {
 						context.Cs("SystemDataType", "JSONArray");
 					} else if ("object".Equals(nativeType)) {
@@ -446,7 +446,7 @@ namespace djo250e {
 		}
 
 		private string ToXPath(string path) {
-			if (path.IndexOf('.') < 0 && dvr != null && !escapeXPathCharacters && !((GGn)dvr).x()) {
+			if (path.IndexOf('.') < 0 && dvr != null && !escapeXPathCharacters && !((TableNamingTracker)dvr).x()) {
 				return path;
 			}
 			QzV builder = new QzV();
@@ -455,7 +455,7 @@ namespace djo250e {
 				builder.mE("/");
 				string segment = segments.oV(index);
 				bool needsBrackets = false;
-				if (!escapeXPathCharacters && dvr != null && ((GGn)dvr).x()) {
+				if (!escapeXPathCharacters && dvr != null && ((TableNamingTracker)dvr).x()) {
 					if (segment.IndexOf("~bs~") >= 0) {
 						segment = wI.Ez(segment, "~bs~", "\\");
 						needsBrackets = true;

@@ -18,8 +18,7 @@ namespace djo250e {
 
     private TC typeDetector;
     public string Ir() {
-      string text = "";
-      return text;
+      return "";
     }
 
     public void sC(QOP operation) {

@@ -9,8 +9,7 @@ using EvdeFen.Sql;
 namespace djo250e {
   internal class GGT : Vx {
     public string Ir() {
-      string text = "";
-      return text;
+      return "";
     }
     public void sC(QOP operation) {
       string handle = operation.bj("handle");

@@ -3,8 +3,7 @@ using EvdeFen.Sql;
 namespace djo250e {
   internal class GGh : Vx {
     public string Ir() {
-      string text = "";
-      return text;
+      return "";
     }
     public void sC(QOP operation) {
       string uri = operation.bj("uri");

@@ -16,8 +16,7 @@ namespace djo250e {
     internal int rowNumber = 0;
 
     public string Ir() {
-      string text = "";
-      return text;
+      return "";
     }
 
     public void sC(QOP operation) {

@@ -7,8 +7,7 @@ using EvdeFen.Sql;
 namespace djo250e {
   internal class GGx : Vx {
     public string Ir() {
-      string text = "";
-      return text;
+      return "";
     }
     public void sC(QOP operation) {
       jy reader = GGP.a(operation, operation.bj("handle"));

@@ -6,8 +6,7 @@ namespace djo250e
     {
         public string Ir()
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         public void sC(QOP input)

@@ -28,9 +28,9 @@ namespace djo250e {
 			} else {
 				throw new LO("JSONStreamTablesParser", new StringBuilder("Invalid DataModel specified: ").Append(dataModelName).ToString());
 			}
-			dvr = new GGE(context);
+			dvr = new RowEmitRule(context);
 			dvr.H((GT)this);
-			((GGE)dvr).d(wI.aT(context.bj("tableidentificationoptions"), GGD.ss));
+			((RowEmitRule)dvr).d(wI.aT(context.bj("tableidentificationoptions"), GGD.ss));
 			dvr.bA(wI.aT(context.bj("jsonformat"), "JSON"));
 			QzL resultPaths = new QzL();
 			if (!wI.jY(context.bj("resultcodexpath"))) {

@@ -12,8 +12,7 @@ namespace djo250e
 
         public override QxM<string,string> Zj(string connectionString)
         {
-            QxM<string,string> settings = ynF.L(this, connectionString);
-            return settings;
+            return ynF.L(this, connectionString);
         }
 
         public override void Tl(IDataConnection connection, QOP options, QnF properties)
@@ -59,8 +58,7 @@ namespace djo250e
 
         protected internal override yVh op(ynO context, ynr settings)
         {
-            yVh storage = new yFw(new ynu(context, settings), context);
-            return storage;
+            return new yFw(new ynu(context, settings), context);
         }
 
         public static yMu A = new yMu();
@@ -99,8 +97,7 @@ namespace djo250e
 
         public static yEC[] e()
         {
-            yEC[] all = sources.g();
-            return all;
+            return sources.g();
         }
 
         public static yEC t(string name)
@@ -148,8 +145,7 @@ namespace djo250e
 
         public override QxM<string,string> Zj(string connectionString)
         {
-            QxM<string,string> settings = new QxM<string,string>();
-            return settings;
+            return new QxM<string,string>();
         }
 
         public override void Tl(IDataConnection connection, QOP options, QnF properties)
@@ -163,8 +159,7 @@ namespace djo250e
 
         public yED om(IDataConnection connection, QnF properties)
         {
-            yED result = new yMr.Ys();
-            return result;
+            return new yMr.Ys();
         }
 
         public static yMB F = new yMB();
@@ -178,8 +173,7 @@ namespace djo250e
 
         public override QxM<string,string> Zj(string connectionString)
         {
-            QxM<string,string> settings = yMT.k(connectionString, S());
-            return settings;
+            return yMT.k(connectionString, S());
         }
 
         public override void Tl(IDataConnection connection, QOP options, QnF properties)
@@ -189,8 +183,7 @@ namespace djo250e
 
         protected internal override yVh op(ynO context, ynr settings)
         {
-            yVh storage = yMT.P(context, settings);
-            return storage;
+            return yMT.P(context, settings);
         }
 
         public static yMh g = new yMh();
@@ -204,8 +197,7 @@ namespace djo250e
 
         public override QxM<string,string> Zj(string connectionString)
         {
-            QxM<string,string> settings = yMD.k.Zj(connectionString);
-            return settings;
+            return yMD.k.Zj(connectionString);
         }
 
         public override void Tl(IDataConnection connection, QOP options, QnF properties)
@@ -214,8 +206,7 @@ namespace djo250e
 
         protected internal override yVh op(ynO context, ynr settings)
         {
-            yVh storage = yMD.k.op(context, settings);
-            return storage;
+            return yMD.k.op(context, settings);
         }
 
         public static yMS d = new yMS();
@@ -276,8 +267,7 @@ connectionString
 
         protected internal override yVh op(ynO context, ynr settings)
         {
-            yVh storage = new yFw(new yVS(context, settings), context);
-            return storage;
+            return new yFw(new yVS(context, settings), context);
         }
 
         public static yMD k = new yMD();

@@ -6,7 +6,7 @@ namespace djo250e {
   /// <summary>
   /// Stored procedure that uploads from LocalPath, else InputStream, else the InputData text.
   /// </summary>
-  internal class UploadFileProcedure : GQz {
+  internal class UploadFileProcedure : ProcedureBase {
     private readonly SpParameterInfo destinationPathParam;
     private readonly SpParameterInfo localPathParam;
     private readonly SpParameterInfo inputStreamParam;

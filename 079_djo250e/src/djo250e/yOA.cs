@@ -13,7 +13,7 @@ namespace djo250e
 
 		public string g(ynO connection, string url, string method, QzL headers, byte[] body)
 		{
-			Qz settings = GQF.GeneratePartnerCenteredHttpConnection(connection, url, method, headers, (body != null) ? body.Length : -1);
+			Qz settings = StorageConnectionFactory.GeneratePartnerCenteredHttpConnection(connection, url, method, headers, (body != null) ? body.Length : -1);
 			this.request = new QL(settings);
 			bool hasBody = body != null;
 			if (hasBody)
@@ -38,7 +38,7 @@ namespace djo250e
 
 		public void B(ynO connection, ynr handler, string url, string method, QzL headers)
 		{
-			Qz settings = GQF.GeneratePartnerCenteredHttpConnection(connection, url, method, headers, -1);
+			Qz settings = StorageConnectionFactory.GeneratePartnerCenteredHttpConnection(connection, url, method, headers, -1);
 			this.request = new QL(settings);
 			bool hasHandler = handler != null;
 			if (hasHandler)
@@ -66,7 +66,7 @@ namespace djo250e
 			bool unauthorized = wI.au(yw.Md(error), "401");
 			if (unauthorized)
 			{
-				unauthorized = GQF.IsAzureAccessTokenSet(connection);
+				unauthorized = StorageConnectionFactory.IsAzureAccessTokenSet(connection);
 				if (unauthorized)
 				{
 					result = yw.S(ErrorRecord.FromException(error).BuildDefaults(), error);

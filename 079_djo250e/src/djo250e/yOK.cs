@@ -119,8 +119,7 @@ namespace djo250e
 
 		private long ParseTime(string value)
 		{
-			long result = wI.jY(value) ? -1L : Ln.R(value).jU();
-			return result;
+			return wI.jY(value) ? -1L : Ln.R(value).jU();
 		}
 	}
 }

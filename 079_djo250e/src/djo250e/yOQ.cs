@@ -50,8 +50,7 @@ namespace djo250e
 
 		public string Q()
 		{
-			string name = "AzureDataLakeGen2AppendSessionJob-" + this.jobNumber;
-			return name;
+			return "AzureDataLakeGen2AppendSessionJob-" + this.jobNumber;
 		}
 	}
 }

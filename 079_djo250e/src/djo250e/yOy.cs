@@ -42,14 +42,12 @@ namespace djo250e
 
 		public Exception g()
 		{
-			Exception error = this.lastError;
-			return error;
+			return this.lastError;
 		}
 
 		public int N()
 		{
-			int count = this.completedCount;
-			return count;
+			return this.completedCount;
 		}
 	}
 }

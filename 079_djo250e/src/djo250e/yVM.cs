@@ -23,8 +23,7 @@ namespace djo250e
 
     public yFF VV(ynD entry)
     {
-      yFF yff = this.inner.VV(entry);
-      return yff;
+      return this.inner.VV(entry);
     }
 
     public void ro()
@@ -34,8 +33,7 @@ namespace djo250e
 
     public bool Vj(ynD entry)
     {
-      bool flag = this.inner.Vj(entry);
-      return flag;
+      return this.inner.Vj(entry);
     }
 
     public void oT(ynD source, ynD target)
@@ -98,8 +96,7 @@ namespace djo250e
 
     public yVh rK()
     {
-      yVh result = this.inner;
-      return result;
+      return this.inner;
     }
   }
 }

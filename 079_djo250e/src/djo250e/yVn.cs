@@ -41,14 +41,12 @@ namespace djo250e
 
     public Exception i()
     {
-      Exception error = this.lastError;
-      return error;
+      return this.lastError;
     }
 
     public int M()
     {
-      int count = this.completedCount;
-      return count;
+      return this.completedCount;
     }
   }
 }

@@ -106,8 +106,7 @@ namespace djo250e
 
     public string P (string key)
     {
-      string value = (string) (requestHeaders.x (key.ToLower ()));
-      return value;
+      return (string) (requestHeaders.x (key.ToLower ()));
     }
 
     public QzL i()

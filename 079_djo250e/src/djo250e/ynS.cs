@@ -49,32 +49,27 @@ namespace djo250e
 
     public int rQ()
     {
-      int count = int.Parse(this.jW("DocumentCount"));
-      return count;
+      return int.Parse(this.jW("DocumentCount"));
     }
 
     public bool jU(int index)
     {
-      bool isFolder = bool.Parse(this.jW("DocumentIsFolder[" + index + "]"));
-      return isFolder;
+      return bool.Parse(this.jW("DocumentIsFolder[" + index + "]"));
     }
 
     public string jK(int index)
     {
-      string fileName = this.jW("DocumentFileName[" + index + "]");
-      return fileName;
+      return this.jW("DocumentFileName[" + index + "]");
     }
 
     public string jr(int index)
     {
-      string modified = this.jW("DocumentModified[" + index + "]") + " GMT";
-      return modified;
+      return this.jW("DocumentModified[" + index + "]") + " GMT";
     }
 
     public string jb(int index)
     {
-      string created = this.jW("DocumentCreated[" + index + "]") + " GMT";
-      return created;
+      return this.jW("DocumentCreated[" + index + "]") + " GMT";
     }
 
     public void jp(string value)

@@ -12,26 +12,22 @@ namespace djo250e
   {
     public static LO F()
     {
-      LO e = g("DELETE");
-      return e;
+      return g("DELETE");
     }
 
     public static LO M()
     {
-      LO e = g("COPY");
-      return e;
+      return g("COPY");
     }
 
     public static LO a()
     {
-      LO e = g("MOVE");
-      return e;
+      return g("MOVE");
     }
 
     public static LO g()
     {
-      LO e = g("UPLOAD");
-      return e;
+      return g("UPLOAD");
     }
 
     public static LO g (string operation)
@@ -50,8 +46,7 @@ namespace djo250e
 
     public static LO c (Exception e, string message, params object[] args)
     {
-      LO e1 = yw.cj (e, new EvdeFen.Sql.ErrorRecord.Builder ().WithMessage (message, args).BuildDefaults ());
-      return e1;
+      return yw.cj (e, new EvdeFen.Sql.ErrorRecord.Builder ().WithMessage (message, args).BuildDefaults ());
     }
 
     public static EvdeFen.Sql.ErrorRecord L (string message, params object[] args)

@@ -393,26 +393,22 @@ namespace djo250e
 
     public long t()
     {
-      long value = this.currentBytes;
-      return value;
+      return this.currentBytes;
     }
 
     public string u()
     {
-      string value = this.contentType;
-      return value;
+      return this.contentType;
     }
 
     public TS S()
     {
-      TS value = this.responseBuffer;
-      return value;
+      return this.responseBuffer;
     }
 
     public yVx H()
     {
-      yVx value = this.outputStream;
-      return value;
+      return this.outputStream;
     }
 
     public void R(yVx value)

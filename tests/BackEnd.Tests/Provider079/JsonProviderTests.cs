@@ -313,8 +313,8 @@ namespace BackEnd.Tests.Provider079
         [Fact]
         public void TheDataAccessFindsTheOperationsTheProviderRegisters()
         {
-            Assert.Equal(typeof(GyF), jDj.OperationType("GET"));
-            Assert.Equal(typeof(Gyz), jDj.OperationType("SYSTABLES"));
+            Assert.Equal(typeof(JsonGetOperation), jDj.OperationType("GET"));
+            Assert.Equal(typeof(SystemTablesOperation), jDj.OperationType("SYSTABLES"));
             Assert.Throws<InvalidOperationException>(() => jDj.OperationType("NOSUCHOPERATION"));
         }
     }

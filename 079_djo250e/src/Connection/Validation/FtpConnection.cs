@@ -100,8 +100,7 @@ namespace Connection.Validation
 
 		public string GetReplyText(int value)
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
 		/// <summary>
@@ -124,8 +123,7 @@ namespace Connection.Validation
 
 		public string GetStatusText(int value)
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
 		public void WriteStream(StreamHandle value)

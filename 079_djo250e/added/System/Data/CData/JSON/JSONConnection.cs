@@ -6,7 +6,7 @@ namespace System.Data.CData.JSON {
 	using djo250e;
 
 	/// <summary>
-	/// A connection of the JSON provider: its connection string's properties, and the data access that GGQ.i builds
+	/// A connection of the JSON provider: its connection string's properties, and the data access that JsonProviderSetup.i builds
 	/// over it. Open runs the licence check (xyK), which no key passes.
 	/// </summary>
 	public class JSONConnection : DbConnection, ID {
@@ -49,9 +49,9 @@ namespace System.Data.CData.JSON {
 			OpenData();
 		}
 
-		/// <summary>Builds the data access over this connection (the part's chain, GGQ.i).</summary>
+		/// <summary>Builds the data access over this connection (the part's chain, JsonProviderSetup.i).</summary>
 		internal void OpenData() {
-			dataAccess = GGQ.i(this, DataAccessOptions.None);
+			dataAccess = JsonProviderSetup.i(this, DataAccessOptions.None);
 			dataAccess.Connect();
 			state = ConnectionState.Open;
 		}
@@ -137,9 +137,9 @@ namespace System.Data.CData.JSON {
 			return DataAccess.GetProcedureParameters(catalog, schema, procedure);
 		}
 
-		/// <summary>The provider's option, as GGQ's option builder holds it (as text).</summary>
+		/// <summary>The provider's option, as JsonProviderSetup's option builder holds it (as text).</summary>
 		public object GetDbOption(DbOptions option) {
-			return GGQ.j.GetConfigAsString(option, null);
+			return JsonProviderSetup.j.GetConfigAsString(option, null);
 		}
 
 		public void RegisterFunction(IFunction function) {

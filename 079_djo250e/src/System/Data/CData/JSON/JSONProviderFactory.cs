@@ -91,7 +91,7 @@ namespace System.Data.CData.JSON {
 
 
 			if ((global::djo250e.wI.au("sync", platform))) {
-				info.Add(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions.ToString(), global::djo250e.GGQ.j.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
+				info.Add(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions.ToString(), global::djo250e.JsonProviderSetup.j.GetConfigAsString(global::EvdeFen.Sql.DbOptions.PreferredCacheOptions));
 				info.Add("DataSyncVersion", global::djo250e.xQF.O("DataSyncVersion"));
 				info.Add("DataSyncCategory", global::djo250e.xQF.O("DataSyncCategory"));
 			}

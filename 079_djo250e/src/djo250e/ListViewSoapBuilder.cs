@@ -6,7 +6,7 @@ namespace djo250e
     /// Builds SOAP bodies for list-view operations (add, delete, get, collect, update); the action
     /// type picks which request buildDoc writes.
     /// </summary>
-    internal class GQr : ynB
+    internal class ListViewSoapBuilder : ynB
     {
         /// <summary>
         /// Action codes stored in mActionType; 0 means none chosen, which buildDoc's switch ignores
@@ -18,11 +18,11 @@ namespace djo250e
         private const int ActionCollect = 4;
         private const int ActionUpdate = 5;
 
-        public GQr() : this((object)null, (object)null)
+        public ListViewSoapBuilder() : this((object)null, (object)null)
         {
         }
 
-        public GQr(object dataSource) : this(dataSource, (object)null)
+        public ListViewSoapBuilder(object dataSource) : this(dataSource, (object)null)
         {
         }
 
@@ -53,7 +53,7 @@ namespace djo250e
         /// A data source that is not a yzV leaves mWebService null; rr() then clears every element
         /// so a new instance starts empty.
         /// </summary>
-        public GQr(object dataSource, object parent) : base(parent)
+        public ListViewSoapBuilder(object dataSource, object parent) : base(parent)
         {
             if (dataSource is yzV)
             {

@@ -9,7 +9,7 @@ namespace djo250e {
     /// or returns it as FileData. The column widths must be measured before any column line is
     /// written so the attributes line up.
     /// </summary>
-    internal class GyV : Gyr, Vx, jjA
+    internal class SchemaScriptGenerator : Gyr, Vx, jjA
     {
       private QVS output;
       
@@ -68,7 +68,7 @@ namespace djo250e {
         // The table name is copied into the "table" input before DX runs, so the call can see it.
         this.dve.sY("table", tableName);
 
-        QConn.DX(new GyM(), this.dve, this);
+        QConn.DX(new SystemTableColumnsOperation(), this.dve, this);
         
         ColumnInfo[] columns = this.GetColumns(tableName);
         this.MeasureColumns(columns);
@@ -110,7 +110,7 @@ namespace djo250e {
         
         this.dve.sY("table", tableName);
 
-        QConn.DX(new GyM(), this.dve, this);
+        QConn.DX(new SystemTableColumnsOperation(), this.dve, this);
         
         ColumnInfo[] columns = this.GetColumns(tableName);
         this.MeasureColumns(columns);

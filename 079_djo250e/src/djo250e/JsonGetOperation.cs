@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Xml.XPath;
 
 namespace djo250e {
-	internal class GyF : Gyr, Vx, jjA {
+	internal class JsonGetOperation : Gyr, Vx, jjA {
 		private bool affectedRowsHandled;
 
 		/// <summary>
@@ -543,7 +543,7 @@ namespace djo250e {
 	}
 }
 namespace djo250e {
-	internal class GyM : Gyr, Vx, jjA {
+	internal class SystemTableColumnsOperation : Gyr, Vx, jjA {
 		internal string A;
 
 		internal string j;

@@ -6,13 +6,13 @@ namespace djo250e
     /// <summary>
     /// Lists the built-in procedures and finds one by name.
     /// </summary>
-    internal class GQn
+    internal class ProcedureCatalog
     {
 
         public static jjh<GQM> GetProcedures(ID conn, SchemaInfo info, yEC type)
         {
             jjh<GQM> procs = new jjh<GQM>();
-            procs.Add(new GyA(conn, info));
+            procs.Add(new DeleteFileProcedure(conn, info));
             // Connection types yMC.o and yMC.k only get DeleteFile.
             if (!ReferenceEquals(type, yMC.o) && !ReferenceEquals(type, yMC.k))
             {

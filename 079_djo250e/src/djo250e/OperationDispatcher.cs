@@ -7,9 +7,9 @@ namespace djo250e
     /// Sends procedure calls and metadata listings by the operationName in the result set; unknown
     /// or null names do nothing.
     /// </summary>
-    internal class GQE : Vx
+    internal class OperationDispatcher : Vx
     {
-        public GQE() : base()
+        public OperationDispatcher() : base()
         {
         }
 
@@ -47,7 +47,7 @@ namespace djo250e
             SqlParser parser = (SqlParser)results.pD("query");
             SqlTable table = rQ.jB(parser);
             SpInfo procInfo = rQ.d(conn, table.GetCatalog(), table.GetSchema(), table.GetName());
-            GQM proc = GQn.GetProcedure(conn, procInfo);
+            GQM proc = ProcedureCatalog.GetProcedure(conn, procInfo);
             proc.lAl(results);
         }
 
@@ -59,11 +59,11 @@ namespace djo250e
                 // schema.
                 foreach (SchemaInfo schInfo in conn.GetSchemas(null))
                 {
-                    using (QzT<GQM> procs = GQn.GetProcedures(conn, schInfo, type).k())
+                    using (QzT<GQM> procs = ProcedureCatalog.GetProcedures(conn, schInfo, type).k())
                     {
                         while (procs.MoveNext())
                         {
-                            GQn.AddProcedureMetadata(results, procs.Current.rV());
+                            ProcedureCatalog.AddProcedureMetadata(results, procs.Current.rV());
                         }
                     }
                 }
@@ -80,11 +80,11 @@ namespace djo250e
             {
                 foreach (SchemaInfo schInfo in conn.GetSchemas(null))
                 {
-                    using (QzT<GQM> procs = GQn.GetProcedures(conn, schInfo, type).k())
+                    using (QzT<GQM> procs = ProcedureCatalog.GetProcedures(conn, schInfo, type).k())
                     {
                         while (procs.MoveNext())
                         {
-                            GQn.AddProcedureParamsMetadata(results, procs.Current.rj());
+                            ProcedureCatalog.AddProcedureParamsMetadata(results, procs.Current.rj());
                         }
                     }
                 }

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal class Gyz : Gyr, Vx
+    internal class SystemTablesOperation : Gyr, Vx
     {
         internal string x;
         internal string S;
@@ -11,8 +11,7 @@ namespace djo250e
 
         public string Ir()
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         public void sC(QOP input)

@@ -7,7 +7,7 @@ namespace djo250e {
     /// <summary>
     /// Checks that a connection can be made.
     /// </summary>
-    internal class GyO : Gyr, Vx
+    internal class DisconnectOperation : Gyr, Vx
     {      
       public void sC(QOP QConn) {
         

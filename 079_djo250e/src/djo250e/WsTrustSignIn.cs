@@ -8,7 +8,7 @@ namespace djo250e
     /// Signs in through a WS-Trust security token service, then trades the token for site session
     /// cookies.
     /// </summary>
-    internal class GQV
+    internal class WsTrustSignIn
     {
         public static String[] getSTSBearerToken(String username, String password, String siteHost, QnF auth, String stsURI, String appliesToURI, ILogger logger)
         {

@@ -6,7 +6,7 @@ namespace djo250e
     /// <summary>
     /// Represents a class that handles upload/download events.
     /// </summary>
-    internal sealed class ynQ : yx
+    internal sealed class TransferEventHandler : yx
     {
         /// <summary>
         /// Updated with Interlocked from transfer callbacks, so increments from concurrent
@@ -81,8 +81,7 @@ namespace djo250e
         /// <returns>The stored exception.</returns>
         public Exception H()
         {
-            Exception result = this.lastError;
-            return result;
+            return this.lastError;
         }
 
         /// <summary>

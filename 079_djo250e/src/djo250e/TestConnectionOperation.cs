@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal class GGj : ynn
+    internal class TestConnectionOperation : ynn
     {
         public override void sC(QOP input)
         {

@@ -4,13 +4,13 @@ namespace djo250e {
 /// Decides when a row is emitted: at the top-level element, for each object in an array, and
 /// optionally for every object or array.
 /// </summary>
-internal class GGE: GF {
+internal class RowEmitRule: GF {
 private  bool  rowPerObject = false;
 private  bool  rowPerObjectWithValues = false;
 private  bool  rowPerArray = false;
 private QzL rowOptions = new QzL();
 private  string  lastPath = "";
-public GGE(QOP options) : base(options) {}
+public RowEmitRule(QOP options) : base(options) {}
 public override void YG(jjh <string> paths) {
 base.YG(paths);
 x.Clear();

@@ -5,7 +5,7 @@ namespace djo250e {
 /// once an exception has been recorded in the shared error field, so one failure stops further
 /// processing.
 /// </summary>
-internal class GGn: Kj {
+internal class TableNamingTracker: Kj {
 private  bool  includeIdColumns = true;
 private  string  idColumnName = "_id";
 private  int  tableNaming = 0;
@@ -26,7 +26,7 @@ private xO pathLengths = new xO(64);
 private QxM <string, string> tableNames = new QxM<string, string>();
 private QxM <string, string> renamedTables = new QxM<string, string>();
 private bool hasEscapedNames = false;
-public GGn(QOP options) : base(options) {}
+public TableNamingTracker(QOP options) : base(options) {}
 public override void YG(jjh <string> paths) {
 base.YG(paths);
 // An empty path list means the whole document is read, so state from a previous read is cleared

@@ -3,13 +3,13 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal class GyA : GQz
+    internal class DeleteFileProcedure : ProcedureBase
     {
         private readonly SpParameterInfo mPathParam;
         private readonly SpParameterInfo mSuccessParam;
         private readonly SpParameterInfo mDetailsParam;
 
-        public GyA(ID conn, SchemaInfo schema) : base(conn, schema, "DeleteFile", "Delete a file from a local or cloud storage.")
+        public DeleteFileProcedure(ID conn, SchemaInfo schema) : base(conn, schema, "DeleteFile", "Delete a file from a local or cloud storage.")
         {
             this.mPathParam = AddParameter("Path", "IN", false, true, "string", "The full path of the file to delete. Relative to the path provided in the URI connection property.");
             this.mSuccessParam = AddSuccessParameter();
@@ -54,8 +54,7 @@ namespace djo250e
         /// </summary>
         private static String getPath(ynO el, String path)
         {
-            String fileString = yMI.a(el.e(), yMI.e(path));
-            return fileString;
+            return yMI.a(el.e(), yMI.e(path));
         }
     }
 }

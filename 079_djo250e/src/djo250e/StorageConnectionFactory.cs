@@ -8,7 +8,7 @@ namespace djo250e
     /// Builds storage HTTP connections authorized by bearer token, shared key or SAS, in that order
     /// of priority.
     /// </summary>
-    internal class GQF
+    internal class StorageConnectionFactory
     {
         public static Qz GeneratePartnerCenteredHttpConnection(ynO qj, string urlString, string method, QzL props, int contentLength)
         {
@@ -248,8 +248,7 @@ namespace djo250e
         {
             public int Compare(wh lhs, wh rhs)
             {
-                int num = wI.Jv(lhs.x, rhs.x);
-                return num;
+                return wI.Jv(lhs.x, rhs.x);
             }
         }
 

@@ -6,7 +6,7 @@ namespace djo250e
     /// <summary>
     /// Represents a procedure inside a system.
     /// </summary>
-    internal abstract class GQz : GQM
+    internal abstract class ProcedureBase : GQM
     {
         public readonly ID mConnection;
 
@@ -21,7 +21,7 @@ namespace djo250e
         /// <param name="schema">The schema this procedure belongs to.</param>
         /// <param name="name">The name of the procedure.</param>
         /// <param name="description">The description of the procedure</param>
-        public GQz(ID conn, SchemaInfo schema, String name, String description) : this(conn, schema.GetCatalogName(), schema.GetSchemaName(), name, description)
+        public ProcedureBase(ID conn, SchemaInfo schema, String name, String description) : this(conn, schema.GetCatalogName(), schema.GetSchemaName(), name, description)
         {
 
         }
@@ -34,7 +34,7 @@ namespace djo250e
         /// <param name="schema">The schema this procedure belongs to.</param>
         /// <param name="name">The name of the procedure.</param>
         /// <param name="description">The description of the procedure</param>
-        public GQz(ID conn, String catalog, String schema, String name, String description)
+        public ProcedureBase(ID conn, String catalog, String schema, String name, String description)
         {
             this.mConnection = conn;
             this.mInfo = new SpInfo(catalog, schema, name, null, description, null);
@@ -72,8 +72,7 @@ namespace djo250e
         }
         public SpParameterInfo AddDetailsParameter()
         {
-            SpParameterInfo p = this.AddParameter("Details", "RESULT_COLUMN", true, true, "string", "Details of execution failure. NULL if success=true.");
-            return p;
+            return this.AddParameter("Details", "RESULT_COLUMN", true, true, "string", "Details of execution failure. NULL if success=true.");
         }
 
         public SpInfo rV()

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace djo250e
 {
-    internal class GGQ
+    internal class JsonProviderSetup
     {
         public static QxM<string, Type> S = new QxM<string, Type>();
         public static QxM<string, Type> Y = null;
@@ -34,7 +34,7 @@ namespace djo250e
             return result;
         }
 
-        static GGQ()
+        static JsonProviderSetup()
         {
             j = new DbOptionBuilder();
             QIM.a(10, true);
@@ -49,20 +49,20 @@ namespace djo250e
             j.Config(DbOptions.Tables, new string[] { "JSONPath=other:xpath" });
             j.Config(DbOptions.SupportInsertWithoutCreateTable, true);
             j.Config(DbOptions.ShowOtherExtraInfo, new string[] { "Procedures", "SPParameters" });
-            S.w("MELMETRO.JSONPROVIDEROPS.TESTCONNECTION", typeof(GGj));
-            S.w("MELMETRO.JSONPROVIDEROPS.DISCONNECT", typeof(GyO));
-            S.w("MELMETRO.JSONPROVIDEROPS.SYSTABLES", typeof(Gyz));
-            S.w("MELMETRO.JSONPROVIDEROPS.SYSTABLECOLUMNS", typeof(GyM));
-            S.w("MELMETRO.JSONPROVIDEROPS.GET", typeof(GyF));
-            S.w("MELMETRO.JSONPROVIDEROPS.CREATESCHEMA", typeof(GyV));
-            S.w("MELMETRO.OAUTHOPS.GETACCESSTOKEN", typeof(yCT));
-            S.w("MELMETRO.OAUTHOPS.GETUSERAUTHORIZATIONURL", typeof(yCP));
-            S.w("MELMETRO.UTILADOOPS.PUSHPAGETOKEN", typeof(GyB));
-            S.w("MELMETRO.UTILADOOPS.SLEEP", typeof(Gyh));
-            S.w("MELMETRO.UTILADOOPS.REFRESHOAUTH", typeof(GyS));
+            S.w("MELMETRO.JSONPROVIDEROPS.TESTCONNECTION", typeof(TestConnectionOperation));
+            S.w("MELMETRO.JSONPROVIDEROPS.DISCONNECT", typeof(DisconnectOperation));
+            S.w("MELMETRO.JSONPROVIDEROPS.SYSTABLES", typeof(SystemTablesOperation));
+            S.w("MELMETRO.JSONPROVIDEROPS.SYSTABLECOLUMNS", typeof(SystemTableColumnsOperation));
+            S.w("MELMETRO.JSONPROVIDEROPS.GET", typeof(JsonGetOperation));
+            S.w("MELMETRO.JSONPROVIDEROPS.CREATESCHEMA", typeof(SchemaScriptGenerator));
+            S.w("MELMETRO.OAUTHOPS.GETACCESSTOKEN", typeof(GetAccessTokenOperation));
+            S.w("MELMETRO.OAUTHOPS.GETUSERAUTHORIZATIONURL", typeof(GetUserAuthorizationUrlOperation));
+            S.w("MELMETRO.UTILADOOPS.PUSHPAGETOKEN", typeof(PushPageTokenOperation));
+            S.w("MELMETRO.UTILADOOPS.SLEEP", typeof(SleepOperation));
+            S.w("MELMETRO.UTILADOOPS.REFRESHOAUTH", typeof(RefreshOAuthOperation));
             S.w("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(yMr));
-            S.w("MELMETRO.UTILADOOPS.FILEBASEDOPERATIONCALLER", typeof(GQE));
-            S.w("MELMETRO.UTILADOOPS.LISTFILES", typeof(GyD));
+            S.w("MELMETRO.UTILADOOPS.FILEBASEDOPERATIONCALLER", typeof(OperationDispatcher));
+            S.w("MELMETRO.UTILADOOPS.LISTFILES", typeof(ListFilesOperation));
         }
     }
 }
