@@ -9,8 +9,8 @@ namespace bz220n
 	/// <summary>
 	/// A connection to a Magento 2 store: its properties (from a connection string, read by the part's
 	/// MagentoConnectionStringBuilder, with its defaults; names match in any case and without their spaces), the
-	/// provider's options (CXl.cty, with the options extension it names), its temporary tables (lU) and the data
-	/// access the provider builds on it (CXl.V), through which it lists its tables, views and columns.
+	/// provider's options (MagentoProviderSetup.cty, with the options extension it names), its temporary tables (lU) and the data
+	/// access the provider builds on it (MagentoProviderSetup.V), through which it lists its tables, views and columns.
 	/// </summary>
 	internal class Gf : IDataConnection
 	{
@@ -33,7 +33,7 @@ namespace bz220n
 		/// <summary>The provider's data access on this connection.</summary>
 		internal IDataAccess DataAccess() {
 			if (access == null) {
-				access = CXl.V(this, DataAccessOptions.EnhancedQuery);
+				access = MagentoProviderSetup.V(this, DataAccessOptions.EnhancedQuery);
 			}
 			return access;
 		}
@@ -113,12 +113,12 @@ namespace bz220n
 
 		/// <summary>The option as the provider's options extension (DbOptions.ProviderOptionsExtensionClass) or its options give it.</summary>
 		public object GetDbOption(DbOptions option) {
-			if (extension == null && CXl.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass) is Type) {
-				extension = (ami)Activator.CreateInstance((Type)CXl.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
+			if (extension == null && MagentoProviderSetup.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass) is Type) {
+				extension = (ami)Activator.CreateInstance((Type)MagentoProviderSetup.cty.GetConfigAsObject(DbOptions.ProviderOptionsExtensionClass), true);
 				extension.Connection = this;
 				extension.Initialize();
 			}
-			return (extension == null ? null : extension.GetConfig(option)) ?? CXl.cty.GetConfigAsObject(option);
+			return (extension == null ? null : extension.GetConfig(option)) ?? MagentoProviderSetup.cty.GetConfigAsObject(option);
 		}
 
 		public void RegisterFunction(IFunction function) {

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 namespace bz220n
 {
 	/// <summary>
-	/// The bottom layer of the provider's data access (CXl.V): it runs the operations CXl registers
+	/// The bottom layer of the provider's data access (MagentoProviderSetup.V): it runs the operations MagentoProviderSetup registers
 	/// (MELMETRO.MAGENTO2ADOOPS.*) on the connection: LISTTABLES and LISTCOLUMNS for the catalog (kept once listed),
 	/// TESTCONNECTION, and SELECT, INSERT, UPDATE, DELETE and EXECUTEOPERATION (a stored procedure) for statements,
 	/// the rows of a SELECT page by page (rows@next; a count's first page gives the total); an INSERT into a
@@ -24,7 +24,7 @@ namespace bz220n
 
 		/// <summary>Runs the registered operation on input (with the statement as "query") and returns the rows it writes.</summary>
 		internal List<XoC> Run(string operation, XoC input, SqlParser query) {
-			Type type = CXl.q.u(Prefix + operation);
+			Type type = MagentoProviderSetup.q.u(Prefix + operation);
 			if (type == null) {
 				throw new mo("500", "The operation [" + operation + "] is not supported.");
 			}
@@ -143,7 +143,7 @@ namespace bz220n
 				foreach (SqlColumn column in sql.GetColumns()) {
 					count |= column is SqlFormulaColumn && pq.Np(column.GetColumnName(), "COUNT");
 				}
-				// The service's total comes as the one row "count" (CaU.c()); otherwise the rows are counted.
+				// The service's total comes as the one row "count" (RequestBuilder.c()); otherwise the rows are counted.
 				count &= rows.Count > 0 && rows[0].Ab("count", 0) != null && Array.TrueForAll(rows[0].Names(), n => n.StartsWith("__") || pq.Np(n, "count") || pq.Np(n, "rows@next"));
 				for (string next = rows.Count == 0 ? null : rows[rows.Count - 1].Ab("rows@next", 0); next != null && !count; next = rows.Count == 0 ? null : rows[rows.Count - 1].Ab("rows@next", 0)) {
 					rows[rows.Count - 1].My("rows@next");
@@ -282,7 +282,7 @@ namespace bz220n
 	}
 
 	/// <summary>
-	/// The layer of the provider's query evaluation (DbOptions.QueryEvaluation, CaH); it passes every call on: what of a
+	/// The layer of the provider's query evaluation (DbOptions.QueryEvaluation, QueryEvaluator); it passes every call on: what of a
 	/// WHERE or ORDER BY the service can't take is applied to the rows by the bottom layer (apZ, RowFilter).
 	/// </summary>
 	internal class XBH : ProxyIDataAccess
@@ -291,21 +291,21 @@ namespace bz220n
 		}
 	}
 
-	/// <summary>The metadata layer over the bottom one (CXl.V); it passes every call on.</summary>
+	/// <summary>The metadata layer over the bottom one (MagentoProviderSetup.V); it passes every call on.</summary>
 	internal class apV : ProxyIDataAccess
 	{
 		public apV(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
-	/// <summary>The retrieval layer (CXl.V); it passes every call on.</summary>
+	/// <summary>The retrieval layer (MagentoProviderSetup.V); it passes every call on.</summary>
 	internal class Wq : ProxyIDataAccess
 	{
 		public Wq(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
-	/// <summary>The top layer (CXl.V); it passes every call on.</summary>
+	/// <summary>The top layer (MagentoProviderSetup.V); it passes every call on.</summary>
 	internal class Up : ProxyIDataAccess
 	{
 		public Up(IDataConnection connection, IDataAccess next) : base(connection, next) {

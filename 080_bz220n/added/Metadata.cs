@@ -258,7 +258,7 @@ namespace bz220n
 				}
 			}
 			if (best == null) {
-				throw CXN.i("500", "Column {0} is required", new object[] { pq.Lx(missing) });
+				throw ProviderErrors.i("500", "Column {0} is required", new object[] { pq.Lx(missing) });
 			}
 			used?.AddRange(bestUsed);
 			return best;

@@ -3,10 +3,10 @@ using EvdeFen.Sql;
 namespace bz220n
 {
 	/// <summary>
-	/// The base of the listing, query and update operations (Car, Cai, CaZ, CXa, CXB): the part's XBase under the
+	/// The base of the listing, query and update operations (ListTablesOperation, ListColumnsOperation, SelectOperation, UpdateOperation, TestConnectionOperation): the part's XBase under the
 	/// names these files call. d is XBase.initialize; c the context, E the request settings, x the connection, B the
 	/// table's name, R the statement, Q and cta the table's columns and table, p the statement's request builder
-	/// (CaU), T the page size, k the store code, V the service's URL, csz the schema's URL, g its reader, csy the
+	/// (RequestBuilder), T the page size, k the store code, V the service's URL, csz the schema's URL, g its reader, csy the
 	/// values of the criteria that rows carry back; S names a table, q() gives key columns, q(name) whether a table
 	/// is left out, L() the tables read without paging, n joins a name's parts.
 	/// </summary>
@@ -19,12 +19,12 @@ namespace bz220n
 		protected internal SqlParser R { get { return stmt; } }
 		protected internal TT Q { get { return tableInfo; } }
 		protected internal TableInfo cta { get { return sqlTableInfo; } set { sqlTableInfo = value; } }
-		protected internal CaU p { get { return nativeCachedTable; } }
+		protected internal RequestBuilder p { get { return nativeCachedTable; } }
 		protected internal int T { get { return pagesize; } }
 		protected internal string k { get { return build; } }
 		protected internal static string V { get { return url; } }
 		protected internal string csz { get { return schemaurl; } }
-		protected internal Cmf g { get { return tokenwstore; } }
+		protected internal SwaggerReader g { get { return tokenwstore; } }
 		protected internal Xqp<string[]> csy { get { return urls; } }
 
 		protected internal void d(XNT context) {
@@ -53,17 +53,17 @@ namespace bz220n
 	}
 
 	/// <summary>The INSERT operation the provider registers (MAGENTO2ADOOPS.INSERT): the part's EvdeFenInserter.</summary>
-	internal class CaY : EvdeFenInserter
+	internal class InsertOperation : EvdeFenInserter
 	{
 	}
 
 	/// <summary>The DELETE operation the provider registers: the part's EvdeFenSelector (which deletes).</summary>
-	internal class CaG : EvdeFenSelector
+	internal class DeleteOperation : EvdeFenSelector
 	{
 	}
 
 	/// <summary>The EXECUTEOPERATION operation the provider registers: the part's EvdeFenExecuter.</summary>
-	internal class Cae : EvdeFenExecuter
+	internal class ExecuteOperation : EvdeFenExecuter
 	{
 	}
 

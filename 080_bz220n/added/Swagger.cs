@@ -23,13 +23,13 @@ namespace bz220n
 	{
 	}
 
-	/// <summary>A parameter with a simple type (CXS).</summary>
+	/// <summary>A parameter with a simple type (SimpleParameter).</summary>
 	internal interface CXT
 	{
 	}
 
 	/// <summary>
-	/// The methods of a path's operations (CCS.e): CCz GET (also cyN, V), CCg PUT (cyP), CCl POST (cyM), CCr DELETE
+	/// The methods of a path's operations (PathItem.e): CCz GET (also cyN, V), CCg PUT (cyP), CCl POST (cyM), CCr DELETE
 	/// (cyO), CCs PATCH, CCx HEAD, CCt OPTIONS; they sort in this order.
 	/// </summary>
 	internal enum CCl
@@ -71,24 +71,24 @@ namespace bz220n
 
 	/// <summary>
 	/// Reads the API description (swagger 2.0 JSON) the service gives at a URL (W, with the request settings' token or
-	/// authorization): its paths with their operations, parameters and responses, and its definitions (CmJ). An
-	/// operation's name (CCi.x) is its method (get, put, post, delete, patch), which the column listing reads.
+	/// authorization): its paths with their operations, parameters and responses, and its definitions (SwaggerSpec). An
+	/// operation's name (ApiOperation.x) is its method (get, put, post, delete, patch), which the column listing reads.
 	/// </summary>
-	internal class Cmf
+	internal class SwaggerReader
 	{
-		public CmJ W(XoC settings, string url) {
+		public SwaggerSpec W(XoC settings, string url) {
 			aW request = new aW(settings);
 			request.Method = "GET";
 			request.HK(url);
 			return Read((JObject)Xd.Parse(new aS().q(new af(request))));
 		}
 
-		internal static CmJ Read(JObject document) {
-			CmJ spec = new CmJ();
+		internal static SwaggerSpec Read(JObject document) {
+			SwaggerSpec spec = new SwaggerSpec();
 			spec.p((string)document["swagger"] ?? "2.0");
 			JObject info = document["info"] as JObject;
 			if (info != null) {
-				CCo about = new CCo();
+				ApiInfo about = new ApiInfo();
 				about.V((string)info["description"]);
 				about.B((string)info["version"]);
 				about.e((string)info["title"]);
@@ -97,9 +97,9 @@ namespace bz220n
 			}
 			spec.x((string)document["host"]);
 			spec.f((string)document["basePath"]);
-			Xqp<Cma> schemes = new Xqp<Cma>();
+			Xqp<UrlScheme> schemes = new Xqp<UrlScheme>();
 			foreach (JToken scheme in Items(document["schemes"])) {
-				schemes.Add(Cma.h((string)scheme));
+				schemes.Add(UrlScheme.h((string)scheme));
 			}
 			spec.T(schemes);
 			Xqp<CmK> tags = new Xqp<CmK>();
@@ -110,20 +110,20 @@ namespace bz220n
 			aZm<string, CXo> definitions = new aZm<string, CXo>();
 			JObject models = document["definitions"] as JObject ?? new JObject();
 			foreach (JProperty model in models.Properties()) {
-				definitions.q(model.Name, new CCe());
+				definitions.q(model.Name, new ObjectTypeModel());
 			}
 			foreach (JProperty model in models.Properties()) {
-				Model((CCe)definitions.u(model.Name), model.Name, (JObject)model.Value);
+				Model((ObjectTypeModel)definitions.u(model.Name), model.Name, (JObject)model.Value);
 			}
 			spec.Y(definitions);
-			aZm<string, CCS> paths = new aZm<string, CCS>();
+			aZm<string, PathItem> paths = new aZm<string, PathItem>();
 			foreach (JProperty path in ((JObject)document["paths"] ?? new JObject()).Properties()) {
-				CCS item = new CCS();
+				PathItem item = new PathItem();
 				foreach (JProperty method in ((JObject)path.Value).Properties()) {
 					if (!(method.Value is JObject)) {
 						continue;
 					}
-					CCi operation = Operation((JObject)method.Value, definitions);
+					ApiOperation operation = Operation((JObject)method.Value, definitions);
 					operation.i(method.Name.ToLowerInvariant());
 					switch (method.Name.ToLowerInvariant()) {
 						case "get": item.d(operation); break;
@@ -143,8 +143,8 @@ namespace bz220n
 			return list is JArray ? ((JArray)list).ToObject<JToken[]>() : new JToken[0];
 		}
 
-		private static CCi Operation(JObject value, aZm<string, CXo> definitions) {
-			CCi operation = new CCi();
+		private static ApiOperation Operation(JObject value, aZm<string, CXo> definitions) {
+			ApiOperation operation = new ApiOperation();
 			Xqp<string> tags = new Xqp<string>();
 			foreach (JToken tag in Items(value["tags"])) {
 				tags.Add((string)tag);
@@ -157,9 +157,9 @@ namespace bz220n
 				parameters.Add(Parameter((JObject)parameter, definitions));
 			}
 			operation.B(parameters);
-			aZm<string, CmB> responses = new aZm<string, CmB>();
+			aZm<string, ApiResponse> responses = new aZm<string, ApiResponse>();
 			foreach (JProperty response in ((JObject)value["responses"] ?? new JObject()).Properties()) {
-				CmB answer = new CmB();
+				ApiResponse answer = new ApiResponse();
 				answer.q((string)response.Value["description"]);
 				if (response.Value["schema"] is JObject) {
 					answer.i(Property((JObject)response.Value["schema"]));
@@ -172,20 +172,20 @@ namespace bz220n
 
 		private static CXi Parameter(JObject value, aZm<string, CXo> definitions) {
 			string place = (string)value["in"];
-			CXY parameter;
+			ParameterBase parameter;
 			if (place == "body") {
-				CXH body = new CXH();
+				BodyParameter body = new BodyParameter();
 				JObject schema = value["schema"] as JObject ?? new JObject();
 				string reference = (string)schema["$ref"];
 				if (reference != null) {
-					body.p(definitions.u(new CCK(CCZ.F, reference).Y()));
+					body.p(definitions.u(new SchemaRef(RefType.F, reference).Y()));
 				} else if ((string)schema["type"] == "array") {
-					CXU array = new CXU();
+					ArrayModel array = new ArrayModel();
 					array.m((string)schema["description"]);
 					array.T(schema["items"] is JObject ? Property((JObject)schema["items"]) : null);
 					body.p(array);
 				} else {
-					CCe model = new CCe();
+					ObjectTypeModel model = new ObjectTypeModel();
 					Model(model, null, schema);
 					body.p(model);
 				}
@@ -194,9 +194,9 @@ namespace bz220n
 				if (place == "path") {
 					parameter = Simple(new CCr(), value);
 				} else if (place == "formData") {
-					parameter = Simple(new CCN(), value);
+					parameter = Simple(new FormParameter(), value);
 				} else {
-					CCU query = Simple(new CCU(), value);
+					QueryStringParameter query = Simple(new QueryStringParameter(), value);
 					query.NP(place);
 					parameter = query;
 				}
@@ -210,14 +210,14 @@ namespace bz220n
 		}
 
 		/// <summary>A parameter of a simple type: its type and format.</summary>
-		private static T Simple<T>(CXS<T> parameter, JObject value) where T : CXS<T> {
+		private static T Simple<T>(SimpleParameter<T> parameter, JObject value) where T : SimpleParameter<T> {
 			parameter.FX((string)value["type"]);
 			parameter.Ft((string)value["format"]);
 			return (T)parameter;
 		}
 
 		/// <summary>A model: its type, name, properties and required properties.</summary>
-		private static void Model(CCe model, string name, JObject value) {
+		private static void Model(ObjectTypeModel model, string name, JObject value) {
 			model.B((string)value["type"] ?? "object");
 			model.h(name);
 			model.NE((string)value["title"]);
@@ -237,32 +237,32 @@ namespace bz220n
 
 		/// <summary>A property schema of its type and format (a reference for $ref).</summary>
 		private static CXq Property(JObject value) {
-			CXG property;
+			PropertySchema property;
 			string reference = (string)value["$ref"];
 			string type = (string)value["type"];
 			string format = (string)value["format"];
 			if (reference != null) {
-				CCH link = new CCH();
+				RefProperty link = new RefProperty();
 				link.W(reference);
 				property = link;
 			} else if (type == "string" && format == "date-time") {
-				property = new CCa(format);
+				property = new DateTimeProperty(format);
 			} else if (type == "string" && format == "date") {
 				property = new CCX(format);
 			} else if (type == "integer") {
-				property = format == "int32" ? new CCd() : format == "int64" ? (CXG)new CCG() : new CXW(format);
+				property = format == "int32" ? new Int32Property() : format == "int64" ? (PropertySchema)new Int64Property() : new IntegerProperty(format);
 			} else if (type == "number") {
-				property = format == "double" ? new CCm() : format == "float" ? (CXG)new CCp() : new CCC(format);
+				property = format == "double" ? new DoubleProperty() : format == "float" ? (PropertySchema)new FloatProperty() : new NumberProperty(format);
 			} else if (type == "boolean") {
 				property = new CXZ();
 			} else if (type == "array") {
-				CXV array = new CXV();
+				ArrayProperty array = new ArrayProperty();
 				array.i(value["items"] is JObject ? Property((JObject)value["items"]) : null);
 				property = array;
 			} else if (type == "object") {
-				property = new CCY();
+				property = new ObjectProperty();
 			} else {
-				Cmm text = new Cmm(format);
+				StringProperty text = new StringProperty(format);
 				if (value["enum"] is JArray) {
 					Xqp<string> values = new Xqp<string>();
 					foreach (JToken item in value["enum"]) {

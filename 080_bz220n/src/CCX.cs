@@ -3,9 +3,9 @@ namespace bz220n {
 using EvdeFen.Sql;
 using bz220n;
 /// <summary>
-/// Same shape as CCa: y is "datetime" and the format is optional.
+/// Same shape as DateTimeProperty: y is "datetime" and the format is optional.
 /// </summary>
-internal class CCX : CXG, CXq {
+internal class CCX : PropertySchema, CXq {
     public CCX() {
         y = "datetime";
     }

@@ -1,7 +1,7 @@
 namespace bz220n {
 using System;
 using bz220n;
-internal class CXZ : CXG, CXq {
+internal class CXZ : PropertySchema, CXq {
     protected internal bool S;
 
     public CXZ() {

@@ -10,7 +10,7 @@ internal class CXf : TC {
 
   public void lz (XNT context) {
 
-  CaB oauth = bz220n.CXp.B(context);
+  CaB oauth = bz220n.OAuthSetup.B(context);
 
   // Returns the authorization URL together with the request token and secret, for the WEB mode to
   // use afterwards.

@@ -24,7 +24,7 @@ internal class CXm : TC, XJ {
 
   // Both an action name and an id are required before anything is requested.
   if (pq.Lb(actionName) || pq.Lb(id)) {
-  throw CXN.i("500", "Both ActionName and ObjectId are required.");
+  throw ProviderErrors.i("500", "Both ActionName and ObjectId are required.");
   }
 
   // Action names are matched case-insensitively through their lower-case keys.
@@ -33,7 +33,7 @@ internal class CXm : TC, XJ {
   string key = actionName.ToLower();
 
   if (!this.actions.ContainsKey(key)) {
-  throw CXN.i("500", "Action not supported");
+  throw ProviderErrors.i("500", "Action not supported");
   }
 
   bz220n.CXJ action = (bz220n.CXJ) this.actions.K(key);
@@ -41,7 +41,7 @@ internal class CXm : TC, XJ {
   string path = action.p();
 
   if (pq.Lb(path)) {
-  throw CXN.i("500", "Action not supported");
+  throw ProviderErrors.i("500", "Action not supported");
   }
   // Passes the action's allowed operations, e.g. "update,upsert", to the connection before the
   // call.

@@ -24,24 +24,19 @@ internal class Cmp {
     public Cmp() {
     }
     public string j() {
-        string result = tableName;
-        return result;
+        return tableName;
     }
     public string x() {
-        string result = operationName;
-        return result;
+        return operationName;
     }
     public string d() {
-        string result = path;
-        return result;
+        return path;
     }
     public string L() {
-        string result = this.name;
-        return result;
+        return this.name;
     }
     public string i() {
-        string result = method;
-        return result;
+        return method;
     }
     /// <summary>
     /// Compares all eight values, strings by ordinal Equals, with null equal only to null. The

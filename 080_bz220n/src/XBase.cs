@@ -18,7 +18,7 @@ namespace bz220n
 
 		private static string[] errorresultattrs = {"/json/messages/error"};
 
-		protected internal Cmf tokenwstore = new Cmf();
+		protected internal SwaggerReader tokenwstore = new SwaggerReader();
 
 		protected internal int pagesize = 100;
 
@@ -43,7 +43,7 @@ namespace bz220n
 
 		protected internal IDataConnection dataConn = null;
 
-		protected internal CaU nativeCachedTable = null;
+		protected internal RequestBuilder nativeCachedTable = null;
 
 		protected internal TableInfo sqlTableInfo;
 
@@ -93,11 +93,11 @@ namespace bz220n
 					this.tableName = stmt.GetStatement().GetTableName();
 					eN.q(view, this.tableName, true);
 					tableInfo = eN.B(view, this.tableName);
-					nativeCachedTable = new CaU(stmt.GetStatement(), tableInfo);
+					nativeCachedTable = new RequestBuilder(stmt.GetStatement(), tableInfo);
 				}
 				else
 				{
-                    throw CXN.i("Invalid Statement", "{0} statement is not supported.",
+                    throw ProviderErrors.i("Invalid Statement", "{0} statement is not supported.",
                                     new object[] { eN.qq(this.statementType) });
 				}
 			}

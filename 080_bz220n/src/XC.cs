@@ -26,8 +26,7 @@ namespace bz220n
 
 		public string tR()
 		{
-			string hasNextPage = "";
-			return hasNextPage;
+			return "";
 		}
 
 		public void tH(XoC res)
@@ -59,8 +58,7 @@ namespace bz220n
 
 		public string tR()
 		{
-			string hasNextPage = "";
-			return hasNextPage;
+			return "";
 		}
 	}
 
@@ -114,8 +112,7 @@ namespace bz220n
 
 		public string tR()
 		{
-			string hasNextPage = null;
-			return hasNextPage;
+			return null;
 		}
 
 		public void tH(XoC response)
@@ -163,7 +160,7 @@ namespace bz220n
                             }
                             catch (Exception)
                             {
-                                throw CXN.i("500", "{0} operation failed.",
+                                throw ProviderErrors.i("500", "{0} operation failed.",
                                                 new object[] { "Insert" });
                             }
                         }

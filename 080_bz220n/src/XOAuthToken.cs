@@ -28,20 +28,17 @@ namespace bz220n
 
 		public string getAccessToken()
 		{
-			string result = _access;
-			return result;
+			return _access;
 		}
 
 		public string getRefreshToken()
 		{
-			string result = _refresh;
-			return result;
+			return _refresh;
 		}
 
 		public bool isValid()
 		{
-			bool result = this._valid;
-			return result;
+			return this._valid;
 		}
 
 		/// <summary>

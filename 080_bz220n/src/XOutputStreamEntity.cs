@@ -22,8 +22,7 @@ namespace bz220n
 
 		public long NC()
 		{
-			long result = -1;
-			return result;
+			return -1;
 		}
 
 		public void lP(byte[] buffer, int start, int length)

@@ -13,32 +13,27 @@ namespace bz220n
 
 		public bool Uz()
 		{
-			bool result = content.CanSeek;
-			return result;
+			return content.CanSeek;
 		}
 		
 		public bool Nv()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public bool NE()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool NX()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public bool Nl()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public void Ao(long pos, CaN origin)

@@ -23,8 +23,7 @@ bz220n
 
 		public long NC()
 		{
-			long result = -1;
-			return result;
+			return -1;
 		}
 
 		/// <summary>

@@ -42,7 +42,7 @@ namespace bz220n
             }
             else
             {
-                throw CXN.i("500", msg,
+                throw ProviderErrors.i("500", msg,
                                 new object[] { "url" });
             }
 
@@ -51,7 +51,7 @@ namespace bz220n
 
 			if (pq.Lb(accesstoken) && istoken)
 			{
-                throw CXN.i("500", msg,
+                throw ProviderErrors.i("500", msg,
                                 new object[] { "accesstoken" });
             }
 			
@@ -61,7 +61,7 @@ namespace bz220n
 			else{
 				if (isbasic)
 				{
-                    throw CXN.i("500", msg,
+                    throw ProviderErrors.i("500", msg,
                                     new object[] { "user" });
                 }
 			}
@@ -72,7 +72,7 @@ namespace bz220n
 			else{
 				if (isbasic)
 				{
-                    throw CXN.i("500", msg,
+                    throw ProviderErrors.i("500", msg,
                                     new object[] { "password" });
                 }
 			}

@@ -31,8 +31,7 @@ internal sealed class Xma : aHd {
         return expressions;
     }
     public override bool Ds() {
-        bool result = true;
-        return result;
+        return true;
     }
     /// <summary>
     /// Walks to the topmost node and asks it; the node alone at the top gives false.

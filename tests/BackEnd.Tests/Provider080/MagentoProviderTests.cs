@@ -24,7 +24,7 @@ namespace BackEnd.Tests.Provider080
                 .ToDictionary(part => part[0], part => new JObject { { "rule_id", int.Parse(part[0]) }, { "name", part[1] }, { "is_active", int.Parse(part[2]) }, { "description", part[3] == "-" ? null : part[3] } });
         }
 
-        /// <summary>Runs sql through the provider's data-access chain (CXl.V on the connection) and reads the rows as text.</summary>
+        /// <summary>Runs sql through the provider's data-access chain (MagentoProviderSetup.V on the connection) and reads the rows as text.</summary>
         private static List<string[]> Run(Gf connection, string sql, params QueryParameter[] parameters)
         {
             IResultSet result = Execute(connection, sql, parameters);

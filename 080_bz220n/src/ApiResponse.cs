@@ -1,0 +1,23 @@
+namespace bz220n {
+using bz220n;
+/// <summary>
+/// One response: a description and an optional schema that stays null until i is called.
+/// </summary>
+internal class ApiResponse {
+    private string description;
+    private CXq schema;
+	
+	private aZm<string,object> vendorExtensions = new aZm<string,object>();
+	public ApiResponse() {
+	}
+    public void q(string value) {
+        this.description = value; 
+    }
+    public CXq u() {
+        return this.schema;
+    }
+    public void i(CXq value) {
+        this.schema = value;
+    }
+}
+}

@@ -1,0 +1,11 @@
+using bz220n;
+namespace bz220n {
+using bz220n;
+/// <summary>
+/// Number property whose format is always "float".
+/// </summary>
+internal class FloatProperty : NumberProperty {
+    public FloatProperty() : base("float") {
+    }
+}
+}
