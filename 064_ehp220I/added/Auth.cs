@@ -3,7 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 namespace ehp220I
 {
 	/// <summary>The base of an OAuth sign-in: V tells whether the provider's own callback is used.</summary>
-	internal class BBV
+	internal class OAuthSignIn
 	{
 		public bool V;
 	}
@@ -14,7 +14,7 @@ namespace ehp220I
 	/// browser. Y, the token request, would reach Microsoft's sign-in service, which this build does not do: it refuses
 	/// (OAuthAccessToken gives the token instead).
 	/// </summary>
-	internal sealed class BBw : BBV
+	internal sealed class AzureAdSignIn : OAuthSignIn
 	{
 		public static readonly string E = "AzureTenant";
 
@@ -23,7 +23,7 @@ namespace ehp220I
 		public string f;
 		public string ctd;
 
-		public BBw(string resource, NamedValues settings) {
+		public AzureAdSignIn(string resource, NamedValues settings) {
 			this.resource = resource;
 			this.settings = settings;
 		}
@@ -47,7 +47,7 @@ namespace ehp220I
 	}
 
 	/// <summary>The managed identity sign-in (AzureMSI) asks the Azure instance metadata service, which this build does not reach: it refuses.</summary>
-	internal sealed class BBt : IOperation
+	internal sealed class ManagedIdentitySignIn : IOperation
 	{
 		public void kZ(OperationContext operation) {
 			throw BBB.i("500", "The AzureMSI sign-in asks the Azure instance metadata service, which this build does not reach: set OAuthAccessToken.");
@@ -62,7 +62,7 @@ namespace ehp220I
 	/// The WS-Trust (federated) sign-in of a user: G asks Azure AD whether the user's realm is federated and R gets the
 	/// SAML assertion from its server; both reach services this build does not reach, so they refuse.
 	/// </summary>
-	internal static class BBO
+	internal static class FederatedSignIn
 	{
 		public static bool G(NamedValues user, NamedValues saml, EvdeFen.Sql.IDataConnection connection) {
 			throw BBB.i("500", "The AzurePassword sign-in asks Azure AD for the user's realm, which this build does not reach: set OAuthAccessToken.");
@@ -73,8 +73,8 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The store a JWT signer (NiG) reads its certificate from; the provider gives none.</summary>
-	internal sealed class NiQ
+	/// <summary>The store a JWT signer (JwtSigner) reads its certificate from; the provider gives none.</summary>
+	internal sealed class JwtCertificateStore
 	{
 	}
 
@@ -82,11 +82,11 @@ namespace ehp220I
 	/// Signs a client-assertion JWT with a certificate: K loads the certificate (a PFX file and its password), Y gives
 	/// its thumbprint as hexadecimal text. A sets the signer's version.
 	/// </summary>
-	internal sealed class NiG
+	internal sealed class JwtSigner
 	{
 		private X509Certificate2 certificate;
 
-		public NiG(NiQ store, object lockObject) {
+		public JwtSigner(JwtCertificateStore store, object lockObject) {
 		}
 
 		public void A(int version) {

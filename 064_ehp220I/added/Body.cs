@@ -89,7 +89,7 @@ namespace ehp220I
 	}
 
 	/// <summary>One value of a JSON document: V its name, b its path (as JsonPathBuilder takes it), H its text, ctb its kind (as JsonPathBuilder's).</summary>
-	internal sealed class BBR
+	internal sealed class JsonPathValue
 	{
 		public string V;
 		public string b;
@@ -97,17 +97,17 @@ namespace ehp220I
 		public int ctb;
 	}
 
-	/// <summary>Reads a JSON document's members into values (BBR) under a root path.</summary>
-	internal sealed class BBi
+	/// <summary>Reads a JSON document's members into values (JsonPathValue) under a root path.</summary>
+	internal sealed class JsonValueReader
 	{
-		public AQU<BBR> N(string rootPath, string rootName, string json, bool nested) {
-			AQU<BBR> items = new AQU<BBR>();
+		public AQU<JsonPathValue> N(string rootPath, string rootName, string json, bool nested) {
+			AQU<JsonPathValue> items = new AQU<JsonPathValue>();
 			JObject document = JsonRecords.Parse(json) as JObject;
 			if (document == null) {
 				return items;
 			}
 			foreach (JProperty member in document.Properties()) {
-				BBR item = new BBR();
+				JsonPathValue item = new JsonPathValue();
 				item.V = member.Name;
 				item.b = rootPath + "/" + member.Name;
 				item.ctb = member.Value is JObject ? 0 : member.Value is JArray ? 1 : member.Value.Type == JTokenType.Boolean ? 4
@@ -119,10 +119,10 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>Lists of JSON values (BBR): c drops a path, A adds a value, M merges one list into another, e writes a list as a document.</summary>
-	internal static class BBD
+	/// <summary>Lists of JSON values (JsonPathValue): c drops a path, A adds a value, M merges one list into another, e writes a list as a document.</summary>
+	internal static class JsonValueLists
 	{
-		public static void c(AQU<BBR> items, string path) {
+		public static void c(AQU<JsonPathValue> items, string path) {
 			for (int i = items.x() - 1; i >= 0; i--) {
 				if (items.R(i).b == path) {
 					items.x(i);
@@ -130,13 +130,13 @@ namespace ehp220I
 			}
 		}
 
-		public static void A(AQU<BBR> items, BBR item, string[] roots) {
+		public static void A(AQU<JsonPathValue> items, JsonPathValue item, string[] roots) {
 			items.Add(item);
 		}
 
 		/// <summary>Adds the values of source to target; with mode 1 a value of source replaces target's value of the same path.</summary>
-		public static void M(AQU<BBR> target, AQU<BBR> source, int mode) {
-			foreach (BBR item in source) {
+		public static void M(AQU<JsonPathValue> target, AQU<JsonPathValue> source, int mode) {
+			foreach (JsonPathValue item in source) {
 				if (mode == 1) {
 					c(target, item.b);
 				}
@@ -144,9 +144,9 @@ namespace ehp220I
 			}
 		}
 
-		public static string e(AQU<BBR> items, bool indent) {
+		public static string e(AQU<JsonPathValue> items, bool indent) {
 			JsonPathBuilder document = new JsonPathBuilder();
-			foreach (BBR item in items) {
+			foreach (JsonPathValue item in items) {
 				document.L(item.b, item.H, item.ctb);
 			}
 			return document.ToString();

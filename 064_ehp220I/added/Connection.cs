@@ -18,7 +18,7 @@ namespace ehp220I
 		private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly ItemList<string> names = new ItemList<string>();
 		private readonly Dictionary<string, object> catalogue = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-		private yRn batch = new yRn();
+		private StatementState batch = new StatementState();
 
 		public ProviderDataConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
@@ -62,13 +62,13 @@ namespace ehp220I
 		}
 
 		/// <summary>The state of the statement that runs: its batch's columns and rows, and the temporary tables it reads.</summary>
-		public yRn kl() {
+		public StatementState kl() {
 			return batch;
 		}
 
 		/// <summary>Starts the state of a new statement.</summary>
 		internal void NewStatement() {
-			batch = new yRn(batch);
+			batch = new StatementState(batch);
 		}
 
 		public CatalogInfo[] GetCatalogs() {
@@ -195,7 +195,7 @@ namespace ehp220I
 			affected = -1;
 			do {
 				NamedValues settings = new NamedValues();
-				Px.S(settings, this);
+				CatalogLookups.S(settings, this);
 				FS.yt(input, settings, true);
 				if (next != null) {
 					settings.Uw("rows@next", next);
@@ -250,18 +250,18 @@ namespace ehp220I
 	/// The state of the statement a connection runs: R the columns of a batch's results, G the results, T the rows of a
 	/// temporary table (name#TEMP) that the statements before put there.
 	/// </summary>
-	internal sealed class yRn
+	internal sealed class StatementState
 	{
 		private readonly yRe<ColumnInfo> columns = new yRe<ColumnInfo>();
-		private readonly zw results = new zw();
-		internal readonly Dictionary<string, Pt> Temporary;
+		private readonly BatchResults results = new BatchResults();
+		internal readonly Dictionary<string, TemporaryTableRows> Temporary;
 
-		public yRn() {
-			Temporary = new Dictionary<string, Pt>(StringComparer.OrdinalIgnoreCase);
+		public StatementState() {
+			Temporary = new Dictionary<string, TemporaryTableRows>(StringComparer.OrdinalIgnoreCase);
 		}
 
 		/// <summary>A new statement's state, keeping the temporary tables of the one before.</summary>
-		public yRn(yRn before) {
+		public StatementState(StatementState before) {
 			Temporary = before.Temporary;
 		}
 
@@ -269,18 +269,18 @@ namespace ehp220I
 			return columns;
 		}
 
-		public zw G() {
+		public BatchResults G() {
 			return results;
 		}
 
-		public Pt T(SqlTable table) {
-			Pt rows;
+		public TemporaryTableRows T(SqlTable table) {
+			TemporaryTableRows rows;
 			return Temporary.TryGetValue(table.GetName(), out rows) ? rows : null;
 		}
 	}
 
 	/// <summary>A batch's results: i sets their columns, P adds a row.</summary>
-	internal sealed class zw
+	internal sealed class BatchResults
 	{
 		internal ColumnInfo[] Columns;
 		internal readonly List<AQD> Rows = new List<AQD>();
@@ -295,7 +295,7 @@ namespace ehp220I
 	}
 
 	/// <summary>The rows of a temporary table: its column names and rows; rt moves to the next row (Value reads it).</summary>
-	internal sealed class Pt
+	internal sealed class TemporaryTableRows
 	{
 		internal readonly List<string> Names = new List<string>();
 		internal readonly List<object[]> Rows = new List<object[]>();
@@ -311,12 +311,12 @@ namespace ehp220I
 	}
 
 	/// <summary>How a temporary table's columns (v) map to the target table's columns (n: null where the table has none of that name).</summary>
-	internal sealed class Pm
+	internal sealed class TemporaryColumnMap
 	{
 		public readonly string[] v;
 		public readonly ColumnInfo[] n;
 
-		public Pm(Pt rows, SqlParser statement, ProviderDataConnection connection, TableColumns schema, bool ignoreCase) {
+		public TemporaryColumnMap(TemporaryTableRows rows, SqlParser statement, ProviderDataConnection connection, TableColumns schema, bool ignoreCase) {
 			v = rows.Names.ToArray();
 			n = new ColumnInfo[v.Length];
 			for (int i = 0; i < v.Length; i++) {

@@ -327,7 +327,7 @@ namespace ehp220I
 	}
 
 	/// <summary>How the request builder (RequestBuilder) treats a request and its response.</summary>
-	internal enum Azt
+	internal enum RequestFlags
 	{
 		/// <summary>Rows at the repeat path, a failed request an error.</summary>
 		standard = 0,
@@ -345,23 +345,23 @@ namespace ehp220I
 		timeout = 6
 	}
 
-	/// <summary>The settings of the requests an operation sends (the context's "opSettings"): its Azt flags, raw JSON columns (x) and content type (Hb).</summary>
-	internal sealed class Azm
+	/// <summary>The settings of the requests an operation sends (the context's "opSettings"): its RequestFlags flags, raw JSON columns (x) and content type (Hb).</summary>
+	internal sealed class RequestSettings
 	{
-		private readonly List<Azt> flags = new List<Azt>();
+		private readonly List<RequestFlags> flags = new List<RequestFlags>();
 		internal readonly Dictionary<string, string> RawColumns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		internal string ContentType;
 
-		public Azm(OperationContext context) {
+		public RequestSettings(OperationContext context) {
 		}
 
-		public void f(Azt flag) {
+		public void f(RequestFlags flag) {
 			if (!flags.Contains(flag)) {
 				flags.Add(flag);
 			}
 		}
 
-		internal bool Has(Azt flag) {
+		internal bool Has(RequestFlags flag) {
 			return flags.Contains(flag);
 		}
 
@@ -376,11 +376,11 @@ namespace ehp220I
 	}
 
 	/// <summary>
-	/// An operation that reads by partition range, one range after another (BBc): mU is the operation that reads one
+	/// An operation that reads by partition range, one range after another (RangeReadRunner): mU is the operation that reads one
 	/// range, mQ whether it reads by range at all, kX sets the next range (or continuation) on the request, mt takes a
 	/// row read (true: stop).
 	/// </summary>
-	internal interface BAK
+	internal interface IRangeReadingOperation
 	{
 		IOperation mU();
 
@@ -395,9 +395,9 @@ namespace ehp220I
 	/// Runs a range-reading operation: without ranges its operation runs once on the context (writing its rows); with
 	/// ranges, the operation runs once per range the next request names (kX), and each row goes to mt.
 	/// </summary>
-	internal sealed class BBc
+	internal sealed class RangeReadRunner
 	{
-		public void H(OperationContext context, BAK operation) {
+		public void H(OperationContext context, IRangeReadingOperation operation) {
 			if (!operation.mQ()) {
 				operation.mU().kZ(context);
 				return;
@@ -423,20 +423,20 @@ namespace ehp220I
 	}
 
 	/// <summary>Runs requests and keeps the rows they give: tB runs, tF gives the rows.</summary>
-	internal abstract class OD
+	internal abstract class RequestRunner
 	{
 		public abstract void tB();
 
 		public abstract yRe<NamedValues> tF();
 	}
 
-	/// <summary>Runs a request runner (OD) on a connection, keeping the errors it raises (Y) beside its rows (tF).</summary>
-	internal sealed class yFc
+	/// <summary>Runs a request runner (RequestRunner) on a connection, keeping the errors it raises (Y) beside its rows (tF).</summary>
+	internal sealed class ConnectionRequestRunner
 	{
-		private readonly OD runner;
+		private readonly RequestRunner runner;
 		private readonly yRe<FN> errors = new yRe<FN>();
 
-		public yFc(ProviderDataConnection connection, OD runner) {
+		public ConnectionRequestRunner(ProviderDataConnection connection, RequestRunner runner) {
 			this.runner = runner;
 		}
 

@@ -85,8 +85,8 @@ namespace ehp220I
 				case StatementType.UPDATE:
 				case StatementType.DELETE:
 					List<NamedValues> changed = connection.Run(ProviderDataConnection.Commands + "MULTITHREADCUD", query, new NamedValues(), false, out affected);
-					if (Px.qd(query.GetStatement())) {
-						zw batch = connection.kl().G();
+					if (CatalogLookups.qd(query.GetStatement())) {
+						BatchResults batch = connection.kl().G();
 						return new DataRows(batch.Columns, batch.Rows.ConvertAll(values => Row(batch.Columns, values)), batch.Rows.Count);
 					}
 					return new DataRows(Names(changed), changed, affected < 0 ? changed.Count : affected);
@@ -382,9 +382,9 @@ namespace EvdeFen.Sql.DataAccess
 			SqlStatement parsed = statement.GetQuery().GetQuery().GetStatement();
 			SqlInsertStatement insert = parsed as SqlInsertStatement;
 			if (insert != null && insert.GetQuery() == null && FS.yl(insert.GetTableName(), "#TEMP", true)) {
-				Pt rows;
+				TemporaryTableRows rows;
 				if (!connection.kl().Temporary.TryGetValue(insert.GetTableName(), out rows)) {
-					connection.kl().Temporary[insert.GetTableName()] = rows = new Pt();
+					connection.kl().Temporary[insert.GetTableName()] = rows = new TemporaryTableRows();
 					foreach (SqlColumn column in insert.GetColumns()) {
 						rows.Names.Add(column.GetColumnName());
 					}
@@ -398,7 +398,7 @@ namespace EvdeFen.Sql.DataAccess
 				}
 				return new DataRows(new ColumnInfo[0], new List<NamedValues>(), insert.GetValues().Size());
 			}
-			string temporary = Px.qA(parsed);
+			string temporary = CatalogLookups.qA(parsed);
 			try {
 				return base.ExecuteQuery(statement, commandParameters, behavior);
 			} finally {

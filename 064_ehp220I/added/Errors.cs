@@ -34,7 +34,7 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>An error raised while a request runner (yFc) ran its requests.</summary>
+	/// <summary>An error raised while a request runner (ConnectionRequestRunner) ran its requests.</summary>
 	internal sealed class FN : Nc
 	{
 		public FN(Exception cause) : base(cause is Nc ? ((Nc)cause).L() : "500", FS.rP(cause), cause) {
@@ -48,7 +48,7 @@ namespace ehp220I
 	}
 
 	/// <summary>Makes the provider's errors from a message catalogue.</summary>
-	internal static class iO
+	internal static class ErrorFactory
 	{
 		/// <summary>The kind of a message that the catalogue may put in other words.</summary>
 		public static readonly string art = "message";

@@ -35,7 +35,7 @@ namespace ehp220I
 		};
 
 		private OperationContext context;
-		private readonly AzR reader;
+		private readonly IResponseReceiver reader;
 		internal readonly Response cnx = new Response();
 		private bool failed;
 		private int count;
@@ -43,7 +43,7 @@ namespace ehp220I
 		public RequestBuilder() {
 		}
 
-		public RequestBuilder(OperationContext context, AzR reader) {
+		public RequestBuilder(OperationContext context, IResponseReceiver reader) {
 			this.context = context;
 			this.reader = reader;
 		}
@@ -79,12 +79,12 @@ namespace ehp220I
 
 		/// <summary>Sends the request the settings describe and reads its response.</summary>
 		public void V(NamedValues settings) {
-			Azm operation = context == null ? null : context.wp("opSettings") as Azm;
+			RequestSettings operation = context == null ? null : context.wp("opSettings") as RequestSettings;
 			string body;
 			try {
 				body = Send(settings, operation);
 			} catch (Nc ex) {
-				if (operation != null && operation.Has(Azt.ignoreErrors)) {
+				if (operation != null && operation.Has(RequestFlags.ignoreErrors)) {
 					failed = true;
 					return;
 				}
@@ -96,7 +96,7 @@ namespace ehp220I
 			}
 			JsonRecords records = new JsonRecords();
 			records.Configure(settings);
-			if (operation != null && operation.Has(Azt.RawJson)) {
+			if (operation != null && operation.Has(RequestFlags.RawJson)) {
 				records.RawColumns(operation.RawColumns);
 			}
 			records.Load(body);
@@ -121,7 +121,7 @@ namespace ehp220I
 			}
 		}
 
-		private string Send(NamedValues settings, Azm operation) {
+		private string Send(NamedValues settings, RequestSettings operation) {
 			string url = settings.wD("url");
 			if (FS.iS(url)) {
 				throw BBB.i("500", "The request has no URL.");
@@ -220,7 +220,7 @@ namespace ehp220I
 	}
 
 	/// <summary>The request that adds a document (the AddDocument operation): sent as RequestBuilder sends any.</summary>
-	internal sealed class AzJ : RequestBuilder
+	internal sealed class AddDocumentRequest : RequestBuilder
 	{
 	}
 }

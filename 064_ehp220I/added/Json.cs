@@ -205,8 +205,8 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>Default settings of a JSON reader (AK).</summary>
-	internal sealed class AtB
+	/// <summary>Default settings of a JSON reader (JsonElementReader).</summary>
+	internal sealed class JsonReaderDefaults
 	{
 		public NamedValues e() {
 			return new NamedValues();
@@ -214,12 +214,12 @@ namespace ehp220I
 	}
 
 	/// <summary>Reads the named elements (T: path to name) of a JSON text's records at a repeat path into rows (i).</summary>
-	internal sealed class AK
+	internal sealed class JsonElementReader
 	{
 		private readonly NamedValues settings;
 		private readonly yRe<NamedValues> rows = new yRe<NamedValues>();
 
-		public AK(NamedValues settings) {
+		public JsonElementReader(NamedValues settings) {
 			this.settings = settings;
 		}
 
@@ -250,7 +250,7 @@ namespace ehp220I
 	{
 		protected internal readonly JsonRecords D = new JsonRecords();
 		protected internal readonly OperationContext aji;
-		internal AD Errors;
+		internal ResponseErrorCollector Errors;
 
 		protected ResponseReaderBase(OperationContext context) {
 			aji = context;
@@ -270,13 +270,13 @@ namespace ehp220I
 			D.Elements(elements);
 		}
 
-		public void z(AD errors) {
+		public void z(ResponseErrorCollector errors) {
 			Errors = errors;
 		}
 	}
 
 	/// <summary>A reader a request (RequestBuilder) hands its response to: Read the body of a success, Fail that of a failure.</summary>
-	internal interface AzR
+	internal interface IResponseReceiver
 	{
 		void Read(string body);
 
@@ -284,11 +284,11 @@ namespace ehp220I
 	}
 
 	/// <summary>Holds a reader (R, made by lm) and its listener (ly), and hands it a request's response.</summary>
-	internal abstract class Aze : AzR
+	internal abstract class ResponseReaderHolder : IResponseReceiver
 	{
 		public ResponseReaderBase R;
 
-		protected Aze(OperationContext context) {
+		protected ResponseReaderHolder(OperationContext context) {
 			lm(context);
 		}
 
@@ -309,12 +309,12 @@ namespace ehp220I
 	}
 
 	/// <summary>Collects the error a failed response gives (V: null when none), read at the request's error paths.</summary>
-	internal sealed class AD
+	internal sealed class ResponseErrorCollector
 	{
 		private readonly NamedValues request;
 		private Nc error;
 
-		public AD(NamedValues request) {
+		public ResponseErrorCollector(NamedValues request) {
 			this.request = request;
 		}
 

@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 namespace ehp220I
 {
 	/// <summary>The operations' look-ups of schemas, tables, columns and criteria values, through the connection's catalogue.</summary>
-	internal static class Px
+	internal static class CatalogLookups
 	{
 		/// <summary>Puts the connection's settings into the request settings.</summary>
 		public static void S(NamedValues settings, IDataConnection connection) {
@@ -83,7 +83,7 @@ namespace ehp220I
 		/// extra info named internalName; h its column), right the value (E) or an IN list's values (tk). False when the
 		/// left side is no column or the right no value; an error when the column is not in the table.
 		/// </summary>
-		public static bool J(SqlCriteria criteria, VB left, VB right, TableColumns schema, ComparisonType comparison, string internalName) {
+		public static bool J(SqlCriteria criteria, CriteriaOperand left, CriteriaOperand right, TableColumns schema, ComparisonType comparison, string internalName) {
 			SqlGeneralColumn column = criteria.GetLeft() as SqlGeneralColumn;
 			if (column == null || column is SqlWildcardColumn) {
 				return false;
@@ -257,7 +257,7 @@ namespace ehp220I
 	/// </summary>
 	internal sealed class iS
 	{
-		private readonly yzR<string, iV> columns = new yzR<string, iV>();
+		private readonly yzR<string, DetectedColumn> columns = new yzR<string, DetectedColumn>();
 
 		public void b(string name, string value) {
 			Column(name).Take(value);
@@ -267,15 +267,15 @@ namespace ehp220I
 			Column(name).Type = typeName;
 		}
 
-		public yzR<string, iV> c() {
+		public yzR<string, DetectedColumn> c() {
 			return columns;
 		}
 
-		private iV Column(string name) {
+		private DetectedColumn Column(string name) {
 			lock (columns) {
-				iV column = columns.R(name);
+				DetectedColumn column = columns.R(name);
 				if (column == null) {
-					column = new iV(name);
+					column = new DetectedColumn(name);
 					columns.V(name, column);
 				}
 				return column;
@@ -284,12 +284,12 @@ namespace ehp220I
 	}
 
 	/// <summary>A column whose type is found from its values: V its name, S its type (string until a value tells).</summary>
-	internal sealed class iV
+	internal sealed class DetectedColumn
 	{
 		private readonly string name;
 		internal string Type;
 
-		public iV(string name) {
+		public DetectedColumn(string name) {
 			this.name = name;
 		}
 
@@ -346,7 +346,7 @@ namespace ehp220I
 	}
 
 	/// <summary>One side of a criteria: E its column's path or its value, h its column, ts the column as written, tk an IN list's values.</summary>
-	internal sealed class VB
+	internal sealed class CriteriaOperand
 	{
 		public string E;
 		public ColumnInfo h;
@@ -363,7 +363,7 @@ namespace ehp220I
 	}
 
 	/// <summary>A filter sent to the service: d the column's path, A the value, c the comparison, Y the column, L the operator joining it to the filter before.</summary>
-	internal sealed class AOx
+	internal sealed class ServiceFilter
 	{
 		private readonly string name;
 		private readonly string value;
@@ -377,7 +377,7 @@ namespace ehp220I
 		/// <summary>An IN list's values as the statement gives them (a value may hold a comma).</summary>
 		internal string[] Items;
 
-		public AOx(string name, string value, ComparisonType comparison, ColumnInfo column, SqlLogicalOperator previous, SqlLogicalOperator next) {
+		public ServiceFilter(string name, string value, ComparisonType comparison, ColumnInfo column, SqlLogicalOperator previous, SqlLogicalOperator next) {
 			this.name = name;
 			this.value = value;
 			this.comparison = comparison;
@@ -385,7 +385,7 @@ namespace ehp220I
 			this.previous = previous;
 		}
 
-		public AOx(string name, string value, ComparisonType comparison, ColumnInfo column)
+		public ServiceFilter(string name, string value, ComparisonType comparison, ColumnInfo column)
 			: this(name, value, comparison, column, SqlLogicalOperator.Unknown, SqlLogicalOperator.Unknown) {
 		}
 

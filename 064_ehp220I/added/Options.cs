@@ -155,7 +155,7 @@ namespace ehp220I
 	}
 
 	/// <summary>The base of a function resolver (DbOptions.FunctionResolverExtension).</summary>
-	internal abstract class OA : IFunctionResolver
+	internal abstract class FunctionResolverBase : IFunctionResolver
 	{
 		public abstract IFunction ResolveFunction(SqlFormulaColumn formula);
 

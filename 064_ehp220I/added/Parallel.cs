@@ -3,22 +3,22 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	/// <summary>A task of a statement's run (Byt): ta runs it, handing its result row to output; tD names it.</summary>
-	internal interface OQ
+	/// <summary>A task of a statement's run (StatementTask): ta runs it, handing its result row to output; tD names it.</summary>
+	internal interface IStatementTask
 	{
-		void ta(zh output);
+		void ta(StatementTaskResult output);
 
 		string tD();
 	}
 
-	/// <summary>Takes the rows a reader (Byz) reads.</summary>
-	internal interface Bym
+	/// <summary>Takes the rows a reader (RowForwardingReader) reads.</summary>
+	internal interface IRowListener
 	{
 		void mk(NamedValues row);
 	}
 
 	/// <summary>A task's result: tC sets its row, aC gives it.</summary>
-	internal sealed class zh
+	internal sealed class StatementTaskResult
 	{
 		private NamedValues row;
 
@@ -31,12 +31,12 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>Hears how the tasks of an executor (yDN) end: ks when one gives its result, sr when one fails.</summary>
-	internal interface OG
+	/// <summary>Hears how the tasks of an executor (StatementTaskExecutor) end: ks when one gives its result, sr when one fails.</summary>
+	internal interface IStatementTaskListener
 	{
-		void ks(zh statementResultSet, OQ statement);
+		void ks(StatementTaskResult statementResultSet, IStatementTask statement);
 
-		void sr(zh statementResultSet, OQ statement, Exception e);
+		void sr(StatementTaskResult statementResultSet, IStatementTask statement, Exception e);
 	}
 
 	/// <summary>
@@ -44,16 +44,16 @@ namespace ehp220I
 	/// it is given, on the caller's thread. A task that fails before it gives a result gives an empty row, so that the
 	/// listener counts it; T ends the run.
 	/// </summary>
-	internal sealed class yDN
+	internal sealed class StatementTaskExecutor
 	{
-		private readonly OG listener;
+		private readonly IStatementTaskListener listener;
 
-		public yDN(OG listener, int threads) {
+		public StatementTaskExecutor(IStatementTaskListener listener, int threads) {
 			this.listener = listener;
 		}
 
-		public void d(OQ task) {
-			zh output = new zh();
+		public void d(IStatementTask task) {
+			StatementTaskResult output = new StatementTaskResult();
 			try {
 				task.ta(output);
 			} catch (Exception ex) {
@@ -74,29 +74,29 @@ namespace ehp220I
 	internal partial class MultithreadCudOperation
 	{
 		/// <summary>INSERT INTO table (the temporary table's columns) VALUES (the row's values).</summary>
-		private SqlParser u(Pm columns, Pt rows, string table) {
+		private SqlParser u(TemporaryColumnMap columns, TemporaryTableRows rows, string table) {
 			string[] names = Array.ConvertAll(columns.v, n => "[" + n + "]");
 			string[] markers = Array.ConvertAll(columns.v, n => "@p" + Array.IndexOf(columns.v, n));
 			return Bind("INSERT INTO " + table + " (" + string.Join(", ", names) + ") VALUES (" + string.Join(", ", markers) + ")", columns, rows);
 		}
 
 		/// <summary>UPDATE table SET (the row's values of the columns that are no key) WHERE (the key columns equal the row's).</summary>
-		private SqlParser c(Pm columns, Pt rows, string table) {
+		private SqlParser c(TemporaryColumnMap columns, TemporaryTableRows rows, string table) {
 			return Bind("UPDATE " + table + " SET " + string.Join(", ", Pairs(columns, false)) + Where(columns), columns, rows);
 		}
 
 		/// <summary>DELETE FROM table WHERE (the key columns equal the row's).</summary>
-		private SqlParser Y(Pm columns, Pt rows, string table) {
+		private SqlParser Y(TemporaryColumnMap columns, TemporaryTableRows rows, string table) {
 			return Bind("DELETE FROM " + table + Where(columns), columns, rows);
 		}
 
-		private static string Where(Pm columns) {
+		private static string Where(TemporaryColumnMap columns) {
 			string[] keys = Pairs(columns, true);
 			return keys.Length == 0 ? "" : " WHERE " + string.Join(" AND ", keys);
 		}
 
 		/// <summary>"[name] = @pN" of the key columns (or of the others).</summary>
-		private static string[] Pairs(Pm columns, bool keys) {
+		private static string[] Pairs(TemporaryColumnMap columns, bool keys) {
 			System.Collections.Generic.List<string> pairs = new System.Collections.Generic.List<string>();
 			for (int i = 0; i < columns.v.Length; i++) {
 				if (columns.n[i].GetIsKey() == keys) {
@@ -106,7 +106,7 @@ namespace ehp220I
 			return pairs.ToArray();
 		}
 
-		private static SqlParser Bind(string sql, Pm columns, Pt rows) {
+		private static SqlParser Bind(string sql, TemporaryColumnMap columns, TemporaryTableRows rows) {
 			SqlParser statement = SqlParser.Parse(sql);
 			foreach (SqlValueExpression parameter in statement.GetStatement().GetParameterList()) {
 				parameter.SetParameterValue(rows.Value(int.Parse(parameter.GetParameterName().Substring(2), System.Globalization.CultureInfo.InvariantCulture)));
@@ -115,8 +115,8 @@ namespace ehp220I
 		}
 	}
 
-	/// <summary>The parts of a statement's JSON body that Byw's files do not hold.</summary>
-	internal partial class Byw
+	/// <summary>The parts of a statement's JSON body that StatementAnalyzer's files do not hold.</summary>
+	internal partial class StatementAnalyzer
 	{
 		/// <summary>
 		/// The kind the body writes a value as (JsonPathBuilder: 0 object, 1 array, 2 string, 3 number, 4 boolean); for a column the

@@ -12,7 +12,7 @@ namespace ehp220I {
 
         }
 
-        public void b(OperationContext operation, BAG app) {
+        public void b(OperationContext operation, OAuthApp app) {
             NamedValues settings;
             settings = app.mr(operation);
             EvdeFen.Sql.IDataConnection tenant;
@@ -26,12 +26,12 @@ namespace ehp220I {
             if(FS.SG(authScheme, "AzureMSI"))
             {
                 settings.Uw("Resource", resource);
-                operation.aC(new BBt(), settings);
+                operation.aC(new ManagedIdentitySignIn(), settings);
                 return;
             }
-            // Service-principal sign-in needs the tenant property BBw.E.
-            if(FS.SG("AzureServicePrincipal", authScheme) && FS.iS(tenant.GetConnectionProperty(BBw.E))) {
-                throw new Nc("500", "When connecting with AzureServicePrincipal Authentication, the " + BBw.E + " must be specified!");
+            // Service-principal sign-in needs the tenant property AzureAdSignIn.E.
+            if(FS.SG("AzureServicePrincipal", authScheme) && FS.iS(tenant.GetConnectionProperty(AzureAdSignIn.E))) {
+                throw new Nc("500", "When connecting with AzureServicePrincipal Authentication, the " + AzureAdSignIn.E + " must be specified!");
             }
             
             string oauthGrantType;
@@ -49,12 +49,12 @@ namespace ehp220I {
             // A grant type passed with the operation wins over the connection property.
             if(FS.iS(oauthGrantType))
                 oauthGrantType = tenant.GetConnectionProperty("OAuthGrantType");
-            if(FS.SG(oauthGrantType, "CLIENT") && FS.iS(tenant.GetConnectionProperty(BBw.E))) {
-                throw new Nc("", "When using CLIENT OAuthGrantType, the " + BBw.E + " must be specified!");
+            if(FS.SG(oauthGrantType, "CLIENT") && FS.iS(tenant.GetConnectionProperty(AzureAdSignIn.E))) {
+                throw new Nc("", "When using CLIENT OAuthGrantType, the " + AzureAdSignIn.E + " must be specified!");
             }
 
-            BBw oauth;
-            oauth = new BBw(resource, settings);
+            AzureAdSignIn oauth;
+            oauth = new AzureAdSignIn(resource, settings);
 
             // The app's default credentials are set unless the grant type is CLIENT, SAML_1 or
             // password. SAML_1 and password fall back to the app's client id only when neither the
@@ -65,7 +65,7 @@ namespace ehp220I {
             } else if((FS.SG(oauthGrantType, "SAML_1") || FS.SG(oauthGrantType, "password")) && FS.iS(settings.wD("oauthclientid")) && FS.iS(tenant.GetConnectionProperty("oauthclientid"))) {
                 settings.Uw("oauthclientid", app.e());
             }
-            ((BBV)oauth).V = FS.Su(settings.wD("iscdataapp"), FS.Su(settings.wD("UseEvdeFenCallback"), false));
+            oauth.V = FS.Su(settings.wD("iscdataapp"), FS.Su(settings.wD("UseEvdeFenCallback"), false));
             // SAML_1 fills user and password from the connection when they are missing, and needs
             // a ws-trust assertion as the verifier.
             if(FS.SG(oauthGrantType, "SAML_1")) {
@@ -78,7 +78,7 @@ namespace ehp220I {
                 }
 
                 string assertion;
-                assertion = BBO.R(settings, settings, tenant);
+                assertion = FederatedSignIn.R(settings, settings, tenant);
                 if(FS.iS(assertion) == false)
                     settings.Uw("verifier", FS.fL(assertion));
                 else
@@ -112,7 +112,7 @@ namespace ehp220I {
             // setup header params
             sp.Uw("jwt_signature_algorithm", "RS256");
             sp.Uw("jwt_extraHeaderParams", "x5t");
-            sp.Uw("jwt_extraHeaderParamsValue", BAG.S(tenant));
+            sp.Uw("jwt_extraHeaderParamsValue", OAuthApp.S(tenant));
 
             // setup claims
             sp.kw("jwt_extraClaimParams", "nbf", 0);
@@ -147,7 +147,7 @@ namespace ehp220I {
             }
 
             string tenantId;
-            tenantId = tenant.GetConnectionProperty(BBw.E);
+            tenantId = tenant.GetConnectionProperty(AzureAdSignIn.E);
             // The tenant goes into the token audience, so it is required.
             if(FS.iS(tenantId)) {
                 throw new Nc("300", "When connecting with Azure AD Certificate Authentication, the AzureTenant must be specified!");
@@ -158,7 +158,7 @@ namespace ehp220I {
         /// <summary>
         /// Default resource is the app's; subclasses may override.
         /// </summary>
-        public virtual string P(EvdeFen.Sql.IDataConnection tenant, BAG app) {
+        public virtual string P(EvdeFen.Sql.IDataConnection tenant, OAuthApp app) {
             string resource;
             resource = app.ma();
             return resource;

@@ -8,7 +8,7 @@ namespace ehp220I {
     /// is CLIENT.
     /// </summary>
     class AuthorizationUrlBuilder : IOperation {
-        public void i(OperationContext operation, BAG app) {
+        public void i(OperationContext operation, OAuthApp app) {
             NamedValues settings;
             settings = app.mr(operation);
             EvdeFen.Sql.IDataConnection tenant;
@@ -17,13 +17,13 @@ namespace ehp220I {
             string resource;
             resource = K(tenant, app);
 
-            BBw oauth;
-            oauth = new BBw(resource, settings);
+            AzureAdSignIn oauth;
+            oauth = new AzureAdSignIn(resource, settings);
             if(!(FS.iS(tenant.GetConnectionProperty("OAuthGrantType")) == false && FS.SG(tenant.GetConnectionProperty("OAuthGrantType"), "CLIENT"))) {
                 oauth.f = app.i();
                 oauth.ctd = app.H();
             }
-            ((BBV)oauth).V = FS.Su(settings.wD("iscdataapp"), FS.Su(settings.wD("UseEvdeFenCallback"), false));
+            oauth.V = FS.Su(settings.wD("iscdataapp"), FS.Su(settings.wD("UseEvdeFenCallback"), false));
 
             string prompt;
             prompt = settings.wD("prompt");
@@ -37,7 +37,7 @@ namespace ehp220I {
             oauth.J(operation, settings);
         }
 
-        public virtual string K(EvdeFen.Sql.IDataConnection tenant, BAG app) {
+        public virtual string K(EvdeFen.Sql.IDataConnection tenant, OAuthApp app) {
             string resource;
             resource = app.ma();
             return resource;

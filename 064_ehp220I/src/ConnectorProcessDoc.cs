@@ -66,7 +66,7 @@ namespace ehp220I {
         crc.Uw("x-ms-session-token", sessObj.i());
       }
 
-      Byw.GN listProps = cqt.N();
+      StatementAnalyzer.GN listProps = cqt.N();
       // Partitioned collections with no partition-key filter need cross-partition querying
       // enabled.
       if (!FS.iS(partitionPath) && listProps == null) {
@@ -76,8 +76,8 @@ namespace ehp220I {
       if (issql) {
         csp = new QueryTranslator(cqu, cqt, n, dateformat);
         firstSqlCols = csp.G();
-        if (cre.GetStatement() is BAw)
-          csp.c(((BAw) cre.GetStatement()).e());
+        if (cre.GetStatement() is JoinSelectStatement)
+          csp.c(((JoinSelectStatement) cre.GetStatement()).e());
         crc.Uw("content-type", "application/query+json");
         crc.Uw("x-ms-documentdb-isquery", "true");
         crc.Uw("postdata", csp.S());
@@ -104,14 +104,14 @@ namespace ehp220I {
 
       a.Hb("application/query+json");
 
-      a.f((Azt) 3);
+      a.f((RequestFlags) 3);
 
       if (!FS.iS(cqt.by())) {
-        a.f((Azt) 2);
+        a.f((RequestFlags) 2);
         a.x(cqt.by(), "/json/Documents");
       }
       if (cqt.bR()) {
-        a.f((Azt) 2);
+        a.f((RequestFlags) 2);
         a.x(cqt.be(), "/json/Documents");
       }
 
@@ -137,10 +137,10 @@ namespace ehp220I {
             // response held documents.
             if (FS.iS(continuation) && pages.x() > 0) {
               bool isSpCase = (csp != null && csp.J()) || P(cre.GetStatement().GetColumns());
-              if (cre.GetStatement() is BAw) {
+              if (cre.GetStatement() is JoinSelectStatement) {
                 if (csp.H()) {
                   G(n.GetName(), sName, true);
-                  BAw join = (BAw) cre.GetStatement();
+                  JoinSelectStatement join = (JoinSelectStatement) cre.GetStatement();
                   foreach (GenericColumn col in join.e()) {
                     crb.am("TableName", col.P());
                     crb.am("ColumnName", col.i());
@@ -256,9 +256,9 @@ namespace ehp220I {
       foreach (ColumnInfo c in cqu.H()) {
         matchcols.N(c.GetColumnName().ToLower(), c);
       }
-      AQU<Byw.Gd> cols = cqt.P();
+      AQU<StatementAnalyzer.Gd> cols = cqt.P();
       for (int i = 0; i < cols.x(); i ++) {
-        Byw.Gd selccol = cols.R(i);
+        StatementAnalyzer.Gd selccol = cols.R(i);
         SqlColumn icol = selccol.S();
         cqs.b(selccol.J(), "");
 
@@ -283,7 +283,7 @@ namespace ehp220I {
         if (!(pushedRecords > 0 && pushedItems > pushedRecords - 1)) {
           // Aliases are remapped only when the header gained columns since the last mapping.
           if (matchedColumns < s.G()) {
-            AQU<Byw.Gd> cols = cqt.P();
+            AQU<StatementAnalyzer.Gd> cols = cqt.P();
             for (int i = 0; i < cols.x(); i++) {
               SqlColumn col = cols.R(i).S();
               if (col is SqlGeneralColumn) {
@@ -577,7 +577,7 @@ namespace ehp220I {
       string tablename = dc.wU("tableName");
       string colname = x(tablename);
 
-      TableInfo st = Px.K(crd, null, dc.wU("schemaname"), colname, false, false);
+      TableInfo st = CatalogLookups.K(crd, null, dc.wU("schemaname"), colname, false, false);
 
       crg = st.GetExtraInfo("OTHER:PARTITIONPATH");
       C = st.GetExtraInfo("OTHER:DBRID");
@@ -617,7 +617,7 @@ namespace ehp220I {
           crc.Uw("PushRawJsonValues", "true");
           crc.Uw("UseLowercaseKeys", "false");
           crc.Uw("url", crk + "/dbs/" + C + "/colls/" + crj + "/docs");
-          a.f((Azt) 3);
+          a.f((RequestFlags) 3);
 
           yRe<NamedValues> docs = miIgnore(dc, pageRate = new RequestBuilder(), crc, crd, a);
           rowsInCurr += docs.Um();
@@ -635,14 +635,14 @@ namespace ehp220I {
       }
     }
 
-    private yRe<NamedValues> miIgnore(OperationContext dc, IOperation resp, NamedValues opt, ProviderDataConnection cs, Azm zip) {
-      OD pr;
-      yFc pi;
+    private yRe<NamedValues> miIgnore(OperationContext dc, IOperation resp, NamedValues opt, ProviderDataConnection cs, RequestSettings zip) {
+      RequestRunner pr;
+      ConnectionRequestRunner pi;
       yRe<FN> quiet;
       yRe<NamedValues> myResult;
       try {
-        pr = new BAQ(dc, resp, opt, zip);
-        pi = new yFc(cs, pr);
+        pr = new OperationCommandRunner(dc, resp, opt, zip);
+        pi = new ConnectionRequestRunner(cs, pr);
         pi.tB();
         quiet = pi.Y();
         // The first error raised while processing a page is rethrown; other exceptions are wrapped
@@ -676,7 +676,7 @@ namespace ehp220I {
   class SysTablesOperation : OperationBase, IOperation, IRowHandler {
     private string schemaName;
     public void kZ(OperationContext args) {
-      if (!Px.QR(args, "TABLE")) {
+      if (!CatalogLookups.QR(args, "TABLE")) {
         return;
       }
 
@@ -687,7 +687,7 @@ namespace ehp220I {
         return;
       }
 
-      SchemaInfo si = Px.T(args, crd.GetCatalogName(), schema);
+      SchemaInfo si = CatalogLookups.T(args, crd.GetCatalogName(), schema);
       string schemaRid = si.GetExtraInfo("OTHER:SCHEMARID");
       if (FS.iS(schemaRid)) {
         throw BBB.i("500", "Schema '{0}' does not exist.", schema);
@@ -760,7 +760,7 @@ namespace ehp220I {
   internal class BBB : yQ {
 
     public static Nc i(string code, string message, params object[] args) {
-      var returnObject = iO.E(Instance, code, message, args);
+      var returnObject = ErrorFactory.E(Instance, code, message, args);
       return returnObject;
     }
 
@@ -768,7 +768,7 @@ namespace ehp220I {
       string q = text;
       // Messages of that kind may be replaced by an entry in _OtherData; an empty entry keeps the
       // original text.
-      if (kind.Equals(iO.art)) {
+      if (kind.Equals(ErrorFactory.art)) {
         string other = _OtherData.R(text);
         if (!FS.iS(other))
           q = other;

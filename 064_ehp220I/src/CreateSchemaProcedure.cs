@@ -29,8 +29,8 @@ namespace ehp220I
 			try {
 				conn.SetConnectionProperty("_ignore_generateschemafiles", "true");
 			} catch (Exception ex) {propertyError = ex;}
-			TableInfo tableInfo = Px.Y(procedureContext, tableName, true);
-			ColumnInfo[] catalog = Px.R(conn, tableName);
+			TableInfo tableInfo = CatalogLookups.Y(procedureContext, tableName, true);
+			ColumnInfo[] catalog = CatalogLookups.R(conn, tableName);
 			try {
 				conn.SetConnectionProperty("_ignore_generateschemafiles", "false");
 			} catch (Exception ex) {propertyError = ex;}
@@ -46,7 +46,7 @@ namespace ehp220I
 			}
 
             // Select uses one setting name and insert, update and delete share the other.
-            string generatedSchema = Px.v(tableInfo, catalog, customSchema, "cosmosdbadoMultiThreadSelect", "cosmosdbadoMultiThreadCUD", "cosmosdbadoMultiThreadCUD", "cosmosdbadoMultiThreadCUD", null, false);
+            string generatedSchema = CatalogLookups.v(tableInfo, catalog, customSchema, "cosmosdbadoMultiThreadSelect", "cosmosdbadoMultiThreadCUD", "cosmosdbadoMultiThreadCUD", "cosmosdbadoMultiThreadCUD", null, false);
 			return generatedSchema;
 		}
 

@@ -19,22 +19,22 @@ namespace ehp220I {
           
           if(FS.SG(operationName, "AddDocument"))
           {
-              operation.aC(new Bye(), crc);
+              operation.aC(new AddDocumentOperation(), crc);
               return;
           }
           if(FS.SG(operationName, "GetOAuthAccessToken"))
           {
-              operation.aC(new BAU(), crc);
+              operation.aC(new GetOAuthAccessTokenOperation(), crc);
               return;
           }
           if(FS.SG(operationName, "GetOAuthAuthorizationURL"))
           {
-              operation.aC(new BAx(), crc);
+              operation.aC(new GetOAuthAuthorizationUrlOperation(), crc);
               return;
           }
           if(FS.SG(operationName, "RefreshOAuthAccessToken"))
           {
-              operation.aC(new BAe(), crc);
+              operation.aC(new RefreshOAuthAccessTokenOperation(), crc);
               return;
           }
       }

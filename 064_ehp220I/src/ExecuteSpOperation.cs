@@ -75,8 +75,8 @@ namespace ehp220I
 		}
 				
         protected internal override void ms(OperationContext procedureContext) {
-			a = new Azm(procedureContext);
-			a.f(Azt.I);
+			a = new RequestSettings(procedureContext);
+			a.f(RequestFlags.I);
 			crb.aD("opSettings", a);
 		}	
 	}

@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal partial class MultithreadCudOperation : OperationBase, IOperation, OG
+	internal partial class MultithreadCudOperation : OperationBase, IOperation, IStatementTaskListener
 	{
 
 
@@ -20,7 +20,7 @@ namespace ehp220I
 
 		private bool isBatch;
 
-		private zw batchResults;
+		private BatchResults batchResults;
 
 		private yRe<ColumnInfo> batchColumns;
 
@@ -64,7 +64,7 @@ namespace ehp220I
 			}
 			cqt.V(sa);
 			cqt.K(crd.nO("StripJsonQuotes", true));
-			isBatch = Px.qd(cre.GetStatement());
+			isBatch = CatalogLookups.qd(cre.GetStatement());
 			batchResults = crd.kl().G();
 			batchColumns = crd.kl().R();
 			for (int i = 0; i < cqu.i(); i++)
@@ -96,8 +96,8 @@ namespace ehp220I
 			float num2 = 0f;
 			int num3 = 0;
 			float num4 = maxThroughputInit;
-			yRe<Byt> list = new yRe<Byt>();
-			yDN parallelOptions = new yDN(this, num);
+			yRe<StatementTask> list = new yRe<StatementTask>();
+			StatementTaskExecutor parallelOptions = new StatementTaskExecutor(this, num);
 			long num5 = NS.L().gA();
 			try
 			{
@@ -140,7 +140,7 @@ namespace ehp220I
 					{
 						num = 1;
 					}
-					parallelOptions = new yDN(this, num);
+					parallelOptions = new StatementTaskExecutor(this, num);
 					requestCharge = 0f;
 					overBudgetCharge = 0f;
 				}
@@ -167,7 +167,7 @@ namespace ehp220I
 			}
 		}
 
-		private int RunTasks(yDN parallelOptions, yRe<Byt> parallelTaskList, long startTime)
+		private int RunTasks(StatementTaskExecutor parallelOptions, yRe<StatementTask> parallelTaskList, long startTime)
 		{
 			int result;
 			try
@@ -191,7 +191,7 @@ namespace ehp220I
 			return result;
 		}
 
-		private void AddTask(yRe<Byt> parallelTaskList, SqlParser parser, int idx)
+		private void AddTask(yRe<StatementTask> parallelTaskList, SqlParser parser, int idx)
 		{
 			try
 			{
@@ -246,7 +246,7 @@ namespace ehp220I
 					}
 				}
 				NamedValues request = BuildRequest(sq, text3, text, statementType);
-				parallelTaskList.Add(new Byt(idx, crb, request, statementType, text2, cqt.bv(), text3, isBatch));
+				parallelTaskList.Add(new StatementTask(idx, crb, request, statementType, text2, cqt.bv(), text3, isBatch));
 			}
 			catch (Nc ex)
 			{
@@ -295,9 +295,9 @@ namespace ehp220I
 				}
 				NamedValues aXs = flag ? v(documentUrl, collectionId, "docs", "/json", false)[0] : N(documentUrl, "docs", partitionKeyName, "/json/Documents")[0];
 				string value = aXs.wD("result");
-				BBi parser = new BBi();
-				AQU<BBR> list = new AQU<BBR>();
-				AQU<BBR> list2 = parser.N("/json", "json", value, false);
+				JsonValueReader parser = new JsonValueReader();
+				AQU<JsonPathValue> list = new AQU<JsonPathValue>();
+				AQU<JsonPathValue> list2 = parser.N("/json", "json", value, false);
 				if (!FS.iS(aXs.wD("RequestCharge")))
 				{
 					requestCharge += FS.z(aXs.wD("RequestCharge"), 0f);
@@ -307,13 +307,13 @@ namespace ehp220I
 					cqt.i(aXs.wD(partitionKeyName), columnInfo);
 				}
 				cqt.L(list, list2, (JsonPathBuilder)null);
-				BBD.M(list2, list, 1);
-				result = BBD.e(list2, false);
+				JsonValueLists.M(list2, list, 1);
+				result = JsonValueLists.e(list2, false);
 			}
 			else
 			{
 				JsonPathBuilder bN = new JsonPathBuilder();
-				cqt.L((AQU<BBR>)null, (AQU<BBR>)null, bN);
+				cqt.L((AQU<JsonPathValue>)null, (AQU<JsonPathValue>)null, bN);
 				string text = bN.ToString();
 				string value2 = OperationBase.A(partitionKeyName, cqu.sp("_rid", "OTHER:PARTITIONPATH"), text);
 				if (!FS.iS(partitionKeyName))
@@ -339,8 +339,8 @@ namespace ehp220I
 		private yRe<SqlParser> ExpandBatch(SqlParser selectStatement)
 		{
 			yRe<SqlParser> statements = new yRe<SqlParser>();
-			string text = Px.qA(selectStatement.GetStatement());
-			Pt tableInfo;
+			string text = CatalogLookups.qA(selectStatement.GetStatement());
+			TemporaryTableRows tableInfo;
 			try
 			{
 				tableInfo = (FS.iS(text) ? null : crd.kl().T(new SqlTable(text)));
@@ -351,7 +351,7 @@ namespace ehp220I
 			}
 			if (tableInfo != null)
 			{
-				Pm pm = new Pm(tableInfo, selectStatement, crd, cqu, true);
+				TemporaryColumnMap pm = new TemporaryColumnMap(tableInfo, selectStatement, crd, cqu, true);
 				for (int i = 0; i < pm.n.Length; i++)
 				{
 					if (pm.n[i] == null)
@@ -372,7 +372,7 @@ namespace ehp220I
 			return statements;
 		}
 
-		private SqlParser BuildStatement(SqlParser selectStatement, Pm gmr, Pt tableInfo)
+		private SqlParser BuildStatement(SqlParser selectStatement, TemporaryColumnMap gmr, TemporaryTableRows tableInfo)
 		{
 			SqlParser sqlParser = null;
 			SqlTable table = selectStatement.GetStatement().GetTable();
@@ -472,7 +472,7 @@ namespace ehp220I
 			return aXs;
 		}
 
-		public void ks(zh statementResultSet, OQ statement)
+		public void ks(StatementTaskResult statementResultSet, IStatementTask statement)
 		{
 			if (statementResultSet.aC() != null)
 			{
@@ -480,7 +480,7 @@ namespace ehp220I
 			}
 		}
 
-		public void sr(zh statementResultSet, OQ statement, System.Exception e)
+		public void sr(StatementTaskResult statementResultSet, IStatementTask statement, System.Exception e)
 		{
 			if (e != null)
 			{
@@ -489,19 +489,19 @@ namespace ehp220I
 			ks(statementResultSet, statement);
 		}
 
-		public void tU(zh statementResultSet)
+		public void tU(StatementTaskResult statementResultSet)
 		{
 		}
 
-		public void tE(zh statementResultSet)
+		public void tE(StatementTaskResult statementResultSet)
 		{
 		}
 
-		public void tI(zh statementResultSet)
+		public void tI(StatementTaskResult statementResultSet)
 		{
 		}
 
-		public void kn(zh statementResultSet, OQ statement)
+		public void kn(StatementTaskResult statementResultSet, IStatementTask statement)
 		{
 		}
 

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class MultithreadSelectOperation : OperationBase, IOperation, BAK
+	internal class MultithreadSelectOperation : OperationBase, IOperation, IRangeReadingOperation
 	{
 		internal sealed class GG : Ph
 		{
@@ -41,7 +41,7 @@ namespace ehp220I
 
 		private yzR<SqlFormulaColumn, string> formulaColumns = new yzR<SqlFormulaColumn, string>();
 
-		private Byw queryWrapper;
+		private StatementAnalyzer queryWrapper;
 
 		private int threadCount = 1;
 
@@ -74,7 +74,7 @@ namespace ehp220I
 			}
 			if (pendingRows.x() == 0)
 			{
-				new BBc().H(context, this);
+				new RangeReadRunner().H(context, this);
 			}
 			bool lockTaken = false;
 			try
@@ -107,7 +107,7 @@ namespace ehp220I
 			try
 			{
 				Monitor.Enter(syncRoot, ref lockTaken);
-				key = Px.Qt(crb, key);
+				key = CatalogLookups.Qt(crb, key);
 				if (statestore.tm("ranges") is GG storedRanges)
 				{
 					ranges = storedRanges.J();
@@ -142,8 +142,8 @@ namespace ehp220I
 			if (cre != null)
 			{
 				SqlStatement statement = cre.GetStatement();
-				TableColumns statementWrapper = Px.N(crd, statement.GetTable().GetCatalog(), statement.GetTable().GetSchema(), G(statement.GetTableName()));
-				queryWrapper = new Byw(cre.GetStatement(), StatementType.SELECT, statementWrapper);
+				TableColumns statementWrapper = CatalogLookups.N(crd, statement.GetTable().GetCatalog(), statement.GetTable().GetSchema(), G(statement.GetTableName()));
+				queryWrapper = new StatementAnalyzer(cre.GetStatement(), StatementType.SELECT, statementWrapper);
 				queryWrapper.bh();
 				return (queryWrapper.b() || queryWrapper.bf()) && !FS.iS(statementWrapper.sp("_rid", "OTHER:PARTITIONPATH"));
 			}
@@ -157,7 +157,7 @@ namespace ehp220I
 				TableInfo tableInfo = null;
 				try
 				{
-					tableInfo = Px.i(crd, TableCatalogAndName, false);
+					tableInfo = CatalogLookups.i(crd, TableCatalogAndName, false);
 				}
 				catch (Nc)
 				{
@@ -209,7 +209,7 @@ namespace ehp220I
 			try
 			{
 				Monitor.Enter(syncRoot, ref lockTaken);
-				key = Px.Qt(crb, key);
+				key = CatalogLookups.Qt(crb, key);
 				if (previousResult != null)
 				{
 					string token = previousResult.wD("continuationtoken");

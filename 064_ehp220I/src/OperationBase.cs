@@ -25,7 +25,7 @@ namespace ehp220I
 		protected internal EvdeFen.Sql.SqlParser cre;
 		protected internal string crf;
 		protected internal string crg;
-		protected internal Azm a;
+		protected internal RequestSettings a;
 		protected internal EvdeFen.Sql.SqlTable n;
 		protected internal bool cqx;
 		protected internal bool cqy;
@@ -37,7 +37,7 @@ namespace ehp220I
 		protected internal string t;
 		protected internal string crk;
 		protected internal string crn;
-		protected internal Byw cqt;
+		protected internal StatementAnalyzer cqt;
 		protected internal EvdeFen.Sql.StatementType cqv;
 		protected internal TableColumns cqu;
 		public static yzR<string, string> i()
@@ -147,7 +147,7 @@ namespace ehp220I
 			ms(context);
 			AzO.f = "result";
 			FS.yt(context.ww(), crc, false);
-			ByV.R(crd, crc);
+			ConnectionSettingsValidator.R(crd, crc);
 			t = (FS.iS(crd.GetConnectionProperty("HTTPTestFile")) ? NS.o().A() : NS.e("1970-01-01T00:00:00", "yyyy-MM-dd'T'HH:mm:ss", true).A()).ToString();
 			FS.V(crc, errorMessagePaths, errorCodePaths, retryCodePaths, retryCodes, "EQUALS", null, null, "json");
 			crk = crc.wD("AccountEndpoint");
@@ -233,7 +233,7 @@ namespace ehp220I
 				EvdeFen.Sql.TableInfo tableInfo = null;
 				try
 				{
-					tableInfo = Px.i(crd, tableName, false);
+					tableInfo = CatalogLookups.i(crd, tableName, false);
 				}
 				catch (Nc)
 				{
@@ -311,11 +311,11 @@ namespace ehp220I
 		}
 		public void Y(yzR<SqlFormulaColumn, string> result, AQc values, AQD row)
 		{
-			AQU<Byw.Gd> aggregates = cqt.P();
+			AQU<StatementAnalyzer.Gd> aggregates = cqt.P();
 			string value = (string)row.d((int)values.N(keyColumn));
 			for (int i = 0; i < aggregates.x(); i++)
 			{
-				Byw.Gd item = aggregates.R(i);
+				StatementAnalyzer.Gd item = aggregates.R(i);
 				string text = item.J();
 				SqlColumn sqlColumn = item.S();
 				int seqNo = (int)values.N(text);
@@ -325,10 +325,10 @@ namespace ehp220I
 		}
 		public void c(yzR<SqlFormulaColumn, string> result, NamedValues elem)
 		{
-			AQU<Byw.Gd> aggregates = cqt.P();
+			AQU<StatementAnalyzer.Gd> aggregates = cqt.P();
 			for (int i = 0; i < aggregates.x(); i++)
 			{
-				Byw.Gd item = aggregates.R(i);
+				StatementAnalyzer.Gd item = aggregates.R(i);
 				string text = item.J();
 				SqlColumn column = item.S();
 				string text2 = elem.wD(text);
@@ -430,12 +430,12 @@ namespace ehp220I
 		}
 		private void LoadTableInfo()
 		{
-			cqu = Px.S(crb, crd.GetCatalogName(), n.GetSchema(), x(n.GetName()));
+			cqu = CatalogLookups.S(crb, crd.GetCatalogName(), n.GetSchema(), x(n.GetName()));
 			if (cqu.d("JsonData") && FS.Su(cqu.sp("JsonData", "OTHER:IsRawJsonDoc"), false))
 			{
-				Px.Y(crb, n.GetName(), true);
+				CatalogLookups.Y(crb, n.GetName(), true);
 			}
-			cqt = new Byw(cre.GetStatement(), cre.GetStatementType(), cqu);
+			cqt = new StatementAnalyzer(cre.GetStatement(), cre.GetStatementType(), cqu);
 			cqt.J(cqz);
 		}
 		protected internal bool P(SqlCollection<SqlColumn> columns)
@@ -538,7 +538,7 @@ namespace ehp220I
 		}
 		public void G(string tableName, string schemaName, bool schema2)
 		{
-			yzR<string, iV> detected = (cqx ? cqs.c() : null);
+			yzR<string, DetectedColumn> detected = (cqx ? cqs.c() : null);
 			if (!FS.iS(crg))
 			{
 				partitionKeyName = crg;
@@ -548,13 +548,13 @@ namespace ehp220I
 			{
 				if (detected.L() == 0)
 				{
-					detected.V("_rid", new iV("_rid"));
-					detected.V("id", new iV("id"));
+					detected.V("_rid", new DetectedColumn("_rid"));
+					detected.V("id", new DetectedColumn("id"));
 				}
 				AQU<string> sortedKeys = SortKeys(detected.c());
 				foreach (string key in sortedKeys)
 				{
-					iV column = detected.R(key);
+					DetectedColumn column = detected.R(key);
 					string name = (FS.iS(column.V()) ? "_rid" : column.V());
 					F(tableName, schemaName, name, column.S(), schema2);
 				}
@@ -621,7 +621,7 @@ namespace ehp220I
 			options.Uw("requesttype", "GET");
 			if (!syncErrors)
 			{
-				a.f(Azt.errorHandling);
+				a.f(RequestFlags.errorHandling);
 			}
 			options.Uw("url", url);
 			RequestBuilder charge = new RequestBuilder();
@@ -665,12 +665,12 @@ namespace ehp220I
 			}
 			else
 			{
-				a.f(Azt.ignoreErrors);
+				a.f(RequestFlags.ignoreErrors);
 			}
 			options.Uw("elementname#", "_rid");
 			options.Uw("elementpath#", selectPath + "/_rid");
-			a.f(Azt.timeout);
-			Byw.GN partitionKey = cqt.N();
+			a.f(RequestFlags.timeout);
+			StatementAnalyzer.GN partitionKey = cqt.N();
 			if (!FS.iS(elementName) && partitionKey == null)
 			{
 				options.Uw("enablecrosspartition", "true");
@@ -692,7 +692,7 @@ namespace ehp220I
 			array[0] = first;
 			return array;
 		}
-		protected internal void J(Byw.GN value, NamedValues opset)
+		protected internal void J(StatementAnalyzer.GN value, NamedValues opset)
 		{
 			if (value != null)
 			{
@@ -794,7 +794,7 @@ namespace ehp220I
 		}
 		public static string A(string singlesource, string path, string json)
 		{
-			AK parser = new AK(new AtB().e());
+			JsonElementReader parser = new JsonElementReader(new JsonReaderDefaults().e());
 			AQc paths = new AQc();
 			paths.N("/json" + path, singlesource);
 			parser.T(json, paths, "/json", false);
@@ -820,8 +820,8 @@ namespace ehp220I
 		}
 		protected internal virtual void ms(OperationContext context)
 		{
-			this.a = new Azm(context);
-			this.a.f(Azt.standard);
+			this.a = new RequestSettings(context);
+			this.a.f(RequestFlags.standard);
 			crb.aD("opSettings", this.a);
 		}
 		public static string L(string account, string database, string collection, string document, bool path)

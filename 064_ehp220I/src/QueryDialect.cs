@@ -133,10 +133,10 @@ namespace ehp220I {
 						}
 
 						// push join statement
-						statement = new BAw(selectStmt,BAw.S(selectStmt));		
-						ReadJoins((BAw)statement,tokenizer);	
+						statement = new JoinSelectStatement(selectStmt,JoinSelectStatement.S(selectStmt));		
+						ReadJoins((JoinSelectStatement)statement,tokenizer);	
 						// Build the WHERE clause
-						((BAw)statement).AddCondition(yJR.d(tokenizer,(BAw)statement));
+						((JoinSelectStatement)statement).AddCondition(yJR.d(tokenizer,(JoinSelectStatement)statement));
 
 						// ORDER BY clause
 						yJR.Nv((SqlSelectStatement)statement,tokenizer);
@@ -144,7 +144,7 @@ namespace ehp220I {
 						nextToken = tokenizer.LookaheadToken2();
 						if(nextToken.Equals("HAVING")){
 							tokenizer.NextToken();
-							((BAw)statement).SetHavingClause((SqlConditionNode)yJR.A(tokenizer,(BAw)statement));
+							((JoinSelectStatement)statement).SetHavingClause((SqlConditionNode)yJR.A(tokenizer,(JoinSelectStatement)statement));
 						}
 						yJR.Np((SqlSelectStatement)statement,tokenizer);
 					}
@@ -167,7 +167,7 @@ namespace ehp220I {
 		}
 		
 		// Parse multijoin SELECT statement into re-usable standard tokens
-		private void ReadJoins(BAw selectStmt, SqlTokenizer tokenizer) {
+		private void ReadJoins(JoinSelectStatement selectStmt, SqlTokenizer tokenizer) {
 			// Each loop reads "alias IN path", where the path may be dotted, such as
 			// "c.items.tags".
 			int changePoint = tokenizer.CurrentPosition();

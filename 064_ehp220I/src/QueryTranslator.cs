@@ -57,7 +57,7 @@ namespace ehp220I {
           }
       }
 
-      private Byw query;
+      private StatementAnalyzer query;
       private EvdeFen.Sql.SqlTable table;
       private EvdeFen.Sql.SqlCollection<GenericColumn> columnRefs;
       private TableColumns schema;
@@ -76,7 +76,7 @@ namespace ehp220I {
       private AQc columnPaths = new AQc();
       private AQc aliasMap = new AQc();
 
-      public QueryTranslator(TableColumns schema, Byw query, EvdeFen.Sql.SqlTable table, string timestampSetting)
+      public QueryTranslator(TableColumns schema, StatementAnalyzer query, EvdeFen.Sql.SqlTable table, string timestampSetting)
       {
           this.schema = schema;
           this.query = query;
@@ -204,13 +204,13 @@ namespace ehp220I {
       private string BuildGroupBy()
       {
           AGB builder = new AGB();
-          AQU<Byw.Gd> groupItems = query.f();
+          AQU<StatementAnalyzer.Gd> groupItems = query.f();
 
           Int32 index;
           index = 0;
           
           while ( index < groupItems.x()) {
-              Byw.Gd item;
+              StatementAnalyzer.Gd item;
               item = groupItems.R(index);
               EvdeFen.Sql.SqlColumn column = item.S();
               // The first item opens the clause and later ones are comma-separated, which works
@@ -251,7 +251,7 @@ namespace ehp220I {
             Int32 index;
             index = 0; 
             while(index < query.P().x()) {
-                Byw.Gd item;
+                StatementAnalyzer.Gd item;
                 item = query.P().R(index);
                 EvdeFen.Sql.SqlColumn column = item.S();
                 string columnName;
@@ -288,7 +288,7 @@ namespace ehp220I {
                     
                     while ( documentIndex < query.P().x())
                     {
-                        Byw.Gd documentItem;
+                        StatementAnalyzer.Gd documentItem;
                         documentItem = query.P().R(documentIndex);
                         EvdeFen.Sql.SqlColumn documentColumn;
                         documentColumn = documentItem.S();
@@ -425,7 +425,7 @@ namespace ehp220I {
           index = 0;
           
           while ( index < query.P().x()) {
-              Byw.Gd item;
+              StatementAnalyzer.Gd item;
               item = query.P().R(index);
               EvdeFen.Sql.SqlColumn column = item.S();
               string columnName;
@@ -546,7 +546,7 @@ namespace ehp220I {
       /// </summary>
       private string BuildWhere() {
           AGB builder = new AGB();
-          foreach(AOx condition in query.e()) {
+          foreach(ServiceFilter condition in query.e()) {
               string columnName;
               columnName = condition.d();
               string value;
@@ -570,7 +570,7 @@ namespace ehp220I {
       /// Formats the comparison value by the column's data type. An unknown column (null info)
       /// leaves values accepted by FS.ij as they are and quotes all others.
       /// </summary>
-      private string FormatValue(AOx condition) {
+      private string FormatValue(ServiceFilter condition) {
           string result;
           EvdeFen.Sql.ColumnInfo info = condition.Y();
           string value = condition.A();

@@ -8,7 +8,7 @@ namespace ehp220I {
 	/// </summary>
 	[Serializable]
 	internal class SelectCriteriaEvaluator : ON {
-		protected internal Byw K;
+		protected internal StatementAnalyzer K;
 		protected internal TableColumns f;
 
 		/// <summary> Given the select statement object, prepare for select query evaluation.</summary>
@@ -19,8 +19,8 @@ namespace ehp220I {
 				string tableName = S(statment.GetTableName());
 				// Any failure here leaves K null, and every check below then reports that nothing
 				// can be pushed to the server.
-				f = Px.N(bhy, null, statment.GetTable().GetSchema(), tableName);
-				K = new Byw(statment, StatementType.SELECT, f);
+				f = CatalogLookups.N(bhy, null, statment.GetTable().GetSchema(), tableName);
+				K = new StatementAnalyzer(statment, StatementType.SELECT, f);
 				// Use the partition path of the _rid column as the partition key.
 				ColumnInfo ridColumn = f.J("_rid");
 				// The partition path of the _rid column is used as the partition key.
@@ -36,7 +36,7 @@ namespace ehp220I {
 			if (inp.Contains(".")) {
 				TableInfo tableInfo = null;
 				try {
-					tableInfo =  Px.i(bhy, inp, false);
+					tableInfo =  CatalogLookups.i(bhy, inp, false);
 				} catch (Nc) {}
 				if (tableInfo == null) {
 					return inp.Substring(0, inp.IndexOf("."));

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I {
 	[Serializable]
-	internal class UdfFunctionResolver : OA {
+	internal class UdfFunctionResolver : FunctionResolverBase {
 		public override IFunction ResolveFunction(SqlFormulaColumn resolutionContext) {
 			return null;
 		}

@@ -4,14 +4,14 @@ namespace ehp220I {
   /// <summary>
   /// Runs one operation command with its settings, collecting each result row passed to rp.
   /// </summary>
-  class BAQ : OD, IRowHandler {
+  class OperationCommandRunner : RequestRunner, IRowHandler {
       private readonly OperationContext operation;
       private readonly IOperation command = null;
       private readonly NamedValues settings = null;
-      private Azm opSettings = null;
+      private RequestSettings opSettings = null;
       private readonly yRe<NamedValues> results = new yRe<NamedValues>();
 
-      public BAQ(OperationContext operation, IOperation command, NamedValues settings, Azm opSettings) : base() {
+      public OperationCommandRunner(OperationContext operation, IOperation command, NamedValues settings, RequestSettings opSettings) : base() {
           this.operation = operation; this.command = command; this.settings = settings; this.opSettings = opSettings;
       }
 
@@ -22,9 +22,7 @@ namespace ehp220I {
       }
 
       public override yRe<NamedValues> tF() {
-          yRe<NamedValues> result;
-          result = results;
-          return result;
+          return results;
       }
 
       public void rp(NamedValues sp) {

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class Byt : OQ, Bym
+	internal class StatementTask : IStatementTask, IRowListener
 	{
 		private int index;
 
@@ -14,7 +14,7 @@ namespace ehp220I
 
 		private readonly yRe<ColumnInfo> columns;
 
-		private AD errorCollector;
+		private ResponseErrorCollector errorCollector;
 
 		private StatementType statementType;
 
@@ -28,7 +28,7 @@ namespace ehp220I
 
 		private bool continueOnError;
 
-		public Byt(int index, OperationContext context, NamedValues request, StatementType statementType, string resourceId, AQc keys, string verb, bool continueOnError)
+		public StatementTask(int index, OperationContext context, NamedValues request, StatementType statementType, string resourceId, AQc keys, string verb, bool continueOnError)
 		{
 			this.context = context;
 			this.index = index;
@@ -46,9 +46,9 @@ namespace ehp220I
 		/// Sends one signed request and always emits a result row holding error details,
 		/// RequestCharge and a timestamp; the error is rethrown only when continueOnError is false.
 		/// </summary>
-		public void ta(zh output)
+		public void ta(StatementTaskResult output)
 		{
-			ByO reader = new ByO(context);
+			RowForwardingReaderHolder reader = new RowForwardingReaderHolder(context);
 			reader.R.b("/json");
 			reader.R.i(false);
 			AQc elements = new AQc();
@@ -61,14 +61,14 @@ namespace ehp220I
 			}
 			reader.R.nn(elements);
 			reader.ly(this);
-			errorCollector = new AD(request);
+			errorCollector = new ResponseErrorCollector(request);
 			reader.R.z(errorCollector);
 			// A test file pins the signing date to 1970-01-01 so the signatures can be reproduced.
 			string date = FS.iS(connection.GetConnectionProperty("HTTPTestFile")) ? NS.o().A() : NS.e("1970-01-01T00:00:00", "yyyy-MM-dd'T'HH:mm:ss", true).A();
 			request.Uw("token", OperationBase.W(request, verb, resourceId, "docs", date));
 			request.Uw("x-ms-date", date);
 			long timestamp = NS.L().gA();
-			RequestBuilder client = new RequestBuilder(context, (AzR)reader);
+			RequestBuilder client = new RequestBuilder(context, reader);
 			Nc error = null;
 			try
 			{
@@ -104,8 +104,8 @@ namespace ehp220I
 			result = context.wm();
 			result.wZ(true);
 			AQc values = (AQc)result.wv();
-			Px.Qp(values, keys);
-			Px.P(values, (AQD)result.wj(), keys);
+			CatalogLookups.Qp(values, keys);
+			CatalogLookups.P(values, (AQD)result.wj(), keys);
 		}
 
 		/// <summary>

@@ -10,12 +10,12 @@ namespace ehp220I
 	/// Builds a POST that inserts one document into the collection resolved from the item's
 	/// database and table, and reports success from the returned id.
 	/// </summary>
-	internal class Bye : OperationBase, IOperation, IRowHandler
+	internal class AddDocumentOperation : OperationBase, IOperation, IRowHandler
 	{
 		public void kZ(OperationContext item)
 		{
 			L(item);
-			TableInfo tableInfo = Px.K((IDataConnection)crd, "EVDEFEN", item.wU("database"), item.wU("table"), true, true);
+			TableInfo tableInfo = CatalogLookups.K((IDataConnection)crd, "EVDEFEN", item.wU("database"), item.wU("table"), true, true);
 			crc.Uw("requesttype", "POST");
 			crc.Uw("x-ms-date", t);
 			crc.Uw("token", o("POST", tableInfo.GetExtraInfo("id").ToLower(), "docs"));
@@ -24,7 +24,7 @@ namespace ehp220I
 			crc.Uw("url", crk + "/dbs/" + tableInfo.GetExtraInfo("dbrid") + "/colls/" + tableInfo.GetExtraInfo("id") + "/docs");
 			crc.Uw("postdata", item.wU("document"));
 			a.Hb("text/plain; charset=UTF-8");
-			item.kU(new AzJ(), crc, this);
+			item.kU(new AddDocumentRequest(), crc, this);
 		}
 
 		public void rp(NamedValues response)
@@ -41,8 +41,7 @@ namespace ehp220I
 
 		public string rX()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 	}
 }

@@ -2,13 +2,13 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class BAG
+	internal class OAuthApp
 	{
 		private static string[] errorDescriptionPaths;
 		private static string[] errorCodePaths;
 
 
-		static BAG()
+		static OAuthApp()
 		{
 			errorDescriptionPaths = new string[1]{"/json/error_description"};
 			errorCodePaths = new string[1]{"/json/error_codes"};
@@ -27,7 +27,7 @@ namespace ehp220I
 			IDataConnection connection = (IDataConnection)context.wp("connection");
 			string environment = FS.Sa(connection.GetConnectionProperty("AzureEnvironment"), "GLOBAL");
 			settings.Uw("AzureEnvironment", environment);
-			Px.S(settings, connection);
+			CatalogLookups.S(settings, connection);
 			FS.yG(settings, errorDescriptionPaths, errorCodePaths);
 			this.R(context, settings);
 			this.G(connection, settings);
@@ -36,26 +36,22 @@ namespace ehp220I
 
 		public virtual string ma()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
 		public virtual string i()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
 		public virtual string H()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
 		public virtual string e()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
 		public void R(OperationContext context, NamedValues settings)
@@ -65,9 +61,9 @@ namespace ehp220I
 			{
 				NamedValues samlSettings = context.wm();
 				NamedValues userSettings = context.wm();
-				Px.S(userSettings, connection);
+				CatalogLookups.S(userSettings, connection);
 				userSettings.Uw("user", connection.GetConnectionProperty("user"));
-				if (BBO.G(userSettings, samlSettings, connection))
+				if (FederatedSignIn.G(userSettings, samlSettings, connection))
 				{
 					settings.Uw("GrantType", "saml_1");
 					FS.yt(samlSettings, settings, false);
@@ -83,7 +79,7 @@ namespace ehp220I
 		{
 			if (FS.SG(FS.Sa(settings.wD(""), iDataConnection.GetConnectionProperty("authscheme")), "AzureADOpenID"))
 			{
-				if (FS.iS(iDataConnection.GetConnectionProperty(BBw.E)))
+				if (FS.iS(iDataConnection.GetConnectionProperty(AzureAdSignIn.E)))
 				{
 					throw new Nc("300", "When connecting using the AzureADOpenID Authentication, the AzureTenant must be specified!");
 				}
@@ -104,8 +100,8 @@ namespace ehp220I
 				throw new Nc("300", "To connect with Azure AD Certificate Authentication, JWT connection properties are required.");
 			}
 			string text = null;
-			NiG jwt;
-			jwt = new NiG((NiQ)null, new object());
+			JwtSigner jwt;
+			jwt = new JwtSigner(null, new object());
 			jwt.A(2);
 			jwt.K(num, connectionProperty, connectionProperty2, sa);
 			text = jwt.Y();

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class BAP : BAG
+	internal class AccountEndpointOAuthApp : OAuthApp
 	{
 
 
@@ -19,8 +19,7 @@ namespace ehp220I
 
 		public override string ma()
 		{
-			string result = this.accountEndpoint;
-			return result;
+			return this.accountEndpoint;
 		}
 	}
 }

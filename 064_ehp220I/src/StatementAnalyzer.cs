@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal partial class Byw
+	internal partial class StatementAnalyzer
 	{
 		/// <summary>
 		/// Pairs an output name with the parsed SQL column it came from.
@@ -68,7 +68,7 @@ namespace ehp220I
 
 		private AQU<Gd> columns = new AQU<Gd>();
 
-		private AQU<AOx> filters = new AQU<AOx>();
+		private AQU<ServiceFilter> filters = new AQU<ServiceFilter>();
 
 		private StatementType statementType;
 
@@ -115,7 +115,7 @@ namespace ehp220I
 		// How many ORs the condition being walked lies under, and the index of the filter whose value went as the partition key.
 		private int orDepth, keyFilter;
 
-		public Byw(SqlStatement statement, StatementType statementType, TableColumns tableSchema)
+		public StatementAnalyzer(SqlStatement statement, StatementType statementType, TableColumns tableSchema)
 		{
 			this.statement = statement;
 			this.statementType = statementType;
@@ -155,9 +155,9 @@ namespace ehp220I
 			return result;
 		}
 
-		public AQU<AOx> e()
+		public AQU<ServiceFilter> e()
 		{
-			AQU<AOx> result = filters;
+			AQU<ServiceFilter> result = filters;
 			return result;
 		}
 
@@ -218,7 +218,7 @@ namespace ehp220I
 				int index = 0;
 				while (index < filters.x())
 				{
-					AOx filter = filters.R(index);
+					ServiceFilter filter = filters.R(index);
 					if (index == keyFilter)
 					{
 						filters.x(index);
@@ -354,7 +354,7 @@ namespace ehp220I
 		/// <summary>
 		/// Joins IN-list values with ", ", e.g. a, b, c becomes "a, b, c"; an empty list gives "".
 		/// </summary>
-		private string JoinValues(VB values)
+		private string JoinValues(CriteriaOperand values)
 		{
 			AGB builder = new AGB();
 			if (values.tk().Um() > 0)
@@ -381,7 +381,7 @@ namespace ehp220I
 		/// is null, or straight into the body. Only literal values are accepted, and read-only
 		/// columns throw.
 		/// </summary>
-		public void L(AQU<BBR> items, AQU<BBR> paths, JsonPathBuilder body)
+		public void L(AQU<JsonPathValue> items, AQU<JsonPathValue> paths, JsonPathBuilder body)
 		{
 			using (SqlCollectionEnum<SqlColumn> enumerator = statement.GetColumns().GetEnumerator())
 			{
@@ -435,13 +435,13 @@ namespace ehp220I
 						}
 						if (body == null)
 						{
-							BBR entry = new BBR();
+							JsonPathValue entry = new JsonPathValue();
 							entry.V = targetName;
 							entry.b = path;
 							entry.H = FS.Vr(value, convertValues);
 							entry.ctb = Y(columnInfo, sqlValueExpression, value);
-							BBD.c(paths, entry.b);
-							BBD.A(items, entry, new string[1] { "json" });
+							JsonValueLists.c(paths, entry.b);
+							JsonValueLists.A(items, entry, new string[1] { "json" });
 						}
 						else
 						{
@@ -560,11 +560,11 @@ namespace ehp220I
 				}
 				if (!unsupported)
 				{
-					VB left = new VB();
-					VB right = new VB();
+					CriteriaOperand left = new CriteriaOperand();
+					CriteriaOperand right = new CriteriaOperand();
 					try
 					{
-						if (Px.J(sqlCriteria, left, right, tableSchema, comparison, OperationBase.p))
+						if (CatalogLookups.J(sqlCriteria, left, right, tableSchema, comparison, OperationBase.p))
 						{
 							string value = right.E;
 							string keyName = useRid ? "_rid" : "id";
@@ -609,7 +609,7 @@ namespace ehp220I
 									hasMultiplePartitionKeys = true;
 								}
 							}
-							filters.Add(new AOx(left.E, value, comparison, left.h, previousOperator, nextOperator) { Items = right.tk().u(typeof(string)) });
+							filters.Add(new ServiceFilter(left.E, value, comparison, left.h, previousOperator, nextOperator) { Items = right.tk().u(typeof(string)) });
 							return true;
 						}
 						if (sqlCriteria.GetLeft() is SqlFormulaColumn)
@@ -619,7 +619,7 @@ namespace ehp220I
 							{
 								string parameterStr = BuildExpression(sqlCriteria);
 								string value = ((SqlValueExpression)sqlCriteria.GetRight()).GetParameterValueAsString();
-								filters.Add(new AOx(parameterStr, value, comparison, left.h, previousOperator, nextOperator));
+								filters.Add(new ServiceFilter(parameterStr, value, comparison, left.h, previousOperator, nextOperator));
 								return true;
 							}
 							if (OperationBase.i().ContainsKey(sqlFormulaColumn.GetColumnName().ToLower()))
@@ -632,7 +632,7 @@ namespace ehp220I
 								}
 								string expressionValue = "BUILTIN:" + QueryTranslator.X(sqlFormulaColumn, "", false, tableSchema, aliasName, true, new AQc(), new AQc());
 								string value = (sqlCriteria.GetCustomOp() == null || !sqlCriteria.GetCustomOp().Equals("PREDICT TRUE")) ? ((SqlValueExpression)sqlCriteria.GetRight()).GetParameterValueAsString() : "";
-								filters.Add(new AOx(expressionValue, value, comparison, (ColumnInfo)null, previousOperator, nextOperator));
+								filters.Add(new ServiceFilter(expressionValue, value, comparison, (ColumnInfo)null, previousOperator, nextOperator));
 								return true;
 							}
 						}
@@ -652,7 +652,7 @@ namespace ehp220I
 							SqlExpression rightExpression = ((SqlCriteria)expression).GetRight();
 							string leftText = (!(leftExpression is SqlGeneralColumn)) ? leftExpression.Evaluate().GetValueAsString("") : ((SqlGeneralColumn)leftExpression).GetColumnName();
 							string rightText = (!(rightExpression is SqlGeneralColumn)) ? rightExpression.Evaluate().GetValueAsString("") : ((SqlGeneralColumn)rightExpression).GetColumnName();
-							filters.Add(new AOx(leftText, rightText, comparison, (ColumnInfo)null, previousOperator, nextOperator));
+							filters.Add(new ServiceFilter(leftText, rightText, comparison, (ColumnInfo)null, previousOperator, nextOperator));
 							return true;
 						}
 					}

@@ -2,7 +2,7 @@ using System.Security;
 
 namespace ehp220I
 {
-	internal class ByV
+	internal class ConnectionSettingsValidator
 	{
 		/// <summary>
 		/// Copies validated connection properties into the request settings; throws when
@@ -10,7 +10,7 @@ namespace ehp220I
 		/// </summary>
 		public static void R(EvdeFen.Sql.IDataConnection connection, NamedValues settings)
 		{
-			Px.S(settings, connection);
+			CatalogLookups.S(settings, connection);
 			if (!FS.iS(connection.GetConnectionProperty("AccountEndpoint")))
 			{
 				settings.Uw("AccountEndpoint", connection.GetConnectionProperty("AccountEndpoint"));

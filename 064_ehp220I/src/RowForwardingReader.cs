@@ -2,11 +2,11 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal sealed class Byz : ResponseReaderBase
+	internal sealed class RowForwardingReader : ResponseReaderBase
 	{
-		private Bym listener;
+		private IRowListener listener;
 
-		internal Byz(OperationContext context)
+		internal RowForwardingReader(OperationContext context)
 			: base(context)
 		{
 		}
@@ -27,7 +27,7 @@ namespace ehp220I
 			}
 		}
 
-		public void G(Bym target)
+		public void G(IRowListener target)
 		{
 			listener = target;
 		}

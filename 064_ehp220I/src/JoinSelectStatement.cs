@@ -2,19 +2,19 @@ using EvdeFen.Sql;
 
 namespace ehp220I
 {
-	internal class BAw : SqlSelectStatement
+	internal class JoinSelectStatement : SqlSelectStatement
 	{
 
 
 		private SqlCollection<GenericColumn> genericColumns = new SqlCollection<GenericColumn>();
 
 
-		public BAw(SqlQueryStatement sqlQueryStatement, SqlCollection<SqlTable> tableList)
+		public JoinSelectStatement(SqlQueryStatement sqlQueryStatement, SqlCollection<SqlTable> tableList)
 			: base(sqlQueryStatement.GetColumns(), sqlQueryStatement.GetCriteria(), sqlQueryStatement.GetCriteria(), sqlQueryStatement.GetOrderBy(), sqlQueryStatement.GetGroupBy(), sqlQueryStatement.GetEachGroupBy(), tableList, sqlQueryStatement.GetParameterList(), sqlQueryStatement.GetFromLast(), sqlQueryStatement.GetLimitExpr(), sqlQueryStatement.GetOffsetExpr(), sqlQueryStatement.IsDistinct(), (Dialect)new QueryDialect())
 		{
 		}
 
-		public BAw(QueryDialect dialect)
+		public JoinSelectStatement(QueryDialect dialect)
 			: base(dialect)
 		{
 		}
@@ -35,8 +35,7 @@ namespace ehp220I
 
 		public SqlCollection<GenericColumn> e()
 		{
-			SqlCollection<GenericColumn> result = genericColumns;
-			return result;
+			return genericColumns;
 		}
 
 		public void c(SqlCollection<GenericColumn> genericColumnList)
@@ -46,16 +45,15 @@ namespace ehp220I
 
 		public override object Clone()
 		{
-			BAw bAw = new BAw(new QueryDialect());
+			JoinSelectStatement bAw = new JoinSelectStatement(new QueryDialect());
 			bAw.G(this);
-			object result = bAw;
-			return result;
+			return bAw;
 		}
 
 		protected internal void G(SqlStatement objFrom)
 		{
 			base.Copy(objFrom);
-			BAw bAw = (BAw)objFrom;
+			JoinSelectStatement bAw = (JoinSelectStatement)objFrom;
 			genericColumns = ((bAw.genericColumns != null) ? ((SqlCollection<GenericColumn>)bAw.genericColumns.Clone()) : null);
 		}
 	}
