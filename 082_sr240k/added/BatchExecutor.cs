@@ -5,7 +5,7 @@ namespace sr240k {
   /// <summary>
   /// One batch executor: the rows (parameter sets) added to one statement text (IW, counted in c),
   /// the parsed statement (l, M), the statement it runs on (C, O) and whether databases are
-  /// schemas (w, set by f). VUE.e runs it through Texts and keeps each row's count (d) and error (u).
+  /// schemas (w, set by f). QueryCommand.e runs it through Texts and keeps each row's count (d) and error (u).
   /// </summary>
   internal abstract class BatchExecutor {
     protected internal int c;
@@ -82,11 +82,11 @@ namespace sr240k {
   /// The executor when batched statements are not rewritten: each row is the statement with that
   /// row's values bound, sent on its own.
   /// </summary>
-  internal sealed class VUU : BatchExecutor {
+  internal sealed class SingleRowBatchExecutor : BatchExecutor {
     private readonly OtW<string> texts = new OtW<string>();
     private SqlBuilder builder;
 
-    public VUU(MariaDBStatement helper, SqlParser sqlParser) : base(helper, sqlParser) {
+    public SingleRowBatchExecutor(MariaDBStatement helper, SqlParser sqlParser) : base(helper, sqlParser) {
     }
 
     public override void IW(QueryParameterCollection parameters) {
@@ -101,7 +101,7 @@ namespace sr240k {
         options.SetResolveParameterValues(true);
         builder.SetBuildOptions(options);
       }
-      LL.C(l, parameters, ((KP)C.GetConnection()).mo());
+      ParameterBinder.C(l, parameters, ((KP)C.GetConnection()).mo());
       texts.Add(builder.Build(l.GetStatement()));
     }
 
@@ -110,7 +110,7 @@ namespace sr240k {
     }
   }
 
-  internal sealed partial class VUP {
+  internal sealed partial class RewritingBatchExecutor {
     /// <summary>The merged statements closed off (S), then the open one (K).</summary>
     protected internal override OtW<string> Texts() {
       OtW<string> texts = new OtW<string>();
@@ -125,7 +125,7 @@ namespace sr240k {
     }
   }
 
-  internal partial class VUE {
+  internal partial class QueryCommand {
     /// <summary>
     /// Runs a batch executor's texts one after another for their effect, keeping each row's count;
     /// the first error is kept for its rows and thrown.
@@ -161,20 +161,20 @@ namespace sr240k {
       int affected = 0;
       while (true) {
         byte[] packet = replies.Y(true);
-        int kind = VUn.G(packet, -1);
+        int kind = ClientPackets.G(packet, -1);
         if (kind == 255) {
-          VPc error = VUI.O(new VSP(packet), session.R(), session.ql());
+          VPc error = ServerPackets.O(new VSP(packet), session.R(), session.ql());
           throw new YS("Statement", error.n());
         }
         if (kind != 0) throw new YS("Statement", "A batched statement returned rows.");
-        VPE ok = VUI.f(new VSP(packet), session.R(), session.ql());
+        OkPacket ok = ServerPackets.f(new VSP(packet), session.R(), session.ql());
         affected += ok.S();
         if (!ok.t(8)) return affected;
       }
     }
   }
 
-  internal static partial class VUn {
+  internal static partial class ClientPackets {
     /// <summary>Whether the connection shows the server's databases as schemas (catalog left empty) rather than as catalogs.</summary>
     public static bool u(IDataConnection connection) {
       object option = connection.GetDbOption(DbOptions.SupportsMultipleSchemas);
@@ -184,7 +184,7 @@ namespace sr240k {
 }
 
 namespace sr240k {
-  internal static partial class VUI {
+  internal static partial class ServerPackets {
     /// <summary>
     /// Writes COM_STMT_EXECUTE for a prepared statement: its id, no cursor, one iteration, then
     /// (with parameters) the NULL bitmap, the types bound anew and the values: bytes as a blob,

@@ -1,7 +1,7 @@
 using System;
 
 namespace sr240k {
-  internal static partial class VUI {
+  internal static partial class ServerPackets {
     /// <summary>
     /// The engine data type of a MySQL column type (as the metadata queries map them): 7
     /// decimal, 2 tinyint, 10 smallint, 11 int, 12 bigint, 15 float, 8 double, 6 date-time, 5

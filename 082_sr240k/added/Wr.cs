@@ -174,7 +174,7 @@ namespace sr240k {
     }
 
     /// <summary>The names of a set of named values, sorted by their lower-case form (as AWS signs headers).</summary>
-    public static string[] GQ(qIU headers) {
+    public static string[] GQ(CaseInsensitiveValues headers) {
       System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>(headers.Names());
       names.Sort((a, b) => string.CompareOrdinal(a.ToLowerInvariant(), b.ToLowerInvariant()));
       return names.ToArray();

@@ -41,10 +41,10 @@ namespace sr240k {
   }
 
   /// <summary>Writes bytes to a file: O a slice, kN a whole array, XN closes it.</summary>
-  internal sealed class qnO {
+  internal sealed class ByteFileWriter {
     private readonly System.IO.FileStream file;
 
-    public qnO(string path) {
+    public ByteFileWriter(string path) {
       file = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
     }
 
@@ -62,10 +62,10 @@ namespace sr240k {
   }
 
   /// <summary>Reads a packet field by field: S the 3-byte length, K one byte, v the rest.</summary>
-  internal sealed class VPn {
+  internal sealed class PacketFieldReader {
     private readonly VSP input;
 
-    public VPn(byte[] packet) {
+    public PacketFieldReader(byte[] packet) {
       input = new VSP(packet);
     }
 

@@ -21,8 +21,8 @@ namespace sr240k {
   /// A server error that ends the session (error 1053, server shutdown in progress); callers
   /// catch it apart from other errors.
   /// </summary>
-  internal class OPb : YS {
-    public OPb(string code, string message) : base(code, message) {
+  internal class ServerShutdownException : YS {
+    public ServerShutdownException(string code, string message) : base(code, message) {
     }
   }
 

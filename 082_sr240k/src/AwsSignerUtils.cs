@@ -69,7 +69,7 @@ namespace sr240k
 		/// <summary>
 		/// Return formatted authorization header string
 		/// </summary>
-		public static string FormatAwsAuthorization(string service, string awsAccessKey, string secretKey, YH now, string region, string method, string url, string payload, qIU headers)
+		public static string FormatAwsAuthorization(string service, string awsAccessKey, string secretKey, YH now, string region, string method, string url, string payload, CaseInsensitiveValues headers)
 		{
 			StringBuilder authHeader = new StringBuilder();
 			authHeader.Append("AWS4-HMAC-SHA256");
@@ -101,7 +101,7 @@ namespace sr240k
 		///   HexEncode(Hash(RequestPayload))
 		/// </pre>
 		/// </summary>
-		public static string CanonicalRequest(string method, string url, string payload, qIU headers)
+		public static string CanonicalRequest(string method, string url, string payload, CaseInsensitiveValues headers)
 		{
 			return CanonicalRequest(method, url, payload, null, headers);
 		}
@@ -117,7 +117,7 @@ namespace sr240k
 		///   HexEncode(Hash(RequestPayload))
 		/// </pre>
 		/// </summary>
-		public static string CanonicalRequest(string method, string url, string payload, string payloadHash, qIU headers)
+		public static string CanonicalRequest(string method, string url, string payload, string payloadHash, CaseInsensitiveValues headers)
 		{
 			StringBuilder canonicalRequest = new StringBuilder();
 			canonicalRequest.Append(method.ToUpper()).Append("\n");
@@ -152,7 +152,7 @@ namespace sr240k
 			{
 				contentHash = payloadHash;
 			}
-			qIU h = NewHeaders(headers, url, contentHash);
+			CaseInsensitiveValues h = NewHeaders(headers, url, contentHash);
 			string[] signedheader = Wr.GQ(h);
 			foreach (string key in signedheader)
 			{
@@ -309,9 +309,9 @@ namespace sr240k
 		}
 
 		/// <returns> new headers that were combined the old headers and the new content hash. </returns>
-		private static qIU NewHeaders(qIU headers, string url, string newContentHash)
+		private static CaseInsensitiveValues NewHeaders(CaseInsensitiveValues headers, string url, string newContentHash)
 		{
-			qIU newHeaders = (qIU) headers.Clone();
+			CaseInsensitiveValues newHeaders = (CaseInsensitiveValues) headers.Clone();
 			newHeaders.S("host", ComputeHostHeader(url));
 			if (headers.ContainsKey("x-amz-content-sha256"))
 			{
@@ -325,7 +325,7 @@ namespace sr240k
 		/// the signature. For AWS4, all header names are included in the process of
 		/// calculating the canonical headers.
 		/// </summary>
-		public static string ComputeSignedHeaders(qIU headers)
+		public static string ComputeSignedHeaders(CaseInsensitiveValues headers)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			string[] keys = Wr.GQ(headers);

@@ -16,7 +16,7 @@ namespace sr240k
 		/// <summary>
 		/// The session used to decode error packets.
 		/// </summary>
-		private VbY session;
+		private SessionState session;
 
 		/// <summary>
 		/// The current channel reader.
@@ -41,7 +41,7 @@ namespace sr240k
 		/// <summary>
 		/// Initializes a new instance of the BinlogDownloadStatement type.
 		/// </summary>
-		public BinlogDownloadStatement(MariaDBStatement statement, MariaDBProtocolConnection connection, OtW<VUL> parameters)
+		public BinlogDownloadStatement(MariaDBStatement statement, MariaDBProtocolConnection connection, OtW<RoutineParameter> parameters)
 			: base(statement, connection)
 		{
 	
@@ -49,12 +49,12 @@ namespace sr240k
 			string downloadFolder = null;
 			// Only the download_folder and binlog_filename parameters are read; any other
 			// parameter is ignored, and a repeated name keeps the last value seen.
-			qIP<VUL> enumerator = parameters.O();
+			qIP<RoutineParameter> enumerator = parameters.O();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
-					VUL parameter = enumerator.Current;
+					RoutineParameter parameter = enumerator.Current;
 					if (Wr.Ol(parameter.J(), "download_folder"))
 					{
                     downloadFolder = parameter.G();
@@ -122,7 +122,7 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 		/// <summary>
 		/// Sets the session and the channel reader used for the download.
 		/// </summary>
-		public override void gg(VbY session, MariaDBPacketReader channelReader)
+		public override void gg(SessionState session, MariaDBPacketReader channelReader)
 		{
 			this.session = session;
 			this.channelReader = channelReader;
@@ -138,7 +138,7 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 				return -1;
 
 			byte[] packet = channelReader.Y(true);
-			int header = VUn.J(packet, 0);
+			int header = ClientPackets.J(packet, 0);
 
 			// Only a first packet whose header is 0 starts the download; 255 is decoded as a
 			// server error, and any other value is reported with the packet content.
@@ -149,7 +149,7 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 						VPc error;
 						try
 						{
-							error = VUI.O(new VSP(packet), this.session.R(), this.session.ql());
+							error = ServerPackets.O(new VSP(packet), this.session.R(), this.session.ql());
 						}
 						catch (VPI e)
 						{
@@ -166,13 +166,13 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 					}
 				}
 				
-			qnO file = null;
+			ByteFileWriter file = null;
 			int extraPacketCount = 0;
 			int extraPacketSize = 0;
 
 			try
 				{
-					file = new qnO(binlogFilePath);
+					file = new ByteFileWriter(binlogFilePath);
 					// The fixed file header is written before any event data.
 					file.kN(BinlogFileHeader);
 
@@ -180,7 +180,7 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 					{
 						// Every packet is passed to w before its type is checked.
 						channelReader.w(packet);
-						if (VUn.J(packet, 0) == 0)
+						if (ClientPackets.J(packet, 0) == 0)
 						{
 							// The first 5 bytes of each data packet are skipped, so a 100-byte
 							// packet writes 95 bytes to the file.
@@ -197,7 +197,7 @@ new SpParameterInfo(3, name_point + "download_folder", (string) null, (string) n
 
 								break;
 							}
-						}else if (VUn.J(packet, 0) == 254)
+						}else if (ClientPackets.J(packet, 0) == 254)
 						{
 							// A packet with header 254 ends the download normally.
 							break;

@@ -9,7 +9,7 @@ namespace sr240k
     /// </summary>
     internal sealed class DateColumnValue : IColumnValue
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -29,7 +29,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public DateColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter, bool zeroDateAsNull, bool invalidDateAsNull)
+        public DateColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter, bool zeroDateAsNull, bool invalidDateAsNull)
         {
             this.encoding = encoding;
 
@@ -103,9 +103,9 @@ namespace sr240k
             }
             else if (this.isBinary)
             {
-                year = VSb.S(data, start);
-                month = VSb.M(data, start + 2);
-                day = VSb.M(data, start + 3);
+                year = ByteInput.S(data, start);
+                month = ByteInput.M(data, start + 2);
+                day = ByteInput.M(data, start + 3);
             }
             else
             {
@@ -145,7 +145,7 @@ namespace sr240k
 
         private string FormatDate(byte[] data, int start, int count, Encoding textEncoding, bool yearOnly)
         {
-            qII builder = new qII();
+            SqlTextBuilder builder = new SqlTextBuilder();
             if (this.isBinary)
             {
                 // An empty binary value is written as the zero date.
@@ -157,13 +157,13 @@ namespace sr240k
                 {
                     // The year is written without padding, so year 5 gives "5". YH.K must accept
                     // that form.
-                    builder.Xc(VSb.S(data, start));
+                    builder.Xc(ByteInput.S(data, start));
                 }
                 else
                 {
-                    builder.Xc(Pad(VSb.S(data, start), 4)).Xc("-");
-                    builder.Xc(Pad(VSb.M(data, start + 2), 2)).Xc("-");
-                    builder.Xc(Pad(VSb.M(data, start + 3), 2));
+                    builder.Xc(Pad(ByteInput.S(data, start), 4)).Xc("-");
+                    builder.Xc(Pad(ByteInput.M(data, start + 2), 2)).Xc("-");
+                    builder.Xc(Pad(ByteInput.M(data, start + 3), 2));
                 }
             }
             else

@@ -10,7 +10,7 @@ namespace sr240k
     /// </summary>
     internal sealed class DateTimeColumnValue : IColumnValue
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -36,7 +36,7 @@ namespace sr240k
 
         private bool keepUnconverted;
 
-        public DateTimeColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter, bool convertToUtc, bool zeroDateAsNull, bool keepUnconverted, bool extraOption, TimeZoneInfo timeZone)
+        public DateTimeColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter, bool convertToUtc, bool zeroDateAsNull, bool keepUnconverted, bool extraOption, TimeZoneInfo timeZone)
         {
             this.column = columninfo;
 
@@ -172,19 +172,19 @@ namespace sr240k
             int year = 0, month = 0, day = 0, hour = 0, minute = 0, second = 0, microseconds = 0;
             if (hasDate)
             {
-                year = VSb.S(data, start);
-                month = VSb.M(data, start + 2);
-                day = VSb.M(data, start + 3);
+                year = ByteInput.S(data, start);
+                month = ByteInput.M(data, start + 2);
+                day = ByteInput.M(data, start + 3);
             }
             if (hasTime)
             {
-                hour = VSb.M(data, start + 4);
-                minute = VSb.M(data, start + 5);
-                second = VSb.M(data, start + 6);
+                hour = ByteInput.M(data, start + 4);
+                minute = ByteInput.M(data, start + 5);
+                second = ByteInput.M(data, start + 6);
             }
             if (hasFraction)
             {
-                microseconds = VSb.x(data, start + 7);
+                microseconds = ByteInput.x(data, start + 7);
             }
 
             DateTime dateTime = new DateTime(year, month, day, hour, minute, second);
@@ -243,25 +243,25 @@ namespace sr240k
                 hasFraction = true;
             }
 
-            qII builder = new qII();
+            SqlTextBuilder builder = new SqlTextBuilder();
             if (hasDate)
             {
-                builder.Xc(Pad(VSb.S(data, start), 4)).Xc("-");
-                builder.Xc(Pad(VSb.M(data, start + 2), 2)).Xc("-");
-                builder.Xc(Pad(VSb.M(data, start + 3), 2));
+                builder.Xc(Pad(ByteInput.S(data, start), 4)).Xc("-");
+                builder.Xc(Pad(ByteInput.M(data, start + 2), 2)).Xc("-");
+                builder.Xc(Pad(ByteInput.M(data, start + 3), 2));
             }
             if (hasTime)
             {
                 builder.Xc(" ");
-                builder.Xc(Pad(VSb.M(data, start + 4), 2)).Xc(":");
-                builder.Xc(Pad(VSb.M(data, start + 5), 2)).Xc(":");
-                builder.Xc(Pad(VSb.M(data, start + 6), 2));
+                builder.Xc(Pad(ByteInput.M(data, start + 4), 2)).Xc(":");
+                builder.Xc(Pad(ByteInput.M(data, start + 5), 2)).Xc(":");
+                builder.Xc(Pad(ByteInput.M(data, start + 6), 2));
             }
             if (hasFraction)
             {
                 builder.Xc(".");
                 // Microseconds are padded to six digits, for example 5000 gives "005000".
-                builder.Xc(Pad(VSb.x(data, start + 7), 6));
+                builder.Xc(Pad(ByteInput.x(data, start + 7), 6));
             }
             return builder.ToString();
         }

@@ -9,7 +9,7 @@ namespace sr240k
     /// </summary>
     internal sealed class EncodedTextColumnValue : IColumnValue
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -19,7 +19,7 @@ namespace sr240k
 
         private bool isNull;
 
-        public EncodedTextColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter)
+        public EncodedTextColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter)
         {
             this.encoding = encoding;
             this.column = columninfo;

@@ -7,7 +7,7 @@ namespace sr240k
     /// </summary>
     internal sealed class Int16ColumnValue : IColumnValue, VY
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -19,7 +19,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public Int16ColumnValue(string charset, ColumnInfo columninfo, nI converter)
+        public Int16ColumnValue(string charset, ColumnInfo columninfo, ValueConverter converter)
         {
             this.parser = new WK(charset, this);
 
@@ -74,10 +74,10 @@ namespace sr240k
                         this.isNull = true;
                         return;
                     case 1:
-                        this.value = (short)VSb.M(buffer, offset);
+                        this.value = (short)ByteInput.M(buffer, offset);
                         return;
                     case 2:
-                        this.value = (short)VSb.S(buffer, offset);
+                        this.value = (short)ByteInput.S(buffer, offset);
                         break;
                 }
             }

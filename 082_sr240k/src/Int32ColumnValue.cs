@@ -7,7 +7,7 @@ namespace sr240k
     /// </summary>
     internal sealed class Int32ColumnValue : IColumnValue, VY
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -21,7 +21,7 @@ namespace sr240k
 
         private bool isUnsigned;
 
-        public Int32ColumnValue(string charset, ColumnInfo columninfo, nI converter, bool unsigned)
+        public Int32ColumnValue(string charset, ColumnInfo columninfo, ValueConverter converter, bool unsigned)
         {
             this.parser = new WK(charset, this);
 
@@ -80,13 +80,13 @@ namespace sr240k
                         this.isNull = true;
                         return;
                     case 1:
-                        this.value = VSb.M(buffer, offset);
+                        this.value = ByteInput.M(buffer, offset);
                         return;
                     case 2:
-                        this.value = VSb.S(buffer, offset);
+                        this.value = ByteInput.S(buffer, offset);
                         return;
                     case 4:
-                        this.value = VSb.x(buffer, offset);
+                        this.value = ByteInput.x(buffer, offset);
                         break;
                 }
             }

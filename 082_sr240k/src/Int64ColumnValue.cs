@@ -7,7 +7,7 @@ namespace sr240k
     /// </summary>
     internal sealed class Int64ColumnValue : IColumnValue, VY
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -21,7 +21,7 @@ namespace sr240k
 
         private bool isUnsigned;
 
-        public Int64ColumnValue(string charset, ColumnInfo columninfo, nI converter, bool unsigned)
+        public Int64ColumnValue(string charset, ColumnInfo columninfo, ValueConverter converter, bool unsigned)
         {
             this.parser = new WK(charset, this);
 
@@ -78,10 +78,10 @@ namespace sr240k
                         this.isNull = true;
                         return;
                     case 1:
-                        this.value = VSb.M(buffer, offset);
+                        this.value = ByteInput.M(buffer, offset);
                         return;
                     case 2:
-                        this.value = VSb.S(buffer, offset);
+                        this.value = ByteInput.S(buffer, offset);
                         return;
                     case 4:
                         // Four-byte binary values are read unsigned, so 0xFFFFFFFF gives
@@ -89,7 +89,7 @@ namespace sr240k
                         this.value = ReadUInt32(buffer, offset);
                         return;
                     case 8:
-                        this.value = VSb.O(buffer, offset);
+                        this.value = ByteInput.O(buffer, offset);
                         break;
                 }
             }

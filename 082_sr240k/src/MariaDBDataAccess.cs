@@ -24,18 +24,18 @@ namespace sr240k
         {
             // Both foreign-key templates leave {0} for a schema predicate and {1} for a table
             // predicate. GetForeignKeys fills them with Wr.UU and puts the literal "1" where there
-            // is no filter, so the WHERE clause always stays valid SQL. The VUn.u switch decides
+            // is no filter, so the WHERE clause always stays valid SQL. The ClientPackets.u switch decides
             // whether the database name goes into the *_SCHEM columns, with *_CAT as NULL, or the
             // other way round. It must match the same switch used by every other metadata method.
             this.sqlForeignKeysQuery_double_evaluation =
                 "SELECT " +
-                    (VUn.u(this.dataConnection) ? "NULL" : "A.REFERENCED_TABLE_SCHEMA") +
+                    (ClientPackets.u(this.dataConnection) ? "NULL" : "A.REFERENCED_TABLE_SCHEMA") +
                     " AS PKTABLE_CAT, " +
-                    (VUn.u(this.dataConnection) ? "A.REFERENCED_TABLE_SCHEMA" : "NULL") +
+                    (ClientPackets.u(this.dataConnection) ? "A.REFERENCED_TABLE_SCHEMA" : "NULL") +
                     " AS PKTABLE_SCHEM, A.REFERENCED_TABLE_NAME AS PKTABLE_NAME, A.REFERENCED_COLUMN_NAME AS PKCOLUMN_NAME, " +
-                    (VUn.u(this.dataConnection) ? "NULL" : "A.TABLE_SCHEMA") +
+                    (ClientPackets.u(this.dataConnection) ? "NULL" : "A.TABLE_SCHEMA") +
                     " AS FKTABLE_CAT, " +
-                    (VUn.u(this.dataConnection) ? "A.TABLE_SCHEMA" : "NULL") +
+                    (ClientPackets.u(this.dataConnection) ? "A.TABLE_SCHEMA" : "NULL") +
                     " AS FKTABLE_SCHEM, A.TABLE_NAME AS FKTABLE_NAME, A.COLUMN_NAME AS FKCOLUMN_NAME, A.CONSTRAINT_NAME AS FK_NAME, " +
                     "(SELECT CONSTRAINT_NAME FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS WHERE TABLE_SCHEMA = A.REFERENCED_TABLE_SCHEMA AND TABLE_NAME = A.REFERENCED_TABLE_NAME AND CONSTRAINT_TYPE IN ('UNIQUE', 'PRIMARY KEY') LIMIT 1) AS PK_NAME, " +
                     "A.ORDINAL_POSITION AS KEY_SEQ " +
@@ -46,13 +46,13 @@ namespace sr240k
             // REFERENCED_COLUMN_NAME being non-null and always returns NULL for PK_NAME.
             this.sqlForeignKeysQuery_single_evaluation =
                 "SELECT " +
-                    (VUn.u(this.dataConnection) ? "NULL" : "A.REFERENCED_TABLE_SCHEMA") +
+                    (ClientPackets.u(this.dataConnection) ? "NULL" : "A.REFERENCED_TABLE_SCHEMA") +
                     " AS PKTABLE_CAT, " +
-                    (VUn.u(this.dataConnection) ? "A.REFERENCED_TABLE_SCHEMA" : "NULL") +
+                    (ClientPackets.u(this.dataConnection) ? "A.REFERENCED_TABLE_SCHEMA" : "NULL") +
                     " AS PKTABLE_SCHEM, A.REFERENCED_TABLE_NAME AS PKTABLE_NAME, A.REFERENCED_COLUMN_NAME AS PKCOLUMN_NAME, " +
-                    (VUn.u(this.dataConnection) ? "NULL" : "A.TABLE_SCHEMA") +
+                    (ClientPackets.u(this.dataConnection) ? "NULL" : "A.TABLE_SCHEMA") +
                     " AS FKTABLE_CAT, " +
-                    (VUn.u(this.dataConnection) ? "A.TABLE_SCHEMA" : "NULL") +
+                    (ClientPackets.u(this.dataConnection) ? "A.TABLE_SCHEMA" : "NULL") +
                     " AS FKTABLE_SCHEM, A.TABLE_NAME AS FKTABLE_NAME, A.COLUMN_NAME AS FKCOLUMN_NAME, A.CONSTRAINT_NAME AS FK_NAME, NULL AS PK_NAME, " +
                     "A.ORDINAL_POSITION AS KEY_SEQ " +
                     "FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE A " +
@@ -228,7 +228,7 @@ namespace sr240k
 
         /// <summary>
         /// Azure schemes without a token return an empty list when initiateoauth is OFF, and throw
-        /// otherwise. When VUn.u holds, databases are reported as schemas, so no catalogs are
+        /// otherwise. When ClientPackets.u holds, databases are reported as schemas, so no catalogs are
         /// listed.
         /// </summary>
         public EvdeFen.Sql.CatalogInfo[] GetCatalogs()
@@ -253,7 +253,7 @@ namespace sr240k
 
             checkConnection(connection);
 
-            if (VUn.u(this.dataConnection))
+            if (ClientPackets.u(this.dataConnection))
                 return new CatalogInfo[0];
 
             return getMySqlCatalogs();
@@ -261,7 +261,7 @@ namespace sr240k
 
 
         /// <summary>
-        /// Only when VUn.u holds does this return anything: each database from SHOW DATABASES
+        /// Only when ClientPackets.u holds does this return anything: each database from SHOW DATABASES
         /// becomes a schema with no catalog.
         /// </summary>
         public EvdeFen.Sql.SchemaInfo[] GetSchemas(string strCatalog)
@@ -288,7 +288,7 @@ namespace sr240k
 
             OtW<SchemaInfo> schemas = new OtW<SchemaInfo>();
 
-            if (VUn.u(this.dataConnection))
+            if (ClientPackets.u(this.dataConnection))
             {
                 CatalogInfo[] catalogs = getMySqlCatalogs();
                 foreach (CatalogInfo catalog in catalogs)
@@ -330,9 +330,9 @@ namespace sr240k
 
             checkConnection(connection);
 
-            // The name filter uses the schema argument when VUn.u holds and the catalog argument
+            // The name filter uses the schema argument when ClientPackets.u holds and the catalog argument
             // otherwise. It falls back to the connection's current database.
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
@@ -343,7 +343,7 @@ namespace sr240k
             else if (Wr.Ol("SYSTEM VIEW", tableType))
                 sqlFilter = "TABLE_TYPE='SYSTEM VIEW'";
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             query.Xc("SELECT TABLE_CATALOG AS `catalog`, TABLE_SCHEMA AS `schema`, TABLE_NAME AS `name`, TABLE_COMMENT AS `remarks` FROM INFORMATION_SCHEMA.TABLES");
             if (!Wr.ri(sqlFilter))
                 query.Xc(" WHERE ").Xc(sqlFilter);
@@ -369,7 +369,7 @@ namespace sr240k
                     // Index 1 is the TABLE_SCHEMA column, 2 TABLE_NAME and 3 TABLE_COMMENT. Every
                     // row is reported with the type "TABLE".
                     string tempCatalog = (string)dataReader.GetValue(nCatalogIndex, 16);
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         catalog = null;
                         schema = tempCatalog;
@@ -408,12 +408,12 @@ namespace sr240k
 
             checkConnection(connection);
 
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             query.Xc("select TABLE_CATALOG AS `catalog`, TABLE_SCHEMA AS `schema`, TABLE_NAME AS `name`, IS_UPDATABLE, VIEW_DEFINITION AS definition" +
                     " FROM INFORMATION_SCHEMA.VIEWS");
 
@@ -438,7 +438,7 @@ namespace sr240k
                 {
                     // Index 1 is the TABLE_SCHEMA column and 2 TABLE_NAME.
                     string tempCatalog = (string)dbmetaSet1.GetValue(nCatalogIndex, 16);
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         catalog = null;
                         schema = tempCatalog;
@@ -480,12 +480,12 @@ namespace sr240k
 
             checkConnection(connection);
 
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = connection.M();
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             query.Xc("SELECT c.TABLE_SCHEMA AS `catalogname`, c.TABLE_NAME AS `tablename`, c.COLUMN_NAME AS `columnname`, " +
                 "c.DATA_TYPE AS `datatype`, c.COLUMN_TYPE AS `columntype`, c.IS_NULLABLE, c.COLUMN_KEY, c.CHARACTER_MAXIMUM_LENGTH as `columnsize`, " +
                 "c.NUMERIC_PRECISION as `precision`, c.NUMERIC_SCALE as `scale`, c.EXTRA as `extra`, c.COLUMN_COMMENT as `description`, s.INDEX_NAME " +
@@ -512,17 +512,17 @@ namespace sr240k
             string strDescription;
 
             EvdeFen.Sql.ColumnInfo[] result;
-            ML typeMap = null;
+            INumericTypeSizes typeMap = null;
 
             // Column sizes for the numeric types come from the connection's type map when it is an
-            // rr, and from a default MG otherwise.
+            // rr, and from a default NumericTypeSizes otherwise.
             if (this.dataConnection is rr)
             {
                 typeMap = ((rr)this.dataConnection).OE();
             }
             else
             {
-                typeMap = new MG(null);
+                typeMap = new NumericTypeSizes(null);
             }
 
             MariaDBStatement stmt = new MariaDBStatement(query.ToString(), 1, this.connection);
@@ -538,7 +538,7 @@ namespace sr240k
                 {
                     strType = ((string)dataReader.GetValue(nTypeName, 16)).ToUpper();
 
-                    int type = VUI.w(strType, bUnsigned);
+                    int type = ServerPackets.w(strType, bUnsigned);
 
                     string strDataType = strType;
                     strDataType = strDataType.ToLower();
@@ -559,7 +559,7 @@ namespace sr240k
                     string cat;
                     string schem;
 
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         cat = null;
                         schem = strCatalogName;
@@ -677,7 +677,7 @@ namespace sr240k
                         case 249:
                         case 253:
                         case 254:
-                            // The unsigned flag from VUI.w switches text-like types from 16 to 1.
+                            // The unsigned flag from ServerPackets.w switches text-like types from 16 to 1.
                             if (!bUnsigned[0])
                             {
                                 tyInt = 16;
@@ -824,12 +824,12 @@ namespace sr240k
 
             checkConnection(connection);
 
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             // ORDER BY NON_UNIQUE lists unique indexes first, then each index by name and column
             // sequence.
             query.Xc("SELECT `TABLE_SCHEMA` AS `TABLE_CAT`, NULL AS `TABLE_SCHEM`, `TABLE_NAME`, `NON_UNIQUE`, NULL AS `INDEX_QUALIFIER`, `INDEX_NAME`, 3 AS `TYPE`, `SEQ_IN_INDEX` AS `ORDINAL_POSITION`, `COLUMN_NAME`, `COLLATION` AS `ASC_OR_DESC`, `CARDINALITY`, 0 AS `PAGES`, NULL AS `FILTER_CONDITION` FROM `INFORMATION_SCHEMA`.`STATISTICS` ");
@@ -856,7 +856,7 @@ namespace sr240k
                 while (dataReader.Next())
                 {
                     string tempCat = (string)dataReader.GetValue(nCatalog, 16);
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         strCatalogName = null;
                         strSchemaName = tempCat;
@@ -933,12 +933,12 @@ namespace sr240k
 
             checkConnection(connection);
 
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             // Only the routine kind and schema filter the query. The name pattern is not applied.
             query.Xc("SELECT routine_name as name, routine_schema as `schema`, routine_type as type, routine_catalog as catalog FROM INFORMATION_SCHEMA.Routines WHERE ROUTINE_TYPE=");
             if (bFunction)
@@ -969,7 +969,7 @@ namespace sr240k
                 while (dataReader.Next())
                 {
                     string tempName = (string)dataReader.GetValue(nProcedureSchem, 16);
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         strCatalogName = null;
                         strSchemaName = tempName;
@@ -1106,7 +1106,7 @@ namespace sr240k
         private StatementType getStatementType(MariaDBStatement stmt)
         {
             SQLQuery query = stmt.GetQuery();
-            VbD resultMeta = (VbD)stmt.w();
+            ServerPreparedStatement resultMeta = (ServerPreparedStatement)stmt.w();
 
             EvdeFen.Sql.StatementType result;
 
@@ -1134,7 +1134,7 @@ namespace sr240k
 
             // The kill helper is bound to this connection's hQ() value. The kill statement is
             // registered with the connection's protocol channel together with the statement type.
-            VbX thrKill = new VbX(dataConnection, conn.hQ());
+            QueryTimeoutKiller thrKill = new QueryTimeoutKiller(dataConnection, conn.hQ());
 
             Timer t = new Timer(new TimerCallback(TimerProc), null, 1000 * nTimeout, Timeout.Infinite);
 
@@ -1143,8 +1143,8 @@ namespace sr240k
                 thrKill.J();
             }
 
-            VbA killStmt =
-                new VbA();
+            StatementTimeoutWatcher killStmt =
+                new StatementTimeoutWatcher();
             killStmt.M(thrKill);
             killStmt.R(statementType);
             thrKill.x(killStmt);
@@ -1172,7 +1172,7 @@ namespace sr240k
             // Non-null metadata from w() means the statement was prepared. It then runs by
             // statement id: SELECTs through GetSelectResult and everything else through
             // ExecuteDML.
-            VbD rsmd = (VbD)stmt.w();
+            ServerPreparedStatement rsmd = (ServerPreparedStatement)stmt.w();
 
             if (rsmd != null)
             {
@@ -1275,7 +1275,7 @@ namespace sr240k
                                     identity = dataReader.f().ToString();
                                 }
 
-                                IL keyEnum = null;
+                                TableColumns keyEnum = null;
                                 EvdeFen.Sql.ColumnInfo[] identityInfo = null;
 
                                 // The table's columns are fetched only when the server reported an
@@ -1285,7 +1285,7 @@ namespace sr240k
                                 {
                                     EvdeFen.Sql.SqlTable insertTable = query.GetQuery().GetInsert().GetTable();
                                     identityInfo = this.dataConnection.GetColumns(insertTable.GetCatalog(), insertTable.GetSchema(), insertTable.GetName());
-                                    keyEnum = new IL(identityInfo);
+                                    keyEnum = new TableColumns(identityInfo);
                                 }
 
                                 HandleBatchedIdentity(query.GetQuery(), rowsAffected, identity, identityInfo);
@@ -1463,7 +1463,7 @@ namespace sr240k
 
                 if (value.IsParameter())
                 {
-                    EvdeFen.Sql.QueryParameter param = LL.P(parameters, value.GetParameterName());
+                    EvdeFen.Sql.QueryParameter param = ParameterBinder.P(parameters, value.GetParameterName());
                     if (param != null)
                         target.Add(param);
                     else if (Wr.Og(this.dataConnection.GetConnectionProperty("AllowUserVariables"), false))
@@ -1517,7 +1517,7 @@ namespace sr240k
 
                 if (value.IsParameter())
                 {
-                    EvdeFen.Sql.QueryParameter param = LL.P(parameters, value.GetParameterName());
+                    EvdeFen.Sql.QueryParameter param = ParameterBinder.P(parameters, value.GetParameterName());
                     if (param != null)
                         target.Add(param);
                     else if (Wr.Og(this.dataConnection.GetConnectionProperty("AllowUserVariables"), false))
@@ -1782,12 +1782,12 @@ namespace sr240k
 
             checkConnection(connection);
 
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             query.Xc("SELECT `p`.`SPECIFIC_SCHEMA` AS `catalogname`, `p`.`SPECIFIC_NAME` AS `procname`, `p`.`PARAMETER_NAME` AS `parametername`, `p`.`PARAMETER_MODE` AS `parametermode`, `p`.`DATA_TYPE` AS `datatype`, `p`.`CHARACTER_MAXIMUM_LENGTH` AS `charactermaximumlength`, `p`.`NUMERIC_PRECISION` AS `numericprecision`, `p`.`NUMERIC_SCALE` AS `numericscale`");
             if (fsp)
             {
@@ -1840,14 +1840,14 @@ namespace sr240k
                 while (dataReader.Next())
                 {
                     strTypeName = ((string)dataReader.GetValue(nDataType, 16)).ToUpper();
-                    type = VUI.w(strTypeName, bUnsigned);
+                    type = ServerPackets.w(strTypeName, bUnsigned);
 
                     string strDataType = strTypeName;
                     strDataType = strDataType.ToLower();
                     strColumnName = (string)dataReader.GetValue(nColumnName, 16);
                     string strProcedureName = (string)dataReader.GetValue(nProcedureName, 16);
                     string tempCat = (string)dataReader.GetValue(nCatalog, 16);
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         strCatalogName = null;
                         strName = tempCat;
@@ -2041,11 +2041,11 @@ namespace sr240k
         /// <summary>
         /// Builds parameter info from the connection's own routine lookup, Q(). Positions start at
         /// 0 for both procedures and functions. Size, precision and scale are the three entries
-        /// returned by VUn.t.
+        /// returned by ClientPackets.t.
         /// </summary>
         protected internal EvdeFen.Sql.SpParameterInfo[] GetRoutineParameters(string strCatalog, string strSchema, string strSpec, bool bFunction)
         {
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
@@ -2061,16 +2061,16 @@ namespace sr240k
                 else
                     routineType = "PROCEDURE";
 
-                qIV<VUL> routineParameters = this.connection.Q(EvdeFen.Sql.SqlTable.CreateBuilder(database, null, strSpec).Build(), routineType);
+                qIV<RoutineParameter> routineParameters = this.connection.Q(EvdeFen.Sql.SqlTable.CreateBuilder(database, null, strSpec).Build(), routineType);
                 int nPosition = 0;
                 string tempCat = database;
 
-                foreach (VUL routineParameter in routineParameters)
+                foreach (RoutineParameter routineParameter in routineParameters)
                 {
                     string strParameterName = routineParameter.J();
                     string strCatalogName;
                     string strName;
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         strCatalogName = null;
                         strName = tempCat;
@@ -2101,9 +2101,9 @@ namespace sr240k
 
                     // Parameter directions map as Input 1, InputOutput 2, Output 4, ReturnValue 5.
                     // Any other direction keeps 1.
-                    int dataType = VUI.u(routineParameter.P());
+                    int dataType = ServerPackets.u(routineParameter.P());
                     string strTypeName = routineParameter.R();
-                    int[] sizes = VUn.t(strTypeName, routineParameter.d(), routineParameter.v(), routineParameter.t());
+                    int[] sizes = ClientPackets.t(strTypeName, routineParameter.d(), routineParameter.v(), routineParameter.t());
 
                     EvdeFen.Sql.SpParameterInfo info = new EvdeFen.Sql.SpParameterInfo(nPosition++, strSpec + "." + strParameterName, strCatalogName, strName, strProcedureName,
                         strParameterName, parType, dataType, sizes[0], sizes[1], sizes[2], true, false, strTypeName, null, null);
@@ -2241,15 +2241,15 @@ namespace sr240k
         /// </summary>
         private EvdeFen.Sql.IResultSet GetSelectResult(MariaDBProtocolConnection conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.ColumnInfo[] columns)
         {
-            VbY protocol = conn.i();
+            SessionState protocol = conn.i();
             MariaDBTransport channel = protocol.J();
             VSt packet = new VSK();
             EvdeFen.Sql.IResultSet result;
 
             try
             {
-                VUI.O(packet, statementId, parameters, protocol.b());
-                byte[] data = VUI.Q(packet.sj(), 0);
+                ServerPackets.O(packet, statementId, parameters, protocol.b());
+                byte[] data = ServerPackets.Q(packet.sj(), 0);
                 MariaDBPacketReader response = channel.Y(data, true);
                 if (response == null)
                     throw new YS("Statement", "No expected response packet from server.");
@@ -2273,28 +2273,28 @@ namespace sr240k
 
         /// <summary>
         /// The response header 0 is an OK packet, and 255 is an error packet. Error 1053 is raised
-        /// as OPb and every other error as YS. Any other header falls through and returns null.
+        /// as ServerShutdownException and every other error as YS. Any other header falls through and returns null.
         /// </summary>
         private EvdeFen.Sql.IResultSet ExecuteDML(MariaDBProtocolConnection conn, int statementId, EvdeFen.Sql.QueryParameterCollection parameters, EvdeFen.Sql.SqlTable table, EvdeFen.Sql.ColumnInfo[] columns)
         {
-            VbY protocol = conn.i();
+            SessionState protocol = conn.i();
             MariaDBTransport channel = protocol.J();
             VSt packet = new VSK();
 
             try
             {
-                VUI.O(packet, statementId, parameters, protocol.b());
-                byte[] data = VUI.Q(packet.sj(), 0);
+                ServerPackets.O(packet, statementId, parameters, protocol.b());
+                byte[] data = ServerPackets.Q(packet.sj(), 0);
                 MariaDBPacketReader response = channel.Y(data, true);
                 if (response == null)
                     throw new YS("Statement", "No expected response packet from server.");
 
                 byte[] payload = response.Y(true);
-                int header = VUI.S(payload);
+                int header = ServerPackets.S(payload);
 
                 if (header == 0)
                 {
-                    VPE okPacket = VUI.f(new VSP(payload), protocol.R(), protocol.ql());
+                    OkPacket okPacket = ServerPackets.f(new VSP(payload), protocol.R(), protocol.ql());
                     // A positive f() on the OK packet is the last insert id. The columns are
                     // fetched only if the caller did not supply them.
                     if (okPacket.f() > 0)
@@ -2302,7 +2302,7 @@ namespace sr240k
                         if (table != null && columns == null)
                             columns = this.dataConnection.GetColumns(table.GetCatalog(), table.GetSchema(), table.GetName());
 
-                        return new MariaDBMessageResultSet(okPacket.S(), columns == null ? null : new IL(columns), okPacket.f().ToString());
+                        return new MariaDBMessageResultSet(okPacket.S(), columns == null ? null : new TableColumns(columns), okPacket.f().ToString());
                     }
 
                     return new MariaDBMessageResultSet(okPacket.S());
@@ -2310,9 +2310,9 @@ namespace sr240k
 
                 if (header == 255)
                 {
-                    VPc errorPacket = VUI.O(new VSP(payload), protocol.R(), protocol.ql());
+                    VPc errorPacket = ServerPackets.O(new VSP(payload), protocol.R(), protocol.ql());
                     if (errorPacket.t() == 1053)
-                        throw new OPb("Statement", errorPacket.d());
+                        throw new ServerShutdownException("Statement", errorPacket.d());
 
                     throw new YS("Statement", errorPacket.n());
                 }
@@ -2591,17 +2591,17 @@ namespace sr240k
                     prepStmt = new MariaDBStatement(sqlQuery.GetOriginal(), 1, this.connection);
                 }
 
-                // The executor kind, VUP or VUU, depends on the protocol flag v().
+                // The executor kind, RewritingBatchExecutor or SingleRowBatchExecutor, depends on the protocol flag v().
                 if (this.connection.i().v())
                 {
-                    current = new VUP(prepStmt, sqlQuery);
+                    current = new RewritingBatchExecutor(prepStmt, sqlQuery);
                 }
                 else
                 {
-                    current = new VUU(prepStmt, sqlQuery);
+                    current = new SingleRowBatchExecutor(prepStmt, sqlQuery);
                 }
 
-                current.f(VUn.u(this.dataConnection));
+                current.f(ClientPackets.u(this.dataConnection));
                 nExecuter.Add(current);
             }
 
@@ -2790,12 +2790,12 @@ namespace sr240k
 
             OtW<EvdeFen.Sql.PrimaryKeyInfo> backingArray = new OtW<EvdeFen.Sql.PrimaryKeyInfo>();
 
-            string database = VUn.u(this.dataConnection) ? strSchema : strCatalog;
+            string database = ClientPackets.u(this.dataConnection) ? strSchema : strCatalog;
 
             if (database == null)
                 database = this.connection.M();
 
-            qII query = new qII();
+            SqlTextBuilder query = new SqlTextBuilder();
             // Rows are ordered by column name, not by key sequence. The key sequence is carried in
             // each row instead.
             query.Xc("SELECT DISTINCT c.TABLE_SCHEMA AS `catalogname`, c.TABLE_NAME AS `tablename`, c.COLUMN_NAME AS `columnname`, " +
@@ -2834,7 +2834,7 @@ namespace sr240k
                     ksq = Wr.Oq((string)dataReader.GetValue(nKeySeq, 16), -1);
                     keyName = (string)dataReader.GetValue(nKeyName, 16);
 
-                    if (VUn.u(this.dataConnection))
+                    if (ClientPackets.u(this.dataConnection))
                     {
                         catName = null;
                         scName = tempCat;
@@ -2889,7 +2889,7 @@ namespace sr240k
             // on the referencing (child) side.
             if (type == 2)
             {
-                string whereClause = VUn.u(this.dataConnection) ?
+                string whereClause = ClientPackets.u(this.dataConnection) ?
                         (Wr.ri(strSchema) ? "1" : ("A.REFERENCED_TABLE_SCHEMA = " + SqlQuote(strSchema, "'"))) :
                         (Wr.ri(strCatalog) ? "1" : ("A.REFERENCED_TABLE_SCHEMA = " + SqlQuote(strCatalog, "'")));
 
@@ -2900,7 +2900,7 @@ namespace sr240k
             }
             else
             {
-                string whereClause = VUn.u(this.dataConnection) ?
+                string whereClause = ClientPackets.u(this.dataConnection) ?
                         (Wr.ri(strSchema) ? "1" : ("A.TABLE_SCHEMA = " + SqlQuote(strSchema, "'"))) :
                         (Wr.ri(strCatalog) ? "1" : ("A.TABLE_SCHEMA = " + SqlQuote(strCatalog, "'")));
 

@@ -9,7 +9,7 @@ namespace sr240k {
     /// </summary>
     class MariaDBMessageResultSet:ResultSetBase {
         public MariaDBMessageResultSet(Int32 rowsAffected):this(rowsAffected, null, null) {}
-        public MariaDBMessageResultSet(Int32 rowsAffected, IL columnList, String value) {
+        public MariaDBMessageResultSet(Int32 rowsAffected, TableColumns columnList, String value) {
             this.rowsAffected=rowsAffected;
             OtW<ColumnInfo> e=new OtW<ColumnInfo>();
             Int32 f;

@@ -201,7 +201,7 @@ namespace sr240k {
         OtW<Byte[]> packets;
         Byte[] buffer;
         Int32 length, pendingPacketLength, bufferedBytes=0, timeout=0;
-        Int64 maxPacketSize=VUI.C;
+        Int64 maxPacketSize=ServerPackets.C;
         VbV listener;
         readonly Object sync=new Object();
         Boolean full=false;

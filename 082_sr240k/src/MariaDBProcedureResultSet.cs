@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace sr240k {
     class MariaDBProcedureResultSet:MariaDBResultSet, ISPResultSet {
-        OtD outputParameters;
+        OutputParameterList outputParameters;
         IResultSet outputValues;
         QueryParameterCollection parameters;
         public MariaDBProcedureResultSet(MariaDBStatement statement, MariaDBProtocolConnection connection):base(statement, connection) {}
@@ -18,15 +18,15 @@ namespace sr240k {
         IResultSet QueryOutputParameters(QueryParameterCollection value) {
             IResultSet result=null;
             Boolean first, hasOutput;
-            qII query;
-            VUr log;
-            VbY context;
+            SqlTextBuilder query;
+            ConnectionLog log;
+            SessionState context;
             MariaDBResultSet resultSet;
-            VUE executor;
+            QueryCommand executor;
             if(value!=null) {
                 first=true;
                 hasOutput=false;
-                query=new qII("SELECT ");
+                query=new SqlTextBuilder("SELECT ");
                 foreach(QueryParameter p in value) {
                     // Directions 1 and 2 are fetched back. Each is read as a session variable
                     // "@name AS name" in one SELECT.
@@ -48,7 +48,7 @@ namespace sr240k {
                     context=y;
                     if(log!=null) log.H(2, "MySQLQuerySPResult", "Retrieve Stored Procedure Out Parameters");
                     resultSet=new MariaDBResultSet(null, this.A);
-                    executor=new VUE();
+                    executor=new QueryCommand();
                     executor.S(context, query.ToString(), log);
                     executor.O(resultSet);
                     result=resultSet;
@@ -88,7 +88,7 @@ namespace sr240k {
             return c;
         }
         protected internal override Boolean Ic(Byte[] packet) {
-            VPE h=VUI.f(new VSP(packet), y.R(), y.ql());
+            OkPacket h=ServerPackets.f(new VSP(packet), y.R(), y.ql());
             // Reads the status packet. A count of zero is stored as null.
             dfh=h.t(8);
             W=h.S();
@@ -109,7 +109,7 @@ namespace sr240k {
             Int32 h;
             ColumnInfo column;
             if(outputParameters==null) {
-                outputParameters=new OtD();
+                outputParameters=new OutputParameterList();
                 try {
                     while(NextResult()) {}
                     outputValues=QueryOutputParameters(parameters);

@@ -6,7 +6,7 @@ namespace sr240k
 	internal class MariaDBProtocolConnection : VUc
 	{
 		private EvdeFen.Sql.IDataConnection connection;
-		private VbY session;
+		private SessionState session;
 		private qZV server = new qZV();
 		private qZV database = new qZV();
 		private qZV user = new qZV();
@@ -39,15 +39,15 @@ namespace sr240k
 		private int timeout;
 		private int netWriteTimeout = -1;
 		private int waitTimeout = -1;
-		private VUr logger;
+		private ConnectionLog logger;
 		private int serverCharsetId;
 		private qIV<VUG> routineParameterCache;
 		private bool userFlag = false;
 		private qZV integratedUser = new qZV();
 		private qZV domain = new qZV();
 		private bool extraOption = false;
-		private nI primaryInfo;
-		private nI secondaryInfo;
+		private ValueConverter primaryInfo;
+		private ValueConverter secondaryInfo;
 		private string serverVersionText = null;
 		private int ntlmVersion;
 		private int majorVersion;
@@ -80,7 +80,7 @@ namespace sr240k
 			}
 			else
 			{
-				this.primaryInfo = nI.F.x();
+				this.primaryInfo = ValueConverter.F.x();
 				this.primaryInfo.qU(this.connection.z().R());
 			}
 			this.C(host, port, databaseName, userName, userPassword, useSshTunnel, sshHost, sshPort, sshUser, sshPassword, sshOption, transportOption);
@@ -102,7 +102,7 @@ namespace sr240k
 			this.convertDateTimeToGmt = false;
 			this.zeroDatesToNull = false;
 			this.replaceInvalidDatesWithNull = false;
-			this.maxPacketSize = (int)VUI.C;
+			this.maxPacketSize = (int)ServerPackets.C;
 			this.sslClientCert = null;
 			this.sslClientCertPassword = null;
 			this.sslClientCertSubject = "*";
@@ -121,11 +121,11 @@ namespace sr240k
 			this.firewallPort = 0;
 			this.firewallType = 0;
 			this.timeout = 30;
-			this.session = new VbY();
+			this.session = new SessionState();
 			this.session.P(763527);
 			this.session.R(0);
 			this.serverCharsetId = 0;
-			this.logger = new VUr(this.connection.GetLogger());
+			this.logger = new ConnectionLog(this.connection.GetLogger());
 			this.transport = new MariaDBTransport(this.server.C(), this.port);
 			this.transport.tM(transportOption);
 			if (this.connection is OM)
@@ -152,17 +152,17 @@ namespace sr240k
 			this.routineParameterCache = new qIV<VUG>();
 		}
 
-		internal VbY i()
+		internal SessionState i()
         {
 			return this.session;
 		}
 
-		public nI K()
+		public ValueConverter K()
         {
 			return this.primaryInfo;
 		}
 
-		public nI b()
+		public ValueConverter b()
         {
 			return this.secondaryInfo;
 		}
@@ -451,7 +451,7 @@ namespace sr240k
 				try
 				{
 					PacketWriter quitPacket = new PacketWriter();
-					VUn.C(quitPacket);
+					ClientPackets.C(quitPacket);
 					MariaDBProtocolConnection.SendPacket(activeTransport, quitPacket, 0, false);
 				}
 				catch (System.Exception ex)
@@ -471,7 +471,7 @@ namespace sr240k
 			target.Y(data, flush);
 		}
 
-		private void LoadRoutineParameters(EvdeFen.Sql.SqlTable table, string kind, qIV<VUL> parameters)
+		private void LoadRoutineParameters(EvdeFen.Sql.SqlTable table, string kind, qIV<RoutineParameter> parameters)
         {
 			qZV sql = new qZV();
 			sql.d("SHOW CREATE ");
@@ -479,7 +479,7 @@ namespace sr240k
 			sql.t(" ");
 			sql.t(table.GetFullName('`'));
 			parameters.Clear();
-			VUE command = new VUE();
+			QueryCommand command = new QueryCommand();
 			command.S(this.session, sql.C(), this.GetActiveLogger());
 			MariaDBResultSet reader = new MariaDBResultSet(null, this);
 			try
@@ -513,7 +513,7 @@ namespace sr240k
 			}
 		}
 
-		public qIV<VUL> Q(EvdeFen.Sql.SqlTable table, string kind)
+		public qIV<RoutineParameter> Q(EvdeFen.Sql.SqlTable table, string kind)
         {
 			int index = 0;
 			while (index < this.routineParameterCache.w())
@@ -523,7 +523,7 @@ namespace sr240k
 					return entry.x();
 				index++;
 			}
-			qIV<VUL> parameters = new qIV<VUL>();
+			qIV<RoutineParameter> parameters = new qIV<RoutineParameter>();
 			VUG newEntry = new VUG();
 			this.LoadRoutineParameters(table, kind, parameters);
 			newEntry.x(table, parameters);
@@ -582,7 +582,7 @@ namespace sr240k
 			return this.connection;
 		}
 
-		internal VUr Fu()
+		internal ConnectionLog Fu()
         {
 			if (this.logger.P())
 			{
@@ -605,7 +605,7 @@ namespace sr240k
 			return result;
 		}
 
-		protected internal void S(string definition, qIV<VUL> parameters)
+		protected internal void S(string definition, qIV<RoutineParameter> parameters)
         {
 			EvdeFen.Sql.SqlTokenizer tokenizer = new EvdeFen.Sql.SqlTokenizer(definition);
 			bool found = false;
@@ -700,7 +700,7 @@ namespace sr240k
 					isUnsigned = false;
 					token = this.t(tokenizer);
 				}
-				VUL item = new VUL(name.C(), VUL.x(direction.C()), typeName.C(), isUnsigned, length, precision, scale);
+				RoutineParameter item = new RoutineParameter(name.C(), RoutineParameter.x(direction.C()), typeName.C(), isUnsigned, length, precision, scale);
 				parameters.Add(item);
 				if (token.Equals(")"))
                 {
@@ -757,18 +757,18 @@ namespace sr240k
 				this.logger.H(3, "Handshake", "Initial handshake packet is received.");
 				if (packet.Length > 5 && packet[4] == 255)
 				{
-					VPc error = VUI.O(new VSP(packet), this.session.R(), VPS.dir);
+					VPc error = ServerPackets.O(new VSP(packet), this.session.R(), ServerCharacterSets.dir);
 					if (error.t() == 1053)
 					{
-						throw new OPb("Handshake", error.d());
+						throw new ServerShutdownException("Handshake", error.d());
 					}
 					this.logger.H(3, "Handshake", error.d());
 					throw VPM.x("Handshake", error.d());
 				}
 				else
 				{
-					VPG greeting = new VPG();
-					VUn.i(packet, packetLength, greeting);
+					ServerGreeting greeting = new ServerGreeting();
+					ClientPackets.i(packet, packetLength, greeting);
 					this.serverThreadId = greeting.d();
 					this.session.R(greeting.Y());
 					this.session.e(greeting.f());
@@ -777,7 +777,7 @@ namespace sr240k
 					if (ssl)
 					{
 						PacketWriter sslRequest = new PacketWriter();
-						VUn.t(this.session.P(), this.maxPacketSize, sslRequest);
+						ClientPackets.t(this.session.P(), this.maxPacketSize, sslRequest);
 						this.logger.H(3, "Handshake", "SSL request packet is sending.");
 						MariaDBProtocolConnection.SendPacket(this.transport, sslRequest, sequence++, false);
 						this.logger.H(3, "Handshake", "Switching SSL mode.");
@@ -819,12 +819,12 @@ namespace sr240k
 						attributes = "ApplicationName:EvdeFen_EvdeFenSync," + (attributes == null ? "" : attributes);
 					}
 					OtW<string> attributeList = this.ParseConnectionAttributes(attributes);
-					VUn.C(pluginName, scramble, scramble.Length, serverCapabilities, clientCapabilities, this.maxPacketSize, this.user.C(), this.password.C(), this.database.C(), 255, this.session.v(255), attributeList, response);
+					ClientPackets.C(pluginName, scramble, scramble.Length, serverCapabilities, clientCapabilities, this.maxPacketSize, this.user.C(), this.password.C(), this.database.C(), 255, this.session.v(255), attributeList, response);
 					this.logger.H(3, "Handshake", "Handshake response packet is sending.");
 					MariaDBProtocolConnection.SendPacket(this.transport, response, sequence, true);
 					byte[] reply = this.transport.R().Y(true);
-					sequence = (byte)(VUI.Y(reply) + 1);
-					int replyType = VUI.S(reply);
+					sequence = (byte)(ServerPackets.Y(reply) + 1);
+					int replyType = ServerPackets.S(reply);
 					if (replyType == 254)
 					{
 						bool noPluginAuth = (serverCapabilities & clientCapabilities & 524288) == 0;
@@ -836,7 +836,7 @@ namespace sr240k
 						{
 							VSP switchRequest = new VSP(reply);
 							switchRequest.Is(5);
-							pluginName = VUI.L(switchRequest, VPS.dir, 1);
+							pluginName = ServerPackets.L(switchRequest, ServerCharacterSets.dir, 1);
 							if (!Wr.Ol("mysql_clear_password", pluginName) && !Wr.Ol("dialog", pluginName))
 							{
 								scramble = switchRequest.IX(switchRequest.sD() - 1);
@@ -905,7 +905,7 @@ namespace sr240k
 							});
 						}
 					}
-					replyType = VUI.S(reply);
+					replyType = ServerPackets.S(reply);
 					if (replyType == 0)
 					{
 						this.logger.H(3, "Handshake", "Handshake OK.");
@@ -918,12 +918,12 @@ namespace sr240k
 							this.logger.H(0, "Error", unexpected);
 							throw VPM.x("Handshake", "Invalid response packet from server.");
 						}
-						VPc failure = VUI.O(new VSP(reply), this.session.R(), VPS.dir);
+						VPc failure = ServerPackets.O(new VSP(reply), this.session.R(), ServerCharacterSets.dir);
 						string message = failure.d();
 						this.logger.H(0, "Error", message);
 						if (failure.t() == 1053)
 						{
-							throw new OPb("Handshake", message);
+							throw new ServerShutdownException("Handshake", message);
 						}
 						throw new YS("Handshake", "[" + failure.O() + "] " + message);
 					}
@@ -937,7 +937,7 @@ namespace sr240k
 
 		private byte[] AuthenticateWindows(int version, string account, string secret, byte sequence)
         {
-			Yqr ntlm = new Yqr();
+			NtlmEngine ntlm = new NtlmEngine();
 			ntlm.e(account);
 			ntlm.O(secret);
 			ntlm.x(version);
@@ -951,9 +951,9 @@ namespace sr240k
 			packet.C(negotiatePacket);
 			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 			byte[] reply = this.transport.R().Y(true);
-			if (VUI.S(reply) == 1)
+			if (ServerPackets.S(reply) == 1)
 			{
-				VPn reader = new VPn(reply);
+				PacketFieldReader reader = new PacketFieldReader(reply);
 				reader.S();
 				sequence = (byte)(reader.K() + 1);
 				reader.K();
@@ -969,11 +969,11 @@ namespace sr240k
 				packet.C(authenticatePacket);
 				MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 				byte[] result = this.transport.R().Y(true);
-				if (VUI.S(result) != 1)
+				if (ServerPackets.S(result) != 1)
 				{
 					return result;
 				}
-				reader = new VPn(result);
+				reader = new PacketFieldReader(result);
 				reader.S();
 				sequence = (byte)(reader.K() + 1);
 				reader.K();
@@ -997,7 +997,7 @@ namespace sr240k
 				throw VPM.x("native_password_authentication", "Invalid authentication switch request packet");
 			}
 			PacketWriter packet = new PacketWriter();
-			packet.C(VUn.x(scramble, secret));
+			packet.C(ClientPackets.x(scramble, secret));
 			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 			return this.transport.R().Y(true);
 		}
@@ -1016,7 +1016,7 @@ namespace sr240k
 				scramble = shortScramble;
 			}
 			PacketWriter packet = new PacketWriter();
-			packet.C(VUn.M(scramble, secret));
+			packet.C(ClientPackets.M(scramble, secret));
 			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 			return this.transport.R().Y(true);
 		}
@@ -1035,7 +1035,7 @@ namespace sr240k
 				scramble = shortScramble;
 			}
 			PacketWriter packet = new PacketWriter();
-			packet.C(VUn.M(scramble, secret));
+			packet.C(ClientPackets.M(scramble, secret));
 			packet.b(0);
 			MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
 			return this.transport.R().Y(true);
@@ -1067,8 +1067,8 @@ namespace sr240k
 				byte[] keyReply = this.transport.R().Y(true);
 				publicKey = new byte[keyReply.Length - 4];
 				qFZ.u(keyReply, 4, publicKey, 0, publicKey.Length);
-				sequence = (byte)(VUI.Y(keyReply) + 1);
-				byte[] encrypted = VUn.w(Wr.Uq(secret, "ASCII"), scramble, publicKey);
+				sequence = (byte)(ServerPackets.Y(keyReply) + 1);
+				byte[] encrypted = ClientPackets.w(Wr.Uq(secret, "ASCII"), scramble, publicKey);
 				packet.C(encrypted);
 				MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 				reply = this.transport.R().Y(true);
@@ -1097,17 +1097,17 @@ namespace sr240k
 						throw VPM.x("caching_sha2_password_authentication", "Invalid authentication switch request packet");
 					}
 					PacketWriter packet = new PacketWriter();
-					packet.C(VUn.t(scramble, secret));
+					packet.C(ClientPackets.t(scramble, secret));
 					MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence, true);
 					reply = this.transport.R().Y(true);
-					sequence = (byte)(VUI.Y(reply) + 1);
-					int replyType = VUI.S(reply);
+					sequence = (byte)(ServerPackets.Y(reply) + 1);
+					int replyType = ServerPackets.S(reply);
 					if (replyType == 255)
 					{
-						VPc error = VUI.O(new VSP(reply), this.session.R(), this.session.ql());
+						VPc error = ServerPackets.O(new VSP(reply), this.session.R(), this.session.ql());
 						if (error.t() == 1053)
 						{
-							throw new OPb("Error", error.d());
+							throw new ServerShutdownException("Error", error.d());
 						}
 						throw new YS("Error", error.n());
 					}
@@ -1158,7 +1158,7 @@ namespace sr240k
 								state = 103;
 								continue;
 							}
-							byte[] encrypted = VUn.w(bytes, scramble, publicKey);
+							byte[] encrypted = ClientPackets.w(bytes, scramble, publicKey);
 							packet.C(encrypted);
 						}
 						MariaDBProtocolConnection.SendPacket(this.transport, packet, sequence++, true);
@@ -1175,7 +1175,7 @@ namespace sr240k
 						keyReader.Is(4);
 						publicKey = new byte[reply.Length - 4];
 						keyReader.jF(publicKey, 0, publicKey.Length);
-						sequence = (byte)(VUI.Y(reply) + 1);
+						sequence = (byte)(ServerPackets.Y(reply) + 1);
 						state = 4;
 						continue;
 					}
@@ -1214,7 +1214,7 @@ namespace sr240k
 			{
 				charsetName.d(this.session.d(this.serverCharsetId));
 			}
-			qII statement = new qII();
+			SqlTextBuilder statement = new SqlTextBuilder();
 			statement.Xc("SET character_set_results=NULL;");
 			if (this.netWriteTimeout > 0)
 			{
@@ -1226,7 +1226,7 @@ namespace sr240k
 			}
 			try
 			{
-				VUE command = new VUE();
+				QueryCommand command = new QueryCommand();
 				command.S(this.session, statement.ToString(), this.logger);
 				command.gN(null, false);
 			}
@@ -1243,7 +1243,7 @@ namespace sr240k
 			MariaDBResultSet reader = new MariaDBResultSet(null, this);
 			try
             {
-                VUE command = new VUE();
+                QueryCommand command = new QueryCommand();
                 command.S(this.session, sql, this.logger);
                 command.O(reader);
                 EvdeFen.Sql.ColumnInfo[] metadata = reader.GetMetadata();
@@ -1298,8 +1298,8 @@ namespace sr240k
 		protected internal void hM()
         {
 			this.logger.H(2, "Connection", "Initializing context.");
-			this.maxPacketSize = this.ParseInt(this.session.qq("max_allowed_packet"), (int)VUI.C);
-			this.maxPacketSize = System.Math.Min((int)VUI.C, this.maxPacketSize);
+			this.maxPacketSize = this.ParseInt(this.session.qq("max_allowed_packet"), (int)ServerPackets.C);
+			this.maxPacketSize = System.Math.Min((int)ServerPackets.C, this.maxPacketSize);
 			this.session.qA(this.ResolveServerTimeZone());
 		}
 
@@ -1334,18 +1334,18 @@ namespace sr240k
 				}
 			}
 			this.logger.H(2, "Connection", "The local timezone is " + localId + ", the server timezone is " + serverZone);
-			return VbY.e(serverZone, this);
+			return SessionState.e(serverZone, this);
 		}
 
 		private void UseDatabase(string databaseName)
         {
-			VUE command = new VUE();
+			QueryCommand command = new QueryCommand();
 			qZV sql = new qZV();
 			qZV name = new qZV();
 			name.d(databaseName);
 			if (name.v() > 0)
 			{
-				VUn.t(name);
+				ClientPackets.t(name);
 				sql.d("USE ");
 				sql.t(name.C());
                 command.S(this.session, sql.C(), this.logger);
@@ -1368,7 +1368,7 @@ namespace sr240k
 			return result;
 		}
 
-		private VUr GetActiveLogger()
+		private ConnectionLog GetActiveLogger()
         {
 			if (this.logger.P())
 			{

@@ -40,7 +40,7 @@ namespace sr240k
 			}
 			else
 			{
-				this.typeInfo = new MG(null);
+				this.typeInfo = new NumericTypeSizes(null);
 			}
 			string connectionProperty = (this.A != null) ? this.A.FJ().GetConnectionProperty("ServerTimezone") : null;
 			// The ServerTimezone value LOCAL enables local-time handling in the datetime readers.
@@ -87,16 +87,16 @@ namespace sr240k
 					}
 					this.F.l = null;
 					byte[] array = this.packetHandler.Y(true);
-					int packetLength = (array == null) ? 0 : VUI.R(array);
+					int packetLength = (array == null) ? 0 : ServerPackets.R(array);
 					try
 					{
-						int num2 = VUn.J(array, packetLength);
+						int num2 = ClientPackets.J(array, packetLength);
 						// A 254 lead byte is EOF. Its status bit 8 records whether more results
 						// follow.
 						if (num2 == 254)
 						{
 							VPt eof = new VPt();
-							VUn.x(array, -1, eof);
+							ClientPackets.x(array, -1, eof);
 							this.dfh = eof.S(8);
 							this.dff = true;
 							result = false;
@@ -107,12 +107,12 @@ namespace sr240k
 						}
 						else if (num2 == 255)
 						{
-							VPc error = VUI.O(new VSP(array), this.y.R(), this.y.ql());
+							VPc error = ServerPackets.O(new VSP(array), this.y.R(), this.y.ql());
 							// Error 1053 raises its own exception type, separate from other server
 							// errors.
 							if (error.t() == 1053)
 							{
-								throw new OPb("QueryResult", error.d());
+								throw new ServerShutdownException("QueryResult", error.d());
 							}
 							throw new YS("QueryResult", error.n());
 						}
@@ -121,11 +121,11 @@ namespace sr240k
 							this.SetRow(array);
 							if (this.binaryRows)
 							{
-								VUI.w(this.F, array, num, this.metadata);
+								ServerPackets.w(this.F, array, num, this.metadata);
 							}
 							else
 							{
-								VUI.Y(this.F, array, num);
+								ServerPackets.Y(this.F, array, num);
 							}
 							result = (this.F.l != null);
 						}
@@ -230,13 +230,13 @@ namespace sr240k
 				{
 					this.metadata = new MetaInfo[columnCount];
 					this.readers = new IColumnValue[columnCount];
-					qIU qIU = new qIU();
+					CaseInsensitiveValues CaseInsensitiveValues = new CaseInsensitiveValues();
 					for (int i = 0; i < columnCount; i++)
 					{
-						VPr column = this.columns[i];
-						MetaInfo metaInfo = this.CreateMetaInfo(qIU, i, column);
+						ColumnDefinition column = this.columns[i];
+						MetaInfo metaInfo = this.CreateMetaInfo(CaseInsensitiveValues, i, column);
 						this.metadata[i] = metaInfo;
-						VPP connectedCharset = this.y.J((int)column.l, column.i);
+						ServerCharacterSet connectedCharset = this.y.J((int)column.l, column.i);
 						this.readers[i] = this.CreateReader(metaInfo, connectedCharset);
 					}
 				}
@@ -245,7 +245,7 @@ namespace sr240k
 		}
 
 		// Token: 0x06001059 RID: 4185 RVA: 0x0005E960 File Offset: 0x0005CB60
-		private IColumnValue CreateReader(MetaInfo metaInfo, VPP connectedCharset)
+		private IColumnValue CreateReader(MetaInfo metaInfo, ServerCharacterSet connectedCharset)
 		{
 			bool isUnsigned = Wr.Ol("true", metaInfo.GetExtraInfo("IsUnsigned"));
 			int dataType = metaInfo.GetDataType();
@@ -321,11 +321,11 @@ namespace sr240k
 			}
 			else if (dataType == 12)
 			{
-				// Code 12 columns whose system type is BIT get the VPA reader rather than a
+				// Code 12 columns whose system type is BIT get the BinaryColumnValue reader rather than a
 				// numeric one.
 				if (Wr.Ol("BIT", metaInfo.GetExtraInfo("SystemDataType")))
 				{
-					result = new VPA(connectedCharset.C(), metaInfo, this.valueConverter);
+					result = new BinaryColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
 				}
 				else if (isUnsigned)
 				{
@@ -368,17 +368,17 @@ namespace sr240k
 			}
 			else if (dataType == 17)
 			{
-				IColumnValue reader = new VPV(connectedCharset.C(), metaInfo, this.valueConverter);
-				((VPV)reader).x(this.binaryRows);
+				IColumnValue reader = new TimeColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
+				((TimeColumnValue)reader).x(this.binaryRows);
 				result = reader;
 			}
 			else if (dataType == 1)
 			{
-				result = new VPA(connectedCharset.C(), metaInfo, this.valueConverter);
+				result = new BinaryColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
 			}
 			else if (Wr.Ol(16.ToString(), metaInfo.GetExtraInfo("MySQLProviderType")))
 			{
-				result = new VPA(connectedCharset.C(), metaInfo, this.valueConverter);
+				result = new BinaryColumnValue(connectedCharset.C(), metaInfo, this.valueConverter);
 			}
 			else
 			{
@@ -463,7 +463,7 @@ namespace sr240k
 		}
 
 		// Token: 0x06001063 RID: 4195 RVA: 0x0005ED50 File Offset: 0x0005CF50
-		public virtual void gg(VbY conn, MariaDBPacketReader packetHandler)
+		public virtual void gg(SessionState conn, MariaDBPacketReader packetHandler)
 		{
 			this.y = conn;
 			this.packetHandler = packetHandler;
@@ -472,8 +472,8 @@ namespace sr240k
 			// -1 means no affected-row count has been reported yet.
 			this.W = -1;
 			this.X = null;
-			this.preColumns = new VPr[0];
-			this.columns = new VPr[0];
+			this.preColumns = new ColumnDefinition[0];
+			this.columns = new ColumnDefinition[0];
 			this.F = new VPZ();
 			this.packetIndex = 0;
 			this.extraMetadata = null;
@@ -485,8 +485,8 @@ namespace sr240k
 			this.state = 0;
 			this.X = null;
 			this.W = -1;
-			this.preColumns = new VPr[0];
-			this.columns = new VPr[0];
+			this.preColumns = new ColumnDefinition[0];
+			this.columns = new ColumnDefinition[0];
 			this.F = new VPZ();
 			this.packetIndex = 0;
 			this.extraMetadata = null;
@@ -531,7 +531,7 @@ namespace sr240k
 		{
 			byte[] array = this.packetHandler.ReadPacket(true, true);
 			int packetLength = (array == null) ? 0 : array.Length;
-			return VUn.G(array, packetLength);
+			return ClientPackets.G(array, packetLength);
 		}
 
 		// Token: 0x0600106A RID: 4202 RVA: 0x0005EEB8 File Offset: 0x0005D0B8
@@ -553,12 +553,12 @@ namespace sr240k
 				while (true)
 				{
 					byte[] array = this.packetHandler.Y(true);
-					num = VUn.G(array, -1);
+					num = ClientPackets.G(array, -1);
 					// An OK packet sets the affected-row count and the last insert id (null when
 					// it is 0). If more results are flagged, the loop reads on past it.
 					if (num == 0)
 					{
-						VPE ok = VUI.f(new VSP(array), this.y.R(), this.y.ql());
+						OkPacket ok = ServerPackets.f(new VSP(array), this.y.R(), this.y.ql());
 						this.state = 1;
 						this.W = ok.S();
 						int num2 = ok.f();
@@ -585,10 +585,10 @@ namespace sr240k
 							VPc error;
 							try
 							{
-								error = VUI.O(new VSP(array), this.y.R(), this.y.ql());
+								error = ServerPackets.O(new VSP(array), this.y.R(), this.y.ql());
 								if (error.t() == 1053)
 								{
-									throw new OPb("QueryResult", error.d());
+									throw new ServerShutdownException("QueryResult", error.d());
 								}
 							}
 							catch (VPI ex)
@@ -694,7 +694,7 @@ namespace sr240k
 		// Token: 0x06001072 RID: 4210 RVA: 0x0005F18E File Offset: 0x0005D38E
 		public bool l(int i, out byte[] buffer, out int pos, out int length, out Encoding encoding)
 		{
-			VPY header = this.F.g[i];
+			RowValuePosition header = this.F.g[i];
 			encoding = header.s;
 			// A length of -1 marks SQL NULL, and a null buffer is returned for it.
 			buffer = ((header.n == -1) ? null : this.F.l);
@@ -704,12 +704,12 @@ namespace sr240k
 		}
 
 		// Token: 0x06001073 RID: 4211 RVA: 0x0005F1D0 File Offset: 0x0005D3D0
-		private MetaInfo CreateMetaInfo(qIU recycledStringBuilder, int i, VPr column)
+		private MetaInfo CreateMetaInfo(CaseInsensitiveValues recycledStringBuilder, int i, ColumnDefinition column)
 		{
 			string databaseName = column.u;
 			string text;
 			string text2;
-			if (VUn.u(this.A.FJ()))
+			if (ClientPackets.u(this.A.FJ()))
 			{
 				text = null;
 				text2 = databaseName;
@@ -727,8 +727,8 @@ namespace sr240k
 			{
 				str = originalColumnName;
 			}
-			VPP connectedCharset = column.x();
-			int num = VUI.G((int)column.i, column.diz, column.P(), column.v());
+			ServerCharacterSet connectedCharset = column.x();
+			int num = ServerPackets.G((int)column.i, column.diz, column.P(), column.v());
 			// Code 13 is reported as type 10 when the YearIsDateType property is false. It
 			// defaults to true.
 			if (column.i == 13 && !Wr.Og(this.A.FJ().GetConnectionProperty("YearIsDateType"), true))
@@ -851,7 +851,7 @@ namespace sr240k
 			}
 			OtW<string> extraInfo = new OtW<string>();
 			extraInfo.Add("SystemDataType");
-			extraInfo.Add(VUI.L((int)column.i, column.diz, column.P(), column.v()));
+			extraInfo.Add(ServerPackets.L((int)column.i, column.diz, column.P(), column.v()));
 			extraInfo.Add("IsUnsigned");
 			bool reportSignedTypes = Wr.Og(this.A.FJ().GetConnectionProperty("ReportSignedTypes"), false);
 			// Unsigned columns are reported as signed ("false") when ReportSignedTypes is set.
@@ -883,7 +883,7 @@ namespace sr240k
 		// Token: 0x06001077 RID: 4215 RVA: 0x0005F550 File Offset: 0x0005D750
 		protected internal object C(VPZ rowPacket, int i, int type, bool unsigned)
 		{
-			VPY header = rowPacket.g[i];
+			RowValuePosition header = rowPacket.g[i];
 			IColumnValue reader = this.readers[i];
 			// For type 1, a length below zero returns null without touching the reader.
 			if (type == 1 && header.n < 0)
@@ -938,14 +938,14 @@ namespace sr240k
 		}
 
 		// Token: 0x06001078 RID: 4216 RVA: 0x0005F688 File Offset: 0x0005D888
-		private string ReadString(VPZ rowPacket, int type, VPY header)
+		private string ReadString(VPZ rowPacket, int type, RowValuePosition header)
 		{
 			string text = null;
 			if (type != 1 && header.n > -1)
 			{
 				if (16 == header.m)
 				{
-					text = VSb.J(rowPacket.l, header.k, header.n).ToString();
+					text = ByteInput.J(rowPacket.l, header.k, header.n).ToString();
 				}
 				else if (12 == header.m || 7 == header.m)
 				{
@@ -966,9 +966,9 @@ namespace sr240k
 		}
 
 		// Token: 0x06001079 RID: 4217 RVA: 0x0005F750 File Offset: 0x0005D950
-		private VPr[] ReadColumns(int fieldCount)
+		private ColumnDefinition[] ReadColumns(int fieldCount)
 		{
-			OtW<VPr> list = new OtW<VPr>();
+			OtW<ColumnDefinition> list = new OtW<ColumnDefinition>();
 			Encoding encoding = this.y.ql();
 			for (int i = 0; i < fieldCount; i++)
 			{
@@ -978,9 +978,9 @@ namespace sr240k
 				{
 					throw VPM.x("QueryResult", "No expected response packet from server.", new object[0]);
 				}
-				VSb packetReader = new VSP(array);
-				VPr column = VUI.e(packetReader, encoding, false);
-				VPP charset = this.y.J((int)column.l, column.i);
+				ByteInput packetReader = new VSP(array);
+				ColumnDefinition column = ServerPackets.e(packetReader, encoding, false);
+				ServerCharacterSet charset = this.y.J((int)column.l, column.i);
 				if (charset == null)
 				{
 					throw VPM.x(null, "The Charset {0} is not supported", new object[]
@@ -998,10 +998,10 @@ namespace sr240k
 				byte[] packet = this.packetHandler.Y(true);
 				int num2 = (packet == null) ? 0 : packet.Length;
 				VPt obj = new VPt();
-				VUn.x(packet, num2, obj);
+				ClientPackets.x(packet, num2, obj);
 				this.dfh = ((obj.n() & 8) > 0);
 			}
-			return list.O(typeof(VPr));
+			return list.O(typeof(ColumnDefinition));
 		}
 
 		// Token: 0x0600107A RID: 4218 RVA: 0x0005F838 File Offset: 0x0005DA38
@@ -1016,10 +1016,10 @@ namespace sr240k
 				Encoding objEncoding = this.y.ql();
 				for (int num = 0; num != this.columns.Length; num++)
 				{
-					VPr column = this.columns[num];
-					VPY header = this.F.g[num];
+					ColumnDefinition column = this.columns[num];
+					RowValuePosition header = this.F.g[num];
 					header.m = column.i;
-					VPP charset = column.x();
+					ServerCharacterSet charset = column.x();
 					if (charset == null)
 					{
 						header.s = objEncoding;
@@ -1039,13 +1039,13 @@ namespace sr240k
 		}
 
 		// Token: 0x04000BA9 RID: 3001
-		private nI valueConverter;
+		private ValueConverter valueConverter;
 
 		// Token: 0x04000BAA RID: 3002
-		private nI textConverter;
+		private ValueConverter textConverter;
 
 		// Token: 0x04000BAB RID: 3003
-		protected internal VbY y;
+		protected internal SessionState y;
 
 		// Token: 0x04000BAC RID: 3004
 		private MariaDBPacketReader packetHandler;
@@ -1063,10 +1063,10 @@ namespace sr240k
 		protected internal bool dff;
 
 		// Token: 0x04000BB1 RID: 3009
-		private VPr[] preColumns;
+		private ColumnDefinition[] preColumns;
 
 		// Token: 0x04000BB2 RID: 3010
-		private VPr[] columns;
+		private ColumnDefinition[] columns;
 
 		// Token: 0x04000BB3 RID: 3011
 		protected internal bool dfh;
@@ -1117,6 +1117,6 @@ namespace sr240k
 		private bool localTimezone;
 
 		// Token: 0x04000BC3 RID: 3027
-		private ML typeInfo = null;
+		private INumericTypeSizes typeInfo = null;
 	}
 }

@@ -12,12 +12,12 @@ namespace sr240k
                /// </summary>
                private int commandType;
 		private MariaDBProtocolConnection connection;
-		private VUr connectionSettings;
+		private ConnectionLog connectionSettings;
 		private MariaDBResultSet reader;
-		private VUE batch;
-		private VUE textBatch;
-		private VUF procedureBatch;
-		private VbD preparedResult;
+		private QueryCommand batch;
+		private QueryCommand textBatch;
+		private StoredProcedureCommand procedureBatch;
+		private ServerPreparedStatement preparedResult;
 
 		private qZV sqlText = new qZV();
 		private StatementType statementType = StatementType.UNKNOWN;
@@ -222,7 +222,7 @@ namespace sr240k
 			// This only prepares the batch; the metadata is read from the reader afterward, so
 			// ExecuteBatch must finish first.
 			this.ExecuteBatch(true, false);
-			this.preparedResult = new VbD(EvdeFen.Sql.InfoUtilities.ConvertToMetaInfos(this.reader.GetMetadata()), null, this.reader.H());
+			this.preparedResult = new ServerPreparedStatement(EvdeFen.Sql.InfoUtilities.ConvertToMetaInfos(this.reader.GetMetadata()), null, this.reader.H());
 			PreparedResult result = this.preparedResult;
 			return result;
 		}
@@ -321,13 +321,13 @@ namespace sr240k
 				{
 					if (this.commandType == 4)
 					{
-						this.procedureBatch = new VUF();
+						this.procedureBatch = new StoredProcedureCommand();
 						this.procedureBatch.S(this.connection.i(), this.sqlText.C(), this.connectionSettings);
 						this.batch = this.procedureBatch;
 					}
 				else
 					{
-						this.textBatch = new VUE();
+						this.textBatch = new QueryCommand();
 						this.textBatch.S(this.connection.i(), this.sqlText.C(), this.connectionSettings);
 						this.batch = this.textBatch;
 					}

@@ -56,7 +56,7 @@ namespace sr240k
 		/// Writes the encoded string prefixed by its byte length, so the reader knows where it ends
 		/// without a terminator.
 		/// </summary>
-		public void i(string text, VPP charset)
+		public void i(string text, ServerCharacterSet charset)
 		{
 			try
 			{
@@ -78,11 +78,11 @@ namespace sr240k
 		/// <summary>
 		/// Writes a null-terminated string with no length prefix.
 		/// </summary>
-		public void K(string text, VPP charset)
+		public void K(string text, ServerCharacterSet charset)
 		{
 			b(text + "\0", charset);
 		}
-		public void b(string text, VPP charset)
+		public void b(string text, ServerCharacterSet charset)
 		{
 			try
 			{

@@ -7,7 +7,7 @@ namespace sr240k
     /// </summary>
     internal sealed class SByteColumnValue : IColumnValue, VY
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -19,7 +19,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public SByteColumnValue(string charset, ColumnInfo columninfo, nI converter)
+        public SByteColumnValue(string charset, ColumnInfo columninfo, ValueConverter converter)
         {
             this.parser = new WK(charset, this);
 
@@ -75,7 +75,7 @@ namespace sr240k
                         this.isNull = true;
                         return;
                     case 1:
-                        this.value = (sbyte)VSb.M(buffer, offset);
+                        this.value = (sbyte)ByteInput.M(buffer, offset);
                         break;
                 }
             }

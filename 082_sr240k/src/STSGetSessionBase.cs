@@ -36,7 +36,7 @@ namespace sr240k
 		public void prepare(rr parameters, qED configuration)
 		{
 			qED options = OPL.Q();
-			Wr.rm(options, Vtc.o, Vtc.R);
+			Wr.rm(options, AwsErrorPaths.o, AwsErrorPaths.R);
 			request = new qM(configuration, parameters.GetLogger());
 			request.d("application/xml");
 			request.Yl("application/x-www-form-urlencoded; charset=utf-8");

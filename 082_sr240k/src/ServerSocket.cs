@@ -36,7 +36,7 @@ namespace sr240k
 				transport.sT(certificate);
 			}
 			transport.sT("SSLIncludeCertChain=true");
-			transport.sB(VX.J(connection));
+			transport.sB(CaCertificateValidator.J(connection));
 		}
 		/// <summary>
 		/// Replaces the plain transport with a TLS one that is given only host and port. Settings

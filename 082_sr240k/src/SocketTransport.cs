@@ -25,7 +25,7 @@ namespace sr240k
 			return v;
 		}
 	}
-	internal class VtY : VSb
+	internal class VtY : ByteInput
 	{
 		private Vtt client;
 		public override void sT()
@@ -74,16 +74,16 @@ namespace sr240k
 		{
 			if (logger != null)
 			{
-				logger.Log(3, SX.Fr.w(LOGMODULE), "DataIn, Length: " + length);
-				logger.Log(5, SX.Fr.w(LOGMODULE), data, 0, length);
+				logger.Log(3, SocketLogModules.Fr.w(LOGMODULE), "DataIn, Length: " + length);
+				logger.Log(5, SocketLogModules.Fr.w(LOGMODULE), data, 0, length);
 			}
 		}
 		public void jk(byte[] data, int offset, int length)
 		{
 			if (logger != null)
 			{
-				logger.Log(3, SX.Fb.w(LOGMODULE), "Send Begin - Length: " + length);
-				logger.Log(5, SX.Fb.w(LOGMODULE), data, offset, length);
+				logger.Log(3, SocketLogModules.Fb.w(LOGMODULE), "Send Begin - Length: " + length);
+				logger.Log(5, SocketLogModules.Fb.w(LOGMODULE), data, offset, length);
 			}
 		}
 		public void sW(EvdeFen.Sql.ILogger value)
@@ -186,7 +186,7 @@ namespace sr240k
 				{
 					if (logger != null)
 					{
-						logger.Log(4, SX.FV.w(connectionId).x("SSLServerCert File"), Wr.dr(e));
+						logger.Log(4, SocketLogModules.FV.w(connectionId).x("SSLServerCert File"), Wr.dr(e));
 					}
 					throw new Exception("Set SSL server certificate failed: " + e);
 				}
@@ -226,7 +226,7 @@ namespace sr240k
 				{
 					if (logger != null)
 					{
-						logger.Log(4, SX.FV.w(connectionId).x("SSLServerCert Encoded"), Wr.dr(e));
+						logger.Log(4, SocketLogModules.FV.w(connectionId).x("SSLServerCert Encoded"), Wr.dr(e));
 					}
 					throw new Exception("Set SSL server certificate failed: " + e);
 				}
@@ -242,7 +242,7 @@ namespace sr240k
 			{
 				if (logger != null)
 				{
-					logger.Log(4, SX.FV.w(connectionId).x("SSLServerCACert"), Wr.dr(e));
+					logger.Log(4, SocketLogModules.FV.w(connectionId).x("SSLServerCACert"), Wr.dr(e));
 				}
 			}
 		}
@@ -378,14 +378,14 @@ namespace sr240k
 			socket.w(data, offset, length);
 			if (logger != null)
 			{
-				logger.Log(3, SX.Fb.w(connectionId), "Send End.");
+				logger.Log(3, SocketLogModules.Fb.w(connectionId), "Send End.");
 			}
 		}
 		public void VD(int code, string description)
 		{
 			if (logger != null)
 			{
-				logger.Log(2, SX.Fr.w(connectionId), "Connected (" + code + " - " + description + ")");
+				logger.Log(2, SocketLogModules.Fr.w(connectionId), "Connected (" + code + " - " + description + ")");
 			}
 		}
 		/// <summary>
@@ -399,25 +399,25 @@ namespace sr240k
 			{
 				try
 				{
-					accept[0] = VO.r(serverName, Wr.GB(socket), logger, certEncoded, accept[0]);
+					accept[0] = ServerCertificateCheck.r(serverName, Wr.GB(socket), logger, certEncoded, accept[0]);
 				}
 				catch (Exception e1)
 				{
 					if (logger != null)
 					{
-						logger.Log(0, SX.FV.w(connectionId), qnL.O(e1));
+						logger.Log(0, SocketLogModules.FV.w(connectionId), qnL.O(e1));
 					}
 				}
 			}
 			if (logger != null)
 			{
-				logger.Log(2, SX.FV.w(connectionId), "SSLServerAuthentication");
-				logger.Log(3, SX.FV.w(connectionId), "CertEncoded: ");
-				logger.Log(3, SX.FV.w(connectionId), certEncoded, 0, certEncoded.Length);
-				logger.Log(3, SX.FV.w(connectionId), "Subject: " + subject);
-				logger.Log(3, SX.FV.w(connectionId), "Issuer: " + issuer);
-				logger.Log(3, SX.FV.w(connectionId), "Status: " + status);
-				logger.Log(3, SX.FV.w(connectionId), "Accept: " + (accept[0] ? "true" : "false"));
+				logger.Log(2, SocketLogModules.FV.w(connectionId), "SSLServerAuthentication");
+				logger.Log(3, SocketLogModules.FV.w(connectionId), "CertEncoded: ");
+				logger.Log(3, SocketLogModules.FV.w(connectionId), certEncoded, 0, certEncoded.Length);
+				logger.Log(3, SocketLogModules.FV.w(connectionId), "Subject: " + subject);
+				logger.Log(3, SocketLogModules.FV.w(connectionId), "Issuer: " + issuer);
+				logger.Log(3, SocketLogModules.FV.w(connectionId), "Status: " + status);
+				logger.Log(3, SocketLogModules.FV.w(connectionId), "Accept: " + (accept[0] ? "true" : "false"));
 			}
 			certValidator.F(logger, certEncoded, socket, accept);
 		}
@@ -448,7 +448,7 @@ namespace sr240k
 				{
 					if (logger != null)
 					{
-						logger.Log(0, SX.Fr.w(connectionId), VSc.i(e));
+						logger.Log(0, SocketLogModules.Fr.w(connectionId), VSc.i(e));
 					}
 					if (e is YS)
 					{
@@ -470,7 +470,7 @@ namespace sr240k
 				{
 					if (logger != null)
 					{
-						logger.Log(0, SX.Fr.w(connectionId), VSc.i(e));
+						logger.Log(0, SocketLogModules.Fr.w(connectionId), VSc.i(e));
 					}
 					if (e is YS)
 					{
@@ -487,7 +487,7 @@ namespace sr240k
 		{
 			if (logger != null)
 			{
-				logger.Log(2, SX.FV.w(connectionId), "ConnectionStatus: " + status + " (" + code + " - " + description + ")");
+				logger.Log(2, SocketLogModules.FV.w(connectionId), "ConnectionStatus: " + status + " (" + code + " - " + description + ")");
 			}
 		}
 		/// <summary>
@@ -507,19 +507,19 @@ namespace sr240k
 			{
 				if (logger != null)
 				{
-					logger.Log(0, SX.FV.w(connectionId), VSc.i(e));
+					logger.Log(0, SocketLogModules.FV.w(connectionId), VSc.i(e));
 				}
 			}
 			if (logger != null)
 			{
-				logger.Log(2, SX.FV.w(connectionId), "Disconnected (" + code + " - " + description + ")");
+				logger.Log(2, SocketLogModules.FV.w(connectionId), "Disconnected (" + code + " - " + description + ")");
 			}
 		}
 		public void VF(int code, string description)
 		{
 			if (logger != null)
 			{
-				logger.Log(0, SX.FV.w(connectionId), "Socket Error (" + code + " - " + description + ")");
+				logger.Log(0, SocketLogModules.FV.w(connectionId), "Socket Error (" + code + " - " + description + ")");
 			}
 		}
 		public void F()
@@ -529,7 +529,7 @@ namespace sr240k
 		{
 			if (logger != null)
 			{
-				logger.Log(3, SX.FV.w(connectionId), "SSLStatus: " + message);
+				logger.Log(3, SocketLogModules.FV.w(connectionId), "SSLStatus: " + message);
 			}
 		}
 	}

@@ -223,9 +223,9 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fb.w(this.logModuleName), "Send Begin.", new object[0]); 
-        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fb.w(this.logModuleName), "Send Data Length: " + length, new object[0]); 
-        this.logger.Log(5, (EvdeFen.Sql.ILogModule) SX.Fb.w(this.logModuleName), data, offset, length); 
+        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fb.w(this.logModuleName), "Send Begin.", new object[0]); 
+        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fb.w(this.logModuleName), "Send Data Length: " + length, new object[0]); 
+        this.logger.Log(5, (EvdeFen.Sql.ILogModule) SocketLogModules.Fb.w(this.logModuleName), data, offset, length); 
       } 
       skip = this.sslTunnel == null; 
       if (!skip) 
@@ -336,7 +336,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(2, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "Connected (" + code + " - " + description + ")", new object[0]); 
+        this.logger.Log(2, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "Connected (" + code + " - " + description + ")", new object[0]); 
       } 
     } 
 
@@ -345,7 +345,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(2, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "ConnectionStatus: " + status + " (" + code + " - " + description + ")", new object[0]); 
+        this.logger.Log(2, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "ConnectionStatus: " + status + " (" + code + " - " + description + ")", new object[0]); 
       } 
     } 
 
@@ -354,7 +354,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(2, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "Disconnected (" + code + " - " + description + ")", new object[0]); 
+        this.logger.Log(2, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "Disconnected (" + code + " - " + description + ")", new object[0]); 
       } 
     } 
 
@@ -363,7 +363,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(0, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "Socket Error (" + code + " - " + description + ")", new object[0]); 
+        this.logger.Log(0, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "Socket Error (" + code + " - " + description + ")", new object[0]); 
       } 
     } 
 
@@ -372,7 +372,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), message, new object[0]); 
+        this.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), message, new object[0]); 
       } 
     } 
 
@@ -381,7 +381,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "SSHChannelClosed: " + channel, new object[0]); 
+        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "SSHChannelClosed: " + channel, new object[0]); 
       } 
     } 
 
@@ -396,9 +396,9 @@ namespace sr240k
       bool skip = this.logger == null || this.sslTunnel != null; 
       if (!skip) 
       { 
-        this.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.logModuleName), "SSHChannelData:[" + channel + "]", new object[0]); 
-        this.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.logModuleName), "Length: " + (data == null ? 0 : data.Length), new object[0]); 
-        this.logger.Log(5, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.logModuleName), data, 0, data.Length); 
+        this.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.logModuleName), "SSHChannelData:[" + channel + "]", new object[0]); 
+        this.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.logModuleName), "Length: " + (data == null ? 0 : data.Length), new object[0]); 
+        this.logger.Log(5, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.logModuleName), data, 0, data.Length); 
       } 
       skip = this.sslTunnel == null; 
       if (!skip) 
@@ -418,7 +418,7 @@ namespace sr240k
           { 
             if (this.logger != null) 
             { 
-              this.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.logModuleName), "SSHChannelData," + Wr.dr(error), new object[0]); 
+              this.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.logModuleName), "SSHChannelData," + Wr.dr(error), new object[0]); 
             } 
           } 
         } 
@@ -435,7 +435,7 @@ namespace sr240k
             { 
               if (this.logger != null) 
               { 
-                this.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.logModuleName), "SSHChannelData," + Wr.dr(error), new object[0]); 
+                this.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.logModuleName), "SSHChannelData," + Wr.dr(error), new object[0]); 
               } 
             } 
           } 
@@ -448,7 +448,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "SSHChannelEOF:" + channel, new object[0]); 
+        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "SSHChannelEOF:" + channel, new object[0]); 
       } 
     } 
 
@@ -457,7 +457,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "SSHChannelOpened:" + channel, new object[0]); 
+        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "SSHChannelOpened:" + channel, new object[0]); 
       } 
     } 
 
@@ -508,7 +508,7 @@ namespace sr240k
       bool skip = this.logger == null; 
       if (!skip) 
       { 
-        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.FV.w(this.logModuleName), "SSHStatus: " + status, new object[0]); 
+        this.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.logModuleName), "SSHStatus: " + status, new object[0]); 
       } 
     } 
 
@@ -544,7 +544,7 @@ namespace sr240k
         { 
           this.tls.J(owner.firewallType, owner.firewallHost, owner.firewallUser, owner.firewallPassword); 
         } 
-        VO.l(owner.sslServerCert, this.tls, owner.logger, owner.logModuleName); 
+        ServerCertificateCheck.l(owner.sslServerCert, this.tls, owner.logger, owner.logModuleName); 
       } 
 
       public void Y() 
@@ -567,9 +567,9 @@ namespace sr240k
         bool skip = this.owner.logger == null; 
         if (!skip) 
         { 
-          this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "Length: " + length, new object[0]); 
-          this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "SSHChannelData:[" + this.owner.channelId + "]", new object[0]); 
-          this.owner.logger.Log(5, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), data, offset, length); 
+          this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "Length: " + length, new object[0]); 
+          this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "SSHChannelData:[" + this.owner.channelId + "]", new object[0]); 
+          this.owner.logger.Log(5, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), data, offset, length); 
         } 
         // The receiver is not checked for null, so without sA(IDataReceiver) each chunk raises an exception
         // that is only logged.
@@ -582,7 +582,7 @@ namespace sr240k
           skip = this.owner.logger == null; 
           if (!skip) 
           { 
-            this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "SSHChannelData," + Wr.dr(error), new object[0]); 
+            this.owner.logger.Log(4, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "SSHChannelData," + Wr.dr(error), new object[0]); 
           } 
         } 
       } 
@@ -592,7 +592,7 @@ namespace sr240k
         bool skip = this.owner.logger == null; 
         if (!skip) 
         { 
-          this.owner.logger.Log(0, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "SSL|Tls error with code " + code + ", " + description, new object[0]); 
+          this.owner.logger.Log(0, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "SSL|Tls error with code " + code + ", " + description, new object[0]); 
         } 
       } 
 
@@ -631,7 +631,7 @@ namespace sr240k
           skip = this.owner.certValidator.g() || accept[0]; 
           if (!skip) 
           { 
-            accept[0] = VO.X(Wr.GB(this.owner.sslServerCert), this.owner.logger, certEncoded, accept[0]); 
+            accept[0] = ServerCertificateCheck.X(Wr.GB(this.owner.sslServerCert), this.owner.logger, certEncoded, accept[0]); 
           } 
         } 
         catch (YS error) 
@@ -639,24 +639,24 @@ namespace sr240k
           skip = this.owner.logger == null; 
           if (!skip) 
           { 
-            this.owner.logger.Log(0, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), qnL.O(error), new object[0]); 
+            this.owner.logger.Log(0, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), qnL.O(error), new object[0]); 
           } 
         } 
         this.owner.certValidator.F(this.owner.logger, certEncoded, this.tls, accept); 
         skip = this.owner.logger == null; 
         if (!skip) 
         { 
-          this.owner.logger.Log(2, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "SSLServerAuthentication", new object[0]); 
+          this.owner.logger.Log(2, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "SSLServerAuthentication", new object[0]); 
           skip = Wr.ri(this.owner.sslServerCert); 
           if (!skip) 
           { 
-            this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "User Authorized SSL Cert: [" + this.owner.sslServerCert + "]", new object[0]); 
+            this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "User Authorized SSL Cert: [" + this.owner.sslServerCert + "]", new object[0]); 
           } 
-          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "Server Cert: [" + Wr.dG(certEncoded) + "]", new object[0]); 
-          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "Subject: " + subject, new object[0]); 
-          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "Issuer: " + issuer, new object[0]); 
-          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "Status: " + status, new object[0]); 
-          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.Fr.w(this.owner.logModuleName), "Accept: " + (accept[0] ? "true" : "false"), new object[0]); 
+          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "Server Cert: [" + Wr.dG(certEncoded) + "]", new object[0]); 
+          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "Subject: " + subject, new object[0]); 
+          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "Issuer: " + issuer, new object[0]); 
+          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "Status: " + status, new object[0]); 
+          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.Fr.w(this.owner.logModuleName), "Accept: " + (accept[0] ? "true" : "false"), new object[0]); 
         } 
       } 
 
@@ -665,7 +665,7 @@ namespace sr240k
         bool skip = this.owner.logger == null; 
         if (!skip) 
         { 
-          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SX.FV.w(this.owner.logModuleName), "fireSSLStatus:" + status, new object[0]); 
+          this.owner.logger.Log(3, (EvdeFen.Sql.ILogModule) SocketLogModules.FV.w(this.owner.logModuleName), "fireSSLStatus:" + status, new object[0]); 
         } 
       } 
     } 

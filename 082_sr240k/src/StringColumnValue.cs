@@ -9,9 +9,9 @@ namespace sr240k
     /// </summary>
     internal sealed class StringColumnValue : IColumnValue
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
-        private readonly nI binaryConverter;
+        private readonly ValueConverter binaryConverter;
 
         private readonly ColumnInfo column;
 
@@ -23,7 +23,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public StringColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter, nI binaryConverter)
+        public StringColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter, ValueConverter binaryConverter)
         {
             this.encoding = encoding;
 
@@ -67,9 +67,9 @@ namespace sr240k
             }
             else if (this.isBinary)
             {
-                // The binary value is built by concatenating what VSb.H returns from the offset.
+                // The binary value is built by concatenating what ByteInput.H returns from the offset.
                 // The length argument is not used.
-                this.value = string.Concat(VSb.H(buffer, offset));
+                this.value = string.Concat(ByteInput.H(buffer, offset));
             }
             else
             {

@@ -8,7 +8,7 @@ namespace sr240k
     /// </summary>
     internal sealed class TextColumnValue : IColumnValue
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
         private readonly ColumnInfo column;
 
@@ -18,7 +18,7 @@ namespace sr240k
 
         private bool isNull;
 
-        public TextColumnValue(Encoding encoding, ColumnInfo columninfo, nI converter)
+        public TextColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter)
         {
             this.encoding = encoding;
 

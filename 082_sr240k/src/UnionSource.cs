@@ -105,7 +105,7 @@ namespace sr240k
             return text;
         }
 
-        public override void VBo(qIU target)
+        public override void VBo(CaseInsensitiveValues target)
         {
             this.first.VBo(target);
             this.second.VBo(target);

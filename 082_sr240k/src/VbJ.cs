@@ -289,7 +289,7 @@ namespace sr240k
         {
             // Skips the outer [1] tag and length, then the SEQUENCE tag and length. After that it
             // reads tagged fields until the input runs out.
-            VSb reader = new VSP(data);
+            ByteInput reader = new VSP(data);
 
             reader.Ik();
             S(reader);

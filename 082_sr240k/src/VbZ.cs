@@ -4,13 +4,13 @@ using System.Text;
 namespace sr240k
 {
     /// <summary>
-    /// Same as StringColumnValue, except that generic requests map to type 15 and binary data comes from VSb.w.
+    /// Same as StringColumnValue, except that generic requests map to type 15 and binary data comes from ByteInput.w.
     /// </summary>
     internal sealed class VbZ : IColumnValue
     {
-        private readonly nI converter;
+        private readonly ValueConverter converter;
 
-        private readonly nI binaryConverter;
+        private readonly ValueConverter binaryConverter;
 
         private readonly ColumnInfo column;
 
@@ -22,7 +22,7 @@ namespace sr240k
 
         private bool isBinary;
 
-        public VbZ(Encoding encoding, ColumnInfo columninfo, nI converter, nI binaryConverter)
+        public VbZ(Encoding encoding, ColumnInfo columninfo, ValueConverter converter, ValueConverter binaryConverter)
         {
             this.encoding = encoding;
 
@@ -63,9 +63,9 @@ namespace sr240k
             }
             else if (this.isBinary)
             {
-                // The binary value comes from VSb.w from the offset, and the length argument is
+                // The binary value comes from ByteInput.w from the offset, and the length argument is
                 // ignored.
-                this.value = string.Concat(VSb.w(buffer, offset));
+                this.value = string.Concat(ByteInput.w(buffer, offset));
             }
             else
             {

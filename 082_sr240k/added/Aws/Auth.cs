@@ -144,7 +144,7 @@ namespace sr240k {
       if (Wr.ri(secretKey)) throw new YS("", JapaneseMessageCatalog.d("A Secret Key must be specified."));
       string url = StsEndpoint(configuration, region);
       string body = form.ToString();
-      qIU headers = new qIU();
+      CaseInsensitiveValues headers = new CaseInsensitiveValues();
       headers.S("content-type", "application/x-www-form-urlencoded; charset=utf-8");
       headers.S("x-amz-date", date.DB(""));
       string token = configuration.Xm("SecurityToken");

@@ -15,7 +15,7 @@ namespace sr240k {
   internal sealed class qM {
     private readonly qED configuration;
     private readonly ILogger logger;
-    private readonly qIU headers = new qIU();
+    private readonly CaseInsensitiveValues headers = new CaseInsensitiveValues();
     private readonly ItemList<string> hidden = new ItemList<string>();
     private qED options = OPL.Q();
     private string url;
@@ -41,7 +41,7 @@ namespace sr240k {
     internal string Url { get { return url; } }
     internal string Accept { get { return accept; } }
     internal string ContentType { get { return contentType; } }
-    internal qIU Headers { get { return headers; } }
+    internal CaseInsensitiveValues Headers { get { return headers; } }
     internal qED Options { get { return options; } }
     internal qED Configuration { get { return configuration; } }
     internal ILogger Logger { get { return logger; } }
@@ -189,7 +189,7 @@ namespace sr240k {
       if (logger != null && logger.IsEnabled(3, Http)) logger.Log(3, Http, line, new object[0]);
     }
 
-    private static readonly SX.Module Http = new SX.Module("HTTP", null);
+    private static readonly SocketLogModules.Module Http = new SocketLogModules.Module("HTTP", null);
   }
 
   /// <summary>A new set of a request's options.</summary>

@@ -68,7 +68,7 @@ namespace sr240k {
     public abstract bool lB(string name, out object value);
     public abstract bool lE(string name, object value);
     public abstract string VBN(string name);
-    public abstract void VBo(qIU target);
+    public abstract void VBo(CaseInsensitiveValues target);
   }
 
   /// <summary>

@@ -31,10 +31,10 @@ namespace BackEnd.Tests.MariaDb
                 }
             }
 
-            public nI mk() { return null; }
-            public nI mh() { return null; }
+            public ValueConverter mk() { return null; }
+            public ValueConverter mh() { return null; }
             public string OK() { return null; }
-            public ML OE() { return null; }
+            public INumericTypeSizes OE() { return null; }
             public bool DW(string name, bool defaultValue) { string v; return values.TryGetValue(name, out v) ? bool.Parse(v) : defaultValue; }
             public string GetCatalogName() { return null; }
             public string GetSchemaName() { return null; }
@@ -125,7 +125,7 @@ namespace BackEnd.Tests.MariaDb
         public void ARequestIsSignedAsAwsSignatureVersion4SignsIt()
         {
             // AWS's Signature Version 4 test suite, "get-vanilla".
-            qIU headers = new qIU();
+            CaseInsensitiveValues headers = new CaseInsensitiveValues();
             headers.S("X-Amz-Date", "20150830T123600Z");
 
             string authorization = AwsSignerUtils.FormatAwsAuthorization("service", "AKIDEXAMPLE", "wJalrXUtnFEMI/K7MDENG+bPxRfiCYEXAMPLEKEY",

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace sr240k {
   /// <summary>The server's greeting (initial handshake packet).</summary>
-  internal sealed class VPG {
+  internal sealed class ServerGreeting {
     internal int threadId;
     internal int capabilities;
     internal string version;
@@ -26,32 +26,32 @@ namespace sr240k {
   }
 
   /// <summary>Building the client's packets and answering the server's challenges.</summary>
-  internal static partial class VUn {
+  internal static partial class ClientPackets {
     private const int ConnectWithDb = 8;
     private const int SecureConnection = 32768;
     private const int PluginAuth = 524288;
     private const int ConnectAttrs = 1048576;
 
     /// <summary>Reads the greeting (header included) into greeting.</summary>
-    public static void i(byte[] packet, int length, VPG greeting) {
+    public static void i(byte[] packet, int length, ServerGreeting greeting) {
       int p = 5;
       int end = Array.IndexOf(packet, (byte)0, p);
       greeting.version = Encoding.ASCII.GetString(packet, p, end - p);
       p = end + 1;
-      greeting.threadId = VSb.x(packet, p);
+      greeting.threadId = ByteInput.x(packet, p);
       p += 4;
       byte[] part1 = new byte[8];
       Array.Copy(packet, p, part1, 0, 8);
       p += 9;
-      int caps = VSb.S(packet, p);
+      int caps = ByteInput.S(packet, p);
       p += 2;
       byte[] part2 = new byte[0];
       if (p < length) {
-        greeting.charset = VSb.M(packet, p);
+        greeting.charset = ByteInput.M(packet, p);
         p += 3;
-        caps |= VSb.S(packet, p) << 16;
+        caps |= ByteInput.S(packet, p) << 16;
         p += 2;
-        int dataLength = VSb.M(packet, p);
+        int dataLength = ByteInput.M(packet, p);
         p += 11;
         if ((caps & SecureConnection) != 0) {
           int n = Math.Max(13, dataLength - 8);
@@ -86,7 +86,7 @@ namespace sr240k {
     /// the challenge for the proposed plugin, database, plugin name and connection attributes
     /// (name, value pairs).
     /// </summary>
-    public static void C(string plugin, byte[] scramble, int scrambleLength, int serverCapabilities, int clientCapabilities, int maxPacketSize, string user, string password, string database, int collation, VPP charset, OtW<string> attributes, PacketWriter packet) {
+    public static void C(string plugin, byte[] scramble, int scrambleLength, int serverCapabilities, int clientCapabilities, int maxPacketSize, string user, string password, string database, int collation, ServerCharacterSet charset, OtW<string> attributes, PacketWriter packet) {
       int caps = clientCapabilities;
       if (Wr.ri(database)) caps &= ~ConnectWithDb;
       if (attributes != null && (serverCapabilities & ConnectAttrs) != 0) caps |= ConnectAttrs;
@@ -276,7 +276,7 @@ namespace sr240k {
     public string n() { return "[" + code + "] " + message; }
   }
 
-  internal static partial class VUI {
+  internal static partial class ServerPackets {
     /// <summary>The sequence number of a packet.</summary>
     public static int Y(byte[] packet) {
       return packet[3];
@@ -292,7 +292,7 @@ namespace sr240k {
       VPc error = new VPc();
       packet.Is(5);
       byte[] two = packet.IX(2);
-      error.code = VSb.S(two, 0);
+      error.code = ByteInput.S(two, 0);
       byte[] rest = packet.IX(packet.sD());
       int p = 0;
       if (rest.Length > 0 && rest[0] == (byte)'#' && rest.Length >= 6) {

@@ -4,10 +4,10 @@ using EvdeFen.Sql;
 namespace sr240k
 {
 	// Token: 0x02000065 RID: 101
-	internal sealed partial class VUP : BatchExecutor
+	internal sealed partial class RewritingBatchExecutor : BatchExecutor
 	{
 		// Token: 0x060010B3 RID: 4275 RVA: 0x00060008 File Offset: 0x0005E208
-		public VUP(MariaDBStatement helper, SqlParser sqlParser) : base(helper, sqlParser)
+		public RewritingBatchExecutor(MariaDBStatement helper, SqlParser sqlParser) : base(helper, sqlParser)
 		{
 			
 		}
@@ -60,7 +60,7 @@ namespace sr240k
 				this.rowBuffer.Xc(",").Xc("(");
 				this.AppendValues(this.rowBuffer, this.valueBuffer, this.quotedValues, parameters, insert);
 				this.rowBuffer.Xc(")");
-				VPP charset = base.C.n().i().G();
+				ServerCharacterSet charset = base.C.n().i().G();
 				// The byte estimate is the character count times the charset's per-character
 				// factor. For example, 1000 characters at a factor of 4 estimate 4000 bytes. The
 				// extra 4 + 1 bytes are reserved on top of that before comparing with the server
@@ -96,7 +96,7 @@ namespace sr240k
 		// Token: 0x060010B6 RID: 4278 RVA: 0x000602CC File Offset: 0x0005E4CC
 		private void StartInsert(SqlInsertStatement insert, QueryParameterCollection parameters)
 		{
-			IL columnLookup = new IL(this.tableColumns);
+			TableColumns columnLookup = new TableColumns(this.tableColumns);
 			this.statement.Xc("INSERT INTO ");
 			if (insert.GetTable().GetSchema() != null)
 			{
@@ -113,7 +113,7 @@ namespace sr240k
 				for (int i = 0; i < columns.Size(); i++)
 				{
 					int dataType = columnLookup.O(columns.Get(i).GetColumnName()).GetDataType();
-					this.quotedValues[i] = VUP.IsQuoted(dataType);
+					this.quotedValues[i] = RewritingBatchExecutor.IsQuoted(dataType);
 					this.statement.Xc("`").Xc(MySQLDialect.EncodeColumnName(columns.Get(i).GetColumnName())).Xc("`");
 					if (i < columns.Size() - 1)
 					{
@@ -130,7 +130,7 @@ namespace sr240k
 				for (int j = 0; j < this.tableColumns.Length; j++)
 				{
 					int dataType2 = this.tableColumns[j].GetDataType();
-					this.quotedValues[j] = VUP.IsQuoted(dataType2);
+					this.quotedValues[j] = RewritingBatchExecutor.IsQuoted(dataType2);
 				}
 			}
 			this.statement.Xc(" VALUES ");
@@ -168,7 +168,7 @@ namespace sr240k
 					}
 				}
 			}
-			LL.C(base.l, parameters, ((KP)(base.C.GetConnection())).mo());
+			ParameterBinder.C(base.l, parameters, ((KP)(base.C.GetConnection())).mo());
 			// Any pending batched INSERT is moved into the list first, so that statement order is
 			// kept when a non-insert follows.
 			if (this.statement.d() > 0)
@@ -180,14 +180,14 @@ namespace sr240k
 		}
 
 		// Token: 0x060010B8 RID: 4280 RVA: 0x000605D0 File Offset: 0x0005E7D0
-		private void AppendValues(qII sql, qII valueSql, bool[] isStringValues, QueryParameterCollection parameters, SqlInsertStatement astInsert)
+		private void AppendValues(SqlTextBuilder sql, SqlTextBuilder valueSql, bool[] isStringValues, QueryParameterCollection parameters, SqlInsertStatement astInsert)
 		{
 			SqlCollection<SqlExpression[]> values = astInsert.GetValues();
 			// Only the first VALUES tuple of the parsed insert is used as the template for each
 			// row.
 			SqlExpression[] array = values.Get(0);
 			int num = 0;
-			qII hexBuffer = new qII();
+			SqlTextBuilder hexBuffer = new SqlTextBuilder();
 			for (int i = 0; i < array.Length; i++)
 			{
 				SqlValueExpression sqlValueExpression = (SqlValueExpression)(object)array[i];
@@ -295,12 +295,12 @@ namespace sr240k
 			return statements.EF(i);
 		}
 		// Token: 0x04000BE9 RID: 3049
-		private readonly qII statement = new qII();
+		private readonly SqlTextBuilder statement = new SqlTextBuilder();
 		private ColumnInfo[] tableColumns = null;
 		private bool[] quotedValues = null;
 		private SqlBuilder builder = null;
-		private qII valueBuffer = new qII();
-		private qII rowBuffer = new qII();
+		private SqlTextBuilder valueBuffer = new SqlTextBuilder();
+		private SqlTextBuilder rowBuffer = new SqlTextBuilder();
 		private OtW<string> statements = new OtW<string>();
 		private bool batchable = true;
 

@@ -6,17 +6,17 @@ namespace sr240k {
   /// and sends KILL QUERY for the session's thread, then marks the watcher (x) timed out so the
   /// waiting read reports the timeout.
   /// </summary>
-  internal sealed class VbX {
+  internal sealed class QueryTimeoutKiller {
     private readonly IDataConnection dataConnection;
     private readonly int threadId;
-    private VbA watcher;
+    private StatementTimeoutWatcher watcher;
 
-    public VbX(IDataConnection dataConnection, int threadId) {
+    public QueryTimeoutKiller(IDataConnection dataConnection, int threadId) {
       this.dataConnection = dataConnection;
       this.threadId = threadId;
     }
 
-    public void x(VbA value) {
+    public void x(StatementTimeoutWatcher value) {
       watcher = value;
     }
 
@@ -39,15 +39,15 @@ namespace sr240k {
 
   /// <summary>
   /// Watches the replies to one statement for its timeout (a VbV): the end of the reply (OK,
-  /// error or EOF packet) marks it finished; sp reports TIMEOUT once VbX killed the query.
+  /// error or EOF packet) marks it finished; sp reports TIMEOUT once QueryTimeoutKiller killed the query.
   /// </summary>
-  internal sealed class VbA : VbV {
-    private VbX killer;
+  internal sealed class StatementTimeoutWatcher : VbV {
+    private QueryTimeoutKiller killer;
     private StatementType statementType;
     internal volatile bool TimedOut;
     internal volatile bool Finished;
 
-    public void M(VbX value) {
+    public void M(QueryTimeoutKiller value) {
       killer = value;
     }
 

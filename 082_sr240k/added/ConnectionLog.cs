@@ -11,13 +11,13 @@ namespace sr240k {
   /// "Error"...) at a level; messages above the verbosity (S, default 1) are dropped. R and x
   /// keep the log file and its size limit named by the connection string; t() ends the log.
   /// </summary>
-  internal sealed class VUr {
+  internal sealed class ConnectionLog {
     private ILogger logger;
     private int verbosity = 1;
     private string logFile;
     private string maxLogFileSize;
 
-    public VUr(ILogger logger) {
+    public ConnectionLog(ILogger logger) {
       this.logger = logger;
     }
 

@@ -5,7 +5,7 @@ namespace sr240k {
   /// The sizes of the engine's numeric data types: O the column size in bytes, e the digits
   /// (precision), b the digits after the point (scale).
   /// </summary>
-  internal interface ML {
+  internal interface INumericTypeSizes {
     int O(int dataType);
     int e(int dataType);
     int b(int dataType);
@@ -16,10 +16,10 @@ namespace sr240k {
   /// digits, smallint (10, 18) 2 and 5, int (11, 19) 4 and 10, bigint (12) 8 and 19 (20
   /// unsigned), float (15) 4 and 7, double (8) 8 and 15, decimal (7) 16 and 28; others 0.
   /// </summary>
-  internal sealed class MG : ML {
+  internal sealed class NumericTypeSizes : INumericTypeSizes {
     private readonly object source;
 
-    public MG(object source) {
+    public NumericTypeSizes(object source) {
       this.source = source;
     }
 
@@ -63,10 +63,10 @@ namespace sr240k {
   /// option (OK) and type sizes (OE).
   /// </summary>
   internal interface rr : IDataConnection {
-    nI mk();
-    nI mh();
+    ValueConverter mk();
+    ValueConverter mh();
     string OK();
-    ML OE();
+    INumericTypeSizes OE();
 
     /// <summary>A switch setting of the connection ("true"/"false", ...); the default when it is not set.</summary>
     bool DW(string name, bool defaultValue);

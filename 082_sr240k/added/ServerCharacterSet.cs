@@ -6,12 +6,12 @@ namespace sr240k {
   /// A server character set: i the name of its .NET encoding, C the encoding, R the most bytes
   /// one character takes.
   /// </summary>
-  internal sealed class VPP {
+  internal sealed class ServerCharacterSet {
     private readonly string name;
     private readonly string encodingName;
     private readonly int maxBytes;
 
-    public VPP(string name, string encodingName, int maxBytes) {
+    public ServerCharacterSet(string name, string encodingName, int maxBytes) {
       this.name = name;
       this.encodingName = encodingName;
       this.maxBytes = maxBytes;
@@ -39,12 +39,12 @@ namespace sr240k {
   /// The server's character sets by name and by collation number; dir is the encoding read
   /// before the session has agreed on one (the server's texts are UTF-8 then).
   /// </summary>
-  internal static class VPS {
-    private static readonly Dictionary<string, VPP> byName = new Dictionary<string, VPP>(System.StringComparer.OrdinalIgnoreCase);
+  internal static class ServerCharacterSets {
+    private static readonly Dictionary<string, ServerCharacterSet> byName = new Dictionary<string, ServerCharacterSet>(System.StringComparer.OrdinalIgnoreCase);
 
     public static readonly Encoding dir = new UTF8Encoding(false);
 
-    static VPS() {
+    static ServerCharacterSets() {
       Add("utf8mb4", "utf-8", 4);
       Add("utf8mb3", "utf-8", 3);
       Add("utf8", "utf-8", 3);
@@ -80,15 +80,15 @@ namespace sr240k {
       Add("tis620", "windows-874", 1);
     }
 
-    private static VPP Add(string name, string encodingName, int maxBytes) {
-      VPP charset = new VPP(name, encodingName, maxBytes);
+    private static ServerCharacterSet Add(string name, string encodingName, int maxBytes) {
+      ServerCharacterSet charset = new ServerCharacterSet(name, encodingName, maxBytes);
       byName[name] = charset;
       return charset;
     }
 
     /// <summary>The character set of a name, or null.</summary>
-    public static VPP Find(string name) {
-      VPP charset;
+    public static ServerCharacterSet Find(string name) {
+      ServerCharacterSet charset;
       return name != null && byName.TryGetValue(name, out charset) ? charset : null;
     }
 

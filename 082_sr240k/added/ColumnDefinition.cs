@@ -8,7 +8,7 @@ namespace sr240k {
   /// the length, i the MySQL type, dja the decimals, and the flags (e NOT NULL, R primary key,
   /// t BLOB, P UNSIGNED, v BINARY, d AUTO_INCREMENT); x the character set the session gave it.
   /// </summary>
-  internal sealed class VPr {
+  internal sealed class ColumnDefinition {
     internal string u;
     internal string w;
     internal string D;
@@ -19,7 +19,7 @@ namespace sr240k {
     internal int i;
     internal int flags;
     internal int dja;
-    private VPP charset;
+    private ServerCharacterSet charset;
 
     public bool e() { return (flags & 1) != 0; }
     public bool R() { return (flags & 2) != 0; }
@@ -29,12 +29,12 @@ namespace sr240k {
     public bool d() { return (flags & 512) != 0; }
     /// <summary>The MySQL type number (MySQLProviderType).</summary>
     public int J() { return i; }
-    public VPP x() { return charset; }
-    public void x(VPP value) { charset = value; }
+    public ServerCharacterSet x() { return charset; }
+    public void x(ServerCharacterSet value) { charset = value; }
   }
 
   /// <summary>Where one value of a row lies: k its offset, n its length (-1 NULL), m the MySQL type, s the encoding.</summary>
-  internal sealed class VPY {
+  internal sealed class RowValuePosition {
     internal int k;
     internal int n;
     internal int m;
@@ -47,7 +47,7 @@ namespace sr240k {
   /// </summary>
   internal sealed class VPZ {
     internal byte[] l;
-    internal VPY[] g;
+    internal RowValuePosition[] g;
     private bool stale = true;
 
     public void w() {
@@ -59,8 +59,8 @@ namespace sr240k {
     }
 
     public void C(int count) {
-      g = new VPY[count];
-      for (int k = 0; k < count; k++) g[k] = new VPY();
+      g = new RowValuePosition[count];
+      for (int k = 0; k < count; k++) g[k] = new RowValuePosition();
       stale = false;
     }
   }
@@ -80,7 +80,7 @@ namespace sr240k {
     }
   }
 
-  internal static partial class VUn {
+  internal static partial class ClientPackets {
     /// <summary>
     /// The kind of a packet by its first byte (0 OK, 254 EOF, 255 error, -1 none); a 254 whose
     /// payload (payloadLength, 0 when not checked) is 9 bytes or more starts a row, given as 1.
@@ -102,26 +102,26 @@ namespace sr240k {
     /// <summary>Reads an EOF packet's warning count and status.</summary>
     public static void x(byte[] packet, int length, VPt eof) {
       if (packet == null || packet.Length < 9) return;
-      eof.warnings = VSb.S(packet, 5);
-      eof.status = VSb.S(packet, 7);
+      eof.warnings = ByteInput.S(packet, 5);
+      eof.status = ByteInput.S(packet, 7);
     }
   }
 
-  internal static partial class VUI {
+  internal static partial class ServerPackets {
     /// <summary>The payload length a packet's header gives.</summary>
     public static int R(byte[] packet) {
       return packet[0] | packet[1] << 8 | packet[2] << 16;
     }
 
-    private static string Text(VSb packet, Encoding encoding) {
+    private static string Text(ByteInput packet, Encoding encoding) {
       long n = LengthEncoded(packet);
       if (n < 0) return null;
       return encoding.GetString(packet.IX((int)n));
     }
 
     /// <summary>Reads a column definition packet (header included).</summary>
-    public static VPr e(VSb packet, Encoding encoding, bool fieldList) {
-      VPr column = new VPr();
+    public static ColumnDefinition e(ByteInput packet, Encoding encoding, bool fieldList) {
+      ColumnDefinition column = new ColumnDefinition();
       packet.Is(4);
       Text(packet, encoding);
       column.u = Text(packet, encoding);
@@ -131,10 +131,10 @@ namespace sr240k {
       column.C = Text(packet, encoding);
       LengthEncoded(packet);
       byte[] fixedPart = packet.IX(10);
-      column.l = VSb.S(fixedPart, 0);
-      column.diz = VSb.x(fixedPart, 2);
+      column.l = ByteInput.S(fixedPart, 0);
+      column.diz = ByteInput.x(fixedPart, 2);
       column.i = fixedPart[6];
-      column.flags = VSb.S(fixedPart, 7);
+      column.flags = ByteInput.S(fixedPart, 7);
       column.dja = fixedPart[9];
       return column;
     }
@@ -144,7 +144,7 @@ namespace sr240k {
       int p = 4;
       for (int c = 0; c < count; c++) {
         if (p >= packet.Length) throw new VPI("The row has fewer values than columns.");
-        VPY header = row.g[c];
+        RowValuePosition header = row.g[c];
         int first = packet[p++];
         if (first == 251) {
           header.k = p;
@@ -174,7 +174,7 @@ namespace sr240k {
       int bitmap = 5;
       int p = bitmap + (count + 7 + 2) / 8;
       for (int c = 0; c < count; c++) {
-        VPY header = row.g[c];
+        RowValuePosition header = row.g[c];
         int bit = c + 2;
         if ((packet[bitmap + bit / 8] & (1 << (bit % 8))) != 0) {
           header.k = p;

@@ -19,8 +19,8 @@ namespace sr240k {
   /// A table's columns: f the count, O the column of a name (any case; null when absent), rp
   /// whether a column takes its value from the server as an identity (auto-increment).
   /// </summary>
-  internal sealed class IL : FX<ColumnInfo> {
-    public IL(ColumnInfo[] columns) : base(columns) {
+  internal sealed class TableColumns : FX<ColumnInfo> {
+    public TableColumns(ColumnInfo[] columns) : base(columns) {
     }
 
     public int f() {

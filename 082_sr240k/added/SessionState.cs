@@ -9,7 +9,7 @@ namespace sr240k {
   /// character sets, the server's variables read at login (x(name, value), qq(name)), its time
   /// zone (qA sets, t gets) and the statement switches (G user variables, b batched rewrite).
   /// </summary>
-  internal sealed class VbY {
+  internal sealed class SessionState {
     private int clientFlags;
     private int serverFlags;
     private string serverVersion;
@@ -17,7 +17,7 @@ namespace sr240k {
     private string database;
     private string systemCharset;
     private string charsetName;
-    private Encoding encoding = VPS.dir;
+    private Encoding encoding = ServerCharacterSets.dir;
     private TimeZoneInfo serverZone = TimeZoneInfo.Local;
     private bool allowUserVariables;
     private bool rewriteBatched;
@@ -111,19 +111,19 @@ namespace sr240k {
 
     /// <summary>The name of the character set of a collation number (latin1 when unknown).</summary>
     public string d(int collation) {
-      return VPS.NameOf(collation) ?? "latin1";
+      return ServerCharacterSets.NameOf(collation) ?? "latin1";
     }
 
     /// <summary>Sets the session's character set by its server name.</summary>
     public void ql(string name) {
-      VPP charset = VPS.Find(name);
+      ServerCharacterSet charset = ServerCharacterSets.Find(name);
       charsetName = name;
-      encoding = charset == null ? VPS.dir : charset.C();
+      encoding = charset == null ? ServerCharacterSets.dir : charset.C();
     }
 
     /// <summary>The session's character set (utf8mb4 until one is set).</summary>
-    public VPP G() {
-      return VPS.Find(charsetName) ?? VPS.Find("utf8mb4");
+    public ServerCharacterSet G() {
+      return ServerCharacterSets.Find(charsetName) ?? ServerCharacterSets.Find("utf8mb4");
     }
 
     /// <summary>The encoding of the session's texts.</summary>
@@ -137,17 +137,17 @@ namespace sr240k {
     }
 
     /// <summary>The character set of a collation number, as the handshake sends it.</summary>
-    public VPP v(int collation) {
-      return VPS.Find(d(collation));
+    public ServerCharacterSet v(int collation) {
+      return ServerCharacterSets.Find(d(collation));
     }
 
     /// <summary>
     /// The character set of a column: its collation number, binary (63) staying binary; an
     /// unknown number reads in the session's character set.
     /// </summary>
-    public VPP J(int collation, int type) {
-      VPP charset = VPS.Find(VPS.NameOf(collation));
-      return charset ?? VPS.Find(charsetName) ?? VPS.Find("utf8mb4");
+    public ServerCharacterSet J(int collation, int type) {
+      ServerCharacterSet charset = ServerCharacterSets.Find(ServerCharacterSets.NameOf(collation));
+      return charset ?? ServerCharacterSets.Find(charsetName) ?? ServerCharacterSets.Find("utf8mb4");
     }
 
     /// <summary>The server zone a name gives: an id this machine knows, or the local zone.</summary>

@@ -4,7 +4,7 @@ namespace sr240k {
   /// Stands in for the NTLM engine: it takes the account, secret, version and challenge and
   /// refuses to build a message, since no NTLM implementation comes with this build.
   /// </summary>
-  internal sealed class Yqr {
+  internal sealed class NtlmEngine {
     public void e(string value) { }
     public void O(string value) { }
     public void x(int value) { }

@@ -6,7 +6,7 @@ namespace sr240k {
   /// The log modules of the socket layer: FV its state and TLS events, Fr data received, Fb data
   /// sent. w names the connection, x a step under it.
   /// </summary>
-  internal static class SX {
+  internal static class SocketLogModules {
     public static readonly Module FV = new Module("Socket", null);
     public static readonly Module Fr = new Module("Receive", null);
     public static readonly Module Fb = new Module("Send", null);

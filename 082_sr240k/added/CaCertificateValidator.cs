@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace sr240k {
   /// <summary>The certificate validator of a connection that brings its own certificates (KC).</summary>
-  internal static class VX {
+  internal static class CaCertificateValidator {
     /// <summary>
     /// A validator that also accepts a server certificate issued by one of the CA certificates
     /// the connection lists (its "SSLServerCACerts=" settings, or PEM text); the local check

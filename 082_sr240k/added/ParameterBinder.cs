@@ -9,7 +9,7 @@ namespace sr240k {
   /// name without its @ : ? prefix, a bare ? by position), so a builder that resolves parameter
   /// values writes them as literals; P finds a parameter of the caller's collection by name.
   /// </summary>
-  internal static class LL {
+  internal static class ParameterBinder {
     public static void C(SqlParser parser, QueryParameterCollection parameters, bool caseSensitive) {
       new Binder(parameters, caseSensitive).Modify(parser);
     }
@@ -150,7 +150,7 @@ namespace sr240k {
 
   /// <summary>OKF.S: a text as a quoted string literal, with the characters the server escapes escaped.</summary>
   internal static class OKF {
-    public static void S(qII target, string text) {
+    public static void S(SqlTextBuilder target, string text) {
       StringBuilder b = new StringBuilder(text.Length + 2).Append('\'');
       foreach (char ch in text) {
         switch (ch) {
@@ -208,7 +208,7 @@ namespace sr240k {
     }
   }
 
-  internal partial class nI {
+  internal partial class ValueConverter {
     private Encoding bytesEncoding = Encoding.UTF8;
 
     /// <summary>The encoding text read for a bytes column (type 1) is turned into bytes with.</summary>

@@ -7,7 +7,7 @@ namespace sr240k {
   /// type name, d/v/t its length, precision and scale as written (null when not written), and
   /// whether it is UNSIGNED; G the value it carries, when one was given.
   /// </summary>
-  internal sealed class VUL {
+  internal sealed class RoutineParameter {
     private readonly string name;
     private readonly ParameterDirection direction;
     private readonly string typeName;
@@ -17,7 +17,7 @@ namespace sr240k {
     private readonly string scale;
     private string value;
 
-    public VUL(string name, ParameterDirection direction, string typeName, bool unsigned, string length, string precision, string scale) {
+    public RoutineParameter(string name, ParameterDirection direction, string typeName, bool unsigned, string length, string precision, string scale) {
       this.name = name;
       this.direction = direction;
       this.typeName = typeName;
@@ -31,7 +31,7 @@ namespace sr240k {
     /// A parameter a statement passes: kind 1 a value of a MySQL type (as text; null for NULL),
     /// kind 2 an output parameter passed by name.
     /// </summary>
-    public VUL(int kind, int type, string name, string value) {
+    public RoutineParameter(int kind, int type, string name, string value) {
       this.name = name;
       this.direction = kind == 2 ? ParameterDirection.Output : ParameterDirection.Input;
       this.Type = type;
@@ -85,17 +85,17 @@ namespace sr240k {
   /// <summary>The parameters read once for a routine: x(table) tells whether it is this routine.</summary>
   internal sealed class VUG {
     private SqlTable table;
-    private qIV<VUL> parameters;
+    private qIV<RoutineParameter> parameters;
 
     public bool x(SqlTable other) {
       return table != null && other != null && string.Equals(table.GetFullName(), other.GetFullName(), System.StringComparison.OrdinalIgnoreCase);
     }
 
-    public qIV<VUL> x() {
+    public qIV<RoutineParameter> x() {
       return parameters;
     }
 
-    public void x(SqlTable routine, qIV<VUL> routineParameters) {
+    public void x(SqlTable routine, qIV<RoutineParameter> routineParameters) {
       table = routine;
       parameters = routineParameters;
     }

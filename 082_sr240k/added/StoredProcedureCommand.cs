@@ -7,13 +7,13 @@ namespace sr240k {
   /// (text quoted and escaped, numbers and X'..' binary literals as given, anything else quoted, NULL for none), an output
   /// parameter or user variable as @name.
   /// </summary>
-  internal sealed class VUF : VUE {
+  internal sealed class StoredProcedureCommand : QueryCommand {
     public override void O(MariaDBResultSet reader) {
       string procedure = sql;
       StringBuilder call = new StringBuilder("CALL ").Append(procedure).Append("(");
       bool first = true;
       for (int k = 0; k < dhd.AI(); k++) {
-        VUL parameter = dhd.EF(k);
+        RoutineParameter parameter = dhd.EF(k);
         if (!first) call.Append(", ");
         first = false;
         if (parameter.e() == System.Data.ParameterDirection.Output) call.Append("@").Append(parameter.J());

@@ -5,14 +5,14 @@ namespace sr240k {
   /// error; i prepares it on the server (COM_STMT_PREPARE) into the reader; n closes a prepared
   /// statement. Dk adds a named parameter (dhd), w() forgets them.
   /// </summary>
-  internal partial class VUE {
-    protected VbY session;
+  internal partial class QueryCommand {
+    protected SessionState session;
     protected string sql;
-    protected VUr log;
-    internal OtW<VUL> dhd = new OtW<VUL>();
+    protected ConnectionLog log;
+    internal OtW<RoutineParameter> dhd = new OtW<RoutineParameter>();
     internal OtW<string> userVariables = new OtW<string>();
 
-    public void S(VbY session, string sql, VUr logger) {
+    public void S(SessionState session, string sql, ConnectionLog logger) {
       this.session = session;
       this.sql = sql;
       this.log = logger;
@@ -44,14 +44,14 @@ namespace sr240k {
       MariaDBPacketReader replies = Send(3, true);
       while (true) {
         byte[] packet = replies.Y(true);
-        int kind = VUn.G(packet, -1);
+        int kind = ClientPackets.G(packet, -1);
         if (kind == 255) {
-          VPc error = VUI.O(new VSP(packet), session.R(), session.ql());
-          if (error.t() == 1053) throw new OPb("Statement", error.d());
+          VPc error = ServerPackets.O(new VSP(packet), session.R(), session.ql());
+          if (error.t() == 1053) throw new ServerShutdownException("Statement", error.d());
           throw new YS("Statement", error.n());
         }
         if (kind == 0) {
-          VPE ok = VUI.f(new VSP(packet), session.R(), session.ql());
+          OkPacket ok = ServerPackets.f(new VSP(packet), session.R(), session.ql());
           if (!ok.t(8)) return;
           continue;
         }
@@ -61,8 +61,8 @@ namespace sr240k {
         VPt eof = new VPt();
         while (ends < 2) {
           byte[] next = replies.Y(true);
-          if (VUn.G(next, -1) == 254) {
-            VUn.x(next, next.Length, eof);
+          if (ClientPackets.G(next, -1) == 254) {
+            ClientPackets.x(next, next.Length, eof);
             ends++;
           } else {
             replies.w(next);
@@ -75,13 +75,13 @@ namespace sr240k {
     public void i(MariaDBResultSet reader) {
       MariaDBPacketReader replies = Send(22, true);
       byte[] packet = replies.Y(true);
-      if (VUn.G(packet, -1) == 255) {
-        VPc error = VUI.O(new VSP(packet), session.R(), session.ql());
+      if (ClientPackets.G(packet, -1) == 255) {
+        VPc error = ServerPackets.O(new VSP(packet), session.R(), session.ql());
         throw new YS("Statement", error.n());
       }
-      int statementId = VSb.x(packet, 5);
-      int columns = VSb.S(packet, 9);
-      int parameters = VSb.S(packet, 11);
+      int statementId = ByteInput.x(packet, 5);
+      int columns = ByteInput.S(packet, 9);
+      int parameters = ByteInput.S(packet, 11);
       reader.gg(session, replies);
       reader.v(statementId);
       reader.e(parameters, columns);
@@ -123,7 +123,7 @@ namespace sr240k {
           int end = i + 1;
           while (end < sql.Length && (char.IsLetterOrDigit(sql[end]) || sql[end] == '_' || sql[end] == '$')) end++;
           string name = sql.Substring(i + 1, end - i - 1);
-          VUL parameter = null;
+          RoutineParameter parameter = null;
           for (int k = 0; k < dhd.AI() && parameter == null; k++) {
             string own = dhd.EF(k).J();
             if (own != null && Wr.Ol(own.TrimStart('@', ':', '?'), name)) parameter = dhd.EF(k);
@@ -137,13 +137,13 @@ namespace sr240k {
       return b.ToString();
     }
 
-    private static string Text(VUL parameter) {
+    private static string Text(RoutineParameter parameter) {
       if (parameter.e() == System.Data.ParameterDirection.Output) return "@" + parameter.J().TrimStart('@', ':', '?');
-      return VUF.Literal(parameter.G(), parameter.Type);
+      return StoredProcedureCommand.Literal(parameter.G(), parameter.Type);
     }
 
     public void Dk(int kind, int type, string name, string value) {
-      dhd.Add(new VUL(kind, type, name, value));
+      dhd.Add(new RoutineParameter(kind, type, name, value));
     }
 
     /// <summary>Names a session user variable (@name) the statement passes by name.</summary>

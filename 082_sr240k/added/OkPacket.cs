@@ -5,7 +5,7 @@ namespace sr240k {
   /// An OK packet: S the rows changed, f the last insert id, t whether a server status flag is
   /// set (8: more results follow), the warning count and the info text.
   /// </summary>
-  internal sealed class VPE {
+  internal sealed class OkPacket {
     internal long affectedRows;
     internal long insertId;
     internal int status;
@@ -17,9 +17,9 @@ namespace sr240k {
     public bool t(int flag) { return (status & flag) != 0; }
   }
 
-  internal static partial class VUI {
+  internal static partial class ServerPackets {
     /// <summary>Reads a length-encoded integer (-1 for the NULL marker 251).</summary>
-    internal static long LengthEncoded(VSb packet) {
+    internal static long LengthEncoded(ByteInput packet) {
       int first = packet.Ik();
       if (first < 251) return first;
       if (first == 251) return -1;
@@ -42,15 +42,15 @@ namespace sr240k {
     }
 
     /// <summary>Reads an OK packet (header included).</summary>
-    public static VPE f(VSP packet, int serverCapabilities, Encoding encoding) {
-      VPE ok = new VPE();
+    public static OkPacket f(VSP packet, int serverCapabilities, Encoding encoding) {
+      OkPacket ok = new OkPacket();
       packet.Is(5);
       ok.affectedRows = LengthEncoded(packet);
       ok.insertId = LengthEncoded(packet);
       if (packet.sD() >= 4) {
         byte[] b = packet.IX(4);
-        ok.status = VSb.S(b, 0);
-        ok.warnings = VSb.S(b, 2);
+        ok.status = ByteInput.S(b, 0);
+        ok.warnings = ByteInput.S(b, 2);
       }
       if (packet.sD() > 0) ok.info = encoding.GetString(packet.IX(packet.sD()));
       return ok;

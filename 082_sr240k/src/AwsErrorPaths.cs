@@ -1,13 +1,13 @@
 namespace sr240k 
 { 
-  internal class Vtc 
+  internal class AwsErrorPaths 
   { 
     public static string[] R; 
     public static string[] o; 
     public static string[] J; 
     public static string i; 
     public static string W; 
-    private Vtc() 
+    private AwsErrorPaths() 
     { 
     } 
 
@@ -15,19 +15,19 @@ namespace sr240k
     /// XPath-style paths for reading error code and message from XML or JSON error replies, plus
     /// namespace declarations for those documents.
     /// </summary>
-    static Vtc() 
+    static AwsErrorPaths() 
     { 
       string[] paths = new string[1]; 
       paths[0] = "/ErrorResponse/Error/Code"; 
-      Vtc.R = paths; 
+      AwsErrorPaths.R = paths; 
       paths = new string[1]; 
       paths[0] = "/ErrorResponse/Error/Message"; 
-      Vtc.o = paths; 
+      AwsErrorPaths.o = paths; 
       paths = new string[1]; 
       paths[0] = "/json/Message"; 
-      Vtc.J = paths; 
-      Vtc.i = "<ns prefix='amz' name='http://www.melmetro.com/ns?AmazonOps/v1/'/>"; 
-      Vtc.W = "<ns name='http://www.melmetro.com/ns?AmazonOps/v1/'/>"; 
+      AwsErrorPaths.J = paths; 
+      AwsErrorPaths.i = "<ns prefix='amz' name='http://www.melmetro.com/ns?AmazonOps/v1/'/>"; 
+      AwsErrorPaths.W = "<ns name='http://www.melmetro.com/ns?AmazonOps/v1/'/>"; 
     } 
   } 
 } 

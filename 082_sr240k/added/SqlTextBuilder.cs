@@ -3,27 +3,27 @@ using EvdeFen.Sql;
 
 namespace sr240k {
   /// <summary>Builds SQL text: Xc appends and returns the builder, S cuts it to a length, d its length.</summary>
-  internal sealed class qII {
+  internal sealed class SqlTextBuilder {
     private readonly StringBuilder text = new StringBuilder();
 
-    public qII() {
+    public SqlTextBuilder() {
     }
 
-    public qII(string start) {
+    public SqlTextBuilder(string start) {
       text.Append(start);
     }
 
-    public qII Xc(string value) {
+    public SqlTextBuilder Xc(string value) {
       text.Append(value);
       return this;
     }
 
-    public qII Xc(int value) {
+    public SqlTextBuilder Xc(int value) {
       text.Append(value);
       return this;
     }
 
-    public qII Xc(long value) {
+    public SqlTextBuilder Xc(long value) {
       text.Append(value);
       return this;
     }
@@ -46,7 +46,7 @@ namespace sr240k {
   /// A stored procedure's output parameters: v adds one, J gives them all, Q the position of a
   /// name (any case; -1 when absent).
   /// </summary>
-  internal sealed class OtD {
+  internal sealed class OutputParameterList {
     private readonly System.Collections.Generic.List<SpParameterInfo> items = new System.Collections.Generic.List<SpParameterInfo>();
 
     public void v(SpParameterInfo parameter) {

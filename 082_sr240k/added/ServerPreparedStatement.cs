@@ -2,10 +2,10 @@ using EvdeFen.Sql;
 
 namespace sr240k {
   /// <summary>A statement prepared on the server: its columns and n, the server's statement id.</summary>
-  internal sealed class VbD : PreparedResult {
+  internal sealed class ServerPreparedStatement : PreparedResult {
     private readonly int statementId;
 
-    public VbD(MetaInfo[] columns, SpParameterInfo[] parameters, int statementId) : base(columns, parameters) {
+    public ServerPreparedStatement(MetaInfo[] columns, SpParameterInfo[] parameters, int statementId) : base(columns, parameters) {
       this.statementId = statementId;
     }
 

@@ -6,7 +6,7 @@ namespace sr240k {
   /// Named values (request headers and the like), names compared ignoring case: S sets, R
   /// gets (null when absent), Clone copies.
   /// </summary>
-  internal sealed class qIU : ICloneable {
+  internal sealed class CaseInsensitiveValues : ICloneable {
     private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
     public void S(string name, object value) {
@@ -28,7 +28,7 @@ namespace sr240k {
     }
 
     public object Clone() {
-      qIU copy = new qIU();
+      CaseInsensitiveValues copy = new CaseInsensitiveValues();
       foreach (KeyValuePair<string, object> pair in values) copy.values[pair.Key] = pair.Value;
       return copy;
     }

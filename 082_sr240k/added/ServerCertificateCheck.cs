@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace sr240k {
   /// <summary>Checks a server certificate against the one the connection names.</summary>
-  internal static class VO {
+  internal static class ServerCertificateCheck {
     /// <summary>
     /// True when the certificate is already accepted, when the configured value is "*" (any
     /// certificate), or when it names this certificate: as PEM or base64 text, or as its SHA-1

@@ -8,13 +8,13 @@ namespace sr240k {
   /// a boolean (3) true when any byte is not zero, as text (16) the bytes in the column's
   /// encoding; any other type converts the bytes read as one big-endian number.
   /// </summary>
-  internal sealed class VPA : IColumnValue {
+  internal sealed class BinaryColumnValue : IColumnValue {
     private readonly Encoding encoding;
     private readonly ColumnInfo column;
-    private readonly nI converter;
+    private readonly ValueConverter converter;
     private byte[] value;
 
-    public VPA(Encoding encoding, ColumnInfo columninfo, nI converter) {
+    public BinaryColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter) {
       this.encoding = encoding;
       this.column = columninfo;
       this.converter = converter;
@@ -35,7 +35,7 @@ namespace sr240k {
         case 16:
           return encoding.GetString(value);
       }
-      return converter.ConvertToObject(VSb.J(value, 0, Math.Min(value.Length, 8)).ToString(), type, column.GetScale());
+      return converter.ConvertToObject(ByteInput.J(value, 0, Math.Min(value.Length, 8)).ToString(), type, column.GetScale());
     }
 
     public void sq() {
@@ -57,15 +57,15 @@ namespace sr240k {
   /// form (sign, days, hours, minutes, seconds, microseconds); as itself (17, 13, -99) a
   /// TimeSpan, else its text converted.
   /// </summary>
-  internal sealed class VPV : IColumnValue {
+  internal sealed class TimeColumnValue : IColumnValue {
     private readonly Encoding encoding;
     private readonly ColumnInfo column;
-    private readonly nI converter;
+    private readonly ValueConverter converter;
     private bool binary;
     private bool isNull;
     private TimeSpan value;
 
-    public VPV(Encoding encoding, ColumnInfo columninfo, nI converter) {
+    public TimeColumnValue(Encoding encoding, ColumnInfo columninfo, ValueConverter converter) {
       this.encoding = encoding;
       this.column = columninfo;
       this.converter = converter;
@@ -98,8 +98,8 @@ namespace sr240k {
           return;
         }
         bool negative = buffer[offset] == 1;
-        int days = VSb.x(buffer, offset + 1);
-        long micro = length >= 12 ? (uint)VSb.x(buffer, offset + 8) : 0;
+        int days = ByteInput.x(buffer, offset + 1);
+        long micro = length >= 12 ? (uint)ByteInput.x(buffer, offset + 8) : 0;
         TimeSpan t = new TimeSpan(days, buffer[offset + 5], buffer[offset + 6], buffer[offset + 7]) + TimeSpan.FromTicks(micro * 10);
         value = negative ? -t : t;
         return;

@@ -12,11 +12,11 @@ namespace sr240k {
   /// the next wider one; scale rounds decimals. F is the converter connections start from (x gives a new
   /// one).
   /// </summary>
-  internal partial class nI {
-    public static readonly nI F = new nI();
+  internal partial class ValueConverter {
+    public static readonly ValueConverter F = new ValueConverter();
 
-    public nI x() {
-      return new nI();
+    public ValueConverter x() {
+      return new ValueConverter();
     }
 
     public object ConvertToObject(string text, int type, int scale) {

@@ -8,7 +8,7 @@ namespace sr240k {
   /// byte (-1 at the end), IX a given number of bytes. The static readers take little-endian
   /// unsigned numbers out of a buffer: M one byte, S two, x four, O eight.
   /// </summary>
-  internal abstract class VSb : VSU {
+  internal abstract class ByteInput : VSU {
     public abstract void sT();
     public abstract void sV();
     public abstract void II(int count);
@@ -83,7 +83,7 @@ namespace sr240k {
   }
 
   /// <summary>Reads one received packet (header included) from its first byte.</summary>
-  internal class VSP : VSb {
+  internal class VSP : ByteInput {
     private readonly byte[] data;
     private int position;
     private int mark;
