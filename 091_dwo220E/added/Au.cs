@@ -63,9 +63,9 @@ namespace dwo220E {
 
 		public static OgQ oc(MIRORELContext context) { return FKy.h(context); }
 
-		public static zF oe(MIRORELContext context) {
-			zF store = FKy.h(context) as zF;
-			return store ?? new zF();
+		public static ConnectionStateStore oe(MIRORELContext context) {
+			ConnectionStateStore store = FKy.h(context) as ConnectionStateStore;
+			return store ?? new ConnectionStateStore();
 		}
 
 		public static object rQ(OgQ store, string key) { return store.Yd(key); }
@@ -130,7 +130,7 @@ namespace dwo220E {
 			return U(connection, table);
 		}
 
-		public static TQ Z(MIRORELContext context, string table) { return new TQ(k(context, table)); }
+		public static TableColumnList Z(MIRORELContext context, string table) { return new TableColumnList(k(context, table)); }
 
 		/// <summary>
 		/// The schema document of a table: its columns and the operations that read (get) and change it

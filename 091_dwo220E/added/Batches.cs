@@ -10,7 +10,7 @@ namespace dwo220E {
 	/// The insert batches of a connection: the Verb BEGIN starts the current file (P gives it), INTERNAL_COMMIT
 	/// ends a batch (the next batch writes a new file), END forgets the current file.
 	/// </summary>
-	internal sealed class Fac : MIRORELOperation {
+	internal sealed class InsertBatches : MIRORELOperation {
 		private const string Key = "Fac.current";
 
 		/// <summary>
@@ -70,7 +70,7 @@ namespace dwo220E {
 				throw new MIRORELException("300", "Only INSERT statements with an output file can be written.");
 			}
 			Encoding encoding = new Px(Vn.Or(item.GetAttr("Charset"), "utf-8")).GetEncoding();
-			string delimiter = FTV.E(Vn.Or(item.GetAttr("Delimiter"), item.GetAttr("FMT")));
+			string delimiter = FileFormatSettings.E(Vn.Or(item.GetAttr("Delimiter"), item.GetAttr("FMT")));
 			bool exists = File.Exists(path) && !newFile;
 			newFile = false;
 			StringBuilder text = new StringBuilder();

@@ -15,7 +15,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>A pseudo column the PseudoColumns setting allows ("Table=Column", '*' for any).</summary>
-	internal sealed class OEE {
+	internal sealed class PseudoColumn {
 		public string Table;
 		public string Column;
 	}
@@ -38,19 +38,19 @@ namespace dwo220E {
 			}
 		}
 
-		public static Ogr<OEE> D(string setting, string tableName) {
-			Ogr<OEE> list = new Ogr<OEE>();
+		public static Ogr<PseudoColumn> D(string setting, string tableName) {
+			Ogr<PseudoColumn> list = new Ogr<PseudoColumn>();
 			foreach(string pair in Vn.KY(setting, true, ";")) {
 				int eq = pair.IndexOf('=');
 				if(eq <= 0) continue;
-				OEE entry = new OEE { Table = pair.Substring(0, eq).Trim(), Column = pair.Substring(eq + 1).Trim() };
+				PseudoColumn entry = new PseudoColumn { Table = pair.Substring(0, eq).Trim(), Column = pair.Substring(eq + 1).Trim() };
 				if(entry.Table == "*" || tableName == null || Vn.OQ(entry.Table, tableName)) list.Add(entry);
 			}
 			return list;
 		}
 
-		public static bool G(Ogr<OEE> list, string columnName) {
-			foreach(OEE entry in list) if(entry.Column == "*" || Vn.OQ(entry.Column, columnName)) return true;
+		public static bool G(Ogr<PseudoColumn> list, string columnName) {
+			foreach(PseudoColumn entry in list) if(entry.Column == "*" || Vn.OQ(entry.Column, columnName)) return true;
 			return false;
 		}
 	}

@@ -21,7 +21,7 @@ namespace dwo220E {
 		private readonly Dictionary<string, TableInfo> tables = new Dictionary<string, TableInfo>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, ColumnInfo[]> columns = new Dictionary<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 		private readonly ResultTables results = new ResultTables();
-		private readonly zF stateStore = new zF();
+		private readonly ConnectionStateStore stateStore = new ConnectionStateStore();
 		private readonly xx culture = new xx();
 		private readonly string id = Guid.NewGuid().ToString("N");
 		private vR licence;
@@ -65,7 +65,7 @@ namespace dwo220E {
 		public string S() { return id; }
 
 		public ResultTables Md() { return results; }
-		public zF rn() { return stateStore; }
+		public ConnectionStateStore rn() { return stateStore; }
 		public xx Mf() { return culture; }
 		public nJ L() { return new nJ(); }
 
@@ -135,8 +135,8 @@ namespace dwo220E {
 		}
 
 		/// <summary>The columns of the table named.</summary>
-		public TQ i(string catalog, string schema, string table) {
-			return new TQ(GetColumns(catalog, schema, table));
+		public TableColumnList i(string catalog, string schema, string table) {
+			return new TableColumnList(GetColumns(catalog, schema, table));
 		}
 
 		public ColumnInfo[] Q(string catalog, string schema, string table, QL options) {
@@ -239,7 +239,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>An error's message (with its inner errors' messages).</summary>
-	internal static class Erw {
+	internal static class ErrorMessages {
 		public static string P(Exception ex) {
 			string message = ex.Message;
 			for(Exception inner = ex.InnerException; inner != null; inner = inner.InnerException) {
@@ -250,13 +250,13 @@ namespace dwo220E {
 	}
 
 	/// <summary>An error of the provider's SQL layer.</summary>
-	internal class Sd : Exception {
-		public Sd(string message) : base(message) { }
-		public Sd(Exception inner) : base(inner.Message, inner) { }
+	internal class SqlLayerException : Exception {
+		public SqlLayerException(string message) : base(message) { }
+		public SqlLayerException(Exception inner) : base(inner.Message, inner) { }
 	}
 
 	/// <summary>An error a schema read reports as it is (rethrown, not logged).</summary>
-	internal class xc : Exception {
-		public xc(string message) : base(message) { }
+	internal class SchemaReadException : Exception {
+		public SchemaReadException(string message) : base(message) { }
 	}
 }

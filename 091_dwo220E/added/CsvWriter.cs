@@ -6,14 +6,14 @@ using MelmeTro;
 
 namespace dwo220E {
 	/// <summary>How a row is changed.</summary>
-	internal enum nz {
+	internal enum RowChangeKind {
 		Insert,
 		Update,
 		Delete
 	}
 
 	/// <summary>The kinds of connection an operation runs on.</summary>
-	internal enum FgT {
+	internal enum ConnectionKind {
 		CSVReadConnection,
 		CSVWriteConnection
 	}
@@ -40,7 +40,7 @@ namespace dwo220E {
 
 		public void P(MIRORELItem item) {
 			settings = item;
-			delimiter = FTV.E(Vn.Or(item.GetAttr("Delimiter"), item.GetAttr("FMT")));
+			delimiter = FileFormatSettings.E(Vn.Or(item.GetAttr("Delimiter"), item.GetAttr("FMT")));
 			header = Vn.Oc(item.GetAttr("HDR"), true);
 			encoding = new Px(Vn.Or(item.GetAttr("Charset"), "utf-8")).GetEncoding();
 		}
@@ -147,7 +147,7 @@ namespace dwo220E {
 		}
 
 		/// <summary>Collects the parsed rows of a file.</summary>
-		private sealed class RowReader : Vx {
+		private sealed class RowReader : IParserCallbacks {
 			public readonly List<string[]> Rows = new List<string[]>();
 			private readonly List<string> cells = new List<string>();
 
@@ -163,11 +163,11 @@ namespace dwo220E {
 	}
 
 	/// <summary>The affected rows of a command read back from its results: a the result columns' names, H the table's columns.</summary>
-	internal sealed class ax {
+	internal sealed class AffectedRowsReader {
 		public readonly string[] a;
 		public readonly EvdeFen.Sql.ColumnInfo[] H;
 
-		public ax(aB results, EvdeFen.Sql.SqlParser parser, TQ table, rg connection) {
+		public AffectedRowsReader(ResultTableReader results, EvdeFen.Sql.SqlParser parser, TableColumnList table, rg connection) {
 			List<string> names = new List<string>();
 			List<EvdeFen.Sql.ColumnInfo> columns = new List<EvdeFen.Sql.ColumnInfo>();
 			foreach(EvdeFen.Sql.ColumnInfo column in results.Columns()) {

@@ -66,11 +66,11 @@ namespace dwo220E {
 	internal sealed class RepeatedElementFinder : MIRORELOperation {
 		public void Exec(MIRORELContext context) {
 			MIRORELItem input = context.GetInputItem();
-			FuE request = new FuE(context, input, input.GetAttr("uri", 0) ?? input.GetAttr("uri"));
-			FSK store = FuO.o().a(request);
+			FileSystemRequest request = new FileSystemRequest(context, input, input.GetAttr("uri", 0) ?? input.GetAttr("uri"));
+			FileStore store = FileStoreFactory.o().a(request);
 			string text;
 			try {
-				using(Stream stream = store.Open(new Fgx(request.W(), request.C())))
+				using(Stream stream = store.Open(new FileEntry(request.W(), request.C())))
 				using(StreamReader reader = new StreamReader(stream, Encoding.UTF8, true)) {
 					text = reader.ReadToEnd();
 				}

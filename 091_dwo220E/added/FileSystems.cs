@@ -24,17 +24,17 @@ namespace dwo220E {
 	/// "abfss"...), its path (C), where the read bytes go (C(parser): decoded rows; G(stream): a copy) and its
 	/// options (J).
 	/// </summary>
-	internal sealed class FuE {
+	internal sealed class FileSystemRequest {
 		private readonly MIRORELContext context;
 		private readonly MIRORELItem item;
 		private readonly string uri;
-		private Ew parser;
-		private FPx stream;
+		private ITextParser parser;
+		private ByteWriter stream;
 
-		public FuE(MIRORELContext context, MIRORELItem item) : this(context, item, item.GetAttr("URI")) {
+		public FileSystemRequest(MIRORELContext context, MIRORELItem item) : this(context, item, item.GetAttr("URI")) {
 		}
 
-		public FuE(MIRORELContext context, MIRORELItem item, string uri) {
+		public FileSystemRequest(MIRORELContext context, MIRORELItem item, string uri) {
 			this.context = context;
 			this.item = item;
 			this.uri = uri;
@@ -51,26 +51,26 @@ namespace dwo220E {
 		}
 
 		public string C() { return W() == "file" ? Vn.y(uri) : uri; }
-		public void C(Ew value) { parser = value; }
-		public Ew Parser() { return parser; }
-		public void G(FPx value) { stream = value; }
-		public FPx Stream() { return stream; }
+		public void C(ITextParser value) { parser = value; }
+		public ITextParser Parser() { return parser; }
+		public void G(ByteWriter value) { stream = value; }
+		public ByteWriter Stream() { return stream; }
 		public void J(string name, string value) { item.SetAttr(name, value); }
 		public string Option(string name) { return item.GetAttr(name); }
 	}
 
 	/// <summary>A file or folder of a store: S says whether it is a folder, U gives its name, b its path, m/W its times.</summary>
-	internal sealed class Fgx {
+	internal sealed class FileEntry {
 		private readonly string kind;
 		private readonly string path;
 		private readonly bool folder;
 		private readonly DateTime modified;
 		private readonly DateTime created;
 
-		public Fgx(string kind, string path) : this(kind, path, false, DateTime.MinValue, DateTime.MinValue) {
+		public FileEntry(string kind, string path) : this(kind, path, false, DateTime.MinValue, DateTime.MinValue) {
 		}
 
-		public Fgx(string kind, string path, bool folder, DateTime modified, DateTime created) {
+		public FileEntry(string kind, string path, bool folder, DateTime modified, DateTime created) {
 			this.kind = kind;
 			this.path = path;
 			this.folder = folder;
@@ -87,32 +87,32 @@ namespace dwo220E {
 	}
 
 	/// <summary>A listing of a store.</summary>
-	internal sealed class FVy<T> : Ogr<T> {
+	internal sealed class FileListing<T> : Ogr<T> {
 	}
 
 	/// <summary>
 	/// A file store a request reaches: qt reads a file (into the request's parser or stream), qn lists a folder,
 	/// qr deletes, xg copies, xs moves, xV uploads a stream, eV stops a read, cx releases the store.
 	/// </summary>
-	internal abstract class FSK {
-		protected readonly FuE request;
+	internal abstract class FileStore {
+		protected readonly FileSystemRequest request;
 		protected bool stopped;
 
-		protected FSK(FuE request) { this.request = request; }
+		protected FileStore(FileSystemRequest request) { this.request = request; }
 
-		public abstract Stream Open(Fgx file);
-		public abstract FVy<Fgx> qn(Fgx folder);
-		public abstract bool qr(Fgx file);
-		public abstract void xg(Fgx source, Fgx target);
-		public abstract void xV(Fgx target, Stream source);
+		public abstract Stream Open(FileEntry file);
+		public abstract FileListing<FileEntry> qn(FileEntry folder);
+		public abstract bool qr(FileEntry file);
+		public abstract void xg(FileEntry source, FileEntry target);
+		public abstract void xV(FileEntry target, Stream source);
 
-		public void xs(Fgx source, Fgx target) {
+		public void xs(FileEntry source, FileEntry target) {
 			xg(source, target);
 			qr(source);
 		}
 
 		/// <summary>Reads the file: its bytes go to the request's stream, else to the taker of its parser's cells.</summary>
-		public void qt(Fgx file) {
+		public void qt(FileEntry file) {
 			using(Stream input = Open(file)) {
 				byte[] buffer = new byte[65536];
 				int n;
@@ -133,13 +133,13 @@ namespace dwo220E {
 	}
 
 	/// <summary>Local files and folders.</summary>
-	internal sealed class LocalFiles : FSK {
-		public LocalFiles(FuE request) : base(request) { }
+	internal sealed class LocalFiles : FileStore {
+		public LocalFiles(FileSystemRequest request) : base(request) { }
 
-		public override Stream Open(Fgx file) { return File.OpenRead(file.b()); }
+		public override Stream Open(FileEntry file) { return File.OpenRead(file.b()); }
 
-		public override FVy<Fgx> qn(Fgx folder) {
-			FVy<Fgx> list = new FVy<Fgx>();
+		public override FileListing<FileEntry> qn(FileEntry folder) {
+			FileListing<FileEntry> list = new FileListing<FileEntry>();
 			string path = folder.b();
 			if(!Directory.Exists(path)) {
 				if(File.Exists(path)) list.Add(Entry(new FileInfo(path)));
@@ -148,7 +148,7 @@ namespace dwo220E {
 			string[] masks = Vn.Ec(Vn.Or(request.Option("IncludeFiles"), "*"), true);
 			foreach(string dir in Directory.GetDirectories(path)) {
 				DirectoryInfo info = new DirectoryInfo(dir);
-				list.Add(new Fgx(folder.Kind(), info.FullName, true, info.LastWriteTime, info.CreationTime));
+				list.Add(new FileEntry(folder.Kind(), info.FullName, true, info.LastWriteTime, info.CreationTime));
 			}
 			foreach(string file in Directory.GetFiles(path)) {
 				if(Matches(Path.GetFileName(file), masks)) list.Add(Entry(new FileInfo(file)));
@@ -156,7 +156,7 @@ namespace dwo220E {
 			return list;
 		}
 
-		private static Fgx Entry(FileInfo info) { return new Fgx("file", info.FullName, false, info.LastWriteTime, info.CreationTime); }
+		private static FileEntry Entry(FileInfo info) { return new FileEntry("file", info.FullName, false, info.LastWriteTime, info.CreationTime); }
 
 		/// <summary>A mask is a wildcard name ("*.csv") or an extension ("CSV").</summary>
 		private static bool Matches(string name, string[] masks) {
@@ -170,38 +170,38 @@ namespace dwo220E {
 			return false;
 		}
 
-		public override bool qr(Fgx file) {
+		public override bool qr(FileEntry file) {
 			if(!File.Exists(file.b())) return false;
 			File.Delete(file.b());
 			return true;
 		}
 
-		public override void xg(Fgx source, Fgx target) { File.Copy(source.b(), target.b(), true); }
+		public override void xg(FileEntry source, FileEntry target) { File.Copy(source.b(), target.b(), true); }
 
-		public override void xV(Fgx target, Stream source) {
+		public override void xV(FileEntry target, Stream source) {
 			using(FileStream output = File.Create(target.b())) source.CopyTo(output);
 		}
 	}
 
 	/// <summary>Files at an HTTP address: read with GET (the request's headers and proxy come from WebRequest).</summary>
-	internal sealed class WebFiles : FSK {
-		public WebFiles(FuE request) : base(request) { }
+	internal sealed class WebFiles : FileStore {
+		public WebFiles(FileSystemRequest request) : base(request) { }
 
-		public override Stream Open(Fgx file) {
+		public override Stream Open(FileEntry file) {
 			WebRequest web = WebRequest.Create(file.b());
 			web.Method = Vn.Or(request.Option("Method"), "GET");
 			return new ResponseStream(web.GetResponse());
 		}
 
-		public override FVy<Fgx> qn(Fgx folder) {
-			FVy<Fgx> list = new FVy<Fgx>();
-			list.Add(new Fgx(folder.Kind(), folder.b()));
+		public override FileListing<FileEntry> qn(FileEntry folder) {
+			FileListing<FileEntry> list = new FileListing<FileEntry>();
+			list.Add(new FileEntry(folder.Kind(), folder.b()));
 			return list;
 		}
 
-		public override bool qr(Fgx file) { throw new MIRORELException("300", "Deleting files is not supported over " + file.Kind() + "."); }
-		public override void xg(Fgx source, Fgx target) { throw new MIRORELException("300", "Copying files is not supported over " + source.Kind() + "."); }
-		public override void xV(Fgx target, Stream source) { throw new MIRORELException("300", "Writing files is not supported over " + target.Kind() + "."); }
+		public override bool qr(FileEntry file) { throw new MIRORELException("300", "Deleting files is not supported over " + file.Kind() + "."); }
+		public override void xg(FileEntry source, FileEntry target) { throw new MIRORELException("300", "Copying files is not supported over " + source.Kind() + "."); }
+		public override void xV(FileEntry target, Stream source) { throw new MIRORELException("300", "Writing files is not supported over " + target.Kind() + "."); }
 
 		/// <summary>A response's body that closes the response with it.</summary>
 		private sealed class ResponseStream : Egr {
@@ -217,12 +217,12 @@ namespace dwo220E {
 	}
 
 	/// <summary>Gives the store a request reaches (o is the one factory).</summary>
-	internal sealed class FuO {
-		private static readonly FuO instance = new FuO();
+	internal sealed class FileStoreFactory {
+		private static readonly FileStoreFactory instance = new FileStoreFactory();
 
-		public static FuO o() { return instance; }
+		public static FileStoreFactory o() { return instance; }
 
-		public FSK a(FuE request) {
+		public FileStore a(FileSystemRequest request) {
 			switch(request.W()) {
 				case "file": return new LocalFiles(request);
 				case "http":
@@ -276,26 +276,26 @@ namespace dwo220E {
 	}
 
 	/// <summary>The log file of an operation: W appends a message at a verbosity.</summary>
-	internal sealed class PS {
+	internal sealed class OperationLog {
 		private readonly string path;
 
-		private PS(string path) { this.path = path; }
+		private OperationLog(string path) { this.path = path; }
 
-		public static PS m(string path) { return new PS(path); }
+		public static OperationLog m(string path) { return new OperationLog(path); }
 
 		public void W(int verbosity, string message) {
-			lock(typeof(PS)) File.AppendAllText(path, message);
+			lock(typeof(OperationLog)) File.AppendAllText(path, message);
 		}
 	}
 
 	/// <summary>The columns of a table: P finds one by name (or says whether name/alias is there), i adds one, D lists them.</summary>
-	internal sealed class TQ {
+	internal sealed class TableColumnList {
 		private readonly List<ColumnInfo> columns = new List<ColumnInfo>();
 
-		public TQ() {
+		public TableColumnList() {
 		}
 
-		public TQ(ColumnInfo[] columns) {
+		public TableColumnList(ColumnInfo[] columns) {
 			if(columns != null) this.columns.AddRange(columns);
 		}
 

@@ -16,7 +16,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>Errors of the provider's operations.</summary>
-	internal static class FQz {
+	internal static class OperationErrors {
 		public static MIRORELException E(string code, string format, params object[] args) {
 			return new MIRORELException(code, args == null || args.Length == 0 ? format : string.Format(format, args));
 		}
@@ -38,7 +38,7 @@ namespace dwo220E {
 		public static OgQ h(MIRORELContext context) {
 			OgQ store = context.GetObject("StateStore") as OgQ;
 			if(store == null) {
-				store = new zF();
+				store = new ConnectionStateStore();
 				context.SetObject("StateStore", store);
 			}
 			return store;
@@ -58,11 +58,11 @@ namespace dwo220E {
 	}
 
 	/// <summary>The state store of a connection (schema lookups, iterators of its operations).</summary>
-	internal class zF : OgQ {
+	internal class ConnectionStateStore : OgQ {
 	}
 
 	/// <summary>The cell and row-end callbacks of a text parser.</summary>
-	internal interface Vx {
+	internal interface IParserCallbacks {
 		void AA(string value);
 		void IY();
 	}
@@ -85,10 +85,10 @@ namespace dwo220E {
 	}
 
 	/// <summary>A text parser: t takes characters, g ends the text (the last row); Owner is the taker of its cells.</summary>
-	internal interface Ew {
+	internal interface ITextParser {
 		void t(char[] buffer, int offset, int count);
 		void g();
-		Vx Owner();
+		IParserCallbacks Owner();
 	}
 
 	/// <summary>
@@ -97,8 +97,8 @@ namespace dwo220E {
 	/// them (a doubled quote when none); D skips lines starting with '#'; b cuts cells to a length; cells are
 	/// trimmed when asked.
 	/// </summary>
-	internal sealed class DelimitedTextParser : Ew {
-		private readonly Vx owner;
+	internal sealed class DelimitedTextParser : ITextParser {
+		private readonly IParserCallbacks owner;
 		private readonly string delimiter;
 		private readonly bool trim;
 		private readonly string rowDelimiter;
@@ -116,14 +116,14 @@ namespace dwo220E {
 		private bool inComment;
 		private bool rowHasCells;
 
-		public DelimitedTextParser(Vx owner, string delimiter, bool trim, string rowDelimiter) {
+		public DelimitedTextParser(IParserCallbacks owner, string delimiter, bool trim, string rowDelimiter) {
 			this.owner = owner;
 			this.delimiter = Vn.cm(delimiter) ? "," : delimiter;
 			this.trim = trim;
 			this.rowDelimiter = Vn.cm(rowDelimiter) ? null : rowDelimiter.Replace("\\r", "\r").Replace("\\n", "\n").Replace("\\t", "\t");
 		}
 
-		public Vx Owner() { return owner; }
+		public IParserCallbacks Owner() { return owner; }
 
 		public void k(char value) { quote = value; }
 		public void Q(char value) { escape = value; }
@@ -243,20 +243,20 @@ namespace dwo220E {
 	}
 
 	/// <summary>A fixed-width parser: each line is cut into cells of the given widths (trimmed when asked).</summary>
-	internal sealed class Vh : Ew {
-		private readonly Vx owner;
+	internal sealed class FixedWidthParser : ITextParser {
+		private readonly IParserCallbacks owner;
 		private readonly int[] sizes;
 		private readonly bool trim;
 		private readonly StringBuilder line = new StringBuilder();
 		private bool lastWasCR;
 
-		public Vh(Vx owner, int[] sizes, bool trim) {
+		public FixedWidthParser(IParserCallbacks owner, int[] sizes, bool trim) {
 			this.owner = owner;
 			this.sizes = sizes;
 			this.trim = trim;
 		}
 
-		public Vx Owner() { return owner; }
+		public IParserCallbacks Owner() { return owner; }
 
 		public void t(char[] buffer, int offset, int count) {
 			for(int i = offset; i < offset + count; i++) {
@@ -285,11 +285,11 @@ namespace dwo220E {
 	}
 
 	/// <summary>A decoder of bytes in a charset to characters for a taker: J decodes, W flushes what is left.</summary>
-	internal sealed class VJ {
+	internal sealed class CharsetDecoder {
 		private readonly Decoder decoder;
 		private readonly SP target;
 
-		public VJ(string charset, SP target) {
+		public CharsetDecoder(string charset, SP target) {
 			decoder = new Px(charset).GetEncoding().GetDecoder();
 			this.target = target;
 		}
@@ -323,10 +323,10 @@ namespace dwo220E {
 	}
 
 	/// <summary>A stream written to: qj writes bytes, eg flushes, cx closes.</summary>
-	internal class FPx {
+	internal class ByteWriter {
 		private readonly Stream stream;
 
-		public FPx(Stream stream) { this.stream = stream; }
+		public ByteWriter(Stream stream) { this.stream = stream; }
 
 		public Stream GetStream() { return stream; }
 		public void qj(byte[] data) { stream.Write(data, 0, data.Length); }
@@ -336,14 +336,14 @@ namespace dwo220E {
 	}
 
 	/// <summary>A local file written to (appended to when asked).</summary>
-	internal sealed class FPd : FPx {
-		public FPd(string path, bool append) : base(new FileStream(path, append ? FileMode.Append : FileMode.Create, FileAccess.Write)) {
+	internal sealed class LocalFileWriter : ByteWriter {
+		public LocalFileWriter(string path, bool append) : base(new FileStream(path, append ? FileMode.Append : FileMode.Create, FileAccess.Write)) {
 		}
 	}
 
 	internal static class FPh {
 		/// <summary>Creates (or truncates) a local file to write.</summary>
-		public static FPx T(string path, bool create) { return new FPd(path, !create); }
+		public static ByteWriter T(string path, bool create) { return new LocalFileWriter(path, !create); }
 	}
 
 	/// <summary>A local file read.</summary>
@@ -356,7 +356,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>Archive kinds by name: 0 none, 1 zip, 2 gzip.</summary>
-	internal static class FTz {
+	internal static class ArchiveKinds {
 		public static int b(string name) {
 			if(name == null) return 0;
 			string lower = name.Split('?')[0].ToLowerInvariant();
@@ -367,13 +367,13 @@ namespace dwo220E {
 	}
 
 	/// <summary>Extracts an archive, handing each entry whose extension is included to the taker.</summary>
-	internal sealed class Fxg {
+	internal sealed class ArchiveExtractor {
 		private readonly Egr source;
 		private readonly FTg target;
 		private readonly int kind;
 		private readonly string[] includes;
 
-		public Fxg(Egr source, FTg target, int kind, string[] includes) {
+		public ArchiveExtractor(Egr source, FTg target, int kind, string[] includes) {
 			this.source = source;
 			this.target = target;
 			this.kind = kind;

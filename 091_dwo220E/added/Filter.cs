@@ -10,11 +10,11 @@ namespace dwo220E {
 	/// </summary>
 	internal sealed class SelectFilter {
 		private readonly SqlSelectStatement select;
-		private readonly TQ table;
+		private readonly TableColumnList table;
 		private readonly StatementType type;
 		private readonly MIRORELItem item;
 
-		public SelectFilter(SqlSelectStatement select, TQ table, StatementType type, MIRORELItem item) {
+		public SelectFilter(SqlSelectStatement select, TableColumnList table, StatementType type, MIRORELItem item) {
 			this.select = select;
 			this.table = table;
 			this.type = type;
@@ -29,7 +29,7 @@ namespace dwo220E {
 			if(select.GetOffset() > 0) target.SetAttr("offset", Vn.cd(select.GetOffset()));
 		}
 
-		public void G(MIRORELItem target, TQ columns) {
+		public void G(MIRORELItem target, TableColumnList columns) {
 			foreach(ColumnInfo column in columns.D()) {
 				string filter = column.GetExtraInfo("other:filter");
 				if(Vn.cm(filter)) continue;

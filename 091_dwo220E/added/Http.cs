@@ -121,7 +121,7 @@ namespace dwo220E {
 	/// A rule for retrying a request after an error answer: G the path in the answer to look at, v the value
 	/// that matches, h the most retries, W the wait in seconds, U how the value matches (e.g. CONTAINS).
 	/// </summary>
-	internal sealed class Sz {
+	internal sealed class RetryRule {
 		public string Name;
 		public string Path;
 		public string Value;
@@ -129,7 +129,7 @@ namespace dwo220E {
 		public int WaitSeconds = -1;
 		public string MatchMode;
 
-		public Sz(string name) { Name = name; }
+		public RetryRule(string name) { Name = name; }
 
 		public void G(string path) { Path = path; }
 		public void v(string value) { Value = value; }
@@ -157,7 +157,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>Errors of the HTTP settings.</summary>
-	internal static class Ou {
+	internal static class HttpSettingsErrors {
 		public static MIRORELException r(string code, string message) { return new MIRORELException(code, message); }
 	}
 }

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace dwo220E {
 	/// <summary>The kinds of value a JSON path is given: F a JSON fragment, o text, P a number, k a boolean, E null.</summary>
-	internal static class En {
+	internal static class JsonValueKinds {
 		public const int F = 0;
 		public const int o = 1;
 		public const int P = 2;
@@ -91,7 +91,7 @@ namespace dwo220E {
 
 	/// <summary>
 	/// Builds a JSON document from paths and values ("/json/a/b", "/json/items[0]/name"; indexes from 0), each
-	/// value of a kind of En; ToString gives its text.
+	/// value of a kind of JsonValueKinds; ToString gives its text.
 	/// </summary>
 	internal sealed class JsonBuilder {
 		private readonly JToken root = new JObject();
@@ -136,10 +136,10 @@ namespace dwo220E {
 
 		private static JToken Value(string value, int type) {
 			switch(type) {
-				case En.o: return new JValue(value);
-				case En.P: return value == null ? JValue.CreateNull() : JToken.Parse(value);
-				case En.k: return new JValue(Vn.Oc(value, false));
-				case En.E: return JValue.CreateNull();
+				case JsonValueKinds.o: return new JValue(value);
+				case JsonValueKinds.P: return value == null ? JValue.CreateNull() : JToken.Parse(value);
+				case JsonValueKinds.k: return new JValue(Vn.Oc(value, false));
+				case JsonValueKinds.E: return JValue.CreateNull();
 				default: return value == null ? JValue.CreateNull() : JToken.Parse(value);
 			}
 		}

@@ -21,7 +21,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>An HMAC: F picks the hash (13 is SHA-256), i the text form, C the key, E the data, U computes, D gives it.</summary>
-	internal sealed class PhV {
+	internal sealed class Hmac {
 		private int algorithm = 13;
 		private byte[] key;
 		private byte[] data;
@@ -89,7 +89,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>Writes a schema file: U(context, text, file, kind, append).</summary>
-	internal static class mF {
+	internal static class SchemaFileWriter {
 		public static void U(MIRORELContext context, string text, string fileName, int kind, bool append) {
 			string path = Vn.y(fileName);
 			if(append) File.AppendAllText(path, text, new UTF8Encoding(false));
@@ -98,15 +98,15 @@ namespace dwo220E {
 	}
 
 	/// <summary>The state of a paged read: u its iterator.</summary>
-	internal sealed class OVm {
+	internal sealed class PagedReadState {
 		public MIRORELIterator u;
 	}
 
 	/// <summary>A data-access layer that answers the connection's schema (its tables' columns).</summary>
-	internal sealed class OVd : ProxyIDataAccess {
+	internal sealed class SchemaDataAccess : ProxyIDataAccess {
 		private readonly rg connection;
 
-		public OVd(rg connection, IDataAccess next) : base(connection, next) {
+		public SchemaDataAccess(rg connection, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 		}
 
@@ -119,13 +119,13 @@ namespace dwo220E {
 	/// The base of a filter check: bgl is the query it runs for; Yf says whether an expression is handed
 	/// to the service (none by default).
 	/// </summary>
-	internal class hh {
+	internal class FilterCheck {
 		protected internal SQLQuery bgl;
 
-		public hh() {
+		public FilterCheck() {
 		}
 
-		public hh(SQLQuery query) {
+		public FilterCheck(SQLQuery query) {
 			bgl = query;
 		}
 
@@ -135,16 +135,16 @@ namespace dwo220E {
 	}
 
 	/// <summary>Updates and deletes rows of a delimited file (the row command CsvTableModifyCommand).</summary>
-	internal class Far : CsvTableModifyCommand {
+	internal class CsvUpdateDeleteCommand : CsvTableModifyCommand {
 	}
 
 	/// <summary>The files of a table: L deletes them (DROP), W renames them (ALTER TABLE ... RENAME TO).</summary>
-	internal sealed class FTE {
+	internal sealed class TableFiles {
 		private readonly string uri;
 		private readonly string insertMode;
 		private readonly rg connection;
 
-		public FTE(string uri, string insertMode, rg connection) {
+		public TableFiles(string uri, string insertMode, rg connection) {
 			this.uri = uri;
 			this.insertMode = insertMode;
 			this.connection = connection;
@@ -203,8 +203,8 @@ namespace dwo220E {
 	}
 
 	/// <summary>A writer of rows to a file: je writes a row, jI ends the writing.</summary>
-	internal interface FTI {
-		void je(FTn fields);
+	internal interface IRowWriter {
+		void je(RowValues fields);
 		void jI();
 	}
 

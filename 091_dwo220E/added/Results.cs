@@ -7,7 +7,7 @@ namespace dwo220E {
 	/// <summary>
 	/// The in-memory result tables of a connection (ErrorInfo, a command's results): P makes a table with its
 	/// columns, J adds an item as a row, T says whether a table is there, k drops it; U opens a table to read
-	/// (aB), after which T() gives its columns and b() a writer on it (za).
+	/// (ResultTableReader), after which T() gives its columns and b() a writer on it (ResultTableWriter).
 	/// </summary>
 	internal sealed class ResultTables {
 		private readonly Dictionary<string, ResultTable> tables = new Dictionary<string, ResultTable>(StringComparer.OrdinalIgnoreCase);
@@ -37,11 +37,11 @@ namespace dwo220E {
 		}
 
 		/// <summary>Opens a table to read; an unknown one reads as empty.</summary>
-		public aB U(SqlTable table) {
+		public ResultTableReader U(SqlTable table) {
 			if(!tables.TryGetValue(table.GetName(), out current)) {
 				current = new ResultTable { Columns = new ColumnInfo[0] };
 			}
-			return new aB(current);
+			return new ResultTableReader(current);
 		}
 
 		public Ogr<ColumnInfo> T() {
@@ -50,17 +50,17 @@ namespace dwo220E {
 			return columns;
 		}
 
-		public za b() { return new za(current); }
+		public ResultTableWriter b() { return new ResultTableWriter(current); }
 
 		public IList<string[]> Rows(string name) { ResultTable table; return tables.TryGetValue(name, out table) ? table.Rows : null; }
 	}
 
 	/// <summary>A reader over a result table: cg counts, cK moves to the next row, MO finds a column, cw reads a cell.</summary>
-	internal sealed class aB {
+	internal sealed class ResultTableReader {
 		private readonly ResultTables.ResultTable table;
 		private int position = -1;
 
-		public aB(ResultTables.ResultTable table) { this.table = table; }
+		public ResultTableReader(ResultTables.ResultTable table) { this.table = table; }
 
 		public int cg() { return table.Rows.Count; }
 		public bool cK() { return ++position < table.Rows.Count; }
@@ -70,14 +70,14 @@ namespace dwo220E {
 	}
 
 	/// <summary>A writer on a result table: k removes its first row, b adds a row of values.</summary>
-	internal sealed class za {
+	internal sealed class ResultTableWriter {
 		private readonly ResultTables.ResultTable table;
 
-		public za(ResultTables.ResultTable table) { this.table = table; }
+		public ResultTableWriter(ResultTables.ResultTable table) { this.table = table; }
 
 		public void k() { if(table.Rows.Count > 0) table.Rows.RemoveAt(0); }
 
-		public void b(Ecx values) {
+		public void b(TextRow values) {
 			string[] row = new string[table.Columns.Length];
 			for(int i = 0; i < row.Length && i < values.C(); i++) row[i] = values.N(i);
 			table.Rows.Add(row);

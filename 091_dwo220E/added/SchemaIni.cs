@@ -14,10 +14,10 @@ namespace dwo220E {
 		private readonly string location;
 		private readonly string schemaIniLocation;
 		private readonly string tableName;
-		private readonly zF source;
+		private readonly ConnectionStateStore source;
 		private Dictionary<string, string> section;
 
-		public SchemaIniFile(string location, string schemaIniLocation, string tableName, zF source, rg connection, bool aggregate, string includeFiles) {
+		public SchemaIniFile(string location, string schemaIniLocation, string tableName, ConnectionStateStore source, rg connection, bool aggregate, string includeFiles) {
 			this.location = location;
 			this.schemaIniLocation = schemaIniLocation;
 			this.tableName = tableName;
@@ -74,7 +74,7 @@ namespace dwo220E {
 		}
 
 		public bool E() { return !Vn.cm(Value("Format")); }
-		public string k() { return FTV.E(Value("Format")); }
+		public string k() { return FileFormatSettings.E(Value("Format")); }
 		public bool G() { return Vn.OQ(Value("Format"), "FixedLength"); }
 		public int L() { return Vn.OJ(Value("MaxScanRows"), -1); }
 		public bool X() { return !Vn.cm(Value("ColNameHeader")); }

@@ -9,7 +9,7 @@ namespace dwo220E {
 	/// them), AY reads its rows; h/F/D/m make a text, number or boolean column; W reads the value a query's WHERE gives
 	/// a column (column = value), R its name filter (column LIKE pattern in M, column = name in g).
 	/// </summary>
-	internal abstract class OOP {
+	internal abstract class SystemTableBase {
 		/// <summary>A name filter: M a LIKE pattern, g an exact name.</summary>
 		internal sealed class xS {
 			public string M;
@@ -18,10 +18,10 @@ namespace dwo220E {
 
 		protected internal ColumnInfo[] X;
 		protected internal int U;
-		protected internal OOz[] x = new OOz[0];
+		protected internal CustomizedColumn[] x = new CustomizedColumn[0];
 		private readonly string name;
 
-		protected OOP(string name) {
+		protected SystemTableBase(string name) {
 			this.name = name;
 		}
 
@@ -44,8 +44,8 @@ namespace dwo220E {
 		public abstract Ogr<MIRORELItem> AY(IDataAccess dataAccess, SqlQueryStatement statement, QueryParameterCollection parameters);
 
 		/// <summary>The customized columns the option names; none are set on the part's system tables.</summary>
-		protected internal OOz[] L(DbOptions option) {
-			return new OOz[0];
+		protected internal CustomizedColumn[] L(DbOptions option) {
+			return new CustomizedColumn[0];
 		}
 
 		protected internal ColumnInfo h(int ordinal, string columnName, int size) {
@@ -88,7 +88,7 @@ namespace dwo220E {
 		}
 
 		/// <summary>Fills the customized columns of a row from the object's extra information.</summary>
-		protected internal void E(Ecx row, object source) {
+		protected internal void E(TextRow row, object source) {
 			IExtraInfo info = source as IExtraInfo;
 			for(int i = 0; i < x.Length; i++) {
 				row.xI(U + i, info == null ? null : info.GetExtraInfo(x[i].Name));
@@ -136,7 +136,7 @@ namespace dwo220E {
 	}
 
 	/// <summary>A customized column of a system table (from the Customized* options).</summary>
-	internal sealed class OOz {
+	internal sealed class CustomizedColumn {
 		public string Name;
 	}
 
@@ -149,10 +149,10 @@ namespace dwo220E {
 	internal sealed class EIQ {
 		public readonly bool Partial;
 		public readonly MIRORELType Type;
-		public readonly Ecx Row;
+		public readonly TextRow Row;
 		public readonly object State;
 
-		public EIQ(bool partial, MIRORELType type, Ecx row, object state) {
+		public EIQ(bool partial, MIRORELType type, TextRow row, object state) {
 			Partial = partial;
 			Type = type;
 			Row = row;
@@ -180,6 +180,6 @@ namespace dwo220E {
 			UseVectorItem(vector);
 		}
 
-		public Ecx GetRow() { return result.Result.Row; }
+		public TextRow GetRow() { return result.Result.Row; }
 	}
 }

@@ -15,11 +15,11 @@ namespace dwo220E {
 	}
 
 	/// <summary>A row of text cells on the engine's ItemList: C counts, D widens to a size, N reads, xA/xI set a cell.</summary>
-	internal sealed class Ecx : ItemList<string> {
-		public Ecx() {
+	internal sealed class TextRow : ItemList<string> {
+		public TextRow() {
 		}
 
-		public Ecx(int capacity) : base(capacity) {
+		public TextRow(int capacity) : base(capacity) {
 		}
 
 		public int C() { return Size(); }

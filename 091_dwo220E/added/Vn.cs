@@ -229,7 +229,7 @@ namespace dwo220E {
 		public static void Fx(string value, Ena buffer) { if(value != null) buffer.VY(value.ToUpperInvariant()); }
 
 		/// <summary>Splits "name=value;name=value" into parallel lists.</summary>
-		public static void Ka(string properties, Ecx names, Ecx values) {
+		public static void Ka(string properties, TextRow names, TextRow values) {
 			foreach(string pair in KY(properties, true, ";")) {
 				int eq = pair.IndexOf('=');
 				names.Add(eq < 0 ? pair : pair.Substring(0, eq).Trim());

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace dwo220E {
 	/// <summary>The events of the FTP client's owner.</summary>
-	internal abstract class FVJ {
+	internal abstract class FtpOwnerEvents {
 		public abstract void Mj(string certSubject, int status, string certIssuer);
 		public abstract void en(int direction);
 		public abstract void Iz(int direction, long bytes, long percentDone, byte[] text);
@@ -17,12 +17,12 @@ namespace dwo220E {
 	/// Hands the client's events raised on another thread to its owner thread: y, F, h and C queue one, N (on the
 	/// owner thread) raises the queued ones, W tells whether none is left.
 	/// </summary>
-	internal sealed class PVF {
+	internal sealed class FtpEventQueue {
 		private readonly FtpClient client;
 		private readonly object lockObject;
 		private readonly Queue<Action> events = new Queue<Action>();
 
-		public PVF(FtpClient client, object lockObject) {
+		public FtpEventQueue(FtpClient client, object lockObject) {
 			this.client = client;
 			this.lockObject = lockObject;
 		}

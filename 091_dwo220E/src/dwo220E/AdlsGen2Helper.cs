@@ -84,7 +84,7 @@ namespace dwo220E
 			{
 				string plainText = U(account, url, method, contentLength, contentType, headers);
 
-				PhV hmac = new PhV();
+				Hmac hmac = new Hmac();
 				// The signature is an HMAC of the string above using the key from accessKey, put
 				// into the result as "SharedKey account:signature".
 				hmac.F(13);
@@ -206,7 +206,7 @@ namespace dwo220E
 				string uri = Vn.Ki(y(value), "(/)\\1+", "/");
 				if(Vn.cm(uri))
 				{
-					throw new Sd("Please specify the filesystem for the URI (e.g. abfss://myfilesystem/myuri)");
+					throw new SqlLayerException("Please specify the filesystem for the URI (e.g. abfss://myfilesystem/myuri)");
 				}
 
 				Hw info = new Hw();

@@ -4,7 +4,7 @@ using MelmeTro;
 
 namespace dwo220E {
   /// <summary>Aggregate selects across multiple files.</summary>
-  internal class AggregateSelectOperation : Frz, MIRORELOperation {
+  internal class AggregateSelectOperation : FileOperationBase, MIRORELOperation {
     public sealed class nU : aJ {
       public MIRORELIterator Q;
       public String[] N;
@@ -19,12 +19,12 @@ namespace dwo220E {
     }
     public void Exec(MIRORELContext context) {
       a(context);
-      zF store = (zF)context.GetObject("StateStore");
+      ConnectionStateStore store = (ConnectionStateStore)context.GetObject("StateStore");
       nU state = (nU)store.Yd("AggregateIterator");
       if (state == null) {
         jI();
         state = new nU();
-        state.N = F(FTV.F(context, cyy, store));
+        state.N = F(FileFormatSettings.F(context, cyy, store));
         if (state.N.Length == 0) {
           return;
         }
@@ -82,7 +82,7 @@ namespace dwo220E {
       foreach (ColumnInfo column in columns) {
         String columnName = column.GetColumnName();
         if (!(columnName.Equals("URI") || row.GetKeyIndex().ContainsKey(columnName))) {
-          throw FQz.E("500", "File does not match schema.");
+          throw OperationErrors.E("500", "File does not match schema.");
         }
       }
       int extra = 0;
@@ -99,7 +99,7 @@ namespace dwo220E {
         extra++;
       }
       if (row.GetKeyIndex().Count - extra != columns.Length - 1) {
-        throw FQz.E("500", "File does not match schema.");
+        throw OperationErrors.E("500", "File does not match schema.");
       }
     }
     private void SkipFile(nU state, MIRORELIterator iterator, System.Exception error) {
@@ -118,7 +118,7 @@ namespace dwo220E {
       cyy.SetAttr("BASEURI", state.N[state.k]);
       cyy.SetAttr("@AggregateKey", "" + state.k);
       cyy.SetAttr("includeresourcecolumns", "true");
-      state.Q = cyx.Iterate(new FaJ(), cyy);
+      state.Q = cyx.Iterate(new RowStreamOperation(), cyy);
       state.Q.SetOverflowPolicy(1);
       state.g = true;
       MIRORELIterator iterator = state.Q;

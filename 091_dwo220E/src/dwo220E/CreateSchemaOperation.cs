@@ -7,7 +7,7 @@ namespace dwo220E
     /// <summary>
     /// Writes an .rsd schema file for one table, built from the columns found for it.
     /// </summary>
-    class CreateSchemaOperation : Frz, MIRORELOperation, MIRORELCallback
+    class CreateSchemaOperation : FileOperationBase, MIRORELOperation, MIRORELCallback
     {
         internal static char[] tW;
         public void Exec(MIRORELContext context)
@@ -24,7 +24,7 @@ namespace dwo220E
                 fileName = tableName + ".rsd";
             } else if (!Vn.G(fileName).ToLower().Equals(".rsd"))
             {
-                throw FQz.E("CreateSchema", "The file extension must be {0}.", "rsd");
+                throw OperationErrors.E("CreateSchema", "The file extension must be {0}.", "rsd");
             }
             String uriInput = context.GetInput("URI");
             String location = cyy.GetAttr("Location");
@@ -37,11 +37,11 @@ namespace dwo220E
             }
             catch (Exception ex)
             {
-                throw FQz.E("", "Cannot create schema. {0}", Vn.yI(ex));
+                throw OperationErrors.E("", "Cannot create schema. {0}", Vn.yI(ex));
             }
             EvdeFen.Sql.TableInfo table = new EvdeFen.Sql.TableInfo(connection.GetCatalogName(), connection.GetSchemaName(), tableName, null, null, null, false, null);
             EvdeFen.Sql.ColumnInfo[] columns = au.U(connection, tableName);
-            TQ columnSet = new TQ();
+            TableColumnList columnSet = new TableColumnList();
             String lowerTableName = tableName.ToLower();
             foreach (EvdeFen.Sql.ColumnInfo column in columns)
             {
@@ -59,7 +59,7 @@ namespace dwo220E
             }
             catch (Exception ex)
             {
-                throw FQz.E("", "Cannot create schema. {0}", Vn.yI(ex));
+                throw OperationErrors.E("", "Cannot create schema. {0}", Vn.yI(ex));
             }
             MIRORELItem item = context.CreateItem();
             // columns[0] is read when no URI input is given, which needs at least one column.
@@ -86,7 +86,7 @@ namespace dwo220E
                     case '=':
                     case '|':
                     case ';':
-                        throw FQz.E("300", "Invalid URI, please make sure the filename does not contain any special characters.");
+                        throw OperationErrors.E("300", "Invalid URI, please make sure the filename does not contain any special characters.");
                     case '\\':
                         escaped.VY("\\\\");
                         break;
@@ -119,7 +119,7 @@ namespace dwo220E
                 // A configured Location is combined with the file name.
                 fileName = Vn.Q(location, fileName);
             }
-            mF.U(context, schema, fileName, 2, false);
+            SchemaFileWriter.U(context, schema, fileName, 2, false);
             context.SetOutput("result", "success");
             context.PushItem();
         }

@@ -179,7 +179,7 @@ namespace dwo220E
         {
             // Rows already stored in the result table take priority; the branch below builds a row
             // only when that table is empty.
-            rows = CsvTableModifyCommand.h(context, connection, cya, new TQ(columns), resultTable);
+            rows = CsvTableModifyCommand.h(context, connection, cya, new TableColumnList(columns), resultTable);
             if (rows.Length > 0)
             {
                 // Inserts need no key because rows are appended rather than matched.
@@ -240,22 +240,22 @@ namespace dwo220E
         /// that was modified to create it. The MIRORELItem object is one with attributes that only identify
         /// which row is being targeted, it is not a complete representation of the data before the statement
         /// executed.
-        public static MIRORELItem[] h(MIRORELContext context, rg connection, SqlParser parser, TQ table, string tableName)
+        public static MIRORELItem[] h(MIRORELContext context, rg connection, SqlParser parser, TableColumnList table, string tableName)
         {
             // An empty result table returns this empty array rather than null.
             MIRORELItem[] rows = new MIRORELItem[] { };
-            aB results;
+            ResultTableReader results;
             try
             {
                 results = connection.Md().U(new SqlTable(tableName));
             }
             catch (Exception ex)
             {
-                throw new Sd(Erw.P(ex));
+                throw new SqlLayerException(ErrorMessages.P(ex));
             }
             if (results.cg() > 0)
             {
-                ax info = new ax(results, parser, table, connection);
+                AffectedRowsReader info = new AffectedRowsReader(results, parser, table, connection);
                 rows = new MIRORELItem[results.cg()];
                 // Stops early if the reader runs out of rows before the count it reported.
                 for (int rowIndex = 0; rowIndex < results.cg() && results.cK(); rowIndex++)
@@ -334,7 +334,7 @@ namespace dwo220E
             // The cache key is built from the connection and query id, with "0" used when no
             // queryid is given.
             string cacheKey = "ExtractColumnInfoListFromStatementColumns:" + connection.S() + ":" + Vn.Or(context.GetInput("queryid"), "0");
-            zF cache = au.oe(context);
+            ConnectionStateStore cache = au.oe(context);
             bool extracted = Vn.Oc((string)au.rQ(cache, cacheKey), false);
             try
             {
@@ -453,7 +453,7 @@ namespace dwo220E
                     row.SetAttr("RowNumber", row.GetAttr("RowNumber"));
                 }
                 // Every row is marked successful here; failures are recorded by
-                // FnJ.WriteErrorResults.
+                // FileModifyCommandBase.WriteErrorResults.
                 row.SetAttr("Success", "true");
                 results.Add(row);
             }

@@ -321,7 +321,7 @@ namespace dwo220E {
           }
         }
       } catch (Exception px) {
-        throw new Sd(px);
+        throw new SqlLayerException(px);
       }
       this.s.SetOutput("success", "true");
       this.s.PushItem();

@@ -7,14 +7,14 @@ namespace dwo220E
     /// <summary>
     /// Deletes, copies or moves one file and reports Success instead of throwing.
     /// </summary>
-    class FileActionOperation : Frz, MIRORELOperation
+    class FileActionOperation : FileOperationBase, MIRORELOperation
     {
-        private FuE source;
+        private FileSystemRequest source;
         public void Exec(MIRORELContext context)
         {
             a(context);
             InitializeSource(context, context.GetInputItem());
-            FSK fileSystem = FuO.o().a(source);
+            FileStore fileSystem = FileStoreFactory.o().a(source);
             string prefix = FuS.a(source.D());
             string operation = context.GetInput("operation");
             bool success = true;
@@ -22,7 +22,7 @@ namespace dwo220E
             {
                 if (Vn.OQ(operation, "DeleteFile"))
                 {
-                    success = fileSystem.qr((new Fgx(source.W(), ResolvePath(context.GetInput("Path"), prefix))));
+                    success = fileSystem.qr((new FileEntry(source.W(), ResolvePath(context.GetInput("Path"), prefix))));
                 }
                 else
                 {
@@ -30,11 +30,11 @@ namespace dwo220E
                     string destinationPath = ResolvePath(context.GetInput("DestinationPath"), prefix);
                     if (Vn.OQ(operation, "CopyFile"))
                     {
-                        fileSystem.xg(new Fgx(source.W(), sourcePath), new Fgx(source.W(), destinationPath));
+                        fileSystem.xg(new FileEntry(source.W(), sourcePath), new FileEntry(source.W(), destinationPath));
                     }
                     else if (Vn.OQ(operation, "MoveFile"))
                     {
-                        fileSystem.xs(new Fgx(source.W(), sourcePath), new Fgx(source.W(), destinationPath));
+                        fileSystem.xs(new FileEntry(source.W(), sourcePath), new FileEntry(source.W(), destinationPath));
                     }
                 }
             }
@@ -67,7 +67,7 @@ namespace dwo220E
                 item.SetAttr("URI", uri);
                 au.F(item, connection);
                 FuS.F(context, item, connection);
-                source = new FuE(context, item);
+                source = new FileSystemRequest(context, item);
             }
             catch (Exception ex)
             {

@@ -11,16 +11,16 @@ namespace dwo220E
 	/// Writes rows as fixed-width text: each value is cut or padded with spaces to its column
 	/// length and each row ends with CRLF.
 	/// </summary>
-	internal class FixedWidthWriter : FTI
+	internal class FixedWidthWriter : IRowWriter
 	{
 		private readonly int[] columnLengths;
 		private int columnIndex = 0;
-		private FPx writer;
+		private ByteWriter writer;
 		private Px encoding;
 		private byte[] newLine;
 		private bool startWithNewLine;
 
-		public FixedWidthWriter(FPx writer, MIRORELItem c, int[] lengths)
+		public FixedWidthWriter(ByteWriter writer, MIRORELItem c, int[] lengths)
 		{
 			this.encoding = new Px(Vn.Or(c.GetAttr("Encoding"), "UTF-8"));	
 			// When set, a single CRLF is written before the first row and never again.
@@ -34,9 +34,9 @@ namespace dwo220E
 		/// columnIndex is reset after every row so the next row starts again at the first column
 		/// width.
 		/// </summary>
-		public void je(FTn fields)
+		public void je(RowValues fields)
 		{
-			if(fields.U() != nz.Insert)
+			if(fields.U() != RowChangeKind.Insert)
 			{
 				throw new MIRORELException("300", "Only inserting into FixedLength files is supported.");
 			}
@@ -48,7 +48,7 @@ namespace dwo220E
 		{
 		}
 
-		private void DoWriteRow(FTn fields)
+		private void DoWriteRow(RowValues fields)
 		{
 			if(startWithNewLine)
 			{
@@ -63,7 +63,7 @@ namespace dwo220E
 			}
 		}
 
-		private void WriteRowImpl(FPx writer, FTn fields)
+		private void WriteRowImpl(ByteWriter writer, RowValues fields)
 		{
 			foreach (String value in fields.N())
 			{				
@@ -78,7 +78,7 @@ namespace dwo220E
 			DoWriteBytes(writer, newLine);
 		}
 
-		private void DoWriteField(FPx wr, String value)
+		private void DoWriteField(ByteWriter wr, String value)
 		{
 			int i = 0;
 			if(value != null)
@@ -102,7 +102,7 @@ namespace dwo220E
 			}
 		}
 
-		private void Write(FPx wr, String value)
+		private void Write(ByteWriter wr, String value)
 		{
 			// IO errors are passed on to the caller, so a failed write is reported.
 			try
@@ -116,7 +116,7 @@ namespace dwo220E
 			}
 		}
 
-		private void DoWriteBytes(FPx wr, byte[] byteValue)
+		private void DoWriteBytes(ByteWriter wr, byte[] byteValue)
 		{
 			try
 			{

@@ -11,7 +11,7 @@ namespace dwo220E
         /// The filter runs only for SELECT statements when parser, table and item are all present;
         /// SuppressFilter skips the first two filter steps.
         /// </summary>
-        public static void C(EvdeFen.Sql.SqlParser parser, TQ table, MIRORELItem item)
+        public static void C(EvdeFen.Sql.SqlParser parser, TableColumnList table, MIRORELItem item)
         {
             if (parser != null && table != null && item != null &&
                 (parser.GetStatementType() == EvdeFen.Sql.StatementType.SELECT))
@@ -35,7 +35,7 @@ namespace dwo220E
             }
         }
 
-        public static void T(MIRORELContext context, TQ table, MIRORELItem item)
+        public static void T(MIRORELContext context, TableColumnList table, MIRORELItem item)
         {
             if (context == null)
             {
@@ -144,22 +144,22 @@ namespace dwo220E
                 case 0:
                 case 1:
                 case 6:
-                    valueType = En.F;
+                    valueType = JsonValueKinds.F;
                     break;
                 case 2:
-                    valueType = En.o;
+                    valueType = JsonValueKinds.o;
                     break;
                 case 3:
-                    valueType = En.P;
+                    valueType = JsonValueKinds.P;
                     break;
                 case 4:
-                    valueType = En.k;
+                    valueType = JsonValueKinds.k;
                     break;
                 case 5:
-                    valueType = En.E;
+                    valueType = JsonValueKinds.E;
                     break;
                 default:
-                    valueType = En.F;
+                    valueType = JsonValueKinds.F;
                     break;
             }
             return valueType;

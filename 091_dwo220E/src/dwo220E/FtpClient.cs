@@ -107,9 +107,9 @@ namespace dwo220E
 
         private Pdm zosListingRegex = new Pdm("[I-][AC-][R-][T-][E-][M-][U-][N-][P-]-(?:TCP|FTP)\\s+[A]\\s+[^\\s]+\\s+\\d+\\s+(\\d+)\\s+([A-Z][a-z][a-z]\\s?\\d\\d\\s+\\d\\d:\\d\\d)\\s+(.*)", 5); // Match directory listing line formatted according to z/OS conventions
 
-        private FVJ owner = null;
+        private FtpOwnerEvents owner = null;
 
-        private PVF eventDispatcher = null;
+        private FtpEventQueue eventDispatcher = null;
 
         private bool synchronizeDataEvents = true;
 
@@ -148,16 +148,16 @@ namespace dwo220E
 
         public override void dw(object ab)
         {
-            if (ab is FVJ)
+            if (ab is FtpOwnerEvents)
             {
-                this.owner = (FVJ)ab;
+                this.owner = (FtpOwnerEvents)ab;
             }
             base.dw(ab);
         }
 
         private void Initialize()
         {
-            this.eventDispatcher = new PVF(this, this.dmy);
+            this.eventDispatcher = new FtpEventQueue(this, this.dmy);
             if (this.dataChannel != null)
             {
                 this.dataChannel.pg(true);

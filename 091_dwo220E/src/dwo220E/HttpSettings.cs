@@ -125,7 +125,7 @@ namespace dwo220E
 
         private EcB<string> errorMessagePaths = new EcB<string>();
 
-        private EcB<Sz> errorRetryRules = new EcB<Sz>();
+        private EcB<RetryRule> errorRetryRules = new EcB<RetryRule>();
 
         private string[] platformErrors = new string[] { };
 
@@ -168,9 +168,9 @@ namespace dwo220E
         }
 
         /// <summary>
-        /// Loads every setting from the item in a fixed order and wraps any failure in Sd built
+        /// Loads every setting from the item in a fixed order and wraps any failure in SqlLayerException built
         /// from the original exception. Keep-alive and the url are read first and the timeout near
-        /// the end. Because of the wrapping, an Sd thrown by a setter, such as an unknown HTTP
+        /// the end. Because of the wrapping, an SqlLayerException thrown by a setter, such as an unknown HTTP
         /// version, leaves Load wrapped again.
         /// </summary>
         public void Load(MelmeTro.MIRORELItem item)
@@ -206,7 +206,7 @@ namespace dwo220E
             }
             catch (System.Exception ex)
             {
-                throw new Sd(
+                throw new SqlLayerException(
                     Vn.yI(ex));
             }
         }
@@ -488,7 +488,7 @@ namespace dwo220E
         }
 
         /// <summary>
-        /// Any failure to open the file is replaced by a generic Sd, so the cause and the file name
+        /// Any failure to open the file is replaced by a generic SqlLayerException, so the cause and the file name
         /// are not in the message.
         /// </summary>
         public void AttachFile(string fileName)
@@ -499,7 +499,7 @@ namespace dwo220E
             }
             catch (System.Exception)
             {
-                throw new Sd("Unable to open the file.");
+                throw new SqlLayerException("Unable to open the file.");
             }
         }
 
@@ -738,14 +738,14 @@ namespace dwo220E
                 }
                 for (int i = 0; i < count; i++)
                 {
-                    Sz rule = new Sz("");
+                    RetryRule rule = new RetryRule("");
                     rule.G(item.GetAttr("errorretrypath", i));
                     // Values are paired with paths by index; a path without a value receives
                     // whatever GetAttr returns past the end of the list.
                     rule.v(item.GetAttr("errorretryvalue", i));
                     // Per-rule retry limits and wait times are optional. They are matched by
                     // index, so rule i takes entry i only when that many entries exist; otherwise
-                    // the Sz defaults remain. An unparsable value becomes -1.
+                    // the RetryRule defaults remain. An unparsable value becomes -1.
                     if (item.GetAttrCount("errormaxreqretries") > i)
                     {
                         rule.h(Vn.OJ(item.GetAttr("errormaxreqretries", i), -1));
@@ -820,7 +820,7 @@ namespace dwo220E
                 string[] waitTimes = settings.U("errorretrywaittime");
                 for (int i = 0; i < retryPaths.Length; i++)
                 {
-                    Sz rule = new Sz("");
+                    RetryRule rule = new RetryRule("");
                     rule.G(retryPaths[i]);
                     // A missing "errorretryvalue" key or a shorter array gives the path a null
                     // value, as the item overload does past the end of its list.
@@ -1060,7 +1060,7 @@ namespace dwo220E
 
         /// <summary>
         /// Normalizes the version to one of "1.0", "1.1" or "2.0", and a null or empty value means
-        /// "1.1". "1" is accepted as "1.0", but "2", "1.1 " or "HTTP/1.1" throw Sd.
+        /// "1.1". "1" is accepted as "1.0", but "2", "1.1 " or "HTTP/1.1" throw SqlLayerException.
         /// </summary>
         public void SetHttpVersion(string value)
         {
@@ -1081,7 +1081,7 @@ namespace dwo220E
                 }
                 else
                 {
-                    throw new Sd(
+                    throw new SqlLayerException(
                         "Unknown HTTP Protocol version: " + version);
                 }
             }
@@ -1437,9 +1437,9 @@ namespace dwo220E
             retryOnCommonError = value;
         }
 
-        public EcB<Sz> GetErrorRetryRules()
+        public EcB<RetryRule> GetErrorRetryRules()
         {
-            EcB<Sz> value = errorRetryRules;
+            EcB<RetryRule> value = errorRetryRules;
             return value;
         }
 
@@ -1657,7 +1657,7 @@ namespace dwo220E
             if (itemUrl != null && (!(itemUrl.ToLower().StartsWith("http://") ||
                 itemUrl.ToLower().StartsWith("https://"))))
             {
-                throw Ou.r("HttpException",
+                throw HttpSettingsErrors.r("HttpException",
                     "The url must begin with http:// or https://");
             }
             string result = itemUrl;

@@ -8,18 +8,18 @@ namespace dwo220E
     /// Lists the files, skipping entries whose S() is true, with their name and time stamps. The
     /// file system is always released.
     /// </summary>
-    class ListFilesOperation : Frz, MIRORELOperation
+    class ListFilesOperation : FileOperationBase, MIRORELOperation
     {
-        private FuE source;
+        private FileSystemRequest source;
         public void Exec(MIRORELContext context)
         {
             a(context);
             X(context, context.GetInputItem());
-            FSK fileSystem = FuO.o().a(source);
+            FileStore fileSystem = FileStoreFactory.o().a(source);
             try
             {
-                FVy<Fgx> files = fileSystem.qn((new Fgx(source.W(), source.C())));
-                foreach (Fgx file in files)
+                FileListing<FileEntry> files = fileSystem.qn((new FileEntry(source.W(), source.C())));
+                foreach (FileEntry file in files)
                 {
                     if (!file.S())
                     {
@@ -46,7 +46,7 @@ namespace dwo220E
                 item.SetAttr("URI", uri);
                 au.F(item, connection);
                 FuS.F(context, item, connection);
-                source = new FuE(context, item);
+                source = new FileSystemRequest(context, item);
                 // The mask input replaces IncludeFiles, and an empty mask means "*", which lists
                 // every file.
                 source.J("IncludeFiles", Vn.Or(context.GetInput("mask"), "*"));

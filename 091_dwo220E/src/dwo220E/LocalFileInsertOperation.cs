@@ -5,10 +5,10 @@ using EvdeFen.Sql;
 
 namespace dwo220E {
   /// <summary>Insert rows into a local file.</summary>
-  internal class LocalFileInsertOperation : Frz, MIRORELOperation {
+  internal class LocalFileInsertOperation : FileOperationBase, MIRORELOperation {
 	public void Exec(MIRORELContext context) {
       base.a(context);
-      FTV format = FTV.E(context, this.cyy, this.cyy.GetAttr("table"), this.g.rn());
+      FileFormatSettings format = FileFormatSettings.E(context, this.cyy, this.cyy.GetAttr("table"), this.g.rn());
       String insertMode = Vn.Or(this.cyy.GetAttr("InsertMode"), "SingleFile");
       String uri = this.cyy.GetAttr("uri");
       String extension = null;
@@ -21,7 +21,7 @@ namespace dwo220E {
       } catch (IOException) {
       }
       Boolean perBatch = Vn.OQ(insertMode, "FilePerBatch");
-      Fac.nt current = GetCurrentFile(context);
+      InsertBatches.nt current = GetCurrentFile(context);
       string fileUri;
       if (perBatch) {
         fileUri = GetBatchFileUri(uri, table, current, format.X, format.c);
@@ -82,9 +82,9 @@ namespace dwo220E {
       MIRORELItem item = context.CreateItem();
       Vn.Cn(context.GetInputItem(), item, false);
       item.SetAttr("Verb", verb);
-      context.Call(new Fac(), item);
+      context.Call(new InsertBatches(), item);
     }
-    private static String GetBatchFileUri(String uri, String table, Fac.nt current, String namingConvention, bool createFolder) {
+    private static String GetBatchFileUri(String uri, String table, InsertBatches.nt current, String namingConvention, bool createFolder) {
       String folder = GetTableUri(uri, table, createFolder);
       if (!Vn.F(folder)) {
         Vn.b(folder);
@@ -106,12 +106,12 @@ namespace dwo220E {
       return result;
     }
     
-    private static Fac.nt GetCurrentFile(MIRORELContext context) {
+    private static InsertBatches.nt GetCurrentFile(MIRORELContext context) {
       rg connection = (rg)context.GetObject("connection");
-      Fac.nt current = Fac.P(connection);
+      InsertBatches.nt current = InsertBatches.P(connection);
       if (current == null) {
         RunVerb("BEGIN", context);
-        current = Fac.P(connection);
+        current = InsertBatches.P(connection);
         if (current == null) {
           throw new MIRORELException("", "Could not initialize the current file.");
         }
@@ -131,7 +131,7 @@ namespace dwo220E {
       
       String uri = "";
       if (Vn.OQ(insertMode, "FilePerBatch")) {
-        Fac.nt current = GetCurrentFile(context);
+        InsertBatches.nt current = GetCurrentFile(context);
         String namingConvention = Vn.Or(context.GetInput("BatchNamingConvention"), "Timestamp_BatchNumber");
         Boolean createFolder = Vn.Oc(context.GetInput("CreateBatchFolder"), true);
         if (createFolder) {

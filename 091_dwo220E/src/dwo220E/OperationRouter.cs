@@ -6,18 +6,18 @@ namespace dwo220E
     /// <summary>
     /// Routes an operation either to the aggregate handler or to the named provider operation.
     /// </summary>
-    class OperationRouter : Frz, MIRORELOperation
+    class OperationRouter : FileOperationBase, MIRORELOperation
     {
         public void Exec(MIRORELContext context)
         {
             a(context);
-            FTV aggregate = FTV.F(context, cyy, g.rn());
+            FileFormatSettings aggregate = FileFormatSettings.F(context, cyy, g.rn());
             if (aggregate.r)
             {
                 // Aggregate mode accepts only SELECT statements.
                 if (y.GetStatementType() != StatementType.SELECT)
                 {
-                    throw FQz.E("500", "Invalid Query type with AggregateFile mode, only SELECT queries are supported.");
+                    throw OperationErrors.E("500", "Invalid Query type with AggregateFile mode, only SELECT queries are supported.");
                 }
                 context.Call(new AggregateSelectOperation(), cyy);
             }

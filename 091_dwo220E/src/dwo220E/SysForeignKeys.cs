@@ -8,7 +8,7 @@ namespace dwo220E
 	/// Serves sys_foreignkeys: either the keys a table imports or the keys that reference it,
 	/// chosen by the ForeignKeyType condition.
 	/// </summary>
-	internal sealed class SysForeignKeys : OOP
+	internal sealed class SysForeignKeys : SystemTableBase
 	{
 		public static readonly int CatalogNameIndex = 0;
 
@@ -41,7 +41,7 @@ namespace dwo220E
 		public override void fO()
 		{
 			this.U = 12;
-			this.x = new OOz[0];
+			this.x = new CustomizedColumn[0];
 			this.X = new EvdeFen.Sql.ColumnInfo[this.U + this.x.Length];
 			this.X[CatalogNameIndex] = this.h(CatalogNameIndex, "CatalogName", 255);
 			this.X[SchemaNameIndex] = this.h(SchemaNameIndex, "SchemaName", 255);
@@ -72,9 +72,9 @@ namespace dwo220E
 			Vn.Fx(foreignKeyType, buffer);
 			foreignKeyType = buffer.ToString();
 			int direction;
-			OOP.xS catalogFilter;
-			OOP.xS schemaFilter;
-			OOP.xS tableFilter;
+			SystemTableBase.xS catalogFilter;
+			SystemTableBase.xS schemaFilter;
+			SystemTableBase.xS tableFilter;
 			// Export uses direction 2 and filters on the referenced side. Any other value,
 			// including none, means import with direction 1 and filters on the table's own names.
 			if (Vn.OQ("FOREIGNKEY_TYPE_EXPORT", foreignKeyType))
@@ -106,7 +106,7 @@ namespace dwo220E
 				{
 					throw;
 				}
-				connection.n(Erw.P(exception), 1, "SQL ", "Transc");
+				connection.n(ErrorMessages.P(exception), 1, "SQL ", "Transc");
 			}
 			if (foreignKeys == null)
 			{
@@ -134,7 +134,7 @@ namespace dwo220E
 						continue;
 					}
 				}
-				Ecx row = new Ecx(this.X.Length);
+				TextRow row = new TextRow(this.X.Length);
 				row.D(this.X.Length);
 				row.xI(CatalogNameIndex, foreignKey.GetFkCatalogName());
 				row.xI(SchemaNameIndex, foreignKey.GetFkSchemaName());

@@ -7,7 +7,7 @@ namespace dwo220E
 	/// <summary>
 	/// Serves sys_indexes: one row per index column for the requested table.
 	/// </summary>
-	internal sealed class SysIndexes : OOP
+	internal sealed class SysIndexes : SystemTableBase
 	{
 		public static readonly int CatalogNameIndex = 0;
 
@@ -40,7 +40,7 @@ namespace dwo220E
 		public override void fO()
 		{
 			this.U = 10;
-			this.x = new OOz[0];
+			this.x = new CustomizedColumn[0];
 			this.X = new EvdeFen.Sql.ColumnInfo[this.U + this.x.Length];
 			this.X[CatalogNameIndex] = this.h(CatalogNameIndex, "CatalogName", 255);
 			this.X[SchemaNameIndex] = this.h(SchemaNameIndex, "SchemaName", 255);
@@ -90,7 +90,7 @@ namespace dwo220E
 			for (int index = 0; index < indexes.Length; index++)
 			{
 				EvdeFen.Sql.IndexInfo indexInfo = indexes[index];
-				Ecx row = new Ecx(this.X.Length);
+				TextRow row = new TextRow(this.X.Length);
 				row.D(this.X.Length);
 				row.xI(CatalogNameIndex, indexInfo.GetCatalogName());
 				row.xI(SchemaNameIndex, indexInfo.GetSchemaName());

@@ -8,7 +8,7 @@ namespace dwo220E
 	/// Serves sys_keycolumns: key columns and foreign-key columns of a table in one result, marked
 	/// by the IsKey and IsForeignKey cells.
 	/// </summary>
-	internal sealed class SysKeyColumns : OOP
+	internal sealed class SysKeyColumns : SystemTableBase
 	{
 		public static readonly int CatalogNameIndex = 0;
 
@@ -42,7 +42,7 @@ namespace dwo220E
 		{
 			// Twelve fixed columns and no customized ones, so X has exactly 12 slots.
 			this.U = 12;
-			this.x = new OOz[0];
+			this.x = new CustomizedColumn[0];
 			base.X = new EvdeFen.Sql.ColumnInfo[this.U + this.x.Length];
 			base.X[CatalogNameIndex] = this.h(CatalogNameIndex, "CatalogName", 255);
 			base.X[SchemaNameIndex] = this.h(SchemaNameIndex, "SchemaName", 255);
@@ -75,7 +75,7 @@ namespace dwo220E
 			{
 				return rows;
 			}
-			OOP.xS columnFilter = this.R(statement, "ColumnName", parameters);
+			SystemTableBase.xS columnFilter = this.R(statement, "ColumnName", parameters);
 			string isForeignKeyValue = this.W(statement, "IsForeignKey", parameters);
 			string isKeyValue = this.W(statement, "IsKey", parameters);
 			bool includeForeignKeys = true;
@@ -129,7 +129,7 @@ namespace dwo220E
 						{
 							continue;
 						}
-						Ecx row = new Ecx(base.X.Length);
+						TextRow row = new TextRow(base.X.Length);
 						row.D(base.X.Length);
 						row.xI(CatalogNameIndex, column.GetCatalogName());
 						row.xI(SchemaNameIndex, column.GetSchemaName());
@@ -158,7 +158,7 @@ namespace dwo220E
 				}
 				catch (Exception exception)
 				{
-					connection.n(Erw.P(exception), 1, "SQL ", "Transc");
+					connection.n(ErrorMessages.P(exception), 1, "SQL ", "Transc");
 				}
 			}
 			if (includeForeignKeys)
@@ -171,7 +171,7 @@ namespace dwo220E
 					for (int index = 0; foreignKeys != null && index < foreignKeys.Length; index++)
 					{
 						EvdeFen.Sql.ForeignKeyInfo foreignKey = foreignKeys[index];
-						Ecx row = new Ecx(base.X.Length);
+						TextRow row = new TextRow(base.X.Length);
 						row.D(base.X.Length);
 						row.xI(CatalogNameIndex, foreignKey.GetFkCatalogName());
 						row.xI(SchemaNameIndex, foreignKey.GetFkSchemaName());
@@ -197,7 +197,7 @@ namespace dwo220E
 				}
 				catch (Exception exception)
 				{
-					connection.n(Erw.P(exception), 1, "SQL ", "Transc");
+					connection.n(ErrorMessages.P(exception), 1, "SQL ", "Transc");
 				}
 			}
 			return rows;

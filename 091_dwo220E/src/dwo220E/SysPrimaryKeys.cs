@@ -7,7 +7,7 @@ namespace dwo220E
 	/// <summary>
 	/// Serves sys_primarykeys: one row per primary-key column, with its sequence and key name.
 	/// </summary>
-	internal sealed class SysPrimaryKeys : OOP
+	internal sealed class SysPrimaryKeys : SystemTableBase
 	{
 		public static readonly int CatalogNameIndex = 0;
 
@@ -31,7 +31,7 @@ namespace dwo220E
 		public override void fO()
 		{
 			this.U = 6;
-			this.x = new OOz[0];
+			this.x = new CustomizedColumn[0];
 			this.X = new EvdeFen.Sql.ColumnInfo[this.U + this.x.Length];
 			this.X[CatalogNameIndex] = this.h(CatalogNameIndex, "CatalogName", 255);
 			this.X[SchemaNameIndex] = this.h(SchemaNameIndex, "SchemaName", 255);
@@ -51,7 +51,7 @@ namespace dwo220E
 			string catalogName = this.W(statement, "CatalogName", parameters);
 			string schemaName = this.W(statement, "SchemaName", parameters);
 			string tableName = this.W(statement, "TableName", parameters);
-			OOP.xS columnFilter = this.R(statement, "ColumnName", parameters);
+			SystemTableBase.xS columnFilter = this.R(statement, "ColumnName", parameters);
 			EvdeFen.Sql.PrimaryKeyInfo[] primaryKeys = null;
 			try
 			{
@@ -61,7 +61,7 @@ namespace dwo220E
 				};
 				primaryKeys = connection.C(catalogName, schemaName, tableName, options);
 			}
-			catch (xc)
+			catch (SchemaReadException)
 			{
 				throw;
 			}
@@ -71,7 +71,7 @@ namespace dwo220E
 				{
 					throw;
 				}
-				connection.n(Erw.P(exception), 1, "META", "Schema");
+				connection.n(ErrorMessages.P(exception), 1, "META", "Schema");
 			}
 			// This is null both when the driver returned nothing and when a logged failure
 			// occurred.
@@ -96,7 +96,7 @@ namespace dwo220E
 				{
 					continue;
 				}
-				Ecx row = new Ecx(this.X.Length);
+				TextRow row = new TextRow(this.X.Length);
 				row.D(this.X.Length);
 				row.xI(CatalogNameIndex, primaryKey.GetCatalogName());
 				row.xI(SchemaNameIndex, primaryKey.GetSchemaName());

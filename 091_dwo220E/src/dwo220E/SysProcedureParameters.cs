@@ -7,7 +7,7 @@ namespace dwo220E
 	/// <summary>
 	/// Serves sys_procedureparameters: one row per parameter of the matched procedures.
 	/// </summary>
-	internal sealed class SysProcedureParameters : OOP
+	internal sealed class SysProcedureParameters : SystemTableBase
 	{
 		public static readonly int CatalogNameIndex = 0;
 
@@ -55,7 +55,7 @@ namespace dwo220E
 		public override void fO()
 		{
 			this.U = 18;
-			this.x = new OOz[0];
+			this.x = new CustomizedColumn[0];
 			this.X = new EvdeFen.Sql.ColumnInfo[this.U + this.x.Length];
 			this.X[CatalogNameIndex] = this.h(CatalogNameIndex, "CatalogName", 255);
 			this.X[SchemaNameIndex] = this.h(SchemaNameIndex, "SchemaName", 255);
@@ -88,7 +88,7 @@ namespace dwo220E
 			string catalogName = this.W(statement, "CatalogName", parameters);
 			string schemaName = this.W(statement, "SchemaName", parameters);
 			string procedureName = this.W(statement, "ProcedureName", parameters);
-			OOP.xS columnFilter = this.R(statement, "ColumnName", parameters);
+			SystemTableBase.xS columnFilter = this.R(statement, "ColumnName", parameters);
 			bool odbcTypeCodes = Vn.Oc(this.W(statement, "IsOdbcTypeCode", parameters), false);
 			Qx options = new Qx()
 			{
@@ -116,7 +116,7 @@ namespace dwo220E
 				EvdeFen.Sql.SpParameterInfo parameter = procedureParameters[index];
 				// The row is allocated before the name filter is checked, so a filtered-out
 				// parameter still allocates a row that is then discarded.
-				Ecx row = new Ecx(this.X.Length);
+				TextRow row = new TextRow(this.X.Length);
 				row.D(this.X.Length);
 				// The ColumnName condition is matched against the parameter name.
 				if (columnFilter.M != null)

@@ -8,7 +8,7 @@ namespace dwo220E
 	/// Serves sys_tablecolumns: one row per column reported by the driver for the requested
 	/// catalog, schema and table, after the pseudo-column, key and column-name filters.
 	/// </summary>
-	internal sealed class SysTableColumns : OOP
+	internal sealed class SysTableColumns : SystemTableBase
 	{
 		public static readonly int CatalogNameIndex = 0;
 
@@ -102,7 +102,7 @@ namespace dwo220E
 			string catalogName = this.W(statement, "CatalogName", parameters);
 			string schemaName = this.W(statement, "SchemaName", parameters);
 			string tableName = this.W(statement, "TableName", parameters);
-			OOP.xS columnFilter = this.R(statement, "ColumnName", parameters);
+			SystemTableBase.xS columnFilter = this.R(statement, "ColumnName", parameters);
 			// A missing or unparsable filter value counts as false, so by default the rows are not
 			// restricted to pseudo columns.
 			bool pseudoColumnsOnly = Vn.Oc(this.W(statement, "IsPseudoColumn", parameters), false);
@@ -127,7 +127,7 @@ namespace dwo220E
 			{
 				columns = connection.Q(catalogName, schemaName, tableName, options);
 			}
-			catch (xc)
+			catch (SchemaReadException)
 			{
 				throw;
 			}
@@ -139,7 +139,7 @@ namespace dwo220E
 				{
 					throw;
 				}
-				connection.n(Erw.P(exception), 1, "SQL ", "Transc");
+				connection.n(ErrorMessages.P(exception), 1, "SQL ", "Transc");
 			}
 			// Reached both when the driver returned nothing and when the read failed and was
 			// logged.
@@ -147,7 +147,7 @@ namespace dwo220E
 			{
 				return new Ogr<MelmeTro.MIRORELItem>();
 			}
-			Ogr<OEE> pseudoColumns = OEO.D(connection.GetConnectionProperty("PseudoColumns"), tableName);
+			Ogr<PseudoColumn> pseudoColumns = OEO.D(connection.GetConnectionProperty("PseudoColumns"), tableName);
 			OzO<string, int> ordinals = null;
 			if (!naturalOrdinal)
 			{
@@ -197,7 +197,7 @@ namespace dwo220E
 				int columnSize = column.GetColumnSize();
 				int scale = column.GetScale();
 				bool isArray = Vn.Oc(column.GetExtraInfo("IsArray"), false);
-				Ecx row = new Ecx(this.X.Length);
+				TextRow row = new TextRow(this.X.Length);
 				row.D(this.X.Length);
 				row.xI(CatalogNameIndex, column.GetCatalogName());
 				row.xI(SchemaNameIndex, column.GetSchemaName());

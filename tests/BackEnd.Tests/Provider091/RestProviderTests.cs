@@ -13,7 +13,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider091
 {
     /// <summary>
-    /// The REST provider's delimited-file reader (FTu) run on its own, behind the licence check: a file or a
+    /// The REST provider's delimited-file reader (DelimitedFileReader) run on its own, behind the licence check: a file or a
     /// localhost URL read into rows; the delimiter rule; the licence check of the write command.
     /// </summary>
     public class RestProviderTests
@@ -22,7 +22,7 @@ namespace BackEnd.Tests.Provider091
         {
             MIRORELContext context = new MIRORELContext(input);
             context.SetObject("connection", new rg("", null));
-            new FTu().Exec(context);
+            new DelimitedFileReader().Exec(context);
             return context.Rows;
         }
 
@@ -170,7 +170,7 @@ namespace BackEnd.Tests.Provider091
             MIRORELItem item = new MIRORELItem();
             item.SetAttr("ContentType", "application/json");
             item.SetAttr("data", "{\"o\":{\"a\":1}}");
-            FnI.W(item, "/o/ab", "2", En.P);
+            FnI.W(item, "/o/ab", "2", JsonValueKinds.P);
             Assert.Equal("{\"o\":{\"a\":1,\"ab\":2}}", item.GetAttr("data"));
 
             // every path is taken under /json, not only those up to the first with a parent in the body
@@ -178,8 +178,8 @@ namespace BackEnd.Tests.Provider091
             EcB<string> paths = new EcB<string>();
             EcB<string> values = new EcB<string>();
             EcB<int> types = new EcB<int>();
-            paths.Add("/o/x"); values.Add("3"); types.Add(En.P);
-            paths.Add("/q/z"); values.Add("4"); types.Add(En.P);
+            paths.Add("/o/x"); values.Add("3"); types.Add(JsonValueKinds.P);
+            paths.Add("/q/z"); values.Add("4"); types.Add(JsonValueKinds.P);
             FnI.b(item, paths, values, types);
             Newtonsoft.Json.Linq.JObject body = Newtonsoft.Json.Linq.JObject.Parse(item.GetAttr("data"));
             Assert.Equal(new[] { "a=1", "b=2", "x=3", "z=4" }, new[] { "o.a", "q.b", "o.x", "q.z" }.Select(name => name.Substring(2) + "=" + body.SelectToken(name)).ToArray());
@@ -188,7 +188,7 @@ namespace BackEnd.Tests.Provider091
         [Fact]
         public void AnEmptyDelimiterIsRefused()
         {
-            MIRORELException error = Assert.Throws<MIRORELException>(() => FTV.E("Delimited()"));
+            MIRORELException error = Assert.Throws<MIRORELException>(() => FileFormatSettings.E("Delimited()"));
             Assert.Equal("300", error.GetCode());
         }
 

@@ -3,7 +3,7 @@ using MelmeTro;
 
 namespace dwo220E
 {
-    class Fag : Frz, MIRORELOperation
+    class AlterTableOperation : FileOperationBase, MIRORELOperation
     {
         /// <summary>
         /// Applies DROP and RENAME statements to the table's files. Other statements, and other
@@ -14,7 +14,7 @@ namespace dwo220E
             a(context);
             // An empty InsertMode is treated as "SingleFile", which differs from the
             // "FilePerBatch" default used elsewhere.
-            FTE files = new FTE(j, Vn.Or(cyy.GetAttr("InsertMode"), "SingleFile"), g);
+            TableFiles files = new TableFiles(j, Vn.Or(cyy.GetAttr("InsertMode"), "SingleFile"), g);
             if (y.GetStatementType() == StatementType.DROP)
             {
                 files.L();
@@ -30,8 +30,7 @@ namespace dwo220E
         }
         public string Info()
         {
-            string result = null;
-            return result;
+            return null;
         }
     }
 }

@@ -3,8 +3,8 @@ using System;
 
 namespace dwo220E
 {
-    /// The FnJ class provides method stubs to implement a command that runs an insert, update or delete statement against a file through a temporary copy.
-    internal abstract class FnJ : MIRORELOperation
+    /// The FileModifyCommandBase class provides method stubs to implement a command that runs an insert, update or delete statement against a file through a temporary copy.
+    internal abstract class FileModifyCommandBase : MIRORELOperation
     {
         /// Return a command that will perform the insert operation.
         protected internal abstract MIRORELOperation el();
@@ -71,19 +71,19 @@ namespace dwo220E
                 }
 
                 string tempPath = null;
-                FSK store = null;
+                FileStore store = null;
                 try
                 {
                     // A random suffix keeps temporary files from concurrent commands apart.
                     tempPath = Vn.Q(Vn.U(), Vn.y(targetUri)) + "_" + Vn.G();
-                    FPx tempFile = FPh.T(tempPath, true);
+                    ByteWriter tempFile = FPh.T(tempPath, true);
                     MIRORELItem item = context.CreateItem();
                     Vn.Cn(context.GetInputItem(), item, false);
                     FuS.F(context, item, connection);
-                    FuE fileContext = new FuE(context, item, targetUri);
+                    FileSystemRequest fileContext = new FileSystemRequest(context, item, targetUri);
                     fileContext.G(tempFile);
-                    store = FuO.o().a(fileContext);
-                    Fgx target = new Fgx(fileContext.W(), fileContext.C());
+                    store = FileStoreFactory.o().a(fileContext);
+                    FileEntry target = new FileEntry(fileContext.W(), fileContext.C());
                     try
                     {
                         if (copyExisting)
@@ -105,7 +105,7 @@ namespace dwo220E
                     }
                     item.SetAttr("OutputStreamURI", tempPath);
                     item.SetAttr("GetUriFromTableInfo", "false");
-                    item.SetAttr("ConnectionType", FgT.CSVWriteConnection.ToString());
+                    item.SetAttr("ConnectionType", ConnectionKind.CSVWriteConnection.ToString());
                     context.Call(GetOperation(parser.GetStatementType()), item);
                     EnT tempSource = new EnT(tempPath);
                     try
@@ -193,7 +193,7 @@ namespace dwo220E
                 int rowCount = results.U(new EvdeFen.Sql.SqlTable(Vn.Or(au.of(parser.GetStatement()), parser.GetStatement().GetTableName()))).cg();
                 if (rowCount > 0)
                 {
-                    za table = results.b();
+                    ResultTableWriter table = results.b();
                     Ogr<EvdeFen.Sql.ColumnInfo> resultColumns = results.T();
                     for (int i = 0; i < rowCount; i++)
                     {
@@ -202,7 +202,7 @@ namespace dwo220E
                     // One shared value row sets AffectedRows to 0, Success to false and
                     // ErrorMessage to the message, with null in all other columns, and is added
                     // once per existing row.
-                    Ecx values = new Ecx(resultColumns.xt());
+                    TextRow values = new TextRow(resultColumns.xt());
                     using (EnF<EvdeFen.Sql.ColumnInfo> columnEnum = resultColumns.k())
                     {
                         while (columnEnum.MoveNext())
@@ -233,7 +233,7 @@ namespace dwo220E
             }
             catch (Exception ex)
             {
-                throw new MIRORELException("", Erw.P(ex), ex);
+                throw new MIRORELException("", ErrorMessages.P(ex), ex);
             }
         }
     }

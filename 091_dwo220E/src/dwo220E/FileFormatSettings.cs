@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 
 namespace dwo220E
 {
-	internal class FTV
+	internal class FileFormatSettings
 	{
 		public Px t;
 		public string W;
@@ -46,16 +46,16 @@ namespace dwo220E
 		public string X;
 		public bool c;
 
-		private FTV()
+		private FileFormatSettings()
 		{
 		}
 
 		/// <summary>
 		/// Builds the settings using the item's own TableName attribute as the table name.
 		/// </summary>
-		public static FTV F(MelmeTro.MIRORELContext context, MelmeTro.MIRORELItem item, zF source)
+		public static FileFormatSettings F(MelmeTro.MIRORELContext context, MelmeTro.MIRORELItem item, ConnectionStateStore source)
 		{
-			FTV settings = E(context, item, item.GetAttr("TableName"), source);
+			FileFormatSettings settings = E(context, item, item.GetAttr("TableName"), source);
 			return settings;
 		}
 
@@ -64,9 +64,9 @@ namespace dwo220E
 		/// definition override the delimiter, fixed-width mode, scan depth, header flag and
 		/// charset, unless SkipSchemaIni is set.
 		/// </summary>
-		public static FTV E(MelmeTro.MIRORELContext context, MelmeTro.MIRORELItem item, string tableName, zF source)
+		public static FileFormatSettings E(MelmeTro.MIRORELContext context, MelmeTro.MIRORELItem item, string tableName, ConnectionStateStore source)
 		{
-			FTV settings = new FTV();
+			FileFormatSettings settings = new FileFormatSettings();
 			string charset = item.GetAttr("Charset");
 			if (Vn.cm(charset))
 			{

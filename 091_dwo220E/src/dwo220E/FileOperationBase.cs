@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 using MelmeTro;
 
 namespace dwo220E {
-  internal class Frz {
+  internal class FileOperationBase {
     protected internal string cyw;
     protected internal string u;
     /* Query State */
@@ -14,9 +14,9 @@ namespace dwo220E {
     protected internal QueryParameterCollection S = null;
     protected internal int X = 5000;
     protected internal string j;
-    protected internal FSK f;
+    protected internal FileStore f;
 
-    protected internal String[] F(FTV fileFormat) {
+    protected internal String[] F(FileFormatSettings fileFormat) {
       Ogr<String> s = new Ogr<String>();
 
       if (this.y != null && this.y.GetStatement() != null && this.y.GetStatement().GetCriteria() != null) {
@@ -42,11 +42,11 @@ namespace dwo220E {
           this.cyy.SetAttr("URI", v);
           String uriPrefix = FuS.a(v);
 
-          FuE parameters = new FuE(this.cyx, this.cyy);
-          this.f = FuO.o().a(parameters);
-          Ogr<Fgx> w = new Ogr<Fgx>();
+          FileSystemRequest parameters = new FileSystemRequest(this.cyx, this.cyy);
+          this.f = FileStoreFactory.o().a(parameters);
+          Ogr<FileEntry> w = new Ogr<FileEntry>();
           try {
-            w = this.f.qn(new Fgx(parameters.W(), parameters.C()));
+            w = this.f.qn(new FileEntry(parameters.W(), parameters.C()));
           } catch (Exception px) {
             if (this.g.GetLogger() != null) {
               this.g.GetLogger().LogException(3, "", px);
@@ -58,10 +58,10 @@ namespace dwo220E {
           if (w.xt() == 0) {
             r.Add(v);
           } else {
-            EnF<Fgx> entries = w.k();
+            EnF<FileEntry> entries = w.k();
             try {
               while (entries.MoveNext()) {
-                Fgx entry = entries.Current;
+                FileEntry entry = entries.Current;
                 if (entry.S()) {
                   r.Add(uriPrefix + entry.b());
                 }
@@ -93,7 +93,7 @@ namespace dwo220E {
       this.S = (QueryParameterCollection)context.GetObject("parameters");
       cyy = context.CreateItem();
       Vn.Cn(context.GetInputItem(), cyy, false);
-      FaE.P(context, g, cyy);
+      ConnectionSettingsCopier.P(context, g, cyy);
       X = Vn.OJ(cyy.GetAttr("PageSize"), X);
       cyw = Vn.Or(cyy.GetAttr("Charset"), "utf-8");
       u = Vn.Or(cyy.GetAttr("FMT"), ",");
@@ -120,7 +120,7 @@ namespace dwo220E {
       try {
         g.Md().k("ErrorInfo");
       } catch (Exception px) {
-        throw new Sd(px);
+        throw new SqlLayerException(px);
       }
     }
     public void o(String uri, String description) {
@@ -136,7 +136,7 @@ namespace dwo220E {
         item.SetAttr("Description", description);
         g.Md().J("ErrorInfo", item);
       } catch (Exception px) {
-        throw new Sd(px);
+        throw new SqlLayerException(px);
       }
     }
     protected internal String jA() {
@@ -144,7 +144,7 @@ namespace dwo220E {
       return format;
     }
 
-    protected internal String m(FTV fileFormat) {
+    protected internal String m(FileFormatSettings fileFormat) {
       String format;
       if (fileFormat != null) {
         if (fileFormat.N) {
@@ -153,7 +153,7 @@ namespace dwo220E {
           format = (fileFormat.W != null ? fileFormat.W : "");
         }
       } else {
-        format = FTV.E(this.cyy.GetAttr("FMT"));
+        format = FileFormatSettings.E(this.cyy.GetAttr("FMT"));
       }
       return format;
     }

@@ -8,22 +8,22 @@ namespace dwo220E
 	/// Streams a source through a delimited or fixed-width parser. It receives cells through AA and
 	/// row ends through IY, then pushes each row to the context.
 	/// </summary>
-	internal class FTu : MelmeTro.MIRORELOperation, Vx, SP, FTg, yE
+	internal class DelimitedFileReader : MelmeTro.MIRORELOperation, IParserCallbacks, SP, FTg, yE
 	{
 		protected internal MelmeTro.MIRORELContext dbk;
 		protected internal rg n;
-		protected internal Ew s;
+		protected internal ITextParser s;
 		protected internal bool h;
 		protected internal System.Exception dbl;
-		protected internal FTV x;
-		private Ecx row;
+		protected internal FileFormatSettings x;
+		private TextRow row;
 		private EnO columnIndexes;
 		private bool atHeader;
 		private bool[] numericColumns;
-		private VJ decoder;
+		private CharsetDecoder decoder;
 		private string defaultCharset;
 		private bool rowHasValues;
-		private FSK transport;
+		private FileStore transport;
 		private int loggedBytes = 0;
 		private int cellIndex = 0;
 		private int rowCount = 0;
@@ -80,18 +80,18 @@ namespace dwo220E
 		{
 			// A nonzero archive type means the download is saved to a temporary file and
 			// extracted. Otherwise the bytes go straight to the parser.
-			bool isArchive = FTz.b(x.l) != 0;
+			bool isArchive = ArchiveKinds.b(x.l) != 0;
 			bool isTempFile = false;
 			string path = x.l;
-			FPx stream = null;
-			FuE request = new FuE(dbk, dbk.GetInputItem());
+			ByteWriter stream = null;
+			FileSystemRequest request = new FileSystemRequest(dbk, dbk.GetInputItem());
 			if (isArchive)
 			{
 				if (FuF.R(request.W()))
 				{
 					isTempFile = true;
 					path = Vn.U() + Vn.y(x.l);
-					stream = new FPd(path, false);
+					stream = new LocalFileWriter(path, false);
 					request.G(stream);
 				}
 			}
@@ -99,8 +99,8 @@ namespace dwo220E
 			{
 				request.C(s);
 			}
-			transport = FuO.o().a(request);
-			Fgx target = new Fgx(request.W(), request.C());
+			transport = FileStoreFactory.o().a(request);
+			FileEntry target = new FileEntry(request.W(), request.C());
 			try
 			{
 				transport.qt(target);
@@ -127,7 +127,7 @@ namespace dwo220E
 				{
 					// Extraction calls MO for each entry, and MO resets the parser at each new
 					// file.
-					Fxg extractor = new Fxg((Egr)Vn.E(dbk, path), this, FTz.b(path), Vn.EI(x.S, ","));
+					ArchiveExtractor extractor = new ArchiveExtractor((Egr)Vn.E(dbk, path), this, ArchiveKinds.b(path), Vn.EI(x.S, ","));
 					extractor.P();
 				}
 				finally
@@ -253,7 +253,7 @@ namespace dwo220E
 			if (skipNextRow)
 			{
 				skipNextRow = false;
-				row = new Ecx(columnIndexes.Q());
+				row = new TextRow(columnIndexes.Q());
 				row.D(columnIndexes.Q());
 				return;
 			}
@@ -275,7 +275,7 @@ namespace dwo220E
 				dbl = ex;
 			}
 			// A new row buffer is needed because the pushed row object was handed to the output.
-			row = new Ecx(columnIndexes.Q());
+			row = new TextRow(columnIndexes.Q());
 			row.D(columnIndexes.Q());
 		}
 
@@ -294,7 +294,7 @@ namespace dwo220E
 		/// </summary>
 		public void MO(byte[] data, string name, bool isNewFile)
 		{
-			if (FTz.b(name) != 0)
+			if (ArchiveKinds.b(name) != 0)
 			{
 				return;
 			}
@@ -326,12 +326,12 @@ namespace dwo220E
 				if (hasBom[0])
 				{
 					x.t = new Px(charset);
-					decoder = new VJ(charset, (SP)this);
+					decoder = new CharsetDecoder(charset, (SP)this);
 					count -= bomLength[0];
 				}
 				else
 				{
-					decoder = new VJ(defaultCharset, (SP)this);
+					decoder = new CharsetDecoder(defaultCharset, (SP)this);
 				}
 				isFirst = false;
 			}
@@ -344,7 +344,7 @@ namespace dwo220E
 		/// </summary>
 		private void Initialize()
 		{
-			x = FTV.F(dbk, dbk.GetInputItem(), n.rn());
+			x = FileFormatSettings.F(dbk, dbk.GetInputItem(), n.rn());
 			defaultCharset = Vn.Or(n.GetConnectionProperty("Charset"), "utf-8");
 			if (x.N)
 			{
@@ -354,11 +354,11 @@ namespace dwo220E
 				{
 					sizes[index] = Vn.OJ(columns.fe(index).GetAttr("columnsize"), 0);
 				}
-				s = new Vh(this, sizes, x.O);
+				s = new FixedWidthParser(this, sizes, x.O);
 			}
 			else
 			{
-				s = new DelimitedTextParser((Vx)this, x.W, x.O, x.m);
+				s = new DelimitedTextParser((IParserCallbacks)this, x.W, x.O, x.m);
 				((DelimitedTextParser)s).k(x.Q);
 				((DelimitedTextParser)s).Q(x.dbd);
 				((DelimitedTextParser)s).D(x.x);
@@ -366,7 +366,7 @@ namespace dwo220E
 			}
 			loggedBytes = 0;
 			columnIndexes = new EnO();
-			row = new Ecx();
+			row = new TextRow();
 			atHeader = true;
 			firstChunk = true;
 			rowHasValues = false;
@@ -435,7 +435,7 @@ namespace dwo220E
 			}
 			if (resetRow)
 			{
-				row = new Ecx(columnIndexes.Q());
+				row = new TextRow(columnIndexes.Q());
 				row.D(columnIndexes.Q());
 			}
 		}
@@ -444,7 +444,7 @@ namespace dwo220E
 		/// Empty headers are left empty, or become ColN when includeEmpty is set. Duplicate names,
 		/// compared without case, get 1, 2 and so on appended: "a, A" becomes "a, A1".
 		/// </summary>
-		private void NormalizeHeaders(Ecx headers, bool includeEmpty)
+		private void NormalizeHeaders(TextRow headers, bool includeEmpty)
 		{
 			OzO<string, string> seen = new OzO<string, string>();
 			for (int index = 0; index < headers.C(); index++)
@@ -521,7 +521,7 @@ namespace dwo220E
 				{
 					skipNextRow = true;
 				}
-				TQ table = new TQ();
+				TableColumnList table = new TableColumnList();
 				if (x.b)
 				{
 					rg connection = (rg)dbk.GetObject("connection");
@@ -609,7 +609,7 @@ namespace dwo220E
 		{
 			if (!Vn.cm(x.B))
 			{
-				PS.m(x.B).W(3, "\r\n" + message);
+				OperationLog.m(x.B).W(3, "\r\n" + message);
 			}
 		}
 

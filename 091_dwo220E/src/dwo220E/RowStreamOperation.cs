@@ -4,7 +4,7 @@ using MelmeTro;
 
 namespace dwo220E
 {
-    class FaJ : Frz, MIRORELOperation, MIRORELCallback
+    class RowStreamOperation : FileOperationBase, MIRORELOperation, MIRORELCallback
     {
         /// <summary>
         /// Streams rows either page by page or from an iterator kept between calls under
@@ -18,7 +18,7 @@ namespace dwo220E
 
             OgQ stateStore = (OgQ)cyx.GetObject("StateStore");
             String iteratorKey = "ITERATOR" + aggregateKey;
-            OVm state = (OVm)stateStore.Yd(iteratorKey);
+            PagedReadState state = (PagedReadState)stateStore.Yd(iteratorKey);
             // When not paging, a stored iterator means this call continues a read that is already
             // running, and the schema is not looked up again.
             if (state != null && !enablePaging)
@@ -57,7 +57,7 @@ namespace dwo220E
                     cyx.Call("MELMETRO.CSVV3OPS.CSVREAD", cyy, this);
                     return;
                 }
-                OVm newState = new OVm();
+                PagedReadState newState = new PagedReadState();
                 newState.u = cyx.Iterate("MELMETRO.CSVV3OPS.CSVREAD", cyy);
                 // The queue holds five pages of X rows, so a page size of 100 gives 500 rows.
                 newState.u.SetQueueSize(X * 5);
@@ -98,7 +98,7 @@ namespace dwo220E
         {
             // Any error while looking up columns counts as having no columns defined in a schema
             // file.
-            OVd provider = new OVd(g, null);
+            SchemaDataAccess provider = new SchemaDataAccess(g, null);
             try
             {
                 EvdeFen.Sql.ColumnInfo[] columns = provider.GetColumns(null, null, statement.GetTableName());

@@ -10,7 +10,7 @@ namespace dwo220E
     /// Copies connection settings onto a per-request item so downstream operations read them from
     /// the item alone.
     /// </summary>
-    class FaE
+    class ConnectionSettingsCopier
     {
         /// <summary>
         /// Most settings are copied only when the item leaves them empty and the connection has a
@@ -41,8 +41,8 @@ namespace dwo220E
             if (Vn.cm(item.GetAttr("extendedproperties")) && !Vn.cm(connection.GetConnectionProperty("ExtendedProperties")))
             {
                 string extendedProperties = connection.GetConnectionProperty("ExtendedProperties");
-                Ecx names = new Ecx();
-                Ecx values = new Ecx();
+                TextRow names = new TextRow();
+                TextRow values = new TextRow();
                 // The property string is split into parallel name and value lists, and each name
                 // becomes its own item attribute.
                 Vn.Ka(extendedProperties, names, values);

@@ -4,7 +4,7 @@ using MelmeTro;
 
 namespace dwo220E
 {
-	internal partial class FTn
+	internal partial class RowValues
 	{
 		/// <summary>
 		/// Column names for the row, taken from the builder only when it supplied at least one;
@@ -16,13 +16,13 @@ namespace dwo220E
 		private OzO<string, object> keyValues;
 		private int keyIndex;
 		private bool skip;
-		private nz mutationType;
+		private RowChangeKind mutationType;
 		private int position;
 
 		/// <summary>
-		/// Only the nested builder Hm creates instances, so every FTn passes the checks in Hm.F().
+		/// Only the nested builder Hm creates instances, so every RowValues passes the checks in Hm.F().
 		/// </summary>
-		private FTn()
+		private RowValues()
 		{
 			this.keyValues = new OzO<string, object>();
 		}
@@ -34,7 +34,7 @@ namespace dwo220E
 		/// </summary>
 		public bool k()
 		{			
-			if(mutationType == nz.Insert)
+			if(mutationType == RowChangeKind.Insert)
 			{
 				return true;
 			}		
@@ -54,7 +54,7 @@ namespace dwo220E
 			return skip;
 		}	
 
-		public nz U()
+		public RowChangeKind U()
 		{
 			return mutationType;
 		}
@@ -84,11 +84,11 @@ namespace dwo220E
 			private Ogr<string> fields;
 			private Ogr<string> fieldValues;
 			private Ogr<string> keys;
-			private FTn target;
+			private RowValues target;
 
 			private Hm()
 			{
-				this.target = new FTn();
+				this.target = new RowValues();
 				this.fields = new Ogr<string>();
 				this.fieldValues = new Ogr<string>();
 				this.keys = new Ogr<string>();
@@ -99,7 +99,7 @@ namespace dwo220E
 				return new Hm();
 			}
 
-			public Hm D(nz type)
+			public Hm D(RowChangeKind type)
 			{
 				this.target.mutationType = type;
 				return this;
@@ -171,7 +171,7 @@ namespace dwo220E
 			/// Values are copied into a new list, while columns and keys keep the builder's lists.
 			/// A row that is not skipped needs values unless it is a Delete.
 			/// </summary>
-			public FTn F()
+			public RowValues F()
 			{
 				if(fields != null && fields.xt() > 0)
 				{
@@ -192,7 +192,7 @@ namespace dwo220E
 				}
 				if(!this.target.W())
 				{
-					if(!(this.target.values != null || this.target.mutationType == nz.Delete))
+					if(!(this.target.values != null || this.target.mutationType == RowChangeKind.Delete))
 					{
 						throw new MIRORELException("WriteMutation", "You need to pass a set of values for insert and update mutation types.");
 					}

@@ -2,7 +2,7 @@ using EvdeFen.Sql;
 
 namespace dwo220E
 {
-    class FaS : hh
+    class UriFilterCheck : FilterCheck
     {
         /// <summary>
         /// Reports whether a filter can be pushed down, which is only URI filters on the
@@ -10,8 +10,7 @@ namespace dwo220E
         /// </summary>
         protected internal override bool Yf(SqlExpression expression)
         {
-            bool supported = this.IsUriFilter(expression, false, bgl.GetQuery().GetStatement().GetTable().GetName());
-            return supported;
+            return this.IsUriFilter(expression, false, bgl.GetQuery().GetStatement().GetTable().GetName());
         }
         private bool IsUriFilter(SqlExpression expression, bool negated, string tableName)
         {

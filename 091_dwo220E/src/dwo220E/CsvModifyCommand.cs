@@ -2,38 +2,33 @@ using MelmeTro;
 
 namespace dwo220E
 {
-    class FaV : FnJ
+    class CsvModifyCommand : FileModifyCommandBase
     {
         /// <summary>
         /// Supplies the operation objects and the "csv" extension for this provider.
         /// </summary>
         protected internal override MIRORELOperation el()
         {
-            MIRORELOperation operation = new LocalFileInsertOperation();
-            return operation;
+            return new LocalFileInsertOperation();
         }
         protected internal override MIRORELOperation eO()
         {
-            MIRORELOperation operation = new Far();
-            return operation;
+            return new CsvUpdateDeleteCommand();
         }
         /// <summary>
         /// This uses the same operation type as eO.
         /// </summary>
         protected internal override MIRORELOperation ez()
         {
-            MIRORELOperation operation = new Far();
-            return operation;
+            return new CsvUpdateDeleteCommand();
         }
         protected internal override string jw()
         {
-            string extension = "csv";
-            return extension;
+            return "csv";
         }
         protected internal override string jY(MIRORELContext context)
         {
-            string result = LocalFileInsertOperation.E(context);
-            return result;
+            return LocalFileInsertOperation.E(context);
         }
     }
 }
