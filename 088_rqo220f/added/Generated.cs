@@ -1,6 +1,6 @@
 // The part's own types that no file of part 088 holds and that the path of its tests does not run: the object
 // model of the embedded QuickBooks component library (roots KYO/KYe, the object classes KGM, KGS, KRu, KRf, the line
-// and aggregate classes KGn, KGf, KGP, KGD, the field classes KGK, Kb*), the script operation bases (Xz*, Kj*, Kv*),
+// and aggregate classes AggregateBase, KGf, KGP, ItemLineBase, the field classes FieldBase, Kb*), the script operation bases (Xz*, Kj*, Kv*),
 // the feed formatters' base XPS, the Remote Connector server's socket base KeM and their helpers. Each holds the
 // members that the part's files call, in the form their calls need: a member takes any arguments and refuses
 // (ComponentLibrary.Missing()), since the library is not here; a field holds what is put in it. The types that run
@@ -56,7 +56,7 @@ namespace rqo220f {
 	internal partial class KDM {
 		public KDM(params object[] args) { }
 	}
-	internal partial class KDQ : QbRecord {
+	internal partial class SalesOrderRecord : QbRecord {
 		public dynamic J(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -66,7 +66,7 @@ namespace rqo220f {
 		public dynamic r(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic sj(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KDc : QbRecord {
+	internal partial class SalesReceiptRecord : QbRecord {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic S(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -84,8 +84,8 @@ namespace rqo220f {
 		public dynamic O(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic nI(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KGD : KGP {
-		public KGD(params object[] args) { }
+	internal partial class ItemLineBase : KGP {
+		public ItemLineBase(params object[] args) { }
 		public dynamic A;
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -140,8 +140,8 @@ namespace rqo220f {
 		public dynamic vv(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic y;
 	}
-	internal partial class KGK : KYO {
-		public KGK(params object[] args) { }
+	internal partial class FieldBase : KYO {
+		public FieldBase(params object[] args) { }
 		public dynamic A;
 		public dynamic K;
 		public dynamic b(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -253,7 +253,7 @@ namespace rqo220f {
 		public dynamic x;
 		public dynamic y;
 	}
-	internal partial class KGf : KGn {
+	internal partial class KGf : AggregateBase {
 		public KGf(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -273,14 +273,14 @@ namespace rqo220f {
 		public dynamic nn(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic sK(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KGh : KGK {
+	internal partial class KGh : FieldBase {
 		public KGh(params object[] args) { }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic oS(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KGl {
-		public KGl(params object[] args) { }
+	internal partial class LineListBase {
+		public LineListBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic J(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic K;
@@ -292,8 +292,8 @@ namespace rqo220f {
 		public dynamic r(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic y;
 	}
-	internal partial class KGn : KGK {
-		public KGn(params object[] args) { }
+	internal partial class AggregateBase : FieldBase {
+		public AggregateBase(params object[] args) { }
 		public string FieldValue(string name) { if (P != null) foreach (dynamic f in P) if (f != null && f.Name == name) return (string)f.Value; return null; }
 		public dynamic P;
 		public dynamic a;
@@ -328,7 +328,7 @@ namespace rqo220f {
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic k(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KOe : KGK {
+	internal partial class KOe : FieldBase {
 		public KOe(params object[] args) { }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic f(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -364,8 +364,8 @@ namespace rqo220f {
 		public dynamic xp(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic xw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KQK {
-		public KQK(params object[] args) { }
+	internal partial class VendorComponent {
+		public VendorComponent(params object[] args) { }
 		public dynamic Rj(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -657,8 +657,8 @@ namespace rqo220f {
 	internal partial class KXQ {
 		public KXQ(params object[] args) { }
 	}
-	internal partial class KXl : Khe {
-		public KXl(params object[] args) { }
+	internal partial class CreditMemoComponent : Khe {
+		public CreditMemoComponent(params object[] args) { }
 	}
 	internal partial class KYO {
 		public KYO(params object[] args) { }
@@ -677,7 +677,7 @@ namespace rqo220f {
 		public KYz(params object[] args) { }
 		public dynamic g;
 	}
-	internal partial class KbG : KGK {
+	internal partial class KbG : FieldBase {
 		public KbG(params object[] args) { }
 		public dynamic J(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -705,12 +705,12 @@ namespace rqo220f {
 		public dynamic f(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic nI(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KbS : KGK {
+	internal partial class KbS : FieldBase {
 		public KbS(params object[] args) { }
 		public dynamic a(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic b(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KbY : KGK {
+	internal partial class KbY : FieldBase {
 		public KbY(params object[] args) { }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -728,7 +728,7 @@ namespace rqo220f {
 		public dynamic nI(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic nh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kbh : KGK {
+	internal partial class Kbh : FieldBase {
 		public Kbh(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -739,7 +739,7 @@ namespace rqo220f {
 		public dynamic nR(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic sK(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kbj : KGK {
+	internal partial class Kbj : FieldBase {
 		public Kbj(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Db(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -780,7 +780,7 @@ namespace rqo220f {
 	internal partial class Kbt {
 		public Kbt(params object[] args) { }
 	}
-	internal partial class Kbv : KGK {
+	internal partial class Kbv : FieldBase {
 		public Kbv(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Dispose(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -832,10 +832,10 @@ namespace rqo220f {
 		public dynamic sm(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic v(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kbw : KGK {
+	internal partial class Kbw : FieldBase {
 		public Kbw(params object[] args) { }
 	}
-	internal partial class Kbz : KGK {
+	internal partial class Kbz : FieldBase {
 		public Kbz(params object[] args) { }
 	}
 	internal partial class KeD {
@@ -929,13 +929,13 @@ namespace rqo220f {
 	internal partial class KfD {
 		public KfD(params object[] args) { }
 	}
-	internal partial class Kfl : QbRecord {
+	internal partial class ReceivePaymentRecord : QbRecord {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
 	internal interface Kfn {
 	}
-	internal partial class Kfv : QbRecord {
+	internal partial class PurchaseOrderRecord : QbRecord {
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic RK(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic RT(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -949,7 +949,7 @@ namespace rqo220f {
 		public dynamic U(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic b(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Khi : QbRecord {
+	internal partial class StatementChargeRecord : QbRecord {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
@@ -973,8 +973,8 @@ namespace rqo220f {
 		public Kiv(params object[] args) { }
 		public static dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjD {
-		public KjD(params object[] args) { }
+	internal partial class InventoryAdjustmentOperationBase {
+		public InventoryAdjustmentOperationBase(params object[] args) { }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -985,8 +985,8 @@ namespace rqo220f {
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic a(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjM {
-		public KjM(params object[] args) { }
+	internal partial class ItemOperationBase {
+		public ItemOperationBase(params object[] args) { }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -998,8 +998,8 @@ namespace rqo220f {
 		public dynamic b(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic r(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjO {
-		public KjO(params object[] args) { }
+	internal partial class ReceivePaymentOperationBase {
+		public ReceivePaymentOperationBase(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1010,8 +1010,8 @@ namespace rqo220f {
 		public dynamic Wh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjR {
-		public KjR(params object[] args) { }
+	internal partial class PurchaseOrderOperationBase {
+		public PurchaseOrderOperationBase(params object[] args) { }
 		public dynamic KC(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kl(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1024,8 +1024,8 @@ namespace rqo220f {
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic f(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjS {
-		public KjS(params object[] args) { }
+	internal partial class JournalEntryOperationBase {
+		public JournalEntryOperationBase(params object[] args) { }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Q(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1036,8 +1036,8 @@ namespace rqo220f {
 		public dynamic f(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic i(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjX {
-		public KjX(params object[] args) { }
+	internal partial class DepositOperationBase {
+		public DepositOperationBase(params object[] args) { }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1048,8 +1048,8 @@ namespace rqo220f {
 		public dynamic i(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic v(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KjY {
-		public KjY(params object[] args) { }
+	internal partial class PriceLevelOperationBase {
+		public PriceLevelOperationBase(params object[] args) { }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic P(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1061,8 +1061,8 @@ namespace rqo220f {
 		public dynamic r(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic v(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kjc {
-		public Kjc(params object[] args) { }
+	internal partial class ItemReceiptOperationBase {
+		public ItemReceiptOperationBase(params object[] args) { }
 		public dynamic M(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic O(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1071,8 +1071,8 @@ namespace rqo220f {
 		public dynamic b(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic i(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kje {
-		public Kje(params object[] args) { }
+	internal partial class SalesOrderOperationBase {
+		public SalesOrderOperationBase(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic J(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic KS(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1087,8 +1087,8 @@ namespace rqo220f {
 		public dynamic e(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic k(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kjf {
-		public Kjf(params object[] args) { }
+	internal partial class EstimateOperationBase {
+		public EstimateOperationBase(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic KS(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1103,8 +1103,8 @@ namespace rqo220f {
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic a(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kjl {
-		public Kjl(params object[] args) { }
+	internal partial class InvoiceOperationBase {
+		public InvoiceOperationBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic KS(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kb(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1120,8 +1120,8 @@ namespace rqo220f {
 		public dynamic c(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic k(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kjn {
-		public Kjn(params object[] args) { }
+	internal partial class EmployeeOperationBase {
+		public EmployeeOperationBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1159,27 +1159,27 @@ namespace rqo220f {
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic W(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KuR {
-		public KuR(params object[] args) { }
+	internal partial class QbSearch {
+		public QbSearch(params object[] args) { }
 	}
-	internal partial class Kuc : QbRecord {
+	internal partial class ItemReceiptRecord : QbRecord {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic c(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kue : QbRecord {
+	internal partial class PriceLevelRecord : QbRecord {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
 	internal partial class Kuf {
 		public Kuf(params object[] args) { }
 	}
-	internal partial class Kuw : QbRecord {
+	internal partial class JournalEntryRecord : QbRecord {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KvD {
-		public KvD(params object[] args) { }
+	internal partial class VendorCreditOperationBase {
+		public VendorCreditOperationBase(params object[] args) { }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
 		public dynamic Y(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1215,8 +1215,8 @@ namespace rqo220f {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class KvX {
-		public KvX(params object[] args) { }
+	internal partial class ChargeOperationBase {
+		public ChargeOperationBase(params object[] args) { }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic N(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Q(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1233,8 +1233,8 @@ namespace rqo220f {
 	internal partial class Kvc {
 		public Kvc(params object[] args) { }
 	}
-	internal partial class Kvf {
-		public Kvf(params object[] args) { }
+	internal partial class VendorOperationBase {
+		public VendorOperationBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic KC(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1246,8 +1246,8 @@ namespace rqo220f {
 		public dynamic U(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kvj {
-		public Kvj(params object[] args) { }
+	internal partial class SalesReceiptOperationBase {
+		public SalesReceiptOperationBase(params object[] args) { }
 		public dynamic J(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic KS(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kb(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1261,8 +1261,8 @@ namespace rqo220f {
 		public dynamic k(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic r(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Kvn {
-		public Kvn(params object[] args) { }
+	internal partial class TimeTrackingOperationBase {
+		public TimeTrackingOperationBase(params object[] args) { }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic KK(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1284,13 +1284,13 @@ namespace rqo220f {
 	internal partial class Kvw {
 		public Kvw(params object[] args) { }
 	}
-	internal partial class Kvz : Khe {
-		public Kvz(params object[] args) { }
+	internal partial class CheckComponent : Khe {
+		public CheckComponent(params object[] args) { }
 	}
 	internal partial class Me {
 		public Me(params object[] args) { }
 	}
-	internal partial class Pv : EvdeFen.Sql.ProxyIDataAccess {
+	internal partial class CacheProviderAccess : EvdeFen.Sql.ProxyIDataAccess {
 	}
 	internal partial class Ru {
 		public Ru(params object[] args) { }
@@ -1304,8 +1304,8 @@ namespace rqo220f {
 	internal partial class XDf {
 		public XDf(params object[] args) { }
 	}
-	internal partial class XDj {
-		public XDj(params object[] args) { }
+	internal partial class KeywordBase {
+		public KeywordBase(params object[] args) { }
 	}
 	internal partial class XMG {
 		public XMG(params object[] args) { }
@@ -1540,8 +1540,8 @@ namespace rqo220f {
 		public dynamic X(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic c(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class XzA {
-		public XzA(params object[] args) { }
+	internal partial class BillPaymentOperationBase {
+		public BillPaymentOperationBase(params object[] args) { }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic J(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1575,8 +1575,8 @@ namespace rqo220f {
 	}
 	internal interface XzK {
 	}
-	internal partial class XzO {
-		public XzO(params object[] args) { }
+	internal partial class CreditCardCreditOperationBase {
+		public CreditCardCreditOperationBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic M(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1595,8 +1595,8 @@ namespace rqo220f {
 		public dynamic Rq(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Rw(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class XzR {
-		public XzR(params object[] args) { }
+	internal partial class CreditCardChargeOperationBase {
+		public CreditCardChargeOperationBase(params object[] args) { }
 		public dynamic D(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic O(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1609,8 +1609,8 @@ namespace rqo220f {
 		public dynamic a(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic e(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class XzY {
-		public XzY(params object[] args) { }
+	internal partial class CheckOperationBase {
+		public CheckOperationBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1623,8 +1623,8 @@ namespace rqo220f {
 		public dynamic c(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic r(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Xze {
-		public Xze(params object[] args) { }
+	internal partial class CreditMemoOperationBase {
+		public CreditMemoOperationBase(params object[] args) { }
 		public dynamic G(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic M(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1638,8 +1638,8 @@ namespace rqo220f {
 	}
 	internal interface Xzf {
 	}
-	internal partial class Xzh {
-		public Xzh(params object[] args) { }
+	internal partial class AccountOperationBase {
+		public AccountOperationBase(params object[] args) { }
 		public dynamic H(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Ku(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
@@ -1650,8 +1650,8 @@ namespace rqo220f {
 		public dynamic Y(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic Z(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class Xzt {
-		public Xzt(params object[] args) { }
+	internal partial class BillOperationBase {
+		public BillOperationBase(params object[] args) { }
 		public dynamic Kh(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		public dynamic L(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 		protected internal virtual int Rt() { return default; }
@@ -1679,7 +1679,7 @@ namespace rqo220f {
 		public bup(params object[] args) { }
 		public static dynamic T(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
-	internal partial class cf : lt {
+	internal partial class StatusStoreConnection : lt {
 		public dynamic Cy(params object[] args) { throw global::rqo220f.ComponentLibrary.Missing(); }
 	}
 	internal partial class dap {
@@ -1842,7 +1842,7 @@ namespace rqo220f {
 	}
 	internal interface v {
 	}
-	internal partial class vDX<T0> : ItemList<T0> {
+	internal partial class RecordList<T0> : ItemList<T0> {
 	}
 	internal interface vKt {
 	}

@@ -4,22 +4,22 @@ using System.Text;
 
 namespace rqo220f {
 	/// <summary>A text being written: Iu appends (and returns the text for the next append), c gives its length.</summary>
-	internal class XcQ {
+	internal class TextBuffer {
 		private readonly StringBuilder text;
 
-		public XcQ() {
+		public TextBuffer() {
 			text = new StringBuilder();
 		}
 
-		public XcQ(int capacity) {
+		public TextBuffer(int capacity) {
 			text = new StringBuilder(capacity);
 		}
 
-		public XcQ(string value) {
+		public TextBuffer(string value) {
 			text = new StringBuilder(value);
 		}
 
-		public XcQ Iu(object value) {
+		public TextBuffer Iu(object value) {
 			text.Append(value);
 			return this;
 		}
@@ -44,7 +44,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>Text helpers: P compares ignoring case, T and f give a part of a text, X the end of a written text.</summary>
-	internal static class XcP {
+	internal static class TextHelpers {
 		public static bool P(string a, string b) {
 			return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 		}
@@ -58,13 +58,13 @@ namespace rqo220f {
 			return value.Substring(start);
 		}
 
-		public static string X(XcQ value, int start) {
+		public static string X(TextBuffer value, int start) {
 			return value.ToString().Substring(start);
 		}
 	}
 
 	/// <summary>Number and boolean readers of attribute values.</summary>
-	internal static class nOK {
+	internal static class AttributeValueReader {
 		/// <summary>A number (a value that is not one throws).</summary>
 		public static double e(string value) {
 			return double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
@@ -80,14 +80,14 @@ namespace rqo220f {
 	}
 
 	/// <summary>A date as text in the given format.</summary>
-	internal static class nXS {
+	internal static class DateText {
 		public static string L(DateTime value, string format) {
 			return value.ToString(format, CultureInfo.InvariantCulture);
 		}
 	}
 
 	/// <summary>The name and the value of an HTTP header line ("Name: value").</summary>
-	internal static class nfl {
+	internal static class HeaderLine {
 		public static string c(string line) {
 			int colon = line.IndexOf(':');
 			return colon < 0 ? line : line.Substring(0, colon);

@@ -7,20 +7,20 @@ using System.Xml;
 
 namespace rqo220f {
 	/// <summary>An error of the component library: its message (nothing reads the code).</summary>
-	internal class KiO : Exception {
-		public KiO(int code, string message) : base(message) {
+	internal class ComponentException : Exception {
+		public ComponentException(int code, string message) : base(message) {
 		}
 	}
 
 	/// <summary>An error of a QuickBooks component (a qbXML version or field rule).</summary>
-	internal class Kib : KiO {
-		public Kib(int code, string message) : base(code, message) {
+	internal class QbComponentException : ComponentException {
+		public QbComponentException(int code, string message) : base(code, message) {
 		}
 	}
 
-	/// <summary>A component error as the component's wrapper gives it on (the KiO it wraps).</summary>
-	internal class nYv : Exception {
-		public nYv(Exception inner) : base(inner.Message, inner) {
+	/// <summary>A component error as the component's wrapper gives it on (the ComponentException it wraps).</summary>
+	internal class ComponentWrapperException : Exception {
+		public ComponentWrapperException(Exception inner) : base(inner.Message, inner) {
 		}
 	}
 
@@ -62,7 +62,7 @@ namespace rqo220f {
 	}
 
 	/// <summary>The MD5 hash of a text (UTF-8).</summary>
-	internal static class Ac {
+	internal static class Md5Hash {
 		public static byte[] IH(string text) {
 			using (MD5 md5 = MD5.Create()) return md5.ComputeHash(Encoding.UTF8.GetBytes(text ?? ""));
 		}
@@ -204,8 +204,8 @@ namespace rqo220f {
 		}
 
 		/// <summary>A map from a script keyword's table of names.</summary>
-		public static XtR RK<K, V>(object table) {
-			return table as XtR ?? new XtR();
+		public static ValueWalker RK<K, V>(object table) {
+			return table as ValueWalker ?? new ValueWalker();
 		}
 	}
 
@@ -279,7 +279,7 @@ namespace rqo220f {
 	/// (URL, User, Password). Rj sets a configuration setting ("Name=Value") or reads one; Rq and Rw give the last
 	/// request and response.
 	/// </summary>
-	internal class Kff {
+	internal class QbObject {
 		private string connection = "";
 		private readonly Dictionary<string, string> config = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, string> fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -290,7 +290,7 @@ namespace rqo220f {
 		private string lastResponse = "";
 		private readonly OperationItem request;
 
-		public Kff(OperationItem request) {
+		public QbObject(OperationItem request) {
 			this.request = request;
 			string conn = request.Ez("conn");
 			if (!StringUtil.oC(conn)) Rl(conn);
@@ -435,10 +435,10 @@ namespace rqo220f {
 	}
 
 	/// <summary>
-	/// The base of the operations on one QuickBooks object (Kff): read it by id (S), write its fields as a row of the
+	/// The base of the operations on one QuickBooks object (QbObject): read it by id (S), write its fields as a row of the
 	/// item (ly), delete it (H), send its changes (N); Z and Kh log each request and response step.
 	/// </summary>
-	internal class Xzl {
+	internal class ObjectOperationBase {
 		protected internal virtual int Rt() {
 			return 0;
 		}
@@ -448,7 +448,7 @@ namespace rqo220f {
 		}
 
 		/// <summary>Whether the request was answered otherwise (as a request written to a file); here it never is.</summary>
-		public bool b(Kff item) {
+		public bool b(QbObject item) {
 			return false;
 		}
 
@@ -462,12 +462,12 @@ namespace rqo220f {
 			System.Diagnostics.Trace.WriteLine(step + (responseText == null ? "" : ": " + responseText), "rqo220f");
 		}
 
-		public void S(OperationItem request, Kff item, string id) {
+		public void S(OperationItem request, QbObject item, string id) {
 			item.Get(id);
 		}
 
 		/// <summary>Writes the object's fields as a row of the item.</summary>
-		public void ly(OperationItem request, Kff item, bool all, string step) {
+		public void ly(OperationItem request, QbObject item, bool all, string step) {
 			bool any = false;
 			foreach (KeyValuePair<string, string> field in item.Fields()) {
 				request.qR(field.Key, field.Value);
@@ -476,16 +476,16 @@ namespace rqo220f {
 			if (any) request.hn();
 		}
 
-		public void H(OperationItem request, Kff item) {
+		public void H(OperationItem request, QbObject item) {
 			item.Delete();
 		}
 
 		/// <summary>Sets the fields to send: those the item gives.</summary>
-		public void f(Kff item) {
+		public void f(QbObject item) {
 			item.Given();
 		}
 
-		public void N(OperationItem request, Kff item) {
+		public void N(OperationItem request, QbObject item) {
 			item.Update();
 		}
 	}

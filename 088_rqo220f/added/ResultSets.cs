@@ -65,12 +65,12 @@ namespace rqo220f {
 	/// <summary>
 	/// A static result: a count of changed rows (c() makes it ready), or the given columns and rows.
 	/// </summary>
-	internal class vhD : RowsResultSet {
-		public vhD(lt connection, int value) : base(connection) {
+	internal class StaticResultSet : RowsResultSet {
+		public StaticResultSet(lt connection, int value) : base(connection) {
 			rowsAffected = value;
 		}
 
-		public vhD(lt connection, ColumnInfo[] columns, Xtw<XtS> rows) : base(connection) {
+		public StaticResultSet(lt connection, ColumnInfo[] columns, Xtw<XtS> rows) : base(connection) {
 			this.columns = columns;
 			foreach (XtS row in rows) {
 				this.rows.Add(row.ToArray(typeof(object)));
@@ -86,13 +86,13 @@ namespace rqo220f {
 	/// The rows a service answered (each a record of column values) for a statement's table; f sets the evaluator
 	/// of its columns, qA the columns of each table.
 	/// </summary>
-	internal class vfA : RowsResultSet {
+	internal class ServiceRowsResultSet : RowsResultSet {
 		private readonly SqlStatement statement;
-		private readonly vDX<XQc> records;
+		private readonly RecordList<XQc> records;
 		private Me evaluator;
 		private vzS<string, Gn> tableColumns;
 
-		public vfA(lt connection, SqlStatement statement, vDX<XQc> records) : base(connection) {
+		public ServiceRowsResultSet(lt connection, SqlStatement statement, RecordList<XQc> records) : base(connection) {
 			this.statement = statement;
 			this.records = records;
 			columns = SelectedColumns(statement);
@@ -126,14 +126,14 @@ namespace rqo220f {
 	/// A layer over another result set that applies a projection or evaluator (b) on the statement's columns; S makes
 	/// it ready. It gives the rows of the result set below.
 	/// </summary>
-	internal class vfY : RowsResultSet {
+	internal class ProjectionResultSet : RowsResultSet {
 		private readonly SqlStatement statement;
 		private readonly IResultSet inner;
 		private tj context;
 		private object projection;
 		private bool enabled;
 
-		public vfY(lt connection, SqlStatement statement, IResultSet inner) : base(connection) {
+		public ProjectionResultSet(lt connection, SqlStatement statement, IResultSet inner) : base(connection) {
 			this.statement = statement;
 			this.inner = inner;
 		}
@@ -165,12 +165,12 @@ namespace rqo220f {
 	/// <summary>
 	/// A pageable result set (vfc) read one page at a time: b sets the page size.
 	/// </summary>
-	internal class vfw : RowsResultSet {
+	internal class PagedResultSet : RowsResultSet {
 		private readonly zn paging;
 		private readonly vfc inner;
 		private int pageSize;
 
-		public vfw(lt connection, zn paging, vfc inner) : base(connection) {
+		public PagedResultSet(lt connection, zn paging, vfc inner) : base(connection) {
 			this.paging = paging;
 			this.inner = inner;
 			columns = inner.GetMetadata();
@@ -199,9 +199,9 @@ namespace rqo220f {
 
 namespace rqo220f {
 	internal static class LineFields {
-		/// <summary>The line's LinkToTxn value (InvoiceLine sets it with L(string); KuP reads it with L()).</summary>
+		/// <summary>The line's LinkToTxn value (InvoiceLine sets it with L(string); InvoiceComponent reads it with L()).</summary>
 		public static string L(this InvoiceLine line) {
-			return ((KGn)line).FieldValue("LinkToTxn");
+			return ((AggregateBase)line).FieldValue("LinkToTxn");
 		}
 	}
 }

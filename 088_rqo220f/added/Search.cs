@@ -7,7 +7,7 @@ using System.Xml;
 
 namespace rqo220f {
 	/// <summary>A map by name: J puts, T gets (null when missing), b counts, f lists the names.</summary>
-	internal class Xte : KeyValueMap<string, object> {
+	internal class NameMap : KeyValueMap<string, object> {
 		public void J(string key, object value) {
 			this[key] = value;
 		}
@@ -20,19 +20,19 @@ namespace rqo220f {
 			return Count;
 		}
 
-		public XtR f() {
-			return new XtR(new List<string>(Keys));
+		public ValueWalker f() {
+			return new ValueWalker(new List<string>(Keys));
 		}
 	}
 
 	/// <summary>A walk over values: Io moves to the next one, IV gives it.</summary>
-	internal class XtR {
+	internal class ValueWalker {
 		private readonly IEnumerator values;
 
-		public XtR() : this(new object[0]) {
+		public ValueWalker() : this(new object[0]) {
 		}
 
-		public XtR(IEnumerable values) {
+		public ValueWalker(IEnumerable values) {
 			this.values = values.GetEnumerator();
 		}
 
@@ -47,7 +47,7 @@ namespace rqo220f {
 
 	internal partial class XzD {
 		/// <summary>The searches left open for their next page, by connection id.</summary>
-		public static readonly Xte ckc = new Xte();
+		public static readonly NameMap ckc = new NameMap();
 
 		/// <summary>The names of a comma-separated list, put in the list.</summary>
 		public static void Wq(string elements, Xtw<string> list) {
@@ -77,7 +77,7 @@ namespace rqo220f {
 	/// &lt;Name&gt;QueryRq with its filters, a page at a time when a page size is set (P): H counts the results of the
 	/// page, Q gives one as XML, X the count QuickBooks still holds.
 	/// </summary>
-	internal partial class KuR {
+	internal partial class QbSearch {
 		private readonly string connection;
 		private readonly string entity;
 		private readonly Dictionary<string, string> config = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -90,7 +90,7 @@ namespace rqo220f {
 		private bool lineItems = true;
 		private bool transactions;
 
-		public KuR(OperationItem input) {
+		public QbSearch(OperationItem input) {
 			connection = input.Ez("conn") ?? "";
 			entity = input.Ez("entityname") ?? "";
 		}
@@ -230,11 +230,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A purchase order: its lines (D) and linked transactions (Q).</summary>
-	internal partial class Kfv : QbRecord {
-		public Kfv() {
+	internal partial class PurchaseOrderRecord : QbRecord {
+		public PurchaseOrderRecord() {
 		}
 
-		public Kfv(OperationItem input) : base(input) {
+		public PurchaseOrderRecord(OperationItem input) : base(input) {
 		}
 
 		public int D() {
@@ -247,11 +247,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>An item receipt: its item lines (T), expense lines (i) and linked transactions (J).</summary>
-	internal partial class Kuc : QbRecord {
-		public Kuc() {
+	internal partial class ItemReceiptRecord : QbRecord {
+		public ItemReceiptRecord() {
 		}
 
-		public Kuc(OperationItem input) : base(input) {
+		public ItemReceiptRecord(OperationItem input) : base(input) {
 		}
 
 		public int T() {
@@ -268,11 +268,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A received payment: the transactions it applies to (P).</summary>
-	internal partial class Kfl : QbRecord {
-		public Kfl() {
+	internal partial class ReceivePaymentRecord : QbRecord {
+		public ReceivePaymentRecord() {
 		}
 
-		public Kfl(OperationItem input) : base(input) {
+		public ReceivePaymentRecord(OperationItem input) : base(input) {
 		}
 
 		public int P() {
@@ -281,11 +281,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A journal entry: its debit and credit lines (a).</summary>
-	internal partial class Kuw : QbRecord {
-		public Kuw() {
+	internal partial class JournalEntryRecord : QbRecord {
+		public JournalEntryRecord() {
 		}
 
-		public Kuw(OperationItem input) : base(input) {
+		public JournalEntryRecord(OperationItem input) : base(input) {
 		}
 
 		public int a() {
@@ -294,11 +294,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A statement charge: its linked transactions (Kl).</summary>
-	internal partial class Khi : QbRecord {
-		public Khi() {
+	internal partial class StatementChargeRecord : QbRecord {
+		public StatementChargeRecord() {
 		}
 
-		public Khi(OperationItem input) : base(input) {
+		public StatementChargeRecord(OperationItem input) : base(input) {
 		}
 
 		public int Kl() {
@@ -307,11 +307,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A sales order: its lines (sL) and linked transactions (sE).</summary>
-	internal partial class KDQ : QbRecord {
-		public KDQ() {
+	internal partial class SalesOrderRecord : QbRecord {
+		public SalesOrderRecord() {
 		}
 
-		public KDQ(OperationItem input) : base(input) {
+		public SalesOrderRecord(OperationItem input) : base(input) {
 		}
 
 		public int sL() {
@@ -324,11 +324,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A sales receipt: its lines (Ib).</summary>
-	internal partial class KDc : QbRecord {
-		public KDc() {
+	internal partial class SalesReceiptRecord : QbRecord {
+		public SalesReceiptRecord() {
 		}
 
-		public KDc(OperationItem input) : base(input) {
+		public SalesReceiptRecord(OperationItem input) : base(input) {
 		}
 
 		public int Ib() {
@@ -337,11 +337,11 @@ namespace rqo220f {
 	}
 
 	/// <summary>A price level.</summary>
-	internal partial class Kue : QbRecord {
-		public Kue() {
+	internal partial class PriceLevelRecord : QbRecord {
+		public PriceLevelRecord() {
 		}
 
-		public Kue(OperationItem input) : base(input) {
+		public PriceLevelRecord(OperationItem input) : base(input) {
 		}
 	}
 
@@ -362,7 +362,7 @@ namespace rqo220f {
 		}
 
 		/// <summary>The search's filters, in the order of the qbXML request.</summary>
-		public static void Filters(KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public static void Filters(QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			query.Transactions();
 			if (!StringUtil.oC(refNumber)) query.Filter("<RefNumber>" + StringUtil.x(refNumber) + "</RefNumber>");
@@ -380,7 +380,7 @@ namespace rqo220f {
 		}
 
 		/// <summary>The filters of a list search: modified dates and the most to return.</summary>
-		public static void ListFilters(KuR query, string startModified, string endModified, string maxResults) {
+		public static void ListFilters(QbSearch query, string startModified, string endModified, string maxResults) {
 			if (!StringUtil.oC(maxResults) && query.X() == 0) query.Filter("<MaxReturned>" + StringUtil.x(maxResults) + "</MaxReturned>");
 			if (!StringUtil.oC(startModified) || !StringUtil.oC(endModified)) {
 				query.Filter(Element("FromModifiedDate", startModified) + Element("ToModifiedDate", endModified));
@@ -410,20 +410,20 @@ namespace rqo220f {
 	}
 
 	/// <summary>The purchase order search's steps.</summary>
-	internal partial class KjR : SearchLog {
+	internal partial class PurchaseOrderOperationBase : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void W(OperationItem input, Kfv transaction) { SearchSteps.Row(input, transaction, null, null); }
-		public void Q(OperationItem input, Kfv transaction, string rowNumber, Xtw<string> columns) { SearchSteps.Row(input, transaction, rowNumber, null); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void W(OperationItem input, PurchaseOrderRecord transaction) { SearchSteps.Row(input, transaction, null, null); }
+		public void Q(OperationItem input, PurchaseOrderRecord transaction, string rowNumber, Xtw<string> columns) { SearchSteps.Row(input, transaction, rowNumber, null); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The step all searches share: Kh takes the answer to the named request, for a log of the exchange; the part keeps none.</summary>
@@ -432,108 +432,108 @@ namespace rqo220f {
 	}
 
 	/// <summary>The item receipt search's steps.</summary>
-	internal partial class Kjc : SearchLog {
+	internal partial class ItemReceiptOperationBase : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void D(OperationItem input, Kuc receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void D(OperationItem input, ItemReceiptRecord receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The received payment search's steps.</summary>
-	internal partial class KjO : SearchLog {
+	internal partial class ReceivePaymentOperationBase : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void y(OperationItem input, Kfl payment, string name, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, payment, rowNumber, retElements); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void y(OperationItem input, ReceivePaymentRecord payment, string name, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, payment, rowNumber, retElements); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The journal entry search's steps.</summary>
-	internal partial class KjS : SearchLog {
+	internal partial class JournalEntryOperationBase : SearchLog {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void H(OperationItem input, Kuw entry, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, entry, rowNumber, retElements); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void H(OperationItem input, JournalEntryRecord entry, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, entry, rowNumber, retElements); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The price level search's steps.</summary>
-	internal partial class KjY : SearchLog {
-		public void Wm(OperationItem input, KuR query) { }
+	internal partial class PriceLevelOperationBase : SearchLog {
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void a(OperationItem input, KuR query, string startModified, string endModified, string maxResults) { SearchSteps.ListFilters(query, startModified, endModified, maxResults); }
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void W(OperationItem input, Kue priceLevel, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, priceLevel, null, retElements); }
+		public void a(OperationItem input, QbSearch query, string startModified, string endModified, string maxResults) { SearchSteps.ListFilters(query, startModified, endModified, maxResults); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void W(OperationItem input, PriceLevelRecord priceLevel, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, priceLevel, null, retElements); }
 	}
 
 	/// <summary>The statement charge search's steps.</summary>
-	internal partial class KvX {
+	internal partial class ChargeOperationBase {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void G(OperationItem input, Khi charge, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, charge, rowNumber, retElements); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void G(OperationItem input, StatementChargeRecord charge, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, charge, rowNumber, retElements); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The sales order search's steps.</summary>
-	internal partial class Kje {
+	internal partial class SalesOrderOperationBase {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void r(OperationItem input, KDQ order, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, order, rowNumber, retElements); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void r(OperationItem input, SalesOrderRecord order, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, order, rowNumber, retElements); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The sales receipt search's steps.</summary>
-	internal partial class Kvj {
+	internal partial class SalesReceiptOperationBase {
 		public double M(string version) { return SearchSteps.Version(version); }
-		public void Wj(OperationItem input, KuR query) { }
-		public void Wm(OperationItem input, KuR query) { }
+		public void Wj(OperationItem input, QbSearch query) { }
+		public void Wm(OperationItem input, QbSearch query) { }
 		public string WO(OperationItem input, string value) { return SearchSteps.DateTimeText(value); }
-		public void H(OperationItem input, KuR query, string refNumber, string entityName, string entityId, string accountName, string accountId,
+		public void H(OperationItem input, QbSearch query, string refNumber, string entityName, string entityId, string accountName, string accountId,
 				string startDate, string endDate, string startModified, string endModified, string maxResults) {
 			SearchSteps.Filters(query, refNumber, entityName, entityId, accountName, accountId, startDate, endDate, startModified, endModified, maxResults);
 		}
-		public void WU(OperationItem input, KuR query) { query.Search(); }
-		public void WD(KuR query, OperationItem input) { query.Next(); }
-		public void b(OperationItem input, KDc receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
-		public void KK(OperationItem input, KuR query, string connectionGuid) { SearchSteps.End(connectionGuid); }
+		public void WU(OperationItem input, QbSearch query) { query.Search(); }
+		public void WD(QbSearch query, OperationItem input) { query.Next(); }
+		public void b(OperationItem input, SalesReceiptRecord receipt, string rowNumber, Xtw<string> retElements) { SearchSteps.Row(input, receipt, rowNumber, retElements); }
+		public void KK(OperationItem input, QbSearch query, string connectionGuid) { SearchSteps.End(connectionGuid); }
 	}
 
 	/// <summary>The qbXML transport: a request posted to the Remote Connector that the connection string names.</summary>
@@ -552,7 +552,7 @@ namespace rqo220f {
 			settings.TryGetValue("User", out user);
 			settings.TryGetValue("Password", out password);
 			if (url == null || StringUtil.oC(url.ToString())) {
-				throw new KiO(104, "No URL of a Remote Connector is given: QuickBooks on this machine is reached through the QuickBooks SDK (QBXMLRP2), which is not available here.");
+				throw new ComponentException(104, "No URL of a Remote Connector is given: QuickBooks on this machine is reached through the QuickBooks SDK (QBXMLRP2), which is not available here.");
 			}
 			if (StringUtil.oC(version)) version = "6.0";
 			string request = "<?xml version=\"1.0\"?><?qbxml version=\"" + version + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + body + "</QBXMLMsgsRq></QBXML>";
@@ -572,12 +572,12 @@ namespace rqo220f {
 				}
 			} catch (System.Net.WebException ex) {
 				System.Net.HttpWebResponse answer = ex.Response as System.Net.HttpWebResponse;
-				if (answer != null) throw new KiO((int)answer.StatusCode, (int)answer.StatusCode + " " + answer.StatusDescription);
+				if (answer != null) throw new ComponentException((int)answer.StatusCode, (int)answer.StatusCode + " " + answer.StatusDescription);
 				System.Net.Sockets.SocketException socket = ex.InnerException as System.Net.Sockets.SocketException;
 				if (socket != null && socket.SocketErrorCode == System.Net.Sockets.SocketError.ConnectionRefused) {
-					throw new KiO(111, "Connection failed: No connection could be made because the target machine actively refused it");
+					throw new ComponentException(111, "Connection failed: No connection could be made because the target machine actively refused it");
 				}
-				throw new KiO(100, ex.Message);
+				throw new ComponentException(100, ex.Message);
 			}
 			return request;
 		}
@@ -593,9 +593,9 @@ namespace rqo220f {
 					if (node is XmlElement) { answer = (XmlElement)node; break; }
 				}
 			}
-			if (answer == null) throw new KiO(600, "The answer holds no qbXML response.");
+			if (answer == null) throw new ComponentException(600, "The answer holds no qbXML response.");
 			if (answer.GetAttribute("statusSeverity") == "Error") {
-				throw new KiO(StringUtil.KS(answer.GetAttribute("statusCode"), 500), answer.GetAttribute("statusMessage"));
+				throw new ComponentException(StringUtil.KS(answer.GetAttribute("statusCode"), 500), answer.GetAttribute("statusMessage"));
 			}
 			return answer;
 		}

@@ -7,9 +7,9 @@ namespace rqo220f {
 	/// <summary>The connection settings the sync-status store reads: its properties and its cache provider (CK).</summary>
 	internal partial class lt {
 		private readonly IDictionary<string, string> properties;
-		private readonly Pv cacheProvider;
+		private readonly CacheProviderAccess cacheProvider;
 
-		public lt(IDictionary<string, string> properties, Pv cacheProvider) {
+		public lt(IDictionary<string, string> properties, CacheProviderAccess cacheProvider) {
 			this.properties = new Dictionary<string, string>(properties, StringComparer.OrdinalIgnoreCase);
 			this.cacheProvider = cacheProvider;
 		}
@@ -20,19 +20,19 @@ namespace rqo220f {
 		}
 
 		/// <summary>The cache provider's data-access layer (none when the connection has no cache).</summary>
-		public Pv CK(bool create) {
+		public CacheProviderAccess CK(bool create) {
 			return cacheProvider;
 		}
 	}
 
 	/// <summary>A connection as the sync-status store names it: catalog (ve), schema (vO), id (D) and logger.</summary>
-	internal partial class cf : lt {
+	internal partial class StatusStoreConnection : lt {
 		private readonly string catalog;
 		private readonly string schema;
 		private readonly string id;
 		private readonly ILogger logger;
 
-		public cf(IDictionary<string, string> properties, Pv cacheProvider, string catalog, string schema, string id, ILogger logger)
+		public StatusStoreConnection(IDictionary<string, string> properties, CacheProviderAccess cacheProvider, string catalog, string schema, string id, ILogger logger)
 			: base(properties, cacheProvider) {
 			this.catalog = catalog;
 			this.schema = schema;
@@ -61,11 +61,11 @@ namespace rqo220f {
 	/// The cache provider's layer of the data-access chain: its cache information (lu) and its connection properties
 	/// (lp, lower-case names).
 	/// </summary>
-	internal partial class Pv {
+	internal partial class CacheProviderAccess {
 		private readonly li info;
-		private readonly Xte properties;
+		private readonly NameMap properties;
 
-		public Pv(IDataConnection connection, IDataAccess next, li info, Xte properties) : base(connection, next) {
+		public CacheProviderAccess(IDataConnection connection, IDataAccess next, li info, NameMap properties) : base(connection, next) {
 			this.info = info;
 			this.properties = properties;
 		}
@@ -74,7 +74,7 @@ namespace rqo220f {
 			return info;
 		}
 
-		public Xte lp() {
+		public NameMap lp() {
 			return properties;
 		}
 	}
@@ -93,7 +93,7 @@ namespace rqo220f {
 	/// The options of a REPLICATE's status store: the provider and connection string given (K, bnj), those of the
 	/// cache (bni, x), and the column that identifies a status row (G: "_id" or "ReplicateId").
 	/// </summary>
-	internal class vYw {
+	internal class ReplicateStatusOptions {
 		public string K;
 		public string bnj;
 		public string bni;
@@ -134,8 +134,8 @@ namespace rqo220f {
 	}
 
 	/// <summary>The list of rows the store loaded: qu gives one, ws counts them.</summary>
-	internal partial class vDX<T0> {
-		public vDX() {
+	internal partial class RecordList<T0> {
+		public RecordList() {
 		}
 
 		public T0 qu(int index) {

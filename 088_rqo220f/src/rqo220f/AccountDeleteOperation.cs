@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class AccountDeleteOperation : Xzh, IQbOperation {
+	internal class AccountDeleteOperation : AccountOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			XzP response = new XzP(elem);
 			try {

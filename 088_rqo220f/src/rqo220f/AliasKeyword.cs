@@ -7,7 +7,7 @@ namespace rqo220f
   /// <summary>
   /// The alias keyword: evaluates each attribute into the output item and pushes it to the named feed.
   /// </summary>
-  internal sealed class AliasKeyword : XDj
+  internal sealed class AliasKeyword : KeywordBase
   {
      
     private XhY element;
@@ -30,7 +30,7 @@ namespace rqo220f
 
       S = (string)XQl.i().T(element.a());
       try {
-        XtR attributes = node.l.H();
+        ValueWalker attributes = node.l.H();
         while (attributes.Io())
         {
           XhA attribute = (XhA) attributes.IV();
@@ -39,7 +39,7 @@ namespace rqo220f
           buv.T(name, new Xlh(value, element));
         }
       } catch (ScriptException error) {
-        throw new XDK(tagName, "Unable to parse keyword: " + error.y(), element);
+        throw new ScriptElementException(tagName, "Unable to parse keyword: " + error.y(), element);
       }
     }
 
@@ -69,7 +69,7 @@ namespace rqo220f
     {
       Xlj input = context.X();
       Xlj output = context.D();
-      XtR names = StringUtil.RK<string, Xlh>(keyword.buv);
+      ValueWalker names = StringUtil.RK<string, Xlh>(keyword.buv);
 
       while (names.Io())
       {
@@ -110,7 +110,7 @@ namespace rqo220f
       values[index++] = this.tagName;
       values[index++] = this.S;
       
-      XtR names = StringUtil.RK<string, Xlh>(this.buv);
+      ValueWalker names = StringUtil.RK<string, Xlh>(this.buv);
       while (names.Io())
       {
         string name = (string)names.IV();

@@ -11,13 +11,13 @@ namespace rqo220f
   {
 
      
-    private XcQ buffer = new XcQ();
+    private TextBuffer buffer = new TextBuffer();
     private bool headerWritten = false;
     private Xlj inputItem = null;
     public XDD L = null;
     public bool d = true;
     private XfM namespaceParser = new XfM();
-    private Xte namespaces = new Xte();
+    private NameMap namespaces = new NameMap();
     private XQf operationInfo = null;
 
     private void WriteHeader(XQh context, Xlj item)
@@ -42,8 +42,8 @@ namespace rqo220f
       {
         inputItem.wp("rss:generator", XfQ.T("MelmeTro - http://www.melmetro.com"));
 
-        Xte declarations = inputItem.hm();
-        XtR prefixes = XfQ.VU(declarations);
+        NameMap declarations = inputItem.hm();
+        ValueWalker prefixes = XfQ.VU(declarations);
 
         while (prefixes.Io())
         {
@@ -95,7 +95,7 @@ namespace rqo220f
         int colon;
         if ((colon = name.IndexOf(':')) != -1)
         {
-          string prefix = XcP.T(name, 0, colon);
+          string prefix = TextHelpers.T(name, 0, colon);
           if (!(prefix.Equals("rss")) && (namespaces.T(prefix) == null))
           {
             string uri = item.hV(prefix);
@@ -168,7 +168,7 @@ namespace rqo220f
           output.hE();
         }
 
-        buffer = new XcQ();
+        buffer = new TextBuffer();
       }
       catch (Exception error)
       {

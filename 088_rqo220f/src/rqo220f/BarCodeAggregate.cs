@@ -3,7 +3,7 @@ namespace rqo220f {
 	/// <summary>
 	/// Schema type for BarCode
 	/// </summary>
-	internal sealed class BarCodeAggregate : KGn {
+	internal sealed class BarCodeAggregate : AggregateBase {
 
 		internal Kbh c;
 
@@ -20,7 +20,7 @@ namespace rqo220f {
 			this.c = new Kbh(this, "", "BarCodeValue", "BarCodeValue", 1, 1, 2);
 			this.P = new KbY(this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", 1, 1, 2);
 			this.l = new KbY(this, false, "AllowOverride", "AllowOverride", 1, 1, 2);
-			base.P = new KGK[3];
+			base.P = new FieldBase[3];
 			base.P[this.a++] = this.c;
 			base.P[this.a++] = this.P;
 			base.P[this.a++] = this.l;

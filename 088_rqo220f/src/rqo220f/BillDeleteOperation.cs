@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class BillDeleteOperation : Xzt, IQbOperation {
+	internal class BillDeleteOperation : BillOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KvS results = new KvS(elem);
 			try {

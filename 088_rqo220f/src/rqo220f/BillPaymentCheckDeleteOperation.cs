@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class BillPaymentCheckDeleteOperation : XzA, IQbOperation {
+	internal class BillPaymentCheckDeleteOperation : BillPaymentOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KvG results = new KvG(elem);
 			try {

@@ -5,7 +5,7 @@ namespace rqo220f
   /// <summary>
   /// Defines the break tag and its api:break variant.
   /// </summary>
-  internal sealed class BreakKeyword : XDj
+  internal sealed class BreakKeyword : KeywordBase
   {
      
     private XhY element;
@@ -26,7 +26,7 @@ namespace rqo220f
 
       if (node.l != null && node.l.a() > 0)
       {
-        throw new XDK(this.hV(), this.hV() + " should not have any attributes.", element);
+        throw new ScriptElementException(this.hV(), this.hV() + " should not have any attributes.", element);
       }
     }
 
@@ -37,7 +37,7 @@ namespace rqo220f
       
       try
       {
-        throw new XDn(element); // Cause the loop to exit.
+        throw new BreakException(element); // Cause the loop to exit.
       }
       finally
       {

@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class ChargeGetOperation : KvX, IQbOperation {
+    internal class ChargeGetOperation : ChargeOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            Khi component = new Khi(context);
+            StatementChargeRecord component = new StatementChargeRecord(context);
             component.Rj("WarningCodes=500");
             this.GetStatementCharge(context, component);
         }
@@ -11,7 +11,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetStatementCharge(OperationItem context, Khi component) {
+        private void GetStatementCharge(OperationItem context, StatementChargeRecord component) {
             // A missing or empty id throws before Z is called. The query name passed to Z and Kh
             // is "ChargeQuery".
             string id = context.Ez("id");

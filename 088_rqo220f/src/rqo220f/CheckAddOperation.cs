@@ -3,11 +3,11 @@ using System.Data.Common;
 using System.Security;
 using System.Security.Cryptography;
 namespace rqo220f{
-internal class CheckAddOperation : XzY, IQbOperation
+internal class CheckAddOperation : CheckOperationBase, IQbOperation
 {
   public void pz(OperationItem context)
   {
-    Kvz request = new Kvz(context);
+    CheckComponent request = new CheckComponent(context);
     try
     {
       this.ProcessCheckAdd(context, request);
@@ -22,7 +22,7 @@ internal class CheckAddOperation : XzY, IQbOperation
     string title = "";
     return title;
   }
-  private void ProcessCheckAdd(OperationItem context, Kvz request)
+  private void ProcessCheckAdd(OperationItem context, CheckComponent request)
   {
     base.c(context, request);
     this.Z(context, "CheckAdd", null);

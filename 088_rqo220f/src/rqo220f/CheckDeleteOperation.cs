@@ -4,9 +4,9 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class CheckDeleteOperation : XzY, IQbOperation {
+	internal class CheckDeleteOperation : CheckOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
-			Kvz results = new Kvz(elem);
+			CheckComponent results = new CheckComponent(elem);
 			try {
 				Delete(elem, results);
 			} catch (System.Exception ex) { 
@@ -19,7 +19,7 @@ namespace rqo220f
 			return NAME;
 		}
 
-		private void Delete(OperationItem elem, Kvz results) {
+		private void Delete(OperationItem elem, CheckComponent results) {
 			System.Exception ex;
 
 			string elemValue = elem.Ez("id");

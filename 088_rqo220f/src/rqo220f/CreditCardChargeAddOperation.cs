@@ -3,7 +3,7 @@ using System.Resources;
 
 namespace rqo220f
 {
-    internal class CreditCardChargeAddOperation : XzR, IQbOperation
+    internal class CreditCardChargeAddOperation : CreditCardChargeOperationBase, IQbOperation
     {
         public void pz(OperationItem context)
         {

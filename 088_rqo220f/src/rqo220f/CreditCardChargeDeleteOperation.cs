@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class CreditCardChargeDeleteOperation : XzR, IQbOperation {
+	internal class CreditCardChargeDeleteOperation : CreditCardChargeOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KvO results = new KvO(elem);
 			try {

@@ -9,7 +9,7 @@ namespace rqo220f
 	/// Adds a credit card credit entry: unless "writetofile" is set, the request is sent and the
 	/// reply processed; otherwise it is only marked complete and written out.
 	/// </summary>
-	internal class CreditCardCreditAddOperation : XzO, IQbOperation
+	internal class CreditCardCreditAddOperation : CreditCardCreditOperationBase, IQbOperation
 	{
 		public void pz(OperationItem context)
 		{

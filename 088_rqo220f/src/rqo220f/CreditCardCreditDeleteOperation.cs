@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class CreditCardCreditDeleteOperation : XzO, IQbOperation {
+	internal class CreditCardCreditDeleteOperation : CreditCardCreditOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KXP results = new KXP(elem);
 			try {

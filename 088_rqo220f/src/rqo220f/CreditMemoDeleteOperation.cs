@@ -4,9 +4,9 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class CreditMemoDeleteOperation : Xze, IQbOperation {
+	internal class CreditMemoDeleteOperation : CreditMemoOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
-			KXl results = new KXl(elem);
+			CreditMemoComponent results = new CreditMemoComponent(elem);
 			try {
 				Delete(elem, results);
 			} catch (System.Exception ex) { 
@@ -19,7 +19,7 @@ namespace rqo220f
 			return NAME;
 		}
 
-		private void Delete(OperationItem elem, KXl results) {
+		private void Delete(OperationItem elem, CreditMemoComponent results) {
 			System.Exception ex;
 
 			string elemValue = elem.Ez("id");

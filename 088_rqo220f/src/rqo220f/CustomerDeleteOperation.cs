@@ -4,11 +4,11 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class CustomerDeleteOperation : Kjj, IQbOperation {
+	internal class CustomerDeleteOperation : CustomerOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			// The results object is built from the element, which fills its fields before the
 			// delete starts.
-			KXt results = new KXt(elem);
+			CustomerComponent results = new CustomerComponent(elem);
 			try {
 				Delete(elem, results);
 			} catch (System.Exception ex) { 
@@ -21,7 +21,7 @@ namespace rqo220f
 			return NAME;
 		}
 
-		private void Delete(OperationItem elem, KXt results) {
+		private void Delete(OperationItem elem, CustomerComponent results) {
 			System.Exception ex;
 
 			string elemValue = elem.Ez("id");

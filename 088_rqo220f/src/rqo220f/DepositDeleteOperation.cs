@@ -4,9 +4,9 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class DepositDeleteOperation : KjX, IQbOperation {
+	internal class DepositDeleteOperation : DepositOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
-			KKw results = new KKw(elem);
+			DepositComponent results = new DepositComponent(elem);
 			try {
 				Delete(elem, results);
 			} catch (System.Exception ex) { 
@@ -19,7 +19,7 @@ namespace rqo220f
 			return NAME;
 		}
 
-		private void Delete(OperationItem elem, KKw results) {
+		private void Delete(OperationItem elem, DepositComponent results) {
 			System.Exception ex;
 
 			string elemValue = elem.Ez("id");

@@ -1,7 +1,7 @@
 using System;
 namespace rqo220f
 {
-	internal class EmployeeAddOperation:Kjn, IQbOperation{
+	internal class EmployeeAddOperation:EmployeeOperationBase, IQbOperation{
 		#region IQbOperation Members
 		public void pz(OperationItem request){
 			KKR builder = new KKR(request);
@@ -51,7 +51,7 @@ namespace rqo220f
 		}
 		#endregion
 
-		#region Kjn Members
+		#region EmployeeOperationBase Members
 
 		protected internal override int Rt(){
 			int result;

@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class EmployeeDeleteOperation : Kjn, IQbOperation {
+	internal class EmployeeDeleteOperation : EmployeeOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KKR results = new KKR(elem);
 			try {

@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class EstimateDeleteOperation : Kjf, IQbOperation {
+	internal class EstimateDeleteOperation : EstimateOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KKb results = new KKb(elem);
 			try {

@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class InventoryAdjustmentDeleteOperation : KjD, IQbOperation {
+	internal class InventoryAdjustmentDeleteOperation : InventoryAdjustmentOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KvM results = new KvM(elem);
 			try {

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace rqo220f
 {
-    internal class InvoiceAddOperation : Kjl, IQbOperation
+    internal class InvoiceAddOperation : InvoiceOperationBase, IQbOperation
 	{
         public void pz(OperationItem context)
 		{
@@ -28,7 +28,7 @@ namespace rqo220f
 
         private void CreateInvoice(OperationItem context, KuD invoice)
 		{
-            KXt customerQuery = new KXt(context);
+            CustomerComponent customerQuery = new CustomerComponent(context);
             string customerName = context.Ez("customername");
             string customerId = context.Ez("customerid");
 

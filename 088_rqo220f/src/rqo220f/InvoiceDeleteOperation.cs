@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class InvoiceDeleteOperation : Kjl, IQbOperation {
+	internal class InvoiceDeleteOperation : InvoiceOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KuD results = new KuD(elem);
 			try {

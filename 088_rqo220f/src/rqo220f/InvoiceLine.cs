@@ -4,7 +4,7 @@ namespace rqo220f {
 	/// Schema type for InvoiceLine
 	/// InvoiceLine
 	/// </summary>
-	internal sealed class InvoiceLine : KGD {
+	internal sealed class InvoiceLine : ItemLineBase {
 
 		private Kej linkToTxn;
 
@@ -34,9 +34,9 @@ namespace rqo220f {
 			this.linkToTxn = new Kej(null, "LinkToTxn", "LinkToTxn", 1, 2, 1);
 			// The link to a transaction needs protocol 6.0 or higher.
 			this.linkToTxn.b("6.0");
-			KGn node = this;
+			AggregateBase node = this;
 			node.a = 0;
-			node.P = new KGK[23];
+			node.P = new FieldBase[23];
 			node.P[node.a++] = ((KGf)this).V;
 			node.P[node.a++] = this.V;
 			node.P[node.a++] = this.a;

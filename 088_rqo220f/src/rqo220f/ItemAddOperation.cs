@@ -2,7 +2,7 @@ using System;
 
 namespace rqo220f
 {
-	class ItemAddOperation : KjM, IQbOperation
+	class ItemAddOperation : ItemOperationBase, IQbOperation
 	{
 		public void pz(OperationItem context)
 		{

@@ -4,7 +4,7 @@ namespace rqo220f
 
 	using XnL;
 
-	internal class ItemDeleteOperation : KjM, IQbOperation {
+	internal class ItemDeleteOperation : ItemOperationBase, IQbOperation {
 		public void pz(OperationItem elem) {
 			KuQ results = new KuQ(elem);
 			try {

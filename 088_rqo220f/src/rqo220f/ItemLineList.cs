@@ -3,7 +3,7 @@ namespace rqo220f
   /// <summary>
   /// List of item lines; every new line gets this list's settings.
   /// </summary>
-  internal sealed class ItemLineList : KGl
+  internal sealed class ItemLineList : LineListBase
   {
   internal ItemLineList(object InParent, string addAggregateName, string addMethodName, string createListName, string modListName,  int minVersIn, int maxVersIn, int listSup) :
   base(InParent, addAggregateName, addMethodName, createListName, modListName,  minVersIn, maxVersIn, listSup)
@@ -16,9 +16,9 @@ namespace rqo220f
   {
     // The line just added is the last one, so y.S() reaches it and copies c, K, N and O from this
     // list into it.
-    y.Add((object)new KiA(n));
-    ((KiA)y.S()).k(this.c);
-    ((KiA)y.S()).H(this.K);
+    y.Add((object)new ItemReceiptItemLine(n));
+    ((ItemReceiptItemLine)y.S()).k(this.c);
+    ((ItemReceiptItemLine)y.S()).H(this.K);
   ((KGf)y.S()).X(N);
   ((KGf)y.S()).P(O);
   }

@@ -1,13 +1,13 @@
 using System;
 
 namespace rqo220f {
-    internal class ItemReceiptGetOperation : Kjc, IQbOperation {
+    internal class ItemReceiptGetOperation : ItemReceiptOperationBase, IQbOperation {
         /// <summary>
         /// Configures the component before the lookup. The id check inside GetItemReceipt runs only
         /// after this setup.
         /// </summary>
         public void pz(OperationItem context) {
-            Kuc component = new Kuc(context);
+            ItemReceiptRecord component = new ItemReceiptRecord(context);
             component.Rj("WarningCodes=500");
             component.c(true);
             this.GetItemReceipt(context, component);
@@ -16,7 +16,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetItemReceipt(OperationItem context, Kuc component) {
+        private void GetItemReceipt(OperationItem context, ItemReceiptRecord component) {
             // A missing or empty id throws before Z is called, so no query is started.
             string id = context.Ez("id");
             bool hasId = !StringUtil.oC(id);

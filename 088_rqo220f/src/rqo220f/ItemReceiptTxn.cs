@@ -38,7 +38,7 @@ namespace rqo220f
     KYz list = this;
     list.g = 0;
     // The array has 20 slots but 20 fields are placed; adding one more field needs a larger array.
-    R = new KGK[20];
+    R = new FieldBase[20];
     R[list.g++] = M;
     R[list.g++] = A;
     R[list.g++] = czl;

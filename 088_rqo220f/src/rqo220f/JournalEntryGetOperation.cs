@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class JournalEntryGetOperation : KjS, IQbOperation {
+    internal class JournalEntryGetOperation : JournalEntryOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            Kuw component = new Kuw(context);
+            JournalEntryRecord component = new JournalEntryRecord(context);
             component.Rj("WarningCodes=500");
             GetJournalEntry(context, component);
         }
@@ -11,7 +11,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetJournalEntry(OperationItem context, Kuw component) {
+        private void GetJournalEntry(OperationItem context, JournalEntryRecord component) {
             // A missing or empty id throws before Z is called, so no query is started.
             string id = context.Ez("id");
             bool hasId = !StringUtil.oC(id);

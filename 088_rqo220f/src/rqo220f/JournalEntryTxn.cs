@@ -25,7 +25,7 @@ namespace rqo220f
   protected internal override void nj()
   {
     // g is set to the full count at once, so every slot from 0 to 12 has to be filled below.
-    R = new KGK[13];
+    R = new FieldBase[13];
     g = 13;
     // Declare all actual simple fields that this aggregate will contain.
     Y= new Kbh((object)this, "", "Id", "TxnID", 2, 0, 0);
@@ -110,7 +110,7 @@ namespace rqo220f
        default :
           // Any other usage code means the caller is out of step with this class, so it fails with
           // 904.
-          throw new Kib(904, "Internal error: Unknown usage for field " + T);
+          throw new QbComponentException(904, "Internal error: Unknown usage for field " + T);
        }
       return tS;
     }
@@ -121,7 +121,7 @@ namespace rqo220f
       bool b = k("6.0");
       if (!b)
         {
-        throw new Kib(752,"QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
+        throw new QbComponentException(752,"QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
         }
     }
   }

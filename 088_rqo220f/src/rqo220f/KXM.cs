@@ -14,14 +14,14 @@ namespace rqo220f
 		}
 
 		/// <summary>
-		/// Every setter turns a KiO from the model into an nYv, so callers of this class only ever
-		/// see nYv.
+		/// Every setter turns a ComponentException from the model into an ComponentWrapperException, so callers of this class only ever
+		/// see ComponentWrapperException.
 		/// </summary>
 		public void S(string value) {
 			try {
 				model.mC(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -33,8 +33,8 @@ namespace rqo220f
 		public void M(string value) {
 			try {
 				model.S(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		
@@ -46,8 +46,8 @@ namespace rqo220f
 		public void P(string value) {
 			try {
 				model.mv(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -64,8 +64,8 @@ namespace rqo220f
 		public void v(string value) {
 			try {
 				model.mw(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -77,8 +77,8 @@ namespace rqo220f
 		public void e(string value) {
 			try {
 				model.X(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -90,8 +90,8 @@ namespace rqo220f
 		public void i(string value) {
 			try {
 				model.H(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -107,8 +107,8 @@ namespace rqo220f
 		public void f(string value) {
 			try {
 				model.Q().T(value);
-			} catch (KiO ex) { 
-				throw new nYv(ex);
+			} catch (ComponentException ex) { 
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -120,8 +120,8 @@ namespace rqo220f
 		public void a(int value) {
 			try {
 				model.Q().e(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -133,8 +133,8 @@ namespace rqo220f
 		public void O(int value) {
 			try {
 				model.Q().b(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -146,8 +146,8 @@ namespace rqo220f
 		public void Z(string value) {
 			try {
 				model.Q().r(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -159,8 +159,8 @@ namespace rqo220f
 		public void lS(string value) {
 			try {
 				model.Q().Q(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -172,8 +172,8 @@ namespace rqo220f
 		public void lM(string value) {
 			try {
 				model.Q().D(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -185,8 +185,8 @@ namespace rqo220f
 		public void lP(string value) {
 			try {
 				model.mJ(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -198,8 +198,8 @@ namespace rqo220f
 		public void lv(string value) {
 			try {
 				model.P(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -211,8 +211,8 @@ namespace rqo220f
 		public void le(string value) {
 			try {
 				model.mU(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -224,8 +224,8 @@ namespace rqo220f
 		public void li(string value) {
 			try {
 				model.mI(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -237,8 +237,8 @@ namespace rqo220f
 		public void lf(string value) {
 			try {
 				model.mX(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -250,8 +250,8 @@ namespace rqo220f
 		public void la(string value) {
 			try {
 				model.mq(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -263,8 +263,8 @@ namespace rqo220f
 		public void lO(bool value) {
 			try {
 				model.L(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -276,8 +276,8 @@ namespace rqo220f
 		public void lZ(string value) {
 			try {
 				model.ma(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -289,8 +289,8 @@ namespace rqo220f
 		public void ny(string value) {
 			try {
 				model.v(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -302,8 +302,8 @@ namespace rqo220f
 		public void nl(string value) {
 			try {
 				model.N(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -315,16 +315,16 @@ namespace rqo220f
 		public void nn(string value) {
 			try {
 				model.mN(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Rl(string value) {
 			try {
 				model.gJ(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -336,8 +336,8 @@ namespace rqo220f
 		public void RC(int value) {
 			try {
 				model.M(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -349,8 +349,8 @@ namespace rqo220f
 		public void Rp(string value) {
 			try {
 				model.sd(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -362,8 +362,8 @@ namespace rqo220f
 		public void Ru(string value) {
 			try {
 				model.sE(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -380,8 +380,8 @@ namespace rqo220f
 		public void nS(string value) {
 			try {
 				model.mt(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -393,8 +393,8 @@ namespace rqo220f
 		public void nC(string value) {
 			try {
 				model.mo(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -406,8 +406,8 @@ namespace rqo220f
 		public void ng(string value) {
 			try {
 				model.mY(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -419,8 +419,8 @@ namespace rqo220f
 		public void nu(string value) {
 			try {
 				model.mL(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -432,8 +432,8 @@ namespace rqo220f
 		public void nt(string value) {
 			try {
 				model.md(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -445,8 +445,8 @@ namespace rqo220f
 		public void nK(string value) {
 			try {
 				model.mR(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -458,8 +458,8 @@ namespace rqo220f
 		public void nM(string value) {
 			try {
 				model.mK(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -471,8 +471,8 @@ namespace rqo220f
 		public void nd(string value) {
 			try {
 				model.mF(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -484,8 +484,8 @@ namespace rqo220f
 		public void nB(string value) {
 			try {
 				model.mS(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -497,52 +497,52 @@ namespace rqo220f
 		public void nP(string value) {
 			try {
 				model.mH(value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Ba() {
 			try {
 				model.nw();
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		/// <summary>
-		/// The cast means this throws InvalidCastException, not nYv, if the model is ever not a
+		/// The cast means this throws InvalidCastException, not ComponentWrapperException, if the model is ever not a
 		/// KYO.
 		/// </summary>
 		public string Rj(string propertyName) {
 			try {
 				return ((KYO)model).U(propertyName);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Br() {
 			try {
 				model.KX();
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void nh(string attrName) {
 			try {
 				model.sm(attrName);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void nv(string attrName) {
 			try {
 				model.sB(attrName);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -552,16 +552,16 @@ namespace rqo220f
 		public void S(string propertyName, string value) {
 			try {
 				model.v(propertyName, value);
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Bu() {
 			try {
 				model.nt();
-			} catch (KiO ex) {
-				throw new nYv(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -621,7 +621,7 @@ namespace rqo220f
 				this.model.mF("");
 				this.model.mS("");
 				this.model.mH("");
-			} catch (KiO) { }
+			} catch (ComponentException) { }
 		}
 
 		/// <summary>Release the underlying model.</summary>

@@ -1,6 +1,6 @@
 namespace rqo220f {
 
-	internal sealed class KiP : KGl {
+	internal sealed class KiP : LineListBase {
 
 		internal KiP(object parent, string a_tag, string a_name, string a_data_name, string attrib_data_name, int type, int data_type, int updatetype) : base(parent, a_tag, a_name, a_data_name, attrib_data_name, type, data_type, updatetype) {
 		}

@@ -36,7 +36,7 @@ namespace rqo220f {
                 core.v("");
                 core.Y("");
             }
-            catch (KiO) {
+            catch (ComponentException) {
             }
         }
         
@@ -57,8 +57,8 @@ namespace rqo220f {
             try {
                 core.hU(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -71,8 +71,8 @@ namespace rqo220f {
             try {
                 core.P(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -85,8 +85,8 @@ namespace rqo220f {
             try {
                 core.M(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -99,8 +99,8 @@ namespace rqo220f {
             try {
                 core.Z(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -113,8 +113,8 @@ namespace rqo220f {
             try {
                 core.a(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -127,8 +127,8 @@ namespace rqo220f {
             try {
                 core.U(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -141,8 +141,8 @@ namespace rqo220f {
             try {
                 core.hY(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -155,8 +155,8 @@ namespace rqo220f {
             try {
                 core.T(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -169,8 +169,8 @@ namespace rqo220f {
             try {
                 core.i(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -178,8 +178,8 @@ namespace rqo220f {
             try {
                 core.gJ(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -192,8 +192,8 @@ namespace rqo220f {
             try {
                 core.M(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -206,8 +206,8 @@ namespace rqo220f {
             try {
                 core.sd(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -215,8 +215,8 @@ namespace rqo220f {
             try {
                 core.sE(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -234,8 +234,8 @@ namespace rqo220f {
             try {
                 core.b(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -248,8 +248,8 @@ namespace rqo220f {
             try {
                 core.v(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -262,8 +262,8 @@ namespace rqo220f {
             try {
                 core.Y(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -271,8 +271,8 @@ namespace rqo220f {
             try {
                 core.nw();
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -280,8 +280,8 @@ namespace rqo220f {
             try {
                 return ((KYO)core).U(name);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -289,8 +289,8 @@ namespace rqo220f {
             try {
                 core.KX();
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -298,8 +298,8 @@ namespace rqo220f {
             try {
                 core.sm(value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -307,8 +307,8 @@ namespace rqo220f {
             try {
                 core.v(name, value);
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -316,8 +316,8 @@ namespace rqo220f {
             try {
                 core.nt();
             }
-            catch (KiO ex) {
-                throw new nYv(ex);
+            catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         
@@ -357,25 +357,25 @@ namespace rqo220f {
         }
     }
     
-    internal class Khz
+    internal class TimeTrackingComponent
         : Khe
             , Xzf
     {
-        public Khz() {
+        public TimeTrackingComponent() {
         }
         
-        public Khz(OperationItem request) {
+        public TimeTrackingComponent(OperationItem request) {
             XzD.Wi(request, this);
         }
     }
     
     internal class ObjectModOperation
-        : Xzl
+        : ObjectOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
             P(request);
-            Kff item = new Kff(request);
+            QbObject item = new QbObject(request);
             bool handled = this.b(item);
             if (!handled) {
                 this.r(request, item);
@@ -392,7 +392,7 @@ namespace rqo220f {
             return count;
         }
         
-        protected internal void r(OperationItem request, Kff item) {
+        protected internal void r(OperationItem request, QbObject item) {
             string id = request.Ez("id");
             bool flag = id != null && !id.Equals("");
             if (!flag) {
@@ -439,7 +439,7 @@ namespace rqo220f {
     }
     
     internal class AccountModOperation
-        : Xzh
+        : AccountOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -510,7 +510,7 @@ namespace rqo220f {
     }
     
     internal class BillModOperation
-        : Xzt
+        : BillOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -580,7 +580,7 @@ namespace rqo220f {
     }
     
     internal class BillPaymentCheckModOperation
-        : XzA
+        : BillPaymentOperationBase
             , IQbOperation
     {
         public string uB() {
@@ -656,7 +656,7 @@ namespace rqo220f {
     }
     
     internal class BillPaymentCreditCardModOperation
-        : XzA
+        : BillPaymentOperationBase
             , IQbOperation
     {
         public string uB() {
@@ -729,11 +729,11 @@ namespace rqo220f {
     }
     
     internal class CheckModOperation
-        : XzY
+        : CheckOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
-            Kvz item = new Kvz(request);
+            CheckComponent item = new CheckComponent(request);
             try {
                 string version = request.Ez("");
                 this.Wh(version, 6d);
@@ -754,7 +754,7 @@ namespace rqo220f {
             return count;
         }
         
-        private void L(OperationItem request, Kvz item) {
+        private void L(OperationItem request, CheckComponent item) {
             string id = request.Ez("id");
             bool flag = !StringUtil.oC(id);
             if (!flag) {
@@ -801,7 +801,7 @@ namespace rqo220f {
     }
     
     internal class CreditCardChargeModOperation
-        : XzR
+        : CreditCardChargeOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -871,7 +871,7 @@ namespace rqo220f {
     }
     
     internal class CreditCardCreditModOperation
-        : XzO
+        : CreditCardCreditOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -941,11 +941,11 @@ namespace rqo220f {
     }
     
     internal class CreditMemoModOperation
-        : Xze
+        : CreditMemoOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
-            KXl item = new KXl(request);
+            CreditMemoComponent item = new CreditMemoComponent(request);
             try {
                 this.v(request, item);
             }
@@ -959,7 +959,7 @@ namespace rqo220f {
             return description;
         }
         
-        private void v(OperationItem request, KXl item) {
+        private void v(OperationItem request, CreditMemoComponent item) {
             string id = request.Ez("id");
             bool flag = !StringUtil.oC(id);
             if (!flag) {
@@ -1012,11 +1012,11 @@ namespace rqo220f {
     }
     
     internal class CustomerModOperation
-        : Kjj
+        : CustomerOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
-            KXt item = new KXt(request);
+            CustomerComponent item = new CustomerComponent(request);
             try {
                 this.W(request, item);
             }
@@ -1030,7 +1030,7 @@ namespace rqo220f {
             return description;
         }
         
-        private void W(OperationItem request, KXt item) {
+        private void W(OperationItem request, CustomerComponent item) {
             string id = request.Ez("id");
             bool flag = !StringUtil.oC(id);
             if (!flag) {
@@ -1087,12 +1087,12 @@ namespace rqo220f {
     }
     
     internal class DepositModOperation
-        : KjX
+        : DepositOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
             try {
-                KKw item = new KKw(request);
+                DepositComponent item = new DepositComponent(request);
                 string version = request.Ez("");
                 this.Wh(version, 7d);
                 this.X(request, item);
@@ -1107,7 +1107,7 @@ namespace rqo220f {
             return description;
         }
         
-        private void X(OperationItem request, KKw item) {
+        private void X(OperationItem request, DepositComponent item) {
             string id = request.Ez("id");
             bool flag = !StringUtil.oC(id);
             if (!flag) {
@@ -1159,7 +1159,7 @@ namespace rqo220f {
     }
     
     internal class EmployeeModOperation
-        : Kjn
+        : EmployeeOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -1229,7 +1229,7 @@ namespace rqo220f {
     }
     
     internal class EstimateModOperation
-        : Kjf
+        : EstimateOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -1248,7 +1248,7 @@ namespace rqo220f {
         }
         
         private void v(OperationItem request, KKb item) {
-            KXt customer = new KXt(request);
+            CustomerComponent customer = new CustomerComponent(request);
             string id = request.Ez("id");
             string billing;
             string shipping;
@@ -1338,7 +1338,7 @@ namespace rqo220f {
     }
     
     internal class InventoryAdjustmentModOperation
-        : KjD
+        : InventoryAdjustmentOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -1408,7 +1408,7 @@ namespace rqo220f {
     }
     
     internal class InvoiceModOperation
-        : Kjl
+        : InvoiceOperationBase
             , IQbOperation
     {
         public void pz(OperationItem request) {
@@ -1430,7 +1430,7 @@ namespace rqo220f {
         }
         
         private void c(OperationItem request, KuD item) {
-            KXt customer = new KXt(request);
+            CustomerComponent customer = new CustomerComponent(request);
             string id = request.Ez("id");
             string billing;
             string shipping;

@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class PriceLevelGetOperation : KjY, IQbOperation {
+    internal class PriceLevelGetOperation : PriceLevelOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            Kue component = new Kue(context);
+            PriceLevelRecord component = new PriceLevelRecord(context);
             component.Rj("WarningCodes=500");
             this.GetPriceLevel(context, component);
         }
@@ -11,7 +11,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetPriceLevel(OperationItem context, Kue component) {
+        private void GetPriceLevel(OperationItem context, PriceLevelRecord component) {
             string id = context.Ez("id");
             string name = context.Ez("name");
             // Either id or name is enough. The message still asks for an ID when both are empty.

@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class PurchaseOrderGetOperation : KjR, IQbOperation {
+    internal class PurchaseOrderGetOperation : PurchaseOrderOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            Kfv component = new Kfv(context);
+            PurchaseOrderRecord component = new PurchaseOrderRecord(context);
             component.Rj("WarningCodes=500");
             component.L(true);
             GetPurchaseOrder(context, component);
@@ -12,7 +12,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetPurchaseOrder(OperationItem context, Kfv component) {
+        private void GetPurchaseOrder(OperationItem context, PurchaseOrderRecord component) {
             // A missing or empty id throws before Z is called, so no query is started.
             string id = context.Ez("id");
             bool hasId = !StringUtil.oC(id);

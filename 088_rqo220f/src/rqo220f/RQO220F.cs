@@ -1,11 +1,11 @@
 using System;
 namespace rqo220f
 {
-	internal class ItemReceiptDeleteOperation : Kjc, IQbOperation
+	internal class ItemReceiptDeleteOperation : ItemReceiptOperationBase, IQbOperation
 	{
 		public void pz(OperationItem h)
 		{
-			Kuc l = new Kuc(h);
+			ItemReceiptRecord l = new ItemReceiptRecord(h);
 			try
 			{
 				// Everything thrown by the delete sequence, including an OperationException already raised inside
@@ -24,7 +24,7 @@ namespace rqo220f
 			h = "";
 			return h;
 		}
-		private void T(OperationItem h, Kuc l)
+		private void T(OperationItem h, ItemReceiptRecord l)
 		{
 			string m;
 			m = h.Ez("id");
@@ -109,11 +109,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class JournalEntryDeleteOperation : KjS, IQbOperation
+	internal class JournalEntryDeleteOperation : JournalEntryOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			Kuw g = new Kuw(e);
+			JournalEntryRecord g = new JournalEntryRecord(e);
 			try
 			{
 				T(e, g);
@@ -133,7 +133,7 @@ namespace rqo220f
 		/// Same two-step order as the other deletes: check the ID, look up the journal entry, then
 		/// remove it with "TxnDel".
 		/// </summary>
-		private void T(OperationItem e, Kuw g)
+		private void T(OperationItem e, JournalEntryRecord g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -201,11 +201,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class PriceLevelDeleteOperation : KjY, IQbOperation
+	internal class PriceLevelDeleteOperation : PriceLevelOperationBase, IQbOperation
 	{
 		public void pz(OperationItem g)
 		{
-			Kue h = new Kue(g);
+			PriceLevelRecord h = new PriceLevelRecord(g);
 			try
 			{
 				L(g, h);
@@ -225,7 +225,7 @@ namespace rqo220f
 		/// Price levels are list records, so the removal step is named "ListDel" rather than
 		/// "TxnDel".
 		/// </summary>
-		private void L(OperationItem g, Kue h)
+		private void L(OperationItem g, PriceLevelRecord h)
 		{
 			string l;
 			l = g.Ez("id");
@@ -293,11 +293,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class PurchaseOrderDeleteOperation : KjR, IQbOperation
+	internal class PurchaseOrderDeleteOperation : PurchaseOrderOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			Kfv g = new Kfv(e);
+			PurchaseOrderRecord g = new PurchaseOrderRecord(e);
 			try
 			{
 				this.v(e, g);
@@ -316,7 +316,7 @@ namespace rqo220f
 		/// <summary>
 		/// Purchase order delete: ID check, "PurchaseOrderQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void v(OperationItem e, Kfv g)
+		private void v(OperationItem e, PurchaseOrderRecord g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -384,11 +384,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class ReceivePaymentDeleteOperation : KjO, IQbOperation
+	internal class ReceivePaymentDeleteOperation : ReceivePaymentOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			Kfl g = new Kfl(e);
+			ReceivePaymentRecord g = new ReceivePaymentRecord(e);
 			try
 			{
 				a(e, g);
@@ -407,7 +407,7 @@ namespace rqo220f
 		/// <summary>
 		/// Received payment delete: ID check, "ReceivePaymentQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void a(OperationItem e, Kfl g)
+		private void a(OperationItem e, ReceivePaymentRecord g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -475,11 +475,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class SalesOrderDeleteOperation : Kje, IQbOperation
+	internal class SalesOrderDeleteOperation : SalesOrderOperationBase, IQbOperation
 	{
 		public void pz(OperationItem g)
 		{
-			KDQ l = new KDQ(g);
+			SalesOrderRecord l = new SalesOrderRecord(g);
 			try
 			{
 				this.c(g, l);
@@ -498,7 +498,7 @@ namespace rqo220f
 		/// <summary>
 		/// Sales order delete: ID check, "SalesOrderQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void c(OperationItem g, KDQ l)
+		private void c(OperationItem g, SalesOrderRecord l)
 		{
 			string m;
 			m = g.Ez("id");
@@ -566,11 +566,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class SalesReceiptDeleteOperation : Kvj, IQbOperation
+	internal class SalesReceiptDeleteOperation : SalesReceiptOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			KDc g = new KDc(e);
+			SalesReceiptRecord g = new SalesReceiptRecord(e);
 			try
 			{
 				this.Q(e, g);
@@ -589,7 +589,7 @@ namespace rqo220f
 		/// <summary>
 		/// Sales receipt delete: ID check, "SalesReceiptQuery" lookup, then "TxnDel" removal.
 		/// </summary>
-		private void Q(OperationItem e, KDc g)
+		private void Q(OperationItem e, SalesReceiptRecord g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -657,11 +657,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class ChargeDeleteOperation : KvX, IQbOperation
+	internal class ChargeDeleteOperation : ChargeOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			Khi g = new Khi(e);
+			StatementChargeRecord g = new StatementChargeRecord(e);
 			try
 			{
 				H(e, g);
@@ -681,7 +681,7 @@ namespace rqo220f
 		/// The ID error names "StatementCharge", but the lookup step is named "ChargeQuery"; the
 		/// two strings are independent and must be edited separately.
 		/// </summary>
-		private void H(OperationItem e, Khi g)
+		private void H(OperationItem e, StatementChargeRecord g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -749,11 +749,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class TimeTrackingDeleteOperation : Kvn, IQbOperation
+	internal class TimeTrackingDeleteOperation : TimeTrackingOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			Khz g = new Khz(e);
+			TimeTrackingComponent g = new TimeTrackingComponent(e);
 			try
 			{
 				J(e, g);
@@ -769,7 +769,7 @@ namespace rqo220f
 			e = "";
 			return e;
 		}
-		private void J(OperationItem e, Khz g)
+		private void J(OperationItem e, TimeTrackingComponent g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -837,11 +837,11 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class VendorDeleteOperation : Kvf, IQbOperation
+	internal class VendorDeleteOperation : VendorOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
-			KQK g = new KQK(e);
+			VendorComponent g = new VendorComponent(e);
 			try
 			{
 				H(e, g);
@@ -860,7 +860,7 @@ namespace rqo220f
 		/// <summary>
 		/// Vendors are list records: "VendorQuery" lookup, then a "ListDel" removal.
 		/// </summary>
-		private void H(OperationItem e, KQK g)
+		private void H(OperationItem e, VendorComponent g)
 		{
 			string h;
 			h = e.Ez("id");
@@ -928,7 +928,7 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class VendorCreditDeleteOperation : KvD, IQbOperation
+	internal class VendorCreditDeleteOperation : VendorCreditOperationBase, IQbOperation
 	{
 		public void pz(OperationItem e)
 		{
@@ -1021,7 +1021,7 @@ namespace rqo220f
 {
 	/// <summary>
 	/// Wrapper that forwards settings and calls to the inner KRS object P and relays events to the
-	/// nYz listener held in a. KiO thrown by P is rethrown as nYv.
+	/// nYz listener held in a. ComponentException thrown by P is rethrown as ComponentWrapperException.
 	/// </summary>
 	internal class KKS : KKA, XzK, v, IDisposable
 	{
@@ -1060,7 +1060,7 @@ namespace rqo220f
 				P.M(0);
 				P.k("");
 			}
-			catch (KiO)
+			catch (ComponentException)
 			{
 				return;
 			}
@@ -1090,9 +1090,9 @@ namespace rqo220f
 			{
 				P.G(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string X()
@@ -1107,9 +1107,9 @@ namespace rqo220f
 			{
 				P.P(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string G()
@@ -1124,9 +1124,9 @@ namespace rqo220f
 			{
 				P.e(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string N()
@@ -1147,14 +1147,14 @@ namespace rqo220f
 			{
 				P.v(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		/// <summary>
 		/// The index members below act directly on the list from P.i(): an index out of range, or
-		/// an item that is not a KRw, throws from the list or the cast and is not wrapped in nYv.
+		/// an item that is not a KRw, throws from the list or the cast and is not wrapped in ComponentWrapperException.
 		/// </summary>
 		public void T(int b)
 		{
@@ -1189,9 +1189,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).P(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string f(int b)
@@ -1206,9 +1206,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).v(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string D(int b)
@@ -1223,9 +1223,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).lS(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string Q(int b)
@@ -1240,9 +1240,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).i(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string M(int b)
@@ -1257,9 +1257,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).O(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string W(int b)
@@ -1274,9 +1274,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).Z(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string GI(int b)
@@ -1291,9 +1291,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).S(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string GG(int b)
@@ -1308,9 +1308,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).M(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string Gv(int b)
@@ -1327,9 +1327,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).Y(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string Gn(int b)
@@ -1344,9 +1344,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).e(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string Gx(int b)
@@ -1361,9 +1361,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).lM(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string GB(int b)
@@ -1378,9 +1378,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).lP(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string GY(int b)
@@ -1395,9 +1395,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).f(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string Gs(int b)
@@ -1412,9 +1412,9 @@ namespace rqo220f
 			{
 				((KRw)P.i()[b]).a(d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public string GK(int b)
@@ -1435,9 +1435,9 @@ namespace rqo220f
 			{
 				P.U(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string D()
@@ -1452,9 +1452,9 @@ namespace rqo220f
 			{
 				P.Y(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string U()
@@ -1469,9 +1469,9 @@ namespace rqo220f
 			{
 				P.L(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public void Rl(string b)
@@ -1480,9 +1480,9 @@ namespace rqo220f
 			{
 				P.gJ(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string Rq()
@@ -1497,9 +1497,9 @@ namespace rqo220f
 			{
 				P.M(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string Rw()
@@ -1514,9 +1514,9 @@ namespace rqo220f
 			{
 				P.sd(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public void Ru(string b)
@@ -1525,9 +1525,9 @@ namespace rqo220f
 			{
 				P.sE(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public string WK()
@@ -1554,9 +1554,9 @@ namespace rqo220f
 			{
 				P.k(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public void Wp()
@@ -1565,9 +1565,9 @@ namespace rqo220f
 			{
 				P.nw();
 			}
-			catch (KiO b)
+			catch (ComponentException b)
 			{
-				throw new nYv(b);
+				throw new ComponentWrapperException(b);
 			}
 		}
 		public string Rj(string b)
@@ -1577,9 +1577,9 @@ namespace rqo220f
 				// Goes through P viewed as KYO instead of calling a member of KRS directly.
 				return ((KYO)P).U(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public void WC()
@@ -1588,9 +1588,9 @@ namespace rqo220f
 			{
 				P.KX();
 			}
-			catch (KiO b)
+			catch (ComponentException b)
 			{
-				throw new nYv(b);
+				throw new ComponentWrapperException(b);
 			}
 		}
 		public void Gc(string b)
@@ -1599,9 +1599,9 @@ namespace rqo220f
 			{
 				P.sm(b);
 			}
-			catch (KiO d)
+			catch (ComponentException d)
 			{
-				throw new nYv(d);
+				throw new ComponentWrapperException(d);
 			}
 		}
 		public void ge(string b, string d)
@@ -1610,9 +1610,9 @@ namespace rqo220f
 			{
 				P.v(b, d);
 			}
-			catch (KiO g)
+			catch (ComponentException g)
 			{
-				throw new nYv(g);
+				throw new ComponentWrapperException(g);
 			}
 		}
 		public void Wl()
@@ -1621,9 +1621,9 @@ namespace rqo220f
 			{
 				P.nt();
 			}
-			catch (KiO b)
+			catch (ComponentException b)
 			{
-				throw new nYv(b);
+				throw new ComponentWrapperException(b);
 			}
 		}
 		/// <summary>
@@ -1684,9 +1684,9 @@ namespace rqo220f
 }
 namespace rqo220f
 {
-	internal class KKw : KKS, Xzf
+	internal class DepositComponent : KKS, Xzf
 	{
-		public KKw()
+		public DepositComponent()
 			:
 			base ()
 		{
@@ -1696,7 +1696,7 @@ namespace rqo220f
 		/// Built with the parameterless base constructor, so no listener is set; XzD.Wi then
 		/// receives this fully constructed instance together with b.
 		/// </summary>
-		public KKw(OperationItem b)
+		public DepositComponent(OperationItem b)
 			:
 			base ()
 		{

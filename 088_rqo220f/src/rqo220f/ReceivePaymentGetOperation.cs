@@ -1,17 +1,17 @@
 using System;
 
 namespace rqo220f {
-    internal class ReceivePaymentGetOperation : KjO, IQbOperation {
+    internal class ReceivePaymentGetOperation : ReceivePaymentOperationBase, IQbOperation {
         public string uB() {
             string result = "";
             return result;
         }
         public void pz(OperationItem context) {
-            Kfl component = new Kfl(context);
+            ReceivePaymentRecord component = new ReceivePaymentRecord(context);
             component.Rj("WarningCodes=500");
             GetReceivePayment(context, component);
         }
-        private void GetReceivePayment(OperationItem context, Kfl component) {
+        private void GetReceivePayment(OperationItem context, ReceivePaymentRecord component) {
             // A missing or empty id throws before Z is called, so no query is started.
             string id = context.Ez("id");
             bool hasId = !StringUtil.oC(id);

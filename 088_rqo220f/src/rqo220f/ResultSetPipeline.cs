@@ -31,7 +31,7 @@ namespace rqo220f
 			}
 			if (this.resultSet is vfc)
 			{
-				vfw pagedResultSet = new vfw(this.connection, paging, (vfc)this.resultSet);
+				PagedResultSet pagedResultSet = new PagedResultSet(this.connection, paging, (vfc)this.resultSet);
 				pagedResultSet.b(pageSize);
 				this.resultSet = pagedResultSet;
 				result = this;
@@ -55,7 +55,7 @@ namespace rqo220f
 			}
 			vvP projection = new vvP(this.resultSet.GetMetadata());
 			projection.k(enabled);
-			vfY transformed = new vfY(this.connection, statement, this.resultSet);
+			ProjectionResultSet transformed = new ProjectionResultSet(this.connection, statement, this.resultSet);
 			transformed.P(context);
 			transformed.b(projection);
 			transformed.Y(enabled);
@@ -70,7 +70,7 @@ namespace rqo220f
 			{
 				throw Ru.O("Internal Error. ", "Result set is not ready.", new object[0]);
 			}
-			vfY transformed = new vfY(this.connection, statement, this.resultSet);
+			ProjectionResultSet transformed = new ProjectionResultSet(this.connection, statement, this.resultSet);
 			transformed.P(context);
 			transformed.b(evaluator);
 			transformed.Y(enabled);
@@ -81,7 +81,7 @@ namespace rqo220f
 
 		public ResultSetPipeline UseStaticResult(int value)
 		{
-			vhD staticResult = new vhD(this.connection, value);
+			StaticResultSet staticResult = new StaticResultSet(this.connection, value);
 			staticResult.c();
 			this.resultSet = staticResult;
 			return this;
@@ -89,7 +89,7 @@ namespace rqo220f
 
 		public ResultSetPipeline UseStaticRows(ColumnInfo[] columns, Xtw<XtS> rows)
 		{
-			vhD staticResult = new vhD(this.connection, columns, rows);
+			StaticResultSet staticResult = new StaticResultSet(this.connection, columns, rows);
 			staticResult.c();
 			this.resultSet = staticResult;
 			return this;
@@ -103,17 +103,17 @@ namespace rqo220f
 		{
 			Xtw<XtS> rows = new Xtw<XtS>();
 			rows.Add(row);
-			vhD staticResult = new vhD(this.connection, columns, rows);
+			StaticResultSet staticResult = new StaticResultSet(this.connection, columns, rows);
 			staticResult.c();
 			this.resultSet = staticResult;
 			return this;
 		}
 
-		public IResultSet CreateResult(SqlParser parser, Gn columns, vDX<XQc> rows, SqlTable table)
+		public IResultSet CreateResult(SqlParser parser, Gn columns, RecordList<XQc> rows, SqlTable table)
 		{
 			SqlStatement statement = parser.GetStatement();
 			SqlStatement rewritten = vvP.c(columns.v(), table, false, statement);
-			vfA result = new vfA(this.connection, rewritten, rows);
+			ServiceRowsResultSet result = new ServiceRowsResultSet(this.connection, rewritten, rows);
 			result.f(new vvf(rewritten.GetColumns(), columns.v()));
 			result.qA(null);
 			return result;
@@ -123,13 +123,13 @@ namespace rqo220f
 		/// Registers the columns under the lowercased table name, which is the key the evaluator
 		/// uses to look them up.
 		/// </summary>
-		public IResultSet CreateTableResult(Gn columns, vDX<XQc> rows, SqlTable table)
+		public IResultSet CreateTableResult(Gn columns, RecordList<XQc> rows, SqlTable table)
 		{
 			vzS<string, Gn> tableColumns = new vzS<string, Gn>();
 			tableColumns.T(table.GetName().ToLower(), columns);
 			SqlQueryStatement queryStatement = vvP.S(columns, table.GetName(), false).GetSelect();
 			Me evaluator = new vvD(this.connection, queryStatement, tableColumns, false);
-			vfA result = new vfA(this.connection, queryStatement, rows);
+			ServiceRowsResultSet result = new ServiceRowsResultSet(this.connection, queryStatement, rows);
 			result.f(evaluator);
 			result.qA(tableColumns);
 			return result;

@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class SalesOrderGetOperation : Kje, IQbOperation {
+    internal class SalesOrderGetOperation : SalesOrderOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            KDQ component = new KDQ(context);
+            SalesOrderRecord component = new SalesOrderRecord(context);
             component.Rj("WarningCodes=500");
             component.f(true);
             GetSalesOrder(context, component);
@@ -12,7 +12,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetSalesOrder(OperationItem context, KDQ component) {
+        private void GetSalesOrder(OperationItem context, SalesOrderRecord component) {
             // A missing or empty id throws before Z is called, so no query is started.
             string id = context.Ez("id");
             bool hasId = !StringUtil.oC(id);

@@ -3,7 +3,7 @@ namespace rqo220f
 	/// <summary>
 	/// A sales-order line that adds IsManuallyClosed and InvoicedAmount to the shared line fields.
 	/// </summary>
-	internal sealed class SalesOrderLine : KGD
+	internal sealed class SalesOrderLine : ItemLineBase
 	{
 		public SalesOrderLine()
 		{
@@ -22,28 +22,28 @@ namespace rqo220f
 			base.nF();
 			this.isManuallyClosed = new KbS(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
 			this.invoicedAmount = new KOe(null, "", "InvoicedAmount", "Invoiced", 2, 2, 0);
-			((KGn)this).a = 0;
-			((KGn)this).P = new KGK[20];
-			((KGn)this).P[((KGn)this).a++] = ((KGf)this).V;
-			((KGn)this).P[((KGn)this).a++] = this.V;
-			((KGn)this).P[((KGn)this).a++] = this.a;
-			((KGn)this).P[((KGn)this).a++] = ((KGP)this).A;
-			((KGn)this).P[((KGn)this).a++] = ((KGf)this).J;
-			((KGn)this).P[((KGn)this).a++] = ((KGf)this).g;
-			((KGn)this).P[((KGn)this).a++] = this.cyh;
-			((KGn)this).P[((KGn)this).a++] = this.A;
-			((KGn)this).P[((KGn)this).a++] = this.j;
-			((KGn)this).P[((KGn)this).a++] = this.L;
-			((KGn)this).P[((KGn)this).a++] = this.o;
-			((KGn)this).P[((KGn)this).a++] = this.y;
-			((KGn)this).P[((KGn)this).a++] = this.p;
-			((KGn)this).P[((KGn)this).a++] = ((KGP)this).U;
-			((KGn)this).P[((KGn)this).a++] = this.R;
-			((KGn)this).P[((KGn)this).a++] = this.cyg;
-			((KGn)this).P[((KGn)this).a++] = this.invoicedAmount;
-			((KGn)this).P[((KGn)this).a++] = this.isManuallyClosed;
-			((KGn)this).P[((KGn)this).a++] = this.cyk;
-			((KGn)this).P[((KGn)this).a++] = base.S;
+			((AggregateBase)this).a = 0;
+			((AggregateBase)this).P = new FieldBase[20];
+			((AggregateBase)this).P[((AggregateBase)this).a++] = ((KGf)this).V;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.V;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.a;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = ((KGP)this).A;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = ((KGf)this).J;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = ((KGf)this).g;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.cyh;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.A;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.j;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.L;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.o;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.y;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.p;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = ((KGP)this).U;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.R;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.cyg;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.invoicedAmount;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.isManuallyClosed;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = this.cyk;
+			((AggregateBase)this).P[((AggregateBase)this).a++] = base.S;
 		}
 
 		public int Y()

@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class SalesReceiptGetOperation : Kvj, IQbOperation {
+    internal class SalesReceiptGetOperation : SalesReceiptOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            KDc component = new KDc(context);
+            SalesReceiptRecord component = new SalesReceiptRecord(context);
             component.Rj("WarningCodes=500");
             GetSalesReceipt(context, component);
         }
@@ -11,7 +11,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetSalesReceipt(OperationItem context, KDc component) {
+        private void GetSalesReceipt(OperationItem context, SalesReceiptRecord component) {
             // A missing or empty id throws before Z is called. The message names "SalesReceipts",
             // while the query name is singular.
             string id = context.Ez("id");

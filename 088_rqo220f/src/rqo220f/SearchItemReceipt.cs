@@ -4,7 +4,7 @@ using System;
 
 namespace rqo220f
 {
-	internal class SearchItemReceipt : Kjc, IQbOperation
+	internal class SearchItemReceipt : ItemReceiptOperationBase, IQbOperation
 	{
 		public void pz(OperationItem input)
 		{
@@ -13,7 +13,7 @@ namespace rqo220f
 			string connectionGuid = input.Ez("connectionguid");
 			string outputItem = StringUtil.Kl(input.Ez("outputitem"), "transaction");
 			Exception error = null;
-			KuR query = new KuR(input);
+			QbSearch query = new QbSearch(input);
 			query.Rj("WarningCodes=500");
 			string includeRetElements = input.Ez("includeretelements");
 			Xtw<string> retElements = new Xtw<string>();
@@ -29,7 +29,7 @@ namespace rqo220f
 				{
 					try
 					{
-						pageSize = (int)nOK.e(pageSizeText);
+						pageSize = (int)AttributeValueReader.e(pageSizeText);
 					}
 					catch (Exception)
 					{
@@ -48,7 +48,7 @@ namespace rqo220f
 				{
 					if (!StringUtil.oC(maxResultsText))
 					{
-						maxResults = (int)nOK.e(maxResultsText);
+						maxResults = (int)AttributeValueReader.e(maxResultsText);
 					}
 					if (maxResults <= 0 || maxResults > pageSize)
 					{
@@ -114,7 +114,7 @@ namespace rqo220f
 						{
 							break;
 						}
-						Kuc itemReceipt = new Kuc();
+						ItemReceiptRecord itemReceipt = new ItemReceiptRecord();
 						itemReceipt.Rj("EnforceMaxLength=False");
 						itemReceipt.Rp(query.Q(i));
 						input.hA(null);
@@ -143,7 +143,7 @@ namespace rqo220f
 				}
 				else
 				{
-					query = (KuR)XzD.ckc.T(connectionGuid);
+					query = (QbSearch)XzD.ckc.T(connectionGuid);
 					if (pageSize > 0 && query.X() > 0)
 					{
 						if (maxResults > 0 && rowCount >= maxResults)
@@ -161,7 +161,7 @@ namespace rqo220f
 								{
 									break;
 								}
-								Kuc itemReceipt = new Kuc();
+								ItemReceiptRecord itemReceipt = new ItemReceiptRecord();
 								itemReceipt.Rj("EnforceMaxLength=False");
 								itemReceipt.Rp(query.Q(j));
 								input.hA(null);

@@ -4,14 +4,14 @@ using System;
 
 namespace rqo220f
 {
-	internal class SearchPriceLevels : KjY, IQbOperation
+	internal class SearchPriceLevels : PriceLevelOperationBase, IQbOperation
 	{
 		public void pz(OperationItem input)
 		{
-			KuR query = new KuR(input);
+			QbSearch query = new QbSearch(input);
 			query.Rj("WarningCodes=500");
 			string matchType = StringUtil.Kl(input.Ez("namematchtype"), "");
-			Kue priceLevel = new Kue(input);
+			PriceLevelRecord priceLevel = new PriceLevelRecord(input);
 			string includeRetElements = input.Ez("includeretelements");
 			Xtw<string> retElements = new Xtw<string>();
 			XzD.Wq(includeRetElements, retElements);
@@ -58,7 +58,7 @@ namespace rqo220f
 				int rowCount = 0;
 				if (!StringUtil.oC(maxResultsText))
 				{
-					maxResults = (int)nOK.e(maxResultsText);
+					maxResults = (int)AttributeValueReader.e(maxResultsText);
 				}
 				this.Wm(input, query);
 				this.WU(input, query);
@@ -69,7 +69,7 @@ namespace rqo220f
 					{
 						return;
 					}
-					priceLevel = new Kue();
+					priceLevel = new PriceLevelRecord();
 					priceLevel.Rj("EnforceMaxLength=False");
 					priceLevel.Rp(query.Q(i));
 					input.hA(null);

@@ -4,7 +4,7 @@ using System;
 
 namespace rqo220f
 {
-	internal class SearchPurchaseOrders : KjR, IQbOperation
+	internal class SearchPurchaseOrders : PurchaseOrderOperationBase, IQbOperation
 	{
 		public void pz(OperationItem input)
 		{
@@ -13,7 +13,7 @@ namespace rqo220f
 			string connectionGuid = input.Ez("connectionguid");
 			string outputItem = StringUtil.Kl(input.Ez("outputitem"), "transaction");
 			Exception error = null;
-			KuR query = new KuR(input);
+			QbSearch query = new QbSearch(input);
 			query.Rj("WarningCodes=500");
 			try
 			{
@@ -26,7 +26,7 @@ namespace rqo220f
 				{
 					try
 					{
-						pageSize = (int)nOK.e(pageSizeText);
+						pageSize = (int)AttributeValueReader.e(pageSizeText);
 					}
 					catch (Exception)
 					{
@@ -45,7 +45,7 @@ namespace rqo220f
 				{
 					if (!StringUtil.oC(maxResultsText))
 					{
-						maxResults = (int)nOK.e(maxResultsText);
+						maxResults = (int)AttributeValueReader.e(maxResultsText);
 					}
 					if (maxResults <= 0 || maxResults > pageSize)
 					{
@@ -115,7 +115,7 @@ namespace rqo220f
 						{
 							break;
 						}
-						Kfv purchaseOrder = new Kfv();
+						PurchaseOrderRecord purchaseOrder = new PurchaseOrderRecord();
 						purchaseOrder.Rj("EnforceMaxLength=False");
 						purchaseOrder.Rp(query.Q(i));
 						input.hA(null);
@@ -144,7 +144,7 @@ namespace rqo220f
 				}
 				else
 				{
-					query = (KuR)XzD.ckc.T(connectionGuid);
+					query = (QbSearch)XzD.ckc.T(connectionGuid);
 					if (pageSize > 0 && query.X() > 0)
 					{
 						if (maxResults > 0 && rowCount >= maxResults)
@@ -162,7 +162,7 @@ namespace rqo220f
 								{
 									break;
 								}
-								Kfv purchaseOrder = new Kfv();
+								PurchaseOrderRecord purchaseOrder = new PurchaseOrderRecord();
 								purchaseOrder.Rj("EnforceMaxLength=False");
 								purchaseOrder.Rp(query.Q(j));
 								input.hA(null);

@@ -4,7 +4,7 @@ using System;
 
 namespace rqo220f
 {
-	internal class SearchReceivePayments : KjO, IQbOperation
+	internal class SearchReceivePayments : ReceivePaymentOperationBase, IQbOperation
 	{
 		public string uB()
 		{
@@ -19,7 +19,7 @@ namespace rqo220f
 			string connectionGuid = input.Ez("connectionguid");
 			string outputItem = StringUtil.Kl(input.Ez("outputitem"), "transaction");
 			Exception error = null;
-			KuR query = new KuR(input);
+			QbSearch query = new QbSearch(input);
 			query.Rj("WarningCodes=500");
 			string includeRetElements = input.Ez("includeretelements");
 			Xtw<string> retElements = new Xtw<string>();
@@ -35,7 +35,7 @@ namespace rqo220f
 				{
 					try
 					{
-						pageSize = (int)nOK.e(pageSizeText);
+						pageSize = (int)AttributeValueReader.e(pageSizeText);
 					}
 					catch (Exception)
 					{
@@ -54,7 +54,7 @@ namespace rqo220f
 				{
 					if (!StringUtil.oC(maxResultsText))
 					{
-						maxResults = (int)nOK.e(maxResultsText);
+						maxResults = (int)AttributeValueReader.e(maxResultsText);
 					}
 					if (maxResults <= 0 || maxResults > pageSize)
 					{
@@ -126,7 +126,7 @@ namespace rqo220f
 						{
 							break;
 						}
-						Kfl payment = new Kfl();
+						ReceivePaymentRecord payment = new ReceivePaymentRecord();
 						payment.Rj("EnforceMaxLength=False");
 						payment.Rp(query.Q(i));
 						input.hA(null);
@@ -155,7 +155,7 @@ namespace rqo220f
 				}
 				else
 				{
-					query = (KuR)XzD.ckc.T(connectionGuid);
+					query = (QbSearch)XzD.ckc.T(connectionGuid);
 					if (pageSize > 0 && query.X() > 0)
 					{
 						if (maxResults > 0 && rowCount >= maxResults)
@@ -173,7 +173,7 @@ namespace rqo220f
 								{
 									break;
 								}
-								Kfl payment = new Kfl();
+								ReceivePaymentRecord payment = new ReceivePaymentRecord();
 								payment.Rj("EnforceMaxLength=False");
 								payment.Rp(query.Q(j));
 								input.hA(null);

@@ -21,9 +21,9 @@ namespace rqo220f
 		/// Used for logging, connection id and the default database path. Create assumes it is not
 		/// null.
 		/// </summary>
-		private cf connection;
+		private StatusStoreConnection connection;
 
-		private vDX<SyncStatusStore.SyncStatusRow> rows;
+		private RecordList<SyncStatusStore.SyncStatusRow> rows;
 
 		/// <summary>
 		/// Starts at -1, before the first row, so the first MoveNext moves to index 0.
@@ -62,11 +62,11 @@ namespace rqo220f
 		/// pairs, the cache info flag decides between the given provider and the shared cache
 		/// provider. Otherwise each of the two settings falls back separately.
 		/// </summary>
-		public static SyncStatusStore Create(cf connection, vYw options)
+		public static SyncStatusStore Create(StatusStoreConnection connection, ReplicateStatusOptions options)
 		{
 			SyncStatusStore store = new SyncStatusStore();
 			store.connection = connection;
-			Pv cacheProvider = connection.CK(false);
+			CacheProviderAccess cacheProvider = connection.CK(false);
 			if (StringUtil.oC(options.K) && StringUtil.oC(options.bnj))
 			{
 				if (cacheProvider != null && SyncStatusStore.CanWriteStatus(cacheProvider))
@@ -134,7 +134,7 @@ namespace rqo220f
 		/// </summary>
 		public void Load(SqlReplicateStatement statement)
 		{
-			this.rows = new vDX<SyncStatusStore.SyncStatusRow>();
+			this.rows = new RecordList<SyncStatusStore.SyncStatusRow>();
 			this.position = -1;
 			IResultSet iresultSet = null;
 			object syncRoot = SyncStatusStore.SyncRoot;
@@ -496,7 +496,7 @@ namespace rqo220f
 			IDataAccess result;
 			if (this.sharedDataAccess == null)
 			{
-				Xte properties = new Xte();
+				NameMap properties = new NameMap();
 				properties.J("providername", this.providerName);
 				properties.J("connectionstring", this.connectionString);
 				properties.J("userconnectionid", this.connection.D());
@@ -776,7 +776,7 @@ namespace rqo220f
 		public static string HashKey(string replicateId, string source, string destination)
 		{
 			string text = StringUtil.RR(replicateId + ((source == null) ? "" : source) + ((destination == null) ? "" : destination));
-			return StringUtil.Ey(Ac.IH(text));
+			return StringUtil.Ey(Md5Hash.IH(text));
 		}
 
 		public static string FindReplicateIdOption(SqlCollection<SqlCacheOption> options)
@@ -818,7 +818,7 @@ namespace rqo220f
 					sqlReplicateStatement.SetOptions(new SqlCollection<SqlCacheOption>());
 					SqlBuilder sqlBuilder = SqlBuilder.CreateBuilder();
 					sqlBuilder.SetBuildOptions(RebuildOptions.SQLite);
-					result = StringUtil.Ey(Ac.IH(StringUtil.RR(sqlBuilder.Build(sqlReplicateStatement))));
+					result = StringUtil.Ey(Md5Hash.IH(StringUtil.RR(sqlBuilder.Build(sqlReplicateStatement))));
 				}
 				else
 				{
@@ -837,7 +837,7 @@ namespace rqo220f
 			string result;
 			if (!StringUtil.oC(query) && query.Length > 4000)
 			{
-				result = "MD5:" + StringUtil.Ey(Ac.IH(StringUtil.RR(query)));
+				result = "MD5:" + StringUtil.Ey(Md5Hash.IH(StringUtil.RR(query)));
 			}
 			else
 			{
@@ -853,7 +853,7 @@ namespace rqo220f
 		public static string BuildSourceKey(lt connection)
 		{
 			string[] keyProperties = XeD.w.GetConfigAsStringArray(DbOptions.KeyProperties);
-			Xte values = new Xte();
+			NameMap values = new NameMap();
 			if (keyProperties != null)
 			{
 				string[] array = keyProperties;
@@ -868,7 +868,7 @@ namespace rqo220f
 
 		public static string BuildDestinationKey(lt connection)
 		{
-			Pv cacheProvider = connection.CK(false);
+			CacheProviderAccess cacheProvider = connection.CK(false);
 			li cacheInfo = cacheProvider.lu();
 			string[] keyProperties = cacheInfo.r;
 			string result;
@@ -878,7 +878,7 @@ namespace rqo220f
 			}
 			else
 			{
-				Xte values = cacheProvider.lp();
+				NameMap values = cacheProvider.lp();
 				result = SyncStatusStore.JoinKeyProperties(keyProperties, values);
 			}
 			return result;
@@ -889,7 +889,7 @@ namespace rqo220f
 		/// characters becomes the string's GetHashCode, and that value can differ between runtimes
 		/// or processes.
 		/// </summary>
-		private static string JoinKeyProperties(string[] keys, Xte values)
+		private static string JoinKeyProperties(string[] keys, NameMap values)
 		{
 			string result;
 			string joined;
@@ -929,7 +929,7 @@ namespace rqo220f
 		/// When the configured path is a directory, a file name is appended to it, so the value
 		/// always names a database file.
 		/// </summary>
-		private static string BuildDefaultConnectionString(cf connection)
+		private static string BuildDefaultConnectionString(StatusStoreConnection connection)
 		{
 			string path = connection.Cy().G();
 			if (Directory.Exists(path))
@@ -944,7 +944,7 @@ namespace rqo220f
 		/// A null permission list means no limits. Otherwise INSERT, UPDATE, DELETE and CREATE must
 		/// all be present.
 		/// </summary>
-		private static bool CanWriteStatus(Pv cacheProvider)
+		private static bool CanWriteStatus(CacheProviderAccess cacheProvider)
 		{
 			li cacheInfo = cacheProvider.lu();
 			bool canModify = cacheInfo.J == null || (StringUtil.KY(cacheInfo.J, "INSERT") > -1 && StringUtil.KY(cacheInfo.J, "UPDATE") > -1 && StringUtil.KY(cacheInfo.J, "DELETE") > -1);

@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class TimeTrackingGetOperation : Kvn, IQbOperation {
+    internal class TimeTrackingGetOperation : TimeTrackingOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            Khz component = new Khz(context);
+            TimeTrackingComponent component = new TimeTrackingComponent(context);
             component.Rj("WarningCodes=500");
             GetTimeTracking(context, component);
         }
@@ -11,7 +11,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetTimeTracking(OperationItem context, Khz component) {
+        private void GetTimeTracking(OperationItem context, TimeTrackingComponent component) {
             // A missing or empty id throws before Z is called, so no query is started.
             string id = context.Ez("id");
             bool hasId = !StringUtil.oC(id);

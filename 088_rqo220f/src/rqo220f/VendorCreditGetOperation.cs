@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo220f {
-    internal class VendorCreditGetOperation : KvD, IQbOperation {
+    internal class VendorCreditGetOperation : VendorCreditOperationBase, IQbOperation {
         public void pz(OperationItem context) {
             KQf component = new KQf(context);
             component.Rj("WarningCodes=500");

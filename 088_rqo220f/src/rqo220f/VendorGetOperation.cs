@@ -1,9 +1,9 @@
 using System;
 
 namespace rqo220f {
-    internal class VendorGetOperation : Kvf, IQbOperation {
+    internal class VendorGetOperation : VendorOperationBase, IQbOperation {
         public void pz(OperationItem context) {
-            KQK component = new KQK(context);
+            VendorComponent component = new VendorComponent(context);
             component.Rj("WarningCodes=500");
             GetVendor(context, component);
         }
@@ -11,7 +11,7 @@ namespace rqo220f {
             string result = "";
             return result;
         }
-        private void GetVendor(OperationItem context, KQK component) {
+        private void GetVendor(OperationItem context, VendorComponent component) {
             string id = context.Ez("id");
             string name = context.Ez("name");
             // Either id or name is enough. This handler gives its own message when both are

@@ -29,7 +29,7 @@ using r_8220I;
 namespace rqo220f
 {
   using System.Data.CData.QuickBooks;
-internal sealed class XPR : XPG
+internal sealed class XPR : JsonFeedFormatter
 {
 
   public XPR()

@@ -54,8 +54,8 @@ namespace rqo220f
 			base.X = new Kbh(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			cyt = new Kbw(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			currency = new KbG(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-			((KGK)base.k).b("CA2.0");
-			((KGK)base.I).b("CA2.0");
+			((FieldBase)base.k).b("CA2.0");
+			((FieldBase)base.I).b("CA2.0");
 			base.X.b("CA2.0");
 			base.k.L("6.0");
 			base.I.L("CA3.0");
@@ -393,7 +393,7 @@ namespace rqo220f
 		protected internal override void nj()
 		{
 			base.nj();
-			R = new KGK[27];
+			R = new FieldBase[27];
 			g = 27;
 			dueDate = new KbM(this, "", "DueDate", "DueDate", 1, 1, 2);
 			amount = new KOe(this, "", "Amount", "AmountDue", 2, 2, 0);
@@ -404,7 +404,7 @@ namespace rqo220f
 			salesTaxCode = new KbG(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
 			((KGM)this).n = new Kbz(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 			linkToTxnId.b("4.0");
-			((KGK)linkToTxnId).c();
+			((FieldBase)linkToTxnId).c();
 			R[0] = txnId;
 			R[1] = timeCreated;
 			R[2] = timeModified;
@@ -446,7 +446,7 @@ namespace rqo220f
 		{
 			if (!k("3.0"))
 			{
-				throw new Kib(752, "QBXMLVersion must be 3.0 or higher to modify invoices.");
+				throw new QbComponentException(752, "QBXMLVersion must be 3.0 or higher to modify invoices.");
 			}
 		}
 		public string GetDueDate()
@@ -572,7 +572,7 @@ namespace rqo220f
 
 		protected internal override void nj()
 		{
-			R = new KGK[20];
+			R = new FieldBase[20];
 			g = 20;
 			txnId = new Kbh(this, "", "Id", "TxnID", 2, 0, 0);
 			timeCreated = new Kbh(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -598,7 +598,7 @@ namespace rqo220f
 			cyt.b("8.0");
 			currency.b("8.0");
 			currency.c();
-			((KGK)amountInHomeCurrency).b("8.0");
+			((FieldBase)amountInHomeCurrency).b("8.0");
 			g = 0;
 			R[g++] = txnId;
 			R[g++] = timeCreated;
@@ -628,11 +628,11 @@ namespace rqo220f
 		{
 			if (!k("6.0"))
 			{
-				throw new Kib(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
+				throw new QbComponentException(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
 			}
 			if (GetPaymentMethod() != 0)
 			{
-				throw new Kib(421, "Updates are only allowed for the 'Check' PaymentMethod.");
+				throw new QbComponentException(421, "Updates are only allowed for the 'Check' PaymentMethod.");
 			}
 		}
 
@@ -640,7 +640,7 @@ namespace rqo220f
 		{
 			if (!KYe.M(version, "2.0"))
 			{
-				throw new Kib(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
+				throw new QbComponentException(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
 			}
 			base.sE(version);
 		}
@@ -651,7 +651,7 @@ namespace rqo220f
 			{
 				if (!(isToBePrinted.nR() || refNumber.nR()))
 				{
-					throw new Kib(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
+					throw new QbComponentException(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
 				}
 			}
 			base.nw();
@@ -822,7 +822,7 @@ namespace rqo220f
 					isToBePrinted.e(2);
 					break;
 				default:
-					throw new Kib(104, "Invalid value for PaymentMethod.");
+					throw new QbComponentException(104, "Invalid value for PaymentMethod.");
 			}
 			paymentMethod = value;
 		}
@@ -882,7 +882,7 @@ namespace rqo220f
 
 		protected internal override void nj()
 		{
-			R = new KGK[22];
+			R = new FieldBase[22];
 			g = 22;
 			base.nj();
 			payee = new KbG(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
@@ -918,7 +918,7 @@ namespace rqo220f
 		{
 			if (!k("6.0"))
 			{
-				throw new Kib(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
+				throw new QbComponentException(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
 			}
 		}
 
@@ -979,7 +979,7 @@ namespace rqo220f
 
 		public CreditCardCreditTxn(object component, object owner) : base(owner) { }
 	}
-	internal sealed class ApplyCheckToTxnAggregate : KGn
+	internal sealed class ApplyCheckToTxnAggregate : AggregateBase
 	{
 		internal KOe amount;
 
@@ -989,7 +989,7 @@ namespace rqo220f
 		{
 			txnId = new Kbh(this, "", "TxnID", "TxnID", 0, 0, 2);
 			amount = new KOe(this, "", "Amount", "Amount", 1, 1, 2);
-			P = new KGK[2];
+			P = new FieldBase[2];
 			P[a++] = txnId;
 			P[a++] = amount;
 			b("7.0");
@@ -1058,7 +1058,7 @@ namespace rqo220f
 		protected internal override void nj()
 		{
 			base.nj();
-			R = new KGK[25];
+			R = new FieldBase[25];
 			g = 25;
 			payee = new KbG(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
 			account = new KbG(this, "", "Account", "AccountRef", 0, 1, 2);
@@ -1072,7 +1072,7 @@ namespace rqo220f
 			checkIsTaxIncluded.b("6.0");
 			checkSalesTaxCode.b("6.0");
 			applyCheckToTxn.b("7.0");
-			((KGK)address).c();
+			((FieldBase)address).c();
 			checkSalesTaxCode.c();
 			checkIsTaxIncluded.c();
 			applyCheckToTxn.c();
@@ -1106,7 +1106,7 @@ namespace rqo220f
 		{
 			if (!k("6.0"))
 			{
-				throw new Kib(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
+				throw new QbComponentException(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
 			}
 		}
 
@@ -1222,7 +1222,7 @@ namespace rqo220f
 			return result;
 		}
 	}
-	internal sealed class SubscribedServicesField : KGK
+	internal sealed class SubscribedServicesField : FieldBase
 	{
 		private nXA services = new nXA();
 
@@ -1283,7 +1283,7 @@ namespace rqo220f
 					services.Add(new KRX(name, domain, status));
 				}
 			}
-			catch (KiO)
+			catch (ComponentException)
 			{
 			}
 		}

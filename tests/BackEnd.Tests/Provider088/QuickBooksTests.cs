@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider088 {
 	/// <summary>
-	/// The QuickBooks provider piece (088): its script operations (KXc deletes an object after reading it by id, ObjectModOperation
+	/// The QuickBooks provider piece (088): its script operations (ObjectDeleteOperation deletes an object after reading it by id, ObjectModOperation
 	/// changes one with the fields the item gives, the Search* operations search) send qbXML to a local listener that answers as the Remote Connector
 	/// does (the connection string's URL points there) and write the answer back as rows of their item.
 	/// </summary>
@@ -44,7 +44,7 @@ namespace BackEnd.Tests.Provider088 {
 			answer = body => body.Contains("<CustomerQueryRq>") ? CustomerRs : DelRs;
 			OperationItem item = Item("80000001-1");
 
-			new KXc().pz(item);
+			new ObjectDeleteOperation().pz(item);
 
 			Assert.Equal(2, server.Requests.Count);
 			Assert.Contains("<QBXMLMsgsRq onError=\"stopOnError\"><CustomerQueryRq><ListID>80000001-1</ListID></CustomerQueryRq>", server.Requests[0].Body);
@@ -60,7 +60,7 @@ namespace BackEnd.Tests.Provider088 {
 		public void DeleteWithoutIdIsRefusedBeforeAnyRequest() {
 			answer = body => CustomerRs;
 
-			Exception error = Assert.ThrowsAny<Exception>(() => new KXc().pz(Item(null)));
+			Exception error = Assert.ThrowsAny<Exception>(() => new ObjectDeleteOperation().pz(Item(null)));
 
 			Assert.Equal("The id must be specified.", error.Message);
 			Assert.Empty(server.Requests);
@@ -71,7 +71,7 @@ namespace BackEnd.Tests.Provider088 {
 			answer = body => "<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><CustomerQueryRs statusCode=\"500\" statusSeverity=\"Error\" " +
 				"statusMessage=\"The query request has not been fully completed. There was a required element (&quot;80000099-1&quot;) that could not be found in QuickBooks.\"/></QBXMLMsgsRs></QBXML>";
 
-			Exception error = Assert.ThrowsAny<Exception>(() => new KXc().pz(Item("80000099-1")));
+			Exception error = Assert.ThrowsAny<Exception>(() => new ObjectDeleteOperation().pz(Item("80000099-1")));
 
 			Assert.Contains("could not be found in QuickBooks", error.Message);
 			Assert.Single(server.Requests);

@@ -10,7 +10,7 @@ namespace BackEnd.Tests.Provider088 {
 
 	/// <summary>
 	/// The REPLICATE status store of the QuickBooks provider piece (088) over its cache provider's data-access layer
-	/// (Pv), whose next layer here is a status table kept in memory.
+	/// (CacheProviderAccess), whose next layer here is a status table kept in memory.
 	/// </summary>
 	public class SyncStatusStoreTests {
 		private static readonly string[] Names = { "_id", "ReplicateId", "Source", "Destination", "Query", "LastModTime", "LastRunTime", "Status", "Info", "AffectedRows", "Other" };
@@ -66,8 +66,8 @@ namespace BackEnd.Tests.Provider088 {
 		[Fact]
 		public void UpsertWritesTheStatusWithParametersAndLoadReadsItBack() {
 			StatusTable table = new StatusTable();
-			Pv cache = new Pv(null, table, new li(), new Xte());
-			SyncStatusStore store = SyncStatusStore.Create(new cf(new Dictionary<string, string>(), cache, null, null, "c1", null), new vYw());
+			CacheProviderAccess cache = new CacheProviderAccess(null, table, new li(), new NameMap());
+			SyncStatusStore store = SyncStatusStore.Create(new StatusStoreConnection(new Dictionary<string, string>(), cache, null, null, "c1", null), new ReplicateStatusOptions());
 			ReplicateStatement replicate = new ReplicateStatement(null);
 			replicate.SetTable(new SqlTable("Invoices"));
 			replicate.GetOptions().Add(new CacheOption("ReplicateId", new SqlValueExpression(SqlValueType.STRING, "r1")));

@@ -46,7 +46,7 @@ namespace System.Data.CData.QuickBooks.Internal
         this.cnf.ov( "" );
         this.cnf.oi( "" );
       }
-      catch ( KiO )
+      catch ( ComponentException )
       {
       }
     }
@@ -72,9 +72,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oD( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -90,9 +90,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.L( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -108,9 +108,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.v( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -126,9 +126,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.Z( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -150,9 +150,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.S( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -168,9 +168,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.i( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -186,9 +186,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oS( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -204,9 +204,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oH( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -222,9 +222,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oW( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -240,9 +240,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oa( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -258,9 +258,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.D( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -276,9 +276,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.M( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -294,9 +294,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oP( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -312,9 +312,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.Q( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -324,9 +324,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.gJ( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -342,9 +342,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.M( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -360,9 +360,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.sd( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -372,9 +372,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.sE( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -396,9 +396,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oT( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -408,9 +408,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oL( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -432,9 +432,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oM( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -450,9 +450,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.H( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -468,9 +468,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.ov( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -486,9 +486,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.oi( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -498,9 +498,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.nw();
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -510,9 +510,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         return ((KYO) cnf).U( name );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -522,9 +522,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.KX();
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -534,9 +534,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.sm( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -546,9 +546,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.sB( value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -558,9 +558,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.nV();
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -570,9 +570,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.v( name, value );
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
@@ -582,9 +582,9 @@ namespace System.Data.CData.QuickBooks.Internal
       {
         this.cnf.nt();
       }
-      catch ( KiO ex )
+      catch ( ComponentException ex )
       {
-        throw new nYv ( ex );
+        throw new ComponentWrapperException ( ex );
       }
     }
 
