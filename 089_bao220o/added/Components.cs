@@ -66,7 +66,7 @@ namespace bao220o {
 		public bool W(string settingName) { return string.Equals(name, settingName, StringComparison.OrdinalIgnoreCase); }
 		public bool R() { return value == null; }
 		public string K() { return value; }
-		public bool M() { return SM.dm(value, false); }
+		public bool M() { return TextHelpers.dm(value, false); }
 		public int n() { return int.Parse(value, CultureInfo.InvariantCulture); }
 		public int i() { return n(); }
 	}

@@ -60,7 +60,7 @@ namespace bao220o {
 
 		public string[] du() { return order.ToArray(); }
 
-		private aUW columns;
+		private ObjectMap columns;
 
 		/// <summary>
 		/// Marks the set as one row of a table (the insert's result information).
@@ -70,9 +70,9 @@ namespace bao220o {
 		/// <summary>
 		/// The table's column names, each with its position in the rows dT writes.
 		/// </summary>
-		public void ds(aUW columnPositions) { columns = columnPositions; }
+		public void ds(ObjectMap columnPositions) { columns = columnPositions; }
 
-		public void dT(aUM row) {
+		public void dT(ObjectList row) {
 			foreach(KeyValuePair<object, object> column in columns) {
 				eV((string)column.Key, Convert.ToString(row.i((int)column.Value)));
 			}
@@ -82,60 +82,60 @@ namespace bao220o {
 	/// <summary>
 	/// A name-value set that is also read as a response's columns (c).
 	/// </summary>
-	internal class aDS : NamedValues {
-		public aqo c() { return new aqo(this); }
+	internal class ResponseValues : NamedValues {
+		public ResponseColumns c() { return new ResponseColumns(this); }
 	}
 
 	/// <summary>
 	/// The columns of one response or output row: K reads a column, D its n-th value (from 1), M counts its values,
 	/// OD lists the names; G hands the row to Ot of another reader, which copies its values in.
 	/// </summary>
-	internal class aqo {
-		private readonly aDS row;
+	internal class ResponseColumns {
+		private readonly ResponseValues row;
 
-		public aqo(aDS row) { this.row = row; }
+		public ResponseColumns(ResponseValues row) { this.row = row; }
 
 		public string K(string name) { return row.dd(name); }
 		public string D(string name, int number) { return row.ew(name, number - 1); }
 		public int M(string name) { return row.dy(name); }
-		public aDS G() { return row; }
+		public ResponseValues G() { return row; }
 
-		public aUM OD(string pattern) {
-			aUM names = new aUM();
+		public ObjectList OD(string pattern) {
+			ObjectList names = new ObjectList();
 			foreach(string name in row.du()) {
 				names.Add(name);
 			}
 			return names;
 		}
 
-		public void Ot(aDS source) { SM.tF(source, row, true); }
+		public void Ot(ResponseValues source) { TextHelpers.tF(source, row, true); }
 	}
 
 	/// <summary>
 	/// The state of one operation run: its inputs (dd, Oz), the objects it is given (dB: connection, query, queryid), and
 	/// the rows it writes (Ny sets a value of the current row, dx ends the row). kI, Hu and Ng run another operation (an
-	/// IQbOperation or the name of one, aXv) on given inputs: its rows go to a callback (py) or, for Ng, to this run's rows.
+	/// IQbOperation or the name of one, OperationsByName) on given inputs: its rows go to a callback (py) or, for Ng, to this run's rows.
 	/// </summary>
 	internal class OperationContext {
 		private readonly KeyValueMap<string, object> objects = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
 		private readonly NamedValues inputs;
-		private readonly List<aDS> rows = new List<aDS>();
-		private aDS current = new aDS();
+		private readonly List<ResponseValues> rows = new List<ResponseValues>();
+		private ResponseValues current = new ResponseValues();
 		private readonly IRowReceiver sink;
 
 		public OperationContext(NamedValues inputs) : this(inputs, null) { }
 
 		private OperationContext(NamedValues inputs, IRowReceiver sink) {
-			this.inputs = inputs ?? new aDS();
+			this.inputs = inputs ?? new ResponseValues();
 			this.sink = sink;
 		}
 
 		public void SetObject(string name, object value) { objects.Put(name, value); }
-		public List<aDS> Rows { get { return rows; } }
+		public List<ResponseValues> Rows { get { return rows; } }
 
 		public object dB(string name) { return objects.Get(name); }
 		public NamedValues dd() { return inputs; }
-		public NamedValues dg() { return new aDS(); }
+		public NamedValues dg() { return new ResponseValues(); }
 		public string Oz(string name) { return inputs.dd(name); }
 		public void Ny(string name, string value) { current.eV(name, value); }
 		public NamedValues dy() { return current; }
@@ -146,7 +146,7 @@ namespace bao220o {
 			} else {
 				rows.Add(current);
 			}
-			current = new aDS();
+			current = new ResponseValues();
 		}
 
 		public void kI(object operation, NamedValues operationInputs, IRowReceiver callback) {
@@ -162,7 +162,7 @@ namespace bao220o {
 		}
 
 		private void Run(object operation, NamedValues operationInputs, IRowReceiver callback) {
-			IQbOperation op = operation as IQbOperation ?? aXv.Find(operation as string);
+			IQbOperation op = operation as IQbOperation ?? OperationsByName.Find(operation as string);
 			OperationContext child = new OperationContext(operationInputs, callback);
 			foreach(KeyValuePair<string, object> entry in objects) {
 				child.objects.Put(entry.Key, entry.Value);
@@ -175,7 +175,7 @@ namespace bao220o {
 
 			public RowSink(OperationContext owner) { this.owner = owner; }
 
-			public void py(NamedValues row) { owner.rows.Add((aDS)row); }
+			public void py(NamedValues row) { owner.rows.Add((ResponseValues)row); }
 		}
 	}
 

@@ -56,7 +56,7 @@ namespace bao220o {
 		public void W(string constraintTypes, string operationName) {
 		}
 
-		public bool Ha(string name, bool defaultValue) { return SM.dm(GetConnectionProperty(name), defaultValue); }
+		public bool Ha(string name, bool defaultValue) { return TextHelpers.dm(GetConnectionProperty(name), defaultValue); }
 
 		public int HI(string name, int defaultValue) {
 			int value;
@@ -92,17 +92,17 @@ namespace bao220o {
 		public string GetConnectionProperty(string name) { return properties.Get(name); }
 		public void SetConnectionProperty(string name, string value) { properties.Put(name, value); }
 
-		public CatalogInfo[] GetCatalogs() { return aZa.U(this, DataAccessOptions.None).GetCatalogs(); }
-		public SchemaInfo[] GetSchemas(string catalog) { return aZa.U(this, DataAccessOptions.None).GetSchemas(catalog); }
-		public TableInfo[] GetTables(string catalog, string schema, string table) { return aZa.U(this, DataAccessOptions.None).GetTables(catalog, schema, table, null); }
+		public CatalogInfo[] GetCatalogs() { return DataAccessRegistry.U(this, DataAccessOptions.None).GetCatalogs(); }
+		public SchemaInfo[] GetSchemas(string catalog) { return DataAccessRegistry.U(this, DataAccessOptions.None).GetSchemas(catalog); }
+		public TableInfo[] GetTables(string catalog, string schema, string table) { return DataAccessRegistry.U(this, DataAccessOptions.None).GetTables(catalog, schema, table, null); }
 		public TableInfo[] GetViews(string catalog, string schema, string view) { return new TableInfo[0]; }
-		public ColumnInfo[] GetColumns(string catalog, string schema, string table) { return aZa.U(this, DataAccessOptions.None).GetColumns(catalog, schema, table, null); }
+		public ColumnInfo[] GetColumns(string catalog, string schema, string table) { return DataAccessRegistry.U(this, DataAccessOptions.None).GetColumns(catalog, schema, table, null); }
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return new SpInfo[0]; }
 		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return new SpParameterInfo[0]; }
 
 		public object GetDbOption(DbOptions option) {
-			string[] values = aZa.H.GetConfigAsStringArray(option, null);
-			return values != null ? (object)values : aZa.H.GetConfigAsString(option, null);
+			string[] values = DataAccessRegistry.H.GetConfigAsStringArray(option, null);
+			return values != null ? (object)values : DataAccessRegistry.H.GetConfigAsString(option, null);
 		}
 
 		public void RegisterFunction(IFunction function) {
@@ -116,10 +116,10 @@ namespace bao220o {
 	/// <summary>
 	/// A table's columns as QbRequestBuilder reads them: by name (n, h, S: the qbXML element, OB: the data type) or position (l, f).
 	/// </summary>
-	internal class rb {
+	internal class TableColumns {
 		private readonly ColumnInfo[] columns;
 
-		public rb(ColumnInfo[] columns) { this.columns = columns; }
+		public TableColumns(ColumnInfo[] columns) { this.columns = columns; }
 
 		public int l() { return columns.Length; }
 		public ColumnInfo f(int index) { return columns[index]; }
@@ -144,10 +144,10 @@ namespace bao220o {
 	/// <summary>
 	/// Schema and statement helpers of the operations.
 	/// </summary>
-	internal static class Wn {
+	internal static class SchemaHelpers {
 		public static ColumnInfo[] W(OperationContext c, string table) { return ((QbConnection)c.dB("connection")).Table(table).Columns; }
-		public static rb l(OperationContext c, string table) { return new rb(W(c, table)); }
-		public static ColumnInfo S(string name, rb schema) { return schema.n(name); }
+		public static TableColumns l(OperationContext c, string table) { return new TableColumns(W(c, table)); }
+		public static ColumnInfo S(string name, TableColumns schema) { return schema.n(name); }
 
 		/// <summary>
 		/// The value given for a column in an INSERT or UPDATE, or "" when the statement has no such column.
@@ -164,8 +164,8 @@ namespace bao220o {
 		/// <summary>
 		/// The output names (alias, else the function name) of a statement's calls to the given function.
 		/// </summary>
-		public static JMl<string> f(string function, SqlStatement statement) {
-			JMl<string> names = new JMl<string>();
+		public static WalkableList<string> f(string function, SqlStatement statement) {
+			WalkableList<string> names = new WalkableList<string>();
 			foreach(SqlColumn column in statement.GetColumns()) {
 				if(column is SqlFormulaColumn && string.Equals(((SqlFormulaColumn)column).GetColumnName(), function, StringComparison.OrdinalIgnoreCase)) {
 					names.Add(column.GetAlias() ?? column.GetColumnName());
@@ -174,7 +174,7 @@ namespace bao220o {
 			return names;
 		}
 
-		public static void t(JMl<string> names, string value, NamedValues row) {
+		public static void t(WalkableList<string> names, string value, NamedValues row) {
 			foreach(string name in names) {
 				row.eV(name, value);
 			}
@@ -190,7 +190,7 @@ namespace bao220o {
 			if(rest == null) {
 				return true;
 			}
-			rb schema = l(c, statement.GetTableName());
+			TableColumns schema = l(c, statement.GetTableName());
 			RowFilter.Matches(rest, name => {
 				if(!schema.h(name)) {
 					throw QbErrors.n("500", "The condition on {0} can not be checked on the record before a write; only the table's columns can be.", new object[] { name });
@@ -199,7 +199,7 @@ namespace bao220o {
 			});
 			SqlParser select = SqlParser.Parse("SELECT * FROM [" + statement.GetTableName() + "]");
 			((SqlQueryStatement)select.GetStatement()).SetCriteria(statement.GetCriteria());
-			IDataAccess access = new JMT((QbConnection)c.dB("connection"), null);
+			IDataAccess access = new DesktopOperationAccess((QbConnection)c.dB("connection"), null);
 			return access.ExecuteQuery(access.CreateStatement(new SQLQuery(select, 1)), null, 0).Next();
 		}
 
@@ -214,7 +214,7 @@ namespace bao220o {
 		public static void o(NamedValues request, QbConnection connection) { }
 	}
 
-	// The layers of the data-access chain (aZa.U): each passes every call on to the layer below; the bottom one (JMT)
+	// The layers of the data-access chain (DataAccessRegistry.U): each passes every call on to the layer below; the bottom one (DesktopOperationAccess)
 	// runs the registered Desktop operations.
 	internal class JMG : ProxyIDataAccess {
 		public JMG(IDataConnection connection, IDataAccess next) : base(connection, next) { }
@@ -230,14 +230,14 @@ namespace bao220o {
 
 	/// <summary>
 	/// The bottom layer: tables and columns from the connection's definitions; SELECT, INSERT, UPDATE, DELETE,
-	/// GETDELETED and the connection test through the Desktop operations that aZa registers. What a SELECT's request
+	/// GETDELETED and the connection test through the Desktop operations that DataAccessRegistry registers. What a SELECT's request
 	/// does not take (the conditions QbRequestBuilder leaves, ORDER BY, OFFSET/LIMIT, the select list, COUNT) is applied to the rows
 	/// that come back by the engine's RowFilter; a write reports the rows its operation changed (@affectedrows).
 	/// </summary>
-	internal class JMT : ProxyIDataAccess {
+	internal class DesktopOperationAccess : ProxyIDataAccess {
 		private readonly QbConnection connection;
 
-		public JMT(IDataConnection connection, IDataAccess next) : base(connection, next) {
+		public DesktopOperationAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 			this.connection = (QbConnection)connection;
 		}
 
@@ -298,7 +298,7 @@ namespace bao220o {
 		public override void TestConnection() { Run("MELMETRO.RECKONADOOPS.DESKTOPTESTCONNECTION", null, null, null); }
 
 		private OperationContext Run(string operation, ReckonTable table, SqlParser query, string queryId) {
-			aDS inputs = new aDS();
+			ResponseValues inputs = new ResponseValues();
 			if(table != null) {
 				foreach(KeyValuePair<string, string> setting in table.Settings) {
 					inputs.eV(setting.Key, setting.Value);
@@ -308,7 +308,7 @@ namespace bao220o {
 			context.SetObject("connection", connection);
 			context.SetObject("query", query);
 			context.SetObject("queryid", queryId ?? Guid.NewGuid().ToString());
-			((IQbOperation)Activator.CreateInstance(aZa.u.c(operation))).rz(context);
+			((IQbOperation)Activator.CreateInstance(DataAccessRegistry.u.c(operation))).rz(context);
 			return context;
 		}
 
@@ -368,15 +368,15 @@ namespace bao220o {
 	/// </summary>
 	internal class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly List<aDS> rows;
+		private readonly List<ResponseValues> rows;
 		private int position = -1;
 
-		internal RowsResultSet(ColumnInfo[] columns, List<aDS> rows) {
+		internal RowsResultSet(ColumnInfo[] columns, List<ResponseValues> rows) {
 			this.columns = columns;
 			this.rows = rows;
 		}
 
-		public static RowsResultSet Of(List<aDS> rows, ReckonTable table, SqlStatement select) {
+		public static RowsResultSet Of(List<ResponseValues> rows, ReckonTable table, SqlStatement select) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			if(select != null) {
 				foreach(SqlColumn column in select.GetColumns()) {
@@ -388,7 +388,7 @@ namespace bao220o {
 					}
 				}
 			} else {
-				foreach(aDS row in rows) {
+				foreach(ResponseValues row in rows) {
 					foreach(string name in row.du()) {
 						if(!columns.Exists(c => string.Equals(c.GetColumnName(), name, StringComparison.OrdinalIgnoreCase))) {
 							columns.Add(new ColumnInfo(name, name));
@@ -416,7 +416,7 @@ namespace bao220o {
 		/// </summary>
 		public int GetRowsAffected() {
 			int affected = -1;
-			foreach(aDS row in rows.FindAll(r => r.dd("@affectedrows") != "")) {
+			foreach(ResponseValues row in rows.FindAll(r => r.dd("@affectedrows") != "")) {
 				affected = Math.Max(affected, 0) + int.Parse(row.dd("@affectedrows"));
 			}
 			return affected;

@@ -7,7 +7,7 @@ namespace bao220o {
 	/// The base of the table operations (select, update, delete, get-deleted, report, passthrough): the part's
 	/// QbOperationBase under the names its operations call.
 	/// </summary>
-	internal class apZ : QbOperationBase {
+	internal class TableOperationBase : QbOperationBase {
 		protected internal SqlParser cor { get { return parser; } set { parser = value; } }
 		protected internal OperationContext r { get { return context; } set { context = value; } }
 		protected internal NamedValues N { get { return inputs; } set { inputs = value; } }
@@ -16,10 +16,10 @@ namespace bao220o {
 		protected internal string coo { get { return objectType; } set { objectType = value; } }
 		protected internal string cop { get { return lineId; } set { lineId = value; } }
 		protected internal string coq { get { return lineKey; } set { lineKey = value; } }
-		protected internal aUM con { get { return responses; } set { responses = value; } }
-		protected internal aUM k { get { return collections; } set { collections = value; } }
-		protected internal static aUW com { get { return connectionGuids; } }
-		protected internal static aXv u { get { return functionMap; } }
+		protected internal ObjectList con { get { return responses; } set { responses = value; } }
+		protected internal ObjectList k { get { return collections; } set { collections = value; } }
+		protected internal static ObjectMap com { get { return connectionGuids; } }
+		protected internal static OperationsByName u { get { return functionMap; } }
 
 		public void W(OperationContext c) { InitRequest(c); }
 		public void Q(OperationContext c) { ReadObjectInfo(c); }
@@ -44,55 +44,55 @@ namespace bao220o {
 	/// <summary>
 	/// An aggregate (a child collection) of a request: the part's QbCollectionInfo under the names QbRequestBuilder sets.
 	/// </summary>
-	internal class aXJ : QbCollectionInfo {
+	internal class AggregateInfo : QbCollectionInfo {
 		public string F { get { return CollectionName; } set { CollectionName = value; } }
 		public string U { get { return OutputColumn; } set { OutputColumn = value; } }
 		public string i { get { return Key; } set { Key = value; } }
-		public aUW R { get { return ColumnMap; } }
+		public ObjectMap R { get { return ColumnMap; } }
 	}
 
-	// The bases of the registered Desktop operations (aZa.u): each is the part's operation for its statement, under
+	// The bases of the registered Desktop operations (DataAccessRegistry.u): each is the part's operation for its statement, under
 	// the step names the Desktop operation calls.
 
-	internal class aXD : SelectOperation {
+	internal class DesktopSearchOperationBase : SelectOperation {
 		public void D(OperationContext c) { Select(c); }
 	}
 
-	internal class aXU : UpdateOperation {
+	internal class DesktopUpdateOperationBase : UpdateOperation {
 		public void t(OperationContext c) { Update(c); }
 	}
 
-	internal class aXS : DeleteOperation {
+	internal class DesktopDeleteOperationBase : DeleteOperation {
 		public void j(OperationContext c) { Delete(c); }
 	}
 
-	internal class aXn : GetDeletedOperation {
+	internal class DesktopGetDeletedOperationBase : GetDeletedOperation {
 		public new void W(OperationContext c) { GetDeleted(c); }
 	}
 
-	internal class aXC : ReportOperation {
+	internal class DesktopExecuteReportOperationBase : ReportOperation {
 		public void n(OperationContext c) { ExecuteReport(c); }
 	}
 
-	internal class aXq : PassthroughOperation {
+	internal class DesktopExecuteStoredProcedureOperationBase : PassthroughOperation {
 		public new void W(OperationContext c) { ExecuteOperation(c); }
 	}
 
-	internal class aXG : apZ {
+	internal class DesktopAddOperationBase : TableOperationBase {
 		/// <summary>
 		/// The insert: the part's QbInsertOperation on the same run.
 		/// </summary>
 		public void v(OperationContext c) { new QbInsertOperation().rz(c); }
 	}
 
-	internal class aXa {
+	internal class DesktopCloseConnectionOperationBase {
 		/// <summary>
 		/// Closing the connection: the part's QbReleaseConnectionOperation.
 		/// </summary>
 		public void t(OperationContext c) { new QbReleaseConnectionOperation().rz(c); }
 	}
 
-	internal class aXE : apZ {
+	internal class DesktopCreateReportSchemaOperationBase : TableOperationBase {
 		/// <summary>
 		/// A report's schema is the table's own (the connection's table definitions); there is nothing to write.
 		/// </summary>
@@ -101,7 +101,7 @@ namespace bao220o {
 		public string pu() { return ""; }
 	}
 
-	internal class aXI : apZ {
+	internal class DesktopTestConnectionOperationBase : TableOperationBase {
 		/// <summary>
 		/// The connection test: the host query, which reaches the service.
 		/// </summary>
@@ -119,7 +119,7 @@ namespace bao220o {
 	/// The operations the table operations run by name (qbSearch..., qbGet..., qbGetCount, qbDelete..., and the
 	/// add and update of a known entity, qbAdd&lt;Entity&gt; and qbUpdate&lt;Entity&gt;).
 	/// </summary>
-	internal class aXv {
+	internal class OperationsByName {
 		public IQbOperation c(string name) { return Find(name); }
 
 		public static IQbOperation Find(string name) {

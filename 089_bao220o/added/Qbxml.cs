@@ -18,7 +18,7 @@ namespace bao220o {
 		public static string Send(NamedValues inputs, string qbxml) {
 			Dictionary<string, string> settings = ReadSettings(inputs.dd("conn"));
 			string url;
-			if(!settings.TryGetValue("url", out url) || SM.oG(url)) {
+			if(!settings.TryGetValue("url", out url) || TextHelpers.oG(url)) {
 				throw QbErrors.n("500", "A local company file is opened through the Reckon SDK, which is not available; set the URL of a Remote Connector.", new object[0]);
 			}
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
@@ -30,7 +30,7 @@ namespace bao220o {
 				request.Timeout = Math.Min(seconds, int.MaxValue / 1000) * 1000;
 			}
 			string user;
-			if(settings.TryGetValue("user", out user) && !SM.oG(user)) {
+			if(settings.TryGetValue("user", out user) && !TextHelpers.oG(user)) {
 				string password;
 				settings.TryGetValue("password", out password);
 				request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
@@ -65,7 +65,7 @@ namespace bao220o {
 		}
 
 		private static void AddHeader(HttpWebRequest request, string name, string value) {
-			if(!SM.oG(value)) {
+			if(!TextHelpers.oG(value)) {
 				request.Headers[name] = value;
 			}
 		}
@@ -89,8 +89,8 @@ namespace bao220o {
 		/// element (a line-item query's, such as InvoiceLineRet), a row per line of each Ret instead: the Ret's other
 		/// elements and the line's under the line element's name (a Ret without lines gives none).
 		/// </summary>
-		public static List<aDS> Read(string response, string lineElement = null) {
-			List<aDS> rows = new List<aDS>();
+		public static List<ResponseValues> Read(string response, string lineElement = null) {
+			List<ResponseValues> rows = new List<ResponseValues>();
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(response);
 			foreach(XmlElement rs in document.SelectNodes("/QBXML/QBXMLMsgsRs/*")) {
@@ -98,7 +98,7 @@ namespace bao220o {
 					throw new QbException(rs.GetAttribute("statusCode"), rs.GetAttribute("statusMessage"));
 				}
 				if(rs.HasAttribute("retCount") && rs.SelectNodes("*").Count == 0) {
-					aDS count = new aDS();
+					ResponseValues count = new ResponseValues();
 					count.eV("count", rs.GetAttribute("retCount"));
 					rows.Add(count);
 				}
@@ -106,7 +106,7 @@ namespace bao220o {
 				foreach(XmlNode node in rs.ChildNodes) {
 					if(node is XmlElement && node.Name.EndsWith("Ret")) {
 						foreach(XmlElement line in Lines((XmlElement)node, lineElement)) {
-							aDS row = new aDS();
+							ResponseValues row = new ResponseValues();
 							Flatten((XmlElement)node, "", row, lineElement);
 							if(line != null) {
 								Flatten(line, line.Name.ToLowerInvariant() + "_", row);
@@ -118,7 +118,7 @@ namespace bao220o {
 					}
 				}
 				if(!hasRet && rs.SelectNodes("*").Count > 0) {
-					aDS row = new aDS();
+					ResponseValues row = new ResponseValues();
 					Flatten(rs, "", row);
 					rows.Add(row);
 				}
@@ -142,7 +142,7 @@ namespace bao220o {
 			return lines;
 		}
 
-		private static void Flatten(XmlElement element, string prefix, aDS row, string skipped = null) {
+		private static void Flatten(XmlElement element, string prefix, ResponseValues row, string skipped = null) {
 			foreach(XmlNode node in element.ChildNodes) {
 				XmlElement child = node as XmlElement;
 				if(child == null || string.Equals(child.Name, skipped, StringComparison.OrdinalIgnoreCase)) {
@@ -158,7 +158,7 @@ namespace bao220o {
 		}
 
 		public static string Envelope(string version, string body) {
-			return "<?xml version=\"1.0\" ?><?qbxml version=\"" + (SM.oG(version) ? "6.0" : version) + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + body + "</QBXMLMsgsRq></QBXML>";
+			return "<?xml version=\"1.0\" ?><?qbxml version=\"" + (TextHelpers.oG(version) ? "6.0" : version) + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\">" + body + "</QBXMLMsgsRq></QBXML>";
 		}
 
 		public static string Element(string name, string value) {
@@ -169,10 +169,10 @@ namespace bao220o {
 		/// Sends a request and writes each row of the answer as a row of the run.
 		/// </summary>
 		public static void Run(OperationContext c, string qbxml, string lineElement = null) {
-			foreach(aDS row in Read(Send(c.dd(), qbxml), lineElement)) {
+			foreach(ResponseValues row in Read(Send(c.dd(), qbxml), lineElement)) {
 				foreach(string name in row.du()) {
 					for(int i = 0; i < row.dy(name); i++) {
-						((aDS)c.dy()).rk(name, row.ew(name, i), i);
+						((ResponseValues)c.dy()).rk(name, row.ew(name, i), i);
 					}
 				}
 				c.dx();
@@ -183,7 +183,7 @@ namespace bao220o {
 	/// <summary>
 	/// Sends the request's own qbXML ("rawxml") and writes the rows of the answer.
 	/// </summary>
-	internal class TTX : IQbOperation {
+	internal class RawXmlOperation : IQbOperation {
 		public virtual void rz(OperationContext c) {
 			QbXmlChannel.Run(c, c.Oz("rawxml"));
 		}
@@ -194,14 +194,14 @@ namespace bao220o {
 	/// <summary>
 	/// The direct operation's request: the request's own qbXML as well.
 	/// </summary>
-	internal class TqH : TTX {
+	internal class DirectRequestOperation : RawXmlOperation {
 	}
 
 	/// <summary>
 	/// Releases the connection ids of a closed connection: the Remote Connector keeps no session over HTTP, so there
 	/// is nothing to send.
 	/// </summary>
-	internal class TaG : IQbOperation {
+	internal class ReleaseConnectionIdsOperation : IQbOperation {
 		public void rz(OperationContext c) { }
 		public string pu() { return ""; }
 	}
@@ -227,19 +227,19 @@ namespace bao220o {
 
 		public void rz(OperationContext c) {
 			NamedValues inputs = c.dd();
-			if(!SM.oG(inputs.dd("rawxml"))) {
+			if(!TextHelpers.oG(inputs.dd("rawxml"))) {
 				QbXmlChannel.Run(c, inputs.dd("rawxml"));
 				return;
 			}
 			if(name.StartsWith("qbSearchDeleted")) {
 				string kind = name.Equals("qbSearchDeletedTransactions") ? "Txn" : "List";
 				StringBuilder deleted = new StringBuilder("<" + kind + "DeletedQueryRq>" + QbXmlChannel.Element(kind + "DelType", inputs.dd("deltype")));
-				if(!SM.oG(inputs.dd("startmodifieddate")) || !SM.oG(inputs.dd("endmodifieddate"))) {
+				if(!TextHelpers.oG(inputs.dd("startmodifieddate")) || !TextHelpers.oG(inputs.dd("endmodifieddate"))) {
 					deleted.Append("<DeletedDateRangeFilter>");
-					if(!SM.oG(inputs.dd("startmodifieddate"))) {
+					if(!TextHelpers.oG(inputs.dd("startmodifieddate"))) {
 						deleted.Append(QbXmlChannel.Element("FromDeletedDate", inputs.dd("startmodifieddate")));
 					}
-					if(!SM.oG(inputs.dd("endmodifieddate"))) {
+					if(!TextHelpers.oG(inputs.dd("endmodifieddate"))) {
 						deleted.Append(QbXmlChannel.Element("ToDeletedDate", inputs.dd("endmodifieddate")));
 					}
 					deleted.Append("</DeletedDateRangeFilter>");
@@ -254,32 +254,32 @@ namespace bao220o {
 			StringBuilder body = new StringBuilder("<" + entity + "QueryRq" + (name.Equals("qbGetCount") ? " metaData=\"MetaDataOnly\"" : "") + ">");
 			string lineKey = inputs.dd("linekey");
 			string line = inputs.dd("objecttype") == "LineItem" && lineKey.IndexOf('_') > 0 ? lineKey.Substring(0, lineKey.IndexOf('_')) : null;
-			if(!SM.oG(inputs.dd("id"))) {
+			if(!TextHelpers.oG(inputs.dd("id"))) {
 				if(Narrowed(inputs)) {
 					throw QbErrors.n("500", "An active, paid or posting status or a detail level can not be asked for with the Id of a record.", new object[0]);
 				}
 				body.Append(QbXmlChannel.Element(IsTransaction(inputs) ? "TxnID" : "ListID", inputs.dd("id")));
-			} else if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT" && !Narrowed(inputs)) {
+			} else if(!TextHelpers.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT" && !Narrowed(inputs)) {
 				body.Append(QbXmlChannel.Element("FullName", inputs.dd("name")));
 			} else {
-				if(!SM.oG(inputs.dd("maxresults"))) {
+				if(!TextHelpers.oG(inputs.dd("maxresults"))) {
 					body.Append(QbXmlChannel.Element("MaxReturned", inputs.dd("maxresults")));
 				}
 				if(inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("ActiveStatus") == "ALL" && !IsTransaction(inputs)) {
 					body.Append(QbXmlChannel.Element("ActiveStatus", inputs.dd("ActiveStatus") == "ACTIVE" ? "ActiveOnly" : inputs.dd("ActiveStatus") == "INACTIVE" ? "InactiveOnly" : "All"));
 				}
-				if(!SM.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT") {
+				if(!TextHelpers.oG(inputs.dd("name")) && inputs.dd("namematchtype") == "EXACT") {
 					body.Append("<NameRangeFilter>" + QbXmlChannel.Element("FromName", inputs.dd("name")) + QbXmlChannel.Element("ToName", inputs.dd("name")) + "</NameRangeFilter>");
-				} else if(!SM.oG(inputs.dd("name"))) {
+				} else if(!TextHelpers.oG(inputs.dd("name"))) {
 					body.Append("<NameFilter>" + QbXmlChannel.Element("MatchCriterion", MatchCriterion(inputs.dd("namematchtype"))) + QbXmlChannel.Element("Name", inputs.dd("name")) + "</NameFilter>");
 				}
-				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("detaillevel"))) {
+				if(TransactionQuery(inputs) && !TextHelpers.oG(inputs.dd("detaillevel"))) {
 					body.Append(QbXmlChannel.Element("TransactionDetailLevelFilter", inputs.dd("detaillevel")));
 				}
-				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either") {
+				if(TransactionQuery(inputs) && !TextHelpers.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either") {
 					body.Append(QbXmlChannel.Element("TransactionPostingStatusFilter", inputs.dd("postingstatus")));
 				}
-				if(TransactionQuery(inputs) && !SM.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either") {
+				if(TransactionQuery(inputs) && !TextHelpers.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either") {
 					body.Append(QbXmlChannel.Element("TransactionPaidStatusFilter", inputs.dd("PaidStatus")));
 				} else if(inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID") {
 					body.Append(QbXmlChannel.Element("PaidStatus", inputs.dd("PaidStatus") == "PAID" ? "PaidOnly" : "NotPaidOnly"));
@@ -288,7 +288,7 @@ namespace bao220o {
 			if(line != null) {
 				body.Append(QbXmlChannel.Element("IncludeLineItems", "true"));
 			}
-			foreach(string element in SM.NH(line == null ? inputs.dd("includeretelements") : "", true)) {
+			foreach(string element in TextHelpers.NH(line == null ? inputs.dd("includeretelements") : "", true)) {
 				body.Append(QbXmlChannel.Element("IncludeRetElement", element));
 			}
 			body.Append("</" + entity + "QueryRq>");
@@ -312,8 +312,8 @@ namespace bao220o {
 		/// </summary>
 		private static bool Narrowed(NamedValues inputs) {
 			return inputs.dd("ActiveStatus") == "ACTIVE" || inputs.dd("ActiveStatus") == "INACTIVE" || inputs.dd("PaidStatus") == "PAID" || inputs.dd("PaidStatus") == "UNPAID"
-				|| TransactionQuery(inputs) && (!SM.oG(inputs.dd("detaillevel")) || !SM.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either"
-				|| !SM.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either");
+				|| TransactionQuery(inputs) && (!TextHelpers.oG(inputs.dd("detaillevel")) || !TextHelpers.oG(inputs.dd("postingstatus")) && inputs.dd("postingstatus") != "Either"
+				|| !TextHelpers.oG(inputs.dd("PaidStatus")) && inputs.dd("PaidStatus") != "ALL" && inputs.dd("PaidStatus") != "Either");
 		}
 
 		/// <summary>
@@ -380,7 +380,7 @@ namespace bao220o {
 			List<string> lines = new List<string>();
 			if(!add) {
 				string query = QbXmlChannel.Envelope(inputs.dd("qbxmlversion"), "<" + entity + "QueryRq>" + QbXmlChannel.Element(idElement, inputs.dd("id")) + (line != null ? QbXmlChannel.Element("IncludeLineItems", "true") : "") + "</" + entity + "QueryRq>");
-				List<aDS> found = QbXmlChannel.Read(QbXmlChannel.Send(inputs, query));
+				List<ResponseValues> found = QbXmlChannel.Read(QbXmlChannel.Send(inputs, query));
 				if(found.Count == 0) {
 					throw QbErrors.n("500", "The {0} {1} does not exist.", new object[] { entity, inputs.dd("id") });
 				}
@@ -441,7 +441,7 @@ namespace bao220o {
 		/// </summary>
 		private static string Value(ColumnInfo column, string value) {
 			if(column.GetDataType() == (int)System.Data.DbType.Boolean && Array.Exists(new[] { "true", "false", "1", "0" }, b => string.Equals(b, value.Trim(), StringComparison.OrdinalIgnoreCase))) {
-				return SM.dm(value, false) ? "true" : "false";
+				return TextHelpers.dm(value, false) ? "true" : "false";
 			}
 			DateTime date;
 			if((column.GetDataType() == (int)System.Data.DbType.Date || column.GetDataType() == (int)System.Data.DbType.DateTime) && DateTime.TryParseExact(value.Trim(), "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date)) {

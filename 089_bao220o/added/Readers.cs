@@ -11,12 +11,12 @@ namespace bao220o {
 	/// document element, "[j]" alone the j-th child), f counts the current element's children, G and Vo are its name and
 	/// text, Nh says whether a path exists; NQ("PreserveWhitespace=true") keeps white space.
 	/// </summary>
-	internal class EbS {
+	internal class XmlPathReader {
 		private readonly XmlDocument document = new XmlDocument();
 		private XmlElement current;
 
 		public void NQ(string setting) {
-			if(SM.dV(setting.Replace(" ", ""), "PreserveWhitespace=true")) {
+			if(TextHelpers.dV(setting.Replace(" ", ""), "PreserveWhitespace=true")) {
 				document.PreserveWhitespace = true;
 			}
 		}
@@ -52,7 +52,7 @@ namespace bao220o {
 	/// The JSON reader QbRequestBuilder reads custom fields with: d loads the text, s moves to a path ("/json/" is the root, "/json/[i]"
 	/// its i-th member), U counts the current value's members, S is the current member's name and j its value as JSON text.
 	/// </summary>
-	internal class l {
+	internal class JsonPathReader {
 		private JToken root;
 		private JToken current;
 

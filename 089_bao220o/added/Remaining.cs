@@ -718,7 +718,7 @@ namespace bao220o {
 		public virtual dynamic xm() { throw global::bao220o.ComponentLibrary.Missing(); }
 		public TFI() { }
 	}
-	internal class TGC {
+	internal class InventoryAdjustmentOperationBase {
 		public virtual dynamic A(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -729,7 +729,7 @@ namespace bao220o {
 		public virtual dynamic X(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGE {
+	internal class EmployeeOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic E(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -741,7 +741,7 @@ namespace bao220o {
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic i(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGF {
+	internal class PurchaseOrderOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic G(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -756,7 +756,7 @@ namespace bao220o {
 		public virtual dynamic j(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic o(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGG {
+	internal class CustomerOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic P(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -771,7 +771,7 @@ namespace bao220o {
 		public virtual dynamic o(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic uo(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGH {
+	internal class ReceivePaymentOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic G(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -782,7 +782,7 @@ namespace bao220o {
 		public virtual dynamic Y(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic i(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGI {
+	internal class ItemOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic D(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -795,7 +795,7 @@ namespace bao220o {
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic n(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGK {
+	internal class JournalEntryOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -806,7 +806,7 @@ namespace bao220o {
 		public virtual dynamic mr(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic t(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGS {
+	internal class EstimateOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic P(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -821,7 +821,7 @@ namespace bao220o {
 		public virtual dynamic f(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic t(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGX {
+	internal class SalesOrderOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic P(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -837,7 +837,7 @@ namespace bao220o {
 		public virtual dynamic j(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic o(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGa {
+	internal class DepositOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic G(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -849,7 +849,7 @@ namespace bao220o {
 		public virtual dynamic t(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic t(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGn {
+	internal class InvoiceOperationBase {
 		public virtual dynamic A(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -867,7 +867,7 @@ namespace bao220o {
 		public virtual dynamic o(object p0) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic t(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGr {
+	internal class PriceLevelOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic G(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -878,7 +878,7 @@ namespace bao220o {
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic j(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TGv {
+	internal class ItemReceiptOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic P(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -924,7 +924,7 @@ namespace bao220o {
 		public static dynamic o(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public static dynamic t(object p0) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TJC {
+	internal class VendorCreditOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic E(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -934,7 +934,7 @@ namespace bao220o {
 		public virtual dynamic j(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic n(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TJE {
+	internal class TimeTrackingOperationBase {
 		public virtual dynamic A(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -944,7 +944,7 @@ namespace bao220o {
 		public virtual dynamic c(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic j(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class TJG {
+	internal class SalesReceiptOperationBase {
 		public virtual dynamic A(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -979,7 +979,7 @@ namespace bao220o {
 		public virtual string Ce() { throw global::bao220o.ComponentLibrary.Missing(); }
 		public TJK() { }
 	}
-	internal class TJS {
+	internal class VendorOperationBase {
 		public virtual dynamic A(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -996,7 +996,7 @@ namespace bao220o {
 		public virtual string Ce() { throw global::bao220o.ComponentLibrary.Missing(); }
 		public TJZ() { }
 	}
-	internal class TJa {
+	internal class ChargeOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic W(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1408,7 +1408,7 @@ namespace bao220o {
 	internal class aZE {
 
 	}
-	internal class aZF {
+	internal class CreditCardChargeOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic P(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1421,7 +1421,7 @@ namespace bao220o {
 		public virtual dynamic n(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic t(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class aZH {
+	internal class CreditCardCreditOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public static dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic E(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1440,7 +1440,7 @@ namespace bao220o {
 	internal interface aZT {
 
 	}
-	internal class aZU {
+	internal class BillOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic K(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1450,7 +1450,7 @@ namespace bao220o {
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic i(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class aZW {
+	internal class BillPaymentOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic K(object p0, object p1, string p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1462,7 +1462,7 @@ namespace bao220o {
 		public virtual dynamic t(object p0, object p1, string p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic v(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class aZX {
+	internal class CreditMemoOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic E(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1479,7 +1479,7 @@ namespace bao220o {
 		public virtual dynamic f(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic i(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class aZn {
+	internal class ObjectOperationBase {
 		public virtual dynamic A(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1491,7 +1491,7 @@ namespace bao220o {
 		public virtual dynamic f(object p0) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic o(object p0, object p1, bool p2, string p3) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class aZq {
+	internal class AccountOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic D(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
@@ -1502,7 +1502,7 @@ namespace bao220o {
 		public virtual dynamic Y(object p0, string p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic Y(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }
 	}
-	internal class aZr {
+	internal class CheckOperationBase {
 		protected internal virtual int Cm() { return default(int); }
 		public virtual dynamic D(object p0, object p1, object p2) { throw global::bao220o.ComponentLibrary.Missing(); }
 		public virtual dynamic Q(object p0, object p1) { throw global::bao220o.ComponentLibrary.Missing(); }

@@ -30,7 +30,7 @@ namespace bao220o {
 		internal enum Xr { F, J, JB }
 
 		/// <summary>
-		/// The conditions of the WHERE that the request does not take (joined by AND), which the bottom layer (JMT)
+		/// The conditions of the WHERE that the request does not take (joined by AND), which the bottom layer (DesktopOperationAccess)
 		/// applies to the rows that come back.
 		/// </summary>
 		internal SqlConditionNode CriteriaNotTaken;

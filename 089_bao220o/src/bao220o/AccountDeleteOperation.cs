@@ -6,12 +6,12 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteAccount"]/remarks/remark[@target="doc"]/*' />
 	internal class AccountDeleteOperation : 
-		aZq, IQbOperation
+		AccountOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request) 
 		{
-			aZM qbfc = new aZM(request); 
+			AccountComponent qbfc = new AccountComponent(request); 
 			try
 			{
 				RunDelete(request, qbfc);
@@ -29,12 +29,12 @@ namespace bao220o{
 			return destTypes;
 		}
 
-		private void RunDelete(OperationContext request, aZM qbfc)
+		private void RunDelete(OperationContext request, AccountComponent qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
-				// An id reported as missing by SM.oG stops the request before any call is made to
+				// An id reported as missing by TextHelpers.oG stops the request before any call is made to
 				// the accounting software.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Account"); 
 			}

@@ -4,7 +4,7 @@ namespace bao220o{
 	/// <summary>
 	/// Deletes existing Bill in the target datastore.
 	/// </summary>
-	internal class BillDeleteOperation : aZU, IQbOperation
+	internal class BillDeleteOperation : BillOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
@@ -30,7 +30,7 @@ namespace bao220o{
 		private void RunDelete(OperationContext request, TJK qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// A bill id is required. Without one, nothing is queried or deleted.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Bill"); 

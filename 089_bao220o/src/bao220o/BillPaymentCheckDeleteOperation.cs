@@ -6,7 +6,7 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteBillPaymentCheck"]/remarks/remark[@target="doc"]/*' />
 	internal class BillPaymentCheckDeleteOperation : 
-		aZW, IQbOperation
+		BillPaymentOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
@@ -35,7 +35,7 @@ namespace bao220o{
 			// and that value alone decides which bill-payment variant is handled.
 			qbfc.lM(0); 
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// The message says BillPayment for both the check and the credit-card variants.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "BillPayment"); 

@@ -6,7 +6,7 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteBillPaymentCreditCard"]/remarks/remark[@target="doc"]/*' />
 	internal class BillPaymentCreditCardDeleteOperation : 
-		aZW, IQbOperation
+		BillPaymentOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
@@ -35,7 +35,7 @@ namespace bao220o{
 			// before the lookup.
 			qbfc.lM(1); 
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// The missing-id message is the same as the check variant's, BillPayment.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "BillPayment"); 

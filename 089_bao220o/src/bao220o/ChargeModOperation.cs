@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class ChargeModOperation:TJa,IQbOperation
+    class ChargeModOperation:ChargeOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -28,12 +28,12 @@ namespace bao220o
         private void UpdateStatementCharge(OperationContext context, Tqb charge)
         {
             string id = context.Oz("id");
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 charge.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "StatementCharge");
 
             this.D(context, "ChargeQuery", null);

@@ -6,7 +6,7 @@ namespace bao220o
     /// Prepares an "add" request for a record: either writes it out locally with its follow-up
     /// steps, or submits it as a full request, depending on the "writetofile" setting.
     /// </summary>
-    internal class CheckAddOperation : aZr, IQbOperation
+    internal class CheckAddOperation : CheckOperationBase, IQbOperation
     {
 
         public void rz(OperationContext dataRow)
@@ -35,7 +35,7 @@ namespace bao220o
             c(dataRow, oAuthConnection);
             D(dataRow, "CheckAdd", (string)null);
 
-            if (SM.oG(dataRow.Oz("writetofile")))
+            if (TextHelpers.oG(dataRow.Oz("writetofile")))
             {
                 try
                 {

@@ -6,7 +6,7 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteCheck"]/remarks/remark[@target="doc"]/*' />
 	internal class CheckDeleteOperation : 
-		aZr, IQbOperation
+		CheckOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
@@ -32,9 +32,9 @@ namespace bao220o{
 		private void RunDelete(OperationContext request, TJZ qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
-				// The id is required. When SM.oG reports it as missing, the request stops here.
+				// The id is required. When TextHelpers.oG reports it as missing, the request stops here.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Check"); 
 			}
 			D(request, "CheckQuery", null);

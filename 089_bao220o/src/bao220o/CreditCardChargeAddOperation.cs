@@ -3,7 +3,7 @@ using System;
 using bao220o;
 
 namespace bao220o {
-    class CreditCardChargeAddOperation : aZF, IQbOperation {
+    class CreditCardChargeAddOperation : CreditCardChargeOperationBase, IQbOperation {
 
         public void rz(OperationContext context) {
             TJH request = new TJH(context);
@@ -24,7 +24,7 @@ namespace bao220o {
         private void Execute(OperationContext context, TJH request) {
             b(context, request);
             D(context, "CreditCardChargeAdd", null);
-            bool sendRequest = !SM.oG(context.Oz("writetofile"));
+            bool sendRequest = !TextHelpers.oG(context.Oz("writetofile"));
             // Only this branch calls n and then t and P.
             if (!sendRequest) {
                 try {

@@ -6,7 +6,7 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteCreditCardCharge"]/remarks/remark[@target="doc"]/*' />
 	internal class CreditCardChargeDeleteOperation : 
-		aZF, IQbOperation
+		CreditCardChargeOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request) 
@@ -32,7 +32,7 @@ namespace bao220o{
 		private void RunDelete(OperationContext request, TJH qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// A credit card charge id is required. When it is missing, nothing is sent.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "CreditCardCharge"); 

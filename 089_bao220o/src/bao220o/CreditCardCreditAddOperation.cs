@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-	internal class CreditCardCreditAddOperation : aZH, IQbOperation
+	internal class CreditCardCreditAddOperation : CreditCardCreditOperationBase, IQbOperation
 	{
 		public CreditCardCreditAddOperation()
 		{
@@ -37,10 +37,10 @@ namespace bao220o
 		private void Run(OperationContext context, TaM request)
 		{
 			this.Y(context, request);
-			aZH.D(context, "CreditCardCreditAdd", null);
-			// Only when SM.oG accepts the "writetofile" setting does the request go through S and
+			CreditCardCreditOperationBase.D(context, "CreditCardCreditAdd", null);
+			// Only when TextHelpers.oG accepts the "writetofile" setting does the request go through S and
 			// the reply handling.
-			if (SM.oG(context.Oz("writetofile")))
+			if (TextHelpers.oG(context.Oz("writetofile")))
 			{
 				try
 				{
@@ -56,11 +56,11 @@ namespace bao220o
 				finally
 				{
 					// In a finally block, so D receives request.CN() even when S throws.
-					aZH.D(context, null, request.CN());
+					CreditCardCreditOperationBase.D(context, null, request.CN());
 				}
 				this.Y(context, "CreditCardCreditAdd", null);
 				this.l(context, request);
-				aZH.K(context, request);
+				CreditCardCreditOperationBase.K(context, request);
 				return;
 			}
 			// Otherwise the request is marked FullRequest=True before CN() goes to XJ.

@@ -2,7 +2,7 @@ using bao220o;
 using System;
 namespace bao220o
 {
-	internal class CreditMemoAddOperation : aZX, IQbOperation
+	internal class CreditMemoAddOperation : CreditMemoOperationBase, IQbOperation
 	{
 		public void rz(OperationContext context)
 		{
@@ -29,19 +29,19 @@ namespace bao220o
 		/// </summary>
 		private void WriteCreditMemo(OperationContext context, Tan request)
 		{
-			TaU customerQuery = new TaU(context);
+			CustomerQuery customerQuery = new CustomerQuery(context);
 			string customerName = context.Oz("customername");
 			string customerId = context.Oz("customerid");
 			// Fails only when both the name and the ID are empty; if both are given, the name wins
 			// and the ID is ignored.
-			if (SM.oG(customerName) && SM.oG(customerId))
+			if (TextHelpers.oG(customerName) && TextHelpers.oG(customerId))
 			{
 				throw QbErrors.n("500", "Customer name or id is missing.");
 			}
 			D(context, "CustomerQuery", null);
 			try
 			{
-				if (!SM.oG(customerName))
+				if (!TextHelpers.oG(customerName))
 				{
 					f(context, customerQuery, customerName);
 					request.K(customerName);
@@ -70,7 +70,7 @@ namespace bao220o
 			D(context, "CreditMemoAdd", null);
 			// An empty "writetofile" sends the memo and reads the result back; any other value
 			// writes out the full request instead.
-			if (SM.oG(context.Oz("writetofile")))
+			if (TextHelpers.oG(context.Oz("writetofile")))
 			{
 				try
 				{

@@ -6,12 +6,12 @@ namespace bao220o
 	/// Delete existing Customer in the target datastore.
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteCustomer"]/remarks/remark[@target="doc"]/*' />
-	internal class CustomerDeleteOperation : TGG, IQbOperation
+	internal class CustomerDeleteOperation : CustomerOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
 		{
-			TaU qbfc = new TaU(request); 
+			CustomerQuery qbfc = new CustomerQuery(request); 
 			try
 			{
 				RunDelete(request, qbfc);
@@ -29,10 +29,10 @@ namespace bao220o
 			return destTypes;
 		}
 
-		private void RunDelete(OperationContext request, TaU qbfc)
+		private void RunDelete(OperationContext request, CustomerQuery qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// A customer id is required before any request is made.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Customer"); 

@@ -7,7 +7,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class DeleteOperation : apZ, IQbOperation, IRowReceiver
+  internal class DeleteOperation : TableOperationBase, IQbOperation, IRowReceiver
   {
     public virtual void rz(OperationContext c)
     {
@@ -30,11 +30,11 @@ namespace bao220o
       QbRequestBuilder context = G(c);
       context.v(cor.GetDelete());
       string id = context.b();
-      if (SM.oG(id))
+      if (TextHelpers.oG(id))
       {
         throw QbErrors.n("500", "The Id must be specified to perform a delete.", new object[]{});
       }
-      if (!Wn.Names(c, cor.GetStatement(), id))
+      if (!SchemaHelpers.Names(c, cor.GetStatement(), id))
       {
         v(0);
         return;
@@ -63,11 +63,11 @@ namespace bao220o
         query = "qbUpdate" + n;
         Y(id);
         W(N, "DELETE");
-        ColumnInfo[] columnInfo = Wn.W(c, cor.GetStatement().GetTableName());
+        ColumnInfo[] columnInfo = SchemaHelpers.W(c, cor.GetStatement().GetTableName());
         N.eV("includeretelements", "EditSequence," + columnInfo[0].GetExtraInfo("other:selectcolumnname"));
       }
 
-      if (SM.oG(query))
+      if (TextHelpers.oG(query))
       {
         throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
       }
@@ -87,7 +87,7 @@ namespace bao220o
 
     public void py(NamedValues d)
     {
-      aqo reader = ((aDS)d).c();
+      ResponseColumns reader = ((ResponseValues)d).c();
       con.Add(reader);
     }
 

@@ -4,7 +4,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class DirectOperation : apZ, IQbOperation
+  internal class DirectOperation : TableOperationBase, IQbOperation
   {
     public void rz(OperationContext c)
     {
@@ -15,7 +15,7 @@ namespace bao220o
 
     public void Execute(OperationContext c)
     {
-      c.Ng((IQbOperation)new TqH(), N);
+      c.Ng(new DirectRequestOperation(), N);
     }
 
     public string pu()

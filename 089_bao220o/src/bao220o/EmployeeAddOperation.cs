@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    internal class EmployeeAddOperation : TGE, IQbOperation
+    internal class EmployeeAddOperation : EmployeeOperationBase, IQbOperation
     {
         public void rz(OperationContext request)
         {
@@ -31,7 +31,7 @@ namespace bao220o
             // silently.
             checked
             {
-                bool missing = !SM.oG(request.Oz("name"));
+                bool missing = !TextHelpers.oG(request.Oz("name"));
                 if (!missing)
                 {
                     // Thrown before G or D runs, so no request is built or sent for this input.
@@ -40,7 +40,7 @@ namespace bao220o
 
                 base.G(request, command);
                 D(request, "EmployeeAdd", (string)null);
-                missing = !SM.oG(request.Oz("writetofile"));
+                missing = !TextHelpers.oG(request.Oz("writetofile"));
                 if (!missing)
                 {
                     try

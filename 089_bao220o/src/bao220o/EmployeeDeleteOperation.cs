@@ -6,7 +6,7 @@
 		/// Delete existing Employee in the target datastore.
 		/// </summary>
 		/// /// <include file="include.xml" path='docs/class[@name="DeleteEmployee"]/remarks/remark[@target="doc"]/*' />
-		internal class EmployeeDeleteOperation : TGE, IQbOperation
+		internal class EmployeeDeleteOperation : EmployeeOperationBase, IQbOperation
 		{
 			/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 			public void rz(OperationContext request)
@@ -32,7 +32,7 @@
 	private void RunDelete(OperationContext request, TTF qbfc)
 			{
 				string idVal = request.Oz("id");
-				if (SM.oG(idVal)) 
+				if (TextHelpers.oG(idVal)) 
 				{
 					// An employee id is required before any call is made.
 					throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Employee"); 

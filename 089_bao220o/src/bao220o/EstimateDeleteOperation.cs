@@ -6,7 +6,7 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteEstimate"]/remarks/remark[@target="doc"]/*' />
 	internal class EstimateDeleteOperation : 
-		TGS, IQbOperation
+		EstimateOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
@@ -32,7 +32,7 @@ namespace bao220o{
 		private void RunDelete(OperationContext request, TTp qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// An estimate id is required. When it is missing, nothing is queried.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Estimate"); 

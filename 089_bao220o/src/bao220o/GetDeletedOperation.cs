@@ -6,7 +6,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class GetDeletedOperation : apZ, IQbOperation, IRowReceiver
+  internal class GetDeletedOperation : TableOperationBase, IQbOperation, IRowReceiver
   {
     public virtual void rz(OperationContext c)
     {
@@ -54,12 +54,12 @@ namespace bao220o
         }
       }
 
-      if (!SM.oG(c.Oz("rows@next")))
+      if (!TextHelpers.oG(c.Oz("rows@next")))
       {
         GetDeletedLineItems(c, matchCriteria);
         return;
       }
-      if (SM.oG(query))
+      if (TextHelpers.oG(query))
       {
         throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
       }
@@ -72,18 +72,18 @@ namespace bao220o
         string deletedId = "";
         if (query.Equals("qbSearchDeletedEntities"))
         {
-          if (!SM.oG(row.dd("listid")))
+          if (!TextHelpers.oG(row.dd("listid")))
           {
             deletedId = row.dd("listid");
           }
         }
-        else if (query.Equals("qbSearchDeletedTransactions") && !SM.oG(row.dd("txnid")))
+        else if (query.Equals("qbSearchDeletedTransactions") && !TextHelpers.oG(row.dd("txnid")))
         {
           deletedId = row.dd("txnid");
         }
         if (coo.Equals("LineItem"))
         {
-          string parentKey = apZ.K(n);
+          string parentKey = TableOperationBase.K(n);
           c.Ny("deleteby", parentKey + "Id");
           c.Ny(parentKey + "Id", deletedId);
         }
@@ -102,7 +102,7 @@ namespace bao220o
     private void GetDeletedLineItems(OperationContext c, string objectType)
     {
       NamedValues parameters = c.dg();
-      SM.tF(c.dd(), parameters, false);
+      TextHelpers.tF(c.dd(), parameters, false);
       parameters.eV("objecttype", objectType);
       parameters.dg("outputitem");
       SelectOperation operation = new SelectOperation();
@@ -111,10 +111,10 @@ namespace bao220o
       for (int index = 0; index < con.h(); index++)
       {
         NamedValues row = (NamedValues)con.i(index);
-        string parentKey = apZ.K(n);
+        string parentKey = TableOperationBase.K(n);
         c.Ny("deleteby", parentKey + "Id");
         c.Ny(parentKey + "Id", row.dd("id"));
-        if (!SM.oG(row.dd("rows@next")))
+        if (!TextHelpers.oG(row.dd("rows@next")))
         {
           c.Ny("rows@next", row.dd("rows@next"));
         }

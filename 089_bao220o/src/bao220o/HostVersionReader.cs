@@ -8,7 +8,7 @@ namespace bao220o
 {
   internal class HostVersionReader : IRowReceiver
   {
-    private aUM results = new aUM();
+    private ObjectList results = new ObjectList();
 
     public HostVersionReader()
     {
@@ -24,7 +24,7 @@ namespace bao220o
       d.eV("rawxml", "<?xml version=\"1.0\" ?><?qbxml version=\"6.0\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><HostQueryRq/></QBXMLMsgsRq></QBXML>");
       d.eV("objecttype", "List");
       d.eV("objectname", "Host");
-      IQbOperation operation = new TTX();
+      IQbOperation operation = new RawXmlOperation();
       c.kI(operation, d, this);
       d.eV("rawxml", rawXml);
       d.eV("objecttype", objectType);

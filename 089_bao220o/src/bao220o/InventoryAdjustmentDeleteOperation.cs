@@ -7,7 +7,7 @@
 		/// </summary>
 		/// /// <include file="include.xml" path='docs/class[@name="DeleteInventoryAdjustment"]/remarks/remark[@target="doc"]/*' />
 		internal class InventoryAdjustmentDeleteOperation : 
-			TGC, IQbOperation
+			InventoryAdjustmentOperationBase, IQbOperation
 		{
 			/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 			public void rz(OperationContext request)
@@ -33,7 +33,7 @@
 			private void RunDelete(OperationContext request, TJI qbfc)
 			{
 				string idVal = request.Oz("id");
-				if (SM.oG(idVal)) 
+				if (TextHelpers.oG(idVal)) 
 				{
 					// An inventory adjustment id is required before any request is made.
 					throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "InventoryAdjustment"); 

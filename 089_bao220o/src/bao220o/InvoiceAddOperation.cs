@@ -3,7 +3,7 @@ using System;
 namespace bao220o
 {
 	
-	internal class InvoiceAddOperation : TGn, IQbOperation
+	internal class InvoiceAddOperation : InvoiceOperationBase, IQbOperation
 	{
 		public void rz(OperationContext context)
 		{
@@ -27,7 +27,7 @@ namespace bao220o
 
 		private void ProcessInvoice(OperationContext context, TYC request)
 		{
-			TaU customerQuery = new TaU(context);
+			CustomerQuery customerQuery = new CustomerQuery(context);
 			string customerName = context.Oz("customername");
 			string customerId = context.Oz("customerid");
 			// At least one of name or id must be present; when both are given, the name wins.
@@ -65,7 +65,7 @@ namespace bao220o
 			// finish first.
 			request.j(this.P(context, "billing", customerQuery.Q()));
 			request.nB(this.P(context, "shipping", customerQuery.Uk()));
-			check = SM.oG(context.Oz("template"));
+			check = TextHelpers.oG(context.Oz("template"));
 			if (!check)
 			{
 				request.nf(context.Oz("template"));
@@ -73,7 +73,7 @@ namespace bao220o
 			this.l(context, request);
 			this.U(context, request);
 			System.Globalization.CultureInfo cultureInfo = System.Globalization.CultureInfo.CurrentCulture;
-			check = SM.oG(context.Oz("rcculture"));
+			check = TextHelpers.oG(context.Oz("rcculture"));
 			if (!check)
 			{
 				// An "rcculture" value overrides the current culture for the result.
@@ -82,7 +82,7 @@ namespace bao220o
 			this.D(context, "InvoiceAdd", (string)null);
 			// The invoice is submitted only when "writetofile" is empty; any value skips
 			// submission and only the full request is returned.
-			check = !SM.oG(context.Oz("writetofile"));
+			check = !TextHelpers.oG(context.Oz("writetofile"));
 			if (!check)
 			{
 				try

@@ -3,7 +3,7 @@ using EvdeFen.Drivers.Qb.QBFC8Lib;
 using ns0;
 namespace bao220o;
 
-internal class ItemAddOperation : TGI, IQbOperation
+internal class ItemAddOperation : ItemOperationBase, IQbOperation
 {
 	public void rz(OperationContext request)
 	{
@@ -30,14 +30,14 @@ internal class ItemAddOperation : TGI, IQbOperation
 	private void ExecuteItemAdd(OperationContext request, TYD builder)
 	{
 		// An empty name rejects the request before anything is built or sent.
-		if (SM.oG(request.Oz("name")))
+		if (TextHelpers.oG(request.Oz("name")))
 			throw QbErrors.n("500", "Item name is missing.");
 
 		Q(request, builder);
 
 		D(request, "ItemAdd", (string)null);
 
-		if (SM.oG(request.Oz("writetofile")))
+		if (TextHelpers.oG(request.Oz("writetofile")))
 		{
 			try
 			{

@@ -6,7 +6,7 @@ namespace bao220o{
 	/// </summary>
 	/// /// <include file="include.xml" path='docs/class[@name="DeleteItem"]/remarks/remark[@target="doc"]/*' />
 	internal class ItemDeleteOperation : 
-		TGI, IQbOperation
+		ItemOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request)
@@ -32,7 +32,7 @@ namespace bao220o{
 		private void RunDelete(OperationContext request, TYD qbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				// An item id is required before any call is made.
 				throw QbErrors.n("500","Please enter the ID of the {0} you want to delete.", "Item"); 

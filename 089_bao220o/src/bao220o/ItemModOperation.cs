@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class ItemModOperation:TGI,IQbOperation
+    class ItemModOperation:ItemOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -36,13 +36,13 @@ namespace bao220o
         {
             string includeRetElements = context.Oz("includeretelements");
 
-            if (!SM.oG(includeRetElements))
+            if (!TextHelpers.oG(includeRetElements))
             {
                 item.CB("IncludeRetElements=" + context.Oz("includeretelements") + ",IncomeAccountRef,ExpenseAccount,SalesOrPurchase,SalesAndPurchase");
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "Item");
 
             this.D(context, "ItemQuery", null);

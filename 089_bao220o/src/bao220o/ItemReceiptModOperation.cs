@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class ItemReceiptModOperation:TGv,IQbOperation
+    class ItemReceiptModOperation:ItemReceiptOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -34,13 +34,13 @@ namespace bao220o
 
         private void UpdateItemReceipt(OperationContext context, TYv receipt)
         {
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 receipt.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "ItemReceipt");
 
             this.D(context, "ItemReceiptQuery", null);

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class JournalEntryModOperation:TGK,IQbOperation
+    class JournalEntryModOperation:JournalEntryOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -34,13 +34,13 @@ namespace bao220o
 
         private void UpdateJournalEntry(OperationContext context, TYo entry)
         {
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 entry.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "JournalEntry");
 
             this.D(context, "JournalEntryQuery", null);

@@ -6,9 +6,9 @@ internal partial class NestedStringTable
 	/// <summary>
 	/// Static, so every instance reads and writes this one table.
 	/// </summary>
-	private static JZM<string, JZM<string, string>> sharedTables;
+	private static TypedMap<string, TypedMap<string, string>> sharedTables;
 	
-	private JZM<string, string> entries = new JZM<string, string>();
+	private TypedMap<string, string> entries = new TypedMap<string, string>();
 	
 	/// <summary>
 	/// Private, so instances come only from inside this class.

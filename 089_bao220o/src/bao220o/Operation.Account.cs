@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Account : aZn, IQbOperation
+    class Operation_Account : ObjectOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
@@ -36,7 +36,7 @@ namespace bao220o
                 throw QbErrors.n("500", "The id must be specified.", new object[0]);
             }
             D(d, e.Q() + "Query", (string)null);
-            r = SM.oG(d.Oz("includeretelements"));
+            r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));

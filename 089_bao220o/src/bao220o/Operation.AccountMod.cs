@@ -2,11 +2,11 @@ using System;
 
 namespace bao220o
 {
-    class Operation_AccountMod : aZq, IQbOperation
+    class Operation_AccountMod : AccountOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
-            aZM account = new aZM(d);
+            AccountComponent account = new AccountComponent(d);
             try
             {
                 string c = d.Oz("");
@@ -31,16 +31,16 @@ namespace bao220o
         }
 
 
-        private void M(OperationContext d, aZM e)
+        private void M(OperationContext d, AccountComponent e)
         {
-            bool r = SM.oG(d.Oz("includeretelements"));
+            bool r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));
             }
             string j;
             j = d.Oz("id");
-            r = !SM.oG(j);
+            r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";

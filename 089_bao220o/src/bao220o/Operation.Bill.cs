@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Bill : aZU, IQbOperation
+    class Operation_Bill : BillOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
@@ -32,7 +32,7 @@ namespace bao220o
         private void Y(OperationContext d, TJK e)
         {
             string j = d.Oz("id");
-            bool r = !SM.oG(j);
+            bool r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -41,7 +41,7 @@ namespace bao220o
                 s[0] = "Bill";
                 throw QbErrors.n(u, w, s);
             }
-            r = SM.oG(d.Oz("includeretelements"));
+            r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));

@@ -1,6 +1,6 @@
 namespace bao220o
 {
-    class Operation_BillPaymentCreditCardMod : aZW, IQbOperation
+    class Operation_BillPaymentCreditCardMod : BillPaymentOperationBase, IQbOperation
     {
         public string pu()
         {
@@ -34,7 +34,7 @@ namespace bao220o
         {
             string j = d.Oz("id");
             System.Exception m;
-            bool r = !SM.oG(j);
+            bool r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -43,7 +43,7 @@ namespace bao220o
                 s[0] = "BillPayment";
                 throw QbErrors.n(u, w, s);
             }
-            r = SM.oG(d.Oz("includeretelements"));
+            r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));

@@ -1,6 +1,6 @@
 namespace bao220o
 {
-    class Operation_BillPaymentMod : aZW, IQbOperation
+    class Operation_BillPaymentMod : BillPaymentOperationBase, IQbOperation
     {
         public string pu()
         {
@@ -36,12 +36,12 @@ namespace bao220o
             Xd(c, 6d);
             billPCheckMod.lM(0);
             string str3 = xParams.Oz("id");
-            if (SM.oG(str3))
+            if (TextHelpers.oG(str3))
             {
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", new object[] { "BillPayment" });
             }
             this.D(xParams, "BillPaymentCheckQuery", (string)null);
-            if (!SM.oG(xParams.Oz("includeretelements")))
+            if (!TextHelpers.oG(xParams.Oz("includeretelements")))
             {
                 billPCheckMod.CB("IncludeRetElements=" + xParams.Oz("includeretelements"));
             }

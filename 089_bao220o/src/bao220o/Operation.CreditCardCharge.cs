@@ -3,7 +3,7 @@ using bao220o;
 
 namespace bao220o
 {
-    class Operation_CreditCardCharge : aZF,IQbOperation
+    class Operation_CreditCardCharge : CreditCardChargeOperationBase,IQbOperation
     {
         //----------------------------------------------------------------------
         // Operation_CreditCardCharge::rz
@@ -40,10 +40,10 @@ namespace bao220o
         //----------------------------------------------------------------------
         private void K(OperationContext pE, TJH cE)  {
             string pU = pE.Oz("id");
-            if (SM.oG(pU)) {
+            if (TextHelpers.oG(pU)) {
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", new object[] { "CreditCardCharge" });
             }
-            if (!SM.oG(pE.Oz("includeretelements"))) {
+            if (!TextHelpers.oG(pE.Oz("includeretelements"))) {
                 cE.CB("IncludeRetElements=" + pE.Oz("includeretelements"));
             }
             

@@ -2,11 +2,11 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Customer : TGG, IQbOperation
+    class Operation_Customer : CustomerOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
-            TaU customer = new TaU(d);
+            CustomerQuery customer = new CustomerQuery(d);
             try
             {
                 c(d, customer);
@@ -23,11 +23,11 @@ namespace bao220o
         }
 
 
-        private void c(OperationContext d, TaU customer)
+        private void c(OperationContext d, CustomerQuery customer)
         {
             string j;
             j = d.Oz("id");
-            bool r = !SM.oG(j);
+            bool r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -36,7 +36,7 @@ namespace bao220o
                 s[0] = "Customer";
                 throw QbErrors.n(u, w, s);
             }
-            r = SM.oG(d.Oz("includeretelements"));
+            r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 customer.CB("IncludeRetElements=" + d.Oz("includeretelements"));

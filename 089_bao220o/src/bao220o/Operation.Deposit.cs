@@ -3,7 +3,7 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Deposit : TGa, IQbOperation
+    class Operation_Deposit : DepositOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
@@ -30,7 +30,7 @@ namespace bao220o
         {
             string j = d.Oz("id");
             System.Exception m;
-            bool r = !SM.oG(j);
+            bool r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -39,7 +39,7 @@ namespace bao220o
                 s[0] = "Deposit";
                 throw QbErrors.n(u, w, s);
             }
-            r = SM.oG(d.Oz("includeretelements"));
+            r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));

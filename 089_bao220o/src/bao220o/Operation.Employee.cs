@@ -3,7 +3,7 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Employee : TGE, IQbOperation
+    class Operation_Employee : EmployeeOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
@@ -29,7 +29,7 @@ namespace bao220o
             string j;
             j = d.Oz("id");
             System.Exception m;
-            bool r = !SM.oG(j);
+            bool r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -38,7 +38,7 @@ namespace bao220o
                 s[0] = "Employee";
                 throw QbErrors.n(u, w, s);
             }
-            r = SM.oG(d.Oz("includeretelements"));
+            r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));

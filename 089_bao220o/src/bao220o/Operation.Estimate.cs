@@ -3,7 +3,7 @@ using System;
 
 namespace bao220o
 {
-    class Operation_Estimate : TGS, IQbOperation
+    class Operation_Estimate : EstimateOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
@@ -26,16 +26,16 @@ namespace bao220o
 
         private void G(OperationContext d, TTp n)
         {
-            TaU customer = new TaU(d);
+            CustomerQuery customer = new CustomerQuery(d);
             string j = d.Oz("id");
 
-            bool r = SM.oG(d.Oz("includeretelements"));
+            bool r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 n.CB("IncludeRetElements=" + d.Oz("includeretelements"));
             }
 
-            r = !SM.oG(j);
+            r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -67,7 +67,7 @@ namespace bao220o
             string item = d.Oz("customername");
             string item2 = d.Oz("customerid");
 
-            r = SM.oG(item) && SM.oG(item2);
+            r = TextHelpers.oG(item) && TextHelpers.oG(item2);
             string str9;
             string str10;
             if (!r)
@@ -76,7 +76,7 @@ namespace bao220o
                 try
                 {
 
-                    r = SM.oG(item);
+                    r = TextHelpers.oG(item);
                     if (!r)
                     {
                         f(d, customer,item);
@@ -115,7 +115,7 @@ namespace bao220o
                 "CA3.0") && !n.Q().Equals("UK2.0") && !
                 n.Q().Equals("UK3.0") && !n.Q().Equals(
                 "OZ2.0") && !n.Q().Equals("AU3.0") && !(
-                SM.u(n.Q(), 8d, System.Globalization.
+                TextHelpers.u(n.Q(), 8d, System.Globalization.
                 CultureInfo.InvariantCulture) < 7d);
             if (!r)
             {

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class Operation_InventoryAdjustment : TGC, IQbOperation
+    class Operation_InventoryAdjustment : InventoryAdjustmentOperationBase, IQbOperation
     {
         public void rz(OperationContext d)
         {
@@ -25,12 +25,12 @@ namespace bao220o
         private void D(OperationContext d, TJI inventoryAdjustment)
         {
             string j = d.Oz("id");
-            bool r = SM.oG(d.Oz("includeretelements"));
+            bool r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 inventoryAdjustment.CB("IncludeRetElements=" + d.Oz("includeretelements"));
             }
-            r = !SM.oG(j);
+            r = !TextHelpers.oG(j);
             System.Exception m;
             if (!r)
             {

@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace bao220o
 {
-    class Operation_Invoice : TGn, IQbOperation
+    class Operation_Invoice : InvoiceOperationBase, IQbOperation
     {
         public void rz(OperationContext e)
         {
@@ -32,14 +32,14 @@ namespace bao220o
 
         private void K(OperationContext d, TYC e)
         {
-            TaU customer = new TaU(d);
+            CustomerQuery customer = new CustomerQuery(d);
             string j = d.Oz("id");
-            bool r = SM.oG(d.Oz("includeretelements"));
+            bool r = TextHelpers.oG(d.Oz("includeretelements"));
             if (!r)
             {
                 e.CB("IncludeRetElements=" + d.Oz("includeretelements"));
             }
-            r = !SM.oG(j);
+            r = !TextHelpers.oG(j);
             if (!r)
             {
                 string u = "500";
@@ -70,7 +70,7 @@ namespace bao220o
             
             string item = d.Oz("customername");
             string item2 = d.Oz("customerid");
-            r = SM.oG(item) && SM.oG(item2);
+            r = TextHelpers.oG(item) && TextHelpers.oG(item2);
             string str11;
             string str12;
             if (!r)
@@ -78,7 +78,7 @@ namespace bao220o
                 this.D(d, "CustomerQuery", (string)null);                
                 try
                 {
-                    r = SM.oG(item);
+                    r = TextHelpers.oG(item);
                     if (!r)
                     {
                         f(d, customer, item);
@@ -109,14 +109,14 @@ namespace bao220o
                 str12 = e.rW();
             }
             //R2.9 if the template has been assigned
-            r = SM.oG(d.Oz("template"));
+            r = TextHelpers.oG(d.Oz("template"));
             if (!r)
             {
                 e.nf(d.Oz("template"));
             }
 
             CultureInfo pI = CultureInfo.CurrentCulture;
-            r = SM.oG(d.Oz("rcculture"));
+            r = TextHelpers.oG(d.Oz("rcculture"));
             if (!r)
             {
                 pI = aZC.E(d.Oz("rcculture"));

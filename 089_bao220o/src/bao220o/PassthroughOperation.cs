@@ -5,7 +5,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class PassthroughOperation : apZ, IQbOperation
+  internal class PassthroughOperation : TableOperationBase, IQbOperation
   {
     public virtual void rz(OperationContext c)
     {

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class PriceLevelModOperation:TGr,IQbOperation
+    class PriceLevelModOperation:PriceLevelOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -37,13 +37,13 @@ namespace bao220o
 
         private void UpdatePriceLevel(OperationContext context, TYX priceLevel)
         {
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 priceLevel.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "PriceLevel");
 
             this.D(context, "PriceLevelQuery", null);

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class PurchaseOrderModOperation:TGF,IQbOperation
+    class PurchaseOrderModOperation:PurchaseOrderOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -27,15 +27,15 @@ namespace bao220o
 
         private void UpdatePurchaseOrder(OperationContext context, TSJ order)
         {
-            TDT vendor = new TDT(context);
+            VendorComponent vendor = new VendorComponent(context);
 
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 order.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "PurchaseOrder");
 
             this.D(context, "PurchaseOrderQuery", null);
@@ -66,13 +66,13 @@ namespace bao220o
 
             string vendorId = context.Oz("vendorid");
             string vendorName = context.Oz("vendorname");
-            if (!SM.oG(vendorName) || !SM.oG(vendorId))
+            if (!TextHelpers.oG(vendorName) || !TextHelpers.oG(vendorId))
             {
                 this.D(context, "VendorQuery", null);
 
                 try
                 {
-                    if (!SM.oG(vendorName))
+                    if (!TextHelpers.oG(vendorName))
                     {
                         this.OA(context, vendor, vendorName);
                         order.Wp(vendorName);

@@ -6,9 +6,9 @@ namespace bao220o {
     class QbCollectionInfo {
         public String CollectionName = "";
         public String OutputColumn = "";
-        public aUW ColumnMap = new aUW();
-        public ava RowXml = new ava();
-        public ava RowsXml = new ava();
+        public ObjectMap ColumnMap = new ObjectMap();
+        public TextBuilder RowXml = new TextBuilder();
+        public TextBuilder RowsXml = new TextBuilder();
         public String Key = "";
         public QbCollectionInfo() {
         }

@@ -35,7 +35,7 @@ namespace bao220o {
                 s = "qbAdd";
                 info.c(true);
 
-                if (!SM.oG(this.inputs.dd("listtype"))) {
+                if (!TextHelpers.oG(this.inputs.dd("listtype"))) {
                     this.inputs.eV("objecttype", this.inputs.dd("listtype"));
                 }
                 else if (this.objectType.Equals("List"))
@@ -50,15 +50,15 @@ namespace bao220o {
 
                 //get the column value for the parent id, if it exists
                 string str = QbOperationBase.GetShortName(this.entityName);//CCCharge or BillPayment
-                string s2 = Wn.Z(this.parser.GetStatement().GetColumns(), str + "id");
+                string s2 = SchemaHelpers.Z(this.parser.GetStatement().GetColumns(), str + "id");
 
-                if (!SM.oG(s2)) {
+                if (!TextHelpers.oG(s2)) {
                     s = "qbUpdate" + this.entityName;
                     this.inputs.eV("id", s2);
                 }
             }
 
-            if (SM.oG(s))
+            if (TextHelpers.oG(s))
                 throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
 
             this.responses.Clear();
@@ -78,15 +78,15 @@ namespace bao220o {
                     dataReader = vt.E(new SqlTable(tableName));
                 }
                 catch (Exception exc) {
-                    throw new YK(avp.f(exc));
+                    throw new YK(ErrorInfo.f(exc));
                 }
 
                 if (dataReader != null && dataReader.pe() > 0) {
-                    aUW hashtable = new aUW();
+                    ObjectMap hashtable = new ObjectMap();
                     Wb selectStatementColumnInfos =  new Wb(dataReader, this.parser.GetInsert().GetSelect().GetColumns(), this.parser.GetInsert().GetColumns(), this.parser.GetInsert().GetTable(), (IDataConnection)this.connection);
 
                     while (dataReader.pB()) {
-                        if (SM.dV(this.entityName, "LineItem")) {
+                        if (TextHelpers.dV(this.entityName, "LineItem")) {
                             string sObjectId = QbOperationBase.GetBehaviorKey(this.lineKey);
                             for (int iCol = 0; iCol < selectStatementColumnInfos.U.Length; iCol++) {
                                 //setup the request from the selected columns
@@ -94,7 +94,7 @@ namespace bao220o {
                                 string sColumnname = column.GetColumnName();
                                 string sValue = dataReader.rx(iCol);
 
-                                if (!SM.dm((String)column.GetExtraInfo("other:isArray"), false)) {
+                                if (!TextHelpers.dm((String)column.GetExtraInfo("other:isArray"), false)) {
                                     if (hashtable.ContainsKey(sColumnname)) {
                                         if (!((string)hashtable.c(sColumnname)).Equals(sValue))
                                             throw QbErrors.n("500", "Multiple values found for the {0} column. Please specify only a single value.", new object[] { sColumnname });
@@ -113,8 +113,8 @@ namespace bao220o {
                         }
                         else {
                             //build a single row insert for this row
-                            ava parserStringCols = new ava();
-                            ava parserStringVals = new ava();
+                            TextBuilder parserStringCols = new TextBuilder();
+                            TextBuilder parserStringVals = new TextBuilder();
 
                             for (int iCol = 0; iCol < selectStatementColumnInfos.U.Length; iCol++) {
                                 ColumnInfo column = selectStatementColumnInfos.r[iCol];
@@ -140,7 +140,7 @@ namespace bao220o {
                     }
 
                     //after looping through the result set, send the collected line items
-                    if (SM.dV(this.entityName, "LineItem")) {
+                    if (TextHelpers.dV(this.entityName, "LineItem")) {
                         if (hashtable.Contains(this.entityName.ToLower() + "id")) {
                             s = "qbUpdate" + this.entityName;
                             this.inputs.eV("id", (string)hashtable.c(this.entityName.ToLower() + "id"));
@@ -155,7 +155,7 @@ namespace bao220o {
             info.cpa = this.connection;
             info.Q(insert, this.inputs);//also populates the request inputs
 
-            if (SM.h(sQBFunction, "qbUpdate", false)) {//an update, must specify ID
+            if (TextHelpers.h(sQBFunction, "qbUpdate", false)) {//an update, must specify ID
                 this.SetLineBehavior(this.inputs, "ADD");
 
                 this.inputs.eV("includeretelements", info.Y());
@@ -175,13 +175,13 @@ namespace bao220o {
                     this.context.kI(functionMap.c(sQBFunction), this.inputs, this);
                 }
                 catch (System.Exception exc) {                    
-                    sErrorMsg = avp.f(exc);
-                    sErrorCode = avp.h(exc) + "";
+                    sErrorMsg = ErrorInfo.f(exc);
+                    sErrorCode = ErrorInfo.h(exc) + "";
                     bSuccess = false;
                 }
 
                 //build the result set
-                aUW outputCols = new aUW();
+                ObjectMap outputCols = new ObjectMap();
                 int x = 0;
                 outputCols.j("Id", x++);
                 outputCols.j("Success", x++);
@@ -194,14 +194,14 @@ namespace bao220o {
                     String sReturnID = "";
 
                     if (this.responses.h() < iOutItems && i <= this.responses.h()) {
-                        sReturnID = ((aqo)this.responses.i(i - 1)).K("id");
+                        sReturnID = ((ResponseColumns)this.responses.i(i - 1)).K("id");
                     }
 
                     NamedValues viewSet = this.context.dg();
                     viewSet.dF(true);
 
-                    aUM viewRow = new aUM();
-                    viewRow.Add(SM.db(sReturnID, ""));
+                    ObjectList viewRow = new ObjectList();
+                    viewRow.Add(TextHelpers.db(sReturnID, ""));
                     viewRow.Add(bSuccess ? "true" : "false");
                     viewRow.Add(sErrorCode);
                     viewRow.Add(sErrorMsg);
@@ -215,14 +215,14 @@ namespace bao220o {
                         resultSet.v("LastResultInfo", viewSet);
                     }
                     catch (System.Exception exc) {
-                        throw new QbException("", avp.f(exc));
+                        throw new QbException("", ErrorInfo.f(exc));
                     }
                 }
             }
             else {
                 this.context.kI(functionMap.c(sQBFunction), this.inputs, this);
 
-                if (!SM.oG(this.lineKey))
+                if (!TextHelpers.oG(this.lineKey))
                     this.lineKey = this.lineKey.ToLower();
 
                 this.SetAffectedRows(1);
@@ -246,7 +246,7 @@ namespace bao220o {
         }
 
         public void py(NamedValues response) {
-            aqo s = ((aDS)(object)response).c();
+            ResponseColumns s = ((ResponseValues)(object)response).c();
             this.responses.Add(s);
         }
 

@@ -15,26 +15,26 @@ namespace bao220o {
             this.parser = (SqlParser)c.dB("query");
 
             this.inputs = c.dg();            
-            SM.tF(c.dd(), inputs, false);
+            TextHelpers.tF(c.dd(), inputs, false);
 
-            aZa.v(c, inputs);
+            DataAccessRegistry.v(c, inputs);
         }
         
         public void ReadObjectInfo(OperationContext c) {
             this.entityName = c.Oz("entityname");
-            if (SM.oG(this.entityName))
+            if (TextHelpers.oG(this.entityName))
                 throw QbErrors.n("500", "The name of the entity must be specified.", new object[0]);
 
             this.objectType = c.Oz("objecttype");
 
             this.lineKey = c.Oz("linekey");
-            if (SM.oG(this.lineKey) && this.objectType.Equals("LineItem"))
+            if (TextHelpers.oG(this.lineKey) && this.objectType.Equals("LineItem"))
                 throw QbErrors.n("500", "The line key must be specified if the object type is LineItem.", new object[0]);
         }
 
         public QbRequestBuilder CreateInsertInfo(OperationContext c) {
             QbRequestBuilder info = new QbRequestBuilder();
-            info.R(Wn.l(c, this.parser.GetStatement().GetTableName()));
+            info.R(SchemaHelpers.l(c, this.parser.GetStatement().GetTableName()));
             info.E(ParseVersion(this.connection.GetConnectionProperty("_temp_qbxmlversion")));
             info.Q(this.connection.GetConnectionProperty(RemoteConnectorSettings.v));
 
@@ -49,11 +49,11 @@ namespace bao220o {
 
         public void SetQbXmlVersion(OperationContext c) {
             //if we don't have any inputs, we didn't get sent the ver info yet.
-            if (SM.oG(this.inputs.dd(""))) {
+            if (TextHelpers.oG(this.inputs.dd(""))) {
                 string s = this.connection.GetConnectionProperty(RemoteConnectorSettings.g);
 
-                if (SM.oG(s) || SM.dV(s,"QBDEFAULT")) {
-                    if (SM.oG(this.connection.GetConnectionProperty("_temp_qbxmlversion")))
+                if (TextHelpers.oG(s) || TextHelpers.dV(s,"QBDEFAULT")) {
+                    if (TextHelpers.oG(this.connection.GetConnectionProperty("_temp_qbxmlversion")))
                         this.connection.SetConnectionProperty("_temp_qbxmlversion", new aXM().P(c, inputs));
 
                     this.inputs.eV("qbxmlversion", this.connection.GetConnectionProperty("_temp_qbxmlversion"));
@@ -74,13 +74,13 @@ namespace bao220o {
                 if (s[0] >= '0' && s[0] <= '9')
                     break;
                 else {
-                    s = aUX.n(s,0, s.Length - 1);
+                    s = SubstringHelpers.n(s,0, s.Length - 1);
                     i--;
                 }
             }
             
             if(s.Length>0)
-                dValue = SM.u(s,8, System.Globalization.CultureInfo.InvariantCulture);
+                dValue = TextHelpers.u(s,8, System.Globalization.CultureInfo.InvariantCulture);
             
             return dValue;
         }
@@ -127,7 +127,7 @@ namespace bao220o {
         }
 
         protected internal void SetUpdateIds(String sLineItemID) {
-            string[] sIDs = SM.Nd(sLineItemID, "|");//the keys separated by | 
+            string[] sIDs = TextHelpers.Nd(sLineItemID, "|");//the keys separated by | 
 
             this.inputs.eV("id", sIDs[0]);//the parent ID
             
@@ -146,23 +146,23 @@ namespace bao220o {
         public void WriteOutputs() {
             String[] sTableEntity = new String[0];
 
-            if (!SM.oG(this.context.Oz("renameoutputs")))
-                sTableEntity = SM.NN(this.context.Oz("renameoutputs"), ',');
+            if (!TextHelpers.oG(this.context.Oz("renameoutputs")))
+                sTableEntity = TextHelpers.NN(this.context.Oz("renameoutputs"), ',');
 
             string sRenameTo = this.connection.GetConnectionProperty(RemoteConnectorSettings.v);
 
-            if (SM.oG(sRenameTo))
+            if (TextHelpers.oG(sRenameTo))
                 sRenameTo = RemoteConnectorSettings.c;
 
             for (int i=0; i< responses.h(); i++) {
-                aqo h = (aqo)responses.i(i);//response
+                ResponseColumns h = (ResponseColumns)responses.i(i);//response
 
                     //outputs
                     NamedValues view = this.context.dy();
 
-                    aqo view2 = ((aDS)(Object)view).c();
+                    ResponseColumns view2 = ((ResponseValues)(Object)view).c();
                     view2.Ot(h.G());
-                    if (!SM.oG(view2.D("customfield_name", 1)))
+                    if (!TextHelpers.oG(view2.D("customfield_name", 1)))
                         this.WriteCustomFields(view2, "customfield_name", sRenameTo);
 
                     this.context.Ny("id", h.K("id"));
@@ -170,13 +170,13 @@ namespace bao220o {
                     if (this.objectType.Equals("List")) {
                         string s7 = view2.K("listid");
 
-                        if (!SM.oG(s7))
+                        if (!TextHelpers.oG(s7))
                             this.context.Ny("id", s7);
                     }
                     else if (this.objectType.Equals("Transaction")) {
                         string s7 = view2.K("txnid");
 
-                        if (!SM.oG(s7))
+                        if (!TextHelpers.oG(s7))
                             this.context.Ny("id", s7);
                     }
 
@@ -188,25 +188,25 @@ namespace bao220o {
         }
 
         public void WriteCollectionOutputs() {
-            aUC<String> i35s = new aUC<String>();
+            TypedList<String> i35s = new TypedList<String>();
                 int i12 = this.collections.h();
 
                 for (int i = 0; i < i12; i++) {
                     QbCollectionInfo i1 = (QbCollectionInfo)this.collections.i(i);
 
-                    aUD keys = i1.ColumnMap.E();
+                    KeySnapshotEnumerator keys = i1.ColumnMap.E();
                     while (keys.yV())
                         i35s.Add((string)keys.yw());
                 }
 
             for (int i = 0; i < this.responses.h(); i++) {
-                aqo i2 = (aqo)this.responses.i(i);
+                ResponseColumns i2 = (ResponseColumns)this.responses.i(i);
 
                     string sRenameTo = this.connection.GetConnectionProperty(RemoteConnectorSettings.v);
-                    if (SM.oG(sRenameTo))
+                    if (TextHelpers.oG(sRenameTo))
                         sRenameTo = RemoteConnectorSettings.c;
 
-                    aUM i26 = i2.OD("*");
+                    ObjectList i26 = i2.OD("*");
 
                     int length1 = 0;
                     //get the maximum length of child tables
@@ -252,7 +252,7 @@ namespace bao220o {
                             if (i2.M(s) >= rr) {
                                 string sValue = i2.D(s, rr);
 
-                                if (!SM.oG(sValue)) {
+                                if (!TextHelpers.oG(sValue)) {
                                     string sKeyName = s;
 
                                     for (int x = 0; x < i12; x++) {
@@ -295,7 +295,7 @@ namespace bao220o {
         public String WriteLineItemOutputs(String sLineItemID, Boolean bReturnLineCustomers) {
             string sRenameTo = this.connection.GetConnectionProperty(RemoteConnectorSettings.v);
 
-            if (SM.oG(sRenameTo))
+            if (TextHelpers.oG(sRenameTo))
                 sRenameTo = RemoteConnectorSettings.c;
             
             string sResponseID = "";
@@ -308,24 +308,24 @@ namespace bao220o {
                 iJ = this.responses.h() - 1;
 
             for (; iJ<this.responses.h(); iJ++) {
-                aqo i3 = (aqo)this.responses.i(iJ);
+                ResponseColumns i3 = (ResponseColumns)this.responses.i(iJ);
 
                 if (!this.lineId.Equals("") && !i3.K(sLineItemID).Equals(this.lineId))//skip this response
                     continue;
 
-                aqo outputCols = ((aDS)(Object)this.context.dy()).c();
+                ResponseColumns outputCols = ((ResponseValues)(Object)this.context.dy()).c();
                 outputCols.Ot(i3.G());
 
                 String sKeyType = "";
 
-                if (!SM.oG(outputCols.K("id")))
+                if (!TextHelpers.oG(outputCols.K("id")))
                     sKeyType = "id";
-                else if (!SM.oG(outputCols.K("txnid")))
+                else if (!TextHelpers.oG(outputCols.K("txnid")))
                     sKeyType = "txnid";
-                else if (!SM.oG(outputCols.K("listid")))
+                else if (!TextHelpers.oG(outputCols.K("listid")))
                     sKeyType = "listid";
 
-                if (!SM.oG(sKeyType) && !SM.oG(sLineItemID) && !SM.oG(outputCols.K(sLineItemID))) {
+                if (!TextHelpers.oG(sKeyType) && !TextHelpers.oG(sLineItemID) && !TextHelpers.oG(outputCols.K(sLineItemID))) {
                     //output ID needed
                     string comm = GetShortName(this.entityName);
 
@@ -333,10 +333,10 @@ namespace bao220o {
                     this.context.Ny("id", outputCols.K(sKeyType) + "|" + outputCols.K(sLineItemID));
                 }
 
-                if (!SM.oG(outputCols.D("customfield_name", 1)))
+                if (!TextHelpers.oG(outputCols.D("customfield_name", 1)))
                     this.WriteCustomFields(i3, "customfield_name", sRenameTo);
                     
-                if (!SM.oG(outputCols.K(sKeyType))) {
+                if (!TextHelpers.oG(outputCols.K(sKeyType))) {
                     this.context.dx();
 
                     sResponseID = "";
@@ -354,9 +354,9 @@ namespace bao220o {
 
         public void WriteOtherCollectionOutputs(String outputcols) {
             for (int iCon = 0; iCon < this.responses.h(); iCon++) {
-                aqo i3 = (aqo)this.responses.i(iCon);
+                ResponseColumns i3 = (ResponseColumns)this.responses.i(iCon);
 
-                aUM cols = i3.OD("*");
+                ObjectList cols = i3.OD("*");
 
             for (int iRow = 1; iRow <= i3.M(outputcols); iRow++) {                    
                     //skip it, if a line id is set and does not match
@@ -384,28 +384,28 @@ namespace bao220o {
             }
         }
 
-        private void AppendElement(ava r, String sColumnName, String sValue) {
-            r.yp("    <").yp(sColumnName).yp(">").yp(SM.Ni(sValue)).yp("</").yp(sColumnName).yp(">\r\n");
+        private void AppendElement(TextBuilder r, String sColumnName, String sValue) {
+            r.yp("    <").yp(sColumnName).yp(">").yp(TextHelpers.Ni(sValue)).yp("</").yp(sColumnName).yp(">\r\n");
         }
         
-        private void WriteCustomFields(aqo xmlColumnSet, String sOutputCol, String sRenametoNameToFirst) {
-            ava str = new ava();
+        private void WriteCustomFields(ResponseColumns xmlColumnSet, String sOutputCol, String sRenametoNameToFirst) {
+            TextBuilder str = new TextBuilder();
 
             for (int n = 1; n <= xmlColumnSet.M(sOutputCol); n++) {
                 string jName = xmlColumnSet.D(sOutputCol, n);
                 string valSet = xmlColumnSet.D("customfield_value", n);
 
-                if (aUX.Q(sRenametoNameToFirst,"JSON")) {//add comma
+                if (SubstringHelpers.Q(sRenametoNameToFirst,"JSON")) {//add comma
                     if (n > 1)
                         str.yp(", ");
 
-                    str.yp(SM.NS("{0}:{1}", new string[] { SM.Nm(jName), SM.Nm(valSet) }));
+                    str.yp(TextHelpers.NS("{0}:{1}", new string[] { TextHelpers.Nm(jName), TextHelpers.Nm(valSet) }));
                 }
                 else
-                    str.yp("<CustomField><Name>").yp(jName).yp("</Name><Value>").yp(SM.Ni(valSet)).yp("</Value></CustomField>");
+                    str.yp("<CustomField><Name>").yp(jName).yp("</Name><Value>").yp(TextHelpers.Ni(valSet)).yp("</Value></CustomField>");
             }
 
-            if(aUX.Q(sRenametoNameToFirst,"JSON"))//create the object
+            if(SubstringHelpers.Q(sRenametoNameToFirst,"JSON"))//create the object
                 this.context.Ny("customfields", "{"+str.ToString()+"}");
             else
                 this.context.Ny("customfields", str.ToString());
@@ -425,32 +425,32 @@ namespace bao220o {
         }
 
         public static String ReplacePlaceholder(String sValue, String sPlaceHolder, String sPlaceValue) {
-            if (SM.oG(sPlaceHolder))
+            if (TextHelpers.oG(sPlaceHolder))
                 return sValue;
             else {
-                sValue = SM.tG(sValue, sPlaceHolder, sPlaceValue);
+                sValue = TextHelpers.tG(sValue, sPlaceHolder, sPlaceValue);
                 return sValue;
             }
         }
 
         public static string FormatDate(string dt) {
-            return EC.G(dt, false, true).Hy("yyyy-MM-dd");
+            return ParsedDate.G(dt, false, true).Hy("yyyy-MM-dd");
         }
 
         protected internal static string FormatDateTime(string dt) {
-            return EC.G(dt, false, true).Hy("");
+            return ParsedDate.G(dt, false, true).Hy("");
         }
 
         protected internal static void RethrowError(QbException e) {
-            string s = SM.iL(e);
-            if (SM.P(s, "Authorization has been denied for this request", true))
-                throw new En("401",s);
+            string s = TextHelpers.iL(e);
+            if (TextHelpers.P(s, "Authorization has been denied for this request", true))
+                throw new UnauthorizedException("401",s);
 
             throw e;
         }
 
-        protected internal aUM responses = new aUM();
-        protected internal aUM collections = new aUM();
+        protected internal ObjectList responses = new ObjectList();
+        protected internal ObjectList collections = new ObjectList();
 
         protected internal OperationContext context = null;
         protected internal NamedValues inputs = null;
@@ -461,7 +461,7 @@ namespace bao220o {
         protected internal String lineId = "";
         protected internal String lineKey = "";
 
-        protected internal static aUW connectionGuids = new aUW();
-        protected internal static aXv functionMap = new aXv();
+        protected internal static ObjectMap connectionGuids = new ObjectMap();
+        protected internal static OperationsByName functionMap = new OperationsByName();
     }
 }

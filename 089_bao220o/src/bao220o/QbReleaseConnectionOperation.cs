@@ -15,12 +15,12 @@ namespace bao220o {
             this.connection = (QbConnection)c.dB("connection");
 
             this.inputs = c.dg();
-            SM.tF(c.dd(), inputs, false);
+            TextHelpers.tF(c.dd(), inputs, false);
             RemoteConnectorSettings.Y(c, inputs);
 
             string sConnID = this.connection.ki();
             int iCounter = 0;
-            aUD keys = QbOperationBase.connectionGuids.E();
+            KeySnapshotEnumerator keys = QbOperationBase.connectionGuids.E();
             while (keys.yV()) {
                 string sKey = keys.yw().ToString();
                 Boolean bEquals = sConnID.Equals(QbOperationBase.connectionGuids.c(sKey));
@@ -31,7 +31,7 @@ namespace bao220o {
                 }
             }
 
-            c.Ng(new TaG(), this.inputs);
+            c.Ng(new ReleaseConnectionIdsOperation(), this.inputs);
         }
 
         public string pu() {

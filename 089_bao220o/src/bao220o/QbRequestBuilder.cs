@@ -8,7 +8,7 @@ namespace bao220o
 	{
 		protected internal QbConnection cpa;
 
-		private rb tableSchema = null;
+		private TableColumns tableSchema = null;
 
 		private string selectColumns = "";
 
@@ -32,7 +32,7 @@ namespace bao220o
 
 		private bool preserveWhitespace = false;
 
-		private aUM aggregates = new aUM();
+		private ObjectList aggregates = new ObjectList();
 
 		private string indexedColumnPrefixes = "";
 
@@ -84,9 +84,9 @@ namespace bao220o
 
 		private string detailLevel = "";
 
-		private ava deletedTypes = new ava();
+		private TextBuilder deletedTypes = new TextBuilder();
 
-		private ava typeFilter = new ava();
+		private TextBuilder typeFilter = new TextBuilder();
 
 		private string postingStatus = "Either";
 
@@ -94,13 +94,13 @@ namespace bao220o
 		{
 			this.selectColumns = this.BuildSelectColumns(statement);
 			this.ProcessCriteria(statement, false, request);
-			// Where rows are filtered or sorted after they come back (JMT), all their columns are asked for and counted there
+			// Where rows are filtered or sorted after they come back (DesktopOperationAccess), all their columns are asked for and counted there
 			// (one record asked for by its Id, and the lines of a line-item table, which the service counts by their records, are counted there too).
 			if (this.CriteriaNotTaken != null || ((SqlQueryStatement)statement).GetOrderBy().Count > 0)
 			{
-				this.selectColumns = this.ResolveSelectColumns(statement, new JMl<string>(), true);
+				this.selectColumns = this.ResolveSelectColumns(statement, new WalkableList<string>(), true);
 			}
-			else if (SM.oG(this.recordId) && !SM.dV(request.dd("objecttype"), "LineItem"))
+			else if (TextHelpers.oG(this.recordId) && !TextHelpers.dV(request.dd("objecttype"), "LineItem"))
 			{
 				this.DetectCountMode(statement);
 			}
@@ -292,7 +292,7 @@ namespace bao220o
 			return (this.countMode == QbRequestBuilder.Xr.JB) ? "CountOnly" : "None";
 		}
 
-		public aUM Fj()
+		public ObjectList Fj()
 		{
 			return this.aggregates;
 		}
@@ -302,7 +302,7 @@ namespace bao220o
 			this.objectName = name;
 		}
 
-		public void R(rb schema)
+		public void R(TableColumns schema)
 		{
 			this.tableSchema = schema;
 		}
@@ -328,7 +328,7 @@ namespace bao220o
 
 		public void Q(string format)
 		{
-			this.customFieldFormat = SM.oG(format) ? "XML" : format;
+			this.customFieldFormat = TextHelpers.oG(format) ? "XML" : format;
 		}
 
 		public void K(string columns)
@@ -359,9 +359,9 @@ namespace bao220o
 		private void AppendAggregateSelectColumns(string columns)
 		{
 			this.selectColumns += ",ListID,TxnID,EditSequence,";
-			if (!SM.oG(columns))
+			if (!TextHelpers.oG(columns))
 			{
-				string[] names = SM.NH(columns, true);
+				string[] names = TextHelpers.NH(columns, true);
 				for (int i = 0; i < names.Length; i++)
 				{
 					string name = names[i];
@@ -381,7 +381,7 @@ namespace bao220o
 				{
 					SqlColumn column = enumerator.Current;
 					// Only a COUNT(*) is the service's count of records; COUNT of a column or DISTINCT is counted on the rows.
-					if (column is SqlFormulaColumn && SM.dV(column.GetColumnName(), "count") && !((SqlFormulaColumn)column).IsDistinct() && (((SqlFormulaColumn)column).GetParameters().Count == 0 || ((SqlFormulaColumn)column).GetParameters()[0] is SqlWildcardColumn))
+					if (column is SqlFormulaColumn && TextHelpers.dV(column.GetColumnName(), "count") && !((SqlFormulaColumn)column).IsDistinct() && (((SqlFormulaColumn)column).GetParameters().Count == 0 || ((SqlFormulaColumn)column).GetParameters()[0] is SqlWildcardColumn))
 					{
 						hasCount = true;
 					}
@@ -414,34 +414,34 @@ namespace bao220o
 			{
 				""
 			};
-			if (!SM.oG(this.aggregateColumns))
+			if (!TextHelpers.oG(this.aggregateColumns))
 			{
-				aggregateNames = SM.Nd(this.aggregateColumns, ",");
+				aggregateNames = TextHelpers.Nd(this.aggregateColumns, ",");
 			}
 			string[] prefixes = new string[]
 			{
 				""
 			};
-			if (!SM.oG(this.indexedColumnPrefixes))
+			if (!TextHelpers.oG(this.indexedColumnPrefixes))
 			{
-				prefixes = SM.Nd(this.indexedColumnPrefixes, ",");
+				prefixes = TextHelpers.Nd(this.indexedColumnPrefixes, ",");
 			}
 			SqlCollection<SqlColumn> orderedColumns = new SqlCollection<SqlColumn>();
-			ava positions = new ava();
+			TextBuilder positions = new TextBuilder();
 			for (int i = 0; i < statement.GetColumns().Size(); i++)
 			{
 				SqlColumn column = statement.GetColumns().Get(i);
 				string columnName = column.GetColumnName();
-				columnName = ((columnName.IndexOf('#') > 0) ? aUX.n(columnName, 0, columnName.IndexOf('#')) : columnName);
+				columnName = ((columnName.IndexOf('#') > 0) ? SubstringHelpers.n(columnName, 0, columnName.IndexOf('#')) : columnName);
 				positions.yp(this.tableSchema.n(columnName).GetOrdinal()).yp(':').yp(i).yp(',');
 			}
 			positions.j(positions.yO() - 1);
-			string[] entries = SM.NN(positions.ToString(), ',');
+			string[] entries = TextHelpers.NN(positions.ToString(), ',');
 			for (int j = 0; j < entries.Length; j++)
 			{
 				for (int k = j + 1; k < entries.Length; k++)
 				{
-					if (SM.od(entries[j].Substring(0, entries[j].IndexOf(':'))) > SM.od(entries[k].Substring(0, entries[k].IndexOf(':'))))
+					if (TextHelpers.od(entries[j].Substring(0, entries[j].IndexOf(':'))) > TextHelpers.od(entries[k].Substring(0, entries[k].IndexOf(':'))))
 					{
 						string swap = entries[j];
 						entries[j] = entries[k];
@@ -452,7 +452,7 @@ namespace bao220o
 			for (int n = 0; n < entries.Length; n++)
 			{
 				string entry = entries[n];
-				orderedColumns.Add(statement.GetColumns().Get(SM.od(SM.Nd(entry, ":")[1])));
+				orderedColumns.Add(statement.GetColumns().Get(TextHelpers.od(TextHelpers.Nd(entry, ":")[1])));
 			}
 			SqlCollectionEnum<SqlColumn> enumerator = orderedColumns.GetEnumerator();
 			try
@@ -464,11 +464,11 @@ namespace bao220o
 					int rowIndex = 0;
 					if (name.IndexOf('#') > 0 && name.IndexOf('#') < name.Length - 1)
 					{
-						string suffix = aUX.M(name, name.IndexOf('#') + 1);
-						if (SM.id(suffix))
+						string suffix = SubstringHelpers.M(name, name.IndexOf('#') + 1);
+						if (TextHelpers.id(suffix))
 						{
-							rowIndex = SM.od(suffix) - 1;
-							name = aUX.n(name, 0, name.IndexOf('#'));
+							rowIndex = TextHelpers.od(suffix) - 1;
+							name = SubstringHelpers.n(name, 0, name.IndexOf('#'));
 						}
 					}
 					if (this.tableSchema.h(name))
@@ -496,7 +496,7 @@ namespace bao220o
 									propertyType = "aggregate";
 									if (name.EndsWith("Aggregate"))
 									{
-										propertyName = apZ.b(propertyName, "Aggregate", "Ret");
+										propertyName = TableOperationBase.b(propertyName, "Aggregate", "Ret");
 									}
 								}
 							}
@@ -505,7 +505,7 @@ namespace bao220o
 								string prefix = prefixes[prefixIndex];
 								if (name.StartsWith(prefix))
 								{
-									propertyName = apZ.b(propertyName, prefix, prefix + "#" + (rowIndex + 1));
+									propertyName = TableOperationBase.b(propertyName, prefix, prefix + "#" + (rowIndex + 1));
 									break;
 								}
 							}
@@ -513,11 +513,11 @@ namespace bao220o
 							request.eV("propertytype#", propertyType);
 							if (propertyType.Equals("date"))
 							{
-								request.eV("propertyvalue#", apZ.P(value));
+								request.eV("propertyvalue#", TableOperationBase.P(value));
 							}
 							else if (propertyType.Equals("datetime"))
 							{
-								request.eV("propertyvalue#", apZ.l(value));
+								request.eV("propertyvalue#", TableOperationBase.l(value));
 							}
 							else
 							{
@@ -526,7 +526,7 @@ namespace bao220o
 						}
 						else
 						{
-							request.rk(SM.oz(name), value, rowIndex);
+							request.rk(TextHelpers.oz(name), value, rowIndex);
 						}
 					}
 				}
@@ -542,7 +542,7 @@ namespace bao220o
 
 		private string BuildSelectColumns(SqlStatement statement)
 		{
-			JMl<string> columnNames = new JMl<string>();
+			WalkableList<string> columnNames = new WalkableList<string>();
 			bool allColumns = false;
 			string result = "";
 			if (this.tableSchema != null)
@@ -574,7 +574,7 @@ namespace bao220o
 			return result;
 		}
 
-		private void CollectColumnNames(JMl<string> columnNames, SqlExpression expression)
+		private void CollectColumnNames(WalkableList<string> columnNames, SqlExpression expression)
 		{
 			if (expression is SqlWildcardColumn)
 			{
@@ -624,9 +624,9 @@ namespace bao220o
 			}
 		}
 
-		private string ResolveSelectColumns(SqlStatement statement, JMl<string> columnNames, bool allColumns)
+		private string ResolveSelectColumns(SqlStatement statement, WalkableList<string> columnNames, bool allColumns)
 		{
-			JMl<string> selectNames = new JMl<string>();
+			WalkableList<string> selectNames = new WalkableList<string>();
 			if (this.columnSelectionMode.Equals(""))
 			{
 				string tableName = statement.GetTableName();
@@ -635,7 +635,7 @@ namespace bao220o
 					this.columnSelectionMode = "selectindividualcolumns";
 				}
 			}
-			aUo<string> enumerator;
+			ListEnumerator<string> enumerator;
 			if (!allColumns)
 			{
 				enumerator = columnNames.n();
@@ -659,7 +659,7 @@ namespace bao220o
 					}
 				}
 			}
-			else if (aUX.Q(this.columnSelectionMode, "selectindividualcolumns"))
+			else if (SubstringHelpers.Q(this.columnSelectionMode, "selectindividualcolumns"))
 			{
 				for (int i = 0; i < this.tableSchema.l(); i++)
 				{
@@ -670,7 +670,7 @@ namespace bao220o
 					}
 				}
 			}
-			ava builder = new ava();
+			TextBuilder builder = new TextBuilder();
 			enumerator = selectNames.n();
 			try
 			{
@@ -690,19 +690,19 @@ namespace bao220o
 			return builder.ToString();
 		}
 
-		private void AddSelectColumnName(ColumnInfo column, double version, JMl<string> selectNames)
+		private void AddSelectColumnName(ColumnInfo column, double version, WalkableList<string> selectNames)
 		{
 			string selectName = column.GetExtraInfo("other:selectcolumnname");
 			double requiredVersion = 1.0;
-			if (!SM.oG(column.GetExtraInfo("other:qbxmlversion")))
+			if (!TextHelpers.oG(column.GetExtraInfo("other:qbxmlversion")))
 			{
-				requiredVersion = SM.u(column.GetExtraInfo("other:qbxmlversion"), 1.0, CultureInfo.InvariantCulture);
+				requiredVersion = TextHelpers.u(column.GetExtraInfo("other:qbxmlversion"), 1.0, CultureInfo.InvariantCulture);
 			}
-			if (version >= requiredVersion && !SM.oG(selectName))
+			if (version >= requiredVersion && !TextHelpers.oG(selectName))
 			{
 				if (selectName.IndexOf(',') > 0)
 				{
-					string[] names = SM.NH(selectName, true);
+					string[] names = TextHelpers.NH(selectName, true);
 					for (int i = 0; i < names.Length; i++)
 					{
 						string name = names[i];
@@ -778,7 +778,7 @@ namespace bao220o
 						}
 					}
 					bool isEqualOrLike = @operator == ComparisonType.EQUAL || @operator == ComparisonType.LIKE;
-					if (passAll || ((SM.dV(columnName, "classname") || SM.dV(columnName, "classid")) && @operator == ComparisonType.EQUAL))
+					if (passAll || ((TextHelpers.dV(columnName, "classname") || TextHelpers.dV(columnName, "classid")) && @operator == ComparisonType.EQUAL))
 					{
 						request.eV(columnName, value);
 						// The query request does not send it: applied to the rows.
@@ -787,27 +787,27 @@ namespace bao220o
 							this.NotTaken(expression);
 						}
 					}
-					else if ((aUX.Q(columnName, "id") || aUX.Q(columnName, this.objectName + "id")) && @operator == ComparisonType.EQUAL)
+					else if ((SubstringHelpers.Q(columnName, "id") || SubstringHelpers.Q(columnName, this.objectName + "id")) && @operator == ComparisonType.EQUAL)
 					{
-						if (SM.dV(this.objectName, "ReceivePaymentToDeposit"))
+						if (TextHelpers.dV(this.objectName, "ReceivePaymentToDeposit"))
 						{
 							this.NotTaken(expression);
 							return;
 						}
-						if (!SM.oG(this.recordId) && !this.recordId.Equals(value))
+						if (!TextHelpers.oG(this.recordId) && !this.recordId.Equals(value))
 						{
 							this.NotTaken(expression);
 							return;
 						}
 						this.recordId = value;
-						this.isPrefixedId = aUX.Q(columnName, this.objectName + "id");
+						this.isPrefixedId = SubstringHelpers.Q(columnName, this.objectName + "id");
 						// A line's Id is its record's and its line's ids joined by '|': the lines read are checked against the whole of it.
-						if (request != null && SM.dV(request.dd("objecttype"), "LineItem") && !this.isPrefixedId)
+						if (request != null && TextHelpers.dV(request.dd("objecttype"), "LineItem") && !this.isPrefixedId)
 						{
 							this.NotTaken(expression);
 						}
 					}
-					else if (aUX.Q(columnName, "timemodified"))
+					else if (SubstringHelpers.Q(columnName, "timemodified"))
 					{
 						// Sent only by a deleted-records query: applied to the rows.
 						this.NotTaken(expression);
@@ -815,7 +815,7 @@ namespace bao220o
 						{
 							if (@operator == ComparisonType.BIGGER)
 							{
-								EC date = EC.t(value);
+								ParsedDate date = ParsedDate.t(value);
 								date.Y(1);
 								value = date.Hy("");
 							}
@@ -825,14 +825,14 @@ namespace bao220o
 						{
 							if (@operator == ComparisonType.SMALLER)
 							{
-								EC date = EC.t(value);
+								ParsedDate date = ParsedDate.t(value);
 								date.Y(-1);
 								value = date.Hy("");
 							}
 							this.modifiedTo = value;
 						}
 					}
-					else if (aUX.Q(columnName, "date") || aUX.Q(columnName, "txndate"))
+					else if (SubstringHelpers.Q(columnName, "date") || SubstringHelpers.Q(columnName, "txndate"))
 					{
 						// Sent as a range at most (another date or modified-time condition replaces it): also applied to the rows.
 						this.NotTaken(expression);
@@ -842,7 +842,7 @@ namespace bao220o
 						}
 						else if (@operator == ComparisonType.BIGGER)
 						{
-							EC date = EC.t(value);
+							ParsedDate date = ParsedDate.t(value);
 							date.i(1);
 							this.dateFrom = date.Hy("yyyy-MM-dd");
 						}
@@ -852,7 +852,7 @@ namespace bao220o
 						}
 						else if (@operator == ComparisonType.SMALLER)
 						{
-							EC date = EC.t(value);
+							ParsedDate date = ParsedDate.t(value);
 							date.i(-1);
 							this.dateTo = date.Hy("yyyy-MM-dd");
 						}
@@ -862,9 +862,9 @@ namespace bao220o
 							this.dateTo = value;
 						}
 					}
-					else if ((aUX.Q(columnName, "name") || aUX.Q(columnName, "fullname") || aUX.Q(columnName, "parentname") || aUX.Q(columnName, "Initial")) && isEqualOrLike && !(@operator == ComparisonType.LIKE && this.TrimWildcards(value).IndexOfAny(new char[] { '%', '_' }) >= 0))
+					else if ((SubstringHelpers.Q(columnName, "name") || SubstringHelpers.Q(columnName, "fullname") || SubstringHelpers.Q(columnName, "parentname") || SubstringHelpers.Q(columnName, "Initial")) && isEqualOrLike && !(@operator == ComparisonType.LIKE && this.TrimWildcards(value).IndexOfAny(new char[] { '%', '_' }) >= 0))
 					{
-						if (aUX.Q(columnName, "parentname"))
+						if (SubstringHelpers.Q(columnName, "parentname"))
 						{
 							if (@operator == ComparisonType.EQUAL)
 							{
@@ -890,7 +890,7 @@ namespace bao220o
 							this.NotTaken(expression);
 						}
 					}
-					else if ((aUX.Q(columnName, "referencenumber") || aUX.Q(columnName, "refnumber")) && isEqualOrLike)
+					else if ((SubstringHelpers.Q(columnName, "referencenumber") || SubstringHelpers.Q(columnName, "refnumber")) && isEqualOrLike)
 					{
 						// The query request does not send it (nor the entity, item, account, class and type below): applied to the rows.
 						this.NotTaken(expression);
@@ -905,7 +905,7 @@ namespace bao220o
 						}
 						this.refNumberFilter = value;
 					}
-					else if (aUX.Q(columnName, "balance"))
+					else if (SubstringHelpers.Q(columnName, "balance"))
 					{
 						// Sent as an inclusive bound at most, and one balance input only: also applied to the rows.
 						this.NotTaken(expression);
@@ -922,70 +922,70 @@ namespace bao220o
 							this.maxBalance = value;
 						}
 					}
-					else if ((aUX.Q(columnName, "entity") || aUX.Q(columnName, "entityid")) && isEqualOrLike)
+					else if ((SubstringHelpers.Q(columnName, "entity") || SubstringHelpers.Q(columnName, "entityid")) && isEqualOrLike)
 					{
 						this.NotTaken(expression);
 						this.entityFilter = this.GetFilterValue(columnName, value, "entity", "entityid", @operator);
 						this.entityFilterType = this.GetFilterType(columnName, value, "entity", "entityid", @operator);
 					}
-					else if ((aUX.Q(columnName, "item") || aUX.Q(columnName, "itemid")) && isEqualOrLike)
+					else if ((SubstringHelpers.Q(columnName, "item") || SubstringHelpers.Q(columnName, "itemid")) && isEqualOrLike)
 					{
 						this.NotTaken(expression);
 						this.itemFilter = this.GetFilterValue(columnName, value, "item", "itemid", @operator);
 						this.itemFilterType = this.GetFilterType(columnName, value, "item", "itemid", @operator);
 					}
-					else if ((aUX.Q(columnName, "account") || aUX.Q(columnName, "accountid")) && isEqualOrLike)
+					else if ((SubstringHelpers.Q(columnName, "account") || SubstringHelpers.Q(columnName, "accountid")) && isEqualOrLike)
 					{
 						this.NotTaken(expression);
 						this.accountFilter = this.GetFilterValue(columnName, value, "account", "accountid", @operator);
 						this.accountFilterType = this.GetFilterType(columnName, value, "account", "accountid", @operator);
 					}
-					else if ((aUX.Q(columnName, "class") || aUX.Q(columnName, "classid")) && isEqualOrLike)
+					else if ((SubstringHelpers.Q(columnName, "class") || SubstringHelpers.Q(columnName, "classid")) && isEqualOrLike)
 					{
 						this.NotTaken(expression);
 						this.classFilter = this.GetFilterValue(columnName, value, "class", "classid", @operator);
 						this.classFilterType = this.GetFilterType(columnName, value, "class", "classid", @operator);
 					}
-					else if (request != null && SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "PaidStatus") && @operator == ComparisonType.EQUAL)
+					else if (request != null && TextHelpers.dV(request.dd("objecttype"), "transaction") && SubstringHelpers.Q(columnName, "PaidStatus") && @operator == ComparisonType.EQUAL)
 					{
 						this.paidStatus = value;
 					}
-					else if (aUX.Q(columnName, "PaidStatus") && @operator == ComparisonType.EQUAL)
+					else if (SubstringHelpers.Q(columnName, "PaidStatus") && @operator == ComparisonType.EQUAL)
 					{
-						if (value.Equals("1") || SM.dV(value, "true") || SM.dV(value, "t"))
+						if (value.Equals("1") || TextHelpers.dV(value, "true") || TextHelpers.dV(value, "t"))
 						{
 							this.paidStatus = "PAID";
 						}
-						else if (value.Equals("0") || SM.dV(value, "false") || SM.dV(value, "f"))
+						else if (value.Equals("0") || TextHelpers.dV(value, "false") || TextHelpers.dV(value, "f"))
 						{
 							this.paidStatus = "UNPAID";
 						}
 					}
-					else if (aUX.Q(columnName, "ActiveStatus") && @operator == ComparisonType.EQUAL)
+					else if (SubstringHelpers.Q(columnName, "ActiveStatus") && @operator == ComparisonType.EQUAL)
 					{
-						if (value.Equals("1") || SM.dV(value, "true") || SM.dV(value, "t"))
+						if (value.Equals("1") || TextHelpers.dV(value, "true") || TextHelpers.dV(value, "t"))
 						{
 							this.activeStatus = "ACTIVE";
 						}
-						else if (value.Equals("0") || SM.dV(value, "false") || SM.dV(value, "f"))
+						else if (value.Equals("0") || TextHelpers.dV(value, "false") || TextHelpers.dV(value, "f"))
 						{
 							this.activeStatus = "INACTIVE";
 						}
 					}
-					else if ((aUX.Q(columnName, "TxnDelType") || aUX.Q(columnName, "ListDelType")) && @operator == ComparisonType.EQUAL)
+					else if ((SubstringHelpers.Q(columnName, "TxnDelType") || SubstringHelpers.Q(columnName, "ListDelType")) && @operator == ComparisonType.EQUAL)
 					{
 						this.deletedTypes.yp((this.deletedTypes.yO() > 0) ? ("," + value) : value);
 					}
-					else if (aUX.Q(columnName, "Type") && @operator == ComparisonType.EQUAL)
+					else if (SubstringHelpers.Q(columnName, "Type") && @operator == ComparisonType.EQUAL)
 					{
 						this.NotTaken(expression);
 						this.typeFilter.yp((this.typeFilter.yO() > 0) ? ("," + value) : value);
 					}
-					else if (request != null && SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "DetailLevel") && @operator == ComparisonType.EQUAL)
+					else if (request != null && TextHelpers.dV(request.dd("objecttype"), "transaction") && SubstringHelpers.Q(columnName, "DetailLevel") && @operator == ComparisonType.EQUAL)
 					{
 						this.detailLevel = value;
 					}
-					else if (request != null && SM.dV(request.dd("objecttype"), "transaction") && aUX.Q(columnName, "PostingStatus") && @operator == ComparisonType.EQUAL)
+					else if (request != null && TextHelpers.dV(request.dd("objecttype"), "transaction") && SubstringHelpers.Q(columnName, "PostingStatus") && @operator == ComparisonType.EQUAL)
 					{
 						this.postingStatus = value;
 					}
@@ -1031,15 +1031,15 @@ namespace bao220o
 		{
 			if (value.StartsWith("%") && value.EndsWith("%"))
 			{
-				value = aUX.n(value, 1, value.Length - 1);
+				value = SubstringHelpers.n(value, 1, value.Length - 1);
 			}
 			else if (value.StartsWith("%"))
 			{
-				value = aUX.M(value, 1);
+				value = SubstringHelpers.M(value, 1);
 			}
 			else if (value.EndsWith("%"))
 			{
-				value = aUX.n(value, 0, value.Length - 1);
+				value = SubstringHelpers.n(value, 0, value.Length - 1);
 			}
 			return value;
 		}
@@ -1047,9 +1047,9 @@ namespace bao220o
 		private string GetFilterValue(string columnName, string value, string nameColumn, string idColumn, ComparisonType comparison)
 		{
 			string result = "";
-			if (aUX.Q(columnName, nameColumn) && comparison == ComparisonType.LIKE && value.EndsWith(":%"))
+			if (SubstringHelpers.Q(columnName, nameColumn) && comparison == ComparisonType.LIKE && value.EndsWith(":%"))
 			{
-				result = aUX.n(value, 0, value.Length - 2);
+				result = SubstringHelpers.n(value, 0, value.Length - 2);
 			}
 			return result;
 		}
@@ -1057,15 +1057,15 @@ namespace bao220o
 		private string GetFilterType(string columnName, string value, string nameColumn, string idColumn, ComparisonType comparison)
 		{
 			string result = "";
-			if (aUX.Q(columnName, nameColumn) && comparison == ComparisonType.EQUAL)
+			if (SubstringHelpers.Q(columnName, nameColumn) && comparison == ComparisonType.EQUAL)
 			{
 				result = "Name";
 			}
-			else if (aUX.Q(columnName, nameColumn) && comparison == ComparisonType.LIKE && value.EndsWith(":%"))
+			else if (SubstringHelpers.Q(columnName, nameColumn) && comparison == ComparisonType.LIKE && value.EndsWith(":%"))
 			{
 				result = "NameWithChildren";
 			}
-			else if (aUX.Q(columnName, idColumn) && comparison == ComparisonType.EQUAL)
+			else if (SubstringHelpers.Q(columnName, idColumn) && comparison == ComparisonType.EQUAL)
 			{
 				result = "ID";
 			}
@@ -1076,21 +1076,21 @@ namespace bao220o
 		{
 			if (columnName.IndexOf('#') > 0)
 			{
-				columnName = aUX.n(columnName, 0, columnName.IndexOf('#'));
+				columnName = SubstringHelpers.n(columnName, 0, columnName.IndexOf('#'));
 			}
-			return Wn.S(columnName, this.tableSchema);
+			return SchemaHelpers.S(columnName, this.tableSchema);
 		}
 
 		private void AddCustomFields(NamedValues request, SqlStatement statement, string columnName, string elementName, string nameKey, string valueKey, string format)
 		{
-			string fieldsValue = Wn.Z(statement.GetColumns(), columnName);
-			if (SM.oG(fieldsValue))
+			string fieldsValue = SchemaHelpers.Z(statement.GetColumns(), columnName);
+			if (TextHelpers.oG(fieldsValue))
 			{
 				return;
 			}
-			if (aUX.Q(format, "JSON"))
+			if (SubstringHelpers.Q(format, "JSON"))
 			{
-				l json = new l();
+				JsonPathReader json = new JsonPathReader();
 				json.d(fieldsValue);
 				json.s("/json/");
 				int count = json.U();
@@ -1098,14 +1098,14 @@ namespace bao220o
 				{
 					json.s("/json/[" + i + "]");
 					string name = json.S();
-					if (!SM.oG(name))
+					if (!TextHelpers.oG(name))
 					{
-						request.eV(nameKey + "#", this.Unquote(SM.Nj(name)));
+						request.eV(nameKey + "#", this.Unquote(TextHelpers.Nj(name)));
 					}
 					string value = json.j();
-					if (!SM.oG(value))
+					if (!TextHelpers.oG(value))
 					{
-						request.eV(valueKey + "#", this.Unquote(SM.Nj(value)));
+						request.eV(valueKey + "#", this.Unquote(TextHelpers.Nj(value)));
 					}
 					else
 					{
@@ -1115,7 +1115,7 @@ namespace bao220o
 			}
 			else
 			{
-				EbS xml = new EbS();
+				XmlPathReader xml = new XmlPathReader();
 				xml.NM("<Item>" + fieldsValue + "</Item>");
 				xml.NP("/");
 				int count = xml.f();
@@ -1125,16 +1125,16 @@ namespace bao220o
 					{
 						xml.NP("/Item/" + elementName + "[" + i + "]/Name");
 						string name = xml.Vo();
-						if (SM.oG(name))
+						if (TextHelpers.oG(name))
 						{
 							continue;
 						}
-						request.eV(nameKey + "#", SM.NS(name));
+						request.eV(nameKey + "#", TextHelpers.NS(name));
 						xml.NP("/Item/" + elementName + "[" + i + "]/Value");
 						string value = xml.Vo();
-						if (!SM.oG(value))
+						if (!TextHelpers.oG(value))
 						{
-							request.eV(valueKey + "#", SM.NS(value));
+							request.eV(valueKey + "#", TextHelpers.NS(value));
 						}
 						else
 						{
@@ -1151,28 +1151,28 @@ namespace bao220o
 
 		private string Unquote(string value)
 		{
-			if (!(SM.oG(value) || value.IndexOf('"') != 0 || value.LastIndexOf('"') != value.Length - 1))
+			if (!(TextHelpers.oG(value) || value.IndexOf('"') != 0 || value.LastIndexOf('"') != value.Length - 1))
 			{
-				value = aUX.n(value, 1, value.Length - 1);
+				value = SubstringHelpers.n(value, 1, value.Length - 1);
 			}
 			return value;
 		}
 
 		private void AddAggregates(SqlStatement statement, NamedValues request)
 		{
-			if (SM.oG(this.aggregateColumns) || SM.oG(this.aggregateElementNames))
+			if (TextHelpers.oG(this.aggregateColumns) || TextHelpers.oG(this.aggregateElementNames))
 			{
 				return;
 			}
 			string deletedLines = "";
-			string[] columnNames = SM.Nd(this.aggregateColumns, ",");
-			string[] elementNames = SM.Nd(this.aggregateElementNames, ",");
-			string[] keyColumns = SM.Nd(this.aggregateKeyColumns, ",");
+			string[] columnNames = TextHelpers.Nd(this.aggregateColumns, ",");
+			string[] elementNames = TextHelpers.Nd(this.aggregateElementNames, ",");
+			string[] keyColumns = TextHelpers.Nd(this.aggregateKeyColumns, ",");
 			if (!(columnNames.Length < 1 || columnNames.Length != elementNames.Length))
 			{
 				for (int i = 0; i < elementNames.Length; i++)
 				{
-					aXJ aggregate = new aXJ();
+					AggregateInfo aggregate = new AggregateInfo();
 					aggregate.F = elementNames[i];
 					aggregate.U = columnNames[i];
 					aggregate.i = keyColumns[i];
@@ -1180,13 +1180,13 @@ namespace bao220o
 					{
 						ColumnInfo columnInfo = this.tableSchema.f(j);
 						string name = columnInfo.GetColumnName();
-						if (SM.dm(columnInfo.GetExtraInfo("IsArray"), false))
+						if (TextHelpers.dm(columnInfo.GetExtraInfo("IsArray"), false))
 						{
 							aggregate.R.j(name.ToLower(), name);
 						}
 					}
-					string input = Wn.Z(statement.GetColumns(), aggregate.U);
-					if (!SM.oG(input))
+					string input = SchemaHelpers.Z(statement.GetColumns(), aggregate.U);
+					if (!TextHelpers.oG(input))
 					{
 						deletedLines = deletedLines + aggregate.F + ",";
 						this.AddAggregateRows(request, aggregate.F, aggregate.U, input, aggregate.i);
@@ -1201,23 +1201,23 @@ namespace bao220o
 		private void AddAggregateRows(NamedValues request, string elementName, string columnName, string input, string keyColumn)
 		{
 			string parentReference = "";
-			bool isParentBulk = SM.dm(request.dd("isParentBulk"), false);
+			bool isParentBulk = TextHelpers.dm(request.dd("isParentBulk"), false);
 			if (isParentBulk)
 			{
-				parentReference = SM.db(request.dd("referencenumber"), "");
+				parentReference = TextHelpers.db(request.dd("referencenumber"), "");
 			}
-			EbS xml = new EbS();
+			XmlPathReader xml = new XmlPathReader();
 			if (this.preserveWhitespace)
 			{
 				xml.NQ("PreserveWhitespace=true");
 			}
-			if (SM.E(input, "#TEMP", true))
+			if (TextHelpers.E(input, "#TEMP", true))
 			{
 				input = this.LoadTempTable(elementName, input);
 			}
 			xml.NM(input);
 			keyColumn = keyColumn.ToLower();
-			string keyName = apZ.R(keyColumn);
+			string keyName = TableOperationBase.R(keyColumn);
 			try
 			{
 				string rootPath = "/" + elementName;
@@ -1232,9 +1232,9 @@ namespace bao220o
 					if (xml.Nh(rootPath + "/Row[" + i + "]/referencenumber"))
 					{
 						xml.NP(rootPath + "/Row[" + i + "]/referencenumber");
-						rowReference = SM.NS(xml.Vo());
+						rowReference = TextHelpers.NS(xml.Vo());
 					}
-					if (!(SM.oG(parentReference) || SM.oG(rowReference) || SM.dV(rowReference, parentReference)))
+					if (!(TextHelpers.oG(parentReference) || TextHelpers.oG(rowReference) || TextHelpers.dV(rowReference, parentReference)))
 					{
 						continue;
 					}
@@ -1249,9 +1249,9 @@ namespace bao220o
 							j,
 							"]"
 						}));
-						if (!(isParentBulk && SM.dV("referencenumber", xml.G())))
+						if (!(isParentBulk && TextHelpers.dV("referencenumber", xml.G())))
 						{
-							request.rk(xml.G(), SM.NS(xml.Vo()), i - 1);
+							request.rk(xml.G(), TextHelpers.NS(xml.Vo()), i - 1);
 						}
 						if (xml.G().ToLower().Equals(keyColumn))
 						{

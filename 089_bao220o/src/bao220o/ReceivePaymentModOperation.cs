@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class ReceivePaymentModOperation:TGH,IQbOperation
+    class ReceivePaymentModOperation:ReceivePaymentOperationBase,IQbOperation
     {
         public string pu()
         {
@@ -37,13 +37,13 @@ namespace bao220o
 
         private void UpdateReceivePayment(OperationContext context, TSn payment)
         {
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 payment.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "ReceivePayment");
 
             this.D(context, "ReceivePaymentQuery", aZC.cpp);

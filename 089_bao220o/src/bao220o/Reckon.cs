@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 
 namespace bao220o
 {
-    internal class ReckonOperationHelper : apZ
+    internal class ReckonOperationHelper : TableOperationBase
     {
         private static string QbXmlVersion = "6.0";
 
@@ -20,7 +20,7 @@ namespace bao220o
         }
 
     }
-    internal class DesktopAddOperation : aXG, IQbOperation
+    internal class DesktopAddOperation : DesktopAddOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -38,7 +38,7 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopCloseConnectionOperation : aXa, IQbOperation
+    internal class DesktopCloseConnectionOperation : DesktopCloseConnectionOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -50,7 +50,7 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopCreateReportSchemaOperation : aXE, IQbOperation
+    internal class DesktopCreateReportSchemaOperation : DesktopCreateReportSchemaOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -63,7 +63,7 @@ namespace bao220o
             o(context);
         }
     }
-    internal class DesktopDeleteOperation : aXS, IQbOperation
+    internal class DesktopDeleteOperation : DesktopDeleteOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -81,7 +81,7 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopExecuteReportOperation : aXC, IQbOperation
+    internal class DesktopExecuteReportOperation : DesktopExecuteReportOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -95,11 +95,11 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopExecuteStoredProcedureOperation : aXq, IQbOperation
+    internal class DesktopExecuteStoredProcedureOperation : DesktopExecuteStoredProcedureOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
-            ((apZ)this).W(context);
+            ((TableOperationBase)this).W(context);
 
             ReckonOperationHelper.Y(p, N);
 
@@ -112,11 +112,11 @@ namespace bao220o
         }
 
     }
-    internal class DesktopGetDeletedOperation : aXn, IQbOperation
+    internal class DesktopGetDeletedOperation : DesktopGetDeletedOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
-            ((apZ)this).W(context);
+            ((TableOperationBase)this).W(context);
          
             Q(context);
          
@@ -130,7 +130,7 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopSearchOperation : aXD, IQbOperation
+    internal class DesktopSearchOperation : DesktopSearchOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -148,7 +148,7 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopTestConnectionOperation : aXI, IQbOperation
+    internal class DesktopTestConnectionOperation : DesktopTestConnectionOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -164,7 +164,7 @@ namespace bao220o
             return result;
         }
     }
-    internal class DesktopUpdateOperation : aXU, IQbOperation
+    internal class DesktopUpdateOperation : DesktopUpdateOperationBase, IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -187,10 +187,10 @@ namespace bao220o
     {
     }
 
-    internal class aZa
+    internal class DataAccessRegistry
     {
-        public static JZM<String, System.Type> u = new JZM<String, System.Type>();
-        public static JZM<String, System.Type> V = null;
+        public static TypedMap<String, System.Type> u = new TypedMap<String, System.Type>();
+        public static TypedMap<String, System.Type> V = null;
         public static void v(OperationContext context, NamedValues output)
         {
             RemoteConnectorSettings.Y(context, output);
@@ -210,7 +210,7 @@ namespace bao220o
             EvdeFen.Sql.IDataAccess result;
             if (options == EvdeFen.Sql.DataAccessOptions.EnhancedQuery)
             {
-                baseAccess = new JMT(connection, null);
+                baseAccess = new DesktopOperationAccess(connection, null);
                 metaAccess = new JMG(connection, baseAccess);
                 queryAccess = new aJJ(connection, metaAccess);
                 outerAccess = new pK(connection, queryAccess);
@@ -218,7 +218,7 @@ namespace bao220o
             }
             else
             {
-                baseAccess = new JMT(connection, null);
+                baseAccess = new DesktopOperationAccess(connection, null);
                 metaAccess = new JMG(connection, baseAccess);
                 outerAccess = new pK(connection, metaAccess);
                 result = outerAccess;
@@ -227,7 +227,7 @@ namespace bao220o
         }
 
         public static EvdeFen.Sql.DbOptionBuilder H = new EvdeFen.Sql.DbOptionBuilder();
-        static aZa()
+        static DataAccessRegistry()
         {
             H.Config( EvdeFen.Sql.DbOptions.CreateSchemaType, "CreateSimpleReportSchema.MIROREL");
 
@@ -256,14 +256,14 @@ u.b("MELMETRO.RECKONADOOPS.DESKTOPUPDATE", typeof (DesktopUpdateOperation));
 }
     }
 
-    internal class aZY : aZE, aZT, G, System.IDisposable
+    internal class AccountComponentBase : aZE, aZT, G, System.IDisposable
     {
-        public aZY()
+        public AccountComponentBase()
             : this(null)
         {
         }
 
-        public aZY(Era events)
+        public AccountComponentBase(Era events)
             : this(events, null)
         {
         }
@@ -272,7 +272,7 @@ u.b("MELMETRO.RECKONADOOPS.DESKTOPUPDATE", typeof (DesktopUpdateOperation));
 
         TlJ component = null;
 
-        public aZY(Era events, object owner)
+        public AccountComponentBase(Era events, object owner)
         {
             eventSink = events;
             try
@@ -624,13 +624,13 @@ u.b("MELMETRO.RECKONADOOPS.DESKTOPUPDATE", typeof (DesktopUpdateOperation));
         }
     }
 
-    internal class aZM : aZY, aZS
+    internal class AccountComponent : AccountComponentBase, aZS
     {
-        public aZM()
+        public AccountComponent()
         {
         }
 
-        public aZM(OperationContext context)
+        public AccountComponent(OperationContext context)
             : base()
         {
             aZC.XB(context, this);

@@ -20,7 +20,7 @@ namespace bao220o
         public static extern bool P(string p0, string p1, string p2, int p3, int p4, out IntPtr p5);
 
 		private TXv owner = null;
-		private EaW users = new EaW();
+		private ServerItemList users = new ServerItemList();
 		private string defaultConnectionString = "";
 		private int authFlags = 0;
 		private THn connector = null;
@@ -29,7 +29,7 @@ namespace bao220o
 		private string localAuth = "";
 		private bool logLastRequest = false;
 		private bool enableCheckSum = false;
-		private EaW connections = new EaW();
+		private ServerItemList connections = new ServerItemList();
 
         public RemoteConnectorServer(object host, object runtimeLicense)
             : base(host, runtimeLicense)
@@ -108,7 +108,7 @@ namespace bao220o
             this.defaultConnectionString = "";
             this.authFlags = 0;
             this.K(30);
-            this.users = new EaW();
+            this.users = new ServerItemList();
         }
 
         public void E()
@@ -918,7 +918,7 @@ namespace bao220o
                     flag = (num > 0);
                     if (flag)
                     {
-						EaW elements = parser.Wl();
+						ServerItemList elements = parser.Wl();
                         for (int i = 0; i < num; i++)
                         {
 							EMC element = (EMC)elements.P(i);

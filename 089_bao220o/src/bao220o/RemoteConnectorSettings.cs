@@ -24,15 +24,15 @@ namespace bao220o
 			QbConnection connection = (QbConnection)context.dB("connection");
 			// A URL and a company file together are rejected before anything is written, so a
 			// failed call leaves the request untouched.
-			if (!SM.oG(connection.GetConnectionProperty("url")) && !SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.d)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("url")) && !TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.d)))
 			{
 				throw QbErrors.n("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
-			bool noUrl = SM.oG(connection.GetConnectionProperty("url"));
+			bool noUrl = TextHelpers.oG(connection.GetConnectionProperty("url"));
 			bool connectDirectly = connection.Ha(RemoteConnectorSettings.j, false);
 			// A direct connection must name an explicit QBXMLVersion; QBDEFAULT is refused only
 			// when ConnectDirectly is true.
-			if (connectDirectly && SM.dV(connection.GetConnectionProperty(RemoteConnectorSettings.g), "QBDEFAULT"))
+			if (connectDirectly && TextHelpers.dV(connection.GetConnectionProperty(RemoteConnectorSettings.g), "QBDEFAULT"))
 			{
 				throw QbErrors.n("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
@@ -40,7 +40,7 @@ namespace bao220o
 			{
 				((QbConnection)context.dB("connection")).W(ln.bhj, "Connection");
 			}
-			ava settings = new ava();
+			TextBuilder settings = new TextBuilder();
 			// With no URL, no direct connection and mode 0, credentials are replaced by
 			// UseLocalConnection; otherwise url, user and password go out, each only if set.
 			if (noUrl && !connectDirectly && mode == 0)
@@ -66,7 +66,7 @@ namespace bao220o
 			RemoteConnectorSettings.AppendProperty(settings, connection, "FirewallPort");
 			// Each firewall type name maps to a numeric code, compared case-insensitively after
 			// ToUpper; an unrecognised name writes no FirewallType at all.
-			if (!SM.oG(connection.GetConnectionProperty("FirewallType")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("FirewallType")))
 			{
 				string firewallType = connection.GetConnectionProperty("FirewallType").ToUpper();
 				if (firewallType.Equals("TUNNEL"))
@@ -99,7 +99,7 @@ namespace bao220o
 			}
 			// Proxy auth schemes map to codes 0 to 4 in the order BASIC, DIGEST, PROPRIETARY,
 			// NONE, NTLM; unknown names are dropped.
-			if (!SM.oG(connection.GetConnectionProperty("ProxyAuthScheme")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("ProxyAuthScheme")))
 			{
 				string authScheme = connection.GetConnectionProperty("ProxyAuthScheme").ToUpper();
 				if (authScheme.Equals("BASIC"))
@@ -149,7 +149,7 @@ namespace bao220o
 				}
 			}
 			// ProxySSL codes run AUTO=0, ALWAYS=1, NEVER=2, TUNNEL=3; unknown names are dropped.
-			if (!SM.oG(connection.GetConnectionProperty("ProxySSLType")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("ProxySSLType")))
 			{
 				string sslType = connection.GetConnectionProperty("ProxySSLType").ToUpper();
 				if (sslType.Equals("AUTO"))
@@ -196,50 +196,50 @@ namespace bao220o
 			// All options appended above travel together as the single "conn" value, so anything
 			// added after this line must go on the request directly.
 			request.eV("conn", settings.ToString());
-			Wn.o(request, connection);
-			if (!SM.oG(connection.GetConnectionProperty("SSLServerCert")))
+			SchemaHelpers.o(request, connection);
+			if (!TextHelpers.oG(connection.GetConnectionProperty("SSLServerCert")))
 			{
 				request.eV("SSLServerCert", connection.GetConnectionProperty("SSLServerCert"));
 			}
 			// Paging defaults to 500 rows when PageSize is unset.
 			string pageSize = "500";
-			if (!SM.oG(connection.GetConnectionProperty("PageSize")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("PageSize")))
 			{
 				pageSize = connection.GetConnectionProperty("PageSize");
 			}
 			request.eV("pagesize", pageSize);
 			// The connection-level IncludeLineItems applies only when the request sets no value of
 			// its own and targets no single id.
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.I)) && SM.oG(request.dd(RemoteConnectorSettings.I)) && SM.oG(request.dd("id")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.I)) && TextHelpers.oG(request.dd(RemoteConnectorSettings.I)) && TextHelpers.oG(request.dd("id")))
 			{
 				request.eV("includelineitems", connection.GetConnectionProperty(RemoteConnectorSettings.I).ToLower());
 			}
 			// Same rule as line items: a request-level value or an id lookup takes precedence.
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.H)) && SM.oG(request.dd(RemoteConnectorSettings.H)) && SM.oG(request.dd("id")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.H)) && TextHelpers.oG(request.dd(RemoteConnectorSettings.H)) && TextHelpers.oG(request.dd("id")))
 			{
 				request.eV("includelinkedtxns", connection.GetConnectionProperty(RemoteConnectorSettings.H).ToLower());
 			}
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.n)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.n)))
 			{
 				request.eV("writetofile", connection.GetConnectionProperty(RemoteConnectorSettings.n));
 			}
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.p)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.p)))
 			{
 				request.eV("delayafteropen", connection.GetConnectionProperty(RemoteConnectorSettings.p));
 			}
 			// Presence is checked through the q field, while the value is read by literal name;
 			// both currently name UseDefaultAddress.
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.q)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.q)))
 			{
 				request.eV("UseDefaultAddress", connection.GetConnectionProperty("UseDefaultAddress"));
 			}
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.L)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.L)))
 			{
 				request.eV("SimplifyAggregates", connection.GetConnectionProperty(RemoteConnectorSettings.L));
 			}
 			// An explicit culture is forwarded to the connector; without one, the current thread
 			// culture is applied locally instead.
-			if (!SM.oG(connection.GetConnectionProperty("culture")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("culture")))
 			{
 				request.eV("rcculture", connection.GetConnectionProperty("culture"));
 			}
@@ -247,21 +247,21 @@ namespace bao220o
 			{
 				connection.rr().Sl(System.Globalization.CultureInfo.CurrentCulture);
 			}
-			if (!SM.oG(connection.GetConnectionProperty("Location")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("Location")))
 			{
 				// The value sent comes from ri(), not from the raw Location property, which only
 				// gates the call.
 				request.eV("location", connection.ri());
 			}
-			if (!SM.oG(connection.GetConnectionProperty(RemoteConnectorSettings.A)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(RemoteConnectorSettings.A)))
 			{
 				request.eV("PreserveAggregateWhitespace", connection.GetConnectionProperty(RemoteConnectorSettings.A));
 			}
-			if (!SM.oG(connection.GetConnectionProperty("_userconnection")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("_userconnection")))
 			{
 				request.eV("connectionId", connection.GetConnectionProperty("_userconnection"));
 			}
-			if (!SM.oG(connection.GetConnectionProperty("httptestfile")))
+			if (!TextHelpers.oG(connection.GetConnectionProperty("httptestfile")))
 			{
 				request.eV("__httptestfile", connection.GetConnectionProperty("httptestfile"));
 			}
@@ -271,9 +271,9 @@ namespace bao220o
 		/// Writes name="value" with a trailing space, and only when the property is non-empty, e.g.
 		/// user="bob" .
 		/// </summary>
-		private static void AppendProperty(ava builder, QbConnection connection, string name)
+		private static void AppendProperty(TextBuilder builder, QbConnection connection, string name)
 		{
-			if (!SM.oG(connection.GetConnectionProperty(name)))
+			if (!TextHelpers.oG(connection.GetConnectionProperty(name)))
 			{
 				builder.yp(name).yp("=\"").yp(connection.GetConnectionProperty(name)).yp("\" ");
 			}
@@ -282,9 +282,9 @@ namespace bao220o
 		/// <summary>
 		/// Unlike AppendProperty, this always writes the name, even when the value is empty.
 		/// </summary>
-		private static void AppendPropertyWithDefault(ava builder, QbConnection connection, string name, string defaultValue, string replacement)
+		private static void AppendPropertyWithDefault(TextBuilder builder, QbConnection connection, string name, string defaultValue, string replacement)
 		{
-			if (SM.dV(connection.GetConnectionProperty(name), defaultValue))
+			if (TextHelpers.dV(connection.GetConnectionProperty(name), defaultValue))
 			{
 				builder.yp(name).yp("=\"").yp(replacement).yp("\" ");
 			}

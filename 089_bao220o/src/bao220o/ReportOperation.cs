@@ -5,7 +5,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class ReportOperation : apZ, IQbOperation, IRowReceiver
+  internal class ReportOperation : TableOperationBase, IQbOperation, IRowReceiver
   {
     public virtual void rz(OperationContext c)
     {
@@ -28,7 +28,7 @@ namespace bao220o
       context.E(cor.GetStatement(), N);
       con.Clear();
       c.kI(u.c(operationName), N, this);
-      bool hasId = Wn.l(c, cor.GetStatement().GetTableName()).h("id");
+      bool hasId = SchemaHelpers.l(c, cor.GetStatement().GetTableName()).h("id");
       WriteReportRows(hasId);
     }
 
@@ -36,7 +36,7 @@ namespace bao220o
     {
       for (int row = 0; row < con.h(); row++)
       {
-        aqo reader = (aqo)con.i(row);
+        ResponseColumns reader = (ResponseColumns)con.i(row);
         string rowType = reader.K("rowtype");
         if (!rowType.Equals("TitleData"))
         {
@@ -62,7 +62,7 @@ namespace bao220o
 
     public void py(NamedValues d)
     {
-      aqo reader = ((aDS)d).c();
+      ResponseColumns reader = ((ResponseValues)d).c();
       con.Add(reader);
     }
 	}

@@ -8,7 +8,7 @@ namespace bao220o {
 	/// <summary>
 	///SalesOrders
 	/// </summary>
-	internal class SalesOrderAddOperation : TGX, IQbOperation {
+	internal class SalesOrderAddOperation : SalesOrderOperationBase, IQbOperation {
 		public void rz(OperationContext context) {
 			TCD request = new TCD(context);
 			try {
@@ -25,16 +25,16 @@ namespace bao220o {
 		}
 
 		private void AddSalesOrder(OperationContext context, TCD request) {
-			TaU customerQuery = new TaU(context);
+			CustomerQuery customerQuery = new CustomerQuery(context);
 			string customerName = context.Oz("customername");
 			string customerId = context.Oz("customerid");
 			// Fails before any query runs when both the name and the id are empty, so at least one
 			// must be supplied.
-			if(SM.oG(customerName) && SM.oG(customerId)) { throw QbErrors.n("500", "Customer name or id is missing."); }
+			if(TextHelpers.oG(customerName) && TextHelpers.oG(customerId)) { throw QbErrors.n("500", "Customer name or id is missing."); }
 			D(context, "CustomerQuery", null);
 			try {
 				// The name takes precedence, so the id is used only when the name is empty.
-				if(!SM.oG(customerName)) {
+				if(!TextHelpers.oG(customerName)) {
 					f(context, customerQuery, customerName);
 					request.h(customerName);
 				} else {
@@ -54,7 +54,7 @@ namespace bao220o {
 			D(context, "SalesOrderAdd", null);
 			// An empty "writetofile" value submits the order; any other value only records the
 			// full request.
-			if(SM.oG(context.Oz("writetofile"))) {
+			if(TextHelpers.oG(context.Oz("writetofile"))) {
 				try { c(context, request); }
 				catch(Exception ex) {
 					throw new YK(ex);

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class SalesOrderModOperation:TGX,IQbOperation
+    class SalesOrderModOperation:SalesOrderOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -27,16 +27,16 @@ namespace bao220o
 
         private void UpdateSalesOrder(OperationContext context, TCD order)
         {
-            TaU customer = new TaU(context);
+            CustomerQuery customer = new CustomerQuery(context);
 
             string billing, shipping;
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 order.CB("IncludeRetElements=" + context.Oz("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "SalesOrder");
 
             this.D(context, "SalesOrderQuery", null);
@@ -58,13 +58,13 @@ namespace bao220o
 
             string customerName = context.Oz("customername");
             string customerId = context.Oz("customerid");
-            if (!SM.oG(customerName) || !SM.oG(customerId))
+            if (!TextHelpers.oG(customerName) || !TextHelpers.oG(customerId))
             {
                 this.D(context, "CustomerQuery", null);
 
                 try
                 {
-                    if (!SM.oG(customerName))
+                    if (!TextHelpers.oG(customerName))
                     {
                         this.f(context, customer, customerName);
                         order.h(customerName);

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class SalesReceiptModOperation:TJG,IQbOperation
+    class SalesReceiptModOperation:SalesReceiptOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -10,7 +10,7 @@ namespace bao220o
 
             try
             {
-                if (!SM.oG(context.Oz("id")))
+                if (!TextHelpers.oG(context.Oz("id")))
                 {
                     this.UpdateSalesReceipt(context, receipt);
                 }
@@ -34,16 +34,16 @@ namespace bao220o
 
         private void UpdateSalesReceipt(OperationContext context, TCv receipt)
         {
-            TaU customer = new TaU(context);
+            CustomerQuery customer = new CustomerQuery(context);
 
             string billing, shipping;
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 receipt.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
             string id = context.Oz("id");
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "SalesReceipt");
 
             this.D(context, "SalesReceiptQuery", null);
@@ -66,18 +66,18 @@ namespace bao220o
             string customerName = context.Oz("customername");
             string customerId = context.Oz("customerid");
 
-            if (!SM.oG(customerName) || !SM.oG(customerId))
+            if (!TextHelpers.oG(customerName) || !TextHelpers.oG(customerId))
             {
                 this.D(context, "CustomerQuery", null);
 
                 try
                 {
-                    if (!SM.oG(customerName))
+                    if (!TextHelpers.oG(customerName))
                     {
                         this.f(context, customer, customerName);
                         receipt.b(customerName);
                     }
-                    else if (!SM.oG(customerId))
+                    else if (!TextHelpers.oG(customerId))
                     {
                         this.b(context, customer, customerId);
                         receipt.l(customerId);

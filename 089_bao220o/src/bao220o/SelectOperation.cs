@@ -7,7 +7,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class SelectOperation : apZ, IQbOperation, IRowReceiver
+  internal class SelectOperation : TableOperationBase, IQbOperation, IRowReceiver
   {
     public virtual void rz(OperationContext c)
     {
@@ -27,16 +27,16 @@ namespace bao220o
     {
       string query = "";
       QbRequestBuilder context = G(c);
-      context.t(apZ.K(n));
+      context.t(TableOperationBase.K(n));
       context.G(cor.GetStatement(), N);
       c.SetObject("request", context);
       string queryMode = context.Fr();
-      JMl<string> countColumns = new JMl<string>();
+      WalkableList<string> countColumns = new WalkableList<string>();
       string includeRetElements = context.Y();
       string id = context.b();
       k = context.Fj();
       string sValue = p.GetConnectionProperty("PageSize");
-      if (!SM.oG(sValue))
+      if (!TextHelpers.oG(sValue))
       {
         int pageSize = p.HI("PageSize", 0);
         if (pageSize > 0)
@@ -49,7 +49,7 @@ namespace bao220o
         query = "qbGetCount";
         N.eV("specialquerytype", n);
         N.eV("objectname", n);
-        if (!SM.oG(r.Oz("querytype")))
+        if (!TextHelpers.oG(r.Oz("querytype")))
         {
           N.eV("querytype", r.Oz("querytype"));
         }
@@ -59,12 +59,12 @@ namespace bao220o
         }
         if (cor != null && cor.GetStatement() != null)
         {
-          countColumns = Wn.f("count", cor.GetStatement());
+          countColumns = SchemaHelpers.f("count", cor.GetStatement());
         }
       }
       else if (coo.Equals("KnownList") || coo.Equals("KnownTransaction"))
       {
-        if (n.Equals("Company") || !SM.oG(id))
+        if (n.Equals("Company") || !TextHelpers.oG(id))
         {
           N.eV("id", id);
           query = "qbGet" + n;
@@ -77,7 +77,7 @@ namespace bao220o
       }
       else if (coo.Equals("List") || coo.Equals("Transaction"))
       {
-        if (SM.oG(id))
+        if (TextHelpers.oG(id))
         {
           query = "qbSearchEntities";
           N.dg("id");
@@ -97,7 +97,7 @@ namespace bao220o
         }
         N.eV("specialquerytype", n);
         N.eV("objectname", n);
-        if (SM.oG(r.Oz("querytype")))
+        if (TextHelpers.oG(r.Oz("querytype")))
         {
           throw QbErrors.n("500", "A querytype must be specified if the object type is {0}.", new object[]{coo});
         }
@@ -109,10 +109,10 @@ namespace bao220o
       else if (coo.Equals("LineItem"))
       {
         query = "qbSearch" + n;
-        if (!SM.oG(id))
+        if (!TextHelpers.oG(id))
         {
           query = "qbGet" + n;
-          string[] idParts = SM.Nd(id, "|");
+          string[] idParts = TextHelpers.Nd(id, "|");
           N.eV("id", idParts[0]);
           if (idParts.Length > 1)
           {
@@ -129,7 +129,7 @@ namespace bao220o
         query = "qbSearchEntities";
         N.eV("specialquerytype", n);
         N.eV("objectname", n);
-        if (SM.oG(r.Oz("querytype")))
+        if (TextHelpers.oG(r.Oz("querytype")))
         {
           throw QbErrors.n("500", "A querytype must be specified if the object type is {0}.", new object[]{coo});
         }
@@ -137,8 +137,8 @@ namespace bao220o
         {
           N.eV("querytype", r.Oz("querytype"));
           N.eV("objecttype", r.Oz("listtype"));
-          string primaryKey = apZ.K(n);
-          if (!SM.oG(id))
+          string primaryKey = TableOperationBase.K(n);
+          if (!TextHelpers.oG(id))
           {
             query = "qbGet";
             if (context.FP())
@@ -147,7 +147,7 @@ namespace bao220o
             }
             else
             {
-              string[] idParts = SM.Nd(id, "|");
+              string[] idParts = TextHelpers.Nd(id, "|");
               N.eV("id", idParts[0]);
               if (idParts.Length > 1)
               {
@@ -176,7 +176,7 @@ namespace bao220o
       string endModifiedDate = context.W();
       string startTxnDate = context.t();
       string endTxnDate = context.X();
-      if (!SM.oG(startModifiedDate) || !SM.oG(endModifiedDate))
+      if (!TextHelpers.oG(startModifiedDate) || !TextHelpers.oG(endModifiedDate))
       {
         N.eV("startmodifieddate", startModifiedDate);
         N.eV("endmodifieddate", endModifiedDate);
@@ -186,11 +186,11 @@ namespace bao220o
         N.eV("starttxndate", startTxnDate);
         N.eV("endtxndate", endTxnDate);
       }
-      if (!SM.oG(context.j()))
+      if (!TextHelpers.oG(context.j()))
       {
         N.eV("totalbalance", context.j());
       }
-      else if (!SM.oG(context.i()))
+      else if (!TextHelpers.oG(context.i()))
       {
         N.eV("maxbalance", context.i());
       }
@@ -198,7 +198,7 @@ namespace bao220o
       {
         N.eV("minbalance", context.v());
       }
-      if (!SM.oG(context.n()))
+      if (!TextHelpers.oG(context.n()))
       {
         N.eV("name", context.n());
       }
@@ -206,11 +206,11 @@ namespace bao220o
       {
         N.dg("name");
       }
-      if (!SM.oG(context.l()))
+      if (!TextHelpers.oG(context.l()))
       {
         N.eV("namematchtype", context.l());
       }
-      if (!SM.oG(context.K()))
+      if (!TextHelpers.oG(context.K()))
       {
         N.eV("referencenumber", context.K());
       }
@@ -218,11 +218,11 @@ namespace bao220o
       {
         N.dg("referencenumber");
       }
-      if (!SM.oG(context.P()))
+      if (!TextHelpers.oG(context.P()))
       {
         N.eV("referencenumbermatchtype", context.P());
       }
-      if (!SM.oG(context.Fe()))
+      if (!TextHelpers.oG(context.Fe()))
       {
         N.eV("entity", context.Fe());
       }
@@ -230,11 +230,11 @@ namespace bao220o
       {
         N.dg("entity");
       }
-      if (!SM.oG(context.FY()))
+      if (!TextHelpers.oG(context.FY()))
       {
         N.eV("entitytype", context.FY());
       }
-      if (!SM.oG(context.FF()))
+      if (!TextHelpers.oG(context.FF()))
       {
         N.eV("item", context.FF());
       }
@@ -242,11 +242,11 @@ namespace bao220o
       {
         N.dg("item");
       }
-      if (!SM.oG(context.FG()))
+      if (!TextHelpers.oG(context.FG()))
       {
         N.eV("itemtype", context.FG());
       }
-      if (!SM.oG(context.FH()))
+      if (!TextHelpers.oG(context.FH()))
       {
         N.eV("account", context.FH());
       }
@@ -254,11 +254,11 @@ namespace bao220o
       {
         N.dg("account");
       }
-      if (!SM.oG(context.Fb()))
+      if (!TextHelpers.oG(context.Fb()))
       {
         N.eV("accounttype", context.Fb());
       }
-      if (!SM.oG(context.Fm()))
+      if (!TextHelpers.oG(context.Fm()))
       {
         N.eV("class", context.Fm());
       }
@@ -266,28 +266,28 @@ namespace bao220o
       {
         N.dg("class");
       }
-      if (!SM.oG(context.FW()))
+      if (!TextHelpers.oG(context.FW()))
       {
         N.eV("classtype", context.FW());
       }
-      if (!SM.oG(context.Fs()))
+      if (!TextHelpers.oG(context.Fs()))
       {
         N.eV("deltype", context.Fs());
       }
-      if (!SM.oG(context.Fq()))
+      if (!TextHelpers.oG(context.Fq()))
       {
         N.eV("txntype", context.Fq());
       }
-      if (!SM.oG(context.FX()))
+      if (!TextHelpers.oG(context.FX()))
       {
         N.eV("detaillevel", context.FX());
       }
-      if (!SM.oG(context.Fl()))
+      if (!TextHelpers.oG(context.Fl()))
       {
         N.eV("postingstatus", context.Fl());
       }
       string tableName = cor.GetStatement().GetTableName();
-      if (aUX.Q(tableName, "templates"))
+      if (SubstringHelpers.Q(tableName, "templates"))
       {
         N.dg("isactive");
         N.dg("name");
@@ -298,7 +298,7 @@ namespace bao220o
       {
         N.eV("includelineitems", "false");
       }
-      if (SM.oG(query))
+      if (TextHelpers.oG(query))
       {
         throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction"});
       }
@@ -310,14 +310,14 @@ namespace bao220o
 
       con.Clear();
       c.Hu(u.c(query), N, this, c.dg());
-      if (!SM.oG(coq))
+      if (!TextHelpers.oG(coq))
       {
         coq = coq.ToLower();
       }
       if (query.Equals("qbGetCount"))
       {
-        aqo qbXMLReader = (aqo)con.i(0);
-        Wn.t(countColumns, qbXMLReader.K("count"), r.dy());
+        ResponseColumns qbXMLReader = (ResponseColumns)con.i(0);
+        SchemaHelpers.t(countColumns, qbXMLReader.K("count"), r.dy());
         r.dx();
         return;
       }
@@ -336,7 +336,7 @@ namespace bao220o
         if (coo.Equals("LineItem"))
         {
           string nextPage = j(coq, false);
-          while (!SM.oG(nextPage))
+          while (!TextHelpers.oG(nextPage))
           {
 
             N.eV("rows@next", nextPage);
@@ -361,7 +361,7 @@ namespace bao220o
 
     public void py(NamedValues d)
     {
-      aqo reader = ((aDS)d).c();
+      ResponseColumns reader = ((ResponseValues)d).c();
       con.Add(reader);
     }
   }

@@ -20,14 +20,14 @@ namespace bao220o
             try
             {
                 EFF cipher = new EFF();
-                byte[] keyBytes = SM.NW(password, "utf-8");
+                byte[] keyBytes = TextHelpers.NW(password, "utf-8");
                 cipher.A(keyBytes, 0, keyBytes.Length);
                 cipher.c(1);
                 cipher.l(0);
                 cipher.h(data);
                 cipher.o();
                 byte[] result = cipher.l();
-                return SM.NE(result);
+                return TextHelpers.NE(result);
             }
             catch (Exception ex)
             {
@@ -51,7 +51,7 @@ namespace bao220o
                 cipher.c(1);
                 cipher.l(0);
                 cipher.v(password);
-                cipher.h(SM.Nx(encrypted));
+                cipher.h(TextHelpers.Nx(encrypted));
                 cipher.U();
                 byte[] result = cipher.l();
                 return result;

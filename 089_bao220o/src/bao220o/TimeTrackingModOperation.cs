@@ -2,11 +2,11 @@ using System;
 
 namespace bao220o
 {
-    class TimeTrackingModOperation:TJE,IQbOperation
+    class TimeTrackingModOperation:TimeTrackingOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
-            TqZ timeTracking = new TqZ(context);
+            TimeTrackingComponent timeTracking = new TimeTrackingComponent(context);
 
             try
             {
@@ -32,15 +32,15 @@ namespace bao220o
             return result;
         }
 
-        private void UpdateTimeTracking(OperationContext context, TqZ timeTracking)
+        private void UpdateTimeTracking(OperationContext context, TimeTrackingComponent timeTracking)
         {
             string id = context.Oz("id");
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 timeTracking.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "TimeTracking");
 
             this.D(context, "TimeTrackingQuery", null);

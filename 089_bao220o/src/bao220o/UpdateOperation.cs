@@ -7,7 +7,7 @@ using bao220o.rD;
 
 namespace bao220o
 {
-  internal class UpdateOperation : apZ, IQbOperation, IRowReceiver
+  internal class UpdateOperation : TableOperationBase, IQbOperation, IRowReceiver
   {
     public virtual void rz(OperationContext c)
     {
@@ -37,7 +37,7 @@ namespace bao220o
       {
         query = "qbUpdate";
         context.c(true);
-        if (!SM.oG(N.dd("listtype")))
+        if (!TextHelpers.oG(N.dd("listtype")))
         {
           N.eV("objecttype", N.dd("listtype"));
         }
@@ -52,7 +52,7 @@ namespace bao220o
         N.eV("objectname", n);
       }
 
-      if (SM.oG(query))
+      if (TextHelpers.oG(query))
       {
         throw QbErrors.n("500", "Unknown {0}. Please set one of the following: {1}.", new object[]{"ObjectType", "KnownList, KnownTransaction, LineItem, List, or Transaction."});
       }
@@ -62,7 +62,7 @@ namespace bao220o
       {
         throw QbErrors.n("500", "Bulk updates are not allowed at this time.", new object[]{});
       }
-      string[] clearedColumns = SM.tt(context.K(cor.GetStatement()), true, ",");
+      string[] clearedColumns = TextHelpers.tt(context.K(cor.GetStatement()), true, ",");
       string[] columns = clearedColumns;
       for (int index = 0; index < columns.Length; index++)
       {
@@ -70,11 +70,11 @@ namespace bao220o
         N.eV(key, "");
       }
       string id = context.b();
-      if (SM.oG(id))
+      if (TextHelpers.oG(id))
       {
         throw QbErrors.n("500", "The Id must be specified to perform an update.", new object[]{});
       }
-      if (!Wn.Names(c, cor.GetStatement(), id))
+      if (!SchemaHelpers.Names(c, cor.GetStatement(), id))
       {
         v(0);
         return;
@@ -95,7 +95,7 @@ namespace bao220o
       N.eV("includeretelements", includeRetElements);
       con.Clear();
       c.kI(u.c(query), N, this);
-      if (!SM.oG(coq))
+      if (!TextHelpers.oG(coq))
       {
         coq = coq.ToLower();
       }
@@ -132,7 +132,7 @@ namespace bao220o
 
     public void py(NamedValues d)
     {
-      aqo reader = ((aDS)d).c();
+      ResponseColumns reader = ((ResponseValues)d).c();
       con.Add(reader);
     }
 	}

@@ -2,7 +2,7 @@ using System;
 
 namespace bao220o
 {
-    class VendorCreditModOperation:TJC,IQbOperation
+    class VendorCreditModOperation:VendorCreditOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
@@ -35,12 +35,12 @@ namespace bao220o
         private void UpdateVendorCredit(OperationContext context, TDS credit)
         {
             string id = context.Oz("id");
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 credit.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "VendorCredit");
 
             this.D(context, "VendorCreditQuery", null);

@@ -2,11 +2,11 @@ using System;
 
 namespace bao220o
 {
-    class VendorModOperation:TJS,IQbOperation
+    class VendorModOperation:VendorOperationBase,IQbOperation
     {
         public void rz(OperationContext context)
         {
-            TDT vendor = new TDT(context);
+            VendorComponent vendor = new VendorComponent(context);
 
             try
             {
@@ -32,15 +32,15 @@ namespace bao220o
             return result;
         }
 
-        private void UpdateVendor(OperationContext context, TDT vendor)
+        private void UpdateVendor(OperationContext context, VendorComponent vendor)
         {
             string id = context.Oz("id");
-            if (!SM.oG(context.Oz("includeretelements")))
+            if (!TextHelpers.oG(context.Oz("includeretelements")))
             {
                 vendor.CB("IncludeRetElements=" + context.Oz("includeretelements"));
             }
 
-            if (SM.oG(id))
+            if (TextHelpers.oG(id))
                 throw QbErrors.n("500", "Please enter the ID of the {0} you want to update.", "Vendor");
 
             this.D(context, "VendorQuery", null);

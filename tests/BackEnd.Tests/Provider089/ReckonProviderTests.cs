@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BackEnd.Tests.Provider089 {
 	/// <summary>
-	/// The Reckon provider piece (089) through its data-access chain (aZa.U) and its registered Desktop operations,
+	/// The Reckon provider piece (089) through its data-access chain (DataAccessRegistry.U) and its registered Desktop operations,
 	/// against a local listener that answers as a Remote Connector does (qbXML over HTTP) from the rows each test gives
 	/// it; the connection's URL points the provider there.
 	/// </summary>
@@ -42,7 +42,7 @@ namespace BackEnd.Tests.Provider089 {
 			ReckonTable customers = new ReckonTable("Customers",
 				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
 				new[] { Column("ListId", "ListID"), Column("Name", "Name"), Column("BillAddress_City", "BillAddress"), Column("Phone", "Phone") });
-			return aZa.U(new QbConnection(properties, new[] { customers }), DataAccessOptions.None);
+			return DataAccessRegistry.U(new QbConnection(properties, new[] { customers }), DataAccessOptions.None);
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace BackEnd.Tests.Provider089 {
 			ReckonTable customers = new ReckonTable("Customers",
 				new Dictionary<string, string> { { "entityname", "Customer" }, { "objecttype", "KnownList" } },
 				new[] { Column("Id", "ListID"), Column("Name", "Name"), Column("IsActive", "IsActive", System.Data.DbType.Boolean), Column("Phone", "Phone") });
-			return aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { customers }), DataAccessOptions.None);
+			return DataAccessRegistry.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { customers }), DataAccessOptions.None);
 		}
 
 		private static List<string> Rows(IResultSet result) {
@@ -127,7 +127,7 @@ namespace BackEnd.Tests.Provider089 {
 				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "KnownTransaction" }, { "renameoutputs", "entityref_fullname,Entity,txntype,Type" } },
 				new[] { Column("TxnId", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("Balance", "Balance", System.Data.DbType.Decimal),
 					Column("TimeModified", "TimeModified", System.Data.DbType.DateTime), Column("RefNumber", "RefNumber"), Column("Entity", "EntityRef"), Column("Type", "TxnType") });
-			IDataAccess access = aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { invoices }), DataAccessOptions.None);
+			IDataAccess access = DataAccessRegistry.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl }, { "User", "bob" }, { "Password", "secret" } }, new[] { invoices }), DataAccessOptions.None);
 
 			Assert.Equal(new[] { "TxnId=2" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE Balance > 5 AND Balance < 10")));
 			Assert.Equal(new[] { "TxnId=2", "TxnId=3" }, Rows(Run(access, "SELECT TxnId FROM Invoices WHERE TxnDate <> '2024-01-02'")));
@@ -154,7 +154,7 @@ namespace BackEnd.Tests.Provider089 {
 				new[] { Column("Id", "TxnID"), Column("InvoiceLineRet_Desc", "InvoiceLineRet"), Column("InvoiceLineRet_Amount", "InvoiceLineRet", System.Data.DbType.Decimal) });
 			ReckonTable transactions = new ReckonTable("Transactions",
 				new Dictionary<string, string> { { "entityname", "Transaction" }, { "objecttype", "Transaction" }, { "querytype", "Transaction" } }, new[] { Column("Id", "TxnID") });
-			IDataAccess access = aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines, transactions }), DataAccessOptions.None);
+			IDataAccess access = DataAccessRegistry.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines, transactions }), DataAccessOptions.None);
 
 			Assert.Equal(new[] { "Id=1|L1 InvoiceLineRet_Desc=Nuts", "Id=1|L2 InvoiceLineRet_Desc=" }, Rows(Run(access, "SELECT Id, InvoiceLineRet_Desc FROM InvoiceLineItems LIMIT 2")));
 			Assert.Contains("<InvoiceQueryRq><IncludeLineItems>true</IncludeLineItems></InvoiceQueryRq>", server.Requests[0].Body);
@@ -177,7 +177,7 @@ namespace BackEnd.Tests.Provider089 {
 			ReckonTable lines = new ReckonTable("InvoiceLineItems",
 				new Dictionary<string, string> { { "entityname", "Invoice" }, { "objecttype", "LineItem" }, { "linekey", "InvoiceLineRet_TxnLineID" } },
 				new[] { Column("Id", "TxnID"), Column("TxnDate", "TxnDate", System.Data.DbType.Date), Column("InvoiceLineRet_Desc", "InvoiceLineRet") });
-			IDataAccess access = aZa.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines }), DataAccessOptions.None);
+			IDataAccess access = DataAccessRegistry.U(new QbConnection(new Dictionary<string, string> { { "URL", server.BaseUrl } }, new[] { lines }), DataAccessOptions.None);
 			QueryParameterCollection parameters = new QueryParameterCollection();
 			parameters.Add(new QueryParameter("@d", new DateTime(2024, 5, 6)));
 

@@ -5,20 +5,20 @@ namespace bao220o
 	/// Writes xml for querying the Customer business object.<br/>
 	/// </summary>
 	/// <include file="include.xml" path='docs/class[@name="CustomerQuery"]/remarks/remark[@target="doc"]/*' />
-	internal class TaU : TaI,
+	internal class CustomerQuery : QbfcDataObject,
 		aZS
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CustomerQuery"/> class.
 		/// </summary>
-		public TaU() : base() 
+		public CustomerQuery() : base() 
 		{
 			
 		}
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CustomerQuery"/> class.
 		/// </summary>
-		public TaU(OperationContext rr) : base() 
+		public CustomerQuery(OperationContext rr) : base() 
 		{
 			// Only this overload applies the request to the new instance. The parameterless
 			// constructor leaves the base defaults as they are.

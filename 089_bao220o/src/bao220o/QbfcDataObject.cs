@@ -6,17 +6,17 @@ namespace bao220o
 	/// Provides reading and writing of QBFC data.
 	/// </summary>
 	/// <include file="include.xml" path='docs/class[@name="CRQBFC"]/remarks/remark[@target="doc"]/*' />
-	internal class TaI : TaD,aZT, G, System.IDisposable 
+	internal class QbfcDataObject : TaD,aZT, G, System.IDisposable 
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CRQBFC"/> class.
 		/// </summary>
-		public TaI() : this(null){}
+		public QbfcDataObject() : this(null){}
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CRQBFC"/> class.
 		/// </summary> 
-		public TaI(Erp trans) : this(trans, null){}
+		public QbfcDataObject(Erp trans) : this(trans, null){}
 
 		private TFI qbfcImpl = null; 
 		private Erp trans = null; 
@@ -24,7 +24,7 @@ namespace bao220o
 		/// <summary>
 		/// Initializes a new instance of the <see cref="CRQBFC"/> class.
 		/// </summary> 
-		public TaI(Erp trans, object containerRef)
+		public QbfcDataObject(Erp trans, object containerRef)
 		{
 			// Stored for the callback methods at the end of the class. With the parameterless
 			// constructors it stays null, and those callbacks then do nothing.

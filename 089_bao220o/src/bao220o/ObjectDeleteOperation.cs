@@ -5,8 +5,8 @@ namespace bao220o{
 	/// Deletes an existing record in the target datastore.
 	/// </summary>
 	/// <include file="include.xml" path='docs/class[@name="Customer"]/remarks/remark[@target="doc"]/*' />
-	internal class Tav : 
-		aZn, IQbOperation
+	internal class ObjectDeleteOperation : 
+		ObjectOperationBase, IQbOperation
 	{
 		/// <include file="include.xml" path='docs/method[@name="Target.Process(HttpNarrowRequest)"]/*' />
 		public void rz(OperationContext request) 
@@ -40,7 +40,7 @@ namespace bao220o{
 		private void RunDelete(OperationContext request, TSS xqbfc)
 		{
 			string idVal = request.Oz("id");
-			if (SM.oG(idVal)) 
+			if (TextHelpers.oG(idVal)) 
 			{
 				throw QbErrors.n("500", "The id must be specified."); 
 			}

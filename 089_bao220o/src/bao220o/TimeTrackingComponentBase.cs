@@ -2,21 +2,21 @@ using System;
 
 namespace bao220o
 {
-    class TqX : Tqp, aZT, G, IDisposable
+    class TimeTrackingComponentBase : Tqp, aZT, G, IDisposable
     {
-        public TqX()
+        public TimeTrackingComponentBase()
             : this(null)
         {
         }
 
-        public TqX(EFI d)
+        public TimeTrackingComponentBase(EFI d)
             : this(d, null)
         {
         }
         private TpG t = null;
         private EFI e = null;
 
-        public TqX(EFI d, object f)
+        public TimeTrackingComponentBase(EFI d, object f)
         {
             e = d;
             try

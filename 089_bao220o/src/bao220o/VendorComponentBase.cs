@@ -2,9 +2,9 @@ using System;
 
 namespace bao220o
 {
-    class TDa : TDJ, aZT, G, IDisposable {
+    class VendorComponentBase : TDJ, aZT, G, IDisposable {
 
-        public TDa() :
+        public VendorComponentBase() :
                 this(null) {
         }
 
@@ -12,11 +12,11 @@ namespace bao220o
 
         private EFv listener = null;
 
-        public TDa(EFv listener) :
+        public VendorComponentBase(EFv listener) :
                 this(listener, null) {
         }
 
-        public TDa(EFv listener, object caller) {
+        public VendorComponentBase(EFv listener, object caller) {
             this.listener = listener;
             try
             {

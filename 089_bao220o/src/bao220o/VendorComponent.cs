@@ -1,0 +1,14 @@
+namespace bao220o
+{
+    class VendorComponent : VendorComponentBase, aZS {
+
+        public VendorComponent()
+        {
+        }
+
+        public VendorComponent(OperationContext context)
+        {
+            aZC.XB(context, this);
+        }
+    }
+}
