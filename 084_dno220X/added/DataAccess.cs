@@ -9,12 +9,12 @@ namespace dno220X
     /// the operations ProviderCommon registers (LISTTABLES, LISTCOLUMNS, SELECT, INSERT, UPDATE, DELETE, GETDELETED,
     /// TESTCONNECTION) on the connection, with the statement as "query".
     /// </summary>
-    internal class fyJ : ProxyIDataAccess
+    internal class OperationDataAccess : ProxyIDataAccess
     {
         private const string Prefix = "MELMETRO.NETSUITEADOOPS.";
         private readonly GA connection;
 
-        public fyJ(IDataConnection connection, IDataAccess next) : base(connection, next)
+        public OperationDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next)
         {
             this.connection = (GA)connection;
         }
@@ -35,13 +35,13 @@ namespace dno220X
             items["pageprovider"] = pages;
             var rows = new Rows();
             var context = new qAx(input ?? new qKl(), items, rows);
-            ((vi)Activator.CreateInstance(type)).ft(context);
-            // A search notes the service's next page (SelectProcedure, Bnd); each is read in turn until none is left.
+            ((IProviderOperation)Activator.CreateInstance(type)).ft(context);
+            // A search notes the service's next page (SelectProcedure, SearchMoreWithIdOperation); each is read in turn until none is left.
             for (string next = pages.Next(); next != null && operation == Prefix + "SELECT"; next = pages.Next())
             {
                 pages.tP(null);
                 context.XG("rows@next", next);
-                ((vi)Activator.CreateInstance(type)).ft(context);
+                ((IProviderOperation)Activator.CreateInstance(type)).ft(context);
             }
             return rows.List;
         }
@@ -68,7 +68,7 @@ namespace dno220X
 
         public override IDataStatement CreateStatement(SQLQuery query)
         {
-            return new Bst(connection, query);
+            return new DataStatement(connection, query);
         }
 
         /// <summary>Runs the statement through the operation registered for its type and returns the rows it sends.</summary>
@@ -133,15 +133,15 @@ namespace dno220X
                 {
                     SqlParser read = SqlParser.Parse("SELECT * FROM [" + sql.GetTableName() + "]");
                     ((SqlQueryStatement)read.GetStatement()).SetCriteria(sql.GetCriteria());
-                    if (!ExecuteQuery(CreateStatement(new SQLQuery(read, 0)), null, 0).Next()) return new BrS(new ColumnInfo[0], new List<qKl>(), 0);
+                    if (!ExecuteQuery(CreateStatement(new SQLQuery(read, 0)), null, 0).Next()) return new RowsResultSet(new ColumnInfo[0], new List<qKl>(), 0);
                 }
                 sql.SetCriteria(found);
             }
             var input = new qKl();
-            // A search (no join) applies what it does not take, as the part's evaluator BBr tells, to its rows by the
+            // A search (no join) applies what it does not take, as the part's evaluator NetSuiteQueryEvaluation tells, to its rows by the
             // engine's row filter: it then reads every column with the conditions it takes, unsorted and unlimited.
             SqlSelectStatement select = operation == "SELECT" && !sql.IsJoinQuery() ? parser.GetSelect() as SqlSelectStatement : null;
-            var evaluation = new BBr();
+            var evaluation = new NetSuiteQueryEvaluation();
             evaluation.SetConnection(connection);
             if (select != null && evaluation.CanExecute(statement.GetQuery()).GetResultInfo() != ResultInfo.Complete)
             {
@@ -155,9 +155,9 @@ namespace dno220X
                 parser = new SqlParser(parser.GetOriginal(), read, StatementType.SELECT);
             }
             List<qKl> rows = Run(connection, Prefix + operation, input, parser);
-            if (select != null) return RowFilter.Apply(new BrS(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), select);
+            if (select != null) return RowFilter.Apply(new RowsResultSet(connection.GetColumns(null, null, sql.GetTableName()), rows, -1), select);
             ColumnInfo[] columns = Columns(parser, sql, rows);
-            return new BrS(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : xG.RX(input.sY("@affectedrows"), rows.Count));
+            return new RowsResultSet(columns, rows, operation == "SELECT" || operation == "SUITEQLQUERY" ? -1 : xG.RX(input.sY("@affectedrows"), rows.Count));
         }
 
         /// <summary>The criteria as column = value when it is an equality of one of the key columns to a value (not NULL), else null.</summary>
@@ -196,14 +196,14 @@ namespace dno220X
             return named.ToArray();
         }
 
-        private sealed class Rows : HT
+        private sealed class Rows : IRowReceiver
         {
             public readonly List<qKl> List = new List<qKl>();
             public void fG(qKl row) { List.Add(row); }
         }
     }
 
-    /// <summary>The layers of the provider's data access above fyJ (ProviderCommon.M): each passes every call on.</summary>
+    /// <summary>The layers of the provider's data access above OperationDataAccess (ProviderCommon.M): each passes every call on.</summary>
     internal class fyy : ProxyIDataAccess
     {
         public fyy(IDataConnection connection, IDataAccess next) : base(connection, next) { }
@@ -225,7 +225,7 @@ namespace dno220X
     }
 
     /// <summary>A statement on the connection.</summary>
-    internal class Bst : IDataStatement
+    internal class DataStatement : IDataStatement
     {
         private readonly GA connection;
         private SQLQuery query;
@@ -234,7 +234,7 @@ namespace dno220X
         private int timeout;
         private bool passThrough;
 
-        public Bst(GA connection, SQLQuery query)
+        public DataStatement(GA connection, SQLQuery query)
         {
             this.connection = connection;
             this.query = query;
@@ -257,14 +257,14 @@ namespace dno220X
     }
 
     /// <summary>The rows an operation sent, read by column name in the column's type; GetRowsAffected is -1 for a query.</summary>
-    internal class BrS : IResultSet
+    internal class RowsResultSet : IResultSet
     {
         private readonly ColumnInfo[] columns;
         private readonly List<qKl> rows;
         private readonly int affected;
         private int at = -1;
 
-        public BrS(ColumnInfo[] columns, List<qKl> rows, int affected)
+        public RowsResultSet(ColumnInfo[] columns, List<qKl> rows, int affected)
         {
             this.columns = columns;
             this.rows = rows;

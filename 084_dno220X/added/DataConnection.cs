@@ -93,9 +93,9 @@ namespace dno220X
         public TableInfo[] GetTables(string catalogName, string schemaName, string tableName)
         {
             var tables = new List<TableInfo>(catalog.Tables(tableName));
-            foreach (KeyValuePair<string, string> file in Bsf.Files(dH()))
+            foreach (KeyValuePair<string, string> file in SchemaFileReader.Files(dH()))
             {
-                if ((tableName == null || string.Equals(tableName, file.Key, StringComparison.OrdinalIgnoreCase)) && !catalog.Q(file.Key)) tables.Add(Bsf.Table(this, file.Key, file.Value));
+                if ((tableName == null || string.Equals(tableName, file.Key, StringComparison.OrdinalIgnoreCase)) && !catalog.Q(file.Key)) tables.Add(SchemaFileReader.Table(this, file.Key, file.Value));
             }
             return tables.ToArray();
         }

@@ -5,7 +5,7 @@ using System.Text;
 namespace dno220X
 {
     /// <summary>Signs data with HMAC-SHA256.</summary>
-    internal static class yo
+    internal static class HmacSha256Signer
     {
         public static byte[] x(byte[] data, byte[] key)
         {
@@ -14,7 +14,7 @@ namespace dno220X
     }
 
     /// <summary>Writes and reads numbers into bytes: l/fn with the most significant byte first, O/fx with the least first.</summary>
-    internal static class ExM
+    internal static class ByteOrderHelpers
     {
         public static void l(long value, byte[] buffer, int offset, int length)
         {
@@ -42,16 +42,16 @@ namespace dno220X
     }
 
     /// <summary>Reads separated values (quoted with double quotes) into lines of items.</summary>
-    internal class BC
+    internal class DelimitedValuesReader
     {
         private readonly string text;
         private readonly string separator;
         private readonly string lineSeparator;
         private readonly bool trim;
 
-        public BC(string text, string separator, bool trim) : this(text, separator, "\n", trim) { }
+        public DelimitedValuesReader(string text, string separator, bool trim) : this(text, separator, "\n", trim) { }
 
-        public BC(string text, string separator, string lineSeparator, bool trim)
+        public DelimitedValuesReader(string text, string separator, string lineSeparator, bool trim)
         {
             this.text = text ?? "";
             this.separator = separator;

@@ -9,10 +9,10 @@ namespace dno220X
     /// <summary>The context's way to run an operation over other input (its rows to a handler, or returned).</summary>
     internal interface qAy
     {
-        qKl[] Xm(vi operation, qKl input);
+        qKl[] Xm(IProviderOperation operation, qKl input);
 
         /// <summary>Runs an operation over the input; its rows go to the handler.</summary>
-        void YH(vi operation, qKl input, HT handler);
+        void YH(IProviderOperation operation, qKl input, IRowReceiver handler);
     }
 
     /// <summary>The state a statement keeps between its pages (its named items).</summary>
@@ -194,7 +194,7 @@ namespace dno220X
     /// <summary>The OAuth 1.0 Authorization header of a request.</summary>
     internal static class BfJ
     {
-        public static string e(Bfu oauth, string method, string url)
+        public static string e(OAuthRequest oauth, string method, string url)
         {
             return oauth.Header(method, url);
         }

@@ -9,7 +9,7 @@ namespace dno220X
     /// values below it (lower case, joined by "_"; an attribute adds its name). Status details become errorcode and
     /// errormessage values; a failed status or a fault is raised unless errors are pushed with the rows.
     /// </summary>
-    internal class Bnl
+    internal class SoapResponseReader
     {
         private readonly qAx context;
         private bool pushErrors;
@@ -18,7 +18,7 @@ namespace dno220X
         private readonly List<string> detailPaths = new List<string>();
         private string sharedPath;
 
-        public Bnl(qAx context) { this.context = context; }
+        public SoapResponseReader(qAx context) { this.context = context; }
 
         /// <summary>Whether errors go with the rows instead of being raised.</summary>
         public void Q(bool value) { pushErrors = value; }

@@ -52,10 +52,10 @@ namespace dno220X
     }
 
     /// <summary>An error about a value the query gives.</summary>
-    internal class ns : Exception
+    internal class QueryValueException : Exception
     {
-        public ns(string message) : base(message) { }
-        public ns(Exception inner) : base(inner.Message, inner) { }
+        public QueryValueException(string message) : base(message) { }
+        public QueryValueException(Exception inner) : base(inner.Message, inner) { }
     }
 
     /// <summary>Makes the provider's errors.</summary>
@@ -184,7 +184,7 @@ namespace dno220X
 namespace dno220X
 {
     /// <summary>An operation that the data-access layer runs.</summary>
-    internal interface vi
+    internal interface IProviderOperation
     {
         /// <summary>The operation's description.</summary>
         string fI();
@@ -323,10 +323,10 @@ namespace dno220X
     {
         private readonly qKl settings;
         private readonly Dictionary<string, object> items;
-        private readonly HT handler;
+        private readonly IRowReceiver handler;
         private qKl current = new qKl();
 
-        public qAx(qKl settings, Dictionary<string, object> items, HT handler)
+        public qAx(qKl settings, Dictionary<string, object> items, IRowReceiver handler)
         {
             this.settings = settings ?? new qKl();
             this.items = items ?? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -361,7 +361,7 @@ namespace dno220X
         }
 
         /// <summary>Runs an operation over the given settings; its rows go where this context's rows go.</summary>
-        public void XP(vi operation, qKl input) { tu(operation, input, handler, null); }
+        public void XP(IProviderOperation operation, qKl input) { tu(operation, input, handler, null); }
 
         /// <summary>Sends a row.</summary>
         public void Push(qKl row) { if (handler != null) handler.fG(row); }
@@ -375,7 +375,7 @@ namespace dno220X
         }
 
         /// <summary>Runs an operation over the given settings, with this context's items; returns its rows.</summary>
-        public qKl[] Xm(vi operation, qKl input)
+        public qKl[] Xm(IProviderOperation operation, qKl input)
         {
             var rows = new Collector();
             operation.ft(new qAx(input, items, rows));
@@ -383,20 +383,20 @@ namespace dno220X
         }
 
         /// <summary>Runs an operation over the given settings, with this context's items; its rows go to the handler.</summary>
-        public void YH(vi operation, qKl input, HT target) { tu(operation, input, target, null); }
+        public void YH(IProviderOperation operation, qKl input, IRowReceiver target) { tu(operation, input, target, null); }
 
         /// <summary>A call of an operation over the given settings, run when its rows are read.</summary>
-        public qKM Xu(vi operation, qKl input) { return new qKM(this, operation, input); }
+        public qKM Xu(IProviderOperation operation, qKl input) { return new qKM(this, operation, input); }
 
         /// <summary>Runs an operation over the given settings; its rows go to the handler.</summary>
-        public void tu(vi operation, qKl input, HT target, qKl output)
+        public void tu(IProviderOperation operation, qKl input, IRowReceiver target, qKl output)
         {
             var context = new qAx(input, items, target);
             context.current = output ?? new qKl();
             operation.ft(context);
         }
 
-        private sealed class Collector : HT
+        private sealed class Collector : IRowReceiver
         {
             public readonly List<qKl> Rows = new List<qKl>();
             public void fG(qKl row) { Rows.Add(row); }

@@ -10,7 +10,7 @@ namespace dno220X
     /// Reads the schema files (name.rsd: an api:script whose api:info gives the table's settings as other:*
     /// attributes and its columns as attr elements) in the connection's schema folder ("location").
     /// </summary>
-    internal static class Bsf
+    internal static class SchemaFileReader
     {
         /// <summary>The schema files of the folder, by table name.</summary>
         public static SortedDictionary<string, string> Files(string folder)
@@ -91,7 +91,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteDescribeNativeLists: a row per table of the schema folder ("tablename" limits it to one).</summary>
-    internal class BEJ : vi
+    internal class DescribeNativeListsOperation : IProviderOperation
     {
         public string fI() { return ""; }
 
@@ -99,13 +99,13 @@ namespace dno220X
         {
             GA connection = (GA)context.DI("connection");
             string wanted = context.Do("tablename");
-            foreach (KeyValuePair<string, string> file in Bsf.Files(connection.dH()))
+            foreach (KeyValuePair<string, string> file in SchemaFileReader.Files(connection.dH()))
             {
                 if (!xG.AI(wanted) && !string.Equals(wanted, file.Key, StringComparison.OrdinalIgnoreCase)) continue;
                 var row = context.Da();
                 row.HD("tablename", file.Key);
                 row.HD("schemafile", file.Value);
-                foreach (XmlAttribute attribute in Bsf.Info(file.Value).Attributes)
+                foreach (XmlAttribute attribute in SchemaFileReader.Info(file.Value).Attributes)
                 {
                     if (attribute.Prefix == "other") row.HD(attribute.LocalName.ToLowerInvariant(), attribute.Value);
                 }
@@ -115,7 +115,7 @@ namespace dno220X
     }
 
     /// <summary>LISTCOLUMNS: a row per column of the table "tablename".</summary>
-    internal class ListColumnsProcedure : vi
+    internal class ListColumnsProcedure : IProviderOperation
     {
         private static readonly Dictionary<string, ColumnInfo[]> cache = new Dictionary<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 
@@ -140,14 +140,14 @@ namespace dno220X
         public static ColumnInfo[] Columns(GA connection, string table)
         {
             string file;
-            if (table == null || !Bsf.Files(connection.dH()).TryGetValue(table, out file)) return new ColumnInfo[0];
+            if (table == null || !SchemaFileReader.Files(connection.dH()).TryGetValue(table, out file)) return new ColumnInfo[0];
             string key = connection.GetConnectionProperty(Bnw.c) + "|" + file;
             lock (cache)
             {
                 ColumnInfo[] columns;
                 if (!cache.TryGetValue(key, out columns))
                 {
-                    columns = Bsf.Columns(connection, table, file);
+                    columns = SchemaFileReader.Columns(connection, table, file);
                     cache[key] = columns;
                 }
                 return columns;
@@ -175,7 +175,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteListSimpleTypeValues: the values of the enumeration "type" of the record models.</summary>
-    internal class BnA : vi
+    internal class ListSimpleTypeValuesOperation : IProviderOperation
     {
         public string fI() { return ""; }
 

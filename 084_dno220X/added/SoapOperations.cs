@@ -8,7 +8,7 @@ namespace dno220X
     /// call of <see cref="Method"/> with the body the operation builds from its input, and reads the response into
     /// rows (one per element at a result path).
     /// </summary>
-    internal abstract class BnS : NetSuiteSoapOperation, vi
+    internal abstract class SoapOperationBase : NetSuiteSoapOperation, IProviderOperation
     {
         public virtual string fI() { return ""; }
 
@@ -75,7 +75,7 @@ namespace dno220X
             Soap.O(Body(props));
             Soap.K(GetEndpointUrl());
             string response = Soap.K();
-            Bnl parser = new Bnl(props);
+            SoapResponseReader parser = new SoapResponseReader(props);
             if (!xG.AI(props.Do("pusherrors")))
             {
                 parser.Q(xG.Rt(props.Do("pusherrors"), false));
@@ -115,7 +115,7 @@ namespace dno220X
     }
 
     /// <summary>Base of the calls over a list of records ("record" values, raw XML), as addList is.</summary>
-    internal abstract class BnW : BnS
+    internal abstract class ListCallOperationBase : SoapOperationBase
     {
         protected override bool Writes { get { return true; } }
 
@@ -141,7 +141,7 @@ namespace dno220X
     }
 
     /// <summary>Base of the asynchronous list calls: the job they start is the row.</summary>
-    internal abstract class BnY : BnW
+    internal abstract class AsyncListCallOperationBase : ListCallOperationBase
     {
         protected override string[] Results
         {
@@ -155,7 +155,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteSearch: the "query" search element; each record is a row with the paging values of the result.</summary>
-    internal class Bnv : BnS
+    internal class SearchOperation : SoapOperationBase
     {
         protected override string Method { get { return "search"; } }
         protected override string[] Required { get { return new[] { "query" }; } }
@@ -166,7 +166,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteSearchMoreWithId: the page "pageindex" of the search "searchid".</summary>
-    internal class Bnd : Bnv
+    internal class SearchMoreWithIdOperation : SearchOperation
     {
         protected override string Method { get { return "searchMoreWithId"; } }
         protected override string[] Required { get { return new[] { "searchid", "pageindex" }; } }
@@ -182,7 +182,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetAll: every record of the type "recordtype".</summary>
-    internal class BEM : BnS
+    internal class GetAllOperation : SoapOperationBase
     {
         protected override string Method { get { return "getAll"; } }
         protected override string[] Required { get { return new[] { "recordtype" }; } }
@@ -197,7 +197,7 @@ namespace dno220X
     }
 
     /// <summary>The get call of one record ("baseref").</summary>
-    internal class BEv : BnS
+    internal class GetOperation : SoapOperationBase
     {
         protected override string Method { get { return "get"; } }
         protected override string[] Required { get { return new[] { "baseref" }; } }
@@ -207,7 +207,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetList: the references given as "basereftype#", "type#", "internalid#" and "scriptid#".</summary>
-    internal class Bnq : BnS
+    internal class GetListOperation : SoapOperationBase
     {
         protected override string Method { get { return "getList"; } }
 
@@ -234,7 +234,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetCustomizationBasicInformation: the customization references of "customizationtype".</summary>
-    internal class BEz : BnS
+    internal class GetCustomizationBasicInformationOperation : SoapOperationBase
     {
         protected override string Method { get { return "getCustomizationId"; } }
         protected override string[] Required { get { return new[] { "customizationtype" }; } }
@@ -250,12 +250,12 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetAllCustomizations: the customizations of "customizationtype" with their records.</summary>
-    internal class BEd : BEz
+    internal class GetAllCustomizationsOperation : GetCustomizationBasicInformationOperation
     {
     }
 
     /// <summary>netsuiteSearchDeleted: the records of "type" deleted in the "deleteddate" range.</summary>
-    internal class BnM : BnS
+    internal class SearchDeletedOperation : SoapOperationBase
     {
         protected override string Method { get { return "getDeleted"; } }
         protected override string Body(qAx props) { return Wrap(props, props.Do("getdeletedfilter") ?? props.Do("filter") ?? ""); }
@@ -265,7 +265,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetAsyncResults: a page of the results of the job "jobid".</summary>
-    internal class BEH : BnS
+    internal class GetAsyncResultsOperation : SoapOperationBase
     {
         protected override string Method { get { return "getAsyncResult"; } }
         protected override string[] Required { get { return new[] { "jobid" }; } }
@@ -280,7 +280,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetDataCenterUrls: the URLs of the account "accountid"; no sign-in.</summary>
-    internal class Bno : BnS
+    internal class GetDataCenterUrlsOperation : SoapOperationBase
     {
         protected override string Method { get { return "getDataCenterUrls"; } }
         protected override bool SignIn { get { return false; } }
@@ -289,7 +289,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetRoles: the roles the user may sign in with.</summary>
-    internal class Bnn : BnS
+    internal class GetRolesOperation : SoapOperationBase
     {
         protected override string Method { get { return "getPassportRoles"; } }
         protected override string Body(qAx props) { return Wrap(props, ""); }
@@ -297,7 +297,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetSavedSearch: the saved searches of "searchtype".</summary>
-    internal class Bnx : BnS
+    internal class GetSavedSearchOperation : SoapOperationBase
     {
         protected override string Method { get { return "getSavedSearch"; } }
 
@@ -311,7 +311,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteGetServerTime.</summary>
-    internal class Bny : BnS
+    internal class GetServerTimeOperation : SoapOperationBase
     {
         protected override string Method { get { return "getServerTime"; } }
         protected override string Body(qAx props) { return Wrap(props, ""); }
@@ -319,7 +319,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteLogin: signs in; the session cookie of the response is the row.</summary>
-    internal class BnJ : BnS
+    internal class LoginOperation : SoapOperationBase
     {
         protected override string Method { get { return "login"; } }
         protected override string Body(qAx props) { return Wrap(props, ""); }
@@ -327,7 +327,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteLogout.</summary>
-    internal class BnK : BnS
+    internal class LogoutOperation : SoapOperationBase
     {
         protected override string Method { get { return "logout"; } }
         protected override string Body(qAx props) { return Wrap(props, ""); }
@@ -335,31 +335,31 @@ namespace dno220X
     }
 
     /// <summary>netsuiteUpdateList.</summary>
-    internal class BnC : BnW
+    internal class UpdateListOperation : ListCallOperationBase
     {
         protected override string Method { get { return "updateList"; } }
     }
 
     /// <summary>netsuiteUpsertList.</summary>
-    internal class Bxo : BnW
+    internal class UpsertListOperation : ListCallOperationBase
     {
         protected override string Method { get { return "upsertList"; } }
     }
 
     /// <summary>netsuiteUpdateListAsync.</summary>
-    internal class Bnp : BnY
+    internal class UpdateListAsyncOperation : AsyncListCallOperationBase
     {
         protected override string Method { get { return "updateListAsync"; } }
     }
 
     /// <summary>netsuiteUpsertListAsync.</summary>
-    internal class Bxf : BnY
+    internal class UpsertListAsyncOperation : AsyncListCallOperationBase
     {
         protected override string Method { get { return "upsertListAsync"; } }
     }
 
     /// <summary>netsuiteExecuteSoapRequest: posts the "soaprequest" body to the method "soapaction".</summary>
-    internal class BEl : BnS
+    internal class ExecuteSoapRequestOperation : SoapOperationBase
     {
         private string method = "";
 
@@ -377,7 +377,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteUploadFile: adds a File record with the "content" (base64) in "folderid".</summary>
-    internal class Bnz : BnS
+    internal class UploadFileOperation : SoapOperationBase
     {
         protected override string Method { get { return "add"; } }
         protected override bool Writes { get { return true; } }
@@ -395,7 +395,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteDownloadFile: the File record "internalid" (its content is base64).</summary>
-    internal class BET : BEv
+    internal class DownloadFileOperation : GetOperation
     {
         public override void ft(qAx props)
         {
@@ -405,7 +405,7 @@ namespace dno220X
     }
 
     /// <summary>netsuiteDetachRelationship: detaches a contact from a record.</summary>
-    internal class BEw : BnS
+    internal class DetachRelationshipOperation : SoapOperationBase
     {
         protected override string Method { get { return "detach"; } }
 
@@ -422,12 +422,12 @@ namespace dno220X
     }
 
     /// <summary>The detach call the Detach procedure sends (a record detached from another).</summary>
-    internal class BEK : BEw
+    internal class DetachOperation : DetachRelationshipOperation
     {
     }
 
     /// <summary>The posting transaction summary of the "fields" and "filters" (a page "pageindex").</summary>
-    internal class BnB : BnS
+    internal class PostingTransactionSummaryOperation : SoapOperationBase
     {
         protected override string Method { get { return "getPostingTransactionSummary"; } }
 
@@ -443,7 +443,7 @@ namespace dno220X
     }
 
     /// <summary>The budget exchange rates of the "filters".</summary>
-    internal class BEs : BnS
+    internal class BudgetExchangeRateOperation : SoapOperationBase
     {
         protected override string Method { get { return "getBudgetExchangeRate"; } }
         protected override string Body(qAx props) { return Wrap(props, props.Do("filters") ?? ""); }
@@ -452,7 +452,7 @@ namespace dno220X
     }
 
     /// <summary>The consolidated exchange rates of the "consolidatedexchangeratefilter".</summary>
-    internal class BEC : BnS
+    internal class ConsolidatedExchangeRateOperation : SoapOperationBase
     {
         protected override string Method { get { return "getConsolidatedExchangeRate"; } }
 
@@ -466,12 +466,12 @@ namespace dno220X
     }
 
     /// <summary>The search of the "query" whose rows carry the aggregate elements ("elementname", "elementpath").</summary>
-    internal class BEu : Bnv
+    internal class AggregateSearchOperation : SearchOperation
     {
     }
 
     /// <summary>The integration's governance: its concurrency limit ("integrationconcurrencylimit") and the limit's type ("limittype").</summary>
-    internal class Bnf : BnS
+    internal class IntegrationGovernanceOperation : SoapOperationBase
     {
         protected override string Method { get { return "getIntegrationGovernanceInfo"; } }
         protected override string Body(qAx props) { return Wrap(props, ""); }

@@ -24,7 +24,7 @@ namespace dno220X
 
 
     /// <summary>Receives the rows an operation reads.</summary>
-    internal interface HT
+    internal interface IRowReceiver
     {
         void fG(qKl row);
     }
@@ -60,7 +60,7 @@ namespace dno220X
 
 
     /// <summary>An OAuth request.</summary>
-    internal class Bfu
+    internal class OAuthRequest
     {
         private readonly qGf parameters = new qGf();
         private qAx context;
@@ -68,7 +68,7 @@ namespace dno220X
         private string signatureMethod;
 
         /// <summary>A request for the given context or row handler.</summary>
-        public static Bfu wZ(object owner) { return new Bfu { context = owner as qAx }; }
+        public static OAuthRequest wZ(object owner) { return new OAuthRequest { context = owner as qAx }; }
 
         /// <summary>Takes the settings of a context.</summary>
         public void qm(qAx settings) { context = settings; }
@@ -149,17 +149,17 @@ namespace dno220X
     }
 
     /// <summary>Base of the OAuth flows.</summary>
-    internal abstract class BoA : vi
+    internal abstract class OAuthFlowBase : IProviderOperation
     {
-        public virtual void Vc(qAx encoder, Bfu request) { }
-        public virtual void VY(qAx encoder, Bfu request) { }
+        public virtual void Vc(qAx encoder, OAuthRequest request) { }
+        public virtual void VY(qAx encoder, OAuthRequest request) { }
 
         public virtual string fI() { return ""; }
 
         /// <summary>Prepares the sign-in request through the flow's hook, then refuses: sign-in reaches the OAuth server.</summary>
         public virtual void ft(qAx context)
         {
-            Bfu request = Bfu.wZ(context);
+            OAuthRequest request = OAuthRequest.wZ(context);
             request.qm(context);
             Vc(context, request);
             throw new Ew("OAuth", "OAuth sign-in is not available in this build; set the tokens in the connection properties.");
@@ -238,7 +238,7 @@ namespace dno220X
         public fi(fp request) { }
     }
 
-    /// <summary>The settings of an HTTP request (its callers build no request from them: the SOAP calls post through BnH).</summary>
+    /// <summary>The settings of an HTTP request (its callers build no request from them: the SOAP calls post through SoapClient).</summary>
     internal class fp
     {
         public void tH(string scheme) { }
@@ -430,25 +430,25 @@ namespace dno220X
     }
 
     /// <summary>Base of the bulk information classes.</summary>
-    internal abstract class pM { }
+    internal abstract class BulkInfoBase { }
 
     /// <summary>A call of a service operation.</summary>
     internal class qKM
     {
         private readonly qAx context;
-        private readonly vi operation;
+        private readonly IProviderOperation operation;
         private readonly qKl request;
         private qKl[] rows;
         private int next;
 
-        public qKM(qAx context, vi operation, qKl request)
+        public qKM(qAx context, IProviderOperation operation, qKl request)
         {
             this.context = context;
             this.operation = operation;
             this.request = request;
         }
 
-        // The page size, time-out and retry count its caller gives: the post (BnH.K) reads the time-out from the context.
+        // The page size, time-out and retry count its caller gives: the post (SoapClient.K) reads the time-out from the context.
         public void sG(int value) { }
         public void sP(int value) { }
         public void sD(int value) { }
@@ -497,16 +497,16 @@ namespace dno220X
     }
 
     /// <summary>Base of the OAuth flows.</summary>
-    internal abstract partial class qzp : vi
+    internal abstract partial class qzp : IProviderOperation
     {
-        public virtual void Hq(qAx a, Bfu b) { }
+        public virtual void Hq(qAx a, OAuthRequest b) { }
 
         public virtual string fI() { return ""; }
 
         /// <summary>Prepares the sign-in request through the flow's hook, then refuses: sign-in reaches the OAuth server.</summary>
         public virtual void ft(qAx context)
         {
-            Bfu request = Bfu.wZ(context);
+            OAuthRequest request = OAuthRequest.wZ(context);
             request.qm(context);
             Hq(context, request);
             throw new Ew("OAuth", "OAuth sign-in is not available in this build; set the tokens in the connection properties.");
@@ -514,21 +514,21 @@ namespace dno220X
     }
 
     /// <summary>Base of the OAuth flows.</summary>
-    internal abstract class qzz : vi
+    internal abstract class qzz : IProviderOperation
     {
         public virtual string fI() { return ""; }
 
         /// <summary>Prepares the sign-in request through the flow's hook, then refuses: sign-in reaches the OAuth server.</summary>
         public virtual void ft(qAx context)
         {
-            Bfu request = Bfu.wZ(context);
+            OAuthRequest request = OAuthRequest.wZ(context);
             request.qm(context);
             Hz(context, request);
             throw new Ew("OAuth", "OAuth sign-in is not available in this build; set the tokens in the connection properties.");
         }
 
-        public virtual void Hz(qAx a, Bfu b) { }
-        public virtual void VJ(qAx a, Bfu b) { }
+        public virtual void Hz(qAx a, OAuthRequest b) { }
+        public virtual void VJ(qAx a, OAuthRequest b) { }
         public virtual void Vt(qAx a, string b) { }
     }
 
@@ -580,6 +580,6 @@ namespace dno220X
 {
     internal abstract partial class qzp
     {
-        public virtual void Hz(qAx a, Bfu b) { }
+        public virtual void Hz(qAx a, OAuthRequest b) { }
     }
 }

@@ -8,7 +8,7 @@ namespace dno220X
     /// also be a name ("/envelope/body") or a name with a position ("/row[2]"). The current element's name, text,
     /// attributes and child elements are read by position.
     /// </summary>
-    internal class EiT
+    internal class XmlPathReader
     {
         private XmlDocument document;
         private XmlElement current;

@@ -36,8 +36,7 @@ namespace dno220X
 
         public string GV()
         {
-            string result = this.name;
-            return result;
+            return this.name;
         }
 
         public void GR(string value)
@@ -118,7 +117,7 @@ namespace dno220X
         public ColumnInfo[] ExtraColumns = null;
     }
 
-    internal class RestletSchemaCreator : OperationBase, vi, HT
+    internal class RestletSchemaCreator : OperationBase, IProviderOperation, IRowReceiver
     {
         public void ft(qAx statement)
         {
@@ -167,7 +166,7 @@ namespace dno220X
             OperationBase.ll(csz, o);
             try
             {
-                this.C(new BnE(), statement, o, this);
+                this.C(new RestletSavedSearchCallOperation(), statement, o, this);
             }
             catch (Ew ex)
             {
@@ -223,8 +222,7 @@ namespace dno220X
 
         public string fI()
         {
-            string result = "";
-            return result;
+            return "";
         }
 
         /// <summary>
@@ -394,8 +392,7 @@ namespace dno220X
                 }
             }
 
-            string result = type;
-            return result;
+            return type;
         }
 
         public static string BuildLocalPath(qKl field, bool flattenSelects, bool unique, fzv<string, string> usedPaths)
@@ -416,8 +413,7 @@ namespace dno220X
                 path += "[0]";
             }
 
-            string result = path;
-            return result;
+            return path;
         }
 
         public static string PercentAttribute(qKl field)
@@ -432,8 +428,7 @@ namespace dno220X
                 }
             }
 
-            string result = attribute;
-            return result;
+            return attribute;
         }
 
         public static string QuotePath(string path)
@@ -477,8 +472,7 @@ namespace dno220X
 
             // Registers the final key so later calls see this path as taken.
             usedPaths.d(key, key);
-            string result = path;
-            return result;
+            return path;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-	internal class BBi: OperationBase, HT {
+	internal class BBi: OperationBase, IRowReceiver {
 
 		
 
@@ -65,7 +65,7 @@ namespace dno220X {
 
 						try {
 
-							this.S(new Bnf(), request, criteria, this);
+							this.S(new IntegrationGovernanceOperation(), request, criteria, this);
 
 							limitCache.d(cacheKey, limits);
 

@@ -1488,7 +1488,7 @@ namespace dno220X {
                      else
                     {
                         if (this.isSelect && field.Values.Ha() > 2) {
-                            throw new ns("There cannot be more than two values specified for " + field.Name);
+                            throw new QueryValueException("There cannot be more than two values specified for " + field.Name);
                         }
 
                         for (int i = 0; i < field.Values.Ha(); i++)
@@ -1520,7 +1520,7 @@ namespace dno220X {
                         result.su(fieldXml);
                     }
                      else if (isSelect) {
-                        throw new ns("Either the ExternalId or InternalId must be specified when filtering by record references.");
+                        throw new QueryValueException("Either the ExternalId or InternalId must be specified when filtering by record references.");
                     }
 
                 }
@@ -1583,7 +1583,7 @@ namespace dno220X {
                  else
                 {
                     if (this.isSelect && field.Values.Ha() > 2) {
-                        throw new ns("There cannot be more than two values specified for " + field.Name);
+                        throw new QueryValueException("There cannot be more than two values specified for " + field.Name);
                     }
 
                     for (int i = 0; i < field.Values.Ha(); i++)
@@ -1616,7 +1616,7 @@ namespace dno220X {
                     result.su(fieldXml);
                 }
                  else if (isSelect) {
-                    throw new ns("Either the ExternalId or InternalId must be specified when filtering by record references.");
+                    throw new QueryValueException("Either the ExternalId or InternalId must be specified when filtering by record references.");
                 }
 
             }
@@ -2455,7 +2455,7 @@ namespace dno220X {
                         formatted = date.tG("");
                     }
                     catch (Exception ex) {
-                        throw new ns(ex);
+                        throw new QueryValueException(ex);
                     }
 
                     if (!xG.AI(formatted))
@@ -2590,8 +2590,7 @@ namespace dno220X {
             return searchName;
         }
         private string GetSearchType(TableInfo table) {
-            string searchType = xG.Ro(table.GetExtraInfo("other:searchtype"), "");
-            return searchType;
+            return xG.Ro(table.GetExtraInfo("other:searchtype"), "");
         }
         private BBu.xg GetSearchKind(string searchName) {
             BBu.xg kind = 0;
@@ -2792,7 +2791,7 @@ namespace dno220X {
                 {
                     if (!xG.AI(value))
                     {
-                        qTM rows = new BC(value, ",", false).M();
+                        qTM rows = new DelimitedValuesReader(value, ",", false).M();
                         if (rows.p() > 0)
                         {
                             qTM row = (qTM)rows.C(0);

@@ -6,11 +6,10 @@ namespace dno220X {
 	/// <summary>
 	/// Creates a schema file based on the results of a saved search.
 	/// </summary>
-	internal class CreateSavedSearchSchemaProcedure : OperationBase, vi, HT  {
+	internal class CreateSavedSearchSchemaProcedure : OperationBase, IProviderOperation, IRowReceiver  {
 
         public string fI() {
-			String returnValue = "";
-			return returnValue;
+			return "";
 		}
 
 		/// <summary>
@@ -90,7 +89,7 @@ namespace dno220X {
 			this.o.HD("isjoin", "true");
 
 			//receive the response
-			this.S(new Bnv(), this.csy, this.o, this);
+			this.S(new SearchOperation(), this.csy, this.o, this);
 
 			// populate a list of columns based on the saved search results
 			fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn> firstColumns = new fzv<String, CreateSavedSearchSchemaProcedure.SavedSearchColumn>();

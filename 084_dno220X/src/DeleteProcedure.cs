@@ -6,10 +6,9 @@ namespace dno220X {
 	/// <summary>
 	/// Deletes NetSuite data based on a delete statement.
 	/// </summary>
-	internal class DeleteProcedure : OperationBase, vi, HT {
+	internal class DeleteProcedure : OperationBase, IProviderOperation, IRowReceiver {
 		public String fI() {
-			String returnValue = "";
-			return returnValue;
+			return "";
 		}
 
 		private qAx current;
@@ -27,7 +26,7 @@ namespace dno220X {
 
 			bool hasSelect = this.cta.GetDelete().GetSelect() != null;
 
-			vi nxk = new BEi();
+			IProviderOperation nxk = new BEi();
 			bool internalIDInsert = false;
 			// The internal-id handler is used only when a nested SELECT supplies the rows and the
 			// connection property is set.
@@ -89,15 +88,15 @@ namespace dno220X {
 			if (xG.AI(requestedTable.GetExtraInfo("other:listname")) == false) {
 				customListName = xG.Ro(requestedTable.GetExtraInfo("other:listname"), "");
 				if (internalIDInsert)
-					nxk = new Bnp();
+					nxk = new UpdateListAsyncOperation();
 				else
-					nxk = new BnC();
+					nxk = new UpdateListOperation();
 			} else if (isCustomTable && xG.Ro(requestedTable.GetExtraInfo("other:searchname"), "").Equals("GetList")) {
 				customListName = "customValueList";
 				if (internalIDInsert)
-					nxk = new Bnp();
+					nxk = new UpdateListAsyncOperation();
 				else
-					nxk = new BnC();
+					nxk = new UpdateListOperation();
 			}
 
 			if (nxk is BEi) {
@@ -133,7 +132,7 @@ namespace dno220X {
 				if (nullValues.M() > 0 && nullValues.M() % 200 != 0)
 					this.S(nxk, this.csy, this.o, this);
 			}
-			else if (nxk is BnC) {
+			else if (nxk is UpdateListOperation) {
 				qTd<EvdeFen.Sql.ColumnInfo> requestedColumns = new qTd<EvdeFen.Sql.ColumnInfo>();
 				EvdeFen.Sql.ColumnInfo[] availableColumns = uA.F(k, tableName);
 				foreach (EvdeFen.Sql.ColumnInfo column in availableColumns)

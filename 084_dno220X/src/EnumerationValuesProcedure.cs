@@ -6,7 +6,7 @@ namespace dno220X {
     /// <summary>
     /// Returns enumeration values for use in NetSuite fields.
     /// </summary>
-    internal class EnumerationValuesProcedure : OperationBase, vi, HT {
+    internal class EnumerationValuesProcedure : OperationBase, IProviderOperation, IRowReceiver {
 		public void ft(qAx k) {
             this.j(k);
 			// Without a tablename criterion no rows are returned.
@@ -30,8 +30,7 @@ namespace dno220X {
 		}
 
 		public String fI() {
-			String returnValue = "";
-			return returnValue;
+			return "";
 		}
 
         public void fG(qKl k) {

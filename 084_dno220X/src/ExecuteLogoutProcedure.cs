@@ -2,7 +2,7 @@ using System;
 using EvdeFen.Soap;
 
 namespace dno220X {
-    internal class ExecuteLogoutProcedure : OperationBase, vi {
+    internal class ExecuteLogoutProcedure : OperationBase, IProviderOperation {
         public void ft(qAx k) {
             this.j(k);
             // Applies the connection property through ListColumnsProcedure before the call is passed straight on to
@@ -12,8 +12,7 @@ namespace dno220X {
 		}
 
 		public String fI() {
-			String returnType = null;
-			return returnType;
+			return null;
 		}
 	}
 }

@@ -1,13 +1,12 @@
 namespace dno220X
 {
-	internal class GetDeletedProcedure : OperationBase, vi, HT
+	internal class GetDeletedProcedure : OperationBase, IProviderOperation, IRowReceiver
 	{
 		private qAx item;
 
 		public string fI()
 		{
-			string k = "";
-			return k;
+			return "";
 		}
 
 		public void ft(qAx k)
@@ -229,7 +228,7 @@ namespace dno220X
 				}
 			}
 			this.csx.Clear();
-			this.S(new BnM(), this.item, this.o, this);
+			this.S(new SearchDeletedOperation(), this.item, this.o, this);
 			// The page string is passed on so ReadRows can compare it with the reported total
 			// pages.
 			this.ReadRows(z, t);
@@ -308,11 +307,11 @@ namespace dno220X
 			flag = ac.Equals("1");
 			if (flag)
 			{
-				this.S(new Bnv(), this.item, this.o, this);
+				this.S(new SearchOperation(), this.item, this.o, this);
 			}
 			else
 			{
-				this.S(new Bnd(), this.csy, this.o, this);
+				this.S(new SearchMoreWithIdOperation(), this.csy, this.o, this);
 			}
 			this.ReadRows(af, ac);
 		}
@@ -429,12 +428,11 @@ namespace dno220X
 
 		private string operation = "";
 	}
-	internal class GetExtraColumnInfoProcedure : OperationBase, vi
+	internal class GetExtraColumnInfoProcedure : OperationBase, IProviderOperation
 	{
 		public string fI()
 		{
-			string k = "";
-			return k;
+			return "";
 		}
 
 		/// <summary>
@@ -507,12 +505,11 @@ namespace dno220X
 			}
 		}
 	}
-	internal class GetExtraTableInfoProcedure : OperationBase, vi
+	internal class GetExtraTableInfoProcedure : OperationBase, IProviderOperation
 	{
 		public string fI()
 		{
-			string k = "";
-			return k;
+			return "";
 		}
 
 		public void ft(qAx t)
@@ -575,14 +572,14 @@ namespace dno220X
 			}
 		}
 	}
-	internal class BBq : qzp
+	internal class GetOAuthAccessTokenOperation : qzp
 	{
 		/// <summary>
 		/// Prepares token-exchange settings. OAuth 1.0 needs an account id as realm; other versions
 		/// are refused for the SuiteTalk schema and, in APP mode, require an account id and a
 		/// scope.
 		/// </summary>
-		public override void Hq(qAx a, Bfu b)
+		public override void Hq(qAx a, OAuthRequest b)
 		{
 			EvdeFen.Sql.IDataConnection dataConnection = (EvdeFen.Sql.IDataConnection)a.DI("connection");
 			string text = Bqq.T(dataConnection);
@@ -708,7 +705,7 @@ namespace dno220X
 			b.yq("HMAC-SHA256");
 		}
 
-		public override void Hz(qAx a, Bfu b)
+		public override void Hz(qAx a, OAuthRequest b)
 		{
 			// The secret and refresh token are copied out before the base class writes its own
 			// results.
@@ -717,13 +714,13 @@ namespace dno220X
 			base.Hz(a, b);
 		}
 	}
-	internal class BBB : qzz
+	internal class GetOAuthAuthorizationUrlOperation : qzz
 	{
 		/// <summary>
 		/// Prepares authorization-URL settings and keeps the OAuth object so Vt can read the tokens
 		/// it receives.
 		/// </summary>
-		public override void VJ(qAx a, Bfu b)
+		public override void VJ(qAx a, OAuthRequest b)
 		{
 			EvdeFen.Sql.IDataConnection dataConnection = (EvdeFen.Sql.IDataConnection)a.DI("connection");
 			string text = Bqq.T(dataConnection);
@@ -797,6 +794,6 @@ namespace dno220X
 			base.Vt(a, b);
 		}
 
-		private Bfu oauth = null;
+		private OAuthRequest oauth = null;
 	}
 }

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Runtime.InteropServices;
 
 namespace dno220X {
-  internal class GetPostingTransactionSummaryProcedure : OperationBase, vi, HT {
+  internal class GetPostingTransactionSummaryProcedure : OperationBase, IProviderOperation, IRowReceiver {
 
     private int rowLimit = 0;
     private int rowIndex = 0;
@@ -34,8 +34,7 @@ namespace dno220X {
     }
 
     public string fI() {
-      string fd = "";
-      return fd;
+      return "";
     }
 
     /// <summary>
@@ -84,7 +83,7 @@ namespace dno220X {
       }
       try {
         csx.Clear();
-        S( new BnB(), p, o, this);
+        S( new PostingTransactionSummaryOperation(), p, o, this);
       }
       catch (Ew ew) {
         string searchServerIssue = xG.kS(ew);
@@ -95,7 +94,7 @@ namespace dno220X {
           csx.Clear();
           o.sX("operationid");
           o.HD("pageindex", "1");
-          S( new BnB(), p, o, this);
+          S( new PostingTransactionSummaryOperation(), p, o, this);
           // If the fresh page-1 run returns no rows, there is no operation id to reuse, so the
           // original error is rethrown.
           if (csx.M() > 0) {
@@ -103,7 +102,7 @@ namespace dno220X {
             o.HD("operationid", operationid);
             o.HD("pageindex", pageIndex);
             csx.Clear();
-            S( new BnB(), p, o, this);
+            S( new PostingTransactionSummaryOperation(), p, o, this);
           }
           else {
             throw ew;
@@ -174,7 +173,7 @@ namespace dno220X {
         o.HD("query", query);
         csx.Clear();
         try {
-          S( new Bnv(), csy, o, this);
+          S( new SearchOperation(), csy, o, this);
         }
         catch(Ew ew) {
           string converttofilter = uA.jI(cta.GetSelect().GetCriteria(), "converttocurrency");
@@ -258,7 +257,7 @@ namespace dno220X {
           string consolidatedExchangeRateQueryxmlDeclaration = xG.XI("<search xmlns=\"urn:messages_{0}.platform.webservices.netsuite.com\">\r\n  <searchRecord xmlns:platformSearch=\"urn:accounting_{1}.lists.webservices.netsuite.com\" xsi:type=\"platformSearch:{2}\">\r\n    {3}  </searchRecord>\r\n</search>", this.version, this.version, "ConsolidatedExchangeRateSearchAdvanced", consolidatedExchangeRateQuery);
           o.HD("query", consolidatedExchangeRateQueryxmlDeclaration);
           csx.Clear();
-          S( new Bnv(), csy, o, this);
+          S( new SearchOperation(), csy, o, this);
           for (int i = 0; i < csx.M(); i++) {
             qKl ArecrowAs2 = csx.Q(i);
             string PostingPeriodIds = ArecrowAs2.sY("postingPeriod");
@@ -296,7 +295,7 @@ namespace dno220X {
             string query = xG.XI("<search xmlns=\"urn:messages_{0}.platform.webservices.netsuite.com\">\r\n  <searchRecord xmlns:platformSearch=\"urn:accounting_{1}.lists.webservices.netsuite.com\" xsi:type=\"platformSearch:{2}\">\r\n    {3}  </searchRecord>\r\n</search>", this.version, this.version, "SubsidiarySearchAdvanced", oStringBuilder);
             o.HD("query", query);
             csx.Clear();
-            S( new Bnv(), csy, o, this);
+            S( new SearchOperation(), csy, o, this);
             for (int i = 0; i < csx.M(); i++) {
               qKl ArecrowAs = csx.Q(i);
               currencies.d(ArecordAs + "_" + ArecrowAs.sY("searchrow_internalid"), ArecrowAs.sY("currency_internalid"));

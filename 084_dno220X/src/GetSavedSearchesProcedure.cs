@@ -5,13 +5,12 @@ namespace dno220X {
   /// <summary>
   /// Runs a web-service search and emits each record, tagged with the requested search type.
   /// </summary>
-  internal class GetSavedSearchesProcedure : OperationBase, vi, HT {
+  internal class GetSavedSearchesProcedure : OperationBase, IProviderOperation, IRowReceiver {
 
     internal string searchType = null;
 
     public string fI() {
-      string fd = "";
-      return fd;
+      return "";
     }
 
     /// <summary>
@@ -23,7 +22,7 @@ namespace dno220X {
       if (!xG.AI(searchType)) {
         o.HD("searchtype", searchType);
       }
-      S(new Bnx(), p, o, this);
+      S(new GetSavedSearchOperation(), p, o, this);
     }
 
     public void fG(qKl qAy2) {

@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-	internal class GetTransactionsProcedure: OperationBase, vi, HT {
+	internal class GetTransactionsProcedure: OperationBase, IProviderOperation, IRowReceiver {
 
 		
 
@@ -117,7 +117,7 @@ namespace dno220X {
 
 				}
 
-				vi search = new Bnv();
+				IProviderOperation search = new SearchOperation();
 
 				string namespaceUri = String.Format("urn:sales_{0}.transactions.webservices.netsuite.com", version);
 
@@ -195,7 +195,7 @@ namespace dno220X {
 
 			csx.Clear();
 
-			S(new Bnd(), csy, o, this);
+			S(new SearchMoreWithIdOperation(), csy, o, this);
 
 		}
 

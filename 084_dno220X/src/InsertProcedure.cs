@@ -7,7 +7,7 @@ using EvdeFen.Sql;
 
 
 namespace dno220X {
-	internal class InsertProcedure: OperationBase, vi, HT {
+	internal class InsertProcedure: OperationBase, IProviderOperation, IRowReceiver {
 
 		
 
@@ -29,9 +29,9 @@ namespace dno220X {
 
 			j(request);
 
-			vi addOperation = null;
+			IProviderOperation addOperation = null;
 
-			vi updateOperation = null;
+			IProviderOperation updateOperation = null;
 
 			bool useUpserts = csz.tI("UseUpserts", false);
 
@@ -43,7 +43,7 @@ namespace dno220X {
 
 			else if (cta.GetStatementType() == StatementType.UPSERT || (cta.GetStatementType() == StatementType.INSERT && useUpserts)) {
 
-				addOperation = new Bxo();
+				addOperation = new UpsertListOperation();
 
 			}
 
@@ -167,7 +167,7 @@ namespace dno220X {
 
 			if (useBatch) {
 
-				updateOperation = new Bnp();
+				updateOperation = new UpdateListAsyncOperation();
 
 				if (addOperation is BEq) {
 
@@ -175,15 +175,15 @@ namespace dno220X {
 
 				}
 
-				if (addOperation is BnC) {
+				if (addOperation is UpdateListOperation) {
 
-					addOperation = new Bnp();
+					addOperation = new UpdateListAsyncOperation();
 
 				}
 
-				if (addOperation is Bxo) {
+				if (addOperation is UpsertListOperation) {
 
-					addOperation = new Bxf();
+					addOperation = new UpsertListAsyncOperation();
 
 				}
 
@@ -191,7 +191,7 @@ namespace dno220X {
 
 			else {
 
-				updateOperation = new BnC();
+				updateOperation = new UpdateListOperation();
 
 			}
 

@@ -7,12 +7,11 @@ namespace dno220X
 	/// Builds the table list from standard tables, custom record types and custom lists, then
 	/// writes one metadata row per table.
 	/// </summary>
-	internal class ListTablesProcedure : OperationBase, vi, HT
+	internal class ListTablesProcedure : OperationBase, IProviderOperation, IRowReceiver
 	{
 		public string fI()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 
 		public void ft(qAx context)
@@ -39,13 +38,13 @@ namespace dno220X
 				o.HD("pushtableonly", "true");
 				o.HD("tablename", text);
 				csx.Clear();
-				((qAy)context).YH(new BEJ(), o, this);
+				((qAy)context).YH(new DescribeNativeListsOperation(), o, this);
 				// Copy the rows out before csx is cleared and reused by the next request.
 				qKl[] array = new qKl[csx.M()];
 				csx.CopyTo(array);
 				o.HD("type", "GetAllRecordType");
 				csx.Clear();
-				((qAy)context).YH(new BnA(), o, this);
+				((qAy)context).YH(new ListSimpleTypeValuesOperation(), o, this);
 				o.HD("type", "");
 				// Keyed by lowercased value so record-type lookups ignore case; the stored value
 				// keeps its original case.
@@ -56,7 +55,7 @@ namespace dno220X
 				}
 				o.HD("type", "DeletedRecordType");
 				csx.Clear();
-				((qAy)context).YH(new BnA(), o, this);
+				((qAy)context).YH(new ListSimpleTypeValuesOperation(), o, this);
 				o.HD("type", "");
 				for (int i = 0; i < csx.M(); i++)
 				{
@@ -88,7 +87,7 @@ namespace dno220X
 						o.HD("customizationtype", "customRecordType");
 						o.HD("includeinactives", "false");
 						csx.Clear();
-						this.S(new BEz(), context, o, this);
+						this.S(new GetCustomizationBasicInformationOperation(), context, o, this);
 						bool flag3 = AddCustomRecordTypes(customRecordSearch, customRecordSearchRow, useScriptIds);
 						// A second request for script ids runs only when script ids are wanted and
 						// no custom record got one from the first request.
@@ -101,7 +100,7 @@ namespace dno220X
 							o.sX("scriptid");
 							for (int i = 0; i < tables.M(); i++)
 							{
-								BBT table = tables.K(i);
+								TableMetadata table = tables.K(i);
 								flag = !table.K;
 								if (!flag)
 								{
@@ -115,13 +114,13 @@ namespace dno220X
 							if (!flag)
 							{
 								csx.Clear();
-								this.S(new Bnq(), context, o, this);
+								this.S(new GetListOperation(), context, o, this);
 								// Results are paired with custom tables in list order, taking the
 								// first remaining row each time. This relies on the response order
 								// matching the request order.
 								for (int i = 0; i < tables.M() && csx.M() > 0; i++)
 								{
-									BBT table = tables.K(i);
+									TableMetadata table = tables.K(i);
 									flag = !table.K;
 									if (!flag)
 									{
@@ -144,7 +143,7 @@ namespace dno220X
 							o.sX("scriptid");
 							for (int i = 0; i < tables.M(); i++)
 							{
-								BBT table = tables.K(i);
+								TableMetadata table = tables.K(i);
 								bool flag3 = xG.AI(tableName) || tableName.ToLower().Equals(table.X.ToLower());
 								if (!flag3)
 								{
@@ -164,12 +163,12 @@ namespace dno220X
 							if (!flag)
 							{
 								csx.Clear();
-								this.S(new Bnq(), context, o, this);
+								this.S(new GetListOperation(), context, o, this);
 								// Only the first remaining table receives the script id.
 								if (csx.M() > 0)
 								{
 									qKl row = csx.K(0);
-									BBT table = tables.K(0);
+									TableMetadata table = tables.K(0);
 									table.k = row.sY("scriptid");
 								}
 							}
@@ -182,7 +181,7 @@ namespace dno220X
 					o.sX("customizationtype");
 					o.HD("customizationtype", "customList");
 					csx.Clear();
-					this.S(new BEz(), context, o, this);
+					this.S(new GetCustomizationBasicInformationOperation(), context, o, this);
 					AddCustomLists();
 				}
 				WriteTables();
@@ -203,7 +202,7 @@ namespace dno220X
 			for (int num = 0; num < tableRows.Length; num++)
 			{
 				qKl row = tableRows[num];
-				BBT table = new BBT();
+				TableMetadata table = new TableMetadata();
 				table.X = row.sY("tablename");
 				// Custom record, inventory detail and custom field list tables are skipped here;
 				// custom records are added later from their own request.
@@ -371,7 +370,7 @@ namespace dno220X
 			for (int i = 0; i < csx.M(); i++)
 			{
 				qKl row = csx.K(i);
-				BBT table = new BBT();
+				TableMetadata table = new TableMetadata();
 				flag2 = flag;
 				if (flag2)
 				{
@@ -410,7 +409,7 @@ namespace dno220X
 			for (int i = 0; i < csx.M(); i++)
 			{
 				qKl row = csx.K(i);
-				BBT table = new BBT();
+				TableMetadata table = new TableMetadata();
 				bool flag = !useScriptIds;
 				if (!flag)
 				{
@@ -436,7 +435,7 @@ namespace dno220X
 		/// Keeps tables sorted by lowercase key. A duplicate key gets a numeric suffix starting at
 		/// 2, so a second "Foo" becomes "Foo2".
 		/// </summary>
-		private void AddTable(BBT table)
+		private void AddTable(TableMetadata table)
 		{
 			bool flag = false;
 			string name = table.X;
@@ -445,7 +444,7 @@ namespace dno220X
 			int num2 = 0;
 			while (num2 < tables.M())
 			{
-				BBT existing = tables.K(num2);
+				TableMetadata existing = tables.K(num2);
 				bool flag2 = xG.RA(existing.M, table.M);
 				int num3 = existing.M.CompareTo(table.M);
 				if (flag2)
@@ -483,7 +482,7 @@ namespace dno220X
 		{
 			for (int i = 0; i < tables.M(); i++)
 			{
-				BBT table = tables.K(i);
+				TableMetadata table = tables.K(i);
 				bool flag = xG.AI(tableName) || tableName.ToLower().Equals(table.X.ToLower());
 				if (flag)
 				{
@@ -514,7 +513,7 @@ namespace dno220X
 
 		private string tableName = "";
 
-		private qTd<BBT> tables = new qTd<BBT>();
+		private qTd<TableMetadata> tables = new qTd<TableMetadata>();
 
 		private fzv<string, string> recordTypes = new fzv<string, string>();
 

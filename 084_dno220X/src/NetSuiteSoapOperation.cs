@@ -12,7 +12,7 @@ namespace dno220X {
 /// header.
 /// </summary>
 internal class NetSuiteSoapOperation : qf {
-protected internal BnH Soap = null;protected internal string ExtraText ="";protected internal string ExtraName ="";protected internal string ExtraValue ="";public NetSuiteSoapOperation() {
+protected internal SoapClient Soap = null;protected internal string ExtraText ="";protected internal string ExtraName ="";protected internal string ExtraValue ="";public NetSuiteSoapOperation() {
 p (false); }public void RequireValue (string name) {
 bool isSet =  !xG.AI (this.C.Do (name));
 // Throws when the named property is empty, so each operation fails before any request is built.
@@ -35,7 +35,7 @@ request.tH ("NONE");request.tP (true);request.Yk (Bnw.F);fi client =  new fi (re
 InitializeSoap (true);}public void InitializeSoap (bool withAuthentication) {
 // The same Soap object is kept and reset on later calls rather than created again.
 bool hasPassword, hasToken;string header;bool flag =  !(  Soap == null);
-if (!flag) {  Soap =  new BnH (this.C);}  Soap.h ();flag =  !withAuthentication;
+if (!flag) {  Soap =  new SoapClient (this.C);}  Soap.h ();flag =  !withAuthentication;
 // With neither credential set the header is set to an empty string. Token credentials take
 // priority when both sets are complete.
 if (!flag) {hasPassword =  HasPasswordCredentials (this.C);hasToken =  HasTokenCredentials (this.C);header =  "";flag =  !hasPassword &&  !hasToken;
@@ -47,7 +47,7 @@ if (!flag) {header =  hasToken ?  BuildTokenPassport ():  BuildPassport ();}  So
 // XML.
 string template =  "    <platformMsgs:tokenPassport>\r\n      <platformCore:account>{0}</platformCore:account>\r\n      <platformCore:consumerKey>{1}</platformCore:consumerKey>\r\n      <platformCore:token>{2}</platformCore:token>\r\n      <platformCore:nonce>{3}</platformCore:nonce>\r\n      <platformCore:timestamp>{4}</platformCore:timestamp>\r\n      <platformCore:signature algorithm=\"{5}\">{6}</platformCore:signature>\r\n    </platformMsgs:tokenPassport>\r\n";string timestamp =  string.Concat ( EG.x ().wf ());string nonce =  xG.M ();bool testMode =  !xG.AI (  this.C.Do ("__httptestfile"));string baseString, key, signature;byte[] hash;string result;bool flag =  !testMode;
 // When a test file is set, nonce and timestamp are fixed so the signature repeats from run to run.
-if (!flag) {nonce = "AAAAAAAAAA";timestamp = "1577836800";}string[] parts  =  new string[ 9];parts[ 0] =  NormalizeAccountId (  this.C.Do ("accountid"));parts[ 1] =  "&";parts[ 2] =  this.C.Do ("consumerkey");parts[ 3] =  "&";parts[ 4] =  this.C.Do ("tokenid");parts[ 5] =  "&";parts[ 6] = nonce;parts[ 7] =  "&";parts[ 8] = timestamp;baseString = string.Concat ( parts);key =  this.C.Do ("consumersecret") +  "&" +  this.C.Do ("tokensecret");signature =  "";try {hash = yo.x (xG.kJ (baseString), xG.kJ (key));signature = xG.uQ (hash);} catch (System.Exception ex) {throw  new ns (ex);}string format = template;object[] args  =  new object[ 7];args[ 0] =  xG.ub ( NormalizeAccountId (this.C.Do ("accountid")));args[ 1] =  xG.ub ( this.C.Do ("consumerkey"));args[ 2] =  xG.ub ( this.C.Do ("tokenid"));args[ 3] =  xG.ub ( nonce);args[ 4] = timestamp;args[ 5] =  "HMAC_SHA256";args[ 6] =  xG.ub ( signature);template = string.Format (format, args);result = template;return result;}private string BuildPassport () {
+if (!flag) {nonce = "AAAAAAAAAA";timestamp = "1577836800";}string[] parts  =  new string[ 9];parts[ 0] =  NormalizeAccountId (  this.C.Do ("accountid"));parts[ 1] =  "&";parts[ 2] =  this.C.Do ("consumerkey");parts[ 3] =  "&";parts[ 4] =  this.C.Do ("tokenid");parts[ 5] =  "&";parts[ 6] = nonce;parts[ 7] =  "&";parts[ 8] = timestamp;baseString = string.Concat ( parts);key =  this.C.Do ("consumersecret") +  "&" +  this.C.Do ("tokensecret");signature =  "";try {hash = HmacSha256Signer.x (xG.kJ (baseString), xG.kJ (key));signature = xG.uQ (hash);} catch (System.Exception ex) {throw  new QueryValueException (ex);}string format = template;object[] args  =  new object[ 7];args[ 0] =  xG.ub ( NormalizeAccountId (this.C.Do ("accountid")));args[ 1] =  xG.ub ( this.C.Do ("consumerkey"));args[ 2] =  xG.ub ( this.C.Do ("tokenid"));args[ 3] =  xG.ub ( nonce);args[ 4] = timestamp;args[ 5] =  "HMAC_SHA256";args[ 6] =  xG.ub ( signature);template = string.Format (format, args);result = template;return result;}private string BuildPassport () {
 // The role element is left out entirely when "roleid" is empty. The application info goes in front
 // of the passport.
 string role =  xG.AI (  this.C.Do ("roleid")) ?  "" :  "      <platformCore:role internalId=\"" +  xG.ub (  this.C.Do ("roleid")) +  "\"/>\r\n";string template =  BuildApplicationInfo () +  "    <platformMsgs:passport>\r\n      <platformCore:email>{0}</platformCore:email>\r\n      <platformCore:password>{1}</platformCore:password>\r\n      <platformCore:account>{2}</platformCore:account>\r\n{3}    </platformMsgs:passport>\r\n";string format = template;string result;object[] args  =  new object[ 4];args[ 0] =  xG.ub (  this.C.Do ("user"));args[ 1] =  xG.ub (  this.C.Do ("password"));args[ 2] =  xG.ub (  NormalizeAccountId (this.C.Do ("accountid")));args[ 3] = role;template = string.Format (format, args);result = template;return result;}protected internal static bool HasPasswordCredentials (qAx props) {
@@ -65,10 +65,10 @@ if (!missing) {info =  "    <platformMsgs:applicationInfo>\r\n      <platformMsg
 string id =  props.Do ("applicationid");string result;bool isSet =  !xG.AI (id);
 // When "applicationid" is empty, a fixed placeholder id is sent.
 if (!isSet) {id = "YOUR-APPLICATION-ID";}result = id;return result;}protected internal static void ApplyOAuthHeader (qAx props, fp request) {
-Bfu oauth;qGf unused;string realm;bool missing =  xG.AI (props.Do ("client_id"));
+OAuthRequest oauth;qGf unused;string realm;bool missing =  xG.AI (props.Do ("client_id"));
 // The OAuth header is added only when "client_id" is set. The realm is normalized with the same
 // rule as NormalizeAccountId.
-if (!missing) {oauth = Bfu.wZ (props.DP ());oauth.qm (props);unused =  new qGf ();realm = props.Do ("accountid");missing =  !realm.Contains ("-") &&  !realm.Contains ("_");
+if (!missing) {oauth = OAuthRequest.wZ (props.DP ());oauth.qm (props);unused =  new qGf ();realm = props.Do ("accountid");missing =  !realm.Contains ("-") &&  !realm.Contains ("_");
 if (!missing) {realm = realm.ToUpper ().Replace ('-', '_');}request.tV (BfJ.e (oauth, "GET", props.Do ("url")) +  ",realm=\"" + realm +  "\"");}}protected internal void ApplyConnectionSettings (qAx props) {
 RecordModelCatalog settings =  new RecordModelCatalog ();settings.e (props);}protected internal bool GetWarningAsError (qAx props) {
 bool result;bool missing =  xG.AI (props.Do ("warningAsError"));

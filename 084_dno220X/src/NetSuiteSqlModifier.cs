@@ -435,8 +435,7 @@ namespace dno220X {
     /// <param name="name">String to format</param>
     /// <returns>Formatted string</returns>
     private string TrimParameterPrefix(string name) {
-      String tmp = xG.Xt(name, "@", false) ? name.Substring(1) : name;
-      return tmp;
+      return xG.Xt(name, "@", false) ? name.Substring(1) : name;
     }
 
     /// <summary>

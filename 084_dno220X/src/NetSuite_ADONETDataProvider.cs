@@ -9,7 +9,7 @@ using EvdeFen.Sql;
 namespace dno220X {
 #region NetSuite_Evaluation
 
-  internal class BBr : EvdeFen.Sql.IQueryEvaluation {
+  internal class NetSuiteQueryEvaluation : EvdeFen.Sql.IQueryEvaluation {
     private GA connection;
 
     public EvdeFen.Sql.IQueryEvaluationResult CanExecute(EvdeFen.Sql.SQLQuery query) {
@@ -118,9 +118,9 @@ namespace dno220X {
 
 #region NetSuite_Argument
 
-  internal class BBl : vi {
-    private vi target = null;
-    private HT settings = null;
+  internal class BBl : IProviderOperation {
+    private IProviderOperation target = null;
+    private IRowReceiver settings = null;
     private SessionPool handler = null;
     private string connectionId = "";
     private int level = 5;
@@ -146,11 +146,11 @@ namespace dno220X {
       connectionId = value;
     }
 
-    public void Q(vi value) {
+    public void Q(IProviderOperation value) {
       target = value;
     }
 
-    public void K(HT value) {
+    public void K(IRowReceiver value) {
       settings = value;
     }
 
@@ -170,8 +170,7 @@ namespace dno220X {
     /// Always returns an empty string.
     /// </summary>
     public string fI() {
-      string tempFile = "";
-      return tempFile;
+      return "";
     }
 
     internal static object X = new object();
@@ -191,9 +190,9 @@ namespace dno220X {
 
 #region NetSuite_Authentication
 
-  internal class BBv : BoA {
+  internal class RefreshOAuthAccessTokenOperation : OAuthFlowBase {
 
-    public override void Vc(qAx encoder, Bfu request) {
+    public override void Vc(qAx encoder, OAuthRequest request) {
       EvdeFen.Sql.IDataConnection connection = (EvdeFen.Sql.IDataConnection)encoder.DI("connection");
       string version = Bqq.T(connection);
       request.C(version);
@@ -231,7 +230,7 @@ namespace dno220X {
       }
     }
 
-    public override void VY(qAx encoder, Bfu request) {
+    public override void VY(qAx encoder, OAuthRequest request) {
       base.VY(encoder, request);
     }
   }

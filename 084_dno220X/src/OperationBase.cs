@@ -65,7 +65,7 @@ namespace dno220X
                 xG.XJ(request, Bnw.U, Bnw.l);
                 Bqq.S(context, request, connection);
                 request.HD("type", "SearchDate");
-                ((qAy)(object)context).Xm((vi)new BnA(), request);
+                ((qAy)(object)context).Xm((IProviderOperation)new ListSimpleTypeValuesOperation(), request);
                 request.sX("type");
             }
         }
@@ -83,16 +83,16 @@ namespace dno220X
             return name;
         }
 
-        protected internal void S(vi operation, qAx context, qKl request, HT handler)
+        protected internal void S(IProviderOperation operation, qAx context, qKl request, IRowReceiver handler)
         { ExecuteWithRetry(operation, context, request, handler, 0, false); }
 
-        protected internal void C(vi operation, qAx context, qKl request, HT handler)
+        protected internal void C(IProviderOperation operation, qAx context, qKl request, IRowReceiver handler)
         { ExecuteWithRetry(operation, context, request, handler, 0, true); }
 
-        private void ExecuteWithRetry(vi operation, qAx context, qKl request, HT handler, int attempt, bool useCookieHeader)
+        private void ExecuteWithRetry(IProviderOperation operation, qAx context, qKl request, IRowReceiver handler, int attempt, bool useCookieHeader)
         { s(operation, context, request, handler, attempt, useCookieHeader, E, ctb, csz); }
 
-        public static void s(vi operation, qAx context, qKl request, HT handler, int attempt, bool useCookieHeader, SessionPool sessionPool, int maxRetries, GA connection)
+        public static void s(IProviderOperation operation, qAx context, qKl request, IRowReceiver handler, int attempt, bool useCookieHeader, SessionPool sessionPool, int maxRetries, GA connection)
         {
             Bqq.n(connection);
             string session = "";
@@ -107,7 +107,7 @@ namespace dno220X
                         { r(session, request); }
                     }
                     v(connection, request, useCookieHeader);
-                    if (operation is Bnd)
+                    if (operation is SearchMoreWithIdOperation)
                     {
                         fix stateStore = (fix)context.DI("statestore");
                         Bnr page = (Bnr)(object)stateStore.LI("pageobj");
@@ -145,7 +145,7 @@ namespace dno220X
             ClearCookies(useCookieHeader, request);
         }
 
-        private qKM CreateRequest(vi operation, qAx context, qKl request)
+        private qKM CreateRequest(IProviderOperation operation, qAx context, qKl request)
         {
             qKM call = context.Xu(operation, request);
             call.sG(200);
@@ -279,7 +279,7 @@ namespace dno220X
             return record;
         }
 
-        protected internal void X(qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel table, qTd<qKl> rows, string recordNamespace, string internalId, string placeholderField, vi operation, string tempTable, HT handler, bool sendNullFields, string columnFilter, fzv<int, int> rowCounts, bool largeBatch, bool useBatches, int batchIndex)
+        protected internal void X(qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel table, qTd<qKl> rows, string recordNamespace, string internalId, string placeholderField, IProviderOperation operation, string tempTable, IRowReceiver handler, bool sendNullFields, string columnFilter, fzv<int, int> rowCounts, bool largeBatch, bool useBatches, int batchIndex)
         {
             int batchSize = this.M(largeBatch);
             qTd<string> records = new qTd<string>();
@@ -899,7 +899,7 @@ namespace dno220X
             { O(field.S); }
         }
 
-        protected internal void j(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns, string recordType, string recordNamespace, string tableName, string recordTypeId, qKl[] rows, vi operation, HT handler, bool sendNullFields, fzv<int, int> rowCounts, bool largeBatch, bool useBatches, int batchIndex)
+        protected internal void j(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns, string recordType, string recordNamespace, string tableName, string recordTypeId, qKl[] rows, IProviderOperation operation, IRowReceiver handler, bool sendNullFields, fzv<int, int> rowCounts, bool largeBatch, bool useBatches, int batchIndex)
         {
             int batchSize = this.M(largeBatch);
             MB metadata = uA.U((EvdeFen.Sql.IDataConnection)csz, tableName);
@@ -1102,7 +1102,7 @@ namespace dno220X
             bool isInternalId = qGJ.Hu(property, "internalid");
             if (reference.h.Equals("MultiSelectCustomFieldRef"))
             {
-                BC reader = new BC(value, ",", "\r\n", false);
+                DelimitedValuesReader reader = new DelimitedValuesReader(value, ",", "\r\n", false);
                 qTM lines = reader.M();
                 if (lines.p() > 0)
                 {
@@ -1548,7 +1548,7 @@ namespace dno220X
                             { ExpandTempTable(xml, row, model, namespaces, name); }
                             else if (!xG.AI(listPrefix) && name.ToLower().StartsWith(listPrefix.ToLower()))
                             {
-                                EiT reader = new EiT();
+                                XmlPathReader reader = new XmlPathReader();
                                 reader.Mk("ResolveXPathOnSet=false");
                                 reader.MA(xml);
                                 reader.MM("/[1]");
@@ -1570,7 +1570,7 @@ namespace dno220X
                             }
                             else
                             {
-                                EiT reader = new EiT();
+                                XmlPathReader reader = new XmlPathReader();
                                 reader.Mk("ResolveXPathOnSet=false");
                                 if (xml.StartsWith("<Row>"))
                                 {
@@ -1678,7 +1678,7 @@ namespace dno220X
                 tempColumns = store.A("", "", tableName);
             }
             catch (System.Exception ex)
-            { throw new ns(ex); }
+            { throw new QueryValueException(ex); }
             string prefix = "";
             if (columnName.ToLower().IndexOf(this.p().ToLower()) > -1)
             { prefix = qGJ.x(columnName, 0, columnName.Length - this.p().Length) + "_"; }
@@ -1690,7 +1690,7 @@ namespace dno220X
                     string value = reader.YB(reader.Yo(column.GetColumnName().ToLower()));
                     if (!xG.AI(this.p()) && column.GetColumnName().ToLower().EndsWith(this.p().ToLower()))
                     {
-                        EiT xmlReader = new EiT();
+                        XmlPathReader xmlReader = new XmlPathReader();
                         xmlReader.Mk("ResolveXPathOnSet=false");
                         xmlReader.MA(value);
                         xmlReader.MM("/[1]");
@@ -1708,7 +1708,7 @@ namespace dno220X
             }
         }
 
-        protected internal string w(TypeModel field, string indent, EiT reader, bool writeElement, fzv<string, string> namespaces, bool escapeValues)
+        protected internal string w(TypeModel field, string indent, XmlPathReader reader, bool writeElement, fzv<string, string> namespaces, bool escapeValues)
         {
             qGG xml = new qGG();
             qTd<string> declared = new qTd<string>();
@@ -1801,7 +1801,7 @@ namespace dno220X
             return xml.ToString();
         }
 
-        private void AppendXmlAttributes(TypeModel field, EiT reader, qGG xml, fzv<string, string> namespaces, qTd<string> declared)
+        private void AppendXmlAttributes(TypeModel field, XmlPathReader reader, qGG xml, fzv<string, string> namespaces, qTd<string> declared)
         {
             if (field is ComplexTypeModel)
             {
@@ -1824,7 +1824,7 @@ namespace dno220X
             { AppendXmlAttributes(field.S, reader, xml, namespaces, declared); }
         }
 
-        protected internal void g(fzv<string, string> aggregates, string tableName, HT handler, qTd<string> columnNames, qTd<EvdeFen.Sql.ColumnInfo> columns, qTd<qKl> insertRows, qTd<qKl> updateRows)
+        protected internal void g(fzv<string, string> aggregates, string tableName, IRowReceiver handler, qTd<string> columnNames, qTd<EvdeFen.Sql.ColumnInfo> columns, qTd<qKl> insertRows, qTd<qKl> updateRows)
         {
             string mode = csz.GetConnectionProperty(Bnw.L);
             if (!xG.AI(mode) && mode.ToLower().Equals("ignore"))
@@ -1922,7 +1922,7 @@ namespace dno220X
             }
         }
 
-        protected internal fzv<string, qKl> c(qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel model, EvdeFen.Sql.TableInfo table, qTd<string> ids, qTd<string> columnNames, HT handler, string listPrefix, bool customList)
+        protected internal fzv<string, qKl> c(qTd<EvdeFen.Sql.ColumnInfo> columns, TypeModel model, EvdeFen.Sql.TableInfo table, qTd<string> ids, qTd<string> columnNames, IRowReceiver handler, string listPrefix, bool customList)
         {
             fiB<string> selected = new fiB<string>();
             fzv<string, qKl> result = new fzv<string, qKl>();
@@ -2097,7 +2097,7 @@ namespace dno220X
             try
             { reader = store.S(table); }
             catch (System.Exception ex)
-            { throw new ns(ex); }
+            { throw new QueryValueException(ex); }
             string key = null;
             string keyColumn = null;
             fzv<string, int> keyRows = new fzv<string, int>();
@@ -2151,9 +2151,9 @@ namespace dno220X
             return rows;
         }
 
-        public vi K(string name)
+        public IProviderOperation K(string name)
         {
-            vi operation = null;
+            IProviderOperation operation = null;
             if (name.Equals("netsuiteAddList"))
             { operation = new BEq(); }
             else if (name.Equals("netsuiteAddListAsync"))
@@ -2167,59 +2167,59 @@ namespace dno220X
             else if (name.Equals("netsuiteDeleteListAsync"))
             { operation = new BEA(); }
             else if (name.Equals("netsuiteDescribeNativeLists"))
-            { operation = new BEJ(); }
+            { operation = new DescribeNativeListsOperation(); }
             else if (name.Equals("netsuiteExecuteSoapRequest"))
-            { operation = new BEl(); }
+            { operation = new ExecuteSoapRequestOperation(); }
             else if (name.Equals("netsuiteGetAll"))
-            { operation = new BEM(); }
+            { operation = new GetAllOperation(); }
             else if (name.Equals("netsuiteGetAllCustomizations"))
-            { operation = new BEd(); }
+            { operation = new GetAllCustomizationsOperation(); }
             else if (name.Equals("netsuiteGetAsyncResults"))
-            { operation = new BEH(); }
+            { operation = new GetAsyncResultsOperation(); }
             else if (name.Equals("netsuiteGetCustomizationBasicInformation"))
-            { operation = new BEz(); }
+            { operation = new GetCustomizationBasicInformationOperation(); }
             else if (name.Equals("netsuiteGetDataCenterUrls"))
-            { operation = new Bno(); }
+            { operation = new GetDataCenterUrlsOperation(); }
             else if (name.Equals("netsuiteSearchDeleted"))
-            { operation = new BnM(); }
+            { operation = new SearchDeletedOperation(); }
             else if (name.Equals("netsuiteGetList"))
-            { operation = new Bnq(); }
+            { operation = new GetListOperation(); }
             else if (name.Equals("netsuiteGetRoles"))
-            { operation = new Bnn(); }
+            { operation = new GetRolesOperation(); }
             else if (name.Equals("netsuiteGetSavedSearch"))
-            { operation = new Bnx(); }
+            { operation = new GetSavedSearchOperation(); }
             else if (name.Equals("netsuiteGetServerTime"))
-            { operation = new Bny(); }
+            { operation = new GetServerTimeOperation(); }
             else if (name.Equals("netsuiteListSimpleTypeValues"))
-            { operation = new BnA(); }
+            { operation = new ListSimpleTypeValuesOperation(); }
             else if (name.Equals("netsuiteLogin"))
-            { operation = new BnJ(); }
+            { operation = new LoginOperation(); }
             else if (name.Equals("netsuiteLogout"))
-            { operation = new BnK(); }
+            { operation = new LogoutOperation(); }
             else if (name.Equals("netsuiteSearch"))
-            { operation = new Bnv(); }
+            { operation = new SearchOperation(); }
             else if (name.Equals("netsuiteSearchMoreWithId"))
-            { operation = new Bnd(); }
+            { operation = new SearchMoreWithIdOperation(); }
             else if (name.Equals("netsuiteUpdateList"))
-            { operation = new BnC(); }
+            { operation = new UpdateListOperation(); }
             else if (name.Equals("netsuiteUpdateListAsync"))
-            { operation = new Bnp(); }
+            { operation = new UpdateListAsyncOperation(); }
             else if (name.Equals("netsuiteUpsertList"))
-            { operation = new Bxo(); }
+            { operation = new UpsertListOperation(); }
             else if (name.Equals("netsuiteUpsertListAsync"))
-            { operation = new Bxf(); }
+            { operation = new UpsertListAsyncOperation(); }
             else if (name.Equals("netsuiteUploadFile"))
-            { operation = new Bnz(); }
+            { operation = new UploadFileOperation(); }
             else if (name.Equals("netsuiteDownloadFile"))
-            { operation = new BET(); }
+            { operation = new DownloadFileOperation(); }
             else if (name.Equals("GetOAuthAccessToken"))
-            { operation = new BBq(); }
+            { operation = new GetOAuthAccessTokenOperation(); }
             else if (name.Equals("GetOAuthAuthorizationURL"))
-            { operation = new BBB(); }
+            { operation = new GetOAuthAuthorizationUrlOperation(); }
             else if (name.Equals("RefreshOAuthAccessToken"))
-            { operation = new BBv(); }
+            { operation = new RefreshOAuthAccessTokenOperation(); }
             else if (name.Equals("netsuiteDetachRelationship"))
-            { operation = new BEw(); }
+            { operation = new DetachRelationshipOperation(); }
             else if (name.Equals("netsuiteAttachRelationship"))
             { operation = new BEn(); }
             return operation;
@@ -2236,7 +2236,7 @@ namespace dno220X
             return size;
         }
 
-        protected internal void e(vi operation, qTd<string> records, bool sendNullFields, fiB<qKM> calls)
+        protected internal void e(IProviderOperation operation, qTd<string> records, bool sendNullFields, fiB<qKM> calls)
         {
             o.HD("pusherrors", "true");
             o.sX("record");
@@ -2271,34 +2271,34 @@ namespace dno220X
             }
         }
 
-        private void SubmitBatch(BBl batch, vi operation, HT handler, fiB<qKM> calls)
+        private void SubmitBatch(BBl batch, IProviderOperation operation, IRowReceiver handler, fiB<qKM> calls)
         {
             batch.K(handler);
             batch.Q(NewOperationLike(operation));
             batch.O(ctb);
             batch.i(E);
-            calls.Add(CreateRequest((vi)batch, csy, o));
+            calls.Add(CreateRequest((IProviderOperation)batch, csy, o));
         }
 
-        private vi NewOperationLike(vi operation)
+        private IProviderOperation NewOperationLike(IProviderOperation operation)
         {
-            vi copy;
+            IProviderOperation copy;
             if (operation is BEB)
             { copy = new BEB(); }
             else if (operation is BEA)
             { copy = new BEA(); }
-            else if (operation is Bnp)
-            { copy = new Bnp(); }
-            else if (operation is Bxf)
-            { copy = new Bxf(); }
+            else if (operation is UpdateListAsyncOperation)
+            { copy = new UpdateListAsyncOperation(); }
+            else if (operation is UpsertListAsyncOperation)
+            { copy = new UpsertListAsyncOperation(); }
             else if (operation is BEq)
             { copy = new BEq(); }
             else if (operation is BEi)
             { copy = new BEi(); }
-            else if (operation is BnC)
-            { copy = new BnC(); }
-            else if (operation is Bxo)
-            { copy = new Bxo(); }
+            else if (operation is UpdateListOperation)
+            { copy = new UpdateListOperation(); }
+            else if (operation is UpsertListOperation)
+            { copy = new UpsertListOperation(); }
             else
             { copy = null; }
             return copy;
@@ -2345,7 +2345,7 @@ namespace dno220X
                         store.T(ro.O, values);
                     }
                     catch (System.Exception ex)
-                    { throw new ns(ex); }
+                    { throw new QueryValueException(ex); }
                 }
             }
         }
@@ -2404,7 +2404,7 @@ namespace dno220X
                         store.T(ro.O, values);
                     }
                     catch (System.Exception ex)
-                    { throw new ns(ex); }
+                    { throw new QueryValueException(ex); }
                 }
             }
         }

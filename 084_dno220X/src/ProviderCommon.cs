@@ -59,10 +59,10 @@ namespace dno220X {
       if (options == DataAccessOptions.EnhancedQuery) {
         // Enhanced query adds one more layer to the chain; the outer wrappers and the innermost
         // layer are the same in both chains.
-        return (new DeletedRecordsDateBound(connection, (new Hr(connection, (new CC(connection, (new qfw(connection, (new fyy(connection, (new fyJ(connection, null))))))))))));
+        return (new DeletedRecordsDateBound(connection, (new Hr(connection, (new CC(connection, (new qfw(connection, (new fyy(connection, (new OperationDataAccess(connection, null))))))))))));
       }
 
-      return (new DeletedRecordsDateBound(connection, (new Hr(connection, (new CC(connection, (new fyy(connection, (new fyJ(connection, null)))))))))); 
+      return (new DeletedRecordsDateBound(connection, (new Hr(connection, (new CC(connection, (new fyy(connection, (new OperationDataAccess(connection, null)))))))))); 
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace dno220X {
       builder.Config(DbOptions.UseOAuth, "*");
       builder.Config(DbOptions.SourceResolvesBatchSize, true);
 
-      builder.Config(DbOptions.ExternalBulkInfoColumns, typeof(Bxv));
+      builder.Config(DbOptions.ExternalBulkInfoColumns, typeof(BulkExternalNameInfo));
       builder.Config(DbOptions.IsBulkModeSupport, true);
 
       // Option sets that set normalization options again after this call override this value.
@@ -103,7 +103,7 @@ namespace dno220X {
   /// <summary>
   /// Provide information that can be used in a Bulk insert/update/delete call via the ExternalName property
   /// </summary>
-  sealed class Bxv : pM, ISupportConnection {
+  sealed class BulkExternalNameInfo : BulkInfoBase, ISupportConnection {
     /// <summary>
     /// Type id of string columns
     /// </summary>

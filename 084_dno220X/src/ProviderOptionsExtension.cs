@@ -13,12 +13,12 @@ namespace dno220X {
       // Only the parallel set configures a paging mode; the serial set is otherwise the same
       // shared options.
       builder.Config(DbOptions.PagingMode, fBl.M);
-      builder.Config(DbOptions.QueryEvaluation, typeof(BBr));
+      builder.Config(DbOptions.QueryEvaluation, typeof(NetSuiteQueryEvaluation));
       e("parallelpaging", builder);
 
       DbOptionBuilder suiteQLBuilder2 = new DbOptionBuilder();
       ProviderCommon.n(suiteQLBuilder2);
-      suiteQLBuilder2.Config(DbOptions.QueryEvaluation, typeof(BBr));
+      suiteQLBuilder2.Config(DbOptions.QueryEvaluation, typeof(NetSuiteQueryEvaluation));
       e("serialpaging", suiteQLBuilder2);
 
       DbOptionBuilder suiteQLBuilder1 = new DbOptionBuilder();

@@ -5,15 +5,15 @@ using dno220X;
 
 namespace dno220X
 {
-  internal class ExecuteOperationProcedure : OperationBase, vi, HT
+  internal class ExecuteOperationProcedure : OperationBase, IProviderOperation, IRowReceiver
   {
     public void ft(qAx req)
     {
-      vi dataStreamMethod = K(req.Do("operationname"));
+      IProviderOperation dataStreamMethod = K(req.Do("operationname"));
 
       // These three methods are authorised with OAuth headers and run on the request itself. All
       // other methods are sent through S, and their rows are copied out by O.
-      if (dataStreamMethod is BBq || dataStreamMethod is BBB || dataStreamMethod is BBv)
+      if (dataStreamMethod is GetOAuthAccessTokenOperation || dataStreamMethod is GetOAuthAuthorizationUrlOperation || dataStreamMethod is RefreshOAuthAccessTokenOperation)
       {
         l(req, false);
 
@@ -34,14 +34,14 @@ namespace dno220X
       {
         j(req);
 
-        if (dataStreamMethod is BEl)
+        if (dataStreamMethod is ExecuteSoapRequestOperation)
         {
           // These calls check that the properties a method needs are set before it is sent.
           csz.p(Mv.bfr, "ExecuteSoapRequest");
           csz.p(Mv.e, "ExecuteSoapRequest");
           csz.p(Mv.bfs, "ExecuteSoapRequest");
         }
-        else if (dataStreamMethod is BEK)
+        else if (dataStreamMethod is DetachOperation)
         {
           csz.p(Mv.e, "Detach");
           csz.p(Mv.bfs, "Detach");
@@ -50,16 +50,16 @@ namespace dno220X
         {
           csz.p(Mv.e, "Attach");
         }
-        else if (dataStreamMethod is Bnz)
+        else if (dataStreamMethod is UploadFileOperation)
         {
           csz.p(Mv.H, "UploadFile");
           csz.p(Mv.bfr, "UploadFile");
         }
-        else if (dataStreamMethod is BET)
+        else if (dataStreamMethod is DownloadFileOperation)
         {
           csz.p(Mv.H, "DownloadFile");
         }
-        else if (dataStreamMethod is BEw)
+        else if (dataStreamMethod is DetachRelationshipOperation)
         {
           csz.p(Mv.e, "DetachRelationship");
           csz.p(Mv.bfs, "DetachRelationship");
@@ -112,7 +112,7 @@ namespace dno220X
     }
   }
 
-  internal class ExecuteRestletProcedure : OperationBase, vi, HT
+  internal class ExecuteRestletProcedure : OperationBase, IProviderOperation, IRowReceiver
   {
     private int nextPage = 0;
     private int elementCount = -1;
@@ -157,7 +157,7 @@ namespace dno220X
 
       try
       {
-        this.C(new BEu(), req, o, this);
+        this.C(new AggregateSearchOperation(), req, o, this);
       }
       catch (Ew e)
       {
@@ -273,7 +273,7 @@ namespace dno220X
     }
   }
 
-  internal class ExecuteSavedSearchProcedure : OperationBase, vi, HT
+  internal class ExecuteSavedSearchProcedure : OperationBase, IProviderOperation, IRowReceiver
   {
     string searchType = "";
     string endpointVersion = "";
@@ -343,7 +343,7 @@ namespace dno220X
         o.HD("searchid", nsId);
         o.HD("pageindex", reqIndex);
         csx.Clear();
-        this.S(new Bnd(), req, o, this);
+        this.S(new SearchMoreWithIdOperation(), req, o, this);
       }
       else
       {
@@ -398,7 +398,7 @@ namespace dno220X
         formatString = string.Format(formatString, endpointVersion, searchuri, searchname, searchrecord);
         o.HD("query", formatString);
         csx.Clear();
-        this.S(new Bnv(), req, o, this);
+        this.S(new SearchOperation(), req, o, this);
       }
 
       WriteResults(savedSearchId, searchType);
@@ -538,7 +538,7 @@ namespace dno220X
     }
   }
 
-  internal class Bqv : OperationBase, HT
+  internal class Bqv : OperationBase, IRowReceiver
   {
     public string e = "";
     public string f = "";
@@ -555,7 +555,7 @@ namespace dno220X
     }
   }
 
-  internal class GetBudgetExchangeRateProcedure : OperationBase, vi, HT
+  internal class GetBudgetExchangeRateProcedure : OperationBase, IProviderOperation, IRowReceiver
   {
     public void ft(qAx req)
     {
@@ -605,7 +605,7 @@ namespace dno220X
       o.HD("filters", filters);
 
       csx.Clear();
-      this.S(new BEs(), req, o, this);
+      this.S(new BudgetExchangeRateOperation(), req, o, this);
     }
 
     public string fI()
@@ -625,7 +625,7 @@ namespace dno220X
     }
   }
 
-  internal class GetConsolidatedExchangeRateProcedure : OperationBase, vi, HT
+  internal class GetConsolidatedExchangeRateProcedure : OperationBase, IProviderOperation, IRowReceiver
   {
     public string fI()
     {
@@ -675,7 +675,7 @@ namespace dno220X
         o.HD("query", searchrecord);
 
         csx.Clear();
-        this.S(new Bnv(), csy, o, this);
+        this.S(new SearchOperation(), csy, o, this);
 
         if (xG.AI(cltr))
         {// = none
@@ -727,7 +727,7 @@ namespace dno220X
       {
         o.HD("consolidatedexchangeratefilter", string.Format(template, periodKey));
         csx.Clear();
-        this.S(new BEC(), req, o, this);
+        this.S(new ConsolidatedExchangeRateOperation(), req, o, this);
         // Results are copied after each request because csx is cleared before the next one.
         CopyResults();
       }

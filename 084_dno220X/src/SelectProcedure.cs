@@ -2,12 +2,11 @@ using System;
 using EvdeFen.Sql;
 namespace dno220X
 {
-	internal class SelectProcedure : OperationBase, vi, HT
+	internal class SelectProcedure : OperationBase, IProviderOperation, IRowReceiver
 	{
 		public string fI()
 		{
-			string result = "";
-			return result;
+			return "";
 		}
 		public void ft(qAx request)
 		{
@@ -26,14 +25,14 @@ namespace dno220X
 			// The select info is cached in the state store under "selectitem", so later page
 			// requests of the same query reuse it instead of rebuilding table metadata and join
 			// mappings.
-			this.selectItem = (BBs)stateStore.LI("selectitem");
+			this.selectItem = (SchemaRetrievalInfo)stateStore.LI("selectitem");
 			if (this.selectItem != null)
 			{
 				selectInfo = this.selectItem.M;
 			}
 			else
 			{
-				this.selectItem = new BBs();
+				this.selectItem = new SchemaRetrievalInfo();
 				selectInfo = this.selectItem.M = new BBu();
 				// Each table in the query, the main one and every joined one, is registered under
 				// its alias, so columns can later be resolved by alias.
@@ -183,7 +182,7 @@ namespace dno220X
 				else
 				{
 					this.joinSpecs = selectInfo.r();
-					this.joinTables = new fiB<BBH>();
+					this.joinTables = new fiB<ChildTableInfo>();
 					for (int i = 0; i < this.joinSpecs.Length; i++)
 					{
 						// Each join spec has the form "alias=key". The text before the first '='
@@ -193,8 +192,8 @@ namespace dno220X
 					}
 					for (int j = 0; j < this.joinSpecs.Length; j++)
 					{
-						fzv<string, BBd> customFields = new fzv<string, BBd>();
-						fzv<string, BBd> searchColumns = new fzv<string, BBd>();
+						fzv<string, TableAliasInfo> customFields = new fzv<string, TableAliasInfo>();
+						fzv<string, TableAliasInfo> searchColumns = new fzv<string, TableAliasInfo>();
 						string joinAlias = this.joinSpecs[j].Substring(0, this.joinSpecs[j].IndexOf('='));
 						base.o.HD("query:table", joinAlias);
 						EvdeFen.Sql.ColumnInfo[] joinColumns = uA.F(request, this.cta.GetStatement().GetResolvedTable(joinAlias).GetName());
@@ -221,8 +220,8 @@ namespace dno220X
 			}
 			else
 			{
-				fzv<string, BBd> customFields = new fzv<string, BBd>();
-				fzv<string, BBd> searchColumns = new fzv<string, BBd>();
+				fzv<string, TableAliasInfo> customFields = new fzv<string, TableAliasInfo>();
+				fzv<string, TableAliasInfo> searchColumns = new fzv<string, TableAliasInfo>();
 				this.MapCustomFields(columns, customFields);
 				this.customFieldsByTable.d(tableAlias.ToLower(), customFields);
 				this.MapSearchColumns(columns, searchColumns);
@@ -283,7 +282,7 @@ namespace dno220X
 				{
 					base.o.HD("bodyfieldsonly", "false");
 				}
-				vi operation = new Bnv();
+				IProviderOperation operation = new SearchOperation();
 				string searchName = xG.Ro(this.tableInfo.GetExtraInfo("other:searchname"), "");
 				if (!xG.AI(this.listName) && tableName.EndsWith("_" + this.listName))
 				{
@@ -306,11 +305,11 @@ namespace dno220X
 					else if (searchName.Equals("GetAll"))
 					{
 						recordType = xG.Ro(this.tableInfo.GetExtraInfo("other:searchtype"), "");
-						operation = new BEM();
+						operation = new GetAllOperation();
 					}
 					else if (searchName.Equals("GetList") && this.isCustomTable)
 					{
-						operation = new Bnq();
+						operation = new GetListOperation();
 					}
 				}
 				string searchFields = "";
@@ -339,12 +338,12 @@ namespace dno220X
 							this.selectItem.D = this.dateColumns;
 						}
 					}
-					// A single-record fetch through BEv is used only when selectInfo.A() gives a
+					// A single-record fetch through GetOperation is used only when selectInfo.A() gives a
 					// value, the operation is not a custom list, and there is no count mode and no
 					// list name.
-					if (!xG.AI(selectInfo.A()) && !(operation is Bnq) && xG.AI(this.countMode) && xG.AI(this.listName))
+					if (!xG.AI(selectInfo.A()) && !(operation is GetListOperation) && xG.AI(this.countMode) && xG.AI(this.listName))
 					{
-						operation = new BEv();
+						operation = new GetOperation();
 					}
 				}
 				string savedSearch = "";
@@ -352,7 +351,7 @@ namespace dno220X
 				{
 					savedSearch = " platformSearch:savedSearchId=\"" + xG.ub(request.Do("savedsearchid")) + "\"";
 				}
-				if (operation is BEv)
+				if (operation is GetOperation)
 				{
 					string baseRefType = "";
 					if (this.isCustomTable)
@@ -393,11 +392,11 @@ namespace dno220X
 						{
 							// With no matching record type there is no base reference, so the
 							// query falls back to a normal search.
-							operation = new Bnv();
+							operation = new SearchOperation();
 						}
 					}
 				}
-				if (operation is Bnv)
+				if (operation is SearchOperation)
 				{
 					searchXml = "<search xmlns=\"urn:messages_{0}.platform.webservices.netsuite.com\">\r\n  <searchRecord xmlns:platformSearch=\"{1}\" xsi:type=\"platformSearch:{2}\"{3}>\r\n{4}{5}  </searchRecord>\r\n</search>";
 					object[] arguments = new object[6];
@@ -410,11 +409,11 @@ namespace dno220X
 					searchXml = string.Format(searchXml, arguments);
 					base.o.HD("query", searchXml);
 				}
-				else if (operation is BEM)
+				else if (operation is GetAllOperation)
 				{
 					base.o.HD("recordtype", recordType);
 				}
-				else if (operation is Bnq && this.isCustomTable)
+				else if (operation is GetListOperation && this.isCustomTable)
 				{
 					base.o.HD("basereftype", "CustomizationRef");
 					base.o.HD("type", "customList");
@@ -491,9 +490,9 @@ namespace dno220X
 			base.o.HD("searchid", searchId);
 			base.o.HD("pageindex", pageIndex);
 			// Uses the request kept in csy, because this method has no request parameter.
-			this.S((vi)new Bnd(), this.csy, base.o, this);
+			this.S((IProviderOperation)new SearchMoreWithIdOperation(), this.csy, base.o, this);
 		}
-		private void ProcessJoinResponse(fiB<BBH> joins, string tableName, string alias, qKl response)
+		private void ProcessJoinResponse(fiB<ChildTableInfo> joins, string tableName, string alias, qKl response)
 		{
 			this.CreateRow(response);
 			this.FillRow(response, 0, joins, tableName, alias, this.hasResponse);
@@ -514,13 +513,13 @@ namespace dno220X
 			if (listColumns.Length > 0)
 			{
 				this.CreateRow(response);
-				fzv<string, BBd> customFields = this.customFieldsByTable.p(alias.ToLower());
+				fzv<string, TableAliasInfo> customFields = this.customFieldsByTable.p(alias.ToLower());
 				// In streaming mode, once a row has been emitted and the response has no more
 				// columns than the previous one, the base fields are not refilled. In that case
 				// only custom fields are filled.
 				if (!(this.resultMode == 0 && this.rowEmitted && this.previousColumnCount >= response.sc().Count))
 				{
-					fzv<string, BBd> listFields = this.customFieldsByTable.p(alias.ToLower());
+					fzv<string, TableAliasInfo> listFields = this.customFieldsByTable.p(alias.ToLower());
 					this.FillRow(response, 0, null, tableName, alias, this.rowEmitted);
 					for (int i = 0; i < listColumns.Length; i++)
 					{
@@ -542,11 +541,11 @@ namespace dno220X
 				}
 				// List-line custom fields are read under the prefix "<list>_<item>_".
 				this.FillCustomFields(this.versionYear, customFields, response, listName + "_" + itemName + "_", "", alias);
-				using (qGB<BBd> dates = this.dateColumns.j())
+				using (qGB<TableAliasInfo> dates = this.dateColumns.j())
 				{
 					while (dates.MoveNext())
 					{
-						BBd current = dates.Current;
+						TableAliasInfo current = dates.Current;
 						string dateValue = this.currentRow.sY(current.S);
 						if (!xG.AI(dateValue))
 						{
@@ -607,7 +606,7 @@ namespace dno220X
 			}
 			this.EmitRow();
 		}
-		private void FillRow(qKl response, int index, fiB<BBH> joins, string tableName, string alias, bool processed)
+		private void FillRow(qKl response, int index, fiB<ChildTableInfo> joins, string tableName, string alias, bool processed)
 		{
 			// Skipped for repeat responses in streaming mode that add no columns, because those
 			// columns were already resolved.
@@ -691,11 +690,11 @@ namespace dno220X
 			else
 			{
 				string joinType = null;
-				using (qGB<BBH> enumerator = joins.j())
+				using (qGB<ChildTableInfo> enumerator = joins.j())
 				{
 					while (enumerator.MoveNext())
 					{
-						BBH join = enumerator.Current;
+						ChildTableInfo join = enumerator.Current;
 						// For advanced transaction and item joins, the join applies only when the
 						// response's "<key>_type_searchvalue" equals the join's search type.
 						// Otherwise the join is skipped. joinType keeps its value from earlier
@@ -742,11 +741,11 @@ namespace dno220X
 			}
 			// Date columns are cut to their first 10 characters after all other values have been
 			// set, so these values override the earlier ones.
-			using (qGB<BBd> dates = this.dateColumns.j())
+			using (qGB<TableAliasInfo> dates = this.dateColumns.j())
 			{
 				while (dates.MoveNext())
 				{
-					BBd current = dates.Current;
+					TableAliasInfo current = dates.Current;
 					string dateValue = this.currentRow.sY(current.S);
 					if (!xG.AI(dateValue))
 					{
@@ -772,12 +771,12 @@ namespace dno220X
 		}
 		private void FillColumns(qKl response, string alias, int index, string prefix, string tablePrefix, bool hasJoinType)
 		{
-			fzv<string, BBd> columns = this.columnsByTable.p(alias.ToLower());
+			fzv<string, TableAliasInfo> columns = this.columnsByTable.p(alias.ToLower());
 			qTC keys = columns.K();
 			while (keys.sG())
 			{
 				string key = (string)keys.sN();
-				BBd column = columns.p(key);
+				TableAliasInfo column = columns.p(key);
 				// A value exists only when the prefixed field has more entries than index. Data
 				// type 5 values are converted as dates and type 17 values as times, both through
 				// the connection's date-time setting.
@@ -806,7 +805,7 @@ namespace dno220X
 		/// internal id continues the previous field, which is how several values of one
 		/// multi-select field are gathered.
 		/// </summary>
-		private void FillCustomFields(int version, fzv<string, BBd> customFields, qKl response, string prefix, string tablePrefix, string alias)
+		private void FillCustomFields(int version, fzv<string, TableAliasInfo> customFields, qKl response, string prefix, string tablePrefix, string alias)
 		{
 			string internalIdKey = prefix + "customfieldlist_customfield_internalid";
 			string scriptIdKey = prefix + "customfieldlist_customfield_scriptid";
@@ -814,7 +813,7 @@ namespace dno220X
 			qGG externalIds = new qGG();
 			qGG typeIds = new qGG();
 			qGG names = new qGG();
-			BBd field = null;
+			TableAliasInfo field = null;
 			string scriptId = "";
 			string internalId = "";
 			int fieldCount = response.sf(internalIdKey);
@@ -849,7 +848,7 @@ namespace dno220X
 				{
 					field = customFields.p(internalId);
 				}
-				BBd valueField = null;
+				TableAliasInfo valueField = null;
 				if (!xG.AI(fieldScriptId) && customFields.ContainsKey(fieldScriptId))
 				{
 					valueField = customFields.p(fieldScriptId);
@@ -961,7 +960,7 @@ namespace dno220X
 			value = "\"" + value + "\"";
 			builder.su(value);
 		}
-		private void WriteMultiSelect(string tablePrefix, BBd field, qGG internalIds, qGG externalIds, qGG typeIds, qGG names, string alias)
+		private void WriteMultiSelect(string tablePrefix, TableAliasInfo field, qGG internalIds, qGG externalIds, qGG typeIds, qGG names, string alias)
 		{
 			string columnName = field.S;
 			this.SetValue(tablePrefix, alias, columnName, null, names.ToString());
@@ -1049,7 +1048,7 @@ namespace dno220X
 				this.currentRow.HD(xG.uc(prefix + name), value);
 			}
 		}
-		private void MapCustomFields(EvdeFen.Sql.ColumnInfo[] columns, fzv<string, BBd> fields)
+		private void MapCustomFields(EvdeFen.Sql.ColumnInfo[] columns, fzv<string, TableAliasInfo> fields)
 		{
 			for (int i = 0; i < columns.Length; i++)
 			{
@@ -1063,7 +1062,7 @@ namespace dno220X
 					// original script id and internal id.
 					if (!((xG.AI(scriptId) || fields.ContainsKey(scriptId)) && (xG.AI(origScriptId) || fields.ContainsKey(origScriptId))))
 					{
-						BBd field = new BBd();
+						TableAliasInfo field = new TableAliasInfo();
 						field.S = column.GetColumnName();
 						// For dotted internal names, the text after the last underscore of the
 						// column name is dropped.
@@ -1087,7 +1086,7 @@ namespace dno220X
 				}
 			}
 		}
-		private void MapSearchColumns(EvdeFen.Sql.ColumnInfo[] columns, fzv<string, BBd> fields)
+		private void MapSearchColumns(EvdeFen.Sql.ColumnInfo[] columns, fzv<string, TableAliasInfo> fields)
 		{
 			for (int i = 0; i < columns.Length; i++)
 			{
@@ -1108,7 +1107,7 @@ namespace dno220X
 				}
 				if (!xG.AI(internalName) && !internalName.Equals(column.GetColumnName().ToLower()))
 				{
-					BBd field = new BBd();
+					TableAliasInfo field = new TableAliasInfo();
 					field.S = column.GetColumnName();
 					field.C = xG.Ro(column.GetExtraInfo("other:internaltype"), "");
 					field.M = column.GetDataType();
@@ -1116,7 +1115,7 @@ namespace dno220X
 				}
 				else if (!isCustom && !xG.AI(searchColumn) && !qGJ.Hu(internalName, searchColumn) && (qGJ.Hu(subField, "internalid") || subField.Equals("")))
 				{
-					BBd field = new BBd();
+					TableAliasInfo field = new TableAliasInfo();
 					field.S = column.GetColumnName();
 					field.C = xG.Ro(column.GetExtraInfo("other:internaltype"), "");
 					field.M = column.GetDataType();
@@ -1124,13 +1123,13 @@ namespace dno220X
 				}
 			}
 		}
-		private static fiB<BBd> GetDateColumns(EvdeFen.Sql.ColumnInfo[] columns)
+		private static fiB<TableAliasInfo> GetDateColumns(EvdeFen.Sql.ColumnInfo[] columns)
 		{
-			fiB<BBd> result = new fiB<BBd>();
+			fiB<TableAliasInfo> result = new fiB<TableAliasInfo>();
 			for (int i = 0; i < columns.Length; i++)
 			{
 				EvdeFen.Sql.ColumnInfo column = columns[i];
-				BBd field = new BBd();
+				TableAliasInfo field = new TableAliasInfo();
 				bool isCustom = xG.Rt(column.GetExtraInfo("other:iscustom"), false);
 				int dataType = column.GetDataType();
 				// Only non-custom columns of data type 5 are cut as dates.
@@ -1173,11 +1172,11 @@ namespace dno220X
 			}
 			return result;
 		}
-		private BBH CreateJoinTable(qAx request, string alias, string joinKey)
+		private ChildTableInfo CreateJoinTable(qAx request, string alias, string joinKey)
 		{
 			string resolvedName = this.cta.GetStatement().GetResolvedTable(alias).GetName();
 			TableInfo table = uA.e((IDataConnection)request.DI("connection"), null, null, resolvedName, true, true);
-			BBH join = new BBH();
+			ChildTableInfo join = new ChildTableInfo();
 			join.S = table.GetTableName();
 			join.C = xG.uc(table.GetTableName());
 			string name = join.C;
@@ -1278,15 +1277,15 @@ namespace dno220X
 			this.hasResponse = true;
 			this.previousColumnCount = response.sc().Count;
 		}
-		private BBs selectItem = null;
-		private fzv<string, fzv<string, BBd>> customFieldsByTable = new fzv<string, fzv<string, BBd>>();
-		private fzv<string, fzv<string, BBd>> columnsByTable = new fzv<string, fzv<string, BBd>>();
+		private SchemaRetrievalInfo selectItem = null;
+		private fzv<string, fzv<string, TableAliasInfo>> customFieldsByTable = new fzv<string, fzv<string, TableAliasInfo>>();
+		private fzv<string, fzv<string, TableAliasInfo>> columnsByTable = new fzv<string, fzv<string, TableAliasInfo>>();
 		private fzv<string, fiB<string>> columnAliases = new fzv<string, fiB<string>>();
-		private fiB<BBd> dateColumns = new fiB<BBd>();
+		private fiB<TableAliasInfo> dateColumns = new fiB<TableAliasInfo>();
 		private fiB<qKl> bufferedRows = new fiB<qKl>();
 		private fiB<string> countColumns = new fiB<string>();
 		private fiB<string> seenColumns = new fiB<string>();
-		private fiB<BBH> joinTables = null;
+		private fiB<ChildTableInfo> joinTables = null;
 		private qKl currentRow = null;
 		private qKl lastResponse = null;
 		private TableInfo tableInfo = null;

@@ -306,7 +306,7 @@ namespace dno220X
 			qKl sessions;
 			double percentTimeOut, percentTimeOutToStart;
 			int timeout;
-			BBp session;
+			SessionInfo session;
 			bool failed, locked;
 			int expiryComparison;
 			System.DateTime now, expiry;
@@ -522,10 +522,10 @@ namespace dno220X
 		/// <param name="userPassMode">if set to <c>true</c> [user pass mode].</param>
 		/// <param name="percentTimeOut">The percent time out.</param>
 		/// <param name="percentTimeOutToStart">The percent time out to start.</param>
-		static private BBp FindSession(qAx command, string connectionId, int timeout, int connectionCount, fyu db, bool userPassMode, double percentTimeOut, double percentTimeOutToStart)
+		static private SessionInfo FindSession(qAx command, string connectionId, int timeout, int connectionCount, fyu db, bool userPassMode, double percentTimeOut, double percentTimeOutToStart)
 		{
 			long deadline;
-			BBp session, result;
+			SessionInfo session, result;
 
 			bool check;
 			check = (db == null);
@@ -593,12 +593,12 @@ namespace dno220X
 		/// <param name="percentTimeOut">The percent timeout, the amount of time before a connection will expire.</param>
 		/// <param name="percentTimeOutToStart">The percent timeout to start, the number of minutes before a connection
 		/// can be reused.</param>
-		static private BBp ReserveSession(string connectionId, qAx command, int count, fyu db, bool userPassMode, double percentTimeOut, double percentTimeOutToStart)
+		static private SessionInfo ReserveSession(string connectionId, qAx command, int count, fyu db, bool userPassMode, double percentTimeOut, double percentTimeOutToStart)
 		{
-			BBp session;
+			SessionInfo session;
 			qKl sessions;
 			int index;
-			BBp result;
+			SessionInfo result;
 
 			bool check;
 			check = (db == null);
@@ -617,7 +617,7 @@ namespace dno220X
 			if (!check)
 			{
 				// Missing expiry and last-modified values parse as 0.
-				session = new BBp(sessions.sY("sessionid" + index), xG.RP(sessions.sY("sessiontimeoutinminutes" + index), (long)0), xG.RP(sessions.sY("sessionlastmodified" + index), (long)0), true, index);
+				session = new SessionInfo(sessions.sY("sessionid" + index), xG.RP(sessions.sY("sessiontimeoutinminutes" + index), (long)0), xG.RP(sessions.sY("sessionlastmodified" + index), (long)0), true, index);
 				sessions.HD("inuse" + index, "true");
 				session.U = SessionPool.g(0);
 				// A slot with no stored id gets the connection id in user/password mode, otherwise
@@ -748,7 +748,7 @@ namespace dno220X
 			}
 			else
 			{
-				responses = command.Xm((vi)new BnJ(), connectionProperties);
+				responses = command.Xm((IProviderOperation)new LoginOperation(), connectionProperties);
 			}
 			sessionId = "";
 			check = responses.Length > 0;
@@ -818,7 +818,7 @@ namespace dno220X
 			}
 			this.ClearSession(command, connectionProperties, cookies);
 			connectionProperties.sX("cookies");
-			responses = command.Xm((vi)new BnJ(), connectionProperties);
+			responses = command.Xm((IProviderOperation)new LoginOperation(), connectionProperties);
 			check = responses.Length > 0 && !xG.AI(responses[0].sY("cookies")) && xG.AI(responses[0].sY("errorcode"));
 			if (!check)
 			{
@@ -842,7 +842,7 @@ namespace dno220X
 			if (!check)
 			{
 				connectionProperties.HD("cookies", sessionId);
-				command.Xm((vi)new BnK(), connectionProperties);
+				command.Xm((IProviderOperation)new LogoutOperation(), connectionProperties);
 			}
 		}
 		

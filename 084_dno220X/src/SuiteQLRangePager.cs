@@ -34,7 +34,7 @@ namespace dno220X {
 			string authorization;
 			if (xG.RA(Bqq.T(connection), "1.0") && !xG.AI(context.Do("client_id")))
 			{
-				Bfu oauth = Bfu.wZ(request);
+				OAuthRequest oauth = OAuthRequest.wZ(request);
 				oauth.qm(context);
 				oauth.yq("HMAC-SHA256");
 				string realm = OperationBase.F(context.Do("accountid"));
@@ -487,7 +487,7 @@ namespace dno220X {
 				string postData = new Bo("/json/q", sql, qG.e, false).ToString();
 				SuiteQLRequestHelper.ConfigureRequest(request, connection, postData);
 				request.HD("url", SuiteQLRequestHelper.BuildQueryUrl(connection.GetConnectionProperty(Bnw.c), limit, 0));
-				Bxy parser = new Bxy();
+				SuiteQlCallOperation parser = new SuiteQlCallOperation();
 				RangeResultHandler handler = new RangeResultHandler();
 				this.S(parser, context, request, handler);
 				fiB<KeyRange> ranges = handler.GetRanges();
@@ -495,7 +495,7 @@ namespace dno220X {
 			}
 		}
 
-		public sealed class RangeResultHandler : HT
+		public sealed class RangeResultHandler : IRowReceiver
 		{
 			public fiB<KeyRange> GetRanges()
 			{
@@ -580,20 +580,17 @@ namespace dno220X {
 
 		protected internal override bool LR(EvdeFen.Sql.SqlExpression expression)
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		protected internal override bool LD(EvdeFen.Sql.SqlExpression expression)
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		protected internal override bool LY(EvdeFen.Sql.SqlJoin join)
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		protected internal override bool Lf(EvdeFen.Sql.SqlColumn column)
@@ -647,14 +644,12 @@ namespace dno220X {
 
 		protected internal override bool LV(EvdeFen.Sql.SqlConditionNode node)
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		protected internal override bool LE(EvdeFen.Sql.SqlOrderSpec orderSpec)
 		{
-			bool result = this.IsSortExpressionSupported(orderSpec.GetExpr());
-			return result;
+			return this.IsSortExpressionSupported(orderSpec.GetExpr());
 		}
 
 		protected internal override bool Lk(EvdeFen.Sql.SqlExpression expression)
@@ -718,8 +713,7 @@ namespace dno220X {
 					}
 				}
 			}
-			bool result = supported;
-			return result;
+			return supported;
 		}
 
 		private bool IsServerSideFormula(EvdeFen.Sql.SqlFormulaColumn formula)
@@ -736,8 +730,7 @@ namespace dno220X {
 					supported = functionEvaluator.IsServerSideFunction(formula.GetTable(), (EvdeFen.Sql.SqlFormulaColumn) parameter);
 				}
 			}
-			bool result = supported;
-			return result;
+			return supported;
 		}
 
 		private bool IsServerSideScalarFormula(EvdeFen.Sql.SqlFormulaColumn formula)

@@ -5,13 +5,12 @@ namespace dno220X {
   /// <summary>
   /// Verify connectivity by running a SuiteQL query
   /// </summary>
-  internal class TestConnectionProcedure : OperationBase, vi {
+  internal class TestConnectionProcedure : OperationBase, IProviderOperation {
     /// <summary>
     /// Routine text, empty for this routine
     /// </summary>
     public string fI() {
-      string routine_entry = "";
-      return routine_entry;
+      return "";
     }
 
     /// <summary>
@@ -30,7 +29,7 @@ namespace dno220X {
       // set after the request body.
       o.HD("url", BxK.l(csz.GetConnectionProperty(Bnw.c), 1, 0));
 
-      Bxy suiteQLRoutine = new Bxy();
+      SuiteQlCallOperation suiteQLRoutine = new SuiteQlCallOperation();
 
       // Run the query.
       this.S(suiteQLRoutine, arguments, o, null);

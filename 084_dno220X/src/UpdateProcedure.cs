@@ -9,7 +9,7 @@ namespace dno220X
     /// <summary>
     /// Executes UPDATE statements against NetSuite records and their lists.
     /// </summary>
-    class UpdateProcedure : OperationBase, vi, HT
+    class UpdateProcedure : OperationBase, IProviderOperation, IRowReceiver
     {
         private qAx currentCommand;
 
@@ -21,8 +21,7 @@ namespace dno220X
         /// <returns></returns>
         public string fI()
         {
-            string return_v = "";
-            return return_v;
+            return "";
         }
 
         /// <summary>
@@ -36,7 +35,7 @@ namespace dno220X
 
             j(command);
 
-            vi operation;
+            IProviderOperation operation;
             bool useAlternateOperation;
             EvdeFen.Sql.TableInfo table;
             string tableName;
@@ -80,11 +79,11 @@ namespace dno220X
 
             if (useAlternateOperation)
             {
-                operation = new Bnp();
+                operation = new UpdateListAsyncOperation();
             }
             else
             {
-                operation = new BnC();
+                operation = new UpdateListOperation();
             }
 
             table = uA.e((EvdeFen.Sql.IDataConnection)command.DI("connection"), null, null, this.cta.GetStatement().GetTableName(), true, true);
@@ -286,7 +285,7 @@ namespace dno220X
                                 }
 
                             }
-                            EiT document = new EiT();
+                            XmlPathReader document = new XmlPathReader();
                             document.Mk("ResolveXPathOnSet=false");
                             document.MA(OperationBase.M(record, fieldNames[fieldIndex], 0));
 

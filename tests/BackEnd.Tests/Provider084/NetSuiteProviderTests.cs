@@ -111,7 +111,7 @@ namespace BackEnd.Tests.Provider084
             return settings;
         }
 
-        private static qKl[] Call(vi operation, qKl settings)
+        private static qKl[] Call(IProviderOperation operation, qKl settings)
         {
             return new qAx(new qKl(), new Dictionary<string, object>(), null).Xm(operation, settings);
         }
@@ -119,7 +119,7 @@ namespace BackEnd.Tests.Provider084
         [Fact]
         public void SearchPostsTheEnvelopeAndReadsTheRecords()
         {
-            qKl[] rows = Call(new Bnv(), Search(Service));
+            qKl[] rows = Call(new SearchOperation(), Search(Service));
 
             Assert.Equal(new[] { "1|Cash|2", "2|Bank|2" }, Array.ConvertAll(rows, r => r.sY("internalid") + "|" + r.sY("acctname") + "|" + r.sY("totalrecords")));
             LocalHttpServer.Request request = server.Requests[0];
@@ -175,7 +175,7 @@ namespace BackEnd.Tests.Provider084
             answer = Found.Replace("<platformCore:status isSuccess=\"true\"/>", "<platformCore:status isSuccess=\"false\"><platformCore:statusDetail><platformCore:code>INVALID_LOGIN_CREDENTIALS</platformCore:code>"
                 + "<platformCore:message>Invalid login attempt.</platformCore:message></platformCore:statusDetail></platformCore:status>");
 
-            Ew error = Assert.Throws<Ew>(() => Call(new Bnv(), Search(Service)));
+            Ew error = Assert.Throws<Ew>(() => Call(new SearchOperation(), Search(Service)));
 
             Assert.Equal("INVALID_LOGIN_CREDENTIALS", error.x());
             Assert.Equal("Invalid login attempt.", error.Message);
@@ -184,7 +184,7 @@ namespace BackEnd.Tests.Provider084
         [Fact]
         public void PlainHttpAddressIsRefused()
         {
-            Ew error = Assert.Throws<Ew>(() => Call(new Bnv(), Search("http://webservices.netsuite.test")));
+            Ew error = Assert.Throws<Ew>(() => Call(new SearchOperation(), Search("http://webservices.netsuite.test")));
 
             Assert.Equal("An HTTPS URL must be used in order to connect to NetSuite Web Services.", error.Message);
             Assert.Empty(server.Requests);
@@ -197,7 +197,7 @@ namespace BackEnd.Tests.Provider084
             foreach (string name in new[] { "consumerkey", "consumersecret", "tokenid", "tokensecret" })
                 settings.HD(name, name + "-value");
 
-            Call(new Bnv(), settings);
+            Call(new SearchOperation(), settings);
 
             string body = server.Requests[0].Body;
             Assert.Contains("<platformCore:token>tokenid-value</platformCore:token>", body);
@@ -351,7 +351,7 @@ namespace BackEnd.Tests.Provider084
         /// In the place of the SELECT operation, which stops at the hidden account id before it sends anything: the
         /// search it would send, whose records it passes on as its rows in two pages; notes the statement it was given.
         /// </summary>
-        private sealed class SearchRows : vi
+        private sealed class SearchRows : IProviderOperation
         {
             public static SqlParser Given;
 
@@ -360,7 +360,7 @@ namespace BackEnd.Tests.Provider084
             public void ft(qAx context)
             {
                 Given = (SqlParser)context.DI("query");
-                qKl[] records = context.Xm(new Bnv(), Search(Service));
+                qKl[] records = context.Xm(new SearchOperation(), Search(Service));
                 bool first = context.Do("rows@next") == null;
                 if (first)
                     ((zy)context.DI("pageprovider")).tP("2");

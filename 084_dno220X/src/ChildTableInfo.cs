@@ -6,7 +6,7 @@ namespace dno220X
 	/// <summary>
 	/// A simple data structure to hold the child table information.
 	/// </summary>
-	internal sealed class BBH
+	internal sealed class ChildTableInfo
 	{
 		
 		/// <summary>

@@ -4,7 +4,7 @@ using System.Net.Sockets;
 
 namespace dno220X
 {
-  internal sealed class Efx
+  internal sealed class QosHelper
   {
     public static void UpdateQos(Socket socket, Socket peerSocket, ref nint qosHandle, short priority, ref int flowId, int rate)
     {

@@ -15,7 +15,7 @@ namespace dno220X
 	/// Temporary information is only stored here. Once the result set is populated, all 
 	/// the its references to members of this class are destroyed.
 	/// </summary>
-	internal sealed class BBs : uJ
+	internal sealed class SchemaRetrievalInfo : uJ
 	{
 		
 		/// <summary>
@@ -36,22 +36,22 @@ namespace dno220X
 		/// <summary>
 		/// Contains the fields baserefentities from savedsearch.
 		/// </summary>
-		public fzv<string, fzv<string, BBd>> O = null;
+		public fzv<string, fzv<string, TableAliasInfo>> O = null;
 		
 		/// <summary>
 		/// Contains the fields with type as BaseRef from savedsearch.
 		/// </summary>
-		public fzv<string, fzv<string, BBd>> d = null;
+		public fzv<string, fzv<string, TableAliasInfo>> d = null;
 		
 		/// <summary>
 		/// Contains child tables.
 		/// </summary>
-		public fiB<BBH> m = null;
+		public fiB<ChildTableInfo> m = null;
 		
 		/// <summary>
 		/// Contains base reference fields.
 		/// </summary>
-		public fiB<BBd> D = null;
+		public fiB<TableAliasInfo> D = null;
 		
 		/// <summary>
 		/// Dispose of the component.

@@ -11,7 +11,7 @@ namespace dno220X
 	/// <summary>
 	/// A simple data structure to hold the table names, paths, and alias information.
 	/// </summary>
-	internal sealed class BBd
+	internal sealed class TableAliasInfo
 	{
 		
 		/// <summary>

@@ -3,7 +3,7 @@ namespace dno220X
 	/// <summary>
 	/// Metadata for one exposed table. AddTable keeps M as the lowercase form of X.
 	/// </summary>
-	internal sealed class BBT
+	internal sealed class TableMetadata
 	{
 		public string X = "";
 

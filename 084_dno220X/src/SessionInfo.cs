@@ -5,7 +5,7 @@ namespace dno220X
 	/// <summary>
 	/// Encapsulates logic for a session in a session properteis.
 	/// </summary>
-	internal sealed class BBp
+	internal sealed class SessionInfo
 	{
 		
 		/// <summary>
@@ -34,16 +34,16 @@ namespace dno220X
 		public int D = -1;
 		
 		/// <summary>
-		/// Initializes a new instance of <see cref="BBp" /> fields.
+		/// Initializes a new instance of <see cref="SessionInfo" /> fields.
 		/// </summary>
 		/// <param name="sessionName">The session's name.</param>
 		/// <param name="time">The session's timeout value.</param>
 		/// <param name="lastmodified">The session's last modified time.</param>
 		/// <param name="inUse">If the session is in use.</param>
 		/// <param name="index">The session's index.</param>
-		public BBp(string sessionName, long time, long lastmodified, bool inUse, int index)
+		public SessionInfo(string sessionName, long time, long lastmodified, bool inUse, int index)
 		{
-			// BBp copies the slot values read from the store. The expiry is stored in F and the
+			// SessionInfo copies the slot values read from the store. The expiry is stored in F and the
 			// last-modified time in U, both in ticks.
 			this.D = index;
 			this.Y = sessionName;
