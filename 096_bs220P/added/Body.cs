@@ -1,4 +1,4 @@
-// The JSON bodies the part sends (KI, written by paths) and reads back (RL), and the row bodies of SmartsheetOperationBase's INSERT and
+// The JSON bodies the part sends (JsonBodyWriter, written by paths) and reads back (RL), and the row bodies of SmartsheetOperationBase's INSERT and
 // UPDATE.
 using System;
 using System.Globalization;
@@ -7,23 +7,23 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace bs220P {
-	/// <summary>How KI writes a value: k as text, q as true/false, M as a number.</summary>
-	internal partial class KK {
-		public static readonly KK k = new KK();
-		public static readonly KK q = new KK();
-		public static readonly KK M = new KK();
+	/// <summary>How JsonBodyWriter writes a value: k as text, q as true/false, M as a number.</summary>
+	internal partial class JsonBodyValueKind {
+		public static readonly JsonBodyValueKind k = new JsonBodyValueKind();
+		public static readonly JsonBodyValueKind q = new JsonBodyValueKind();
+		public static readonly JsonBodyValueKind M = new JsonBodyValueKind();
 	}
 
 	/// <summary>
 	/// A JSON body written by paths: Y("/json/a/b[2]/c", value) sets that value (text unless a kind says otherwise),
 	/// making the objects and arrays on the way ("json[0]" makes the body an array); u empties it; ToString is the JSON.
 	/// </summary>
-	internal partial class KI {
+	internal partial class JsonBodyWriter {
 		private JToken root;
 
-		public void Y(string path, string value) { Y(path, value, KK.k); }
+		public void Y(string path, string value) { Y(path, value, JsonBodyValueKind.k); }
 
-		public void Y(string path, string value, KK kind) {
+		public void Y(string path, string value, JsonBodyValueKind kind) {
 			JToken node = null;
 			string[] names = path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < names.Length; i++) {
@@ -72,15 +72,15 @@ namespace bs220P {
 			return array[index];
 		}
 
-		private static JToken Value(string value, KK kind) {
+		private static JToken Value(string value, JsonBodyValueKind kind) {
 			if (value == null) {
 				return JValue.CreateNull();
 			}
-			if (kind == KK.q) {
+			if (kind == JsonBodyValueKind.q) {
 				return new JValue(WK.hB(value, false));
 			}
 			decimal number;
-			if (kind == KK.M && decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out number)) {
+			if (kind == JsonBodyValueKind.M && decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out number)) {
 				return new JValue(number == decimal.Truncate(number) && Math.Abs(number) < long.MaxValue ? (object)(long)number : number);
 			}
 			return new JValue(value);
@@ -96,13 +96,13 @@ namespace bs220P {
 		public void v(string options) { }
 
 		public void W(string json) {
-			answer = KC.Parse(json);
+			answer = JsonRowReader.Parse(json);
 			node = answer;
 		}
 
-		public void h(string path) { node = KC.Select(answer, path); }
+		public void h(string path) { node = JsonRowReader.Select(answer, path); }
 
-		public string s() { return node is JValue ? KC.Text((JValue)node) : node == null ? null : node.ToString(Formatting.None); }
+		public string s() { return node is JValue ? JsonRowReader.Text((JValue)node) : node == null ? null : node.ToString(Formatting.None); }
 
 		public int L() { return node is JArray ? ((JArray)node).Count : 0; }
 	}
@@ -112,17 +112,17 @@ namespace bs220P {
 		/// The row body of an INSERT/UPDATE from the statement's values: RowId as the row's id, ToTop as its place, the
 		/// other columns as cells by their column ids.
 		/// </summary>
-		protected internal KI C(string action, RtV<RestRequest.Yx> values) {
-			KI body = new KI();
+		protected internal JsonBodyWriter C(string action, RtV<RestRequest.ColumnValue> values) {
+			JsonBodyWriter body = new JsonBodyWriter();
 			int cell = 0;
-			foreach (RestRequest.Yx item in values) {
+			foreach (RestRequest.ColumnValue item in values) {
 				cell = Cell(body, "/json", item.H, item.I, cell);
 			}
 			return body;
 		}
 
 		/// <summary>The cells (and the row's place for an insert) of the index-th row of an INSERT/UPDATE ... SELECT.</summary>
-		protected internal void p(string action, KI body, js rows, jt mapping, int index) {
+		protected internal void p(string action, JsonBodyWriter body, js rows, jt mapping, int index) {
 			int cell = 0;
 			for (int i = 0; i < mapping.bex.Length; i++) {
 				if (!WK.hf(mapping.bex[i].GetColumnName(), "RowId")) {
@@ -130,27 +130,27 @@ namespace bs220P {
 				}
 			}
 			if (WK.hf(action, "insert")) {
-				body.Y("/json[" + index + "]/toBottom", "true", KK.q);
+				body.Y("/json[" + index + "]/toBottom", "true", JsonBodyValueKind.q);
 			}
 		}
 
 		/// <summary>The id of the index-th row of an INSERT/UPDATE ... SELECT (its RowId column).</summary>
-		protected internal void U(KI body, js rows, jt mapping, int index) {
+		protected internal void U(JsonBodyWriter body, js rows, jt mapping, int index) {
 			for (int i = 0; i < mapping.bex.Length; i++) {
 				if (WK.hf(mapping.bex[i].GetColumnName(), "RowId")) {
-					body.Y("/json[" + index + "]/id", rows.ew(mapping.bey[i]), KK.M);
+					body.Y("/json[" + index + "]/id", rows.ew(mapping.bey[i]), JsonBodyValueKind.M);
 				}
 			}
 		}
 
-		private int Cell(KI body, string row, ColumnInfo column, string value, int cell) {
+		private int Cell(JsonBodyWriter body, string row, ColumnInfo column, string value, int cell) {
 			if (WK.hf(column.GetColumnName(), "RowId")) {
-				body.Y(row + "/id", value, KK.M);
+				body.Y(row + "/id", value, JsonBodyValueKind.M);
 			} else if (WK.hf(column.GetColumnName(), "ToTop")) {
-				body.Y(row + "/toTop", value, KK.q);
+				body.Y(row + "/toTop", value, JsonBodyValueKind.q);
 			} else if (!WK.hq(column.GetExtraInfo("OTHER:COLUMNID"))) {
-				body.Y(row + "/cells[" + cell + "]/columnId", column.GetExtraInfo("OTHER:COLUMNID"), KK.M);
-				body.Y(row + "/cells[" + cell + "]/value", s(value, column.GetDataType()), WK.hf(column.GetExtraInfo("OTHER:COLUMNTYPE"), "boolean") ? KK.q : column.GetDataType() == (int)System.Data.DbType.Decimal ? KK.M : KK.k);
+				body.Y(row + "/cells[" + cell + "]/columnId", column.GetExtraInfo("OTHER:COLUMNID"), JsonBodyValueKind.M);
+				body.Y(row + "/cells[" + cell + "]/value", s(value, column.GetDataType()), WK.hf(column.GetExtraInfo("OTHER:COLUMNTYPE"), "boolean") ? JsonBodyValueKind.q : column.GetDataType() == (int)System.Data.DbType.Decimal ? JsonBodyValueKind.M : JsonBodyValueKind.k);
 				return cell + 1;
 			}
 			return cell;

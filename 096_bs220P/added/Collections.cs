@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 
 namespace bs220P {
 	// A map of objects: B(key, value) puts, B(key) reads (null when absent), g() walks the keys. A Hashtable, as
-	// the rows' column maps (CUO.PS) are read as one; names compare ignoring case.
+	// the rows' column maps (Record.PS) are read as one; names compare ignoring case.
 	internal class CxL : Hashtable {
 		public CxL() : base(StringComparer.OrdinalIgnoreCase) { }
 		public void B(object key, object value) { this[key] = value; }
@@ -63,10 +63,10 @@ namespace bs220P {
 	}
 
 	// A table's column definitions: q(name) finds one by name, k() gives them all.
-	internal class Dt {
+	internal class ColumnDefinitions {
 		private readonly ColumnInfo[] columns;
-		public Dt() : this(new ColumnInfo[0]) { }
-		public Dt(ColumnInfo[] columns) { this.columns = columns; }
+		public ColumnDefinitions() : this(new ColumnInfo[0]) { }
+		public ColumnDefinitions(ColumnInfo[] columns) { this.columns = columns; }
 		public ColumnInfo q(string name) {
 			foreach (ColumnInfo column in columns) {
 				if (string.Equals(column.GetColumnName(), name, StringComparison.OrdinalIgnoreCase)) {

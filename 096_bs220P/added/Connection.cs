@@ -29,16 +29,16 @@ namespace bs220P {
 		}
 
 		/// <summary>Runs a registered operation on the input values; the rows it hands on come back.</summary>
-		internal RtV<CUO> Run(string operation, SqlParser query, CUO inputs) {
+		internal RtV<Record> Run(string operation, SqlParser query, Record inputs) {
 			Type type = ProviderRegistry.L.U(OperationPrefix + operation);
 			if (type == null) {
-				throw KKf.g("500", "The operation {0} is not supported.", operation);
+				throw DriverMessageSource.g("500", "The operation {0} is not supported.", operation);
 			}
 			Dictionary<string, object> items = new Dictionary<string, object>();
 			items["connection"] = this;
 			items["query"] = query;
-			CxC rows = new CxC();
-			Css.Run((eD)Activator.CreateInstance(type), new Css(inputs ?? new CUO(), items, rows));
+			RowCollector rows = new RowCollector();
+			OperationContext.Run((eD)Activator.CreateInstance(type), new OperationContext(inputs ?? new Record(), items, rows));
 			return rows.Rows;
 		}
 
@@ -46,7 +46,7 @@ namespace bs220P {
 		public bool FS(string name, bool defaultValue) { return WK.hB(GetConnectionProperty(name), defaultValue); }
 
 		/// <summary>The tables (all of them for a null name).</summary>
-		public CxT a(string catalog, string schema, string table, bool refresh) { return new CxT(GetTables(catalog, schema, table)); }
+		public TableList a(string catalog, string schema, string table, bool refresh) { return new TableList(GetTables(catalog, schema, table)); }
 
 		/// <summary>The reader of a table's rows through the provider's own data-access chain.</summary>
 		public jQ eu() { return new jQ(this); }
@@ -65,7 +65,7 @@ namespace bs220P {
 		public TableInfo[] GetTables(string catalog, string schema, string table) {
 			if (tables == null) {
 				List<TableInfo> list = new List<TableInfo>();
-				foreach (CUO row in Run("LISTTABLES", null, null)) {
+				foreach (Record row in Run("LISTTABLES", null, null)) {
 					list.Add(new TableInfo(GetCatalogName(), GetSchemaName(), row.Pi("TableName"), WK.ha(row.Pi("TableType"), "TABLE"), null, row.Pi("Description"), false, ExtraInfo(row)));
 				}
 				tables = list.ToArray();
@@ -85,10 +85,10 @@ namespace bs220P {
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
 			ColumnInfo[] result = columns.Get(table);
 			if (result == null) {
-				CUO inputs = new CUO();
+				Record inputs = new Record();
 				inputs.tP("tablename", table);
 				List<ColumnInfo> list = new List<ColumnInfo>();
-				foreach (CUO row in Run("LISTCOLUMNS", null, inputs)) {
+				foreach (Record row in Run("LISTCOLUMNS", null, inputs)) {
 					System.Data.DbType type;
 					if (!Enum.TryParse(row.Pi("DataTypeName"), true, out type)) {
 						type = System.Data.DbType.String;
@@ -111,7 +111,7 @@ namespace bs220P {
 		public ILogger GetLogger() { return null; }
 
 		// A row's named values as an extra-info list (name, value, name, value...).
-		private static IList<string> ExtraInfo(CUO row) {
+		private static IList<string> ExtraInfo(Record row) {
 			List<string> info = new List<string>();
 			foreach (string name in row.PQ()) {
 				info.Add(name);
@@ -122,15 +122,15 @@ namespace bs220P {
 	}
 
 	/// <summary>The rows an operation hands on.</summary>
-	internal sealed class CxC : hD {
-		public readonly RtV<CUO> Rows = new RtV<CUO>();
-		public void Gh(CUO row) { Rows.Add(row); }
+	internal sealed class RowCollector : hD {
+		public readonly RtV<Record> Rows = new RtV<Record>();
+		public void Gh(Record row) { Rows.Add(row); }
 	}
 
 	/// <summary>A list of tables (SmartsheetDataConnection.a).</summary>
-	internal sealed class CxT {
+	internal sealed class TableList {
 		private readonly TableInfo[] tables;
-		public CxT(TableInfo[] tables) { this.tables = tables; }
+		public TableList(TableInfo[] tables) { this.tables = tables; }
 		public TableInfo[] W() { return tables; }
 	}
 }

@@ -30,7 +30,7 @@ namespace CData {
 		}
 
 		public override IDataStatement CreateStatement(SQLQuery query) {
-			return new RWS(connection, query);
+			return new DataStatement(connection, query);
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -38,18 +38,18 @@ namespace CData {
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
 			StatementType type = query.GetStatementType();
 			if ((type == StatementType.UPDATE || type == StatementType.DELETE) && !Meets(query)) {
-				return new RWR(new ColumnInfo[0], new RtV<CUO>(), 0);
+				return new RowsResultSet(new ColumnInfo[0], new RtV<Record>(), 0);
 			}
-			RtV<CUO> rows = connection.Run(Operation(type), query, Inputs(query.GetStatement()));
+			RtV<Record> rows = connection.Run(Operation(type), query, Inputs(query.GetStatement()));
 			if (query.GetStatement() is SqlExecStatement) {
-				return new RWR(Outputs(rows), rows, -1);
+				return new RowsResultSet(Outputs(rows), rows, -1);
 			}
 			if (type != StatementType.SELECT) {
 				int affected = 0;
-				foreach (CUO row in rows) {
+				foreach (Record row in rows) {
 					affected += WK.hP(row.Pi("@affectedrows"), 0);
 				}
-				return new RWR(new ColumnInfo[0], rows, affected);
+				return new RowsResultSet(new ColumnInfo[0], rows, affected);
 			}
 			// The service's next pages: the select operation writes the next page's token (rows@next) on the row that fills
 			// a page; it is run again with that token until a page writes none, or, where no condition, order, DISTINCT or
@@ -64,15 +64,15 @@ namespace CData {
 				if (next == null) {
 					break;
 				}
-				CUO page = new CUO();
+				Record page = new Record();
 				page.tP("rows@next", next);
-				foreach (CUO row in connection.Run(Operation(type), query, page)) {
+				foreach (Record row in connection.Run(Operation(type), query, page)) {
 					rows.Add(row);
 				}
 			}
 			// The service takes no condition, order or select list of a sheet's rows: the engine's RowFilter applies the
 			// statement to the rows over the table's columns (a hidden one only where the select list names it).
-			Dt table = new Dt(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
+			ColumnDefinitions table = new ColumnDefinitions(connection.GetColumns(null, null, query.GetStatement().GetTableName()));
 			List<ColumnInfo> selected = new List<ColumnInfo>();
 			List<string> named = new List<string>();
 			foreach (SqlColumn column in query.GetStatement().GetColumns()) {
@@ -83,7 +83,7 @@ namespace CData {
 					selected.Add(info);
 				}
 			}
-			return RowFilter.Apply(new RWR(selected.ToArray(), rows, -1), select);
+			return RowFilter.Apply(new RowsResultSet(selected.ToArray(), rows, -1), select);
 		}
 
 		// Whether the row an UPDATE or DELETE names by its RowId (an equality every row must meet, RestRequest) meets the rest of
@@ -112,11 +112,11 @@ namespace CData {
 		}
 
 		// A procedure's inputs: its name (operationName) and its arguments (@name = value).
-		private static CUO Inputs(SqlStatement statement) {
+		private static Record Inputs(SqlStatement statement) {
 			if (!(statement is SqlExecStatement)) {
 				return null;
 			}
-			CUO inputs = new CUO();
+			Record inputs = new Record();
 			inputs.tP("operationName", statement.GetTableName());
 			foreach (SqlColumn argument in statement.GetColumns()) {
 				SqlValue value = argument.GetValueExpr() == null ? null : argument.GetValueExpr().Evaluate();
@@ -128,9 +128,9 @@ namespace CData {
 		}
 
 		// A procedure's outputs: the names its rows hold (not the reader's own json: names), in the order first given.
-		private static ColumnInfo[] Outputs(RtV<CUO> rows) {
+		private static ColumnInfo[] Outputs(RtV<Record> rows) {
 			List<string> names = new List<string>();
-			foreach (CUO row in rows) {
+			foreach (Record row in rows) {
 				foreach (string name in row.PQ()) {
 					if (!names.Contains(name) && !name.StartsWith("json:")) {
 						names.Add(name);
@@ -166,7 +166,7 @@ namespace CData {
 	}
 
 	/// <summary>A statement of the chain: the query, its parameters and timeout.</summary>
-	internal sealed class RWS : IDataStatement {
+	internal sealed class DataStatement : IDataStatement {
 		private readonly IDataConnection connection;
 		private readonly string id = Guid.NewGuid().ToString();
 		private readonly KeyValueMap<string, string> variables = new KeyValueMap<string, string>();
@@ -175,7 +175,7 @@ namespace CData {
 		private int timeout;
 		private bool passThrough;
 
-		public RWS(IDataConnection connection, SQLQuery query) {
+		public DataStatement(IDataConnection connection, SQLQuery query) {
 			this.connection = connection;
 			this.query = query;
 		}
@@ -197,13 +197,13 @@ namespace CData {
 	}
 
 	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, as the column's type.</summary>
-	internal sealed class RWR : IResultSet {
+	internal sealed class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly RtV<CUO> rows;
+		private readonly RtV<Record> rows;
 		private readonly int rowsAffected;
 		private int position = -1;
 
-		public RWR(ColumnInfo[] columns, RtV<CUO> rows, int rowsAffected) {
+		public RowsResultSet(ColumnInfo[] columns, RtV<Record> rows, int rowsAffected) {
 			this.columns = columns;
 			this.rows = rows;
 			this.rowsAffected = rowsAffected;

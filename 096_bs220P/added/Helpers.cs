@@ -12,7 +12,7 @@ namespace bs220P {
 		internal enum IW { NULL, VALUE }
 
 		/// <summary>Copies the connection's properties into the request settings (an operation's input of that name comes first).</summary>
-		public static void n(CUO settings, SmartsheetDataConnection connection) {
+		public static void n(Record settings, SmartsheetDataConnection connection) {
 			foreach (string name in connection.ListConnectionPropertyNames()) {
 				if (WK.hq(settings.Pi(name))) {
 					settings.tP(name, connection.GetConnectionProperty(name));
@@ -21,15 +21,15 @@ namespace bs220P {
 		}
 
 		/// <summary>A table's column definitions.</summary>
-		public static Dt B(IDataConnection connection, string table) {
-			return new Dt(connection.GetColumns(null, null, table));
+		public static ColumnDefinitions B(IDataConnection connection, string table) {
+			return new ColumnDefinitions(connection.GetColumns(null, null, table));
 		}
 
 		/// <summary>The table of that name, through the context's connection; a missing one is an error.</summary>
-		public static TableInfo D(Css context, string table, bool refresh) {
+		public static TableInfo D(OperationContext context, string table, bool refresh) {
 			TableInfo[] tables = ((SmartsheetDataConnection)context.PJ("connection")).GetTables(null, null, table);
 			if (tables.Length == 0) {
-				throw new VR("500", "A table could not be found that matches [" + table + "].");
+				throw new ProviderException("500", "A table could not be found that matches [" + table + "].");
 			}
 			return tables[0];
 		}
@@ -49,21 +49,21 @@ namespace bs220P {
 		}
 
 		/// <summary>Adds the column's aggregate path (its extra info of that name) and its name to the settings' lists.</summary>
-		public static void o(ColumnInfo column, CUO settings, string info, string paths, string names) {
+		public static void o(ColumnInfo column, Record settings, string info, string paths, string names) {
 			settings.tJ(paths.TrimEnd('#'), column.GetExtraInfo(info));
 			settings.tJ(names.TrimEnd('#'), column.GetColumnName());
 		}
 
 		/// <summary>Maps the field the column's extra info names (under the rows' path) to the column.</summary>
-		public static void V(string info, CUO settings, ColumnInfo column, string rowsPath) {
+		public static void V(string info, Record settings, ColumnInfo column, string rowsPath) {
 			settings.tJ("elementmap:path", rowsPath + "/" + column.GetExtraInfo(info));
 			settings.tJ("elementmap:name", column.GetColumnName());
 		}
 
 		/// <summary>The query string of the parameters ("?a=1&amp;b=2"; empty for none), values URL-encoded.</summary>
-		public static string qo(RtV<WR> parameters, bool encodeNames) {
+		public static string qo(RtV<RequestParameter> parameters, bool encodeNames) {
 			CxP text = new CxP();
-			foreach (WR parameter in parameters) {
+			foreach (RequestParameter parameter in parameters) {
 				text.JP(text.V() == 0 ? "?" : "&").JP(encodeNames ? WK.hV(parameter.B) : parameter.B).JP("=").JP(WK.hV(parameter.P));
 			}
 			return text.ToString();
@@ -73,7 +73,7 @@ namespace bs220P {
 		/// Reads a criterion's sides: the column (its definition, and its name for the request: the extra info named,
 		/// else the column's name) and the compared value.
 		/// </summary>
-		public static void r(SqlCriteria criterion, Oj column, Oj value, Dt columns, ComparisonType comparison, string nameInfo) {
+		public static void r(SqlCriteria criterion, CriteriaSide column, CriteriaSide value, ColumnDefinitions columns, ComparisonType comparison, string nameInfo) {
 			string name = criterion.GetResolvedLeftName();
 			if (name != null) {
 				column.n = columns.q(name);
@@ -86,7 +86,7 @@ namespace bs220P {
 		}
 
 		/// <summary>A value expression's value as text.</summary>
-		public static Oj E(SqlValueExpression expression, Oj result) {
+		public static CriteriaSide E(SqlValueExpression expression, CriteriaSide result) {
 			SqlValue value = expression == null ? null : expression.Evaluate();
 			result.u = value == null ? null : value.GetValueAsString(null);
 			return result;
@@ -94,22 +94,22 @@ namespace bs220P {
 
 		/// <summary>No path of the table could be filled from the statement: names the paths that need values.</summary>
 		public static void qL(string[] paths) {
-			throw new VR("500", "The statement must give the values of one of these paths: " + string.Join(", ", paths) + ".");
+			throw new ProviderException("500", "The statement must give the values of one of these paths: " + string.Join(", ", paths) + ".");
 		}
 	}
 
 	/// <summary>A side of a criterion: its text (u) and, for a column, its definition (n).</summary>
-	internal partial class Oj {
+	internal partial class CriteriaSide {
 		public string u;
 		public ColumnInfo n;
 		public IM.IW AF() { return u == null ? IM.IW.NULL : IM.IW.VALUE; }
 	}
 
 	/// <summary>A request parameter: name (B) and value (P).</summary>
-	internal partial class WR {
+	internal partial class RequestParameter {
 		public string B;
 		public string P;
-		public WR(string name, string value) {
+		public RequestParameter(string name, string value) {
 			B = name;
 			P = value;
 		}
@@ -117,7 +117,7 @@ namespace bs220P {
 
 	/// <summary>The value settings of the type scanner: o are the preferred date formats, e reads percentages as
 	/// decimals, L is the culture.</summary>
-	internal partial class BL {
+	internal partial class TypeScanSettings {
 		public string[] o;
 		public bool e;
 		public string L;
@@ -128,16 +128,16 @@ namespace bs220P {
 	/// else "decimal" when every value is a number, else "string". E() lists the names in the order first seen, T()
 	/// their columns, U(name) the longest value's length.
 	/// </summary>
-	internal partial class BK {
+	internal partial class TypeScanner {
 		private readonly RtV<string> names = new RtV<string>();
-		private readonly Rzh<string, BV> columns = new Rzh<string, BV>();
+		private readonly Rzh<string, ScannedColumn> columns = new Rzh<string, ScannedColumn>();
 		private readonly Dictionary<string, bool> numbers = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
 
-		public BK() : this(new BL()) { }
-		public BK(BL options) { }
+		public TypeScanner() : this(new TypeScanSettings()) { }
+		public TypeScanner(TypeScanSettings options) { }
 
 		public void q(string name, string value) {
-			BV column = Column(name);
+			ScannedColumn column = Column(name);
 			if (WK.hq(value)) {
 				return;
 			}
@@ -151,7 +151,7 @@ namespace bs220P {
 		public void n(string name, string type) { Column(name).D(type); }
 
 		public string p(string name) {
-			BV column = columns.U(name);
+			ScannedColumn column = columns.U(name);
 			bool all;
 			if (column != null && column.r() != null) {
 				return column.r();
@@ -161,7 +161,7 @@ namespace bs220P {
 
 		public RtV<string> E() { return names; }
 
-		public Rzh<string, BV> T() {
+		public Rzh<string, ScannedColumn> T() {
 			foreach (string name in names) {
 				if (columns.U(name).r() == null) {
 					columns.U(name).D(p(name));
@@ -171,14 +171,14 @@ namespace bs220P {
 		}
 
 		public int U(string name) {
-			BV column = columns.U(name);
+			ScannedColumn column = columns.U(name);
 			return column == null ? 0 : column.Size;
 		}
 
-		private BV Column(string name) {
-			BV column = columns.U(name);
+		private ScannedColumn Column(string name) {
+			ScannedColumn column = columns.U(name);
 			if (column == null) {
-				column = new BV(name);
+				column = new ScannedColumn(name);
 				columns.n(name, column);
 				names.Add(name);
 			}
@@ -187,30 +187,30 @@ namespace bs220P {
 	}
 
 	/// <summary>A scanned column: its name (S), type (r, set by D) and longest value's length.</summary>
-	internal partial class BV {
+	internal partial class ScannedColumn {
 		private readonly string name;
 		private string type;
 		public int Size;
-		public BV(string name) { this.name = name; }
+		public ScannedColumn(string name) { this.name = name; }
 		public void D(string type) { this.type = type; }
 		public string r() { return type; }
 		public string S() { return name; }
 	}
 
 	/// <summary>A date and time value: x reads text (refusing text that is no date), H a count of milliseconds since 1970.</summary>
-	internal partial class VK {
+	internal partial class DateTimeValue {
 		private DateTime value;
 
-		public static VK x(string text, bool local, bool throwError) {
+		public static DateTimeValue x(string text, bool local, bool throwError) {
 			DateTime parsed;
 			if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out parsed)) {
-				throw new VR("500", "The value [" + text + "] is not a date.");
+				throw new ProviderException("500", "The value [" + text + "] is not a date.");
 			}
-			return new VK { value = parsed };
+			return new DateTimeValue { value = parsed };
 		}
 
-		public static VK H(long milliseconds, bool utc) {
-			return new VK { value = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(milliseconds) };
+		public static DateTimeValue H(long milliseconds, bool utc) {
+			return new DateTimeValue { value = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(milliseconds) };
 		}
 
 		/// <summary>The value in a format ("yyyy-MM-dd'T'HH:mm:ssZ": Z is written as it stands, the value is in UTC).</summary>
@@ -219,22 +219,22 @@ namespace bs220P {
 		public override string ToString() { return Fh("yyyy-MM-dd'T'HH:mm:ss'Z'"); }
 	}
 
-	/// <summary>The base of the driver's message sources (KKf, KRO).</summary>
-	internal partial class Ra {
+	/// <summary>The base of the driver's message sources (DriverMessageSource, OAuthMessageSource).</summary>
+	internal partial class MessageSourceBase {
 	}
 
 	/// <summary>The driver's messages: formatted from a message source, in its language where it holds one (b: Japanese).</summary>
-	internal partial class Bs {
+	internal partial class DriverMessages {
 		public static readonly string b = "ja";
 
-		public static string B(Ra source, string format, params object[] args) {
+		public static string B(MessageSourceBase source, string format, params object[] args) {
 			string language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-			string text = source is KKf ? ((KKf)source).r(language, format) : source is KRO ? ((KRO)source).r(language, format) : format;
+			string text = source is DriverMessageSource ? ((DriverMessageSource)source).r(language, format) : source is OAuthMessageSource ? ((OAuthMessageSource)source).r(language, format) : format;
 			return args == null || args.Length == 0 ? text : string.Format(text, args);
 		}
 
-		public static VR X(Ra source, string code, string format, params object[] args) {
-			return new VR(code, B(source, format, args));
+		public static ProviderException X(MessageSourceBase source, string code, string format, params object[] args) {
+			return new ProviderException(code, B(source, format, args));
 		}
 	}
 

@@ -1,5 +1,5 @@
-// The part's HTTP request: its settings (Cg: address, headers), the exchange (RO: sends a method with the body and
-// hands the answer to its handler as bytes and characters) and the answer buffers (BB, Bz).
+// The part's HTTP request: its settings (RequestSettings: address, headers), the exchange (HttpExchange: sends a method with the body and
+// hands the answer to its handler as bytes and characters) and the answer buffers (ByteBuffer, AttachmentContent).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,16 +22,16 @@ namespace bs220P {
 	/// A request's settings: the address (the settings' "url" until Yu sets one), the authorization (q), the accepted
 	/// type (Rp), other headers (T) and where an error answer's message is read (the settings' error paths, WK.L).
 	/// </summary>
-	internal partial class Cg {
+	internal partial class RequestSettings {
 		protected internal string ads;
 		internal string Authorization;
 		internal string Accept;
 		internal readonly Dictionary<string, string> Headers = new Dictionary<string, string>();
-		internal readonly CUO Settings;
+		internal readonly Record Settings;
 
-		public Cg() : this(new CUO()) { }
+		public RequestSettings() : this(new Record()) { }
 
-		public Cg(CUO settings) {
+		public RequestSettings(Record settings) {
 			Settings = settings;
 			ads = settings.Pi("url");
 		}
@@ -42,24 +42,24 @@ namespace bs220P {
 		public void Yu(string url) { ads = url; }
 
 		/// <summary>Gets the address's answer into the writer's buffer (its handler gets it too).</summary>
-		public void n(RO writer, string encoding) { writer.q(); }
+		public void n(HttpExchange writer, string encoding) { writer.q(); }
 	}
 
 	/// <summary>
-	/// The exchange of a request (Cg): j sets the body, q/a/f/N/Q send it as GET/POST/DELETE/PUT/multipart POST; the
-	/// answer goes to the handler (p) and stays readable (Answer); U is the status. An answer of 400 or above is a VR
+	/// The exchange of a request (RequestSettings): j sets the body, q/a/f/N/Q send it as GET/POST/DELETE/PUT/multipart POST; the
+	/// answer goes to the handler (p) and stays readable (Answer); U is the status. An answer of 400 or above is a ProviderException
 	/// with the status as its code and the message at the error path (the service's text when there is none).
 	/// </summary>
-	internal partial class RO {
-		private readonly Cg request;
+	internal partial class HttpExchange {
+		private readonly RequestSettings request;
 		private readonly List<object[]> files = new List<object[]>();
 		private object handler;
 		private string body;
 		private int status;
 		internal byte[] Answer = new byte[0];
 
-		public RO() : this(new Cg()) { }
-		public RO(Cg request) { this.request = request; }
+		public HttpExchange() : this(new RequestSettings()) { }
+		public HttpExchange(RequestSettings request) { this.request = request; }
 
 		public void p(object handler) { this.handler = handler; }
 		public void j(string body) { this.body = body; }
@@ -98,7 +98,7 @@ namespace bs220P {
 			} catch (WebException e) {
 				response = e.Response as HttpWebResponse;
 				if (response == null) {
-					throw new VR("500", e.Message);
+					throw new ProviderException("500", e.Message);
 				}
 			}
 			using (response) {
@@ -114,7 +114,7 @@ namespace bs220P {
 				((RV)handler).F(1, 0, Answer.Length, Answer);
 			}
 			if (status >= 400) {
-				throw new VR(status.ToString(), ErrorMessage(text) ?? text);
+				throw new ProviderException(status.ToString(), ErrorMessage(text) ?? text);
 			}
 			if (handler is RB) {
 				char[] chars = text.ToCharArray();
@@ -159,7 +159,7 @@ namespace bs220P {
 				return null;
 			}
 			for (int i = 0; i < request.Settings.PQ("errormessagepaths"); i++) {
-				JToken node = KC.Select(answer, request.Settings.tL("errormessagepaths", i));
+				JToken node = JsonRowReader.Select(answer, request.Settings.tL("errormessagepaths", i));
 				if (node is JValue && ((JValue)node).Value != null) {
 					return Convert.ToString(((JValue)node).Value);
 				}
@@ -169,12 +169,12 @@ namespace bs220P {
 	}
 
 	/// <summary>Sends an exchange with a method and gives the answer's text.</summary>
-	internal partial class CU {
-		public string q(RO exchange, string method) { return exchange.Send(method); }
+	internal partial class ExchangeSender {
+		public string q(HttpExchange exchange, string method) { return exchange.Send(method); }
 	}
 
 	/// <summary>A byte buffer: s/C/n add, H is the length, p/x the text (UTF-8), I empties it.</summary>
-	internal partial class BB {
+	internal partial class ByteBuffer {
 		private readonly MemoryStream data = new MemoryStream();
 		public void s(byte[] bytes) { data.Write(bytes, 0, bytes.Length); }
 		public void C(byte[] bytes, int offset, int count) { data.Write(bytes, offset, count); }
@@ -186,9 +186,9 @@ namespace bs220P {
 	}
 
 	/// <summary>The bytes of an answer (an attachment's content), kept in memory.</summary>
-	internal partial class Bz {
+	internal partial class AttachmentContent {
 		private readonly MemoryStream data = new MemoryStream();
-		public Bz(string encoding, object owner) { }
+		public AttachmentContent(string encoding, object owner) { }
 		public void W(byte[] bytes, int offset, int count) { data.Write(bytes, offset, count); }
 	}
 
@@ -197,7 +197,7 @@ namespace bs220P {
 		/// Sets where an error answer's message is read (the message paths; the code paths and values, the comparison
 		/// and the format are the service's error rules as the part gives them).
 		/// </summary>
-		public static void L(CUO settings, string[] messagePaths, string[] codePaths, string[] codeValuePaths, string[] codeValues, string comparison, string[] otherPaths, string[] otherValues, string format) {
+		public static void L(Record settings, string[] messagePaths, string[] codePaths, string[] codeValuePaths, string[] codeValues, string comparison, string[] otherPaths, string[] otherValues, string format) {
 			foreach (string path in messagePaths) {
 				settings.tJ("errormessagepaths", path);
 			}

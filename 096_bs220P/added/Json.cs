@@ -1,5 +1,5 @@
-// The part's JSON readers (Newtonsoft.Json): KC turns the elements at the request's JSON paths into rows; Ks walks an
-// answer as events (containers opening and closing, values at their paths) for parsers such as KKV to build rows.
+// The part's JSON readers (Newtonsoft.Json): JsonRowReader turns the elements at the request's JSON paths into rows; JsonEventParser walks an
+// answer as events (containers opening and closing, values at their paths) for parsers such as HomeJsonParser to build rows.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,17 +17,17 @@ namespace bs220P {
 	/// a path's JSON text under a name) and "json:repeatelementname", the path's last name. With a sub path (s) each
 	/// of an element's sub-elements makes the row, on top of the element's own fields.
 	/// </summary>
-	internal partial class KC {
+	internal partial class JsonRowReader {
 		public static readonly object aga = "info";
-		private Css context;
+		private OperationContext context;
 		private readonly StringBuilder text = new StringBuilder();
 		private CxL aggregates = new CxL();
 		private CxL elements = new CxL();
 		private RtV<string> paths = new RtV<string>();
 		private string subPath;
 
-		public KC() { }
-		public KC(Css context) { this.context = context; }
+		public JsonRowReader() { }
+		public JsonRowReader(OperationContext context) { this.context = context; }
 
 		// The streaming reader's switches (info mode, text and type handling, content type): this reader reads the
 		// whole answer at once, so they change nothing here.
@@ -64,7 +64,7 @@ namespace bs220P {
 						rows.Add(null);
 					}
 					foreach (JToken sub in rows) {
-						CUO row = context.PJ();
+						Record row = context.PJ();
 						CxL map = new CxL();
 						CgM values = new CgM();
 						Flatten(element, "", map, values);
@@ -188,15 +188,15 @@ namespace bs220P {
 	/// object at a path ends or an array at a path starts. The path is akf.k(I) ("/json/a/b"; array items share their
 	/// array's path). akd gathers rows of named values; akm is the context the rows go to.
 	/// </summary>
-	internal partial class Ks : Kt {
-		protected internal Css akm;
+	internal partial class JsonEventParser : Kt {
+		protected internal OperationContext akm;
 		protected internal Rows akd = new Rows();
 		protected internal Path akf = new Path();
 		protected internal List<string> I = new List<string> { "json" };
 		protected internal string ake;
 
-		public Ks() { }
-		public Ks(Css context) { akm = context; }
+		public JsonEventParser() { }
+		public JsonEventParser(OperationContext context) { akm = context; }
 
 		public virtual void h(String txt) { }
 		public virtual void w(String json) { }
@@ -237,7 +237,7 @@ namespace bs220P {
 							Leave(inObject);
 							break;
 						default:
-							ake = reader.Value == null ? null : KC.Text(new JValue(reader.Value));
+							ake = reader.Value == null ? null : JsonRowReader.Text(new JValue(reader.Value));
 							Z(akf.k(I), false);
 							Leave(inObject);
 							break;
@@ -302,7 +302,7 @@ namespace bs220P {
 	}
 
 	/// <summary>A stack (the open folders): Y pushes, O is the top, B pops, l tells whether it is empty, V empties it.</summary>
-	internal partial class CIj {
+	internal partial class RowStack {
 		private readonly Stack<object> items = new Stack<object>();
 		public void Y(object item) { items.Push(item); }
 		public object O() { return items.Peek(); }
@@ -324,7 +324,7 @@ namespace bs220P {
 		}
 
 		/// <summary>Copies a row's named values (and its column values, by name) into another.</summary>
-		public static void yw(CUO from, CUO to, bool withValues) {
+		public static void yw(Record from, Record to, bool withValues) {
 			foreach (string name in from.PQ()) {
 				for (int i = 0; i < from.PQ(name); i++) {
 					to.eP(name, from.tL(name, i), i);

@@ -25,10 +25,10 @@ namespace bs220P {
 
 	internal partial class IM {
 		/// <summary>A table's column definitions, through the context's connection.</summary>
-		public static Dt p(Css context, string table) { return B((IDataConnection)context.PJ("connection"), table); }
+		public static ColumnDefinitions p(OperationContext context, string table) { return B((IDataConnection)context.PJ("connection"), table); }
 
 		/// <summary>Gives each column that names an internal field (the extra info named) that field's value.</summary>
-		public static void p(CxL names, Dt table, string info) {
+		public static void p(CxL names, ColumnDefinitions table, string info) {
 			foreach (ColumnInfo column in table.k()) {
 				string field = column.GetExtraInfo(info);
 				if (!WK.hq(field) && names.B(field) != null) {
@@ -38,7 +38,7 @@ namespace bs220P {
 		}
 
 		/// <summary>Maps each column that mirrors a field of the row (the extra info named) to that field's index.</summary>
-		public static void w(CxL names, Dt table, SqlStatement statement, CxL columns, string info) {
+		public static void w(CxL names, ColumnDefinitions table, SqlStatement statement, CxL columns, string info) {
 			foreach (ColumnInfo column in table.k()) {
 				string field = column.GetExtraInfo(info);
 				if (!WK.hq(field) && names.B(field) != null) {
@@ -58,9 +58,9 @@ namespace bs220P {
 		}
 
 		/// <summary>The address with the parameters' values in its {name} places; the parameters used are taken out.</summary>
-		public static string qq(RtV<WR> parameters, string template) {
+		public static string qq(RtV<RequestParameter> parameters, string template) {
 			string url = template;
-			foreach (WR parameter in new List<WR>(parameters)) {
+			foreach (RequestParameter parameter in new List<RequestParameter>(parameters)) {
 				if (url.IndexOf("{" + parameter.B + "}", StringComparison.OrdinalIgnoreCase) >= 0) {
 					url = url.Replace("{" + parameter.B + "}", WK.hV(parameter.P));
 					parameters.Remove(parameter);
@@ -70,13 +70,13 @@ namespace bs220P {
 		}
 
 		/// <summary>The query string of the parameters left.</summary>
-		public static string qq(RtV<WR> parameters) { return qo(parameters, false); }
+		public static string qq(RtV<RequestParameter> parameters) { return qo(parameters, false); }
 
 		/// <summary>The first address whose every {name} place a parameter fills (qq), else the last.</summary>
-		public static string qu(RtV<WR> parameters, params string[] templates) {
+		public static string qu(RtV<RequestParameter> parameters, params string[] templates) {
 			for (int i = 0; i < templates.Length; i++) {
-				RtV<WR> left = new RtV<WR>();
-				foreach (WR parameter in parameters) {
+				RtV<RequestParameter> left = new RtV<RequestParameter>();
+				foreach (RequestParameter parameter in parameters) {
 					left.Add(parameter);
 				}
 				string url = qq(left, templates[i]);
@@ -91,16 +91,16 @@ namespace bs220P {
 
 	/// <summary>The files a procedure reads and writes (the mode and flag are the script's file options).</summary>
 	internal partial class Mh {
-		public static byte[] C(Css context, string path, int mode) { return File.ReadAllBytes(path); }
-		public static string f(Css context, string path, int mode) { return File.ReadAllText(path); }
-		public static void V(Css context, byte[] data, string path, int mode, bool overwrite) { File.WriteAllBytes(path, data); }
+		public static byte[] C(OperationContext context, string path, int mode) { return File.ReadAllBytes(path); }
+		public static string f(OperationContext context, string path, int mode) { return File.ReadAllText(path); }
+		public static void V(OperationContext context, byte[] data, string path, int mode, bool overwrite) { File.WriteAllBytes(path, data); }
 	}
 
 	/// <summary>Reads an exchange's answer: l sends it as a GET and gives the text, N the bytes of its last answer.</summary>
 	internal partial class Cs {
-		private RO exchange;
+		private HttpExchange exchange;
 
-		public string l(RO exchange) {
+		public string l(HttpExchange exchange) {
 			this.exchange = exchange;
 			return exchange.Send("GET");
 		}
@@ -150,13 +150,13 @@ namespace bs220P {
 
 	internal partial class IM {
 		/// <summary>A table's columns, through the context's connection.</summary>
-		public static ColumnInfo[] V(Css context, string table) { return p(context, table).k(); }
+		public static ColumnInfo[] V(OperationContext context, string table) { return p(context, table).k(); }
 	}
 
 	/// <summary>The script cache's names: n the prefix of its keys, NN a cache file's full path, Nx a list's entries.</summary>
 	internal partial class CBP {
 		public static string n() { return "cache"; }
-		public static string NN(CUI context, string file) { return Path.GetFullPath(file); }
+		public static string NN(ScriptRun context, string file) { return Path.GetFullPath(file); }
 		public static CgM Nx(string list, string separator) {
 			CgM items = new CgM();
 			foreach (string item in WK.yt(list, true, separator)) {
@@ -175,7 +175,7 @@ namespace bs220P {
 namespace bs220P {
 	/// <summary>Rows: Y makes an empty one.</summary>
 	internal partial class RWP {
-		public static CUO Y() { return new CUO(); }
+		public static Record Y() { return new Record(); }
 	}
 
 	/// <summary>A type name's data type code (System.Data.DbType; text for a name it does not know).</summary>
@@ -218,12 +218,12 @@ namespace bs220P {
 	/// Signs data with the private key of a certificate store (a PKCS#12 file with its password): n(2) selects
 	/// RSA-SHA256, g loads the store, E adds the data, n() ends, W gives the signature.
 	/// </summary>
-	internal partial class LLj {
+	internal partial class CertificateSigner {
 		private readonly MemoryStream data = new MemoryStream();
 		private System.Security.Cryptography.X509Certificates.X509Certificate2 certificate;
 		private byte[] signature;
 
-		public LLj(LLI unused, object owner) { }
+		public CertificateSigner(LLI unused, object owner) { }
 
 		public void n(int algorithm) { }
 

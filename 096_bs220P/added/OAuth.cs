@@ -1,4 +1,4 @@
-// The part's OAuth 2.0 client (KRD: the settings of one exchange; KRx: the authorization address and the token
+// The part's OAuth 2.0 client (OAuthExchangeSettings: the settings of one exchange; OAuthFlow: the authorization address and the token
 // exchange) and its errors.
 using System;
 using System.Collections;
@@ -8,9 +8,9 @@ using Newtonsoft.Json.Linq;
 
 namespace bs220P {
 	/// <summary>A driver error with a code (the HTTP status of an answer, or "500").</summary>
-	internal class VR : Exception {
+	internal class ProviderException : Exception {
 		public readonly string Code;
-		public VR(string code, string message) : base(message) { Code = code; }
+		public ProviderException(string code, string message) : base(message) { Code = code; }
 		public string H() { return Message; }
 	}
 
@@ -19,9 +19,9 @@ namespace bs220P {
 		public BU(string message) : base(message) { }
 	}
 
-	/// <summary>The OAuth errors: a VR with the message formatted.</summary>
+	/// <summary>The OAuth errors: a ProviderException with the message formatted.</summary>
 	internal partial class KYR {
-		public static VR B(string code, string message, params object[] args) { return KRO.p(code, message, args); }
+		public static ProviderException B(string code, string message, params object[] args) { return OAuthMessageSource.p(code, message, args); }
 	}
 
 	/// <summary>Hashes: M(algorithm name, data).</summary>
@@ -39,8 +39,8 @@ namespace bs220P {
 	/// exchange, the answer's parameters (Ey, and Eg too) with the tokens (a, DO) and their lifetime (Dn). The JWT and PKCE
 	/// getters read the settings of those names.
 	/// </summary>
-	internal partial class KRD {
-		private readonly Css context;
+	internal partial class OAuthExchangeSettings {
+		private readonly OperationContext context;
 		private readonly CxL request = new CxL();
 		private readonly CxL answer = new CxL();
 		private readonly ArrayList options = new ArrayList();
@@ -49,13 +49,13 @@ namespace bs220P {
 		private string refreshToken;
 		private string authorizeUrl;
 
-		private KRD(Css context) {
+		private OAuthExchangeSettings(OperationContext context) {
 			this.context = context;
 			authorizeUrl = context.Pt("authorize_url");
 			refreshToken = context.Pt("oauthrefreshtoken");
 		}
 
-		public static KRD nt(Css context) { return new KRD(context); }
+		public static OAuthExchangeSettings nt(OperationContext context) { return new OAuthExchangeSettings(context); }
 
 		public void wZ(string text) { }
 		public void nK(string text) { }
@@ -68,7 +68,7 @@ namespace bs220P {
 
 		public CxL Eg() { return request; }
 		public CxL Ey() { return answer; }
-		public Css Uq() { return context; }
+		public OperationContext Uq() { return context; }
 
 		public string a() { return (string)answer.B("access_token"); }
 		public string O() { return a(); }
@@ -117,9 +117,9 @@ namespace bs220P {
 	}
 
 	/// <summary>The OAuth steps: g gives the authorization address, R exchanges the grant for tokens.</summary>
-	internal partial class KRx {
+	internal partial class OAuthFlow {
 		/// <summary>The authorization address: the client, the callback and the request's parameters.</summary>
-		public static string g(KRD settings, Css context, bool encode) {
+		public static string g(OAuthExchangeSettings settings, OperationContext context, bool encode) {
 			StringBuilder url = new StringBuilder(settings.AuthorizeUrl);
 			url.Append(settings.AuthorizeUrl.IndexOf('?') < 0 ? "?" : "&").Append("client_id=").Append(WK.hV(context.Pt("client_id")));
 			if (settings.Eg().B("response_type") == null) {
@@ -133,11 +133,11 @@ namespace bs220P {
 
 		/// <summary>
 		/// Exchanges the grant at the token address (mode 0; mode 1 would open a browser and wait for the callback, which
-		/// this driver can not do); the answer's parameters go to Ey. The service's refusal is a VR with its message.
+		/// this driver can not do); the answer's parameters go to Ey. The service's refusal is a ProviderException with its message.
 		/// </summary>
-		public static void R(KRD settings, Css context, bool post, int mode) {
+		public static void R(OAuthExchangeSettings settings, OperationContext context, bool post, int mode) {
 			if (mode != 0 && WK.hq(settings.Verifier) && settings.Grant == "authorization_code") {
-				throw KRO.p("500", "Unable to launch a browser to complete the OAuth process. Please see documentation for using Headless OAuth.");
+				throw OAuthMessageSource.p("500", "Unable to launch a browser to complete the OAuth process. Please see documentation for using Headless OAuth.");
 			}
 			string code = settings.Grant == "refresh_token" ? settings.RefreshToken : settings.Verifier;
 			StringBuilder body = new StringBuilder("grant_type=" + WK.hV(settings.Grant));
@@ -152,33 +152,33 @@ namespace bs220P {
 			foreach (DictionaryEntry parameter in settings.Eg()) {
 				body.Append("&").Append(parameter.Key).Append("=").Append(WK.hV((string)parameter.Value));
 			}
-			CUO request = new CUO();
+			Record request = new Record();
 			request.tP("url", settings.TokenUrl);
-			Cg http = new Cg(request);
+			RequestSettings http = new RequestSettings(request);
 			http.Rp("application/x-www-form-urlencoded");
-			RO exchange = new RO(http);
+			HttpExchange exchange = new HttpExchange(http);
 			exchange.j(body.ToString());
 			string text;
 			try {
 				text = exchange.Send("POST");
-			} catch (VR) {
+			} catch (ProviderException) {
 				Read(settings, Encoding.UTF8.GetString(exchange.Answer));
 				throw;
 			}
 			Read(settings, text);
 		}
 
-		private static void Read(KRD settings, string text) {
+		private static void Read(OAuthExchangeSettings settings, string text) {
 			JObject answer;
 			try {
-				answer = KC.Parse(text) as JObject;
+				answer = JsonRowReader.Parse(text) as JObject;
 			} catch (Newtonsoft.Json.JsonException) {
 				return;
 			}
 			if (answer != null) {
 				// The answer's parameters are read from both maps (Ey, and Eg as the exchange's parameters now).
 				foreach (JProperty property in answer.Properties()) {
-					string value = property.Value is JValue ? KC.Text((JValue)property.Value) : property.Value.ToString();
+					string value = property.Value is JValue ? JsonRowReader.Text((JValue)property.Value) : property.Value.ToString();
 					settings.Ey().B(property.Name, value);
 					settings.Eg().B(property.Name, value);
 				}

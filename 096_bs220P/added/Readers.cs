@@ -1,6 +1,6 @@
-// The part's reader operations (CzM and its parsers KYB, KYh, KYO, KYM, KYt, KYW): an operation reads its settings
+// The part's reader operations (ReaderOperationBase and its parsers KYB, KYh, KYO, KYM, KYt, KYW): an operation reads its settings
 // (Y), is given the answer in pieces (ew) and ends (uK()), its parser turning the answer into rows of the context.
-// The parsers (KC, Ks/KU, LW, Kh, LV) read JSON; a row goes to the handler given (uv: S(context)) or is handed on.
+// The parsers (JsonRowReader, JsonEventParser/AggregateJsonParser, LW, Kh, LV) read JSON; a row goes to the handler given (uv: S(context)) or is handed on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,20 +8,20 @@ using System.Text;
 
 namespace bs220P {
 	/// <summary>A handler of a reader's rows: S is called for each row filled in the context.</summary>
-	internal partial interface Cn {
-		void S(Css context);
+	internal partial interface IRowHandler {
+		void S(OperationContext context);
 	}
 
-	/// <summary>A handler of the rows of an answer read from an address (KC.Y).</summary>
-	internal partial interface Ch {
-		void S(Css context);
+	/// <summary>A handler of the rows of an answer read from an address (JsonRowReader.Y).</summary>
+	internal partial interface IAnswerRowHandler {
+		void S(OperationContext context);
 	}
 
 	/// <summary>A handler map of the Kh reader.</summary>
-	internal partial class CM : Cn {
-		private readonly Cn handler;
-		public CM(Cn handler) { this.handler = handler; }
-		public void S(Css context) { handler.S(context); }
+	internal partial class RowHandlerMap : IRowHandler {
+		private readonly IRowHandler handler;
+		public RowHandlerMap(IRowHandler handler) { this.handler = handler; }
+		public void S(OperationContext context) { handler.S(context); }
 	}
 
 	/// <summary>How a stream position is counted (from the start, the current place or the end).</summary>
@@ -32,9 +32,9 @@ namespace bs220P {
 	/// "subrepeatelement"; g: "elementpath" to "elementname"; czt: "aggregatepath" to "aggregatename"); czw and czv are
 	/// the context; n counts the rows. The steps (uu, uh, uK, uv, ew) are its subclasses'.
 	/// </summary>
-	internal class CzM {
-		protected internal Css czw;
-		protected internal Css czv;
+	internal class ReaderOperationBase {
+		protected internal OperationContext czw;
+		protected internal OperationContext czv;
 		protected internal RtV<string> l = new RtV<string>();
 		protected internal RtV<string> czu = new RtV<string>();
 		protected internal string H;
@@ -42,12 +42,12 @@ namespace bs220P {
 		protected internal CxL czt = new CxL();
 		protected internal int n;
 
-		public CzM() { }
-		public CzM(Css context) { czv = context; czw = context; }
+		public ReaderOperationBase() { }
+		public ReaderOperationBase(OperationContext context) { czv = context; czw = context; }
 
 		public virtual void uu() { }
 		public virtual void uh(string v) { }
-		public virtual void uK(Css r) { }
+		public virtual void uK(OperationContext r) { }
 		public virtual void uv(object map) { }
 		public virtual void uh() { }
 		public virtual void ew(char[] bytes, int i, int i1) { }
@@ -56,7 +56,7 @@ namespace bs220P {
 		/// <summary>The operation's result text: the count of rows it read.</summary>
 		public virtual string uv() { return n.ToString(); }
 
-		protected internal void Y(Css context) {
+		protected internal void Y(OperationContext context) {
 			czw = context;
 			czv = czv ?? context;
 			for (int i = 0; i < context.PX("repeatelementxpath"); i++) {
@@ -81,12 +81,12 @@ namespace bs220P {
 		}
 	}
 
-	internal partial class KC {
+	internal partial class JsonRowReader {
 		private object handler;
 		private int rows;
 
 		/// <summary>Binds the reader to a context again (its rows go there).</summary>
-		public void B(Css context) { this.context = context; }
+		public void B(OperationContext context) { this.context = context; }
 		public void f(RtV<string> paths) { this.paths = paths; }
 		public void j(string subPath) { s(subPath); }
 
@@ -103,9 +103,9 @@ namespace bs220P {
 
 		/// <summary>Reads the answer of an address (a GET); without paths the whole answer is the row.</summary>
 		public void Y(string url) {
-			CUO settings = new CUO();
+			Record settings = new Record();
 			settings.tP("url", url);
-			RO exchange = new RO(new Cg(settings));
+			HttpExchange exchange = new HttpExchange(new RequestSettings(settings));
 			string answer = exchange.Send("GET");
 			if (paths.th() == 0) {
 				paths.Add("/json");
@@ -117,25 +117,25 @@ namespace bs220P {
 		// A filled row goes to the handler, else it is handed on.
 		private void Emit() {
 			rows++;
-			if (handler is Cn) {
-				((Cn)handler).S(context);
-			} else if (handler is Ch) {
-				((Ch)handler).S(context);
+			if (handler is IRowHandler) {
+				((IRowHandler)handler).S(context);
+			} else if (handler is IAnswerRowHandler) {
+				((IAnswerRowHandler)handler).S(context);
 			} else {
 				context.PK();
 			}
 		}
 	}
 
-	internal partial class Ks {
+	internal partial class JsonEventParser {
 		private RtV<string> rowPaths;
 		private CxL elements = new CxL();
 		private object handler;
 
 		/// <summary>Binds the parser to a context again.</summary>
-		public void M(Css context) { akm = context; }
+		public void M(OperationContext context) { akm = context; }
 
-		/// <summary>Rows at these paths are read too (KC), with the element map FF and the handler s.</summary>
+		/// <summary>Rows at these paths are read too (JsonRowReader), with the element map FF and the handler s.</summary>
 		public void n(RtV<string> paths) { rowPaths = paths; }
 		public void FF(CxL elements) { this.elements = elements; }
 		public void s(object handler) { this.handler = handler; }
@@ -148,7 +148,7 @@ namespace bs220P {
 			if (rowPaths == null || rowPaths.th() == 0) {
 				return;
 			}
-			KC reader = new KC(akm);
+			JsonRowReader reader = new JsonRowReader(akm);
 			reader.q(elements, rowPaths, true);
 			reader.x(handler);
 			char[] chars = text.ToString().ToCharArray();
@@ -158,29 +158,29 @@ namespace bs220P {
 	}
 
 	/// <summary>The parser with aggregates (its element map holds them, KYW).</summary>
-	internal class KU : Ks {
-		public KU() { }
-		public KU(Css context) : base(context) { }
+	internal class AggregateJsonParser : JsonEventParser {
+		public AggregateJsonParser() { }
+		public AggregateJsonParser(OperationContext context) : base(context) { }
 	}
 
-	internal partial class KQ : Ks {
-		public KQ(Css context) : base(context) { }
+	internal partial class KQ : JsonEventParser {
+		public KQ(OperationContext context) : base(context) { }
 	}
 
-	internal partial class Kf : Ks {
-		public Kf(Css context) : base(context) { }
+	internal partial class Kf : JsonEventParser {
+		public Kf(OperationContext context) : base(context) { }
 	}
 
-	/// <summary>A JSON reader over KC: B the content type, a the handler, FJ the aggregates, FL the element map, O/Fb the paths, C a piece of the answer, L the end.</summary>
+	/// <summary>A JSON reader over JsonRowReader: B the content type, a the handler, FJ the aggregates, FL the element map, O/Fb the paths, C a piece of the answer, L the end.</summary>
 	internal class LW {
-		private readonly KC reader;
+		private readonly JsonRowReader reader;
 		private CxL elements = new CxL();
 		private RtV<string> paths = new RtV<string>();
 
-		public LW(Css context) { reader = new KC(context); }
+		public LW(OperationContext context) { reader = new JsonRowReader(context); }
 
 		public void B(string contentType) { reader.V(contentType); }
-		public void a(Cn handler) { reader.x(handler); }
+		public void a(IRowHandler handler) { reader.x(handler); }
 		public void FJ(CxL aggregates) { reader.I(aggregates); }
 		public void FL(CxL elements) { this.elements = elements; reader.q(elements, paths, true); }
 		public void O(string path) { paths = new RtV<string>(); paths.Add(path); reader.q(elements, paths, true); }
@@ -190,14 +190,14 @@ namespace bs220P {
 	}
 
 	/// <summary>
-	/// A JSON reader over KC: Y and H its switches, U/E the rows' paths, l the aggregates, n the sub path, C the handler,
+	/// A JSON reader over JsonRowReader: Y and H its switches, U/E the rows' paths, l the aggregates, n the sub path, C the handler,
 	/// q the content type, U/B the element map with paths, D(text) a piece of the answer, D() the end, a the rows read.
 	/// </summary>
 	internal class Kh {
-		private readonly KC reader;
+		private readonly JsonRowReader reader;
 		private CxL elements = new CxL();
 
-		public Kh(Css context) { reader = new KC(context); }
+		public Kh(OperationContext context) { reader = new JsonRowReader(context); }
 
 		public void Y(bool value) { reader.O(value); }
 		public void H(bool value) { reader.D(value); }
@@ -205,7 +205,7 @@ namespace bs220P {
 		public void E(RtV<string> paths) { B(elements, paths, true); }
 		public void l(CxL aggregates) { reader.I(aggregates); }
 		public void n(string subPath) { reader.s(subPath); }
-		public void C(CM handler) { reader.x(handler); }
+		public void C(RowHandlerMap handler) { reader.x(handler); }
 		public void q(string contentType) { reader.V(contentType); }
 		public void U(CxL elements, string path, bool repeat) { B(elements, List(path), repeat); }
 
@@ -225,17 +225,17 @@ namespace bs220P {
 		}
 	}
 
-	/// <summary>A JSON reader over KC: B the content type, a the handler, Fb the paths, FL the element map, H a piece of the answer, L the end.</summary>
+	/// <summary>A JSON reader over JsonRowReader: B the content type, a the handler, Fb the paths, FL the element map, H a piece of the answer, L the end.</summary>
 	internal class LV {
-		private readonly KC reader;
+		private readonly JsonRowReader reader;
 		private CxL elements = new CxL();
 		private RtV<string> paths = new RtV<string>();
 
 		public LV() : this(null) { }
-		public LV(Css context) { reader = new KC(context); }
+		public LV(OperationContext context) { reader = new JsonRowReader(context); }
 
 		public void B(string contentType) { reader.V(contentType); }
-		public void a(Cn handler) { reader.x(handler); }
+		public void a(IRowHandler handler) { reader.x(handler); }
 		public void Fb(RtV<string> paths) { this.paths = paths; reader.q(elements, paths, true); }
 		public void FL(CxL elements) { this.elements = elements; reader.q(elements, paths, true); }
 		public void H(char[] chars, int start, int length) { reader.g(chars, start, length); }
@@ -243,10 +243,10 @@ namespace bs220P {
 	}
 
 	internal partial class LB : LV {
-		public LB(Css context) : base(context) { }
+		public LB(OperationContext context) : base(context) { }
 	}
 
 	internal partial class Lt : LV {
-		public Lt(Css context) : base(context) { }
+		public Lt(OperationContext context) : base(context) { }
 	}
 }

@@ -1,6 +1,6 @@
 // The schema-file generator's host (CreateSchema, CreateSchemaBase): the request it runs on (CRequest, over an
 // operation's context), the file and text helpers (Common) and parsers (Parsers) of its base, the table properties
-// it writes, and the operation COREOPS.CREATESCHEMA (OU) that runs it.
+// it writes, and the operation COREOPS.CREATESCHEMA (CreateSchemaOperation) that runs it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,10 +16,10 @@ namespace Remoting.UI.Metadata.Classes {
 
 	/// <summary>A request of the generator: its parameters (an operation's inputs and items), its output and its context.</summary>
 	internal partial class CRequest {
-		private readonly Css context;
+		private readonly OperationContext context;
 		private readonly Properties properties = new Properties();
 
-		public CRequest(Css context) { this.context = context; }
+		public CRequest(OperationContext context) { this.context = context; }
 
 		public object GetParam(string name) { return context.PJ(name); }
 		public string GetParamText(string name) { return context.Pt(name); }
@@ -32,8 +32,8 @@ namespace Remoting.UI.Metadata.Classes {
 
 	/// <summary>The inputs of a request: FindAll gives the names that match a pattern ("rsdattr:*").</summary>
 	internal class CRequestContext {
-		private readonly CUO inputs;
-		public CRequestContext(CUO inputs) { this.inputs = inputs; }
+		private readonly Record inputs;
+		public CRequestContext(Record inputs) { this.inputs = inputs; }
 		public string[] FindAll(string pattern) { return inputs.Pr(pattern); }
 	}
 
@@ -54,7 +54,7 @@ namespace Remoting.UI.Metadata.Classes {
 			public static string GetErrorMessage(Exception error) { return error.Message; }
 
 			public static Exception MakeException(string source, string format, params object[] args) {
-				return new VR("500", args.Length == 0 ? format : string.Format(format, args));
+				return new ProviderException("500", args.Length == 0 ? format : string.Format(format, args));
 			}
 
 			/// <summary>Writes the text to the file (appending when append is set).</summary>
@@ -78,7 +78,7 @@ namespace Remoting.UI.Metadata.Classes {
 				public static TableInfo CallGetTables(IDataConnection connection, string catalog, string schema, string table, bool tables, bool views) {
 					TableInfo[] found = connection.GetTables(catalog, schema, table);
 					if (found.Length == 0) {
-						throw new VR("500", "A table could not be found that matches [" + table + "].");
+						throw new ProviderException("500", "A table could not be found that matches [" + table + "].");
 					}
 					return found[0];
 				}
@@ -130,11 +130,11 @@ namespace Remoting.UI.Metadata.Classes {
 
 namespace bs220P {
 	/// <summary>COREOPS.CREATESCHEMA: writes a table's schema file (CreateSchema) from the operation's inputs.</summary>
-	internal partial class OU : eD {
-		public void GF(Css context) {
+	internal partial class CreateSchemaOperation : eD {
+		public void GF(OperationContext context) {
 			foreach (string name in new[] { "TableName", "FileName" }) {
 				if (WK.hq(context.Pt(name))) {
-					throw KKf.g("500", "{0} should be specified in this SQL statement.", name);
+					throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", name);
 				}
 			}
 			new Remoting.UI.Metadata.Classes.CreateSchema().DoAction(new Remoting.UI.Metadata.Classes.CRequest(context));

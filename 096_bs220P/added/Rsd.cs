@@ -1,5 +1,5 @@
-// The part's table definitions (.rsd scripts, held by ScriptCatalog): OY reads a definition's attributes and inputs into items,
-// Caz is one field of it as ListColumnsOperation lists it.
+// The part's table definitions (.rsd scripts, held by ScriptCatalog): TableDefinitionReader reads a definition's attributes and inputs into items,
+// TableDefinitionField is one field of it as ListColumnsOperation lists it.
 using System;
 using System.Text.RegularExpressions;
 
@@ -9,21 +9,21 @@ namespace bs220P {
 	/// attr, "input" for an input), "info:name", the field's settings as "info:..." (key as iskey, xs:type as datatype,
 	/// desc as description, readonly as isreadonly) and its "other:..." settings as they stand.
 	/// </summary>
-	internal partial class OY {
+	internal partial class TableDefinitionReader {
 		private static readonly Regex Field = new Regex(@"<(attr|input)\s((?:[^>""]|""[^""]*"")*?)/?>", RegexOptions.Singleline);
 		private static readonly Regex Setting = new Regex(@"([\w:.-]+)\s*=\s*""([^""]*)""");
 
-		public OY(SmartsheetDataConnection connection, object options) { }
+		public TableDefinitionReader(SmartsheetDataConnection connection, object options) { }
 
 		public string x(string name) { return ScriptCatalog.O().C(name); }
 
-		public RtV<CUO> O(string script) {
-			RtV<CUO> items = new RtV<CUO>();
+		public RtV<Record> O(string script) {
+			RtV<Record> items = new RtV<Record>();
 			if (script == null) {
 				return items;
 			}
 			foreach (Match field in Field.Matches(script)) {
-				CUO item = new CUO();
+				Record item = new Record();
 				item.tP("info:type", field.Groups[1].Value == "attr" ? "data" : "input");
 				foreach (Match setting in Setting.Matches(field.Groups[2].Value)) {
 					item.tP(Name(setting.Groups[1].Value), setting.Groups[2].Value);
@@ -45,7 +45,7 @@ namespace bs220P {
 	}
 
 	/// <summary>A field of a table definition: its table, schema, catalog and name, its settings, its other:* settings (Cr).</summary>
-	internal partial class Caz {
+	internal partial class TableDefinitionField {
 		private string name;
 		private string table;
 		private string schema;
@@ -67,7 +67,7 @@ namespace bs220P {
 		public string czc;
 		public string Q;
 
-		public Caz(string name, string table, string schema, string catalog) {
+		public TableDefinitionField(string name, string table, string schema, string catalog) {
 			this.name = name;
 			this.table = table;
 			this.schema = schema;

@@ -1,5 +1,5 @@
-// The script runtime the cache keyword (CtP) runs in: its element (Csa: attributes, parent, source file), the run's
-// context (CUI: output, services, variables, log), the file service (CWK/CWL), the keyword compiler (CBQ/CBg) and
+// The script runtime the cache keyword (CtP) runs in: its element (ScriptElement: attributes, parent, source file), the run's
+// context (ScriptRun: output, services, variables, log), the file service (FileService/CWL), the keyword compiler (CBQ/CBg) and
 // the small helpers the keyword calls.
 using System;
 using System.Collections;
@@ -10,41 +10,41 @@ using System.Text.RegularExpressions;
 
 namespace bs220P {
 	/// <summary>A script element: its name (B, I), its parent (H), its attributes (A) and its document (d: the file).</summary>
-	internal class Csa {
-		public readonly Csd d;
-		public readonly Csi A = new Csi();
+	internal class ScriptElement {
+		public readonly ScriptDocument d;
+		public readonly ScriptAttributes A = new ScriptAttributes();
 		private readonly string name;
-		private readonly Csa parent;
+		private readonly ScriptElement parent;
 
-		public Csa(string name, Csa parent, string file) {
+		public ScriptElement(string name, ScriptElement parent, string file) {
 			this.name = name;
 			this.parent = parent;
-			d = new Csd(file);
+			d = new ScriptDocument(file);
 		}
 
-		public Csa H() { return parent; }
+		public ScriptElement H() { return parent; }
 		public string B() { return name; }
 		public string I() { return name; }
 	}
 
 	/// <summary>A script document: clw is its file.</summary>
-	internal class Csd {
+	internal class ScriptDocument {
 		public readonly string clw;
-		public Csd(string file) { clw = file; }
+		public ScriptDocument(string file) { clw = file; }
 	}
 
 	/// <summary>An element's attributes, in order (H walks them).</summary>
-	internal class Csi {
-		private readonly List<Csh> attributes = new List<Csh>();
-		public void Add(string name, string value) { attributes.Add(new Csh(name, value)); }
+	internal class ScriptAttributes {
+		private readonly List<ScriptAttribute> attributes = new List<ScriptAttribute>();
+		public void Add(string name, string value) { attributes.Add(new ScriptAttribute(name, value)); }
 		public CxY H() { return new CxY(attributes); }
 	}
 
 	/// <summary>An attribute: name (q) and value (s).</summary>
-	internal partial class Csh {
+	internal partial class ScriptAttribute {
 		private readonly string name;
 		private readonly string value;
-		public Csh(string name, string value) {
+		public ScriptAttribute(string name, string value) {
 			this.name = name;
 			this.value = value;
 		}
@@ -56,7 +56,7 @@ namespace bs220P {
 	internal partial class CQR {
 		private readonly string[] names;
 		public CQR(params string[] names) { this.names = names; }
-		public string I(Csa element) {
+		public string I(ScriptElement element) {
 			foreach (string name in names) {
 				if (name.Equals(element.B())) {
 					return name;
@@ -68,7 +68,7 @@ namespace bs220P {
 
 	/// <summary>The element a keyword sits in.</summary>
 	internal partial class CQY {
-		public static Csa H(Csa parent) { return parent; }
+		public static ScriptElement H(ScriptElement parent) { return parent; }
 	}
 
 	/// <summary>Names of elements: crh are those whose results a cache keyword may hold (the scripts).</summary>
@@ -82,22 +82,22 @@ namespace bs220P {
 	/// <summary>An attribute's expression: T gives its text with each [name] replaced by the run's value of that name.</summary>
 	internal partial class CfI {
 		private readonly string text;
-		public CfI(string text, Csa element) { this.text = text; }
-		public string T(CUI context) {
+		public CfI(string text, ScriptElement element) { this.text = text; }
+		public string T(ScriptRun context) {
 			return Regex.Replace(text, @"\[([^\]]+)\]", match => context.Variables.ContainsKey(match.Groups[1].Value) ? context.Variables[match.Groups[1].Value] : "");
 		}
 		public override string ToString() { return text; }
 	}
 
 	/// <summary>A run of a script: its output (Al, set by yI), its services (yR by name), its variables and its log (v).</summary>
-	internal class CUI {
+	internal class ScriptRun {
 		private readonly Dictionary<string, object> services = new Dictionary<string, object>();
 		private Ctx output;
 		public readonly Dictionary<string, string> Variables = new Dictionary<string, string>();
-		public readonly CUL v = new CUL();
+		public readonly ScriptRunLog v = new ScriptRunLog();
 		public readonly StringBuilder Buffer = new StringBuilder();
 
-		public CUI(Ctx output) {
+		public ScriptRun(Ctx output) {
 			this.output = output;
 			services["file.service"] = new CWL();
 		}
@@ -112,15 +112,15 @@ namespace bs220P {
 	}
 
 	/// <summary>A run's log: H takes a message with its error (nothing reads them, so none is kept).</summary>
-	internal class CUL {
+	internal class ScriptRunLog {
 		public void H(string message, Exception error) { }
 	}
 
 	/// <summary>The file service: LL a file's last change (milliseconds since 1970; an error for a missing file), yZ and em open it.</summary>
-	internal class CWK {
+	internal class FileService {
 		public virtual long LL(string path) {
 			if (!File.Exists(path) && !Directory.Exists(path)) {
-				throw new VR("500", "The file " + path + " does not exist.");
+				throw new ProviderException("500", "The file " + path + " does not exist.");
 			}
 			return (long)(File.GetLastWriteTimeUtc(path) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 		}
@@ -139,7 +139,7 @@ namespace bs220P {
 	}
 
 	/// <summary>The file service over folders: Xy tells "dir" or "file", ey lists a folder's entries.</summary>
-	internal class CWL : CWK {
+	internal class CWL : FileService {
 		public string Xy(string path, string options) { return Directory.Exists(path) ? "dir" : "file"; }
 
 		public CBM[] ey(string path, string pattern, string options) {
@@ -160,7 +160,7 @@ namespace bs220P {
 	internal partial class Cgh {
 		private readonly string file;
 		public Cgh(string file) { this.file = file; }
-		public long V() { return file == null || !File.Exists(file) ? 0 : new CWK().LL(file); }
+		public long V() { return file == null || !File.Exists(file) ? 0 : new FileService().LL(file); }
 	}
 
 	/// <summary>Bytes gathered in memory: H/p add, B gives them.</summary>
@@ -173,14 +173,14 @@ namespace bs220P {
 
 	/// <summary>A run's text output: x adds text to its buffer.</summary>
 	internal partial class CBz {
-		private readonly CUI context;
-		public CBz(CUI context) { this.context = context; }
+		private readonly ScriptRun context;
+		public CBz(ScriptRun context) { this.context = context; }
 		public void x(string text) { context.Buffer.Append(text); }
 	}
 
 	/// <summary>Writes a script's result items to its cache file, one line each.</summary>
 	internal partial class CfO {
-		public static void Y(CUI context, CgM items, string file) {
+		public static void Y(ScriptRun context, CgM items, string file) {
 			StringBuilder text = new StringBuilder();
 			foreach (object item in items) {
 				text.Append(item).Append('\n');
@@ -201,7 +201,7 @@ namespace bs220P {
 
 	/// <summary>A keyword compiler: D refuses a keyword it can not compile.</summary>
 	internal class CBQ {
-		public void D(string keyword) { throw new VR(keyword, "The keyword " + keyword + " can not be compiled by this compiler."); }
+		public void D(string keyword) { throw new ProviderException(keyword, "The keyword " + keyword + " can not be compiled by this compiler."); }
 	}
 
 	/// <summary>
@@ -211,7 +211,7 @@ namespace bs220P {
 	internal class CBg : CBQ {
 		public readonly StringBuilder Code = new StringBuilder();
 
-		public CBg H(Csa element) { return this; }
+		public CBg H(ScriptElement element) { return this; }
 		public void g() { }
 
 		public string B(string keyword, params object[] args) {
@@ -229,16 +229,16 @@ namespace bs220P {
 
 	/// <summary>A handler of a run's result items (eh).</summary>
 	internal partial interface RKj {
-		void eh(CUI context, CfB item);
+		void eh(ScriptRun context, CfB item);
 	}
 
 	/// <summary>A result item of a run: its named values.</summary>
 	internal partial class CfB {
-		public readonly CUO Values = new CUO();
+		public readonly Record Values = new Record();
 	}
 
 	/// <summary>A row made of a result item's values; s marks it as a row of the result.</summary>
-	internal partial class CUh : CUO {
+	internal partial class CUh : Record {
 		public CUh(CfB item) { WK.yw(item.Values, this, true); }
 		public void s(bool record) { PZ(record); }
 	}

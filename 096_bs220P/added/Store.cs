@@ -6,11 +6,11 @@ using EvdeFen.Sql;
 
 namespace bs220P {
 	internal partial class SmartsheetDataConnection {
-		private readonly KeyValueMap<string, RtV<CUO>> temporaryTables = new KeyValueMap<string, RtV<CUO>>(StringComparer.OrdinalIgnoreCase);
+		private readonly KeyValueMap<string, RtV<Record>> temporaryTables = new KeyValueMap<string, RtV<Record>>(StringComparer.OrdinalIgnoreCase);
 		private string constraintType;
 		private string operation;
 
-		internal KeyValueMap<string, RtV<CUO>> TemporaryTables { get { return temporaryTables; } }
+		internal KeyValueMap<string, RtV<Record>> TemporaryTables { get { return temporaryTables; } }
 
 		/// <summary>The constraint type and the operation a stored procedure runs with.</summary>
 		public void q(string constraintType, string operation) {
@@ -26,20 +26,20 @@ namespace bs220P {
 
 		public jQ(SmartsheetDataConnection connection) { this.connection = connection; }
 
-		public void l(string table) { connection.TemporaryTables.Put(table, new RtV<CUO>()); }
+		public void l(string table) { connection.TemporaryTables.Put(table, new RtV<Record>()); }
 		public void x(ColumnInfo[] columns) { this.columns = columns; }
-		public void a(string table, CUO row) { Rows(table).Add(row); }
+		public void a(string table, Record row) { Rows(table).Add(row); }
 
 		/// <summary>The rows of a temporary table.</summary>
-		public CUO[] f(string table) { return Rows(table).D(); }
+		public Record[] f(string table) { return Rows(table).D(); }
 
 		/// <summary>A reader over the rows of a temporary table.</summary>
 		public js R(SqlTable table) { return new js(Rows(table.GetName())); }
 
-		private RtV<CUO> Rows(string table) {
-			RtV<CUO> rows = connection.TemporaryTables.Get(table);
+		private RtV<Record> Rows(string table) {
+			RtV<Record> rows = connection.TemporaryTables.Get(table);
 			if (rows == null) {
-				throw new VR("500", "A table could not be found that matches [" + table + "].");
+				throw new ProviderException("500", "A table could not be found that matches [" + table + "].");
 			}
 			return rows;
 		}
@@ -47,13 +47,13 @@ namespace bs220P {
 
 	/// <summary>A reader over rows: GA steps, ew(index) reads the value of the index-th name (N) of the rows.</summary>
 	internal partial class js {
-		private readonly RtV<CUO> rows;
+		private readonly RtV<Record> rows;
 		private int position = -1;
 		public readonly List<string> N = new List<string>();
 
-		public js(RtV<CUO> rows) {
+		public js(RtV<Record> rows) {
 			this.rows = rows;
-			foreach (CUO row in rows) {
+			foreach (Record row in rows) {
 				foreach (string name in row.PQ()) {
 					if (!N.Contains(name)) {
 						N.Add(name);
@@ -75,7 +75,7 @@ namespace bs220P {
 		public int[] bey;
 
 		public jt(js rows, SqlCollection<SqlColumn> sourceColumns, SqlCollection<SqlColumn> targetColumns, SqlTable table, IDataConnection connection) {
-			Dt definition = IM.B(connection, table.GetName());
+			ColumnDefinitions definition = IM.B(connection, table.GetName());
 			List<SqlColumn> sources = new List<SqlColumn>(sourceColumns);
 			List<ColumnInfo> targets = new List<ColumnInfo>();
 			List<int> indexes = new List<int>();
@@ -93,9 +93,9 @@ namespace bs220P {
 
 	internal partial class IM {
 		/// <summary>Keeps the rows a statement wrote as the temporary table LastResultInfo.</summary>
-		public static void B(object unused, jQ store, Cgn<CUO> rows) {
+		public static void B(object unused, jQ store, Cgn<Record> rows) {
 			store.l("LastResultInfo");
-			foreach (CUO row in rows) {
+			foreach (Record row in rows) {
 				store.a("LastResultInfo", row);
 			}
 		}

@@ -20,21 +20,21 @@ namespace bs220P {
 		public static string sO(Exception ex) { return ex == null ? null : ex.Message; }
 		public static string hK(bool value) { return value ? "true" : "false"; }
 	}
-	/// <summary>An operation (run through GF(Css)); GQ is its next state.</summary>
+	/// <summary>An operation (run through GF(OperationContext)); GQ is its next state.</summary>
 	internal interface eD {
 		string GQ();
 	}
 	/// <summary>A handler of the rows an operation hands on.</summary>
 	internal interface hD {
-		void Gh(CUO row);
+		void Gh(Record row);
 	}
-	/// <summary>A stream of the script runtime (KCY, KRz, KCL).</summary>
+	/// <summary>A stream of the script runtime (WriteOnlyStream, ReadableStream, MemoryOutputSink).</summary>
 	internal interface Ia {
 	}
-	/// <summary>A handler of an exchange's end (KKC).</summary>
+	/// <summary>A handler of an exchange's end (ApiCallOperation).</summary>
 	internal interface VO {
 	}
-	/// <summary>The base of the row transforms (KRY).</summary>
+	/// <summary>The base of the row transforms (RowTransformBase).</summary>
 	internal class KYz {
 	}
 	/// <summary>The base of the script runtime's streams.</summary>
@@ -54,13 +54,13 @@ namespace bs220P {
 		// The kind of object a table reads: B none (a table of paths), P sheet rows, Q report rows; the kinds ListColumnsOperation lists.
 		internal enum YN { B, P, Q, Sheet, Report, Template }
 	}
-	internal partial class KYg {
-		// How KYg writes an answer: as it is, or as base64.
+	internal partial class RawResponseReader {
+		// How RawResponseReader writes an answer: as it is, or as base64.
 		internal enum YI { Plain, Base64 }
 	}
 	/// <summary>An error in a script's keyword (its name, the message, the element).</summary>
 	internal partial class Cts : Exception {
-		public Cts(string keyword, string message, Csa element) : base(message) { }
+		public Cts(string keyword, string message, ScriptElement element) : base(message) { }
 	}
 	/// <summary>A row the statement names is not there.</summary>
 	internal partial class RYL : Exception {

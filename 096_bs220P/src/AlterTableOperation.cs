@@ -7,14 +7,14 @@ namespace bs220P {
     /// against the sheet named by the table's "other:viewid".
     /// </summary>
     internal class AlterTableOperation : SmartsheetOperationBase, eD {
-        private KI requestBody = new KI();
+        private JsonBodyWriter requestBody = new JsonBodyWriter();
 
-        public void GF(Css context) {
+        public void GF(OperationContext context) {
             I(context);
             n(context);
             // Any statement other than ALTER TABLE is rejected before the table is looked up.
             if (dda.GetStatementType() != StatementType.ALTERTABLE) {
-                throw new VR("500", "Only Tables can be used as DDL targets.");
+                throw new ProviderException("500", "Only Tables can be used as DDL targets.");
             }
 
             SqlAlterTableStatement alterTable = dda.GetAlterTable();
@@ -23,7 +23,7 @@ namespace bs220P {
             }
 
             AlterTableAction action = alterTable.GetAlterTableAction();
-            Dt table = IM.p(context, alterTable.GetTableName());
+            ColumnDefinitions table = IM.p(context, alterTable.GetTableName());
             TableInfo tableInfo = IM.D(context, alterTable.GetTableName(), false);
             string sheetId = tableInfo.GetExtraInfo("other:viewid");
             if (action.GetAlterOption() == SqlAlterOptions.ADD_COLUMN) {
@@ -48,7 +48,7 @@ namespace bs220P {
                 string columnId = GetColumnId(table, renameAction.GetSrcColumn());
                 // requestBody is a field, so a rename body holds only the title set here, and
                 // every action builds its body once per instance.
-                requestBody.Y("/json/title", renameAction.GetNameToColumn().GetColumnName(), KK.k);
+                requestBody.Y("/json/title", renameAction.GetNameToColumn().GetColumnName(), JsonBodyValueKind.k);
                 RenameColumn(columnId, sheetId, requestBody.ToString());
             }
         }
@@ -59,7 +59,7 @@ namespace bs220P {
             m.tP("postdata", body);
             m.tP("requesttype", "POST");
             m.tP("jsonpath", "/json");
-            dcx.Xv(new KKC(), m);
+            dcx.Xv(new ApiCallOperation(), m);
         }
 
         private void UpdateColumn(string sheetId, string columnId, string body) {
@@ -68,7 +68,7 @@ namespace bs220P {
             m.tP("postdata", body);
             m.tP("requesttype", "PUT");
             m.tP("jsonpath", "/json");
-            dcx.Xv(new KKC(), m);
+            dcx.Xv(new ApiCallOperation(), m);
         }
 
         private void DropColumns(string columnIds, string sheetId) {
@@ -80,7 +80,7 @@ namespace bs220P {
             string[] ids = WK.yt(columnIds, true, ";");
             for (int index = 0; index < ids.Length; index++) {
                 m.tP("url", sheetUrl + "/columns/" + ids[index]);
-                dcx.Xv(new KKC(), m);
+                dcx.Xv(new ApiCallOperation(), m);
             }
         }
 
@@ -90,10 +90,10 @@ namespace bs220P {
             m.tP("requesttype", "PUT");
             m.tP("jsonpath", "/json");
             m.tP("postdata", body);
-            dcx.Xv(new KKC(), m);
+            dcx.Xv(new ApiCallOperation(), m);
         }
 
-        private string GetColumnIds(Dt table, SqlCollection<SqlColumnDefinition> definitions) {
+        private string GetColumnIds(ColumnDefinitions table, SqlCollection<SqlColumnDefinition> definitions) {
             CxP ids = new CxP();
             foreach (SqlColumnDefinition definition in definitions) {
                 ColumnInfo column = table.q(definition.ColumnName);
@@ -105,7 +105,7 @@ namespace bs220P {
             return ids.V() > 0 ? Cxg.R(ids, 0, ids.V() - 1) : "";
         }
 
-        private string GetColumnId(Dt table, SqlColumn column) {
+        private string GetColumnId(ColumnDefinitions table, SqlColumn column) {
             ColumnInfo info = table.q(column.GetColumnName());
             return info.GetExtraInfo("other:columnid");
         }
@@ -117,27 +117,26 @@ namespace bs220P {
         private void BuildColumnBody(SqlCollection<SqlColumnDefinition> definitions, int index) {
             foreach (SqlColumnDefinition definition in definitions) {
                 if (!WK.hq(definition.ColumnName)) {
-                    requestBody.Y("/json/title", definition.ColumnName, KK.k);
+                    requestBody.Y("/json/title", definition.ColumnName, JsonBodyValueKind.k);
                 }
 
                 if (!WK.hq(definition.DataType)) {
-                    requestBody.Y("/json/type", C(definition.DataType), KK.k);
+                    requestBody.Y("/json/type", C(definition.DataType), JsonBodyValueKind.k);
                 }
 
                 if (definition.IsKey) {
-                    requestBody.Y("/json/primary", "true", KK.q);
+                    requestBody.Y("/json/primary", "true", JsonBodyValueKind.q);
                 }
 
                 // The path key "index" carries the column position.
                 if (index != -1) {
-                    requestBody.Y("/json/index", index.ToString(), KK.M);
+                    requestBody.Y("/json/index", index.ToString(), JsonBodyValueKind.M);
                 }
             }
         }
 
         public string GQ() {
-            String result = null;
-            return result;
+            return null;
         }
 
     }

@@ -6,19 +6,19 @@ namespace bs220P {
     /// Handles CREATE TABLE by posting a new sheet with its columns.
     /// </summary>
     internal class CreateTableOperation : SmartsheetOperationBase, eD {
-        private KI requestBody;
-        public void GF(Css context) {
+        private JsonBodyWriter requestBody;
+        public void GF(OperationContext context) {
             I(context);
             n(context);
             EvdeFen.Sql.SqlCreateTableStatement createTable;
             string tableName;
             bool condition = dda.GetStatementType() != StatementType.CREATE;
             if (condition) {
-                throw new VR("500", "Only Tables can be used as DDL targets.");
+                throw new ProviderException("500", "Only Tables can be used as DDL targets.");
             }
 
             createTable = dda.GetCreateTable();
-            requestBody = new KI();
+            requestBody = new JsonBodyWriter();
             condition = createTable.GetCreateIfNotExists();
             if (condition) {
                 tableName = createTable.GetTableName();
@@ -31,23 +31,23 @@ namespace bs220P {
 
                 try {
                     // For IF NOT EXISTS, a successful lookup means the table is already there; a
-                    // VR from the lookup means it is missing, so creation goes ahead.
+                    // ProviderException from the lookup means it is missing, so creation goes ahead.
                     IM.D(context, tableName, false);
                     return;
                 }
-                catch (VR) {
+                catch (ProviderException) {
                 }
             }
 
             // The sheet is created with the unprefixed name given in the statement.
-            requestBody.Y("/json/name", createTable.GetTableName(), KK.k);
+            requestBody.Y("/json/name", createTable.GetTableName(), JsonBodyValueKind.k);
             AddColumnDefinitions(createTable.GetColumnDefinitions());
             string url = ddb + "sheets";
             m.tP("url", url);
             m.tP("requesttype", "POST");
             m.tP("jsonpath", "/json/result");
             m.tP("postdata", requestBody.ToString());
-            dcx.Xv(new KKC(), m);
+            dcx.Xv(new ApiCallOperation(), m);
         }
 
         void AddColumnDefinitions(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumnDefinition> definitions) {
@@ -57,24 +57,23 @@ namespace bs220P {
                 if (!condition) {
                     // Each definition fills its own columns[index] entry, so column order follows
                     // the statement.
-                    requestBody.Y("/json/columns[" + index + "]/title", definition.ColumnName, KK.k);
+                    requestBody.Y("/json/columns[" + index + "]/title", definition.ColumnName, JsonBodyValueKind.k);
                 }
 
                 condition = WK.hq(definition.DataType);
                 if (!condition) {
-                    requestBody.Y("/json/columns[" + index + "]/type", C(definition.DataType), KK.k);
+                    requestBody.Y("/json/columns[" + index + "]/type", C(definition.DataType), JsonBodyValueKind.k);
                 }
 
                 condition = definition.IsKey;
                 if (condition) {
-                    requestBody.Y("/json/columns[" + index + "]/primary", "true", KK.q);
+                    requestBody.Y("/json/columns[" + index + "]/primary", "true", JsonBodyValueKind.q);
                 }
             }
         }
 
         public string GQ() {
-            String result = null;
-            return result;
+            return null;
         }
 
     }

@@ -8,7 +8,7 @@ namespace bs220P {
     /// </summary>
     internal class DeleteOperation : SmartsheetOperationBase, eD, hD {
         internal CxL rowResults = new CxL();
-        public void GF(Css context) {
+        public void GF(OperationContext context) {
             I(context);
             a(context);
             bool condition;
@@ -24,7 +24,7 @@ namespace bs220P {
                 m.tP("url", url);
                 m.tP("requesttype", "DELETE");
                 m.tP("jsonPath", "/json/result");
-                dcx.et(new KKC(), m, this);
+                dcx.et(new ApiCallOperation(), m, this);
                 // A delete by path always reports one affected row.
                 dcx.Xh("@affectedrows", "1");
                 dcx.PK();
@@ -33,7 +33,7 @@ namespace bs220P {
 
         void DeleteSelectedRows() {
             string idColumn = "RowId";
-            CUO[] rows;
+            Record[] rows;
             string tableName = dda.GetDelete().GetSelect().GetTable().GetName();
             jQ store = dcw.eu();
             bool ignoreNotFound = dcw.FS("IgnoreRowsNotFound", false);
@@ -88,14 +88,14 @@ namespace bs220P {
             CxY keys = rowResults.g();
             while (keys.Jb()) {
                 Object key = keys.Jo();
-                CUO result = dcx.Ph();
+                Record result = dcx.Ph();
                 result.tP("Success", (String) rowResults.B(key));
                 result.tP(idColumn, (String) key);
                 try {
                     store.a("LastResultInfo", result);
                 }
                 catch (Exception ex) {
-                    throw new VR("", CIQ.E(ex));
+                    throw new ProviderException("", CIQ.E(ex));
                 }
             }
         }
@@ -121,7 +121,7 @@ namespace bs220P {
             m.tP("url", url);
             m.tP("requesttype", "DELETE");
             m.tP("jsonPath", "/json");
-            dcx.et(new KKC(), m, this);
+            dcx.et(new ApiCallOperation(), m, this);
             // Clears the id buffer so the next batch starts empty, matching the length reset in
             // the caller.
             ids.q(0);
@@ -133,7 +133,7 @@ namespace bs220P {
             }
         }
 
-        public void Gh(CUO row) {
+        public void Gh(Record row) {
             int index = 0;
             // Reads the "result" list entries until one is null, marking each id as deleted.
             string id = row.tL("result", index);
@@ -145,8 +145,7 @@ namespace bs220P {
         }
 
         public string GQ() {
-            String result = null;
-            return result;
+            return null;
         }
 
     }

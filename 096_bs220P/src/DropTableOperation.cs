@@ -6,13 +6,13 @@ namespace bs220P {
     /// Handles DROP TABLE by deleting the sheet behind the table.
     /// </summary>
     internal class DropTableOperation : SmartsheetOperationBase, eD {
-        public void GF(Css context) {
+        public void GF(OperationContext context) {
             I(context);
             n(context);
             EvdeFen.Sql.SqlDropStatement drop;
             bool condition = "TABLE".Equals(dda.GetDrop().DropTargetType());
             if (!condition) {
-                throw new VR("500", "Only Tables can be used as DDL targets.");
+                throw new ProviderException("500", "Only Tables can be used as DDL targets.");
             }
 
             drop = dda.GetDrop();
@@ -23,7 +23,7 @@ namespace bs220P {
                 try {
                     table = IM.D(context, drop.GetTableName(), false);
                 }
-                catch (VR ex) {
+                catch (ProviderException ex) {
                     // With IF EXISTS, only the "table could not be found" error is ignored; any
                     // other lookup error is thrown again.
                     condition = drop.GetDropIfExist() && (WK.sO(ex).Contains("A table could not be found that matches"));
@@ -39,14 +39,13 @@ namespace bs220P {
                 m.tP("url", url);
                 m.tP("requesttype", "DELETE");
                 m.tP("jsonpath", "/json");
-                dcx.Xv(new KKC(), m);
+                dcx.Xv(new ApiCallOperation(), m);
             }
 
         }
 
         public string GQ() {
-            String result = null;
-            return result;
+            return null;
         }
 
     }

@@ -7,7 +7,7 @@ namespace bs220P {
     /// nothing.
     /// </summary>
     internal class ExecuteOperation : SmartsheetOperationBase, eD {
-        public void GF(Css context) {
+        public void GF(OperationContext context) {
             I(context);
             string operation = context.Pt("operationName");
             SmartsheetDataConnection connection = (SmartsheetDataConnection) context.PJ("connection");
@@ -45,14 +45,13 @@ namespace bs220P {
         }
 
         public string GQ() {
-            String result = null;
-            return result;
+            return null;
         }
 
         public string Y() {
             string sheetName = m.Pi("SheetName") ?? "";
             if (WK.hq(sheetName) && WK.hq(m.Pi("SheetId"))) {
-                throw KKf.g("500", "{0} should be specified in this SQL statement.", "SheetId or SheetName");
+                throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", "SheetId or SheetName");
             }
             // Adds the "Sheet_" prefix so the lookup matches table names, for example "Budget"
             // becomes "Sheet_Budget".
@@ -70,7 +69,7 @@ namespace bs220P {
                     TableInfo table = IM.D(dcx, sheetName, false);
                     sheetId = table.GetExtraInfo("other:viewid");
                 }
-                catch (VR ex) {
+                catch (ProviderException ex) {
                     throw ex;
                 }
             }

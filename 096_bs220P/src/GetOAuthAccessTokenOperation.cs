@@ -13,9 +13,9 @@ namespace bs220P
         /// Parse and do the Oath authorization for once.
         /// </summary>
         /// <param name="c">The connection object</param>
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
-            KRD o2 = n(c);
+            OAuthExchangeSettings o2 = n(c);
 
             string m_AuthMode = c.Pt("AuthMode");
             // Any AuthMode other than "WEB", including none, is treated as non-web and passes 1
@@ -24,11 +24,11 @@ namespace bs220P
 
             if (!notWebMode)
             {
-                KRx.R(o2, c, true, 0);
+                OAuthFlow.R(o2, c, true, 0);
             }
             else if (notWebMode)
             {
-                KRx.R(o2, c, true, 1);
+                OAuthFlow.R(o2, c, true, 1);
             }
             q(c, o2);
         }
@@ -38,9 +38,9 @@ namespace bs220P
         /// </summary>
         /// <param name="c">The connection object</param>
         /// <returns>Will return an OAuth object with basic properties set</returns>
-        public static KRD n(Css c)
+        public static OAuthExchangeSettings n(OperationContext c)
         {
-            KRD o2 = KRD.nt(c);
+            OAuthExchangeSettings o2 = OAuthExchangeSettings.nt(c);
             o2.wZ("Smartsheet Authorization Successful!");
             o2.nK("Smartsheet Authorization Failed!");
             // The verifier is copied as given; a null value reaches R unchanged.
@@ -64,7 +64,7 @@ namespace bs220P
         /// </summary>
         /// <param name="c">The connection object</param>
         /// <param name="o2">OAuth object that contains result</param>
-        public static void q(Css c, KRD o2)
+        public static void q(OperationContext c, OAuthExchangeSettings o2)
         {
             c.Xh("OAuthAccessToken", o2.a());
             // A response without a refresh_token stores an empty string for the refresh token.

@@ -21,9 +21,9 @@ namespace bs220P
         /// Get the Url which is used to request Oauth2 authorization.
         /// </summary>
         /// <param name="c">The connection object</param>
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
-            KRD o2 = KRD.nt(c);
+            OAuthExchangeSettings o2 = OAuthExchangeSettings.nt(c);
             o2.H(c.Pt("version"));
             o2.g(c.Pt("authorize_url"));
             if (!WK.hq(c.Pt("scope")))
@@ -46,7 +46,7 @@ namespace bs220P
             }
 
             // Only the authorization URL is produced; no token request is made in this step.
-            string url = KRx.g(o2, c, true);
+            string url = OAuthFlow.g(o2, c, true);
             c.Xh("url", url);
             c.PK();
         }

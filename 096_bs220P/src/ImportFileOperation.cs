@@ -5,9 +5,9 @@ namespace bs220P
 {
     internal class ImportFileOperation : eD
     {
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
-            CUO props = c.PP();
+            Record props = c.PP();
             String cfn = props.Pi("FileName"); // FileName
             String ext = WK.l(cfn);
             bool ev_csv = WK.hf(ext, ".csv"), ev_xlsx = WK.hf(ext, ".xlsx");
@@ -16,24 +16,24 @@ namespace bs220P
                 wi = props.Pi("WorkspaceId");                                      // WorkspaceId
             bool fip = !WK.hq(fi), wip = !WK.hq(wi);
             // Only .csv and .xlsx extensions are accepted, matched without regard to case.
-            if (!ev_csv && !ev_xlsx) throw new VR("500", "Please specify a CSV or XLSX file");
+            if (!ev_csv && !ev_xlsx) throw new ProviderException("500", "Please specify a CSV or XLSX file");
             // FolderId and WorkspaceId are exclusive; with neither, the sheet goes to the account
             // root.
-            if (fip && wip) throw new VR("500", "Please specify only one of the two: FolderId, WorkspaceId");
+            if (fip && wip) throw new ProviderException("500", "Please specify only one of the two: FolderId, WorkspaceId");
             String data = null;
             // specify the XHR
-            Cg hr = new Cg(props);
-            RO xhr = new RO(hr);
+            RequestSettings hr = new RequestSettings(props);
+            HttpExchange xhr = new HttpExchange(hr);
             hr.q("Bearer " + props.Pi("accesstoken"));
             hr.T("Content-Disposition", "attachment");
             if (ev_csv) hr.Rp("text/csv");
             else if (ev_xlsx) hr.Rp("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
-            RtV<WR> parameters = new RtV<WR>();
-            parameters.Add(new WR("sheetName", crn));
-            if (!WK.hq(hri)) { parameters.Add(new WR("headerRowIndex", hri)); }
-            if (!WK.hq(pci)) { parameters.Add(new WR("primaryColumnIndex", pci)); }
-            if (!WK.hq(fi)) { parameters.Add(new WR("folderId", fi)); }
-            if (!WK.hq(wi)) { parameters.Add(new WR("workspaceId", wi)); }
+            RtV<RequestParameter> parameters = new RtV<RequestParameter>();
+            parameters.Add(new RequestParameter("sheetName", crn));
+            if (!WK.hq(hri)) { parameters.Add(new RequestParameter("headerRowIndex", hri)); }
+            if (!WK.hq(pci)) { parameters.Add(new RequestParameter("primaryColumnIndex", pci)); }
+            if (!WK.hq(fi)) { parameters.Add(new RequestParameter("folderId", fi)); }
+            if (!WK.hq(wi)) { parameters.Add(new RequestParameter("workspaceId", wi)); }
             // The first base URL whose placeholder has a parameter is used, with the root as a
             // fallback.
             String uri = IM.qu(parameters, new String[] { "https://api.smartsheet.com/2.0/folders/{folderId}/", "https://api.smartsheet.com/2.0/workspaces/{workspaceId}/", "https://api.smartsheet.com/2.0/" }) + "sheets/import" + IM.qq(parameters);
@@ -41,7 +41,7 @@ namespace bs220P
             {
                 hr.Yu(uri);
                 xhr.j("file://" + cfn);
-                data = new CU().q(xhr, "POST");
+                data = new ExchangeSender().q(xhr, "POST");
             }
             finally { xhr.O(); }
             // read results
@@ -58,7 +58,7 @@ namespace bs220P
             }
             else
             {
-                throw new VR("500", "The sheet was not successfully imported");
+                throw new ProviderException("500", "The sheet was not successfully imported");
             }
             c.PK();
         }

@@ -8,8 +8,8 @@ namespace bs220P {
     internal class InsertOperation : SmartsheetOperationBase, eD, hD {
         internal bool isInsertSelect = false;
         internal string tableName = "";
-        internal Cgn<CUO> insertedRows = new Cgn<CUO>();
-        public void GF(Css context) {
+        internal Cgn<Record> insertedRows = new Cgn<Record>();
+        public void GF(OperationContext context) {
             I(context);
             a(context);
             string url = ddb + dcy.n();
@@ -20,7 +20,7 @@ namespace bs220P {
                 m.tP("url", url);
                 m.tP("requesttype", "FileUpload");
                 m.tP("jsonPath", "/json/result");
-                dcx.et(new KKC(), m, this);
+                dcx.et(new ApiCallOperation(), m, this);
                 U();
                 return;
             }
@@ -31,7 +31,7 @@ namespace bs220P {
             m.tP("jsonPath", "/json/result");
             // The body depends on whether rows come from a select or from the VALUES list.
             m.tP("postdata", I(this.isInsertSelect, "insert"));
-            dcx.et(new KKC(), m, this);
+            dcx.et(new ApiCallOperation(), m, this);
             condition = this.isInsertSelect;
             if (condition) {
                 IM.B(null, dcw.eu(), insertedRows);
@@ -41,7 +41,7 @@ namespace bs220P {
 
         }
 
-        public void Gh(CUO row) {
+        public void Gh(Record row) {
             // The key field is read as "id", then R becomes "RowId" for any table but
             // Info_Attachments.
             R = "id";
@@ -64,8 +64,7 @@ namespace bs220P {
         }
 
         public string GQ() {
-            String result = null;
-            return result;
+            return null;
         }
 
     }

@@ -3,29 +3,28 @@ using System;
 namespace bs220P
 {
 	/// <summary>
-	/// Builds a signed JWT assertion from the KRD settings: base64 header, base64 claims and an
+	/// Builds a signed JWT assertion from the OAuthExchangeSettings settings: base64 header, base64 claims and an
 	/// RS256 signature, joined with dots.
 	/// </summary>
 	internal class JwtAssertionBuilder
 	{
-		private KRD settings;
+		private OAuthExchangeSettings settings;
 
-		private JwtAssertionBuilder(KRD settings)
+		private JwtAssertionBuilder(OAuthExchangeSettings settings)
 		{
 			this.settings = settings;
 		}
 
-		public static string I(KRD settings)
+		public static string I(OAuthExchangeSettings settings)
 		{
 			JwtAssertionBuilder builder = new JwtAssertionBuilder(settings);
-			string token = builder.BuildToken();
-			return token;
+			return builder.BuildToken();
 		}
 
 		private byte[] Sign(string data, int storeType, string storePath, string storeSubject, string storePassword)
 		{
 			byte[] signature = null;
-			LLj signer = new LLj((LLI) null, new object());
+			CertificateSigner signer = new CertificateSigner((LLI) null, new object());
 			// The signer is configured, loaded with the key store, fed the data and finished in
 			// this order before W returns the signature bytes.
 			signer.n(2);
@@ -50,8 +49,7 @@ namespace bs220P
 				AppendProperty(json, key, extraHeaders.B((object) key));
 			}
 			CloseObject(json);
-			string header = json.ToString();
-			return header;
+			return json.ToString();
 		}
 
 		private string BuildClaims()
@@ -70,7 +68,7 @@ namespace bs220P
 			// empty.
 			if (WK.hq(settings.El()))
 			{
-				throw KRO.p("OAuthException", "The OAuth JWT Issuer, OAuth JWT Scope, OAuth JWT Audience properties must be specified.");
+				throw OAuthMessageSource.p("OAuthException", "The OAuth JWT Issuer, OAuth JWT Scope, OAuth JWT Audience properties must be specified.");
 			}
 			if (!WK.hq(settings.Et()))
 			{
@@ -102,8 +100,7 @@ namespace bs220P
 				AppendProperty(json, key, extraClaims.B((object) key));
 			}
 			CloseObject(json);
-			string claims = json.ToString();
-			return claims;
+			return json.ToString();
 		}
 
 		private void OpenObject(CxP json)
@@ -157,8 +154,7 @@ namespace bs220P
 			{
 				json.JP("}");
 			}
-			string result = json.ToString();
-			return result;
+			return json.ToString();
 		}
 
 		private string BuildToken()
@@ -173,7 +169,7 @@ namespace bs220P
 			// when the algorithm is valid.
 			if (WK.hq(storePath) || WK.hq(storePassword) || storeType <= 0)
 			{
-				throw KRO.p("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.");
+				throw OAuthMessageSource.p("OAuthException", "The OAuth JWT Store Path, OAuth JWT Store Password, OAuth JWT Scope properties must be specified.");
 			}
 			string header = WK.Fq(this.BuildHeader());
 			string claims = WK.Fq(this.BuildClaims());
@@ -184,7 +180,7 @@ namespace bs220P
 			}
 			else
 			{
-				throw KRO.p("OAuthException", "Unknown JWT signature algorithm.");
+				throw OAuthMessageSource.p("OAuthException", "Unknown JWT signature algorithm.");
 			}
 			string[] parts = new string[5];
 			parts[0] = header;
@@ -192,8 +188,7 @@ namespace bs220P
 			parts[2] = claims;
 			parts[3] = ".";
 			parts[4] = signature;
-			string token = string.Concat(parts);
-			return token;
+			return string.Concat(parts);
 		}
 	}
 }

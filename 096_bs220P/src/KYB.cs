@@ -4,14 +4,14 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYB : CzM
+	internal class KYB : ReaderOperationBase
     {
-		public KC u;
+		public JsonRowReader u;
 		public KYB()
         {
 		}
 
-		public KYB(Css r) : base(r)
+		public KYB(OperationContext r) : base(r)
         {
 		}
 
@@ -29,10 +29,10 @@ namespace bs220P
 		/// <summary>
 		/// Parser settings are applied on every call, so a reused parser is reconfigured each time.
 		/// </summary>
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			if (u == null) {
-				u = new KC(r);
+				u = new JsonRowReader(r);
 			}
 			u.C(true);
 			u.O(false);
@@ -52,8 +52,8 @@ namespace bs220P
 		}
 		public override void uv(object map)
         {
-			if (map != null && map is Ch) {
-				u.x((Ch)map);
+			if (map != null && map is IAnswerRowHandler) {
+				u.x((IAnswerRowHandler)map);
 			}
 		}
 		public override void uh()

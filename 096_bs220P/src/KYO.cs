@@ -4,18 +4,18 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYO : CzM
+	internal class KYO : ReaderOperationBase
     {
 		public Kh p;
 		public KYO()
         {
 		}
 
-		public KYO(Css r) : base(r)
+		public KYO(OperationContext r) : base(r)
         {
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			// A new parser is created on every call, so no state carries over between requests.
 			p = new Kh(r);
@@ -35,9 +35,9 @@ namespace bs220P
 		}
 		public override void uv(object map)
         {
-			if (map != null && map is CM)
+			if (map != null && map is RowHandlerMap)
             {
-				p.C((CM)map);
+				p.C((RowHandlerMap)map);
 			}
 		}
 

@@ -4,7 +4,7 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYU : Cg
+	internal class KYU : RequestSettings
     {
 		private string requestType = "";
 		private string baseUrl = "";
@@ -24,8 +24,7 @@ namespace bs220P
 
 		public string p()
         {
-			string value = requestType;
-			return value;
+			return requestType;
 		}
 
 		public void g(string value)
@@ -86,14 +85,12 @@ namespace bs220P
 
 		public string V()
         {
-			string value = postData;
-			return value;
+			return postData;
 		}
 
 		public bool Sr()
         {
-			bool value = useTransformSink;
-			return value;
+			return useTransformSink;
 		}
 
 		public KYQ SS()
@@ -111,7 +108,7 @@ namespace bs220P
 		/// Fills each setting from the connection options only while it is still empty, so values
 		/// set earlier win over options.
 		/// </summary>
-		public void l(CUO k)
+		public void l(Record k)
         {
 			if (WK.hq(requestType) == true && WK.hq(k.Pi("requesttype")) == false) {
 				requestType = k.Pi("requesttype");

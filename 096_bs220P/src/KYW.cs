@@ -4,14 +4,14 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYW : CzM
+	internal class KYW : ReaderOperationBase
     {
-		public KU u;
+		public AggregateJsonParser u;
 		public KYW()
         {
 		}
 
-		public KYW(Css r) : base(r)
+		public KYW(OperationContext r) : base(r)
         {
 		}
 
@@ -26,20 +26,20 @@ namespace bs220P
 			((Kt)u).q(v);
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			// Y(r) must run before l is copied into czu, since it fills l.
 			this.Y(r);
 			if (u == null) {
-				u = new KU(r);
+				u = new AggregateJsonParser(r);
 			}
 			czu.I(l);
 		}
 
 		public override void uv(object map)
         {
-			if (map != null && map is Cn) {
-				u.s((Cn)map);
+			if (map != null && map is IRowHandler) {
+				u.s((IRowHandler)map);
 			}
 		}
 
@@ -76,8 +76,7 @@ namespace bs220P
 
 		public override string uv()
         {
-			string result = u.w();
-			return result;
+			return u.w();
 		}
 	}
 }

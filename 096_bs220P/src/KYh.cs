@@ -6,14 +6,14 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYh : CzM, Cn
+	internal class KYh : ReaderOperationBase, IRowHandler
     {
 		public LW B;
 		public KYh()
         {
 		}
 
-		public KYh(Css r) : base(r)
+		public KYh(OperationContext r) : base(r)
         {
 		}
 
@@ -22,7 +22,7 @@ namespace bs220P
 			this.B.B(v);
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			this.B = new LW(r);
 			this.Y(r);
@@ -30,8 +30,8 @@ namespace bs220P
 
 		public override void uv(object map)
         {
-			if (map != null && map is Cn) {
-				this.B.a((Cn)map);
+			if (map != null && map is IRowHandler) {
+				this.B.a((IRowHandler)map);
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace bs220P
 		/// <summary>
 		/// Counts one row and commits it to the reader.
 		/// </summary>
-		public void S(Css reader)
+		public void S(OperationContext reader)
         {
 			n++;
 			reader.PK();

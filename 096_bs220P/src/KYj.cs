@@ -7,14 +7,14 @@ namespace bs220P
 {
 	internal abstract class KYj : eD, hD
     {
-		private RtV<CUO> buffer;
+		private RtV<Record> buffer;
 		private int pageSize;
 		private int rowCount;
-		private Css output;
+		private OperationContext output;
 		private bool schemaWritten;
 		private string tableName;
 		public abstract eD q();
-		public void GF(Css reader)
+		public void GF(OperationContext reader)
         {
 			// The table name comes from the parsed query when there is one, otherwise from the
 			// "TableName" option.
@@ -24,7 +24,7 @@ namespace bs220P
 			this.schemaWritten = false;
 			this.rowCount = 0;
 			this.output = reader;
-			this.buffer = new RtV<CUO>();
+			this.buffer = new RtV<Record>();
 			this.pageSize = connection.Fd("PageSize", 100);
 			// With a "rows@next" value present, the count starts past the page size so every row
 			// is written directly and nothing is buffered.
@@ -44,11 +44,10 @@ namespace bs220P
 
 		public string GQ()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
-		public void Gh(CUO chunk)
+		public void Gh(Record chunk)
 		{
 			// Example with size 100: rows 0 to 99 are buffered, row 100 flushes them with the
 			// schema, then every later row is written straight through.
@@ -72,13 +71,13 @@ namespace bs220P
 		{
 			if (this.schemaWritten == false)
 			{
-				BK types = new BK();
-				CxB<CUO> u = this.buffer.f();
+				TypeScanner types = new TypeScanner();
+				CxB<Record> u = this.buffer.f();
 				try
 				{
 					while (u.MoveNext())
 					{
-						CUO row = u.get_Current();
+						Record row = u.get_Current();
 						string[] array = row.PQ();
 						for (int i = 0; i < array.Length; i++)
 						{
@@ -129,12 +128,12 @@ namespace bs220P
 
 		private void WriteBuffered()
 		{
-			CxB<CUO> u = this.buffer.f();
+			CxB<Record> u = this.buffer.f();
 			try
 			{
 				while (u.MoveNext())
 				{
-					CUO chunk = u.get_Current();
+					Record chunk = u.get_Current();
 					this.WriteRow(chunk);
 				}
 			}
@@ -148,7 +147,7 @@ namespace bs220P
 			this.buffer.Clear();
 		}
 
-		private void WriteRow(CUO row)
+		private void WriteRow(Record row)
 		{
 			this.output.PJ().PS(null);
 			this.output.PJ().PZ(true);

@@ -9,36 +9,36 @@ namespace bs220P
         /// Execute a query that moves the specified rows from the specified sheet to the destination sheet.
         /// </summary>
         /// <param name="c">The connection object</param>
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
-            CUO props = c.PP(); // request properties
+            Record props = c.PP(); // request properties
             String si = props.Pi("SheetId"); // SheetId
             String dsi = props.Pi("DestinationSheetId"); // DestinationSheetId
             String rifp = props.Pi("RowIdsFilePath"), i = props.Pi("Include"), inf = props.Pi("IgnoreRowsNotFound");    // rows
             // RowIdsFilePath takes priority; when it is empty the inline RowIds list is split on
             // commas.
             String[] rowIds = WK.hq(rifp) ? WK.jP(props.Pi("RowIds"), ",") : WK.jP(Mh.f(c, rifp, 2), ",");
-            if (WK.hq(si) || rowIds == null || WK.hq(dsi)) throw new VR("500", "You must specify all three (SheetId, RowIds or RowIdsFilePath, DestinationSheetId) parameters!");
+            if (WK.hq(si) || rowIds == null || WK.hq(dsi)) throw new ProviderException("500", "You must specify all three (SheetId, RowIds or RowIdsFilePath, DestinationSheetId) parameters!");
             // specify the XHR
             String data = null;
-            Cg hr = new Cg(props);
-            RO xhr = new RO(hr);
+            RequestSettings hr = new RequestSettings(props);
+            HttpExchange xhr = new HttpExchange(hr);
             hr.q("Bearer " + props.Pi("accesstoken"));
             hr.Rp("application/json");
             // Generate the request url
-            RtV<WR> parameters = new RtV<WR>();
-            parameters.Add(new WR("sheetId", si));
-            if (!WK.hq(i)) { parameters.Add(new WR("include", i)); }
+            RtV<RequestParameter> parameters = new RtV<RequestParameter>();
+            parameters.Add(new RequestParameter("sheetId", si));
+            if (!WK.hq(i)) { parameters.Add(new RequestParameter("include", i)); }
             // The flag is sent only when "true", so "false" or any other value leaves the server
             // default.
-            if (WK.hf("true", inf)) { parameters.Add(new WR("ignoreRowsNotFound", inf)); } // already a "true"/"false" string
+            if (WK.hf("true", inf)) { parameters.Add(new RequestParameter("ignoreRowsNotFound", inf)); } // already a "true"/"false" string
             //Generate Request URL
             string uri = "https://api.smartsheet.com/2.0/sheets/{sheetId}/rows/move";
             if (parameters != null)
             {
                 uri = IM.qq(parameters, "https://api.smartsheet.com/2.0/sheets/{sheetId}/rows/move") + IM.qq(parameters);
             }
-            KI body = new KI();
+            JsonBodyWriter body = new JsonBodyWriter();
             int affected = 0, batchCount = 0, index = 0;
             //while we have something to update we loop, sending batches of at most 5000 rows
             while (index < rowIds.Length)
@@ -54,9 +54,9 @@ namespace bs220P
                         body.Y("/json/to/sheetId", dsi);
                         hr.Yu(uri);
                         xhr.j(body.ToString());
-                        data = new CU().q(xhr, "POST");
+                        data = new ExchangeSender().q(xhr, "POST");
                     }
-                    catch (VR e) { throw new VR("500", WK.sO(e)); }
+                    catch (ProviderException e) { throw new ProviderException("500", WK.sO(e)); }
                     finally
                     {
                         // body.u and the batchCount reset run even on failure so the next batch

@@ -2,7 +2,7 @@ namespace bs220P
 {
     internal class MoveSheetOperation : eD
     {
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
             new CopySheetOperation().Post(c, "move", "SheetId", "DestinationType");
         }

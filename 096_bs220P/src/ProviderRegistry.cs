@@ -24,7 +24,7 @@ namespace bs220P
 			EvdeFen.Sql.IDataAccess innerAccess;
 			EvdeFen.Sql.IDataAccess outerAccess;
 			EvdeFen.Sql.IDataAccess access;
-			// EnhancedQuery adds the CRj layer and the KCP outer wrapper around the standard OperationDataAccess,
+			// EnhancedQuery adds the CRj layer and the SmartsheetForeignKeyDataAccess outer wrapper around the standard OperationDataAccess,
 			// RWQ, aK, hM chain. Each layer wraps the one built just before it.
 			if (object.ReferenceEquals(options, EvdeFen.Sql.DataAccessOptions.EnhancedQuery))
 			{
@@ -33,7 +33,7 @@ namespace bs220P
 				enhancedAccess = new CRj(connection, queryAccess);
 				innerAccess = new aK(connection, enhancedAccess);
 				outerAccess = new hM(connection, innerAccess);
-				access = new KCP(connection, outerAccess);
+				access = new SmartsheetForeignKeyDataAccess(connection, outerAccess);
 			}
 			else
 			{
@@ -80,7 +80,7 @@ namespace bs220P
 			L.n("MELMETRO.SMARTSHEETADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
 			L.n("MELMETRO.SMARTSHEETADOOPS.LISTCOLUMNS", typeof(ListColumnsOperation));
 			L.n("MELMETRO.SMARTSHEETADOOPS.LISTTABLES", typeof(ListTablesOperation));
-			L.n("COREOPS.CREATESCHEMA", typeof(OU));
+			L.n("COREOPS.CREATESCHEMA", typeof(CreateSchemaOperation));
 		}
 	}
 }

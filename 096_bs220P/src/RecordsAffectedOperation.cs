@@ -9,10 +9,10 @@ namespace bs220P
     {
 		private readonly bool countSingle;
 		private eD inner;
-		private RtV<CUO> rows;
-		public void GF(Css reader)
+		private RtV<Record> rows;
+		public void GF(OperationContext reader)
 		{
-			CUO row = RWP.Y();
+			Record row = RWP.Y();
             WK.yw(reader.PP(), row, false);
             row.tP("FromRecordsAffected", "true");
             // Runs the inner operation with "FromRecordsAffected" set; each result row is
@@ -31,14 +31,14 @@ namespace bs220P
 			q(reader, rows);
 		}
 
-		public static void q(Css reader, RtV<CUO> list)
+		public static void q(OperationContext reader, RtV<Record> list)
 		{
-			CxB<CUO> u = list.f();
+			CxB<Record> u = list.f();
 			try
 			{
 				while (u.MoveNext())
 				{
-					CUO item = u.get_Current();
+					Record item = u.get_Current();
 					KYK.O(item, reader.PJ());
 					reader.PK();
 				}
@@ -52,20 +52,19 @@ namespace bs220P
 			}
 		}
 
-		public static void n(Css reader, int count)
+		public static void n(OperationContext reader, int count)
 		{
-			CUO row = reader.PJ();
+			Record row = reader.PJ();
 			row.tP("@affectedrows", count.ToString());
 			reader.PK();
 		}
 
 		public string GQ()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
-		public void Gh(CUO row)
+		public void Gh(Record row)
 		{
 			this.rows.Add(row);
 		}

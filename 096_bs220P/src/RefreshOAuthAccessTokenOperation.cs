@@ -4,11 +4,11 @@ using System.Net.Mail;
 
 namespace bs220P
 {
-    internal class RefreshOAuthAccessTokenOperation : eD, Ch
+    internal class RefreshOAuthAccessTokenOperation : eD, IAnswerRowHandler
     {
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
-            KRD ret = KRD.nt(c);
+            OAuthExchangeSettings ret = OAuthExchangeSettings.nt(c);
             try
             {
                 ret.wC("refresh");
@@ -16,16 +16,16 @@ namespace bs220P
                 ret.nw("shouldEncryptSecret");
                 // On refresh failure the stored refresh URL is fetched, with S receiving the
                 // server message.
-                KRx.R(ret, c, true, 0);
+                OAuthFlow.R(ret, c, true, 0);
 
                 GetOAuthAccessTokenOperation.q(c, ret);
             }
-            catch (VR e)
+            catch (ProviderException e)
             {
                 try
                 {
                     string refreshUrl = ret.En();
-                    KC hr = new KC(c);
+                    JsonRowReader hr = new JsonRowReader(c);
                     hr.x(this);
                     hr.Y(refreshUrl);
                 }
@@ -36,14 +36,14 @@ namespace bs220P
         /// Throws the error message returned by the server.
         /// </summary>
         /// <param name="c">The connection object</param>
-        public void S(Css c)
+        public void S(OperationContext c)
         {
             string message = c.PJ().Pi("message");
             // The server message becomes the format text, so it is passed with an empty argument
             // array.
-            throw KKf.g("500", message, new object[0]);
+            throw DriverMessageSource.g("500", message, new object[0]);
         }
-        public void d(RtV<CUO> data) { }
+        public void d(RtV<Record> data) { }
         /// <summary>
         /// Getter for NextState property. Only used with XPops.
         /// </summary>

@@ -15,15 +15,13 @@ namespace bs220P
         // The URL path (minus any parameters)
         public string n()
         {
-          string result = this.path;
-          return result;
+          return this.path;
         }
 
         // The query portion of the URL
         public string s()
         {
-          string result = this.query;
-          return result;
+          return this.query;
         }
 
         // The number of parameterized columns
@@ -36,25 +34,24 @@ namespace bs220P
         // Whether all rows should be loaded
         public bool Y()
         {
-          bool result = this.loadAll && !this.keyIsPathParameter;
-          return result;
+          return this.loadAll && !this.keyIsPathParameter;
         }
 
         // The statement's columns and key criteria transformed into request data
-        public RtV<RestRequest.Yx> j()
+        public RtV<RestRequest.ColumnValue> j()
         {
-          RtV<RestRequest.Yx> result = this.requestData;
+          RtV<RestRequest.ColumnValue> result = this.requestData;
           return result;
         }
 
         // Table (and Columns) definition object
-        public Dt g()
+        public ColumnDefinitions g()
         {
-          Dt result = this.columnMetadata;
+          ColumnDefinitions result = this.columnMetadata;
           return result;
         }
 
-        public void k(Dt value)
+        public void k(ColumnDefinitions value)
         {
           this.columnMetadata = value;
         }
@@ -144,7 +141,7 @@ namespace bs220P
 
                         if (((EvdeFen.Sql.SqlUpdateStatement)statement).GetSelect() == null && parameterizedColumns.th() == 0)
                         {
-                            throw KKf.g("500", "{0} should be specified in this SQL statement.", "RowId");
+                            throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", "RowId");
                         }
 
                         path = this.GetPath(statement.GetTableName(), EvdeFen.Sql.StatementType.UPDATE);
@@ -161,7 +158,7 @@ namespace bs220P
                             }
                             else
                             {
-                                throw KKf.g("500", "{0} should be specified in this SQL statement.", "RowId");
+                                throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", "RowId");
                             }
                         }
 
@@ -169,12 +166,12 @@ namespace bs220P
                     }
                     else
                     {
-                        throw KKf.g("500", "Invalid statement type.");
+                        throw DriverMessageSource.g("500", "Invalid statement type.");
                     }
                 }
                 else
                 {
-                    throw KKf.g("500", "Views cannot be updated.");
+                    throw DriverMessageSource.g("500", "Views cannot be updated.");
                 }
             }
         }
@@ -193,29 +190,29 @@ namespace bs220P
         /// <summary>
         /// Translate the columns and values in the INSERT/UPDATE query into request data.
         /// </summary>
-        private RtV<RestRequest.Yx> GetRequestData(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns)
+        private RtV<RestRequest.ColumnValue> GetRequestData(EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns)
         {
-            RtV<RestRequest.Yx> returnList = new RtV<RestRequest.Yx>();
+            RtV<RestRequest.ColumnValue> returnList = new RtV<RestRequest.ColumnValue>();
 
             foreach (EvdeFen.Sql.SqlColumn column in columns)
             {
-                Oj valueResult = (Oj)IM.E((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), new Oj());
+                CriteriaSide valueResult = (CriteriaSide)IM.E((EvdeFen.Sql.SqlValueExpression)column.GetValueExpr(), new CriteriaSide());
 
-                RestRequest.Yx pair = new RestRequest.Yx();
+                RestRequest.ColumnValue pair = new RestRequest.ColumnValue();
                 pair.H = columnMetadata.q(column.GetColumnName());
                 if (pair.H == null)
                 {
-                    throw KKf.g("500", "The column [{0}] does not exist.", column.GetColumnName());
+                    throw DriverMessageSource.g("500", "The column [{0}] does not exist.", column.GetColumnName());
                 }
                 if (pair.H.GetDataType() == EvdeFen.Sql.SqlType.DATETIME)
                 {
                     try
                     {
-                        dateValue = VK.x(valueResult.u, false, true);
+                        dateValue = DateTimeValue.x(valueResult.u, false, true);
                     }
-                    catch (VR)
+                    catch (ProviderException)
                     {
-                        throw new VR("500", "The value [" + valueResult.u + "] provided for [" + pair.H.GetColumnName() + "] column was not recognized as a valid DateTime .");
+                        throw new ProviderException("500", "The value [" + valueResult.u + "] provided for [" + pair.H.GetColumnName() + "] column was not recognized as a valid DateTime .");
                     }
                     valueResult.u = dateValue.Fh("yyyy-MM-dd'T'HH:mm:ssZ");
                 }
@@ -235,19 +232,19 @@ namespace bs220P
         /// <returns></returns>
         private string BuildQuery(EvdeFen.Sql.SqlSelectStatement statement)
         {
-            RtV<WR> requestParams = new RtV<WR>();
+            RtV<RequestParameter> requestParams = new RtV<RequestParameter>();
 
             // Set the limit if specified, unless a condition, order, offset, DISTINCT or COUNT is applied to the rows that come back (OperationDataAccess)
             if (statement.GetLimit() != -1 && statement.GetCriteria() == null && statement.GetOrderBy().Count == 0 && statement.GetOffset() <= 0 && !statement.IsDistinct() && !statement.GetColumns().Any(c => c is EvdeFen.Sql.SqlFormulaColumn))
             {
-                requestParams.Add(new WR("pageSize", WK.hM(statement.GetLimit())));
+                requestParams.Add(new RequestParameter("pageSize", WK.hM(statement.GetLimit())));
             }
 
             string include = this.GetIncludes(statement);
 
             if (!WK.hq(include))
             {
-                requestParams.Add(new WR("include", include));
+                requestParams.Add(new RequestParameter("include", include));
             }
 
             // Append the required fields
@@ -261,8 +258,7 @@ namespace bs220P
             }
 
             // Return the value
-            string result = urlBuilder.ToString();
-            return result;
+            return urlBuilder.ToString();
         }
 
 
@@ -309,8 +305,7 @@ namespace bs220P
                 }
             }
 
-            string result = include.ToString();
-            return result;
+            return include.ToString();
         }
 
         #endregion
@@ -343,8 +338,8 @@ namespace bs220P
                 // We can represent HTTP-eligible operators
                 if (comparer == EvdeFen.Sql.ComparisonType.EQUAL)
                 {
-                    Oj columnResult = new Oj();
-                    Oj valueResult = new Oj();
+                    CriteriaSide columnResult = new CriteriaSide();
+                    CriteriaSide valueResult = new CriteriaSide();
 
                     IM.r(criterion, columnResult, valueResult, columnMetadata, comparer, "other:internalcolumnname");
 
@@ -371,7 +366,7 @@ namespace bs220P
 
                                     // Add the key column to both the request data
                                     // and the parameterized columns
-                                    RestRequest.Yx parameter = new RestRequest.Yx();
+                                    RestRequest.ColumnValue parameter = new RestRequest.ColumnValue();
                                     parameter.I = valueResult.u;
                                     parameter.H = columnResult.n;
                                     if (this.requestData != null)
@@ -385,7 +380,7 @@ namespace bs220P
                                     if (pathParameter)
                                     {
                                         // Add the parameter to the parameterized columns
-                                        RestRequest.Yx parameter = new RestRequest.Yx();
+                                        RestRequest.ColumnValue parameter = new RestRequest.ColumnValue();
                                         parameter.I = valueResult.u;
                                         parameter.H = columnResult.n;
                                         this.parameterizedColumns.Add(parameter);
@@ -399,11 +394,11 @@ namespace bs220P
                                         {
                                             try
                                             {
-                                                dateValue = VK.x(columnValue, false, true);
+                                                dateValue = DateTimeValue.x(columnValue, false, true);
                                             }
-                                            catch (VR)
+                                            catch (ProviderException)
                                             {
-                                                throw new VR("500", "The value [" + columnValue + "] provided for [" + columnName + "] column was not recognized as a valid DateTime .");
+                                                throw new ProviderException("500", "The value [" + columnValue + "] provided for [" + columnName + "] column was not recognized as a valid DateTime .");
                                             }
                                             columnValue = dateValue.Fh("yyyy-MM-dd'T'HH:mm:ssZ");
                                         }
@@ -444,7 +439,7 @@ namespace bs220P
         {
             string path = "";
 
-            RestRequest.YC[] path_map = this.GetPathMap(tableName, statementType);
+            RestRequest.PathMapEntry[] path_map = this.GetPathMap(tableName, statementType);
 
             if (path_map == null)
             {
@@ -452,18 +447,18 @@ namespace bs220P
             }
             else
             {
-                foreach (RestRequest.YC match in path_map)
+                foreach (RestRequest.PathMapEntry match in path_map)
                 {
                     path = match.B;
 
                     if (statementType == EvdeFen.Sql.StatementType.SELECT)
                     {
                         // Loop through the where columns
-                        using (CxB<RestRequest.Yx> parameters = parameterizedColumns.f())
+                        using (CxB<RestRequest.ColumnValue> parameters = parameterizedColumns.f())
                         {
                             while (parameters.MoveNext())
                             {
-                                RestRequest.Yx parameter = parameters.Current;
+                                RestRequest.ColumnValue parameter = parameters.Current;
                                 // Replace any placeholders with the column value
                                 path = path.Replace("{" + parameter.H.GetColumnName().ToLower() + "}", parameter.I);
                             }
@@ -472,11 +467,11 @@ namespace bs220P
                     else if (statementType == EvdeFen.Sql.StatementType.INSERT)
                     {
                         // Loop through the inserted columns
-                        using (CxB<RestRequest.Yx> parameters = requestData.f())
+                        using (CxB<RestRequest.ColumnValue> parameters = requestData.f())
                         {
                             while (parameters.MoveNext())
                             {
-                                RestRequest.Yx parameter = parameters.Current;
+                                RestRequest.ColumnValue parameter = parameters.Current;
                                 // Replace any placeholders with the column value
                                 path = path.Replace("{" + parameter.H.GetColumnName().ToLower() + "}", parameter.I);
                             }
@@ -505,154 +500,153 @@ namespace bs220P
                 IM.qL(paths);
             }
 
-            string returnVal = path;
-            return returnVal;
+            return path;
         }
 
         // Return an array of objects that contain metadata about the URL
         // for the given tableName. Each entry holds the path format, the optional
         // name of the object in the result and the optional primary key name.
-        private RestRequest.YC[] GetPathMap(string tableName, EvdeFen.Sql.StatementType type)
+        private RestRequest.PathMapEntry[] GetPathMap(string tableName, EvdeFen.Sql.StatementType type)
         {
-            RestRequest.YC[] returnArray;
+            RestRequest.PathMapEntry[] returnArray;
 
             if (WK.hf(tableName, "info_cellhistory"))
             {
-                returnArray = new RestRequest.YC[1];
-                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/columns/{columnid}/history");
+                returnArray = new RestRequest.PathMapEntry[1];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/rows/{rowid}/columns/{columnid}/history");
             }
             else if (WK.hf(tableName, "info_comments"))
             {
                 if (type == EvdeFen.Sql.StatementType.INSERT)
                 {
-                    returnArray = new RestRequest.YC[1];
-                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/discussions/{discussionid}/comments");
+                    returnArray = new RestRequest.PathMapEntry[1];
+                    returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/discussions/{discussionid}/comments");
                 }
                 else
                 {
-                    returnArray = new RestRequest.YC[1];
-                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/discussions", "data", "data/comments");
+                    returnArray = new RestRequest.PathMapEntry[1];
+                    returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/discussions", "data", "data/comments");
                 }
             }
             else if (WK.hf(tableName, "info_attachments"))
             {
                 if (type == EvdeFen.Sql.StatementType.INSERT)
                 {
-                    returnArray = new RestRequest.YC[1];
-                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/attachments");
+                    returnArray = new RestRequest.PathMapEntry[1];
+                    returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/rows/{rowid}/attachments");
                 }
                 else
                 {
-                    returnArray = new RestRequest.YC[5];
-                    returnArray[0] = new RestRequest.YC("sheets/{sheetid}/attachments/{id}");
-                    returnArray[1] = new RestRequest.YC("sheets/{sheetid}/discussions/{discussionid}/attachments");
-                    returnArray[2] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/attachments");
-                    returnArray[3] = new RestRequest.YC("sheets/{sheetid}/comments/{commentid}", "attachments");
-                    returnArray[4] = new RestRequest.YC("sheets/{sheetid}/attachments");
+                    returnArray = new RestRequest.PathMapEntry[5];
+                    returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/attachments/{id}");
+                    returnArray[1] = new RestRequest.PathMapEntry("sheets/{sheetid}/discussions/{discussionid}/attachments");
+                    returnArray[2] = new RestRequest.PathMapEntry("sheets/{sheetid}/rows/{rowid}/attachments");
+                    returnArray[3] = new RestRequest.PathMapEntry("sheets/{sheetid}/comments/{commentid}", "attachments");
+                    returnArray[4] = new RestRequest.PathMapEntry("sheets/{sheetid}/attachments");
                 }
             }
             else if (WK.hf(tableName, "info_cells"))
             {
-                returnArray = new RestRequest.YC[1];
-                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}");
+                returnArray = new RestRequest.PathMapEntry[1];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/rows/{rowid}");
             }
             else if (WK.hf(tableName, "info_columns"))
             {
-                returnArray = new RestRequest.YC[2];
-                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/columns/{id}");
-                returnArray[1] = new RestRequest.YC("sheets/{sheetid}/columns");
+                returnArray = new RestRequest.PathMapEntry[2];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/columns/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("sheets/{sheetid}/columns");
             }
             else if (WK.hf(tableName, "info_discussions"))
             {
-                returnArray = new RestRequest.YC[3];
-                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/discussions/{id}");
-                returnArray[1] = new RestRequest.YC("sheets/{sheetid}/rows/{rowid}/discussions");
-                returnArray[2] = new RestRequest.YC("sheets/{sheetid}/discussions");
+                returnArray = new RestRequest.PathMapEntry[3];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/discussions/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("sheets/{sheetid}/rows/{rowid}/discussions");
+                returnArray[2] = new RestRequest.PathMapEntry("sheets/{sheetid}/discussions");
             }
             else if (WK.hf(tableName, "info_rows"))
             {
-                returnArray = new RestRequest.YC[2];
-                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/rows/{id}");
-                returnArray[1] = new RestRequest.YC("sheets/{sheetid}", "rows");
+                returnArray = new RestRequest.PathMapEntry[2];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/rows/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("sheets/{sheetid}", "rows");
             }
             else if (WK.hf(tableName, "info_sheets"))
             {
-                returnArray = new RestRequest.YC[4];
-                returnArray[0] = new RestRequest.YC("sheets/{id}");
-                returnArray[1] = new RestRequest.YC("folders/{folderid}", "sheets");
-                returnArray[2] = new RestRequest.YC("workspaces/{workspaceid}");
-                returnArray[3] = new RestRequest.YC("sheets", "data");
+                returnArray = new RestRequest.PathMapEntry[4];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("folders/{folderid}", "sheets");
+                returnArray[2] = new RestRequest.PathMapEntry("workspaces/{workspaceid}");
+                returnArray[3] = new RestRequest.PathMapEntry("sheets", "data");
             }
             else if (WK.hf(tableName, "info_contacts"))
             {
-                returnArray = new RestRequest.YC[2];
-                returnArray[0] = new RestRequest.YC("contacts/{id}");
-                returnArray[1] = new RestRequest.YC("contacts");
+                returnArray = new RestRequest.PathMapEntry[2];
+                returnArray[0] = new RestRequest.PathMapEntry("contacts/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("contacts");
             }
             else if (WK.hf(tableName, "info_favorites"))
             {
-                returnArray = new RestRequest.YC[1];
-                returnArray[0] = new RestRequest.YC("favorites");
+                returnArray = new RestRequest.PathMapEntry[1];
+                returnArray[0] = new RestRequest.PathMapEntry("favorites");
             }
             else if (WK.hf(tableName, "info_users"))
             {
-                returnArray = new RestRequest.YC[3];
-                returnArray[0] = new RestRequest.YC("users/{id}");
-                returnArray[1] = new RestRequest.YC("groups/{groupid}", "members");
-                returnArray[2] = new RestRequest.YC("users");
+                returnArray = new RestRequest.PathMapEntry[3];
+                returnArray[0] = new RestRequest.PathMapEntry("users/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("groups/{groupid}", "members");
+                returnArray[2] = new RestRequest.PathMapEntry("users");
             }
             else if (WK.hf(tableName, "info_folders"))
             {
-                returnArray = new RestRequest.YC[3];
-                returnArray[0] = new RestRequest.YC("folders/{id}");
-                returnArray[1] = new RestRequest.YC("workspaces/{workspaceid}");
-                returnArray[2] = new RestRequest.YC("home");
+                returnArray = new RestRequest.PathMapEntry[3];
+                returnArray[0] = new RestRequest.PathMapEntry("folders/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("workspaces/{workspaceid}");
+                returnArray[2] = new RestRequest.PathMapEntry("home");
             }
             else if (WK.hf(tableName, "info_groups"))
             {
-                returnArray = new RestRequest.YC[2];
-                returnArray[0] = new RestRequest.YC("groups/{id}");
-                returnArray[1] = new RestRequest.YC("groups");
+                returnArray = new RestRequest.PathMapEntry[2];
+                returnArray[0] = new RestRequest.PathMapEntry("groups/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("groups");
             }
             else if (WK.hf(tableName, "info_reports"))
             {
-                returnArray = new RestRequest.YC[4];
-                returnArray[0] = new RestRequest.YC("reports/{id}");
-                returnArray[1] = new RestRequest.YC("workspaces/{workspaceid}");
-                returnArray[2] = new RestRequest.YC("folders/{folderid}", "reports");
-                returnArray[3] = new RestRequest.YC("reports", "data");
+                returnArray = new RestRequest.PathMapEntry[4];
+                returnArray[0] = new RestRequest.PathMapEntry("reports/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("workspaces/{workspaceid}");
+                returnArray[2] = new RestRequest.PathMapEntry("folders/{folderid}", "reports");
+                returnArray[3] = new RestRequest.PathMapEntry("reports", "data");
             }
             else if (WK.hf(tableName, "info_workspaces"))
             {
-                returnArray = new RestRequest.YC[2];
-                returnArray[0] = new RestRequest.YC("workspaces/{id}");
-                returnArray[1] = new RestRequest.YC("workspaces");
+                returnArray = new RestRequest.PathMapEntry[2];
+                returnArray[0] = new RestRequest.PathMapEntry("workspaces/{id}");
+                returnArray[1] = new RestRequest.PathMapEntry("workspaces");
             }
             else if (WK.hf(tableName, "info_templates"))
             {
-                returnArray = new RestRequest.YC[4];
-                returnArray[0] = new RestRequest.YC("workspaces/{workspaceid}", "templates");
-                returnArray[1] = new RestRequest.YC("folders/{folderid}", "templates");
-                returnArray[2] = new RestRequest.YC("templates/{templatetype}", "data");
-                returnArray[3] = new RestRequest.YC("templates", "data");
+                returnArray = new RestRequest.PathMapEntry[4];
+                returnArray[0] = new RestRequest.PathMapEntry("workspaces/{workspaceid}", "templates");
+                returnArray[1] = new RestRequest.PathMapEntry("folders/{folderid}", "templates");
+                returnArray[2] = new RestRequest.PathMapEntry("templates/{templatetype}", "data");
+                returnArray[3] = new RestRequest.PathMapEntry("templates", "data");
             }
             else if (WK.hf(tableName, "info_serverinformation"))
             {
-                returnArray = new RestRequest.YC[1];
-                returnArray[0] = new RestRequest.YC("serverinfo");
+                returnArray = new RestRequest.PathMapEntry[1];
+                returnArray[0] = new RestRequest.PathMapEntry("serverinfo");
             }
             else if (WK.hf(tableName, "info_home"))
             {
-                returnArray = new RestRequest.YC[1];
-                returnArray[0] = new RestRequest.YC("home");
+                returnArray = new RestRequest.PathMapEntry[1];
+                returnArray[0] = new RestRequest.PathMapEntry("home");
             }
             else if (WK.hf(tableName, "info_shares"))
             {
-                returnArray = new RestRequest.YC[4];
-                returnArray[0] = new RestRequest.YC("sheets/{sheetid}/shares/{shareid}");
-                returnArray[1] = new RestRequest.YC("workspaces/{workspaceid}/shares/{shareid}");
-                returnArray[2] = new RestRequest.YC("sheets/{sheetid}/shares");
-                returnArray[3] = new RestRequest.YC("workspaces/{workspaceid}/shares");
+                returnArray = new RestRequest.PathMapEntry[4];
+                returnArray[0] = new RestRequest.PathMapEntry("sheets/{sheetid}/shares/{shareid}");
+                returnArray[1] = new RestRequest.PathMapEntry("workspaces/{workspaceid}/shares/{shareid}");
+                returnArray[2] = new RestRequest.PathMapEntry("sheets/{sheetid}/shares");
+                returnArray[3] = new RestRequest.PathMapEntry("workspaces/{workspaceid}/shares");
             }
             else
             {
@@ -665,19 +659,19 @@ namespace bs220P
         #region Attributes
 
         // Used to parse and format DateTime values
-        private VK dateValue = new VK();
+        private DateTimeValue dateValue = new DateTimeValue();
 
         // The column metadata
-        private Dt columnMetadata = null;
+        private ColumnDefinitions columnMetadata = null;
 
         // The query portion of the url
         private string query = "";
 
         // Collection of parameterized columns
-        private RtV<RestRequest.Yx> parameterizedColumns = new RtV<RestRequest.Yx>();
+        private RtV<RestRequest.ColumnValue> parameterizedColumns = new RtV<RestRequest.ColumnValue>();
 
         // Collection of columns with values sent as request data
-        private RtV<RestRequest.Yx> requestData = new RtV<RestRequest.Yx>();
+        private RtV<RestRequest.ColumnValue> requestData = new RtV<RestRequest.ColumnValue>();
 
         // The table schema instance that defines this table
         private EvdeFen.Sql.TableInfo tableInfo = null;
@@ -704,14 +698,14 @@ namespace bs220P
 
         #region Inner class
 
-        public sealed class Yx
+        public sealed class ColumnValue
         {
             public EvdeFen.Sql.ColumnInfo H = null;
             public string I = "";
         }
         #endregion
 
-        internal sealed class YC
+        internal sealed class PathMapEntry
         {
             public string B;
             public string P;
@@ -721,7 +715,7 @@ namespace bs220P
             /// c'tor for a plain path
             /// </summary>
             /// <param name="path"></param>
-            public YC(string path)
+            public PathMapEntry(string path)
             {
                 this.B = path;
                 this.P = null;
@@ -732,7 +726,7 @@ namespace bs220P
             /// </summary>
             /// <param name="path"></param>
             /// <param name="objectIdName"></param>
-            public YC(string path, string objectIdName)
+            public PathMapEntry(string path, string objectIdName)
             {
                 this.B = path;
                 this.P = objectIdName;
@@ -744,7 +738,7 @@ namespace bs220P
             /// <param name="path"></param>
             /// <param name="objectIdName"></param>
             /// <param name="primaryKeyName"></param>
-            public YC(string path, string objectIdName, string primaryKeyName)
+            public PathMapEntry(string path, string objectIdName, string primaryKeyName)
             {
                 this.B = path;
                 this.P = objectIdName;

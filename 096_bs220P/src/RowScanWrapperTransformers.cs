@@ -5,7 +5,7 @@ using System;
 using EvdeFen.Sql;
 
 namespace bs220P {
-	internal class KRB : KRY {
+	internal class KRB : RowTransformBase {
 
 		protected internal bool B;
 		protected internal bool N;
@@ -13,18 +13,18 @@ namespace bs220P {
 		    public KRB()  : base(true, true) {
 		    }
 
-			    public override void uN(Css cfg) {
+			    public override void uN(OperationContext cfg) {
 				
 				    N = WK.hB( cfg.Pt( "showemptyrows" ) , 
 			false );
 			    }
 
-			    public override void ui(CUO row) {
+			    public override void ui(Record row) {
 				
 				    // A row counts as empty when it has no keys at all.
 				    this.B = row.PQ().Length == 0;
 			    }
-			    public override void uQ(CUO row) {
+			    public override void uQ(Record row) {
 			    }
 			    public override bool uN() {
 				
@@ -42,7 +42,7 @@ namespace bs220P {
 			    }
 		}
 
-	internal class KRW : KRY {
+	internal class KRW : RowTransformBase {
 		    public KRW()  {
 		    }
 			
@@ -55,7 +55,7 @@ namespace bs220P {
 		    private int rowCount;
 			
 		    internal bool X = true;
-	public override void uN(Css cfg) {
+	public override void uN(OperationContext cfg) {
 		    this.keyAttribute = WK.ha( cfg.Pt( "KeyAttr" ) , 
 			"Id" );
 		    urlParam = cfg.Pt("UrlParam");
@@ -67,17 +67,17 @@ namespace bs220P {
 			X =	! WK.hB( cfg.Pt("isSingleRow"), false );
 	}
 
-	public override void ui(CUO row) {
+	public override void ui(Record row) {
 		    // The page counts as full once rowCount reaches pageSize. With the default of -1 the
 		    // first row already marks it done.
 		    X = ( rowCount = rowCount + 1 ) >= pageSize;
 	}
 
-	public override void uQ(CUO row) {
+	public override void uQ(Record row) {
 		    this.lastKey= row.Pi(this.keyAttribute);
 	}
 
-	public override void ur(Css cfg) {
+	public override void ur(OperationContext cfg) {
 		    
 		    String orig = cfg.Pt("url");
 		
@@ -104,9 +104,9 @@ namespace bs220P {
 		}
 	}
 
-	internal class KRt : KRY {
+	internal class KRt : RowTransformBase {
 		 
-		    public override void uN(Css cfg) {
+		    public override void uN(OperationContext cfg) {
 		        EvdeFen.Sql.ColumnInfo column;
 				String columnName;
 				EvdeFen.Sql.ColumnInfo[] columns = IM.p(cfg, cfg.Pt("query:table")).k();
@@ -124,11 +124,11 @@ namespace bs220P {
 		    }
 
 		    private Cgn<string> Y = new Cgn<string>();
-		    public override void uQ(CUO row) {
+		    public override void uQ(Record row) {
 				string name;
 				string value;
 				long number;
-				VK converted;
+				DateTimeValue converted;
 				System.Collections.IEnumerator enumerator = Y.GetEnumerator();
 				try {
 					while ( enumerator.MoveNext() ) {
@@ -139,7 +139,7 @@ namespace bs220P {
 						// A non-empty value that is not a whole number makes long.Parse throw and
 						// stops the whole row.
 						number = long.Parse( value );
-						converted = VK.H( number , true );
+						converted = DateTimeValue.H( number , true );
 						value = converted.ToString();
 					}
 					row.tP( name, value );
@@ -152,17 +152,17 @@ namespace bs220P {
 
 	}
 
-	internal class KRs : KRY {
+	internal class KRs : RowTransformBase {
 		 
-		    protected internal Dt s;
+		    protected internal ColumnDefinitions s;
 		    protected internal string O;
 		
-		    public override void uN( Css cfg ) {
+		    public override void uN( OperationContext cfg ) {
 		        this.O = cfg.Pt("transform:tableName");
 		        this.s = IM.B( (EvdeFen.Sql.IDataConnection) (SmartsheetDataConnection) cfg.PJ( "connection" ), this.O );
 		    }
 
-		    public override void uQ( CUO row ) {
+		    public override void uQ( Record row ) {
 		        IM.p( (CxL) (object) row.PS() , this.s, "other:internalname" );
 				// S marks that at least one row was mapped. Unless alwaysDone is set, the step
 				// reports done only until the first row has been mapped.

@@ -38,7 +38,7 @@ namespace bs220P {
         private EvdeFen.Sql.TableInfo tableInfo = null;
         private bs220P.CxL columns = new CxL();
         private bs220P.CxL columnsById = new CxL();
-        private RtV<Caz> rsdFields = new RtV<Caz>();
+        private RtV<TableDefinitionField> rsdFields = new RtV<TableDefinitionField>();
         private SmartsheetOperationBase.YN objectType = YN.Template;
         private bool useSimpleNames = false;
         private bool rowScan = false;
@@ -50,7 +50,7 @@ namespace bs220P {
         private string tableName;
         private bool header;
 
-        public void GF(Css a) {
+        public void GF(OperationContext a) {
             I(a);
             catalogName = dcw.GetCatalogName();
             schemaName = dcw.GetSchemaName();
@@ -80,7 +80,7 @@ namespace bs220P {
                 // records and sheetEmpty stays true.
                 m.tP("jsonpath", "/json/columns" + (rowScan ? ";/json/rows/cells" : ""));
                 m.tP("requesttype", "GET");
-                a.et(new KKC(), m, this);
+                a.et(new ApiCallOperation(), m, this);
 
                 // Must follow the request, since the columns are collected through Gh callbacks
                 // during a.et.
@@ -105,18 +105,18 @@ namespace bs220P {
             // swallowed, so the table ends up with no columns.
             if (!WK.hq(text))
                 try {
-                    OY oz = new OY(dcw, null);
-                    RtV<CUO> items = oz.O(oz.x(text));
-                    CxB<CUO> ccxb = items.f();
+                    TableDefinitionReader oz = new TableDefinitionReader(dcw, null);
+                    RtV<Record> items = oz.O(oz.x(text));
+                    CxB<Record> ccxb = items.f();
                     try {
                         while (ccxb.MoveNext()) {
-                            CUO cUO = ccxb.get_Current();
+                            Record cUO = ccxb.get_Current();
                             //Only return the columns.
                             string eN3 = cUO.Pi("info:type");
                             // Only "data" and "input" entries become columns; other entries in the
                             // definition are skipped.
                             if (eN3 != null && (Cxg.V(eN3, "data") || Cxg.V(eN3, "input"))) {
-                                Caz yJx = new Caz(cUO.Pi("info:name"), tableName, schemaName, catalogName);
+                                TableDefinitionField yJx = new TableDefinitionField(cUO.Pi("info:name"), tableName, schemaName, catalogName);
                                 j(cUO, yJx);
                                 rsdFields.Add(yJx);
                             }
@@ -130,12 +130,12 @@ namespace bs220P {
         }
 
         /**
-		 * Sets the columns in RsdField from the CUO based off the field's meta data
+		 * Sets the columns in RsdField from the Record based off the field's meta data
 		 *
 		 * @param b containing meta data
 		 * @param c object being populated with the information
 		 */
-        public virtual void j(CUO b, Caz c) {
+        public virtual void j(Record b, TableDefinitionField c) {
             c.p = WK.hB(b.Pi("info:iskey"), false);
             c.L = WK.ha(b.Pi("info:datatype"), "string");
             c.t = WK.ha(b.Pi("info:description"), "");
@@ -166,11 +166,11 @@ namespace bs220P {
 		 */
 
         public virtual void W() {
-            RtV<Caz> ccs = rsdFields;
-            CxB<Caz> ccxb = ccs.f();
+            RtV<TableDefinitionField> ccs = rsdFields;
+            CxB<TableDefinitionField> ccxb = ccs.f();
             try {
                 while (ccxb.MoveNext()) {
-                    Caz yJx = ccxb.get_Current();
+                    TableDefinitionField yJx = ccxb.get_Current();
                     // Fields with no table, schema or catalog of their own take the current one.
                     if (!WK.hq(yJx.B())) {
                         yJx.Y(tableName);
@@ -222,7 +222,7 @@ namespace bs220P {
 
         }
 
-        public void Gh(CUO cUO) {
+        public void Gh(Record cUO) {
             string eN = cUO.Pi("json:repeatelementname");
             if (WK.hf(eN, "columns")) {
                 // Sheets identify columns by "id" and reports by "virtualId"; AddCellValue reads
@@ -272,7 +272,7 @@ namespace bs220P {
             }
         }
 
-        private void AddCellValue(CUO a, SmartsheetOperationBase.YN b) {
+        private void AddCellValue(Record a, SmartsheetOperationBase.YN b) {
             string columnIdName = (b == YN.Sheet) ? a.Pi("columnId") : a.Pi("virtualColumnId");
             // With hideformattingcharacters set the raw value is used; otherwise the display
             // value, falling back to the raw value when the display value is empty.
@@ -391,7 +391,7 @@ namespace bs220P {
 
         internal RtV<string> ddm = new RtV<string>();
 
-        public void GF(Css a) {
+        public void GF(OperationContext a) {
             I(a);
             catalogName = dcw.GetCatalogName();
             schemaName = dcw.GetSchemaName();
@@ -401,7 +401,7 @@ namespace bs220P {
             m.tP("useJsonHomeParser", "true");
             m.tP("url", ddb + "home");
             useSimpleNames = WK.hB(dcw.GetConnectionProperty("UseSimpleNames"), false);
-            a.et(new KKC(), m, this);
+            a.et(new ApiCallOperation(), m, this);
 
             AddFoldersTable();
             AddTemplatesTable();
@@ -442,7 +442,7 @@ namespace bs220P {
         /**
 		 * Creates the RTDs for reach home object top level Sheets to show in the table list.
 		 */
-        public void Gh(CUO cUO) {
+        public void Gh(Record cUO) {
 
             // Each home record is matched in order: sheet, report, template, then folder. A record
             // counts as a folder only if both a folder id and a workspace id are present.

@@ -428,8 +428,7 @@ namespace bs220P {
     /// looks up the script text in order to answer.
     /// </summary>
     public bool I(string name) {
-      bool found = this.C(name) != null;
-      return found;
+      return this.C(name) != null;
     }
     /// <summary>
     /// Returns every key of this instance's table, in the order the enumerator yields them. An

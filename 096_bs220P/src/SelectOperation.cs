@@ -10,13 +10,13 @@ namespace bs220P
     {
         #region Structures
         
-        public sealed class Yp
+        public sealed class CriteriaValue
         {
             public string B;
 		
             public string P;
 
-            public Yp(string name, string value)
+            public CriteriaValue(string name, string value)
             {
                 this.B = name;
             
@@ -27,7 +27,7 @@ namespace bs220P
         #endregion
         
         #region Private Fields
-        private Cgn<Yp> criteriaValues = new Cgn<Yp>();
+        private Cgn<CriteriaValue> criteriaValues = new Cgn<CriteriaValue>();
         private YN objectKind = YN.B;
         private CxL columnIds = new CxL();
         private int rowCount = 0;
@@ -55,14 +55,14 @@ namespace bs220P
 
         #region SelectOperation Methods
 
-        public void GF(Css statement)
+        public void GF(OperationContext statement)
         {
             this.I(statement);
             this.a(statement);
             // Views cannot be created or altered against this provider.
             if (this.dda.GetStatementType() == StatementType.CREATEVIEW || this.dda.GetStatementType() == StatementType.ALTERVIEW)
             {
-                throw new VR("500", "Only Tables can be used as DDL targets.");
+                throw new ProviderException("500", "Only Tables can be used as DDL targets.");
             }
             this.url = this.ddb;
             this.pageSize = WK.hP(this.m.Pi("PageSize"), 500);
@@ -146,7 +146,7 @@ namespace bs220P
                     string criteriaValue;
                     bool isPathParameter;
                     ColumnInfo column;
-                    Yp criteria;
+                    CriteriaValue criteria;
                     column = tableColumns[index];
                     aggregatePath = column.GetExtraInfo("other:aggregatexpath");
                     outputName = column.GetExtraInfo("other:outputname");
@@ -163,7 +163,7 @@ namespace bs220P
                     }
                     else if (WK.hq(criteriaValue) == false && isPathParameter && WK.z("/" + this.dcy.n() + "/", "/" + criteriaValue + "/", true))
                     {
-                        criteria = new Yp(columnName, criteriaValue);
+                        criteria = new CriteriaValue(columnName, criteriaValue);
                         this.criteriaValues.Add(criteria);
                     }
                 }
@@ -212,7 +212,7 @@ namespace bs220P
             this.m.tP("url", this.url);
             this.m.tP("requesttype", "GET");
             this.m.tP("isinfo", (("" + WK.q(table.GetTableName(), "Info_", true))));
-            this.dcx.et(((eD)(new KKC())), this.m, ((hD)(this)));
+            this.dcx.et(((eD)(new ApiCallOperation())), this.m, ((hD)(this)));
         }
 
         private void ResumePaging(string[] next)
@@ -287,7 +287,7 @@ namespace bs220P
             }
         }
 
-        public void Gh(CUO row)
+        public void Gh(Record row)
         {
             System.Collections.Hashtable values = row.PS();
             System.Collections.ArrayList items = row.Pd();
@@ -307,7 +307,7 @@ namespace bs220P
             {
                 // Path-parameter criteria are not in the response, so their WHERE values are
                 // copied back onto every row.
-                foreach (Yp criteria in this.criteriaValues)
+                foreach (CriteriaValue criteria in this.criteriaValues)
                 {
                     row.tP(criteria.B, criteria.P);
                 }
@@ -364,7 +364,7 @@ namespace bs220P
             this.dcx.PK();
         }
 
-        private void MapCells(CUO row, System.Collections.Hashtable values, System.Collections.ArrayList items)
+        private void MapCells(Record row, System.Collections.Hashtable values, System.Collections.ArrayList items)
         {
             // The cell-to-column map is built from the first row only and reused for later rows,
             // on the assumption that every row lists its cells in the same order.
@@ -425,7 +425,7 @@ namespace bs220P
             }
         }
 
-        private void UpdatePaging(CUO row)
+        private void UpdatePaging(Record row)
         {
             this.rowCount++;
             // Only the row that fills a page gets a next-page token, and only while rows remain
@@ -446,7 +446,7 @@ namespace bs220P
             }
         }
 
-        private void SetAttachmentParent(CUO row)
+        private void SetAttachmentParent(Record row)
         {
             // Parent column indexes are looked up on the first row and cached.
             if (((this.parentTypeIndex != -1) && (this.parentIdIndex != -1)) == false)
@@ -471,7 +471,7 @@ namespace bs220P
             }
         }
 
-        private bool MapHomeObject(CUO row)
+        private bool MapHomeObject(Record row)
         {
             // In home mode a row is kept only if it carries the object of the requested kind;
             // other rows return false and are not emitted.
@@ -515,8 +515,7 @@ namespace bs220P
 
         public String GQ()
         {
-            string result = null;
-            return result;
+            return null;
         }
     }
     #endregion

@@ -21,13 +21,13 @@ namespace bs220P
                 return type.GetConstructor(new Type[0]).Invoke(new object[0]);
             }
             catch (Exception e) {
-                throw new VR("500", WK.sO(e));
+                throw new ProviderException("500", WK.sO(e));
             }
         }
 
-        public static void x(Css dataReader, EvdeFen.Sql.ColumnInfo column)
+        public static void x(OperationContext dataReader, EvdeFen.Sql.ColumnInfo column)
         {
-            CUO row = dataReader.PJ();
+            Record row = dataReader.PJ();
             row.tP("@isschema", "true");
             // Catalog and schema are only written when non-empty, so rows for columns without them
             // omit those keys entirely.
@@ -66,7 +66,7 @@ namespace bs220P
         /// Clears the target before copying so no stale values survive, then copies every value of
         /// every name at its original index.
         /// </summary>
-        public static void O(CUO source, CUO target)
+        public static void O(Record source, Record target)
         {
             target.PS(null);
             target.PZ(source.Pr());
@@ -78,19 +78,19 @@ namespace bs220P
                 }
             }
         }
-        private static VK helper = new VK();
+        private static DateTimeValue helper = new DateTimeValue();
         public static bool g = false;
     }
 	internal class KYL : eD
     {
-		protected internal KRD u;
+		protected internal OAuthExchangeSettings u;
 		/// <summary>
 		/// Runs the token exchange and stores the resulting access token, refresh token and expiry
 		/// on the reader.
 		/// </summary>
-		public void GF(Css reader)
+		public void GF(OperationContext reader)
         {
-			u = KRD.nt(reader);
+			u = OAuthExchangeSettings.nt(reader);
 			// Scope is only added when supplied, leaving the token's default scope otherwise.
 			if (WK.hq(reader.Pt("scope")) == false)
             {
@@ -104,14 +104,14 @@ namespace bs220P
 				// empty mode uses mode 1.
 				if (WK.hq(authMode) == false && WK.hf(authMode, "WEB") == true)
                 {
-					KRx.R(u, reader, true, 0);
+					OAuthFlow.R(u, reader, true, 0);
 				}
 				else
                 {
-					KRx.R(u, reader, true, 1);
+					OAuthFlow.R(u, reader, true, 1);
 				}
 			}
-			catch (VR ex)
+			catch (ProviderException ex)
             {
 				string errorParameter = WK.ha(reader.Pt("errorDescriptionParameterName"), "error");
 				string error = (string)u.Ey().B("error");
@@ -149,11 +149,11 @@ namespace bs220P
 		/// <summary>
 		/// Hook that runs before the exchange so subclasses can adjust the token request.
 		/// </summary>
-		public virtual void B(Css css, KRD kRD)
+		public virtual void B(OperationContext css, OAuthExchangeSettings kRD)
         {
         }
 
-		public virtual void O(Css reader, KRD kRD)
+		public virtual void O(OperationContext reader, OAuthExchangeSettings kRD)
         {
 			reader.Xh("OAuthAccessToken", kRD.a());
 			reader.Xh("OAuthRefreshToken", kRD.DO());
@@ -163,8 +163,7 @@ namespace bs220P
 
 		public string GQ()
         {
-			string result = "";
-			return result;
+			return "";
 		}
 	}
 }

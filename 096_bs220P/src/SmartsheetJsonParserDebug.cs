@@ -6,14 +6,14 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYt : CzM
+	internal class KYt : ReaderOperationBase
     {
-		public Ks x;
+		public JsonEventParser x;
 		public KYt()
         {
 		}
 
-		public KYt(Css r) : base(r)
+		public KYt(OperationContext r) : base(r)
         {
 		}
 
@@ -28,20 +28,20 @@ namespace bs220P
 			((Kt)x).q(v);
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			this.Y(r);
-			// The parser is chosen only on first use: Ks when czt is empty, otherwise KU, which
+			// The parser is chosen only on first use: JsonEventParser when czt is empty, otherwise AggregateJsonParser, which
 			// also receives czt.
 			if (x == null)
             {
 				if (czt.H() == 0)
                 {
-					x = new Ks(r);
+					x = new JsonEventParser(r);
 				}
 				else
                 {
-					x = new KU(r);
+					x = new AggregateJsonParser(r);
 				}
 			}
 			czu.I((System.Collections.Generic.ICollection<string>)l);
@@ -53,8 +53,8 @@ namespace bs220P
 
 		public override void uv(object map)
         {
-			if (map != null && map is Cn) {
-				x.s((Cn)map);
+			if (map != null && map is IRowHandler) {
+				x.s((IRowHandler)map);
 			}
 		}
 
@@ -79,13 +79,12 @@ namespace bs220P
 
 		public override string uv()
         {
-			string result = x.w();
-			return result;
+			return x.w();
 		}
 	}
 	internal class KYs : KYt
     {
-		public KYs(Css r) : base(r)
+		public KYs(OperationContext r) : base(r)
         {
 		}
 
@@ -93,7 +92,7 @@ namespace bs220P
 		/// Assigning x before the base call means the base keeps this KQ instead of choosing its
 		/// own.
 		/// </summary>
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			x = new KQ(r);
 			base.uK(r);
@@ -108,14 +107,14 @@ namespace bs220P
 	}
 	internal class KYf : KYt
     {
-		public KYf(Css r) : base(r)
+		public KYf(OperationContext r) : base(r)
         {
 		}
 
 		/// <summary>
 		/// Same pattern with Kf: set x first so the base does not replace it.
 		/// </summary>
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			x = new Kf(r);
 			base.uK(r);

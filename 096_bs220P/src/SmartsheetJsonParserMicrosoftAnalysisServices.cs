@@ -6,7 +6,7 @@ using System.Transactions;
 
 namespace bs220P
 {
-    internal class KYM : CzM
+    internal class KYM : ReaderOperationBase
     {
 		public LV C;
 		public KYM()
@@ -23,7 +23,7 @@ namespace bs220P
 			this.C.B(v);
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			this.Y(r);
 			czu.I((System.Collections.Generic.ICollection<string>)l);
@@ -35,8 +35,8 @@ namespace bs220P
 
 		public override void uv(object map)
         {
-			if (map != null && map is Cn) {
-				this.C.a((Cn)map);
+			if (map != null && map is IRowHandler) {
+				this.C.a((IRowHandler)map);
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace bs220P
 		/// <summary>
 		/// Lt is installed before the base runs, and the base only creates LV when C is still null.
 		/// </summary>
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			if (this.C == null)
             {
@@ -93,7 +93,7 @@ namespace bs220P
         {
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 			if (this.C == null)
             {

@@ -24,13 +24,13 @@ namespace bs220P
 
 		public Rzh<string, string> dcv = new Rzh<string, string>();
 
-		protected internal BK dcz = null;
+		protected internal TypeScanner dcz = null;
 
-		protected internal CUO m = null;
+		protected internal Record m = null;
 
 		protected internal SmartsheetDataConnection dcw = null;
 
-		protected internal Css dcx = null;
+		protected internal OperationContext dcx = null;
 
 		protected internal RestRequest dcy = null;
 
@@ -93,7 +93,7 @@ namespace bs220P
 			return result;
 		}
 
-		protected internal void I(Css context)
+		protected internal void I(OperationContext context)
 		{
 			this.dcx = context;
 			this.m = context.Ph();
@@ -101,24 +101,24 @@ namespace bs220P
 			// the error rules are read from them.
 			WK.yw(context.PP(), this.m, false);
 			this.dcw = (SmartsheetDataConnection) context.PJ("connection");
-			KCt.n(context, this.m, this.dcw);
+			ConnectionSettingsCopier.n(context, this.m, this.dcw);
 			this.ddb = this.m.Pi("baseurl");
 			WK.L(this.m, SmartsheetOperationBase.L, SmartsheetOperationBase.q, SmartsheetOperationBase.u, SmartsheetOperationBase.o, "EQUALS", SmartsheetOperationBase.dcs, SmartsheetOperationBase.dct, "json");
-			BL options = new BL();
+			TypeScanSettings options = new TypeScanSettings();
 			if (!WK.hq(this.m.Pi("PreferredDateFormats")))
 			{
 				// PreferredDateFormats is a semicolon-separated list.
 				options.o = WK.jP(this.m.Pi("PreferredDateFormats"), ";");
 			}
-			this.dcz = new BK(options);
+			this.dcz = new TypeScanner(options);
 		}
 
-		protected internal void a(Css context)
+		protected internal void a(OperationContext context)
 		{
 			this.n(context);
 			this.ddd = this.dda.GetStatement().GetTableName();
 			this.dcy = new RestRequest();
-			Dt definition = IM.B((EvdeFen.Sql.IDataConnection) this.dcw, this.ddd);
+			ColumnDefinitions definition = IM.B((EvdeFen.Sql.IDataConnection) this.dcw, this.ddd);
 			// Only the first definition entry's isSheetEmpty flag is read; a null first entry
 			// counts as a sheet that is not empty.
 			this.l = !(definition.k()[0] == null) && WK.hB(definition.k()[0].GetExtraInfo("other:isSheetEmpty"), false);
@@ -138,12 +138,12 @@ namespace bs220P
 			}
 		}
 
-		protected internal void n(Css context)
+		protected internal void n(OperationContext context)
 		{
 			this.dda = (EvdeFen.Sql.SqlParser) context.PJ("query");
 			if (this.dda == null)
 			{
-				throw KKf.g("500", "The SQL statement must not be empty.");
+				throw DriverMessageSource.g("500", "The SQL statement must not be empty.");
 			}
 		}
 
@@ -172,14 +172,14 @@ namespace bs220P
 				}
 				catch (Exception ex)
 				{
-					// Any failure while building rows is wrapped as a VR with code 500 that keeps
+					// Any failure while building rows is wrapped as a ProviderException with code 500 that keeps
 					// the original message.
-					throw new VR("500", "Operation failed. " + WK.sO(ex));
+					throw new ProviderException("500", "Operation failed. " + WK.sO(ex));
 				}
 			}
 			else
 			{
-				KI body = this.ddf ? j(this.dcy.j()) : C(action, this.dcy.j());
+				JsonBodyWriter body = this.ddf ? j(this.dcy.j()) : C(action, this.dcy.j());
 				result = body.ToString();
 			}
 			return result;
@@ -187,7 +187,7 @@ namespace bs220P
 
 		public string Y(string table, string action)
 		{
-			KI body = new KI();
+			JsonBodyWriter body = new JsonBodyWriter();
 			this.dde = this.dcw.eu();
 			// For an insert into an empty sheet, the source rows are read once first to seed the
 			// column values in dcz before the body is built.
@@ -213,8 +213,7 @@ namespace bs220P
 				this.U(body, rows, mapping, index);
 				index += 1;
 			}
-			string result = body.ToString();
-			return result;
+			return body.ToString();
 		}
 
 		private void V(string table)
@@ -232,13 +231,13 @@ namespace bs220P
 			}
 		}
 
-		public KI j(RtV<RestRequest.Yx> values)
+		public JsonBodyWriter j(RtV<RestRequest.ColumnValue> values)
 		{
-			KI body = new KI();
+			JsonBodyWriter body = new JsonBodyWriter();
 			int index = 0;
 			while (index < values.th())
 			{
-				RestRequest.Yx item = values.XP(index);
+				RestRequest.ColumnValue item = values.XP(index);
 				string value = this.s(item.I, item.H.GetDataType());
 				string path = item.H.GetExtraInfo("OTHER:INSERTXPATH");
 				if (!WK.hq(path))
@@ -257,7 +256,7 @@ namespace bs220P
 			// normalized to true or false, with anything not recognized becoming false.
 			if (!WK.hq(value) && dataType == 5)
 			{
-				value = VK.x(value, false, true).Fh("yyyy-MM-dd'T'HH:mm:ssZ");
+				value = DateTimeValue.x(value, false, true).Fh("yyyy-MM-dd'T'HH:mm:ssZ");
 			}
 			else
 			{
@@ -342,8 +341,7 @@ namespace bs220P
 				text.JP(key).JP(":").JP(value);
 				index++;
 			}
-			string result = text.ToString();
-			return result;
+			return text.ToString();
 		}
 
 		/// <summary>
@@ -383,8 +381,7 @@ namespace bs220P
 				text.JP(key).JP(":").JP(WK.ha(values[0], "")).JP(":").JP(WK.ha(values[1], ""));
 				index++;
 			}
-			string result = text.ToString();
-			return result;
+			return text.ToString();
 		}
 	}
 }

@@ -12,61 +12,58 @@ namespace bs220P
 	/// Base for row transforms; the constructor flags back ui() and uQ() unless a subclass
 	/// overrides them.
 	/// </summary>
-	internal abstract class KRY : KYz
+	internal abstract class RowTransformBase : KYz
     {
 		private bool firstFlag;
 
 		private bool secondFlag;
-		public KRY() : this(false, false)
+		public RowTransformBase() : this(false, false)
         {
 		}
 
-		public KRY(bool b, bool c)
+		public RowTransformBase(bool b, bool c)
         {
 			this.firstFlag = b;
 			this.secondFlag = c;
 		}
 
-		public virtual void ur(Css reader)
+		public virtual void ur(OperationContext reader)
         {
 		}
 
-		public virtual void uN(Css reader)
+		public virtual void uN(OperationContext reader)
         {
 		}
 
-		public abstract void uQ(CUO row);
+		public abstract void uQ(Record row);
 
-		public virtual void ui(CUO row)
+		public virtual void ui(Record row)
         {
 		}
 
 		public virtual bool uN()
         {
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public virtual bool ui()
         {
-			bool result = this.firstFlag;
-			return result;
+			return this.firstFlag;
 		}
 
 		public virtual bool uQ()
         {
-			bool result = this.secondFlag;
-			return result;
+			return this.secondFlag;
 		}
 	}
 
-	internal class KRR : KRY
+	internal class KRR : RowTransformBase
     {
         private CxL columns;
         private bool initialized;
         private EvdeFen.Sql.SqlParser parser;
-        private Dt table = new Dt();
-        public override void uN(Css reader)
+        private ColumnDefinitions table = new ColumnDefinitions();
+        public override void uN(OperationContext reader)
         {
 			string tableName = reader.Pt("transform:tableName");
 			this.parser = (EvdeFen.Sql.SqlParser)reader.PJ("query");
@@ -79,7 +76,7 @@ namespace bs220P
 		/// The column mapping is built from the first row only, on the assumption that every later
 		/// row shares its layout.
 		/// </summary>
-		public override void uQ(CUO row)
+		public override void uQ(Record row)
         {
 			if (this.initialized == false)
             {
@@ -90,7 +87,7 @@ namespace bs220P
 		}
 	}
 
-	internal class KRC : KRY
+	internal class KRC : RowTransformBase
     {
 		protected internal bool u;
 		private bool hasHeader;
@@ -100,7 +97,7 @@ namespace bs220P
 		private CxL nameCounts;
 		private bool respectCase;
 
-		public override void uN(Css reader)
+		public override void uN(OperationContext reader)
         {
 			this.hasHeader = WK.hB(reader.Pt("header"), false);
 			this.pushDummy = WK.hB(reader.Pt("transform:pushdummy"), false);
@@ -114,7 +111,7 @@ namespace bs220P
 		/// The first row defines the columns; "rows@next" always takes index 0, so data columns
 		/// start at 1.
 		/// </summary>
-		public override void uQ(CUO row)
+		public override void uQ(Record row)
         {
 			if (this.columns.H() == 0)
             {
@@ -198,8 +195,7 @@ namespace bs220P
 
 		protected internal virtual string W(int i)
         {
-			string result = null;
-			return result;
+			return null;
 		}
 
 		/// <summary>
@@ -231,39 +227,34 @@ namespace bs220P
 
 		private string Numbered(string name, int count)
         {
-			string result = name + count;
-			return result;
+			return name + count;
 		}
 
 		protected internal virtual string R(int i)
         {
-			string result = "";
-			return result;
+			return "";
 		}
 
 		public override bool uN()
         {
-			bool result = this.hasHeader;
-			return result;
+			return this.hasHeader;
 		}
 
 		public override bool uQ()
         {
-			bool result = this.firstRow;
-			return result;
+			return this.firstRow;
 		}
 
 		public override bool ui()
         {
-			bool result = this.firstRow;
-			return result;
+			return this.firstRow;
 		}
 
 		/// <summary>
 		/// Pushes one row of "a" per column, rows@next included, so consumers see the column count
 		/// before any data.
 		/// </summary>
-		public override void ur(Css reader)
+		public override void ur(OperationContext reader)
         {
 			if (this.pushDummy == true)
             {
@@ -277,12 +268,12 @@ namespace bs220P
 		}
 	}
 
-	internal class KRK : KRY
+	internal class KRK : RowTransformBase
     {
 		private RtV<string> currencyColumns = new RtV<string>();
 		private string tableName;
 
-		public override void uN(Css reader)
+		public override void uN(OperationContext reader)
         {
 			this.tableName = reader.Pt("tablename");
 			EvdeFen.Sql.ColumnInfo[] array = IM.V(reader, this.tableName);
@@ -296,7 +287,7 @@ namespace bs220P
 			}
 		}
 
-		public override void uQ(CUO row)
+		public override void uQ(Record row)
         {
 			CxB<string> u = this.currencyColumns.f();
 			try
@@ -320,10 +311,10 @@ namespace bs220P
 		}
 	}
 
-	internal class KRL : KRY
+	internal class KRL : RowTransformBase
     {
 		private RtV<string> percentColumns = new RtV<string>();
-		public override void uN(Css reader)
+		public override void uN(OperationContext reader)
         {
 			EvdeFen.Sql.ColumnInfo[] array = IM.V(reader, reader.Pt("tablename"));
 			for (int i = 0; i < array.Length; i++)
@@ -337,7 +328,7 @@ namespace bs220P
 			}
 		}
 
-		public override void uQ(CUO row)
+		public override void uQ(Record row)
         {
 			CxB<string> u = this.percentColumns.f();
 			try

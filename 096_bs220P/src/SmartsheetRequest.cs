@@ -11,20 +11,19 @@ namespace bs220P
     /// </summary>
     class TestConnectionOperation : SmartsheetOperationBase, eD
     {
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             I(httpRequest);
             m.tP("requesttype", "GET");
             m.tP("url", ddb + "sheets");
             m.tP("jsonPath", "");
 
-            httpRequest.XN(new KKC(), m);
+            httpRequest.XN(new ApiCallOperation(), m);
         }
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion
@@ -38,9 +37,9 @@ namespace bs220P
     class UpdateOperation : SmartsheetOperationBase, eD, hD
     {
         internal bool u = false;
-        internal Cgn<CUO> W = new Cgn<CUO>();
+        internal Cgn<Record> W = new Cgn<Record>();
 
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             I(httpRequest);
             a(httpRequest);
@@ -55,7 +54,7 @@ namespace bs220P
             m.tP("postdata", this.I(u, "update"));
 
 
-            dcx.et(new KKC(), m, this);
+            dcx.et(new ApiCallOperation(), m, this);
 
             if (u)
             {
@@ -69,8 +68,7 @@ namespace bs220P
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
 
         }
 
@@ -79,7 +77,7 @@ namespace bs220P
         /// adds metadata (affectedRows, success) to the rows provided.
         /// </summary>
         /// <param name="row">The row to use as a container of the other values</param>
-        public void Gh(CUO row)
+        public void Gh(Record row)
         {
             R = "id";
             v = row.Pi("id");
@@ -102,9 +100,9 @@ namespace bs220P
     class CopyRowsToAnotherSheetOperation : eD
     {
 
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
-            CUO curParams = httpRequest.PP();
+            Record curParams = httpRequest.PP();
             string sourceSheetId = curParams.Pi("SheetId");
             string destinationSheetId = curParams.Pi("DestinationSheetId");
             string rowIdsFilePath = curParams.Pi("RowIdsFilePath");
@@ -126,31 +124,31 @@ namespace bs220P
 
             if (WK.hq(sourceSheetId) || rowIds == null || WK.hq(destinationSheetId))
             {
-                throw new VR("500", "You must specify all three (SheetId, RowIds or RowIdsFilePath, DestinationSheetId) parameters!");
+                throw new ProviderException("500", "You must specify all three (SheetId, RowIds or RowIdsFilePath, DestinationSheetId) parameters!");
             }
 
             // Should be a JSON string
             string result = null;
 
-            Cg http = new Cg(curParams);
-            RO writer = new RO(http);
+            RequestSettings http = new RequestSettings(curParams);
+            HttpExchange writer = new HttpExchange(http);
             http.q("Bearer " + curParams.Pi("accesstoken"));
             http.Rp("application/json");
 
             // Append all relevant params at the end
-            RtV<WR> allParams = new RtV<WR>();
-            allParams.Add(new WR("sheetId", sourceSheetId));
+            RtV<RequestParameter> allParams = new RtV<RequestParameter>();
+            allParams.Add(new RequestParameter("sheetId", sourceSheetId));
             if (!WK.hq(include))
             {
-                allParams.Add(new WR("include", include));
+                allParams.Add(new RequestParameter("include", include));
             }
             if (WK.hf("true", ignoreRowsNotFound))
             {
-                allParams.Add(new WR("ignoreRowsNotFound", ignoreRowsNotFound));
+                allParams.Add(new RequestParameter("ignoreRowsNotFound", ignoreRowsNotFound));
             }
             string url = IM.qq(allParams, "https://api.smartsheet.com/2.0/sheets/{sheetId}/rows/copy") + IM.qq(allParams);
 
-            KI jsonBody = new KI();
+            JsonBodyWriter jsonBody = new JsonBodyWriter();
             int curParam = 0;
             int affected = 0;
             for (int f = 0; f < rowIds.Length; f++)
@@ -174,12 +172,12 @@ namespace bs220P
                         writer.j(jsonBody.ToString());
 
                         // Send it
-                        CU stream = new CU();
+                        ExchangeSender stream = new ExchangeSender();
                         result = stream.q(writer, "POST");
                     }
-                    catch (VR ve)
+                    catch (ProviderException ve)
                     {
-                        throw new VR("500", WK.sO(ve));
+                        throw new ProviderException("500", WK.sO(ve));
                     }
                     finally
                     {
@@ -223,8 +221,7 @@ namespace bs220P
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion
@@ -233,47 +230,47 @@ namespace bs220P
 
     class CopySheetOperation : eD, hD
     {
-        private Css request;
+        private OperationContext request;
 
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             Post(httpRequest, "copy", "SheetId", "DestinationType", "NewName");
         }
 
         // Posts the sheet to sheets/{sheetId}/copy or /move with its destination (a copy with its new name and the
         // include/exclude parameters); DestinationId is required unless the destination is home.
-        internal void Post(Css httpRequest, string action, params string[] required)
+        internal void Post(OperationContext httpRequest, string action, params string[] required)
         {
             request = httpRequest;
-            CUO curParams = httpRequest.Ph();
+            Record curParams = httpRequest.Ph();
             WK.yw(httpRequest.PP(), curParams, false);
             foreach (string name in WK.hf(curParams.Pi("DestinationType"), "home") ? required : required.Concat(new[] { "DestinationId" }))
             {
                 if (WK.hq(curParams.Pi(name)))
                 {
-                    throw KKf.g("500", "{0} should be specified in this SQL statement.", name);
+                    throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", name);
                 }
             }
             bool copy = action == "copy";
 
-            KI body = new KI();
-            body.Y("/json/destinationType", curParams.Pi("DestinationType"), KK.k);
+            JsonBodyWriter body = new JsonBodyWriter();
+            body.Y("/json/destinationType", curParams.Pi("DestinationType"), JsonBodyValueKind.k);
             if (!WK.hq(curParams.Pi("DestinationId")))
             {
-                body.Y("/json/destinationId", curParams.Pi("DestinationId"), KK.M);
+                body.Y("/json/destinationId", curParams.Pi("DestinationId"), JsonBodyValueKind.M);
             }
             if (copy)
             {
-                body.Y("/json/newName", curParams.Pi("NewName"), KK.k);
+                body.Y("/json/newName", curParams.Pi("NewName"), JsonBodyValueKind.k);
             }
 
-            RtV<WR> allParams = new RtV<WR>();
-            allParams.Add(new WR("sheetId", curParams.Pi("SheetId")));
+            RtV<RequestParameter> allParams = new RtV<RequestParameter>();
+            allParams.Add(new RequestParameter("sheetId", curParams.Pi("SheetId")));
             foreach (string name in copy ? new[] { "include", "exclude" } : new string[0])
             {
                 if (!WK.hq(curParams.Pi(name)))
                 {
-                    allParams.Add(new WR(name, curParams.Pi(name)));
+                    allParams.Add(new RequestParameter(name, curParams.Pi(name)));
                 }
             }
             string url = IM.qq(allParams, "https://api.smartsheet.com/2.0/sheets/{sheetId}/" + action) + IM.qq(allParams);
@@ -282,10 +279,10 @@ namespace bs220P
             curParams.tP("jsonpath", "/json/result");
             curParams.tP("postdata", body.ToString());
 
-            httpRequest.et(new KKC(), curParams, this);
+            httpRequest.et(new ApiCallOperation(), curParams, this);
         }
 
-        public void Gh(CUO row)
+        public void Gh(Record row)
         {
             row.tP("Success", "True");
             request.PK();
@@ -293,8 +290,7 @@ namespace bs220P
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion
@@ -303,23 +299,23 @@ namespace bs220P
 
     class CreateSheetOperation : eD, hD
     {
-        private KI body;
-        private Css request;
+        private JsonBodyWriter body;
+        private OperationContext request;
 
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             request = httpRequest;
-            CUO curProps = httpRequest.Ph();
+            Record curProps = httpRequest.Ph();
             WK.yw(httpRequest.PP(), curProps, false);
 
-            body = new KI();
+            body = new JsonBodyWriter();
             // The top-level name of the sheet is required
             string sheetName = curProps.Pi("SheetName");
             if (WK.hq(sheetName))
             {
-                throw KKf.g("500", "{0} should be specified in this SQL statement.", "SheetName");
+                throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", "SheetName");
             }
-            body.Y("/json/name", sheetName, KK.k);
+            body.Y("/json/name", sheetName, JsonBodyValueKind.k);
 
             // Apply each column
             // Name (required), Type (required), PrimaryColumn (optional)
@@ -331,17 +327,17 @@ namespace bs220P
 
                 if (!WK.hq(curName))
                 {
-                    body.Y("/json/columns[" + f + "]/title", curName, KK.k);
+                    body.Y("/json/columns[" + f + "]/title", curName, JsonBodyValueKind.k);
                 }
 
                 if (!WK.hq(curType))
                 {
-                    body.Y("/json/columns[" + f + "]/type", curType, KK.k);
+                    body.Y("/json/columns[" + f + "]/type", curType, JsonBodyValueKind.k);
                 }
 
                 if (curIsPrimary)
                 {
-                    body.Y("/json/columns[" + f + "]/primary", "true", KK.q);
+                    body.Y("/json/columns[" + f + "]/primary", "true", JsonBodyValueKind.q);
                 }
             }
 
@@ -351,10 +347,10 @@ namespace bs220P
             curProps.tP("jsonpath", "/json/result");
             curProps.tP("postdata", body.ToString());
 
-            httpRequest.et(new KKC(), curProps, this);
+            httpRequest.et(new ApiCallOperation(), curProps, this);
         }
 
-        public void Gh(CUO row)
+        public void Gh(Record row)
         {
             row.tP("Success", "True");
             request.PK();
@@ -362,8 +358,7 @@ namespace bs220P
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion
@@ -371,12 +366,12 @@ namespace bs220P
     #region Delete Attachment
     class DeleteAttachmentOperation : eD, hD
     {
-        private Css request;
+        private OperationContext request;
 
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             request = httpRequest;
-            CUO curParams = httpRequest.Ph();
+            Record curParams = httpRequest.Ph();
             WK.yw(httpRequest.PP(), curParams, false);
 
             // Extract both 
@@ -385,12 +380,12 @@ namespace bs220P
 
             if (!(!WK.hq(sheetId)) || !(!WK.hq(attachmentId)))
             {
-                throw new VR("500", "Please specify a sheetId and an attachmentId");
+                throw new ProviderException("500", "Please specify a sheetId and an attachmentId");
             }
 
-            RtV<WR> temp = new RtV<WR>();
-            temp.Add(new WR("sheetId", sheetId));
-            temp.Add(new WR("attachmentId", attachmentId));
+            RtV<RequestParameter> temp = new RtV<RequestParameter>();
+            temp.Add(new RequestParameter("sheetId", sheetId));
+            temp.Add(new RequestParameter("attachmentId", attachmentId));
             string url = IM.qu(temp, "https://api.smartsheet.com/2.0/sheets/{sheetId}/attachments/{attachmentId}/");
 
             curParams.tP("url", url);
@@ -398,10 +393,10 @@ namespace bs220P
             curParams.tP("jsonpath", "/json");
 
             // Execute
-            httpRequest.et(new KKC(), curParams, this);
+            httpRequest.et(new ApiCallOperation(), curParams, this);
         }
 
-        public void Gh(CUO row)
+        public void Gh(Record row)
         {
             row.tP("Success", "True");
             request.PK();
@@ -409,8 +404,7 @@ namespace bs220P
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion
@@ -418,12 +412,12 @@ namespace bs220P
     #region Delete Sheet
     class DeleteSheetOperation : eD, hD
     {
-        private Css request;
+        private OperationContext request;
 
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             request = httpRequest;
-            CUO curParams = httpRequest.Ph();
+            Record curParams = httpRequest.Ph();
             WK.yw(httpRequest.PP(), curParams, false);
 
             string elementId = curParams.Pi("SheetId");
@@ -437,10 +431,10 @@ namespace bs220P
                 curParams.tP("jsonpath", "/json");
 
                 // Execute
-                httpRequest.et(new KKC(), curParams, this);
+                httpRequest.et(new ApiCallOperation(), curParams, this);
             }
         }
-        public void Gh(CUO row)
+        public void Gh(Record row)
         {
             row.tP("Success", "True");
             request.PK();
@@ -448,8 +442,7 @@ namespace bs220P
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion
@@ -464,14 +457,14 @@ namespace bs220P
     /// </summary>
     class DownloadAttachmentOperation : eD
     {
-        public void GF(Css httpRequest)
+        public void GF(OperationContext httpRequest)
         {
             // Retrieve the accessToken
-            CUO curParams = httpRequest.PP();
+            Record curParams = httpRequest.PP();
 
             // Prepare the file download request
-            Cg http = new Cg(curParams);
-            RO writer = new RO(http);
+            RequestSettings http = new RequestSettings(curParams);
+            HttpExchange writer = new HttpExchange(http);
             Cs reader = new Cs();
             http.q("Bearer " + curParams.Pi("accesstoken"));
             http.Rp("application/json");
@@ -490,7 +483,7 @@ namespace bs220P
 
             if (sheetId == null || attachmentId == null)
             {
-                throw new VR("500", "One of the required inputs (SheetId, AttachmentId) is missing.");
+                throw new ProviderException("500", "One of the required inputs (SheetId, AttachmentId) is missing.");
             }
 
             if (!WK.hq(localPathCopy))
@@ -513,7 +506,7 @@ namespace bs220P
             catch (Exception)
             {
                 httpRequest.Xh("Success", "False");
-                throw new VR("500", "Error while downloading file");
+                throw new ProviderException("500", "Error while downloading file");
             }
 
             if (jsonResult.IndexOf("\"url\":") != -1 && jsonResult.IndexOf("\"attachmentType\"") != -1)
@@ -565,7 +558,7 @@ namespace bs220P
                         }
                         catch (IOException e)
                         {
-                            throw new VR("500", WK.sO(e));
+                            throw new ProviderException("500", WK.sO(e));
                         }
                     }
                     else
@@ -590,7 +583,7 @@ namespace bs220P
             }
             else
             {
-                throw new VR("500", "URL to download the file could not be retrieved");
+                throw new ProviderException("500", "URL to download the file could not be retrieved");
             }
         }
 
@@ -601,15 +594,14 @@ namespace bs220P
             string result = index == -1 ? name : name.Substring(index + 1);
             if (result == "." || result == "..")
             {
-                throw new VR("500", "The attachment name [" + name + "] is not a valid file name.");
+                throw new ProviderException("500", "The attachment name [" + name + "] is not a valid file name.");
             }
             return result;
         }
 
         public string GQ()
         {
-            string connError = null;
-            return connError;
+            return null;
         }
     }
     #endregion

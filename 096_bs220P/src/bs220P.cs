@@ -125,10 +125,10 @@ namespace bs220P
 		/// has been set to null.
 		/// </summary>
 		bool alternate = true;
-		CUI context = null;
+		ScriptRun context = null;
 		string fileName = null;
 
-		public CtI(string file, CUI owner)
+		public CtI(string file, ScriptRun owner)
 		{
 			alternate = false;
 			buffer = new CfL();
@@ -165,7 +165,7 @@ namespace bs220P
 			byte[] bytes = buffer.B();
 			if (!alternate && fileName != null)
 			{
-				CWK service = (CWK)context.yR("file.service");
+				FileService service = (FileService)context.yR("file.service");
 				Ctx output;
 				try
 				{
@@ -173,7 +173,7 @@ namespace bs220P
 					output.n(bytes, 0, bytes.Length);
 					output.Pb();
 				}
-				catch (VR e)
+				catch (ProviderException e)
 				{
 					// Service errors are rethrown as IOException so stream callers see an ordinary
 					// I/O failure.
@@ -199,7 +199,7 @@ namespace bs220P
 	/// </summary>
 	sealed class Ctj : Ctx
 	{
-		CUI context = null;
+		ScriptRun context = null;
 		/// <summary>
 		/// When true, cache write failures are logged and swallowed so the script's response still
 		/// completes; when false they propagate to the caller.
@@ -208,7 +208,7 @@ namespace bs220P
 		Ctx target = null;
 		CtI cache = null;
 
-		public Ctj(Ctx output, CtI cacheStream, CUI owner)
+		public Ctj(Ctx output, CtI cacheStream, ScriptRun owner)
 		{
 			target = output;
 			cache = cacheStream;
@@ -323,7 +323,7 @@ namespace bs220P
 	/// </summary>
 	sealed class CtP : CtB
 	{
-		Csa element;
+		ScriptElement element;
 		string name = null;
 		Ctj cacheWriter = null;
 		string priority = "default";
@@ -343,7 +343,7 @@ namespace bs220P
 
 		internal static CQR v = new CQR("cache", "mirorel:cache", "api:cache", "arc:cache");
 
-		public CtP(Csa source)
+		public CtP(ScriptElement source)
 		{
 			element = source;
 			name = v.I(source);
@@ -356,7 +356,7 @@ namespace bs220P
 			CxY attributes = element.A.H();
 			while (attributes.Jb())
 			{
-				Csh attribute = (Csh)attributes.Jo();
+				ScriptAttribute attribute = (ScriptAttribute)attributes.Jo();
 				string attrName = attribute.q();
 				string attrValue = attribute.s();
 				if (attrName.Equals("duration"))
@@ -432,7 +432,7 @@ namespace bs220P
 			}
 		}
 
-		public void V(CUI context, CgM items)
+		public void V(ScriptRun context, CgM items)
 		{
 			// Runs only when nothing was served from the cache; any failure while doing so is
 			// ignored.
@@ -451,11 +451,11 @@ namespace bs220P
 			}
 		}
 
-		private void PrepareKey(CUI context)
+		private void PrepareKey(ScriptRun context)
 		{
 		}
 
-		public void LS(CUI context)
+		public void LS(ScriptRun context)
 		{
 			// For these page types with a live output stream, cached bytes go straight to that
 			// stream instead of through the buffer.
@@ -473,7 +473,7 @@ namespace bs220P
 			{
 				string file = fileExpr.T(context);
 				cacheFile = CBP.NN(context, file);
-				CWK service = (CWK)context.yR("file.service");
+				FileService service = (FileService)context.yR("file.service");
 				// One-element array used as an out parameter, so the cache file time read during
 				// validation is reused by AcceptCache.
 				long[] modified = new long[1];
@@ -515,7 +515,7 @@ namespace bs220P
 			}
 		}
 
-		private bool IsCacheValid(CUI context, long[] modified, CWK service)
+		private bool IsCacheValid(ScriptRun context, long[] modified, FileService service)
 		{
 			if (updateExpr != null)
 			{
@@ -548,7 +548,7 @@ namespace bs220P
 				string dependencies = dependencyExpr.T(context);
 				if (WK.hq(dependencies))
 				{
-					throw new VR(Po(), "The dependency list should not be empty.");
+					throw new ProviderException(Po(), "The dependency list should not be empty.");
 				}
 				bool recurse = (recurseExpr != null) && WK.hM(recurseExpr.T(context), false);
 				// Dependencies replace the duration check entirely: with a list, the age of the
@@ -567,7 +567,7 @@ namespace bs220P
 			return(true);
 		}
 
-		private bool DependencyChanged(long since, string list, bool recurse, CWK service)
+		private bool DependencyChanged(long since, string list, bool recurse, FileService service)
 		{
 			// The list is comma separated; every entry is checked and the first changed one ends
 			// the scan.
@@ -591,7 +591,7 @@ namespace bs220P
 						{
 							// Only CWL can list directories, so recursive mode is refused for any
 							// other file service.
-							throw new VR(Po(), "File service does not support Recurse Dependency mode. " + service.ToString());
+							throw new ProviderException(Po(), "File service does not support Recurse Dependency mode. " + service.ToString());
 						}
 						if (service.LL(file) > since)
 						{
@@ -601,7 +601,7 @@ namespace bs220P
 				}
 				catch (System.Exception e)
 				{
-					throw new VR(Po(), "Could not check the last modified time for the dependency: " + file + ". The error was " + Cse.O(e));
+					throw new ProviderException(Po(), "Could not check the last modified time for the dependency: " + file + ". The error was " + Cse.O(e));
 				}
 				index++;
 			}
@@ -644,7 +644,7 @@ namespace bs220P
 			return(false);
 		}
 
-		private void CopyCacheToOutput(CUI context, CWK service)
+		private void CopyCacheToOutput(ScriptRun context, FileService service)
 		{
 			Ctx input = null;
 			try
@@ -679,7 +679,7 @@ namespace bs220P
 			}
 		}
 
-		private void WriteCacheToBuffer(CUI context, CWK service)
+		private void WriteCacheToBuffer(ScriptRun context, FileService service)
 		{
 			Ctx input = null;
 			CBz output = new CBz(context);
@@ -717,7 +717,7 @@ namespace bs220P
 			}
 		}
 
-		private bool AcceptCache(CUI context, string file, long modified)
+		private bool AcceptCache(ScriptRun context, string file, long modified)
 		{
 			bool accepted = true;
 			return(accepted);
@@ -729,7 +729,7 @@ namespace bs220P
 			return(result);
 		}
 
-		public void D(CUI context, System.Exception error)
+		public void D(ScriptRun context, System.Exception error)
 		{
 			try
 			{
@@ -766,7 +766,7 @@ namespace bs220P
 
 		private void CompileRoot(CBg compiler)
 		{
-			throw new VR(Po(), "MIRORELCacheKeyWord only should be compiled via MIRORELRootKeyWord.");
+			throw new ProviderException(Po(), "MIRORELCacheKeyWord only should be compiled via MIRORELRootKeyWord.");
 		}
 		
 		public string s(CBQ compiler)
@@ -805,7 +805,7 @@ namespace bs220P
 			handler = target;
 		}
 
-		public void eh(CUI context, CfB item)
+		public void eh(ScriptRun context, CfB item)
 		{
 			if (handler != null)
 			{

@@ -33,7 +33,7 @@ namespace BackEnd.Tests.Provider096
         [Fact]
         public void AMoveAfterASeekStartsFromTheSoughtPlace()
         {
-            KRz reader = new KRz();
+            ReadableStream reader = new ReadableStream();
             reader.g = new System.IO.MemoryStream(new byte[10]);
             reader.td(4, KCR.Begin);
             reader.uZ(2);

@@ -225,8 +225,8 @@ namespace BackEnd.Tests.Provider096
                 Assert.DoesNotContain(server.Requests, request => request.Method != "GET");
                 Assert.Equal(1, Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE RowId = '7702' AND Lager = 'Halle B'").GetRowsAffected());
                 Assert.Equal("{\"cells\":[{\"columnId\":501,\"value\":\"X\"}],\"id\":7702}", server.Requests.Find(request => request.Method == "PUT").Body);
-                Assert.Equal("RowId should be specified in this SQL statement.", Assert.Throws<VR>(() => Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE Lager = 'Halle B'")).Message);
-                Assert.Throws<VR>(() => Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' OR RowId = '7702'"));
+                Assert.Equal("RowId should be specified in this SQL statement.", Assert.Throws<ProviderException>(() => Run(connection, "UPDATE Sheet_Budget SET Item = 'X' WHERE Lager = 'Halle B'")).Message);
+                Assert.Throws<ProviderException>(() => Run(connection, "DELETE FROM Sheet_Budget WHERE RowId = '7701' OR RowId = '7702'"));
                 Assert.Single(server.Requests, request => request.Method != "GET");
             }
         }
@@ -248,7 +248,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (Server())
             {
-                VR error = Assert.Throws<VR>(() => Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT * FROM Sheet_Nothing"));
+                ProviderException error = Assert.Throws<ProviderException>(() => Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT * FROM Sheet_Nothing"));
 
                 Assert.Equal("A table could not be found that matches [Sheet_Nothing].", error.Message);
             }
@@ -260,8 +260,8 @@ namespace BackEnd.Tests.Provider096
             using (LocalHttpServer server = Server(200, "{\"message\":\"SUCCESS\",\"result\":{\"id\":9003}}"))
             {
                 SmartsheetDataConnection connection = new SmartsheetDataConnection("PersonalAccessToken=t");
-                Assert.Equal("The column [Nope] does not exist.", Assert.Throws<VR>(() => Run(connection, "INSERT INTO Sheet_Budget (Item, Nope) VALUES ('Ink', 'x')")).Message);
-                Assert.Equal("The column [Nope] does not exist.", Assert.Throws<VR>(() => Run(connection, "UPDATE Sheet_Budget SET Nope = 'x' WHERE RowId = '9001'")).Message);
+                Assert.Equal("The column [Nope] does not exist.", Assert.Throws<ProviderException>(() => Run(connection, "INSERT INTO Sheet_Budget (Item, Nope) VALUES ('Ink', 'x')")).Message);
+                Assert.Equal("The column [Nope] does not exist.", Assert.Throws<ProviderException>(() => Run(connection, "UPDATE Sheet_Budget SET Nope = 'x' WHERE RowId = '9001'")).Message);
                 IResultSet result = Run(connection, "INSERT INTO Sheet_Budget (Item, Done) VALUES ('Ink', 'true')");
 
                 LocalHttpServer.Request post = server.Requests.Find(request => request.Method == "POST");
@@ -276,7 +276,7 @@ namespace BackEnd.Tests.Provider096
         {
             using (Server(403, "{\"errorCode\":1004,\"message\":\"You are not authorized to perform this action.\"}"))
             {
-                VR error = Assert.Throws<VR>(() => Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
+                ProviderException error = Assert.Throws<ProviderException>(() => Select(new SmartsheetDataConnection("PersonalAccessToken=t"), "SELECT Item FROM Sheet_Budget"));
 
                 Assert.Equal("403", error.Code);
                 Assert.Equal("You are not authorized to perform this action.", error.Message);
@@ -296,7 +296,7 @@ namespace BackEnd.Tests.Provider096
 
                 Assert.Equal(new[] { "True" }, Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @DestinationId = '7', @NewName = 'Budget 2', @Include = 'data', @Exclude = 'sheetHyperlinks'"));
                 Assert.Equal(new[] { "True" }, Select(connection, "EXEC MoveSheet @SheetId = '111', @DestinationType = 'workspace', @DestinationId = '55'"));
-                Assert.Equal("DestinationId should be specified in this SQL statement.", Assert.Throws<VR>(() => Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @NewName = 'B'")).Message);
+                Assert.Equal("DestinationId should be specified in this SQL statement.", Assert.Throws<ProviderException>(() => Select(connection, "EXEC CopySheet @SheetId = '111', @DestinationType = 'folder', @NewName = 'B'")).Message);
                 Assert.Equal(new[] { "POST /2.0/sheets/111/copy?include=data&exclude=sheetHyperlinks {\"destinationType\":\"folder\",\"destinationId\":7,\"newName\":\"Budget 2\"}",
                     "POST /2.0/sheets/111/move {\"destinationType\":\"workspace\",\"destinationId\":55}" }, server.Requests.ConvertAll(request => request.Method + " " + request.PathAndQuery + " " + request.Body));
             }
@@ -313,7 +313,7 @@ namespace BackEnd.Tests.Provider096
                 Assert.Equal(new[] { "success" }, Select(connection, "EXEC CreateSchema @TableName = 'Sheet_Budget', @FileName = '" + file + "'"));
                 Assert.Contains("<attr name=\"Done\"", System.IO.File.ReadAllText(file));
                 System.IO.File.Delete(file);
-                Assert.Equal("FileName should be specified in this SQL statement.", Assert.Throws<VR>(() => Select(connection, "EXEC CreateSchema @TableName = 'Sheet_Budget'")).Message);
+                Assert.Equal("FileName should be specified in this SQL statement.", Assert.Throws<ProviderException>(() => Select(connection, "EXEC CreateSchema @TableName = 'Sheet_Budget'")).Message);
             }
         }
 

@@ -143,8 +143,7 @@ namespace System.Data.CData.Smartsheet {
             sb.Add(lowerKeyword, UndocumentedProperties[lowerKeyword]);
           }
         }
-        string connectionString = sb.Build();
-        return connectionString;
+        return sb.Build();
 			}
       // An empty or null string goes straight to the base setter, which clears the builder and
       // leaves every field at the defaults set by Clear.
@@ -181,8 +180,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _AuthScheme;
-        return value;
+        return _AuthScheme;
       }
       set
       {
@@ -207,8 +205,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _AutoCache;
-        return value;
+        return _AutoCache;
       }
       set
       {
@@ -229,8 +226,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _BrowsableSchemas;
-        return value;
+        return _BrowsableSchemas;
       }
       set
       {
@@ -251,8 +247,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _CacheConnection;
-        return value;
+        return _CacheConnection;
       }
       set
       {
@@ -274,8 +269,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _CacheLocation;
-        return value;
+        return _CacheLocation;
       }
       set
       {
@@ -296,8 +290,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _CacheMetadata;
-        return value;
+        return _CacheMetadata;
       }
       set
       {
@@ -318,8 +311,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _CacheProvider;
-        return value;
+        return _CacheProvider;
       }
       set
       {
@@ -362,8 +354,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _CallbackURL;
-        return value;
+        return _CallbackURL;
       }
       set
       {
@@ -407,8 +398,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _FirewallPassword;
-        return value;
+        return _FirewallPassword;
       }
       set
       {
@@ -451,8 +441,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _FirewallServer;
-        return value;
+        return _FirewallServer;
       }
       set
       {
@@ -475,8 +464,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _FirewallType;
-        return value;
+        return _FirewallType;
       }
       set
       {
@@ -497,8 +485,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _FirewallUser;
-        return value;
+        return _FirewallUser;
       }
       set
       {
@@ -518,8 +505,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _Header;
-        return value;
+        return _Header;
       }
       set
       {
@@ -540,8 +526,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _HideFormattingCharacters;
-        return value;
+        return _HideFormattingCharacters;
       }
       set
       {
@@ -562,8 +547,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _IgnoreRowsNotFound;
-        return value;
+        return _IgnoreRowsNotFound;
       }
       set
       {
@@ -586,8 +570,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _InitiateOAuth;
-        return value;
+        return _InitiateOAuth;
       }
       set
       {
@@ -609,8 +592,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _Location;
-        return value;
+        return _Location;
       }
       set
       {
@@ -632,8 +614,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _Logfile;
-        return value;
+        return _Logfile;
       }
       set
       {
@@ -654,8 +635,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _LogModules;
-        return value;
+        return _LogModules;
       }
       set
       {
@@ -698,8 +678,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _MaxLogFileSize;
-        return value;
+        return _MaxLogFileSize;
       }
       set
       {
@@ -743,8 +722,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthAccessToken;
-        return value;
+        return _OAuthAccessToken;
       }
       set
       {
@@ -765,8 +743,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthClientId;
-        return value;
+        return _OAuthClientId;
       }
       set
       {
@@ -787,8 +764,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthClientSecret;
-        return value;
+        return _OAuthClientSecret;
       }
       set
       {
@@ -809,8 +785,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthExpiresIn;
-        return value;
+        return _OAuthExpiresIn;
       }
       set
       {
@@ -831,8 +806,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthRefreshToken;
-        return value;
+        return _OAuthRefreshToken;
       }
       set
       {
@@ -854,8 +828,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthSettingsLocation;
-        return value;
+        return _OAuthSettingsLocation;
       }
       set
       {
@@ -876,8 +849,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthTokenTimestamp;
-        return value;
+        return _OAuthTokenTimestamp;
       }
       set
       {
@@ -898,8 +870,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _OAuthVerifier;
-        return value;
+        return _OAuthVerifier;
       }
       set
       {
@@ -920,8 +891,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _Offline;
-        return value;
+        return _Offline;
       }
       set
       {
@@ -942,8 +912,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _Other;
-        return value;
+        return _Other;
       }
       set
       {
@@ -986,8 +955,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _PersonalAccessToken;
-        return value;
+        return _PersonalAccessToken;
       }
       set
       {
@@ -1098,8 +1066,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ProxyAuthScheme;
-        return value;
+        return _ProxyAuthScheme;
       }
       set
       {
@@ -1120,8 +1087,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _ProxyAutoDetect;
-        return value;
+        return _ProxyAutoDetect;
       }
       set
       {
@@ -1142,8 +1108,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ProxyExceptions;
-        return value;
+        return _ProxyExceptions;
       }
       set
       {
@@ -1165,8 +1130,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ProxyPassword;
-        return value;
+        return _ProxyPassword;
       }
       set
       {
@@ -1209,8 +1173,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ProxyServer;
-        return value;
+        return _ProxyServer;
       }
       set
       {
@@ -1233,8 +1196,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ProxySSLType;
-        return value;
+        return _ProxySSLType;
       }
       set
       {
@@ -1255,8 +1217,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ProxyUser;
-        return value;
+        return _ProxyUser;
       }
       set
       {
@@ -1277,8 +1238,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _PseudoColumns;
-        return value;
+        return _PseudoColumns;
       }
       set
       {
@@ -1299,8 +1259,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _Readonly;
-        return value;
+        return _Readonly;
       }
       set
       {
@@ -1323,8 +1282,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _ReportCompatibilityLevel;
-        return value;
+        return _ReportCompatibilityLevel;
       }
       set
       {
@@ -1367,8 +1325,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _RTK;
-        return value;
+        return _RTK;
       }
       set
       {
@@ -1390,8 +1347,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _SSLServerCert;
-        return value;
+        return _SSLServerCert;
       }
       set
       {
@@ -1412,8 +1368,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _Tables;
-        return value;
+        return _Tables;
       }
       set
       {
@@ -1458,8 +1413,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _TypeDetectionScheme;
-        return value;
+        return _TypeDetectionScheme;
       }
       set
       {
@@ -1480,8 +1434,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _UseConnectionPooling;
-        return value;
+        return _UseConnectionPooling;
       }
       set
       {
@@ -1502,8 +1455,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _UseFullFilePathsAsTableNames;
-        return value;
+        return _UseFullFilePathsAsTableNames;
       }
       set
       {
@@ -1524,8 +1476,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        bool value = _UseSimpleNames;
-        return value;
+        return _UseSimpleNames;
       }
       set
       {
@@ -1546,8 +1497,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _Verbosity;
-        return value;
+        return _Verbosity;
       }
       set
       {
@@ -1568,8 +1518,7 @@ namespace System.Data.CData.Smartsheet {
     {
       get
       {
-        string value = _Views;
-        return value;
+        return _Views;
       }
       set
       {

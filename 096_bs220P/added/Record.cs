@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace bs220P {
-	internal class CUO {
+	internal class Record {
 		private readonly List<string> names = new List<string>();
 		private readonly Dictionary<string, List<string>> attributes = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private Hashtable columns = new CxL();

@@ -6,9 +6,9 @@ namespace bs220P
 	/// Holds the Japanese text for OAuth error messages and serves as the shared message source for
 	/// formatting and error construction.
 	/// </summary>
-	internal class KRO : Ra
+	internal class OAuthMessageSource : MessageSourceBase
 	{
-		public static KRO B = new KRO();
+		public static OAuthMessageSource B = new OAuthMessageSource();
 
 		/// <summary>
 		/// Keyed by the exact English message text, so a lookup only hits when the caller passes
@@ -16,7 +16,7 @@ namespace bs220P
 		/// </summary>
 		private Rzh<string, string> translations = null;
 
-		protected internal KRO()
+		protected internal OAuthMessageSource()
 		{
 			translations = new Rzh<string, string>();
 			translations.n("Timeout. Please try again.", "タイムアウトしました。再度試してください。");
@@ -49,14 +49,14 @@ namespace bs220P
 		}
 
 		/// <summary>
-		/// Returns the message unchanged unless the language matches Bs.b and a non-empty
+		/// Returns the message unchanged unless the language matches DriverMessages.b and a non-empty
 		/// translation exists, so unknown messages fall back to English. The language must not be
 		/// null, since Equals is called on it.
 		/// </summary>
 		public string r(string language, string message)
 		{
 			string result = message;
-			if (language.Equals(Bs.b))
+			if (language.Equals(DriverMessages.b))
 			{
 				string translated = this.translations.U(message);
 				if (!WK.hq(translated))
@@ -69,13 +69,12 @@ namespace bs220P
 
 		public static string Y(string format, params object[] args)
 		{
-			string text = Bs.B(B, format, args);
-			return text;
+			return DriverMessages.B(B, format, args);
 		}
 
-		public static VR p(string code, string format, params object[] args)
+		public static ProviderException p(string code, string format, params object[] args)
 		{
-			VR error = Bs.X(B, code, format, args);
+			ProviderException error = DriverMessages.X(B, code, format, args);
 			return error;
 		}
 	}

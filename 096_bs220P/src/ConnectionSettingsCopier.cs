@@ -1,12 +1,12 @@
 using EvdeFen.Sql;
 
 namespace bs220P {
-    internal class KCt {
+    internal class ConnectionSettingsCopier {
         /// <summary>
         /// Copies connection properties into request settings: token, OAuth endpoints, naming,
         /// scanning and paging options.
         /// </summary>
-        public static void n(Css context, CUO settings, SmartsheetDataConnection connection) {
+        public static void n(OperationContext context, Record settings, SmartsheetDataConnection connection) {
             IM.n(settings, connection);
             int pageSize;
             bool condition;

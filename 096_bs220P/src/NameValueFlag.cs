@@ -4,7 +4,7 @@ namespace bs220P
 	/// A name and value pair with a flag that defaults to true; only the value can be changed after
 	/// construction.
 	/// </summary>
-	internal class KRM
+	internal class NameValueFlag
 	{
 		private string name;
 
@@ -12,15 +12,15 @@ namespace bs220P
 
 		private bool flag;
 
-		public KRM() : this("", "", true)
+		public NameValueFlag() : this("", "", true)
 		{
 		}
 
-		public KRM(string name, string value) : this(name, value, true)
+		public NameValueFlag(string name, string value) : this(name, value, true)
 		{
 		}
 
-		public KRM(string name, string value, bool flag)
+		public NameValueFlag(string name, string value, bool flag)
 		{
 			this.name = name;
 			this.value = value;
@@ -29,20 +29,17 @@ namespace bs220P
 
 		public string q()
 		{
-			string result = this.name;
-			return result;
+			return this.name;
 		}
 
 		public string n()
 		{
-			string result = this.value;
-			return result;
+			return this.value;
 		}
 
 		public bool s()
 		{
-			bool result = this.flag;
-			return result;
+			return this.flag;
 		}
 
 		public void p(string value)

@@ -6,13 +6,13 @@ namespace bs220P
     /// <summary>
     /// This class are used as the driver messager.
     /// </summary>
-    internal class KKf : Ra
+    internal class DriverMessageSource : MessageSourceBase
     {
         private Rzh<string, string> messageAttributes = null;
         /// <summary>
-        /// Initialize the instance of KKf class.
+        /// Initialize the instance of DriverMessageSource class.
         /// </summary>
-        protected internal KKf() { this.messageAttributes = new Rzh<string, string>(); }
+        protected internal DriverMessageSource() { this.messageAttributes = new Rzh<string, string>(); }
 
         /// <summary>
         /// Replaces the message string with its mapped text, if there is one.
@@ -23,9 +23,9 @@ namespace bs220P
         public string r(string messageKey, string messageStr)
         {
             string ret = messageStr;
-            // Mapping applies only for the Bs.b key; unknown or empty mappings keep the original
+            // Mapping applies only for the DriverMessages.b key; unknown or empty mappings keep the original
             // text.
-            if (messageKey.Equals(Bs.b)) { string rep = this.messageAttributes.U(messageStr); if (!WK.hq(rep)) { ret = rep; } }
+            if (messageKey.Equals(DriverMessages.b)) { string rep = this.messageAttributes.U(messageStr); if (!WK.hq(rep)) { ret = rep; } }
             return ret;
         }
 
@@ -36,11 +36,11 @@ namespace bs220P
         /// <param name="errorCode">The code for the error</param>
         /// <param name="errorText">The text of the message</param>
         /// <param name="parameters">Parameters for the placeholders in the message text</param>
-        public static VR g(string errorCode, String errorText, params Object[] parameters) { return Bs.X(x, errorCode, errorText, parameters); }
+        public static ProviderException g(string errorCode, String errorText, params Object[] parameters) { return DriverMessages.X(x, errorCode, errorText, parameters); }
 
         /// <summary>
         /// Shared instance used by g to format every driver error.
         /// </summary>
-        public static KKf x = new KKf();
+        public static DriverMessageSource x = new DriverMessageSource();
     }
 }

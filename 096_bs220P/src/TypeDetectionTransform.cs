@@ -3,10 +3,10 @@ using System;
 using EvdeFen.Sql;
 
 namespace bs220P {
-	internal class KRV : KRY {
+	internal class TypeDetectionTransform : RowTransformBase {
 
 		private bool useColumnOrder;
-		private BK scanner;
+		private TypeScanner scanner;
 		private Rzh<int, string> ordinalNames;
 		private int scanDepth;
 		private int rowsScanned;
@@ -18,11 +18,11 @@ namespace bs220P {
 
 		private RtV<string> usedNames = new RtV<string>();
 
-		    public KRV()  : base(false, true) {
+		    public TypeDetectionTransform()  : base(false, true) {
 		    }
 
-		    public override void uN(Css cfg) {
-				    BL settings = new BL();
+		    public override void uN(OperationContext cfg) {
+				    TypeScanSettings settings = new TypeScanSettings();
 				    settings.e = WK.hB( cfg.Pt( "PercentageToDecimal" ) , 
 			false );
 				
@@ -41,7 +41,7 @@ namespace bs220P {
 				    if (!skip) {
 				        settings.o = WK.jM( dateFormats, true );
 				    }
-				    scanner = new BK(settings);
+				    scanner = new TypeScanner(settings);
 					    scanDepth = WK.hP( cfg.Pt( "RowScanDepth" ) , 
 			100 );
 					    this.rowsScanned = 0;
@@ -56,12 +56,12 @@ namespace bs220P {
 				    nameOrdinals = new Rzh<string, int>();
 		    }
 
-			    public override void ui(CUO row) {
+			    public override void ui(Record row) {
 				
 				    this.rowsScanned++;
 			    }
 
-			    public override void uQ(CUO row) {
+			    public override void uQ(Record row) {
 				    
 				    String[] keys = row.PQ();
 				    
@@ -92,8 +92,8 @@ namespace bs220P {
 				    return result;
 			    }
 
-			    public override void ur(Css cfg) {
-				    BV column;
+			    public override void ur(OperationContext cfg) {
+				    ScannedColumn column;
 				    String name, key;
 				    // A row still pending when the scan ends is merged before headers are built,
 				    // so the last sampled row also shapes the schema.
@@ -111,7 +111,7 @@ namespace bs220P {
 				        // add it to the bindings.
 				        skip = ! ( column == null );
 				        if ( !skip) {
-				            column = new BV(primaryKey);
+				            column = new ScannedColumn(primaryKey);
 				            column.D("string");  
 				        }
 				        AddColumn(cfg, column, 1);
@@ -146,11 +146,11 @@ namespace bs220P {
 					}
 				}
 
-				private void AddColumn(Css cfg, BV col , int ordinal) {
+				private void AddColumn(OperationContext cfg, ScannedColumn col , int ordinal) {
 				        Y( cfg, col, ordinal, true );
 				    }
 
-				    protected internal virtual void Y(Css cfg, BV col, int ordinal, bool storeRow) {
+				    protected internal virtual void Y(OperationContext cfg, ScannedColumn col, int ordinal, bool storeRow) {
 				
 				        // The header row is reset before each column is written, so values from
 				        // the previous column do not carry over.

@@ -3,7 +3,7 @@ namespace bs220P
 	/// <summary>
 	/// Write-only adapter: reads always report -1 and seeking does nothing.
 	/// </summary>
-	internal class KCY : KRa, Ia
+	internal class WriteOnlyStream : KRa, Ia
 	{
 		private System.IO.Stream stream;
 
@@ -14,32 +14,27 @@ namespace bs220P
 
 		public bool ur()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool uS()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool ud()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public bool uZ()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool hm()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public void td(long offset, KCR origin)

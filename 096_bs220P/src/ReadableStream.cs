@@ -4,7 +4,7 @@ namespace bs220P
 	/// Read adapter over a Stream. E tracks the logical position, and relative moves set the
 	/// underlying Position from it.
 	/// </summary>
-	internal class KRz : KRa, Ia
+	internal class ReadableStream : KRa, Ia
 	{
 		protected internal System.IO.Stream g;
 
@@ -12,32 +12,27 @@ namespace bs220P
 
 		public bool ur()
 		{
-			bool result = this.g.CanSeek;
-			return result;
+			return this.g.CanSeek;
 		}
 
 		public bool uS()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public bool ud()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool uZ()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public bool hm()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public void td(long offset, KCR origin)

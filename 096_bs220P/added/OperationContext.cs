@@ -6,23 +6,23 @@ using System.Collections.Generic;
 using System.Reflection;
 
 namespace bs220P {
-	internal class Css {
-		private readonly CUO inputs;
+	internal class OperationContext {
+		private readonly Record inputs;
 		private readonly Dictionary<string, object> items;
 		private readonly hD rows;
-		private readonly CUO[] row;
+		private readonly Record[] row;
 
-		public Css(CUO inputs, Dictionary<string, object> items, hD rows) : this(inputs, items, rows, new CUO[] { new CUO() }) {
+		public OperationContext(Record inputs, Dictionary<string, object> items, hD rows) : this(inputs, items, rows, new Record[] { new Record() }) {
 		}
 
-		private Css(CUO inputs, Dictionary<string, object> items, hD rows, CUO[] row) {
+		private OperationContext(Record inputs, Dictionary<string, object> items, hD rows, Record[] row) {
 			this.inputs = inputs;
 			this.items = items;
 			this.rows = rows;
 			this.row = row;
 		}
 
-		public CUO PP() { return inputs; }
+		public Record PP() { return inputs; }
 		public string Pt(string name) { return inputs.Pi(name); }
 		public int PX(string name) { return inputs.PQ(name); }
 		public string Xu(string name, int index) { return inputs.tL(name, index); }
@@ -33,29 +33,29 @@ namespace bs220P {
 		}
 
 		// The output row being filled.
-		public CUO PJ() { return row[0]; }
-		public CUO Ph() { return new CUO(); }
+		public Record PJ() { return row[0]; }
+		public Record Ph() { return new Record(); }
 		public void Xh(string name, string value) { row[0].tP(name, value); }
 
 		// Hands the output row on; the next one starts empty (unless the handler already handed it on further).
 		public void PK() {
-			CUO done = row[0];
+			Record done = row[0];
 			rows.Gh(done);
 			if (row[0] == done) {
-				row[0] = new CUO();
+				row[0] = new Record();
 			}
 		}
 
 		// Runs an operation on the settings given; its rows go to the handler.
-		public void et(eD operation, CUO settings, hD handler) { Run(operation, new Css(settings, items, handler, row)); }
-		public void FQ(eD operation, CUO settings, hD handler, object unused) { et(operation, settings, handler); }
+		public void et(eD operation, Record settings, hD handler) { Run(operation, new OperationContext(settings, items, handler, row)); }
+		public void FQ(eD operation, Record settings, hD handler, object unused) { et(operation, settings, handler); }
 
 		// Runs an operation on the settings given; its rows are this context's rows.
-		public void Xv(eD operation, CUO settings) { Run(operation, new Css(settings, items, rows, row)); }
-		public void XN(eD operation, CUO settings) { Xv(operation, settings); }
+		public void Xv(eD operation, Record settings) { Run(operation, new OperationContext(settings, items, rows, row)); }
+		public void XN(eD operation, Record settings) { Xv(operation, settings); }
 
-		internal static void Run(eD operation, Css context) {
-			MethodInfo run = operation.GetType().GetMethod("GF", new Type[] { typeof(Css) });
+		internal static void Run(eD operation, OperationContext context) {
+			MethodInfo run = operation.GetType().GetMethod("GF", new Type[] { typeof(OperationContext) });
 			try {
 				run.Invoke(operation, new object[] { context });
 			} catch (TargetInvocationException e) {

@@ -1,12 +1,12 @@
 namespace bs220P
 {
-	internal class KRn
+	internal class PkceChallenge
 	{
 		public static string q()
 		{
 			CxP verifier = new CxP();
 			int count = 0;
-			// The verifier is the concatenation of five WK.x() results. A call that throws VR is
+			// The verifier is the concatenation of five WK.x() results. A call that throws ProviderException is
 			// skipped, which makes the verifier shorter.
 			while (count < 5)
 			{
@@ -14,16 +14,15 @@ namespace bs220P
 				{
 					verifier.JP(WK.x());
 				}
-				catch (VR)
+				catch (ProviderException)
 				{
 				}
 				count++;
 			}
-			string result = verifier.ToString();
-			return result;
+			return verifier.ToString();
 		}
 
-		public static string M(KRD settings)
+		public static string M(OAuthExchangeSettings settings)
 		{
 			string method;
 			if (settings.Ei() == 1)
@@ -41,7 +40,7 @@ namespace bs220P
 		/// S256 hashes the verifier with SHA-256 and encodes the hash with WK.FV; any other Ei
 		/// value sends the verifier unchanged as a plain challenge.
 		/// </summary>
-		public static string O(KRD settings)
+		public static string O(OAuthExchangeSettings settings)
 		{
 			string verifier = settings.EU();
 			string challenge;

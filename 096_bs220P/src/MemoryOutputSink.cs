@@ -3,38 +3,33 @@ namespace bs220P
 	/// <summary>
 	/// Write-only adapter that collects bytes in memory; ToString returns what has been gathered.
 	/// </summary>
-	internal class KCL : KRa, Ia
+	internal class MemoryOutputSink : KRa, Ia
 	{
-		private BB buffer = new BB();
+		private ByteBuffer buffer = new ByteBuffer();
 
 		public bool ur()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool uS()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool ud()
 		{
-			bool result = true;
-			return result;
+			return true;
 		}
 
 		public bool uZ()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public bool hm()
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public void td(long offset, KCR origin)
@@ -55,13 +50,13 @@ namespace bs220P
 
 		public void ud(byte[] data)
 		{
-			// A VR thrown while appending is swallowed, so the failed data is dropped without any
+			// A ProviderException thrown while appending is swallowed, so the failed data is dropped without any
 			// error.
 			try
 			{
 				this.buffer.s(data);
 			}
-			catch (VR)
+			catch (ProviderException)
 			{
 			}
 		}
@@ -72,7 +67,7 @@ namespace bs220P
 			{
 				this.buffer.C(data, offset, count);
 			}
-			catch (VR)
+			catch (ProviderException)
 			{
 			}
 		}
@@ -113,8 +108,7 @@ namespace bs220P
 
 		public override string ToString()
 		{
-			string text = this.buffer.x();
-			return text;
+			return this.buffer.x();
 		}
 	}
 }

@@ -4,27 +4,27 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal partial class KYg : CzM
+	internal partial class RawResponseReader : ReaderOperationBase
     {
-		private readonly KYg.YI encoding;
+		private readonly RawResponseReader.YI encoding;
 
 		private readonly string responseAttribute;
 
-		protected internal BB I = new BB();
+		protected internal ByteBuffer I = new ByteBuffer();
 		private bool writeResponse = true;
 
-		public KYg(Css r) : base(r)
+		public RawResponseReader(OperationContext r) : base(r)
         {
 			this.encoding = this.ParseEncoding(r.Pt("RawResponseDialect_Encoding_Option"));
 			// Falls back to the "response" attribute name when no option is given.
-			this.responseAttribute = (WK.hq(r.Pt("RawResponseDialect_Response_Attr_Option")) ? KYg.g : r.Pt("RawResponseDialect_Response_Attr_Option"));
+			this.responseAttribute = (WK.hq(r.Pt("RawResponseDialect_Response_Attr_Option")) ? RawResponseReader.g : r.Pt("RawResponseDialect_Response_Attr_Option"));
 		}
 
 		public override void uh(string v)
         {
 		}
 
-		public override void uK(Css r)
+		public override void uK(OperationContext r)
         {
 		}
 
@@ -60,7 +60,7 @@ namespace bs220P
 		private string GetResponse()
         {
 			string result;
-			if (this.encoding == KYg.YI.Base64)
+			if (this.encoding == RawResponseReader.YI.Base64)
             {
 				// With Base64 encoding the buffered text is passed through WK.Fd before being
 				// written.
@@ -72,17 +72,17 @@ namespace bs220P
 			}
 			return result;
 		}
-		private KYg.YI ParseEncoding(string v)
+		private RawResponseReader.YI ParseEncoding(string v)
         {
-			KYg.YI result;
+			RawResponseReader.YI result;
 			// Only "Base64" selects Base64; any other value, including empty, means Plain.
 			if (WK.hf(v, "Base64") == true)
             {
-				result = KYg.YI.Base64;
+				result = RawResponseReader.YI.Base64;
 			}
 			else
             {
-				result = KYg.YI.Plain;
+				result = RawResponseReader.YI.Plain;
 			}
 			return result;
 		}

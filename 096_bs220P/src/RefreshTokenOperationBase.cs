@@ -4,29 +4,28 @@ using System.Transactions;
 
 namespace bs220P
 {
-	internal class KYI : eD
+	internal class RefreshTokenOperationBase : eD
     {
 		public string GQ()
 		{
-			string result = null;
-			return result;
+			return null;
 		}
 
-		public void GF(Css reader)
+		public void GF(OperationContext reader)
 		{
-			KRD token = KRD.nt(reader);
+			OAuthExchangeSettings token = OAuthExchangeSettings.nt(reader);
 			// Marks the token for a refresh exchange, which always runs in mode 0.
 			token.wC("refresh");
 			this.q(reader, token);
-			KRx.R(token, reader, true, 0);
+			OAuthFlow.R(token, reader, true, 0);
 			this.a(reader, token);
 		}
 
-		public virtual void q(Css css, KRD kRD)
+		public virtual void q(OperationContext css, OAuthExchangeSettings kRD)
 		{
 		}
 
-		public virtual void a(Css reader, KRD kRD)
+		public virtual void a(OperationContext reader, OAuthExchangeSettings kRD)
 		{
 			reader.Xh("OAuthAccessToken", kRD.a());
 			reader.Xh("OAuthRefreshToken", kRD.DO());

@@ -3,20 +3,20 @@ using EvdeFen.Data;
 
 namespace bs220P
 {
-    class KKV : Ks
+    class HomeJsonParser : JsonEventParser
     {
         /// <summary>
         /// folderStack holds copies of open folder rows so nested items inherit the folder path and
         /// ids.
         /// </summary>
-        private CIj folderStack = new CIj();
+        private RowStack folderStack = new RowStack();
         private int openFolders = 0;
         /// <summary>
         /// Index 0 holds the current workspace id and index 1 its name; both feed folder paths and
         /// item rows.
         /// </summary>
         private String[] workspace = new String[2];
-        public KKV(Css connection) : base(connection) { akd.O(true); }
+        public HomeJsonParser(OperationContext connection) : base(connection) { akd.O(true); }
         public override void w(String json)
         {
             base.w(json);
@@ -32,7 +32,7 @@ namespace bs220P
                         akd.g("/json");
                         // Folders whose closing brace was counted in h are popped here, after
                         // their items have been emitted.
-                        while (openFolders > 0 && !folderStack.l()) { ((CIj)folderStack).B(); openFolders--; }
+                        while (openFolders > 0 && !folderStack.l()) { ((RowStack)folderStack).B(); openFolders--; }
                         break;
                     }
                 }
@@ -61,7 +61,7 @@ namespace bs220P
                 CgM node = akd.Y();
                 if (!node.E())
                 {
-                    CUO row;
+                    Record row;
                     row = akm.PJ(); char k = akd.r();
                     String lastKey = "workspaces" + k;
                     row.PZ(true);
@@ -87,38 +87,38 @@ namespace bs220P
             }
         }
         //folders
-        private void AddFolder(CUO row, String lastKey)
+        private void AddFolder(Record row, String lastKey)
         {
             String value = row.Pi("folders.name");
             String key = "folders" + akd.r() + "Path";
             if (!folderStack.l())
             {
                 // Nested folders extend the parent path, e.g. "WS/A" plus "B" becomes "WS/A/B".
-                row.tP(key, ((CUO)((CIj)folderStack).O()).Pi(key) + "/" + value);
+                row.tP(key, ((Record)((RowStack)folderStack).O()).Pi(key) + "/" + value);
             }
             else
             {
                 row.tP(key, (WK.hq(this.workspace[1]) ? "" : this.workspace[1] + "/") + value);
             }
-            CUO copy = akm.Ph();
+            Record copy = akm.Ph();
             copy.PZ(true);
             // A copy is pushed because the row is reused and changed by later steps.
             WK.yw(row, copy, true);
-            ((CIj)folderStack).Y(copy);
+            ((RowStack)folderStack).Y(copy);
             if (!WK.hq(this.workspace[0])) row.tP(lastKey + "id", this.workspace[0]);
             row.tP("isFolderObject", "true");
         }
-        private void AddItem(CUO row, String lastKey)
+        private void AddItem(Record row, String lastKey)
         {
             if (!folderStack.l())
             {
-                CUO folder = (CUO)((CIj)folderStack).O();
+                Record folder = (Record)((RowStack)folderStack).O();
                 CopyFolderValues(folder, row);
             }
             if (!WK.hq(this.workspace[0])) row.tP(lastKey + "id", this.workspace[0]);
         }
         //folders
-        private void CopyFolderValues(CUO first, CUO row)
+        private void CopyFolderValues(Record first, Record row)
         {
             String key;
             for (int i = 0, j; i < first.PQ().Length; i++)

@@ -7,26 +7,26 @@ namespace bs220P
     /// <summary>
     /// Smartsheet EvdeFen Driver methods For The Home Object, the Root of our ADO.NET Object Model.
     /// </summary>
-    internal class KKC : eD, RB, RV, VO
+    internal class ApiCallOperation : eD, RB, RV, VO
     {
         private bool useJsonHomeParser = false;
-        private Bz attachmentStream = null;
+        private AttachmentContent attachmentStream = null;
         /// <summary>
-        /// Initializes a new instance of the <see cref="KKC"/> class.
+        /// Initializes a new instance of the <see cref="ApiCallOperation"/> class.
         /// </summary>
-        public KKC() : base() { }
+        public ApiCallOperation() : base() { }
 
         /// <summary>
         /// Execute a query that returns a json home object containing information about the entire API.
         /// </summary>
         /// <param name="c">The connection object</param>
-        public void GF(Css c)
+        public void GF(OperationContext c)
         {
             // The attachment stream is recreated on every call so bytes from an earlier request
             // never mix into this one.
-            attachmentStream = new Bz("UTF8", this);
-            Cg hr = new Cg(c.PP());
-            request = new RO(hr);
+            attachmentStream = new AttachmentContent("UTF8", this);
+            RequestSettings hr = new RequestSettings(c.PP());
+            request = new HttpExchange(hr);
             request.p(this);
             hr.Rp(g);
             String postData;
@@ -38,23 +38,23 @@ namespace bs220P
             flag = WK.hq(postData);
             if (!flag) request.j(postData);
 
-            // The flag defaults to false, so a missing or unparsable value selects the KC branch,
-            // not the KKV parser.
+            // The flag defaults to false, so a missing or unparsable value selects the JsonRowReader branch,
+            // not the HomeJsonParser parser.
             useJsonHomeParser = WK.hB(c.Pt("useJsonHomeParser"), false);
             flag = !useJsonHomeParser;
             if (!flag)
             {
-                homeParser = new KKV(c);
+                homeParser = new HomeJsonParser(c);
                 homeParser.q("");
             }
             else
             {
-                jsonReader = new KC(c);
+                jsonReader = new JsonRowReader(c);
                 jsonReader.O(false);
                 // Info mode is opted into only when "isinfo" evaluates to true; by default the
                 // reader keeps its normal settings.
                 flag = !WK.hB(c.Pt("isinfo"), false);
-                if (!flag) jsonReader.W(KC.aga);
+                if (!flag) jsonReader.W(JsonRowReader.aga);
                 jsonReader.D(true);
                 jsonReader.C(true);
                 jsonReader.I(this.GetAggregateMap(c, "aggregatexpaths", "aggregatenames"));
@@ -87,7 +87,7 @@ namespace bs220P
                 if (!flag)
                 {
                     try { request.q(); }
-                    catch (VR ex) { flag = !IsNotFound(); if (!flag) parseResponse = false; else throw ex; /* continue processing */ }
+                    catch (ProviderException ex) { flag = !IsNotFound(); if (!flag) parseResponse = false; else throw ex; /* continue processing */ }
                     finally { request.O(); }
                 }
                 else
@@ -100,7 +100,7 @@ namespace bs220P
                         if (!flag)
                         {
                             try { request.f(); }
-                            catch (VR ex) { flag = !IsNotFound(); if (!flag) throw new RYL("A row with that key was not found"); else throw ex; }
+                            catch (ProviderException ex) { flag = !IsNotFound(); if (!flag) throw new RYL("A row with that key was not found"); else throw ex; }
                             finally { request.O(); }
                         }
                         else
@@ -109,7 +109,7 @@ namespace bs220P
                             if (!flag)
                             {
                                 try { request.N(); }
-                                catch (VR ex) { flag = !IsNotFound(); if (!flag) throw new RYL("A row with that key was not found"); else throw ex; }
+                                catch (ProviderException ex) { flag = !IsNotFound(); if (!flag) throw new RYL("A row with that key was not found"); else throw ex; }
                                 finally { request.O(); }
                             }
                             else
@@ -136,13 +136,13 @@ namespace bs220P
                                                 request.q("file", attributes.U("name"), data);
                                             }
                                             else
-                                                throw KKf.g("500", "{0} should be specified in this SQL statement.", "FilePath or ContentEncoded");
+                                                throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", "FilePath or ContentEncoded");
                                         }
                                         try { request.Q("upload"); }
                                         finally { request.O(); }
                                     }
                                     else
-                                        throw KKf.g("500", "{0} should be specified in this SQL statement.", "Name");
+                                        throw DriverMessageSource.g("500", "{0} should be specified in this SQL statement.", "Name");
                                 }
                             }
                         }
@@ -153,7 +153,7 @@ namespace bs220P
             // Errors captured in the F byte callback cannot throw there, so they are surfaced here
             // after the request ends.
             flag = error == null;
-            if (!flag) throw new VR("", WK.sO(error));
+            if (!flag) throw new ProviderException("", WK.sO(error));
 
             flag = !parseResponse;
             if (!flag)
@@ -164,7 +164,7 @@ namespace bs220P
                 if (!flag) homeParser.B(); else jsonReader.l();
             }
         }
-        private Rzh<string, string> GetColumnValues(Css c)
+        private Rzh<string, string> GetColumnValues(OperationContext c)
         {
             // Column names are lower-cased so lookups like "name" and "filepath" match regardless
             // of how the SQL spelled them.
@@ -189,7 +189,7 @@ namespace bs220P
         /// propagate as errors.
         /// </summary>
         private bool IsNotFound() { String errorMessage = responseBuffer.p(); return request.U() == 404 && errorMessage != null && errorMessage.Contains("Not Found"); }
-        private CxL GetAggregateMap(Css c, String xPopFieldName, String nameFieldName)
+        private CxL GetAggregateMap(OperationContext c, String xPopFieldName, String nameFieldName)
         {
             CxL aggFieldMap = new CxL();
             // The count is taken from the path list only; a shorter name list would fail on a
@@ -250,10 +250,10 @@ namespace bs220P
         }
         #endregion
         public static readonly String g = "application/json", ddz = "text/csv";
-        private KC jsonReader = null;
-        private Ks homeParser = null;
-        private RO request = null;
+        private JsonRowReader jsonReader = null;
+        private JsonEventParser homeParser = null;
+        private HttpExchange request = null;
         private System.Exception error = null;
-        private BB responseBuffer = new BB();
+        private ByteBuffer responseBuffer = new ByteBuffer();
     }
 }
