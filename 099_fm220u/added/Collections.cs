@@ -8,7 +8,7 @@ namespace fm220u {
 	/// The part's list: the engine's ItemList under the names the part's files call (OX the count, Fv an item, Q an
 	/// enumerator).
 	/// </summary>
-	internal class kaf<T> : ItemList<T>, IList {
+	internal class ItemCollection<T> : ItemList<T>, IList {
 		public int OX() {
 			return Count();
 		}
@@ -17,8 +17,8 @@ namespace fm220u {
 			return Get(index);
 		}
 
-		public ULa<T> Q() {
-			return new ULa<T>(GetEnumerator());
+		public ListEnumerator<T> Q() {
+			return new ListEnumerator<T>(GetEnumerator());
 		}
 
 		// The list as a plain list (ColumnMetadataWriter fills one through IList.Add).
@@ -79,14 +79,14 @@ namespace fm220u {
 	}
 
 	/// <summary>
-	/// An enumerator over a list (kaf.Q): MoveNext moves on, get_Current (and the field Current) give the item.
+	/// An enumerator over a list (ItemCollection.Q): MoveNext moves on, get_Current (and the field Current) give the item.
 	/// </summary>
-	internal sealed class ULa<T> : IEnumerator<T> {
+	internal sealed class ListEnumerator<T> : IEnumerator<T> {
 		private readonly IEnumerator<T> inner;
 
 		public T Current;
 
-		public ULa(IEnumerator<T> inner) {
+		public ListEnumerator(IEnumerator<T> inner) {
 			this.inner = inner;
 		}
 
@@ -121,11 +121,11 @@ namespace fm220u {
 	/// The part's map: the engine's KeyValueMap; E puts, k gets (null when missing), k() is the count and x() walks the
 	/// keys.
 	/// </summary>
-	internal class URb<K, V> : KeyValueMap<K, V> {
-		public URb() {
+	internal class KeyMap<K, V> : KeyValueMap<K, V> {
+		public KeyMap() {
 		}
 
-		public URb(IEqualityComparer<K> comparer) : base(comparer) {
+		public KeyMap(IEqualityComparer<K> comparer) : base(comparer) {
 		}
 
 		public void E(K key, V value) {
@@ -140,8 +140,8 @@ namespace fm220u {
 			return Count;
 		}
 
-		public ULU x() {
-			return new ULU(new List<K>(Keys));
+		public KeyIterator x() {
+			return new KeyIterator(new List<K>(Keys));
 		}
 	}
 
@@ -149,8 +149,8 @@ namespace fm220u {
 	/// Named values, names ignoring case (a record's column layout name to index, XPath-to-name maps, mirrored
 	/// values): B puts, f gets (null when missing), Q() is the count and d() walks the names.
 	/// </summary>
-	internal class ULM : KeyValueMap<string, object> {
-		public ULM() : base(StringComparer.OrdinalIgnoreCase) {
+	internal class NameMap : KeyValueMap<string, object> {
+		public NameMap() : base(StringComparer.OrdinalIgnoreCase) {
 		}
 
 		public void B(string name, object value) {
@@ -165,14 +165,14 @@ namespace fm220u {
 			return Count;
 		}
 
-		public ULU d() {
-			return new ULU(new List<string>(Keys));
+		public KeyIterator d() {
+			return new KeyIterator(new List<string>(Keys));
 		}
 	}
 
 	/// <summary>A forward iterator over a map's keys: the engine's JZh, vq telling whether one is left, vM giving it.</summary>
-	internal sealed class ULU : JZh {
-		public ULU(IEnumerable source) : base(source) {
+	internal sealed class KeyIterator : JZh {
+		public KeyIterator(IEnumerable source) : base(source) {
 		}
 
 		public bool vq() {
@@ -185,7 +185,7 @@ namespace fm220u {
 	}
 
 	/// <summary>A list of paths: Q() is the count, G an item.</summary>
-	internal sealed class ULD : ItemList<object> {
+	internal sealed class PathList : ItemList<object> {
 		public int Q() {
 			return Count();
 		}
@@ -196,14 +196,14 @@ namespace fm220u {
 	}
 
 	/// <summary>The list of a schema node's names and children: P() is the count.</summary>
-	internal sealed class Uoz<T> : ItemList<T> {
+	internal sealed class SchemaNameList<T> : ItemList<T> {
 		public int P() {
 			return Count();
 		}
 	}
 
 	/// <summary>A stack: V pushes, G gives the top (an error when empty), P pops.</summary>
-	internal sealed class ULi<T> : ItemList<T> {
+	internal sealed class ItemStack<T> : ItemList<T> {
 		public void V(T item) {
 			Add(item);
 		}
@@ -226,11 +226,11 @@ namespace fm220u {
 	/// A record's values by position: G() is the count, vR(n) pads with nulls to n values, J sets one (padding up to
 	/// it), vq gets one (null past the end).
 	/// </summary>
-	internal sealed class Uob : ArrayList {
-		public Uob() {
+	internal sealed class RowValues : ArrayList {
+		public RowValues() {
 		}
 
-		public Uob(ICollection values) : base(values) {
+		public RowValues(ICollection values) : base(values) {
 		}
 
 		public int G() {
@@ -254,15 +254,15 @@ namespace fm220u {
 	}
 
 	/// <summary>The string builder: the engine's JZB; vR appends, k() is the length.</summary>
-	internal sealed class ULj : JZB {
-		public ULj() {
+	internal sealed class TextBuilder : JZB {
+		public TextBuilder() {
 		}
 
-		public ULj(string start) {
+		public TextBuilder(string start) {
 			We(start);
 		}
 
-		public ULj vR(string value) {
+		public TextBuilder vR(string value) {
 			We(value);
 			return this;
 		}
@@ -276,8 +276,8 @@ namespace fm220u {
 	/// Text helpers: l and k cut a piece (start to end), E cuts from a start, k(text, separator) splits, V compares
 	/// ignoring case.
 	/// </summary>
-	internal static class ULL {
-		public static string l(ULj builder, int start, int end) {
+	internal static class TextHelpers {
+		public static string l(TextBuilder builder, int start, int end) {
 			return builder.ToString().Substring(start, end - start);
 		}
 

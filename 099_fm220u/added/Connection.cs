@@ -11,13 +11,13 @@ namespace fm220u {
 	/// runs share (A: the connection itself) and its cache (Cache), and the runner of the operations the table
 	/// scripts name. Tables and columns come from the schema operations (ListViews, ListColumns).
 	/// </summary>
-	internal class Li : IDataConnection {
+	internal class SurveyMonkeyConnection : IDataConnection {
 		internal const string SelectOperation = "surveymonkeyadoSelect";
 		internal const string TestConnectionOperation = "surveymonkeyadoTestConnection";
 		internal const string ListViewsOperation = "surveymonkeyadoListViews";
 		internal const string ListColumnsOperation = "surveymonkeyadoListColumns";
 
-		private static readonly KeyValueMap<string, Func<jD>> operations = new KeyValueMap<string, Func<jD>>(StringComparer.OrdinalIgnoreCase) {
+		private static readonly KeyValueMap<string, Func<IProviderOperation>> operations = new KeyValueMap<string, Func<IProviderOperation>>(StringComparer.OrdinalIgnoreCase) {
 			{ SelectOperation, () => new SurveySelectOperation() },
 			{ TestConnectionOperation, () => new UsersOperation() },
 			{ ListViewsOperation, () => new ListViews() },
@@ -26,10 +26,10 @@ namespace fm220u {
 		};
 
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
-		private readonly URb<string, object> shared = new URb<string, object>(StringComparer.OrdinalIgnoreCase);
-		internal readonly kRV Cache = new kRV();
+		private readonly KeyMap<string, object> shared = new KeyMap<string, object>(StringComparer.OrdinalIgnoreCase);
+		internal readonly AnswerCache Cache = new AnswerCache();
 
-		public Li(string connectionString) {
+		public SurveyMonkeyConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -39,7 +39,7 @@ namespace fm220u {
 		}
 
 		/// <summary>The objects every run on this connection shares.</summary>
-		public URb<string, object> A() {
+		public KeyMap<string, object> A() {
 			return shared;
 		}
 
@@ -52,12 +52,12 @@ namespace fm220u {
 		/// Runs an operation on the connection's properties (with the given OAuthAccessToken as the OAuth token) and
 		/// the input values; the rows it writes are in the returned context.
 		/// </summary>
-		internal UVh Run(string operation, SqlParser query, UhW values, kRk pages) {
-			Func<jD> create = operations.Get(operation);
+		internal ProviderContext Run(string operation, SqlParser query, Record values, PageProvider pages) {
+			Func<IProviderOperation> create = operations.Get(operation);
 			if(create == null) {
 				throw new YL("500", "The operation " + operation + " is not supported.");
 			}
-			UhT input = new UhT();
+			ContextRecord input = new ContextRecord();
 			foreach(KeyValuePair<string, string> property in properties) {
 				input.OR(property.Key, property.Value);
 			}
@@ -67,13 +67,13 @@ namespace fm220u {
 			if(values != null) {
 				values.CopyTo(input, true);
 			}
-			URb<string, object> objects = new URb<string, object>(StringComparer.OrdinalIgnoreCase);
+			KeyMap<string, object> objects = new KeyMap<string, object>(StringComparer.OrdinalIgnoreCase);
 			foreach(KeyValuePair<string, object> entry in shared) {
 				objects.Put(entry.Key, entry.Value);
 			}
 			objects.Put("query", query);
-			objects.Put("pageprovider", pages ?? new kRk());
-			UVh context = new UVh(this, input, new UhT(), new UhT(), objects);
+			objects.Put("pageprovider", pages ?? new PageProvider());
+			ProviderContext context = new ProviderContext(this, input, new ContextRecord(), new ContextRecord(), objects);
 			context.Run(create());
 			return context;
 		}
@@ -82,21 +82,21 @@ namespace fm220u {
 		/// The rows of a query: its table's script settings as input, each page of the answer in turn (the next page
 		/// from the last row's "rows@next" or the page provider) up to the query's limit (all of them when allPages).
 		/// </summary>
-		internal kaf<UhW> Select(SqlParser query, bool allPages = false) {
-			UhW input = new UhT();
+		internal ItemCollection<Record> Select(SqlParser query, bool allPages = false) {
+			Record input = new ContextRecord();
 			string script = ScriptCatalog.V().B(query.GetStatement().GetTableName() + ".rsd");
 			if(script != null) {
-				foreach(KeyValuePair<string, string> setting in fo.Settings(script)) {
+				foreach(KeyValuePair<string, string> setting in ScriptReader.Settings(script)) {
 					input.OR(setting.Key, setting.Value);
 				}
 			}
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
 			int limit = select == null || allPages ? -1 : select.GetLimit();
-			kaf<UhW> rows = new kaf<UhW>();
+			ItemCollection<Record> rows = new ItemCollection<Record>();
 			while(true) {
-				kRk pages = new kRk();
-				kaf<UhW> page = Run(SelectOperation, query, input, pages).Rows;
-				foreach(UhW row in page) {
+				PageProvider pages = new PageProvider();
+				ItemCollection<Record> page = Run(SelectOperation, query, input, pages).Rows;
+				foreach(Record row in page) {
 					if(limit < 0 || rows.OX() < limit) {
 						rows.Add(row);
 					}
@@ -140,7 +140,7 @@ namespace fm220u {
 		/// <summary>The tables ListViews lists (all of them for a null name); a row's other values are the table's extra info.</summary>
 		public TableInfo[] GetTables(string catalog, string schema, string table) {
 			List<TableInfo> tables = new List<TableInfo>();
-			foreach(UhW row in Run(ListViewsOperation, null, null, null).Rows) {
+			foreach(Record row in Run(ListViewsOperation, null, null, null).Rows) {
 				string name = row.je("TableName");
 				if(table != null && !MP.Bg(name, table)) {
 					continue;
@@ -163,10 +163,10 @@ namespace fm220u {
 
 		/// <summary>The columns ListColumns lists for a table (none for a table without a script); "other:" values are extra info.</summary>
 		public ColumnInfo[] GetColumns(string catalog, string schema, string table) {
-			UhW input = new UhT();
+			Record input = new ContextRecord();
 			input.OR("TableName", table);
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach(UhW row in Run(ListColumnsOperation, null, input, null).Rows) {
+			foreach(Record row in Run(ListColumnsOperation, null, input, null).Rows) {
 				List<string> extraInfo = new List<string>();
 				foreach(string name in row.jT("other:*")) {
 					extraInfo.Add(name);
@@ -223,14 +223,14 @@ namespace fm220u {
 	/// ("&lt;title&gt;_Responses", "&lt;title&gt;_Questions", the title's letters, digits and underscores, followed by
 	/// "_&lt;id&gt;" where an earlier survey gives the same) with the survey's id and the paths its rows are read at.
 	/// </summary>
-	internal sealed class ListViews : jD {
-		public void DU(UVi context) {
+	internal sealed class ListViews : IProviderOperation {
+		public void DU(OperationContext context) {
 			ScriptCatalog scripts = ScriptCatalog.V();
 			foreach(string name in scripts.s()) {
 				if(!name.EndsWith(".RSD") || name.StartsWith("SYS_")) {
 					continue;
 				}
-				KeyValueMap<string, string> info = fo.Info(scripts.B(name));
+				KeyValueMap<string, string> info = ScriptReader.Info(scripts.B(name));
 				string title = info.Get("title");
 				if(MP.BD(info.Get("other:isinternal"), false)) {
 					if(!MP.Bg(title, "ContactsInternal")) {
@@ -241,9 +241,9 @@ namespace fm220u {
 				Write(context, title, info.Get("description"));
 				context.jT();
 			}
-			Li connection = (Li)context.jn("connection");
+			SurveyMonkeyConnection connection = (SurveyMonkeyConnection)context.jn("connection");
 			List<string> prefixes = new List<string>();
-			foreach(UhW survey in connection.Select(SqlParser.Parse("SELECT Id, Title FROM Surveys"))) {
+			foreach(Record survey in connection.Select(SqlParser.Parse("SELECT Id, Title FROM Surveys"))) {
 				string title = Regex.Replace(survey.je("Title") ?? "", "[^A-Za-z0-9_]", "");
 				string prefix = MP.BN(title, survey.je("Id"));
 				if(prefixes.Exists(used => MP.Bg(used, prefix))) {
@@ -262,7 +262,7 @@ namespace fm220u {
 			}
 		}
 
-		private static void Write(UVi context, string table, string description) {
+		private static void Write(OperationContext context, string table, string description) {
 			context.FM("TableName", table);
 			context.FM("Description", description);
 			context.FM("TableType", "VIEW");
@@ -278,19 +278,19 @@ namespace fm220u {
 	/// responses or questions table's from the ResponsesInternal or QuestionsInternal script, Contacts' from
 	/// ContactsInternal, another table's from its own.
 	/// </summary>
-	internal sealed class ListColumns : jD {
-		public void DU(UVi context) {
+	internal sealed class ListColumns : IProviderOperation {
+		public void DU(OperationContext context) {
 			string table = context.ja("TableName");
 			string schema = table;
-			if(Uzo.P(table, "_Responses")) {
+			if(ServiceOperationBase.P(table, "_Responses")) {
 				schema = "ResponsesInternal";
-			} else if(Uzo.P(table, "_Questions")) {
+			} else if(ServiceOperationBase.P(table, "_Questions")) {
 				schema = "QuestionsInternal";
 			} else if(MP.Bg(table, "Contacts")) {
 				schema = "ContactsInternal";
 			}
-			kaf<NNX> columns = new kaf<NNX>();
-			ColumnMetadataWriter.k(table, schema, columns, (Li)context.jn("connection"));
+			ItemCollection<NNX> columns = new ItemCollection<NNX>();
+			ColumnMetadataWriter.k(table, schema, columns, (SurveyMonkeyConnection)context.jn("connection"));
 			foreach(NNX column in columns) {
 				ColumnMetadataWriter.V(column, context);
 			}

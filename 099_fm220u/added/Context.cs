@@ -10,9 +10,9 @@ namespace fm220u {
 	/// and vL/vF set and give the layout and the values, vg(true) empties the record; jC and Ov count and read a
 	/// list, jT lists the names that match a pattern ("other:*").
 	/// </summary>
-	internal class UhW {
-		private ULM columns = new ULM();
-		private Uob values = new Uob();
+	internal class Record {
+		private NameMap columns = new NameMap();
+		private RowValues values = new RowValues();
 		private readonly KeyValueMap<string, List<string>> lists = new KeyValueMap<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 
 		public string je(string name) {
@@ -60,11 +60,11 @@ namespace fm220u {
 		/// <summary>With true, drops the record's values (its layout is set anew next).</summary>
 		public void vg(bool clear) {
 			if(clear) {
-				values = new Uob();
+				values = new RowValues();
 			}
 		}
 
-		public void vU(ULM layout) {
+		public void vU(NameMap layout) {
 			columns = layout;
 		}
 
@@ -73,7 +73,7 @@ namespace fm220u {
 		}
 
 		public void vL(ArrayList items) {
-			values = items as Uob ?? new Uob(items);
+			values = items as RowValues ?? new RowValues(items);
 		}
 
 		public object vF() {
@@ -110,14 +110,14 @@ namespace fm220u {
 		}
 
 		/// <summary>A copy of the record as it is now (its own layout and values).</summary>
-		internal UhW Snapshot() {
-			UhW copy = new UhT();
+		internal Record Snapshot() {
+			Record copy = new ContextRecord();
 			CopyTo(copy, true);
 			return copy;
 		}
 
 		/// <summary>Copies the values and lists into target (a name target has keeps its value unless overwrite).</summary>
-		internal void CopyTo(UhW target, bool overwrite) {
+		internal void CopyTo(Record target, bool overwrite) {
 			foreach(string name in Names()) {
 				if(overwrite || target.vD(name) < 0) {
 					target.OR(name, je(name));
@@ -139,34 +139,34 @@ namespace fm220u {
 		}
 	}
 
-	/// <summary>The record a context makes (UVi.jC).</summary>
-	internal class UhT : UhW {
+	/// <summary>The record a context makes (OperationContext.jC).</summary>
+	internal class ContextRecord : Record {
 	}
 
 	/// <summary>An operation of the provider: DU runs it on a context; Dz names what it needs (nothing here).</summary>
-	internal interface jD {
-		void DU(UVi context);
+	internal interface IProviderOperation {
+		void DU(OperationContext context);
 
 		string Dz();
 	}
 
-	/// <summary>Takes each row an operation reads, instead of the context's output (UVi.LH).</summary>
-	internal interface WD {
-		void Db(UhW row);
+	/// <summary>Takes each row an operation reads, instead of the context's output (OperationContext.LH).</summary>
+	internal interface IRowCallback {
+		void Db(Record row);
 	}
 
-	/// <summary>Reads a whole parsed answer from the context's record (UG.yE).</summary>
-	internal interface UM {
-		void C(UVi context);
+	/// <summary>Reads a whole parsed answer from the context's record (JsonRowReader.yE).</summary>
+	internal interface IAnswerReader {
+		void C(OperationContext context);
 	}
 
 	/// <summary>Takes the address of the next page of an answer (gq).</summary>
-	internal interface SS {
+	internal interface INextPageSink {
 		void gq(string next);
 	}
 
 	/// <summary>The page provider of a run (object "pageprovider"): keeps the next page's address an operation gives.</summary>
-	internal sealed class kRk : SS {
+	internal sealed class PageProvider : INextPageSink {
 		internal string Next;
 
 		public void gq(string next) {
@@ -174,24 +174,24 @@ namespace fm220u {
 		}
 	}
 
-	/// <summary>An entry of the connection's cache (kRV); DF releases what it holds when it is replaced.</summary>
-	internal interface Qh {
+	/// <summary>An entry of the connection's cache (AnswerCache); DF releases what it holds when it is replaced.</summary>
+	internal interface ICacheEntry {
 		void DF();
 	}
 
 	/// <summary>The connection's cache of parsed answers by key: Ib gets (null when absent), Lv stores.</summary>
-	internal sealed class kRV {
-		private readonly KeyValueMap<string, Qh> entries = new KeyValueMap<string, Qh>();
+	internal sealed class AnswerCache {
+		private readonly KeyValueMap<string, ICacheEntry> entries = new KeyValueMap<string, ICacheEntry>();
 
-		public Qh Ib(string key) {
+		public ICacheEntry Ib(string key) {
 			lock(entries) {
 				return entries.Get(key);
 			}
 		}
 
-		public void Lv(string key, Qh value) {
+		public void Lv(string key, ICacheEntry value) {
 			lock(entries) {
-				Qh previous = entries.Get(key);
+				ICacheEntry previous = entries.Get(key);
 				if(previous != null && previous != value) {
 					previous.DF();
 				}
@@ -206,26 +206,26 @@ namespace fm220u {
 	/// callback of LH), the objects of the run (jn: "connection", "query", "pageprovider"), and the runs of other
 	/// operations on given settings (FS, FX into the same output; LH with each row to a callback).
 	/// </summary>
-	internal abstract class UVi {
-		protected readonly Li host;
-		protected readonly UhW input;
-		protected readonly UhW own;
-		protected readonly URb<string, object> objects;
-		protected UhW item;
-		private kaf<UhW> rows = new kaf<UhW>();
-		private UVi callbackOwner;
-		private WD callback;
+	internal abstract class OperationContext {
+		protected readonly SurveyMonkeyConnection host;
+		protected readonly Record input;
+		protected readonly Record own;
+		protected readonly KeyMap<string, object> objects;
+		protected Record item;
+		private ItemCollection<Record> rows = new ItemCollection<Record>();
+		private OperationContext callbackOwner;
+		private IRowCallback callback;
 
-		protected UVi(Li host, UhW input, UhW item, UhW own, URb<string, object> objects) {
+		protected OperationContext(SurveyMonkeyConnection host, Record input, Record item, Record own, KeyMap<string, object> objects) {
 			this.host = host;
-			this.input = input ?? new UhT();
-			this.item = item ?? new UhT();
-			this.own = own ?? new UhT();
-			this.objects = objects ?? new URb<string, object>(StringComparer.OrdinalIgnoreCase);
+			this.input = input ?? new ContextRecord();
+			this.item = item ?? new ContextRecord();
+			this.own = own ?? new ContextRecord();
+			this.objects = objects ?? new KeyMap<string, object>(StringComparer.OrdinalIgnoreCase);
 		}
 
 		/// <summary>The rows handed on to this context's output.</summary>
-		internal kaf<UhW> Rows {
+		internal ItemCollection<Record> Rows {
 			get { return rows; }
 		}
 
@@ -233,16 +233,16 @@ namespace fm220u {
 			objects.Put(name, value);
 		}
 
-		public UhW jK() {
+		public Record jK() {
 			return input;
 		}
 
-		public UhW jS() {
+		public Record jS() {
 			return item;
 		}
 
-		public UhW jC() {
-			return new UhT();
+		public Record jC() {
+			return new ContextRecord();
 		}
 
 		public string ja(string name) {
@@ -268,11 +268,11 @@ namespace fm220u {
 
 		/// <summary>Hands the record on (to the callback, or a copy to the output) and starts a new one in the same layout.</summary>
 		public void jT() {
-			UhW row = item;
-			item = new UhT();
-			item.vU((ULM)row.vI());
+			Record row = item;
+			item = new ContextRecord();
+			item.vU((NameMap)row.vI());
 			if(callback != null) {
-				UhW saved = callbackOwner.item;
+				Record saved = callbackOwner.item;
 				callbackOwner.item = row;
 				try {
 					callback.Db(row);
@@ -285,12 +285,12 @@ namespace fm220u {
 		}
 
 		/// <summary>Runs the operation on a copy of the settings; its rows go to this context's output.</summary>
-		public void FS(jD operation, UhW settings) {
+		public void FS(IProviderOperation operation, Record settings) {
 			Child(settings).Run(operation);
 		}
 
 		/// <summary>Runs the operation on a copy of the settings; its rows go to this context's output.</summary>
-		public void FX(jD operation, UhW settings) {
+		public void FX(IProviderOperation operation, Record settings) {
 			Child(settings).Run(operation);
 		}
 
@@ -298,32 +298,32 @@ namespace fm220u {
 		/// Runs the operation on a copy of the settings; each row it hands on goes to the callback, with the row as
 		/// this context's record meanwhile (so the callback's jT here puts it in the output).
 		/// </summary>
-		public void LH(jD operation, UhW settings, WD rowCallback) {
-			UVi child = Child(settings);
+		public void LH(IProviderOperation operation, Record settings, IRowCallback rowCallback) {
+			OperationContext child = Child(settings);
 			child.callback = rowCallback;
 			child.callbackOwner = this;
 			child.Run(operation);
 		}
 
-		private UVi Child(UhW settings) {
-			UhT copy = new UhT();
+		private OperationContext Child(Record settings) {
+			ContextRecord copy = new ContextRecord();
 			settings.CopyTo(copy, true);
-			UVh child = new UVh(host, copy, new UhT(), (UhT)own, objects);
+			ProviderContext child = new ProviderContext(host, copy, new ContextRecord(), (ContextRecord)own, objects);
 			child.rows = rows;
 			return child;
 		}
 
-		internal void Run(jD operation) {
+		internal void Run(IProviderOperation operation) {
 			operation.DU(this);
 		}
 	}
 
 	/// <summary>The provider's context: jz gives the connection it runs on.</summary>
-	internal sealed class UVh : UVi {
-		public UVh(Li host, UhT input, UhT item, UhT own, URb<string, object> objects) : base(host, input, item, own, objects) {
+	internal sealed class ProviderContext : OperationContext {
+		public ProviderContext(SurveyMonkeyConnection host, ContextRecord input, ContextRecord item, ContextRecord own, KeyMap<string, object> objects) : base(host, input, item, own, objects) {
 		}
 
-		public Li jz() {
+		public SurveyMonkeyConnection jz() {
 			return host;
 		}
 	}

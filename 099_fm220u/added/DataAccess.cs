@@ -4,17 +4,17 @@ using EvdeFen.Sql;
 
 namespace fm220u {
 	/// <summary>
-	/// The bottom layer of the data-access chain (Li.DataAccess): runs a statement through the provider's select
+	/// The bottom layer of the data-access chain (SurveyMonkeyConnection.DataAccess): runs a statement through the provider's select
 	/// operation (which refuses other statements) page by page, and answers the schema calls and the connection test
 	/// through the connection's operations. A SELECT's WHERE (but on inputs) is applied to the rows that come back by
-	/// the engine's RowFilter, with what the part's evaluation (NNa) finds the request does not take, its LIMIT and
+	/// the engine's RowFilter, with what the part's evaluation (SurveyMonkeyQueryEvaluation) finds the request does not take, its LIMIT and
 	/// column list; a list's rows first get the columns only their record's detail read gives where it reads them.
 	/// </summary>
 	internal sealed class SurveyMonkeyDataAccess : ProxyIDataAccess {
-		private readonly Li connection;
+		private readonly SurveyMonkeyConnection connection;
 
 		public SurveyMonkeyDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (Li)connection;
+			this.connection = (SurveyMonkeyConnection)connection;
 		}
 
 		public override CatalogInfo[] GetCatalogs() {
@@ -46,13 +46,13 @@ namespace fm220u {
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
 			SqlParser query = statement.GetQuery().GetQuery();
 			Bind(query.GetStatement(), commandParameters ?? statement.GetQueryParameters());
-			NNa evaluation = new NNa();
+			SurveyMonkeyQueryEvaluation evaluation = new SurveyMonkeyQueryEvaluation();
 			evaluation.SetConnection(connection);
 			IQueryEvaluationResult result = evaluation.CanExecute(statement.GetQuery());
-			jW table = Qi.h(connection, query.GetStatement().GetTableName());
+			ColumnList table = QueryHelpers.h(connection, query.GetStatement().GetTableName());
 			SqlQueryStatement select = query.GetStatement() as SqlQueryStatement;
 			SqlQueryStatement rowQuery = select == null ? null : RowQuery(select, table);
-			kaf<UhW> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete || rowQuery != null && rowQuery.GetCriteria() != null);
+			ItemCollection<Record> rows = connection.Select(query, result.GetResultInfo() != ResultInfo.Complete || rowQuery != null && rowQuery.GetCriteria() != null);
 			if(rowQuery != null) {
 				Details(select, rowQuery, table, rows);
 			}
@@ -60,7 +60,7 @@ namespace fm220u {
 		}
 
 		public override void TestConnection() {
-			connection.Run(Li.TestConnectionOperation, null, null, null);
+			connection.Run(SurveyMonkeyConnection.TestConnectionOperation, null, null, null);
 		}
 
 		public override void Connect() {
@@ -74,14 +74,14 @@ namespace fm220u {
 		/// request does not send) but those on an input (a hidden column, which the rows do not hold) that its equality
 		/// meets, TotalTime in the TotalTimeUnit given, * the table's columns that are not hidden.
 		/// </summary>
-		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, jW table) {
+		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, ColumnList table) {
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
 			SqlConditionNode criteria = statement.GetCriteria() == null ? null : RowFilter.Without(statement.GetCriteria(), part => {
 				SqlColumn left = part.GetLeft() as SqlColumn;
 				ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
-				return column != null && column.GetIsHidden() && RowFilter.Matches(part, name => Qi.Qn(statement.GetCriteria(), name));
+				return column != null && column.GetIsHidden() && RowFilter.Matches(part, name => QueryHelpers.Qn(statement.GetCriteria(), name));
 			});
-			string unit = Qi.Qn(statement.GetCriteria(), "TotalTimeUnit");
+			string unit = QueryHelpers.Qn(statement.GetCriteria(), "TotalTimeUnit");
 			if(criteria != null && (MP.Bg(unit, "minute") || MP.Bg(unit, "hour"))) {
 				criteria = (SqlConditionNode)criteria.Clone();
 				InUnit(criteria, MP.Bg(unit, "minute") ? 60 : 3600);
@@ -108,19 +108,19 @@ namespace fm220u {
 		/// column that references one holds) where the statement reads a column the scripts give "only if queried by
 		/// Id" that the row does not hold.
 		/// </summary>
-		private void Details(SqlQueryStatement statement, SqlQueryStatement rowQuery, jW table, kaf<UhW> rows) {
+		private void Details(SqlQueryStatement statement, SqlQueryStatement rowQuery, ColumnList table, ItemCollection<Record> rows) {
 			List<string> detailOnly = ReadColumns.Of(rowQuery).FindAll(name => table.Find(name) != null
 				&& (table.Find(name).GetDescription() ?? "").Contains("Only available if resource is being queried by Id"));
 			if(detailOnly.Count == 0) {
 				return;
 			}
 			// A read by Id has had the detail already.
-			RequestUrlBuilder request = new RequestUrlBuilder(statement, table, StatementType.SELECT, Uzo.PageSize);
+			RequestUrlBuilder request = new RequestUrlBuilder(statement, table, StatementType.SELECT, ServiceOperationBase.PageSize);
 			request.nj();
 			if(request.nR()) {
 				return;
 			}
-			foreach(UhW row in rows) {
+			foreach(Record row in rows) {
 				if(!detailOnly.Exists(name => row.vD(name) < 0)) {
 					continue;
 				}
@@ -137,7 +137,7 @@ namespace fm220u {
 				for(int i = 0; i < values.Count; i++) {
 					parameters.Get(i).SetParameterValue(values[i]);
 				}
-				foreach(UhW record in connection.Select(detail)) {
+				foreach(Record record in connection.Select(detail)) {
 					record.CopyTo(row, true);
 				}
 			}
@@ -219,10 +219,10 @@ namespace fm220u {
 	/// <summary>The rows of a statement as a result set: each column's value is the row's value of that name, read as the column's type.</summary>
 	internal sealed class RowsResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly kaf<UhW> rows;
+		private readonly ItemCollection<Record> rows;
 		private int position = -1;
 
-		public RowsResultSet(ColumnInfo[] columns, kaf<UhW> rows) {
+		public RowsResultSet(ColumnInfo[] columns, ItemCollection<Record> rows) {
 			this.columns = columns;
 			this.rows = rows;
 		}

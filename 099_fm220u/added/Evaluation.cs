@@ -4,12 +4,12 @@ using EvdeFen.Sql;
 
 namespace fm220u {
 	/// <summary>
-	/// The query evaluation (NNa): Ig lists what the request does not take of a query statement, for the data access
+	/// The query evaluation (SurveyMonkeyQueryEvaluation): Ig lists what the request does not take of a query statement, for the data access
 	/// to apply to the rows that come back: each AND part of its WHERE that the request sends no filter for (a column's
 	/// other:filtername with the operator in its other:filterOperator), every part where IU says the WHERE needs
 	/// evaluating locally; its ORDER BY, OFFSET and a DISTINCT or COUNT select list. bfz is the connection.
 	/// </summary>
-	internal abstract class zY : IQueryEvaluation {
+	internal abstract class QueryEvaluationBase : IQueryEvaluation {
 		protected internal IDataConnection bfz;
 
 		protected internal virtual bool IU(SqlExpression criteria) {
@@ -20,11 +20,11 @@ namespace fm220u {
 			Result result = new Result();
 			if(statement.GetCriteria() != null) {
 				bool local = IU(statement.GetCriteria());
-				jW columns = Qi.h(bfz, statement.GetTableName());
+				ColumnList columns = QueryHelpers.h(bfz, statement.GetTableName());
 				foreach(SqlConditionNode part in AndParts(statement.GetCriteria())) {
 					SqlCriteria criteria = part as SqlCriteria;
-					XY column = new XY();
-					bool known = criteria != null && Qi.d(criteria, column, new XY(), columns, criteria.GetOperator(), "other:internalname");
+					ComparisonSide column = new ComparisonSide();
+					bool known = criteria != null && QueryHelpers.d(criteria, column, new ComparisonSide(), columns, criteria.GetOperator(), "other:internalname");
 					if(local || !known || MP.bU(column.Q.GetExtraInfo("other:filtername"))
 						|| !Array.Exists(MP.Dk(column.Q.GetExtraInfo("other:filterOperator"), ","), op => MP.Bg(op, criteria.GetOperator().ToString()))) {
 						result.Add(OperationRank.Where, part);

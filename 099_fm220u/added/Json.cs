@@ -16,19 +16,19 @@ namespace fm220u {
 	/// (yS) put the JSON text of their value into the row. The rows share one layout and are handed on through the
 	/// context (jS, jT). The text comes whole (l(text)) or in pieces (r) ended by K.
 	/// </summary>
-	internal sealed class UG {
+	internal sealed class JsonRowReader {
 		/// <summary>The reader's JSON mode (P).</summary>
 		public static readonly int aak = 1;
 
-		private readonly UVi context;
-		private readonly ULM layout = new ULM();
+		private readonly OperationContext context;
+		private readonly NameMap layout = new NameMap();
 		private readonly StringBuilder pending = new StringBuilder();
-		private ULM pagingPaths = new ULM();
-		private ULM aggregatePaths = new ULM();
+		private NameMap pagingPaths = new NameMap();
+		private NameMap aggregatePaths = new NameMap();
 		private readonly List<string> subRepeatPaths = new List<string>();
 		private string repeatPath = "/json";
 		private string separator = "/";
-		private UM reader;
+		private IAnswerReader reader;
 
 		// Settings the callers give (the mode, the element order, raw values, the depth, the content type and the
 		// flags E, x, yF and l's third value): this reader reads every JSON answer the same way under each of them.
@@ -41,7 +41,7 @@ namespace fm220u {
 		private int depth = -1;
 		private string contentType = "application/json";
 
-		public UG(UVi context) {
+		public JsonRowReader(OperationContext context) {
 			this.context = context;
 		}
 
@@ -81,22 +81,22 @@ namespace fm220u {
 			this.separator = separator.ToString();
 		}
 
-		public void yE(UM reader) {
+		public void yE(IAnswerReader reader) {
 			this.reader = reader;
 		}
 
-		public void yS(ULM aggregates) {
+		public void yS(NameMap aggregates) {
 			aggregatePaths = aggregates;
 		}
 
-		public void Z(kaf<string> paths) {
+		public void Z(ItemCollection<string> paths) {
 			subRepeatPaths.Clear();
 			foreach(string path in paths) {
 				subRepeatPaths.Add(Relative(path));
 			}
 		}
 
-		public void l(ULM paging, string repeatElementPath, bool flag) {
+		public void l(NameMap paging, string repeatElementPath, bool flag) {
 			pagingPaths = paging;
 			repeatPath = repeatElementPath ?? "/json";
 		}
@@ -122,10 +122,10 @@ namespace fm220u {
 				json.FloatParseHandling = FloatParseHandling.Decimal;
 				root = JToken.ReadFrom(json);
 			} catch(JsonException error) {
-				throw NY.c("500", "{0} Expected json, but could not parse the response.", new object[] { error.Message });
+				throw FormattedErrors.c("500", "{0} Expected json, but could not parse the response.", new object[] { error.Message });
 			}
 			if(reader != null) {
-				Uob values = new Uob();
+				RowValues values = new RowValues();
 				Flatten(root, "", values, false);
 				Hand(values);
 				reader.C(context);
@@ -139,9 +139,9 @@ namespace fm220u {
 				}
 			}
 			// All rows are read before the first is handed on, so the layout they share is whole by then.
-			List<Uob> rows = new List<Uob>();
+			List<RowValues> rows = new List<RowValues>();
 			foreach(JToken element in Elements(root, repeatPath)) {
-				foreach(Uob values in Rows(element, "")) {
+				foreach(RowValues values in Rows(element, "")) {
 					foreach(KeyValuePair<string, object> path in aggregatePaths) {
 						JToken value = Select(element, Under(Relative(path.Key), Relative(repeatPath)));
 						if(value != null) {
@@ -154,7 +154,7 @@ namespace fm220u {
 					rows.Add(values);
 				}
 			}
-			foreach(Uob values in rows) {
+			foreach(RowValues values in rows) {
 				Hand(values);
 				context.jT();
 			}
@@ -166,16 +166,16 @@ namespace fm220u {
 			return prefix.Length > 0 && path.StartsWith(prefix + "/", StringComparison.OrdinalIgnoreCase) ? path.Substring(prefix.Length + 1) : path;
 		}
 
-		private void Hand(Uob values) {
-			UhW record = context.jS();
+		private void Hand(RowValues values) {
+			Record record = context.jS();
 			record.vg(true);
 			record.vU(layout);
 			record.vL(values);
 		}
 
 		/// <summary>The rows of an element: its values, times the items of each sub-repeat array under it.</summary>
-		private List<Uob> Rows(JToken node, string prefix) {
-			Uob values = new Uob();
+		private List<RowValues> Rows(JToken node, string prefix) {
+			RowValues values = new RowValues();
 			List<KeyValuePair<string, JArray>> repeats = new List<KeyValuePair<string, JArray>>();
 			if(node is JObject) {
 				foreach(JProperty property in ((JObject)node).Properties()) {
@@ -189,17 +189,17 @@ namespace fm220u {
 			} else {
 				Flatten(node, prefix.TrimEnd('/'), values, true);
 			}
-			List<Uob> rows = new List<Uob> { values };
+			List<RowValues> rows = new List<RowValues> { values };
 			foreach(KeyValuePair<string, JArray> repeat in repeats) {
-				List<Uob> expanded = new List<Uob>();
-				foreach(Uob row in rows) {
+				List<RowValues> expanded = new List<RowValues>();
+				foreach(RowValues row in rows) {
 					if(repeat.Value.Count == 0) {
 						expanded.Add(row);
 						continue;
 					}
 					foreach(JToken child in repeat.Value) {
-						foreach(Uob childRow in Rows(child, repeat.Key + "/")) {
-							Uob merged = new Uob(row);
+						foreach(RowValues childRow in Rows(child, repeat.Key + "/")) {
+							RowValues merged = new RowValues(row);
 							for(int i = 0; i < childRow.Count; i++) {
 								if(childRow[i] != null) {
 									merged.J(i, childRow[i]);
@@ -224,7 +224,7 @@ namespace fm220u {
 		/// by its first item (under the array's name: "summary/answered") and another array is kept as its JSON text;
 		/// for a whole answer every array item is walked ("a[0]").
 		/// </summary>
-		private void Flatten(JToken node, string path, Uob values, bool rows) {
+		private void Flatten(JToken node, string path, RowValues values, bool rows) {
 			if(node is JObject) {
 				foreach(JProperty property in ((JObject)node).Properties()) {
 					Flatten(property.Value, path.Length == 0 ? property.Name : path + separator + property.Name, values, rows);
@@ -247,7 +247,7 @@ namespace fm220u {
 			}
 		}
 
-		private void Set(Uob values, string name, string value) {
+		private void Set(RowValues values, string name, string value) {
 			object index = layout.f(name);
 			if(index == null) {
 				index = layout.Q();

@@ -6,11 +6,11 @@ using Newtonsoft.Json;
 
 namespace fm220u {
 	/// <summary>The JSON stream's interface (JsonStream); no file calls it through this type.</summary>
-	internal interface Uh {
+	internal interface IJsonStream {
 	}
 
-	/// <summary>The events of the JSON reader (W): q starts an element ("{", "[" or a name), R gives a value, n ends an element.</summary>
-	internal interface kS {
+	/// <summary>The events of the JSON reader (JsonReader): q starts an element ("{", "[" or a name), R gives a value, n ends an element.</summary>
+	internal interface IJsonReaderEvents {
 		void q(string name);
 
 		void R(string value);
@@ -19,30 +19,30 @@ namespace fm220u {
 	}
 
 	/// <summary>Takes the rows of a JSON stream instead of its context (C: the context holds the row).</summary>
-	internal interface Ua {
-		void C(UVi context);
+	internal interface IRowSink {
+		void C(OperationContext context);
 	}
 
 	/// <summary>Hears the JSON stream's elements: e at each start (the path), T at each end (the path and value).</summary>
-	internal interface UN {
-		void e(ULj path);
+	internal interface IJsonElementListener {
+		void e(TextBuilder path);
 
-		void T(ULj path, string value);
+		void T(TextBuilder path, string value);
 	}
 
 	/// <summary>Makes a context for a stream that hands no rows to a connection (V).</summary>
-	internal sealed class UbG {
-		public UVi V() {
-			return new UVh(null, new UhT(), new UhT(), new UhT(), null);
+	internal sealed class NullContextFactory {
+		public OperationContext V() {
+			return new ProviderContext(null, new ContextRecord(), new ContextRecord(), new ContextRecord(), null);
 		}
 	}
 
-	/// <summary>The sizes of a path's step stack (Nz): its first capacity and its growth.</summary>
-	internal sealed class Mh {
+	/// <summary>The sizes of a path's step stack (JsonPath): its first capacity and its growth.</summary>
+	internal sealed class PathStackSizes {
 		internal readonly int Capacity;
 		internal readonly int Growth;
 
-		public Mh(int capacity, int growth) {
+		public PathStackSizes(int capacity, int growth) {
 			Capacity = capacity;
 			Growth = growth;
 		}
@@ -54,7 +54,7 @@ namespace fm220u {
 	/// (an array at an index, an array's item at an index, the name of an element or of its array); P() and B()
 	/// start a parse afresh.
 	/// </summary>
-	internal abstract class Uf {
+	internal abstract class JsonStreamBase {
 		public static readonly string w = "*";
 		protected internal Exception H;
 		protected internal string g = "/json";
@@ -69,26 +69,26 @@ namespace fm220u {
 			return whole.Length > 5 ? whole.TrimEnd('/') : whole;
 		}
 
-		protected internal ULM e(ULM map, string root, bool removePrefix) {
+		protected internal NameMap e(NameMap map, string root, bool removePrefix) {
 			if(map == null) {
 				return null;
 			}
-			ULM paths = new ULM();
+			NameMap paths = new NameMap();
 			foreach(KeyValuePair<string, object> entry in map) {
 				paths.B(s(entry.Key, removePrefix), entry.Value);
 			}
 			return paths;
 		}
 
-		public static bool m(W reader, int index) {
+		public static bool m(JsonReader reader, int index) {
 			return index >= 0 && index < reader.J() && reader.f(index) == "[";
 		}
 
-		public static bool u(W reader, int index) {
+		public static bool u(JsonReader reader, int index) {
 			return index > 0 && index < reader.J() && reader.f(index - 1) == "[";
 		}
 
-		public static string P(W reader, int index, string name) {
+		public static string P(JsonReader reader, int index, string name) {
 			if(!string.IsNullOrEmpty(name)) {
 				return name;
 			}
@@ -114,17 +114,17 @@ namespace fm220u {
 	/// path, N tells whether it is a given path, x its length; y compares two paths, c tells whether a path is a
 	/// repeat path, d whether a path matches a repeat path step for step.
 	/// </summary>
-	internal sealed class Nz {
-		private readonly ULj text = new ULj();
+	internal sealed class JsonPath {
+		private readonly TextBuilder text = new TextBuilder();
 		private readonly List<string> steps;
 		private bool removePrefix;
 
-		public Nz(Mh sizes) {
+		public JsonPath(PathStackSizes sizes) {
 			steps = new List<string>(sizes.Capacity);
 			Write();
 		}
 
-		public ULj k() {
+		public TextBuilder k() {
 			return text;
 		}
 
@@ -142,7 +142,7 @@ namespace fm220u {
 
 		public void E(string path) {
 			steps.Clear();
-			steps.AddRange(Uf.s(path, removePrefix).Substring(5).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
+			steps.AddRange(JsonStreamBase.s(path, removePrefix).Substring(5).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
 			Write();
 		}
 
@@ -167,7 +167,7 @@ namespace fm220u {
 		}
 
 		public static bool c(string path, bool removePrefix) {
-			return path != null && path.IndexOf(Uf.w, StringComparison.Ordinal) > 0;
+			return path != null && path.IndexOf(JsonStreamBase.w, StringComparison.Ordinal) > 0;
 		}
 
 		public static bool d(string path, string pattern, bool removePrefix) {
@@ -189,17 +189,17 @@ namespace fm220u {
 	/// row, j all of them; C tells whether closed rows wait, h takes the next one's values and G is the layout of
 	/// their columns; f sets the separator of path names, e starts afresh. v and agn are the stream's two modes.
 	/// </summary>
-	internal sealed class NM {
+	internal sealed class JsonRowBuilder {
 		public static readonly int v = 0;
 		public static readonly int agn = 1;
 
-		private ULM layout = new ULM();
-		private readonly List<KeyValuePair<string, Uob>> open = new List<KeyValuePair<string, Uob>>();
-		private readonly Queue<Uob> closed = new Queue<Uob>();
+		private NameMap layout = new NameMap();
+		private readonly List<KeyValuePair<string, RowValues>> open = new List<KeyValuePair<string, RowValues>>();
+		private readonly Queue<RowValues> closed = new Queue<RowValues>();
 		private string separator = "/";
 
 		public void e() {
-			layout = new ULM();
+			layout = new NameMap();
 			open.Clear();
 			closed.Clear();
 		}
@@ -209,8 +209,8 @@ namespace fm220u {
 		}
 
 		public void i(string path) {
-			Uob values = open.Count == 0 ? new Uob() : new Uob(open[open.Count - 1].Value);
-			open.Add(new KeyValuePair<string, Uob>(path, values));
+			RowValues values = open.Count == 0 ? new RowValues() : new RowValues(open[open.Count - 1].Value);
+			open.Add(new KeyValuePair<string, RowValues>(path, values));
 		}
 
 		public bool N() {
@@ -260,27 +260,27 @@ namespace fm220u {
 			return closed.Dequeue();
 		}
 
-		public ULM G() {
+		public NameMap G() {
 			return layout;
 		}
 	}
 
 	/// <summary>
-	/// The JSON reader of the streams: l(text) reads a document and fires the events of its handler (kS): q for
+	/// The JSON reader of the streams: l(text) reads a document and fires the events of its handler (IJsonReaderEvents): q for
 	/// "{", "[", a name (a value that is an array's item has the empty name), R for a value, n for the end of each (before the stack
 	/// drops it). J is the depth of the stack, f the step at an index, G the number of items an array at an index
 	/// has had; l() is the type of the last value (0 object, 1 array, 2 text, 3 number, 4 true/false, 5 null). Y
 	/// takes "Name=Value" settings, b the validation flag, H starts afresh.
 	/// </summary>
-	internal sealed class W {
-		private readonly kS handler;
+	internal sealed class JsonReader {
+		private readonly IJsonReaderEvents handler;
 		private readonly List<string> stack = new List<string>();
 		private readonly List<int> counts = new List<int>();
 		private readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private bool validate;
 		private int type;
 
-		public W(kS handler) {
+		public JsonReader(IJsonReaderEvents handler) {
 			this.handler = handler;
 		}
 
@@ -425,7 +425,7 @@ namespace fm220u {
 	/// values; its children: J properties, X items, h definitions, P dependent schemas, e allOf, u anyOf, v oneOf,
 	/// g children, n contains, and w its dependent required names.
 	/// </summary>
-	internal sealed class Uj {
+	internal sealed class JsonSchemaNode {
 		public string I;
 		public string Y;
 		public string A;
@@ -434,18 +434,18 @@ namespace fm220u {
 		public string m;
 		public string r;
 		public string D;
-		public Uoz<string> ady;
-		public URb<string, string> S = new URb<string, string>();
-		public URb<string, string> M = new URb<string, string>();
-		public Uoz<Uj> J = new Uoz<Uj>();
-		public Uoz<Uj> X = new Uoz<Uj>();
-		public Uoz<Uj> h = new Uoz<Uj>();
-		public Uoz<Uj> P = new Uoz<Uj>();
-		public Uoz<Uj> e = new Uoz<Uj>();
-		public Uoz<Uj> u = new Uoz<Uj>();
-		public Uoz<Uj> v = new Uoz<Uj>();
-		public Uoz<Uj> g = new Uoz<Uj>();
-		public Uoz<Uj> n = new Uoz<Uj>();
-		public URb<string, Uoz<string>> w;
+		public SchemaNameList<string> ady;
+		public KeyMap<string, string> S = new KeyMap<string, string>();
+		public KeyMap<string, string> M = new KeyMap<string, string>();
+		public SchemaNameList<JsonSchemaNode> J = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> X = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> h = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> P = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> e = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> u = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> v = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> g = new SchemaNameList<JsonSchemaNode>();
+		public SchemaNameList<JsonSchemaNode> n = new SchemaNameList<JsonSchemaNode>();
+		public KeyMap<string, SchemaNameList<string>> w;
 	}
 }

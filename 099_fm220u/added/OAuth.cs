@@ -3,7 +3,7 @@ namespace fm220u {
 	/// The OAuth settings of a run (XS reads them from its input: OAuthClientId, CallbackURL, Scope, State and the
 	/// authorization address, OAuthAuthorizationURL) and the values of the service's token answer (OP).
 	/// </summary>
-	internal sealed class NUo {
+	internal sealed class OAuthSettings {
 		internal const string DefaultAuthorizationUrl = "https://api.surveymonkey.com/oauth/authorize";
 
 		internal string AuthorizationUrl;
@@ -11,10 +11,10 @@ namespace fm220u {
 		internal string CallbackUrl;
 		internal string Scope;
 		internal string State;
-		private readonly ULM answer = new ULM();
+		private readonly NameMap answer = new NameMap();
 
-		public static NUo XS(UVi context) {
-			NUo settings = new NUo();
+		public static OAuthSettings XS(OperationContext context) {
+			OAuthSettings settings = new OAuthSettings();
 			settings.AuthorizationUrl = MP.BN(context.ja("OAuthAuthorizationURL"), DefaultAuthorizationUrl);
 			settings.ClientId = context.ja("OAuthClientId");
 			settings.CallbackUrl = context.ja("CallbackURL");
@@ -23,15 +23,15 @@ namespace fm220u {
 			return settings;
 		}
 
-		public ULM OP() {
+		public NameMap OP() {
 			return answer;
 		}
 	}
 
 	/// <summary>The OAuth requests: Q gives the authorization address for the settings (values escaped when escape).</summary>
-	internal static class NUE {
-		public static string Q(NUo settings, UVi context, bool escape) {
-			ULj url = new ULj(settings.AuthorizationUrl);
+	internal static class OAuthRequests {
+		public static string Q(OAuthSettings settings, OperationContext context, bool escape) {
+			TextBuilder url = new TextBuilder(settings.AuthorizationUrl);
 			url.vR(settings.AuthorizationUrl.Contains("?") ? "&" : "?").vR("response_type=code");
 			Add(url, "client_id", settings.ClientId, escape);
 			Add(url, "redirect_uri", settings.CallbackUrl, escape);
@@ -40,7 +40,7 @@ namespace fm220u {
 			return url.ToString();
 		}
 
-		private static void Add(ULj url, string name, string value, bool escape) {
+		private static void Add(TextBuilder url, string name, string value, bool escape) {
 			if(!MP.bU(value)) {
 				url.vR("&").vR(name).vR("=").vR(escape ? System.Uri.EscapeDataString(value) : value);
 			}
@@ -51,8 +51,8 @@ namespace fm220u {
 	/// What a provider does with the service's token answer: Hg keeps its token as the run's OAuthAccessToken
 	/// (and its refresh token and lifetime when given), Hw first tidies the answer (nothing here).
 	/// </summary>
-	internal abstract class NRT {
-		public virtual void Hg(UVi context, NUo settings) {
+	internal abstract class OAuthTokenHandler {
+		public virtual void Hg(OperationContext context, OAuthSettings settings) {
 			context.FM("OAuthAccessToken", (string)settings.OP().f("access_token"));
 			if(settings.OP().f("refresh_token") != null) {
 				context.FM("OAuthRefreshToken", (string)settings.OP().f("refresh_token"));
@@ -62,7 +62,7 @@ namespace fm220u {
 			}
 		}
 
-		public virtual void Hw(UVi context, NUo settings) {
+		public virtual void Hw(OperationContext context, OAuthSettings settings) {
 		}
 	}
 }

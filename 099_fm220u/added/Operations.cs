@@ -10,30 +10,30 @@ namespace fm220u {
 	/// input as the request settings (m) and, for a query, its statement (cmu), table (M), the table's columns (cmw)
 	/// and the request builder (W); cnb is the service's address, under the connection's AccessURL when it has one.
 	/// </summary>
-	internal abstract class Uzo {
+	internal abstract class ServiceOperationBase {
 		internal const string DefaultAccessUrl = "https://api.surveymonkey.com";
 
 		// The page size the requests ask for (the service's own default).
 		internal const int PageSize = 50;
 
-		protected internal UVi B;
-		protected internal UhW m;
+		protected internal OperationContext B;
+		protected internal Record m;
 		protected internal string M;
 		protected internal string cnb;
 		protected internal SqlParser cmu;
-		protected internal jW cmw;
+		protected internal ColumnList cmw;
 		protected internal RequestUrlBuilder W;
 
-		protected internal void Rp(UVi context) {
+		protected internal void Rp(OperationContext context) {
 			B = context;
-			m = new UhT();
+			m = new ContextRecord();
 			context.jK().CopyTo(m, true);
 			cnb = MP.BN(m.je("AccessURL"), DefaultAccessUrl).TrimEnd('/') + "/v3/";
 			cmu = context.jn("query") as SqlParser;
 			if(cmu != null) {
 				SqlStatement statement = cmu.GetStatement();
 				M = statement.GetTableName();
-				cmw = Qi.h((IDataConnection)context.jn("connection"), M);
+				cmw = QueryHelpers.h((IDataConnection)context.jn("connection"), M);
 				W = new RequestUrlBuilder(statement, cmw, cmu.GetStatementType(), PageSize);
 			}
 		}
@@ -51,12 +51,12 @@ namespace fm220u {
 	}
 
 	/// <summary>The base of the provider's request builders (RequestUrlBuilder builds a request's address from a statement).</summary>
-	internal abstract class QP {
+	internal abstract class RequestBuilderBase {
 	}
 
 	/// <summary>The columns of a table (k); Find gives one by name (ignoring case), null when absent.</summary>
-	internal sealed class jW : ItemList<ColumnInfo> {
-		public jW(IEnumerable<ColumnInfo> columns) : base(columns) {
+	internal sealed class ColumnList : ItemList<ColumnInfo> {
+		public ColumnList(IEnumerable<ColumnInfo> columns) : base(columns) {
 		}
 
 		public ColumnInfo[] k() {
@@ -77,30 +77,30 @@ namespace fm220u {
 	/// A side of a comparison: R its text (a column's internal name, else its name; a value's text), Q the column,
 	/// ID() the name an address takes (a column's in lower case, a value's text) and IO() the values of an IN list.
 	/// </summary>
-	internal sealed class XY {
+	internal sealed class ComparisonSide {
 		public string R;
 		public ColumnInfo Q;
-		internal readonly kaf<string> Values = new kaf<string>();
+		internal readonly ItemCollection<string> Values = new ItemCollection<string>();
 
 		public string ID() {
 			return Q != null && R != null ? R.ToLowerInvariant() : R;
 		}
 
-		public kaf<string> IO() {
+		public ItemCollection<string> IO() {
 			return Values;
 		}
 	}
 
 	/// <summary>A request parameter: I its name, T its value and the comparison it came from (EQUAL unless given).</summary>
-	internal sealed class ML {
+	internal sealed class RequestParameter {
 		public string I;
 		public string T;
 		internal readonly string Comparison;
 
-		public ML(string name, string value) : this(name, value, ComparisonType.EQUAL.ToString()) {
+		public RequestParameter(string name, string value) : this(name, value, ComparisonType.EQUAL.ToString()) {
 		}
 
-		public ML(string name, string value, string comparison) {
+		public RequestParameter(string name, string value, string comparison) {
 			I = name;
 			T = value;
 			Comparison = comparison;
@@ -108,27 +108,27 @@ namespace fm220u {
 	}
 
 	/// <summary>The sub-repeat paths of a response's pages, questions and answers: W for one response (by id), crh for a page of them.</summary>
-	internal static class NNY {
+	internal static class SubRepeatPaths {
 		public static readonly string[] W = { "/json/pages/", "/json/pages/questions/", "/json/pages/questions/answers/" };
 		public static readonly string[] crh = { "/json/data/pages/", "/json/data/pages/questions/", "/json/data/pages/questions/answers/" };
 	}
 
 	/// <summary>A point in time (UTC): k reads one, o moves it by seconds, gb writes it in a format.</summary>
-	internal sealed class YP {
+	internal sealed class UtcTimestamp {
 		private DateTime value;
 
-		private YP(DateTime value) {
+		private UtcTimestamp(DateTime value) {
 			this.value = value;
 		}
 
 		/// <summary>Reads a date or date and time; without a zone it is taken as UTC (utc), else as local time.</summary>
-		public static YP k(string text, bool exact, bool utc) {
+		public static UtcTimestamp k(string text, bool exact, bool utc) {
 			DateTimeStyles styles = utc ? DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal : DateTimeStyles.AssumeLocal | DateTimeStyles.AdjustToUniversal;
 			DateTime parsed;
 			if(!DateTime.TryParse(text, CultureInfo.InvariantCulture, styles, out parsed)) {
 				throw new YL("500", "Could not read the date: " + text + ".");
 			}
-			return new YP(parsed);
+			return new UtcTimestamp(parsed);
 		}
 
 		public void o(int seconds) {
@@ -145,14 +145,14 @@ namespace fm220u {
 	/// statement (d, Qn), the address of a request (r), the columns' internal names (E, Qe), aggregates (F), the
 	/// values mirrored from the query into the rows (Y, o) and the connection's cache (uA).
 	/// </summary>
-	internal static class Qi {
-		public static jW h(IDataConnection connection, string table) {
-			return new jW(connection.GetColumns(null, null, table));
+	internal static class QueryHelpers {
+		public static ColumnList h(IDataConnection connection, string table) {
+			return new ColumnList(connection.GetColumns(null, null, table));
 		}
 
 		/// <summary>The table of that name; an unknown one is an error when required, else null.</summary>
-		public static TableInfo u(UVi context, string table, bool required) {
-			TableInfo[] tables = ((Li)context.jn("connection")).GetTables(null, null, table);
+		public static TableInfo u(OperationContext context, string table, bool required) {
+			TableInfo[] tables = ((SurveyMonkeyConnection)context.jn("connection")).GetTables(null, null, table);
 			if(tables.Length == 0) {
 				if(required) {
 					throw LocalizedMessages.LC("500", "A table could not be found that matches {0}.", new object[] { table });
@@ -166,7 +166,7 @@ namespace fm220u {
 		/// Reads a comparison of a column of the table with a value (or an IN list): false for anything else. The
 		/// column is named by its extra info nameInfo when it has one.
 		/// </summary>
-		public static bool d(SqlCriteria criteria, XY column, XY value, jW columns, ComparisonType op, string nameInfo) {
+		public static bool d(SqlCriteria criteria, ComparisonSide column, ComparisonSide value, ColumnList columns, ComparisonType op, string nameInfo) {
 			SqlColumn left = criteria.GetLeft() as SqlColumn;
 			ColumnInfo info = left == null ? null : columns.Find(left.GetColumnName());
 			if(info == null) {
@@ -215,7 +215,7 @@ namespace fm220u {
 		/// Refuses a condition on an input the rows hold only as the value an equality every row must meet gives it (a
 		/// column mirrored to the output, but the key, or a hidden input) where no such equality gives one.
 		/// </summary>
-		public static void Mirrored(SqlConditionNode node, SqlExpression where, jW columns) {
+		public static void Mirrored(SqlConditionNode node, SqlExpression where, ColumnList columns) {
 			SqlCriteria criteria = node as SqlCriteria;
 			ColumnInfo column = criteria == null || !(criteria.GetLeft() is SqlColumn) ? null : columns.Find(((SqlColumn)criteria.GetLeft()).GetColumnName());
 			if(node is SqlCondition || node is SqlConditionNot) {
@@ -232,7 +232,7 @@ namespace fm220u {
 		/// used gives that endpoint. When none is filled whole, the inputs missing are refused by their column's name.
 		/// With escape the values are URL-escaped.
 		/// </summary>
-		public static string r(kaf<ML> parameters, string[] endpoints, bool escape, jW columns, out string used) {
+		public static string r(ItemCollection<RequestParameter> parameters, string[] endpoints, bool escape, ColumnList columns, out string used) {
 			string best = null;
 			int bestCount = -1;
 			List<string> missing = new List<string>();
@@ -242,7 +242,7 @@ namespace fm220u {
 				string address = endpoint;
 				bool filled = true;
 				foreach(Match name in names) {
-					ML parameter = Find(parameters, name.Groups[1].Value);
+					RequestParameter parameter = Find(parameters, name.Groups[1].Value);
 					if(parameter == null) {
 						filled = false;
 						ColumnInfo column = columns.Find(name.Groups[1].Value);
@@ -265,8 +265,8 @@ namespace fm220u {
 			return best;
 		}
 
-		private static ML Find(kaf<ML> parameters, string name) {
-			foreach(ML parameter in parameters) {
+		private static RequestParameter Find(ItemCollection<RequestParameter> parameters, string name) {
+			foreach(RequestParameter parameter in parameters) {
 				if(MP.Bg(parameter.I, name) && parameter.Comparison == ComparisonType.EQUAL.ToString()) {
 					return parameter;
 				}
@@ -275,7 +275,7 @@ namespace fm220u {
 		}
 
 		/// <summary>Notes a column's internal name (its extra info nameInfo) with the column's name.</summary>
-		public static void E(ColumnInfo column, URb<string, string> internalNames, string nameInfo) {
+		public static void E(ColumnInfo column, KeyMap<string, string> internalNames, string nameInfo) {
 			string internalName = column.GetExtraInfo(nameInfo);
 			if(!MP.bU(internalName)) {
 				internalNames.E(internalName, column.GetColumnName());
@@ -283,7 +283,7 @@ namespace fm220u {
 		}
 
 		/// <summary>Renames the layout's internal names to the columns' names.</summary>
-		public static void Qe(ULM layout, URb<string, string> internalNames) {
+		public static void Qe(NameMap layout, KeyMap<string, string> internalNames) {
 			foreach(KeyValuePair<string, string> name in internalNames) {
 				object index = layout.f(name.Key);
 				if(index != null && !MP.Bg(name.Key, name.Value)) {
@@ -297,7 +297,7 @@ namespace fm220u {
 		/// For a column with an aggregate (its extra info aggregateInfo, a path under the row), adds that path under
 		/// the repeat path to the settings' list pathsName and the column's name to namesName.
 		/// </summary>
-		public static void F(ColumnInfo column, UhW settings, string aggregateInfo, string pathsName, string namesName, string repeatPath) {
+		public static void F(ColumnInfo column, Record settings, string aggregateInfo, string pathsName, string namesName, string repeatPath) {
 			string aggregate = column.GetExtraInfo(aggregateInfo);
 			if(MP.bU(aggregate)) {
 				return;
@@ -310,7 +310,7 @@ namespace fm220u {
 		/// For the columns marked by mirrorInfo that the statement gives a value by equality, adds the column to the
 		/// layout (when absent) and notes the value in mirrored.
 		/// </summary>
-		public static void Y(ULM layout, jW columns, SqlStatement statement, ULM mirrored, string mirrorInfo) {
+		public static void Y(NameMap layout, ColumnList columns, SqlStatement statement, NameMap mirrored, string mirrorInfo) {
 			foreach(ColumnInfo column in columns.k()) {
 				if(!MP.BD(column.GetExtraInfo(mirrorInfo), false)) {
 					continue;
@@ -327,7 +327,7 @@ namespace fm220u {
 		}
 
 		/// <summary>Puts the mirrored values into a row's values.</summary>
-		public static void o(ULM layout, Uob values, ULM mirrored) {
+		public static void o(NameMap layout, RowValues values, NameMap mirrored) {
 			foreach(KeyValuePair<string, object> value in mirrored) {
 				object index = layout.f(value.Key);
 				if(index != null) {
@@ -336,8 +336,8 @@ namespace fm220u {
 			}
 		}
 
-		public static kRV uA(UVi context) {
-			return ((Li)context.jn("connection")).Cache;
+		public static AnswerCache uA(OperationContext context) {
+			return ((SurveyMonkeyConnection)context.jn("connection")).Cache;
 		}
 	}
 }

@@ -9,20 +9,20 @@ namespace fm220u {
 	/// "info:datatype", "info:iskey", "info:description", "info:columnsize", "info:isreadonly", "info:required",
 	/// "info:references", "info:values", "info:default" and the "other:" attributes as they are written.
 	/// </summary>
-	internal sealed class fo {
+	internal sealed class ScriptReader {
 		/// <summary>The scripts are the part's own for every connection; the part passes no other source (null).</summary>
-		public fo(Li connection, object source) {
+		public ScriptReader(SurveyMonkeyConnection connection, object source) {
 		}
 
 		public string N(string name) {
 			return ScriptCatalog.V().B(name + ".rsd");
 		}
 
-		public kaf<UhW> A(string script) {
-			kaf<UhW> entries = new kaf<UhW>();
+		public ItemCollection<Record> A(string script) {
+			ItemCollection<Record> entries = new ItemCollection<Record>();
 			foreach(Match element in Regex.Matches(script, "<(attr|input)\\b[^>]*>")) {
 				KeyValueMap<string, string> attributes = Attributes(element.Value);
-				UhW entry = new UhT();
+				Record entry = new ContextRecord();
 				entry.OR("info:type", element.Groups[1].Value == "attr" ? "data" : "input");
 				entry.OR("info:name", attributes.Get("name"));
 				entry.OR("info:datatype", attributes.Get("xs:type"));
@@ -97,7 +97,7 @@ namespace fm220u {
 		private string precision;
 		private string scale;
 		private int columnSize = -1;
-		private readonly ULM extra = new ULM();
+		private readonly NameMap extra = new NameMap();
 
 		public string l() { return table; }
 		public string c() { return catalog; }
@@ -120,7 +120,7 @@ namespace fm220u {
 		public string ad() { return precision; }
 		public string au() { return scale; }
 		public int @as() { return columnSize; }
-		public ULM ac() { return extra; }
+		public NameMap ac() { return extra; }
 
 		/// <summary>Builds a column description: each setter returns the builder, l() gives the description.</summary>
 		internal sealed class LX {

@@ -56,7 +56,7 @@ namespace fm220u {
 		}
 
 		/// <summary>Copies every value of the source settings into the target (replacing same-named ones when overwrite).</summary>
-		public static void Lu(UhW source, UhW target, bool overwrite) {
+		public static void Lu(Record source, Record target, bool overwrite) {
 			source.CopyTo(target, overwrite);
 		}
 

@@ -8,14 +8,14 @@ namespace fm220u
 		/// <summary>
 		/// Adds plain column values rather than full descriptions.
 		/// </summary>
-		public static void k(string table, string schemaName, kaf<NNX> columns, Li connection)
+		public static void k(string table, string schemaName, ItemCollection<NNX> columns, SurveyMonkeyConnection connection)
 		{
 			AddColumns(table, schemaName, columns, connection, false);
 		}
 
-		public static void V(NNX column, UVi context)
+		public static void V(NNX column, OperationContext context)
 		{
-			Li connection = (Li) context.jn("connection");
+			SurveyMonkeyConnection connection = (SurveyMonkeyConnection) context.jn("connection");
 			context.FM("TableName", column.l());
 			context.FM("BaseCatalogName", MP.BN(column.c(), connection.GetCatalogName()));
 			context.FM("BaseSchemaName", MP.BN(column.s(), connection.GetSchemaName()));
@@ -43,7 +43,7 @@ namespace fm220u
 			{
 				string key;
 				// Extra "other:" properties are copied as they are, after the fixed fields.
-				ULU keys = column.ac().d();
+				KeyIterator keys = column.ac().d();
 				while (keys.vq()) {
 					key = (string) keys.vM();
 					context.FM(key, (string) column.ac().f(key));
@@ -56,31 +56,31 @@ namespace fm220u
 		/// Does nothing without a schema name; any failure while reading the schema is swallowed,
 		/// leaving the columns added so far.
 		/// </summary>
-		private static void AddColumns(string table, string schemaName, System.Collections.IList columns, Li connection, bool keepDescriptions)
+		private static void AddColumns(string table, string schemaName, System.Collections.IList columns, SurveyMonkeyConnection connection, bool keepDescriptions)
 		{
-			fo reader;
-			kaf<UhW> entries;
-			UhW entry;
+			ScriptReader reader;
+			ItemCollection<Record> entries;
+			Record entry;
 			string type;
 			NNX.LX description;
-			ULj values;
+			TextBuilder values;
 			int valueIndex;
 			int valueCount;
 			string key;
 			if (MP.bU(schemaName) == false) {
 				try {
-					reader = new fo(connection, null);
+					reader = new ScriptReader(connection, null);
 					entries = reader.A(reader.N(schemaName));
-					ULa<UhW> entryEnum = entries.Q();
+					ListEnumerator<Record> entryEnum = entries.Q();
 					try {
 						while (entryEnum.MoveNext()) {
 							entry = entryEnum.get_Current();
 							type = entry.je("info:type");
 							// Only entries of type "data" or "input" become columns; input entries
 							// are marked hidden.
-							if (type != null && (ULL.V(type, "data") || ULL.V(type, "input"))) {
+							if (type != null && (TextHelpers.V(type, "data") || TextHelpers.V(type, "input"))) {
 								description = new NNX.LX().KP(entry.je("info:name")).B(table).h(connection.GetSchemaName()).t(connection.GetCatalogName()).P(MP.BD(entry.je("info:iskey"), false)).KK(MP.BN(entry.je("info:datatype"), "string")).Ki(MP.BN(entry.je("info:description"), "")).KM(MP.BD(entry.je("info:filterable"), false)).KC(MP.BN(entry.je("other:internalname"), "")).Kv(MP.BN(entry.je("other:filtername"), "")).Ka(MP.BN(entry.je("other:aggregate"), "")).Ks(MP.h(entry.je("info:columnsize"), -1)).i(MP.BD(entry.je("info:isreadonly"), false)).s(MP.BD(entry.je("info:required"), false)).KO(MP.BN(entry.je("info:references"), "")).KD(MP.BN(entry.je("info:values"), "")).Kn(MP.BN(entry.je("info:default"), "")).u(MP.Bg(entry.je("info:type"), "input")).KR(MP.BN(entry.je("info:precision"), "")).Kw(MP.BN(entry.je("info:scale"), ""));
-								values = new ULj();
+								values = new TextBuilder();
 								valueIndex = 0;
 								valueCount = entry.jC("info:value");
 								for (; (valueIndex < valueCount); valueIndex += 1) {
@@ -91,7 +91,7 @@ namespace fm220u
 								// With no listed values, the earlier "info:values" setting stays
 								// in place.
 								if (values.k() > 0) {
-									description.KD(ULL.l(values, 0, values.k() - 1));
+									description.KD(TextHelpers.l(values, 0, values.k() - 1));
 								}
 								{
 									key = null;

@@ -1,15 +1,14 @@
 namespace fm220u {
-	internal class GetOAuthAuthorizationUrlOperation: jD {
+	internal class GetOAuthAuthorizationUrlOperation: IProviderOperation {
 		public string Dz() {
-			string c = "";
-			return c;
+			return "";
 		}
 		/// <summary>
 		/// Emits one row holding the OAuth authorization URL.
 		/// </summary>
-		public void DU(UVi c) {
-			NUo oauth = NUo.XS(c);
-			string url = NUE.Q(oauth, c, true);
+		public void DU(OperationContext c) {
+			OAuthSettings oauth = OAuthSettings.XS(c);
+			string url = OAuthRequests.Q(oauth, c, true);
 			c.FM("url", url);
 			c.jT();
 		}

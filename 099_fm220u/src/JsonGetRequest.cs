@@ -2,15 +2,15 @@ namespace fm220u {
 	/// <summary>
 	/// Sends one authorized GET request and streams the JSON reply into the row parser.
 	/// </summary>
-	internal class JsonGetRequest: jD, WD, kk, kR, Sa {
-		private UG parser;
-		private MG decoder = null;
-		public static ka W(UVi c, kk d) {
+	internal class JsonGetRequest: IProviderOperation, IRowCallback, IAnswerDataSink, IHeaderSink, ITextSink {
+		private JsonRowReader parser;
+		private CharsetDecoder decoder = null;
+		public static RequestSender W(OperationContext c, IAnswerDataSink d) {
 			return u(c.jK(), d);
 		}
-		public static ka u(UhW c, kk d) {
-			kb request = new kb(c);
-			ka client = new ka(request);
+		public static RequestSender u(Record c, IAnswerDataSink d) {
+			GetRequest request = new GetRequest(c);
+			RequestSender client = new RequestSender(request);
 			string token;
 			if (MP.Bg(c.je("AuthScheme"), "OAuth")) {
 				token = c.je("token");
@@ -30,8 +30,8 @@ namespace fm220u {
 			}
 			return client;
 		}
-		public static string nL(ka c) {
-			kf reader = new kf();
+		public static string nL(RequestSender c) {
+			TextAnswerReader reader = new TextAnswerReader();
 			try {
 				return reader.P(c);
 			} catch (YL ex) {
@@ -43,10 +43,10 @@ namespace fm220u {
 				throw ex;
 			}
 		}
-		public void DU(UVi c) {
-			decoder = new MG("UTF8", this);
-			kb request = new kb(c.jK());
-			ka client = new ka(request);
+		public void DU(OperationContext c) {
+			decoder = new CharsetDecoder("UTF8", this);
+			GetRequest request = new GetRequest(c.jK());
+			RequestSender client = new RequestSender(request);
 			string token;
 			if (MP.Bg(c.ja("AuthScheme"), "OAuth")) {
 				token = c.ja("token");
@@ -66,21 +66,21 @@ namespace fm220u {
 				request.Gf(10000);
 			}
 			bool found = true;
-			parser = new UG(c);
-			parser.P(UG.aak);
+			parser = new JsonRowReader(c);
+			parser.P(JsonRowReader.aak);
 			parser.yg(MP.BD(c.ja("pushRepeatElementOrder"), false));
 			parser.i(false);
 			parser.E(true);
 			parser.B("application/json");
-			ULM pagingXPaths = new ULM();
+			NameMap pagingXPaths = new NameMap();
 			// The paging link is exposed as the rows@next value for the caller.
 			pagingXPaths.B("/json/links/next", "rows@next");
-			ULM aggregates = new ULM();
+			NameMap aggregates = new NameMap();
 			for (int i = 0; i < c.jH("aggregatexpaths"); i++) {
 				aggregates.B(c.Fb("aggregatexpaths", i).ToLower(), c.Fb("aggregatenames", i).ToLower());
 			}
 			parser.yS(aggregates);
-			kaf<string> subRepeatElements = new kaf<string>();
+			ItemCollection<string> subRepeatElements = new ItemCollection<string>();
 			for (int i = 0; i < c.jH("subrepeatelements"); i++) {
 				subRepeatElements.Add(c.Fb("subrepeatelements", i));
 			}
@@ -107,7 +107,7 @@ namespace fm220u {
 				parser.K();
 			}
 		}
-		public void Db(UhW c) {
+		public void Db(Record c) {
 		}
 		public void Y(int c, string d) {
 		}
@@ -146,8 +146,7 @@ namespace fm220u {
 			}
 		}
 		public string Dz() {
-			string c = null;
-			return c;
+			return null;
 		}
 		public void e(char[] c, int d, int h) {
 			parser.r(c, d, h);

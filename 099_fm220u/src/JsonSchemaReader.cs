@@ -6,7 +6,7 @@ namespace fm220u {
 	/// record flush is overridden to do nothing.
 	/// </summary>
 	internal class JsonSchemaReader:JsonStream {
-		public JsonSchemaReader () : base (new UbG ().V ()) {
+		public JsonSchemaReader () : base (new NullContextFactory ().V ()) {
 
 		}
 
@@ -14,7 +14,7 @@ namespace fm220u {
 			base.Q ( char1 );
 		}
 
-		public virtual void gg ( kaf<string>array1 ) {
+		public virtual void gg ( ItemCollection<string>array1 ) {
 			base.gg ( array1 );
 			// The default schema root is set only when empty, so a root set before this call is
 			// kept.
@@ -45,7 +45,7 @@ namespace fm220u {
 				// up by "required" or "dependentRequired".
 				if (aeu.f (aeu.J () - 1).Equals ("[")) {
 					if (requiredValues == null) {
-						requiredValues = new Uoz<string> ();
+						requiredValues = new SchemaNameList<string> ();
 					}
 					requiredValues.Add ( s );
 				}
@@ -80,7 +80,7 @@ namespace fm220u {
 		private void StartElement ( string name ) {
 			if (IsProperties ( name ) || IsContainer ( name )) {
 				if (IsStackEmpty () || !schemaStack.G ().T ().Equals ( currentKeyword )) {
-					schemaStack.V ( new UT ( currentKeyword, currentSchema != null ? currentSchema : new Uj () ) );
+					schemaStack.V ( new SchemaStackEntry ( currentKeyword, currentSchema != null ? currentSchema : new JsonSchemaNode () ) );
 					currentSchema = null;
 				}
 				currentKeyword = name;
@@ -90,7 +90,7 @@ namespace fm220u {
 				// keywords are not used as its name.
 				if (currentPath.EndsWith ( currentKeyword + "/" + name ) && (!IsContainer ( name ))) {
 					if (currentSchema == null) {
-						currentSchema = new Uj ();
+						currentSchema = new JsonSchemaNode ();
 						currentSchema.I = currentPath;
 						if (!reservedNames.Contains ( name )) {
 							currentSchema.Y = name;
@@ -128,7 +128,7 @@ namespace fm220u {
 				if (IsDependentRequired ( currentKeyword )) { // new
 					if (name.Equals ( currentKeyword )) {
 						schemaStack.G ().k ( dependentRequired );
-						dependentRequired = new URb<string, Uoz<string>> ();
+						dependentRequired = new KeyMap<string, SchemaNameList<string>> ();
 						currentKeyword = schemaStack.G ().T (); // use previous
 					}
 					else if (currentPath.EndsWith ( currentKeyword + "/" + name )) {
@@ -166,7 +166,7 @@ namespace fm220u {
 		}
 
 		private void AttachToParent () {
-			Uj item;
+			JsonSchemaNode item;
 			// When the stack top has a different keyword, the loose current schema is attached.
 			// Otherwise the top is popped and attached to the entry beneath it.
 			if (!schemaStack.G ().T ().Equals ( currentKeyword )) {
@@ -318,7 +318,7 @@ namespace fm220u {
 				if (currentSchema != null) {
 					schemas.Add ( currentSchema );
 				}
-				currentSchema = new Uj ();
+				currentSchema = new JsonSchemaNode ();
 				currentSchema.I = currentPath;
 				inSchema = true;
 				currentKeyword = "root";
@@ -327,7 +327,7 @@ namespace fm220u {
 				if (currentSchema != null) {
 					schemas.Add ( currentSchema );
 				}
-				currentSchema = new Uj ();
+				currentSchema = new JsonSchemaNode ();
 				currentSchema.I = currentPath;
 				inSchema = true;
 				if (!reservedNames.Contains ( name )) {
@@ -470,13 +470,13 @@ namespace fm220u {
 			validationKeywords.Add ( "unevaluatedItems" );
 		}
 
-		private Uj currentSchema;
-		private Uoz<string> requiredValues;
-		private Uoz<Uj> schemas = new Uoz<Uj> ();
-		private Uoz<string> reservedNames = new Uoz<string> ();
-		private Uoz<string> validationKeywords = new Uoz<string> ();
-		private ULi<UT> schemaStack = new ULi<UT> ();
-		private URb<string, Uoz<string>> dependentRequired = new URb<string, Uoz<string>> ();
+		private JsonSchemaNode currentSchema;
+		private SchemaNameList<string> requiredValues;
+		private SchemaNameList<JsonSchemaNode> schemas = new SchemaNameList<JsonSchemaNode> ();
+		private SchemaNameList<string> reservedNames = new SchemaNameList<string> ();
+		private SchemaNameList<string> validationKeywords = new SchemaNameList<string> ();
+		private ItemStack<SchemaStackEntry> schemaStack = new ItemStack<SchemaStackEntry> ();
+		private KeyMap<string, SchemaNameList<string>> dependentRequired = new KeyMap<string, SchemaNameList<string>> ();
 		private string previousName;
 		private string currentPath;
 		private string schemaRoot = "";
@@ -487,49 +487,49 @@ namespace fm220u {
 	/// <summary>
 	/// Holds one stack entry: the keyword that opened it and the schema that collects the children.
 	/// </summary>
-	internal sealed class UT {
-		internal UT ( string k, Uj l ) {
+	internal sealed class SchemaStackEntry {
+		internal SchemaStackEntry ( string k, JsonSchemaNode l ) {
 			this.W = k;
 			K = l;
 		}
 
-		public void B ( Uj u ) {
+		public void B ( JsonSchemaNode u ) {
 			K.J.Add ( u );
 		}
 
-		public void G ( Uj u ) {
+		public void G ( JsonSchemaNode u ) {
 			K.X.Add ( u );
 		}
 
-		public void u ( Uj u ) {
+		public void u ( JsonSchemaNode u ) {
 			K.h.Add ( u );
 		}
 
-		public void m ( Uj u ) {
+		public void m ( JsonSchemaNode u ) {
 			K.P.Add ( u );
 		}
 
-		public void r ( Uj u ) {
+		public void r ( JsonSchemaNode u ) {
 			K.e.Add ( u );
 		}
 
-		public void d ( Uj u ) {
+		public void d ( JsonSchemaNode u ) {
 			K.u.Add ( u );
 		}
 
-		public void c ( Uj u ) {
+		public void c ( JsonSchemaNode u ) {
 			K.g.Add ( u );
 		}
 
-		public void l ( Uj u ) {
+		public void l ( JsonSchemaNode u ) {
 			K.v.Add ( u );
 		}
 
-		public void t ( Uj u ) {
+		public void t ( JsonSchemaNode u ) {
 			K.n.Add ( u );
 		}
 
-		public void k ( URb<string, Uoz<string>> ua ) {
+		public void k ( KeyMap<string, SchemaNameList<string>> ua ) {
 			K.w = ua;
 		}
 
@@ -542,16 +542,15 @@ namespace fm220u {
 		}
 
 		public string T () {
-			string result = W;
-			return result;
+			return W;
 		}
 
-		public Uj y () {
-			Uj v2 = K;
+		public JsonSchemaNode y () {
+			JsonSchemaNode v2 = K;
 			return v2;
 		}
 
-		internal Uj K;
+		internal JsonSchemaNode K;
 		internal string W = "";
 	}
 }

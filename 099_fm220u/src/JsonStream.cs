@@ -7,18 +7,18 @@ namespace fm220u {
 	/// marker are treated as repeating elements, and all other paths are treated as plain record
 	/// paths.
 	/// </summary>
-	internal class JsonStream:Uf, Uh, kS {
+	internal class JsonStream:JsonStreamBase, IJsonStream, IJsonReaderEvents {
 
 		/// <summary>
 		/// The context is required because records are created through it and handed back to it
 		/// when a row completes.
 		/// </summary>
-		public JsonStream ( UVi context ) {
+		public JsonStream ( OperationContext context ) {
 			if (context == null) {
 				throw new YL ("JsonStream", "The context must be specified for JsonStream to create items.");
 			}
 			aet = context;
-			l = new Nz (aek);
+			l = new JsonPath (aek);
 			ael = l.k ();
 		}
 
@@ -29,7 +29,7 @@ namespace fm220u {
 		public void Q ( string input ) {
 			// An empty input adds nothing, so the reader falls back to the default "/json" record
 			// path.
-			kaf<string>array = new kaf<string> ();
+			ItemCollection<string>array = new ItemCollection<string> ();
 			if (input.Length > 0) array.Add (input);
 			gg (array);
 		}
@@ -38,24 +38,24 @@ namespace fm220u {
 		///  Prepares the reader and registers the supplied paths.
 		/// </summary>
 		/// <param name="input">The paths to handle.</param>
-		public virtual void gg ( kaf<string>input ) {
+		public virtual void gg ( ItemCollection<string>input ) {
 			// A new reader is created on every call, so the paths and settings from an earlier run
 			// are not carried over.
-			aeu = new W ( this );
+			aeu = new JsonReader ( this );
 			ConfigureReader ();
 			// With no paths supplied, the document root "/json" becomes the single record path.
 			if (input.OX () == 0) {
 				aee.Add ("/json");
 			}
 			else {
-				ULa<string> enumerator = input.Q ();
+				ListEnumerator<string> enumerator = input.Q ();
 				try {
 					while (enumerator.MoveNext ()) {
 						string element = enumerator.Current;
-						string path = Uf.s (element, o);
+						string path = JsonStreamBase.s (element, o);
 						// Only a marker position greater than zero counts; a path that starts with
 						// the marker goes to the plain record list.
-						if (path.IndexOf (Uf.w) > 0) T.Add (path);
+						if (path.IndexOf (JsonStreamBase.w) > 0) T.Add (path);
 						else aee.Add (path);
 					}
 				}
@@ -105,7 +105,7 @@ namespace fm220u {
 				// Errors not reported as invalid JSON are rewrapped with a message that the
 				// response was not JSON. Invalid JSON errors pass on their own message.
 				if ( !(MP.ff (e).Contains ("Invalid JSON")) )
-				  throw NY.c ("500", "{0} Expected json, but could not parse the response.", new object[] { MP.ff (e) });
+				  throw FormattedErrors.c ("500", "{0} Expected json, but could not parse the response.", new object[] { MP.ff (e) });
 				throw new YL ("500", MP.ff (e));
 			}
 		}
@@ -115,11 +115,11 @@ namespace fm220u {
 			P ();
 		}
 
-		public virtual URb<string, string> H () {
+		public virtual KeyMap<string, string> H () {
 			throw new YL ("JsonStream", "Use JsonStreamFlatten for flattening functionality.");
 		}
 
-		public void W ( Ua output ) {
+		public void W ( IRowSink output ) {
 			aev = output;
 		}
 
@@ -127,7 +127,7 @@ namespace fm220u {
 		/// This replaces the column map and recomputes its flag from the new map. An empty or null
 		/// map turns the mapping off.
 		/// </summary>
-		public virtual void gU ( ULM pAddDataMap ) {
+		public virtual void gU ( NameMap pAddDataMap ) {
 			aec = e (pAddDataMap, base.g, o);
 			e = (pAddDataMap != null && pAddDataMap.Q () > 0);
 		}
@@ -139,7 +139,7 @@ namespace fm220u {
 		/// <summary>
 		/// A null or empty map disables name elements.
 		/// </summary>
-		public virtual void x ( ULM pAddDataMap ) {
+		public virtual void x ( NameMap pAddDataMap ) {
 			N = e (pAddDataMap, base.g, o);
 			useNameElement = (pAddDataMap != null && pAddDataMap.Q () > 0);
 		}
@@ -158,11 +158,10 @@ namespace fm220u {
 		/// </summary>
 		/// <returns>a string representing the value, or null if there was none.</returns>
 		public string J () {
-			string response = aeq;
-			return response;
+			return aeq;
 		}
 
-		public void G ( UN pEventHandler ) {
+		public void G ( IJsonElementListener pEventHandler ) {
 			eventHandler = pEventHandler;
 		}
 
@@ -254,7 +253,7 @@ namespace fm220u {
             // Closing brackets and the document end finish rows. Every other name is a value end.
             if (elementName.Equals ("}") || elementName.Equals ("]") || stackCount == 0) {
 				if (aep) {
-					if (!(l.N (t.Y ()) && !Uf.m (aeu, stackCount))) {
+					if (!(l.N (t.Y ()) && !JsonStreamBase.m (aeu, stackCount))) {
 						try {
 							// add a blank value
 							gD ("");
@@ -264,10 +263,10 @@ namespace fm220u {
 					}
 				}
 				if (t.N ()) {
-					if ((l.N (t.Y ()) && (elementName.Equals ("}") || !Uf.u (aeu, stackCount)))) {
+					if ((l.N (t.Y ()) && (elementName.Equals ("}") || !JsonStreamBase.u (aeu, stackCount)))) {
 						try {
 							t.M ();
-							if (aep && !t.N () && t.C () && !Uf.m (aeu, stackCount)) {
+							if (aep && !t.N () && t.C () && !JsonStreamBase.m (aeu, stackCount)) {
 								t.h ();
 							}
 						} catch ( System.Exception e ) {
@@ -309,7 +308,7 @@ namespace fm220u {
 						l.r ();
 						return;
 					}
-					if (isBinaryValue && !(Uf.m(aeu,stackCount) && aeu.G(stackCount) != 0) && TryBeginRow (elementName)) {
+					if (isBinaryValue && !(JsonStreamBase.m(aeu,stackCount) && aeu.G(stackCount) != 0) && TryBeginRow (elementName)) {
 						p ();
 					}
 					gD (elementName);
@@ -317,7 +316,7 @@ namespace fm220u {
 					catch ( System.Exception e ) {
 						base.H = e;
 					}
-					if (isBinaryValue && l.x () == t.Y ().Length && !Uf.m (aeu, stackCount)) {
+					if (isBinaryValue && l.x () == t.Y ().Length && !JsonStreamBase.m (aeu, stackCount)) {
 						try {
 							t.M ();
 						} catch ( System.Exception e ) {
@@ -371,13 +370,13 @@ namespace fm220u {
 			string val2 = l.ToString ();
 			string pElemName = w ? FindRepeatElement (val2) : null;
 			if (w && !MP.bU (pElemName)) {
-				if (!Nz.y (t.Y (), pElemName)) {
+				if (!JsonPath.y (t.Y (), pElemName)) {
 					if (!t.N ()) {
 						a ();
 					}
 					// The repeat-path column is added once per path, and only when the path is not
 					// already the current row.
-					if (addRepeatPath && !Nz.y (t.Y (), pElemName)) {
+					if (addRepeatPath && !JsonPath.y (t.Y (), pElemName)) {
 						t.i (pElemName);
 						t.W (pElemName + "[_repeatpath]", "_repeatpath", pElemName);
 					}
@@ -405,7 +404,7 @@ namespace fm220u {
 				if (!t.N ()) {
 					a ();
 				}
-				if (addRepeatPath && !Nz.y (t.Y (), val2)) {
+				if (addRepeatPath && !JsonPath.y (t.Y (), val2)) {
 					t.i (val2);
 					t.W (val2 + "[_repeatpath]", "_repeatpath", val2);
 				}
@@ -432,7 +431,7 @@ namespace fm220u {
 		/// </summary>
 		protected internal virtual void z ( string value, bool dontmiss ) {
 			string val = l.ToString ();
-			if (!aer && !MP.bU (g) && Nz.y (g, val)) {
+			if (!aer && !MP.bU (g) && JsonPath.y (g, val)) {
 				aeq = s;
 			}
 			// A mapped column comes first, then the name element, then the unmapped fallback when
@@ -440,8 +439,8 @@ namespace fm220u {
 			if (e && aec.ContainsKey (val)) {
 				t.W (val, (string) aec.f (val), s);
 			}
-			else if (useNameElement && Nz.c (t.Y (), o) && N.ContainsKey (t.Y () + "/" + Uf.w)) {
-				val = t.Y () + "/" + Uf.w;
+			else if (useNameElement && JsonPath.c (t.Y (), o) && N.ContainsKey (t.Y () + "/" + JsonStreamBase.w)) {
+				val = t.Y () + "/" + JsonStreamBase.w;
 				bool pushed = false;
 				// A repeat path is pushed only for the duration of this write, so the row stack
 				// stays balanced.
@@ -468,7 +467,7 @@ namespace fm220u {
 		/// </summary>
 		protected internal virtual void a () {
 			bool removeData = false;
-			UhW record;
+			Record record;
 			while (t.C ()) {
 				y ();
 
@@ -500,15 +499,14 @@ namespace fm220u {
 		protected internal string d ( string name ) {
 			string elementName;
 			if (MP.bU (name))
-				elementName = Uf.P ( aeu, aeu.J () - 1, name );
+				elementName = JsonStreamBase.P ( aeu, aeu.J () - 1, name );
 			else
 				elementName = name;
 			return elementName;
 		}
 
 		protected internal string k ( int stackIndex, string name ) {
-			string elementName = Uf.P ( aeu, stackIndex, name );
-			return elementName;
+			return JsonStreamBase.P ( aeu, stackIndex, name );
 		}
 
 		/// <summary>
@@ -518,7 +516,7 @@ namespace fm220u {
 			if (!aer && !MP.bU (aeq)) {
 				aer = true;
 				if (u) {
-					SS pageProvider = (SS) aet.jn ("PAGEPROVIDER");
+					INextPageSink pageProvider = (INextPageSink) aet.jn ("PAGEPROVIDER");
 					pageProvider.gq (MP.DC (aei, aeq));
 				}
 			}
@@ -538,7 +536,7 @@ namespace fm220u {
 					if (MP.Lz ( (string) T.G (lCnt), pCurPath, true )) {
 						// A repeat path that ends with the marker matches only when the exact path
 						// check also passes.
-						if (((string) T.G (lCnt)).EndsWith ( Uf.w ) && !Nz.d ( pCurPath, (string) T.G ( lCnt ), o )) {
+						if (((string) T.G (lCnt)).EndsWith ( JsonStreamBase.w ) && !JsonPath.d ( pCurPath, (string) T.G ( lCnt ), o )) {
 							continue;
 						}
 						Y.B ( pCurPath, T.G ( lCnt ) );
@@ -569,28 +567,28 @@ namespace fm220u {
 			X ();
 		}
 
-		public static int aeb = NM.v;
-		public static int L = NM.agn;
-        private UN eventHandler = null;
+		public static int aeb = JsonRowBuilder.v;
+		public static int L = JsonRowBuilder.agn;
+        private IJsonElementListener eventHandler = null;
         protected internal string aei = "{0}";
-        protected internal Nz l;
+        protected internal JsonPath l;
         protected internal string g = null;
         protected internal bool u = true;
         protected internal bool o = false;
         protected internal bool aej = false;
         protected internal bool m = true;
-        protected internal NM t = new NM ();
+        protected internal JsonRowBuilder t = new JsonRowBuilder ();
         protected internal string s = null;
-        protected internal ULM aec = null;
+        protected internal NameMap aec = null;
         protected internal bool aed = true;
-        protected internal ULD aee = new ULD ();
-        protected internal ULD T = new ULD ();
-        protected internal ULD aef = new ULD ();
+        protected internal PathList aee = new PathList ();
+        protected internal PathList T = new PathList ();
+        protected internal PathList aef = new PathList ();
         protected internal bool e = false;
-        protected internal ULM N = null;
+        protected internal NameMap N = null;
         protected internal bool w = false;
         protected internal bool aem = false;
-        protected internal ULM Y = new ULM ();
+        protected internal NameMap Y = new NameMap ();
         private bool useNameElement = false;
 		private bool addRepeatPath = false;
 		protected internal int v = 0;
@@ -600,11 +598,11 @@ namespace fm220u {
         protected internal string aeq = null;
         protected internal bool aer = false;
         protected internal bool aes = false;
-        protected internal Mh aek = new Mh ( 2, 1 );
-        protected internal ULj ael;
-        protected internal UVi aet;
-        protected internal W aeu;
-        protected internal Ua aev;
+        protected internal PathStackSizes aek = new PathStackSizes ( 2, 1 );
+        protected internal TextBuilder ael;
+        protected internal OperationContext aet;
+        protected internal JsonReader aeu;
+        protected internal IRowSink aev;
         protected internal bool aew = false;
         protected internal bool aex = false;
 	}

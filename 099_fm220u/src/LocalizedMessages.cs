@@ -1,15 +1,15 @@
 namespace fm220u
 {
 	/// <summary>
-	/// Message lookup for this driver: a message is replaced only when its kind matches ST.b and a
+	/// Message lookup for this driver: a message is replaced only when its kind matches MessageTableErrors.b and a
 	/// non-empty replacement is registered.
 	/// </summary>
-	internal class LocalizedMessages: kE
+	internal class LocalizedMessages: IMessageTable
 	{
-		private URb<string, string> messages = null;
+		private KeyMap<string, string> messages = null;
 		protected internal LocalizedMessages(): base()
 		{
-			this.messages = new URb<string, string>();
+			this.messages = new KeyMap<string, string>();
 			// These entries map to empty strings, so e keeps the original message for them.
 			this.messages.E("Column {0} is required", "");
 			this.messages.E("Operator {0} not supported", "");
@@ -17,14 +17,14 @@ namespace fm220u
 
 		public static YL LC(string kind, string message, params object[] args)
 		{
-			YL result = ST.K(W, kind, message, args);
+			YL result = MessageTableErrors.K(W, kind, message, args);
 			return result;
 		}
 
 		public string e(string kind, string message)
 		{
 			string result = message;
-			if (((kind == ST.b) == true)) {
+			if (((kind == MessageTableErrors.b) == true)) {
 				string localized;
 				localized = this.messages.k(message);
 				if ((MP.bU(localized) == false)) {

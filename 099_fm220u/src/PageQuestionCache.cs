@@ -4,15 +4,15 @@ namespace fm220u
 	/// Loads questions for one page into a shared cache keyed by question id, and fetches them only
 	/// when the requested id is not already cached.
 	/// </summary>
-	internal class PageQuestionCache: NNV, UM
+	internal class PageQuestionCache: NNV, IAnswerReader
 	{
-		private sealed class QuestionCache: Qh
+		private sealed class QuestionCache: ICacheEntry
 		{
-			public kaf<QuestionEntry> Items;
+			public ItemCollection<QuestionEntry> Items;
 
 			public QuestionCache()
 			{
-				this.Items = new kaf<QuestionEntry>();
+				this.Items = new ItemCollection<QuestionEntry>();
 			}
 
 			public void DF()
@@ -21,26 +21,26 @@ namespace fm220u
 			}
 		}
 		
-		public PageQuestionCache(UVi context, UhW parameters): base()
+		public PageQuestionCache(OperationContext context, Record parameters): base()
 		{
 			this.context = context;
-			this.cache = Qi.uA(context);
+			this.cache = QueryHelpers.uA(context);
 			this.parameters = parameters;
 		}
 
 		private string questionPath;
 		private string questionId;
-		private readonly kRV cache;
-		private readonly UhW parameters;
-		private UVi context;
-		private readonly kaf<string> answerPaths = new kaf<string>();
+		private readonly AnswerCache cache;
+		private readonly Record parameters;
+		private OperationContext context;
+		private readonly ItemCollection<string> answerPaths = new ItemCollection<string>();
 		private int headingIndex = -1;
 		private int subtypeIndex = -1;
 
-		public kaf<QuestionEntry> r()
+		public ItemCollection<QuestionEntry> r()
 		{
 			string id;
-			kaf<QuestionEntry> result;
+			ItemCollection<QuestionEntry> result;
 			// A page id is required even when the result is then served from the cache.
 			if (this.parameters.je("pageId") == null) {
 				throw new YL("SurveyQuestionsDetails", "PageId is required to execute SurveyQuestionsDetails.");
@@ -48,25 +48,25 @@ namespace fm220u
 			id = this.parameters.je("questionId");
 			// Without a question id the result is an empty list and no request is made.
 			if (id == null) {
-				result = new kaf<QuestionEntry>();
+				result = new ItemCollection<QuestionEntry>();
 			} else {
 				if (this.cache.Ib(id) == null) {
 					// A fresh context is built for the nested request so its output does not mix
 					// with the caller's context.
-					this.context = new UVh(((UVh) this.context).jz(), (UhT) this.context.jC(), (UhT) this.context.jC(), (UhT) this.context.jC(), ((UVh) this.context).jz().A());
+					this.context = new ProviderContext(((ProviderContext) this.context).jz(), (ContextRecord) this.context.jC(), (ContextRecord) this.context.jC(), (ContextRecord) this.context.jC(), ((ProviderContext) this.context).jz().A());
 					this.RequestQuestions();
 				}
 				// If the response did not contain this question, the cache lookup returns null and
 				// the result is an empty list.
 				QuestionCache found = (QuestionCache) this.cache.Ib(id);
-				result = (found == null) ? new kaf<QuestionEntry>() : found.Items;
+				result = (found == null) ? new ItemCollection<QuestionEntry>() : found.Items;
 			}
 			return result;
 		}
 
-		public void C(UVi context)
+		public void C(OperationContext context)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			int pageCount = int.Parse(data.je("page_count"));
 			for (int i = 0; (i < pageCount); i += 1) {
 				int questionCount = int.Parse(data.je(($"pages[{i}].question_count")));
@@ -83,14 +83,14 @@ namespace fm220u
 			}
 		}
 
-		public void T(kaf<UhW> items)
+		public void T(ItemCollection<Record> items)
 		{
 		}
 
 		private void RequestQuestions()
 		{
-			UG request = new UG(this.context);
-			ka options = JsonGetRequest.u(this.parameters, null);
+			JsonRowReader request = new JsonRowReader(this.context);
+			RequestSender options = JsonGetRequest.u(this.parameters, null);
 			request.i(true);
 			request.yO(-1);
 			request.yC('.');
@@ -99,7 +99,7 @@ namespace fm220u
 			request.E(true);
 			request.x(true);
 			request.yF(true);
-			request.l(new ULM(), "/json/pages/questions", false);
+			request.l(new NameMap(), "/json/pages/questions", false);
 			try {
 				request.l(JsonGetRequest.nL(options));
 			} finally {
@@ -107,9 +107,9 @@ namespace fm220u
 			}
 		}
 
-		private void ParseQuestion(UVi context)
+		private void ParseQuestion(OperationContext context)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			QuestionCache cached = (QuestionCache) this.cache.Ib(this.questionId);
 			// The count is taken before parsing so that an entry added for this question can be
 			// told apart from one already cached.
@@ -117,7 +117,7 @@ namespace fm220u
 			this.headingIndex = data.vD(this.questionPath + ".headings[0].heading");
 			this.subtypeIndex = data.vD(this.questionPath + ".subtype");
 			string path;
-			ULa<string> pathEnum = this.answerPaths.Q();
+			ListEnumerator<string> pathEnum = this.answerPaths.Q();
 			try {
 				while (pathEnum.MoveNext()) {
 					path = pathEnum.get_Current();
@@ -151,13 +151,12 @@ namespace fm220u
 			}
 		}
 
-		private bool TryAddAnswerAt(UhW data, string pathFormat, int index)
+		private bool TryAddAnswerAt(Record data, string pathFormat, int index)
 		{
-			bool result = this.TryAddAnswer(data, pathFormat, index, 0);
-			return result;
+			return this.TryAddAnswer(data, pathFormat, index, 0);
 		}
 
-		private bool TryAddAnswer(UhW data, string pathFormat, int col, int row)
+		private bool TryAddAnswer(Record data, string pathFormat, int col, int row)
 		{
 			QuestionEntry answer = new QuestionEntry();
 			string path;
@@ -168,7 +167,7 @@ namespace fm220u
 			if (textIndex != -1) {
 				answer.r = QuestionEntry.B(path);
 				string idPath;
-				idPath = ULL.k(path, 0, path.LastIndexOf(".")) + ".id";
+				idPath = TextHelpers.k(path, 0, path.LastIndexOf(".")) + ".id";
 				answer.Q = data.je(idPath);
 				answer.Y = data.je(textIndex);
 				// A heading or subtype index below zero means that field is absent for this

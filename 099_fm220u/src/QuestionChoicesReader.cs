@@ -6,15 +6,15 @@ namespace fm220u
 	/// Reads the pages/questions structure and writes one row per answer choice or column, plus
 	/// matrix rows expanded under their question.
 	/// </summary>
-	internal class QuestionChoicesReader: NNV, jD, UM
+	internal class QuestionChoicesReader: NNV, IProviderOperation, IAnswerReader
 	{
 		public QuestionChoicesReader(): base()
 		{
 		}
 		
-		private kaf<QuestionEntry> questions = new kaf<QuestionEntry>();
-		private URb<string, kaf<MatrixRow>> matrixRows = new URb<string, kaf<MatrixRow>>();
-		private kaf<string> answerPaths = new kaf<string>();
+		private ItemCollection<QuestionEntry> questions = new ItemCollection<QuestionEntry>();
+		private KeyMap<string, ItemCollection<MatrixRow>> matrixRows = new KeyMap<string, ItemCollection<MatrixRow>>();
+		private ItemCollection<string> answerPaths = new ItemCollection<string>();
 		private string surveyId = null;
 		private int familyIndex = -1;
 		private int subtypeIndex = -1;
@@ -23,16 +23,16 @@ namespace fm220u
 		private int headingIndex = -1;
 		private string questionPath = null;
 
-		public void DU(UVi context)
+		public void DU(OperationContext context)
 		{
 			SqlParser parser = (SqlParser) context.jn("query");
 			this.surveyId = context.ja("surveyId");
 			// The survey table's own id (its surveyId setting) goes first; the query's equality only without one.
 			if (MP.bU(this.surveyId) == true) {
-				this.surveyId = Qi.Qn(parser.GetStatement().GetCriteria(), "surveyId");
+				this.surveyId = QueryHelpers.Qn(parser.GetStatement().GetCriteria(), "surveyId");
 			}
-			ka options = JsonGetRequest.W(context, null);
-			UG request = new UG(context);
+			RequestSender options = JsonGetRequest.W(context, null);
+			JsonRowReader request = new JsonRowReader(context);
 			// Common settings
 			request.i(true);
 			request.yO(-1);
@@ -44,7 +44,7 @@ namespace fm220u
 			request.yF(true);
 			
 			// Request
-			request.l(new ULM(), "/json/pages/questions", false);
+			request.l(new NameMap(), "/json/pages/questions", false);
 			try {
 				request.l(JsonGetRequest.nL(options));
 			}
@@ -57,9 +57,9 @@ namespace fm220u
 		/// The first eight columns are set in order; the list is then padded to the full column
 		/// count so page, position and score can go at indexes 12 to 15, leaving 8 to 11 empty.
 		/// </summary>
-		private Uob CreateRow(int columnCount, string questionId, string family, string subtype, string text, string choiceId, string choiceText, string choiceWeight, string pageId, string pageTitle, string position, string score)
+		private RowValues CreateRow(int columnCount, string questionId, string family, string subtype, string text, string choiceId, string choiceText, string choiceWeight, string pageId, string pageTitle, string position, string score)
 		{
-			Uob result = new Uob();
+			RowValues result = new RowValues();
 			result.Add(this.surveyId);
 			result.Add(questionId);
 			result.Add(family);
@@ -78,9 +78,9 @@ namespace fm220u
 			return result;
 		}
 
-		private void WriteRows(UVi context)
+		private void WriteRows(OperationContext context)
 		{
-			ULM columns = new ULM();
+			NameMap columns = new NameMap();
 			columns.B("surveyid", 0);
 			columns.B("questionid", 1);
 			columns.B("questionfamily", 2);
@@ -103,7 +103,7 @@ namespace fm220u
 			context.jS().vU(columns);
 			{
 				QuestionEntry question;
-				ULa<QuestionEntry> questionEnum = this.questions.Q();
+				ListEnumerator<QuestionEntry> questionEnum = this.questions.Q();
 				try {
 					while (questionEnum.MoveNext()) {
 						question = questionEnum.get_Current();
@@ -113,17 +113,17 @@ namespace fm220u
 							continue;
 						}
 						// The question row is always written first, even when matrix rows follow.
-						Uob row = this.CreateRow(columns.Q(), question.S, question.crt, question.n, question.W, question.Q, question.Y, question.M, question.v, question.P, question.L, question.T);
+						RowValues row = this.CreateRow(columns.Q(), question.S, question.crt, question.n, question.W, question.Q, question.Y, question.M, question.v, question.P, question.L, question.T);
 						context.jS().vL((System.Collections.ArrayList) row);
 						bool wroteMatrixRows = false;
 						if (this.matrixRows.ContainsKey(question.S)) {
 							{
 								MatrixRow matrixRow;
-								ULa<MatrixRow> matrixEnum = this.matrixRows.k(question.S).Q();
+								ListEnumerator<MatrixRow> matrixEnum = this.matrixRows.k(question.S).Q();
 								try {
 									while (matrixEnum.MoveNext()) {
 										matrixRow = matrixEnum.get_Current();
-										Uob matrixValues = this.CreateRow(columns.Q(), question.S, question.crt, question.n, question.W, question.Q, question.Y, question.M, question.v, question.P, question.L, question.T);
+										RowValues matrixValues = this.CreateRow(columns.Q(), question.S, question.crt, question.n, question.W, question.Q, question.Y, question.M, question.v, question.P, question.L, question.T);
 										// Pads again so indexes 8 to 11 can be set.
 										matrixValues.vR(columns.Q());
 										matrixValues.J(8, matrixRow.Id);
@@ -155,7 +155,7 @@ namespace fm220u
 		/// Copies question fields through the indexes cached by ParseQuestion, so it must run after
 		/// they are set; textIndex -1 leaves the choice fields empty.
 		/// </summary>
-		private QuestionEntry CreateQuestion(UhW data, string path, int textIndex, string pageId, string pageTitle)
+		private QuestionEntry CreateQuestion(Record data, string path, int textIndex, string pageId, string pageTitle)
 		{
 			QuestionEntry question = new QuestionEntry();
 			question.S = data.je(this.idIndex);
@@ -167,7 +167,7 @@ namespace fm220u
 			if (textIndex != -1) {
 				// The answer's id and score sit beside its text node, so the path is cut back to
 				// its parent.
-				string answerPath = ULL.k(path, 0, path.LastIndexOf("."));
+				string answerPath = TextHelpers.k(path, 0, path.LastIndexOf("."));
 				question.Q = data.je(answerPath + ".id");
 				question.T = data.je(answerPath + ".quiz_options.score");
 				question.Y = data.je(textIndex);
@@ -181,9 +181,9 @@ namespace fm220u
 		/// Tries every answer path pattern and adds one entry per text found; a question with none
 		/// still gets one empty entry.
 		/// </summary>
-		private void ParseQuestion(UVi context, string pageId, string pageTitle)
+		private void ParseQuestion(OperationContext context, string pageId, string pageTitle)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			int countBefore = this.questions.OX();
 			this.familyIndex = data.vD($"{this.questionPath}.family");
 			this.subtypeIndex = data.vD($"{this.questionPath}.subtype");
@@ -193,7 +193,7 @@ namespace fm220u
 			// We need to loop through all answer choices/rows/cols until there are no more.
 			{
 				string path;
-				ULa<string> pathEnum = this.answerPaths.Q();
+				ListEnumerator<string> pathEnum = this.answerPaths.Q();
 				try {
 					while (pathEnum.MoveNext()) {
 						path = pathEnum.get_Current();
@@ -220,13 +220,12 @@ namespace fm220u
 			}
 		}
 
-		private bool TryAddAnswerAt(UhW data, string pathFormat, int index, string pageId, string pageTitle)
+		private bool TryAddAnswerAt(Record data, string pathFormat, int index, string pageId, string pageTitle)
 		{
-			bool result = this.TryAddAnswer(data, pathFormat, index, 0, pageId, pageTitle);
-			return result;
+			return this.TryAddAnswer(data, pathFormat, index, 0, pageId, pageTitle);
 		}
 
-		private bool TryAddAnswer(UhW data, string pathFormat, int col, int row, string pageId, string pageTitle)
+		private bool TryAddAnswer(Record data, string pathFormat, int col, int row, string pageId, string pageTitle)
 		{
 			string path = MP.DV(pathFormat, col.ToString(), row.ToString());
 			int textIndex = data.vD(path);
@@ -240,8 +239,8 @@ namespace fm220u
 				if (path.Contains("answers.cols") == true && path.Contains("choices") == true) {
 					string choicePath;
 					string columnPath;
-					choicePath = ULL.k(path, 0, path.LastIndexOf("."));
-					columnPath = ULL.k(choicePath, 0, choicePath.LastIndexOf("."));
+					choicePath = TextHelpers.k(path, 0, path.LastIndexOf("."));
+					columnPath = TextHelpers.k(choicePath, 0, choicePath.LastIndexOf("."));
 					question.x = data.je(columnPath + ".id");
 					question.G = data.je(columnPath + ".text");
 				}
@@ -260,11 +259,11 @@ namespace fm220u
 			return result;
 		}
 
-		private void AddMatrixRow(URb<string, kaf<MatrixRow>> rows, string questionId, string rowId, string rowText)
+		private void AddMatrixRow(KeyMap<string, ItemCollection<MatrixRow>> rows, string questionId, string rowId, string rowText)
 		{
 			MatrixRow row = new MatrixRow(rowId, rowText);
 			if ((rows.ContainsKey(questionId) == false)) {
-				rows.E(questionId, new kaf<MatrixRow>());
+				rows.E(questionId, new ItemCollection<MatrixRow>());
 			}
 			if ((rows.k(questionId).Contains(row) == false)) {
 				rows.k(questionId).Add(row);
@@ -275,9 +274,9 @@ namespace fm220u
 		/// Walks every page and question, resetting the answer patterns for each question before
 		/// parsing; the page_count and question_count values must be numeric.
 		/// </summary>
-		public void C(UVi context)
+		public void C(OperationContext context)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			int pageCount = int.Parse(data.je("page_count"));
 			for (int i = 0; (i < pageCount); i += 1) {
 				int questionCount = int.Parse(data.je(($"pages[{i}].question_count")));
@@ -297,7 +296,7 @@ namespace fm220u
 			this.WriteRows(context);
 		}
 
-		public void T(kaf<UhW> items)
+		public void T(ItemCollection<Record> items)
 		{
 		}
 

@@ -2,22 +2,22 @@ namespace fm220u {
 	/// <summary>
 	/// Builds the request URL for a SELECT from its table and WHERE criteria.
 	/// </summary>
-	internal class RequestUrlBuilder: QP {
-		public RequestUrlBuilder(EvdeFen.Sql.SqlStatement c, jW d, EvdeFen.Sql.StatementType e, int g) {
+	internal class RequestUrlBuilder: RequestBuilderBase {
+		public RequestUrlBuilder(EvdeFen.Sql.SqlStatement c, ColumnList d, EvdeFen.Sql.StatementType e, int g) {
 			statement = c;
 			columns = d;
 			statementType = e;
 			pageSize = g;
 		}
 		/// <summary>
-		/// The first entry is the list endpoint; the other entries are chosen by Qi.r from the
+		/// The first entry is the list endpoint; the other entries are chosen by QueryHelpers.r from the
 		/// parameters it is given.
 		/// </summary>
 		private static string[] GetEndpoints(string table) {
-			if (Uzo.P(table, "_responses")) {
+			if (ServiceOperationBase.P(table, "_responses")) {
 				return new string[] { "surveys/{surveyid}/responses/bulk", "surveys/{surveyid}/responses/{id}/details" };
 			}
-			if (Uzo.P(table, "_questions")) {
+			if (ServiceOperationBase.P(table, "_questions")) {
 				return new string[] { "surveys/{surveyid}/details" };
 			}
 			if (table.Equals("collectormessages")) {
@@ -73,22 +73,22 @@ namespace fm220u {
 			}
 			// A survey's own table reads that survey, whatever survey id its WHERE names (the rows are checked on it).
 			if (!MP.bU(surveyId)) {
-				urlParameters.Insert(0, new ML("surveyid", surveyId));
+				urlParameters.Insert(0, new RequestParameter("surveyid", surveyId));
 			}
 			string[] endpoints = GetEndpoints(tableName);
 			string endpoint;
-			string url = Qi.r(urlParameters, endpoints, true, columns, out endpoint);
+			string url = QueryHelpers.r(urlParameters, endpoints, true, columns, out endpoint);
 			// The rows hold an input such as ContactListId only from the equality that fills its endpoint.
-			Qi.Mirrored(statement.GetCriteria(), statement.GetCriteria(), columns);
+			QueryHelpers.Mirrored(statement.GetCriteria(), statement.GetCriteria(), columns);
 			// Only an endpoint of one record (its {id} filled) answers with a single object.
 			hasIdCriteria = hasIdCriteria && endpoint.Contains("{id}");
 			// When a total time filter is given without a unit, the unit is set to seconds.
 			if (hasTotalTimeFilter && !hasTotalTimeUnit) {
-				queryParameters.Add(new ML("total_time_units", "second"));
+				queryParameters.Add(new RequestParameter("total_time_units", "second"));
 			}
 			string pagination = noPagination ? "" : GetPaginationParameters(url);
 			// Single-record and question requests get neither paging nor query parameters.
-			return url + (hasIdCriteria || Uzo.P(tableName, "_questions") ? "" : pagination + BuildQueryString(noPagination && !url.Contains("?"), queryParameters));
+			return url + (hasIdCriteria || ServiceOperationBase.P(tableName, "_questions") ? "" : pagination + BuildQueryString(noPagination && !url.Contains("?"), queryParameters));
 		}
 		/// <summary>
 		/// Only AND-joined criteria are walked; an OR condition adds nothing.
@@ -106,10 +106,10 @@ namespace fm220u {
 				return;
 			}
 			EvdeFen.Sql.SqlCriteria criteria = (EvdeFen.Sql.SqlCriteria)expression;
-			XY column = new XY();
-			XY value = new XY();
+			ComparisonSide column = new ComparisonSide();
+			ComparisonSide value = new ComparisonSide();
 			EvdeFen.Sql.ComparisonType op = criteria.GetOperator();
-			if (!Qi.d(criteria, column, value, columns, op, "other:internalname")) {
+			if (!QueryHelpers.d(criteria, column, value, columns, op, "other:internalname")) {
 				return;
 			}
 			string filterName = MP.BN(column.Q.GetExtraInfo("other:filtername"), "");
@@ -117,10 +117,10 @@ namespace fm220u {
 			// Columns with no filter name, or an operator the filter does not allow, become path
 			// parameters instead.
 			if (MP.bU(filterName) || !SupportsOperator(op, filterOperators)) {
-				urlParameters.Add(new ML(column.ID(), value.ID(), op.ToString()));
+				urlParameters.Add(new RequestParameter(column.ID(), value.ID(), op.ToString()));
 			} else if (op == EvdeFen.Sql.ComparisonType.IN) {
-				ULj values = new ULj();
-				ULa<string> items = value.IO().Q();
+				TextBuilder values = new TextBuilder();
+				ListEnumerator<string> items = value.IO().Q();
 				try {
 					while (items.MoveNext()) {
 						values.vR(items.get_Current()).vR(",");
@@ -132,17 +132,17 @@ namespace fm220u {
 				}
 				// Joins the IN values with commas and cuts off the trailing comma, so a, b becomes
 				// "a,b".
-				queryParameters.Add(new ML(filterName, ULL.l(values, 0, values.k() - 1)));
+				queryParameters.Add(new RequestParameter(filterName, TextHelpers.l(values, 0, values.k() - 1)));
 			} else if (op == EvdeFen.Sql.ComparisonType.EQUAL) {
-				queryParameters.Add(new ML(filterName, value.R));
+				queryParameters.Add(new RequestParameter(filterName, value.R));
 				if (MP.Bg(column.R, "totaltimeunit")) {
 					hasTotalTimeUnit = true;
 				}
 			} else if (op == EvdeFen.Sql.ComparisonType.SMALLER || op == EvdeFen.Sql.ComparisonType.BIGGER || op == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL || op == EvdeFen.Sql.ComparisonType.BIGGER_EQUAL) {
 				bool convertToDateTime = MP.BD(column.Q.GetExtraInfo("other:convertToDateTime"), true);
-				YP date = null;
+				UtcTimestamp date = null;
 				if (convertToDateTime) {
-					date = YP.k(value.R, false, true);
+					date = UtcTimestamp.k(value.R, false, true);
 					// Inclusive bounds are widened by one unit so the server's bound also takes in
 					// the given value.
 					if (op == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL) {
@@ -156,7 +156,7 @@ namespace fm220u {
 				// 1 for bigger-than.
 				int bound = op == EvdeFen.Sql.ComparisonType.SMALLER || op == EvdeFen.Sql.ComparisonType.SMALLER_EQUAL ? 0 : 1;
 				string filterValue = convertToDateTime ? date.gb("yyyy-MM-dd'T'HH:mm:ssZ") : value.R;
-				queryParameters.Add(new ML(MP.Dk(filterName, ",")[bound], filterValue));
+				queryParameters.Add(new RequestParameter(MP.Dk(filterName, ",")[bound], filterValue));
 				if (MP.Bg(column.R, "total_time")) {
 					hasTotalTimeFilter = true;
 				}
@@ -177,15 +177,15 @@ namespace fm220u {
 		/// <summary>
 		/// The trailing "&amp;" is cut off at the end; the leading separator depends on startQuery.
 		/// </summary>
-		private string BuildQueryString(bool startQuery, kaf<ML> parameters) {
+		private string BuildQueryString(bool startQuery, ItemCollection<RequestParameter> parameters) {
 			if (parameters.OX() == 0) {
 				return "";
 			}
-			ULj builder = new ULj(startQuery ? "?" : "&");
-			ULa<ML> items = parameters.Q();
+			TextBuilder builder = new TextBuilder(startQuery ? "?" : "&");
+			ListEnumerator<RequestParameter> items = parameters.Q();
 			try {
 				while (items.MoveNext()) {
-					ML parameter = items.get_Current();
+					RequestParameter parameter = items.get_Current();
 					builder.vR(parameter.I).vR("=").vR(parameter.T).vR("&");
 				}
 			} finally {
@@ -193,7 +193,7 @@ namespace fm220u {
 					((System.IDisposable)items).Dispose();
 				}
 			}
-			return ULL.l(builder, 0, builder.k() - 1);
+			return TextHelpers.l(builder, 0, builder.k() - 1);
 		}
 		public void t(string c) {
 			surveyId = c;
@@ -216,17 +216,17 @@ namespace fm220u {
 
 		private EvdeFen.Sql.StatementType statementType;
 
-		private jW columns;
+		private ColumnList columns;
 
 		private string tableName;
 
 		// Pagination
 		private int pageSize;
 
-		private kaf<ML> urlParameters = new kaf<ML>();
+		private ItemCollection<RequestParameter> urlParameters = new ItemCollection<RequestParameter>();
 
 		// Columns we'll hit with the Server for the URL
-		private kaf<ML> queryParameters = new kaf<ML>();
+		private ItemCollection<RequestParameter> queryParameters = new ItemCollection<RequestParameter>();
 
 		private string surveyId = "";
 

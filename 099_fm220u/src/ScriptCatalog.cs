@@ -14,8 +14,8 @@ namespace fm220u {
     static ScriptCatalog(){
       // Created here rather than at its declaration, because the lines below add to it straight
       // away.
-      resourceSets = new URb<string, URb<string, string>>();
-      URb<string, string> entries = new URb<string, string>();
+      resourceSets = new KeyMap<string, KeyMap<string, string>>();
+      KeyMap<string, string> entries = new KeyMap<string, string>();
       // The service name is upper-cased here and again in u, so a caller's "surveymonkey" and
       // "SurveyMonkey" both reach this same set.
       resourceSets.E("SurveyMonkey".ToUpper(), entries);
@@ -120,8 +120,7 @@ namespace fm220u {
     /// True exactly when B would return a script, so a null or empty name gives false.
     /// </summary>
     public bool N(string name){
-      bool found = !(B(name) == null);
-      return found;
+      return !(B(name) == null);
     }
     
     
@@ -131,7 +130,7 @@ namespace fm220u {
     /// step of the enumerator.
     /// </summary>
     public string[] s(){
-      ULU enumerator = resources.x();
+      KeyIterator enumerator = resources.x();
       string[] names = new string[resources.k()];
       int index = 0;
       while(enumerator.vq()){
@@ -167,11 +166,11 @@ namespace fm220u {
     /// Starts empty so an instance for an unknown service name still has a map to search instead of
     /// a null field.
     /// </summary>
-    private URb<string, string> resources = new URb<string, string>();
+    private KeyMap<string, string> resources = new KeyMap<string, string>();
     /// <summary>
     /// Maps an upper-cased service name to that service's scripts. It is filled only in the static
     /// constructor.
     /// </summary>
-    private static URb<string, URb<string, string>> resourceSets;
+    private static KeyMap<string, KeyMap<string, string>> resourceSets;
   }
 }

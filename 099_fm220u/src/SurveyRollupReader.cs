@@ -6,13 +6,13 @@ namespace fm220u
 	/// Turns one page of survey summary data into rows, one per choice, "other" answer or
 	/// open-ended question, all with the survey id and with stats where the question has them.
 	/// </summary>
-	internal class SurveyRollupReader: jD, UM
+	internal class SurveyRollupReader: IProviderOperation, IAnswerReader
 	{
 		public SurveyRollupReader(): base()
 		{
 		}
 
-		private kaf<SummaryRow> rows = new kaf<SummaryRow>();
+		private ItemCollection<SummaryRow> rows = new ItemCollection<SummaryRow>();
 		private string surveyId;
 		/// <summary>
 		/// The order here fixes the order of stat values in every row: the column order written in
@@ -22,14 +22,14 @@ namespace fm220u
 		private string nextLink;
 		private string questionPath;
 
-		public void DU(UVi context)
+		public void DU(OperationContext context)
 		{
 			SqlParser parser = (SqlParser) context.jn("query");
 			// The survey id comes only from the query criteria; there is no fallback to a
 			// connection setting here.
-			this.surveyId = Qi.Qn(parser.GetStatement().GetCriteria(), "surveyId");
-			ka options = JsonGetRequest.W(context, null);
-			UG request = new UG(context);
+			this.surveyId = QueryHelpers.Qn(parser.GetStatement().GetCriteria(), "surveyId");
+			RequestSender options = JsonGetRequest.W(context, null);
+			JsonRowReader request = new JsonRowReader(context);
 			// Common settings
 			request.i(true);
 			request.yO(-1);
@@ -41,7 +41,7 @@ namespace fm220u
 			request.yF(true);
 			
 			// Request
-			request.l(new ULM(), "/json/data/", false);
+			request.l(new NameMap(), "/json/data/", false);
 			try {
 				request.l(JsonGetRequest.nL(options));
 			}
@@ -54,15 +54,15 @@ namespace fm220u
 		/// Reads "other" entries until an id is missing; these rows carry "true" for Other, no
 		/// ordinal and an empty stats list.
 		/// </summary>
-		private void AddOtherRows(UVi context, string path, string questionId)
+		private void AddOtherRows(OperationContext context, string path, string questionId)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			string choiceId;
 			for (int i = 0; ((choiceId = data.je(MP.DV(path + ".id", MP.br(i)))) != null); i += 1) {
 				string count = data.je(MP.DV(path + ".count", MP.br(i)));
 				// An empty stats list makes these rows shorter than choice rows, which carry five
 				// stat values.
-				this.rows.Add(new SummaryRow(questionId, count, null, choiceId, "true", null, new kaf<string>()));
+				this.rows.Add(new SummaryRow(questionId, count, null, choiceId, "true", null, new ItemCollection<string>()));
 			}
 		}
 
@@ -70,11 +70,11 @@ namespace fm220u
 		/// Only the first summary entry is read; its stats are shared by every choice row of the
 		/// question.
 		/// </summary>
-		private void AddChoiceRows(UVi context, string questionId)
+		private void AddChoiceRows(OperationContext context, string questionId)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			string statsPath = this.questionPath + ".summary[0].stats";
-			kaf<string> stats = this.GetStats(data, statsPath);
+			ItemCollection<string> stats = this.GetStats(data, statsPath);
 			string choiceId;
 			string path = this.questionPath + ".summary[0].choices[{0}]";
 			for (int i = 0; ((choiceId = data.je(MP.DV(path + ".id", MP.br(i)))) != null); i += 1) {
@@ -89,13 +89,13 @@ namespace fm220u
 		/// With byColumns set, the columns of the first matrix row are walked as if they were rows;
 		/// otherwise each row is walked, and each gets its own stats.
 		/// </summary>
-		private void AddMatrixRows(UVi context, string questionId, bool byColumns)
+		private void AddMatrixRows(OperationContext context, string questionId, bool byColumns)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			// The {0} placeholder is filled with the row index; a missing id ends the outer loop.
 			string rowPath = this.questionPath + "." + ((byColumns == true) ? "summary[0].rows[0].columns[{0}]" : "summary[0].rows[{0}]");
 			for (int row = 0; (data.je(MP.DV(rowPath + ".id", MP.br(row))) != null); row += 1) {
-				kaf<string> stats = this.GetStats(data, MP.DV(rowPath + ".stats", MP.br(row)));
+				ItemCollection<string> stats = this.GetStats(data, MP.DV(rowPath + ".stats", MP.br(row)));
 				// {0} is the row index and {1} the choice index within it.
 				string choicePath = this.questionPath + "." + ((byColumns == true) ? "summary[0].rows[0].columns[{0}].choices[{1}]" : "summary[0].rows[{0}].choices[{1}]");
 				string choiceId;
@@ -111,14 +111,14 @@ namespace fm220u
 		/// Writes one row holding the summary text in the text-count column, and nothing if the
 		/// question has no id.
 		/// </summary>
-		private void AddOpenEndedRow(UVi context, string questionId)
+		private void AddOpenEndedRow(OperationContext context, string questionId)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			string id = data.je(this.questionPath + ".id");
 			if (id != null) {
 				string text;
 				text = data.je(this.questionPath + ".summary[0].text");
-				this.rows.Add(new SummaryRow(questionId, null, text, null, "false", null, new kaf<string>()));
+				this.rows.Add(new SummaryRow(questionId, null, text, null, "false", null, new ItemCollection<string>()));
 			}
 		}
 
@@ -126,10 +126,10 @@ namespace fm220u
 		/// Emits the column layout first and then every buffered row, so it must run after all
 		/// questions on the page are parsed.
 		/// </summary>
-		private void WriteRows(UVi context)
+		private void WriteRows(OperationContext context)
 		{
 			{
-				ULM columns = new ULM();
+				NameMap columns = new NameMap();
 				columns.B("surveyid", 0);
 				columns.B("questionid", 1);
 				columns.B("responsecount", 2);
@@ -146,7 +146,7 @@ namespace fm220u
 			}
 			for (int i = 0; (i < this.rows.OX()); i += 1) {
 				SummaryRow summary = this.rows.Fv(i);
-				Uob row = new Uob();
+				RowValues row = new RowValues();
 				row.Add(this.surveyId);
 				row.Add(summary.QuestionId);
 				row.Add(summary.ResponseCount);
@@ -156,7 +156,7 @@ namespace fm220u
 				row.Add(summary.Ordinal);
 				{
 					string stat;
-					ULa<string> statEnum = summary.Stats.Q();
+					ListEnumerator<string> statEnum = summary.Stats.Q();
 					try {
 						while (statEnum.MoveNext()) {
 							stat = statEnum.get_Current();
@@ -178,9 +178,9 @@ namespace fm220u
 		/// Handles one response page: picks a row builder by question family and ignores families
 		/// not listed.
 		/// </summary>
-		public void C(UVi context)
+		public void C(OperationContext context)
 		{
-			UhW data = context.jS();
+			Record data = context.jS();
 			// The count is computed from paging fields rather than from the length of the data
 			// array.
 			int count = this.GetPageRowCount(data);
@@ -214,9 +214,9 @@ namespace fm220u
 			this.WriteRows(context);
 		}
 
-		private kaf<string> GetStats(UhW data, string path)
+		private ItemCollection<string> GetStats(Record data, string path)
 		{
-			kaf<string> stats = new kaf<string>();
+			ItemCollection<string> stats = new ItemCollection<string>();
 			foreach (string name in statNames) {
 				stats.Add(data.je(path + "." + name));
 			}
@@ -227,7 +227,7 @@ namespace fm220u
 		/// Rows on this page: per_page, or the remainder on the last page. Example: page 3,
 		/// per_page 50, total 120 gives 120 - 2*50 = 20.
 		/// </summary>
-		private int GetPageRowCount(UhW data)
+		private int GetPageRowCount(Record data)
 		{
 			// These fields must be present and numeric, or int.Parse throws.
 			int page = int.Parse(data.je("page"));
@@ -242,13 +242,13 @@ namespace fm220u
 			return result;
 		}
 
-		public void T(kaf<UhW> items)
+		public void T(ItemCollection<Record> items)
 		{
 		}
 
 		private sealed class SummaryRow 
 		{
-			public SummaryRow(string questionId, string responseCount, string responseTextCount, string choiceId, string other, string ordinal, kaf<string> stats)
+			public SummaryRow(string questionId, string responseCount, string responseTextCount, string choiceId, string other, string ordinal, ItemCollection<string> stats)
 			{
 				this.QuestionId = questionId;
 				this.ResponseCount = responseCount;
@@ -265,7 +265,7 @@ namespace fm220u
 			public string ChoiceId;
 			public string Ordinal;
 			public string Other;
-			public kaf<string> Stats;
+			public ItemCollection<string> Stats;
 		}
 
 		public string Dz()

@@ -3,19 +3,19 @@ namespace fm220u {
 	/// Reads survey data for one query, and for response tables adds question text and answer text
 	/// and weight to each row before it is passed on.
 	/// </summary>
-	internal class SurveySelectOperation: Uzo, jD, WD {
+	internal class SurveySelectOperation: ServiceOperationBase, IProviderOperation, IRowCallback {
 		private string lastPageId;
 		private string lastQuestionId;
-		public void DU(UVi d) {
+		public void DU(OperationContext d) {
 			Rp(d);
 			string url = "";
 			string repeatElementXPath = "/json/data/";
 			// Table names ending in these suffixes are per-survey tables whose survey id comes
 			// from the table's extra info.
-			bool isResponses = Uzo.P(base.M, "_Responses");
-			bool isQuestions = Uzo.P(base.M, "_Questions");
+			bool isResponses = ServiceOperationBase.P(base.M, "_Responses");
+			bool isQuestions = ServiceOperationBase.P(base.M, "_Questions");
 			if (isResponses || isQuestions) {
-				EvdeFen.Sql.TableInfo table = Qi.u(d, base.M, true);
+				EvdeFen.Sql.TableInfo table = QueryHelpers.u(d, base.M, true);
 				surveyId = table.GetExtraInfo("id");
 				// Without a survey id the query falls back to the default URL and data path.
 				if (!MP.bU(surveyId)) {
@@ -29,7 +29,7 @@ namespace fm220u {
 					// rather than a list, so the single-record path is used.
 					repeatElementXPath = isResponses && this.W.nR() ? table.GetExtraInfo("repeatElementXPathSingle") : table.GetExtraInfo("repeatElementXPath");
 					if (isResponses) {
-						string[] subRepeatElements = this.W.nR() ? NNY.W : NNY.crh;
+						string[] subRepeatElements = this.W.nR() ? SubRepeatPaths.W : SubRepeatPaths.crh;
 						for (int i = 0; i < subRepeatElements.Length; i++) {
 							base.m.OR("subrepeatelements#" + (i + 1), subRepeatElements[i]);
 						}
@@ -54,8 +54,8 @@ namespace fm220u {
 				}
 			}
 			foreach (EvdeFen.Sql.ColumnInfo column in cmw.k()) {
-				Qi.E(column, internalNames, "other:internalname");
-				Qi.F(column, base.m, "other:aggregate", "aggregatexpaths#", "aggregatenames#", repeatElementXPath);
+				QueryHelpers.E(column, internalNames, "other:internalname");
+				QueryHelpers.F(column, base.m, "other:aggregate", "aggregatexpaths#", "aggregatenames#", repeatElementXPath);
 			}
 			base.m.OR("repeatElementXpath", repeatElementXPath);
 			base.m.OR("url", url);
@@ -73,15 +73,15 @@ namespace fm220u {
 			// page has been read.
 			if (isResponses) {
 				string detailsUrl = string.Concat(cnb, "surveys/", surveyId, "/details");
-				UhW detailsConfig = base.B.jC();
+				Record detailsConfig = base.B.jC();
 				MP.Lu(base.m, detailsConfig, false);
 				detailsConfig.OR("URL", detailsUrl);
 				detailsConfig.OR("TableName", base.m.je("Table"));
-				ULa<UhW> rows = pendingRows.Q();
+				ListEnumerator<Record> rows = pendingRows.Q();
 				try {
 					while (rows.MoveNext()) {
-						UhW row = rows.get_Current();
-						Uob values = (Uob)row.vF();
+						Record row = rows.get_Current();
+						RowValues values = (RowValues)row.vF();
 						string pageId = (string)values.vq(pageIdIndex);
 						// A row with no page or question id belongs to the last row that had one,
 						// so the ids are carried forward in row order.
@@ -100,13 +100,13 @@ namespace fm220u {
 						// question and page.
 						detailsConfig.OR("QuestionId", lastQuestionId);
 						detailsConfig.OR("PageId", lastPageId);
-						kaf<QuestionEntry> answers = new PageQuestionCache(base.B, detailsConfig).r();
+						ItemCollection<QuestionEntry> answers = new PageQuestionCache(base.B, detailsConfig).r();
 						// Rows with no answer details are dropped rather than emitted.
 						if (answers.OX() == 0) {
 							continue;
 						}
 						string questionText = "";
-						ULa<QuestionEntry> answerItems = answers.Q();
+						ListEnumerator<QuestionEntry> answerItems = answers.Q();
 						try {
 							while (answerItems.MoveNext()) {
 								QuestionEntry answer = answerItems.get_Current();
@@ -142,7 +142,7 @@ namespace fm220u {
 				}
 				// The next page is queued only after all rows of this page have been emitted.
 				if (!MP.bU(nextPageUrl)) {
-					((kRk)base.B.jn("pageprovider")).gq(nextPageUrl);
+					((PageProvider)base.B.jn("pageprovider")).gq(nextPageUrl);
 				}
 			}
 		}
@@ -155,21 +155,21 @@ namespace fm220u {
 				return "1";
 			}
 			// Without a page parameter, the whole query string is returned unchanged.
-			next = ULL.E(next, next.IndexOf("?") + 1);
-			foreach (string parameter in ULL.k(next, "&")) {
+			next = TextHelpers.E(next, next.IndexOf("?") + 1);
+			foreach (string parameter in TextHelpers.k(next, "&")) {
 				if (parameter.StartsWith("page=")) {
-					next = ULL.k(parameter, "=")[1];
+					next = TextHelpers.k(parameter, "=")[1];
 					break;
 				}
 			}
 			return next;
 		}
-		public void Db(UhW d) {
+		public void Db(Record d) {
 			// The column layout is built once from the first row and reused for all later rows.
 			if (columnIndex == null) {
-				columnIndex = (ULM)d.vI();
-				Qi.Y(columnIndex, cmw, cmu.GetStatement(), mirroredColumns, "other:mirrorToOutput");
-				Qi.Qe(columnIndex, internalNames);
+				columnIndex = (NameMap)d.vI();
+				QueryHelpers.Y(columnIndex, cmw, cmu.GetStatement(), mirroredColumns, "other:mirrorToOutput");
+				QueryHelpers.Qe(columnIndex, internalNames);
 				if (isDetailQuery) {
 					// New columns go after the existing ones; with 10 columns, choicetext gets
 					// index 10 and choiceweight gets 11.
@@ -198,9 +198,9 @@ namespace fm220u {
 					questionTextIndex = (int)columnIndex.f("questiontext");
 				}
 			}
-			Uob values = (Uob)d.vF();
+			RowValues values = (RowValues)d.vF();
 			values.vR(columnIndex.Q());
-			Qi.o(columnIndex, values, mirroredColumns);
+			QueryHelpers.o(columnIndex, values, mirroredColumns);
 			if (isDetailQuery) {
 				// Only the first next link seen is kept.
 				if (MP.bU(nextPageUrl)) {
@@ -217,14 +217,13 @@ namespace fm220u {
 			}
 		}
 		public string Dz() {
-			string d = null;
-			return d;
+			return null;
 		}
-		private ULM columnIndex = null;
-		private readonly URb<string,string> internalNames = new URb<string,string>();
-		private readonly ULM mirroredColumns = new ULM();
+		private NameMap columnIndex = null;
+		private readonly KeyMap<string,string> internalNames = new KeyMap<string,string>();
+		private readonly NameMap mirroredColumns = new NameMap();
 		// Rows held back until the question details for them have been fetched
-		private readonly kaf<UhW> pendingRows = new kaf<UhW>();
+		private readonly ItemCollection<Record> pendingRows = new ItemCollection<Record>();
 		private bool isDetailQuery = false;
 		private string surveyId = "";
 		private int pageIdIndex = -1;

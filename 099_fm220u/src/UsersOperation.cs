@@ -2,11 +2,11 @@ namespace fm220u {
 	/// <summary>
 /// This class is responsible for the retrieval of data from the 'Users' table.
 /// </summary>
-internal class UsersOperation: Uzo, jD {
+internal class UsersOperation: ServiceOperationBase, IProviderOperation {
 		/// <summary>
 		/// Reads the profile of the account that owns the token.
 		/// </summary>
-		public void DU(UVi c) {
+		public void DU(OperationContext c) {
 			Rp(c);
 			string url = cnb + "users/me";
 			m.OR("repeatElementXpath", "/json/data/");
@@ -14,8 +14,7 @@ internal class UsersOperation: Uzo, jD {
 			c.FS(new JsonGetRequest(), m);
 		}
 		public string Dz() {
-			string c = null;
-			return c;
+			return null;
 		}
 	}
 }

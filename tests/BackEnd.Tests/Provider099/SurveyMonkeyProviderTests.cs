@@ -8,7 +8,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider099
 {
     /// <summary>
-    /// The SurveyMonkey provider's operations through its data-access chain (Li.DataAccess) against a local server
+    /// The SurveyMonkey provider's operations through its data-access chain (SurveyMonkeyConnection.DataAccess) against a local server
     /// that answers as the SurveyMonkey API would, with the connection's AccessURL pointed at it.
     /// </summary>
     public class SurveyMonkeyProviderTests : IDisposable
@@ -97,12 +97,12 @@ namespace BackEnd.Tests.Provider099
             return new LocalHttpServer.Reply { Status = status, ContentType = "application/json", Body = body };
         }
 
-        private Li Connect(string extra = "AccessToken=tok1")
+        private SurveyMonkeyConnection Connect(string extra = "AccessToken=tok1")
         {
-            return new Li("AccessURL=" + server.BaseUrl + ";" + extra);
+            return new SurveyMonkeyConnection("AccessURL=" + server.BaseUrl + ";" + extra);
         }
 
-        private static List<string> Query(Li connection, string sql)
+        private static List<string> Query(SurveyMonkeyConnection connection, string sql)
         {
             IDataAccess access = connection.DataAccess();
             IResultSet result = access.ExecuteQuery(access.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 1)), null, 0);
@@ -131,7 +131,7 @@ namespace BackEnd.Tests.Provider099
         [Fact]
         public void ColumnsOnlyTheDetailGivesAreReadForEachRowOfAList()
         {
-            Li connection = Connect();
+            SurveyMonkeyConnection connection = Connect();
 
             Assert.Equal(new[] { "Id=c2,ThankYouMessage=Apple thanks", "Id=c1,ThankYouMessage=Zebra thanks" },
                 Query(connection, "SELECT Id, ThankYouMessage FROM Collectors WHERE SurveyId = 's1' ORDER BY ThankYouMessage"));
@@ -163,7 +163,7 @@ namespace BackEnd.Tests.Provider099
         public void SurveysOfTheSameTitleGetTablesOfTheirOwn()
         {
             includedSurveys = true;
-            Li connection = Connect();
+            SurveyMonkeyConnection connection = Connect();
 
             string[] tables = Array.ConvertAll(connection.DataAccess().GetTables(null, null, null, null), t => t.GetTableName());
 
@@ -210,7 +210,7 @@ namespace BackEnd.Tests.Provider099
         [Fact]
         public void ASurveysQuestionsTableReadsOnlyItsOwnSurvey()
         {
-            Li connection = Connect();
+            SurveyMonkeyConnection connection = Connect();
 
             Assert.Empty(Query(connection, "SELECT QuestionId FROM CustomerFeedback_Questions WHERE SurveyId = 's2'"));
             Assert.Equal(new[] { "SurveyId=s1,QuestionId=q2" }, Query(connection, "SELECT SurveyId, QuestionId FROM CustomerFeedback_Questions WHERE SurveyId = 's1' AND QuestionId = 'q2'"));
@@ -220,7 +220,7 @@ namespace BackEnd.Tests.Provider099
         [Fact]
         public void AKeyOrInputTakesThePathOnlyFromAnEqualityEveryRowMeets()
         {
-            Li connection = Connect();
+            SurveyMonkeyConnection connection = Connect();
 
             foreach (string where in new[] { "", " WHERE SurveyId <> 'sv-91'", " WHERE SurveyId = 's1' OR SurveyId = 's2'", " WHERE SurveyId IN ('s1')" })
                 Assert.Equal("The input Id or SurveyId is required: give it by an equality (=) that every row must meet.",
@@ -249,7 +249,7 @@ namespace BackEnd.Tests.Provider099
         public void WhatTheRequestDoesNotTakeIsAppliedToTheRowsOfAllPages()
         {
             pagedSurveys = true;
-            Li connection = Connect();
+            SurveyMonkeyConnection connection = Connect();
 
             Assert.Equal(new[] { "Id=s1,Title=Pruning Poll" }, Query(connection, "SELECT Id, Title FROM Surveys WHERE Title = 'Pruning Poll'"));
             Assert.Equal(new[] { "Title=Pruning Poll", "Title=Customer Feedback", "Title=Annual Review" }, Query(connection, "SELECT Title FROM Surveys ORDER BY Title DESC"));
@@ -263,7 +263,7 @@ namespace BackEnd.Tests.Provider099
         public void SurveysNameTheirFieldsACountReadsAllPagesAndTotalTimeKeepsItsUnit()
         {
             includedSurveys = true;
-            Li connection = Connect();
+            SurveyMonkeyConnection connection = Connect();
 
             Assert.Equal(new[] { "Id=s1", "Id=s3" }, Query(connection, "SELECT Id FROM Surveys WHERE Category = 'community'"));
             Assert.Equal(new[] { "COUNT=3" }, Query(connection, "SELECT COUNT(*) FROM Surveys LIMIT 1"));
@@ -294,7 +294,7 @@ namespace BackEnd.Tests.Provider099
         [Fact]
         public void ATimeUnitOtherThanSecondsIsLeftToLocalEvaluation()
         {
-            var evaluation = new NNa();
+            var evaluation = new SurveyMonkeyQueryEvaluation();
             evaluation.SetConnection(Connect());
 
             IQueryEvaluationResult minutes = evaluation.CanExecute(new SQLQuery(SqlParser.Parse("SELECT * FROM CustomerFeedback_Responses WHERE TotalTimeUnit = 'minute'"), 1));

@@ -1,12 +1,12 @@
 namespace fm220u {
-	internal class NNa: zY {
+	internal class SurveyMonkeyQueryEvaluation: QueryEvaluationBase {
 		/// <summary>
 		/// Returns true when a filter cannot be sent to the server and must be evaluated locally.
 		/// </summary>
 		protected internal override bool IU(EvdeFen.Sql.SqlExpression d) {
 			requiresLocalEvaluation = false;
 			try {
-				CheckCriteria(d, Qi.h(bfz, query.GetTableName()));
+				CheckCriteria(d, QueryHelpers.h(bfz, query.GetTableName()));
 			} catch (System.Exception) {
 			}
 			return requiresLocalEvaluation;
@@ -16,7 +16,7 @@ namespace fm220u {
 			EvdeFen.Sql.IQueryEvaluationResult result = base.Ig(d);
 			return result;
 		}
-		private void CheckCriteria(EvdeFen.Sql.SqlExpression expression, jW columns) {
+		private void CheckCriteria(EvdeFen.Sql.SqlExpression expression, ColumnList columns) {
 			if (expression is EvdeFen.Sql.SqlCondition) {
 				EvdeFen.Sql.SqlCondition condition = (EvdeFen.Sql.SqlCondition)expression;
 				if (condition.GetLogicOp() == EvdeFen.Sql.SqlLogicalOperator.And) {
@@ -29,10 +29,10 @@ namespace fm220u {
 				return;
 			}
 			EvdeFen.Sql.SqlCriteria criteria = (EvdeFen.Sql.SqlCriteria)expression;
-			XY column = new XY();
-			XY value = new XY();
+			ComparisonSide column = new ComparisonSide();
+			ComparisonSide value = new ComparisonSide();
 			EvdeFen.Sql.ComparisonType op = criteria.GetOperator();
-			if (!Qi.d(criteria, column, value, columns, op, "other:internalname")) {
+			if (!QueryHelpers.d(criteria, column, value, columns, op, "other:internalname")) {
 				return;
 			}
 			// Only a seconds time unit is sent to the server; any other unit is filtered locally.
