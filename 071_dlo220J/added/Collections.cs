@@ -81,7 +81,7 @@ namespace dlo220J {
 	/// A map of names to values (the engine's KeyValueMap; the request parameters, the column renames): Y puts, N
 	/// reads (null when missing).
 	/// </summary>
-	internal class Pff : KeyValueMap<string, object> {
+	internal class NameValueMap : KeyValueMap<string, object> {
 		public void Y(string name, object value) {
 			Put(name, value);
 		}
@@ -118,7 +118,7 @@ namespace dlo220J {
 	/// <summary>
 	/// Follow-up queries an operation leaves for the data-access layer (a row's key to fetch on its own): WO adds one.
 	/// </summary>
-	internal sealed class ZZ {
+	internal sealed class FollowUpQueries {
 		private readonly Queue<string> items = new Queue<string>();
 
 		public void WO(string query) {
@@ -132,7 +132,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>Reads and writes of hash tables by key.</summary>
-	internal static class GDC {
+	internal static class HashtableHelpers {
 		public static object e(Hashtable table, object key) {
 			return table[key];
 		}

@@ -7,7 +7,7 @@ namespace dlo220J {
 	/// <summary>
 	/// The provider's connection: its properties (from a connection string, names ignoring case), its scripts (ScriptCatalog:
 	/// the set the Schema property names, "IMAP" by default, or "REST" for the Gmail API) and the tables and columns
-	/// its operations list (read once; GmailOperations). Oa gives a reader of its tables (AA).
+	/// its operations list (read once; GmailOperations). Oa gives a reader of its tables (TableReader).
 	/// </summary>
 	internal class GmailConnection : IDataConnection {
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -24,7 +24,7 @@ namespace dlo220J {
 
 		/// <summary>Whether the connection uses the Gmail API (the REST scripts) rather than IMAP or POP.</summary>
 		internal bool IsRest {
-			get { return OD.Lr(GetConnectionProperty("Schema"), "REST"); }
+			get { return TextHelpers.Lr(GetConnectionProperty("Schema"), "REST"); }
 		}
 
 		/// <summary>The scripts of the connection's schema.</summary>
@@ -34,28 +34,28 @@ namespace dlo220J {
 
 		/// <summary>A flag property ("true"/"false"), else the default.</summary>
 		public bool WB(string name, bool fallback) {
-			return OD.Lg(GetConnectionProperty(name), fallback);
+			return TextHelpers.Lg(GetConnectionProperty(name), fallback);
 		}
 
 		/// <summary>A reader of the connection's tables through its data-access chain.</summary>
-		public AA Oa() {
-			return new AA(GmailDataAccess.Create(this));
+		public TableReader Oa() {
+			return new TableReader(GmailDataAccess.Create(this));
 		}
 
-		/// <summary>Whether the provider allows an operation (iB); it allows each one its tables run.</summary>
+		/// <summary>Whether the provider allows an operation (AllowedOperations); it allows each one its tables run.</summary>
 		public bool Bp(uint operation) {
-			return (iB.All & operation) == operation;
+			return (AllowedOperations.All & operation) == operation;
 		}
 
 		/// <summary>The table of that name (null when there is none and it is not required; an error when it is).</summary>
 		internal TableInfo Table(string name, bool required) {
 			foreach(TableInfo table in Tables()) {
-				if(OD.Lr(table.GetTableName(), name)) {
+				if(TextHelpers.Lr(table.GetTableName(), name)) {
 					return table;
 				}
 			}
 			if(required) {
-				throw new SY("404", "The table '" + name + "' does not exist.");
+				throw new ProviderException("404", "The table '" + name + "' does not exist.");
 			}
 			return null;
 		}
@@ -108,7 +108,7 @@ namespace dlo220J {
 		public TableInfo[] GetTables(string catalog, string schema, string table) {
 			List<TableInfo> found = new List<TableInfo>();
 			foreach(TableInfo info in Tables()) {
-				if(table == null || OD.Lr(info.GetTableName(), table)) {
+				if(table == null || TextHelpers.Lr(info.GetTableName(), table)) {
 					found.Add(info);
 				}
 			}
@@ -118,7 +118,7 @@ namespace dlo220J {
 		public TableInfo[] GetViews(string catalog, string schema, string view) {
 			List<TableInfo> found = new List<TableInfo>();
 			foreach(TableInfo info in GetTables(catalog, schema, view)) {
-				if(OD.Lr(info.GetTableType(), "VIEW")) {
+				if(TextHelpers.Lr(info.GetTableType(), "VIEW")) {
 					found.Add(info);
 				}
 			}
@@ -159,35 +159,35 @@ namespace dlo220J {
 	}
 
 	/// <summary>The operations a provider may allow (GmailConnection.Bp): K creating a mailbox, J changing messages.</summary>
-	internal static class iB {
+	internal static class AllowedOperations {
 		public const uint K = 0x1;
 		public const uint J = 0x2;
 		public const uint All = K | J;
 	}
 
 	/// <summary>Reads a table of the connection (J) through its data-access chain.</summary>
-	internal sealed class AA {
+	internal sealed class TableReader {
 		private readonly IDataAccess chain;
 
-		public AA(IDataAccess chain) {
+		public TableReader(IDataAccess chain) {
 			this.chain = chain;
 		}
 
-		public AK J(SqlTable table) {
+		public TableRows J(SqlTable table) {
 			if(table.GetName() == null) {
-				throw new SY("400", "No table is named.");
+				throw new ProviderException("400", "No table is named.");
 			}
 			SqlParser query = SqlParser.Parse("SELECT * FROM [" + table.GetName().Replace("]", "]]") + "]");
-			return new AK(chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(query, 0)), null, 0));
+			return new TableRows(chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(query, 0)), null, 0));
 		}
 	}
 
-	/// <summary>The rows of a table read (AA.J): St is their count, Sd moves to the next, SS reads a column's text.</summary>
-	internal sealed class AK {
+	/// <summary>The rows of a table read (TableReader.J): St is their count, Sd moves to the next, SS reads a column's text.</summary>
+	internal sealed class TableRows {
 		private readonly List<object[]> rows = new List<object[]>();
 		private int position = -1;
 
-		public AK(IResultSet result) {
+		public TableRows(IResultSet result) {
 			while(result.Next()) {
 				object[] row = new object[result.GetColumnCount()];
 				for(int index = 0; index < row.Length; index++) {

@@ -31,7 +31,7 @@ namespace dlo220J {
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
 			List<TableInfo> tables = new List<TableInfo>();
 			foreach(TableInfo info in connection.GetTables(catalog, schema, table)) {
-				if(types == null || types.Length == 0 || Array.Exists(types, type => OD.Lr(type, info.GetTableType()))) {
+				if(types == null || types.Length == 0 || Array.Exists(types, type => TextHelpers.Lr(type, info.GetTableType()))) {
 					tables.Add(info);
 				}
 			}
@@ -41,7 +41,7 @@ namespace dlo220J {
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
 			foreach(ColumnInfo info in connection.Columns(table)) {
-				if(column == null || OD.Lr(info.GetColumnName(), column)) {
+				if(column == null || TextHelpers.Lr(info.GetColumnName(), column)) {
 					columns.Add(info);
 				}
 			}
@@ -60,50 +60,50 @@ namespace dlo220J {
 			// or a mailbox's Id that is no single message number ("1:3", "1,2"), name no item, and on a label's view the
 			// item is read first: one the view does not hold is not written.
 			if(query.GetStatementType() == StatementType.UPDATE || query.GetStatementType() == StatementType.DELETE) {
-				ri keys = AQ.C(connection, query.GetStatement().GetTableName());
+				TableColumns keys = OperationHelpers.C(connection, query.GetStatement().GetTableName());
 				SqlConditionNode criteria = query.GetStatement().GetCriteria();
 				if(RowFilter.Without(criteria, test => test.GetOperator() == ComparisonType.EQUAL && test.GetLeft() is SqlGeneralColumn
 					&& test.GetRight() is SqlValueExpression && keys.q(((SqlColumn)test.GetLeft()).GetColumnName()).GetIsKey()) != null) {
-					throw new SY("400", "An UPDATE or DELETE takes only equalities on the table's key in its WHERE clause.");
+					throw new ProviderException("400", "An UPDATE or DELETE takes only equalities on the table's key in its WHERE clause.");
 				}
 				SqlSelectStatement read = new SqlSelectStatement();
 				read.SetColumns(new SqlCollection<SqlColumn> { new SqlWildcardColumn() });
 				read.SetTable(query.GetStatement().GetTable());
 				read.SetCriteria(criteria);
 				int number;
-				if(criteria != null && (!RowFilter.Matches(criteria, name => AQ.Il(criteria, name)) || !connection.IsRest && !int.TryParse(AQ.Il(criteria, "Id"), System.Globalization.NumberStyles.None, null, out number) || connection.IsRest && GmailEndpoints.l(query.GetStatementType(), read.GetTableName()) != null
-					&& !OD.jB(connection.Table(read.GetTableName(), true).GetExtraInfo("other:labelId")) && !ExecuteQuery(new GmailStatement(connection, new SQLQuery(new SqlParser(read), 0)), null, behavior).Next())) {
-					return new GmailRows(new ColumnInfo[0], new string[0], new QDH<PXG>(), 0);
+				if(criteria != null && (!RowFilter.Matches(criteria, name => OperationHelpers.Il(criteria, name)) || !connection.IsRest && !int.TryParse(OperationHelpers.Il(criteria, "Id"), System.Globalization.NumberStyles.None, null, out number) || connection.IsRest && GmailEndpoints.l(query.GetStatementType(), read.GetTableName()) != null
+					&& !TextHelpers.jB(connection.Table(read.GetTableName(), true).GetExtraInfo("other:labelId")) && !ExecuteQuery(new GmailStatement(connection, new SQLQuery(new SqlParser(read), 0)), null, behavior).Next())) {
+					return new GmailRows(new ColumnInfo[0], new string[0], new QDH<NamedValueItem>(), 0);
 				}
 			}
 			// The service gets a LIMIT (with the OFFSET before it) only where it gives the rows in their order unfiltered.
 			int wanted = select == null || select.GetCriteria() != null || select.GetOrderBy().Count > 0 || select.GetLimit() < 0 ? -1 : select.GetLimit() + Math.Max(select.GetOffset(), 0);
-			QDH<PXG> rows = GmailOperations.Execute(connection, query, wanted);
+			QDH<NamedValueItem> rows = GmailOperations.Execute(connection, query, wanted);
 			// A mailbox's count that an IMAP server gives (COUNT without a WHERE: MailSearchTranslator) is its row; any other SELECT's rows
 			// hold the table's columns and pass the engine's row filter, without the conditions on input columns.
 			MailSearchTranslator count = new MailSearchTranslator(false);
-			if(select != null && !connection.IsRest && !OD.Lr(connection.GetConnectionProperty("Protocol"), "POP") && select.GetCriteria() == null) {
-				count.r(AQ.C(connection, select.GetTableName()));
+			if(select != null && !connection.IsRest && !TextHelpers.Lr(connection.GetConnectionProperty("Protocol"), "POP") && select.GetCriteria() == null) {
+				count.r(OperationHelpers.C(connection, select.GetTableName()));
 				count.A(query);
 			}
 			if(select != null && count.G() == null) {
-				ColumnInfo[] all = Array.FindAll(AQ.C(connection, select.GetTableName()).G(), info => !OD.Lg(info.GetExtraInfo("IsPseudoColumn"), false));
+				ColumnInfo[] all = Array.FindAll(OperationHelpers.C(connection, select.GetTableName()).G(), info => !TextHelpers.Lg(info.GetExtraInfo("IsPseudoColumn"), false));
 				List<object[]> values = new List<object[]>();
-				foreach(PXG row in rows) {
+				foreach(NamedValueItem row in rows) {
 					values.Add(Array.ConvertAll(all, info => Typed(row.hv(info.GetColumnName()), info.GetDataType())));
 				}
 				SqlQueryStatement applied = (SqlQueryStatement)select.Clone();
-				applied.SetCriteria(RowFilter.Without(select.GetCriteria(), test => test.GetLeft() is SqlColumn && !Array.Exists(all, info => OD.Lr(info.GetColumnName(), ((SqlColumn)test.GetLeft()).GetColumnName()))));
+				applied.SetCriteria(RowFilter.Without(select.GetCriteria(), test => test.GetLeft() is SqlColumn && !Array.Exists(all, info => TextHelpers.Lr(info.GetColumnName(), ((SqlColumn)test.GetLeft()).GetColumnName()))));
 				return RowFilter.Apply(all, values, applied, -1);
 			}
 			if(select != null) {
 				List<ColumnInfo> columns = new List<ColumnInfo>();
 				List<string> names = new List<string>();
-				ri schema = AQ.C(connection, select.GetTableName());
+				TableColumns schema = OperationHelpers.C(connection, select.GetTableName());
 				foreach(SqlColumn column in select.GetColumns()) {
 					if(column is SqlWildcardColumn) {
 						foreach(ColumnInfo info in schema.G()) {
-							if(!OD.Lg(info.GetExtraInfo("IsPseudoColumn"), false)) {
+							if(!TextHelpers.Lg(info.GetExtraInfo("IsPseudoColumn"), false)) {
 								columns.Add(info);
 								names.Add(info.GetColumnName());
 							}
@@ -120,9 +120,9 @@ namespace dlo220J {
 			}
 			if(query.GetStatementType() == StatementType.EXEC) {
 				List<string> names = new List<string>();
-				foreach(PXG row in rows) {
+				foreach(NamedValueItem row in rows) {
 					foreach(string name in row.Names()) {
-						if(!names.Exists(known => OD.Lr(known, name))) {
+						if(!names.Exists(known => TextHelpers.Lr(known, name))) {
 							names.Add(name);
 						}
 					}
@@ -131,10 +131,10 @@ namespace dlo220J {
 				return new GmailRows(columns, names.ToArray(), rows, -1);
 			}
 			int affected = 0;
-			foreach(PXG row in rows) {
-				affected += OD.LA(row.hv("@affectedrows"), 0);
+			foreach(NamedValueItem row in rows) {
+				affected += TextHelpers.LA(row.hv("@affectedrows"), 0);
 			}
-			return new GmailRows(new ColumnInfo[0], new string[0], new QDH<PXG>(), affected);
+			return new GmailRows(new ColumnInfo[0], new string[0], new QDH<NamedValueItem>(), affected);
 		}
 
 		/// <summary>A service's text as a value of the column's type; a date the Gmail API gives in milliseconds is read as UTC.</summary>
@@ -222,11 +222,11 @@ namespace dlo220J {
 	internal sealed class GmailRows : IResultSet {
 		private readonly ColumnInfo[] columns;
 		private readonly string[] names;
-		private readonly QDH<PXG> rows;
+		private readonly QDH<NamedValueItem> rows;
 		private readonly int rowsAffected;
 		private int position = -1;
 
-		public GmailRows(ColumnInfo[] columns, string[] names, QDH<PXG> rows, int rowsAffected) {
+		public GmailRows(ColumnInfo[] columns, string[] names, QDH<NamedValueItem> rows, int rowsAffected) {
 			this.columns = columns;
 			this.names = names;
 			this.rows = rows;

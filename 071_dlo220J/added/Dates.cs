@@ -7,28 +7,28 @@ namespace dlo220J {
 	/// by days; its kind (dc, Cs) is 0 for a date-time, 1 for a date, 2 for a time; dN is its DateTime and dv, dy,
 	/// dk, dm its hour, minute, second and millisecond.
 	/// </summary>
-	internal sealed class SD {
+	internal sealed class DateTimeValue {
 		private static readonly string[] TimeFormats = { "HH:mm:ss.FFFFFFF", "HH:mm:ss", "HH:mm", "h:mm tt", "h:mm:ss tt" };
 		private DateTime value;
 		private int kind;
 
-		public SD() : this(DateTime.Now) {
+		public DateTimeValue() : this(DateTime.Now) {
 		}
 
-		public SD(DateTime value) {
+		public DateTimeValue(DateTime value) {
 			this.value = value;
 		}
 
 		/// <summary>A text as a value (null when it is not a date or time).</summary>
-		public static SD Parse(string text) {
+		public static DateTimeValue Parse(string text) {
 			DateTime parsed;
 			if(DateTime.TryParseExact(text, TimeFormats, CultureInfo.InvariantCulture, DateTimeStyles.NoCurrentDateDefault, out parsed)) {
-				SD time = new SD(parsed);
+				DateTimeValue time = new DateTimeValue(parsed);
 				time.kind = 2;
 				return time;
 			}
 			if(DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out parsed)) {
-				SD date = new SD(parsed);
+				DateTimeValue date = new DateTimeValue(parsed);
 				date.kind = parsed.TimeOfDay == TimeSpan.Zero && text.IndexOf(':') < 0 ? 1 : 0;
 				return date;
 			}
@@ -36,17 +36,17 @@ namespace dlo220J {
 		}
 
 		/// <summary>A text as a value; a text that is no date fails (the two flags change nothing here).</summary>
-		public static SD J(string text, bool first, bool second) {
-			SD parsed = Parse(text);
+		public static DateTimeValue J(string text, bool first, bool second) {
+			DateTimeValue parsed = Parse(text);
 			if(parsed == null) {
-				throw new SY("", "'" + text + "' is not a valid date.");
+				throw new ProviderException("", "'" + text + "' is not a valid date.");
 			}
 			return parsed;
 		}
 
 		/// <summary>Takes the value a text gives.</summary>
-		public SD C(string text) {
-			SD parsed = J(text, false, true);
+		public DateTimeValue C(string text) {
+			DateTimeValue parsed = J(text, false, true);
 			value = parsed.value;
 			kind = parsed.kind;
 			return this;
@@ -90,23 +90,23 @@ namespace dlo220J {
 	}
 
 	/// <summary>A time of day (p makes one); WS orders two.</summary>
-	internal sealed class Yu {
+	internal sealed class TimeOfDayValue {
 		private readonly TimeSpan time;
 
-		private Yu(TimeSpan time) {
+		private TimeOfDayValue(TimeSpan time) {
 			this.time = time;
 		}
 
-		public static Yu p(int hour, int minute, int second, int millisecond) {
-			return new Yu(new TimeSpan(0, hour, minute, second, millisecond));
+		public static TimeOfDayValue p(int hour, int minute, int second, int millisecond) {
+			return new TimeOfDayValue(new TimeSpan(0, hour, minute, second, millisecond));
 		}
 
-		public int WS(Yu other) {
+		public int WS(TimeOfDayValue other) {
 			return time.CompareTo(other.time);
 		}
 
 		public override bool Equals(object other) {
-			return other is Yu && ((Yu)other).time == time;
+			return other is TimeOfDayValue && ((TimeOfDayValue)other).time == time;
 		}
 
 		public override int GetHashCode() {

@@ -3,14 +3,14 @@ using System.Globalization;
 
 namespace dlo220J {
 	/// <summary>An error of the provider: its code (an HTTP status, or the part that failed) and message (o).</summary>
-	internal class SY : Exception {
+	internal class ProviderException : Exception {
 		public readonly string Code;
 
-		public SY(string code, string message) : base(message) {
+		public ProviderException(string code, string message) : base(message) {
 			Code = code;
 		}
 
-		public SY(string code, string message, Exception inner) : base(message, inner) {
+		public ProviderException(string code, string message, Exception inner) : base(message, inner) {
 			Code = code;
 		}
 
@@ -20,50 +20,50 @@ namespace dlo220J {
 	}
 
 	/// <summary>An error reading or writing the files a message attaches.</summary>
-	internal class YA : SY {
-		public YA(string message) : base("", message) {
+	internal class AttachmentFileException : ProviderException {
+		public AttachmentFileException(string message) : base("", message) {
 		}
 	}
 
 	/// <summary>Errors with a code (k).</summary>
-	internal static class TYH {
-		public static SY k(string code, string message) {
-			return new SY(code, message);
+	internal static class CodedErrors {
+		public static ProviderException k(string code, string message) {
+			return new ProviderException(code, message);
 		}
 	}
 
 	/// <summary>Errors of a mail table (k names the table).</summary>
-	internal static class TJO {
-		public static SY k(string table, string message) {
-			return new SY(table, message);
+	internal static class MailTableErrors {
+		public static ProviderException k(string table, string message) {
+			return new ProviderException(table, message);
 		}
 	}
 
 	/// <summary>Errors with a code and a message with arguments (f).</summary>
-	internal static class iu {
-		public static SY f(string code, string message, params object[] arguments) {
-			return new SY(code, string.Format(CultureInfo.InvariantCulture, message, arguments));
+	internal static class FormattedErrors {
+		public static ProviderException f(string code, string message, params object[] arguments) {
+			return new ProviderException(code, string.Format(CultureInfo.InvariantCulture, message, arguments));
 		}
 	}
 
 	/// <summary>A message catalogue: ct gives a message in a language (the message itself when it has none).</summary>
-	internal interface PT {
+	internal interface ITranslationCatalog {
 		string ct(string locale, string key);
 	}
 
 	/// <summary>Errors whose message comes from a catalogue (K) in the language of the messages (V).</summary>
-	internal static class Yf {
+	internal static class CatalogErrors {
 		public static readonly string V = "en";
 
-		public static SY K(PT catalogue, string operation, string message, params object[] arguments) {
+		public static ProviderException K(ITranslationCatalog catalogue, string operation, string message, params object[] arguments) {
 			string text = catalogue.ct(V, message);
-			return new SY(operation, arguments == null || arguments.Length == 0 ? text : string.Format(CultureInfo.InvariantCulture, text, arguments));
+			return new ProviderException(operation, arguments == null || arguments.Length == 0 ? text : string.Format(CultureInfo.InvariantCulture, text, arguments));
 		}
 	}
 
 	/// <summary>An error of the TLS code's key derivation.</summary>
-	internal class GPm : Exception {
-		public GPm(Exception inner) : base(inner.Message, inner) {
+	internal class KeyDerivationException : Exception {
+		public KeyDerivationException(Exception inner) : base(inner.Message, inner) {
 		}
 	}
 

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J {
 	// The bases of the SQL evaluator (values, nodes, subqueries, statement trees and their visitors, the evaluation's
-	// context and state) that the part's evaluator files (TypedValue, ValueSet, ScalarSubqueryValue, InTargetList, PSO) stand on. They name nothing of
+	// context and state) that the part's evaluator files (TypedValue, ValueSet, ScalarSubqueryValue, InTargetList, NestedStatementNode) stand on. They name nothing of
 	// the provider (only the engine's statement classes), so other parts' copies of those files can stand on them.
 
 	/// <summary>
@@ -13,7 +13,7 @@ namespace dlo220J {
 	/// back), UW tells SQL null, SK orders it against another value in a context, UO is its kind (TypedValue.ValueKind), US its
 	/// type code (the System.Data.DbType numbers).
 	/// </summary>
-	internal interface Qme {
+	internal interface IEvaluatorValue {
 		object Uc();
 
 		void FQ(object value);
@@ -22,7 +22,7 @@ namespace dlo220J {
 
 		bool UW();
 
-		int SK(Qme other, PPL context);
+		int SK(IEvaluatorValue other, EvaluationContext context);
 
 		int UO();
 
@@ -30,14 +30,14 @@ namespace dlo220J {
 	}
 
 	/// <summary>A plain value (of the type code given, else the code of its runtime type).</summary>
-	internal class Qmm : TypedValue {
+	internal class PlainValue : TypedValue {
 		private readonly int dataType;
 
-		public Qmm(object value) : base(value, false) {
+		public PlainValue(object value) : base(value, false) {
 			dataType = TypeCodeOf(Uc());
 		}
 
-		public Qmm(object value, int dataType, bool preferTime) : base(value, preferTime) {
+		public PlainValue(object value, int dataType, bool preferTime) : base(value, preferTime) {
 			this.dataType = dataType;
 		}
 
@@ -46,7 +46,7 @@ namespace dlo220J {
 		}
 
 		private static int TypeCodeOf(object value) {
-			if(value is Yu) {
+			if(value is TimeOfDayValue) {
 				return 17;
 			}
 			if(value == null) {
@@ -69,19 +69,19 @@ namespace dlo220J {
 	}
 
 	/// <summary>The value of no row (c): SQL null.</summary>
-	internal static class QZB {
-		public static readonly Qme c = new Qmm((object)null);
+	internal static class SqlNullValue {
+		public static readonly IEvaluatorValue c = new PlainValue((object)null);
 	}
 
 	/// <summary>
 	/// The context of an evaluation: whether strings compare ignoring case (tQ), whether times are kept as times of
 	/// day (tp), and its literal parser (Lp).
 	/// </summary>
-	internal class PPL {
+	internal class EvaluationContext {
 		private readonly bool ignoreCase;
 		private readonly bool preferTime;
 
-		public PPL(bool ignoreCase, bool preferTime) {
+		public EvaluationContext(bool ignoreCase, bool preferTime) {
 			this.ignoreCase = ignoreCase;
 			this.preferTime = preferTime;
 		}
@@ -100,7 +100,7 @@ namespace dlo220J {
 		}
 
 		/// <summary>
-		/// Turns literals into values: w a date, time or date-time literal (type code 6, 5 or 17) into an SD (null
+		/// Turns literals into values: w a date, time or date-time literal (type code 6, 5 or 17) into a DateTimeValue (null
 		/// when it is none), aY a value into the text form the evaluator keeps string sets in.
 		/// </summary>
 		internal sealed class LiteralParser {
@@ -111,7 +111,7 @@ namespace dlo220J {
 			}
 
 			public object w(string literal, int sqlType, int flags) {
-				SD parsed = literal == null ? null : SD.Parse(literal.Trim());
+				DateTimeValue parsed = literal == null ? null : DateTimeValue.Parse(literal.Trim());
 				if(parsed == null) {
 					return null;
 				}
@@ -153,13 +153,13 @@ namespace dlo220J {
 	/// counts them). Ud, UL and Uy are the node's answers to the evaluator's questions (whether it stands for a list,
 	/// whether its tree is an aggregate's, whether a child is one); Un groups its values.
 	/// </summary>
-	internal class QZJ {
+	internal class ExpressionNode {
 		private readonly string name;
-		private readonly QZJ parent;
-		private readonly QDH<QZJ> children = new QDH<QZJ>();
-		private readonly QDH<Qme> values = new QDH<Qme>();
+		private readonly ExpressionNode parent;
+		private readonly QDH<ExpressionNode> children = new QDH<ExpressionNode>();
+		private readonly QDH<IEvaluatorValue> values = new QDH<IEvaluatorValue>();
 
-		public QZJ(string name, QZJ parent) {
+		public ExpressionNode(string name, ExpressionNode parent) {
 			this.name = name;
 			this.parent = parent;
 			if(parent != null) {
@@ -171,19 +171,19 @@ namespace dlo220J {
 			return name;
 		}
 
-		public QZJ Uj() {
+		public ExpressionNode Uj() {
 			return parent;
 		}
 
-		public QDH<QZJ> UF() {
+		public QDH<ExpressionNode> UF() {
 			return children;
 		}
 
-		public void Add(Qme value) {
+		public void Add(IEvaluatorValue value) {
 			values.Add(value);
 		}
 
-		public PfA<Qme> C() {
+		public PfA<IEvaluatorValue> C() {
 			return values.C();
 		}
 
@@ -204,16 +204,16 @@ namespace dlo220J {
 		}
 
 		/// <summary>The values as one group.</summary>
-		public virtual QZK Un(bool forComparison) {
-			return new QZK(new[] { FQ() });
+		public virtual ValueGrouping Un(bool forComparison) {
+			return new ValueGrouping(new[] { FQ() });
 		}
 	}
 
 	/// <summary>How a node's values fall into groups: the size of each group.</summary>
-	internal class QZK {
+	internal class ValueGrouping {
 		private readonly int[] sizes;
 
-		public QZK(int[] sizes) {
+		public ValueGrouping(int[] sizes) {
 			this.sizes = sizes;
 		}
 
@@ -223,14 +223,14 @@ namespace dlo220J {
 	}
 
 	/// <summary>Groups of values of the sizes given (one group a target of an IN list: InTargetList).</summary>
-	internal sealed class QZu : QZK {
-		public QZu(int[] sizes) : base(sizes) {
+	internal sealed class FixedValueGrouping : ValueGrouping {
+		public FixedValueGrouping(int[] sizes) : base(sizes) {
 		}
 	}
 
 	/// <summary>A list node (the targets of an IN): a node whose values are its items, in order (the flag says so).</summary>
-	internal class QZf : QZJ {
-		public QZf(string name, QZJ parent, bool ordered) : base(name, parent) {
+	internal class ListNode : ExpressionNode {
+		public ListNode(string name, ExpressionNode parent, bool ordered) : base(name, parent) {
 		}
 	}
 
@@ -238,12 +238,12 @@ namespace dlo220J {
 	/// A value that is a column of a table in the statement (dK the table, dz the column's expression); its value is
 	/// the row's, set with FQ.
 	/// </summary>
-	internal class PJP : TypedValue {
+	internal class ColumnValue : TypedValue {
 		private readonly SqlTable table;
 		private readonly SqlExpression column;
 		private readonly int dataType;
 
-		public PJP(SqlTable table, SqlExpression column, int dataType) : base(null, false) {
+		public ColumnValue(SqlTable table, SqlExpression column, int dataType) : base(null, false) {
 			this.table = table;
 			this.column = column;
 			this.dataType = dataType;
@@ -263,7 +263,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>Runs the subqueries of an evaluation.</summary>
-	internal interface PQZ {
+	internal interface ISubqueryRunner {
 		IResultSet Run(SqlSubQueryExpression query);
 	}
 
@@ -271,7 +271,7 @@ namespace dlo220J {
 	/// The state of an evaluation: the tables of each level of nested statements (vU) and whether they are all in
 	/// (UX).
 	/// </summary>
-	internal class QZe {
+	internal class EvaluationState {
 		private readonly Dictionary<int, QDH<SqlTable>> tables = new Dictionary<int, QDH<SqlTable>>();
 		private bool complete;
 
@@ -303,13 +303,13 @@ namespace dlo220J {
 	/// <summary>
 	/// A node that stands for a subquery (U makes another one like it; Uc readies it for a new evaluation).
 	/// </summary>
-	internal abstract class PJT : QZJ {
-		protected PJT(string name, QZJ parent) : base(name, parent) {
+	internal abstract class SubqueryNode : ExpressionNode {
+		protected SubqueryNode(string name, ExpressionNode parent) : base(name, parent) {
 		}
 
-		protected abstract PJT U(SqlSubQueryExpression query, string name, QZJ parent, bool isExpression, PQZ runner, PPL context);
+		protected abstract SubqueryNode U(SqlSubQueryExpression query, string name, ExpressionNode parent, bool isExpression, ISubqueryRunner runner, EvaluationContext context);
 
-		public abstract void Uc(QZe state);
+		public abstract void Uc(EvaluationState state);
 	}
 
 	/// <summary>
@@ -317,14 +317,14 @@ namespace dlo220J {
 	/// through the runner once (Value), checks the result's shape (LL) and reads it (Lt); f forgets the value read;
 	/// Si and H describe a column of the result; k is the evaluation's context.
 	/// </summary>
-	internal abstract class PPO : PJT {
+	internal abstract class PPO : SubqueryNode {
 		private readonly SqlSubQueryExpression query;
 		private readonly bool single;
-		private readonly PQZ runner;
-		private readonly PPL context;
-		private Qme value;
+		private readonly ISubqueryRunner runner;
+		private readonly EvaluationContext context;
+		private IEvaluatorValue value;
 
-		protected PPO(SqlSubQueryExpression query, string name, QZJ parent, bool isExpression, bool single, PQZ runner, PPL context) : base(name, parent) {
+		protected PPO(SqlSubQueryExpression query, string name, ExpressionNode parent, bool isExpression, bool single, ISubqueryRunner runner, EvaluationContext context) : base(name, parent) {
 			this.query = query;
 			this.single = single;
 			this.runner = runner;
@@ -333,14 +333,14 @@ namespace dlo220J {
 
 		protected abstract bool LL(IResultSet result);
 
-		protected abstract Qme Lt(IResultSet result);
+		protected abstract IEvaluatorValue Lt(IResultSet result);
 
-		public Qme Value() {
+		public IEvaluatorValue Value() {
 			if(value == null) {
 				IResultSet result = runner.Run(query);
 				try {
 					if(!LL(result)) {
-						throw new SY("", "The subquery " + Name() + " returns more than one " + (single ? "value." : "column."));
+						throw new ProviderException("", "The subquery " + Name() + " returns more than one " + (single ? "value." : "column."));
 					}
 					value = Lt(result);
 				} finally {
@@ -350,7 +350,7 @@ namespace dlo220J {
 			return value;
 		}
 
-		public override void Uc(QZe state) {
+		public override void Uc(EvaluationState state) {
 			f();
 		}
 
@@ -358,7 +358,7 @@ namespace dlo220J {
 			value = null;
 		}
 
-		protected PPL k() {
+		protected EvaluationContext k() {
 			return context;
 		}
 
@@ -372,33 +372,33 @@ namespace dlo220J {
 	}
 
 	/// <summary>A node of a tree of nested statements (Lp its parent); LS lets a visitor visit it (Lv).</summary>
-	internal interface PQu<TOwner> {
-		PQu<TOwner> Lp();
+	internal interface IStatementTreeNode<TOwner> {
+		IStatementTreeNode<TOwner> Lp();
 
-		void LS<TItem>(PTQ<TItem, TOwner> visitor);
+		void LS<TItem>(IStatementTreeVisitor<TItem, TOwner> visitor);
 	}
 
 	/// <summary>Visits the nodes of a tree of nested statements (vy: a node and the owner of its tree).</summary>
-	internal interface PTQ<TItem, TOwner> {
-		void vy(PQu<TOwner> node, TOwner owner);
+	internal interface IStatementTreeVisitor<TItem, TOwner> {
+		void vy(IStatementTreeNode<TOwner> node, TOwner owner);
 	}
 
 	/// <summary>The base of a node of a tree of nested statements: its parent, and the visit (Lv) that LS runs.</summary>
-	internal abstract class PQL<TOwner> : PQu<TOwner> {
-		private readonly PQu<TOwner> parent;
+	internal abstract class StatementTreeNodeBase<TOwner> : IStatementTreeNode<TOwner> {
+		private readonly IStatementTreeNode<TOwner> parent;
 
-		protected PQL(PQu<TOwner> parent) {
+		protected StatementTreeNodeBase(IStatementTreeNode<TOwner> parent) {
 			this.parent = parent;
 		}
 
-		public PQu<TOwner> Lp() {
+		public IStatementTreeNode<TOwner> Lp() {
 			return parent;
 		}
 
-		public void LS<TItem>(PTQ<TItem, TOwner> visitor) {
+		public void LS<TItem>(IStatementTreeVisitor<TItem, TOwner> visitor) {
 			Lv(visitor);
 		}
 
-		protected abstract void Lv<TItem>(PTQ<TItem, TOwner> visitor);
+		protected abstract void Lv<TItem>(IStatementTreeVisitor<TItem, TOwner> visitor);
 	}
 }

@@ -20,7 +20,7 @@ namespace dlo220J {
 	/// The base of the formatters that format an attribute's value: the attribute must exist; its first value is
 	/// formatted (an attribute with no value formats as "").
 	/// </summary>
-	internal abstract class PAN {
+	internal abstract class AttributeFormatterBase {
 		public abstract string Format(string value, string[] parms);
 
 		public string Format(string[] values, string[] parms) {
@@ -34,7 +34,7 @@ namespace dlo220J {
 	/// <summary>
 	/// The base of the formatters that also run without the attribute (a missing attribute formats as null).
 	/// </summary>
-	internal abstract class PAf {
+	internal abstract class OptionalAttributeFormatterBase {
 		public abstract string Format(string value, string[] parms);
 
 		public string Format(string[] values, string[] parms) {
@@ -46,7 +46,7 @@ namespace dlo220J {
 	/// The formatter that Prw is another name of. Which formatter of the script language it stands for is in no
 	/// part, so it formats nothing: the value comes back as it is.
 	/// </summary>
-	internal class PHG : PAN, IFormatter {
+	internal class PHG : AttributeFormatterBase, IFormatter {
 		public string GetInfo() {
 			return "<mirorel:info title='[rss:attr | " + Utility.GetFormatterName(this) + "()]' desc='Returns the attribute value.'>"
 				+ "<output desc='The attribute value.'/>"
@@ -84,7 +84,7 @@ namespace dlo220J {
 		}
 
 		public static bool ToBoolean(string value, bool fallback) {
-			return OD.Lg(value, fallback);
+			return TextHelpers.Lg(value, fallback);
 		}
 
 		public static string HtmlDecode(string value) {

@@ -13,7 +13,7 @@ namespace dlo220J {
 	/// authentication scheme (cg: "NONE" adds none of its own) and Authorization header (cp), the paths where an error
 	/// response gives its message and code (WO) and the timeout (milliseconds).
 	/// </summary>
-	internal sealed class PH {
+	internal sealed class RequestSettings {
 		internal string Url;
 		internal string ContentType;
 		internal string Accept;
@@ -22,7 +22,7 @@ namespace dlo220J {
 		internal PJY<string, string[]> ErrorPaths = new PJY<string, string[]>();
 		internal int Timeout;
 
-		public PH(int timeout) {
+		public RequestSettings(int timeout) {
 			Timeout = timeout;
 		}
 
@@ -56,13 +56,13 @@ namespace dlo220J {
 	/// body (f) with the method of the statement the reader's context runs (DELETE for a DELETE, POST otherwise and to a
 	/// trash path). A status of 400 or more is an error, read by the error handler (I) when there is one.
 	/// </summary>
-	internal sealed class PZY {
-		private readonly PH request;
-		private readonly Tf reader;
+	internal sealed class HttpRequestSender {
+		private readonly RequestSettings request;
+		private readonly JsonResponseReader reader;
 		private string body;
 		private TYv errors;
 
-		public PZY(PH request, Tf reader) {
+		public HttpRequestSender(RequestSettings request, JsonResponseReader reader) {
 			this.request = request;
 			this.reader = reader;
 		}
@@ -109,7 +109,7 @@ namespace dlo220J {
 				response = web.GetResponse();
 			} catch(WebException ex) {
 				if(ex.Response == null) {
-					throw new SY("500", ex.Message, ex);
+					throw new ProviderException("500", ex.Message, ex);
 				}
 				response = ex.Response;
 			}
@@ -134,23 +134,23 @@ namespace dlo220J {
 	/// "errorcodepath"), else the HTTP status.
 	/// </summary>
 	internal sealed class TYv {
-		public SY K(int status, string text, PJY<string, string[]> errorPaths) {
+		public ProviderException K(int status, string text, PJY<string, string[]> errorPaths) {
 			string message = null;
 			string code = null;
-			JToken document = Tf.Parse(text, false);
+			JToken document = JsonResponseReader.Parse(text, false);
 			if(document != null) {
 				message = First(document, errorPaths.e("errormessagepath"));
 				code = First(document, errorPaths.e("errorcodepath"));
 			}
-			return new SY(OD.Lc(code, status.ToString(CultureInfo.InvariantCulture)),
-				OD.Lc(message, "The service answered with HTTP status " + status + "."));
+			return new ProviderException(TextHelpers.Lc(code, status.ToString(CultureInfo.InvariantCulture)),
+				TextHelpers.Lc(message, "The service answered with HTTP status " + status + "."));
 		}
 
 		private static string First(JToken document, string[] paths) {
 			if(paths != null) {
 				foreach(string path in paths) {
-					string value = Tf.Text(Tf.Select(document, path));
-					if(!OD.jB(value)) {
+					string value = JsonResponseReader.Text(JsonResponseReader.Select(document, path));
+					if(!TextHelpers.jB(value)) {
 						return value;
 					}
 				}
@@ -165,27 +165,27 @@ namespace dlo220J {
 	/// row goes to the reader's handler (I) when it has one, else it is written (BX). An empty response reads as an
 	/// empty object.
 	/// </summary>
-	internal class Tf {
+	internal class JsonResponseReader {
 		/// <summary>The JSON format (the only one the reader takes).</summary>
 		public static readonly int ahu = 1;
 
-		protected readonly PBr context;
-		protected TP handler;
+		protected readonly OperationContext context;
+		protected IResponseRowHandler handler;
 		protected string repeat = "/json";
 		protected int format = ahu;
 		protected string nextPagePath;
 		protected bool joinArrays;
-		protected Pff added = new Pff();
+		protected NameValueMap added = new NameValueMap();
 
-		public Tf(PBr context) {
+		public JsonResponseReader(OperationContext context) {
 			this.context = context;
 		}
 
-		public PBr Context() {
+		public OperationContext Context() {
 			return context;
 		}
 
-		public void I(TP rowHandler) {
+		public void I(IResponseRowHandler rowHandler) {
 			handler = rowHandler;
 		}
 
@@ -203,7 +203,7 @@ namespace dlo220J {
 				return;
 			}
 			foreach(JToken element in elements is JArray ? (JArray)elements : new JArray(elements)) {
-				PXG row = context.Ba();
+				NamedValueItem row = context.Ba();
 				row.hU(null);
 				Flatten(element, "", row);
 				foreach(string path in added.Names()) {
@@ -223,7 +223,7 @@ namespace dlo220J {
 			}
 		}
 
-		private void Flatten(JToken token, string name, PXG row) {
+		private void Flatten(JToken token, string name, NamedValueItem row) {
 			if(token is JObject) {
 				foreach(JProperty property in ((JObject)token).Properties()) {
 					Flatten(property.Value, name.Length == 0 ? property.Name : name + "." + property.Name, row);
@@ -267,7 +267,7 @@ namespace dlo220J {
 				}
 			} catch(JsonException ex) {
 				if(required) {
-					throw new SY("500", "The service's answer is no JSON: " + ex.Message, ex);
+					throw new ProviderException("500", "The service's answer is no JSON: " + ex.Message, ex);
 				}
 				return null;
 			}
@@ -319,8 +319,8 @@ namespace dlo220J {
 	/// context's NextPage), arrays of plain values joined with commas (r), and values copied into each row (ch: a
 	/// path from "/json" is the document's, any other is the element's, its JSON text when it is no plain value).
 	/// </summary>
-	internal sealed class TA : Tf {
-		public TA(PBr context) : base(context) {
+	internal sealed class TA : JsonResponseReader {
+		public TA(OperationContext context) : base(context) {
 		}
 
 		public void e(int readFormat) {
@@ -335,12 +335,12 @@ namespace dlo220J {
 			joinArrays = join;
 		}
 
-		public void ch(Pff values) {
+		public void ch(NameValueMap values) {
 			added = values;
 		}
 	}
 
-	/// <summary>The kind of a value the JSON writer (Ti) writes (see TN).</summary>
+	/// <summary>The kind of a value the JSON writer (JsonDocumentWriter) writes (see TN).</summary>
 	internal sealed class TX {
 		public readonly Type ValueType;
 
@@ -359,12 +359,12 @@ namespace dlo220J {
 		/// <summary>The kind of a column's value: its boolean or integer type, a list of ids (a field ending in Ids, as action.addLabelIds) as an array, else text.</summary>
 		public static TX k(ColumnInfo column) {
 			int type = column.GetDataType();
-			return type == 3 ? b : type == 11 || type == 12 ? n : OD.Lc(column.GetExtraInfo("other:internalname"), column.GetColumnName()).EndsWith("Ids", StringComparison.Ordinal) ? a : v;
+			return type == 3 ? b : type == 11 || type == 12 ? n : TextHelpers.Lc(column.GetExtraInfo("other:internalname"), column.GetColumnName()).EndsWith("Ids", StringComparison.Ordinal) ? a : v;
 		}
 	}
 
 	/// <summary>Writes a JSON document: u sets the value at a path such as "/json/raw".</summary>
-	internal sealed class Ti {
+	internal sealed class JsonDocumentWriter {
 		private readonly JObject document = new JObject();
 
 		public void u(string path, string value, TX kind) {

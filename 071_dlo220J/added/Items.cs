@@ -7,7 +7,7 @@ namespace dlo220J {
 	/// An item of named values (an operation's input, a row it writes): names compare ignoring case, a name may have
 	/// several values (UR, Oy by index), hv reads the first, Uc sets one, hj counts them.
 	/// </summary>
-	internal class PXG {
+	internal class NamedValueItem {
 		private readonly List<string> names = new List<string>();
 		private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private bool marked;
@@ -77,8 +77,8 @@ namespace dlo220J {
 		}
 
 		/// <summary>Takes the values of another item in place of its own ones of the same names.</summary>
-		public void hd(PXG other) {
-			OD.Ky(other, this, false);
+		public void hd(NamedValueItem other) {
+			TextHelpers.Ky(other, this, false);
 		}
 
 		/// <summary>The item's mark (hL sets it, hc reads it); it travels with the item when the item is copied.</summary>
@@ -115,54 +115,54 @@ namespace dlo220J {
 	}
 
 	/// <summary>An operation of the provider: Sz is its description, Sh runs it in a context.</summary>
-	internal interface rS {
+	internal interface IMailOperation {
 		string Sz();
 
-		void Sh(PBr context);
+		void Sh(OperationContext context);
 	}
 
-	/// <summary>Takes the rows an operation that another one runs (PBr.Oa) writes.</summary>
-	internal interface eY {
-		void vc(PXG row);
+	/// <summary>Takes the rows an operation that another one runs (OperationContext.Oa) writes.</summary>
+	internal interface IOperationRowHandler {
+		void vc(NamedValueItem row);
 	}
 
-	/// <summary>Takes each row a response reader (Tf) reads, in the reader's context (its Ba() is the row).</summary>
-	internal interface TP {
-		void cL(PBr result);
+	/// <summary>Takes each row a response reader (JsonResponseReader) reads, in the reader's context (its Ba() is the row).</summary>
+	internal interface IResponseRowHandler {
+		void cL(OperationContext result);
 	}
 
 	/// <summary>
 	/// An operation of the Gmail API: SS runs a statement on the connection in a query context; Uh takes data pushed
 	/// to it; My tells whether it takes such data.
 	/// </summary>
-	internal interface PZN {
-		void SS(GmailConnection connection, SqlParser parser, PZf query);
+	internal interface IGmailApiOperation {
+		void SS(GmailConnection connection, SqlParser parser, ApiOperationQuery query);
 
-		void Uh(PXY data, PZf query);
+		void Uh(PushedData data, ApiOperationQuery query);
 
-		bool My(PZf query);
+		bool My(ApiOperationQuery query);
 	}
 
-	/// <summary>Data pushed to an operation (PZN.Uh); no operation of this provider takes any (their My is false).</summary>
-	internal sealed class PXY {
+	/// <summary>Data pushed to an operation (IGmailApiOperation.Uh); no operation of this provider takes any (their My is false).</summary>
+	internal sealed class PushedData {
 	}
 
 	/// <summary>
 	/// The query an API operation runs in: its context (l), the page token it continues from (b) and the follow-up
 	/// queries it leaves (o).
 	/// </summary>
-	internal sealed class PZf {
-		private readonly PBr context;
+	internal sealed class ApiOperationQuery {
+		private readonly OperationContext context;
 		private readonly string token;
-		private readonly ZZ pending;
+		private readonly FollowUpQueries pending;
 
-		public PZf(PBr context, string token, ZZ pending) {
+		public ApiOperationQuery(OperationContext context, string token, FollowUpQueries pending) {
 			this.context = context;
 			this.token = token;
 			this.pending = pending;
 		}
 
-		public PBr l() {
+		public OperationContext l() {
 			return context;
 		}
 
@@ -170,7 +170,7 @@ namespace dlo220J {
 			return token;
 		}
 
-		public ZZ o() {
+		public FollowUpQueries o() {
 			return pending;
 		}
 	}
@@ -181,24 +181,24 @@ namespace dlo220J {
 	/// which BX writes: for an operation that another one runs with a handler (Oa), the row is the caller's and goes
 	/// to the handler; else it goes to the result rows. NextPage is the page token a response reader found.
 	/// </summary>
-	internal class PBr {
-		private readonly PBr parent;
-		private readonly PXG input;
-		private readonly eY handler;
+	internal class OperationContext {
+		private readonly OperationContext parent;
+		private readonly NamedValueItem input;
+		private readonly IOperationRowHandler handler;
 		private readonly Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-		private PXG output = new PXG();
+		private NamedValueItem output = new NamedValueItem();
 
 		/// <summary>The rows written to the outermost context.</summary>
-		public readonly QDH<PXG> Rows = new QDH<PXG>();
+		public readonly QDH<NamedValueItem> Rows = new QDH<NamedValueItem>();
 		public string NextPage;
 
-		public PBr(PXG input, GmailConnection connection, SqlParser statement) {
+		public OperationContext(NamedValueItem input, GmailConnection connection, SqlParser statement) {
 			this.input = input;
 			objects["connection"] = connection;
 			objects["statement"] = statement;
 		}
 
-		private PBr(PBr parent, PXG input, eY handler) {
+		private OperationContext(OperationContext parent, NamedValueItem input, IOperationRowHandler handler) {
 			this.parent = parent;
 			this.input = input;
 			this.handler = handler;
@@ -209,7 +209,7 @@ namespace dlo220J {
 			return value == null && parent != null ? parent.Ba(name) : value;
 		}
 
-		public PXG Ba() {
+		public NamedValueItem Ba() {
 			return handler != null ? parent.Ba() : output;
 		}
 
@@ -222,19 +222,19 @@ namespace dlo220J {
 				handler.vc(parent.Ba());
 				return;
 			}
-			PBr root = this;
+			OperationContext root = this;
 			while(root.parent != null) {
 				root = root.parent;
 			}
 			root.Rows.Add(output);
-			output = new PXG();
+			output = new NamedValueItem();
 		}
 
-		public PXG BQ() {
-			return new PXG();
+		public NamedValueItem BQ() {
+			return new NamedValueItem();
 		}
 
-		public PXG Bp() {
+		public NamedValueItem Bp() {
 			return input;
 		}
 
@@ -244,11 +244,11 @@ namespace dlo220J {
 		}
 
 		/// <summary>Runs an operation on an input item; each row it writes goes to the handler.</summary>
-		public void Oa(rS operation, PXG operationInput, eY rowHandler) {
+		public void Oa(IMailOperation operation, NamedValueItem operationInput, IOperationRowHandler rowHandler) {
 			if(operation == null) {
 				throw MailErrors.l("Operation", "The operation {0} has not been mapped.", operationInput.hv("Operation"));
 			}
-			operation.Sh(new PBr(this, operationInput, rowHandler));
+			operation.Sh(new OperationContext(this, operationInput, rowHandler));
 		}
 	}
 }

@@ -25,35 +25,35 @@ namespace dlo220J {
 		public static readonly string u = l;
 		public static readonly string M = "other:isaddress";
 
-		protected internal PBr a;
-		protected internal PXG d;
+		protected internal OperationContext a;
+		protected internal NamedValueItem d;
 		protected internal string o;
-		protected internal rS m;
+		protected internal IMailOperation m;
 		protected internal bool h;
 		protected internal bool B;
 		protected internal IDataConnection F;
 		protected internal SqlParser R;
-		protected internal ri cmj;
+		protected internal TableColumns cmj;
 
-		protected internal void Mi(PBr context) {
+		protected internal void Mi(OperationContext context) {
 			a = context;
 			d = context.Bp();
 			F = (IDataConnection)context.Bi("connection");
 			R = context.Bi("statement") as SqlParser;
-			string protocol = OD.Lc(context.Ba("Protocol"), "IMAP");
-			if(!OD.Lr(protocol, "IMAP") && !OD.Lr(protocol, "POP")) {
+			string protocol = TextHelpers.Lc(context.Ba("Protocol"), "IMAP");
+			if(!TextHelpers.Lr(protocol, "IMAP") && !TextHelpers.Lr(protocol, "POP")) {
 				throw MailErrors.l("Connection", "You must specify the protocol to be used, either IMAP or POP.");
 			}
-			B = OD.Lr(protocol, "IMAP");
+			B = TextHelpers.Lr(protocol, "IMAP");
 			o = context.Ba("Operation");
 			m = new PopComponent();
 			h = false;
 		}
 
 		/// <summary>A message part's row: its data (base 64) is saved to the file the input names (LocalFile), when it names one.</summary>
-		protected internal void Y(PXG row) {
+		protected internal void Y(NamedValueItem row) {
 			string file = a.Ba("LocalFile");
-			if(!OD.jB(file) && !OD.jB(row.hv("data"))) {
+			if(!TextHelpers.jB(file) && !TextHelpers.jB(row.hv("data"))) {
 				File.WriteAllBytes(file, Convert.FromBase64String(row.hv("data")));
 				row.Uc("LocalFile", file);
 			}
@@ -66,10 +66,10 @@ namespace dlo220J {
 	/// file names, with attachmentData: their base-64 data, else read from the files) and importance, priority and
 	/// sensitivity; writes the new message's id (messageid).
 	/// </summary>
-	internal abstract class TQB : MailTableBase, rS {
+	internal abstract class SmtpSendOperationBase : MailTableBase, IMailOperation {
 		public abstract string Sz();
 
-		public void Sh(PBr context) {
+		public void Sh(OperationContext context) {
 			Mi(context);
 			MimeMessage message = MailSession.Compose(context);
 			using(SmtpClient client = new SmtpClient()) {
@@ -89,12 +89,12 @@ namespace dlo220J {
 	/// rows to the context (a message's: Id, Subject, From, To, CC, BCC and their Full forms, Date, Size, Flags,
 	/// Labels, ThreadId, MsgId, the parts' lists, and with IncludeMessage its body and headers).
 	/// </summary>
-	internal sealed class PZr {
-		private readonly PBr request;
+	internal sealed class ImapOperations {
+		private readonly OperationContext request;
 		private bool gmail;
 		private bool outlook;
 
-		public PZr(PBr request) {
+		public ImapOperations(OperationContext request) {
 			this.request = request;
 		}
 
@@ -120,8 +120,8 @@ namespace dlo220J {
 
 		/// <summary>The mailboxes that match the pattern (searchcriteria; "*" any text), with their counts unless outputMailboxOnly.</summary>
 		public void Ix() {
-			string pattern = OD.Lc(request.Ba("searchcriteria"), "*");
-			bool namesOnly = OD.Lg(request.Ba("outputMailboxOnly"), false);
+			string pattern = TextHelpers.Lc(request.Ba("searchcriteria"), "*");
+			bool namesOnly = TextHelpers.Lg(request.Ba("outputMailboxOnly"), false);
 			Run(client => {
 				foreach(IMailFolder folder in client.GetFolders(client.PersonalNamespaces[0])) {
 					if(!XML.MatchCondition(folder.FullName, pattern)) {
@@ -256,24 +256,24 @@ namespace dlo220J {
 		/// the server sorts), else all; a page of them, with the index of the next page on the last row.
 		/// </summary>
 		private void List() {
-			bool uidMode = OD.Lg(request.Ba("uidmode"), false);
-			bool include = OD.Lg(request.Ba("IncludeMessage"), false);
+			bool uidMode = TextHelpers.Lg(request.Ba("uidmode"), false);
+			bool include = TextHelpers.Lg(request.Ba("IncludeMessage"), false);
 			Run(client => {
 				ImapFolder folder = (ImapFolder)Open(client, FolderAccess.ReadOnly);
 				IList<UniqueId> uids;
 				string ids = request.Ba("messagestolist");
 				string search = request.Ba("searchcriteria");
 				string sort = request.Ba("sortcriteria");
-				if(!OD.jB(ids)) {
+				if(!TextHelpers.jB(ids)) {
 					uids = Uids(folder, ids);
-				} else if(!OD.jB(sort) && (client.Capabilities & ImapCapabilities.Sort) != 0) {
-					uids = folder.Sort("(" + sort + ") UTF-8 " + OD.Lc(search, "ALL")).UniqueIds;
+				} else if(!TextHelpers.jB(sort) && (client.Capabilities & ImapCapabilities.Sort) != 0) {
+					uids = folder.Sort("(" + sort + ") UTF-8 " + TextHelpers.Lc(search, "ALL")).UniqueIds;
 				} else {
-					uids = OD.jB(search) ? folder.Search(SearchQuery.All) : folder.Search(search).UniqueIds;
+					uids = TextHelpers.jB(search) ? folder.Search(SearchQuery.All) : folder.Search(search).UniqueIds;
 				}
-				int first = Math.Max(OD.LA(request.Ba("startpageindex"), 1), 1);
-				int last = Math.Min(uids.Count, first - 1 + OD.LA(request.Ba("ItemsPerPage"), 1000));
-				int max = OD.LA(request.Ba("maxitems"), -1);
+				int first = Math.Max(TextHelpers.LA(request.Ba("startpageindex"), 1), 1);
+				int last = Math.Min(uids.Count, first - 1 + TextHelpers.LA(request.Ba("ItemsPerPage"), 1000));
+				int max = TextHelpers.LA(request.Ba("maxitems"), -1);
 				if(max > 0) {
 					last = Math.Min(last, first - 1 + max);
 				}
@@ -338,8 +338,8 @@ namespace dlo220J {
 
 		/// <summary>The UIDs of the messages (Id) the mailbox holds; all of them when no Id is given (no WHERE).</summary>
 		private IList<UniqueId> Found(IMailFolder folder) {
-			IList<UniqueId> uids = OD.jB(request.Ba("Id")) ? folder.Search(SearchQuery.All) : Uids(folder, request.Ba("Id"));
-			return uids.Count > 0 && OD.Lg(request.Ba("uidmode"), false) ? folder.Search(SearchQuery.Uids(uids)) : uids;
+			IList<UniqueId> uids = TextHelpers.jB(request.Ba("Id")) ? folder.Search(SearchQuery.All) : Uids(folder, request.Ba("Id"));
+			return uids.Count > 0 && TextHelpers.Lg(request.Ba("uidmode"), false) ? folder.Search(SearchQuery.Uids(uids)) : uids;
 		}
 
 		private void Success() {
@@ -348,8 +348,8 @@ namespace dlo220J {
 		}
 
 		private IMailFolder Open(ImapClient client, FolderAccess access) {
-			string name = OD.Lc(request.Ba("mailbox"), "INBOX");
-			IMailFolder folder = OD.Lr(name, "INBOX") ? client.Inbox : client.GetFolder(name);
+			string name = TextHelpers.Lc(request.Ba("mailbox"), "INBOX");
+			IMailFolder folder = TextHelpers.Lr(name, "INBOX") ? client.Inbox : client.GetFolder(name);
 			folder.Open(access);
 			return folder;
 		}
@@ -357,7 +357,7 @@ namespace dlo220J {
 		/// <summary>The UIDs of the messages a list of ids names (numbers, or UIDs with uidmode).</summary>
 		private IList<UniqueId> Uids(IMailFolder folder, string ids) {
 			List<int> numbers = MailSession.Numbers(ids);
-			if(OD.Lg(request.Ba("uidmode"), false)) {
+			if(TextHelpers.Lg(request.Ba("uidmode"), false)) {
 				return numbers.ConvertAll(number => new UniqueId((uint)number));
 			}
 			List<UniqueId> uids = new List<UniqueId>();
@@ -369,7 +369,7 @@ namespace dlo220J {
 
 		private MessageFlags Flags() {
 			MessageFlags flags = MessageFlags.None;
-			foreach(string item in OD.oA(request.Ba("flags"), " ")) {
+			foreach(string item in TextHelpers.oA(request.Ba("flags"), " ")) {
 				MessageFlags flag;
 				if(Enum.TryParse(item.TrimStart('\\'), true, out flag)) {
 					flags |= flag;
@@ -379,7 +379,7 @@ namespace dlo220J {
 		}
 
 		private IList<string> Labels() {
-			return OD.oA(request.Ba("labels"), " ");
+			return TextHelpers.oA(request.Ba("labels"), " ");
 		}
 
 		private static string FlagText(MessageFlags flags) {
@@ -405,10 +405,10 @@ namespace dlo220J {
 	/// The POP operations of the mail tables (over MailKit's POP3 client), on the input as for IMAP: the messages
 	/// are numbered from 1 (Id).
 	/// </summary>
-	internal sealed class TJY {
-		private readonly PBr request;
+	internal sealed class PopOperations {
+		private readonly OperationContext request;
 
-		public TJY(PBr request) {
+		public PopOperations(OperationContext request) {
 			this.request = request;
 		}
 
@@ -429,7 +429,7 @@ namespace dlo220J {
 
 		/// <summary>The messages sent on or after a date (dateafter).</summary>
 		public void s() {
-			List(SD.J(request.Ba("dateafter"), false, true).dN());
+			List(DateTimeValue.J(request.Ba("dateafter"), false, true).dN());
 		}
 
 		/// <summary>Deletes the messages (Id).</summary>
@@ -451,12 +451,12 @@ namespace dlo220J {
 		}
 
 		private void List(DateTimeOffset after) {
-			bool include = OD.Lg(request.Ba("IncludeMessage"), false);
+			bool include = TextHelpers.Lg(request.Ba("IncludeMessage"), false);
 			Run(client => {
 				int count = client.Count;
-				int first = Math.Max(OD.LA(request.Ba("startid"), OD.LA(request.Ba("startpageindex"), 1)), 1);
-				int last = Math.Min(count, first - 1 + OD.LA(request.Ba("ItemsPerPage"), 1000));
-				int max = OD.LA(request.Ba("maxitems"), -1);
+				int first = Math.Max(TextHelpers.LA(request.Ba("startid"), TextHelpers.LA(request.Ba("startpageindex"), 1)), 1);
+				int last = Math.Min(count, first - 1 + TextHelpers.LA(request.Ba("ItemsPerPage"), 1000));
+				int max = TextHelpers.LA(request.Ba("maxitems"), -1);
 				if(max > 0) {
 					last = Math.Min(last, first - 1 + max);
 				}
@@ -499,32 +499,32 @@ namespace dlo220J {
 		/// port of the mode by default) and signs in with the User and Password, or with OAuth and the access token
 		/// when there is no password.
 		/// </summary>
-		internal static void Open(MailService client, PBr request, string serverProperty, string portProperty, int plainPort, int tlsPort) {
+		internal static void Open(MailService client, OperationContext request, string serverProperty, string portProperty, int plainPort, int tlsPort) {
 			string server = request.Ba(serverProperty);
-			if(OD.jB(server)) {
-				throw new SY("400", "The " + serverProperty + " connection property must be set.");
+			if(TextHelpers.jB(server)) {
+				throw new ProviderException("400", "The " + serverProperty + " connection property must be set.");
 			}
-			string mode = OD.Lc(request.Ba("SSLMode"), "AUTOMATIC").ToUpperInvariant();
+			string mode = TextHelpers.Lc(request.Ba("SSLMode"), "AUTOMATIC").ToUpperInvariant();
 			SecureSocketOptions options = mode == "NONE" ? SecureSocketOptions.None : mode == "IMPLICIT" ? SecureSocketOptions.SslOnConnect
 				: mode == "EXPLICIT" ? SecureSocketOptions.StartTls : SecureSocketOptions.Auto;
-			client.Timeout = 1000 * OD.LA(request.Ba("Timeout"), 60);
-			client.Connect(server, OD.LA(request.Ba(portProperty), mode == "IMPLICIT" ? tlsPort : plainPort), options);
+			client.Timeout = 1000 * TextHelpers.LA(request.Ba("Timeout"), 60);
+			client.Connect(server, TextHelpers.LA(request.Ba(portProperty), mode == "IMPLICIT" ? tlsPort : plainPort), options);
 			string user = request.Ba("User");
-			if(OD.jB(user)) {
+			if(TextHelpers.jB(user)) {
 				return;
 			}
-			if(OD.jB(request.Ba("Password")) && !OD.jB(request.Ba("OAuthAccessToken"))) {
+			if(TextHelpers.jB(request.Ba("Password")) && !TextHelpers.jB(request.Ba("OAuthAccessToken"))) {
 				client.Authenticate(new SaslMechanismOAuth2(user, request.Ba("OAuthAccessToken")));
 			} else {
 				client.Authenticate(user, request.Ba("Password") ?? "");
 			}
 		}
 
-		/// <summary>A message from the input (see TQB).</summary>
-		internal static MimeMessage Compose(PBr request) {
-			PXG input = request.Bp();
+		/// <summary>A message from the input (see SmtpSendOperationBase).</summary>
+		internal static MimeMessage Compose(OperationContext request) {
+			NamedValueItem input = request.Bp();
 			MimeMessage message = new MimeMessage();
-			message.From.Add(MailboxAddress.Parse(OD.Lc(request.Ba("From"), request.Ba("User"))));
+			message.From.Add(MailboxAddress.Parse(TextHelpers.Lc(request.Ba("From"), request.Ba("User"))));
 			Add(message.To, request.Ba("To"));
 			Add(message.Cc, request.Ba("cc"));
 			Add(message.Bcc, request.Ba("bcc"));
@@ -535,10 +535,10 @@ namespace dlo220J {
 			for(int index = 0; index < input.hj("attachment"); index++) {
 				string name = input.UR("attachment", index);
 				string data = input.UR("attachmentData", index);
-				if(OD.jB(name)) {
+				if(TextHelpers.jB(name)) {
 					continue;
 				}
-				if(OD.jB(data)) {
+				if(TextHelpers.jB(data)) {
 					body.Attachments.Add(name);
 				} else {
 					body.Attachments.Add(Path.GetFileName(name), Convert.FromBase64String(data));
@@ -551,7 +551,7 @@ namespace dlo220J {
 			return message;
 		}
 
-		internal static void WriteEnvelope(PBr request, string id, string subject, InternetAddressList from, InternetAddressList to, InternetAddressList cc, InternetAddressList bcc, DateTimeOffset? date, string messageId, long size) {
+		internal static void WriteEnvelope(OperationContext request, string id, string subject, InternetAddressList from, InternetAddressList to, InternetAddressList cc, InternetAddressList bcc, DateTimeOffset? date, string messageId, long size) {
 			request.FS("Id", id);
 			request.FS("Subject", subject);
 			Addresses(request, "From", from);
@@ -564,32 +564,32 @@ namespace dlo220J {
 		}
 
 		/// <summary>One part of a message in the part lists (and the attachments' list for an attachment).</summary>
-		internal static void WritePartInfo(PBr request, int index, string id, string fileName, string contentType, string size, bool attachment) {
-			PXG row = request.Ba();
+		internal static void WritePartInfo(OperationContext request, int index, string id, string fileName, string contentType, string size, bool attachment) {
+			NamedValueItem row = request.Ba();
 			row.Oy("part:id", id, index);
 			row.Oy("part:filename", fileName, index);
 			row.Oy("part:contenttype", contentType, index);
 			row.Oy("part:size", size, index);
-			if(attachment && !OD.jB(fileName)) {
+			if(attachment && !TextHelpers.jB(fileName)) {
 				row.Add("attachment", fileName);
 			}
 		}
 
 		/// <summary>The message's body (its HTML, else its text) and headers.</summary>
-		internal static void WriteContent(PBr request, MimeMessage message) {
+		internal static void WriteContent(OperationContext request, MimeMessage message) {
 			request.FS("body", message.HtmlBody ?? message.TextBody);
 			request.FS("headers", message.Headers.ToString());
 		}
 
 		/// <summary>The part of a message the input names (partid: its number from 1; else its file name), as a row with its data.</summary>
-		internal static void WritePart(PBr request, MimeMessage message) {
-			int wanted = OD.LA(request.Ba("partid"), 0);
+		internal static void WritePart(OperationContext request, MimeMessage message) {
+			int wanted = TextHelpers.LA(request.Ba("partid"), 0);
 			string file = request.Ba("filename");
 			int number = 0;
 			foreach(MimeEntity entity in message.BodyParts) {
 				number++;
 				MimePart part = entity as MimePart;
-				if(part == null || (wanted > 0 ? number != wanted : !OD.Lr(part.FileName, file))) {
+				if(part == null || (wanted > 0 ? number != wanted : !TextHelpers.Lr(part.FileName, file))) {
 					continue;
 				}
 				using(MemoryStream data = new MemoryStream()) {
@@ -606,7 +606,7 @@ namespace dlo220J {
 		/// <summary>Numbers of a list such as "1:3,7" (1, 2, 3, 7).</summary>
 		internal static List<int> Numbers(string ids) {
 			List<int> numbers = new List<int>();
-			foreach(string item in OD.oA(ids, ",")) {
+			foreach(string item in TextHelpers.oA(ids, ",")) {
 				string[] range = item.Split(':');
 				int start = int.Parse(range[0].Trim(), CultureInfo.InvariantCulture);
 				int end = range.Length > 1 ? int.Parse(range[1].Trim(), CultureInfo.InvariantCulture) : start;
@@ -617,7 +617,7 @@ namespace dlo220J {
 			return numbers;
 		}
 
-		private static void Addresses(PBr request, string name, InternetAddressList addresses) {
+		private static void Addresses(OperationContext request, string name, InternetAddressList addresses) {
 			if(addresses == null) {
 				return;
 			}
@@ -632,15 +632,15 @@ namespace dlo220J {
 		}
 
 		private static void Add(InternetAddressList list, string addresses) {
-			foreach(string address in OD.oA(addresses, ",")) {
-				if(!OD.jB(address.Trim())) {
+			foreach(string address in TextHelpers.oA(addresses, ",")) {
+				if(!TextHelpers.jB(address.Trim())) {
 					list.Add(MailboxAddress.Parse(address.Trim()));
 				}
 			}
 		}
 
 		private static void Header(MimeMessage message, string name, string value) {
-			if(!OD.jB(value) && !OD.Lr(value, "UNSPECIFIED")) {
+			if(!TextHelpers.jB(value) && !TextHelpers.Lr(value, "UNSPECIFIED")) {
 				message.Headers.Add(name, value);
 			}
 		}
@@ -650,24 +650,24 @@ namespace dlo220J {
 	/// The OAuth procedures (GetOAuthAccessToken, RefreshOAuthAccessToken): the sign-in with Google's authorization
 	/// server, which is out of reach here; the OAuthAccessToken connection property gives a token.
 	/// </summary>
-	internal sealed class TSX : rS {
+	internal sealed class OAuthTokenOperation : IMailOperation {
 		public string Sz() {
 			return "";
 		}
 
-		public void Sh(PBr context) {
-			throw new SY("500", "OAuth sign-in with Google is not available; give the OAuthAccessToken connection property.");
+		public void Sh(OperationContext context) {
+			throw new ProviderException("500", "OAuth sign-in with Google is not available; give the OAuthAccessToken connection property.");
 		}
 	}
 
-	/// <summary>The OAuth procedure GetOAuthAuthorizationURL: refused as TSX is.</summary>
-	internal sealed class TSf : rS {
+	/// <summary>The OAuth procedure GetOAuthAuthorizationURL: refused as OAuthTokenOperation is.</summary>
+	internal sealed class OAuthAuthorizationUrlOperation : IMailOperation {
 		public string Sz() {
 			return "";
 		}
 
-		public void Sh(PBr context) {
-			throw new SY("500", "OAuth sign-in with Google is not available; give the OAuthAccessToken connection property.");
+		public void Sh(OperationContext context) {
+			throw new ProviderException("500", "OAuth sign-in with Google is not available; give the OAuthAccessToken connection property.");
 		}
 	}
 
@@ -675,9 +675,9 @@ namespace dlo220J {
 	internal static class TYY {
 		private static readonly string[] Names = { "OAuthClientId", "OAuthClientSecret", "OAuthAccessToken", "OAuthRefreshToken", "CallbackURL", "Scope" };
 
-		public static void o(PBr context, PXG inputs) {
+		public static void o(OperationContext context, NamedValueItem inputs) {
 			foreach(string name in Names) {
-				if(OD.jB(inputs.hv(name)) && !OD.jB(context.Ba(name))) {
+				if(TextHelpers.jB(inputs.hv(name)) && !TextHelpers.jB(context.Ba(name))) {
 					inputs.Uc(name, context.Ba(name));
 				}
 			}
@@ -689,18 +689,18 @@ namespace dlo220J {
 	/// token service's answer the procedures' output names.
 	/// </summary>
 	internal static class TOO {
-		public static void l(PXG inputs) {
+		public static void l(NamedValueItem inputs) {
 			inputs.Uc("OAuthAuthorizationURL", "https://accounts.google.com/o/oauth2/auth");
 			inputs.Uc("OAuthAccessTokenURL", "https://accounts.google.com/o/oauth2/token");
 		}
 
-		public static void r(PXG row) {
+		public static void r(NamedValueItem row) {
 			Rename(row, "access_token", "OAuthAccessToken");
 			Rename(row, "refresh_token", "OAuthRefreshToken");
 			Rename(row, "expires_in", "ExpiresIn");
 		}
 
-		private static void Rename(PXG row, string from, string to) {
+		private static void Rename(NamedValueItem row, string from, string to) {
 			if(row.hv(from) != null) {
 				row.Uc(to, row.hv(from));
 				row.Remove(from);

@@ -17,45 +17,45 @@ namespace dlo220J {
 
 		internal static TableInfo[] ListTables(GmailConnection connection) {
 			List<TableInfo> tables = new List<TableInfo>();
-			PBr context = Context(connection, null);
+			OperationContext context = Context(connection, null);
 			if(connection.IsRest) {
 				ScriptCatalog scripts = connection.Scripts();
-				iX reader = new iX(connection, null);
+				ScriptReader reader = new ScriptReader(connection, null);
 				foreach(string name in scripts.C()) {
 					if(!name.EndsWith(".RSD", StringComparison.Ordinal) || name.StartsWith("SYS_", StringComparison.Ordinal)) {
 						continue;
 					}
-					PXG info = reader.Info(scripts.f(name));
-					if(!OD.Lg(info.hv("other:isinternal"), false)) {
+					NamedValueItem info = reader.Info(scripts.f(name));
+					if(!TextHelpers.Lg(info.hv("other:isinternal"), false)) {
 						tables.Add(TableOf(connection, info.hv("title"), "TABLE", info));
 					}
 				}
-				new LabelTablesList().SS(connection, null, new PZf(context, null, new ZZ()));
+				new LabelTablesList().SS(connection, null, new ApiOperationQuery(context, null, new FollowUpQueries()));
 			} else {
 				new MailboxTablesList().Sh(context);
 			}
-			foreach(PXG row in context.Rows) {
-				tables.Add(TableOf(connection, row.hv("TableName"), OD.Lc(row.hv("TableType"), "TABLE"), row));
+			foreach(NamedValueItem row in context.Rows) {
+				tables.Add(TableOf(connection, row.hv("TableName"), TextHelpers.Lc(row.hv("TableType"), "TABLE"), row));
 			}
 			return tables.ToArray();
 		}
 
 		internal static ColumnInfo[] ListColumns(GmailConnection connection, TableInfo table) {
-			PXG input = new PXG();
+			NamedValueItem input = new NamedValueItem();
 			input.Uc("tablename", table.GetTableName());
-			PBr context = Context(connection, null, input);
+			OperationContext context = Context(connection, null, input);
 			string script = connection.IsRest ? connection.Scripts().f(table.GetTableName() + ".RSD") : null;
 			if(script != null) {
-				foreach(PXG column in new iX(connection, null).r(script)) {
+				foreach(NamedValueItem column in new ScriptReader(connection, null).r(script)) {
 					context.Rows.Add(ScriptColumn(column));
 				}
 			} else if(connection.IsRest) {
-				new MessageColumnsList().SS(connection, null, new PZf(context, null, new ZZ()));
+				new MessageColumnsList().SS(connection, null, new ApiOperationQuery(context, null, new FollowUpQueries()));
 			} else {
 				new MessageColumnsTable().Sh(context);
 			}
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach(PXG row in context.Rows) {
+			foreach(NamedValueItem row in context.Rows) {
 				columns.Add(ColumnOf(connection, table.GetTableName(), columns.Count + 1, row));
 			}
 			return columns.ToArray();
@@ -65,28 +65,28 @@ namespace dlo220J {
 		/// Runs a statement and gives the rows it writes (at most limit rows of a SELECT, all for a limit below 0),
 		/// following the pages the service gives.
 		/// </summary>
-		internal static QDH<PXG> Execute(GmailConnection connection, SqlParser query, int limit) {
-			PXG values = StatementValues(query);
-			PBr context;
+		internal static QDH<NamedValueItem> Execute(GmailConnection connection, SqlParser query, int limit) {
+			NamedValueItem values = StatementValues(query);
+			OperationContext context;
 			if(query.GetStatementType() == StatementType.EXEC) {
 				return Procedure(connection, query, values);
 			}
 			TableInfo table = connection.Table(query.GetStatement().GetTableName(), true);
 			if(connection.IsRest) {
-				OD.Ky(ScriptInfo(connection, table), values, false);
+				TextHelpers.Ky(ScriptInfo(connection, table), values, false);
 				context = Context(connection, query, values);
-				PZN operation = query.GetStatementType() == StatementType.SELECT ? (PZN)new GmailSelectOperation() : new GmailWriteOperation();
-				ZZ pending = new ZZ();
+				IGmailApiOperation operation = query.GetStatementType() == StatementType.SELECT ? (IGmailApiOperation)new GmailSelectOperation() : new GmailWriteOperation();
+				FollowUpQueries pending = new FollowUpQueries();
 				string token = null;
 				do {
 					context.NextPage = null;
-					operation.SS(connection, query, new PZf(context, token, pending));
+					operation.SS(connection, query, new ApiOperationQuery(context, token, pending));
 					token = context.NextPage;
 					string fetch;
 					while(Wants(context, limit) && (fetch = pending.Take()) != null) {
-						operation.SS(connection, query, new PZf(context, fetch, pending));
+						operation.SS(connection, query, new ApiOperationQuery(context, fetch, pending));
 					}
-				} while(!OD.jB(token) && Wants(context, limit));
+				} while(!TextHelpers.jB(token) && Wants(context, limit));
 			} else {
 				values.Uc("Table", table.GetTableName());
 				context = Context(connection, query, values);
@@ -94,7 +94,7 @@ namespace dlo220J {
 					int before = context.Rows.FQ();
 					new MailMessagesTable().Sh(context);
 					string next = context.Rows.FQ() > before ? context.Rows.jy(context.Rows.FQ() - 1).hv("rows@next") : null;
-					if(query.GetStatementType() != StatementType.SELECT || OD.jB(next) || !Wants(context, limit)) {
+					if(query.GetStatementType() != StatementType.SELECT || TextHelpers.jB(next) || !Wants(context, limit)) {
 						break;
 					}
 					values.Uc("rows@next", next);
@@ -109,11 +109,11 @@ namespace dlo220J {
 		/// script calls runs (the Gmail API's caller: SendMailMessage GmailSendMailOperation, the OAuth ones GmailOAuthOperation; IMAP and POP: the
 		/// message table, the mailboxes table, the IMAP or POP component by the script's Operation).
 		/// </summary>
-		private static QDH<PXG> Procedure(GmailConnection connection, SqlParser query, PXG values) {
+		private static QDH<NamedValueItem> Procedure(GmailConnection connection, SqlParser query, NamedValueItem values) {
 			string name = query.GetStatement().GetTableName();
 			string script = connection.Scripts().f(name + ".MIROREL");
 			if(script == null) {
-				throw new SY("404", "The procedure '" + name + "' does not exist.");
+				throw new ProviderException("404", "The procedure '" + name + "' does not exist.");
 			}
 			foreach(Match set in Regex.Matches(script, "<mirorel:set attr=\"([^\"]*)\"\\s+value=\"([^\"]*)\"")) {
 				values.Uc(set.Groups[1].Value, set.Groups[2].Value);
@@ -122,45 +122,45 @@ namespace dlo220J {
 			string operation = values.hv("Operation");
 			object procedure = null;
 			if(caller == "gmailrestadoProviderOperationCaller") {
-				procedure = OD.Lr(values.hv("operationname"), "sendmailmessage") ? new GmailSendMailOperation() : OD.JK(operation, "googleauth", true) ? (object)new GmailOAuthOperation() : null;
+				procedure = TextHelpers.Lr(values.hv("operationname"), "sendmailmessage") ? new GmailSendMailOperation() : TextHelpers.JK(operation, "googleauth", true) ? (object)new GmailOAuthOperation() : null;
 			} else if(caller == "gmailadoOAuth") {
 				procedure = new GmailOAuthOperation();
 			} else if(caller == "gmailadoMailMessages") {
 				procedure = new MailMessagesTable();
 			} else if(caller == "gmailadoStoredProcedures") {
-				procedure = OD.Lr(operation, "gmailadoMailboxes") ? new MailboxesTable() : OD.JK(operation, "imap", true) ? new ImapComponent() : OD.JK(operation, "pop", true) ? (object)new PopComponent() : null;
+				procedure = TextHelpers.Lr(operation, "gmailadoMailboxes") ? new MailboxesTable() : TextHelpers.JK(operation, "imap", true) ? new ImapComponent() : TextHelpers.JK(operation, "pop", true) ? (object)new PopComponent() : null;
 			}
-			PBr context = Context(connection, query, values);
-			if(procedure is PZN) {
-				((PZN)procedure).SS(connection, query, new PZf(context, null, new ZZ()));
-			} else if(procedure is rS) {
-				((rS)procedure).Sh(context);
+			OperationContext context = Context(connection, query, values);
+			if(procedure is IGmailApiOperation) {
+				((IGmailApiOperation)procedure).SS(connection, query, new ApiOperationQuery(context, null, new FollowUpQueries()));
+			} else if(procedure is IMailOperation) {
+				((IMailOperation)procedure).Sh(context);
 			} else {
-				throw MailErrors.l(name, "The operation {0} has not been mapped.", OD.Lc(values.hv("operationname"), operation));
+				throw MailErrors.l(name, "The operation {0} has not been mapped.", TextHelpers.Lc(values.hv("operationname"), operation));
 			}
 			return context.Rows;
 		}
 
-		private static bool Wants(PBr context, int limit) {
+		private static bool Wants(OperationContext context, int limit) {
 			return limit < 0 || context.Rows.FQ() < limit;
 		}
 
 		/// <summary>The values a statement gives: those it sets (SET, VALUES, EXEC's arguments) and the equalities of its WHERE clause.</summary>
-		private static PXG StatementValues(SqlParser query) {
-			PXG values = new PXG();
+		private static NamedValueItem StatementValues(SqlParser query) {
+			NamedValueItem values = new NamedValueItem();
 			if(query == null) {
 				return values;
 			}
 			foreach(SqlColumn column in query.GetStatement().GetColumns()) {
-				if(column.GetValueExpr() != null && !OD.jB(column.GetColumnName())) {
-					values.Uc(column.GetColumnName().TrimStart('@'), AQ.ValueOf(column.GetValueExpr()));
+				if(column.GetValueExpr() != null && !TextHelpers.jB(column.GetColumnName())) {
+					values.Uc(column.GetColumnName().TrimStart('@'), OperationHelpers.ValueOf(column.GetValueExpr()));
 				}
 			}
 			Equalities(query.GetStatement().GetCriteria(), values);
 			return values;
 		}
 
-		private static void Equalities(SqlExpression criteria, PXG values) {
+		private static void Equalities(SqlExpression criteria, NamedValueItem values) {
 			SqlCondition condition = criteria as SqlCondition;
 			if(condition != null && condition.GetLogicOp() == SqlLogicalOperator.And) {
 				Equalities(condition.GetLeft(), values);
@@ -168,43 +168,43 @@ namespace dlo220J {
 			}
 			SqlCriteria comparison = criteria as SqlCriteria;
 			if(comparison != null && comparison.GetOperator() == ComparisonType.EQUAL && comparison.GetLeft() is SqlGeneralColumn && comparison.GetRight() is SqlValueExpression) {
-				values.Uc(((SqlColumn)comparison.GetLeft()).GetColumnName(), AQ.ValueOf(comparison.GetRight()));
+				values.Uc(((SqlColumn)comparison.GetLeft()).GetColumnName(), OperationHelpers.ValueOf(comparison.GetRight()));
 			}
 		}
 
 		/// <summary>The values a table's script sets (its repeated element paths), from its own script or the messages' one.</summary>
-		private static PXG ScriptInfo(GmailConnection connection, TableInfo table) {
+		private static NamedValueItem ScriptInfo(GmailConnection connection, TableInfo table) {
 			ScriptCatalog scripts = connection.Scripts();
 			string script = scripts.f(table.GetTableName() + ".RSD") ?? scripts.f("MessagesInternal.rsd");
-			PXG info = new iX(connection, null).Info(script);
+			NamedValueItem info = new ScriptReader(connection, null).Info(script);
 			info.Remove("title");
 			return info;
 		}
 
-		private static PBr Context(GmailConnection connection, SqlParser query) {
-			return Context(connection, query, new PXG());
+		private static OperationContext Context(GmailConnection connection, SqlParser query) {
+			return Context(connection, query, new NamedValueItem());
 		}
 
 		/// <summary>A context whose input is the connection's properties with the values given over them.</summary>
-		private static PBr Context(GmailConnection connection, SqlParser query, PXG values) {
-			PXG input = new PXG();
+		private static OperationContext Context(GmailConnection connection, SqlParser query, NamedValueItem values) {
+			NamedValueItem input = new NamedValueItem();
 			foreach(string name in connection.ListConnectionPropertyNames()) {
 				input.Uc(name, connection.GetConnectionProperty(name));
 			}
-			OD.Ky(values, input, false);
-			return new PBr(input, connection, query);
+			TextHelpers.Ky(values, input, false);
+			return new OperationContext(input, connection, query);
 		}
 
 		/// <summary>The context for the next page: a new one with the rows so far.</summary>
-		private static PBr Next(GmailConnection connection, SqlParser query, PXG values, PBr previous) {
-			PBr context = Context(connection, query, values);
-			foreach(PXG row in previous.Rows) {
+		private static OperationContext Next(GmailConnection connection, SqlParser query, NamedValueItem values, OperationContext previous) {
+			OperationContext context = Context(connection, query, values);
+			foreach(NamedValueItem row in previous.Rows) {
 				context.Rows.Add(row);
 			}
 			return context;
 		}
 
-		private static TableInfo TableOf(GmailConnection connection, string name, string type, PXG row) {
+		private static TableInfo TableOf(GmailConnection connection, string name, string type, NamedValueItem row) {
 			List<string> extra = new List<string>();
 			foreach(string field in row.hF("other:*")) {
 				extra.Add(field);
@@ -214,15 +214,15 @@ namespace dlo220J {
 		}
 
 		/// <summary>A column of a script as a row of the column listings.</summary>
-		private static PXG ScriptColumn(PXG column) {
-			PXG row = new PXG();
+		private static NamedValueItem ScriptColumn(NamedValueItem column) {
+			NamedValueItem row = new NamedValueItem();
 			row.Uc("ColumnName", column.hv("info:name"));
 			row.Uc("DataTypeName", column.hv("info:datatype"));
 			row.Uc("IsKey", column.hv("info:iskey"));
 			row.Uc("IsReadOnly", column.hv("info:isreadonly"));
 			row.Uc("Description", column.hv("info:description"));
 			row.Uc("ColumnSize", column.hv("info:columnsize"));
-			row.Uc("IsPseudoColumn", OD.Lr(column.hv("info:type"), "input").ToString());
+			row.Uc("IsPseudoColumn", TextHelpers.Lr(column.hv("info:type"), "input").ToString());
 			foreach(string name in column.hF("other:*")) {
 				row.Uc(name, column.hv(name));
 			}
@@ -230,7 +230,7 @@ namespace dlo220J {
 		}
 
 		/// <summary>A row of the column listings as a column; its other values are the column's extra info.</summary>
-		private static ColumnInfo ColumnOf(GmailConnection connection, string table, int ordinal, PXG row) {
+		private static ColumnInfo ColumnOf(GmailConnection connection, string table, int ordinal, NamedValueItem row) {
 			List<string> extra = new List<string>();
 			foreach(string name in row.Names()) {
 				if(Array.IndexOf(ColumnFields, name) < 0 && row.hv(name) != null) {
@@ -239,8 +239,8 @@ namespace dlo220J {
 				}
 			}
 			return new ColumnInfo(ordinal, connection.GetCatalogName(), connection.GetSchemaName(), table, row.hv("ColumnName"),
-				TypeCode(row.hv("DataTypeName")), OD.LA(row.hv("ColumnSize"), 2000), 0, 0, false, false, false, true,
-				OD.Lg(row.hv("IsReadOnly"), false), OD.Lg(row.hv("IsKey"), false), false, row.hv("Description"), null, extra);
+				TypeCode(row.hv("DataTypeName")), TextHelpers.LA(row.hv("ColumnSize"), 2000), 0, 0, false, false, false, true,
+				TextHelpers.Lg(row.hv("IsReadOnly"), false), TextHelpers.Lg(row.hv("IsKey"), false), false, row.hv("Description"), null, extra);
 		}
 
 		/// <summary>The type code (System.Data.DbType) of a script's type name.</summary>

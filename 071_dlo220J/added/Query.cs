@@ -5,16 +5,16 @@ using EvdeFen.Sql;
 
 namespace dlo220J {
 	/// <summary>A request parameter from a statement: its name (N), value (f), comparison (u) and column (o).</summary>
-	internal sealed class PZP {
+	internal sealed class RequestParameter {
 		private readonly string name;
 		private readonly string value;
 		private readonly ComparisonType comparison;
 		private readonly ColumnInfo column;
 
-		public PZP(string name, string value) : this(name, value, ComparisonType.NONE, null) {
+		public RequestParameter(string name, string value) : this(name, value, ComparisonType.NONE, null) {
 		}
 
-		public PZP(string name, string value, ComparisonType comparison, ColumnInfo column) {
+		public RequestParameter(string name, string value, ComparisonType comparison, ColumnInfo column) {
 			this.name = name;
 			this.value = value;
 			this.comparison = comparison;
@@ -39,10 +39,10 @@ namespace dlo220J {
 	}
 
 	/// <summary>
-	/// One side of a comparison of the WHERE clause (AQ.X fills it): its text (t: the column's name or the value),
+	/// One side of a comparison of the WHERE clause (OperationHelpers.X fills it): its text (t: the column's name or the value),
 	/// its column (X) and the values of an IN list (vF).
 	/// </summary>
-	internal sealed class uP {
+	internal sealed class ComparisonSide {
 		public string t;
 		public ColumnInfo X;
 		private QDH<string> values;
@@ -76,7 +76,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>How a column gets its value on insert (mT; ServerGenerated: the service gives it).</summary>
-	internal sealed class PSC {
+	internal sealed class InsertValueSource {
 		public enum mT {
 			ServerGenerated
 		}
@@ -84,15 +84,15 @@ namespace dlo220J {
 		public readonly mT Kind;
 		public readonly int Ordinal;
 
-		public PSC(mT kind, int ordinal) {
+		public InsertValueSource(mT kind, int ordinal) {
 			Kind = kind;
 			Ordinal = ordinal;
 		}
 	}
 
 	/// <summary>An analyzer of a statement's WHERE clause: SW tells whether the request can carry the expression.</summary>
-	internal interface Pmm {
-		bool SW(SqlExpression expression, QDH<PZP> filters, bool isCaseSensitive);
+	internal interface IWhereClauseAnalyzer {
+		bool SW(SqlExpression expression, QDH<RequestParameter> filters, bool isCaseSensitive);
 	}
 
 	/// <summary>
@@ -101,17 +101,17 @@ namespace dlo220J {
 	/// the request parameters R, by lower-case name) and then builds the request (MB: its path che). d lists the
 	/// parts of the query the request carries. A (static) fills an endpoint's placeholders from the parameters.
 	/// </summary>
-	internal abstract class PmZ : Pmm {
+	internal abstract class RequestAnalyzerBase : IWhereClauseAnalyzer {
 		protected internal readonly SqlStatement statement;
-		protected internal readonly ri schema;
+		protected internal readonly TableColumns schema;
 		protected internal StatementType chf = StatementType.SELECT;
 		protected internal string che;
 		protected internal TableInfo u;
-		protected internal Pff R = new Pff();
-		protected internal Pff Q = new Pff();
+		protected internal NameValueMap R = new NameValueMap();
+		protected internal NameValueMap Q = new NameValueMap();
 		protected internal QDH<PZv> d = new QDH<PZv>();
 
-		protected PmZ(SqlStatement statement, ri schema) {
+		protected RequestAnalyzerBase(SqlStatement statement, TableColumns schema) {
 			this.statement = statement;
 			this.schema = schema;
 		}
@@ -128,7 +128,7 @@ namespace dlo220J {
 			return che;
 		}
 
-		public Pff G() {
+		public NameValueMap G() {
 			return R;
 		}
 
@@ -138,11 +138,11 @@ namespace dlo220J {
 					MX(column);
 				} else if(column.GetValueExpr() != null) {
 					string name = column.GetColumnName();
-					Q.Y(name.ToLowerInvariant(), new PZP(name, AQ.ValueOf(column.GetValueExpr()), ComparisonType.EQUAL, schema.q(name)));
+					Q.Y(name.ToLowerInvariant(), new RequestParameter(name, OperationHelpers.ValueOf(column.GetValueExpr()), ComparisonType.EQUAL, schema.q(name)));
 				}
 			}
 			if(statement.GetCriteria() != null) {
-				SW(statement.GetCriteria(), new QDH<PZP>(), false);
+				SW(statement.GetCriteria(), new QDH<RequestParameter>(), false);
 			}
 			MB();
 		}
@@ -155,27 +155,27 @@ namespace dlo220J {
 		}
 
 		/// <summary>A comparison of a column with a value (or an AND of them) goes to cz; anything else is not carried.</summary>
-		public virtual bool SW(SqlExpression expression, QDH<PZP> filters, bool isCaseSensitive) {
+		public virtual bool SW(SqlExpression expression, QDH<RequestParameter> filters, bool isCaseSensitive) {
 			if(expression is SqlCondition) {
 				SqlCondition condition = (SqlCondition)expression;
 				return condition.GetLogicOp() == SqlLogicalOperator.And
 					&& SW(condition.GetLeft(), filters, isCaseSensitive) & SW(condition.GetRight(), filters, isCaseSensitive);
 			}
 			SqlCriteria criteria = expression as SqlCriteria;
-			uP left = new uP();
-			uP right = new uP();
-			if(criteria == null || !AQ.X(criteria, left, right, schema, criteria.GetOperator(), null)) {
+			ComparisonSide left = new ComparisonSide();
+			ComparisonSide right = new ComparisonSide();
+			if(criteria == null || !OperationHelpers.X(criteria, left, right, schema, criteria.GetOperator(), null)) {
 				return false;
 			}
 			if(!cz(criteria.GetOperator(), left, right, isCaseSensitive)) {
 				return false;
 			}
-			filters.Add(new PZP(left.t, right.t, criteria.GetOperator(), left.X));
+			filters.Add(new RequestParameter(left.t, right.t, criteria.GetOperator(), left.X));
 			return true;
 		}
 
-		public virtual bool cz(ComparisonType comparison, uP left, uP right, bool isCaseSensitive) {
-			R.Y(left.t.ToLowerInvariant(), new PZP(left.t, right.t, comparison, left.X));
+		public virtual bool cz(ComparisonType comparison, ComparisonSide left, ComparisonSide right, bool isCaseSensitive) {
+			R.Y(left.t.ToLowerInvariant(), new RequestParameter(left.t, right.t, comparison, left.X));
 			return true;
 		}
 
@@ -184,9 +184,9 @@ namespace dlo220J {
 		/// filled in (they stay among the parameters, for the columns that mirror them); the other parameters follow
 		/// as the query string.
 		/// </summary>
-		public static string A(Pff parameters, string[] endpoints, bool appendQuery, bool encode) {
+		public static string A(NameValueMap parameters, string[] endpoints, bool appendQuery, bool encode) {
 			if(endpoints == null) {
-				throw new SY("400", "The statement is not supported on this table.");
+				throw new ProviderException("400", "The statement is not supported on this table.");
 			}
 			string chosen = null;
 			int chosenCount = -1;
@@ -198,18 +198,18 @@ namespace dlo220J {
 				}
 			}
 			if(chosen == null) {
-				throw new SY("400", "The WHERE clause must give " + string.Join(", ", Placeholders(endpoints[0]).ToArray()) + ".");
+				throw new ProviderException("400", "The WHERE clause must give " + string.Join(", ", Placeholders(endpoints[0]).ToArray()) + ".");
 			}
 			StringBuilder path = new StringBuilder(chosen);
 			foreach(string name in Placeholders(chosen)) {
-				PZP value = (PZP)parameters.N(name.ToLowerInvariant());
+				RequestParameter value = (RequestParameter)parameters.N(name.ToLowerInvariant());
 				path.Replace("{" + name + "}", Encode(value.f(), encode));
 			}
 			if(appendQuery) {
 				string separator = "?";
 				foreach(string key in parameters.Names()) {
-					PZP value = (PZP)parameters.N(key);
-					if(Placeholders(chosen).Exists(name => OD.Lr(name, key))) {
+					RequestParameter value = (RequestParameter)parameters.N(key);
+					if(Placeholders(chosen).Exists(name => TextHelpers.Lr(name, key))) {
 						continue;
 					}
 					path.Append(separator).Append(Encode(value.N(), encode)).Append('=').Append(Encode(value.f(), encode));
@@ -240,7 +240,7 @@ namespace dlo220J {
 	/// partial, or none (D) when the query can't run on the source at all (vg false). i stands for the WHERE clause
 	/// in the parts a request carries.
 	/// </summary>
-	internal class ZT : IQueryEvaluation {
+	internal class QueryEvaluationBase : IQueryEvaluation {
 		public static readonly object i = "WHERE";
 
 		protected internal GmailConnection beo;
@@ -340,12 +340,12 @@ namespace dlo220J {
 	/// The query evaluation of a provider whose requests an analyzer builds (UB): the WHERE clause is taken when the
 	/// analyzer carries it whole; Op tells how a column gets its value on insert (null: from the statement).
 	/// </summary>
-	internal abstract class PZS : ZT {
-		protected internal abstract Pmm UB(ri schema, SqlStatement statement);
+	internal abstract class AnalyzerQueryEvaluation : QueryEvaluationBase {
+		protected internal abstract IWhereClauseAnalyzer UB(TableColumns schema, SqlStatement statement);
 
 		protected internal override bool vM(SqlExpression expression) {
-			Pmm analyzer = UB(AQ.C(beo, current.GetTableName()), current);
-			bool taken = analyzer.SW(expression, new QDH<PZP>(), false);
+			IWhereClauseAnalyzer analyzer = UB(OperationHelpers.C(beo, current.GetTableName()), current);
+			bool taken = analyzer.SW(expression, new QDH<RequestParameter>(), false);
 			if(!taken) {
 				f(expression, OperationRank.Where);
 			}
@@ -358,7 +358,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>The base of the translators of a query's criteria into a service's search (MailSearchTranslator); it adds nothing to them.</summary>
-	internal abstract class AY {
+	internal abstract class SearchTranslatorBase {
 	}
 }
 

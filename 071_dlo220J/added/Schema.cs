@@ -5,11 +5,11 @@ using EvdeFen.Sql;
 
 namespace dlo220J {
 	/// <summary>The columns of a table (G); q finds one by name (an unknown one is an error).</summary>
-	internal sealed class ri {
+	internal sealed class TableColumns {
 		private readonly string table;
 		private readonly ColumnInfo[] columns;
 
-		public ri(string table, ColumnInfo[] columns) {
+		public TableColumns(string table, ColumnInfo[] columns) {
 			this.table = table;
 			this.columns = columns;
 		}
@@ -20,11 +20,11 @@ namespace dlo220J {
 
 		public ColumnInfo q(string name) {
 			foreach(ColumnInfo column in columns) {
-				if(OD.Lr(column.GetColumnName(), name)) {
+				if(TextHelpers.Lr(column.GetColumnName(), name)) {
 					return column;
 				}
 			}
-			throw new SY("400", "The column '" + name + "' does not exist in the table '" + table + "'.");
+			throw new ProviderException("400", "The column '" + name + "' does not exist in the table '" + table + "'.");
 		}
 	}
 
@@ -34,38 +34,38 @@ namespace dlo220J {
 	/// info:description, info:columnsize, info:filterable and the element's "other:" values), Info the script's
 	/// own values (title, its "other:" values and the values it sets with "api:set").
 	/// </summary>
-	internal sealed class iX {
+	internal sealed class ScriptReader {
 		private static readonly Regex Element = new Regex("<(attr|input|mirorel:info|api:set)\\b((?:[^>\"']|\"[^\"]*\"|'[^']*')*)>", RegexOptions.Singleline);
 		private static readonly Regex Attribute = new Regex("([\\w:#@.-]+)\\s*=\\s*(?:\"([^\"]*)\"|'([^']*)')");
 		private readonly GmailConnection connection;
 
 		/// <summary>A reader of the connection's scripts (location: a folder of script files; the scripts are the connection's own).</summary>
-		public iX(GmailConnection connection, string location) {
+		public ScriptReader(GmailConnection connection, string location) {
 			this.connection = connection;
 		}
 
 		public string P(string name) {
 			string script = connection.Scripts().f(name);
 			if(script == null) {
-				throw new SY("404", "The script '" + name + "' does not exist.");
+				throw new ProviderException("404", "The script '" + name + "' does not exist.");
 			}
 			return script;
 		}
 
-		public QDH<PXG> r(string script) {
-			QDH<PXG> columns = new QDH<PXG>();
+		public QDH<NamedValueItem> r(string script) {
+			QDH<NamedValueItem> columns = new QDH<NamedValueItem>();
 			foreach(Match element in Element.Matches(script)) {
 				string kind = element.Groups[1].Value;
 				if(kind != "attr" && kind != "input") {
 					continue;
 				}
-				PXG values = Values(element);
-				PXG column = new PXG();
+				NamedValueItem values = Values(element);
+				NamedValueItem column = new NamedValueItem();
 				column.Uc("info:name", values.hv("name"));
 				column.Uc("info:type", kind == "attr" ? "data" : "input");
-				column.Uc("info:datatype", OD.Lc(values.hv("xs:type"), "string"));
-				column.Uc("info:iskey", OD.Lc(values.hv("key"), "false"));
-				column.Uc("info:isreadonly", OD.Lc(values.hv("readonly"), "false"));
+				column.Uc("info:datatype", TextHelpers.Lc(values.hv("xs:type"), "string"));
+				column.Uc("info:iskey", TextHelpers.Lc(values.hv("key"), "false"));
+				column.Uc("info:isreadonly", TextHelpers.Lc(values.hv("readonly"), "false"));
 				column.Uc("info:description", values.hv("description") ?? values.hv("desc"));
 				column.Uc("info:columnsize", values.hv("columnsize"));
 				column.Uc("info:filterable", values.hv("other:filterable"));
@@ -77,10 +77,10 @@ namespace dlo220J {
 			return columns;
 		}
 
-		public PXG Info(string script) {
-			PXG info = new PXG();
+		public NamedValueItem Info(string script) {
+			NamedValueItem info = new NamedValueItem();
 			foreach(Match element in Element.Matches(script)) {
-				PXG values = Values(element);
+				NamedValueItem values = Values(element);
 				if(element.Groups[1].Value == "mirorel:info" && info.hv("title") == null) {
 					info.Uc("title", values.hv("title"));
 					foreach(string name in values.hF("other:*")) {
@@ -93,8 +93,8 @@ namespace dlo220J {
 			return info;
 		}
 
-		private static PXG Values(Match element) {
-			PXG values = new PXG();
+		private static NamedValueItem Values(Match element) {
+			NamedValueItem values = new NamedValueItem();
 			foreach(Match attribute in Attribute.Matches(element.Groups[2].Value)) {
 				values.Uc(attribute.Groups[1].Value, attribute.Groups[2].Success ? attribute.Groups[2].Value : attribute.Groups[3].Value);
 			}
@@ -107,42 +107,42 @@ namespace dlo220J {
 	/// settings (gy), the values a statement gives a column (Il in its WHERE clause, IU in its SET or VALUES), the
 	/// comparisons a column takes (Ij), and the sides of a comparison (X).
 	/// </summary>
-	internal static class AQ {
+	internal static class OperationHelpers {
 		public static TableInfo A(GmailConnection connection, string table, bool required) {
 			return connection.Table(table, required);
 		}
 
-		public static ri C(GmailConnection connection, string table) {
-			return new ri(table, connection.Columns(table));
+		public static TableColumns C(GmailConnection connection, string table) {
+			return new TableColumns(table, connection.Columns(table));
 		}
 
-		public static TableInfo k(PBr context, string table, bool required) {
+		public static TableInfo k(OperationContext context, string table, bool required) {
 			return A((GmailConnection)context.Bi("connection"), table, required);
 		}
 
 		/// <summary>The columns of a table; for a procedure (the context runs an EXEC), the inputs of its script.</summary>
-		public static ri k(PBr context, string table) {
+		public static TableColumns k(OperationContext context, string table) {
 			GmailConnection connection = (GmailConnection)context.Bi("connection");
 			SqlParser statement = context.Bi("statement") as SqlParser;
 			if(statement == null || !statement.IsStoredProcedure()) {
 				return C(connection, table);
 			}
-			iX reader = new iX(connection, null);
-			QDH<PXG> items = reader.r(reader.P(table + ".MIROREL"));
+			ScriptReader reader = new ScriptReader(connection, null);
+			QDH<NamedValueItem> items = reader.r(reader.P(table + ".MIROREL"));
 			ColumnInfo[] columns = new ColumnInfo[items.FQ()];
 			for(int index = 0; index < columns.Length; index++) {
 				columns[index] = new ColumnInfo(items.jy(index).hv("info:name"), 16, 2000);
 			}
-			return new ri(table, columns);
+			return new TableColumns(table, columns);
 		}
 
 		/// <summary>A request with the connection's timeout (the Timeout property, in seconds; 60 by default).</summary>
-		public static PH gy(GmailConnection connection) {
-			return new PH(1000 * OD.LA(connection.GetConnectionProperty("Timeout"), 60));
+		public static RequestSettings gy(GmailConnection connection) {
+			return new RequestSettings(1000 * TextHelpers.LA(connection.GetConnectionProperty("Timeout"), 60));
 		}
 
 		/// <summary>Whether the context runs on a connection (the listings need one).</summary>
-		public static bool gT(PBr context) {
+		public static bool gT(OperationContext context) {
 			return context.Bi("connection") != null;
 		}
 
@@ -154,7 +154,7 @@ namespace dlo220J {
 			}
 			SqlCriteria comparison = criteria as SqlCriteria;
 			if(comparison != null && comparison.GetOperator() == ComparisonType.EQUAL && comparison.GetLeft() is SqlColumn
-				&& OD.Lr(((SqlColumn)comparison.GetLeft()).GetColumnName(), column) && comparison.GetRight() is SqlValueExpression) {
+				&& TextHelpers.Lr(((SqlColumn)comparison.GetLeft()).GetColumnName(), column) && comparison.GetRight() is SqlValueExpression) {
 				return ValueOf(comparison.GetRight());
 			}
 			return null;
@@ -163,7 +163,7 @@ namespace dlo220J {
 		/// <summary>The value a statement sets the column to (null when it sets none).</summary>
 		public static string IU(SqlCollection<SqlColumn> columns, string name) {
 			foreach(SqlColumn column in columns) {
-				if(OD.Lr(column.GetColumnName().TrimStart('@'), name) && column.GetValueExpr() != null) {
+				if(TextHelpers.Lr(column.GetColumnName().TrimStart('@'), name) && column.GetValueExpr() != null) {
 					return ValueOf(column.GetValueExpr());
 				}
 			}
@@ -178,7 +178,7 @@ namespace dlo220J {
 			string symbol = SqlCriteria.GetOperatorAsString(comparison);
 			foreach(string item in operators.Split(',')) {
 				string name = item.Trim();
-				if(OD.Lr(name, symbol) || (comparison == ComparisonType.NOT_EQUAL && name == "!=")) {
+				if(TextHelpers.Lr(name, symbol) || (comparison == ComparisonType.NOT_EQUAL && name == "!=")) {
 					return true;
 				}
 			}
@@ -189,7 +189,7 @@ namespace dlo220J {
 		/// The sides of a comparison of a table's column with a value or an IN list: the column's name and info, and
 		/// the value's text (or the list's values). False for any other comparison.
 		/// </summary>
-		public static bool X(SqlCriteria criteria, uP column, uP value, ri table, ComparisonType comparison, object options) {
+		public static bool X(SqlCriteria criteria, ComparisonSide column, ComparisonSide value, TableColumns table, ComparisonType comparison, object options) {
 			SqlColumn left = criteria.GetLeft() as SqlColumn;
 			if(left == null || left is SqlFormulaColumn || left is SqlWildcardColumn) {
 				return false;

@@ -6,10 +6,10 @@ using System.Text;
 
 namespace dlo220J {
 	/// <summary>A string builder: hy appends, Y is the length, T reads a character.</summary>
-	internal sealed class PvQ {
+	internal sealed class TextBuilder {
 		private readonly StringBuilder text = new StringBuilder();
 
-		public PvQ hy(string value) {
+		public TextBuilder hy(string value) {
 			text.Append(value);
 			return this;
 		}
@@ -45,7 +45,7 @@ namespace dlo220J {
 	/// The part's string, file and encoding helpers. Names compare ignoring case (Lr); jB tells an empty value; the
 	/// base-64 forms are the URL-safe one of the Gmail API (jc, jz) and the plain one (jI).
 	/// </summary>
-	internal static class OD {
+	internal static class TextHelpers {
 		public static bool jB(string value) {
 			return string.IsNullOrEmpty(value);
 		}
@@ -113,16 +113,16 @@ namespace dlo220J {
 			return jB(value) ? new string[0] : value.Split(new[] { separator }, StringSplitOptions.None);
 		}
 
-		public static string[] Bt(Pff map) {
+		public static string[] Bt(NameValueMap map) {
 			return map.Names();
 		}
 
-		public static PfN VB(Pff map) {
+		public static PfN VB(NameValueMap map) {
 			return new PfN(map.Names());
 		}
 
 		/// <summary>Copies the attributes of one item to another; with append, the values are added to its own.</summary>
-		public static void Ky(PXG from, PXG to, bool append) {
+		public static void Ky(NamedValueItem from, NamedValueItem to, bool append) {
 			foreach(string name in from.Names()) {
 				if(!append) {
 					to.Remove(name);
@@ -187,7 +187,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>String helpers of the TLS code: ju tells an empty value, Xf compares ignoring case, b splits, xP writes hex.</summary>
-	internal static class GDB {
+	internal static class TlsTextHelpers {
 		public static bool ju(string value) {
 			return string.IsNullOrEmpty(value);
 		}
@@ -214,14 +214,14 @@ namespace dlo220J {
 	}
 
 	/// <summary>Reads a flag's text (true when it says so).</summary>
-	internal static class GCT {
+	internal static class FlagReader {
 		public static bool D(string value) {
-			return OD.Lg(value, false);
+			return TextHelpers.Lg(value, false);
 		}
 	}
 
 	/// <summary>String comparisons of the SQL evaluator: C tells equal ignoring case, N and m order (m ignoring case).</summary>
-	internal static class PYO {
+	internal static class EvaluatorStringComparer {
 		public static bool C(string left, string right) {
 			return string.Equals(left, right, StringComparison.OrdinalIgnoreCase);
 		}
@@ -236,14 +236,14 @@ namespace dlo220J {
 	}
 
 	/// <summary>The name of an attached file, from its path.</summary>
-	internal static class POQ {
+	internal static class AttachmentFileName {
 		public static string x(string path) {
 			return Path.GetFileName(path);
 		}
 	}
 
 	/// <summary>The message of an error.</summary>
-	internal static class Pve {
+	internal static class ErrorMessageText {
 		public static string J(Exception error) {
 			return error.Message;
 		}
@@ -283,7 +283,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>Collects bytes: A writes, H gives them.</summary>
-	internal sealed class PvP {
+	internal sealed class ByteCollector {
 		private readonly MemoryStream data = new MemoryStream();
 
 		public void A(byte[] buffer, int offset, int count) {
@@ -298,13 +298,13 @@ namespace dlo220J {
 	/// <summary>
 	/// A growing byte buffer of the TLS code: T and I append, G is the length, x gives the bytes, Li a range of them.
 	/// </summary>
-	internal sealed class GDf {
+	internal sealed class TlsByteBuffer {
 		private readonly MemoryStream data = new MemoryStream();
 
-		public GDf() {
+		public TlsByteBuffer() {
 		}
 
-		public GDf(byte[] initial) {
+		public TlsByteBuffer(byte[] initial) {
 			T(initial);
 		}
 
@@ -334,7 +334,7 @@ namespace dlo220J {
 	/// <summary>
 	/// Writes a TLS structure: r a two-byte number, D a one-byte length, C bytes; N gives them.
 	/// </summary>
-	internal sealed class TrX {
+	internal sealed class TlsStructureWriter {
 		private readonly MemoryStream data = new MemoryStream();
 
 		public void r(int value) {
@@ -356,7 +356,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>Joins byte arrays.</summary>
-	internal static class TLY {
+	internal static class ByteArrayJoiner {
 		public static byte[] o(byte[] first, byte[] second) {
 			byte[] joined = new byte[first.Length + second.Length];
 			Array.Copy(first, joined, first.Length);

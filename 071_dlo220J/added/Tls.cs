@@ -7,7 +7,7 @@ namespace dlo220J {
 	/// The cipher and hash objects of the TLS cipher suites (TlsCipherSuite): the framework's own ones by name; AES-GCM,
 	/// ChaCha20-Poly1305 and RC4 have none here (s and Sb give null, and TlsCipherSuite.H refuses the suite).
 	/// </summary>
-	internal static class TDX {
+	internal static class TlsCryptoFactory {
 		public static void f(SymmetricAlgorithm cipher, CipherMode mode) {
 			cipher.Mode = mode;
 		}
@@ -79,45 +79,45 @@ namespace dlo220J {
 	}
 
 	/// <summary>A cipher that takes a setting before use (D); none is made here.</summary>
-	internal abstract class TKD : SymmetricAlgorithm {
+	internal abstract class ConfigurableCipher : SymmetricAlgorithm {
 		public abstract void D(bool value);
 	}
 
 	/// <summary>A stream cipher (RC4); none is made here.</summary>
-	internal abstract class TCS : SymmetricAlgorithm {
+	internal abstract class StreamCipher : SymmetricAlgorithm {
 	}
 
 	/// <summary>An AEAD cipher (AES-GCM, ChaCha20-Poly1305); none is made here.</summary>
-	internal abstract class TOv : SymmetricAlgorithm {
+	internal abstract class AeadCipher : SymmetricAlgorithm {
 	}
 
 	/// <summary>An AEAD cipher's decryptor: Wc sets the nonce, associated data and tag.</summary>
-	internal abstract class TOK {
+	internal abstract class AeadDecryptor {
 		public abstract void Wc(byte[] nonce, byte[] associatedData, byte[] tag, int tagBits);
 	}
 
 	/// <summary>An AEAD cipher's encryptor: SL sets the nonce and associated data.</summary>
-	internal abstract class TOC {
+	internal abstract class AeadEncryptor {
 		public abstract void SL(byte[] nonce, byte[] associatedData, int tagBits);
 	}
 
 	/// <summary>An AEAD cipher's transform: ME gives the tag of what it encrypted.</summary>
-	internal abstract class TOw {
+	internal abstract class AeadTransform {
 		public abstract byte[] ME();
 	}
 
 	/// <summary>TLS protocol versions: G tells TLS 1.3 (0x0304, or a draft 0x7Fxx).</summary>
-	internal static class TLO {
+	internal static class TlsVersions {
 		public static bool G(short version) {
 			return version == 0x0304 || (version & 0xFF00) == 0x7F00;
 		}
 	}
 
 	/// <summary>A certificate of the TLS code: QB is its key's kind (1 RSA, 2 DSA, 3 EC, 4 EdDSA, 0 other).</summary>
-	internal sealed class THA {
+	internal sealed class TlsCertificate {
 		public readonly X509Certificate2 Certificate;
 
-		public THA(X509Certificate2 certificate) {
+		public TlsCertificate(X509Certificate2 certificate) {
 			Certificate = certificate;
 		}
 
@@ -133,18 +133,18 @@ namespace dlo220J {
 	}
 
 	/// <summary>An elliptic-curve key: cor is its curve's object identifier.</summary>
-	internal sealed class TDZ {
+	internal sealed class EcKey {
 		public string cor;
 	}
 
 	/// <summary>The keys of a certificate: I its EC key, G its EdDSA key (their curve).</summary>
-	internal static class THw {
-		public static TDZ I(THA certificate) {
-			return new TDZ { cor = DecodeOid(certificate.Certificate.PublicKey.EncodedParameters.RawData) };
+	internal static class CertificateKeys {
+		public static EcKey I(TlsCertificate certificate) {
+			return new EcKey { cor = DecodeOid(certificate.Certificate.PublicKey.EncodedParameters.RawData) };
 		}
 
-		public static TDZ G(THA certificate) {
-			return new TDZ { cor = certificate.Certificate.PublicKey.Oid.Value };
+		public static EcKey G(TlsCertificate certificate) {
+			return new EcKey { cor = certificate.Certificate.PublicKey.Oid.Value };
 		}
 
 		/// <summary>The text form of a DER object identifier.</summary>
@@ -167,7 +167,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>The TLS named group of a curve (P: -1 for none).</summary>
-	internal static class TLB {
+	internal static class CurveNamedGroups {
 		public static int P(string curve) {
 			switch(curve) {
 				case "1.2.840.10045.3.1.7": return 23;
@@ -181,7 +181,7 @@ namespace dlo220J {
 	}
 
 	/// <summary>TLS named groups: ly tells an elliptic-curve group.</summary>
-	internal static class TLX {
+	internal static class TlsNamedGroups {
 		public static bool ly(int group) {
 			return group >= 1 && group <= 30;
 		}

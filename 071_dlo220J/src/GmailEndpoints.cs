@@ -8,13 +8,13 @@ namespace dlo220J {
 	class GmailEndpoints {
 		public static string[] l(StatementType st, string tableName) {
 			string[] endpoints;
-			if (OD.Lr(tableName, "users")) {
+			if (TextHelpers.Lr(tableName, "users")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/profile" };
 				}
 			}
-			if (OD.Lr(tableName, "labels")) {
+			if (TextHelpers.Lr(tableName, "labels")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/labels", "users/me/labels/{id}" };
@@ -24,7 +24,7 @@ namespace dlo220J {
 						return new string[] { "users/me/labels/{id}" };
 				}
 			}
-			if (OD.Lr(tableName, "filters")) {
+			if (TextHelpers.Lr(tableName, "filters")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/settings/filters", "users/me/settings/filters/{id}" };
@@ -35,7 +35,7 @@ namespace dlo220J {
 						return new string[] { "users/me/settings/filters/{id}" };
 				}
 			}
-			if (OD.Lr(tableName, "messages")) {
+			if (TextHelpers.Lr(tableName, "messages")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/messages", "users/me/messages/{id}", "users/me/threads/{threadId}" };
@@ -45,7 +45,7 @@ namespace dlo220J {
 						return new string[] { "users/me/messages/{id}" };
 				}
 			}
-			if (OD.Lr(tableName, "threads")) {
+			if (TextHelpers.Lr(tableName, "threads")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/threads", "users/me/threads/{id}" };
@@ -54,20 +54,20 @@ namespace dlo220J {
 						return new string[] { "users/me/threads/{id}/trash" };
 				}
 			}
-			if (OD.Lr(tableName, "history")) {
+			if (TextHelpers.Lr(tableName, "history")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/history" };
 				}
 			}
-			if (OD.Lr(tableName, "attachments")) {
+			if (TextHelpers.Lr(tableName, "attachments")) {
 				switch (st) {
 					case StatementType.SELECT:
 						return new string[] { "users/me/messages/{messageId}", "users/me/messages/{messageId}/attachments/{id}" };
 				}
 			}
 			// A table with endpoints of its own has no others: only a label's view falls back to the message endpoints.
-			if (OD.JG(new string[] { "users", "labels", "filters", "threads", "history", "attachments" }, tableName, true)) {
+			if (TextHelpers.JG(new string[] { "users", "labels", "filters", "threads", "history", "attachments" }, tableName, true)) {
 				return null;
 			}
 			switch (st) {

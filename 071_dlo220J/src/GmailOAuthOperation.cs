@@ -5,21 +5,21 @@ namespace dlo220J {
 	/// <summary>
 	/// Runs OAuth stored procedures; any other operation name leaves the handler null.
 	/// </summary>
-	class GmailOAuthOperation : PZN, eY {
-		protected internal PBr J;
+	class GmailOAuthOperation : IGmailApiOperation, IOperationRowHandler {
+		protected internal OperationContext J;
 
-		public void SS(GmailConnection connection, SqlParser parser, PZf query) {
+		public void SS(GmailConnection connection, SqlParser parser, ApiOperationQuery query) {
 			J = query.l();
-			PXG inputs = J.BQ();
+			NamedValueItem inputs = J.BQ();
 			inputs.hd(J.Bp());
 
-			rS operationHandler = null;
+			IMailOperation operationHandler = null;
 			string operation = J.Ba("Operation");
 			if (operation.Equals("googleauthGetOAuthAccessToken")) {
-				operationHandler = new TSX();
+				operationHandler = new OAuthTokenOperation();
 			}
 			else if (operation.Equals("googleauthGetOAuthAuthorizationURL")) {
-				operationHandler = new TSf();
+				operationHandler = new OAuthAuthorizationUrlOperation();
 			}
 
 			TYY.o(J, inputs);
@@ -28,24 +28,24 @@ namespace dlo220J {
 			try {
 				J.Oa(operationHandler, inputs, this);
 			}
-			catch (SY ex) {
+			catch (ProviderException ex) {
 				// A 401 from the token endpoint is reported as missing or invalid OAuth
 				// credentials.
 				if (ex.o().Contains("401 Unauthorized")) {
-					throw TYH.k("401", "Authorization process failed. Please check for missing or invalid OAuth credentials.");
+					throw CodedErrors.k("401", "Authorization process failed. Please check for missing or invalid OAuth credentials.");
 				}
 				throw ex;
 			}
 		}
 
-		public void Uh(PXY data, PZf query) {
+		public void Uh(PushedData data, ApiOperationQuery query) {
 		}
 
-		public bool My(PZf query) {
+		public bool My(ApiOperationQuery query) {
 			return false;
 		}
 
-		public void vc(PXG row) {
+		public void vc(NamedValueItem row) {
 			TOO.r(row);
 			J.BX();
 		}

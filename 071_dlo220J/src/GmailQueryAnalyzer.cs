@@ -7,7 +7,7 @@ namespace dlo220J {
 	/// Query analyzer for the mail tables: turns WHERE conditions into API search terms ("q"),
 	/// label and page-token parameters, and builds the request body for send and insert.
 	/// </summary>
-	class GmailQueryAnalyzer : PmZ {
+	class GmailQueryAnalyzer : RequestAnalyzerBase {
 
 		/// <summary>
 		/// Multipart boundary for outgoing messages; it must never occur in a body or attachment,
@@ -16,7 +16,7 @@ namespace dlo220J {
 		private const string MimeBoundary = "####EvdeFen.IHttpService.Boundary.EvdeFen.IHttpService####";
 
 		private string pageToken;
-		private PZP evaluatedSearchConditionColumn; // filter search result
+		private RequestParameter evaluatedSearchConditionColumn; // filter search result
 		private string evaluatedRootLogicalOperator; // filter search result
 		/// <summary>
 		/// Set once an equality on the key column of {id} or an "id=" token is seen; the label filter is then
@@ -32,7 +32,7 @@ namespace dlo220J {
 		private bool includeAttachmentData = true;
 
 
-		public GmailQueryAnalyzer(SqlStatement arg_statement, ri arg_schema)
+		public GmailQueryAnalyzer(SqlStatement arg_statement, TableColumns arg_schema)
 			: base(arg_statement, arg_schema) {
 
 		}
@@ -42,7 +42,7 @@ namespace dlo220J {
 		/// details.
 		/// </summary>
 		override public bool MX(SqlColumn column) {
-			hasSelectedExtendedFields = hasSelectedExtendedFields || !OD.Lr(column.GetColumnName(), "Id") && !OD.Lr(column.GetColumnName(), "ThreadId");
+			hasSelectedExtendedFields = hasSelectedExtendedFields || !TextHelpers.Lr(column.GetColumnName(), "Id") && !TextHelpers.Lr(column.GetColumnName(), "ThreadId");
 			return true;
 		}
 
@@ -50,11 +50,11 @@ namespace dlo220J {
 			string filterValue = this.u.GetExtraInfo("other:labelId");
 			// The label filter applies only to SELECT without a key, since a direct fetch by id
 			// ignores labels.
-			if (!(chf != StatementType.SELECT || OD.jB(filterValue) || hasKey)) {
-				R.Y("labelId", new PZP("labelIds", filterValue));
+			if (!(chf != StatementType.SELECT || TextHelpers.jB(filterValue) || hasKey)) {
+				R.Y("labelId", new RequestParameter("labelIds", filterValue));
 			}
-			if (!OD.jB(pageToken)) {
-				R.Y("pageToken", new PZP("pageToken", pageToken));
+			if (!TextHelpers.jB(pageToken)) {
+				R.Y("pageToken", new RequestParameter("pageToken", pageToken));
 			}
 			// IncludeAttachmentData is handled locally and must not be sent to the API as a
 			// parameter.
@@ -65,31 +65,31 @@ namespace dlo220J {
 			// Must run before the URL is built so that query-filter parameters are folded into "q"
 			// first.
 			buildSearchQuery();
-			che = PmZ.A(R, GmailEndpoints.l(chf, this.u.GetTableName()), true, true);
+			che = RequestAnalyzerBase.A(R, GmailEndpoints.l(chf, this.u.GetTableName()), true, true);
 		}
 
 		private void buildSearchQuery() {
-			PvQ encodedQuery = new PvQ();
+			TextBuilder encodedQuery = new TextBuilder();
 			string keyOriginal;
-			PZP val;
+			RequestParameter val;
 			string key, val_String;
 			// Iterates over a copy of the keys because entries are removed from R inside the loop.
-			foreach (string key_loopVariable in OD.Bt(R)) {
+			foreach (string key_loopVariable in TextHelpers.Bt(R)) {
 				keyOriginal = key_loopVariable;
-				val = (PZP)R.N(keyOriginal);
-				if ((val.o() != null) && OD.Lg(val.o().GetExtraInfo("other:queryFilter"), false)) {
+				val = (RequestParameter)R.N(keyOriginal);
+				if ((val.o() != null) && TextHelpers.Lg(val.o().GetExtraInfo("other:queryFilter"), false)) {
 					key = val.N();
 					val_String = val.f();
 					encodedQuery.hy(key).hy(":").hy(val_String).hy(" ");
 					R.Remove(keyOriginal);
 				}
-				else if (OD.Lr(keyOriginal, "OR")) { // OR can be added by processAdvancedFilter only.
+				else if (TextHelpers.Lr(keyOriginal, "OR")) { // OR can be added by processAdvancedFilter only.
 					encodedQuery.hy(val.f());
 					R.Remove(keyOriginal);
 				}
 			}
 			if (encodedQuery.Y() > 0) {
-				R.Y("q", new PZP("q", encodedQuery.ToString().Trim()));
+				R.Y("q", new RequestParameter("q", encodedQuery.ToString().Trim()));
 			}
 		}
 
@@ -98,15 +98,15 @@ namespace dlo220J {
 		/// evaluatedSearchConditionColumn. An OR whose two sides both translate is merged into one
 		/// OR term stored under the key "or".
 		/// </summary>
-		override public bool SW(SqlExpression arg_SearchExpression, QDH<PZP> filterArrayList, bool isCaseSensitive) {
+		override public bool SW(SqlExpression arg_SearchExpression, QDH<RequestParameter> filterArrayList, bool isCaseSensitive) {
 			bool isLeafCondition;
-			PvQ pq_sb;
+			TextBuilder pq_sb;
 			bool resultLeft, resultRight;
 			string pq_matchType;
-			PZP pq_matchParameter;
+			RequestParameter pq_matchParameter;
 
 			if (arg_SearchExpression is SqlCondition) {
-				pq_sb = new PvQ();
+				pq_sb = new TextBuilder();
 				SqlCondition searchCondition = (SqlCondition)arg_SearchExpression;
 				// An AND inside an OR stays inner: its leaves are no parameters every row must meet.
 				bool outerLeaf = searchInnerLeaf;
@@ -124,7 +124,7 @@ namespace dlo220J {
 					searchInnerLeaf = outerLeaf;
 					if (resultLeft && resultRight) {
 						// should use filtername:"filtervalue" format.
-						if (OD.Lr(pq_matchType, "OR")) {
+						if (TextHelpers.Lr(pq_matchType, "OR")) {
 							pq_sb.hy(pq_matchParameter.f());
 						}
 						else {
@@ -133,7 +133,7 @@ namespace dlo220J {
 						pq_sb.hy("  OR ").hy("(").hy(evaluatedSearchConditionColumn.N()).hy(":\"").hy(evaluatedSearchConditionColumn.f()).hy("\")");
 
 						evaluatedRootLogicalOperator = "OR";
-						evaluatedSearchConditionColumn = new PZP("", pq_sb.ToString());
+						evaluatedSearchConditionColumn = new RequestParameter("", pq_sb.ToString());
 					}
 				}
 				isLeafCondition = resultLeft && resultRight;
@@ -153,14 +153,14 @@ namespace dlo220J {
 
 		// return value indicates DoesCreateRequest
 		private bool processWhere(ColumnInfo arg_columnInfo, ComparisonType arg_operator) {
-			bool createRequest = !((arg_columnInfo != null) && OD.Lg(arg_columnInfo.GetExtraInfo("other:isPartialFilter"), false)
+			bool createRequest = !((arg_columnInfo != null) && TextHelpers.Lg(arg_columnInfo.GetExtraInfo("other:isPartialFilter"), false)
 								   || arg_operator == ComparisonType.LIKE);
 			if (createRequest) {
-				d.Add(new PZv(ZT.i,
+				d.Add(new PZv(QueryEvaluationBase.i,
 							  OperationRank.Where));
 			}
 
-			return !((arg_columnInfo != null) && OD.Lg(arg_columnInfo.GetExtraInfo("other:isPartialFilter"), false)
+			return !((arg_columnInfo != null) && TextHelpers.Lg(arg_columnInfo.GetExtraInfo("other:isPartialFilter"), false)
 					|| arg_operator == ComparisonType.LIKE);
 		}
 
@@ -169,20 +169,20 @@ namespace dlo220J {
 		/// Inside an OR, only query-filter columns are accepted, because only those can go into
 		/// "q".
 		/// </summary>
-		override public bool cz(ComparisonType arg_operator, uP left, uP right, bool isCaseSensitive) {
+		override public bool cz(ComparisonType arg_operator, ComparisonSide left, ComparisonSide right, bool isCaseSensitive) {
 			string partialFilterString;
-			bool isFilterable = OD.Lg(left.X.GetExtraInfo("other:filterable"), false);
-			bool supportedOperator = AQ.Ij(left.X.GetExtraInfo("other:supportedoperators"), arg_operator);
-			bool queryFilter = OD.Lg(left.X.GetExtraInfo("other:queryFilter"), false);
-			bool isEmail = OD.Lg(left.X.GetExtraInfo("other:isEmail"), false);
+			bool isFilterable = TextHelpers.Lg(left.X.GetExtraInfo("other:filterable"), false);
+			bool supportedOperator = OperationHelpers.Ij(left.X.GetExtraInfo("other:supportedoperators"), arg_operator);
+			bool queryFilter = TextHelpers.Lg(left.X.GetExtraInfo("other:queryFilter"), false);
+			bool isEmail = TextHelpers.Lg(left.X.GetExtraInfo("other:isEmail"), false);
 			if (!isFilterable || !supportedOperator || (searchInnerLeaf && !queryFilter)) {
 				return false;
 			}
-			left.t = OD.Lc(left.X.GetExtraInfo("other:filtername"), left.t);
+			left.t = TextHelpers.Lc(left.X.GetExtraInfo("other:filtername"), left.t);
 
 			// special processing for "from:" only
 			if (isEmail) {
-				if (OD.Jv(right.t, "<", false) && OD.Jv(right.t, ">", false)) {
+				if (TextHelpers.Jv(right.t, "<", false) && TextHelpers.Jv(right.t, ">", false)) {
 					partialFilterString = right.t;
 					partialFilterString = PfL.b(partialFilterString, right.t.IndexOf("<") + 1, right.t.IndexOf(">"));
 					right.t = partialFilterString;
@@ -191,7 +191,7 @@ namespace dlo220J {
 
 			if (left.X.GetDataType() == DataTypeId.Datetime) {
 				// date parsing.
-				SD tmpDt = new SD().C(right.t);
+				DateTimeValue tmpDt = new DateTimeValue().C(right.t);
 				// Equality becomes a window: after the previous day and before the day two days
 				// later than that.
 				if (arg_operator == ComparisonType.EQUAL) {
@@ -217,13 +217,13 @@ namespace dlo220J {
 			}
 
 			evaluatedRootLogicalOperator = left.t;
-			evaluatedSearchConditionColumn = new PZP(left.t, right.t, arg_operator, left.X);
+			evaluatedSearchConditionColumn = new RequestParameter(left.t, right.t, arg_operator, left.X);
 			// An equality on the key that fills an endpoint's {id} means one item is fetched by id, so
 			// paging and the label filter are not needed (a parent's key, as MessageId, lists its items).
-			hasKey |= (left.X.GetIsKey() && arg_operator == ComparisonType.EQUAL && OD.Lr(left.t, "id"));
+			hasKey |= (left.X.GetIsKey() && arg_operator == ComparisonType.EQUAL && TextHelpers.Lr(left.t, "id"));
 
-			if (OD.Lr(left.t, "IncludeAttachmentData")) {
-				includeAttachmentData = OD.Lg(right.t, true);
+			if (TextHelpers.Lr(left.t, "IncludeAttachmentData")) {
+				includeAttachmentData = TextHelpers.Lg(right.t, true);
 			}
 
 			return true;
@@ -252,21 +252,21 @@ namespace dlo220J {
 				// new RFC2822 message and encode it.
 				rawText = D(to, from, subject, content,
 							attachments, cc, bcc);
-				return GmailQueryAnalyzer.J(OD.jc(rawText));
+				return GmailQueryAnalyzer.J(TextHelpers.jc(rawText));
 			}
 			else {
-				Ti tmpWriter = new Ti();
-				string[] pq_keys = OD.Bt(base.Q);
+				JsonDocumentWriter tmpWriter = new JsonDocumentWriter();
+				string[] pq_keys = TextHelpers.Bt(base.Q);
 				string pq_keyOriginal;
-				PZP pq_val;
+				RequestParameter pq_val;
 				foreach (string pq_keyOriginal_loopVariable in pq_keys) {
 					pq_keyOriginal = pq_keyOriginal_loopVariable;
-					pq_val = (PZP)base.Q.N(pq_keyOriginal);
+					pq_val = (RequestParameter)base.Q.N(pq_keyOriginal);
 					if (pq_val.o().GetIsReadonly()) {
 						continue;
 					}
 					// The API's field: the column's path (criteria.from as /json/criteria/from), else its name in lower camel case; the value in the column's kind.
-					tmpWriter.u("/json/" + OD.Lc(pq_val.o().GetExtraInfo("other:internalname"), char.ToLowerInvariant(pq_val.N()[0]) + pq_val.N().Substring(1)).Replace('.', '/'), pq_val.f(), TN<TX>.k(pq_val.o()));
+					tmpWriter.u("/json/" + TextHelpers.Lc(pq_val.o().GetExtraInfo("other:internalname"), char.ToLowerInvariant(pq_val.N()[0]) + pq_val.N().Substring(1)).Replace('.', '/'), pq_val.f(), TN<TX>.k(pq_val.o()));
 				}
 				return tmpWriter.ToString();
 			}
@@ -279,23 +279,23 @@ namespace dlo220J {
 		public static string D(string arg_to, string arg_from, string arg_subject,
 									string arg_contents, QDH<string> arg_attachments,
 									string arg_cc, string arg_bcc) {
-			PvQ result = new PvQ();
+			TextBuilder result = new TextBuilder();
 			result.hy("To: ").hy(headerValue(arg_to)).hy("\n");
-			if (!OD.jB(arg_from)) {
+			if (!TextHelpers.jB(arg_from)) {
 				result.hy("From: ").hy(headerValue(arg_from)).hy("\n");
 			}
-			if (!OD.jB(arg_cc)) {
+			if (!TextHelpers.jB(arg_cc)) {
 				result.hy("Cc: ").hy(headerValue(arg_cc)).hy("\n");
 			}
-			if (!OD.jB(arg_bcc)) {
+			if (!TextHelpers.jB(arg_bcc)) {
 				result.hy("Bcc: ").hy(headerValue(arg_bcc)).hy("\n");
 			}
-			arg_subject = OD.jc(arg_subject);
+			arg_subject = TextHelpers.jc(arg_subject);
 			result.hy("Subject: ").hy("=?utf-8?B?" + arg_subject + "?=").hy("\n");
 			result.hy("MIME-Version: 1.0\n");
 			result.hy("Content-Type: multipart/mixed; boundary=\"").hy(MimeBoundary).hy("\"\n\n");
 			result.hy("--").hy(MimeBoundary).hy("\n");
-			if (!OD.jB(arg_contents)) {
+			if (!TextHelpers.jB(arg_contents)) {
 				result.hy("Content-Type: text/plain; charset=us-ascii\n");
 				result.hy("Content-Transfer-Encoding: 7bit\n\n");
 				result.hy(arg_contents).hy("\n");
@@ -307,14 +307,14 @@ namespace dlo220J {
 			// same list during the loop, and the appended files are handled in later passes.
 			for (int i = 0; i < arg_attachments.FQ(); ++i) {
 				oneAttachments = arg_attachments.jy(i);
-				if (OD.jB(oneAttachments)) {
+				if (TextHelpers.jB(oneAttachments)) {
 					continue;
 				}
-				if (OD.Bl(oneAttachments)) {
+				if (TextHelpers.Bl(oneAttachments)) {
 					collectDirectoryFiles(oneAttachments, arg_attachments);
 					continue;
 				}
-				encodedFile = POQ.x(oneAttachments);
+				encodedFile = AttachmentFileName.x(oneAttachments);
 				result.hy("--").hy(MimeBoundary).hy("\n");
 				result.hy("Content-Type: application/octet-stream; name=").hy(encodedFile).hy("\n");
 				result.hy("Content-Transfer-Encoding: base64\n");
@@ -338,18 +338,18 @@ namespace dlo220J {
 
 		private static void collectDirectoryFiles(string arg_path_withoutHeaderPart, QDH<string> arg_attachmentFileList) {
 			try {
-				string[] subFiles = OD.w(arg_path_withoutHeaderPart, "*");
+				string[] subFiles = TextHelpers.w(arg_path_withoutHeaderPart, "*");
 				foreach (string onePath_loopVariable in subFiles) {
 					string onePath = onePath_loopVariable;
 					// Only files directly in the directory are added; subdirectories are not
 					// descended into.
-					if (!OD.Bl(onePath)) {
+					if (!TextHelpers.Bl(onePath)) {
 						arg_attachmentFileList.Add(onePath);
 					}
 				}
 			}
 			catch (System.Exception ex) {
-				throw new YA(Pve.J(ex));
+				throw new AttachmentFileException(ErrorMessageText.J(ex));
 			}
 		}
 
@@ -359,29 +359,29 @@ namespace dlo220J {
 		/// </summary>
 		private static string readFileAsBase64(string arg_file) {
 			PvG tmpReader = null;
-			PvP tmpWriter = new PvP();
+			ByteCollector tmpWriter = new ByteCollector();
 			PfS fItem = new PfS(arg_file);
 			byte[] tmp_buffer = new byte[((int)fItem.H())];
 			try {
 				tmpReader = new PvG(fItem);
 				tmpReader.m(tmp_buffer);
 				tmpWriter.A(tmp_buffer, 0, tmp_buffer.Length);
-				return OD.jI(tmpWriter.H());
+				return TextHelpers.jI(tmpWriter.H());
 			}
 			catch (System.Exception ex) {
-				throw new SY("", OD.gM(ex));
+				throw new ProviderException("", TextHelpers.gM(ex));
 			}
 		}
 
 		public static string J(string arg_stringToEncodeBySafeBase64) {
-			Ti tmpWriter = new Ti();
+			JsonDocumentWriter tmpWriter = new JsonDocumentWriter();
 			tmpWriter.u("/json/raw", arg_stringToEncodeBySafeBase64, TN<TX>.v);
 			string returnResult = tmpWriter.ToString();
 			return returnResult;
 		}
 
 		private string getExtraInfo(string arg_infoName) {
-			PZP resultString = (PZP)base.Q.N(arg_infoName);
+			RequestParameter resultString = (RequestParameter)base.Q.N(arg_infoName);
 			string returnResult;
 			if (resultString != null) {
 				returnResult = resultString.f();
@@ -398,9 +398,9 @@ namespace dlo220J {
 		/// </summary>
 		public void T(string arg_RawNextToken) {
 			string[] kvPair;
-			if (OD.JK(arg_RawNextToken, "id=", false)) {
-				kvPair = OD.oA(arg_RawNextToken, "=");
-				R.Y(kvPair[0], new PZP(kvPair[0], kvPair[1]));
+			if (TextHelpers.JK(arg_RawNextToken, "id=", false)) {
+				kvPair = TextHelpers.oA(arg_RawNextToken, "=");
+				R.Y(kvPair[0], new RequestParameter(kvPair[0], kvPair[1]));
 				hasKey = true;
 			}
 			else {

@@ -5,15 +5,15 @@ namespace dlo220J {
 	/// Query factory for the mail tables; it also marks which columns the server generates on
 	/// insert.
 	/// </summary>
-	class GmailQueryFactory : PZS {
+	class GmailQueryFactory : AnalyzerQueryEvaluation {
 		internal TableInfo f;
 
-		override protected internal Pmm UB(ri arg_schema, SqlStatement arg_statement) {
+		override protected internal IWhereClauseAnalyzer UB(TableColumns arg_schema, SqlStatement arg_statement) {
 			try {
 				// Table info is optional here; a lookup failure leaves f null.
-				this.f = AQ.A(beo, arg_statement.GetTableName(), true);
+				this.f = OperationHelpers.A(beo, arg_statement.GetTableName(), true);
 			}
-			catch (SY) {
+			catch (ProviderException) {
 			}
 			GmailQueryAnalyzer queryAnalyzer = new GmailQueryAnalyzer(arg_statement, arg_schema);
 			queryAnalyzer.f(this.f);
@@ -27,11 +27,11 @@ namespace dlo220J {
 		override protected internal object Op(string arg_tableName, string arg_columnName) {
 			// The server generates MessageId for Attachments, and Id for tables that hold
 			// messages.
-			if (OD.Lr(arg_tableName, "Attachments") && OD.Lr(arg_columnName, "MessageId")) {
-				return new PSC(PSC.mT.ServerGenerated, -1);
+			if (TextHelpers.Lr(arg_tableName, "Attachments") && TextHelpers.Lr(arg_columnName, "MessageId")) {
+				return new InsertValueSource(InsertValueSource.mT.ServerGenerated, -1);
 			}
-			else if (this.f != null && OD.Lr(this.f.GetExtraInfo("other:hasEmails"), "true") && OD.Lr(arg_columnName, "Id")) {
-				return new PSC(PSC.mT.ServerGenerated, -1);
+			else if (this.f != null && TextHelpers.Lr(this.f.GetExtraInfo("other:hasEmails"), "true") && TextHelpers.Lr(arg_columnName, "Id")) {
+				return new InsertValueSource(InsertValueSource.mT.ServerGenerated, -1);
 			}
 			else {
 				return null;

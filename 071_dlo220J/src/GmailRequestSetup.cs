@@ -16,13 +16,13 @@ namespace dlo220J {
 		/// Sets Bearer authorization from the OAuth access token and turns off other
 		/// authentication. Without a token it fails before any request is sent.
 		/// </summary>
-		public static void Authorize(GmailConnection connection, PH request) {
+		public static void Authorize(GmailConnection connection, RequestSettings request) {
 			string accessToken = connection.GetConnectionProperty("OAuthAccessToken");
-			if (!OD.jB(accessToken)) {
+			if (!TextHelpers.jB(accessToken)) {
 				request.cg("NONE");
 				request.cp("Bearer " + accessToken);
 			} else {
-				throw TYH.k("500",
+				throw CodedErrors.k("500",
 							"You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
 			}
 		}

@@ -6,16 +6,16 @@ namespace dlo220J {
 	/// Runs SELECT against the list or get endpoints. When full details are needed, each listed id
 	/// is queued as a follow-up query instead of being returned.
 	/// </summary>
-	class GmailSelectOperation : PZN, TP {
-		private ZZ pendingQueries;
+	class GmailSelectOperation : IGmailApiOperation, IResponseRowHandler {
+		private FollowUpQueries pendingQueries;
 		private string rawNextToken;
 		private bool hasKey;
 		private string labelId;
 		private bool queryFullDetails;
 
-		public void SS(GmailConnection arg_conn, SqlParser arg_parser, PZf arg_query) {
-			TableInfo tableInfo = AQ.A(arg_conn, arg_parser.GetStatement().GetTableName(), true);
-			ri schema = AQ.C(arg_conn, arg_parser.GetStatement().GetTableName());
+		public void SS(GmailConnection arg_conn, SqlParser arg_parser, ApiOperationQuery arg_query) {
+			TableInfo tableInfo = OperationHelpers.A(arg_conn, arg_parser.GetStatement().GetTableName(), true);
+			TableColumns schema = OperationHelpers.C(arg_conn, arg_parser.GetStatement().GetTableName());
 			pendingQueries = arg_query.o();
 			rawNextToken = arg_query.b();
 
@@ -31,32 +31,32 @@ namespace dlo220J {
 			// Follow-up fetches happen only for mail tables, when QueryFullDetails is on, extended
 			// columns are selected (or the row filter reads them: a WHERE, an ORDER BY), and the
 			// query is not already a fetch by key.
-			queryFullDetails = !OD.jB(tableInfo.GetExtraInfo("other:hasEmails"))
+			queryFullDetails = !TextHelpers.jB(tableInfo.GetExtraInfo("other:hasEmails"))
 				  && arg_conn.WB("QueryFullDetails", true)
 				  && (queryAnalyzer.m() || arg_parser.GetSelect().GetCriteria() != null || arg_parser.GetSelect().GetOrderBy().Count > 0) // has extended fields to be selected
 				  && (!hasKey); // is not using threadId or id
 
 			mapColumns(schema, queryAnalyzer.G());
-			PH request = AQ.gy(arg_conn);
+			RequestSettings request = OperationHelpers.gy(arg_conn);
 			GmailRequestSetup.Authorize(arg_conn, request);
 			request.WO(GmailRequestSetup.ErrorPaths());
 			request.SF("https://www.googleapis.com/gmail/v1/" + queryAnalyzer.w());
 
 			TA responseReader = new TA(arg_query.l());
-			responseReader.e(Tf.ahu);
+			responseReader.e(JsonResponseReader.ahu);
 			responseReader.I(this);
-			string repeatElement = OD.Lc(arg_query.l().Ba("other:repeatelementxpath"), "/json/messages");
+			string repeatElement = TextHelpers.Lc(arg_query.l().Ba("other:repeatelementxpath"), "/json/messages");
 			// A fetch by key returns a single JSON object, so the repeating element becomes the
 			// document root.
 			if (hasKey) {
-				repeatElement = OD.Lc(arg_query.l().Ba("other:repeatelementxpathsingle"), "/json");
+				repeatElement = TextHelpers.Lc(arg_query.l().Ba("other:repeatelementxpathsingle"), "/json");
 			}
 			responseReader.P("/json/nextPageToken");
 			responseReader.r(true);
 			responseReader.ch(aggregateNames);
 			responseReader.o(repeatElement);
 
-			PZY executor = new PZY(request, responseReader);
+			HttpRequestSender executor = new HttpRequestSender(request, responseReader);
 			executor.I(new TYv());
 			executor.J();
 		}
@@ -65,23 +65,23 @@ namespace dlo220J {
 		/// Records column renames, aggregate paths, and mirrored filter values; mirrored columns
 		/// copy the WHERE value into every row.
 		/// </summary>
-		private void mapColumns(ri arg_schema, Pff arg_queryParameters) {
+		private void mapColumns(TableColumns arg_schema, NameValueMap arg_queryParameters) {
 			string internalName, aggregate;
 			bool hasMirroredColumn;
-			PZP resultString_column;
+			RequestParameter resultString_column;
 
 			foreach (ColumnInfo columnItem in arg_schema.G()) {
 				internalName = columnItem.GetExtraInfo("other:internalname");
 				aggregate = columnItem.GetExtraInfo("other:aggregate");
-				hasMirroredColumn = OD.Lg(columnItem.GetExtraInfo("other:mirror"), false);
-				if (!OD.jB(internalName)) {
+				hasMirroredColumn = TextHelpers.Lg(columnItem.GetExtraInfo("other:mirror"), false);
+				if (!TextHelpers.jB(internalName)) {
 					internalNames.Y(columnItem.GetColumnName(), internalName);
 				}
-				if (!OD.jB(aggregate)) {
+				if (!TextHelpers.jB(aggregate)) {
 					aggregateNames.Y(aggregate, columnItem.GetColumnName());
 				}
 				if (hasMirroredColumn) {
-					resultString_column = (PZP)arg_queryParameters.N(columnItem.GetColumnName().ToLower());
+					resultString_column = (RequestParameter)arg_queryParameters.N(columnItem.GetColumnName().ToLower());
 					if (resultString_column != null) {
 						mirroredValues.Y(columnItem.GetColumnName(), resultString_column.f());
 					}
@@ -89,31 +89,31 @@ namespace dlo220J {
 			}
 		}
 
-		public void Uh(PXY data, PZf query) {
+		public void Uh(PushedData data, ApiOperationQuery query) {
 		}
 
-		public bool My(PZf query) {
+		public bool My(ApiOperationQuery query) {
 			return false;
 		}
 
-		public void cL(PBr result) {
-			PXG row = result.Ba();
+		public void cL(OperationContext result) {
+			NamedValueItem row = result.Ba();
 			fillMirroredValues(row);
 
 			int i = 0;
 			// Copies each header into a column named after the header, stopping at the first
 			// missing index.
-			while (!OD.jB(row.hv("payload.headers." + i + ".name"))) {
+			while (!TextHelpers.jB(row.hv("payload.headers." + i + ".name"))) {
 				row.Uc(row.hv("payload.headers." + i + ".name"), row.hv("payload.headers." + i + ".value"));
 				++i;
 			}
-			PvQ content = new PvQ();
-			PvQ attachment = new PvQ();
+			TextBuilder content = new TextBuilder();
+			TextBuilder attachment = new TextBuilder();
 			// A non-multipart body with data is used directly; otherwise content and attachment
 			// ids are collected from the parts.
-			if (!OD.jB(row.hv("payload.body.data")) && !OD.JK(row.hv("payload.mimetype"),
+			if (!TextHelpers.jB(row.hv("payload.body.data")) && !TextHelpers.JK(row.hv("payload.mimetype"),
 													 "multipart/", true)) { // no attachment
-				row.Uc("Content", OD.jz(row.hv("payload.body.data")));
+				row.Uc("Content", TextHelpers.jz(row.hv("payload.body.data")));
 				row.Uc("AttachmentIds", row.hv("payload.body.attachmentid"));
 			}
 			else {
@@ -129,7 +129,7 @@ namespace dlo220J {
 				string filterQuery = "id=" + row.hv("id");
 				pendingQueries.WO(filterQuery);
 			}
-			else if (!hasKey || OD.jB(labelId) || ("," + row.hv("labelIds") + ",").Contains("," + labelId + ",")) { // a fetch by key keeps only a message of the view's label
+			else if (!hasKey || TextHelpers.jB(labelId) || ("," + row.hv("labelIds") + ",").Contains("," + labelId + ",")) { // a fetch by key keeps only a message of the view's label
 				result.BX();
 			}
 		}
@@ -138,30 +138,30 @@ namespace dlo220J {
 		/// Appends the decoded data of every part, recursing into nested parts. Only top-level
 		/// attachment ids are kept, because nested calls get a throwaway buffer.
 		/// </summary>
-		private void collectParts(PXG arg_parsingHandler, PvQ arg_acc_content, PvQ arg_acc_attachmentIds, string arg_prefix) {
-			for (int i = 0; !OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".mimeType")); ++i) {
-				string data = OD.jz(arg_parsingHandler.hv(arg_prefix + i + ".body.data"));
+		private void collectParts(NamedValueItem arg_parsingHandler, TextBuilder arg_acc_content, TextBuilder arg_acc_attachmentIds, string arg_prefix) {
+			for (int i = 0; !TextHelpers.jB(arg_parsingHandler.hv(arg_prefix + i + ".mimeType")); ++i) {
+				string data = TextHelpers.jz(arg_parsingHandler.hv(arg_prefix + i + ".body.data"));
 				string partAttachmentId = null;
-				for (int j = 0; !OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name")); ++j) {
+				for (int j = 0; !TextHelpers.jB(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name")); ++j) {
 					arg_parsingHandler.Uc(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name"), arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".value"));
 					if (string.Equals(arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".name"), "X-Attachment-Id", StringComparison.OrdinalIgnoreCase)) {
 						partAttachmentId = arg_parsingHandler.hv(arg_prefix + i + ".headers." + j + ".value");
 					}
 				}
 				// Reads the attachment header from the current part's own headers only.
-				string attachmentId = OD.Lc(partAttachmentId, arg_parsingHandler.hv("partid"));
+				string attachmentId = TextHelpers.Lc(partAttachmentId, arg_parsingHandler.hv("partid"));
 				arg_acc_content.hy(data);
-				if (!OD.jB(attachmentId)) {
+				if (!TextHelpers.jB(attachmentId)) {
 					arg_acc_attachmentIds.hy((arg_acc_attachmentIds.Y() == 0 ? "" : ",")).hy(attachmentId);
 				}
-				if (!OD.jB(arg_parsingHandler.hv(arg_prefix + i + ".parts.0.mimeType"))) {
-					collectParts(arg_parsingHandler, arg_acc_content, new PvQ(), arg_prefix + i + ".parts.");
+				if (!TextHelpers.jB(arg_parsingHandler.hv(arg_prefix + i + ".parts.0.mimeType"))) {
+					collectParts(arg_parsingHandler, arg_acc_content, new TextBuilder(), arg_prefix + i + ".parts.");
 				}
 			}
 		}
 
-		private void fillInternalNames(PXG arg_parsingHandler) {
-			PfN mapKeys = OD.VB(internalNames);
+		private void fillInternalNames(NamedValueItem arg_parsingHandler) {
+			PfN mapKeys = TextHelpers.VB(internalNames);
 			while (mapKeys.hn()) {
 				string mapKeyAsColumnNameKey = (string)mapKeys.hM();
 				string columnNameKey = (string)internalNames.N(mapKeyAsColumnNameKey);
@@ -169,8 +169,8 @@ namespace dlo220J {
 			}
 		}
 
-		private void fillMirroredValues(PXG arg_parsingHandler) {
-			PfN mapKeys = OD.VB(mirroredValues);
+		private void fillMirroredValues(NamedValueItem arg_parsingHandler) {
+			PfN mapKeys = TextHelpers.VB(mirroredValues);
 			while (mapKeys.hn()) {
 				string mapKeyAsColumnNameKey = (string)mapKeys.hM();
 				string columnNameKey = (string)mirroredValues.N(mapKeyAsColumnNameKey);
@@ -178,8 +178,8 @@ namespace dlo220J {
 			}
 		}
 
-		private Pff internalNames = new Pff();
-		private Pff aggregateNames = new Pff();
-		private Pff mirroredValues = new Pff();
+		private NameValueMap internalNames = new NameValueMap();
+		private NameValueMap aggregateNames = new NameValueMap();
+		private NameValueMap mirroredValues = new NameValueMap();
 	}
 }

@@ -6,9 +6,9 @@ namespace dlo220J {
 	/// Sends a message. AttachmentPath may name a table whose first column lists file paths; if
 	/// that fails or yields no rows, it is treated as a single path.
 	/// </summary>
-	class GmailSendMailOperation : PZN {
-		public void SS(GmailConnection arg_conn, SqlParser arg_parser, PZf arg_query) {
-			PBr parameters = arg_query.l();
+	class GmailSendMailOperation : IGmailApiOperation {
+		public void SS(GmailConnection arg_conn, SqlParser arg_parser, ApiOperationQuery arg_query) {
+			OperationContext parameters = arg_query.l();
 
 			string subject = parameters.Ba("Subject");
 			string to = parameters.Ba("to");
@@ -18,8 +18,8 @@ namespace dlo220J {
 			string contents = parameters.Ba("content");
 			string attachmentsPath = parameters.Ba("AttachmentPath");
 
-			AA dataAccess = arg_conn.Oa();
-			AK attachmentRows = null;
+			TableReader dataAccess = arg_conn.Oa();
+			TableRows attachmentRows = null;
 			try {
 				attachmentRows = dataAccess.J(new SqlTable(attachmentsPath));
 			}
@@ -36,27 +36,27 @@ namespace dlo220J {
 
 			string message = GmailQueryAnalyzer.D(to, from, subject, contents, attachmentsList, cc, bcc);
 
-			PH request = AQ.gy(arg_conn);
+			RequestSettings request = OperationHelpers.gy(arg_conn);
 			GmailRequestSetup.Authorize(arg_conn, request);
 			request.WO(GmailRequestSetup.ErrorPaths());
 			request.SF("https://www.googleapis.com/gmail/v1/users/me/messages/send");
 			request.cz("application/json; charset=UTF-8");
 			request.ch("text/*, image/gif, image/jpeg, *; q=.2, */*; q=.2");
 
-			Tf responseReader = new Tf(arg_query.l());
+			JsonResponseReader responseReader = new JsonResponseReader(arg_query.l());
 			responseReader.o("/json");
 
-			PZY executor = new PZY(request, responseReader);
+			HttpRequestSender executor = new HttpRequestSender(request, responseReader);
 			// The message goes in the JSON "raw" field in the form the send endpoint expects.
-			executor.f(GmailQueryAnalyzer.J(OD.jc(message)));
+			executor.f(GmailQueryAnalyzer.J(TextHelpers.jc(message)));
 			executor.I(new TYv());
 			executor.C();
 		}
 
-		public void Uh(PXY data, PZf query) {
+		public void Uh(PushedData data, ApiOperationQuery query) {
 		}
 
-		public bool My(PZf query) {
+		public bool My(ApiOperationQuery query) {
 			return false;
 		}
 	}

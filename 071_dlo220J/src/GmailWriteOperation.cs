@@ -5,42 +5,42 @@ namespace dlo220J {
 	/// Runs INSERT and DELETE through the generic analyzer and returns the affected row count and
 	/// the new id.
 	/// </summary>
-	class GmailWriteOperation : PZN, TP {
+	class GmailWriteOperation : IGmailApiOperation, IResponseRowHandler {
 
-		public void SS(GmailConnection connection, SqlParser parser, PZf query) {
-			TableInfo tableInfo = AQ.A(connection, parser.GetStatement().GetTableName(), true);
-			ri schema = AQ.C(connection, parser.GetStatement().GetTableName());
-			bool hasEmails = !OD.jB(tableInfo.GetExtraInfo("other:hasEmails"));
+		public void SS(GmailConnection connection, SqlParser parser, ApiOperationQuery query) {
+			TableInfo tableInfo = OperationHelpers.A(connection, parser.GetStatement().GetTableName(), true);
+			TableColumns schema = OperationHelpers.C(connection, parser.GetStatement().GetTableName());
+			bool hasEmails = !TextHelpers.jB(tableInfo.GetExtraInfo("other:hasEmails"));
 
 			GmailQueryAnalyzer queryAnalyzer = new GmailQueryAnalyzer(parser.GetStatement(), schema);
 			queryAnalyzer.e(parser.GetStatementType());
 			queryAnalyzer.f(tableInfo);
 			queryAnalyzer.N();
-			PH request = AQ.gy(connection);
+			RequestSettings request = OperationHelpers.gy(connection);
 			GmailRequestSetup.Authorize(connection, request);
 			request.WO(GmailRequestSetup.ErrorPaths());
 			request.SF("https://www.googleapis.com/gmail/v1/" + queryAnalyzer.w());
 			request.cz("application/json; charset=UTF-8");
 			request.ch("text/*, image/gif, image/jpeg, *; q=.2, */*; q=.2");
-			Tf responseReader = new Tf(query.l());
+			JsonResponseReader responseReader = new JsonResponseReader(query.l());
 			responseReader.I(this);
 			responseReader.o("/json");
-			PZY executor = new PZY(request, responseReader);
+			HttpRequestSender executor = new HttpRequestSender(request, responseReader);
 			// Tables that hold emails send a raw MIME message; other tables send a JSON body; a DELETE an empty one.
 			executor.f(parser.GetStatementType() == StatementType.DELETE ? "" : queryAnalyzer.D(hasEmails));
 			executor.I(new TYv());
 			executor.C();
 		}
 
-		public void Uh(PXY data, PZf query) {
+		public void Uh(PushedData data, ApiOperationQuery query) {
 		}
 
-		public bool My(PZf query) {
+		public bool My(ApiOperationQuery query) {
 			return false;
 		}
 
 
-		public void cL(PBr result) {
+		public void cL(OperationContext result) {
 			string id = result.Ba().hv("Id");
 			result.FS("@affectedrows", "1");
 			result.BX();

@@ -4,44 +4,44 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class ImapComponent : MailTableBase, rS
+	internal class ImapComponent : MailTableBase, IMailOperation
 	{
 		public string Sz()
 		{
 			return null;
 		}
 
-		public void Sh(PBr request)
+		public void Sh(OperationContext request)
 		{
 			Mi(request);
-			PZr client = new PZr(request);
-			if (OD.Lg(request.Ba("isgmailspecial"), false))
+			ImapOperations client = new ImapOperations(request);
+			if (TextHelpers.Lg(request.Ba("isgmailspecial"), false))
 			{
 				client.o(true);
 			}
 			string operation = d.hv("operation");
-			if (OD.Lr(operation, "imapGetPart"))
+			if (TextHelpers.Lr(operation, "imapGetPart"))
 			{
 				client.It();
 				return;
 			}
-			if (OD.Lr(operation, "connect"))
+			if (TextHelpers.Lr(operation, "connect"))
 			{
 				client.I();
 				request.FS("Status", "Successfully connected.");
 				request.BX();
 				return;
 			}
-			if (OD.Lr(operation, "imapDisconnect"))
+			if (TextHelpers.Lr(operation, "imapDisconnect"))
 			{
 				string status = client.x();
 				request.FS("Status", status);
 				request.BX();
 				return;
 			}
-			if (OD.Lr(operation, "imapSetFlags"))
+			if (TextHelpers.Lr(operation, "imapSetFlags"))
 			{
-				J(iB.J);
+				J(AllowedOperations.J);
 				string operationType = request.Ba("operationtype").ToLower();
 				if (operationType.ToLower().Equals("add"))
 				{
@@ -57,9 +57,9 @@ namespace dlo220J
 				}
 				return;
 			}
-			if (OD.Lr(operation, "imapSetLabels"))
+			if (TextHelpers.Lr(operation, "imapSetLabels"))
 			{
-				J(iB.J);
+				J(AllowedOperations.J);
 				string operationType = request.Ba("operationtype").ToLower();
 				if (operationType.ToLower().Equals("add"))
 				{
@@ -75,70 +75,70 @@ namespace dlo220J
 				}
 				return;
 			}
-			if (OD.Lr(operation, "imapMoveEmails"))
+			if (TextHelpers.Lr(operation, "imapMoveEmails"))
 			{
-				J(iB.J);
+				J(AllowedOperations.J);
 				client.In();
 				return;
 			}
-			if (OD.Lr(operation, "imapCreateMailbox"))
+			if (TextHelpers.Lr(operation, "imapCreateMailbox"))
 			{
-				J(iB.K);
+				J(AllowedOperations.K);
 				client.f();
 				return;
 			}
-			if (OD.Lr(operation, "imapGetMailboxInfo"))
+			if (TextHelpers.Lr(operation, "imapGetMailboxInfo"))
 			{
 				client.Ie();
 				return;
 			}
-			if (OD.Lr(operation, "imapListMailboxes"))
+			if (TextHelpers.Lr(operation, "imapListMailboxes"))
 			{
 				client.Ix();
 				return;
 			}
-			if (OD.Lr(operation, "imapRenameMailbox"))
+			if (TextHelpers.Lr(operation, "imapRenameMailbox"))
 			{
 				client.Iv();
 				return;
 			}
-			if (OD.Lr(operation, "imapDeleteMailbox"))
+			if (TextHelpers.Lr(operation, "imapDeleteMailbox"))
 			{
 				client.s();
 				return;
 			}
-			if (OD.Lr(operation, "imapSearch"))
+			if (TextHelpers.Lr(operation, "imapSearch"))
 			{
 				client.Iw();
 				return;
 			}
-			if (OD.Lr(operation, "imapPut"))
+			if (TextHelpers.Lr(operation, "imapPut"))
 			{
 				client.Ig();
 				return;
 			}
-			if (OD.Lr(operation, "imapDelete"))
+			if (TextHelpers.Lr(operation, "imapDelete"))
 			{
 				client.A();
 				return;
 			}
-			if (OD.Lr(operation, "imapListMessages"))
+			if (TextHelpers.Lr(operation, "imapListMessages"))
 			{
-				bool uidMode = GCT.D(request.Ba("uidmode"));
-				if (uidMode && !OD.jB(request.Ba("startid")))
+				bool uidMode = FlagReader.D(request.Ba("uidmode"));
+				if (uidMode && !TextHelpers.jB(request.Ba("startid")))
 				{
 					throw MailErrors.l("List Messages", "'startid' is only valid when 'uidmode' is FALSE.");
 				}
-				client = new PZr(request);
-				if (OD.Lg(request.Ba("isgmailspecial"), false))
+				client = new ImapOperations(request);
+				if (TextHelpers.Lg(request.Ba("isgmailspecial"), false))
 				{
 					client.o(true);
 				}
-				else if (OD.Lg(request.Ba("isoutlookspecial"), false))
+				else if (TextHelpers.Lg(request.Ba("isoutlookspecial"), false))
 				{
 					client.e(true);
 				}
-				client.A(OD.Lg(request.Ba(""), true));
+				client.A(TextHelpers.Lg(request.Ba(""), true));
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace dlo220J
 		{
 			if (!((GmailConnection)F).Bp(permission))
 			{
-				throw iu.f("403", "The provider does not allow the \"{0}\" operation.", o);
+				throw FormattedErrors.f("403", "The provider does not allow the \"{0}\" operation.", o);
 			}
 		}
 	}

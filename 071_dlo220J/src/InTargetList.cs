@@ -1,16 +1,16 @@
 namespace dlo220J
 {
-    internal sealed class InTargetList : QZf
+    internal sealed class InTargetList : ListNode
     {
         private int[] groupSizes;
 
-        public InTargetList(QZJ c) : base("IN(targets)", c, true)
+        public InTargetList(ExpressionNode c) : base("IN(targets)", c, true)
         {
 
         }
 
         /// <summary>
-        /// Returns one expression per target only when every target is a PJP whose table alias
+        /// Returns one expression per target only when every target is a ColumnValue whose table alias
         /// matches c's alias; the first mismatch makes the whole result null, never a partial
         /// array.
         /// </summary>
@@ -23,11 +23,11 @@ namespace dlo220J
                 while( items.MoveNext() ){
                     var item = items.Current;
 
-                    if( (item is PJP) == false || PYO.C(((PJP)item).dK().GetAlias(), c.GetAlias()) == false ){
+                    if( (item is ColumnValue) == false || EvaluatorStringComparer.C(((ColumnValue)item).dK().GetAlias(), c.GetAlias()) == false ){
                         return null;
                     }
 
-                    expressions[index++] = ((PJP)item).dz();
+                    expressions[index++] = ((ColumnValue)item).dz();
                 }
             }
 
@@ -47,7 +47,7 @@ namespace dlo220J
         /// </summary>
         public override bool UL()
         {
-            QZJ root = this;
+            ExpressionNode root = this;
 
             while( root.Uj() != null ){
                 root = root.Uj();
@@ -76,12 +76,12 @@ namespace dlo220J
         }
 
         /// <summary>
-        /// With more than one target, grouping uses groupSizes, so Y must have run first or QZu
+        /// With more than one target, grouping uses groupSizes, so Y must have run first or FixedValueGrouping
         /// receives null.
         /// </summary>
-        public override QZK Un(bool c)
+        public override ValueGrouping Un(bool c)
         {
-            return FQ() > 1 ? new QZu(groupSizes) : base.Un(c);
+            return FQ() > 1 ? new FixedValueGrouping(groupSizes) : base.Un(c);
         }
 
         /// <summary>

@@ -4,18 +4,18 @@ namespace dlo220J {
 	/// <summary>
 	/// Lists tables: one view per mail label, plus a Messages table that is always added.
 	/// </summary>
-	class LabelTablesList : PZN, TP {
+	class LabelTablesList : IGmailApiOperation, IResponseRowHandler {
 		private GmailConnection connection;
 
-		public void SS(GmailConnection arg_conn, SqlParser parser, PZf query) {
+		public void SS(GmailConnection arg_conn, SqlParser parser, ApiOperationQuery query) {
 			connection = arg_conn;
-			PH request = AQ.gy(arg_conn);
+			RequestSettings request = OperationHelpers.gy(arg_conn);
 			GmailRequestSetup.Authorize(arg_conn, request);
 			request.WO(GmailRequestSetup.ErrorPaths());
 			TA responseReader = new TA(query.l());
-			responseReader.e(Tf.ahu);
+			responseReader.e(JsonResponseReader.ahu);
 			responseReader.I(this);
-			Pff addParameters = new Pff();
+			NameValueMap addParameters = new NameValueMap();
 			// Passes the next-page token on as rows@next so that label listing can continue across
 			// pages.
 			addParameters.Y("/json/nextPageToken", "rows@next");
@@ -25,7 +25,7 @@ namespace dlo220J {
 			string url = "https://www.googleapis.com/gmail/v1/users/me/labels";
 			request.SF(url);
 
-			PZY executor = new PZY(request, responseReader);
+			HttpRequestSender executor = new HttpRequestSender(request, responseReader);
 			executor.I(new TYv());
 			executor.J();
 
@@ -34,24 +34,24 @@ namespace dlo220J {
 			query.l().BX();
 		}
 
-		public void Uh(PXY data, PZf query) {
+		public void Uh(PushedData data, ApiOperationQuery query) {
 		}
 
-		public bool My(PZf query) {
+		public bool My(ApiOperationQuery query) {
 			return false;
 		}
 
-		public void cL(PBr result) {
-			PXG row = result.Ba();
+		public void cL(OperationContext result) {
+			NamedValueItem row = result.Ba();
 			T(row, row.hv("name"), row.hv("id"));
 			result.BX();
 		}
 
-		private void T(PXG arg_pgr, string arg_name, string arg_labelId) {
+		private void T(NamedValueItem arg_pgr, string arg_name, string arg_labelId) {
 			string tableType = "VIEW";
 			// Messages and SENT are tables because mail can be inserted into them; other labels
 			// are views.
-			if (OD.Lr(arg_name, "Messages") || OD.Lr(arg_name, "SENT")) {
+			if (TextHelpers.Lr(arg_name, "Messages") || TextHelpers.Lr(arg_name, "SENT")) {
 				tableType = "TABLE";
 			}
 			arg_pgr.Uc("TableType", tableType);

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class MailErrors : PT
+	internal class MailErrors : ITranslationCatalog
 	{
 		public static MailErrors u = new MailErrors();
 
@@ -35,18 +35,18 @@ namespace dlo220J
 			messages.k("ORDER BY is not supported for the {0} table", "ORDER BY is not supported for the {0} table");
 		}
 
-		public static SY l(string operation, string message, params object[] args)
+		public static ProviderException l(string operation, string message, params object[] args)
 		{
-			return Yf.K(MailErrors.u, operation, message, args);
+			return CatalogErrors.K(MailErrors.u, operation, message, args);
 		}
 
 		public string ct(string locale, string key)
 		{
 			string text = key;
-			if (locale.Equals(Yf.V))
+			if (locale.Equals(CatalogErrors.V))
 			{
 				string translated = messages.e(key);
-				if (!OD.jB(translated))
+				if (!TextHelpers.jB(translated))
 				{
 					text = translated;
 				}

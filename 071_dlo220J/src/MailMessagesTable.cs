@@ -8,7 +8,7 @@ namespace dlo220J {
 	/// Message table for one mailbox. It turns SELECT, INSERT, UPDATE and DELETE, and stored
 	/// procedure calls, into IMAP or POP operations, and it reshapes the rows that come back.
 	/// </summary>
-	internal class MailMessagesTable : MailTableBase, rS, eY {
+	internal class MailMessagesTable : MailTableBase, IMailOperation, IOperationRowHandler {
 		protected internal string tableName = "";
 		protected internal string countFunction = "";
 		protected internal string countColumn = "";
@@ -31,16 +31,16 @@ namespace dlo220J {
 			return result;
 		}
 
-		public void Sh(PBr context) {
+		public void Sh(OperationContext context) {
 			Mi(context);
 
 			this.tableName = base.R.GetStatement().GetTableName();
 			this.isModification = (base.R.GetStatementType() != EvdeFen.Sql.StatementType.SELECT);
 
-			bool isGmail = OD.Lr(this.F.GetConnectionProperty("EmailService"), "Gmail");
+			bool isGmail = TextHelpers.Lr(this.F.GetConnectionProperty("EmailService"), "Gmail");
 			criteria = new MailSearchTranslator(isGmail);
 
-			cmj = AQ.k(this.a, this.tableName);
+			cmj = OperationHelpers.k(this.a, this.tableName);
 			criteria.r(cmj);
 			criteria.A(base.R);
 
@@ -48,21 +48,21 @@ namespace dlo220J {
 
 			// This value is replaced below; the later check reads both the input and the WHERE
 			// criteria.
-			this.includeMessage = (base.R.GetStatementType() == EvdeFen.Sql.StatementType.SELECT && OD.Lg(this.d.hv("IncludeMessage"), false));
-			this.downloadAttachments = OD.Lg(this.d.hv("DownloadAttachments"), false);
+			this.includeMessage = (base.R.GetStatementType() == EvdeFen.Sql.StatementType.SELECT && TextHelpers.Lg(this.d.hv("IncludeMessage"), false));
+			this.downloadAttachments = TextHelpers.Lg(this.d.hv("DownloadAttachments"), false);
 
 			// A flag found only in the criteria is written into the input too, so that SetPaging
 			// and the operation see it.
 			if (!this.downloadAttachments) {
-				this.downloadAttachments = OD.Lg(AQ.Il(base.R.GetStatement().GetCriteria(), "DownloadAttachments"), false);
+				this.downloadAttachments = TextHelpers.Lg(OperationHelpers.Il(base.R.GetStatement().GetCriteria(), "DownloadAttachments"), false);
 				if (this.downloadAttachments) {
 					this.d.Uc("DownloadAttachments", "true");
 				}
 			}
 
-			this.includeMessage = OD.Lg(this.d.hv("IncludeMessage"), false);
+			this.includeMessage = TextHelpers.Lg(this.d.hv("IncludeMessage"), false);
 			if (!this.includeMessage) {
-				this.includeMessage = OD.Lg(AQ.Il(base.R.GetStatement().GetCriteria(), "IncludeMessage"), false);
+				this.includeMessage = TextHelpers.Lg(OperationHelpers.Il(base.R.GetStatement().GetCriteria(), "IncludeMessage"), false);
 				if (this.includeMessage) {
 					this.d.Uc("IncludeMessage", "true");
 				}
@@ -73,7 +73,7 @@ namespace dlo220J {
 
 			// A count function in the query makes it a count query. PrepareSelect then sends it to
 			// MailboxesTable instead.
-			this.isCountQuery = (!OD.jB(countFunction));
+			this.isCountQuery = (!TextHelpers.jB(countFunction));
 
 			// Order matters here. Paging and options go into the input before the Prepare methods
 			// read it, and the mailbox names are resolved after the operation sets its destination.
@@ -95,11 +95,11 @@ namespace dlo220J {
 
 			this.d.Uc("operation", this.o);
 
-			this.h = OD.Lr(this.o, "popGetPart");
+			this.h = TextHelpers.Lr(this.o, "popGetPart");
 
 			// Send defaults are added only when PrepareInsert picked SendMessageOperation. Values
 			// the caller already gave are kept.
-			if (this.m is TQB) {
+			if (this.m is SmtpSendOperationBase) {
 				this.SetSendDefaults();
 			}
 
@@ -121,18 +121,18 @@ namespace dlo220J {
 		}
 
 		private void SetDefault(string name, string defaultValue) {
-			this.d.Uc(name, OD.Lc(this.d.hv(name), defaultValue));
+			this.d.Uc(name, TextHelpers.Lc(this.d.hv(name), defaultValue));
 		}
 
 		private void SetPaging() {
 			// The ItemsPerPage input comes first, then the criteria, then "1000". Fetching bodies
 			// or attachments forces pages of 25, whatever was asked.
-			string itemsPerPage = OD.Lc(this.d.hv("ItemsPerPage"), null);
-			if (OD.jB(itemsPerPage)) {
-				itemsPerPage = OD.Lc(AQ.Il(base.R.GetStatement().GetCriteria(), "ItemsPerPage"), "1000");
+			string itemsPerPage = TextHelpers.Lc(this.d.hv("ItemsPerPage"), null);
+			if (TextHelpers.jB(itemsPerPage)) {
+				itemsPerPage = TextHelpers.Lc(OperationHelpers.Il(base.R.GetStatement().GetCriteria(), "ItemsPerPage"), "1000");
 			}
 
-			if (OD.Lg(this.d.hv("IncludeMessage"), false) || OD.Lg(this.d.hv("DownloadAttachments"), false)) {
+			if (TextHelpers.Lg(this.d.hv("IncludeMessage"), false) || TextHelpers.Lg(this.d.hv("DownloadAttachments"), false)) {
 				itemsPerPage = "25";
 			}
 
@@ -142,7 +142,7 @@ namespace dlo220J {
 			// startpageindex to 3 and messagestolist to "10,11". A token with no ";" is only an
 			// index.
 			string nextPage = this.d.hv("rows@next");
-			if (!OD.jB(nextPage)) {
+			if (!TextHelpers.jB(nextPage)) {
 				if (nextPage.Contains(";"))  {
 					this.d.Uc("startpageindex", PfL.b(nextPage, 0, nextPage.IndexOf(";")));
 					this.d.Uc("messagestolist", PfL.J(nextPage, nextPage.IndexOf(";") + 1));
@@ -156,10 +156,10 @@ namespace dlo220J {
 
 		private void SetOptions() {
 			string emailService = this.d.hv("EmailService");
-			if (OD.Lr(emailService, "gmail")) {
+			if (TextHelpers.Lr(emailService, "gmail")) {
 				this.d.Uc("isgmailspecial", "true");
 			}
-			else if (OD.Lr(emailService, "outlook")) {
+			else if (TextHelpers.Lr(emailService, "outlook")) {
 				this.d.Uc("isoutlookspecial", "true");
 				this.d.Uc("ShowLabels", "FALSE");
 				this.d.Uc("ShowThreadId", "FALSE");
@@ -177,17 +177,17 @@ namespace dlo220J {
 			// under "mailbox".
 			this.d.Uc("Mailbox", this.tableName);
 
-			this.d.Uc("uidmode", "" + OD.Lg(this.d.hv("uidmode"), false));
+			this.d.Uc("uidmode", "" + TextHelpers.Lg(this.d.hv("uidmode"), false));
 
-			this.d.Uc("IsHTML", "" + OD.Lg(this.d.hv("IsHTML"), true));
-			this.d.Uc("ShowLabels", "" + OD.Lg(this.d.hv("ShowLabels"), true));
-			this.d.Uc("ShowThreadId", "" + OD.Lg(this.d.hv("ShowThreadId"), true));
-			this.d.Uc("ShowMsgId", "" + OD.Lg(this.d.hv("ShowMsgId"), true));
-			this.d.Uc("Overwrite", "" + OD.Lg(this.d.hv("Overwrite"), false));
+			this.d.Uc("IsHTML", "" + TextHelpers.Lg(this.d.hv("IsHTML"), true));
+			this.d.Uc("ShowLabels", "" + TextHelpers.Lg(this.d.hv("ShowLabels"), true));
+			this.d.Uc("ShowThreadId", "" + TextHelpers.Lg(this.d.hv("ShowThreadId"), true));
+			this.d.Uc("ShowMsgId", "" + TextHelpers.Lg(this.d.hv("ShowMsgId"), true));
+			this.d.Uc("Overwrite", "" + TextHelpers.Lg(this.d.hv("Overwrite"), false));
 
 			// A positive limit from the criteria is passed on as maxitems.
 			if (this.criteria.f() > 0) {
-				this.d.Uc("maxitems", OD.BX(this.criteria.f()));
+				this.d.Uc("maxitems", TextHelpers.BX(this.criteria.f()));
 			}
 
 			if (this.B) {
@@ -195,15 +195,15 @@ namespace dlo220J {
 				this.d.Uc("searchcriteria", criteria.s());
 			}
 
-			string id = AQ.Il(base.R.GetStatement().GetCriteria(), "id");
+			string id = OperationHelpers.Il(base.R.GetStatement().GetCriteria(), "id");
 			this.d.Uc("id", id);
 		}
 
-		public void vc(PXG row) {
+		public void vc(NamedValueItem row) {
 			if (this.isCountQuery) {
 				// A count query takes the total message count, or the unread count when the total
 				// is empty, and puts it in the counted column.
-				row.Uc(this.countColumn, OD.Lc(row.hv("messagecount"), row.hv("unreadmessagecount")));
+				row.Uc(this.countColumn, TextHelpers.Lc(row.hv("messagecount"), row.hv("unreadmessagecount")));
 			}
 			else if (base.R.IsStoredProcedure()) {
 				string messageId = row.hv("messageid");
@@ -215,14 +215,14 @@ namespace dlo220J {
 			else {
 				row.Uc("Mailbox", this.tableName);
 
-				if (OD.jB(row.hv("body")) && !this.includeMessage) {
+				if (TextHelpers.jB(row.hv("body")) && !this.includeMessage) {
 					row.Uc("MessageBody", "Available when specifying only a single message Id or setting IncludeMessage connection property to true.");
 				}
 				else {
 					row.Uc("MessageBody", row.hv("body"));
 				}
 
-				if (OD.jB(row.hv("headers")) && !this.includeMessage) {
+				if (TextHelpers.jB(row.hv("headers")) && !this.includeMessage) {
 					row.Uc("Headers", "Available when specifying only a single message Id or setting IncludeMessage connection property to true.");
 				}
 
@@ -233,8 +233,8 @@ namespace dlo220J {
 				}
 
 				// The next-page token is built the same way SetPaging reads it.
-				if (!OD.jB(row.hv("nextpageindex"))) {
-					if (!OD.jB(row.hv("messagestolist"))) {
+				if (!TextHelpers.jB(row.hv("nextpageindex"))) {
+					if (!TextHelpers.jB(row.hv("messagestolist"))) {
 						row.Uc("rows@next", row.hv("nextpageindex") + ";" + row.hv("messagestolist"));
 					}
 					else {
@@ -256,24 +256,24 @@ namespace dlo220J {
 			a.BX();
 		}
 
-		private void WriteAffectedRows(PXG row) {
+		private void WriteAffectedRows(NamedValueItem row) {
 			// The current output row is saved, replaced by a row that holds only "@affectedrows" =
 			// 1, and then put back, so each changed message yields one count row.
-			PXG savedRow = a.BQ();
+			NamedValueItem savedRow = a.BQ();
 			if (row.hc()) {
 				savedRow.hL(true);
 			}
 
-			OD.Ky(a.Ba(), savedRow, false);
+			TextHelpers.Ky(a.Ba(), savedRow, false);
 			a.Ba().hU("*");
 
 			 a.FS("@affectedrows", "1");
 			 a.BX();
 
-			OD.Ky(savedRow, a.Ba(), false);
+			TextHelpers.Ky(savedRow, a.Ba(), false);
 		}
         
-		private void PrepareImap(PXG input) {
+		private void PrepareImap(NamedValueItem input) {
 			if (this.statementType == EvdeFen.Sql.StatementType.SELECT) {
 				this.PrepareSelect(input);
 			}
@@ -286,7 +286,7 @@ namespace dlo220J {
 			else if (this.statementType == EvdeFen.Sql.StatementType.DELETE) {
 				// A DELETE with no Id in its criteria is refused rather than run against the whole
 				// mailbox.
-				if (OD.jB(AQ.Il(base.R.GetStatement().GetCriteria(), "Id"))) {
+				if (TextHelpers.jB(OperationHelpers.Il(base.R.GetStatement().GetCriteria(), "Id"))) {
 					throw MailErrors.l("MailMessages", "You must specify the Id of the mail item to delete.");
 				}
 				else {
@@ -295,33 +295,33 @@ namespace dlo220J {
 			}
 		}
 
-		private void PrepareUpdate(PXG input) {
-			string labels = AQ.IU(base.R.GetStatement().GetColumns(), "Labels");
-			string flags = AQ.IU(base.R.GetStatement().GetColumns(), "Flags");
+		private void PrepareUpdate(NamedValueItem input) {
+			string labels = OperationHelpers.IU(base.R.GetStatement().GetColumns(), "Labels");
+			string flags = OperationHelpers.IU(base.R.GetStatement().GetColumns(), "Flags");
 
 			// Only one kind of change is allowed per UPDATE: labels, flags or a destination
 			// mailbox. Setting any two of them throws.
-			if (!OD.jB(labels) || !OD.jB(flags)) {
-				if (!OD.jB(a.Ba("DestinationMailbox")) || !OD.jB(labels)) {
-					if (!OD.jB(a.Ba("DestinationMailbox")) || !OD.jB(flags)) {
+			if (!TextHelpers.jB(labels) || !TextHelpers.jB(flags)) {
+				if (!TextHelpers.jB(a.Ba("DestinationMailbox")) || !TextHelpers.jB(labels)) {
+					if (!TextHelpers.jB(a.Ba("DestinationMailbox")) || !TextHelpers.jB(flags)) {
 						throw MailErrors.l("MailMessages", "You cannot update multiple Labels, Flags, or Mailboxes at the same time.");
 					}
 				}
 			}
 
-			if (!OD.jB(labels)) {
-				if (!OD.Lg(input.hv("isgmailspecial"), false)) {
+			if (!TextHelpers.jB(labels)) {
+				if (!TextHelpers.Lg(input.hv("isgmailspecial"), false)) {
 					throw MailErrors.l("MailMessages", "This feature is limited to use with Google only.");
 				}
 
 				input.Uc("operationType", "replace");
 
-				PvQ labelList = new PvQ();
-				string labelText = AQ.IU(base.R.GetStatement().GetColumns(), "labels");
+				TextBuilder labelList = new TextBuilder();
+				string labelText = OperationHelpers.IU(base.R.GetStatement().GetColumns(), "labels");
 				// Items are separated by commas and sent separated by spaces, for example "A,B"
 				// becomes "A B". Each flag also gets a backslash in front, for example
 				// "SEEN,DRAFT" becomes "\SEEN \DRAFT".
-				string[] labelItems = OD.oA(labelText, ",");
+				string[] labelItems = TextHelpers.oA(labelText, ",");
 				for(int index = 0;index < labelItems.Length;index++) {
 					labelList.hy(((labelList.Y() == 0 ? "" : " ")) + labelItems[index]);
 				}
@@ -329,13 +329,13 @@ namespace dlo220J {
 				input.Uc("labels", labelList.ToString());
 				o = "imapSetLabels";
 			}
-			else if (!OD.jB(flags)) {
+			else if (!TextHelpers.jB(flags)) {
 				// Flags replace the current set; they are not added to it.
 				input.Uc("operationType", "replace");
 
-				string flagText = AQ.IU(base.R.GetStatement().GetColumns(), "flags");
-				string[] flagItems = OD.oA(flagText, ",");
-				PvQ flagList = new PvQ();
+				string flagText = OperationHelpers.IU(base.R.GetStatement().GetColumns(), "flags");
+				string[] flagItems = TextHelpers.oA(flagText, ",");
+				TextBuilder flagList = new TextBuilder();
 				for(int index = 0;index < flagItems.Length;index++) {
 					flagList.hy(((flagList.Y() == 0 ? "" : " ")) + "\\" + flagItems[index]);
 				}
@@ -344,13 +344,13 @@ namespace dlo220J {
 				o = "imapSetFlags";
             }
 			else {
-				if (!OD.jB(AQ.IU(base.R.GetStatement().GetColumns(), "Mailbox"))) {
+				if (!TextHelpers.jB(OperationHelpers.IU(base.R.GetStatement().GetColumns(), "Mailbox"))) {
 					// Setting Mailbox moves the message. The source comes from the "Table" input.
 					o = "imapMoveEmails";
-					input.Uc("destination", AQ.IU(base.R.GetStatement().GetColumns(), "Mailbox"));
+					input.Uc("destination", OperationHelpers.IU(base.R.GetStatement().GetColumns(), "Mailbox"));
 					input.Uc("Mailbox", input.hv("Table"));
 
-					if (OD.jB(input.hv("Mailbox")) || OD.jB(input.hv("Id"))) {
+					if (TextHelpers.jB(input.hv("Mailbox")) || TextHelpers.jB(input.hv("Id"))) {
 						throw MailErrors.l("MailMessages", "You must specify both the the Message Id of the message you want to move.");
 					}
 				}
@@ -362,11 +362,11 @@ namespace dlo220J {
 
 		private string GetValue(string column) {
 			// A value set in the statement's columns comes first, then the input value.
-			string value = OD.Lc(AQ.IU(base.R.GetStatement().GetColumns(), column), this.d.hv(column));
+			string value = TextHelpers.Lc(OperationHelpers.IU(base.R.GetStatement().GetColumns(), column), this.d.hv(column));
 			return value;
 		}
 
-		private void PrepareInsert(PXG input) {
+		private void PrepareInsert(NamedValueItem input) {
 			string to = this.GetValue("To");
 			string cc = this.GetValue("cc");
 			string bcc = this.GetValue("bcc");
@@ -375,36 +375,36 @@ namespace dlo220J {
 
 			string body = this.GetValue("MessageBody");
 
-			input.Uc("Attachment", OD.Lc(this.GetValue("Attachments"), input.hv("Attachment")));
-			input.Uc("AttachmentData", OD.Lc(this.GetValue("AttachmentData"), input.hv("AttachmentData")));
+			input.Uc("Attachment", TextHelpers.Lc(this.GetValue("Attachments"), input.hv("Attachment")));
+			input.Uc("AttachmentData", TextHelpers.Lc(this.GetValue("AttachmentData"), input.hv("AttachmentData")));
 
-			bool isHtml = OD.Lg(this.GetValue("IsHTML"), false);
+			bool isHtml = TextHelpers.Lg(this.GetValue("IsHTML"), false);
 
-			bool hasRecipients = ((!OD.jB(to) || !OD.jB(cc) || !OD.jB(bcc)));
+			bool hasRecipients = ((!TextHelpers.jB(to) || !TextHelpers.jB(cc) || !TextHelpers.jB(bcc)));
 			// Sending needs a recipient and a subject. The check also throws when there are no
 			// recipients at all, even if a mailbox is given.
-			if (!hasRecipients || (OD.jB(subject) && OD.jB(mailbox))) {
+			if (!hasRecipients || (TextHelpers.jB(subject) && TextHelpers.jB(mailbox))) {
 				throw MailErrors.l("MailMessages", "To send an email, you must specify the ToEmail and Subject.  To put an email, you must specify a mailbox.");
 			}
 
-			if (OD.jB(body)) {
+			if (TextHelpers.jB(body)) {
 				throw MailErrors.l("MailMessages", "You must specify a MessageBody.");
 			}
 
 			// Recipient lists are sent with commas in place of semicolons.
-			input.Uc("To", OD.Ju(to, ";", ","));
-			input.Uc("cc", OD.Ju(cc, ";", ","));
-			input.Uc("bcc", OD.Ju(bcc, ";", ","));
+			input.Uc("To", TextHelpers.Ju(to, ";", ","));
+			input.Uc("cc", TextHelpers.Ju(cc, ";", ","));
+			input.Uc("bcc", TextHelpers.Ju(bcc, ";", ","));
 
 			string bodyField = isHtml ? "html" : "text";
 			input.Uc(bodyField, body);
 
 			// POP can only send. Under IMAP, a message with recipients and a subject is sent, and
 			// otherwise it is put into the mailbox.
-			if ((hasRecipients && !OD.jB(subject)) || !this.B) {
+			if ((hasRecipients && !TextHelpers.jB(subject)) || !this.B) {
 				this.m = new SendMessageOperation();
 			}
-			else if (!OD.jB(mailbox)) {
+			else if (!TextHelpers.jB(mailbox)) {
 				this.o = "imapPut";
 			}
 
@@ -420,7 +420,7 @@ namespace dlo220J {
 			}
 		}
 
-		private void PrepareSelect(PXG input) {
+		private void PrepareSelect(NamedValueItem input) {
 			if (this.isCountQuery) {
 				input.Uc("Id", tableName);
 				this.o = "emailadoMailboxes";
@@ -430,11 +430,11 @@ namespace dlo220J {
 				this.m = new MailboxesTable();
 			}
 			else {
-				if (!OD.jB(criteria.k()) || !OD.jB(input.hv("SearchCriteria"))) {
+				if (!TextHelpers.jB(criteria.k()) || !TextHelpers.jB(input.hv("SearchCriteria"))) {
 					string ids = criteria.k();
 					// One id with no comma loads the full message. A list of ids only gets a
 					// search.
-					this.includeMessage = (!OD.jB(ids) && !OD.Jv(ids, ",", false));
+					this.includeMessage = (!TextHelpers.jB(ids) && !TextHelpers.Jv(ids, ",", false));
 					if (this.includeMessage) {
 						input.Uc("IncludeMessage", "TRUE");
 					}
@@ -448,12 +448,12 @@ namespace dlo220J {
 			}
 		}
 
-		private void PreparePop(PXG input) {
+		private void PreparePop(NamedValueItem input) {
 			if (this.statementType == EvdeFen.Sql.StatementType.SELECT) {
 				string ids = criteria.k();
 				// POP fetches a single message by starting at that id with maxitems set to 1, and
 				// includes its body.
-				if (!OD.jB(ids) && !OD.Jv(ids, ",", false)) {
+				if (!TextHelpers.jB(ids) && !TextHelpers.Jv(ids, ",", false)) {
 					input.Uc("startid", ids);
 					input.Uc("maxitems", "1");
 					input.Uc("IncludeMessage", "TRUE");
@@ -463,9 +463,9 @@ namespace dlo220J {
 				this.o = "popListMessages";
 			}
 			else if (this.statementType == EvdeFen.Sql.StatementType.DELETE) {
-				string id = AQ.Il(base.R.GetStatement().GetCriteria(), "Id");
-				if (OD.jB(id)) {
-					throw TJO.k("MailMessages", "You must specify the Id of the mail item to delete.");
+				string id = OperationHelpers.Il(base.R.GetStatement().GetCriteria(), "Id");
+				if (TextHelpers.jB(id)) {
+					throw MailTableErrors.k("MailMessages", "You must specify the Id of the mail item to delete.");
 				}
 				else {
 					this.o = "popDelete";
@@ -475,7 +475,7 @@ namespace dlo220J {
 				this.PrepareInsert(input);
 			}
 			else {
-				throw TJO.k("MailMessages", "Action not supported. You must execute SELECT, INSERT, or DELETE.");
+				throw MailTableErrors.k("MailMessages", "Action not supported. You must execute SELECT, INSERT, or DELETE.");
 			}
 		}
 
@@ -484,7 +484,7 @@ namespace dlo220J {
 		/// under the item field, even when there are several column values. Quotes are removed from
 		/// file names, for example "\"a.txt\"; \"b.pdf\"" gives a.txt and b.pdf.
 		/// </summary>
-		protected internal void SplitLists(PXG row, string[] itemFields, string[] columnFields) {
+		protected internal void SplitLists(NamedValueItem row, string[] itemFields, string[] columnFields) {
 			for (int field = 0; field < itemFields.Length; field++) {
 				int valueCount = row.hj(columnFields[field]);
 				int position = 0;
@@ -494,7 +494,7 @@ namespace dlo220J {
 						string part = parts[partIndex].Trim();
 
 						if (columnFields[field].Equals("PartFilenames")) {
-							row.Oy(itemFields[field], OD.Ju(part, "\"", ""), position);
+							row.Oy(itemFields[field], TextHelpers.Ju(part, "\"", ""), position);
 						}
 						else {
 							row.Oy(itemFields[field], part, position);
@@ -509,7 +509,7 @@ namespace dlo220J {
 		/// The reverse of SplitLists: items are joined with "; " and file names are put back in
 		/// quotes. An empty item list leaves the column as it is.
 		/// </summary>
-		protected internal void JoinLists(PXG row, string[] itemFields, string[] columnFields) {
+		protected internal void JoinLists(NamedValueItem row, string[] itemFields, string[] columnFields) {
 			for (int field = 0; field < itemFields.Length; field++) {
 				int valueCount = row.hj(itemFields[field]);
 
@@ -542,14 +542,14 @@ namespace dlo220J {
 			// Table names can be stripped of brackets (see MailboxTablesList). The full
 			// server-side name is taken from "other:FullTableName" and used for both the source
 			// and the destination.
-			EvdeFen.Sql.TableInfo tableInfo = AQ.k(a, tableName, true);
+			EvdeFen.Sql.TableInfo tableInfo = OperationHelpers.k(a, tableName, true);
 			string fullName = tableInfo.GetExtraInfo("other:FullTableName");
 			d.Uc("mailbox", fullName);
 
 			string destination = d.hv("destination");
-			if (!OD.jB(destination)) {
+			if (!TextHelpers.jB(destination)) {
 				// A destination given by its full server name is no table name and is kept as given.
-				EvdeFen.Sql.TableInfo destinationInfo = AQ.k(a, destination, false);
+				EvdeFen.Sql.TableInfo destinationInfo = OperationHelpers.k(a, destination, false);
 				if (destinationInfo != null) {
 					d.Uc("destination", destinationInfo.GetExtraInfo("other:FullTableName"));
 				}

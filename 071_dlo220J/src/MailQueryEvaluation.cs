@@ -6,7 +6,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class MailQueryEvaluation : ZT
+	internal class MailQueryEvaluation : QueryEvaluationBase
 	{
 		protected internal MailSearchTranslator F;
 
@@ -16,8 +16,8 @@ namespace dlo220J
 		{
 			try
 			{
-				ri tableInfo = AQ.C(beo, query.GetTableName());
-				bool isGmail = OD.Lr(beo.GetConnectionProperty("EmailService"), "Gmail");
+				TableColumns tableInfo = OperationHelpers.C(beo, query.GetTableName());
+				bool isGmail = TextHelpers.Lr(beo.GetConnectionProperty("EmailService"), "Gmail");
 				F = new MailSearchTranslator(isGmail);
 				F.r(tableInfo);
 			}
@@ -31,7 +31,7 @@ namespace dlo220J
 		{
 			try
 			{
-				criteriaSupported = F.o(expression, new PvQ(), false);
+				criteriaSupported = F.o(expression, new TextBuilder(), false);
 			}
 			catch (Exception)
 			{

@@ -5,7 +5,7 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class MailSearchTranslator : AY
+	internal class MailSearchTranslator : SearchTranslatorBase
 	{
 		public sealed class Yx
 		{
@@ -70,7 +70,7 @@ namespace dlo220J
 
 		private PJY<string, Yx> equalFilters = new PJY<string, Yx>();
 
-		private ri table = null;
+		private TableColumns table = null;
 
 		private string searchCriteria = null;
 
@@ -86,7 +86,7 @@ namespace dlo220J
 
 		private int rangeEnd = -1;
 
-		private PvQ idSet = new PvQ();
+		private TextBuilder idSet = new TextBuilder();
 
 		private Pfv unsupported = new Pfv();
 
@@ -97,7 +97,7 @@ namespace dlo220J
 			this.isGmail = isGmail;
 		}
 
-		public void r(ri tableInfo)
+		public void r(TableColumns tableInfo)
 		{
 			table = tableInfo;
 		}
@@ -148,7 +148,7 @@ namespace dlo220J
 
 		private void ParseSelect(SqlQueryStatement query)
 		{
-			PvQ builder = new PvQ();
+			TextBuilder builder = new TextBuilder();
 			ValidateColumns(query.GetColumns());
 			if (query.GetCriteria() != null)
 			{
@@ -186,7 +186,7 @@ namespace dlo220J
 				{
 					columnInfo = table.q(sqlGeneralColumn.GetColumnName());
 				}
-				catch (SY)
+				catch (ProviderException)
 				{
 				}
 				if (columnInfo == null)
@@ -205,7 +205,7 @@ namespace dlo220J
 				};
 				for (int index = 0; index < array.Length; index++)
 				{
-					if (!OD.Lr(columnName, array[index]))
+					if (!TextHelpers.Lr(columnName, array[index]))
 					{
 						continue;
 					}
@@ -217,12 +217,12 @@ namespace dlo220J
 			return result;
 		}
 
-		public bool o(SqlExpression expression, PvQ builder, bool isRoot)
+		public bool o(SqlExpression expression, TextBuilder builder, bool isRoot)
 		{
 			if (expression is SqlCondition sqlCondition)
 			{
-				PvQ left = new PvQ();
-				PvQ right = new PvQ();
+				TextBuilder left = new TextBuilder();
+				TextBuilder right = new TextBuilder();
 				// A key under an OR is no equality every row meets: it reads no ids (orDepth), the row filter applies it.
 				orDepth += sqlCondition.GetLogicOp() == SqlLogicalOperator.Or ? 1 : 0;
 				bool leftHandled = o(sqlCondition.GetLeft(), left, false);
@@ -262,18 +262,18 @@ namespace dlo220J
 			if (expression is SqlCriteria sqlCriteria)
 			{
 				ComparisonType comparison = sqlCriteria.GetOperator();
-				if (comparison == ComparisonType.IS && sqlCriteria.GetLeft() is SqlFormulaColumn && OD.Lr(((SqlFormulaColumn)sqlCriteria.GetLeft()).GetColumnName(), "CONTAINS"))
+				if (comparison == ComparisonType.IS && sqlCriteria.GetLeft() is SqlFormulaColumn && TextHelpers.Lr(((SqlFormulaColumn)sqlCriteria.GetLeft()).GetColumnName(), "CONTAINS"))
 				{
 					return AppendFormula((SqlFormulaColumn)sqlCriteria.GetLeft(), builder);
 				}
-				uP valuePart = new uP();
-				uP columnPart = new uP();
-				if (!AQ.X(sqlCriteria, columnPart, valuePart, table, sqlCriteria.GetOperator(), null))
+				ComparisonSide valuePart = new ComparisonSide();
+				ComparisonSide columnPart = new ComparisonSide();
+				if (!OperationHelpers.X(sqlCriteria, columnPart, valuePart, table, sqlCriteria.GetOperator(), null))
 				{
 					unsupported.Add(expression);
 					return false;
 				}
-				if (OD.jB(valuePart.t) && (valuePart.vF() == null || valuePart.vF().FQ() == 0))
+				if (TextHelpers.jB(valuePart.t) && (valuePart.vF() == null || valuePart.vF().FQ() == 0))
 				{
 					unsupported.Add(expression);
 					return false;
@@ -294,34 +294,34 @@ namespace dlo220J
 				}
 				string search = "";
 				string operatorText = ((SqlCriteria)expression).GetOperatorAsString();
-				bool isImap = OD.Lr(criterion.G.GetExtraInfo(MailTableBase.l), "imap");
-				bool isBasic = OD.Lr(criterion.G.GetExtraInfo(MailTableBase.u), "basic");
-				bool hasSpecialHandling = OD.Lg(criterion.G.GetExtraInfo(MailTableBase.u), false);
+				bool isImap = TextHelpers.Lr(criterion.G.GetExtraInfo(MailTableBase.l), "imap");
+				bool isBasic = TextHelpers.Lr(criterion.G.GetExtraInfo(MailTableBase.u), "basic");
+				bool hasSpecialHandling = TextHelpers.Lg(criterion.G.GetExtraInfo(MailTableBase.u), false);
 				if (isBasic || isImap)
 				{
-					if (isBasic && OD.LE(basicOperators, operatorText) && !hasSpecialHandling)
+					if (isBasic && TextHelpers.LE(basicOperators, operatorText) && !hasSpecialHandling)
 					{
 						search = BuildTextSearch(criterion);
 					}
-					else if (OD.Lr(criterion.E, "Flags") && OD.LE(flagOperators, operatorText))
+					else if (TextHelpers.Lr(criterion.E, "Flags") && TextHelpers.LE(flagOperators, operatorText))
 					{
-						if (OD.JG(OD.oA(criterion.G.GetExtraInfo("values"), ","), criterion.g, true))
+						if (TextHelpers.JG(TextHelpers.oA(criterion.G.GetExtraInfo("values"), ","), criterion.g, true))
 						{
 							criterion.g = criterion.g.ToUpper();
 							BuildTextSearch(criterion);
 						}
 					}
-					else if (OD.Lr(criterion.E, "Labels") && OD.LE(flagOperators, operatorText))
+					else if (TextHelpers.Lr(criterion.E, "Labels") && TextHelpers.LE(flagOperators, operatorText))
 					{
 						if (criterion.N == ComparisonType.NOT_EQUAL)
 						{
 							search += "NOT ";
 						}
-						search = search + "X-GM-LABELS " + OD.jD(criterion.g);
+						search = search + "X-GM-LABELS " + TextHelpers.jD(criterion.g);
 					}
-					else if (OD.Lr(criterion.E, "Date") && OD.LE(dateOperators, operatorText))
+					else if (TextHelpers.Lr(criterion.E, "Date") && TextHelpers.LE(dateOperators, operatorText))
 					{
-						string date = SD.J(criterion.g, false, true).Wc("dd-MMM-yyyy");
+						string date = DateTimeValue.J(criterion.g, false, true).Wc("dd-MMM-yyyy");
 						if (criterion.N == ComparisonType.NOT_EQUAL)
 						{
 							search = search + "NOT ON \"" + date + "\"";
@@ -342,7 +342,7 @@ namespace dlo220J
 							}
 						}
 					}
-					else if (OD.Lr(criterion.E, "Size") && OD.LE(sizeOperators, operatorText))
+					else if (TextHelpers.Lr(criterion.E, "Size") && TextHelpers.LE(sizeOperators, operatorText))
 					{
 						long size;
 						if (!long.TryParse(criterion.g, NumberStyles.None, CultureInfo.InvariantCulture, out size))
@@ -360,9 +360,9 @@ namespace dlo220J
 							search = search + "LARGER " + criterion.g;
 						}
 					}
-					else if (OD.Lr(criterion.E, "HasAttachments") && criterion.N == ComparisonType.EQUAL)
+					else if (TextHelpers.Lr(criterion.E, "HasAttachments") && criterion.N == ComparisonType.EQUAL)
 					{
-						if (OD.Lg(criterion.g, false))
+						if (TextHelpers.Lg(criterion.g, false))
 						{
 							search += "X-GM-RAW \"has:attachment\"";
 						}
@@ -371,32 +371,32 @@ namespace dlo220J
 							search += "X-GM-RAW \"-has:attachment\"";
 						}
 					}
-					else if (OD.Lr(criterion.E, "Attachments") && OD.LE(attachmentOperators, operatorText))
+					else if (TextHelpers.Lr(criterion.E, "Attachments") && TextHelpers.LE(attachmentOperators, operatorText))
 					{
 						if (criterion.N == ComparisonType.NOT_EQUAL)
 						{
-							search = search + "X-GM-RAW " + OD.jD("-filename:" + criterion.g);
+							search = search + "X-GM-RAW " + TextHelpers.jD("-filename:" + criterion.g);
 						}
 						else
 						{
-							search = search + "X-GM-RAW " + OD.jD("filename:" + criterion.g);
+							search = search + "X-GM-RAW " + TextHelpers.jD("filename:" + criterion.g);
 						}
 					}
-					else if (OD.Lr(criterion.E, "ThreadId") && OD.LE(idOperators, operatorText) && isGmail)
+					else if (TextHelpers.Lr(criterion.E, "ThreadId") && TextHelpers.LE(idOperators, operatorText) && isGmail)
 					{
 						if (criterion.N == ComparisonType.NOT_EQUAL)
 						{
 							search += "NOT ";
 						}
-						search = search + "X-GM-THRID " + OD.jD(criterion.g);
+						search = search + "X-GM-THRID " + TextHelpers.jD(criterion.g);
 					}
-					else if (OD.Lr(criterion.E, "MsgId") && OD.LE(idOperators, operatorText) && isGmail)
+					else if (TextHelpers.Lr(criterion.E, "MsgId") && TextHelpers.LE(idOperators, operatorText) && isGmail)
 					{
 						if (criterion.N == ComparisonType.NOT_EQUAL)
 						{
 							search += "NOT ";
 						}
-						search = search + "X-GM-MSGID " + OD.jD(criterion.g);
+						search = search + "X-GM-MSGID " + TextHelpers.jD(criterion.g);
 					}
 				}
 				else
@@ -415,15 +415,15 @@ namespace dlo220J
 			return false;
 		}
 
-		private bool AppendFormula(SqlFormulaColumn formula, PvQ builder)
+		private bool AppendFormula(SqlFormulaColumn formula, TextBuilder builder)
 		{
-			bool isContains = OD.Lr(formula.GetColumnName(), "CONTAINS");
+			bool isContains = TextHelpers.Lr(formula.GetColumnName(), "CONTAINS");
 			if (isContains)
 			{
 				SqlGeneralColumn sqlGeneralColumn = (SqlGeneralColumn)formula.GetParameters().Get(0);
 				SqlValueExpression sqlValueExpression = (SqlValueExpression)formula.GetParameters().Get(1);
 				builder.hy(sqlGeneralColumn.GetColumnName().ToUpper()).hy(" ");
-				builder.hy(OD.jD(sqlValueExpression.GetParameterValue().ToString()));
+				builder.hy(TextHelpers.jD(sqlValueExpression.GetParameterValue().ToString()));
 			}
 			return isContains;
 		}
@@ -435,7 +435,7 @@ namespace dlo220J
 			{
 				text += "NOT ";
 			}
-			if (OD.Lr(criterion.E, "MessageBody"))
+			if (TextHelpers.Lr(criterion.E, "MessageBody"))
 			{
 				text += "BODY ";
 			}
@@ -443,21 +443,21 @@ namespace dlo220J
 			{
 				text = text + criterion.E.ToUpper() + " ";
 			}
-			if (OD.Lg(criterion.G.GetExtraInfo(MailTableBase.M), false))
+			if (TextHelpers.Lg(criterion.G.GetExtraInfo(MailTableBase.M), false))
 			{
 				criterion.g = JoinValues(criterion.g, text);
 			}
 			else
 			{
-				criterion.g = OD.jD(criterion.g);
+				criterion.g = TextHelpers.jD(criterion.g);
 			}
 			text += criterion.g;
 			return text;
 		}
 
-		private bool AppendIdFilter(Yx criterion, uP values)
+		private bool AppendIdFilter(Yx criterion, ComparisonSide values)
 		{
-			if (AQ.Ij("=,IN,>=,<=,>,<", criterion.N))
+			if (OperationHelpers.Ij("=,IN,>=,<=,>,<", criterion.N))
 			{
 				if (values.vF() != null && values.vF().FQ() > 0)
 				{
@@ -470,7 +470,7 @@ namespace dlo220J
 						}
 					}
 				}
-				else if (!OD.jB(criterion.g))
+				else if (!TextHelpers.jB(criterion.g))
 				{
 					if (criterion.N == ComparisonType.EQUAL)
 					{
@@ -478,19 +478,19 @@ namespace dlo220J
 					}
 					else if (criterion.N == ComparisonType.BIGGER_EQUAL)
 					{
-						rangeStart = OD.LA(criterion.g, -1);
+						rangeStart = TextHelpers.LA(criterion.g, -1);
 					}
 					else if (criterion.N == ComparisonType.SMALLER_EQUAL)
 					{
-						rangeEnd = OD.LA(criterion.g, -1);
+						rangeEnd = TextHelpers.LA(criterion.g, -1);
 					}
 					else if (criterion.N == ComparisonType.BIGGER)
 					{
-						rangeStart = OD.LA(criterion.g, -2) + 1;
+						rangeStart = TextHelpers.LA(criterion.g, -2) + 1;
 					}
 					else if (criterion.N == ComparisonType.SMALLER)
 					{
-						rangeEnd = OD.LA(criterion.g, -2) - 1;
+						rangeEnd = TextHelpers.LA(criterion.g, -2) - 1;
 					}
 				}
 				if (rangeStart > -1 && rangeEnd > -1)
@@ -508,15 +508,15 @@ namespace dlo220J
 
 		private string JoinValues(string values, string prefix)
 		{
-			PvQ builder = new PvQ();
-			string[] array = OD.oA(values, "; ");
+			TextBuilder builder = new TextBuilder();
+			string[] array = TextHelpers.oA(values, "; ");
 			foreach (string value in array)
 			{
 				if (builder.Y() > 0)
 				{
 					builder.hy(" " + prefix);
 				}
-				builder.hy(OD.jD(value));
+				builder.hy(TextHelpers.jD(value));
 			}
 			return builder.ToString();
 		}
@@ -527,10 +527,10 @@ namespace dlo220J
 			{
 				foreach (SqlColumn current in query.GetColumns())
 				{
-					if (current is SqlFormulaColumn && OD.Lr("COUNT", current.GetColumnName()) && ((SqlFormulaColumn)current).GetParameters().Size() == 1)
+					if (current is SqlFormulaColumn && TextHelpers.Lr("COUNT", current.GetColumnName()) && ((SqlFormulaColumn)current).GetParameters().Size() == 1)
 					{
 						SqlExpression sqlExpression = ((SqlFormulaColumn)current).GetParameters().Get(0);
-						if ((sqlExpression is SqlGeneralColumn && OD.Lr(((SqlGeneralColumn)sqlExpression).GetColumnName(), "Id")) || sqlExpression is SqlWildcardColumn)
+						if ((sqlExpression is SqlGeneralColumn && TextHelpers.Lr(((SqlGeneralColumn)sqlExpression).GetColumnName(), "Id")) || sqlExpression is SqlWildcardColumn)
 						{
 							countAlias = current.GetAlias();
 							if (searchCriteria == null)

@@ -6,7 +6,7 @@ namespace dlo220J {
 	/// Lists the mailboxes as tables. It returns the table names given in the input when there are
 	/// any, and otherwise asks MailboxesTable for them.
 	/// </summary>
-	internal class MailboxTablesList : MailTableBase, rS, eY {
+	internal class MailboxTablesList : MailTableBase, IMailOperation, IOperationRowHandler {
 		protected internal string schemaName;
         protected internal string catalogName;
 
@@ -15,9 +15,9 @@ namespace dlo220J {
 			return result;
 		}
 
-		public void Sh(PBr context) {
-			// Nothing is written when AQ.gT rejects the context.
-			if (!AQ.gT(context)) {
+		public void Sh(OperationContext context) {
+			// Nothing is written when OperationHelpers.gT rejects the context.
+			if (!OperationHelpers.gT(context)) {
 				return;
 			}
 
@@ -41,7 +41,7 @@ namespace dlo220J {
 			}
 		}
 
-		public void vc(PXG row) {
+		public void vc(NamedValueItem row) {
 			string mailbox = GetMailboxName(row);
 
 			// Mailboxes whose name matches "[Gmail]" under PfL.m are skipped, and they are not
@@ -51,8 +51,8 @@ namespace dlo220J {
 				// Brackets are removed to make the table name, for example "[Work]/Q1" becomes
 				// "Work/Q1". The raw name is kept in "other:FullTableName" so that it can be
 				// mapped back.
-				string tableName = OD.Ju(mailbox, "[", "");
-				tableName = OD.Ju(tableName, "]", "");
+				string tableName = TextHelpers.Ju(mailbox, "[", "");
+				tableName = TextHelpers.Ju(tableName, "]", "");
 
 				a.FS("TableName", tableName);
 				a.FS("other:FullTableName", mailbox);
@@ -64,13 +64,13 @@ namespace dlo220J {
 			}
 		}
 
-		protected internal virtual string GetMailboxName(PXG row) {
+		protected internal virtual string GetMailboxName(NamedValueItem row) {
 			string mailbox = row.hv("Mailbox");
 			return mailbox;
 		}
 
-        protected internal virtual rS CreateMailboxesTable() {
-			rS table = new MailboxesTable();
+        protected internal virtual IMailOperation CreateMailboxesTable() {
+			IMailOperation table = new MailboxesTable();
 			return table;
         }
 	}

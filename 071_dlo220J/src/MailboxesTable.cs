@@ -6,7 +6,7 @@ namespace dlo220J {
 	/// Table of mailboxes. Under IMAP it maps SELECT, INSERT or stored procedure, UPDATE and DELETE
 	/// to mailbox operations; under POP it only answers SELECT, with one fixed Inbox row.
 	/// </summary>
-	internal class MailboxesTable : MailTableBase, rS, eY {
+	internal class MailboxesTable : MailTableBase, IMailOperation, IOperationRowHandler {
 		protected internal bool isSelect = false;
 
 		/// <summary>
@@ -14,9 +14,9 @@ namespace dlo220J {
 		/// same length and in the same order. Empty sources are skipped, and so are pairs whose
 		/// names differ only by case, since those already hold the value.
 		/// </summary>
-		protected internal static void CopyRenamedFields(PXG row, string[] sourceFields, string[] targetFields) {
+		protected internal static void CopyRenamedFields(NamedValueItem row, string[] sourceFields, string[] targetFields) {
 			for (int index = 0; index < sourceFields.Length; index++) {
-				if (OD.jB(row.hv(sourceFields[index])) || sourceFields[index].ToLower().Equals(targetFields[index].ToLower())) {
+				if (TextHelpers.jB(row.hv(sourceFields[index])) || sourceFields[index].ToLower().Equals(targetFields[index].ToLower())) {
 					continue;
 				}
 
@@ -29,7 +29,7 @@ namespace dlo220J {
 			return result;
 		}
 
-		public void Sh(PBr context) {
+		public void Sh(OperationContext context) {
 			this.Mi(context);
 			// With no statement, the call is treated as a SELECT.
 			this.isSelect = (R == null || R.GetStatementType() == EvdeFen.Sql.StatementType.SELECT);
@@ -44,7 +44,7 @@ namespace dlo220J {
 				a.BX();
 			}
 			else {
-				throw TJO.k("Mailboxes", "POP does not support mailboxes. Only INBOX is available.");
+				throw MailTableErrors.k("Mailboxes", "POP does not support mailboxes. Only INBOX is available.");
 			}
 
 			this.ChooseComponent();
@@ -52,7 +52,7 @@ namespace dlo220J {
 			d.Uc("operation", o);
 
 			// Rows are passed to Y in vc only for the "popGetPart" operation.
-			this.h = OD.Lr(o, "popGetPart");
+			this.h = TextHelpers.Lr(o, "popGetPart");
 			a.Oa(m, d, this);
 		}
 
@@ -74,19 +74,19 @@ namespace dlo220J {
 		private void PrepareSelect() {
 			// A named mailbox gets its details. With no name, every mailbox is listed, and the
 			// search pattern becomes "*".
-			if (!OD.jB(a.Ba("Mailbox"))) {
+			if (!TextHelpers.jB(a.Ba("Mailbox"))) {
 				o = "imapGetMailboxInfo";
 				d.Uc("mailbox", a.Ba("Mailbox"));
 			}
 			else {
 				o = "imapListMailboxes";
-				d.Uc("searchcriteria", OD.Lc(a.Ba("Mailbox"), "*"));
+				d.Uc("searchcriteria", TextHelpers.Lc(a.Ba("Mailbox"), "*"));
 				d.Uc("outputMailboxOnly", "true");
 			}
 		}
 
 		private void PrepareRename() {
-			if (OD.jB(a.Ba("Mailbox"))) {
+			if (TextHelpers.jB(a.Ba("Mailbox"))) {
 				throw MailErrors.l("Mailboxes", "You must specify a new mailbox name.");
 			}
 
@@ -99,15 +99,15 @@ namespace dlo220J {
 		private void PrepareDelete() {
 			o = "imapDeleteMailbox";
 			// Id gives the mailbox to delete only when no Mailbox value is set.
-			if (OD.jB(a.Ba("Mailbox"))) {
+			if (TextHelpers.jB(a.Ba("Mailbox"))) {
 				d.Uc("mailbox", d.hv("Id"));
 			}
 		}
 
-		public void vc(PXG row) {
+		public void vc(NamedValueItem row) {
 			// After a successful INSERT, the result row gets back the name that was asked for, so
 			// the caller sees the created mailbox.
-			if (R != null && R.GetStatementType() == EvdeFen.Sql.StatementType.INSERT && OD.Lg(row.hv("success"), false)) {
+			if (R != null && R.GetStatementType() == EvdeFen.Sql.StatementType.INSERT && TextHelpers.Lg(row.hv("success"), false)) {
 				row.Uc("Mailbox", a.Ba("Mailbox"));
 			}
 

@@ -6,14 +6,14 @@ namespace dlo220J {
 	/// Lists the columns of one table from a shared message schema file, so every label view has
 	/// the same columns.
 	/// </summary>
-	class MessageColumnsList: PZN {
-		public void SS(GmailConnection connection, SqlParser parser, PZf query) {
+	class MessageColumnsList: IGmailApiOperation {
+		public void SS(GmailConnection connection, SqlParser parser, ApiOperationQuery query) {
 			string tableName = query.l().Ba("tablename");
 			try {
-				iX schemaReader = new iX(connection, null);
-				QDH<PXG> columns = schemaReader.r(schemaReader.P("MessagesInternal.rsd"));
+				ScriptReader schemaReader = new ScriptReader(connection, null);
+				QDH<NamedValueItem> columns = schemaReader.r(schemaReader.P("MessagesInternal.rsd"));
 
-				foreach (PXG column in columns) {
+				foreach (NamedValueItem column in columns) {
 					string type = column.hv("info:type");
 					// Only data and input columns are returned; input columns are reported as
 					// pseudo-columns.
@@ -30,13 +30,13 @@ namespace dlo220J {
 			}
 		}
 
-		private void writeColumn(PBr result, PXG column) {
+		private void writeColumn(OperationContext result, NamedValueItem column) {
 			result.FS("IsKey", column.hv("info:iskey"));
 			result.FS("DataTypeName", column.hv("info:datatype"));
 			result.FS("Description", column.hv("info:description"));
 			result.FS("other:filterable", column.hv("info:filterable"));
 			result.FS("IsReadOnly", column.hv("info:isreadonly"));
-			result.FS("IsPseudoColumn", (OD.Lr(column.hv("info:type"), "input").ToString()));
+			result.FS("IsPseudoColumn", (TextHelpers.Lr(column.hv("info:type"), "input").ToString()));
 			result.FS("other:internalname", column.hv("other:internalname"));
 			string name;
 			string[] extraNames = column.hF("other:*");
@@ -48,10 +48,10 @@ namespace dlo220J {
 			result.BX();
 		}
 
-		public void Uh(PXY data, PZf query) {
+		public void Uh(PushedData data, ApiOperationQuery query) {
 		}
 
-		public bool My(PZf query) {
+		public bool My(ApiOperationQuery query) {
 			return false;
 		}
 	}

@@ -4,7 +4,7 @@ namespace dlo220J {
 	/// <summary>
 	/// Writes the fixed column schema of a message table, one row per column.
 	/// </summary>
-	internal class MessageColumnsTable : MailTableBase, rS {
+	internal class MessageColumnsTable : MailTableBase, IMailOperation {
 		public string catalogName;
 		public string schemaName;
 
@@ -60,7 +60,7 @@ namespace dlo220J {
 			this.a.BX();
 		}
 
-		public void Sh(PBr context) {
+		public void Sh(OperationContext context) {
 			Mi(context);
 
 			string tablename = this.a.Ba("tablename");

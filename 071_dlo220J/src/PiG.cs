@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IsEqualFormatter.
 	/// </summary>
-	class PiG : PAN, IFormatter
+	class PiG : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

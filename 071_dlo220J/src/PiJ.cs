@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IsBetweenFormatter.
 	/// </summary>
-	class PiJ : PAN, IFormatter
+	class PiJ : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

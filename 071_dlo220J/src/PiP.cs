@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IsNumFormatter.
 	/// </summary>
-	class PiP : PAN, IFormatter
+	class PiP : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

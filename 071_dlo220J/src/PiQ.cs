@@ -8,7 +8,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IsChildOfFormatter.
 	/// </summary>
-	class PiQ : PAN, IFormatter
+	class PiQ : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

@@ -2,40 +2,40 @@ using EvdeFen.Sql;
 
 namespace dlo220J
 {
-	internal class PopComponent : MailTableBase, rS
+	internal class PopComponent : MailTableBase, IMailOperation
 	{
 		public string Sz()
 		{
 			return null;
 		}
 
-		public void Sh(PBr request)
+		public void Sh(OperationContext request)
 		{
 			Mi(request);
-			TJY client = new TJY(request);
+			PopOperations client = new PopOperations(request);
 			string operation = d.hv("Operation");
-			if (OD.Lr(operation, "popGetPart"))
+			if (TextHelpers.Lr(operation, "popGetPart"))
 			{
 				client.e();
 				return;
 			}
-			if (OD.Lr(operation, "connect"))
+			if (TextHelpers.Lr(operation, "connect"))
 			{
 				client.N();
 				request.FS("Status", "Successfully connected.");
 				request.BX();
 				return;
 			}
-			if (OD.Lr(operation, "popDisconnect"))
+			if (TextHelpers.Lr(operation, "popDisconnect"))
 			{
 				string status = client.o();
 				request.FS("Status", status);
 				request.BX();
 				return;
 			}
-			if (OD.Lr(operation, "popListMessages"))
+			if (TextHelpers.Lr(operation, "popListMessages"))
 			{
-				if (!OD.jB(request.Ba("dateafter")))
+				if (!TextHelpers.jB(request.Ba("dateafter")))
 				{
 					client.s();
 				}
@@ -45,7 +45,7 @@ namespace dlo220J
 				}
 				return;
 			}
-			if (OD.Lr(operation, "popDelete"))
+			if (TextHelpers.Lr(operation, "popDelete"))
 			{
 				client.T();
 				request.FS("success", "true");

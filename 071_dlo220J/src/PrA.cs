@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HtmlEncodeFormatter.
 	/// </summary>
-	class PrA : PAN, IFormatter
+	class PrA : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

@@ -9,7 +9,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for MIRORELHtmlFormatter.
 	/// </summary>
-	class PrB : PAN, IFormatter
+	class PrB : AttributeFormatterBase, IFormatter
 	{
 		private Regex _HTML_TAG;
 		private Regex _HTML_ARG;

@@ -9,7 +9,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HmacMD5Formatter.
 	/// </summary>
-	class PrC : PAN, IFormatter
+	class PrC : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

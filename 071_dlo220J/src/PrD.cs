@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for GuidFormatter.
 	/// </summary>
-	class PrD : PAf, IFormatter
+	class PrD : OptionalAttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

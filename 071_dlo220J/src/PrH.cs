@@ -5,7 +5,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IfMatchesFormatter.
 	/// </summary>
-	class PrH : PAN, IFormatter
+	class PrH : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo()
 		{

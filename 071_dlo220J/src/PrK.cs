@@ -8,7 +8,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HmacSHA256Formatter.
 	/// </summary>
-	class PrK : PAN, IFormatter
+	class PrK : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

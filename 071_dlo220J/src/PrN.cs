@@ -8,7 +8,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HighlightFormatter.
 	/// </summary>
-	class PrN : PAN, IFormatter
+	class PrN : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

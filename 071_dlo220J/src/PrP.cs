@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for LengthFormatter.
 	/// </summary>
-	class PrP : PAN, IFormatter
+	class PrP : AttributeFormatterBase, IFormatter
 	{
 	    public string GetInfo()
 		{

@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for PathRootFormatter.
 	/// </summary>
-	class PrT : PAN, IFormatter
+	class PrT : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

@@ -8,7 +8,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HmacSHA1Formatter.
 	/// </summary>
-	class PrX : PAN, IFormatter
+	class PrX : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

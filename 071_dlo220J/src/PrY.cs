@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for GreaterThanFormatter.
 	/// </summary>
-	class PrY : PAN, IFormatter
+	class PrY : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

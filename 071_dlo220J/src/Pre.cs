@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IfAlphaFormatter.
 	/// </summary>
-	class Pre : PAN, IFormatter
+	class Pre : AttributeFormatterBase, IFormatter
 	{
 	    public string GetInfo() 
 		{

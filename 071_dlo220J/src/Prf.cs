@@ -8,7 +8,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HmacSHA512Formatter.
 	/// </summary>
-	class Prf : PAN, IFormatter
+	class Prf : AttributeFormatterBase, IFormatter
 	{
 	    public string GetInfo() 
 		{

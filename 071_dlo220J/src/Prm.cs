@@ -7,7 +7,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IsAlphaNumFormatter.
 	/// </summary>
-	class Prm : PAN, IFormatter
+	class Prm : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo() 
 		{

@@ -5,7 +5,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for IfTrueFormatter.
 	/// </summary>
-	class Prr : PAf, IFormatter
+	class Prr : OptionalAttributeFormatterBase, IFormatter
 	{
 	    public string GetInfo()
 		{

@@ -5,7 +5,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for InsertFormatter.
 	/// </summary>
-	class Pru : PAN, IFormatter
+	class Pru : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo()
 		{

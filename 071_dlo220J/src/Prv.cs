@@ -6,7 +6,7 @@ namespace dlo220J
 	/// <summary>
 	/// Summary description for HtmlDecodeFormatter.
 	/// </summary>
-	class Prv : PAN, IFormatter
+	class Prv : AttributeFormatterBase, IFormatter
 	{
 		public string GetInfo()
 		{

@@ -4,12 +4,12 @@ namespace dlo220J
     {
         private EvdeFen.Sql.ColumnInfo valueColumn = null;
 
-        internal ScalarSubqueryValue(EvdeFen.Sql.SqlSubQueryExpression a, string d, QZJ g, bool h, PQZ i, PPL n) : base(a, d, g, h, true, i, n)
+        internal ScalarSubqueryValue(EvdeFen.Sql.SqlSubQueryExpression a, string d, ExpressionNode g, bool h, ISubqueryRunner i, EvaluationContext n) : base(a, d, g, h, true, i, n)
         {
             
         }
 
-        protected override PJT U(EvdeFen.Sql.SqlSubQueryExpression a, string d, QZJ g, bool h, PQZ i, PPL n)
+        protected override SubqueryNode U(EvdeFen.Sql.SqlSubQueryExpression a, string d, ExpressionNode g, bool h, ISubqueryRunner i, EvaluationContext n)
         {
             return new ScalarSubqueryValue(a, d, g, h, i, n);
         }
@@ -24,21 +24,21 @@ namespace dlo220J
 
         /// <summary>
         /// Records the column type before reading, so Si can report it even when no row comes back;
-        /// an empty result yields QZB.c.
+        /// an empty result yields SqlNullValue.c.
         /// </summary>
-        protected override Qme Lt(EvdeFen.Sql.IResultSet a)
+        protected override IEvaluatorValue Lt(EvdeFen.Sql.IResultSet a)
         {
             var dataType = a.GetMetadata()[0].GetDataType();
             this.valueColumn = H(0, dataType);
 
             if( a.Next() ){
-                return new Qmm(a.GetValue(0, dataType), dataType, k().tp());
+                return new PlainValue(a.GetValue(0, dataType), dataType, k().tp());
             }
 
-            return QZB.c;
+            return SqlNullValue.c;
         }
 
-        public override void Uc(QZe a)
+        public override void Uc(EvaluationState a)
         {
             this.f();
         }

@@ -114,8 +114,8 @@ namespace dlo220J
 
 		/// <summary>Get the display name for a cipher suite hex code.</summary>
 		internal static string m(int suiteCode) {
-			string displayName = (string)GDC.e(suiteNames, suiteCode);
-			if (GDB.ju(displayName))
+			string displayName = (string)HashtableHelpers.e(suiteNames, suiteCode);
+			if (TlsTextHelpers.ju(displayName))
 				displayName = "Unknown (" + suiteCode + ")";
 			return displayName;
 		}
@@ -145,354 +145,354 @@ namespace dlo220J
 
 		internal static Hashtable e() {
 			Hashtable table = new Hashtable();
-			GDC.b(table, 0x0001, "TLS_RSA_WITH_NULL_MD5 (0x0001)");
-			GDC.b(table, 0x0002, "TLS_RSA_WITH_NULL_SHA (0x0002)");
-			GDC.b(table, 0x0003, "TLS_RSA_EXPORT_WITH_RC4_40_MD5 (0x0003)");
-			GDC.b(table, 0x0004, "TLS_RSA_WITH_RC4_128_MD5 (0x0004)");
-			GDC.b(table, 0x0005, "TLS_RSA_WITH_RC4_128_SHA (0x0005)");
-			GDC.b(table, 0x0006, "TLS_RSA_EXPORT_WITH_RC2_CBC_40_MD5 (0x0006)");
-			GDC.b(table, 0x0007, "TLS_RSA_WITH_IDEA_CBC_SHA (0x0007)");
-			GDC.b(table, 0x0008, "TLS_RSA_EXPORT_WITH_DES40_CBC_SHA (0x0008)");
-			GDC.b(table, 0x0009, "TLS_RSA_WITH_DES_CBC_SHA (0x0009)");
-			GDC.b(table, 0x000a, "TLS_RSA_WITH_3DES_EDE_CBC_SHA (0x000a)");
-			GDC.b(table, 0x000b, "TLS_DH_DSS_EXPORT_WITH_DES40_CBC_SHA (0x000b)");
-			GDC.b(table, 0x000c, "TLS_DH_DSS_WITH_DES_CBC_SHA (0x000c)");
-			GDC.b(table, 0x000d, "TLS_DH_DSS_WITH_3DES_EDE_CBC_SHA (0x000d)");
-			GDC.b(table, 0x000e, "TLS_DH_RSA_EXPORT_WITH_DES40_CBC_SHA (0x000e)");
-			GDC.b(table, 0x000f, "TLS_DH_RSA_WITH_DES_CBC_SHA (0x000f)");
-			GDC.b(table, 0x0010, "TLS_DH_RSA_WITH_3DES_EDE_CBC_SHA (0x0010)");
-			GDC.b(table, 0x0011, "TLS_DHE_DSS_EXPORT_WITH_DES40_CBC_SHA (0x0011)");
-			GDC.b(table, 0x0012, "TLS_DHE_DSS_WITH_DES_CBC_SHA (0x0012)");
-			GDC.b(table, 0x0013, "TLS_DHE_DSS_WITH_3DES_EDE_CBC_SHA (0x0013)");
-			GDC.b(table, 0x0014, "TLS_DHE_RSA_EXPORT_WITH_DES40_CBC_SHA (0x0014)");
-			GDC.b(table, 0x0015, "TLS_DHE_RSA_WITH_DES_CBC_SHA (0x0015)");
-			GDC.b(table, 0x0016, "TLS_DHE_RSA_WITH_3DES_EDE_CBC_SHA (0x0016)");
-			GDC.b(table, 0x0017, "TLS_DH_anon_EXPORT_WITH_RC4_40_MD5 (0x0017)");
-			GDC.b(table, 0x0018, "TLS_DH_anon_WITH_RC4_128_MD5 (0x0018)");
-			GDC.b(table, 0x0019, "TLS_DH_anon_EXPORT_WITH_DES40_CBC_SHA (0x0019)");
-			GDC.b(table, 0x001a, "TLS_DH_anon_WITH_DES_CBC_SHA (0x001a)");
-			GDC.b(table, 0x001b, "TLS_DH_anon_WITH_3DES_EDE_CBC_SHA (0x001b)");
-			GDC.b(table, 0x001c, "SSL_FORTEZZA_KEA_WITH_NULL_SHA (0x001c)");
-			GDC.b(table, 0x001d, "SSL_FORTEZZA_KEA_WITH_FORTEZZA_CBC_SHA (0x001d)");
-			GDC.b(table, 0x001e, "TLS_KRB5_WITH_DES_CBC_SHA (0x001e)");
-			GDC.b(table, 0x001f, "TLS_KRB5_WITH_3DES_EDE_CBC_SHA (0x001f)");
-			GDC.b(table, 0x0020, "TLS_KRB5_WITH_RC4_128_SHA (0x0020)");
-			GDC.b(table, 0x0021, "TLS_KRB5_WITH_IDEA_CBC_SHA (0x0021)");
-			GDC.b(table, 0x0022, "TLS_KRB5_WITH_DES_CBC_MD5 (0x0022)");
-			GDC.b(table, 0x0023, "TLS_KRB5_WITH_3DES_EDE_CBC_MD5 (0x0023)");
-			GDC.b(table, 0x0024, "TLS_KRB5_WITH_RC4_128_MD5 (0x0024)");
-			GDC.b(table, 0x0025, "TLS_KRB5_WITH_IDEA_CBC_MD5 (0x0025)");
-			GDC.b(table, 0x0026, "TLS_KRB5_EXPORT_WITH_DES_CBC_40_SHA (0x0026)");
-			GDC.b(table, 0x0027, "TLS_KRB5_EXPORT_WITH_RC2_CBC_40_SHA (0x0027)");
-			GDC.b(table, 0x0028, "TLS_KRB5_EXPORT_WITH_RC4_40_SHA (0x0028)");
-			GDC.b(table, 0x0029, "TLS_KRB5_EXPORT_WITH_DES_CBC_40_MD5 (0x0029)");
-			GDC.b(table, 0x002a, "TLS_KRB5_EXPORT_WITH_RC2_CBC_40_MD5 (0x002a)");
-			GDC.b(table, 0x002b, "TLS_KRB5_EXPORT_WITH_RC4_40_MD5 (0x002b)");
-			GDC.b(table, 0x002c, "TLS_PSK_WITH_NULL_SHA (0x002c)");
-			GDC.b(table, 0x002d, "TLS_DHE_PSK_WITH_NULL_SHA (0x002d)");
-			GDC.b(table, 0x002e, "TLS_RSA_PSK_WITH_NULL_SHA (0x002e)");
-			GDC.b(table, 0x002f, "TLS_RSA_WITH_AES_128_CBC_SHA (0x002f)");
-			GDC.b(table, 0x0030, "TLS_DH_DSS_WITH_AES_128_CBC_SHA (0x0030)");
-			GDC.b(table, 0x0031, "TLS_DH_RSA_WITH_AES_128_CBC_SHA (0x0031)");
-			GDC.b(table, 0x0032, "TLS_DHE_DSS_WITH_AES_128_CBC_SHA (0x0032)");
-			GDC.b(table, 0x0033, "TLS_DHE_RSA_WITH_AES_128_CBC_SHA (0x0033)");
-			GDC.b(table, 0x0034, "TLS_DH_anon_WITH_AES_128_CBC_SHA (0x0034)");
-			GDC.b(table, 0x0035, "TLS_RSA_WITH_AES_256_CBC_SHA (0x0035)");
-			GDC.b(table, 0x0036, "TLS_DH_DSS_WITH_AES_256_CBC_SHA (0x0036)");
-			GDC.b(table, 0x0037, "TLS_DH_RSA_WITH_AES_256_CBC_SHA (0x0037)");
-			GDC.b(table, 0x0038, "TLS_DHE_DSS_WITH_AES_256_CBC_SHA (0x0038)");
-			GDC.b(table, 0x0039, "TLS_DHE_RSA_WITH_AES_256_CBC_SHA (0x0039)");
-			GDC.b(table, 0x003a, "TLS_DH_anon_WITH_AES_256_CBC_SHA (0x003a)");
-			GDC.b(table, 0x003b, "TLS_RSA_WITH_NULL_SHA256 (0x003b)");
-			GDC.b(table, 0x003c, "TLS_RSA_WITH_AES_128_CBC_SHA256 (0x003c)");
-			GDC.b(table, 0x003d, "TLS_RSA_WITH_AES_256_CBC_SHA256 (0x003d)");
-			GDC.b(table, 0x003e, "TLS_DH_DSS_WITH_AES_128_CBC_SHA256 (0x003e)");
-			GDC.b(table, 0x003f, "TLS_DH_RSA_WITH_AES_128_CBC_SHA256 (0x003f)");
-			GDC.b(table, 0x0040, "TLS_DHE_DSS_WITH_AES_128_CBC_SHA256 (0x0040)");
-			GDC.b(table, 0x0041, "TLS_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0041)");
-			GDC.b(table, 0x0042, "TLS_DH_DSS_WITH_CAMELLIA_128_CBC_SHA (0x0042)");
-			GDC.b(table, 0x0043, "TLS_DH_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0043)");
-			GDC.b(table, 0x0044, "TLS_DHE_DSS_WITH_CAMELLIA_128_CBC_SHA (0x0044)");
-			GDC.b(table, 0x0045, "TLS_DHE_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0045)");
-			GDC.b(table, 0x0046, "TLS_DH_anon_WITH_CAMELLIA_128_CBC_SHA (0x0046)");
-			GDC.b(table, 0x0060, "TLS_RSA_EXPORT1024_WITH_RC4_56_MD5 (0x0060)");
-			GDC.b(table, 0x0061, "TLS_RSA_EXPORT1024_WITH_RC2_CBC_56_MD5 (0x0061)");
-			GDC.b(table, 0x0062, "TLS_RSA_EXPORT1024_WITH_DES_CBC_SHA (0x0062)");
-			GDC.b(table, 0x0063, "TLS_DHE_DSS_EXPORT1024_WITH_DES_CBC_SHA (0x0063)");
-			GDC.b(table, 0x0064, "TLS_RSA_EXPORT1024_WITH_RC4_56_SHA (0x0064)");
-			GDC.b(table, 0x0065, "TLS_DHE_DSS_EXPORT1024_WITH_RC4_56_SHA (0x0065)");
-			GDC.b(table, 0x0066, "TLS_DHE_DSS_WITH_RC4_128_SHA (0x0066)");
-			GDC.b(table, 0x0067, "TLS_DHE_RSA_WITH_AES_128_CBC_SHA256 (0x0067)");
-			GDC.b(table, 0x0068, "TLS_DH_DSS_WITH_AES_256_CBC_SHA256 (0x0068)");
-			GDC.b(table, 0x0069, "TLS_DH_RSA_WITH_AES_256_CBC_SHA256 (0x0069)");
-			GDC.b(table, 0x006a, "TLS_DHE_DSS_WITH_AES_256_CBC_SHA256 (0x006a)");
-			GDC.b(table, 0x006b, "TLS_DHE_RSA_WITH_AES_256_CBC_SHA256 (0x006b)");
-			GDC.b(table, 0x006c, "TLS_DH_anon_WITH_AES_128_CBC_SHA256 (0x006c)");
-			GDC.b(table, 0x006d, "TLS_DH_anon_WITH_AES_256_CBC_SHA256 (0x006d)");
-			GDC.b(table, 0x0080, "TLS_GOSTR341094_WITH_28147_CNT_IMIT (0x0080)");
-			GDC.b(table, 0x0081, "TLS_GOSTR341001_WITH_28147_CNT_IMIT (0x0081)");
-			GDC.b(table, 0x0082, "TLS_GOSTR341094_WITH_NULL_GOSTR3411 (0x0082)");
-			GDC.b(table, 0x0083, "TLS_GOSTR341001_WITH_NULL_GOSTR3411 (0x0083)");
-			GDC.b(table, 0x0084, "TLS_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0084)");
-			GDC.b(table, 0x0085, "TLS_DH_DSS_WITH_CAMELLIA_256_CBC_SHA (0x0085)");
-			GDC.b(table, 0x0086, "TLS_DH_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0086)");
-			GDC.b(table, 0x0087, "TLS_DHE_DSS_WITH_CAMELLIA_256_CBC_SHA (0x0087)");
-			GDC.b(table, 0x0088, "TLS_DHE_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0088)");
-			GDC.b(table, 0x0089, "TLS_DH_anon_WITH_CAMELLIA_256_CBC_SHA (0x0089)");
-			GDC.b(table, 0x008a, "TLS_PSK_WITH_RC4_128_SHA (0x008a)");
-			GDC.b(table, 0x008b, "TLS_PSK_WITH_3DES_EDE_CBC_SHA (0x008b)");
-			GDC.b(table, 0x008c, "TLS_PSK_WITH_AES_128_CBC_SHA (0x008c)");
-			GDC.b(table, 0x008d, "TLS_PSK_WITH_AES_256_CBC_SHA (0x008d)");
-			GDC.b(table, 0x008e, "TLS_DHE_PSK_WITH_RC4_128_SHA (0x008e)");
-			GDC.b(table, 0x008f, "TLS_DHE_PSK_WITH_3DES_EDE_CBC_SHA (0x008f)");
-			GDC.b(table, 0x0090, "TLS_DHE_PSK_WITH_AES_128_CBC_SHA (0x0090)");
-			GDC.b(table, 0x0091, "TLS_DHE_PSK_WITH_AES_256_CBC_SHA (0x0091)");
-			GDC.b(table, 0x0092, "TLS_RSA_PSK_WITH_RC4_128_SHA (0x0092)");
-			GDC.b(table, 0x0093, "TLS_RSA_PSK_WITH_3DES_EDE_CBC_SHA (0x0093)");
-			GDC.b(table, 0x0094, "TLS_RSA_PSK_WITH_AES_128_CBC_SHA (0x0094)");
-			GDC.b(table, 0x0095, "TLS_RSA_PSK_WITH_AES_256_CBC_SHA (0x0095)");
-			GDC.b(table, 0x0096, "TLS_RSA_WITH_SEED_CBC_SHA (0x0096)");
-			GDC.b(table, 0x0097, "TLS_DH_DSS_WITH_SEED_CBC_SHA (0x0097)");
-			GDC.b(table, 0x0098, "TLS_DH_RSA_WITH_SEED_CBC_SHA (0x0098)");
-			GDC.b(table, 0x0099, "TLS_DHE_DSS_WITH_SEED_CBC_SHA (0x0099)");
-			GDC.b(table, 0x009a, "TLS_DHE_RSA_WITH_SEED_CBC_SHA (0x009a)");
-			GDC.b(table, 0x009b, "TLS_DH_anon_WITH_SEED_CBC_SHA (0x009b)");
-			GDC.b(table, 0x009c, "TLS_RSA_WITH_AES_128_GCM_SHA256 (0x009c)");
-			GDC.b(table, 0x009d, "TLS_RSA_WITH_AES_256_GCM_SHA384 (0x009d)");
-			GDC.b(table, 0x009e, "TLS_DHE_RSA_WITH_AES_128_GCM_SHA256 (0x009e)");
-			GDC.b(table, 0x009f, "TLS_DHE_RSA_WITH_AES_256_GCM_SHA384 (0x009f)");
-			GDC.b(table, 0x00a0, "TLS_DH_RSA_WITH_AES_128_GCM_SHA256 (0x00a0)");
-			GDC.b(table, 0x00a1, "TLS_DH_RSA_WITH_AES_256_GCM_SHA384 (0x00a1)");
-			GDC.b(table, 0x00a2, "TLS_DHE_DSS_WITH_AES_128_GCM_SHA256 (0x00a2)");
-			GDC.b(table, 0x00a3, "TLS_DHE_DSS_WITH_AES_256_GCM_SHA384 (0x00a3)");
-			GDC.b(table, 0x00a4, "TLS_DH_DSS_WITH_AES_128_GCM_SHA256 (0x00a4)");
-			GDC.b(table, 0x00a5, "TLS_DH_DSS_WITH_AES_256_GCM_SHA384 (0x00a5)");
-			GDC.b(table, 0x00a6, "TLS_DH_anon_WITH_AES_128_GCM_SHA256 (0x00a6)");
-			GDC.b(table, 0x00a7, "TLS_DH_anon_WITH_AES_256_GCM_SHA384 (0x00a7)");
-			GDC.b(table, 0x00a8, "TLS_PSK_WITH_AES_128_GCM_SHA256 (0x00a8)");
-			GDC.b(table, 0x00a9, "TLS_PSK_WITH_AES_256_GCM_SHA384 (0x00a9)");
-			GDC.b(table, 0x00aa, "TLS_DHE_PSK_WITH_AES_128_GCM_SHA256 (0x00aa)");
-			GDC.b(table, 0x00ab, "TLS_DHE_PSK_WITH_AES_256_GCM_SHA384 (0x00ab)");
-			GDC.b(table, 0x00ac, "TLS_RSA_PSK_WITH_AES_128_GCM_SHA256 (0x00ac)");
-			GDC.b(table, 0x00ad, "TLS_RSA_PSK_WITH_AES_256_GCM_SHA384 (0x00ad)");
-			GDC.b(table, 0x00ae, "TLS_PSK_WITH_AES_128_CBC_SHA256 (0x00ae)");
-			GDC.b(table, 0x00af, "TLS_PSK_WITH_AES_256_CBC_SHA384 (0x00af)");
-			GDC.b(table, 0x00b0, "TLS_PSK_WITH_NULL_SHA256 (0x00b0)");
-			GDC.b(table, 0x00b1, "TLS_PSK_WITH_NULL_SHA384 (0x00b1)");
-			GDC.b(table, 0x00b2, "TLS_DHE_PSK_WITH_AES_128_CBC_SHA256 (0x00b2)");
-			GDC.b(table, 0x00b3, "TLS_DHE_PSK_WITH_AES_256_CBC_SHA384 (0x00b3)");
-			GDC.b(table, 0x00b4, "TLS_DHE_PSK_WITH_NULL_SHA256 (0x00b4)");
-			GDC.b(table, 0x00b5, "TLS_DHE_PSK_WITH_NULL_SHA384 (0x00b5)");
-			GDC.b(table, 0x00b6, "TLS_RSA_PSK_WITH_AES_128_CBC_SHA256 (0x00b6)");
-			GDC.b(table, 0x00b7, "TLS_RSA_PSK_WITH_AES_256_CBC_SHA384 (0x00b7)");
-			GDC.b(table, 0x00b8, "TLS_RSA_PSK_WITH_NULL_SHA256 (0x00b8)");
-			GDC.b(table, 0x00b9, "TLS_RSA_PSK_WITH_NULL_SHA384 (0x00b9)");
-			GDC.b(table, 0x00ba, "TLS_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00ba)");
-			GDC.b(table, 0x00bb, "TLS_DH_DSS_WITH_CAMELLIA_128_CBC_SHA256 (0x00bb)");
-			GDC.b(table, 0x00bc, "TLS_DH_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00bc)");
-			GDC.b(table, 0x00bd, "TLS_DHE_DSS_WITH_CAMELLIA_128_CBC_SHA256 (0x00bd)");
-			GDC.b(table, 0x00be, "TLS_DHE_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00be)");
-			GDC.b(table, 0x00bf, "TLS_DH_anon_WITH_CAMELLIA_128_CBC_SHA256 (0x00bf)");
-			GDC.b(table, 0x00c0, "TLS_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c0)");
-			GDC.b(table, 0x00c1, "TLS_DH_DSS_WITH_CAMELLIA_256_CBC_SHA256 (0x00c1)");
-			GDC.b(table, 0x00c2, "TLS_DH_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c2)");
-			GDC.b(table, 0x00c3, "TLS_DHE_DSS_WITH_CAMELLIA_256_CBC_SHA256 (0x00c3)");
-			GDC.b(table, 0x00c4, "TLS_DHE_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c4)");
-			GDC.b(table, 0x00c5, "TLS_DH_anon_WITH_CAMELLIA_256_CBC_SHA256 (0x00c5)");
-			GDC.b(table, 0xc001, "TLS_ECDH_ECDSA_WITH_NULL_SHA (0xc001)");
-			GDC.b(table, 0xc002, "TLS_ECDH_ECDSA_WITH_RC4_128_SHA (0xc002)");
-			GDC.b(table, 0xc003, "TLS_ECDH_ECDSA_WITH_3DES_EDE_CBC_SHA (0xc003)");
-			GDC.b(table, 0xc004, "TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA (0xc004)");
-			GDC.b(table, 0xc005, "TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA (0xc005)");
-			GDC.b(table, 0xc006, "TLS_ECDHE_ECDSA_WITH_NULL_SHA (0xc006)");
-			GDC.b(table, 0xc007, "TLS_ECDHE_ECDSA_WITH_RC4_128_SHA (0xc007)");
-			GDC.b(table, 0xc008, "TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA (0xc008)");
-			GDC.b(table, 0xc009, "TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA (0xc009)");
-			GDC.b(table, 0xc00a, "TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA (0xc00a)");
-			GDC.b(table, 0xc00b, "TLS_ECDH_RSA_WITH_NULL_SHA (0xc00b)");
-			GDC.b(table, 0xc00c, "TLS_ECDH_RSA_WITH_RC4_128_SHA (0xc00c)");
-			GDC.b(table, 0xc00d, "TLS_ECDH_RSA_WITH_3DES_EDE_CBC_SHA (0xc00d)");
-			GDC.b(table, 0xc00e, "TLS_ECDH_RSA_WITH_AES_128_CBC_SHA (0xc00e)");
-			GDC.b(table, 0xc00f, "TLS_ECDH_RSA_WITH_AES_256_CBC_SHA (0xc00f)");
-			GDC.b(table, 0xc010, "TLS_ECDHE_RSA_WITH_NULL_SHA (0xc010)");
-			GDC.b(table, 0xc011, "TLS_ECDHE_RSA_WITH_RC4_128_SHA (0xc011)");
-			GDC.b(table, 0xc012, "TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA (0xc012)");
-			GDC.b(table, 0xc013, "TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA (0xc013)");
-			GDC.b(table, 0xc014, "TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA (0xc014)");
-			GDC.b(table, 0xc015, "TLS_ECDH_anon_WITH_NULL_SHA (0xc015)");
-			GDC.b(table, 0xc016, "TLS_ECDH_anon_WITH_RC4_128_SHA (0xc016)");
-			GDC.b(table, 0xc017, "TLS_ECDH_anon_WITH_3DES_EDE_CBC_SHA (0xc017)");
-			GDC.b(table, 0xc018, "TLS_ECDH_anon_WITH_AES_128_CBC_SHA (0xc018)");
-			GDC.b(table, 0xc019, "TLS_ECDH_anon_WITH_AES_256_CBC_SHA (0xc019)");
-			GDC.b(table, 0xc01a, "TLS_SRP_SHA_WITH_3DES_EDE_CBC_SHA (0xc01a)");
-			GDC.b(table, 0xc01b, "TLS_SRP_SHA_RSA_WITH_3DES_EDE_CBC_SHA (0xc01b)");
-			GDC.b(table, 0xc01c, "TLS_SRP_SHA_DSS_WITH_3DES_EDE_CBC_SHA (0xc01c)");
-			GDC.b(table, 0xc01d, "TLS_SRP_SHA_WITH_AES_128_CBC_SHA (0xc01d)");
-			GDC.b(table, 0xc01e, "TLS_SRP_SHA_RSA_WITH_AES_128_CBC_SHA (0xc01e)");
-			GDC.b(table, 0xc01f, "TLS_SRP_SHA_DSS_WITH_AES_128_CBC_SHA (0xc01f)");
-			GDC.b(table, 0xc020, "TLS_SRP_SHA_WITH_AES_256_CBC_SHA (0xc020)");
-			GDC.b(table, 0xc021, "TLS_SRP_SHA_RSA_WITH_AES_256_CBC_SHA (0xc021)");
-			GDC.b(table, 0xc022, "TLS_SRP_SHA_DSS_WITH_AES_256_CBC_SHA (0xc022)");
-			GDC.b(table, 0xc023, "TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256 (0xc023)");
-			GDC.b(table, 0xc024, "TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384 (0xc024)");
-			GDC.b(table, 0xc025, "TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA256 (0xc025)");
-			GDC.b(table, 0xc026, "TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA384 (0xc026)");
-			GDC.b(table, 0xc027, "TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256 (0xc027)");
-			GDC.b(table, 0xc028, "TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA384 (0xc028)");
-			GDC.b(table, 0xc029, "TLS_ECDH_RSA_WITH_AES_128_CBC_SHA256 (0xc029)");
-			GDC.b(table, 0xc02a, "TLS_ECDH_RSA_WITH_AES_256_CBC_SHA384 (0xc02a)");
-			GDC.b(table, 0xc02b, "TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256 (0xc02b)");
-			GDC.b(table, 0xc02c, "TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384 (0xc02c)");
-			GDC.b(table, 0xc02d, "TLS_ECDH_ECDSA_WITH_AES_128_GCM_SHA256 (0xc02d)");
-			GDC.b(table, 0xc02e, "TLS_ECDH_ECDSA_WITH_AES_256_GCM_SHA384 (0xc02e)");
-			GDC.b(table, 0xc02f, "TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256 (0xc02f)");
-			GDC.b(table, 0xc030, "TLS_ECDHE_RSA_WITH_AES_256_GCM_SHA384 (0xc030)");
-			GDC.b(table, 0xc031, "TLS_ECDH_RSA_WITH_AES_128_GCM_SHA256 (0xc031)");
-			GDC.b(table, 0xc032, "TLS_ECDH_RSA_WITH_AES_256_GCM_SHA384 (0xc032)");
-			GDC.b(table, 0xc033, "TLS_ECDHE_PSK_WITH_RC4_128_SHA (0xc033)");
-			GDC.b(table, 0xc034, "TLS_ECDHE_PSK_WITH_3DES_EDE_CBC_SHA (0xc034)");
-			GDC.b(table, 0xc035, "TLS_ECDHE_PSK_WITH_AES_128_CBC_SHA (0xc035)");
-			GDC.b(table, 0xc036, "TLS_ECDHE_PSK_WITH_AES_256_CBC_SHA (0xc036)");
-			GDC.b(table, 0xc037, "TLS_ECDHE_PSK_WITH_AES_128_CBC_SHA256 (0xc037)");
-			GDC.b(table, 0xc038, "TLS_ECDHE_PSK_WITH_AES_256_CBC_SHA384 (0xc038)");
-			GDC.b(table, 0xc039, "TLS_ECDHE_PSK_WITH_NULL_SHA (0xc039)");
-			GDC.b(table, 0xc03a, "TLS_ECDHE_PSK_WITH_NULL_SHA256 (0xc03a)");
-			GDC.b(table, 0xc03b, "TLS_ECDHE_PSK_WITH_NULL_SHA384 (0xc03b)");
-			GDC.b(table, 0xc03c, "TLS_RSA_WITH_ARIA_128_CBC_SHA256 (0xc03c)");
-			GDC.b(table, 0xc03d, "TLS_RSA_WITH_ARIA_256_CBC_SHA384 (0xc03d)");
-			GDC.b(table, 0xc03e, "TLS_DH_DSS_WITH_ARIA_128_CBC_SHA256 (0xc03e)");
-			GDC.b(table, 0xc03f, "TLS_DH_DSS_WITH_ARIA_256_CBC_SHA384 (0xc03f)");
-			GDC.b(table, 0xc040, "TLS_DH_RSA_WITH_ARIA_128_CBC_SHA256 (0xc040)");
-			GDC.b(table, 0xc041, "TLS_DH_RSA_WITH_ARIA_256_CBC_SHA384 (0xc041)");
-			GDC.b(table, 0xc042, "TLS_DHE_DSS_WITH_ARIA_128_CBC_SHA256 (0xc042)");
-			GDC.b(table, 0xc043, "TLS_DHE_DSS_WITH_ARIA_256_CBC_SHA384 (0xc043)");
-			GDC.b(table, 0xc044, "TLS_DHE_RSA_WITH_ARIA_128_CBC_SHA256 (0xc044)");
-			GDC.b(table, 0xc045, "TLS_DHE_RSA_WITH_ARIA_256_CBC_SHA384 (0xc045)");
-			GDC.b(table, 0xc046, "TLS_DH_anon_WITH_ARIA_128_CBC_SHA256 (0xc046)");
-			GDC.b(table, 0xc047, "TLS_DH_anon_WITH_ARIA_256_CBC_SHA384 (0xc047)");
-			GDC.b(table, 0xc048, "TLS_ECDHE_ECDSA_WITH_ARIA_128_CBC_SHA256 (0xc048)");
-			GDC.b(table, 0xc049, "TLS_ECDHE_ECDSA_WITH_ARIA_256_CBC_SHA384 (0xc049)");
-			GDC.b(table, 0xc04a, "TLS_ECDH_ECDSA_WITH_ARIA_128_CBC_SHA256 (0xc04a)");
-			GDC.b(table, 0xc04b, "TLS_ECDH_ECDSA_WITH_ARIA_256_CBC_SHA384 (0xc04b)");
-			GDC.b(table, 0xc04c, "TLS_ECDHE_RSA_WITH_ARIA_128_CBC_SHA256 (0xc04c)");
-			GDC.b(table, 0xc04d, "TLS_ECDHE_RSA_WITH_ARIA_256_CBC_SHA384 (0xc04d)");
-			GDC.b(table, 0xc04e, "TLS_ECDH_RSA_WITH_ARIA_128_CBC_SHA256 (0xc04e)");
-			GDC.b(table, 0xc04f, "TLS_ECDH_RSA_WITH_ARIA_256_CBC_SHA384 (0xc04f)");
-			GDC.b(table, 0xc050, "TLS_RSA_WITH_ARIA_128_GCM_SHA256 (0xc050)");
-			GDC.b(table, 0xc051, "TLS_RSA_WITH_ARIA_256_GCM_SHA384 (0xc051)");
-			GDC.b(table, 0xc052, "TLS_DHE_RSA_WITH_ARIA_128_GCM_SHA256 (0xc052)");
-			GDC.b(table, 0xc053, "TLS_DHE_RSA_WITH_ARIA_256_GCM_SHA384 (0xc053)");
-			GDC.b(table, 0xc054, "TLS_DH_RSA_WITH_ARIA_128_GCM_SHA256 (0xc054)");
-			GDC.b(table, 0xc055, "TLS_DH_RSA_WITH_ARIA_256_GCM_SHA384 (0xc055)");
-			GDC.b(table, 0xc056, "TLS_DHE_DSS_WITH_ARIA_128_GCM_SHA256 (0xc056)");
-			GDC.b(table, 0xc057, "TLS_DHE_DSS_WITH_ARIA_256_GCM_SHA384 (0xc057)");
-			GDC.b(table, 0xc058, "TLS_DH_DSS_WITH_ARIA_128_GCM_SHA256 (0xc058)");
-			GDC.b(table, 0xc059, "TLS_DH_DSS_WITH_ARIA_256_GCM_SHA384 (0xc059)");
-			GDC.b(table, 0xc05a, "TLS_DH_anon_WITH_ARIA_128_GCM_SHA256 (0xc05a)");
-			GDC.b(table, 0xc05b, "TLS_DH_anon_WITH_ARIA_256_GCM_SHA384 (0xc05b)");
-			GDC.b(table, 0xc05c, "TLS_ECDHE_ECDSA_WITH_ARIA_128_GCM_SHA256 (0xc05c)");
-			GDC.b(table, 0xc05d, "TLS_ECDHE_ECDSA_WITH_ARIA_256_GCM_SHA384 (0xc05d)");
-			GDC.b(table, 0xc05e, "TLS_ECDH_ECDSA_WITH_ARIA_128_GCM_SHA256 (0xc05e)");
-			GDC.b(table, 0xc05f, "TLS_ECDH_ECDSA_WITH_ARIA_256_GCM_SHA384 (0xc05f)");
-			GDC.b(table, 0xc060, "TLS_ECDHE_RSA_WITH_ARIA_128_GCM_SHA256 (0xc060)");
-			GDC.b(table, 0xc061, "TLS_ECDHE_RSA_WITH_ARIA_256_GCM_SHA384 (0xc061)");
-			GDC.b(table, 0xc062, "TLS_ECDH_RSA_WITH_ARIA_128_GCM_SHA256 (0xc062)");
-			GDC.b(table, 0xc063, "TLS_ECDH_RSA_WITH_ARIA_256_GCM_SHA384 (0xc063)");
-			GDC.b(table, 0xc064, "TLS_PSK_WITH_ARIA_128_CBC_SHA256 (0xc064)");
-			GDC.b(table, 0xc065, "TLS_PSK_WITH_ARIA_256_CBC_SHA384 (0xc065)");
-			GDC.b(table, 0xc066, "TLS_DHE_PSK_WITH_ARIA_128_CBC_SHA256 (0xc066)");
-			GDC.b(table, 0xc067, "TLS_DHE_PSK_WITH_ARIA_256_CBC_SHA384 (0xc067)");
-			GDC.b(table, 0xc068, "TLS_RSA_PSK_WITH_ARIA_128_CBC_SHA256 (0xc068)");
-			GDC.b(table, 0xc069, "TLS_RSA_PSK_WITH_ARIA_256_CBC_SHA384 (0xc069)");
-			GDC.b(table, 0xc06a, "TLS_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06a)");
-			GDC.b(table, 0xc06b, "TLS_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06b)");
-			GDC.b(table, 0xc06c, "TLS_DHE_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06c)");
-			GDC.b(table, 0xc06d, "TLS_DHE_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06d)");
-			GDC.b(table, 0xc06e, "TLS_RSA_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06e)");
-			GDC.b(table, 0xc06f, "TLS_RSA_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06f)");
-			GDC.b(table, 0xc070, "TLS_ECDHE_PSK_WITH_ARIA_128_CBC_SHA256 (0xc070)");
-			GDC.b(table, 0xc071, "TLS_ECDHE_PSK_WITH_ARIA_256_CBC_SHA384 (0xc071)");
-			GDC.b(table, 0xc072, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc072)");
-			GDC.b(table, 0xc073, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc073)");
-			GDC.b(table, 0xc074, "TLS_ECDH_ECDSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc074)");
-			GDC.b(table, 0xc075, "TLS_ECDH_ECDSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc075)");
-			GDC.b(table, 0xc076, "TLS_ECDHE_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc076)");
-			GDC.b(table, 0xc077, "TLS_ECDHE_RSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc077)");
-			GDC.b(table, 0xc078, "TLS_ECDH_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc078)");
-			GDC.b(table, 0xc079, "TLS_ECDH_RSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc079)");
-			GDC.b(table, 0xc07a, "TLS_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07a)");
-			GDC.b(table, 0xc07b, "TLS_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07b)");
-			GDC.b(table, 0xc07c, "TLS_DHE_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07c)");
-			GDC.b(table, 0xc07d, "TLS_DHE_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07d)");
-			GDC.b(table, 0xc07e, "TLS_DH_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07e)");
-			GDC.b(table, 0xc07f, "TLS_DH_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07f)");
-			GDC.b(table, 0xc080, "TLS_DHE_DSS_WITH_CAMELLIA_128_GCM_SHA256 (0xc080)");
-			GDC.b(table, 0xc081, "TLS_DHE_DSS_WITH_CAMELLIA_256_GCM_SHA384 (0xc081)");
-			GDC.b(table, 0xc082, "TLS_DH_DSS_WITH_CAMELLIA_128_GCM_SHA256 (0xc082)");
-			GDC.b(table, 0xc083, "TLS_DH_DSS_WITH_CAMELLIA_256_GCM_SHA384 (0xc083)");
-			GDC.b(table, 0xc084, "TLS_DH_anon_WITH_CAMELLIA_128_GCM_SHA256 (0xc084)");
-			GDC.b(table, 0xc085, "TLS_DH_anon_WITH_CAMELLIA_256_GCM_SHA384 (0xc085)");
-			GDC.b(table, 0xc086, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc086)");
-			GDC.b(table, 0xc087, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc087)");
-			GDC.b(table, 0xc088, "TLS_ECDH_ECDSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc088)");
-			GDC.b(table, 0xc089, "TLS_ECDH_ECDSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc089)");
-			GDC.b(table, 0xc08a, "TLS_ECDHE_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc08a)");
-			GDC.b(table, 0xc08b, "TLS_ECDHE_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc08b)");
-			GDC.b(table, 0xc08c, "TLS_ECDH_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc08c)");
-			GDC.b(table, 0xc08d, "TLS_ECDH_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc08d)");
-			GDC.b(table, 0xc08e, "TLS_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc08e)");
-			GDC.b(table, 0xc08f, "TLS_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc08f)");
-			GDC.b(table, 0xc090, "TLS_DHE_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc090)");
-			GDC.b(table, 0xc091, "TLS_DHE_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc091)");
-			GDC.b(table, 0xc092, "TLS_RSA_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc092)");
-			GDC.b(table, 0xc093, "TLS_RSA_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc093)");
-			GDC.b(table, 0xc094, "TLS_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc094)");
-			GDC.b(table, 0xc095, "TLS_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc095)");
-			GDC.b(table, 0xc096, "TLS_DHE_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc096)");
-			GDC.b(table, 0xc097, "TLS_DHE_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc097)");
-			GDC.b(table, 0xc098, "TLS_RSA_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc098)");
-			GDC.b(table, 0xc099, "TLS_RSA_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc099)");
-			GDC.b(table, 0xc09a, "TLS_ECDHE_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc09a)");
-			GDC.b(table, 0xc09b, "TLS_ECDHE_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc09b)");
-			GDC.b(table, 0xc09c, "TLS_RSA_WITH_AES_128_CCM (0xc09c)");
-			GDC.b(table, 0xc09d, "TLS_RSA_WITH_AES_256_CCM (0xc09d)");
-			GDC.b(table, 0xc09e, "TLS_DHE_RSA_WITH_AES_128_CCM (0xc09e)");
-			GDC.b(table, 0xc09f, "TLS_DHE_RSA_WITH_AES_256_CCM (0xc09f)");
-			GDC.b(table, 0xc0a0, "TLS_RSA_WITH_AES_128_CCM_8 (0xc0a0)");
-			GDC.b(table, 0xc0a1, "TLS_RSA_WITH_AES_256_CCM_8 (0xc0a1)");
-			GDC.b(table, 0xc0a2, "TLS_DHE_RSA_WITH_AES_128_CCM_8 (0xc0a2)");
-			GDC.b(table, 0xc0a3, "TLS_DHE_RSA_WITH_AES_256_CCM_8 (0xc0a3)");
-			GDC.b(table, 0xc0a4, "TLS_PSK_WITH_AES_128_CCM (0xc0a4)");
-			GDC.b(table, 0xc0a5, "TLS_PSK_WITH_AES_256_CCM (0xc0a5)");
-			GDC.b(table, 0xc0a6, "TLS_DHE_PSK_WITH_AES_128_CCM (0xc0a6)");
-			GDC.b(table, 0xc0a7, "TLS_DHE_PSK_WITH_AES_256_CCM (0xc0a7)");
-			GDC.b(table, 0xc0a8, "TLS_PSK_WITH_AES_128_CCM_8 (0xc0a8)");
-			GDC.b(table, 0xc0a9, "TLS_PSK_WITH_AES_256_CCM_8 (0xc0a9)");
-			GDC.b(table, 0xc0aa, "TLS_PSK_DHE_WITH_AES_128_CCM_8 (0xc0aa)");
-			GDC.b(table, 0xc0ab, "TLS_PSK_DHE_WITH_AES_256_CCM_8 (0xc0ab)");
-			GDC.b(table, 0xc0ac, "TLS_ECDHE_ECDSA_WITH_AES_128_CCM (0xc0ac)");
-			GDC.b(table, 0xc0ad, "TLS_ECDHE_ECDSA_WITH_AES_256_CCM (0xc0ad)");
-			GDC.b(table, 0xc0ae, "TLS_ECDHE_ECDSA_WITH_AES_128_CCM_8 (0xc0ae)");
-			GDC.b(table, 0xc0af, "TLS_ECDHE_ECDSA_WITH_AES_256_CCM_8 (0xc0af)");
-			GDC.b(table, 0xcc13, "TLS_ECDHE_RSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc13)");
-			GDC.b(table, 0xcc14, "TLS_ECDHE_ECDSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc14)");
-			GDC.b(table, 0xcc15, "TLS_DHE_RSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc15)");
-			GDC.b(table, 0xfefe, "SSL_RSA_FIPS_WITH_DES_CBC_SHA (0xfefe)");
-			GDC.b(table, 0xfeff, "SSL_RSA_FIPS_WITH_3DES_EDE_CBC_SHA (0xfeff)");
-			GDC.b(table, 0xffe0, "SSL_RSA_FIPS_WITH_3DES_EDE_CBC_SHA (0xffe0)");
-			GDC.b(table, 0xffe1, "SSL_RSA_FIPS_WITH_DES_CBC_SHA (0xffe1)");
-			GDC.b(table, 0x010080, "SSL2_RC4_128_WITH_MD5 (0x010080)");
-			GDC.b(table, 0x020080, "SSL2_RC4_128_EXPORT40_WITH_MD5 (0x020080)");
-			GDC.b(table, 0x030080, "SSL2_RC2_128_CBC_WITH_MD5 (0x030080)");
-			GDC.b(table, 0x040080, "SSL2_RC2_128_CBC_EXPORT40_WITH_MD5 (0x040080)");
-			GDC.b(table, 0x050080, "SSL2_IDEA_128_CBC_WITH_MD5 (0x050080)");
-			GDC.b(table, 0x060040, "SSL2_DES_64_CBC_WITH_MD5 (0x060040)");
-			GDC.b(table, 0x0700c0, "SSL2_DES_192_EDE3_CBC_WITH_MD5 (0x0700c0)");
-			GDC.b(table, 0x1301, "TLS_AES_128_GCM_SHA256 (0x1301)");
-			GDC.b(table, 0x1302, "TLS_AES_256_GCM_SHA384 (0x1302)");
-			GDC.b(table, 0x1303, "TLS_CHACHA20_POLY1305_SHA256 (0x1303)");
-			GDC.b(table, 0x1304, "TLS_AES_256_GCM_SHA384 (0x1304)");
-			GDC.b(table, 0x1305, "TLS_AES_128_GCM_SHA256 (0x1305)");
+			HashtableHelpers.b(table, 0x0001, "TLS_RSA_WITH_NULL_MD5 (0x0001)");
+			HashtableHelpers.b(table, 0x0002, "TLS_RSA_WITH_NULL_SHA (0x0002)");
+			HashtableHelpers.b(table, 0x0003, "TLS_RSA_EXPORT_WITH_RC4_40_MD5 (0x0003)");
+			HashtableHelpers.b(table, 0x0004, "TLS_RSA_WITH_RC4_128_MD5 (0x0004)");
+			HashtableHelpers.b(table, 0x0005, "TLS_RSA_WITH_RC4_128_SHA (0x0005)");
+			HashtableHelpers.b(table, 0x0006, "TLS_RSA_EXPORT_WITH_RC2_CBC_40_MD5 (0x0006)");
+			HashtableHelpers.b(table, 0x0007, "TLS_RSA_WITH_IDEA_CBC_SHA (0x0007)");
+			HashtableHelpers.b(table, 0x0008, "TLS_RSA_EXPORT_WITH_DES40_CBC_SHA (0x0008)");
+			HashtableHelpers.b(table, 0x0009, "TLS_RSA_WITH_DES_CBC_SHA (0x0009)");
+			HashtableHelpers.b(table, 0x000a, "TLS_RSA_WITH_3DES_EDE_CBC_SHA (0x000a)");
+			HashtableHelpers.b(table, 0x000b, "TLS_DH_DSS_EXPORT_WITH_DES40_CBC_SHA (0x000b)");
+			HashtableHelpers.b(table, 0x000c, "TLS_DH_DSS_WITH_DES_CBC_SHA (0x000c)");
+			HashtableHelpers.b(table, 0x000d, "TLS_DH_DSS_WITH_3DES_EDE_CBC_SHA (0x000d)");
+			HashtableHelpers.b(table, 0x000e, "TLS_DH_RSA_EXPORT_WITH_DES40_CBC_SHA (0x000e)");
+			HashtableHelpers.b(table, 0x000f, "TLS_DH_RSA_WITH_DES_CBC_SHA (0x000f)");
+			HashtableHelpers.b(table, 0x0010, "TLS_DH_RSA_WITH_3DES_EDE_CBC_SHA (0x0010)");
+			HashtableHelpers.b(table, 0x0011, "TLS_DHE_DSS_EXPORT_WITH_DES40_CBC_SHA (0x0011)");
+			HashtableHelpers.b(table, 0x0012, "TLS_DHE_DSS_WITH_DES_CBC_SHA (0x0012)");
+			HashtableHelpers.b(table, 0x0013, "TLS_DHE_DSS_WITH_3DES_EDE_CBC_SHA (0x0013)");
+			HashtableHelpers.b(table, 0x0014, "TLS_DHE_RSA_EXPORT_WITH_DES40_CBC_SHA (0x0014)");
+			HashtableHelpers.b(table, 0x0015, "TLS_DHE_RSA_WITH_DES_CBC_SHA (0x0015)");
+			HashtableHelpers.b(table, 0x0016, "TLS_DHE_RSA_WITH_3DES_EDE_CBC_SHA (0x0016)");
+			HashtableHelpers.b(table, 0x0017, "TLS_DH_anon_EXPORT_WITH_RC4_40_MD5 (0x0017)");
+			HashtableHelpers.b(table, 0x0018, "TLS_DH_anon_WITH_RC4_128_MD5 (0x0018)");
+			HashtableHelpers.b(table, 0x0019, "TLS_DH_anon_EXPORT_WITH_DES40_CBC_SHA (0x0019)");
+			HashtableHelpers.b(table, 0x001a, "TLS_DH_anon_WITH_DES_CBC_SHA (0x001a)");
+			HashtableHelpers.b(table, 0x001b, "TLS_DH_anon_WITH_3DES_EDE_CBC_SHA (0x001b)");
+			HashtableHelpers.b(table, 0x001c, "SSL_FORTEZZA_KEA_WITH_NULL_SHA (0x001c)");
+			HashtableHelpers.b(table, 0x001d, "SSL_FORTEZZA_KEA_WITH_FORTEZZA_CBC_SHA (0x001d)");
+			HashtableHelpers.b(table, 0x001e, "TLS_KRB5_WITH_DES_CBC_SHA (0x001e)");
+			HashtableHelpers.b(table, 0x001f, "TLS_KRB5_WITH_3DES_EDE_CBC_SHA (0x001f)");
+			HashtableHelpers.b(table, 0x0020, "TLS_KRB5_WITH_RC4_128_SHA (0x0020)");
+			HashtableHelpers.b(table, 0x0021, "TLS_KRB5_WITH_IDEA_CBC_SHA (0x0021)");
+			HashtableHelpers.b(table, 0x0022, "TLS_KRB5_WITH_DES_CBC_MD5 (0x0022)");
+			HashtableHelpers.b(table, 0x0023, "TLS_KRB5_WITH_3DES_EDE_CBC_MD5 (0x0023)");
+			HashtableHelpers.b(table, 0x0024, "TLS_KRB5_WITH_RC4_128_MD5 (0x0024)");
+			HashtableHelpers.b(table, 0x0025, "TLS_KRB5_WITH_IDEA_CBC_MD5 (0x0025)");
+			HashtableHelpers.b(table, 0x0026, "TLS_KRB5_EXPORT_WITH_DES_CBC_40_SHA (0x0026)");
+			HashtableHelpers.b(table, 0x0027, "TLS_KRB5_EXPORT_WITH_RC2_CBC_40_SHA (0x0027)");
+			HashtableHelpers.b(table, 0x0028, "TLS_KRB5_EXPORT_WITH_RC4_40_SHA (0x0028)");
+			HashtableHelpers.b(table, 0x0029, "TLS_KRB5_EXPORT_WITH_DES_CBC_40_MD5 (0x0029)");
+			HashtableHelpers.b(table, 0x002a, "TLS_KRB5_EXPORT_WITH_RC2_CBC_40_MD5 (0x002a)");
+			HashtableHelpers.b(table, 0x002b, "TLS_KRB5_EXPORT_WITH_RC4_40_MD5 (0x002b)");
+			HashtableHelpers.b(table, 0x002c, "TLS_PSK_WITH_NULL_SHA (0x002c)");
+			HashtableHelpers.b(table, 0x002d, "TLS_DHE_PSK_WITH_NULL_SHA (0x002d)");
+			HashtableHelpers.b(table, 0x002e, "TLS_RSA_PSK_WITH_NULL_SHA (0x002e)");
+			HashtableHelpers.b(table, 0x002f, "TLS_RSA_WITH_AES_128_CBC_SHA (0x002f)");
+			HashtableHelpers.b(table, 0x0030, "TLS_DH_DSS_WITH_AES_128_CBC_SHA (0x0030)");
+			HashtableHelpers.b(table, 0x0031, "TLS_DH_RSA_WITH_AES_128_CBC_SHA (0x0031)");
+			HashtableHelpers.b(table, 0x0032, "TLS_DHE_DSS_WITH_AES_128_CBC_SHA (0x0032)");
+			HashtableHelpers.b(table, 0x0033, "TLS_DHE_RSA_WITH_AES_128_CBC_SHA (0x0033)");
+			HashtableHelpers.b(table, 0x0034, "TLS_DH_anon_WITH_AES_128_CBC_SHA (0x0034)");
+			HashtableHelpers.b(table, 0x0035, "TLS_RSA_WITH_AES_256_CBC_SHA (0x0035)");
+			HashtableHelpers.b(table, 0x0036, "TLS_DH_DSS_WITH_AES_256_CBC_SHA (0x0036)");
+			HashtableHelpers.b(table, 0x0037, "TLS_DH_RSA_WITH_AES_256_CBC_SHA (0x0037)");
+			HashtableHelpers.b(table, 0x0038, "TLS_DHE_DSS_WITH_AES_256_CBC_SHA (0x0038)");
+			HashtableHelpers.b(table, 0x0039, "TLS_DHE_RSA_WITH_AES_256_CBC_SHA (0x0039)");
+			HashtableHelpers.b(table, 0x003a, "TLS_DH_anon_WITH_AES_256_CBC_SHA (0x003a)");
+			HashtableHelpers.b(table, 0x003b, "TLS_RSA_WITH_NULL_SHA256 (0x003b)");
+			HashtableHelpers.b(table, 0x003c, "TLS_RSA_WITH_AES_128_CBC_SHA256 (0x003c)");
+			HashtableHelpers.b(table, 0x003d, "TLS_RSA_WITH_AES_256_CBC_SHA256 (0x003d)");
+			HashtableHelpers.b(table, 0x003e, "TLS_DH_DSS_WITH_AES_128_CBC_SHA256 (0x003e)");
+			HashtableHelpers.b(table, 0x003f, "TLS_DH_RSA_WITH_AES_128_CBC_SHA256 (0x003f)");
+			HashtableHelpers.b(table, 0x0040, "TLS_DHE_DSS_WITH_AES_128_CBC_SHA256 (0x0040)");
+			HashtableHelpers.b(table, 0x0041, "TLS_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0041)");
+			HashtableHelpers.b(table, 0x0042, "TLS_DH_DSS_WITH_CAMELLIA_128_CBC_SHA (0x0042)");
+			HashtableHelpers.b(table, 0x0043, "TLS_DH_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0043)");
+			HashtableHelpers.b(table, 0x0044, "TLS_DHE_DSS_WITH_CAMELLIA_128_CBC_SHA (0x0044)");
+			HashtableHelpers.b(table, 0x0045, "TLS_DHE_RSA_WITH_CAMELLIA_128_CBC_SHA (0x0045)");
+			HashtableHelpers.b(table, 0x0046, "TLS_DH_anon_WITH_CAMELLIA_128_CBC_SHA (0x0046)");
+			HashtableHelpers.b(table, 0x0060, "TLS_RSA_EXPORT1024_WITH_RC4_56_MD5 (0x0060)");
+			HashtableHelpers.b(table, 0x0061, "TLS_RSA_EXPORT1024_WITH_RC2_CBC_56_MD5 (0x0061)");
+			HashtableHelpers.b(table, 0x0062, "TLS_RSA_EXPORT1024_WITH_DES_CBC_SHA (0x0062)");
+			HashtableHelpers.b(table, 0x0063, "TLS_DHE_DSS_EXPORT1024_WITH_DES_CBC_SHA (0x0063)");
+			HashtableHelpers.b(table, 0x0064, "TLS_RSA_EXPORT1024_WITH_RC4_56_SHA (0x0064)");
+			HashtableHelpers.b(table, 0x0065, "TLS_DHE_DSS_EXPORT1024_WITH_RC4_56_SHA (0x0065)");
+			HashtableHelpers.b(table, 0x0066, "TLS_DHE_DSS_WITH_RC4_128_SHA (0x0066)");
+			HashtableHelpers.b(table, 0x0067, "TLS_DHE_RSA_WITH_AES_128_CBC_SHA256 (0x0067)");
+			HashtableHelpers.b(table, 0x0068, "TLS_DH_DSS_WITH_AES_256_CBC_SHA256 (0x0068)");
+			HashtableHelpers.b(table, 0x0069, "TLS_DH_RSA_WITH_AES_256_CBC_SHA256 (0x0069)");
+			HashtableHelpers.b(table, 0x006a, "TLS_DHE_DSS_WITH_AES_256_CBC_SHA256 (0x006a)");
+			HashtableHelpers.b(table, 0x006b, "TLS_DHE_RSA_WITH_AES_256_CBC_SHA256 (0x006b)");
+			HashtableHelpers.b(table, 0x006c, "TLS_DH_anon_WITH_AES_128_CBC_SHA256 (0x006c)");
+			HashtableHelpers.b(table, 0x006d, "TLS_DH_anon_WITH_AES_256_CBC_SHA256 (0x006d)");
+			HashtableHelpers.b(table, 0x0080, "TLS_GOSTR341094_WITH_28147_CNT_IMIT (0x0080)");
+			HashtableHelpers.b(table, 0x0081, "TLS_GOSTR341001_WITH_28147_CNT_IMIT (0x0081)");
+			HashtableHelpers.b(table, 0x0082, "TLS_GOSTR341094_WITH_NULL_GOSTR3411 (0x0082)");
+			HashtableHelpers.b(table, 0x0083, "TLS_GOSTR341001_WITH_NULL_GOSTR3411 (0x0083)");
+			HashtableHelpers.b(table, 0x0084, "TLS_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0084)");
+			HashtableHelpers.b(table, 0x0085, "TLS_DH_DSS_WITH_CAMELLIA_256_CBC_SHA (0x0085)");
+			HashtableHelpers.b(table, 0x0086, "TLS_DH_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0086)");
+			HashtableHelpers.b(table, 0x0087, "TLS_DHE_DSS_WITH_CAMELLIA_256_CBC_SHA (0x0087)");
+			HashtableHelpers.b(table, 0x0088, "TLS_DHE_RSA_WITH_CAMELLIA_256_CBC_SHA (0x0088)");
+			HashtableHelpers.b(table, 0x0089, "TLS_DH_anon_WITH_CAMELLIA_256_CBC_SHA (0x0089)");
+			HashtableHelpers.b(table, 0x008a, "TLS_PSK_WITH_RC4_128_SHA (0x008a)");
+			HashtableHelpers.b(table, 0x008b, "TLS_PSK_WITH_3DES_EDE_CBC_SHA (0x008b)");
+			HashtableHelpers.b(table, 0x008c, "TLS_PSK_WITH_AES_128_CBC_SHA (0x008c)");
+			HashtableHelpers.b(table, 0x008d, "TLS_PSK_WITH_AES_256_CBC_SHA (0x008d)");
+			HashtableHelpers.b(table, 0x008e, "TLS_DHE_PSK_WITH_RC4_128_SHA (0x008e)");
+			HashtableHelpers.b(table, 0x008f, "TLS_DHE_PSK_WITH_3DES_EDE_CBC_SHA (0x008f)");
+			HashtableHelpers.b(table, 0x0090, "TLS_DHE_PSK_WITH_AES_128_CBC_SHA (0x0090)");
+			HashtableHelpers.b(table, 0x0091, "TLS_DHE_PSK_WITH_AES_256_CBC_SHA (0x0091)");
+			HashtableHelpers.b(table, 0x0092, "TLS_RSA_PSK_WITH_RC4_128_SHA (0x0092)");
+			HashtableHelpers.b(table, 0x0093, "TLS_RSA_PSK_WITH_3DES_EDE_CBC_SHA (0x0093)");
+			HashtableHelpers.b(table, 0x0094, "TLS_RSA_PSK_WITH_AES_128_CBC_SHA (0x0094)");
+			HashtableHelpers.b(table, 0x0095, "TLS_RSA_PSK_WITH_AES_256_CBC_SHA (0x0095)");
+			HashtableHelpers.b(table, 0x0096, "TLS_RSA_WITH_SEED_CBC_SHA (0x0096)");
+			HashtableHelpers.b(table, 0x0097, "TLS_DH_DSS_WITH_SEED_CBC_SHA (0x0097)");
+			HashtableHelpers.b(table, 0x0098, "TLS_DH_RSA_WITH_SEED_CBC_SHA (0x0098)");
+			HashtableHelpers.b(table, 0x0099, "TLS_DHE_DSS_WITH_SEED_CBC_SHA (0x0099)");
+			HashtableHelpers.b(table, 0x009a, "TLS_DHE_RSA_WITH_SEED_CBC_SHA (0x009a)");
+			HashtableHelpers.b(table, 0x009b, "TLS_DH_anon_WITH_SEED_CBC_SHA (0x009b)");
+			HashtableHelpers.b(table, 0x009c, "TLS_RSA_WITH_AES_128_GCM_SHA256 (0x009c)");
+			HashtableHelpers.b(table, 0x009d, "TLS_RSA_WITH_AES_256_GCM_SHA384 (0x009d)");
+			HashtableHelpers.b(table, 0x009e, "TLS_DHE_RSA_WITH_AES_128_GCM_SHA256 (0x009e)");
+			HashtableHelpers.b(table, 0x009f, "TLS_DHE_RSA_WITH_AES_256_GCM_SHA384 (0x009f)");
+			HashtableHelpers.b(table, 0x00a0, "TLS_DH_RSA_WITH_AES_128_GCM_SHA256 (0x00a0)");
+			HashtableHelpers.b(table, 0x00a1, "TLS_DH_RSA_WITH_AES_256_GCM_SHA384 (0x00a1)");
+			HashtableHelpers.b(table, 0x00a2, "TLS_DHE_DSS_WITH_AES_128_GCM_SHA256 (0x00a2)");
+			HashtableHelpers.b(table, 0x00a3, "TLS_DHE_DSS_WITH_AES_256_GCM_SHA384 (0x00a3)");
+			HashtableHelpers.b(table, 0x00a4, "TLS_DH_DSS_WITH_AES_128_GCM_SHA256 (0x00a4)");
+			HashtableHelpers.b(table, 0x00a5, "TLS_DH_DSS_WITH_AES_256_GCM_SHA384 (0x00a5)");
+			HashtableHelpers.b(table, 0x00a6, "TLS_DH_anon_WITH_AES_128_GCM_SHA256 (0x00a6)");
+			HashtableHelpers.b(table, 0x00a7, "TLS_DH_anon_WITH_AES_256_GCM_SHA384 (0x00a7)");
+			HashtableHelpers.b(table, 0x00a8, "TLS_PSK_WITH_AES_128_GCM_SHA256 (0x00a8)");
+			HashtableHelpers.b(table, 0x00a9, "TLS_PSK_WITH_AES_256_GCM_SHA384 (0x00a9)");
+			HashtableHelpers.b(table, 0x00aa, "TLS_DHE_PSK_WITH_AES_128_GCM_SHA256 (0x00aa)");
+			HashtableHelpers.b(table, 0x00ab, "TLS_DHE_PSK_WITH_AES_256_GCM_SHA384 (0x00ab)");
+			HashtableHelpers.b(table, 0x00ac, "TLS_RSA_PSK_WITH_AES_128_GCM_SHA256 (0x00ac)");
+			HashtableHelpers.b(table, 0x00ad, "TLS_RSA_PSK_WITH_AES_256_GCM_SHA384 (0x00ad)");
+			HashtableHelpers.b(table, 0x00ae, "TLS_PSK_WITH_AES_128_CBC_SHA256 (0x00ae)");
+			HashtableHelpers.b(table, 0x00af, "TLS_PSK_WITH_AES_256_CBC_SHA384 (0x00af)");
+			HashtableHelpers.b(table, 0x00b0, "TLS_PSK_WITH_NULL_SHA256 (0x00b0)");
+			HashtableHelpers.b(table, 0x00b1, "TLS_PSK_WITH_NULL_SHA384 (0x00b1)");
+			HashtableHelpers.b(table, 0x00b2, "TLS_DHE_PSK_WITH_AES_128_CBC_SHA256 (0x00b2)");
+			HashtableHelpers.b(table, 0x00b3, "TLS_DHE_PSK_WITH_AES_256_CBC_SHA384 (0x00b3)");
+			HashtableHelpers.b(table, 0x00b4, "TLS_DHE_PSK_WITH_NULL_SHA256 (0x00b4)");
+			HashtableHelpers.b(table, 0x00b5, "TLS_DHE_PSK_WITH_NULL_SHA384 (0x00b5)");
+			HashtableHelpers.b(table, 0x00b6, "TLS_RSA_PSK_WITH_AES_128_CBC_SHA256 (0x00b6)");
+			HashtableHelpers.b(table, 0x00b7, "TLS_RSA_PSK_WITH_AES_256_CBC_SHA384 (0x00b7)");
+			HashtableHelpers.b(table, 0x00b8, "TLS_RSA_PSK_WITH_NULL_SHA256 (0x00b8)");
+			HashtableHelpers.b(table, 0x00b9, "TLS_RSA_PSK_WITH_NULL_SHA384 (0x00b9)");
+			HashtableHelpers.b(table, 0x00ba, "TLS_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00ba)");
+			HashtableHelpers.b(table, 0x00bb, "TLS_DH_DSS_WITH_CAMELLIA_128_CBC_SHA256 (0x00bb)");
+			HashtableHelpers.b(table, 0x00bc, "TLS_DH_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00bc)");
+			HashtableHelpers.b(table, 0x00bd, "TLS_DHE_DSS_WITH_CAMELLIA_128_CBC_SHA256 (0x00bd)");
+			HashtableHelpers.b(table, 0x00be, "TLS_DHE_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0x00be)");
+			HashtableHelpers.b(table, 0x00bf, "TLS_DH_anon_WITH_CAMELLIA_128_CBC_SHA256 (0x00bf)");
+			HashtableHelpers.b(table, 0x00c0, "TLS_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c0)");
+			HashtableHelpers.b(table, 0x00c1, "TLS_DH_DSS_WITH_CAMELLIA_256_CBC_SHA256 (0x00c1)");
+			HashtableHelpers.b(table, 0x00c2, "TLS_DH_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c2)");
+			HashtableHelpers.b(table, 0x00c3, "TLS_DHE_DSS_WITH_CAMELLIA_256_CBC_SHA256 (0x00c3)");
+			HashtableHelpers.b(table, 0x00c4, "TLS_DHE_RSA_WITH_CAMELLIA_256_CBC_SHA256 (0x00c4)");
+			HashtableHelpers.b(table, 0x00c5, "TLS_DH_anon_WITH_CAMELLIA_256_CBC_SHA256 (0x00c5)");
+			HashtableHelpers.b(table, 0xc001, "TLS_ECDH_ECDSA_WITH_NULL_SHA (0xc001)");
+			HashtableHelpers.b(table, 0xc002, "TLS_ECDH_ECDSA_WITH_RC4_128_SHA (0xc002)");
+			HashtableHelpers.b(table, 0xc003, "TLS_ECDH_ECDSA_WITH_3DES_EDE_CBC_SHA (0xc003)");
+			HashtableHelpers.b(table, 0xc004, "TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA (0xc004)");
+			HashtableHelpers.b(table, 0xc005, "TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA (0xc005)");
+			HashtableHelpers.b(table, 0xc006, "TLS_ECDHE_ECDSA_WITH_NULL_SHA (0xc006)");
+			HashtableHelpers.b(table, 0xc007, "TLS_ECDHE_ECDSA_WITH_RC4_128_SHA (0xc007)");
+			HashtableHelpers.b(table, 0xc008, "TLS_ECDHE_ECDSA_WITH_3DES_EDE_CBC_SHA (0xc008)");
+			HashtableHelpers.b(table, 0xc009, "TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA (0xc009)");
+			HashtableHelpers.b(table, 0xc00a, "TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA (0xc00a)");
+			HashtableHelpers.b(table, 0xc00b, "TLS_ECDH_RSA_WITH_NULL_SHA (0xc00b)");
+			HashtableHelpers.b(table, 0xc00c, "TLS_ECDH_RSA_WITH_RC4_128_SHA (0xc00c)");
+			HashtableHelpers.b(table, 0xc00d, "TLS_ECDH_RSA_WITH_3DES_EDE_CBC_SHA (0xc00d)");
+			HashtableHelpers.b(table, 0xc00e, "TLS_ECDH_RSA_WITH_AES_128_CBC_SHA (0xc00e)");
+			HashtableHelpers.b(table, 0xc00f, "TLS_ECDH_RSA_WITH_AES_256_CBC_SHA (0xc00f)");
+			HashtableHelpers.b(table, 0xc010, "TLS_ECDHE_RSA_WITH_NULL_SHA (0xc010)");
+			HashtableHelpers.b(table, 0xc011, "TLS_ECDHE_RSA_WITH_RC4_128_SHA (0xc011)");
+			HashtableHelpers.b(table, 0xc012, "TLS_ECDHE_RSA_WITH_3DES_EDE_CBC_SHA (0xc012)");
+			HashtableHelpers.b(table, 0xc013, "TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA (0xc013)");
+			HashtableHelpers.b(table, 0xc014, "TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA (0xc014)");
+			HashtableHelpers.b(table, 0xc015, "TLS_ECDH_anon_WITH_NULL_SHA (0xc015)");
+			HashtableHelpers.b(table, 0xc016, "TLS_ECDH_anon_WITH_RC4_128_SHA (0xc016)");
+			HashtableHelpers.b(table, 0xc017, "TLS_ECDH_anon_WITH_3DES_EDE_CBC_SHA (0xc017)");
+			HashtableHelpers.b(table, 0xc018, "TLS_ECDH_anon_WITH_AES_128_CBC_SHA (0xc018)");
+			HashtableHelpers.b(table, 0xc019, "TLS_ECDH_anon_WITH_AES_256_CBC_SHA (0xc019)");
+			HashtableHelpers.b(table, 0xc01a, "TLS_SRP_SHA_WITH_3DES_EDE_CBC_SHA (0xc01a)");
+			HashtableHelpers.b(table, 0xc01b, "TLS_SRP_SHA_RSA_WITH_3DES_EDE_CBC_SHA (0xc01b)");
+			HashtableHelpers.b(table, 0xc01c, "TLS_SRP_SHA_DSS_WITH_3DES_EDE_CBC_SHA (0xc01c)");
+			HashtableHelpers.b(table, 0xc01d, "TLS_SRP_SHA_WITH_AES_128_CBC_SHA (0xc01d)");
+			HashtableHelpers.b(table, 0xc01e, "TLS_SRP_SHA_RSA_WITH_AES_128_CBC_SHA (0xc01e)");
+			HashtableHelpers.b(table, 0xc01f, "TLS_SRP_SHA_DSS_WITH_AES_128_CBC_SHA (0xc01f)");
+			HashtableHelpers.b(table, 0xc020, "TLS_SRP_SHA_WITH_AES_256_CBC_SHA (0xc020)");
+			HashtableHelpers.b(table, 0xc021, "TLS_SRP_SHA_RSA_WITH_AES_256_CBC_SHA (0xc021)");
+			HashtableHelpers.b(table, 0xc022, "TLS_SRP_SHA_DSS_WITH_AES_256_CBC_SHA (0xc022)");
+			HashtableHelpers.b(table, 0xc023, "TLS_ECDHE_ECDSA_WITH_AES_128_CBC_SHA256 (0xc023)");
+			HashtableHelpers.b(table, 0xc024, "TLS_ECDHE_ECDSA_WITH_AES_256_CBC_SHA384 (0xc024)");
+			HashtableHelpers.b(table, 0xc025, "TLS_ECDH_ECDSA_WITH_AES_128_CBC_SHA256 (0xc025)");
+			HashtableHelpers.b(table, 0xc026, "TLS_ECDH_ECDSA_WITH_AES_256_CBC_SHA384 (0xc026)");
+			HashtableHelpers.b(table, 0xc027, "TLS_ECDHE_RSA_WITH_AES_128_CBC_SHA256 (0xc027)");
+			HashtableHelpers.b(table, 0xc028, "TLS_ECDHE_RSA_WITH_AES_256_CBC_SHA384 (0xc028)");
+			HashtableHelpers.b(table, 0xc029, "TLS_ECDH_RSA_WITH_AES_128_CBC_SHA256 (0xc029)");
+			HashtableHelpers.b(table, 0xc02a, "TLS_ECDH_RSA_WITH_AES_256_CBC_SHA384 (0xc02a)");
+			HashtableHelpers.b(table, 0xc02b, "TLS_ECDHE_ECDSA_WITH_AES_128_GCM_SHA256 (0xc02b)");
+			HashtableHelpers.b(table, 0xc02c, "TLS_ECDHE_ECDSA_WITH_AES_256_GCM_SHA384 (0xc02c)");
+			HashtableHelpers.b(table, 0xc02d, "TLS_ECDH_ECDSA_WITH_AES_128_GCM_SHA256 (0xc02d)");
+			HashtableHelpers.b(table, 0xc02e, "TLS_ECDH_ECDSA_WITH_AES_256_GCM_SHA384 (0xc02e)");
+			HashtableHelpers.b(table, 0xc02f, "TLS_ECDHE_RSA_WITH_AES_128_GCM_SHA256 (0xc02f)");
+			HashtableHelpers.b(table, 0xc030, "TLS_ECDHE_RSA_WITH_AES_256_GCM_SHA384 (0xc030)");
+			HashtableHelpers.b(table, 0xc031, "TLS_ECDH_RSA_WITH_AES_128_GCM_SHA256 (0xc031)");
+			HashtableHelpers.b(table, 0xc032, "TLS_ECDH_RSA_WITH_AES_256_GCM_SHA384 (0xc032)");
+			HashtableHelpers.b(table, 0xc033, "TLS_ECDHE_PSK_WITH_RC4_128_SHA (0xc033)");
+			HashtableHelpers.b(table, 0xc034, "TLS_ECDHE_PSK_WITH_3DES_EDE_CBC_SHA (0xc034)");
+			HashtableHelpers.b(table, 0xc035, "TLS_ECDHE_PSK_WITH_AES_128_CBC_SHA (0xc035)");
+			HashtableHelpers.b(table, 0xc036, "TLS_ECDHE_PSK_WITH_AES_256_CBC_SHA (0xc036)");
+			HashtableHelpers.b(table, 0xc037, "TLS_ECDHE_PSK_WITH_AES_128_CBC_SHA256 (0xc037)");
+			HashtableHelpers.b(table, 0xc038, "TLS_ECDHE_PSK_WITH_AES_256_CBC_SHA384 (0xc038)");
+			HashtableHelpers.b(table, 0xc039, "TLS_ECDHE_PSK_WITH_NULL_SHA (0xc039)");
+			HashtableHelpers.b(table, 0xc03a, "TLS_ECDHE_PSK_WITH_NULL_SHA256 (0xc03a)");
+			HashtableHelpers.b(table, 0xc03b, "TLS_ECDHE_PSK_WITH_NULL_SHA384 (0xc03b)");
+			HashtableHelpers.b(table, 0xc03c, "TLS_RSA_WITH_ARIA_128_CBC_SHA256 (0xc03c)");
+			HashtableHelpers.b(table, 0xc03d, "TLS_RSA_WITH_ARIA_256_CBC_SHA384 (0xc03d)");
+			HashtableHelpers.b(table, 0xc03e, "TLS_DH_DSS_WITH_ARIA_128_CBC_SHA256 (0xc03e)");
+			HashtableHelpers.b(table, 0xc03f, "TLS_DH_DSS_WITH_ARIA_256_CBC_SHA384 (0xc03f)");
+			HashtableHelpers.b(table, 0xc040, "TLS_DH_RSA_WITH_ARIA_128_CBC_SHA256 (0xc040)");
+			HashtableHelpers.b(table, 0xc041, "TLS_DH_RSA_WITH_ARIA_256_CBC_SHA384 (0xc041)");
+			HashtableHelpers.b(table, 0xc042, "TLS_DHE_DSS_WITH_ARIA_128_CBC_SHA256 (0xc042)");
+			HashtableHelpers.b(table, 0xc043, "TLS_DHE_DSS_WITH_ARIA_256_CBC_SHA384 (0xc043)");
+			HashtableHelpers.b(table, 0xc044, "TLS_DHE_RSA_WITH_ARIA_128_CBC_SHA256 (0xc044)");
+			HashtableHelpers.b(table, 0xc045, "TLS_DHE_RSA_WITH_ARIA_256_CBC_SHA384 (0xc045)");
+			HashtableHelpers.b(table, 0xc046, "TLS_DH_anon_WITH_ARIA_128_CBC_SHA256 (0xc046)");
+			HashtableHelpers.b(table, 0xc047, "TLS_DH_anon_WITH_ARIA_256_CBC_SHA384 (0xc047)");
+			HashtableHelpers.b(table, 0xc048, "TLS_ECDHE_ECDSA_WITH_ARIA_128_CBC_SHA256 (0xc048)");
+			HashtableHelpers.b(table, 0xc049, "TLS_ECDHE_ECDSA_WITH_ARIA_256_CBC_SHA384 (0xc049)");
+			HashtableHelpers.b(table, 0xc04a, "TLS_ECDH_ECDSA_WITH_ARIA_128_CBC_SHA256 (0xc04a)");
+			HashtableHelpers.b(table, 0xc04b, "TLS_ECDH_ECDSA_WITH_ARIA_256_CBC_SHA384 (0xc04b)");
+			HashtableHelpers.b(table, 0xc04c, "TLS_ECDHE_RSA_WITH_ARIA_128_CBC_SHA256 (0xc04c)");
+			HashtableHelpers.b(table, 0xc04d, "TLS_ECDHE_RSA_WITH_ARIA_256_CBC_SHA384 (0xc04d)");
+			HashtableHelpers.b(table, 0xc04e, "TLS_ECDH_RSA_WITH_ARIA_128_CBC_SHA256 (0xc04e)");
+			HashtableHelpers.b(table, 0xc04f, "TLS_ECDH_RSA_WITH_ARIA_256_CBC_SHA384 (0xc04f)");
+			HashtableHelpers.b(table, 0xc050, "TLS_RSA_WITH_ARIA_128_GCM_SHA256 (0xc050)");
+			HashtableHelpers.b(table, 0xc051, "TLS_RSA_WITH_ARIA_256_GCM_SHA384 (0xc051)");
+			HashtableHelpers.b(table, 0xc052, "TLS_DHE_RSA_WITH_ARIA_128_GCM_SHA256 (0xc052)");
+			HashtableHelpers.b(table, 0xc053, "TLS_DHE_RSA_WITH_ARIA_256_GCM_SHA384 (0xc053)");
+			HashtableHelpers.b(table, 0xc054, "TLS_DH_RSA_WITH_ARIA_128_GCM_SHA256 (0xc054)");
+			HashtableHelpers.b(table, 0xc055, "TLS_DH_RSA_WITH_ARIA_256_GCM_SHA384 (0xc055)");
+			HashtableHelpers.b(table, 0xc056, "TLS_DHE_DSS_WITH_ARIA_128_GCM_SHA256 (0xc056)");
+			HashtableHelpers.b(table, 0xc057, "TLS_DHE_DSS_WITH_ARIA_256_GCM_SHA384 (0xc057)");
+			HashtableHelpers.b(table, 0xc058, "TLS_DH_DSS_WITH_ARIA_128_GCM_SHA256 (0xc058)");
+			HashtableHelpers.b(table, 0xc059, "TLS_DH_DSS_WITH_ARIA_256_GCM_SHA384 (0xc059)");
+			HashtableHelpers.b(table, 0xc05a, "TLS_DH_anon_WITH_ARIA_128_GCM_SHA256 (0xc05a)");
+			HashtableHelpers.b(table, 0xc05b, "TLS_DH_anon_WITH_ARIA_256_GCM_SHA384 (0xc05b)");
+			HashtableHelpers.b(table, 0xc05c, "TLS_ECDHE_ECDSA_WITH_ARIA_128_GCM_SHA256 (0xc05c)");
+			HashtableHelpers.b(table, 0xc05d, "TLS_ECDHE_ECDSA_WITH_ARIA_256_GCM_SHA384 (0xc05d)");
+			HashtableHelpers.b(table, 0xc05e, "TLS_ECDH_ECDSA_WITH_ARIA_128_GCM_SHA256 (0xc05e)");
+			HashtableHelpers.b(table, 0xc05f, "TLS_ECDH_ECDSA_WITH_ARIA_256_GCM_SHA384 (0xc05f)");
+			HashtableHelpers.b(table, 0xc060, "TLS_ECDHE_RSA_WITH_ARIA_128_GCM_SHA256 (0xc060)");
+			HashtableHelpers.b(table, 0xc061, "TLS_ECDHE_RSA_WITH_ARIA_256_GCM_SHA384 (0xc061)");
+			HashtableHelpers.b(table, 0xc062, "TLS_ECDH_RSA_WITH_ARIA_128_GCM_SHA256 (0xc062)");
+			HashtableHelpers.b(table, 0xc063, "TLS_ECDH_RSA_WITH_ARIA_256_GCM_SHA384 (0xc063)");
+			HashtableHelpers.b(table, 0xc064, "TLS_PSK_WITH_ARIA_128_CBC_SHA256 (0xc064)");
+			HashtableHelpers.b(table, 0xc065, "TLS_PSK_WITH_ARIA_256_CBC_SHA384 (0xc065)");
+			HashtableHelpers.b(table, 0xc066, "TLS_DHE_PSK_WITH_ARIA_128_CBC_SHA256 (0xc066)");
+			HashtableHelpers.b(table, 0xc067, "TLS_DHE_PSK_WITH_ARIA_256_CBC_SHA384 (0xc067)");
+			HashtableHelpers.b(table, 0xc068, "TLS_RSA_PSK_WITH_ARIA_128_CBC_SHA256 (0xc068)");
+			HashtableHelpers.b(table, 0xc069, "TLS_RSA_PSK_WITH_ARIA_256_CBC_SHA384 (0xc069)");
+			HashtableHelpers.b(table, 0xc06a, "TLS_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06a)");
+			HashtableHelpers.b(table, 0xc06b, "TLS_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06b)");
+			HashtableHelpers.b(table, 0xc06c, "TLS_DHE_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06c)");
+			HashtableHelpers.b(table, 0xc06d, "TLS_DHE_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06d)");
+			HashtableHelpers.b(table, 0xc06e, "TLS_RSA_PSK_WITH_ARIA_128_GCM_SHA256 (0xc06e)");
+			HashtableHelpers.b(table, 0xc06f, "TLS_RSA_PSK_WITH_ARIA_256_GCM_SHA384 (0xc06f)");
+			HashtableHelpers.b(table, 0xc070, "TLS_ECDHE_PSK_WITH_ARIA_128_CBC_SHA256 (0xc070)");
+			HashtableHelpers.b(table, 0xc071, "TLS_ECDHE_PSK_WITH_ARIA_256_CBC_SHA384 (0xc071)");
+			HashtableHelpers.b(table, 0xc072, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc072)");
+			HashtableHelpers.b(table, 0xc073, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc073)");
+			HashtableHelpers.b(table, 0xc074, "TLS_ECDH_ECDSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc074)");
+			HashtableHelpers.b(table, 0xc075, "TLS_ECDH_ECDSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc075)");
+			HashtableHelpers.b(table, 0xc076, "TLS_ECDHE_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc076)");
+			HashtableHelpers.b(table, 0xc077, "TLS_ECDHE_RSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc077)");
+			HashtableHelpers.b(table, 0xc078, "TLS_ECDH_RSA_WITH_CAMELLIA_128_CBC_SHA256 (0xc078)");
+			HashtableHelpers.b(table, 0xc079, "TLS_ECDH_RSA_WITH_CAMELLIA_256_CBC_SHA384 (0xc079)");
+			HashtableHelpers.b(table, 0xc07a, "TLS_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07a)");
+			HashtableHelpers.b(table, 0xc07b, "TLS_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07b)");
+			HashtableHelpers.b(table, 0xc07c, "TLS_DHE_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07c)");
+			HashtableHelpers.b(table, 0xc07d, "TLS_DHE_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07d)");
+			HashtableHelpers.b(table, 0xc07e, "TLS_DH_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc07e)");
+			HashtableHelpers.b(table, 0xc07f, "TLS_DH_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc07f)");
+			HashtableHelpers.b(table, 0xc080, "TLS_DHE_DSS_WITH_CAMELLIA_128_GCM_SHA256 (0xc080)");
+			HashtableHelpers.b(table, 0xc081, "TLS_DHE_DSS_WITH_CAMELLIA_256_GCM_SHA384 (0xc081)");
+			HashtableHelpers.b(table, 0xc082, "TLS_DH_DSS_WITH_CAMELLIA_128_GCM_SHA256 (0xc082)");
+			HashtableHelpers.b(table, 0xc083, "TLS_DH_DSS_WITH_CAMELLIA_256_GCM_SHA384 (0xc083)");
+			HashtableHelpers.b(table, 0xc084, "TLS_DH_anon_WITH_CAMELLIA_128_GCM_SHA256 (0xc084)");
+			HashtableHelpers.b(table, 0xc085, "TLS_DH_anon_WITH_CAMELLIA_256_GCM_SHA384 (0xc085)");
+			HashtableHelpers.b(table, 0xc086, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc086)");
+			HashtableHelpers.b(table, 0xc087, "TLS_ECDHE_ECDSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc087)");
+			HashtableHelpers.b(table, 0xc088, "TLS_ECDH_ECDSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc088)");
+			HashtableHelpers.b(table, 0xc089, "TLS_ECDH_ECDSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc089)");
+			HashtableHelpers.b(table, 0xc08a, "TLS_ECDHE_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc08a)");
+			HashtableHelpers.b(table, 0xc08b, "TLS_ECDHE_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc08b)");
+			HashtableHelpers.b(table, 0xc08c, "TLS_ECDH_RSA_WITH_CAMELLIA_128_GCM_SHA256 (0xc08c)");
+			HashtableHelpers.b(table, 0xc08d, "TLS_ECDH_RSA_WITH_CAMELLIA_256_GCM_SHA384 (0xc08d)");
+			HashtableHelpers.b(table, 0xc08e, "TLS_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc08e)");
+			HashtableHelpers.b(table, 0xc08f, "TLS_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc08f)");
+			HashtableHelpers.b(table, 0xc090, "TLS_DHE_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc090)");
+			HashtableHelpers.b(table, 0xc091, "TLS_DHE_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc091)");
+			HashtableHelpers.b(table, 0xc092, "TLS_RSA_PSK_WITH_CAMELLIA_128_GCM_SHA256 (0xc092)");
+			HashtableHelpers.b(table, 0xc093, "TLS_RSA_PSK_WITH_CAMELLIA_256_GCM_SHA384 (0xc093)");
+			HashtableHelpers.b(table, 0xc094, "TLS_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc094)");
+			HashtableHelpers.b(table, 0xc095, "TLS_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc095)");
+			HashtableHelpers.b(table, 0xc096, "TLS_DHE_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc096)");
+			HashtableHelpers.b(table, 0xc097, "TLS_DHE_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc097)");
+			HashtableHelpers.b(table, 0xc098, "TLS_RSA_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc098)");
+			HashtableHelpers.b(table, 0xc099, "TLS_RSA_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc099)");
+			HashtableHelpers.b(table, 0xc09a, "TLS_ECDHE_PSK_WITH_CAMELLIA_128_CBC_SHA256 (0xc09a)");
+			HashtableHelpers.b(table, 0xc09b, "TLS_ECDHE_PSK_WITH_CAMELLIA_256_CBC_SHA384 (0xc09b)");
+			HashtableHelpers.b(table, 0xc09c, "TLS_RSA_WITH_AES_128_CCM (0xc09c)");
+			HashtableHelpers.b(table, 0xc09d, "TLS_RSA_WITH_AES_256_CCM (0xc09d)");
+			HashtableHelpers.b(table, 0xc09e, "TLS_DHE_RSA_WITH_AES_128_CCM (0xc09e)");
+			HashtableHelpers.b(table, 0xc09f, "TLS_DHE_RSA_WITH_AES_256_CCM (0xc09f)");
+			HashtableHelpers.b(table, 0xc0a0, "TLS_RSA_WITH_AES_128_CCM_8 (0xc0a0)");
+			HashtableHelpers.b(table, 0xc0a1, "TLS_RSA_WITH_AES_256_CCM_8 (0xc0a1)");
+			HashtableHelpers.b(table, 0xc0a2, "TLS_DHE_RSA_WITH_AES_128_CCM_8 (0xc0a2)");
+			HashtableHelpers.b(table, 0xc0a3, "TLS_DHE_RSA_WITH_AES_256_CCM_8 (0xc0a3)");
+			HashtableHelpers.b(table, 0xc0a4, "TLS_PSK_WITH_AES_128_CCM (0xc0a4)");
+			HashtableHelpers.b(table, 0xc0a5, "TLS_PSK_WITH_AES_256_CCM (0xc0a5)");
+			HashtableHelpers.b(table, 0xc0a6, "TLS_DHE_PSK_WITH_AES_128_CCM (0xc0a6)");
+			HashtableHelpers.b(table, 0xc0a7, "TLS_DHE_PSK_WITH_AES_256_CCM (0xc0a7)");
+			HashtableHelpers.b(table, 0xc0a8, "TLS_PSK_WITH_AES_128_CCM_8 (0xc0a8)");
+			HashtableHelpers.b(table, 0xc0a9, "TLS_PSK_WITH_AES_256_CCM_8 (0xc0a9)");
+			HashtableHelpers.b(table, 0xc0aa, "TLS_PSK_DHE_WITH_AES_128_CCM_8 (0xc0aa)");
+			HashtableHelpers.b(table, 0xc0ab, "TLS_PSK_DHE_WITH_AES_256_CCM_8 (0xc0ab)");
+			HashtableHelpers.b(table, 0xc0ac, "TLS_ECDHE_ECDSA_WITH_AES_128_CCM (0xc0ac)");
+			HashtableHelpers.b(table, 0xc0ad, "TLS_ECDHE_ECDSA_WITH_AES_256_CCM (0xc0ad)");
+			HashtableHelpers.b(table, 0xc0ae, "TLS_ECDHE_ECDSA_WITH_AES_128_CCM_8 (0xc0ae)");
+			HashtableHelpers.b(table, 0xc0af, "TLS_ECDHE_ECDSA_WITH_AES_256_CCM_8 (0xc0af)");
+			HashtableHelpers.b(table, 0xcc13, "TLS_ECDHE_RSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc13)");
+			HashtableHelpers.b(table, 0xcc14, "TLS_ECDHE_ECDSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc14)");
+			HashtableHelpers.b(table, 0xcc15, "TLS_DHE_RSA_WITH_CHACHA20_POLY1305_SHA256 (0xcc15)");
+			HashtableHelpers.b(table, 0xfefe, "SSL_RSA_FIPS_WITH_DES_CBC_SHA (0xfefe)");
+			HashtableHelpers.b(table, 0xfeff, "SSL_RSA_FIPS_WITH_3DES_EDE_CBC_SHA (0xfeff)");
+			HashtableHelpers.b(table, 0xffe0, "SSL_RSA_FIPS_WITH_3DES_EDE_CBC_SHA (0xffe0)");
+			HashtableHelpers.b(table, 0xffe1, "SSL_RSA_FIPS_WITH_DES_CBC_SHA (0xffe1)");
+			HashtableHelpers.b(table, 0x010080, "SSL2_RC4_128_WITH_MD5 (0x010080)");
+			HashtableHelpers.b(table, 0x020080, "SSL2_RC4_128_EXPORT40_WITH_MD5 (0x020080)");
+			HashtableHelpers.b(table, 0x030080, "SSL2_RC2_128_CBC_WITH_MD5 (0x030080)");
+			HashtableHelpers.b(table, 0x040080, "SSL2_RC2_128_CBC_EXPORT40_WITH_MD5 (0x040080)");
+			HashtableHelpers.b(table, 0x050080, "SSL2_IDEA_128_CBC_WITH_MD5 (0x050080)");
+			HashtableHelpers.b(table, 0x060040, "SSL2_DES_64_CBC_WITH_MD5 (0x060040)");
+			HashtableHelpers.b(table, 0x0700c0, "SSL2_DES_192_EDE3_CBC_WITH_MD5 (0x0700c0)");
+			HashtableHelpers.b(table, 0x1301, "TLS_AES_128_GCM_SHA256 (0x1301)");
+			HashtableHelpers.b(table, 0x1302, "TLS_AES_256_GCM_SHA384 (0x1302)");
+			HashtableHelpers.b(table, 0x1303, "TLS_CHACHA20_POLY1305_SHA256 (0x1303)");
+			HashtableHelpers.b(table, 0x1304, "TLS_AES_256_GCM_SHA384 (0x1304)");
+			HashtableHelpers.b(table, 0x1305, "TLS_AES_128_GCM_SHA256 (0x1305)");
 			return table;
 		}
 
@@ -628,7 +628,7 @@ namespace dlo220J
 			supportedSuites.Clear();
 			suitesByCode.Clear();
 			for (int index = 0; index < suites.Length; index++) {
-				GDC.b(suitesByCode, suites[index].Ce(), suites[index]);
+				HashtableHelpers.b(suitesByCode, suites[index].Ce(), suites[index]);
 				if ((suites[index].Ce() & 0xFF0000) == 0 && !suites[index].CN())
 					supportedSuites.Add(suites[index]);
 			}
@@ -660,11 +660,11 @@ namespace dlo220J
 
 			if (!Ul()) {
 				// all suites except for AEAD suites use CBC without padding
-				TDX.f(cipher, CipherMode.CBC);
-				TDX.w(cipher, PaddingMode.None);
+				TlsCryptoFactory.f(cipher, CipherMode.CBC);
+				TlsCryptoFactory.w(cipher, PaddingMode.None);
 			}
-			else if (cipher is TKD) {
-				((TKD)cipher).D(true);
+			else if (cipher is ConfigurableCipher) {
+				((ConfigurableCipher)cipher).D(true);
 			}
 			hmac = Cd();
 		}
@@ -678,7 +678,7 @@ namespace dlo220J
 		/// <summary><b>ReadOnly</b> Gets the Hash algorithm output byte size</summary>
 		public int x()
 		{
-			return TDX.T((HashAlgorithm)hmac) / 8;
+			return TlsCryptoFactory.T((HashAlgorithm)hmac) / 8;
 		}
 
 		/// <summary><b>ReadOnly</b> Gets the block size of the cipher</summary>
@@ -786,19 +786,19 @@ namespace dlo220J
 		public void f(byte[] key, byte[] iv)
 		{
 			if (iv != null && iv.Length > 0)
-				TDX.q(cipher, iv);
-			TDX.N(cipher, key);
+				TlsCryptoFactory.q(cipher, iv);
+			TlsCryptoFactory.N(cipher, key);
 		}
 
 		public byte[] Ue()
 		{
-			return TDX.b(cipher);
+			return TlsCryptoFactory.b(cipher);
 		}
 
 		/// <summary>Initializes the HMAC function to use the specified key (hashing secret)</summary>
 		public void J(byte[] key)
 		{
-			TDX.P(hmac, key);
+			TlsCryptoFactory.P(hmac, key);
 			macKey = key;
 		}
 
@@ -828,12 +828,12 @@ namespace dlo220J
 
 		public bool Uq()
 		{
-			return cipher is TCS;
+			return cipher is StreamCipher;
 		}
 
 		public bool Ul()
 		{
-			return cipher is TOv;
+			return cipher is AeadCipher;
 		}
 
 		public ICryptoTransform UT()
@@ -929,11 +929,11 @@ namespace dlo220J
 			}
 
 			if (tag != null && tag.Length > 0) {
-				TOK decryptTransform = (TOK)UH();
+				AeadDecryptor decryptTransform = (AeadDecryptor)UH();
 				decryptTransform.Wc(nonce, associatedData, tag, 128);
 			}
 			else{
-				TOC encryptTransform = (TOC)UT();
+				AeadEncryptor encryptTransform = (AeadEncryptor)UT();
 				encryptTransform.SL(nonce, associatedData, 128);
 			}
 		}
@@ -945,7 +945,7 @@ namespace dlo220J
 			byte[] l = plain;
 			if (Ul()) {
 				byte[] encrypted = transform.TransformFinalBlock(plain, 0, plain.Length);
-				l = TLY.o(encrypted, ((TOw)transform).ME());
+				l = ByteArrayJoiner.o(encrypted, ((AeadTransform)transform).ME());
 			}
 			else {
 				int written = transform.TransformBlock(plain, 0, plain.Length, l, 0);
@@ -1030,7 +1030,7 @@ namespace dlo220J
 		/// <param name="version"></param>
 		public int Z(int version)
 		{
-			return (version == 771 || TLO.G((short)(version & 0xFFFF))) ? prfAlgorithm : 0;
+			return (version == 771 || TlsVersions.G((short)(version & 0xFFFF))) ? prfAlgorithm : 0;
 		}
 
 		public int CO()
@@ -1050,7 +1050,7 @@ namespace dlo220J
 			}
 
 			for (int index = 0; index < supportedSuites.l(); index++) {
-				if (GDB.Xf(((TlsCipherSuite)supportedSuites.P(index)).name, cipher)) {
+				if (TlsTextHelpers.Xf(((TlsCipherSuite)supportedSuites.P(index)).name, cipher)) {
 					return ((TlsCipherSuite)supportedSuites.P(index)).code;
 				}
 			}
@@ -1069,7 +1069,7 @@ namespace dlo220J
 
 			// an explicit cipher list replaces the defaults
 			if (cipherList.IndexOf("*", StringComparison.Ordinal) == -1) {
-				string[] names = GDB.b(cipherList, ";", true);
+				string[] names = TlsTextHelpers.b(cipherList, ";", true);
 				candidates = new THB();
 				for (int index = 0; index < names.Length; index++) {
 					TlsCipherSuite suite = HU(names[index]);
@@ -1126,21 +1126,21 @@ namespace dlo220J
 
 		public static TlsCipherSuite I(int suiteCode, bool preferPlatform)
 		{
-			TlsCipherSuite suite = (TlsCipherSuite)GDC.e(suitesByCode, suiteCode);
+			TlsCipherSuite suite = (TlsCipherSuite)HashtableHelpers.e(suitesByCode, suiteCode);
 			return suite == null ? null : suite.Hm(preferPlatform);
 		}
 
-		public static TlsCipherSuite y(int[] offered, THA certificate, THB supportedGroups, string cipherList, bool certificateRequired, bool allowExport, bool allowTls13, int maxVersion)
+		public static TlsCipherSuite y(int[] offered, TlsCertificate certificate, THB supportedGroups, string cipherList, bool certificateRequired, bool allowExport, bool allowTls13, int maxVersion)
 		{
 			bool anyCipher = cipherList.IndexOf("*", StringComparison.Ordinal) >= 0;
 			THB candidates = new THB();
 
 			int certificateGroup = -1;
 			if (certificate != null && certificate.QB() == 3) {
-				certificateGroup = TLB.P(((TDZ)THw.I(certificate)).cor);
+				certificateGroup = CurveNamedGroups.P(((EcKey)CertificateKeys.I(certificate)).cor);
 			}
 			else if (certificate != null && certificate.QB() == 4) {
-				certificateGroup = TLB.P(((TDZ)THw.G(certificate)).cor);
+				certificateGroup = CurveNamedGroups.P(((EcKey)CertificateKeys.G(certificate)).cor);
 			}
 
 			bool eccSupported = false;
@@ -1149,7 +1149,7 @@ namespace dlo220J
 			// detect client support for local cert requirements
 			for (int index = 0; supportedGroups != null && index < supportedGroups.l(); index++) {
 				int group = (int)supportedGroups.P(index);
-				if (TLX.ly(group)) {
+				if (TlsNamedGroups.ly(group)) {
 					eccSupported = true;
 				}
 
@@ -1159,7 +1159,7 @@ namespace dlo220J
 			}
 
 			for (int index = 0; index < offered.Length; index++) {
-				TlsCipherSuite suite = (TlsCipherSuite)GDC.e(suitesByCode, offered[index]);
+				TlsCipherSuite suite = (TlsCipherSuite)HashtableHelpers.e(suitesByCode, offered[index]);
 				if (suite == null) {
 					continue;
 				}
@@ -1215,7 +1215,7 @@ namespace dlo220J
 
 		public override string ToString()
 		{
-			return name + " (0x" + GDB.xP(this.code, 2, false) + ")";
+			return name + " (0x" + TlsTextHelpers.xP(this.code, 2, false) + ")";
 		}
 
 		/// <summary>Gets a supported TLS cipher suite by name</summary>
@@ -1274,14 +1274,14 @@ namespace dlo220J
 					}
 			}
 
-			if (GDB.ju(hmacName))
+			if (TlsTextHelpers.ju(hmacName))
 				return null;
 
 			try {
-				return TDX.Sw(hmacName, true);
+				return TlsCryptoFactory.Sw(hmacName, true);
 			}
 			catch (Exception) {
-				return TDX.bb(hmacName);
+				return TlsCryptoFactory.bb(hmacName);
 			}
 		}
 
@@ -1291,14 +1291,14 @@ namespace dlo220J
 
 			if (preferPlatform) {
 				try {
-					algorithm = TDX.Sb(cipherName, 2);
+					algorithm = TlsCryptoFactory.Sb(cipherName, 2);
 				}
 				catch (Exception) {
 				}
 			}
 
 			if (algorithm == null)
-				algorithm = TDX.s(cipherName);
+				algorithm = TlsCryptoFactory.s(cipherName);
 
 			return algorithm;
 		}
@@ -1306,7 +1306,7 @@ namespace dlo220J
 		public static byte[] q(int hashType, byte[] key, byte[] data)
 		{
 			KeyedHashAlgorithm keyedHash = HH(hashType);
-			TDX.P(keyedHash, key);
+			TlsCryptoFactory.P(keyedHash, key);
 
 			byte[] result = keyedHash.ComputeHash(data);
 			return (result);
@@ -1319,19 +1319,19 @@ namespace dlo220J
 
 				// HKDF-Expand (RFC 5869)
 				int rounds = length;
-				if (TDX.T((System.Security.Cryptography.HashAlgorithm)keyedHash) / 8 > rounds)
-					rounds = TDX.T((System.Security.Cryptography.HashAlgorithm)keyedHash) / 8;
+				if (TlsCryptoFactory.T((System.Security.Cryptography.HashAlgorithm)keyedHash) / 8 > rounds)
+					rounds = TlsCryptoFactory.T((System.Security.Cryptography.HashAlgorithm)keyedHash) / 8;
 
 				if (length <= 0)
 					length = rounds;
 
-				GDf output = new GDf();
+				TlsByteBuffer output = new TlsByteBuffer();
 				byte[] previous = new byte[0];
 				for (int counter = 1; counter <= rounds; counter++) {
 					keyedHash = HH(hashType);
-					TDX.P(keyedHash, key);
+					TlsCryptoFactory.P(keyedHash, key);
 
-					GDf block = new GDf(previous);
+					TlsByteBuffer block = new TlsByteBuffer(previous);
 					block.T(info);
 					block.I((byte)(counter & 0xff));
 
@@ -1346,13 +1346,13 @@ namespace dlo220J
 				return output.Li(0, length);
 			}
 			catch (Exception e) {
-				throw new GPm(e);
+				throw new KeyDerivationException(e);
 			}
 		}
 
 		public static byte[] T(byte[] label, int length, byte[] context, byte[] prefix)
 		{
-			TrX writer = new TrX();
+			TlsStructureWriter writer = new TlsStructureWriter();
 
 			// TLS 1.3 HkdfLabel structure
 			writer.r(length);
@@ -1375,7 +1375,7 @@ namespace dlo220J
 
 		public static byte[] s(int hashType, byte[] secret, byte[] label, byte[] context, byte[] prefix)
 		{
-			byte[] expanded = J(hashType, secret, label, context, TDX.T((System.Security.Cryptography.HashAlgorithm)HH(hashType)) / 8, prefix);
+			byte[] expanded = J(hashType, secret, label, context, TlsCryptoFactory.T((System.Security.Cryptography.HashAlgorithm)HH(hashType)) / 8, prefix);
 			return expanded;
 		}
 

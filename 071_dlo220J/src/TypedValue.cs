@@ -11,7 +11,7 @@ namespace dlo220J
 	/// (ValueKind) picked from the value's runtime type, and all mixed-kind arithmetic, comparison and
 	/// conversion is dispatched through the static operators table by the pair of kinds.
 	/// </summary>
-	abstract internal class TypedValue : Qme
+	abstract internal class TypedValue : IEvaluatorValue
 	{
 		// classification of types.
 		public sealed class ValueKind : IComparable<ValueKind>
@@ -59,30 +59,30 @@ namespace dlo220J
 		/// </summary>
 		private sealed class DefaultValues
 		{
-			public static readonly Qme ByteValue = new Qmm((byte)0);
-			public static readonly Qme ShortValue = new Qmm((short)0);
-			public static readonly Qme IntValue = new Qmm(0);
-			public static readonly Qme LongValue = new Qmm(0L);
-			public static readonly Qme FloatValue = new Qmm(0f);
-			public static readonly Qme DoubleValue = new Qmm(0d);
-			public static readonly Qme StringValue = new Qmm("");
-			public static readonly Qme BooleanValue = new Qmm(true);
+			public static readonly IEvaluatorValue ByteValue = new PlainValue((byte)0);
+			public static readonly IEvaluatorValue ShortValue = new PlainValue((short)0);
+			public static readonly IEvaluatorValue IntValue = new PlainValue(0);
+			public static readonly IEvaluatorValue LongValue = new PlainValue(0L);
+			public static readonly IEvaluatorValue FloatValue = new PlainValue(0f);
+			public static readonly IEvaluatorValue DoubleValue = new PlainValue(0d);
+			public static readonly IEvaluatorValue StringValue = new PlainValue("");
+			public static readonly IEvaluatorValue BooleanValue = new PlainValue(true);
 			/// <summary>
 			/// DateTime.Now is read once when this class is initialized, so the date default is a
 			/// fixed moment and not the current time at each use.
 			/// </summary>
-			public static readonly Qme DateValue = new Qmm(System.DateTime.Now);
-			public static readonly Qme DecimalValue = new Qmm(new Decimal(0));
+			public static readonly IEvaluatorValue DateValue = new PlainValue(System.DateTime.Now);
+			public static readonly IEvaluatorValue DecimalValue = new PlainValue(new Decimal(0));
 			/// <summary>
 			/// The array has one element so that the default is a non-null binary value. A null
 			/// value would classify as P and not as binary.
 			/// </summary>
-			public static readonly Qme BinaryValue = new Qmm(new byte[1]);
-			public static readonly Qme TimeValue = new Qmm(Yu.p(0,0,0,0));
+			public static readonly IEvaluatorValue BinaryValue = new PlainValue(new byte[1]);
+			public static readonly IEvaluatorValue TimeValue = new PlainValue(TimeOfDayValue.p(0,0,0,0));
 			/// <summary>
 			/// The cast makes the value classify as P, the kind used for SQL null.
 			/// </summary>
-			public static readonly Qme NullValue = new Qmm((Object)null);
+			public static readonly IEvaluatorValue NullValue = new PlainValue((Object)null);
 		}
 
 		/// <summary>
@@ -122,7 +122,7 @@ namespace dlo220J
 		/// Equality is defined through SK. A value of another kind can be equal when its operator
 		/// converts and compares them, for example the string "5" and the integer 5.
 		/// </summary>
-		public virtual bool C(Qme other, PPL context)
+		public virtual bool C(IEvaluatorValue other, EvaluationContext context)
 		{
 			return SK(other, context) == 0;
 		}
@@ -136,7 +136,7 @@ namespace dlo220J
 		/// Null ordering: two nulls compare as 0. A non-null value against null gives int.MaxValue,
 		/// and null against a non-null value gives -int.MaxValue, so nulls sort first.
 		/// </summary>
-		public virtual int SK(Qme other, PPL context)
+		public virtual int SK(IEvaluatorValue other, EvaluationContext context)
 		{
 			// Only non-null pairs reach the operator table. The table is indexed by this value's
 			// kind as the row and the other value's kind as the column.
@@ -159,76 +159,76 @@ namespace dlo220J
 		/// </summary>
 		private static TypedValue.ValueKind ClassifyType(object value)
 		{
-			return ((value != null) ? ((value is long) ? TypedValue.ValueKind.b : ((value is int) ? TypedValue.ValueKind.J : ((value is double) ? TypedValue.ValueKind.D : ((value is float) ? TypedValue.ValueKind.R : ((value is bool) ? TypedValue.ValueKind.K : ((value is string) ? TypedValue.ValueKind.W : ((value is System.DateTime) ? TypedValue.ValueKind.Q : ((value is short) ? TypedValue.ValueKind.C : ((value is byte) ? TypedValue.ValueKind.F : ((value is System.Decimal) ? TypedValue.ValueKind.O : ((value is byte[]) ? TypedValue.ValueKind.Y : ((value is Yu) ? TypedValue.ValueKind.X : TypedValue.ValueKind.P)))))))))))) : TypedValue.ValueKind.P);
+			return ((value != null) ? ((value is long) ? TypedValue.ValueKind.b : ((value is int) ? TypedValue.ValueKind.J : ((value is double) ? TypedValue.ValueKind.D : ((value is float) ? TypedValue.ValueKind.R : ((value is bool) ? TypedValue.ValueKind.K : ((value is string) ? TypedValue.ValueKind.W : ((value is System.DateTime) ? TypedValue.ValueKind.Q : ((value is short) ? TypedValue.ValueKind.C : ((value is byte) ? TypedValue.ValueKind.F : ((value is System.Decimal) ? TypedValue.ValueKind.O : ((value is byte[]) ? TypedValue.ValueKind.Y : ((value is TimeOfDayValue) ? TypedValue.ValueKind.X : TypedValue.ValueKind.P)))))))))))) : TypedValue.ValueKind.P);
 		}
 
 		/// <summary>
 		/// Addition with SQL null propagation: if either side is null, the result is a null value
 		/// and no operator is called.
 		/// </summary>
-		public static Qme H(Qme left, Qme right, PPL context)
+		public static IEvaluatorValue H(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 		{
-			return ((left.UW() || right.UW()) ? ((Qme)new Qmm(null)) : new Qmm(operators[left.UO()][right.UO()].Add(left, right, context)));
+			return ((left.UW() || right.UW()) ? ((IEvaluatorValue)new PlainValue(null)) : new PlainValue(operators[left.UO()][right.UO()].Add(left, right, context)));
 		}
 
 		/// <summary>
 		/// Subtraction with the same null rule as H. For some kind pairs the operator returns a
 		/// comparison sign instead of a numeric difference.
 		/// </summary>
-		public static Qme m(Qme left, Qme right, PPL context)
+		public static IEvaluatorValue m(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 		{
-			return ((left.UW() || right.UW()) ? ((Qme)new Qmm(null)) : new Qmm(operators[left.UO()][right.UO()].Subtract(left, right, context)));
+			return ((left.UW() || right.UW()) ? ((IEvaluatorValue)new PlainValue(null)) : new PlainValue(operators[left.UO()][right.UO()].Subtract(left, right, context)));
 		}
 
 		/// <summary>
 		/// Divides a numeric value by a whole divisor. Integer kinds and float are widened to
 		/// double, so a 7 divided by 2 gives 3.5 and not 3.
 		/// </summary>
-		public static Qme T(Qme value, long divisor)
+		public static IEvaluatorValue T(IEvaluatorValue value, long divisor)
 		{
-			// A null value, a null wrapper or a zero divisor gives QZB.c instead of throwing.
+			// A null value, a null wrapper or a zero divisor gives SqlNullValue.c instead of throwing.
 			if ((value == null) || value.UW() || divisor == 0)
 			{
-				return QZB.c;
+				return SqlNullValue.c;
 			}
 			object raw = value.Uc();
 			if (raw is System.Single)
 			{
-				return new Qmm(((double)(System.Single)raw / divisor));
+				return new PlainValue(((double)(System.Single)raw / divisor));
 			}
 			if (raw is System.Double)
 			{
-				return new Qmm(((System.Double)raw / divisor));
+				return new PlainValue(((System.Double)raw / divisor));
 			}
 			if (raw is System.Int16)
 			{
-				return new Qmm(((double)(System.Int16)raw / divisor));
+				return new PlainValue(((double)(System.Int16)raw / divisor));
 			}
 			if (raw is System.Int32)
 			{
-				return new Qmm(((double)(System.Int32)raw / divisor));
+				return new PlainValue(((double)(System.Int32)raw / divisor));
 			}
 			if (raw is System.Int64)
 			{
-				return new Qmm(((double)(System.Int64)raw / divisor));
+				return new PlainValue(((double)(System.Int64)raw / divisor));
 			}
 			if (raw is System.Byte)
 			{
-				return new Qmm(((double)(System.Byte)raw / divisor));
+				return new PlainValue(((double)(System.Byte)raw / divisor));
 			}
 			if (raw is System.Decimal)
 			{
 				// Decimal stays decimal so that its precision is not lost to a double.
-				return new Qmm(((System.Decimal)raw / divisor));
+				return new PlainValue(((System.Decimal)raw / divisor));
 			}
-			// Non-numeric kinds such as string, date or binary also give QZB.c.
-			return QZB.c;
+			// Non-numeric kinds such as string, date or binary also give SqlNullValue.c.
+			return SqlNullValue.c;
 		}
 		
 		/// <summary>
 		/// Picks the shared default value for an SQL type code. Only its kind is needed by b.
 		/// </summary>
-		public static Qme q(int sqlType, PPL context)
+		public static IEvaluatorValue q(int sqlType, EvaluationContext context)
 		{
 			return ((sqlType == 2 && context.tp()) ? TypedValue.DefaultValues.TimeValue
 				: ((sqlType == 2) ? TypedValue.DefaultValues.ByteValue
@@ -251,7 +251,7 @@ namespace dlo220J
 		/// Converts a value to the kind at index targetKind. The row is the value's own kind and
 		/// the column is the target kind.
 		/// </summary>
-		public static Qme D(Qme value, int targetKind, int sqlType, PPL context)
+		public static IEvaluatorValue D(IEvaluatorValue value, int targetKind, int sqlType, EvaluationContext context)
 		{
 			try
 			{
@@ -270,7 +270,7 @@ namespace dlo220J
 		/// Converts to whatever kind q picks for the SQL type code. For example, with code 11 the
 		/// target kind is J, the int kind.
 		/// </summary>
-		public static Qme b(Qme value, int sqlType, PPL context)
+		public static IEvaluatorValue b(IEvaluatorValue value, int sqlType, EvaluationContext context)
 		{
 			return D(value, q(sqlType, context).UO(), sqlType, context);
 		}
@@ -281,7 +281,7 @@ namespace dlo220J
 		}
 
 		/// <summary>
-		/// SD values are normalized before classification, so no stored value is ever of type SD.
+		/// DateTimeValue values are normalized before classification, so no stored value is ever of type DateTimeValue.
 		/// </summary>
 		protected TypedValue(object value, bool preferTime)
 		{
@@ -298,10 +298,10 @@ namespace dlo220J
 
 		
 		/// <summary>
-		/// Adjusts an SD in place for the target SQL type code. Code 6 leaves it unchanged, code 17
+		/// Adjusts a DateTimeValue in place for the target SQL type code. Code 6 leaves it unchanged, code 17
 		/// calls Cs(2), code 5 calls Cs(1), and any other code leaves it unchanged.
 		/// </summary>
-		public static void m(dlo220J.SD dateValue, int sqlType)
+		public static void m(dlo220J.DateTimeValue dateValue, int sqlType)
 		{
 			if (sqlType == 6)
 			{
@@ -319,19 +319,19 @@ namespace dlo220J
 
 		
 		/// <summary>
-		/// An SD becomes a Yu when preferTime is set and dc() returns 2. Every other SD becomes a
-		/// DateTime through dN(). Values that are not SD pass through unchanged.
+		/// A DateTimeValue becomes a TimeOfDayValue when preferTime is set and dc() returns 2. Every other DateTimeValue becomes a
+		/// DateTime through dN(). Values that are not DateTimeValue pass through unchanged.
 		/// </summary>
 		private static object NormalizeValue(object value, bool preferTime)
 		{
 			object result;
-			if (!(value is dlo220J.SD))
+			if (!(value is dlo220J.DateTimeValue))
 			{
 				result = value;
 			}
 			else
 			{
-				dlo220J.SD dateValue = (dlo220J.SD)value;
+				dlo220J.DateTimeValue dateValue = (dlo220J.DateTimeValue)value;
 				result = ((preferTime && dateValue.dc() == 2) ? ToTime(dateValue) : (object)dateValue.dN());
 			}
 			return result;
@@ -339,11 +339,11 @@ namespace dlo220J
 
 		
 		/// <summary>
-		/// Builds a Yu from the four parts of the SD, in the order dv, dy, dk, dm.
+		/// Builds a TimeOfDayValue from the four parts of the DateTimeValue, in the order dv, dy, dk, dm.
 		/// </summary>
-		private static Yu ToTime(dlo220J.SD dateValue)
+		private static TimeOfDayValue ToTime(dlo220J.DateTimeValue dateValue)
 		{
-			return Yu.p(dateValue.dv(), dateValue.dy(), dateValue.dk(), dateValue.dm());
+			return TimeOfDayValue.p(dateValue.dv(), dateValue.dy(), dateValue.dk(), dateValue.dm());
 		}
 
 		
@@ -351,7 +351,7 @@ namespace dlo220J
 		/// Returns a readable kind name for error messages. Kinds without a fixed name fall back to
 		/// the runtime type name of the raw value.
 		/// </summary>
-		private static string DescribeType(Qme value)
+		private static string DescribeType(IEvaluatorValue value)
 		{
 			int kind = value.UO();
 			string result;
@@ -651,16 +651,16 @@ namespace dlo220J
 		/// </summary>
 		private abstract class TypeOperator
 		{
-			public abstract object Add(Qme left, Qme right, PPL context);
+			public abstract object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context);
 
 			
-			public abstract object Subtract(Qme left, Qme right, PPL context);
+			public abstract object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context);
 
 			
-			public abstract int Compare(Qme left, Qme right, PPL context);
+			public abstract int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context);
 
 			
-			public abstract Qme ConvertValue(Qme value, int sqlType, PPL context);
+			public abstract IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context);
 		}
 
 		/// <summary>
@@ -673,7 +673,7 @@ namespace dlo220J
 			public static readonly TypedValue.DefaultOperator Instance = new TypedValue.DefaultOperator();
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = null;
 				return result;
@@ -684,7 +684,7 @@ namespace dlo220J
 			/// Works only when one runtime type is assignable from the other, so in practice mostly
 			/// for values of the same type. Otherwise it throws with both kind names.
 			/// </summary>
-			private int CompareObjects(Qme left, Qme right)
+			private int CompareObjects(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				object leftValue = left.Uc();
 				object rightValue = right.Uc();
@@ -724,23 +724,23 @@ namespace dlo220J
 			/// Subtract returns the comparison result, an int sign or difference, and not a real
 			/// difference.
 			/// </summary>
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.CompareObjects(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = this.CompareObjects(left, right);
 				return result;
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -769,7 +769,7 @@ namespace dlo220J
 			/// <summary>
 			/// Date minus date returns a comparison sign and not a time span.
 			/// </summary>
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Compare(left, right, context);
 				return result;
@@ -780,11 +780,11 @@ namespace dlo220J
 			/// Parses a value's text into a date. Code 17 is passed through when the target is 17,
 			/// and every other target uses 6.
 			/// </summary>
-			protected System.DateTime ParseDate(Qme value, int sqlType, PPL context)
+			protected System.DateTime ParseDate(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				object raw = value.Uc();
 				string literal = System.Convert.ToString(raw);
-				dlo220J.SD parsed = (dlo220J.SD)context.Lp(true).w(literal, (sqlType == 17) ? 17 : 6, 0);
+				dlo220J.DateTimeValue parsed = (dlo220J.DateTimeValue)context.Lp(true).w(literal, (sqlType == 17) ? 17 : 6, 0);
 				// A literal that does not parse gives null from the parser, and this is turned
 				// into an exception.
 				if (parsed == null)
@@ -796,7 +796,7 @@ namespace dlo220J
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				System.DateTime leftDate = (System.DateTime)left.Uc();
 				System.DateTime rightDate = (System.DateTime)right.Uc();
@@ -814,7 +814,7 @@ namespace dlo220J
 			public static readonly new TypedValue.StringDateOperator Instance = new TypedValue.StringDateOperator();
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				System.DateTime dateTime = this.ParseDate(left, right.US(), context);
 				System.DateTime rightDate = (System.DateTime)right.Uc();
@@ -829,9 +829,9 @@ namespace dlo220J
 			/// <summary>
 			/// String-to-date conversion parses with the requested SQL type code.
 			/// </summary>
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseDate(value, sqlType, context));
+				IEvaluatorValue result = new PlainValue(this.ParseDate(value, sqlType, context));
 				return result;
 			}
 		}
@@ -846,7 +846,7 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DateStringOperator Instance = new TypedValue.DateStringOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				System.DateTime leftDate = (System.DateTime)left.Uc();
 				System.DateTime dateTime = this.ParseDate(right, left.US(), context);
@@ -860,9 +860,9 @@ namespace dlo220J
 			/// Converting a date to string returns the date value unchanged, so the result keeps
 			/// the date kind.
 			/// </summary>
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -877,7 +877,7 @@ namespace dlo220J
 			/// <summary>
 			/// String plus string concatenates, so "ab" + "cd" gives "abcd".
 			/// </summary>
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (string)left.Uc() + (string)right.Uc();
 				return result;
@@ -885,12 +885,12 @@ namespace dlo220J
 
 			
 			/// <summary>
-			/// context.tQ() switches between two PYO comparison routines, PYO.m when it is set and
-			/// PYO.N when it is not.
+			/// context.tQ() switches between two EvaluatorStringComparer comparison routines, EvaluatorStringComparer.m when it is set and
+			/// EvaluatorStringComparer.N when it is not.
 			/// </summary>
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
-				int result = (context.tQ() ) ? PYO.m((string)left.Uc(), (string)right.Uc()) : PYO.N((string)left.Uc(), (string)right.Uc());
+				int result = (context.tQ() ) ? EvaluatorStringComparer.m((string)left.Uc(), (string)right.Uc()) : EvaluatorStringComparer.N((string)left.Uc(), (string)right.Uc());
 				return result;
 			}
 
@@ -899,10 +899,10 @@ namespace dlo220J
 			/// When tQ() is set, converted strings are lowercased. ToLower uses the current
 			/// culture.
 			/// </summary>
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				string text = System.Convert.ToString(value.Uc());
-				Qme result = new Qmm((context.tQ() ) ? text.ToLower() : text);
+				IEvaluatorValue result = new PlainValue((context.tQ() ) ? text.ToLower() : text);
 				return result;
 			}
 		}
@@ -916,28 +916,28 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ShortFloatOperator Instance = new TypedValue.ShortFloatOperator();
 
-			private float Difference(Qme left, Qme right)
+			private float Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				float result = (System.Int16)left.Uc() - (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int16)left.Uc() + (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				float leftNumber = (System.Int16)left.Uc();
 				float rightNumber = (float)right.Uc();
@@ -948,9 +948,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Single)((System.Int16)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Single)((System.Int16)value.Uc()));
 				return result;
 			}
 		}
@@ -961,28 +961,28 @@ namespace dlo220J
 			public static readonly TypedValue.IntFloatOperator Instance = new TypedValue.IntFloatOperator();
 
 
-			private float Difference(Qme left, Qme right)
+			private float Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				float result = (System.Int32)left.Uc() - (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int32)left.Uc() + (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				float leftNumber = (System.Int32)left.Uc();
 				float rightNumber = (float)right.Uc();
@@ -991,9 +991,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Single)((System.Int32)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Single)((System.Int32)value.Uc()));
 				return result;
 			}
 		}
@@ -1007,28 +1007,28 @@ namespace dlo220J
 			public static readonly TypedValue.ShortDoubleOperator Instance = new TypedValue.ShortDoubleOperator();
 
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (System.Int16)left.Uc() - (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int16)left.Uc() + (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (System.Int16)left.Uc();
 				double rightNumber = (double)right.Uc();
@@ -1037,9 +1037,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Double)((System.Int16)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Double)((System.Int16)value.Uc()));
 				return result;
 			}
 		}
@@ -1050,28 +1050,28 @@ namespace dlo220J
 			
 			public static readonly TypedValue.IntDoubleOperator Instance = new TypedValue.IntDoubleOperator();
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (System.Int32)left.Uc() - (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int32)left.Uc() + (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (System.Int32)left.Uc();
 				double rightNumber = (double)right.Uc();
@@ -1080,9 +1080,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Double)((System.Int32)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Double)((System.Int32)value.Uc()));
 				return result;
 			}
 		}
@@ -1094,7 +1094,7 @@ namespace dlo220J
 		private abstract class IncompatibleOperator : TypedValue.TypeOperator
 		{
 
-			private void ThrowIncompatible(Qme left, Qme right)
+			private void ThrowIncompatible(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				string leftType = TypedValue.DescribeType(left);
 				string rightType = TypedValue.DescribeType(right);
@@ -1110,7 +1110,7 @@ namespace dlo220J
 				}));
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				this.ThrowIncompatible(left, right);
 				object result = null;
@@ -1118,7 +1118,7 @@ namespace dlo220J
 				return result;
 			}
 
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				this.ThrowIncompatible(left, right);
 				object result = null;
@@ -1136,7 +1136,7 @@ namespace dlo220J
 			/// Any nonzero number counts as true. The result is the difference of the two flags, so
 			/// it is -1, 0 or 1.
 			/// </summary>
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftFlag = ((System.Int16)left.Uc() != 0) ? 1 : 0;
 				int rightFlag = (bool)right.Uc() ? 1 : 0;
@@ -1145,11 +1145,11 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// Only the exact value 1 converts to true, so 2 converts to false even though
 				// Compare treats 2 as true.
-				Qme result = new Qmm((System.Boolean)((System.Int16)value.Uc() == 1));
+				IEvaluatorValue result = new PlainValue((System.Boolean)((System.Int16)value.Uc() == 1));
 				return result;
 			}
 		}
@@ -1161,7 +1161,7 @@ namespace dlo220J
 			public static readonly TypedValue.IntBoolOperator Instance = new TypedValue.IntBoolOperator();
 
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftFlag = ((System.Int32)left.Uc() != 0) ? 1 : 0;
 				int rightFlag = (bool)right.Uc() ? 1 : 0;
@@ -1170,9 +1170,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Boolean)((System.Int32)value.Uc() == 1));
+				IEvaluatorValue result = new PlainValue((System.Boolean)((System.Int32)value.Uc() == 1));
 				return result;
 			}
 		}
@@ -1187,7 +1187,7 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolShortOperator Instance = new TypedValue.BoolShortOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -1196,9 +1196,9 @@ namespace dlo220J
 			/// <summary>
 			/// Converting the bool back keeps it as it is, so it keeps the bool kind.
 			/// </summary>
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -1209,15 +1209,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolIntOperator Instance = new TypedValue.BoolIntOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -1229,7 +1229,7 @@ namespace dlo220J
 			public static readonly TypedValue.LongBoolOperator Instance = new TypedValue.LongBoolOperator();
 
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftFlag = ((System.Int64)left.Uc() != 0 ) ? 1 : 0;
 				int rightFlag = (bool)right.Uc() ? 1 : 0;
@@ -1238,9 +1238,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Boolean)((System.Int64)value.Uc() == 1));
+				IEvaluatorValue result = new PlainValue((System.Boolean)((System.Int64)value.Uc() == 1));
 				return result;
 			}
 		}
@@ -1250,15 +1250,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolLongOperator Instance = new TypedValue.BoolLongOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -1270,7 +1270,7 @@ namespace dlo220J
 			public static readonly TypedValue.FloatBoolOperator Instance = new TypedValue.FloatBoolOperator();
 
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftFlag = ((System.Single)left.Uc() != 0) ? 1 : 0;
 				int rightFlag = (bool)right.Uc() ? 1 : 0;
@@ -1279,9 +1279,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Boolean)((float)value.Uc() == 1f));
+				IEvaluatorValue result = new PlainValue((System.Boolean)((float)value.Uc() == 1f));
 				return result;
 			}
 		}
@@ -1292,15 +1292,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolFloatOperator Instance = new TypedValue.BoolFloatOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -1312,7 +1312,7 @@ namespace dlo220J
 			public static readonly TypedValue.DoubleBoolOperator Instance = new TypedValue.DoubleBoolOperator();
 
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftFlag = ((System.Double)left.Uc() != 0) ? 1 : 0;
 				int rightFlag = (bool)right.Uc() ? 1 : 0;
@@ -1321,9 +1321,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Boolean)((double)value.Uc() == 1.0));
+				IEvaluatorValue result = new PlainValue((System.Boolean)((double)value.Uc() == 1.0));
 				return result;
 			}
 		}
@@ -1334,15 +1334,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolDoubleOperator Instance = new TypedValue.BoolDoubleOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -1355,16 +1355,16 @@ namespace dlo220J
 
 
 			/// <summary>
-			/// Accepts "true", "t" or "1" as true and "false", "f" or "0" as false, using PYO.C for
+			/// Accepts "true", "t" or "1" as true and "false", "f" or "0" as false, using EvaluatorStringComparer.C for
 			/// the match.
 			/// </summary>
-			private bool ParseBool(Qme left, Qme right, PPL context)
+			private bool ParseBool(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				string text = (string)left.Uc();
-				bool isTrue = PYO.C(text, "true") || PYO.C(text, "t") || PYO.C(text, "1");
+				bool isTrue = EvaluatorStringComparer.C(text, "true") || EvaluatorStringComparer.C(text, "t") || EvaluatorStringComparer.C(text, "1");
 				if (!isTrue)
 				{
-					bool isFalse = (PYO.C(text, "false") || PYO.C(text, "f") || PYO.C(text, "0"));
+					bool isFalse = (EvaluatorStringComparer.C(text, "false") || EvaluatorStringComparer.C(text, "f") || EvaluatorStringComparer.C(text, "0"));
 					// Any other text goes to the base Subtract, which always throws with both kind
 					// names.
 					if (!isFalse)
@@ -1376,7 +1376,7 @@ namespace dlo220J
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				bool flag = this.ParseBool(left, right, context);
 				// The parsed flag is handed back to the string operand through FX.
@@ -1388,11 +1388,11 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// The value is passed as both arguments, so an error message names the same kind
 				// on both sides.
-				Qme result = new Qmm(this.ParseBool(value, value, context));
+				IEvaluatorValue result = new PlainValue(this.ParseBool(value, value, context));
 				return result;
 			}
 		}
@@ -1403,15 +1403,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolStringOperator Instance = new TypedValue.BoolStringOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -1427,7 +1427,7 @@ namespace dlo220J
 			public static readonly TypedValue.ShortStringOperator Instance = new TypedValue.ShortStringOperator();
 
 
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				// Here Compare is the difference itself. A short minus a parsed short always fits
 				// in an int, so the result never overflows.
@@ -1440,7 +1440,7 @@ namespace dlo220J
 			/// Int16.Parse uses the current culture and throws when the value is out of range, so
 			/// "40000" fails. The parsed number is handed back through FX.
 			/// </summary>
-			protected short ParseShort(Qme value)
+			protected short ParseShort(IEvaluatorValue value)
 			{
 				try
 				{
@@ -1460,7 +1460,7 @@ namespace dlo220J
 				}
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				// short + short is computed as int, so the result has the int kind.
 				object result = (System.Int16)left.Uc() + this.ParseShort(right);
@@ -1468,21 +1468,21 @@ namespace dlo220J
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = this.Difference(left, right);
 				return result;
@@ -1495,14 +1495,14 @@ namespace dlo220J
 			public static readonly TypedValue.IntStringOperator Instance = new TypedValue.IntStringOperator();
 
 
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Int32)left.Uc() - this.ParseInt(right);
 				return result;
 			}
 
 			
-			protected int ParseInt(Qme value)
+			protected int ParseInt(IEvaluatorValue value)
 			{
 				try
 				{
@@ -1522,27 +1522,27 @@ namespace dlo220J
 				}
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int32)left.Uc() + this.ParseInt(right);
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftNumber = (System.Int32)left.Uc();
 				// Compare uses an explicit three-way test and not subtraction, so extreme int
@@ -1564,7 +1564,7 @@ namespace dlo220J
 			public static readonly new TypedValue.StringShortOperator Instance = new TypedValue.StringShortOperator();
 
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
@@ -1575,21 +1575,21 @@ namespace dlo220J
 			/// Here Subtract reuses Compare. For short this equals the negated difference, because
 			/// the base Compare is the difference itself.
 			/// </summary>
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -base.Compare(right, left, context);
 				return result;
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseShort(value));
+				IEvaluatorValue result = new PlainValue(this.ParseShort(value));
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -1602,7 +1602,7 @@ namespace dlo220J
 			public static readonly new TypedValue.StringIntOperator Instance = new TypedValue.StringIntOperator();
 
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
@@ -1612,21 +1612,21 @@ namespace dlo220J
 			/// <summary>
 			/// For int, Subtract gives the negated numeric difference of the swapped operands.
 			/// </summary>
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(int)base.Subtract(right, left, context);
 				return result;
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseInt(value));
+				IEvaluatorValue result = new PlainValue(this.ParseInt(value));
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -1640,7 +1640,7 @@ namespace dlo220J
 			public static readonly TypedValue.LongStringOperator Instance = new TypedValue.LongStringOperator();
 
 
-			private long Difference(Qme left, Qme right)
+			private long Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				long result = (System.Int64)left.Uc() - this.ParseLong(right);
 				return result;
@@ -1650,7 +1650,7 @@ namespace dlo220J
 			/// <summary>
 			/// Int64.Parse uses the current culture.
 			/// </summary>
-			protected long ParseLong(Qme value)
+			protected long ParseLong(IEvaluatorValue value)
 			{
 				try
 				{
@@ -1670,28 +1670,28 @@ namespace dlo220J
 				}
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int64)left.Uc() + this.ParseLong(right);
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				long leftNumber = (System.Int64)left.Uc();
 				long rightNumber = this.ParseLong(right);
@@ -1706,28 +1706,28 @@ namespace dlo220J
 			public static readonly new TypedValue.StringLongOperator Instance = new TypedValue.StringLongOperator();
 
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(long)base.Subtract(right, left, context);
 				return result;
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseLong(value));
+				IEvaluatorValue result = new PlainValue(this.ParseLong(value));
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -1740,7 +1740,7 @@ namespace dlo220J
 			
 			public static readonly TypedValue.FloatStringOperator Instance = new TypedValue.FloatStringOperator();
 
-			private float Difference(Qme left, Qme right)
+			private float Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				float result = (float)left.Uc() - this.ParseFloat(right);
 				return result;
@@ -1751,7 +1751,7 @@ namespace dlo220J
 			/// Single.Parse uses the current culture, so the decimal separator depends on the
 			/// thread culture.
 			/// </summary>
-			protected float ParseFloat(Qme value)
+			protected float ParseFloat(IEvaluatorValue value)
 			{
 				try
 				{
@@ -1771,25 +1771,25 @@ namespace dlo220J
 				}
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (float)left.Uc() + this.ParseFloat(right);
 				return result;
 			}
 
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				float leftNumber = (float)left.Uc();
 				float rightNumber = this.ParseFloat(right);
@@ -1803,13 +1803,13 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.StringFloatOperator Instance = new TypedValue.StringFloatOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				// The base result is boxed as a float, so it must be unboxed as a float before it
 				// is negated.
@@ -1817,13 +1817,13 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseFloat(value));
+				IEvaluatorValue result = new PlainValue(this.ParseFloat(value));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -1835,7 +1835,7 @@ namespace dlo220J
 			
 			public static readonly TypedValue.DoubleStringOperator Instance = new TypedValue.DoubleStringOperator();
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (double)left.Uc() - this.ParseDouble(right);
 				return result;
@@ -1845,7 +1845,7 @@ namespace dlo220J
 			/// <summary>
 			/// Double.Parse uses the current culture.
 			/// </summary>
-			protected double ParseDouble(Qme value)
+			protected double ParseDouble(IEvaluatorValue value)
 			{
 				try
 				{
@@ -1865,25 +1865,25 @@ namespace dlo220J
 				}
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (double)left.Uc() + this.ParseDouble(right);
 				return result;
 			}
 
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (double)left.Uc();
 				double rightNumber = this.ParseDouble(right);
@@ -1897,25 +1897,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.StringDoubleOperator Instance = new TypedValue.StringDoubleOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(double)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseDouble(value));
+				IEvaluatorValue result = new PlainValue(this.ParseDouble(value));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -1927,26 +1927,26 @@ namespace dlo220J
 			
 			public static readonly TypedValue.LongFloatOperator Instance = new TypedValue.LongFloatOperator();
 
-			private float Difference(Qme left, Qme right)
+			private float Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				float result = (System.Int64)left.Uc() - (float)right.Uc();
 				return result;
 			}
 
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int64)left.Uc() + (float)right.Uc();
 				return result;
 			}
 
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				float leftNumber = (System.Int64)left.Uc();
 				float rightNumber = (float)right.Uc();
@@ -1955,9 +1955,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Single)((System.Int64)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Single)((System.Int64)value.Uc()));
 				return result;
 			}
 		}
@@ -1968,28 +1968,28 @@ namespace dlo220J
 			
 			public static readonly TypedValue.LongDoubleOperator Instance = new TypedValue.LongDoubleOperator();
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (System.Int64)left.Uc() - (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int64)left.Uc() + (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (System.Int64)left.Uc();
 				double rightNumber = (double)right.Uc();
@@ -1998,9 +1998,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Double)((System.Int64)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Double)((System.Int64)value.Uc()));
 				return result;
 			}
 		}
@@ -2015,7 +2015,7 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ShortShortOperator Instance = new TypedValue.ShortShortOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				// The operands are promoted to int, so the sum can exceed the short range without
 				// overflow and the result has the int kind.
@@ -2023,24 +2023,24 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Int16)left.Uc() - (System.Int16)right.Uc();
 				return result;
@@ -2053,19 +2053,19 @@ namespace dlo220J
 			
 			public static readonly TypedValue.IntIntOperator Instance = new TypedValue.IntIntOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int32)left.Uc() + (System.Int32)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftNumber = (System.Int32)left.Uc();
 				int rightNumber = (System.Int32)right.Uc();
@@ -2073,12 +2073,12 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Int32)left.Uc() - (System.Int32)right.Uc();
 				return result;
@@ -2090,34 +2090,34 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ShortIntOperator Instance = new TypedValue.ShortIntOperator();
 			
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Int16)left.Uc() - (System.Int32)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int16)left.Uc() + (System.Int32)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftNumber = (System.Int16)left.Uc();
 				int rightNumber = (System.Int32)right.Uc();
 				int result = (leftNumber == rightNumber) ? 0 : ((leftNumber > rightNumber) ? 1 : -1);
 				return result;
 			}
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Int32)((System.Int16)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Int32)((System.Int16)value.Uc()));
 				return result;
 			}
 		}
@@ -2127,25 +2127,25 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ShortLongOperator Instance = new TypedValue.ShortLongOperator();
 
-			private long Difference(Qme left, Qme right)
+			private long Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				long result = (System.Int16)left.Uc() - (System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int16)left.Uc() + (System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				long leftNumber = (System.Int16)left.Uc();
 				long rightNumber = (System.Int64)right.Uc();
@@ -2153,9 +2153,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Int64)((System.Int16)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Int64)((System.Int16)value.Uc()));
 				return result;
 			}
 		}
@@ -2165,7 +2165,7 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.IntShortOperator Instance = new TypedValue.IntShortOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
@@ -2175,22 +2175,22 @@ namespace dlo220J
 			/// The base boxes an int, so the cast must be to int. A different cast would throw
 			/// InvalidCastException when unboxing.
 			/// </summary>
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				// Each negated unbox must use the exact type that the base Difference returns.
 				object result = -(int)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2201,26 +2201,26 @@ namespace dlo220J
 			public static readonly TypedValue.IntLongOperator Instance = new TypedValue.IntLongOperator();
 
 
-			private long Difference(Qme left, Qme right)
+			private long Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				long result = (System.Int32)left.Uc() - (System.Int64)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int32)left.Uc() + (System.Int64)right.Uc();
 				return result;
 			}
 
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				long leftNumber = (System.Int32)left.Uc();
 				long rightNumber = (System.Int64)right.Uc();
@@ -2228,9 +2228,9 @@ namespace dlo220J
 				return result;
 			}
 
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Int64)((System.Int32)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Int64)((System.Int32)value.Uc()));
 				return result;
 			}
 		}
@@ -2241,27 +2241,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.LongShortOperator Instance = new TypedValue.LongShortOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(long)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2272,27 +2272,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.LongIntOperator Instance = new TypedValue.LongIntOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(long)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2303,25 +2303,25 @@ namespace dlo220J
 			public static readonly TypedValue.LongLongOperator Instance = new TypedValue.LongLongOperator();
 
 
-			private long Difference(Qme left, Qme right)
+			private long Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				long result = (System.Int64)left.Uc() - (System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Int64)left.Uc() + (System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				long leftNumber = (System.Int64)left.Uc();
 				long rightNumber = (System.Int64)right.Uc();
@@ -2329,9 +2329,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2342,27 +2342,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.FloatShortOperator Instance = new TypedValue.FloatShortOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(float)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2373,27 +2373,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.FloatIntOperator Instance = new TypedValue.FloatIntOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(float)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2403,25 +2403,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DoubleShortOperator Instance = new TypedValue.DoubleShortOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(double)base.Subtract(right, left, context);
 				return result;
 			}
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2432,27 +2432,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DoubleIntOperator Instance = new TypedValue.DoubleIntOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(double)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2463,27 +2463,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.FloatLongOperator Instance = new TypedValue.FloatLongOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(float)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2494,27 +2494,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DoubleLongOperator Instance = new TypedValue.DoubleLongOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(double)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2524,28 +2524,28 @@ namespace dlo220J
 			
 			public static readonly TypedValue.FloatFloatOperator Instance = new TypedValue.FloatFloatOperator();
 
-			private float Difference(Qme left, Qme right)
+			private float Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				float result = (float)left.Uc() - (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (float)left.Uc() + (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				float leftNumber = (float)left.Uc();
 				float rightNumber = (float)right.Uc();
@@ -2554,9 +2554,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2568,27 +2568,27 @@ namespace dlo220J
 			public static readonly TypedValue.DoubleFloatOperator Instance = new TypedValue.DoubleFloatOperator();
 
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (double)left.Uc() - (float)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (double)left.Uc() + (float)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (double)left.Uc();
 				double rightNumber = (float)right.Uc();
@@ -2597,9 +2597,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2610,29 +2610,29 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.FloatDoubleOperator Instance = new TypedValue.FloatDoubleOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(double)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// Float-to-double conversion widens the stored float, so a float 0.1f gives about
 				// 0.100000001 and not 0.1.
-				Qme result = new Qmm((System.Double)((System.Single)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Double)((System.Single)value.Uc()));
 				return result;
 			}
 		}
@@ -2643,28 +2643,28 @@ namespace dlo220J
 			
 			public static readonly TypedValue.DoubleDoubleOperator Instance = new TypedValue.DoubleDoubleOperator();
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (double)left.Uc() - (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (double)left.Uc() + (double)right.Uc();
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (double)left.Uc();
 				double rightNumber = (double)right.Uc();
@@ -2673,9 +2673,9 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2689,19 +2689,19 @@ namespace dlo220J
 			
 			public static readonly TypedValue.DecimalDecimalOperator Instance = new TypedValue.DecimalDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + (decimal)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (decimal)right.Uc();
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (decimal)right.Uc();
@@ -2709,9 +2709,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -2724,25 +2724,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DecimalLongOperator Instance = new TypedValue.DecimalLongOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + (System.Decimal)(System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (System.Decimal)(System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (decimal)(System.Int64)right.Uc();
@@ -2756,25 +2756,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.LongDecimalOperator Instance = new TypedValue.LongDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Decimal)((System.Int64)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Decimal)((System.Int64)value.Uc()));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -2787,25 +2787,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DecimalShortOperator Instance = new TypedValue.DecimalShortOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + (System.Decimal)((System.Int16)right.Uc());
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (System.Decimal)((System.Int16)right.Uc());
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (System.Decimal)((System.Int16)right.Uc());
@@ -2819,25 +2819,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DecimalIntOperator Instance = new TypedValue.DecimalIntOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + (System.Decimal)((System.Int32)right.Uc());
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (System.Decimal)((System.Int32)right.Uc());
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (System.Decimal)((System.Int32)right.Uc());
@@ -2851,25 +2851,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.ShortDecimalOperator Instance = new TypedValue.ShortDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Decimal)((System.Int16)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Decimal)((System.Int16)value.Uc()));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -2881,25 +2881,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.IntDecimalOperator Instance = new TypedValue.IntDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Decimal)((System.Int32)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Decimal)((System.Int32)value.Uc()));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -2911,7 +2911,7 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DecimalFloatOperator Instance = new TypedValue.DecimalFloatOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				// Converting a float or double to decimal throws OverflowException for NaN,
 				// infinity or values beyond the decimal range, and it rounds to about 7 or 15
@@ -2920,19 +2920,19 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (System.Decimal)((System.Single)right.Uc());
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (System.Decimal)((System.Single)right.Uc());
@@ -2946,25 +2946,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.FloatDecimalOperator Instance = new TypedValue.FloatDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Decimal)((System.Single)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Decimal)((System.Single)value.Uc()));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -2976,25 +2976,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DecimalDoubleOperator Instance = new TypedValue.DecimalDoubleOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + (System.Decimal)((System.Double)right.Uc());
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (System.Decimal)((System.Double)right.Uc());
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (System.Decimal)((System.Double)right.Uc());
@@ -3008,25 +3008,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DoubleDecimalOperator Instance = new TypedValue.DoubleDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Decimal)((System.Double)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Decimal)((System.Double)value.Uc()));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -3042,7 +3042,7 @@ namespace dlo220J
 			/// Decimal.Parse uses the current culture. Errors are rethrown with only the parser
 			/// message and without the offending value.
 			/// </summary>
-			protected decimal ParseDecimal(Qme value)
+			protected decimal ParseDecimal(IEvaluatorValue value)
 			{
 				try
 				{
@@ -3057,25 +3057,25 @@ namespace dlo220J
 			}
 
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + this.ParseDecimal(right);
 				return result;
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - this.ParseDecimal(right);
 				return result;
 			}
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = this.ParseDecimal(right);
@@ -3089,25 +3089,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.StringDecimalOperator Instance = new TypedValue.StringDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseDecimal(value));
+				IEvaluatorValue result = new PlainValue(this.ParseDecimal(value));
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -3123,7 +3123,7 @@ namespace dlo220J
 			/// <summary>
 			/// Compares the decimal against true as 1 and false as 0, so a 2 is greater than true.
 			/// </summary>
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (bool)right.Uc() ? new decimal(1) : new decimal(0);
@@ -3132,11 +3132,11 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// Only a value numerically equal to 1 converts to true. Both 1.0 and 1.00 qualify.
 				bool isOne = (decimal.Compare((decimal)value.Uc(), new decimal(1)) == 0);
-				Qme result = new Qmm(isOne);
+				IEvaluatorValue result = new PlainValue(isOne);
 				return result;
 			}
 		}
@@ -3146,15 +3146,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolDecimalOperator Instance = new TypedValue.BoolDecimalOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3165,30 +3165,30 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteByteOperator Instance = new TypedValue.ByteByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + (System.Byte)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Byte)left.Uc() - (System.Byte)right.Uc();
 				return result;
@@ -3200,33 +3200,33 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteShortOperator Instance = new TypedValue.ByteShortOperator();
 
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Byte)left.Uc() - (System.Int16)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + (System.Int16)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Int16)((System.Byte)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Int16)((System.Byte)value.Uc()));
 				return result;
 			}
 		}
@@ -3237,25 +3237,25 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteIntOperator Instance = new TypedValue.ByteIntOperator();
 
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Byte)left.Uc() - (System.Int32)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + (System.Int32)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftNumber = (System.Byte)left.Uc();
 				int rightNumber = (System.Int32)right.Uc();
@@ -3263,9 +3263,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Int32)((System.Byte)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Int32)((System.Byte)value.Uc()));
 				return result;
 			}
 		}
@@ -3276,25 +3276,25 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteLongOperator Instance = new TypedValue.ByteLongOperator();
 
-			private long Difference(Qme left, Qme right)
+			private long Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				long result = (System.Byte)left.Uc() - (System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + (System.Int64)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				long leftNumber = (System.Byte)left.Uc();
 				long rightNumber = (System.Int64)right.Uc();
@@ -3302,9 +3302,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Int64)((System.Byte)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Int64)((System.Byte)value.Uc()));
 				return result;
 			}
 		}
@@ -3315,25 +3315,25 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteFloatOperator Instance = new TypedValue.ByteFloatOperator();
 
-			private float Difference(Qme left, Qme right)
+			private float Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				float result = (System.Byte)left.Uc() - (float)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + (float)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				float leftNumber = (System.Byte)left.Uc();
 				float rightNumber = (float)right.Uc();
@@ -3341,9 +3341,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Single)((System.Byte)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Single)((System.Byte)value.Uc()));
 				return result;
 			}
 		}
@@ -3353,25 +3353,25 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteDoubleOperator Instance = new TypedValue.ByteDoubleOperator();
 
-			private double Difference(Qme left, Qme right)
+			private double Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				double result = (System.Byte)left.Uc() - (double)right.Uc();
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + (double)right.Uc();
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				double leftNumber = (System.Byte)left.Uc();
 				double rightNumber = (double)right.Uc();
@@ -3379,9 +3379,9 @@ namespace dlo220J
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm((System.Double)((System.Byte)value.Uc()));
+				IEvaluatorValue result = new PlainValue((System.Double)((System.Byte)value.Uc()));
 				return result;
 			}
 		}
@@ -3391,25 +3391,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.ShortByteOperator Instance = new TypedValue.ShortByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(int)base.Subtract(right, left, context);
 				return result;
 			}
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3419,27 +3419,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.IntByteOperator Instance = new TypedValue.IntByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(int)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3449,27 +3449,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.LongByteOperator Instance = new TypedValue.LongByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(long)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3479,27 +3479,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.FloatByteOperator Instance = new TypedValue.FloatByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(float)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3510,27 +3510,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DoubleByteOperator Instance = new TypedValue.DoubleByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(double)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3540,25 +3540,25 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DecimalByteOperator Instance = new TypedValue.DecimalByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() + (System.Decimal)((System.Byte)right.Uc());
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (decimal)left.Uc() - (System.Decimal)((System.Byte)right.Uc());
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				decimal leftNumber = (decimal)left.Uc();
 				decimal rightNumber = (System.Decimal)((System.Byte)right.Uc());
@@ -3572,26 +3572,26 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.ByteDecimalOperator Instance = new TypedValue.ByteDecimalOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(decimal)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				decimal number = (System.Decimal)((System.Byte)value.Uc());
-				Qme result = new Qmm(number);
+				IEvaluatorValue result = new PlainValue(number);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
@@ -3604,7 +3604,7 @@ namespace dlo220J
 			
 			public static readonly TypedValue.ByteStringOperator Instance = new TypedValue.ByteStringOperator();
 
-			private int Difference(Qme left, Qme right)
+			private int Difference(IEvaluatorValue left, IEvaluatorValue right)
 			{
 				int result = (System.Byte)left.Uc() - this.ParseByte(right);
 				return result;
@@ -3613,7 +3613,7 @@ namespace dlo220J
 			/// <summary>
 			/// Only integer syntax is accepted, and values outside 0 to 255 throw.
 			/// </summary>
-			protected byte ParseByte(Qme value)
+			protected byte ParseByte(IEvaluatorValue value)
 			{
 				try
 				{
@@ -3626,24 +3626,24 @@ namespace dlo220J
 					throw new System.Exception("Parsing error " + ex.Message);
 				}
 			}
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = (System.Byte)left.Uc() + this.ParseByte(right);
 				return result;
 			}
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Difference(left, right);
 				return result;
 			}
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = this.Difference(left, right);
 				return result;
 			}
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3654,27 +3654,27 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.StringByteOperator Instance = new TypedValue.StringByteOperator();
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = base.Add(right, left, context);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = -(int)base.Subtract(right, left, context);
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = new Qmm(this.ParseByte(value));
+				IEvaluatorValue result = new PlainValue(this.ParseByte(value));
 				return result;
 			}
 		}
@@ -3688,7 +3688,7 @@ namespace dlo220J
 			/// <summary>
 			/// Any nonzero byte counts as true.
 			/// </summary>
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int leftFlag = ((System.Byte)left.Uc() != 0 ) ? 1 : 0;
 				int rightFlag = (bool)right.Uc() ? 1 : 0;
@@ -3697,11 +3697,11 @@ namespace dlo220J
 			}
 
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// Unlike the other integer kinds, a byte converts to true for any nonzero value,
 				// not only for 1.
-				Qme result = new Qmm((System.Boolean)((System.Byte)value.Uc() != 0 ));
+				IEvaluatorValue result = new PlainValue((System.Boolean)((System.Byte)value.Uc() != 0 ));
 				return result;
 			}
 		}
@@ -3712,15 +3712,15 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BoolByteOperator Instance = new TypedValue.BoolByteOperator();
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				int result = -base.Compare(right, left, context);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3735,14 +3735,14 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.BinaryBinaryOperator Instance = new TypedValue.BinaryBinaryOperator();
 
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				// Subtract returns the comparison result.
 				object result = this.Compare(left, right, context);
 				return result;
 			}
 
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				byte[] leftBytes = (byte[])left.Uc();
 				byte[] rightBytes = (byte[])right.Uc();
@@ -3776,7 +3776,7 @@ namespace dlo220J
 			/// {1,2} the steps are 1, then 31 + 1 = 32, then 32 * 31 + 2 = 994. The arithmetic is
 			/// unchecked, so long inputs wrap around.
 			/// </summary>
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				byte[] bytes = (byte[])value.Uc();
 				int hash = 1;
@@ -3784,14 +3784,14 @@ namespace dlo220J
 				{
 					hash = 31 * hash + item;
 				}
-				Qme result = new Qmm(hash);
+				IEvaluatorValue result = new PlainValue(hash);
 				return result;
 			}
 		}
 
 		
 		/// <summary>
-		/// Time values are ordered by Yu.WS. Add gives null and Subtract returns the comparison
+		/// Time values are ordered by TimeOfDayValue.WS. Add gives null and Subtract returns the comparison
 		/// result.
 		/// </summary>
 		private sealed class TimeTimeOperator : TypedValue.TypeOperator
@@ -3799,35 +3799,35 @@ namespace dlo220J
 			
 			public static readonly TypedValue.TimeTimeOperator Instance = new TypedValue.TimeTimeOperator();
 
-			private int CompareTimes(Yu left, Yu right)
+			private int CompareTimes(TimeOfDayValue left, TimeOfDayValue right)
 			{
 				int result = left.WS(right);
 				return result;
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Compare(left, right, context);
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = null;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
-				Yu leftTime = (Yu)left.Uc();
-				Yu rightTime = (Yu)right.Uc();
+				TimeOfDayValue leftTime = (TimeOfDayValue)left.Uc();
+				TimeOfDayValue rightTime = (TimeOfDayValue)right.Uc();
 				int result = this.CompareTimes(leftTime, rightTime);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3842,11 +3842,11 @@ namespace dlo220J
 			
 			public static readonly TypedValue.TimeStringOperator Instance = new TypedValue.TimeStringOperator();
 
-			protected Yu ParseTime(Qme value, PPL context)
+			protected TimeOfDayValue ParseTime(IEvaluatorValue value, EvaluationContext context)
 			{
 				object raw = value.Uc();
 				string literal = System.Convert.ToString(raw);
-				dlo220J.SD parsed = (dlo220J.SD)context.Lp(true).w(literal, 17, 0);
+				dlo220J.DateTimeValue parsed = (dlo220J.DateTimeValue)context.Lp(true).w(literal, 17, 0);
 				// A literal that does not parse is rejected with an exception.
 				if (parsed == null)
 				{
@@ -3856,30 +3856,30 @@ namespace dlo220J
 			}
 
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Compare(left, right, context);
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = null;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
-				Yu leftTime = (Yu)left.Uc();
-				Yu rightTime = this.ParseTime(right, context);
+				TimeOfDayValue leftTime = (TimeOfDayValue)left.Uc();
+				TimeOfDayValue rightTime = this.ParseTime(right, context);
 				// The parsed time is handed back to the string operand through FX.
 				right.FX(rightTime);
 				int result = leftTime.WS(rightTime);
 				return result;
 			}
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3890,13 +3890,13 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.StringTimeOperator Instance = new TypedValue.StringTimeOperator();
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Compare(left, right, context);
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = null;
 				return result;
@@ -3906,25 +3906,25 @@ namespace dlo220J
 			/// Mirror of TimeStringOperator with the string on the left. Only the time part of the
 			/// parsed literal is compared.
 			/// </summary>
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
-				Yu leftTime = this.ParseTime(left, context);
-				Yu rightTime = (Yu)right.Uc();
+				TimeOfDayValue leftTime = this.ParseTime(left, context);
+				TimeOfDayValue rightTime = (TimeOfDayValue)right.Uc();
 				left.FX(leftTime);
 				int result = leftTime.WS(rightTime);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// The converted time is built with code 17 and a false flag.
-				Qme result = new Qmm(this.ParseTime(value, context), 17, false);
+				IEvaluatorValue result = new PlainValue(this.ParseTime(value, context), 17, false);
 				return result;
 			}
 		}
 
 		/// <summary>
-		/// Time against date. The date is reduced to its time parts through SD and ToTime, so the
+		/// Time against date. The date is reduced to its time parts through DateTimeValue and ToTime, so the
 		/// calendar date is ignored.
 		/// </summary>
 		private class TimeDateOperator : TypedValue.TypeOperator
@@ -3932,38 +3932,38 @@ namespace dlo220J
 			
 			public static readonly TypedValue.TimeDateOperator Instance = new TypedValue.TimeDateOperator();
 
-			protected Yu DateToTime(Qme value)
+			protected TimeOfDayValue DateToTime(IEvaluatorValue value)
 			{
 				System.DateTime dateTime = (System.DateTime)value.Uc();
-				dlo220J.SD dateValue = new dlo220J.SD(dateTime);
+				dlo220J.DateTimeValue dateValue = new dlo220J.DateTimeValue(dateTime);
 				return ToTime(dateValue);
 			}
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Compare(left, right, context);
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = null;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
-				Yu leftTime = (Yu)left.Uc();
-				Yu rightTime = this.DateToTime(right);
+				TimeOfDayValue leftTime = (TimeOfDayValue)left.Uc();
+				TimeOfDayValue rightTime = this.DateToTime(right);
 				// The derived time is handed back to the date operand through FX.
 				right.FX(rightTime);
 				int result = leftTime.WS(rightTime);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
-				Qme result = value;
+				IEvaluatorValue result = value;
 				return result;
 			}
 		}
@@ -3977,32 +3977,32 @@ namespace dlo220J
 			
 			public static readonly new TypedValue.DateAndTimeOperator Instance = new TypedValue.DateAndTimeOperator();
 			
-			public override object Subtract(Qme left, Qme right, PPL context)
+			public override object Subtract(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = this.Compare(left, right, context);
 				return result;
 			}
 			
-			public override object Add(Qme left, Qme right, PPL context)
+			public override object Add(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
 				object result = null;
 				return result;
 			}
 			
-			public override int Compare(Qme left, Qme right, PPL context)
+			public override int Compare(IEvaluatorValue left, IEvaluatorValue right, EvaluationContext context)
 			{
-				Yu leftTime = this.DateToTime(left);
-				Yu rightTime = (Yu)right.Uc();
+				TimeOfDayValue leftTime = this.DateToTime(left);
+				TimeOfDayValue rightTime = (TimeOfDayValue)right.Uc();
 				left.FX(leftTime);
 				int result = leftTime.WS(rightTime);
 				return result;
 			}
 			
-			public override Qme ConvertValue(Qme value, int sqlType, PPL context)
+			public override IEvaluatorValue ConvertValue(IEvaluatorValue value, int sqlType, EvaluationContext context)
 			{
 				// Date-to-time conversion keeps only the time parts and builds the value with code
 				// 17, like StringTimeOperator.
-				Qme result = new Qmm(this.DateToTime(value), 17, false);
+				IEvaluatorValue result = new PlainValue(this.DateToTime(value), 17, false);
 				return result;
 			}
 		}

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 
 namespace dlo220J
 {
-    internal class ValueSet : PJf<Qme, object>, Qme
+    internal class ValueSet : PJf<IEvaluatorValue, object>, IEvaluatorValue
     {
         private static object Marker = new object();
         private int kind;
-        private PPL context;
+        private EvaluationContext context;
 
-        public ValueSet(int a, PPL b) : base(new ValueComparer(b))
+        public ValueSet(int a, EvaluationContext b) : base(new ValueComparer(b))
         {
             this.kind = a;
             this.context = b;
@@ -18,10 +18,10 @@ namespace dlo220J
         /// For kind 16, a value whose UW() is false is first converted through the context before
         /// lookup, so values stored in converted form still match.
         /// </summary>
-        public virtual bool tc(Qme a)
+        public virtual bool tc(IEvaluatorValue a)
         {
             if( kind == 16 && a.UW() == false ){
-                a = new Qmm(context.Lp(false).aY(a.Uc()));
+                a = new PlainValue(context.Lp(false).aY(a.Uc()));
             }
 
             return ContainsKey( a );
@@ -31,10 +31,10 @@ namespace dlo220J
         /// Adds only values not already present; duplicates are ignored, and Marker is the shared
         /// placeholder value.
         /// </summary>
-        public void V(Qme a)
+        public void V(IEvaluatorValue a)
         {
             if( kind == 16 && a.UW() == false ){
-                a = new Qmm(context.Lp(false).aY(a.Uc()));
+                a = new PlainValue(context.Lp(false).aY(a.Uc()));
             }
             if( !ContainsKey( a ) )
             {
@@ -65,7 +65,7 @@ namespace dlo220J
             return (this.f() == 0);
         }
 
-        public int SK(Qme a, PPL b)
+        public int SK(IEvaluatorValue a, EvaluationContext b)
         {
             return 0;
         }
@@ -80,11 +80,11 @@ namespace dlo220J
             return -99;
         }
 
-        public sealed class ValueComparer : IComparer<Qme>
+        public sealed class ValueComparer : IComparer<IEvaluatorValue>
         {
-            private PPL context;
+            private EvaluationContext context;
 
-            public ValueComparer(PPL a)
+            public ValueComparer(EvaluationContext a)
             {
                 context = a;
             }
@@ -93,7 +93,7 @@ namespace dlo220J
             /// UW() values sort before all others and equal each other; the rest are ordered by SK
             /// in the given context.
             /// </summary>
-            public int Compare(Qme a, Qme b)
+            public int Compare(IEvaluatorValue a, IEvaluatorValue b)
             {
                 return a.UW() ? b.UW() ? 0 : -int.MaxValue
             					  : b.UW() ? int.MaxValue : a.SK(b, context);
@@ -103,7 +103,7 @@ namespace dlo220J
 
     internal sealed class ExactValueSet : ValueSet
     {
-        public ExactValueSet(PPL a) : base(-99, a)
+        public ExactValueSet(EvaluationContext a) : base(-99, a)
         {
 
         }
@@ -111,7 +111,7 @@ namespace dlo220J
         /// <summary>
         /// Looks up the value as given, without the kind-16 conversion done by the base class.
         /// </summary>
-        public override bool tc(Qme a)
+        public override bool tc(IEvaluatorValue a)
         {
             return ContainsKey( a );
         }

@@ -219,7 +219,7 @@ namespace BackEnd.Tests.Provider071
         {
             Answer(200, Labels).Answer(404, "{\"error\":{\"code\":404,\"message\":\"Requested entity was not found.\"}}");
             int affected;
-            SY error = Assert.Throws<SY>(() => Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id FROM Messages WHERE Id = 'gone'", out affected));
+            ProviderException error = Assert.Throws<ProviderException>(() => Run(Chain("Schema=REST;OAuthAccessToken=t"), "SELECT Id FROM Messages WHERE Id = 'gone'", out affected));
 
             Assert.Equal("Requested entity was not found.", error.Message);
             Assert.Equal("404", error.Code);
@@ -232,10 +232,10 @@ namespace BackEnd.Tests.Provider071
             Answer(200, Labels);
             int affected;
             IDataAccess chain = Chain("Schema=REST;OAuthAccessToken=t");
-            Assert.Contains("takes only equalities on the table's key", Assert.Throws<SY>(() => Run(chain, "DELETE FROM INBOX WHERE Id = 'x' OR Id = 'y'", out affected)).Message);
-            Assert.Equal("The table 'Nope' does not exist.", Assert.Throws<SY>(() => Run(chain, "SELECT * FROM Nope", out affected)).Message);
-            Assert.Equal("The statement is not supported on this table.", Assert.Throws<SY>(() => Run(chain, "INSERT INTO Threads (Snippet) VALUES ('x')", out affected)).Message);
-            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<SY>(() => Run(Chain("Schema=REST"), "SELECT Id FROM INBOX", out affected)).Message);
+            Assert.Contains("takes only equalities on the table's key", Assert.Throws<ProviderException>(() => Run(chain, "DELETE FROM INBOX WHERE Id = 'x' OR Id = 'y'", out affected)).Message);
+            Assert.Equal("The table 'Nope' does not exist.", Assert.Throws<ProviderException>(() => Run(chain, "SELECT * FROM Nope", out affected)).Message);
+            Assert.Equal("The statement is not supported on this table.", Assert.Throws<ProviderException>(() => Run(chain, "INSERT INTO Threads (Snippet) VALUES ('x')", out affected)).Message);
+            Assert.StartsWith("You must provide the OAuth access token.", Assert.Throws<ProviderException>(() => Run(Chain("Schema=REST"), "SELECT Id FROM INBOX", out affected)).Message);
             Assert.Single(Requests());
         }
 

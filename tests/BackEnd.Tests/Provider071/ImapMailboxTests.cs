@@ -132,7 +132,7 @@ namespace BackEnd.Tests.Provider071
                 Assert.Equal(new DateTime(2025, 2, 4, 9, 30, 0), typed.GetValue(0));
                 Assert.Equal(100, typed.GetValue(1));
                 Assert.DoesNotContain(server.Lines, line => line.EndsWith(" FETCH 1 UID", StringComparison.Ordinal));
-                Assert.Contains("takes only equalities on the table's key", Assert.Throws<SY>(() => Rows(chain, "DELETE FROM INBOX WHERE Id = 1 AND Subject = 'Hazel'")).Message);
+                Assert.Contains("takes only equalities on the table's key", Assert.Throws<ProviderException>(() => Rows(chain, "DELETE FROM INBOX WHERE Id = 1 AND Subject = 'Hazel'")).Message);
             }
         }
 
@@ -193,7 +193,7 @@ namespace BackEnd.Tests.Provider071
 
                 Assert.Equal(3, updated.GetRowsAffected());
                 Assert.Contains(server.Lines, line => line.EndsWith(" UID STORE 1:3 FLAGS.SILENT (\\Seen)", StringComparison.Ordinal));
-                Assert.Contains("the Id of the mail item to delete", Assert.Throws<SY>(() => Rows(chain, "DELETE FROM INBOX")).Message);
+                Assert.Contains("the Id of the mail item to delete", Assert.Throws<ProviderException>(() => Rows(chain, "DELETE FROM INBOX")).Message);
             }
         }
 

@@ -80,7 +80,7 @@ namespace BackEnd.Tests.Provider071
         public void AProtocolMustBeImapOrPop()
         {
             Assert.Equal("You must specify the protocol to be used, either IMAP or POP.",
-                Assert.Throws<SY>(() => GmailDataAccess.Create(new GmailConnection("Protocol=SMTP")).GetTables(null, null, null, null)).Message);
+                Assert.Throws<ProviderException>(() => GmailDataAccess.Create(new GmailConnection("Protocol=SMTP")).GetTables(null, null, null, null)).Message);
         }
     }
 }

@@ -2,15 +2,15 @@ using System;
 
 namespace dlo220J
 {
-    internal abstract class PSO<PSD> : PQL<PSD>
+    internal abstract class NestedStatementNode<PSD> : StatementTreeNodeBase<PSD>
     {
-        private QDH<PQu<PSD>> children;
+        private QDH<IStatementTreeNode<PSD>> children;
         private EvdeFen.Sql.SqlStatement statement;
         private PSD owner;
 
-        protected PSO(PSD a, EvdeFen.Sql.SqlStatement b, PQu<PSD> c) : base(c)
+        protected NestedStatementNode(PSD a, EvdeFen.Sql.SqlStatement b, IStatementTreeNode<PSD> c) : base(c)
         {
-            children = new QDH<PQu<PSD>>();
+            children = new QDH<IStatementTreeNode<PSD>>();
             statement = b;
             owner = a;
         }
@@ -25,7 +25,7 @@ namespace dlo220J
             return owner;
         }
 
-        public QDH<PQu<PSD>> l()
+        public QDH<IStatementTreeNode<PSD>> l()
         {
             return children;
         }
@@ -61,7 +61,7 @@ namespace dlo220J
             }catch( System.Exception ){}
         }
 
-        protected virtual void tW(QDH<PQu<PSD>> a)
+        protected virtual void tW(QDH<IStatementTreeNode<PSD>> a)
         {
             a.Clear();
         }
@@ -69,9 +69,9 @@ namespace dlo220J
         /// <summary>
         /// Children are visited before this request, so a receives descendants first.
         /// </summary>
-        protected override void Lv<o>(PTQ<o, PSD> a)
+        protected override void Lv<o>(IStatementTreeVisitor<o, PSD> a)
         {
-            foreach( PQu<PSD> r in l() )
+            foreach( IStatementTreeNode<PSD> r in l() )
             {
                 r.LS<o>(a);
             }
@@ -83,31 +83,31 @@ namespace dlo220J
         /// Collects this request's tables at its own depth, then walks the children, then calls
         /// UX(true).
         /// </summary>
-        public void I(QZe a)
+        public void I(EvaluationState a)
         {
             V(a);
             VisitChildren(0, a);
             a.UX( true );
         }
 
-        public void V(QZe a)
+        public void V(EvaluationState a)
         {
             QDH<EvdeFen.Sql.SqlTable> c = vz(a, H());
             a.vU(this.f(), c);
         }
 
         /// <summary>
-        /// Depth-first post-order: nested PSO children run jR at a + 1 before this request runs jR
+        /// Depth-first post-order: nested NestedStatementNode children run jR at a + 1 before this request runs jR
         /// at a; other child types are skipped.
         /// </summary>
-        private void VisitChildren(int a, QZe b)
+        private void VisitChildren(int a, EvaluationState b)
         {
             using( var items = l().C() ){
                 while(items.MoveNext()){
                     var child = items.Current;
 
-                    if( child is PSO<PSD> ){
-                        ((PSO<PSD>)child).VisitChildren( a + 1, b );
+                    if( child is NestedStatementNode<PSD> ){
+                        ((NestedStatementNode<PSD>)child).VisitChildren( a + 1, b );
                     }
                 }
             }
@@ -119,7 +119,7 @@ namespace dlo220J
         /// Yields at most one table, the statement's own; an empty list when the statement has
         /// none.
         /// </summary>
-        protected virtual QDH<EvdeFen.Sql.SqlTable> vz(QZe a, EvdeFen.Sql.SqlStatement b)
+        protected virtual QDH<EvdeFen.Sql.SqlTable> vz(EvaluationState a, EvdeFen.Sql.SqlStatement b)
         {
             var c = new QDH<EvdeFen.Sql.SqlTable>();
             var d = GetStatementTable();
@@ -137,6 +137,6 @@ namespace dlo220J
             return b;
         }
 
-        protected abstract void jR(int p0, QZe p1);
+        protected abstract void jR(int p0, EvaluationState p1);
     }
 }
