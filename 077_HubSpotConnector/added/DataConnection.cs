@@ -67,7 +67,7 @@ namespace HubSpotConnector {
 	}
 
 	/// <summary>The connection's capability flags, one bit each.</summary>
-	public static class LX {
+	public static class CapabilityFlags {
 		public const uint O = 1;
 		public const uint Y = 2;
 		public const uint I = 4;

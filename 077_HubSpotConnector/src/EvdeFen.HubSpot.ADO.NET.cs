@@ -16,7 +16,7 @@ namespace HubSpotConnector
     public partial class DataConnection : BaseConnection, EvdeFen.Sql.IDataConnection, IMetadataProvider {
 	public static object SyncRoot = new object();
         private static long counter = 0;
-        public static UInt32 DefaultFlags = LX.O | LX.Y | LX.I | LX.v | LX.m | LX.P | LX.H | LX.w | LX.u;
+        public static UInt32 DefaultFlags = CapabilityFlags.O | CapabilityFlags.Y | CapabilityFlags.I | CapabilityFlags.v | CapabilityFlags.m | CapabilityFlags.P | CapabilityFlags.H | CapabilityFlags.w | CapabilityFlags.u;
         private static LookupDictionary<string, bool> flagCache;
         private static object staticLock = new object();
         private static object initLock = new object();

@@ -13,7 +13,7 @@ namespace HubSpotConnector {
       DataConnection conn = (DataConnection)b.OU("connection");
 
       if (!StringHelper.Qj(ed)) {
-        conn.s(LX.j, b.Dl("operationName"));
+        conn.s(CapabilityFlags.j, b.Dl("operationName"));
 
         try {
           if (!(StringHelper.jQ(ed) || StringHelper.t(ed)))

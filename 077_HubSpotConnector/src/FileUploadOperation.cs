@@ -19,7 +19,7 @@ namespace HubSpotConnector
             string fileName = context.Dl("fileName");
             if (!StringHelper.Qj(fileLocation))
             {
-                ((ConnectorBase)this).n.s(LX.j, "UploadFile");
+                ((ConnectorBase)this).n.s(CapabilityFlags.j, "UploadFile");
             }
 
             // The access level is always required. Content must come from a file location, encoded

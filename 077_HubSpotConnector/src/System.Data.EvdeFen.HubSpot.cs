@@ -17,7 +17,7 @@ using System.Text;
 		public override void ValidateDeleteStatement() {
 			base.ValidateDeleteStatement();
 			// Rejects a DELETE when the first flag is set and the capability check fails.
-			if (this.a && !K.tF(LX.m) && this.cau.GetDelete() != null) {
+			if (this.a && !K.tF(CapabilityFlags.m) && this.cau.GetDelete() != null) {
 				throw n("DeleteStatement", "DELETE");
 			}
 		}
@@ -192,7 +192,7 @@ using System.Text;
 			if (!this.K.WB()) {
 				this.TO();
 			}
-			if (this.a && this.cau.GetStatementType() == StatementType.SELECTINTO && !this.K.tF(LX.u)) {
+			if (this.a && this.cau.GetStatementType() == StatementType.SELECTINTO && !this.K.tF(CapabilityFlags.u)) {
 				throw this.n("SelectIntoStatement", "SELECTINTO");
 			}
 		}
