@@ -174,7 +174,7 @@ namespace bg220w {
 	/// <summary>
 	/// A byte buffer: Q appends, X gives the bytes, t the length, u the bytes as UTF-8 text.
 	/// </summary>
-	internal sealed class eY {
+	internal sealed class ByteBuffer {
 		private readonly System.IO.MemoryStream data = new System.IO.MemoryStream();
 
 		public void Q(byte[] bytes) {
@@ -198,18 +198,18 @@ namespace bg220w {
 	/// A text builder: qT appends (and gives the builder back), qY the length, L the last position of a text, S
 	/// replaces the characters from start to end.
 	/// </summary>
-	internal sealed class WjX {
+	internal sealed class TextBuilder {
 		private readonly StringBuilder text;
 
-		public WjX() {
+		public TextBuilder() {
 			text = new StringBuilder();
 		}
 
-		public WjX(string start) {
+		public TextBuilder(string start) {
 			text = new StringBuilder(start);
 		}
 
-		public WjX qT(object value) {
+		public TextBuilder qT(object value) {
 			text.Append(value);
 			return this;
 		}
@@ -222,7 +222,7 @@ namespace bg220w {
 			return text.ToString().LastIndexOf(value, StringComparison.Ordinal);
 		}
 
-		public WjX S(int start, int end, string value) {
+		public TextBuilder S(int start, int end, string value) {
 			text.Remove(start, end - start).Insert(start, value);
 			return this;
 		}
@@ -244,7 +244,7 @@ namespace bg220w {
 			return text.Substring(start, end - start);
 		}
 
-		public static string MH(WjX text, int start, int end) {
+		public static string MH(TextBuilder text, int start, int end) {
 			return Ms(text.ToString(), start, end);
 		}
 

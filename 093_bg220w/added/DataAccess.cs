@@ -187,7 +187,7 @@ namespace bg220w {
 					QueryParameter value = commandParameters.Get(parameter.GetParameterName());
 					if (value != null) {
 						object given = value.GetOriginalValue();
-						parameter.SetParameterValue(given is XD || given is Wlp ? given.ToString() : given);
+						parameter.SetParameterValue(given is DateTimeValue || given is LargeParameterValue ? given.ToString() : given);
 					}
 				}
 			}
@@ -216,15 +216,15 @@ namespace bg220w {
 
 		private static readonly TableKeyColumns Keys = new TableKeyColumns();
 
-		private readonly ji connection;
+		private readonly DataConnectionBase connection;
 		private readonly KeyValueMap<string, ColumnInfo[]> columnCache = new KeyValueMap<string, ColumnInfo[]>(StringComparer.OrdinalIgnoreCase);
 
-		public SendGridDataAccess(ji connection, IDataAccess next) : base(connection, next) {
+		public SendGridDataAccess(DataConnectionBase connection, IDataAccess next) : base(connection, next) {
 			this.connection = connection;
 		}
 
 		/// <summary>The chain of a data connection: relations, parameters, scripts.</summary>
-		internal static IDataAccess CreateChain(ji connection) {
+		internal static IDataAccess CreateChain(DataConnectionBase connection) {
 			return new TableForeignKeys(connection, new ParameterLayer(connection, new SendGridDataAccess(connection, null)));
 		}
 
@@ -393,7 +393,7 @@ namespace bg220w {
 				// An UPDATE or DELETE goes to one address: its WHERE may hold only agreeing = on the key (or a column of the address) joined by AND.
 				pzA<string, string> paths = TableSettingsMap.y.ag(tableName.ToLowerInvariant());
 				string path = (paths == null ? null : paths.ag("TablePath" + (type == EvdeFen.Sql.StatementType.UPDATE ? "Update" : "Delete"))) ?? "";
-				Du keys = new Du(tableName, GetColumns(Catalog, Schema, tableName, null));
+				TableColumns keys = new TableColumns(tableName, GetColumns(Catalog, Schema, tableName, null));
 				Dictionary<string, string> named = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 				if (RowFilter.Without(parser.GetStatement().GetCriteria(), test => {
 					ColumnInfo column = test.GetLeft() is SqlColumn ? keys.Find(((SqlColumn)test.GetLeft()).GetColumnName()) : null;
@@ -416,7 +416,7 @@ namespace bg220w {
 			}
 			int limit = type == EvdeFen.Sql.StatementType.SELECT ? Limit(parser) : -1;
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
-			SqlConditionNode criteria = select == null ? null : RowCriteria(select.GetCriteria(), new Du(tableName, GetColumns(Catalog, Schema, tableName, null)));
+			SqlConditionNode criteria = select == null ? null : RowCriteria(select.GetCriteria(), new TableColumns(tableName, GetColumns(Catalog, Schema, tableName, null)));
 			List<NamedValueItem> rows = Run(operation, input, parser, type == EvdeFen.Sql.StatementType.SELECT, FirstRows(select, criteria) && limit >= 0 ? limit + Math.Max(0, select.GetOffset()) : -1);
 			ColumnInfo[] columns = GetColumns(Catalog, Schema, tableName, null);
 			if (type != EvdeFen.Sql.StatementType.SELECT) {
@@ -447,7 +447,7 @@ namespace bg220w {
 		/// which the rows do not carry) is left out; any other condition on one is refused, as is one other than an
 		/// AND-joined = or range on the date of a table that reads a default date range without one.
 		/// </summary>
-		private static SqlConditionNode RowCriteria(SqlConditionNode node, Du table) {
+		private static SqlConditionNode RowCriteria(SqlConditionNode node, TableColumns table) {
 			pzA<string, string> info = TableSettingsMap.y.ag(table.Name.ToLowerInvariant());
 			bool defaults = info != null && (info.ag("StartEndDateDefaults") != null || info.ag("StartEndTimeDefaults") != null);
 			Predicate<string> pseudo = name => table.Find(name) != null && table.Find(name).GetIsHidden();
@@ -524,11 +524,11 @@ namespace bg220w {
 				throw new OperationException("500", "The operation {0} is not available.", operation);
 			}
 			KeyValueMap<string, object> objects = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
-			zp pageProvider = new zp();
+			StatementPages pageProvider = new StatementPages();
 			objects.Put("connection", connection);
 			objects.Put("query", query);
 			objects.Put("pageprovider", pageProvider);
-			objects.Put("statestore", new pKm());
+			objects.Put("statestore", new StatementState());
 			List<NamedValueItem> rows = new List<NamedValueItem>();
 			string next = null;
 			do {

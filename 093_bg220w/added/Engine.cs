@@ -42,12 +42,12 @@ namespace EvdeFen.Sql {
 		}
 
 		/// <summary>The data connection (null before it is made).</summary>
-		internal ji r() {
+		internal DataConnectionBase r() {
 			return dataConnection;
 		}
 
 		/// <summary>Makes the connection's statements.</summary>
-		internal TA J() {
+		internal CommandStatementFactory J() {
 			return DataConnection.IZ();
 		}
 
@@ -183,7 +183,7 @@ namespace EvdeFen.Sql {
 	/// The data connection of the public connection: the timeout, the options (DbConfig), transactions, the log
 	/// receiver, the schema definitions given to it, and the properties it is given.
 	/// </summary>
-	internal class DataConnection : ji {
+	internal class DataConnection : DataConnectionBase {
 		private static TokenStoreAdapter tokenStore;
 		private int isolationLevel;
 
@@ -413,7 +413,7 @@ namespace EvdeFen.Sql {
 	/// </summary>
 	internal static class SEHelper {
 		public static Exception TraceAndTranslate(Exception error) {
-			return XXW.y(error);
+			return DbExceptionFactory.y(error);
 		}
 	}
 

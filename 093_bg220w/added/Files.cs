@@ -11,16 +11,16 @@ namespace bg220w {
 	/// compressed; ctf: an error met while reading) and hands the data (F, type 1) to the reader that xw makes; xl sets
 	/// it up first.
 	/// </summary>
-	internal abstract class Wzi : pX {
+	internal abstract class FileReaderBase : IResponseReceiver {
 		protected internal NamedValueItem ctb;
 		protected internal StreamSettings cte = new StreamSettings();
 		protected internal Exception ctf;
-		private WzK reader;
+		private FileRowReaderBase reader;
 
 		public virtual void xl() {
 		}
 
-		public abstract WzK xw();
+		public abstract FileRowReaderBase xw();
 
 		public virtual void F(int type, long position, int length, byte[] data) {
 			if (type == 1 && reader != null) {
@@ -36,9 +36,9 @@ namespace bg220w {
 			ctb = input;
 			xl();
 			reader = xw();
-			WW request = new WW(input);
+			RequestSettings request = new RequestSettings(input);
 			request.GH(input.Tl("url"));
-			pC client = new pC(request);
+			HttpRequestClient client = new HttpRequestClient(request);
 			client.G(this);
 			client.J();
 			if (ctf != null) {
@@ -62,7 +62,7 @@ namespace bg220w {
 	/// <summary>
 	/// A reader of a downloaded file's data into rows.
 	/// </summary>
-	internal abstract class WzK {
+	internal abstract class FileRowReaderBase {
 		internal abstract void Add(byte[] data);
 
 		internal abstract List<NamedValueItem> Rows();
@@ -83,7 +83,7 @@ namespace bg220w {
 		internal int Format;
 		internal char Separator = '_';
 		internal string Kind;
-		internal Wzi Source;
+		internal FileReaderBase Source;
 
 		public void D(int format) {
 			Format = format;
@@ -97,7 +97,7 @@ namespace bg220w {
 			Kind = kind;
 		}
 
-		public void v(Wzi source) {
+		public void v(FileReaderBase source) {
 			Source = source;
 		}
 	}
@@ -106,14 +106,14 @@ namespace bg220w {
 	/// Reads a file of JSON objects, one a line: each object a row, its values named by their path joined with the
 	/// separator, those the column map (Y: path to column name) names under the column's name. xH starts it.
 	/// </summary>
-	internal sealed class WzB : WzK {
+	internal sealed class JsonLinesReader : FileRowReaderBase {
 		private readonly StringBuilder text = new StringBuilder();
 		private readonly Decoder decoder = Encoding.UTF8.GetDecoder();
 
 		public readonly ReaderSettings G = new ReaderSettings();
 		public readonly WGf Y = new WGf();
 
-		public WzB(NamedValueItem input, bool strict) {
+		public JsonLinesReader(NamedValueItem input, bool strict) {
 		}
 
 		public void xH() {
@@ -160,13 +160,13 @@ namespace bg220w {
 	/// Reads delimited text (a separator between values, another between lines; values may be quoted): Fo gives the
 	/// lines from a start (count -1: all) as lists of values; w is the fewest lines it reads (the header's).
 	/// </summary>
-	internal sealed class Xp {
+	internal sealed class DelimitedTextReader {
 		private readonly string text;
 		private readonly string separator;
 		private readonly string lineSeparator;
 		private readonly bool header;
 
-		public Xp(string text, string separator, string lineSeparator, bool header) {
+		public DelimitedTextReader(string text, string separator, string lineSeparator, bool header) {
 			this.text = text;
 			this.separator = separator;
 			this.lineSeparator = lineSeparator;

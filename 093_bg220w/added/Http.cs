@@ -12,7 +12,7 @@ namespace bg220w {
 	/// <summary>
 	/// Receives an answer: its headers (x) and its body in pieces (F, type 1).
 	/// </summary>
-	internal interface pX {
+	internal interface IResponseReceiver {
 		void x(string name, string value);
 
 		void F(int type, long position, int length, byte[] data);
@@ -21,14 +21,14 @@ namespace bg220w {
 	/// <summary>
 	/// Receives an answer's status code.
 	/// </summary>
-	internal interface pq {
+	internal interface IStatusReceiver {
 		void Y(int code);
 	}
 
 	/// <summary>
 	/// Receives decoded text.
 	/// </summary>
-	internal interface eA {
+	internal interface ITextReceiver {
 		void e(char[] buffer, int offset, int count);
 	}
 
@@ -36,7 +36,7 @@ namespace bg220w {
 	/// A request's settings: its URL (GH), Authorization (Z), Accept (E), body type (Qa), other headers (v) and
 	/// settings ("name=value", QG); the Timeout (seconds) and proxy of the connection's properties.
 	/// </summary>
-	internal sealed class WW {
+	internal sealed class RequestSettings {
 		internal string Url;
 		internal string Authorization;
 		internal string Accept;
@@ -48,7 +48,7 @@ namespace bg220w {
 		internal readonly int ProxyPort;
 		private string transportError = "";
 
-		public WW(NamedValueItem properties) {
+		public RequestSettings(NamedValueItem properties) {
 			Timeout = TextHelpers.CS(properties.Tl("Timeout"), 60);
 			ProxyServer = properties.Tl("ProxyServer");
 			ProxyPort = TextHelpers.CS(properties.Tl("ProxyPort"), 80);
@@ -92,20 +92,20 @@ namespace bg220w {
 	/// <summary>
 	/// Sends a request (r: by method; J: GET; P: POST) with its body (m) and gives the answer to the receiver (G):
 	/// headers, status and body. An answer with a status of 400 or more is an OperationException error (after its body was given);
-	/// no answer at all is an OX error. B gives the status, Y the headers.
+	/// no answer at all is a NoResponseException error. B gives the status, Y the headers.
 	/// </summary>
-	internal sealed class pC {
-		private readonly WW request;
-		private pX receiver;
+	internal sealed class HttpRequestClient {
+		private readonly RequestSettings request;
+		private IResponseReceiver receiver;
 		private byte[] body;
 		private int status;
 		private WGf headers = new WGf();
 
-		public pC(WW request) {
+		public HttpRequestClient(RequestSettings request) {
 			this.request = request;
 		}
 
-		public void G(pX answerReceiver) {
+		public void G(IResponseReceiver answerReceiver) {
 			receiver = answerReceiver;
 		}
 
@@ -183,7 +183,7 @@ namespace bg220w {
 				response = ex.Response as HttpWebResponse;
 				if (response == null) {
 					request.SetTransportError(ex.Message);
-					throw new OX("The request to " + request.Url + " failed: " + ex.Message, ex);
+					throw new NoResponseException("The request to " + request.Url + " failed: " + ex.Message, ex);
 				}
 			}
 			string description = response.StatusDescription;
@@ -204,7 +204,7 @@ namespace bg220w {
 					receiver.x(name, response.Headers[name]);
 				}
 			}
-			pq statusReceiver = receiver as pq;
+			IStatusReceiver statusReceiver = receiver as IStatusReceiver;
 			if (statusReceiver != null) {
 				statusReceiver.Y(status);
 			}
@@ -225,23 +225,23 @@ namespace bg220w {
 	}
 
 	/// <summary>
-	/// The JSON body writer of SendTestCampaign (SendTestCampaignObject), as qX.
+	/// The JSON body writer of SendTestCampaign (SendTestCampaignObject), as JsonBodyWriter.
 	/// </summary>
-	internal sealed class qq : qX {
+	internal sealed class SendTestCampaignBodyWriter : JsonBodyWriter {
 	}
 
 	/// <summary>
 	/// Keeps an answer's body: d sends the request (POST) and keeps the answer, e sends it as a GET and gives the text;
 	/// Q the text, V the bytes.
 	/// </summary>
-	internal sealed class pm : pX {
-		private eY data = new eY();
+	internal sealed class pm : IResponseReceiver {
+		private ByteBuffer data = new ByteBuffer();
 
-		public void d(pC client) {
+		public void d(HttpRequestClient client) {
 			Send(client, "POST");
 		}
 
-		public string e(pC client) {
+		public string e(HttpRequestClient client) {
 			Send(client, "GET");
 			return Q();
 		}
@@ -263,8 +263,8 @@ namespace bg220w {
 			}
 		}
 
-		private void Send(pC client, string method) {
-			data = new eY();
+		private void Send(HttpRequestClient client, string method) {
+			data = new ByteBuffer();
 			client.G(this);
 			client.r(method);
 		}
@@ -273,11 +273,11 @@ namespace bg220w {
 	/// <summary>
 	/// Decodes bytes (in pieces) to text for a receiver.
 	/// </summary>
-	internal sealed class Oj {
+	internal sealed class TextDecoder {
 		private readonly Decoder decoder;
-		private readonly eA receiver;
+		private readonly ITextReceiver receiver;
 
-		public Oj(string encoding, eA receiver) {
+		public TextDecoder(string encoding, ITextReceiver receiver) {
 			decoder = (TextHelpers.CB(encoding, "UTF8") ? Encoding.UTF8 : Encoding.GetEncoding(encoding)).GetDecoder();
 			this.receiver = receiver;
 		}
@@ -298,7 +298,7 @@ namespace bg220w {
 	/// there whole under their names, P the value at a document path to every row. The rows of one answer share one
 	/// index. The text comes in pieces (e) and is read at the end (a); Z reads a given text.
 	/// </summary>
-	internal sealed class Wf {
+	internal sealed class JsonResponseReader {
 		public const int M = 1;
 
 		private readonly OperationContext context;
@@ -312,7 +312,7 @@ namespace bg220w {
 		private string contentType = "application/json";
 		private pKY<NamedValueItem> rows = new pKY<NamedValueItem>();
 
-		public Wf(OperationContext context) {
+		public JsonResponseReader(OperationContext context) {
 			this.context = context;
 		}
 
@@ -540,10 +540,10 @@ namespace bg220w {
 	}
 
 	/// <summary>
-	/// Writes a JSON request body by paths ("/json/from/email", "/json/to[0]/email"): X a value of a kind (WN: text,
+	/// Writes a JSON request body by paths ("/json/from/email", "/json/to[0]/email"): X a value of a kind (BodyValueKind: text,
 	/// JSON as it is, a number or flag), L JSON as it is, y a text. D: the body is written indented.
 	/// </summary>
-	internal class qX {
+	internal class JsonBodyWriter {
 		private readonly JObject root = new JObject();
 		private bool indented;
 
@@ -553,7 +553,7 @@ namespace bg220w {
 
 		public void X(string path, string value, int kind) {
 			JToken token;
-			if (kind == WN<WH>.o || value == null) {
+			if (kind == BodyValueKind<WH>.o || value == null) {
 				token = new JValue(value);
 			} else {
 				try {
@@ -566,11 +566,11 @@ namespace bg220w {
 		}
 
 		public void L(string path, string json) {
-			X(path, json, WN<WH>.I);
+			X(path, json, BodyValueKind<WH>.I);
 		}
 
 		public void y(string path, string value) {
-			X(path, value, WN<WH>.o);
+			X(path, value, BodyValueKind<WH>.o);
 		}
 
 		public override string ToString() {

@@ -247,7 +247,7 @@ namespace bg220w {
 		}
 
 		/// <summary>Reads the file at the input's url with the reader; the rows it gives are walked by the cursor.</summary>
-		public RowCursor Bd(Wzi reader, NamedValueItem readerInput) {
+		public RowCursor Bd(FileReaderBase reader, NamedValueItem readerInput) {
 			return new RowCursor(reader.Read(readerInput));
 		}
 
@@ -288,7 +288,7 @@ namespace bg220w {
 	/// <summary>
 	/// A statement's state kept from one page to the next.
 	/// </summary>
-	internal sealed class pKm {
+	internal sealed class StatementState {
 		private readonly KeyValueMap<string, object> values = new KeyValueMap<string, object>(StringComparer.OrdinalIgnoreCase);
 
 		public void MY(string name, object value) {
@@ -303,16 +303,16 @@ namespace bg220w {
 	/// <summary>
 	/// The statement state of a context (C) and its values (L sets, X reads).
 	/// </summary>
-	internal static class Wzj {
-		public static pKm C(OperationContext context) {
-			return (pKm)context.Tq("statestore");
+	internal static class StatementStateStore {
+		public static StatementState C(OperationContext context) {
+			return (StatementState)context.Tq("statestore");
 		}
 
-		public static void L(pKm store, string name, object value) {
+		public static void L(StatementState store, string name, object value) {
 			store.MY(name, value);
 		}
 
-		public static object X(pKm store, string name) {
+		public static object X(StatementState store, string name) {
 			return store.oH(name);
 		}
 	}
@@ -320,7 +320,7 @@ namespace bg220w {
 	/// <summary>
 	/// The pages of a statement: FV names the next page ("rows@next" of the next run).
 	/// </summary>
-	internal sealed class zp {
+	internal sealed class StatementPages {
 		internal string NextPage;
 
 		public void FV(string next) {
@@ -356,7 +356,7 @@ namespace bg220w {
 			get { return UrlBuilder; }
 		}
 
-		protected internal Du cvq {
+		protected internal TableColumns cvq {
 			get { return Table; }
 		}
 
@@ -382,12 +382,12 @@ namespace bg220w {
 	/// </summary>
 	internal abstract class ProcedureOperationBase {
 		protected internal OperationContext k;
-		protected internal ji p;
+		protected internal DataConnectionBase p;
 		protected internal string W;
 
 		protected internal void xa(OperationContext context) {
 			k = context;
-			p = (ji)context.Tq("connection");
+			p = (DataConnectionBase)context.Tq("connection");
 			W = context.Tn("operationName");
 		}
 	}
@@ -417,23 +417,23 @@ namespace bg220w {
 		protected ForeignKeyAccessBase(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 
-		public abstract pKY<YI> xq(string tableName);
+		public abstract pKY<ForeignKeyReference> xq(string tableName);
 
 		public override ForeignKeyInfo[] GetForeignKeys(string catalog, string schema, string table, int keyType) {
 			List<ForeignKeyInfo> keys = new List<ForeignKeyInfo>();
-			foreach (YI relation in xq(table)) {
+			foreach (ForeignKeyReference relation in xq(table)) {
 				keys.Add(new ForeignKeyInfo((short)(keys.Count + 1), catalog, schema, relation.ParentTable, relation.ParentColumn, catalog, schema, table, relation.Column, null, null, ForeignKeyInfo.DEFERRABILITY_NOTDEFERRABLE, null));
 			}
 			return keys.ToArray();
 		}
 
 		/// <summary>A column of a table that refers to a parent table's column.</summary>
-		internal sealed class YI {
+		internal sealed class ForeignKeyReference {
 			internal readonly string Column;
 			internal readonly string ParentTable;
 			internal readonly string ParentColumn;
 
-			public YI(string column, string parentTable, string parentColumn) {
+			public ForeignKeyReference(string column, string parentTable, string parentColumn) {
 				Column = column;
 				ParentTable = parentTable;
 				ParentColumn = parentColumn;
@@ -445,9 +445,9 @@ namespace bg220w {
 	/// The connection a procedure reads its tables and aggregates from.
 	/// </summary>
 	internal sealed class sW {
-		private readonly ji connection;
+		private readonly DataConnectionBase connection;
 
-		public sW(ji connection) {
+		public sW(DataConnectionBase connection) {
 			this.connection = connection;
 		}
 
@@ -474,7 +474,7 @@ namespace bg220w {
 	/// Reads a procedure's aggregate input (a JSON object or array of objects: each object a row, each property a
 	/// value) or, for any other text, the rows of the table it names.
 	/// </summary>
-	internal static class pRV {
+	internal static class AggregateInputReader {
 		public static Tu n(sW connection, string source, string name, string filter, bool required, bool aggregate) {
 			return new Tu(a(connection, source, name, filter, required, aggregate));
 		}
@@ -532,7 +532,7 @@ namespace bg220w {
 	/// <summary>
 	/// Local files of the procedures: Ip reads one, FH writes one.
 	/// </summary>
-	internal static class Hi {
+	internal static class LocalFiles {
 		public static byte[] Ip(OperationContext context, string path, int mode) {
 			return File.ReadAllBytes(path);
 		}
@@ -559,8 +559,8 @@ namespace bg220w {
 	/// <summary>
 	/// A request that got no answer (the service could not be reached).
 	/// </summary>
-	internal class OX : OperationException {
-		public OX(string message, Exception inner) : base("500", message) {
+	internal class NoResponseException : OperationException {
+		public NoResponseException(string message, Exception inner) : base("500", message) {
 			Inner = inner;
 		}
 
@@ -570,32 +570,32 @@ namespace bg220w {
 	/// <summary>
 	/// A procedure's error, with the error it comes from.
 	/// </summary>
-	internal class OR : Exception {
-		public OR(Exception inner) : base(inner.Message, inner) {
+	internal class ProcedureException : Exception {
+		public ProcedureException(Exception inner) : base(inner.Message, inner) {
 		}
 	}
 
 	/// <summary>
 	/// A table that has no rows to read.
 	/// </summary>
-	internal class zB : Exception {
-		public zB(string message) : base(message) {
+	internal class NoRowsException : Exception {
+		public NoRowsException(string message) : base(message) {
 		}
 	}
 
 	/// <summary>
 	/// The base of a source of the operations' messages.
 	/// </summary>
-	internal abstract class pG {
+	internal abstract class MessageSourceBase {
 	}
 
 	/// <summary>
 	/// Makes the operations' errors: B gives a message (translated by its source, F) as an error.
 	/// </summary>
-	internal static class em {
+	internal static class OperationErrors {
 		public const string F = "message";
 
-		public static OperationException B(pG source, string code, string message, object[] args) {
+		public static OperationException B(MessageSourceBase source, string code, string message, object[] args) {
 			ErrorMessages messages = source as ErrorMessages;
 			string text = messages == null ? message : messages.e(F, message);
 			return new OperationException(code, text, args);
@@ -605,9 +605,9 @@ namespace bg220w {
 	/// <summary>
 	/// Puts the connection's properties into an operation's input (those it does not hold yet).
 	/// </summary>
-	internal static class qpf {
+	internal static class ConnectionPropertyFiller {
 		public static void C(OperationContext region, NamedValueItem reader) {
-			ji connection = region.Tq("connection") as ji;
+			DataConnectionBase connection = region.Tq("connection") as DataConnectionBase;
 			if (connection == null) {
 				return;
 			}
@@ -622,11 +622,11 @@ namespace bg220w {
 	/// <summary>
 	/// A table's columns: v gives one by name (an error when the table has none of that name), ju all of them.
 	/// </summary>
-	internal sealed class Du {
+	internal sealed class TableColumns {
 		internal readonly string Name;
 		private readonly ColumnInfo[] columns;
 
-		public Du(string name, ColumnInfo[] columns) {
+		public TableColumns(string name, ColumnInfo[] columns) {
 			Name = name;
 			this.columns = columns;
 		}
@@ -651,7 +651,7 @@ namespace bg220w {
 	/// <summary>
 	/// A side of a criteria: the column's name (ok) and column (oI), or the value (ok) and the values of an IN list (oM).
 	/// </summary>
-	internal sealed class Ne {
+	internal sealed class ComparisonSide {
 		internal string Text;
 		internal ColumnInfo Column;
 		internal string[] Values = new string[0];
@@ -672,16 +672,16 @@ namespace bg220w {
 	/// <summary>
 	/// A parameter of a request's address: its name (t), value (Y), column and comparison (u).
 	/// </summary>
-	internal sealed class Os {
+	internal sealed class RequestParameter {
 		public string t;
 		public string Y;
 		public string Column;
 		public string u;
 
-		public Os(string name, string value) : this(name, value, name, "=") {
+		public RequestParameter(string name, string value) : this(name, value, name, "=") {
 		}
 
-		public Os(string name, string value, string column, string op) {
+		public RequestParameter(string name, string value, string column, string op) {
 			t = name;
 			Y = value;
 			Column = column;

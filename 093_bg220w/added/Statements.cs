@@ -25,7 +25,7 @@ namespace bg220w {
 	/// The data connection: its properties (names compared ignoring case), the data-access chain it opens (Ie), the
 	/// statements it makes (IZ) and the schema that chain gives.
 	/// </summary>
-	internal class ji : IDataConnection {
+	internal class DataConnectionBase : IDataConnection {
 		private readonly string provider;
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 		private IDataAccess access;
@@ -40,7 +40,7 @@ namespace bg220w {
 
 		internal zA SchemaOverride;
 
-		public ji(string provider) {
+		public DataConnectionBase(string provider) {
 			this.provider = provider;
 		}
 
@@ -49,8 +49,8 @@ namespace bg220w {
 			return access != null;
 		}
 
-		internal TA IZ() {
-			return new TA();
+		internal CommandStatementFactory IZ() {
+			return new CommandStatementFactory();
 		}
 
 		/// <summary>The top of the data-access chain (null while the connection is closed).</summary>
@@ -97,7 +97,7 @@ namespace bg220w {
 		internal IDataAccess Chain {
 			get {
 				if (access == null) {
-					throw XXW.L(500, "The connection is not open.");
+					throw DbExceptionFactory.L(500, "The connection is not open.");
 				}
 				return access;
 			}
@@ -193,7 +193,7 @@ namespace bg220w {
 	/// <summary>
 	/// The data connection a command's statement is made on before its connection opens.
 	/// </summary>
-	internal sealed class jC : ji {
+	internal sealed class jC : DataConnectionBase {
 		public jC(string provider) : base(provider) {
 		}
 	}
@@ -208,10 +208,10 @@ namespace bg220w {
 	/// <summary>
 	/// Makes the command's statements (a procedure's for CommandType.StoredProcedure).
 	/// </summary>
-	internal class TA {
-		internal si Fw(ji connection, int commandType, string commandText) {
+	internal class CommandStatementFactory {
+		internal si Fw(DataConnectionBase connection, int commandType, string commandText) {
 			if (commandType == (int)CommandType.StoredProcedure) {
-				return new pKT(connection, commandType, commandText);
+				return new ProcedureStatement(connection, commandType, commandText);
 			}
 			return new si(connection, commandType, commandText);
 		}
@@ -222,7 +222,7 @@ namespace bg220w {
 	/// connection is opened to run it; 4, the licence is checked before it runs.
 	/// </summary>
 	internal class si {
-		protected ji db;
+		protected DataConnectionBase db;
 		protected readonly int commandType;
 		private SqlParser parser;
 		private SqlTable parsedTable;
@@ -230,7 +230,7 @@ namespace bg220w {
 		private int timeout;
 		private int behavior;
 
-		internal si(ji db, int commandType, string commandText) {
+		internal si(DataConnectionBase db, int commandType, string commandText) {
 			this.db = db;
 			this.commandType = commandType;
 			parser = SqlParser.Parse(commandText ?? "");
@@ -270,11 +270,11 @@ namespace bg220w {
 			parsedTable = table;
 		}
 
-		internal ji jd() {
+		internal DataConnectionBase jd() {
 			return db;
 		}
 
-		internal void W(ji connection) {
+		internal void W(DataConnectionBase connection) {
 			db = connection;
 		}
 
@@ -291,7 +291,7 @@ namespace bg220w {
 		/// <summary>Checks the SQL parsed.</summary>
 		internal void jp() {
 			if (parser.GetFailedParseException() != null) {
-				throw XXW.y(parser.GetFailedParseException());
+				throw DbExceptionFactory.y(parser.GetFailedParseException());
 			}
 		}
 
@@ -324,15 +324,15 @@ namespace bg220w {
 	/// <summary>
 	/// A procedure's statement: the command text names the procedure (run as EXEC); t gives its parameters.
 	/// </summary>
-	internal class pKT : si {
+	internal class ProcedureStatement : si {
 		private readonly string procedure;
 
-		internal pKT(ji db, int commandType, string procedure) : base(db, commandType, "EXEC " + procedure) {
+		internal ProcedureStatement(DataConnectionBase db, int commandType, string procedure) : base(db, commandType, "EXEC " + procedure) {
 			this.procedure = procedure;
 		}
 
-		internal pKj t() {
-			return db.Q() ? TV.P(db, procedure) : new pKj(new SpParameterInfo[0]);
+		internal ProcedureParameterList t() {
+			return db.Q() ? TV.P(db, procedure) : new ProcedureParameterList(new SpParameterInfo[0]);
 		}
 
 		internal override object oI() {
@@ -358,8 +358,8 @@ namespace bg220w {
 	/// <summary>
 	/// A procedure's parameters: jZ as a list, t as an array.
 	/// </summary>
-	internal class pKj : fG<SpParameterInfo> {
-		public pKj(SpParameterInfo[] parameters) : base(parameters) {
+	internal class ProcedureParameterList : fG<SpParameterInfo> {
+		public ProcedureParameterList(SpParameterInfo[] parameters) : base(parameters) {
 		}
 
 		public pKY<SpParameterInfo> jZ() {
@@ -375,7 +375,7 @@ namespace bg220w {
 	/// Makes the provider's errors as DbExceptions: P and L with a code and message, G by a code (240: a command
 	/// without a connection), y for an error (one that is a DbException stays as it is).
 	/// </summary>
-	internal static class XXW {
+	internal static class DbExceptionFactory {
 		public static DbException P(int code, string message, Exception inner) {
 			return new ProviderCore.ProviderException(message, code, inner);
 		}
@@ -410,7 +410,7 @@ namespace bg220w {
 	/// <summary>
 	/// The JSON value kinds of the request bodies (o: a text, I: JSON as it is, B: a number or flag).
 	/// </summary>
-	internal static class WN<T> {
+	internal static class BodyValueKind<T> {
 		public static readonly int o = 0;
 		public static readonly int I = 1;
 		public static readonly int B = 2;
@@ -443,7 +443,7 @@ namespace bg220w {
 			if (type == typeof(short)) return DbType.Int16;
 			if (type == typeof(byte)) return DbType.Byte;
 			if (type == typeof(bool)) return DbType.Boolean;
-			if (type == typeof(DateTime) || type == typeof(XD)) return DbType.DateTime;
+			if (type == typeof(DateTime) || type == typeof(DateTimeValue)) return DbType.DateTime;
 			if (type == typeof(TimeSpan)) return DbType.Time;
 			if (type == typeof(decimal)) return DbType.Decimal;
 			if (type == typeof(double)) return DbType.Double;
@@ -454,9 +454,9 @@ namespace bg220w {
 		}
 
 		/// <summary>A table's columns, from the context's connection.</summary>
-		public static Du G(OperationContext context, string tableName) {
-			ji connection = (ji)context.Tq("connection");
-			return new Du(tableName, connection.GetColumns(null, null, tableName));
+		public static TableColumns G(OperationContext context, string tableName) {
+			DataConnectionBase connection = (DataConnectionBase)context.Tq("connection");
+			return new TableColumns(tableName, connection.GetColumns(null, null, tableName));
 		}
 
 		/// <summary>Whether the context has a connection to read the schema through.</summary>
@@ -480,16 +480,16 @@ namespace bg220w {
 				case "number":
 				case "boolean":
 				case "bool":
-					return WN<WH>.B;
+					return BodyValueKind<WH>.B;
 				case "aggregate":
-					return WN<WH>.I;
+					return BodyValueKind<WH>.I;
 				default:
 					return defaultKind;
 			}
 		}
 
 		public static int JM(int dataType, int defaultKind) {
-			return JL(pWl.Q(dataType), defaultKind);
+			return JL(DataTypeNames.Q(dataType), defaultKind);
 		}
 
 		/// <summary>A value as the request writes it (a flag in lower case).</summary>
@@ -526,7 +526,7 @@ namespace bg220w {
 		/// Reads a criteria "column op value" (or "column IN (values)") on a column of the table into its nodes;
 		/// false when it is none.
 		/// </summary>
-		public static bool S(SqlCriteria criteria, Ne columnNode, Ne valueNode, Du table, ComparisonType comparison, object options) {
+		public static bool S(SqlCriteria criteria, ComparisonSide columnNode, ComparisonSide valueNode, TableColumns table, ComparisonType comparison, object options) {
 			SqlColumn left = criteria.GetLeft() as SqlColumn;
 			ColumnInfo column = left == null ? null : table.Find(left.GetColumnName());
 			SqlExpression right = criteria.GetRight();
@@ -566,7 +566,7 @@ namespace bg220w {
 		/// The table path (of the ';'-separated candidates) whose {placeholders} the parameters all fill, the one
 		/// that takes most of them; "" when none can be filled.
 		/// </summary>
-		public static string t(pKY<Os> parameters, string[] paths, bool strict) {
+		public static string t(pKY<RequestParameter> parameters, string[] paths, bool strict) {
 			string best = null;
 			int bestCount = -1;
 			foreach (string path in paths) {
@@ -577,8 +577,8 @@ namespace bg220w {
 				int count = 0;
 				bool complete = true;
 				foreach (Match placeholder in Regex.Matches(path, "\\{([^}]*)\\}")) {
-					Os parameter = null;
-					foreach (Os candidate in parameters) {
+					RequestParameter parameter = null;
+					foreach (RequestParameter candidate in parameters) {
 						if (TextHelpers.CB(candidate.t, placeholder.Groups[1].Value)) {
 							parameter = candidate;
 							break;
@@ -603,7 +603,7 @@ namespace bg220w {
 		/// The table's aggregate columns (aggregateAttribute: the path of the JSON kept whole): into the map (path to
 		/// the column's output name) and into the reader (pathsAttribute, namesAttribute).
 		/// </summary>
-		public static void j(Du table, NamedValueItem reader, WGf aggregates, string outputAttribute, string aggregateAttribute, string pathsAttribute, string namesAttribute) {
+		public static void j(TableColumns table, NamedValueItem reader, WGf aggregates, string outputAttribute, string aggregateAttribute, string pathsAttribute, string namesAttribute) {
 			foreach (ColumnInfo column in table.ju()) {
 				string path = column.GetExtraInfo(aggregateAttribute);
 				if (!TextHelpers.oW(path)) {
@@ -619,7 +619,7 @@ namespace bg220w {
 		/// The columns marked with the attribute that the statement's criteria give a value (column = value): into
 		/// the mirror map (output name to value) and the rows' index.
 		/// </summary>
-		public static void N(WGf rowIndex, Du table, SqlStatement statement, WGf mirror, string attribute) {
+		public static void N(WGf rowIndex, TableColumns table, SqlStatement statement, WGf mirror, string attribute) {
 			foreach (ColumnInfo column in table.ju()) {
 				if (!TextHelpers.CA(column.GetExtraInfo(attribute), false)) {
 					continue;
@@ -652,8 +652,8 @@ namespace bg220w {
 		}
 
 		/// <summary>A procedure's parameters.</summary>
-		public static pKj P(ji connection, string procedure) {
-			return new pKj(connection.GetProcedureParameters(null, null, procedure));
+		public static ProcedureParameterList P(DataConnectionBase connection, string procedure) {
+			return new ProcedureParameterList(connection.GetProcedureParameters(null, null, procedure));
 		}
 
 		internal static string CriteriaValue(SqlExpression criteria, string column) {

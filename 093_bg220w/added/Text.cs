@@ -71,8 +71,8 @@ namespace bg220w {
 		}
 
 		/// <summary>A date-time read from text.</summary>
-		public static XD Ce(string text, string format) {
-			return XD.Q(text);
+		public static DateTimeValue Ce(string text, string format) {
+			return DateTimeValue.Q(text);
 		}
 
 		/// <summary>A text encoded for a URL's query.</summary>
@@ -158,41 +158,41 @@ namespace bg220w {
 	/// 1970 for "UNIX"); rb the seconds since 1970; FH a text in a (Java-style) format; f and Qj add days, P months;
 	/// Qy sets what the text gives (0: date and time, 1: date, 2: time).
 	/// </summary>
-	internal class XD {
+	internal class DateTimeValue {
 		private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		private DateTime value;
 		private int kind;
 
-		public XD(DateTime value) {
+		public DateTimeValue(DateTime value) {
 			this.value = value;
 		}
 
-		public static XD E() {
-			return new XD(DateTime.UtcNow);
+		public static DateTimeValue E() {
+			return new DateTimeValue(DateTime.UtcNow);
 		}
 
 		/// <summary>Reads a date or date-time; throws when the text is none.</summary>
-		public static XD J(string text, bool local, bool strict) {
+		public static DateTimeValue J(string text, bool local, bool strict) {
 			DateTime parsed;
 			if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out parsed)) {
 				throw new OperationException("500", "Unable to parse the date value '{0}'.", text);
 			}
-			return new XD(parsed);
+			return new DateTimeValue(parsed);
 		}
 
-		public static XD Q(string text) {
+		public static DateTimeValue Q(string text) {
 			return J(text, false, true);
 		}
 
-		public static XD s(string text, string format, bool local, bool strict, CultureInfo culture) {
+		public static DateTimeValue s(string text, string format, bool local, bool strict, CultureInfo culture) {
 			return L(text, format);
 		}
 
-		public static XD L(string text, string format) {
+		public static DateTimeValue L(string text, string format) {
 			if (CB(format, "UNIX")) {
-				return new XD(Epoch.AddSeconds(double.Parse(text, CultureInfo.InvariantCulture)));
+				return new DateTimeValue(Epoch.AddSeconds(double.Parse(text, CultureInfo.InvariantCulture)));
 			}
-			return new XD(DateTime.ParseExact(text, format, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal));
+			return new DateTimeValue(DateTime.ParseExact(text, format, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal));
 		}
 
 		public long rb() {
@@ -256,10 +256,10 @@ namespace bg220w {
 	/// <summary>
 	/// A large parameter value (a stream or a long text).
 	/// </summary>
-	internal class Wlp {
+	internal class LargeParameterValue {
 		internal readonly object Value;
 
-		public Wlp(object value) {
+		public LargeParameterValue(object value) {
 			Value = value;
 		}
 
@@ -280,7 +280,7 @@ namespace bg220w {
 	/// <summary>
 	/// Data type names: D the ticks a time value is counted from, Q the name of a data type code (a DbType).
 	/// </summary>
-	internal static class pWl {
+	internal static class DataTypeNames {
 		public const long D = 0;
 
 		public static string Q(int dataType) {

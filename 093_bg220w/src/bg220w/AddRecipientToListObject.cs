@@ -24,9 +24,9 @@ namespace bg220w
 			string listId = context.Tq().Tl("listId");
 			string recipientId = context.Tq().Tl("recipientId");
 			pm response = new pm();
-			WW request = new WW(properties);
-			pC client = new pC(request);
-			Wf errorHandler = new Wf(context);
+			RequestSettings request = new RequestSettings(properties);
+			HttpRequestClient client = new HttpRequestClient(request);
+			JsonResponseReader errorHandler = new JsonResponseReader(context);
 			errorHandler.m(this);
 			qWi.y(context, request);
 			request.GH(string.Concat(new string[]

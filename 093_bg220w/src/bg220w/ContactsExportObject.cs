@@ -3,8 +3,8 @@ namespace bg220w {
 		public void jF(OperationContext context) {
 			D(context);
 			string nextPage = context.Tn("rows@next");
-			pageProvider = (zp) context.Tq("pageprovider");
-			iterator = (pKq) (Wzj.C(context).oH("iterator"));
+			pageProvider = (StatementPages) context.Tq("pageprovider");
+			iterator = (pKq) (StatementStateStore.C(context).oH("iterator"));
 
 			// An iterator kept from an earlier page with no continuation token means the data is
 			// exhausted, so nothing is read.
@@ -122,7 +122,7 @@ namespace bg220w {
 				// Buffers five pages (5000 rows) ahead.
 				iterator.j.qB(PageSize * 5);
 
-				Wzj.C(cvo).MY("iterator", iterator);
+				StatementStateStore.C(cvo).MY("iterator", iterator);
 			}
 
 			// Continue. This will iterate on the current iterator.
@@ -136,13 +136,13 @@ namespace bg220w {
 		private void OpenFiles(string[] urls) {
 			// An export with no file URLs means the table is empty.
 			if (urls == null || urls.Length == 0) {
-				throw new zB("No records in this table");
+				throw new NoRowsException("No records in this table");
 			}
 
 			pKY<string> remainingUrls = TextHelpers.Td(urls);
 			string firstUrl = remainingUrls.BT(0);
 			remainingUrls.Remove(firstUrl);
-			Wzj.L(Wzj.C(cvo), FileUrlsKey, remainingUrls);
+			StatementStateStore.L(StatementStateStore.C(cvo), FileUrlsKey, remainingUrls);
 			OpenFile(firstUrl);
 		}
 
@@ -165,25 +165,25 @@ namespace bg220w {
 			} catch (OperationException) {
 				// On failure the stored iterator is replaced with an empty one so the next call
 				// does not resume a broken reader.
-				pKm stateStore = (pKm) cvo.Tq("statestore");
+				StatementState stateStore = (StatementState) cvo.Tq("statestore");
 				stateStore.MY("iterator", new pKq());
 				throw;
 			}
 
 			if (iterator.j.TZ() == false) {
-				pKY<string> remainingUrls = (pKY<string>) Wzj.X(Wzj.C(cvo), FileUrlsKey);
+				pKY<string> remainingUrls = (pKY<string>) StatementStateStore.X(StatementStateStore.C(cvo), FileUrlsKey);
 
 				if (remainingUrls != null && remainingUrls.nH() > 0) {
 					pageProvider.FV(remainingUrls.BT(0));
 					remainingUrls.Remove(remainingUrls.BT(0));
-					Wzj.L(Wzj.C(cvo), FileUrlsKey, remainingUrls);
+					StatementStateStore.L(StatementStateStore.C(cvo), FileUrlsKey, remainingUrls);
 				}
 			}
 
 			cvo.Tq().TZ(true);
 			WGf firstRow = null;
 
-			Xp parser = new Xp(TextHelpers.Tu(fileReader.HB()), ",", "\n", true);
+			DelimitedTextReader parser = new DelimitedTextReader(TextHelpers.Tu(fileReader.HB()), ",", "\n", true);
 			WGA lines = parser.Fo(0, -1);
 
 			if (lines != null && lines.y() >= parser.w()) {
@@ -240,7 +240,7 @@ namespace bg220w {
 		private static readonly int PageSize = 1000;
 		private static readonly string FileUrlsKey = "FileUrls";
 
-		private zp pageProvider;
+		private StatementPages pageProvider;
 		private WGf columnMap;
 		private pKq iterator;
 		private qWV fileReader;

@@ -19,12 +19,12 @@ namespace bg220w
 		public void jF(OperationContext context)
 		{
 			string fileName = "";
-			Wf errorHandler = new Wf(context);
+			JsonResponseReader errorHandler = new JsonResponseReader(context);
 			errorHandler.m(this);
 			string campaignId = context.Tn("CampaignID");
 			// Uses "UTC" when the Timezone input is empty.
 			string timezone = TextHelpers.oW(context.Tn("Timezone")) ? "UTC" : context.Tn("Timezone");
-			WW request = new WW(context.TT());
+			RequestSettings request = new RequestSettings(context.TT());
 			qWi.y(context, request);
 			request.GH(string.Concat(new string[]
 			{
@@ -33,7 +33,7 @@ namespace bg220w
 				"&ids=",
 				campaignId
 			}));
-			pC client = new pC(request);
+			HttpRequestClient client = new HttpRequestClient(request);
 			pm response = new pm();
 			client.G(response);
 			client.J();
@@ -57,7 +57,7 @@ namespace bg220w
 			// example, "C:\out" and "a.csv" give "C:\out\a.csv".
 			string filePath = (lastChar == '\\' || lastChar == '/' ? downloadTo : (downloadTo + "\\")) + fileName;
 			byte[] data = response.V();
-			Hi.FH(context, data, filePath, 2);
+			LocalFiles.FH(context, data, filePath, 2);
 			context.BH("Success", this.failed ? "False" : "True");
 			context.Ts();
 		}

@@ -1,7 +1,7 @@
 using System;
 using bg220w;
 namespace bg220w {
-internal class ErrorMessages:pG
+internal class ErrorMessages:MessageSourceBase
 {
 protected internal ErrorMessages()
 {
@@ -19,13 +19,13 @@ throw new OperationException("500","We were unable to generate your request, ple
 }
 public static OperationException G(string code,string message,params object[] args)
 {
-OperationException error=em.B(k,code,message,args);;
+OperationException error=OperationErrors.B(k,code,message,args);;
 return error;
 }
 public string e(string kind,string message)
 {
 string result=message;;
-if(kind.Equals(em.F))
+if(kind.Equals(OperationErrors.F))
 {
 string translated=messages.ag(message);;
 if(!TextHelpers.oW(translated))

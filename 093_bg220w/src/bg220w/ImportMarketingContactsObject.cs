@@ -64,13 +64,13 @@ namespace bg220w
 			if(result !=null && result.Length > 0)
 			{
 				string jobId = result[0].Tl("job_id");
-				WW uploadLinkReader = new WW(a.TT());
+				RequestSettings uploadLinkReader = new RequestSettings(a.TT());
 				uploadLinkReader.GH(result[0].Tl("upload_uri"));
 				//Got the below headers from only one sitution. There might be more, but couldn't verify due to error arising from the file source.
 				uploadLinkReader.v(result[0].Tl("upload_headers_header"), result[0].Tl("upload_headers_value"));
 				uploadLinkReader.v("Content-Type", "application/octet-stream");
-				pC parser = new pC(uploadLinkReader);
-				parser.m(Hi.Ip(a, a.Tn("FilePath"), 2));
+				HttpRequestClient parser = new HttpRequestClient(uploadLinkReader);
+				parser.m(LocalFiles.Ip(a, a.Tn("FilePath"), 2));
 				parser.G(new pm());
 				parser.r("PUT");
 				if(parser.B() == 200)
@@ -87,15 +87,15 @@ namespace bg220w
 
 		public string BuildRequestJson(OperationContext region)
 		{
-			var jo = new qX();
-			jo.X("json/file_type", region.Tn("FileType"), WN<WH>.o);
+			var jo = new JsonBodyWriter();
+			jo.X("json/file_type", region.Tn("FileType"), BodyValueKind<WH>.o);
 			if(!TextHelpers.oW(region.Tn("FieldMappings"))) {
 				var fieldMappings = ToJsonArray(region, "FieldMappings") ;
-				jo.X("/json/field_mappings", fieldMappings, WN<WH>.I);
+				jo.X("/json/field_mappings", fieldMappings, BodyValueKind<WH>.I);
 			}
 			if(!TextHelpers.oW(region.Tn("ListIds"))) {
 				var listIds = ToJsonArray(region, "ListIds");
-				jo.X("/json/list_ids", listIds, WN<WH>.I);
+				jo.X("/json/list_ids", listIds, BodyValueKind<WH>.I);
 			}
 
 			var strJson = jo.ToString();
@@ -103,7 +103,7 @@ namespace bg220w
 		}
 
 		public string ToJsonArray(OperationContext region, string strIn){
-			var builder = new WjX("[");
+			var builder = new TextBuilder("[");
 			foreach(string item in TextHelpers.rS(region.Tn(strIn), ","))
 			{
 				if(!TextHelpers.oW(item)) {

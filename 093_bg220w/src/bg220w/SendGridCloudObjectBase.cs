@@ -66,7 +66,7 @@ protected internal SqlParser Query = null; // Please note that this variable was
 // internal variables;
 protected internal string TableName = null;
 protected internal IDataConnection Connection = null;
-protected internal Du Table = null;
+protected internal TableColumns Table = null;
 protected internal SendGridUrlBuilder UrlBuilder = null;
 
 // Statement Variables
@@ -94,7 +94,7 @@ if ( this.Reader == null ) this.Reader = region.TH();
 this.Reader.Tg(region.TT());
 
 // Add all the relevant data to the reader;
-qpf.C(region, this.Reader);
+ConnectionPropertyFiller.C(region, this.Reader);
 
 // Tell the reader how to recognize error responses.;
 TextHelpers.a(this.Reader, ErrorPaths, new string[] { "" }, ErrorMessagePaths, RetryMessages, "CONTAINS", null, null, "json");
@@ -147,7 +147,7 @@ return (TextHelpers.CB("recipients", this.TableName)) ? (isInsert ? "/json" : "/
 
 protected internal string BuildPostData(string tableName, pKY<string> passedColumns) {
 
-qX json = new qX();
+JsonBodyWriter json = new JsonBodyWriter();
 pKY<string> missingColumns = new pKY<string>();
 
 SqlCollection<SqlColumn> columns = Query.GetStatement().GetColumns();
@@ -161,7 +161,7 @@ string value = column.GetValueExpr().Evaluate().GetValueAsString("");
 //To pass the proper time to sendat
 if (TextHelpers.CB(tableName, "Schedules") && TextHelpers.CB(info.GetColumnName().ToLower(), "sendat") && TextHelpers.oW(value))
 {
-	XD now = XD.E();
+	DateTimeValue now = DateTimeValue.E();
 	value = now.ToString();
 	Reader.nT("sendat", value);								
 }
@@ -195,7 +195,7 @@ if (!skip)
 {
 
 // Jump over to MetaLayer to figure out the base ADO type we are expecting.;
-string dataType = pWl.Q(info.GetDataType());
+string dataType = DataTypeNames.Q(info.GetDataType());
 
 if (! TextHelpers.oW(info.GetExtraInfo("other:aggregate")) && !TextHelpers.CB(TextHelpers.rg(path), "categories"))
 {
@@ -212,7 +212,7 @@ path = info.GetExtraInfo("other:outputname");
 }
 
 // Map it to a variant type for JSON writing.;
-int variantType = TV.JL(dataType, WN<WH>.o);
+int variantType = TV.JL(dataType, BodyValueKind<WH>.o);
 
 value = TV.Kg(value, dataType, "word");
 
@@ -221,7 +221,7 @@ if ((info.GetDataType() == DateDataType || info.GetDataType() == TimestampDataTy
 
 try
 {
-value = XD.J(value, false, true).FH(TextHelpers.CB(tableName, "Recipients") ? "MM/dd/yyyy" : "yyyy-MM-dd'T'HH:mm:ssZ");
+value = DateTimeValue.J(value, false, true).FH(TextHelpers.CB(tableName, "Recipients") ? "MM/dd/yyyy" : "yyyy-MM-dd'T'HH:mm:ssZ");
 }
 catch(Exception) {}
 }
@@ -269,7 +269,7 @@ missingColumns.Add(info.GetColumnName());
 
 if (missingColumns.nH() > 0)
 {
-WjX names = new WjX();
+TextBuilder names = new TextBuilder();
 int count = 0;
 using (WGB<string> missing = missingColumns.S())
 {

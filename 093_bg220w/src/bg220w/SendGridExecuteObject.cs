@@ -52,7 +52,7 @@ internal class SendGridExecuteObject:SendGridCloudObjectBase,ISendGridOperation 
 		Initialize(a);
 
 		string operationName = a.Tn("operationName");
-		ji connection = (ji) (a.Tq("connection"));
+		DataConnectionBase connection = (DataConnectionBase) (a.Tq("connection"));
 		connection.L(a.Tn("constraintType"), operationName);
 
 		if(TextHelpers.CB(operationName,"SendTestCampaign")) 

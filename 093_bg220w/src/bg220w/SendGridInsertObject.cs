@@ -68,7 +68,7 @@ internal class SendGridInsertObject:SendGridCloudObjectBase,ISendGridOperation,I
 				url += "/now";
 				postData = "";
 			} else {
-				postData = "{ \"send_at\": " + XD.J(sendAt, false, true).rb() + " }";
+				postData = "{ \"send_at\": " + DateTimeValue.J(sendAt, false, true).rb() + " }";
 			}
 		}
 

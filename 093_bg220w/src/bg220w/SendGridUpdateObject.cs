@@ -42,7 +42,7 @@ namespace bg220w
 				}
 				else
 				{
-					postData = "{ \"send_at\": " + XD.J(sendAt, false, true).rb() + " }";
+					postData = "{ \"send_at\": " + DateTimeValue.J(sendAt, false, true).rb() + " }";
 				}
 			}
 			if (TextHelpers.CB("Recipients", this.cvp))

@@ -7,7 +7,7 @@ namespace bg220w {
 			return this.hasKeyCriteria;
 		}
 
-		public SendGridUrlBuilder(EvdeFen.Sql.SqlStatement sqlStatement, Du cursorInfo, EvdeFen.Sql.StatementType type) {
+		public SendGridUrlBuilder(EvdeFen.Sql.SqlStatement sqlStatement, TableColumns cursorInfo, EvdeFen.Sql.StatementType type) {
 			statement = sqlStatement;
 			cursor = cursorInfo;
 			statementType = type;
@@ -16,7 +16,7 @@ namespace bg220w {
 		private void Initialize() {
 			tableName = statement.GetTableName().ToLower();
 			tableInfo = TableSettingsMap.y.ag(tableName);
-			parameters = new pKY<Os>();
+			parameters = new pKY<RequestParameter>();
 			isContacts = TextHelpers.CB(tableName, "nmccontacts");
 		}
 
@@ -69,7 +69,7 @@ namespace bg220w {
 						? column.GetColumnName() : columnInfo.GetExtraInfo("other:urlname");
 
 					try {
-						this.parameters.Add(new Os(urlName, column.GetValueExpr().Evaluate().GetValueAsString(null)));
+						this.parameters.Add(new RequestParameter(urlName, column.GetValueExpr().Evaluate().GetValueAsString(null)));
 					} catch (Exception) {
 					}
 				}
@@ -100,8 +100,8 @@ namespace bg220w {
 				if (TV.fm(comparison) == false && !TextHelpers.CB(tableName, "messages") && !TextHelpers.CB(tableName, "nmccontacts")) {
 					// Do not translate.
 				} else {
-					Ne valueNode = new Ne();
-					Ne columnNode = new Ne();
+					ComparisonSide valueNode = new ComparisonSide();
+					ComparisonSide columnNode = new ComparisonSide();
 
 					if (TV.S(criteria, columnNode, valueNode, cursor, comparison, null) == false) {
 						// Do not translate.
@@ -116,17 +116,17 @@ namespace bg220w {
 							this.hasKeyCriteria = columnInfo.GetIsKey();
 						}
 
-						XD date = null;
+						DateTimeValue date = null;
 
 						if (columnInfo.GetDataType() == 5 || columnInfo.GetDataType() == 6) {
 							// The literal "now" becomes the current unix time before parsing;
 							// values that fail normal date parsing are then parsed as unix time.
-							value = TextHelpers.CB(value, "now") ? XD.E().rb().ToString() : value;
+							value = TextHelpers.CB(value, "now") ? DateTimeValue.E().rb().ToString() : value;
 
 							try {
-								date = XD.J(value, false, true);
+								date = DateTimeValue.J(value, false, true);
 							} catch (OperationException) {
-								date = XD.s(value, "UNIX", false, true, CultureInfo.CurrentCulture);
+								date = DateTimeValue.s(value, "UNIX", false, true, CultureInfo.CurrentCulture);
 							} catch (Exception) {
 								throw ErrorMessages.G("500", "Unable to parse the data value '{0}'.", value);
 							}
@@ -168,17 +168,17 @@ namespace bg220w {
 								}
 							}
 
-							this.parameters.Add(new Os(columnInfo.GetExtraInfo("other:lturlname"), previousValue, columnName, op));
+							this.parameters.Add(new RequestParameter(columnInfo.GetExtraInfo("other:lturlname"), previousValue, columnName, op));
 							urlName = columnInfo.GetExtraInfo("other:sturlname");
 						}
 
 						// IN lists on contacts add one lower-cased parameter per item.
 						if (comparison == EvdeFen.Sql.ComparisonType.IN && isContacts) {
 							foreach (string item in valueNode.oM()) {
-								this.parameters.Add(new Os(urlName.ToLower(), item));
+								this.parameters.Add(new RequestParameter(urlName.ToLower(), item));
 							}
 						} else {
-							this.parameters.Add(new Os(urlName, value, columnName, op));
+							this.parameters.Add(new RequestParameter(urlName, value, columnName, op));
 						}
 					}
 				}
@@ -187,65 +187,65 @@ namespace bg220w {
 
 		private string ApplyDefaults() {
 			// Handle StartEndDefaults for start/end time/date.
-			XD startTime = XD.E();
+			DateTimeValue startTime = DateTimeValue.E();
 
 			// With no start_time, the default start is 120 units before end_time if given, else
 			// before now.
 			if (HasParameter("start_time", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndTimeDefaults"))) {
 				if (HasParameter("end_time", "key") == true) {
 					for (int index = 0; index < this.parameters.nH(); index++) {
-						Os parameter = this.parameters.BT(index);
+						RequestParameter parameter = this.parameters.BT(index);
 
 						if (parameter.t.ToLower().Equals("end_time")) {
-							startTime = XD.L(parameter.Y, "UNIX");
+							startTime = DateTimeValue.L(parameter.Y, "UNIX");
 							break;
 						}
 					}
 				}
 				
 				startTime.P(-120);
-				this.parameters.Add(new Os("start_time", startTime.rb().ToString(), "starttime", "="));
+				this.parameters.Add(new RequestParameter("start_time", startTime.rb().ToString(), "starttime", "="));
 			}
 
 			if (HasParameter("end_time", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndTimeDefaults"))) {
-				this.parameters.Add(new Os("end_time", XD.E().rb().ToString(), "endtime", "="));
+				this.parameters.Add(new RequestParameter("end_time", DateTimeValue.E().rb().ToString(), "endtime", "="));
 			}
 
 			// With no start_date, the default is one day before end_date if given, else before
 			// today.
 			if (HasParameter("start_date", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndDateDefaults"))) {
-				XD startDate = XD.E();
+				DateTimeValue startDate = DateTimeValue.E();
 
 				if (HasParameter("end_date", "key") == true) {
 					for (int index = 0; index < this.parameters.nH(); index++) {
-						Os parameter = this.parameters.BT(index);
+						RequestParameter parameter = this.parameters.BT(index);
 
 						if (parameter.t.ToLower().Equals("end_date")) {
-							startDate = XD.Q(parameter.Y);
+							startDate = DateTimeValue.Q(parameter.Y);
 							break;
 						}
 					}
 				}
 
 				startDate.Qj(-1);
-				this.parameters.Add(new Os("start_date", startDate.FH("yyyy-MM-dd"), "startdate", "="));
+				this.parameters.Add(new RequestParameter("start_date", startDate.FH("yyyy-MM-dd"), "startdate", "="));
 			}
 
 			if (HasParameter("end_date", "key") == false && !TextHelpers.oW(tableInfo.ag("StartEndDateDefaults"))) {
-				XD endDate = XD.E();
-				this.parameters.Add(new Os("end_date", endDate.FH("yyyy-MM-dd") ?? "", "enddate", "="));
+				DateTimeValue endDate = DateTimeValue.E();
+				this.parameters.Add(new RequestParameter("end_date", endDate.FH("yyyy-MM-dd") ?? "", "enddate", "="));
 			}
 
 			// Handle StatType default for Stats endpoint.
 			if (HasParameter("stat_type", "key") == false && !TextHelpers.oW(tableInfo.ag("StatTypeDefaults"))) {
-				this.parameters.Add(new Os("stat_type", "geo", "stattype", "="));
+				this.parameters.Add(new RequestParameter("stat_type", "geo", "stattype", "="));
 			}
 
 			string result = this.FinalizeUrl();
 			return result;
 		}
 
-		private string BuildUrl(pKY<Os> urlParameters, string baseUrl) {
+		private string BuildUrl(pKY<RequestParameter> urlParameters, string baseUrl) {
 			string path = "";
 			string tablePath = tableInfo.ag(this.GetTablePathKey());
 			string[] pathParts = TextHelpers.rS(tablePath, ";");
@@ -284,12 +284,12 @@ namespace bg220w {
 				// Ex. "?query=last_event_time BETWEEN TIMESTAMP \"2020-07-01T00:00:00.000Z\" AND TIMESTAMP \"2020-07-01T02:30:00.000Z\""
 				string from = null;
 				string to = null;
-				WjX query = new WjX();
+				TextBuilder query = new TextBuilder();
 
-				foreach (Os parameter in this.parameters) {
+				foreach (RequestParameter parameter in this.parameters) {
 					if (TextHelpers.CB("last_event_time", parameter.t)) {
 						if (TextHelpers.CB(parameter.u, "=")) {
-							XD day = TextHelpers.Ce(parameter.Y, null);
+							DateTimeValue day = TextHelpers.Ce(parameter.Y, null);
 							from = day.FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
 							day.f(1);
 							to = day.FH("yyyy-MM-dd'T'HH:mm:ss.SSSZ");
@@ -309,7 +309,7 @@ namespace bg220w {
 					throw ErrorMessages.G("500", "LastEventTime should be a time range.");
 				} else {
 					// With no time range, the trailing " AND " (5 characters) is cut off.
-					query = new WjX(WjR.MH(query, 0, query.qY() - 5));
+					query = new TextBuilder(WjR.MH(query, 0, query.qY() - 5));
 				}
 
 				url += "?query=" + TextHelpers.oT(query.ToString());
@@ -321,7 +321,7 @@ namespace bg220w {
 					string searchUrl = tableInfo.ag("SearchTable");
 
 					for (int index = 0; index < this.parameters.nH(); index++) {
-						Os parameter = this.parameters.BT(index);
+						RequestParameter parameter = this.parameters.BT(index);
 						searchUrl = searchUrl + parameter.t.ToLower() + "=" + parameter.Y + (index == this.parameters.nH() - 1 ? "" : "&");
 						searchUrl = TextHelpers.or(searchUrl);
 					}
@@ -346,7 +346,7 @@ namespace bg220w {
 			if (TextHelpers.CB(field, "key") == false && TextHelpers.CB(field, "value") == false) {
 				found = false;
 			} else {
-				foreach (Os parameter in this.parameters) {
+				foreach (RequestParameter parameter in this.parameters) {
 					found = TextHelpers.CB(name, TextHelpers.CB(field, "key") ? parameter.t : parameter.Y);
 
 					if (found == true) {
@@ -363,21 +363,21 @@ namespace bg220w {
 		/// indexed array entries.
 		/// </summary>
 		public string Hx() {
-			qX json = new qX();
+			JsonBodyWriter json = new JsonBodyWriter();
 			int listIndex = 0;
 			int segmentIndex = 0;
 
-			json.X("/json/file_type", "csv", WN<WH>.o);
+			json.X("/json/file_type", "csv", BodyValueKind<WH>.o);
 
-			foreach (Os parameter in this.parameters) {
+			foreach (RequestParameter parameter in this.parameters) {
 				if (TextHelpers.CB(parameter.t, "list_id") == true) {
 					json.X("/json/list_ids[" + listIndex + "]",
-						"\"" + parameter.Y + "\"", WN<WH>.I);
+						"\"" + parameter.Y + "\"", BodyValueKind<WH>.I);
 
 					listIndex++;
 				} else if (TextHelpers.CB(parameter.t, "segment_id") == true) {
 					json.X("/json/segment_ids[" + segmentIndex + "]",
-						"\"" + parameter.Y + "\"", WN<WH>.I);
+						"\"" + parameter.Y + "\"", BodyValueKind<WH>.I);
 
 					segmentIndex++;
 				}
@@ -387,12 +387,12 @@ namespace bg220w {
 			return result;
 		}
 
-		private pKY<Os> parameters = new pKY<Os>();
+		private pKY<RequestParameter> parameters = new pKY<RequestParameter>();
 		private string tableName;
 		private pzA<string, string> tableInfo;
 		private EvdeFen.Sql.StatementType statementType;
 		private EvdeFen.Sql.SqlStatement statement;
-		private Du cursor;
+		private TableColumns cursor;
 		private bool isContacts;
 		private bool hasKeyCriteria = false;
 	}

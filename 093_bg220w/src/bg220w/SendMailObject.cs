@@ -7,7 +7,7 @@ internal class SendMailObject:ProcedureOperationBase,ISendGridOperation,IRespons
 public void jF(OperationContext context)
 {
 xa(context);;
-Wf parser=new Wf(context);;
+JsonResponseReader parser=new JsonResponseReader(context);;
 parser.m(this);;
 string body;;
 if(TextHelpers.oW(context.Tn("apikey")))
@@ -19,8 +19,8 @@ throw new OperationException("500","Stored Procedure requires API Key for authen
 }
 connection=base.p.Mx();;
 body=BuildBody(context);;
-WW request=new WW(context.TT());;
-pC client=new pC(request);;
+RequestSettings request=new RequestSettings(context.TT());;
+HttpRequestClient client=new HttpRequestClient(request);;
 qWi.y(context, request);;
 request.Qa("application/json");;
 request.GH("https://api.sendgrid.com/v3/mail/send");;
@@ -43,18 +43,18 @@ string content;;
 string result;;
 try
 {
-this.personalizationRows=pRV.n(connection, base.k.Tn("Personalizations"), "", "", false, true);;
-this.requestJson=new qX();;
+this.personalizationRows=AggregateInputReader.n(connection, base.k.Tn("Personalizations"), "", "", false, true);;
+this.requestJson=new JsonBodyWriter();;
 while(this.personalizationRows.jo())
 {
-this.personalizationJson=new qX();;
+this.personalizationJson=new JsonBodyWriter();;
 if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("Subject"))))
 {
-this.personalizationJson.X("/json/subject", this.personalizationRows.Mc(this.personalizationRows.Ms("Subject")), WN<WH>.o);;
+this.personalizationJson.X("/json/subject", this.personalizationRows.Mc(this.personalizationRows.Ms("Subject")), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))))
 {
-this.personalizationJson.X("/json/send_at", TextHelpers.rQ(XD.Q(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))).rb()), WN<WH>.B);;
+this.personalizationJson.X("/json/send_at", TextHelpers.rQ(DateTimeValue.Q(this.personalizationRows.Mc(this.personalizationRows.Ms("SendAt"))).rb()), BodyValueKind<WH>.B);;
 }
 if(!TextHelpers.oW(this.personalizationRows.Mc(this.personalizationRows.Ms("DynamicTemplateData"))))
 {
@@ -84,31 +84,31 @@ throw new OperationException("500","The personalizations field is required and m
 row=context.Tq();;
 if(!TextHelpers.oW(row.Tl("FromEmail")))
 {
-this.requestJson.X("/json/from/email", row.Tl("fromemail"), WN<WH>.o);;
+this.requestJson.X("/json/from/email", row.Tl("fromemail"), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(row.Tl("FromName")))
 {
-this.requestJson.X("/json/from/name", row.Tl("fromname"), WN<WH>.o);;
+this.requestJson.X("/json/from/name", row.Tl("fromname"), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(row.Tl("ReplyToEmail")))
 {
-this.requestJson.X("/json/reply_to/email", row.Tl("ReplyToEmail"), WN<WH>.o);;
+this.requestJson.X("/json/reply_to/email", row.Tl("ReplyToEmail"), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(row.Tl("ReplyToName")))
 {
-this.requestJson.X("/json/reply_to/name", row.Tl("ReplyToName"), WN<WH>.o);;
+this.requestJson.X("/json/reply_to/name", row.Tl("ReplyToName"), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(row.Tl("Subject")))
 {
-this.requestJson.X("/json/subject", row.Tl("subject"), WN<WH>.o);;
+this.requestJson.X("/json/subject", row.Tl("subject"), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(row.Tl("TemplateId")))
 {
-this.requestJson.X("/json/template_id", row.Tl("TemplateId"), WN<WH>.o);;
+this.requestJson.X("/json/template_id", row.Tl("TemplateId"), BodyValueKind<WH>.o);;
 }
 if(!TextHelpers.oW(row.Tl("SendAt")))
 {
-this.requestJson.X("/json/send_at", TextHelpers.rQ(XD.Q(row.Tl("sendat")).rb()), WN<WH>.B);;
+this.requestJson.X("/json/send_at", TextHelpers.rQ(DateTimeValue.Q(row.Tl("sendat")).rb()), BodyValueKind<WH>.B);;
 }
 AddParameters(row.Tl("content"));;
 if(!TextHelpers.oW(row.Tl("attachmentpaths")))
@@ -117,7 +117,7 @@ paths=TextHelpers.rS(row.Tl("attachmentpaths"), @",");;
 for(i=0;i<=(paths).Length-1;i++)
 {
 path=paths[i];;
-content=TextHelpers.ok(Hi.Ip(context,path,2));;
+content=TextHelpers.ok(LocalFiles.Ip(context,path,2));;
 try
 {                    
 fileName=TextHelpers.W(path);;
@@ -126,15 +126,15 @@ catch(Exception)
 {
 throw ErrorMessages.G("500","Could not get file name");;
 }
-this.requestJson.X("/json/attachments["+i+"]/filename", fileName, WN<WH>.o);;
-this.requestJson.X("/json/attachments["+i+"]/content", content, WN<WH>.o);;
+this.requestJson.X("/json/attachments["+i+"]/filename", fileName, BodyValueKind<WH>.o);;
+this.requestJson.X("/json/attachments["+i+"]/content", content, BodyValueKind<WH>.o);;
 }
 }
 result=this.requestJson.ToString();;
 }
 catch(Exception e)
 {
-throw new OR(e);;
+throw new ProcedureException(e);;
 }
 return result;
 }
@@ -142,11 +142,11 @@ private void AddParameters(string source)
 {
 try
 {
-NamedValueItem[] rows=pRV.a(connection, source, source, "", true, true);;
+NamedValueItem[] rows=AggregateInputReader.a(connection, source, source, "", true, true);;
 for (int i=0; i<rows.Length; i++)
 {
 NamedValueItem row=rows[i];;
-pKj procedure=TV.P(base.p, this.W);;
+ProcedureParameterList procedure=TV.P(base.p, this.W);;
 EvdeFen.Sql.SpParameterInfo parameter;;
 EvdeFen.Sql.SpParameterInfo[] parameters =procedure.t();;
 for ( int j=0; j < parameters.Length; j++) 
@@ -156,11 +156,11 @@ if(!TextHelpers.oW(row.Tl(parameter.GetParameterName())))
 {
 if (!TextHelpers.aj(parameter.GetParameterName(), "Content", true))
 {
-this.personalizationJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), WN<WH>.o));;
+this.personalizationJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), BodyValueKind<WH>.o));;
 }
 else
 {
-this.requestJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), WN<WH>.o));;
+this.requestJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:internalname"), "[0]", "["+i+"]"), row.Tl(parameter.GetParameterName()), TV.JM(parameter.GetDataType(), BodyValueKind<WH>.o));;
 }
 }
 }
@@ -168,7 +168,7 @@ this.requestJson.X("/json/"+TextHelpers.ac(parameter.GetExtraInfo("other:interna
 }
 catch(Exception e)
 {
-throw new OR(e);;
+throw new ProcedureException(e);;
 }
 }
 public void u(OperationContext context)
@@ -187,10 +187,10 @@ string result=null;;
 return result;
 }
 private sW connection;
-internal qX personalizationJson;
+internal JsonBodyWriter personalizationJson;
 internal Tu personalizationRows;
-internal qX requestJson;
+internal JsonBodyWriter requestJson;
 private bool failed=false;
-private WjX personalizationList=new WjX("[");
+private TextBuilder personalizationList=new TextBuilder("[");
 }
 }

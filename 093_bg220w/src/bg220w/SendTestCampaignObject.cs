@@ -9,14 +9,14 @@ public void jF(OperationContext context)
 string to=context.Tq().Tl("To");;
 string campaignId=context.Tq().Tl("Campaign_ID");;
 string batchId=context.Tq().Tl("Campaign_ID")==null?"" :context.Tq().Tl("Campaign_ID");;
-Wf parser=new Wf(context);;
+JsonResponseReader parser=new JsonResponseReader(context);;
 parser.m(this);;
-WW request=new WW(context.TT());;
-pC client=new pC(request);;
+RequestSettings request=new RequestSettings(context.TT());;
+HttpRequestClient client=new HttpRequestClient(request);;
 pm executor=new pm();;
 qWi.y(context,request);;
 request.GH("https://api.sendgrid.com/v3/campaigns/"+campaignId+"/schedules/test");;
-qq body=new qq();;
+SendTestCampaignBodyWriter body=new SendTestCampaignBodyWriter();;
 body.D(true);;
 body.y("/json/to",to );;
 if(!batchId.Equals(""))

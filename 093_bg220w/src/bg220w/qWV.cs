@@ -1,7 +1,7 @@
 using System;
 using bg220w;
 namespace bg220w {
-internal class qWV:Wzi
+internal class qWV:FileReaderBase
 {
 public qWV(WGf columns)
 {
@@ -11,9 +11,9 @@ public override void xl()
 {
 cte.C("none");;
 }
-public override WzK xw()
+public override FileRowReaderBase xw()
 {
-WzB reader=new WzB(this.ctb,false);;
+JsonLinesReader reader=new JsonLinesReader(this.ctb,false);;
 reader.G.D(Wm.F);;
 reader.G.O('_');;
 reader.G.Q("ldjson");;
@@ -54,7 +54,7 @@ public void C(bool capture)
 captureData=capture;;
 }
 private WGf columnMap;
-private eY buffer=new eY();
+private ByteBuffer buffer=new ByteBuffer();
 private bool captureData=false;
 }
 }

@@ -3,11 +3,11 @@ using System.Text;
 using System.Net;
 using bg220w;
 namespace bg220w {
-internal class qWi:ISendGridOperation,IResponseRowReceiver,pX,pq,eA
+internal class qWi:ISendGridOperation,IResponseRowReceiver,IResponseReceiver,IStatusReceiver,ITextReceiver
 {
 public void jF(OperationContext context)
 {
-decoder=new Oj("UTF8",this);;
+decoder=new TextDecoder("UTF8",this);;
 bool send=false;;
 string errorResponse="";;
 string repeatPath=TextHelpers.CO(context.Tn("repeatElementXpath"),"/json");;
@@ -16,8 +16,8 @@ string requestType=context.Tn("requesttype");;
 limit=TextHelpers.CS(context.Tn("limit"),0);;
 pageSize=TextHelpers.CS(context.Tn("pagesize"),0);;
 url=context.Tn("url");;
-WW request=new WW(context.TT());;
-httpClient=new pC(request);;
+RequestSettings request=new RequestSettings(context.TT());;
+httpClient=new HttpRequestClient(request);;
 httpClient.G(this);;
 string contentType="application/json";;
 request.E(contentType);;
@@ -55,10 +55,10 @@ if (isRecipients)
 columns.y("/json/recipient_count","recipient_count");;
 }
 }
-responseParser=new Wf(context);;
+responseParser=new JsonResponseReader(context);;
 responseParser.W(true);;
 responseParser.LW(false);;
-responseParser.f(Wf.M);;
+responseParser.f(JsonResponseReader.M);;
 responseParser.m(this);;
 responseParser.E(false);;
 if (TextHelpers.CB(tableName,"groupsuppressions"))
@@ -177,7 +177,7 @@ if(httpClient.B()==403&&isNewMarketingCampaigns)
 throw new OperationException(""+httpClient.B(),"This table is only available for Legacy Marketing Campaigns. If your account only has access to New Marketing Campaigns, you will not be able to access this table.");;
 }
 else
-if(ex is OX)
+if(ex is NoResponseException)
 {
 throw ex;;
 }
@@ -252,7 +252,7 @@ context.Tq().nT("Conditions_And_Or_"+(i+1),andOr);;
 }
 }
 }
-public static void y(OperationContext context,WW request)
+public static void y(OperationContext context,RequestSettings request)
 {
 if(!TextHelpers.oW(context.Tn("apikey")))
 {
@@ -437,7 +437,7 @@ context.Ts();;
 }
 public static string b(string url, string name, int value, int defaultValue, bool increment)
 {
-WjX builder=null;;
+TextBuilder builder=null;;
 string[] parts=TextHelpers.rS(url,"?");;
 string query="";;
 if(parts.Length>1)
@@ -458,7 +458,7 @@ break;;
 else
 index++;;
 }
-builder=new WjX(parts[0]);;
+builder=new TextBuilder(parts[0]);;
 bool first=true;;
 foreach (string parameter in parameters)
 {
@@ -551,13 +551,13 @@ public bool Q()
 bool result=canContinue;;
 return result;
 }
-private pC httpClient;
-private Wf responseParser;
+private HttpRequestClient httpClient;
+private JsonResponseReader responseParser;
 private bool isRecipients;
 protected internal Exception s;
 private WGf columnMap;
 private bool isStatsTable;
-private Oj decoder;
+private TextDecoder decoder;
 private bool isNewMarketingCampaigns;
 private int rowCount=0;
 private int resultsSoFar=0;
@@ -568,7 +568,7 @@ private WGf customFieldIndexes=new WGf();
 private bool maxIndexComputed=false;
 private int maxColumnIndex=0;
 private string nextPageUrl="";
-private eY responseBody=new eY();
+private ByteBuffer responseBody=new ByteBuffer();
 private bool canContinue=true;
 private int limit=0;
 private int pageSize=0;

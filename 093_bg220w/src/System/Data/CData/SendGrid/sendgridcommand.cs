@@ -338,7 +338,7 @@ namespace System.Data.CData.SendGrid {
           throw;
         }
 
-        throw XXW.P(500, Bm.i("Could not execute the specified command: {0}", e.Message), e);
+        throw DbExceptionFactory.P(500, Bm.i("Could not execute the specified command: {0}", e.Message), e);
       }
     }
 
@@ -391,7 +391,7 @@ namespace System.Data.CData.SendGrid {
           throw;
         }
 
-        throw XXW.P(500, Bm.i("Could not execute the specified command: {0}", e.Message), e);
+        throw DbExceptionFactory.P(500, Bm.i("Could not execute the specified command: {0}", e.Message), e);
       }
       finally
       {
@@ -415,7 +415,7 @@ namespace System.Data.CData.SendGrid {
               // non-query calls share this single flag.
               if (_pendingAsyncRequest)
               {
-                  throw XXW.L(500, Bm.i("The command execution cannot proceed due to a pending asynchronous operation already in progress.", ""));
+                  throw DbExceptionFactory.L(500, Bm.i("The command execution cannot proceed due to a pending asynchronous operation already in progress.", ""));
               }
               else
               {
@@ -468,7 +468,7 @@ namespace System.Data.CData.SendGrid {
           lock (this.SyncObject)
           {
               if (this._pendingAsyncRequest)
-                  throw XXW.L(500, Bm.i("The command execution cannot proceed due to a pending asynchronous operation already in progress.", "")); 
+                  throw DbExceptionFactory.L(500, Bm.i("The command execution cannot proceed due to a pending asynchronous operation already in progress.", "")); 
               this._pendingAsyncRequest = true;
           }
           this._readerQueryEvent = new SendGridCommand.ReaderQueryEventHandler(this.ExecuteReader);
@@ -515,7 +515,7 @@ namespace System.Data.CData.SendGrid {
     public List<SQLWarning> GetWarnings()
     {
       List<SQLWarning> warnings = new List<SQLWarning>();
-      ji ssc = Connection.r();
+      DataConnectionBase ssc = Connection.r();
       if (ssc != null)
       {
         IDataAccess fda = ssc.Ie();
@@ -537,7 +537,7 @@ namespace System.Data.CData.SendGrid {
 
     public void ClearWarnings()
     {
-      ji ssc = Connection.r();
+      DataConnectionBase ssc = Connection.r();
       if (ssc != null)
       {
         IDataAccess fda = ssc.Ie();
@@ -575,7 +575,7 @@ namespace System.Data.CData.SendGrid {
 
       if (string.IsNullOrEmpty(name))
       {
-        throw XXW.L(500, Bm.i("{0} property has not been initialized", "CommandText"));
+        throw DbExceptionFactory.L(500, Bm.i("{0} property has not been initialized", "CommandText"));
       }
 
       try
@@ -645,7 +645,7 @@ namespace System.Data.CData.SendGrid {
       {
           // Any failure, including the missing-CommandText error above, goes through the same
           // wrapper.
-          throw XXW.y(e);
+          throw DbExceptionFactory.y(e);
       }
     }
 
@@ -660,9 +660,9 @@ namespace System.Data.CData.SendGrid {
       // procedure's declared parameters and reordered into declaration order. Parameters with no
       // matching declaration are dropped, and declarations with no supplied parameter are skipped,
       // so the result can be shorter than either list.
-      if (_adoStatement is pKT && Parameters.Count > 0 && Parameters[0].jk().StartsWith("?"))
+      if (_adoStatement is ProcedureStatement && Parameters.Count > 0 && Parameters[0].jk().StartsWith("?"))
       {
-        pKj spStmt = ((pKT) _adoStatement).t();
+        ProcedureParameterList spStmt = ((ProcedureStatement) _adoStatement).t();
         int size = spStmt.jZ().nH();
         int[] mapping = new int[size];
 
@@ -738,16 +738,16 @@ namespace System.Data.CData.SendGrid {
             }
           }
 
-          val = new XD(dt);
+          val = new DateTimeValue(dt);
         }
         else if (param.Value is TimeSpan)
         {
           TimeSpan span = (TimeSpan)param.Value;
           // A TimeSpan is carried as a DateTime whose ticks are the span's ticks plus a fixed
           // offset, and is then marked with the same kind code (2) that DbType.Time sets below.
-          DateTime sentinel = new DateTime(span.Ticks + pWl.D);
-          val = new XD(sentinel);
-          ((XD)val).Qy(2);
+          DateTime sentinel = new DateTime(span.Ticks + DataTypeNames.D);
+          val = new DateTimeValue(sentinel);
+          ((DateTimeValue)val).Qy(2);
         }
         else if (param.Value == DBNull.Value)
         {
@@ -757,19 +757,19 @@ namespace System.Data.CData.SendGrid {
 
         // An explicit DbType of DateTime, Date or Time overrides the kind code set above, so a
         // TimeSpan given DbType.Date ends up marked as a date.
-        if (val is XD)
+        if (val is DateTimeValue)
         {
           if (DbType.DateTime == param.DbType)
           {
-            ((XD)val).Qy(0);
+            ((DateTimeValue)val).Qy(0);
           }
           else if (DbType.Date == param.DbType)
           {
-            ((XD)val).Qy(1);
+            ((DateTimeValue)val).Qy(1);
           }
           else if (DbType.Time == param.DbType)
           {
-            ((XD)val).Qy(2);
+            ((DateTimeValue)val).Qy(2);
           }
         }
 
@@ -785,9 +785,9 @@ namespace System.Data.CData.SendGrid {
 
         if (qParam == null)
         {
-          if (val is Wlp)
+          if (val is LargeParameterValue)
           {
-            qParam = new QueryParameter(param.jB(), datatype, direction, (Wlp)val, param.Size);
+            qParam = new QueryParameter(param.jB(), datatype, direction, (LargeParameterValue)val, param.Size);
           }
           else
           {
@@ -803,9 +803,9 @@ namespace System.Data.CData.SendGrid {
           qParam.SetDataType(datatype);
           qParam.SetDirection(direction);
 
-          if (val is Wlp)
+          if (val is LargeParameterValue)
           {
-            qParam.SetValue((Wlp)val, param.Size);
+            qParam.SetValue((LargeParameterValue)val, param.Size);
           }
           else
           {
@@ -862,10 +862,10 @@ namespace System.Data.CData.SendGrid {
     private void VerifyConnectionPresentAndOpen()
     {
       if (Connection == null)
-        throw XXW.G(240);
+        throw DbExceptionFactory.G(240);
 
-      ji db = Connection.r();
-      TA strategy;
+      DataConnectionBase db = Connection.r();
+      CommandStatementFactory strategy;
       if (db == null || !db.Q())
       {
         // When the connection has no open session, a shared static default session supplies the
