@@ -10,7 +10,7 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 	internal class ProcedureActionBase : OperationBase {
 		protected internal Procedure procedure;
 
-		public void tD(dFT context) {
+		public void tD(OperationContext context) {
 			((IAction)this).Execute(new Procedure(context));
 		}
 
@@ -18,13 +18,13 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 			return ((IAction)this).GetInfo();
 		}
 
-		public void k(dFT context) {
+		public void k(OperationContext context) {
 			((ICursorAction)this).ProcessCursor(new Procedure(context));
 		}
 
-		public void s(paJ<dSB> rows) {
+		public void s(paJ<NamedValueItem> rows) {
 			ParseResult<Response> result = new ParseResult<Response>();
-			foreach(dSB row in rows) {
+			foreach(NamedValueItem row in rows) {
 				result.Add(new Response(row));
 			}
 			((ICursorAction)this).ProcessParse(result);
@@ -64,28 +64,28 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 		}
 	}
 
-	/// <summary>An action: an operation (Um) run as Execute, described by GetInfo.</summary>
-	internal interface IAction : Um {
+	/// <summary>An action: an operation (ITwitterOperation) run as Execute, described by GetInfo.</summary>
+	internal interface IAction : ITwitterOperation {
 		void Execute(Procedure procedure);
 
 		string GetInfo();
 	}
 
-	/// <summary>An action that takes the rows of its responses (a dF): ProcessCursor each, ProcessParse all.</summary>
-	internal interface ICursorAction : dF {
+	/// <summary>An action that takes the rows of its responses (an IResponseRowHandler): ProcessCursor each, ProcessParse all.</summary>
+	internal interface ICursorAction : IResponseRowHandler {
 		void ProcessCursor(Procedure procedure);
 
 		void ProcessParse(ParseResult<Response> result);
 	}
 
 	/// <summary>
-	/// The context of an action (dFT): GetParam reads its settings, GetResponse gives them, GetRequest the row being
+	/// The context of an action (OperationContext): GetParam reads its settings, GetResponse gives them, GetRequest the row being
 	/// written, SetParam sets a value of that row, RequestNextPage commits it.
 	/// </summary>
 	internal sealed class Procedure {
-		internal readonly dFT Context;
+		internal readonly OperationContext Context;
 
-		public Procedure(dFT context) {
+		public Procedure(OperationContext context) {
 			Context = context;
 		}
 
@@ -110,11 +110,11 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 		}
 	}
 
-	/// <summary>An item (dSB) of an action: GetParam reads a value, SetParamRespectingCase sets one.</summary>
+	/// <summary>An item (NamedValueItem) of an action: GetParam reads a value, SetParamRespectingCase sets one.</summary>
 	internal sealed class Response {
-		internal readonly dSB Item;
+		internal readonly NamedValueItem Item;
 
-		public Response(dSB item) {
+		public Response(NamedValueItem item) {
 			Item = item;
 		}
 
@@ -127,32 +127,32 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 		}
 	}
 
-	/// <summary>The rows of a response (the list dF.s is given).</summary>
+	/// <summary>The rows of a response (the list IResponseRowHandler.s is given).</summary>
 	internal sealed class ParseResult<T> : paJ<T> {
 	}
 
-	/// <summary>The error an action ends with (HZ); Create builds one from the message table (ErrorMessages.b).</summary>
-	internal sealed class TwitterException : HZ {
+	/// <summary>The error an action ends with (OperationException); Create builds one from the message table (ErrorMessages.b).</summary>
+	internal sealed class TwitterException : OperationException {
 		public TwitterException(string message) : base(message) {
 		}
 
-		public static TB Create(string code, string message) {
+		public static ProviderException Create(string code, string message) {
 			return ErrorMessages.b(code, message);
 		}
 	}
 
-	/// <summary>The parameters of a request (dcZ; Add puts one).</summary>
-	internal sealed class HttpParams : dcZ {
+	/// <summary>The parameters of a request (OrderedNameMap; Add puts one).</summary>
+	internal sealed class HttpParams : OrderedNameMap {
 	}
 
-	/// <summary>The settings of a request (dp) from the action's settings.</summary>
-	internal sealed class HttpTransfer : dp {
+	/// <summary>The settings of a request (RequestSettings) from the action's settings.</summary>
+	internal sealed class HttpTransfer : RequestSettings {
 		public HttpTransfer(Response settings) : base(settings.Item) {
 		}
 	}
 
-	/// <summary>The transfer of a request (pS); GetAuthorizationHeader gives its response's content type.</summary>
-	internal sealed class AuthorizationHeaderBuilder : pS {
+	/// <summary>The transfer of a request (HttpRequestClient); GetAuthorizationHeader gives its response's content type.</summary>
+	internal sealed class AuthorizationHeaderBuilder : HttpRequestClient {
 		public AuthorizationHeaderBuilder(HttpTransfer request) : base(request) {
 		}
 
@@ -163,26 +163,26 @@ namespace EvdeFen.ADO.NET.Sync.Actions {
 }
 
 namespace EvdeFen.ADO.NET.Sync.Mgmt {
-	/// <summary>The text helpers of the actions, under the names they call (GO's).</summary>
+	/// <summary>The text helpers of the actions, under the names they call (TextHelpers's).</summary>
 	internal static class Utils {
 		public static bool IsNullOrEmpty(string value) {
-			return GO.lk(value);
+			return TextHelpers.lk(value);
 		}
 
 		public static string GetExceptionMessage(Exception error) {
-			return GO.JA(error);
+			return TextHelpers.JA(error);
 		}
 
 		public static string DefaultIfEmpty(string value, string defaultValue) {
-			return GO.vD(value, defaultValue);
+			return TextHelpers.vD(value, defaultValue);
 		}
 
 		public static string[] Split(string value, string separator) {
-			return GO.TY(value, separator);
+			return TextHelpers.TY(value, separator);
 		}
 
 		public static int ToInt(string value, int defaultValue) {
-			return GO.vY(value, defaultValue);
+			return TextHelpers.vY(value, defaultValue);
 		}
 	}
 }

@@ -10,8 +10,8 @@ namespace rto220B {
 	/// parameters, form fields, headers and the mappings of response paths. P puts, j gets (null when absent), u counts,
 	/// n walks the names.
 	/// </summary>
-	internal class dcZ : OrderedDictionary {
-		public dcZ() : base(StringComparer.OrdinalIgnoreCase) {
+	internal class OrderedNameMap : OrderedDictionary {
+		public OrderedNameMap() : base(StringComparer.OrdinalIgnoreCase) {
 		}
 
 		public void P(object key, object value) {
@@ -105,7 +105,7 @@ namespace rto220B {
 	}
 
 	/// <summary>A comparer of items (hI) that also gives each item's key (tB).</summary>
-	internal abstract class mK<T> : IComparer<T> {
+	internal abstract class KeyedComparer<T> : IComparer<T> {
 		public abstract int hI(T left, T right);
 
 		protected internal abstract string tB(T item);

@@ -12,13 +12,13 @@ namespace rto220B {
 	/// and their columns (the scripts' attr elements), its procedures (the .MIROREL scripts) and their parameters
 	/// (their input and output elements).
 	/// </summary>
-	internal class qe : IDataConnection {
+	internal class TwitterDataConnection : IDataConnection {
 		internal const string Catalog = "CData";
 		internal const string Schema = "Twitter";
 
 		private readonly KeyValueMap<string, string> properties = new KeyValueMap<string, string>(StringComparer.OrdinalIgnoreCase);
 
-		public qe(string connectionString) {
+		public TwitterDataConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string name in builder.Keys) {
@@ -64,7 +64,7 @@ namespace rto220B {
 		public TableInfo[] GetTables(string catalog, string schema, string table) {
 			List<TableInfo> tables = new List<TableInfo>();
 			foreach(string name in Scripts.Names(".RSD")) {
-				if(table == null || GO.vs(name, table)) {
+				if(table == null || TextHelpers.vs(name, table)) {
 					string script = Scripts.Get(name + ".RSD");
 					bool writable = Regex.IsMatch(script, "method=\"(POST|MERGE|DELETE)\"");
 					tables.Add(new TableInfo(Catalog, Schema, name, writable ? "TABLE" : "VIEW", null, Scripts.Description(script), false, null));
@@ -84,7 +84,7 @@ namespace rto220B {
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) {
 			List<SpInfo> procedures = new List<SpInfo>();
 			foreach(string name in Scripts.Names(".MIROREL")) {
-				if(procedure == null || GO.vs(name, procedure)) {
+				if(procedure == null || TextHelpers.vs(name, procedure)) {
 					procedures.Add(new SpInfo(Catalog, Schema, name, "PROCEDURE", Scripts.Description(Scripts.Get(name + ".MIROREL")), null));
 				}
 			}
@@ -101,7 +101,7 @@ namespace rto220B {
 				Dictionary<string, string> values = Scripts.Values(element.Groups[2].Value);
 				bool input = element.Groups[1].Value == "input";
 				parameters.Add(new SpParameterInfo(parameters.Count, procedure, Catalog, Schema, procedure, Scripts.Value(values, "name"), input ? 1 : 2, 16, 2000, 0, 0, true,
-					GO.vx(Scripts.Value(values, "required"), false), "string", Scripts.Value(values, "description") ?? Scripts.Value(values, "desc"), null));
+					TextHelpers.vx(Scripts.Value(values, "required"), false), "string", Scripts.Value(values, "description") ?? Scripts.Value(values, "desc"), null));
 			}
 			return parameters.ToArray();
 		}
@@ -184,9 +184,9 @@ namespace rto220B {
 					extraInfo.Add("true");
 				}
 				int dataType = DataType(Value(values, "xs:type"));
-				int size = GO.vY(Value(values, "columnsize"), dataType == 16 ? 2000 : 0);
-				columns.Add(new ColumnInfo(columns.Count, qe.Catalog, qe.Schema, name, Value(values, "name"), dataType, size, 0, 0, false, false, false, true,
-					GO.vx(Value(values, "readonly"), false), GO.vx(Value(values, "key"), false), false, Value(values, "desc") ?? Value(values, "description"), Value(values, "references"), extraInfo));
+				int size = TextHelpers.vY(Value(values, "columnsize"), dataType == 16 ? 2000 : 0);
+				columns.Add(new ColumnInfo(columns.Count, TwitterDataConnection.Catalog, TwitterDataConnection.Schema, name, Value(values, "name"), dataType, size, 0, 0, false, false, false, true,
+					TextHelpers.vx(Value(values, "readonly"), false), TextHelpers.vx(Value(values, "key"), false), false, Value(values, "desc") ?? Value(values, "description"), Value(values, "references"), extraInfo));
 			}
 			return columns.ToArray();
 		}
@@ -222,7 +222,7 @@ namespace rto220B {
 	/// terms (y); R puts the connection's properties into an operation's settings under the names the operations read
 	/// (those the settings lack), b the pseudo columns' values into a row template.
 	/// </summary>
-	internal static class dYF {
+	internal static class ConnectionProperties {
 		private static readonly string[,] Names = {
 			{ "OAuthAccessToken", "token" }, { "OAuthAccessTokenSecret", "secret_key" }, { "OAuthClientId", "oauth_client_id" },
 			{ "OAuthClientSecret", "oauth_client_secret" }, { "UseAppOnlyAuthentication", "use_app_only_authentication" },
@@ -236,44 +236,44 @@ namespace rto220B {
 			{ "FirewallPort", "firewall_port" }, { "UserAgent", "useragent" }
 		};
 
-		public static string e(qe connection) {
+		public static string e(TwitterDataConnection connection) {
 			return connection.GetConnectionProperty("OAuthAccessToken");
 		}
 
-		public static string n(qe connection) {
+		public static string n(TwitterDataConnection connection) {
 			return connection.GetConnectionProperty("OAuthAccessTokenSecret");
 		}
 
-		public static string y(qe connection) {
+		public static string y(TwitterDataConnection connection) {
 			return connection.GetConnectionProperty("SearchTerms");
 		}
 
-		public static void R(dFT context, dSB settings) {
-			Put((qe)context.WJ("connection"), settings);
+		public static void R(OperationContext context, NamedValueItem settings) {
+			Put((TwitterDataConnection)context.WJ("connection"), settings);
 		}
 
-		internal static void Put(qe connection, dSB settings) {
+		internal static void Put(TwitterDataConnection connection, NamedValueItem settings) {
 			if(connection == null) {
 				return;
 			}
 			for(int i = 0; i < Names.GetLength(0); i++) {
 				string value = connection.GetConnectionProperty(Names[i, 0]);
-				if(!GO.lk(value) && GO.lk(settings.WA(Names[i, 1]))) {
+				if(!TextHelpers.lk(value) && TextHelpers.lk(settings.WA(Names[i, 1]))) {
 					settings.Jo(Names[i, 1], value);
 				}
 			}
 		}
 
 		/// <summary>Puts the values given for the query table's pseudo columns (its inputs) into a row template.</summary>
-		public static void b(dSB template, dFT context) {
+		public static void b(NamedValueItem template, OperationContext context) {
 			SqlParser query = (SqlParser)context.WJ("query");
 			if(query == null || query.IsStoredProcedure()) {
 				return;
 			}
 			foreach(ColumnInfo column in Scripts.Columns(query.GetStatement().GetTableName(), true)) {
-				if(GO.vx(column.GetExtraInfo("IsPseudoColumn"), false)) {
-					string value = BK.uI(query.GetStatement().GetCriteria(), column.GetColumnName()) ?? context.WD(column.GetColumnName());
-					if(!GO.lk(value)) {
+				if(TextHelpers.vx(column.GetExtraInfo("IsPseudoColumn"), false)) {
+					string value = StatementHelpers.uI(query.GetStatement().GetCriteria(), column.GetColumnName()) ?? context.WD(column.GetColumnName());
+					if(!TextHelpers.lk(value)) {
 						template.Jo(column.GetColumnName(), value);
 					}
 				}
@@ -287,24 +287,24 @@ namespace rto220B {
 	/// value), whether an operator is in a list of supported ones (uB), a column of a set (O), and the request settings
 	/// of the connection (wF).
 	/// </summary>
-	internal static class BK {
-		public static ColumnInfo[] a(qe connection, string catalog, string schema, string table) {
+	internal static class StatementHelpers {
+		public static ColumnInfo[] a(TwitterDataConnection connection, string catalog, string schema, string table) {
 			return Scripts.Columns(table, true);
 		}
 
-		public static VG K(dFT context, string table) {
-			return new VG(a((qe)context.WJ("connection"), null, null, table));
+		public static TableColumns K(OperationContext context, string table) {
+			return new TableColumns(a((TwitterDataConnection)context.WJ("connection"), null, null, table));
 		}
 
-		public static dp wF(qe connection) {
-			dSB settings = new dSO();
-			dYF.Put(connection, settings);
-			return new dp(settings);
+		public static RequestSettings wF(TwitterDataConnection connection) {
+			NamedValueItem settings = new dSO();
+			ConnectionProperties.Put(connection, settings);
+			return new RequestSettings(settings);
 		}
 
 		public static string uF(SqlCollection<SqlColumn> columns, string name) {
 			foreach(SqlColumn column in columns) {
-				if(GO.vs(column.GetColumnName(), name) && column.GetValueExpr() != null) {
+				if(TextHelpers.vs(column.GetColumnName(), name) && column.GetValueExpr() != null) {
 					return column.GetValueExpr().Evaluate().GetValueAsString(null);
 				}
 			}
@@ -317,7 +317,7 @@ namespace rto220B {
 				return pair.GetLogicOp() != SqlLogicalOperator.And ? null : uI(pair.GetLeft() as SqlConditionNode, name) ?? uI(pair.GetRight() as SqlConditionNode, name);
 			}
 			SqlCriteria single = criteria as SqlCriteria;
-			if(single == null || !(single.GetLeft() is SqlColumn) || !GO.vs(((SqlColumn)single.GetLeft()).GetColumnName(), name)) {
+			if(single == null || !(single.GetLeft() is SqlColumn) || !TextHelpers.vs(((SqlColumn)single.GetLeft()).GetColumnName(), name)) {
 				return null;
 			}
 			if(single.GetOperator() == ComparisonType.EQUAL && single.GetRight() != null) {
@@ -335,24 +335,24 @@ namespace rto220B {
 		}
 
 		public static bool uB(string supportedOperators, ComparisonType op) {
-			return Array.IndexOf(GO.TY(supportedOperators ?? "", ","), SqlCriteria.GetOperatorAsString(op)) >= 0;
+			return Array.IndexOf(TextHelpers.TY(supportedOperators ?? "", ","), SqlCriteria.GetOperatorAsString(op)) >= 0;
 		}
 
-		public static ColumnInfo O(string column, VG columns) {
+		public static ColumnInfo O(string column, TableColumns columns) {
 			return columns.H(column);
 		}
 	}
 
 	/// <summary>A table's columns by name (ignoring case): H and HJ give one (an empty column when it has none), hA an extra value.</summary>
-	internal sealed class VG {
+	internal sealed class TableColumns {
 		private readonly ColumnInfo[] columns;
 
-		public VG(ColumnInfo[] columns) {
+		public TableColumns(ColumnInfo[] columns) {
 			this.columns = columns ?? new ColumnInfo[0];
 		}
 
 		public ColumnInfo H(string name) {
-			return Array.Find(columns, column => GO.vs(column.GetColumnName(), name)) ?? new ColumnInfo();
+			return Array.Find(columns, column => TextHelpers.vs(column.GetColumnName(), name)) ?? new ColumnInfo();
 		}
 
 		public ColumnInfo HJ(string name) {

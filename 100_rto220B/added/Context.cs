@@ -4,29 +4,29 @@ using System.Threading;
 
 namespace rto220B {
 	/// <summary>An operation: tD runs it in a context, tp describes its inputs and outputs.</summary>
-	internal interface Um {
-		void tD(dFT context);
+	internal interface ITwitterOperation {
+		void tD(OperationContext context);
 
 		string tp();
 	}
 
 	/// <summary>Takes the rows an operation called from another one gives (tc).</summary>
-	internal interface em {
-		void tc(dSB row);
+	internal interface IOperationRowHandler {
+		void tc(NamedValueItem row);
 	}
 
 	/// <summary>Takes each row a response reader makes (k, which commits it or not) and the rows at the end (s).</summary>
-	internal interface dF {
-		void k(dFT context);
+	internal interface IResponseRowHandler {
+		void k(OperationContext context);
 
-		void s(paJ<dSB> rows);
+		void s(paJ<NamedValueItem> rows);
 	}
 
 	/// <summary>Runs an operation from another one, its rows going to a receiver (NJ; Dp with the first row given).</summary>
-	internal interface dFH {
-		void NJ(Um operation, dSB input, em receiver);
+	internal interface IOperationRunner {
+		void NJ(ITwitterOperation operation, NamedValueItem input, IOperationRowHandler receiver);
 
-		void Dp(Um operation, dSB input, em receiver, dSB firstRow);
+		void Dp(ITwitterOperation operation, NamedValueItem input, IOperationRowHandler receiver, NamedValueItem firstRow);
 	}
 
 	/// <summary>
@@ -34,28 +34,28 @@ namespace rto220B {
 	/// one), the row it is writing (WI, lA and Nl set a value, Wx commits the row to where the rows go), the objects
 	/// it is given (WJ: "connection", "query", "statestore"), and the runs of other operations (NJ, Dp, Nv, lx, lG).
 	/// </summary>
-	internal class dFT : dFH {
-		private readonly dSB input;
+	internal class OperationContext : IOperationRunner {
+		private readonly NamedValueItem input;
 		private readonly IDictionary<string, object> objects;
-		private readonly Action<dSB> rows;
-		private dSB row = new dSO();
+		private readonly Action<NamedValueItem> rows;
+		private NamedValueItem row = new dSO();
 
-		public dFT(dSB input, IDictionary<string, object> objects, Action<dSB> rows) {
+		public OperationContext(NamedValueItem input, IDictionary<string, object> objects, Action<NamedValueItem> rows) {
 			this.input = input ?? new dSO();
 			this.objects = objects ?? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 			this.rows = rows;
 		}
 
-		public dSB WW() {
+		public NamedValueItem WW() {
 			return input;
 		}
 
-		public dSB WI() {
+		public NamedValueItem WI() {
 			return row;
 		}
 
 		/// <summary>A new, empty item.</summary>
-		public dSB Wc() {
+		public NamedValueItem Wc() {
 			return new dSO();
 		}
 
@@ -86,19 +86,19 @@ namespace rto220B {
 
 		/// <summary>Commits the row being written; the next one starts empty.</summary>
 		public void Wx() {
-			dSB done = row;
+			NamedValueItem done = row;
 			row = new dSO();
 			if(rows != null) {
 				rows(done);
 			}
 		}
 
-		public void NJ(Um operation, dSB input, em receiver) {
-			operation.tD(new dFT(input, objects, receiver.tc));
+		public void NJ(ITwitterOperation operation, NamedValueItem input, IOperationRowHandler receiver) {
+			operation.tD(new OperationContext(input, objects, receiver.tc));
 		}
 
-		public void Dp(Um operation, dSB input, em receiver, dSB firstRow) {
-			dFT context = new dFT(input, objects, receiver.tc);
+		public void Dp(ITwitterOperation operation, NamedValueItem input, IOperationRowHandler receiver, NamedValueItem firstRow) {
+			OperationContext context = new OperationContext(input, objects, receiver.tc);
 			if(firstRow != null) {
 				context.row = firstRow;
 			}
@@ -106,21 +106,21 @@ namespace rto220B {
 		}
 
 		/// <summary>Runs an operation and gives its rows.</summary>
-		public dSB[] Nv(Um operation, dSB input, object unused) {
-			List<dSB> result = new List<dSB>();
-			operation.tD(new dFT(input, objects, result.Add));
+		public NamedValueItem[] Nv(ITwitterOperation operation, NamedValueItem input, object unused) {
+			List<NamedValueItem> result = new List<NamedValueItem>();
+			operation.tD(new OperationContext(input, objects, result.Add));
 			return result.ToArray();
 		}
 
 		/// <summary>Runs an operation whose rows are this operation's rows.</summary>
-		public void lx(Um operation, dSB input) {
-			operation.tD(new dFT(input, objects, rows));
+		public void lx(ITwitterOperation operation, NamedValueItem input) {
+			operation.tD(new OperationContext(input, objects, rows));
 		}
 
 		/// <summary>Starts an operation that goes on giving rows (a stream): they are read from what this returns.</summary>
-		public dSm lG(Um operation, dSB input) {
-			dSm reader = new dSm();
-			reader.Start(() => operation.tD(new dFT(input, objects, reader.Put)));
+		public StreamRowReader lG(ITwitterOperation operation, NamedValueItem input) {
+			StreamRowReader reader = new StreamRowReader();
+			reader.Start(() => operation.tD(new OperationContext(input, objects, reader.Put)));
 			return reader;
 		}
 	}
@@ -131,20 +131,20 @@ namespace rto220B {
 	/// commits the last one taken as a row of a context, Ih() stops the operation (its error, if it ended with one, is
 	/// given at the next WZ). A wait that ends without a row is an error "timeout".
 	/// </summary>
-	internal sealed class dSm {
-		private readonly Queue<dSB> queue = new Queue<dSB>();
+	internal sealed class StreamRowReader {
+		private readonly Queue<NamedValueItem> queue = new Queue<NamedValueItem>();
 		private Action run;
 		private Thread thread;
 		private Exception failure;
 		private bool ended;
 		private int timeout;
-		private dSB taken;
+		private NamedValueItem taken;
 
 		internal void Start(Action run) {
 			this.run = run;
 		}
 
-		internal void Put(dSB row) {
+		internal void Put(NamedValueItem row) {
 			lock(queue) {
 				queue.Enqueue(row);
 				Monitor.PulseAll(queue);
@@ -178,7 +178,7 @@ namespace rto220B {
 				while(queue.Count == 0 && !ended) {
 					TimeSpan left = until - DateTime.UtcNow;
 					if(left <= TimeSpan.Zero) {
-						throw new TB("500", "The stream gave no row before the timeout.");
+						throw new ProviderException("500", "The stream gave no row before the timeout.");
 					}
 					Monitor.Wait(queue, left > TimeSpan.FromSeconds(1) ? TimeSpan.FromSeconds(1) : left);
 				}
@@ -189,7 +189,7 @@ namespace rto220B {
 			if(failure != null) {
 				Exception error = failure;
 				failure = null;
-				throw error is TB ? (TB)error : new TB("500", GO.JA(error));
+				throw error is ProviderException ? (ProviderException)error : new ProviderException("500", TextHelpers.JA(error));
 			}
 			return false;
 		}
@@ -201,8 +201,8 @@ namespace rto220B {
 			}
 		}
 
-		public void Ws(dFT context) {
-			GO.Cx(taken, context.WI(), true);
+		public void Ws(OperationContext context) {
+			TextHelpers.Cx(taken, context.WI(), true);
 			context.Wx();
 		}
 
@@ -223,12 +223,12 @@ namespace rto220B {
 	}
 
 	/// <summary>What a stream read keeps between the pages of a query: its rows (y).</summary>
-	internal sealed class pIS {
-		public dSm y;
+	internal sealed class StreamPageState {
+		public StreamRowReader y;
 	}
 
 	/// <summary>The values an operation keeps between the pages of one query: qv reads, NF sets, qF removes.</summary>
-	internal sealed class ZV {
+	internal sealed class PageState {
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
 		public object qv(string name) {

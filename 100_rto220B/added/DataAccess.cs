@@ -14,19 +14,19 @@ namespace rto220B {
 	/// WHERE is more than its key's values deletes the keys of the rows that SELECT gives. Tables, columns and
 	/// procedures come from the connection; the connection test runs the Sys_Connect script.
 	/// </summary>
-	internal class pIc : ProxyIDataAccess {
-		private readonly qe connection;
+	internal class TwitterDataAccess : ProxyIDataAccess {
+		private readonly TwitterDataConnection connection;
 
-		public pIc(IDataConnection connection, IDataAccess next) : base(connection, next) {
-			this.connection = (qe)connection;
+		public TwitterDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
+			this.connection = (TwitterDataConnection)connection;
 		}
 
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) {
-			return Array.FindAll(connection.GetTables(catalog, schema, table), info => types == null || types.Length == 0 || Array.Exists(types, type => GO.vs(type, info.GetTableType())));
+			return Array.FindAll(connection.GetTables(catalog, schema, table), info => types == null || types.Length == 0 || Array.Exists(types, type => TextHelpers.vs(type, info.GetTableType())));
 		}
 
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
-			return Array.FindAll(connection.GetColumns(catalog, schema, table), info => column == null || GO.vs(info.GetColumnName(), column));
+			return Array.FindAll(connection.GetColumns(catalog, schema, table), info => column == null || TextHelpers.vs(info.GetColumnName(), column));
 		}
 
 		public override SpInfo[] GetProcedures(string catalog, string schema, string procedure) {
@@ -64,7 +64,7 @@ namespace rto220B {
 				return Exec(table, query);
 			}
 			if(Scripts.Get(table + ".RSD") == null) {
-				throw new TB("500", "The table [" + table + "] does not exist.");
+				throw new ProviderException("500", "The table [" + table + "] does not exist.");
 			}
 			if(type == StatementType.SELECT) {
 				SqlQueryStatement applied = (SqlQueryStatement)query.GetSelect().Clone();
@@ -73,16 +73,16 @@ namespace rto220B {
 			}
 			string method = type == StatementType.INSERT ? "POST" : type == StatementType.UPDATE ? "MERGE" : type == StatementType.DELETE ? "DELETE" : null;
 			if(method == null) {
-				throw new TB("500", "The statement " + type + " is not supported.");
+				throw new ProviderException("500", "The statement " + type + " is not supported.");
 			}
-			List<dSB> rows = new List<dSB>();
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			ColumnInfo key = Array.Find(Scripts.Columns(table, false), c => c.GetIsKey());
 			List<string> keys = null;
 			SqlConditionNode where = query.GetStatement().GetCriteria();
 			if(type == StatementType.DELETE && where != null) {
 				// The rows a WHERE on another user's list names (Following_Screen_Name) are not the account's to delete.
-				RowFilter.Matches(where, name => Array.Exists(Scripts.Columns(table, true), c => GO.vs(c.GetColumnName(), name) && GO.vx(c.GetExtraInfo("other:reflectvalue"), false) && !GO.lk(c.GetReference()))
-					? throw new TB("500", "A DELETE changes only the authenticated account's own rows; the column [" + name + "] names another user's.") : (object)null);
+				RowFilter.Matches(where, name => Array.Exists(Scripts.Columns(table, true), c => TextHelpers.vs(c.GetColumnName(), name) && TextHelpers.vx(c.GetExtraInfo("other:reflectvalue"), false) && !TextHelpers.lk(c.GetReference()))
+					? throw new ProviderException("500", "A DELETE changes only the authenticated account's own rows; the column [" + name + "] names another user's.") : (object)null);
 			}
 			if(type == StatementType.DELETE && where != null && key != null) {
 				// The keys are those of the rows the WHERE reads, so a key the account does not hold is not run nor counted.
@@ -91,17 +91,17 @@ namespace rto220B {
 				read.GetSelect().SetCriteria(where);
 				IResultSet found = ExecuteQuery(new DataStatement(connection, new SQLQuery(read, 0)), null, behavior);
 				while(found.Next()) {
-					keys.Add(Convert.ToString(found.GetValue(Array.FindIndex(found.GetMetadata(), c => GO.vs(c.GetColumnName(), key.GetColumnName())))));
+					keys.Add(Convert.ToString(found.GetValue(Array.FindIndex(found.GetMetadata(), c => TextHelpers.vs(c.GetColumnName(), key.GetColumnName())))));
 				}
 			}
 			foreach(string value in keys ?? new List<string> { null }) {
-				dSB input = new dSO();
+				NamedValueItem input = new dSO();
 				if(value != null) {
 					input.Jo(key.GetColumnName(), value);
 				}
-				ScriptRunner.Run(connection, table + ".RSD", method, input, query, new ZV(), rows);
+				ScriptRunner.Run(connection, table + ".RSD", method, input, query, new PageState(), rows);
 			}
-			List<dSB> data = rows.FindAll(row => row.WA("@affectedrows") == null);
+			List<NamedValueItem> data = rows.FindAll(row => row.WA("@affectedrows") == null);
 			int affected = rows.Count - data.Count;
 			return new RowsResultSet(connection, Columns(table, data), data, affected > 0 ? affected : data.Count);
 		}
@@ -114,11 +114,11 @@ namespace rto220B {
 		/// column's read gave already is given once). A row lacking an input column with a default (List_Id) holds the
 		/// default, which the read used.
 		/// </summary>
-		private List<dSB> Select(string table, SqlParser query) {
+		private List<NamedValueItem> Select(string table, SqlParser query) {
 			SqlQueryStatement select = query.GetSelect();
 			int offset = Math.Max(select.GetOffset(), 0);
 			int limit = select.GetLimit();
-			List<dSB> rows = new List<dSB>();
+			List<NamedValueItem> rows = new List<NamedValueItem>();
 			string name = null;
 			List<string> names = new List<string>();
 			ColumnInfo key = Array.Find(Scripts.Columns(table, false), c => c.GetIsKey());
@@ -126,39 +126,39 @@ namespace rto220B {
 			int index = 0;
 			foreach(string value in Each(select.GetCriteria(), Scripts.Columns(table, true), names, 2, Each(select.GetCriteria(), Scripts.Columns(table, true), new List<string>(), 1, true) != null) ?? new List<string> { null }) {
 				name = names.Count > 0 ? names[index++] : null;
-				ZV state = new ZV();
-				dSB input = new dSO();
+				PageState state = new PageState();
+				NamedValueItem input = new dSO();
 				if(name != null) {
 					input.Jo(name, value);
 				}
 				string previous = null;
 				while(true) {
-					List<dSB> page = new List<dSB>();
+					List<NamedValueItem> page = new List<NamedValueItem>();
 					try {
 						ScriptRunner.Run(connection, table + ".RSD", "GET", input, query, state, page);
-					} catch(TB error) when(error.Message.StartsWith("HTTP protocol error. 404 ") && Array.Exists(Scripts.Columns(table, true), c => (c.GetIsKey() || GO.vx(c.GetExtraInfo("other:filterable"), false)) && (GO.vs(c.GetColumnName(), name) || BK.uI(select.GetCriteria(), c.GetColumnName()) != null))) {
+					} catch(ProviderException error) when(error.Message.StartsWith("HTTP protocol error. 404 ") && Array.Exists(Scripts.Columns(table, true), c => (c.GetIsKey() || TextHelpers.vx(c.GetExtraInfo("other:filterable"), false)) && (TextHelpers.vs(c.GetColumnName(), name) || StatementHelpers.uI(select.GetCriteria(), c.GetColumnName()) != null))) {
 						// No row has the key or user the request names: none.
 					}
-					foreach(dSB row in page) {
-						foreach(ColumnInfo reflected in Array.FindAll(Scripts.Columns(table, false), c => GO.vx(c.GetExtraInfo("other:reflectvalue"), false) && !GO.lk(c.GetExtraInfo("info:default")) && !GO.vs(c.GetColumnName(), name) && GO.lk(row.WA(c.GetColumnName())))) {
+					foreach(NamedValueItem row in page) {
+						foreach(ColumnInfo reflected in Array.FindAll(Scripts.Columns(table, false), c => TextHelpers.vx(c.GetExtraInfo("other:reflectvalue"), false) && !TextHelpers.lk(c.GetExtraInfo("info:default")) && !TextHelpers.vs(c.GetColumnName(), name) && TextHelpers.lk(row.WA(c.GetColumnName())))) {
 							row.Jo(reflected.GetColumnName(), reflected.GetExtraInfo("info:default"));
 						}
 						string by;
-						if(name != null && key != null && readBy.TryGetValue(row.WA(key.GetColumnName()) ?? "", out by) && !GO.vs(by, name)) {
+						if(name != null && key != null && readBy.TryGetValue(row.WA(key.GetColumnName()) ?? "", out by) && !TextHelpers.vs(by, name)) {
 							continue;
 						}
-						if(name == null || row.Wc(name) == 0 || GO.vs(row.WA(name), value)) {
+						if(name == null || row.Wc(name) == 0 || TextHelpers.vs(row.WA(name), value)) {
 							if(name != null && row.Wc(name) == 0) {
 								row.Jo(name, value);
 							}
-							if(name != null && key != null && !GO.lk(row.WA(key.GetColumnName())) && !readBy.ContainsKey(row.WA(key.GetColumnName()))) {
+							if(name != null && key != null && !TextHelpers.lk(row.WA(key.GetColumnName())) && !readBy.ContainsKey(row.WA(key.GetColumnName()))) {
 								readBy[row.WA(key.GetColumnName())] = name;
 							}
 							rows.Add(row);
 						}
 					}
 					string next = page.Count == 0 ? null : page[page.Count - 1].WA("rows@next");
-					if(GO.lk(next) || next == previous || GO.TY(next, "|")[0] == "0" || (limit >= 0 && select.GetCriteria() == null && select.GetOrderBy().Count == 0 && !select.IsDistinct() && (select.GetColumns() == null || !new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn)) && rows.Count >= offset + limit)) {
+					if(TextHelpers.lk(next) || next == previous || TextHelpers.TY(next, "|")[0] == "0" || (limit >= 0 && select.GetCriteria() == null && select.GetOrderBy().Count == 0 && !select.IsDistinct() && (select.GetColumns() == null || !new List<SqlColumn>(select.GetColumns()).Exists(c => c is SqlFormulaColumn)) && rows.Count >= offset + limit)) {
 						break;
 					}
 					input.Jo("rows@next", next);
@@ -174,20 +174,20 @@ namespace rto220B {
 			if(column != null) {
 				Takes(Scripts.Columns(table, true), column.GetColumnName(), condition.GetOperator());
 			}
-			if(column == null || !Array.Exists(Scripts.Columns(table, true), c => GO.vs(c.GetColumnName(), column.GetColumnName()) && GO.vx(c.GetExtraInfo("IsPseudoColumn"), false))) {
+			if(column == null || !Array.Exists(Scripts.Columns(table, true), c => TextHelpers.vs(c.GetColumnName(), column.GetColumnName()) && TextHelpers.vx(c.GetExtraInfo("IsPseudoColumn"), false))) {
 				return false;
 			}
 			if(condition.GetOperator() != ComparisonType.EQUAL && condition.GetOperator() != ComparisonType.IN) {
-				throw new TB("500", "The input [" + column.GetColumnName() + "] takes only = or IN.");
+				throw new ProviderException("500", "The input [" + column.GetColumnName() + "] takes only = or IN.");
 			}
 			return true;
 		}
 
 		/// <summary>Refuses a comparison that the column's own operators (other:supportedoperators) do not list.</summary>
 		private static void Takes(ColumnInfo[] columns, string column, ComparisonType op) {
-			ColumnInfo info = Array.Find(columns, c => GO.vs(c.GetColumnName(), column) && !GO.lk(c.GetExtraInfo("other:supportedoperators")));
-			if(info != null && !BK.uB(info.GetExtraInfo("other:supportedoperators"), op)) {
-				throw new TB("500", "The column [" + column + "] takes only " + info.GetExtraInfo("other:supportedoperators") + ".");
+			ColumnInfo info = Array.Find(columns, c => TextHelpers.vs(c.GetColumnName(), column) && !TextHelpers.lk(c.GetExtraInfo("other:supportedoperators")));
+			if(info != null && !StatementHelpers.uB(info.GetExtraInfo("other:supportedoperators"), op)) {
+				throw new ProviderException("500", "The column [" + column + "] takes only " + info.GetExtraInfo("other:supportedoperators") + ".");
 			}
 		}
 
@@ -214,7 +214,7 @@ namespace rto220B {
 					return left;
 				}
 				if((left != null || right != null) && !named) {
-					throw new TB("500", "An OR between a condition that names rows by a key or lookup column and one that does not is not supported: the rows the table lists by default would miss the rows the first names.");
+					throw new ProviderException("500", "An OR between a condition that names rows by a key or lookup column and one that does not is not supported: the rows the table lists by default would miss the rows the first names.");
 				}
 				return null;
 			}
@@ -222,8 +222,8 @@ namespace rto220B {
 				return null;
 			}
 			Takes(columns, column, values.Count > 1 ? ComparisonType.IN : ComparisonType.EQUAL);
-			if(!Array.Exists(columns, c => GO.vs(c.GetColumnName(), column)
-				&& (c.GetIsKey() || GO.vx(c.GetExtraInfo("IsPseudoColumn"), false) || GO.vx(c.GetExtraInfo("other:reflectvalue"), false) || GO.vx(c.GetExtraInfo("other:filterable"), false)))) {
+			if(!Array.Exists(columns, c => TextHelpers.vs(c.GetColumnName(), column)
+				&& (c.GetIsKey() || TextHelpers.vx(c.GetExtraInfo("IsPseudoColumn"), false) || TextHelpers.vx(c.GetExtraInfo("other:reflectvalue"), false) || TextHelpers.vx(c.GetExtraInfo("other:filterable"), false)))) {
 				return null;
 			}
 			names.AddRange(values.ConvertAll(value => column));
@@ -238,7 +238,7 @@ namespace rto220B {
 			}
 			SqlCriteria criteria = condition as SqlCriteria;
 			SqlColumn left = criteria == null ? null : criteria.GetLeft() as SqlColumn;
-			if(left == null || (column != null && !GO.vs(column, left.GetColumnName())) || criteria.GetRight() == null) {
+			if(left == null || (column != null && !TextHelpers.vs(column, left.GetColumnName())) || criteria.GetRight() == null) {
 				return false;
 			}
 			column = left.GetColumnName();
@@ -257,9 +257,9 @@ namespace rto220B {
 			string file = procedure + ".MIROREL";
 			string script = Scripts.Get(file);
 			if(script == null) {
-				throw new TB("500", "The procedure [" + procedure + "] does not exist.");
+				throw new ProviderException("500", "The procedure [" + procedure + "] does not exist.");
 			}
-			dSB input = new dSO();
+			NamedValueItem input = new dSO();
 			foreach(SqlColumn argument in query.GetStatement().GetColumns()) {
 				input.Jo(argument.GetColumnName().TrimStart('@'), argument.GetValueExpr().Evaluate().GetValueAsString(null));
 			}
@@ -269,24 +269,24 @@ namespace rto220B {
 				string name = Scripts.Value(values, "name");
 				if(element.Groups[1].Value == "output") {
 					outputs.Add(new ColumnInfo(name, 16, 2000));
-				} else if(values.ContainsKey("default") && GO.lk(input.WA(name))) {
+				} else if(values.ContainsKey("default") && TextHelpers.lk(input.WA(name))) {
 					input.Jo(name, values["default"]);
 				}
 			}
-			List<dSB> rows = new List<dSB>();
-			ScriptRunner.Run(connection, file, "GET", input, query, new ZV(), rows);
+			List<NamedValueItem> rows = new List<NamedValueItem>();
+			ScriptRunner.Run(connection, file, "GET", input, query, new PageState(), rows);
 			return new RowsResultSet(connection, outputs.Count > 0 ? outputs.ToArray() : Columns(null, rows), rows, rows.Count);
 		}
 
 		/// <summary>The columns of written rows: the table's that they have, else every name they have.</summary>
-		private ColumnInfo[] Columns(string table, List<dSB> rows) {
+		private ColumnInfo[] Columns(string table, List<NamedValueItem> rows) {
 			List<ColumnInfo> columns = new List<ColumnInfo>();
-			foreach(dSB row in rows) {
+			foreach(NamedValueItem row in rows) {
 				foreach(string name in row.Wp()) {
-					if(name.StartsWith("@") || name.Contains("@next") || columns.Exists(column => GO.vs(column.GetColumnName(), name))) {
+					if(name.StartsWith("@") || name.Contains("@next") || columns.Exists(column => TextHelpers.vs(column.GetColumnName(), name))) {
 						continue;
 					}
-					ColumnInfo info = table == null ? null : Array.Find(connection.GetColumns(null, null, table), item => GO.vs(item.GetColumnName(), name));
+					ColumnInfo info = table == null ? null : Array.Find(connection.GetColumns(null, null, table), item => TextHelpers.vs(item.GetColumnName(), name));
 					columns.Add(info ?? new ColumnInfo(name, 16, 2000));
 				}
 			}
@@ -319,8 +319,8 @@ namespace rto220B {
 	}
 
 	/// <summary>The layer the enhanced-query chain adds (passes every call on; the bottom layer keeps the rows the conditions hold for).</summary>
-	internal class dpS : ProxyIDataAccess {
-		public dpS(IDataConnection connection, IDataAccess next) : base(connection, next) {
+	internal class EnhancedQueryDataAccess : ProxyIDataAccess {
+		public EnhancedQueryDataAccess(IDataConnection connection, IDataAccess next) : base(connection, next) {
 		}
 	}
 
@@ -341,50 +341,50 @@ namespace rto220B {
 		private static readonly Regex Tags = new Regex("<(/?)mirorel:(\\w+)((?:\\s+[\\w:#]+\\s*=\\s*(?:\"[^\"]*\"|'[^']*'|[^\\s/>]+))*)\\s*(/?)>");
 		private static readonly Regex Reference = new Regex("^\\[(\\w+)\\.([\\w:#@]+)\\s*(?:\\|\\s*def\\('([^']*)'\\))?\\]$");
 
-		public static void Run(qe connection, string file, string method, dSB settings, SqlParser query, ZV state, List<dSB> rows) {
+		public static void Run(TwitterDataConnection connection, string file, string method, NamedValueItem settings, SqlParser query, PageState state, List<NamedValueItem> rows) {
 			string script = Scripts.Get(file);
 			Node root = Parse(script);
-			Node body = root.Children.Find(node => node.Name == "script" && GO.vs(node.Attribute("method"), method));
+			Node body = root.Children.Find(node => node.Name == "script" && TextHelpers.vs(node.Attribute("method"), method));
 			if(body == null) {
 				if(root.Children.Exists(node => node.Name == "script" && node.Attribute("method") != null)) {
-					throw new TB("500", "The table [" + Scripts.Title(script) + "] does not support the method " + method + ".");
+					throw new ProviderException("500", "The table [" + Scripts.Title(script) + "] does not support the method " + method + ".");
 				}
 				body = root;
 			}
 			Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 			objects["connection"] = connection;
 			objects["query"] = query;
-			objects["statestore"] = state ?? new ZV();
-			Dictionary<string, dSB> items = new Dictionary<string, dSB>(StringComparer.OrdinalIgnoreCase);
-			Steps(body, settings, items, objects, rows ?? new List<dSB>());
+			objects["statestore"] = state ?? new PageState();
+			Dictionary<string, NamedValueItem> items = new Dictionary<string, NamedValueItem>(StringComparer.OrdinalIgnoreCase);
+			Steps(body, settings, items, objects, rows ?? new List<NamedValueItem>());
 		}
 
-		private static void Steps(Node parent, dSB settings, Dictionary<string, dSB> items, Dictionary<string, object> objects, List<dSB> rows) {
+		private static void Steps(Node parent, NamedValueItem settings, Dictionary<string, NamedValueItem> items, Dictionary<string, object> objects, List<NamedValueItem> rows) {
 			foreach(Node step in parent.Children) {
 				switch(step.Name) {
 					case "set":
 						Set(step, settings, items);
 						break;
 					case "throw":
-						throw new TB(step.Attribute("code"), step.Attribute("desc"));
+						throw new ProviderException(step.Attribute("code"), step.Attribute("desc"));
 					case "push":
 						if(step.Attribute("op") != null) {
 							Operation(step.Attribute("op"));
 						}
 						string name = step.Attribute("item") ?? "#row";
-						dSB item;
+						NamedValueItem item;
 						if(items.TryGetValue(name, out item)) {
-							dSB row = new dSO();
-							GO.Cx(item, row, true);
+							NamedValueItem row = new dSO();
+							TextHelpers.Cx(item, row, true);
 							rows.Add(row);
 						}
 						break;
 					case "call":
-						Um operation = Operation(step.Attribute("op"));
+						ITwitterOperation operation = Operation(step.Attribute("op"));
 						string output = step.Attribute("output") ?? step.Attribute("out") ?? "out";
-						dSB input = new dSO();
-						GO.Cx(settings, input, true);
-						operation.tD(new dFT(input, objects, row => {
+						NamedValueItem input = new dSO();
+						TextHelpers.Cx(settings, input, true);
+						operation.tD(new OperationContext(input, objects, row => {
 							items[output] = row;
 							items["#row"] = row;
 							Steps(step, settings, items, objects, rows);
@@ -394,12 +394,12 @@ namespace rto220B {
 			}
 		}
 
-		private static void Set(Node step, dSB settings, Dictionary<string, dSB> items) {
+		private static void Set(Node step, NamedValueItem settings, Dictionary<string, NamedValueItem> items) {
 			string attribute = step.Attribute("attr");
 			string value = step.Attribute("value");
 			Match reference = Reference.Match(value ?? "");
 			if(reference.Success) {
-				dSB item;
+				NamedValueItem item;
 				value = items.TryGetValue(reference.Groups[1].Value, out item) ? item.WA(reference.Groups[2].Value) : null;
 				if(value == null && reference.Groups[3].Success) {
 					value = reference.Groups[3].Value;
@@ -411,7 +411,7 @@ namespace rto220B {
 				return;
 			}
 			string name = attribute.Substring(0, dot);
-			dSB target;
+			NamedValueItem target;
 			if(!items.TryGetValue(name, out target)) {
 				target = new dSO();
 				items[name] = target;
@@ -420,16 +420,16 @@ namespace rto220B {
 		}
 
 		/// <summary>The operation a script names ("twitteradoOperation": ProviderRegistry.l's MELMETRO.TWITTERADOOPS.OPERATION).</summary>
-		private static Um Operation(string name) {
+		private static ITwitterOperation Operation(string name) {
 			const string Prefix = "twitterado";
 			Type type = null;
 			if(name != null && name.StartsWith(Prefix, StringComparison.OrdinalIgnoreCase)) {
 				type = ProviderRegistry.l.R("MELMETRO." + Prefix.ToUpperInvariant() + "OPS." + name.Substring(Prefix.Length).ToUpperInvariant());
 			}
 			if(type == null) {
-				throw new TB("500", "The operation [" + name + "] is not supported.");
+				throw new ProviderException("500", "The operation [" + name + "] is not supported.");
 			}
-			return (Um)Activator.CreateInstance(type);
+			return (ITwitterOperation)Activator.CreateInstance(type);
 		}
 
 		private static Node Parse(string script) {
@@ -514,13 +514,13 @@ namespace rto220B {
 	/// that is none of these stays text).
 	/// </summary>
 	internal sealed class RowsResultSet : IResultSet {
-		private readonly qe connection;
+		private readonly TwitterDataConnection connection;
 		private readonly ColumnInfo[] columns;
-		private readonly List<dSB> rows;
+		private readonly List<NamedValueItem> rows;
 		private readonly int rowsAffected;
 		private int position = -1;
 
-		public RowsResultSet(qe connection, ColumnInfo[] columns, List<dSB> rows, int rowsAffected) {
+		public RowsResultSet(TwitterDataConnection connection, ColumnInfo[] columns, List<NamedValueItem> rows, int rowsAffected) {
 			this.connection = connection;
 			this.columns = columns;
 			this.rows = rows;
@@ -543,7 +543,7 @@ namespace rto220B {
 		}
 
 		public object GetValue(int colIndex, int dataType) {
-			dSB row = rows[position];
+			NamedValueItem row = rows[position];
 			string value = row.Wc(columns[colIndex].GetColumnName()) > 0 ? row.WA(columns[colIndex].GetColumnName()) : row.WA(columns[colIndex].GetColumnAlias());
 			if(value == null) {
 				return null;

@@ -11,20 +11,20 @@ namespace rto220B {
 	/// The settings of a request, from an operation's settings: the address (Be), the content type (om sets, y()
 	/// gives), the authorization header (y sets), other headers (z, "ContentType" among them), the timeout in seconds
 	/// ("timeout", 60 when none), a proxy ("proxy_server", "proxy_port", "proxy_user", "proxy_password"), the user
-	/// agent ("useragent"), how errors are read from a response (GO.O), and the names of the values a log would hide
+	/// agent ("useragent"), how errors are read from a response (TextHelpers.O), and the names of the values a log would hide
 	/// (IH in addresses, IS in headers; ox says whether to hide them: no log is written here).
 	/// </summary>
-	internal class dp {
-		private readonly dcZ headers = new dcZ();
+	internal class RequestSettings {
+		private readonly OrderedNameMap headers = new OrderedNameMap();
 		private readonly paJ<string> hiddenInAddress = new paJ<string>();
 		private readonly paJ<string> hiddenInHeaders = new paJ<string>();
 		private string contentType = "application/x-www-form-urlencoded";
 		private string authorization;
 		private string url;
 		private bool hide;
-		internal readonly dSB Settings;
+		internal readonly NamedValueItem Settings;
 
-		public dp(dSB settings) {
+		public RequestSettings(NamedValueItem settings) {
 			Settings = settings ?? new dSO();
 		}
 
@@ -40,7 +40,7 @@ namespace rto220B {
 			return hiddenInHeaders;
 		}
 
-		public dcZ z() {
+		public OrderedNameMap z() {
 			return headers;
 		}
 
@@ -68,22 +68,22 @@ namespace rto220B {
 		internal HttpWebRequest Create(string method) {
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.Method = method;
-			int timeout = GO.vY(Settings.WA("timeout"), 60);
+			int timeout = TextHelpers.vY(Settings.WA("timeout"), 60);
 			request.Timeout = timeout > 0 ? timeout * 1000 : System.Threading.Timeout.Infinite;
 			request.ReadWriteTimeout = request.Timeout;
-			if(!GO.lk(authorization)) {
+			if(!TextHelpers.lk(authorization)) {
 				request.Headers[HttpRequestHeader.Authorization] = authorization;
 			}
-			request.UserAgent = GO.vD(Settings.WA("useragent"), "TwitterProvider");
+			request.UserAgent = TextHelpers.vD(Settings.WA("useragent"), "TwitterProvider");
 			foreach(System.Collections.DictionaryEntry header in headers) {
-				if(!GO.vs((string)header.Key, "ContentType")) {
+				if(!TextHelpers.vs((string)header.Key, "ContentType")) {
 					request.Headers[(string)header.Key] = Convert.ToString(header.Value);
 				}
 			}
 			string proxy = Settings.WA("proxy_server");
-			if(!GO.lk(proxy)) {
-				WebProxy webProxy = new WebProxy(proxy, GO.vY(Settings.WA("proxy_port"), 80));
-				if(!GO.lk(Settings.WA("proxy_user"))) {
+			if(!TextHelpers.lk(proxy)) {
+				WebProxy webProxy = new WebProxy(proxy, TextHelpers.vY(Settings.WA("proxy_port"), 80));
+				if(!TextHelpers.lk(Settings.WA("proxy_user"))) {
 					webProxy.Credentials = new NetworkCredential(Settings.WA("proxy_user"), Settings.WA("proxy_password"));
 				}
 				request.Proxy = webProxy;
@@ -92,13 +92,13 @@ namespace rto220B {
 		}
 
 		/// <summary>
-		/// The error a response body tells, by the settings GO.O made: the first message found at a message path (with
+		/// The error a response body tells, by the settings TextHelpers.O made: the first message found at a message path (with
 		/// the code at a code path), or a check path whose value is a check value; null when it tells none.
 		/// </summary>
-		internal TB Error(string body, string status) {
+		internal ProviderException Error(string body, string status) {
 			JToken document;
 			try {
-				document = GO.lk(body) ? null : dO.Parse(body);
+				document = TextHelpers.lk(body) ? null : JsonResponseReader.Parse(body);
 			} catch(JsonException) {
 				return null;
 			}
@@ -111,15 +111,15 @@ namespace rto220B {
 			}
 			for(int i = 0; i < Settings.Wc("errormessagepath"); i++) {
 				string message = Value(document, Settings.JF("errormessagepath", i));
-				if(!GO.lk(message)) {
-					return new TB(GO.vD(code, status), message);
+				if(!TextHelpers.lk(message)) {
+					return new ProviderException(TextHelpers.vD(code, status), message);
 				}
 			}
 			for(int i = 0; i < Settings.Wc("errorcheckpath"); i++) {
 				string value = Value(document, Settings.JF("errorcheckpath", i));
 				for(int j = 0; j < Settings.Wc("errorcheckvalue"); j++) {
 					if(value != null && value == Settings.JF("errorcheckvalue", j)) {
-						return new TB(value, "The service answered with the error code " + value + ".");
+						return new ProviderException(value, "The service answered with the error code " + value + ".");
 					}
 				}
 			}
@@ -127,8 +127,8 @@ namespace rto220B {
 		}
 
 		private static string Value(JToken document, string path) {
-			List<JToken> found = dO.Items(document, path, false);
-			return found.Count > 0 ? dO.Text(found[0]) : null;
+			List<JToken> found = JsonResponseReader.Items(document, path, false);
+			return found.Count > 0 ? JsonResponseReader.Text(found[0]) : null;
 		}
 	}
 
@@ -136,7 +136,7 @@ namespace rto220B {
 	/// The events of a transfer a receiver takes (y sets it): A each response header, D each part of the response body
 	/// (kind 1, its position, length and bytes), v(1) the end of the body.
 	/// </summary>
-	internal interface pT {
+	internal interface ITransferReceiver {
 		void A(string name, string value);
 
 		void D(int kind, long position, int length, byte[] data);
@@ -150,22 +150,22 @@ namespace rto220B {
 
 	/// <summary>
 	/// A transfer over HTTP with a request's settings: the body to send (C as text, X as bytes), the run (g sends the
-	/// response's headers and body to the receiver y; pZ.S gives the body as text), the response's status (G), content
+	/// response's headers and body to the receiver y; BodyTextReader.S gives the body as text), the response's status (G), content
 	/// type (U) and headers (a); F stops a transfer that runs, H ends it. A status of 400 or more is an error: the
 	/// one the body tells (by the request's settings) or "HTTP protocol error. status reason.".
 	/// </summary>
-	internal class pS {
-		private readonly dp request;
+	internal class HttpRequestClient {
+		private readonly RequestSettings request;
 		private string text;
 		private byte[] bytes;
-		private pT receiver;
+		private ITransferReceiver receiver;
 		private int status;
 		private string contentType = "";
-		private dcZ headers = new dcZ();
+		private OrderedNameMap headers = new OrderedNameMap();
 		private HttpWebRequest running;
 		private bool stopped;
 
-		public pS(dp request) {
+		public HttpRequestClient(RequestSettings request) {
 			this.request = request;
 		}
 
@@ -179,7 +179,7 @@ namespace rto220B {
 			text = null;
 		}
 
-		public void y(pT receiver) {
+		public void y(ITransferReceiver receiver) {
 			this.receiver = receiver;
 		}
 
@@ -191,7 +191,7 @@ namespace rto220B {
 			return status;
 		}
 
-		public dcZ a() {
+		public OrderedNameMap a() {
 			return headers;
 		}
 
@@ -218,7 +218,7 @@ namespace rto220B {
 			stopped = false;
 			HttpWebRequest web = request.Create(method);
 			running = web;
-			byte[] body = bytes ?? (GO.lk(text) ? null : Encoding.UTF8.GetBytes(text));
+			byte[] body = bytes ?? (TextHelpers.lk(text) ? null : Encoding.UTF8.GetBytes(text));
 			if(body != null && method != "GET") {
 				web.ContentType = request.y();
 				web.ContentLength = body.Length;
@@ -233,17 +233,17 @@ namespace rto220B {
 				response = (HttpWebResponse)web.GetResponse();
 			} catch(WebException error) {
 				if(stopped) {
-					throw new TB("500", "Interrupted.");
+					throw new ProviderException("500", "Interrupted.");
 				}
 				response = error.Response as HttpWebResponse;
 				if(response == null) {
-					throw new TB("500", error.Message);
+					throw new ProviderException("500", error.Message);
 				}
 			}
 			using(response) {
 				status = (int)response.StatusCode;
 				contentType = response.ContentType ?? "";
-				headers = new dcZ();
+				headers = new OrderedNameMap();
 				foreach(string name in response.Headers.AllKeys) {
 					headers.P(name, response.Headers[name]);
 					if(toReceiver && receiver != null) {
@@ -256,9 +256,9 @@ namespace rto220B {
 						answer = reader.ReadToEnd();
 					}
 					if(status >= 400) {
-						TB told = request.Error(answer, status.ToString());
+						ProviderException told = request.Error(answer, status.ToString());
 						string message = "HTTP protocol error. " + status + " " + response.StatusDescription + ".";
-						throw new TB(status.ToString(), told == null ? message : message + " " + told.Message);
+						throw new ProviderException(status.ToString(), told == null ? message : message + " " + told.Message);
 					}
 					return answer;
 				}
@@ -282,22 +282,22 @@ namespace rto220B {
 	}
 
 	/// <summary>Runs a transfer and gives the response's body as text (S).</summary>
-	internal sealed class pZ {
-		public string S(pS transfer, string method) {
+	internal sealed class BodyTextReader {
+		public string S(HttpRequestClient transfer, string method) {
 			return transfer.Send(method, false);
 		}
 	}
 
 	/// <summary>
-	/// Looks for the error an answer of the service tells (by the request's settings, GO.O): d takes the answer, u
+	/// Looks for the error an answer of the service tells (by the request's settings, TextHelpers.O): d takes the answer, u
 	/// gives the error's text (empty when it tells none); b sets whether the answer must be JSON.
 	/// </summary>
-	internal sealed class pU {
+	internal sealed class ResponseErrorReader {
 		private readonly string contentType;
-		private readonly dp request;
+		private readonly RequestSettings request;
 		private string message = "";
 
-		public pU(string contentType, dp request) {
+		public ResponseErrorReader(string contentType, RequestSettings request) {
 			this.contentType = contentType;
 			this.request = request;
 		}
@@ -306,7 +306,7 @@ namespace rto220B {
 		}
 
 		public void d(string answer) {
-			TB error = request.Error(answer, "500");
+			ProviderException error = request.Error(answer, "500");
 			message = error == null ? "" : error.Message;
 		}
 

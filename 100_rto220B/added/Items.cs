@@ -8,7 +8,7 @@ namespace rto220B {
 	/// the first. WA reads, Jo sets (all values of the name become that one), JF reads the i-th value (from 0), Wc
 	/// counts a name's values, WM removes a name ("*": all), Wp lists the names.
 	/// </summary>
-	internal class dSB {
+	internal class NamedValueItem {
 		private readonly List<KeyValuePair<string, List<string>>> items = new List<KeyValuePair<string, List<string>>>();
 
 		public string WA(string name) {
@@ -101,7 +101,7 @@ namespace rto220B {
 	}
 
 	/// <summary>An item whose contents can be taken out and put into another (j).</summary>
-	internal class dSO : dSB {
+	internal class dSO : NamedValueItem {
 		public dnp j() {
 			return new dnp(this);
 		}
@@ -109,9 +109,9 @@ namespace rto220B {
 
 	/// <summary>The contents of an item: L takes them (a copy), WE puts them in.</summary>
 	internal sealed class dnp {
-		private readonly dSB item;
+		private readonly NamedValueItem item;
 
-		public dnp(dSB item) {
+		public dnp(NamedValueItem item) {
 			this.item = item;
 		}
 

@@ -19,20 +19,20 @@ namespace rto220B {
 	/// counts them. a reads rows without committing them; a stream (Q, then n with parts of the text, M at the end)
 	/// reads the objects of a JSON array as they come.
 	/// </summary>
-	internal class dO {
+	internal class JsonResponseReader {
 		public static readonly int N = 1;
 
-		private readonly dFT context;
-		private readonly paJ<dSB> rows = new paJ<dSB>();
+		private readonly OperationContext context;
+		private readonly paJ<NamedValueItem> rows = new paJ<NamedValueItem>();
 		private readonly StringBuilder stream = new StringBuilder();
-		private dcZ aggregates = new dcZ();
-		private dcZ elementMaps = new dcZ();
+		private OrderedNameMap aggregates = new OrderedNameMap();
+		private OrderedNameMap elementMaps = new OrderedNameMap();
 		private string aggregateFormat = "JSON";
 		private string contentType;
 		private string streamPath = "/json";
-		private dF receiver;
+		private IResponseRowHandler receiver;
 
-		public dO(dFT context) {
+		public JsonResponseReader(OperationContext context) {
 			this.context = context;
 		}
 
@@ -40,11 +40,11 @@ namespace rto220B {
 			this.contentType = contentType;
 		}
 
-		public void S(dcZ aggregates) {
+		public void S(OrderedNameMap aggregates) {
 			this.aggregates = aggregates;
 		}
 
-		public void y(dcZ elementMaps) {
+		public void y(OrderedNameMap elementMaps) {
 			this.elementMaps = elementMaps;
 		}
 
@@ -72,7 +72,7 @@ namespace rto220B {
 		public void d(int pageSize) {
 		}
 
-		public void T(dF receiver) {
+		public void T(IResponseRowHandler receiver) {
 			this.receiver = receiver;
 		}
 
@@ -80,12 +80,12 @@ namespace rto220B {
 			return rows.Jc();
 		}
 
-		public paJ<dSB> K() {
+		public paJ<NamedValueItem> K() {
 			return rows;
 		}
 
 		/// <summary>Reads the rows at a path and commits them (or hands them to the receiver).</summary>
-		public void j(string text, dcZ documentMaps, string path, bool commit) {
+		public void j(string text, OrderedNameMap documentMaps, string path, bool commit) {
 			Read(text, documentMaps, path, true);
 		}
 
@@ -95,7 +95,7 @@ namespace rto220B {
 		}
 
 		/// <summary>Starts a stream: its element maps and the path of its items.</summary>
-		public void Q(dcZ elementMaps, string path, bool items) {
+		public void Q(OrderedNameMap elementMaps, string path, bool items) {
 			this.elementMaps = elementMaps;
 			streamPath = path;
 		}
@@ -118,15 +118,15 @@ namespace rto220B {
 			}
 		}
 
-		private void Read(string text, dcZ documentMaps, string path, bool commit) {
-			if(GO.lk(text) || (contentType != null && contentType.IndexOf("json", StringComparison.OrdinalIgnoreCase) < 0 && !LooksLikeJson(text))) {
+		private void Read(string text, OrderedNameMap documentMaps, string path, bool commit) {
+			if(TextHelpers.lk(text) || (contentType != null && contentType.IndexOf("json", StringComparison.OrdinalIgnoreCase) < 0 && !LooksLikeJson(text))) {
 				return;
 			}
 			JToken document;
 			try {
 				document = Parse(text);
 			} catch(JsonException error) {
-				throw new TB("500", "Invalid JSON markup: " + error.Message);
+				throw new ProviderException("500", "Invalid JSON markup: " + error.Message);
 			}
 			foreach(JToken item in Items(document, path)) {
 				Emit(Row(item, path, document, documentMaps), commit);
@@ -136,14 +136,14 @@ namespace rto220B {
 			}
 		}
 
-		private void Emit(dSB row, bool commit) {
+		private void Emit(NamedValueItem row, bool commit) {
 			rows.Add(row);
 			if(context == null) {
 				return;
 			}
 			if(commit || receiver != null) {
 				context.WI().WM("*");
-				GO.Cx(row, context.WI(), true);
+				TextHelpers.Cx(row, context.WI(), true);
 			}
 			if(receiver != null) {
 				receiver.k(context);
@@ -152,8 +152,8 @@ namespace rto220B {
 			}
 		}
 
-		private dSB Row(JToken item, string path, JToken document, dcZ documentMaps) {
-			dSB row = new dSO();
+		private NamedValueItem Row(JToken item, string path, JToken document, OrderedNameMap documentMaps) {
+			NamedValueItem row = new dSO();
 			Flatten(item, "", row);
 			foreach(System.Collections.DictionaryEntry map in elementMaps) {
 				string relative = Relative((string)map.Key, path);
@@ -184,7 +184,7 @@ namespace rto220B {
 			return row;
 		}
 
-		private static void Flatten(JToken item, string prefix, dSB row) {
+		private static void Flatten(JToken item, string prefix, NamedValueItem row) {
 			JObject values = item as JObject;
 			if(values == null) {
 				row.Jo(prefix.Length == 0 ? "value" : prefix.TrimEnd('_'), Text(item));
@@ -213,7 +213,7 @@ namespace rto220B {
 		}
 
 		private string Aggregate(string relative, JToken value) {
-			if(!GO.vs(aggregateFormat, "XML")) {
+			if(!TextHelpers.vs(aggregateFormat, "XML")) {
 				return value.ToString(Newtonsoft.Json.Formatting.None);
 			}
 			string[] steps = relative.Split('/');
@@ -273,7 +273,7 @@ namespace rto220B {
 			List<JToken> next = new List<JToken>();
 			foreach(JToken token in current) {
 				if(step.StartsWith("[") && step.EndsWith("]")) {
-					int index = GO.vY(step.Substring(1, step.Length - 2), 0) - 1;
+					int index = TextHelpers.vY(step.Substring(1, step.Length - 2), 0) - 1;
 					List<JToken> children = new List<JToken>(token is JObject ? ((JObject)token).PropertyValues() : token.Children());
 					if(index >= 0 && index < children.Count) {
 						next.Add(children[index]);
@@ -356,7 +356,7 @@ namespace rto220B {
 	/// or item), U tells whether a path is missing, C gives the selected value as JSON text, q its name, y() counts its
 	/// properties or items.
 	/// </summary>
-	internal sealed class pd : IDisposable {
+	internal sealed class JsonPathReader : IDisposable {
 		private JToken document;
 		private JToken selected;
 
@@ -368,20 +368,20 @@ namespace rto220B {
 		}
 
 		public void y(string text) {
-			document = dO.Parse(text);
+			document = JsonResponseReader.Parse(text);
 			selected = document;
 		}
 
 		public void c(string path) {
-			List<JToken> found = dO.Items(document, path, false);
+			List<JToken> found = JsonResponseReader.Items(document, path, false);
 			if(found.Count == 0) {
-				throw new TB("500", "The path [" + path + "] is not in the document.");
+				throw new ProviderException("500", "The path [" + path + "] is not in the document.");
 			}
 			selected = found[0];
 		}
 
 		public bool U(string path) {
-			return document == null || dO.Items(document, path, false).Count == 0;
+			return document == null || JsonResponseReader.Items(document, path, false).Count == 0;
 		}
 
 		public string C() {
@@ -406,7 +406,7 @@ namespace rto220B {
 	/// Builds a JSON document from paths (R: "/json/event/type" and the value's JSON text as it is given, so the text
 	/// goes in unchanged); ToString gives the document under "/json".
 	/// </summary>
-	internal sealed class JJ {
+	internal sealed class JsonDocumentBuilder {
 		private readonly Node root = new Node();
 
 		public void R(string path, string value) {
@@ -453,17 +453,17 @@ namespace rto220B {
 	/// Reads an XML response into rows (d: the elements at a path; each row holds its child elements' texts by name and
 	/// their attributes as name@attribute); I gives the rows.
 	/// </summary>
-	internal sealed class Ta {
-		private readonly paJ<dSB> rows = new paJ<dSB>();
+	internal sealed class XmlResponseReader {
+		private readonly paJ<NamedValueItem> rows = new paJ<NamedValueItem>();
 
-		public Ta(dFT context) {
+		public XmlResponseReader(OperationContext context) {
 		}
 
 		public void d(string text, string path) {
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(text);
 			foreach(XmlNode element in document.SelectNodes(path)) {
-				dSB row = new dSO();
+				NamedValueItem row = new dSO();
 				foreach(XmlNode child in element.ChildNodes) {
 					if(child is XmlElement) {
 						row.Jo(child.Name, child.InnerText);
@@ -476,7 +476,7 @@ namespace rto220B {
 			}
 		}
 
-		public paJ<dSB> I() {
+		public paJ<NamedValueItem> I() {
 			return rows;
 		}
 	}

@@ -22,7 +22,7 @@ namespace rto220B {
 			return Header(oauth, method, url, null);
 		}
 
-		public static string f(TwitterRequestClient oauth, dFT context, bool unused) {
+		public static string f(TwitterRequestClient oauth, OperationContext context, bool unused) {
 			Dictionary<string, string> extra = new Dictionary<string, string>();
 			extra["oauth_callback"] = oauth.ur();
 			oauth.y("");
@@ -30,31 +30,31 @@ namespace rto220B {
 			Dictionary<string, string> answer = Form(Request(oauth, oauth.a(), extra));
 			oauth.y(Value(answer, "oauth_token"));
 			oauth.R(Value(answer, "oauth_token_secret"));
-			StringBuilder url = new StringBuilder(oauth.S() + "?oauth_token=" + GO.vb(oauth.uI(), true));
+			StringBuilder url = new StringBuilder(oauth.S() + "?oauth_token=" + TextHelpers.vb(oauth.uI(), true));
 			foreach(System.Collections.DictionaryEntry parameter in oauth.uq()) {
-				url.Append('&').Append(GO.vb(Convert.ToString(parameter.Key), true)).Append('=').Append(GO.vb(Convert.ToString(parameter.Value), true));
+				url.Append('&').Append(TextHelpers.vb(Convert.ToString(parameter.Key), true)).Append('=').Append(TextHelpers.vb(Convert.ToString(parameter.Value), true));
 			}
 			return url.ToString();
 		}
 
-		public static void L(OAuthClient oauth, dFT context, bool unused, int mode) {
+		public static void L(OAuthClient oauth, OperationContext context, bool unused, int mode) {
 			if(mode == 1) {
 				throw new NotSupportedException("The OAuth sign-in in a browser is not available here: give the access token and its secret (OAuthAccessToken, OAuthAccessTokenSecret), or the AuthToken, AuthKey and Verifier of the web sign-in.");
 			}
 			if(oauth.P() == "2.0") {
 				StringBuilder body = new StringBuilder();
 				foreach(System.Collections.DictionaryEntry parameter in oauth.uq()) {
-					body.Append(body.Length == 0 ? "" : "&").Append(GO.vb(Convert.ToString(parameter.Key), true)).Append('=').Append(GO.vb(Convert.ToString(parameter.Value), true));
+					body.Append(body.Length == 0 ? "" : "&").Append(TextHelpers.vb(Convert.ToString(parameter.Key), true)).Append('=').Append(TextHelpers.vb(Convert.ToString(parameter.Value), true));
 				}
-				string basic = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(GO.vb(oauth.z(), true) + ":" + GO.vb(oauth.uD(), true)));
+				string basic = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(TextHelpers.vb(oauth.z(), true) + ":" + TextHelpers.vb(oauth.uD(), true)));
 				string answer = Send(oauth, oauth.n(), basic, body.ToString());
-				Newtonsoft.Json.Linq.JToken token = dO.Parse(answer);
-				oauth.y(dO.Text(token["access_token"]));
+				Newtonsoft.Json.Linq.JToken token = JsonResponseReader.Parse(answer);
+				oauth.y(JsonResponseReader.Text(token["access_token"]));
 				oauth.w(Convert.ToString(oauth.uq().j("grant_type")));
 				return;
 			}
 			Dictionary<string, string> extra = new Dictionary<string, string>();
-			if(!GO.lk(oauth.g())) {
+			if(!TextHelpers.lk(oauth.g())) {
 				extra["oauth_verifier"] = oauth.g();
 			}
 			Dictionary<string, string> tokens = Form(Request(oauth, oauth.n(), extra));
@@ -67,15 +67,15 @@ namespace rto220B {
 		}
 
 		private static string Send(OAuthClient oauth, string url, string authorization, string body) {
-			dp settings = oauth.FO() ?? new dp(null);
-			dp request = new dp(settings.Settings);
+			RequestSettings settings = oauth.FO() ?? new RequestSettings(null);
+			RequestSettings request = new RequestSettings(settings.Settings);
 			request.Be(url);
 			request.y(authorization);
-			pS transfer = new pS(request);
+			HttpRequestClient transfer = new HttpRequestClient(request);
 			transfer.C(body);
 			try {
-				return new pZ().S(transfer, "POST");
-			} catch(TB error) {
+				return new BodyTextReader().S(transfer, "POST");
+			} catch(ProviderException error) {
 				oauth.Vd(transfer.U());
 				oauth.z(error.Message);
 				throw;
@@ -89,7 +89,7 @@ namespace rto220B {
 			values["oauth_signature_method"] = "HMAC-SHA1";
 			values["oauth_timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
 			values["oauth_version"] = "1.0";
-			if(!GO.lk(oauth.uI())) {
+			if(!TextHelpers.lk(oauth.uI())) {
 				values["oauth_token"] = oauth.uI();
 			}
 			if(extra != null) {
@@ -107,7 +107,7 @@ namespace rto220B {
 			if(query >= 0) {
 				pairs.AddRange(Pairs(url.Substring(query + 1)));
 			}
-			if(method == "POST" && !GO.lk(oauth.ua()) && (GO.lk(oauth.uh()) || GO.Z(oauth.uh(), "x-www-form-urlencoded", true))) {
+			if(method == "POST" && !TextHelpers.lk(oauth.ua()) && (TextHelpers.lk(oauth.uh()) || TextHelpers.Z(oauth.uh(), "x-www-form-urlencoded", true))) {
 				pairs.AddRange(Pairs(oauth.ua()));
 			}
 			pairs.Sort(StringComparer.Ordinal);

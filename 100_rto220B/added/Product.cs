@@ -72,7 +72,7 @@ namespace rto220B {
 		}
 
 		public static string a(string key, string node, string product) {
-			throw new TB("LicenseException", "No license is installed for " + Tdx.t + ".");
+			throw new ProviderException("LicenseException", "No license is installed for " + Tdx.t + ".");
 		}
 
 		public static pac m() {

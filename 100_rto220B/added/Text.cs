@@ -6,7 +6,7 @@ using System.Text;
 
 namespace rto220B {
 	/// <summary>Text, number and item helpers of the provider's operations.</summary>
-	internal static class GO {
+	internal static class TextHelpers {
 		/// <summary>Whether a text is null or empty.</summary>
 		public static bool lk(string value) {
 			return string.IsNullOrEmpty(value);
@@ -113,7 +113,7 @@ namespace rto220B {
 		}
 
 		/// <summary>Copies the values of one item into another: all of them, or (not overwriting) only the names it lacks.</summary>
-		public static void Cx(dSB from, dSB to, bool overwrite) {
+		public static void Cx(NamedValueItem from, NamedValueItem to, bool overwrite) {
 			if(from == null || to == null) {
 				return;
 			}
@@ -132,7 +132,7 @@ namespace rto220B {
 		/// Sets how errors are read from a response into the settings: the paths of the message (errormessagepath#),
 		/// of the code (errorcodepath#), and the checks (errorcheckpath#, errorcheckvalue#) with how they compare.
 		/// </summary>
-		public static void O(dSB settings, string[] messagePaths, string[] codePaths, string[] checkPaths, string[] checkValues, string comparison) {
+		public static void O(NamedValueItem settings, string[] messagePaths, string[] codePaths, string[] checkPaths, string[] checkValues, string comparison) {
 			foreach(string path in messagePaths) {
 				settings.Jo("errormessagepath#", path);
 			}
@@ -159,16 +159,16 @@ namespace rto220B {
 			return value.Substring(start);
 		}
 
-		public static string Q(dqx builder, int start, int end) {
+		public static string Q(TextBuilder builder, int start, int end) {
 			return y(builder.ToString(), start, end);
 		}
 	}
 
 	/// <summary>A text builder: Il adds, V is the length, a sets it.</summary>
-	internal sealed class dqx {
+	internal sealed class TextBuilder {
 		private readonly StringBuilder text = new StringBuilder();
 
-		public dqx Il(string value) {
+		public TextBuilder Il(string value) {
 			text.Append(value);
 			return this;
 		}
@@ -187,7 +187,7 @@ namespace rto220B {
 	}
 
 	/// <summary>A byte builder: u adds, C gives the bytes.</summary>
-	internal sealed class dqc {
+	internal sealed class ByteBuilder {
 		private readonly MemoryStream bytes = new MemoryStream();
 
 		public void u(byte[] data, int offset, int length) {
@@ -280,7 +280,7 @@ namespace rto220B {
 		}
 
 		public void P(int verbosity, string message) {
-			if(!GO.lk(file)) {
+			if(!TextHelpers.lk(file)) {
 				File.AppendAllText(file, DateTime.Now.ToString("s", CultureInfo.InvariantCulture) + " [" + verbosity + "] " + message + Environment.NewLine);
 			}
 		}

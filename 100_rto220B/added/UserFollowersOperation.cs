@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace rto220B {
 	/// <summary>The user lookup of the followers (the other half of UserFollowersOperation).</summary>
 	internal partial class UserFollowersOperation {
-		private void P(dSB element) {
+		private void P(NamedValueItem element) {
 			currentCall = UserCall;
 			LookUp(this, this, followerIds, element);
 		}
@@ -14,22 +14,22 @@ namespace rto220B {
 		/// (users/lookup.json, 100 ids a request, at most MaxUserLookup ids, 100 when none is given), each user a row
 		/// (rows.k); without it each id is a row.
 		/// </summary>
-		internal static void LookUp(OperationBase operation, dF rows, string[] found, dSB element) {
+		internal static void LookUp(OperationBase operation, IResponseRowHandler rows, string[] found, NamedValueItem element) {
 			List<string> ids = new List<string>(found);
-			ids.RemoveAll(id => GO.lk(id));
-			if(!GO.vx(operation.b("LookUpUsers"), true)) {
+			ids.RemoveAll(id => TextHelpers.lk(id));
+			if(!TextHelpers.vx(operation.b("LookUpUsers"), true)) {
 				foreach(string id in ids) {
 					operation.l.WI().Jo("id", id);
 					rows.k(operation.l);
 				}
 				return;
 			}
-			int most = Math.Min(ids.Count, GO.vY(operation.b("MaxUserLookup"), 100));
+			int most = Math.Min(ids.Count, TextHelpers.vY(operation.b("MaxUserLookup"), 100));
 			for(int start = 0; start < most; start += 100) {
-				dcZ parameters = new dcZ();
+				OrderedNameMap parameters = new OrderedNameMap();
 				parameters.P("user_id", string.Join(",", ids.GetRange(start, Math.Min(100, most - start)).ToArray()));
-				dp connection = new dp(element);
-				pS http = new pS(connection);
+				RequestSettings connection = new RequestSettings(element);
+				HttpRequestClient http = new HttpRequestClient(connection);
 				string response = operation.n(http, connection, element, "GET", "https://api.twitter.com/1.1/users/lookup.json", parameters, null);
 				operation.H(response, "/json", http.U(), rows);
 			}

@@ -2,18 +2,18 @@ using System;
 
 namespace rto220B
 {
-    internal class AccessTokenOperation : OperationDispatcherBase, Um, em
+    internal class AccessTokenOperation : OperationDispatcherBase, ITwitterOperation, IOperationRowHandler
     {
-        public void tD(dFT context)
+        public void tD(OperationContext context)
         {
             t = context;
             S = context.Wc();
-			GO.Cx(context.WW(), S, false);
-            dYF.R(context, S);
+			TextHelpers.Cx(context.WW(), S, false);
+            ConnectionProperties.R(context, S);
             // The state is appended only when a callback URL is set, differs from the default URL,
             // has no query string yet, and a state exists. For example, "cb" with state "s1"
             // becomes "cb/?state=s1".
-            if (!(GO.lk(S.WA("callbackurl"))) && ("https://oauth.provider.example/oauth/").Equals(S.WA("callbackurl")) == false && !(GO.lk(S.WA("state"))) && S.WA("callbackurl").IndexOf('?') == -1)
+            if (!(TextHelpers.lk(S.WA("callbackurl"))) && ("https://oauth.provider.example/oauth/").Equals(S.WA("callbackurl")) == false && !(TextHelpers.lk(S.WA("state"))) && S.WA("callbackurl").IndexOf('?') == -1)
             {
                 String callbackUrl = S.WA("callbackurl");
                 if (!(callbackUrl.EndsWith("/")))
@@ -23,7 +23,7 @@ namespace rto220B
                 S.Jo("state", null);
             }
             // When a token is already supplied, it is returned as is and no request is made.
-            if (!(GO.lk(S.WA("token"))))
+            if (!(TextHelpers.lk(S.WA("token"))))
             {
                 context.lA("secret_key", S.WA("secret_key"));
                 context.lA("access_token", S.WA("token"));
@@ -41,9 +41,9 @@ namespace rto220B
                 }
                 catch (System.Exception ex)
                 {
-                    // Any failure is rethrown wrapped in HZ, with the original exception kept
+                    // Any failure is rethrown wrapped in OperationException, with the original exception kept
                     // inside it.
-                    throw new HZ(ex);
+                    throw new OperationException(ex);
                 }
             }
             // Entries collected through tc during the call above are copied into new output rows
@@ -60,7 +60,7 @@ namespace rto220B
 
         public string tp()
         {
-            dqx info = new dqx();
+            TextBuilder info = new TextBuilder();
             info.Il("<mirorel:info                     desc='Gets the OAuth token from Facebook.'>");
             info.Il("<input name='AuthMode'        description='The type of authentication mode to use. Use App for getting authentication tokens via a Windows forms app. Use Web for getting authentication tokens via a Web app.' />");
             info.Il("<input name='AuthToken'       description='The auth token returned by GetOAuthAuthorizationUrl. Only required for the Web auth mode.'/>");
@@ -77,7 +77,7 @@ namespace rto220B
         /// <summary>
         /// Callback that collects each returned entry into V. tD writes them out afterwards.
         /// </summary>
-        public void tc(dSB item)
+        public void tc(NamedValueItem item)
         {
             dnp entry = ((dSO)item).j();
             V.Add(entry);

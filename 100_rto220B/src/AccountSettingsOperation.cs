@@ -4,28 +4,28 @@ using System.Data.CData.Twitter;
 using System.Data.CData.Twitter.Desktop;
 
 namespace rto220B {
-	class AccountSettingsOperation: OperationBase, Um {
+	class AccountSettingsOperation: OperationBase, ITwitterOperation {
       
-      public void tD(dFT cp) {
+      public void tD(OperationContext cp) {
          l = cp;
          try {
             this.Run(l.WW());
          } catch (Exception e) {
-            throw new HZ(GO.JA(e));
+            throw new OperationException(TextHelpers.JA(e));
          }
       }
 
       /// <summary>
       /// A connection test: any authenticated account settings request counts as success.
       /// </summary>
-      private void Run(dSB targetResult) {
+      private void Run(NamedValueItem targetResult) {
             
          this.n();
          string sURL = "https://api.twitter.com/1.1/account/settings.json";
-         dcZ args = new dcZ();
+         OrderedNameMap args = new OrderedNameMap();
 
-         dp httpr = new dp(targetResult);
-         pS rscr = new pS(httpr);
+         RequestSettings httpr = new RequestSettings(targetResult);
+         HttpRequestClient rscr = new HttpRequestClient(httpr);
 
          string strResponse = this.n(rscr, httpr, targetResult, "GET", sURL, args, null);
 

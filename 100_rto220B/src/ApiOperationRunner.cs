@@ -9,11 +9,11 @@ namespace rto220B {
   /// Maps a SQL query or stored procedure call onto a Twitter API operation, or reads a live stream
   /// page by page, keeping the open stream in the state store between calls.
   /// </summary>
-  internal class ApiOperationRunner : OperationDispatcherBase, Um, em {
+  internal class ApiOperationRunner : OperationDispatcherBase, ITwitterOperation, IOperationRowHandler {
     #region Functionality
 
     //Entry method that handles the api call.
-    public void tD(dFT sST) {
+    public void tD(OperationContext sST) {
       // Must run before any b(...) or cpb lookup below, since those read the inputs this call sets
       // up.
       f(sST, true);
@@ -21,14 +21,14 @@ namespace rto220B {
       //Get a parsed representation of the query.
       B = (SqlParser)sST.WJ("query");
 
-      string strUserId = dYF.e(cpb);
-      string strScreenName = dYF.n(cpb);
+      string strUserId = ConnectionProperties.e(cpb);
+      string strScreenName = ConnectionProperties.n(cpb);
       bool bUseAppOnlyAuthentication = false;
 
       // An unset property leaves app-only authentication off. Otherwise an unparsable value also
       // falls back to false.
-      if (!GO.lk(cpb.GetConnectionProperty("useapponlyauthentication")))
-        bUseAppOnlyAuthentication = GO.vx(cpb.GetConnectionProperty("useapponlyauthentication"), false);
+      if (!TextHelpers.lk(cpb.GetConnectionProperty("useapponlyauthentication")))
+        bUseAppOnlyAuthentication = TextHelpers.vx(cpb.GetConnectionProperty("useapponlyauthentication"), false);
 
       string operation = b("operationname");
       // Registers the constraint type against the raw operation name, before ResolveOperation may
@@ -36,16 +36,16 @@ namespace rto220B {
       cpb.g(b("constraintType"), operation);
 
       //Most operations require some form of authentication, though if no connection properties to do so are set, return an error.
-      if (!operation.Equals("twitterAuth") && !operation.Equals("twitterGetUserAuthorizationURL") && ((GO.lk(strUserId) || GO.lk(strScreenName)) && !bUseAppOnlyAuthentication || (!GO.lk(strUserId) && bUseAppOnlyAuthentication)))
+      if (!operation.Equals("twitterAuth") && !operation.Equals("twitterGetUserAuthorizationURL") && ((TextHelpers.lk(strUserId) || TextHelpers.lk(strScreenName)) && !bUseAppOnlyAuthentication || (!TextHelpers.lk(strUserId) && bUseAppOnlyAuthentication)))
         throw ErrorMessages.b("Operation", "Authentication is required in all requests to Twitter. Please set the OAuth connection properties.");
 
       // A DevEnvironment value means the Premium Search API. That path needs both SearchTerms and
       // IsPremiumTwitter, so the query fails early instead of at the API.
-      if (!GO.lk(b("DevEnvironment"))) {
-        if (GO.lk(b("SearchTerms")))
+      if (!TextHelpers.lk(b("DevEnvironment"))) {
+        if (TextHelpers.lk(b("SearchTerms")))
           throw ErrorMessages.b("500", "SearchTerms must be specified.");
 
-        if (!GO.vx(cpb.GetConnectionProperty("IsPremiumTwitter"), false))
+        if (!TextHelpers.vx(cpb.GetConnectionProperty("IsPremiumTwitter"), false))
           throw ErrorMessages.b("500", "IsPremiumTwitter property should be set to True in order to query Premium Search API.");
       }
 
@@ -53,8 +53,8 @@ namespace rto220B {
 
       // A '*' anywhere in the pseudocolumns input asks for every pseudocolumn to be copied into
       // the output row template.
-      if (!GO.lk(t.WD("pseudocolumns")) && t.WD("pseudocolumns").IndexOf('*') != -1)
-        dYF.b(u, t);
+      if (!TextHelpers.lk(t.WD("pseudocolumns")) && t.WD("pseudocolumns").IndexOf('*') != -1)
+        ConnectionProperties.b(u, t);
 
       if (B.IsStoredProcedure()) {
         f(operation);
@@ -64,7 +64,7 @@ namespace rto220B {
         SqlTable table = statement.GetTable();
         // Column metadata is loaded before operation resolution, because streaming and the filter
         // code both build on this.columns.
-        this.columns = BK.a(cpb, table.GetCatalog(), table.GetSchema(), table.GetName());
+        this.columns = StatementHelpers.a(cpb, table.GetCatalog(), table.GetSchema(), table.GetName());
 
         //Correct the operation name if necessary.
         operation = ResolveOperation(sST, strUserId, strScreenName, operation);
@@ -88,7 +88,7 @@ namespace rto220B {
 
     private ColumnInfo[] columns;
 
-    protected internal dSm c;
+    protected internal StreamRowReader c;
 
     protected internal SqlParser B;
 
@@ -110,16 +110,16 @@ namespace rto220B {
     private void ReadStream() {
       // Missing or unparsable settings fall back to 0, 0 and 50. A zero timeout means the read is
       // bounded by streamreadduration.
-      streamTimeout = GO.vY(base.S.WA("streamtimeout"), 0);
-      streamReadDuration = GO.vY(base.S.WA("streamreadduration"), 0);
-      streamPageSize = GO.vY(base.S.WA("streampagesize"), 50);
+      streamTimeout = TextHelpers.vY(base.S.WA("streamtimeout"), 0);
+      streamReadDuration = TextHelpers.vY(base.S.WA("streamreadduration"), 0);
+      streamPageSize = TextHelpers.vY(base.S.WA("streampagesize"), 50);
 
-      follow = GO.vD(b("Follow"), null);
-      track = GO.vD(b("Track"), null);
-      language = GO.vD(b("Language"), null);
-      locations = GO.vD(b("Locations"), null);
+      follow = TextHelpers.vD(b("Follow"), null);
+      track = TextHelpers.vD(b("Track"), null);
+      language = TextHelpers.vD(b("Language"), null);
+      locations = TextHelpers.vD(b("Locations"), null);
 
-      BuildColumnMappings(new dcU<string>(), new dcZ());
+      BuildColumnMappings(new dcU<string>(), new OrderedNameMap());
 
       base.S.Jo("timeout", "0");
       base.S.Jo("streamtype", "public");
@@ -135,12 +135,12 @@ namespace rto220B {
       }
 
       try {
-        ZV statestore = (ZV)t.WJ("statestore");
-        pIS iterator = (pIS)(object)statestore.qv("iterator");
+        PageState statestore = (PageState)t.WJ("statestore");
+        StreamPageState iterator = (StreamPageState)(object)statestore.qv("iterator");
 
         // A stored iterator with no rows@next means the caller is not asking for the next page, so
         // nothing is read.
-        if (iterator != null && GO.lk(base.S.WA("rows@next")))
+        if (iterator != null && TextHelpers.lk(base.S.WA("rows@next")))
           return;
 
         // Later calls reuse the stored connection and read the next page only while it still has
@@ -153,7 +153,7 @@ namespace rto220B {
         }
         else {
           w.f(true);
-          dcZ parameters = w.u(B.GetStatement(), new VG(columns));
+          OrderedNameMap parameters = w.u(B.GetStatement(), new TableColumns(columns));
           dce keys = parameters.n();
           // Each parameter is pushed as a paired name#/value# entry, so the two appends must stay
           // together and in this order.
@@ -190,7 +190,7 @@ namespace rto220B {
 
           this.c.ID(1);
 
-          iterator = new pIS();
+          iterator = new StreamPageState();
           iterator.y = c;
           // The open connection is kept in the state store so later calls can continue from it
           // through the branch above.
@@ -199,10 +199,10 @@ namespace rto220B {
           R();
         }
       }
-      catch (TB ex) {
-        ZV statestore = (ZV)t.WJ("statestore");
+      catch (ProviderException ex) {
+        PageState statestore = (PageState)t.WJ("statestore");
         statestore.qF("iterator");
-        if (GO.JA(ex).ToLower().Contains("timeout")) {
+        if (TextHelpers.JA(ex).ToLower().Contains("timeout")) {
           if (this.c != null)
             this.c.Ih();
           this.c = null;
@@ -217,7 +217,7 @@ namespace rto220B {
     /// Returns the operation name the filters are keyed on. It may also retarget the call through
     /// cpc or seed API parameters. Streaming returns an empty name and sets isStreaming.
     /// </summary>
-    private String ResolveOperation(dFT sST, string strUserId, string strScreenName, string strOperationName) {
+    private String ResolveOperation(OperationContext sST, string strUserId, string strScreenName, string strOperationName) {
 
       if (strOperationName.Equals("twitterStatusStreaming")) {
         isStreaming = true;
@@ -227,97 +227,97 @@ namespace rto220B {
       // Operation Requirements Tree.
       if (strOperationName.Equals("twitterStatusHomeTimeline")) {
         expandRetweetText = true;
-        if (!GO.lk(b("id")))
+        if (!TextHelpers.lk(b("id")))
           cpc = "twitterStatusShow";
-        else if (!GO.lk(b("user_id")) || !GO.lk(b("screen_name")))
+        else if (!TextHelpers.lk(b("user_id")) || !TextHelpers.lk(b("screen_name")))
           cpc = "twitterStatusUserTimeline";
-        else if (!GO.lk(b("from_user_screen_name"))) {
+        else if (!TextHelpers.lk(b("from_user_screen_name"))) {
           base.S.Jo("screen_name", b("from_user_screen_name"));
           cpc = "twitterStatusUserTimeline";
         }
-        else if (!GO.lk(b("from_user_id"))) {
+        else if (!TextHelpers.lk(b("from_user_id"))) {
           base.S.Jo("user_id", b("from_user_id"));
           cpc = "twitterStatusUserTimeline";
         }
-        else if (!GO.lk(b("list_id")) || (!GO.lk(b("slug")) && (!GO.lk(b("owner_user_id")) || !GO.lk(b("owner_screen_name")))))
+        else if (!TextHelpers.lk(b("list_id")) || (!TextHelpers.lk(b("slug")) && (!TextHelpers.lk(b("owner_user_id")) || !TextHelpers.lk(b("owner_screen_name")))))
           cpc = "twitterListStatuses";
-        else if (!GO.lk(b("searchterms")))
+        else if (!TextHelpers.lk(b("searchterms")))
           cpc = "twitterSearch";
-        else if (!GO.lk(dYF.y(cpb))) {
-          base.S.Jo("searchterms", dYF.y(cpb));
+        else if (!TextHelpers.lk(ConnectionProperties.y(cpb))) {
+          base.S.Jo("searchterms", ConnectionProperties.y(cpb));
           cpc = "twitterSearch";
         }
-        else if (GO.lk(strUserId) || GO.lk(strScreenName))
+        else if (TextHelpers.lk(strUserId) || TextHelpers.lk(strScreenName))
           throw ErrorMessages.b("Operation", "You must specify the SearchTerms, User, or List fields to retrieve Tweets with application-only authentication.");
       }
       else if (strOperationName.Equals("twitterStatusUpdate")) {
-        if (!GO.lk(b("id")))
+        if (!TextHelpers.lk(b("id")))
           cpc = "twitterStatusRetweet";
-        else if (!GO.lk(b("retweetid"))) {
+        else if (!TextHelpers.lk(b("retweetid"))) {
           base.S.Jo("id", b("retweetid"));
           cpc = "twitterStatusRetweet";
         }
       }
       else if (strOperationName.Equals("twitterDirectMessageSent") || strOperationName.Equals("twitterDirectMessageList")) {
-        if (!GO.lk(b("id")))
+        if (!TextHelpers.lk(b("id")))
           cpc = "twitterDirectMessageGet";
       }
       else if (strOperationName.Equals("twitterStatusRetweetsOfMe")) {
-        if (!GO.lk(b("id")))
+        if (!TextHelpers.lk(b("id")))
           cpc = "twitterStatusRetweetsId";
       }
       else if (strOperationName.Equals("twitterUserLookup")) {
         // With no lookup field set, the call defaults to one fixed screen name so the API still
         // gets a valid target.
-        if (GO.lk(b("user_id")) && GO.lk(b("screen_name")) && GO.lk(b("id")) && GO.lk(b("searchterms")))
+        if (TextHelpers.lk(b("user_id")) && TextHelpers.lk(b("screen_name")) && TextHelpers.lk(b("id")) && TextHelpers.lk(b("searchterms")))
           base.S.Jo("screen_name", "twitter");
-        else if (!GO.lk(b("id")))
+        else if (!TextHelpers.lk(b("id")))
           base.S.Jo("user_id", b("id"));
-        else if (!GO.lk(b("searchterms")))
+        else if (!TextHelpers.lk(b("searchterms")))
           cpc = "twitterUserSearch";
-        else if (!GO.lk(dYF.y(cpb))) {
-          base.S.Jo("searchterms", dYF.y(cpb));
+        else if (!TextHelpers.lk(ConnectionProperties.y(cpb))) {
+          base.S.Jo("searchterms", ConnectionProperties.y(cpb));
           cpc = "twitterUserSearch";
         }
       }
       else if (strOperationName.Equals("twitterListAll")) {
-        if (!GO.lk(b("id")) || (!GO.lk(b("slug")) && (!GO.lk(b("owner_user_id")) || !GO.lk(b("owner_screen_name")))))
+        if (!TextHelpers.lk(b("id")) || (!TextHelpers.lk(b("slug")) && (!TextHelpers.lk(b("owner_user_id")) || !TextHelpers.lk(b("owner_screen_name")))))
           cpc = "twitterListShow";
-        else if (!GO.lk(b("member_id")) || !GO.lk(b("member_screen_name")))
+        else if (!TextHelpers.lk(b("member_id")) || !TextHelpers.lk(b("member_screen_name")))
           cpc = "twitterListMemberships";
-        else if ((GO.lk(b("subscriber_id")) || GO.lk(b("subscriber_screen_name"))) && (GO.lk(strUserId) || GO.lk(strScreenName)))
+        else if ((TextHelpers.lk(b("subscriber_id")) || TextHelpers.lk(b("subscriber_screen_name"))) && (TextHelpers.lk(strUserId) || TextHelpers.lk(strScreenName)))
           throw ErrorMessages.b("Operation", "You must specify the Subscriber, Member, Owner, or ListId fields to retrieve Lists with application-only authentication.");
       }
       else if (strOperationName.Equals("twitterUserFollowers") || strOperationName.Equals("twitterUserFollowing") || strOperationName.Equals("twitterUserFollow")) {
-        if (!GO.lk(b("Following_User_Id")))
+        if (!TextHelpers.lk(b("Following_User_Id")))
           base.S.Jo("user_id", b("Following_User_Id"));
-        else if (!GO.lk(b("Followers_Of_User_Id")))
+        else if (!TextHelpers.lk(b("Followers_Of_User_Id")))
           base.S.Jo("user_id", b("Followers_Of_User_Id"));
-        else if (!GO.lk(b("Following_Screen_Name")))
+        else if (!TextHelpers.lk(b("Following_Screen_Name")))
           base.S.Jo("screen_name", b("Following_Screen_Name"));
-        else if (!GO.lk(b("Followers_Of_Screen_Name")))
+        else if (!TextHelpers.lk(b("Followers_Of_Screen_Name")))
           base.S.Jo("screen_name", b("Followers_Of_Screen_Name"));
-        else if (GO.lk(strUserId) || GO.lk(strScreenName))
+        else if (TextHelpers.lk(strUserId) || TextHelpers.lk(strScreenName))
           throw ErrorMessages.b("Operation", "Either a screen name or user Id must be specified to call this operation with app-only authentication.");
       }
       else if (strOperationName.Equals("twitterUserUnfollow")) {
-        if (!GO.lk(b("id")))
+        if (!TextHelpers.lk(b("id")))
           base.S.Jo("user_id", b("id"));
       }
 
       // These tables read the signed-in user's own data, so user credentials are required even
       // when app-only authentication is on.
       if (strOperationName.Equals("twitterStatusMentions") || strOperationName.Equals("twitterFavoritesGet") || strOperationName.Equals("twitterDirectMessageSent") || strOperationName.Equals("twitterDirectMessageList") || strOperationName.Equals("twitterStatusRetweetsOfMe"))
-        if (GO.lk(strUserId) || GO.lk(strScreenName))
+        if (TextHelpers.lk(strUserId) || TextHelpers.lk(strScreenName))
           throw ErrorMessages.b("Operation", "You must use user authentication to interact with this table.");
 
       // Only the returned name changes here, not cpc, so filters are keyed as a single-status
       // lookup while the call target stays the same.
       if (strOperationName.Equals("twitterFavoritesGet"))
-        if (!GO.lk(b("id")))
+        if (!TextHelpers.lk(b("id")))
           strOperationName = "twitterStatusShow";
 
-      if ((strOperationName.Equals("twitterListMembers") || strOperationName.Equals("twitterListSubscribers")) && GO.lk(b("list_id")))
+      if ((strOperationName.Equals("twitterListMembers") || strOperationName.Equals("twitterListSubscribers")) && TextHelpers.lk(b("list_id")))
         base.S.Jo("list_id", "2031945");
 
       return strOperationName;
@@ -332,7 +332,7 @@ namespace rto220B {
         base.V.Clear();
         base.S.Jo("user", "");
         base.S.Jo("password", "");
-        ((dFH)(object)t).Dp(((OperationDispatcherBase)this).f(cpc), base.S, this, t.Wc());
+        ((IOperationRunner)(object)t).Dp(((OperationDispatcherBase)this).f(cpc), base.S, this, t.Wc());
         L();
       }
     }
@@ -340,9 +340,9 @@ namespace rto220B {
     private void ExecuteQuery() {
       dcU<string> primaryKeys = new dcU<string>();
 
-      dcZ columnTypes = new dcZ();
+      OrderedNameMap columnTypes = new OrderedNameMap();
 
-      dSB sysResults = t.Wc();
+      NamedValueItem sysResults = t.Wc();
       sysResults.Jo("query:table", B.GetStatement().GetTableName());
       sysResults.Jo("sysresults", "TRUE");
       sysResults.Jo("connectionobject", cpb.GetConnectionProperty("connectionobject"));
@@ -359,19 +359,19 @@ namespace rto220B {
 
       base.S.Jo("ispremiumtwitter", cpb.GetConnectionProperty("ispremiumtwitter"));
 
-      ((dFH)(object)t).Dp(((OperationDispatcherBase)this).f(cpc), base.S, this, t.Wc());
+      ((IOperationRunner)(object)t).Dp(((OperationDispatcherBase)this).f(cpc), base.S, this, t.Wc());
 
       b(columnTypes, primaryKeys);
     }
 
-    private void BuildColumnMappings(dcU<string> primaryKeys, dcZ columnTypes) {
-      dqx metrics = new dqx();
+    private void BuildColumnMappings(dcU<string> primaryKeys, OrderedNameMap columnTypes) {
+      TextBuilder metrics = new TextBuilder();
 
       for (int i = 0; i < this.columns.Length; i++) {
         string xpath = this.columns[i].GetExtraInfo("other:relativexpath");
 
-        if (!GO.lk(xpath)) {
-          if (GO.vx(this.columns[i].GetExtraInfo("other:isaggregate"), false)) {
+        if (!TextHelpers.lk(xpath)) {
+          if (TextHelpers.vx(this.columns[i].GetExtraInfo("other:isaggregate"), false)) {
             base.S.Jo("aggregatexpaths#", xpath);
             base.S.Jo("aggregatenames#", this.columns[i].GetColumnName());
           }
@@ -383,29 +383,29 @@ namespace rto220B {
 
         string colName = this.columns[i].GetColumnName();
 
-        if (!GO.lk(this.columns[i].GetExtraInfo("other:outputname"))) {
+        if (!TextHelpers.lk(this.columns[i].GetExtraInfo("other:outputname"))) {
           colName = this.columns[i].GetExtraInfo("other:outputname");
         }
 
-        bool IsPseudoColumn = GO.vx(this.columns[i].GetExtraInfo("IsPseudoColumn"), false);
+        bool IsPseudoColumn = TextHelpers.vx(this.columns[i].GetExtraInfo("IsPseudoColumn"), false);
 
         // Outside DevEnvironment no column types are registered, so result typing is left to the
         // default handling.
         if (!IsPseudoColumn)
-          if (GO.lk(b("DevEnvironment")))
+          if (TextHelpers.lk(b("DevEnvironment")))
             columnTypes.P(colName.ToLower(), this.columns[i]);
 
-        if (!GO.lk(this.columns[i].GetExtraInfo("other:reflectvalue")) && GO.vx(this.columns[i].GetExtraInfo("other:reflectvalue"), false)) {
+        if (!TextHelpers.lk(this.columns[i].GetExtraInfo("other:reflectvalue")) && TextHelpers.vx(this.columns[i].GetExtraInfo("other:reflectvalue"), false)) {
           primaryKeys.Add(this.columns[i].GetColumnName());
         }
 
-        if (GO.vx(this.columns[i].GetExtraInfo("other:metric"), false)) {
+        if (TextHelpers.vx(this.columns[i].GetExtraInfo("other:metric"), false)) {
           // Builds a comma-separated list, for example "a" and then "a,b", with no leading comma.
           metrics.Il((metrics.V() == 0 ? colName : ("," + colName)));
         }
 
         //Set the column's default value when no value was given.
-        if (!GO.lk(this.columns[i].GetExtraInfo("other:default")) && GO.lk(base.S.WA(colName)))
+        if (!TextHelpers.lk(this.columns[i].GetExtraInfo("other:default")) && TextHelpers.lk(base.S.WA(colName)))
           base.S.Jo(colName, this.columns[i].GetExtraInfo("other:default"));
       }
 
@@ -414,7 +414,7 @@ namespace rto220B {
 
     //Process and add any filters to the operation parameters.
     private void AddFilters(string strOperationName) {
-      dcZ parameters = w.u(B.GetStatement(), new VG(columns));
+      OrderedNameMap parameters = w.u(B.GetStatement(), new TableColumns(columns));
       dce keys = parameters.n();
       while (keys.IF()) {
         string parameter = (string)keys.Iv();
@@ -443,19 +443,19 @@ namespace rto220B {
         }
       }
       // An explicit accountId input takes precedence over any value already present.
-      base.S.Jo("accountId", GO.vD(b("accountId"), base.S.WA("accountId")));
+      base.S.Jo("accountId", TextHelpers.vD(b("accountId"), base.S.WA("accountId")));
     }
     #endregion
     #region Callbacks
 
     //Transforms a row of data after it is received incrementally from the stream.
-    public void tc(dSB o) {
+    public void tc(NamedValueItem o) {
 
       // Rebuilds the text as the retweet prefix up to and including the first ':', then a space,
       // then the full original text. If there is no ':', the prefix is empty.
       if (expandRetweetText) {
         //Append the full text of the retweeted status.
-        if (!GO.lk(o.WA("retweeted_status_full_text"))) {
+        if (!TextHelpers.lk(o.WA("retweeted_status_full_text"))) {
           string full_text = o.WA("full_text");
           full_text = dqa.y(full_text, 0, full_text.IndexOf(":") + 1) + " " + o.WA("retweeted_status_full_text");
           o.Jo("full_text", full_text);
@@ -479,8 +479,8 @@ namespace rto220B {
       int count = 0;
       while (this.c.WZ() && count < streamPageSize) {
         count++;
-        dSB output = (dSB)this.c.ID();
-        output.Jo("rows@next", (GO.S() + "|" + GO.S()));
+        NamedValueItem output = (NamedValueItem)this.c.ID();
+        output.Jo("rows@next", (TextHelpers.S() + "|" + TextHelpers.S()));
         output.Jo("track", track);
         output.Jo("follow", follow);
         output.Jo("language", language);

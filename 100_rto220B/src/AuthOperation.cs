@@ -7,7 +7,7 @@ using System.Data.CData.Twitter;
 using System.Windows.Forms;
 
 namespace rto220B {
-	class AuthOperation: Um {
+	class AuthOperation: ITwitterOperation {
 	   
       public string tp() {
          string language = "";
@@ -16,15 +16,15 @@ namespace rto220B {
       /// <summary>
       /// Runs the OAuth flow and stores the resulting access token and secret on the connection.
       /// </summary>
-      public void tD(dFT cp) {
+      public void tD(OperationContext cp) {
          TwitterRequestClient authcons = new TwitterRequestClient(cp);
          
-         if(GO.lk(cp.WD("oauth_client_id")) || GO.lk(cp.WD("oauth_client_secret"))) {
+         if(TextHelpers.lk(cp.WD("oauth_client_id")) || TextHelpers.lk(cp.WD("oauth_client_secret"))) {
             throw ErrorMessages.b("Auth", "The OAuthClientId and OAuthClientSecret connection properties must be specified.");
          }
 
          // AuthMode defaults to Web and is matched without regard to case.
-         string sAuthMode = GO.vD(cp.WD("authmode"), "Web").ToUpper();
+         string sAuthMode = TextHelpers.vD(cp.WD("authmode"), "Web").ToUpper();
 
          if(!sAuthMode.Equals("APP") && !sAuthMode.Equals("WEB")) {
             throw ErrorMessages.b("Auth", "Invalid AuthMode. Set AuthMode to 'Web' or 'App'.");
@@ -33,11 +33,11 @@ namespace rto220B {
          authcons.VI("Twitter Authorization Successful!");          
          authcons.VM("Twitter Authorization Failed!");
 
-         if(!GO.vx(cp.WD("use_app_only_authentication"), false)) {
+         if(!TextHelpers.vx(cp.WD("use_app_only_authentication"), false)) {
                   
             if(sAuthMode.Equals("APP")) {
 
-               if(!GO.lk(cp.WD("callbackurl"))) {
+               if(!TextHelpers.lk(cp.WD("callbackurl"))) {
                   authcons.u(cp.WD("callbackurl"));
                } else {
                   // If no callback URL is set, a local listener address is used.
@@ -46,29 +46,29 @@ namespace rto220B {
 
                try {
                  Jlx.L(authcons, cp, true, 1);
-               } catch (TB) {
+               } catch (ProviderException) {
                      
                   // On failure, the error body is parsed in one of three ways, depending on its
                   // form: XML, plain text, or by default a JSON "/errors" array.
                   if(authcons.uS().StartsWith("<?xml")) {
                         
-                     Ta xparser = new Ta(cp);
+                     XmlResponseReader xparser = new XmlResponseReader(cp);
                      xparser.d(authcons.uS(), "/errors");
-                     throw new TB(xparser.I().ll(0).WA("error@code"), xparser.I().ll(0).WA("error"));
+                     throw new ProviderException(xparser.I().ll(0).WA("error@code"), xparser.I().ll(0).WA("error"));
                      
-                  } else if(GO.Z(authcons.ug(), "text/plain", false)) {
+                  } else if(TextHelpers.Z(authcons.ug(), "text/plain", false)) {
                      
-                     throw new TB(authcons.ug(), authcons.uS());
+                     throw new ProviderException(authcons.ug(), authcons.uS());
                   } else {
-                     dO aggr = new dO(cp);
+                     JsonResponseReader aggr = new JsonResponseReader(cp);
                      aggr.a(authcons.uS(), "/errors");
-                     throw new TB(aggr.K().ll(0).WA("code"), aggr.K().ll(0).WA("message"));
+                     throw new ProviderException(aggr.K().ll(0).WA("code"), aggr.K().ll(0).WA("message"));
                   }            
                }
             }
             else {
                   
-               if(GO.lk(cp.WD("authtoken"))) {
+               if(TextHelpers.lk(cp.WD("authtoken"))) {
                   throw ErrorMessages.b("Auth", "Oauth access token/secret must be specified.");
                }
                authcons.y(cp.WD("authtoken"));
@@ -81,7 +81,7 @@ namespace rto220B {
             authcons.e("2.0");
             authcons.d("https://api.twitter.com/oauth2/token");
 
-            dcZ args = authcons.uq();
+            OrderedNameMap args = authcons.uq();
             args.P("grant_type", "client_credentials");
             authcons.VV(args);
 
@@ -89,10 +89,10 @@ namespace rto220B {
             Jlx.L(authcons, cp, true, 0);
          }
 
-         // Client-credentials tokens are passed through GO.lS before they are stored. User tokens
+         // Client-credentials tokens are passed through TextHelpers.lS before they are stored. User tokens
          // are stored unchanged.
          if(authcons.un().Equals("client_credentials")) {
-            cp.lA("access_token", GO.lS(authcons.uI()));
+            cp.lA("access_token", TextHelpers.lS(authcons.uI()));
          } else {
             cp.lA("access_token", authcons.uI());
          }

@@ -5,11 +5,11 @@ using System.Runtime.CompilerServices;
 namespace rto220B
 {
 	/// <summary>
-	/// Orders dSB entries by their "ColumnName" value and supplies that value as each entry's key.
+	/// Orders NamedValueItem entries by their "ColumnName" value and supplies that value as each entry's key.
 	/// </summary>
-	internal class ColumnNameComparer : mK<dSB>
+	internal class ColumnNameComparer : KeyedComparer<NamedValueItem>
 	{
-		public override int hI(dSB left, dSB right)
+		public override int hI(NamedValueItem left, NamedValueItem right)
 		{
 			int result;
 			if (left != null && right != null)
@@ -34,10 +34,10 @@ namespace rto220B
 						}
 					}
 				}
-				catch (TB)
+				catch (ProviderException)
 				{
 				}
-				// A TB thrown mid-loop keeps the last comparison result, which is zero on the
+				// A ProviderException thrown mid-loop keeps the last comparison result, which is zero on the
 				// first key.
 				result = num;
 			}
@@ -48,16 +48,16 @@ namespace rto220B
 			return result;
 		}
 
-		protected internal override string tB(dSB item)
+		protected internal override string tB(NamedValueItem item)
 		{
 			string result;
 			try
 			{
 				result = item.WA("ColumnName");
 			}
-			catch (TB)
+			catch (ProviderException)
 			{
-				// Entries whose lookup throws TB key as an empty string, so they group together.
+				// Entries whose lookup throws ProviderException key as an empty string, so they group together.
 				result = "";
 			}
 			return result;

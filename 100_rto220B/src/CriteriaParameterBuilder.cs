@@ -22,9 +22,9 @@ namespace rto220B {
       	/// DoNotLiftCriteria set, each criterion is written once under its plain column name;
       	/// otherwise keys take an operator suffix and repeated keys are joined.
       	/// </summary>
-      	public dcZ u(SqlStatement stmt, VG attributeInfo) {
+      	public OrderedNameMap u(SqlStatement stmt, TableColumns attributeInfo) {
          
-        	dcZ attributeQueryMap = new dcZ();
+        	OrderedNameMap attributeQueryMap = new OrderedNameMap();
               
          	if(_doNotLiftCriteria) {
                
@@ -43,7 +43,7 @@ namespace rto220B {
       	/// filtering. Returns false for null, for unliftable parts and for any branch that is left
       	/// to client-side evaluation.
       	/// </summary>
-      	public virtual bool j(SqlExpression root, dcZ destAttributeMap, VG attributeInfo) {
+      	public virtual bool j(SqlExpression root, OrderedNameMap destAttributeMap, TableColumns attributeInfo) {
         	
         	bool bLiftedCondition;            
          	if(root == null) {
@@ -114,7 +114,7 @@ namespace rto220B {
                            			string rightOp = ((SqlCriteria)rightExpr).GetOperatorAsString();
 
                            			if(leftOp.Equals(rightOp) || leftOp.Equals("=") || rightOp.Equals("=")) {
-                              				throw new TB("TwitterAttributeBuilder", "Invalid use of AND operator.  An AND cannot be performed on the same column using the specified operators: " + sLeftColumn + " AND " + sRightColumn);
+                              				throw new ProviderException("TwitterAttributeBuilder", "Invalid use of AND operator.  An AND cannot be performed on the same column using the specified operators: " + sLeftColumn + " AND " + sRightColumn);
                            			}
                         		}
 
@@ -131,7 +131,7 @@ namespace rto220B {
                               	return bLiftedCondition;
                         		}
 
-                        		throw new TB("TwitterAttributeBuilder", "The OR operator is not supported unless the SupportEnhancedSql option is enabled.");
+                        		throw new ProviderException("TwitterAttributeBuilder", "The OR operator is not supported unless the SupportEnhancedSql option is enabled.");
                      		}
 
                      		default: {
@@ -142,7 +142,7 @@ namespace rto220B {
                               	return bLiftedCondition;
                         		}
                         
-                        		throw new TB("TwitterAttributeBuilder", "Invalid logical operator.  Only the AND operator is supported unless the SupportEnhancedSql option is enabled.");
+                        		throw new ProviderException("TwitterAttributeBuilder", "Invalid logical operator.  Only the AND operator is supported unless the SupportEnhancedSql option is enabled.");
                      		}
                   	}
                    
@@ -176,7 +176,7 @@ namespace rto220B {
                      		bLiftedCondition = false;
                      		return bLiftedCondition;
                   		}
-                  		throw new TB("TwitterAttributeBuilder", "The Twitter API does not support functions in the filter.");
+                  		throw new ProviderException("TwitterAttributeBuilder", "The Twitter API does not support functions in the filter.");
                		}
 
                		string sCriterionColumn = fieldColExpr.GetColumnName().ToLower();
@@ -202,8 +202,8 @@ namespace rto220B {
                         		}
                      		} catch (Exception e) {
                         		// Any evaluation failure is rethrown as the driver's own exception
-                        		// type, carrying the message from dBI.y.
-                        		throw new TB("", dBI.y(e));
+                        		// type, carrying the message from ErrorText.y.
+                        		throw new ProviderException("", ErrorText.y(e));
                      		}
                   		}
             
@@ -217,10 +217,10 @@ namespace rto220B {
 
                		// Only columns marked filterable in the table metadata are lifted. Other
                		// columns fall through to the enhanced SQL check below.
-               		if(GO.vx(attributeInfo.hA(attributeInfo.HJ(sCriterionColumn), "other:filterable"), false)) {
+               		if(TextHelpers.vx(attributeInfo.hA(attributeInfo.HJ(sCriterionColumn), "other:filterable"), false)) {
                   		string remoteFilterName = attributeInfo.hA(attributeInfo.HJ(sCriterionColumn), "other:filterName");
                   		string supOps = attributeInfo.hA(attributeInfo.HJ(sCriterionColumn), "other:supportedoperators");
-                  		bool bSupportedOperators = BK.uB(supOps, criteria.GetOperator());
+                  		bool bSupportedOperators = StatementHelpers.uB(supOps, criteria.GetOperator());
                   				  
                   		if(!bSupportedOperators) {
                     			bLiftedCondition = false;
@@ -236,7 +236,7 @@ namespace rto220B {
                            
                 		// A filterable column with no remote filter name still counts as lifted,
                 		// but no parameter is added for it.
-                		if(!GO.lk(remoteFilterName)) {
+                		if(!TextHelpers.lk(remoteFilterName)) {
                      			string usersApiParamKey = remoteFilterName;
                      			usersApiParamKey = usersApiParamKey + "[" + criteria.GetOperatorAsString() + "]";
                      			// Lists are sent comma-separated with no brackets, e.g. IN (1, 2)
@@ -263,7 +263,7 @@ namespace rto220B {
 
       	/// <summary>
       	/// Joins evaluated list items. With bCSV set, the output is "a,b"; otherwise it is "[x,y]",
-      	/// with each item passed through GO.xh. An empty list gives an empty string, with no
+      	/// with each item passed through TextHelpers.xh. An empty list gives an empty string, with no
       	/// brackets.
       	/// </summary>
       	private string FormatValueList(SqlExpressionList exprList, bool bCSV) {
@@ -276,7 +276,7 @@ namespace rto220B {
             		try {
                		sValue = exprList.GetExprList()[i].Evaluate();
             	} catch (Exception ex) {
-            		throw new TB("", dBI.y(ex));
+            		throw new ProviderException("", ErrorText.y(ex));
             	}
             
             	string sInValue;
@@ -294,7 +294,7 @@ namespace rto220B {
             	} else {
                		result += ",";
             	}
-            	result += (bCSV) ? sInValue : GO.xh(sInValue);
+            	result += (bCSV) ? sInValue : TextHelpers.xh(sInValue);
          	}
             
 	        if(!result.Equals("")) {
@@ -308,7 +308,7 @@ namespace rto220B {
    		/// A repeated key has its values joined by commas instead of being overwritten. For
    		/// example, "x" set to "1" and then "2" ends up as "1,2".
    		/// </summary>
-   		private void AddAttribute(dcZ attributeMap, string key, string value) {
+   		private void AddAttribute(OrderedNameMap attributeMap, string key, string value) {
       			if (attributeMap.ContainsKey((object)key)) {
          				string existingValue = (string)attributeMap.j(key);
          				attributeMap.Remove(key);
@@ -322,7 +322,7 @@ namespace rto220B {
       	/// Non-lifting variant: each criterion becomes a parameter named after the column itself,
       	/// and a later criterion on the same column overwrites an earlier one.
       	/// </summary>
-      	private void BuildAttributes(SqlExpression root, dcZ destAttributeMap, VG attributeInfo) {
+      	private void BuildAttributes(SqlExpression root, OrderedNameMap destAttributeMap, TableColumns attributeInfo) {
         	if(root == null) {
             	return;
         	}
@@ -353,7 +353,7 @@ namespace rto220B {
                         	return;
                      	}
                      
-                     	throw new TB("TwitterAttributeBuilder", "The OR operator is not supported unless the SupportEnhancedSql option is enabled.");
+                     	throw new ProviderException("TwitterAttributeBuilder", "The OR operator is not supported unless the SupportEnhancedSql option is enabled.");
                   	}
                   	default: {
                      	
@@ -362,7 +362,7 @@ namespace rto220B {
                         	return;
                      	}
                      
-                     	throw new TB("TwitterAttributeBuilder", "Invalid logical operator. Only the AND operator is supported unless the SupportEnhancedSql option is enabled.");
+                     	throw new ProviderException("TwitterAttributeBuilder", "Invalid logical operator. Only the AND operator is supported unless the SupportEnhancedSql option is enabled.");
                     }
              	}
 
@@ -393,16 +393,16 @@ namespace rto220B {
                     	return;
                 	}
                 
-                	throw new TB("TwitterAttributeBuilder", "The Twitter API does not support functions in the filter.");
+                	throw new ProviderException("TwitterAttributeBuilder", "The Twitter API does not support functions in the filter.");
              	}
 
              	string sCriterionColumn = sCol.GetColumnName().ToLower();
              	string strOp = criteria.GetOperatorAsString();
              	// The operator check uses the column name before the BackfillCount rename, so the
              	// metadata of the original column decides.
-             	bool isOpSupported = this.IsOperatorSupported(BK.O(sCriterionColumn, attributeInfo), strOp);
+             	bool isOpSupported = this.IsOperatorSupported(StatementHelpers.O(sCriterionColumn, attributeInfo), strOp);
 
-                if(GO.vs(sCriterionColumn, "BackfillCount"))
+                if(TextHelpers.vs(sCriterionColumn, "BackfillCount"))
                 {
                     // BackfillCount is sent to the API under the parameter name "count".
                     sCriterionColumn = "count";
@@ -420,7 +420,7 @@ namespace rto220B {
                      		sExprValue = value.GetValueAsString("");
                   		}
                  	} catch (Exception e) {
-                     	throw new TB("", dBI.y(e));
+                     	throw new ProviderException("", ErrorText.y(e));
                  	}
                  	destAttributeMap.P(sCriterionColumn, sExprValue);
              	} else {
@@ -428,7 +428,7 @@ namespace rto220B {
                     
                     return;
                  }
-                 throw new TB("TwitterAttributeBuilder", "The " + sCriterionColumn + " column does not support the " + strOp + " operator unless the SupportEnhancedSql option is enabled.");
+                 throw new ProviderException("TwitterAttributeBuilder", "The " + sCriterionColumn + " column does not support the " + strOp + " operator unless the SupportEnhancedSql option is enabled.");
              	}
         	}
       	}
@@ -441,9 +441,9 @@ namespace rto220B {
         
         	string supOps = colInfo.GetExtraInfo("other:supportedoperators");
 
-         	if(!GO.lk(supOps)) {
+         	if(!TextHelpers.lk(supOps)) {
             
-            	string[] supOpsArr = GO.TY(supOps, ",");
+            	string[] supOpsArr = TextHelpers.TY(supOps, ",");
             	foreach(string s in supOpsArr) {
                		if(s.Equals(op)) {
                   		return true;

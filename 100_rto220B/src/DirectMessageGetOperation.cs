@@ -4,34 +4,34 @@ using System.Data.CData.Twitter;
 using System.Data.CData.Twitter.Desktop;
 
 namespace rto220B {
-	class DirectMessageGetOperation: OperationBase, Um 
+	class DirectMessageGetOperation: OperationBase, ITwitterOperation 
    {
-      public void tD(dFT cp) {
+      public void tD(OperationContext cp) {
         l = cp;
         try {
             	this.Run(l.WW());
         } catch (Exception e) {
-            	throw new HZ(GO.JA(e));
+            	throw new OperationException(TextHelpers.JA(e));
         }
       }
-      private void Run(dSB targetResult) {
+      private void Run(NamedValueItem targetResult) {
          
          // Fetches one direct message event by id. include_entities is passed on only when it is
          // set.
          this.n();
          V("id");
-         string sId = GO.lD(b("id").Trim());
+         string sId = TextHelpers.lD(b("id").Trim());
          string sURL = "https://api.twitter.com/1.1/direct_messages/events/show.json";
-      	dcZ args = new dcZ();
+      	OrderedNameMap args = new OrderedNameMap();
             
          args.P("id", sId);
 
-         if(!GO.lk(b("include_entities"))) {
+         if(!TextHelpers.lk(b("include_entities"))) {
             args.P("include_entities", b("include_entities"));
          }
 
-         dp httpr = new dp(targetResult);
-         pS rscr = new pS(httpr);
+         RequestSettings httpr = new RequestSettings(targetResult);
+         HttpRequestClient rscr = new HttpRequestClient(httpr);
 
          string strResponse = this.n(rscr, httpr, targetResult, "GET", sURL, args, null);
 

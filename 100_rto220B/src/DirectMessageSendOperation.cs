@@ -5,31 +5,31 @@ using System.Data.CData.Twitter.Desktop;
 using EvdeFen.Sql;
 
 namespace rto220B {
-	class DirectMessageSendOperation: OperationBase, Um {
+	class DirectMessageSendOperation: OperationBase, ITwitterOperation {
       
-      public void tD(dFT cp) {
+      public void tD(OperationContext cp) {
          l = cp;
          try {
             this.Run(l.WW());
          } catch (Exception e) {
-            throw new HZ(GO.JA(e));
+            throw new OperationException(TextHelpers.JA(e));
          }
       }
 
-      private void Run(dSB targetResult) {
+      private void Run(NamedValueItem targetResult) {
             
          this.n();
 
-         dSB writebackContext = this.l.Wc();
+         NamedValueItem writebackContext = this.l.Wc();
 
          // Sends a direct message. The write-back context is seeded from the target row before any
          // media upload runs.
-         GO.Cx(targetResult, writebackContext, true);
+         TextHelpers.Cx(targetResult, writebackContext, true);
 
       V("text");
 
       	string sURL = "https://api.twitter.com/1.1/direct_messages/events/new.json";
-      	dcZ args = new dcZ();
+      	OrderedNameMap args = new OrderedNameMap();
 
       	foreach(SqlColumn sCol in cpi.GetStatement().GetColumns()) {
       		EvdeFen.Sql.ColumnInfo colInfo = L.H(sCol.GetColumnName());
@@ -47,15 +47,15 @@ namespace rto220B {
       	if(args.ContainsKey("mediafilepath")) {
 
             writebackContext.Jo("mediafilepath", (string)args.j("mediafilepath"));
-            dSB[] newMedia = l.Nv(new UploadMediaOperation(), writebackContext, null);
+            NamedValueItem[] newMedia = l.Nv(new UploadMediaOperation(), writebackContext, null);
 
-            if(!GO.lk(newMedia[0].WA("MediaId"))) {
+            if(!TextHelpers.lk(newMedia[0].WA("MediaId"))) {
                 args.P("mediaid", newMedia[0].WA("MediaId"));
             }
       	}
 
-         dp httpr = new dp(targetResult);
-         pS rscr = new pS(httpr);
+         RequestSettings httpr = new RequestSettings(targetResult);
+         HttpRequestClient rscr = new HttpRequestClient(httpr);
 
          string sBody = this.BuildMessageBody(args);
 
@@ -68,10 +68,10 @@ namespace rto220B {
       /// Builds the JSON event body. Values are escaped and inserted inside quotes, so a quote
       /// inside the text stays part of the string value.
       /// </summary>
-      private string BuildMessageBody(dcZ cu) {
+      private string BuildMessageBody(OrderedNameMap cu) {
             string basePath = "/json/event";
 
-            JJ root = new JJ();
+            JsonDocumentBuilder root = new JsonDocumentBuilder();
             root.R(basePath + "/type", "\"message_create\"");
 
             basePath = basePath + "/message_create";
@@ -79,7 +79,7 @@ namespace rto220B {
             root.R(basePath + "/target/recipient_id", "\"" + JsonText(cu.j("recipient_id")) + "\"");
             root.R(basePath + "/message_data/text", "\"" + JsonText(cu.j("text")) + "\"");
              
-            if(!GO.lk((string)cu.j("mediaid"))) {
+            if(!TextHelpers.lk((string)cu.j("mediaid"))) {
                 
                 basePath = basePath + "/message_data/attachment";
                 root.R(basePath + "/type", "\"media\"");

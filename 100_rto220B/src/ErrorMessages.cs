@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace rto220B
 {
-    internal class ErrorMessages : px
+    internal class ErrorMessages : MessageTranslationTable
     {
         #region Messages
 
@@ -42,13 +42,13 @@ namespace rto220B
         /// <returns>error message</returns>
         public String E(String code, string key)
         {
-            // The key itself is the fallback. A localized text replaces it only for code HR.x and
+            // The key itself is the fallback. A localized text replaces it only for code MessageTableErrors.x and
             // only when a non-empty entry exists.
             string message = key;
-            if (code.Equals(HR.x))
+            if (code.Equals(MessageTableErrors.x))
             {
                 string localized = messages.R(key);
-                if (!GO.lk(localized)) message = localized;
+                if (!TextHelpers.lk(localized)) message = localized;
             }
             return message;
         }
@@ -56,10 +56,10 @@ namespace rto220B
 
         ///////////// Utility
 
-		public static TB b(String code, string message, params object[] args)
+		public static ProviderException b(String code, string message, params object[] args)
         {
             // All errors are built with the shared instance F, so they use this message table.
-            TB error = HR.c(F, code, message, args);
+            ProviderException error = MessageTableErrors.c(F, code, message, args);
             return error;
         }
 

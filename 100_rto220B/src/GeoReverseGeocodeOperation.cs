@@ -2,11 +2,11 @@ namespace rto220B
 {
     using System;
 
-    internal class GeoReverseGeocodeOperation : rto220B.OperationBase, rto220B.Um, rto220B.dF
+    internal class GeoReverseGeocodeOperation : rto220B.OperationBase, rto220B.ITwitterOperation, rto220B.IResponseRowHandler
 	{
         private string latitude;
         private string longitude;
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -15,10 +15,10 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
         }
-        private void reverseGeocode(rto220B.dSB settings)
+        private void reverseGeocode(rto220B.NamedValueItem settings)
         {
             this.n();
             this.V("Latitude");
@@ -29,29 +29,29 @@ namespace rto220B
             string accuracy = this.l.WD("accuracy");
             string maxResults = this.l.WD("MaxResults");
             string url = "https://api.twitter.com/1.1/geo/reverse_geocode.json";
-            rto220B.dcZ parameters = new rto220B.dcZ();
-            if (!GO.lk(this.latitude))
+            rto220B.OrderedNameMap parameters = new rto220B.OrderedNameMap();
+            if (!TextHelpers.lk(this.latitude))
             {
                 parameters.P("lat", this.latitude);
             }
-            if (!GO.lk(this.longitude))
+            if (!TextHelpers.lk(this.longitude))
             {
                 parameters.P("long", this.longitude);
             }
-            if (!GO.lk(granularity))
+            if (!TextHelpers.lk(granularity))
             {
                 parameters.P("granularity", granularity);
             }
-            if (!GO.lk(accuracy))
+            if (!TextHelpers.lk(accuracy))
             {
                 parameters.P("accuracy", accuracy);
             }
-            if (!GO.lk(maxResults))
+            if (!TextHelpers.lk(maxResults))
             {
                 parameters.P("max_results", maxResults);
             }
-            rto220B.dp connection = new rto220B.dp(settings);
-            rto220B.pS client = new rto220B.pS(connection);
+            rto220B.RequestSettings connection = new rto220B.RequestSettings(settings);
+            rto220B.HttpRequestClient client = new rto220B.HttpRequestClient(connection);
             string response = this.n(client, connection, settings, "GET", url, parameters, null);
             this.H(response, "/json/result/places", "json", this);
         }
@@ -60,15 +60,15 @@ namespace rto220B
             string result = "";
             return result;
         }
-        public void k(rto220B.dFT context)
+        public void k(rto220B.OperationContext context)
         {
-            rto220B.dSB row = context.WI();
+            rto220B.NamedValueItem row = context.WI();
             row.Jo("CountryCode", row.WA("country_code"));
             row.Jo("FullName", row.WA("full_name"));
             row.Jo("PlaceType", row.WA("place_type"));
             context.Wx();
         }
-        public void s(rto220B.paJ<rto220B.dSB> rows)
+        public void s(rto220B.paJ<rto220B.NamedValueItem> rows)
         {
         }
     }

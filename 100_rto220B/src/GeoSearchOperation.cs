@@ -2,9 +2,9 @@ namespace rto220B
 {
     using System;
 
-    internal class GeoSearchOperation : rto220B.OperationBase, rto220B.Um, rto220B.dF
+    internal class GeoSearchOperation : rto220B.OperationBase, rto220B.ITwitterOperation, rto220B.IResponseRowHandler
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -13,10 +13,10 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
         }
-        private void searchPlaces(rto220B.dSB settings)
+        private void searchPlaces(rto220B.NamedValueItem settings)
         {
             string latitude;
             string longitude;
@@ -26,10 +26,10 @@ namespace rto220B
             string accuracy;
             string maxResults;
             string containedWithin;
-            rto220B.dcZ parameters;
+            rto220B.OrderedNameMap parameters;
             string url;
-            rto220B.dp connection;
-            rto220B.pS client;
+            rto220B.RequestSettings connection;
+            rto220B.HttpRequestClient client;
             string response;
             this.n();
             latitude = this.l.WD("Latitude");
@@ -40,58 +40,58 @@ namespace rto220B
             accuracy = this.l.WD("accuracy");
             maxResults = this.l.WD("MaxResults");
             containedWithin = this.l.WD("ContainedWithin");
-            if (GO.lk(ip) && GO.lk(query) && (GO.lk(latitude) || GO.lk(longitude)))
+            if (TextHelpers.lk(ip) && TextHelpers.lk(query) && (TextHelpers.lk(latitude) || TextHelpers.lk(longitude)))
             {
                 throw rto220B.ErrorMessages.b("Geo Search", "You must provide valid coordinates, IP address, query, or attributes.", new object[0]);
             }
-            parameters = new rto220B.dcZ();
+            parameters = new rto220B.OrderedNameMap();
             url = "https://api.twitter.com/1.1/geo/search.json";
-            if (!GO.lk(latitude))
+            if (!TextHelpers.lk(latitude))
             {
                 parameters.P("lat", latitude);
             }
-            if (!GO.lk(longitude))
+            if (!TextHelpers.lk(longitude))
             {
                 parameters.P("long", longitude);
             }
-            if (!GO.lk(query))
+            if (!TextHelpers.lk(query))
             {
                 parameters.P("query", query);
             }
-            if (!GO.lk(ip))
+            if (!TextHelpers.lk(ip))
             {
                 parameters.P("ip", ip);
             }
-            if (!GO.lk(granularity))
+            if (!TextHelpers.lk(granularity))
             {
                 parameters.P("granularity", granularity);
             }
-            if (!GO.lk(accuracy))
+            if (!TextHelpers.lk(accuracy))
             {
                 parameters.P("accuracy", accuracy);
             }
-            if (!GO.lk(maxResults))
+            if (!TextHelpers.lk(maxResults))
             {
                 parameters.P("max_results", maxResults);
             }
-            if (!GO.lk(containedWithin))
+            if (!TextHelpers.lk(containedWithin))
             {
                 parameters.P("contained_within", containedWithin);
             }
-            connection = new rto220B.dp(settings);
-            client = new rto220B.pS(connection);
+            connection = new rto220B.RequestSettings(settings);
+            client = new rto220B.HttpRequestClient(connection);
             response = this.n(client, connection, settings, "GET", url, parameters, null);
             this.H(response, "/json/result/places", "json", null);
         }
-        public void k(rto220B.dFT context)
+        public void k(rto220B.OperationContext context)
         {
-            rto220B.dSB row = context.WI();
+            rto220B.NamedValueItem row = context.WI();
             row.Jo("CountryCode", row.WA("country_code"));
             row.Jo("FullName", row.WA("full_name"));
             row.Jo("PlaceType", row.WA("place_type"));
             context.Wx();
         }
-        public void s(rto220B.paJ<rto220B.dSB> rows)
+        public void s(rto220B.paJ<rto220B.NamedValueItem> rows)
         {
         }
         public string tp()

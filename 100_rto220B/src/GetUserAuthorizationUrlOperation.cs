@@ -1,35 +1,35 @@
 namespace rto220B
 {
-    internal class GetUserAuthorizationUrlOperation : rto220B.Um
+    internal class GetUserAuthorizationUrlOperation : rto220B.ITwitterOperation
 	{
         public string tp()
         {
             string result = "";
             return result;
         }
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             rto220B.TwitterRequestClient oauth = new rto220B.TwitterRequestClient(context);
             string callbackUrl;
             string state;
             string url;
-            if (GO.vx(context.WD("IsEvdeFenOAuth"), false))
+            if (TextHelpers.vx(context.WD("IsEvdeFenOAuth"), false))
             {
-                oauth.uq().P("state", GO.vD(oauth.ur(), "http://localhost:33333/"));
+                oauth.uq().P("state", TextHelpers.vD(oauth.ur(), "http://localhost:33333/"));
                 oauth.u("https://oauth.provider.example/oauth/");
             }
             else
             {
                 callbackUrl = oauth.ur();
                 state = (string)oauth.uq().j("state");
-                if (!(GO.lk(callbackUrl) || GO.lk(state)))
+                if (!(TextHelpers.lk(callbackUrl) || TextHelpers.lk(state)))
                 {
                     oauth.u(callbackUrl + "?state=" + state);
                 }
                 oauth.uq().Remove("state");
             }
             url = rto220B.Jlx.f(oauth, context, true);
-            if (GO.lk(context.WD("oauth_client_id")) || GO.lk(context.WD("oauth_client_secret")))
+            if (TextHelpers.lk(context.WD("oauth_client_id")) || TextHelpers.lk(context.WD("oauth_client_secret")))
             {
                 throw rto220B.ErrorMessages.b("GetUserAuthorizationURL", "The OAuthClientId and OAuthClientSecret connection properties must be specified.", new object[0]);
             }

@@ -2,9 +2,9 @@ namespace rto220B
 {
     using System;
 
-    internal class ListMembersOperation : rto220B.OperationBase, rto220B.Um
+    internal class ListMembersOperation : rto220B.OperationBase, rto220B.ITwitterOperation
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -13,34 +13,34 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
         }
-        private void listMembers(rto220B.dSB settings)
+        private void listMembers(rto220B.NamedValueItem settings)
         {
             string url;
             string listId;
             string cursor;
-            rto220B.dcZ parameters;
-            rto220B.dp connection;
-            rto220B.pS client;
+            rto220B.OrderedNameMap parameters;
+            rto220B.RequestSettings connection;
+            rto220B.HttpRequestClient client;
             string response;
             this.n();
             url = "https://api.twitter.com/1.1/lists/members.json";
             listId = this.b("list_id");
-            cursor = GO.vD(this.b("nextpagetoken"), "-1");
-            parameters = new rto220B.dcZ();
-            if (!GO.lk(listId))
+            cursor = TextHelpers.vD(this.b("nextpagetoken"), "-1");
+            parameters = new rto220B.OrderedNameMap();
+            if (!TextHelpers.lk(listId))
             {
                 parameters.P("list_id", listId);
             }
-            if (!GO.lk(this.l.WD("include_entities")))
+            if (!TextHelpers.lk(this.l.WD("include_entities")))
             {
                 parameters.P("include_entities", this.l.WD("include_entities"));
             }
             parameters.P("cursor", cursor);
-            connection = new rto220B.dp(settings);
-            client = new rto220B.pS(connection);
+            connection = new rto220B.RequestSettings(settings);
+            client = new rto220B.HttpRequestClient(connection);
             response = this.n(client, connection, settings, "GET", url, parameters, null);
             this.V(response, "/json/users", client.U());
         }

@@ -2,9 +2,9 @@ namespace rto220B
 {
     using System;
 
-    internal class ListShowOperation : rto220B.OperationBase, rto220B.Um
+    internal class ListShowOperation : rto220B.OperationBase, rto220B.ITwitterOperation
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -13,37 +13,37 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
         }
-        private void showList(rto220B.dSB settings)
+        private void showList(rto220B.NamedValueItem settings)
         {
             string url;
-            rto220B.dcZ parameters;
-            rto220B.dp connection;
-            rto220B.pS client;
+            rto220B.OrderedNameMap parameters;
+            rto220B.RequestSettings connection;
+            rto220B.HttpRequestClient client;
             string response;
             this.n();
             url = "https://api.twitter.com/1.1/lists/show.json";
-            parameters = new rto220B.dcZ();
-            if (!GO.lk(this.b("id")))
+            parameters = new rto220B.OrderedNameMap();
+            if (!TextHelpers.lk(this.b("id")))
             {
                 parameters.P("list_id", this.b("id"));
             }
-            if (!GO.lk(this.b("slug")))
+            if (!TextHelpers.lk(this.b("slug")))
             {
                 parameters.P("slug", this.b("slug"));
             }
-            if (!GO.lk(this.b("owner_user_id")))
+            if (!TextHelpers.lk(this.b("owner_user_id")))
             {
                 parameters.P("owner_id", this.b("owner_user_id"));
             }
-            if (!GO.lk(this.b("owner_screen_name")))
+            if (!TextHelpers.lk(this.b("owner_screen_name")))
             {
                 parameters.P("owner_screen_name", this.b("owner_screen_name"));
             }
-            connection = new rto220B.dp(settings);
-            client = new rto220B.pS(connection);
+            connection = new rto220B.RequestSettings(settings);
+            client = new rto220B.HttpRequestClient(connection);
             response = this.n(client, connection, settings, "GET", url, parameters, null);
             this.V(response, "/json", client.U());
         }

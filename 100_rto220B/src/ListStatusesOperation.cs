@@ -2,9 +2,9 @@ namespace rto220B
 {
     using System;
 
-    internal class ListStatusesOperation : rto220B.OperationBase, rto220B.Um, rto220B.dF
+    internal class ListStatusesOperation : rto220B.OperationBase, rto220B.ITwitterOperation, rto220B.IResponseRowHandler
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -13,50 +13,50 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
         }
-        private void listStatuses(rto220B.dSB settings)
+        private void listStatuses(rto220B.NamedValueItem settings)
         {
             string url;
             bool includeRetweets;
             bool includeEntities;
             bool trimUser;
-            rto220B.dcZ parameters;
-            rto220B.dp connection;
-            rto220B.pS client;
+            rto220B.OrderedNameMap parameters;
+            rto220B.RequestSettings connection;
+            rto220B.HttpRequestClient client;
             string response;
             this.n();
             url = "https://api.twitter.com/1.1/lists/statuses.json";
-            includeRetweets = GO.vx(this.b("include_retweets"), true);
-            includeEntities = GO.vx(this.l.WD("include_entities"), false);
-            trimUser = GO.vx(this.l.WD("trim_user"), false);
-            parameters = new rto220B.dcZ();
-            if (!GO.lk(this.b("list_id")))
+            includeRetweets = TextHelpers.vx(this.b("include_retweets"), true);
+            includeEntities = TextHelpers.vx(this.l.WD("include_entities"), false);
+            trimUser = TextHelpers.vx(this.l.WD("trim_user"), false);
+            parameters = new rto220B.OrderedNameMap();
+            if (!TextHelpers.lk(this.b("list_id")))
             {
                 parameters.P("list_id", this.b("list_id"));
             }
-            if (!GO.lk(this.b("slug")))
+            if (!TextHelpers.lk(this.b("slug")))
             {
                 parameters.P("slug", this.b("slug"));
             }
-            if (!GO.lk(this.b("owner_user_id")))
+            if (!TextHelpers.lk(this.b("owner_user_id")))
             {
                 parameters.P("owner_id", this.b("owner_user_id"));
             }
-            if (!GO.lk(this.b("owner_screen_name")))
+            if (!TextHelpers.lk(this.b("owner_screen_name")))
             {
                 parameters.P("owner_screen_name", this.b("owner_screen_name"));
             }
-            if (!GO.lk(this.b("min_id")))
+            if (!TextHelpers.lk(this.b("min_id")))
             {
                 parameters.P("since_id", this.b("min_id"));
             }
-            if (!GO.lk(this.b("nextpagetoken")))
+            if (!TextHelpers.lk(this.b("nextpagetoken")))
             {
                 parameters.P("max_id", this.b("nextpagetoken"));
             }
-            else if (!GO.lk(this.b("max_id")))
+            else if (!TextHelpers.lk(this.b("max_id")))
             {
                 parameters.P("max_id", this.b("max_id"));
             }
@@ -74,8 +74,8 @@ namespace rto220B
             }
             parameters.P("tweet_mode", "extended");
             parameters.P("count", "400");
-            connection = new rto220B.dp(settings);
-            client = new rto220B.pS(connection);
+            connection = new rto220B.RequestSettings(settings);
+            client = new rto220B.HttpRequestClient(connection);
             response = this.n(client, connection, settings, "GET", url, parameters, null);
             this.H(response, "/json", client.U(), this);
         }
@@ -84,12 +84,12 @@ namespace rto220B
             string result = "";
             return result;
         }
-        public void k(rto220B.dFT context)
+        public void k(rto220B.OperationContext context)
         {
-            context.WI().Jo("nextpage", (GO.vv(context.WI().WA("id"), 0) - 1) + "");
+            context.WI().Jo("nextpage", (TextHelpers.vv(context.WI().WA("id"), 0) - 1) + "");
             context.Wx();
         }
-        public void s(rto220B.paJ<rto220B.dSB> rows)
+        public void s(rto220B.paJ<rto220B.NamedValueItem> rows)
         {
         }
     }

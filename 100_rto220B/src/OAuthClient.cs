@@ -191,22 +191,22 @@ namespace rto220B {
 			textOption8=r;
 		}
 		
-		public dcZ uq() {
-			dcZ r=extraParameters;
+		public OrderedNameMap uq() {
+			OrderedNameMap r=extraParameters;
 			return r;
 		}
-		public void VV(dcZ r) {
-			if (r==null) {r=new dcZ();}
+		public void VV(OrderedNameMap r) {
+			if (r==null) {r=new OrderedNameMap();}
 			extraParameters=r;
 		}
 		
-		public dcZ uj() {
-			dcZ r=tableOption1;
+		public OrderedNameMap uj() {
+			OrderedNameMap r=tableOption1;
 			return r;
 		}
 		
-		public dcZ uP() {
-			dcZ r=tableOption2;
+		public OrderedNameMap uP() {
+			OrderedNameMap r=tableOption2;
 			return r;
 		}
 		
@@ -225,8 +225,8 @@ namespace rto220B {
 			return r;
 		}
 		
-		public dcZ uY() {
-			dcZ r=tableOption5;
+		public OrderedNameMap uY() {
+			OrderedNameMap r=tableOption5;
 			return r;
 		}
 		
@@ -254,13 +254,13 @@ namespace rto220B {
 			return r;
 		}
 		
-		public dcZ uO() {
-			dcZ r=tableOption3;
+		public OrderedNameMap uO() {
+			OrderedNameMap r=tableOption3;
 			return r;
 		}
 		
-		public dcZ uz() {
-			dcZ r=tableOption4;
+		public OrderedNameMap uz() {
+			OrderedNameMap r=tableOption4;
 			return r;
 		}
 		
@@ -478,12 +478,12 @@ namespace rto220B {
 		public void Vw(string r) {
 			recordToFile=r;
 		}
-		public void VA(dp r) {
+		public void VA(RequestSettings r) {
 			connection=r;
 		}
 		
-		public dp FO() {
-			dp r=connection;
+		public RequestSettings FO() {
+			RequestSettings r=connection;
 			return r;
 		}
 		
@@ -512,8 +512,8 @@ namespace rto220B {
 			return r;
 		}
 		
-		public dFT MF() {
-			dFT r=settings;
+		public OperationContext MF() {
+			OperationContext r=settings;
 			return r;
 		}
 		public void Vj(bool r) {
@@ -538,13 +538,13 @@ namespace rto220B {
 			isBuiltInApp=r;
 		}
 		
-		private dFT settings;
+		private OperationContext settings;
 		private byte[] byteData;
 		private string textOption20;
 		private string textOption21;
 		private string textOption22;
 		private string textOption23;
-		private dp connection;
+		private RequestSettings connection;
 		private Jlq linkedObject;
 		private string accessTokenUrl="";
 		private string requestTokenUrl="";
@@ -580,12 +580,12 @@ namespace rto220B {
 		private bool flagOption3=false;
 		private string textOption6="";		
 		private string postData="";		
-		private dcZ extraParameters=new dcZ();
-		private dcZ tableOption1=new dcZ();
-		private dcZ tableOption2=new dcZ();
-		private dcZ tableOption3=new dcZ();
-		private dcZ tableOption4=new dcZ();
-		private dcZ tableOption5=new dcZ();
+		private OrderedNameMap extraParameters=new OrderedNameMap();
+		private OrderedNameMap tableOption1=new OrderedNameMap();
+		private OrderedNameMap tableOption2=new OrderedNameMap();
+		private OrderedNameMap tableOption3=new OrderedNameMap();
+		private OrderedNameMap tableOption4=new OrderedNameMap();
+		private OrderedNameMap tableOption5=new OrderedNameMap();
 		private string contentType="";		
 		private string successMessage="OAuth Authorization Successful!";		
 		private string failureMessage="OAuth Authorization Failed!";		

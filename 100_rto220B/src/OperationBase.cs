@@ -12,7 +12,7 @@ namespace rto220B {
         /// Reads the value at path a. A double-quoted value has its quotes stripped, unquoted text
         /// is returned as is, and a missing path or a read error gives the literal string "null".
         /// </summary>
-        protected internal string O(string a, pd d)
+        protected internal string O(string a, JsonPathReader d)
         {
             string result = "null";
 
@@ -48,25 +48,25 @@ namespace rto220B {
 		protected internal void n() {
 			
             // The Ads API version defaults to "9" when it is unset.
-            F = GO.vD(l.WD("AdsAPIVersion"), "9");
+            F = TextHelpers.vD(l.WD("AdsAPIVersion"), "9");
          	
          	cpi = (EvdeFen.Sql.SqlParser)l.WJ("query");
                     
          	if(cpi != null && !cpi.IsStoredProcedure()) {
-            	L = BK.K(l, cpi.GetStatement().GetTableName());                    
+            	L = StatementHelpers.K(l, cpi.GetStatement().GetTableName());                    
          	}
 
          	string sToken = l.WD("token");
          	string sSecretKey = l.WD("secret_key");
 
          	bool appOnlyAuth = false;
-         	if(!GO.lk(l.WD("use_app_only_authentication"))) {
-            	appOnlyAuth = GO.vx(l.WD("use_app_only_authentication"), false);
+         	if(!TextHelpers.lk(l.WD("use_app_only_authentication"))) {
+            	appOnlyAuth = TextHelpers.vx(l.WD("use_app_only_authentication"), false);
          	}
 
          	u = new TwitterRequestClient(l);
 
-         	if((GO.lk(sToken) || GO.lk(sSecretKey)) && !appOnlyAuth || (!GO.lk(sToken) && appOnlyAuth)) {
+         	if((TextHelpers.lk(sToken) || TextHelpers.lk(sSecretKey)) && !appOnlyAuth || (!TextHelpers.lk(sToken) && appOnlyAuth)) {
             	throw ErrorMessages.b("Core", "Oauth access token/secret must be specified.");
          	}
           	u = new TwitterRequestClient(l);
@@ -81,9 +81,9 @@ namespace rto220B {
            
             if (cpi != null) {
                 if (cpi.GetStatementType() == StatementType.INSERT) {
-                    string sCol = BK.uF(cpi.GetStatement().GetColumns(), a);
+                    string sCol = StatementHelpers.uF(cpi.GetStatement().GetColumns(), a);
 
-                    if (GO.lk(sCol)) {
+                    if (TextHelpers.lk(sCol)) {
                         return l.WD(a);
                     }
                     return sCol;
@@ -91,13 +91,13 @@ namespace rto220B {
                    
                     return l.WD(a);     
                 } else {
-                    string sCol = BK.uI(cpi.GetStatement().GetCriteria(), a);
+                    string sCol = StatementHelpers.uI(cpi.GetStatement().GetCriteria(), a);
                  
-                    if(GO.lk(sCol)) {
-                        sCol = GO.vD(l.WD(a), L.H(a).GetExtraInfo("info:default"));
+                    if(TextHelpers.lk(sCol)) {
+                        sCol = TextHelpers.vD(l.WD(a), L.H(a).GetExtraInfo("info:default"));
                     }
 
-                    if(GO.lk(sCol)) {
+                    if(TextHelpers.lk(sCol)) {
                         
                         return l.WD(a);
                     }
@@ -109,12 +109,12 @@ namespace rto220B {
 
       	protected internal void V(string found) {
             
-            if(GO.lk(b(found))) {
+            if(TextHelpers.lk(b(found))) {
                	throw ErrorMessages.b("Core", "The '{0}' attribute must be specified.", found);
             }
       	}
 
-      	protected internal string n(pS a, dp d, dSB e, string f, string h, dcZ i, string j = null) {
+      	protected internal string n(HttpRequestClient a, RequestSettings d, NamedValueItem e, string f, string h, OrderedNameMap i, string j = null) {
             return this.u.n(a, d, e, f, h, i, l, false, j, true);
       	}
 
@@ -124,13 +124,13 @@ namespace rto220B {
       	/// </summary>
       	protected internal void b(string a, string d) {
         	
-         	pU checker = new pU(a, new dp(l.WW()));
+         	ResponseErrorReader checker = new ResponseErrorReader(a, new RequestSettings(l.WW()));
          	checker.b(true);
-         	checker.d(GO.Jh(d));
+         	checker.d(TextHelpers.Jh(d));
          
-         	if(!GO.lk(checker.u())) {
+         	if(!TextHelpers.lk(checker.u())) {
             
-            	throw new TB("500", checker.u());
+            	throw new ProviderException("500", checker.u());
          	}
       	}
 
@@ -141,11 +141,11 @@ namespace rto220B {
       	/// <summary>
       	/// Pages with "/json/next" on the premium API and "/json/next_cursor" otherwise.
       	/// </summary>
-      	protected internal void H(string a, string d, string e, dF f) {
+      	protected internal void H(string a, string d, string e, IResponseRowHandler f) {
             
-            dcZ h = new dcZ();
+            OrderedNameMap h = new OrderedNameMap();
 
-            if(GO.vs(l.WD("ispremiumtwitter"), "true")) {
+            if(TextHelpers.vs(l.WD("ispremiumtwitter"), "true")) {
                 h.P("/json/next", "next");
             }
             else {
@@ -155,7 +155,7 @@ namespace rto220B {
             this.g(a, d, e, f, h, false);
       	}
 
-      	protected internal void y(string a, string d, string e, dF f, dcZ h) {
+      	protected internal void y(string a, string d, string e, IResponseRowHandler f, OrderedNameMap h) {
             this.g(a, d, e, f, h, false);
       	}
 
@@ -164,16 +164,16 @@ namespace rto220B {
       	/// is checked for an API error. If the first row has an errors_message, that message is
       	/// raised instead.
       	/// </summary>
-      	protected internal void g(string a, string d, string e, dF f, dcZ h, bool i) {
+      	protected internal void g(string a, string d, string e, IResponseRowHandler f, OrderedNameMap h, bool i) {
             
-            dO j = new dO(l);
-            dcZ k = new dcZ();
+            JsonResponseReader j = new JsonResponseReader(l);
+            OrderedNameMap k = new OrderedNameMap();
             
             for(int o = 0; o < l.WB("aggregatexpaths"); ++o) {
                k.P(d + l.lI("aggregatexpaths", o), l.lI("aggregatenames", o));
             }
             
-            dcZ p = new dcZ();
+            OrderedNameMap p = new OrderedNameMap();
             
             for(int o = 0; o < l.WB("elementmapxpaths"); ++o) {
                p.P(d + l.lI("elementmapxpaths", o), l.lI("elementmapnames", o));
@@ -183,11 +183,11 @@ namespace rto220B {
             j.S(k);
             j.y(p);
             
-            if(!GO.lk(l.WD("aggregateformat"))) {
+            if(!TextHelpers.lk(l.WD("aggregateformat"))) {
                j.f(l.WD("aggregateformat"));
             }
             
-            j.R(dO.N);
+            j.R(JsonResponseReader.N);
             
             if(i) {
                j.g(true);
@@ -200,14 +200,14 @@ namespace rto220B {
             
             if(j.x() == 0) {
                b(e, a);
-            } else if (!GO.lk(j.K().ll(0).WA("errors_message"))) {
-               throw new TB("500", j.K().ll(0).WA("errors_message"));
+            } else if (!TextHelpers.lk(j.K().ll(0).WA("errors_message"))) {
+               throw new ProviderException("500", j.K().ll(0).WA("errors_message"));
             }
          }
 
-        protected internal dFT l = null;
+        protected internal OperationContext l = null;
         protected internal TwitterRequestClient u = null;
 		protected internal EvdeFen.Sql.SqlParser cpi = null;
-		protected internal VG L = null;
+		protected internal TableColumns L = null;
 	}
 }

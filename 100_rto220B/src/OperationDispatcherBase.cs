@@ -5,7 +5,7 @@ namespace rto220B
 {
      internal class OperationDispatcherBase
     {
-         protected internal dSB u;
+         protected internal NamedValueItem u;
          protected internal CriteriaParameterBuilder w;
          protected internal SqlParser m;
 
@@ -13,52 +13,52 @@ namespace rto220B
          /// Builds the request settings from the context. Merging the context values into S comes
          /// first so that the defaults, flags and paging values set below override them.
          /// </summary>
-         protected internal void f(dFT context, bool requireOperation) 
+         protected internal void f(OperationContext context, bool requireOperation) 
         {
             t = context;
             w = new CriteriaParameterBuilder();
-            cpb = (qe)context.WJ("connection");
+            cpb = (TwitterDataConnection)context.WJ("connection");
             m = (SqlParser)context.WJ("query");
             S = context.Wc();
-            GO.Cx(context.WW(), S, false);
-            GO.O(S, dZK.W, dZK.S, dZK.e, dZK.P, "EQUALS");
-            dYF.R(context, S);
-            w.e(GO.vx(S.WA("SupportEnhancedSQL"), true));
+            TextHelpers.Cx(context.WW(), S, false);
+            TextHelpers.O(S, dZK.W, dZK.S, dZK.e, dZK.P, "EQUALS");
+            ConnectionProperties.R(context, S);
+            w.e(TextHelpers.vx(S.WA("SupportEnhancedSQL"), true));
             // Only "true", "t" or "1", in any case, turn the flag on. Any other non-empty value
             // leaves the setting as it was.
-            if (!GO.lk(b("includedeleted"))) {
+            if (!TextHelpers.lk(b("includedeleted"))) {
                 string includedeleted = b("includedeleted").ToLower();
                 if (includedeleted.Equals("true") || includedeleted.Equals("t") || includedeleted.Equals("1"))
                     S.Jo("includedeleted", "true");
             }
-            if (!GO.lk(b("include_entities"))) {
+            if (!TextHelpers.lk(b("include_entities"))) {
                 String includeEntities = b("include_entities").ToLower();
                 if (includeEntities.Equals("true") || includeEntities.Equals("t") || includeEntities.Equals("1"))
                     S.Jo("include_entities", "true");
             }
             // Unlike the two flags above, this is read from the context only, not from the query.
             // It is stored as a lowercased string.
-            if (!GO.lk(context.WD("include_retweets")))
+            if (!TextHelpers.lk(context.WD("include_retweets")))
             {
-                S.Jo("include_retweets", GO.lQ(GO.vx(context.WD("include_retweets"), true)).ToLower());
+                S.Jo("include_retweets", TextHelpers.lQ(TextHelpers.vx(context.WD("include_retweets"), true)).ToLower());
             }
             
             cpc = context.WD("operationname");
             // A paging token given in the query is copied first. A token carried in rows@next
             // overrides it further down.
-            if (!true.Equals(GO.lk(b("nextpagetoken"))))
+            if (!true.Equals(TextHelpers.lk(b("nextpagetoken"))))
             {
                 S.Jo("nextpagetoken", b("nextpagetoken"));
             }
             // rows@next has the form "token|count". For example, "123|5" sets nextpagetoken "123",
             // resultsreturned "5" and max_id "123". Values without a "|" fall through to the else
             // branch.
-            if (!(GO.lk(t.WD("rows@next")) || !GO.Z(t.WD("rows@next"), "|", false)))
+            if (!(TextHelpers.lk(t.WD("rows@next")) || !TextHelpers.Z(t.WD("rows@next"), "|", false)))
             {
-                S.Jo("nextpagetoken", GO.TY(t.WD("rows@next"), "|")[0]);
-                S.Jo("resultsreturned", GO.TY(t.WD("rows@next"), "|")[1]);
+                S.Jo("nextpagetoken", TextHelpers.TY(t.WD("rows@next"), "|")[0]);
+                S.Jo("resultsreturned", TextHelpers.TY(t.WD("rows@next"), "|")[1]);
                 S.Jo("paramnames#", "max_id");
-                S.Jo("paramvalues#", GO.TY(t.WD("rows@next"), "|")[0]);
+                S.Jo("paramvalues#", TextHelpers.TY(t.WD("rows@next"), "|")[0]);
             }
             else
             {
@@ -67,7 +67,7 @@ namespace rto220B
             }
             // This check runs after all settings are filled in, so the exception is thrown only
             // when the caller asks for an operation and none was given.
-            if ((requireOperation && GO.lk(cpc)))
+            if ((requireOperation && TextHelpers.lk(cpc)))
             {
                 throw ErrorMessages.b("Core", "The OperationName must be specified.");
             }
@@ -77,10 +77,10 @@ namespace rto220B
          /// Maps an operation name to a new handler by exact, case-sensitive match. An empty or
          /// unknown name returns null. "twitterTweet" and "twitterStatusUpdate" both map to StatusUpdateOperation.
          /// </summary>
-         public virtual Um f(string operationName)
+         public virtual ITwitterOperation f(string operationName)
         {
-            Um result = null;
-            if (GO.lk(operationName))
+            ITwitterOperation result = null;
+            if (TextHelpers.lk(operationName))
             {
                 return result;
             }
@@ -241,7 +241,7 @@ namespace rto220B
 
         public void L()
         {
-            b((new dcZ()), (new dcU<string>()));
+            b((new OrderedNameMap()), (new dcU<string>()));
         }
 
          /// <summary>
@@ -256,14 +256,14 @@ namespace rto220B
             {
                 if (m.GetStatementType() == StatementType.INSERT)
                 {
-                    result = BK.uF(m.GetStatement().GetColumns(), name);
+                    result = StatementHelpers.uF(m.GetStatement().GetColumns(), name);
                 }
                 else if (!(m.IsStoredProcedure()))
                 {
-                    result = BK.uI(m.GetStatement().GetCriteria(), name);
+                    result = StatementHelpers.uI(m.GetStatement().GetCriteria(), name);
                 }
             }
-            if (GO.lk(result))
+            if (TextHelpers.lk(result))
             {
                 result = t.WD(name);
             }
@@ -274,17 +274,17 @@ namespace rto220B
          /// resumes from the count stored in rows@next, so record numbers continue across pages,
          /// and otherwise it starts at 0.
          /// </summary>
-         public void b(dcZ columns, dcU<string> inputs)
+         public void b(OrderedNameMap columns, dcU<string> inputs)
         {
             int num = 0;
             bool flag = true;
-            if (!(GO.lk(t.WD("rows@next")) || !GO.Z(t.WD("rows@next"), "|", false) ) )
+            if (!(TextHelpers.lk(t.WD("rows@next")) || !TextHelpers.Z(t.WD("rows@next"), "|", false) ) )
             {
-                num = int.Parse(GO.TY(t.WD("rows@next"), "|")[1]);
+                num = int.Parse(TextHelpers.TY(t.WD("rows@next"), "|")[1]);
             }
             for (int index = 0; index < V.a(); index++)
             {
-                dSB row = (dSB)V.S(index);
+                NamedValueItem row = (NamedValueItem)V.S(index);
                 // The values of u are copied onto every output row, before that row's own fields
                 // are written.
                 string[] strArray = this.u.Wp();
@@ -296,7 +296,7 @@ namespace rto220B
                 string str = "";
                 // The two modes read the next-page token from different fields: "next" in premium
                 // mode, "nextpage" otherwise.
-                if (GO.vx(cpb.GetConnectionProperty("IsPremiumTwitter"), false))
+                if (TextHelpers.vx(cpb.GetConnectionProperty("IsPremiumTwitter"), false))
                 {
                     str = row.WA("next");
                 }
@@ -304,7 +304,7 @@ namespace rto220B
                 {
                     str = row.JF("nextpage", 0);
                 }
-                if (!(GO.lk(str)))
+                if (!(TextHelpers.lk(str)))
                 {
                     if (flag)
                     {
@@ -352,9 +352,9 @@ namespace rto220B
             }
         }
          protected internal dcm V = new dcm();
-         protected internal dFT t = null;
-         protected internal dSB S = null;
-         protected internal qe cpb = null;
+         protected internal OperationContext t = null;
+         protected internal NamedValueItem S = null;
+         protected internal TwitterDataConnection cpb = null;
          protected internal string cpc = "";
          protected internal static string[] l = new string[] { "OpeningBalance", "OpeningDate", "ActiveStatus", "StartModifiedDate", "EndModifiedDate", "StartTxnDate", "EndTxnDate" };
      }

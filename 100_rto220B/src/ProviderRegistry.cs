@@ -15,27 +15,27 @@ namespace rto220B {
 		public static DbOptionBuilder Y = new DbOptionBuilder();
 
 		/// <summary>
-		/// The enhanced-query path puts one extra dpS layer between the ew and Yp layers. Both
-		/// chains start from pIc with no inner layer.
+		/// The enhanced-query path puts one extra EnhancedQueryDataAccess layer between the ew and Yp layers. Both
+		/// chains start from TwitterDataAccess with no inner layer.
 		/// </summary>
 		public static IDataAccess H(IDataConnection connection, DataAccessOptions options) {
             
             if(options == DataAccessOptions.EnhancedQuery) {
                 
-				var sewv = new pIc(connection, null);
+				var sewv = new TwitterDataAccess(connection, null);
                 
 				var scwva = new pIn(connection, sewv);
                 
 				var wsv = new ew(connection, scwva);
                 
-				var vs = new dpS(connection, wsv);
+				var vs = new EnhancedQueryDataAccess(connection, wsv);
                 
 				var vds = new Yp(connection, vs);
                 
 				return vds;
 			}else
 			{
-				var sewv = new pIc(connection, null);
+				var sewv = new TwitterDataAccess(connection, null);
                 
 				var scwva = new pIn(connection, sewv);
                 

@@ -2,9 +2,9 @@ namespace rto220B
 {
     using System;
 
-    internal class RateLimitStatusOperation : rto220B.OperationBase, rto220B.Um
+    internal class RateLimitStatusOperation : rto220B.OperationBase, rto220B.ITwitterOperation
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -13,36 +13,36 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
             finally
             {
                 this.json.Dispose();
             }
         }
-        private void getRateLimitStatus(rto220B.dSB settings)
+        private void getRateLimitStatus(rto220B.NamedValueItem settings)
         {
             string url;
-            rto220B.dcZ parameters;
-            rto220B.dp connection;
-            rto220B.pS client;
+            rto220B.OrderedNameMap parameters;
+            rto220B.RequestSettings connection;
+            rto220B.HttpRequestClient client;
             string response;
             string contentType;
             bool parsed;
             this.n();
             url = "https://api.twitter.com/1.1/application/rate_limit_status.json";
-            parameters = new rto220B.dcZ();
-            if (!GO.lk(this.b("resources")))
+            parameters = new rto220B.OrderedNameMap();
+            if (!TextHelpers.lk(this.b("resources")))
             {
                 parameters.P("resources", this.b("resources"));
             }
-            connection = new rto220B.dp(settings);
-            client = new rto220B.pS(connection);
+            connection = new rto220B.RequestSettings(settings);
+            client = new rto220B.HttpRequestClient(connection);
             response = this.u.n(client, connection, settings, "GET", url, parameters, this.l, false, null, true);
             contentType = client.U();
-            if (!(GO.lk(contentType) || contentType.Contains("json")))
+            if (!(TextHelpers.lk(contentType) || contentType.Contains("json")))
             {
-                throw rto220B.JT.u("500", "Invalid JSON markup. Expected json, but instead found [{0}].", new object[] {
+                throw rto220B.FormattedErrors.u("500", "Invalid JSON markup. Expected json, but instead found [{0}].", new object[] {
                     contentType
                 });
             }
@@ -106,6 +106,6 @@ namespace rto220B
             string result = "";
             return result;
         }
-        private rto220B.pd json = new rto220B.pd();
+        private rto220B.JsonPathReader json = new rto220B.JsonPathReader();
     }
 }

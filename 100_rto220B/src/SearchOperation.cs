@@ -2,9 +2,9 @@ namespace rto220B
 {
     using System;
 
-    internal class SearchOperation : rto220B.OperationBase, rto220B.Um, rto220B.dF
+    internal class SearchOperation : rto220B.OperationBase, rto220B.ITwitterOperation, rto220B.IResponseRowHandler
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
             this.l = context;
             try
@@ -13,10 +13,10 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                throw new rto220B.HZ(GO.JA(ex));
+                throw new rto220B.OperationException(TextHelpers.JA(ex));
             }
         }
-        private void searchTweets(rto220B.dSB settings)
+        private void searchTweets(rto220B.NamedValueItem settings)
         {
             string searchTerms;
             string includeEntities;
@@ -30,12 +30,12 @@ namespace rto220B
             string lang;
             string envType;
             string devEnvironment;
-            rto220B.dcZ parameters;
+            rto220B.OrderedNameMap parameters;
             string urlFormat;
             string url;
             string rootPath;
-            rto220B.dp connection;
-            rto220B.pS client;
+            rto220B.RequestSettings connection;
+            rto220B.HttpRequestClient client;
             string response;
             this.n();
             this.V("searchterms");
@@ -45,29 +45,29 @@ namespace rto220B
             maxId = this.b("max_id");
             until = this.l.WD("until");
             geocode = this.b("geocode");
-            showUser = GO.vD(this.l.WD("show_user"), "false");
-            resultType = GO.vD(this.b("result_type"), "mixed");
+            showUser = TextHelpers.vD(this.l.WD("show_user"), "false");
+            resultType = TextHelpers.vD(this.b("result_type"), "mixed");
             locale = this.l.WD("locale");
             lang = this.b("lang");
             envType = this.b("EnvType");
             devEnvironment = this.b("DevEnvironment");
-            parameters = new rto220B.dcZ();
-            if (!GO.lk(devEnvironment))
+            parameters = new rto220B.OrderedNameMap();
+            if (!TextHelpers.lk(devEnvironment))
             {
                 urlFormat = "https://api.twitter.com/1.1/tweets/search/{0}/{1}.json";
-                url = rto220B.GO.TR(urlFormat, new String[] {
+                url = rto220B.TextHelpers.TR(urlFormat, new String[] {
                     envType, 
                     devEnvironment
                 });
-                if (!GO.lk(searchTerms))
+                if (!TextHelpers.lk(searchTerms))
                 {
                     parameters.P("query", searchTerms);
                 }
-                if (GO.vs(this.l.WD("ispremiumtwitter"), "true"))
+                if (TextHelpers.vs(this.l.WD("ispremiumtwitter"), "true"))
                 {
                     parameters.P("maxResults", this.l.WD("StreamPageSize"));
                 }
-                if (!GO.lk(this.b("nextpagetoken")))
+                if (!TextHelpers.lk(this.b("nextpagetoken")))
                 {
                     parameters.P("next", this.b("nextpagetoken"));
                 }
@@ -77,39 +77,39 @@ namespace rto220B
             {
                 url = "https://api.twitter.com/1.1/search/tweets.json";
                 rootPath = "/json/statuses";
-                if (!GO.lk(searchTerms))
+                if (!TextHelpers.lk(searchTerms))
                 {
                     parameters.P("q", searchTerms);
                 }
-                if (!GO.lk(includeEntities))
+                if (!TextHelpers.lk(includeEntities))
                 {
                     parameters.P("include_entities", includeEntities);
                 }
-                if (!GO.lk(minId))
+                if (!TextHelpers.lk(minId))
                 {
                     parameters.P("since_id", minId);
                 }
-                if (!GO.lk(this.b("nextpagetoken")))
+                if (!TextHelpers.lk(this.b("nextpagetoken")))
                 {
                     parameters.P("max_id", this.b("nextpagetoken"));
                 }
-                else if (!GO.lk(maxId))
+                else if (!TextHelpers.lk(maxId))
                 {
                     parameters.P("max_id", maxId);
                 }
-                if (!GO.lk(until))
+                if (!TextHelpers.lk(until))
                 {
                     parameters.P("until", until);
                 }
-                if (!GO.lk(geocode))
+                if (!TextHelpers.lk(geocode))
                 {
                     parameters.P("geocode", geocode);
                 }
-                if (!GO.lk(locale))
+                if (!TextHelpers.lk(locale))
                 {
                     parameters.P("locale", locale);
                 }
-                if (!GO.lk(lang))
+                if (!TextHelpers.lk(lang))
                 {
                     parameters.P("lang", lang);
                 }
@@ -118,8 +118,8 @@ namespace rto220B
                 parameters.P("tweet_mode", "extended");
                 parameters.P("count", "100");
             }
-            connection = new rto220B.dp(settings);
-            client = new rto220B.pS(connection);
+            connection = new rto220B.RequestSettings(settings);
+            client = new rto220B.HttpRequestClient(connection);
             response = this.n(client, connection, settings, "GET", url, parameters, null);
             this.H(response, rootPath, client.U(), this);
         }
@@ -128,12 +128,12 @@ namespace rto220B
             string result = "";
             return result;
         }
-        public void k(rto220B.dFT context)
+        public void k(rto220B.OperationContext context)
         {
-            context.WI().Jo("nextpage", (GO.vv(context.WI().WA("id"), 0) - 1) + "");
+            context.WI().Jo("nextpage", (TextHelpers.vv(context.WI().WA("id"), 0) - 1) + "");
             context.Wx();
         }
-        public void s(rto220B.paJ<rto220B.dSB> rows)
+        public void s(rto220B.paJ<rto220B.NamedValueItem> rows)
         {
         }
     }

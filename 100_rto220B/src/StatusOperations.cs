@@ -4,40 +4,40 @@ using System.Data;
 namespace rto220B {
 /// <summary>
 /// Deletes one status by id. Any failure, whether a missing id or a service error, is rethrown as
-/// HZ built from the original exception.
+/// OperationException built from the original exception.
 /// </summary>
-internal class StatusDeleteOperation : OperationBase, Um {
-    public void tD(dFT request) {
+internal class StatusDeleteOperation : OperationBase, ITwitterOperation {
+    public void tD(OperationContext request) {
         l = request;
         try {
             DestroyStatus(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void DestroyStatus(dSB settings)
+    private void DestroyStatus(NamedValueItem settings)
     {
         n();
         V("id");
         // The id goes into both the URL path and the parameter list. The same b("id") value is
         // used for each, so the two always match.
         String url = "https://api.twitter.com/1.1/statuses/destroy/" + b("id") + ".json";
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
         parameters.P("id", b("id"));
 
         // trim_user is read from the request (l.WD), not through b(). It is sent only when true,
         // so the service default applies otherwise.
-        bool trimUser = GO.vx(l.WD("trim_user"), false);
+        bool trimUser = TextHelpers.vx(l.WD("trim_user"), false);
         if (trimUser)
         {
             parameters.P("trim_user", trimUser.ToString());
         }
 
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
 
         String json = this.n(eng, conn, settings, "POST", url, parameters);
 
@@ -51,49 +51,49 @@ internal class StatusDeleteOperation : OperationBase, Um {
 	}
 }
 /// <summary>
-/// Reads the home timeline page by page. Because it implements dF, k is called for each parsed row.
+/// Reads the home timeline page by page. Because it implements IResponseRowHandler, k is called for each parsed row.
 /// </summary>
-internal class StatusHomeTimelineOperation : OperationBase, Um, dF {
-    public void tD(dFT request) {
+internal class StatusHomeTimelineOperation : OperationBase, ITwitterOperation, IResponseRowHandler {
+    public void tD(OperationContext request) {
         l = request;
         try {
             GetHomeTimeline(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void GetHomeTimeline(dSB settings)
+    private void GetHomeTimeline(NamedValueItem settings)
     {
         n();
         String url = "https://api.twitter.com/1.1/statuses/home_timeline.json";
 
-        bool trimUser = GO.vx(l.WD("trim_user"), false);
-        bool includeEntities = GO.vx(b("include_entities"), false);
+        bool trimUser = TextHelpers.vx(l.WD("trim_user"), false);
+        bool includeEntities = TextHelpers.vx(b("include_entities"), false);
 
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
 
         // min_id maps to since_id and bounds the page from below. It may be combined with either
         // upper bound.
-        if (!GO.lk(b("min_id")))
+        if (!TextHelpers.lk(b("min_id")))
         {
             parameters.P("since_id", b("min_id"));
         }
         // A nextpagetoken from the previous page wins over a caller-given max_id. When both are
         // set, max_id is ignored.
-        if(!GO.lk(b("nextpagetoken")))
+        if(!TextHelpers.lk(b("nextpagetoken")))
         {
             parameters.P("max_id", b("nextpagetoken"));
         }
-        else if(!GO.lk(b("max_id")))
+        else if(!TextHelpers.lk(b("max_id")))
         {
             parameters.P("max_id", b("max_id"));
         }
 
         // include_retweets defaults to true, so include_rts is sent only to turn retweets off.
-        if (!GO.vx(b("include_retweets"), true))
+        if (!TextHelpers.vx(b("include_retweets"), true))
         {
             parameters.P("include_rts", "false");
         }
@@ -116,8 +116,8 @@ internal class StatusHomeTimelineOperation : OperationBase, Um, dF {
         //ÂâçÂõû„Å®Âêå‰∏ÄÊñáÂ≠óÂâäÈô§Ê©üËÉΩ„ÇíÂà©Áî®„Åô„Çã„Åü„ÇÅÊúÄÂ§ßÂÄ§„ÇíÊåá„ÅôByÊñáÂ≠óÂàó
         parameters.P("count", "200");
 
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
 
         // GET request. The parameter list is passed on to n() together with the URL.
         String json = this.n(eng, conn, settings, "GET", url, parameters);
@@ -136,12 +136,12 @@ internal class StatusHomeTimelineOperation : OperationBase, Um, dF {
     /// status. Example: id 1000 gives nextpage 999. A missing or non-numeric id becomes 0, giving
     /// -1. The last row handled sets the token that is used.
     /// </summary>
-    public void k(dFT row)
+    public void k(OperationContext row)
     {
-        String lastID = row.WI().Jo("nextpage", string.Concat(GO.vv(row.WI().WA("id"), (long)0) - (long)1));
+        String lastID = row.WI().Jo("nextpage", string.Concat(TextHelpers.vv(row.WI().WA("id"), (long)0) - (long)1));
         row.Wx();
     }
-    public void s(paJ<dSB> items) {
+    public void s(paJ<NamedValueItem> items) {
 
     }
 }
@@ -149,39 +149,39 @@ internal class StatusHomeTimelineOperation : OperationBase, Um, dF {
 /// Reads the mentions timeline. It uses the same since_id and max_id paging rules as the home
 /// timeline, with k producing the next-page token.
 /// </summary>
-internal class StatusMentionsOperation : OperationBase, Um, dF {
-    public void tD(dFT request) {
+internal class StatusMentionsOperation : OperationBase, ITwitterOperation, IResponseRowHandler {
+    public void tD(OperationContext request) {
         l = request;
         try {
             GetMentionsTimeline(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void GetMentionsTimeline(dSB settings)
+    private void GetMentionsTimeline(NamedValueItem settings)
     {
         n();
         String url = "https://api.twitter.com/1.1/statuses/mentions_timeline.json";
 
         // trim_user and include_entities default to the string "false" and are always sent, unlike
         // the home timeline, which sends them only when true.
-        String trimUser = GO.vD(l.WD("trim_user"), "false");
-        String includeEntities = GO.vD(l.WD("include_entities"), "false");
+        String trimUser = TextHelpers.vD(l.WD("trim_user"), "false");
+        String includeEntities = TextHelpers.vD(l.WD("include_entities"), "false");
 
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
 
-        if (!GO.lk(b("min_id")))
+        if (!TextHelpers.lk(b("min_id")))
         {
             parameters.P("since_id", b("min_id"));
         }
-        if (!GO.lk(b("nextpagetoken")))
+        if (!TextHelpers.lk(b("nextpagetoken")))
         {
             parameters.P("max_id", b("nextpagetoken"));
         }
-        else if (!GO.lk(b("max_id")))
+        else if (!TextHelpers.lk(b("max_id")))
         {
             parameters.P("max_id", b("max_id"));
         }
@@ -194,8 +194,8 @@ internal class StatusMentionsOperation : OperationBase, Um, dF {
         //ÂâçÂõû„Å®Âêå‰∏ÄÊñáÂ≠óÂâäÈô§Ê©üËÉΩ„ÇíÂà©Áî®„Åô„Çã„Åü„ÇÅÊúÄÂ§ßÂÄ§„ÇíÊåá„ÅôByÊñáÂ≠óÂàó
         parameters.P("count", "200");
 
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
 
         String json = this.n(eng, conn, settings, "GET", url, parameters);
 
@@ -207,13 +207,13 @@ internal class StatusMentionsOperation : OperationBase, Um, dF {
 		return SelectQuery;
 	}
 
-    public void k(dFT row)
+    public void k(OperationContext row)
     {
-        row.WI().Jo("nextpage", string.Concat(GO.vv(row.WI().WA("id"), (long)0) - (long)1));
+        row.WI().Jo("nextpage", string.Concat(TextHelpers.vv(row.WI().WA("id"), (long)0) - (long)1));
         row.Wx();
     }
 
-    public void s(paJ<dSB> items)
+    public void s(paJ<NamedValueItem> items)
     {
     }
 }
@@ -221,30 +221,30 @@ internal class StatusMentionsOperation : OperationBase, Um, dF {
 /// Reposts the status given by id. Only trim_user and tweet_mode are sent; the id travels in the
 /// URL path.
 /// </summary>
-internal class StatusRetweetOperation : OperationBase, Um {
-    public void tD(dFT request) {
+internal class StatusRetweetOperation : OperationBase, ITwitterOperation {
+    public void tD(OperationContext request) {
         l = request;
         try {
             Retweet(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void Retweet(dSB settings)
+    private void Retweet(NamedValueItem settings)
     {
         n();
         V("id");
-        String trimUser = GO.vD(l.WD("trim_user"), "false");
+        String trimUser = TextHelpers.vD(l.WD("trim_user"), "false");
         String url = "https://api.twitter.com/1.1/statuses/retweet/"+b("id")+".json";
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
         parameters.P("trim_user", trimUser);
         //get extended tweets only.
         parameters.P("tweet_mode", "extended");
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
         String json = this.n(eng, conn, settings, "POST", url, parameters);
 
 		V(json, "/json", eng.U());
@@ -258,36 +258,36 @@ internal class StatusRetweetOperation : OperationBase, Um {
 /// <summary>
 /// Lists the reposts of one status.
 /// </summary>
-internal class StatusRetweetsIdOperation : OperationBase, Um {
-    public void tD(dFT request) {
+internal class StatusRetweetsIdOperation : OperationBase, ITwitterOperation {
+    public void tD(OperationContext request) {
         l = request;
         try {
              GetRetweets(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void GetRetweets(dSB settings)
+    private void GetRetweets(NamedValueItem settings)
     {
         n();
         V("id");
-        String trimUser = GO.vD(l.WD("trim_user"), "false");
+        String trimUser = TextHelpers.vD(l.WD("trim_user"), "false");
         String url = "https://api.twitter.com/1.1/statuses/retweets/" + b("id") + ".json";
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
         // count is forwarded only when the caller supplies it, so the service default applies
         // otherwise.
-        if (!GO.lk(b("count")))
+        if (!TextHelpers.lk(b("count")))
         {
             parameters.P("count", b("count"));
         }
         parameters.P("trim_user", trimUser);
         //get extended tweets only.
         parameters.P("tweet_mode", "extended");
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
         String json = this.n(eng, conn, settings, "GET", url, parameters);
 
 		V(json, "/json", eng.U());
@@ -302,37 +302,37 @@ internal class StatusRetweetsIdOperation : OperationBase, Um {
 /// Reads the caller's statuses that others have reposted. Paging is the same as in the timelines,
 /// with k producing the next-page token.
 /// </summary>
-internal class StatusRetweetsOfMeOperation : OperationBase, Um, dF {
-    public void tD(dFT request) {
+internal class StatusRetweetsOfMeOperation : OperationBase, ITwitterOperation, IResponseRowHandler {
+    public void tD(OperationContext request) {
         l = request;
         try {
             GetRetweetsOfMe(l.WW());
 
         }catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void GetRetweetsOfMe(dSB settings)
+    private void GetRetweetsOfMe(NamedValueItem settings)
     {
         n();
 
-        String trimUser = GO.vD(l.WD("trim_user"), "false");
+        String trimUser = TextHelpers.vD(l.WD("trim_user"), "false");
 
         String url = "https://api.twitter.com/1.1/statuses/retweets_of_me.json";
 
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
 
-        if (!GO.lk(b("min_id")))
+        if (!TextHelpers.lk(b("min_id")))
         {
             parameters.P("since_id", b("min_id"));
         }
-        if (!GO.lk(b("nextpagetoken")))
+        if (!TextHelpers.lk(b("nextpagetoken")))
         {
             parameters.P("max_id", b("nextpagetoken"));
         }
-        else if (!GO.lk(b("max_id")))
+        else if (!TextHelpers.lk(b("max_id")))
         {
             parameters.P("max_id", b("max_id"));
         }
@@ -352,8 +352,8 @@ internal class StatusRetweetsOfMeOperation : OperationBase, Um, dF {
         // ÊúÄÂ§ßÂÄ§„ÅÆ100„ÇíÊåáÂÆö
         parameters.P("count", "100");
 
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
 
         String json = this.n(eng, conn, settings, "GET", url, parameters);
 
@@ -365,14 +365,14 @@ internal class StatusRetweetsOfMeOperation : OperationBase, Um, dF {
 		return SelectQuery;
 	}
 
-    public void k(dFT row)
+    public void k(OperationContext row)
     {
         // Same rule as the home timeline: the next page's max_id is the last row's id minus one.
-        String lastID = row.WI().Jo("nextpage", string.Concat(GO.vv(row.WI().WA("id"), (long)0) - (long)1));
+        String lastID = row.WI().Jo("nextpage", string.Concat(TextHelpers.vv(row.WI().WA("id"), (long)0) - (long)1));
         row.Wx();
     }
 
-    public void s(paJ<dSB> items)
+    public void s(paJ<NamedValueItem> items)
     {
 
     }
@@ -381,33 +381,33 @@ internal class StatusRetweetsOfMeOperation : OperationBase, Um, dF {
 /// Shows a single status by id. trim_user and include_entities are always sent and default to
 /// "false".
 /// </summary>
-internal class StatusShowOperation : OperationBase, Um {
-    public void tD(dFT request) {
+internal class StatusShowOperation : OperationBase, ITwitterOperation {
+    public void tD(OperationContext request) {
         l = request;
         try {
              ShowStatus(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void ShowStatus(dSB settings)
+    private void ShowStatus(NamedValueItem settings)
     {
         n();
         V("id");
-        String trimUser = GO.vD(l.WD("trim_user"), "false");
-        String includeEntities = GO.vD(l.WD("include_entities"), "false");
+        String trimUser = TextHelpers.vD(l.WD("trim_user"), "false");
+        String includeEntities = TextHelpers.vD(l.WD("include_entities"), "false");
         String id = b("id");
         String url = "https://api.twitter.com/1.1/statuses/show/"+id+".json";
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
         parameters.P("trim_user", trimUser);
         parameters.P("include_entities", includeEntities);
         //get extended tweets only.
         parameters.P("tweet_mode", "extended");
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
         String json = this.n(eng, conn, settings, "GET", url, parameters);
         V(json, "/json", eng.U());
     }
@@ -420,35 +420,35 @@ internal class StatusShowOperation : OperationBase, Um {
 /// <summary>
 /// Posts a status with optional reply target, location, place and up to four media attachments.
 /// </summary>
-internal class StatusUpdateOperation : OperationBase, Um {
-    public void tD(dFT request) {
+internal class StatusUpdateOperation : OperationBase, ITwitterOperation {
+    public void tD(OperationContext request) {
         l = request;
         try {
             UpdateStatus(l.WW());
         }
         catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void UpdateStatus(dSB settings)
+    private void UpdateStatus(NamedValueItem settings)
     {
         n();
         V("text");
 
         // „Éü„É•„Éº„Éà„Ç¢„Ç´„Ç¶„É≥„Éà
-        bool trimUser = GO.vx(l.WD("trim_user"), false);
+        bool trimUser = TextHelpers.vx(l.WD("trim_user"), false);
 
         // „ÉÑ„Ç§„Éº„ÉàÊäïÁ®øÊôÇ„ÅÆÂ∫ßÊ®ôÊÉÖÂ†±Ë°®Á§∫ÂèØÂê¶
-        bool displayCoordinates = GO.vx(b("display_coordinates"), false);
+        bool displayCoordinates = TextHelpers.vx(b("display_coordinates"), false);
 
 
         // Âá¶ÁêÜÂÖà„ÅÆURL
         String url = "https://api.twitter.com/1.1/statuses/update.json";
 
         // „Éë„É©„É°„Éº„Çø
-        dcZ parameters = new dcZ();
+        OrderedNameMap parameters = new OrderedNameMap();
 
         // „ÉÑ„Ç§„Éº„Éà
         parameters.P("status", b("text"));
@@ -456,7 +456,7 @@ internal class StatusUpdateOperation : OperationBase, Um {
         // Ëøî‰ø°ÂÖà„ÉÑ„Ç§„Éº„ÉàID
         String irsI = b("in_reply_to_status_id");
         // Optional fields are added only when non-empty, so blank inputs never reach the service.
-        if (!GO.lk(irsI))
+        if (!TextHelpers.lk(irsI))
         {
             parameters.P("in_reply_to_status_id", irsI);
         }
@@ -465,21 +465,21 @@ internal class StatusUpdateOperation : OperationBase, Um {
         String lat = l.WD("lat");
         // lat and long come from the request (l.WD) rather than b(). Each is sent on its own if
         // present.
-        if(!GO.lk(lat))
+        if(!TextHelpers.lk(lat))
         {
             parameters.P("lat", lat);
         }
 
         // ÁµåÂ∫¶
         String lng = l.WD("long");
-        if(!GO.lk(lng))
+        if(!TextHelpers.lk(lng))
         {
             parameters.P("long", lng);
         }
 
         // Â†¥ÊâÄ
         String placeI = b("place_id");
-        if(!GO.lk(placeI))
+        if(!TextHelpers.lk(placeI))
         {
             parameters.P("place_id", placeI);
         }
@@ -503,30 +503,30 @@ internal class StatusUpdateOperation : OperationBase, Um {
         String filePath = b("MediaFilePath");
 
         // ÊúÄÂ§ßÊ∑ª‰ªòÊï∞4‰ª∂„ÇíË∂Ö„Åà„Çã„Å®„Ç®„É©„Éºthrow
-        if(GO.TY(GO.vD(filePath, ""), ",").Length >= 5
-          || GO.TY(GO.vD(mediaIds, ""), ",").Length >= 5){
+        if(TextHelpers.TY(TextHelpers.vD(filePath, ""), ",").Length >= 5
+          || TextHelpers.TY(TextHelpers.vD(mediaIds, ""), ",").Length >= 5){
             // Counts comma-separated entries in each list separately. Five or more in either list
             // is rejected before anything is uploaded. Null lists count as empty through vD.
             throw ErrorMessages.b("500", "You may include up to 4 photos or 1 animated GIF or 1 video in a Tweet!");
         }
 
         //Ê∑ª‰ªò„É°„Éá„Ç£„Ç¢Path„ÅåÊú™ÂÖ•Âäõ„Åß„Å™„ÅÑÊôÇ
-        if(!GO.lk(filePath)) {
+        if(!TextHelpers.lk(filePath)) {
 
             //Ê∑ª‰ªò„É°„Éá„Ç£„Ç¢„Çí„ÉÑ„Ç§„Éº„Éà„Å´Ê¥ªÁî®„Åô„Çã„Çπ„ÉÜ„É¨„Çπ„Éù„Çπ„ÇíÁîüÊàê
             l.lA("MediaFilePath", filePath);
             // The media path is first written back into the request, because the upload step below
             // reads its inputs from l.WI().
-            GO.Cx(l.WW(), l.WI(), false);
+            TextHelpers.Cx(l.WW(), l.WI(), false);
             // The upload result holds its ids as MediaId#1 through MediaId#n. Wc("MediaId") gives
             // n, and only the first result row is read.
-            dSB[] visions = l.Nv(new UploadMediaOperation(), l.WI(), null);
+            NamedValueItem[] visions = l.Nv(new UploadMediaOperation(), l.WI(), null);
             // „ÉÑ„Ç§„Éº„Éà„Å´Ê∑ª‰ªò„Åô„ÇãÊúÄÂ§ß„É°„Éá„Ç£„Ç¢ÊùøÊï∞4Ê∫ñÊã†„ÅßÈ†ÜÁï™„Å´MediaId„ÅÆÂÄ§„ÇíÂèñ„ÇäÂá∫„Åô
             for (int cnt = 1; cnt <= visions[0].Wc("MediaId"); cnt++)
             {
 
                 //ÊúÄÂàù„ÅÆÊ∑ª‰ªò
-                if(GO.lk(mediaIds)){
+                if(TextHelpers.lk(mediaIds)){
 
                     // With no caller-given ids, the first uploaded id starts the list. Later ids,
                     // or all of them when the caller already gave some, are appended after a
@@ -548,8 +548,8 @@ internal class StatusUpdateOperation : OperationBase, Um {
             parameters.P("media_ids", mediaIds);
         }
 
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
 
         String json = this.n(eng, conn, settings, "POST", url, parameters);
 
@@ -566,25 +566,25 @@ internal class StatusUpdateOperation : OperationBase, Um {
 /// Reads a user's timeline. Either user_id or screen_name is required, and both may be sent
 /// together.
 /// </summary>
-internal class StatusUserTimelineOperation : OperationBase, Um, dF {
-    public void tD(dFT request) {
+internal class StatusUserTimelineOperation : OperationBase, ITwitterOperation, IResponseRowHandler {
+    public void tD(OperationContext request) {
         l = request;
         try {
             GetUserTimeline(l.WW());
 
         }catch (Exception ex) {
-            throw new HZ(GO.JA(ex));
+            throw new OperationException(TextHelpers.JA(ex));
         }
     }
 
 
-    private void GetUserTimeline(dSB settings)
+    private void GetUserTimeline(NamedValueItem settings)
     {
         n();
 
-        bool trimUser = GO.vx(l.WD("trim_user"), false);
+        bool trimUser = TextHelpers.vx(l.WD("trim_user"), false);
 
-        bool includeRetweets = GO.vx(b("include_retweets"), true);
+        bool includeRetweets = TextHelpers.vx(b("include_retweets"), true);
 
         String url = "https://api.twitter.com/1.1/statuses/user_timeline.json";
 
@@ -592,29 +592,29 @@ internal class StatusUserTimelineOperation : OperationBase, Um, dF {
         String sN = l.WD("screen_name");
         // The check happens before any parameters are built, so a request with neither field never
         // reaches the service.
-        if(GO.lk(uId) && GO.lk(sN)){
+        if(TextHelpers.lk(uId) && TextHelpers.lk(sN)){
             throw ErrorMessages.b("Status User Timeline", "The user_id or screen_name must be specified.");
         }
 
-        dcZ parameters = new dcZ();
-        if (!GO.lk(uId))
+        OrderedNameMap parameters = new OrderedNameMap();
+        if (!TextHelpers.lk(uId))
         {
             parameters.P("user_id", uId);
         }
-        if (!GO.lk(sN))
+        if (!TextHelpers.lk(sN))
         {
             parameters.P("screen_name", sN);
         }
-        if(!GO.lk(b("min_id"))){
+        if(!TextHelpers.lk(b("min_id"))){
 
             parameters.P("since_id", b("min_id"));
         }
 
-        if(!GO.lk(b("nextpagetoken"))){
+        if(!TextHelpers.lk(b("nextpagetoken"))){
 
             parameters.P("max_id", b("nextpagetoken"));
         }
-        else if(!GO.lk(b("max_id"))){
+        else if(!TextHelpers.lk(b("max_id"))){
 
             parameters.P("max_id", b("max_id"));
         }
@@ -633,8 +633,8 @@ internal class StatusUserTimelineOperation : OperationBase, Um, dF {
 
         //ÂâçÂõû„Å®Âêå‰∏ÄÊñáÂ≠óÂâäÈô§Ê©üËÉΩ„ÇíÂà©Áî®„Åô„Çã„Åü„ÇÅÊúÄÂ§ßÂÄ§„ÇíÊåá„ÅôByÊñáÂ≠óÂàó
         parameters.P("count", "200");
-        dp conn = new dp(settings);
-        pS eng = new pS(conn);
+        RequestSettings conn = new RequestSettings(settings);
+        HttpRequestClient eng = new HttpRequestClient(conn);
         String json = this.n(eng, conn, settings, "GET", url, parameters);
 
 		H(json, "/json", eng.U(), this);
@@ -648,13 +648,13 @@ internal class StatusUserTimelineOperation : OperationBase, Um, dF {
     /// <summary>
     /// Next-page token rule as above: last row's id minus one.
     /// </summary>
-    public void k(dFT row)
+    public void k(OperationContext row)
     {
-        String lastID = row.WI().Jo("nextpage", string.Concat(GO.vv(row.WI().WA("id"), (long)0) - (long)1));
+        String lastID = row.WI().Jo("nextpage", string.Concat(TextHelpers.vv(row.WI().WA("id"), (long)0) - (long)1));
         row.Wx();
     }
 
-    public void s(paJ<dSB> items) {
+    public void s(paJ<NamedValueItem> items) {
 
     }
 }

@@ -2,31 +2,31 @@ namespace rto220B
 {
     using System;
 
-    internal class StatusStreamingOperation : rto220B.OperationBase, rto220B.Um, rto220B.pT, rto220B.pJ, rto220B.dF
+    internal class StatusStreamingOperation : rto220B.OperationBase, rto220B.ITwitterOperation, rto220B.ITransferReceiver, rto220B.pJ, rto220B.IResponseRowHandler
 	{
-        public void tD(rto220B.dFT context)
+        public void tD(rto220B.OperationContext context)
         {
-            dcZ elementMaps;
-            dcZ aggregates;
+            OrderedNameMap elementMaps;
+            OrderedNameMap aggregates;
             String repeatPath;
             int index;
             this.l = context;
-            if (!GO.lk(context.WD("limit")))
+            if (!TextHelpers.lk(context.WD("limit")))
             {
-                this.rowLimit = GO.vY(context.WD("limit"), 0);
+                this.rowLimit = TextHelpers.vY(context.WD("limit"), 0);
             }
-            if (!GO.lk(context.WD("streamtimeout")))
+            if (!TextHelpers.lk(context.WD("streamtimeout")))
             {
-                this.streamTimeout = 1000 * GO.vY(context.WD("streamtimeout"), this.streamTimeout);
+                this.streamTimeout = 1000 * TextHelpers.vY(context.WD("streamtimeout"), this.streamTimeout);
             }
-            this.readDuration = 1000 * GO.vY(context.WD("streamreadduration"), 0);
-            this.verbosity = GO.lv(this.b("verbosity"));
+            this.readDuration = 1000 * TextHelpers.vY(context.WD("streamreadduration"), 0);
+            this.verbosity = TextHelpers.lv(this.b("verbosity"));
             this.logFile = this.b("logfile");
             this.connectionId = StatusStreamingOperation.getConnectionId(context);
-            elementMaps = new dcZ();
-            aggregates = new dcZ();
+            elementMaps = new OrderedNameMap();
+            aggregates = new OrderedNameMap();
             repeatPath = this.l.WD("repeatelementpath");
-            if (GO.lk(repeatPath))
+            if (TextHelpers.lk(repeatPath))
             {
                 repeatPath = "/json";
             }
@@ -42,19 +42,19 @@ namespace rto220B
             {
                 this.parameters.P(this.l.lI("parameter:name", index), this.l.lI("parameter:value", index));
             }
-            if (!GO.lk(context.WD("streamingfilterlevel")))
+            if (!TextHelpers.lk(context.WD("streamingfilterlevel")))
             {
                 this.parameters.P("filter_level", context.WD("streamingfilterlevel"));
             }
             this.settings = this.l.WW();
-            this.connection = new dp(this.settings);
-            this.client = new pS(this.connection);
-            this.client.y((pT)this);
-            this.reader = new dO(context);
+            this.connection = new RequestSettings(this.settings);
+            this.client = new HttpRequestClient(this.connection);
+            this.client.y((ITransferReceiver)this);
+            this.reader = new JsonResponseReader(context);
             this.reader.w(false);
             this.reader.C(false);
-            this.reader.d(GO.vY(context.WD("streampagesize"), 50));
-            this.reader.R(dO.N);
+            this.reader.d(TextHelpers.vY(context.WD("streampagesize"), 50));
+            this.reader.R(JsonResponseReader.N);
             this.reader.S(aggregates);
             this.reader.Q(elementMaps, repeatPath, true);
             try
@@ -72,9 +72,9 @@ namespace rto220B
             }
             catch (System.Exception ex)
             {
-                if (!GO.JA(ex).Equals("Interrupted."))
+                if (!TextHelpers.JA(ex).Equals("Interrupted."))
                 {
-                    throw new HZ(GO.JA(ex));
+                    throw new OperationException(TextHelpers.JA(ex));
                 }
             }
             finally
@@ -100,10 +100,10 @@ namespace rto220B
                 this.client.F();
             }
         }
-        private static string getConnectionId(rto220B.dFT context)
+        private static string getConnectionId(rto220B.OperationContext context)
         {
             string connectionId = null;
-            if (GO.vx(context.WD(""), false))
+            if (TextHelpers.vx(context.WD(""), false))
             {
                 connectionId = context.WD("connectionid");
             }
@@ -141,15 +141,15 @@ namespace rto220B
             }
             else
             {
-                throw new rto220B.TB("500", "Invalid stream type.");
+                throw new rto220B.ProviderException("500", "Invalid stream type.");
             }
             this.u.n(this.client, this.connection, this.settings, method, url, this.parameters, this.l, false, null, false);
         }
-        public void k(rto220B.dFT context)
+        public void k(rto220B.OperationContext context)
         {
-            rto220B.dqx message;
-            rto220B.dSB row;
-            message = new rto220B.dqx();
+            rto220B.TextBuilder message;
+            rto220B.NamedValueItem row;
+            message = new rto220B.TextBuilder();
             row = this.l.WI();
             if (this.messageType == 2)
             {
@@ -161,7 +161,7 @@ namespace rto220B
                 message.Il(" Code=").Il(row.WA("code"));
                 message.Il(" Stream Name=").Il(row.WA("stream_name"));
                 message.Il(" Reason=").Il(row.WA("reason"));
-                this.reconnect(GO.lv(row.WA("code")));
+                this.reconnect(TextHelpers.lv(row.WA("code")));
             }
             else if (this.messageType == 4)
             {
@@ -188,7 +188,7 @@ namespace rto220B
                 rto220B.TF.O(this.logFile).P(this.verbosity, "[Connection: " + this.connectionId + "] " + message.ToString());
             }
         }
-        public void s(rto220B.paJ<rto220B.dSB> rows)
+        public void s(rto220B.paJ<rto220B.NamedValueItem> rows)
         {
         }
         public void o(int code, string text)
@@ -208,7 +208,7 @@ namespace rto220B
                 {
                     this.reader.M();
                 }
-                catch (rto220B.TB ex)
+                catch (rto220B.ProviderException ex)
                 {
                     this.streamError = ex;
                 }
@@ -219,7 +219,7 @@ namespace rto220B
         }
         public void A(string name, string value)
         {
-            if (GO.vs(name, "Content-type"))
+            if (TextHelpers.vs(name, "Content-type"))
             {
                 this.reader.L(value);
             }
@@ -303,7 +303,7 @@ namespace rto220B
                             text = text.Trim();
                         }
                         this.buffer.Il(text);
-                        text = GO.xx(this.buffer.ToString().Replace("}{", "},{")) + ",";
+                        text = TextHelpers.xx(this.buffer.ToString().Replace("}{", "},{")) + ",";
                         this.buffer.a(0);
                         this.reader.n(text);
                         this.rowCount++;
@@ -319,7 +319,7 @@ namespace rto220B
                         this.buffer.Il(text);
                     }
                 }
-                catch (rto220B.TB ex)
+                catch (rto220B.ProviderException ex)
                 {
                     this.streamError = ex;
                 }
@@ -328,8 +328,8 @@ namespace rto220B
         private bool handleControlMessage(string line)
         {
             String path = "";
-            rto220B.dO parser = new rto220B.dO(this.l);
-            parser.T((dF)this);
+            rto220B.JsonResponseReader parser = new rto220B.JsonResponseReader(this.l);
+            parser.T((IResponseRowHandler)this);
             if (line.StartsWith("{\"disconnect\":{"))
             {
                 path = "/json/disconnect";
@@ -370,13 +370,13 @@ namespace rto220B
             string result = "";
             return result;
         }
-        private rto220B.TB streamError;
-        private rto220B.dO reader;
+        private rto220B.ProviderException streamError;
+        private rto220B.JsonResponseReader reader;
         private string logFile;
         private string connectionId;
-        private rto220B.pS client;
-        private rto220B.dp connection;
-        private rto220B.dSB settings;
+        private rto220B.HttpRequestClient client;
+        private rto220B.RequestSettings connection;
+        private rto220B.NamedValueItem settings;
         private int readDuration;
         private long readStart;
         private int messageType = 1;
@@ -387,8 +387,8 @@ namespace rto220B
         private long lastRead = 0;
         private bool firstChunk = true;
         private bool skipMessage = false;
-        private rto220B.dqx buffer = new rto220B.dqx();
-        private rto220B.dcZ parameters = new rto220B.dcZ();
+        private rto220B.TextBuilder buffer = new rto220B.TextBuilder();
+        private rto220B.OrderedNameMap parameters = new rto220B.OrderedNameMap();
         private rto220B.Hw decoder = new rto220B.Hw();
     }
 }

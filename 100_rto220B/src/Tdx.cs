@@ -111,25 +111,25 @@ namespace rto220B
             new Z().k("UseFIPSCompliantAPI=true");
         }
         /// <summary>
-        /// Maps a product-detail key to its value, with the matching done by GO.vs. The checks run
+        /// Maps a product-detail key to its value, with the matching done by TextHelpers.vs. The checks run
         /// in order and the first match wins. An unrecognised key yields null.
         /// </summary>
         public static string w(string key)
         {
             string result;
-            if (GO.vs("Product", key))
+            if (TextHelpers.vs("Product", key))
             {
                 result = t;
             }
             else
             {
-                if (GO.vs("Edition", key))
+                if (TextHelpers.vs("Edition", key))
                 {
                     result = u;
                 }
                 else
                 {
-                    if (GO.vs("Version", key))
+                    if (TextHelpers.vs("Version", key))
                     {
                         // Same text as the static field C. If the version changes, both must be
                         // updated together.
@@ -137,43 +137,43 @@ namespace rto220B
                     }
                     else
                     {
-                        if (GO.vs("Datasource", key))
+                        if (TextHelpers.vs("Datasource", key))
                         {
                             result = q;
                         }
                         else
                         {
-                            if (GO.vs("NodeId", key))
+                            if (TextHelpers.vs("NodeId", key))
                             {
                                 result = dYa.u();
                             }
                             else
                             {
-                                if (GO.vs("HelpURL", key))
+                                if (TextHelpers.vs("HelpURL", key))
                                 {
                                     result = "https://cdn.example/help/RTH/ado/default.htm";
                                 }
                                 else
                                 {
-                                    if (GO.vs("SKU", key))
+                                    if (TextHelpers.vs("SKU", key))
                                     {
                                         result = "RTH";
                                     }
                                     else
                                     {
-                                        if (GO.vs("Lang", key))
+                                        if (TextHelpers.vs("Lang", key))
                                         {
                                             result = "en";
                                         }
                                         else
                                         {
-                                            if (GO.vs("License", key))
+                                            if (TextHelpers.vs("License", key))
                                             {
                                                 result = TdK.O();
                                             }
                                             else
                                             {
-                                                if (GO.vs("Location", key))
+                                                if (TextHelpers.vs("Location", key))
                                                 {
                                                     // Path of the assembly that contains this code,
                                                     // resolved at call time.
@@ -181,7 +181,7 @@ namespace rto220B
                                                 }
                                                 else
                                                 {
-                                                    if (GO.vs("Environment", key))
+                                                    if (TextHelpers.vs("Environment", key))
                                                     {
                                                         // Reports the running CLR version, not the framework
                                                         // the provider was built for.
@@ -189,43 +189,43 @@ namespace rto220B
                                                     }
                                                     else
                                                     {
-                                                        if (GO.vs("DataSyncVersion", key))
+                                                        if (TextHelpers.vs("DataSyncVersion", key))
                                                         {
                                                             result = "Standard";
                                                         }
                                                         else
                                                         {
-                                                            if (GO.vs("DataSyncCategory", key))
+                                                            if (TextHelpers.vs("DataSyncCategory", key))
                                                             {
                                                                 result = "Source";
                                                             }
                                                             else
                                                             {
-                                                                if (GO.vs("AppCfg", key))
+                                                                if (TextHelpers.vs("AppCfg", key))
                                                                 {
                                                                     result = "OAUTH_WEB";
                                                                 }
                                                                 else
                                                                 {
-                                                                    if (GO.vs("DefaultLocation", key))
+                                                                    if (TextHelpers.vs("DefaultLocation", key))
                                                                     {
                                                                         result = Tdx.GetDefaultLocation();
                                                                     }
                                                                     else
                                                                     {
-                                                                        if (GO.vs("RealDB", key))
+                                                                        if (TextHelpers.vs("RealDB", key))
                                                                         {
                                                                             result = "false";
                                                                         }
                                                                         else
                                                                         {
-                                                                            if (GO.vs("MarketingCategory", key))
+                                                                            if (TextHelpers.vs("MarketingCategory", key))
                                                                             {
                                                                                 result = "social";
                                                                             }
                                                                             else
                                                                             {
-                                                                                if (GO.vs("WhiteLabel", key))
+                                                                                if (TextHelpers.vs("WhiteLabel", key))
                                                                                 {
                                                                                     result = "false";
                                                                                 }
@@ -234,7 +234,7 @@ namespace rto220B
                                                                                     // A failure while computing this value is swallowed
                                                                                     // and reported as null. Callers therefore cannot
                                                                                     // tell a failed lookup apart from an unknown key.
-                                                                                    if (GO.vs("SNO", key))
+                                                                                    if (TextHelpers.vs("SNO", key))
                                                                                     {
                                                                                         try
                                                                                         {

@@ -6,9 +6,9 @@ namespace rto220B
 	/// Returns trending topics for a place. When no woeid is given, it first finds the closest
 	/// place from latitude and longitude.
 	/// </summary>
-	internal class TrendsOperation : OperationBase, Um, dF
+	internal class TrendsOperation : OperationBase, ITwitterOperation, IResponseRowHandler
 	{
-		public void tD(dFT request)
+		public void tD(OperationContext request)
 		{
 			l = request;
 			try
@@ -17,26 +17,26 @@ namespace rto220B
 			}
 			catch (Exception ex)
 			{
-				throw new HZ(GO.JA(ex));
+				throw new OperationException(TextHelpers.JA(ex));
 			}
 		}
 
-		private void GetTrends(dSB settings)
+		private void GetTrends(NamedValueItem settings)
 		{
 			n();
 
 			// Without coordinates, fixed default latitude and longitude are used, so a lookup
 			// always has a location.
-			String lat = GO.vD(b("latitude"), "40.7142");
-			String Long = GO.vD(b("longitude"), "-74.0064");
+			String lat = TextHelpers.vD(b("latitude"), "40.7142");
+			String Long = TextHelpers.vD(b("longitude"), "-74.0064");
 			String url = "https://api.twitter.com/1.1/trends/closest.json";
 
-			dcZ parameters = new dcZ();
+			OrderedNameMap parameters = new OrderedNameMap();
 			
-			dp conn = new dp(settings);
-			pS eng = new pS(conn);
+			RequestSettings conn = new RequestSettings(settings);
+			HttpRequestClient eng = new HttpRequestClient(conn);
 
-			if (GO.lk(b("woeid")))
+			if (TextHelpers.lk(b("woeid")))
 			{
 				parameters.P("lat", lat);
 				parameters.P("long", Long);
@@ -57,13 +57,13 @@ namespace rto220B
 				createrWOEID = b("woeid");
 			}
 
-			parameters = new dcZ();
+			parameters = new OrderedNameMap();
 			url = "https://api.twitter.com/1.1/trends/place.json";
 			// If the closest-place lookup returned no rows, createrWOEID stays empty and an empty
 			// id is sent.
 			parameters.P("id", createrWOEID);
 			currentType = TrendType.TrendTopic;
-			dcZ dictMapping = new dcZ();
+			OrderedNameMap dictMapping = new OrderedNameMap();
 			// Maps the response's as_of value into each trend row as "date", which k uses to build
 			// row ids.
 			dictMapping.P("/json/as_of", "date");
@@ -84,11 +84,11 @@ namespace rto220B
 		private int rowCount = 0;
 		private int currentType = TrendType.WOEID;
 
-		public void k(dFT row)
+		public void k(OperationContext row)
 		{
 			if (currentType == TrendType.WOEID)
 			{
-				if (GO.lk(createrWOEID))
+				if (TextHelpers.lk(createrWOEID))
 				{
 					country = row.WI().WA("country");
 					countrycode = row.WI().WA("countrycode");
@@ -116,7 +116,7 @@ namespace rto220B
 			}
 		}
 
-		public void s(paJ<dSB> items)
+		public void s(paJ<NamedValueItem> items)
 		{
 
 		}

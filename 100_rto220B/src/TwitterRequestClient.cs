@@ -4,9 +4,9 @@ using System.Data.Common;
 using System.Runtime.CompilerServices;
 namespace rto220B {
 	internal class TwitterRequestClient : OAuthClient {
-		internal dFT t;
-		public TwitterRequestClient(dFT settings){
-			dp c=BK.wF((qe)settings.WJ("connection"));
+		internal OperationContext t;
+		public TwitterRequestClient(OperationContext settings){
+			RequestSettings c=StatementHelpers.wF((TwitterDataConnection)settings.WJ("connection"));
 			c.ox(true);
 			c.IH().Add("oauth_token");
 			c.IH().Add("oauth_token_secret");
@@ -18,10 +18,10 @@ namespace rto220B {
 			Vc(settings.WD("logfile"));
 
 			bool isAppOnly=false;
-			if (!GO.lk(settings.WD("use_app_only_authentication"))){
-				isAppOnly=GO.vx(settings.WD("use_app_only_authentication"),false);
+			if (!TextHelpers.lk(settings.WD("use_app_only_authentication"))){
+				isAppOnly=TextHelpers.vx(settings.WD("use_app_only_authentication"),false);
 			}
-			if (isAppOnly && !GO.lk(settings.WD("token"))){
+			if (isAppOnly && !TextHelpers.lk(settings.WD("token"))){
 				e("2.0");
 				d("https://api.twitter.com/oauth2/token");
 				y(settings.WD("token"));
@@ -32,8 +32,8 @@ namespace rto220B {
 				S("https://api.twitter.com/oauth/authorize");
 				V("https://api.twitter.com/oauth/request_token");
 				u(settings.WD("callbackurl"));
-				Vz(GO.vx(settings.WD("iscdataapp"),false));
-				string authMode=GO.vD(settings.WD("authmode"),"Web").ToUpper();
+				Vz(TextHelpers.vx(settings.WD("iscdataapp"),false));
+				string authMode=TextHelpers.vD(settings.WD("authmode"),"Web").ToUpper();
 				if(!authMode.Equals("APP")){
 					y(settings.WD("token"));
 					R(settings.WD("secret_key"));
@@ -41,7 +41,7 @@ namespace rto220B {
 				}
 			}
 
-			if (!GO.lk(settings.WD("state"))){
+			if (!TextHelpers.lk(settings.WD("state"))){
 				uq().P("state",settings.WD("state"));
 			}
 
@@ -63,11 +63,11 @@ namespace rto220B {
 			Vw(settings.WD("recordtofile"));
 		}
 		
-		public string n(pS httpTransfer,dp connector,dSB iterateElement,string strMethod,string strUrl,dcZ iqformvariables,dFT settings,bool retry,string strBody,bool usehttprequest){
+		public string n(HttpRequestClient httpTransfer,RequestSettings connector,NamedValueItem iterateElement,string strMethod,string strUrl,OrderedNameMap iqformvariables,OperationContext settings,bool retry,string strBody,bool usehttprequest){
 			int maxRateLimitDelay=60;
 			
-			if (!GO.lk(settings.WD("maxRateLimitDelay"))){
-				maxRateLimitDelay=GO.vY(settings.WD("maxRateLimitDelay"),maxRateLimitDelay);
+			if (!TextHelpers.lk(settings.WD("maxRateLimitDelay"))){
+				maxRateLimitDelay=TextHelpers.vY(settings.WD("maxRateLimitDelay"),maxRateLimitDelay);
 			}
 			
 			string endpoint=strUrl;
@@ -98,10 +98,10 @@ namespace rto220B {
 			t=settings;
 			string strcformdata="";
 			if (iqformvariables != null && iqformvariables.u() > 0){
-				dqx cformdatabuilder=new dqx();
+				TextBuilder cformdatabuilder=new TextBuilder();
 				foreach (DictionaryEntry de in iqformvariables){
 					cformdatabuilder.Il(de.Key.ToString() + "=");
-					cformdatabuilder.Il(GO.vb(de.Value.ToString(),true));
+					cformdatabuilder.Il(TextHelpers.vb(de.Value.ToString(),true));
 					cformdatabuilder.Il("&");
 				}
 				strcformdata=dqa.Q(cformdatabuilder,0,cformdatabuilder.V()-1);
@@ -112,8 +112,8 @@ namespace rto220B {
 			
 			bool normalrequest=httpTransfer == null;
 			if (httpTransfer == null) {
-				connector=new dp(iterateElement);
-				httpTransfer=new pS(connector);
+				connector=new RequestSettings(iterateElement);
+				httpTransfer=new HttpRequestClient(connector);
 			}
 			
 			httpTransfer.C(strBody);
@@ -121,10 +121,10 @@ namespace rto220B {
 			if (strMethod.Equals("GET") || strMethod.Equals("DELETE")){
 				strUrl += strcformdata.Length > 0 ? "?" + strcformdata : "";
 			}
-			else if (strMethod.Equals("POST") && GO.lk(strBody)){
+			else if (strMethod.Equals("POST") && TextHelpers.lk(strBody)){
 				httpTransfer.C(strcformdata);
 				j(strcformdata);
-				if(!GO.lk((string)connector.z().j("ContentType"))){
+				if(!TextHelpers.lk((string)connector.z().j("ContentType"))){
 					connector.om((string)connector.z().j("ContentType"));
 				}else{
 					VS(connector.y());
@@ -132,14 +132,14 @@ namespace rto220B {
 				j(strcformdata);
 			}else{
 				//send the body as JSON when it is JSON formatted.
-				if (!GO.lk(strBody) && (strBody.StartsWith("{") || strBody.StartsWith("["))){
+				if (!TextHelpers.lk(strBody) && (strBody.StartsWith("{") || strBody.StartsWith("["))){
 					connector.om("application/json");
 				}
 			}
 			
 			connector.y(Jlx.L(this,strMethod, strUrl));
 			connector.Be(strUrl);
-			pZ request=new pZ();
+			BodyTextReader request=new BodyTextReader();
 			try {
 				if(usehttprequest){
 					retval=request.S(httpTransfer, strMethod);
@@ -147,10 +147,10 @@ namespace rto220B {
 					httpTransfer.g(strMethod);					
 				}
 			}
-			catch (TB e){
-				bool handleServerSideErrors=GO.vx(t.WD("HandleServerSideErrors"), true);
+			catch (ProviderException e){
+				bool handleServerSideErrors=TextHelpers.vx(t.WD("HandleServerSideErrors"), true);
 				if (handleServerSideErrors || httpTransfer.G() != 404){
-					string error=GO.JA(e);
+					string error=TextHelpers.JA(e);
 					if (!retry && error.Contains("Too Many Requests")){
 						retry=true;
 					}else{
@@ -160,15 +160,15 @@ namespace rto220B {
 			}
 			finally{
 				lock(rateLimitLock){
-					dcZ headers=httpTransfer.a();
+					OrderedNameMap headers=httpTransfer.a();
 					if (limit.Limit == -1 && headers.ContainsKey("x-rate-limit-limit")){
-						limit.Limit=GO.vY((string) headers.j("x-rate-limit-limit"),limit.Limit);
+						limit.Limit=TextHelpers.vY((string) headers.j("x-rate-limit-limit"),limit.Limit);
 					}
 					if (headers.ContainsKey("x-rate-limit-remaining")){
-						limit.Remaining=GO.vY((string) headers.j("x-rate-limit-remaining"),limit.Remaining);
+						limit.Remaining=TextHelpers.vY((string) headers.j("x-rate-limit-remaining"),limit.Remaining);
 					}
 					if (headers.ContainsKey("x-rate-limit-reset")){
-						limit.ResetTime=GO.vv((string) headers.j("x-rate-limit-reset"),limit.ResetTime);
+						limit.ResetTime=TextHelpers.vv((string) headers.j("x-rate-limit-reset"),limit.ResetTime);
 					}
 				}
 				httpTransfer.H();

@@ -10,15 +10,15 @@ namespace rto220B {
 	//	Remarks:	Tweet With Image
 	//
 	////
-	internal class UploadMediaOperation : OperationBase, Um, dF {
+	internal class UploadMediaOperation : OperationBase, ITwitterOperation, IResponseRowHandler {
 
 		private string boundary;
 		private bool collectMediaIds;
 		private paJ<string> mediaIds;
 		
-		public void tD(dFT processInputs) {
+		public void tD(OperationContext processInputs) {
 			l = processInputs;
-			qe dc = (qe) processInputs.WJ("connection");
+			TwitterDataConnection dc = (TwitterDataConnection) processInputs.WJ("connection");
 			dc.g("insert","UploadMedia");
 
 			this.mediaIds = new paJ<string>();
@@ -26,14 +26,14 @@ namespace rto220B {
 
 			//check the format and the number of the media files
 			//upload the file(or files)
-			string[] files = GO.TY(l.WD("MediaFilePath"), ",");
+			string[] files = TextHelpers.TY(l.WD("MediaFilePath"), ",");
 			ValidateFiles(files);
 
 			//get back the media_id
 			//can only have one video or up to four pics
 			foreach ( string path in files) {
 				var file= new dcO(path);
-				if (GO.vs("mp4", this.GetMediaType(file.V(), true) ) ){
+				if (TextHelpers.vs("mp4", this.GetMediaType(file.V(), true) ) ){
 					//twitter has different APIs for uploading videos and images
 					UploadVideo(file);
 				} else{
@@ -53,9 +53,9 @@ namespace rto220B {
 
 			string format = "{0}";
 
- 			string separator = GO.TR(format, "XUlPV_AtI1-uGU0dtt-ebGl0zL9pZudYnaI8t6v");
+ 			string separator = TextHelpers.TR(format, "XUlPV_AtI1-uGU0dtt-ebGl0zL9pZudYnaI8t6v");
 
-			var body = new dqc();
+			var body = new ByteBuilder();
 			dqB reader = null;
 
 			//read in the file
@@ -71,7 +71,7 @@ namespace rto220B {
 
 
 			string headerFormat = "\r\n--{0}\r\nContent-Disposition: form-data; name=\"{1}\"; \r\nContent-Type: {2}\r\n\r\n";
-			string header = GO.TR(headerFormat, separator, "media", "application/octet-stream");
+			string header = TextHelpers.TR(headerFormat, separator, "media", "application/octet-stream");
 			string footer = "\r\n--" + separator + "--\r\n";
 			byte[] headerBytes = System.Text.Encoding.UTF8.GetBytes(header);
 			byte[] footerBytes = System.Text.Encoding.UTF8.GetBytes(footer);
@@ -83,9 +83,9 @@ namespace rto220B {
 
 			byte[] content = body.C();
 
-			dp connection = new dp(l.WW());
+			RequestSettings connection = new RequestSettings(l.WW());
 			connection.om("multipart/form-data; boundary = " + separator);
-			pS http = new pS(connection);
+			HttpRequestClient http = new HttpRequestClient(connection);
 			http.X( content);
 
 			SendUpload(http, connection);
@@ -101,7 +101,7 @@ namespace rto220B {
 		private void UploadVideo(dcO file){
 
 			string format = "{0}";
- 			this.boundary = GO.TR(format,"XUlPV_AtI1-uGU0dtt-ebGl0zL9pZudYnaI8t6v");
+ 			this.boundary = TextHelpers.TR(format,"XUlPV_AtI1-uGU0dtt-ebGl0zL9pZudYnaI8t6v");
 
 			dqB reader = null;
 			string[] values;
@@ -123,16 +123,16 @@ namespace rto220B {
 
 			#region INIT phase
 			//Initalize upload process & get back the media_id
-			dSB inputs = l.Wc();
-			GO.Cx(l.WW(), inputs, false);
-			uploadFields = new dcZ();
+			NamedValueItem inputs = l.Wc();
+			TextHelpers.Cx(l.WW(), inputs, false);
+			uploadFields = new OrderedNameMap();
 			uploadFields.P("command", InitCommand);
 			uploadFields.P("media_type", mediaType);
 			uploadFields.P("total_bytes", totalBytes + "");
 
 			//Create Https object
-			dp connection = new dp(l.WW());
-			pS http = new pS(connection);
+			RequestSettings connection = new RequestSettings(l.WW());
+			HttpRequestClient http = new HttpRequestClient(connection);
 
 			//send the INIT request
 			SendUpload(http, connection);
@@ -157,24 +157,24 @@ namespace rto220B {
 			byte[] chunk = new byte[(int) chunkLength];
 
 			try {
-				dqc part;
+				ByteBuilder part;
 				while ((bytesRead = reader.d(chunk)) > 0) {
 
 					format = "--{0}\r\nContent-Disposition: form-data; name=\"{1}\"";
 					values = new string[]{boundary, "command"};
-		 			part = new dqc();
+		 			part = new ByteBuilder();
 
-					uploadFields = new dcZ();
+					uploadFields = new OrderedNameMap();
 					collectMediaIds=false;
 
 					//create the APPEND string
-		 			string header = GO.TR(format, values);
+		 			string header = TextHelpers.TR(format, values);
 					format = "\r\n\r\nAPPEND\r\n--{0}\r\nContent-Disposition: form-data; name=\"{1}\""; values = new string[]{boundary, "media_id"};
-		 			header += GO.TR(format, values);
+		 			header += TextHelpers.TR(format, values);
 					format = "\r\n\r\n{0}\r\n--{1}\r\nContent-Disposition: form-data; name=\"{2}\""; values = new string[]{mediaId, boundary, "segment_index"};
-		 			header += GO.TR(format, values);
+		 			header += TextHelpers.TR(format, values);
 					format = "\r\n\r\n{0}\r\n--{1}\r\nContent-Disposition: form-data; name=\"{2}\"; filename=\"{3}\"; \r\nContent-Type: {4}\r\n\r\n"; values = new string[]{"" + segmentIndex, boundary, "media", file.V(), "application/octet-stream"};
-		 			header += GO.TR(format, values);
+		 			header += TextHelpers.TR(format, values);
 					string footer = "\r\n--" + boundary + "--\r\n";
 
 
@@ -199,7 +199,7 @@ namespace rto220B {
 
 				}
 
-			}catch (System.Exception ex){ throw new HZ(GO.JA(ex));}
+			}catch (System.Exception ex){ throw new OperationException(TextHelpers.JA(ex));}
 
 			#endregion
 
@@ -208,7 +208,7 @@ namespace rto220B {
 			connection.om(null);
 
 			#region Finalize phase
-			uploadFields = new dcZ();
+			uploadFields = new OrderedNameMap();
 			uploadFields.P("command", FinalizeCommand);
 			uploadFields.P("media_id", mediaId);
 			collectMediaIds=false;
@@ -218,7 +218,7 @@ namespace rto220B {
 
 
 	}
-		private void SendUpload(pS http, dp connection){
+		private void SendUpload(HttpRequestClient http, RequestSettings connection){
 
 			try {
 				string path = "media/upload.json";
@@ -228,7 +228,7 @@ namespace rto220B {
 				n();
 				string response = u.n(http, connection, l.WW(), "POST",  url, uploadFields, l, false, null, true);
 				this.H(response, "/json", http.U(), this);
-			}catch (System.Exception ex){ throw new HZ(GO.JA(ex));}
+			}catch (System.Exception ex){ throw new OperationException(TextHelpers.JA(ex));}
 		}
 
 		public string tp() {
@@ -237,8 +237,8 @@ namespace rto220B {
 		}
 
 
-		public void k(dFT processOutputs) {
-			dSB output;
+		public void k(OperationContext processOutputs) {
+			NamedValueItem output;
 			if (collectMediaIds){
 				//each file upload returns a media_id
 				output = processOutputs.WI();
@@ -246,7 +246,7 @@ namespace rto220B {
 			}
 		}
 
-		public void s(paJ<dSB> ioToBeFetched) {
+		public void s(paJ<NamedValueItem> ioToBeFetched) {
 		}
 
 
@@ -265,7 +265,7 @@ namespace rto220B {
 
 				string[] formats = { "mp4", "JPG", "PNG", "GIF", "WEBP" };
 				for (int i = 0; i < formats.Length; i++) {
-					if (GO.vs(extension, "mp4")) {
+					if (TextHelpers.vs(extension, "mp4")) {
 						result = "video/mp4";
 						return result;
 					}
@@ -287,7 +287,7 @@ namespace rto220B {
 
 			string[] formats = { "JPG", "PNG", "GIF", "WEBP", "mp4" };
 			for (int i = 0; i < formats.Length; i++) {
-				if (GO.vs(formats[i], extension)) {
+				if (TextHelpers.vs(formats[i], extension)) {
 					result = true;
 					return result;
 				}
@@ -314,7 +314,7 @@ namespace rto220B {
 						throw ErrorMessages.b("500", "Only JPG, PNG, GIF, WEBP, MP4 format are supported!");
 					}
 					extension = GetMediaType(files[index], true);
-					if (GO.vs(extension, "mp4") || GO.vs(extension, "GIF") ) {
+					if (TextHelpers.vs(extension, "mp4") || TextHelpers.vs(extension, "GIF") ) {
 						throw ErrorMessages.b("500", "You may include up to 4 photos or 1 animated GIF or 1 video in a Tweet!");
 					}
 					index++;
@@ -322,6 +322,6 @@ namespace rto220B {
 			}
 		}
 		private string uploadBaseUrl = "https://upload.twitter.com/1.1/" ;
-		private dcZ uploadFields  = new dcZ();
+		private OrderedNameMap uploadFields  = new OrderedNameMap();
 	}
 }

@@ -7,45 +7,45 @@ namespace rto220B {
 	//	Remarks:	Follow User
 	//
 	////
-	internal class UserFollowOperation : OperationBase, Um {
+	internal class UserFollowOperation : OperationBase, ITwitterOperation {
 		
-		public void tD(dFT processInputs) {
+		public void tD(OperationContext processInputs) {
 			l = processInputs;
 
 			try {
 				FollowUser(l.WW());
-			} catch ( System.Exception ex ) { throw new HZ(GO.JA(ex)); }
+			} catch ( System.Exception ex ) { throw new OperationException(TextHelpers.JA(ex)); }
 
 		}
 
-		private void FollowUser(dSB element){
+		private void FollowUser(NamedValueItem element){
 			n();
 
 			string userId = b("id");
 			string screenName= b("screen_name");
-			bool follow= GO.vx(b("follow"), false);
+			bool follow= TextHelpers.vx(b("follow"), false);
 
 			//check if id or screen name is present
-			if (GO.lk(userId) && GO.lk(screenName)){
+			if (TextHelpers.lk(userId) && TextHelpers.lk(screenName)){
 				throw ErrorMessages.b("User Follow", "The user_id or screen_name must be specified.");
 			}
 
 			//POST friendships/create
 			string url= "https://api.twitter.com/1.1/friendships/create.json";
-			var parameters= new dcZ();
+			var parameters= new OrderedNameMap();
 			//set the url params with values from the Input
-			if (!GO.lk(userId)) {
+			if (!TextHelpers.lk(userId)) {
 				parameters.P("user_id", userId);
 			}
-			if (!GO.lk(screenName)) {
+			if (!TextHelpers.lk(screenName)) {
 				parameters.P("screen_name", screenName);
 			}
 			if (follow) {
 				parameters.P("follow", follow);
 			}
 
-			dp connection= new dp(element);
-			pS http= new pS(connection);
+			RequestSettings connection= new RequestSettings(element);
+			HttpRequestClient http= new HttpRequestClient(connection);
 
 	   		string response = this.n(http, connection, element, "POST", url, parameters, null);
 

@@ -7,37 +7,37 @@ namespace rto220B {
 	//	Remarks:	User Followers
 	//
 	////
-	internal partial class UserFollowersOperation : OperationBase, Um, dF {
+	internal partial class UserFollowersOperation : OperationBase, ITwitterOperation, IResponseRowHandler {
 		
-		public void tD(dFT processInputs) {
+		public void tD(OperationContext processInputs) {
 			l = processInputs;
 
 			try {
 				ListFollowers(l.WW());
-			} catch ( System.Exception ex ) { throw new HZ(GO.JA(ex)); }
+			} catch ( System.Exception ex ) { throw new OperationException(TextHelpers.JA(ex)); }
 
 		}
 
-		private void ListFollowers(dSB element){
+		private void ListFollowers(NamedValueItem element){
 			n();
 
 			string url = "https://api.twitter.com/1.1/followers/ids.json";
 
 			//check for id or user name
-			if (GO.lk(l.WD("user_id")) && GO.lk(l.WD("screen_name"))
-				 && (GO.lk(l.WD("token")) || GO.lk(l.WD("secret_key")))){
+			if (TextHelpers.lk(l.WD("user_id")) && TextHelpers.lk(l.WD("screen_name"))
+				 && (TextHelpers.lk(l.WD("token")) || TextHelpers.lk(l.WD("secret_key")))){
 				throw ErrorMessages.b("User Followers", "Either a screen name or user Id must be specified to call this operation with app-only authentication.");
 			}
 
-			dcZ parameters= new dcZ();
+			OrderedNameMap parameters= new OrderedNameMap();
 			parameters.P("count", "5000");
-			if (!GO.lk(l.WD("user_id"))) {
+			if (!TextHelpers.lk(l.WD("user_id"))) {
 				parameters.P("user_id", l.WD("user_id"));
 			}
-			if (!GO.lk(l.WD("screen_name"))) {
+			if (!TextHelpers.lk(l.WD("screen_name"))) {
 				parameters.P("screen_name", l.WD("screen_name"));
 			}
-			if (!GO.lk(b("nextpagetoken"))) {
+			if (!TextHelpers.lk(b("nextpagetoken"))) {
 				parameters.P("cursor", b("nextpagetoken"));
 			}else{
 				parameters.P("cursor", "-1");
@@ -45,8 +45,8 @@ namespace rto220B {
 
 			//GET followers/ids
 			currentCall = IdsCall;
-			dp connection= new dp(element);
-			pS http= new pS(connection);
+			RequestSettings connection= new RequestSettings(element);
+			HttpRequestClient http= new HttpRequestClient(connection);
 
 	 		string response= this.n(http, connection, element, "GET", url, parameters, null);
 
@@ -61,10 +61,10 @@ namespace rto220B {
 		}
 
 
-		public void k(dFT processOutputs) {
+		public void k(OperationContext processOutputs) {
 			if (currentCall == IdsCall) {	//followers/ids
-				if (!GO.lk(processOutputs.WI().WA("ids"))) {
-					followerIds = GO.TY(processOutputs.WI().WA("ids"), ",");
+				if (!TextHelpers.lk(processOutputs.WI().WA("ids"))) {
+					followerIds = TextHelpers.TY(processOutputs.WI().WA("ids"), ",");
 				}
 				nextPage = processOutputs.WI().WA("nextpage");
 			} else if (currentCall == UserCall) {
@@ -74,7 +74,7 @@ namespace rto220B {
 			}
 		}
 
-		public void s(paJ<dSB> ioToBeFetched) {
+		public void s(paJ<NamedValueItem> ioToBeFetched) {
 		}
 
 		private string nextPage  = null;

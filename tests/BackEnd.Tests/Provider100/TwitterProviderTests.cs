@@ -67,7 +67,7 @@ namespace BackEnd.Tests.Provider100
 
         private static IDataAccess Chain(string connection)
         {
-            return ProviderRegistry.H(new qe(connection), DataAccessOptions.EnhancedQuery);
+            return ProviderRegistry.H(new TwitterDataConnection(connection), DataAccessOptions.EnhancedQuery);
         }
 
         private static IResultSet Execute(string connection, string sql)
