@@ -94,11 +94,11 @@ namespace cg190q {
 	}
 
 	/// <summary>A request parameter: its name and value.</summary>
-	internal sealed class mh {
+	internal sealed class RequestParameter {
 		public readonly string Name;
 		public readonly string Value;
 
-		public mh(string name, string value) {
+		public RequestParameter(string name, string value) {
 			Name = name;
 			Value = value;
 		}

@@ -10,7 +10,7 @@ namespace cg190q {
 	/// its code (the System.Data.DbType numbers) and back, v/a read the PseudoColumns setting ("Table=Column;...",
 	/// '*' for any).
 	/// </summary>
-	internal static class bx {
+	internal static class ColumnDescriptions {
 		public static ColumnInfo y(string catalog, string schema, string table, string name, string size, int ordinal, string type, bool isKey, bool isNullable, string description, string native, string defaultValue, string format, bool isReadOnly, string reference, bool isHidden) {
 			return k(catalog, schema, table, name, size, ordinal, type, isKey, isNullable, description, native, defaultValue, format, isReadOnly, reference, isHidden, false, null, null);
 		}
@@ -22,7 +22,7 @@ namespace cg190q {
 					extra[entry.Key] = Convert.ToString(entry.Value, CultureInfo.InvariantCulture);
 				}
 			}
-			return new ColumnInfo(ordinal, catalog, schema, table, table, name, name, a(type), mg.Es(size, 0), 0, 0, false, true, isHidden, isNullable, isReadOnly, isKey, isAutoIncrement, description, reference, extra);
+			return new ColumnInfo(ordinal, catalog, schema, table, table, name, name, a(type), TextHelpers.Es(size, 0), 0, 0, false, true, isHidden, isNullable, isReadOnly, isKey, isAutoIncrement, description, reference, extra);
 		}
 
 		public static int a(string type) {
@@ -55,20 +55,20 @@ namespace cg190q {
 			}
 		}
 
-		public static ASI<bn> v(string setting, string table) {
-			ASI<bn> columns = new ASI<bn>();
-			foreach(string entry in mg.P(setting ?? "", true, ";", true)) {
-				string[] parts = mg.P(entry, true, "=", false);
-				if(parts.Length == 2 && (parts[0] == "*" || mg.ED(parts[0], table))) {
-					columns.Add(new bn(parts[0], parts[1]));
+		public static ASI<PseudoColumn> v(string setting, string table) {
+			ASI<PseudoColumn> columns = new ASI<PseudoColumn>();
+			foreach(string entry in TextHelpers.P(setting ?? "", true, ";", true)) {
+				string[] parts = TextHelpers.P(entry, true, "=", false);
+				if(parts.Length == 2 && (parts[0] == "*" || TextHelpers.ED(parts[0], table))) {
+					columns.Add(new PseudoColumn(parts[0], parts[1]));
 				}
 			}
 			return columns;
 		}
 
-		public static bool a(ASI<bn> columns, string column) {
-			foreach(bn entry in columns) {
-				if(entry.Column == "*" || mg.ED(entry.Column, column)) {
+		public static bool a(ASI<PseudoColumn> columns, string column) {
+			foreach(PseudoColumn entry in columns) {
+				if(entry.Column == "*" || TextHelpers.ED(entry.Column, column)) {
 					return true;
 				}
 			}
@@ -77,31 +77,31 @@ namespace cg190q {
 	}
 
 	/// <summary>A pseudo column the PseudoColumns setting names for a table.</summary>
-	internal sealed class bn {
+	internal sealed class PseudoColumn {
 		public readonly string Table;
 		public readonly string Column;
 
-		public bn(string table, string column) {
+		public PseudoColumn(string table, string column) {
 			Table = table;
 			Column = column;
 		}
 	}
 
 	/// <summary>The type name of a column (R): the source's own, else its code's.</summary>
-	internal static class IR {
+	internal static class ColumnTypeName {
 		public static string R(ColumnInfo column, IDataTypeExtension extension) {
 			string name = column.GetExtraInfo("native type");
-			return name ?? bx.n(column.GetDataType());
+			return name ?? ColumnDescriptions.n(column.GetDataType());
 		}
 	}
 
 	/// <summary>A column found by detection: its name (v) and type name (t, set by L).</summary>
-	internal sealed class mF {
+	internal sealed class DetectedColumn {
 		private readonly string name;
 		private string type = "unknown";
 		internal int Size;
 
-		public mF(string name) {
+		public DetectedColumn(string name) {
 			this.name = name;
 		}
 
@@ -115,27 +115,27 @@ namespace cg190q {
 	/// or currency), datetime, else string; "unknown" while a column has had no value. H lists the names in the order first seen, u gives each one's column, R
 	/// its type name and f its size (the longest value).
 	/// </summary>
-	internal sealed class mA {
-		private readonly ApJ<string, mF> columns = new ApJ<string, mF>();
+	internal sealed class ColumnTypeDetector {
+		private readonly ApJ<string, DetectedColumn> columns = new ApJ<string, DetectedColumn>();
 		private readonly ASI<string> names = new ASI<string>();
 		private bool percentageToDecimal;
 		private CultureInfo culture = CultureInfo.InvariantCulture;
 
 		public void a(bool value) { percentageToDecimal = value; }
 		public void n(string name) { culture = CultureInfo.GetCultureInfo(name); }
-		public ApJ<string, mF> u() { return columns; }
+		public ApJ<string, DetectedColumn> u() { return columns; }
 		public ASI<string> H() { return names; }
 		public string R(string name) { return columns.k(name).t(); }
 		public int f(string name) { return columns.k(name).Size; }
 
 		public void AO(string name, string value) {
-			mF column = columns.k(name);
+			DetectedColumn column = columns.k(name);
 			if(column == null) {
-				column = new mF(name);
+				column = new DetectedColumn(name);
 				columns.k(name, column);
 				names.Add(name);
 			}
-			if(mg.tk(value)) {
+			if(TextHelpers.tk(value)) {
 				return;
 			}
 			column.Size = Math.Max(column.Size, value.Length);

@@ -17,7 +17,7 @@ namespace cg190q {
 	/// scripts (ResourceRegistry; a table with only a GET method is a view, the system tables are SystemTableDataAccess's), the
 	/// provider's options (ProviderRegistry.f) and its data-access chain (VC, ProviderRegistry.v; enhanced unless SupportEnhancedSQL is false).
 	/// </summary>
-	internal class ID : IY {
+	internal class YouTubeDataConnection : IY {
 		public const string Catalog = "EvdeFen";
 		public const string Schema = "YouTube";
 		private static Dictionary<string, Script> scripts;
@@ -25,7 +25,7 @@ namespace cg190q {
 		private readonly FunctionTable functions = new FunctionTable();
 		private IDataAccess chain;
 
-		public ID(string connectionString) {
+		public YouTubeDataConnection(string connectionString) {
 			DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
 			builder.ConnectionString = connectionString ?? "";
 			foreach(string key in builder.Keys) {
@@ -35,7 +35,7 @@ namespace cg190q {
 
 		/// <summary>The scripts by upper-case name (table scripts by their title, procedures by theirs).</summary>
 		private static Dictionary<string, Script> Scripts() {
-			lock(typeof(ID)) {
+			lock(typeof(YouTubeDataConnection)) {
 				if(scripts == null) {
 					Dictionary<string, Script> read = new Dictionary<string, Script>(StringComparer.OrdinalIgnoreCase);
 					ResourceRegistry registry = ResourceRegistry.GetDefault();
@@ -59,7 +59,7 @@ namespace cg190q {
 
 		public IDataAccess VC() {
 			if(chain == null) {
-				chain = ProviderRegistry.v(this, mg.Ey(GetConnectionProperty("SupportEnhancedSQL"), true) ? DataAccessOptions.EnhancedQuery : DataAccessOptions.None);
+				chain = ProviderRegistry.v(this, TextHelpers.Ey(GetConnectionProperty("SupportEnhancedSQL"), true) ? DataAccessOptions.EnhancedQuery : DataAccessOptions.None);
 			}
 			return chain;
 		}
@@ -83,14 +83,14 @@ namespace cg190q {
 		public void SetConnectionProperty(string name, string value) { properties.Put(name, value); }
 
 		/// <summary>A property read as a bool (its default when not set).</summary>
-		public bool AQ(string name, bool defaultValue) { return mg.Ey(GetConnectionProperty(name), defaultValue); }
+		public bool AQ(string name, bool defaultValue) { return TextHelpers.Ey(GetConnectionProperty(name), defaultValue); }
 
 		/// <summary>A property read as an int (its default when not set).</summary>
-		public int L(string name, int defaultValue) { return mg.Es(GetConnectionProperty(name), defaultValue); }
+		public int L(string name, int defaultValue) { return TextHelpers.Es(GetConnectionProperty(name), defaultValue); }
 
 		/// <summary>The input of an operation: the connection's properties.</summary>
-		public AUn Input() {
-			AUn input = Yg.M();
+		public NamedValueRow Input() {
+			NamedValueRow input = EmptyRowFactory.M();
 			foreach(KeyValuePair<string, string> property in properties) {
 				input.mK(property.Key, property.Value);
 			}
@@ -102,7 +102,7 @@ namespace cg190q {
 		public SchemaInfo[] GetSchemas(string catalog) { return f(catalog); }
 
 		public SchemaInfo[] f(string catalog) {
-			return catalog == null || mg.ED(catalog, Catalog) ? new SchemaInfo[] { new SchemaInfo(Catalog, Schema, null) } : new SchemaInfo[0];
+			return catalog == null || TextHelpers.ED(catalog, Catalog) ? new SchemaInfo[] { new SchemaInfo(Catalog, Schema, null) } : new SchemaInfo[0];
 		}
 
 		public TableInfo[] GetTables(string catalog, string schema, string table) { return B(catalog, schema, table, new string[] { "TABLE" }, null).u(); }
@@ -113,7 +113,7 @@ namespace cg190q {
 			List<TableInfo> tables = new List<TableInfo>();
 			foreach(Script script in Scripts().Values) {
 				string type = script.Operations.G() == 1 && script.Operations.v("GET") != null ? "VIEW" : "TABLE";
-				if(script.IsTable && (table == null || mg.ED(table, script.Name)) && (types == null || Array.Exists(types, t => mg.ED(t, type)))) {
+				if(script.IsTable && (table == null || TextHelpers.ED(table, script.Name)) && (types == null || Array.Exists(types, t => TextHelpers.ED(t, type)))) {
 					tables.Add(new TableInfo(Catalog, Schema, script.Name, type, null, script.Description, false, null));
 				}
 			}
@@ -137,38 +137,38 @@ namespace cg190q {
 			return script == null ? new ColumnInfo[0] : script.Columns.ToArray();
 		}
 
-		public nm R(string catalog, string schema, string table) { return new nm(GetColumns(catalog, schema, table)); }
+		public TableColumns R(string catalog, string schema, string table) { return new TableColumns(GetColumns(catalog, schema, table)); }
 		public ColumnInfo[] a(string catalog, string schema, string table, xo options) { return GetColumns(catalog, schema, table); }
 
 		/// <summary>The procedures: all when procedure is null.</summary>
-		public YV q(string catalog, string schema, string procedure, bool functions) {
+		public ProcedureInfoList q(string catalog, string schema, string procedure, bool functions) {
 			List<SpInfo> procedures = new List<SpInfo>();
 			foreach(Script script in Scripts().Values) {
-				if(!script.IsTable && (procedure == null || mg.ED(procedure, script.Name))) {
+				if(!script.IsTable && (procedure == null || TextHelpers.ED(procedure, script.Name))) {
 					procedures.Add(new SpInfo(Catalog, Schema, script.Name, "PROCEDURE", script.Description, null));
 				}
 			}
-			return new YV(procedures);
+			return new ProcedureInfoList(procedures);
 		}
 
 		public SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return q(catalog, schema, procedure, false).u(); }
 
 		/// <summary>A procedure's inputs as its parameters (1: input).</summary>
-		public YD s(string catalog, string schema, string procedure) {
+		public ProcedureParameterInfoList s(string catalog, string schema, string procedure) {
 			List<SpParameterInfo> parameters = new List<SpParameterInfo>();
 			foreach(SpInfo info in q(catalog, schema, procedure, false)) {
 				foreach(ColumnInfo column in Script(info.GetProcedureName()).Columns) {
 					parameters.Add(new SpParameterInfo(column.GetOrdinal(), info.GetProcedureName(), Catalog, Schema, info.GetProcedureName(), column.GetColumnName(), 1, column.GetDataType(), column.GetColumnSize(), 0, 0, true,
-						mg.Ey(column.GetExtraInfo("required"), false), bx.n(column.GetDataType()), column.GetDescription(), null));
+						TextHelpers.Ey(column.GetExtraInfo("required"), false), ColumnDescriptions.n(column.GetDataType()), column.GetDescription(), null));
 				}
 			}
-			return new YD(parameters);
+			return new ProcedureParameterInfoList(parameters);
 		}
 
 		public SpParameterInfo[] GetProcedureParameters(string catalog, string schema, string procedure) { return s(catalog, schema, procedure).u(); }
 
 		/// <summary>The tables have no indexes.</summary>
-		public Kb o(string catalog, string schema, string table) { return new Kb(new IndexInfo[0]); }
+		public IndexInfoList o(string catalog, string schema, string table) { return new IndexInfoList(new IndexInfo[0]); }
 
 		/// <summary>
 		/// The foreign keys of the columns that reference another table's column (references="Table.Column"): those of
@@ -178,11 +178,11 @@ namespace cg190q {
 			List<ForeignKeyInfo> keys = new List<ForeignKeyInfo>();
 			foreach(Script script in Scripts().Values) {
 				foreach(ColumnInfo column in script.Columns) {
-					string[] target = mg.P(column.GetReference(), true, ".", false);
+					string[] target = TextHelpers.P(column.GetReference(), true, ".", false);
 					if(target == null || target.Length != 2) {
 						continue;
 					}
-					if((keyType == 1 && mg.ED(script.Name, table)) || (keyType == 2 && mg.ED(target[0], table))) {
+					if((keyType == 1 && TextHelpers.ED(script.Name, table)) || (keyType == 2 && TextHelpers.ED(target[0], table))) {
 						keys.Add(new ForeignKeyInfo(1, Catalog, Schema, target[0], target[1], Catalog, Schema, script.Name, column.GetColumnName(), null,
 							string.Format("FK_{0}_{1}_REF_{2}_{3}", script.Name, column.GetColumnName(), target[0], target[1]), 7, null));
 					}
@@ -200,7 +200,7 @@ namespace cg190q {
 
 		/// <summary>Whether the provider has a SQL capability (none are set).</summary>
 		public bool nI(string capability) {
-			return Array.Exists(ProviderRegistry.f.GetConfigAsStringArray(DbOptions.CustomizedCapabilities), c => mg.ED(c, capability));
+			return Array.Exists(ProviderRegistry.f.GetConfigAsStringArray(DbOptions.CustomizedCapabilities), c => TextHelpers.ED(c, capability));
 		}
 
 		/// <summary>The source's own data types (none beyond the engine's).</summary>
@@ -212,7 +212,7 @@ namespace cg190q {
 		}
 
 		/// <summary>The result of the last INSERT, UPDATE or DELETE: the part's tables take none, so there is none.</summary>
-		public hU Vm() { return null; }
+		public LastWriteResult Vm() { return null; }
 
 		/// <summary>The store of kept results (LastResultInfo): none is kept.</summary>
 		public pI a() { return new pI(); }

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 
 namespace cg190q {
 	/// <summary>An operation of the provider: I runs it in a context; C names what it answers (null: rows).</summary>
-	internal interface Ae {
-		void I(Age context);
+	internal interface IYouTubeOperation {
+		void I(OperationContext context);
 		string C();
 	}
 
 	/// <summary>A taker of the rows an operation writes (SS).</summary>
-	internal interface oU {
-		void SS(AUn row);
+	internal interface IRowTaker {
+		void SS(NamedValueRow row);
 	}
 
 	/// <summary>The page provider of a paged request: Sh gives the address of the next page.</summary>
-	internal interface hF {
+	internal interface IPageProvider {
 		void Sh(string nextUrl);
 	}
 
@@ -24,33 +24,33 @@ namespace cg190q {
 	/// Rows written out go to the taker given (Cm, Z), else to the rows of the context that started this one (Se), else
 	/// to its own rows (Rows).
 	/// </summary>
-	internal class Age {
-		private readonly AUn input;
-		private readonly Age parent;
-		private readonly oU taker;
+	internal class OperationContext {
+		private readonly NamedValueRow input;
+		private readonly OperationContext parent;
+		private readonly IRowTaker taker;
 		private readonly Dictionary<string, object> objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-		private AUn output = Yg.M();
-		public readonly ASI<AUn> Rows = new ASI<AUn>();
+		private NamedValueRow output = EmptyRowFactory.M();
+		public readonly ASI<NamedValueRow> Rows = new ASI<NamedValueRow>();
 
-		public Age(AUn input) : this(input, null, null) {
+		public OperationContext(NamedValueRow input) : this(input, null, null) {
 		}
 
-		private Age(AUn input, Age parent, oU taker) {
-			this.input = input ?? Yg.M();
+		private OperationContext(NamedValueRow input, OperationContext parent, IRowTaker taker) {
+			this.input = input ?? EmptyRowFactory.M();
 			this.parent = parent;
 			this.taker = taker;
 		}
 
-		public AUn OU() { return input; }
+		public NamedValueRow OU() { return input; }
 		public string ON(string name) { return input.OT(name); }
 		public int OK(string name) { return input.OJ(name); }
 		public string SO(string name, int index) { return input.mB(name, index); }
-		public AUn OV() { return output; }
+		public NamedValueRow OV() { return output; }
 		public void Sp(string name, string value) { output.mK(name, value); }
 
 		public void OD() {
-			AUn row = output;
-			output = Yg.M();
+			NamedValueRow row = output;
+			output = EmptyRowFactory.M();
 			if(taker != null) {
 				taker.SS(row);
 			} else if(parent != null) {
@@ -60,7 +60,7 @@ namespace cg190q {
 			}
 		}
 
-		private void Write(AUn row) {
+		private void Write(NamedValueRow row) {
 			if(taker != null) {
 				taker.SS(row);
 			} else if(parent != null) {
@@ -79,24 +79,24 @@ namespace cg190q {
 		public void Put(string name, object value) { objects[name] = value; }
 
 		/// <summary>Runs an operation on input; the rows it writes are this context's.</summary>
-		public void Se(Ae operation, AUn operationInput) {
-			operation.I(new Age(operationInput, this, null));
+		public void Se(IYouTubeOperation operation, NamedValueRow operationInput) {
+			operation.I(new OperationContext(operationInput, this, null));
 		}
 
 		/// <summary>Runs an operation on input; the rows it writes go to taker.</summary>
-		public void Cm(Ae operation, AUn operationInput, oU rowTaker) {
-			operation.I(new Age(operationInput, this, rowTaker));
+		public void Cm(IYouTubeOperation operation, NamedValueRow operationInput, IRowTaker rowTaker) {
+			operation.I(new OperationContext(operationInput, this, rowTaker));
 		}
 
-		public void Z(Ae operation, AUn operationInput, oU rowTaker, AUn extra) {
+		public void Z(IYouTubeOperation operation, NamedValueRow operationInput, IRowTaker rowTaker, NamedValueRow extra) {
 			Cm(operation, operationInput, rowTaker);
 		}
 	}
 
 	/// <summary>Row helpers of the operations: W copies a row into another, a reads a currency amount, o writes a column's description.</summary>
-	internal static class FzU {
-		public static void W(AUn row, AUn output) {
-			mg.ks(row, output, true);
+	internal static class RowHelpers {
+		public static void W(NamedValueRow row, NamedValueRow output) {
+			TextHelpers.ks(row, output, true);
 		}
 
 		/// <summary>An amount without its currency sign and group separators ("$1,234.50" gives "1234.50").</summary>
@@ -111,10 +111,10 @@ namespace cg190q {
 		}
 
 		/// <summary>Writes a column's description (name, type, size, ordinal, table) as a row of the context.</summary>
-		public static void o(Age context, EvdeFen.Sql.ColumnInfo column) {
+		public static void o(OperationContext context, EvdeFen.Sql.ColumnInfo column) {
 			context.Sp("ColumnName", column.GetColumnName());
 			context.Sp("TableName", column.GetTableName());
-			context.Sp("DataTypeName", bx.n(column.GetDataType()));
+			context.Sp("DataTypeName", ColumnDescriptions.n(column.GetDataType()));
 			context.Sp("Length", column.GetColumnSize().ToString(System.Globalization.CultureInfo.InvariantCulture));
 			context.Sp("Ordinal", column.GetOrdinal().ToString(System.Globalization.CultureInfo.InvariantCulture));
 			context.OD();

@@ -16,11 +16,11 @@ namespace cg190q {
 	/// run as one request per value (Disjuncts), each one's rows filtered by its own condition. A procedure (EXEC) runs its
 	/// operation on its arguments. The connection test runs the TESTCONNECTION operation.
 	/// </summary>
-	internal class Yh : ProxyIDataAccess {
-		private readonly ID connection;
+	internal class YouTubeDataAccess : ProxyIDataAccess {
+		private readonly YouTubeDataConnection connection;
 
-		public Yh(IDataConnection a, IDataAccess b) : base(a, b) {
-			connection = (ID)a;
+		public YouTubeDataAccess(IDataConnection a, IDataAccess b) : base(a, b) {
+			connection = (YouTubeDataConnection)a;
 		}
 
 		public override CatalogInfo[] GetCatalogs() { return connection.GetCatalogs(); }
@@ -28,7 +28,7 @@ namespace cg190q {
 		public override TableInfo[] GetTables(string catalog, string schema, string table, string[] types) { return connection.B(catalog, schema, table, types, null).u(); }
 
 		public override ColumnInfo[] GetColumns(string catalog, string schema, string table, string column) {
-			return Array.FindAll(connection.GetColumns(catalog, schema, table), c => column == null || mg.ED(c.GetColumnName(), column));
+			return Array.FindAll(connection.GetColumns(catalog, schema, table), c => column == null || TextHelpers.ED(c.GetColumnName(), column));
 		}
 
 		public override SpInfo[] GetProcedures(string catalog, string schema, string procedure) { return connection.GetProcedures(catalog, schema, procedure); }
@@ -40,7 +40,7 @@ namespace cg190q {
 		public override void Disconnect() { }
 
 		public override void TestConnection() {
-			Run("MELMETRO.YOUTUBEADOOPS.TESTCONNECTION", new Age(connection.Input()));
+			Run("MELMETRO.YOUTUBEADOOPS.TESTCONNECTION", new OperationContext(connection.Input()));
 		}
 
 		public override IResultSet ExecuteQuery(IDataStatement statement, QueryParameterCollection commandParameters, int behavior) {
@@ -60,15 +60,15 @@ namespace cg190q {
 			if(operation == null) {
 				throw new RQ("", nT.o("The table [{0}] does not support the {1} method.", new object[] { script.Name, method }));
 			}
-			AUn input = connection.Input();
+			NamedValueRow input = connection.Input();
 			foreach(KeyValuePair<string, object> set in script.Sets) {
 				input.mK(set.Key, set.Value);
 			}
 			input.mK("tablename", script.Name);
 			input.mK("query:table", script.Name);
 			SqlQueryStatement select = parser.GetStatement() as SqlQueryStatement;
-			Predicate<string> filtered = name => script.Columns.Exists(k => mg.ED(k.GetColumnName(), name) && Array.Exists(new[] { "searchspecific", "single", "optional", "conditional" }, f => mg.ED(k.GetExtraInfo(JAV.p), f)));
-			Predicate<string> listed = name => mg.ED(script.Name, "Videos") && (mg.ED(name, "Id") || mg.ED(name, "ChannelId")) || mg.ED(script.Name, "VideoCategories") && mg.ED(name, "Id");
+			Predicate<string> filtered = name => script.Columns.Exists(k => TextHelpers.ED(k.GetColumnName(), name) && Array.Exists(new[] { "searchspecific", "single", "optional", "conditional" }, f => TextHelpers.ED(k.GetExtraInfo(JAV.p), f)));
+			Predicate<string> listed = name => TextHelpers.ED(script.Name, "Videos") && (TextHelpers.ED(name, "Id") || TextHelpers.ED(name, "ChannelId")) || TextHelpers.ED(script.Name, "VideoCategories") && TextHelpers.ED(name, "Id");
 			List<SqlParser> queries = select == null ? new List<SqlParser> { parser } : Disjuncts(select.GetCriteria(), filtered, listed).ConvertAll(d => {
 				SqlQueryStatement each = (SqlQueryStatement)select.Clone();
 				each.SetCriteria(d);
@@ -80,21 +80,21 @@ namespace cg190q {
 			ColumnInfo[] read = null;
 			for(int i = 0; i < queries.Count; i++) {
 				SqlParser query = queries[i];
-				Age context = new Age(input);
+				OperationContext context = new OperationContext(input);
 				context.Put("query", query);
 				SqlQueryStatement rowQuery = rowQueries[i];
 				if(rowQuery != null) {
 					context.Put("limit", rowQuery.GetCriteria() != null || rowQuery.GetOrderBy().Count > 0 || rowQuery.GetLimit() < 0 ? -1 : rowQuery.GetLimit() + Math.Max(0, rowQuery.GetOffset()));
 				}
 				Run(OperationName(operation), context);
-				ASI<AUn> rows = new ASI<AUn>();
+				ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
 				SqlSelectStatement all = new SqlSelectStatement();
 				all.SetTable(new SqlTable(script.Name));
-				foreach(AUn row in context.Rows) {
-					AUn values = Yg.M();
+				foreach(NamedValueRow row in context.Rows) {
+					NamedValueRow values = EmptyRowFactory.M();
 					foreach(ColumnInfo column in script.Columns) {
-						SqlExpression mirrored = mg.Ey(column.GetExtraInfo("other:mirrortooutput"), false) ? pc.o(query.GetStatement().GetCriteria(), column.GetColumnName(), false) : null;
-						values.mK(column.GetColumnName(), mirrored != null ? mirrored.Evaluate().GetValueAsString(null) : row.OT(mg.Et(column.GetExtraInfo("other:xpath"), column.GetColumnName())));
+						SqlExpression mirrored = TextHelpers.Ey(column.GetExtraInfo("other:mirrortooutput"), false) ? OperationHelpers.o(query.GetStatement().GetCriteria(), column.GetColumnName(), false) : null;
+						values.mK(column.GetColumnName(), mirrored != null ? mirrored.Evaluate().GetValueAsString(null) : row.OT(TextHelpers.Et(column.GetExtraInfo("other:xpath"), column.GetColumnName())));
 					}
 					rows.Add(values);
 				}
@@ -102,10 +102,10 @@ namespace cg190q {
 					all.GetColumns().Add(new SqlGeneralColumn(column.GetColumnName()));
 				}
 				if(rowQuery == null) {
-					return new UR(rows, parser.GetStatement(), connection, null);
+					return new StatementResultSet(rows, parser.GetStatement(), connection, null);
 				}
 				all.SetCriteria(rowQuery.GetCriteria());
-				IResultSet matching = RowFilter.Apply(new UR(rows, all, connection, null), all);
+				IResultSet matching = RowFilter.Apply(new StatementResultSet(rows, all, connection, null), all);
 				read = matching.GetMetadata();
 				while(matching.Next()) {
 					object[] values = new object[read.Length];
@@ -158,17 +158,17 @@ namespace cg190q {
 		/// the table's columns but its pseudo columns.
 		/// </summary>
 		private static SqlQueryStatement RowQuery(SqlQueryStatement statement, List<ColumnInfo> columns, Predicate<string> filtered) {
-			Predicate<string> input = name => columns.Exists(c => mg.ED(c.GetColumnName(), name)
-				&& (mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false) || mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)));
+			Predicate<string> input = name => columns.Exists(c => TextHelpers.ED(c.GetColumnName(), name)
+				&& (TextHelpers.Ey(c.GetExtraInfo("IsPseudoColumn"), false) || TextHelpers.Ey(c.GetExtraInfo("other:mirrortooutput"), false)));
 			SqlQueryStatement query = (SqlQueryStatement)statement.Clone();
-			Predicate<SqlCriteria> sent = c => c.GetOperator() == ComparisonType.EQUAL && !mg.tk(c.GetRight().Evaluate().GetValueAsString(null))
+			Predicate<SqlCriteria> sent = c => c.GetOperator() == ComparisonType.EQUAL && !TextHelpers.tk(c.GetRight().Evaluate().GetValueAsString(null))
 				&& filtered(((SqlColumn)c.GetLeft()).GetColumnName());
-			Predicate<string> held = name => columns.Exists(c => mg.ED(c.GetColumnName(), name) && mg.Ey(c.GetExtraInfo("other:mirrortooutput"), false)) && pc.o(statement.GetCriteria(), name, false) != null;
+			Predicate<string> held = name => columns.Exists(c => TextHelpers.ED(c.GetColumnName(), name) && TextHelpers.Ey(c.GetExtraInfo("other:mirrortooutput"), false)) && OperationHelpers.o(statement.GetCriteria(), name, false) != null;
 			query.SetCriteria(WithoutInputs(query.GetCriteria(), input, sent, held));
 			SqlCollection<SqlOrderSpec> order = new SqlCollection<SqlOrderSpec>();
 			foreach(SqlOrderSpec spec in query.GetOrderBy()) {
 				SqlColumn column = spec.GetExpr() as SqlColumn;
-				if(column == null || columns.Exists(c => mg.ED(c.GetColumnName(), column.GetColumnName())) && !input(column.GetColumnName())) {
+				if(column == null || columns.Exists(c => TextHelpers.ED(c.GetColumnName(), column.GetColumnName())) && !input(column.GetColumnName())) {
 					order.Add(spec);
 				}
 			}
@@ -176,7 +176,7 @@ namespace cg190q {
 			SqlCollection<SqlColumn> select = new SqlCollection<SqlColumn>();
 			foreach(SqlColumn column in query.GetColumns()) {
 				if(column is SqlWildcardColumn) {
-					columns.FindAll(c => !mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false)).ForEach(c => select.Add(new SqlGeneralColumn(c.GetColumnName())));
+					columns.FindAll(c => !TextHelpers.Ey(c.GetExtraInfo("IsPseudoColumn"), false)).ForEach(c => select.Add(new SqlGeneralColumn(c.GetColumnName())));
 				} else {
 					select.Add(column);
 				}
@@ -209,19 +209,19 @@ namespace cg190q {
 			if(script == null || script.IsTable) {
 				throw new RQ("", nT.o("The procedure [{0}] does not exist.", new object[] { name }));
 			}
-			AUn input = connection.Input();
+			NamedValueRow input = connection.Input();
 			foreach(KeyValuePair<string, object> set in script.Sets) {
 				input.mK(set.Key, set.Value);
 			}
 			foreach(SqlColumn argument in statement.GetColumns()) {
 				input.mK(argument.GetColumnName().TrimStart('@'), argument.GetValueExpr().Evaluate().GetValueAsString(null));
 			}
-			Age context = new Age(input);
+			OperationContext context = new OperationContext(input);
 			Run(OperationName((string)script.Operations.v("*")), context);
 			SqlSelectStatement select = new SqlSelectStatement();
 			select.SetTable(new SqlTable(script.Name));
 			select.GetColumns().Add(new SqlWildcardColumn((string)null));
-			return new UR(context.Rows, select, connection, null);
+			return new StatementResultSet(context.Rows, select, connection, null);
 		}
 
 		/// <summary>The name an operation is registered under: "youtubeadoSelect" is MELMETRO.YOUTUBEADOOPS.SELECT.</summary>
@@ -230,13 +230,13 @@ namespace cg190q {
 			return "MELMETRO." + operation.Substring(0, prefix).ToUpperInvariant() + "OPS." + operation.Substring(prefix).ToUpperInvariant();
 		}
 
-		private void Run(string name, Age context) {
+		private void Run(string name, OperationContext context) {
 			Type type = ProviderRegistry.g.k(name);
 			if(type == null) {
 				throw new RQ("", nT.o("The operation {0} does not exist.", new object[] { name }));
 			}
 			context.Put("connection", connection);
-			((Ae)Activator.CreateInstance(type, true)).I(context);
+			((IYouTubeOperation)Activator.CreateInstance(type, true)).I(context);
 		}
 
 		private static void Bind(SqlStatement statement, QueryParameterCollection parameters) {
@@ -244,7 +244,7 @@ namespace cg190q {
 				return;
 			}
 			foreach(SqlValueExpression parameter in statement.GetParameterList()) {
-				QueryParameter value = pc.x(parameters, parameter.GetParameterName());
+				QueryParameter value = OperationHelpers.x(parameters, parameter.GetParameterName());
 				if(value != null) {
 					parameter.SetParameterValue(value.GetOriginalValue());
 				}
@@ -258,15 +258,15 @@ namespace cg190q {
 	}
 
 	/// <summary>The enhanced-query layer (DataAccessOptions.EnhancedQuery); it passes every call on.</summary>
-	internal class AxK : ProxyIDataAccess {
-		public AxK(IDataConnection a, IDataAccess b) : base(a, b) { }
+	internal class EnhancedQueryDataAccess : ProxyIDataAccess {
+		public EnhancedQueryDataAccess(IDataConnection a, IDataAccess b) : base(a, b) { }
 	}
 
 	/// <summary>The metadata layer: a statement on a system table (sys_...) is answered by SystemTableDataAccess, the others are passed on.</summary>
-	internal class lD : ProxyIDataAccess {
+	internal class MetadataDataAccess : ProxyIDataAccess {
 		private readonly IDataConnection connection;
 
-		public lD(IDataConnection a, IDataAccess b) : base(a, b) {
+		public MetadataDataAccess(IDataConnection a, IDataAccess b) : base(a, b) {
 			connection = a;
 		}
 
@@ -320,20 +320,20 @@ namespace cg190q {
 	/// pseudo columns for *), described as the connection describes the table's; a value is the row's value of the
 	/// column's name, read as the column's type. The statement's LIMIT keeps that many rows.
 	/// </summary>
-	internal sealed class UR : IResultSet {
+	internal sealed class StatementResultSet : IResultSet {
 		private readonly ColumnInfo[] columns;
-		private readonly ASI<AUn> rows;
+		private readonly ASI<NamedValueRow> rows;
 		private int position = -1;
 
-		public UR(ASI<AUn> rows, SqlStatement statement, IY connection, ph options) {
+		public StatementResultSet(ASI<NamedValueRow> rows, SqlStatement statement, IY connection, ph options) {
 			ColumnInfo[] table = connection.GetColumns(null, null, statement.GetTableName());
 			List<ColumnInfo> selected = new List<ColumnInfo>();
 			foreach(SqlColumn column in statement.GetColumns()) {
 				if(column is SqlWildcardColumn) {
-					selected.AddRange(Array.FindAll(table, c => !mg.Ey(c.GetExtraInfo("IsPseudoColumn"), false)));
+					selected.AddRange(Array.FindAll(table, c => !TextHelpers.Ey(c.GetExtraInfo("IsPseudoColumn"), false)));
 					continue;
 				}
-				ColumnInfo info = Array.Find(table, c => mg.ED(c.GetColumnName(), column.GetColumnName()));
+				ColumnInfo info = Array.Find(table, c => TextHelpers.ED(c.GetColumnName(), column.GetColumnName()));
 				if(info == null) {
 					throw new RQ("", nT.o("Invalid column name '{0}'.", new object[] { column.GetColumnName() }));
 				}
@@ -343,8 +343,8 @@ namespace cg190q {
 			}
 			columns = selected.ToArray();
 			int limit = statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
-			this.rows = new ASI<AUn>();
-			foreach(AUn row in rows) {
+			this.rows = new ASI<NamedValueRow>();
+			foreach(NamedValueRow row in rows) {
 				if(limit < 0 || this.rows.q() < limit) {
 					this.rows.Add(row);
 				}
@@ -389,10 +389,10 @@ namespace cg190q {
 	}
 
 	/// <summary>The evaluation of a query on a system table: the source runs all of it.</summary>
-	internal sealed class bS : IQueryEvaluationResult {
+	internal sealed class SystemTableEvaluation : IQueryEvaluationResult {
 		private readonly SQLQuery query;
 
-		public bS(SQLQuery query) {
+		public SystemTableEvaluation(SQLQuery query) {
 			this.query = query;
 		}
 
@@ -404,10 +404,10 @@ namespace cg190q {
 	}
 
 	/// <summary>An evaluation with a given result and no query to run.</summary>
-	internal sealed class KS : IQueryEvaluationResult {
+	internal sealed class FixedEvaluationResult : IQueryEvaluationResult {
 		private readonly ResultInfo info;
 
-		public KS(ResultInfo info) {
+		public FixedEvaluationResult(ResultInfo info) {
 			this.info = info;
 		}
 
@@ -419,16 +419,16 @@ namespace cg190q {
 	}
 
 	/// <summary>Resolves a statement's column names to its table's (L; R one name): a name differing only in case takes the table's spelling.</summary>
-	internal sealed class lU {
-		private readonly ID connection;
-		private ApJ<string, nm> tables = new ApJ<string, nm>();
+	internal sealed class ColumnNameResolver {
+		private readonly YouTubeDataConnection connection;
+		private ApJ<string, TableColumns> tables = new ApJ<string, TableColumns>();
 		private string table;
 
-		public lU(ID connection) {
+		public ColumnNameResolver(YouTubeDataConnection connection) {
 			this.connection = connection;
 		}
 
-		public void L(SqlParser parser, ApJ<string, nm> tableColumns) {
+		public void L(SqlParser parser, ApJ<string, TableColumns> tableColumns) {
 			tables = tableColumns;
 			table = parser.GetStatement().GetTableName();
 			foreach(SqlColumn column in parser.GetStatement().GetColumns()) {
@@ -439,17 +439,17 @@ namespace cg190q {
 		}
 
 		public string R(string name) {
-			nm columns = table == null ? null : tables.k(table.ToLower());
+			TableColumns columns = table == null ? null : tables.k(table.ToLower());
 			ColumnInfo column = columns == null ? null : columns.Find(name);
 			return column == null ? name : column.GetColumnName();
 		}
 	}
 
-	/// <summary>Visits a statement on a system table: the columns its WHERE clause compares are resolved to the table's names (lU).</summary>
-	internal sealed class bp : ISqlQueryVisitor {
-		private readonly lU resolver;
+	/// <summary>Visits a statement on a system table: the columns its WHERE clause compares are resolved to the table's names (ColumnNameResolver).</summary>
+	internal sealed class SystemTableCriteriaVisitor : ISqlQueryVisitor {
+		private readonly ColumnNameResolver resolver;
 
-		public bp(ID connection, lU resolver, string catalog, string schema, string table, ApJ<string, nm> tableColumns) {
+		public SystemTableCriteriaVisitor(YouTubeDataConnection connection, ColumnNameResolver resolver, string catalog, string schema, string table, ApJ<string, TableColumns> tableColumns) {
 			this.resolver = resolver;
 		}
 
@@ -498,9 +498,9 @@ namespace cg190q {
 	}
 
 	/// <summary>The result of the last INSERT, UPDATE or DELETE: its table (c), rows (a), batch (d) and statement (x).</summary>
-	internal sealed class hU {
+	internal sealed class LastWriteResult {
 		public SqlTable c() { return null; }
-		public ASI<AUn> a() { return null; }
+		public ASI<NamedValueRow> a() { return null; }
 		public string d() { return null; }
 		public SqlParser x() { return null; }
 	}
@@ -513,7 +513,7 @@ namespace cg190q {
 	}
 
 	/// <summary>A query's statistics: id (s), connection (bgs), SQL (O), running (e), start time (N), rows (y).</summary>
-	internal sealed class YF {
+	internal sealed class QueryStatistics {
 		public string s;
 		public string bgs;
 		public string O;
@@ -523,16 +523,16 @@ namespace cg190q {
 	}
 
 	/// <summary>The statistics of the queries that run (v): the part keeps none.</summary>
-	internal static class YA {
-		public static YF[] v(string connectionId, string id) { return new YF[0]; }
+	internal static class RunningQueryStatistics {
+		public static QueryStatistics[] v(string connectionId, string id) { return new QueryStatistics[0]; }
 	}
 
 	/// <summary>
 	/// The replication jobs' status (M opens it on the replication store; v narrows it to a REPLICATE statement; a moves to
 	/// the next job). The part keeps no replication store, so there is no job.
 	/// </summary>
-	internal sealed class YR {
-		public static YR M(ID connection, object store) { return new YR(); }
+	internal sealed class ReplicationJobStatus {
+		public static ReplicationJobStatus M(YouTubeDataConnection connection, object store) { return new ReplicationJobStatus(); }
 		public void v(SqlReplicateStatement replicate) { }
 		public bool a() { return false; }
 		public string u() { return null; }

@@ -3,19 +3,19 @@ using System.Text;
 namespace cg190q {
 	/// <summary>An item a script element hands its handler; CS writes it out in a context.</summary>
 	internal interface Fw {
-		void CS(Age context);
+		void CS(OperationContext context);
 	}
 
 	/// <summary>An item of a formatted output (XO hands it to the writer).</summary>
 	internal class Fm : Fw {
-		public virtual void CS(Age context) {
+		public virtual void CS(OperationContext context) {
 			context.OD();
 		}
 	}
 
 	/// <summary>An item of a report output (XO hands it to the report writer).</summary>
 	internal class JAl : Fw {
-		public virtual void CS(Age context) {
+		public virtual void CS(OperationContext context) {
 			context.OD();
 		}
 	}
@@ -31,7 +31,7 @@ namespace cg190q {
 	/// format, a the count of rows written.
 	/// </summary>
 	internal abstract class Fzo {
-		protected internal Age t;
+		protected internal OperationContext t;
 		protected internal object o;
 		protected internal ASI<string> N = new ASI<string>();
 		protected internal ASI<string> j = new ASI<string>();
@@ -43,17 +43,17 @@ namespace cg190q {
 		protected Fzo() {
 		}
 
-		protected Fzo(Age context) {
+		protected Fzo(OperationContext context) {
 			t = context;
 		}
 
-		protected internal void n(Age context) {
+		protected internal void n(OperationContext context) {
 			t = context;
 		}
 
 		public virtual void XB() { }
 		public virtual void XK(string text) { }
-		public virtual void XN(Age context) { }
+		public virtual void XN(OperationContext context) { }
 		public virtual void XO(object item) { }
 		public virtual void XK() { }
 		public virtual void UU(char[] buffer, int start, int length) { }
@@ -66,10 +66,10 @@ namespace cg190q {
 	/// text taken. The output (M), names (t) and settings (CK) it is given shape no text of the part's writers.
 	/// </summary>
 	internal class Fg {
-		protected readonly Age context;
+		protected readonly OperationContext context;
 		private readonly StringBuilder text = new StringBuilder();
 
-		public Fg(Age context) {
+		public Fg(OperationContext context) {
 			this.context = context;
 		}
 
@@ -85,17 +85,17 @@ namespace cg190q {
 
 	/// <summary>The writer of an element with settings (Jcc takes it when it has settings).</summary>
 	internal class FU : Fg {
-		public FU(Age context) : base(context) { }
+		public FU(OperationContext context) : base(context) { }
 	}
 
 	/// <summary>The writer JcA uses.</summary>
 	internal class FY : Fg {
-		public FY(Age context) : base(context) { }
+		public FY(OperationContext context) : base(context) { }
 	}
 
 	/// <summary>The writer JcF uses.</summary>
 	internal class FT : Fg {
-		public FT(Age context) : base(context) { }
+		public FT(OperationContext context) : base(context) { }
 	}
 
 	/// <summary>
@@ -103,9 +103,9 @@ namespace cg190q {
 	/// output of their own, and Cw ends it.
 	/// </summary>
 	internal class Jo {
-		private readonly Age context;
+		private readonly OperationContext context;
 
-		public Jo(Age context) {
+		public Jo(OperationContext context) {
 			this.context = context;
 		}
 
@@ -119,12 +119,12 @@ namespace cg190q {
 
 	/// <summary>The report writer Jcl uses.</summary>
 	internal class Jh : Jo {
-		public Jh(Age context) : base(context) { }
+		public Jh(OperationContext context) : base(context) { }
 	}
 
 	/// <summary>The report writer JcK uses.</summary>
 	internal class Jl : Jo {
-		public Jl(Age context) : base(context) { }
+		public Jl(OperationContext context) : base(context) { }
 	}
 
 	/// <summary>
@@ -132,9 +132,9 @@ namespace cg190q {
 	/// no output of their own, and Cw ends it.
 	/// </summary>
 	internal class JK {
-		private readonly Age context;
+		private readonly OperationContext context;
 
-		public JK(Age context) {
+		public JK(OperationContext context) {
 			this.context = context;
 		}
 
@@ -155,7 +155,7 @@ namespace cg190q {
 	internal class JR {
 		private int rows;
 
-		public JR(Age context) {
+		public JR(OperationContext context) {
 		}
 
 		public void M(bool value) { }

@@ -6,13 +6,13 @@ using System.Text;
 
 namespace cg190q {
 	/// <summary>The receiver of a request's answer: r gets each header, C each piece of the body (kind 1).</summary>
-	internal interface AA {
+	internal interface IResponseReceiver {
 		void r(string headerName, string headerValue);
 		void C(int kind, long position, int length, byte[] data);
 	}
 
 	/// <summary>The receiver of a request's status (p: code and reason).</summary>
-	internal interface Ac {
+	internal interface IStatusReceiver {
 		void p(int code, string text);
 	}
 
@@ -20,19 +20,19 @@ namespace cg190q {
 	/// The settings of a request: its address (Fu, the input's "url"), timeout in seconds (the input's "timeout"),
 	/// accepted type (j), content type (sC) and Authorization header (sf).
 	/// </summary>
-	internal class AD {
+	internal class RequestSettings {
 		protected internal string Fu;
 		internal int Timeout = 60;
 		internal string Accept;
 		internal string ContentType;
 		internal string Authorization;
 
-		public AD() {
+		public RequestSettings() {
 		}
 
-		public AD(AUn input) {
+		public RequestSettings(NamedValueRow input) {
 			Fu = input.OT("url");
-			Timeout = mg.Es(input.OT("timeout"), Timeout);
+			Timeout = TextHelpers.Es(input.OT("timeout"), Timeout);
 		}
 
 		public void j(string value) { Accept = value; }
@@ -45,32 +45,32 @@ namespace cg190q {
 	/// d when there is one) and hands the answer's status, headers and body to the receiver (q); an error status is
 	/// thrown after the body was read. y ends the client's use.
 	/// </summary>
-	internal sealed class AS {
-		private readonly AD settings;
-		private AA receiver;
+	internal sealed class HttpRequestClient {
+		private readonly RequestSettings settings;
+		private IResponseReceiver receiver;
 		private string body;
 		private HttpWebResponse response;
 
-		public AS(AD settings) {
+		public HttpRequestClient(RequestSettings settings) {
 			this.settings = settings;
 		}
 
-		public void q(AA value) { receiver = value; }
+		public void q(IResponseReceiver value) { receiver = value; }
 		public void d(string value) { body = value; }
 
 		public void M(string method) {
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(settings.Fu);
-			request.Method = mg.tk(method) ? "GET" : method.ToUpperInvariant();
+			request.Method = TextHelpers.tk(method) ? "GET" : method.ToUpperInvariant();
 			if(settings.Timeout > 0) {
 				request.Timeout = settings.Timeout * 1000;
 			}
-			if(!mg.tk(settings.Accept)) {
+			if(!TextHelpers.tk(settings.Accept)) {
 				request.Accept = settings.Accept;
 			}
-			if(!mg.tk(settings.Authorization)) {
+			if(!TextHelpers.tk(settings.Authorization)) {
 				request.Headers[HttpRequestHeader.Authorization] = settings.Authorization;
 			}
-			if(!mg.tk(body)) {
+			if(!TextHelpers.tk(body)) {
 				byte[] bytes = Encoding.UTF8.GetBytes(body);
 				request.ContentType = settings.ContentType;
 				request.ContentLength = bytes.Length;
@@ -87,8 +87,8 @@ namespace cg190q {
 				}
 			}
 			int status = (int)response.StatusCode;
-			if(receiver is Ac) {
-				((Ac)receiver).p(status, response.StatusDescription);
+			if(receiver is IStatusReceiver) {
+				((IStatusReceiver)receiver).p(status, response.StatusDescription);
 			}
 			foreach(string name in response.Headers.AllKeys) {
 				receiver.r(name, response.Headers[name]);
@@ -124,7 +124,7 @@ namespace cg190q {
 	}
 
 	/// <summary>Text taken in pieces: G decodes bytes (UTF-8, a character split between pieces waits for its rest), i adds text, f gives what was taken since the last f.</summary>
-	internal sealed class mJ {
+	internal sealed class TextDecoder {
 		private readonly Decoder decoder = Encoding.UTF8.GetDecoder();
 		private readonly StringBuilder text = new StringBuilder();
 

@@ -16,17 +16,17 @@ namespace cg190q {
 	/// all come (v()); its rows are written to the context. o reads a whole text at once; t gives the rows of the last
 	/// reading. oY names the format (JSON is read); oo and P take options the part's JSON reading does not use.
 	/// </summary>
-	internal sealed class Fp {
-		private readonly Age context;
+	internal sealed class JsonResponseReader {
+		private readonly OperationContext context;
 		private readonly StringBuilder text = new StringBuilder();
 		private AVV aggregates = new AVV();
 		private AVV elementMap = new AVV();
 		private string repeatPath;
 		private bool flatten = true;
 		private string format = "json";
-		private ASI<AUn> rows = new ASI<AUn>();
+		private ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
 
-		public Fp(Age context) {
+		public JsonResponseReader(OperationContext context) {
 			this.context = context;
 		}
 
@@ -37,7 +37,7 @@ namespace cg190q {
 		public void q(string value) { }
 		public void i(AVV paths) { aggregates = paths; }
 		public void Y(string piece) { text.Append(piece); }
-		public ASI<AUn> t() { return rows; }
+		public ASI<NamedValueRow> t() { return rows; }
 
 		public void v(AVV map, string repeat, bool allFields) {
 			elementMap = map;
@@ -48,8 +48,8 @@ namespace cg190q {
 		public void v() {
 			Read(text.ToString(), "/json");
 			text.Length = 0;
-			foreach(AUn row in rows) {
-				FzU.W(row, context.OV());
+			foreach(NamedValueRow row in rows) {
+				RowHelpers.W(row, context.OV());
 				context.OD();
 			}
 		}
@@ -61,11 +61,11 @@ namespace cg190q {
 		}
 
 		private void Read(string document, string root) {
-			rows = new ASI<AUn>();
+			rows = new ASI<NamedValueRow>();
 			if(document.Trim().Length == 0) {
 				return;
 			}
-			if(!mg.ED(format, "json")) {
+			if(!TextHelpers.ED(format, "json")) {
 				throw new RQ("Format", nT.o("The format {0} is not read by this provider.", new object[] { format }));
 			}
 			JsonTextReader reader = new JsonTextReader(new StringReader(document));
@@ -73,7 +73,7 @@ namespace cg190q {
 			reader.FloatParseHandling = FloatParseHandling.Decimal;
 			JToken doc = JToken.ReadFrom(reader);
 			string repeat = (repeatPath ?? root + "/").TrimEnd('/');
-			AUn shared = Yg.M();
+			NamedValueRow shared = EmptyRowFactory.M();
 			foreach(KeyValuePair<string, object> entry in elementMap) {
 				if(!entry.Key.StartsWith(repeat + "/", StringComparison.OrdinalIgnoreCase)) {
 					JToken node = Select(doc, root, entry.Key);
@@ -85,7 +85,7 @@ namespace cg190q {
 			JToken items = Select(doc, root, repeat);
 			IEnumerable<JToken> elements = items is JArray ? (IEnumerable<JToken>)items.Children() : items != null ? new JToken[] { items } : new JToken[0];
 			foreach(JToken element in elements) {
-				AUn row = Yg.M();
+				NamedValueRow row = EmptyRowFactory.M();
 				if(element is JObject) {
 					Flatten((JObject)element, "", repeat, row);
 				} else {
@@ -99,12 +99,12 @@ namespace cg190q {
 						}
 					}
 				}
-				mg.ks(shared, row, true);
+				TextHelpers.ks(shared, row, true);
 				rows.Add(row);
 			}
 		}
 
-		private void Flatten(JObject item, string prefix, string path, AUn row) {
+		private void Flatten(JObject item, string prefix, string path, NamedValueRow row) {
 			foreach(JProperty property in item.Properties()) {
 				string name = prefix.Length == 0 ? property.Name : prefix + "_" + property.Name;
 				string at = path + "/" + property.Name;
@@ -152,6 +152,6 @@ namespace cg190q {
 
 	/// <summary>A reader of documents outside an operation's run: P gives the context its rows are read in.</summary>
 	internal sealed class FVT {
-		public Age P() { return new Age(Yg.M()); }
+		public OperationContext P() { return new OperationContext(EmptyRowFactory.M()); }
 	}
 }

@@ -4,11 +4,11 @@ using EvdeFen.Sql;
 
 namespace cg190q {
 	/// <summary>A step of a statement's normalization (UC), handing it on to the next step; o collects the warnings.</summary>
-	internal abstract class DJ {
-		protected internal readonly DJ next;
+	internal abstract class NormalizationStep {
+		protected internal readonly NormalizationStep next;
 		protected internal readonly IList<Exception> o;
 
-		protected DJ(DJ next, IList<Exception> warnings) {
+		protected NormalizationStep(NormalizationStep next, IList<Exception> warnings) {
 			this.next = next;
 			o = warnings ?? new List<Exception>();
 		}
@@ -21,16 +21,16 @@ namespace cg190q {
 	}
 
 	/// <summary>A rewrite of expressions: UU tells whether an expression (with its parent) is rewritten, UV gives its rewrite.</summary>
-	internal interface Dm {
+	internal interface IExpressionRewrite {
 		bool UU(SqlExpression expression, SqlExpression parent);
 		SqlExpression UV(SqlExpression expression, SqlExpression parent);
 	}
 
 	/// <summary>How a statement's tables are listed (SqlUtilities.GetTables): derived tables too, or its named tables only.</summary>
-	internal sealed class Dg {
+	internal sealed class TableListingOptions {
 		public readonly bool IncludeDerived;
 
-		public Dg(bool includeDerived) {
+		public TableListingOptions(bool includeDerived) {
 			IncludeDerived = includeDerived;
 		}
 	}
@@ -40,11 +40,11 @@ namespace cg190q {
 	/// first (a failure is kept in the warnings), and a named table without an alias takes its name as its alias.
 	/// </summary>
 	internal sealed class Dl : ISqlQueryVisitor {
-		private readonly DJ step;
+		private readonly NormalizationStep step;
 		private readonly IList<Exception> warnings;
 		private readonly IDataMetadata metadata;
 
-		public Dl(DJ step, IList<Exception> warnings, IDataMetadata metadata) {
+		public Dl(NormalizationStep step, IList<Exception> warnings, IDataMetadata metadata) {
 			this.step = step;
 			this.warnings = warnings;
 			this.metadata = metadata;
@@ -74,12 +74,12 @@ namespace cg190q {
 	}
 
 	/// <summary>
-	/// Rewrites expression trees (i): an expression the rewrite takes (Dm.UU) is replaced by its rewrite, the others are
+	/// Rewrites expression trees (i): an expression the rewrite takes (IExpressionRewrite.UU) is replaced by its rewrite, the others are
 	/// walked into; a node whose parts changed is copied with the new parts, an unchanged one is given back as it is.
 	/// M puts a rewritten join in a FROM list.
 	/// </summary>
-	internal static class Dp {
-		public static SqlExpression i(SqlExpression expression, SqlExpression parent, Dm rewrite) {
+	internal static class ExpressionRewriter {
+		public static SqlExpression i(SqlExpression expression, SqlExpression parent, IExpressionRewrite rewrite) {
 			if(expression == null) {
 				return null;
 			}
@@ -181,7 +181,7 @@ namespace cg190q {
 			}
 		}
 
-		public static SqlCollection<SqlTable> GetTables(SqlStatement statement, Dg options) {
+		public static SqlCollection<SqlTable> GetTables(SqlStatement statement, TableListingOptions options) {
 			SqlCollection<SqlTable> tables = new SqlCollection<SqlTable>();
 			foreach(SqlTable table in statement.GetTables()) {
 				if(options.IncludeDerived || table.IsSourceTable()) {

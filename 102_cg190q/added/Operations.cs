@@ -15,11 +15,11 @@ namespace cg190q {
 		public static string E = "yyyy-MM-dd'T'HH:mm:ss'Z'";
 		public static string p = "other:filter";
 		public static string n = "other:internalname";
-		protected internal AUn T;
+		protected internal NamedValueRow T;
 
-		public void XI(Age context) {
-			T = Yg.M();
-			mg.ks(context.OU(), T, true);
+		public void XI(OperationContext context) {
+			T = EmptyRowFactory.M();
+			TextHelpers.ks(context.OU(), T, true);
 		}
 
 		public static void o(ADp list, string value) {
@@ -38,23 +38,23 @@ namespace cg190q {
 	/// nextPageToken) until the rows the data-access layer asks for ("limit"; else the statement's LIMIT) are read or
 	/// no page follows, and writes the rows. A search's item gives its id (id_videoId, ...) as the row's id.
 	/// </summary>
-	internal class SelectOperation : JAV, Ae, oU {
-		private ASI<AUn> page;
+	internal class SelectOperation : JAV, IYouTubeOperation, IRowTaker {
+		private ASI<NamedValueRow> page;
 
-		public void I(Age context) {
+		public void I(OperationContext context) {
 			XI(context);
 			SqlParser parser = (SqlParser)context.Oe("query");
 			SqlStatement statement = parser.GetStatement();
 			string table = statement.GetTableName();
 			YouTubeRequestBuilder builder = new YouTubeRequestBuilder();
-			nm columns = pc.W(context, table);
+			TableColumns columns = OperationHelpers.W(context, table);
 			builder.M(columns);
 			builder.W(ExclusiveParameters(columns));
 			builder.c(statement, parser.GetStatementType());
 			ASI<string> aggregatePaths = new ASI<string>();
 			ASI<string> aggregateNames = new ASI<string>();
 			foreach(ColumnInfo column in columns.v()) {
-				if(!mg.tk(column.GetExtraInfo("other:aggregate"))) {
+				if(!TextHelpers.tk(column.GetExtraInfo("other:aggregate"))) {
 					aggregatePaths.Add(column.GetExtraInfo("other:aggregate"));
 					aggregateNames.Add(column.GetColumnName());
 				}
@@ -67,7 +67,7 @@ namespace cg190q {
 			if(channel is ASI<string>) {
 				ASI<string> found = new ASI<string>();
 				foreach(string channelId in (ASI<string>)channel) {
-					foreach(AUn row in Pages(context, JAV.i + "search?part=id&type=video&maxResults=50&channelId=" + mg.tl(channelId), 0)) {
+					foreach(NamedValueRow row in Pages(context, JAV.i + "search?part=id&type=video&maxResults=50&channelId=" + TextHelpers.tl(channelId), 0)) {
 						found.Add(row.OT("id_videoId"));
 					}
 				}
@@ -82,7 +82,7 @@ namespace cg190q {
 				ADp list = new ADp();
 				int count = 0;
 				foreach(string id in (ASI<string>)ids) {
-					JAV.o(list, mg.tl(id));
+					JAV.o(list, TextHelpers.tl(id));
 					if(++count % 50 == 0 || count == ((ASI<string>)ids).q()) {
 						paths.Add(path + "&id=" + list.ToString());
 						list = new ADp();
@@ -90,7 +90,7 @@ namespace cg190q {
 				}
 			}
 			int limit = context.Oe("limit") is int ? (int)context.Oe("limit") : statement is SqlQueryStatement ? ((SqlQueryStatement)statement).GetLimit() : -1;
-			foreach(AUn row in paths.Where(u => limit <= 0 || context.Rows.q() < limit).SelectMany(each => Pages(context, JAV.i + each, limit))) {
+			foreach(NamedValueRow row in paths.Where(u => limit <= 0 || context.Rows.q() < limit).SelectMany(each => Pages(context, JAV.i + each, limit))) {
 				if(builder.W() && row.OT("id") == null) {
 					foreach(string kind in new string[] { "id_videoId", "id_channelId", "id_playlistId" }) {
 						if(row.OT(kind) != null) {
@@ -98,42 +98,42 @@ namespace cg190q {
 						}
 					}
 				}
-				FzU.W(row, context.OV());
+				RowHelpers.W(row, context.OV());
 				context.OD();
 			}
 		}
 
 		/// <summary>The rows of the pages of a request, up to limit (all when limit is not above 0).</summary>
-		private ASI<AUn> Pages(Age context, string url, int limit) {
-			ASI<AUn> rows = new ASI<AUn>();
+		private ASI<NamedValueRow> Pages(OperationContext context, string url, int limit) {
+			ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
 			string token = null;
 			do {
 				T.mK("elementMap", "/json/");
 				T.mK("relativexPath", "items");
 				T.mK("requesttype", "GET");
-				T.mK("url", token == null ? url : url + "&pageToken=" + mg.tl(token));
-				page = new ASI<AUn>();
+				T.mK("url", token == null ? url : url + "&pageToken=" + TextHelpers.tl(token));
+				page = new ASI<NamedValueRow>();
 				context.Cm(new JsonRequest(), T, this);
 				token = null;
-				foreach(AUn row in page) {
+				foreach(NamedValueRow row in page) {
 					token = row.OT("__nextPageToken__");
 					if(limit <= 0 || rows.q() < limit) {
 						rows.Add(row);
 					}
 				}
-			} while(!mg.tk(token) && (limit <= 0 || rows.q() < limit));
+			} while(!TextHelpers.tk(token) && (limit <= 0 || rows.q() < limit));
 			return rows;
 		}
 
 		/// <summary>The API names of the table's filters of which one is needed (other:filter="single"), for YouTubeRequestBuilder's message.</summary>
-		private static string ExclusiveParameters(nm columns) {
+		private static string ExclusiveParameters(TableColumns columns) {
 			ADp names = new ADp();
 			foreach(ColumnInfo column in columns.v()) {
-				if(mg.ED(column.GetExtraInfo(JAV.p), "single")) {
+				if(TextHelpers.ED(column.GetExtraInfo(JAV.p), "single")) {
 					if(names.u() > 0) {
 						names.pr(", ");
 					}
-					names.pr(mg.Et(column.GetExtraInfo(JAV.n), column.GetColumnName()));
+					names.pr(TextHelpers.Et(column.GetExtraInfo(JAV.n), column.GetColumnName()));
 				}
 			}
 			return names.ToString();
@@ -143,7 +143,7 @@ namespace cg190q {
 			return null;
 		}
 
-		public void SS(AUn row) {
+		public void SS(NamedValueRow row) {
 			page.Add(row);
 		}
 	}
@@ -154,14 +154,14 @@ namespace cg190q {
 
 	/// <summary>
 	/// The OAuth settings of a request (MX takes them from the context: access token, refresh token; HH names the grant,
-	/// which no exchange reads, see JAw): LL/MD/Mi give the access token, refresh token and its lifetime in seconds (-1: not known).
+	/// which no exchange reads, see OAuthExchange): LL/MD/Mi give the access token, refresh token and its lifetime in seconds (-1: not known).
 	/// </summary>
-	internal sealed class JAS {
+	internal sealed class OAuthTokenSettings {
 		private string accessToken;
 		private string refreshToken;
 
-		public static JAS MX(Age context) {
-			JAS token = new JAS();
+		public static OAuthTokenSettings MX(OperationContext context) {
+			OAuthTokenSettings token = new OAuthTokenSettings();
 			token.accessToken = context.ON("oauthaccesstoken");
 			token.refreshToken = context.ON("oauthrefreshtoken");
 			return token;
@@ -177,18 +177,18 @@ namespace cg190q {
 	/// The OAuth exchange with Google's sign-in service (q). The provider's own OAuth client (HasEmbeddedOAuthToken) is
 	/// not in the part, so no token is got or refreshed: the access token is given (OAuthAccessToken).
 	/// </summary>
-	internal static class JAw {
-		public static void q(JAS token, Age context, bool refresh, int attempt) {
+	internal static class OAuthExchange {
+		public static void q(OAuthTokenSettings token, OperationContext context, bool refresh, int attempt) {
 			throw new RQ("OAuth", "The OAuth sign-in to Google is not available: give the access token (OAuthAccessToken).");
 		}
 	}
 
 	/// <summary>A row preprocessor of a request's rows (RowPreprocessor is its base).</summary>
-	internal interface Jch {
-		void Xr(AUn row);
-		void Xe(Age context);
-		void Xg(Age context);
-		void Xy(AUn row);
+	internal interface IRowPreprocessor {
+		void Xr(NamedValueRow row);
+		void Xe(OperationContext context);
+		void Xg(OperationContext context);
+		void Xy(NamedValueRow row);
 		bool Xg();
 		bool Xy();
 		bool Xr();
@@ -206,20 +206,20 @@ namespace cg190q {
 	}
 
 	/// <summary>The kind of the sink a table's request writes its rows to.</summary>
-	internal enum JcR {
+	internal enum RowSinkKind {
 	}
 
 	/// <summary>
-	/// A side of a filter (pc.B): a column (a its name, w its description, Sm the API's name of it) or a value (a, Sm
+	/// A side of a filter (OperationHelpers.B): a column (a its name, w its description, Sm the API's name of it) or a value (a, Sm
 	/// its text; SK the values of an IN list).
 	/// </summary>
-	internal sealed class oc {
+	internal sealed class FilterSide {
 		public string a;
 		public ColumnInfo w;
 		private string name;
 		private readonly ASI<string> values = new ASI<string>();
 
-		public string Sm() { return mg.Et(name, a); }
+		public string Sm() { return TextHelpers.Et(name, a); }
 		public ASI<string> SK() { return values; }
 		internal void Name(string value) { name = value; }
 	}
@@ -229,12 +229,12 @@ namespace cg190q {
 	/// string, o/t find the values a WHERE clause gives a column, x a statement parameter, O/c copy input values to the
 	/// rows (mirrored columns).
 	/// </summary>
-	internal static class pc {
-		public static nm W(Age context, string table) {
-			return ((ID)context.Oe("connection")).R(null, null, table);
+	internal static class OperationHelpers {
+		public static TableColumns W(OperationContext context, string table) {
+			return ((YouTubeDataConnection)context.Oe("connection")).R(null, null, table);
 		}
 
-		public static ColumnInfo[] E(Age context, string table) {
+		public static ColumnInfo[] E(OperationContext context, string table) {
 			return W(context, table).v();
 		}
 
@@ -242,7 +242,7 @@ namespace cg190q {
 		/// Reads a comparison of a table's column with a value: column gets the column (its API name from the column
 		/// property nameKey), value its text (an IN list's values). False when the left side is no column of the table.
 		/// </summary>
-		public static bool B(SqlCriteria criteria, oc column, oc value, nm metadata, ComparisonType op, string nameKey) {
+		public static bool B(SqlCriteria criteria, FilterSide column, FilterSide value, TableColumns metadata, ComparisonType op, string nameKey) {
 			if(!(criteria.GetLeft() is SqlColumn) || criteria.GetRight() == null) {
 				return false;
 			}
@@ -263,10 +263,10 @@ namespace cg190q {
 			return true;
 		}
 
-		public static string jj(ASI<mh> parameters, bool encode) {
+		public static string jj(ASI<RequestParameter> parameters, bool encode) {
 			ADp query = new ADp();
-			foreach(mh parameter in parameters) {
-				query.pr(query.u() == 0 ? "?" : "&").pr(parameter.Name).pr("=").pr(encode ? mg.tl(parameter.Value) : parameter.Value);
+			foreach(RequestParameter parameter in parameters) {
+				query.pr(query.u() == 0 ? "?" : "&").pr(parameter.Name).pr("=").pr(encode ? TextHelpers.tl(parameter.Value) : parameter.Value);
 			}
 			return query.ToString();
 		}
@@ -274,7 +274,7 @@ namespace cg190q {
 		/// <summary>The value a WHERE clause (its AND branches) compares a column with: by LIKE when pattern, else by =.</summary>
 		public static SqlExpression o(SqlConditionNode criteria, string column, bool pattern) {
 			foreach(SqlCriteria item in Comparisons(criteria)) {
-				if(mg.ED(item.GetResolvedLeftName(), column) && item.GetOperator() == (pattern ? ComparisonType.LIKE : ComparisonType.EQUAL)) {
+				if(TextHelpers.ED(item.GetResolvedLeftName(), column) && item.GetOperator() == (pattern ? ComparisonType.LIKE : ComparisonType.EQUAL)) {
 					return item.GetRight();
 				}
 			}
@@ -285,7 +285,7 @@ namespace cg190q {
 		public static SqlExpression[] t(SqlConditionNode criteria, string column) {
 			List<SqlExpression> values = new List<SqlExpression>();
 			foreach(SqlCriteria item in Comparisons(criteria)) {
-				if(mg.ED(item.GetResolvedLeftName(), column)) {
+				if(TextHelpers.ED(item.GetResolvedLeftName(), column)) {
 					if(item.GetOperator() == ComparisonType.EQUAL) {
 						values.Add(item.GetRight());
 					} else if(item.GetOperator() == ComparisonType.IN && item.GetRight() is SqlExpressionList) {
@@ -301,9 +301,9 @@ namespace cg190q {
 		}
 
 		/// <summary>The input values of the table's columns that are mirrored to the output (the column property key + "tooutput").</summary>
-		public static void O(AVV columnMap, nm table, AUn input, AVV mirror, string key) {
+		public static void O(AVV columnMap, TableColumns table, NamedValueRow input, AVV mirror, string key) {
 			foreach(ColumnInfo column in table.v()) {
-				if(mg.Ey(column.GetExtraInfo(key + "tooutput"), false) && input.OT(column.GetColumnName()) != null) {
+				if(TextHelpers.Ey(column.GetExtraInfo(key + "tooutput"), false) && input.OT(column.GetColumnName()) != null) {
 					mirror.u(column.GetColumnName(), input.OT(column.GetColumnName()));
 				}
 			}

@@ -9,16 +9,16 @@ namespace cg190q {
 	/// reads one as text, Op lists the names in order. A value may be a list (OJ counts it, mB reads an item).
 	/// pw names the row, pC marks it as a result row.
 	/// </summary>
-	internal class AUn {
+	internal class NamedValueRow {
 		private AVV positions;
 		private AVo values;
 		private object name;
 		private bool result;
 
-		public AUn() : this(new AVV(), new AVo()) {
+		public NamedValueRow() : this(new AVV(), new AVo()) {
 		}
 
-		protected AUn(AVV positions, AVo values) {
+		protected NamedValueRow(AVV positions, AVo values) {
 			this.positions = positions ?? new AVV();
 			this.values = values ?? new AVo();
 		}
@@ -93,7 +93,7 @@ namespace cg190q {
 	}
 
 	/// <summary>A row made from a named set of positions and values (AgT).</summary>
-	internal sealed class AUo : AUn {
+	internal sealed class AUo : NamedValueRow {
 		public AUo(AgT data, bool isResult) : base(data.Data.Positions, data.Data.Values) {
 			pw(data.Name);
 			pC(isResult);
@@ -123,7 +123,7 @@ namespace cg190q {
 	}
 
 	/// <summary>Makes an empty row (M).</summary>
-	internal static class Yg {
-		public static AUn M() { return new AUn(); }
+	internal static class EmptyRowFactory {
+		public static NamedValueRow M() { return new NamedValueRow(); }
 	}
 }

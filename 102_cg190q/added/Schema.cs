@@ -43,7 +43,7 @@ namespace cg190q {
 				if(element == "mirorel:info") {
 					Name = (string)attributes.v("title") ?? table;
 					Description = (string)attributes.v("description");
-					IsHidden = mg.Ey((string)attributes.v("other:ishidden"), false) || mg.Ey((string)attributes.v("other:isinternal"), false);
+					IsHidden = TextHelpers.Ey((string)attributes.v("other:ishidden"), false) || TextHelpers.Ey((string)attributes.v("other:isinternal"), false);
 				} else if(element == "attr" || element == "input") {
 					Columns.Add(Column(element == "input", attributes, Name ?? table, Columns.Count));
 				} else if(element == "mirorel:set") {
@@ -65,9 +65,9 @@ namespace cg190q {
 			if(input) {
 				extra["IsPseudoColumn"] = "true";
 			}
-			bool key = mg.Ey((string)attributes.v("key"), false);
-			return new ColumnInfo(ordinal, null, null, table, table, (string)attributes.v("name"), (string)attributes.v("name"), bx.a((string)attributes.v("xs:type")),
-				mg.Es((string)attributes.v("columnsize"), 2000), 0, 0, false, true, false, !key, input, key, false, (string)(attributes.v("desc") ?? attributes.v("description")),
+			bool key = TextHelpers.Ey((string)attributes.v("key"), false);
+			return new ColumnInfo(ordinal, null, null, table, table, (string)attributes.v("name"), (string)attributes.v("name"), ColumnDescriptions.a((string)attributes.v("xs:type")),
+				TextHelpers.Es((string)attributes.v("columnsize"), 2000), 0, 0, false, true, false, !key, input, key, false, (string)(attributes.v("desc") ?? attributes.v("description")),
 				(string)attributes.v("references"), extra);
 		}
 	}
@@ -82,9 +82,9 @@ namespace cg190q {
 		protected abstract string Field(T item, string name);
 
 		public void k(int op, string pattern, string field) {
-			string regex = mg.tf(pattern);
+			string regex = TextHelpers.tf(pattern);
 			for(int i = Count() - 1; i >= 0; i--) {
-				if(!mn.n(Field(Get(i), field), regex)) {
+				if(!RegexMatcher.n(Field(Get(i), field), regex)) {
 					RemoveAt(i);
 				}
 			}
@@ -97,9 +97,9 @@ namespace cg190q {
 	}
 
 	/// <summary>A table's columns: v gives them, b one, L its name (or adds one), Cp the place of a name (-1 when none), Find one by name.</summary>
-	internal class nm : InfoList<ColumnInfo>, hh {
-		public nm() { }
-		public nm(ColumnInfo[] columns) : base(columns ?? new ColumnInfo[0]) { }
+	internal class TableColumns : InfoList<ColumnInfo>, hh {
+		public TableColumns() { }
+		public TableColumns(ColumnInfo[] columns) : base(columns ?? new ColumnInfo[0]) { }
 
 		public ColumnInfo[] v() { return u(); }
 		public ColumnInfo b(int index) { return Get(index); }
@@ -109,7 +109,7 @@ namespace cg190q {
 
 		public int Cp(string name, string table) {
 			for(int i = 0; i < Count(); i++) {
-				if(mg.ED(Get(i).GetColumnName(), name)) {
+				if(TextHelpers.ED(Get(i).GetColumnName(), name)) {
 					return i;
 				}
 			}
@@ -145,8 +145,8 @@ namespace cg190q {
 	}
 
 	/// <summary>Indexes: o gives one.</summary>
-	internal class Kb : InfoList<IndexInfo> {
-		public Kb(IEnumerable<IndexInfo> indexes) : base(indexes) { }
+	internal class IndexInfoList : InfoList<IndexInfo> {
+		public IndexInfoList(IEnumerable<IndexInfo> indexes) : base(indexes) { }
 
 		public IndexInfo o(int index) { return Get(index); }
 
@@ -156,8 +156,8 @@ namespace cg190q {
 	}
 
 	/// <summary>Procedures: s gives one.</summary>
-	internal class YV : InfoList<SpInfo> {
-		public YV(IEnumerable<SpInfo> procedures) : base(procedures) { }
+	internal class ProcedureInfoList : InfoList<SpInfo> {
+		public ProcedureInfoList(IEnumerable<SpInfo> procedures) : base(procedures) { }
 
 		public SpInfo s(int index) { return Get(index); }
 
@@ -167,8 +167,8 @@ namespace cg190q {
 	}
 
 	/// <summary>Procedure parameters: v gives one.</summary>
-	internal class YD : InfoList<SpParameterInfo> {
-		public YD(IEnumerable<SpParameterInfo> parameters) : base(parameters) { }
+	internal class ProcedureParameterInfoList : InfoList<SpParameterInfo> {
+		public ProcedureParameterInfoList(IEnumerable<SpParameterInfo> parameters) : base(parameters) { }
 
 		public SpParameterInfo v(int index) { return Get(index); }
 
@@ -181,15 +181,15 @@ namespace cg190q {
 	/// The connection properties as rows (sys_connection_props): y names their columns, q gives a row, a adds one from
 	/// its values, o orders them by name, P gives the rows.
 	/// </summary>
-	internal sealed class nx {
+	internal sealed class ConnectionPropertyRows {
 		public static readonly string[] y = { "Name", "ShortDescription", "Type", "Values", "Default", "Category", "Required", "Value", "IsSessionProperty", "IsSensitive", "PropertyName" };
-		private readonly ASI<AUn> rows = new ASI<AUn>();
+		private readonly ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
 
 		public int Y() { return rows.q(); }
-		public AUn q(int index) { return rows.DJ(index); }
+		public NamedValueRow q(int index) { return rows.DJ(index); }
 
 		public void a(string[] values, string[] columns) {
-			AUn row = Yg.M();
+			NamedValueRow row = EmptyRowFactory.M();
 			for(int i = 0; i < columns.Length; i++) {
 				row.mK(columns[i], i < values.Length ? values[i] : null);
 			}
@@ -197,13 +197,13 @@ namespace cg190q {
 		}
 
 		public void o() {
-			List<AUn> sorted = new List<AUn>(rows);
+			List<NamedValueRow> sorted = new List<NamedValueRow>(rows);
 			sorted.Sort((a, b) => string.Compare(a.OT("Name"), b.OT("Name"), StringComparison.OrdinalIgnoreCase));
 			rows.Clear();
 			rows.n(sorted);
 		}
 
-		public ASI<AUn> P() { return rows; }
+		public ASI<NamedValueRow> P() { return rows; }
 	}
 
 	/// <summary>
@@ -225,11 +225,11 @@ namespace cg190q {
 			}
 		}
 
-		public static nx f() {
-			nx properties = new nx();
+		public static ConnectionPropertyRows f() {
+			ConnectionPropertyRows properties = new ConnectionPropertyRows();
 			ConnectionPropertyTable table = new ConnectionPropertyTable("ado", false);
 			while(table.MoveNext()) {
-				properties.a(new string[] { table.Name(), table.Description(), table.DataType(), table.AllowedValues(), table.DefaultValue(), table.Category(), table.a(), null, "false", table.i(), table.Name() }, nx.y);
+				properties.a(new string[] { table.Name(), table.Description(), table.DataType(), table.AllowedValues(), table.DefaultValue(), table.Category(), table.a(), null, "false", table.i(), table.Name() }, ConnectionPropertyRows.y);
 			}
 			return properties;
 		}

@@ -11,7 +11,7 @@ namespace cg190q {
 	/// value, Ey/Es read a bool/int with a default, P/jj/js split, tl URL-encodes a value, ga is an error's message,
 	/// ks copies a row's values into another, ss/kD/tf read LIKE patterns.
 	/// </summary>
-	internal static class mg {
+	internal static class TextHelpers {
 		public static bool tk(string a) { return string.IsNullOrEmpty(a); }
 		public static bool ED(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
 		public static string Et(string a, string b) { return tk(a) ? b : a; }
@@ -86,7 +86,7 @@ namespace cg190q {
 		}
 
 		/// <summary>Copies the values of from into to; an existing value stays unless overwrite.</summary>
-		public static void ks(AUn from, AUn to, bool overwrite) {
+		public static void ks(NamedValueRow from, NamedValueRow to, bool overwrite) {
 			foreach(string name in from.Op()) {
 				if(overwrite || to.OT(name) == null) {
 					to.mK(name, from.Oi(name));
@@ -161,8 +161,8 @@ namespace cg190q {
 		}
 	}
 
-	/// <summary>Matches a value against a regular expression made by mg.tf (ignoring case).</summary>
-	internal static class mn {
+	/// <summary>Matches a value against a regular expression made by TextHelpers.tf (ignoring case).</summary>
+	internal static class RegexMatcher {
 		public static bool n(string value, string regex) {
 			return value != null && Regex.IsMatch(value, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		}
@@ -170,7 +170,7 @@ namespace cg190q {
 
 	/// <summary>Equality ignoring case (i) and substrings with a start and an end index (R).</summary>
 	internal static class ADw {
-		public static bool i(string a, string b) { return mg.ED(a, b); }
+		public static bool i(string a, string b) { return TextHelpers.ED(a, b); }
 		public static string R(string a, int start, int end) { return a.Substring(start, end - start); }
 	}
 
@@ -193,8 +193,8 @@ namespace cg190q {
 	}
 
 	/// <summary>The text of an error, as a warning is logged (v).</summary>
-	internal static class FJU {
-		public static string v(Exception e) { return mg.ga(e); }
+	internal static class WarningText {
+		public static string v(Exception e) { return TextHelpers.ga(e); }
 	}
 
 	/// <summary>The provider's error: a code (j()) and a message (the engine's exception base).</summary>
@@ -240,7 +240,7 @@ namespace cg190q {
 		}
 
 		public static Re l(string text, bool local, bool allowEmpty) {
-			if(mg.tk(text) && allowEmpty) {
+			if(TextHelpers.tk(text) && allowEmpty) {
 				return null;
 			}
 			DateTimeStyles styles = local ? DateTimeStyles.AssumeLocal : DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal;

@@ -2,18 +2,18 @@ using EvdeFen.Sql;
 
 namespace cg190q {
     internal class AggregateFieldPreprocessor : RowPreprocessor {
-        internal Fp w;
-        public override void Xg(Age context) {
+        internal JsonResponseReader w;
+        public override void Xg(OperationContext context) {
             FVT reader = new FVT();
-            w = new Fp(reader.P());
+            w = new JsonResponseReader(reader.P());
             w.oo(false);
-            EvdeFen.Sql.ColumnInfo[] columns = pc.W(context, context.ON("TableName")).v();
+            EvdeFen.Sql.ColumnInfo[] columns = OperationHelpers.W(context, context.ON("TableName")).v();
             for (int index = 0; index < columns.Length; index++) {
                 EvdeFen.Sql.ColumnInfo column = columns[index];
-                if (!mg.tk(column.GetExtraInfo("other:isInsideAggregate"))) {
+                if (!TextHelpers.tk(column.GetExtraInfo("other:isInsideAggregate"))) {
                     // The marker reads "<aggregate>_<field>": "snippet_title" copies field title
                     // out of the JSON held in column snippet.
-                    string[] parts = mg.jj(column.GetExtraInfo("other:isInsideAggregate"), "_");
+                    string[] parts = TextHelpers.jj(column.GetExtraInfo("other:isInsideAggregate"), "_");
                     string aggregateName = parts[0];
                     string fieldName = column.GetExtraInfo("other:isInsideAggregate").Substring(aggregateName.Length + 1);
                     string[] mapping = new string[3];
@@ -24,10 +24,10 @@ namespace cg190q {
                 }
             }
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             for (int index = 0; index < X.c(); index++) {
                 string[] mapping = X.f(index);
-                if (!mg.tk(row.OT(mapping[1]))) {
+                if (!TextHelpers.tk(row.OT(mapping[1]))) {
                     // The aggregate cell is parsed as JSON, and the field comes from the first
                     // resulting row. An empty aggregate leaves the column as is.
                     w.o(row.OT(mapping[1]), "/json");

@@ -3,26 +3,26 @@ using EvdeFen.Sql;
 
 namespace cg190q {
     internal class CurrencyPreprocessor : RowPreprocessor {
-        public override void Xg(Age context) {
+        public override void Xg(OperationContext context) {
             // Currency columns are those whose metadata sets "iscurrency", and only they are
             // converted in Xr.
-            EvdeFen.Sql.ColumnInfo[] columns = pc.E(context, context.ON("tablename"));
+            EvdeFen.Sql.ColumnInfo[] columns = OperationHelpers.E(context, context.ON("tablename"));
             for (int index = 0; index < columns.Length; index++) {
                 EvdeFen.Sql.ColumnInfo column = columns[index];
-                if (mg.Ey(column.GetExtraInfo("iscurrency"), false)) {
+                if (TextHelpers.Ey(column.GetExtraInfo("iscurrency"), false)) {
                     currencyColumns.Add(column.GetColumnName());
                 }
             }
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             AVz<string> enumerator = currencyColumns.P();
             try {
                 while (enumerator.MoveNext()) {
                     string column = enumerator.Current;
                     string value = row.OT(column);
-                    // Empty values are left as they are, and others are rewritten through FzU.a.
-                    if (!mg.tk(value)) {
-                        row.mK(column, FzU.a(row.OT(column)));
+                    // Empty values are left as they are, and others are rewritten through RowHelpers.a.
+                    if (!TextHelpers.tk(value)) {
+                        row.mK(column, RowHelpers.a(row.OT(column)));
                     }
                 }
             } finally {

@@ -3,22 +3,22 @@ using EvdeFen.Sql;
 
 namespace cg190q {
     internal class DateTicksPreprocessor : RowPreprocessor {
-        public override void Xg(Age context) {
-            EvdeFen.Sql.ColumnInfo[] columns = pc.W(context, context.ON("query:table")).v();
+        public override void Xg(OperationContext context) {
+            EvdeFen.Sql.ColumnInfo[] columns = OperationHelpers.W(context, context.ON("query:table")).v();
             for (int index = 0; index < columns.Length; index++) {
                 EvdeFen.Sql.ColumnInfo column = columns[index];
                 string name = column.GetColumnName();
                 if (column.GetDataType() == 6) {
                     // Columns with data type code 6 are matched by lower-cased name, using
                     // other:OutputName when it is set.
-                    dateColumns.Add(mg.tk(column.GetExtraInfo("other:OutputName")) ? name.ToLower() : column.GetExtraInfo("other:OutputName").ToLower());
+                    dateColumns.Add(TextHelpers.tk(column.GetExtraInfo("other:OutputName")) ? name.ToLower() : column.GetExtraInfo("other:OutputName").ToLower());
                 }
             }
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             foreach (string column in dateColumns) {
                 string value = row.OT(column);
-                if (!mg.tk(value)) {
+                if (!TextHelpers.tk(value)) {
                     // Non-empty values must be whole-number tick text, since long.Parse throws on
                     // anything else.
                     long ticks = long.Parse(value);

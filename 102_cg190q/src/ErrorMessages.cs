@@ -25,7 +25,7 @@ namespace cg190q
             if (!K)
             {
                 string localized = localizedMessages.k(message);
-                K = mg.tk(localized);
+                K = TextHelpers.tk(localized);
                 if (!K)
                 {
                     text = localized;

@@ -6,7 +6,7 @@ namespace cg190q {
         public FU S;
         public Fzz() {
         }
-        public Fzz(Age context) : base(context) {
+        public Fzz(OperationContext context) : base(context) {
         }
         public override void XB() {
             base.XB();
@@ -15,7 +15,7 @@ namespace cg190q {
         public override void XK(string text) {
             S.s(text);
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             n(context);
             // S is created only when nothing assigned it earlier, so an FU set from outside is
             // kept.

@@ -10,15 +10,15 @@ namespace cg190q {
         private AVV columnMap;
         private AVV nameCounts;
         private bool respectCase;
-        public override void Xg(Age context) {
-            this.hasHeader = mg.Ey(context.ON("header"), false);
-            pushDummy = mg.Ey(context.ON("transform:pushdummy"), false);
+        public override void Xg(OperationContext context) {
+            this.hasHeader = TextHelpers.Ey(context.ON("header"), false);
+            pushDummy = TextHelpers.Ey(context.ON("transform:pushdummy"), false);
             columnMap = new AVV();
             nameCounts = new AVV();
             e = false;
-            respectCase = mg.Ey(context.ON("transform:respectcase"), false);
+            respectCase = TextHelpers.Ey(context.ON("transform:respectcase"), false);
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             if (columnMap.G() == 0) {
                 isHeaderRow = true;
                 int position = 0;
@@ -28,7 +28,7 @@ namespace cg190q {
                 foreach (object item in row.Or()) {
                     object value = item;
                     if (value is string) {
-                        value = mg.Jl(mg.Jz((string)value));
+                        value = TextHelpers.Jl(TextHelpers.Jz((string)value));
                     }
                     // A blank header cell takes its name from o(position), which returns "" unless
                     // overridden.
@@ -100,7 +100,7 @@ namespace cg190q {
             bool result = isHeaderRow;
             return result;
         }
-        public override void Xe(Age context) {
+        public override void Xe(OperationContext context) {
             if (pushDummy) {
                 AVo dummy = new AVo();
                 // One "a" per mapped column, including "rows@next".

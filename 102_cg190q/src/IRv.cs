@@ -64,11 +64,11 @@ private static int ReadLicense(string keyPath, byte[] key, int version, ref stri
 /// the given partner names. The version is the text after the last '_', lowercased, and defaults to
 /// "v1." when there is none. Only v1 entries are checked.
 /// </summary>
-internal static bool W(string e) {	 string[]names=mg.P(e,true,",",true); if(names != null) {
+internal static bool W(string e) {	 string[]names=TextHelpers.P(e,true,",",true); if(names != null) {
 		foreach(string name in names) {
 			for(int i=0;i < partnerEntries.Length; i+=2) { string entry=partnerEntries[i]; if(name.Equals(entry)) {
 					string version="v1.";int sep=entry.LastIndexOf("_");if(sep > -1) {version=entry.Substring(sep+1).ToLower();}
-					string[]prefixes=mg.P(partnerEntries[i+1],true,",",true);if(prefixes != null && prefixes.Length > 0) {
+					string[]prefixes=TextHelpers.P(partnerEntries[i+1],true,",",true);if(prefixes != null && prefixes.Length > 0) {
 						if(version.StartsWith("v1.")) {
 							bool[]wildcard=new bool[prefixes.Length];
 							// A trailing '*' is stripped and marks a prefix match on the type's
@@ -154,7 +154,7 @@ string[]names=new string[]{"ANXRF","ROYALTY-FREE LICENSE - SINGLE DEVELOPER WORK
 if(serial.Length > 6 && (serial[6]=='S' || serial[6]=='Z') && serial[7]=='U') { offset=11; }
 	// The first matching code wins. Unknown codes return null, which s reports as "Unknown
 	// License".
-	string edition=serial.Substring(offset,length);for(int i=0;i < names.Length;i+=2) { if(mg.ED(names[i],edition)) { return names[i+1]; } } return null;	}
+	string edition=serial.Substring(offset,length);for(int i=0;i < names.Length;i+=2) { if(TextHelpers.ED(names[i],edition)) { return names[i+1]; } } return null;	}
 	/// <summary>
 	/// Always returns false, so the constructor never clears the flag through licenseInfo.o(false).
 	/// </summary>

@@ -4,13 +4,13 @@ namespace cg190q {
     /// in a single column named by t.
     /// </summary>
     internal class Jcm : Fzo {
-        protected internal mJ S = new mJ();
+        protected internal TextDecoder S = new TextDecoder();
         private bool emitResponse = true;
-        public Jcm(Age context) : base(context) {
+        public Jcm(OperationContext context) : base(context) {
         }
         public override void XK(string text) {
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
         }
         public override void XO(object item) {
         }

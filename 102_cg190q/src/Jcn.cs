@@ -5,12 +5,12 @@ namespace cg190q {
         public JK o;
         public Jcn() {
         }
-        public Jcn(Age context) : base(context) {
+        public Jcn(OperationContext context) : base(context) {
         }
         public override void XK(string text) {
             this.o.Y(text);
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             this.o = new JK(context);
             n(context);
         }
@@ -39,7 +39,7 @@ namespace cg190q {
                 this.o.Cw();
             }
         }
-        public void CS(Age context) {
+        public void CS(OperationContext context) {
             a++;
             context.OD();
         }

@@ -5,9 +5,9 @@ namespace cg190q {
         public JR o;
         public Jcx() {
         }
-        public Jcx(Age context) : base(context) {
+        public Jcx(OperationContext context) : base(context) {
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             this.o = new JR(context);
             this.o.M(true);
             this.o.k(false);

@@ -8,30 +8,30 @@ namespace cg190q
     /// Runs one HTTP request with a JSON body. The reply is streamed into the parser, which maps
     /// items and the paging fields to rows.
     /// </summary>
-    internal class JsonRequest : Ae, AA, Ac
+    internal class JsonRequest : IYouTubeOperation, IResponseReceiver, IStatusReceiver
     {
         public static string v = "application/json";
-        private Fp jsonParser = null;
-        private AS httpClient = null;
-        private AD requestSettings = null;
+        private JsonResponseReader jsonParser = null;
+        private HttpRequestClient httpClient = null;
+        private RequestSettings requestSettings = null;
         private Exception callbackError = null;
-        private mJ responseDecoder = new mJ();
+        private TextDecoder responseDecoder = new TextDecoder();
 
-        public void I(Age context)
+        public void I(OperationContext context)
         {
-            requestSettings = new AD(context.OU());
-            httpClient = new AS(requestSettings);
+            requestSettings = new RequestSettings(context.OU());
+            httpClient = new HttpRequestClient(requestSettings);
             requestSettings.j(v);
             requestSettings.sC(v);
             httpClient.q(this);
             string accessToken = context.ON("oauthaccesstoken");
-            bool K = !mg.tk(accessToken);
+            bool K = !TextHelpers.tk(accessToken);
             if (!K)
             {
                 throw ErrorMessages.b("500", "You must provide the OAuth access token. Refer to the help documentation to obtain the access token.");
             }
             requestSettings.sf("Bearer " + accessToken);
-            this.jsonParser = new Fp(context);
+            this.jsonParser = new JsonResponseReader(context);
             this.jsonParser.oo(false);
             this.jsonParser.P(false);
             this.jsonParser.oY("json");
@@ -61,7 +61,7 @@ namespace cg190q
                 K = !(callbackError is RQ);
                 if (K)
                 {
-                    throw ErrorMessages.b("ExecRequest", mg.ga(callbackError));
+                    throw ErrorMessages.b("ExecRequest", TextHelpers.ga(callbackError));
                 }
                 else
                 {
@@ -70,7 +70,7 @@ namespace cg190q
             }
             this.jsonParser.v();
         }
-        private AVV ReadPairs(Age context, string keyParameter, string valueParameter)
+        private AVV ReadPairs(OperationContext context, string keyParameter, string valueParameter)
         {
             AVV pairs = new AVV();
             int index = 0;
@@ -111,7 +111,7 @@ namespace cg190q
         }
         public void r(string headerName, string headerValue)
         {
-            bool K = !mg.ED(headerName, "Content-Type");
+            bool K = !TextHelpers.ED(headerName, "Content-Type");
             if (!K)
             {
                 // The Content-Type header is handed to the parser, presumably so that it can pick

@@ -8,25 +8,25 @@ namespace cg190q {
         private string urlParameter;
         private int pageSize;
         private int rowCount;
-        public override void Xg(Age context) {
-            keyAttribute = mg.Et(context.ON("KeyAttr"), "Id");
+        public override void Xg(OperationContext context) {
+            keyAttribute = TextHelpers.Et(context.ON("KeyAttr"), "Id");
             urlParameter = context.ON("UrlParam");
             this.rowCount = 0;
             // The default of -1 makes every row satisfy ++rowCount >= pageSize. With pageSize 50,
             // w turns true at the 50th row.
-            pageSize = mg.Es(context.ON(PageSizeKey), -1);
-            w = !mg.Ey(context.ON("isSingleRow"), false);
+            pageSize = TextHelpers.Es(context.ON(PageSizeKey), -1);
+            w = !TextHelpers.Ey(context.ON("isSingleRow"), false);
         }
-        public override void Xy(AUn row) {
+        public override void Xy(NamedValueRow row) {
             w = ++this.rowCount >= pageSize;
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             lastKey = row.OT(keyAttribute);
         }
-        public override void Xe(Age context) {
+        public override void Xe(OperationContext context) {
             string url = context.ON("url");
             // Without a key on the last row, no next URL goes to the page provider.
-            if (!mg.tk(lastKey)) {
+            if (!TextHelpers.tk(lastKey)) {
                 string parameter = "&" + urlParameter + "=";
                 int index = url.IndexOf(parameter);
                 string nextUrl;
@@ -38,7 +38,7 @@ namespace cg190q {
                 } else {
                     nextUrl = url + parameter + lastKey;
                 }
-                ((hF)context.Oe("pageprovider")).Sh(nextUrl);
+                ((IPageProvider)context.Oe("pageprovider")).Sh(nextUrl);
             }
         }
         public override bool Xg() {

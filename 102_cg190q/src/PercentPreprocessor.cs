@@ -3,8 +3,8 @@ using EvdeFen.Sql;
 
 namespace cg190q {
     internal class PercentPreprocessor : RowPreprocessor {
-        public override void Xg(Age context) {
-            EvdeFen.Sql.ColumnInfo[] columns = pc.E(context, context.ON("tablename"));
+        public override void Xg(OperationContext context) {
+            EvdeFen.Sql.ColumnInfo[] columns = OperationHelpers.E(context, context.ON("tablename"));
             for (int index = 0; index < columns.Length; index++) {
                 EvdeFen.Sql.ColumnInfo column = columns[index];
                 int dataType = column.GetDataType();
@@ -14,16 +14,16 @@ namespace cg190q {
                 }
             }
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             AVz<string> enumerator = percentColumns.P();
             try {
                 while (enumerator.MoveNext()) {
                     string column = enumerator.Current;
                     string value = row.OT(column);
-                    if (!mg.tk(value)) {
+                    if (!TextHelpers.tk(value)) {
                         // Non-empty values lose their "%" sign, e.g. "12.5%" becomes "12.5". Empty
                         // values stay untouched.
-                        row.mK(column, mg.kg(value, "%", ""));
+                        row.mK(column, TextHelpers.kg(value, "%", ""));
                     }
                 }
             } finally {

@@ -9,8 +9,8 @@ namespace cg190q
         public static DbOptionBuilder f = new DbOptionBuilder();
 
         /// <summary>
-        /// Builds the chain of access layers. EnhancedQuery adds the AxK layer in the middle;
-        /// otherwise Yo sits directly under lD.
+        /// Builds the chain of access layers. EnhancedQuery adds the EnhancedQueryDataAccess layer in the middle;
+        /// otherwise Yo sits directly under MetadataDataAccess.
         /// </summary>
         public static IDataAccess v(IDataConnection connection, DataAccessOptions options)
         {
@@ -18,18 +18,18 @@ namespace cg190q
             bool notEnhanced = !(options == DataAccessOptions.EnhancedQuery);
             if (!notEnhanced)
             {
-                layer1 = new Yh(connection, null);
+                layer1 = new YouTubeDataAccess(connection, null);
                 syrilix = new Yo(connection, layer1);
-                layer3 = new AxK(connection, syrilix);
-                layer4 = new lD(connection, layer3);
+                layer3 = new EnhancedQueryDataAccess(connection, syrilix);
+                layer4 = new MetadataDataAccess(connection, layer3);
                 layer5 = new oD(connection, layer4);
                 return layer5;
             }
             else
             {
-                layer1 = new Yh(connection, null);
+                layer1 = new YouTubeDataAccess(connection, null);
                 syrilix = new Yo(connection, layer1);
-                layer4 = new lD(connection, syrilix);
+                layer4 = new MetadataDataAccess(connection, syrilix);
                 layer5 = new oD(connection, layer4);
                 return layer5;
             }

@@ -3,9 +3,9 @@ using EvdeFen.Sql;
 using System.Collections.Generic;
 namespace cg190q
 {
-	internal sealed class QualifyColumnsStep : DJ
+	internal sealed class QualifyColumnsStep : NormalizationStep
 	{
-		internal sealed class ColumnQualifier : Dm
+		internal sealed class ColumnQualifier : IExpressionRewrite
 		{
 			private SqlCollection<SqlTable> tables;
 			private SqlCollection<SqlColumn> aliasedColumns;
@@ -65,7 +65,7 @@ namespace cg190q
 									while (enumerator.MoveNext())
 									{
 										SqlColumn current = enumerator.Current;
-										if (mg.ED(current.GetAlias(), sqlGeneralColumn.GetColumnName()))
+										if (TextHelpers.ED(current.GetAlias(), sqlGeneralColumn.GetColumnName()))
 										{
 											result = false;
 											return result;
@@ -116,7 +116,7 @@ namespace cg190q
 								result = a;
 								break;
 							}
-							if (mg.ED(current.GetAlias(), c.GetColumnName()))
+							if (TextHelpers.ED(current.GetAlias(), c.GetColumnName()))
 							{
 								result = a;
 								break;
@@ -172,8 +172,8 @@ namespace cg190q
 				return result;
 			}
 		}
-		private static readonly Dg TableOptions = new Dg(true);
-		public QualifyColumnsStep(DJ a, IList<Exception> c) : base(a, c)
+		private static readonly TableListingOptions TableOptions = new TableListingOptions(true);
+		public QualifyColumnsStep(NormalizationStep a, IList<Exception> c) : base(a, c)
 		{
 		}
 		/// <summary>
@@ -263,7 +263,7 @@ namespace cg190q
 						}
 						else
 						{
-							SqlColumn sqlColumn2 = (SqlColumn)Dp.i(sqlColumn, null, qualifier);
+							SqlColumn sqlColumn2 = (SqlColumn)ExpressionRewriter.i(sqlColumn, null, qualifier);
 							if (sqlColumn != sqlColumn2)
 							{
 								columns.Set(i, sqlColumn2);
@@ -296,13 +296,13 @@ namespace cg190q
 						{
 							table = this.ResolveNestedJoin(table, c);
 						}
-						SqlConditionNode sqlConditionNode = (SqlConditionNode)Dp.i(sqlJoin.GetCondition(), null, qualifier);
+						SqlConditionNode sqlConditionNode = (SqlConditionNode)ExpressionRewriter.i(sqlJoin.GetCondition(), null, qualifier);
 						// The join is rebuilt only when its condition or table changed. Otherwise
 						// the original table chain is left untouched.
 						if (sqlConditionNode != sqlJoin.GetCondition() || table != sqlJoin.GetTable())
 						{
 							SqlJoin join = new SqlJoin(sqlJoin.GetJoinType(), table, sqlConditionNode, sqlJoin.IsEach(), sqlJoin.HasOuter());
-							sqlTable2 = Dp.M(sqlTable2, sqlJoin, join);
+							sqlTable2 = ExpressionRewriter.M(sqlTable2, sqlJoin, join);
 						}
 						// The next join is read from the possibly replaced table, so a rewritten
 						// nested join still continues the chain.
@@ -315,7 +315,7 @@ namespace cg190q
 					if (sqlSelectStatement.GetCriteria() != null)
 					{
 						qualifier.SetClause(CLAUSE_TYPE.CRITERIA);
-						sqlSelectStatement.SetCriteria((SqlConditionNode)Dp.i(sqlSelectStatement.GetCriteria(), null, qualifier));
+						sqlSelectStatement.SetCriteria((SqlConditionNode)ExpressionRewriter.i(sqlSelectStatement.GetCriteria(), null, qualifier));
 					}
 					SqlCollection<SqlExpression> groupBy = sqlSelectStatement.GetGroupBy();
 					if (groupBy != null && groupBy.Size() > 0)
@@ -324,7 +324,7 @@ namespace cg190q
 						for (int k = 0; k < groupBy.Size(); k++)
 						{
 							SqlExpression sqlExpression = groupBy.Get(k);
-							SqlExpression sqlExpression2 = Dp.i(sqlExpression, null, qualifier);
+							SqlExpression sqlExpression2 = ExpressionRewriter.i(sqlExpression, null, qualifier);
 							if (sqlExpression != sqlExpression2)
 							{
 								groupBy.Set(k, sqlExpression2);
@@ -335,7 +335,7 @@ namespace cg190q
 					if (sqlSelectStatement.GetHavingClause() != null)
 					{
 						qualifier.SetClause(CLAUSE_TYPE.HAVING);
-						sqlSelectStatement.SetHavingClause((SqlConditionNode)Dp.i(sqlSelectStatement.GetHavingClause(), null, qualifier));
+						sqlSelectStatement.SetHavingClause((SqlConditionNode)ExpressionRewriter.i(sqlSelectStatement.GetHavingClause(), null, qualifier));
 					}
 					SqlCollection<SqlOrderSpec> orderBy = sqlSelectStatement.GetOrderBy();
 					if (orderBy != null && orderBy.Size() > 0)
@@ -345,7 +345,7 @@ namespace cg190q
 						{
 							SqlOrderSpec sqlOrderSpec = orderBy.Get(l);
 							SqlExpression expr = sqlOrderSpec.GetExpr();
-							SqlExpression sqlExpression3 = Dp.i(expr, null, qualifier);
+							SqlExpression sqlExpression3 = ExpressionRewriter.i(expr, null, qualifier);
 							if (expr != sqlExpression3)
 							{
 								orderBy.Set(l, new SqlOrderSpec(sqlExpression3, sqlOrderSpec.GetOrder(), sqlOrderSpec.IsNullsFirst(), sqlOrderSpec.HasNulls()));

@@ -3,16 +3,16 @@ using System;
 using EvdeFen.Sql;
 
 namespace cg190q {
-    internal class RecordsAffectedOperation : Ae, oU {
+    internal class RecordsAffectedOperation : IYouTubeOperation, IRowTaker {
         private readonly bool reportOneWhenEmpty;
-        private Ae inner;
-        private ASI<AUn> rows;
-        public void I(Age context) {
-            AUn input = Yg.M();
-            mg.ks(context.OU(), input, false);
+        private IYouTubeOperation inner;
+        private ASI<NamedValueRow> rows;
+        public void I(OperationContext context) {
+            NamedValueRow input = EmptyRowFactory.M();
+            TextHelpers.ks(context.OU(), input, false);
             input.mK("FromRecordsAffected", "true");
             // Rows the inner call produces come back through SS and collect in rows.
-            context.Cm(inner, input, (oU)this);
+            context.Cm(inner, input, (IRowTaker)this);
             // With no rows, reportOneWhenEmpty reports 1 instead of 0. Otherwise the row count is
             // reported, e.g. 3 rows give 3.
             if (this.reportOneWhenEmpty && rows.q() == 0) {
@@ -23,12 +23,12 @@ namespace cg190q {
             // The affected-rows row is written before the collected rows.
             v(context, rows);
         }
-        public static void v(Age context, ASI<AUn> results) {
-            AVz<AUn> enumerator = results.P();
+        public static void v(OperationContext context, ASI<NamedValueRow> results) {
+            AVz<NamedValueRow> enumerator = results.P();
             try {
                 while (enumerator.MoveNext()) {
-                    AUn row = enumerator.Current;
-                    FzU.W(row, context.OV());
+                    NamedValueRow row = enumerator.Current;
+                    RowHelpers.W(row, context.OV());
                     context.OD();
                 }
             } finally {
@@ -37,8 +37,8 @@ namespace cg190q {
                 }
             }
         }
-        public static void x(Age context, int count) {
-            AUn output = context.OV();
+        public static void x(OperationContext context, int count) {
+            NamedValueRow output = context.OV();
             output.mK("@affectedrows", string.Concat(count));
             context.OD();
         }
@@ -46,7 +46,7 @@ namespace cg190q {
             string result = null;
             return result;
         }
-        public void SS(AUn row) {
+        public void SS(NamedValueRow row) {
             rows.Add(row);
         }
     }

@@ -48,7 +48,7 @@ namespace cg190q
 			{
 				foreach (ColumnInfo columnInfo in this.keyColumns)
 				{
-					if (mg.ED(c, columnInfo.GetColumnName()))
+					if (TextHelpers.ED(c, columnInfo.GetColumnName()))
 					{
 						return columnInfo;
 					}
@@ -68,7 +68,7 @@ namespace cg190q
 			{
 				foreach (SqlColumn column in columns)
 				{
-					if (mg.ED(column.GetColumnName(), key.GetColumnName()))
+					if (TextHelpers.ED(column.GetColumnName(), key.GetColumnName()))
 					{
 						count++;
 						break;
@@ -183,7 +183,7 @@ namespace cg190q
 								while (enumerator2.MoveNext())
 								{
 									SqlColumn current2 = enumerator2.Current;
-									if (mg.ED(sqlColumn.GetAlias(), current2.GetAlias()))
+									if (TextHelpers.ED(sqlColumn.GetAlias(), current2.GetAlias()))
 									{
 										flag = true;
 										break;
@@ -224,7 +224,7 @@ namespace cg190q
 							{
 								continue;
 							}
-							if (mg.ED(current3.GetAlias(), sqlGeneralColumn.GetAlias()))
+							if (TextHelpers.ED(current3.GetAlias(), sqlGeneralColumn.GetAlias()))
 							{
 								sqlGeneralColumn = (SqlGeneralColumn)current3;
 								break;

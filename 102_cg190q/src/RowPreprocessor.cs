@@ -5,21 +5,21 @@ namespace cg190q {
     /// Row preprocessor base. The two flags, both false by default, are reported by Xy() and Xr(),
     /// and Xg() returns true unless overridden.
     /// </summary>
-    internal abstract class RowPreprocessor : Jch {
+    internal abstract class RowPreprocessor : IRowPreprocessor {
         private bool inspectsRows;
         private bool transformsRows;
-        public abstract void Xr(AUn row);
+        public abstract void Xr(NamedValueRow row);
         public RowPreprocessor() : this(false, false) {
         }
         public RowPreprocessor(bool inspectsRows, bool transformsRows) {
             this.inspectsRows = inspectsRows;
             this.transformsRows = transformsRows;
         }
-        public virtual void Xe(Age context) {
+        public virtual void Xe(OperationContext context) {
         }
-        public virtual void Xg(Age context) {
+        public virtual void Xg(OperationContext context) {
         }
-        public virtual void Xy(AUn row) {
+        public virtual void Xy(NamedValueRow row) {
         }
         public virtual bool Xg() {
             bool result = true;

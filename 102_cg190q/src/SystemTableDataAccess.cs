@@ -21,7 +21,7 @@ namespace cg190q {
 
       public bool NameEquals(SystemTableDataAccess.CustomColumn other)
       {
-        return mg.ED(this.Name, other.Name);
+        return TextHelpers.ED(this.Name, other.Name);
       }
     }
 
@@ -77,14 +77,14 @@ namespace cg190q {
                        ']',
                        '\\'
                      };
-    private ID connection;
+    private YouTubeDataConnection connection;
     private IDataTypeExtension dataTypeExtension;
     /// <summary>
-    /// A connection that is not an ID leaves connection and dataTypeExtension null.
+    /// A connection that is not a YouTubeDataConnection leaves connection and dataTypeExtension null.
     /// </summary>
     public SystemTableDataAccess (IDataConnection dataConnection): base(dataConnection, null) {
-      if (dataConnection is ID) {
-        connection = (ID)dataConnection;
+      if (dataConnection is YouTubeDataConnection) {
+        connection = (YouTubeDataConnection)dataConnection;
         dataTypeExtension = connection.ML();
       }
     }
@@ -94,20 +94,20 @@ namespace cg190q {
     /// constructor.
     /// </summary>
     public void SetConnection (IDataConnection dataConnection) {
-      if (dataConnection is ID) {
-        connection = (ID)dataConnection;
+      if (dataConnection is YouTubeDataConnection) {
+        connection = (YouTubeDataConnection)dataConnection;
       }
     }
 
     public IQueryEvaluationResult CanExecute (SQLQuery query) {
-      IQueryEvaluationResult result = new bS(query);
+      IQueryEvaluationResult result = new SystemTableEvaluation(query);
       return result;
     }
 
     public IQueryEvaluationResult CanExecuteCUD (SQLQuery query) {
       // Insert, update and delete are never evaluated as executable here, so ResultInfo.None is
       // always returned.
-      IQueryEvaluationResult result = new KS(ResultInfo.None);
+      IQueryEvaluationResult result = new FixedEvaluationResult(ResultInfo.None);
       return result;
     }
 
@@ -120,45 +120,45 @@ namespace cg190q {
       return option;
     }
     public override ColumnInfo[] GetColumns (string catalog, string schema, string table) {
-      nm columns;
-      // Table names are matched with mg.ED. Any name not listed throws.
-      if (mg.ED("sys_catalogs", table)) {
+      TableColumns columns;
+      // Table names are matched with TextHelpers.ED. Any name not listed throws.
+      if (TextHelpers.ED("sys_catalogs", table)) {
         columns = GetCatalogsColumns();
-      } else if (mg.ED("sys_schemas", table)) {
+      } else if (TextHelpers.ED("sys_schemas", table)) {
         columns = GetSchemasColumns();
-      } else if (mg.ED("sys_tables", table)) {
+      } else if (TextHelpers.ED("sys_tables", table)) {
         columns = GetTablesColumns();
-      } else if (mg.ED("sys_views", table)) {
+      } else if (TextHelpers.ED("sys_views", table)) {
         columns = GetViewsColumns();
-      } else if (mg.ED("sys_tablesviews", table)) {
+      } else if (TextHelpers.ED("sys_tablesviews", table)) {
         columns = GetTablesViewsColumns();
-      } else if (mg.ED("sys_tablecolumns", table)) {
+      } else if (TextHelpers.ED("sys_tablecolumns", table)) {
         columns = GetTableColumnsColumns();
-      } else if (mg.ED("sys_viewcolumns", table)) {
+      } else if (TextHelpers.ED("sys_viewcolumns", table)) {
         columns = GetViewColumnsColumns();
-      } else if (mg.ED("sys_procedures", table)) {
+      } else if (TextHelpers.ED("sys_procedures", table)) {
         columns = GetProceduresColumns();
-      } else if (mg.ED("sys_procedureparameters", table)) {
+      } else if (TextHelpers.ED("sys_procedureparameters", table)) {
         columns = GetProcedureParametersColumns();
-      } else if (mg.ED("sys_keycolumns", table)) {
+      } else if (TextHelpers.ED("sys_keycolumns", table)) {
         columns = GetKeyColumnsColumns();
-      } else if (mg.ED("sys_foreignkeys", table)) {
+      } else if (TextHelpers.ED("sys_foreignkeys", table)) {
         columns = GetForeignKeysColumns();
-      } else if (mg.ED("sys_connection_props", table) || mg.ED("sys_connection_properties", table)) {
+      } else if (TextHelpers.ED("sys_connection_props", table) || TextHelpers.ED("sys_connection_properties", table)) {
         columns = GetConnectionPropsColumns();
-      } else if (mg.ED("sys_sqlinfo", table)) {
+      } else if (TextHelpers.ED("sys_sqlinfo", table)) {
         columns = GetSqlInfoColumns();
-      } else if (mg.ED("sys_querystats", table)) {
+      } else if (TextHelpers.ED("sys_querystats", table)) {
         columns = GetQueryStatsColumns();
-      } else if (mg.ED("sys_syncstatus", table)) {
+      } else if (TextHelpers.ED("sys_syncstatus", table)) {
         columns = GetSyncStatusColumns();
-      } else if (mg.ED("sys_identity", table)) {
+      } else if (TextHelpers.ED("sys_identity", table)) {
         columns = GetIdentityColumns();
-      } else if (mg.ED("sys_indexes", table)) {
+      } else if (TextHelpers.ED("sys_indexes", table)) {
         columns = GetIndexesColumns();
-      } else if (mg.ED("sys_options", table)) {
+      } else if (TextHelpers.ED("sys_options", table)) {
         columns = GetOptionsColumns();
-      } else if (mg.ED("sys_information", table)) {
+      } else if (TextHelpers.ED("sys_information", table)) {
         columns = GetInformationColumns();
       } else {
         throw new RQ("", nT.o("The table [{0}] does not exist.", new object[] { table }));
@@ -173,29 +173,29 @@ namespace cg190q {
       }
       SqlQueryStatement statement = parser.GetSelect();
       SqlTable table = statement.GetTable();
-      ApJ<string, nm> tableColumns = new ApJ<string, nm>();
+      ApJ<string, TableColumns> tableColumns = new ApJ<string, TableColumns>();
       // Column resolution and the visitor run only when the statement names a table.
-      if (table != null && !mg.tk(table.GetName())) {
+      if (table != null && !TextHelpers.tk(table.GetName())) {
         ColumnInfo[] columns = GetColumns(table.GetCatalog(), table.GetSchema(), table.GetName());
-        if (!mg.tk(statement.GetTableName())) {
-          tableColumns.k(statement.GetTableName().ToLower(), new nm(columns));
+        if (!TextHelpers.tk(statement.GetTableName())) {
+          tableColumns.k(statement.GetTableName().ToLower(), new TableColumns(columns));
         }
-        lU resolver = new lU(connection);
+        ColumnNameResolver resolver = new ColumnNameResolver(connection);
         resolver.L(parser, tableColumns);
-        bp visitor = new bp(connection, resolver, table.GetCatalog(), table.GetSchema(), table.GetName(), tableColumns);
+        SystemTableCriteriaVisitor visitor = new SystemTableCriteriaVisitor(connection, resolver, table.GetCatalog(), table.GetSchema(), table.GetName(), tableColumns);
         statement.Accept(visitor);
       }
       // For this behavior the statement is returned with no rows. It is checked after the column
       // resolution above and before any criteria are read or any listing runs.
       if (xp.v(behavior)) {
-        return new UR(new ASI<AUn>(), (SqlStatement)statement, (IY)connection, (ph)null);
+        return new StatementResultSet(new ASI<NamedValueRow>(), (SqlStatement)statement, (IY)connection, (ph)null);
       }
 
       string columnName = null;
       string tableName = null;
       string schemaName = null;
       // IsPseudoColumn defaults to false when it is absent from the criteria.
-      bool pseudoColumns = mg.Ey(this.GetCriteriaValue(statement, "IsPseudoColumn", parameters), false);
+      bool pseudoColumns = TextHelpers.Ey(this.GetCriteriaValue(statement, "IsPseudoColumn", parameters), false);
       string catalogName = this.GetCriteriaValue(statement, "CatalogName", parameters);
       this.schemaPattern = this.GetCriteriaValue(statement, "SchemaName", parameters, true);
       tablePattern = this.GetCriteriaValue(statement, "TableName", parameters, true);
@@ -204,98 +204,98 @@ namespace cg190q {
       if (this.schemaPattern == null) {
         schemaName = this.GetCriteriaValue(statement, "SchemaName", parameters);
       } else {
-        // The pattern is passed to mg.kD with the LIKE special characters and '\\' as the escape.
-        // When mg.ss returns true the name is left null and only the pattern filter in the listing
+        // The pattern is passed to TextHelpers.kD with the LIKE special characters and '\\' as the escape.
+        // When TextHelpers.ss returns true the name is left null and only the pattern filter in the listing
         // applies; otherwise the text written to buffer is used as the name.
-        schemaName = mg.ss(mg.kD(this.schemaPattern, likeSpecialChars, '\\'), buffer) ? null : buffer.ToString();
+        schemaName = TextHelpers.ss(TextHelpers.kD(this.schemaPattern, likeSpecialChars, '\\'), buffer) ? null : buffer.ToString();
       }
       if (tablePattern == null) {
         tableName = this.GetCriteriaValue(statement, "TableName", parameters);
       } else {
-        tableName = mg.ss(mg.kD(tablePattern, likeSpecialChars, '\\'), buffer) ? null : buffer.ToString();
+        tableName = TextHelpers.ss(TextHelpers.kD(tablePattern, likeSpecialChars, '\\'), buffer) ? null : buffer.ToString();
       }
       if (this.columnPattern == null) {
         columnName = this.GetCriteriaValue(statement, "ColumnName", parameters);
       } else {
-        columnName = mg.ss(mg.kD(this.columnPattern, likeSpecialChars, '\\'), buffer) ? null : buffer.ToString();
+        columnName = TextHelpers.ss(TextHelpers.kD(this.columnPattern, likeSpecialChars, '\\'), buffer) ? null : buffer.ToString();
       }
       object criteriaResult = statement.GetCriteria() == null ? null : statement.GetCriteria().Evaluate();
-      ASI<AUn> rows = null;
+      ASI<NamedValueRow> rows = null;
       // A WHERE clause that evaluates to null or false skips every listing but still returns an
       // empty result with the table's column metadata. A query with no WHERE clause at all is
       // never treated this way.
       bool alwaysFalse = statement.GetCriteria() != null && (criteriaResult == null || criteriaResult.Equals((object)false));
       if (!alwaysFalse) {
-        if (mg.ED("sys_catalogs", statement.GetTableName())) {
+        if (TextHelpers.ED("sys_catalogs", statement.GetTableName())) {
           rows = ListCatalogs(customCatalogs);
-        } else if (mg.ED("sys_schemas", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_schemas", statement.GetTableName())) {
           rows = ListSchemas(catalogName);
-        } else if (mg.ED("sys_tables", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_tables", statement.GetTableName())) {
           // TableType may appear several times, for example in an IN list. Every value is passed
           // on, and null means no type filter.
           string[] tableTypes = this.GetCriteriaValues(statement, "TableType", parameters);
           rows = ListTables(catalogName, schemaName, tableName, tableTypes, customTables);
-        } else if (mg.ED("sys_views", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_views", statement.GetTableName())) {
           rows = ListViews(catalogName, schemaName, tableName, customViews);
-        } else if (mg.ED("sys_tablesviews", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_tablesviews", statement.GetTableName())) {
           rows = ListTablesViews(catalogName, schemaName, tableName);
-        } else if (mg.ED("sys_tablecolumns", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_tablecolumns", statement.GetTableName())) {
           string isKey = this.GetCriteriaValue(statement, "IsKey", parameters);
-          bool keysOnly = mg.Ey(isKey, false);
+          bool keysOnly = TextHelpers.Ey(isKey, false);
           rows = ListColumns(catalogName, schemaName, tableName, columnName, keysOnly ? 3 : 1, pseudoColumns, customTableColumns);
-        } else if (mg.ED("sys_viewcolumns", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_viewcolumns", statement.GetTableName())) {
           string isKey = this.GetCriteriaValue(statement, "IsKey", parameters);
-          bool keysOnly = mg.Ey(isKey, false);
+          bool keysOnly = TextHelpers.Ey(isKey, false);
           rows = ListColumns(catalogName, schemaName, tableName, columnName, keysOnly ? 3 : 1, pseudoColumns, customViewColumns);
-        } else if (mg.ED("sys_indexes", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_indexes", statement.GetTableName())) {
           rows = ListIndexes(catalogName, schemaName, tableName);
-        } else if (mg.ED("sys_procedures", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_procedures", statement.GetTableName())) {
           catalogName = this.GetCriteriaValue(statement, "CatalogName", parameters);
           schemaName = this.GetCriteriaValue(statement, "SchemaName", parameters);
           string procedureName = this.GetCriteriaValue(statement, "ProcedureName", parameters);
           string procedureType = this.GetCriteriaValue(statement, "ProcedureType", parameters);
           // Procedure names are kept as the pattern as given. Unlike the schema, table and column
-          // patterns, they do not go through mg.kD with likeSpecialChars.
+          // patterns, they do not go through TextHelpers.kD with likeSpecialChars.
           procedurePattern = procedureName;
-          procedureName = mg.ss(procedurePattern, buffer) ? null : buffer.ToString();
+          procedureName = TextHelpers.ss(procedurePattern, buffer) ? null : buffer.ToString();
           rows = this.ListProcedures(catalogName, schemaName, procedureName, procedureType);
-        } else if (mg.ED("sys_procedureparameters", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_procedureparameters", statement.GetTableName())) {
           catalogName = this.GetCriteriaValue(statement, "CatalogName", parameters);
           schemaName = this.GetCriteriaValue(statement, "SchemaName", parameters);
           string procedureName = this.GetCriteriaValue(statement, "ProcedureName", parameters);
           string parameterName = this.GetCriteriaValue(statement, "ColumnName", parameters);
           procedurePattern = procedureName;
-          procedureName = mg.ss(procedurePattern, buffer) ? null : buffer.ToString();
+          procedureName = TextHelpers.ss(procedurePattern, buffer) ? null : buffer.ToString();
           rows = this.ListProcedureParameters(catalogName, schemaName, procedureName, parameterName);
-        } else if (mg.ED("sys_keycolumns", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_keycolumns", statement.GetTableName())) {
           string isForeignKey = this.GetCriteriaValue(statement, "IsForeignKey", parameters);
           // IsForeignKey takes precedence over IsKey. 4 lists imported foreign keys only, 3 lists
           // primary keys only, and 2 lists both.
           int keyMode = 2;
-          if (mg.Ey(isForeignKey, false)) {
+          if (TextHelpers.Ey(isForeignKey, false)) {
             keyMode = 4;
           } else {
             string isKey = this.GetCriteriaValue(statement, "IsKey", parameters);
-            if (mg.Ey(isKey, false)) {
+            if (TextHelpers.Ey(isKey, false)) {
               keyMode = 3;
             }
           }
           rows = ListKeyColumns(catalogName, schemaName, tableName, columnName, keyMode, pseudoColumns, null);
-        } else if (mg.ED("sys_foreignkeys", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_foreignkeys", statement.GetTableName())) {
           // Only the exact value FOREIGNKEY_TYPE_EXPORT switches to 6 (exported keys). Any other
           // value, or none, lists imported keys.
           int keyMode = 5;
           string foreignKeyType = this.GetCriteriaValue(statement, "ForeignKeyType", parameters);
-          if (mg.ED("FOREIGNKEY_TYPE_EXPORT", foreignKeyType)) {
+          if (TextHelpers.ED("FOREIGNKEY_TYPE_EXPORT", foreignKeyType)) {
             keyMode = 6;
           }
           rows = ListForeignKeys(catalogName, schemaName, tableName, columnName, keyMode, pseudoColumns, null);
-        } else if (mg.ED("sys_connection_props", statement.GetTableName()) || mg.ED("sys_connection_properties", statement.GetTableName())) {
-          nx properties = JDh.f();
+        } else if (TextHelpers.ED("sys_connection_props", statement.GetTableName()) || TextHelpers.ED("sys_connection_properties", statement.GetTableName())) {
+          ConnectionPropertyRows properties = JDh.f();
           ASI<string> propertyNames = connection.ListConnectionPropertyNames();
           for (int i = 0; i < properties.Y(); i++) {
-            AUn property = properties.q(i);
-            string propertyName = mg.th(property.OT("PropertyName"));
+            NamedValueRow property = properties.q(i);
+            string propertyName = TextHelpers.th(property.OT("PropertyName"));
             // Properties with these names keep their catalog row but never get their current value
             // copied in.
             if (ADw.i(propertyName, "RTK") || ADw.i(propertyName, "OAuthClientId") || ADw.i(propertyName, "OAuthClientSecret")) {
@@ -329,43 +329,43 @@ namespace cg190q {
               values.Add("True");
               values.Add("True");
               values.Add(sessionName);
-              properties.a(values.u(), nx.y);
+              properties.a(values.u(), ConnectionPropertyRows.y);
             }
           }
           properties.o();
           rows = properties.P();
-        } else if (mg.ED("sys_sqlinfo", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_sqlinfo", statement.GetTableName())) {
           rows = this.ListSqlInfo(statement.GetCriteria(), connection);
-        } else if (mg.ED("sys_querystats", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_querystats", statement.GetTableName())) {
           string id = this.GetCriteriaValue(statement, "Id", parameters);
           string connectionId = this.GetCriteriaValue(statement, "ConnectionId", parameters);
           rows = ListQueryStats(connectionId, id);
-        } else if (mg.ED("sys_syncstatus", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_syncstatus", statement.GetTableName())) {
           string replicateQuery = this.GetCriteriaValue(statement, "Query", parameters);
           rows = ListSyncStatus(replicateQuery);
-        } else if (mg.ED("sys_identity", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_identity", statement.GetTableName())) {
           rows = this.ListIdentities();
-        } else if (mg.ED("sys_options", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_options", statement.GetTableName())) {
           rows = ListOptions(statement.GetCriteria());
-        } else if (mg.ED("sys_information", statement.GetTableName())) {
+        } else if (TextHelpers.ED("sys_information", statement.GetTableName())) {
           rows = ListInformation();
         }
       }
       // An unknown table name or a false criteria still yields an empty row list rather than null.
-      UR result = new UR(rows == null ? new ASI<AUn>() : rows, (SqlStatement)statement, (IY)connection, (ph)null);
+      StatementResultSet result = new StatementResultSet(rows == null ? new ASI<NamedValueRow>() : rows, (SqlStatement)statement, (IY)connection, (ph)null);
       return result;
     }
-    private ASI<AUn> ListCatalogs (ASI<SystemTableDataAccess.CustomColumn> customColumns) {
+    private ASI<NamedValueRow> ListCatalogs (ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       CatalogInfo[] catalogs = null;
       try {
         catalogs = connection.i();
       } catch (Exception ex) {
-        throw new RQ("GetSchemas", mg.ga(ex), ex);
+        throw new RQ("GetSchemas", TextHelpers.ga(ex), ex);
       }
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       if (catalogs != null) {
         foreach (CatalogInfo catalog in catalogs) {
-          AUn row = Yg.M();
+          NamedValueRow row = EmptyRowFactory.M();
           row.mK("CatalogName", catalog.GetCatalogName());
           if (customColumns != null) {
             using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
@@ -382,17 +382,17 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListSchemas (string catalog) {
+    private ASI<NamedValueRow> ListSchemas (string catalog) {
       SchemaInfo[] schemas = null;
       try {
         schemas = connection.f(catalog);
       } catch (Exception ex) {
-        throw new RQ("GetCatalogs", mg.ga(ex), ex);
+        throw new RQ("GetCatalogs", TextHelpers.ga(ex), ex);
       }
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       if (schemas != null) {
         foreach (SchemaInfo schema in schemas) {
-          AUn row = Yg.M();
+          NamedValueRow row = EmptyRowFactory.M();
           row.mK("CatalogName", schema.GetCatalogName());
           row.mK("SchemaName", schema.GetSchemaName());
           rows.Add(row);
@@ -401,7 +401,7 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListTables (string catalog, string schema, string table, string[] tableTypes, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
+    private ASI<NamedValueRow> ListTables (string catalog, string schema, string table, string[] tableTypes, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       xn options = new xn();
       // Sorting follows the global SortTables configuration and defaults to on.
       options.o = connection.AT(DbOptions.ExpandCatalogSchemas, true);
@@ -417,21 +417,21 @@ namespace cg190q {
         }
 
       } catch (Exception ex) {
-        throw new RQ("", mg.ga(ex), ex);
+        throw new RQ("", TextHelpers.ga(ex), ex);
       }
       // When a LIKE pattern was given, the fetched list is filtered again on SchemaName and
       // TableName with that pattern.
-      if (mg.ss(this.schemaPattern, null) && this.schemaPattern != null) {
+      if (TextHelpers.ss(this.schemaPattern, null) && this.schemaPattern != null) {
         tables.k(5, this.schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(this.tablePattern, null) && this.tablePattern != null) {
+      if (TextHelpers.ss(this.tablePattern, null) && this.tablePattern != null) {
         tables.k(5, this.tablePattern, "TableName");
       }
 
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < tables.Y(); i++) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         TableInfo info = tables.j(i);
         row.mK("CatalogName", info.GetCatalogName());
         row.mK("SchemaName", info.GetSchemaName());
@@ -452,12 +452,12 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListIdentities () {
-      hU lastResult = connection.Vm();
-      ASI<AUn> rows = new ASI<AUn>();
+    private ASI<NamedValueRow> ListIdentities () {
+      LastWriteResult lastResult = connection.Vm();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       if (lastResult != null) {
         string keyColumn = o(lastResult.c(), (IDataConnection)connection);
-        ASI<AUn> results = lastResult.a();
+        ASI<NamedValueRow> results = lastResult.a();
         string batch = lastResult.d();
         SqlParser parsed = lastResult.x();
         // UNKNOWN is used when the last statement could not be parsed or was not an insert,
@@ -475,22 +475,22 @@ namespace cg190q {
           }
         }
         if (results != null) {
-          using (AVz<AUn> enumerator = results.P()) {
+          using (AVz<NamedValueRow> enumerator = results.P()) {
             while (enumerator.MoveNext()) {
-              AUn result = enumerator.get_Current();
-              AUn row = Yg.M();
+              NamedValueRow result = enumerator.get_Current();
+              NamedValueRow row = EmptyRowFactory.M();
               // When the key column cannot be found, the result's "Id" field is used instead.
-              row.mK("Id", result.OT(mg.tk(keyColumn) ? "Id" : keyColumn));
+              row.mK("Id", result.OT(TextHelpers.tk(keyColumn) ? "Id" : keyColumn));
               row.mK("Batch", batch);
               row.mK("Operation", operation);
-              if (!mg.Ey(result.OT("Success"), false)) {
+              if (!TextHelpers.Ey(result.OT("Success"), false)) {
                 string message = result.OT("ErrorMessage");
                 string statusCode = result.OT("ErrorStatusCode");
-                if (!mg.tk(message)) {
+                if (!TextHelpers.tk(message)) {
                   // A failed result gets a Message only when an error message exists. Without a
                   // status code the text is just "FAILED"; with one it reads code:message, for
                   // example "404:Not found".
-                  string text = mg.tk(statusCode) ? "FAILED" : statusCode + ":" + message;
+                  string text = TextHelpers.tk(statusCode) ? "FAILED" : statusCode + ":" + message;
                   row.mK("Message", text);
                 }
 
@@ -504,10 +504,10 @@ namespace cg190q {
           // that table cannot be opened, an empty list is returned.
           pI store = connection.a();
           IResultSet resultSet;
-          nm metadata;
+          TableColumns metadata;
           try {
             resultSet = store.G("LastResultInfo");
-            metadata = new nm(resultSet.GetMetadata());
+            metadata = new TableColumns(resultSet.GetMetadata());
           } catch (Exception) {
             return rows;
           }
@@ -516,9 +516,9 @@ namespace cg190q {
             int statusCodeIndex = metadata.Cp("ErrorStatusCode", null);
             int messageIndex = metadata.Cp("ErrorMessage", null);
             // keyIndex stays -1 when no key column is known, and then Id is left out of each row.
-            int keyIndex = mg.tk(keyColumn) ? -1 : metadata.Cp(keyColumn, null);
+            int keyIndex = TextHelpers.tk(keyColumn) ? -1 : metadata.Cp(keyColumn, null);
             while (resultSet.Next()) {
-              AUn row = Yg.M();
+              NamedValueRow row = EmptyRowFactory.M();
               if (keyIndex > -1) {
                 row.mK("Id", (string)resultSet.GetValue(keyIndex, 16));
               }
@@ -528,8 +528,8 @@ namespace cg190q {
               if (!(bool)resultSet.GetValue(successIndex, 3)) {
                 string message = (string)resultSet.GetValue(messageIndex, 16);
                 string statusCode = (string)resultSet.GetValue(statusCodeIndex, 16);
-                if (!mg.tk(message)) {
-                  string text = mg.tk(statusCode) ? "FAILED" : statusCode + ":" + message;
+                if (!TextHelpers.tk(message)) {
+                  string text = TextHelpers.tk(statusCode) ? "FAILED" : statusCode + ":" + message;
                   row.mK("Message", text);
                 }
 
@@ -548,20 +548,20 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListIndexes (string catalog, string schema, string table) {
-      Kb indexes = connection.o(catalog, schema, table);
-      if (mg.ss(schemaPattern, null) && schemaPattern != null) {
+    private ASI<NamedValueRow> ListIndexes (string catalog, string schema, string table) {
+      IndexInfoList indexes = connection.o(catalog, schema, table);
+      if (TextHelpers.ss(schemaPattern, null) && schemaPattern != null) {
         indexes.k(5, schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(tablePattern, null) && tablePattern != null) {
+      if (TextHelpers.ss(tablePattern, null) && tablePattern != null) {
         indexes.k(5, tablePattern, "TableName");
       }
 
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < indexes.Y(); i++) {
         IndexInfo info = indexes.o(i);
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         row.mK("CatalogName", info.GetCatalogName());
         row.mK("SchemaName", info.GetSchemaName());
         row.mK("TableName", info.GetTableName());
@@ -577,19 +577,19 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListViews (string catalog, string schema, string table, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
+    private ASI<NamedValueRow> ListViews (string catalog, string schema, string table, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       Vm views = connection.k(catalog, schema, table);
-      if (mg.ss(schemaPattern, null) && schemaPattern != null) {
+      if (TextHelpers.ss(schemaPattern, null) && schemaPattern != null) {
         views.k(5, schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(tablePattern, null) && tablePattern != null) {
+      if (TextHelpers.ss(tablePattern, null) && tablePattern != null) {
         views.k(5, tablePattern, "TableName");
       }
 
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < views.Y(); i++) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         TableInfo info = views.j(i);
         row.mK("CatalogName", info.GetCatalogName());
         row.mK("SchemaName", info.GetSchemaName());
@@ -611,13 +611,13 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListTablesViews (string catalog, string schema, string table) {
+    private ASI<NamedValueRow> ListTablesViews (string catalog, string schema, string table) {
       Vm tables = connection.W(catalog, schema, table, false);
-      if (mg.ss(schemaPattern, null) && schemaPattern != null) {
+      if (TextHelpers.ss(schemaPattern, null) && schemaPattern != null) {
         tables.k(5, schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(tablePattern, null) && tablePattern != null) {
+      if (TextHelpers.ss(tablePattern, null) && tablePattern != null) {
         tables.k(5, tablePattern, "TableName");
       }
 
@@ -627,7 +627,7 @@ namespace cg190q {
         tables.o();
       }
 
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < tables.Y(); i++) {
         // Values are added by position, so the order here must match GetTablesViewsColumns: the
         // six fixed columns, then every table custom column, then every view custom column.
@@ -642,7 +642,7 @@ namespace cg190q {
         values.Add((object)info.GetRemark());
         // A null type lets IsUpdateable use each entry's own table type.
         values.Add((object)IsUpdateable(info, (string)null));
-        bool isTable = mg.ED("TABLE", info.GetTableType());
+        bool isTable = TextHelpers.ED("TABLE", info.GetTableType());
         // Each row gets one slot per custom column of both kinds, so the width never changes. A
         // table fills its table slots and leaves the view slots null, and anything that is not a
         // TABLE does the reverse.
@@ -672,14 +672,14 @@ namespace cg190q {
           }
         }
 
-        AUn row = new AUo(new AgT("", new AUp(false, tablesViewsColumnIndex, values, (AVo)null)), true);
+        NamedValueRow row = new AUo(new AgT("", new AUp(false, tablesViewsColumnIndex, values, (AVo)null)), true);
         rows.Add(row);
       }
 
       return rows;
     }
-    private ASI<AUn> ListColumns (string catalog, string schema, string table, string columnName, int keyMode, bool pseudoColumnsOnly, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
-      nm columns = new nm();
+    private ASI<NamedValueRow> ListColumns (string catalog, string schema, string table, string columnName, int keyMode, bool pseudoColumnsOnly, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
+      TableColumns columns = new TableColumns();
       // keyMode 2 and above read columns through connection.R. Otherwise the options object is
       // used. If a fetch fails, the error goes to connection.AJ and listing continues with the
       // empty list created above.
@@ -687,7 +687,7 @@ namespace cg190q {
         try {
           columns = connection.R(catalog, schema, table);
         } catch (Exception ex) {
-          connection.AJ(FJU.v(ex), 1);
+          connection.AJ(WarningText.v(ex), 1);
         }
       } else {
         xo options = new xo();
@@ -700,33 +700,33 @@ namespace cg190q {
 
         try {
           ColumnInfo[] infos = connection.a(catalog, schema, table, options);
-          columns = new nm(infos);
+          columns = new TableColumns(infos);
         } catch (Exception ex) {
-          connection.AJ(FJU.v(ex), 1);
+          connection.AJ(WarningText.v(ex), 1);
         }
       }
 
-      if (mg.ss(schemaPattern, null) && schemaPattern != null) {
+      if (TextHelpers.ss(schemaPattern, null) && schemaPattern != null) {
         columns.k(5, schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(tablePattern, null) && tablePattern != null) {
+      if (TextHelpers.ss(tablePattern, null) && tablePattern != null) {
         columns.k(5, tablePattern, "TableName");
       }
 
-      if (mg.ss(columnPattern, null) && columnPattern != null) {
+      if (TextHelpers.ss(columnPattern, null) && columnPattern != null) {
         columns.k(5, columnPattern, "ColumnName");
       }
 
       string pseudoColumnsSetting = connection.GetConnectionProperty("PseudoColumns");
-      ASI<bn> pseudoColumns = bx.v(pseudoColumnsSetting, table);
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<PseudoColumn> pseudoColumns = ColumnDescriptions.v(pseudoColumnsSetting, table);
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < columns.Y(); i++) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         ColumnInfo column = columns.b(i);
         // With pseudoColumnsOnly set, only pseudo columns are listed. Without it, a pseudo column
         // is listed only when the PseudoColumns connection property names it for this table.
-        bool isPseudoColumn = mg.Ey(column.GetExtraInfo("IsPseudoColumn"), false);
+        bool isPseudoColumn = TextHelpers.Ey(column.GetExtraInfo("IsPseudoColumn"), false);
         // With pseudoColumnsOnly set, real columns are skipped even if they match every other
         // filter.
         if (pseudoColumnsOnly) {
@@ -734,7 +734,7 @@ namespace cg190q {
             continue;
           }
         } else {
-          if (isPseudoColumn && !bx.a(pseudoColumns, column.GetColumnName())) {
+          if (isPseudoColumn && !ColumnDescriptions.a(pseudoColumns, column.GetColumnName())) {
             continue;
           }
         }
@@ -745,7 +745,7 @@ namespace cg190q {
         }
         // columnName is the literal part of the column criteria. columnPattern has already
         // filtered the list above.
-        if (columnName != null && !mg.ED(columnName, columns.L(i))) {
+        if (columnName != null && !TextHelpers.ED(columnName, columns.L(i))) {
           continue;
         }
         row.mK("CatalogName", column.GetCatalogName());
@@ -754,7 +754,7 @@ namespace cg190q {
         row.mK("ColumnName", column.GetColumnName());
         int dataType = column.GetDataType();
         row.mK("DataType", "" + dataType);
-        string dataTypeName = IR.R(column, connection.ML());
+        string dataTypeName = ColumnTypeName.R(column, connection.ML());
         row.mK("DataTypeName", dataTypeName);
         // A size, scale or precision of -1 or lower means none, so that field is left out of the
         // row instead of being written as "-1".
@@ -779,7 +779,7 @@ namespace cg190q {
         }
 
         // IsArray comes from extra info and is "false" when absent.
-        bool isArray = mg.Ey(column.GetExtraInfo("IsArray"), false);
+        bool isArray = TextHelpers.Ey(column.GetExtraInfo("IsArray"), false);
         row.mK("IsArray", isArray ? "true" : "false");
         row.mK("IsPseudoColumn", isPseudoColumn ? "true" : "false");
         if (column.GetPrecision() > -1) {
@@ -808,8 +808,8 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListKeyColumns (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
-      ASI<AUn> rows;
+    private ASI<NamedValueRow> ListKeyColumns (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
+      ASI<NamedValueRow> rows;
       // keyMode 4 lists imported foreign keys only and 3 lists primary keys only. Any other value
       // returns primary keys followed by imported foreign keys in one list.
       if (keyMode == 4) {
@@ -823,9 +823,9 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListPrimaryKeys (string catalog, string schema, string table) {
-      nm columns = connection.R(catalog, schema, table);
-      nm keys = new nm();
+    private ASI<NamedValueRow> ListPrimaryKeys (string catalog, string schema, string table) {
+      TableColumns columns = connection.R(catalog, schema, table);
+      TableColumns keys = new TableColumns();
       foreach (ColumnInfo column in columns.v()) {
         if (column.GetIsKey()) {
           keys.L(column);
@@ -834,48 +834,48 @@ namespace cg190q {
 
       return PrimaryKeyRows(keys.v());
     }
-    private ASI<AUn> ListForeignKeys (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
+    private ASI<NamedValueRow> ListForeignKeys (string catalog, string schema, string table, string column, int keyMode, bool pseudoColumns, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       // If the fetch fails, the error is reported to connection.AJ and an empty key list produces
       // no rows.
       ForeignKeyInfo[] keys = new ForeignKeyInfo[0];
-      ASI<AUn> rows;
+      ASI<NamedValueRow> rows;
       if (keyMode == 6) {
         try {
           keys = connection.L(catalog, schema, table, 2);
         } catch (Exception ex) {
-          connection.AJ(FJU.v(ex), 1);
+          connection.AJ(WarningText.v(ex), 1);
         }
         rows = ForeignKeyRows(keys, "FOREIGNKEY_TYPE_EXPORT");
       } else {
         try {
           keys = connection.L(catalog, schema, table, 1);
         } catch (Exception ex) {
-          connection.AJ(FJU.v(ex), 1);
+          connection.AJ(WarningText.v(ex), 1);
         }
         rows = ForeignKeyRows(keys, "FOREIGNKEY_TYPE_IMPORT");
       }
 
       return rows;
     }
-    private ASI<AUn> ListProcedures (string catalog, string schema, string procedure, string procedureType) {
-      YV procedures = connection.q(catalog, schema, procedure, false);
-      if (mg.ss(schemaPattern, null) && schemaPattern != null) {
+    private ASI<NamedValueRow> ListProcedures (string catalog, string schema, string procedure, string procedureType) {
+      ProcedureInfoList procedures = connection.q(catalog, schema, procedure, false);
+      if (TextHelpers.ss(schemaPattern, null) && schemaPattern != null) {
         procedures.k(5, schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(procedurePattern, null) && procedurePattern != null) {
+      if (TextHelpers.ss(procedurePattern, null) && procedurePattern != null) {
         procedures.k(5, procedurePattern, "ProcedureName");
       }
 
       // The procedure type filter uses the same operator 5 as the name patterns, with the value
       // taken as given.
-      if (!mg.tk(procedureType)) {
+      if (!TextHelpers.tk(procedureType)) {
         procedures.k(5, procedureType, "ProcedureType");
       }
 
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < procedures.Y(); i++) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         SpInfo info = procedures.s(i);
         row.mK("CatalogName", info.GetCatalogName());
         row.mK("SchemaName", info.GetSchemaName());
@@ -887,28 +887,28 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListProcedureParameters (string catalog, string schema, string procedure, string parameterName) {
-      YD parameters = connection.s(catalog, schema, procedure);
-      if (mg.ss(schemaPattern, null) && schemaPattern != null) {
+    private ASI<NamedValueRow> ListProcedureParameters (string catalog, string schema, string procedure, string parameterName) {
+      ProcedureParameterInfoList parameters = connection.s(catalog, schema, procedure);
+      if (TextHelpers.ss(schemaPattern, null) && schemaPattern != null) {
         parameters.k(5, schemaPattern, "SchemaName");
       }
 
-      if (mg.ss(procedurePattern, null) && procedurePattern != null) {
+      if (TextHelpers.ss(procedurePattern, null) && procedurePattern != null) {
         parameters.k(5, procedurePattern, "ProcedureName");
       }
 
-      if (mg.ss(columnPattern, null) && columnPattern != null) {
+      if (TextHelpers.ss(columnPattern, null) && columnPattern != null) {
         parameters.k(5, columnPattern, "ColumnName");
       }
 
       // The explicit parameter name filter is applied in addition to columnPattern.
-      if (!mg.tk(parameterName)) {
+      if (!TextHelpers.tk(parameterName)) {
         parameters.k(5, parameterName, "ColumnName");
       }
 
-      ASI<AUn> rows = new ASI<AUn>();
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       for (int i = 0; i < parameters.Y(); i++) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         SpParameterInfo info = parameters.v(i);
         row.mK("CatalogName", info.GetCatalogName());
         row.mK("SchemaName", info.GetSchemaName());
@@ -922,7 +922,7 @@ namespace cg190q {
         row.mK("NumbericScale", "" + info.GetScale());
         row.mK("IsNullable", "" + info.GetIsNullable());
         row.mK("IsRequired", "" + info.GetIsRequired());
-        bool isArray = mg.Ey(info.GetExtraInfo("IsArray"), false);
+        bool isArray = TextHelpers.Ey(info.GetExtraInfo("IsArray"), false);
         row.mK("IsArray", isArray ? "true" : "false");
         row.mK("Description", info.GetDescription());
         row.mK("Ordinal", "" + info.GetOrdinal());
@@ -931,28 +931,28 @@ namespace cg190q {
 
       return rows;
     }
-    private ASI<AUn> ListQueryStats (string connectionId, string id) {
-      ASI<AUn> rows = new ASI<AUn>();
-      YF[] stats = YA.v(connectionId, id);
-      foreach (YF stat in stats) {
+    private ASI<NamedValueRow> ListQueryStats (string connectionId, string id) {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
+      QueryStatistics[] stats = RunningQueryStatistics.v(connectionId, id);
+      foreach (QueryStatistics stat in stats) {
         rows.Add(QueryStatRow(stat));
       }
 
       return rows;
     }
-    private ASI<AUn> ListSyncStatus (string replicateQuery) {
-      ASI<AUn> rows = new ASI<AUn>();
+    private ASI<NamedValueRow> ListSyncStatus (string replicateQuery) {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       SqlReplicateStatement replicate = null;
       // Without a query every replication is listed. A supplied query is parsed as a REPLICATE
       // statement, which narrows the status list.
-      if (!mg.tk(replicateQuery)) {
+      if (!TextHelpers.tk(replicateQuery)) {
         replicate = SqlParser.Parse(replicateQuery).GetReplicate();
       }
 
-      YR status = YR.M(connection, connection.WM());
+      ReplicationJobStatus status = ReplicationJobStatus.M(connection, connection.WM());
       status.v(replicate);
       while (status.a()) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         row.mK("ReplicateId", status.u());
         row.mK("Query", status.c());
         row.mK("Source", status.P());
@@ -981,8 +981,8 @@ namespace cg190q {
 
       return rows;
     }
-    private static AUn QueryStatRow (YF stat) {
-      AUn row = Yg.M();
+    private static NamedValueRow QueryStatRow (QueryStatistics stat) {
+      NamedValueRow row = EmptyRowFactory.M();
       row.mK("Id", stat.s);
       row.mK("ConnectionId", stat.bgs);
       row.mK("Sql", stat.O);
@@ -992,20 +992,20 @@ namespace cg190q {
       row.mK("AffectedRows", "" + stat.y);
       return row;
     }
-    private nm GetCatalogsColumns () {
+    private TableColumns GetCatalogsColumns () {
       // The lock makes sure that only one thread builds the list and that custom columns are never
       // appended twice.
       lock (syncRoot) {
         if (catalogColumns == null) {
           catalogColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          catalogColumns.Add(bx.y("EvdeFen", "YouTube", "sys_catalogs", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          catalogColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_catalogs", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
           EnsureCustomCatalogs();
           if (customCatalogs != null) {
             using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customCatalogs.P()) {
               while (enumerator.MoveNext()) {
                 SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
-                catalogColumns.Add(bx.y("EvdeFen", "YouTube", "sys_catalogs", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+                catalogColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_catalogs", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
           }
@@ -1013,38 +1013,38 @@ namespace cg190q {
         }
 
       }
-      // A new nm is returned on each call, built from an array taken from the shared list.
-      return new nm(catalogColumns.E(typeof(ColumnInfo)));
+      // A new TableColumns is returned on each call, built from an array taken from the shared list.
+      return new TableColumns(catalogColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetSchemasColumns () {
+    private TableColumns GetSchemasColumns () {
       lock (syncRoot) {
         if (schemaColumns == null) {
           schemaColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          schemaColumns.Add(bx.y("EvdeFen", "YouTube", "sys_schemas", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          schemaColumns.Add(bx.y("EvdeFen", "YouTube", "sys_schemas", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          schemaColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_schemas", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          schemaColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_schemas", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(schemaColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(schemaColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetTablesViewsColumns () {
+    private TableColumns GetTablesViewsColumns () {
       lock (syncRoot) {
         if (tablesViewsColumns == null) {
           tablesViewsColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "TableType", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", "IsUpdateable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", "TableType", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", "IsUpdateable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
           customTablesViews = MergeCustomTablesViews();
           if (customTablesViews != null) {
             using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customTablesViews.P()) {
               while (enumerator.MoveNext()) {
                 SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
-                tablesViewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tablesviews", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+                tablesViewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tablesviews", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
           }
@@ -1059,24 +1059,24 @@ namespace cg190q {
         }
 
       }
-      return new nm(tablesViewsColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(tablesViewsColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetTablesColumns () {
+    private TableColumns GetTablesColumns () {
       lock (syncRoot) {
         if (tablesColumns == null) {
           tablesColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", "TableType", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", "Description", "512", ordinal++, "string", false, true, "true", "", "", "", false, null, false));
+          tablesColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tables", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tables", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tables", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tables", "TableType", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          tablesColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tables", "Description", "512", ordinal++, "string", false, true, "true", "", "", "", false, null, false));
           EnsureCustomTables();
           if (customTables != null) {
             using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customTables.P()) {
               while (enumerator.MoveNext()) {
                 SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
-                tablesColumns.Add(bx.y("EvdeFen", "YouTube", "sys_tables", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+                tablesColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_tables", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
           }
@@ -1084,25 +1084,25 @@ namespace cg190q {
         }
 
       }
-      return new nm(tablesColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(tablesColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetViewsColumns () {
+    private TableColumns GetViewsColumns () {
       lock (syncRoot) {
         if (viewsColumns == null) {
           viewsColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "TableType", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", "IsUpdateable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", "TableType", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", "IsUpdateable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
           EnsureCustomViews();
           if (customViews != null) {
             using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customViews.P()) {
               while (enumerator.MoveNext()) {
                 SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
-                viewsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_views", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+                viewsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_views", custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
               }
             }
           }
@@ -1110,29 +1110,29 @@ namespace cg190q {
         }
 
       }
-      return new nm(viewsColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(viewsColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetInformationColumns () {
+    private TableColumns GetInformationColumns () {
       lock (syncRoot) {
         if (informationColumns == null) {
           informationColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "Product", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "Version", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "Datasource", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "NodeId", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "HelpURL", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "License", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "Location", "4096", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "Environment", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "DataSyncVersion", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          informationColumns.Add(bx.y("EvdeFen", "YouTube", "sys_information", "DataSyncCategory", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "Product", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "Version", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "Datasource", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "NodeId", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "HelpURL", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "License", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "Location", "4096", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "Environment", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "DataSyncVersion", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          informationColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_information", "DataSyncCategory", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(informationColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(informationColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetTableColumnsColumns () {
+    private TableColumns GetTableColumnsColumns () {
       lock (syncRoot) {
         if (tableColumnColumns == null) {
           tableColumnColumns = new ASI<ColumnInfo>();
@@ -1141,9 +1141,9 @@ namespace cg190q {
         }
 
       }
-      return new nm(tableColumnColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(tableColumnColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetViewColumnsColumns () {
+    private TableColumns GetViewColumnsColumns () {
       lock (syncRoot) {
         if (viewColumnColumns == null) {
           viewColumnColumns = new ASI<ColumnInfo>();
@@ -1152,243 +1152,243 @@ namespace cg190q {
         }
 
       }
-      return new nm(viewColumnColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(viewColumnColumns.E(typeof(ColumnInfo)));
     }
     private static void AddColumnInfoColumns (ASI<ColumnInfo> columns, string catalog, string schema, string table, ASI<SystemTableDataAccess.CustomColumn> customColumns) {
       int ordinal = 0;
-      columns.Add(bx.y(catalog, schema, table, "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "DataType", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "DataTypeName", "32", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "Length", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "NumericScale", "5", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsNullable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "Description", "1024", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "Ordinal", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsAutoIncrement", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsGeneratedColumn", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsReadOnly", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "NumericPrecision", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsHidden", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-      columns.Add(bx.y(catalog, schema, table, "IsArray", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "DataType", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "DataTypeName", "32", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "Length", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "NumericScale", "5", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsNullable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "Description", "1024", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "Ordinal", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsAutoIncrement", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsGeneratedColumn", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsReadOnly", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "NumericPrecision", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsHidden", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+      columns.Add(ColumnDescriptions.y(catalog, schema, table, "IsArray", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
       AVV extraInfo = new AVV();
       extraInfo.u("IsPseudoColumn", "true");
       // This column carries IsPseudoColumn=true in its extra info. ListColumns therefore hides it
       // unless pseudo columns are requested or it is named in PseudoColumns.
-      columns.Add(bx.k(catalog, schema, table, "IsPseudoColumn", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false, false, null, extraInfo));
+      columns.Add(ColumnDescriptions.k(catalog, schema, table, "IsPseudoColumn", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false, false, null, extraInfo));
       // Custom columns always come after the fixed ones, and their ordinals continue from the
       // fixed count.
       if (customColumns != null) {
         using (AVz<SystemTableDataAccess.CustomColumn> enumerator = customColumns.P()) {
           while (enumerator.MoveNext()) {
             SystemTableDataAccess.CustomColumn custom = enumerator.get_Current();
-            columns.Add(bx.y(catalog, schema, table, custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+            columns.Add(ColumnDescriptions.y(catalog, schema, table, custom.Name, "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
           }
         }
       }
 
     }
-    private nm GetIdentityColumns () {
+    private TableColumns GetIdentityColumns () {
       lock (syncRoot) {
         if (identityColumns == null) {
           identityColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          identityColumns.Add(bx.y("EvdeFen", "YouTube", "sys_identity", "Id", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          identityColumns.Add(bx.y("EvdeFen", "YouTube", "sys_identity", "Batch", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          identityColumns.Add(bx.y("EvdeFen", "YouTube", "sys_identity", "Operation", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          identityColumns.Add(bx.y("EvdeFen", "YouTube", "sys_identity", "Message", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          identityColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_identity", "Id", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          identityColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_identity", "Batch", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          identityColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_identity", "Operation", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          identityColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_identity", "Message", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(identityColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(identityColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetIndexesColumns () {
+    private TableColumns GetIndexesColumns () {
       lock (syncRoot) {
         if (indexColumns == null) {
           indexColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "IndexName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "ColumnName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "IsUnique", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "IsPrimary", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "Type", "12", ordinal++, "short", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "SortOrder", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          indexColumns.Add(bx.y("EvdeFen", "YouTube", "sys_indexes", "Ordinal_Position", "12", ordinal++, "short", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "IndexName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "ColumnName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "IsUnique", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "IsPrimary", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "Type", "12", ordinal++, "short", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "SortOrder", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          indexColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_indexes", "Ordinal_Position", "12", ordinal++, "short", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(indexColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(indexColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetProceduresColumns () {
+    private TableColumns GetProceduresColumns () {
       lock (syncRoot) {
         if (procedureColumns == null) {
           procedureColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          procedureColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedures", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedures", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedures", "ProcedureName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedures", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedures", "ProcedureType", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedures", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedures", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedures", "ProcedureName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedures", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedures", "ProcedureType", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(procedureColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(procedureColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetProcedureParametersColumns () {
+    private TableColumns GetProcedureParametersColumns () {
       lock (syncRoot) {
         if (procedureParameterColumns == null) {
           procedureParameterColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "ProcedureName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "Direction", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "DataType", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "DataTypeName", "32", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "NumericPrecision", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "Length", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "NumbericScale", "5", ordinal++, "int", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "IsNullable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "IsRequired", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "IsArray", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          procedureParameterColumns.Add(bx.y("EvdeFen", "YouTube", "sys_procedureparameters", "Ordinal", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "ProcedureName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "Direction", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "DataType", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "DataTypeName", "32", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "NumericPrecision", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "Length", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "NumbericScale", "5", ordinal++, "int", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "IsNullable", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "IsRequired", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "IsArray", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "Description", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          procedureParameterColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_procedureparameters", "Ordinal", "12", ordinal++, "int", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(procedureParameterColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(procedureParameterColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetKeyColumnsColumns () {
+    private TableColumns GetKeyColumnsColumns () {
       lock (syncRoot) {
         if (keyColumnColumns == null) {
           keyColumnColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "IsKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "IsForeignKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "PrimaryKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ForeignKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedCatalogName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedSchemaName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedTableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          keyColumnColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "IsKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "IsForeignKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "PrimaryKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ForeignKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedCatalogName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedSchemaName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedTableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          keyColumnColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(keyColumnColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(keyColumnColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetForeignKeysColumns () {
+    private TableColumns GetForeignKeysColumns () {
       lock (syncRoot) {
         if (foreignKeyColumns == null) {
           foreignKeyColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
           // These definitions are labelled with the table name sys_keycolumns and have the same
           // columns, in the same order, as GetKeyColumnsColumns.
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "IsKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "IsForeignKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "PrimaryKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ForeignKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedCatalogName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedSchemaName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedTableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          foreignKeyColumns.Add(bx.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "CatalogName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "SchemaName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "TableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "IsKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "IsForeignKey", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "PrimaryKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ForeignKeyName", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedCatalogName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedSchemaName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedTableName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          foreignKeyColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_keycolumns", "ReferencedColumnName", "512", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(foreignKeyColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(foreignKeyColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetConnectionPropsColumns () {
+    private TableColumns GetConnectionPropsColumns () {
       lock (syncRoot) {
         if (connectionPropColumns == null) {
           connectionPropColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Name", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "ShortDescription", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Type", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Values", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Default", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Category", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Required", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "Value", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "IsSessionProperty", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          connectionPropColumns.Add(bx.y("EvdeFen", "YouTube", "sys_connection_props", "IsSensitive", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Name", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "ShortDescription", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Type", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Values", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Default", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Category", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Required", "3", ordinal++, "boolean", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "Value", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "IsSessionProperty", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          connectionPropColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_connection_props", "IsSensitive", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(connectionPropColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(connectionPropColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetSqlInfoColumns () {
+    private TableColumns GetSqlInfoColumns () {
       lock (syncRoot) {
         if (sqlInfoColumns == null) {
           sqlInfoColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          sqlInfoColumns.Add(bx.y("EvdeFen", "YouTube", "sys_sqlinfo", "NAME", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          sqlInfoColumns.Add(bx.y("EvdeFen", "YouTube", "sys_sqlinfo", "VALUE", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          sqlInfoColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_sqlinfo", "NAME", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          sqlInfoColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_sqlinfo", "VALUE", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(sqlInfoColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(sqlInfoColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetQueryStatsColumns () {
+    private TableColumns GetQueryStatsColumns () {
       lock (syncRoot) {
         if (queryStatsColumns == null) {
           queryStatsColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          queryStatsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_querystats", "Id", "255", ordinal++, "string", true, true, null, "", "", "", false, null, false));
-          queryStatsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_querystats", "Sql", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          queryStatsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_querystats", "StartTime", "255", ordinal++, "timestamp", false, true, null, "", "", "", false, null, false));
-          queryStatsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_querystats", "IsRunning", "3", ordinal++, "boolean", false, false, null, "", "", "", false, null, false));
-          queryStatsColumns.Add(bx.y("EvdeFen", "YouTube", "sys_querystats", "AffectedRows", "255", ordinal++, "long", false, false, null, "", "", "", false, null, false));
+          queryStatsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_querystats", "Id", "255", ordinal++, "string", true, true, null, "", "", "", false, null, false));
+          queryStatsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_querystats", "Sql", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          queryStatsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_querystats", "StartTime", "255", ordinal++, "timestamp", false, true, null, "", "", "", false, null, false));
+          queryStatsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_querystats", "IsRunning", "3", ordinal++, "boolean", false, false, null, "", "", "", false, null, false));
+          queryStatsColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_querystats", "AffectedRows", "255", ordinal++, "long", false, false, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(queryStatsColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(queryStatsColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetSyncStatusColumns () {
+    private TableColumns GetSyncStatusColumns () {
       lock (syncRoot) {
         if (syncStatusColumns == null) {
           syncStatusColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "ReplicateId", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "Source", "4000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "Destination", "4000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "Query", "4000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "LastModTime", "255", ordinal++, "timestamp", false, true, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "LastRunTime", "255", ordinal++, "timestamp", false, true, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "Status", "255", ordinal++, "string", false, false, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "Info", "255", ordinal++, "string", false, false, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "AffectedRows", "255", ordinal++, "long", false, false, null, "", "", "", false, null, false));
-          syncStatusColumns.Add(bx.y("EvdeFen", "YouTube", "sys_syncstatus", "Other", "4000", ordinal++, "string", true, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "ReplicateId", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "Source", "4000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "Destination", "4000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "Query", "4000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "LastModTime", "255", ordinal++, "timestamp", false, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "LastRunTime", "255", ordinal++, "timestamp", false, true, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "Status", "255", ordinal++, "string", false, false, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "Info", "255", ordinal++, "string", false, false, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "AffectedRows", "255", ordinal++, "long", false, false, null, "", "", "", false, null, false));
+          syncStatusColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_syncstatus", "Other", "4000", ordinal++, "string", true, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(syncStatusColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(syncStatusColumns.E(typeof(ColumnInfo)));
     }
-    private nm GetOptionsColumns () {
+    private TableColumns GetOptionsColumns () {
       lock (syncRoot) {
         if (optionColumns == null) {
           optionColumns = new ASI<ColumnInfo>();
           int ordinal = 0;
-          optionColumns.Add(bx.y("EvdeFen", "YouTube", "sys_options", "Name", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
-          optionColumns.Add(bx.y("EvdeFen", "YouTube", "sys_options", "Value", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          optionColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_options", "Name", "255", ordinal++, "string", false, true, null, "", "", "", false, null, false));
+          optionColumns.Add(ColumnDescriptions.y("EvdeFen", "YouTube", "sys_options", "Value", "2000", ordinal++, "string", false, true, null, "", "", "", false, null, false));
         }
 
       }
-      return new nm(optionColumns.E(typeof(ColumnInfo)));
+      return new TableColumns(optionColumns.E(typeof(ColumnInfo)));
     }
 
     /// <summary>
@@ -1437,24 +1437,24 @@ namespace cg190q {
               throw new RQ("ParseReference", nT.o("CustomizedSysTableOrViewColumns value is invalid.", new object[0]));
             }
 
-            if (!mg.tk(name) && !mg.tk(key)) {
+            if (!TextHelpers.tk(name) && !TextHelpers.tk(key)) {
               result.Add(new SystemTableDataAccess.CustomColumn(name, key));
             }
 
           } catch (Exception ex) {
             // Any parse failure, including the trailing-token error above, is rethrown wrapped in
             // RQ.
-            throw new RQ("", mg.ga(ex), ex);
+            throw new RQ("", TextHelpers.ga(ex), ex);
           }
         }
       }
 
       return result;
     }
-    private ASI<AUn> ForeignKeyRows (ForeignKeyInfo[] keys, string foreignKeyType) {
-      ASI<AUn> rows = new ASI<AUn>();
+    private ASI<NamedValueRow> ForeignKeyRows (ForeignKeyInfo[] keys, string foreignKeyType) {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       foreach (ForeignKeyInfo key in keys) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         row.mK("CatalogName", key.GetFkCatalogName());
         row.mK("SchemaName", key.GetFkSchemaName());
         row.mK("TableName", key.GetFkTableName());
@@ -1478,10 +1478,10 @@ namespace cg190q {
       return rows;
     }
 
-    private static ASI<AUn> PrimaryKeyRows (ColumnInfo[] columns) {
-      ASI<AUn> rows = new ASI<AUn>();
+    private static ASI<NamedValueRow> PrimaryKeyRows (ColumnInfo[] columns) {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       foreach (ColumnInfo column in columns) {
-        AUn row = Yg.M();
+        NamedValueRow row = EmptyRowFactory.M();
         row.mK("CatalogName", column.GetCatalogName());
         row.mK("SchemaName", column.GetSchemaName());
         row.mK("TableName", column.GetTableName());
@@ -1489,7 +1489,7 @@ namespace cg190q {
         row.mK("IsKey", "true");
         row.mK("IsForeignKey", "false");
         string primaryKeyName = column.GetExtraInfo("PrimaryKeyName");
-        if (!mg.tk(primaryKeyName)) {
+        if (!TextHelpers.tk(primaryKeyName)) {
           row.mK("PrimaryKeyName", primaryKeyName);
         }
 
@@ -1503,16 +1503,16 @@ namespace cg190q {
     /// Rows with a null value in the column are always dropped. LIKE and "=" are the only operators
     /// handled; any other operator matches nothing and so yields no rows.
     /// </summary>
-    private static ASI<AUn> FilterRows (string columnName, string op, string pattern, ASI<AUn> rows) {
-      ASI<AUn> result = new ASI<AUn>();
-      using (AVz<AUn> enumerator = rows.P()) {
+    private static ASI<NamedValueRow> FilterRows (string columnName, string op, string pattern, ASI<NamedValueRow> rows) {
+      ASI<NamedValueRow> result = new ASI<NamedValueRow>();
+      using (AVz<NamedValueRow> enumerator = rows.P()) {
         while (enumerator.MoveNext()) {
-          AUn row = enumerator.get_Current();
+          NamedValueRow row = enumerator.get_Current();
           string value = row.OT(columnName);
           if (value != null) {
             bool matches = false;
             if (ADw.i(op, "LIKE")) {
-              matches = mn.n(value, mg.tf(pattern));
+              matches = RegexMatcher.n(value, TextHelpers.tf(pattern));
             } else if (op.Equals("=")) {
               matches = ADw.i(value, pattern);
             }
@@ -1527,8 +1527,8 @@ namespace cg190q {
 
       return result;
     }
-    private ASI<AUn> ListSqlInfo (SqlConditionNode condition, ID dataConnection) {
-      ASI<AUn> rows = BuildSqlInfo(dataConnection);
+    private ASI<NamedValueRow> ListSqlInfo (SqlConditionNode condition, YouTubeDataConnection dataConnection) {
+      ASI<NamedValueRow> rows = BuildSqlInfo(dataConnection);
       // Filtering happens only when the whole WHERE clause is one comparison of a column with a
       // value. Anything compound returns all rows and leaves filtering to later stages.
       if (condition is SqlCriteria) {
@@ -1537,7 +1537,7 @@ namespace cg190q {
           try {
             return FilterRows(criteria.GetResolvedLeftName(), criteria.GetOperatorAsString(), criteria.GetRight().Evaluate().GetValueAsString((string)null), rows);
           } catch (Exception ex) {
-            throw new RQ("", FJU.v(ex), ex);
+            throw new RQ("", WarningText.v(ex), ex);
           }
         }
 
@@ -1547,15 +1547,15 @@ namespace cg190q {
     /// <summary>
     /// The same single-comparison filtering applies here as in ListSqlInfo.
     /// </summary>
-    private static ASI<AUn> ListOptions (SqlConditionNode condition) {
-      ASI<AUn> rows = BuildOptions();
+    private static ASI<NamedValueRow> ListOptions (SqlConditionNode condition) {
+      ASI<NamedValueRow> rows = BuildOptions();
       if (condition is SqlCriteria) {
         SqlCriteria criteria = (SqlCriteria)condition;
         if (criteria.GetLeft() is SqlGeneralColumn && criteria.GetOperatorAsString() != null && criteria.GetRight() != null) {
           try {
             return FilterRows(criteria.GetResolvedLeftName(), criteria.GetOperatorAsString(), criteria.GetRight().Evaluate().GetValueAsString((string)null), rows);
           } catch (Exception ex) {
-            throw new RQ("", FJU.v(ex), ex);
+            throw new RQ("", WarningText.v(ex), ex);
           }
         }
 
@@ -1566,9 +1566,9 @@ namespace cg190q {
     /// <summary>
     /// This always returns exactly one row built from the product values.
     /// </summary>
-    private ASI<AUn> ListInformation () {
-      ASI<AUn> rows = new ASI<AUn>();
-      AUn row = Yg.M();
+    private ASI<NamedValueRow> ListInformation () {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
+      NamedValueRow row = EmptyRowFactory.M();
       row.mK("Product", JDh.b("Product"));
       row.mK("Version", JDh.b("Version"));
       row.mK("Datasource", JDh.b("Datasource"));
@@ -1582,8 +1582,8 @@ namespace cg190q {
       rows.Add(row);
       return rows;
     }
-    private ASI<AUn> BuildSqlInfo (ID dataConnection) {
-      ASI<AUn> rows = new ASI<AUn>();
+    private ASI<NamedValueRow> BuildSqlInfo (YouTubeDataConnection dataConnection) {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       // An empty string, not NO, means aggregates are unsupported.
       string aggregates = "";
       if (this.HasCapability("aggs")) {
@@ -1670,8 +1670,8 @@ namespace cg190q {
       rows.Add(NameValueRow("ENABLE_EF_ADVANCED_QUERY", ProviderRegistry.f.GetConfigAsBoolean(DbOptions.EnableEFAdvancedQuery, false) ? "YES" : "NO"));
       return rows;
     }
-    private static ASI<AUn> BuildOptions () {
-      ASI<AUn> rows = new ASI<AUn>();
+    private static ASI<NamedValueRow> BuildOptions () {
+      ASI<NamedValueRow> rows = new ASI<NamedValueRow>();
       Array options = Enum.GetValues(typeof(DbOptions));
       if (options != null) {
         foreach (DbOptions option in options) {
@@ -1704,13 +1704,13 @@ namespace cg190q {
       return rows;
     }
     /// <summary>
-    /// The whole access chain is scanned, and the result is true if any link is an AxK.
+    /// The whole access chain is scanned, and the result is true if any link is an EnhancedQueryDataAccess.
     /// </summary>
-    private static bool SupportsEnhancedSql (ID dataConnection) {
+    private static bool SupportsEnhancedSql (YouTubeDataConnection dataConnection) {
       bool found = false;
       IDataAccess access = dataConnection.VC();
       while (access != null) {
-        if (access is AxK) {
+        if (access is EnhancedQueryDataAccess) {
           found = true;
         }
 
@@ -1731,9 +1731,9 @@ namespace cg190q {
     /// </summary>
     private static string FormatStringFunctions (string functions) {
       string result;
-      if (!mg.tk(functions)) {
+      if (!TextHelpers.tk(functions)) {
         ADp buffer = new ADp();
-        foreach (string function in mg.js(functions, ',')) {
+        foreach (string function in TextHelpers.js(functions, ',')) {
           string name = function.Trim();
           if (buffer.u() > 0) {
             buffer.pr(",");
@@ -1752,9 +1752,9 @@ namespace cg190q {
 
     private static string FormatNumericFunctions (string functions) {
       string result;
-      if (!mg.tk(functions)) {
+      if (!TextHelpers.tk(functions)) {
         ADp buffer = new ADp();
-        foreach (string function in mg.js(functions, ',')) {
+        foreach (string function in TextHelpers.js(functions, ',')) {
           string name = function.Trim();
           if (buffer.u() > 0) {
             buffer.pr(",");
@@ -1773,9 +1773,9 @@ namespace cg190q {
 
     private static string FormatTimeDateFunctions (string functions) {
       string result;
-      if (!mg.tk(functions)) {
+      if (!TextHelpers.tk(functions)) {
         ADp buffer = new ADp();
-        foreach (string function in mg.js(functions, ',')) {
+        foreach (string function in TextHelpers.js(functions, ',')) {
           string name = function.Trim();
           if (buffer.u() > 0) {
             buffer.pr(",");
@@ -1792,15 +1792,15 @@ namespace cg190q {
       return result;
     }
 
-    private static AUn NameValueRow (string name, string value) {
-      AUn row = Yg.M();
+    private static NamedValueRow NameValueRow (string name, string value) {
+      NamedValueRow row = EmptyRowFactory.M();
       row.mK("NAME", name);
       row.mK("VALUE", value);
       return row;
     }
 
-    private static AUn OptionRow (string name, string value) {
-      AUn row = Yg.M();
+    private static NamedValueRow OptionRow (string name, string value) {
+      NamedValueRow row = EmptyRowFactory.M();
       row.mK("Name", name);
       row.mK("Value", value);
       return row;
@@ -1817,15 +1817,15 @@ namespace cg190q {
     }
 
     private static string IsUpdateable (TableInfo info, string tableType) {
-      if (mg.tk(tableType)) {
+      if (TextHelpers.tk(tableType)) {
         tableType = info.GetTableType();
       }
 
       // Without an IsUpdateable extra-info value, views default to false and every other type
       // defaults to true.
-      bool defaultValue = !mg.ED("VIEW", tableType);
+      bool defaultValue = !TextHelpers.ED("VIEW", tableType);
       // The IsUpdateable extra-info value overrides the default for any table type.
-      return mg.Ey(info.GetExtraInfo("IsUpdateable"), defaultValue) ? "true" : "false";
+      return TextHelpers.Ey(info.GetExtraInfo("IsUpdateable"), defaultValue) ? "true" : "false";
     }
     private static string[] GetSupportedOperators () {
       string[] result = JDh.M();
@@ -1891,10 +1891,10 @@ namespace cg190q {
     }
     /// <summary>
     /// This returns null when the column has no criteria. Otherwise there is one string per
-    /// expression, in the order pc.t returns them.
+    /// expression, in the order OperationHelpers.t returns them.
     /// </summary>
     private string[] GetCriteriaValues (SqlQueryStatement statement, string columnName, QueryParameterCollection parameters) {
-      SqlExpression[] expressions = pc.t(statement.GetCriteria(), columnName);
+      SqlExpression[] expressions = OperationHelpers.t(statement.GetCriteria(), columnName);
       if (expressions == null || expressions.Length == 0) {
         return null;
       }
@@ -1904,7 +1904,7 @@ namespace cg190q {
         // Parameters are resolved from the collection and must exist, and literals are evaluated
         // directly.
         if (DT.s(expressions[i])) {
-          QueryParameter parameter = pc.x(parameters, ((SqlValueExpression)expressions[i]).GetParameterName());
+          QueryParameter parameter = OperationHelpers.x(parameters, ((SqlValueExpression)expressions[i]).GetParameterName());
           if (parameter == null) {
             throw Sm.u(400, nT.o("Parameter {0} was not found in the parameter collection.", new object[] { ((SqlValueExpression)expressions[i]).GetParameterName() }));
           }
@@ -1949,12 +1949,12 @@ namespace cg190q {
     /// NULL gives null, the same as an absent criterion.
     /// </summary>
     private string FindCriteriaValue (SqlQueryStatement statement, string columnName, QueryParameterCollection parameters, bool isPattern) {
-      SqlExpression expression = pc.o(statement.GetCriteria(), columnName, isPattern);
+      SqlExpression expression = OperationHelpers.o(statement.GetCriteria(), columnName, isPattern);
       string result;
       if (expression == null) {
         result = null;
       } else if (DT.s(expression)) {
-        QueryParameter parameter = pc.x(parameters, ((SqlValueExpression)expression).GetParameterName());
+        QueryParameter parameter = OperationHelpers.x(parameters, ((SqlValueExpression)expression).GetParameterName());
         if (parameter == null) {
           throw Sm.u(400, nT.o("Parameter {0} was not found in the parameter collection.", new object[] { ((SqlValueExpression)expression).GetParameterName() }));
         }

@@ -6,9 +6,9 @@ namespace cg190q
     /// Test-connection operation: it fetches the language list through the same JSON request path
     /// that queries use.
     /// </summary>
-    internal class TestConnectionOperation : JAV, Ae
+    internal class TestConnectionOperation : JAV, IYouTubeOperation
     {
-        public void I(Age context)
+        public void I(OperationContext context)
         {
             XI(context);
             // i18nLanguages is requested with only the snippet part, so any authorised call can

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 namespace cg190q {
     internal class TypeDetectionPreprocessor : RowPreprocessor {
         private bool useOrdinalOrder;
-        private mA typeDetector;
+        private ColumnTypeDetector typeDetector;
         private ApJ<int, string> namesByOrdinal;
         private int rowScanDepth;
         private int rowsScanned;
@@ -14,34 +14,34 @@ namespace cg190q {
         private ApJ<string, int> ordinalsByName;
         public TypeDetectionPreprocessor() : base(false, true) {
         }
-        public override void Xg(Age context) {
-            this.typeDetector = new mA();
-            this.typeDetector.a(mg.Ey(context.ON("PercentageToDecimal"), false));
+        public override void Xg(OperationContext context) {
+            this.typeDetector = new ColumnTypeDetector();
+            this.typeDetector.a(TextHelpers.Ey(context.ON("PercentageToDecimal"), false));
             // Xg() stays true while rowsScanned is at most RowScanDepth. With the default 100, it
             // turns false once Xy has counted 101 rows.
-            rowScanDepth = mg.Es(context.ON("RowScanDepth"), 100);
+            rowScanDepth = TextHelpers.Es(context.ON("RowScanDepth"), 100);
             rowsScanned = 0;
             tableName = context.ON("TableName");
-            useSimpleNames = mg.Ey(context.ON("UseSimpleNames"), false);
-            primaryKey = mg.Et(context.ON("PrimaryKey"), "");
+            useSimpleNames = TextHelpers.Ey(context.ON("UseSimpleNames"), false);
+            primaryKey = TextHelpers.Et(context.ON("PrimaryKey"), "");
             this.typeDetectionScheme = context.ON("TypeDetectionScheme");
             namesByOrdinal = new ApJ<int, string>();
             ordinalsByName = new ApJ<string, int>();
             string culture = context.ON("culture");
-            if (!mg.tk(culture)) {
+            if (!TextHelpers.tk(culture)) {
                 this.typeDetector.n(culture);
             }
         }
-        public override void Xy(AUn row) {
+        public override void Xy(NamedValueRow row) {
             rowsScanned++;
         }
-        public override void Xr(AUn row) {
+        public override void Xr(NamedValueRow row) {
             string[] names = row.Op();
             for (int index = 0; index < names.Length; index++) {
                 string name = names[index];
                 // Names absent from the row's column map, and empty names, take no part in type
                 // detection.
-                if (row.Oy().ContainsKey(name) && !mg.tk(name)) {
+                if (row.Oy().ContainsKey(name) && !TextHelpers.tk(name)) {
                     int ordinal = (int)row.Oy()[name];
                     ordinalsByName.k(name, ordinal);
                     namesByOrdinal.k(ordinal, name);
@@ -53,15 +53,15 @@ namespace cg190q {
             bool result = rowsScanned <= rowScanDepth;
             return result;
         }
-        public override void Xe(Age context) {
+        public override void Xe(OperationContext context) {
             // The current output row is scanned too, if it has values, before columns are written.
             if (context.OV().Or().Count > 0) {
                 Xr(context.OV());
             }
             // A primary key gets its own column first, typed string with ordinal 1, and both loops
             // below skip it.
-            if (!mg.tk(primaryKey)) {
-                mF keyColumn = new mF(primaryKey);
+            if (!TextHelpers.tk(primaryKey)) {
+                DetectedColumn keyColumn = new DetectedColumn(primaryKey);
                 keyColumn.L("string");
                 WriteColumn(context, keyColumn, 1);
             }
@@ -70,28 +70,28 @@ namespace cg190q {
                     string name = namesByOrdinal.k(ordinal);
                     // Ordinals are tried from 0 up to the number of recorded names, and null names
                     // are skipped.
-                    if (!mg.ED(name, "rows@next") && !mg.ED(name, primaryKey) && name != null) {
+                    if (!TextHelpers.ED(name, "rows@next") && !TextHelpers.ED(name, primaryKey) && name != null) {
                         WriteColumn(context, this.typeDetector.u().k(name), ordinal);
                     }
                 }
             } else {
-                string[] names = mg.gw(this.typeDetector.H().u());
+                string[] names = TextHelpers.gw(this.typeDetector.H().u());
                 for (int index = 0; index < names.Length; index++) {
                     string name = names[index];
-                    if (!mg.ED(name, "rows@next") && !mg.ED(name, primaryKey)) {
+                    if (!TextHelpers.ED(name, "rows@next") && !TextHelpers.ED(name, primaryKey)) {
                         WriteColumn(context, this.typeDetector.u().k(name), ordinalsByName.k(name));
                     }
                 }
             }
         }
-        private void WriteColumn(Age context, mF column, int ordinal) {
+        private void WriteColumn(OperationContext context, DetectedColumn column, int ordinal) {
             context.OV().pw(null);
             // Scheme "none" turns off type detection, so every column is a string.
-            string dataType = mg.ED(this.typeDetectionScheme, "none") ? "string" : column.t();
+            string dataType = TextHelpers.ED(this.typeDetectionScheme, "none") ? "string" : column.t();
             // Simple names change only ColumnName, while other:internalname keeps the detected
             // name.
-            string name = useSimpleNames ? mg.JJ(column.v()) : column.v();
-            if (mg.ED(name, primaryKey)) {
+            string name = useSimpleNames ? TextHelpers.JJ(column.v()) : column.v();
+            if (TextHelpers.ED(name, primaryKey)) {
                 context.Sp("ColumnName", name);
                 // A column matching primaryKey is always reported with ordinal 1 and IsKey true.
                 ordinal = 1;

@@ -33,7 +33,7 @@ namespace cg190q {
                     builder.pr("=");
                     // Only values are encoded, and only when encodeValues is set. Keys go in as
                     // they are.
-                    builder.pr(encodeValues ? mg.tl(value) : value);
+                    builder.pr(encodeValues ? TextHelpers.tl(value) : value);
                 }
                 result = builder.ToString();
             }

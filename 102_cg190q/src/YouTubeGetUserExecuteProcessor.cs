@@ -7,31 +7,31 @@ namespace cg190q {
     /// Buffers up to pageSize rows to infer column types, writes the column list once, then streams
     /// the rest.
     /// </summary>
-    internal abstract class Jce : Ae, oU {
-        private ASI<AUn> pendingRows;
+    internal abstract class Jce : IYouTubeOperation, IRowTaker {
+        private ASI<NamedValueRow> pendingRows;
         private int pageSize;
         private int rowCount;
-        private Age context;
+        private OperationContext context;
         private bool columnsWritten;
         private string tableName;
-        public abstract Ae c();
-        public void I(Age request) {
+        public abstract IYouTubeOperation c();
+        public void I(OperationContext request) {
             EvdeFen.Sql.SqlParser parser = (EvdeFen.Sql.SqlParser)request.Oe("query");
-            ID connection = (ID)request.Oe("connection");
+            YouTubeDataConnection connection = (YouTubeDataConnection)request.Oe("connection");
             tableName = parser == null ? request.ON("TableName") : parser.GetStatement().GetTableName();
             columnsWritten = false;
             context = request;
-            this.pendingRows = new ASI<AUn>();
+            this.pendingRows = new ASI<NamedValueRow>();
             this.pageSize = connection.L("PageSize", 100);
             // A "rows@next" value starts rowCount past pageSize. The first row then flushes an
             // empty buffer, so no columns are written and every row goes straight out.
-            if (!mg.tk(request.ON("rows@next"))) {
+            if (!TextHelpers.tk(request.ON("rows@next"))) {
                 this.rowCount = this.pageSize + 1;
-                request.Z(c(), request.OU(), (oU)this, (AUn)null);
+                request.Z(c(), request.OU(), (IRowTaker)this, (NamedValueRow)null);
             } else {
                 // Without "rows@next", SS buffers rows up to pageSize. This Flush writes whatever
                 // is still buffered, which is the whole page when it is shorter.
-                request.Z(c(), request.OU(), (oU)this, (AUn)null);
+                request.Z(c(), request.OU(), (IRowTaker)this, (NamedValueRow)null);
                 Flush();
             }
         }
@@ -39,7 +39,7 @@ namespace cg190q {
             string result = null;
             return result;
         }
-        public void SS(AUn row) {
+        public void SS(NamedValueRow row) {
             // E.g. with pageSize 100, rows 1 to 100 are buffered and row 101 writes the columns,
             // those rows and itself. Later flushes find nothing buffered.
             if (this.rowCount >= this.pageSize) {
@@ -52,11 +52,11 @@ namespace cg190q {
         }
         private void WriteColumns() {
             if (!columnsWritten) {
-                mA detector = new mA();
-                AVz<AUn> rows = this.pendingRows.P();
+                ColumnTypeDetector detector = new ColumnTypeDetector();
+                AVz<NamedValueRow> rows = this.pendingRows.P();
                 try {
                     while (rows.MoveNext()) {
-                        AUn row = rows.Current;
+                        NamedValueRow row = rows.Current;
                         string[] names = row.Op();
                         for (int index = 0; index < names.Length; index++) {
                             string name = names[index];
@@ -75,8 +75,8 @@ namespace cg190q {
                         string column = columns.Current;
                         // "rows@next" gets no column, and ordinal counts only written columns, so
                         // ordinals stay contiguous from 0.
-                        if (!mg.ED(column, "rows@next")) {
-                            FzU.o(context, new EvdeFen.Sql.ColumnInfo(ordinal++, tableName, tableName, column, column, bx.a(detector.R(column)), detector.f(column)));
+                        if (!TextHelpers.ED(column, "rows@next")) {
+                            RowHelpers.o(context, new EvdeFen.Sql.ColumnInfo(ordinal++, tableName, tableName, column, column, ColumnDescriptions.a(detector.R(column)), detector.f(column)));
                         }
                     }
                 } finally {
@@ -93,10 +93,10 @@ namespace cg190q {
             WriteRows();
         }
         private void WriteRows() {
-            AVz<AUn> rows = this.pendingRows.P();
+            AVz<NamedValueRow> rows = this.pendingRows.P();
             try {
                 while (rows.MoveNext()) {
-                    AUn row = rows.Current;
+                    NamedValueRow row = rows.Current;
                     WriteRow(row);
                 }
             } finally {
@@ -106,7 +106,7 @@ namespace cg190q {
             }
             this.pendingRows.Clear();
         }
-        private void WriteRow(AUn row) {
+        private void WriteRow(NamedValueRow row) {
             context.OV().pw(null);
             context.OV().pC(true);
             context.OV().pU(row.Oy());

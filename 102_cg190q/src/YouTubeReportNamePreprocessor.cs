@@ -11,7 +11,7 @@ namespace cg190q {
         public override void XK(string text) {
             M.Y(text);
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             n(context);
             N.n(j);
             // An M set beforehand is kept. Jcl and JcK rely on this by assigning Jh or Jl before
@@ -42,7 +42,7 @@ namespace cg190q {
     internal class Jcl : Jco {
         public Jcl() {
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             if (M == null) {
                 M = new Jh(context);
             }
@@ -58,7 +58,7 @@ namespace cg190q {
     internal class JcK : Jco {
         public JcK() {
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             if (M == null) {
                 M = new Jl(context);
             }

@@ -8,7 +8,7 @@ namespace cg190q
         public ASI<YouTubeRequestBuilder.iX> V = new ASI<YouTubeRequestBuilder.iX>();
         public AVV dlc = new AVV();
         private EvdeFen.Sql.SqlStatement statement = null;
-        private nm tableMetadata = null;
+        private TableColumns tableMetadata = null;
         private int maxPageSize = -1;
         private string requestPath = "";
         private Re publishedDate;
@@ -18,7 +18,7 @@ namespace cg190q
         private int conditionalFilterCount = 0;
         private bool hasSearchFilter = false;
 
-        public void M(nm metadata)
+        public void M(TableColumns metadata)
         {
             tableMetadata = metadata;
         }
@@ -69,7 +69,7 @@ namespace cg190q
             // commentthreads becomes commentThreads, and that is the name used in the path.
             V.Add(new YouTubeRequestBuilder.iX("part", (ColumnInfo)null, a(tableName), YouTubeRequestBuilder.iu.Optional));
 
-            ASI<mh> parameters = new ASI<mh>();
+            ASI<RequestParameter> parameters = new ASI<RequestParameter>();
             // maxPageSize stays at -1 for tables that a() gives no page size, and then no
             // maxResults is sent.
             bool K = maxPageSize <= -1;
@@ -79,13 +79,13 @@ namespace cg190q
                 // A LIMIT from 1 up to the page size is sent as it is; zero, negative or larger
                 // limits send the page size. With a page size of 50, LIMIT 20 gives 20 and LIMIT
                 // 500 gives 50.
-                parameters.Add(new mh("maxResults", limit > 0 && limit <= maxPageSize ? "" + limit : "" + maxPageSize));
+                parameters.Add(new RequestParameter("maxResults", limit > 0 && limit <= maxPageSize ? "" + limit : "" + maxPageSize));
             }
             string order = GetOrderParameter();
-            K = mg.tk(order);
+            K = TextHelpers.tk(order);
             if (!K)
             {
-                parameters.Add(new mh("order", order));
+                parameters.Add(new RequestParameter("order", order));
             }
             AVz<YouTubeRequestBuilder.iX> filters = V.P();
             try
@@ -93,7 +93,7 @@ namespace cg190q
                 while (filters.MoveNext())
                 {
                     YouTubeRequestBuilder.iX filter = filters.get_Current();
-                    parameters.Add(new mh(filter.S, filter.H));
+                    parameters.Add(new RequestParameter(filter.S, filter.H));
                 }
             }
             finally
@@ -107,7 +107,7 @@ namespace cg190q
 
             // The path is the endpoint name followed by the encoded parameters, with the part
             // parameter already among them.
-            string path = tableName + pc.jj(parameters, false);
+            string path = tableName + OperationHelpers.jj(parameters, false);
             return path;
         }
         /// <summary>
@@ -219,7 +219,7 @@ namespace cg190q
                             // The other tables need one of their exclusive parameters, which the
                             // error message names. videos is let through where its id or
                             // channelid filter is kept in dlc instead.
-                            R = !mg.tk(exclusiveParameters) && !(tableName.Equals("videos") && (dlc.ContainsKey("id") || dlc.ContainsKey("channelid")));
+                            R = !TextHelpers.tk(exclusiveParameters) && !(tableName.Equals("videos") && (dlc.ContainsKey("id") || dlc.ContainsKey("channelid")));
                             if (R)
                             {
                                 throw ErrorMessages.b("500", "Only one of those parameters '{0}' must be specified.", exclusiveParameters);
@@ -239,7 +239,7 @@ namespace cg190q
                     hasSearchFilter = false;
                     foreach (YouTubeRequestBuilder.iX filter in V.u())
                     {
-                        R = filter.w != YouTubeRequestBuilder.iu.SearchSpecific || ((System.Collections.Generic.IList<YouTubeRequestBuilder.iX>)V).Remove(filter) && mg.ED(filter.G.GetColumnName(), "PublishedAt");
+                        R = filter.w != YouTubeRequestBuilder.iu.SearchSpecific || ((System.Collections.Generic.IList<YouTubeRequestBuilder.iX>)V).Remove(filter) && TextHelpers.ED(filter.G.GetColumnName(), "PublishedAt");
                         if (!R)
                         {
                             throw ErrorMessages.b("500", "The search filter {0} can't be used with Id or ChannelId on Videos.", filter.G.GetColumnName());
@@ -382,23 +382,23 @@ namespace cg190q
                 {
                     EvdeFen.Sql.SqlCriteria criteria = (EvdeFen.Sql.SqlCriteria)expression;
                     EvdeFen.Sql.ComparisonType comparison = criteria.GetOperator();
-                    oc column = new oc();
-                    oc value = new oc();
-                    K = pc.B(criteria, column, value, tableMetadata, comparison, JAV.n);
+                    FilterSide column = new FilterSide();
+                    FilterSide value = new FilterSide();
+                    K = OperationHelpers.B(criteria, column, value, tableMetadata, comparison, JAV.n);
                     if (!K)
                     {
                         return;
                     }
                     // A criterion whose single value is empty and whose list of values is empty is
                     // skipped.
-                    K = mg.tk(value.a) && value.SK().q() <= 0;
+                    K = TextHelpers.tk(value.a) && value.SK().q() <= 0;
                     if (!K)
                     {
                         // The filter kind comes from the column's extra info in the table
                         // metadata; columns that carry no known kind are dropped, and so is
                         // PublishedAt where it is a Single filter (playlists take no date bound).
                         YouTubeRequestBuilder.iu kind = GetFilterKind(column.w.GetExtraInfo(JAV.p));
-                        K = kind == YouTubeRequestBuilder.iu.Ignored || kind == YouTubeRequestBuilder.iu.Single && mg.ED(column.Sm(), "PublishedAt");
+                        K = kind == YouTubeRequestBuilder.iu.Ignored || kind == YouTubeRequestBuilder.iu.Single && TextHelpers.ED(column.Sm(), "PublishedAt");
                         if (K)
                         {
                             return;
@@ -445,7 +445,7 @@ namespace cg190q
                         }
                         else
                         {
-                            K = !mg.ED(column.Sm(), "PublishedAt");
+                            K = !TextHelpers.ED(column.Sm(), "PublishedAt");
                             if (!K)
                             {
                                 // PublishedAt is turned into a time range. With EQUAL the value is
@@ -525,7 +525,7 @@ namespace cg190q
                                     else
                                     {
                                         V.Add(new YouTubeRequestBuilder.iX(column.Sm(), column.w,
-                                        mg.tl(value.Sm()), kind));
+                                        TextHelpers.tl(value.Sm()), kind));
                                     }
                                 }
                             }
@@ -535,27 +535,27 @@ namespace cg190q
             }
         }
         /// <summary>
-        /// The match on the info text is made through mg.ED; anything that is not recognised is
+        /// The match on the info text is made through TextHelpers.ED; anything that is not recognised is
         /// Ignored.
         /// </summary>
         private YouTubeRequestBuilder.iu GetFilterKind(string info)
         {
-            bool K = !mg.ED(info, "searchspecific");
+            bool K = !TextHelpers.ED(info, "searchspecific");
             if (!K)
             {
                 return YouTubeRequestBuilder.iu.SearchSpecific;
             }
-            K = !mg.ED(info, "single");
+            K = !TextHelpers.ED(info, "single");
             if (!K)
             {
                 return YouTubeRequestBuilder.iu.Single;
             }
-            K = !mg.ED(info, "optional");
+            K = !TextHelpers.ED(info, "optional");
             if (!K)
             {
                 return YouTubeRequestBuilder.iu.Optional;
             }
-            K = !mg.ED(info, "conditional");
+            K = !TextHelpers.ED(info, "conditional");
             if (!K)
             {
                 return YouTubeRequestBuilder.iu.Conditional;

@@ -7,7 +7,7 @@ namespace cg190q {
         public Fg y;
         public Jcc() {
         }
-        public Jcc(Age context) : base(context) {
+        public Jcc(OperationContext context) : base(context) {
         }
         public override void XB() {
             base.XB();
@@ -16,7 +16,7 @@ namespace cg190q {
         public override void XK(string text) {
             y.s(text);
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             n(context);
             // A y assigned beforehand, as JcA and JcF do, is kept.
             if (y == null) {
@@ -55,9 +55,9 @@ namespace cg190q {
     /// never x.
     /// </summary>
     internal class JcA : Jcc {
-        public JcA(Age context) : base(context) {
+        public JcA(OperationContext context) : base(context) {
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             y = new FY(context);
             base.XN(context);
         }
@@ -69,9 +69,9 @@ namespace cg190q {
     /// As JcA, but with FT.
     /// </summary>
     internal class JcF : Jcc {
-        public JcF(Age context) : base(context) {
+        public JcF(OperationContext context) : base(context) {
         }
-        public override void XN(Age context) {
+        public override void XN(OperationContext context) {
             y = new FT(context);
             base.XN(context);
         }
@@ -83,7 +83,7 @@ namespace cg190q {
     /// Request settings for one table. Values set before a() runs win over those it reads from
     /// settings.
     /// </summary>
-    internal class JcJ : AD {
+    internal class JcJ : RequestSettings {
         private string requestType = "";
         private string baseUrl = "";
         private string postData = "";
@@ -93,7 +93,7 @@ namespace cg190q {
         private ApJ<string, string> delimited = new ApJ<string, string>();
         private ASI<string> subRepeatElements = new ASI<string>();
         private ASI<string> repeatElementPaths = new ASI<string>();
-        protected internal JcR djc = (JcR)11;
+        protected internal RowSinkKind djc = (RowSinkKind)11;
         public JcJ() {
         }
         public string M() {
@@ -143,34 +143,34 @@ namespace cg190q {
             bool result = useTransformSink;
             return result;
         }
-        public JcR f() {
-            JcR result = djc;
+        public RowSinkKind f() {
+            RowSinkKind result = djc;
             return result;
         }
-        public void c(JcR value) {
+        public void c(RowSinkKind value) {
             djc = value;
         }
         /// <summary>
         /// Fills only what is still empty. Strings are filled only while blank and lists only while
         /// they hold no entries, so a second call adds no duplicates.
         /// </summary>
-        public void a(AUn settings) {
-            if (mg.tk(requestType) && !mg.tk(settings.OT("requesttype"))) {
+        public void a(NamedValueRow settings) {
+            if (TextHelpers.tk(requestType) && !TextHelpers.tk(settings.OT("requesttype"))) {
                 requestType = settings.OT("requesttype");
             }
-            if (mg.tk(this.postData) && !mg.tk(settings.OT("postdata"))) {
+            if (TextHelpers.tk(this.postData) && !TextHelpers.tk(settings.OT("postdata"))) {
                 this.postData = settings.OT("postdata");
             }
-            if (mg.tk(baseUrl) && !mg.tk(settings.OT("baseurl"))) {
+            if (TextHelpers.tk(baseUrl) && !TextHelpers.tk(settings.OT("baseurl"))) {
                 baseUrl = settings.OT("baseurl");
             }
-            if (mg.tk(Fu) && !mg.tk(settings.OT("url"))) {
+            if (TextHelpers.tk(Fu) && !TextHelpers.tk(settings.OT("url"))) {
                 Fu = settings.OT("url");
             }
             // Read only while the flag is false, so a true value set earlier is never cleared
             // here.
-            if (!useTransformSink && !mg.tk(settings.OT("usetransformsink"))) {
-                useTransformSink = mg.Ey(settings.OT("usetransformsink"), false);
+            if (!useTransformSink && !TextHelpers.tk(settings.OT("usetransformsink"))) {
+                useTransformSink = TextHelpers.Ey(settings.OT("usetransformsink"), false);
             }
             if (repeatElementPaths.q() == 0) {
                 for (int index = 0; index < settings.OJ("repeatelementxpath"); index++) {

@@ -10,7 +10,7 @@ using Xunit;
 namespace BackEnd.Tests.Provider102
 {
     /// <summary>
-    /// The YouTube provider (102) through its data connection's data-access chain (ID.VC, built by ProviderRegistry.v) against a
+    /// The YouTube provider (102) through its data connection's data-access chain (YouTubeDataConnection.VC, built by ProviderRegistry.v) against a
     /// local HTTP server that answers as the YouTube Data API would, from the data below: the API's address (fixed in
     /// JAV.i) is sent there through a WebRequest prefix. The tests share that prefix, so they stay in one class.
     /// </summary>
@@ -41,7 +41,7 @@ namespace BackEnd.Tests.Provider102
 
         private static List<string> Run(string connection, string sql)
         {
-            IDataAccess chain = new ID(connection).VC();
+            IDataAccess chain = new YouTubeDataConnection(connection).VC();
             IResultSet result = chain.ExecuteQuery(chain.CreateStatement(new SQLQuery(SqlParser.Parse(sql), 0)), null, 0);
             List<string> rows = new List<string>();
             while (result.Next())
@@ -79,7 +79,7 @@ namespace BackEnd.Tests.Provider102
         public void TablesColumnsAndKeysAreListedAndTheConnectionTestAsksForTheLanguages()
         {
             answers["GET /youtube/v3/i18nLanguages?part=snippet"] = "{\"items\":[{\"id\":\"en\",\"snippet\":{\"hl\":\"en\",\"name\":\"English\"}}]}";
-            IDataAccess chain = new ID("OAuthAccessToken=t").VC();
+            IDataAccess chain = new YouTubeDataConnection("OAuthAccessToken=t").VC();
 
             Assert.Contains(chain.GetTables(null, null, null, null), t => t.GetTableName() == "Videos" && t.GetTableType() == "VIEW");
             ColumnInfo[] columns = chain.GetColumns(null, null, "Videos", null);

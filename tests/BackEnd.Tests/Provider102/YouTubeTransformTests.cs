@@ -13,8 +13,8 @@ namespace BackEnd.Tests.Provider102
         public void ARepeatedHeaderNameTakesANumberNoOtherColumnHas()
         {
             HeaderRowPreprocessor header = new HeaderRowPreprocessor();
-            header.Xg(new Age(new AUn()));
-            AUn row = new AUn();
+            header.Xg(new OperationContext(new NamedValueRow()));
+            NamedValueRow row = new NamedValueRow();
             row.pV(new AVo { "id1", "id", "id" });
 
             header.Xr(row);
@@ -25,15 +25,15 @@ namespace BackEnd.Tests.Provider102
         [Fact]
         public void TheNextPageKeyReplacesOnlyTheValueOfItsParameter()
         {
-            AUn settings = new AUn();
+            NamedValueRow settings = new NamedValueRow();
             settings.mK("UrlParam", "pageToken");
             settings.mK("url", "https://host/v?a=1&pageToken=p1&maxResults=50");
-            Age context = new Age(settings);
+            OperationContext context = new OperationContext(settings);
             List<string> next = new List<string>();
             context.Put("pageprovider", new Pages(next));
             KeyPagingPreprocessor paging = new KeyPagingPreprocessor();
             paging.Xg(context);
-            AUn row = new AUn();
+            NamedValueRow row = new NamedValueRow();
             row.mK("Id", "p2");
 
             paging.Xr(row);
@@ -55,7 +55,7 @@ namespace BackEnd.Tests.Provider102
             Assert.Equal(2, grouped.GetGroupBy().Size());
         }
 
-        private sealed class Pages : hF
+        private sealed class Pages : IPageProvider
         {
             private readonly List<string> urls;
 

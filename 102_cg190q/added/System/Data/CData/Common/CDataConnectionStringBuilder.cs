@@ -13,7 +13,7 @@ namespace System.Data.CData.Common {
 				shown.ConnectionString = base.ConnectionString;
 				ConnectionPropertyTable properties = new ConnectionPropertyTable("ado", false);
 				while(properties.MoveNext()) {
-					bool sensitive = mg.Ey(properties.i(), false) || properties.Options().Contains("PASSWORD") || properties.Options().Contains("SENSITIVE");
+					bool sensitive = TextHelpers.Ey(properties.i(), false) || properties.Options().Contains("PASSWORD") || properties.Options().Contains("SENSITIVE");
 					if(sensitive && shown.ContainsKey(properties.Name())) {
 						shown[properties.Name()] = "*";
 					}

@@ -8,13 +8,13 @@ namespace System.Data.CData.YouTube {
 	/// <summary>
 	/// The YouTube ADO.NET connection that the part's wrapper (YouTubeConnection.cs) derives from. Open checks the
 	/// product's licence (JDg, with the runtime key RTK when one is given; no licence or key comes with the project, so
-	/// it refuses) before it opens the data connection (cg190q.ID) and its data-access chain. The part holds no command
+	/// it refuses) before it opens the data connection (cg190q.YouTubeDataConnection) and its data-access chain. The part holds no command
 	/// class: statements run through the data-access chain.
 	/// </summary>
 	public class YouTubeConnection : DbConnection {
 		private string connectionString = "";
 		private ConnectionState state = ConnectionState.Closed;
-		private ID data;
+		private YouTubeDataConnection data;
 		private readonly ResourceId tableId = new ResourceId();
 		private readonly ResourceId resultsetId = new ResourceId();
 
@@ -30,13 +30,13 @@ namespace System.Data.CData.YouTube {
 			set { connectionString = value ?? ""; }
 		}
 
-		public override string Database { get { return ID.Schema; } }
+		public override string Database { get { return YouTubeDataConnection.Schema; } }
 		public override string DataSource { get { return "YouTube"; } }
 		public override string ServerVersion { get { return JDh.b("Version"); } }
 		public override ConnectionState State { get { return state; } }
 
 		public override void Open() {
-			ID connection = new ID(connectionString);
+			YouTubeDataConnection connection = new YouTubeDataConnection(connectionString);
 			int daysLeft = -1;
 			JDg.u(13, GetType(), connection.GetConnectionProperty("RTK"), ref daysLeft);
 			connection.VC().Connect();
