@@ -87,7 +87,7 @@ namespace ft220W {
 				}
 				return rc;
 			}
-			throw Tzh.D(0, "The requested collection (" + collection + ") is not defined.");
+			throw ProviderMessages.D(0, "The requested collection (" + collection + ") is not defined.");
 		}
 
 		/// <summary>Sets the properties that a configuration statement ("name=value;...") names on the data connection.</summary>
@@ -285,7 +285,7 @@ namespace ft220W {
 			EvdeFen.Sql.ColumnInfo[] columns = GetColumns(catalog, schema, table);
 			if (columns == null || columns.Length == 0) {
 				if (required) {
-					throw Tzh.D(0, "Could not find the table: " + table + ".");
+					throw ProviderMessages.D(0, "Could not find the table: " + table + ".");
 				}
 				return null;
 			}

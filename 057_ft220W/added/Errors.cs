@@ -88,7 +88,7 @@ namespace ft220W {
 namespace ft220W {
 	/// <summary>
 	/// The language of the messages: E sets the connection's language; ddk is the language whose texts the message
-	/// tables (Tzh, ErrorFactory) hold (none yet: their texts are "TBD"), so m and k give a message as its caller wrote it.
+	/// tables (ProviderMessages, ErrorFactory) hold (none yet: their texts are "TBD"), so m and k give a message as its caller wrote it.
 	/// </summary>
 	internal partial class oCT {
 		public static readonly string ddk = null;
@@ -99,7 +99,7 @@ namespace ft220W {
 		}
 
 		/// <summary>A provider message: the table's text in the language when it has one, its values filled in.</summary>
-		public static string m(Tzh messages, string key, object[] args) {
+		public static string m(ProviderMessages messages, string key, object[] args) {
 			return oNa.A(messages.N(language, key), args);
 		}
 

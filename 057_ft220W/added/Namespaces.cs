@@ -4,7 +4,7 @@ namespace b8nHLC { }
 namespace cCOljd { }
 namespace CI1FWh { }
 namespace CSJ2RH { }
-namespace CharsetTextWriter { }
+namespace dEl { }
 namespace dlQ { }
 namespace DrZsqU { }
 namespace DvpVHS { }

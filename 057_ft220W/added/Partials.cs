@@ -4,7 +4,7 @@ using EvdeFen.Sql;
 namespace ft220W {
 	internal partial class RestrictionDataAccess {
 		/// <summary>How a column's filter goes into the request (GetFilteringType).</summary>
-		internal enum BI {
+		internal enum FilteringType {
 			kNoFiltering,
 			kSqlFiltering,
 			kNamesFiltering,

@@ -3,7 +3,7 @@ using EvdeFen.Sql;
 
 namespace ft220W {
 	/// <summary>
-	/// A transform of a result's schema and rows (oYa chains them with ChainedTransform): Sb may give other columns, Sc other rows.
+	/// A transform of a result's schema and rows (CacheExecutor chains them with ChainedTransform): Sb may give other columns, Sc other rows.
 	/// This one leaves both as they are.
 	/// </summary>
 	internal class RowTransform {

@@ -361,9 +361,9 @@ namespace ft220W {
 		public virtual dynamic Yq() { throw new global::System.NotSupportedException("Eop.Yq is not part of this build."); }
 		public virtual dynamic YS() { throw new global::System.NotSupportedException("Eop.YS is not part of this build."); }
 	}
-	internal partial class Eov {
-		public Eov() { }
-		public Eov(object p0) { }
+	internal partial class KeyFactory {
+		public KeyFactory() { }
+		public KeyFactory(object p0) { }
 		public virtual global::ft220W.Eoh wg(global::ft220W.EoB p0) { throw new global::System.NotSupportedException("Eov.wg is not part of this build."); }
 		public virtual global::ft220W.EoF wY(global::ft220W.EoB p0) { throw new global::System.NotSupportedException("Eov.wY is not part of this build."); }
 	}
@@ -955,7 +955,7 @@ namespace ft220W {
 		public virtual global::EvdeFen.Sql.ColumnInfo x(object p0) { throw new global::System.NotSupportedException("osa.x is not part of this build."); }
 		public virtual int y(object p0, object p1) { throw new global::System.NotSupportedException("osa.y is not part of this build."); }
 	}
-	internal partial class osR {
+	internal partial class StatementExecutor {
 		public dynamic A;
 		public global::EvdeFen.Sql.SqlParser c;
 		public dynamic d;
@@ -1233,10 +1233,10 @@ namespace ft220W {
 		public virtual object SI(int p0) { throw new global::System.NotSupportedException("oYB.SI is not part of this build."); }
 	}
 	internal partial class oYd {
-		public static global::EvdeFen.Sql.SqlParser R(dynamic p0, global::ft220W.TUg p1) { throw new global::System.NotSupportedException("oYd.R is not part of this build."); }
+		public static global::EvdeFen.Sql.SqlParser R(dynamic p0, global::ft220W.LastResultQueryExecutor p1) { throw new global::System.NotSupportedException("oYd.R is not part of this build."); }
 	}
 	internal partial class oYE {
-		public virtual global::ft220W.osR cX(object p0, int p1, string p2) { throw new global::System.NotSupportedException("oYE.cX is not part of this build."); }
+		public virtual global::ft220W.StatementExecutor cX(object p0, int p1, string p2) { throw new global::System.NotSupportedException("oYE.cX is not part of this build."); }
 		public virtual dynamic TK(object p0, global::EvdeFen.Sql.SqlParser p1) { throw new global::System.NotSupportedException("oYE.TK is not part of this build."); }
 	}
 	internal partial class oYk {
@@ -1478,7 +1478,7 @@ namespace ft220W {
 	internal partial class TEY {
 		public virtual dynamic qd(string p0) { throw new global::System.NotSupportedException("TEY.qd is not part of this build."); }
 		public virtual void qM(string p0) { throw new global::System.NotSupportedException("TEY.qM is not part of this build."); }
-		public virtual void wK(string p0, global::ft220W.TFh p1) { throw new global::System.NotSupportedException("TEY.wK is not part of this build."); }
+		public virtual void wK(string p0, global::ft220W.IteratorState p1) { throw new global::System.NotSupportedException("TEY.wK is not part of this build."); }
 	}
 	internal partial class TFk {
 		public static global::ft220W.ENI A() { throw new global::System.NotSupportedException("TFk.A is not part of this build."); }
@@ -1506,7 +1506,7 @@ namespace ft220W {
 	internal partial class ThT {
 		public virtual dynamic qd(string p0) { throw new global::System.NotSupportedException("ThT.qd is not part of this build."); }
 		public virtual void qM(string p0) { throw new global::System.NotSupportedException("ThT.qM is not part of this build."); }
-		public virtual void wK(string p0, global::ft220W.TFh p1) { throw new global::System.NotSupportedException("ThT.wK is not part of this build."); }
+		public virtual void wK(string p0, global::ft220W.IteratorState p1) { throw new global::System.NotSupportedException("ThT.wK is not part of this build."); }
 	}
 	internal partial class TIa {
 		public static int i(global::ft220W.oXN p0) { throw new global::System.NotSupportedException("TIa.i is not part of this build."); }
@@ -2101,7 +2101,7 @@ namespace ft220W {
 		public virtual int t(string p0) { throw new global::System.NotSupportedException("TTU.t is not part of this build."); }
 		public virtual void W(global::ft220W.dQo p0) { throw new global::System.NotSupportedException("TTU.W is not part of this build."); }
 	}
-	internal partial class TUC : global::ft220W.osR {
+	internal partial class TUC : global::ft220W.StatementExecutor {
 		public dynamic d;
 		public dynamic dhz;
 		public bool dia;
@@ -2129,7 +2129,7 @@ namespace ft220W {
 		public virtual void y() { throw new global::System.NotSupportedException("TUC.y is not part of this build."); }
 		public static dynamic olF;
 	}
-	internal partial class TUJ : global::ft220W.osR {
+	internal partial class QueryExecutor : global::ft220W.StatementExecutor {
 		public dynamic c;
 		public dynamic d;
 		public dynamic dhz;
@@ -2147,7 +2147,7 @@ namespace ft220W {
 		public virtual dynamic v() { throw new global::System.NotSupportedException("TUJ.v is not part of this build."); }
 		protected internal virtual global::EvdeFen.Sql.IDataStatement wU(global::EvdeFen.Sql.IDataAccess p0, global::EvdeFen.Sql.SQLQuery p1) { throw new global::System.NotSupportedException("TUJ.wU is not part of this build."); }
 	}
-	internal partial class TUv : global::ft220W.osR {
+	internal partial class TUv : global::ft220W.StatementExecutor {
 		public global::EvdeFen.Sql.SqlParser c;
 		public dynamic d;
 		public global::EvdeFen.Sql.IDataStatement dhw;

@@ -5,7 +5,7 @@ namespace ft220W {
 	/// Translates a SQL statement into a web API path with $select, $expand, $order and $filter
 	/// options; conditions it cannot send are queued for local evaluation.
 	/// </summary>
-	internal class ActQueryParser : Eam {
+	internal class ActQueryParser : QueryParserBase {
 		internal bool selectAll = false;
 		private dEB selectFields;
 		private dEB expandFields;
@@ -34,7 +34,7 @@ namespace ft220W {
 			}
 			// The path always ends in "?", so each option checks for that trailing "?" to decide
 			// whether to add "&" first.
-			cnu = Eam.i(base.W, paths, true) + "?";
+			cnu = QueryParserBase.i(base.W, paths, true) + "?";
 			cnu += (oCm.VU(cnt, "OpportunityNotes") ? "format=auto" : "");
 			// Requests by id and the Notes table take no query options.
 			if ((((base.W.ContainsKey("id") || oCm.VU(cnt, "Notes"))))) {

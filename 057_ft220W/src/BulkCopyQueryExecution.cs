@@ -8,7 +8,7 @@ namespace ft220W
 	/// <summary>
 	///     The QueryExecution for bulk copy mode
 	/// </summary>
-	internal sealed class BulkCopyQueryExecution : CE
+	internal sealed class BulkCopyQueryExecution : QueryExecution
 	{
 		/// <summary>
 		///     Creates an instance of the QueryExecution for bulk copy mode

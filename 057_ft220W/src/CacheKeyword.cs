@@ -1,5 +1,5 @@
 using System;
-using CharsetTextWriter;
+using dEl;
 using dlQ;
 using ercs;
 using ft220W;

@@ -16,7 +16,7 @@ namespace ft220W {
 		/// </summary>
 		public override ResponseSinkBase Ma() {
 			if (!oCm.Ah(this.d.aq("isAuthorization"))) {
-				return new EaR(this.d);
+				return new RawBodySink(this.d);
 			}
 			RawOutputSink reader = new RawOutputSink(this.d);
 			reader.n.H(oBg.csv);

@@ -10,8 +10,8 @@ namespace ft220W {
 			this.PrepareStatement(context);
 			this.parser.Q();
 			settings.Tf("requestType", "delete");
-			settings.Tf("url", apiUrl + ((Eam)this.parser).E());
-			currentContext.TN(new Eaw(new ConnectionAction(), true), settings);
+			settings.Tf("url", apiUrl + ((QueryParserBase)this.parser).E());
+			currentContext.TN(new AffectedRowsOp(new ConnectionAction(), true), settings);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace ft220W
 	/// <summary>
 	///     The QueryExecution for delete mode
 	/// </summary>
-	internal sealed class DeleteQueryExecution : CE
+	internal sealed class DeleteQueryExecution : QueryExecution
 	{
 		/// <summary>
 		///     Creates an instance of the QueryExecution for delete mode

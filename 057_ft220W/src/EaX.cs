@@ -13,7 +13,7 @@ namespace ft220W
 
 		protected internal string s;
 
-		protected internal enum BM
+		protected internal enum OAuthMode
 		{
 			OAUTHV2,
 			OAUTHV1,
@@ -21,7 +21,7 @@ namespace ft220W
 			SSO
 		}
 
-		protected internal BM cnk;
+		protected internal OAuthMode cnk;
 
 		protected internal IDataConnection cnl;
 
@@ -42,7 +42,7 @@ namespace ft220W
 			R();
 			// SSO properties are copied only for the SSO mode; other modes stop after the OAuth
 			// setup.
-			if (cnk == BM.SSO)
+			if (cnk == OAuthMode.SSO)
 			{
 				Q();
 			}
@@ -61,12 +61,12 @@ namespace ft220W
 			cnm.Tf("useEvdeFenCallback", oCm.Aq(A));
 			switch (cnk)
 			{
-			case BM.OAUTHV2:
+			case OAuthMode.OAUTHV2:
 				EaY.G(cnl, cnm, p, j, a);
 				cnm.Tf("access_token_url", cnj);
 				cnm.Tf("authorize_url", cni);
 				break;
-			case BM.OAUTHV1:
+			case OAuthMode.OAUTHV1:
 				EaY.v(cnl, cnm, p, j, a);
 				cnm.Tf("authorize_url", cni);
 				cnm.Tf("request_token_url", e);

@@ -46,7 +46,7 @@ namespace ft220W
 
 		public string t;
 
-		public Eam Y;
+		public QueryParserBase Y;
 
 		public EaX U;
 

@@ -9,7 +9,7 @@ namespace ft220W
     /// <summary>
     /// SqlExpression to filter string parser.
     /// </summary>
-    internal class EzJ
+    internal class FilterStringBuilder
     {
         private readonly SqlExpression expression;
 

@@ -3,7 +3,7 @@ namespace ft220W
 	/// <summary>
 	/// Format description event; Y holds per-type post-header lengths.
 	/// </summary>
-	internal class FormatDescriptionEvent : lT
+	internal class FormatDescriptionEvent : BinlogEvent
 	{
 		public int k;
 		public string aij;

@@ -72,10 +72,10 @@ internal abstract class InsertCommandBase : TzU, Esa, ENJ, EzF
         if (c != null) {
             oYo.m(o, c, coo);
         } else if (I.cw() > 0) {
-            Eaw.D(base.M, I.cw());
-            Eaw.j(base.M, I);
+            AffectedRowsOp.D(base.M, I.cw());
+            AffectedRowsOp.j(base.M, I);
         } else if (W) {
-            Eaw.D(base.M, 1);
+            AffectedRowsOp.D(base.M, 1);
         }
     }
 

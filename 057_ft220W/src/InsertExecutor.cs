@@ -8,7 +8,7 @@ namespace ft220W
     /// is, 1 uses bulk insertion through a temporary table, 2 runs one parameterised INSERT per
     /// row, and 3 goes through the batch operation manager.
     /// </summary>
-    class InsertExecutor : osR
+    class InsertExecutor : StatementExecutor
     {
 
         /// <summary>

@@ -13,7 +13,7 @@ internal abstract class JoinQueryEvaluationBase : TQE
     //  Protected Members
     // --------------------------------------------------- 
 
-    protected internal Eam Y;
+    protected internal QueryParserBase Y;
     protected internal osa d;
     /// <summary>
     /// dV sets this field when analysis fails, so failures in dV are rethrown.

@@ -11,7 +11,7 @@ class JsonArraySink : JsonOutputSink
 
 	public override void df(ENQ context)
 	{
-		this.w = new ovR(context);
+		this.w = new CachedJsonRowBuilder(context);
 		base.df(context);
 	}
 

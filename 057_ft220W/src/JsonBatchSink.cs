@@ -11,7 +11,7 @@ class JsonBatchSink : JsonOutputSink
 
 	public override void df(ENQ context)
 	{
-		w = new ovw(context);
+		w = new StreamingJsonRowBuilder(context);
 		base.df(context);
 	}
 

@@ -6,7 +6,7 @@ namespace ft220W
 	/// Captures objects and arrays under mapped columns or the page token path as raw JSON text
 	/// instead of splitting them into values.
 	/// </summary>
-	internal class JsonCaptureStream : ovw
+	internal class JsonCaptureStream : StreamingJsonRowBuilder
 	{
 		private bool captureOutsideRows;
 

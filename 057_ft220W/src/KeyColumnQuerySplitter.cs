@@ -82,7 +82,7 @@ internal abstract class KeyColumnQuerySplitter : TEB
 						dQl<string> iterator = values.t(); try{while (iterator.MoveNext()){
                             string tValue = iterator.get_Current();
                             try {
-                                Ezd modifier = new Ezd(tKey, tValue, con);
+                                KeyConditionModifier modifier = new KeyConditionModifier(tKey, tValue, con);
                                 SqlParser virtualClone = parser.CloneInternal();
                                 modifier.Modify(virtualClone);
                                 v.Add(new SQLQuery(virtualClone, 1));
@@ -104,7 +104,7 @@ internal abstract class KeyColumnQuerySplitter : TEB
     }
 
     private void j(SqlParser parser)  {
-        Ezd modifier = new Ezd(d);
+        KeyConditionModifier modifier = new KeyConditionModifier(d);
         try {
             modifier.Modify(parser);
         } catch (System.Exception me) {

@@ -12,7 +12,7 @@ internal abstract class PagedSelectCommandBase : SelectCommandBase
     // --------------------------------------------------- 
 
     protected internal ENJ W;
-    protected internal TFh cop;
+    protected internal IteratorState cop;
     private int r;
 
     /// <summary>
@@ -24,7 +24,7 @@ internal abstract class PagedSelectCommandBase : SelectCommandBase
         TEY stateStore = (TEY) M.aK("StateStore");
         // A stored iterator means an earlier page of this query; it is resumed instead of sending
         // a new request.
-        cop = (TFh) stateStore.qd("ITERATOR");
+        cop = (IteratorState) stateStore.qd("ITERATOR");
         if (cop != null) {
             try {
                 cop.X.MU();
@@ -47,7 +47,7 @@ internal abstract class PagedSelectCommandBase : SelectCommandBase
                 W = cnq;
             }
 
-            cop = new TFh();
+            cop = new IteratorState();
 
             M.Tr("OpSettings", a);
             cop.X = M.TT(W, P);

@@ -14,7 +14,7 @@ internal abstract class QueryEvaluationBase : TQQ
     //  Protected Members
     // --------------------------------------------------- 
 
-    protected internal Eam Y;
+    protected internal QueryParserBase Y;
     protected internal osa coi;
     /// <summary>
     /// Holds an error from dl; base.CanExecute swallows none of it because it is rethrown below.

@@ -136,7 +136,7 @@ abstract class ResponseSinkBase
 	}
 
 	/// <summary>
-	/// Creates the sink for a format. Formats with no match get the raw sink EaR. For File, append
+	/// Creates the sink for a format. Formats with no match get the raw sink RawBodySink. For File, append
 	/// defaults to true.
 	/// </summary>
 	public static ResponseSinkBase i(Ead format, ENQ context)
@@ -195,7 +195,7 @@ abstract class ResponseSinkBase
 			}
 		}
 
-		return new EaR(context);
+		return new RawBodySink(context);
 	}
 
 	/// <summary>

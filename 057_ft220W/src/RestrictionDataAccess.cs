@@ -122,19 +122,19 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
             // already filters are counted as matched.
             j(sqlQueryStatement.GetCriteria(), aliasName);
         }
-        dQC<RestrictionDataAccess.Bw> filterColumns = E(tbName, aliasName);
+        dQC<RestrictionDataAccess.FilterColumn> filterColumns = E(tbName, aliasName);
         if (filterColumns != null && filterColumns.cw() > 0)
         {
             // Keeps only as many unfiltered columns as the table's limit still allows.
             filterColumns = SelectFilterColumns(tbName, aliasName, filterColumns);
 
             int namesCount = 0;
-            dQC<RestrictionDataAccess.Bw> eCompareSources = new dQC<RestrictionDataAccess.Bw>();
-			dQl<RestrictionDataAccess.Bw> iterator = filterColumns.t(); try{while (iterator.MoveNext()){
-                RestrictionDataAccess.Bw column = iterator.get_Current();
-                RestrictionDataAccess.BI type = GetFilteringType(column, Q);
+            dQC<RestrictionDataAccess.FilterColumn> eCompareSources = new dQC<RestrictionDataAccess.FilterColumn>();
+			dQl<RestrictionDataAccess.FilterColumn> iterator = filterColumns.t(); try{while (iterator.MoveNext()){
+                RestrictionDataAccess.FilterColumn column = iterator.get_Current();
+                RestrictionDataAccess.FilteringType type = GetFilteringType(column, Q);
                 column.y = type;
-                if (type == RestrictionDataAccess.BI.kNamesFiltering || type == RestrictionDataAccess.BI.kNNWithNamesFiltering)
+                if (type == RestrictionDataAccess.FilteringType.kNamesFiltering || type == RestrictionDataAccess.FilteringType.kNNWithNamesFiltering)
                 {
                     // Of all the names-based columns only the first one is applied, yet each is
                     // counted.
@@ -144,14 +144,14 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
                     }
                     namesCount++;
                 }
-                else if (type != RestrictionDataAccess.BI.kNoFiltering)
+                else if (type != RestrictionDataAccess.FilteringType.kNoFiltering)
                 {
                     eCompareSources.Add(column);
                 }
             }}finally{if(iterator!=null)((System.IDisposable)iterator).Dispose();};
 
 			iterator = eCompareSources.t(); try{while (iterator.MoveNext()){
-                RestrictionDataAccess.Bw column = iterator.get_Current();
+                RestrictionDataAccess.FilterColumn column = iterator.get_Current();
                 // For a column with P names, the user's own criteria on those names are copied
                 // into the subquery's WHERE.
                 if (column.P.Length != 0)
@@ -335,7 +335,7 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
     /// <summary>
     /// Get general-purpose filter column list(Plugin calls back).
     /// </summary>
-    public virtual dQC<RestrictionDataAccess.Bw> E(string name, string alias)
+    public virtual dQC<RestrictionDataAccess.FilterColumn> E(string name, string alias)
     {
         return dr(name);
     }
@@ -343,7 +343,7 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
     /// <summary>
     /// Get general filter column list(Plugin calls back).
     /// </summary>
-    public virtual dQC<RestrictionDataAccess.Bw> dr(string name)
+    public virtual dQC<RestrictionDataAccess.FilterColumn> dr(string name)
     {
         // Default of no filter columns; subclasses supply them by overriding this or E.
         return null;
@@ -352,44 +352,44 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
     /// <summary>
     /// For plugin judgments, return to filter
     /// </summary>
-    private static RestrictionDataAccess.BI GetFilteringType(RestrictionDataAccess.Bw model, oXN connection)
+    private static RestrictionDataAccess.FilteringType GetFilteringType(RestrictionDataAccess.FilterColumn model, oXN connection)
     {
         // The order of these checks sets precedence: an empty w always gives SQL filtering,
         // whatever the other fields hold.
         if (oCm.Ah(model.w))
-            return RestrictionDataAccess.BI.kSqlFiltering;
+            return RestrictionDataAccess.FilteringType.kSqlFiltering;
         // Match filtering applies only when the connection has a non-empty value for the property
         // named by d.
         if (model.d != null && !oCm.Ah(connection.GetConnectionProperty(model.d)))
         {
-            return RestrictionDataAccess.BI.kMatchFiltering;
+            return RestrictionDataAccess.FilteringType.kMatchFiltering;
         }
         if (model.Y != null && model.Y.Length > 0)
         {
-            return RestrictionDataAccess.BI.kNamesFiltering;
+            return RestrictionDataAccess.FilteringType.kNamesFiltering;
         }
         if (!oCm.Ah(model.r))
         {
-            return RestrictionDataAccess.BI.kNNWithNamesFiltering;
+            return RestrictionDataAccess.FilteringType.kNNWithNamesFiltering;
         }
-        return RestrictionDataAccess.BI.kNoFiltering;
+        return RestrictionDataAccess.FilteringType.kNoFiltering;
     }
 
     /// <summary>
     /// Filter on multiple filter criteria
     /// </summary>
-    private dQC<RestrictionDataAccess.Bw> SelectFilterColumns(string name, string alias, dQC<RestrictionDataAccess.Bw> cmpSrc)
+    private dQC<RestrictionDataAccess.FilterColumn> SelectFilterColumns(string name, string alias, dQC<RestrictionDataAccess.FilterColumn> cmpSrc)
     {
         // Returns only columns that are not filtered yet; columns the query already filters are
         // counted but left out.
-        dQC<RestrictionDataAccess.Bw> cmpSrcTmp = new dQC<RestrictionDataAccess.Bw>();
+        dQC<RestrictionDataAccess.FilterColumn> cmpSrcTmp = new dQC<RestrictionDataAccess.FilterColumn>();
         int matched = 0;
         // Example: with a limit of 1 and one column already filtered in the query, nothing is
         // added; with none filtered, the first unfiltered column is added.
         int limit = cog.ContainsKey(name.ToLower()) ? cog.A(name.ToLower()) : 1;
 
-		dQl<RestrictionDataAccess.Bw> iterator = cmpSrc.t(); try{while (iterator.MoveNext()){
-            RestrictionDataAccess.Bw cs = iterator.get_Current();
+		dQl<RestrictionDataAccess.FilterColumn> iterator = cmpSrc.t(); try{while (iterator.MoveNext()){
+            RestrictionDataAccess.FilterColumn cs = iterator.get_Current();
             if (i(alias, cs.L))
             {
                 matched++;
@@ -397,7 +397,7 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
         }}finally{if(iterator!=null)((System.IDisposable)iterator).Dispose();};
 
 		iterator = cmpSrc.t(); try{while (iterator.MoveNext()){
-            RestrictionDataAccess.Bw cs = iterator.get_Current();
+            RestrictionDataAccess.FilterColumn cs = iterator.get_Current();
             if (!i(alias, cs.L) && matched < limit)
             {
                 cmpSrcTmp.Add(cs);
@@ -411,7 +411,7 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
     /// <summary>
     /// Filter column definition.
     /// </summary>
-    public sealed class Bw
+    public sealed class FilterColumn
     {
         /// <summary>
         /// the field name that consists of a pair of (alias, column name).
@@ -444,19 +444,19 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
         /// <summary>
         /// collect by filtering context.
         /// </summary>
-        public RestrictionDataAccess.BI y;
+        public RestrictionDataAccess.FilteringType y;
 
         /// <summary>
-        /// Initializes a new instance of the Bw class.
+        /// Initializes a new instance of the FilterColumn class.
         /// </summary>
-        public Bw(string name, string field, string virtualFields)
+        public FilterColumn(string name, string field, string virtualFields)
             : this(name, field, virtualFields, null, null)
         { }
 
         /// <summary>
-        /// Initializes a new instance of the Bw class.
+        /// Initializes a new instance of the FilterColumn class.
         /// </summary>
-        public Bw(string name, string field, string virtualFields,
+        public FilterColumn(string name, string field, string virtualFields,
             string filterField, string filterSQL)
         {
             this.L = name;
@@ -477,11 +477,11 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
         private readonly string tableName;
         private readonly oXN connection;
         private readonly string alias;
-        private readonly RestrictionDataAccess.Bw filterColumn;
+        private readonly RestrictionDataAccess.FilterColumn filterColumn;
         private dQC<SqlTable> tables = new dQC<SqlTable>();
         private readonly dQC<SqlStatement> excludedStatements = new dQC<SqlStatement>();
 
-        public FilterConditionModifier(oXN mySqlConnection, string t, string alias, RestrictionDataAccess.Bw es)
+        public FilterConditionModifier(oXN mySqlConnection, string t, string alias, RestrictionDataAccess.FilterColumn es)
         {
             connection = mySqlConnection;
             tableName = t;
@@ -577,17 +577,17 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
             string desTName = !oCm.Ah(alias)
                                   ? "[" + EscapeBrackets(tableName) + "] AS [" + EscapeBrackets(alias) + "]"
                                   : "[" + EscapeBrackets(tableName) + "]";
-            if(filterColumn.y == RestrictionDataAccess.BI.kSqlFiltering)
+            if(filterColumn.y == RestrictionDataAccess.FilteringType.kSqlFiltering)
             {
                 // {4} takes the column's F clause, or nothing when F is null.
                 sb.lT("Select * From ").lT(desTName).lT(" {4}");
             }
-            else if(filterColumn.y == RestrictionDataAccess.BI.kMatchFiltering)
+            else if(filterColumn.y == RestrictionDataAccess.FilteringType.kMatchFiltering)
             {
                 sb.lT("Select * From ").lT(desTName)
                     .lT(" WHERE [{0}].[{1}] = '").lT(EscapeQuotes(connection.GetConnectionProperty(filterColumn.d))).lT("'");
             }
-            else if(filterColumn.y == RestrictionDataAccess.BI.kNamesFiltering)
+            else if(filterColumn.y == RestrictionDataAccess.FilteringType.kNamesFiltering)
             {
                 sb.lT("Select * From ").lT(desTName)
                     .lT(" WHERE [{0}].[{1}] IN (");
@@ -597,7 +597,7 @@ internal partial class RestrictionDataAccess : ProxyIDataAccess
                 }
                 sb.lT(")");
             }
-            else if(filterColumn.y == RestrictionDataAccess.BI.kNNWithNamesFiltering)
+            else if(filterColumn.y == RestrictionDataAccess.FilteringType.kNNWithNamesFiltering)
             {
                 sb.lT("Select * From ").lT(desTName)
                     .lT(" WHERE [{0}].[{1}] IN (SELECT [{2}].[{3}] FROM [{2}] {4})");

@@ -3,7 +3,7 @@ namespace ft220W
 	/// <summary>
 	/// Rotate event: position, next log name, trailing value.
 	/// </summary>
-	internal class RotateEvent : lT
+	internal class RotateEvent : BinlogEvent
 	{
 		public long Y;
 		public string aik;

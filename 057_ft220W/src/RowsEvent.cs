@@ -3,7 +3,7 @@ namespace ft220W
     /// <summary>
     /// Rows event; T holds rows, h holds update after-images.
     /// </summary>
-    internal class RowsEvent : lT
+    internal class RowsEvent : BinlogEvent
     {
         public byte[] m;
         public int a;

@@ -496,7 +496,7 @@ namespace ft220W
     aliasName = "";
    }
    if (!Tls.Q(codebase)) {
-    imports.Add(new pB(aliasName , codebase , imported));
+    imports.Add(new ScriptImport(aliasName , codebase , imported));
    }
    
   }
@@ -536,7 +536,7 @@ namespace ft220W
    // Later imports are searched first, so a newer import with the same alias shadows an older one.
    for (int i = imports.B() - 1; i >= 0; i--)
    {
-    pB import = (pB) imports.v(i);
+    ScriptImport import = (ScriptImport) imports.v(i);
     if (import.T.Equals(prefix)) {
      string newTarget = import.M + "." + shortName;
      TgB target_0 = import.q.Yh( newTarget , type);
@@ -546,12 +546,12 @@ namespace ft220W
    }
    return null;
   }
-  internal sealed class pB
+  internal sealed class ScriptImport
   {
    public Tgv q;
    public string M;
    public string T;
-   public pB(string alias, string codebase, Tgv library) {
+   public ScriptImport(string alias, string codebase, Tgv library) {
     this.T = alias;
     this.M = codebase;
     this.q = library;

@@ -3,7 +3,7 @@ namespace ft220W
 	/// <summary>
 	/// Start event: version, server version string, creation time.
 	/// </summary>
-	internal class StartEvent : lT
+	internal class StartEvent : BinlogEvent
 	{
 		public int S;
 		public string N;

@@ -86,12 +86,12 @@ namespace ft220W
             }
             else if (base.I.cw() > 0)
             {
-                Eaw.D(base.M, base.I.cw());
-                Eaw.j(base.M, base.I);
+                AffectedRowsOp.D(base.M, base.I.cw());
+                AffectedRowsOp.j(base.M, base.I);
             }
             else if (b)
             {
-                Eaw.D(base.M, 1);
+                AffectedRowsOp.D(base.M, 1);
             }
         }
 

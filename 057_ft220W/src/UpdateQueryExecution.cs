@@ -6,7 +6,7 @@ namespace ft220W
 	/// <summary>
 	///     The QueryExecution for update mode
 	/// </summary>
-	internal sealed class UpdateQueryExecution : CE
+	internal sealed class UpdateQueryExecution : QueryExecution
 	{
 		/// <summary>
 		///     Creates an instance of the QueryExecution

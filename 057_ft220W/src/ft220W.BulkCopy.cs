@@ -5,8 +5,8 @@ using System.Reflection.Emit;
 using EvdeFen.Sql;
 
 namespace ft220W {
-  internal class Co : CE {
-    public Co(Yd dataAccess, ILogger logger, int logLevel) : base(dataAccess, logger, logLevel) {
+  internal class TempTableQueryExecution : QueryExecution {
+    public TempTableQueryExecution(Yd dataAccess, ILogger logger, int logLevel) : base(dataAccess, logger, logLevel) {
     }
 
     public override TCh U(IResultSet source, SqlTable table, ColumnInfo[] columns, int[] columnMap, TCB options) {
@@ -326,7 +326,7 @@ namespace ft220W {
     }
   }
 
-  internal sealed class CT : Co {
+  internal sealed class CT : TempTableQueryExecution {
     public CT(Yd dataAccess, ILogger logger, int logLevel) : base(dataAccess, logger, logLevel) {
     }
 
@@ -381,7 +381,7 @@ namespace ft220W {
     }
   }
 
-  internal sealed class Cd : CE {
+  internal sealed class Cd : QueryExecution {
     public Cd(Yd dataAccess, ILogger logger, int logLevel) : base(dataAccess, logger, logLevel) {
     }
 
@@ -442,7 +442,7 @@ namespace ft220W {
     }
   }
 
-  internal sealed class CR : CE {
+  internal sealed class CR : QueryExecution {
     public CR(Yd dataAccess, ILogger logger, int logLevel) : base(dataAccess, logger, logLevel) {
     }
 

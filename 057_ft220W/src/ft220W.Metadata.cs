@@ -156,7 +156,7 @@ namespace ft220W {
 
     /// <summary>
     /// Picks the provider. With "cachemetadata" on, an omY built with the SchemaCachePrefix
-    /// property is wrapped in a ColumnCachingMetadataProvider column cache; otherwise a plain Tom is used.
+    /// property is wrapped in a ColumnCachingMetadataProvider column cache; otherwise a plain CachedMetadataProvider is used.
     /// </summary>
     internal sealed class MetadataProviderSelector
     {
@@ -169,7 +169,7 @@ namespace ft220W {
                 fqs = new ColumnCachingMetadataProvider(new omY(dsi, text), dsi);
             } else
             {
-                fqs = new Tom(dsi);
+                fqs = new CachedMetadataProvider(dsi);
             }
 
             return fqs;
@@ -1225,9 +1225,9 @@ namespace ft220W {
         /// Catalog and schema caching share one switch, as do the two table flags. Only these flags
         /// are read at construction, so later property changes do not take effect.
         /// </summary>
-        public static TQa R(oXN rdr)
+        public static MetadataCacheFlags R(oXN rdr)
         {
-            TQa fqa = new TQa();
+            MetadataCacheFlags fqa = new MetadataCacheFlags();
             fqa.N = fqa.M = MetadataLayer.IsCacheEnabled(Toa.qh, rdr);
             fqa.Q = fqa.G = MetadataLayer.IsCacheEnabled(Toa.Qx, rdr);
             fqa.K = MetadataLayer.IsCacheEnabled(Toa.Qs, rdr);
@@ -1440,14 +1440,14 @@ namespace ft220W {
         private static bool traceCalls = false;
         private int cacheDuration;
         private IDataAccess next;
-        private TQa cacheFlags;
+        private MetadataCacheFlags cacheFlags;
         protected internal string b;
         protected internal oXN I;
         private static dQB<string, MetadataCache> caches = new dQB<string, MetadataCache>();
         private string lastTableKey;
     }
 
-    internal class TQa
+    internal class MetadataCacheFlags
     {
         public bool N;
         public bool M;

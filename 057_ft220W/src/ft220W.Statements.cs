@@ -7,7 +7,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class DeleteExecutor : TUp
+	internal sealed class DeleteExecutor : UpdateExecutor
 	{
 	  protected internal override void qM()
 	  {
@@ -88,7 +88,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class UpsertExecutor : TUp
+	internal sealed class UpsertExecutor : UpdateExecutor
 	{
 	  protected internal override void qS()
 	  {
@@ -156,7 +156,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class TUX : TUp
+	internal sealed class TUX : UpdateExecutor
 	{
 	  protected internal override void qS()
 	  {
@@ -252,7 +252,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class TUN : osR
+	internal sealed class ScopeIdentityExecutor : StatementExecutor
 	{
 	  private bool isServerSide;
 
@@ -268,7 +268,7 @@ namespace ft220W
 		// an empty result with no columns is returned.
 		if (this.isServerSide)
 		{
-		  TUJ query = new TUJ();
+		  QueryExecutor query = new QueryExecutor();
 		  query.i((RSSBase) this.d);
 		  query.SN(this.c);
 		  query.m(1);
@@ -286,7 +286,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class TUg : TUJ
+	internal sealed class LastResultQueryExecutor : QueryExecutor
 	{
 	  private bool requeryByKey;
 
@@ -353,7 +353,7 @@ namespace ft220W
 	  {
 		if (this.d.Np(DbOptions.SupportLastResultQuery, false))
 		{
-		  TIE passThrough = new TIE();
+		  PassThroughExecutor passThrough = new PassThroughExecutor();
 		  passThrough.SN(this.c);
 		  passThrough.i((RSSBase) this.d);
 		  passThrough.m(this.v());
@@ -452,7 +452,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class CreateTableExecutor : osR
+	internal sealed class CreateTableExecutor : StatementExecutor
 	{
 	  private oNp scriptRunner;
 	  private bool generateSchemaFile;
@@ -568,7 +568,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class DropTableExecutor : osR
+	internal sealed class DropTableExecutor : StatementExecutor
 	{
 	  protected internal override IResultSet qq()
 	  {
@@ -605,7 +605,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class AlterTableExecutor : osR
+	internal sealed class AlterTableExecutor : StatementExecutor
 	{
 	  protected internal override void qM()
 	  {
@@ -630,7 +630,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class UpdateViewExecutor : osR
+	internal sealed class UpdateViewExecutor : StatementExecutor
 	{
 	  protected internal override void qM()
 	  {
@@ -664,7 +664,7 @@ namespace ft220W
 	using System.Collections.Generic;
 	using EvdeFen.Sql;
 
-	internal sealed class TIE : TUJ
+	internal sealed class PassThroughExecutor : QueryExecutor
 	{
 	  protected internal override void qS()
 	  {
@@ -699,10 +699,10 @@ namespace ft220W
 	using System.Globalization;
 	using EvdeFen.Sql;
 
-	internal sealed class TIo : osR
+	internal sealed class TempTableInsertExecutor : StatementExecutor
 	{
 	  private TTU tempTable;
-	  private TIT[] valueFormatters;
+	  private ValueFormatter[] valueFormatters;
 
 	  public override IDataStatement qo()
 	  {
@@ -740,7 +740,7 @@ namespace ft220W
 		osa metadata = this.GetTableMetadata();
 		SqlCollection<SqlColumn> columns = this.c.GetInsert().GetColumns();
 		int count = columns.Size();
-		this.valueFormatters = new TIT[count];
+		this.valueFormatters = new ValueFormatter[count];
 		this.tempTable = this.d.wM().y().R(this.dhz, true);
 
 		for (int index = 0; index < count; ++index)
@@ -756,7 +756,7 @@ namespace ft220W
 			if (7 == dataType || 8 == dataType || (15 == dataType || 6 == dataType) || 5 == dataType)
 			{
 			  int scale = columnInfo.GetScale();
-			  this.valueFormatters[index] = new TIT(this.d.Xc(), this.d.Xb(), dataType, scale);
+			  this.valueFormatters[index] = new ValueFormatter(this.d.Xc(), this.d.Xb(), dataType, scale);
 			}
 		  }
 		}
@@ -923,14 +923,14 @@ namespace ft220W
 {
 	using System;
 
-	internal sealed class TIT
+	internal sealed class ValueFormatter
 	{
 	  private ogQ formatter;
 	  private ogQ parser;
 	  private int dataType;
 	  private int scale;
 
-	  public TIT(ogQ formatter, ogQ parser, int dataType, int scale)
+	  public ValueFormatter(ogQ formatter, ogQ parser, int dataType, int scale)
 	  {
 		this.formatter = formatter;
 		// Both the formatter and the parser get Dh(true) before use.

@@ -21,7 +21,7 @@ internal class XmlRowReader : ovz, okh, Esg {
 		protected internal bool r;
 		public static int a = ovv.q;
 		public static int P = ovv.U;
-		protected internal ovz.BJ E = new ovz.BJ();
+		protected internal ovz.ElementStack E = new ovz.ElementStack();
 		protected internal ovv q = new ovv();
 		protected internal oJd dbi;
 		protected internal dEB dbj;
@@ -1030,7 +1030,7 @@ internal class ovz {
 		/// Per-depth element stack. For each open level it keeps the element name and its
 		/// zero-based occurrence index among same-named siblings under the same parent.
 		/// </summary>
-		public sealed class BJ {
+		public sealed class ElementStack {
 			private string[] names = new string[16];
 			private int[] indexes = new int[16];
 			private dQk[] siblingNames = new dQk[16];

@@ -69,7 +69,7 @@ namespace BackEnd.Tests.Provider057
         [Fact]
         public void AnErrorOnAClosedConnectionStartsWithTheProvidersMessage()
         {
-            DbException error = ft220W.Tzh.Q(201, "SELECT * FROM Contacts");
+            DbException error = ft220W.ProviderMessages.Q(201, "SELECT * FROM Contacts");
             Assert.Equal("Cannot execute a command on a closed connection.--SELECT * FROM Contacts", error.Message);
         }
 

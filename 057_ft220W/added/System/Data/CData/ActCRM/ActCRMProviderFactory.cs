@@ -114,10 +114,10 @@ namespace System.Data.CData.ActCRM {
 
 		private IResultSet Execute() {
 			if (connection == null) {
-				throw ft220W.Tzh.L(240);
+				throw ft220W.ProviderMessages.L(240);
 			}
 			if (connection.State != ConnectionState.Open) {
-				throw ft220W.Tzh.L(201);
+				throw ft220W.ProviderMessages.L(201);
 			}
 			QueryParameterCollection values = new QueryParameterCollection();
 			foreach (ActCRMParameter parameter in parameters) {

@@ -385,7 +385,7 @@ namespace System.Data.CData.ActCRM
       catch (Exception ex)
       {
         // Errors are wrapped into the provider's exception type before they reach the caller.
-        throw ft220W.Tzh.i(ex);
+        throw ft220W.ProviderMessages.i(ex);
       }
       return _transaction;
     }
@@ -421,7 +421,7 @@ namespace System.Data.CData.ActCRM
       }
       catch (Exception ex)
       {
-        throw ft220W.Tzh.i(ex);
+        throw ft220W.ProviderMessages.i(ex);
       }
     }
 
@@ -467,7 +467,7 @@ namespace System.Data.CData.ActCRM
       }
       catch (Exception ex)
       {
-        throw ft220W.Tzh.i(ex);
+        throw ft220W.ProviderMessages.i(ex);
       }
     }
 
@@ -602,7 +602,7 @@ namespace System.Data.CData.ActCRM
       }
       catch (Exception ex)
       {
-        throw ft220W.Tzh.i(ex);
+        throw ft220W.ProviderMessages.i(ex);
       }
     }
 
