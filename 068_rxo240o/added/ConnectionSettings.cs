@@ -65,7 +65,7 @@ namespace rxo240o {
 		public abstract bool ResetSetting(string name);
 
 		/// <summary>Fills in the settings that properties leaves out.</summary>
-		public abstract void FillDefaults(JZe properties);
+		public abstract void FillDefaults(SettingsMap properties);
 
 		/// <summary>
 		/// The display name of a setting given with or without spaces (the GetSettingNames name whose spaces left out match it);

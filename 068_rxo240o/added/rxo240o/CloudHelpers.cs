@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace rxo240o {
 	/// <summary>
-	/// The credential checks of the Azure clients (iRK): I(known, scheme, chosen, value) tells whether a credential is the
+	/// The credential checks of the Azure clients (FileShareStorageClient): I(known, scheme, chosen, value) tells whether a credential is the
 	/// one to use (the chosen scheme when it is known, else whichever credential is present); I(value, name) requires it.
 	/// </summary>
 	internal static class iDA {
@@ -23,13 +23,13 @@ namespace rxo240o {
 	/// clients of this part reach no network, so there is nothing for them to take.
 	/// </summary>
 	internal static class iRJ {
-		public static void k(iRR client, iOi config) { }
+		public static void k(iRR client, RemoteSourceSettings config) { }
 
-		public static void a(iRR client, iOi config) { }
+		public static void a(iRR client, RemoteSourceSettings config) { }
 
-		public static void I(iRR client, iOi config) { }
+		public static void I(iRR client, RemoteSourceSettings config) { }
 
-		public static void b(iRR client, iOi config) { }
+		public static void b(iRR client, RemoteSourceSettings config) { }
 	}
 
 	/// <summary>
@@ -37,7 +37,7 @@ namespace rxo240o {
 	/// the account, the method, the headers and the body length (-1 without a body).
 	/// </summary>
 	internal static class NMQ {
-		public static iN B(EvdeFen.Sql.IDataConnection connection, OperationRecord schema, string url, string account, string method, JZe headers, int length) {
+		public static iN B(EvdeFen.Sql.IDataConnection connection, OperationRecord schema, string url, string account, string method, SettingsMap headers, int length) {
 			iN options = new iN();
 			options.Connection = connection;
 			options.Schema = schema;
@@ -57,7 +57,7 @@ namespace rxo240o {
 		public string Url;
 		public string Account;
 		public string Method;
-		public JZe Headers;
+		public SettingsMap Headers;
 		public int Length;
 	}
 
@@ -75,18 +75,18 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// The S/MIME step of the mail encoder (hNC): F(encoder, utilities, output) would sign or encrypt the encoded
+	/// The S/MIME step of the mail encoder (MimePart): F(encoder, utilities, output) would sign or encrypt the encoded
 	/// stream. The part holds no S/MIME engine; the stream stays as it is.
 	/// </summary>
 	internal static class hNv {
-		public static void F(hNC encoder, SvC utilities, SAS output) { }
+		public static void F(MimePart encoder, SvC utilities, TextBuffer output) { }
 	}
 
 	/// <summary>
-	/// The OpenPGP key writer (hlv): L(key, output) writes a key's material. The part holds no PGP engine, so nothing is written.
+	/// The OpenPGP key writer (PgpPublicKeyPacket): L(key, output) writes a key's material. The part holds no PGP engine, so nothing is written.
 	/// </summary>
 	internal static class hlM {
-		public static void L(object key, SAS output) { }
+		public static void L(object key, TextBuffer output) { }
 	}
 
 	/// <summary>A cloud client typed by its entry, folder and listing types (Nxe casts its providers to it).</summary>

@@ -1,13 +1,13 @@
 namespace rxo240o {
 	// The inner classes of the part's bundled components that the first-commit files name and no part holds: the
-	// HTTP and JSON client bases of the cloud-storage clients (NUe, NUh's subclasses), the OpenPGP packet and key
+	// HTTP and JSON client bases of the cloud-storage clients (NUe, ComponentBase's subclasses), the OpenPGP packet and key
 	// classes (hDv, NxT and theirs), the zip archive classes (hDf, hBM, hBQ), the QUIC/TLS connection classes (SWY,
 	// SvB) and their helpers. Each holds only the members the files call. They reach no network or crypto engine:
 	// the calls that would send a request (NUe.G and s, iJ.o, JQ.w, iRR.V and n, SWY.E) refuse with an error, and
-	// so do the others that give a value (Bundled.Missing()). None is on a job's path: the remote-source factory iOJ
+	// so do the others that give a value (Bundled.Missing()). None is on a job's path: the remote-source factory RemoteStorageClients
 	// refuses every cloud source. Types named G<owner>_<member> are the types of members whose type the files never name (only
 	// their members are called).
-	internal static partial class AS {
+	internal static partial class CatalogHelpers {
 		public static string CP(MJO<PC> p0) { throw Bundled.Missing(); }
 	}
 
@@ -423,7 +423,7 @@ namespace rxo240o {
 		public string m(string p0) { throw Bundled.Missing(); }
 	}
 
-	internal partial class CU {
+	internal partial class ExcelLogModule {
 		public static EvdeFen.Sql.ILogModule R;
 	}
 
@@ -433,7 +433,7 @@ namespace rxo240o {
 		public string KE(string p0) { throw Bundled.Missing(); }
 	}
 
-	internal partial class ff {
+	internal partial class DownloadBuffer {
 		public void MC(byte[] p0, int p1, int p2) { }
 	}
 
@@ -666,7 +666,7 @@ namespace rxo240o {
 	}
 
 	internal class GNUh_hDv {
-		public void m(SAS p0, SfU p1, bool p2) { }
+		public void m(TextBuffer p0, SfU p1, bool p2) { }
 	}
 
 	internal class GNxP_I {
@@ -677,7 +677,7 @@ namespace rxo240o {
 		public long Length;
 	}
 
-	internal partial class hA {
+	internal partial class CellDateTime {
 		public static object I(object p0) { throw Bundled.Missing(); }
 		public static GhA_I I(string p0) { throw Bundled.Missing(); }
 	}
@@ -845,7 +845,7 @@ namespace rxo240o {
 
 	internal class hBU {
 		public void w(long p0) { }
-		public void F(SAS p0, string p1) { }
+		public void F(TextBuffer p0, string p1) { }
 	}
 
 	internal class hBv : SfZ {
@@ -864,7 +864,7 @@ namespace rxo240o {
 		public void c() { }
 		public byte[] s() { throw Bundled.Missing(); }
 		public void H(byte[] p0) { }
-		public hlK n() { throw Bundled.Missing(); }
+		public PgpSecretKeyPacket n() { throw Bundled.Missing(); }
 		public int E() { throw Bundled.Missing(); }
 	}
 
@@ -872,11 +872,11 @@ namespace rxo240o {
 		public long o() { throw Bundled.Missing(); }
 		public int n() { throw Bundled.Missing(); }
 		public int E() { throw Bundled.Missing(); }
-		public void F(SAS p0) { }
-		public void s(SAS p0) { }
-		public void q(SAS p0) { }
+		public void F(TextBuffer p0) { }
+		public void s(TextBuffer p0) { }
+		public void q(TextBuffer p0) { }
 		public object Clone() { throw Bundled.Missing(); }
-		public void c(hlv p0) { }
+		public void c(PgpPublicKeyPacket p0) { }
 		public bool m() { throw Bundled.Missing(); }
 		public int d() { throw Bundled.Missing(); }
 		public bool p(hDA p0) { throw Bundled.Missing(); }
@@ -888,7 +888,7 @@ namespace rxo240o {
 	}
 
 	internal class hDC {
-		protected internal void q(int code, string message) { throw new SZS(code, message); }
+		protected internal void q(int code, string message) { throw new ComponentException(code, message); }
 		public static int jpv;
 		public iOe x;
 		public void F(bool p0) { }
@@ -977,7 +977,7 @@ namespace rxo240o {
 
 	internal class hDJ {
 		public System.Collections.ArrayList H = new System.Collections.ArrayList();
-		public SAS jns;
+		public TextBuffer jns;
 		public int v;
 	}
 
@@ -991,7 +991,7 @@ namespace rxo240o {
 		public hDl(object p0, object p1) { }
 		public void F() { }
 		public void MhK(string p0) { }
-		public void a(SAS p0) { }
+		public void a(TextBuffer p0) { }
 		public void MNS() { }
 		public void t(string p0) { }
 		public void y(object p0) { }
@@ -1015,72 +1015,72 @@ namespace rxo240o {
 
 	internal class hDT {
 		public string MNx() { throw Bundled.Missing(); }
-		public void F(SAS p0) { }
+		public void F(TextBuffer p0) { }
 		public bool MNU() { throw Bundled.Missing(); }
 		public string MNA() { throw Bundled.Missing(); }
 		public int MNO() { throw Bundled.Missing(); }
-		public void n(SAS p0) { }
+		public void n(TextBuffer p0) { }
 		public object Clone() { throw Bundled.Missing(); }
-		public void q(hlv p0) { }
-		public void L(string p0, SAS p1) { }
+		public void q(PgpPublicKeyPacket p0) { }
+		public void L(string p0, TextBuffer p1) { }
 		public bool k(long p0) { throw Bundled.Missing(); }
 		public object MNR() { throw Bundled.Missing(); }
-		public void F(hlv p0, hlU p1) { }
+		public void F(PgpPublicKeyPacket p0, hlU p1) { }
 	}
 
 	internal class hDv : hlU {
-		protected internal virtual void MhA(SAS p0) { }
+		protected internal virtual void MhA(TextBuffer p0) { }
 		protected internal virtual void MNl() { }
 		public int I() { throw Bundled.Missing(); }
 		public object y() { throw Bundled.Missing(); }
 		public void Uf(object p0, int p1) { }
-		public static void m(SAS p0, SfU p1, bool p2) { }
+		public static void m(TextBuffer p0, SfU p1, bool p2) { }
 		public void F(int p0) { }
-		public static void a(SAS p0, int p1, int p2) { }
+		public static void a(TextBuffer p0, int p1, int p2) { }
 		public int E() { throw Bundled.Missing(); }
 		public void Uf(object p0, object p1) { }
-		public void V(SAS p0) { }
+		public void V(TextBuffer p0) { }
 		public void b() { }
 		public void a() { }
 		public void m(object p0, int p1) { }
 		public void L(object p0, int p1) { }
-		public void F(SAS p0, bool p1, object p2, NBJ p3, NBJ p4, SAS p5, SAS p6) { }
+		public void F(TextBuffer p0, bool p1, object p2, NBJ p3, NBJ p4, TextBuffer p5, TextBuffer p6) { }
 		public void a(object p0, int p1) { }
-		public static void G(SAS p0, object p1, int p2) { }
-		public static void k(SAS p0, object p1, int p2) { }
+		public static void G(TextBuffer p0, object p1, int p2) { }
+		public static void k(TextBuffer p0, object p1, int p2) { }
 		public int a(int p0) { throw Bundled.Missing(); }
-		protected internal void UD(SAS p0, object p1) { }
-		public SAS U = new SAS();
-		public static void UW(SAS p0, hWQ p1) { }
+		protected internal void UD(TextBuffer p0, object p1) { }
+		public TextBuffer U = new TextBuffer();
+		public static void UW(TextBuffer p0, hWQ p1) { }
 		public void t(hWQ p0) { }
-		public void UD(SAS p0, int p1) { }
-		public static void UY(SAS p0, byte[] p1) { }
-		public static void k(SAS p0, byte[] p1, int p2) { }
+		public void UD(TextBuffer p0, int p1) { }
+		public static void UY(TextBuffer p0, byte[] p1) { }
+		public static void k(TextBuffer p0, byte[] p1, int p2) { }
 		public void L() { }
-		public void Ue(SAS p0, bool p1) { }
+		public void Ue(TextBuffer p0, bool p1) { }
 		public bool CheckRsaPrivateExponent(object p0) { throw Bundled.Missing(); }
-		public static void E(SAS p0, byte[] p1, int p2) { }
+		public static void E(TextBuffer p0, byte[] p1, int p2) { }
 		public int m() { throw Bundled.Missing(); }
 		public bool k() { throw Bundled.Missing(); }
-		public static void UP(SAS p0, long p1) { }
-		public void a(SAS p0, byte p1, int p2) { }
+		public static void UP(TextBuffer p0, long p1) { }
+		public void a(TextBuffer p0, byte p1, int p2) { }
 		public long EE() { throw Bundled.Missing(); }
-		public void w(SAS p0) { }
-		public void UK(hlv p0, int p1) { }
-		public void d(hlv p0) { }
+		public void w(TextBuffer p0) { }
+		public void UK(PgpPublicKeyPacket p0, int p1) { }
+		public void d(PgpPublicKeyPacket p0) { }
 		public object EJ() { throw Bundled.Missing(); }
 		public virtual void MiZ() { }
 		public virtual void Ui(object p0, int p1) { }
 		public virtual void Ui(byte[] p0, int p1) { }
 		public virtual void MhQ(bool p0) { }
-		public long a(SAS p0) { throw Bundled.Missing(); }
+		public long a(TextBuffer p0) { throw Bundled.Missing(); }
 		public long a(long p0) { throw Bundled.Missing(); }
 		public long c(long p0) { throw Bundled.Missing(); }
 		public string q(string p0) { throw Bundled.Missing(); }
 		public void E(SfZ p0, hBZ p1) { }
 		public string F(object p0, string p1, string p2, string p3) { throw Bundled.Missing(); }
 		public void a(SfZ p0, GhNe_s p1, string p2, hZQ p3) { }
-		public bool L(hNC p0, byte[] p1, hBx p2) { throw Bundled.Missing(); }
+		public bool L(MimePart p0, byte[] p1, hBx p2) { throw Bundled.Missing(); }
 	}
 
 	internal class hDW : hDv, hex, heO {
@@ -1094,7 +1094,7 @@ namespace rxo240o {
 		protected internal virtual void MNW() { }
 		protected internal virtual void MNK() { }
 		protected internal virtual void MNg() { }
-		protected internal virtual void MhA(SAS p0) { }
+		protected internal virtual void MhA(TextBuffer p0) { }
 		protected internal virtual void MNl() { }
 		public void F(int p0) { }
 		public void b() { }
@@ -1103,14 +1103,14 @@ namespace rxo240o {
 		public bool t() { throw Bundled.Missing(); }
 		public bool m() { throw Bundled.Missing(); }
 		public int a(int p0) { throw Bundled.Missing(); }
-		public void UD(SAS p0, int p1) { }
+		public void UD(TextBuffer p0, int p1) { }
 		public int C;
 		public int P;
 		public int c() { throw Bundled.Missing(); }
 		public byte[] D;
 		public void Uf(byte[] p0, int p1) { }
 		public void Uf(object p0, int p1) { }
-		public SAS U = new SAS();
+		public TextBuffer U = new TextBuffer();
 		public object y() { throw Bundled.Missing(); }
 		public void d(heO p0) { }
 	}
@@ -1119,18 +1119,18 @@ namespace rxo240o {
 		public bool d() { throw Bundled.Missing(); }
 		public int a() { throw Bundled.Missing(); }
 		public void j(hDx p0, bool p1) { }
-		public void G(hlv p0) { }
-		public void c(string p0, SAS p1) { }
+		public void G(PgpPublicKeyPacket p0) { }
+		public void c(string p0, TextBuffer p1) { }
 		public void t(hDx p0, string p1) { }
 		public bool o() { throw Bundled.Missing(); }
 		public object b() { throw Bundled.Missing(); }
 		public bool L() { throw Bundled.Missing(); }
 		public object[] w() { throw Bundled.Missing(); }
-		public hlv F() { throw Bundled.Missing(); }
+		public PgpPublicKeyPacket F() { throw Bundled.Missing(); }
 		public string V() { throw Bundled.Missing(); }
 		public void y(hlU p0) { }
 		public void w(hlU p0) { }
-		public void j(hlv p0) { }
+		public void j(PgpPublicKeyPacket p0) { }
 		public void k(SfU p0) { }
 	}
 
@@ -1254,23 +1254,23 @@ namespace rxo240o {
 		public void V(int p0) { }
 		public void w(int p0) { }
 		public void a(byte[] p0) { }
-		public void F(hlK p0, string p1, bool p2, SQS p3) { }
+		public void F(PgpSecretKeyPacket p0, string p1, bool p2, SQS p3) { }
 		public long Jm() { throw Bundled.Missing(); }
-		public bool t(hlv p0, SQS p1) { throw Bundled.Missing(); }
+		public bool t(PgpPublicKeyPacket p0, SQS p1) { throw Bundled.Missing(); }
 		public int k() { throw Bundled.Missing(); }
 		public byte[] Jc() { throw Bundled.Missing(); }
 		public void Reset() { }
 		public object JI() { throw Bundled.Missing(); }
-		public void b(SAS p0) { }
-		public void t(SAS p0) { }
-		public void s(SAS p0) { }
+		public void b(TextBuffer p0) { }
+		public void t(TextBuffer p0) { }
+		public void s(TextBuffer p0) { }
 		public int Jd() { throw Bundled.Missing(); }
 		public int Ju() { throw Bundled.Missing(); }
 		public bool Jw() { throw Bundled.Missing(); }
 		public object GetEncoded() { throw Bundled.Missing(); }
 		public object GetLength() { throw Bundled.Missing(); }
 		public void SetRaw(object p0, object p1) { }
-		public bool c(hlv p0, PgpPacket p1) { throw Bundled.Missing(); }
+		public bool c(PgpPublicKeyPacket p0, PgpPacket p1) { throw Bundled.Missing(); }
 		public int m() { throw Bundled.Missing(); }
 		public object c() { throw Bundled.Missing(); }
 		public void s(bool p0) { }
@@ -1303,8 +1303,8 @@ namespace rxo240o {
 		protected internal GhPi_jgd jgd;
 		public void V() { }
 		public void H(string p0) { }
-		public hZJ y() { throw Bundled.Missing(); }
-		public static void y(hZJ p0, SAS p1) { }
+		public TextList y() { throw Bundled.Missing(); }
+		public static void y(TextList p0, TextBuffer p1) { }
 		public void E(string p0) { }
 		public void G(object p0) { }
 	}
@@ -1316,7 +1316,7 @@ namespace rxo240o {
 		protected internal virtual void JO(int p0, string p1, string p2, string p3, string p4) { }
 		protected internal virtual void MMK() { }
 		protected internal virtual void vU(int p0, string p1) { }
-		public void b(hPg p0) { }
+		public void b(XmlProcessorChain p0) { }
 		public void u(object p0) { }
 		public void y(int p0) { }
 		public object E() { throw Bundled.Missing(); }
@@ -1326,18 +1326,18 @@ namespace rxo240o {
 		public void X(string p0) { }
 		public hQQ(object p0, object p1) : base(p0) { }
 		protected internal void t(string p0) { }
-		protected internal void X(string p0, string p1, hZJ p2) { }
+		protected internal void X(string p0, string p1, TextList p2) { }
 		public int MJQ() { throw Bundled.Missing(); }
 		protected internal bool Cj(char p0) { throw Bundled.Missing(); }
-		protected internal SAS hsq = new SAS();
+		protected internal TextBuffer hsq = new TextBuffer();
 		protected internal bool m(string p0, string p1) { throw Bundled.Missing(); }
 		public hPY MJM() { throw Bundled.Missing(); }
 		protected internal string t(string p0, bool p1) { throw Bundled.Missing(); }
 		protected internal string k(string p0) { throw Bundled.Missing(); }
-		protected internal void y(string p0, SAS p1, SAS p2) { }
+		protected internal void y(string p0, TextBuffer p1, TextBuffer p2) { }
 		protected internal string t(object p0, bool p1) { throw Bundled.Missing(); }
 		protected internal object r(string p0, string p1) { throw Bundled.Missing(); }
-		public void s(hZJ p0) { }
+		public void s(TextList p0) { }
 		protected internal string k(string p0, int p1, int p2) { throw Bundled.Missing(); }
 		protected internal string H(string p0, int p1) { throw Bundled.Missing(); }
 		protected internal hPY L(int p0) { throw Bundled.Missing(); }
@@ -1410,17 +1410,17 @@ namespace rxo240o {
 
 	internal static class hvx {
 		public static string jS(int p0) { throw Bundled.Missing(); }
-		public static void k(SAS p0) { }
+		public static void k(TextBuffer p0) { }
 		public static long G(int p0) { throw Bundled.Missing(); }
 		public static long V() { throw Bundled.Missing(); }
-		public static void o(object p0, int p1, SAS p2) { }
+		public static void o(object p0, int p1, TextBuffer p2) { }
 		public static string jA(byte p0) { throw Bundled.Missing(); }
 		public static string jA(int p0) { throw Bundled.Missing(); }
 		public static int jO(int p0) { throw Bundled.Missing(); }
-		public static void o(byte[] p0, int p1, SAS p2) { }
+		public static void o(byte[] p0, int p1, TextBuffer p2) { }
 		public static bool jD(string p0) { throw Bundled.Missing(); }
 		public static string c() { throw Bundled.Missing(); }
-		public static void jy(SAS p0) { }
+		public static void jy(TextBuffer p0) { }
 		public static bool jf(string p0) { throw Bundled.Missing(); }
 		public static bool lX(byte p0) { throw Bundled.Missing(); }
 		public static void j(byte[] p0, int p1, byte[] p2, int p3, int p4) { }
@@ -1433,23 +1433,23 @@ namespace rxo240o {
 		public static SQS H(int p0, byte[] p1, byte[] p2, bool p3, System.Security.Cryptography.CipherMode p4, System.Security.Cryptography.PaddingMode p5) { throw Bundled.Missing(); }
 		public static SQS X(int p0) { throw Bundled.Missing(); }
 		public static void m(SQS p0, object p1, int p2) { }
-		public static void V(SAS p0, int p1) { }
+		public static void V(TextBuffer p0, int p1) { }
 		public static void m(SQS p0, byte[] p1, int p2) { }
 		public static void r(SQS p0, byte[] p1, int p2) { }
 		public static void G(SQS p0, hZQ p1) { }
 		public static int jj(string p0) { throw Bundled.Missing(); }
-		public static void z(string p0, SAS p1) { }
+		public static void z(string p0, TextBuffer p1) { }
 		public static void r(SQS p0, object p1, int p2) { }
 		public static void j(object p0, int p1, object p2, object p3, int p4) { }
 		public static int[] jsv = new int[256];
-		public static void q(SAS p0, int p1, int p2) { }
+		public static void q(TextBuffer p0, int p1, int p2) { }
 		public static void j(byte[] p0, int p1, object p2, int p3, object p4) { }
 		public static void m(SQS p0, object p1, object p2) { }
 		public static void o(byte[] p0, int p1, object p2) { }
 		public static int j(object p0, int p1, int p2) { throw Bundled.Missing(); }
 		public static bool lG(byte p0, int p1) { throw Bundled.Missing(); }
-		public static void p(SAS p0, object p1, int p2, int p3) { }
-		public static void lw(SAS p0, string p1) { }
+		public static void p(TextBuffer p0, object p1, int p2, int p3) { }
+		public static void lw(TextBuffer p0, string p1) { }
 		public static bool y() { throw Bundled.Missing(); }
 		public static SQS H(int p0, object p1, object p2, bool p3, System.Security.Cryptography.CipherMode p4, System.Security.Cryptography.PaddingMode p5) { throw Bundled.Missing(); }
 		public static int j(byte[] p0, int p1, int p2) { throw Bundled.Missing(); }
@@ -1460,25 +1460,25 @@ namespace rxo240o {
 		public static object ly(int p0, string p1) { throw Bundled.Missing(); }
 		public static int jQ(int p0) { throw Bundled.Missing(); }
 		public static SQS H(int p0, object p1, byte[] p2, bool p3, System.Security.Cryptography.CipherMode p4, System.Security.Cryptography.PaddingMode p5) { throw Bundled.Missing(); }
-		public static void I(object p0, int p1, SAS p2) { }
+		public static void I(object p0, int p1, TextBuffer p2) { }
 		public static object m() { throw Bundled.Missing(); }
 		public static byte[] s() { return new byte[0]; }
 		public static bool jU(int p0) { throw Bundled.Missing(); }
 		public static byte[] lj(byte[] p0) { return p0; }
-		public static void I(object p0, object p1, SAS p2) { }
+		public static void I(object p0, object p1, TextBuffer p2) { }
 		public static byte[] ly(object p0) { throw Bundled.Missing(); }
 		public static object jz(byte p0) { throw Bundled.Missing(); }
 		public static object jz(int p0) { throw Bundled.Missing(); }
 		public static byte[] jB(object p0) { throw Bundled.Missing(); }
 		public static string jn(int p0) { throw Bundled.Missing(); }
-		public static void k(SQS p0, SAS p1) { }
-		public static void V(SAS p0, object p1) { }
+		public static void k(SQS p0, TextBuffer p1) { }
+		public static void V(TextBuffer p0, object p1) { }
 		public static string jh(byte p0) { throw Bundled.Missing(); }
 		public static byte[] z(byte[] p0) { throw Bundled.Missing(); }
 		public static int lX(int p0, object p1) { throw Bundled.Missing(); }
 		public static void o(byte[] p0, int p1, U p2) { }
 		public static SQS H(int p0, byte[] p1, object p2, bool p3, System.Security.Cryptography.CipherMode p4, System.Security.Cryptography.PaddingMode p5) { throw Bundled.Missing(); }
-		public static void V(string p0, string p1, SAS p2) { }
+		public static void V(string p0, string p1, TextBuffer p2) { }
 		public static void j(object p0, int p1, object p2, int p3, object p4) { }
 		public static void o(object p0, object p1, object p2) { }
 		public static byte[] jB(int p0) { throw Bundled.Missing(); }
@@ -1487,7 +1487,7 @@ namespace rxo240o {
 		public static void s(long p0, string p1, object p2) { }
 		public static object jX(int p0) { throw Bundled.Missing(); }
 		public static bool jw(char p0) { throw Bundled.Missing(); }
-		public static void ln(string p0, SAS p1) { }
+		public static void ln(string p0, TextBuffer p1) { }
 		public static void j(string p0) { }
 		public static object jsu;
 		public static void y(bool p0) { }
@@ -1499,14 +1499,14 @@ namespace rxo240o {
 		public static string jn(byte p0) { throw Bundled.Missing(); }
 		public static void j(SQS p0, byte[] p1, int p2, int p3) { }
 		public static bool lV(object p0, byte p1) { throw Bundled.Missing(); }
-		public static void t(byte[] p0, int p1, bool p2, SAS p3, SAS p4) { }
-		public static void lj(SAS p0, SAS p1) { }
+		public static void t(byte[] p0, int p1, bool p2, TextBuffer p3, TextBuffer p4) { }
+		public static void lj(TextBuffer p0, TextBuffer p1) { }
 		public static string jA(object p0) { throw Bundled.Missing(); }
 		public static SQS V(SQS p0) { throw Bundled.Missing(); }
 		public static void m(SQS p0, object p1, System.Collections.ICollection p2) { }
-		public static void lk(string p0, SAS p1) { }
-		public static void c(byte[] p0, int p1, SAS p2) { }
-		public static void p(SAS p0, byte[] p1, int p2, int p3) { }
+		public static void lk(string p0, TextBuffer p1) { }
+		public static void c(byte[] p0, int p1, TextBuffer p2) { }
+		public static void p(TextBuffer p0, byte[] p1, int p2, int p3) { }
 		public static int jQ(byte p0) { throw Bundled.Missing(); }
 		public static void X(hZQ p0, int p1) { }
 	}
@@ -1514,7 +1514,7 @@ namespace rxo240o {
 	internal class hWQ {
 		public void I(hZQ p0, string p1, int p2) { }
 		public int c(object p0, int p1) { throw Bundled.Missing(); }
-		public void k(SAS p0) { }
+		public void k(TextBuffer p0) { }
 		public void a(int p0, int p1, int p2, byte[] p3, int p4) { }
 		public void I(hZQ p0, string p1, object p2) { }
 		public bool F() { throw Bundled.Missing(); }
@@ -1555,7 +1555,7 @@ namespace rxo240o {
 		public object j() { throw Bundled.Missing(); }
 	}
 
-	internal partial class hZJ {
+	internal partial class TextList {
 		public void X(int p0) { }
 		public void RR(int p0, string p1) { }
 		public void RU(string p0, int p1) { }
@@ -1652,7 +1652,7 @@ namespace rxo240o {
 		public void YQ(int p0, string[] p1) { }
 	}
 
-	internal partial class iOi {
+	internal partial class RemoteSourceSettings {
 		public EvdeFen.Sql.IDataConnection a() { throw Bundled.Missing(); }
 		public OperationRecord d() { return settings; }
 		public string s(string p0) { return settings.vR(p0); }
@@ -1675,11 +1675,11 @@ namespace rxo240o {
 	}
 
 	internal static class iON {
-		public static ixN m(iOi p0) { throw Bundled.Missing(); }
+		public static StorageEntries m(RemoteSourceSettings p0) { throw Bundled.Missing(); }
 		public static void F(object p0, System.Exception p1) { }
 	}
 
-	internal static partial class iOU {
+	internal static partial class RemoteSourceHelpers {
 		public static string s(string p0, object p1) { throw Bundled.Missing(); }
 		public static string y(string p0) { throw Bundled.Missing(); }
 		public static string q(string p0, string p1) { throw Bundled.Missing(); }
@@ -1713,7 +1713,7 @@ namespace rxo240o {
 	}
 
 	internal class iRi {
-		public iRi(iOi p0) { }
+		public iRi(RemoteSourceSettings p0) { }
 		public void E(string p0) { }
 		public void F(iOM p0) { }
 		public void xa(string p0) { }
@@ -1746,8 +1746,8 @@ namespace rxo240o {
 	}
 
 	internal class iRN {
-		public iRN(iOi p0) { }
-		public void F(string p0, string p1, JRR p2) { }
+		public iRN(RemoteSourceSettings p0) { }
+		public void F(string p0, string p1, WrappedStream p2) { }
 	}
 
 	internal interface iRQ {
@@ -1763,17 +1763,17 @@ namespace rxo240o {
 		public void q(string p0) { }
 		public void I(iOM p0) { }
 		/// <summary>Would download a file of the share to the monitored stream; no part holds this client's HTTP transport.</summary>
-		public void V(string path) { throw new SZS(118, "Requests to Azure File Storage are not available in this provider."); }
+		public void V(string path) { throw new ComponentException(118, "Requests to Azure File Storage are not available in this provider."); }
 		public string m() { throw Bundled.Missing(); }
 		/// <summary>Would list a directory of the share; no part holds this client's HTTP transport.</summary>
-		public void n(string path) { throw new SZS(118, "Requests to Azure File Storage are not available in this provider."); }
+		public void n(string path) { throw new ComponentException(118, "Requests to Azure File Storage are not available in this provider."); }
 		public int r() { throw Bundled.Missing(); }
 		public string m(int p0) { throw Bundled.Missing(); }
 		public string s(int p0) { throw Bundled.Missing(); }
 		public int o(int p0) { throw Bundled.Missing(); }
 		public void a() { }
 		public void Dispose() { }
-		public iRR(iOi p0) { }
+		public iRR(RemoteSourceSettings p0) { }
 		public void KR(string p0) { }
 		public void b(int p0) { }
 		public void a(string p0) { }
@@ -1786,15 +1786,15 @@ namespace rxo240o {
 		public string KR(string p0) { throw Bundled.Missing(); }
 	}
 
-	internal partial interface iUB {
+	internal partial interface IRemoteStorageClient {
 		void gf();
-		bool gK(ixZ p0);
-		void PK(ixZ p0, ixZ p1);
-		void Pg(ixZ p0, ixZ p1);
-		void PU(ixZ p0, JRR p1);
+		bool gK(StorageEntry p0);
+		void PK(StorageEntry p0, StorageEntry p1);
+		void Pg(StorageEntry p0, StorageEntry p1);
+		void PU(StorageEntry p0, WrappedStream p1);
 	}
 
-	internal partial class ixN {
+	internal partial class StorageEntries {
 		public int MMg() { throw Bundled.Missing(); }
 	}
 
@@ -1802,13 +1802,13 @@ namespace rxo240o {
 		public string KR(string p0) { throw Bundled.Missing(); }
 	}
 
-	internal partial class ixZ {
-		public ixZ(object p0, string p1, string p2, bool p3, long p4) { }
-		public ixZ(object p0, object p1, string p2, bool p3, long p4, long p5) { }
-		public ixZ(object p0, string p1, string p2, bool p3) { }
+	internal partial class StorageEntry {
+		public StorageEntry(object p0, string p1, string p2, bool p3, long p4) { }
+		public StorageEntry(object p0, object p1, string p2, bool p3, long p4, long p5) { }
+		public StorageEntry(object p0, string p1, string p2, bool p3) { }
 		public bool V() { throw Bundled.Missing(); }
-		public ixZ(StorageLocation p0, string p1, string p2, bool p3) { }
-		public ixZ(StorageLocation p0, string p1, string p2, bool p3, long p4, long p5) { }
+		public StorageEntry(StorageLocation p0, string p1, string p2, bool p3) { }
+		public StorageEntry(StorageLocation p0, string p1, string p2, bool p3, long p4, long p5) { }
 	}
 
 	internal class iY {
@@ -1821,7 +1821,7 @@ namespace rxo240o {
 		public void X(MW p0) { }
 		/// <summary>Would stream the response of the request into the monitored stream; no HTTP sender is held for it.</summary>
 		public void w(string method) { throw new hU("RemoteFile", "Data Lake Storage requests (" + method + ") are not available in this provider."); }
-		public JZe K() { return new JZe(); }
+		public SettingsMap K() { return new SettingsMap(); }
 		public void f() { }
 	}
 
@@ -1848,8 +1848,8 @@ namespace rxo240o {
 	}
 
 	internal class MRA {
-		public MRA(iRD p0, object p1) { }
-		public void j(iRe p0) { }
+		public MRA(UploadJobTracker p0, object p1) { }
+		public void j(ChunkAppendJob p0) { }
 		public void t() { }
 	}
 
@@ -2010,13 +2010,13 @@ namespace rxo240o {
 		public int aD() { throw Bundled.Missing(); }
 		public long aP() { throw Bundled.Missing(); }
 		public void JE(string p0) { }
-		public hZJ u() { throw Bundled.Missing(); }
-		public hZJ @as() { return default(hZJ); }
+		public TextList u() { throw Bundled.Missing(); }
+		public TextList @as() { return default(TextList); }
 		public string at() { throw Bundled.Missing(); }
 		public string w() { throw Bundled.Missing(); }
 		public string s() { throw Bundled.Missing(); }
 		public string V() { throw Bundled.Missing(); }
-		public NWK r() { throw Bundled.Missing(); }
+		public IOperationFactory r() { throw Bundled.Missing(); }
 		public bool L() { throw Bundled.Missing(); }
 		public void t(int p0) { }
 		public void E(string p0) { }
@@ -2060,12 +2060,12 @@ namespace rxo240o {
 	internal class NRM {
 		public NRM(object p0) { }
 		public string E() { throw Bundled.Missing(); }
-		public static void s(string p0, SAS p1) { }
+		public static void s(string p0, TextBuffer p1) { }
 		public void j(long p0) { }
 		public void y(string p0, string p1) { }
 		public void j(int p0) { }
 		public void t() { }
-		public void r(string p0, string p1, System.Collections.ArrayList p2, System.Collections.ArrayList p3, SAS p4) { }
+		public void r(string p0, string p1, System.Collections.ArrayList p2, System.Collections.ArrayList p3, TextBuffer p4) { }
 	}
 
 	internal class NRx {
@@ -2091,7 +2091,7 @@ namespace rxo240o {
 		public static byte[] s(System.Security.Cryptography.HashAlgorithm p0) { throw Bundled.Missing(); }
 	}
 
-	internal class NUC : NUh {
+	internal class NUC : ComponentBase {
 		protected internal virtual string Ax(hBR p0) { throw Bundled.Missing(); }
 		public virtual void RB() { }
 		public NUC(object p0) : base(p0) { }
@@ -2125,15 +2125,15 @@ namespace rxo240o {
 	internal class NUe : NUY {
 		protected internal System.Collections.ArrayList eou = new System.Collections.ArrayList();
 		protected internal System.Collections.ArrayList eot = new System.Collections.ArrayList();
-		protected internal SAS eok = new SAS();
+		protected internal TextBuffer eok = new TextBuffer();
 		public virtual void AJ() { }
 		protected internal virtual string Ax(hBR p0) { throw Bundled.Missing(); }
-		protected internal virtual void Ov(SAS p0) { }
+		protected internal virtual void Ov(TextBuffer p0) { }
 		protected internal virtual void eU(hZQ p0, long p1) { }
 		protected internal virtual void MK(string p0, int p1, byte[] p2, int p3, bool p4) { }
 		protected internal virtual void xl() { }
 		protected internal virtual void xv() { }
-		protected internal virtual void Ol(SAS p0) { }
+		protected internal virtual void Ol(TextBuffer p0) { }
 		public virtual void NC(int p0, int p1, bool[] p2) { }
 		public virtual void OP(string p0) { }
 		public virtual string xf() { throw Bundled.Missing(); }
@@ -2149,16 +2149,16 @@ namespace rxo240o {
 		protected internal bool eoy;
 		protected internal void vH(string p0, string p1) { }
 		public void j(string p0, string p1) { }
-		protected internal SAS B = new SAS();
+		protected internal TextBuffer B = new TextBuffer();
 		protected internal void n(string p0, string p1) { }
 		public bool C;
 		protected internal void YX() { }
 		protected internal long Jt(hZQ p0) { throw Bundled.Missing(); }
 		protected internal long eom;
 		public void vP(string p0, string p1) { }
-		public static void j(string p0, SAS p1, SAS p2, bool p3) { }
+		public static void j(string p0, TextBuffer p1, TextBuffer p2, bool p3) { }
 		public void vK(string p0, string p1) { }
-		protected internal void Js(SAS p0) { }
+		protected internal void Js(TextBuffer p0) { }
 		protected internal void Jo(bool p0) { }
 		protected internal void Jd(bool p0) { }
 		protected internal void Yb() { }
@@ -2173,25 +2173,25 @@ namespace rxo240o {
 		protected internal SfU Dy() { throw Bundled.Missing(); }
 		protected internal NOQ eos;
 		protected internal bool Yw() { throw Bundled.Missing(); }
-		protected internal void JV(SAS p0) { }
+		protected internal void JV(TextBuffer p0) { }
 		protected internal long Jb(string p0) { throw Bundled.Missing(); }
 		protected internal bool JX(string p0) { throw Bundled.Missing(); }
 		protected internal void Jp(long p0) { }
 		protected internal void Yn() { }
 		protected internal void Jw(string p0) { }
-		protected internal void Fa(SAS p0) { }
+		protected internal void Fa(TextBuffer p0) { }
 		public bool vg(System.Collections.ArrayList p0, object p1) { throw Bundled.Missing(); }
 		public void vP(object p0, object p1) { }
 		public bool G() { throw Bundled.Missing(); }
 		public void OP(object p0) { }
-		protected internal void d(int p0, SAS p1) { }
+		protected internal void d(int p0, TextBuffer p1) { }
 		public void Oh(string p0) { }
 		public void FQ(int p0) { }
 		public object oauth;
 		/// <summary>Would send a request (url, verb, body) to the storage service; no part holds this client's HTTP transport.</summary>
-		public void G(string url, int verb, string body) { throw new SZS(118, "Requests to cloud storage services are not available in this provider."); }
+		public void G(string url, int verb, string body) { throw new ComponentException(118, "Requests to cloud storage services are not available in this provider."); }
 		public void y(string p0, string p1, bool p2) { }
-		public void q(string p0, string p1, hZJ p2) { }
+		public void q(string p0, string p1, TextList p2) { }
 		public void RB() { }
 		public void OY(string p0) { }
 		public static void Jp(string p0) { }
@@ -2203,12 +2203,12 @@ namespace rxo240o {
 		public string xe() { throw Bundled.Missing(); }
 		public void X(bool p0, long p1) { }
 		/// <summary>Would send a request (url, verb, body) and read its answer; no part holds this client's HTTP transport.</summary>
-		public void s(string url, int verb, string body, bool read) { throw new SZS(118, "Requests to cloud storage services are not available in this provider."); }
+		public void s(string url, int verb, string body, bool read) { throw new ComponentException(118, "Requests to cloud storage services are not available in this provider."); }
 		public void vP(string p0, object p1) { }
 		protected internal object eor;
 		protected internal void YH() { }
 		protected internal void FJ(hZQ p0) { }
-		public void H(hZJ p0, string p1, SAS p2) { }
+		public void H(TextList p0, string p1, TextBuffer p2) { }
 		public int y(string p0, string p1) { throw Bundled.Missing(); }
 		protected internal bool eop;
 		public void vd(string p0, int p1) { }
@@ -2234,7 +2234,7 @@ namespace rxo240o {
 		protected internal int yX() { throw Bundled.Missing(); }
 		public string xC() { throw Bundled.Missing(); }
 		public void u(long p0, hZQ p1, string p2) { }
-		public void q(object p0, string p1, hZJ p2) { }
+		public void q(object p0, string p1, TextList p2) { }
 		protected internal void o(byte[] p0, int p1, int p2) { }
 		protected internal void I(int p0, bool p1) { }
 		public GNUe_I I() { throw Bundled.Missing(); }
@@ -2261,10 +2261,10 @@ namespace rxo240o {
 		public void y(string p0, long p1) { }
 		public void LeaseActionName(int p0, object p1) { }
 		protected internal int b(object p0) { throw Bundled.Missing(); }
-		public void H(hZJ p0, string p1, object p2) { }
+		public void H(TextList p0, string p1, object p2) { }
 		public void PutBlock(string p0, string p1, object p2, object p3) { }
 		public int ParseLeaseState(object p0) { throw Bundled.Missing(); }
-		public string FormatDate(object p0, string p1, SAS p2) { throw Bundled.Missing(); }
+		public string FormatDate(object p0, string p1, TextBuffer p2) { throw Bundled.Missing(); }
 		public int ParseBlobType(object p0) { throw Bundled.Missing(); }
 		public void PutBlock(string p0, string p1, object p2, hZQ p3) { }
 		public bool vg(object p0, object p1) { throw Bundled.Missing(); }
@@ -2284,25 +2284,25 @@ namespace rxo240o {
 		public void DownloadFileContent(string p0, System.Collections.ICollection p1) { }
 		public void y(object p0) { }
 		public void X(bool p0, object p1) { }
-		public int y(string p0, hZJ p1) { throw Bundled.Missing(); }
+		public int y(string p0, TextList p1) { throw Bundled.Missing(); }
 		public void i(string p0, int p1, string p2, object p3, int p4, string p5, object p6, object p7, System.Collections.ICollection p8, object p9) { }
 		public void w(object p0) { }
 		public void s(string p0, int p1, object p2, bool p3) { }
-		public void S(hZJ p0, string p1, hZJ p2, string p3, int p4, string p5, string p6, long p7, NWK p8, object p9) { }
+		public void S(TextList p0, string p1, TextList p2, string p3, int p4, string p5, string p6, long p7, IOperationFactory p8, object p9) { }
 		public void Oe(object p0) { }
 		public void SetMaxAppKeyResults(object p0) { }
 		public void SetMaxPartResults(object p0) { }
 		public void SetMaxResults(object p0) { }
 		public void WriteFileMetadata(int p0, string p1, NxR p2, bool p3) { }
-		public void BuildItemUrl(string p0, string p1, hZJ p2, SAS p3) { }
+		public void BuildItemUrl(string p0, string p1, TextList p2, TextBuffer p3) { }
 		public void E(string p0, bool p1, hZQ p2, object p3) { }
 		public void ListParts(string p0, int p1, bool p2, SfU p3, object p4) { }
-		public void J(hZJ p0, string p1, object p2, int p3, int p4, long p5, int p6, hZJ p7, string p8, bool p9) { }
-		public void BuildItemUrl(string p0, hZJ p1, hZJ p2, SAS p3) { }
+		public void J(TextList p0, string p1, object p2, int p3, int p4, long p5, int p6, TextList p7, string p8, bool p9) { }
+		public void BuildItemUrl(string p0, TextList p1, TextList p2, TextBuffer p3) { }
 		public void ComputeSha1(string p0, object p1, object p2) { }
 		public void GetHomeDirectory(object p0) { }
 		public void NormalizePath(string p0, object p1) { }
-		public void N(int p0, object p1, int p2, long p3, long p4, long p5, NWK p6, string p7, string p8, int p9) { }
+		public void N(int p0, object p1, int p2, long p3, long p4, long p5, IOperationFactory p6, string p7, string p8, int p9) { }
 		public void j(object p0) { }
 		public void p(object p0) { }
 		public void k(object p0) { }
@@ -2312,12 +2312,12 @@ namespace rxo240o {
 		public void c(hex p0, SfU p1) { }
 		public void X(SfU p0, byte[] p1, int p2) { }
 		public void X(SfU p0, object p1, System.Collections.ICollection p2) { }
-		public void a(SfU p0, SAS p1) { }
+		public void a(SfU p0, TextBuffer p1) { }
 		public int d() { throw Bundled.Missing(); }
-		protected internal void c(string p0, string p1, hZJ p2, bool p3, bool p4, bool p5) { }
+		protected internal void c(string p0, string p1, TextList p2, bool p3, bool p4, bool p5) { }
 		protected internal void q(SfU p0, string p1, string p2, bool p3) { }
 		protected internal void q(System.Collections.ArrayList p0, string p1, string p2, bool p3) { }
-		protected internal void y(string p0, string p1, hZQ p2, hZQ p3, bool p4, bool p5, SAS p6) { }
+		protected internal void y(string p0, string p1, hZQ p2, hZQ p3, bool p4, bool p5, TextBuffer p6) { }
 		protected internal void z(long p0) { }
 	}
 
@@ -2325,7 +2325,7 @@ namespace rxo240o {
 		public NUg(NRx p0, object p1) { }
 	}
 
-	internal partial class NUh {
+	internal partial class ComponentBase {
 		public virtual void N(int p0, string p1) { }
 		public string Ax(object p0) { throw Bundled.Missing(); }
 		public static bool eha;
@@ -2340,7 +2340,7 @@ namespace rxo240o {
 		public int y(object p0, string p1) { throw Bundled.Missing(); }
 		public long E(object p0) { throw Bundled.Missing(); }
 		public int X(string p0, object p1) { throw Bundled.Missing(); }
-		public int X(NWK p0) { throw Bundled.Missing(); }
+		public int X(IOperationFactory p0) { throw Bundled.Missing(); }
 		public void VerifyDetachedSignature(object p0, int p1) { }
 		public void LogPacket(hli p0) { }
 		public object E() { throw Bundled.Missing(); }
@@ -2351,7 +2351,7 @@ namespace rxo240o {
 		public static byte[] I;
 	}
 
-	internal class NUP : NUh {
+	internal class NUP : ComponentBase {
 		public NUP(object owner) : base(owner) { }
 		public void L(string p0) { }
 	}
@@ -2418,9 +2418,9 @@ namespace rxo240o {
 	internal class Nxg {
 		public int tc() { throw Bundled.Missing(); }
 		public string L() { throw Bundled.Missing(); }
-		public hZJ s() { throw Bundled.Missing(); }
+		public TextList s() { throw Bundled.Missing(); }
 		public string E() { throw Bundled.Missing(); }
-		public hZJ V() { throw Bundled.Missing(); }
+		public TextList V() { throw Bundled.Missing(); }
 		public void z(Nxg p0) { }
 		public void a(bool p0) { }
 		public string q() { throw Bundled.Missing(); }
@@ -2544,27 +2544,27 @@ namespace rxo240o {
 		public void y(object p0, int p1) { }
 		public static int UpdateCrc(object p0, int p1, int p2) { throw Bundled.Missing(); }
 		public void ParseKey(object p0, int p1, int p2) { }
-		public void c(int p0, int p1, string p2, hWQ p3, object p4, int p5, SAS p6) { }
-		protected internal hlW Sgf;
-		protected internal hlW hNY;
+		public void c(int p0, int p1, string p2, hWQ p3, object p4, int p5, TextBuffer p6) { }
+		protected internal PgpPublicSubkeyPacket Sgf;
+		protected internal PgpPublicSubkeyPacket hNY;
 		public void Ui(object p0, int p1) { }
 		public void s(object p0, int p1) { }
 		public void c(object p0) { }
 	}
 
 	internal class Nxv {
-		public Nxv(object p0, object p1, NUU p2) { }
+		public Nxv(object p0, object p1, BlobRestClient p2) { }
 		public void j(string p0, string p1, string p2) { }
 		public bool H(hBR p0) { throw Bundled.Missing(); }
 		public string F(hBR p0) { throw Bundled.Missing(); }
-		public Nxv(object p0, object p1, NAO p2) { }
-		public Nxv(object p0, object p1, Nxf p2) { }
+		public Nxv(object p0, object p1, DropboxClient p2) { }
+		public Nxv(object p0, object p1, GraphDriveClient p2) { }
 		public string c() { throw Bundled.Missing(); }
-		public Nxv(object p0, object p1, NAB p2) { }
+		public Nxv(object p0, object p1, GoogleDriveClient p2) { }
 		public bool r() { throw Bundled.Missing(); }
 		public bool L() { throw Bundled.Missing(); }
 		public void j(bool p0) { }
-		public Nxv(object p0, object p1, NRe p2) { }
+		public Nxv(object p0, object p1, BoxClient p2) { }
 	}
 
 	internal class NxW : GNUC_fct {
@@ -2582,7 +2582,7 @@ namespace rxo240o {
 		public long w() { throw Bundled.Missing(); }
 		public long k() { throw Bundled.Missing(); }
 		public long JF() { throw Bundled.Missing(); }
-		public NWK r() { throw Bundled.Missing(); }
+		public IOperationFactory r() { throw Bundled.Missing(); }
 		public string u() { throw Bundled.Missing(); }
 		public string I() { throw Bundled.Missing(); }
 		public int z() { throw Bundled.Missing(); }
@@ -2616,12 +2616,12 @@ namespace rxo240o {
 		public PC(string p0, string p1) { }
 	}
 
-	internal partial class SAS {
+	internal partial class TextBuffer {
 		public void k(string p0, string p1) { }
 		public void q() { }
 		public void y(string p0, int p1) { }
 		public void n() { }
-		public void Rz(SAS p0) { }
+		public void Rz(TextBuffer p0) { }
 		/// <summary>The text read as a long whole number (0 when it is none).</summary>
 		public long a() {
 			long value;
@@ -2968,7 +2968,7 @@ namespace rxo240o {
 		public void Ax(string p0) { }
 		public object ehh;
 		/// <summary>Would connect to the server (host, port) over QUIC; no part holds a QUIC transport.</summary>
-		public void E(object host, object port) { throw new SZS(118, "QUIC connections are not available in this provider."); }
+		public void E(object host, object port) { throw new ComponentException(118, "QUIC connections are not available in this provider."); }
 		public long F() { throw Bundled.Missing(); }
 		public void m(long p0, byte[] p1, int p2, int p3) { }
 		public void L() { }
@@ -3031,7 +3031,7 @@ namespace rxo240o {
 		public virtual void MQK(string p0) { }
 		public virtual void ZT() { }
 		public void ZB() { }
-		protected internal ixN E() { throw Bundled.Missing(); }
+		protected internal StorageEntries E() { throw Bundled.Missing(); }
 		protected internal object z(string p0, int p1) { throw Bundled.Missing(); }
 		public static bool F(object p0, string p1) { throw Bundled.Missing(); }
 		public static bool F(string p0, string p1) { throw Bundled.Missing(); }
@@ -3051,17 +3051,17 @@ namespace rxo240o {
 		public SZN(hZP p0, string p1) { }
 	}
 
-	internal partial class SZS {
-		public SZS(System.Security.Cryptography.CryptographicException p0, int p1, string p2) { }
-		public SZS(System.IO.IOException p0, int p1, string p2) { }
-		public SZS(System.Exception p0, int p1, object p2) { }
-		public SZS(System.Security.Cryptography.CryptographicException p0, int p1, object p2) { }
+	internal partial class ComponentException {
+		public ComponentException(System.Security.Cryptography.CryptographicException p0, int p1, string p2) { }
+		public ComponentException(System.IO.IOException p0, int p1, string p2) { }
+		public ComponentException(System.Exception p0, int p1, object p2) { }
+		public ComponentException(System.Security.Cryptography.CryptographicException p0, int p1, object p2) { }
 		public static string F(object p0) { throw Bundled.Missing(); }
-		public SZS(System.Exception p0, int p1, string p2) { }
-		public SZS(int p0, object p1) { }
+		public ComponentException(System.Exception p0, int p1, string p2) { }
+		public ComponentException(int p0, object p1) { }
 	}
 
-	internal class SZZ : NUh {
+	internal class SZZ : ComponentBase {
 		public SZZ(object owner) : base(owner) { }
 		public void L(bool p0) { }
 		public void MJJ() { }

@@ -5,7 +5,7 @@ namespace rxo240o {
 	/// The list of texts of the network and XML classes: p(text) adds one, w() counts them, w(index) reads one, I(text)
 	/// finds one (-1 when absent), n(index) removes one, o() empties the list; its text form lists the items.
 	/// </summary>
-	internal partial class hZJ : List<string> {
+	internal partial class TextList : List<string> {
 		public void p(string text) {
 			Add(text);
 		}

@@ -44,14 +44,14 @@ namespace rxo240o {
 
 		public void a(int position) {
 			if(position < 0 || position > fud) {
-				throw new SZS(-1, "The position " + position + " is outside the buffer.");
+				throw new ComponentException(-1, "The position " + position + " is outside the buffer.");
 			}
 			fuf = position;
 		}
 
 		public int F(int position) {
 			if(position < 0 || position >= fud) {
-				throw new SZS(-1, "The position " + position + " is outside the buffer.");
+				throw new ComponentException(-1, "The position " + position + " is outside the buffer.");
 			}
 			return data[position];
 		}
@@ -123,7 +123,7 @@ namespace rxo240o {
 		/// <summary>A copy of length bytes from start on (the read position stays).</summary>
 		public byte[] b(int start, int length) {
 			if(start < 0 || length < 0 || start + length > fud) {
-				throw new SZS(-1, "The buffer holds " + fud + " bytes; bytes " + start + " to " + (start + length) + " were asked for.");
+				throw new ComponentException(-1, "The buffer holds " + fud + " bytes; bytes " + start + " to " + (start + length) + " were asked for.");
 			}
 			byte[] bytes = new byte[length];
 			Array.Copy(data, start, bytes, 0, length);
@@ -164,7 +164,7 @@ namespace rxo240o {
 
 		private void Need(int count) {
 			if(count < 0 || fuf + count > fud) {
-				throw new SZS(-1, "The buffer holds " + n() + " bytes to read; " + count + " are needed.");
+				throw new ComponentException(-1, "The buffer holds " + n() + " bytes to read; " + count + " are needed.");
 			}
 		}
 
@@ -223,7 +223,7 @@ namespace rxo240o {
 
 	/// <summary>
 	/// The descriptions of TLS alerts (RFC 8446, section 6), which a QUIC CONNECTION_CLOSE frame reports as crypto errors
-	/// 0x100 + alert (SKN); y(alert, named) gives the alert's description, with its name and number when named is set.
+	/// 0x100 + alert (ConnectionCloseFrame); y(alert, named) gives the alert's description, with its name and number when named is set.
 	/// </summary>
 	internal static class SUN {
 		public static string y(int alert, bool named) {

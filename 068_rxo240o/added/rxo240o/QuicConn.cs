@@ -1,12 +1,12 @@
 namespace rxo240o {
 	/// <summary>
-	/// A QUIC connection as its flow control (SKv) sees it: dF() its round-trip estimator, I() whether flow control is
-	/// logged, G(line) writes a line to its log. No part holds the connection itself. For its congestion control (SKg):
+	/// A QUIC connection as its flow control (FlowController) sees it: dF() its round-trip estimator, I() whether flow control is
+	/// logged, G(line) writes a line to its log. No part holds the connection itself. For its congestion control (CongestionController):
 	/// dI() whether it is out of slow start, dU() tells it the window changed, dO() the peer's transport parameters,
 	/// c() whether congestion control is logged.
 	/// </summary>
 	internal abstract class SvB {
-		public abstract SKU dF();
+		public abstract RttEstimator dF();
 		public abstract bool I();
 		public abstract void G(string line);
 		public abstract bool dI();
@@ -20,8 +20,8 @@ namespace rxo240o {
 		public long y;
 	}
 
-	/// <summary>The flow control of a QUIC connection (SKv.cs): y is the connection it controls.</summary>
-	internal partial class SKv {
+	/// <summary>The flow control of a QUIC connection (FlowController.cs): y is the connection it controls.</summary>
+	internal partial class FlowController {
 		protected internal SvB y;
 	}
 }

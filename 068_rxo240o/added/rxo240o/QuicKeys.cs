@@ -1,6 +1,6 @@
 namespace rxo240o {
 	/// <summary>
-	/// The packet protection keys of a QUIC connection's packet spaces, as its packets (SKh) read and write with them:
+	/// The packet protection keys of a QUIC connection's packet spaces, as its packets (QuicPacket) read and write with them:
 	/// G()/d() the Initial write and read keys, m()/u() the 0-RTT ones, n()/E() the Handshake ones (Kq() derives them),
 	/// H()/q() the 1-RTT ones (Ky() derives them); y() the key phase, a() whether a key update is under way, Ka() and
 	/// t(packet, phase) start one, Ku() the key before it, Km() the first packet of the new phase, KG() when the old key

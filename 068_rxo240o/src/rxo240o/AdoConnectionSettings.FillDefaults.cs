@@ -10,7 +10,7 @@ namespace rxo240o
         /// independent, so adding or removing a setting means adding or removing one
         /// check-and-insert pair.
         /// </summary>
-        public override void FillDefaults(JZe properties)
+        public override void FillDefaults(SettingsMap properties)
         {
             // The presence check builds its key with PY.Fa and the insert with PY.FR. Both must
             // turn the same setting name into the same key. If they differ, a later call would not

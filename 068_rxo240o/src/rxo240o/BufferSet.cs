@@ -33,7 +33,7 @@ namespace rxo240o
         public string GetPart9() => _part9.m();
 
         /// <summary>
-        /// MemberwiseClone copies _count by value but shares the nine SAS references, so Reset on
+        /// MemberwiseClone copies _count by value but shares the nine TextBuffer references, so Reset on
         /// either copy acts on the same nine objects while zeroing only its own count.
         /// </summary>
         public object Clone() => MemberwiseClone();
@@ -43,14 +43,14 @@ namespace rxo240o
         /// These references are never reassigned after construction, so a clone and its source keep
         /// sharing the same buffers for their whole lifetime.
         /// </summary>
-        private readonly SAS _part1 = new SAS();
-        private readonly SAS _part2 = new SAS();
-        private readonly SAS _part3 = new SAS();
-        private readonly SAS _part4 = new SAS();
-        private readonly SAS _part5 = new SAS();
-        private readonly SAS _part6 = new SAS();
-        private readonly SAS _part7 = new SAS();
-        private readonly SAS _part8 = new SAS();
-        private readonly SAS _part9 = new SAS();
+        private readonly TextBuffer _part1 = new TextBuffer();
+        private readonly TextBuffer _part2 = new TextBuffer();
+        private readonly TextBuffer _part3 = new TextBuffer();
+        private readonly TextBuffer _part4 = new TextBuffer();
+        private readonly TextBuffer _part5 = new TextBuffer();
+        private readonly TextBuffer _part6 = new TextBuffer();
+        private readonly TextBuffer _part7 = new TextBuffer();
+        private readonly TextBuffer _part8 = new TextBuffer();
+        private readonly TextBuffer _part9 = new TextBuffer();
     }
 }

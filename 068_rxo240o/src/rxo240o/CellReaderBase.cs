@@ -4,7 +4,7 @@ namespace rxo240o
 	/// Base cell reader: walks the bounds in s row by row, left to right, and widens them as cells
 	/// are written.
 	/// </summary>
-	internal abstract class CellReaderBase : NMZ
+	internal abstract class CellReaderBase : ICellCursor
 	{
 		public CellArea s = new CellArea();
 

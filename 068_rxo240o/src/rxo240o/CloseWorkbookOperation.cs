@@ -1,7 +1,7 @@
 using System;
 
 namespace rxo240o {
-	internal class CloseWorkbookOperation : WorkbookOperationBase, xf {
+	internal class CloseWorkbookOperation : WorkbookOperationBase, IOperation {
 		public string NO()
 		{
 			string result = "";

@@ -85,7 +85,7 @@ namespace rxo240o
 		{
 			if (_pkt == null)
 			{
-				throw new SZS(105, hvx.jS(105));
+				throw new ComponentException(105, hvx.jS(105));
 			}
 
 			cur = 0;

@@ -79,7 +79,7 @@ namespace rxo240o
 		{
 			if (_pkt == null)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			// Hands the buffered bytes to the packet, which adds the headers and partial chunks.

@@ -10,7 +10,7 @@ namespace rxo240o
 
         internal SfZ incCompInput;
 		internal SfZ _incCompOutput;
-		private SAS compMsgSAS = new SAS();
+		private TextBuffer compMsgSAS = new TextBuffer();
 
         public CompressedDataPacket()
 			: base()
@@ -73,7 +73,7 @@ namespace rxo240o
 		}
 
 		public void Decompress(
-			SAS			msgSAS)
+			TextBuffer			msgSAS)
 		{
 			SfZ compInput = new hZT(GetCompressedData());
 			try
@@ -105,7 +105,7 @@ namespace rxo240o
 			}
 			catch(IOException e)
 			{
-				throw new SZS(e, 132, "Decompress data failed.");
+				throw new ComponentException(e, 132, "Decompress data failed.");
 			}
 		}
 
@@ -146,7 +146,7 @@ namespace rxo240o
             }
 			catch (IOException e)
 			{
-				throw new SZS(e, 133, "Decompress data failed.");
+				throw new ComponentException(e, 133, "Decompress data failed.");
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace rxo240o
 							incCompInput = input;
 							break;
 						default:
-							throw new SZS(132, "Unsupported compression algorithm.");
+							throw new ComponentException(132, "Unsupported compression algorithm.");
 					}
 				}
 
@@ -192,7 +192,7 @@ namespace rxo240o
             }
 			catch (IOException e) 
 			{
-				throw new SZS(e, 132, "Decompress data failed.");
+				throw new ComponentException(e, 132, "Decompress data failed.");
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace rxo240o
 							_incCompOutput = temp;
 							break;
 						default:
-							throw new SZS(133, "Unsupported compression algorithm.");
+							throw new ComponentException(133, "Unsupported compression algorithm.");
 					}
 				}
 
@@ -232,7 +232,7 @@ namespace rxo240o
             }
 			catch (IOException e)
 			{
-				throw new SZS(e, 133, "Decompress data failed.");
+				throw new ComponentException(e, 133, "Decompress data failed.");
 			}
         }
   
@@ -244,11 +244,11 @@ namespace rxo240o
 			}
 			catch (IOException e)
 			{
-				throw new SZS(e, 133, "Decompress data failed.");
+				throw new ComponentException(e, 133, "Decompress data failed.");
 			}
   		}
   
-        protected internal override void OnSetAttributes(SAS buf)
+        protected internal override void OnSetAttributes(TextBuffer buf)
         {
 			PgpPacket.Store(buf, _algorithm, 1);
 			// In streaming mode the content is written through the output stream, so only the
@@ -257,7 +257,7 @@ namespace rxo240o
 			{
 	            if (compMsgSAS.d() <= 0)
 	            {
-					throw new SZS(131, hvx.jS(131));
+					throw new ComponentException(131, hvx.jS(131));
 	            }
 
 	            buf.E(compMsgSAS.u(), compMsgSAS.d());

@@ -1,7 +1,7 @@
 using System;
 
 namespace rxo240o {
-	internal class CreateWorkbookOperation : WorkbookOperationBase, xf {
+	internal class CreateWorkbookOperation : WorkbookOperationBase, IOperation {
 		public string NO()
 		{
 			string result = "";
@@ -21,10 +21,10 @@ namespace rxo240o {
 				throw new hU("Create", PY.GO("The necessary object {0} is missing", "ExcelFileManager or ExcelFile"));
 			}
 
-			NMK settings = G(context);
+			WorkbookOptions settings = G(context);
 			// All sheets must be loaded so that saving does not drop sheets that were never read.
 			settings.R = true;
-			NJg workbook = null;
+			ExcelWorkbook workbook = null;
 			try
 			{
 				workbook = manager.a(file, settings);
@@ -34,7 +34,7 @@ namespace rxo240o {
 					workbook.X();
 				}
 				NMg.k("sheet", context);
-				NJK table = workbook.H(context.vh("sheet"));
+				ExcelWorksheet table = workbook.H(context.vh("sheet"));
 				CellReaderBase cells = table.a();
 				string columnNames = context.vh("columnnames");
 				string[] names = new string[0];

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 
 namespace rxo240o {
-	internal class DeleteRowOperation : WorkbookOperationBase, xf {
+	internal class DeleteRowOperation : WorkbookOperationBase, IOperation {
 		public string NO()
 		{
 			string result = "";
@@ -23,19 +23,19 @@ namespace rxo240o {
 			// is opened.
 			if (y(context))
 			{
-				throw NMl.m("DeleteRowException", "The stream data could not be modified");
+				throw LocalizedMessageTable.m("DeleteRowException", "The stream data could not be modified");
 			}
 			if (PY.FM(sheet))
 			{
-				throw NMl.m("DeleteRowException", "You must specify a sheet");
+				throw LocalizedMessageTable.m("DeleteRowException", "You must specify a sheet");
 			}
 
-			JZJ rowIds = new JZJ();
+			ObjectList rowIds = new ObjectList();
 			NMg.k("count", context);
 			int count = PY.EO(context.vh("count"), -1);
 			if (count <= 0)
 			{
-				throw NMl.m("DeleteRowException", "The row count to delete from the document was not a positive integer.");
+				throw LocalizedMessageTable.m("DeleteRowException", "The row count to delete from the document was not a positive integer.");
 			}
 
 			NMg.p("rowid", context.vv());
@@ -50,20 +50,20 @@ namespace rxo240o {
 					rowId = PY.EO(context.CA("RowId", i), -1);
 					if (rowId < 0)
 					{
-						throw NMl.m("DeleteRowException", "The RowId [{0}] is invalid.", rowId);
+						throw LocalizedMessageTable.m("DeleteRowException", "The RowId [{0}] is invalid.", rowId);
 					}
 					rowIds.Add(rowId);
 				}
 			}
 
 			bool recalculate = PY.Eb(context.vh("recalculate"), true);
-			NMK settings = G(context);
-			NJg workbook = null;
+			WorkbookOptions settings = G(context);
+			ExcelWorkbook workbook = null;
 			try
 			{
 				workbook = manager.a(file, settings);
 				workbook.X();
-				NJK table = r(workbook, sheet);
+				ExcelWorksheet table = r(workbook, sheet);
 				CellReaderBase cells = table.a();
 				// Without row ids the used range of the sheet is cleared, from its first row
 				// through its last row inclusive.

@@ -1,7 +1,7 @@
 using System;
 
 namespace rxo240o {
-	internal class DropWorksheetOperation : WorkbookOperationBase, xf {
+	internal class DropWorksheetOperation : WorkbookOperationBase, IOperation {
 		public string NO()
 		{
 			string result = "";
@@ -21,9 +21,9 @@ namespace rxo240o {
 				throw new hU("Drop", PY.GO("The necessary object {0} is missing", "ExcelFileManager or ExcelFile"));
 			}
 
-			NMK settings = G(context);
+			WorkbookOptions settings = G(context);
 			settings.R = true;
-			NJg workbook = null;
+			ExcelWorkbook workbook = null;
 			try
 			{
 				workbook = manager.a(file, settings);

@@ -34,13 +34,13 @@ namespace rxo240o {
 
     public static hU CreateUnsupported(EvdeFen.Sql.ErrorRecord record) {
       string message = GetExceptionMessage(record, null);
-      hU result = new MMJ(message);
+      hU result = new UnsupportedError(message);
       return result;
     }
     public static hU CreateFatal(EvdeFen.Sql.ErrorRecord record, System.Exception exception) {
       string code = GetExceptionCode(record, exception);
       string message = GetExceptionMessage(record, null);
-      hU result = new xg(code, message, exception);
+      hU result = new FatalError(code, message, exception);
       return result;
     }
 
@@ -96,11 +96,11 @@ namespace rxo240o {
       return result;
     }
     public static bool IsUnsupported(System.Exception exception) {
-      bool result = !(GetBehaviorException(exception, typeof(EvdeFen.Sql.ErrorBehavior.Unsupported), typeof(MMJ), false) == null);
+      bool result = !(GetBehaviorException(exception, typeof(EvdeFen.Sql.ErrorBehavior.Unsupported), typeof(UnsupportedError), false) == null);
       return result;
     }
     public static bool IsFatal(System.Exception exception) {
-      bool result = !(GetBehaviorException(exception, typeof(EvdeFen.Sql.ErrorBehavior.Fatal), typeof(xg), false) == null);
+      bool result = !(GetBehaviorException(exception, typeof(EvdeFen.Sql.ErrorBehavior.Fatal), typeof(FatalError), false) == null);
       return result;
     }
 
@@ -122,7 +122,7 @@ namespace rxo240o {
     }
 
     public static hU GetKeyNotFound(System.Exception exception) {
-      hU result = GetBehaviorException(exception, typeof(EvdeFen.Sql.ErrorBehavior.KeyNotFound), typeof(ZD), true);
+      hU result = GetBehaviorException(exception, typeof(EvdeFen.Sql.ErrorBehavior.KeyNotFound), typeof(KeyNotFoundError), true);
       return result;
     }
 

@@ -8,7 +8,7 @@ namespace rxo240o
     /// Describes the table columns: names from the header row, types detected by the chosen scheme,
     /// plus a RowId key and an optional URI column.
     /// </summary>
-    internal class FastGetHeaderOperation : WorkbookOperationBase, xf
+    internal class FastGetHeaderOperation : WorkbookOperationBase, IOperation
     {
 
         public String NO()
@@ -27,7 +27,7 @@ namespace rxo240o
             {
                 throw new hU("FastGetHeader", PY.GO("The necessary object {0} is missing", "ExcelFileManager or ExcelFile"));
             }
-            NiK excel = null;
+            IFastWorkbookFile excel = null;
             try
             {
                 excel = manager.H(aFile);
@@ -89,7 +89,7 @@ namespace rxo240o
             int startRow = 0;
             bool hasRange = false;
             SheetRangeReference range = null;
-            NiT enumerator = null;
+            SheetRowEnumerator enumerator = null;
             try
             {
                 StreamingReaderOptions info = new StreamingReaderOptions();
@@ -128,7 +128,7 @@ namespace rxo240o
                 }
                 // With no usable range information, the used range is computed from the scanned
                 // rows instead, and the scan depth is taken from the connection.
-                if (!NNi.z(rangeInfo))
+                if (!CellReferences.z(rangeInfo))
                 {
                     hasRange = true;
                     scanDepth = PY.EO(connection.GetConnectionProperty("rowScandepth"), 1);
@@ -147,7 +147,7 @@ namespace rxo240o
             {
                 int processedCount = 0;
                 int idx = 0;
-                JZi<object[]> list = new JZi<object[]>();
+                TypedList<object[]> list = new TypedList<object[]>();
                 bool noRows = true;
                 while (enumerator.UU())
                 {
@@ -179,7 +179,7 @@ namespace rxo240o
                 if (hasRange)
                 {
                     CellPosition usedRange = GetUsedRange(list);
-                    excel.m(sheet, NNi.lj(usedRange));
+                    excel.m(sheet, CellReferences.lj(usedRange));
                     if (range == null)
                     {
                         firstColumn = usedRange.O;
@@ -208,7 +208,7 @@ namespace rxo240o
                 // error rather than producing empty columns.
                 if (!hasRange && lastColumn != -1 && lastColumn >= names.Length)
                 {
-                    throw NMl.m("ExcelException", "The selected range is out of the index.");
+                    throw LocalizedMessageTable.m("ExcelException", "The selected range is out of the index.");
                 }
                 Jfg<String, int> hashtable = new Jfg<String, int>();
                 for (int i = 0; i < names.Length; i++)
@@ -225,7 +225,7 @@ namespace rxo240o
                         file.Cx("IsKey", "true");
                         file.Cx("IsReadOnly", "true");
                         file.Cx("Description", "The auto generated primary key of the table");
-                        file.Cx("DataTypeName", MQx.b(typeCode));
+                        file.Cx("DataTypeName", ValueKindNames.b(typeCode));
                         file.Cx("InternalColumnName", "RowId");
                         file.Cx("ColumnName", "RowId");
                         hashtable.y(PY.Fa("RowId"), 1);
@@ -238,12 +238,12 @@ namespace rxo240o
                         {
                             continue;
                         }
-                        String internalName = NNi.G(i);
+                        String internalName = CellReferences.G(i);
                         file.Cx("InternalColumnName", internalName);
                         file.Cx("IsKey", "false");
                         file.Cx("IsReadOnly", "false");
                         file.Cx("Description", "The column is auto generated and mapped to a column in the worksheet");
-                        file.Cx("DataTypeName", MQx.b(typeCode));
+                        file.Cx("DataTypeName", ValueKindNames.b(typeCode));
 
                         String columnName;
                         // Names from the headernames property override header-row names by
@@ -321,15 +321,15 @@ namespace rxo240o
             {
                 return 11;
             }
-            if (obj is fP)
+            if (obj is CellDate)
             {
                 return 5;
             }
-            if (obj is fU)
+            if (obj is CellTime)
             {
                 return 17;
             }
-            if (obj is hA)
+            if (obj is CellDateTime)
             {
                 return 6;
             }
@@ -340,7 +340,7 @@ namespace rxo240o
             return 16;
         }
 
-        private String[] GetColumnNames(JZi<object[]> list, bool header, int index, bool useSimpleNames)
+        private String[] GetColumnNames(TypedList<object[]> list, bool header, int index, bool useSimpleNames)
         {
             // With no scanned rows, a two-slot array is returned: the row id slot and one column.
             if (list.y() <= 0)
@@ -371,7 +371,7 @@ namespace rxo240o
         }
       
 
-        private int[] GetColumnTypes(JZi<object[]> list, Nix[] columns, bool header, bool scanRows, bool noTypeDetection)
+        private int[] GetColumnTypes(TypedList<object[]> list, SheetColumn[] columns, bool header, bool scanRows, bool noTypeDetection)
         {
             int[] numArray = null;
             if (scanRows)
@@ -403,7 +403,7 @@ namespace rxo240o
         /// Merges detected types down each column: the first non-empty type is kept, and a
         /// conflicting later type turns the column to 0x10.
         /// </summary>
-        private int[] ScanColumnTypes(JZi<object[]> list, bool header)
+        private int[] ScanColumnTypes(TypedList<object[]> list, bool header)
         {
             int[] retval = null;
             int length = 0;
@@ -442,7 +442,7 @@ namespace rxo240o
         /// Finds the first and last non-null columns over the scanned rows, skipping slot 0, which
         /// holds the row id.
         /// </summary>
-        private CellPosition GetUsedRange(JZi<object[]> list)
+        private CellPosition GetUsedRange(TypedList<object[]> list)
         {
             int[] array = new int[] { 0x7fffffff, -2147483648, 1, 0 };
             bool flag = true;

@@ -8,7 +8,7 @@ namespace rxo240o
     /// Reads worksheet rows into the result set, applying header, skip, paging and null or empty
     /// value rules per connection and query settings.
     /// </summary>
-    internal class FastGetOperation : WorkbookOperationBase, xf
+    internal class FastGetOperation : WorkbookOperationBase, IOperation
     {
 
         public String NO()
@@ -27,7 +27,7 @@ namespace rxo240o
             {
                 throw new hU("FastGet", PY.GO("The necessary object {0} is missing", "ExcelFileManager or ExcelFile"));
             }
-            NiK excel = null;
+            IFastWorkbookFile excel = null;
             try
             {
                 excel = manager.H(aFile);
@@ -71,7 +71,7 @@ namespace rxo240o
             }
 
             String queryId = (String)file.vD("queryid");
-            NiT enumerator = null;
+            SheetRowEnumerator enumerator = null;
             try
             {
                 StreamingReaderOptions info = new StreamingReaderOptions();
@@ -124,14 +124,14 @@ namespace rxo240o
 
             for (int i = 0; i < columnIndexes.Length; i++)
             {
-                columnIndexes[i] = NNi.y(internalCols[i]);
+                columnIndexes[i] = CellReferences.y(internalCols[i]);
             }
             OperationRecord rows = file.vW();
             rows.vB(true);
 
             // Slot 0 holds rowid, so worksheet columns start at index 1; for three internal
             // columns the map is rowid=0 and the columns at 1, 2, 3.
-            JZe columnMap = new JZe();
+            SettingsMap columnMap = new SettingsMap();
             int offset = 1;
             for (int i = 0; i < internalCols.Length; i++)
             {
@@ -183,7 +183,7 @@ namespace rxo240o
                     }
                     if (showEmptyRows || !enumerator.UW())
                     {
-                        JZJ row = new JZJ(columnMap.d());
+                        ObjectList row = new ObjectList(columnMap.d());
                         row.F(columnMap.d());
                         row.F(0, (object)PY.Ft(rowId));
 

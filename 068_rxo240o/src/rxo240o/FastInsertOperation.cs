@@ -7,7 +7,7 @@ namespace rxo240o
     /// Inserts one row, or a batch of rows, into a sheet and reports the generated row id back to
     /// the caller.
     /// </summary>
-    internal class FastInsertOperation : WorkbookOperationBase, xf
+    internal class FastInsertOperation : WorkbookOperationBase, IOperation
     {
         private OperationContext context;
         private int rowId;
@@ -33,7 +33,7 @@ namespace rxo240o
                 WorkbookFile aFile = (WorkbookFile)context.vD("ExcelFile");
                 if (mgr == null || aFile == null)
                 {
-                    throw new hU("FastInsert", NMl.t("The necessary object {0} is missing", new Object[] { "ExcelFileManager or ExcelFile" }));
+                    throw new hU("FastInsert", LocalizedMessageTable.t("The necessary object {0} is missing", new Object[] { "ExcelFileManager or ExcelFile" }));
                 }
                 // The file path is resolved by the manager first when it is still empty, since the
                 // writer is opened on that path.
@@ -111,7 +111,7 @@ namespace rxo240o
         /// Loads every indexed value of an attribute into the list, replacing its contents; a
         /// missing value becomes an empty string.
         /// </summary>
-        private void ReadAttributes(String name, JZi<String> list)
+        private void ReadAttributes(String name, TypedList<String> list)
         {
             int count = context.vS(name);
             list.Clear();
@@ -121,9 +121,9 @@ namespace rxo240o
             }
         }
 
-        private JZi<String> values = new JZi<String>();
-        private JZi<String> dataTypes = new JZi<String>();
-        private JZi<String> cells = new JZi<String>();
+        private TypedList<String> values = new TypedList<String>();
+        private TypedList<String> dataTypes = new TypedList<String>();
+        private TypedList<String> cells = new TypedList<String>();
 
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace rxo240o
             }
             if (index != -1)
             {
-                str = JZA.X(str, 0, index);
+                str = StringUtil.X(str, 0, index);
             }
             return str;
         }

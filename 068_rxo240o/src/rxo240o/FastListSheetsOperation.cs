@@ -6,7 +6,7 @@ namespace rxo240o
     /// Lists each sheet with its hidden flag, the defined names, and, when requested, custom names,
     /// each as a TABLE row.
     /// </summary>
-    internal class FastListSheetsOperation : WorkbookOperationBase, xf
+    internal class FastListSheetsOperation : WorkbookOperationBase, IOperation
     {
         private OperationContext context;
 
@@ -30,7 +30,7 @@ namespace rxo240o
 
                 if (manager == null || aFile == null)
                 {
-                    throw new hU("FastListSheets", NMl.t("The necessary object {0} is missing", new Object[] { "ExcelFileManager or ExcelFile" }));
+                    throw new hU("FastListSheets", LocalizedMessageTable.t("The necessary object {0} is missing", new Object[] { "ExcelFileManager or ExcelFile" }));
                 }
                 fileName = aFile.F;
                 if (PY.FM(aFile.J))
@@ -80,7 +80,7 @@ namespace rxo240o
             }
             catch (System.Exception e)
             {
-                throw new hU("FastListSheets", NMl.t("Failed to list sheets for file [{0}] . Error: {1}.", new Object[] { fileName, PY.gs(e) }), e);
+                throw new hU("FastListSheets", LocalizedMessageTable.t("Failed to list sheets for file [{0}] . Error: {1}.", new Object[] { fileName, PY.gs(e) }), e);
             }
             finally
             {

@@ -4,7 +4,7 @@ namespace rxo240o {
 	/// <summary>
 	/// Freeze operation that passes the request parameters straight to FreezePanesOperation.
 	/// </summary>
-	internal class FreezeOperation : FileOperationBase, xf {
+	internal class FreezeOperation : FileOperationBase, IOperation {
 		public string NO() {
 			string text = "";
 			return text;

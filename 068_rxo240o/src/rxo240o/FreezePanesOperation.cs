@@ -6,7 +6,7 @@ namespace rxo240o
     /// <summary>
     /// Freezes or unfreezes panes on one sheet at a given position, then saves the workbook.
     /// </summary>
-    internal class FreezePanesOperation : WorkbookOperationBase, xf
+    internal class FreezePanesOperation : WorkbookOperationBase, IOperation
     {
 
         public String NO()
@@ -26,7 +26,7 @@ namespace rxo240o
             String sheet = file.vh("sheet");
             if (PY.FM(sheet))
             {
-                throw NMl.m("QueryException", "You must specify a sheet");
+                throw LocalizedMessageTable.m("QueryException", "You must specify a sheet");
             }
             int[] position = new int[2];
             String freezePosition = file.vh("freezeposition");
@@ -40,28 +40,28 @@ namespace rxo240o
                 }
                 else
                 {
-                    position = NNi.j(freezePosition);
+                    position = CellReferences.j(freezePosition);
                     // Positions are 1-based; zero or negative row or column is rejected, and any
                     // parse failure is reported as the same invalid-position error.
                     if (position[0] <= 0 || position[1] <= 0)
                     {
-                        throw NMl.m("FreezeException", "Position is invalid: {0}.", new Object[] { freezePosition });
+                        throw LocalizedMessageTable.m("FreezeException", "Position is invalid: {0}.", new Object[] { freezePosition });
                     }
                 }
             }
             catch (System.Exception)
             {
-                throw NMl.m("FreezeException", "Position is invalid: {0}.", new Object[] { freezePosition });
+                throw LocalizedMessageTable.m("FreezeException", "Position is invalid: {0}.", new Object[] { freezePosition });
             }
-            NMK options = WorkbookOperationBase.G(file);
+            WorkbookOptions options = WorkbookOperationBase.G(file);
 
-            NJg excelSheet = null;
+            ExcelWorkbook excelSheet = null;
             try
             {
                 excelSheet = manager.a(aFile, options);
                 excelSheet.X();
 
-                NJK range = WorkbookOperationBase.r(excelSheet, sheet);
+                ExcelWorksheet range = WorkbookOperationBase.r(excelSheet, sheet);
                 // The 1-based position is converted to 0-based by subtracting IndexBase, so 3,2
                 // becomes 2,1.
                 range.m(position[0] - IndexBase, position[1] - IndexBase);

@@ -6,7 +6,7 @@ namespace rxo240o
 	/// Operation that describes a sheet's columns: a synthetic RowId key first, then one entry per
 	/// sheet column.
 	/// </summary>
-	internal class GetHeaderOperation : WorkbookOperationBase, xf
+	internal class GetHeaderOperation : WorkbookOperationBase, IOperation
 	{
 		public string NO()
 		{
@@ -22,10 +22,10 @@ namespace rxo240o
 			EvdeFen.Sql.IDataConnection conn;
 			WorkbookFileManager excelFileManager;
 			WorkbookFile excelFile;
-			NMK excelFileOptions;
+			WorkbookOptions excelFileOptions;
 			string sheet;
-			NJg workbook = null;
-			JZi<NJJ> columns = null;
+			ExcelWorkbook workbook = null;
+			TypedList<ColumnDescription> columns = null;
 			bool includeResourceCols;
 
 			conn = (EvdeFen.Sql.IDataConnection)requestInfo.vD("connection");
@@ -39,7 +39,7 @@ namespace rxo240o
 			sheet = requestInfo.vh("sheet");
 			if (PY.FM(sheet))
 			{
-				throw NMl.m("GetHeaderException", "You must specify a sheet");
+				throw LocalizedMessageTable.m("GetHeaderException", "You must specify a sheet");
 			}
 
 			excelFileOptions = WorkbookOperationBase.G(requestInfo);
@@ -48,7 +48,7 @@ namespace rxo240o
 			{
 				workbook = excelFileManager.a(excelFile, excelFileOptions);
 				workbook.X();
-				NJK sheetImpl = WorkbookOperationBase.r(workbook, sheet);
+				ExcelWorksheet sheetImpl = WorkbookOperationBase.r(workbook, sheet);
 
 				columns = sheetImpl.u();
 			}
@@ -98,9 +98,9 @@ namespace rxo240o
 			// name, then it is dropped again.
 			var tempColumns = new string[colNames.Length + 1];
 			tempColumns[0] = "RowId";
-			JBZ.r(colNames, 0, tempColumns, 1, colNames.Length);
+			ArrayHelpers.r(colNames, 0, tempColumns, 1, colNames.Length);
 			tempColumns = WorkbookOperationBase.E(tempColumns);
-			JBZ.r(tempColumns, 1, colNames, 0, colNames.Length);
+			ArrayHelpers.r(tempColumns, 1, colNames, 0, colNames.Length);
 
 			requestInfo.Cx("ColumnName", "RowId");
 			requestInfo.Cx("InternalColumnName", "RowId");

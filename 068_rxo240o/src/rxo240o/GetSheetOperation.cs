@@ -6,7 +6,7 @@ namespace rxo240o
 	/// <summary>
 	/// Operation that reads a sheet's rows, or the values of mapped ranges, into the result set.
 	/// </summary>
-	internal class GetSheetOperation : WorkbookOperationBase, xf
+	internal class GetSheetOperation : WorkbookOperationBase, IOperation
 	{
 		public string NO()
 		{
@@ -26,8 +26,8 @@ namespace rxo240o
 			WorkbookFileManager excelFileManager;
 			WorkbookFile excelFile;
 			string sheet;
-			NMK excelFileOptions;
-			NJg workbook = null;
+			WorkbookOptions excelFileOptions;
+			ExcelWorkbook workbook = null;
 
 			excelFileManager = (WorkbookFileManager)requestInfo.vD("ExcelFileManager");
 			excelFile = (WorkbookFile)requestInfo.vD("ExcelFile");
@@ -39,7 +39,7 @@ namespace rxo240o
 			sheet = requestInfo.vh("sheet");
 			if (PY.FM(sheet))
 			{
-				throw NMl.m("QueryException", "You must specify a sheet");
+				throw LocalizedMessageTable.m("QueryException", "You must specify a sheet");
 			}
 
 			excelFileOptions = WorkbookOperationBase.G(requestInfo);
@@ -49,11 +49,11 @@ namespace rxo240o
 				workbook = excelFileManager.a(excelFile, excelFileOptions);
 				workbook.X();
 
-				NJK sheetImpl = WorkbookOperationBase.r(workbook, sheet);
+				ExcelWorksheet sheetImpl = WorkbookOperationBase.r(workbook, sheet);
 
 				// Any "map:" parameter switches to range mode, and ordinary row paging is then
 				// skipped entirely.
-				JZJ keys = GetMappedColumns(requestInfo);
+				ObjectList keys = GetMappedColumns(requestInfo);
 				if (keys.s() > 0)
 				{
 					ReadMappedColumns(requestInfo, workbook, sheetImpl, keys);
@@ -73,17 +73,17 @@ namespace rxo240o
 		/// Collects the names of all parameters that start with "map:", keeping the prefix so the
 		/// value can still be looked up by the full name.
 		/// </summary>
-		private JZJ GetMappedColumns(OperationContext requestInfo)
+		private ObjectList GetMappedColumns(OperationContext requestInfo)
 		{
 			OperationRecord qq;
 			string[] parameters;
 			bool isMapped;
-			JZJ columns;
+			ObjectList columns;
 
 			qq = requestInfo.vv();
 			parameters = qq.vx("*");
 
-			columns = new JZJ();
+			columns = new ObjectList();
 			for (int i = 0; i < parameters.Length; i++)
 			{
 				isMapped = parameters[i].StartsWith("map:");
@@ -96,7 +96,7 @@ namespace rxo240o
 			return columns;
 		}
 
-		private void ReadMappedColumns(OperationContext requestInfo, NJg workbook, NJK sheet, JZJ columns)
+		private void ReadMappedColumns(OperationContext requestInfo, ExcelWorkbook workbook, ExcelWorksheet sheet, ObjectList columns)
 		{
 			CellReaderBase reader;
 			string column;
@@ -109,7 +109,7 @@ namespace rxo240o
 				columnName = requestInfo.vh(column);
 				// Strips the "map:" prefix after the lookup, so the remainder becomes the output
 				// column name.
-				column = JZA.o(column, "map:".Length);
+				column = StringUtil.o(column, "map:".Length);
 
 				if (PY.FM(columnName))
 				{
@@ -150,7 +150,7 @@ namespace rxo240o
 			requestInfo.vU();
 		}
 
-		private void ReadRows(OperationContext requestInfo, NJg workbook, NJK sheet, WorkbookFile excelFile)
+		private void ReadRows(OperationContext requestInfo, ExcelWorkbook workbook, ExcelWorksheet sheet, WorkbookFile excelFile)
 		{
 			int rowCount;
 			int max;
@@ -197,7 +197,7 @@ namespace rxo240o
 				bool isEnhancedSql = PY.Eb(requestInfo.vh("SupportEnhancedSQL"), false);
 				if (!isEnhancedSql)
 				{
-					throw NMl.m("QueryException", "Enable SupportEnhancedSQL to support queries.");
+					throw LocalizedMessageTable.m("QueryException", "Enable SupportEnhancedSQL to support queries.");
 				}
 				max = int.MaxValue;
 			}
@@ -206,7 +206,7 @@ namespace rxo240o
 			// columns so the arrays line up with column offsets.
 			if (PY.FM(requestInfo.vh("internalcolumns")))
 			{
-				JZi<NJJ> columns = WorkbookOperationBase.H(sheet.I(), workbook);
+				TypedList<ColumnDescription> columns = WorkbookOperationBase.H(sheet.I(), workbook);
 
 				var cnt = columns.y();
 				internalCols = new string[cnt];
@@ -395,7 +395,7 @@ namespace rxo240o
 		/// Resolves a defined name to its address after the "!" with "$" removed; if it cannot be
 		/// resolved, the name is returned unchanged.
 		/// </summary>
-		protected string m(string columnName, NJg workbook)
+		protected string m(string columnName, ExcelWorkbook workbook)
 		{
 			int idx = -1;
 			String address = workbook.r(columnName);
@@ -404,7 +404,7 @@ namespace rxo240o
 				idx = address.IndexOf("!");
 				if (idx > 0)
 				{
-					return PY.pX(JZA.o(address, idx + 1), "$", "");
+					return PY.pX(StringUtil.o(address, idx + 1), "$", "");
 				}
 			}
 			return columnName;

@@ -5,7 +5,7 @@ namespace rxo240o
 	/// <summary>
 	/// Operation that appends or inserts rows of cell values into a sheet, then saves the workbook.
 	/// </summary>
-	internal class InsertOperation : WorkbookOperationBase, xf
+	internal class InsertOperation : WorkbookOperationBase, IOperation
 	{
 		public string NO()
 		{
@@ -22,8 +22,8 @@ namespace rxo240o
 			WorkbookFile excelFile;
 			string sheet;
 			bool AllowFormula;
-			NMK excelFileOptions;
-			NJg workbook = null;
+			WorkbookOptions excelFileOptions;
+			ExcelWorkbook workbook = null;
 
 			excelFileManager = (WorkbookFileManager)requestInfo.vD("ExcelFileManager");
 			excelFile = (WorkbookFile)requestInfo.vD("ExcelFile");
@@ -35,7 +35,7 @@ namespace rxo240o
 			sheet = requestInfo.vh("sheet");
 			if (PY.FM(sheet))
 			{
-				throw NMl.m("AppendException", "You must specify a sheet");
+				throw LocalizedMessageTable.m("AppendException", "You must specify a sheet");
 			}
 
 			// Formulas in values are allowed unless turned off.
@@ -48,7 +48,7 @@ namespace rxo240o
 				workbook = excelFileManager.a(excelFile, excelFileOptions);
 				workbook.X();
 
-				NJK sheetImpl = WorkbookOperationBase.r(workbook, sheet);
+				ExcelWorksheet sheetImpl = WorkbookOperationBase.r(workbook, sheet);
 
 				var rowReader = sheetImpl.a();
 
@@ -60,7 +60,7 @@ namespace rxo240o
 
 				if (columnNums.Length == 0)
 				{
-					throw NMl.m("AppendException", "No cells specified");
+					throw LocalizedMessageTable.m("AppendException", "No cells specified");
 				}
 
 				var rowNum = PY.EO(requestInfo.vh("rowid"), -1);
@@ -101,7 +101,7 @@ namespace rxo240o
 					// Each value set has to have one entry per target cell.
 					if (columnNums.Length != columnValues.Length)
 					{
-						throw NMl.m("AppendException", "The cells and values must match.");
+						throw LocalizedMessageTable.m("AppendException", "The cells and values must match.");
 					}
 
 					// Set row values

@@ -47,7 +47,7 @@ namespace rxo240o
 		public bool Matches(string value)
 		{
 			// The value is tested against the title, the name, then the full path.
-			bool result = JZA.n(this.Title, value) || JZA.n(this.Name, value) || JZA.n(value, this.GetFullPath());
+			bool result = StringUtil.n(this.Title, value) || StringUtil.n(this.Name, value) || StringUtil.n(value, this.GetFullPath());
 			return result;
 		}
 	}

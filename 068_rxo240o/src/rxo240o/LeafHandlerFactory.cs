@@ -3,7 +3,7 @@ namespace rxo240o
     /// <summary>
     /// This class creates the leaf handlers that read the parts of an XLSX file.
     /// </summary>
-    internal sealed class LeafHandlerFactory : NiN
+    internal sealed class LeafHandlerFactory : IArchiveListener
     {
         /// <summary>
         /// Holds reference to the ExtractorEngine object.
@@ -41,10 +41,10 @@ namespace rxo240o
             }
         }
 
-        public NJO L()
+        public WorkbookPartReader L()
         {
             StreamLeafHandler selfHandler = new Nih(myExtractor);
-            NJO workBookLeafHandler = new NJO(selfHandler, owner);
+            WorkbookPartReader workBookLeafHandler = new WorkbookPartReader(selfHandler, owner);
             return workBookLeafHandler;
         }
 
@@ -55,16 +55,16 @@ namespace rxo240o
             return tableLeafHandler;
         }
 
-        public NJZ r(string sID)
+        public RelationshipsPartReader r(string sID)
         {
             StreamLeafHandler selfHandler = new Nih(myExtractor);
             // The sheet's relationships part is found by its sheet id, so id 2 gives
             // xl/worksheets/_rels/sheet2.xml.rels.
-            NJZ sheetRelLeafHandler = new NJZ(selfHandler, owner, "xl/worksheets/_rels/sheet" + sID + ".xml.rels");
+            RelationshipsPartReader sheetRelLeafHandler = new RelationshipsPartReader(selfHandler, owner, "xl/worksheets/_rels/sheet" + sID + ".xml.rels");
             return sheetRelLeafHandler;
         }
 
-        public WorksheetXmlReader p(string sheetName, NiY sgHandler)
+        public WorksheetXmlReader p(string sheetName, IWorksheetListener sgHandler)
         {
             // Worksheets get the buffered NiC reader and are read piece by piece; every other part
             // uses Nih, which reads its file at once.
@@ -74,28 +74,28 @@ namespace rxo240o
             return spreadLeafHandler;
         }
 
-        public NJB H()
+        public SharedStringsPartReader H()
         {
             StreamLeafHandler selfHandler = new Nih(myExtractor);
-            NJB sharedTableLeafHandler = new NJB(selfHandler, owner);
+            SharedStringsPartReader sharedTableLeafHandler = new SharedStringsPartReader(selfHandler, owner);
             return sharedTableLeafHandler;
         }
 
-        public NJZ q()
+        public RelationshipsPartReader q()
         {
             StreamLeafHandler selfHandler = new Nih(myExtractor);
-            NJZ workbookRelLeafHandler = new NJZ(selfHandler, owner);
+            RelationshipsPartReader workbookRelLeafHandler = new RelationshipsPartReader(selfHandler, owner);
             return workbookRelLeafHandler;
         }
 
-        public NiQ I()
+        public StylesPartReader I()
         {
             StreamLeafHandler selfHandler = new Nih(myExtractor);
-            NiQ stylesLeafHandler = new NiQ(selfHandler, owner);
+            StylesPartReader stylesLeafHandler = new StylesPartReader(selfHandler, owner);
             return stylesLeafHandler;
         }
 
-        public void a(JRR b)
+        public void a(WrappedStream b)
         {
             myExtractor.q(b);
             myExtractor.gW();

@@ -5,7 +5,7 @@ namespace rxo240o {
 	/// Lists columns by running the columns operation for every file in the schema and adding the
 	/// base catalog and schema to each row.
 	/// </summary>
-	internal class ListColumnsOperation : FileOperationBase, xf, MJf {
+	internal class ListColumnsOperation : FileOperationBase, IOperation, IResultReceiver {
 		private WorkbookFile currentFile;
 
 		public string NO() {
@@ -15,8 +15,8 @@ namespace rxo240o {
 
 		public void Ng(OperationContext info) {
 			y(info);
-			NWK operations = g.r();
-			xf columnsOperation = operations.RC();
+			IOperationFactory operations = g.r();
+			IOperation columnsOperation = operations.RC();
 			B.fQ("ExcelFileManager", b);
 			string schemaName = B.vh("SchemaName");
 			MJO<WorkbookFile> files = b.s(schemaName);

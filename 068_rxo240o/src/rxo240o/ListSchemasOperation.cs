@@ -1,7 +1,7 @@
 using rxo240o;
 
 namespace rxo240o {
-	internal class ListSchemasOperation : FileOperationBase, xf {
+	internal class ListSchemasOperation : FileOperationBase, IOperation {
 		public string NO() {
 			string text = "";
 			return text;

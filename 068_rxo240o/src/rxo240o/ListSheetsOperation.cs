@@ -7,7 +7,7 @@ namespace rxo240o
 	/// Operation that lists each sheet as a table and can add the workbook's defined names as extra
 	/// entries.
 	/// </summary>
-	internal class ListSheetsOperation : WorkbookOperationBase, xf
+	internal class ListSheetsOperation : WorkbookOperationBase, IOperation
 	{
 		public string NO()
 		{
@@ -23,9 +23,9 @@ namespace rxo240o
 			WorkbookFileManager excelFileManager;
 			WorkbookFile excelFile;
 
-			NJg workbook;
+			ExcelWorkbook workbook;
 			bool includeCustomNames;
-			NMK excelFileOptions;
+			WorkbookOptions excelFileOptions;
 			NJv[] sheets;
 
 			excelFileManager = (WorkbookFileManager)requestInfo.vD("ExcelFileManager");

@@ -5,7 +5,7 @@ namespace rxo240o {
 	/// <summary>
 	/// Lists sheets and named ranges from each file, followed by the defined tables of the schema.
 	/// </summary>
-	internal class ListTablesOperation : FileOperationBase, xf, MJf {
+	internal class ListTablesOperation : FileOperationBase, IOperation, IResultReceiver {
 		private WorkbookFile currentFile;
 
 		public string NO() {
@@ -27,7 +27,7 @@ namespace rxo240o {
 						B.iO(new FastListSheetsOperation(), edb, this);
 					} catch (Exception ex) {
 						if (edd != null) {
-							edd.Log(2, CU.wf, PY.gs(ex));
+							edd.Log(2, ExcelLogModule.wf, PY.gs(ex));
 						}
 					}
 				}
@@ -58,7 +58,7 @@ namespace rxo240o {
 			// named range.
 			B.Cx("Description", PY.FM(text2) ? ("Retrieve data from the \"" + text + "\" sheet. ") : ("Retrieve data from the \"" + text + "\" named range. The range is \"" + text2 + "\""));
 			B.Cx("other:sheet", text);
-			JZe extraInfo = (JZe)B.vD("StorageExtraInfo");
+			SettingsMap extraInfo = (SettingsMap)B.vD("StorageExtraInfo");
 			if (extraInfo != null) {
 				JZh keys = PY.gQ(extraInfo);
 				while (keys.WD()) {

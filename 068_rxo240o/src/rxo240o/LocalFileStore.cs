@@ -30,13 +30,13 @@ namespace rxo240o
 			}
 		}
 
-		public void Yg(WorkbookFile init, NMK excelFileOptions)
+		public void Yg(WorkbookFile init, WorkbookOptions excelFileOptions)
 		{
 			// The workbook is only opened once per file; options get the file's path first.
 			if ((init != null) && (init.y == null))
 			{
 				excelFileOptions.S = init.J;
-				init.y = new NJg(excelFileOptions, false);
+				init.y = new ExcelWorkbook(excelFileOptions, false);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace rxo240o
 		{
 			if ((init != null) && (init.drr == null))
 			{
-				init.drr = new Nig(init.J);
+				init.drr = new StreamedWorkbookFile(init.J);
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace rxo240o
 				// reported as missing or not accessible.
 				if (!PY.EU(WorkbookFileManager.U, PY.Fa(ext)))
 				{
-					throw NMl.m("ExecuteOperationException", "Excel file [{0}] does not exist or the driver does not have access to the specified path [{0}].", path);
+					throw LocalizedMessageTable.m("ExecuteOperationException", "Excel file [{0}] does not exist or the driver does not have access to the specified path [{0}].", path);
 				}
 				list.Add(new WorkbookFile(PY.F(path), path, path, StorageLocation.txt));
 			}
@@ -128,7 +128,7 @@ namespace rxo240o
 					var relativepath = relativeURI(file, currentPath);
 					// The display name is the path relative to the search root, with separators
 					// replaced by fileFilter.
-					var name = PY.pX(relativepath, JZM.z(), fileFilter);
+					var name = PY.pX(relativepath, FileSystemNames.z(), fileFilter);
 					list.Add(new WorkbookFile(name, file, file, StorageLocation.txt));
 				}
 			}
@@ -143,10 +143,10 @@ namespace rxo240o
 
 			// Cuts off the base path and, when the base has no trailing separator, the separator
 			// after it.
-			var uri = JZA.o(item, basepath.Length);
-			if (!basepath.EndsWith(JZM.z()))
+			var uri = StringUtil.o(item, basepath.Length);
+			if (!basepath.EndsWith(FileSystemNames.z()))
 			{
-				uri = JZA.o(uri, 1);
+				uri = StringUtil.o(uri, 1);
 			}
 			return uri;
 		}

@@ -2,14 +2,14 @@ using System;
 
 namespace rxo240o
 {
-	internal sealed class NAA : NRP
+	internal sealed class NAA : B2StorageClient
 	{
 		public bool d;
-		private SAS trimBuffer = new SAS();
+		private TextBuffer trimBuffer = new TextBuffer();
 		private hBU dateValue = new hBU();
-		private SAS dateText = new SAS();
-		private hZJ cachedKeys = new hZJ();
-		private hZJ cachedPaths = new hZJ();
+		private TextBuffer dateText = new TextBuffer();
+		private TextList cachedKeys = new TextList();
+		private TextList cachedPaths = new TextList();
 
 		public NAA(Object first, Object second) : base(first, second) { d = false; }
 
@@ -54,7 +54,7 @@ namespace rxo240o
 		{
 			// Only bucket-level paths with no "/" are cached; an empty path or one containing "/"
 			// is ignored.
-			if (((NUh)this).X(path) == 0 || ((NUh)this).y("/", path) == 0)
+			if (((ComponentBase)this).X(path) == 0 || ((ComponentBase)this).y("/", path) == 0)
 			{
 				return;
 			}
@@ -79,9 +79,9 @@ namespace rxo240o
 		}
 		// returns true if the file was found in the cache & key = Amazon key
 		// path the remote full path-name
-		private bool E(String path, SAS key)
+		private bool E(String path, TextBuffer key)
 		{
-			if (((NUh)this).X(path) == 0 || ((NUh)this).y("/", path) == 0)
+			if (((ComponentBase)this).X(path) == 0 || ((ComponentBase)this).y("/", path) == 0)
 			{
 				return false;
 			}
@@ -97,16 +97,16 @@ namespace rxo240o
 
 		// returns Amazon key in key if the path is found in the path cache
 		/* path is remote path-name */
-		private void G(String path, SAS key) 
+		private void G(String path, TextBuffer key) 
 		{
-			SAS trimmed = new SAS();
+			TextBuffer trimmed = new TextBuffer();
 			trimmed.p(L(path));
 			// if the file is in the cache
 			if (E(trimmed.m(), key) == false)
 			{
 
-				SAS bucket = new SAS();
-				SAS rest = new SAS();
+				TextBuffer bucket = new TextBuffer();
+				TextBuffer rest = new TextBuffer();
 				NUe.j(trimmed.m(), bucket, rest, true);
 
 				// get all folders
@@ -129,18 +129,18 @@ namespace rxo240o
 				{
 					// bad keys
 					key.G();
-					SAS message = new SAS();
+					TextBuffer message = new TextBuffer();
 					message.p("Bucket not found: ");
 					message.y(bucket.m());
-					throw new SZS(604, message.m());
+					throw new ComponentException(604, message.m());
 				}
 			}
 		}
 
 		public void w(String path)
 		{
-			SAS bucket = new SAS();
-			SAS name = new SAS();
+			TextBuffer bucket = new TextBuffer();
+			TextBuffer name = new TextBuffer();
 			path = L(path);
 			NUe.j(path, bucket, name, true);
 			G(bucket.m(), bucket);
@@ -149,8 +149,8 @@ namespace rxo240o
 
 		public void V(String path)
 		{
-			SAS bucket = new SAS();
-			SAS name = new SAS();
+			TextBuffer bucket = new TextBuffer();
+			TextBuffer name = new TextBuffer();
 			path = L(path);
 			NUe.j(path, bucket, name, true);
 			p(bucket.m(), name.m());
@@ -158,8 +158,8 @@ namespace rxo240o
 		// find first matching file
 		public void I(String path, bool recursive)
 		{
-			SAS bucket = new SAS();
-			SAS prefix = new SAS();
+			TextBuffer bucket = new TextBuffer();
+			TextBuffer prefix = new TextBuffer();
 			path = L(path);
 			NUe.j(path, bucket, prefix, true);
 			if (bucket.d() == 0)
@@ -196,7 +196,7 @@ namespace rxo240o
 					do
 					{
 						Ti(bucket.m());
-					} while (((NUh)this).X(a()) > 0);
+					} while (((ComponentBase)this).X(a()) > 0);
 				}
 				finally
 				{
@@ -210,8 +210,8 @@ namespace rxo240o
 
 		public void b(String path)
 		{
-			SAS bucket = new SAS();
-			SAS name = new SAS();
+			TextBuffer bucket = new TextBuffer();
+			TextBuffer name = new TextBuffer();
 			path = L(path);
 			NUe.j(path, bucket, name, true);
 			if (name.d() == 0)
@@ -236,8 +236,8 @@ namespace rxo240o
 		// delete entire folder
 		public void t(String path)
 		{
-			SAS bucket = new SAS();
-			SAS name = new SAS();
+			TextBuffer bucket = new TextBuffer();
+			TextBuffer name = new TextBuffer();
 			path = L(path);
 			NUe.j(path, bucket, name, true);
 
@@ -248,13 +248,13 @@ namespace rxo240o
 				do
 				{
 					TN(bucket.m());
-				} while (((NUh)this).X(n()) > 0);
+				} while (((ComponentBase)this).X(n()) > 0);
 				// Deletes in reverse order; entries whose b() equals "start" are removed with OZ,
 				// the rest with TJ, and then the bucket goes and its cache entry is dropped.
 				for (int i = k().Count - 1; i >= 0; i--)
 				{
 					NRN entry = (NRN)k()[i];
-					if (((NUh)this).y("start", entry.b()) == 0)
+					if (((ComponentBase)this).y("start", entry.b()) == 0)
 					{
 						OZ(entry.V());
 					}
@@ -279,15 +279,15 @@ namespace rxo240o
 		// upload file
 		public void H(String  path, bool overwrite)
 		{
-			SAS bucket = new SAS();
-			SAS name = new SAS();
+			TextBuffer bucket = new TextBuffer();
+			TextBuffer name = new TextBuffer();
 			path = L(path);
 			NUe.j(path, bucket, name, true);
 			if (overwrite == false)
 			{
 				if (E(bucket.m(), name.m()))
 				{
-					throw new SZS(608, "Item with the same name already exists.");
+					throw new ComponentException(608, "Item with the same name already exists.");
 				}
 			}
 			G(bucket.m(), bucket);
@@ -297,10 +297,10 @@ namespace rxo240o
 		//rename 
 		public void F(String  sourcePath, String  targetPath)
 		{
-			SAS sourceBucket	= new SAS();
-			SAS sourceName	= new SAS();
-			SAS targetBucket	= new SAS();
-			SAS targetName	= new SAS();
+			TextBuffer sourceBucket	= new TextBuffer();
+			TextBuffer sourceName	= new TextBuffer();
+			TextBuffer targetBucket	= new TextBuffer();
+			TextBuffer targetName	= new TextBuffer();
 			sourcePath = L(sourcePath);
 			NUe.j(sourcePath, sourceBucket, sourceName, true);
 			// The target path is split without trimming, unlike the source.
@@ -311,14 +311,14 @@ namespace rxo240o
 			do
 			{
 				Ti(sourceBucket.m());
-			} while (((NUh)this).X(n()) > 0);
+			} while (((ComponentBase)this).X(n()) > 0);
 
 			// Picks the last listed entry whose s() matches the source name and uses its V() as
 			// the name to rename.
 			for (int i = k().Count-1; i >= 0; i--)
 			{
 				NRN entry = (NRN)k()[i];
-				if (((NUh)this).y(sourceName.m(), entry.s()) == 0)
+				if (((ComponentBase)this).y(sourceName.m(), entry.s()) == 0)
 				{
 					sourceName.p(entry.V());
 					break;

@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 
 namespace rxo240o
 {
-	internal sealed class NAR : NUO
+	internal sealed class NAR : FileShareRestClient
 	{
 		public bool x;
 
@@ -21,17 +21,17 @@ namespace rxo240o
                 E(name);
                 retval = true;
             }
-            catch (SZS) {
+            catch (ComponentException) {
             }
             x = false;
             return retval;
 		}
 
-		private void E(SAS folderPath)
+		private void E(TextBuffer folderPath)
 		{
 			if (folderPath.d() == 0)
 			{
-				throw new SZS(604, "RemotePath must be specified.");
+				throw new ComponentException(604, "RemotePath must be specified.");
 			}
 
 			base.G(folderPath.m());
@@ -40,41 +40,41 @@ namespace rxo240o
 
 		public void s(String path)
 		{
-			SAS folderPath = new SAS();
-			SAS itemName = new SAS();
+			TextBuffer folderPath = new TextBuffer();
+			TextBuffer itemName = new TextBuffer();
 			NUe.j(path, folderPath, itemName, true);
 			E(folderPath);
 			if (itemName.d() == 0)
 			{
-				throw new SZS(604, "Invalid file name.");
+				throw new ComponentException(604, "Invalid file name.");
 			}
 			d(itemName.m());
 		}
 
 		public void V(String path)
 		{
-			SAS folderPath = new SAS();
-			SAS itemName = new SAS();
+			TextBuffer folderPath = new TextBuffer();
+			TextBuffer itemName = new TextBuffer();
 			NUe.j(path, folderPath, itemName, true);
 			E(folderPath);
 			if (itemName.d() == 0)
 			{
-				throw new SZS(604, "Invalid file name.");
+				throw new ComponentException(604, "Invalid file name.");
 			}
 			base.H(itemName.m());
 		}
 		// find first matching file
 		public void r(String path)
 		{
-			SAS folderPath = new SAS();
-			SAS itemName = new SAS();
+			TextBuffer folderPath = new TextBuffer();
+			TextBuffer itemName = new TextBuffer();
 			NUe.j(path, folderPath, itemName, true);
 			if (folderPath.d() == 0)
 			{
 				do
 				{
 					X();
-				} while (((NUh)this).X(E()) > 0);
+				} while (((ComponentBase)this).X(E()) > 0);
 			}
 			else 
 			{
@@ -82,14 +82,14 @@ namespace rxo240o
 				do
 				{
 					j(itemName.m());
-				} while (((NUh)this).X(d()) > 0);
+				} while (((ComponentBase)this).X(d()) > 0);
 			}
 		}
 
 		public void L(String path)
 		{
-			SAS folderPath = new SAS();
-			SAS itemName = new SAS();
+			TextBuffer folderPath = new TextBuffer();
+			TextBuffer itemName = new TextBuffer();
 			NUe.j(path, folderPath, itemName, true);
 			E(folderPath);
 			if (itemName.d() == 0)
@@ -104,8 +104,8 @@ namespace rxo240o
 
 		public void G(String path)
 		{
-			SAS folderPath = new SAS();
-			SAS itemName = new SAS();
+			TextBuffer folderPath = new TextBuffer();
+			TextBuffer itemName = new TextBuffer();
 			NUe.j(path, folderPath, itemName, true);
 			E(folderPath);
 			if (itemName.d() == 0)
@@ -121,13 +121,13 @@ namespace rxo240o
 		// upload new file
 		public void q(String path)
 		{
-			SAS folderPath = new SAS();
-			SAS itemName = new SAS();
+			TextBuffer folderPath = new TextBuffer();
+			TextBuffer itemName = new TextBuffer();
 			NUe.j(path, folderPath, itemName, true);
 			E(folderPath);
 			if (itemName.d() == 0)
 			{
-				throw new SZS(604, "Cannot upload files to the root of an AzureFile account.");
+				throw new ComponentException(604, "Cannot upload files to the root of an AzureFile account.");
 			}
 
 			// An existing item is deleted first when C is set; without C the upload fails with
@@ -140,7 +140,7 @@ namespace rxo240o
 				}
 				else
 				{
-					throw new SZS(608, "Item with the same name already exists.");
+					throw new ComponentException(608, "Item with the same name already exists.");
 				}
 			}
 			
@@ -150,22 +150,22 @@ namespace rxo240o
 		//rename 
 		public void H(String sourcePath, String targetPath)
 		{
-			SAS sourceFolder = new SAS();
-			SAS sourceName = new SAS();
-			SAS targetFolder = new SAS();
-			SAS targetName = new SAS();
+			TextBuffer sourceFolder = new TextBuffer();
+			TextBuffer sourceName = new TextBuffer();
+			TextBuffer targetFolder = new TextBuffer();
+			TextBuffer targetName = new TextBuffer();
 			NUe.j(sourcePath, sourceFolder, sourceName, true);
 			NUe.j(targetPath, targetFolder, targetName, true);
 			E(targetFolder);
 			E(sourceFolder);
 			if (sourceName.d() == 0)
 			{
-				throw new SZS(604, "Invalid file name.");
+				throw new ComponentException(604, "Invalid file name.");
 			}
 
 			if (targetName.d() == 0)
 			{
-				throw new SZS(604, "Invalid file name.");
+				throw new ComponentException(604, "Invalid file name.");
 			}
 			a(sourceName.m(), targetName.m(), targetFolder.m());
 		}

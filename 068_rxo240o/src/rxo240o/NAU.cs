@@ -5,14 +5,14 @@ namespace rxo240o
     /// <summary>
     /// While H is true, listings are probes whose entries the NRO listener does not report.
     /// </summary>
-    internal sealed class NAU : NUU
+    internal sealed class NAU : BlobRestClient
     {
         public bool H;
 
         public NAU(Object first, Object second) : base(first, second) { H = false; }
 
         /// <summary>
-        /// Returns true when z(name) succeeds; an SZS error counts as "not found", and H stays true
+        /// Returns true when z(name) succeeds; an ComponentException error counts as "not found", and H stays true
         /// only for the length of the probe.
         /// </summary>
         private bool m(String name)
@@ -23,7 +23,7 @@ namespace rxo240o
                 z(name);
                 retval = true;
             }
-            catch (SZS) {
+            catch (ComponentException) {
             }
             H = false;
             return retval;
@@ -32,34 +32,34 @@ namespace rxo240o
         /// <summary>
         /// Every operation except the listing needs a folder part; an empty one raises error 604.
         /// </summary>
-        private void r(SAS folderPath)
+        private void r(TextBuffer folderPath)
         {
             if (folderPath.d() == 0) {
-                throw new SZS(604, "RemotePath must be specified.");
+                throw new ComponentException(604, "RemotePath must be specified.");
             }
             y(folderPath.m());
         }
 
         public void a(String path)
         {
-            SAS folderPath = new SAS();
-            SAS itemName = new SAS();
+            TextBuffer folderPath = new TextBuffer();
+            TextBuffer itemName = new TextBuffer();
             NUe.j(path, folderPath, itemName, true);
             r(folderPath);
             if (itemName.d() == 0) {
-                throw new SZS(604, "Invalid file name.");
+                throw new ComponentException(604, "Invalid file name.");
             }
             eO(itemName.m(), 0);
         }
 
         public void I(String path)
         {
-            SAS folderPath = new SAS();
-            SAS itemName = new SAS();
+            TextBuffer folderPath = new TextBuffer();
+            TextBuffer itemName = new TextBuffer();
             NUe.j(path, folderPath, itemName, true);
             r(folderPath);
             if (itemName.d() == 0) {
-                throw new SZS(604, "Invalid file name.");
+                throw new ComponentException(604, "Invalid file name.");
             }
             F(itemName.m());
         }
@@ -67,13 +67,13 @@ namespace rxo240o
         // find first matching file
         public void j(String path, bool recursive)
         {
-            SAS folderPath = new SAS();
-            SAS itemName = new SAS();
+            TextBuffer folderPath = new TextBuffer();
+            TextBuffer itemName = new TextBuffer();
             NUe.j(path, folderPath, itemName, true);
             if (folderPath.d() == 0) {
                 do {
                     t();
-                } while (((NUh)this).X(u()) > 0);
+                } while (((ComponentBase)this).X(u()) > 0);
             } else {
                 y(folderPath.m());
                 if (!recursive) {
@@ -94,7 +94,7 @@ namespace rxo240o
                 try {
                     do {
                         G();
-                    } while (((NUh)this).X(n()) > 0);
+                    } while (((ComponentBase)this).X(n()) > 0);
                 }
                 finally {
                     G("");
@@ -107,8 +107,8 @@ namespace rxo240o
 
         public void k(String path)
         {
-            SAS folderPath = new SAS();
-            SAS itemName = new SAS();
+            TextBuffer folderPath = new TextBuffer();
+            TextBuffer itemName = new TextBuffer();
             NUe.j(path, folderPath, itemName, true);
             r(folderPath);
             if (itemName.d() == 0) {
@@ -123,8 +123,8 @@ namespace rxo240o
 
         public void w(String path)
         {
-            SAS folderPath = new SAS();
-            SAS itemName = new SAS();
+            TextBuffer folderPath = new TextBuffer();
+            TextBuffer itemName = new TextBuffer();
             NUe.j(path, folderPath, itemName, true);
             r(folderPath);
             if (itemName.d() == 0) {
@@ -140,7 +140,7 @@ namespace rxo240o
                     base.H(itemName.m());
                     do {
                         G();
-                    } while (((NUh)this).X(n()) > 0);
+                    } while (((ComponentBase)this).X(n()) > 0);
                 }
                 finally {
                     H = false;
@@ -160,19 +160,19 @@ namespace rxo240o
         // upload new file
         public void V(String path)
         {
-            SAS folderPath = new SAS();
-            SAS itemName = new SAS();
+            TextBuffer folderPath = new TextBuffer();
+            TextBuffer itemName = new TextBuffer();
             NUe.j(path, folderPath, itemName, true);
             r(folderPath);
             if (itemName.d() == 0) {
-                throw new SZS(604, "Cannot upload files to the root of an AzureBlob account.");
+                throw new ComponentException(604, "Cannot upload files to the root of an AzureBlob account.");
             }
 
 
             // Unless C is set, an existing name blocks the upload with error 608.
             if (!C && m(itemName.m()))
             {
-                throw new SZS(608, "Item with the same name already exists.");
+                throw new ComponentException(608, "Item with the same name already exists.");
             }
             
             d(itemName.m(), 0, -1L);
@@ -181,10 +181,10 @@ namespace rxo240o
         //rename 
         public void p(String sourcePath, String targetPath)
         {
-            SAS sourceFolder = new SAS();
-            SAS sourceName = new SAS();
-            SAS targetFolder = new SAS();
-            SAS targetName = new SAS();
+            TextBuffer sourceFolder = new TextBuffer();
+            TextBuffer sourceName = new TextBuffer();
+            TextBuffer targetFolder = new TextBuffer();
+            TextBuffer targetName = new TextBuffer();
             NUe.j(sourcePath, sourceFolder, sourceName, true);
             NUe.j(targetPath, targetFolder, targetName, true);
             // The target folder is selected first and the source folder after it, so the source
@@ -192,12 +192,12 @@ namespace rxo240o
             r(targetFolder);
             r(sourceFolder);
             if (sourceName.d() == 0) {
-                throw new SZS(604, "Invalid file name.");
+                throw new ComponentException(604, "Invalid file name.");
             }
 
             if (targetName.d() == 0)
             {
-                throw new SZS(604, "Invalid file name.");
+                throw new ComponentException(604, "Invalid file name.");
             }
             b(sourceName.m(), targetName.m(), targetFolder.m());
         }

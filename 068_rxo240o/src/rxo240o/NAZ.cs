@@ -3,11 +3,11 @@ using System.IO;
 using evdefen.util;
 
 namespace rxo240o {
-	internal sealed class NAZ : NAB {
+	internal sealed class NAZ : GoogleDriveClient {
 		private Nxe eventSink;
 		public bool v;
-		private hZJ cachedIds = new hZJ();
-		private hZJ cachedPaths = new hZJ();
+		private TextList cachedIds = new TextList();
+		private TextList cachedPaths = new TextList();
 
 		public NAZ(object owner, object context, Nxe sink): base(owner, context) {
 			this.eventSink = sink;
@@ -39,11 +39,11 @@ namespace rxo240o {
 		}
 
 		private void RemoveCachedPath(string path, bool recursive) {
-			SAS cachedPath;
+			TextBuffer cachedPath;
 			int index , found;
 			bool skip = !recursive;
 			if(!skip){
-				cachedPath = new SAS();
+				cachedPath = new TextBuffer();
 				for(index = 0; index < cachedPaths.w(); index++){
 					cachedPath.p(cachedPaths.w(index));
 					skip = !cachedPath.RH(path);
@@ -63,9 +63,9 @@ namespace rxo240o {
 			}
 		}
 
-		private void LookupCachedId(string path, SAS id) {
+		private void LookupCachedId(string path, TextBuffer id) {
 			int index;
-			bool skip = !(((NUh)this).X(path) == 0);
+			bool skip = !(((ComponentBase)this).X(path) == 0);
 			if(!skip){
 				path = "/";
 			}
@@ -76,12 +76,12 @@ namespace rxo240o {
 			}
 		}
 
-		private void ResolveId(string path, SAS id, bool refresh) {
-			SAS parentPath , fileName , childPath , query;
+		private void ResolveId(string path, TextBuffer id, bool refresh) {
+			TextBuffer parentPath , fileName , childPath , query;
 			bool found;
 			bool hasMore;
 			NxR entry;
-			SAS message;
+			TextBuffer message;
 			bool skip = !refresh && cachedPaths.w() != 0;
 			if(!skip){
 				try{
@@ -92,14 +92,14 @@ namespace rxo240o {
 			LookupCachedId(path, id);
 			skip = !(id.d() == 0);
 			if(!skip){
-				parentPath = new SAS();
-				fileName = new SAS();
-				childPath = new SAS();
+				parentPath = new TextBuffer();
+				fileName = new TextBuffer();
+				childPath = new TextBuffer();
 				NUe.j(path, parentPath, fileName, false);
 				ResolveId(parentPath.m(), id, false);
 				skip = id.d() <= 0;
 				if(!skip){
-					query = new SAS();
+					query = new TextBuffer();
 					E().Clear();
 					query.V('\'');
 					query.y(id.m());
@@ -124,22 +124,22 @@ namespace rxo240o {
 								break;
 							}
 						}
-						hasMore = ((NUh)this).X(u()) > 0;
+						hasMore = ((ComponentBase)this).X(u()) > 0;
 					}while(hasMore);
 					skip = found;
 					if(!skip){
 						id.G();
-						message = new SAS();
+						message = new TextBuffer();
 						message.p("File not found: ");
 						message.y(path);
-						throw new SZS(604, message.m());
+						throw new ComponentException(604, message.m());
 					}
 				}
 			}
 		}
 
 		public void y(string path) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			ResolveId(path, id, false);
 			bool skip = id.d() <= 0;
 			if(!skip){
@@ -149,7 +149,7 @@ namespace rxo240o {
 		}
 
 		public void E(string path) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			ResolveId(path, id, false);
 			bool skip = id.d() <= 0;
 			if(!skip){
@@ -158,27 +158,27 @@ namespace rxo240o {
 		}
 
 		public bool G(string path) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			try{
 				ResolveId(path, id, false);
-			}catch(SZS){
+			}catch(ComponentException){
 			}
 			bool exists = id.d() > 0;
 			return exists;
 		}
 
 		public void I(string path) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			try{
 				this.v = true;
 				ResolveId(path, id, false);
 			}finally{
 				this.v = false;
 			}
-			SAS query;
+			TextBuffer query;
 			bool skip = id.d() <= 0;
 			if(!skip){
-				query = new SAS();
+				query = new TextBuffer();
 				E().Clear();
 				query.V('\'');
 				query.y(id.m());
@@ -186,21 +186,21 @@ namespace rxo240o {
 				E("q", query.m());
 				do{
 					a();
-					skip = ((NUh)this).X(u()) > 0;
+					skip = ((ComponentBase)this).X(u()) > 0;
 				}while(skip);
 			}
 		}
 
 		public void m(string path, string name) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			ResolveId(path, id, false);
 			string newId;
 			NxR entry;
-			SAS childPath;
+			TextBuffer childPath;
 			bool skip = id.d() <= 0;
 			if(!skip){
 				entry = new NxR();
-				childPath = new SAS();
+				childPath = new TextBuffer();
 				newId = s(name, id.m());
 				q(newId, "*", entry);
 				childPath.p(path);
@@ -211,7 +211,7 @@ namespace rxo240o {
 		}
 
 		public void H(string path) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			ResolveId(path, id, false);
 			bool skip = id.d() <= 0;
 			if(!skip){
@@ -221,15 +221,15 @@ namespace rxo240o {
 		}
 
 		public void I(string path, string newName) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			ResolveId(path, id, false);
 			NxR entry;
-			SAS parentPath , fileName;
+			TextBuffer parentPath , fileName;
 			bool skip = id.d() <= 0;
 			if(!skip){
 				entry = new NxR();
-				parentPath = new SAS();
-				fileName = new SAS();
+				parentPath = new TextBuffer();
+				fileName = new TextBuffer();
 				q(id.m(), "*", entry);
 				entry.a(newName);
 				y().Clear();
@@ -244,18 +244,18 @@ namespace rxo240o {
 		}
 
 		public void w(string path, string fileName) {
-			SAS id = new SAS();
+			TextBuffer id = new TextBuffer();
 			X(true);
 			this.Oe(5242880);
 			ResolveId(path, id, false);
 			string newId;
 			NxR parent , created;
-			SAS childPath;
+			TextBuffer childPath;
 			bool skip = id.d() <= 0;
 			if(!skip){
 				parent = new NxR();
 				created = new NxR();
-				childPath = new SAS();
+				childPath = new TextBuffer();
 				y().Clear();
 				parent.Kr(id.m());
 				y().Add(parent);
@@ -270,14 +270,14 @@ namespace rxo240o {
 		}
 
 		public void d(string sourcePath, string targetPath) {
-			SAS sourceId = new SAS();
-			SAS targetParentId = new SAS();
+			TextBuffer sourceId = new TextBuffer();
+			TextBuffer targetParentId = new TextBuffer();
 			ResolveId(sourcePath, sourceId, false);
-			SAS targetParent , targetName;
+			TextBuffer targetParent , targetName;
 			bool skip = sourceId.d() <= 0;
 			if(!skip){
-				targetParent = new SAS();
-				targetName = new SAS();
+				targetParent = new TextBuffer();
+				targetName = new TextBuffer();
 				NUe.j(targetPath, targetParent, targetName, false);
 				targetParent.F("/%s", new object[] { targetParent.m() });
 				ResolveId(targetParent.m(), targetParentId, false);

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace rxo240o
 {
-	internal sealed class NAx : NRe
+	internal sealed class NAx : BoxClient
 	{
 		public NAx(object aa, object ab) : base(aa, ab)
 		{
@@ -37,7 +37,7 @@ namespace rxo240o
 			bool flag = !withChildren;
 			if (!flag)
 			{
-				SAS cachedPath = new SAS();
+				TextBuffer cachedPath = new TextBuffer();
 				int i;
 				for (i = 0; i < this.pathCache.w(); i++)
 				{
@@ -65,10 +65,10 @@ namespace rxo240o
 			}
 		}
 
-		private void LookupCached(string path, SAS result)
+		private void LookupCached(string path, TextBuffer result)
 		{
 			// An empty path is treated as the root.
-			bool flag = ((NUh)this).X(path) != 0;
+			bool flag = ((ComponentBase)this).X(path) != 0;
 			if (!flag)
 			{
 				path = "/";
@@ -81,7 +81,7 @@ namespace rxo240o
 			}
 		}
 
-		private void ResolvePath(string path, SAS result, bool reset)
+		private void ResolvePath(string path, TextBuffer result, bool reset)
 		{
 			// A reset request or an empty cache reseeds the root entry first, so every walk can
 			// end at "/" instead of recursing forever.
@@ -94,9 +94,9 @@ namespace rxo240o
 			flag = result.d() != 0;
 			if (!flag)
 			{
-				SAS parent = new SAS();
-				SAS name = new SAS();
-				SAS childPath = new SAS();
+				TextBuffer parent = new TextBuffer();
+				TextBuffer name = new TextBuffer();
+				TextBuffer childPath = new TextBuffer();
 				NUe.j(path, parent, name, false);
 				// The parent is resolved first (recursively), so each level's listing fills the
 				// cache for its siblings as a side effect.
@@ -125,7 +125,7 @@ namespace rxo240o
 								break;
 							}
 						}
-						flag = ((NUh)this).X(this.k()) > 0;
+						flag = ((ComponentBase)this).X(this.k()) > 0;
 					}
 					while (flag);
 					flag = found;
@@ -134,10 +134,10 @@ namespace rxo240o
 						// The result is cleared before throwing, so callers never see a partial
 						// id.
 						result.G();
-						SAS message = new SAS();
+						TextBuffer message = new TextBuffer();
 						message.p("File not found: ");
 						message.y(path);
-						throw new SZS(604, message.m());
+						throw new ComponentException(604, message.m());
 					}
 				}
 			}
@@ -145,7 +145,7 @@ namespace rxo240o
 
 		public new void y(string aa)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
@@ -157,7 +157,7 @@ namespace rxo240o
 
 		public new void E(string aa)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
@@ -168,16 +168,16 @@ namespace rxo240o
 
 		public new bool G(string aa)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			try
 			{
 				this.ResolvePath(aa, sas, false);
 			}
-			catch (SZS)
+			catch (ComponentException)
 			{
 				// A lookup failure is swallowed only when the last response code was 404 or 200;
 				// the method then returns false instead of throwing.
-				bool flag = ((NUh)this).X(this.yt()) != 0 && (((NUh)this).y(((NUY)this).Jb(this.yt()), "404") == 0 || ((NUh)this).y(((NUY)this).Jb(this.yt()), "200") == 0);
+				bool flag = ((ComponentBase)this).X(this.yt()) != 0 && (((ComponentBase)this).y(((NUY)this).Jb(this.yt()), "404") == 0 || ((ComponentBase)this).y(((NUY)this).Jb(this.yt()), "200") == 0);
 				if (!flag)
 				{
 					throw;
@@ -188,7 +188,7 @@ namespace rxo240o
 
 		public new void I(string aa)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			try
 			{
 				// eyg is set only for the duration of the resolve and is cleared in finally even
@@ -206,7 +206,7 @@ namespace rxo240o
 				do
 				{
 					base.y(sas.m());
-					flag = ((NUh)this).X(this.k()) > 0;
+					flag = ((ComponentBase)this).X(this.k()) > 0;
 				}
 				while (flag);
 			}
@@ -214,7 +214,7 @@ namespace rxo240o
 
 		public new void w(string aa, string ab)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
@@ -222,7 +222,7 @@ namespace rxo240o
 				string text = this.y(ab, sas.m());
 				NRl nrl = new NRl();
 				this.I(text, nrl);
-				SAS sas2 = new SAS();
+				TextBuffer sas2 = new TextBuffer();
 				sas2.p(aa);
 				sas2.V('/');
 				sas2.y(nrl.H());
@@ -232,7 +232,7 @@ namespace rxo240o
 
 		public new void H(string aa)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
@@ -246,7 +246,7 @@ namespace rxo240o
 
 		public new void V(string aa, string ab)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
@@ -260,8 +260,8 @@ namespace rxo240o
 				// The old path is forgotten before the renamed one is remembered, so the stale
 				// name cannot resolve to the same id.
 				this.ForgetPath(aa, false);
-				SAS sas2 = new SAS();
-				SAS sas3 = new SAS();
+				TextBuffer sas2 = new TextBuffer();
+				TextBuffer sas3 = new TextBuffer();
 				NUe.j(aa, sas2, sas3, false);
 				sas2.V('/');
 				sas2.y(nrl.H());
@@ -271,13 +271,13 @@ namespace rxo240o
 
 		public void b(string aa, string ab)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
 			{
 				string value = this.E(ab, sas.m());
-				SAS sas2 = new SAS();
+				TextBuffer sas2 = new TextBuffer();
 				sas2.p(aa);
 				sas2.y("/");
 				sas2.y(ab);
@@ -287,7 +287,7 @@ namespace rxo240o
 
 		public new void F(string aa)
 		{
-			SAS sas = new SAS();
+			TextBuffer sas = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
@@ -302,14 +302,14 @@ namespace rxo240o
 
 		public void t(string aa, string ab)
 		{
-			SAS sas = new SAS();
-			SAS sas2 = new SAS();
+			TextBuffer sas = new TextBuffer();
+			TextBuffer sas2 = new TextBuffer();
 			this.ResolvePath(aa, sas, false);
 			bool flag = sas.d() <= 0;
 			if (!flag)
 			{
-				SAS sas3 = new SAS();
-				SAS sas4 = new SAS();
+				TextBuffer sas3 = new TextBuffer();
+				TextBuffer sas4 = new TextBuffer();
 				NUe.j(ab, sas3, sas4, false);
 				// The destination's parent folder is resolved with a leading "/" added before the
 				// move.
@@ -324,8 +324,8 @@ namespace rxo240o
 
 		public bool eyg;
 
-		private hZJ idCache = new hZJ();
+		private TextList idCache = new TextList();
 
-		private hZJ pathCache = new hZJ();
+		private TextList pathCache = new TextList();
 	}
 }

@@ -317,6 +317,6 @@ namespace rxo240o {
                 throw new hU("CoreException", "A value must be specified for [" + name + "]");
             }
         }
-        private static JZY dateFormat = new JZY("yyyy-MM-dd'T'HH:mm:ss.S");
+        private static DatePatternFormat dateFormat = new DatePatternFormat("yyyy-MM-dd'T'HH:mm:ss.S");
     }
 }

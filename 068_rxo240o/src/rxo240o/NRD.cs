@@ -16,7 +16,7 @@ namespace rxo240o
 		}
 
 		/// <summary>
-		/// Resets the record in place; the SAS instances are cleared, not replaced, so they stay
+		/// Resets the record in place; the TextBuffer instances are cleared, not replaced, so they stay
 		/// the same objects.
 		/// </summary>
 		public void o()
@@ -47,7 +47,7 @@ namespace rxo240o
 		}
 
 		/// <summary>
-		/// MemberwiseClone is shallow: the copy shares its SAS instances with the source, so a
+		/// MemberwiseClone is shallow: the copy shares its TextBuffer instances with the source, so a
 		/// later o() on either one also clears the other's strings.
 		/// </summary>
 		public object Clone()
@@ -61,15 +61,15 @@ namespace rxo240o
 		private int intValue2;
 		private long longValue2;
 		private long longValue3;
-		private SAS text1 = new SAS();
-		private SAS text2 = new SAS();
-		private SAS text3 = new SAS();
-		private SAS text4 = new SAS();
-		private SAS text5 = new SAS();
-		private SAS text6 = new SAS();
-		private SAS text7 = new SAS();
-		private SAS text8 = new SAS();
-		private SAS text9 = new SAS();
+		private TextBuffer text1 = new TextBuffer();
+		private TextBuffer text2 = new TextBuffer();
+		private TextBuffer text3 = new TextBuffer();
+		private TextBuffer text4 = new TextBuffer();
+		private TextBuffer text5 = new TextBuffer();
+		private TextBuffer text6 = new TextBuffer();
+		private TextBuffer text7 = new TextBuffer();
+		private TextBuffer text8 = new TextBuffer();
+		private TextBuffer text9 = new TextBuffer();
 	}
 
 	
@@ -427,7 +427,7 @@ namespace rxo240o
 		}
 
 		/// <summary>
-		/// Shallow copy: the clone shares its SAS instances with the original, so changing a string
+		/// Shallow copy: the clone shares its TextBuffer instances with the original, so changing a string
 		/// through one shows in the other; use Ct for a field-by-field copy.
 		/// </summary>
 		public object Clone()
@@ -437,7 +437,7 @@ namespace rxo240o
 		}
 
 		/// <summary>
-		/// Copies every field from other through the setters, so this instance keeps its own SAS
+		/// Copies every field from other through the setters, so this instance keeps its own TextBuffer
 		/// objects; a field added to the class must also be added here, or it will not be copied.
 		/// </summary>
 		public void Ct(NRl other)
@@ -479,27 +479,27 @@ namespace rxo240o
 		private int number2;
 		private bool flag3;
 		private int number3;
-		private SAS text1 = new SAS();
-		private SAS text2 = new SAS();
-		private SAS text3 = new SAS();
-		private SAS text4 = new SAS();
-		private SAS text5 = new SAS();
-		private SAS text6 = new SAS();
-		private SAS text7 = new SAS();
-		private SAS text8 = new SAS();
-		private SAS text9 = new SAS();
-		private SAS text10 = new SAS();
-		private SAS text11 = new SAS();
-		private SAS text12 = new SAS();
-		private SAS text13 = new SAS();
-		private SAS text14 = new SAS();
-		private SAS text15 = new SAS();
-		private SAS text16 = new SAS();
-		private SAS text17 = new SAS();
-		private SAS text18 = new SAS();
-		private SAS text19 = new SAS();
-		private SAS text20 = new SAS();
-		private SAS text21 = new SAS();
+		private TextBuffer text1 = new TextBuffer();
+		private TextBuffer text2 = new TextBuffer();
+		private TextBuffer text3 = new TextBuffer();
+		private TextBuffer text4 = new TextBuffer();
+		private TextBuffer text5 = new TextBuffer();
+		private TextBuffer text6 = new TextBuffer();
+		private TextBuffer text7 = new TextBuffer();
+		private TextBuffer text8 = new TextBuffer();
+		private TextBuffer text9 = new TextBuffer();
+		private TextBuffer text10 = new TextBuffer();
+		private TextBuffer text11 = new TextBuffer();
+		private TextBuffer text12 = new TextBuffer();
+		private TextBuffer text13 = new TextBuffer();
+		private TextBuffer text14 = new TextBuffer();
+		private TextBuffer text15 = new TextBuffer();
+		private TextBuffer text16 = new TextBuffer();
+		private TextBuffer text17 = new TextBuffer();
+		private TextBuffer text18 = new TextBuffer();
+		private TextBuffer text19 = new TextBuffer();
+		private TextBuffer text20 = new TextBuffer();
+		private TextBuffer text21 = new TextBuffer();
 	}
 
 	
@@ -509,7 +509,7 @@ namespace rxo240o
 	internal sealed class NRv : ICloneable
 	{
         /// <summary>
-        /// The parameterless constructor leaves the three strings as new, unset SAS instances.
+        /// The parameterless constructor leaves the three strings as new, unset TextBuffer instances.
         /// </summary>
         public NRv() { flag = false; number = 0; }
 
@@ -529,7 +529,7 @@ namespace rxo240o
 		}
 
 		/// <summary>
-		/// Shallow copy: the clone shares its three SAS instances with the original.
+		/// Shallow copy: the clone shares its three TextBuffer instances with the original.
 		/// </summary>
 		public object Clone()
 		{
@@ -539,8 +539,8 @@ namespace rxo240o
 
 		private long number;
 		private bool flag;
-		private SAS text1 = new SAS();
-		private SAS text2 = new SAS();
-		private SAS text3 = new SAS();
+		private TextBuffer text1 = new TextBuffer();
+		private TextBuffer text2 = new TextBuffer();
+		private TextBuffer text3 = new TextBuffer();
 	}
 }

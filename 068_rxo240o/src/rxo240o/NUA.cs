@@ -5,7 +5,7 @@ namespace rxo240o
 /// </summary>
 internal sealed class NUA
 {
-private SAS text = new SAS();
+private TextBuffer text = new TextBuffer();
 private int index;
 private int number;
 public NUA()
@@ -30,7 +30,7 @@ text.G();
 /// Clears target and then copies the text and its length into it, so anything target held before is
 /// lost.
 /// </summary>
-public void I(SAS target)
+public void I(TextBuffer target)
 {
 target.G();
 target.t(text.m(), text.d());
@@ -56,7 +56,7 @@ public void H(int value)
 number = value;
 }
 /// <summary>
-/// Shallow copy; the SAS field is shared with the clone.
+/// Shallow copy; the TextBuffer field is shared with the clone.
 /// </summary>
 public object k()
 {

@@ -8,7 +8,7 @@ namespace rxo240o
         protected internal SRv eph;
         protected internal bool epi;
         
-        SAS buffer = new SAS();
+        TextBuffer buffer = new TextBuffer();
 	
 	    public NUD(object owner, object host) : base(owner, host)
 	    {
@@ -166,7 +166,7 @@ namespace rxo240o
 	    /// Options are reapplied on every load, so a change to XMLPreserveWhitespace only takes
 	    /// effect on the next load.
 	    /// </summary>
-	    protected internal override void Ov(SAS data)
+	    protected internal override void Ov(TextBuffer data)
         {
             t();
             // The reset runs before the empty check, so empty data still leaves eph cleared, with
@@ -254,7 +254,7 @@ namespace rxo240o
 	    /// The saved position is restored only when the path exists. An attribute with an empty
 	    /// value reports false, the same as a missing one.
 	    /// </summary>
-	    internal bool L(string path, string attribute, SAS result)
+	    internal bool L(string path, string attribute, TextBuffer result)
         {
             string savedPath = eph.w();
             bool found;
@@ -274,7 +274,7 @@ namespace rxo240o
 	    /// <summary>
 	    /// Unlike the attribute lookup, an existing element with empty text still reports true.
 	    /// </summary>
-	    internal bool j(string path, SAS result)
+	    internal bool j(string path, TextBuffer result)
         {
             string savedPath = eph.w();
             bool found;

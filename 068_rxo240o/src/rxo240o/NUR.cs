@@ -2,7 +2,7 @@ namespace rxo240o
 { 
 /// <summary>
 /// Settings holder; every field starts from the values set in s(), and ys() returns a shallow copy,
-/// so the SAS holders are shared with the copy rather than duplicated.
+/// so the TextBuffer holders are shared with the copy rather than duplicated.
 /// </summary>
 internal sealed class NUR
 {
@@ -10,26 +10,26 @@ private bool flag1;
 private long number1;
 private bool flag2;
 private bool flag3;
-private SAS text1 = new SAS();
-private SAS text2 = new SAS();
+private TextBuffer text1 = new TextBuffer();
+private TextBuffer text2 = new TextBuffer();
 private int count1;
-private SAS text3 = new SAS();
-private SAS text4 = new SAS();
-private SAS text5 = new SAS();
+private TextBuffer text3 = new TextBuffer();
+private TextBuffer text4 = new TextBuffer();
+private TextBuffer text5 = new TextBuffer();
 private int index1;
-private SAS text6 = new SAS();
-private SAS text7 = new SAS();
-private SAS text8 = new SAS();
-private SAS text9 = new SAS();
-private SAS text10 = new SAS();
-private SAS text11 = new SAS();
-private SAS text12 = new SAS();
-private SAS text13 = new SAS();
+private TextBuffer text6 = new TextBuffer();
+private TextBuffer text7 = new TextBuffer();
+private TextBuffer text8 = new TextBuffer();
+private TextBuffer text9 = new TextBuffer();
+private TextBuffer text10 = new TextBuffer();
+private TextBuffer text11 = new TextBuffer();
+private TextBuffer text12 = new TextBuffer();
+private TextBuffer text13 = new TextBuffer();
 private long number2;
-private SAS text14 = new SAS();
-private SAS text15 = new SAS();
+private TextBuffer text14 = new TextBuffer();
+private TextBuffer text15 = new TextBuffer();
 private bool flag4;
-private SAS text16 = new SAS();
+private TextBuffer text16 = new TextBuffer();
 private int count2;
 public NUR()
 {
@@ -323,7 +323,7 @@ public void qI(int value)
 count2 = value;
 }
 /// <summary>
-/// Shallow copy: the clone and this object point to the same SAS instances, so calling p() or G()
+/// Shallow copy: the clone and this object point to the same TextBuffer instances, so calling p() or G()
 /// through one changes the other.
 /// </summary>
 public object ys()

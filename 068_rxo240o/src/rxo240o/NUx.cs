@@ -6,15 +6,15 @@ namespace rxo240o
 /// </summary>
 internal sealed class NUx
 {
-private SAS text1 = new SAS();
+private TextBuffer text1 = new TextBuffer();
 private bool flag1;
 private bool flag2;
 private bool flag3;
 private bool flag4;
 private int number1;
-private SAS text2 = new SAS();
+private TextBuffer text2 = new TextBuffer();
 private int number2;
-private SAS text3 = new SAS();
+private TextBuffer text3 = new TextBuffer();
 public NUx()
 {
 d();
@@ -113,7 +113,7 @@ public void y(int value)
 number2 = value;
 }
 /// <summary>
-/// Shallow copy; the SAS fields are shared with the clone.
+/// Shallow copy; the TextBuffer fields are shared with the clone.
 /// </summary>
 public object r()
 {

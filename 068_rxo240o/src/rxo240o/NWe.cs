@@ -19,15 +19,15 @@ namespace rxo240o
         {
         }
 		
-		internal NWe(SZS inner) : this(inner.t(), inner)
+		internal NWe(ComponentException inner) : this(inner.t(), inner)
 		{
 		}
 
 		public NWe(string message, Exception innerException) : base(message, innerException)
 		{
-			if (innerException != null && (innerException is SZS))
+			if (innerException != null && (innerException is ComponentException))
 			{
-				errorCode = ((SZS)innerException).q();
+				errorCode = ((ComponentException)innerException).q();
 			}
 		}
     }

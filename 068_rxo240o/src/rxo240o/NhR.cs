@@ -6,7 +6,7 @@ namespace rxo240o
 	/// </summary>
 	sealed class NhR : NhU
 	{
-		ff collector = new ff();
+		DownloadBuffer collector = new DownloadBuffer();
 		public NhR(ArchiveExtractor ctx)
 			: base(ctx)
 		{
@@ -22,7 +22,7 @@ namespace rxo240o
 				catch (Exception ex)
 				{
 					// Any failure while collecting is wrapped so callers see one exception type.
-					throw new NCZ(ex);
+					throw new DownloadError(ex);
 				}
 			}
 		}

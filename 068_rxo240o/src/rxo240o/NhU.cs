@@ -1,10 +1,10 @@
 namespace rxo240o
 {
-	abstract class NhU : NiN
+	abstract class NhU : IArchiveListener
 	{
 		protected ArchiveExtractor f;
 		protected string L;
-		protected NSh F;
+		protected DownloadLineReceiver F;
 		protected byte[] N;
 		protected NhU(ArchiveExtractor ctx)
 		{
@@ -26,15 +26,15 @@ namespace rxo240o
 				if (hasPending)
 				{
 					buffer = new byte[data.Length + N.Length];
-					JBZ.r(N, 0, buffer, 0, N.Length);
-					JBZ.r(data, 0, buffer, N.Length, data.Length);
+					ArrayHelpers.r(N, 0, buffer, 0, N.Length);
+					ArrayHelpers.r(data, 0, buffer, N.Length, data.Length);
 					N = null;
 				}
 				else
 				{
 					buffer = data;
 				}
-				Nhv reader = new Nhv(buffer);
+				ChunkLineReader reader = new ChunkLineReader(buffer);
 				while (reader.E())
 				{
 					string text = reader.I();
@@ -51,7 +51,7 @@ namespace rxo240o
 			}
 		}
 		public abstract void UA();
-		public void H(NSh fns)
+		public void H(DownloadLineReceiver fns)
 		{
 			F = fns;
 		}

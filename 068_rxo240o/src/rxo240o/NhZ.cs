@@ -2,17 +2,17 @@ namespace rxo240o
 {
 	class NhZ
 	{
-		JZJ views = null;
+		ObjectList views = null;
 		string uri = null;
 		public NhZ()
 		{
-			views = new JZJ();
+			views = new ObjectList();
 		}
 		public void a(string uri)
 		{
 			this.uri = uri;
 		}
-		public void X(Nhx vw)
+		public void X(SheetView vw)
 		{
 			views.Add(vw);
 		}
@@ -21,9 +21,9 @@ namespace rxo240o
 			int num = views.s();
 			return num;
 		}
-		public Nhx E(int n)
+		public SheetView E(int n)
 		{
-			Nhx result = (Nhx)views.V(n);
+			SheetView result = (SheetView)views.V(n);
 			return result;
 		}
 		/// <summary>
@@ -45,7 +45,7 @@ namespace rxo240o
 				// Views are written in the order they were added.
 				while (num < views.s())
 				{
-					Nhx view = (Nhx)views.V(num);
+					SheetView view = (SheetView)views.V(num);
 					builder.We(view.q());
 					num++;
 				}

@@ -31,16 +31,16 @@ sealed class Nxe : NUC, NxY, i {
     int currentAction = 0;
     NxD providerSettings = new NxD();
     SfU listing = new SfU();
-    SAS accessValue = new SAS();
-    SAS dateFormat = new SAS();
-    SAS encryptionValue = new SAS();
-    SAS encryptionIV = new SAS();
-    SAS encryptionKey = new SAS();
+    TextBuffer accessValue = new TextBuffer();
+    TextBuffer dateFormat = new TextBuffer();
+    TextBuffer encryptionValue = new TextBuffer();
+    TextBuffer encryptionIV = new TextBuffer();
+    TextBuffer encryptionKey = new TextBuffer();
     hZi localFile = new hZi();
-    SAS localHost = new SAS();
-    SAS remoteFile = new SAS();
-    hZJ remotePathParts = new hZJ();
-    SAS remotePath = new SAS();
+    TextBuffer localHost = new TextBuffer();
+    TextBuffer remoteFile = new TextBuffer();
+    TextList remotePathParts = new TextList();
+    TextBuffer remotePath = new TextBuffer();
     SfZ downloadStream = null;
     SfZ uploadStream = null;
     SYO firewall;
@@ -144,8 +144,8 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     public void G(string path) {
-        SAS newPath = new SAS();
-        hZJ parts;
+        TextBuffer newPath = new TextBuffer();
+        TextList parts;
         bool isAbsolute;
         int index;
         this.CheckIdle();
@@ -156,7 +156,7 @@ sealed class Nxe : NUC, NxY, i {
             remotePathParts.o();
         }
         else {
-            parts = new hZJ();
+            parts = new TextList();
             isAbsolute = newPath.RH("/");
             SplitPath(newPath.m(), "/", parts);
             if(isAbsolute) {
@@ -174,7 +174,7 @@ sealed class Nxe : NUC, NxY, i {
                             remotePathParts.n(remotePathParts.w() - 1);
                         }
                         else
-                            throw new SZS(604, "Cannot change to parent directory. The current directory is the root.");
+                            throw new ComponentException(604, "Cannot change to parent directory. The current directory is the root.");
                     }
                     else
                         remotePathParts.p(parts.w(index));
@@ -273,7 +273,7 @@ sealed class Nxe : NUC, NxY, i {
                                 skip = !request.E("NormalizedFileName") || !request.p();
                                 if(!skip) {
                                     if(serviceProvider != 3) {
-                                        throw new SZS(601, "NormalizedFileName can only be used with the GoogleDrive provider.");
+                                        throw new ComponentException(601, "NormalizedFileName can only be used with the GoogleDrive provider.");
                                     }
                                     index = request.w();
                                     skip = index < 0 || !(index < listing.Count);
@@ -586,7 +586,7 @@ sealed class Nxe : NUC, NxY, i {
             azureBlobClient.xi(configuredOptions);
             azureBlobClient.yX(providerOption);
             activeOptions = azureBlobClient.mq();
-            ((NUU)azureBlobClient).k(providerSettings.y());
+            ((BlobRestClient)azureBlobClient).k(providerSettings.y());
             azureBlobClient.t(providerSettings.w());
             azureBlobClient.F(timeout);
             ((NUe)azureBlobClient).w(encryptionValue.m());
@@ -889,7 +889,7 @@ sealed class Nxe : NUC, NxY, i {
             fcz.AB(this.RO());
             break;
         default:
-            throw new SZS(601, "The specified ServiceProvider is not supported.");
+            throw new ComponentException(601, "The specified ServiceProvider is not supported.");
         }
     }
 
@@ -900,7 +900,7 @@ sealed class Nxe : NUC, NxY, i {
             try {
                 client.yn(firewall);
             }
-            catch(SZS error) {
+            catch(ComponentException error) {
                 if(error.q() == 211) {
                     this.SY(1, "Firewall changed, disconnect the current connection", "Info");
                     client.Al();
@@ -916,7 +916,7 @@ sealed class Nxe : NUC, NxY, i {
             try {
                 client.xf(localHost.m());
             }
-            catch(SZS error) {
+            catch(ComponentException error) {
                 if(error.q() == 211) {
                     this.SY(1, "LocalHost changed, disconnect the current connection", "Info");
                     client.Al();
@@ -927,12 +927,12 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void DeleteFile(string fileName) {
-        SAS target = new SAS();
+        TextBuffer target = new TextBuffer();
         ResolvePath(fileName, remotePath.m(), target);
         switch(serviceProvider) {
         case 0:
-            SAS amazonBucket = new SAS();
-            SAS amazonKey = new SAS();
+            TextBuffer amazonBucket = new TextBuffer();
+            TextBuffer amazonKey = new TextBuffer();
             NUe.j(target.m(), amazonBucket, amazonKey, true);
             CheckRemotePath(amazonBucket);
             W.I(amazonBucket.m());
@@ -951,8 +951,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient1.y(target.m());
             break;
         case 8:
-            SAS oceanBucket = new SAS();
-            SAS oceanKey = new SAS();
+            TextBuffer oceanBucket = new TextBuffer();
+            TextBuffer oceanKey = new TextBuffer();
             NUe.j(target.m(), oceanBucket, oceanKey, true);
             CheckRemotePath(oceanBucket);
             fct.I(oceanBucket.m());
@@ -980,8 +980,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.I(target.m());
             break;
         case 7:
-            SAS bucket = new SAS();
-            SAS key = new SAS();
+            TextBuffer bucket = new TextBuffer();
+            TextBuffer key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
             fcz.I(bucket.m());
@@ -991,19 +991,19 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void Download() {
-        SAS target = new SAS();
-        SAS bucket, key;
+        TextBuffer target = new TextBuffer();
+        TextBuffer bucket, key;
         bool valid = !(remoteFile.d() == 0);
         if(!valid) {
-            throw new SZS(604, "Please specify a remote file for download.");
+            throw new ComponentException(604, "Please specify a remote file for download.");
         }
         valid = allowTransferEventOnly || localFile.c() != 0 || this.downloadStream != null;
         if(!valid) {
-            throw new SZS(611, "Please specify a local file for download");
+            throw new ComponentException(611, "Please specify a local file for download");
         }
         valid = startByte != 0L || localFile.c() <= 0 || !LocalFileExists(localFile) || overwrite;
         if(!valid) {
-            throw new SZS(608, "LocalFile already exists and Overwrite is False.");
+            throw new ComponentException(608, "LocalFile already exists and Overwrite is False.");
         }
         valid = startByte <= 0L ||
             encryptionValue.d() != 0 ||
@@ -1011,13 +1011,13 @@ sealed class Nxe : NUC, NxY, i {
             encryptionIV.d() != 0 ||
             LocalFileExists(localFile);
         if(!valid) {
-            throw new SZS(611, "Local file does not exist and StartByte > 0.");
+            throw new ComponentException(611, "Local file does not exist and StartByte > 0.");
         }
         ResolvePath(remoteFile.m(), remotePath.m(), target);
         switch(serviceProvider) {
         case 0:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             W.p(this.downloadStream);
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
@@ -1041,8 +1041,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient1.E(target.m());
             break;
         case 8:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             fct.p(this.downloadStream);
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
@@ -1078,8 +1078,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.F(target.m());
             break;
         case 7:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             fcz.p(this.downloadStream);
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
@@ -1090,14 +1090,14 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void ListDirectory() {
-        SAS directory = new SAS();
+        TextBuffer directory = new TextBuffer();
         listing.Clear();
         directory.y(remotePath.m());
-        SAS bucket, prefix;
+        TextBuffer bucket, prefix;
         switch(serviceProvider) {
         case 0:
-            bucket = new SAS();
-            prefix = new SAS();
+            bucket = new TextBuffer();
+            prefix = new TextBuffer();
             NUe.j(directory.m(), bucket, prefix, true);
             if(bucket.d() == 0) {
                 W.EC();
@@ -1117,7 +1117,7 @@ sealed class Nxe : NUC, NxY, i {
                 try {
                     do {
                         W.EG();
-                    } while (((NUh)this).X(W.I()) > 0);
+                    } while (((ComponentBase)this).X(W.I()) > 0);
                 }
                 finally {
                     W.G("");
@@ -1139,8 +1139,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient1.I(directory.m());
             break;
         case 8:
-            bucket = new SAS();
-            prefix = new SAS();
+            bucket = new TextBuffer();
+            prefix = new TextBuffer();
             NUe.j(directory.m(), bucket, prefix, true);
             if(bucket.d() == 0) {
                 fct.EC();
@@ -1160,7 +1160,7 @@ sealed class Nxe : NUC, NxY, i {
                 try {
                     do {
                         fct.EG();
-                    } while (((NUh)this).X(fct.I()) > 0);
+                    } while (((ComponentBase)this).X(fct.I()) > 0);
                 }
                 finally {
                     fct.G("");
@@ -1191,8 +1191,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.q(directory.m());
             break;
         case 7:
-            bucket = new SAS();
-            prefix = new SAS();
+            bucket = new TextBuffer();
+            prefix = new TextBuffer();
             NUe.j(directory.m(), bucket, prefix, true);
             if(bucket.d() == 0) {
                 fcz.EC();
@@ -1212,7 +1212,7 @@ sealed class Nxe : NUC, NxY, i {
                 try {
                     do {
                         fcz.EG();
-                    } while (((NUh)this).X(fcz.I()) > 0);
+                    } while (((ComponentBase)this).X(fcz.I()) > 0);
                 }
                 finally {
                     fcz.G("");
@@ -1225,13 +1225,13 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void MakeDirectory(string directoryName) {
-        SAS target = new SAS();
+        TextBuffer target = new TextBuffer();
         ResolvePath(directoryName, remotePath.m(), target);
-        SAS bucket, key, parent, name;
+        TextBuffer bucket, key, parent, name;
         switch(serviceProvider) {
         case 0:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             W.I(bucket.m());
             if(key.d() == 0) {
@@ -1254,14 +1254,14 @@ sealed class Nxe : NUC, NxY, i {
             backblazeB2Client.b(target.m());
             break;
         case 1:
-            parent = new SAS();
-            name = new SAS();
+            parent = new TextBuffer();
+            name = new TextBuffer();
             NUe.j(target.m(), parent, name, false);
             serviceClient1.w(parent.m(), name.m());
             break;
         case 8:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             fct.I(bucket.m());
             if(key.d() == 0) {
@@ -1278,8 +1278,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient2.H(target.m());
             break;
         case 3:
-            parent = new SAS();
-            name = new SAS();
+            parent = new TextBuffer();
+            name = new TextBuffer();
             NUe.j(target.m(), parent, name, false);
             googleDriveClient.m(parent.m(), name.m());
             break;
@@ -1296,14 +1296,14 @@ sealed class Nxe : NUC, NxY, i {
             fcy.s(target.m());
             break;
         case 4:
-            parent = new SAS();
-            name = new SAS();
+            parent = new TextBuffer();
+            name = new TextBuffer();
             NUe.j(target.m(), parent, name, false);
             serviceClient4.I(parent.m(), name.m());
             break;
         case 7:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             fcz.I(bucket.m());
             if(key.d() == 0) {
@@ -1321,14 +1321,14 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void RemoveDirectory(string directoryName) {
-        SAS target = new SAS();
+        TextBuffer target = new TextBuffer();
         ResolvePath(directoryName, remotePath.m(), target);
-        SAS bucket, key;
+        TextBuffer bucket, key;
         int index;
         switch(serviceProvider) {
         case 0:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             W.I(bucket.m());
             if(key.d() == 0) {
@@ -1358,8 +1358,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient1.H(target.m());
             break;
         case 8:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             fct.I(bucket.m());
             if(key.d() == 0) {
@@ -1398,8 +1398,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.p(target.m());
             break;
         case 7:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             fcz.I(bucket.m());
             if(key.d() == 0) {
@@ -1416,34 +1416,34 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void RenameFile(string newName) {
-        SAS target = new SAS();
+        TextBuffer target = new TextBuffer();
         target.p(newName);
-        SAS bucket, key;
+        TextBuffer bucket, key;
         bool valid = !(remoteFile.d() == 0);
         if(!valid) {
-            throw new SZS(604, "Please specify a remote file for rename.");
+            throw new ComponentException(604, "Please specify a remote file for rename.");
         }
         valid = !target.qy("/");
         if(!valid) {
-            throw new SZS(601, "Renaming a file to a different path is not supported.");
+            throw new ComponentException(601, "Renaming a file to a different path is not supported.");
         }
         target.G();
         ResolvePath(remoteFile.m(), remotePath.m(), target);
         switch(serviceProvider) {
         case 0:
-            throw new SZS(601, "RenameFile is not supported for AmazonS3.");
+            throw new ComponentException(601, "RenameFile is not supported for AmazonS3.");
         case 6:
-            throw new SZS(601, "RenameFile is not supported for AzureBlob.");
+            throw new ComponentException(601, "RenameFile is not supported for AzureBlob.");
         case 11:
-            throw new SZS(601, "RenameFile is not supported for AzureFile.");
+            throw new ComponentException(601, "RenameFile is not supported for AzureFile.");
         case 12:
-            throw new SZS(601, "RenameFile is not supported for BackblazeB2.");
+            throw new ComponentException(601, "RenameFile is not supported for BackblazeB2.");
         case 1:
             ((NUe)serviceClient1).I().t();
             serviceClient1.V(target.m(), newName);
             break;
         case 8:
-            throw new SZS(601, "RenameFile is not supported for DigitalOcean.");
+            throw new ComponentException(601, "RenameFile is not supported for DigitalOcean.");
         case 2:
             ((NUe)serviceClient2).I().t();
             serviceClient2.u(target.m(), newName);
@@ -1470,8 +1470,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.c(target.m(), newName);
             break;
         case 7:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
             fcz.I(bucket.m());
@@ -1481,24 +1481,24 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void Upload() {
-        SAS target = new SAS();
-        SAS bucket, key;
+        TextBuffer target = new TextBuffer();
+        TextBuffer bucket, key;
         bool exists;
-        SAS parent, name;
+        TextBuffer parent, name;
         bool newVersion;
         bool valid = !(remoteFile.d() == 0);
         if(!valid) {
-            throw new SZS(604, "Please specify a remote file for upload.");
+            throw new ComponentException(604, "Please specify a remote file for upload.");
         }
         valid = localFile.c() != 0 || uploadStream != null;
         if(!valid) {
-            throw new SZS(611, "Please specify a local file for upload.");
+            throw new ComponentException(611, "Please specify a local file for upload.");
         }
         ResolvePath(remoteFile.m(), remotePath.m(), target);
         switch(serviceProvider) {
         case 0:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
             W.d(0L);
@@ -1509,10 +1509,10 @@ sealed class Nxe : NUC, NxY, i {
                     W.LU(key.m());
                     exists = true;
                 }
-                catch(SZS) {
+                catch(ComponentException) {
                 }
                 if(exists) {
-                    throw new SZS(608, "Item with the same name already exists.");
+                    throw new ComponentException(608, "Item with the same name already exists.");
                 }
             }
             W.y(uploadStream);
@@ -1534,12 +1534,12 @@ sealed class Nxe : NUC, NxY, i {
             backblazeB2Client.H(target.m(), overwrite);
             break;
         case 1:
-            parent = new SAS();
-            name = new SAS();
+            parent = new TextBuffer();
+            name = new TextBuffer();
             newVersion = false;
             if(serviceClient1.G(target.m())) {
                 if(!overwrite) {
-                    throw new SZS(608, "Item with the same name already exists.");
+                    throw new ComponentException(608, "Item with the same name already exists.");
                 }
                 if(newVersionOnOverwrite) {
                     newVersion = true;
@@ -1559,8 +1559,8 @@ sealed class Nxe : NUC, NxY, i {
             }
             break;
         case 8:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
             fct.d(0L);
@@ -1571,10 +1571,10 @@ sealed class Nxe : NUC, NxY, i {
                     fct.LU(key.m());
                     exists = true;
                 }
-                catch(SZS) {
+                catch(ComponentException) {
                 }
                 if(exists) {
-                    throw new SZS(608, "Item with the same name already exists.");
+                    throw new ComponentException(608, "Item with the same name already exists.");
                 }
             }
             fct.y(uploadStream);
@@ -1583,21 +1583,21 @@ sealed class Nxe : NUC, NxY, i {
         case 2:
             valid = overwrite || !serviceClient2.G(target.m());
             if(!valid) {
-                throw new SZS(608, "Item with the same name already exists.");
+                throw new ComponentException(608, "Item with the same name already exists.");
             }
             serviceClient2.y(uploadStream);
             ((NUe)serviceClient2).d(0L);
             serviceClient2.s(target.m());
             break;
         case 3:
-            parent = new SAS();
-            name = new SAS();
+            parent = new TextBuffer();
+            name = new TextBuffer();
             if(googleDriveClient.G(target.m())) {
                 if(overwrite) {
                     googleDriveClient.y(target.m());
                 }
                 else {
-                    throw new SZS(608, "Item with the same name already exists.");
+                    throw new ComponentException(608, "Item with the same name already exists.");
                 }
             }
             googleDriveClient.y(uploadStream);
@@ -1613,7 +1613,7 @@ sealed class Nxe : NUC, NxY, i {
         case 10:
             valid = overwrite || !serviceClient10.m(target.m());
             if(!valid) {
-                throw new SZS(608, "Item with the same name already exists.");
+                throw new ComponentException(608, "Item with the same name already exists.");
             }
             serviceClient10.y(uploadStream);
             serviceClient10.d(0L);
@@ -1630,11 +1630,11 @@ sealed class Nxe : NUC, NxY, i {
             fcy.G(target.m(), overwrite);
             break;
         case 4:
-            parent = new SAS();
-            name = new SAS();
+            parent = new TextBuffer();
+            name = new TextBuffer();
             valid = overwrite || !serviceClient4.s(target.m());
             if(!valid) {
-                throw new SZS(608, "Item with the same name already exists.");
+                throw new ComponentException(608, "Item with the same name already exists.");
             }
             serviceClient4.y(uploadStream);
             serviceClient4.d(0L);
@@ -1642,8 +1642,8 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.H(parent.m(), name.m());
             break;
         case 7:
-            bucket = new SAS();
-            key = new SAS();
+            bucket = new TextBuffer();
+            key = new TextBuffer();
             NUe.j(target.m(), bucket, key, true);
             CheckRemotePath(bucket);
             fcz.d(0L);
@@ -1654,10 +1654,10 @@ sealed class Nxe : NUC, NxY, i {
                     fcz.LU(key.m());
                     exists = true;
                 }
-                catch(SZS) {
+                catch(ComponentException) {
                 }
                 if(exists) {
-                    throw new SZS(608, "Item with the same name already exists.");
+                    throw new ComponentException(608, "Item with the same name already exists.");
                 }
             }
             fcz.y(uploadStream);
@@ -1667,21 +1667,21 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     void CopyFile(string destination) {
-        SAS source = new SAS();
+        TextBuffer source = new TextBuffer();
         source.p(destination);
-        SAS sourceBucket, sourceKey, targetBucket, targetKey;
+        TextBuffer sourceBucket, sourceKey, targetBucket, targetKey;
         bool valid = !(remoteFile.d() == 0);
         if(!valid) {
-            throw new SZS(604, "Please specify a remote file for copy.");
+            throw new ComponentException(604, "Please specify a remote file for copy.");
         }
         source.G();
         ResolvePath(remoteFile.m(), remotePath.m(), source);
         switch(serviceProvider) {
         case 0:
-            sourceBucket = new SAS();
-            sourceKey = new SAS();
-            targetBucket = new SAS();
-            targetKey = new SAS();
+            sourceBucket = new TextBuffer();
+            sourceKey = new TextBuffer();
+            targetBucket = new TextBuffer();
+            targetKey = new TextBuffer();
             NUe.j(source.m(), sourceBucket, sourceKey, true);
             NUe.j(destination, targetBucket, targetKey, true);
             CheckRemotePath(targetBucket);
@@ -1703,10 +1703,10 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient1.t(source.m(), destination);
             break;
         case 8:
-            sourceBucket = new SAS();
-            sourceKey = new SAS();
-            targetBucket = new SAS();
-            targetKey = new SAS();
+            sourceBucket = new TextBuffer();
+            sourceKey = new TextBuffer();
+            targetBucket = new TextBuffer();
+            targetKey = new TextBuffer();
             NUe.j(source.m(), sourceBucket, sourceKey, true);
             NUe.j(destination, targetBucket, targetKey, true);
             CheckRemotePath(targetBucket);
@@ -1740,10 +1740,10 @@ sealed class Nxe : NUC, NxY, i {
             serviceClient4.V(source.m(), destination);
             break;
         case 7:
-            sourceBucket = new SAS();
-            sourceKey = new SAS();
-            targetBucket = new SAS();
-            targetKey = new SAS();
+            sourceBucket = new TextBuffer();
+            sourceKey = new TextBuffer();
+            targetBucket = new TextBuffer();
+            targetKey = new TextBuffer();
             NUe.j(source.m(), sourceBucket, sourceKey, true);
             NUe.j(destination, targetBucket, targetKey, true);
             CheckRemotePath(sourceBucket);
@@ -1756,18 +1756,18 @@ sealed class Nxe : NUC, NxY, i {
 
     void CheckIdle() {
         if(currentAction != 0) {
-            throw new SZS(143, "Busy performing current action");
+            throw new ComponentException(143, "Busy performing current action");
         }
     }
 
-    void CheckRemotePath(SAS path) {
+    void CheckRemotePath(TextBuffer path) {
         bool valid = !(path.d() == 0);
         if(!valid) {
-            throw new SZS(604, "RemotePath must be specified.");
+            throw new ComponentException(604, "RemotePath must be specified.");
         }
     }
 
-    void ResolvePath(string path, string currentDirectory, SAS result) {
+    void ResolvePath(string path, string currentDirectory, TextBuffer result) {
         result.p(path);
         if(result.d() > 0 && !result.RH("/")) {
             result.p(currentDirectory);
@@ -1788,8 +1788,8 @@ sealed class Nxe : NUC, NxY, i {
         return exists;
     }
 
-    void FormatDate(SAS date) {
-        SAS format = new SAS();
+    void FormatDate(TextBuffer date) {
+        TextBuffer format = new TextBuffer();
         format.p(dateFormat.m());
         SfO parsed;
         int offset;
@@ -1806,12 +1806,12 @@ sealed class Nxe : NUC, NxY, i {
         }
     }
 
-    bool MatchesMask(SAS name, SAS mask, bool ignoreCase) {
+    bool MatchesMask(TextBuffer name, TextBuffer mask, bool ignoreCase) {
         bool matches = hZN.r(name.m(), mask.m(), ignoreCase);
         return matches;
     }
 
-    void SplitPath(string path, string separator, hZJ parts) {
+    void SplitPath(string path, string separator, TextList parts) {
         parts.o();
         string[] pieces = hBA.dV(path, separator);
         for(int index = 0; index < pieces.Length; index++) {
@@ -1822,8 +1822,8 @@ sealed class Nxe : NUC, NxY, i {
     }
 
     public void F(string name, bool isDirectory, long size, string modified, string extra) {
-        SAS fileName = new SAS();
-        SAS date;
+        TextBuffer fileName = new TextBuffer();
+        TextBuffer date;
         NRv entry;
         if(name != null) {
             fileName.p(name);
@@ -1831,7 +1831,7 @@ sealed class Nxe : NUC, NxY, i {
         if(currentAction == 7) {
             bool skip = remoteFile.d() != 0 && !MatchesMask(fileName, remoteFile, ignoreFileMaskCasing);
             if(!skip) {
-                date = new SAS();
+                date = new TextBuffer();
                 date.p(modified);
                 FormatDate(date);
                 modified = date.m();

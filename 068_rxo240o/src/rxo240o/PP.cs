@@ -162,8 +162,8 @@ namespace rxo240o
             if (queryStart != -1)
             {
                 // extract the URL into the base and all parameters
-                string query = JZA.o(url, queryStart + 1);
-                url = JZA.X(url, 0, queryStart);
+                string query = StringUtil.o(url, queryStart + 1);
+                url = StringUtil.X(url, 0, queryStart);
 
                 // loop through each parameter and add it to the collection
                 foreach (var parameter in PY.Ja(query, '&'))
@@ -212,7 +212,7 @@ namespace rxo240o
 
             if (equalsIndex != -1)
             {
-                name = JZA.X(parameter, 0, equalsIndex);
+                name = StringUtil.X(parameter, 0, equalsIndex);
             }
             else
             {

@@ -6,7 +6,7 @@ namespace rxo240o
 	internal sealed class PacketBodyCapture
 		: hDD
 	{
-		internal SAS pkt;
+		internal TextBuffer pkt;
 
 		/// <summary>Initialise a new capture without a target packet.</summary>
 		public PacketBodyCapture(
@@ -19,7 +19,7 @@ namespace rxo240o
 
 		/// <summary>Set the packet buffer that receives the captured bytes.</summary>
 		public void Initialise(
-			SAS		pkt)
+			TextBuffer		pkt)
 		{
 			this.pkt = pkt;
 			((hDC)this).F(this.pkt != null);

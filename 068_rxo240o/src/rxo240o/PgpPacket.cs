@@ -24,8 +24,8 @@ namespace rxo240o
 		private bool			_isSubPacket;
 		private bool			_isCritical;
 
-		protected internal SAS		dumpText = new SAS();
-		private SAS				_raw = new SAS();
+		protected internal TextBuffer		dumpText = new TextBuffer();
+		private TextBuffer				_raw = new TextBuffer();
 
 		public PgpPacket()
 		{
@@ -132,7 +132,7 @@ namespace rxo240o
 		}
 
 		/// <summary>Callback to write all the attributes into the raw packet.</summary>
-		protected internal virtual void OnSetAttributes(SAS buf)
+		protected internal virtual void OnSetAttributes(TextBuffer buf)
 		{
 		}
 
@@ -209,7 +209,7 @@ namespace rxo240o
 		{
 			if (octetCount < 1 || octetCount > 4)
 			{
-				throw new SZS(105, hvx.jS(105));
+				throw new ComponentException(105, hvx.jS(105));
 			}
 
 			// Every fetch checks bounds first, so a truncated packet raises an error and never
@@ -227,11 +227,11 @@ namespace rxo240o
 		/// <param name="buffer">Where to put the data</param>
 		/// <param name="arg">The data to represent</param>
 		/// <param name="octetCount">The number of bytes to write [1..4]</param>
-		protected internal static void Store(SAS buffer, int arg, int octetCount)
+		protected internal static void Store(TextBuffer buffer, int arg, int octetCount)
 		{
 			if (octetCount < 1 || octetCount > 4)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			if (octetCount == 1)
@@ -259,7 +259,7 @@ namespace rxo240o
 		/// <summary>Store a time given in milliseconds as seconds.</summary>
 		/// <param name="buffer">Where to represent it</param>
 		/// <param name="time">The time in milliseconds</param>
-		protected internal static void StoreTime(SAS buffer, long time)
+		protected internal static void StoreTime(TextBuffer buffer, long time)
 		{
 			// Milliseconds are cut down to whole seconds, and the cast keeps only 32 bits.
 			Store(buffer, (int) (time / 1000L), 4);
@@ -267,7 +267,7 @@ namespace rxo240o
 
 		/// <summary>Fetch a string</summary>
 		/// <param name="buffer">The buffer to put the string into</param>
-		protected internal void FetchString(SAS buffer)
+		protected internal void FetchString(TextBuffer buffer)
 		{
 			CheckLength(1);
 			// A one-byte length prefix comes first, so a string is at most 255 bytes.
@@ -281,13 +281,13 @@ namespace rxo240o
 		/// <summary>Store a string</summary>
 		/// <param name="buffer">The buffer to put the string into</param>
 		/// <param name="ls">The string bytes</param>
-		protected internal static void StoreStr(SAS buffer, byte[] ls)
+		protected internal static void StoreStr(TextBuffer buffer, byte[] ls)
 		{
 			// Empty strings are rejected because the length prefix must describe at least one
 			// byte.
 			if (ls == null || ls.Length == 0)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			int count = ls.Length;
@@ -295,7 +295,7 @@ namespace rxo240o
 			buffer.E(ls, count);
 		}
 
-		protected internal void FetchMpi(SAS buffer)
+		protected internal void FetchMpi(TextBuffer buffer)
 		{
 			FetchMpi(buffer, true);
 		}
@@ -303,7 +303,7 @@ namespace rxo240o
 		/// <summary>Fetch an MPI</summary>
 		/// <param name="buffer">Where to put it</param>
 		/// <param name="stripLeadingZeros">Whether leading zero bytes are dropped</param>
-		protected internal void FetchMpi(SAS buffer, bool stripLeadingZeros)
+		protected internal void FetchMpi(TextBuffer buffer, bool stripLeadingZeros)
 		{
 			CheckLength(2);
 
@@ -312,7 +312,7 @@ namespace rxo240o
 			int byteLength = (Fetch(2) + 7) / 8;
 			CheckLength(byteLength);
 
-			SAS temp = new SAS();
+			TextBuffer temp = new TextBuffer();
 			temp.H(_raw.qd(curPos), byteLength);
 
 			// Stripping leading zeros changes only what is copied; the read position still moves
@@ -330,11 +330,11 @@ namespace rxo240o
 		/// <param name="buffer">Where to put it</param>
 		/// <param name="bigNum">The number bytes</param>
 		/// <param name="length">The number of bytes in use</param>
-		protected internal static void StoreMpiBitLength(SAS buffer, byte[] bigNum, int length)
+		protected internal static void StoreMpiBitLength(TextBuffer buffer, byte[] bigNum, int length)
 		{
 			if (bigNum == null)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			// Starts from the full bit count and drops one for each leading zero bit until the
@@ -361,11 +361,11 @@ namespace rxo240o
 		/// <param name="buffer">Where to put it</param>
 		/// <param name="bigNum">The number bytes</param>
 		/// <param name="length">The number of bytes in use</param>
-		protected internal static void StoreMpi(SAS buffer, byte[] bigNum, int length)
+		protected internal static void StoreMpi(TextBuffer buffer, byte[] bigNum, int length)
 		{
 			if (bigNum == null)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			int bitLength = length * 8;
@@ -395,7 +395,7 @@ namespace rxo240o
 		/// <param name="buffer">The buffer to store it in</param>
 		/// <param name="numBytes">The amount of bytes to read</param>
 		/// <remarks>Use numBytes = -1 to read until the end</remarks>
-		protected internal void FetchBytes(SAS buffer, int numBytes)
+		protected internal void FetchBytes(TextBuffer buffer, int numBytes)
 		{
 			if (numBytes < 0)
 			{
@@ -411,7 +411,7 @@ namespace rxo240o
 		/// <param name="buffer">The destination buffer</param>
 		/// <param name="numBytes">The fragment size</param>
 		/// <remarks>Use numBytes = -1 to copy from the current position to the end</remarks>
-		protected internal void CopyBytes(SAS buffer, int numBytes)
+		protected internal void CopyBytes(TextBuffer buffer, int numBytes)
 		{
 			if (numBytes < 0)
 			{
@@ -423,14 +423,14 @@ namespace rxo240o
 			curPos += numBytes;
 		}
 
-		protected internal static void StoreText(SAS buffer, string text)
+		protected internal static void StoreText(TextBuffer buffer, string text)
 		{
 			hvx.lw(buffer, text);
 		}
 
 		/// <summary>Fetch eight bytes</summary>
 		/// <param name="buffer">The buffer to store them in</param>
-		protected internal void FetchOct(SAS buffer)
+		protected internal void FetchOct(TextBuffer buffer)
 		{
 			FetchBytes(buffer, 8);
 		}
@@ -439,11 +439,11 @@ namespace rxo240o
 		/// <param name="buffer">Where to put the data</param>
 		/// <param name="bytes">The bytes to copy</param>
 		/// <param name="numBytes">The number of bytes to copy, which must be 8</param>
-		protected internal static void StoreOct(SAS buffer, byte[] bytes, int numBytes)
+		protected internal static void StoreOct(TextBuffer buffer, byte[] bytes, int numBytes)
 		{
 			if (bytes == null || numBytes != 8)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			buffer.E(bytes, numBytes);
@@ -459,11 +459,11 @@ namespace rxo240o
 			curPos += stream.c(_raw.u(), curPos);
 		}
 
-		protected internal static void StoreStream(SAS buffer, hWQ stream)
+		protected internal static void StoreStream(TextBuffer buffer, hWQ stream)
 		{
 			if (stream == null)
 			{
-				throw new SZS(106, hvx.jS(106));
+				throw new ComponentException(106, hvx.jS(106));
 			}
 
 			stream.k(buffer);
@@ -476,11 +476,11 @@ namespace rxo240o
 			bool isOk = (curPos + numBytes) <= _raw.d();
 			if (!isOk)
 			{
-				throw new SZS(105, hvx.jS(105));
+				throw new ComponentException(105, hvx.jS(105));
 			}
 		}
 
-		public static void Dump(SAS fo, SfU packets, bool full)
+		public static void Dump(TextBuffer fo, SfU packets, bool full)
 		{
 			for (int pos = 0; packets != null && pos < packets.Count; pos++)
 			{
@@ -551,7 +551,7 @@ namespace rxo240o
 			return length;
 		}
 
-		public static void StoreLength(SAS buffer, int length, bool partial)
+		public static void StoreLength(TextBuffer buffer, int length, bool partial)
 		{
 			// Payloads of 131072 bytes or more go out as a partial chunk of exactly 2^17 bytes,
 			// and the caller writes the remainder behind further headers.
@@ -576,7 +576,7 @@ namespace rxo240o
 			}
 		}
 
-		protected internal static void DumpList(string header, SfU subpk, SAS fo)
+		protected internal static void DumpList(string header, SfU subpk, TextBuffer fo)
 		{
 			if (subpk != null && subpk.Count > 0)
 			{
@@ -596,7 +596,7 @@ namespace rxo240o
 		/// <summary>Describe the packet type, criticality and length.</summary>
 		public string Describe()
 		{
-			SAS buffer = new SAS();
+			TextBuffer buffer = new TextBuffer();
 			buffer.H(GetEncoded(), GetLength());
 
 			// dumpText is reused, so subclasses can add to it after calling this method and read

@@ -22,7 +22,7 @@ namespace rxo240o
 		protected internal abstract void OnWriteNextBytes();
 
 		protected internal byte[]	buffer = new byte[MAXIMUMINPUTBUFFERS];
-		private	SAS _raw = new SAS();	// Used for output only
+		private	TextBuffer _raw = new TextBuffer();	// Used for output only
 
 		public PgpStreamPacket()
 		{
@@ -204,7 +204,7 @@ namespace rxo240o
 			// partial chunk sequence.
 			if (_raw.d() > 0)
 			{
-				SAS tmp = new SAS();
+				TextBuffer tmp = new TextBuffer();
 				StoreLength(tmp, _raw.d(), false);
 				_incOutput.Ui(tmp.u(), tmp.d());
 				_incOutput.Ui(_raw.u(), _raw.d());
@@ -225,7 +225,7 @@ namespace rxo240o
 			int result = -1;
 			if (null == _incInput)
 			{
-				throw new SZS(105, hvx.jS(105));
+				throw new ComponentException(105, hvx.jS(105));
 			}
 
 			// A partial chunk that is used up is followed by the next length header; the loop
@@ -279,7 +279,7 @@ namespace rxo240o
 			// content bytes.
 			if (_incHeader)
 			{
-				SAS hdrSAS = new SAS();
+				TextBuffer hdrSAS = new TextBuffer();
 				PrepareHeaders(hdrSAS);
 				_incOutput.Ui(hdrSAS.u(), hdrSAS.d());
 				_raw.G();
@@ -303,7 +303,7 @@ namespace rxo240o
 				// with a definite length as the final chunk.
 				while (_raw.d() > MAXIMUMINPUTBUFFERS)
 				{
-					SAS tmp = new SAS();
+					TextBuffer tmp = new TextBuffer();
 					StoreLength(tmp, MAXIMUMINPUTBUFFERS, true);
 					_incOutput.Ui(tmp.u(), tmp.d());
 					_incOutput.Ui(_raw.u(), MAXIMUMINPUTBUFFERS);
@@ -330,7 +330,7 @@ namespace rxo240o
 			oldLen = _incInput.MiB();
 			if (oldLen < 0)
 			{
-				throw new SZS(105, hvx.jS(105));
+				throw new ComponentException(105, hvx.jS(105));
 			}
 
 			hdrBytes[0] = (byte)oldLen;
@@ -341,7 +341,7 @@ namespace rxo240o
 				oldLen = _incInput.MiB();
 				if (oldLen < 0)
 				{
-					throw new SZS(105, hvx.jS(105));
+					throw new ComponentException(105, hvx.jS(105));
 				}
 				hdrBytes[index + 1] = (byte) oldLen;
 			}
@@ -352,7 +352,7 @@ namespace rxo240o
 			SetInputPartial(PgpPacket.IsPartialLength(hdrBytes[0]));
 		}
 
-		private void PrepareHeaders(SAS hdrSAS)
+		private void PrepareHeaders(TextBuffer hdrSAS)
 		{
 			int hdrVal = 0x80;
 			if (GetIsNewFormat())

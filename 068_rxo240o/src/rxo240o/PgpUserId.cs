@@ -12,10 +12,10 @@ namespace rxo240o
         private hlU	_selfSignature = new hlU();
 		private SfU	_signatures = new SfU();
 
-		private SAS _signatureStates = new SAS();
-		private hZJ _signatureNotes = new hZJ();
+		private TextBuffer _signatureStates = new TextBuffer();
+		private TextList _signatureNotes = new TextList();
 
-		private SAS	_extraData = new SAS();
+		private TextBuffer	_extraData = new TextBuffer();
 
 		public PgpUserId()
 		{
@@ -49,7 +49,7 @@ namespace rxo240o
 			return flags;
 		}
 
-		public void GetSymmetricPreferences(SAS buffer)
+		public void GetSymmetricPreferences(TextBuffer buffer)
 		{
 			if (!hle.I(_selfSignature))
 			{
@@ -61,7 +61,7 @@ namespace rxo240o
 			}
 		}
 
-		public void GetHashPreferences(SAS buffer)
+		public void GetHashPreferences(TextBuffer buffer)
 		{
 			if (!hle.I(_selfSignature))
 			{
@@ -73,7 +73,7 @@ namespace rxo240o
 			}
 		}
 
-		public void GetCompressionPreferences(SAS buffer)
+		public void GetCompressionPreferences(TextBuffer buffer)
 		{
 			if (!hle.I(_selfSignature))
 			{
@@ -175,7 +175,7 @@ namespace rxo240o
 			}
 		}
 
-        public void Verify(hlv ring)
+        public void Verify(PgpPublicKeyPacket ring)
 		{
 			// State 2 means verified and 4 means there is no self signature; in both cases the
 			// check is skipped.
@@ -194,7 +194,7 @@ namespace rxo240o
 
 			if (!result)
 			{
-				throw new SZS(119, "UserId signature is not valid.");
+				throw new ComponentException(119, "UserId signature is not valid.");
 			}
 
 			_state = 2;

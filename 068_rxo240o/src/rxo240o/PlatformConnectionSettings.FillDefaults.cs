@@ -14,7 +14,7 @@ namespace rxo240o {
 		/// field that is null when its key is missing will throw at that point, before the rest of
 		/// the defaults are applied, and c will be left partly filled.
 		/// </summary>
-		public override void FillDefaults(JZe c){if (!c.ContainsKey(PY.Fa("AccessKey"))){
+		public override void FillDefaults(SettingsMap c){if (!c.ContainsKey(PY.Fa("AccessKey"))){
 			// The blocks run in alphabetical order of property name. Keeping that order makes it
 			// easy to confirm that every property has exactly one block, because a second block
 			// for the same name would never write anything once the first had added the key.

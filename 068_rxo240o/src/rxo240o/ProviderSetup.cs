@@ -53,10 +53,10 @@ namespace rxo240o {
 			c.y("MELMETRO.EXCELADOOPS.LISTCOLUMNS", typeof(ListColumnsOperation));
 			c.y("MELMETRO.EXCELADOOPS.SELECT", typeof(SelectOperation));
 			c.y("MELMETRO.EXCELADOOPS.FREEZE", typeof(FreezeOperation));
-			c.y("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(iOR));
-			c.y("COREOPS.CREATESCHEMA", typeof(xx));
+			c.y("MELMETRO.UTILADOOPS.CLOUDOAUTH", typeof(CloudOAuthOperation));
+			c.y("COREOPS.CREATESCHEMA", typeof(CreateSchemaOperation));
 			SqlParser.RegisterDialectProcessor(new ExcelDialect());
-			MCN.d(new MCC("RTF", 16, 1, 1));
+			ProviderFunctions.d(new ProviderFunction("RTF", 16, 1, 1));
 		}
 	}
 }

@@ -7,13 +7,13 @@ namespace rxo240o
 {
 	internal class RemoteFileStore : IFileStore
 	{
-		private iOi remote;
+		private RemoteSourceSettings remote;
 
-		public RemoteFileStore(RA a, OperationContext context)
+		public RemoteFileStore(DataConnectionBase a, OperationContext context)
 		{
 			OperationRecord settings = context.vg();
-			iOU.d(context, settings, a);
-			remote = new iOi(context, settings);
+			RemoteSourceHelpers.d(context, settings, a);
+			remote = new RemoteSourceSettings(context, settings);
 		}
 
 		public MJO<WorkbookFile> K(string file, StorageLocation location, bool includeSubdirectories, bool aggregateFiles, int depth, string separator)
@@ -24,7 +24,7 @@ namespace rxo240o
 			}
 			string path = remote.V();
 			MJO<WorkbookFile> files = new MJO<WorkbookFile>();
-			iUB client = null;
+			IRemoteStorageClient client = null;
 			try
 			{
 				if (IsExcelFile(file))
@@ -34,8 +34,8 @@ namespace rxo240o
 				}
 				remote.X("IncludeSubdirectories", string.Concat(includeSubdirectories));
 				remote.X("DirectoryRetrievalDepth", string.Concat(depth));
-				client = iOJ.w().a(remote);
-				ListFiles(new ixZ(location, path), client, separator, files);
+				client = RemoteStorageClients.w().a(remote);
+				ListFiles(new StorageEntry(location, path), client, separator, files);
 			}
 			catch (Exception inner)
 			{
@@ -51,7 +51,7 @@ namespace rxo240o
 			return files;
 		}
 
-		public void Yg(WorkbookFile file, NMK options)
+		public void Yg(WorkbookFile file, WorkbookOptions options)
 		{
 			throw new hU("RemoteFile", "The [{0}] operation is not supported for cloud sources.");
 		}
@@ -64,7 +64,7 @@ namespace rxo240o
 			}
 			if (file.drr == null)
 			{
-				file.drr = new Nig(file.J);
+				file.drr = new StreamedWorkbookFile(file.J);
 			}
 		}
 
@@ -92,19 +92,19 @@ namespace rxo240o
 			}
 		}
 
-		private void ListFiles(ixZ folder, iUB client, string separator, MJO<WorkbookFile> files)
+		private void ListFiles(StorageEntry folder, IRemoteStorageClient client, string separator, MJO<WorkbookFile> files)
 		{
-			ixN listing = client.gW(folder);
-			JZl<ixZ> entries = listing.E();
+			StorageEntries listing = client.gW(folder);
+			JZl<StorageEntry> entries = listing.E();
 			try
 			{
 				while (entries.MoveNext())
 				{
-					ixZ entry = entries.Current;
+					StorageEntry entry = entries.Current;
 					if (entry.y() && IsExcelFile(entry.k()) && !PY.m(entry.k(), "", false))
 					{
 						string fullPath = entry.t();
-						string path = PY.pX(PY.pX(fullPath, JZM.z(), separator), "/", separator);
+						string path = PY.pX(PY.pX(fullPath, FileSystemNames.z(), separator), "/", separator);
 						files.Add(new WorkbookFile(path, entry.t(), null, entry.u()));
 					}
 				}
@@ -125,15 +125,15 @@ namespace rxo240o
 
 		private void Download(WorkbookFile file)
 		{
-			iUg outputStream = null;
-			iUB client = null;
+			IDownloadTarget outputStream = null;
+			IRemoteStorageClient client = null;
 			try
 			{
 				string text = PY.b(PY.F(), PY.t() + ".xlsx");
-				outputStream = new iUR(text, false);
+				outputStream = new DownloadTargetFile(text, false);
 				remote.t(outputStream);
-				client = iOJ.w().a(remote);
-				ixZ source = new ixZ(file.drs, file.F, true);
+				client = RemoteStorageClients.w().a(remote);
+				StorageEntry source = new StorageEntry(file.drs, file.F, true);
 				client.gv(source);
 				file.J = text;
 			}
@@ -174,7 +174,7 @@ namespace rxo240o
 		}
 	}
 
-	internal class NJW : WorkbookOperationBase, xf
+	internal class NJW : WorkbookOperationBase, IOperation
 	{
 		public string NO()
 		{
@@ -185,7 +185,7 @@ namespace rxo240o
 		{
 			IDataConnection dataConnection = (IDataConnection)context.vD("connection");
 
-			NiK m_connection;
+			IFastWorkbookFile m_connection;
 			try
 			{
 				m_connection = WorkbookOperationBase.j.m(dataConnection.GetConnectionProperty("_userconnection"), context);
@@ -198,9 +198,9 @@ namespace rxo240o
 			NMg.k("sheet", context);
 
 			string sheet = context.vh("sheet");
-			NiT tws = null;
+			SheetRowEnumerator tws = null;
 			object[] names;
-			Nix[] columns;
+			SheetColumn[] columns;
 			string attribute = dataConnection.GetConnectionProperty("Header");
 			bool header = PY.Eb(attribute, true);
 			string dimension = dataConnection.GetConnectionProperty("Dimension");
@@ -249,7 +249,7 @@ namespace rxo240o
 			context.vU();
 			for (int k = 1; k < columns.Length; k++)
 			{
-				Nix nix = columns[k];
+				SheetColumn nix = columns[k];
 				if (header)
 				{
 					context.Cx("ColumnName", string.Concat(names[k]));
@@ -259,7 +259,7 @@ namespace rxo240o
 					context.Cx("ColumnName", nix.k);
 				}
 				context.Cx("InternalColumnName", nix.k);
-				context.Cx("DataTypeName", MQx.b(nix.q()));
+				context.Cx("DataTypeName", ValueKindNames.b(nix.q()));
 				context.Cx("IsKey", "false");
 				context.Cx("IsReadOnly", "false");
 				context.Cx("Description", "The column is auto generated and mapped to a column in the worksheet");
@@ -267,19 +267,19 @@ namespace rxo240o
 			}
 		}
 	}
-	internal class NJK
+	internal class ExcelWorksheet
 	{
-		private NMf workbook;
+		private IWorkbook workbook;
 
-		private NMK options;
+		private WorkbookOptions options;
 
 		private string sheetName;
 
 		private CellReaderBase reader;
 
-		private NJi typeReader;
+		private HeaderRowReader typeReader;
 
-		private JZi<NJJ> columns;
+		private TypedList<ColumnDescription> columns;
 
 		private bool initialized = false;
 
@@ -287,7 +287,7 @@ namespace rxo240o
 
 		private string range = "";
 
-		public NJK(string name, NMf book, NMK settings, bool isNew)
+		public ExcelWorksheet(string name, IWorkbook book, WorkbookOptions settings, bool isNew)
 		{
 			workbook = book;
 			options = settings;
@@ -325,12 +325,12 @@ namespace rxo240o
 			reader.RS(reader.s.f);
 		}
 
-		public JZi<NJJ> u()
+		public TypedList<ColumnDescription> u()
 		{
 			EnsureInitialized();
 			if (columns == null)
 			{
-				columns = new JZi<NJJ>();
+				columns = new TypedList<ColumnDescription>();
 				typeReader.RS(typeReader.s.f);
 				typeReader.Rh(typeReader.s.x);
 				do
@@ -362,9 +362,9 @@ namespace rxo240o
 			workbook.YY(row, column);
 		}
 
-		private NJJ ReadColumn(NJi source, bool asString)
+		private ColumnDescription ReadColumn(HeaderRowReader source, bool asString)
 		{
-			NJJ nJJ = new NJJ();
+			ColumnDescription nJJ = new ColumnDescription();
 			nJJ.N = source.US();
 			nJJ.C = source.UN();
 			nJJ.b = ((!asString) ? source.UC() : "string");
@@ -377,7 +377,7 @@ namespace rxo240o
 			return nJJ;
 		}
 
-		private string[] DetectTypes(JZi<NJJ> list, int rowCount, bool keepExisting)
+		private string[] DetectTypes(TypedList<ColumnDescription> list, int rowCount, bool keepExisting)
 		{
 			string[] types = new string[list.y()];
 			if (keepExisting)
@@ -475,26 +475,26 @@ namespace rxo240o
 			CellReaderBase sheetReader;
 			if (vertical)
 			{
-				sheetReader = new NJN(workbook, bounds);
+				sheetReader = new AreaCellReader(workbook, bounds);
 			}
 			else
 			{
-				sheetReader = new NJR(workbook, bounds);
+				sheetReader = new WorkbookCellReader(workbook, bounds);
 			}
-			typeReader = new NJi(sheetReader, header, vertical);
+			typeReader = new HeaderRowReader(sheetReader, header, vertical);
 			if (header)
 			{
-				sheetReader = new NJM(sheetReader);
+				sheetReader = new DataRowsReader(sheetReader);
 			}
 			reader = sheetReader;
 		}
 	}
 
-	internal class NJg
+	internal class ExcelWorkbook
 	{
-		private NMf workbook;
+		private IWorkbook workbook;
 
-		private NMK options;
+		private WorkbookOptions options;
 
 		private bool opened;
 
@@ -502,9 +502,9 @@ namespace rxo240o
 
 		private bool alternate;
 
-		private Jfg<string, NJK> sheets = new Jfg<string, NJK>();
+		private Jfg<string, ExcelWorksheet> sheets = new Jfg<string, ExcelWorksheet>();
 
-		public NJg(NMK settings, bool useAlternate)
+		public ExcelWorkbook(WorkbookOptions settings, bool useAlternate)
 		{
 			options = settings;
 			modified = false;
@@ -549,7 +549,7 @@ namespace rxo240o
 			modified = value;
 		}
 
-		public NJK a(string name)
+		public ExcelWorksheet a(string name)
 		{
 			EnsureWorkbook();
 			string key = PY.Fa(name);
@@ -566,28 +566,28 @@ namespace rxo240o
 				}
 				if (num == -1)
 				{
-					throw NMl.m("ExcelException", "Sheet is invalid: {0}", name);
+					throw LocalizedMessageTable.m("ExcelException", "Sheet is invalid: {0}", name);
 				}
 			}
-			NJK nJK;
+			ExcelWorksheet nJK;
 			if (sheets.ContainsKey(key))
 			{
 				nJK = sheets.y(key);
 			}
 			else
 			{
-				nJK = new NJK(key, workbook, options, false);
+				nJK = new ExcelWorksheet(key, workbook, options, false);
 				sheets.y(key, nJK);
 			}
 			return nJK;
 		}
 
-		public NJK H(string name)
+		public ExcelWorksheet H(string name)
 		{
 			EnsureWorkbook();
 			string text = PY.Fa(name);
 			workbook.UR(name);
-			NJK nJK = new NJK(text, workbook, options, true);
+			ExcelWorksheet nJK = new ExcelWorksheet(text, workbook, options, true);
 			sheets.y(text, nJK);
 			return nJK;
 		}
@@ -630,16 +630,16 @@ namespace rxo240o
 			{
 				if (alternate)
 				{
-					workbook = new NMD(new NWl((NMe)null, new object()), options);
+					workbook = new ForwardOnlyWorkbookAdapter(new ForwardOnlyWorkbookEngine((IForwardOnlyEngineListener)null, new object()), options);
 				}
 				else
 				{
-					workbook = new WorkbookAdapter(new NWD((NMP)null, new object()), options);
+					workbook = new WorkbookAdapter(new ReadWriteWorkbookEngine((IReadWriteEngineListener)null, new object()), options);
 				}
 			}
 		}
 	}
-	internal class NJU : WorkbookOperationBase, xf
+	internal class UpdateRowOperation : WorkbookOperationBase, IOperation
 	{
 		public string NO()
 		{
@@ -657,20 +657,20 @@ namespace rxo240o
 			NMg.k("sheet", context);
 			string sheetName = context.vh("sheet");
 			bool allowformula = PY.Eb(context.vh("allowformula"), true);
-			NMK options = WorkbookOperationBase.G(context);
-			NJg workbook = null;
+			WorkbookOptions options = WorkbookOperationBase.G(context);
+			ExcelWorkbook workbook = null;
 			try
 			{
 				workbook = fileManager.a(file, options);
 				workbook.X();
-				NJK sheet = WorkbookOperationBase.r(workbook, sheetName);
+				ExcelWorksheet sheet = WorkbookOperationBase.r(workbook, sheetName);
 				CellReaderBase reader = sheet.a();
 				NMg.p("cell", context.vv());
 				int[] cells = WorkbookOperationBase.E(sheet, WorkbookOperationBase.s(context, "cell"));
 				string[] dataTypes = WorkbookOperationBase.s(context, "dataType");
 				if (cells.Length == 0)
 				{
-					throw NMl.m("CoreException", "No cells specified");
+					throw LocalizedMessageTable.m("CoreException", "No cells specified");
 				}
 				string[] valueAttributes = WorkbookOperationBase.s(context, "RowValueAttr");
 				if (valueAttributes.Length == 0)
@@ -684,7 +684,7 @@ namespace rxo240o
 					string[] values = WorkbookOperationBase.s(context, valueAttributes[i]);
 					if (cells.Length != values.Length)
 					{
-						throw NMl.m("CoreException", "The cells and values must match.");
+						throw LocalizedMessageTable.m("CoreException", "The cells and values must match.");
 					}
 					int rowId = PY.EO(context.CA("rowid", i), -1);
 					int row = WorkbookOperationBase.F(rowId);
@@ -716,11 +716,11 @@ namespace rxo240o
 		}
 	}
 
-	internal class NJR : CellReaderBase
+	internal class WorkbookCellReader : CellReaderBase
 	{
-		private NMf workbook;
+		private IWorkbook workbook;
 
-		public NJR(NMf target, CellArea bounds)
+		public WorkbookCellReader(IWorkbook target, CellArea bounds)
 		{
 			workbook = target;
 			s.f = bounds.x;
@@ -810,7 +810,7 @@ namespace rxo240o
 		}
 	}
 
-	internal abstract class NJx : Sf, NJA
+	internal abstract class PartReaderBase : IXmlEventReceiver, IPartCharReader
 	{
 		private string prefix = null;
 
@@ -824,7 +824,7 @@ namespace rxo240o
 
 		protected bool dsk;
 
-		protected NJx(StreamLeafHandler package, object state)
+		protected PartReaderBase(StreamLeafHandler package, object state)
 		{
 			dsh = package;
 			dsh.j(this);
@@ -892,7 +892,7 @@ namespace rxo240o
 		{
 			if (name.StartsWith("x:"))
 			{
-				name = JZA.o(name, "x:".Length);
+				name = StringUtil.o(name, "x:".Length);
 				if (null == prefix)
 				{
 					prefix = "x:";
@@ -905,7 +905,7 @@ namespace rxo240o
 		{
 			if (name.StartsWith("x:"))
 			{
-				name = JZA.o(name, "x:".Length);
+				name = StringUtil.o(name, "x:".Length);
 				prefix = "x:";
 			}
 			YR(name, isEmpty);
@@ -938,7 +938,7 @@ namespace rxo240o
 			dsh.Ue();
 		}
 	}
-	internal sealed class NJO : NJx
+	internal sealed class WorkbookPartReader : PartReaderBase
 	{
 		public sealed class CF
 		{
@@ -982,7 +982,7 @@ namespace rxo240o
 
 		private bool date1904 = false;
 
-		public NJO(StreamLeafHandler package, object state)
+		public WorkbookPartReader(StreamLeafHandler package, object state)
 			: base(package, state)
 		{
 			dsh.RW("xl/workbook.xml");
@@ -1100,7 +1100,7 @@ namespace rxo240o
 			string name = reference;
 			if (reference.Contains("!"))
 			{
-				string[] array = JZA.X(reference, "!");
+				string[] array = StringUtil.X(reference, "!");
 				if (array != null && array.Length == 2)
 				{
 					sheetName = array[0];
@@ -1186,22 +1186,22 @@ namespace rxo240o
 			{
 				if (num != -1 && !reference.Contains("#REF!"))
 				{
-					string text = NNi.V(JZA.X(reference, 0, num));
+					string text = CellReferences.V(StringUtil.X(reference, 0, num));
 					if (!PY.FM(sheetIndex) && !PY.Er(text, sheets.hf(PY.FU(sheetIndex)).A))
 					{
 						return false;
 					}
-					string text2 = JZA.o(reference, num + 1);
+					string text2 = StringUtil.o(reference, num + 1);
 					string[] array = PY.Jb(text2, ":");
 					if (array.Length == 2)
 					{
-						NNi.j(array[0]);
-						NNi.j(array[1]);
+						CellReferences.j(array[0]);
+						CellReferences.j(array[1]);
 						return true;
 					}
 					if (array.Length == 1)
 					{
-						NNi.j(array[0]);
+						CellReferences.j(array[0]);
 						return true;
 					}
 				}
@@ -1219,7 +1219,7 @@ namespace rxo240o
 		}
 	}
 
-	internal sealed class NJB : NJx, NJT
+	internal sealed class SharedStringsPartReader : PartReaderBase, IXmlTokenizerReceiver
 	{
 		private XmlTokenizer decoder;
 
@@ -1229,16 +1229,16 @@ namespace rxo240o
 
 		private int state = 0;
 
-		private JZJ strings = null;
+		private ObjectList strings = null;
 
 		private string element = null;
 
-		public NJB(StreamLeafHandler package, object lockObject)
+		public SharedStringsPartReader(StreamLeafHandler package, object lockObject)
 			: base(package, lockObject)
 		{
 			dsh.RW("xl/sharedStrings.xml");
 			decoder = new XmlTokenizer(this, lockObject);
-			strings = new JZJ();
+			strings = new ObjectList();
 			text = new JZB();
 			run = new JZB();
 		}
@@ -1334,22 +1334,22 @@ namespace rxo240o
 		}
 	}
 
-	internal sealed class NJZ : NJx
+	internal sealed class RelationshipsPartReader : PartReaderBase
 	{
-		private JZe relationships;
+		private SettingsMap relationships;
 
-		public NJZ(StreamLeafHandler package, object state)
+		public RelationshipsPartReader(StreamLeafHandler package, object state)
 			: base(package, state)
 		{
 			dsh.RW("xl/_rels/workbook.xml.rels");
-			relationships = new JZe();
+			relationships = new SettingsMap();
 		}
 
-		public NJZ(StreamLeafHandler package, object state, string partName)
+		public RelationshipsPartReader(StreamLeafHandler package, object state, string partName)
 			: base(package, state)
 		{
 			dsh.RW(partName);
-			relationships = new JZe();
+			relationships = new SettingsMap();
 		}
 
 		public override void YU(string name, bool isEmpty)
@@ -1367,7 +1367,7 @@ namespace rxo240o
 				string text = (string)relationships.a(id.ToUpper());
 				if (text.StartsWith("/"))
 				{
-					return JZA.o(text, 1);
+					return StringUtil.o(text, 1);
 				}
 				return "xl/" + text;
 			}
@@ -1385,20 +1385,20 @@ namespace rxo240o
 		}
 	}
 
-	internal sealed class NiQ : NJx
+	internal sealed class StylesPartReader : PartReaderBase
 	{
-		private JZe numberFormats;
+		private SettingsMap numberFormats;
 
-		private JZJ formatIds;
+		private ObjectList formatIds;
 
 		private int section = 0;
 
-		public NiQ(StreamLeafHandler package, object state)
+		public StylesPartReader(StreamLeafHandler package, object state)
 			: base(package, state)
 		{
 			dsh.RW("xl/styles.xml");
-			numberFormats = new JZe();
-			formatIds = new JZJ();
+			numberFormats = new SettingsMap();
+			formatIds = new ObjectList();
 		}
 
 		public override void YU(string name, bool isEmpty)

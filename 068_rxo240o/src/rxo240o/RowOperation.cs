@@ -6,31 +6,31 @@ namespace rxo240o {
 	/// Runs one row operation (UpdateRow, AppendRow or DeleteRow) against a spreadsheet file, as a
 	/// single statement or as a batch of rows held in the temp store.
 	/// </summary>
-	internal class RowOperation : FileOperationBase, xf, MJf {
+	internal class RowOperation : FileOperationBase, IOperation, IResultReceiver {
 		private string operation;
 
 		public void Ng(OperationContext executeOperationInfo) {
 			operation = executeOperationInfo.vh("operation");
 			// Fails fast before any file is opened when no operation name was passed in.
 			if (PY.FM(operation)) {
-				throw NMl.m("ExecuteOperationException", "The operation to execute was not specified.");
+				throw LocalizedMessageTable.m("ExecuteOperationException", "The operation to execute was not specified.");
 			}
 			y(executeOperationInfo);
 			// Write operations are refused on aggregated files and on cloud sources, so both
 			// checks run before the file is resolved.
 			if (b.E()) {
-				throw NMl.m("ExecuteOperationException", "The operations CREATE, DROP, INSERT, UPDATE, DELETE are not permitted when AggregateFiles is set to true.");
+				throw LocalizedMessageTable.m("ExecuteOperationException", "The operations CREATE, DROP, INSERT, UPDATE, DELETE are not permitted when AggregateFiles is set to true.");
 			}
 			if (b.n()) {
-				throw NMl.m("ExecuteOperationException", "The [{0}] operation is not supported for cloud sources.", operation);
+				throw LocalizedMessageTable.m("ExecuteOperationException", "The [{0}] operation is not supported for cloud sources.", operation);
 			}
 			string csvBasePath = G(j);
 			WorkbookFile fileInfo = b.E(csvBasePath);
 			B.fQ("ExcelFileManager", b);
 			B.fQ("ExcelFile", fileInfo);
-			// A statement recognised by AS.Cs takes the batch path, and anything else, including a
+			// A statement recognised by CatalogHelpers.Cs takes the batch path, and anything else, including a
 			// null statement, is handled as a single row.
-			if (j != null && AS.Cs(j.GetStatement())) {
+			if (j != null && CatalogHelpers.Cs(j.GetStatement())) {
 				ExecuteBatch(B, operation, edb);
 			} else {
 				ExecuteSingle(B, operation, edb);
@@ -48,7 +48,7 @@ namespace rxo240o {
 			return text;
 		}
 
-		private JZJ results = new JZJ();
+		private ObjectList results = new ObjectList();
 
 		/// <summary>
 		/// Collects each result row from the inner operation, and ExecuteSingle and ExecuteBatch
@@ -62,12 +62,12 @@ namespace rxo240o {
 			OperationRecord inputs = B.vv();
 			string[] names = inputs.vT();
 			for (int i = 0; i < names.Length; i++) {
-				if (JZA.n(names[i], "table") || JZA.n(names[i], "@x-http-method") || JZA.n(names[i], "operation")) {
+				if (StringUtil.n(names[i], "table") || StringUtil.n(names[i], "@x-http-method") || StringUtil.n(names[i], "operation")) {
 					continue;
 				}
-				if (JZA.n(names[i], "RowId")) {
+				if (StringUtil.n(names[i], "RowId")) {
 					target.fU("RowId", inputs.vR(names[i]));
-				} else if (JZA.n(names[i], "rows@next")) {
+				} else if (StringUtil.n(names[i], "rows@next")) {
 					target.fU("rows@next", inputs.vR(names[i]));
 				}
 			}
@@ -81,7 +81,7 @@ namespace rxo240o {
 			try {
 				EvdeFen.Sql.SqlStatement statement = j.GetStatement();
 				EvdeFen.Sql.SqlTable sqlTable = statement.GetTable();
-				MCD tableColumns = AS.k(x, sqlTable.GetCatalog(), sqlTable.GetSchema(), sqlTable.GetName());
+				MCD tableColumns = CatalogHelpers.k(x, sqlTable.GetCatalog(), sqlTable.GetSchema(), sqlTable.GetName());
 				EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns = statement.GetColumns();
 				bool useInternalName = ProviderSetup.D.GetConfigAsBoolean(EvdeFen.Sql.DbOptions.UseInternalName);
 				bool hasHeader = x.Jg("Header", true);
@@ -92,7 +92,7 @@ namespace rxo240o {
 				for (int i = 0; i < columns.Size(); i++) {
 					EvdeFen.Sql.SqlColumn sqlColumn = columns.Get(i);
 					string text = sqlColumn.GetColumnName();
-					string value = ifR.y.ToString();
+					string value = NullMarker.y.ToString();
 					int dataType = 16;
 					matched = false;
 					for (int c = 0; c < columnCount; c++) {
@@ -141,10 +141,10 @@ namespace rxo240o {
 					int lastDataType = lastColumn.GetDataType();
 					target.fU("cell#", lastColumnName);
 					target.fU("dataType#", "" + lastDataType);
-					target.fU("value#", ifR.y.ToString());
+					target.fU("value#", NullMarker.y.ToString());
 				}
 				// A RowId in the WHERE clause identifies the row for update and delete.
-				EvdeFen.Sql.SqlExpression sqlExpression = AS.I(statement.GetCriteria(), "RowId", false);
+				EvdeFen.Sql.SqlExpression sqlExpression = CatalogHelpers.I(statement.GetCriteria(), "RowId", false);
 				if (sqlExpression != null) {
 					target.fU("RowId", sqlExpression.Evaluate().GetValueAsString(null));
 				}
@@ -160,7 +160,7 @@ namespace rxo240o {
 		private void AddColumnMappings(OperationRecord target, EvdeFen.Sql.SqlParser parser) {
 			try {
 				EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> columns = parser.GetStatement().GetColumns();
-				EvdeFen.Sql.ColumnInfo[] tableColumns = AS.V(x, null, G(parser), parser.GetStatement().GetTableName());
+				EvdeFen.Sql.ColumnInfo[] tableColumns = CatalogHelpers.V(x, null, G(parser), parser.GetStatement().GetTableName());
 				if (tableColumns == null) {
 					return;
 				}
@@ -213,10 +213,10 @@ namespace rxo240o {
 
 		private void ExecuteSingle(OperationContext output, string operationName, OperationRecord input) {
 			CopyRequestParameters(input);
-			if (JZA.n(operationName, "UpdateRow")) {
+			if (StringUtil.n(operationName, "UpdateRow")) {
 				AddCellValues(input, false);
-				output.iO(new NJU(), input, this);
-			} else if (JZA.n(operationName, "AppendRow")) {
+				output.iO(new UpdateRowOperation(), input, this);
+			} else if (StringUtil.n(operationName, "AppendRow")) {
 				AddCellValues(input, true);
 				bool useFastInsert = x.Jg("useFastInsert", false);
 				if (useFastInsert) {
@@ -224,12 +224,12 @@ namespace rxo240o {
 				} else {
 					output.iO(new InsertOperation(), input, this);
 				}
-			} else if (JZA.n(operationName, "DeleteRow")) {
+			} else if (StringUtil.n(operationName, "DeleteRow")) {
 				AddCellValues(input, false);
 				input.fU("count", "1");
 				output.iO(new DeleteRowOperation(), input, this);
 			} else {
-				throw NMl.m("ExcecuteOperationException", "The operation [{0}] is not supported.", operationName);
+				throw LocalizedMessageTable.m("ExcecuteOperationException", "The operation [{0}] is not supported.", operationName);
 			}
 			// Affected rows is reported as 1 or 0 only, whatever the number of results.
 			output.Cx("@affectedrows", (results.s() >= 1) ? "1" : "0");
@@ -245,8 +245,8 @@ namespace rxo240o {
 		/// operation runs and no result is written.
 		/// </summary>
 		private void ExecuteBatch(OperationContext output, string operationName, OperationRecord input) {
-			string sqlTableName = AS.Cg(j.GetStatement());
-			MNl tempStore = x.NM();
+			string sqlTableName = CatalogHelpers.Cg(j.GetStatement());
+			TempTableStore tempStore = x.NM();
 			OperationRecord[] rows;
 			try {
 				rows = tempStore.q(sqlTableName);
@@ -254,11 +254,11 @@ namespace rxo240o {
 				throw new hU("ExecuteOperation", PY.gs(ex));
 			}
 			if (rows != null && rows.Length != 0) {
-				if (JZA.n(operationName, "UpdateRow")) {
+				if (StringUtil.n(operationName, "UpdateRow")) {
 					AddColumnMappings(input, j);
 					AddRowValues(input, rows);
-					output.iO(new NJU(), input, this);
-				} else if (JZA.n(operationName, "AppendRow")) {
+					output.iO(new UpdateRowOperation(), input, this);
+				} else if (StringUtil.n(operationName, "AppendRow")) {
 					AddColumnMappings(input, j);
 					AddRowValues(input, rows);
 					bool useFastInsert = x.Jg("useFastInsert", false);
@@ -268,7 +268,7 @@ namespace rxo240o {
 					} else {
 						output.iO(new InsertOperation(), input, this);
 					}
-				} else if (JZA.n(operationName, "DeleteRow")) {
+				} else if (StringUtil.n(operationName, "DeleteRow")) {
 					// A single count of 1 is sent, while every staged RowId is added as a RowId#
 					// entry.
 					input.fU("count", "1");
@@ -277,18 +277,18 @@ namespace rxo240o {
 					}
 					output.iO(new DeleteRowOperation(), input, this);
 				} else {
-					throw NMl.m("ExcecuteOperationException", "The operation [{0}] is not supported.", operationName);
+					throw LocalizedMessageTable.m("ExcecuteOperationException", "The operation [{0}] is not supported.", operationName);
 				}
 				try {
 					// The staged rows are cleared before the result records are built, and the
 					// rows array already holds them.
 					tempStore.c(null);
 				} catch (Exception ex2) {
-					throw new hU("", iQR.F(ex2));
+					throw new hU("", ErrorText.F(ex2));
 				}
 				// The column order must match the order in which values are added below: Success,
 				// ErrorStatusCode, ErrorMessage, ErrorDescription, RowId, AffectedRows.
-				JZe executionInfo = new JZe();
+				SettingsMap executionInfo = new SettingsMap();
 				int index = 0;
 				executionInfo.j("Success", index++);
 				executionInfo.j("ErrorStatusCode", index++);
@@ -296,7 +296,7 @@ namespace rxo240o {
 				executionInfo.j("ErrorDescription", index++);
 				executionInfo.j("RowId", index++);
 				executionInfo.j("AffectedRows", index++);
-				JZJ affectedRowIds = new JZJ();
+				ObjectList affectedRowIds = new ObjectList();
 				if (results.s() > 0) {
 					OperationRecord firstResult = (OperationRecord)results.V(0);
 					int rowIdCount = firstResult.vA("RowId");
@@ -308,11 +308,11 @@ namespace rxo240o {
 					OperationRecord row = rows[k];
 					OperationRecord resultRecord = MRR.m();
 					resultRecord.vB(true);
-					JZJ values = new JZJ();
+					ObjectList values = new ObjectList();
 					string rowId = row.vR("RowId");
 					// Appends are always reported as successful. Update and delete succeed only
 					// when the first result lists the RowId.
-					if (JZA.n(operationName, "AppendRow")) {
+					if (StringUtil.n(operationName, "AppendRow")) {
 						values.Add("true");
 					} else {
 						values.Add("" + affectedRowIds.Contains(rowId));
@@ -327,7 +327,7 @@ namespace rxo240o {
 					try {
 						tempStore.u("LastResultInfo", resultRecord);
 					} catch (Exception ex3) {
-						throw new hU("", iQR.F(ex3));
+						throw new hU("", ErrorText.F(ex3));
 					}
 				}
 			}

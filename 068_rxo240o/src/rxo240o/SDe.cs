@@ -223,8 +223,8 @@ namespace rxo240o {
                 }
             }
             catch (System.Exception oe) {
-                string err_msg = "Failed to send body: " + rxo240o.SZS.F(((object) (oe)));
-                throw new rxo240o.SZS(((System.Exception) (oe)), ((int) (151)), ((string) (err_msg)));
+                string err_msg = "Failed to send body: " + rxo240o.ComponentException.F(((object) (oe)));
+                throw new rxo240o.ComponentException(((System.Exception) (oe)), ((int) (151)), ((string) (err_msg)));
             }
             finally {
                 if (fin) {
@@ -252,7 +252,7 @@ namespace rxo240o {
         /// state. The constructor calls this once.
         /// </summary>
         public void H() {
-            this.B = new rxo240o.SWY(((rxo240o.i) (this)), ((rxo240o.NUh) (this.owner)).E());
+            this.B = new rxo240o.SWY(((rxo240o.i) (this)), ((rxo240o.ComponentBase) (this.owner)).E());
             this.B.Ax("KeepAlive=true");
             this.B.j("h3");
             this.B.Ax("MaxCloseDelay=0");
@@ -624,7 +624,7 @@ namespace rxo240o {
                 }
 
             } catch (System.Exception eLog) {
-                this.s(((int) (1)), "Error: " + rxo240o.SZS.F(((object) (eLog))), "Info");
+                this.s(((int) (1)), "Error: " + rxo240o.ComponentException.F(((object) (eLog))), "Info");
                 this.owner.AA(((System.Exception) (eLog)));
             }
         }
@@ -664,7 +664,7 @@ namespace rxo240o {
             // Zero and 256 count as normal closes and are not raised as exceptions. Every code is
             // still passed to eK.
             if (iErrorCode > 0 && iErrorCode != 256) {
-                this.owner.AA(((System.Exception) (new rxo240o.SZS(((int) (iErrorCode)), ((string) (sErrorMessage))))));
+                this.owner.AA(((System.Exception) (new rxo240o.ComponentException(((int) (iErrorCode)), ((string) (sErrorMessage))))));
             }
             this.owner.eK(((int) (iErrorCode)), ((string) (sErrorMessage)));
         }
@@ -738,7 +738,7 @@ namespace rxo240o {
         /// </summary>
         protected internal void s(byte[] vb_data) {
             if (vb_data == null) {
-                this.Q = rxo240o.NUh.egu;
+                this.Q = rxo240o.ComponentBase.egu;
             }
             this.Q = rxo240o.hBA.s(((byte[]) (vb_data)));
         }
@@ -829,7 +829,7 @@ namespace rxo240o {
         }
         protected internal System.Int64 K = 0;
 
-        protected internal System.Byte[] Q = rxo240o.NUh.egu;
+        protected internal System.Byte[] Q = rxo240o.ComponentBase.egu;
     }
 
     internal sealed class SDl : rxo240o.SDD {
@@ -1020,7 +1020,7 @@ namespace rxo240o {
 
         private System.Int64 pushId = ((System.Int64) (-1));
 
-        private System.Byte[] encodedFieldSection = rxo240o.NUh.egu;
+        private System.Byte[] encodedFieldSection = rxo240o.ComponentBase.egu;
     }
 
     internal sealed class SDU : rxo240o.SDD {

@@ -14,7 +14,7 @@ namespace rxo240o {
             int size;
             bool check = value >= 0;
             if (!check) {
-                throw new SZS(-1, "Failed to write variable length integer: " + value);
+                throw new ComponentException(-1, "Failed to write variable length integer: " + value);
             }
             check = value > 63;
             if (!check) {
@@ -71,7 +71,7 @@ namespace rxo240o {
                             H((int) (value >> 8 & 0xFF));
                             H((int) (value & 0xFF));
                         } else {
-                            throw new SZS(-1, "Failed to write variable length integer.");
+                            throw new ComponentException(-1, "Failed to write variable length integer.");
                         }
                     }
                 }
@@ -100,7 +100,7 @@ namespace rxo240o {
                         if (!outOfRange) {
                             size = 8;
                         } else {
-                            throw new SZS(-1, "Invalid variable length integer.");
+                            throw new ComponentException(-1, "Invalid variable length integer.");
                         }
                     }
                 }
@@ -137,7 +137,7 @@ namespace rxo240o {
                         if (check) {
                             result = value << 56 | Sd(7); // 7 bytes since the first byte is read in value.
                         } else {
-                            throw new SZS(-1, "Failed to decode variable length integer.");
+                            throw new ComponentException(-1, "Failed to decode variable length integer.");
                         }
                     }
                 }
@@ -166,7 +166,7 @@ namespace rxo240o {
             value = m(sizeOut);
             bool matches = (length == sizeOut[0]);
             if (!matches) {
-                throw new SZS(-1, "Failed to decode length and variable length integer.");
+                throw new ComponentException(-1, "Failed to decode length and variable length integer.");
             }
             result = value;
             return result;

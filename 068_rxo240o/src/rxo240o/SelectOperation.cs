@@ -6,14 +6,14 @@ namespace rxo240o {
 	/// Select over one file, or over every file when AggregateFiles is on, streaming rows out
 	/// through hC.
 	/// </summary>
-	internal class SelectOperation : FileOperationBase, xf, MJf {
+	internal class SelectOperation : FileOperationBase, IOperation, IResultReceiver {
 		private string aggregateFilesToken = "";
 
 		public void Ng(OperationContext info) {
 			y(info);
 			CopyRowId(edb);
 			edb.fU("query", "");
-			NWK operations = g.r();
+			IOperationFactory operations = g.r();
 			AddColumnInfo(edb);
 			info.fQ("ExcelFileManager", b);
 			if (b.E()) {
@@ -29,7 +29,7 @@ namespace rxo240o {
 						info.iO(operations.Rh(), edb, this);
 					} catch (Exception) {
 						if (edd != null) {
-							edd.Log(2, CU.wf, PY.GH("Warning info: the Sheet [{0}] on the file [{1}] was not found or different with the metadata file [{2}]", edb.vR("sheet"), fileInfo.J, b.s(fileInfo.U).hf(0)
+							edd.Log(2, ExcelLogModule.wf, PY.GH("Warning info: the Sheet [{0}] on the file [{1}] was not found or different with the metadata file [{2}]", edb.vR("sheet"), fileInfo.J, b.s(fileInfo.U).hf(0)
 								.J));
 						}
 					}
@@ -86,7 +86,7 @@ namespace rxo240o {
 			JZB internalColumns = new JZB();
 			JZB columnTypes = new JZB();
 			EvdeFen.Sql.SqlCollection<EvdeFen.Sql.SqlColumn> sqlCollection = j.GetSelect().GetColumns();
-			EvdeFen.Sql.ColumnInfo[] array = AS.V(x, null, G(j), text);
+			EvdeFen.Sql.ColumnInfo[] array = CatalogHelpers.V(x, null, G(j), text);
 			int count = array.Length;
 			for (int i = 0; i < count; i++) {
 				if (PY.Er("RowId", array[i].GetExtraInfo("internalcolumnname"))) {
@@ -97,7 +97,7 @@ namespace rxo240o {
 					columnTypes.We(";");
 				}
 				internalColumns.We(array[i].GetExtraInfo("internalcolumnname"));
-				columnTypes.We(MQx.b(array[i].GetDataType()));
+				columnTypes.We(ValueKindNames.b(array[i].GetDataType()));
 			}
 			target.fU("internalcolumns", internalColumns.ToString());
 			target.fU("columntypes", columnTypes.ToString());

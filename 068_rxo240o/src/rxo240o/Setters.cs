@@ -12,11 +12,11 @@ namespace rxo240o {
         private NxA requestState = new NxA();
         private SfU customParameters = new SfU();
         private SfU fileList = new SfU();
-        private SAS createPermission = new SAS();
-        private SAS authToken = new SAS();
-        private SAS servicePrincipal = new SAS();
-        private SAS baseUrl = new SAS();
-        private SAS userName = new SAS();
+        private TextBuffer createPermission = new TextBuffer();
+        private TextBuffer authToken = new TextBuffer();
+        private TextBuffer servicePrincipal = new TextBuffer();
+        private TextBuffer baseUrl = new TextBuffer();
+        private TextBuffer userName = new TextBuffer();
         private hZQ transferBuffer = new hZQ();
 	    private NAf listener = null;
 
@@ -61,7 +61,7 @@ namespace rxo240o {
         public void j(int mechanism) {
             bool valid = mechanism >= 0 && !(mechanism > 5);
             if (!valid) {
-                throw new SZS(202, "AuthMechanism must be set to 0, 1, 2, 3, 4, or 5.");
+                throw new ComponentException(202, "AuthMechanism must be set to 0, 1, 2, 3, 4, or 5.");
             }
             valid = authMechanism == mechanism;
             if (!valid) {
@@ -143,7 +143,7 @@ namespace rxo240o {
 
         public void s(string path) {
             y(path, "Path must be specified when calling this method.", true);
-            SAS url = new SAS();
+            TextBuffer url = new TextBuffer();
             BuildOperationUrl("DELETE", path, url);
             this.vP("recursive", recursiveDelete ? "true" : "false");
             G(url.m(), 6, "");
@@ -155,13 +155,13 @@ namespace rxo240o {
             GetFileStatus(path, status);
             bool skip = !(status.Jc() == 1);
             if (!skip) {
-                throw new SZS(607, "The specified resource is a folder and cannot be downloaded");
+                throw new ComponentException(607, "The specified resource is a folder and cannot be downloaded");
             }
             DownloadFile(path);
         }
 
         public void p(string path) {
-            SAS url = new SAS();
+            TextBuffer url = new TextBuffer();
             BuildOperationUrl("LISTSTATUS", path, url);
             G(url.m(), 1, "");
             fileList.Clear();
@@ -171,7 +171,7 @@ namespace rxo240o {
         public string n(string path) {
             y(path, "NewDirPath must be specified when calling this method.", true);
             NormalizePath(path, B);
-            SAS url = new SAS();
+            TextBuffer url = new TextBuffer();
             BuildOperationUrl("MKDIRS", B.m(), url);
             this.vK("permission", createPermission.m());
             G(url.m(), 5, "");
@@ -183,7 +183,7 @@ namespace rxo240o {
         public void I(string fromPath, string toPath) {
             y(fromPath, "FromPath must be specified when calling this method.", true);
             y(toPath, "ToPath must be specified when calling this method.", true);
-            SAS url = new SAS();
+            TextBuffer url = new TextBuffer();
             BuildOperationUrl("RENAME", fromPath, url);
             this.vP("destination", toPath);
             G(url.m(), 5, "");
@@ -198,8 +198,8 @@ namespace rxo240o {
             return created;
         }
 
-        private void BuildOperationUrl(string operation, string path, SAS url) {
-            SAS encodedPath = new SAS();
+        private void BuildOperationUrl(string operation, string path, TextBuffer url) {
+            TextBuffer encodedPath = new TextBuffer();
             encodedPath.p(path);
             url.p(baseUrl.m());
             bool skip = L("/", path, 1) == 0;
@@ -211,7 +211,7 @@ namespace rxo240o {
             this.vP("op", operation);
         }
 
-        private void NormalizePath(string path, SAS result) {
+        private void NormalizePath(string path, TextBuffer result) {
             result.G();
             bool skip = L("/", path, 1) == 0;
             if (!skip) {
@@ -226,7 +226,7 @@ namespace rxo240o {
 
         private void DownloadFile(string path) {
             try {
-                SAS url = new SAS();
+                TextBuffer url = new TextBuffer();
                 BuildOperationUrl("OPEN", path, url);
                 Jo(true);
                 bool skip = eom <= 0L;
@@ -269,8 +269,8 @@ namespace rxo240o {
             }
         }
 
-        private void GetHomeDirectory(SAS result) {
-            SAS url = new SAS();
+        private void GetHomeDirectory(TextBuffer result) {
+            TextBuffer url = new TextBuffer();
             BuildOperationUrl("GETHOMEDIRECTORY", "", url);
             G(url.m(), 1, "");
             base.I("/json/Path");
@@ -278,8 +278,8 @@ namespace rxo240o {
         }
 
         protected internal void q(string path, Nxx status) {
-            SAS normalized = new SAS();
-            SAS url = new SAS();
+            TextBuffer normalized = new TextBuffer();
+            TextBuffer url = new TextBuffer();
             NormalizePath(path, normalized);
             BuildOperationUrl("GETFILESTATUS", normalized.m(), url);
             G(url.m(), 1, "");
@@ -294,8 +294,8 @@ namespace rxo240o {
         }
 
         private void ParseFileList(string path) {
-            SAS folder = new SAS();
-            SAS entryPath;
+            TextBuffer folder = new TextBuffer();
+            TextBuffer entryPath;
             int count;
             Nxx entry;
             bool skip = L("/", path, 1) == 0;
@@ -307,7 +307,7 @@ namespace rxo240o {
             if (!skip) {
                 folder.V('/');
             }
-            entryPath = new SAS();
+            entryPath = new TextBuffer();
             base.I("/json/FileStatuses/FileStatus");
             count = base.j();
             for (int index = 1; index <= count; index++) {
@@ -321,7 +321,7 @@ namespace rxo240o {
         }
 
         private void ReadFileStatus(string jsonPath, Nxx status) {
-            SAS name;
+            TextBuffer name;
             bool skip = !s(jsonPath, "/accessTime");
             if (!skip) {
                 status.k(base.p());
@@ -344,7 +344,7 @@ namespace rxo240o {
             }
             skip = !s(jsonPath, "/pathSuffix");
             if (!skip) {
-                name = new SAS();
+                name = new TextBuffer();
                 name.p(base.d());
                 status.V(name.m());
             }
@@ -370,12 +370,12 @@ namespace rxo240o {
             }
             skip = !s(jsonPath, "/type");
             if (!skip) {
-                skip = !(((NUh)this).X("DIRECTORY", base.d()) == 0);
+                skip = !(((ComponentBase)this).X("DIRECTORY", base.d()) == 0);
                 if (!skip) {
                     status.BB(1);
                 }
                 else {
-                    skip = !(((NUh)this).X("SYMLINK", base.d()) == 0);
+                    skip = !(((ComponentBase)this).X("SYMLINK", base.d()) == 0);
                     if (!skip) {
                         status.BB(2);
                     }
@@ -386,7 +386,7 @@ namespace rxo240o {
             }
         }
 
-        protected internal void u(string path, string operation, SAS location) {
+        protected internal void u(string path, string operation, TextBuffer location) {
             int expectedStatus = 2;
             bool skip = !(y(operation, "CREATE") == 0);
             if (!skip) {
@@ -408,16 +408,16 @@ namespace rxo240o {
             G(location.m(), expectedStatus, "");
             skip = t("/json/Location", location) && location.d() != 0;
             if (!skip) {
-                throw new SZS(600, "Server didn't redirect to a data node.");
+                throw new ComponentException(600, "Server didn't redirect to a data node.");
             }
         }
 
         private void UploadFile(string path, bool append, bool spoolToFile) {
             YX();
-            SAS tempFile = new SAS();
+            TextBuffer tempFile = new TextBuffer();
             bool tempCreated = false;
             long length = Jt(transferBuffer);
-            SAS location;
+            TextBuffer location;
             bool sendBuffer;
             int expectedStatus;
             bool skip = !spoolToFile || length <= 0L && eos == null || !Yw();
@@ -429,7 +429,7 @@ namespace rxo240o {
             }
             try {
                 eov = true;
-                location = new SAS();
+                location = new TextBuffer();
                 YG();
                 u(path, append ? "APPEND" : "CREATE", location);
                 sendBuffer = JX(tempFile.m());
@@ -459,7 +459,7 @@ namespace rxo240o {
             base.I("/json/boolean");
             bool succeeded = E();
             if (!succeeded) {
-                throw new SZS(600, "The operation failed for an unspecified reason (the server returned 'false')");
+                throw new ComponentException(600, "The operation failed for an unspecified reason (the server returned 'false')");
             }
         }
 
@@ -490,7 +490,7 @@ namespace rxo240o {
                                 Ft(5);
                             }
                             else {
-                                throw new SZS(202, "Unknown AuthMechanism.");
+                                throw new ComponentException(202, "Unknown AuthMechanism.");
                             }
                         }
                     }
@@ -510,12 +510,12 @@ namespace rxo240o {
             }
         }
 
-        private void BuildRequestUrl(string url, SAS result) {
+        private void BuildRequestUrl(string url, TextBuffer result) {
             result.p(url);
             result.E();
             int queryStart;
-            hZJ pairs;
-            SAS name , value;
+            TextList pairs;
+            TextBuffer name , value;
             int index , separator;
             NOM parameter;
             bool skip = usingRedirectUrl;
@@ -528,11 +528,11 @@ namespace rxo240o {
                 queryStart = result.Rp('?');
                 skip = queryStart <= -1;
                 if (!skip) {
-                    pairs = new hZJ();
+                    pairs = new TextList();
                     q(result.qf(queryStart + 1), "&", pairs);
                     result.a(0, queryStart);
-                    name = new SAS();
-                    value = new SAS();
+                    name = new TextBuffer();
+                    value = new TextBuffer();
                     for (index = 0; index < pairs.w(); index++) {
                         name.p(pairs.w(index));
                         separator = name.Rp('=');
@@ -562,12 +562,12 @@ namespace rxo240o {
         }
 
         protected internal override void MK(string url, int expectedStatus, byte[] data, int length, bool keepOpen) {
-            SAS requestUrl;
+            TextBuffer requestUrl;
             bool skip = length >= 0;
             if (!skip) {
                 length = data.Length;
             }
-            requestUrl = new SAS();
+            requestUrl = new TextBuffer();
             try {
                 BuildRequestUrl(url, requestUrl);
                 this.Ax(hBA.RL(requestUrl.m()) ? "EncodeURL=FALSE" : "EncodeURL=TRUE");
@@ -591,8 +591,8 @@ namespace rxo240o {
             base.xl();
         }
 
-        protected internal override void Ol(SAS response) {
-            SAS message = new SAS();
+        protected internal override void Ol(TextBuffer response) {
+            TextBuffer message = new TextBuffer();
             y();
             bool skip;
             try {
@@ -611,9 +611,9 @@ namespace rxo240o {
             }
             skip = !message.qy("SecurityException") && !message.qy("AccessControlException");
             if (!skip) {
-                throw new SZS(603, message.m());
+                throw new ComponentException(603, message.m());
             }
-            throw new SZS(600, message.m());
+            throw new ComponentException(600, message.m());
         }
 
         public void N(string aa, string ab, int ac, long ad, long ae, long af, string ag, string ai, string ak, int al) {
@@ -627,7 +627,7 @@ namespace rxo240o {
     internal sealed class Nxi : NxJ {
         private Nxe eventSink;
         private hBU dateFormatter = new hBU();
-        private SAS dateText = new SAS();
+        private TextBuffer dateText = new TextBuffer();
         public Nxi(object owner, object context, Nxe sink) : base (owner, context) {
             eventSink = sink;
         }
@@ -667,7 +667,7 @@ namespace rxo240o {
                 q(path, status);
                 return true;
             }
-            catch (SZS) {
+            catch (ComponentException) {
                 return false;
             }
         }
@@ -685,7 +685,7 @@ namespace rxo240o {
         }
 
         public void m(string path, string newName) {
-            SAS target = new SAS();
+            TextBuffer target = new TextBuffer();
             target.p(path);
             target.a(0, target.RG('/') + 1);
             target.y(newName);
@@ -697,7 +697,7 @@ namespace rxo240o {
         }
 
         public void r(string sourcePath, string targetPath) {
-            throw new SZS(601, "CopyFile is not supported for HadoopDFS.");
+            throw new ComponentException(601, "CopyFile is not supported for HadoopDFS.");
         }
     }
 }

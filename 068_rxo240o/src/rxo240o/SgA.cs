@@ -4,13 +4,13 @@ namespace rxo240o
 {
     internal sealed class SgA : ICloneable
     {
-        private SAS id = new SAS();
+        private TextBuffer id = new TextBuffer();
         private int count;
         private long totalSize;
-        private SAS lastUpdated = new SAS();
-        private SAS serviceGeneration = new SAS();
-        private SAS location = new SAS();
-        private SAS name = new SAS();
+        private TextBuffer lastUpdated = new TextBuffer();
+        private TextBuffer serviceGeneration = new TextBuffer();
+        private TextBuffer location = new TextBuffer();
+        private TextBuffer name = new TextBuffer();
         public SgA() {}
         public string ID()
         {

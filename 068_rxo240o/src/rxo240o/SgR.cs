@@ -4,14 +4,14 @@ namespace rxo240o
 {
     internal sealed class SgR : ICloneable
     {
-        private SAS id = new SAS();
-        private SAS etag = new SAS();
-        private SAS lastModified = new SAS();
-        private SAS name = new SAS();
-        private SAS source = new SAS();
-        private SAS serviceGeneration = new SAS();
-        private SAS container = new SAS();
-        private SAS delimiter = new SAS();
+        private TextBuffer id = new TextBuffer();
+        private TextBuffer etag = new TextBuffer();
+        private TextBuffer lastModified = new TextBuffer();
+        private TextBuffer name = new TextBuffer();
+        private TextBuffer source = new TextBuffer();
+        private TextBuffer serviceGeneration = new TextBuffer();
+        private TextBuffer container = new TextBuffer();
+        private TextBuffer delimiter = new TextBuffer();
         private bool isDirectory;
         private bool isFile;
         private long fromLength;
@@ -121,14 +121,14 @@ namespace rxo240o
         public object Clone()
         {
             SgR toObj = (SgR)this.MemberwiseClone();
-            toObj.id = new SAS(this.id.m());
-            toObj.etag = new SAS(this.etag.m());
-            toObj.lastModified = new SAS(this.lastModified.m());
-            toObj.name = new SAS(this.name.m());
-            toObj.source = new SAS(this.source.m());
-            toObj.serviceGeneration = new SAS(this.serviceGeneration.m());
-            toObj.container = new SAS(this.container.m());
-            toObj.delimiter = new SAS(this.delimiter.m());
+            toObj.id = new TextBuffer(this.id.m());
+            toObj.etag = new TextBuffer(this.etag.m());
+            toObj.lastModified = new TextBuffer(this.lastModified.m());
+            toObj.name = new TextBuffer(this.name.m());
+            toObj.source = new TextBuffer(this.source.m());
+            toObj.serviceGeneration = new TextBuffer(this.serviceGeneration.m());
+            toObj.container = new TextBuffer(this.container.m());
+            toObj.delimiter = new TextBuffer(this.delimiter.m());
             return toObj;
         }
     }

@@ -4,8 +4,8 @@ namespace rxo240o
 {
     internal sealed class SgU : ICloneable
     {
-        private SAS url2 = new SAS();
-        private SAS type = new SAS();
+        private TextBuffer url2 = new TextBuffer();
+        private TextBuffer type = new TextBuffer();
         public SgU() {}
         public string URL2()
         {
@@ -34,8 +34,8 @@ namespace rxo240o
         public object Clone()
         {
             SgU toObj = (SgU)this.MemberwiseClone();
-            toObj.url2 = new SAS(url2.m());
-            toObj.type = new SAS(type.m());
+            toObj.url2 = new TextBuffer(url2.m());
+            toObj.type = new TextBuffer(type.m());
             return toObj;
         }
     }

@@ -58,7 +58,7 @@ namespace rxo240o
             }
             catch (Exception ex)
             {
-                throw new SZS(2801, "Error Encrypting data: " + SZS.F(ex));
+                throw new ComponentException(2801, "Error Encrypting data: " + ComponentException.F(ex));
             }
             fromIdx = 0;
         }

@@ -4,11 +4,11 @@ namespace rxo240o
 {
     internal sealed class Sgg : ICloneable
     {
-        private SAS type = new SAS();
-        private SAS blockBlobLength = new SAS();
-        private SAS md5Checksum = new SAS();
-        private SAS md5ChecksumError = new SAS();
-        private SAS md5ChecksumVerified = new SAS();
+        private TextBuffer type = new TextBuffer();
+        private TextBuffer blockBlobLength = new TextBuffer();
+        private TextBuffer md5Checksum = new TextBuffer();
+        private TextBuffer md5ChecksumError = new TextBuffer();
+        private TextBuffer md5ChecksumVerified = new TextBuffer();
         public Sgg() {}
         public string Type()
         {
@@ -53,11 +53,11 @@ namespace rxo240o
         public object Clone()
         {
             Sgg toObj = (Sgg)this.MemberwiseClone();
-            toObj.type = new SAS(this.type.m());
-            toObj.blockBlobLength = new SAS(this.blockBlobLength.m());
-            toObj.md5Checksum = new SAS(this.md5Checksum.m());
-            toObj.md5ChecksumError = new SAS(this.md5ChecksumError.m());
-            toObj.md5ChecksumVerified = new SAS(this.md5ChecksumVerified.m());
+            toObj.type = new TextBuffer(this.type.m());
+            toObj.blockBlobLength = new TextBuffer(this.blockBlobLength.m());
+            toObj.md5Checksum = new TextBuffer(this.md5Checksum.m());
+            toObj.md5ChecksumError = new TextBuffer(this.md5ChecksumError.m());
+            toObj.md5ChecksumVerified = new TextBuffer(this.md5ChecksumVerified.m());
             return toObj;
         }
     }

@@ -7,26 +7,26 @@ namespace rxo240o
 	{
 		private PushXmlParser node; // node
         private int elementType = 0; // element type: 0=si,1=rPh,2=r
-		private NWh item = null; // item
+		private SharedStringItem item = null; // item
         private int runIndex = 0; // run id
-		private JZJ items = null; // shared string table
+		private ObjectList items = null; // shared string table
         private int codePage = 0; // code page to use for parsing non-unicode strings
 
 		public SharedStringHelper()
 		{
-			items = new JZJ();
+			items = new ObjectList();
 		}
 
-		public NWh H(int index)
+		public SharedStringItem H(int index)
 		{
-			NWh retVal = (NWh)items.V(index);
+			SharedStringItem retVal = (SharedStringItem)items.V(index);
 			return retVal;
 		}
 
 		public int a(string text)
 		{
 			int retVal;
-			NWh entry = new NWh(codePage);
+			SharedStringItem entry = new SharedStringItem(codePage);
 			entry.N = text;
 			entry.O = text;
 			retVal = items.s();
@@ -43,12 +43,12 @@ namespace rxo240o
 		{
 			JZB builder = new JZB();
 			builder.We("<sst xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"");
-			builder.We(Nhf.L(" uniqueCount=\"{0}\">", new string[] { Nhf.V(items.s()) }));
+			builder.We(WriterTextHelpers.L(" uniqueCount=\"{0}\">", new string[] { WriterTextHelpers.V(items.s()) }));
 			for (int i = 0; i < items.s(); i++)
 			{
 				builder.We("<si><t>");
-				NWh entry = (NWh)items.V(i);
-				builder.We(Nhf.Ja(entry.N));
+				SharedStringItem entry = (SharedStringItem)items.V(i);
+				builder.We(WriterTextHelpers.Ja(entry.N));
 				builder.We("</t></si>");
 			}
 			builder.We("");
@@ -73,7 +73,7 @@ namespace rxo240o
 		{
 			if (name.Equals("si"))
 			{
-				item = new NWh(codePage);
+				item = new SharedStringItem(codePage);
                 runIndex = -1;
                 elementType = 0;
 			}
@@ -140,14 +140,14 @@ namespace rxo240o
 				{
 					if (item.N == null)
 					{
-						item.N = Nhf.Jw(text);
+						item.N = WriterTextHelpers.Jw(text);
 					}
 					else
 					{
-						item.N += Nhf.Jw(text);
+						item.N += WriterTextHelpers.Jw(text);
 					}
 
-					item.d.j("t_" + runIndex, Nhf.Jw(text));
+					item.d.j("t_" + runIndex, WriterTextHelpers.Jw(text));
                 }
 			}
 			else if (name.Equals("r"))
@@ -176,18 +176,18 @@ namespace rxo240o
     }
 
     // Formula tokenizer
-    internal sealed class NWP
+    internal sealed class FormulaTokenizer
     {
         private string formula;
         private int position;
         private int length;
         private char current;
 
-        public NWP() : this("")
+        public FormulaTokenizer() : this("")
         {
         }
 
-        public NWP(string text)
+        public FormulaTokenizer(string text)
         {
             y(text);
         }
@@ -217,7 +217,7 @@ namespace rxo240o
 
             position += length; // increment current position in formula parameter
 
-            while (position < formula.Length && NNx.w(formula[position]))
+            while (position < formula.Length && FormulaCharClasses.w(formula[position]))
             {
                 ++position;
             }
@@ -239,14 +239,14 @@ namespace rxo240o
             else // Test for cell range or string.
             {
                 string match;
-                if ((match = NNx.G(JZA.o(formula, position))).Length > 0 || (match = NNx.Yp(JZA.o(formula, position))).Length > 0)
+                if ((match = FormulaCharClasses.G(StringUtil.o(formula, position))).Length > 0 || (match = FormulaCharClasses.Yp(StringUtil.o(formula, position))).Length > 0)
                 {
                     length = match.Length;
                 }
-                else if ((current = formula[position]) == '.' || NNx.o(current)) // Numeric token
+                else if ((current = formula[position]) == '.' || FormulaCharClasses.o(current)) // Numeric token
                 {
                     ++length;
-                    while (position + length < formula.Length && NNx.o(formula[position + length]))
+                    while (position + length < formula.Length && FormulaCharClasses.o(formula[position + length]))
                     {
                         ++length;
                     }
@@ -259,7 +259,7 @@ namespace rxo240o
                     if (position + length < formula.Length && formula[position + length] == ':')
                     {
                         ++length;
-                        while (position + length < formula.Length && NNx.G(JZA.o(formula, position + length)).Length <= 0 && !IsSeparator(formula[position + length]))
+                        while (position + length < formula.Length && FormulaCharClasses.G(StringUtil.o(formula, position + length)).Length <= 0 && !IsSeparator(formula[position + length]))
                         {
                             ++length;
                             if (position + length < formula.Length && formula[position + length] == '[')
@@ -273,7 +273,7 @@ namespace rxo240o
                         }
                     }
 
-                    while (position + length < formula.Length && NNx.o(formula[position + length]))
+                    while (position + length < formula.Length && FormulaCharClasses.o(formula[position + length]))
                     {
                         ++length;
                     }
@@ -287,7 +287,7 @@ namespace rxo240o
                         }
                     }
 
-                    while (position + length < formula.Length && NNx.o(formula[position + length]))
+                    while (position + length < formula.Length && FormulaCharClasses.o(formula[position + length]))
                     {
                         ++length;
                     }
@@ -318,7 +318,7 @@ namespace rxo240o
                         ++length;
                     }
 
-                    while (position + length < formula.Length && NNx.G(JZA.o(formula, position + length)).Length <= 0 && NNx.X(formula[position + length]) && !IsSeparator(formula[position + length]))
+                    while (position + length < formula.Length && FormulaCharClasses.G(StringUtil.o(formula, position + length)).Length <= 0 && FormulaCharClasses.X(formula[position + length]) && !IsSeparator(formula[position + length]))
                     {
                         ++length;
                         if (position + length < formula.Length && formula[position + length] == '[')
@@ -342,13 +342,13 @@ namespace rxo240o
                 }
             }
 
-            string retVal = JZA.X(formula, position, position + length);
+            string retVal = StringUtil.X(formula, position, position + length);
             return retVal;
         }
 
         private void ReadName()
         {
-            while (position + length < formula.Length && NNx.G(JZA.o(formula, position + length)).Length <= 0 && !IsSeparator(formula[position + length]))
+            while (position + length < formula.Length && FormulaCharClasses.G(StringUtil.o(formula, position + length)).Length <= 0 && !IsSeparator(formula[position + length]))
             {
                 ++length;
                 if (position + length < formula.Length && formula[position + length] == '[')

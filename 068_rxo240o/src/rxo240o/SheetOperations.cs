@@ -8,9 +8,9 @@ namespace rxo240o
 		#region Fields (9) 
 
 		protected internal OperationRecord settings;
-		protected internal AY queryTranslator;
+		protected internal StatementReader queryTranslator;
 		private static readonly string[] FilePatterns = {"*.xlsx", "*.xlsm"};
-		private static readonly JZe SharedHelper = new JZe();
+		private static readonly SettingsMap SharedHelper = new SettingsMap();
 		protected internal EvdeFen.Sql.SqlParser parser;
 		protected internal OperationFactorySelector factorySelector;
 		protected internal EvdeFen.Sql.ILogger logger;
@@ -21,7 +21,7 @@ namespace rxo240o
 		#region Fields (2) 
 
 		protected internal OperationContext context = null;
-		protected internal RA connection = null;
+		protected internal DataConnectionBase connection = null;
 
 		#endregion Fields 
 
@@ -36,7 +36,7 @@ namespace rxo240o
 			ConfigureSettings(settings);
 		}
 
-		public static bool TableExists(RA dataConnection, EvdeFen.Sql.SqlTable table)
+		public static bool TableExists(DataConnectionBase dataConnection, EvdeFen.Sql.SqlTable table)
 		{
 			try
 			{
@@ -59,8 +59,8 @@ namespace rxo240o
 
 		protected internal void ConfigureSettings(OperationRecord target)
 		{
-			queryTranslator = new AY();
-			connection = (RA) context.vD("connection");
+			queryTranslator = new StatementReader();
+			connection = (DataConnectionBase) context.vD("connection");
 			parser = (EvdeFen.Sql.SqlParser) context.vD("query");
 			this.factorySelector = new OperationFactorySelector(connection, parser);
 			logger = connection.GetLogger();
@@ -68,8 +68,8 @@ namespace rxo240o
 			// same connection reuse the workbooks it has already opened rather than opening them
 			// again.
 			string cacheKey = "FileManager_" + (connection.JL());
-			ZN cache = connection.Jd();
-			Ah cached = cache.hQ(cacheKey);
+			ConnectionObjectCache cache = connection.Jd();
+			ICacheEntry cached = cache.hQ(cacheKey);
 			if (cached is FileManagerCacheEntry)
 			{
 				fileManager = ((FileManagerCacheEntry) cached).GetFileManager();
@@ -79,7 +79,7 @@ namespace rxo240o
 				fileManager = new WorkbookFileManager(connection, context);
 				cache.iZ(cacheKey, new FileManagerCacheEntry(fileManager));
 			}
-			connection.G(xW.A, "ReadingLocalFile");
+			connection.G(StatusMessageKind.A, "ReadingLocalFile");
 			// BufferChanges defaults to true, which keeps the file open between operations. Only
 			// an explicit false makes each operation close it.
 			bool bufferChanges = PY.Eb(connection.GetConnectionProperty("BufferChanges"), true);
@@ -189,7 +189,7 @@ namespace rxo240o
 				string catalog = table.GetCatalog();
 				string schema = table.GetSchema();
 				try {
-					MCD columns = new MCD(AS.V(connection, catalog, schema, tableName));
+					MCD columns = new MCD(CatalogHelpers.V(connection, catalog, schema, tableName));
 					string criteria = queryTranslator.V(parser.GetStatement(), columns, true);
 					if (!PY.FM(criteria)) {
 						target.fU("criteria", criteria);
@@ -240,7 +240,7 @@ namespace rxo240o
 					SheetRangeReference parsed = SheetRangeReference.X(sheet);
 					string lookupName = parsed != null ? parsed.o : sheet;
 					try {
-						EvdeFen.Sql.TableInfo info = AS.X(connection, lookupName, true);
+						EvdeFen.Sql.TableInfo info = CatalogHelpers.X(connection, lookupName, true);
 						sheet = PY.pX(sheet, lookupName, info.GetExtraInfo("sheet"));
 					}
 					catch (Exception) {
@@ -313,7 +313,7 @@ namespace rxo240o
 		#endregion Methods 
 	}
 
-	internal class CloseOperation : SheetOperationBase, xf
+	internal class CloseOperation : SheetOperationBase, IOperation
 	{
 		#region Methods (2) 
 
@@ -341,81 +341,81 @@ namespace rxo240o
 		#endregion Methods 
 	}
 
-	internal sealed class StandardOperationFactory : NWK
+	internal sealed class StandardOperationFactory : IOperationFactory
 	{
 		#region Methods (3) 
 
 		// Public Methods (3) 
 
-		public xf Rh()
+		public IOperation Rh()
 		{
-			xf operation = new FastGetOperation();
+			IOperation operation = new FastGetOperation();
 			return operation;
 		}
 
-		public xf RC()
+		public IOperation RC()
 		{
-			xf operation = new FastGetHeaderOperation();
+			IOperation operation = new FastGetHeaderOperation();
 			return operation;
 		}
 
-		public xf Rf()
+		public IOperation Rf()
 		{
-			xf operation = new InsertOperation();
+			IOperation operation = new InsertOperation();
 			return operation;
 		}
 
 		#endregion Methods 
 	}
 
-	internal sealed class AdvancedOperationFactory : NWK
+	internal sealed class AdvancedOperationFactory : IOperationFactory
 	{
 		#region Methods (3) 
 
 		// Public Methods (3) 
 
-		public xf Rh()
+		public IOperation Rh()
 		{
-			xf operation = new GetSheetOperation();
+			IOperation operation = new GetSheetOperation();
 			return operation;
 		}
 
-		public xf RC()
+		public IOperation RC()
 		{
-			xf operation = new GetHeaderOperation();
+			IOperation operation = new GetHeaderOperation();
 			return operation;
 		}
 
-		public xf Rf()
+		public IOperation Rf()
 		{
-			xf operation = new InsertOperation();
+			IOperation operation = new InsertOperation();
 			return operation;
 		}
 
 		#endregion Methods 
 	}
 
-	internal sealed class UnboundOperationFactory : NWK
+	internal sealed class UnboundOperationFactory : IOperationFactory
 	{
 		#region Methods (3) 
 
 		// Public Methods (3) 
 
-		public xf Rh()
+		public IOperation Rh()
 		{
-			xf operation = new FastGetOperation();
+			IOperation operation = new FastGetOperation();
 			return operation;
 		}
 
-		public xf RC()
+		public IOperation RC()
 		{
-			xf operation = new NJW();
+			IOperation operation = new NJW();
 			return operation;
 		}
 
-		public xf Rf()
+		public IOperation Rf()
 		{
-			xf operation = new InsertOperation();
+			IOperation operation = new InsertOperation();
 			return operation;
 		}
 
@@ -445,7 +445,7 @@ namespace rxo240o
 
 		// Public Methods (1) 
 
-		public NWK Select()
+		public IOperationFactory Select()
 		{
 			string excelFile = connection.GetConnectionProperty("ExcelFile");
 			string uri = connection.GetConnectionProperty("URI");
@@ -535,7 +535,7 @@ namespace rxo240o
 		#endregion Nested Classes 
 	}
 
-	internal class FileManagerCacheEntry : Ah
+	internal class FileManagerCacheEntry : ICacheEntry
 	{
 		#region Fields (1) 
 
@@ -576,7 +576,7 @@ namespace rxo240o
 		#endregion Methods 
 	}
 
-	internal class CreateSheetOperation : SheetOperationBase, xf
+	internal class CreateSheetOperation : SheetOperationBase, IOperation
 	{
 		#region Methods (5) 
 
@@ -593,8 +593,8 @@ namespace rxo240o
 			Initialize(operationContext);
 			// Both checks run before anything is registered in the context, so a rejected
 			// statement changes nothing.
-			if (fileManager.E()) throw NMl.m("ExecuteOperationException", "The operations CREATE, DROP, INSERT, UPDATE, DELETE are not permitted when AggregateFiles is set to true.");
-			if (fileManager.n()) throw NMl.m("ExecuteOperationException", "The [{0}] operation is not supported for cloud sources.", new object[] {"Create Sheet"});
+			if (fileManager.E()) throw LocalizedMessageTable.m("ExecuteOperationException", "The operations CREATE, DROP, INSERT, UPDATE, DELETE are not permitted when AggregateFiles is set to true.");
+			if (fileManager.n()) throw LocalizedMessageTable.m("ExecuteOperationException", "The [{0}] operation is not supported for cloud sources.", new object[] {"Create Sheet"});
 			context.fQ("ExcelFileManager", fileManager);
 			// A statement without CREATE TABLE creates the workbook file itself. Otherwise it adds
 			// a sheet to the workbook named by the table's schema.
@@ -630,7 +630,7 @@ namespace rxo240o
 			OperationRecord options = MRR.m();
 			string sheetName = statement.GetTableName();
 			if (PY.FM(sheetName)) {
-				throw NMl.m("CreateWorksheetException", "Sheet is invalid: {0}", new object[] {sheetName});
+				throw LocalizedMessageTable.m("CreateWorksheetException", "Sheet is invalid: {0}", new object[] {sheetName});
 			}
 			EvdeFen.Sql.SqlTable table = statement.GetTable();
 			if (SheetOperationBase.TableExists(connection, table)) {
@@ -640,7 +640,7 @@ namespace rxo240o
 					return;
 				}
 				if (!statement.GetCreateIfNotExists()) {
-					throw NMl.m("CreateWorksheetException", "The \"{0}\" sheet already exists.", new object[] {sheetName});
+					throw LocalizedMessageTable.m("CreateWorksheetException", "The \"{0}\" sheet already exists.", new object[] {sheetName});
 				}
 			}
 			WorkbookFile excelFile;
@@ -713,7 +713,7 @@ namespace rxo240o
 		#endregion Methods 
 	}
 
-	internal class DropSheetOperation : SheetOperationBase, xf
+	internal class DropSheetOperation : SheetOperationBase, IOperation
 	{
 		#region Methods (2) 
 
@@ -729,10 +729,10 @@ namespace rxo240o
 		{
 			Initialize(operationContext);
 			EvdeFen.Sql.SqlParser query = (EvdeFen.Sql.SqlParser) context.vD("query");
-			RA dataConnection = (RA) context.vD("connection");
+			DataConnectionBase dataConnection = (DataConnectionBase) context.vD("connection");
 			EvdeFen.Sql.SqlDropStatement statement = query.GetDrop();
-			if (fileManager.E()) throw NMl.m("ExecuteOperationException", "The operations CREATE, DROP, INSERT, UPDATE, DELETE are not permitted when AggregateFiles is set to true.");
-			if (fileManager.n()) throw NMl.m("ExecuteOperationException", "The [{0}] operation is not supported for cloud sources.", new object[] {"Drop Sheet"});
+			if (fileManager.E()) throw LocalizedMessageTable.m("ExecuteOperationException", "The operations CREATE, DROP, INSERT, UPDATE, DELETE are not permitted when AggregateFiles is set to true.");
+			if (fileManager.n()) throw LocalizedMessageTable.m("ExecuteOperationException", "The [{0}] operation is not supported for cloud sources.", new object[] {"Drop Sheet"});
 			context.fQ("ExcelFileManager", fileManager);
 			EvdeFen.Sql.SqlTable table = statement.GetTable();
 			// A missing sheet with IF EXISTS ends the drop quietly. Without it, the drop fails
@@ -741,7 +741,7 @@ namespace rxo240o
 				if (statement.GetDropIfExist()) {
 					return;
 				}
-				throw NMl.m("DropWorksheetException", "The \"{0}\" sheet does not exist", new object[] {table.GetName()});
+				throw LocalizedMessageTable.m("DropWorksheetException", "The \"{0}\" sheet does not exist", new object[] {table.GetName()});
 			}
 			string schema = table.GetSchema();
 			WorkbookFile excelFile = fileManager.E(schema);
@@ -749,7 +749,7 @@ namespace rxo240o
 			string sheetName = statement.GetTableName();
 			if (PY.FM(sheetName))
 			{
-				throw NMl.m("DropWorksheetException", "Sheet is invalid: {0}", new object[] {sheetName});
+				throw LocalizedMessageTable.m("DropWorksheetException", "Sheet is invalid: {0}", new object[] {sheetName});
 			}
 			OperationRecord options = MRR.m();
 			options.fU("file", excelFile.J);
@@ -783,8 +783,8 @@ namespace rxo240o
 				// This is the first '!', so in "A!B!RTF" the column is "A" and the function is
 				// "B!RTF", which does not match RTF.
 				int32 separator = value.IndexOf('!');
-				string columnName = JZA.X(value, 0, separator);
-				string functionName = JZA.o(value, separator + 1);
+				string columnName = StringUtil.X(value, 0, separator);
+				string functionName = StringUtil.o(value, separator + 1);
 				if (PY.Er(functionName, "RTF"))
 				{
 					// The lookahead token is consumed only after the suffix is confirmed as RTF;

@@ -5,7 +5,7 @@ namespace rxo240o
     /// <summary>
     /// Leaf handler that collects the tables of a sheet.
     /// </summary>
-    internal sealed class SheetTablesReader : NJx
+    internal sealed class SheetTablesReader : PartReaderBase
     {
         private Jfg<string, string> sheetHashMap;
 
@@ -66,7 +66,7 @@ namespace rxo240o
             {
                 // Keys by display name, so the value reads as sheet name, "!", then the table's
                 // ref, such as Sheet1!A1:C5.
-                sheetHashMap.y(dsi.L("displayName"), NNi.n(fileName) + "!" + dsi.L("ref"));
+                sheetHashMap.y(dsi.L("displayName"), CellReferences.n(fileName) + "!" + dsi.L("ref"));
             }
         }
     }

@@ -124,7 +124,7 @@ using System;
 				// H is true while the source only probes whether a name exists, so those results
 				// are not reported as listing entries.
 				if (c != null && source.H == false) {
-					SAS root = new SAS();
+					TextBuffer root = new TextBuffer();
 					root.p(source.m());
 					// An entry equal to the search root itself is skipped.
 					if (!root.Rq(path)) {
@@ -158,7 +158,7 @@ using System;
 			public void gg(String path)
 			{
 				if (c != null && source.H == false) {
-					SAS root = new SAS();
+					TextBuffer root = new TextBuffer();
 					root.p(source.m());
 					if (!root.Rq(path)) {
 						bool isFolder = path.EndsWith("/", StringComparison.Ordinal);
@@ -249,7 +249,7 @@ using System;
 			{
 				if (c != null && source.d == false)
 				{
-					SAS root = new SAS();
+					TextBuffer root = new TextBuffer();
 					root.p(source.q());
 					if (!root.Rq(path))
 					{

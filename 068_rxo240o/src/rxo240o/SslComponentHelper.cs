@@ -12,8 +12,8 @@ namespace rxo240o
         {
             if (logger != null)
             {
-                logger.Log(1, CU.R, "Failed to initialize platform SSL validator.");
-				logger.Log(1, CU.R, error);
+                logger.Log(1, ExcelLogModule.R, "Failed to initialize platform SSL validator.");
+				logger.Log(1, ExcelLogModule.R, error);
             }
         }
 
@@ -481,7 +481,7 @@ namespace rxo240o
 						{
 							// Logged at level 4, and the error goes through PY.gs before logging.
 							// After this entry, the encoded path is tried next.
-							logger.Log(4, CU.R, "SSLServerCert File: {0}", PY.gs(error));
+							logger.Log(4, ExcelLogModule.R, "SSLServerCert File: {0}", PY.gs(error));
 						}
 					}
 				}
@@ -499,7 +499,7 @@ namespace rxo240o
 					{
 						if (logger != null)
 						{
-							logger.Log(4, CU.R, "SSLServerCert Encoded: {0}", PY.gs(error));
+							logger.Log(4, ExcelLogModule.R, "SSLServerCert Encoded: {0}", PY.gs(error));
 						}
 					}
 				}
@@ -515,7 +515,7 @@ namespace rxo240o
 			{
 				if (logger != null)
 				{
-					logger.Log(4, CU.R, "SSLServerCACert: {0}", PY.gs(error));
+					logger.Log(4, ExcelLogModule.R, "SSLServerCACert: {0}", PY.gs(error));
 				}
 			}
 		}

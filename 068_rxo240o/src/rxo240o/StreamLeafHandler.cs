@@ -7,7 +7,7 @@ namespace rxo240o
     /// A stream extractor leaf handler with the features of:
     /// reading, parse, pause ,resume.
     /// </summary>
-    internal abstract class StreamLeafHandler : NiN, iR
+    internal abstract class StreamLeafHandler : IArchiveListener, ICharReceiver
     {
         /// <summary>
         /// A Constructor.
@@ -34,7 +34,7 @@ namespace rxo240o
             _parserHolder = new XmlByteDecoder(4096, this);
         }
 
-        public void j(NJA docHandler)
+        public void j(IPartCharReader docHandler)
         {
             m_docHandler = docHandler;
         }
@@ -122,7 +122,7 @@ namespace rxo240o
         /// <summary>
         /// DocumentEventListener object.
         /// </summary>
-        protected NJA m_docHandler;
+        protected IPartCharReader m_docHandler;
 
         /// <summary>
         /// Parser to parse the xml files. Used to read the SheetData element in the xml to parse units.

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 namespace rxo240o
 {
-	internal sealed partial class StreamingWorkbookReader : NiY
+	internal sealed partial class StreamingWorkbookReader : IWorksheetListener
 	{
 		public StreamingWorkbookReader(string path, StreamingReaderOptions options) : this(path, null, options)
 		{
 		}
-		public StreamingWorkbookReader(string path, Niv parts, StreamingReaderOptions options)
+		public StreamingWorkbookReader(string path, ParsedWorkbookParts parts, StreamingReaderOptions options)
 		{
 			this.package = new LeafHandlerFactory(this.syncRoot);
 			this.package.m(path);
@@ -22,19 +22,19 @@ namespace rxo240o
 				this.LoadParts(parts);
 			}
 		}
-		public StreamingWorkbookReader(JRR source) : this(source, new StreamingReaderOptions())
+		public StreamingWorkbookReader(WrappedStream source) : this(source, new StreamingReaderOptions())
 		{
 		}
-		public StreamingWorkbookReader(JRR source, StreamingReaderOptions options)
+		public StreamingWorkbookReader(WrappedStream source, StreamingReaderOptions options)
 		{
 			this.package = new LeafHandlerFactory(this.syncRoot);
 			this.package.a(source);
 			this.options = options;
 			this.LoadParts(null);
 		}
-		public Niv y()
+		public ParsedWorkbookParts y()
 		{
-			Niv result = new Niv
+			ParsedWorkbookParts result = new ParsedWorkbookParts
 			{
 				H = this.workbook,
 				W = this.workbookRels,
@@ -73,14 +73,14 @@ namespace rxo240o
 			NJv[] result;
 			if (flag)
 			{
-				MJO<NJO.CF> sheets = this.workbook.j();
+				MJO<WorkbookPartReader.CF> sheets = this.workbook.j();
 				flag = (sheets != null);
 				if (flag)
 				{
 					NJv[] array = new NJv[sheets.hD()];
 					for (int i = 0; i < sheets.hD(); i++)
 					{
-						NJO.CF sheetInfo = sheets.hf(i);
+						WorkbookPartReader.CF sheetInfo = sheets.hf(i);
 						array[i] = new NJv
 						{
 							H = sheetInfo.A,
@@ -119,7 +119,7 @@ namespace rxo240o
 		/// Starts reading a sheet and closes any earlier reader first. A sheet name that maps to no
 		/// part throws.
 		/// </summary>
-		public void t(string sheet, NiU handler)
+		public void t(string sheet, IRowReceiver handler)
 		{
 			bool flag = this.sheetReader != null;
 			if (flag)
@@ -130,7 +130,7 @@ namespace rxo240o
 			flag = PY.FM(text);
 			if (flag)
 			{
-				throw NMl.m("", "Sheet is invalid: {0}", new object[]
+				throw LocalizedMessageTable.m("", "Sheet is invalid: {0}", new object[]
 				{
 					sheet
 				});
@@ -284,7 +284,7 @@ namespace rxo240o
 			{
 				return;
 			}
-			if (this.options.E && value is string && ((string)value).StartsWith("#") && NNi.H("FORMULA", (string)value))
+			if (this.options.E && value is string && ((string)value).StartsWith("#") && CellReferences.H("FORMULA", (string)value))
 			{
 				return;
 			}
@@ -335,12 +335,12 @@ namespace rxo240o
 						// from the format string instead.
 						if (num == -99)
 						{
-							num = NNi.k(this.styles.c(styleIndex));
+							num = CellReferences.k(this.styles.c(styleIndex));
 						}
 					}
 					else
 					{
-						num = NNi.w(this.styles.c(styleIndex));
+						num = CellReferences.w(this.styles.c(styleIndex));
 					}
 					this.styleTypeCache.y(style, num);
 				}
@@ -349,13 +349,13 @@ namespace rxo240o
 				case 5:
 				{
 					DateTime date = StreamingWorkbookReader.OaDate.ToDateTime(double.Parse((string)value, System.Globalization.NumberFormatInfo.InvariantInfo), this.date1904);
-					this.SetValue(column, fP.u(date));
+					this.SetValue(column, CellDate.u(date));
 					return;
 				}
 				case 6:
 				{
 					DateTime date = StreamingWorkbookReader.OaDate.ToDateTime(double.Parse((string)value, System.Globalization.NumberFormatInfo.InvariantInfo), this.date1904);
-					this.SetValue(column, new hA(date));
+					this.SetValue(column, new CellDateTime(date));
 					return;
 				}
 				case 8:
@@ -400,7 +400,7 @@ namespace rxo240o
 				case 17:
 				{
 					TimeSpan time = StreamingWorkbookReader.OaDate.ToTimeSpan(double.Parse((string)value, System.Globalization.NumberFormatInfo.InvariantInfo), this.date1904);
-					this.SetValue(column, fU.F(time));
+					this.SetValue(column, CellTime.F(time));
 					return;
 				}
 				}
@@ -452,12 +452,12 @@ namespace rxo240o
 					flag = (num == -99);
 					if (flag)
 					{
-						num = NNi.k(this.styles.c(i));
+						num = CellReferences.k(this.styles.c(i));
 					}
 				}
 				else
 				{
-					num = NNi.w(this.styles.c(i));
+					num = CellReferences.w(this.styles.c(i));
 				}
 			}
 			else
@@ -466,7 +466,7 @@ namespace rxo240o
 			}
 			this.rowHandler.eM(column, num);
 		}
-		private void LoadParts(Niv parts)
+		private void LoadParts(ParsedWorkbookParts parts)
 		{
 			bool flag = parts != null;
 			if (flag)
@@ -490,7 +490,7 @@ namespace rxo240o
 				{
 					// Sheet relationship parts are looked up by 1-based position, which assumes
 					// sheet n uses part n.
-					NJZ sheetRels = this.package.r((i + 1).ToString());
+					RelationshipsPartReader sheetRels = this.package.r((i + 1).ToString());
 					sheetRels.UP();
 					MJO<string> relIds = sheetRels.F();
 					MJO<string> tablePaths = new MJO<string>();
@@ -551,8 +551,8 @@ namespace rxo240o
 				this.tables = new SheetTablesReader[this.workbook.j().hD()];
 				for (int i = 0; i < this.tables.Length; i++)
 				{
-					NJO.CF sheetInfo = this.workbook.j().hf(i);
-					NJZ sheetRels = this.package.r((i + 1).ToString());
+					WorkbookPartReader.CF sheetInfo = this.workbook.j().hf(i);
+					RelationshipsPartReader sheetRels = this.package.r((i + 1).ToString());
 					sheetRels.UP();
 					MJO<string> relIds = sheetRels.F();
 					MJO<string> tablePaths = new MJO<string>();
@@ -628,7 +628,7 @@ namespace rxo240o
 			bool flag = this.rowMode == StreamingWorkbookReader.RowMode.Unset;
 			if (flag)
 			{
-				flag = (this.options.H || !NNi.z(this.range));
+				flag = (this.options.H || !CellReferences.z(this.range));
 				if (flag)
 				{
 					this.rowMode = StreamingWorkbookReader.RowMode.List;
@@ -643,14 +643,14 @@ namespace rxo240o
 			}
 		}
 		private LeafHandlerFactory package;
-		private NJO workbook;
+		private WorkbookPartReader workbook;
 		private SheetTablesReader[] tables;
-		private NJZ workbookRels;
-		private NJB sharedStrings;
+		private RelationshipsPartReader workbookRels;
+		private SharedStringsPartReader sharedStrings;
 		private WorksheetXmlReader sheetReader;
-		private NiQ styles;
+		private StylesPartReader styles;
 		private StreamingReaderOptions options;
-		private NiU rowHandler;
+		private IRowReceiver rowHandler;
 		private object[] rowValues;
 		private CellPosition range;
 		private Jfg<string, int> styleTypeCache;

@@ -6,7 +6,7 @@ namespace rxo240o {
 	/// Test connection succeeds only if every listed file resolves to an existing path, and any
 	/// failure is rethrown as a test connection error.
 	/// </summary>
-	internal class TestConnectionOperation : FileOperationBase, xf {
+	internal class TestConnectionOperation : FileOperationBase, IOperation {
 		public void Ng(OperationContext info) {
 			try {
 				y(info);
@@ -20,14 +20,14 @@ namespace rxo240o {
 							b.H(file);
 						}
 						if (!PY.E(file.J)) {
-							throw NMl.m("ExecuteOperationException", "Excel file [{0}] does not exist or the driver does not have access to the specified path [{0}].", file.F);
+							throw LocalizedMessageTable.m("ExecuteOperationException", "Excel file [{0}] does not exist or the driver does not have access to the specified path [{0}].", file.F);
 						}
 					}
 				}
 				info.Cx("success", "true");
 				info.vU();
 			} catch (Exception ex) {
-				throw NMl.m("ExecuteOperationException", "Test connection failed: {0}", iQR.F(ex));
+				throw LocalizedMessageTable.m("ExecuteOperationException", "Test connection failed: {0}", ErrorText.F(ex));
 			}
 		}
 

@@ -8,10 +8,10 @@ namespace rxo240o {
 	/// Adapter over the workbook engine. It tracks the current cell, caches the sheet list and
 	/// named ranges, and applies the null and empty options to the values it reads.
 	/// </summary>
-	internal class WorkbookAdapter : NMf, NMP {
-		private NWD workbook;
+	internal class WorkbookAdapter : IWorkbook, IReadWriteEngineListener {
+		private ReadWriteWorkbookEngine workbook;
 
-		private NMK settings;
+		private WorkbookOptions settings;
 
 		private int column;
 
@@ -23,7 +23,7 @@ namespace rxo240o {
 
 		private bool detectByColumnFormat;
 
-		public WorkbookAdapter(NWD workbook, NMK settings)
+		public WorkbookAdapter(ReadWriteWorkbookEngine workbook, WorkbookOptions settings)
 		{
 			this.workbook = workbook;
 			this.settings = settings;
@@ -183,7 +183,7 @@ namespace rxo240o {
 		public string UT(string name)
 		{
 			string value = workbook.E();
-			if (settings.drz && NNi.H(workbook.a(), value))
+			if (settings.drz && CellReferences.H(workbook.a(), value))
 			{
 				value = null;
 			}
@@ -234,7 +234,7 @@ namespace rxo240o {
 		public string UQ()
 		{
 			string value = workbook.c();
-			if (settings.drz && NNi.H(workbook.a(), value))
+			if (settings.drz && CellReferences.H(workbook.a(), value))
 			{
 				value = null;
 			}
@@ -358,7 +358,7 @@ namespace rxo240o {
 
 			if (index == -1)
 			{
-				throw NMl.m("ExcelException", "Sheet is invalid: {0}", sheet);
+				throw LocalizedMessageTable.m("ExcelException", "Sheet is invalid: {0}", sheet);
 			}
 
 			workbook.G(index);
@@ -395,7 +395,7 @@ namespace rxo240o {
 		{
 			if (settings.D != null)
 			{
-				settings.D.Log(MessageLevel.VERBOSE, CU.wf, "Formula Error: {0}", error);
+				settings.D.Log(MessageLevel.VERBOSE, ExcelLogModule.wf, "Formula Error: {0}", error);
 			}
 		}
 
@@ -403,7 +403,7 @@ namespace rxo240o {
 		{
 			if (settings.D != null)
 			{
-				settings.D.Log(MessageLevel.VERBOSE, CU.wf, "Custom function: {0}, function parameter: {1}", name, parameter);
+				settings.D.Log(MessageLevel.VERBOSE, ExcelLogModule.wf, "Custom function: {0}, function parameter: {1}", name, parameter);
 			}
 		}
 
@@ -412,7 +412,7 @@ namespace rxo240o {
 			// Stream sources are read-only; every write and save goes through this check.
 			if (settings.F)
 			{
-				throw NMl.m("ExcelException", "The stream data could not be modified");
+				throw LocalizedMessageTable.m("ExcelException", "The stream data could not be modified");
 			}
 		}
 

@@ -8,16 +8,16 @@ namespace rxo240o {
         /// <summary>The original name of the file this handle represents.</summary>
         public string F = null;
         /// <summary>A reader that provides access to the file.</summary>
-        public NJg y = null;
+        public ExcelWorkbook y = null;
         /// <summary>A cursor that allows writes to the file.</summary>
-        public NiK drr = null;
+        public IFastWorkbookFile drr = null;
         /// <summary>The storage type where this handle is located.</summary>
         public StorageLocation drs;
         public WorkbookFile(string id, string originalName, string canonicalName, StorageLocation storage) {
             this.U = id;
             F = originalName;
             if (PY.m(canonicalName, "File://", true)) {
-                J = JZA.o(canonicalName, 7);
+                J = StringUtil.o(canonicalName, 7);
             }
             else {
                 J = canonicalName;

@@ -15,7 +15,7 @@ namespace rxo240o {
         StorageLocation storageType = StorageLocation.None;
         /// <summary>The URI of the Excel file or folder on which the provider should operate.</summary>
         string uri = null;
-        public WorkbookFileManager(RA connection, OperationContext settings) {
+        public WorkbookFileManager(DataConnectionBase connection, OperationContext settings) {
             uri = connection.GetConnectionProperty("URI");
             if (PY.FM(uri)) {
                 uri = connection.GetConnectionProperty("ExcelFile");
@@ -36,7 +36,7 @@ namespace rxo240o {
             }
             else {
                 // A storage type of None means the path could not be resolved or reached.
-                throw NMl.m("ExcelFileManager", PY.GO("Excel file [{0}] does not exist or the driver does not have access to the specified path [{0}].", uri), new object[0]);
+                throw LocalizedMessageTable.m("ExcelFileManager", PY.GO("Excel file [{0}] does not exist or the driver does not have access to the specified path [{0}].", uri), new object[0]);
             }
 
             bool includeSubdirectories = connection.Jg("IncludeSubdirectories", false);
@@ -65,7 +65,7 @@ namespace rxo240o {
             this.sheetDefinitions = ParseTableDefinitions(connection.GetConnectionProperty("DefineTables"));
         }
         /// <summary>Opens the cursor associated with the referenced file to allow writes.</summary>
-        public NiK H(WorkbookFile handle) {
+        public IFastWorkbookFile H(WorkbookFile handle) {
             if (handle.drr == null) {
                 fileManager.Re(handle);
             }
@@ -73,7 +73,7 @@ namespace rxo240o {
             return handle.drr;
         }
         /// <summary>Opens the reader associated with the referenced file to allow reads.</summary>
-        public NJg a(WorkbookFile handle, NMK properties) {
+        public ExcelWorkbook a(WorkbookFile handle, WorkbookOptions properties) {
             if (handle.y == null) {
                 fileManager.Yg(handle, properties);
             }
@@ -257,7 +257,7 @@ namespace rxo240o {
                         string range = parts[1].Substring(end + 2);
                         if (range.StartsWith("[") && range.EndsWith("]")) {
                             // A range wrapped in brackets has them stripped.
-                            definition.a = JZA.X(range, 1, range.Length - 1);
+                            definition.a = StringUtil.X(range, 1, range.Length - 1);
                         }
                         else {
                             definition.a = range;

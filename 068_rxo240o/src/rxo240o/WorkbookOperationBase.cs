@@ -6,7 +6,7 @@ using System.IO;
 namespace rxo240o {
 	internal class WorkbookOperationBase {
 		public static string[] x = { ".xlsx", ".xlsm" };
-		protected static NNJ j = new NNJ();
+		protected static OpenWorkbooks j = new OpenWorkbooks();
 
 		protected static bool y(OperationContext context)
 		{
@@ -50,9 +50,9 @@ namespace rxo240o {
 		/// Builds the connection settings from the context; a "file" value that is a Stream takes
 		/// precedence over a path.
 		/// </summary>
-		protected static NMK G(OperationContext context)
+		protected static WorkbookOptions G(OperationContext context)
 		{
-			NMK settings = new NMK();
+			WorkbookOptions settings = new WorkbookOptions();
 			ReadHeaderLocations(context, settings);
 			ReadTypeDetection(context, settings);
 
@@ -116,8 +116,8 @@ namespace rxo240o {
 				return properties;
 			}
 
-			JZJ keys = new JZJ();
-			JZJ values = new JZJ();
+			ObjectList keys = new ObjectList();
+			ObjectList values = new ObjectList();
 			PY.pW(value, keys, values);
 			for (int i = 0; i < keys.s(); i++)
 			{
@@ -136,12 +136,12 @@ namespace rxo240o {
 			return properties;
 		}
 
-		protected static JZi<NJJ> H(string sheet, NJg workbook)
+		protected static TypedList<ColumnDescription> H(string sheet, ExcelWorkbook workbook)
 		{
 			try
 			{
 				workbook.X();
-				NJK table = r(workbook, sheet);
+				ExcelWorksheet table = r(workbook, sheet);
 				return table.u();
 			}
 			catch (Exception ex)
@@ -185,13 +185,13 @@ namespace rxo240o {
 		/// A column that is not a field and is not "RowId" is resolved by name through the table;
 		/// "RowId" with no matching field keeps index 0.
 		/// </summary>
-		protected static int[] E(NJK table, string[] columns)
+		protected static int[] E(ExcelWorksheet table, string[] columns)
 		{
 			if (columns == null)
 			{
 				return new int[0];
 			}
-			JZi<NJJ> fields = table.u();
+			TypedList<ColumnDescription> fields = table.u();
 			int[] indexes = new int[columns.Length];
 			bool found = false;
 			for (int i = 0; i < columns.Length; i++)
@@ -199,7 +199,7 @@ namespace rxo240o {
 				found = false;
 				for (int k = 0; k < fields.y(); k++)
 				{
-					NJJ field = fields.b(k);
+					ColumnDescription field = fields.b(k);
 					if (PY.Er(field.s, columns[i]))
 					{
 						indexes[i] = field.C;
@@ -223,7 +223,7 @@ namespace rxo240o {
 			for (int i = 0; i < count; i++)
 			{
 				string value = inputs.fg(name, i);
-				if ((object)value != ifR.y)
+				if ((object)value != NullMarker.y)
 				{
 					values[i] = inputs.fg(name, i);
 				}
@@ -236,15 +236,15 @@ namespace rxo240o {
 		/// range of the form "Sheet!$A$1:$B$2", with "$" stripped from the range part. If neither
 		/// applies, the whole reference is taken as the sheet name with an empty range.
 		/// </summary>
-		protected static string[] V(NJg workbook, string reference)
+		protected static string[] V(ExcelWorkbook workbook, string reference)
 		{
 			string sheet = reference;
 			string range = "";
 			int index = -1;
 			if ((index = reference.IndexOf('#')) > -1)
 			{
-				sheet = JZA.X(reference, 0, index);
-				range = JZA.o(reference, index + 1);
+				sheet = StringUtil.X(reference, 0, index);
+				range = StringUtil.o(reference, index + 1);
 			}
 			else
 			{
@@ -254,20 +254,20 @@ namespace rxo240o {
 					index = namedRange.IndexOf("!");
 					if (index > 0)
 					{
-						sheet = JZA.X(namedRange, 0, index);
-						sheet = NNi.V(sheet);
-						range = PY.pX(JZA.o(namedRange, index + 1), "$", "");
+						sheet = StringUtil.X(namedRange, 0, index);
+						sheet = CellReferences.V(sheet);
+						range = PY.pX(StringUtil.o(namedRange, index + 1), "$", "");
 					}
 				}
 			}
 			return new string[2] { sheet, range };
 		}
 
-		protected static NJK r(NJg workbook, string reference)
+		protected static ExcelWorksheet r(ExcelWorkbook workbook, string reference)
 		{
 			string[] parts = V(workbook, reference);
 			string sheet = parts[0];
-			NJK table = workbook.a(sheet);
+			ExcelWorksheet table = workbook.a(sheet);
 			if (!PY.FM(parts[1]))
 			{
 				table.k(parts[1]);
@@ -337,7 +337,7 @@ namespace rxo240o {
 		/// Unknown location words leave the default of vertical with no header. "nonevertical" sets
 		/// a horizontal orientation despite its name.
 		/// </summary>
-		private static void ReadHeaderLocations(OperationContext context, NMK settings)
+		private static void ReadHeaderLocations(OperationContext context, WorkbookOptions settings)
 		{
 			Jfg<string, string> locations = I(a(context, "headerlocation", "NONE"));
 			JZh keys = locations.p();
@@ -388,7 +388,7 @@ namespace rxo240o {
 			}
 		}
 
-		private static void ReadTypeDetection(OperationContext context, NMK settings)
+		private static void ReadTypeDetection(OperationContext context, WorkbookOptions settings)
 		{
 			// -1 means type detection by column format, 0 means no detection, and a positive value
 			// is a row scan depth.
@@ -417,7 +417,7 @@ namespace rxo240o {
 		{
 			if (!PY.FM(name))
 			{
-				if (JZA.n(name, "Current"))
+				if (StringUtil.n(name, "Current"))
 				{
 					return CultureInfo.CurrentCulture;
 				}

@@ -8,13 +8,13 @@ namespace rxo240o
     /// sheet handler; mEvenLocationStatus tracks where the parser is: 0 dimension, 1 cols, 2 row, 3
     /// cell, 4 value or inline text, 5 formula.
     /// </summary>
-    internal sealed class WorksheetXmlReader : NJx, NJT, NJA
+    internal sealed class WorksheetXmlReader : PartReaderBase, IXmlTokenizerReceiver, IPartCharReader
     {
-        public WorksheetXmlReader(StreamLeafHandler leafHandler, object owner, NiY sgHandler) : base(leafHandler, owner)
+        public WorksheetXmlReader(StreamLeafHandler leafHandler, object owner, IWorksheetListener sgHandler) : base(leafHandler, owner)
         {
             this.sgHandler = sgHandler;
             textScanner = new XmlTokenizer(this, owner);
-            tsBuilder = new NNW();
+            tsBuilder = new TokenNameTable();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace rxo240o
             {
                 // Strips the prefix so the length switch below sees bare names such as "c" or
                 // "row".
-                localName = JZA.o(localName, this.nameSpace.Length);
+                localName = StringUtil.o(localName, this.nameSpace.Length);
             }
 
             int resultOffset = localName.Length;
@@ -147,7 +147,7 @@ namespace rxo240o
             // to convert to local name when having prefix in the name
             if (this.nameSpace != null)
             {
-                localName = JZA.o(localName, this.nameSpace.Length);
+                localName = StringUtil.o(localName, this.nameSpace.Length);
             }
 
             // A finished cell is reported once, then its fields are cleared so the next cell
@@ -253,7 +253,7 @@ namespace rxo240o
                             case 'r':
                                 charsLength = textScanner.d(readBufferChar, 0, readBufferChar.Length);
                                 // Splits a reference such as "B3" into its row and column indexes.
-                                indexs = NNi.c(readBufferChar, 0, charsLength);
+                                indexs = CellReferences.c(readBufferChar, 0, charsLength);
                                 // The row index only moves forward, and the handler is told only
                                 // when it does.
                                 if (cellInfo.RowIndex < indexs[0])
@@ -308,7 +308,7 @@ namespace rxo240o
                     {
                         // Turns the dimension range into its four corner indexes, which are passed
                         // on in the same order.
-                        int[] indexes = NNi.X(textScanner.V());
+                        int[] indexes = CellReferences.X(textScanner.V());
                         sgHandler.JZ(indexes[0], indexes[1], indexes[2], indexes[3]);
                     }
                     break;
@@ -372,11 +372,11 @@ namespace rxo240o
         /// </summary>
         private const int MaxColumnCount = 16384;
 
-        private NiY sgHandler;
+        private IWorksheetListener sgHandler;
 
         private XmlTokenizer textScanner = null;
 
-        private NNW tsBuilder = null;
+        private TokenNameTable tsBuilder = null;
 
         private CellInfo cellInfo = new CellInfo();
 

@@ -16,7 +16,7 @@ namespace rxo240o
 			// Matches name=value pairs in a processing instruction. The value may be
 			// single-quoted, double-quoted, or an unquoted run of word characters. Group 1 is the
 			// name and group 3 is the value, which is what EndProcessingInstruction reads.
-			attributePattern = new NNl("(\\w*)=(\"|')?((?:(?<=')[^']*)|(?:(?<=\")[^\"]*)|[\\w]*)\\2?");
+			attributePattern = new CompiledPattern("(\\w*)=(\"|')?((?:(?<=')[^']*)|(?:(?<=\")[^\"]*)|[\\w]*)\\2?");
 			// Character class table indexed by UTF-16 code unit. Bit 1 marks whitespace, bit 2 a
 			// name start character and bit 4 a name character. Every name start character is given
 			// both bits 2 and 4 (value 6).
@@ -83,7 +83,7 @@ namespace rxo240o
 			}
 		}
 
-		private static NNl attributePattern;
+		private static CompiledPattern attributePattern;
 		public static byte[] dtw;
 		/// <summary>
 		/// Copy of the shared static table. Any change made through the public dtw field affects
@@ -93,8 +93,8 @@ namespace rxo240o
 		private int consumed;
 		private int tokenEnd;
 		private int state = 0;
-		private NND scopes;
-		private NNW nameTable = null;
+		private NamespaceScopes scopes;
+		private TokenNameTable nameTable = null;
 		private int textStart;
 		private int textEnd;
 		private int valueStart;
@@ -105,17 +105,17 @@ namespace rxo240o
 		private string elementName = null;
 		private string attributeName = null;
 		protected System.Text.StringBuilder dty = null;
-		protected JZK<string> O = null;
-		protected JZJ dua = null;
+		protected ItemStack<string> O = null;
+		protected ObjectList dua = null;
 		private bool enabled = true;
-		protected NNf dub = null;
+		protected NamespaceContext dub = null;
 		private int nestingLimit = 3;
 		private bool preserveWhitespace = false;
 		private bool lenient = false;
 		private int position = 0;
 		private JZB entityValue = new JZB();
 		private bool hasEntityValue = false;
-		private NJT handler = null;
+		private IXmlTokenizerReceiver handler = null;
 		private bool checkNames = true;
 		private bool ignoreComments = false;
 		private bool ignoreEntities = false;
@@ -123,11 +123,11 @@ namespace rxo240o
 		private bool decodeNameEscapes = false;
 		private bool normalizeNewlines = false;
 		private string encoding = "";
-		private JZK<NNe> pendingEntries = new JZK<NNe>();
+		private ItemStack<PendingXmlEntry> pendingEntries = new ItemStack<PendingXmlEntry>();
 
 		public XmlTokenizer(object target, object options) {
-			if (target is NJT) {
-				handler = (NJT)target;
+			if (target is IXmlTokenizerReceiver) {
+				handler = (IXmlTokenizerReceiver)target;
 			}
 			Initialize();
 		}
@@ -191,9 +191,9 @@ namespace rxo240o
 		
 		
 		void Initialize() {
-			O = new JZK<string>();
-			scopes = new NND();
-			dua = new JZJ();
+			O = new ItemStack<string>();
+			scopes = new NamespaceScopes();
+			dua = new ObjectList();
 			ResetState();
 		}
 
@@ -219,7 +219,7 @@ namespace rxo240o
 			scopes.UA();
 			dub = null;
 			dua.Clear();
-			nameTable = new NNW();
+			nameTable = new TokenNameTable();
 			dty = new System.Text.StringBuilder();
 		}
 
@@ -254,7 +254,7 @@ namespace rxo240o
 		/// </summary>
 		/// <param name="table">The name table used to build the string.</param>
 		/// <returns>Returns a String containing the characters.</returns>
-		public string c(NNW table) {
+		public string c(TokenNameTable table) {
 			string result;
 			if (valueEnd - valueStart <= 0) {
 				result = "";
@@ -572,13 +572,13 @@ namespace rxo240o
 			int x = str.IndexOf(" ");
 			if (x > -1) {
 				string attributes = str.Substring(x + 1);
-				NNv match = attributePattern.d(attributes);
+				PatternMatcher match = attributePattern.d(attributes);
 				if (match.y()) {
 					string name, value;
 					do {
 						name = match.m(1);
 						value = match.m(3);
-						if (JZA.n(name, "encoding")) {
+						if (StringUtil.n(name, "encoding")) {
 							encoding = value;
 						}
 					} while (match.V());

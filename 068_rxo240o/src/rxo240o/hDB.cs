@@ -14,14 +14,14 @@ namespace rxo240o
 {
 	internal sealed class hDB: NxT
 	{
-		private hlv primaryKey;
+		private PgpPublicKeyPacket primaryKey;
 		private bool converted = false;
 		private SfU subkeys = new SfU();
 		private SfU userIds = new SfU();
 		private SfU keySignatures = new SfU();
 		private SfU userAttributes = new SfU();
-		private SAS primaryUserId = new SAS();
-		private SAS otherUserIds = new SAS();
+		private TextBuffer primaryUserId = new TextBuffer();
+		private TextBuffer otherUserIds = new TextBuffer();
 
 		// Constructors
 		public
@@ -91,14 +91,14 @@ namespace rxo240o
 			return rTemp;
 		}
 
-		public void L(SAS output)
+		public void L(TextBuffer output)
 		{
 			y(output, true);
 		}
 
-		public void y(SAS output, bool hex)
+		public void y(TextBuffer output, bool hex)
 		{
-			SAS fingerprint = new SAS();
+			TextBuffer fingerprint = new TextBuffer();
 			if (w())
 			{
 				E(output, hex);
@@ -119,9 +119,9 @@ namespace rxo240o
 		/// Without a primary key the key id comes from the revocation signature, which must exist,
 		/// as w() has checked.
 		/// </summary>
-		public void E(SAS output, bool hex)
+		public void E(TextBuffer output, bool hex)
 		{
-			SAS keyId = new SAS();
+			TextBuffer keyId = new TextBuffer();
 			if (w())
 			{
 				hDT revocation = (hDT)keySignatures[GetRevocationIndex()];
@@ -183,33 +183,33 @@ namespace rxo240o
 			return rTemp;
 		}
 
-		public void w(SAS output)
+		public void w(TextBuffer output)
 		{
 			UpdateUserIds(false);
 			output.y(primaryUserId.m(), primaryUserId.d());
 		}
 
-		public void V(SAS output)
+		public void V(TextBuffer output)
 		{
 			hDA userId = (hDA)userIds[0];
 			userId.F(output);
 		}
 
-		public void b(SAS output)
+		public void b(TextBuffer output)
 		{
 			hDA userId = (hDA)userIds[0];
 			userId.s(output);
 		}
 
-		public void t(SAS output)
+		public void t(TextBuffer output)
 		{
 			hDA userId = (hDA)userIds[0];
 			userId.q(output);
 		}
 
-		public void s(SAS output)
+		public void s(TextBuffer output)
 		{
-			SAS text = new SAS();
+			TextBuffer text = new TextBuffer();
 			int index = 0;
 			while (index < keySignatures.Count)
 			{
@@ -250,7 +250,7 @@ namespace rxo240o
 			return rTemp;
 		}
 
-		public void o(SAS output)
+		public void o(TextBuffer output)
 		{
 			output.G();
 			if (!s())
@@ -267,7 +267,7 @@ namespace rxo240o
 		/// </summary>
 		public void d(ClassType target)
 		{
-			target.primaryKey = primaryKey.I() == 5 ? ((hlv)new hlK()) : ((hlv)new hlv());
+			target.primaryKey = primaryKey.I() == 5 ? ((PgpPublicKeyPacket)new PgpSecretKeyPacket()) : ((PgpPublicKeyPacket)new PgpPublicKeyPacket());
 			target.primaryKey.Uf(((hDv)primaryKey).y(), primaryKey.MNU());
 			try
 			{
@@ -306,7 +306,7 @@ namespace rxo240o
 			}
 			catch (System.Exception ex)
 			{
-				throw new SZS(ex);
+				throw new ComponentException(ex);
 			}
 		}
 
@@ -332,10 +332,10 @@ namespace rxo240o
 		{
 			if (!F())
 			{
-				throw new SZS(508, "No secret key.");
+				throw new ComponentException(508, "No secret key.");
 			}
 
-			hlK secretKey = (hlK)primaryKey;
+			PgpSecretKeyPacket secretKey = (PgpSecretKeyPacket)primaryKey;
 			secretKey.j(value);
 		}
 
@@ -343,17 +343,17 @@ namespace rxo240o
 		{
 			if (!F())
 			{
-				throw new SZS(508, "No secret key.");
+				throw new ComponentException(508, "No secret key.");
 			}
 
 			this.CheckRevoked(0L);
-			hlK secretKey = (hlK)FindKey(keyId, false, true, usage);
+			PgpSecretKeyPacket secretKey = (PgpSecretKeyPacket)FindKey(keyId, false, true, usage);
 			if (secretKey == null)
 			{
-				throw new SZS(128, hvx.jS(128));
+				throw new ComponentException(128, hvx.jS(128));
 			}
 
-			SAS keyIdText = new SAS();
+			TextBuffer keyIdText = new TextBuffer();
 			signature.I((Int32)type);
 			signature.t(secretKey.w());
 			signature.n(0);
@@ -365,14 +365,14 @@ namespace rxo240o
 		{
 			if (!F())
 			{
-				throw new SZS(508, "No secret key.");
+				throw new ComponentException(508, "No secret key.");
 			}
 
 			this.CheckRevoked(0L);
-			hlK secretKey = (hlK)FindKey(keyId, false, true, usage);
+			PgpSecretKeyPacket secretKey = (PgpSecretKeyPacket)FindKey(keyId, false, true, usage);
 			if (secretKey == null)
 			{
-				throw new SZS(128, hvx.jS(128));
+				throw new ComponentException(128, hvx.jS(128));
 			}
 
 			signature.L(0);
@@ -385,31 +385,31 @@ namespace rxo240o
 		public bool d(hlU signature, string keyId, SQS data)
 		{
 			this.CheckRevoked(signature.Jm());
-			hlv key = FindKey(keyId, false, true, 99);
+			PgpPublicKeyPacket key = FindKey(keyId, false, true, 99);
 			if (key == null)
 			{
-				throw new SZS(128, hvx.jS(128));
+				throw new ComponentException(128, hvx.jS(128));
 			}
 
 			bool valid = signature.t(key, data);
 			return valid;
 		}
 
-		public void p(hll packet, string keyId, Int32 usage)
+		public void p(PgpPublicKeyEncryptedSessionKeyPacket packet, string keyId, Int32 usage)
 		{
 			this.CheckRevoked(0L);
-			hlv publicKey = FindKey(keyId, true, false, usage);
+			PgpPublicKeyPacket publicKey = FindKey(keyId, true, false, usage);
 			if (publicKey == null)
 			{
-				throw new SZS(128, hvx.jS(128));
+				throw new ComponentException(128, hvx.jS(128));
 			}
 
-			SAS keyIdText = new SAS();
+			TextBuffer keyIdText = new TextBuffer();
 			publicKey.a(keyIdText);
 			packet.F(keyIdText.u(), keyIdText.d());
 			packet.d((Int32)publicKey.w());
-			SAS fingerprint = new SAS();
-			SAS curveParameters = new SAS();
+			TextBuffer fingerprint = new TextBuffer();
+			TextBuffer curveParameters = new TextBuffer();
 			if (publicKey.w() == 18)
 			{
 				curveParameters.H(publicKey.CV(), publicKey.Pm());
@@ -423,29 +423,29 @@ namespace rxo240o
 			}
 			catch (System.Security.Cryptography.CryptographicException ex)
 			{
-				throw new SZS(ex, 123, "Cannot encrypt secret key.");
+				throw new ComponentException(ex, 123, "Cannot encrypt secret key.");
 			}
 		}
 
-		public void G(hll packet, string password)
+		public void G(PgpPublicKeyEncryptedSessionKeyPacket packet, string password)
 		{
 			if (!F())
 			{
-				throw new SZS(508, "No secret key.");
+				throw new ComponentException(508, "No secret key.");
 			}
 
-			SAS keyIdText = new SAS();
+			TextBuffer keyIdText = new TextBuffer();
 			hvx.o(packet.L(), 8, keyIdText);
 			this.CheckRevoked(0L);
-			hlK secretKey = (hlK)FindKey(keyIdText.m(), true, false, 99);
+			PgpSecretKeyPacket secretKey = (PgpSecretKeyPacket)FindKey(keyIdText.m(), true, false, 99);
 			if (secretKey == null)
 			{
-				throw new SZS(128, hvx.jS(128));
+				throw new ComponentException(128, hvx.jS(128));
 			}
 
-			SAS fingerprint = new SAS();
-			SAS curveParameters = new SAS();
-			if (((hlv)secretKey).w() == 18)
+			TextBuffer fingerprint = new TextBuffer();
+			TextBuffer curveParameters = new TextBuffer();
+			if (((PgpPublicKeyPacket)secretKey).w() == 18)
 			{
 				curveParameters.H(secretKey.CV(), secretKey.Pm());
 				secretKey.V(fingerprint);
@@ -458,7 +458,7 @@ namespace rxo240o
 			}
 			catch (System.Security.Cryptography.CryptographicException ex)
 			{
-				throw new SZS(ex, 130, "Cannot decrypt secret key.");
+				throw new ComponentException(ex, 130, "Cannot decrypt secret key.");
 			}
 		}
 
@@ -497,7 +497,7 @@ namespace rxo240o
 			}
 		}
 
-		public void I(string name, SAS value)
+		public void I(string name, TextBuffer value)
 		{
 			if (w())
 			{
@@ -517,12 +517,12 @@ namespace rxo240o
 		public void L(hDB source, string password, string directory)
 		{
 			converted = true;
-			hlK secretKey = new hlK();
+			PgpSecretKeyPacket secretKey = new PgpSecretKeyPacket();
 			primaryKey = secretKey;
 			secretKey.t(source.primaryKey);
 			secretKey.s(password);
 			subkeys.Clear();
-			SAS path = new SAS();
+			TextBuffer path = new TextBuffer();
 			int index = 0;
 			while (index < source.subkeys.Count)
 			{
@@ -531,7 +531,7 @@ namespace rxo240o
 				subkey.c(directory, path);
 				if (!hvx.jD(path.m()))
 				{
-					throw new SZS(114, "Cannot find private key file for subkey");
+					throw new ComponentException(114, "Cannot find private key file for subkey");
 				}
 
 				hDx secretSubkey = null;
@@ -592,9 +592,9 @@ namespace rxo240o
 		/// modes ignore expiry. Reasons for rejecting keys are gathered into the message of the
 		/// exception thrown when nothing fits.
 		/// </summary>
-		private hlv FindKey(string keyId, bool forEncryption, bool forSigning, int mode)
+		private PgpPublicKeyPacket FindKey(string keyId, bool forEncryption, bool forSigning, int mode)
 		{
-			SAS message = new SAS();
+			TextBuffer message = new TextBuffer();
 			message.p(keyId);
 			hDA userId = null;
 			hDx subkey = null;
@@ -605,13 +605,13 @@ namespace rxo240o
 				bool newest = mode == 2;
 				bool checkExpiry = newest || mode == 1;
 				bool expired = a();
-				hlv found = null;
+				PgpPublicKeyPacket found = null;
 				if (checkExpiry && expired)
 				{
 					message.p(hvx.jS(128));
 					message.y(" The primary key is expired.");
 					AppendExpirationInfo(message);
-					throw new SZS(128, message.m());
+					throw new ComponentException(128, message.m());
 				}
 
 				if (hvx.s((Int32)primaryKey.w(), userId.m() ? userId.n() : -1, forEncryption, forSigning))
@@ -663,7 +663,7 @@ namespace rxo240o
 
 					if (newest)
 					{
-						hlv candidate = subkey.F();
+						PgpPublicKeyPacket candidate = subkey.F();
 						// The first usable subkey is kept, then replaced only by a subkey with a
 						// strictly later creation time.
 						if (found == null || ((found != null) && (found.s() < candidate.s())))
@@ -685,7 +685,7 @@ namespace rxo240o
 
 				if (found == null)
 				{
-					throw new SZS(128, hvx.jS(128) + " " + message.m());
+					throw new ComponentException(128, hvx.jS(128) + " " + message.m());
 				}
 
 				return found;
@@ -743,7 +743,7 @@ namespace rxo240o
 
 				if (revoked)
 				{
-					throw new SZS(139, "The key is revoked.");
+					throw new ComponentException(139, "The key is revoked.");
 				}
 			}
 
@@ -830,11 +830,11 @@ namespace rxo240o
 				return -1;
 			}
 
-			SAS rTemp = new SAS();
+			TextBuffer rTemp = new TextBuffer();
 			rTemp.V('<');
 			rTemp.y(userId);
 			rTemp.V('>');
-			SAS text = new SAS();
+			TextBuffer text = new TextBuffer();
 			text.p(userId);
 			bool isEmail = text.Rw("@") > 0;
 			int index = 0;
@@ -869,9 +869,9 @@ namespace rxo240o
 				return -1;
 			}
 
-			SAS rTemp = new SAS();
+			TextBuffer rTemp = new TextBuffer();
 			L(rTemp);
-			SAS keyIdText = new SAS();
+			TextBuffer keyIdText = new TextBuffer();
 			E(keyIdText, true);
 			if (rTemp.Rd(keyId) || keyIdText.Rd(keyId))
 			{
@@ -908,12 +908,12 @@ namespace rxo240o
 
 			if (primaryKey == null)
 			{
-				throw new SZS(119, "Missing Primary key packet.");
+				throw new ComponentException(119, "Missing Primary key packet.");
 			}
 
 			if (subkeys.Count <= 0)
 			{
-				throw new SZS(119, "Missing User Id packet.");
+				throw new ComponentException(119, "Missing User Id packet.");
 			}
 
 			hDx subkey = (hDx)subkeys[subkeys.Count - 1];
@@ -940,16 +940,16 @@ namespace rxo240o
 
 			if (primaryKey == null)
 			{
-				throw new SZS(119, "Missing Primary key packet.");
+				throw new ComponentException(119, "Missing Primary key packet.");
 			}
 
 			if (userIds.Count <= 0)
 			{
-				throw new SZS(119, "Missing User Id packet.");
+				throw new ComponentException(119, "Missing User Id packet.");
 			}
 
 			hDA userId = (hDA)userIds[userIds.Count - 1];
-			SAS keyId = new SAS();
+			TextBuffer keyId = new TextBuffer();
 			primaryKey.a(keyId);
 			if (keyId.r(signature.Jc(), 8))
 			{
@@ -960,7 +960,7 @@ namespace rxo240o
 			userId.u(signature, 0);
 		}
 
-		private void AppendExpirationInfo(SAS output)
+		private void AppendExpirationInfo(TextBuffer output)
 		{
 			output.y("\nFingerprint: ");
 			this.L(output);
@@ -996,7 +996,7 @@ namespace rxo240o
 		/// user ids and their signatures; 4 collects user attributes (type 17); 5 collects subkeys
 		/// (type 14 or 7). Packets of type 12 are skipped everywhere.
 		/// </summary>
-		public static void y(Byte[] data, int length, SfU keys, bool lenient, hZJ log)
+		public static void y(Byte[] data, int length, SfU keys, bool lenient, TextList log)
 		{
 			if (data == null || length <= 0)
 			{
@@ -1012,7 +1012,7 @@ namespace rxo240o
 
 			int state = 0;
 			hDB key = null;
-			SAS errors = new SAS();
+			TextBuffer errors = new TextBuffer();
 			int index = 0;
 			while (index < packets.Count)
 			{
@@ -1036,7 +1036,7 @@ namespace rxo240o
 						key = new hDB();
 						if (packet.I() == 6 || packet.I() == 5)
 						{
-							key.primaryKey = packet.I() == 6 ? ((hlv)new hlv()) : ((hlv)new hlK());
+							key.primaryKey = packet.I() == 6 ? ((PgpPublicKeyPacket)new PgpPublicKeyPacket()) : ((PgpPublicKeyPacket)new PgpSecretKeyPacket());
 							key.primaryKey.Uf(packet.y(), packet.E());
 							state = 1;
 							break;
@@ -1058,7 +1058,7 @@ namespace rxo240o
 							break;
 						}
 
-						throw new SZS(117, errors.m());
+						throw new ComponentException(117, errors.m());
 					case 1:
 					case 6:
 						if (packet.I() == 2)
@@ -1106,7 +1106,7 @@ namespace rxo240o
 									break;
 								}
 
-								throw new SZS(117, errors.m());
+								throw new ComponentException(117, errors.m());
 							}
 
 							state = 4;
@@ -1146,7 +1146,7 @@ namespace rxo240o
 						{
 							hDx subkey = null;
 							subkey = new hDx();
-							subkey.j((hlv)packet);
+							subkey.j((PgpPublicKeyPacket)packet);
 							key.subkeys.Add(subkey);
 						}
 						else if (packet.I() == 2)
@@ -1162,7 +1162,7 @@ namespace rxo240o
 						break;
 					}
 				}
-				catch (SZS ex)
+				catch (ComponentException ex)
 				{
 					if (!lenient)
 					{
@@ -1220,7 +1220,7 @@ namespace rxo240o
 			{
 				if (!lenient)
 				{
-					throw new SZS(117, "Invalid key data.");
+					throw new ComponentException(117, "Invalid key data.");
 				}
 
 				hDB.ReportLoadError(key, "Invalid key data.", log);
@@ -1238,7 +1238,7 @@ namespace rxo240o
 		{
 			if (validate && key.primaryKey == null)
 			{
-				throw new SZS(118, "Invalid key structure. Key must has primary key packet.");
+				throw new ComponentException(118, "Invalid key structure. Key must has primary key packet.");
 			}
 
 			packets.Add(key.primaryKey);
@@ -1252,7 +1252,7 @@ namespace rxo240o
 
 			if (validate && key.userIds.Count <= 0)
 			{
-				throw new SZS(118, "Invalid key structure. Key must has one user id packet at least.");
+				throw new ComponentException(118, "Invalid key structure. Key must has one user id packet at least.");
 			}
 
 			index = 0;
@@ -1288,10 +1288,10 @@ namespace rxo240o
 		/// <summary>
 		/// Failure to read the key id is ignored so that the load error is still logged.
 		/// </summary>
-		private static void ReportLoadError(hDB key, string message, hZJ log)
+		private static void ReportLoadError(hDB key, string message, TextList log)
 		{
-			SAS keyId = new SAS();
-			SAS text = new SAS();
+			TextBuffer keyId = new TextBuffer();
+			TextBuffer text = new TextBuffer();
 			if (key != null && !key.L())
 			{
 				try

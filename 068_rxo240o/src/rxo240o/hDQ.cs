@@ -3,7 +3,7 @@ namespace rxo240o {
   /// Listener for key selection and diagnostics. When set on heB, it takes over user changes and
   /// receives GPG2 load errors.
   /// </summary>
-  internal abstract class hDQ : heZ {
+  internal abstract class hDQ : PassphraseCallback {
     public abstract void MhJ(string user);
 
     public abstract void l(string text1, string text2, string text3, int number1, string text4, int number2, string text5, string text6, string text7, bool flag);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rxo240o {
-  internal sealed class hDS : heZ, hDi, hDN {
+  internal sealed class hDS : PassphraseCallback, hDi, hDN {
     private bool detachedSignature;
     private bool clearSignature;
     private bool asciiArmor;
@@ -45,26 +45,26 @@ namespace rxo240o {
     private SfU recipientKeys = new SfU();
     private SfU signerKeys = new SfU();
     private SfU headers = new SfU();
-    private SAS signingAlgorithm = new SAS();
-    private SAS passphrase = new SAS();
-    private SAS encryptionAlgorithm = new SAS();
-    private SAS compressionMethod = new SAS();
-    private SAS inputMessage = new SAS();
+    private TextBuffer signingAlgorithm = new TextBuffer();
+    private TextBuffer passphrase = new TextBuffer();
+    private TextBuffer encryptionAlgorithm = new TextBuffer();
+    private TextBuffer compressionMethod = new TextBuffer();
+    private TextBuffer inputMessage = new TextBuffer();
     private hZQ outputMessage = new hZQ();
-    private SAS inputFile = new SAS();
-    private SAS outputFile = new SAS();
+    private TextBuffer inputFile = new TextBuffer();
+    private TextBuffer outputFile = new TextBuffer();
     private bool closeInput = false;
     private bool closeOutput = false;
     private SfZ input = null;
     private SfZ output = null;
-    private SAS detachedSignatureData = new SAS();
-    private SAS publicKeyringFile = new SAS();
-    private SAS secretKeyringFile = new SAS();
-    private SAS selectedSigningAlgorithm = new SAS();
-    private SAS selectedEncryptionAlgorithm = new SAS();
-    private SAS selectedCompressionMethod = new SAS();
-    private SAS pgpZipDir = new SAS();
-    private SAS fileName = new SAS();
+    private TextBuffer detachedSignatureData = new TextBuffer();
+    private TextBuffer publicKeyringFile = new TextBuffer();
+    private TextBuffer secretKeyringFile = new TextBuffer();
+    private TextBuffer selectedSigningAlgorithm = new TextBuffer();
+    private TextBuffer selectedEncryptionAlgorithm = new TextBuffer();
+    private TextBuffer selectedCompressionMethod = new TextBuffer();
+    private TextBuffer pgpZipDir = new TextBuffer();
+    private TextBuffer fileName = new TextBuffer();
     private hiQ events = null;
     public hDS(object owner, object parent) : base(parent) {
       if (owner is hiQ) {
@@ -388,9 +388,9 @@ namespace rxo240o {
     }
     private void Execute(int mode) {
       if (operation != 0) {
-        throw new SZS(129, hvx.jS(129));
+        throw new ComponentException(129, hvx.jS(129));
       }
-      SZS error = null;
+      ComponentException error = null;
       try {
         operation = mode;
         if (operation != 0 && operation != 1) {
@@ -434,7 +434,7 @@ namespace rxo240o {
           LogInfo("Finished PGP message decoding");
           break;
         }
-      } catch (SZS ex) {
+      } catch (ComponentException ex) {
         error = ex;
       } finally {
         if (error != null) {
@@ -499,16 +499,16 @@ namespace rxo240o {
       interrupted = false;
     }
     private void OpenStreams() {
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       totalBytes = processedBytes = 0L;
       unreportedBytes = 0L;
       progressInputEnd = false;
       if (!writeToProgressEvent && output == null && outputFile.d() > 0 && !overwrite && hvx.jD(outputFile.m())) {
-        throw new SZS(135, "OutputFile already exists and Overwrite is False.");
+        throw new ComponentException(135, "OutputFile already exists and Overwrite is False.");
       }
       if (pgpZipDir.d() > 0 && (operation == 2 || operation == 3 || operation == 4)) {
         if (inputFile.d() > 0 && !overwrite && hvx.jD(inputFile.m())) {
-          throw new SZS(135, "PGPZip temp file already exists and Overwrite is False.");
+          throw new ComponentException(135, "PGPZip temp file already exists and Overwrite is False.");
         }
         zip.F();
         ((hDf)zip).V(overwrite);
@@ -541,7 +541,7 @@ namespace rxo240o {
             LogInfo("Starting to read data from \"" + inputFile.m() + "\"");
             input = new hZZ(inputFile.m());
           } catch (System.IO.FileNotFoundException ex) {
-            throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+            throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
           }
         } else {
           LogVerbose("Starting to read data from InputMessage property");
@@ -567,7 +567,7 @@ namespace rxo240o {
             LogInfo("Starting to write data to \"" + outputFile.m() + "\"");
             output = new CQQ(outputFile.m());
           } catch (System.IO.FileNotFoundException ex) {
-            throw new SZS(116, "An I/O exception has occurred: " + SZS.F(ex));
+            throw new ComponentException(116, "An I/O exception has occurred: " + ComponentException.F(ex));
           }
         } else {
           LogVerbose("Starting to write data to OutputMessage property");
@@ -580,7 +580,7 @@ namespace rxo240o {
       }
     }
     private void CloseStreams(bool failed) {
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       if (inputFile.d() > 0) {
         message.p("Finished reading data from file \"");
         message.y(inputFile.m());
@@ -618,7 +618,7 @@ namespace rxo240o {
           output = null;
         }
       } catch (System.IO.IOException) {
-        throw new SZS(116, "Error writing data.");
+        throw new ComponentException(116, "Error writing data.");
       }
       if (pgpZipDir.d() > 0 && (operation == 5 || operation == 6 || operation == 7)) {
         zip.F();
@@ -641,7 +641,7 @@ namespace rxo240o {
         try {
           zip.MNh();
           isArchive = true;
-        } catch (SZS) {
+        } catch (ComponentException) {
         }
         if (isArchive) {
           LogInfo(message.m());
@@ -654,7 +654,7 @@ namespace rxo240o {
       selectedSigningAlgorithm.Rz(signingAlgorithm);
       selectedCompressionMethod.Rz(compressionMethod);
       selectedEncryptionAlgorithm.Rz(encryptionAlgorithm);
-      SAS preference = new SAS();
+      TextBuffer preference = new TextBuffer();
       byte compression = hvx.jR(y());
       bool signing = operation == 3 || operation == 4;
       bool encrypting = operation == 2 || operation == 4;
@@ -741,7 +741,7 @@ namespace rxo240o {
         detached = true;
         LogInfo("Detached signature specified.");
         if (hvx.jD(detachedSignatureData.m())) {
-          SAS message = new SAS();
+          TextBuffer message = new TextBuffer();
           message.p("Read deatched signature data from: \"");
           message.y(detachedSignatureData.m(), detachedSignatureData.d());
           message.y("\"");
@@ -756,7 +756,7 @@ namespace rxo240o {
           armor.q(detachedSignatureData, false);
           LogVerbose("ASCII armored decoding complete");
           if (armor.o() != 5) {
-            throw new SZS(119, "Not a signature message.");
+            throw new ComponentException(119, "Not a signature message.");
           }
           VerifyDetachedSignature(armor.H(), armor.b());
         } else {
@@ -779,7 +779,7 @@ namespace rxo240o {
         recursiveDecode = false;
         int count = armor.w();
         for (int index = 0; index < count; index++) {
-          SAS version = new SAS();
+          TextBuffer version = new TextBuffer();
           version.p(armor.G(index));
           if (version.Rw("PGP Command Line") >= 0) {
             recursiveDecode = true;
@@ -838,14 +838,14 @@ namespace rxo240o {
           } else if (packet.I() == 10) {
             LogInfo("Skip marker packet");
           } else {
-            throw new SZS(123, "Unknown PGP message type");
+            throw new ComponentException(123, "Unknown PGP message type");
           }
         }
         switch (state) {
         case 1: {
-          SAS keyId = new SAS();
+          TextBuffer keyId = new TextBuffer();
           if (packet.I() == 1) {
-            hll keyPacket = (hll)packet;
+            PgpPublicKeyEncryptedSessionKeyPacket keyPacket = (PgpPublicKeyEncryptedSessionKeyPacket)packet;
             keyId.G();
             hvx.o(keyPacket.L(), 8, keyId);
             c(keyId.m(), hvx.jA(keyPacket.a()));
@@ -889,14 +889,14 @@ namespace rxo240o {
                         hvx.j((SQS)context.H[hashIndex], buffer, 0, read);
                       }
                     } catch (System.Security.Cryptography.CryptographicException ex) {
-                      throw new SZS(ex);
+                      throw new ComponentException(ex);
                     }
                   }
                   output.SU(buffer, 0, read);
                 }
               } while (read >= 0);
             } catch (System.IO.IOException ex) {
-              throw new SZS(ex, 116, "Error writing data.");
+              throw new ComponentException(ex, 116, "Error writing data.");
             }
             fileName.p(literal.F());
             LogInfo("Finished outputting message");
@@ -947,17 +947,17 @@ namespace rxo240o {
         }
       }
       if (context.v > 0 || pendingSignatures.Count > 0) {
-        throw new SZS(134, "Unsupported signature structure.");
+        throw new ComponentException(134, "Unsupported signature structure.");
       }
     }
     private void DecryptStreaming(hDv encryptedPacket, SfU packets, bool recipientInfoOnly, bool decrypt, bool verify, hDJ context) {
-      SAS keyId = new SAS();
+      TextBuffer keyId = new TextBuffer();
       hZQ sessionKey = new hZQ();
       byte algorithm = 0;
       for (int index = 0; sessionKey.c() <= 0 && index < packets.Count; index++) {
         hDv packet = (hDv)packets[index];
         if (packet.I() == 1) {
-          hll keyPacket = (hll)packet;
+          PgpPublicKeyEncryptedSessionKeyPacket keyPacket = (PgpPublicKeyEncryptedSessionKeyPacket)packet;
           keyId.G();
           hvx.o(keyPacket.L(), 8, keyId);
           heB key = FindDecryptionKey(keyId.m(), false);
@@ -969,20 +969,20 @@ namespace rxo240o {
           }
         } else if (packet.I() == 3) {
           if (!hvx.jf(k())) {
-            hvA passphrasePacket = (hvA)packet;
+            PgpSymmetricKeyEncryptedSessionKeyPacket passphrasePacket = (PgpSymmetricKeyEncryptedSessionKeyPacket)packet;
             passphrasePacket.I(k(), sessionKey);
             algorithm = passphrasePacket.L();
           }
         }
       }
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       message.p("Symmetric algorithm is: ");
       message.y(hvx.jz(algorithm));
       LogInfo(message.m());
       for (int index = 0; sessionKey.c() <= 0 && index < packets.Count; index++) {
         hDv packet = (hDv)packets[index];
         if (packet.I() == 1) {
-          hll keyPacket = (hll)packet;
+          PgpPublicKeyEncryptedSessionKeyPacket keyPacket = (PgpPublicKeyEncryptedSessionKeyPacket)packet;
           keyId.G();
           hvx.o(keyPacket.L(), 8, keyId);
           heB key = FindDecryptionKey(keyId.m(), true);
@@ -994,25 +994,25 @@ namespace rxo240o {
         }
       }
       if (sessionKey.c() <= 0) {
-        throw new SZS(130, "The required decryption key was not specified.");
+        throw new ComponentException(130, "The required decryption key was not specified.");
       }
       if (!hvx.lV(hvx.m(), algorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported symmetric algorithm: ");
         error.y(hvx.jz(algorithm));
         error.y(".");
-        throw new SZS(125, error.m());
+        throw new ComponentException(125, error.m());
       }
       LogVerbose("Decrypted packets:");
       if (encryptedPacket.I() == 9) {
         if (requireIntegrityProtection) {
-          throw new SZS(146, "Found data that is not encrypted with Symmetrically Encrypted Integrity Protected Data packet.");
+          throw new ComponentException(146, "Found data that is not encrypted with Symmetrically Encrypted Integrity Protected Data packet.");
         }
-        hvU encryptedData = (hvU)encryptedPacket;
+        PgpSymmetricallyEncryptedDataPacket encryptedData = (PgpSymmetricallyEncryptedDataPacket)encryptedPacket;
         encryptedData.F(sessionKey.u(), sessionKey.c(), (int)algorithm);
         ReadPackets((hex)encryptedData, recipientInfoOnly, decrypt, verify, context);
       } else if (encryptedPacket.I() == 18) {
-        hvR protectedData = (hvR)encryptedPacket;
+        PgpIntegrityProtectedDataPacket protectedData = (PgpIntegrityProtectedDataPacket)encryptedPacket;
         protectedData.E(sessionKey.u(), sessionKey.c(), (int)algorithm);
         ReadPackets((hex)protectedData, recipientInfoOnly, decrypt, verify, context);
         protectedData.j();
@@ -1020,14 +1020,14 @@ namespace rxo240o {
       messageDecrypted = true;
     }
     private void VerifyClearSignatureStreaming(heT armor) {
-      SAS message = new SAS();
-      SAS hashHeader = new SAS();
+      TextBuffer message = new TextBuffer();
+      TextBuffer hashHeader = new TextBuffer();
       hashHeader.p(armor.X());
       SfU hashes = new SfU();
-      SAS hashIds = new SAS();
+      TextBuffer hashIds = new TextBuffer();
       if (hashHeader.d() > 0) {
         int end = 0;
-        SAS name = new SAS();
+        TextBuffer name = new TextBuffer();
         do {
           int start = end;
           end = hashHeader.L(",", start);
@@ -1045,8 +1045,8 @@ namespace rxo240o {
         }
       }
       byte[] buffer = new byte[131072];
-      SAS canonical = new SAS();
-      SAS pending = new SAS();
+      TextBuffer canonical = new TextBuffer();
+      TextBuffer pending = new TextBuffer();
       int read = 0;
       do {
         try {
@@ -1059,7 +1059,7 @@ namespace rxo240o {
             }
             output.SU(buffer, 0, read);
           } else {
-            SAS rest = new SAS();
+            TextBuffer rest = new TextBuffer();
             hvx.lj(pending, rest);
             if (rest.d() > 0) {
               for (int index = 0; index < hashes.Count; index++) {
@@ -1068,12 +1068,12 @@ namespace rxo240o {
             }
           }
         } catch (System.IO.IOException ex) {
-          throw new SZS(ex, 116, "Error writing data.");
+          throw new ComponentException(ex, 116, "Error writing data.");
         } catch (System.Security.Cryptography.CryptographicException ex) {
-          throw new SZS(ex);
+          throw new ComponentException(ex);
         }
       } while (read >= 0);
-      SAS signatureData = new SAS();
+      TextBuffer signatureData = new TextBuffer();
       do {
         read = armor.d(buffer, 131072, false);
         if (read > 0) {
@@ -1094,7 +1094,7 @@ namespace rxo240o {
       }
     }
     private void VerifySignature(hlU signature, SQS hash) {
-      SAS keyId = new SAS();
+      TextBuffer keyId = new TextBuffer();
       hvx.o(signature.Jc(), 8, keyId);
       k(keyId.m(), hvx.jn(signature.m()), hvx.jA(signature.c()));
       int status = 2;
@@ -1108,17 +1108,17 @@ namespace rxo240o {
       }
       if (requireValidSignature) {
         if (status == 2) {
-          throw new SZS(114, "The required signer key could not be found.");
+          throw new ComponentException(114, "The required signer key could not be found.");
         }
         if (status == 1) {
-          throw new SZS(119, "The signature could not be verified.");
+          throw new ComponentException(119, "The signature could not be verified.");
         }
       }
       u(keyId.m(), status);
     }
     private void VerifyDetachedSignature(byte[] data, int length) {
       SfU packets = new SfU();
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       hle.X(packets, data, length);
       message.p("Packets in detached signature: count = ");
       message.o(packets.Count);
@@ -1144,12 +1144,12 @@ namespace rxo240o {
           MhP(read);
         }
         if (!allowEmptyInput && !hasData) {
-          throw new SZS(141, hvx.jS(141));
+          throw new ComponentException(141, hvx.jS(141));
         }
       } catch (System.IO.IOException ex) {
-        throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+        throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
       } catch (System.Security.Cryptography.CryptographicException ex) {
-        throw new SZS(ex);
+        throw new ComponentException(ex);
       }
       int hashIndex = 0;
       for (int index = 0; index < packets.Count; index++) {
@@ -1160,13 +1160,13 @@ namespace rxo240o {
       }
     }
     private void DecodeInMemory() {
-      SAS data = new SAS();
+      TextBuffer data = new TextBuffer();
       bool detached = false;
       if (detachedSignatureData != null && detachedSignatureData.d() > 0 && (operation == 6 || operation == 7)) {
         detached = true;
         LogInfo("Detached signature specified, starting to verify detached signature");
         if (hvx.jD(detachedSignatureData.m())) {
-          SAS message = new SAS();
+          TextBuffer message = new TextBuffer();
           message.p("Read deatched signature data from: \"");
           message.y(detachedSignatureData.m(), detachedSignatureData.d());
           message.y("\"");
@@ -1180,7 +1180,7 @@ namespace rxo240o {
       } else {
         ReadAll(input, data);
         if (!allowEmptyInput && data.d() <= 0) {
-          throw new SZS(141, hvx.jS(141));
+          throw new ComponentException(141, hvx.jS(141));
         }
       }
       if (data.d() <= 0) {
@@ -1210,7 +1210,7 @@ namespace rxo240o {
           recursiveDecode = false;
           int count = armor.w();
           for (int index = 0; index < count; index++) {
-            SAS version = new SAS();
+            TextBuffer version = new TextBuffer();
             version.p(armor.G(index));
             if (version.Rw("PGP Command Line") >= 0) {
               recursiveDecode = true;
@@ -1235,7 +1235,7 @@ namespace rxo240o {
       }
       int state = 0;
       int start = 0;
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       for (int index = 0; index <= packets.Count; index++) {
         hDv packet = index < packets.Count ? (hDv)packets[index] : null;
         switch (state) {
@@ -1258,7 +1258,7 @@ namespace rxo240o {
           } else if (packet.I() == 10) {
             LogInfo("Skip marker packet");
           } else {
-            throw new SZS(123, "Unknown PGP message type");
+            throw new ComponentException(123, "Unknown PGP message type");
           }
           if (state != 0) {
             start = index;
@@ -1307,7 +1307,7 @@ namespace rxo240o {
                   }
                 }
                 if (literal == null || position >= packets.Count) {
-                  throw new SZS(134, "Unsupported signature structure.");
+                  throw new ComponentException(134, "Unsupported signature structure.");
                 }
                 VerifyLiteral((hlU)packets[position], literal);
                 packets.RemoveAt(position);
@@ -1337,7 +1337,7 @@ namespace rxo240o {
         case 3: {
           if (packet != null && packet.I() == 8) {
             SfU decompressed = new SfU();
-            SAS data = new SAS();
+            TextBuffer data = new TextBuffer();
             LogInfo("Starting to decompress message");
             ((hDK)packet).a(data);
             hle.X(decompressed, data.u(), data.d());
@@ -1377,7 +1377,7 @@ namespace rxo240o {
               try {
                 output.SU(literal.q(), 0, literal.p());
               } catch (System.IO.IOException ex) {
-                throw new SZS(ex, 116, "Error writing data.");
+                throw new ComponentException(ex, 116, "Error writing data.");
               }
               fileName.p(literal.F());
               LogInfo("Finished outputing message");
@@ -1388,10 +1388,10 @@ namespace rxo240o {
         }
       }
     }
-    private void VerifyWithHashes(hlU signature, SAS hashIds, SfU hashes) {
+    private void VerifyWithHashes(hlU signature, TextBuffer hashIds, SfU hashes) {
       for (int index = 0; index <= hashIds.d(); index++) {
         if (index >= hashIds.d()) {
-          throw new SZS(119, "Cannot find hash value.");
+          throw new ComponentException(119, "Cannot find hash value.");
         }
         if (signature.m() == (hashIds.qT(index) & 255)) {
           SQS hash = hvx.V((SQS)hashes[index]);
@@ -1405,18 +1405,18 @@ namespace rxo240o {
       try {
         hvx.m(hash, literal.q(), literal.p());
       } catch (System.Security.Cryptography.CryptographicException ex) {
-        throw new SZS(ex);
+        throw new ComponentException(ex);
       }
       VerifySignature(signature, hash);
     }
     private void VerifyClearSignature(string clearText, byte[] signatureData, int length) {
-      SAS text = new SAS();
-      SAS message = new SAS();
+      TextBuffer text = new TextBuffer();
+      TextBuffer message = new TextBuffer();
       hvx.lw(text, clearText);
       try {
         output.SU(text.u(), 0, text.d());
       } catch (System.IO.IOException ex) {
-        throw new SZS(ex, 116, "Error writing data.");
+        throw new ComponentException(ex, 116, "Error writing data.");
       }
       SfU packets = new SfU();
       hle.X(packets, signatureData, length);
@@ -1424,7 +1424,7 @@ namespace rxo240o {
       message.o(packets.Count);
       LogVerbose(message.m());
       LogPackets(packets);
-      SAS canonical = new SAS();
+      TextBuffer canonical = new TextBuffer();
       hli literal = new hli();
       hvx.lj(text, canonical);
       literal.F(canonical.u(), canonical.d());
@@ -1437,11 +1437,11 @@ namespace rxo240o {
       }
     }
     private void DecryptPackets(SfU packets, int start, int end, bool recipientInfoOnly, SfU result) {
-      SAS keyId = new SAS();
+      TextBuffer keyId = new TextBuffer();
       for (int index = start; index < end; index++) {
         hDv packet = (hDv)packets[index];
         if (packet.I() == 1) {
-          hll keyPacket = (hll)packet;
+          PgpPublicKeyEncryptedSessionKeyPacket keyPacket = (PgpPublicKeyEncryptedSessionKeyPacket)packet;
           keyId.G();
           hvx.o(keyPacket.L(), 8, keyId);
           c(keyId.m(), hvx.jA(keyPacket.a()));
@@ -1455,7 +1455,7 @@ namespace rxo240o {
       for (int index = start; sessionKey.c() <= 0 && index < end; index++) {
         hDv packet = (hDv)packets[index];
         if (packet.I() == 1) {
-          hll keyPacket = (hll)packet;
+          PgpPublicKeyEncryptedSessionKeyPacket keyPacket = (PgpPublicKeyEncryptedSessionKeyPacket)packet;
           keyId.G();
           hvx.o(keyPacket.L(), 8, keyId);
           heB key = FindDecryptionKey(keyId.m(), false);
@@ -1467,20 +1467,20 @@ namespace rxo240o {
           }
         } else if (packet.I() == 3) {
           if (!hvx.jf(k())) {
-            hvA passphrasePacket = (hvA)packet;
+            PgpSymmetricKeyEncryptedSessionKeyPacket passphrasePacket = (PgpSymmetricKeyEncryptedSessionKeyPacket)packet;
             passphrasePacket.I(k(), sessionKey);
             algorithm = passphrasePacket.L();
           }
         }
       }
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       message.p("Symmetric algorithm is: ");
       message.y(hvx.jz(algorithm));
       LogInfo(message.m());
       for (int index = start; sessionKey.c() <= 0 && index < end; index++) {
         hDv packet = (hDv)packets[index];
         if (packet.I() == 1) {
-          hll keyPacket = (hll)packet;
+          PgpPublicKeyEncryptedSessionKeyPacket keyPacket = (PgpPublicKeyEncryptedSessionKeyPacket)packet;
           keyId.G();
           hvx.o(keyPacket.L(), 8, keyId);
           heB key = FindDecryptionKey(keyId.m(), true);
@@ -1492,28 +1492,28 @@ namespace rxo240o {
         }
       }
       if (sessionKey.c() <= 0) {
-        throw new SZS(130, "The required decryption key was not specified.");
+        throw new ComponentException(130, "The required decryption key was not specified.");
       }
       if (!hvx.lV(hvx.m(), algorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported symmetric algorithm: ");
         error.y(hvx.jz(algorithm));
         error.y(".");
-        throw new SZS(125, error.m());
+        throw new ComponentException(125, error.m());
       }
       LogVerbose("Decrypted packets:");
-      SAS decrypted = new SAS();
+      TextBuffer decrypted = new TextBuffer();
       for (int index = start; index < end; index++) {
         hDv packet = (hDv)packets[index];
         decrypted.G();
         if (packet.I() == 9) {
           if (requireIntegrityProtection) {
-            throw new SZS(146, "Found data that is not encrypted with Symmetrically Encrypted Integrity Protected Data packet.");
+            throw new ComponentException(146, "Found data that is not encrypted with Symmetrically Encrypted Integrity Protected Data packet.");
           }
-          hvU encryptedData = (hvU)packet;
+          PgpSymmetricallyEncryptedDataPacket encryptedData = (PgpSymmetricallyEncryptedDataPacket)packet;
           encryptedData.F(sessionKey.u(), sessionKey.c(), (int)algorithm, decrypted);
         } else if (packet.I() == 18) {
-          hvR protectedData = (hvR)packet;
+          PgpIntegrityProtectedDataPacket protectedData = (PgpIntegrityProtectedDataPacket)packet;
           protectedData.E(sessionKey.u(), sessionKey.c(), (int)algorithm, decrypted);
           protectedData.j();
         }
@@ -1543,9 +1543,9 @@ namespace rxo240o {
           encrypting = false;
         }
         heO writer = armor;
-        SAS message = new SAS();
-        hvU encryptedData = new hvU();
-        hvR protectedData = new hvR();
+        TextBuffer message = new TextBuffer();
+        PgpSymmetricallyEncryptedDataPacket encryptedData = new PgpSymmetricallyEncryptedDataPacket();
+        PgpIntegrityProtectedDataPacket protectedData = new PgpIntegrityProtectedDataPacket();
         hDK compressedData = new hDK();
         if (encrypting) {
           message.p("Starting to encrypt, encryption algorithm is ");
@@ -1579,13 +1579,13 @@ namespace rxo240o {
           LogInfo(message.m());
           byte hashAlgorithm = hvx.jP(Py());
           if (!hvx.lV(hvx.s(), hashAlgorithm)) {
-            SAS error = new SAS();
+            TextBuffer error = new TextBuffer();
             error.p("Unsupported signing algorithm: ");
             error.y(Py());
             error.y(".");
-            throw new SZS(126, error.m());
+            throw new ComponentException(126, error.m());
           }
-          SAS data = new SAS();
+          TextBuffer data = new TextBuffer();
           SfU packets = new SfU();
           hash = hvx.X((int)hashAlgorithm);
           CreateSignaturePackets(hash, signingKeys, packets, true, false);
@@ -1610,7 +1610,7 @@ namespace rxo240o {
           try {
             read = input.Sg(buffer, 0, 131072);
           } catch (System.IO.IOException ex) {
-            throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+            throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
           }
           if (read > 0) {
             hasData = true;
@@ -1619,14 +1619,14 @@ namespace rxo240o {
               try {
                 hvx.m(hash, buffer, read);
               } catch (System.Security.Cryptography.CryptographicException ex) {
-                throw new SZS(ex);
+                throw new ComponentException(ex);
               }
             }
           }
           MhP(read);
         } while (read >= 0);
         if (!allowEmptyInput && !hasData) {
-          throw new SZS(141, hvx.jS(141));
+          throw new ComponentException(141, hvx.jS(141));
         }
         literal.MhQ(false);
         LogInfo("Finished writing PGPLiteralDataPacket");
@@ -1634,7 +1634,7 @@ namespace rxo240o {
           message.p("Starting signing, signing algorithm is ");
           message.y(Py());
           LogInfo(message.m());
-          SAS data = new SAS();
+          TextBuffer data = new TextBuffer();
           SfU packets = new SfU();
           CreateSignaturePackets(hash, signingKeys, packets, false, true);
           LogPackets(packets);
@@ -1657,35 +1657,35 @@ namespace rxo240o {
         return;
       }
       if (!hvx.lV(hvx.m(), algorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported symmetric algorithm: ");
         error.y(c());
         error.y(".");
-        throw new SZS(125, error.m());
+        throw new ComponentException(125, error.m());
       }
       hZQ sessionKey = new hZQ();
       SfU packets = new SfU();
       CreateSessionKeyPackets(packets, sessionKey);
       LogPackets(packets);
-      SAS data = new SAS();
+      TextBuffer data = new TextBuffer();
       hle.a(packets, data);
       writer.Ui(data.u(), data.d());
       if (useIntegrityProtection) {
-        hvR protectedData = (hvR)encryptor;
+        PgpIntegrityProtectedDataPacket protectedData = (PgpIntegrityProtectedDataPacket)encryptor;
         protectedData.s(sessionKey.u(), sessionKey.c(), algorithm);
       } else {
-        hvU encryptedData = (hvU)encryptor;
+        PgpSymmetricallyEncryptedDataPacket encryptedData = (PgpSymmetricallyEncryptedDataPacket)encryptor;
         encryptedData.L(sessionKey.u(), sessionKey.c(), algorithm);
       }
     }
     private void ClearSignStreaming() {
       byte hashAlgorithm = hvx.jP(Py());
       if (!hvx.lV(hvx.s(), hashAlgorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported signing algorithm: ");
         error.y(Py());
         error.y(".");
-        throw new SZS(126, error.m());
+        throw new ComponentException(126, error.m());
       }
       heT armor = new heT();
       CopyHeaders(armor);
@@ -1697,14 +1697,14 @@ namespace rxo240o {
       int read = 0;
       byte[] buffer = new byte[131072];
       bool hasData = false;
-      SAS canonical = new SAS();
-      SAS normalized = new SAS();
-      SAS pending = new SAS();
+      TextBuffer canonical = new TextBuffer();
+      TextBuffer normalized = new TextBuffer();
+      TextBuffer pending = new TextBuffer();
       do {
         try {
           read = input.Sg(buffer, 0, 131072);
         } catch (System.IO.IOException ex) {
-          throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+          throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
         }
         if (read > 0) {
           hasData = true;
@@ -1716,10 +1716,10 @@ namespace rxo240o {
             hvx.t(normalized.u(), normalized.d(), false, canonical, pending);
             hvx.m(hash, canonical.u(), canonical.d());
           } catch (System.Security.Cryptography.CryptographicException ex) {
-            throw new SZS(ex);
+            throw new ComponentException(ex);
           }
         } else {
-          SAS rest = new SAS();
+          TextBuffer rest = new TextBuffer();
           normalized.G();
           hvx.c(pending.u(), pending.d(), normalized);
           hvx.lj(normalized, rest);
@@ -1727,17 +1727,17 @@ namespace rxo240o {
             try {
               hvx.m(hash, rest.u(), rest.d());
             } catch (System.Security.Cryptography.CryptographicException ex) {
-              throw new SZS(ex);
+              throw new ComponentException(ex);
             }
           }
         }
         MhP(read);
       } while (read >= 0);
       if (!allowEmptyInput && !hasData) {
-        throw new SZS(141, hvx.jS(141));
+        throw new ComponentException(141, hvx.jS(141));
       }
       LogInfo("Finished writing message");
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       message.p("Starting signing, signing algorithm is ");
       message.y(Py());
       LogInfo(message.m());
@@ -1745,7 +1745,7 @@ namespace rxo240o {
       SfU packets = new SfU();
       CreateSignaturePackets(hash, signingKeys, packets, false, true);
       LogInfo("Finished signing");
-      SAS data = new SAS();
+      TextBuffer data = new TextBuffer();
       hle.a(packets, data);
       armor.Ui(data.u(), data.d());
       armor.MhQ(true);
@@ -1755,7 +1755,7 @@ namespace rxo240o {
         return;
       }
       if (onePass && signature) {
-        throw new SZS(508, "Unexpected error condition.");
+        throw new ComponentException(508, "Unexpected error condition.");
       }
       byte hashAlgorithm = hvx.jP(Py());
       int count = 0;
@@ -1785,7 +1785,7 @@ namespace rxo240o {
         }
       }
       if (count == 0) {
-        throw new SZS(120, "A signing key was not specified.");
+        throw new ComponentException(120, "A signing key was not specified.");
       }
     }
     private void EncodeInMemory() {
@@ -1806,11 +1806,11 @@ namespace rxo240o {
           encrypting = false;
         }
         hli literal = new hli();
-        SAS data = new SAS();
+        TextBuffer data = new TextBuffer();
         LogInfo("Starting to build PGPLiteralDataPacket");
         ReadAll(input, data);
         if (!allowEmptyInput && data.d() <= 0) {
-          throw new SZS(141, hvx.jS(141));
+          throw new ComponentException(141, hvx.jS(141));
         }
         if (fileName.d() > 0) {
           literal.q(fileName.m());
@@ -1821,7 +1821,7 @@ namespace rxo240o {
         literal.F(data.u(), data.d());
         LogPacket(literal);
         LogInfo("Finished building PGPLiteralDataPacket");
-        SAS message = new SAS();
+        TextBuffer message = new TextBuffer();
         if (signing) {
           message.p("Starting signing, signing algorithm is ");
           message.y(Py());
@@ -1838,7 +1838,7 @@ namespace rxo240o {
           message.y(u());
           LogInfo(message.m());
           hDK compressed = new hDK();
-          SAS compressedInput = new SAS();
+          TextBuffer compressedInput = new TextBuffer();
           compressed.L(compressionLevel);
           compressed.F(hvx.jR(u()));
           hle.a(packets, compressedInput);
@@ -1859,7 +1859,7 @@ namespace rxo240o {
       }
       LogInfo("Starting to write output");
       LogPackets(packets);
-      SAS result = new SAS();
+      TextBuffer result = new TextBuffer();
       hle.a(packets, result);
       packets.Clear();
       if (a()) {
@@ -1874,10 +1874,10 @@ namespace rxo240o {
       try {
         output.SU(result.u(), 0, result.d());
       } catch (System.IO.IOException ex) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("An I/O exception has occurred: ");
-        error.y(SZS.F(ex));
-        throw new SZS(116, error.m());
+        error.y(ComponentException.F(ex));
+        throw new ComponentException(116, error.m());
       }
       LogInfo("Finished writing output");
     }
@@ -1897,16 +1897,16 @@ namespace rxo240o {
     private void CreateDetachedSignature(SfU packets) {
       byte hashAlgorithm = hvx.jP(Py());
       if (!hvx.lV(hvx.s(), hashAlgorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported signing algorithm: ");
         error.y(Py());
         error.y(".");
-        throw new SZS(126, error.m());
+        throw new ComponentException(126, error.m());
       }
       SfU signingKeys = keys;
       int count = 0;
       SfU hashes = new SfU();
-      SAS active = new SAS();
+      TextBuffer active = new TextBuffer();
       for (int index = 0; index < signingKeys.Count; index++) {
         heB key = (heB)signingKeys[index];
         if (key.X()) {
@@ -1920,7 +1920,7 @@ namespace rxo240o {
         }
       }
       if (count == 0) {
-        throw new SZS(120, "A signing key was not specified.");
+        throw new ComponentException(120, "A signing key was not specified.");
       }
       try {
         byte[] buffer = new byte[131072];
@@ -1936,12 +1936,12 @@ namespace rxo240o {
           MhP(read);
         }
         if (!allowEmptyInput && !hasData) {
-          throw new SZS(141, hvx.jS(141));
+          throw new ComponentException(141, hvx.jS(141));
         }
       } catch (System.IO.IOException ex) {
-        throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+        throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
       } catch (System.Security.Cryptography.CryptographicException ex) {
-        throw new SZS(ex);
+        throw new ComponentException(ex);
       }
       for (int index = 0; index < signingKeys.Count; index++) {
         heB key = (heB)signingKeys[index];
@@ -1954,15 +1954,15 @@ namespace rxo240o {
       }
     }
     private void ClearSignInMemory() {
-      SAS data = new SAS();
-      SAS text = new SAS();
-      SAS normalized = new SAS();
+      TextBuffer data = new TextBuffer();
+      TextBuffer text = new TextBuffer();
+      TextBuffer normalized = new TextBuffer();
       hli literal = new hli();
       ReadAll(input, data);
       hvx.c(data.u(), data.d(), normalized);
       hvx.lj(normalized, text);
       if (!allowEmptyInput && text.d() <= 0) {
-        throw new SZS(141, hvx.jS(141));
+        throw new ComponentException(141, hvx.jS(141));
       }
       literal.F(text.u(), text.d());
       literal.y(116);
@@ -1976,8 +1976,8 @@ namespace rxo240o {
         }
       }
       heT armor = new heT();
-      SAS encoded = new SAS();
-      SAS result = new SAS();
+      TextBuffer encoded = new TextBuffer();
+      TextBuffer result = new TextBuffer();
       CopyHeaders(armor);
       armor.d(6);
       hvx.p(encoded, data.u(), 0, data.d());
@@ -1990,20 +1990,20 @@ namespace rxo240o {
       try {
         output.SU(result.u(), 0, result.d());
       } catch (System.IO.IOException ex) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("An I/O exception has occurred: ");
-        error.y(SZS.F(ex));
-        throw new SZS(ex, 116, error.m());
+        error.y(ComponentException.F(ex));
+        throw new ComponentException(ex, 116, error.m());
       }
     }
     private void SignLiteral(hli literal, SfU packets) {
       byte hashAlgorithm = hvx.jP(Py());
       if (!hvx.lV(hvx.s(), hashAlgorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported signing algorithm: ");
         error.y(Py());
         error.y(".");
-        throw new SZS(126, error.m());
+        throw new ComponentException(126, error.m());
       }
       SfU signingKeys = keys;
       int count = 0;
@@ -2019,7 +2019,7 @@ namespace rxo240o {
         try {
           hvx.m(hash, literal.q(), literal.p());
         } catch (System.Security.Cryptography.CryptographicException ex) {
-          throw new SZS(ex);
+          throw new ComponentException(ex);
         }
         hlU signature = new hlU();
         key.xa(this);
@@ -2037,7 +2037,7 @@ namespace rxo240o {
         }
       }
       if (count == 0) {
-        throw new SZS(120, "A signing key was not specified.");
+        throw new ComponentException(120, "A signing key was not specified.");
       }
     }
     private void EncryptPackets(SfU packets) {
@@ -2046,23 +2046,23 @@ namespace rxo240o {
         return;
       }
       if (!hvx.lV(hvx.m(), algorithm)) {
-        SAS error = new SAS();
+        TextBuffer error = new TextBuffer();
         error.p("Unsupported symmetric algorithm: ");
         error.y(c());
         error.y(".");
-        throw new SZS(125, error.m());
+        throw new ComponentException(125, error.m());
       }
-      SAS data = new SAS();
+      TextBuffer data = new TextBuffer();
       hle.a(packets, data);
       packets.Clear();
       hZQ sessionKey = new hZQ();
       CreateSessionKeyPackets(packets, sessionKey);
       if (useIntegrityProtection) {
-        hvR protectedData = new hvR();
+        PgpIntegrityProtectedDataPacket protectedData = new PgpIntegrityProtectedDataPacket();
         protectedData.y(sessionKey.u(), sessionKey.c(), algorithm, data.u(), data.d());
         packets.Add(protectedData);
       } else {
-        hvU encryptedData = new hvU();
+        PgpSymmetricallyEncryptedDataPacket encryptedData = new PgpSymmetricallyEncryptedDataPacket();
         encryptedData.F(sessionKey.u(), sessionKey.c(), (int)algorithm, data.u(), data.d());
         packets.Add(encryptedData);
       }
@@ -2070,7 +2070,7 @@ namespace rxo240o {
     private void CreateSessionKeyPackets(SfU packets, hZQ sessionKey) {
       byte algorithm = hvx.jV(c());
       if (!hvx.jf(k())) {
-        hvA passphrasePacket = new hvA();
+        PgpSymmetricKeyEncryptedSessionKeyPacket passphrasePacket = new PgpSymmetricKeyEncryptedSessionKeyPacket();
         passphrasePacket.o(algorithm);
         passphrasePacket.I(k(), sessionKey);
         packets.Add(passphrasePacket);
@@ -2084,7 +2084,7 @@ namespace rxo240o {
           heB key = (heB)recipients[index];
           if (key.a() || key.X()) {
             count++;
-            hll keyPacket = new hll();
+            PgpPublicKeyEncryptedSessionKeyPacket keyPacket = new PgpPublicKeyEncryptedSessionKeyPacket();
             keyPacket.p(algorithm);
             keyPacket.w(sessionKey.u(), sessionKey.c());
             key.c(keyPacket, keySelectionMethod);
@@ -2092,7 +2092,7 @@ namespace rxo240o {
           }
         }
         if (count == 0) {
-          throw new SZS(123, "An encryption key was not specified.");
+          throw new ComponentException(123, "An encryption key was not specified.");
         }
       }
     }
@@ -2104,7 +2104,7 @@ namespace rxo240o {
           return key;
         }
       }
-      SAS userId = new SAS();
+      TextBuffer userId = new TextBuffer();
       for (int index = 0; index < candidates.Count; index++) {
         heB key = (heB)candidates[index];
         userId.p(key.L());
@@ -2128,7 +2128,7 @@ namespace rxo240o {
       if (!allowWildcard) {
         return null;
       }
-      SAS userId = new SAS();
+      TextBuffer userId = new TextBuffer();
       for (int index = 0; index < candidates.Count; index++) {
         heB key = (heB)candidates[index];
         userId.p(key.L());
@@ -2171,7 +2171,7 @@ namespace rxo240o {
     }
     private void LogPackets(SfU packets) {
       if (logLevel >= 2) {
-        SAS text = new SAS();
+        TextBuffer text = new TextBuffer();
         hDv.m(text, packets, logLevel >= 3);
         FR(text.m());
       }
@@ -2200,24 +2200,24 @@ namespace rxo240o {
     private void CheckRequirements(int mode) {
       if (mode == 5 || mode == 7) {
         if (requireEncryption && !messageDecrypted) {
-          throw new SZS(143, "The message is not encrypted.");
+          throw new ComponentException(143, "The message is not encrypted.");
         }
       }
       if (mode == 6 || mode == 7) {
         if (requireSignature && !signatureVerified) {
-          throw new SZS(142, "The message is not signed.");
+          throw new ComponentException(142, "The message is not signed.");
         }
       }
     }
     public override void PP(string userId, string keyId, string[] passphraseHolder) {
       a(userId, keyId, passphraseHolder);
     }
-    public void MhY(SAS buffer) {
+    public void MhY(TextBuffer buffer) {
       if (progressInputEnd) {
         return;
       }
       if (!readFromProgressEvent) {
-        throw new SZS(508, "ReadFromProgressEvent is false, should not happen");
+        throw new ComponentException(508, "ReadFromProgressEvent is false, should not happen");
       }
       bool[] finished = new bool[1];
       finished[0] = progressInputEnd;
@@ -2227,9 +2227,9 @@ namespace rxo240o {
       buffer.Rz(inputMessage);
       inputMessage.G();
     }
-    public void Mhe(SAS data) {
+    public void Mhe(TextBuffer data) {
       if (!writeToProgressEvent) {
-        throw new SZS(508, "WriteToProgressEvent is false, should not happen");
+        throw new ComponentException(508, "WriteToProgressEvent is false, should not happen");
       }
       outputMessage.a(data.u(), data.d());
       bool[] finished = new bool[1];
@@ -2239,7 +2239,7 @@ namespace rxo240o {
         outputMessage.k();
       }
     }
-    private static void ReadAll(SfZ source, SAS target) {
+    private static void ReadAll(SfZ source, TextBuffer target) {
       int read;
       byte[] buffer = new byte[131072];
       try {
@@ -2247,12 +2247,12 @@ namespace rxo240o {
           target.E(buffer, read);
         }
       } catch (System.IO.IOException ex) {
-        throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+        throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
       }
     }
     public void a(string userId, string keyId, string[] passphraseHolder) {
-      SAS keyIdText = new SAS();
-      SAS message = new SAS();
+      TextBuffer keyIdText = new TextBuffer();
+      TextBuffer message = new TextBuffer();
       message.p("Trying passphrase for key(");
       message.y(userId);
       message.y(", id=");
@@ -2264,8 +2264,8 @@ namespace rxo240o {
       s(userId, keyIdText.m(), passphraseHolder);
     }
     public void c(string keyId, string publicKeyAlgorithm) {
-      SAS keyIdText = new SAS();
-      SAS message = new SAS();
+      TextBuffer keyIdText = new TextBuffer();
+      TextBuffer message = new TextBuffer();
       message.p("Found recipient info. Key id is \"");
       message.y(keyId);
       message.y("\", public key algorithm is \"");
@@ -2277,8 +2277,8 @@ namespace rxo240o {
       at(keyIdText.m(), publicKeyAlgorithm);
     }
     public void k(string keyId, string signingAlgorithmName, string publicKeyAlgorithm) {
-      SAS keyIdText = new SAS();
-      SAS message = new SAS();
+      TextBuffer keyIdText = new TextBuffer();
+      TextBuffer message = new TextBuffer();
       message.p("Found signature info. Key id is \"");
       message.y(keyId);
       message.y("\", signing algorithm is \"");
@@ -2292,8 +2292,8 @@ namespace rxo240o {
       m(keyIdText.m(), signingAlgorithmName, publicKeyAlgorithm);
     }
     public void u(string keyId, int status) {
-      SAS keyIdText = new SAS();
-      SAS message = new SAS();
+      TextBuffer keyIdText = new TextBuffer();
+      TextBuffer message = new TextBuffer();
       message.p("The signature of key(id=");
       message.y(keyId);
       message.y(") ");
@@ -2315,7 +2315,7 @@ namespace rxo240o {
       aa(keyIdText.m(), status);
     }
     public void V(int code, string description) {
-      SAS message = new SAS();
+      TextBuffer message = new TextBuffer();
       message.p("Error[");
       message.o(code);
       message.y("]: ");
@@ -2347,7 +2347,7 @@ namespace rxo240o {
       FireProgressIfDue(count, processedBytes, percent, 0, finished);
       if (interrupted) {
         interrupted = false;
-        throw new SZS(301, "Interrupted");
+        throw new ComponentException(301, "Interrupted");
       }
     }
     public override void N(int code, string description) {

@@ -3,9 +3,9 @@ namespace rxo240o
 	internal sealed class hPD
 	{
 		private int index;
-		private SAS attributeName = new SAS();
-		private SAS attributeValue = new SAS();
-		private SAS elementName = new SAS();
+		private TextBuffer attributeName = new TextBuffer();
+		private TextBuffer attributeValue = new TextBuffer();
+		private TextBuffer elementName = new TextBuffer();
 		public hPD()
 		{
 			s();
@@ -17,18 +17,18 @@ namespace rxo240o
 			attributeValue.G();
 			elementName.G();
 		}
-		private void Substring(SAS text, int start, int end)
+		private void Substring(TextBuffer text, int start, int end)
 		{
 			text.a(start, end);
 		}
-		private void SubstringFrom(SAS text, int start)
+		private void SubstringFrom(TextBuffer text, int start)
 		{
 			text.Ry(start);
 		}
 		public int t(string step)
 		{
 			s();
-			SAS rest = new SAS();
+			TextBuffer rest = new TextBuffer();
 			rest.p(step);
 			if (rest.RH("@"))
 			{
@@ -43,7 +43,7 @@ namespace rxo240o
 					elementName.p(step);
 					Substring(elementName, 0, open);
 					elementName.E();
-					SAS predicate = new SAS();
+					TextBuffer predicate = new TextBuffer();
 					predicate.p(step);
 					Substring(predicate, open + 1, close);
 					predicate.E();
@@ -103,7 +103,7 @@ namespace rxo240o
 		}
 		public bool F(hPY element)
 		{
-			SAS value = new SAS();
+			TextBuffer value = new TextBuffer();
 			bool matches = element.L(attributeName.m(), value) && value.Rq(attributeValue.m());
 			return matches;
 		}
@@ -115,9 +115,9 @@ namespace rxo240o
 			}
 			else
 			{
-				SAS fullName = new SAS();
+				TextBuffer fullName = new TextBuffer();
 				fullName.y(element.L());
-				SAS suffix = new SAS();
+				TextBuffer suffix = new TextBuffer();
 				suffix.y(":");
 				suffix.y(elementName.m());
 				// Also matches a prefixed name by its local part: "ns:item" matches "item", but
@@ -131,7 +131,7 @@ namespace rxo240o
 		}
 		private int ParseAttribute(string predicate)
 		{
-			SAS text = new SAS();
+			TextBuffer text = new TextBuffer();
 			text.p(predicate);
 			if (text.RH("@"))
 			{
@@ -166,7 +166,7 @@ namespace rxo240o
 		}
 		private int ParseIndex(string predicate)
 		{
-			SAS text = new SAS();
+			TextBuffer text = new TextBuffer();
 			text.p(predicate);
 			// Only positive positions are valid; 0 or a negative value sets -1 and rejects the
 			// step.

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace rxo240o {
   internal sealed class hPO {
-    public static void m(SAS target, int value) {
+    public static void m(TextBuffer target, int value) {
       target.q(SQS.Ea(value));
     }
 
@@ -11,9 +11,9 @@ namespace rxo240o {
     /// Throws error 501 when FIPS mode is active.
     /// </summary>
     public static void w(string feature) {
-      bool allowed = !NUh.eha;
+      bool allowed = !ComponentBase.eha;
       if (!allowed) {
-        throw new SZS(501, feature + " is not supported in FIPS mode.");
+        throw new ComponentException(501, feature + " is not supported in FIPS mode.");
       }
     }
 
@@ -64,7 +64,7 @@ namespace rxo240o {
     /// Reinterprets the first length bytes through hBA.V with the argument 8 and stores the result
     /// as text.
     /// </summary>
-    public static void m(byte[] data, int length, SAS target) {
+    public static void m(byte[] data, int length, TextBuffer target) {
       target.p(hBA.dO(hBA.V(8, data, 0, length, true)));
     }
 
@@ -96,7 +96,7 @@ namespace rxo240o {
     /// <summary>
     /// Input with an odd length is ignored, leaving target unchanged.
     /// </summary>
-    public static void r(string hex, SAS target) {
+    public static void r(string hex, TextBuffer target) {
       bool even = hex.Length % 2 == 0;
       if (!even) {
         return;
@@ -146,7 +146,7 @@ namespace rxo240o {
     /// Encodes using format 14. Errors raised while finishing the encoding are swallowed, so target
     /// receives whatever output was produced.
     /// </summary>
-    public static void j(byte[] data, int offset, int length, SAS target) {
+    public static void j(byte[] data, int offset, int length, TextBuffer target) {
       SvP encoder = new SvP(null, new object());
       encoder.Jd(false);
       encoder.FU(false);
@@ -155,13 +155,13 @@ namespace rxo240o {
       try {
         encoder.Js(2);
       }
-      catch (SZS) {
+      catch (ComponentException) {
       }
 
       target.q(encoder.F());
     }
 
-    public static void a(string text, SAS target) {
+    public static void a(string text, TextBuffer target) {
       byte[] data = hBA.dI(text);
       hPO.c(data, 0, data.Length, 14, target);
     }
@@ -169,14 +169,14 @@ namespace rxo240o {
     /// <summary>
     /// Decoding errors are swallowed here too, unlike in p.
     /// </summary>
-    public static void c(byte[] data, int offset, int length, int format, SAS target) {
+    public static void c(byte[] data, int offset, int length, int format, TextBuffer target) {
       SvP decoder = new SvP(null, new object());
       decoder.X(data, offset, length);
       decoder.X(format);
       try {
         decoder.Js(1);
       }
-      catch (SZS) {
+      catch (ComponentException) {
       }
 
       target.q(decoder.E());
@@ -223,7 +223,7 @@ namespace rxo240o {
         int encoding = hPO.MapEncoding(format);
         encoded = !(encoding == -1);
         if (!encoded) {
-          throw new SZS(500, "Unsupported encoding format.");
+          throw new ComponentException(500, "Unsupported encoding format.");
         }
 
         SvP decoder = new SvP(null, new object());
@@ -246,7 +246,7 @@ namespace rxo240o {
         int encoding = hPO.MapEncoding(format);
         encoded = !(encoding == -1);
         if (!encoded) {
-          throw new SZS(500, "Unsupported encoding format.");
+          throw new ComponentException(500, "Unsupported encoding format.");
         }
 
         SvP encoder = new SvP(null, new object());
@@ -269,7 +269,7 @@ namespace rxo240o {
     /// <summary>
     /// Reads in 256 KB blocks until a read returns 0. An I/O failure is rethrown as error 104.
     /// </summary>
-    public static void I(SfZ input, SAS target) {
+    public static void I(SfZ input, TextBuffer target) {
       int read = 0;
       byte[] buffer = new byte[262144];
       try {
@@ -278,7 +278,7 @@ namespace rxo240o {
         }
       }
       catch (IOException ex) {
-        throw new SZS(104, "An I/O exception has occurred: " + SZS.F(ex));
+        throw new ComponentException(104, "An I/O exception has occurred: " + ComponentException.F(ex));
       }
     }
   }

@@ -5,25 +5,25 @@ namespace rxo240o {
   internal sealed class hPU : SZB {
     public bool U = false;
 
-    public SAS s = new SAS();
+    public TextBuffer s = new TextBuffer();
 
-    public SAS t = new SAS();
+    public TextBuffer t = new TextBuffer();
 
-    public SAS f = new SAS();
+    public TextBuffer f = new TextBuffer();
 
-    public SAS D = new SAS();
+    public TextBuffer D = new TextBuffer();
 
-    public SAS A = new SAS();
+    public TextBuffer A = new TextBuffer();
 
-    public SAS c = new SAS();
+    public TextBuffer c = new TextBuffer();
 
-    public SAS q = new SAS();
+    public TextBuffer q = new TextBuffer();
 
-    public SAS J = new SAS();
+    public TextBuffer J = new TextBuffer();
 
-    public SAS y = new SAS();
+    public TextBuffer y = new TextBuffer();
 
-    public hZJ jhl = new hZJ();
+    public TextList jhl = new TextList();
 
     public hPU() {
       this.ZZ();

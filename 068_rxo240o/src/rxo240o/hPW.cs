@@ -8,7 +8,7 @@ namespace rxo240o
 		private bool includeWhitespace;
 		private bool normalizeLineBreaks;
 		private bool preserveEvdeFen;
-		private hZJ inclusivePrefixes = new hZJ();
+		private TextList inclusivePrefixes = new TextList();
 		private SfU scopes = new SfU();
 		private int pass;
 		private int depth;
@@ -32,7 +32,7 @@ namespace rxo240o
 		public void G(string value)
 		{
 			inclusivePrefixes.o();
-			if (value == null || ((NUh)this).X(value) == 0)
+			if (value == null || ((ComponentBase)this).X(value) == 0)
 			{
 				return;
 			}
@@ -69,11 +69,11 @@ namespace rxo240o
 		
 		private string CanonicalizeText(string text)
 		{
-			SAS buffer = new SAS();
+			TextBuffer buffer = new TextBuffer();
 
 			if (normalizeLineBreaks)
 			{
-				int lineLength = ((NUh)this).X(text);
+				int lineLength = ((ComponentBase)this).X(text);
 				for (int i = 0; i < lineLength; i++)
 				{
 					char c = text[i];
@@ -89,13 +89,13 @@ namespace rxo240o
 				}
 				text = buffer.m();
 			}
-			SAS expanded = new SAS();
+			TextBuffer expanded = new TextBuffer();
 			ExpandReferences(text, expanded);
 			text = expanded.m();
 			if (this.MJQ() == 0)
 			{
 				int start = 0;
-				int trimLength = ((NUh)this).X(text);
+				int trimLength = ((ComponentBase)this).X(text);
 				while (start < trimLength)
 				{
 					if (!Cj(text[start]))
@@ -110,8 +110,8 @@ namespace rxo240o
 				}
 				text = hBA.dL(text, start);
 			}
-			SAS output = new SAS();
-			int outLength = ((NUh)this).X(text);
+			TextBuffer output = new TextBuffer();
+			int outLength = ((ComponentBase)this).X(text);
 			for (int j = 0; j < outLength; j++)
 			{
 				char c2 = text[j];
@@ -130,9 +130,9 @@ namespace rxo240o
 		
 		private string FormatProcessingInstruction(string text)
 		{
-			SAS buffer = new SAS();
+			TextBuffer buffer = new TextBuffer();
 			int state = 0;
-			int length = ((NUh)this).X(text);
+			int length = ((ComponentBase)this).X(text);
 			for (int i = 0; i < length; i++)
 			{
 				char c = text[i];
@@ -247,7 +247,7 @@ namespace rxo240o
 		
 		private string FormatEvdeFen(string nodeType, string content, string raw)
 		{
-			SAS buffer = new SAS();
+			TextBuffer buffer = new TextBuffer();
 			buffer.p(content);
 			if (!this.preserveEvdeFen && m(nodeType, "EVDEFEN"))
 			{
@@ -263,9 +263,9 @@ namespace rxo240o
 			return hsq.m();
 		}
 		
-		private void PrepareAttributes(hZJ namespaces, hZJ attributes, hZJ namespaceValues, hZJ attributeValues)
+		private void PrepareAttributes(TextList namespaces, TextList attributes, TextList namespaceValues, TextList attributeValues)
 		{
-			SAS escaped = new SAS();
+			TextBuffer escaped = new TextBuffer();
 			hPY element = this.MJM();
 			element.I(namespaces);
 			element.w(attributes);
@@ -291,24 +291,24 @@ namespace rxo240o
 			}
 		}
 		
-		private void AppendEndTag(string name, SAS output)
+		private void AppendEndTag(string name, TextBuffer output)
 		{
 			output.y("</");
 			output.y(name);
 			output.y(">");
 		}
 		
-		private void SortNamespaces(hZJ names)
+		private void SortNamespaces(TextList names)
 		{
-			SAS left = new SAS();
-			SAS right = new SAS();
+			TextBuffer left = new TextBuffer();
+			TextBuffer right = new TextBuffer();
 			for (int i = 0; i < names.w() - 1; i++)
 			{
 				for (int j = 0; j < names.w() - i - 1; j++)
 				{
 					left.p(names.w(j));
 					right.p(names.w(j + 1));
-					if (SAS.EE(left.m(), right.m()) > 0)
+					if (TextBuffer.EE(left.m(), right.m()) > 0)
 					{
 						names.RR(j, right.m());
 						names.RR(j + 1, left.m());
@@ -317,14 +317,14 @@ namespace rxo240o
 			}
 		}
 		
-		private void SortAttributes(hZJ names)
+		private void SortAttributes(TextList names)
 		{
-			SAS leftPrefix = new SAS();
-			SAS leftLocal = new SAS();
-			SAS rightPrefix = new SAS();
-			SAS rightLocal = new SAS();
-			SAS left = new SAS();
-			SAS right = new SAS();
+			TextBuffer leftPrefix = new TextBuffer();
+			TextBuffer leftLocal = new TextBuffer();
+			TextBuffer rightPrefix = new TextBuffer();
+			TextBuffer rightLocal = new TextBuffer();
+			TextBuffer left = new TextBuffer();
+			TextBuffer right = new TextBuffer();
 			for (int i = 0; i < names.w() - 1; i++)
 			{
 				for (int j = 0; j < names.w() - i - 1; j++)
@@ -333,7 +333,7 @@ namespace rxo240o
 					right.p(names.w(j + 1));
 					y(left.m(), leftPrefix, leftLocal);
 					y(right.m(), rightPrefix, rightLocal);
-					if ((!leftPrefix.Rq("") && rightPrefix.Rq("")) || (leftPrefix.Rq("") && rightPrefix.Rq("") && SAS.EE(leftLocal.m(), rightLocal.m()) > 0))
+					if ((!leftPrefix.Rq("") && rightPrefix.Rq("")) || (leftPrefix.Rq("") && rightPrefix.Rq("") && TextBuffer.EE(leftLocal.m(), rightLocal.m()) > 0))
 					{
 						names.RR(j, right.m());
 						names.RR(j + 1, left.m());
@@ -342,7 +342,7 @@ namespace rxo240o
 					{
 						leftPrefix.p(t(r("xmlns:", leftPrefix.m()), true));
 						rightPrefix.p(t(r("xmlns:", rightPrefix.m()), true));
-						if (SAS.EE(leftPrefix.m(), rightPrefix.m()) > 0 || (SAS.EE(leftPrefix.m(), rightPrefix.m()) == 0 && SAS.EE(leftLocal.m(), rightLocal.m()) > 0))
+						if (TextBuffer.EE(leftPrefix.m(), rightPrefix.m()) > 0 || (TextBuffer.EE(leftPrefix.m(), rightPrefix.m()) == 0 && TextBuffer.EE(leftLocal.m(), rightLocal.m()) > 0))
 						{
 							names.RR(j, right.m());
 							names.RR(j + 1, left.m());
@@ -352,15 +352,15 @@ namespace rxo240o
 			}
 		}
 		
-		private void EscapeAttributeValue(string value, SAS output)
+		private void EscapeAttributeValue(string value, TextBuffer output)
 		{
-			SAS source = new SAS();
-			SAS expanded = new SAS();
+			TextBuffer source = new TextBuffer();
+			TextBuffer expanded = new TextBuffer();
 			output.G();
 			source.p(value);
 			ExpandReferences(source.m(), expanded);
 			value = expanded.m();
-			int length = ((NUh)this).X(value);
+			int length = ((ComponentBase)this).X(value);
 			for (int i = 0; i < length; i++)
 			{
 				char c = value[i];
@@ -379,7 +379,7 @@ namespace rxo240o
 			}
 		}
 		
-		private void FilterNamespaces(hZJ namespaces)
+		private void FilterNamespaces(TextList namespaces)
 		{
 			hPY element = this.MJM();
 			if (IsExclusive())
@@ -395,11 +395,11 @@ namespace rxo240o
 				}
 				if (inclusivePrefixes.w() > 0)
 				{
-					SAS uri = new SAS();
-					SAS prefix = new SAS();
-					hZJ inScope = new hZJ();
+					TextBuffer uri = new TextBuffer();
+					TextBuffer prefix = new TextBuffer();
+					TextList inScope = new TextList();
 					s(inScope);
-					hZJ rendered = new hZJ();
+					TextList rendered = new TextList();
 					for (int i = 0; i < inclusivePrefixes.w(); i++)
 					{
 						prefix.p("");
@@ -434,7 +434,7 @@ namespace rxo240o
 					}
 					if (rendered.w() > 0)
 					{
-						hZJ remaining = new hZJ();
+						TextList remaining = new TextList();
 						for (int i = 0; i < inclusivePrefixes.w(); i++)
 						{
 							bool flag = false;
@@ -463,12 +463,12 @@ namespace rxo240o
 			}
 			if (element.a())
 			{
-				hZJ inScope = new hZJ();
+				TextList inScope = new TextList();
 				s(inScope);
 				for (int i = 0; i < inScope.w(); i++)
 				{
 					string text = inScope.w(i);
-					SAS declared = new SAS();
+					TextBuffer declared = new TextBuffer();
 					if (!element.j(text, declared))
 					{
 						element.c(text, t(text, false));
@@ -476,7 +476,7 @@ namespace rxo240o
 					}
 				}
 			}
-			SAS value = new SAS();
+			TextBuffer value = new TextBuffer();
 			for (int i = 0; i < namespaces.w(); i++)
 			{
 				string text2 = namespaces.w(i);
@@ -487,19 +487,19 @@ namespace rxo240o
 			}
 		}
 		
-		private int DecodeReference(string text, int index, SAS result)
+		private int DecodeReference(string text, int index, TextBuffer result)
 		{
-			if (index + 5 < ((NUh)this).X(text) && SZB.F(k(text, index, index + 6), "&apos;"))
+			if (index + 5 < ((ComponentBase)this).X(text) && SZB.F(k(text, index, index + 6), "&apos;"))
 			{
 				result.p("'");
 				return index + 6;
 			}
-			if (index + 5 < ((NUh)this).X(text) && SZB.F(k(text, index, index + 6), "&quot;"))
+			if (index + 5 < ((ComponentBase)this).X(text) && SZB.F(k(text, index, index + 6), "&quot;"))
 			{
 				result.p("\"");
 				return index + 6;
 			}
-			if (index + 3 >= ((NUh)this).X(text))
+			if (index + 3 >= ((ComponentBase)this).X(text))
 			{
 				return -1;
 			}
@@ -573,9 +573,9 @@ namespace rxo240o
 			}
 		}
 		
-		private void ExpandReferences(string text, SAS output)
+		private void ExpandReferences(string text, TextBuffer output)
 		{
-			SAS decoded = new SAS();
+			TextBuffer decoded = new TextBuffer();
 			while (true)
 			{
 				int ampersand = s(text, "&", 0);
@@ -599,10 +599,10 @@ namespace rxo240o
 			}
 		}
 		
-		private void AppendCharReference(SAS output, char value)
+		private void AppendCharReference(TextBuffer output, char value)
 		{
 			output.y("&#x");
-			hZJ digits = new hZJ();
+			TextList digits = new TextList();
 			string[] array = new string[]
 			{
 				"0",
@@ -637,7 +637,7 @@ namespace rxo240o
 			output.y(";");
 		}
 		
-		private void AppendStartTag(string name, hZJ namespaces, hZJ attributes, hZJ namespaceValues, hZJ attributeValues, SAS output)
+		private void AppendStartTag(string name, TextList namespaces, TextList attributes, TextList namespaceValues, TextList attributeValues, TextBuffer output)
 		{
 			output.y("<");
 			output.y(name);
@@ -676,7 +676,7 @@ namespace rxo240o
 			{
 				return false;
 			}
-			SAS declared = new SAS();
+			TextBuffer declared = new TextBuffer();
 			int start = this.MJQ() - 2;
 			bool flag = false;
 			for (int i = start; i >= 0; i--)
@@ -695,7 +695,7 @@ namespace rxo240o
 					return declared.Rq(uri);
 				}
 			}
-			return ((NUh)this).X(uri) == 0;
+			return ((ComponentBase)this).X(uri) == 0;
 		}
 		
 		private bool IsExclusive()
@@ -731,7 +731,7 @@ namespace rxo240o
 				}
 				else
 				{
-					SAS declared = new SAS();
+					TextBuffer declared = new TextBuffer();
 					scope.r(prefix, declared);
 					if (declared.d() <= 0 || declared.Rq(uri))
 					{
@@ -766,7 +766,7 @@ namespace rxo240o
 		{
 			if (eventType == 1)
 			{
-				hZJ usedPrefixes = new hZJ();
+				TextList usedPrefixes = new TextList();
 				hPe created = new hPe();
 				scopes.Add(created);
 				hPe scope = (hPe)hZU.s(scopes);
@@ -783,11 +783,11 @@ namespace rxo240o
 				}
 				if (inclusivePrefixes.w() > 0)
 				{
-					hZJ namespaces = new hZJ();
+					TextList namespaces = new TextList();
 					element.I(namespaces);
 					for (int i = 0; i < namespaces.w(); i++)
 					{
-						SAS name = new SAS();
+						TextBuffer name = new TextBuffer();
 						name.p(namespaces.w(i));
 						if (name.RH(""))
 						{
@@ -817,11 +817,11 @@ namespace rxo240o
 			}
 		}
 		
-		private void CollectUsedPrefixes(hPY element, hZJ prefixes)
+		private void CollectUsedPrefixes(hPY element, TextList prefixes)
 		{
-            SAS name = new SAS();
-            SAS prefix = new SAS();
-            hZJ attributes = new hZJ();
+            TextBuffer name = new TextBuffer();
+            TextBuffer prefix = new TextBuffer();
+            TextList attributes = new TextList();
             prefixes.o();
             int colon = -1;
             element.w(attributes);
@@ -865,7 +865,7 @@ namespace rxo240o
 				hPe scope = FindScope(ancestor.w());
 				if (scope != null && scope.c(prefix))
 				{
-					SAS rendered = new SAS();
+					TextBuffer rendered = new TextBuffer();
 					rendered.p(E(prefix, i));
 					return rendered.Rq(t(prefix, true));
 				}
@@ -885,24 +885,24 @@ namespace rxo240o
 			}
 			else if (eventType == 1)
 			{
-				hZJ namespaces = new hZJ();
-				hZJ attributes = new hZJ();
-				hZJ namespaceValues = new hZJ();
-				hZJ attributeValues = new hZJ();
-				SAS output = new SAS();
+				TextList namespaces = new TextList();
+				TextList attributes = new TextList();
+				TextList namespaceValues = new TextList();
+				TextList attributeValues = new TextList();
+				TextBuffer output = new TextBuffer();
 				PrepareAttributes(namespaces, attributes, namespaceValues, attributeValues);
 				AppendStartTag(content, namespaces, attributes, namespaceValues, attributeValues, output);
 				this.vU(eventType, output.m());
 			}
 			else if (eventType == 2)
 			{
-				SAS output = new SAS();
+				TextBuffer output = new TextBuffer();
 				AppendEndTag(endTagName, output);
 				this.vU(eventType, output.m());
 			}
 			else if (eventType == 5)
 			{
-				SAS instruction = new SAS();
+				TextBuffer instruction = new TextBuffer();
 				instruction.p(FormatProcessingInstruction(text));
 				if (instruction.qy("xml version"))
 				{
@@ -975,14 +975,14 @@ namespace rxo240o
 			}
 			else
 			{
-				if (pendingNewLine && ((NUh)this).X(text) > 0)
+				if (pendingNewLine && ((ComponentBase)this).X(text) > 0)
 				{
 					I("\n");
 					pendingNewLine = false;
 				}
 				I(text);
 			}
-			if (!hasOutput && ((NUh)this).X(text) > 0)
+			if (!hasOutput && ((ComponentBase)this).X(text) > 0)
 			{
 				hasOutput = true;
 			}

@@ -2,11 +2,11 @@ namespace rxo240o
 {
 	internal sealed class hPY
 	{
-		private hZJ namespacePrefixes = new hZJ();
-		private hZJ namespaceUris = new hZJ();
-		private hZJ attributeNames = new hZJ();
-		private hZJ attributeValues = new hZJ();
-		private SAS name = new SAS();
+		private TextList namespacePrefixes = new TextList();
+		private TextList namespaceUris = new TextList();
+		private TextList attributeNames = new TextList();
+		private TextList attributeValues = new TextList();
+		private TextBuffer name = new TextBuffer();
 		private bool flag = false;
 		private int elementId = -1;
 		public hPY()
@@ -51,7 +51,7 @@ namespace rxo240o
 			attributeNames.p(attributeName);
 			attributeValues.p(attributeValue);
 		}
-		public bool j(string prefix, SAS uri)
+		public bool j(string prefix, TextBuffer uri)
 		{
 			bool found = H(namespacePrefixes, namespaceUris, prefix, uri);
 			return found;
@@ -60,9 +60,9 @@ namespace rxo240o
 		/// Returns the value paired with the first matching key; keys and values rely on matching
 		/// positions in the two lists.
 		/// </summary>
-		public static bool H(hZJ keys, hZJ values, string key, SAS result)
+		public static bool H(TextList keys, TextList values, string key, TextBuffer result)
 		{
-			SAS search = new SAS();
+			TextBuffer search = new TextBuffer();
 			search.p(key);
 			int index = 0;
 			while (index < keys.w())
@@ -76,9 +76,9 @@ namespace rxo240o
 			}
 			return false;
 		}
-		public bool m(string attributeName, SAS result)
+		public bool m(string attributeName, TextBuffer result)
 		{
-			SAS search = new SAS();
+			TextBuffer search = new TextBuffer();
 			search.p(attributeName);
 			int index = 0;
 			while (index < attributeNames.w())
@@ -95,10 +95,10 @@ namespace rxo240o
 		/// <summary>
 		/// Compares local names only, so "a:id" matches "b:id" and "id".
 		/// </summary>
-		public bool L(string attributeName, SAS result)
+		public bool L(string attributeName, TextBuffer result)
 		{
-			SAS search = new SAS();
-			SAS candidate = new SAS();
+			TextBuffer search = new TextBuffer();
+			TextBuffer candidate = new TextBuffer();
 			search.p(attributeName);
 			int colon = search.Rw(":");
 			if (colon >= 0)
@@ -132,7 +132,7 @@ namespace rxo240o
 		{
 			elementId = value;
 		}
-		public void I(hZJ target)
+		public void I(TextList target)
 		{
 			b(target, false);
 		}
@@ -140,7 +140,7 @@ namespace rxo240o
 		/// Adds each URI at most once to the target; prefixes may repeat unless skipExisting is
 		/// set.
 		/// </summary>
-		public void k(hZJ target)
+		public void k(TextList target)
 		{
 			int index = 0;
 			while (index < namespaceUris.w())
@@ -157,7 +157,7 @@ namespace rxo240o
 		/// <summary>
 		/// Prefixes and URIs are added in step by c(), so their indexes line up.
 		/// </summary>
-		public void b(hZJ target, bool skipExisting)
+		public void b(TextList target, bool skipExisting)
 		{
 			int index = 0;
 			while (index < namespacePrefixes.w())
@@ -174,7 +174,7 @@ namespace rxo240o
 				index++;
 			}
 		}
-		public void w(hZJ target)
+		public void w(TextList target)
 		{
 			int index = 0;
 			while (index < attributeNames.w())
@@ -185,7 +185,7 @@ namespace rxo240o
 		}
 		public override string ToString()
 		{
-			SAS text = new SAS();
+			TextBuffer text = new TextBuffer();
 			text.p(name.ToString());
 			text.y(": ");
 			text.y(namespacePrefixes.ToString());

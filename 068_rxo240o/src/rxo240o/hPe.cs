@@ -2,10 +2,10 @@ namespace rxo240o
 {
 	internal sealed class hPe
 	{
-		private hZJ elementPrefixes = new hZJ();
-		private hZJ elementUris = new hZJ();
+		private TextList elementPrefixes = new TextList();
+		private TextList elementUris = new TextList();
 		private int elementId;
-		private hZJ usedNamespaces = new hZJ();
+		private TextList usedNamespaces = new TextList();
 		public hPe()
 		{
 			y();
@@ -31,14 +31,14 @@ namespace rxo240o
 			element.I(elementPrefixes);
 			element.k(elementUris);
 		}
-		public bool r(string prefix, SAS uri)
+		public bool r(string prefix, TextBuffer uri)
 		{
 			bool found = hPY.H(elementPrefixes, elementUris, prefix, uri);
 			return found;
 		}
 		public bool c(string ns)
 		{
-			SAS search = new SAS();
+			TextBuffer search = new TextBuffer();
 			search.p(ns);
 			int index = 0;
 			while (index < usedNamespaces.w())
@@ -73,7 +73,7 @@ namespace rxo240o
 		/// </summary>
 		public void G(string ns)
 		{
-			SAS search = new SAS();
+			TextBuffer search = new TextBuffer();
 			search.p(ns);
 			int index = usedNamespaces.w() - 1;
 			while (index >= 0)
@@ -89,7 +89,7 @@ namespace rxo240o
 				}
 			}
 		}
-		public void X(hZJ target)
+		public void X(TextList target)
 		{
 			target.o();
 			int index = 0;
@@ -101,7 +101,7 @@ namespace rxo240o
 		}
 		public override string ToString()
 		{
-			SAS text = new SAS();
+			TextBuffer text = new TextBuffer();
 			text.p("XmlElementId:");
 			text.y(elementId + "");
 			text.y(" UsedNS:");

@@ -4,17 +4,17 @@ using System.Security.Cryptography;
 using rxo240o;
 namespace rxo240o
 {
-	internal sealed class hPh : NUh
+	internal sealed class hPh : ComponentBase
 	{
 		private int keySize;
 		private SQS rsa = null;
 		private int hashAlgorithm;
-		private hPC key = new hPC();
-		private hPC recipientKey = new hPC();
-		private hPC signerKey = new hPC();
+		private RsaKeyParts key = new RsaKeyParts();
+		private RsaKeyParts recipientKey = new RsaKeyParts();
+		private RsaKeyParts signerKey = new RsaKeyParts();
 		protected internal hZQ jgh = new hZQ();
-		private SAS hashSignature = new SAS();
-		private SAS hashValue = new SAS();
+		private TextBuffer hashSignature = new TextBuffer();
+		private TextBuffer hashValue = new TextBuffer();
 		private SPi certificate = null;
 		private SPi signerCertificate = null;
 		private SPi recipientCertificate = null;
@@ -25,16 +25,16 @@ namespace rxo240o
 		private SfZ output = null;
 		private long totalBytes;
 		private long processedBytes;
-		private SAS inputFile = new SAS();
-		private SAS outputFile = new SAS();
+		private TextBuffer inputFile = new TextBuffer();
+		private TextBuffer outputFile = new TextBuffer();
 		private hZQ inputData = new hZQ();
 		private bool useOaep = false;
 		private bool overwrite;
 		private bool useEncoding;
-		private SAS outputData = new SAS();
+		private TextBuffer outputData = new TextBuffer();
 		private bool checkDigestInfo = true;
-		private SAS oaepParams = new SAS();
-		private SAS mgf1HashAlgorithm = new SAS();
+		private TextBuffer oaepParams = new TextBuffer();
+		private TextBuffer mgf1HashAlgorithm = new TextBuffer();
 		private bool closeInput = false;
 		private bool closeOutput = false;
 		private bool closeInputStreamAfterProcessing = true;
@@ -271,7 +271,7 @@ namespace rxo240o
 													{
 														// The RSA helper is rebuilt only when the FIPS flag
 														// actually changes, so it picks up the new mode.
-														if (NUh.eha != setting.I())
+														if (ComponentBase.eha != setting.I())
 														{
 															base.Ax(setting);
 															rsa = new SQS();
@@ -341,10 +341,10 @@ namespace rxo240o
 		/// </summary>
 		public void X()
 		{
-			SAS data = new SAS();
-			SAS result = new SAS();
+			TextBuffer data = new TextBuffer();
+			TextBuffer result = new TextBuffer();
 			string hashName = hPO.c(hashAlgorithm);
-			SAS parameters = new SAS();
+			TextBuffer parameters = new TextBuffer();
 			// OAEP parameters are decoded only when OAEP is on and a value is set; otherwise an
 			// empty array is passed.
 			if ((useOaep) && (oaepParams.d() > 0))
@@ -367,11 +367,11 @@ namespace rxo240o
 			}
 			catch (IOException ioError)
 			{
-				throw new SZS(104, "An I/O exception has occurred: " + SZS.F(ioError));
+				throw new ComponentException(104, "An I/O exception has occurred: " + ComponentException.F(ioError));
 			}
 			catch (CryptographicException cryptoError)
 			{
-				throw new SZS(cryptoError);
+				throw new ComponentException(cryptoError);
 			}
 			finally
 			{
@@ -419,7 +419,7 @@ namespace rxo240o
 			// certificate be used.
 			if ((key.rL()) && (!hasCertificate))
 			{
-				throw new SZS(102, "No Key specified.");
+				throw new ComponentException(102, "No Key specified.");
 			}
 			parameters = new RSAParameters();
 			if ((hasCertificate) && (key.rL()))
@@ -442,7 +442,7 @@ namespace rxo240o
 			}
 			try
 			{
-				if (((parameters.D == null) && ((parameters.P == null) || (parameters.Q == null) || (parameters.DP == null) || (parameters.DQ == null))) && ((hasCertificate) && (key.rL()) && (NUh.p()) && (certificate.yl() != System.IntPtr.Zero)))
+				if (((parameters.D == null) && ((parameters.P == null) || (parameters.Q == null) || (parameters.DP == null) || (parameters.DQ == null))) && ((hasCertificate) && (key.rL()) && (ComponentBase.p()) && (certificate.yl() != System.IntPtr.Zero)))
 				{
 					rsa.V(certificate.yl());
 				}
@@ -452,7 +452,7 @@ namespace rxo240o
 					// not apply, so signing or decrypting cannot proceed.
 					if (((parameters.D == null) && ((parameters.P == null) || (parameters.Q == null) || (parameters.DP == null) || (parameters.DQ == null))))
 					{
-						throw new SZS(102, "The specified key doesn't contain a private key.");
+						throw new ComponentException(102, "The specified key doesn't contain a private key.");
 					}
 					else
 					{
@@ -462,11 +462,11 @@ namespace rxo240o
 			}
 			catch (CryptographicException cryptoError)
 			{
-				throw new SZS(cryptoError);
+				throw new ComponentException(cryptoError);
 			}
 			// The private-key test is: no D and not a full CRT set (P, Q, DP, DQ). With such a
 			// key, a certificate handle is used directly only when a certificate is set, no
-			// explicit key was given and NUh.p() holds.
+			// explicit key was given and ComponentBase.p() holds.
 			keySize = (((parameters.Modulus.Length + 4) / 8) * 8) * 8;
 		}
 		private void LoadPublicKey(bool forRecipient)
@@ -477,11 +477,11 @@ namespace rxo240o
 			// checked separately.
 			if ((forRecipient) && (recipientKey.rL()) && (!hasRecipientCertificate))
 			{
-				throw new SZS(102, "No RecipientKey specified.");
+				throw new ComponentException(102, "No RecipientKey specified.");
 			}
 			if ((!forRecipient) && (signerKey.rL()) && (!hasSignerCertificate))
 			{
-				throw new SZS(102, "No SignerKey specified.");
+				throw new ComponentException(102, "No SignerKey specified.");
 			}
 			RSAParameters parameters = new RSAParameters();
 			if (forRecipient)
@@ -512,14 +512,14 @@ namespace rxo240o
 			}
 			catch (CryptographicException cryptoError)
 			{
-				throw new SZS(cryptoError);
+				throw new ComponentException(cryptoError);
 			}
 			// Same bit-size rounding as for the private key, e.g. a 256-byte modulus gives 2048.
 			keySize = (((parameters.Modulus.Length + 4) / 8) * 8) * 8;
 		}
 		private void ComputeHash()
 		{
-			SAS encoded;
+			TextBuffer encoded;
 			// Any input source wins over a stored HashValue; the stored value is required only
 			// when no input is given.
 			if ((inputFile.d() > 0) || (inputData.c() > 0) || (g != null))
@@ -529,7 +529,7 @@ namespace rxo240o
 				// user-supplied HashValue.
 				if (useEncoding)
 				{
-					encoded = new SAS();
+					encoded = new TextBuffer();
 					hPO.m(hashValue.u(), hashValue.d(), encoded);
 					hashValue.H(encoded.u(), encoded.d());
 				}
@@ -538,7 +538,7 @@ namespace rxo240o
 			{
 				if (hashValue.d() <= 0)
 				{
-					throw new SZS(113, "Input data or HashValue must be specified.");
+					throw new ComponentException(113, "Input data or HashValue must be specified.");
 				}
 			}
 		}
@@ -552,7 +552,7 @@ namespace rxo240o
 			}
 			catch (Exception)
 			{
-				throw new SZS(121, "The specified certificate is not suitable for this operation.");
+				throw new ComponentException(121, "The specified certificate is not suitable for this operation.");
 			}
 		}
 		/// <summary>
@@ -567,7 +567,7 @@ namespace rxo240o
 				// caller-supplied output stream.
 				if ((output == null) && (outputFile.d() > 0) && (!overwrite) && (hPO.m(outputFile.m())))
 				{
-					throw new SZS(111, "OutputFile already exists and Overwrite is False.");
+					throw new ComponentException(111, "OutputFile already exists and Overwrite is False.");
 				}
 				closeInput = (closeOutput = false);
 				if (g == null)
@@ -581,7 +581,7 @@ namespace rxo240o
 						}
 						catch (FileNotFoundException notFound)
 						{
-							throw new SZS(305, "An I/O exception has occurred: " + SZS.F(notFound));
+							throw new ComponentException(305, "An I/O exception has occurred: " + ComponentException.F(notFound));
 						}
 					}
 					else
@@ -614,7 +614,7 @@ namespace rxo240o
 						}
 						catch (FileNotFoundException notFound)
 						{
-							throw new SZS(306, "An I/O exception has occurred: " + SZS.F(notFound));
+							throw new ComponentException(306, "An I/O exception has occurred: " + ComponentException.F(notFound));
 						}
 					}
 					else
@@ -651,10 +651,10 @@ namespace rxo240o
 			}
 			catch (IOException)
 			{
-				throw new SZS(304, "Error writing data.");
+				throw new ComponentException(304, "Error writing data.");
 			}
 		}
-		private void HashInput(SAS target)
+		private void HashInput(TextBuffer target)
 		{
 			string hashName = hPO.c(hashAlgorithm);
 			// Reads in 256 KB chunks so large files are hashed without loading them whole.
@@ -676,16 +676,16 @@ namespace rxo240o
 				}
 				while (count > 0);
 				// An empty final block finishes the hash after the last chunk.
-				hasher.k(NUh.egu, 0, 0, true);
+				hasher.k(ComponentBase.egu, 0, 0, true);
 				target.X(hasher.OB());
 			}
 			catch (IOException ioError)
 			{
-				throw new SZS(104, "An I/O exception has occurred: " + SZS.F(ioError));
+				throw new ComponentException(104, "An I/O exception has occurred: " + ComponentException.F(ioError));
 			}
 			catch (CryptographicException cryptoError)
 			{
-				throw new SZS(106, SZS.F(cryptoError));
+				throw new ComponentException(106, ComponentException.F(cryptoError));
 			}
 			finally
 			{
@@ -701,8 +701,8 @@ namespace rxo240o
 			{
 				if (useEncoding)
 				{
-					SAS signature = new SAS();
-					SAS decoded = new SAS();
+					TextBuffer signature = new TextBuffer();
+					TextBuffer decoded = new TextBuffer();
 					hPO.r(hashValue.m(), decoded);
 					signature.X(rsa.X(decoded.u(), hashName, usePss, hashName, saltLength));
 					hPO.m(signature.u(), signature.d(), hashSignature);
@@ -714,20 +714,20 @@ namespace rxo240o
 			}
 			catch (CryptographicException cryptoError)
 			{
-				throw new SZS(cryptoError);
+				throw new ComponentException(cryptoError);
 			}
 		}
 		private bool VerifyHash()
 		{
 			string hashName = hPO.c(hashAlgorithm);
-			SAS hash = new SAS();
-			SAS signature = new SAS();
+			TextBuffer hash = new TextBuffer();
+			TextBuffer signature = new TextBuffer();
 			LoadPublicKey(false);
 			// The signer key is loaded before the signature check, so a missing key is reported
 			// first.
 			if (hashSignature.d() <= 0)
 			{
-				throw new SZS(124, "HashSignature must be specified.");
+				throw new ComponentException(124, "HashSignature must be specified.");
 			}
 			bool valid;
 			if (useEncoding)
@@ -746,11 +746,11 @@ namespace rxo240o
 			}
 			catch (CryptographicException cryptoError)
 			{
-				throw new SZS(cryptoError);
+				throw new ComponentException(cryptoError);
 			}
 			return valid;
 		}
-		private void ReadInput(SAS target)
+		private void ReadInput(TextBuffer target)
 		{
 			byte[] buffer = new byte[262144];
 			int count = 0;

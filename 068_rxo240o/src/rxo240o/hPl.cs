@@ -2,7 +2,7 @@ namespace rxo240o
 {
 	internal sealed class hPl
 	{
-		private SAS name = new SAS();
+		private TextBuffer name = new TextBuffer();
 		private int position = 0;
 		private int namePosition = 0;
 		private int id = -1;
@@ -107,7 +107,7 @@ namespace rxo240o
 		}
 		private bool MatchesName(hPY element, string elementName)
 		{
-			SAS search = new SAS();
+			TextBuffer search = new TextBuffer();
 			search.p(elementName);
 			if (search.Rq(element.L()))
 			{
@@ -115,9 +115,9 @@ namespace rxo240o
 			}
 			else
 			{
-				SAS fullName = new SAS();
+				TextBuffer fullName = new TextBuffer();
 				fullName.y(element.L());
-				SAS suffix = new SAS();
+				TextBuffer suffix = new TextBuffer();
 				suffix.y(":");
 				suffix.y(search.m());
 				if ((suffix.d() < fullName.d() && fullName.Rd(suffix.m())))

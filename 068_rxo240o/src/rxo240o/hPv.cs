@@ -5,7 +5,7 @@ namespace rxo240o
 	internal sealed class hPv
 	{
 		private int mode;
-		private SAS expression = new SAS();
+		private TextBuffer expression = new TextBuffer();
 		private hPD pattern = new hPD();
 		private SfU steps = new SfU();
 		private SfU matches = new SfU();
@@ -34,7 +34,7 @@ namespace rxo240o
 		public int G(string filename)
 		{
 			k();
-			SAS trimmed = new SAS();
+			TextBuffer trimmed = new TextBuffer();
 			trimmed.p(filename);
 			trimmed.E();
 			expression.p(filename);
@@ -53,7 +53,7 @@ namespace rxo240o
 			}
 			else if (trimmed.RH("/"))
 			{
-				SAS stepText = new SAS();
+				TextBuffer stepText = new TextBuffer();
 				hZh tokenizer = new hZh();
 				tokenizer.F(filename, "/");
 				while (tokenizer.q())

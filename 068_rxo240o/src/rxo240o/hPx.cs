@@ -5,19 +5,19 @@ namespace rxo240o {
   internal sealed class hPx : SZB {
     public bool y = false;
 
-    private SAS U = new SAS();
+    private TextBuffer U = new TextBuffer();
 
-    public SAS J = new SAS();
+    public TextBuffer J = new TextBuffer();
 
-    public SAS F = new SAS();
+    public TextBuffer F = new TextBuffer();
 
-    public SAS L = new SAS();
+    public TextBuffer L = new TextBuffer();
 
-    public SAS g = new SAS();
+    public TextBuffer g = new TextBuffer();
 
-    public SAS a = new SAS();
+    public TextBuffer a = new TextBuffer();
 
-    public SAS w = new SAS();
+    public TextBuffer w = new TextBuffer();
 
     public SfU c = new SfU();
 

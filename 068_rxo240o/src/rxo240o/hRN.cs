@@ -336,7 +336,7 @@ namespace rxo240o {
                 // even if it cannot seek.
                 inStream.TB(-charsread);
                 if (!inStream.TU()) {
-                    throw new SZS(106,
+                    throw new ComponentException(106,
                             "The input stream does not support seeking. Please use a stream that supports seeking.");
                 }
                 val = checksum.ZC();
@@ -445,7 +445,7 @@ namespace rxo240o {
                         try {
                             objDigest = NTW.d(((hDC)this).V());
                         } catch (System.Security.Cryptography.CryptographicException) {
-                            throw new SZS(300,
+                            throw new ComponentException(300,
                                     "Not supported hash algorithm:" + ((hDC)this).V());
                         }
                     }
@@ -464,8 +464,8 @@ namespace rxo240o {
                                 try {
                                     objDigest.TransformBlock(data, 0, count, data2, 0);
                                 } catch (System.Security.Cryptography.CryptographicException e) {
-                                    throw new SZS(301,
-                                            "Error computing hash:" + SZS.F(e));
+                                    throw new ComponentException(301,
+                                            "Error computing hash:" + ComponentException.F(e));
                                 }
                             }
                             ooc.SU(data, 0, count);
@@ -475,10 +475,10 @@ namespace rxo240o {
                             try {
                                 // TransformFinalBlock with an empty buffer only finalizes the
                                 // digest; all data was already fed through TransformBlock.
-                                objDigest.TransformFinalBlock(NUh.egu, 0, 0);
+                                objDigest.TransformFinalBlock(ComponentBase.egu, 0, 0);
                             } catch (System.Security.Cryptography.CryptographicException e) {
-                                throw new SZS(301,
-                                        "Error computing hash:" + SZS.F(e));
+                                throw new ComponentException(301,
+                                        "Error computing hash:" + ComponentException.F(e));
                             }
                             d.I(objDigest.Hash);
                         }
@@ -890,13 +890,13 @@ namespace rxo240o {
 
                 if (e is IOException) {
                     y(e);
-                } else if (e is SZS) {
-                    throw (SZS) e;
+                } else if (e is ComponentException) {
+                    throw (ComponentException) e;
                 } else {
                     String class_name = e.GetType().Name;
                     String exception_name = "Unknown exception type (" + class_name
-                            + "): " + SZS.F(e);
-                    throw new SZS(700, exception_name);
+                            + "): " + ComponentException.F(e);
+                    throw new ComponentException(700, exception_name);
                 }
             }
 
@@ -1046,7 +1046,7 @@ namespace rxo240o {
                 }
             } catch (IOException ie) {
                 y(ie);
-            } catch (SZS e1) {
+            } catch (ComponentException e1) {
                 if (e1.q() == 105) {
                     string[] pw = new string[] { "" };
                     s(i, pw);

@@ -8,16 +8,16 @@ namespace rxo240o {
     private hDB secretKey;
     private hlJ keyring;
     private hDQ listener;
-    private heZ passphraseHandler;
+    private PassphraseCallback passphraseHandler;
     /// <summary>
     /// The shown code uses 0 for no GPG2 path, 1 for pending load, 2 for loaded, 4 for no key file
     /// found and 8 for a load that threw. Only state 1 triggers a load attempt.
     /// </summary>
     private int gpg2State;
-    private SAS passphrase = new SAS();
-    private SAS userId = new SAS();
-    private SAS description = new SAS();
-    private SAS gpg2KeyPath = new SAS();
+    private TextBuffer passphrase = new TextBuffer();
+    private TextBuffer userId = new TextBuffer();
+    private TextBuffer description = new TextBuffer();
+    private TextBuffer gpg2KeyPath = new TextBuffer();
 
     public heB() {
       publicKey = null;
@@ -41,7 +41,7 @@ namespace rxo240o {
 
     /// <summary>
     /// The keyring is rebuilt before loading, so keys from an earlier load never leak into the
-    /// search. If no key matches the user, SZS 114 is thrown and the current keys are left
+    /// search. If no key matches the user, ComponentException 114 is thrown and the current keys are left
     /// unchanged.
     /// </summary>
     public void H(string keyringPath, string publicFile, string secretFile, string user) {
@@ -53,7 +53,7 @@ namespace rxo240o {
       heB found = xG(user);
       bool exists = !(found == null);
       if (!exists) {
-        throw new SZS(114, hvx.jS(114));
+        throw new ComponentException(114, hvx.jS(114));
       }
       CopyFrom(found);
     }
@@ -65,7 +65,7 @@ namespace rxo240o {
       heB found = xG(user);
       bool exists = !(found == null);
       if (!exists) {
-        throw new SZS(114, hvx.jS(114));
+        throw new ComponentException(114, hvx.jS(114));
       }
       CopyFrom(found);
     }
@@ -78,12 +78,12 @@ namespace rxo240o {
     /// <summary>
     /// Does nothing when no key is held, so the target keeps whatever it already contained.
     /// </summary>
-    public void H(SAS target) {
+    public void H(TextBuffer target) {
       bool empty = kL();
       if (empty) {
         return;
       }
-      SAS keyId = new SAS();
+      TextBuffer keyId = new TextBuffer();
       hDB key = SelectKey(true);
       key.E(keyId, true);
       hvx.k(keyId);
@@ -165,7 +165,7 @@ namespace rxo240o {
       return result;
     }
 
-    public void p(SAS target) {
+    public void p(TextBuffer target) {
       bool empty = kL();
       if (empty) {
         return;
@@ -189,36 +189,36 @@ namespace rxo240o {
           heB found = xG(user);
           hasListener = !(found == null);
           if (!hasListener) {
-            throw new SZS(114, hvx.jS(114));
+            throw new ComponentException(114, hvx.jS(114));
           }
           CopyFrom(found);
         }
       }
     }
 
-    public void y(SAS target) {
+    public void y(TextBuffer target) {
       hDB key = SelectKey(true);
       key.V(target);
     }
 
-    public void q(SAS target) {
+    public void q(TextBuffer target) {
       hDB key = SelectKey(true);
       key.b(target);
     }
 
-    public void k(SAS target) {
+    public void k(TextBuffer target) {
       hDB key = SelectKey(true);
       key.t(target);
     }
 
     public string j() {
-      SAS buffer = new SAS();
+      TextBuffer buffer = new TextBuffer();
       G(buffer);
       string result = buffer.m();
       return result;
     }
 
-    public void G(SAS target) {
+    public void G(TextBuffer target) {
       bool empty = kL();
       if (empty) {
         return;
@@ -240,13 +240,13 @@ namespace rxo240o {
     }
 
     public string s() {
-      SAS buffer = new SAS();
+      TextBuffer buffer = new TextBuffer();
       c(buffer);
       string result = buffer.m();
       return result;
     }
 
-    public void c(SAS target) {
+    public void c(TextBuffer target) {
       bool empty = kL();
       if (empty) {
         return;
@@ -267,7 +267,7 @@ namespace rxo240o {
       PrepareKeys();
       bool hasSecret = X();
       if (!hasSecret) {
-        throw new SZS(114, "The secret key is not available in the current key.");
+        throw new ComponentException(114, "The secret key is not available in the current key.");
       }
       kC().y(algorithm, output, UserFor(selector), selector);
     }
@@ -284,11 +284,11 @@ namespace rxo240o {
       }
       bool hasSecret = X();
       if (!hasSecret) {
-        throw new SZS(114, "The secret key is not available in the current key.");
+        throw new ComponentException(114, "The secret key is not available in the current key.");
       }
       // The passphrase is resolved just before decrypting, so a handler gets the chance to supply
       // or change it for each call.
-      SAS currentPassphrase = new SAS();
+      TextBuffer currentPassphrase = new TextBuffer();
       w(currentPassphrase);
       kC().n(data, algorithm, currentPassphrase.m(), output, UserFor(selector), selector, option);
     }
@@ -303,7 +303,7 @@ namespace rxo240o {
         // A secret key alone is enough, because kk derives the public key from it when needed.
         bool hasKey = a() || X();
         if (!hasKey) {
-          throw new SZS(114, "The public key is not available in the current key.");
+          throw new ComponentException(114, "The public key is not available in the current key.");
         }
         result = kk().d(input, text, data);
       }
@@ -321,7 +321,7 @@ namespace rxo240o {
       return found;
     }
 
-    internal void E(hll packet) {
+    internal void E(PgpPublicKeyEncryptedSessionKeyPacket packet) {
       PrepareKeys();
       bool hasPacket = !(packet == null);
       if (!hasPacket) {
@@ -329,14 +329,14 @@ namespace rxo240o {
       }
       bool hasSecret = X();
       if (!hasSecret) {
-        throw new SZS(114, "The secret key is not available in the current key.");
+        throw new ComponentException(114, "The secret key is not available in the current key.");
       }
-      SAS currentPassphrase = new SAS();
+      TextBuffer currentPassphrase = new TextBuffer();
       w(currentPassphrase);
       kC().G(packet, currentPassphrase.m());
     }
 
-    internal void c(hll packet, int selector) {
+    internal void c(PgpPublicKeyEncryptedSessionKeyPacket packet, int selector) {
       PrepareKeys();
       bool hasPacket = !(packet == null);
       if (!hasPacket) {
@@ -344,7 +344,7 @@ namespace rxo240o {
       }
       bool hasKey = a() || X();
       if (!hasKey) {
-        throw new SZS(114, "The public key is not available in the current key.");
+        throw new ComponentException(114, "The public key is not available in the current key.");
       }
       kk().p(packet, UserFor(selector), selector);
     }
@@ -354,7 +354,7 @@ namespace rxo240o {
     /// leaves in slot 0 is pushed to the secret key and returned, but the stored passphrase field
     /// is never updated.
     /// </summary>
-    internal void w(SAS result) {
+    internal void w(TextBuffer result) {
       PrepareKeys();
       bool noHandler = passphraseHandler == null;
       if (!noHandler) {
@@ -362,8 +362,8 @@ namespace rxo240o {
         string[] passphrases = new string[] {
           result.m()
         };
-        SAS userText = new SAS();
-        SAS keyIdText = new SAS();
+        TextBuffer userText = new TextBuffer();
+        TextBuffer keyIdText = new TextBuffer();
         p(userText);
         H(keyIdText);
         passphraseHandler.PP(userText.m(), keyIdText.m(), passphrases);
@@ -422,7 +422,7 @@ namespace rxo240o {
       listener = value;
     }
 
-    internal void xa(heZ value) {
+    internal void xa(PassphraseCallback value) {
       passphraseHandler = value;
     }
 
@@ -461,7 +461,7 @@ namespace rxo240o {
     }
 
     /// <summary>
-    /// Falls back to whichever key exists. SZS 508 is thrown only when both keys are null.
+    /// Falls back to whichever key exists. ComponentException 508 is thrown only when both keys are null.
     /// </summary>
     private hDB SelectKey(bool preferSecret) {
       bool useSecret = preferSecret && secretKey != null;
@@ -478,7 +478,7 @@ namespace rxo240o {
             key = secretKey;
           }
           else {
-            throw new SZS(508, "No PGPKey.");
+            throw new ComponentException(508, "No PGPKey.");
           }
         }
       }
@@ -531,7 +531,7 @@ namespace rxo240o {
       if (!pending) {
         return;
       }
-      SAS keyFile = new SAS();
+      TextBuffer keyFile = new TextBuffer();
       try {
         // Requires publicKey to be set when a GPG2 path is pending, because publicKey is used here
         // without a null check.
@@ -545,14 +545,14 @@ namespace rxo240o {
           gpg2State = 4;
         }
       }
-      catch (SZS error) {
+      catch (ComponentException error) {
         bool hasListener = listener != null;
         if (hasListener) {
-          SAS message = new SAS();
+          TextBuffer message = new TextBuffer();
           message.p("Failed to load GPG2 private key \"");
           message.y(keyFile.m());
           message.y("\". Error: ");
-          message.y(SZS.F(error));
+          message.y(ComponentException.F(error));
           listener.N(117, message.m());
         }
         gpg2State = 8;
@@ -571,7 +571,7 @@ namespace rxo240o {
     internal void s(string keyringPath, string publicFile, string secretFile) {
       bool hasKeyring = !(keyring == null);
       if (!hasKeyring) {
-        throw new SZS(508, "keyring is null.");
+        throw new ComponentException(508, "keyring is null.");
       }
       keyring.F(keyringPath, publicFile, secretFile);
     }
@@ -579,7 +579,7 @@ namespace rxo240o {
     internal void a(byte[] publicData, int publicLength, byte[] secretData, int secretLength) {
       bool hasKeyring = !(keyring == null);
       if (!hasKeyring) {
-        throw new SZS(508, "keyring is null.");
+        throw new ComponentException(508, "keyring is null.");
       }
       keyring.F(publicData, publicLength, secretData, secretLength);
     }
@@ -587,7 +587,7 @@ namespace rxo240o {
     internal heB xG(string user) {
       bool hasKeyring = !(keyring == null);
       if (!hasKeyring) {
-        throw new SZS(508, "keyring is null.");
+        throw new ComponentException(508, "keyring is null.");
       }
       heB found = keyring.F(user);
       return found;

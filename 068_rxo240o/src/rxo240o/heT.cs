@@ -16,8 +16,8 @@ namespace rxo240o
         int lineLength;
         int crc;
 
-        private hZJ headerNames = new hZJ();
-        private hZJ headerValues = new hZJ();
+        private TextList headerNames = new TextList();
+        private TextList headerValues = new TextList();
 
         private byte[] dataBuffer = new byte[1572864];
         private byte[] lineBuffer = new byte[1572864];
@@ -89,11 +89,11 @@ namespace rxo240o
             armorType = type;
         }
 
-        SAS body = new SAS();
+        TextBuffer body = new TextBuffer();
 
-        SAS hashAlgorithms = new SAS();
+        TextBuffer hashAlgorithms = new TextBuffer();
 
-        SAS signedText = new SAS();
+        TextBuffer signedText = new TextBuffer();
 
         public void n(bool wrap)
         {
@@ -145,16 +145,16 @@ namespace rxo240o
             return result;
         }
 
-        public void q(SAS text, bool partial)
+        public void q(TextBuffer text, bool partial)
         {
             bool ok = text.d() > 0;
             if (!ok)
             {
-                throw new SZS(101, hvx.jS(101));
+                throw new ComponentException(101, hvx.jS(101));
             }
             Reset();
-            SAS line = new SAS();
-            SAS decoded = new SAS();
+            TextBuffer line = new TextBuffer();
+            TextBuffer decoded = new TextBuffer();
             int end = 0;
             int start = 0;
             String content = text.m();
@@ -184,7 +184,7 @@ namespace rxo240o
 
                     case 4:
                         {
-                            SAS checksum = new SAS();
+                            TextBuffer checksum = new TextBuffer();
                             // Km appears to decode the collected body in place before the checksum
                             // is taken over it.
                             body.Km();
@@ -192,7 +192,7 @@ namespace rxo240o
                             ok = checksum.Rq(decoded.m());
                             if (!ok)
                             {
-                                throw new SZS(103, hvx.jS(103));
+                                throw new ComponentException(103, hvx.jS(103));
                             }
 
                             break;
@@ -218,7 +218,7 @@ namespace rxo240o
             ok = state == 5 || partial && state == 0;
             if (!ok)
             {
-                throw new SZS(101, hvx.jS(101));
+                throw new ComponentException(101, hvx.jS(101));
             }
 
             ok = !partial;
@@ -230,9 +230,9 @@ namespace rxo240o
             }
         }
 
-        public void q(SAS text)
+        public void q(TextBuffer text)
         {
-            SAS checksum = new SAS();
+            TextBuffer checksum = new TextBuffer();
             int type = armorType;
             bool notSigned = !(type == 6);
             if (!notSigned)
@@ -245,7 +245,7 @@ namespace rxo240o
                     start = end;
                     end = signedText.L("\n", start);
                     end = end < 0 ? signedText.d() : end;
-                    SAS line = new SAS();
+                    TextBuffer line = new TextBuffer();
                     line.I(signedText.qf(start), end - start);
                     EscapeLine(line);
                     text.y(line.m());
@@ -316,7 +316,7 @@ namespace rxo240o
             crc = 11994318;
             byte[] first = new byte[1];
             int count;
-            SAS line, decoded;
+            TextBuffer line, decoded;
             int length;
             bool ok;
             try
@@ -327,7 +327,7 @@ namespace rxo240o
                 ok = allowEmpty || !(count < 1);
                 if (!ok)
                 {
-                    throw new SZS(141, hvx.jS(141));
+                    throw new ComponentException(141, hvx.jS(141));
                 }
 
                 ReportProgress(count);
@@ -348,21 +348,21 @@ namespace rxo240o
             }
             catch (IOException ex)
             {
-                throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+                throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
             }
 
-            line = new SAS();
+            line = new TextBuffer();
             // The byte already consumed is seeded into the first line, so the BEGIN line is
             // reassembled in full.
             line.H(first, 1);
-            decoded = new SAS();
+            decoded = new TextBuffer();
             do
             {
                 length = ReadLine(line);
                 ok = length >= 0;
                 if (!ok)
                 {
-                    throw new SZS(101, hvx.jS(101));
+                    throw new ComponentException(101, hvx.jS(101));
                 }
 
                 ParseLine(line, decoded);
@@ -439,7 +439,7 @@ namespace rxo240o
             return value;
         }
 
-        SAS pending = new SAS();
+        TextBuffer pending = new TextBuffer();
 
         public void Ku(SfZ stream)
         {
@@ -455,7 +455,7 @@ namespace rxo240o
                 // Writing to a signed message starts in text mode (state 2). The signature header
                 // comes later, from FlushBuffers.
                 state = armorType == 6 ? 2 : 3;
-                SAS header = new SAS();
+                TextBuffer header = new TextBuffer();
                 WriteHeader(armorType, header, armorType == 6);
                 WriteOutput(header.u(), 0, header.d());
             }
@@ -476,8 +476,8 @@ namespace rxo240o
                     pending.G();
                 }
 
-                SAS footer = new SAS();
-                SAS checksum = new SAS();
+                TextBuffer footer = new TextBuffer();
+                TextBuffer checksum = new TextBuffer();
                 footer.y("=");
                 EncodeCrc(crc, checksum);
                 footer.y(checksum.m());
@@ -580,10 +580,10 @@ namespace rxo240o
             }
             catch (IOException ex)
             {
-                SAS message = new SAS();
+                TextBuffer message = new TextBuffer();
                 message.p("An I/O exception has occurred: ");
-                message.y(SZS.F(ex));
-                throw new SZS(ex, 116, message.m());
+                message.y(ComponentException.F(ex));
+                throw new ComponentException(ex, 116, message.m());
             }
         }
 
@@ -630,14 +630,14 @@ namespace rxo240o
                 }
                 catch (IOException ex)
                 {
-                    throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+                    throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
                 }
             }
             else
             {
                 if (inputStream == null)
                 {
-                    throw new SZS(101, hvx.jS(101));
+                    throw new ComponentException(101, hvx.jS(101));
                 }
 
                 // Overflow from an earlier line is drained first, so output order is kept. When
@@ -658,9 +658,9 @@ namespace rxo240o
                     pending.G();
                 }
 
-                SAS line = new SAS();
-                SAS decoded = new SAS();
-                SAS checksum = new SAS();
+                TextBuffer line = new TextBuffer();
+                TextBuffer decoded = new TextBuffer();
+                TextBuffer checksum = new TextBuffer();
                 while (state != 5 && dataLength < 1572864)
                 {
                     // A fill returns only one kind of data. Binary reads stop at clear-signed text
@@ -678,7 +678,7 @@ namespace rxo240o
                     {
                         if (state != 5)
                         {
-                            throw new SZS(101, hvx.jS(101));
+                            throw new ComponentException(101, hvx.jS(101));
                         }
 
                         break;
@@ -713,7 +713,7 @@ namespace rxo240o
                 // clear-signed text.
                 if (!text && dataLength > 0)
                 {
-                    SAS data = new SAS();
+                    TextBuffer data = new TextBuffer();
                     data.H(dataBuffer, dataLength);
                     data.Km();
                     crc = UpdateCrc(data, crc);
@@ -726,17 +726,17 @@ namespace rxo240o
                 // ends the body.
                 if (checksum.d() > 0)
                 {
-                    SAS expected = new SAS();
+                    TextBuffer expected = new TextBuffer();
                     EncodeCrc(crc, expected);
                     if (!checksum.Rq(expected.m()))
                     {
-                        throw new SZS(103, hvx.jS(103));
+                        throw new ComponentException(103, hvx.jS(103));
                     }
                 }
             }
         }
 
-        private int ReadLine(SAS line)
+        private int ReadLine(TextBuffer line)
         {
             int length = -1;
             while (true)
@@ -771,7 +771,7 @@ namespace rxo240o
                 }
                 catch (IOException ex)
                 {
-                    throw new SZS(115, "An I/O exception has occurred: " + SZS.F(ex));
+                    throw new ComponentException(115, "An I/O exception has occurred: " + ComponentException.F(ex));
                 }
 
                 // At end of input, a last line with no newline still counts. -1 means nothing was
@@ -790,12 +790,12 @@ namespace rxo240o
             return length;
         }
 
-        private void ParseLine(SAS line, SAS decoded)
+        private void ParseLine(TextBuffer line, TextBuffer decoded)
         {
             int separator;
-            SAS name, value;
+            TextBuffer name, value;
             int index;
-            SAS combined;
+            TextBuffer combined;
             bool ok = state == 2;
             if (!ok)
             {
@@ -814,7 +814,7 @@ namespace rxo240o
                             ok = line.RH("-----BEGIN ");
                             if (!ok)
                             {
-                                throw new SZS(101, hvx.jS(101));
+                                throw new ComponentException(101, hvx.jS(101));
                             }
 
                             line.Ry(hvx.jj("-----BEGIN "));
@@ -840,7 +840,7 @@ namespace rxo240o
                             ok = armorType < 7;
                             if (!ok)
                             {
-                                throw new SZS(102, hvx.jS(102));
+                                throw new ComponentException(102, hvx.jS(102));
                             }
 
                             state = 1;
@@ -864,11 +864,11 @@ namespace rxo240o
                             ok = separator >= 0;
                             if (!ok)
                             {
-                                throw new SZS(101, hvx.jS(101));
+                                throw new ComponentException(101, hvx.jS(101));
                             }
 
-                            name = new SAS();
-                            value = new SAS();
+                            name = new TextBuffer();
+                            value = new TextBuffer();
                             name.I(line.m(), separator);
                             value.p(line.qf(separator + 2));
                             // In clear-signed headers only "Hash" is accepted. Several Hash lines
@@ -879,7 +879,7 @@ namespace rxo240o
                                 ok = name.Rq("Hash");
                                 if (!ok)
                                 {
-                                    throw new SZS(104, hvx.jS(104));
+                                    throw new ComponentException(104, hvx.jS(104));
                                 }
 
                                 ok = hashAlgorithms.d() <= 0;
@@ -899,7 +899,7 @@ namespace rxo240o
                                 ok = index < 0;
                                 if (!ok)
                                 {
-                                    combined = new SAS();
+                                    combined = new TextBuffer();
                                     combined.p(G(index));
                                     combined.y(value.m());
                                     value.p(combined.m());
@@ -923,7 +923,7 @@ namespace rxo240o
                         ok = armorType == 6;
                         if (!ok)
                         {
-                            throw new SZS(101, hvx.jS(101));
+                            throw new ComponentException(101, hvx.jS(101));
                         }
 
                         // A BEGIN line inside signed text has to start the signature block. The
@@ -935,7 +935,7 @@ namespace rxo240o
                             ok = line.RH(GetArmorLabel(5));
                             if (!ok)
                             {
-                                throw new SZS(104, hvx.jS(104));
+                                throw new ComponentException(104, hvx.jS(104));
                             }
 
                             armorType = 5;
@@ -999,14 +999,14 @@ namespace rxo240o
                             ok = line.RH("-----END ");
                             if (!ok)
                             {
-                                throw new SZS(101, hvx.jS(101));
+                                throw new ComponentException(101, hvx.jS(101));
                             }
 
                             line.Ry(hvx.jj("-----END "));
                             ok = line.RH(GetArmorLabel(armorType));
                             if (!ok)
                             {
-                                throw new SZS(101, hvx.jS(101));
+                                throw new ComponentException(101, hvx.jS(101));
                             }
 
                             state = 5;
@@ -1025,14 +1025,14 @@ namespace rxo240o
             }
         }
 
-        private void WriteHeader(int type, SAS text, bool signed)
+        private void WriteHeader(int type, TextBuffer text, bool signed)
         {
             text.y("-----BEGIN ");
             text.y(GetArmorLabel(type));
             text.y("-----");
             text.y(NxO.J);
             int index;
-            SAS name, value;
+            TextBuffer name, value;
             bool ok = !signed;
             if (!ok)
             {
@@ -1055,8 +1055,8 @@ namespace rxo240o
             {
                 for (index = 0; index < w(); index++)
                 {
-                    name = new SAS();
-                    value = new SAS();
+                    name = new TextBuffer();
+                    value = new TextBuffer();
                     name.p(u(index));
                     value.p(G(index));
                     // A header that is too long is split into pieces of at most maxLineLength.
@@ -1099,10 +1099,10 @@ namespace rxo240o
             }
             catch (IOException ex)
             {
-                SAS message = new SAS();
+                TextBuffer message = new TextBuffer();
                 message.p("An I/O exception has occurred: ");
-                message.y(SZS.F(ex));
-                throw new SZS(ex, 116, message.m());
+                message.y(ComponentException.F(ex));
+                throw new ComponentException(ex, 116, message.m());
             }
         }
 
@@ -1114,18 +1114,18 @@ namespace rxo240o
             }
             catch (IOException ex)
             {
-                SAS message = new SAS();
+                TextBuffer message = new TextBuffer();
                 message.p("An I/O exception has occurred: ");
-                message.y(SZS.F(ex));
-                throw new SZS(ex, 116, message.m());
+                message.y(ComponentException.F(ex));
+                throw new ComponentException(ex, 116, message.m());
             }
         }
 
         private void FlushBuffers(bool text)
         {
-            SAS line;
+            TextBuffer line;
             int position;
-            SAS header;
+            TextBuffer header;
             int remaining;
             byte[] encoded;
             // Plain text is escaped and sent line by line. In text mode an unfinished last line
@@ -1133,7 +1133,7 @@ namespace rxo240o
             // break is written when the text ended exactly on a newline.
             if (lineLength > 0)
             {
-                line = new SAS();
+                line = new TextBuffer();
                 line.Rz(pending);
                 pending.G();
                 for (position = 0; position < lineLength; position++)
@@ -1170,7 +1170,7 @@ namespace rxo240o
             // block's header comes between the text and the base64.
             if (!text && state == 2)
             {
-                header = new SAS();
+                header = new TextBuffer();
                 WriteHeader(5, header, false);
                 WriteOutput(header.u(), 0, header.d());
                 state = 3;
@@ -1201,13 +1201,13 @@ namespace rxo240o
             }
         }
 
-        private void EscapeLine(SAS line)
+        private void EscapeLine(TextBuffer line)
         {
             hvx.jy(line);
             bool plain = !line.RH("-");
             if (!plain)
             {
-                SAS escaped = new SAS();
+                TextBuffer escaped = new TextBuffer();
                 escaped.p("- ");
                 escaped.y(line.m());
                 line.p(escaped.m());
@@ -1277,7 +1277,7 @@ namespace rxo240o
             return label;
         }
 
-        private static int UpdateCrc(SAS data, int crc)
+        private static int UpdateCrc(TextBuffer data, int crc)
         {
             int result = UpdateCrc(data.u(), data.d(), crc);
             return result;
@@ -1298,18 +1298,18 @@ namespace rxo240o
             return result;
         }
 
-        private static void EncodeCrc(int crc, SAS text)
+        private static void EncodeCrc(int crc, TextBuffer text)
         {
             // Masking to 24 bits discards the high bits that UpdateCrc leaves in place, so only
             // the low three bytes are written.
             crc &= 16777215;
-            SAS encoded = new SAS();
+            TextBuffer encoded = new TextBuffer();
             hvx.q(encoded, crc, 3);
             text.G();
             text.Ey(encoded.u(), 3);
         }
 
-        private static void ComputeChecksum(SAS data, SAS text)
+        private static void ComputeChecksum(TextBuffer data, TextBuffer text)
         {
             // 11994318 is the seed for the checksum. The streaming paths set crc to the same seed
             // so that both routes agree on the result.

@@ -31,11 +31,11 @@ namespace rxo240o
 		{
 			try
 			{
-				output.L(NUh.egu, 0, 0, true);
+				output.L(ComponentBase.egu, 0, 0, true);
 			}
 			catch (Exception e)
 			{
-				throw new SZS(e);
+				throw new ComponentException(e);
 			}
 			finally
 			{

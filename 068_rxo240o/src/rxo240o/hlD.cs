@@ -29,12 +29,12 @@ namespace rxo240o
         /// extraNames and extraValues are parallel lists. Entry i of one pairs with entry i of the
         /// other, so they must always be appended together.
         /// </summary>
-        private hZJ extraNames = new hZJ();
-        private hZJ extraValues = new hZJ();
-        private SAS curveName = new SAS();
-        private SAS eccFlags = new SAS();
-        private SAS keyFile = new SAS();
-        private SAS protectedAt = new SAS();
+        private TextList extraNames = new TextList();
+        private TextList extraValues = new TextList();
+        private TextBuffer curveName = new TextBuffer();
+        private TextBuffer eccFlags = new TextBuffer();
+        private TextBuffer keyFile = new TextBuffer();
+        private TextBuffer protectedAt = new TextBuffer();
         public hlD()
         {
             this.keyType = 0;
@@ -88,7 +88,7 @@ namespace rxo240o
         /// </summary>
         public void I(string fileName)
         {
-            SAS content = new SAS();
+            TextBuffer content = new TextBuffer();
             this.keyFile.p(fileName);
             hvx.z(fileName, content);
             this.y(content.u(), content.d());
@@ -109,7 +109,7 @@ namespace rxo240o
             }
             if (data[i] != 40)
             {
-                SAS line = new SAS();
+                TextBuffer line = new TextBuffer();
                 for (; i < length; i++)
                 {
                     byte current = data[i];
@@ -151,13 +151,13 @@ namespace rxo240o
         /// </summary>
         public void w(string passphrase)
         {
-            SAS message = new SAS();
+            TextBuffer message = new TextBuffer();
             int count = this.protectionParams.Count;
             if (count == 0)
             {
                 if (!hvx.jf(passphrase))
                 {
-                    throw new SZS(148, "The key is not protected with passphrase.");
+                    throw new ComponentException(148, "The key is not protected with passphrase.");
                 }
             }
             else
@@ -172,7 +172,7 @@ namespace rxo240o
                     message.q(this.protectionParams[0]);
                     message.y(". Private key file: ");
                     message.y(this.keyFile.m());
-                    throw new SZS(148, message.m());
+                    throw new ComponentException(148, message.m());
                 }
                 string mode = hBA.dO(this.protectionParams[0]);
                 string hash = hBA.dO(this.protectionParams[1]);
@@ -199,7 +199,7 @@ namespace rxo240o
                         message.y(mode);
                         message.y(". Private key file: ");
                         message.y(this.keyFile.m());
-                        throw new SZS(148, message.m());
+                        throw new ComponentException(148, message.m());
                     }
                     hZQ salt = new hZQ();
                     hZQ iv = new hZQ();
@@ -222,7 +222,7 @@ namespace rxo240o
                     // The first argument, 3, selects the s2k variant named in the mode strings
                     // below.
                     s2k.a(3, iterations, iterationCount, salt.u(), salt.c());
-                    SAS decrypted = new SAS();
+                    TextBuffer decrypted = new TextBuffer();
                     try
                     {
                         if (mode.Equals("openpgp-s2k3-ocb-aes"))
@@ -244,7 +244,7 @@ namespace rxo240o
                             {
                                 if (!mode.Equals("openpgp-s2k3-sha1-aes256-cbc"))
                                 {
-                                    throw new SZS(148, "Unsupported key protection mode.");
+                                    throw new ComponentException(148, "Unsupported key protection mode.");
                                 }
                                 s2k.I(key, passphrase, 256);
                                 this.DecryptCbc(9, key, iv, encrypted, decrypted);
@@ -260,15 +260,15 @@ namespace rxo240o
                             message.y(this.keyFile.m());
                         }
                         message.y(": ");
-                        message.y(SZS.F(ex));
-                        throw new SZS(148, message.m());
+                        message.y(ComponentException.F(ex));
+                        throw new ComponentException(148, message.m());
                     }
                     // The decrypted text must open with three nested parentheses and be at least
                     // 12 bytes long. A wrong passphrase almost never gives that prefix, so this
                     // check is how it is detected, and it raises code 122.
                     if (decrypted.d() < 12 || decrypted.qT(0) != '(' || decrypted.qT(1) != '(' || decrypted.qT(2) != '(')
                     {
-                        throw new SZS(122, hvx.jS(122));
+                        throw new ComponentException(122, hvx.jS(122));
                     }
                     // The decrypted list is parsed again as a whole key. That call overwrites the
                     // key type and the parameter values.
@@ -292,12 +292,12 @@ namespace rxo240o
             }
             if (data[i] != 40)
             {
-                throw new SZS(148, "Cannot decode private key.");
+                throw new ComponentException(148, "Cannot decode private key.");
             }
             byte current = 0;
             hZQ token = new hZQ();
-            SAS message = new SAS();
-            SAS name = new SAS();
+            TextBuffer message = new TextBuffer();
+            TextBuffer name = new TextBuffer();
             int depth = 0;
             int level = 0;
             int stateNone = 0;
@@ -430,7 +430,7 @@ namespace rxo240o
                                 // No space is added between the name and this text, so the message
                                 // runs the two together.
                                 message.y("is not supported.");
-                                throw new SZS(148, message.m());
+                                throw new ComponentException(148, message.m());
                             }
                         }
                         else
@@ -464,12 +464,12 @@ namespace rxo240o
                                         {
                                             if (token.o("elg"))
                                             {
-                                                // NUh.eha appears to be a FIPS switch, judging by
+                                                // ComponentBase.eha appears to be a FIPS switch, judging by
                                                 // the messages. ElGamal keys are refused when it is
                                                 // set.
-                                                if (NUh.eha)
+                                                if (ComponentBase.eha)
                                                 {
-                                                    throw new SZS(109, "ElGamal is not a FIPS compliant algorithm.");
+                                                    throw new ComponentException(109, "ElGamal is not a FIPS compliant algorithm.");
                                                 }
                                                 this.keyType = 4;
                                                 this.elGamalKey = new NBB();
@@ -535,7 +535,7 @@ namespace rxo240o
         /// Stores one field for the current key type. Any field it does not know goes to the extra
         /// lists or to protectedAt, so BuildKey can write it back.
         /// </summary>
-        private void SetKeyValue(SAS name, hZQ value, SAS message)
+        private void SetKeyValue(TextBuffer name, hZQ value, TextBuffer message)
         {
             if (this.keyType == 1)
             {
@@ -705,7 +705,7 @@ namespace rxo240o
                                                                                     // message holds the name as written.
                                                                                     message.p("Unsupported ECC curve ");
                                                                                     message.y(this.curveName.m());
-                                                                                    throw new SZS(148, message.m());
+                                                                                    throw new ComponentException(148, message.m());
                                                                                 }
                                                                             }
                                                                         }
@@ -796,12 +796,12 @@ namespace rxo240o
         /// the public part of the key rebuilt by BuildKey, so the public fields must already be
         /// parsed from the outer list.
         /// </summary>
-        private void DecryptOcb(hZQ key, hZQ iv, hZQ data, SAS output)
+        private void DecryptOcb(hZQ key, hZQ iv, hZQ data, TextBuffer output)
         {
             // Refused when the FIPS switch is on or when hvx.y() returns true.
-            if (NUh.eha || hvx.y())
+            if (ComponentBase.eha || hvx.y())
             {
-                throw new SZS(125, "AES OCB mode is not a FIPS compliant algorithm.");
+                throw new ComponentException(125, "AES OCB mode is not a FIPS compliant algorithm.");
             }
             byte[] associatedData = this.BuildKey(true);
             byte[] tag = new byte[16];
@@ -817,7 +817,7 @@ namespace rxo240o
         /// With no padding, the ciphertext length must be a multiple of the AES block size. 7 and 9
         /// are the algorithm codes that hvx.H accepts.
         /// </summary>
-        private void DecryptCbc(int algorithm, hZQ key, hZQ iv, hZQ data, SAS output)
+        private void DecryptCbc(int algorithm, hZQ key, hZQ iv, hZQ data, TextBuffer output)
         {
             SQS cipher = hvx.H(algorithm, key.u(), iv.u(), true, CipherMode.CBC, PaddingMode.None);
             byte[] plain = cipher.u(data.u(), 0, data.c(), true);
@@ -832,7 +832,7 @@ namespace rxo240o
         private void DecryptOpenPgpNative(string passphrase)
         {
             hWQ s2k = new hWQ();
-            SAS message = new SAS();
+            TextBuffer message = new TextBuffer();
             byte[] version = this.protectionParams[3];
             if (version.Length != 1 || version[0] != 52)
             {
@@ -841,14 +841,14 @@ namespace rxo240o
                 message.o(version[0]);
                 message.y(". Private key file: ");
                 message.y(this.keyFile.m());
-                throw new SZS(148, message.m());
+                throw new ComponentException(148, message.m());
             }
             int count = this.protectionParams.Count;
             string algorithm = hBA.dO(this.protectionParams[5]);
             string format = hBA.dO(this.protectionParams[6]);
             if (!this.IsEqual("skey", format))
             {
-                throw new SZS(148, "Invalid openpgp-native skey format.");
+                throw new ComponentException(148, "Invalid openpgp-native skey format.");
             }
             if (!this.IsEqual("RSA", algorithm) && !this.IsEqual("DSA", algorithm) && !this.IsEqual("ELG", algorithm))
             {
@@ -856,14 +856,14 @@ namespace rxo240o
                 message.y(algorithm);
                 message.y(". Private key file: ");
                 message.y(this.keyFile.m());
-                throw new SZS(148, message.m());
+                throw new ComponentException(148, message.m());
             }
             int cipherAlgorithm = 0;
             int index = 7;
             int valueIndex = 0;
             bool unprotected = false;
             hZQ cipherData = new hZQ();
-            SAS encryptedPart = new SAS();
+            TextBuffer encryptedPart = new TextBuffer();
             while (index < count)
             {
                 byte[] item = this.protectionParams[index];
@@ -956,7 +956,7 @@ namespace rxo240o
                                 {
                                     message.p("Unsupported openpgp-native checksum algorithm sum. Private key file: ");
                                     message.y(this.keyFile.m());
-                                    throw new SZS(148, message.m());
+                                    throw new ComponentException(148, message.m());
                                 }
                                 if (this.IsEqual("none", protection))
                                 {
@@ -998,9 +998,9 @@ namespace rxo240o
             // 254 selects the 20-byte hash check in c(). The result is read as four RSA values,
             // one DSA value or one ElGamal value, in that order.
             int protectionMode = 254;
-            SAS decrypted = new SAS();
+            TextBuffer decrypted = new TextBuffer();
             cipherData.a(encryptedPart.u(), encryptedPart.d());
-            SAS value = new SAS();
+            TextBuffer value = new TextBuffer();
             hDv reader = new hDv();
             try
             {
@@ -1041,7 +1041,7 @@ namespace rxo240o
             catch (Exception ex)
             {
                 // Both a wrong passphrase and a malformed secret are reported as code 123.
-                throw new SZS(ex, 123, hvx.ly(123, SZS.F(ex)));
+                throw new ComponentException(ex, 123, hvx.ly(123, ComponentException.F(ex)));
             }
         }
         private bool IsEqual(string expected, string actual)
@@ -1141,7 +1141,7 @@ namespace rxo240o
                             sexp.b(')');
                         }
                         sexp.F("(1:q");
-                        SAS point = new SAS();
+                        TextBuffer point = new TextBuffer();
                         if (edwards)
                         {
                             // The public point of an Edwards-form curve is written with a leading
@@ -1292,7 +1292,7 @@ namespace rxo240o
                     break;
             }
         }
-        private void AddExtraValue(SAS name, string value)
+        private void AddExtraValue(TextBuffer name, string value)
         {
             if (name.Rq("protected-at"))
             {
@@ -1369,7 +1369,7 @@ namespace rxo240o
         /// 20 bytes are a hash of the rest. For other values the check is 2 bytes. The checksum is
         /// cut off before output is checked or used. Every failure here becomes code 122.
         /// </summary>
-        public static void c(int cipherAlgorithm, int protection, string passphrase, hWQ s2k, byte[] data, int length, SAS output)
+        public static void c(int cipherAlgorithm, int protection, string passphrase, hWQ s2k, byte[] data, int length, TextBuffer output)
         {
             hZQ checksum = new hZQ();
             try
@@ -1390,7 +1390,7 @@ namespace rxo240o
                     }
                     else
                     {
-                        SAS passphraseBytes = new SAS();
+                        TextBuffer passphraseBytes = new TextBuffer();
                         hvx.lw(passphraseBytes, passphrase);
                         SQS digest = hvx.X(1);
                         hvx.r(digest, passphraseBytes.u(), passphraseBytes.d());
@@ -1406,11 +1406,11 @@ namespace rxo240o
                 }
                 if (checksum.c() == 2)
                 {
-                    SAS computed = new SAS();
+                    TextBuffer computed = new TextBuffer();
                     hvx.I(output.u(), output.d(), computed);
                     if (!checksum.X(computed.u(), computed.d()))
                     {
-                        throw new SZS(122, hvx.jS(122));
+                        throw new ComponentException(122, hvx.jS(122));
                     }
                 }
                 else
@@ -1421,13 +1421,13 @@ namespace rxo240o
                     hvx.G(hash, computedHash);
                     if (!computedHash.X(checksum.u(), checksum.c()))
                     {
-                        throw new SZS(122, hvx.jS(122));
+                        throw new ComponentException(122, hvx.jS(122));
                     }
                 }
             }
             catch (Exception ex)
             {
-                throw new SZS(ex, 122, hvx.jS(122));
+                throw new ComponentException(ex, 122, hvx.jS(122));
             }
         }
         /// <summary>
@@ -1453,9 +1453,9 @@ namespace rxo240o
                 {
                     if (this.keyType == 4)
                     {
-                        if (NUh.eha)
+                        if (ComponentBase.eha)
                         {
-                            throw new SZS(109, "ElGamal is not a FIPS compliant algorithm.");
+                            throw new ComponentException(109, "ElGamal is not a FIPS compliant algorithm.");
                         }
                         this.elGamalKey = new NBB();
                         hlD.CopyElGamal(other.elGamalKey, ref this.elGamalKey);

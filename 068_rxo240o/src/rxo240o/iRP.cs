@@ -9,7 +9,7 @@ namespace rxo240o
     /// <summary>
     /// Sends a request without a body.
     /// </summary>
-    public string v(IDataConnection connection, OperationRecord schema, string url, string account, string method, JZe headers)
+    public string v(IDataConnection connection, OperationRecord schema, string url, string account, string method, SettingsMap headers)
     {
       string response = v(connection, schema, url, account, method, headers, null);
 
@@ -18,7 +18,7 @@ namespace rxo240o
 
     public string v(IDataConnection connection
       , OperationRecord schema, string url, string account, string method
-      , JZe headers, byte[] body)
+      , SettingsMap headers, byte[] body)
     {
       // A length of -1 signals that there is no body.
       iN options = NMQ.B(connection, schema, url, account, method, headers, body != null ? body.Length : -1);
@@ -44,7 +44,7 @@ namespace rxo240o
     /// Streams the response into the monitored stream instead of returning it as a string.
     /// </summary>
     public void D(IDataConnection connection
-      , OperationRecord schema, MW monitoredStream, string url, string account, string method, JZe headers)
+      , OperationRecord schema, MW monitoredStream, string url, string account, string method, SettingsMap headers)
     {
       iN options = NMQ.B(connection, schema, url, account, method, headers, -1);
 
@@ -58,9 +58,9 @@ namespace rxo240o
       }
     }
 
-    public JZe y()
+    public SettingsMap y()
     {
-      JZe responseHeaders;
+      SettingsMap responseHeaders;
 
       if (request != null) {
         responseHeaders = request.K();

@@ -13,7 +13,7 @@ namespace rxo240o
       string result;
 
       if (path.EndsWith("/") || path.EndsWith("\\")) {
-        result = JZA.X(path, 0, path.Length-1);
+        result = StringUtil.X(path, 0, path.Length-1);
       } else {
         result = path;
       }

@@ -6,11 +6,11 @@ namespace rxo240o
   internal sealed class iRv : Nf
   {
     private readonly iRP requester;
-    private readonly iOi settings;
-    private ixN nodes;
+    private readonly RemoteSourceSettings settings;
+    private StorageEntries nodes;
     private readonly string rootPath;
 
-    public iRv(iRP request, iOi config, string root)
+    public iRv(iRP request, RemoteSourceSettings config, string root)
     {
       requester = request;
       settings = config;
@@ -21,7 +21,7 @@ namespace rxo240o
     /// Lists a directory across continuation pages; a missing path gives an empty list rather than
     /// an error.
     /// </summary>
-    public ixN c(string directory)
+    public StorageEntries c(string directory)
     {
       nodes = iON.m(settings);
 
@@ -43,7 +43,7 @@ namespace rxo240o
         }
 
         continuation = null;
-        JZe httpResInfo = requester.y();
+        SettingsMap httpResInfo = requester.y();
         if (httpResInfo != null && httpResInfo.ContainsKey("x-ms-continuation")) {
           continuation = (string)httpResInfo.a("x-ms-continuation");
         }
@@ -82,7 +82,7 @@ namespace rxo240o
         parameters.Add(new PC("continuation", continuation));
       }
 
-      string q = AS.CP(parameters);
+      string q = CatalogHelpers.CP(parameters);
 
       return q;
     }
@@ -97,21 +97,21 @@ namespace rxo240o
 
       bool isDirectory = PY.Eb(entry.vR("isDirectory"), false);
       string name = entry.vR("name");
-      name = JZA.o(name, rootPath.Length);
-      name = iOU.y(name);
+      name = StringUtil.o(name, rootPath.Length);
+      name = RemoteSourceHelpers.y(name);
       string[] parts = PY.pc(name, true, "/");
       string fileName = parts[parts.Length - 1];
 
       long modified = ParseTime(entry.vR("lastmodified"));
       long created = ParseTime(entry.vR("creationtime"));
 
-      nodes.Add(new ixZ(StorageLocation.ADLGen2, name + (isDirectory ? "/" : ""), fileName, !isDirectory, modified, created));
+      nodes.Add(new StorageEntry(StorageLocation.ADLGen2, name + (isDirectory ? "/" : ""), fileName, !isDirectory, modified, created));
     }
 
     private long ParseTime(string value)
     {
       // A missing time is stored as -1.
-      long time = PY.FM(value) ? -1 : hA.I(value).pe();
+      long time = PY.FM(value) ? -1 : CellDateTime.I(value).pe();
 
       return time;
     }

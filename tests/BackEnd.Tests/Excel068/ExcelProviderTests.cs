@@ -16,8 +16,8 @@ namespace BackEnd.Tests.Excel068 {
 	/// The Excel provider (068) on workbooks the tests make. Its public factory (ExcelProviderFactory) hands out the
 	/// connection whose Open runs the licence check, which refuses; behind it, SELECT, INSERT, UPDATE, DELETE, CREATE
 	/// TABLE and DROP TABLE run through the provider's internal factory (InternalProviderFactory.y) and its public command and reader.
-	/// Reading (Nig/NiT on the first commit's StreamingWorkbookReader, WorksheetXmlReader and part readers, under SELECT): a cell comes back with the value
-	/// kind its type and number format give, as Excel writes them. Writing (the first commit's NJg, NJK and WorkbookAdapter, called
+	/// Reading (StreamedWorkbookFile/SheetRowEnumerator on the first commit's StreamingWorkbookReader, WorksheetXmlReader and part readers, under SELECT): a cell comes back with the value
+	/// kind its type and number format give, as Excel writes them. Writing (the first commit's ExcelWorkbook, ExcelWorksheet and WorkbookAdapter, called
 	/// here directly) changes the cells, and a read sees changes held in memory before they are saved.
 	/// </summary>
 	public class ExcelProviderTests : IDisposable {
@@ -148,7 +148,7 @@ namespace BackEnd.Tests.Excel068 {
 				string refused = Assert.ThrowsAny<Exception>(() => Execute(connection, "UPDATE Data SET Colour = 'red' WHERE Fruit = 'Fig'")).Message;
 				Assert.Equal(refused, Assert.ThrowsAny<Exception>(() => Execute(connection, "INSERT INTO Data (Colour) VALUES ('red')")).Message);
 			}
-			NiT rows = new Nig(file).YB("Data", new StreamingReaderOptions());
+			SheetRowEnumerator rows = new StreamedWorkbookFile(file).YB("Data", new StreamingReaderOptions());
 			try {
 				rows.Ug();
 				for (int i = 0; i < 5; i++) {
@@ -157,7 +157,7 @@ namespace BackEnd.Tests.Excel068 {
 				object[] fig = rows.UK();
 				Assert.Equal("Fig", fig[1]);
 				Assert.Equal(12.5, Assert.IsType<double>(fig[2]));
-				Assert.Equal("2021-03-04", Convert.ToString(Assert.IsType<fP>(fig[3]), CultureInfo.InvariantCulture));
+				Assert.Equal("2021-03-04", Convert.ToString(Assert.IsType<CellDate>(fig[3]), CultureInfo.InvariantCulture));
 				Assert.False(rows.UU());
 			}
 			finally {
@@ -190,14 +190,14 @@ namespace BackEnd.Tests.Excel068 {
 		[InlineData("t=\"s\"", "<v>1</v>", "Bob & Co", typeof(string))]
 		[InlineData("t=\"inlineStr\"", "<is><t>Ann</t></is>", "Ann", typeof(string))]
 		[InlineData("", "<v>42.5</v>", "42.5", typeof(double))]
-		[InlineData("s=\"1\"", "<v>36526</v>", "2000-01-01", typeof(fP))]
-		[InlineData("s=\"2\"", "<v>44000.5</v>", "2020-06-18 12:00:00", typeof(hA))]
+		[InlineData("s=\"1\"", "<v>36526</v>", "2000-01-01", typeof(CellDate))]
+		[InlineData("s=\"2\"", "<v>44000.5</v>", "2020-06-18 12:00:00", typeof(CellDateTime))]
 		[InlineData("t=\"b\"", "<v>1</v>", "True", typeof(bool))]
 		[InlineData("t=\"str\"", "<f>A1&amp;\"x\"</f><v>Annx</v>", "Annx", typeof(string))]
 		public void ReadsACellWithTheKindOfItsTypeAndFormat(string attributes, string content, string expected, Type kind) {
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>Ann</t></is></c></row>" +
 				"<row r=\"3\"><c r=\"B3\" " + attributes + ">" + content + "</c></row>");
-			NiT rows = new Nig(file).YB("Data", new StreamingReaderOptions());
+			SheetRowEnumerator rows = new StreamedWorkbookFile(file).YB("Data", new StreamingReaderOptions());
 			try {
 				rows.Ug();
 				Assert.True(rows.UU());
@@ -225,7 +225,7 @@ namespace BackEnd.Tests.Excel068 {
 				"<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Top floor\r</t></is></c><c r=\"B2\"><v>7</v></c></row>");
 			StreamingReaderOptions options = new StreamingReaderOptions();
 			options.X = true;
-			NiT rows = new Nig(file).YB("Data", options);
+			SheetRowEnumerator rows = new StreamedWorkbookFile(file).YB("Data", options);
 			try {
 				rows.Ug();
 				Assert.True(rows.UU());
@@ -246,13 +246,13 @@ namespace BackEnd.Tests.Excel068 {
 			string file = Workbook("<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>Born</t></is></c></row>" +
 				"<row r=\"2\"><c r=\"A2\" t=\"s\"><v>1</v></c><c r=\"B2\" s=\"1\"><v>36526</v></c></row>" +
 				"<row r=\"3\"><c r=\"A3\" t=\"inlineStr\"><is><t>Cid</t></is></c><c r=\"B3\" s=\"1\"><v>36527</v></c></row>");
-			NMK options = new NMK();
+			WorkbookOptions options = new WorkbookOptions();
 			options.S = file;
 			options.o = "vertical";
 			options.U = true;
 			options.drw = new Jfg<string, bool>();
 			options.N = new Jfg<string, string>();
-			NJg workbook = new NJg(options, false);
+			ExcelWorkbook workbook = new ExcelWorkbook(options, false);
 			workbook.X();
 			CellReaderBase cells = workbook.a("Data").a();
 			// Row 2 (0-based 1) gets a new name and a date given as text; row 3 is deleted; a row is added.
@@ -279,7 +279,7 @@ namespace BackEnd.Tests.Excel068 {
 		/// <summary>The rows of sheet "Data" as "row value value ...", read as SELECT reads them.</summary>
 		private static List<string> Rows(string file) {
 			List<string> rows = new List<string>();
-			NiT reader = new Nig(file).YB("Data", new StreamingReaderOptions());
+			SheetRowEnumerator reader = new StreamedWorkbookFile(file).YB("Data", new StreamingReaderOptions());
 			try {
 				reader.Ug();
 				while (reader.UU()) {

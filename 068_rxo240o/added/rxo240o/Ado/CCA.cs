@@ -6,13 +6,13 @@ using System.Data.Common;
 namespace rxo240o {
 	/// <summary>
 	/// The connection of the provider (InternalProviderFactory.CreateConnection): its connection string names the workbook ("Excel File"
-	/// or URI) and the read and write settings. Open makes the data connection (RA) the commands run on; the workbooks
+	/// or URI) and the read and write settings. Open makes the data connection (DataConnectionBase) the commands run on; the workbooks
 	/// it opens stay open (and are written back) until Close.
 	/// </summary>
 	internal class CCA : DbConnection {
 		private string connectionString = "";
 		private ConnectionState state = ConnectionState.Closed;
-		private RA dataConnection;
+		private DataConnectionBase dataConnection;
 
 		public CCA() {
 		}
@@ -49,7 +49,7 @@ namespace rxo240o {
 		}
 
 		/// <summary>The data connection of the open connection.</summary>
-		internal RA DataConnection {
+		internal DataConnectionBase DataConnection {
 			get {
 				if(state != ConnectionState.Open) {
 					throw new InvalidOperationException("The connection is not open.");
@@ -62,7 +62,7 @@ namespace rxo240o {
 			if(state == ConnectionState.Open) {
 				throw new InvalidOperationException("The connection is already open.");
 			}
-			RA connection = new ExcelDataConnection(Settings(connectionString), null);
+			DataConnectionBase connection = new ExcelDataConnection(Settings(connectionString), null);
 			if(PY.FM(connection.GetConnectionProperty("URI")) && PY.FM(connection.GetConnectionProperty("ExcelFile"))) {
 				throw new hU("ExcelFileManager", "You must specify an Excel file or folder: Set the URI property to an .xlsx file or .xlsm file or a folder.");
 			}
@@ -112,8 +112,8 @@ namespace rxo240o {
 		/// </summary>
 		private static Dictionary<string, string> Settings(string text) {
 			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-			MWU reader = new MWU(text);
-			for(MWv pair = reader.F(); pair != null; pair = reader.F()) {
+			ConnectionStringReader reader = new ConnectionStringReader(text);
+			for(ConnectionStringPair pair = reader.F(); pair != null; pair = reader.F()) {
 				if(!PY.FM(pair.C)) {
 					settings[pair.C.Replace(" ", "")] = pair.P == null ? null : pair.P.ToString();
 				}

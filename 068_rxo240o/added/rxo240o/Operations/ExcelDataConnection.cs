@@ -8,7 +8,7 @@ namespace rxo240o {
 	/// The data connection the provider's connection (CCA) opens: its catalog is read by running the listing
 	/// operations on the connection's files (ListSchemasOperation the schemas, ListTablesOperation the tables, ListColumnsOperation the columns).
 	/// </summary>
-	internal class ExcelDataConnection : RA {
+	internal class ExcelDataConnection : DataConnectionBase {
 		public ExcelDataConnection(IEnumerable<KeyValuePair<string, string>> settings, ILogger logger) : base(settings, logger) {
 			// The commands evaluate WHERE and ORDER BY over the rows the sheet operations read (InternalCommand), so the
 			// operations may be handed criteria (GetSheetOperation refuses them unless enhanced SQL is on).

@@ -11,7 +11,7 @@ namespace rxo240o {
 			get { return context; }
 		}
 
-		protected internal RA x {
+		protected internal DataConnectionBase x {
 			get { return connection; }
 		}
 
@@ -48,7 +48,7 @@ namespace rxo240o {
 	/// r() is the selector's Select(): the operation set for the connection's settings and query.
 	/// </summary>
 	internal static class OperationFactorySelectorExtensions {
-		public static NWK r(this OperationFactorySelector selector) {
+		public static IOperationFactory r(this OperationFactorySelector selector) {
 			return selector.Select();
 		}
 	}

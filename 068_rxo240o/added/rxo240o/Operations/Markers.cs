@@ -2,22 +2,22 @@ using System.Text;
 
 namespace rxo240o {
 	/// <summary>
-	/// The marker that a cell value in an operation's record is SQL NULL (ifR.y): a string instance of its own, told
+	/// The marker that a cell value in an operation's record is SQL NULL (NullMarker.y): a string instance of its own, told
 	/// apart from every other value by reference (WorkbookOperationBase.s), so no text a user writes can stand for it.
 	/// </summary>
-	internal static class ifR {
+	internal static class NullMarker {
 		public static readonly string y = new string(new char[] { 'n', 'u', 'l', 'l' });
 	}
 
 	/// <summary>
-	/// The log module part 068 writes under (CU.wf, the workbook layer).
+	/// The log module part 068 writes under (ExcelLogModule.wf, the workbook layer).
 	/// </summary>
-	internal sealed partial class CU : EvdeFen.Sql.ILogModule {
-		public static readonly CU wf = new CU("Excel");
+	internal sealed partial class ExcelLogModule : EvdeFen.Sql.ILogModule {
+		public static readonly ExcelLogModule wf = new ExcelLogModule("Excel");
 
 		private readonly string name;
 
-		private CU(string name) {
+		private ExcelLogModule(string name) {
 			this.name = name;
 		}
 
@@ -35,9 +35,9 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// The kinds of status message a data connection reports (RA.G): A a step of reading or writing a file.
+	/// The kinds of status message a data connection reports (DataConnectionBase.G): A a step of reading or writing a file.
 	/// </summary>
-	internal enum xW {
+	internal enum StatusMessageKind {
 		A
 	}
 }

@@ -15,7 +15,7 @@ namespace rxo240o {
 		private readonly Dictionary<string, object> objects;
 		private readonly OperationRecord input;
 		private readonly OperationRecord output;
-		private readonly MJf receiver;
+		private readonly IResultReceiver receiver;
 		private readonly Action<OperationRecord> sink;
 
 		/// <summary>A top-level context: records it emits go to sink (as copies).</summary>
@@ -26,7 +26,7 @@ namespace rxo240o {
 			objects = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		}
 
-		private OperationContext(OperationContext parent, OperationRecord input, MJf receiver) {
+		private OperationContext(OperationContext parent, OperationRecord input, IResultReceiver receiver) {
 			this.parent = parent;
 			this.input = input ?? MRR.m();
 			this.receiver = receiver;
@@ -102,12 +102,12 @@ namespace rxo240o {
 		}
 
 		/// <summary>Runs an inner operation on the input; what it emits is emitted by this context.</summary>
-		public void CT(xf operation, OperationRecord operationInput) {
+		public void CT(IOperation operation, OperationRecord operationInput) {
 			new OperationContext(this, operationInput, null).Run(operation);
 		}
 
 		/// <summary>Runs an inner operation on the input; each record it emits is handed to the receiver.</summary>
-		public void iO(xf operation, OperationRecord operationInput, MJf resultReceiver) {
+		public void iO(IOperation operation, OperationRecord operationInput, IResultReceiver resultReceiver) {
 			new OperationContext(this, operationInput, resultReceiver).Run(operation);
 		}
 
@@ -115,7 +115,7 @@ namespace rxo240o {
 		/// Runs the operation in this context. What it set in the output and did not emit itself (a write operation
 		/// reports its file, sheet and RowIds that way: InsertOperation, DeleteRowOperation) is emitted when it ends.
 		/// </summary>
-		public void Run(xf operation) {
+		public void Run(IOperation operation) {
 			operation.Ng(this);
 			if(output.HasValues()) {
 				vU();
@@ -127,7 +127,7 @@ namespace rxo240o {
 			EvdeFen.Sql.IDataConnection connection = vD("connection") as EvdeFen.Sql.IDataConnection;
 			EvdeFen.Sql.ILogger logger = connection == null ? null : connection.GetLogger();
 			if(logger != null) {
-				logger.Log(2, CU.wf, "{0}: {1}", title, detail);
+				logger.Log(2, ExcelLogModule.wf, "{0}: {1}", title, detail);
 			}
 		}
 	}

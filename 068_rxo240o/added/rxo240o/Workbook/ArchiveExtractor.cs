@@ -14,7 +14,7 @@ namespace rxo240o {
 	internal class ArchiveExtractor : IDisposable {
 		private const int BlockSize = 65536;
 
-		private NiN listener;
+		private IArchiveListener listener;
 
 		private readonly object syncRoot;
 
@@ -28,12 +28,12 @@ namespace rxo240o {
 
 		private readonly List<bool> chosen = new List<bool>();
 
-		public ArchiveExtractor(NiN owner, object lockObject) {
+		public ArchiveExtractor(IArchiveListener owner, object lockObject) {
 			listener = owner;
 			syncRoot = lockObject ?? new object();
 		}
 
-		public void m(NiN target) {
+		public void m(IArchiveListener target) {
 			listener = target;
 		}
 
@@ -48,7 +48,7 @@ namespace rxo240o {
 			archivePath = path;
 		}
 
-		public void q(JRR stream) {
+		public void q(WrappedStream stream) {
 			o();
 			archiveStream = stream;
 		}

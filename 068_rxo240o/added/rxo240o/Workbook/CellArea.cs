@@ -26,8 +26,8 @@ namespace rxo240o {
 			}
 			text = text.Replace("$", "").Trim();
 			string[] parts = text.Split(':');
-			int[] first = NNi.e(parts[0]);
-			int[] last = parts.Length > 1 ? NNi.e(parts[1]) : first;
+			int[] first = CellReferences.e(parts[0]);
+			int[] last = parts.Length > 1 ? CellReferences.e(parts[1]) : first;
 			area.x = first[0] < 0 ? -1 : first[0] - 1;
 			area.f = first[1] < 0 ? -1 : first[1] - 1;
 			area.h = last[0] < 0 ? -1 : last[0] - 1;

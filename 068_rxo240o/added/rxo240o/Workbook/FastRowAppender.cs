@@ -25,7 +25,7 @@ namespace rxo240o {
 			workbook.y(file);
 		}
 
-		public void H(string sheet, JZi<string> cells, int rows) {
+		public void H(string sheet, TypedList<string> cells, int rows) {
 			int index = -1;
 			for (int i = 0; i < workbook.t(); i++) {
 				workbook.k(i);
@@ -35,12 +35,12 @@ namespace rxo240o {
 				}
 			}
 			if (index < 0) {
-				throw new SZS(301, "Sheet is invalid: " + sheet);
+				throw new ComponentException(301, "Sheet is invalid: " + sheet);
 			}
 			workbook.k(index);
 			columns = new int[cells.y()];
 			for (int i = 0; i < columns.Length; i++) {
-				columns[i] = NNi.y(cells.b(i)) - 1;
+				columns[i] = CellReferences.y(cells.b(i)) - 1;
 			}
 		}
 
@@ -59,7 +59,7 @@ namespace rxo240o {
 			return lastRow;
 		}
 
-		public void H(JZi<string> values, JZi<string> types) {
+		public void H(TypedList<string> values, TypedList<string> types) {
 			int row = lastRow + appended;
 			for (int i = 0; i < columns.Length && i < values.y(); i++) {
 				if (columns[i] < 0) {

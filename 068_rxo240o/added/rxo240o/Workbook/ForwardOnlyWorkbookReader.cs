@@ -4,14 +4,14 @@ using System.Globalization;
 
 namespace rxo240o {
 	/// <summary>
-	/// The forward-only reader engine under NWl, on the streaming reader StreamingWorkbookReader: p(path) or L(stream) opens
+	/// The forward-only reader engine under ForwardOnlyWorkbookEngine, on the streaming reader StreamingWorkbookReader: p(path) or L(stream) opens
 	/// the workbook, d(sheet) starts a sheet, k() moves to the next stored cell (false after the last),
 	/// c()/m() give its row and column (0-based), d() its value as text, w() the same raw, I() its type
 	/// ("n" number, "b" bool, "date", "e" error, "s" text), s(column) the value type of a column; t(query)
 	/// answers NamedRange=name, Dimension and Use1904; F() closes the workbook.
 	/// </summary>
-	internal class ForwardOnlyWorkbookReader : NiU {
-		private readonly Nhh owner;
+	internal class ForwardOnlyWorkbookReader : IRowReceiver {
+		private readonly IForwardOnlyReaderOwner owner;
 
 		private readonly object syncRoot;
 
@@ -27,7 +27,7 @@ namespace rxo240o {
 
 		private CellPosition range;
 
-		public ForwardOnlyWorkbookReader(Nhh listener, object lockObject) {
+		public ForwardOnlyWorkbookReader(IForwardOnlyReaderOwner listener, object lockObject) {
 			owner = listener;
 			syncRoot = lockObject;
 		}
@@ -37,7 +37,7 @@ namespace rxo240o {
 			reader = new StreamingWorkbookReader(path, new StreamingReaderOptions());
 		}
 
-		public void L(JRR stream) {
+		public void L(WrappedStream stream) {
 			F();
 			reader = new StreamingWorkbookReader(stream);
 		}
@@ -63,7 +63,7 @@ namespace rxo240o {
 				if (owner != null) {
 					owner.eN(1, ex.Message);
 				}
-				throw new SZS(201, ex.Message, ex);
+				throw new ComponentException(201, ex.Message, ex);
 			}
 		}
 
@@ -106,11 +106,11 @@ namespace rxo240o {
 			if (value is double) {
 				return ((double)value).ToString("R", CultureInfo.InvariantCulture);
 			}
-			if (value is fP) {
-				return ((fP)value).Value.ToOADate().ToString("R", CultureInfo.InvariantCulture);
+			if (value is CellDate) {
+				return ((CellDate)value).Value.ToOADate().ToString("R", CultureInfo.InvariantCulture);
 			}
-			if (value is hA) {
-				return ((hA)value).Value.ToOADate().ToString("R", CultureInfo.InvariantCulture);
+			if (value is CellDateTime) {
+				return ((CellDateTime)value).Value.ToOADate().ToString("R", CultureInfo.InvariantCulture);
 			}
 			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
@@ -150,10 +150,10 @@ namespace rxo240o {
 				return reader.j().y(PY.Fa(query.Substring(equals + 1)));
 			}
 			if (string.Equals(name, "Dimension", StringComparison.OrdinalIgnoreCase)) {
-				return NNi.z(range) ? NNi.lj(range) : null;
+				return CellReferences.z(range) ? CellReferences.lj(range) : null;
 			}
 			if (string.Equals(name, "Use1904", StringComparison.OrdinalIgnoreCase)) {
-				Niv parts = reader.y();
+				ParsedWorkbookParts parts = reader.y();
 				return parts.H != null && parts.H.w() ? "true" : "false";
 			}
 			return null;
@@ -191,11 +191,11 @@ namespace rxo240o {
 			if (value is bool) {
 				return "b";
 			}
-			if (value is fP || value is hA || value is fU) {
+			if (value is CellDate || value is CellDateTime || value is CellTime) {
 				return "date";
 			}
 			string text = value as string;
-			if (text != null && text.StartsWith("#") && NNi.H("FORMULA", text)) {
+			if (text != null && text.StartsWith("#") && CellReferences.H("FORMULA", text)) {
 				return "e";
 			}
 			return "s";

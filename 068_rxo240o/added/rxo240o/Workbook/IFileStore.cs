@@ -6,7 +6,7 @@ namespace rxo240o {
 	/// </summary>
 	internal interface IFileStore {
 		MJO<WorkbookFile> K(string uri, StorageLocation storage, bool includeSubdirectories, bool aggregateFiles, int depth, string separator);
-		void Yg(WorkbookFile file, NMK options);
+		void Yg(WorkbookFile file, WorkbookOptions options);
 		void Re(WorkbookFile file);
 		void RD(WorkbookFile file);
 	}

@@ -9,7 +9,7 @@ using System.Xml.Linq;
 
 namespace rxo240o {
 	/// <summary>
-	/// The read/write workbook engine under NWD: an .xlsx package held in memory. y(path) or L(stream)
+	/// The read/write workbook engine under ReadWriteWorkbookEngine: an .xlsx package held in memory. y(path) or L(stream)
 	/// opens one (a path that does not exist gives a new workbook with one sheet), X(path) saves it.
 	/// Sheets: t() counts them, k(index) selects one, c()/q(name) read and rename it, H() tells whether
 	/// it is visible, q() gives its id, u(index) inserts a new one, X() drops the selected one. Cells,
@@ -80,7 +80,7 @@ namespace rxo240o {
 		private int column = -1;
 		private int pendingType = -1;
 
-		public InMemoryWorkbook(NSP listener, object lockObject) {
+		public InMemoryWorkbook(IInMemoryWorkbookOwner listener, object lockObject) {
 			syncRoot = lockObject ?? new object();
 		}
 
@@ -104,7 +104,7 @@ namespace rxo240o {
 			}
 		}
 
-		public void L(JRR stream) {
+		public void L(WrappedStream stream) {
 			lock (syncRoot) {
 				Load(stream);
 			}
@@ -117,10 +117,10 @@ namespace rxo240o {
 		public void X(string path) {
 			lock (syncRoot) {
 				if (PY.FM(path)) {
-					throw new SZS(101, "No file name to save the workbook to.");
+					throw new ComponentException(101, "No file name to save the workbook to.");
 				}
 				if (File.Exists(path) && !overwrite && !string.Equals(Path.GetFullPath(path), PY.FM(fileName) ? "" : Path.GetFullPath(fileName), StringComparison.OrdinalIgnoreCase)) {
-					throw new SZS(102, "The file [" + path + "] exists already.");
+					throw new ComponentException(102, "The file [" + path + "] exists already.");
 				}
 				EnsureOpen();
 				byte[] content = Save();
@@ -144,7 +144,7 @@ namespace rxo240o {
 		public void k(int index) {
 			EnsureOpen();
 			if (index < 0 || index >= sheets.Count) {
-				throw new SZS(103, "Sheet index out of range: " + index);
+				throw new ComponentException(103, "Sheet index out of range: " + index);
 			}
 			sheetIndex = index;
 			row = -1;
@@ -160,7 +160,7 @@ namespace rxo240o {
 			Sheet sheet = Current();
 			foreach (Sheet other in sheets) {
 				if (other != sheet && string.Equals(other.Name, name, StringComparison.OrdinalIgnoreCase)) {
-					throw new SZS(104, "A sheet named [" + name + "] exists already.");
+					throw new ComponentException(104, "A sheet named [" + name + "] exists already.");
 				}
 			}
 			sheet.Name = name;
@@ -194,7 +194,7 @@ namespace rxo240o {
 			Changed();
 			Sheet sheet = Current();
 			if (sheets.Count == 1) {
-				throw new SZS(105, "A workbook must keep at least one sheet.");
+				throw new ComponentException(105, "A workbook must keep at least one sheet.");
 			}
 			sheets.Remove(sheet);
 			parts.Remove(sheet.Part);
@@ -301,7 +301,7 @@ namespace rxo240o {
 			if (!sheet.ColumnFormats.TryGetValue(otherColumn, out format)) {
 				format = FormatOf(ColumnStyle(sheet, otherColumn));
 			}
-			switch (NNi.w(format)) {
+			switch (CellReferences.w(format)) {
 				case 5:
 				case 6:
 				case 17:
@@ -447,7 +447,7 @@ namespace rxo240o {
 		private Sheet Current() {
 			EnsureOpen();
 			if (sheetIndex < 0 || sheetIndex >= sheets.Count) {
-				throw new SZS(106, "No sheet is selected.");
+				throw new ComponentException(106, "No sheet is selected.");
 			}
 			return sheets[sheetIndex];
 		}
@@ -469,7 +469,7 @@ namespace rxo240o {
 		private Cell CurrentCell(bool create) {
 			if (row < 0 || column < 0) {
 				if (create) {
-					throw new SZS(107, "No cell is selected.");
+					throw new ComponentException(107, "No cell is selected.");
 				}
 				return null;
 			}
@@ -661,7 +661,7 @@ namespace rxo240o {
 		}
 
 		private static bool IsDateFormat(string format) {
-			int kind = NNi.w(format);
+			int kind = CellReferences.w(format);
 			return kind == 5 || kind == 6 || kind == 17;
 		}
 
@@ -676,7 +676,7 @@ namespace rxo240o {
 					if (!PY.FM(localSheet)) {
 						int local = int.Parse(localSheet, CultureInfo.InvariantCulture);
 						if (local >= 0 && local < sheets.Count) {
-							text = NNi.n(sheets[local].Name) + "!" + text;
+							text = CellReferences.n(sheets[local].Name) + "!" + text;
 						}
 					}
 					names.Add(new KeyValuePair<string, string>(text, name.Value));
@@ -700,8 +700,8 @@ namespace rxo240o {
 			if (lastRow < 0) {
 				return "A1";
 			}
-			string first = NNi.G(firstColumn + 1) + (firstRow + 1);
-			string last = NNi.G(lastColumn + 1) + (lastRow + 1);
+			string first = CellReferences.G(firstColumn + 1) + (firstRow + 1);
+			string last = CellReferences.G(lastColumn + 1) + (lastRow + 1);
 			return first == last ? first : first + ":" + last;
 		}
 
@@ -761,7 +761,7 @@ namespace rxo240o {
 			}
 			workbook = Part(workbookPart);
 			if (workbook == null) {
-				throw new SZS(108, "The file is not an Excel workbook: it has no workbook part.");
+				throw new ComponentException(108, "The file is not an Excel workbook: it has no workbook part.");
 			}
 			workbookRels = Part(RelsOf(workbookPart)) ?? new XDocument(new XElement(PackageRel + "Relationships"));
 			contentTypes = Part("[Content_Types].xml");
@@ -844,7 +844,7 @@ namespace rxo240o {
 				int nextColumn = 0;
 				foreach (XElement cellElement in rowElement.Elements(Main + "c")) {
 					string reference = (string)cellElement.Attribute("r");
-					int c = PY.FM(reference) ? nextColumn : NNi.e(reference)[1] - 1;
+					int c = PY.FM(reference) ? nextColumn : CellReferences.e(reference)[1] - 1;
 					nextColumn = c + 1;
 					Cell cell = new Cell();
 					cell.Style = (string)cellElement.Attribute("s");
@@ -1004,7 +1004,7 @@ namespace rxo240o {
 				}
 				rowElement.SetAttributeValue("r", (entry.Key + 1).ToString(CultureInfo.InvariantCulture));
 				foreach (KeyValuePair<int, Cell> item in entry.Value) {
-					rowElement.Add(CellElement(NNi.G(item.Key + 1) + (entry.Key + 1), item.Value));
+					rowElement.Add(CellElement(CellReferences.G(item.Key + 1) + (entry.Key + 1), item.Value));
 				}
 				data.Add(rowElement);
 			}
@@ -1113,7 +1113,7 @@ namespace rxo240o {
 			if (rows > 0) {
 				pane.Add(new XAttribute("ySplit", rows.ToString(CultureInfo.InvariantCulture)));
 			}
-			pane.Add(new XAttribute("topLeftCell", NNi.G(Math.Max(columns, 0) + 1) + (Math.Max(rows, 0) + 1)));
+			pane.Add(new XAttribute("topLeftCell", CellReferences.G(Math.Max(columns, 0) + 1) + (Math.Max(rows, 0) + 1)));
 			pane.Add(new XAttribute("activePane", rows > 0 && columns > 0 ? "bottomRight" : rows > 0 ? "bottomLeft" : "topRight"));
 			pane.Add(new XAttribute("state", "frozen"));
 			view.AddFirst(pane);

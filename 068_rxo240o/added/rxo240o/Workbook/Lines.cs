@@ -7,11 +7,11 @@ namespace rxo240o {
 	/// whole line (UTF-8, without its line end; null when only part of a line is left), k() the bytes not read as a
 	/// line (null when none).
 	/// </summary>
-	internal sealed class Nhv {
+	internal sealed class ChunkLineReader {
 		private readonly byte[] data;
 		private int position;
 
-		public Nhv(byte[] data) {
+		public ChunkLineReader(byte[] data) {
 			this.data = data;
 		}
 
@@ -38,14 +38,14 @@ namespace rxo240o {
 				return null;
 			}
 			byte[] rest = new byte[data.Length - position];
-			JBZ.r(data, position, rest, 0, rest.Length);
+			ArrayHelpers.r(data, position, rest, 0, rest.Length);
 			return rest;
 		}
 	}
 
 	/// <summary>The failure of collecting a download's bytes (NhR.JB), with the error that caused it.</summary>
-	internal sealed class NCZ : hU {
-		public NCZ(Exception cause) : base("DownloadException", cause.Message, cause) {
+	internal sealed class DownloadError : hU {
+		public DownloadError(Exception cause) : base("DownloadException", cause.Message, cause) {
 		}
 	}
 }

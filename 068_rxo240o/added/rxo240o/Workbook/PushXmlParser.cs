@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace rxo240o {
 	/// <summary>
 	/// The push XML parser of the workbook part readers: the tokenizer XmlTokenizer, with its events passed to
-	/// an Sf receiver. c(chars, offset, length) parses the next characters; L(name) reads an attribute
+	/// an IXmlEventReceiver receiver. c(chars, offset, length) parses the next characters; L(name) reads an attribute
 	/// of the element whose start the receiver is being told of (null when it has none), the value
 	/// decoded; a prefixed attribute is found by its local name too.
 	/// d() counts those attributes, p(i) and c(i) give the name and value of one, in document order.
@@ -12,7 +12,7 @@ namespace rxo240o {
 	/// normalizes line ends.
 	/// </summary>
 	internal class PushXmlParser : XmlTokenizer, IDisposable {
-		private readonly Sf receiver;
+		private readonly IXmlEventReceiver receiver;
 
 		private readonly Dictionary<string, string> attributes = new Dictionary<string, string>();
 
@@ -22,7 +22,7 @@ namespace rxo240o {
 
 		private bool pendingEmpty;
 
-		public PushXmlParser(Sf target) : base(null, null) {
+		public PushXmlParser(IXmlEventReceiver target) : base(null, null) {
 			receiver = target;
 		}
 

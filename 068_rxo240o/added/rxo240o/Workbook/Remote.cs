@@ -5,12 +5,12 @@ namespace rxo240o {
 	/// The settings of a remote workbook source: V() its URI, X(name, value) sets one more setting,
 	/// t(output) names the stream a download goes to.
 	/// </summary>
-	internal partial class iOi {
+	internal partial class RemoteSourceSettings {
 		private readonly OperationRecord settings;
 
-		private iUg output;
+		private IDownloadTarget output;
 
-		public iOi(OperationContext operationContext, OperationRecord remoteSettings) {
+		public RemoteSourceSettings(OperationContext operationContext, OperationRecord remoteSettings) {
 			settings = remoteSettings;
 		}
 
@@ -22,7 +22,7 @@ namespace rxo240o {
 			settings.fU(name, value);
 		}
 
-		public void t(iUg stream) {
+		public void t(IDownloadTarget stream) {
 			output = stream;
 		}
 
@@ -32,8 +32,8 @@ namespace rxo240o {
 	/// Remote source helpers: d(context, settings, connection) puts the connection's URI into the
 	/// remote settings.
 	/// </summary>
-	internal static partial class iOU {
-		public static void d(OperationContext context, OperationRecord settings, RA connection) {
+	internal static partial class RemoteSourceHelpers {
+		public static void d(OperationContext context, OperationRecord settings, DataConnectionBase connection) {
 			string uri = connection.GetConnectionProperty("URI");
 			if (PY.FM(uri)) {
 				uri = connection.GetConnectionProperty("ExcelFile");
@@ -44,18 +44,18 @@ namespace rxo240o {
 
 	/// <summary>
 	/// The clients of the remote storages: w() the one factory, a(remote) the client for a remote
-	/// source. The part's cloud clients (iRf, iRK, iRl) build, but their transport classes are not held
+	/// source. The part's cloud clients (BlobStorageClient, FileShareStorageClient, DataLakeStorageClient) build, but their transport classes are not held
 	/// by any part (added/rxo240o/Internals.cs reaches no network), so every remote source is refused
 	/// with an error.
 	/// </summary>
-	internal sealed class iOJ {
-		private static readonly iOJ instance = new iOJ();
+	internal sealed class RemoteStorageClients {
+		private static readonly RemoteStorageClients instance = new RemoteStorageClients();
 
-		public static iOJ w() {
+		public static RemoteStorageClients w() {
 			return instance;
 		}
 
-		public iUB a(iOi remote) {
+		public IRemoteStorageClient a(RemoteSourceSettings remote) {
 			throw new hU("RemoteFile", PY.GO("No client for the storage of [{0}] is available in this provider.", remote.V()));
 		}
 	}
@@ -64,16 +64,16 @@ namespace rxo240o {
 	/// A remote storage client: gW(folder) lists a folder, gv(file) downloads a file to the remote
 	/// source's output stream, Nx() closes the client.
 	/// </summary>
-	internal partial interface iUB {
-		ixN gW(ixZ folder);
-		void gv(ixZ file);
+	internal partial interface IRemoteStorageClient {
+		StorageEntries gW(StorageEntry folder);
+		void gv(StorageEntry file);
 		void Nx();
 	}
 
 	/// <summary>
 	/// An entry of a storage: y() whether it is a file, k() its name, t() its path, u() its storage.
 	/// </summary>
-	internal partial class ixZ {
+	internal partial class StorageEntry {
 		private readonly StorageLocation storage;
 
 		private readonly string path;
@@ -82,10 +82,10 @@ namespace rxo240o {
 
 		private readonly bool file;
 
-		public ixZ(StorageLocation storageType, string entryPath) : this(storageType, entryPath, false) {
+		public StorageEntry(StorageLocation storageType, string entryPath) : this(storageType, entryPath, false) {
 		}
 
-		public ixZ(StorageLocation storageType, string entryPath, bool isFile) {
+		public StorageEntry(StorageLocation storageType, string entryPath, bool isFile) {
 			storage = storageType;
 			path = entryPath;
 			name = PY.FM(entryPath) ? entryPath : entryPath.TrimEnd('/', '\\').Substring(entryPath.TrimEnd('/', '\\').LastIndexOfAny(new char[] { '/', '\\' }) + 1);
@@ -112,23 +112,23 @@ namespace rxo240o {
 	/// <summary>
 	/// The entries of a storage folder (E() walks them).
 	/// </summary>
-	internal partial class ixN : MJO<ixZ> {
+	internal partial class StorageEntries : MJO<StorageEntry> {
 	}
 
 	/// <summary>
 	/// A stream that a download is written to; Nx() closes it.
 	/// </summary>
-	internal interface iUg {
+	internal interface IDownloadTarget {
 		void Nx();
 	}
 
 	/// <summary>
 	/// A download target file (created, or appended to with append).
 	/// </summary>
-	internal class iUR : iUg {
+	internal class DownloadTargetFile : IDownloadTarget {
 		private readonly FileStream stream;
 
-		public iUR(string path, bool append) {
+		public DownloadTargetFile(string path, bool append) {
 			stream = new FileStream(path, append ? FileMode.Append : FileMode.Create, FileAccess.Write);
 		}
 
@@ -140,7 +140,7 @@ namespace rxo240o {
 	/// <summary>
 	/// File system names: z() the directory separator.
 	/// </summary>
-	internal static class JZM {
+	internal static class FileSystemNames {
 		public static string z() {
 			return Path.DirectorySeparatorChar.ToString();
 		}

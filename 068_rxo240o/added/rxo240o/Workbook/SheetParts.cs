@@ -3,18 +3,18 @@ using System.IO;
 
 namespace rxo240o {
 	/// <summary>
-	/// An area of cells (NhO, a sheet view's frozen pane): first row N, first column C, last row m, last column P;
+	/// An area of cells (SheetPane, a sheet view's frozen pane): first row N, first column C, last row m, last column P;
 	/// W is the empty area. Two areas are equal when their bounds are.
 	/// </summary>
-	internal sealed class NSg {
-		public static readonly NSg W = new NSg(0, 0, 0, 0);
+	internal sealed class PaneArea {
+		public static readonly PaneArea W = new PaneArea(0, 0, 0, 0);
 
 		public int N;
 		public int C;
 		public int m;
 		public int P;
 
-		public NSg(int firstRow, int firstColumn, int lastRow, int lastColumn) {
+		public PaneArea(int firstRow, int firstColumn, int lastRow, int lastColumn) {
 			N = firstRow;
 			C = firstColumn;
 			m = lastRow;
@@ -28,7 +28,7 @@ namespace rxo240o {
 
 		/// <summary>The reference of the area's first cell, as a sheet writes it ("B3" for row 2, column 1, 0-based).</summary>
 		public string s() {
-			return Nhf.L("{0}{1}", new string[] { ColumnName(C), Nhf.V(N + 1) });
+			return WriterTextHelpers.L("{0}{1}", new string[] { ColumnName(C), WriterTextHelpers.V(N + 1) });
 		}
 
 		private static string ColumnName(int column) {
@@ -40,7 +40,7 @@ namespace rxo240o {
 		}
 
 		public override bool Equals(object obj) {
-			NSg other = obj as NSg;
+			PaneArea other = obj as PaneArea;
 			return other != null && other.N == N && other.C == C && other.m == m && other.P == P;
 		}
 
@@ -49,8 +49,8 @@ namespace rxo240o {
 		}
 	}
 
-	/// <summary>A child collection of a name/value pair (NhA): a() empties it.</summary>
-	internal sealed class Nhi : ArrayList {
+	/// <summary>A child collection of a name/value pair (NameValueNode): a() empties it.</summary>
+	internal sealed class NameValueChildren : ArrayList {
 		public void a() {
 			Clear();
 		}
@@ -60,19 +60,19 @@ namespace rxo240o {
 	/// An item of the shared-string table that SharedStringHelper reads: its text (N, O as given), and the runs' formatting by name
 	/// and run ("b_0", "t_1", "count"); codePage names the code page of non-Unicode strings.
 	/// </summary>
-	internal sealed class NWh {
+	internal sealed class SharedStringItem {
 		public string N;
 		public string O;
-		public readonly JZe d = new JZe();
+		public readonly SettingsMap d = new SettingsMap();
 		private readonly int codePage;
 
-		public NWh(int codePage) {
+		public SharedStringItem(int codePage) {
 			this.codePage = codePage;
 		}
 	}
 
 	/// <summary>The collector of a download's bytes (NhR): p appends, s gives all appended so far.</summary>
-	internal sealed partial class ff {
+	internal sealed partial class DownloadBuffer {
 		private readonly MemoryStream bytes = new MemoryStream();
 
 		public void p(byte[] data) {
@@ -85,7 +85,7 @@ namespace rxo240o {
 	}
 
 	/// <summary>The receiver of the lines of a streamed download (NhU.H): RO is given each whole line.</summary>
-	internal abstract class NSh {
+	internal abstract class DownloadLineReceiver {
 		public abstract void RO(string line);
 	}
 }

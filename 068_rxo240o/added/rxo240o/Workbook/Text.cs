@@ -5,10 +5,10 @@ using System.Xml;
 
 namespace rxo240o {
 	/// <summary>
-	/// The text helpers of the sheet and shared-string writers (NhO, Nhx, SharedStringHelper): L fills a format's {n} slots, V writes
+	/// The text helpers of the sheet and shared-string writers (SheetPane, SheetView, SharedStringHelper): L fills a format's {n} slots, V writes
 	/// a number, Ja escapes text for XML content, Jw decodes the _xHHHH_ escapes of a cell's text.
 	/// </summary>
-	internal static class Nhf {
+	internal static class WriterTextHelpers {
 		public static string L(string format, string[] values) {
 			return string.Format(CultureInfo.InvariantCulture, format, values);
 		}
@@ -27,10 +27,10 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// The character classes of the formula tokenizer (NWP): w blanks, o digits, X the characters of a name; G gives the
+	/// The character classes of the formula tokenizer (FormulaTokenizer): w blanks, o digits, X the characters of a name; G gives the
 	/// operator a text starts with and Yp the error value it starts with ("" for none).
 	/// </summary>
-	internal static class NNx {
+	internal static class FormulaCharClasses {
 		private static readonly string[] Operators = { "<>", "<=", ">=", "=", "<", ">", "+", "-", "*", "/", "^", "&", "%" };
 		private static readonly string[] Errors = { "#NULL!", "#DIV/0!", "#VALUE!", "#REF!", "#NAME?", "#NUM!", "#N/A", "#GETTING_DATA" };
 

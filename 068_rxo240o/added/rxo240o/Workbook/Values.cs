@@ -5,15 +5,15 @@ namespace rxo240o {
 	/// <summary>
 	/// A date value read from a cell (kind 5): u(date) makes one; its text is yyyy-MM-dd.
 	/// </summary>
-	internal sealed class fP {
+	internal sealed class CellDate {
 		public readonly DateTime Value;
 
-		private fP(DateTime value) {
+		private CellDate(DateTime value) {
 			Value = value.Date;
 		}
 
-		public static fP u(DateTime value) {
-			return new fP(value);
+		public static CellDate u(DateTime value) {
+			return new CellDate(value);
 		}
 
 		public override string ToString() {
@@ -25,10 +25,10 @@ namespace rxo240o {
 	/// A date and time value read from a cell (kind 6); its text is yyyy-MM-dd HH:mm:ss, with the
 	/// milliseconds when there are any.
 	/// </summary>
-	internal sealed partial class hA {
+	internal sealed partial class CellDateTime {
 		public readonly DateTime Value;
 
-		public hA(DateTime value) {
+		public CellDateTime(DateTime value) {
 			Value = value;
 		}
 
@@ -41,15 +41,15 @@ namespace rxo240o {
 	/// A time of day read from a cell (kind 17): F(span) makes one from a span counted from
 	/// DateTime.MinValue (as the serial conversion gives it); its text is HH:mm:ss.
 	/// </summary>
-	internal sealed class fU {
+	internal sealed class CellTime {
 		public readonly TimeSpan Value;
 
-		private fU(TimeSpan value) {
+		private CellTime(TimeSpan value) {
 			Value = value;
 		}
 
-		public static fU F(TimeSpan span) {
-			return new fU(new DateTime(span.Ticks).TimeOfDay);
+		public static CellTime F(TimeSpan span) {
+			return new CellTime(new DateTime(span.Ticks).TimeOfDay);
 		}
 
 		public override string ToString() {
@@ -60,7 +60,7 @@ namespace rxo240o {
 	/// <summary>
 	/// The names of the value kinds: b(kind) gives the data type name of a column of that kind.
 	/// </summary>
-	internal static class MQx {
+	internal static class ValueKindNames {
 		public static string b(int kind) {
 			switch (kind) {
 				case 3:
@@ -82,14 +82,14 @@ namespace rxo240o {
 	}
 
 	/// <summary>
-	/// A column that the row enumerator NiT saw: k its internal name (the column letters), q() its value kind.
+	/// A column that the row enumerator SheetRowEnumerator saw: k its internal name (the column letters), q() its value kind.
 	/// </summary>
-	internal sealed class Nix {
+	internal sealed class SheetColumn {
 		public string k;
 
 		private readonly int kind;
 
-		public Nix(string name, int valueKind) {
+		public SheetColumn(string name, int valueKind) {
 			k = name;
 			kind = valueKind;
 		}

@@ -8,7 +8,7 @@ namespace rxo240o {
 	/// size given.
 	/// </summary>
 	internal class XmlByteDecoder {
-		private readonly iR receiver;
+		private readonly ICharReceiver receiver;
 
 		private readonly char[] chars;
 
@@ -16,7 +16,7 @@ namespace rxo240o {
 
 		private bool started;
 
-		public XmlByteDecoder(int size, iR target) {
+		public XmlByteDecoder(int size, ICharReceiver target) {
 			receiver = target;
 			chars = new char[size];
 		}

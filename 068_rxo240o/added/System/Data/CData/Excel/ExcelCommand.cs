@@ -113,7 +113,7 @@ namespace System.Data.CData.Excel {
 		}
 
 		/// <summary>The data connection of the command's open connection.</summary>
-		private RA DataConnection {
+		private DataConnectionBase DataConnection {
 			get {
 				ExcelConnection excel = connection as ExcelConnection;
 				return excel != null ? excel.Inner.DataConnection : ((CCA)connection).DataConnection;
@@ -144,7 +144,7 @@ namespace System.Data.CData.Excel {
 		}
 
 		/// <summary>Runs an operation on the connection for the statement's table, and gives the records it emits.</summary>
-		private List<OperationRecord> Run(xf operation, SqlParser query, OperationRecord input) {
+		private List<OperationRecord> Run(IOperation operation, SqlParser query, OperationRecord input) {
 			SqlTable table = query.GetStatement().GetTable();
 			if(table != null) {
 				input.fU("Table", table.GetName());
@@ -165,7 +165,7 @@ namespace System.Data.CData.Excel {
 		private int RowOperation(SqlParser query, string operation) {
 			SqlStatement statement = query.GetStatement();
 			SqlXsertStatement insert = statement as SqlXsertStatement;
-			if(AS.Cs(statement) || (insert != null && (insert.GetQuery() != null || insert.GetColumns().Size() == 0))) {
+			if(CatalogHelpers.Cs(statement) || (insert != null && (insert.GetQuery() != null || insert.GetColumns().Size() == 0))) {
 				throw Unsupported(query);
 			}
 			if(insert != null) {
@@ -179,7 +179,7 @@ namespace System.Data.CData.Excel {
 				}
 				return added;
 			}
-			if(statement.GetCriteria() is SqlCriteria && AS.I(statement.GetCriteria(), "RowId", false) != null) {
+			if(statement.GetCriteria() is SqlCriteria && CatalogHelpers.I(statement.GetCriteria(), "RowId", false) != null) {
 				return Write(query, operation);
 			}
 			SqlSelectStatement select = new SqlSelectStatement(new ExcelDialect());
@@ -241,7 +241,7 @@ namespace System.Data.CData.Excel {
 				}
 			}
 			DataView view = new DataView(table);
-			string orderBy = new AY().o(statement, true);
+			string orderBy = new StatementReader().o(statement, true);
 			if(!PY.FM(orderBy)) {
 				view.Sort = SortText(statement);
 			}

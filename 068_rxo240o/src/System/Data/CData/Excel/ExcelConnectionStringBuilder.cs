@@ -53,7 +53,7 @@ namespace System.Data.CData.Excel {
     /// Records the keys and values given through SetValue, under the same lower-case, no-space
     /// keys. Clear sets it back to null.
     /// </summary>
-    private rxo240o.JZe _userInputProperties;
+    private rxo240o.SettingsMap _userInputProperties;
     /// <summary>
     /// Holds the fixed list of accepted hidden-option names. Every entry is lower case with no
     /// spaces, so look-ups have to use keys normalized the same way.
@@ -83,7 +83,7 @@ namespace System.Data.CData.Excel {
     {
       get
       {
-        rxo240o.MWg mwGcs = new rxo240o.MWg();
+        rxo240o.ConnectionStringWriter mwGcs = new rxo240o.ConnectionStringWriter();
         // Walks every keyword known to the property manager, not only those the caller set.
         // ShouldSerialize is what keeps unset options out of the result.
         foreach (string text1 in (IEnumerable) this.Keys)
@@ -131,9 +131,9 @@ namespace System.Data.CData.Excel {
           // call are therefore dropped, not merged. The platform is read from the raw text before
           // any parsing, because the manager has to exist before the pairs are handed on.
           this._platPropertyManager = rxo240o.ConnectionSettings.ForPlatform(ExcelConnectionStringBuilder.GetPlatform(value));
-          rxo240o.MWU frJ = new rxo240o.MWU(value);
-          rxo240o.MWg mwGcs = new rxo240o.MWg();
-          rxo240o.MWv pair;
+          rxo240o.ConnectionStringReader frJ = new rxo240o.ConnectionStringReader(value);
+          rxo240o.ConnectionStringWriter mwGcs = new rxo240o.ConnectionStringWriter();
+          rxo240o.ConnectionStringPair pair;
           // Reads one parsed pair at a time until none are left. Each pair is passed on unchanged,
           // so keys keep the caller's spelling at this stage.
           while ((pair = frJ.F()) != null)
@@ -1961,7 +1961,7 @@ namespace System.Data.CData.Excel {
       base.Clear();
       this.PropertyManagerInternal.ResetDefaults();
       this._undocumentedProperties = (Dictionary<string, string>) null;
-      this._userInputProperties = (rxo240o.JZe) null;
+      this._userInputProperties = (rxo240o.SettingsMap) null;
     }
 
     private ReadOnlyCollection<string> _validKeyWords = (ReadOnlyCollection<string>) null;
@@ -2047,7 +2047,7 @@ namespace System.Data.CData.Excel {
 
     private Exception InvalidKeyword(string keyword)
     {
-      return (Exception) new ArgumentException(rxo240o.xR.F("Keyword not supported: '{0}'", keyword));
+      return (Exception) new ArgumentException(rxo240o.MessageFormatter.F("Keyword not supported: '{0}'", keyword));
     }
 
     /// <summary>
@@ -2117,12 +2117,12 @@ namespace System.Data.CData.Excel {
     /// <summary>
     /// Created on demand, like UndocumentedProperties, and set back to null by Clear.
     /// </summary>
-    internal rxo240o.JZe UserInputProperties
+    internal rxo240o.SettingsMap UserInputProperties
     {
       get
       {
         if (this._userInputProperties == null)
-          this._userInputProperties = new rxo240o.JZe();
+          this._userInputProperties = new rxo240o.SettingsMap();
         return this._userInputProperties;
       }
     }

@@ -1,8 +1,0 @@
-namespace rxo240o {
-	/// <summary>
-	/// The receiver of the characters that the byte decoder XmlByteDecoder produces: MQ(chars, offset, length).
-	/// </summary>
-	internal interface iR {
-		void MQ(char[] array, int offset, int length);
-	}
-}
